@@ -10,6 +10,7 @@ using Brarovo.Framework.Common;
 
 namespace IxteMex.Api.V8
 {
+	using IxteMexApiV8::IxteMex.Api;
     /// <summary>
     /// Licensing facade.
     /// </summary>

@@ -9,6 +9,7 @@ using Brarovo.Framework.Common;
 
 namespace IxteMex.Api.V8
 {
+	using IxteMexApiV8::IxteMex.Api;
     internal sealed partial class LicensingService : MarshalByRefObject, ILicensingService
     {
         static LicensingService()

@@ -78,7 +78,7 @@ namespace IxteMex.Api.V8
         /// only when its PluginModuleId equals this plugin's ModuleId. Changes made by any other
         /// module give false.
         /// </summary>
-        private bool IsOwnCustomDataChange(CustomDataChangedEventArgs x)
+        private bool IsOwnCustomDataChange(Brarovo.CashServer.Services.CustomDataChangedEventArgs x)
         {
             return x.PluginModuleId == plugin.ModuleId;
         }

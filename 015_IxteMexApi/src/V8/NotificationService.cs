@@ -5,7 +5,6 @@ using System.Linq;
 using System.Windows.Forms;
 using Brarovo.CashServer.Services;
 using Brarovo.CashServer.Services.Data;
-using Brarovo.Community.CrossPlatformUtils;
 using IxteMex.Api.Common;
 using IxteMexApiV8::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
@@ -28,7 +27,6 @@ using System.Reactive.Concurrency;
 using System.Reactive.Linq;
 using System.Reactive.Subjects;
 using Brarovo.CashServer.Services.Data.PriceList;
-using Brarovo.Community.Utils;
 using IxteMexApiV8::IxteMex.Api.Data.Orders;
 
 namespace IxteMex.Api.V8
@@ -174,7 +172,7 @@ namespace IxteMex.Api.V8
             }
         }
 
-        private static UnexpectedInternalException CreateUnexpectedException(string message)
+        private static Brarovo.Framework.Common.UnexpectedInternalException CreateUnexpectedException(string message)
         {
             return new UnexpectedInternalException(message);
         }

@@ -262,7 +262,7 @@ namespace IxteMex.Api.V8
 		/// <summary>
 		/// Registers a callback that returns company info for a search string.
 		/// </summary>
-		IDisposable IOperationServiceInternal.RegisterExternalCompanyInfoSearchProvider(RemotableFunc<string, ExternalCompanyInfo> getCompanyInfoCallback)
+		IDisposable IOperationServiceInternal.RegisterExternalCompanyInfoSearchProvider(RemotableFunc<string, IxteMexApiV8::IxteMex.Api.Data.Brd.ExternalCompanyInfo> getCompanyInfoCallback)
 		{
 			var tookId = Guid.NewGuid();
 			Log.Trace($"Start method RegisterExternalCompanyInfoSearchProvider from plugin “{plugin.Name}” with argument(s) getCompanyInfoCallback=\"{getCompanyInfoCallback}\" ({tookId})");
@@ -293,7 +293,7 @@ namespace IxteMex.Api.V8
 		/// <summary>
 		/// Answers whether the product can be paid with the given payment type.
 		/// </summary>
-		bool IOperationServiceInternal.CanProductBePaidWithPaymentType(IProduct product, IPaymentType paymentType)
+		bool IOperationServiceInternal.CanProductBePaidWithPaymentType(IxteMexApiV8::IxteMex.Api.Data.Assortment.IProduct product, IxteMexApiV8::IxteMex.Api.Data.Payments.IPaymentType paymentType)
 		{
 			var tookId = Guid.NewGuid();
 			// Only the ids of the product and payment type are traced, not whole objects, and the
@@ -383,7 +383,7 @@ namespace IxteMex.Api.V8
 		/// credentials.
 		/// </summary>
 		void IOperationServiceInternal.CancelReserve(
-			IReserve reserve,
+			IxteMexApiV8::IxteMex.Api.Data.Brd.IReserve reserve,
 			ReserveCancelReason reason,
 			ICredentials credentials)
 		{
@@ -424,7 +424,7 @@ namespace IxteMex.Api.V8
 			}
 		}
 
-		IReserve IOperationServiceInternal.TryGetReserveByExternalId(Guid externalId)
+		IxteMexApiV8::IxteMex.Api.Data.Brd.IReserve IOperationServiceInternal.TryGetReserveByExternalId(Guid externalId)
 		{
 			var tookId = Guid.NewGuid();
 			Log.Trace($"Start method TryGetReserveByExternalId from plugin “{plugin.Name}” with argument(s) externalId=\"{externalId}\" ({tookId})");

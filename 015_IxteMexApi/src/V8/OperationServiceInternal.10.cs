@@ -243,7 +243,7 @@ namespace IxteMex.Api.V8 {
         /// which is the product itself, gives 2 distinct ids. Root items of any other kind produce
         /// an empty result without a service call.
         /// </summary>
-        private static IEnumerable<IAllergenGroup> GetAllergenGroupsByOrderRootItem(IOrderRootItem orderRootItem) {
+        private static IEnumerable<Brarovo.CashServer.Services.Data.IAllergenGroup> GetAllergenGroupsByOrderRootItem(IOrderRootItem orderRootItem) {
             if (orderRootItem == null) {
                 throw new ArgumentNullException(nameof(orderRootItem));
             }
@@ -276,7 +276,7 @@ namespace IxteMex.Api.V8 {
             return Array.Empty<IAllergenGroup>();
         }
 
-        private static IEnumerable<IAllergenGroup> GetAllergenGroupsByProductIds(Guid[] productIds) {
+        private static IEnumerable<Brarovo.CashServer.Services.Data.IAllergenGroup> GetAllergenGroupsByProductIds(Guid[] productIds) {
             return Services.AllergenGroup.GetAllergenGroupsForProducts(productIds);
         }
 

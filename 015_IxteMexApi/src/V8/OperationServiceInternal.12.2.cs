@@ -241,7 +241,7 @@ namespace IxteMex.Api.V8
         /// items to use.
         /// </summary>
         IDisposable IOperationServiceInternal.RegisterBuildEInvoiceOrderItemsHandler(
-            IRemotableFunc<(InternalData::Orders.IOrder order, Guid? userId, PaymentSplitMode partialSplit, IReadOnlyCollection<(Guid? operationId, decimal sum, bool isPrepayment)> partialPayments, IReadOnlyCollection<VatInvoiceOrderItem> items), IReadOnlyCollection<VatInvoiceOrderItem>> callback)
+            IRemotableFunc<(InternalData::Orders.IOrder order, Guid? userId, IxteMexApiV8::IxteMex.Api.Data.Payments.PaymentSplitMode partialSplit, IReadOnlyCollection<(Guid? operationId, decimal sum, bool isPrepayment)> partialPayments, IReadOnlyCollection<IxteMexApiV8::IxteMex.Api.UI.VatInvoiceOrderItem> items), IReadOnlyCollection<IxteMexApiV8::IxteMex.Api.UI.VatInvoiceOrderItem>> callback)
         {
             if (callback == null)
             {

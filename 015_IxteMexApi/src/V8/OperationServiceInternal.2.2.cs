@@ -32,7 +32,7 @@ namespace IxteMex.Api.V8
         /// and the internal record must share the same Id for the match to work. Throws on a null
         /// argument and on an unknown id, and never returns null.
         /// </summary>
-        internal IDeliveryOrderEntity GetDeliveryOrderSource(IDeliveryOrder deliveryOrder)
+        internal IDeliveryOrderEntity GetDeliveryOrderSource(Brarovo.CashServer.Services.Data.Deliveries.IDeliveryOrder deliveryOrder)
         {
             if (deliveryOrder == null)
             {
@@ -54,7 +54,7 @@ namespace IxteMex.Api.V8
         /// Same lookup as GetDeliveryOrderSource, but an unknown id yields null instead of an
         /// exception. A null argument still throws.
         /// </summary>
-        internal IDeliveryOrderEntity TryGetDeliveryOrderSource(IDeliveryOrder deliveryOrder)
+        internal IDeliveryOrderEntity TryGetDeliveryOrderSource(Brarovo.CashServer.Services.Data.Deliveries.IDeliveryOrder deliveryOrder)
         {
             // The null check must come before reading Id. Without it the caller would get a
             // NullReferenceException instead of ArgumentNullException.

@@ -8,7 +8,6 @@ using System.Data.Common;
 using System.Runtime.InteropServices;
 using Brarovo.CashServer;
 using Brarovo.CashServer.Services.Data;
-using Brarovo.CashServer.Services.Data.Accounts;
 using Brarovo.CashServer.Services.Data.Orders;
 using Brarovo.CashServer.Services.Data.Payments;
 using Brarovo.CashServer.Services.Data.Reservations;
@@ -33,27 +32,15 @@ using Brarovo.Framework;
 using Brarovo.Framework.Common;
 using IxteMexApiV8::IxteMex.Api.Data.Security;
 using Brarovo.CashServer.Services;
-using Brarovo.CashServer.Services.Data.Brd;
-using Brarovo.CashServer.Services.Data.Cashes;
 using Brarovo.CashServer.Services.Data.Deliveries;
-using Brarovo.CashServer.Services.Data.KitchenSchedule;
 using Brarovo.CashServer.Services.Data.LockInfo;
-using Brarovo.CashServer.Services.Data.PrintingSystem;
-using Brarovo.CashServer.Services.Data.Providers;
-using Brarovo.CashServer.Services.Data.Salaries.TimeSheets;
-using Brarovo.CashServer.Services.Data.Salaries.TimeSheets.EventHistory.Events;
 using Brarovo.CashServer.Services.EntityBuilders;
 using Brarovo.CashServer.Services.EntityBuilders.Customers;
-using Brarovo.CashServer.Services.EntityBuilders.Employees;
 using Brarovo.CashServer.Services.EntityBuilders.Orders;
-using Brarovo.CashServer.Services.EntityBuilders.Views.DataViews;
-using Brarovo.CashServer.Services.EntityBuilders.Views.SelectViews;
-using Brarovo.CashServer.Services.EntityBuilders.Views.UpdateViews;
 using Brarovo.CashServer.Services.Exceptions;
 using Brarovo.CashServer.Services.Extensions;
 using Brarovo.CashServer.Services.Misc;
 using Brarovo.CashServer.Services.Providers;
-using Brarovo.CashServer.Services.Tools;
 using IxteMexApiV8::IxteMex.Api.Data.Payments;
 using Brarovo.CashServer.Services.Data.Employees;
 using Brarovo.CashServer.Services.Data.Cooking;
@@ -61,7 +48,6 @@ using IxteMex.Api.V8.Device;
 using IxteMex.Api.V8.Payment;
 using IxteMex.Api.Devices;
 using IxteMexApiV8::IxteMex.Api.Devices;
-using Brarovo.CashServer.Services.Helpers.DatabaseExecutor;
 using IxteMex.Common;
 
 namespace IxteMex.Api.V8
@@ -76,7 +62,7 @@ namespace IxteMex.Api.V8
         /// Turns the permission check into a bool: a PermissionDeniedException means false. Other
         /// exceptions still propagate.
         /// </summary>
-        private static bool CheckCanEditOrder(IUser user, IBaseOrder order)
+        private static bool CheckCanEditOrder(Brarovo.CashServer.Services.Data.IUser user, IBaseOrder order)
         {
             bool canEditOrder;
             try
@@ -179,7 +165,7 @@ namespace IxteMex.Api.V8
             return ServiceProviderFactory.DevicesIntegrations.RegisterChequeTaskProcessor(new ChequeTaskProcessorWrapper(plugin.Name, chequeTaskProcessor, Log));
         }
 
-        private static bool CanProductBePaidWithPaymentType(IProduct product, IPaymentType paymentType)
+        private static bool CanProductBePaidWithPaymentType(IProduct product, Brarovo.CashServer.Services.Data.IPaymentType paymentType)
         {
             if (product == null)
                 throw new ArgumentNullException(nameof(product));
@@ -190,7 +176,7 @@ namespace IxteMex.Api.V8
             return !paymentType.IsIncompatibleWithProduct(product);
         }
 
-        private void DeleteOrder(IUser user, IBaseOrderEntity order)
+        private void DeleteOrder(Brarovo.CashServer.Services.Data.IUser user, IBaseOrderEntity order)
         {
             // Delivery orders are refused here; the message directs callers to CancelNewDelivery.
             if (order is IDeliveryOrder)
@@ -206,7 +192,7 @@ namespace IxteMex.Api.V8
             }
         }
 
-        private static void DeleteOrderImpl(IUser user, IBaseOrderBuilder orderBuilder, ILockedObjectsToken token, DeliveryCancellationParams cancellationParams = null)
+        private static void DeleteOrderImpl(Brarovo.CashServer.Services.Data.IUser user, IBaseOrderBuilder orderBuilder, ILockedObjectsToken token, DeliveryCancellationParams cancellationParams = null)
         {
             // Only prepay payments stay on the builder; every other payment is dropped before
             // deletion, so the delete only ever sees the order's prepayments.
@@ -226,7 +212,7 @@ namespace IxteMex.Api.V8
             }
         }
 
-        private void CancelReserve(IUser user, IReserveEntity reserve, ReserveCancelReason reason)
+        private void CancelReserve(Brarovo.CashServer.Services.Data.IUser user, IReserveEntity reserve, ReserveCancelReason reason)
         {
             using (var operationApiLockHolder = GetLockSilent(reserve))
             {
@@ -281,7 +267,7 @@ namespace IxteMex.Api.V8
             }
         }
 
-        private static void CheckOrderCanBeDeleted(IBaseOrder order, IUser user, bool checkSession = true)
+        private static void CheckOrderCanBeDeleted(IBaseOrder order, Brarovo.CashServer.Services.Data.IUser user, bool checkSession = true)
         {
             EditSessionWriter.CheckOrderAccessPermissions(order, user);
             // Any included item with a print time blocks deletion, whatever the user's
@@ -327,7 +313,7 @@ namespace IxteMex.Api.V8
             return (order.Items.Count > 0 || order.RemovedOrderItems.Count > 0) && !Services.Orders.CanDeleteOutOfSession(order);
         }
 
-        private static IEnumerable<IPaymentType> GetPaymentTypesToPayOutOnUser()
+        private static IEnumerable<Brarovo.CashServer.Services.Data.IPaymentType> GetPaymentTypesToPayOutOnUser()
         {
             return Services.ServerEntities.GetAllNotDeleted<IPaymentType>()
                 .Where(p => p.IsPayOnWaiterAllowed());
@@ -355,7 +341,7 @@ namespace IxteMex.Api.V8
                     .ToList();
         }
         
-        private IEnumerable<IBaseOrderEntity> SplitOrderBetweenCashRegisters(IUser user, IBaseOrderEntity order)
+        private IEnumerable<IBaseOrderEntity> SplitOrderBetweenCashRegisters(Brarovo.CashServer.Services.Data.IUser user, IBaseOrderEntity order)
         {
             using (var operationApiLockHolder = GetLockSilent(order))
             {

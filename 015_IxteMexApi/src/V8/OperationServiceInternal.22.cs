@@ -5,7 +5,6 @@ namespace IxteMex.Api.V8
     using System;
     using System.Collections.Generic;
     using System.Linq;
-    using Common.Extensions;
     using Data.Assortment;
     using IxteMexApiV8::IxteMex.Api.Data.DataTransferObjects;
     using Data.Orders;

@@ -23,7 +23,7 @@ namespace IxteMex.Api.V8
 	using IxteMexApiV8::IxteMex.Api;
 	internal sealed partial class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal
 	{
-		IReadOnlyList<IDeliveryOrder> IOperationServiceInternal.GetRelatedDeliveryOrders(IDeliveryOrder delivery)
+		IReadOnlyList<IxteMexApiV8::IxteMex.Api.Data.Orders.IDeliveryOrder> IOperationServiceInternal.GetRelatedDeliveryOrders(IxteMexApiV8::IxteMex.Api.Data.Orders.IDeliveryOrder delivery)
 		{
 			// Checked once per call so the start and end traces agree, and so no Guid or format
 			// string is built when tracing is off.
@@ -549,7 +549,7 @@ namespace IxteMex.Api.V8
 			}
 		}
 
-		void IOperationServiceInternal.PrintBanquet(IReserve banquet, ICredentials credentials)
+		void IOperationServiceInternal.PrintBanquet(IxteMexApiV8::IxteMex.Api.Data.Brd.IReserve banquet, ICredentials credentials)
 		{
 			bool isLogEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
 			string logId = isLogEnabled ? Guid.NewGuid().ToString() : string.Empty;

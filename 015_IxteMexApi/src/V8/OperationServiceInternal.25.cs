@@ -21,7 +21,7 @@ namespace IxteMex.Api.V8
     using IxteMexApiV8::IxteMex.Api;
     internal sealed partial class OperationServiceInternal : Extensions.DisconnectableMarshalByRefObject, IOperationServiceInternal
     {
-        void IOperationServiceInternal.PrintTableReservedCheque(IReserve reserve, SecurityDataTypes.ICredentials credentials)
+        void IOperationServiceInternal.PrintTableReservedCheque(IxteMexApiV8::IxteMex.Api.Data.Brd.IReserve reserve, SecurityDataTypes.ICredentials credentials)
         {
             // The trace check is read once per call, so the start and end lines stay consistent
             // even if the log level changes mid-call. A fresh GUID ties the two lines together in

@@ -184,6 +184,7 @@ namespace IxteMex.Api.V8
             }
         }
 
+#if REPEAT_OF_OperationServiceInternal_RegisterExternalCompanyInfoSearchProvider // a repeat: OperationServiceInternal.RegisterExternalCompanyInfoSearchProvider is built in OperationServiceInternal.10.3.cs
         /// <summary>
         /// Registers a company info search provider; the callback maps a string to an
         /// ExternalCompanyInfo.
@@ -229,7 +230,9 @@ namespace IxteMex.Api.V8
                 return communicationResource;
             }
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_CanProductBePaidWithPaymentType // a repeat: OperationServiceInternal.CanProductBePaidWithPaymentType is built in OperationServiceInternal.10.3.cs
         /// <summary>
         /// Answers whether the product may be paid with the payment type; both arguments are
         /// required.
@@ -281,6 +284,7 @@ namespace IxteMex.Api.V8
                 return result;
             }
         }
+#endif
 
 #if REPEAT_OF_OperationServiceInternal_DeleteOrder // a repeat: OperationServiceInternal.DeleteOrder is built in OperationServiceInternal.10.3.cs
         /// <summary>
@@ -346,6 +350,7 @@ namespace IxteMex.Api.V8
         }
 #endif
 
+#if REPEAT_OF_OperationServiceInternal_CancelReserve // a repeat: OperationServiceInternal.CancelReserve is built in OperationServiceInternal.10.3.cs
         /// <summary>
         /// Cancels the reserve for the given reason as the user identified by the credentials; the
         /// same argument order and extension point rules apply as in DeleteOrder.
@@ -399,7 +404,9 @@ namespace IxteMex.Api.V8
                 }
             }
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_TryGetReserveByExternalId // a repeat: OperationServiceInternal.TryGetReserveByExternalId is built in OperationServiceInternal.10.3.cs
         /// <summary>
         /// Looks up a reserve by its external id, and is limited to the default operation service.
         /// </summary>
@@ -441,6 +448,7 @@ namespace IxteMex.Api.V8
                 return result;
             }
         }
+#endif
         
 #if REPEAT_OF_OperationServiceInternal_IsAllCafeSessionsOpen // a repeat: OperationServiceInternal.IsAllCafeSessionsOpen is built in OperationServiceInternal.10.3.cs
         /// <summary>

@@ -27,7 +27,6 @@ namespace IxteMex.Api.V8
     using IxteMexApiV8::IxteMex.Api;
     internal sealed partial class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal
     {
-#if REPEAT_OF_OperationServiceInternal_DeletePreliminaryOrder // a repeat: OperationServiceInternal.DeletePreliminaryOrder is built in OperationServiceInternal.11.3.cs
         void IOperationServiceInternal.DeletePreliminaryOrder(IPreliminaryOrder order)
         {
             // Every method here follows one pattern: an optional trace start line, argument and
@@ -77,9 +76,7 @@ namespace IxteMex.Api.V8
                     Log.Trace($"End method DeletePreliminaryOrder from plugin “{plugin.Name}” " + $"({traceGuid})");
             }
         }
-#endif
 
-#if REPEAT_OF_OperationServiceInternal_ChangePreliminaryOrder // a repeat: OperationServiceInternal.ChangePreliminaryOrder is built in OperationServiceInternal.11.3.cs
         void IOperationServiceInternal.ChangePreliminaryOrder(IPreliminaryOrder order, string newNumber, string newOriginName, IReadOnlyList<PreliminaryOrderItemProduct> newProducts)
         {
             var hasTraceLevel = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
@@ -120,9 +117,7 @@ namespace IxteMex.Api.V8
                     Log.Trace($"End method ChangePreliminaryOrder from plugin “{plugin.Name}” " + $"({traceGuid})");
             }
         }
-#endif
 
-#if REPEAT_OF_OperationServiceInternal_EnablePreliminaryOrdersScreen // a repeat: OperationServiceInternal.EnablePreliminaryOrdersScreen is built in OperationServiceInternal.11.3.cs
         void IOperationServiceInternal.EnablePreliminaryOrdersScreen()
         {
             var hasTraceLevel = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
@@ -153,7 +148,6 @@ namespace IxteMex.Api.V8
                     Log.Trace($"End method EnablePreliminaryOrdersScreen from plugin “{plugin.Name}” " + $"({traceGuid})");
             }
         }
-#endif
 
         IDiscountCard IOperationServiceInternal.SearchDiscountCardByNumber(string cardNumber)
         {
@@ -304,7 +298,6 @@ namespace IxteMex.Api.V8
             }
         }
 
-#if REPEAT_OF_OperationServiceInternal_AddClientToOrder // a repeat: OperationServiceInternal.AddClientToOrder is built in OperationServiceInternal.11.3.cs
         bool IOperationServiceInternal.AddClientToOrder(IOrder order, IClient client, ICredentials credentials)
         {
             var hasTraceLevel = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
@@ -357,9 +350,7 @@ namespace IxteMex.Api.V8
                 return result;
             }
         }
-#endif
 
-#if REPEAT_OF_OperationServiceInternal_RemoveOrderClient // a repeat: OperationServiceInternal.RemoveOrderClient is built in OperationServiceInternal.11.3.cs
         bool IOperationServiceInternal.RemoveOrderClient(IOrder order, IClient client, ICredentials credentials)
         {
             var hasTraceLevel = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
@@ -407,9 +398,7 @@ namespace IxteMex.Api.V8
                 return result;
             }
         }
-#endif
 
-#if REPEAT_OF_OperationServiceInternal_AddBraratroCardReferrerToOrder // a repeat: OperationServiceInternal.AddBraratroCardReferrerToOrder is built in OperationServiceInternal.11.3.cs
         /// <summary>
         /// referrerId is a value type and is passed through unchecked, so Guid.Empty is accepted
         /// here.
@@ -459,9 +448,7 @@ namespace IxteMex.Api.V8
                     Log.Trace($"End method AddBraratroCardReferrerToOrder from plugin “{plugin.Name}” " + $"({traceGuid})");
             }
         }
-#endif
 
-#if REPEAT_OF_OperationServiceInternal_GetActivePaymentTypes // a repeat: OperationServiceInternal.GetActivePaymentTypes is built in OperationServiceInternal.11.3.cs
         IReadOnlyList<IPaymentType> IOperationServiceInternal.GetActivePaymentTypes(string paymentSystemKey)
         {
             var hasTraceLevel = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
@@ -504,9 +491,7 @@ namespace IxteMex.Api.V8
                 return result;
             }
         }
-#endif
 
-#if REPEAT_OF_OperationServiceInternal_TryGetSelectiveDiscountItemSettings // a repeat: OperationServiceInternal.TryGetSelectiveDiscountItemSettings is built in OperationServiceInternal.11.3.cs
         /// <summary>
         /// The parameters are capitalised as declared by the interface. Renaming them would change
         /// the names used by nameof in the exceptions.
@@ -552,9 +537,7 @@ namespace IxteMex.Api.V8
                 return result;
             }
         }
-#endif
 
-#if REPEAT_OF_OperationServiceInternal_TryGetClientByPhone // a repeat: OperationServiceInternal.TryGetClientByPhone is built in OperationServiceInternal.11.3.cs
         IClient IOperationServiceInternal.TryGetClientByPhone(string phone, ICredentials credentials)
         {
             var hasTraceLevel = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
@@ -595,6 +578,5 @@ namespace IxteMex.Api.V8
                 return result;
             }
         }
-#endif
     }
 }

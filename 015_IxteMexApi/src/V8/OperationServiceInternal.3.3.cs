@@ -18,14 +18,9 @@ namespace IxteMex.Api.V8
     using Brarovo.CashServer.Services.Data.LockInfo;
     using Brarovo.CashServer.Services.Data.Orders;
     using Brarovo.CashServer.Services.EntityBuilders.Orders;
-    using Brarovo.CashServer.Services.EntityBuilders.TableOrOrders;
     using Brarovo.CashServer.Services.EntityBuilders.Tables;
     using Brarovo.CashServer.Services.Extensions;
-    using Brarovo.CashServer.Services.ExternalSource;
-    using Brarovo.CashServer.Services.LocalDevices;
     using Brarovo.CashServer.Services.Search;
-    using Brarovo.CashServer.Services.Services.Delivery;
-    using Brarovo.CashServer.Services.TableOrOrderJoin;
     using Brarovo.Data;
     using Brarovo.Framework.Common;
     using Brarovo.Framework.Common.Log;

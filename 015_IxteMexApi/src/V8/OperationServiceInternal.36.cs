@@ -19,8 +19,6 @@ using Brarovo.CashServer.Services.Data.LockInfo;
 using Brarovo.CashServer.Services.Data.Orders;
 using Brarovo.CashServer.Services.Data.PriceList;
 using Brarovo.CashServer.Services.Data.ProductStocks;
-using Brarovo.CashServer.Services.Data.Serialization.Documents;
-using Brarovo.CashServer.Services.Data.Brd;
 using Brarovo.CashServer.Services.Data.Survey;
 using Brarovo.CashServer.Services.EntityBuilders.Orders;
 using IxteMexApiV8::IxteMex.Api.Data.Kitchen;
@@ -388,8 +386,8 @@ namespace IxteMex.Api.V8
             (IBaseOrder order,
             IOrderPrices prices,
             IOrderTaxes taxes,
-            IReadOnlyCollection<IAppliedDiscountItem> discounts,
-            IReadOnlyCollection<IAppliedDiscountItem> discountsByGuests) data)
+            IReadOnlyCollection<Brarovo.CashServer.Services.Data.Discounts.IAppliedDiscountItem> discounts,
+            IReadOnlyCollection<Brarovo.CashServer.Services.Data.Discounts.IAppliedDiscountItem> discountsByGuests) data)
         {
             // Any failure captured from an earlier plugin callback is taken and cleared here, so
             // it is logged once and does not carry over into later calls.

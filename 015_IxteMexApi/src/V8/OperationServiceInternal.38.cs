@@ -20,6 +20,7 @@ using IxteMexApiV8::IxteMex.Api.Data.Organization.Sections;
 using Pair = System.Collections.Generic.KeyValuePair<IxteMexApiV8::IxteMex.Api.Data.Assortment.ProductAndSize, decimal>;
 using IxteMexApiV8::IxteMex.Api.Data.Orders;
 using Brarovo.CashServer.Services;
+using Brarovo.Framework.Attributes.JetBrains;
 
 namespace IxteMex.Api.V8
 {

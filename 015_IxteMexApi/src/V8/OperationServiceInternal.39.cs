@@ -9,7 +9,6 @@ using Brarovo.CashServer.Services.Data.Deliveries;
 using Brarovo.CashServer.Services.Data.LockInfo;
 using Brarovo.CashServer.Services.Data.Orders;
 using Brarovo.CashServer.Services.Data.PriceList;
-using Brarovo.CashServer.Services.Data.Brarovo.CashServer.Services.Data;
 using Brarovo.CashServer.Services.EntityBuilders.Deliveries;
 using Brarovo.CashServer.Services.EntityBuilders.Orders;
 using Brarovo.CashServer.Services.Exceptions;
@@ -178,7 +177,7 @@ namespace IxteMex.Api.V8
 			Print.PrintManager.Instance.PrintTablesReserveInfo(reserve);
 		}
 
-		private void PayOrderAndPayOutOnUser(IUser user, IBaseOrderEntity order, bool isPaymentLocal, IPaymentType paymentType, decimal sum, ChequeAdditionalInfo apiChequeAdditionalInfo)
+		private void PayOrderAndPayOutOnUser(IUser user, IBaseOrderEntity order, bool isPaymentLocal, Brarovo.CashServer.Services.Data.IPaymentType paymentType, decimal sum, IxteMexApiV8::IxteMex.Api.Data.Payments.ChequeAdditionalInfo apiChequeAdditionalInfo)
 		{
 			var askCashierForMultiCashRegisterPayment = Services.Config.Group.Current.AskCashierForMultiCashRegisterPayment;
 			var isBrarovoPlus = ServiceFactory.Instance.MainCash.IsMainCash;
@@ -267,7 +266,7 @@ namespace IxteMex.Api.V8
 			}
 		}
 
-		private void PayOrder(IUser user, IBaseOrderEntity order, bool isPaymentLocal, ChequeAdditionalInfo apiChequeAdditionalInfo)
+		private void PayOrder(IUser user, IBaseOrderEntity order, bool isPaymentLocal, IxteMexApiV8::IxteMex.Api.Data.Payments.ChequeAdditionalInfo apiChequeAdditionalInfo)
 		{
 			PayOrderAndPayOutOnUser(user, order, isPaymentLocal, null, 0, apiChequeAdditionalInfo);
 		}
@@ -275,7 +274,7 @@ namespace IxteMex.Api.V8
 		private IBaseOrderEntity StornoOrder(
 			IUser user,
 			IBaseOrderEntity order,
-			ChequeAdditionalInfo apiChequeAdditionalInfo)
+			IxteMexApiV8::IxteMex.Api.Data.Payments.ChequeAdditionalInfo apiChequeAdditionalInfo)
 		{
 			Log.Info("Storno of order " + order.ToLogString() + " started.");
 

@@ -43,6 +43,7 @@ namespace IxteMex.Api.V8
 	internal sealed partial class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal
 	{
 
+#if REPEAT_OF_OperationServiceInternal_StornoOrder // a repeat: OperationServiceInternal.StornoOrder is built in OperationServiceInternal.39.cs
 		/// <summary>
 		/// Reverses a closed order by building a clone under a new number and storning the original
 		/// through the order service. Every failure leaves as a payment exception from
@@ -278,6 +279,7 @@ namespace IxteMex.Api.V8
 				}
 			}
 		}
+#endif
 
 #if REPEAT_OF_OperationServiceInternal_CreateStornoException // a repeat: OperationServiceInternal.CreateStornoException is built in OperationServiceInternal.39.cs
 		/// <summary>
@@ -327,6 +329,7 @@ namespace IxteMex.Api.V8
 		}
 #endif
 
+#if REPEAT_OF_OperationServiceInternal_CheckCanEditOrder // a repeat: OperationServiceInternal.CheckCanEditOrder is built in OperationServiceInternal.2.3.cs
 		/// <summary>
 		/// Turns a permission failure into false. Any other exception from the check still
 		/// propagates.
@@ -343,6 +346,7 @@ namespace IxteMex.Api.V8
 			}
 			return true;
 		}
+#endif
 
 		/// <summary>
 		/// Регистрация платежной системы
@@ -467,6 +471,7 @@ namespace IxteMex.Api.V8
 				ServiceProviderFactory.DevicesIntegrations.RegisterChequeTaskProcessor(new ChequeTaskProcessorWrapper(plugin.Name, chequeTaskProcessor, Log));
 		}
 
+#if REPEAT_OF_OperationServiceInternal_CanProductBePaidWithPaymentType // a repeat: OperationServiceInternal.CanProductBePaidWithPaymentType is built in OperationServiceInternal.10.3.cs
 		private static bool CanProductBePaidWithPaymentType(IProduct product, IPaymentType paymentType)
 		{
 			if (product == null)
@@ -476,7 +481,9 @@ namespace IxteMex.Api.V8
 
 			return !paymentType.IsIncompatibleWithProduct(product);
 		}
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_DeleteOrder // a repeat: OperationServiceInternal.DeleteOrder is built in OperationServiceInternal.10.3.cs
 		private void DeleteOrder(IUser user, IBaseOrderEntity order)
 		{
 			// Delivery orders are never deleted here. They must go through CancelNewDelivery.
@@ -495,7 +502,9 @@ namespace IxteMex.Api.V8
 				DeleteOrderImpl(user, order.CreateBuilder(), orderLock.LockedObjects);
 			}
 		}
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_DeleteOrderImpl // a repeat: OperationServiceInternal.DeleteOrderImpl is built in OperationServiceInternal.2.3.cs
 		private static void DeleteOrderImpl(IUser user, IBaseOrderBuilder orderBuilder, ILockedObjectsToken token, DeliveryCancellationParams cancellationParams = null)
 		{
 			// Only non-prepay payments are removed from the builder before deletion. Prepay items
@@ -514,7 +523,9 @@ namespace IxteMex.Api.V8
 				throw new EntityUsingException(orderBuilder.Id, "Can't delete order. " + ex.Message);
 			}
 		}
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_CancelReserve // a repeat: OperationServiceInternal.CancelReserve is built in OperationServiceInternal.10.3.cs
 		private void CancelReserve(IUser user, IReserveEntity reserve, ReserveCancelReason reason)
 		{
 			using (var reserveLock = GetLockSilent(reserve))
@@ -548,6 +559,7 @@ namespace IxteMex.Api.V8
 				}
 			}
 		}
+#endif
 
 #if REPEAT_OF_OperationServiceInternal_TryGetReserveByExternalId // a repeat: OperationServiceInternal.TryGetReserveByExternalId is built in OperationServiceInternal.2.3.cs
 		private IReserveEntity TryGetReserveByExternalId(Guid externalId)

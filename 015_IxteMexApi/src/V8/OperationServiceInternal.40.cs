@@ -234,6 +234,7 @@ namespace IxteMex.Api.V8
 		}
 #endif
 
+#if REPEAT_OF_OperationServiceInternal_RegisterExternalCompanyInfoSearchProvider // a repeat: OperationServiceInternal.RegisterExternalCompanyInfoSearchProvider is built in OperationServiceInternal.10.3.cs
 		IDisposable IOperationServiceInternal.RegisterExternalCompanyInfoSearchProvider(RemotableFunc<string, ExternalCompanyInfo> getCompanyInfoCallback)
 		{
 			if (getCompanyInfoCallback == null)
@@ -247,6 +248,7 @@ namespace IxteMex.Api.V8
 				return new Extensions.RemotableDisposable(result);
 			}
 		}
+#endif
 		
 #if REPEAT_OF_OperationServiceInternal_CanProductBePaidWithPaymentType // a repeat: OperationServiceInternal.CanProductBePaidWithPaymentType is built in OperationServiceInternal.10.3.cs
 		/// <summary>

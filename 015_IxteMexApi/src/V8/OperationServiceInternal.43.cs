@@ -10,7 +10,6 @@ using Brarovo.CashServer.Services.Data.LockInfo;
 using Brarovo.CashServer.Services.Data.Orders;
 using Brarovo.CashServer.Services.Devices;
 using Brarovo.CashServer.Services.Extensions;
-using Brarovo.Common.Ui.Framework.Localizator;
 using IxteMex.Api.Common;
 using IxteMex.Api.Data;
 using IxteMexApiV8::IxteMex.Api.Data.Assortment;
@@ -173,7 +172,7 @@ namespace IxteMex.Api.V8 {
 		}
 
 
-		private static CheckFfd12MarkingResult CheckFfd12Marking(IUser user, ICashRegister cashRegister, ChequeSale chequeSale) {
+		private static CheckFfd12MarkingResult CheckFfd12Marking(IUser user, ICashRegister cashRegister, Brarovo.Data.ChequeSale chequeSale) {
 			CheckCashregisterOperationPermission(user);
 
 			using (var unlocker = Services.CafeSessions.TryUseCafeSession(cashRegister)) {
@@ -195,7 +194,7 @@ namespace IxteMex.Api.V8 {
 			}
 		}
 
-		private static DirectIoResult CashRegisterDirectIO(IUser user, ICashRegister cashRegister, CommandExecute command) {
+		private static DirectIoResult CashRegisterDirectIO(IUser user, ICashRegister cashRegister, Brarovo.Data.CommandExecute command) {
 			CheckCashregisterOperationPermission(user);
 
 			using (var unlocker = Services.CafeSessions.TryUseCafeSession(cashRegister)) {

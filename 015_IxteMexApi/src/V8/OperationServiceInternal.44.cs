@@ -6,49 +6,15 @@ using System.Linq;
 using log4net;
 
 using Brarovo.CashServer.Services;
-using Brarovo.CashServer.Services.Charging;
-using Brarovo.CashServer.Services.Cleaning;
-using Brarovo.CashServer.Services.Communications;
-using Brarovo.CashServer.Services.Control;
-using Brarovo.CashServer.Services.Cooking.Course;
-using Brarovo.CashServer.Services.Cooking.Courses;
-using Brarovo.CashServer.Services.Cooking.Options;
-using Brarovo.CashServer.Services.Cooking.Preparing;
 using Brarovo.CashServer.Services.Data;
-using Brarovo.CashServer.Services.Data.Accounts;
-using Brarovo.CashServer.Services.Data.Accounts.Operations;
-using Brarovo.CashServer.Services.Data.AccountsAccessProviders;
-using Brarovo.CashServer.Services.Data.ActionsHistory.EditSessions;
-using Brarovo.CashServer.Services.Data.AgentTasks.Operations;
 using Brarovo.CashServer.Services.Data.Authentication;
-using Brarovo.CashServer.Services.Data.BalanceProcessing.Data;
-using Brarovo.CashServer.Services.Data.CafeSessions;
-using Brarovo.CashServer.Services.Data.Communications;
-using Brarovo.CashServer.Services.Data.Delayed.Printing;
 using Brarovo.CashServer.Services.Data.Facade;
 using Brarovo.CashServer.Services.Data.LockInfo;
-using Brarovo.CashServer.Services.Data.Menu.MasterCategory;
-using Brarovo.CashServer.Services.Data.Notifications.Events;
-using Brarovo.CashServer.Services.Data.OpenTable;
-using Brarovo.CashServer.Services.Data.OrderExtensions;
-using Brarovo.CashServer.Services.Data.PaymentTransacition.Common;
 using Brarovo.CashServer.Services.Data.Printing;
-using Brarovo.CashServer.Services.Data.Station;
 using Brarovo.CashServer.Services.Extensions;
-using Brarovo.CashServer.Services.Facade;
 using Brarovo.CashServer.Services.Loyalty;
-using Brarovo.CashServer.Services.Menu;
-using Brarovo.CashServer.Services.Menu.Facade;
 using Brarovo.CashServer.Services.Orders;
-using Brarovo.CashServer.Services.Orders.Entries;
-using Brarovo.CashServer.Services.Payments;
-using Brarovo.CashServer.Services.Payments.Facade;
-using Brarovo.CashServer.Services.Printing.FiscalPrinter.Items;
-using Brarovo.CashServer.Services.Printing.Output;
-using Brarovo.CashServer.Services.Printing.PresetsPrinting.Data;
 using Brarovo.CashServer.Services.Security;
-using Brarovo.CashServer.Services.Support;
-using Brarovo.CashServer.Services.User;
 using Brarovo.Data;
 using Brarovo.Data.Processing;
 using IxteMexApiV8::IxteMex.Api.Data.Assortment;
@@ -68,11 +34,7 @@ using IxteMex.Api.V8.Editors;
 using IxteMex.Api.V8.Extensions;
 using IxteMexApiV8::IxteMex.Api.Exceptions;
 using IxteMex.Controllers;
-using IxteMex.Controllers.Login.PinPad;
-using IxteMex.Controllers.Mobile;
 using IxteMex.Model;
-using IxteMex.MVCFramework.Utils;
-using IxteMex.Sounds;
 using Column = Brarovo.CashServer.Services.Facade.AccountsFacadeServiceQuery.Column;
 using OrderTypeProvider = Brarovo.CashServer.Services.Data.Orders.OrderTypeProvider;
 using FacadeOrder = Brarovo.CashServer.Services.Data.Orders.Order;
@@ -607,11 +569,13 @@ namespace IxteMex.Api.V8
         }
 #endif
 
-        static bool IsStopListProductSellingRestricted(IProduct product, IProductSize productSize)
+#if REPEAT_OF_OperationServiceInternal_IsStopListProductSellingRestricted // a repeat: OperationServiceInternal.IsStopListProductSellingRestricted is built in OperationServiceInternal.23.cs
+        static bool IsStopListProductSellingRestricted(Brarovo.CashServer.Services.Data.IProduct product, Brarovo.CashServer.Services.Data.IProductSize productSize)
         {
             // Checks with a quantity of 1, which asks whether even a single unit is restricted.
             return Services.StopList.IsInStopList(product, productSize, 1);
         }
+#endif
 
 #if REPEAT_OF_OperationServiceInternal_ClearStopList // a repeat: OperationServiceInternal.ClearStopList is built in OperationServiceInternal.23.cs
         static void ClearStopList(IUser user)
@@ -623,11 +587,13 @@ namespace IxteMex.Api.V8
         }
 #endif
 
-        static void RemoveProductFromStopList(IUser user, IProduct product, IProductSize productSize)
+#if REPEAT_OF_OperationServiceInternal_RemoveProductFromStopList // a repeat: OperationServiceInternal.RemoveProductFromStopList is built in OperationServiceInternal.23.cs
+        static void RemoveProductFromStopList(IUser user, Brarovo.CashServer.Services.Data.IProduct product, Brarovo.CashServer.Services.Data.IProductSize productSize)
         {
 	        EditSessionWriter.CheckPermission(user, "remove product from stop list", Permission.CAN_EDIT_MENU);
             Services.StopList.RemoveProductFromStopList(product, productSize);
         }
+#endif
         #endregion
     }
 }

@@ -40,6 +40,7 @@ using IPaymentItem = IxteMexApiV8::IxteMex.Api.Data.Payments.IPaymentItem;
 using OrderStatus = Brarovo.CashServer.Services.Data.OrderStatus;
 using PastOrder = IxteMexApiV8::IxteMex.Api.Data.Orders.PastOrder;
 using PaymentItemStatus = Brarovo.Data.PaymentItemStatus;
+using Brarovo.Framework.Attributes.JetBrains;
 
 namespace IxteMex.Api.V8
 {
@@ -113,7 +114,7 @@ namespace IxteMex.Api.V8
             }
         }
 
-        private Document GetReceiptMarkup(ChequeTask chequeTask, CashRegisterChequeExtensions apiChequeExtensions, ICashRegisterInfo apiCashRegister)
+        private Document GetReceiptMarkup(Brarovo.Data.ChequeTask chequeTask, CashRegisterChequeExtensions apiChequeExtensions, ICashRegisterInfo apiCashRegister)
         {
             if (chequeTask == null)
                 throw new ArgumentNullException(nameof(chequeTask));
@@ -232,14 +233,14 @@ namespace IxteMex.Api.V8
             return new UnreleasableLockHolder(silentLock);
         }
 
-        private static PrinterInfo GetPrinterQueueRefSource([NotNull] IPrinterQueueRef printer)
+        private static Brarovo.Data.PrinterInfo GetPrinterQueueRefSource([NotNull] IPrinterQueueRef printer)
         {
             return new IxteMex.Api.Print.PrinterInfo(printer.Id, printer.CheckIsConfigured);
         }
 
         private static PrinterService PrinterService => ServiceProviderFactory.PrinterService.Value;
 
-        private static string GetPaymentSystemKey([NotNull] IPaymentType paymentType)
+        private static string GetPaymentSystemKey([NotNull] Brarovo.CashServer.Services.Data.IPaymentType paymentType)
         {
             // Only non-cash types with a payment system give a key; all others, and a null system,
             // give an empty string.
@@ -408,14 +409,14 @@ namespace IxteMex.Api.V8
             }
         }
 
-        private void StornoPastOrder(IUser user, PastOrder pastOrder, IPaymentType paymentType, IRemovalType removalType, IRestaurantSection restaurantSection, IOrderType orderType, ChequeAdditionalInfo chequeAdditionalInfo, TaxationSystem? apiTaxationSystem, OrganizationDetailsInfo apiOrganizationDetailsInfo)
+        private void StornoPastOrder(IUser user, PastOrder pastOrder, Brarovo.CashServer.Services.Data.IPaymentType paymentType, Brarovo.CashServer.Services.Data.IRemovalType removalType, IRestaurantSection restaurantSection, IOrderType orderType, Brarovo.CashServer.Services.Data.ChequeAdditionalInfo chequeAdditionalInfo, IxteMexApiV8::IxteMex.Api.Data.Device.Tasks.TaxationSystem? apiTaxationSystem, IxteMexApiV8::IxteMex.Api.Data.Payments.OrganizationDetailsInfo apiOrganizationDetailsInfo)
         {
             // Reversing a whole order passes all its items together with the order; reversing
             // items alone passes a null order.
             StornoPastOrderItemsImpl(user, pastOrder, pastOrder.Items.ToList(), paymentType, removalType, restaurantSection, orderType, chequeAdditionalInfo, apiTaxationSystem, apiOrganizationDetailsInfo);
         }
 
-        private void StornoPastOrderItems(IUser user, IReadOnlyCollection<PastOrderItem> items, IPaymentType paymentType, IRemovalType removalType, IRestaurantSection restaurantSection, IOrderType orderType, ChequeAdditionalInfo chequeAdditionalInfo, TaxationSystem? apiTaxationSystem, OrganizationDetailsInfo apiOrganizationDetailsInfo)
+        private void StornoPastOrderItems(IUser user, IReadOnlyCollection<Brarovo.Data.PastOrderItem> items, Brarovo.CashServer.Services.Data.IPaymentType paymentType, Brarovo.CashServer.Services.Data.IRemovalType removalType, IRestaurantSection restaurantSection, IOrderType orderType, Brarovo.CashServer.Services.Data.ChequeAdditionalInfo chequeAdditionalInfo, IxteMexApiV8::IxteMex.Api.Data.Device.Tasks.TaxationSystem? apiTaxationSystem, IxteMexApiV8::IxteMex.Api.Data.Payments.OrganizationDetailsInfo apiOrganizationDetailsInfo)
         {
             StornoPastOrderItemsImpl(user, null, items, paymentType, removalType, restaurantSection, orderType, chequeAdditionalInfo, apiTaxationSystem, apiOrganizationDetailsInfo);
         }

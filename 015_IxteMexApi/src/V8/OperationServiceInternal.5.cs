@@ -34,6 +34,7 @@ namespace IxteMex.Api.V8
 	using IxteMexApiV8::IxteMex.Api;
 	internal sealed partial class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal
 	{
+#if REPEAT_OF_OperationServiceInternal_CheckOrderCanBeDeleted // a repeat: OperationServiceInternal.CheckOrderCanBeDeleted is built in OperationServiceInternal.2.3.cs
 		/// <summary>
 		/// Checks run in a fixed order and the first failing rule throws, so the caller sees only
 		/// that one reason. Passing checkSession false skips only the waiter station and cafe
@@ -70,6 +71,7 @@ namespace IxteMex.Api.V8
 			if (order.GetPrepaySum() > 0)
 				throw new IxteMexApiV8::IxteMex.Api.Exceptions.ConstraintViolationException("Cannot delete order with prepay.");
 		}
+#endif
 
 #if REPEAT_OF_OperationServiceInternal_NeedToCheckSession // a repeat: OperationServiceInternal.NeedToCheckSession is built in OperationServiceInternal.2.3.cs
 		/// <summary>
@@ -123,6 +125,7 @@ namespace IxteMex.Api.V8
 		}
 #endif
 
+#if REPEAT_OF_OperationServiceInternal_SplitOrderBetweenCashRegisters // a repeat: OperationServiceInternal.SplitOrderBetweenCashRegisters is built in OperationServiceInternal.2.3.cs
 		/// <summary>
 		/// Returns the order itself as a single-element sequence when no split applies; otherwise
 		/// one order per cash register. All work happens while the order lock is held.
@@ -176,6 +179,7 @@ namespace IxteMex.Api.V8
 				return paymentInfos.Select(o => o.OrderBuilder.ToBaseOrder());
 			}
 		}
+#endif
 
 		/// <summary>
 		/// Mirrors the early exits of SplitOrderBetweenCashRegisters so the answer matches what a

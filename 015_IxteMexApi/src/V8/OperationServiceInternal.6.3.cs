@@ -333,7 +333,8 @@ namespace IxteMex.Api.V8
             return taxCategorySource;
         }
 
-        internal Brarovo.CashServer.Services.Data.ICashRegister GetCashRegisterInfoSource(Device.ICashRegisterInfo cashRegisterInfo)
+#if REPEAT_OF_OperationServiceInternal_GetCashRegisterInfoSource // a repeat: OperationServiceInternal.GetCashRegisterInfoSource is built in ApiObjectsCommon.generated.cs
+        internal Brarovo.CashServer.Services.Data.ICashRegister GetCashRegisterInfoSource(IxteMexApiV8::IxteMex.Api.Data.Device.ICashRegisterInfo cashRegisterInfo)
         {
             Log.Trace("Start method GetCashRegisterInfo with " + (cashRegisterInfo == null ? (Guid?) null : cashRegisterInfo.Id));
 
@@ -350,8 +351,10 @@ namespace IxteMex.Api.V8
             Log.Trace("End method GetCashRegisterInfo with " + cashRegisterInfoSource);
             return cashRegisterInfoSource;
         }
+#endif
 
-        internal Brarovo.CashServer.Services.Data.ICashRegister TryGetCashRegisterInfoSource(Device.ICashRegisterInfo cashRegisterInfo)
+#if REPEAT_OF_OperationServiceInternal_TryGetCashRegisterInfoSource // a repeat: OperationServiceInternal.TryGetCashRegisterInfoSource is built in ApiObjectsCommon.generated.cs
+        internal Brarovo.CashServer.Services.Data.ICashRegister TryGetCashRegisterInfoSource(IxteMexApiV8::IxteMex.Api.Data.Device.ICashRegisterInfo cashRegisterInfo)
         {
             Log.Trace("Start method TryGetCashRegisterInfo with " + (cashRegisterInfo == null ? (Guid?) null : cashRegisterInfo.Id));
 
@@ -365,8 +368,10 @@ namespace IxteMex.Api.V8
             Log.Trace("End method TryGetCashRegisterInfo with " + cashRegisterInfoSource);
             return cashRegisterInfoSource;
         }
+#endif
 
-        internal Brarovo.CashServer.Services.Data.IPrintingDevice GetPrintingDeviceInfoSource(Device.IPrintingDeviceInfo printingDeviceInfo)
+#if REPEAT_OF_OperationServiceInternal_GetPrintingDeviceInfoSource // a repeat: OperationServiceInternal.GetPrintingDeviceInfoSource is built in ApiObjectsCommon.generated.cs
+        internal Brarovo.CashServer.Services.Data.IPrintingDevice GetPrintingDeviceInfoSource(IxteMexApiV8::IxteMex.Api.Data.Device.IPrintingDeviceInfo printingDeviceInfo)
         {
             Log.Trace("Start method GetPrintingDeviceInfo with " + (printingDeviceInfo == null ? (Guid?)null : printingDeviceInfo.Id));
 
@@ -383,8 +388,10 @@ namespace IxteMex.Api.V8
             Log.Trace("End method GetPrintingDeviceInfo with " + printingDeviceInfoSource);
             return printingDeviceInfoSource;
         }
+#endif
 
-        internal Brarovo.CashServer.Services.Data.IPrintingDevice TryGetPrintingDeviceInfoSource(Device.IPrintingDeviceInfo printingDeviceInfo)
+#if REPEAT_OF_OperationServiceInternal_TryGetPrintingDeviceInfoSource // a repeat: OperationServiceInternal.TryGetPrintingDeviceInfoSource is built in ApiObjectsCommon.generated.cs
+        internal Brarovo.CashServer.Services.Data.IPrintingDevice TryGetPrintingDeviceInfoSource(IxteMexApiV8::IxteMex.Api.Data.Device.IPrintingDeviceInfo printingDeviceInfo)
         {
             Log.Trace("Start method TryGetPrintingDeviceInfo with " + (printingDeviceInfo == null ? (Guid?)null : printingDeviceInfo.Id));
 
@@ -398,5 +405,6 @@ namespace IxteMex.Api.V8
             Log.Trace("End method TryGetPrintingDeviceInfo with " + printingDeviceInfoSource);
             return printingDeviceInfoSource;
         }
+#endif
     }
 }

@@ -144,7 +144,7 @@ namespace IxteMex.Api.V8
 #endif
 
 		private IReadOnlyCollection<Brarovo.CashServer.Services.Data.ICustomerEntity> SearchCustomers(IUser user, string query,
-			SearchType searchType, ClientFields fields)
+			Brarovo.Data.SearchType searchType, ClientFields fields)
 		{
 			EditSessionWriter.CheckPermission(user, "search clients", Permission.CAN_ACCESS_GUEST);
 			EditSessionWriter.CheckSearchQuery(query);
@@ -158,7 +158,7 @@ namespace IxteMex.Api.V8
 				Brarovo.CashServer.Services.Search.SearchCustomersType.WithoutFilter);
 		}
 
-		private IReadOnlyCollection<IStreetEntity> SearchStreets(string query, SearchType searchType, StreetFields fields, IReadOnlyCollection<ICity> cities)
+		private IReadOnlyCollection<IStreetEntity> SearchStreets(string query, Brarovo.Data.SearchType searchType, StreetFields fields, IReadOnlyCollection<ICity> cities)
 	    {
             EditSessionWriter.CheckSearchQuery(query);
 		    // StreetFields may only combine the two lowest bits. Example: 4 | 3 = 7, not 3, so it

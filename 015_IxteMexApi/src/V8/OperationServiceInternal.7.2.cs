@@ -7,9 +7,6 @@ using System.Security;
 using Brarovo.CashServer.Services.Data;
 using Brarovo.CashServer.Services.Data.Clients;
 using Brarovo.CashServer.Services.Data.Deliveries;
-using Brarovo.CashServer.Services.Data.OrderSearch;
-using Brarovo.CashServer.Services.Data.OrderSearch.Methods;
-using Brarovo.CashServer.Services.LogicInterfaces;
 using Brarovo.Data;
 using Brarovo.Framework.Common;
 using Brarovo.Framework.Core.Futures;
@@ -34,28 +31,22 @@ using Brarovo.Data.Services;
 using PluginContext = IxteMex.Api.V8.Data.PluginContext;
 using Store = Brarovo.Data.Store;
 using Brarovo.Framework.Core.Data.Queries;
-using Brarovo.CashServer.Services.Data.Clients.Material;
 using Brarovo.Data.Services.Core;
 using Brarovo.Framework.Core;
 using Brarovo.Data.Services.Exchange.Braratro.Material;
 using Brarovo.Data.Services.Exchange.Braratro.Material.Convert;
 using IxteMex.Api.V8.Data;
-using Brarovo.CashServer.Services.Data.Orders.Operations;
-using Brarovo.CashServer.Services.Data.OrderSearch.MethodResults;
 using Brarovo.Data.Services.Exchange.Braratro.Client;
 using IProductSize = IxteMexApiV8::IxteMex.Api.Data.Assortment.IProductSize;
 using IProduct = IxteMexApiV8::IxteMex.Api.Data.Assortment.IProduct;
 using IProductScale = IxteMexApiV8::IxteMex.Api.Data.Assortment.IProductScale;
 using System.Runtime.CompilerServices;
-using Brarovo.CashServer.Services.Data.Stock.Operations;
-using Brarovo.CashServer.Services.Data.Stock;
 using IDeliverySettings = Brarovo.CashServer.Services.Data.Deliveries.IDeliverySettings;
 using Brarovo.Data.Services.Exchange.Braratro.Client.Convert;
 using Brarovo.Data.Services.Exchange.Braratro.OrderHistory;
 using Brarovo.Data.Services.Exchange.Braratro.OrderHistory.Response;
 using System.Xml.Serialization;
 using Brarovo.CashServer.Services.Data.Payments;
-using Brarovo.CashServer.Services.Data.Payments.Operations;
 using IxteMexApiV8::IxteMex.Api.Data.Payments;
 using Brarovo.Framework.Localization;
 using Brarovo.Framework.Security.Authorization;
@@ -65,8 +56,6 @@ using Property = IxteMex.Core.Services.MaterialValues.Data.Property;
 using Brarovo.Data.Services.Exchange.Braratro.Client.DTO;
 using IxteMexApiV8::IxteMex.Api.Exceptions;
 using IInternalPaymentDataExtension = Brarovo.CashServer.Services.Data.Payments.IInternalPaymentDataExtension;
-using IxteMex.Core.Services.MaterialValues.Data;
-using Brarovo.CashServer.Services.Data.Brd;
 using Brarovo.Data.Services.Cloud.Data;
 using Brarovo.Framework.BusinessLogic.Registration;
 using Brarovo.Framework.Core.Resources;
@@ -385,7 +374,8 @@ namespace IxteMex.Api.V8
         }
 #endif
 
-        IReadOnlyList<IStreet> IOperationServiceInternal.SearchStreets(string query, SearchType searchType, StreetFields fields, IReadOnlyList<ICity> cities)
+#if REPEAT_OF_OperationServiceInternal_SearchStreets // a repeat: OperationServiceInternal.SearchStreets is built in OperationServiceInternal.23.cs
+        IReadOnlyList<IStreet> IOperationServiceInternal.SearchStreets(string query, IxteMexApiV8::IxteMex.Api.Data.Search.SearchType searchType, StreetFields fields, IReadOnlyList<ICity> cities)
         {
             if (query == null)
                 throw new ArgumentNullException(nameof(query));
@@ -402,8 +392,10 @@ namespace IxteMex.Api.V8
                     .ToList<IStreet>();
             }
         }
+#endif
 
-        IReadOnlyList<IxteMexApiV8::IxteMex.Api.Data.Brd.IClient> IOperationServiceInternal.SearchClients(string query, ICredentials credentials, SearchType searchType, ClientFields fields)
+#if REPEAT_OF_OperationServiceInternal_SearchClients // a repeat: OperationServiceInternal.SearchClients is built in OperationServiceInternal.23.cs
+        IReadOnlyList<IxteMexApiV8::IxteMex.Api.Data.Brd.IClient> IOperationServiceInternal.SearchClients(string query, ICredentials credentials, IxteMexApiV8::IxteMex.Api.Data.Search.SearchType searchType, ClientFields fields)
         {
             if (credentials == null)
                 throw new ArgumentNullException(nameof(credentials));
@@ -425,6 +417,7 @@ namespace IxteMex.Api.V8
                     .ToList<IxteMexApiV8::IxteMex.Api.Data.Brd.IClient>();
             }
         }
+#endif
 
 #if REPEAT_OF_OperationServiceInternal_GetProductScaleSizes // a repeat: OperationServiceInternal.GetProductScaleSizes is built in OperationServiceInternal.23.cs
         IReadOnlyList<IProductSize> IOperationServiceInternal.GetProductScaleSizes(IProductScale productScale)

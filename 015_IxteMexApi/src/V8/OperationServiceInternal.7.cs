@@ -487,6 +487,7 @@ namespace IxteMex.Api.V8
 
         #region Управление подключением услуг
 
+#if REPEAT_OF_OperationServiceInternal_GetPaymentSystemKey // a repeat: OperationServiceInternal.GetPaymentSystemKey is built in OperationServiceInternal.5.3.cs
         /// <summary>
         /// Returns the payment system name for non-cash base types. It returns an empty string,
         /// never null, when the type is not non-cash or has no payment system.
@@ -496,6 +497,7 @@ namespace IxteMex.Api.V8
             var nonCashPaymentType = paymentType.BaseType as Brarovo.CashServer.Services.Data.INonCashPaymentType;
             return nonCashPaymentType != null ? nonCashPaymentType.PaymentSystem?.Name ?? string.Empty : string.Empty;
         }
+#endif
 
 #if REPEAT_OF_OperationServiceInternal_StartService // a repeat: OperationServiceInternal.StartService is built in OperationServiceInternal.11.2.cs
         /// <summary>

@@ -127,6 +127,7 @@ namespace IxteMex.Api.V8
         }
 #endif
 
+#if REPEAT_OF_OperationServiceInternal_PrintBanquet // a repeat: OperationServiceInternal.PrintBanquet is built in OperationServiceInternal.24.cs
         /// <summary>
         /// Has no extension point check, so this method can be called from any event handler's
         /// operation service.
@@ -148,7 +149,9 @@ namespace IxteMex.Api.V8
                 PrintBanquet(user, banquetSource);
             }
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_PrintTableReservedCheque // a repeat: OperationServiceInternal.PrintTableReservedCheque is built in OperationServiceInternal.25.cs
         /// <summary>
         /// Has no extension point check, the same as PrintBanquet.
         /// </summary>
@@ -167,7 +170,9 @@ namespace IxteMex.Api.V8
                 PrintTableReservedCheque(user, reserveSource);
             }
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_PayOrderAndPayOutOnUser // a repeat: OperationServiceInternal.PayOrderAndPayOutOnUser is built in OperationServiceInternal.25.cs
         /// <summary>
         /// Payment methods have two gates. The plugin must hold the OrderService license, and the
         /// call must come through the default operation service, with extensionPoint equal to None.
@@ -204,6 +209,8 @@ namespace IxteMex.Api.V8
                 PayOrderAndPayOutOnUser(user, orderSource, isPaymentLocal, paymentTypeSource, sum, chequeAdditionalInfo);
             }
         }
+#endif
+#if REPEAT_OF_OperationServiceInternal_PayOrder // a repeat: OperationServiceInternal.PayOrder is built in OperationServiceInternal.25.cs
         /// <summary>
         /// Needs the same license and default-service conditions as PayOrderAndPayOutOnUser, but
         /// takes no payment type or sum.
@@ -229,7 +236,9 @@ namespace IxteMex.Api.V8
                 PayOrder(user, orderSource, isPaymentLocal, chequeAdditionalInfo);
             }
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_StornoOrder // a repeat: OperationServiceInternal.StornoOrder is built in OperationServiceInternal.25.cs
         /// <summary>
         /// Needs the same license and default-service conditions as PayOrder.
         /// </summary>
@@ -256,6 +265,7 @@ namespace IxteMex.Api.V8
                 return new Projector().CreateFrom(StornoOrder(user, orderSource, chequeAdditionalInfo));
             }
         }
+#endif
 
 #if REPEAT_OF_OperationServiceInternal_SplitOrderBetweenCashRegisters // a repeat: OperationServiceInternal.SplitOrderBetweenCashRegisters is built in OperationServiceInternal.25.cs
         /// <summary>

@@ -35,7 +35,6 @@ namespace IxteMex.Api.V8
     {
         #region System operations
 
-#if REPEAT_OF_OperationServiceInternal_IsAllCafeSessionsOpen // a repeat: OperationServiceInternal.IsAllCafeSessionsOpen is built in OperationServiceInternal.10.3.cs
             /// <summary>
             /// This operation has no arguments and no licence or calling-context check, so any
             /// plugin may call it from any operation service.
@@ -57,9 +56,7 @@ namespace IxteMex.Api.V8
                     return IsAllCafeSessionsOpen();
                 }
             }
-#endif
 
-#if REPEAT_OF_OperationServiceInternal_IsAllCafeSessionsClosed // a repeat: OperationServiceInternal.IsAllCafeSessionsClosed is built in OperationServiceInternal.10.3.cs
             bool IOperationServiceInternal.IsAllCafeSessionsClosed()
             {
                 using (PreventDisposing())
@@ -72,9 +69,7 @@ namespace IxteMex.Api.V8
                     return IsAllCafeSessionsClosed();
                 }
             }
-#endif
 
-#if REPEAT_OF_OperationServiceInternal_IsMultiCashRegisterConfiguration // a repeat: OperationServiceInternal.IsMultiCashRegisterConfiguration is built in OperationServiceInternal.10.3.cs
             bool IOperationServiceInternal.IsMultiCashRegisterConfiguration()
             {
                 using (PreventDisposing())
@@ -87,9 +82,7 @@ namespace IxteMex.Api.V8
                     return IsMultiCashRegisterConfiguration();
                 }
             }
-#endif
 
-#if REPEAT_OF_OperationServiceInternal_GetOrderItemProductGroups // a repeat: OperationServiceInternal.GetOrderItemProductGroups is built in OperationServiceInternal.10.3.cs
             IReadOnlyList<IReadOnlyList<IOrderCookingItem>> IOperationServiceInternal.GetOrderItemProductGroups(IOrder order)
             {
                 if (order == null)
@@ -111,13 +104,11 @@ namespace IxteMex.Api.V8
                     return GetOrderItemProductGroups(orderEntity);
                 }
             }
-#endif
 
         #endregion
 
         #region System operations. V4
 
-#if REPEAT_OF_OperationServiceInternal_GetPreliminaryOrders // a repeat: OperationServiceInternal.GetPreliminaryOrders is built in OperationServiceInternal.10.3.cs
             IReadOnlyList<IxteMexApiV8::IxteMex.Api.Data.PreliminaryOrders.IPreliminaryOrder> IOperationServiceInternal.GetPreliminaryOrders()
             {
                 using (PreventDisposing())
@@ -135,9 +126,7 @@ namespace IxteMex.Api.V8
                     return GetPreliminaryOrders().Select(e => projector.CreateFrom(e)).ToList();
                 }
             }
-#endif
 
-#if REPEAT_OF_OperationServiceInternal_GetPreliminaryOrderById // a repeat: OperationServiceInternal.GetPreliminaryOrderById is built in OperationServiceInternal.10.3.cs
             IxteMexApiV8::IxteMex.Api.Data.PreliminaryOrders.IPreliminaryOrder IOperationServiceInternal.GetPreliminaryOrderById(Guid id)
             {
                 using (PreventDisposing())
@@ -152,9 +141,7 @@ namespace IxteMex.Api.V8
                     return new Projector().CreateFrom(GetPreliminaryOrderById(id));
                 }
             }
-#endif
 
-#if REPEAT_OF_OperationServiceInternal_TryGetPreliminaryOrderById // a repeat: OperationServiceInternal.TryGetPreliminaryOrderById is built in OperationServiceInternal.10.3.cs
             IxteMexApiV8::IxteMex.Api.Data.PreliminaryOrders.IPreliminaryOrder IOperationServiceInternal.TryGetPreliminaryOrderById(Guid id)
             {
                 using (PreventDisposing())
@@ -169,9 +156,7 @@ namespace IxteMex.Api.V8
                     return new Projector().CreateFrom(TryGetPreliminaryOrderById(id));
                 }
             }
-#endif
 
-#if REPEAT_OF_OperationServiceInternal_CreatePreliminaryOrder // a repeat: OperationServiceInternal.CreatePreliminaryOrder is built in OperationServiceInternal.11.3.cs
             IxteMexApiV8::IxteMex.Api.Data.PreliminaryOrders.IPreliminaryOrder IOperationServiceInternal.CreatePreliminaryOrder(
                 [LocalizedDescription("PreliminaryOrderNumber_Description")] string number,
                 [LocalizedDescription("PreliminaryOrderOrderName_Description")] string originName,
@@ -195,9 +180,7 @@ namespace IxteMex.Api.V8
                     return new Projector().CreateFrom(CreatePreliminaryOrder(number, originName, products));
                 }
             }
-#endif
 
-#if REPEAT_OF_OperationServiceInternal_DeletePreliminaryOrder // a repeat: OperationServiceInternal.DeletePreliminaryOrder is built in OperationServiceInternal.11.3.cs
             void IOperationServiceInternal.DeletePreliminaryOrder([LocalizedDescription("DefaultOperationServiceDescription_PreliminaryOrder")] IxteMexApiV8::IxteMex.Api.Data.PreliminaryOrders.IPreliminaryOrder order)
             {
                 if (order == null)
@@ -217,9 +200,7 @@ namespace IxteMex.Api.V8
                     DeletePreliminaryOrder(orderGuid);
                 }
             }
-#endif
 
-#if REPEAT_OF_OperationServiceInternal_ChangePreliminaryOrder // a repeat: OperationServiceInternal.ChangePreliminaryOrder is built in OperationServiceInternal.11.3.cs
             void IOperationServiceInternal.ChangePreliminaryOrder(
                 [LocalizedDescription("DefaultOperationServiceDescription_PreliminaryOrder")] IxteMexApiV8::IxteMex.Api.Data.PreliminaryOrders.IPreliminaryOrder order,
                 [LocalizedDescription("PreliminaryOrderNumber_Description")] string newNumber,
@@ -246,9 +227,7 @@ namespace IxteMex.Api.V8
                     ChangePreliminaryOrder(orderGuid, newNumber, newOriginName, newProducts);
                 }
             }
-#endif
 
-#if REPEAT_OF_OperationServiceInternal_EnablePreliminaryOrdersScreen // a repeat: OperationServiceInternal.EnablePreliminaryOrdersScreen is built in OperationServiceInternal.11.3.cs
             /// <summary>
             /// This call takes no arguments and has no context or licence check, but unlike the
             /// other argument-free calls it is logged.
@@ -266,12 +245,10 @@ namespace IxteMex.Api.V8
                     EnablePreliminaryOrdersScreen();
                 }
             }
-#endif
         #endregion
 
         #region Discounts operations
 
-#if REPEAT_OF_OperationServiceInternal_SearchDiscountCardByNumber // a repeat: OperationServiceInternal.SearchDiscountCardByNumber is built in OperationServiceInternal.11.3.cs
             IDiscountCard IOperationServiceInternal.SearchDiscountCardByNumber(
                 [LocalizedDescription("SearchDiscountCardByNumber_Description")] string cardNumber)
             {
@@ -290,9 +267,7 @@ namespace IxteMex.Api.V8
                     return new Projector().CreateFrom(SearchDiscountCardByNumber(cardNumber));
                 }
             }
-#endif
 
-#if REPEAT_OF_OperationServiceInternal_CreateDiscountCard // a repeat: OperationServiceInternal.CreateDiscountCard is built in OperationServiceInternal.11.3.cs
             IDiscountCard IOperationServiceInternal.CreateDiscountCard(
                 [LocalizedDescription("DiscountCard_CardNumber_Description")] string cardNumber,
                 [LocalizedDescription("DiscountCard_OwnerName_Description")] string ownerName,
@@ -327,9 +302,7 @@ namespace IxteMex.Api.V8
                     );
                 }
             }
-#endif
 
-#if REPEAT_OF_OperationServiceInternal_UpdateDiscountCard // a repeat: OperationServiceInternal.UpdateDiscountCard is built in OperationServiceInternal.11.3.cs
             IDiscountCard IOperationServiceInternal.UpdateDiscountCard(
                 Guid id,
                 [LocalizedDescription("DiscountCard_OwnerName_Description")] string ownerName,
@@ -361,11 +334,9 @@ namespace IxteMex.Api.V8
                     );
                 }
             }
-#endif
         #endregion
 
         #region Dialog operations
-#if REPEAT_OF_OperationServiceInternal_AddClientToOrder // a repeat: OperationServiceInternal.AddClientToOrder is built in OperationServiceInternal.11.3.cs
             bool IOperationServiceInternal.AddClientToOrder(
                 [LocalizedDescription("DefaultOperationServiceDescription_Order")] IOrder order,
                 [LocalizedDescription("DefaultOperationServiceDescription_Client")] IxteMexApiV8::IxteMex.Api.Data.Brd.IClient client,
@@ -399,9 +370,7 @@ namespace IxteMex.Api.V8
                     return AddClientToOrder(userSource, orderSource, clientSource);
                 }
             }
-#endif
 
-#if REPEAT_OF_OperationServiceInternal_RemoveOrderClient // a repeat: OperationServiceInternal.RemoveOrderClient is built in OperationServiceInternal.11.3.cs
             bool IOperationServiceInternal.RemoveOrderClient(
                 [LocalizedDescription("DefaultOperationServiceDescription_Order")] IOrder order,
                 [LocalizedDescription("DefaultOperationServiceDescription_Client")] IxteMexApiV8::IxteMex.Api.Data.Brd.IClient client,
@@ -428,11 +397,9 @@ namespace IxteMex.Api.V8
                     return RemoveOrderClient(userSource, orderSource, clientSource);
                 }
             }
-#endif
         #endregion
 
         #region Dialog operations. V3
-#if REPEAT_OF_OperationServiceInternal_AddBraratroCardReferrerToOrder // a repeat: OperationServiceInternal.AddBraratroCardReferrerToOrder is built in OperationServiceInternal.11.3.cs
             void IOperationServiceInternal.AddBraratroCardReferrerToOrder(
                 [LocalizedDescription("DefaultOperationServiceDescription_Order")] IOrder order,
                 Guid referrerId)
@@ -457,7 +424,6 @@ namespace IxteMex.Api.V8
                     AddBraratroCardReferrerToOrder(orderSource, referrerId);
                 }
             }
-#endif
         #endregion
 
         #region Payment dialog operations
@@ -485,7 +451,6 @@ namespace IxteMex.Api.V8
                 }
             }
 
-#if REPEAT_OF_OperationServiceInternal_TryGetSelectiveDiscountItemSettings // a repeat: OperationServiceInternal.TryGetSelectiveDiscountItemSettings is built in OperationServiceInternal.11.3.cs
             IxteMexApiV8::IxteMex.Api.Data.Orders.ISelectiveDiscountItemSettings IOperationServiceInternal.TryGetSelectiveDiscountItemSettings(
                 IOrder Order, IDiscountItem DiscountItem)
             {
@@ -509,9 +474,7 @@ namespace IxteMex.Api.V8
                     return GetSelectiveDiscountItemSettings(orderSource, DiscountItem);
                 }
             }
-#endif
 
-#if REPEAT_OF_OperationServiceInternal_TryGetClientByPhone // a repeat: OperationServiceInternal.TryGetClientByPhone is built in OperationServiceInternal.11.3.cs
             IxteMexApiV8::IxteMex.Api.Data.Brd.IClient IOperationServiceInternal.TryGetClientByPhone(string phone, IxteMexApiV8::IxteMex.Api.Data.Security.ICredentials credentials)
             {
                 if (credentials == null)
@@ -532,7 +495,6 @@ namespace IxteMex.Api.V8
                     return new Projector().CreateFrom(TryGetClientByPhone(userSource, phone));
                 }
             }
-#endif
 
         #endregion
 
@@ -704,7 +666,6 @@ namespace IxteMex.Api.V8
 
         #region Deleting operations. V3
 
-#if REPEAT_OF_OperationServiceInternal_DeleteOrderAndHideItemsFromOlap // a repeat: OperationServiceInternal.DeleteOrderAndHideItemsFromOlap is built in OperationServiceInternal.28.cs
             void IOperationServiceInternal.DeleteOrderAndHideItemsFromOlap(
                 [LocalizedDescription("DefaultOperationServiceDescription_Order")] IOrder order,
                 IxteMexApiV8::IxteMex.Api.Data.Security.ICredentials credentials
@@ -733,7 +694,6 @@ namespace IxteMex.Api.V8
                     DeleteOrderAndHideItemsFromOlap(userSource, orderSource);
                 }
             }
-#endif
 
             void IOperationServiceInternal.CancelNewDeliveryAndHideItemsFromOlap(
                 [LocalizedDescription("DefaultOperationServiceDescription_DeliveryOrder")] IxteMexApiV8::IxteMex.Api.Data.Orders.IDeliveryOrder delivery,
@@ -772,7 +732,6 @@ namespace IxteMex.Api.V8
 
         #region Cafe sessions operations. V5
 
-#if REPEAT_OF_OperationServiceInternal_OpenCafeSession // a repeat: OperationServiceInternal.OpenCafeSession is built in OperationServiceInternal.28.cs
             void IOperationServiceInternal.OpenCafeSession(IxteMexApiV8::IxteMex.Api.Data.Security.ICredentials credentials)
             {
                 if (credentials == null)
@@ -798,7 +757,6 @@ namespace IxteMex.Api.V8
                     OpenCafeSession(userSource);
                 }
             }
-#endif
 
         #endregion
     }

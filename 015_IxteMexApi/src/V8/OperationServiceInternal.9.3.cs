@@ -23,7 +23,6 @@ namespace IxteMex.Api.V8
     using IxteMexApiV8::IxteMex.Api;
     internal sealed partial class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal
     {
-#if REPEAT_OF_OperationServiceInternal_BillOrder // a repeat: OperationServiceInternal.BillOrder is built in OperationServiceInternal.24.cs
         /// <summary>
         /// Explicit interface members keep the plugin-facing signatures apart from the same-named
         /// overloads that take a resolved user and source objects. Each member follows one order:
@@ -80,9 +79,7 @@ namespace IxteMex.Api.V8
                 return result;
             }
         }
-#endif
 
-#if REPEAT_OF_OperationServiceInternal_CancelBill // a repeat: OperationServiceInternal.CancelBill is built in OperationServiceInternal.24.cs
         void IOperationServiceInternal.CancelBill(IOrder order, ICredentials credentials)
         {
             Guid requestId = Guid.NewGuid();
@@ -119,9 +116,7 @@ namespace IxteMex.Api.V8
                 Log.Trace($"End method CancelBill from plugin “{plugin.Name}” ({requestId})");
             }
         }
-#endif
 
-#if REPEAT_OF_OperationServiceInternal_StartCourseCooking // a repeat: OperationServiceInternal.StartCourseCooking is built in OperationServiceInternal.24.cs
         void IOperationServiceInternal.StartCourseCooking(IOrder order, OrderItemCourse course, ICredentials credentials)
         {
             var requestId = Guid.NewGuid();
@@ -158,9 +153,7 @@ namespace IxteMex.Api.V8
                 Log.Trace($"End method StartCourseCooking from plugin “{plugin.Name}” ({requestId})");
             }
         }
-#endif
 
-#if REPEAT_OF_OperationServiceInternal_StartProductsCooking // a repeat: OperationServiceInternal.StartProductsCooking is built in OperationServiceInternal.24.cs
         void IOperationServiceInternal.StartProductsCooking(IOrder order, IReadOnlyList<IOrderCookingItem> products, ICredentials credentials)
         {
             var requestId = Guid.NewGuid();
@@ -204,9 +197,7 @@ namespace IxteMex.Api.V8
                 Log.Trace($"End method {nameof(StartProductsCooking)} from plugin “{plugin.Name}” ({requestId})");
             }
         }
-#endif
 
-#if REPEAT_OF_OperationServiceInternal_PrintBanquet // a repeat: OperationServiceInternal.PrintBanquet is built in OperationServiceInternal.24.cs
         void IOperationServiceInternal.PrintBanquet(IReserve banquet, ICredentials credentials)
         {
             var requestId = Guid.NewGuid();
@@ -240,7 +231,6 @@ namespace IxteMex.Api.V8
                 Log.Trace($"End method PrintBanquet from plugin “{plugin.Name}” ({requestId})");
             }
         }
-#endif
 
         void IOperationServiceInternal.PrintTableReservedCheque(IReserve reserve, ICredentials credentials)
         {
@@ -412,7 +402,6 @@ namespace IxteMex.Api.V8
             }
         }
 
-#if REPEAT_OF_OperationServiceInternal_SplitOrderBetweenCashRegisters // a repeat: OperationServiceInternal.SplitOrderBetweenCashRegisters is built in OperationServiceInternal.25.cs
         IReadOnlyList<IOrder> IOperationServiceInternal.SplitOrderBetweenCashRegisters(IOrder order, ICredentials credentials)
         {
             Guid requestId = Guid.NewGuid();
@@ -453,9 +442,7 @@ namespace IxteMex.Api.V8
                 return result;
             }
         }
-#endif
 
-#if REPEAT_OF_OperationServiceInternal_NeedToSplitOrderBeforePayment // a repeat: OperationServiceInternal.NeedToSplitOrderBeforePayment is built in OperationServiceInternal.25.cs
         /// <summary>
         /// Takes no credentials, so no user is resolved and the check runs against the order alone.
         /// </summary>
@@ -491,9 +478,7 @@ namespace IxteMex.Api.V8
                 return result;
             }
         }
-#endif
 
-#if REPEAT_OF_OperationServiceInternal_GetPaymentTypesToPayOutOnUser // a repeat: OperationServiceInternal.GetPaymentTypesToPayOutOnUser is built in OperationServiceInternal.25.cs
         /// <summary>
         /// No arguments, no licence and no extension-point check; only the call is traced and
         /// counted.
@@ -517,9 +502,7 @@ namespace IxteMex.Api.V8
                 return result;
             }
         }
-#endif
 
-#if REPEAT_OF_OperationServiceInternal_CheckCanEditOrder // a repeat: OperationServiceInternal.CheckCanEditOrder is built in OperationServiceInternal.25.cs
         /// <summary>
         /// No extension-point or licence check, so any handler's service may ask about edit rights.
         /// </summary>
@@ -552,9 +535,7 @@ namespace IxteMex.Api.V8
                 return result;
             }
         }
-#endif
 
-#if REPEAT_OF_OperationServiceInternal_CheckStopListProductsSellingRestrictions // a repeat: OperationServiceInternal.CheckStopListProductsSellingRestrictions is built in OperationServiceInternal.25.cs
         ProductsSellingRestrictions IOperationServiceInternal.CheckStopListProductsSellingRestrictions(
             Dictionary<ProductAndSize, decimal> productsAndAmount, ICredentials credentials)
         {
@@ -588,6 +569,5 @@ namespace IxteMex.Api.V8
                 return result;
             }
         }
-#endif
     }
 }

@@ -8,15 +8,10 @@ using System.Reactive.Threading.Tasks;
 using Brarovo.CashServer.Services;
 using Brarovo.CashServer.Services.Data;
 using Brarovo.CashServer.Services.Data.Kitchen;
-using Brarovo.CashServer.Services.Dictionary;
 using Brarovo.CashServer.Services.Discounts;
 using Brarovo.CashServer.Services.Extensions;
 using Brarovo.CashServer.Services.Helpers;
 using Brarovo.CashServer.Services.Kitchen;
-using Brarovo.CashServer.Services.Kitchen.Ismp;
-using Brarovo.CashServer.Services.Preparation;
-using Brarovo.CashServer.Services.Printing;
-using Brarovo.CashServer.Services.Printing.Serialization.Json.DataModels;
 using Brarovo.CashServer.Services.Terminals;
 using Brarovo.Data;
 using IxteMexApiV8::IxteMex.Api.Attributes.JetBrains;
@@ -51,7 +46,7 @@ namespace IxteMex.Api.V8 {
         }
 #endif
 
-        private static bool ChangeKitchenOrderItemsProcessingStatus(IKitchenOrder order, IReadOnlyList<IKitchenOrderCookingItem> cookingItems, IReadOnlyList<IKitchenOrderModifierItem> separateModifiers, KitchenOrderItemProcessingStatus newStatus)
+        private static bool ChangeKitchenOrderItemsProcessingStatus(Brarovo.CashServer.Services.Data.Kitchen.IKitchenOrder order, IReadOnlyList<Brarovo.CashServer.Services.Data.Kitchen.IKitchenOrderCookingItem> cookingItems, IReadOnlyList<Brarovo.CashServer.Services.Data.Kitchen.IKitchenOrderModifierItem> separateModifiers, KitchenOrderItemProcessingStatus newStatus)
         {
             // At least one of the two lists must hold an item; nulls in either list are rejected
             // before any lookup.
@@ -199,7 +194,7 @@ namespace IxteMex.Api.V8 {
         /// Only external orders with at least one item not yet deleted may be cleared; an order
         /// with no items counts as already deleted.
         /// </summary>
-        private void DeleteKitchenOrderItems(IKitchenOrder kitchenOrder) {
+        private void DeleteKitchenOrderItems(Brarovo.CashServer.Services.Data.Kitchen.IKitchenOrder kitchenOrder) {
             if (kitchenOrder == null)
                 throw new ArgumentNullException(nameof(kitchenOrder));
             if (!kitchenOrder.IsExternal)

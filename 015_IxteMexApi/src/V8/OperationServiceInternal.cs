@@ -25,11 +25,8 @@ using Brarovo.CashServer.Services;
 using Brarovo.CashServer.Services.Data.FrontAgentMessages;
 using Brarovo.CashServer.Services.Data.LockInfo;
 using Brarovo.CashServer.Services.Data.Orders;
-using Brarovo.CashServer.Services.DataFactory;
 using Brarovo.CashServer.Services.Exceptions;
 using Brarovo.CashServer.Services.Extensions;
-using Brarovo.CashServer.Services.TableState;
-using Brarovo.CashServer.Services.Tools;
 using Brarovo.Data;
 using Brarovo.Framework.Common;
 using Brarovo.Framework.Common.DependencyInjection;
@@ -65,7 +62,7 @@ namespace IxteMex.Api.V8
     #endregion
     #region Cash session (вспомогательные функции)
 
-    private static void OpenCafeSession(IUser user)
+    private static void OpenCafeSession(Brarovo.CashServer.Services.Data.IUser user)
     {
       // проверка прав пользователя
       EditSessionWriter.CheckPermission(user, "open cafe session", Permission.CAN_OPEN_CAFE_SESSION);
@@ -142,7 +139,8 @@ namespace IxteMex.Api.V8
       }
     }
 
-    private void CloseCafeSession(IUser user)
+#if REPEAT_OF_OperationServiceInternal_CloseCafeSession // a repeat: OperationServiceInternal.CloseCafeSession is built in OperationServiceInternal.43.cs
+    private void CloseCafeSession(Brarovo.CashServer.Services.Data.IUser user)
     {
       // проверка прав пользователя
       EditSessionWriter.CheckPermission(user, "close cafe session", Permission.CAN_CLOSE_SESSION);
@@ -317,6 +315,7 @@ namespace IxteMex.Api.V8
         }
       }
     }
+#endif
     #endregion
     #region CashRegister (вспомогательные функции)
 
@@ -342,7 +341,8 @@ namespace IxteMex.Api.V8
     }
 #endif
 
-    private static IxteMexApiV8::IxteMex.Api.Data.Device.Results.PostResult OpenCashRegisterSession(IUser user, ICashRegister cashRegister)
+#if REPEAT_OF_OperationServiceInternal_OpenCashRegisterSession // a repeat: OperationServiceInternal.OpenCashRegisterSession is built in OperationServiceInternal.12.2.cs
+    private static IxteMexApiV8::IxteMex.Api.Data.Device.Results.PostResult OpenCashRegisterSession(Brarovo.CashServer.Services.Data.IUser user, ICashRegister cashRegister)
     {
       // This path exists only when module 21052601 is present, which is the opposite of the
       // condition for the inline device open inside OpenCafeSession.
@@ -365,8 +365,10 @@ namespace IxteMex.Api.V8
 
       return openSessionRequestResult.ConvertToApi();
     }
+#endif
 
-    private static IxteMexApiV8::IxteMex.Api.Data.Device.Results.PostResult DoZReport(IUser user, ICashRegister cashRegister, bool printCashRegisterTape)
+#if REPEAT_OF_OperationServiceInternal_DoZReport // a repeat: OperationServiceInternal.DoZReport is built in OperationServiceInternal.12.2.cs
+    private static IxteMexApiV8::IxteMex.Api.Data.Device.Results.PostResult DoZReport(Brarovo.CashServer.Services.Data.IUser user, ICashRegister cashRegister, bool printCashRegisterTape)
     {
       if (!Services.License.IsModulePresent(21052601))
         throw new InvalidOperationException("Printing Z report is not supported.");
@@ -396,8 +398,10 @@ namespace IxteMex.Api.V8
         return doZResult.ConvertToApi();
       }
     }
+#endif
 
-    private static void CashRegisterOpenDrawer(IUser user, ICashRegister cashRegister, Boolean ignoreSuspending)
+#if REPEAT_OF_OperationServiceInternal_CashRegisterOpenDrawer // a repeat: OperationServiceInternal.CashRegisterOpenDrawer is built in OperationServiceInternal.17.2.cs
+    private static void CashRegisterOpenDrawer(Brarovo.CashServer.Services.Data.IUser user, ICashRegister cashRegister, Boolean ignoreSuspending)
     {
       CheckCashregisterOperationPermission(user);
 
@@ -423,8 +427,10 @@ namespace IxteMex.Api.V8
         throw new ExternalOperationFailedException($"CashRegisterOpenDrawer failed for cashRegister.Id={cashRegister.Id}: {ex.Message}");
       }
     }
+#endif
 
-    private static Boolean CashRegisterDrawerIsOpened(IUser user, ICashRegister cashRegister)
+#if REPEAT_OF_OperationServiceInternal_CashRegisterDrawerIsOpened // a repeat: OperationServiceInternal.CashRegisterDrawerIsOpened is built in OperationServiceInternal.17.2.cs
+    private static Boolean CashRegisterDrawerIsOpened(Brarovo.CashServer.Services.Data.IUser user, ICashRegister cashRegister)
     {
       CheckCashregisterOperationPermission(user);
       Log.Info($"CashRegisterDrawerIsOpened: cashRegister.Id={cashRegister.Id} name={cashRegister.Name}");
@@ -447,8 +453,10 @@ namespace IxteMex.Api.V8
         throw new ExternalOperationFailedException($"CashRegisterDrawerIsOpened failed for cashRegister.Id={cashRegister.Id}: {ex.Message}");
       }
     }
+#endif
 
-    private static IxteMexApiV8::IxteMex.Api.Data.Device.Results.CashRegisterStatus GetCashRegisterStatus(IUser user, ICashRegister cashRegister, IReadOnlyList<IxteMexApiV8::IxteMex.Api.Data.Device.Tasks.CashRegisterStatusField> statusFields)
+#if REPEAT_OF_OperationServiceInternal_GetCashRegisterStatus // a repeat: OperationServiceInternal.GetCashRegisterStatus is built in OperationServiceInternal.17.2.cs
+    private static IxteMexApiV8::IxteMex.Api.Data.Device.Results.CashRegisterStatus GetCashRegisterStatus(Brarovo.CashServer.Services.Data.IUser user, ICashRegister cashRegister, IReadOnlyList<IxteMexApiV8::IxteMex.Api.Data.Device.Tasks.CashRegisterStatusField> statusFields)
     {
       CheckCashregisterOperationPermission(user);
 
@@ -475,8 +483,10 @@ namespace IxteMex.Api.V8
       }
       throw new ExternalOperationFailedException(string.Format("Couldnt get CashRegisterStatus for cash register with id {0}.", cashRegister.Id));
     }
+#endif
 
-    private static IxteMexApiV8::IxteMex.Api.Data.Device.Results.QueryInfoResult GetQueryInfo(IUser user, ICashRegister cashRegister)
+#if REPEAT_OF_OperationServiceInternal_GetQueryInfo // a repeat: OperationServiceInternal.GetQueryInfo is built in OperationServiceInternal.17.2.cs
+    private static IxteMexApiV8::IxteMex.Api.Data.Device.Results.QueryInfoResult GetQueryInfo(Brarovo.CashServer.Services.Data.IUser user, ICashRegister cashRegister)
     {
       CheckCashregisterOperationPermission(user);
 
@@ -493,8 +503,10 @@ namespace IxteMex.Api.V8
       }
       throw new ExternalOperationFailedException(string.Format("Couldnt get queryInfoResult for cash register with id {0}.", cashRegister.Id));
     }
+#endif
 
-    private static IxteMexApiV8::IxteMex.Api.Data.Device.Results.DirectIoResult CashRegisterDirectIO(IUser user, ICashRegister cashRegister, IxteMexApiV8::IxteMex.Api.Data.Device.Tasks.CommandExecute command)
+#if REPEAT_OF_OperationServiceInternal_CashRegisterDirectIO // a repeat: OperationServiceInternal.CashRegisterDirectIO is built in OperationServiceInternal.17.2.cs
+    private static IxteMexApiV8::IxteMex.Api.Data.Device.Results.DirectIoResult CashRegisterDirectIO(Brarovo.CashServer.Services.Data.IUser user, ICashRegister cashRegister, IxteMexApiV8::IxteMex.Api.Data.Device.Tasks.CommandExecute command)
     {
       CheckCashregisterOperationPermission(user);
 
@@ -513,6 +525,7 @@ namespace IxteMex.Api.V8
       }
       throw new ExternalOperationFailedException(string.Format("Couldnt get directIO for cash register with id {0}.", cashRegister.Id));
     }
+#endif
 
     #endregion
   }

@@ -13,7 +13,7 @@ using IxteMexApiV8::IxteMex.Api.Extensions;
 
 namespace IxteMex.Api.V8
 {
-    internal sealed partial class PluginOperationDataContext : DisconnectableMarshalByRefObject, IOperationDataContext
+    internal sealed partial class PluginOperationDataContext : DisconnectableMarshalByRefObject, Brarovo.CashServer.Services.IOperationDataContext
     {
         /// <summary>
         /// Resolved from the container on every access rather than cached, so each call uses

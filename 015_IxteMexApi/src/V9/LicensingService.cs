@@ -12,6 +12,7 @@ using InsufficientLicenseException = IxteMexApiV9::IxteMex.Api.Exceptions.Insuff
 
 namespace IxteMex.Api.V9
 {
+	using IxteMexApiV9::IxteMex.Api;
     /// <summary>
     /// Entry point for add-on modules to query licensed features and reserve license seats; each
     /// reserved seat is held against the calling add-on's host.

@@ -22,6 +22,7 @@ using Brarovo.Framework.Common;
 
 namespace IxteMex.Api.V9
 {
+	using IxteMexApiV9::IxteMex.Api;
     sealed partial class NotificationService : MarshalByRefObject, INotificationService
     {
         /// <summary>

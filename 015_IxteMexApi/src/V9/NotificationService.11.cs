@@ -25,6 +25,7 @@ using IRestaurantSection = Brarovo.CashServer.Services.Data.IRestaurantSection;
 
 namespace IxteMex.Api.V9
 {
+	using IxteMexApiV9::IxteMex.Api;
     internal sealed class NotificationService : MarshalByRefObject, INotificationService
     {
         /// <summary>
@@ -124,7 +125,7 @@ namespace IxteMex.Api.V9
                 e => new EntityChangedEventArgs<ITaxCategory>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi()));
         }
 
-        public IDisposable SubscribeOnCafeSessionChange(Action<EntityChangedEventArgs<ICafeSession>> subscriber)
+        public IDisposable SubscribeOnCafeSessionChange(Action<EntityChangedEventArgs<Brarovo.Data.ICafeSession>> subscriber)
         {
             return CashServerPluginServices.Notification.SubscribeOnCafeSessionChange(subscriber,
                 e => new EntityChangedEventArgs<ICafeSession>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi()));

@@ -17,6 +17,7 @@ using IxteMex.Api.V9.Extensions;
 
 namespace IxteMex.Api.V9
 {
+	using IxteMexApiV9::IxteMex.Api;
     internal sealed partial class NotificationService : MarshalByRefObject, INotificationService
     {
         INotification<(IOrder order, IUser user, IOperationService operationService, IViewManager viewManager)> INotificationService.BeforeOrderBill

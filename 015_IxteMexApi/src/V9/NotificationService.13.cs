@@ -7,12 +7,13 @@ using IxteMexApiV9::IxteMex.Api.Data.Brd;
 
 namespace IxteMex.Api.V9
 {
+	using IxteMexApiV9::IxteMex.Api;
     internal sealed partial class NotificationService : MarshalByRefObject, INotificationService
     {
         /// <summary>
         /// The returned subscription must be disposed to stop updating the shared dictionary.
         /// </summary>
-        private static IDisposable TrackDeliveryOrderRides(IObservable<ValueTuple<Guid, Ride, Ride, int>> rideChanges, Dictionary<Guid, Ride> deliveryOrderIdToRideMapping)
+        private static IDisposable TrackDeliveryOrderRides(IObservable<ValueTuple<Guid, Brarovo.CashServer.Services.Data.Ride, Brarovo.CashServer.Services.Data.Ride, int>> rideChanges, Dictionary<Guid, Brarovo.CashServer.Services.Data.Ride> deliveryOrderIdToRideMapping)
         {
             return rideChanges.Subscribe(x =>
             {
@@ -31,7 +32,7 @@ namespace IxteMex.Api.V9
         /// <summary>
         /// Lazy: each street is projected only when a subscriber receives it.
         /// </summary>
-        private static IObservable<IStreet> ProjectStreets(IObservable<IStreetEntity> streetEntities, Projector projector)
+        private static IObservable<Brarovo.CashServer.Services.Data.IStreet> ProjectStreets(IObservable<IStreetEntity> streetEntities, Projector projector)
         {
             return streetEntities.Select(e => projector.CreateFrom(e));
         }

@@ -1,3 +1,4 @@
+extern alias IxteMexApiV9;
 using System;
 using System.Reactive.Concurrency;
 using System.Reactive.Linq;
@@ -9,6 +10,7 @@ using IxteMex.Api.V9.Extensions;
 
 namespace IxteMex.Api.V9
 {
+	using IxteMexApiV9::IxteMex.Api;
     internal sealed partial class NotificationService : MarshalByRefObject, INotificationService
     {
         /// <summary>

@@ -2,6 +2,7 @@ extern alias IxteMexApiV9;
 #pragma warning disable 618
 namespace IxteMex.Api.V9
 {
+	using IxteMexApiV9::IxteMex.Api;
     using System;
     using System.Collections.Generic;
     using System.Globalization;

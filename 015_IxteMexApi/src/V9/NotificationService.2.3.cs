@@ -19,7 +19,6 @@ using IxteMexApiV9::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
 using IxteMex.Api.V9.Data;
 using IxteMex.Api.V9.Extensions;
-using IxteMex.Common.Ui.Core.CustomerDisplayHelper;
 using ServiceFactory = Brarovo.CashServer.Services.ServiceFactory;
 using IStreet = IxteMexApiV9::IxteMex.Api.Data.Brd.IStreet;
 using IClient = IxteMexApiV9::IxteMex.Api.Data.Brd.IClient;
@@ -27,6 +26,7 @@ using IMarketingSource = IxteMexApiV9::IxteMex.Api.Data.Brd.IMarketingSource;
 
 namespace IxteMex.Api.V9
 {
+	using IxteMexApiV9::IxteMex.Api;
     internal sealed partial class NotificationService : MarshalByRefObject, INotificationService
     {
         /// <summary>

@@ -19,6 +19,7 @@ using ServiceFactory = Brarovo.CashServer.Services.ServiceFactory;
 
 namespace IxteMex.Api.V9
 {
+	using IxteMexApiV9::IxteMex.Api;
     internal sealed partial class NotificationService : MarshalByRefObject, INotificationService
     {
         /// <summary>

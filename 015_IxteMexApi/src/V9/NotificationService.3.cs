@@ -17,6 +17,7 @@ using RoomEntities = Brarovo.CashServer.Services.Data.Rooms;
 
 namespace IxteMex.Api.V9
 {
+	using IxteMexApiV9::IxteMex.Api;
     internal sealed partial class NotificationService : MarshalByRefObject, INotificationService
     {
         /// <summary>

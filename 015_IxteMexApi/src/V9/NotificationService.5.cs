@@ -19,6 +19,7 @@ using IxteMex.Api.V9.Data;
 
 namespace IxteMex.Api.V9
 {
+	using IxteMexApiV9::IxteMex.Api;
     [SuppressMessage("ReSharper", "InconsistentNaming")]
     // ReSharper disable once UnusedType.Global
     internal sealed partial class NotificationService : MarshalByRefObject, INotificationService

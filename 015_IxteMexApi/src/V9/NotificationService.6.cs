@@ -25,6 +25,7 @@ using System.Runtime.CompilerServices;
 using IxteMex.Api.Extensions;
 
 namespace IxteMex.Api.V9 {
+	using IxteMexApiV9::IxteMex.Api;
   sealed partial class NotificationService : MarshalByRefObject, INotificationService {
 #if REPEAT_OF_NotificationService_ProductChanged // a repeat: NotificationService.ProductChanged is built in NotificationService.2.3.cs
     /// <inheritdoc cref="INotificationService.ProductChanged"/>
@@ -54,7 +55,7 @@ namespace IxteMex.Api.V9 {
 #endif
     /// <inheritdoc cref="INotificationService.UserSessionChanged"/>
     [PublicAPI]
-    public IObservable<IReadOnlyList<IUser>> UserSessionChanged {
+    public IObservable<IReadOnlyList<Brarovo.CashServer.Services.Data.IUser>> UserSessionChanged {
       get {
         // Same pipeline as the product notification: delivery on the thread pool, errors logged
         // under this name, and the subscription bound to the plugin.
@@ -72,7 +73,7 @@ namespace IxteMex.Api.V9 {
     }
     /// <inheritdoc cref="INotificationService.CurrentUserChanged"/>
     [PublicAPI]
-    public IObservable<IUser> CurrentUserChanged {
+    public IObservable<Brarovo.CashServer.Services.Data.IUser> CurrentUserChanged {
       get {
         return CurrentUserChangedInternal
           .ObserveOn(Scheduler.Default)
@@ -88,7 +89,7 @@ namespace IxteMex.Api.V9 {
     }
     /// <inheritdoc cref="INotificationService.UserChanged"/>
     [PublicAPI]
-    public IObservable<EntityChangedEventArgs<IUser>> UserChanged {
+    public IObservable<EntityChangedEventArgs<Brarovo.CashServer.Services.Data.IUser>> UserChanged {
       get {
         return UserChangedInternal
           .ObserveOn(Scheduler.Default)
@@ -120,7 +121,7 @@ namespace IxteMex.Api.V9 {
     }
     /// <inheritdoc cref="INotificationService.RestaurantSectionChanged"/>
     [PublicAPI]
-    public IObservable<EntityChangedEventArgs<IRestaurantSection>> RestaurantSectionChanged {
+    public IObservable<EntityChangedEventArgs<Brarovo.CashServer.Services.Data.IRestaurantSection>> RestaurantSectionChanged {
       get {
         return RestaurantSectionChangedInternal
           .ObserveOn(Scheduler.Default)
@@ -178,7 +179,7 @@ namespace IxteMex.Api.V9 {
     }
     /// <inheritdoc cref="INotificationService.DeliveryRideChanged"/>
     [PublicAPI]
-    public IObservable<EntityChangedEventArgs<Ride>> DeliveryRideChanged {
+    public IObservable<EntityChangedEventArgs<Brarovo.CashServer.Services.Data.Ride>> DeliveryRideChanged {
       get {
         return DeliveryRideChangedInternal
           .ObserveOn(Scheduler.Default)
@@ -268,8 +269,8 @@ namespace IxteMex.Api.V9 {
     /// declared with the unnamed tuple, which C# treats as the same type, so the method group still
     /// converts.
     /// </summary>
-    INotification<(IOrder order, IPointOfSale pointOfSale, IOperationService operationService, IViewManager viewManager, INavigatingToPaymentScreenOperationContext context)> INotificationService.NavigatingToPaymentScreen => navigatingToPaymentScreen ??= new SerializableNotification<(IOrder order, IPointOfSale pointOfSale, IOperationService operationService, IViewManager viewManager, INavigatingToPaymentScreenOperationContext context)>(new RemotableFunc<IRemotableAction<(IOrder, IPointOfSale, IOperationService, IViewManager, INavigatingToPaymentScreenOperationContext)>, IDisposable>(SubscribeOnNavigatingToPaymentScreen));
-    public IDisposable SubscribeOnNavigatingToPaymentScreen(IRemotableAction<(IOrder order, IPointOfSale pointOfSale, IOperationService operationService, IViewManager viewManager, INavigatingToPaymentScreenOperationContext context)> handler) => provider.SubscribeOnNavigatingToPaymentScreen(handler, plugin);
+    INotification<(IOrder order, Brarovo.CashServer.Services.Data.IPointOfSale pointOfSale, IOperationService operationService, IViewManager viewManager, INavigatingToPaymentScreenOperationContext context)> INotificationService.NavigatingToPaymentScreen => navigatingToPaymentScreen ??= new SerializableNotification<(IOrder order, IPointOfSale pointOfSale, IOperationService operationService, IViewManager viewManager, INavigatingToPaymentScreenOperationContext context)>(new RemotableFunc<IRemotableAction<(IOrder, IPointOfSale, IOperationService, IViewManager, INavigatingToPaymentScreenOperationContext)>, IDisposable>(SubscribeOnNavigatingToPaymentScreen));
+    public IDisposable SubscribeOnNavigatingToPaymentScreen(IRemotableAction<(IOrder order, Brarovo.CashServer.Services.Data.IPointOfSale pointOfSale, IOperationService operationService, IViewManager viewManager, INavigatingToPaymentScreenOperationContext context)> handler) => provider.SubscribeOnNavigatingToPaymentScreen(handler, plugin);
     /// <summary>
     /// Payment screen updates are cached in their own field, so they don't share a wrapper with the
     /// step that leads to the payment screen.

@@ -12,6 +12,7 @@ using IxteMex.Api.V9.Extensions;
 
 namespace IxteMex.Api.V9
 {
+	using IxteMexApiV9::IxteMex.Api;
 	/// <summary>
 	/// Предоставляем сервис для подписки на внешние события.
 	/// </summary>

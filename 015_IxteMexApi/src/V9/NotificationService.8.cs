@@ -15,6 +15,7 @@ using System.Diagnostics.CodeAnalysis;
 
 namespace IxteMex.Api.V9
 {
+	using IxteMexApiV9::IxteMex.Api;
     #pragma warning disable 1573 // Warning about missing doc
     [SuppressMessage("ReSharper", "InconsistentNaming")]
     internal sealed partial class NotificationService : MarshalByRefObject, INotificationService

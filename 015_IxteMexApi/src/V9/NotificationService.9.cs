@@ -1,6 +1,7 @@
 extern alias IxteMexApiV9;
 namespace IxteMex.Api.V9
 {
+	using IxteMexApiV9::IxteMex.Api;
     using global::IxteMex.Api.V9.Extensions;
     using global::System;
     using global::System.Collections.Generic;

@@ -21,6 +21,7 @@ using IxteMex.Common.MvcFramework;
 
 namespace IxteMex.Api.V9
 {
+	using IxteMexApiV9::IxteMex.Api;
     internal sealed partial class NotificationService : MarshalByRefObject, INotificationService
     {
         /// <summary>
@@ -55,7 +56,7 @@ namespace IxteMex.Api.V9
             return null;
         }
 
-        private static IObservable<IDeliverySettings> DeliverySettingsChangedInternal
+        private static IObservable<Brarovo.CashServer.Services.Data.IDeliverySettings> DeliverySettingsChangedInternal
         {
             get
             {
@@ -70,7 +71,7 @@ namespace IxteMex.Api.V9
                         .Select(_ => Services.Config.DeliverySettings));
             }
         }
-        private static IObservable<IAutoAdditionSettings> AutoAdditionSettingsChangedInternal
+        private static IObservable<Brarovo.CashServer.Services.Data.IAutoAdditionSettings> AutoAdditionSettingsChangedInternal
         {
             get
             {

@@ -22,9 +22,11 @@ using IxteMexApiV9::IxteMex.Api.OperationContexts;
 using IxteMexApiV9::IxteMex.Api.RemotingHelpers;
 using IxteMexApiV9::IxteMex.Api.UI;
 using IxteMex.Common;
+using Brarovo.Framework.Attributes.JetBrains;
 
 namespace IxteMex.Api.V9
 {
+	using IxteMexApiV9::IxteMex.Api;
     internal sealed partial class NotificationsProvider : INotificationsProvider
     {
         /// <summary>

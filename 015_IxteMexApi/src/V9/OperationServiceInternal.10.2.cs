@@ -24,6 +24,7 @@ using IxteMexApiV9::IxteMex.Api.V9;
 
 namespace IxteMex.Api.V9
 {
+	using IxteMexApiV9::IxteMex.Api;
     /// <summary>
     /// Методы, используемые внутренними расширениями
     /// </summary>

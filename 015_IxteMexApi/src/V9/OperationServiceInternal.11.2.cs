@@ -30,7 +30,7 @@ namespace IxteMex.Api.V9
         /// run before any host state is touched, so a rejected call changes nothing and holds no
         /// disposal guard.
         /// </summary>
-        void IOperationServiceInternal.CancelNewDelivery(IDeliveryOrder delivery, IDeliveryCancelCause cancelCause, string cancelComment, ICredentials credentials)
+        void IOperationServiceInternal.CancelNewDelivery(IxteMexApiV9::IxteMex.Api.Data.Orders.IDeliveryOrder delivery, IDeliveryCancelCause cancelCause, string cancelComment, ICredentials credentials)
         {
             // Telemetry is recorded before validation, so calls that later throw for a null
             // argument or the wrong operation service are still counted, tagged with API version
@@ -83,7 +83,7 @@ namespace IxteMex.Api.V9
         /// Same check-map-guard sequence as CancelNewDelivery. throwOnChanges is passed through
         /// unchanged to the host preparation step, which decides what it means.
         /// </summary>
-        void IOperationServiceInternal.PrepareDeliveryForSending(IDeliveryOrder delivery, ICredentials credentials, bool throwOnChanges)
+        void IOperationServiceInternal.PrepareDeliveryForSending(IxteMexApiV9::IxteMex.Api.Data.Orders.IDeliveryOrder delivery, ICredentials credentials, bool throwOnChanges)
         {
             BrarovoMetrics.RecordWithTags("PrepareDeliveryForSending",
                 new Dictionary<string, object>
@@ -121,7 +121,7 @@ namespace IxteMex.Api.V9
         /// Sends the delivery as the user resolved from credentials; validation and guard order
         /// match the other delivery operations.
         /// </summary>
-        void IOperationServiceInternal.SendDelivery(IDeliveryOrder delivery, ICredentials credentials)
+        void IOperationServiceInternal.SendDelivery(IxteMexApiV9::IxteMex.Api.Data.Orders.IDeliveryOrder delivery, ICredentials credentials)
         {
             BrarovoMetrics.RecordWithTags("SendDelivery",
                 new Dictionary<string, object>
@@ -156,7 +156,7 @@ namespace IxteMex.Api.V9
         /// Undoes a send for the given delivery, with the same argument and extension point rules
         /// as SendDelivery.
         /// </summary>
-        void IOperationServiceInternal.CancelSend(IDeliveryOrder delivery, ICredentials credentials)
+        void IOperationServiceInternal.CancelSend(IxteMexApiV9::IxteMex.Api.Data.Orders.IDeliveryOrder delivery, ICredentials credentials)
         {
             BrarovoMetrics.RecordWithTags("CancelSend",
                 new Dictionary<string, object>
@@ -189,7 +189,7 @@ namespace IxteMex.Api.V9
         /// Prints the delivery bill as the user resolved from credentials; argument and extension
         /// point rules match the other delivery calls.
         /// </summary>
-        void IOperationServiceInternal.PrintDeliveryBill(IDeliveryOrder delivery, ICredentials credentials)
+        void IOperationServiceInternal.PrintDeliveryBill(IxteMexApiV9::IxteMex.Api.Data.Orders.IDeliveryOrder delivery, ICredentials credentials)
         {
             BrarovoMetrics.RecordWithTags("PrintDeliveryBill",
                 new Dictionary<string, object>

@@ -37,15 +37,15 @@ namespace IxteMex.Api.V9
 
 		private void StornoPastOrderItemsImpl(
 			IUser user,
-			Data.Orders.PastOrder pastOrder,
-			IReadOnlyCollection<Data.Orders.PastOrderItem> items,
+			IxteMexApiV9::IxteMex.Api.Data.Orders.PastOrder pastOrder,
+			IReadOnlyCollection<IxteMexApiV9::IxteMex.Api.Data.Orders.PastOrderItem> items,
 			IPaymentType paymentType,
 			IRemovalType removalType,
 			IRestaurantSection restaurantSection,
 			IOrderType orderType,
-			ChequeAdditionalInfo chequeAdditionalInfo,
+			Brarovo.CashServer.Services.Data.ChequeAdditionalInfo chequeAdditionalInfo,
 			Data.Device.Tasks.TaxationSystem? apiTaxationSystem,
-			OrganizationDetailsInfo apiOrganizationDetailsInfo)
+			IxteMexApiV9::IxteMex.Api.Data.Payments.OrganizationDetailsInfo apiOrganizationDetailsInfo)
 		{
 			// With pastOrder null this is a return without an order, and the order-level checks
 			// here and at the item loop below are skipped. Otherwise the order is refused if it is
@@ -230,8 +230,8 @@ namespace IxteMex.Api.V9
 		/// modifier is attached to its main dish first.
 		/// </summary>
 		private IEnumerable<ReturnProductData> ConvertPastOrderItems(
-			IReadOnlyCollection<Data.Orders.PastOrderItem> items,
-			Data.Orders.PastOrder pastOrder,
+			IReadOnlyCollection<IxteMexApiV9::IxteMex.Api.Data.Orders.PastOrderItem> items,
+			IxteMexApiV9::IxteMex.Api.Data.Orders.PastOrder pastOrder,
 			IRestaurantSection section,
 			ICashRegister cashRegister,
 			IPaymentType paymentType,
@@ -271,8 +271,8 @@ namespace IxteMex.Api.V9
 		}
 
 		private ReturnProductData ConvertPastOrderItem(
-			Data.Orders.PastOrderItem item,
-			Data.Orders.PastOrder pastOrder,
+			IxteMexApiV9::IxteMex.Api.Data.Orders.PastOrderItem item,
+			IxteMexApiV9::IxteMex.Api.Data.Orders.PastOrder pastOrder,
 			ReturnProductData parent,
 			IRestaurantSection section,
 			ICashRegister cashRegister,
@@ -500,7 +500,7 @@ namespace IxteMex.Api.V9
 			SetKitchenOrderProcessingStatus(Services.FrontEntities.Get<IKitchenOrder>(kitchenOrderId), newStatus);
 		}
 
-		private static bool ChangeKitchenOrderItemsProcessingStatus(Guid kitchenOrderId, IReadOnlyList<IKitchenOrderCookingItem> cookingItems, IReadOnlyList<IKitchenOrderModifierItem> separateModifiers,
+		private static bool ChangeKitchenOrderItemsProcessingStatus(Guid kitchenOrderId, IReadOnlyList<Brarovo.CashServer.Services.Data.Kitchen.IKitchenOrderCookingItem> cookingItems, IReadOnlyList<Brarovo.CashServer.Services.Data.Kitchen.IKitchenOrderModifierItem> separateModifiers,
 			KitchenOrderItemProcessingStatus newStatus)
 		{
 			return ChangeKitchenOrderItemsProcessingStatus(Services.FrontEntities.Get<IKitchenOrder>(kitchenOrderId), cookingItems, separateModifiers, newStatus);

@@ -42,6 +42,7 @@ using IxteMexApiV9::IxteMex.Api.V9;
 
 namespace IxteMex.Api.V9
 {
+	using IxteMexApiV9::IxteMex.Api;
 	/// <summary>
 	/// Предоставляет методы управления объектами.
 	/// </summary>

@@ -21,6 +21,7 @@ using IxteMexApiV9::IxteMex.Api.V9;
 
 namespace IxteMex.Api.V9
 {
+	using IxteMexApiV9::IxteMex.Api;
     sealed internal partial class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal
     {
         Document IOperationServiceInternal.GetReportMarkupById(string reportId, IxteMexApiV9::IxteMex.Api.Data.Device.ICashRegisterInfo cashRegister)
@@ -370,7 +371,7 @@ namespace IxteMex.Api.V9
             IxteMexApiV9::IxteMex.Api.Data.Organization.IOrderType orderType,
             IxteMexApiV9::IxteMex.Api.Data.Security.ICredentials credentials,
             IxteMexApiV9::IxteMex.Api.Data.Payments.ChequeAdditionalInfo chequeAdditionalInfo,
-            TaxationSystem? taxationSystem,
+            IxteMexApiV9::IxteMex.Api.Data.Device.Tasks.TaxationSystem? taxationSystem,
             IxteMexApiV9::IxteMex.Api.Data.Payments.OrganizationDetailsInfo organizationDetailsInfo)
         {
             BrarovoMetrics.RecordWithTags("StornoPastOrder", new Dictionary<string, object> { {"ApiVersion", "V9"}, {"Plugin.name", plugin.Name}, {"Plugin.version", plugin.Version } });
@@ -435,7 +436,7 @@ namespace IxteMex.Api.V9
             IxteMexApiV9::IxteMex.Api.Data.Organization.IOrderType orderType,
             IxteMexApiV9::IxteMex.Api.Data.Security.ICredentials credentials,
             IxteMexApiV9::IxteMex.Api.Data.Payments.ChequeAdditionalInfo chequeAdditionalInfo,
-            TaxationSystem? taxationSystem,
+            IxteMexApiV9::IxteMex.Api.Data.Device.Tasks.TaxationSystem? taxationSystem,
             IxteMexApiV9::IxteMex.Api.Data.Payments.OrganizationDetailsInfo organizationDetailsInfo)
         {
             BrarovoMetrics.RecordWithTags("StornoPastOrderItems", new Dictionary<string, object> { {"ApiVersion", "V9"}, {"Plugin.name", plugin.Name}, {"Plugin.version", plugin.Version } });

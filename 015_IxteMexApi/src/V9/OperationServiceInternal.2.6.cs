@@ -60,7 +60,7 @@ namespace IxteMex.Api.V9
         }
 
         private static DirectIoResult CashRegisterDirectIO(IUser user, ICashRegister cashRegister,
-            CommandExecute command)
+            Brarovo.Data.CommandExecute command)
         {
             CheckCashregisterOperationPermission(user);
             using (var session = Services.CafeSessions.TryUseCafeSession(cashRegister))
@@ -80,7 +80,7 @@ namespace IxteMex.Api.V9
         }
 
         private static FiscalTagsResult GetDocumentFiscalTags(IUser user, ICashRegister cashRegister,
-            GetFiscalTagsTask task)
+            Brarovo.CashServer.Services.Data.AgentTasks.GetFiscalTagsTask task)
         {
             CheckCashregisterOperationPermission(user);
             using (var session = Services.CafeSessions.TryUseCafeSession(cashRegister))
@@ -164,7 +164,7 @@ namespace IxteMex.Api.V9
         }
 
         private static CheckFfd12MarkingResult CheckFfd12Marking(IUser user, ICashRegister cashRegister,
-            ChequeSale chequeSale)
+            Brarovo.Data.ChequeSale chequeSale)
         {
             CheckCashregisterOperationPermission(user);
             using (var session = Services.CafeSessions.TryUseCafeSession(cashRegister))
@@ -183,7 +183,7 @@ namespace IxteMex.Api.V9
             }
         }
 
-        private static PrinterDriverParameters GetPrinterDriverParameters(IPrintingDevice printer)
+        private static Brarovo.CashServer.Services.Data.PrinterDriverParameters GetPrinterDriverParameters(IPrintingDevice printer)
         {
             // A null printer is looked up as Guid.Empty, and the error message then reports that
             // id.

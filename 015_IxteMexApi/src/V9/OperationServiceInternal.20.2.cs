@@ -10,6 +10,7 @@ using BrarovoTelemetry = Brarovo.Telemetry;
 using IxteMexApiV9::IxteMex.Api.V9;
 
 namespace IxteMex.Api.V9 {
+	using IxteMexApiV9::IxteMex.Api;
 	internal sealed partial class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal
 	{
       /// <summary>

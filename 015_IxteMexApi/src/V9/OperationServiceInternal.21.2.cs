@@ -16,6 +16,7 @@ using IxteMexApiV9::IxteMex.Api.V9;
 
 namespace IxteMex.Api.V9
 {
+	using IxteMexApiV9::IxteMex.Api;
 	internal sealed partial class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal
 	{
 		#region IOperationServiceInternal members
@@ -133,7 +134,8 @@ namespace IxteMex.Api.V9
 			}
 		}
 
-		IDisposable IOperationServiceInternal.RegisterBeforeFormatDocumentHandler(IRemotableFunc<(Guid restaurantSectionId, Data.Print.Document document), Data.Print.Document> callback)
+#if REPEAT_OF_OperationServiceInternal_RegisterBeforeFormatDocumentHandler // a repeat: OperationServiceInternal.RegisterBeforeFormatDocumentHandler is built in OperationServiceInternal.5.4.cs
+		IDisposable IOperationServiceInternal.RegisterBeforeFormatDocumentHandler(IRemotableFunc<(Guid restaurantSectionId, IxteMexApiV9::IxteMex.Api.Data.Print.Document document), IxteMexApiV9::IxteMex.Api.Data.Print.Document> callback)
         {
             BrarovoMetrics.RecordWithTags(nameof(RegisterBeforeFormatDocumentHandler), new Dictionary<string, object>
             {
@@ -155,8 +157,10 @@ namespace IxteMex.Api.V9
 				return result;
 			}
 		}
+#endif
 
-		IDisposable IOperationServiceInternal.RegisterAfterFormatDocumentHandler(IRemotableFunc<(Guid restaurantSectionId, Data.Print.Document document), Data.Print.Document> callback)
+#if REPEAT_OF_OperationServiceInternal_RegisterAfterFormatDocumentHandler // a repeat: OperationServiceInternal.RegisterAfterFormatDocumentHandler is built in OperationServiceInternal.5.4.cs
+		IDisposable IOperationServiceInternal.RegisterAfterFormatDocumentHandler(IRemotableFunc<(Guid restaurantSectionId, IxteMexApiV9::IxteMex.Api.Data.Print.Document document), IxteMexApiV9::IxteMex.Api.Data.Print.Document> callback)
         {
             BrarovoMetrics.RecordWithTags(nameof(RegisterAfterFormatDocumentHandler), new Dictionary<string, object>
             {
@@ -176,8 +180,9 @@ namespace IxteMex.Api.V9
 				return result;
 			}
 		}
+#endif
 
-		Data.Assortment.IProduct IOperationServiceInternal.GetProductByBarcode(string barcode, bool includeDeleted)
+		IxteMexApiV9::IxteMex.Api.Data.Assortment.IProduct IOperationServiceInternal.GetProductByBarcode(string barcode, bool includeDeleted)
         {
             BrarovoMetrics.RecordWithTags(nameof(GetProductByBarcode), new Dictionary<string, object>
             {
@@ -198,7 +203,7 @@ namespace IxteMex.Api.V9
 			}
 		}
 
-        void IOperationServiceInternal.ChangeRideExternalCourier(Guid rideId, string courierName, string courierPhone, string courierComment, Data.Security.ICredentials credentials)
+        void IOperationServiceInternal.ChangeRideExternalCourier(Guid rideId, string courierName, string courierPhone, string courierComment, IxteMexApiV9::IxteMex.Api.Data.Security.ICredentials credentials)
         {
             BrarovoMetrics.RecordWithTags(nameof(ChangeRideExternalCourier), new Dictionary<string, object>
             {
@@ -222,7 +227,7 @@ namespace IxteMex.Api.V9
             }
         }
 
-        void IOperationServiceInternal.ChangeRideStatus(Guid rideId, Data.Brd.RideStatus newStatus, string statusDetails, Data.Security.ICredentials credentials)
+        void IOperationServiceInternal.ChangeRideStatus(Guid rideId, IxteMexApiV9::IxteMex.Api.Data.Brd.RideStatus newStatus, string statusDetails, IxteMexApiV9::IxteMex.Api.Data.Security.ICredentials credentials)
         {
             BrarovoMetrics.RecordWithTags(nameof(ChangeRideStatus), new Dictionary<string, object>
             {
@@ -268,7 +273,7 @@ namespace IxteMex.Api.V9
         /// Both visit infos are required. A null for either rejects the whole call before any
         /// change is made.
         /// </summary>
-        void IOperationServiceInternal.ChangeRideRoutePointVisitInfo(Guid rideId, Data.Brd.RoutePointVisitInfo sourceInfo, Data.Brd.RoutePointVisitInfo destinationInfo)
+        void IOperationServiceInternal.ChangeRideRoutePointVisitInfo(Guid rideId, IxteMexApiV9::IxteMex.Api.Data.Brd.RoutePointVisitInfo sourceInfo, IxteMexApiV9::IxteMex.Api.Data.Brd.RoutePointVisitInfo destinationInfo)
         {
             BrarovoMetrics.RecordWithTags(nameof(ChangeRideRoutePointVisitInfo), new Dictionary<string, object>
             {
@@ -289,7 +294,7 @@ namespace IxteMex.Api.V9
             }
         }
 
-        Data.Brd.Ride IOperationServiceInternal.TryGetRideByDeliveryOrderId(Guid orderId)
+        IxteMexApiV9::IxteMex.Api.Data.Brd.Ride IOperationServiceInternal.TryGetRideByDeliveryOrderId(Guid orderId)
         {
             BrarovoMetrics.RecordWithTags(nameof(TryGetRideByDeliveryOrderId), new Dictionary<string, object>
             {
@@ -309,7 +314,7 @@ namespace IxteMex.Api.V9
             }
         }
 
-        IWaiterTeam IOperationServiceInternal.TryGetWaiterTeamForUser(Data.Security.IUser user)
+        IWaiterTeam IOperationServiceInternal.TryGetWaiterTeamForUser(IxteMexApiV9::IxteMex.Api.Data.Security.IUser user)
         {
             BrarovoMetrics.RecordWithTags(nameof(TryGetWaiterTeamForUser), new Dictionary<string, object>
             {
@@ -334,7 +339,7 @@ namespace IxteMex.Api.V9
             }
         }
 
-        IDisposable IOperationServiceInternal.RegisterBuildEInvoiceOrderItemsHandler(IRemotableFunc<(IOrder order, Guid? preferableSectionId, Data.Payments.PaymentSplitMode splitMode, IReadOnlyCollection<(Guid? sectionId, decimal amount, bool isVoidOrRefund)> paymentSections, IReadOnlyCollection<UI.VatInvoiceOrderItem> baseOrderItems), IReadOnlyCollection<UI.VatInvoiceOrderItem>> callback)
+        IDisposable IOperationServiceInternal.RegisterBuildEInvoiceOrderItemsHandler(IRemotableFunc<(IOrder order, Guid? preferableSectionId, IxteMexApiV9::IxteMex.Api.Data.Payments.PaymentSplitMode splitMode, IReadOnlyCollection<(Guid? sectionId, decimal amount, bool isVoidOrRefund)> paymentSections, IReadOnlyCollection<UI.VatInvoiceOrderItem> baseOrderItems), IReadOnlyCollection<UI.VatInvoiceOrderItem>> callback)
         {
             BrarovoMetrics.RecordWithTags(nameof(RegisterBuildEInvoiceOrderItemsHandler), new Dictionary<string, object>
             {
@@ -360,7 +365,7 @@ namespace IxteMex.Api.V9
             }
         }
 
-        void IOperationServiceInternal.AddOrUpdateKitchevaldeNexternalData(Data.Kitchen.IKitchenOrder order, string key, Data.Common.ExternalDataItem externalDataItem)
+        void IOperationServiceInternal.AddOrUpdateKitchevaldeNexternalData(IxteMexApiV9::IxteMex.Api.Data.Kitchen.IKitchenOrder order, string key, Data.Common.ExternalDataItem externalDataItem)
         {
             BrarovoMetrics.RecordWithTags(nameof(AddOrUpdateKitchevaldeNexternalData), new Dictionary<string, object>
             {
@@ -412,7 +417,7 @@ namespace IxteMex.Api.V9
             }
         }
 
-        void IOperationServiceInternal.DeleteKitchevaldeNexternalData(Data.Kitchen.IKitchenOrder order, string key)
+        void IOperationServiceInternal.DeleteKitchevaldeNexternalData(IxteMexApiV9::IxteMex.Api.Data.Kitchen.IKitchenOrder order, string key)
         {
             BrarovoMetrics.RecordWithTags(nameof(DeleteKitchevaldeNexternalData), new Dictionary<string, object>
             {
@@ -436,7 +441,7 @@ namespace IxteMex.Api.V9
             }
         }
 
-        string IOperationServiceInternal.TryGetKitchevaldeNexternalDataByKey(Data.Kitchen.IKitchenOrder order, string key)
+        string IOperationServiceInternal.TryGetKitchevaldeNexternalDataByKey(IxteMexApiV9::IxteMex.Api.Data.Kitchen.IKitchenOrder order, string key)
         {
             BrarovoMetrics.RecordWithTags(nameof(TryGetKitchevaldeNexternalDataByKey), new Dictionary<string, object>
             {
@@ -461,6 +466,7 @@ namespace IxteMex.Api.V9
             }
         }
 
+#if REPEAT_OF_OperationServiceInternal_TryGetKitchevaldeNexternalDataByKey // a repeat: OperationServiceInternal.TryGetKitchevaldeNexternalDataByKey is built from its other piece
         /// <summary>
         /// This id-based overload shares its metric name with the order-based one and skips the
         /// order mapping.
@@ -486,12 +492,13 @@ namespace IxteMex.Api.V9
                 return result;
             }
         }
+#endif
 
         /// <summary>
         /// baseOrderItemId is a Guid and is not validated here. Only the order, the key and the
         /// item are checked for null.
         /// </summary>
-        void IOperationServiceInternal.AddOrUpdateKitchenOrderItemExternalData(Data.Kitchen.IKitchenOrder order, Guid baseOrderItemId, string key, Data.Common.ExternalDataItem externalDataItem)
+        void IOperationServiceInternal.AddOrUpdateKitchenOrderItemExternalData(IxteMexApiV9::IxteMex.Api.Data.Kitchen.IKitchenOrder order, Guid baseOrderItemId, string key, Data.Common.ExternalDataItem externalDataItem)
         {
             BrarovoMetrics.RecordWithTags(nameof(AddOrUpdateKitchenOrderItemExternalData), new Dictionary<string, object>
             {

@@ -23,7 +23,7 @@ namespace IxteMex.Api.V9
         /// <returns>Entity.</returns>
         /// <exception cref="ArgumentNullException">Entity parameter is null.</exception>
         /// <exception cref="EntityNotFoundException">Entity not found.</exception>
-        internal IMarketingSource GetMarketingSourceSource(Data.Brd.IMarketingSource marketingSource) {
+        internal IMarketingSource GetMarketingSourceSource(IxteMexApiV9::IxteMex.Api.Data.Brd.IMarketingSource marketingSource) {
             // The trace level is read once and reused for both log lines. When tracing is off, no
             // Guid is created and no message is formatted. The Start and End lines therefore
             // appear together or not at all, unless the level changes mid-call.
@@ -70,7 +70,7 @@ namespace IxteMex.Api.V9
         /// <param name="marketingSource">Data entity.</param>
         /// <returns>Entity or <c>null</c> if entity not exist.</returns>
         /// <exception cref="ArgumentNullException">Entity parameter is null.</exception>
-        internal IMarketingSource TryGetMarketingSourceSource(Data.Brd.IMarketingSource marketingSource) {
+        internal IMarketingSource TryGetMarketingSourceSource(IxteMexApiV9::IxteMex.Api.Data.Brd.IMarketingSource marketingSource) {
             bool isTrace = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             string id = isTrace ? Guid.NewGuid().ToString() : string.Empty;
             if (isTrace) {
@@ -105,7 +105,7 @@ namespace IxteMex.Api.V9
         /// <returns>Entity.</returns>
         /// <exception cref="ArgumentNullException">Entity parameter is null.</exception>
         /// <exception cref="EntityNotFoundException">Entity not found.</exception>
-        internal ISurveyItem GetSurveyItemSource(Data.Brd.ISurveyItem surveyItem) {
+        internal ISurveyItem GetSurveyItemSource(IxteMexApiV9::IxteMex.Api.Data.Brd.ISurveyItem surveyItem) {
             bool isTrace = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             string id = isTrace ? Guid.NewGuid().ToString() : string.Empty;
             if (isTrace) {
@@ -136,7 +136,7 @@ namespace IxteMex.Api.V9
         /// <param name="surveyItem">Data entity.</param>
         /// <returns>Entity or <c>null</c> if entity not exist.</returns>
         /// <exception cref="ArgumentNullException">Entity parameter is null.</exception>
-        internal ISurveyItem TryGetSurveyItemSource(Data.Brd.ISurveyItem surveyItem) {
+        internal ISurveyItem TryGetSurveyItemSource(IxteMexApiV9::IxteMex.Api.Data.Brd.ISurveyItem surveyItem) {
             bool isTrace = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             string id = isTrace ? Guid.NewGuid().ToString() : string.Empty;
             if (isTrace) {
@@ -167,7 +167,7 @@ namespace IxteMex.Api.V9
         /// <returns>Entity.</returns>
         /// <exception cref="ArgumentNullException">Entity parameter is null.</exception>
         /// <exception cref="EntityNotFoundException">Entity not found.</exception>
-        internal IPaymentType GetPaymentTypeSource(Data.Payments.IPaymentType paymentType) {
+        internal IPaymentType GetPaymentTypeSource(IxteMexApiV9::IxteMex.Api.Data.Payments.IPaymentType paymentType) {
             bool isTrace = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             string id = isTrace ? Guid.NewGuid().ToString() : string.Empty;
             if (isTrace) {
@@ -198,7 +198,7 @@ namespace IxteMex.Api.V9
         /// <param name="paymentType">Data entity.</param>
         /// <returns>Entity or <c>null</c> if entity not exist.</returns>
         /// <exception cref="ArgumentNullException">Entity parameter is null.</exception>
-        internal IPaymentType TryGetPaymentTypeSource(Data.Payments.IPaymentType paymentType) {
+        internal IPaymentType TryGetPaymentTypeSource(IxteMexApiV9::IxteMex.Api.Data.Payments.IPaymentType paymentType) {
             bool isTrace = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             string id = isTrace ? Guid.NewGuid().ToString() : string.Empty;
             if (isTrace) {
@@ -230,7 +230,7 @@ namespace IxteMex.Api.V9
         /// <returns>Entity.</returns>
         /// <exception cref="ArgumentNullException">Entity parameter is null.</exception>
         /// <exception cref="EntityNotFoundException">Entity not found.</exception>
-        internal IDonationType GetDonationTypeSource(Data.Payments.IDonationType donationType) {
+        internal IDonationType GetDonationTypeSource(IxteMexApiV9::IxteMex.Api.Data.Payments.IDonationType donationType) {
             bool isTrace = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             string id = isTrace ? Guid.NewGuid().ToString() : string.Empty;
             if (isTrace) {
@@ -261,7 +261,7 @@ namespace IxteMex.Api.V9
         /// <param name="donationType">Data entity.</param>
         /// <returns>Entity or <c>null</c> if entity not exist.</returns>
         /// <exception cref="ArgumentNullException">Entity parameter is null.</exception>
-        internal IDonationType TryGetDonationTypeSource(Data.Payments.IDonationType donationType) {
+        internal IDonationType TryGetDonationTypeSource(IxteMexApiV9::IxteMex.Api.Data.Payments.IDonationType donationType) {
             bool isTrace = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             string id = isTrace ? Guid.NewGuid().ToString() : string.Empty;
             if (isTrace) {
@@ -292,7 +292,7 @@ namespace IxteMex.Api.V9
         /// <returns>Entity.</returns>
         /// <exception cref="ArgumentNullException">Entity parameter is null.</exception>
         /// <exception cref="EntityNotFoundException">Entity not found.</exception>
-        internal IAdditionalCurrency GetAdditionalCurrencySource(Data.Payments.IAdditionalCurrency additionalCurrency) {
+        internal IAdditionalCurrency GetAdditionalCurrencySource(IxteMexApiV9::IxteMex.Api.Data.Payments.IAdditionalCurrency additionalCurrency) {
             bool isTrace = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             string id = isTrace ? Guid.NewGuid().ToString() : string.Empty;
             if (isTrace) {
@@ -323,7 +323,7 @@ namespace IxteMex.Api.V9
         /// <param name="additionalCurrency">Data entity.</param>
         /// <returns>Entity or <c>null</c> if entity not exist.</returns>
         /// <exception cref="ArgumentNullException">Entity parameter is null.</exception>
-        internal IAdditionalCurrency TryGetAdditionalCurrencySource(Data.Payments.IAdditionalCurrency additionalCurrency) {
+        internal IAdditionalCurrency TryGetAdditionalCurrencySource(IxteMexApiV9::IxteMex.Api.Data.Payments.IAdditionalCurrency additionalCurrency) {
             bool isTrace = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             string id = isTrace ? Guid.NewGuid().ToString() : string.Empty;
             if (isTrace) {
@@ -354,7 +354,7 @@ namespace IxteMex.Api.V9
         /// <returns>Entity.</returns>
         /// <exception cref="ArgumentNullException">Entity parameter is null.</exception>
         /// <exception cref="EntityNotFoundException">Entity not found.</exception>
-        internal ITaxCategory GetTaxCategorySource(Data.Taxes.ITaxCategory taxCategory) {
+        internal ITaxCategory GetTaxCategorySource(IxteMexApiV9::IxteMex.Api.Data.Taxes.ITaxCategory taxCategory) {
             bool isTrace = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             string id = isTrace ? Guid.NewGuid().ToString() : string.Empty;
             if (isTrace) {
@@ -385,7 +385,7 @@ namespace IxteMex.Api.V9
         /// <param name="taxCategory">Data entity.</param>
         /// <returns>Entity or <c>null</c> if entity not exist.</returns>
         /// <exception cref="ArgumentNullException">Entity parameter is null.</exception>
-        internal ITaxCategory TryGetTaxCategorySource(Data.Taxes.ITaxCategory taxCategory) {
+        internal ITaxCategory TryGetTaxCategorySource(IxteMexApiV9::IxteMex.Api.Data.Taxes.ITaxCategory taxCategory) {
             bool isTrace = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             string id = isTrace ? Guid.NewGuid().ToString() : string.Empty;
             if (isTrace) {
@@ -416,7 +416,7 @@ namespace IxteMex.Api.V9
         /// <returns>Entity.</returns>
         /// <exception cref="ArgumentNullException">Entity parameter is null.</exception>
         /// <exception cref="EntityNotFoundException">Entity not found.</exception>
-        internal ICashRegister GetCashRegisterInfoSource(Data.Device.ICashRegisterInfo cashRegisterInfo) {
+        internal ICashRegister GetCashRegisterInfoSource(IxteMexApiV9::IxteMex.Api.Data.Device.ICashRegisterInfo cashRegisterInfo) {
             bool isTrace = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             string id = isTrace ? Guid.NewGuid().ToString() : string.Empty;
             if (isTrace) {
@@ -448,7 +448,7 @@ namespace IxteMex.Api.V9
         /// <param name="cashRegisterInfo">Data entity.</param>
         /// <returns>Entity or <c>null</c> if entity not exist.</returns>
         /// <exception cref="ArgumentNullException">Entity parameter is null.</exception>
-        internal ICashRegister TryGetCashRegisterInfoSource(Data.Device.ICashRegisterInfo cashRegisterInfo) {
+        internal ICashRegister TryGetCashRegisterInfoSource(IxteMexApiV9::IxteMex.Api.Data.Device.ICashRegisterInfo cashRegisterInfo) {
             bool isTrace = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             string id = isTrace ? Guid.NewGuid().ToString() : string.Empty;
             if (isTrace) {
@@ -480,7 +480,7 @@ namespace IxteMex.Api.V9
         /// <returns>Entity.</returns>
         /// <exception cref="ArgumentNullException">Entity parameter is null.</exception>
         /// <exception cref="EntityNotFoundException">Entity not found.</exception>
-        internal IPrintingDevice GetPrintingDeviceInfoSource(Data.Device.IPrintingDeviceInfo printingDeviceInfo) {
+        internal IPrintingDevice GetPrintingDeviceInfoSource(IxteMexApiV9::IxteMex.Api.Data.Device.IPrintingDeviceInfo printingDeviceInfo) {
             bool isTrace = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             string id = isTrace ? Guid.NewGuid().ToString() : string.Empty;
             if (isTrace) {
@@ -511,7 +511,7 @@ namespace IxteMex.Api.V9
         /// <param name="printingDeviceInfo">Data entity.</param>
         /// <returns>Entity or <c>null</c> if entity not exist.</returns>
         /// <exception cref="ArgumentNullException">Entity parameter is null.</exception>
-        internal IPrintingDevice TryGetPrintingDeviceInfoSource(Data.Device.IPrintingDeviceInfo printingDeviceInfo) {
+        internal IPrintingDevice TryGetPrintingDeviceInfoSource(IxteMexApiV9::IxteMex.Api.Data.Device.IPrintingDeviceInfo printingDeviceInfo) {
             bool isTrace = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             string id = isTrace ? Guid.NewGuid().ToString() : string.Empty;
             if (isTrace) {
@@ -543,7 +543,7 @@ namespace IxteMex.Api.V9
         /// <returns>Entity.</returns>
         /// <exception cref="ArgumentNullException">Entity parameter is null.</exception>
         /// <exception cref="EntityNotFoundException">Entity not found.</exception>
-        internal ICafeSession GetCafeSessionSource(Data.Device.ICafeSession cafeSession) {
+        internal ICafeSession GetCafeSessionSource(IxteMexApiV9::IxteMex.Api.Data.Device.ICafeSession cafeSession) {
             // There is no TryGet counterpart for shifts here, so callers of this method must
             // handle EntityNotFoundException when the session is not found.
             bool isTrace = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);

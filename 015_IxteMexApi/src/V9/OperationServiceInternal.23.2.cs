@@ -2,6 +2,7 @@ extern alias IxteMexApiV9;
 using IxteMexApiV9::IxteMex.Api.V9;
 namespace IxteMex.Api.V9
 {
+	using IxteMexApiV9::IxteMex.Api;
 	using System;
 	using System.Collections.Generic;
 	using System.Linq;

@@ -156,7 +156,7 @@ namespace IxteMex.Api.V9 {
          /// Documents come from FrontEntities as IDocumentEntity. The not-found error reports the
          /// type as IDocument, which is what the plugin passed in.
          /// </summary>
-         internal IDocumentEntity GetDocumentSource(IDocument document) {
+         internal IDocumentEntity GetDocumentSource(Brarovo.CashServer.Services.Data.Documents.IDocument document) {
             var isTraceEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             var callId = isTraceEnabled ? Guid.NewGuid().ToString() : string.Empty;
             if(isTraceEnabled) {
@@ -180,7 +180,7 @@ namespace IxteMex.Api.V9 {
         /// <summary>
         /// Same as GetDocumentSource, except a missing document yields null.
         /// </summary>
-        internal IDocumentEntity TryGetDocumentSource(IDocument document) {
+        internal IDocumentEntity TryGetDocumentSource(Brarovo.CashServer.Services.Data.Documents.IDocument document) {
             var isTraceEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             var callId = isTraceEnabled ? Guid.NewGuid().ToString() : string.Empty;
             if(isTraceEnabled) {

@@ -25,14 +25,14 @@ using IxteMexApiV9::IxteMex.Api.V9;
 namespace IxteMex.Api.V9
 {
     using ILog = log4net.ILog;
-    using IProduct = Data.Assortment.IProduct;
-    using IProductGroup = Data.Assortment.IProductGroup;
-    using IUser = Data.Security.IUser;
+    using IProduct = IxteMexApiV9::IxteMex.Api.Data.Assortment.IProduct;
+    using IProductGroup = IxteMexApiV9::IxteMex.Api.Data.Assortment.IProductGroup;
+    using IUser = IxteMexApiV9::IxteMex.Api.Data.Security.IUser;
     using IUserServiceSource = Brarovo.CashServer.Services.Data.IUser;
-    using IOrder = Data.Orders.IOrder;
+    using IOrder = IxteMexApiV9::IxteMex.Api.Data.Orders.IOrder;
     using 
         IOrderSource = Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity;
-    using IDeliveryOrder = Data.Orders.IDeliveryOrder;
+    using IDeliveryOrder = IxteMexApiV9::IxteMex.Api.Data.Orders.IDeliveryOrder;
 
     [SuppressMessage("Microsoft.Maintainability", "CA1506:AvoidExcessiveClassCoupling",
         Justification = DiagnosticCaption.FilledByAutogenerator)]
@@ -125,6 +125,7 @@ namespace IxteMex.Api.V9
             return returnValue;
         }
 
+#if REPEAT_OF_OperationServiceInternal_TryGetChildGroupsByProductGroup // a repeat: OperationServiceInternal.TryGetChildGroupsByProductGroup is built in OperationServiceInternal.10.2.cs
         /// <summary>
         /// Same as GetChildGroupsByProductGroup, but returns null when the group cannot be
         /// resolved.
@@ -155,6 +156,7 @@ namespace IxteMex.Api.V9
                 Log.Trace(string.Format("End method TryGetChildGroupsByProductGroup from plugin “{0}” with {1} items ({2})", plugin.Name, returnValue.Count, uuid));
             return returnValue;
         }
+#endif
 
 #if REPEAT_OF_OperationServiceInternal_GetDefaultCredentials // a repeat: OperationServiceInternal.GetDefaultCredentials is built in OperationServiceInternal.10.2.cs
         /// <summary>
@@ -224,6 +226,7 @@ namespace IxteMex.Api.V9
         }
 #endif
 
+#if REPEAT_OF_OperationServiceInternal_AuthenticateByUser // a repeat: OperationServiceInternal.AuthenticateByUser is built in OperationServiceInternal.10.2.cs
         /// <summary>
         /// Signs in the given user for the given client id. The user must be non-null and
         /// resolvable to a server-side user.
@@ -257,7 +260,9 @@ namespace IxteMex.Api.V9
                 return returnValue;
             }
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_GetUser // a repeat: OperationServiceInternal.GetUser is built in OperationServiceInternal.10.2.cs
         /// <summary>
         /// Returns the user that the given credentials belong to. Null credentials throw
         /// ArgumentNullException.
@@ -293,7 +298,9 @@ namespace IxteMex.Api.V9
                 return returnValue;
             }
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_GetUsers // a repeat: OperationServiceInternal.GetUsers is built in OperationServiceInternal.10.2.cs
         /// <summary>
         /// Lists users, from all departments when fromAllDepartments is true, each projected for
         /// plugins.
@@ -322,7 +329,9 @@ namespace IxteMex.Api.V9
                 return returnValue;
             }
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_GetUserFullName // a repeat: OperationServiceInternal.GetUserFullName is built in OperationServiceInternal.10.2.cs
         /// <summary>
         /// Resolves the user to its server-side counterpart and returns that user's full name.
         /// </summary>
@@ -350,7 +359,9 @@ namespace IxteMex.Api.V9
                 return returnValue;
             }
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_GetOrders // a repeat: OperationServiceInternal.GetOrders is built in OperationServiceInternal.10.2.cs
         /// <summary>
         /// Lists orders, optionally including deleted ones and optionally leaving out delivery
         /// orders.
@@ -380,7 +391,9 @@ namespace IxteMex.Api.V9
                 return returnValue;
             }
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_GetDeliveryOrders // a repeat: OperationServiceInternal.GetDeliveryOrders is built in OperationServiceInternal.10.2.cs
         /// <summary>
         /// Lists delivery orders, optionally including deleted ones, as plugin-facing
         /// IDeliveryOrder values.
@@ -411,5 +424,6 @@ namespace IxteMex.Api.V9
                 return returnValue;
             }
         }
+#endif
     }
 }

@@ -17,7 +17,6 @@ using IxteMexApiV9::IxteMex.Api.Data.Orders;
 using IxteMexApiV9::IxteMex.Api.Data.Organization.Sections;
 using IxteMex.Api.Extensions;
 using Brarovo.Telemetry;
-using IxteMexApiV9::IxteMex.Api.V9;
 
 namespace IxteMex.Api.V9
 {
@@ -64,7 +63,6 @@ namespace IxteMex.Api.V9
 
         #region GetOrganizationDetailsById
 
-#if REPEAT_OF_OperationServiceInternal_GetOrganizationDetailsById // a repeat: OperationServiceInternal.GetOrganizationDetailsById is built in OperationServiceInternal.10.2.cs
         /// <summary>
         /// Passes the id straight through without validation; Guid.Empty is forwarded as is.
         /// </summary>
@@ -85,13 +83,11 @@ namespace IxteMex.Api.V9
                 return result;
             }            
         }
-#endif
 
         #endregion
 
         #region GetChanged
 
-#if REPEAT_OF_OperationServiceInternal_GetChangedOrders // a repeat: OperationServiceInternal.GetChangedOrders is built in OperationServiceInternal.10.2.cs
         /// <summary>
         /// This explicit interface member delegates to a class member with the same name and
         /// arguments. Renaming either side would make the call resolve differently.
@@ -112,7 +108,6 @@ namespace IxteMex.Api.V9
                 return result;
             }
         }
-#endif
 
         /// <summary>
         /// Returns delivery orders changed since the given revision, with revisionFrom forwarded
@@ -134,7 +129,6 @@ namespace IxteMex.Api.V9
             }
         }
 
-#if REPEAT_OF_OperationServiceInternal_GetChangedKitchenOrders // a repeat: OperationServiceInternal.GetChangedKitchenOrders is built in OperationServiceInternal.10.2.cs
         /// <summary>
         /// Returns kitchen orders changed since the given revision, with the same pass-through
         /// shape as the other change queries.
@@ -154,7 +148,6 @@ namespace IxteMex.Api.V9
                 return result;
             }
         }
-#endif
 
         /// <summary>
         /// Returns reserves changed since the given revision, with revisionFrom forwarded
@@ -176,7 +169,6 @@ namespace IxteMex.Api.V9
             }
         }
         
-#if REPEAT_OF_OperationServiceInternal_GetChangedStopListItems // a repeat: OperationServiceInternal.GetChangedStopListItems is built in OperationServiceInternal.10.2.cs
         /// <summary>
         /// Unlike the other change queries, this returns a DTO type rather than ChangedEntities.
         /// </summary>
@@ -195,13 +187,11 @@ namespace IxteMex.Api.V9
                 return result;
             }
         }
-#endif
 
         #endregion
 
         #region IsActiveForDeliveries
 
-#if REPEAT_OF_OperationServiceInternal_IsActiveForDeliveries // a repeat: OperationServiceInternal.IsActiveForDeliveries is built in OperationServiceInternal.10.2.cs
         /// <summary>
         /// Answers whether the given discount type applies to deliveries. A null discount type
         /// throws ArgumentNullException.
@@ -235,7 +225,6 @@ namespace IxteMex.Api.V9
                 return result;
             }
         }
-#endif
 
         #endregion
 
@@ -286,7 +275,6 @@ namespace IxteMex.Api.V9
             }
         }
 
-#if REPEAT_OF_OperationServiceInternal_IsDeliveryActive // a repeat: OperationServiceInternal.IsDeliveryActive is built in OperationServiceInternal.10.2.cs
         bool IOperationServiceInternal.IsDeliveryActive()
         {
             var traceEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
@@ -303,9 +291,7 @@ namespace IxteMex.Api.V9
                 return result;
             }
         }
-#endif
 
-#if REPEAT_OF_OperationServiceInternal_IsOrderHasVatInvoice // a repeat: OperationServiceInternal.IsOrderHasVatInvoice is built in OperationServiceInternal.10.2.cs
         /// <summary>
         /// orderId is not validated; Guid.Empty is passed through to the lookup.
         /// </summary>
@@ -325,9 +311,7 @@ namespace IxteMex.Api.V9
                 return result;
             }
         }
-#endif
 
-#if REPEAT_OF_OperationServiceInternal_IsDeliveryConfirmationActive // a repeat: OperationServiceInternal.IsDeliveryConfirmationActive is built in OperationServiceInternal.10.2.cs
         bool IOperationServiceInternal.IsDeliveryConfirmationActive()
         {
             var traceEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
@@ -344,7 +328,6 @@ namespace IxteMex.Api.V9
                 return result;
             }
         }
-#endif
 
         /// <summary>
         /// Cancels a new delivery on behalf of the user resolved from credentials. cancelComment
@@ -394,7 +377,6 @@ namespace IxteMex.Api.V9
             }
         }
 
-#if REPEAT_OF_OperationServiceInternal_PrepareDeliveryForSending // a repeat: OperationServiceInternal.PrepareDeliveryForSending is built in OperationServiceInternal.11.2.cs
         /// <summary>
         /// Prepares a delivery for sending. throwOnChanges is forwarded unchanged to the
         /// implementation, which decides what counts as a change.
@@ -422,9 +404,7 @@ namespace IxteMex.Api.V9
                 if (traceEnabled) Log.Trace($"End method PrepareDeliveryForSending from plugin “{plugin.Name}” ({uid})");
             }
         }
-#endif
 
-#if REPEAT_OF_OperationServiceInternal_SendDelivery // a repeat: OperationServiceInternal.SendDelivery is built in OperationServiceInternal.11.2.cs
         /// <summary>
         /// Sends the delivery as the user resolved from credentials. It follows the same validation
         /// order as the other delivery operations: credentials, then delivery, then the
@@ -453,7 +433,6 @@ namespace IxteMex.Api.V9
                 if (traceEnabled) Log.Trace($"End method SendDelivery from plugin “{plugin.Name}” ({uid})");
             }
         }
-#endif
 
         #endregion
     }

@@ -15,7 +15,6 @@ using IxteMexApiV9::IxteMex.Api.Exceptions;
 using Brarovo.Framework.Common;
 using Brarovo.Framework.Common.Log;
 using Brarovo.Telemetry;
-using IxteMexApiV9::IxteMex.Api.V9;
 
 namespace IxteMex.Api.V9
 {
@@ -92,7 +91,6 @@ namespace IxteMex.Api.V9
 			}
 		}
 
-#if REPEAT_OF_OperationServiceInternal_ChangeDeliveryOpinion // a repeat: OperationServiceInternal.ChangeDeliveryOpinion is built in OperationServiceInternal.11.2.cs
 		/// <summary>
 		/// Records feedback on a delivery. Unlike the order operations, it takes no credentials,
 		/// checks no arguments and has no extension-point restriction. Any null or unknown id goes
@@ -115,9 +113,7 @@ namespace IxteMex.Api.V9
 				if (isTracing) Log.Trace("End method ChangeDeliveryOpinion from plugin “" + plugin.Name + "” (" + guid + ")");
 			}
 		}
-#endif
 
-#if REPEAT_OF_OperationServiceInternal_GetHostAgentId // a repeat: OperationServiceInternal.GetHostAgentId is built in OperationServiceInternal.11.2.cs
 		/// <summary>
 		/// Returns the id of the host agent. Nothing is projected, because a Guid can cross the
 		/// boundary as a value.
@@ -138,9 +134,7 @@ namespace IxteMex.Api.V9
 				return result;
 			}
 		}
-#endif
 
-#if REPEAT_OF_OperationServiceInternal_GetHostDatabaseId // a repeat: OperationServiceInternal.GetHostDatabaseId is built in OperationServiceInternal.11.2.cs
 		Guid IOperationServiceInternal.GetHostDatabaseId() {
 			bool isTracing = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
 			string guid = isTracing ? Guid.NewGuid().ToString() : String.Empty;
@@ -157,9 +151,7 @@ namespace IxteMex.Api.V9
 				return result;
 			}
 		}
-#endif
 
-#if REPEAT_OF_OperationServiceInternal_GetHostTerminal // a repeat: OperationServiceInternal.GetHostTerminal is built in OperationServiceInternal.11.2.cs
 		/// <summary>
 		/// The host terminal is wrapped by a fresh projector on each call, so the plugin gets API
 		/// data objects and never the host model.
@@ -180,9 +172,7 @@ namespace IxteMex.Api.V9
 				return result;
 			}
 		}
-#endif
 
-#if REPEAT_OF_OperationServiceInternal_GetTerminals // a repeat: OperationServiceInternal.GetTerminals is built in OperationServiceInternal.11.2.cs
 		IReadOnlyList<IxteMexApiV9::IxteMex.Api.Data.Organization.ITerminal> IOperationServiceInternal.GetTerminals() {
 			bool isTracing = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
 			string guid = isTracing ? Guid.NewGuid().ToString() : String.Empty;
@@ -204,9 +194,7 @@ namespace IxteMex.Api.V9
 				return result;
 			}
 		}
-#endif
 
-#if REPEAT_OF_OperationServiceInternal_GetHostTerminalSettings // a repeat: OperationServiceInternal.GetHostTerminalSettings is built in OperationServiceInternal.11.2.cs
 		IxteMexApiV9::IxteMex.Api.Data.Organization.IHostTerminalSettings IOperationServiceInternal.GetHostTerminalSettings() {
 			bool isTracing = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
 			string guid = isTracing ? Guid.NewGuid().ToString() : String.Empty;
@@ -225,9 +213,7 @@ namespace IxteMex.Api.V9
 				return result;
 			}
 		}
-#endif
 
-#if REPEAT_OF_OperationServiceInternal_GetHostTerminalPointsOfSale // a repeat: OperationServiceInternal.GetHostTerminalPointsOfSale is built in OperationServiceInternal.11.2.cs
 		IReadOnlyList<IxteMexApiV9::IxteMex.Api.Data.Organization.IPointOfSale> IOperationServiceInternal.GetHostTerminalPointsOfSale() {
 			bool isTracing = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
 			string guid = isTracing ? Guid.NewGuid().ToString() : String.Empty;
@@ -247,9 +233,7 @@ namespace IxteMex.Api.V9
 				return result;
 			}
 		}
-#endif
 
-#if REPEAT_OF_OperationServiceInternal_GetHostTerminalsGroup // a repeat: OperationServiceInternal.GetHostTerminalsGroup is built in OperationServiceInternal.11.2.cs
 		IxteMexApiV9::IxteMex.Api.Data.Organization.ITerminalsGroup IOperationServiceInternal.GetHostTerminalsGroup() {
 			bool isTracing = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
 			string guid = isTracing ? Guid.NewGuid().ToString() : String.Empty;
@@ -267,9 +251,7 @@ namespace IxteMex.Api.V9
 				return result;
 			}
 		}
-#endif
 
-#if REPEAT_OF_OperationServiceInternal_GetTerminalsGroupPointsOfSale // a repeat: OperationServiceInternal.GetTerminalsGroupPointsOfSale is built in OperationServiceInternal.11.2.cs
 		/// <summary>
 		/// Lists the points of sale of a terminals group passed in by the plugin. The group is
 		/// first mapped back to its host source.
@@ -297,9 +279,7 @@ namespace IxteMex.Api.V9
 				return result;
 			}
 		}
-#endif
 
-#if REPEAT_OF_OperationServiceInternal_GetTerminalsGroupRestaurantSections // a repeat: OperationServiceInternal.GetTerminalsGroupRestaurantSections is built in OperationServiceInternal.11.2.cs
 		/// <summary>
 		/// This is the same pattern for restaurant sections: check for null, map to the host
 		/// source, then project and copy inside the guard.
@@ -323,9 +303,7 @@ namespace IxteMex.Api.V9
 				return result;
 			}
 		}
-#endif
 
-#if REPEAT_OF_OperationServiceInternal_GetTerminalsGroupTerminals // a repeat: OperationServiceInternal.GetTerminalsGroupTerminals is built in OperationServiceInternal.11.2.cs
 		/// <summary>
 		/// This is the same pattern for the terminals of a group.
 		/// </summary>
@@ -348,9 +326,7 @@ namespace IxteMex.Api.V9
 				return result;
 			}
 		}
-#endif
 
-#if REPEAT_OF_OperationServiceInternal_TryGetTerminalAddress // a repeat: OperationServiceInternal.TryGetTerminalAddress is built in OperationServiceInternal.11.2.cs
 		/// <summary>
 		/// Returns the address of a terminal, or whatever the host gives when it has none. The
 		/// result is passed through unchanged.
@@ -375,9 +351,7 @@ namespace IxteMex.Api.V9
 				return result;
 			}
 		}
-#endif
 
-#if REPEAT_OF_OperationServiceInternal_GetHostRestaurant // a repeat: OperationServiceInternal.GetHostRestaurant is built in OperationServiceInternal.11.2.cs
 		/// <summary>
 		/// The host restaurant is projected inside the guard before it is returned to the plugin.
 		/// </summary>
@@ -397,6 +371,5 @@ namespace IxteMex.Api.V9
 				return result;
 			}
 		}
-#endif
 	}
 }

@@ -2,6 +2,7 @@ extern alias IxteMexApiV9;
 using IxteMexApiV9::IxteMex.Api.V9;
 namespace IxteMex.Api.V9
 {
+	using IxteMexApiV9::IxteMex.Api;
     using System;
     using System.Linq;
     using System.Xml.Linq;
@@ -456,11 +457,12 @@ namespace IxteMex.Api.V9
             }
         }
 
+#if REPEAT_OF_OperationServiceInternal_GetPaymentSystemKey // a repeat: OperationServiceInternal.GetPaymentSystemKey is built in OperationServiceInternal.18.2.cs
         /// <summary>
         /// Throws on a null payment type; the plugin-side payment type is resolved to the host's
         /// before the key is looked up.
         /// </summary>
-        String IOperationServiceInternal.GetPaymentSystemKey(Data.Payments.IPaymentType paymentType)
+        String IOperationServiceInternal.GetPaymentSystemKey(IxteMexApiV9::IxteMex.Api.Data.Payments.IPaymentType paymentType)
         {
             var debugEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             var debugCallId = debugEnabled ? Guid.NewGuid().ToString() : String.Empty;
@@ -492,6 +494,7 @@ namespace IxteMex.Api.V9
                 return result;
             }
         }
+#endif
 
         /// <summary>
         /// The guest name, guest id and room number must not be null, though empty strings pass;
@@ -530,10 +533,11 @@ namespace IxteMex.Api.V9
         }
 #endif
 
+#if REPEAT_OF_OperationServiceInternal_GetPastOrder // a repeat: OperationServiceInternal.GetPastOrder is built in OperationServiceInternal.18.2.cs
         /// <summary>
         /// No argument is checked, so any Guid is passed to the host lookup as given.
         /// </summary>
-        Data.Orders.PastOrder IOperationServiceInternal.GetPastOrder(Guid orderId)
+        IxteMexApiV9::IxteMex.Api.Data.Orders.PastOrder IOperationServiceInternal.GetPastOrder(Guid orderId)
         {
             var debugEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             var debugCallId = debugEnabled ? Guid.NewGuid().ToString() : String.Empty;
@@ -560,5 +564,6 @@ namespace IxteMex.Api.V9
                 return result;
             }
         }
+#endif
     }
 }

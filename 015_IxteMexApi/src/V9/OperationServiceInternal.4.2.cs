@@ -2,13 +2,11 @@ extern alias IxteMexApiV9;
 using System;
 using Brarovo.CashServer.Services;
 using Brarovo.Framework.Common.Log;
-using IxteMexApiV9::IxteMex.Api.V9;
 
 namespace IxteMex.Api.V9
 {
     internal sealed partial class OperationServiceInternal : IxteMex.Api.Extensions.DisconnectableMarshalByRefObject, IOperationServiceInternal
     {
-#if REPEAT_OF_OperationServiceInternal_TryGetDiscountCardSource // a repeat: OperationServiceInternal.TryGetDiscountCardSource is built in OperationServiceInternal.21.cs
         /// <summary>
         /// Looks up the server discount card behind a plugin card by Id in ServerEntities. Returns
         /// whatever TryGet returns and never throws for a missing card. Throws
@@ -32,9 +30,7 @@ namespace IxteMex.Api.V9
 
             return result;
         }
-#endif
 
-#if REPEAT_OF_OperationServiceInternal_GetKitchenOrderSource // a repeat: OperationServiceInternal.GetKitchenOrderSource is built in OperationServiceInternal.19.2.cs
         /// <summary>
         /// Strict variant: the plugin kitchen order must map to a record in FrontEntities, or
         /// EntityNotFoundException is thrown. Kitchen orders, stock lists and reserves live in
@@ -54,9 +50,7 @@ namespace IxteMex.Api.V9
 
             return result;
         }
-#endif
 
-#if REPEAT_OF_OperationServiceInternal_TryGetKitchenOrderSource // a repeat: OperationServiceInternal.TryGetKitchenOrderSource is built in OperationServiceInternal.21.cs
         /// <summary>
         /// Lenient twin of GetKitchenOrderSource: same store and key, but a miss yields null
         /// instead of an exception. Callers must handle null.
@@ -72,9 +66,7 @@ namespace IxteMex.Api.V9
 
             return result;
         }
-#endif
 
-#if REPEAT_OF_OperationServiceInternal_GetProductStocksListSource // a repeat: OperationServiceInternal.GetProductStocksListSource is built in OperationServiceInternal.21.cs
         /// <summary>
         /// The plugin type IProductStocksList maps to the server type IProductStocksContainer. The
         /// two names differ, but the Id is shared and is the only key used.
@@ -93,9 +85,7 @@ namespace IxteMex.Api.V9
 
             return result;
         }
-#endif
 
-#if REPEAT_OF_OperationServiceInternal_TryGetProductStocksListSource // a repeat: OperationServiceInternal.TryGetProductStocksListSource is built in OperationServiceInternal.21.cs
         /// <summary>
         /// Lenient twin of GetProductStocksListSource: null on a miss instead of an exception.
         /// </summary>
@@ -110,9 +100,7 @@ namespace IxteMex.Api.V9
 
             return result;
         }
-#endif
 
-#if REPEAT_OF_OperationServiceInternal_GetDeliveryCancelCauseSource // a repeat: OperationServiceInternal.GetDeliveryCancelCauseSource is built in OperationServiceInternal.11.2.cs
         /// <summary>
         /// Delivery cancel causes are looked up in ServerEntities.
         /// </summary>
@@ -128,9 +116,7 @@ namespace IxteMex.Api.V9
 
             return result;
         }
-#endif
 
-#if REPEAT_OF_OperationServiceInternal_TryGetDeliveryCancelCauseSource // a repeat: OperationServiceInternal.TryGetDeliveryCancelCauseSource is built in OperationServiceInternal.21.cs
         /// <summary>
         /// Lenient twin: returns null when no cause with this Id exists.
         /// </summary>
@@ -145,9 +131,7 @@ namespace IxteMex.Api.V9
 
             return result;
         }
-#endif
 
-#if REPEAT_OF_OperationServiceInternal_GetReserveSource // a repeat: OperationServiceInternal.GetReserveSource is built in OperationServiceInternal.14.2.cs
         /// <summary>
         /// The plugin IReserve maps to the server IReserveEntity in FrontEntities. The not-found
         /// exception names IReserve.
@@ -164,9 +148,7 @@ namespace IxteMex.Api.V9
 
             return result;
         }
-#endif
 
-#if REPEAT_OF_OperationServiceInternal_TryGetReserveSource // a repeat: OperationServiceInternal.TryGetReserveSource is built in OperationServiceInternal.21.cs
         /// <summary>
         /// Lenient twin of GetReserveSource.
         /// </summary>
@@ -181,9 +163,7 @@ namespace IxteMex.Api.V9
 
             return result;
         }
-#endif
 
-#if REPEAT_OF_OperationServiceInternal_GetRegionSource // a repeat: OperationServiceInternal.GetRegionSource is built in OperationServiceInternal.21.cs
         /// <summary>
         /// Regions come from ServerEntities. Cities use the same store, and streets use
         /// CommonEntities.
@@ -200,9 +180,7 @@ namespace IxteMex.Api.V9
 
             return result;
         }
-#endif
 
-#if REPEAT_OF_OperationServiceInternal_TryGetRegionSource // a repeat: OperationServiceInternal.TryGetRegionSource is built in OperationServiceInternal.21.cs
         /// <summary>
         /// Lenient twin of GetRegionSource.
         /// </summary>
@@ -217,9 +195,7 @@ namespace IxteMex.Api.V9
 
             return result;
         }
-#endif
 
-#if REPEAT_OF_OperationServiceInternal_GetCitySource // a repeat: OperationServiceInternal.GetCitySource is built in OperationServiceInternal.21.cs
         /// <summary>
         /// Strict city lookup in ServerEntities. A miss throws with the plugin ICity type.
         /// </summary>
@@ -235,9 +211,7 @@ namespace IxteMex.Api.V9
 
             return result;
         }
-#endif
 
-#if REPEAT_OF_OperationServiceInternal_TryGetCitySource // a repeat: OperationServiceInternal.TryGetCitySource is built in OperationServiceInternal.21.cs
         /// <summary>
         /// Lenient twin of GetCitySource.
         /// </summary>
@@ -252,9 +226,7 @@ namespace IxteMex.Api.V9
 
             return result;
         }
-#endif
 		
-#if REPEAT_OF_OperationServiceInternal_GetStreetSource // a repeat: OperationServiceInternal.GetStreetSource is built in OperationServiceInternal.21.cs
         /// <summary>
         /// Streets resolve through CommonEntities, a third store apart from ServerEntities and
         /// FrontEntities. The server type here is IStreetEntity.
@@ -271,9 +243,7 @@ namespace IxteMex.Api.V9
 
             return result;
         }
-#endif
 
-#if REPEAT_OF_OperationServiceInternal_TryGetStreetSource // a repeat: OperationServiceInternal.TryGetStreetSource is built in OperationServiceInternal.21.cs
         /// <summary>
         /// Lenient twin of GetStreetSource.
         /// </summary>
@@ -288,9 +258,7 @@ namespace IxteMex.Api.V9
 
             return result;
         }
-#endif
 		
-#if REPEAT_OF_OperationServiceInternal_GetClientSource // a repeat: OperationServiceInternal.GetClientSource is built in OperationServiceInternal.16.2.cs
         /// <summary>
         /// The plugin IClient maps to the server ICustomerEntity in CommonEntities. The log text
         /// keeps the name GetClient, so search traces by that name.
@@ -307,9 +275,7 @@ namespace IxteMex.Api.V9
 
             return result;
         }
-#endif
 
-#if REPEAT_OF_OperationServiceInternal_TryGetClientSource // a repeat: OperationServiceInternal.TryGetClientSource is built in OperationServiceInternal.21.cs
         /// <summary>
         /// Lenient twin of GetClientSource.
         /// </summary>
@@ -324,7 +290,6 @@ namespace IxteMex.Api.V9
 
             return result;
         }
-#endif
 		
         /// <summary>
         /// The doubled "Source" in the method name comes from the entity name MarketingSource plus

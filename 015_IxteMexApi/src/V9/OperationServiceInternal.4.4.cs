@@ -22,6 +22,7 @@ using IxteMexApiV9::IxteMex.Api.V9;
 
 namespace IxteMex.Api.V9
 {
+	using IxteMexApiV9::IxteMex.Api;
     internal sealed partial class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal
     {
 #if REPEAT_OF_OperationServiceInternal_GetCurrentUser // a repeat: OperationServiceInternal.GetCurrentUser is built in OperationServiceInternal.20.2.cs
@@ -226,6 +227,7 @@ namespace IxteMex.Api.V9
             }
         }
 
+#if REPEAT_OF_OperationServiceInternal_AddButtonToOrderEditScreen // a repeat: OperationServiceInternal.AddButtonToOrderEditScreen is built in OperationServiceInternal.20.2.cs
         IDisposable IOperationServiceInternal.AddButtonToOrderEditScreen(string caption, RemotableAction<ValueTuple<IOrder, IOperationService, IViewManager>> callback, string iconGeometry)
         {
             Log.Trace(string.Format("Start method AddButtonToOrderEditScreen with argument(s) caption={0} callback={1} iconGeometry={2} ", caption, callback, iconGeometry));
@@ -247,6 +249,7 @@ namespace IxteMex.Api.V9
                 return result;
             }
         }
+#endif
 
         IDisposable IOperationServiceInternal.AddButtonToDocumentsScreen(string caption, RemotableAction<ValueTuple<IDocument, IViewManager>> callback, string iconGeometry)
         {

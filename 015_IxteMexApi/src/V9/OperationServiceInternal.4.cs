@@ -74,7 +74,7 @@ namespace IxteMex.Api.V9 {
     /// </summary>
     internal sealed partial class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal {
 
-        private void PrintOrderItems(IUser user,
+        private void PrintOrderItems(Brarovo.CashServer.Services.Data.IUser user,
                                      IBaseOrderEntity order,
                                      IReadOnlyCollection<IOrderCookingItem> orderItems) {
             // Every operation below runs while holding the order lock, and changes are saved
@@ -127,7 +127,8 @@ namespace IxteMex.Api.V9 {
                 document);
         }
 
-        private void PrintBillCheque(IUser user, IBaseOrderEntity order, PrinterSelectionMode printerSelectionMode) {
+#if REPEAT_OF_OperationServiceInternal_PrintBillCheque // a repeat: OperationServiceInternal.PrintBillCheque is built in OperationServiceInternal.14.2.cs
+        private void PrintBillCheque(Brarovo.CashServer.Services.Data.IUser user, IBaseOrderEntity order, PrinterSelectionMode printerSelectionMode) {
             using (ILockHolder holder = GetLockSilent(order)) {
                 CheckLock(holder);
                 IBaseOrderBuilder orderBuilder = order.CreateBuilder();
@@ -149,8 +150,10 @@ namespace IxteMex.Api.V9 {
                 PrintManager.Instance.PrintBill(orderBuilder, user, alreadyBilled, printerSelectionMode != PrinterSelectionMode.AskBillWithoutCashRegister);
             }
         }
+#endif
 
-        private string BillOrder(IUser user, IBaseOrderEntity order, int tapeWidth) {
+#if REPEAT_OF_OperationServiceInternal_BillOrder // a repeat: OperationServiceInternal.BillOrder is built in OperationServiceInternal.14.2.cs
+        private string BillOrder(Brarovo.CashServer.Services.Data.IUser user, IBaseOrderEntity order, int tapeWidth) {
             using (ILockHolder holder = GetLockSilent(order)) {
                 CheckLock(holder);
                 IBaseOrderBuilder orderBuilder = order.CreateBuilder();
@@ -171,8 +174,10 @@ namespace IxteMex.Api.V9 {
                 return PrintManager.Instance.GetBillChequeText(orderBuilder, user, tapeWidth);
             }
         }
+#endif
 
-        private void CancelBill(IUser user, IBaseOrderEntity order) {
+#if REPEAT_OF_OperationServiceInternal_CancelBill // a repeat: OperationServiceInternal.CancelBill is built in OperationServiceInternal.14.2.cs
+        private void CancelBill(Brarovo.CashServer.Services.Data.IUser user, IBaseOrderEntity order) {
             using (ILockHolder holder = GetLockSilent(order)) {
                 CheckLock(holder);
                 IBaseOrderBuilder orderBuilder = order.CreateBuilder();
@@ -187,13 +192,15 @@ namespace IxteMex.Api.V9 {
                 Services.Orders.CancelBill(orderBuilder, user, isUnconfirmedBillCancellation, holder.LockedObjects);
             }
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_PrecheckBillOperation // a repeat: OperationServiceInternal.PrecheckBillOperation is built in OperationServiceInternal.2.3.cs
         /// <summary>
         /// Order of checks: status, order kind, waiter and billing permissions, content, marks,
         /// kitchen printing, banquet state, waiter, order type, then earlier unconfirmed
         /// cancellation.
         /// </summary>
-        private void PrecheckBillOperation(IUser user, IBaseOrderBuilder orderBuilder) {
+        private void PrecheckBillOperation(Brarovo.CashServer.Services.Data.IUser user, IBaseOrderBuilder orderBuilder) {
             EditSessionWriter.CheckOrderStatusIsOpen(orderBuilder.Status);
             if (orderBuilder is IDeliveryOrderBuilder) {
                 throw new ConstraintViolationException("Cannot print bill cheque for delivery order.");
@@ -254,12 +261,14 @@ namespace IxteMex.Api.V9 {
             // precheck time.
             EditSessionWriter.CheckBillCancelledWithoutConfirmationAndResultSums(orderBuilder, user, null, null, null);
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_PrecheckCancelBillOperation // a repeat: OperationServiceInternal.PrecheckCancelBillOperation is built in OperationServiceInternal.2.3.cs
         /// <summary>
         /// Cancelling a bill is allowed only for a non-delivery order in Bill status without a
         /// fiscalization error.
         /// </summary>
-        private void PrecheckCancelBillOperation(IUser user, IBaseOrder orderBuilder, bool unconfirmedBillCancellation) {
+        private void PrecheckCancelBillOperation(Brarovo.CashServer.Services.Data.IUser user, IBaseOrder orderBuilder, bool unconfirmedBillCancellation) {
             if (orderBuilder is IDeliveryOrderBuilder) {
                 throw new ConstraintViolationException("Cannot cancel bill for delivery order.");
             }
@@ -285,8 +294,10 @@ namespace IxteMex.Api.V9 {
                 throw new InvalidOperationException("Cannot cancel bill for order without waiter.");
             }
         }
+#endif
 
-        private void StartProductsCooking(IUser user, IBaseOrderEntity order, IEnumerable<IOrderCookingItem> products) {
+#if REPEAT_OF_OperationServiceInternal_StartProductsCooking // a repeat: OperationServiceInternal.StartProductsCooking is built in OperationServiceInternal.14.2.cs
+        private void StartProductsCooking(Brarovo.CashServer.Services.Data.IUser user, IBaseOrderEntity order, IEnumerable<IOrderCookingItem> products) {
             using (ILockHolder holder = GetLockSilent(order)) {
                 CheckLock(holder);
                 EditSessionWriter.CheckOrderStatusIsOpen(order.Status);
@@ -322,12 +333,14 @@ namespace IxteMex.Api.V9 {
                 Services.Orders.StartProductsCooking(orderBuilder, cookingItembuilders, true, holder.LockedObjects);
             }
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_PrintBanquet // a repeat: OperationServiceInternal.PrintBanquet is built in OperationServiceInternal.14.2.cs
         /// <summary>
         /// A banquet cheque needs an Open banquet reserve that has an order with at least one
         /// included item.
         /// </summary>
-        private void PrintBanquet(IUser user, IReserveEntity reserve) {
+        private void PrintBanquet(Brarovo.CashServer.Services.Data.IUser user, IReserveEntity reserve) {
             using (ILockHolder holder = GetLockSilent(reserve)) {
                 CheckLock(holder);
                 if (reserve.Status != ReserveStatus.Open) {
@@ -348,17 +361,20 @@ namespace IxteMex.Api.V9 {
                 PrintManager.Instance.PrintBanquetPreliminaryCheque(reserve);
             }
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_PrintTableReservedCheque // a repeat: OperationServiceInternal.PrintTableReservedCheque is built in OperationServiceInternal.14.2.cs
         /// <summary>
         /// This method takes no lock and checks only that the reserve is Open; the user argument is
         /// not used.
         /// </summary>
-        private static void PrintTableReservedCheque(IUser user, IReserve reserve) {
+        private static void PrintTableReservedCheque(Brarovo.CashServer.Services.Data.IUser user, IReserve reserve) {
             if (reserve.Status != ReserveStatus.Open) {
                 throw new ConstraintViolationException("Cannot print table reserved cheque for reserve in “{0}” status.", reserve.Status);
             }
             PrintManager.Instance.PrintTablesReserveInfo(reserve);
         }
+#endif
 
 #if REPEAT_OF_OperationServiceInternal_ProceedBeforeOrderPayment // a repeat: OperationServiceInternal.ProceedBeforeOrderPayment is built in OperationServiceInternal.2.3.cs
         /// <summary>

@@ -14,13 +14,11 @@ using IxteMexApiV9::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
 using IxteMex.Api.V9.Data;
 using Brarovo.Telemetry;
-using IxteMexApiV9::IxteMex.Api.V9;
 
 namespace IxteMex.Api.V9
 {
     internal sealed partial class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal
     {
-#if REPEAT_OF_OperationServiceInternal_GetPastOrders // a repeat: OperationServiceInternal.GetPastOrders is built in OperationServiceInternal.18.2.cs
         /// <summary>
         /// This method validates nothing and needs no licence or credentials; it is a read-only
         /// lookup.
@@ -61,9 +59,7 @@ namespace IxteMex.Api.V9
                 return pastOrders;
             }
         }
-#endif
 
-#if REPEAT_OF_OperationServiceInternal_GetPastOrdersBySum // a repeat: OperationServiceInternal.GetPastOrdersBySum is built in OperationServiceInternal.18.2.cs
         IReadOnlyCollection<PastOrder> IOperationServiceInternal.GetPastOrdersBySum(decimal minPaymentSum, decimal maxPaymentSum, DateTime? minCloseTime, DateTime? maxCloseTime)
         {
             var isTraceEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
@@ -88,9 +84,7 @@ namespace IxteMex.Api.V9
                 return pastOrders;
             }
         }
-#endif
 
-#if REPEAT_OF_OperationServiceInternal_GetPastOrdersByExternalNumber // a repeat: OperationServiceInternal.GetPastOrdersByExternalNumber is built in OperationServiceInternal.18.2.cs
         IReadOnlyCollection<PastOrder> IOperationServiceInternal.GetPastOrdersByExternalNumber(string externalNumber, DateTime? minCloseTime, DateTime? maxCloseTime, bool isPartOfExternalNumber)
         {
             var isTraceEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
@@ -118,7 +112,6 @@ namespace IxteMex.Api.V9
                 return pastOrders;
             }
         }
-#endif
 
         void IOperationServiceInternal.StornoPastOrder(PastOrder pastOrder, IPaymentType paymentType, IRemovalType removalType, IRestaurantSection restaurantSection, IOrderType orderType, ICredentials credentials, ChequeAdditionalInfo chequeAdditionalInfo, TaxationSystem? taxationSystem, OrganizationDetailsInfo organizationDetailsInfo)
         {
@@ -221,7 +214,6 @@ namespace IxteMex.Api.V9
             }
         }
 
-#if REPEAT_OF_OperationServiceInternal_GetRemovalTypesToStornoPastOrderItems // a repeat: OperationServiceInternal.GetRemovalTypesToStornoPastOrderItems is built in OperationServiceInternal.18.2.cs
         /// <summary>
         /// The removal types returned here are the ones a plugin should offer when refunding items
         /// with StornoPastOrderItems.
@@ -253,9 +245,7 @@ namespace IxteMex.Api.V9
                 return removalTypes;
             }
         }
-#endif
 
-#if REPEAT_OF_OperationServiceInternal_GetPaymentTypesToStornoPastOrderItems // a repeat: OperationServiceInternal.GetPaymentTypesToStornoPastOrderItems is built in OperationServiceInternal.18.2.cs
         IReadOnlyList<IPaymentType> IOperationServiceInternal.GetPaymentTypesToStornoPastOrderItems()
         {
             var isTraceEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
@@ -282,9 +272,7 @@ namespace IxteMex.Api.V9
                 return paymentTypes;
             }
         }
-#endif
 
-#if REPEAT_OF_OperationServiceInternal_GetTaxationSystemsToStornoPastOrderItems // a repeat: OperationServiceInternal.GetTaxationSystemsToStornoPastOrderItems is built in OperationServiceInternal.19.2.cs
         IReadOnlyList<TaxationSystem> IOperationServiceInternal.GetTaxationSystemsToStornoPastOrderItems()
         {
             var isTraceEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
@@ -309,9 +297,7 @@ namespace IxteMex.Api.V9
                 return taxationSystems;
             }
         }
-#endif
 
-#if REPEAT_OF_OperationServiceInternal_StartService // a repeat: OperationServiceInternal.StartService is built in OperationServiceInternal.19.2.cs
         void IOperationServiceInternal.StartService(IOrder order, IOrderServiceItem service, ICredentials credentials)
         {
             var isTraceEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
@@ -351,9 +337,7 @@ namespace IxteMex.Api.V9
                     Log.Trace($"End method {nameof(IOperationServiceInternal.StartService)} from plugin “{plugin.Name}” ({requestId})");
             }
         }
-#endif
 
-#if REPEAT_OF_OperationServiceInternal_StopService // a repeat: OperationServiceInternal.StopService is built in OperationServiceInternal.19.2.cs
         void IOperationServiceInternal.StopService(IOrder order, IOrderServiceItem service, ICredentials credentials)
         {
             var isTraceEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
@@ -389,9 +373,7 @@ namespace IxteMex.Api.V9
                     Log.Trace($"End method {nameof(IOperationServiceInternal.StopService)} from plugin “{plugin.Name}” ({requestId})");
             }
         }
-#endif
 
-#if REPEAT_OF_OperationServiceInternal_GetOrganizationFingerprint // a repeat: OperationServiceInternal.GetOrganizationFingerprint is built in OperationServiceInternal.19.2.cs
         byte[] IOperationServiceInternal.GetOrganizationFingerprint()
         {
             var isTraceEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
@@ -417,6 +399,5 @@ namespace IxteMex.Api.V9
                 return fingerprint;
             }
         }
-#endif
     }
 }

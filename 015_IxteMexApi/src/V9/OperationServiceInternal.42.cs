@@ -38,13 +38,14 @@ namespace IxteMex.Api.V9
 	        });
 	    }
 
+#if REPEAT_OF_OperationServiceInternal_AddButtonToOrderEditScreen // a repeat: OperationServiceInternal.AddButtonToOrderEditScreen is built in OperationServiceInternal.20.2.cs
 	    /// <summary>
 	    /// Adds a button to the order edit screen for the calling module. The pattern shared by
 	    /// every Add/Register method below runs in this order: record telemetry, trace the start,
 	    /// reject null required arguments, call the internal overload inside PreventDisposing,
 	    /// register the returned handle with the module, then wrap it for the remote caller.
 	    /// </summary>
-	    IDisposable IOperationServiceInternal.AddButtonToOrderEditScreen(String caption, IRemotableAction<ValueTuple<IxteMexApiV9::IxteMex.Api.Data.Orders.IOrder, IxteMex.Api.V9.IOperationService, IxteMexApiV9::IxteMex.Api.UI.IViewManager>> callback, String iconGeometry)
+	    IDisposable IOperationServiceInternal.AddButtonToOrderEditScreen(String caption, IRemotableAction<ValueTuple<IxteMexApiV9::IxteMex.Api.Data.Orders.IOrder, IxteMexApiV9::IxteMex.Api.IOperationService, IxteMexApiV9::IxteMex.Api.UI.IViewManager>> callback, String iconGeometry)
     	{
             var traceEnabled = IsTraceEnabled();
             // A GUID is generated only when tracing is on. It pairs the Start and End lines of one
@@ -83,6 +84,7 @@ namespace IxteMex.Api.V9
                 return remotableResult;
             }
     	}
+#endif
 
 #if REPEAT_OF_OperationServiceInternal_AddButtonToDocumentsScreen // a repeat: OperationServiceInternal.AddButtonToDocumentsScreen is built in OperationServiceInternal.20.2.cs
 	    /// <summary>
@@ -114,12 +116,13 @@ namespace IxteMex.Api.V9
     	}
 #endif
 
+#if REPEAT_OF_OperationServiceInternal_AddButtonToPaymentScreen // a repeat: OperationServiceInternal.AddButtonToPaymentScreen is built in OperationServiceInternal.20.2.cs
 	    /// <summary>
 	    /// Returns a button id together with the removal handle. The id is the key that
 	    /// UpdatePaymentScreenButtonState takes later. isChecked and isEnabled are the initial
 	    /// state.
 	    /// </summary>
-	    ValueTuple<Guid, IDisposable> IOperationServiceInternal.AddButtonToPaymentScreen(String caption, Boolean isChecked, Boolean isEnabled, IRemotableAction<ValueTuple<IxteMexApiV9::IxteMex.Api.Data.Orders.IOrder, IxteMex.Api.V9.IOperationService, IxteMexApiV9::IxteMex.Api.UI.IViewManager, ValueTuple<Guid, String, Boolean, String>>> callback, String iconGeometry)
+	    ValueTuple<Guid, IDisposable> IOperationServiceInternal.AddButtonToPaymentScreen(String caption, Boolean isChecked, Boolean isEnabled, IRemotableAction<ValueTuple<IxteMexApiV9::IxteMex.Api.Data.Orders.IOrder, IxteMexApiV9::IxteMex.Api.IOperationService, IxteMexApiV9::IxteMex.Api.UI.IViewManager, ValueTuple<Guid, String, Boolean, String>>> callback, String iconGeometry)
     	{
             var traceEnabled = IsTraceEnabled();
             var traceId = traceEnabled ? Guid.NewGuid().ToString() : string.Empty;
@@ -144,6 +147,7 @@ namespace IxteMex.Api.V9
                 return remotableResult;
             }
     	}
+#endif
 
 #if REPEAT_OF_OperationServiceInternal_AddButtonToWindowsServiceMenu // a repeat: OperationServiceInternal.AddButtonToWindowsServiceMenu is built in OperationServiceInternal.20.2.cs
 	    /// <summary>
@@ -258,7 +262,7 @@ namespace IxteMex.Api.V9
 	    /// Like the payment screen button, but the callback receives an IDeliveryOrder. The
 	    /// returned id is meant for UpdateDeliveryOrderEditScreenButtonState.
 	    /// </summary>
-	    ValueTuple<Guid, IDisposable> IOperationServiceInternal.AddButtonToDeliveryOrderEditScreen(String caption, Boolean isChecked, Boolean isEnabled, IRemotableAction<ValueTuple<IxteMexApiV9::IxteMex.Api.Data.Orders.IDeliveryOrder, IxteMex.Api.V9.IOperationService, IxteMexApiV9::IxteMex.Api.UI.IViewManager, ValueTuple<Guid, String, Boolean, String>>> callback, String iconGeometry)
+	    ValueTuple<Guid, IDisposable> IOperationServiceInternal.AddButtonToDeliveryOrderEditScreen(String caption, Boolean isChecked, Boolean isEnabled, IRemotableAction<ValueTuple<IxteMexApiV9::IxteMex.Api.Data.Orders.IDeliveryOrder, IxteMexApiV9::IxteMex.Api.IOperationService, IxteMexApiV9::IxteMex.Api.UI.IViewManager, ValueTuple<Guid, String, Boolean, String>>> callback, String iconGeometry)
     	{
             var traceEnabled = IsTraceEnabled();
             var traceId = traceEnabled ? Guid.NewGuid().ToString() : string.Empty;
@@ -364,6 +368,7 @@ namespace IxteMex.Api.V9
     	}
 #endif
 
+#if REPEAT_OF_OperationServiceInternal_RegisterBeforeFormatDocumentHandler // a repeat: OperationServiceInternal.RegisterBeforeFormatDocumentHandler is built in OperationServiceInternal.21.2.cs
 	    /// <summary>
 	    /// The handler receives a Guid paired with a print Document and returns a Document. The
 	    /// returned Document is the handler's output.
@@ -389,7 +394,9 @@ namespace IxteMex.Api.V9
                 return remotableResult;
             }
     	}
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_RegisterAfterFormatDocumentHandler // a repeat: OperationServiceInternal.RegisterAfterFormatDocumentHandler is built in OperationServiceInternal.21.2.cs
 	    /// <summary>
 	    /// Same contract and tracking as the before-format handler, registered through the separate
 	    /// after-format entry point.
@@ -415,5 +422,6 @@ namespace IxteMex.Api.V9
                 return remotableResult;
             }
     	}
+#endif
 	}
 }

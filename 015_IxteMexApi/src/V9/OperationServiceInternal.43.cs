@@ -69,6 +69,7 @@ namespace IxteMex.Api.V9
         }
 #endif
 
+#if REPEAT_OF_OperationServiceInternal_ChangeRideExternalCourier // a repeat: OperationServiceInternal.ChangeRideExternalCourier is built in OperationServiceInternal.21.2.cs
         /// <summary>
         /// Wraps the internal courier change with telemetry, tracing and the shutdown guard. Only
         /// credentials are checked for null; the courier fields are passed on as given.
@@ -112,7 +113,9 @@ namespace IxteMex.Api.V9
                 }
             }
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_ChangeRideStatus // a repeat: OperationServiceInternal.ChangeRideStatus is built in OperationServiceInternal.21.2.cs
         /// <summary>
         /// Wraps the internal ride status change. Only credentials are required; statusDetails is
         /// passed on as given.
@@ -155,6 +158,7 @@ namespace IxteMex.Api.V9
                 }
             }
         }
+#endif
 
 #if REPEAT_OF_OperationServiceInternal_ChangeRideExternalId // a repeat: OperationServiceInternal.ChangeRideExternalId is built in OperationServiceInternal.21.2.cs
         /// <summary>
@@ -192,6 +196,7 @@ namespace IxteMex.Api.V9
         }
 #endif
 
+#if REPEAT_OF_OperationServiceInternal_ChangeRideRoutePointVisitInfo // a repeat: OperationServiceInternal.ChangeRideRoutePointVisitInfo is built in OperationServiceInternal.21.2.cs
         /// <summary>
         /// Both visit infos are required. rideId needs no check because Guid cannot be null.
         /// </summary>
@@ -236,6 +241,7 @@ namespace IxteMex.Api.V9
                 }
             }
         }
+#endif
 
 #if REPEAT_OF_OperationServiceInternal_TryGetRideByDeliveryOrderId // a repeat: OperationServiceInternal.TryGetRideByDeliveryOrderId is built in OperationServiceInternal.21.2.cs
         /// <summary>
@@ -275,6 +281,7 @@ namespace IxteMex.Api.V9
         }
 #endif
 
+#if REPEAT_OF_OperationServiceInternal_TryGetWaiterTeamForUser // a repeat: OperationServiceInternal.TryGetWaiterTeamForUser is built in OperationServiceInternal.21.2.cs
         /// <summary>
         /// Resolves the plugin's user object to its internal counterpart, then projects the found
         /// waiter team into the V9 shape.
@@ -321,6 +328,7 @@ namespace IxteMex.Api.V9
                 return returnValue;
             }
         }
+#endif
 
         /// <summary>
         /// Registers a plugin callback that builds the electronic invoice item list. The returned
@@ -473,6 +481,7 @@ namespace IxteMex.Api.V9
             }
         }
 
+#if REPEAT_OF_OperationServiceInternal_DeleteKitchevaldeNexternalData // a repeat: OperationServiceInternal.DeleteKitchevaldeNexternalData is built in OperationServiceInternal.21.2.cs
         /// <summary>
         /// Order and key are both required. The order is resolved before the guard is entered.
         /// </summary>
@@ -516,7 +525,9 @@ namespace IxteMex.Api.V9
                 }
             }
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_TryGetKitchevaldeNexternalDataByKey // a repeat: OperationServiceInternal.TryGetKitchevaldeNexternalDataByKey is built in OperationServiceInternal.21.2.cs
         /// <summary>
         /// Returns the stored value for the key, or whatever the internal lookup yields when the
         /// key is absent.
@@ -565,6 +576,7 @@ namespace IxteMex.Api.V9
                 return returnValue;
             }
         }
+#endif
 
 #if REPEAT_OF_OperationServiceInternal_TryGetKitchevaldeNexternalDataByKey // a repeat: OperationServiceInternal.TryGetKitchevaldeNexternalDataByKey is built in OperationServiceInternal.21.2.cs
         /// <summary>

@@ -22,7 +22,6 @@ using Brarovo.Framework.Common;
 using Brarovo.Framework.Common.Log;
 using IxteMex.Api.Extensions;
 using Telemetry = Brarovo.Telemetry;
-using IxteMexApiV9::IxteMex.Api.V9;
 
 // ReSharper disable once CheckNamespace
 namespace IxteMex.Api.V9 {
@@ -81,7 +80,6 @@ namespace IxteMex.Api.V9 {
             }
         }
 
-#if REPEAT_OF_OperationServiceInternal_OpenCashRegisterSession // a repeat: OperationServiceInternal.OpenCashRegisterSession is built in OperationServiceInternal.22.2.cs
         /// <inheritdoc cref="IOperationService.OpenCashRegisterSession"/>
         PostResult IOperationServiceInternal.OpenCashRegisterSession(ICashRegisterInfo cashRegister,
                                                                      ICredentials credentials) {
@@ -126,9 +124,7 @@ namespace IxteMex.Api.V9 {
                 return result;
             }
         }
-#endif
 
-#if REPEAT_OF_OperationServiceInternal_DoZReport // a repeat: OperationServiceInternal.DoZReport is built in OperationServiceInternal.22.2.cs
         /// <inheritdoc cref="IOperationService.DoZReport"/>
         PostResult IOperationServiceInternal.DoZReport(ICashRegisterInfo cashRegister,
                                                        bool printCashRegisterTape,
@@ -169,9 +165,7 @@ namespace IxteMex.Api.V9 {
                 return result;
             }
         }
-#endif
 
-#if REPEAT_OF_OperationServiceInternal_CashRegisterOpenDrawer // a repeat: OperationServiceInternal.CashRegisterOpenDrawer is built in OperationServiceInternal.2.5.cs
         /// <inheritdoc cref="IOperationService.CashRegisterOpenDrawer"/>
         void IOperationServiceInternal.CashRegisterOpenDrawer(ICashRegisterInfo cashRegister,
                                                               bool ignoreSuspending,
@@ -210,9 +204,7 @@ namespace IxteMex.Api.V9 {
                 }
             }
         }
-#endif
 
-#if REPEAT_OF_OperationServiceInternal_CashRegisterDrawerIsOpened // a repeat: OperationServiceInternal.CashRegisterDrawerIsOpened is built in OperationServiceInternal.2.5.cs
         /// <inheritdoc cref="IOperationService.CashRegisterDrawerIsOpened"/>
         bool IOperationServiceInternal.CashRegisterDrawerIsOpened(ICashRegisterInfo cashRegister,
                                                                   ICredentials credentials) {
@@ -257,9 +249,7 @@ namespace IxteMex.Api.V9 {
                 return result;
             }
         }
-#endif
 
-#if REPEAT_OF_OperationServiceInternal_GetCashRegisterData // a repeat: OperationServiceInternal.GetCashRegisterData is built in OperationServiceInternal.2.5.cs
         /// <inheritdoc cref="IOperationService.GetCashRegisterData"/>
         PostResult IOperationServiceInternal.GetCashRegisterData(ICashRegisterInfo cashRegister,
                                                                  ICredentials credentials) {
@@ -297,9 +287,7 @@ namespace IxteMex.Api.V9 {
                 return result;
             }
         }
-#endif
 
-#if REPEAT_OF_OperationServiceInternal_GetCashRegisterStatus // a repeat: OperationServiceInternal.GetCashRegisterStatus is built in OperationServiceInternal.2.5.cs
         /// <inheritdoc cref="IOperationService.GetCashRegisterStatus"/>
         CashRegisterStatus IOperationServiceInternal.GetCashRegisterStatus(ICashRegisterInfo cashRegister,
                                                                            IReadOnlyList<
@@ -346,9 +334,7 @@ namespace IxteMex.Api.V9 {
                 return result;
             }
         }
-#endif
 
-#if REPEAT_OF_OperationServiceInternal_GetQueryInfo // a repeat: OperationServiceInternal.GetQueryInfo is built in OperationServiceInternal.2.5.cs
         /// <inheritdoc cref="IOperationService.GetQueryInfo"/>
         QueryInfoResult IOperationServiceInternal.GetQueryInfo(ICashRegisterInfo cashRegister,
                                                                ICredentials credentials) {
@@ -384,9 +370,7 @@ namespace IxteMex.Api.V9 {
                 return result;
             }
         }
-#endif
 
-#if REPEAT_OF_OperationServiceInternal_CashRegisterDirectIO // a repeat: OperationServiceInternal.CashRegisterDirectIO is built in OperationServiceInternal.2.5.cs
         /// <inheritdoc cref="IOperationService.CashRegisterDirectIO"/>
         DirectIoResult IOperationServiceInternal.CashRegisterDirectIO(ICashRegisterInfo cashRegister,
                                                                       DirectIoTask task,
@@ -431,9 +415,7 @@ namespace IxteMex.Api.V9 {
                 return result;
             }
         }
-#endif
 
-#if REPEAT_OF_OperationServiceInternal_AutosearchSettings // a repeat: OperationServiceInternal.AutosearchSettings is built in OperationServiceInternal.2.5.cs
         /// <inheritdoc cref="IOperationService.AutosearchSettings"/>
         AutosearchDeviceSettingsResult IOperationServiceInternal.AutosearchSettings(ICashRegisterInfo cashRegister,
                                                                                     ICredentials credentials) {
@@ -469,9 +451,7 @@ namespace IxteMex.Api.V9 {
                 return result;
             }
         }
-#endif
 
-#if REPEAT_OF_OperationServiceInternal_GetDocumentFiscalTags // a repeat: OperationServiceInternal.GetDocumentFiscalTags is built in OperationServiceInternal.2.5.cs
         /// <inheritdoc cref="IOperationService.GetDocumentFiscalTags"/>
         FiscalTagsResult IOperationServiceInternal.GetDocumentFiscalTags(ICashRegisterInfo cashRegister,
                                                                          GetFiscalTagsTask task,
@@ -514,7 +494,6 @@ namespace IxteMex.Api.V9 {
                 return result;
             }
         }
-#endif
 
         #endregion
     }

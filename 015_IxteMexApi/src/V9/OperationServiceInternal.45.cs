@@ -17,13 +17,11 @@ using IxteMex.Api.Extensions;
 using Brarovo.Framework.Common;
 using Brarovo.Framework.Common.Log;
 using Brarovo.Telemetry;
-using IxteMexApiV9::IxteMex.Api.V9;
 
 namespace IxteMex.Api.V9
 {
 	internal sealed partial class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal
 	{
-#if REPEAT_OF_OperationServiceInternal_ConfigureSettings // a repeat: OperationServiceInternal.ConfigureSettings is built in OperationServiceInternal.2.5.cs
 		ConfigureDeviceSettingsResult IOperationServiceInternal.ConfigureSettings(ICashRegisterInfo cashRegister,
 		List<DeviceSetting> settings,
 		ICredentials credentials)
@@ -95,9 +93,7 @@ namespace IxteMex.Api.V9
 				return result;
 			}
 		}
-#endif
 
-#if REPEAT_OF_OperationServiceInternal_CashRegisterStart // a repeat: OperationServiceInternal.CashRegisterStart is built in OperationServiceInternal.2.5.cs
 		void IOperationServiceInternal.CashRegisterStart(ICashRegisterInfo cashRegister, ICredentials credentials)
 		{
 			bool logEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
@@ -143,9 +139,7 @@ namespace IxteMex.Api.V9
 				#endregion
 			}
 		}
-#endif
 
-#if REPEAT_OF_OperationServiceInternal_CashRegisterStop // a repeat: OperationServiceInternal.CashRegisterStop is built in OperationServiceInternal.2.5.cs
 		void IOperationServiceInternal.CashRegisterStop(ICashRegisterInfo cashRegister, ICredentials credentials)
 		{
 			bool logEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
@@ -190,9 +184,7 @@ namespace IxteMex.Api.V9
 				#endregion
 			}
 		}
-#endif
 
-#if REPEAT_OF_OperationServiceInternal_CheckFfd12Marking // a repeat: OperationServiceInternal.CheckFfd12Marking is built in OperationServiceInternal.2.5.cs
 		/// <summary>
 		/// Check ordering is shared by all methods: telemetry first, then the trace, then null
 		/// checks, then the extension-point check. A call that fails validation is still counted
@@ -247,7 +239,6 @@ namespace IxteMex.Api.V9
 				return result;
 			}
 		}
-#endif
 
 		IPointOfSale IOperationServiceInternal.TryGetPointOfSaleByCookingPlaceType(ICookingPlaceType cookingPlaceType)
 		{
@@ -337,7 +328,6 @@ namespace IxteMex.Api.V9
 			}
 		}
 
-#if REPEAT_OF_OperationServiceInternal_IsConnectedToMainTerminal // a repeat: OperationServiceInternal.IsConnectedToMainTerminal is built in OperationServiceInternal.2.5.cs
 		/// <summary>
 		/// This method takes no arguments and no credentials. Only the extension-point rule
 		/// applies.
@@ -379,7 +369,6 @@ namespace IxteMex.Api.V9
 				return result;
 			}
 		}
-#endif
 
 		/// <summary>
 		/// This method has no extension-point check, so notification handlers may call it too. Only
@@ -432,7 +421,6 @@ namespace IxteMex.Api.V9
 			}
 		}
 
-#if REPEAT_OF_OperationServiceInternal_ComplexDeleteKitchenOrderAndItemsExternalData // a repeat: OperationServiceInternal.ComplexDeleteKitchenOrderAndItemsExternalData is built in OperationServiceInternal.2.5.cs
 		/// <summary>
 		/// Like the add/update variant, this method can be called from a notification handler, and
 		/// the key sets are passed through without checks. No user is resolved, so the call is not
@@ -480,9 +468,7 @@ namespace IxteMex.Api.V9
 				#endregion
 			}
 		}
-#endif
 
-#if REPEAT_OF_OperationServiceInternal_PrintCashMemoCheque // a repeat: OperationServiceInternal.PrintCashMemoCheque is built in OperationServiceInternal.2.5.cs
 		void IOperationServiceInternal.PrintCashMemoCheque(PastOrder pastOrder, IPrintingDeviceInfo printer, ICredentials credentials)
 		{
 			bool logEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
@@ -533,9 +519,7 @@ namespace IxteMex.Api.V9
 				#endregion
 			}
 		}
-#endif
 
-#if REPEAT_OF_OperationServiceInternal_GetCashMemoMarkup // a repeat: OperationServiceInternal.GetCashMemoMarkup is built in OperationServiceInternal.2.5.cs
 		/// <summary>
 		/// This method has no extension-point check and takes no credentials, so any operation
 		/// service can build markup. pastOrder is required and the printing device is optional.
@@ -583,9 +567,7 @@ namespace IxteMex.Api.V9
 				return result;
 			}
 		}
-#endif
 
-#if REPEAT_OF_OperationServiceInternal_ResetOrderCounter // a repeat: OperationServiceInternal.ResetOrderCounter is built in OperationServiceInternal.2.5.cs
 		/// <summary>
 		/// This method has no arguments and no credentials. Only calls from the default operation
 		/// service are accepted.
@@ -628,6 +610,5 @@ namespace IxteMex.Api.V9
 				#endregion
 			}
 		}
-#endif
 	}
 }

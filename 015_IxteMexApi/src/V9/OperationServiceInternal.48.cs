@@ -439,7 +439,7 @@ namespace IxteMex.Api.V9
 			}
 		}
 
-		List<IKitchenOrder> IOperationServiceInternal.GetKitchenOrders(int cookingDepartmentNumber, KitchenLoadOptions options)
+		List<IxteMexApiV9::IxteMex.Api.Data.Kitchen.IKitchenOrder> IOperationServiceInternal.GetKitchenOrders(int cookingDepartmentNumber, KitchenLoadOptions options)
 		{
 			operationsLock.EnterReadLock();
 			try
@@ -633,7 +633,7 @@ namespace IxteMex.Api.V9
 			}
 		}
 
-		void IOperationServiceInternal.WarnAboutStateOfCompaniesCardsForOrderChanged(Brarovo.CashServer.Services.Data.Orders.IBaseOrder baseOrder, IOrderPrices orderPrices, IOrderTaxes orderTaxes, IReadOnlyCollection<IAppliedDiscountItem> appliedDiscounts, IReadOnlyCollection<IAppliedDiscountItem> appliedPrepayments)
+		void IOperationServiceInternal.WarnAboutStateOfCompaniesCardsForOrderChanged(Brarovo.CashServer.Services.Data.Orders.IBaseOrder baseOrder, IOrderPrices orderPrices, IOrderTaxes orderTaxes, IReadOnlyCollection<IxteMexApiV9::IxteMex.Api.Data.Orders.IAppliedDiscountItem> appliedDiscounts, IReadOnlyCollection<IxteMexApiV9::IxteMex.Api.Data.Orders.IAppliedDiscountItem> appliedPrepayments)
 		{
 			if (onStateOfCompaniesCardsForOrderChanged == null)
 			{
@@ -647,7 +647,7 @@ namespace IxteMex.Api.V9
 			onStateOfCompaniesCardsForOrderChanged(projector.CreateFrom(order, orderPrices, orderTaxes, appliedDiscounts, appliedPrepayments));
 		}
 
-		void IOperationServiceInternal.WarnAboutDeliveryToDishDiscountReady(Brarovo.CashServer.Services.Data.Orders.IBaseOrder baseOrder, IOrderPrices orderPrices, IOrderTaxes orderTaxes, IReadOnlyCollection<IAppliedDiscountItem> appliedDiscounts, IReadOnlyCollection<IAppliedDiscountItem> appliedPrepayments)
+		void IOperationServiceInternal.WarnAboutDeliveryToDishDiscountReady(Brarovo.CashServer.Services.Data.Orders.IBaseOrder baseOrder, IOrderPrices orderPrices, IOrderTaxes orderTaxes, IReadOnlyCollection<IxteMexApiV9::IxteMex.Api.Data.Orders.IAppliedDiscountItem> appliedDiscounts, IReadOnlyCollection<IxteMexApiV9::IxteMex.Api.Data.Orders.IAppliedDiscountItem> appliedPrepayments)
 		{
 			if (onDeliveryToDishDiscountForOrderReady == null)
 			{
@@ -1127,7 +1127,7 @@ namespace IxteMex.Api.V9
 			return Unit.Default;
 		}
 
-		bool TryGetCustomRoundingRule(IBaseOrderEntity order, IOrderPrices orderPrices, IOrderTaxes orderTaxes, IReadOnlyCollection<IAppliedDiscountItem> appliedDiscounts, IReadOnlyCollection<IAppliedDiscountItem> appliedPrepayments, out decimal result) =>
+		bool TryGetCustomRoundingRule(IBaseOrderEntity order, IOrderPrices orderPrices, IOrderTaxes orderTaxes, IReadOnlyCollection<Brarovo.CashServer.Services.Data.Discounts.IAppliedDiscountItem> appliedDiscounts, IReadOnlyCollection<Brarovo.CashServer.Services.Data.Discounts.IAppliedDiscountItem> appliedPrepayments, out decimal result) =>
 			getCustomRoundingRuleForOrder(order, orderPrices, orderTaxes, appliedDiscounts, appliedPrepayments, out result);
 
 		Unit IOperationServiceInternal.RegisterCustomRoundingRuleForOrderHandler(Func<IOrder, Maybe<decimal>> handler)

@@ -221,7 +221,7 @@ namespace IxteMex.Api.V9 {
 
 		/// <summary>Конвертирует прошлый заказ в возвратный продукт заказа.</summary>
 		/// <exception cref="ConstraintViolationException"></exception>
-		private IEnumerable<ReturnProductData> ConvertReturnProductData(IEnumerable<PastOrderItem> items, PastOrder pastOrder, Brarovo.CashServer.Services.Data.IRestaurantSection section, Brarovo.CashServer.Services.Data.ICashRegister cashRegister, Brarovo.CashServer.Services.Data.IPaymentType paymentType, bool withWriteoff, Brarovo.CashServer.Services.Data.IOrderType orderType, ITaxationSystem taxationSystem) {
+		private IEnumerable<ReturnProductData> ConvertReturnProductData(IEnumerable<Brarovo.Data.PastOrderItem> items, Brarovo.Data.PastOrder pastOrder, Brarovo.CashServer.Services.Data.IRestaurantSection section, Brarovo.CashServer.Services.Data.ICashRegister cashRegister, Brarovo.CashServer.Services.Data.IPaymentType paymentType, bool withWriteoff, Brarovo.CashServer.Services.Data.IOrderType orderType, ITaxationSystem taxationSystem) {
 			// Iterator method: nothing here, including the empty and main-dish checks, runs until
 			// the caller starts enumerating the result, so the exceptions surface on the first
 			// MoveNext, not at the call.

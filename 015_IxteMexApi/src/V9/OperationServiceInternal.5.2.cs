@@ -121,6 +121,7 @@ namespace IxteMex.Api.V9 {
 
         /// <summary>
         /// Maps the plugin-facing cash register info to the internal cash register record by Id;
+#if REPEAT_OF_OperationServiceInternal_GetCashRegisterInfoSource // a repeat: OperationServiceInternal.GetCashRegisterInfoSource is built in OperationServiceInternal.18.2.cs
         /// throws when no record matches.
         /// </summary>
         internal ICashRegister GetCashRegisterInfoSource(ICashRegisterInfo cashRegisterInfo)
@@ -137,7 +138,9 @@ namespace IxteMex.Api.V9 {
             Log.Trace("End method GetCashRegisterInfo with " + source);
             return source;
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_TryGetCashRegisterInfoSource // a repeat: OperationServiceInternal.TryGetCashRegisterInfoSource is built in OperationServiceInternal.22.cs
         /// <summary>
         /// Null-returning variant of GetCashRegisterInfoSource.
         /// </summary>
@@ -152,7 +155,9 @@ namespace IxteMex.Api.V9 {
             Log.Trace("End method TryGetCashRegisterInfo with " + source);
             return source;
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_GetPrintingDeviceInfoSource // a repeat: OperationServiceInternal.GetPrintingDeviceInfoSource is built in OperationServiceInternal.17.2.cs
         /// <summary>
         /// Throws EntityNotFoundException naming IPrintingDeviceInfo when no printing device has
         /// the Id.
@@ -171,7 +176,9 @@ namespace IxteMex.Api.V9 {
             Log.Trace("End method GetPrintingDeviceInfo with " + source);
             return source;
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_TryGetPrintingDeviceInfoSource // a repeat: OperationServiceInternal.TryGetPrintingDeviceInfoSource is built in OperationServiceInternal.22.cs
         /// <summary>
         /// Null-returning variant of GetPrintingDeviceInfoSource.
         /// </summary>
@@ -188,6 +195,7 @@ namespace IxteMex.Api.V9 {
             Log.Trace("End method TryGetPrintingDeviceInfo with " + source);
             return source;
         }
+#endif
 
         /// <summary>
         /// Sessions are read from FrontEntities, not ServerEntities as most other lookups here;

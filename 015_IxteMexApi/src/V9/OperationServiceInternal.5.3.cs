@@ -132,7 +132,7 @@ namespace IxteMex.Api.V9
 			}
 		}
 
-		static Guid GetPreliminaryOrderSource(Data.PreliminaryOrders.IPreliminaryOrder order)
+		static Guid GetPreliminaryOrderSource(IxteMexApiV9::IxteMex.Api.Data.PreliminaryOrders.IPreliminaryOrder order)
 		{
 			return order.Id;
 		}

@@ -69,6 +69,7 @@ namespace IxteMex.Api.V9 {
                 return remotable;
             }
         }
+#if REPEAT_OF_OperationServiceInternal_GetProductByBarcode // a repeat: OperationServiceInternal.GetProductByBarcode is built in OperationServiceInternal.21.2.cs
         /// <summary>
         /// Looks up a product by barcode. When includeDeleted is true, deleted products are also
         /// matched. Only a null barcode is rejected. Any other string, including an empty one, is
@@ -90,6 +91,8 @@ namespace IxteMex.Api.V9 {
                 return result;
             }
         }
+#endif
+#if REPEAT_OF_OperationServiceInternal_ChangeRideExternalCourier // a repeat: OperationServiceInternal.ChangeRideExternalCourier is built in OperationServiceInternal.21.2.cs
         /// <summary>
         /// Changes the external courier on a ride. Credentials are required and are resolved to a
         /// user inside the lock. The courier fields are forwarded exactly as given.
@@ -110,6 +113,8 @@ namespace IxteMex.Api.V9 {
                 Log.Trace("End method ChangeRideExternalCourier");
             }
         }
+#endif
+#if REPEAT_OF_OperationServiceInternal_ChangeRideStatus // a repeat: OperationServiceInternal.ChangeRideStatus is built in OperationServiceInternal.21.2.cs
         /// <summary>
         /// Sets a new status on a ride. Only credentials are checked for null here. The status and
         /// its details are passed through as given.
@@ -126,6 +131,7 @@ namespace IxteMex.Api.V9 {
                 Log.Trace("End method ChangeRideStatus");
             }
         }
+#endif
 #if REPEAT_OF_OperationServiceInternal_ChangeRideExternalId // a repeat: OperationServiceInternal.ChangeRideExternalId is built in OperationServiceInternal.21.2.cs
         /// <summary>
         /// Stores an external identifier on a ride. No arguments are checked at this layer.
@@ -139,6 +145,7 @@ namespace IxteMex.Api.V9 {
             }
         }
 #endif
+#if REPEAT_OF_OperationServiceInternal_ChangeRideRoutePointVisitInfo // a repeat: OperationServiceInternal.ChangeRideRoutePointVisitInfo is built in OperationServiceInternal.21.2.cs
         /// <summary>
         /// Updates visit info for a ride's source and destination points. Both info objects are
         /// required, and source is checked before destination.
@@ -157,6 +164,8 @@ namespace IxteMex.Api.V9 {
                 Log.Trace("End method ChangeRideRoutePointVisitInfo");
             }
         }
+#endif
+#if REPEAT_OF_OperationServiceInternal_TryGetRideByDeliveryOrderId // a repeat: OperationServiceInternal.TryGetRideByDeliveryOrderId is built in OperationServiceInternal.21.2.cs
         /// <summary>
         /// Returns the ride linked to a delivery order. The "Try" form implies there may be no
         /// match. The result is returned without projection.
@@ -170,6 +179,8 @@ namespace IxteMex.Api.V9 {
                 return result;
             }
         }
+#endif
+#if REPEAT_OF_OperationServiceInternal_TryGetWaiterTeamForUser // a repeat: OperationServiceInternal.TryGetWaiterTeamForUser is built in OperationServiceInternal.21.2.cs
         /// <summary>
         /// Returns the waiter team for a user. The plugin-side IUser is mapped to its source object
         /// before the lock is taken.
@@ -189,6 +200,7 @@ namespace IxteMex.Api.V9 {
                 return result;
             }
         }
+#endif
         /// <summary>
         /// Registers a callback that builds the e-invoice order items. It receives the order, an
         /// optional Guid, the payment split mode, a collection of (Guid?, decimal, bool) entries
@@ -251,6 +263,7 @@ namespace IxteMex.Api.V9 {
                 Log.Trace("End method AddOrUpdateKitchevaldeNexternalData");
             }
         }
+#if REPEAT_OF_OperationServiceInternal_DeleteKitchevaldeNexternalData // a repeat: OperationServiceInternal.DeleteKitchevaldeNexternalData is built in OperationServiceInternal.21.2.cs
         /// <summary>
         /// Removes the entry stored under key on the kitchen order. Only null arguments are
         /// rejected here.
@@ -270,6 +283,8 @@ namespace IxteMex.Api.V9 {
                 Log.Trace("End method DeleteKitchevaldeNexternalData");
             }
         }
+#endif
+#if REPEAT_OF_OperationServiceInternal_TryGetKitchevaldeNexternalDataByKey // a repeat: OperationServiceInternal.TryGetKitchevaldeNexternalDataByKey is built in OperationServiceInternal.21.2.cs
         /// <summary>
         /// Returns the value stored under key. The "Try" form implies the result may be absent when
         /// no entry exists.
@@ -290,6 +305,7 @@ namespace IxteMex.Api.V9 {
                 return result;
             }
         }
+#endif
 #if REPEAT_OF_OperationServiceInternal_TryGetKitchevaldeNexternalDataByKey // a repeat: OperationServiceInternal.TryGetKitchevaldeNexternalDataByKey is built in OperationServiceInternal.21.2.cs
         /// <summary>
         /// Same as the overload above, but the order is identified by Guid instead of by an

@@ -22,13 +22,11 @@ using IxteMex.Api.V9.Editors;
 using IxteMex.Api.V9.Extensions;
 using Brarovo.Framework.Common;
 using Brarovo.Framework.Data;
-using IxteMexApiV9::IxteMex.Api.V9;
 
 namespace IxteMex.Api.V9
 {
 	internal sealed partial class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal
 	{
-#if REPEAT_OF_OperationServiceInternal_IsOrderHasVatInvoice // a repeat: OperationServiceInternal.IsOrderHasVatInvoice is built in OperationService.inl.cs
 		/// <summary>
 		/// Returns true when the order already carries VAT invoice info, or when printing is
 		/// required and invoice parameters are set.
@@ -73,18 +71,14 @@ namespace IxteMex.Api.V9
 			}
 			return order?.VatInvoiceParameters != null;
 		}
-#endif
 
-#if REPEAT_OF_OperationServiceInternal_IsDeliveryConfirmationActive // a repeat: OperationServiceInternal.IsDeliveryConfirmationActive is built in OperationService.inl.cs
 		private static bool IsDeliveryConfirmationActive()
 		{
 			var deliverySettings = Services.ServerEntities.TryGetSingleton<IDeliveryConfirmationSettings>();
 			// A missing settings singleton counts as confirmation being off.
 			return deliverySettings != null && deliverySettings.IsConfirmationEnabled;
 		}
-#endif
 
-#if REPEAT_OF_OperationServiceInternal_CheckLock // a repeat: OperationServiceInternal.CheckLock is built in OperationService.inl.cs
 		private static void CheckLock(ILockHolder lockHolder)
 		{
 			if (!lockHolder.IsSuccessLock)
@@ -92,9 +86,7 @@ namespace IxteMex.Api.V9
 				throw new EntityAlreadyInUseException("One or more objects used in edit session are already in use.");
 			}
 		}
-#endif
 
-#if REPEAT_OF_OperationServiceInternal_CheckDeliveryCanBeCanceled // a repeat: OperationServiceInternal.CheckDeliveryCanBeCanceled is built in OperationService.inl.cs
 		private static void CheckDeliveryCanBeCanceled(IDeliveryOrderEntity order, IUser user)
 		{
 			// Only NEW or UNCONFIRMED deliveries may be cancelled; any later status throws.
@@ -105,9 +97,7 @@ namespace IxteMex.Api.V9
 
 			EditSessionWriter.CheckPermission(user, "cancel delivery", Permission.DELIVERY_CANCEL_DELIVERY_ORDER);
 		}
-#endif
 
-#if REPEAT_OF_OperationServiceInternal_CancelNewDelivery // a repeat: OperationServiceInternal.CancelNewDelivery is built in OperationService.inl.cs
 		private void CancelNewDelivery(IUser user, IDeliveryOrderEntity order, IDeliveryCancelCause cancelCause, string cancelComment)
 		{
 			// A deleted cancel cause is rejected before any lock is taken.
@@ -126,9 +116,7 @@ namespace IxteMex.Api.V9
 				DeleteOrderImpl(user, order.CreateBuilder(), holder.LockedObjects, cancellationParams);
 			}
 		}
-#endif
 
-#if REPEAT_OF_OperationServiceInternal_PrepareDeliveryForSending // a repeat: OperationServiceInternal.PrepareDeliveryForSending is built in OperationService.inl.cs
 		private void PrepareDeliveryForSending(IUser user, IDeliveryOrderEntity order, bool throwOnChanges)
 		{
 			// Preparing for sending applies only when payment happens at delivery close. Under any
@@ -204,9 +192,7 @@ namespace IxteMex.Api.V9
 				Log.Debug($"Order #{order.Number} ({order.Id}) is now waiting for sending");
 			}
 		}
-#endif
 
-#if REPEAT_OF_OperationServiceInternal_SendDelivery // a repeat: OperationServiceInternal.SendDelivery is built in OperationService.inl.cs
 		private void SendDelivery(IUser user, IDeliveryOrderEntity order)
 		{
 			Log.Debug($"Sending delivery order #{order.Number} ({order.Id})...");
@@ -247,9 +233,7 @@ namespace IxteMex.Api.V9
 				orderBuilder.ToBaseOrder().Save(holder.LockedObjects);
 			}
 		}
-#endif
 
-#if REPEAT_OF_OperationServiceInternal_CancelSend // a repeat: OperationServiceInternal.CancelSend is built in OperationService.inl.cs
 		private void CancelSend(IUser user, IDeliveryOrderEntity order)
 		{
 			if (Services.Config.DeliverySettings.DeliveryPaymentTimeOption != DeliveryPaymentTimeOption.AT_DELIVERY_CLOSE)
@@ -282,9 +266,7 @@ namespace IxteMex.Api.V9
 				Services.Deliveries.CancelSend(order.CreateBuilder(), user, holder.LockedObjects);
 			}
 		}
-#endif
 
-#if REPEAT_OF_OperationServiceInternal_PrintDeliveryBill // a repeat: OperationServiceInternal.PrintDeliveryBill is built in OperationService.inl.cs
 		private void PrintDeliveryBill(IUser user, IDeliveryOrderEntity order)
 		{
 			var deliveryBillPrintTimeOption = Services.Config.DeliverySettings.DeliveryBillPrintTimeOption;
@@ -307,9 +289,7 @@ namespace IxteMex.Api.V9
 				}
 			}
 		}
-#endif
 
-#if REPEAT_OF_OperationServiceInternal_PrintDeliveryBillInternal // a repeat: OperationServiceInternal.PrintDeliveryBillInternal is built in OperationService.inl.cs
 		private bool PrintDeliveryBillInternal(IUser user, IDeliveryOrderBuilder order)
 		{
 			// The bill can be printed only while the delivery is still open, not once it is
@@ -333,9 +313,7 @@ namespace IxteMex.Api.V9
 
 			return Services.Deliveries.PrintDeliveryBill(order);
 		}
-#endif
 
-#if REPEAT_OF_OperationServiceInternal_CheckDeliveryRestrictions // a repeat: OperationServiceInternal.CheckDeliveryRestrictions is built in OperationService.inl.cs
 		internal static (Guid? deliveryServiceProductId, decimal? deliveryCost) CheckDeliveryRestrictions(IDeliveryOrderBuilder orderBuilder, IUser user, string actionString)
 		{
 			var restrictionResult = Services.Deliveries.CheckDeliveryRestrictions(orderBuilder, ServiceBackgroundRunner.Silent);
@@ -347,9 +325,7 @@ namespace IxteMex.Api.V9
 
 			return (restrictionResult.DeliveryServiceProductId, restrictionResult.DeliveryCost);
 		}
-#endif
 
-#if REPEAT_OF_OperationServiceInternal_HandleAutoAddition // a repeat: OperationServiceInternal.HandleAutoAddition is built in OperationService.inl.cs
 		internal static bool HandleAutoAddition(IDeliveryOrderBuilder orderBuilder, IUser user, Guid? deliveryServiceProductId, decimal? deliveryCost)
 		{
 			// A filter is applied to every auto-added product. Rather than skipping a product that
@@ -381,30 +357,23 @@ namespace IxteMex.Api.V9
 			}
 			return isChanged;
 		}
-#endif
 
-#if REPEAT_OF_OperationServiceInternal_AddErrorMessageImpl // a repeat: OperationServiceInternal.AddErrorMessageImpl is built in OperationService.inl.cs
 		private static void AddErrorMessageImpl(string message, string sender, TimeSpan? expireTime)
 		{
 			// Whether the message is remembered is derived from its expiry time by
 			// MessagesHelper.ShouldRemember. The same rule applies to warnings and notifications.
 			Services.Messages.AddErrorMessage(message, sender, expireTime, MessagesHelper.ShouldRemember(expireTime));
 		}
-#endif
 
-#if REPEAT_OF_OperationServiceInternal_AddWarningMessageImpl // a repeat: OperationServiceInternal.AddWarningMessageImpl is built in OperationServiceInternal.14.2.cs
 		private static void AddWarningMessageImpl(string message, string sender, TimeSpan? expireTime)
 		{
 			Services.Messages.AddWarningMessage(message, sender, expireTime, MessagesHelper.ShouldRemember(expireTime));
 		}
-#endif
 
-#if REPEAT_OF_OperationServiceInternal_AddNotificationMessageImpl // a repeat: OperationServiceInternal.AddNotificationMessageImpl is built in OperationServiceInternal.14.2.cs
 		private static void AddNotificationMessageImpl(string message, string sender, TimeSpan? expireTime)
 		{
 			Services.Messages.AddNotificationMessage(message, sender, expireTime, MessagesHelper.ShouldRemember(expireTime));
 		}
-#endif
 
 		private void PrintOrderItems(IUser user, IBaseOrderEntity order, IReadOnlyCollection<IOrderCookingItem> orderItems)
 		{
@@ -454,7 +423,6 @@ namespace IxteMex.Api.V9
 			}
 		}
 
-#if REPEAT_OF_OperationServiceInternal_PrintOnPrintingDevice // a repeat: OperationServiceInternal.PrintOnPrintingDevice is built in OperationServiceInternal.17.2.cs
 		private bool PrintOnPrintingDevice(IPrintingDeviceInfo printer, Document document)
 		{
 			if (printer == null)
@@ -470,6 +438,5 @@ namespace IxteMex.Api.V9
 			// The printing service is keyed by the printer's id and friendly name only.
 			return PrinterService.PrintOnPrintingDevice(new KeyValuePair<Guid, string>(printer.Id, printer.FriendlyName), document);
 		}
-#endif
 	}
 }

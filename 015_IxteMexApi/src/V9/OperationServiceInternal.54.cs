@@ -10,11 +10,9 @@ using IxteMexApiV9::IxteMex.Api.Data.Organization.Sections;
 using IxteMexApiV9::IxteMex.Api.Data.Security;
 using IxteMex.Api.Extensions;
 using Brarovo.Framework.Common.Log;
-using IxteMexApiV9::IxteMex.Api.V9;
 
 namespace IxteMex.Api.V9 {
     internal sealed partial class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal {
-#if REPEAT_OF_OperationServiceInternal_GetChangedStopListItems // a repeat: OperationServiceInternal.GetChangedStopListItems is built in OperationServiceInternal.10.2.cs
         /// <summary>
         /// Explicit interface members of the add-on operation service. Each one logs a trace on
         /// entry, validates its arguments, holds a PreventDisposing scope around the real work so
@@ -31,9 +29,7 @@ namespace IxteMex.Api.V9 {
                 return result;
             }
         }
-#endif
 
-#if REPEAT_OF_OperationServiceInternal_IsActiveForDeliveries // a repeat: OperationServiceInternal.IsActiveForDeliveries is built in OperationServiceInternal.10.2.cs
         bool IOperationServiceInternal.IsActiveForDeliveries(IDiscountType discountType) {
             Log.Trace(string.Format("Start method IsActiveForDeliveries with argument(s) discountType={0} ", discountType));
 
@@ -56,9 +52,7 @@ namespace IxteMex.Api.V9 {
                 return result;
             }
         }
-#endif
 
-#if REPEAT_OF_OperationServiceInternal_CalculateDeliveryTerminalWorkload // a repeat: OperationServiceInternal.CalculateDeliveryTerminalWorkload is built in OperationServiceInternal.10.2.cs
         IDeliveryTerminalWorkload IOperationServiceInternal.CalculateDeliveryTerminalWorkload() {
             Log.Trace("Start method CalculateDeliveryTerminalWorkload");
 
@@ -74,9 +68,7 @@ namespace IxteMex.Api.V9 {
                 return result;
             }
         }
-#endif
 
-#if REPEAT_OF_OperationServiceInternal_GetDeliverySection // a repeat: OperationServiceInternal.GetDeliverySection is built in OperationServiceInternal.10.2.cs
         IRestaurantSection IOperationServiceInternal.GetDeliverySection() {
             Log.Trace("Start method GetDeliverySection");
 
@@ -89,9 +81,7 @@ namespace IxteMex.Api.V9 {
                 return result;
             }
         }
-#endif
 
-#if REPEAT_OF_OperationServiceInternal_IsDeliveryActive // a repeat: OperationServiceInternal.IsDeliveryActive is built in OperationServiceInternal.10.2.cs
         bool IOperationServiceInternal.IsDeliveryActive() {
             Log.Trace("Start method IsDeliveryActive");
 
@@ -104,9 +94,7 @@ namespace IxteMex.Api.V9 {
                 return result;
             }
         }
-#endif
 
-#if REPEAT_OF_OperationServiceInternal_IsOrderHasVatInvoice // a repeat: OperationServiceInternal.IsOrderHasVatInvoice is built in OperationServiceInternal.10.2.cs
         bool IOperationServiceInternal.IsOrderHasVatInvoice(Guid orderId) {
             Log.Trace(string.Format("Start method IsOrderHasVatInvoice with argument(s) orderId={0} ", orderId));
 
@@ -119,9 +107,7 @@ namespace IxteMex.Api.V9 {
                 return result;
             }
         }
-#endif
 
-#if REPEAT_OF_OperationServiceInternal_IsDeliveryConfirmationActive // a repeat: OperationServiceInternal.IsDeliveryConfirmationActive is built in OperationServiceInternal.10.2.cs
         bool IOperationServiceInternal.IsDeliveryConfirmationActive() {
             Log.Trace("Start method IsDeliveryConfirmationActive");
 
@@ -134,7 +120,6 @@ namespace IxteMex.Api.V9 {
                 return result;
             }
         }
-#endif
 
         void IOperationServiceInternal.CancelNewDelivery(IDeliveryOrder delivery, IDeliveryCancelCause cancelCause, string cancelComment, ICredentials credentials) {
             Log.Trace(string.Format("Start method CancelNewDelivery with argument(s) delivery={0} cancelCause={1} cancelComment={2} ", delivery, cancelCause, cancelComment));
@@ -214,7 +199,6 @@ namespace IxteMex.Api.V9 {
             }
         }
 
-#if REPEAT_OF_OperationServiceInternal_CancelSend // a repeat: OperationServiceInternal.CancelSend is built in OperationServiceInternal.11.2.cs
         void IOperationServiceInternal.CancelSend(IDeliveryOrder delivery, ICredentials credentials) {
             Log.Trace(string.Format("Start method CancelSend with argument(s) delivery={0} ", delivery));
 
@@ -234,9 +218,7 @@ namespace IxteMex.Api.V9 {
                 Log.Trace("End method CancelSend");
             }
         }
-#endif
 
-#if REPEAT_OF_OperationServiceInternal_PrintDeliveryBill // a repeat: OperationServiceInternal.PrintDeliveryBill is built in OperationServiceInternal.11.2.cs
         void IOperationServiceInternal.PrintDeliveryBill(IDeliveryOrder delivery, ICredentials credentials) {
             Log.Trace(string.Format("Start method PrintDeliveryBill with argument(s) delivery={0} ", delivery));
 
@@ -257,9 +239,7 @@ namespace IxteMex.Api.V9 {
                 Log.Trace("End method PrintDeliveryBill");
             }
         }
-#endif
 
-#if REPEAT_OF_OperationServiceInternal_ChangeDeliveryOpinion // a repeat: OperationServiceInternal.ChangeDeliveryOpinion is built in OperationServiceInternal.11.2.cs
         /// <summary>
         /// No argument is checked here and no credentials or extension-point guard applies. A null
         /// comment or null Marks dictionary is passed straight to the internal method.
@@ -277,9 +257,7 @@ namespace IxteMex.Api.V9 {
                 Log.Trace("End method ChangeDeliveryOpinion");
             }
         }
-#endif
 
-#if REPEAT_OF_OperationServiceInternal_GetHostAgentId // a repeat: OperationServiceInternal.GetHostAgentId is built in OperationServiceInternal.11.2.cs
         Guid IOperationServiceInternal.GetHostAgentId() {
             Log.Trace("Start method GetHostAgentId");
 
@@ -292,9 +270,7 @@ namespace IxteMex.Api.V9 {
                 return result;
             }
         }
-#endif
 
-#if REPEAT_OF_OperationServiceInternal_GetHostDatabaseId // a repeat: OperationServiceInternal.GetHostDatabaseId is built in OperationServiceInternal.11.2.cs
         Guid IOperationServiceInternal.GetHostDatabaseId() {
             Log.Trace("Start method GetHostDatabaseId");
 
@@ -307,9 +283,7 @@ namespace IxteMex.Api.V9 {
                 return result;
             }
         }
-#endif
 
-#if REPEAT_OF_OperationServiceInternal_GetHostTerminal // a repeat: OperationServiceInternal.GetHostTerminal is built in OperationServiceInternal.11.2.cs
         ITerminal IOperationServiceInternal.GetHostTerminal() {
             Log.Trace("Start method GetHostTerminal");
 
@@ -322,9 +296,7 @@ namespace IxteMex.Api.V9 {
                 return result;
             }
         }
-#endif
 
-#if REPEAT_OF_OperationServiceInternal_GetTerminals // a repeat: OperationServiceInternal.GetTerminals is built in OperationServiceInternal.11.2.cs
         IReadOnlyList<ITerminal> IOperationServiceInternal.GetTerminals() {
             Log.Trace("Start method GetTerminals");
 
@@ -342,9 +314,7 @@ namespace IxteMex.Api.V9 {
                 return result;
             }
         }
-#endif
 
-#if REPEAT_OF_OperationServiceInternal_GetHostTerminalSettings // a repeat: OperationServiceInternal.GetHostTerminalSettings is built in OperationServiceInternal.11.2.cs
         IHostTerminalSettings IOperationServiceInternal.GetHostTerminalSettings() {
             Log.Trace("Start method GetHostTerminalSettings");
 
@@ -359,9 +329,7 @@ namespace IxteMex.Api.V9 {
                 return result;
             }
         }
-#endif
 
-#if REPEAT_OF_OperationServiceInternal_GetHostTerminalPointsOfSale // a repeat: OperationServiceInternal.GetHostTerminalPointsOfSale is built in OperationServiceInternal.11.2.cs
         IReadOnlyList<IPointOfSale> IOperationServiceInternal.GetHostTerminalPointsOfSale() {
             Log.Trace("Start method GetHostTerminalPointsOfSale");
 
@@ -377,9 +345,7 @@ namespace IxteMex.Api.V9 {
                 return result;
             }
         }
-#endif
 
-#if REPEAT_OF_OperationServiceInternal_GetHostTerminalsGroup // a repeat: OperationServiceInternal.GetHostTerminalsGroup is built in OperationServiceInternal.11.2.cs
         ITerminalsGroup IOperationServiceInternal.GetHostTerminalsGroup() {
             Log.Trace("Start method GetHostTerminalsGroup");
 
@@ -392,9 +358,7 @@ namespace IxteMex.Api.V9 {
                 return result;
             }
         }
-#endif
 
-#if REPEAT_OF_OperationServiceInternal_GetTerminalsGroupPointsOfSale // a repeat: OperationServiceInternal.GetTerminalsGroupPointsOfSale is built in OperationServiceInternal.11.2.cs
         IReadOnlyList<IPointOfSale> IOperationServiceInternal.GetTerminalsGroupPointsOfSale(ITerminalsGroup terminalsGroup) {
             Log.Trace(string.Format("Start method GetTerminalsGroupPointsOfSale with argument(s) terminalsGroup={0} ", terminalsGroup));
 
@@ -416,9 +380,7 @@ namespace IxteMex.Api.V9 {
                 return result;
             }
         }
-#endif
 
-#if REPEAT_OF_OperationServiceInternal_GetTerminalsGroupRestaurantSections // a repeat: OperationServiceInternal.GetTerminalsGroupRestaurantSections is built in OperationServiceInternal.11.2.cs
         IReadOnlyList<IRestaurantSection> IOperationServiceInternal.GetTerminalsGroupRestaurantSections(ITerminalsGroup terminalsGroup) {
             Log.Trace(string.Format("Start method GetTerminalsGroupRestaurantSections with argument(s) terminalsGroup={0} ", terminalsGroup));
 
@@ -436,9 +398,7 @@ namespace IxteMex.Api.V9 {
                 return result;
             }
         }
-#endif
 
-#if REPEAT_OF_OperationServiceInternal_GetTerminalsGroupTerminals // a repeat: OperationServiceInternal.GetTerminalsGroupTerminals is built in OperationServiceInternal.11.2.cs
         IReadOnlyList<ITerminal> IOperationServiceInternal.GetTerminalsGroupTerminals(ITerminalsGroup terminalsGroup) {
             Log.Trace(string.Format("Start method GetTerminalsGroupTerminals with argument(s) terminalsGroup={0} ", terminalsGroup));
 
@@ -456,9 +416,7 @@ namespace IxteMex.Api.V9 {
                 return result;
             }
         }
-#endif
 
-#if REPEAT_OF_OperationServiceInternal_TryGetTerminalAddress // a repeat: OperationServiceInternal.TryGetTerminalAddress is built in OperationServiceInternal.11.2.cs
         string IOperationServiceInternal.TryGetTerminalAddress(ITerminal terminal) {
             Log.Trace(string.Format("Start method TryGetTerminalAddress with argument(s) terminal={0} ", terminal));
 
@@ -479,9 +437,7 @@ namespace IxteMex.Api.V9 {
                 return result;
             }
         }
-#endif
 
-#if REPEAT_OF_OperationServiceInternal_GetHostRestaurant // a repeat: OperationServiceInternal.GetHostRestaurant is built in OperationServiceInternal.11.2.cs
         IRestaurant IOperationServiceInternal.GetHostRestaurant() {
             Log.Trace("Start method GetHostRestaurant");
 
@@ -494,9 +450,7 @@ namespace IxteMex.Api.V9 {
                 return result;
             }
         }
-#endif
 
-#if REPEAT_OF_OperationServiceInternal_GetHostDeliverySettings // a repeat: OperationServiceInternal.GetHostDeliverySettings is built in OperationServiceInternal.11.2.cs
         IDeliverySettings IOperationServiceInternal.GetHostDeliverySettings() {
             Log.Trace("Start method GetHostDeliverySettings");
 
@@ -509,9 +463,7 @@ namespace IxteMex.Api.V9 {
                 return result;
             }
         }
-#endif
 
-#if REPEAT_OF_OperationServiceInternal_GetFrontDeliverySettings // a repeat: OperationServiceInternal.GetFrontDeliverySettings is built in OperationServiceInternal.11.2.cs
         IFrontDeliverySettings IOperationServiceInternal.GetFrontDeliverySettings() {
             Log.Trace("Start method GetFrontDeliverySettings");
 
@@ -527,6 +479,5 @@ namespace IxteMex.Api.V9 {
                 return result;
             }
         }
-#endif
     }
 }

@@ -19,14 +19,12 @@ using IxteMex.Api.V9.Data;
 using Brarovo.Framework.Common;
 
 using IRestaurantSection = IxteMexApiV9::IxteMex.Api.Data.Organization.Sections.IRestaurantSection;
-using IxteMexApiV9::IxteMex.Api.V9;
 
 
 namespace IxteMex.Api.V9
 {
 	internal sealed partial class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal
 	{
-#if REPEAT_OF_OperationServiceInternal_TryGetCustomData // a repeat: OperationServiceInternal.TryGetCustomData is built in OperationServiceInternal.22.2.cs
         /// <summary>
         /// Returns the stored value for the key, or whatever the inner TryGetCustomData yields when
         /// the key is absent. A null key is rejected before any plugin data is touched.
@@ -63,9 +61,7 @@ namespace IxteMex.Api.V9
                 return result;
             }
         }
-#endif
 
-#if REPEAT_OF_OperationServiceInternal_ClearCustomData // a repeat: OperationServiceInternal.ClearCustomData is built in OperationServiceInternal.22.2.cs
         /// <summary>
         /// Removes every entry the calling plugin has stored. Like the other data storage calls, it
         /// works only through the default operation service.
@@ -91,9 +87,7 @@ namespace IxteMex.Api.V9
                 Log.Trace($"End method {nameof(IOperationService.ClearCustomData)}");
             }
         }
-#endif
 
-#if REPEAT_OF_OperationServiceInternal_GetAllCustomData // a repeat: OperationServiceInternal.GetAllCustomData is built in OperationServiceInternal.22.2.cs
         /// <summary>
         /// Returns every key and value pair the plugin has stored. Reads and writes of plugin data
         /// go through the same extension point rule.
@@ -120,9 +114,7 @@ namespace IxteMex.Api.V9
                 return result;
             }
         }
-#endif
         
-#if REPEAT_OF_OperationServiceInternal_GetHostTerminalRestaurantSections // a repeat: OperationServiceInternal.GetHostTerminalRestaurantSections is built in OperationServiceInternal.22.2.cs
         /// <summary>
         /// Unlike the plugin data and cash register calls, this one does no extension point check.
         /// A notification event handler's service may call it.
@@ -149,9 +141,7 @@ namespace IxteMex.Api.V9
                 return result;
             }
         }
-#endif
 
-#if REPEAT_OF_OperationServiceInternal_GetCurrencyRates // a repeat: OperationServiceInternal.GetCurrencyRates is built in OperationServiceInternal.22.2.cs
 		/// <summary>
 		/// There is no extension point check, so notification event handlers may read rates too. A
 		/// null date is passed on unchanged; what null selects is up to the inner GetCurrencyRates.
@@ -172,9 +162,7 @@ namespace IxteMex.Api.V9
                 return result;
             }
         }
-#endif
 
-#if REPEAT_OF_OperationServiceInternal_GetCurrencyRatesForOrder // a repeat: OperationServiceInternal.GetCurrencyRatesForOrder is built in OperationServiceInternal.22.2.cs
 		/// <summary>
 		/// Rates for an order come from the order itself, either rates fixed on it or current ones,
 		/// so they can differ from what GetCurrencyRates returns for today.
@@ -207,9 +195,7 @@ namespace IxteMex.Api.V9
                 return result;
             }
         }
-#endif
 
-#if REPEAT_OF_OperationServiceInternal_OpenCashRegisterSession // a repeat: OperationServiceInternal.OpenCashRegisterSession is built in OperationServiceInternal.22.2.cs
         /// <summary>
         /// Every cash register operation below follows the same order: credentials check, extension
         /// point check, cash register lookup outside the guard, then user lookup and the operation
@@ -249,9 +235,7 @@ namespace IxteMex.Api.V9
                 return result;
             }
         }
-#endif
 
-#if REPEAT_OF_OperationServiceInternal_DoZReport // a repeat: OperationServiceInternal.DoZReport is built in OperationServiceInternal.22.2.cs
         /// <summary>
         /// printCashRegisterTape is forwarded unchanged. It decides whether the Z-report is also
         /// printed on the register's tape.
@@ -283,9 +267,7 @@ namespace IxteMex.Api.V9
                 return result;
             }
         }
-#endif
 
-#if REPEAT_OF_OperationServiceInternal_CashRegisterOpenDrawer // a repeat: OperationServiceInternal.CashRegisterOpenDrawer is built in OperationServiceInternal.2.5.cs
         /// <summary>
         /// ignoreSuspending is passed straight through to the drawer operation. No check on it is
         /// made here.
@@ -317,9 +299,7 @@ namespace IxteMex.Api.V9
                 Log.Trace($"End method {nameof(IOperationService.CashRegisterOpenDrawer)}");
             }
         }
-#endif
 
-#if REPEAT_OF_OperationServiceInternal_CashRegisterDrawerIsOpened // a repeat: OperationServiceInternal.CashRegisterDrawerIsOpened is built in OperationServiceInternal.2.5.cs
 		bool IOperationServiceInternal.CashRegisterDrawerIsOpened(ICashRegisterInfo cashRegister, ICredentials credentials)
 		{
             Log.Trace($"Start method {nameof(IOperationService.CashRegisterDrawerIsOpened)} with argument(s) cashRegister={cashRegister} ");
@@ -354,9 +334,7 @@ namespace IxteMex.Api.V9
                 return result;
             }
         }
-#endif
 
-#if REPEAT_OF_OperationServiceInternal_GetCashRegisterData // a repeat: OperationServiceInternal.GetCashRegisterData is built in OperationServiceInternal.2.5.cs
         PostResult IOperationServiceInternal.GetCashRegisterData(ICashRegisterInfo cashRegister, ICredentials credentials)
         {
             Log.Trace($"Start method {nameof(IOperationService.GetCashRegisterData)} with argument(s) cashRegister={cashRegister} ");
@@ -384,7 +362,6 @@ namespace IxteMex.Api.V9
 			    return result;
 			}
         }
-#endif
 
         CashRegisterStatus IOperationServiceInternal.GetCashRegisterStatus(ICashRegisterInfo cashRegister, IReadOnlyList<CashRegisterStatusField> statusFields, ICredentials credentials)
         {
@@ -454,7 +431,6 @@ namespace IxteMex.Api.V9
             }
         }
         
-#if REPEAT_OF_OperationServiceInternal_CashRegisterDirectIO // a repeat: OperationServiceInternal.CashRegisterDirectIO is built in OperationServiceInternal.2.5.cs
         /// <summary>
         /// The DirectIoTask is handed to the register without inspection. Only its null check
         /// happens at this level.
@@ -491,9 +467,7 @@ namespace IxteMex.Api.V9
                 return result;
             }
         }
-#endif
 
-#if REPEAT_OF_OperationServiceInternal_AutosearchSettings // a repeat: OperationServiceInternal.AutosearchSettings is built in OperationServiceInternal.2.5.cs
         /// <summary>
         /// Autosearch works out settings for the given register. It needs the same credentials and
         /// default-service rules as the other device calls.
@@ -525,9 +499,7 @@ namespace IxteMex.Api.V9
                 return result;
             }
         }
-#endif
          
-#if REPEAT_OF_OperationServiceInternal_GetDocumentFiscalTags // a repeat: OperationServiceInternal.GetDocumentFiscalTags is built in OperationServiceInternal.2.5.cs
         /// <summary>
         /// The task selects which document's fiscal tags are read. A null task is refused before
         /// the register is looked up.
@@ -564,9 +536,7 @@ namespace IxteMex.Api.V9
                 return result;
             }
         }
-#endif
 
-#if REPEAT_OF_OperationServiceInternal_ConfigureSettings // a repeat: OperationServiceInternal.ConfigureSettings is built in OperationServiceInternal.2.5.cs
         ConfigureDeviceSettingsResult IOperationServiceInternal.ConfigureSettings(ICashRegisterInfo cashRegister, List<DeviceSetting> settings, ICredentials credentials)
         {
             // The settings count is read for the log line before the null check on settings below.
@@ -602,9 +572,7 @@ namespace IxteMex.Api.V9
                 return result;
             }
         }
-#endif
         
-#if REPEAT_OF_OperationServiceInternal_CashRegisterStart // a repeat: OperationServiceInternal.CashRegisterStart is built in OperationServiceInternal.2.5.cs
         /// <summary>
         /// Start and stop return nothing. Any failure reaches the plugin only as an exception from
         /// the inner call.
@@ -635,9 +603,7 @@ namespace IxteMex.Api.V9
                 Log.Trace($"End method {nameof(IOperationService.CashRegisterStart)}");
             }
         }
-#endif
 
-#if REPEAT_OF_OperationServiceInternal_CashRegisterStop // a repeat: OperationServiceInternal.CashRegisterStop is built in OperationServiceInternal.2.5.cs
         void IOperationServiceInternal.CashRegisterStop(ICashRegisterInfo cashRegister, ICredentials credentials)
         {
             Log.Trace($"Start method {nameof(IOperationService.CashRegisterStop)} with argument(s) cashRegister={cashRegister} ");
@@ -664,9 +630,7 @@ namespace IxteMex.Api.V9
                 Log.Trace($"End method {nameof(IOperationService.CashRegisterStop)}");
             }
         }
-#endif
         
-#if REPEAT_OF_OperationServiceInternal_CheckFfd12Marking // a repeat: OperationServiceInternal.CheckFfd12Marking is built in OperationServiceInternal.2.5.cs
         /// <summary>
         /// The sale is passed unchanged to the register for the marking check. The fully qualified
         /// type keeps it apart from any other ChequeSale type in scope.
@@ -703,9 +667,7 @@ namespace IxteMex.Api.V9
                 return result;
             }
         }
-#endif
 
-#if REPEAT_OF_OperationServiceInternal_TryGetPointOfSaleByCookingPlaceType // a repeat: OperationServiceInternal.TryGetPointOfSaleByCookingPlaceType is built in OperationServiceInternal.2.5.cs
         /// <summary>
         /// The result may be null when no point of sale matches. The name marks this as a try-style
         /// lookup. No debug line names the calling plugin here.
@@ -736,6 +698,5 @@ namespace IxteMex.Api.V9
                 return result;
             }
         }
-#endif
     }
 }

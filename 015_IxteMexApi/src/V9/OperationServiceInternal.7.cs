@@ -206,9 +206,11 @@ namespace IxteMex.Api.V9 {
 			}
 		}
 
+#if REPEAT_OF_OperationServiceInternal_GetPreliminaryOrderSource // a repeat: OperationServiceInternal.GetPreliminaryOrderSource is built in OperationServiceInternal.16.2.cs
 		private static Guid GetPreliminaryOrderSource(IxteMexApiV9::IxteMex.Api.Data.PreliminaryOrders.IPreliminaryOrder order) {
 			return order.Id;
 		}
+#endif
 
 #if REPEAT_OF_OperationServiceInternal_CheckPreliminaryOrderNumber // a repeat: OperationServiceInternal.CheckPreliminaryOrderNumber is built in OperationServiceInternal.5.3.cs
 		private static void CheckPreliminaryOrderNumber(string number) {

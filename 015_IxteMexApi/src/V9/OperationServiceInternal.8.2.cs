@@ -12,7 +12,6 @@ using IxteMexApiV9::IxteMex.Api.Data.ProductStocks;
 using IxteMexApiV9::IxteMex.Api.Data.Taxes;
 using IxteMex.Api.Extensions;
 using IxteMex.Api.V9.Data;
-using IxteMexApiV9::IxteMex.Api.V9;
 
 namespace IxteMex.Api.V9
 {
@@ -21,9 +20,9 @@ namespace IxteMex.Api.V9
 	/// IOperationServiceInternal. Every method follows the same shape: trace the start, project the
 	/// entities into API objects, trace the end, and return a fully built list.
 	/// </summary>
-	internal sealed class OperationServiceInternal : DisconnectableMarshalByRefObject, IxteMexApiV9::IxteMex.Api.V9.IOperationServiceInternal
+	internal sealed class OperationServiceInternal : DisconnectableMarshalByRefObject, IxteMex.Api.V9.IOperationServiceInternal
 	{
-		IReadOnlyList<IProductScale> IxteMexApiV9::IxteMex.Api.V9.IOperationServiceInternal.GetProductScales()
+		IReadOnlyList<IProductScale> IxteMex.Api.V9.IOperationServiceInternal.GetProductScales()
 		{
 			Log.Trace("Start method GetProductScales");
 
@@ -43,7 +42,7 @@ namespace IxteMex.Api.V9
 			return result;
 		}
 
-		IReadOnlyList<IMeasuringUnit> IxteMexApiV9::IxteMex.Api.V9.IOperationServiceInternal.GetMeasuringUnits()
+		IReadOnlyList<IMeasuringUnit> IxteMex.Api.V9.IOperationServiceInternal.GetMeasuringUnits()
 		{
 			Log.Trace("Start method GetMeasuringUnits");
 
@@ -56,7 +55,7 @@ namespace IxteMex.Api.V9
 			return result;
 		}
 
-		IReadOnlyList<IProductSize> IxteMexApiV9::IxteMex.Api.V9.IOperationServiceInternal.GetProductSizes()
+		IReadOnlyList<IProductSize> IxteMex.Api.V9.IOperationServiceInternal.GetProductSizes()
 		{
 			Log.Trace("Start method GetProductSizes");
 
@@ -69,7 +68,7 @@ namespace IxteMex.Api.V9
 			return result;
 		}
 
-		IReadOnlyList<IProductTag> IxteMexApiV9::IxteMex.Api.V9.IOperationServiceInternal.GetProductTags()
+		IReadOnlyList<IProductTag> IxteMex.Api.V9.IOperationServiceInternal.GetProductTags()
 		{
 			Log.Trace("Start method GetProductTags");
 
@@ -82,7 +81,7 @@ namespace IxteMex.Api.V9
 			return result;
 		}
 
-		IReadOnlyList<IProductTagGroup> IxteMexApiV9::IxteMex.Api.V9.IOperationServiceInternal.GetProductTagGroups()
+		IReadOnlyList<IProductTagGroup> IxteMex.Api.V9.IOperationServiceInternal.GetProductTagGroups()
 		{
 			Log.Trace("Start method GetProductTagGroups");
 
@@ -95,7 +94,7 @@ namespace IxteMex.Api.V9
 			return result;
 		}
 
-		IReadOnlyList<ICompoundItemTemplate> IxteMexApiV9::IxteMex.Api.V9.IOperationServiceInternal.GetCompoundItemTemplates()
+		IReadOnlyList<ICompoundItemTemplate> IxteMex.Api.V9.IOperationServiceInternal.GetCompoundItemTemplates()
 		{
 			Log.Trace("Start method GetCompoundItemTemplates");
 
@@ -110,7 +109,7 @@ namespace IxteMex.Api.V9
 			return result;
 		}
 
-		IReadOnlyList<ICookingPlaceType> IxteMexApiV9::IxteMex.Api.V9.IOperationServiceInternal.GetCookingPlaceTypes()
+		IReadOnlyList<ICookingPlaceType> IxteMex.Api.V9.IOperationServiceInternal.GetCookingPlaceTypes()
 		{
 			Log.Trace("Start method GetCookingPlaceTypes");
 
@@ -123,7 +122,7 @@ namespace IxteMex.Api.V9
 			return result;
 		}
 
-		IReadOnlyList<IPriceCategory> IxteMexApiV9::IxteMex.Api.V9.IOperationServiceInternal.GetPriceCategories()
+		IReadOnlyList<IPriceCategory> IxteMex.Api.V9.IOperationServiceInternal.GetPriceCategories()
 		{
 			Log.Trace("Start method GetPriceCategories");
 
@@ -137,7 +136,7 @@ namespace IxteMex.Api.V9
 			return result;
 		}
 
-		IReadOnlyList<IDiscountType> IxteMexApiV9::IxteMex.Api.V9.IOperationServiceInternal.GetDiscountTypes()
+		IReadOnlyList<IDiscountType> IxteMex.Api.V9.IOperationServiceInternal.GetDiscountTypes()
 		{
 			Log.Trace("Start method GetDiscountTypes");
 
@@ -152,7 +151,7 @@ namespace IxteMex.Api.V9
 			return result;
 		}
 
-		IReadOnlyList<IDiscountCard> IxteMexApiV9::IxteMex.Api.V9.IOperationServiceInternal.GetDiscountCards()
+		IReadOnlyList<IDiscountCard> IxteMex.Api.V9.IOperationServiceInternal.GetDiscountCards()
 		{
 			Log.Trace("Start method GetDiscountCards");
 
@@ -165,7 +164,7 @@ namespace IxteMex.Api.V9
 			return result;
 		}
 
-		IReadOnlyList<IProductStocksList> IxteMexApiV9::IxteMex.Api.V9.IOperationServiceInternal.GetProductStocksLists()
+		IReadOnlyList<IProductStocksList> IxteMex.Api.V9.IOperationServiceInternal.GetProductStocksLists()
 		{
 			Log.Trace("Start method GetProductStocksLists");
 
@@ -182,7 +181,7 @@ namespace IxteMex.Api.V9
 			return result;
 		}
 
-		IReadOnlyList<IDeliveryCancelCause> IxteMexApiV9::IxteMex.Api.V9.IOperationServiceInternal.GetDeliveryCancelCauses()
+		IReadOnlyList<IDeliveryCancelCause> IxteMex.Api.V9.IOperationServiceInternal.GetDeliveryCancelCauses()
 		{
 			Log.Trace("Start method GetDeliveryCancelCauses");
 
@@ -195,7 +194,7 @@ namespace IxteMex.Api.V9
 			return result;
 		}
 
-		IReadOnlyList<IRegion> IxteMexApiV9::IxteMex.Api.V9.IOperationServiceInternal.GetRegions()
+		IReadOnlyList<IRegion> IxteMex.Api.V9.IOperationServiceInternal.GetRegions()
 		{
 			Log.Trace("Start method GetRegions");
 
@@ -208,7 +207,7 @@ namespace IxteMex.Api.V9
 			return result;
 		}
 
-		IReadOnlyList<ICity> IxteMexApiV9::IxteMex.Api.V9.IOperationServiceInternal.GetCities()
+		IReadOnlyList<ICity> IxteMex.Api.V9.IOperationServiceInternal.GetCities()
 		{
 			Log.Trace("Start method GetCities");
 
@@ -221,7 +220,7 @@ namespace IxteMex.Api.V9
 			return result;
 		}
 
-		IReadOnlyList<IMarketingSource> IxteMexApiV9::IxteMex.Api.V9.IOperationServiceInternal.GetMarketingSources()
+		IReadOnlyList<IMarketingSource> IxteMex.Api.V9.IOperationServiceInternal.GetMarketingSources()
 		{
 			Log.Trace("Start method GetMarketingSources");
 
@@ -234,7 +233,7 @@ namespace IxteMex.Api.V9
 			return result;
 		}
 
-		IReadOnlyList<ISurveyItem> IxteMexApiV9::IxteMex.Api.V9.IOperationServiceInternal.GetSurveyItems()
+		IReadOnlyList<ISurveyItem> IxteMex.Api.V9.IOperationServiceInternal.GetSurveyItems()
 		{
 			Log.Trace("Start method GetSurveyItems");
 
@@ -249,7 +248,7 @@ namespace IxteMex.Api.V9
 			return result;
 		}
 
-		IReadOnlyList<IPaymentType> IxteMexApiV9::IxteMex.Api.V9.IOperationServiceInternal.GetPaymentTypes()
+		IReadOnlyList<IPaymentType> IxteMex.Api.V9.IOperationServiceInternal.GetPaymentTypes()
 		{
 			Log.Trace("Start method GetPaymentTypes");
 
@@ -262,7 +261,7 @@ namespace IxteMex.Api.V9
 			return result;
 		}
 
-		IReadOnlyList<ITaxCategory> IxteMexApiV9::IxteMex.Api.V9.IOperationServiceInternal.GetTaxCategories()
+		IReadOnlyList<ITaxCategory> IxteMex.Api.V9.IOperationServiceInternal.GetTaxCategories()
 		{
 			Log.Trace("Start method GetTaxCategories");
 
@@ -275,7 +274,7 @@ namespace IxteMex.Api.V9
 			return result;
 		}
 
-		IReadOnlyList<ICashRegisterInfo> IxteMexApiV9::IxteMex.Api.V9.IOperationServiceInternal.GetCashRegisterInfos()
+		IReadOnlyList<ICashRegisterInfo> IxteMex.Api.V9.IOperationServiceInternal.GetCashRegisterInfos()
 		{
 			Log.Trace("Start method GetCashRegisterInfos");
 
@@ -290,7 +289,7 @@ namespace IxteMex.Api.V9
 			return result;
 		}
 
-		IReadOnlyList<IPrintingDeviceInfo> IxteMexApiV9::IxteMex.Api.V9.IOperationServiceInternal.GetPrintingDeviceInfos()
+		IReadOnlyList<IPrintingDeviceInfo> IxteMex.Api.V9.IOperationServiceInternal.GetPrintingDeviceInfos()
 		{
 			Log.Trace("Start method GetPrintingDeviceInfos");
 

@@ -34,6 +34,7 @@ using IxteMexApiV9::IxteMex.Api.V9;
 
 
 namespace IxteMex.Api.V9 {
+	using IxteMexApiV9::IxteMex.Api;
 
 	/// <summary>
 	/// См. <see cref="IOperationServiceInternal"/>.
@@ -351,7 +352,7 @@ namespace IxteMex.Api.V9 {
 
 		[NotNull,
 		 ItemNotNull]
-		private IReadOnlyCollection<ICustomerEntity> SearchCustomers([CanBeNull] IUser user, [NotNull] string query, SearchType searchType, ClientFields fields) {
+		private IReadOnlyCollection<ICustomerEntity> SearchCustomers([CanBeNull] IUser user, [NotNull] string query, Brarovo.Data.SearchType searchType, ClientFields fields) {
 			EditSessionWriter.CheckPermission(user, "search clients", Permission.CAN_ACCESS_GUEST);
 			EditSessionWriter.CheckSearchQuery(query);
 			// ClientFields accepts only the five low bits; any other bit makes the OR differ from
@@ -364,7 +365,7 @@ namespace IxteMex.Api.V9 {
 
 		[NotNull,
 		 ItemNotNull]
-		private IReadOnlyCollection<IStreetEntity> SearchStreets(string query, SearchType searchType, StreetFields fields, [CanBeNull] IReadOnlyCollection<ICity> cities) {
+		private IReadOnlyCollection<IStreetEntity> SearchStreets(string query, Brarovo.Data.SearchType searchType, StreetFields fields, [CanBeNull] IReadOnlyCollection<ICity> cities) {
 			EditSessionWriter.CheckSearchQuery(query);
 			// StreetFields accepts only the two low bits; 4 | 3 = 7, which is rejected.
 			if(((int)fields | 3) != 3) {

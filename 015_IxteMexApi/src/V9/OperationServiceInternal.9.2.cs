@@ -10,13 +10,11 @@ using IxteMexApiV9::IxteMex.Api.Data.Device;
 using IxteMexApiV9::IxteMex.Api.Data.Documents;
 using IxteMexApiV9::IxteMex.Api.Data.Organization.Sections;
 using IxteMex.Api.V9.Data;
-using IxteMexApiV9::IxteMex.Api.V9;
 
 namespace IxteMex.Api.V9
 {
 	internal sealed partial class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal
 	{
-#if REPEAT_OF_OperationServiceInternal_GetCafeSessions // a repeat: OperationServiceInternal.GetCafeSessions is built in OperationServiceInternal.27.cs
 		/// <summary>
 		/// Projects every cafe session held in the front entity store into the add-on API model.
 		/// One Projector is shared by all items of the call. The list is materialised before the
@@ -31,9 +29,7 @@ namespace IxteMex.Api.V9
 			Log.Trace("End method GetCafeSessions with " + toReturn);
 			return toReturn;
 		}
-#endif
 
-#if REPEAT_OF_OperationServiceInternal_GetWaiterTeams // a repeat: OperationServiceInternal.GetWaiterTeams is built in OperationServiceInternal.27.cs
 		/// <summary>
 		/// Waiter teams come from the server entity store and exclude deleted ones. Sessions and
 		/// documents come from the front store with no deleted filter.
@@ -47,9 +43,7 @@ namespace IxteMex.Api.V9
 			Log.Trace("End method GetWaiterTeams with " + toReturn);
 			return toReturn;
 		}
-#endif
 
-#if REPEAT_OF_OperationServiceInternal_GetDocuments // a repeat: OperationServiceInternal.GetDocuments is built in OperationServiceInternal.27.cs
 		IReadOnlyList<IDocument> IOperationServiceInternal.GetDocuments()
 		{
 			Log.Trace("Start method GetDocuments");
@@ -59,9 +53,7 @@ namespace IxteMex.Api.V9
 			Log.Trace("End method GetDocuments with " + toReturn);
 			return toReturn;
 		}
-#endif
 
-#if REPEAT_OF_OperationServiceInternal_TryGetSectionSchemaByRestaurantSection // a repeat: OperationServiceInternal.TryGetSectionSchemaByRestaurantSection is built in OperationServiceInternal.27.cs
 		/// <summary>
 		/// Try-variant: a null argument throws, but a section with no source on this terminal
 		/// returns null instead of throwing.
@@ -86,9 +78,7 @@ namespace IxteMex.Api.V9
 			Log.Trace("End method GetSectionSchemaByRestaurantSection with " + toReturn);
 			return toReturn;
 		}
-#endif
 
-#if REPEAT_OF_OperationServiceInternal_TryGetParentByProduct // a repeat: OperationServiceInternal.TryGetParentByProduct is built in OperationServiceInternal.27.cs
 		/// <summary>
 		/// Returns null when the product has no source. Otherwise it projects the source's Parent
 		/// as it stands, so a top-level product's result depends on what the projector does with
@@ -110,9 +100,7 @@ namespace IxteMex.Api.V9
 			Log.Trace("End method GetParentByProduct with " + toReturn);
 			return toReturn;
 		}
-#endif
 
-#if REPEAT_OF_OperationServiceInternal_GetIncludedInMenuSectionsByProduct // a repeat: OperationServiceInternal.GetIncludedInMenuSectionsByProduct is built in OperationServiceInternal.27.cs
 		/// <summary>
 		/// Non-Try variant: GetProductSource is used instead of TryGetProductSource, so an
 		/// unresolved product is handled by that lookup rather than returned as null.
@@ -131,9 +119,7 @@ namespace IxteMex.Api.V9
 			Log.Trace("End method GetIncludedInMenuSectionsByProduct with " + toReturn);
 			return toReturn;
 		}
-#endif
 		
-#if REPEAT_OF_OperationServiceInternal_TryGetIncludedInMenuSectionsByProduct // a repeat: OperationServiceInternal.TryGetIncludedInMenuSectionsByProduct is built in OperationServiceInternal.27.cs
 		/// <summary>
 		/// Callers must tell apart null, meaning the product was not resolved, from an empty list,
 		/// meaning it was resolved but shown in no section.
@@ -156,9 +142,7 @@ namespace IxteMex.Api.V9
 			Log.Trace("End method TryGetIncludedInMenuSectionsByProduct with " + toReturn);
 			return toReturn;
 		}
-#endif
 		
-#if REPEAT_OF_OperationServiceInternal_GetDisabledSizesByProduct // a repeat: OperationServiceInternal.GetDisabledSizesByProduct is built in OperationServiceInternal.27.cs
 		/// <summary>
 		/// Sizes that are switched off for this product, projected one to one from the source.
 		/// </summary>
@@ -176,9 +160,7 @@ namespace IxteMex.Api.V9
 			Log.Trace("End method GetDisabledSizesByProduct with " + toReturn);
 			return toReturn;
 		}
-#endif
 		
-#if REPEAT_OF_OperationServiceInternal_TryGetDisabledSizesByProduct // a repeat: OperationServiceInternal.TryGetDisabledSizesByProduct is built in OperationServiceInternal.27.cs
 		IReadOnlyList<IProductSize> IOperationServiceInternal.TryGetDisabledSizesByProduct(IProduct product)
 		{
 			Log.Trace("Start method TryGetDisabledSizesByProduct with " + product);
@@ -197,9 +179,7 @@ namespace IxteMex.Api.V9
 			Log.Trace("End method TryGetDisabledSizesByProduct with " + toReturn);
 			return toReturn;
 		}
-#endif
 		
-#if REPEAT_OF_OperationServiceInternal_GetTemplatedModifiersParamsByProduct // a repeat: OperationServiceInternal.GetTemplatedModifiersParamsByProduct is built in OperationServiceInternal.27.cs
 		/// <summary>
 		/// Each entry of ModifierSchemaAdditions becomes one ITemplatedModifierParams, in source
 		/// order.
@@ -218,9 +198,7 @@ namespace IxteMex.Api.V9
 			Log.Trace("End method GetTemplatedModifiersParamsByProduct with " + toReturn);
 			return toReturn;
 		}
-#endif
 		
-#if REPEAT_OF_OperationServiceInternal_TryGetTemplatedModifiersParamsByProduct // a repeat: OperationServiceInternal.TryGetTemplatedModifiersParamsByProduct is built in OperationServiceInternal.27.cs
 		IReadOnlyList<ITemplatedModifierParams> IOperationServiceInternal.TryGetTemplatedModifiersParamsByProduct(IProduct product)
 		{
 			Log.Trace("Start method TryGetTemplatedModifiersParamsByProduct with " + product);
@@ -239,9 +217,7 @@ namespace IxteMex.Api.V9
 			Log.Trace("End method TryGetTemplatedModifiersParamsByProduct with " + toReturn);
 			return toReturn;
 		}
-#endif
 
-#if REPEAT_OF_OperationServiceInternal_TryGetParentByProductGroup // a repeat: OperationServiceInternal.TryGetParentByProductGroup is built in OperationServiceInternal.27.cs
 		IProductGroup IOperationServiceInternal.TryGetParentByProductGroup(IProductGroup productGroup)
 		{
 			Log.Trace("Start method TryGetParentByProductGroup with " + productGroup);
@@ -258,7 +234,6 @@ namespace IxteMex.Api.V9
 			Log.Trace("End method GetParentByProductGroup with " + toReturn);
 			return toReturn;
 		}
-#endif
 		
 		/// <summary>
 		/// Children are returned without deleted products. They are ordered by Position, and equal

@@ -18,6 +18,7 @@ using DeliveryCancellationParams = Brarovo.CashServer.Services.Data.Deliveries.D
 using IxteMexApiV9::IxteMex.Api.V9;
 
 namespace IxteMex.Api.V9 {
+	using IxteMexApiV9::IxteMex.Api;
 	internal sealed partial class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal {
 
         #region Order handling

@@ -15,7 +15,7 @@ namespace IxteMex.Api.V9
         /// Delivery orders also come from FrontEntities. A missing entity throws
         /// EntityNotFoundException reported against IDeliveryOrder.
         /// </summary>
-        internal IDeliveryOrderEntity GetDeliveryOrderSource(IDeliveryOrder deliveryOrder)
+        internal IDeliveryOrderEntity GetDeliveryOrderSource(Brarovo.CashServer.Services.Data.Deliveries.IDeliveryOrder deliveryOrder)
         {
             var enableFullLog = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             String requestGuid = enableFullLog ? Guid.NewGuid().ToString() : String.Empty;
@@ -36,7 +36,7 @@ namespace IxteMex.Api.V9
         /// Returns null when no delivery order entity has the given Id; callers that need a
         /// guaranteed result should use GetDeliveryOrderSource.
         /// </summary>
-        internal IDeliveryOrderEntity TryGetDeliveryOrderSource(IDeliveryOrder deliveryOrder)
+        internal IDeliveryOrderEntity TryGetDeliveryOrderSource(Brarovo.CashServer.Services.Data.Deliveries.IDeliveryOrder deliveryOrder)
         {
             var enableFullLog = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             String requestGuid = enableFullLog ? Guid.NewGuid().ToString() : String.Empty;

@@ -23,6 +23,7 @@ using IxteMexApiV9::IxteMex.Api.V9;
 // ReSharper disable once CheckNamespace
 namespace IxteMex.Api.V9
 {
+	using IxteMexApiV9::IxteMex.Api;
     #region Начало автогенерированного кода
 #pragma warning disable 1591
 #pragma warning disable 0108

@@ -23,6 +23,7 @@ using PluginSettingsException = IxteMexApiV9::IxteMex.Api.Exceptions.PluginSetti
 
 namespace IxteMex.Api.V9
 {
+	using IxteMexApiV9::IxteMex.Api;
 	/// <inheritdoc cref="IPluginIntegrationService"/>
 	internal sealed partial class PluginIntegrationService : MarshalByRefObject, IPluginIntegrationService
 	{

@@ -324,7 +324,7 @@ namespace IxteMex.Api.V8.Data
 			};
 		}
 
-		internal ISimpleModifier CreateFrom( ISimpleChoiceBinding source )
+		internal ISimpleModifier CreateFrom( Brarovo.CashServer.Services.Data.ISimpleChoiceBinding source )
 		{
 			if( source == null )
 				return null;
@@ -349,7 +349,7 @@ namespace IxteMex.Api.V8.Data
 		/// of that the group modifier is never cached, since the same group can hold different
 		/// items under different price categories.
 		/// </summary>
-		internal IGroupModifier CreateFrom( IGroupChoiceBinding source, IClientPriceCategory priceCategory )
+		internal IGroupModifier CreateFrom( Brarovo.CashServer.Services.Data.IGroupChoiceBinding source, IClientPriceCategory priceCategory )
 		{
 			if( source == null )
 				return null;

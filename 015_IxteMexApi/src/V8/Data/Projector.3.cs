@@ -22,7 +22,7 @@ namespace IxteMex.Api.V8.Data {
 		/// </summary>
 		internal IOrderRootItem CreateFrom(IRootOrderItem source, IBaseOrderEntity sourceOrder,
 			IOrderPrices orderPrices,
-			IReadOnlyCollection<IAppliedDiscountItem> orderDiscounts,
+			IReadOnlyCollection<Brarovo.CashServer.Services.Data.Discounts.IAppliedDiscountItem> orderDiscounts,
 			IOrderTaxes orderTaxes) {
 			if (source == null)
 				return null;

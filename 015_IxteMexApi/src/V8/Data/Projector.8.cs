@@ -6,7 +6,6 @@ using Brarovo.CashServer.Services.Data.Deliveries;
 using Brarovo.CashServer.Services.Data.Orders;
 using Brarovo.CashServer.Services.Data.PreliminaryOrders;
 using Brarovo.CashServer.Services.Data.ProductStocks;
-using Brarovo.CashServer.Services.DataCache;
 using Brarovo.CashServer.Services.EntityBuilders.Orders;
 using Brarovo.CashServer.Services.Extensions;
 using Brarovo.Framework.Common;
@@ -243,7 +242,7 @@ namespace IxteMex.Api.V8.Data {
                 Name = source.Name
             };
         }
-        internal IExternalCourier CreateFrom(ExternalCourier source) {
+        internal Brarovo.CashServer.Services.Data.IExternalCourier CreateFrom(ExternalCourier source) {
             if (source == null) {
                 return null;
             }

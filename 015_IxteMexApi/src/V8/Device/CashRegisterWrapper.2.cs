@@ -13,7 +13,6 @@ namespace IxteMex.Api.V8.Device
 	using Services.Data.LongRunningOperations;
 	using UI;
 	using IxteMexApiV8::IxteMex.Api.Data.Device.Settings;
-	using Localization.Properties;
 	using Services;
 	using Services.Data.AgentTasks;
 	using DirectIoResult = Brarovo.CashServer.Services.Data.AgentTasks.DirectIoResult;

@@ -83,7 +83,7 @@ namespace IxteMex.Api.V8.Device
         /// extensions unchanged.
         /// </summary>
         public void BeforeDoCheckAction(
-            ChequeTask chequeTask,
+            Brarovo.Data.ChequeTask chequeTask,
             ICashRegister device,
             CashRegisterChequeExtensions chequeExtensions,
             Action<string> changeProgressBarMessage)
@@ -172,7 +172,7 @@ namespace IxteMex.Api.V8.Device
         /// FFD 1.1 correction receipts are not passed to the plugin; this hook does nothing.
         /// </summary>
         [SuppressMessage("ReSharper", "UnusedParameter.Local")]
-        public void BeforeDoFfd11CorrectionAction(Ffd11CorrectionTask correctionTask, ICashRegister device, CashRegisterChequeExtensions chequeExtensions, Action<string> changeProgressBarMessage)
+        public void BeforeDoFfd11CorrectionAction(Brarovo.CashServer.Services.Data.AgentTasks.Ffd11CorrectionTask correctionTask, ICashRegister device, CashRegisterChequeExtensions chequeExtensions, Action<string> changeProgressBarMessage)
         {
             // ignore
         }
@@ -180,7 +180,7 @@ namespace IxteMex.Api.V8.Device
         /// <summary>
         /// Runs the plugin after the cheque has been processed, passing the host's result.
         /// </summary>
-        public void AfterDoCheckAction(ChequeTask chequeTask, AgentPostResult result, ICashRegister device, ILockedObjectsToken token, Action<string> changeProgressBarMessage)
+        public void AfterDoCheckAction(Brarovo.Data.ChequeTask chequeTask, AgentPostResult result, ICashRegister device, ILockedObjectsToken token, Action<string> changeProgressBarMessage)
         {
             using (var pluginViewManager = new PluginViewManager(changeProgressBarMessage, false))
             {
@@ -273,7 +273,7 @@ namespace IxteMex.Api.V8.Device
         /// FFD 1.1 corrections are not passed to the plugin after printing either.
         /// </summary>
         [SuppressMessage("ReSharper", "UnusedParameter.Local")]
-        public void AfterDoFfd11CorrectionAction(Ffd11CorrectionTask correctionTask, AgentPostResult result, ICashRegister device, ILockedObjectsToken token, Action<string> changeProgressBarMessage)
+        public void AfterDoFfd11CorrectionAction(Brarovo.CashServer.Services.Data.AgentTasks.Ffd11CorrectionTask correctionTask, AgentPostResult result, ICashRegister device, ILockedObjectsToken token, Action<string> changeProgressBarMessage)
         {
             // ignore
         }

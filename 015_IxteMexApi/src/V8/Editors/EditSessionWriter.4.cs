@@ -6,29 +6,15 @@ using System.Linq;
 using Brarovo.CashEmulation;
 using Brarovo.CashServer.Common;
 using Brarovo.CashServer.Services;
-using Brarovo.CashServer.Services.AsyncResult;
-using Brarovo.CashServer.Services.BillCustomFields;
-using Brarovo.CashServer.Services.CompoundDishes.CompoundDishIngredients;
-using Brarovo.CashServer.Services.CompoundDishes.CompoundProductRecipes;
 using Brarovo.CashServer.Services.Data;
 using Brarovo.CashServer.Services.Data.Discounts;
-using Brarovo.CashServer.Services.Data.GiftCards;
 using Brarovo.CashServer.Services.Data.Orders;
 using Brarovo.CashServer.Services.Data.PriceList;
-using Brarovo.CashServer.Services.Data.Staffs;
-using Brarovo.CashServer.Services.Data.Stocks;
 using Brarovo.CashServer.Services.EntityBuilders.Orders;
-using Brarovo.CashServer.Services.EntityBuilders.Orders.InternalOrders;
 using Brarovo.CashServer.Services.EntityBuilders.Requests;
-using Brarovo.CashServer.Services.EntityBuilders.Staffs;
 using Brarovo.CashServer.Services.Extensions;
-using Brarovo.CashServer.Services.Extensions.Discounts;
 using Brarovo.CashServer.Services.Extensions.Orders;
 using Brarovo.CashServer.Services.GiftCards;
-using Brarovo.CashServer.Services.Identification;
-using Brarovo.CashServer.Services.OrderItemUpdateHandling;
-using Brarovo.CashServer.Services.PriceLists;
-using Brarovo.CashServer.Services.Requests.Requests;
 using IxteMexApiV8::IxteMex.Api.Data.Brd;
 using IxteMexApiV8::IxteMex.Api.Data.Common;
 using IxteMexApiV8::IxteMex.Api.Data.Orders;
@@ -95,7 +81,7 @@ namespace IxteMex.Api.V8.Editors
                 product.Name, product.Id, currentAmount, changedAmount);
         }
 
-        public static void CheckOrderContainsCombo(IOrderCombo combo, IBaseOrderBuilder order)
+        public static void CheckOrderContainsCombo(Brarovo.CashServer.Services.Data.Orders.IOrderCombo combo, IBaseOrderBuilder order)
         {
             if (order.Combos.All(c => !c.Id.Equals(combo.Id)))
                 throw new ConstraintViolationException($"Order '{order.Id}' does not contain combo '{combo.Id}'.");
@@ -192,7 +178,7 @@ namespace IxteMex.Api.V8.Editors
         /// This checks that the removal type is usable and internally consistent before the
         /// requested write-off type is matched against what the removal type allows.
         /// </summary>
-        internal static void CheckWriteoffOptions(string comment, WriteoffOptions writeoffOptions, [Pure] IRemovalType removalType, IUser user)
+        internal static void CheckWriteoffOptions(string comment, WriteoffOptions writeoffOptions, [Pure] Brarovo.CashServer.Services.Data.IRemovalType removalType, IUser user)
         {
             if (!removalType.IsAvailableForManualInFront)
                 throw new ConstraintViolationException("Removal type “{0}” ({1}) isn't allowed for usage.", removalType.Name, removalType.Id);
@@ -325,7 +311,7 @@ namespace IxteMex.Api.V8.Editors
                 throw new ConstraintViolationException($"Order item price cannot be less then {-OrderItem.MAX_PRICE}.");
         }
 
-        public static void CheckReserveStatusIsNew(ReserveStatus reserveStatus)
+        public static void CheckReserveStatusIsNew(Brarovo.CashServer.Services.Data.ReserveStatus reserveStatus)
         {
             CheckReserveStatusIs(reserveStatus, ReserveStatus.New);
         }
@@ -334,7 +320,7 @@ namespace IxteMex.Api.V8.Editors
         /// This throws unless the status is one of the listed statuses, so an empty list rejects
         /// every status.
         /// </summary>
-        public static void CheckReserveStatusIs(ReserveStatus reserveStatus, params ReserveStatus[] validStatuses)
+        public static void CheckReserveStatusIs(Brarovo.CashServer.Services.Data.ReserveStatus reserveStatus, params Brarovo.CashServer.Services.Data.ReserveStatus[] validStatuses)
         {
             if (reserveStatus.NotIn(validStatuses))
                 throw new ConstraintViolationException($"Cannot apply changes to reserve with “{reserveStatus}” status.");
@@ -408,7 +394,7 @@ namespace IxteMex.Api.V8.Editors
             }
         }
 
-        public static void CheckBillCancelledWithoutConfirmationAndResultSums(IBaseOrder order, IUser user, IOrderPrices orderPrices = null, IReadOnlyCollection<IAppliedDiscountItem> discounts = null, IOrderTaxes orderTaxes = null)
+        public static void CheckBillCancelledWithoutConfirmationAndResultSums(IBaseOrder order, IUser user, IOrderPrices orderPrices = null, IReadOnlyCollection<Brarovo.CashServer.Services.Data.Discounts.IAppliedDiscountItem> discounts = null, IOrderTaxes orderTaxes = null)
         {
             if (order.BillCancelledWithoutConfirmation)
             {

@@ -223,7 +223,7 @@ namespace IxteMex.Api.V8.Editors {
 
 		#region AddDiscountByGuestCard
 
-		internal static void CheckCanAddDiscountByCard(IDiscountCard discountCard, string cardNumber) {
+		internal static void CheckCanAddDiscountByCard(Brarovo.CashServer.Services.Data.IDiscountCard discountCard, string cardNumber) {
 			// The type is checked for null first because the following checks dereference it.
 			if (discountCard.Type == null) {
 				throw new EntityUsingException(discountCard.Id, "Cannot add discount by card {0} because it hasn't associated discount type.", discountCard.Card);
@@ -320,7 +320,7 @@ namespace IxteMex.Api.V8.Editors {
 			PrecheckStringPropertyConstraints(query, "query", false, 200);
 		}
 
-		internal static void CheckChequeAdditionalInfo(ICashRegister cashRegister, ChequeAdditionalInfo info)
+		internal static void CheckChequeAdditionalInfo(ICashRegister cashRegister, Brarovo.CashServer.Services.Data.ChequeAdditionalInfo info)
 		{
 			// A missing register is an error, while missing info means nothing to check and
 			// returns.

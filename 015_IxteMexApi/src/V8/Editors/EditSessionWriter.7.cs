@@ -8,7 +8,6 @@ using Brarovo.CashServer.Services.Data.Orders;
 using Brarovo.CashServer.Services.EntityBuilders;
 using Brarovo.CashServer.Services.EntityBuilders.Orders;
 using Brarovo.CashServer.Services.Extensions;
-using Brarovo.CashServer.Services.OrderStatuses;
 using Brarovo.Data;
 using Brarovo.Framework.Common;
 using Brarovo.Framework.Common.Caching;

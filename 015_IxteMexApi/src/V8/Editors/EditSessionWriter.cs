@@ -7,29 +7,21 @@ using JetBrains.Annotations;
 using log4net;
 using Brarovo.CashServer.Services;
 using Brarovo.CashServer.Services.Data;
-using Brarovo.CashServer.Services.Data.Attributes;
-using Brarovo.CashServer.Services.Data.Ccl;
 using Brarovo.CashServer.Services.Data.Deliveries;
 using Brarovo.CashServer.Services.Data.Discounts;
 using Brarovo.CashServer.Services.Data.Fiscalization;
 using Brarovo.CashServer.Services.Data.BraratroCard;
-using Brarovo.CashServer.Services.Data.BraratroCardSync;
 using Brarovo.CashServer.Services.Data.Nomenclature;
-using Brarovo.CashServer.Services.Data.OrderingSettings;
 using Brarovo.CashServer.Services.Data.Orders;
 using Brarovo.CashServer.Services.Data.Payments;
 using Brarovo.CashServer.Services.Data.Reserves;
-using Brarovo.CashServer.Services.Data.SelfServiceTerminal;
 using Brarovo.CashServer.Services.EntityBuilders.Common;
 using Brarovo.CashServer.Services.EntityBuilders.Deliveries;
-using Brarovo.CashServer.Services.EntityBuilders.Nomenclature;
 using Brarovo.CashServer.Services.EntityBuilders.Orders;
 using Brarovo.CashServer.Services.EntityBuilders.Payments;
 using Brarovo.CashServer.Services.EntityBuilders.Reserves;
 using Brarovo.CashServer.Services.Exceptions;
 using Brarovo.CashServer.Services.Helpers;
-using Brarovo.CashServer.Services.LegacyModules;
-using Brarovo.CashServer.Services.Loyalty.BraratroCard;
 using Brarovo.Framework.Common;
 using Brarovo.Framework.Data;
 using IxteMexApiV8::IxteMex.Api.Data.Brd;
@@ -49,7 +41,7 @@ namespace IxteMex.Api.V8.Editors {
         /// The two service exceptions are turned into API EntityUsingException with the discount
         /// type id, so callers see a single exception type for a duplicate discount.
         /// </summary>
-        internal static void AddDiscountItem(IBaseOrderBuilder order, IDiscountItem discountItem) {
+        internal static void AddDiscountItem(IBaseOrderBuilder order, Brarovo.CashServer.Services.Data.Discounts.IDiscountItem discountItem) {
             try {
                 Services.Discounts.AddOrderDiscountItem(order, discountItem, true);
             } catch (DiscountOrIncreaseAlreadyExistsException) {
@@ -102,7 +94,7 @@ namespace IxteMex.Api.V8.Editors {
         }
 
         internal static IOrderDeletionMethod CreateDeletionMethod(
-            string comment, WriteoffOptions writeoffOptions, IRemovalType removalType, IUser selectedUser, IUser defaultUser) {
+            string comment, WriteoffOptions writeoffOptions, Brarovo.CashServer.Services.Data.IRemovalType removalType, IUser selectedUser, IUser defaultUser) {
             switch (writeoffOptions.WriteoffType) {
                 case WriteoffOptions.Type.PreAuto:
                     // PreAuto derives the write-off from the removal type. No account means
@@ -138,7 +130,7 @@ namespace IxteMex.Api.V8.Editors {
                 : Services.Config.DeliverySettings.DefaultSelfServiceDeliveryDuration;
         }
 
-        internal static void NotifyBeforePaymentAdded(IBaseOrderBuilder order, IPaymentItem payment) {
+        internal static void NotifyBeforePaymentAdded(IBaseOrderBuilder order, Brarovo.CashServer.Services.Data.IPaymentItem payment) {
             // When no handler is registered, this returns early and no notification is sent.
             if (!Services.ApiExtensions.Notifications.HasBeforePaymentAddedHandlers)
                 return;

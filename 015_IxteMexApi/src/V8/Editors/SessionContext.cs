@@ -2,7 +2,6 @@ namespace IxteMex.Api.V8.Editors
 {
     using Brarovo.CashServer.Services;
     using Brarovo.CashServer.Services.Data.LockInfo;
-    using Brarovo.Data.EditSession;
     using System;
     using System.Collections.Generic;
 

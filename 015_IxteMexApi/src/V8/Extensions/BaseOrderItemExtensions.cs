@@ -3,7 +3,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Brarovo.CashServer.Services;
-using Brarovo.CashServer.Services.AdvancedRpc.Extensions;
 using Brarovo.CashServer.Services.Data;
 using Brarovo.CashServer.Services.Data.Discounts;
 using Brarovo.CashServer.Services.Data.Orders;
@@ -13,6 +12,7 @@ using Brarovo.Data;
 using IxteMex.Api.Extensions;
 using IxteMexApiV8::IxteMex.Api.Extensions;
 using ApiOrderItemStatus = IxteMexApiV8::IxteMex.Api.Data.Orders.OrderItemStatus;
+using Brarovo.Framework.Attributes.JetBrains;
 
 namespace IxteMex.Api.V8.Extensions
 {

@@ -2,7 +2,6 @@ extern alias IxteMexApiV8;
 using System;
 using System.Runtime.CompilerServices;
 using Brarovo.CashServer.Services;
-using Brarovo.CashServer.Services.Api.Discounts;
 using Brarovo.CashServer.Services.Data.Kitchen;
 using Brarovo.CashServer.Services.Extensions;
 

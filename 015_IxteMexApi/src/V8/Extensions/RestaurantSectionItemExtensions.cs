@@ -4,7 +4,6 @@ using System.Linq;
 
 using IxteMexApiV8::IxteMex.Api.Data.View;
 using Brarovo.CashServer.Services.Data;
-using Brarovo.CashServer.Services.Utils;
 using Brarovo.CashServer.Services;
 using Brarovo.Data;
 using IxteMex.Api.V8.Data;
@@ -16,7 +15,7 @@ namespace IxteMex.Api.V8.Extensions {
     /// and skips every other kind, so one mixed list can feed all of them.
     /// </summary>
     internal static class RestaurantSectionItemExtensions {
-        public static IReadOnlyList<RestaurantSectionMark> MarkElementsToApiMarkElements( this IEnumerable<IRestaurantSectionObject> items ) {
+        public static IReadOnlyList<Brarovo.Data.RestaurantSectionMark> MarkElementsToApiMarkElements( this IEnumerable<IRestaurantSectionObject> items ) {
             return items
                 .OfType<IRestaurantSectionMark>()
                 .Select( item => new RestaurantSectionMark( item.Text, item.Font.ToApiFont(), item.Color.ToSystemColor(), item.X, item.Y, item.Z, item.Angle, item.Width, item.Height ) )
@@ -27,7 +26,7 @@ namespace IxteMex.Api.V8.Extensions {
         /// An image whose saved source cannot be found is left out of the result rather than
         /// failing, so the result may hold fewer images than the input has.
         /// </summary>
-        public static IReadOnlyList<RestaurantSectionImage> ImageElementsToApiImageElements( this IEnumerable<IRestaurantSectionObject> items ) {
+        public static IReadOnlyList<Brarovo.Data.RestaurantSectionImage> ImageElementsToApiImageElements( this IEnumerable<IRestaurantSectionObject> items ) {
             return items
                 .Select( item => new { item, restaurantSectionImage = item as IRestaurantSectionImage } )
                 .Where( a => a.restaurantSectionImage != null )
@@ -41,7 +40,7 @@ namespace IxteMex.Api.V8.Extensions {
         /// Objects whose table is marked deleted are dropped, so removed tables never reach
         /// plugins.
         /// </summary>
-        public static IReadOnlyList<RestaurantSectionTable> TableElementsToApiTableElements( this IEnumerable<IRestaurantSectionObject> items, Projector projector ) {
+        public static IReadOnlyList<Brarovo.Data.RestaurantSectionTable> TableElementsToApiTableElements( this IEnumerable<IRestaurantSectionObject> items, Projector projector ) {
             return items
                 .OfType<IRestaurantSectionTable>()
                 .Where( rsTable => !rsTable.Table.Deleted )

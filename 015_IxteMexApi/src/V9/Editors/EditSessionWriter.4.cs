@@ -132,7 +132,7 @@ namespace IxteMex.Api.V9.Editors {
             }
         }
 
-        internal static void CheckDeliveryIsNewOrUnconfirmedForChangingProperty(IDeliveryOrder order, string propertyName)
+        internal static void CheckDeliveryIsNewOrUnconfirmedForChangingProperty(Brarovo.CashServer.Services.Data.Deliveries.IDeliveryOrder order, string propertyName)
         {
             // Only Unconfirmed and New deliveries allow this property to change; any later status
             // throws.
@@ -142,7 +142,7 @@ namespace IxteMex.Api.V9.Editors {
             }
         }
 
-        internal static void CheckDeliveryInSelectedStatuses(IDeliveryOrder order, string propertyName, params DeliveryStatus[] statuses)
+        internal static void CheckDeliveryInSelectedStatuses(Brarovo.CashServer.Services.Data.Deliveries.IDeliveryOrder order, string propertyName, params DeliveryStatus[] statuses)
         {
             if (order == null)
             {
@@ -251,7 +251,7 @@ namespace IxteMex.Api.V9.Editors {
             }
         }
         
-        internal static void CheckProductCanSetMarkingCodes(IProduct product, IReadOnlyCollection<OrderItemIdentifierCode> codes)
+        internal static void CheckProductCanSetMarkingCodes(IProduct product, IReadOnlyCollection<Brarovo.CashServer.Services.Data.Orders.OrderItemIdentifierCode> codes)
         {
             // Products that support commodity marks accept any codes; the remaining checks apply
             // only to products without mark support.
@@ -314,7 +314,7 @@ namespace IxteMex.Api.V9.Editors {
                 product.Name, product.Id, currentAmount, changedAmount);
         }
 
-        public static void CheckOrderContainsCombo(IOrderCombo combo, IBaseOrderBuilder order)
+        public static void CheckOrderContainsCombo(Brarovo.CashServer.Services.Data.Orders.IOrderCombo combo, IBaseOrderBuilder order)
         {
             // All is true for an empty combo list, so an order without combos always fails this
             // check.
@@ -410,7 +410,7 @@ namespace IxteMex.Api.V9.Editors {
             }
         }
 
-        internal static void CheckWriteoffOptions(string comment, WriteoffOptions writeoffOptions, IRemovalType removalType, IUser user)
+        internal static void CheckWriteoffOptions(string comment, WriteoffOptions writeoffOptions, Brarovo.CashServer.Services.Data.IRemovalType removalType, IUser user)
         {
             // The removal type's own fields are validated first, so an unusable or inconsistent
             // removal type fails before the requested write-off option is examined.

@@ -246,7 +246,7 @@ namespace IxteMex.Api.V9.Editors
 			}
 		}
 
-		internal static Address ConvertAddress(AddressDto address)
+		internal static Address ConvertAddress(Brarovo.Data.AddressDto address)
 		{
 			if (address == null)
 				throw new ArgumentNullException(nameof(address));

@@ -49,7 +49,7 @@ namespace IxteMex.Api.V9.Editors
         /// </summary>
         /// <param name="order">Билдер заказа.</param>
         /// <param name="discountItem">Дополнительная информация</param>
-        internal static void AddDiscountItem(IBaseOrderBuilder order, IDiscountItem discountItem)
+        internal static void AddDiscountItem(IBaseOrderBuilder order, Brarovo.CashServer.Services.Data.Discounts.IDiscountItem discountItem)
         {
             try
             {
@@ -118,7 +118,7 @@ namespace IxteMex.Api.V9.Editors
             reserve.ModifiedBy = user;
         }
 
-        internal static IOrderDeletionMethod CreateDeletionMethod(string comment, WriteoffOptions writeoffOptions, IRemovalType removalType, IUser selectedUser, IUser defaultUser)
+        internal static IOrderDeletionMethod CreateDeletionMethod(string comment, WriteoffOptions writeoffOptions, Brarovo.CashServer.Services.Data.IRemovalType removalType, IUser selectedUser, IUser defaultUser)
         {
             switch (writeoffOptions.WriteoffType)
             {
@@ -249,7 +249,7 @@ namespace IxteMex.Api.V9.Editors
 
         #region NotifyBeforePaymentAdded
 
-        internal static void NotifyBeforePaymentAdded(IBaseOrderBuilder order, IPaymentItem payment)
+        internal static void NotifyBeforePaymentAdded(IBaseOrderBuilder order, Brarovo.CashServer.Services.Data.IPaymentItem payment)
         {
             // The early return skips building the notification when no handler is registered.
             if (!Services.ApiExtensions.Notifications.HasBeforePaymentAddedHandlers)
@@ -391,7 +391,7 @@ namespace IxteMex.Api.V9.Editors
             }
         }
 
-        internal static void PrecheckAddress(AddressDto address, bool requireLine1WhenStreetEmpty = true)
+        internal static void PrecheckAddress(Brarovo.Data.AddressDto address, bool requireLine1WhenStreetEmpty = true)
         {
             // A missing address counts as valid and nothing is logged or changed.
             if (address == null)
@@ -453,7 +453,7 @@ namespace IxteMex.Api.V9.Editors
             PrecheckStringPropertyConstraints(address.AdditionalInfo, "address.AdditionalInfo", false, 500);
         }
 
-        private static void LogAddress(AddressDto address)
+        private static void LogAddress(Brarovo.Data.AddressDto address)
         {
             if (address == null)
             {
@@ -480,7 +480,7 @@ namespace IxteMex.Api.V9.Editors
                                                                     $"\r\ndistance: {address.Distance}");
         }
 
-        private static void TrimAddressStringProperties(AddressDto address)
+        private static void TrimAddressStringProperties(Brarovo.Data.AddressDto address)
         {
             address.Line1 = address.Line1.TrimSafe();
             address.Line2 = address.Line2.TrimSafe();

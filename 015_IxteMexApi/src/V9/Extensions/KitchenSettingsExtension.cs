@@ -1,3 +1,4 @@
+extern alias IxteMexApiV9;
 using System.Collections.Generic;
 using Brarovo.CashServer.Services.Data.Kitchen;
 
@@ -8,28 +9,28 @@ namespace IxteMex.Api.V9.Extensions
 	/// </summary>
 	internal static class KitchenSettingsExtension
 	{
-		private static readonly Dictionary<CourseDishesCookingMode, Data.Kitchen.CourseDishesCookingMode> ServerCookingModeToApiCookingMode = new Dictionary<CourseDishesCookingMode, Data.Kitchen.CourseDishesCookingMode>
+		private static readonly Dictionary<CourseDishesCookingMode, IxteMexApiV9::IxteMex.Api.Data.Kitchen.CourseDishesCookingMode> ServerCookingModeToApiCookingMode = new Dictionary<CourseDishesCookingMode, IxteMexApiV9::IxteMex.Api.Data.Kitchen.CourseDishesCookingMode>
 			{
 				{ CourseDishesCookingMode.Simultaneously     , Data.Kitchen.CourseDishesCookingMode.Simultaneously },
 				{ CourseDishesCookingMode.ByCourses          , Data.Kitchen.CourseDishesCookingMode.ByCourses },
 				{ CourseDishesCookingMode.InSpecifiedSequence, Data.Kitchen.CourseDishesCookingMode.InSpecifiedSequence },
 			};
 
-		private static readonly Dictionary<DishesSelectionMode, Data.Kitchen.DishesSelectionMode> ServerSelectionModeToApiSelectionMode = new Dictionary<DishesSelectionMode, Data.Kitchen.DishesSelectionMode>
+		private static readonly Dictionary<DishesSelectionMode, IxteMexApiV9::IxteMex.Api.Data.Kitchen.DishesSelectionMode> ServerSelectionModeToApiSelectionMode = new Dictionary<DishesSelectionMode, IxteMexApiV9::IxteMex.Api.Data.Kitchen.DishesSelectionMode>
 			{
 				{ DishesSelectionMode.All  , Data.Kitchen.DishesSelectionMode.All },
 				{ DishesSelectionMode.Hot  , Data.Kitchen.DishesSelectionMode.Hot },
 				{ DishesSelectionMode.Daily, Data.Kitchen.DishesSelectionMode.Daily },
 			};
 
-		public static Data.Kitchen.CourseDishesCookingMode ToApiCourseDishesCookingMode(this CourseDishesCookingMode mode)
+		public static IxteMexApiV9::IxteMex.Api.Data.Kitchen.CourseDishesCookingMode ToApiCourseDishesCookingMode(this CourseDishesCookingMode mode)
 		{
 			// The indexer throws KeyNotFoundException for a mode missing from the table, so new
 			// server modes must be added there.
 			return ServerCookingModeToApiCookingMode[mode];
 		}
 
-		public static Data.Kitchen.DishesSelectionMode ToApiDishesSelectionMode(this DishesSelectionMode mode)
+		public static IxteMexApiV9::IxteMex.Api.Data.Kitchen.DishesSelectionMode ToApiDishesSelectionMode(this DishesSelectionMode mode)
 		{
 			// Same rule: an unlisted selection mode throws KeyNotFoundException.
 			return ServerSelectionModeToApiSelectionMode[mode];

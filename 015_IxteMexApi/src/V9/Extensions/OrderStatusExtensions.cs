@@ -1,3 +1,4 @@
+extern alias IxteMexApiV9;
 using System.Collections.Generic;
 using Brarovo.CashServer.Services.Data;
 
@@ -11,7 +12,7 @@ namespace IxteMex.Api.V9.Extensions
 		/// <summary>
 		/// Several server statuses share one API status, so this map cannot be inverted.
 		/// </summary>
-		private static readonly Dictionary<OrderStatus, Data.Orders.OrderStatus> ServerOrderStatusToApiOrderStatus = new Dictionary<OrderStatus, Data.Orders.OrderStatus>
+		private static readonly Dictionary<OrderStatus, IxteMexApiV9::IxteMex.Api.Data.Orders.OrderStatus> ServerOrderStatusToApiOrderStatus = new Dictionary<OrderStatus, IxteMexApiV9::IxteMex.Api.Data.Orders.OrderStatus>
 			{
 				{ OrderStatus.Open   	, Data.Orders.OrderStatus.Open },
 				{ OrderStatus.Billed 	, Data.Orders.OrderStatus.Bill },
@@ -25,7 +26,7 @@ namespace IxteMex.Api.V9.Extensions
 		/// Конвертирует тип заказа <see cref="OrderStatus"/> в <see cref="Data.Orders.OrderStatus"/>.
 		/// </summary>
 		/// <returns>Тип заказа в новом интерфейсе.</returns>
-		public static Data.Orders.OrderStatus ToApiOrderStatus(this OrderStatus status)
+		public static IxteMexApiV9::IxteMex.Api.Data.Orders.OrderStatus ToApiOrderStatus(this OrderStatus status)
 		{
 			// A status missing from the table throws KeyNotFoundException.
 			return ServerOrderStatusToApiOrderStatus[status];

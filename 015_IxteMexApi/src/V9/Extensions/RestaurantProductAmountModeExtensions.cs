@@ -1,3 +1,4 @@
+extern alias IxteMexApiV9;
 using System.Collections.Generic;
 
 using Brarovo.Data;
@@ -23,7 +24,7 @@ namespace IxteMex.Api.V9.Extensions
         /// <summary>
         /// A mode that has no entry in the table throws KeyNotFoundException.
         /// </summary>
-        public static Data.Assortment.FractionalProductAmountMode ToApiFractionalProductAmountMode(this FractionalProductAmountMode amountMode)
+        public static IxteMexApiV9::IxteMex.Api.Data.Assortment.FractionalProductAmountMode ToApiFractionalProductAmountMode(this FractionalProductAmountMode amountMode)
             => ServerToApiFractionalProductAmountMode[amountMode];
     }
 }

@@ -1,9 +1,11 @@
+extern alias IxteMexApiV9;
 using System;
 using CashServerServices = Brarovo.CashServer.Services;
 using IxteMex.Api.V9;
 
 namespace IxteMex.Api.V9.Payment
 {
+	using IxteMexApiV9::IxteMex.Api;
     /// <summary>
     /// Результат обработки оплаты плагином
     /// </summary>

@@ -1,8 +1,10 @@
+extern alias IxteMexApiV9;
 using System;
 using Brarovo.CashServer.Services.Data;
 
 namespace IxteMex.Api.V9.Payment
 {
+	using IxteMexApiV9::IxteMex.Api;
 	/// <summary>
 	/// V9
 	/// Контекст оплаты для плагина

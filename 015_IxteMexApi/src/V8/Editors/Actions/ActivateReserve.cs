@@ -8,7 +8,6 @@ namespace IxteMex.Api.V8.Editors.Actions
     using Brarovo.CashServer.Services;
     using Brarovo.CashServer.Services.EntityBuilders.Orders;
     using Brarovo.CashServer.Services.EntityBuilders.Reserves;
-    using Brarovo.CashServer.Services.ExternalApi.ThreadSafety;
 
     /// <summary>
     /// Edit action that turns a new, non-banquet reserve into an active one and opens an order on

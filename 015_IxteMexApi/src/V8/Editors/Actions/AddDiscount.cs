@@ -8,7 +8,6 @@ namespace IxteMex.Api.V8.Editors.Actions
     using Brarovo.CashServer.Services.Data;
     using Brarovo.CashServer.Services.Data.Discounts;
     using Brarovo.CashServer.Services.EntityBuilders.Orders;
-    using Brarovo.CashServer.Services.ExternalApi.ThreadSafety;
 
     /// <summary>
     /// Edit action that adds a manually chosen discount type to a new order.

@@ -9,7 +9,6 @@ namespace IxteMex.Api.V8.Editors.Actions
     using Brarovo.CashServer.Services.Data;
     using Brarovo.CashServer.Services.Data.Discounts;
     using Brarovo.CashServer.Services.EntityBuilders.Orders;
-    using Brarovo.CashServer.Services.ExternalApi.ThreadSafety;
 
     /// <summary>
     /// Edit action that adds a discount found by a customer card number to a new order, linking the

@@ -4,8 +4,6 @@ using System.Collections.Generic;
 using System.Linq;
 using JetBrains.Annotations;
 using Brarovo.CashServer.Services.Data.Orders;
-using Brarovo.CashServer.Services.Data.Security;
-using Brarovo.CashServer.Services.Data.UserSession;
 using Brarovo.CashServer.Services.EntityBuilders.Orders;
 using IxteMexApiV8::IxteMex.Api.Data.Assortment;
 using IxteMexApiV8::IxteMex.Api.Data.Common;

@@ -14,7 +14,6 @@ using IxteMexApiV8::IxteMex.Api.Exceptions;
 using Brarovo.Framework.Common;
 using Brarovo.Framework.Data;
 using Brarovo.Data.Orders.InformationSystemRestaurants;
-using Brarovo.Framework.Entities.Orders;
 using Brarovo.Framework.Linq2Db.Serializable;
 using Brarovo.Framework.Reservation.Organization;
 using Brarovo.Framework.Reservation.Reservations;
@@ -25,23 +24,15 @@ using IxteMexApiV8::IxteMex.Api.Editors;
 using IxteMex.Api.Extensions;
 using IxteMexApiV8::IxteMex.Api.Extensions;
 using Brarovo.Framework.Attributes.JetBrains;
-using Brarovo.Framework.Entities;
 using Brarovo.Framework.Logging;
 using Brarovo.Framework.SDK.Serialization;
 using Brarovo.CashServer.Services;
-using Brarovo.CashServer.Services.Authentication;
 using Brarovo.CashServer.Services.BusinessLogic;
-using Brarovo.CashServer.Services.Cooking;
 using Brarovo.CashServer.Services.Data;
 using Brarovo.CashServer.Services.Data.Orders;
-using Brarovo.CashServer.Services.Data.Orders.OrderItems;
 using Brarovo.CashServer.Services.Data.PriceList;
 using Brarovo.CashServer.Services.EntityBuilders.Orders;
-using Brarovo.CashServer.Services.EntityBuilders.Orders.OrderItems;
 using Brarovo.CashServer.Services.Extensions;
-using Brarovo.CashServer.Services.Front;
-using Brarovo.CashServer.Services.Front.BackOfficeMode;
-using Brarovo.CashServer.Services.Stoplists;
 
 namespace IxteMex.Api.V8.Editors.Actions
 {

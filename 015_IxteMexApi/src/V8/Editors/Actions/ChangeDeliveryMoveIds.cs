@@ -5,7 +5,6 @@ using System.Linq;
 using Brarovo.CashServer.Services.Data;
 using Brarovo.CashServer.Services.Data.Deliveries;
 using Brarovo.CashServer.Services.EntityBuilders.Deliveries;
-using Brarovo.CashServer.Services.Orders.Deliveries;
 using Brarovo.Data;
 using IxteMexApiV8::IxteMex.Api.Data.Common;
 using IxteMexApiV8::IxteMex.Api.Editors.Stubs;

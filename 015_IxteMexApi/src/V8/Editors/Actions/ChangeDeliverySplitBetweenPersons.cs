@@ -7,6 +7,7 @@ using Brarovo.CashServer.Services.EntityBuilders.Deliveries;
 using Brarovo.Data;
 using IxteMexApiV8::IxteMex.Api.Data.Common;
 using IxteMexApiV8::IxteMex.Api.Editors.Stubs;
+using Brarovo.Framework.Attributes.JetBrains;
 
 namespace IxteMex.Api.V8.Editors.Actions
 {

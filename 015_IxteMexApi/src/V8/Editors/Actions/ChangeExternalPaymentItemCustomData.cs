@@ -8,7 +8,6 @@ namespace IxteMex.Api.V8.Editors.Actions
     using Brarovo.CashServer.Services.Data;
     using Brarovo.CashServer.Services.Data.Orders;
     using Brarovo.CashServer.Services.EntityBuilders.Orders;
-    using Brarovo.CashServer.Services.Extensions.Linq;
     using Brarovo.Data;
     using IxteMexApiV8::IxteMex.Api.Data.Common;
     using IxteMexApiV8::IxteMex.Api.Editors.Stubs;

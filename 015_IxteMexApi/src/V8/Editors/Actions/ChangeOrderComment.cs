@@ -13,7 +13,6 @@ namespace IxteMex.Api.V8.Editors.Actions
     using IxteMex.Api.Extensions;
     using IxteMexApiV8::IxteMex.Api.Extensions;
 
-    using V7.ExceptionMessages;
 
     /// <summary>
     /// Изменяет комментарий заказа.

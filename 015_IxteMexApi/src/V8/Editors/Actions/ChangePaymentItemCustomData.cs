@@ -5,7 +5,6 @@ using System.Linq;
 using Brarovo.CashServer.Services.Data;
 using Brarovo.CashServer.Services.Data.Orders;
 using Brarovo.CashServer.Services.EntityBuilders.Orders;
-using Brarovo.CashServer.Services.EntityBuilders.Orders.Internal;
 using Brarovo.CashServer.Services.Exceptions;
 using Brarovo.CashServer.Services.Extensions;
 using Brarovo.Data;

@@ -5,10 +5,8 @@ using System.Linq;
 using Brarovo.Data;
 using IxteMexApiV8::IxteMex.Api.Exceptions;
 using Brarovo.CashServer.Services;
-using Brarovo.CashServer.Services.Data.Editors;
 using Brarovo.CashServer.Services.EntityBuilders.Common;
 using Brarovo.CashServer.Services.Extensions;
-using Brarovo.CashServer.Services.ValidationResults;
 using IxteMexApiV8::IxteMex.Api.Editors.Stubs;
 
 namespace IxteMex.Api.V8.Editors.Actions

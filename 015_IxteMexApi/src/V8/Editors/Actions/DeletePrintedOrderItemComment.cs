@@ -17,6 +17,7 @@ using IxteMex.Api.Extensions;
 using IxteMexApiV8::IxteMex.Api.Extensions;
 using IxteMex.Localization;
 using Brarovo.Framework.Data;
+using Brarovo.Framework.Attributes.JetBrains;
 
 namespace IxteMex.Api.V8.Editors.Actions {
     [Serializable]

@@ -21,6 +21,7 @@ using IxteMex.Localization;
 using IxteMex.Localization.Resources;
 using Brarovo.Framework.Common;
 using Brarovo.Framework.Data;
+using Brarovo.Framework.Attributes.JetBrains;
 
 namespace IxteMex.Api.V8.Editors.Actions {
     [Serializable]

@@ -24,7 +24,7 @@ namespace IxteMex.Api.V8.Editors.Actions
     [Serializable]
     internal sealed class StartBanquet : IEditActionBase
     {
-        public IReserve Reserve { get; set; }
+        public Brarovo.CashServer.Services.Data.IReserve Reserve { get; set; }
 
         public IxteMexApiV8::IxteMex.Api.Data.Security.IUser Waiter { get; set; }
 

@@ -1,4 +1,5 @@
 extern alias IxteMexApiV9;
+using Brarovo.Framework.Attributes.JetBrains;
 #pragma warning disable 1591
 namespace IxteMex.Api.V9.Editors.Actions
 {

@@ -8,6 +8,7 @@ using Brarovo.Data;
 using IxteMexApiV9::IxteMex.Api.Editors.Stubs;
 using IxteMexApiV9::IxteMex.Api.Data.Common;
 using V900 = IxteMex.Api.V9;
+using Brarovo.Framework.Attributes.JetBrains;
 
 namespace IxteMex.Api.V9.Editors.Actions
 {

@@ -10,6 +10,7 @@ using IxteMexApiV9::IxteMex.Api.Editors.Stubs;
 using IxteMexApiV9::IxteMex.Api.Exceptions;
 using IxteMexApiV9::IxteMex.Api.Data.Common;
 using V900 = IxteMex.Api.V9;
+using Brarovo.Framework.Attributes.JetBrains;
 
 namespace IxteMex.Api.V9.Editors.Actions
 {

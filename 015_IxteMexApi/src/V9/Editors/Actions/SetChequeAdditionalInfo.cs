@@ -9,6 +9,7 @@ using IxteMexApiV9::IxteMex.Api.Editors.Stubs;
 using V900 = IxteMex.Api.V9;
 using IxteMex.Api.V9.Extensions;
 using IxteMexApiV9::IxteMex.Api.Data.Common;
+using Brarovo.Framework.Attributes.JetBrains;
 
 namespace IxteMex.Api.V9.Editors.Actions
 {

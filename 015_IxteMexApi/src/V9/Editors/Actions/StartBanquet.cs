@@ -21,9 +21,9 @@ namespace IxteMex.Api.V9.Editors.Actions {
 		/// Checked for null in PreCheckArguments; resolved to a reserve builder in WriteChanges,
 		/// which requires the value to be a reserve stub.
 		/// </summary>
-		public Data.Brd.IReserve Reserve { get; set; }
+		public IxteMexApiV9::IxteMex.Api.Data.Brd.IReserve Reserve { get; set; }
 
-		public Data.Security.IUser Waiter { get; set; }
+		public IxteMexApiV9::IxteMex.Api.Data.Security.IUser Waiter { get; set; }
 
 		string IEditActionBase.Description => GetType().Name;
 
