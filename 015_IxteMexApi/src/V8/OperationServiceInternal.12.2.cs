@@ -30,6 +30,7 @@ namespace IxteMex.Api.V8
     {
         #region IOperationServiceInternal Members
 
+#if REPEAT_OF_OperationServiceInternal_AddButtonToPaymentScreen // a repeat: OperationServiceInternal.AddButtonToPaymentScreen is built in OperationServiceInternal.15.2.cs
         (Guid buttonId, IDisposable invokeSubscription) IOperationServiceInternal.AddButtonToPaymentScreen(string caption, bool isChecked, bool isEnabled, IRemotableAction<(InternalData::Orders.IOrder order, IOperationService operationService, IViewManager viewManager, (Guid buttonGuid, string caption, bool isChecked, string iconGeometry))> callback, string iconGeometry)
         {
             // Argument checks come before PreventDisposing and the metric, so a call rejected for
@@ -63,6 +64,7 @@ namespace IxteMex.Api.V8
                 return (buttonId, new RemotableDisposable(invokeSubscription));
             }
         }
+#endif
 
         /// <summary>
         /// The nullable flags and the unchecked caption are passed through unchanged to the
@@ -101,6 +103,7 @@ namespace IxteMex.Api.V8
             }
         }
 
+#if REPEAT_OF_OperationServiceInternal_RegisterCustomRoundingHandler // a repeat: OperationServiceInternal.RegisterCustomRoundingHandler is built in OperationServiceInternal.15.2.cs
         /// <summary>
         /// Follows the same pattern as the other handler registrations: validate, wrap the remote
         /// callback, register it as a plugin resource, and return a remotable handle.
@@ -123,7 +126,9 @@ namespace IxteMex.Api.V8
                 return new RemotableDisposable(subscription);
             }
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_RegisterBeforePrintDocumentHandler // a repeat: OperationServiceInternal.RegisterBeforePrintDocumentHandler is built in OperationServiceInternal.15.2.cs
         IDisposable IOperationServiceInternal.RegisterBeforePrintDocumentHandler(
             IRemotableFunc<(Guid orderId, InternalData::Print.Document document), InternalData::Cheques.TextDocumentExtensions> callback)
         {
@@ -141,6 +146,7 @@ namespace IxteMex.Api.V8
                 return new RemotableDisposable(subscription);
             }
         }
+#endif
 
         InternalData::Assortment.IProduct IOperationServiceInternal.GetProductByBarcode(string barcode, bool includeDeleted)
         {
@@ -177,6 +183,7 @@ namespace IxteMex.Api.V8
             }
         }
 
+#if REPEAT_OF_OperationServiceInternal_ChangeRideStatus // a repeat: OperationServiceInternal.ChangeRideStatus is built in OperationServiceInternal.15.2.cs
         void IOperationServiceInternal.ChangeRideStatus(Guid rideId, InternalData::Brd.RideStatus newStatus, string statusDetails, ICredentials credentials)
         {
             if (credentials == null)
@@ -191,6 +198,7 @@ namespace IxteMex.Api.V8
                 ChangeRideStatus(user, rideId, newStatus, statusDetails);
             }
         }
+#endif
        
         /// <summary>
         /// This method takes no credentials, unlike the other ride changes, and the external id is
@@ -215,6 +223,7 @@ namespace IxteMex.Api.V8
             }
         }
 
+#if REPEAT_OF_OperationServiceInternal_TryGetWaiterTeamForUser // a repeat: OperationServiceInternal.TryGetWaiterTeamForUser is built in OperationServiceInternal.15.2.cs
         InternalData.Device.IWaiterTeam IOperationServiceInternal.TryGetWaiterTeamForUser(InternalData.Security.IUser user)
         {
             if (user == null)
@@ -234,7 +243,9 @@ namespace IxteMex.Api.V8
                 return projector.CreateFrom(TryGetWaiterTeamForUser(userCashService));
             }
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_RegisterBuildEInvoiceOrderItemsHandler // a repeat: OperationServiceInternal.RegisterBuildEInvoiceOrderItemsHandler is built in OperationServiceInternal.3.4.cs
         /// <summary>
         /// The handler receives the order, the optional user id, the split mode, each partial
         /// payment (operation id, sum, prepayment flag) and the default items, and returns the
@@ -256,9 +267,11 @@ namespace IxteMex.Api.V8
                 return new RemotableDisposable(subscription);
             }
         }
+#endif
 
         #region KitchenOrder ExternalData methods
 
+#if REPEAT_OF_OperationServiceInternal_AddOrUpdateKitchevaldeNexternalData // a repeat: OperationServiceInternal.AddOrUpdateKitchevaldeNexternalData is built in OperationServiceInternal.15.2.cs
         void IOperationServiceInternal.AddOrUpdateKitchevaldeNexternalData(InternalData::Kitchen.IKitchenOrder order, string key, string value, bool isPublic)
         {
             if (order == null) { throw new ArgumentNullException(nameof(order)); }
@@ -280,7 +293,9 @@ namespace IxteMex.Api.V8
                 AddOrUpdateKitchevaldeNexternalData(orderSource, key, value, isPublic);
             }
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_DeleteKitchevaldeNexternalData // a repeat: OperationServiceInternal.DeleteKitchevaldeNexternalData is built in OperationServiceInternal.15.2.cs
         void IOperationServiceInternal.DeleteKitchevaldeNexternalData(InternalData::Kitchen.IKitchenOrder order, string key)
         {
             if (order == null) { throw new ArgumentNullException(nameof(order)); }
@@ -294,7 +309,9 @@ namespace IxteMex.Api.V8
                 DeleteKitchevaldeNexternalData(orderSource, key);
             }
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_TryGetKitchevaldeNexternalDataByKey // a repeat: OperationServiceInternal.TryGetKitchevaldeNexternalDataByKey is built in OperationServiceInternal.16.2.cs
         string IOperationServiceInternal.TryGetKitchevaldeNexternalDataByKey(InternalData::Kitchen.IKitchenOrder order, string key)
         {
             if (order == null) { throw new ArgumentNullException(nameof(order)); }
@@ -308,7 +325,9 @@ namespace IxteMex.Api.V8
                 return TryGetKitchevaldeNexternalDataByKey(orderSource, key);
             }
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_AddOrUpdateKitchenOrderItemExternalData // a repeat: OperationServiceInternal.AddOrUpdateKitchenOrderItemExternalData is built in OperationServiceInternal.16.2.cs
         /// <summary>
         /// Item-level data is addressed by baseOrderItemId inside the given kitchen order. The same
         /// null rules apply as for order-level data.
@@ -327,7 +346,9 @@ namespace IxteMex.Api.V8
                 AddOrUpdateKitchenOrderItemExternalData(orderSource, baseOrderItemId, key, value, isPublic);
             }
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_DeleteKitchenOrderItemExternalData // a repeat: OperationServiceInternal.DeleteKitchenOrderItemExternalData is built in OperationServiceInternal.16.2.cs
         void IOperationServiceInternal.DeleteKitchenOrderItemExternalData(InternalData::Kitchen.IKitchenOrder order, Guid baseOrderItemId, string key)
         {
             if (order == null) { throw new ArgumentNullException(nameof(order)); }
@@ -341,7 +362,9 @@ namespace IxteMex.Api.V8
                 DeleteKitchenOrderItemExternalData(orderSource, baseOrderItemId, key);
             }
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_TryGetKitchenOrderItemExternalDataByKey // a repeat: OperationServiceInternal.TryGetKitchenOrderItemExternalDataByKey is built in OperationServiceInternal.16.2.cs
         string IOperationServiceInternal.TryGetKitchenOrderItemExternalDataByKey(InternalData::Kitchen.IKitchenOrder order, Guid baseOrderItemId, string key)
         {
             if (order == null) { throw new ArgumentNullException(nameof(order)); }
@@ -354,7 +377,9 @@ namespace IxteMex.Api.V8
                 return TryGetKitchenOrderItemExternalDataByKey(orderSource, baseOrderItemId, key);
             }
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_GetKitchenOrderItemAllExternalData // a repeat: OperationServiceInternal.GetKitchenOrderItemAllExternalData is built in OperationServiceInternal.16.2.cs
         /// <summary>
         /// The key is not needed here. Only the order is checked, and publicDataOnly selects which
         /// entries are returned.
@@ -370,7 +395,9 @@ namespace IxteMex.Api.V8
                 return GetKitchenOrderItemAllExternalData(orderSource, baseOrderItemId, publicDataOnly);
             }
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_GetKitchenOrderAllExternalData // a repeat: OperationServiceInternal.GetKitchenOrderAllExternalData is built in OperationServiceInternal.16.2.cs
         IReadOnlyList<string> IOperationServiceInternal.GetKitchenOrderAllExternalData(InternalData::Kitchen.IKitchenOrder order, bool publicDataOnly)
         {
             if (order == null) { throw new ArgumentNullException(nameof(order)); }
@@ -382,7 +409,9 @@ namespace IxteMex.Api.V8
                 return GetKitchenOrderAllExternalData(orderSource, publicDataOnly);
             }
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_AddOrUpdateExternalKitchenOrderTab // a repeat: OperationServiceInternal.AddOrUpdateExternalKitchenOrderTab is built in OperationServiceInternal.16.2.cs
         void IOperationServiceInternal.AddOrUpdateExternalKitchenOrderTab(InternalData::Kitchen.IKitchenOrder order, string tabName)
         {
             if (order == null) { throw new ArgumentNullException(nameof(order)); }
@@ -397,7 +426,9 @@ namespace IxteMex.Api.V8
                 AddOrUpdateKitchenOrderTab(orderSource, tabName);
             }
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_DeleteExternalKitchenOrderTab // a repeat: OperationServiceInternal.DeleteExternalKitchenOrderTab is built in OperationServiceInternal.16.2.cs
         void IOperationServiceInternal.DeleteExternalKitchenOrderTab(InternalData::Kitchen.IKitchenOrder order)
         {
             if (order == null) { throw new ArgumentNullException(nameof(order)); }
@@ -411,9 +442,11 @@ namespace IxteMex.Api.V8
                 DeleteKitchenOrderTab(orderSource);
             }
         }
+#endif
 
         #endregion
 
+#if REPEAT_OF_OperationServiceInternal_ChangeGroupMainTerminal // a repeat: OperationServiceInternal.ChangeGroupMainTerminal is built in OperationServiceInternal.16.2.cs
         void IOperationServiceInternal.ChangeGroupMainTerminal(InternalData::Organization.ITerminal newTerminal, ICredentials credentials)
         {
             // Credentials are checked before the terminal, so when both are null the exception
@@ -445,6 +478,7 @@ namespace IxteMex.Api.V8
                 ChangeGroupMainTerminal(GetUser(credentials), newTerminalCashService);
             }
         }
+#endif
 
         #region Блок функций, для работы со специальной областью данных
 
@@ -567,6 +601,7 @@ namespace IxteMex.Api.V8
             }
         }
 
+#if REPEAT_OF_OperationServiceInternal_OpenCashRegisterSession // a repeat: OperationServiceInternal.OpenCashRegisterSession is built in OperationServiceInternal.16.2.cs
         PostResult IOperationServiceInternal.OpenCashRegisterSession(InternalData::Device.ICashRegisterInfo cashRegister, ICredentials credentials)
         {
             if (credentials == null)
@@ -595,7 +630,9 @@ namespace IxteMex.Api.V8
                 return OpenCashRegisterSession(user, cashRegisterInfo);
             }
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_DoZReport // a repeat: OperationServiceInternal.DoZReport is built in OperationServiceInternal.16.2.cs
         /// <summary>
         /// Same guards and order of steps as OpenCashRegisterSession. printCashRegisterTape is only
         /// forwarded.
@@ -622,6 +659,7 @@ namespace IxteMex.Api.V8
                 return DoZReport(user, cashRegisterInfo, printCashRegisterTape);
             }
         }
+#endif
 
         #endregion
     }

@@ -510,6 +510,7 @@ namespace IxteMex.Api.V8 {
 			}
 		}
 
+#if REPEAT_OF_OperationServiceInternal_RegisterBuildEInvoiceOrderItemsHandler // a repeat: OperationServiceInternal.RegisterBuildEInvoiceOrderItemsHandler is built in OperationServiceInternal.3.4.cs
 		/// <summary>
 		/// Регистрирует обработчик построения позиций заказа для электронного счета-фактуры.
 		/// </summary>
@@ -548,6 +549,7 @@ namespace IxteMex.Api.V8 {
 				return remotableDisposable;
 			}
 		}
+#endif
 
 		/// <summary>
 		/// Add or update uniquely identified piece of external data linked to kitchen order.

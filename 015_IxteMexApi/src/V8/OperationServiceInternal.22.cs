@@ -71,6 +71,7 @@ namespace IxteMex.Api.V8
             }
         }
     
+#if REPEAT_OF_OperationServiceInternal_GetSimpleModifiers // a repeat: OperationServiceInternal.GetSimpleModifiers is built in OperationServiceInternal.6.2.cs
         /// <summary>
         /// Returns the simple modifiers of one product, optionally for a price category. product
         /// must not be null.
@@ -128,7 +129,9 @@ namespace IxteMex.Api.V8
                 return result;
             }
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_GetGroupModifiers // a repeat: OperationServiceInternal.GetGroupModifiers is built in OperationServiceInternal.6.2.cs
         /// <summary>
         /// Returns the group modifiers of one product, optionally for a price category. product
         /// must not be null.
@@ -176,7 +179,9 @@ namespace IxteMex.Api.V8
                 return result;
             }
         }
+#endif
         
+#if REPEAT_OF_OperationServiceInternal_GetCommonSimpleModifiers // a repeat: OperationServiceInternal.GetCommonSimpleModifiers is built in OperationServiceInternal.6.2.cs
         /// <summary>
         /// Returns the common simple modifiers of a compound item template. The template is
         /// required and the price category is optional.
@@ -224,7 +229,9 @@ namespace IxteMex.Api.V8
                 return result;
             }
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_GetCommonGroupModifiers // a repeat: OperationServiceInternal.GetCommonGroupModifiers is built in OperationServiceInternal.7.2.cs
         /// <summary>
         /// Returns the common group modifiers of a compound item template. The template is required
         /// and the price category is optional.
@@ -272,7 +279,9 @@ namespace IxteMex.Api.V8
                 return result;
             }
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_GetSplittableSimpleModifiers // a repeat: OperationServiceInternal.GetSplittableSimpleModifiers is built in OperationServiceInternal.7.2.cs
         /// <summary>
         /// Returns the splittable simple modifiers of a compound item template. The template is
         /// required and the price category is optional.
@@ -319,7 +328,9 @@ namespace IxteMex.Api.V8
                 return result;
             }
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_GetSplittableGroupModifiers // a repeat: OperationServiceInternal.GetSplittableGroupModifiers is built in OperationServiceInternal.7.2.cs
         /// <summary>
         /// Returns the splittable group modifiers of a compound item template. The template is
         /// required and the price category is optional.
@@ -366,6 +377,7 @@ namespace IxteMex.Api.V8
                 return result;
             }
         }
+#endif
 
         /// <summary>
         /// Returns the hierarchical menu as built, with no projection step.
@@ -403,6 +415,7 @@ namespace IxteMex.Api.V8
             }
         }
 
+#if REPEAT_OF_OperationServiceInternal_GetQuickMenu // a repeat: OperationServiceInternal.GetQuickMenu is built in OperationServiceInternal.7.2.cs
         /// <summary>
         /// Returns the quick menu pages of a restaurant section for the given day of week. The
         /// section is required. dayOfWeek is passed on unchecked.
@@ -448,7 +461,9 @@ namespace IxteMex.Api.V8
                 return result;
             }
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_TryGetProductMenuImage // a repeat: OperationServiceInternal.TryGetProductMenuImage is built in OperationServiceInternal.7.2.cs
         /// <summary>
         /// Returns the menu image bytes of a product. The product is required.
         /// </summary>
@@ -491,7 +506,9 @@ namespace IxteMex.Api.V8
                 return result;
             }
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_TryGetProductGroupMenuImage // a repeat: OperationServiceInternal.TryGetProductGroupMenuImage is built in OperationServiceInternal.7.2.cs
         /// <summary>
         /// Returns the menu image bytes of a product group. The group is required.
         /// </summary>
@@ -534,5 +551,6 @@ namespace IxteMex.Api.V8
                 return result;
             }
         }
+#endif
     }
 }

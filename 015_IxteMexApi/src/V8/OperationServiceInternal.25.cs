@@ -145,6 +145,7 @@ namespace IxteMex.Api.V8
             }
         }
 
+#if REPEAT_OF_OperationServiceInternal_SplitOrderBetweenCashRegisters // a repeat: OperationServiceInternal.SplitOrderBetweenCashRegisters is built in OperationServiceInternal.40.cs
         IReadOnlyList<OrdersDataTypes.IOrder> IOperationServiceInternal.SplitOrderBetweenCashRegisters(OrdersDataTypes.IOrder order, SecurityDataTypes.ICredentials credentials)
         {
             bool doTraceLogging = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
@@ -172,7 +173,9 @@ namespace IxteMex.Api.V8
                 return result;
             }
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_NeedToSplitOrderBeforePayment // a repeat: OperationServiceInternal.NeedToSplitOrderBeforePayment is built in OperationServiceInternal.40.cs
         /// <summary>
         /// This check takes no credentials and does not resolve a user. Only the order and the
         /// extension point are checked.
@@ -197,6 +200,7 @@ namespace IxteMex.Api.V8
                 return result;
             }
         }
+#endif
 
         /// <summary>
         /// This method takes no arguments, so it has no null, licence or extension-point checks.
@@ -219,6 +223,7 @@ namespace IxteMex.Api.V8
             }
         }
 
+#if REPEAT_OF_OperationServiceInternal_CheckCanEditOrder // a repeat: OperationServiceInternal.CheckCanEditOrder is built in OperationServiceInternal.40.cs
         bool IOperationServiceInternal.CheckCanEditOrder(OrdersDataTypes.IOrder order, SecurityDataTypes.ICredentials credentials)
         {
             bool doTraceLogging = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
@@ -239,7 +244,9 @@ namespace IxteMex.Api.V8
                 return result;
             }
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_CheckStopListProductsSellingRestrictions // a repeat: OperationServiceInternal.CheckStopListProductsSellingRestrictions is built in OperationServiceInternal.40.cs
         OrdersDataTypes.ProductsSellingRestrictions IOperationServiceInternal.CheckStopListProductsSellingRestrictions(Dictionary<AssortmentDataTypes.ProductAndSize, decimal> productsAndAmount, SecurityDataTypes.ICredentials credentials)
         {
             bool doTraceLogging = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
@@ -258,7 +265,9 @@ namespace IxteMex.Api.V8
                 return result;
             }
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_RegisterPaymentSystem // a repeat: OperationServiceInternal.RegisterPaymentSystem is built in OperationServiceInternal.10.3.cs
         IDisposable IOperationServiceInternal.RegisterPaymentSystem(RemotingHelpers.IRemotablePaymentProcessor paymentProcessor, bool canProcessPaymentReturnWithoutOrder, PaymentsDataTypes.FiscalPaymentTypeGroup fiscalPaymentTypeGroup)
         {
             bool doTraceLogging = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
@@ -288,7 +297,9 @@ namespace IxteMex.Api.V8
                 return remotableResult;
             }
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_RegisterCashRegisterFactory // a repeat: OperationServiceInternal.RegisterCashRegisterFactory is built in OperationServiceInternal.10.3.cs
         IDisposable IOperationServiceInternal.RegisterCashRegisterFactory(RemotingHelpers.IRemotableCashRegisterFactory cashRegisterFactory)
         {
             bool doTraceLogging = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
@@ -310,7 +321,9 @@ namespace IxteMex.Api.V8
                 return remotableResult;
             }
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_RegisterScaleFactory // a repeat: OperationServiceInternal.RegisterScaleFactory is built in OperationServiceInternal.10.3.cs
         IDisposable IOperationServiceInternal.RegisterScaleFactory(RemotingHelpers.IRemotableScaleFactory scaleFactory)
         {
             bool doTraceLogging = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
@@ -330,5 +343,6 @@ namespace IxteMex.Api.V8
                 return remotableResult;
             }
         }
+#endif
     }
 }

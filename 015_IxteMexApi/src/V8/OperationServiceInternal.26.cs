@@ -138,6 +138,7 @@ namespace IxteMex.Api.V8
             }
         }
 
+#if REPEAT_OF_OperationServiceInternal_RegisterExternalAddressSearchProvider // a repeat: OperationServiceInternal.RegisterExternalAddressSearchProvider is built in OperationServiceInternal.10.3.cs
         /// <summary>
         /// Registers an address search provider; the callback takes a search string and returns an
         /// array of address tuples.
@@ -183,6 +184,7 @@ namespace IxteMex.Api.V8
                 return communicationResource;
             }
         }
+#endif
 
 #if REPEAT_OF_OperationServiceInternal_RegisterExternalCompanyInfoSearchProvider // a repeat: OperationServiceInternal.RegisterExternalCompanyInfoSearchProvider is built in OperationServiceInternal.10.3.cs
         /// <summary>

@@ -44,6 +44,7 @@ namespace IxteMex.Api.V8 {
 	using IxteMexApiV8::IxteMex.Api;
 	partial class OperationServiceInternal {
 
+#if REPEAT_OF_OperationServiceInternal_RegisterBeforePrintDocumentHandler // a repeat: OperationServiceInternal.RegisterBeforePrintDocumentHandler is built in OperationServiceInternal.15.2.cs
 		IDisposable IOperationServiceInternal.RegisterBeforePrintDocumentHandler(
 			RemotableFunc<(Guid, Document), TextDocumentExtensions> callback) {
 
@@ -66,6 +67,7 @@ namespace IxteMex.Api.V8 {
 				return new RemotableDisposable(resource);
 			}
 		}
+#endif
 
 #if REPEAT_OF_OperationServiceInternal_GetProductByBarcode // a repeat: OperationServiceInternal.GetProductByBarcode is built in OperationServiceInternal.12.2.cs
 		/// <summary>

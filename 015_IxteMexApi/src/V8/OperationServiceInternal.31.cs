@@ -21,7 +21,6 @@ namespace IxteMex.Api.V8
     using IxteMexApiV8::IxteMex.Api;
     internal sealed partial class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal
     {
-#if REPEAT_OF_OperationServiceInternal_GetPaymentTypesToStornoPastOrderItems // a repeat: OperationServiceInternal.GetPaymentTypesToStornoPastOrderItems is built in OperationServiceInternal.11.2.cs
         /// <inheritdoc/>
         [System.Diagnostics.CodeAnalysis.SuppressMessage("Microsoft.Design", "CA1716:IdentifiersShouldNotMatchKeywords", MessageId = "Return", Justification = "Remoting API")]
         IReadOnlyList<IPaymentType> IOperationServiceInternal.GetPaymentTypesToStornoPastOrderItems()
@@ -61,9 +60,7 @@ namespace IxteMex.Api.V8
                 return result;
             }
         }
-#endif
 
-#if REPEAT_OF_OperationServiceInternal_GetTaxationSystemsToStornoPastOrderItems // a repeat: OperationServiceInternal.GetTaxationSystemsToStornoPastOrderItems is built in OperationServiceInternal.11.2.cs
         /// <inheritdoc/>
         [System.Diagnostics.CodeAnalysis.SuppressMessage("Microsoft.Design", "CA1716:IdentifiersShouldNotMatchKeywords", MessageId = "Return", Justification = "Remoting API")]
         IReadOnlyList<TaxationSystem> IOperationServiceInternal.GetTaxationSystemsToStornoPastOrderItems()
@@ -92,9 +89,7 @@ namespace IxteMex.Api.V8
                 return result;
             }
         }
-#endif
 
-#if REPEAT_OF_OperationServiceInternal_StartService // a repeat: OperationServiceInternal.StartService is built in OperationServiceInternal.11.2.cs
         /// <inheritdoc/>
         void IOperationServiceInternal.StartService(IOrder order, IOrderServiceItem service, ICredentials credentials)
         {
@@ -150,9 +145,7 @@ namespace IxteMex.Api.V8
                     Log.Trace($"End method StartService from plugin “{plugin.Name}” ({identifier})");
             }
         }
-#endif
 
-#if REPEAT_OF_OperationServiceInternal_StopService // a repeat: OperationServiceInternal.StopService is built in OperationServiceInternal.11.2.cs
         /// <inheritdoc/>
         void IOperationServiceInternal.StopService(IOrder order, IOrderServiceItem service, ICredentials credentials)
         {
@@ -202,9 +195,7 @@ namespace IxteMex.Api.V8
                     Log.Trace($"End method StopService from plugin “{plugin.Name}” ({identifier})");
             }
         }
-#endif
 
-#if REPEAT_OF_OperationServiceInternal_GetOrganizationFingerprint // a repeat: OperationServiceInternal.GetOrganizationFingerprint is built in OperationServiceInternal.11.2.cs
         /// <inheritdoc/>
         [System.Diagnostics.CodeAnalysis.SuppressMessage("Microsoft.Design", "CA1716:IdentifiersShouldNotMatchKeywords", MessageId = "Return", Justification = "Remoting API")]
         byte[] IOperationServiceInternal.GetOrganizationFingerprint()
@@ -236,9 +227,7 @@ namespace IxteMex.Api.V8
                 return result;
             }
         }
-#endif
 
-#if REPEAT_OF_OperationServiceInternal_ChangeKitchenOrderItemsProcessingStatus // a repeat: OperationServiceInternal.ChangeKitchenOrderItemsProcessingStatus is built in OperationServiceInternal.11.2.cs
         /// <inheritdoc/>
         [System.Diagnostics.CodeAnalysis.SuppressMessage("Microsoft.Design", "CA1716:IdentifiersShouldNotMatchKeywords", MessageId = "Return", Justification = "Remoting API")]
         bool IOperationServiceInternal.ChangeKitchenOrderItemsProcessingStatus(IKitchenOrder order, IReadOnlyList<IKitchenOrderCookingItem> cookingItems, IReadOnlyList<IKitchenOrderModifierItem> separateModifiers, KitchenOrderItemProcessingStatus newStatus)
@@ -288,9 +277,7 @@ namespace IxteMex.Api.V8
                 return result;
             }
         }
-#endif
 
-#if REPEAT_OF_OperationServiceInternal_GetAvailableKitchenStatuses // a repeat: OperationServiceInternal.GetAvailableKitchenStatuses is built in OperationServiceInternal.11.2.cs
         /// <inheritdoc/>
         [System.Diagnostics.CodeAnalysis.SuppressMessage("Microsoft.Design", "CA1716:IdentifiersShouldNotMatchKeywords", MessageId = "Return", Justification = "Remoting API")]
         IReadOnlyList<KitchenStatusInfo> IOperationServiceInternal.GetAvailableKitchenStatuses(IRestaurantSection restaurantSection)
@@ -328,9 +315,7 @@ namespace IxteMex.Api.V8
                 return result;
             }
         }
-#endif
 
-#if REPEAT_OF_OperationServiceInternal_OpenPersonalSession // a repeat: OperationServiceInternal.OpenPersonalSession is built in OperationServiceInternal.11.2.cs
         /// <inheritdoc/>
         [System.Diagnostics.CodeAnalysis.SuppressMessage("Microsoft.Design", "CA1716:IdentifiersShouldNotMatchKeywords", MessageId = "Return", Justification = "Remoting API")]
         bool IOperationServiceInternal.OpenPersonalSession(ICredentials credentials, IRole role, IUser user)
@@ -371,9 +356,7 @@ namespace IxteMex.Api.V8
                 return result;
             }
         }
-#endif
 
-#if REPEAT_OF_OperationServiceInternal_ClosePersonalSession // a repeat: OperationServiceInternal.ClosePersonalSession is built in OperationServiceInternal.11.2.cs
         /// <inheritdoc/>
         [System.Diagnostics.CodeAnalysis.SuppressMessage("Microsoft.Design", "CA1716:IdentifiersShouldNotMatchKeywords", MessageId = "Return", Justification = "Remoting API")]
         bool IOperationServiceInternal.ClosePersonalSession(ICredentials credentials, IUser user)
@@ -413,9 +396,7 @@ namespace IxteMex.Api.V8
                 return result;
             }
         }
-#endif
 
-#if REPEAT_OF_OperationServiceInternal_GetUserRoles // a repeat: OperationServiceInternal.GetUserRoles is built in OperationServiceInternal.11.2.cs
         /// <inheritdoc/>
         [System.Diagnostics.CodeAnalysis.SuppressMessage("Microsoft.Design", "CA1716:IdentifiersShouldNotMatchKeywords", MessageId = "Return", Justification = "Remoting API")]
         IReadOnlyList<IRole> IOperationServiceInternal.GetUserRoles(IUser user)
@@ -452,9 +433,7 @@ namespace IxteMex.Api.V8
                 return result;
             }
         }
-#endif
 
-#if REPEAT_OF_OperationServiceInternal_GetAllergenGroupsByOrderRootItem // a repeat: OperationServiceInternal.GetAllergenGroupsByOrderRootItem is built in OperationServiceInternal.11.2.cs
         /// <inheritdoc/>
         [System.Diagnostics.CodeAnalysis.SuppressMessage("Microsoft.Design", "CA1716:IdentifiersShouldNotMatchKeywords", MessageId = "Return", Justification = "Remoting API")]
         IReadOnlyList<IAllergenGroup> IOperationServiceInternal.GetAllergenGroupsByOrderRootItem(IOrderRootItem orderRootItem)
@@ -490,9 +469,7 @@ namespace IxteMex.Api.V8
                 return result;
             }
         }
-#endif
 
-#if REPEAT_OF_OperationServiceInternal_GetAllergenGroupsByProductIds // a repeat: OperationServiceInternal.GetAllergenGroupsByProductIds is built in OperationServiceInternal.11.2.cs
         /// <inheritdoc/>
         [System.Diagnostics.CodeAnalysis.SuppressMessage("Microsoft.Design", "CA1716:IdentifiersShouldNotMatchKeywords", MessageId = "Return", Justification = "Remoting API")]
         IReadOnlyList<IAllergenGroup> IOperationServiceInternal.GetAllergenGroupsByProductIds(Guid[] productIds)
@@ -527,7 +504,6 @@ namespace IxteMex.Api.V8
                 return result;
             }
         }
-#endif
 
         /// <inheritdoc/>
         [System.Diagnostics.CodeAnalysis.SuppressMessage("Microsoft.Design", "CA1716:IdentifiersShouldNotMatchKeywords", MessageId = "Return", Justification = "Remoting API")]

@@ -362,6 +362,7 @@ namespace IxteMex.Api.V8
         }
 #endif
 
+#if REPEAT_OF_OperationServiceInternal_ChangeRideExternalCourier // a repeat: OperationServiceInternal.ChangeRideExternalCourier is built in OperationServiceInternal.12.2.cs
         /// <summary>
         /// Credentials are required because the host operation runs on behalf of a user resolved
         /// from them; courier name, phone and comment are not checked and may be null.
@@ -408,9 +409,11 @@ namespace IxteMex.Api.V8
                 }
             }
         }
+#endif
 
         /// <summary>
         /// Like ChangeRideExternalCourier, this needs credentials to resolve the acting user;
+#if REPEAT_OF_OperationServiceInternal_ChangeRideStatus // a repeat: OperationServiceInternal.ChangeRideStatus is built in OperationServiceInternal.15.2.cs
         /// statusDetails may be null.
         /// </summary>
         void IOperationServiceInternal.ChangeRideStatus(Guid rideId, RideStatus newStatus, String statusDetails,
@@ -451,6 +454,7 @@ namespace IxteMex.Api.V8
                 }
             }
         }
+#endif
 
 #if REPEAT_OF_OperationServiceInternal_ChangeRideExternalId // a repeat: OperationServiceInternal.ChangeRideExternalId is built in OperationServiceInternal.12.2.cs
         /// <summary>

@@ -20,7 +20,6 @@ namespace IxteMex.Api.V8 {
     /// </summary>
     internal sealed partial class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal
 	{
-#if REPEAT_OF_OperationServiceInternal_OperationServiceInternal // a repeat: OperationServiceInternal.OperationServiceInternal is built in OperationServiceInternal.17.2.cs
         /// <summary>
         /// Runs once per type, before any instance is created, so every call through the interface
         /// writes to the same logger.
@@ -29,13 +28,11 @@ namespace IxteMex.Api.V8 {
         {
             Log = LogFactory.Instance.GetLogger<OperationServiceInternal>();
         }
-#endif
 
         #region Interface Methods
 
         #region Cash register operations
 
-#if REPEAT_OF_OperationServiceInternal_OpenCashRegisterSession // a repeat: OperationServiceInternal.OpenCashRegisterSession is built in OperationServiceInternal.12.2.cs
         /// <see cref="IOperationService.OpenCashRegisterSession"/>
         PostResult IOperationServiceInternal.OpenCashRegisterSession(ICashRegisterInfo cashRegister, ICredentials credentials)
         {
@@ -102,9 +99,7 @@ namespace IxteMex.Api.V8 {
                 return result;
             }
         }
-#endif
 
-#if REPEAT_OF_OperationServiceInternal_DoZReport // a repeat: OperationServiceInternal.DoZReport is built in OperationServiceInternal.12.2.cs
         /// <see cref="IOperationService.DoZReport"/>
         PostResult IOperationServiceInternal.DoZReport(ICashRegisterInfo cashRegister, bool printCashRegisterTape, ICredentials credentials)
         {
@@ -156,9 +151,7 @@ namespace IxteMex.Api.V8 {
                 return result;
             }
         }
-#endif
 
-#if REPEAT_OF_OperationServiceInternal_CashRegisterOpenDrawer // a repeat: OperationServiceInternal.CashRegisterOpenDrawer is built in OperationServiceInternal.17.2.cs
         /// <see cref="IOperationService.CashRegisterOpenDrawer"/>
         void IOperationServiceInternal.CashRegisterOpenDrawer(ICashRegisterInfo cashRegister, bool ignoreSuspending, ICredentials credentials)
         {
@@ -210,9 +203,7 @@ namespace IxteMex.Api.V8 {
                 }
             }
         }
-#endif
 
-#if REPEAT_OF_OperationServiceInternal_CashRegisterDrawerIsOpened // a repeat: OperationServiceInternal.CashRegisterDrawerIsOpened is built in OperationServiceInternal.17.2.cs
         /// <see cref="IOperationService.CashRegisterDrawerIsOpened"/>
         bool IOperationServiceInternal.CashRegisterDrawerIsOpened(ICashRegisterInfo cashRegister, ICredentials credentials)
         {
@@ -268,7 +259,6 @@ namespace IxteMex.Api.V8 {
                 return result;
             }
         }
-#endif
 
         /// <see cref="IOperationService.GetCashRegisterStatus"/>
         CashRegisterStatus IOperationServiceInternal.GetCashRegisterStatus(
@@ -329,7 +319,6 @@ namespace IxteMex.Api.V8 {
             }
         }
 
-#if REPEAT_OF_OperationServiceInternal_GetQueryInfo // a repeat: OperationServiceInternal.GetQueryInfo is built in OperationServiceInternal.17.2.cs
         /// <see cref="IOperationService.GetQueryInfo"/>
         QueryInfoResult IOperationServiceInternal.GetQueryInfo(ICashRegisterInfo cashRegister, ICredentials credentials) {
             var isTraceEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
@@ -374,7 +363,6 @@ namespace IxteMex.Api.V8 {
                 return result;
             }
         }
-#endif
 
         /// <see cref="IxteMexApiV8::IxteMex.Api.IOperationService.CashRegisterDirectIO"/>
         DirectIoResult IOperationServiceInternal.CashRegisterDirectIO(ICashRegisterInfo cashRegister, Tasks.CommandExecute command, ICredentials credentials)
@@ -433,7 +421,6 @@ namespace IxteMex.Api.V8 {
             }
         }
 
-#if REPEAT_OF_OperationServiceInternal_CashRegisterStart // a repeat: OperationServiceInternal.CashRegisterStart is built in OperationServiceInternal.17.2.cs
         /// <see cref="IxteMexApiV8::IxteMex.Api.IOperationService.CashRegisterStart"/>
         void IOperationServiceInternal.CashRegisterStart(ICashRegisterInfo cashRegister, ICredentials credentials)
         {
@@ -483,10 +470,8 @@ namespace IxteMex.Api.V8 {
                 }
             }
         }
-#endif
 
 
-#if REPEAT_OF_OperationServiceInternal_CashRegisterStop // a repeat: OperationServiceInternal.CashRegisterStop is built in OperationServiceInternal.17.2.cs
         /// <see cref="IxteMexApiV8::IxteMex.Api.IOperationService.CashRegisterStop"/>
         void IOperationServiceInternal.CashRegisterStop(ICashRegisterInfo cashRegister, ICredentials credentials)
         {
@@ -534,7 +519,6 @@ namespace IxteMex.Api.V8 {
                 }
             }
         }
-#endif
 
 
 
@@ -593,7 +577,6 @@ namespace IxteMex.Api.V8 {
             }
         }
 
-#if REPEAT_OF_OperationServiceInternal_IsConnectedToMainTerminal // a repeat: OperationServiceInternal.IsConnectedToMainTerminal is built in OperationServiceInternal.17.2.cs
         /// <see cref="IOperationService.IsConnectedToMainTerminal"/>
         bool IOperationServiceInternal.IsConnectedToMainTerminal() {
             // Takes no register and no credentials, so the only check is the extension point.
@@ -628,13 +611,11 @@ namespace IxteMex.Api.V8 {
                 return result;
             }
         }
-#endif
 
         #endregion
   
         #endregion
 
-#if REPEAT_OF_OperationServiceInternal_UnreleasableLockHolder // a repeat: OperationServiceInternal.UnreleasableLockHolder is built in OperationServiceInternal.17.2.cs
         /// <summary>
         /// Lock holder whose Dispose does nothing, so disposing it never releases the lock it was
         /// built from. It may only wrap a lock that was actually taken; it copies that lock's
@@ -667,6 +648,5 @@ namespace IxteMex.Api.V8 {
             /// </summary>
             public void Dispose() {}
         }
-#endif
     }
 }

@@ -59,6 +59,7 @@ namespace IxteMex.Api.V9
                 return result;
             }
         }
+#if REPEAT_OF_OperationServiceInternal_StartService // a repeat: OperationServiceInternal.StartService is built in OperationServiceInternal.3.4.cs
         void IOperationServiceInternal.StartService(IOrder order, IOrderServiceItem service, ICredentials credentials)
         {
             // The count is taken before argument checks, so rejected calls also appear in the
@@ -124,6 +125,8 @@ namespace IxteMex.Api.V9
                 Log.Trace($"End method {nameof(IOperationServiceInternal.StartService)}");
             }
         }
+#endif
+#if REPEAT_OF_OperationServiceInternal_StopService // a repeat: OperationServiceInternal.StopService is built in OperationServiceInternal.3.4.cs
         void IOperationServiceInternal.StopService(IOrder order, IOrderServiceItem service, ICredentials credentials)
         {
             BrarovoMetrics.RecordWithTags(
@@ -182,6 +185,7 @@ namespace IxteMex.Api.V9
                 Log.Trace($"End method {nameof(IOperationServiceInternal.StopService)}");
             }
         }
+#endif
         /// <summary>
         /// The fingerprint is returned as raw bytes from the inner call, with no argument checks
         /// and no extension-point gate.
@@ -206,6 +210,7 @@ namespace IxteMex.Api.V9
                 return result;
             }
         }
+#if REPEAT_OF_OperationServiceInternal_SetKitchenOrderProcessingStatus // a repeat: OperationServiceInternal.SetKitchenOrderProcessingStatus is built in OperationServiceInternal.3.4.cs
         /// <summary>
         /// newStatus is nullable and is not checked. A null value goes on to the inner call as it
         /// is.
@@ -242,6 +247,8 @@ namespace IxteMex.Api.V9
                 Log.Trace($"End method {nameof(IOperationServiceInternal.SetKitchenOrderProcessingStatus)}");
             }
         }
+#endif
+#if REPEAT_OF_OperationServiceInternal_SetKitchenOrderProcessingStatus // a repeat: OperationServiceInternal.SetKitchenOrderProcessingStatus is built in OperationServiceInternal.3.4.cs
         /// <summary>
         /// This overload takes a raw id, so nothing is resolved on the plugin side before the id is
         /// handed to the inner call. A null newStatus is passed through unchanged, as in the other
@@ -266,6 +273,8 @@ namespace IxteMex.Api.V9
                 Log.Trace($"End method {nameof(IOperationServiceInternal.SetKitchenOrderProcessingStatus)}");
             }
         }
+#endif
+#if REPEAT_OF_OperationServiceInternal_ChangeKitchenOrderItemsProcessingStatus // a repeat: OperationServiceInternal.ChangeKitchenOrderItemsProcessingStatus is built in OperationServiceInternal.3.4.cs
         /// <summary>
         /// cookingItems and separateModifiers must be non-null, but either list may be empty. The
         /// returned flag is whatever the inner call reports.
@@ -320,6 +329,8 @@ namespace IxteMex.Api.V9
                 return result;
             }
         }
+#endif
+#if REPEAT_OF_OperationServiceInternal_ChangeKitchenOrderItemsProcessingStatus // a repeat: OperationServiceInternal.ChangeKitchenOrderItemsProcessingStatus is built in OperationServiceInternal.3.4.cs
         /// <summary>
         /// This overload takes the kitchen order by id, so there is no order argument to check and
         /// no source lookup. Only the two lists are required.
@@ -362,6 +373,8 @@ namespace IxteMex.Api.V9
                 return result;
             }
         }
+#endif
+#if REPEAT_OF_OperationServiceInternal_GetAvailableKitchenStatuses // a repeat: OperationServiceInternal.GetAvailableKitchenStatuses is built in OperationServiceInternal.3.4.cs
         IReadOnlyList<KitchenStatusInfo> IOperationServiceInternal.GetAvailableKitchenStatuses(IRestaurantSection restaurantSection)
         {
             BrarovoMetrics.RecordWithTags(
@@ -395,6 +408,8 @@ namespace IxteMex.Api.V9
                 return result;
             }
         }
+#endif
+#if REPEAT_OF_OperationServiceInternal_OpenPersonalSession // a repeat: OperationServiceInternal.OpenPersonalSession is built in OperationServiceInternal.3.4.cs
         /// <summary>
         /// credentials is required and identifies the user performing the operation. role and user
         /// are optional, and a null for either is passed on as null rather than rejected.
@@ -447,6 +462,8 @@ namespace IxteMex.Api.V9
                 return result;
             }
         }
+#endif
+#if REPEAT_OF_OperationServiceInternal_ClosePersonalSession // a repeat: OperationServiceInternal.ClosePersonalSession is built in OperationServiceInternal.3.4.cs
         /// <summary>
         /// credentials is required. user may be null and is then passed on as null.
         /// </summary>
@@ -487,6 +504,8 @@ namespace IxteMex.Api.V9
                 return result;
             }
         }
+#endif
+#if REPEAT_OF_OperationServiceInternal_GetUserRoles // a repeat: OperationServiceInternal.GetUserRoles is built in OperationServiceInternal.3.4.cs
         IReadOnlyList<IRole> IOperationServiceInternal.GetUserRoles(IUser user)
         {
             BrarovoMetrics.RecordWithTags(
@@ -524,6 +543,8 @@ namespace IxteMex.Api.V9
                 return result;
             }
         }
+#endif
+#if REPEAT_OF_OperationServiceInternal_GetAllergenGroupsByOrderRootItem // a repeat: OperationServiceInternal.GetAllergenGroupsByOrderRootItem is built in OperationServiceInternal.3.4.cs
         IReadOnlyList<IAllergenGroup> IOperationServiceInternal.GetAllergenGroupsByOrderRootItem(IOrderRootItem orderRootItem)
         {
             BrarovoMetrics.RecordWithTags(
@@ -556,6 +577,7 @@ namespace IxteMex.Api.V9
                 return result;
             }
         }
+#endif
         IReadOnlyList<IAllergenGroup> IOperationServiceInternal.GetAllergenGroupsByProductIds(Guid[] productIds)
         {
             BrarovoMetrics.RecordWithTags(
@@ -587,6 +609,7 @@ namespace IxteMex.Api.V9
                 return result;
             }
         }
+#if REPEAT_OF_OperationServiceInternal_TryEditCurrentOrder // a repeat: OperationServiceInternal.TryEditCurrentOrder is built in OperationServiceInternalV9.cs
         void IOperationServiceInternal.TryEditCurrentOrder(IRemotableAction<(IOrder bill, IOperationService operationService, IViewManager viewManager)> callback)
         {
             BrarovoMetrics.RecordWithTags(
@@ -624,6 +647,8 @@ namespace IxteMex.Api.V9
                 Log.Trace($"End method {nameof(IOperationServiceInternal.TryEditCurrentOrder)}");
             }
         }
+#endif
+#if REPEAT_OF_OperationServiceInternal_TryEditCurrentPaymentScreen // a repeat: OperationServiceInternal.TryEditCurrentPaymentScreen is built in OperationServiceInternalV9.cs
         void IOperationServiceInternal.TryEditCurrentPaymentScreen(IRemotableFunc<(IOrder bill, IPaymentScreenUpdatedContext paymentScreenUpdatedContext, IOperationService operationService, IViewManager viewManager), IReadOnlyCollection<(Guid, decimal)>> callback)
         {
             BrarovoMetrics.RecordWithTags(
@@ -661,6 +686,8 @@ namespace IxteMex.Api.V9
                 Log.Trace($"End method {nameof(IOperationServiceInternal.TryEditCurrentPaymentScreen)}");
             }
         }
+#endif
+#if REPEAT_OF_OperationServiceInternal_TryExecuteUiOperation // a repeat: OperationServiceInternal.TryExecuteUiOperation is built in OperationServiceInternal.41.cs
         void IOperationServiceInternal.TryExecuteUiOperation(IRemotableAction<IViewManager> callback)
         {
             BrarovoMetrics.RecordWithTags(
@@ -698,6 +725,7 @@ namespace IxteMex.Api.V9
                 Log.Trace($"End method {nameof(IOperationServiceInternal.TryExecuteUiOperation)}");
             }
         }
+#endif
         string IOperationServiceInternal.GetServerUrl()
         {
             BrarovoMetrics.RecordWithTags(
@@ -726,6 +754,7 @@ namespace IxteMex.Api.V9
                 return url;
             }
         }
+#if REPEAT_OF_OperationServiceInternal_SendDeliverySms // a repeat: OperationServiceInternal.SendDeliverySms is built in OperationServiceInternal.3.4.cs
         /// <summary>
         /// phone and message must be non-null, but either may be empty. orderNumber is not
         /// range-checked here.
@@ -786,5 +815,6 @@ namespace IxteMex.Api.V9
                 return result;
             }
         }
+#endif
     }
 }

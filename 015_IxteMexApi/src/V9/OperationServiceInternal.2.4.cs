@@ -23,6 +23,7 @@ namespace IxteMex.Api.V9
     [UsedImplicitly]
     internal sealed partial class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal
     {
+#if REPEAT_OF_OperationServiceInternal_RegisterExternalAddressSearchProvider // a repeat: OperationServiceInternal.RegisterExternalAddressSearchProvider is built in OperationServiceInternal.15.2.cs
         IDisposable IOperationServiceInternal.RegisterExternalAddressSearchProvider(
             RemotableFunc<string, (string, string, string?, string?, decimal, decimal, string, (string, string?, string?, string?, string?, string?, int?))[]> getAddressesCallback)
         {
@@ -49,7 +50,9 @@ namespace IxteMex.Api.V9
                 return result;
             }
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_RegisterExternalCompanyInfoSearchProvider // a repeat: OperationServiceInternal.RegisterExternalCompanyInfoSearchProvider is built in OperationServiceInternal.15.2.cs
         System.IDisposable IOperationServiceInternal.RegisterExternalCompanyInfoSearchProvider(RemotableFunc<string, ExternalCompanyInfo> getCompanyInfoCallback)
         {
             Log.Trace($"Start method RegisterExternalCompanyInfoSearchProvider with argument(s) getCompanyInfoCallback={getCompanyInfoCallback} ");
@@ -66,7 +69,9 @@ namespace IxteMex.Api.V9
                 return result;
             }
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_RegisterIdentifierCodeHandler // a repeat: OperationServiceInternal.RegisterIdentifierCodeHandler is built in OperationServiceInternal.15.2.cs
         IDisposable IOperationServiceInternal.RegisterIdentifierCodeHandler(RemotableIdentifierCodeHandler handler)
         {
             Log.Trace($"Start method RegisterIdentifierCodeHandler with argument(s) handler={handler} ");
@@ -83,6 +88,7 @@ namespace IxteMex.Api.V9
                 return result;
             }
         }
+#endif
 
 #if REPEAT_OF_OperationServiceInternal_CanProductBePaidWithPaymentType // a repeat: OperationServiceInternal.CanProductBePaidWithPaymentType is built in OperationServiceInternal.15.2.cs
         bool IOperationServiceInternal.CanProductBePaidWithPaymentType(IProduct product, IPaymentType paymentType)

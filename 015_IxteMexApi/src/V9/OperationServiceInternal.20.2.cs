@@ -169,7 +169,7 @@ namespace IxteMex.Api.V9 {
 		/// Checks several permission codes at once, and checkMode decides how they are combined.
 		/// The array must be non-null, and an empty array is passed to the inner call as is.
 		/// </summary>
-		Boolean IOperationServiceInternal.CheckPermissions(IxteMexApiV9::IxteMex.Api.Data.Security.IUser user, String[] permissionCodes, PermissionsCheckMode checkMode, IxteMexApiV9::IxteMex.Api.Data.Security.IRole role)
+		Boolean IOperationServiceInternal.CheckPermissions(IxteMexApiV9::IxteMex.Api.Data.Security.IUser user, String[] permissionCodes, IxteMexApiV9::IxteMex.Api.Common.Security.PermissionsCheckMode checkMode, IxteMexApiV9::IxteMex.Api.Data.Security.IRole role)
       	{
             BrarovoTelemetry.BrarovoMetrics.RecordWithTags("CheckPermissions", new System.Collections.Generic.Dictionary<string, object>() { { "ApiVersion", "V9" }, { "Plugin.name", plugin.Name }, { "Plugin.version", plugin.Version } });
             Log.Trace($"Start method {nameof(CheckPermissions)} with argument(s) user={user} permissionCodes within {permissionCodes.Count()} items checkMode={checkMode} role={role} ");
@@ -200,7 +200,7 @@ namespace IxteMex.Api.V9 {
 		/// Adds a button to the plugins menu. The returned handle removes the button when disposed;
 		/// the pattern is the same for every AddButton method below.
 		/// </summary>
-		System.IDisposable IOperationServiceInternal.AddButtonToPluginsMenu(System.String caption, IxteMexApiV9::IxteMex.Api.RemotingHelpers.IRemotableAction<System.ValueTuple<IxteMexApiV9::IxteMex.Api.UI.IViewManager,IReceiptPrinter>> callback)
+		System.IDisposable IOperationServiceInternal.AddButtonToPluginsMenu(System.String caption, IxteMexApiV9::IxteMex.Api.RemotingHelpers.IRemotableAction<System.ValueTuple<IxteMexApiV9::IxteMex.Api.UI.IViewManager,IxteMexApiV9::IxteMex.Api.UI.IReceiptPrinter>> callback)
       	{
             BrarovoTelemetry.BrarovoMetrics.RecordWithTags("AddButtonToPluginsMenu", new System.Collections.Generic.Dictionary<string, object>() { { "ApiVersion", "V9" }, { "Plugin.name", plugin.Name }, { "Plugin.version", plugin.Version } });
             Log.Trace($"Start method {nameof(AddButtonToPluginsMenu)} with argument(s) caption={caption} callback={callback} ");

@@ -21,6 +21,7 @@ namespace IxteMex.Api.V9
 	{
 		#region IOperationServiceInternal members
 
+#if REPEAT_OF_OperationServiceInternal_AddButtonToDeliveryOrderEditScreen // a repeat: OperationServiceInternal.AddButtonToDeliveryOrderEditScreen is built in OperationServiceInternal.42.cs
 		(Guid deliveryOrderButtonId, IDisposable removeButtonAction) IOperationServiceInternal.AddButtonToDeliveryOrderEditScreen(string caption, bool isChecked, bool isEnabled, IRemotableAction<(IDeliveryOrder, IOperationService, UI.IViewManager, (Guid, string, bool, string))> callback, string iconGeometry)
         {
             // Metrics are recorded before any argument check, so the counts include calls that are
@@ -62,6 +63,7 @@ namespace IxteMex.Api.V9
                 return (result.deliveryOrderButtonId, (IDisposable)result.Item2);
 			}
 		}
+#endif
 
 		/// <summary>
 		/// There are no null checks here. A null caption, a null isChecked or isEnabled, and a null
@@ -339,7 +341,7 @@ namespace IxteMex.Api.V9
             }
         }
 
-        IDisposable IOperationServiceInternal.RegisterBuildEInvoiceOrderItemsHandler(IRemotableFunc<(IOrder order, Guid? preferableSectionId, IxteMexApiV9::IxteMex.Api.Data.Payments.PaymentSplitMode splitMode, IReadOnlyCollection<(Guid? sectionId, decimal amount, bool isVoidOrRefund)> paymentSections, IReadOnlyCollection<UI.VatInvoiceOrderItem> baseOrderItems), IReadOnlyCollection<UI.VatInvoiceOrderItem>> callback)
+        IDisposable IOperationServiceInternal.RegisterBuildEInvoiceOrderItemsHandler(IRemotableFunc<(IOrder order, Guid? preferableSectionId, IxteMexApiV9::IxteMex.Api.Data.Payments.PaymentSplitMode splitMode, IReadOnlyCollection<(Guid? sectionId, decimal amount, bool isVoidOrRefund)> paymentSections, IReadOnlyCollection<IxteMexApiV9::IxteMex.Api.UI.VatInvoiceOrderItem> baseOrderItems), IReadOnlyCollection<IxteMexApiV9::IxteMex.Api.UI.VatInvoiceOrderItem>> callback)
         {
             BrarovoMetrics.RecordWithTags(nameof(RegisterBuildEInvoiceOrderItemsHandler), new Dictionary<string, object>
             {
@@ -365,6 +367,7 @@ namespace IxteMex.Api.V9
             }
         }
 
+#if REPEAT_OF_OperationServiceInternal_AddOrUpdateKitchevaldeNexternalData // a repeat: OperationServiceInternal.AddOrUpdateKitchevaldeNexternalData is built in OperationServiceInternal.5.4.cs
         void IOperationServiceInternal.AddOrUpdateKitchevaldeNexternalData(IxteMexApiV9::IxteMex.Api.Data.Kitchen.IKitchenOrder order, string key, Data.Common.ExternalDataItem externalDataItem)
         {
             BrarovoMetrics.RecordWithTags(nameof(AddOrUpdateKitchevaldeNexternalData), new Dictionary<string, object>
@@ -390,7 +393,9 @@ namespace IxteMex.Api.V9
                 Log.Trace("End method AddOrUpdateKitchevaldeNexternalData");
             }
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_AddOrUpdateKitchevaldeNexternalData // a repeat: OperationServiceInternal.AddOrUpdateKitchevaldeNexternalData is built in OperationServiceInternal.5.4.cs
         /// <summary>
         /// This overload takes an id, so no order mapping is done. The id is forwarded as given.
         /// </summary>
@@ -416,6 +421,7 @@ namespace IxteMex.Api.V9
                 Log.Trace("End method AddOrUpdateKitchevaldeNexternalData");
             }
         }
+#endif
 
         void IOperationServiceInternal.DeleteKitchevaldeNexternalData(IxteMexApiV9::IxteMex.Api.Data.Kitchen.IKitchenOrder order, string key)
         {
@@ -494,6 +500,7 @@ namespace IxteMex.Api.V9
         }
 #endif
 
+#if REPEAT_OF_OperationServiceInternal_AddOrUpdateKitchenOrderItemExternalData // a repeat: OperationServiceInternal.AddOrUpdateKitchenOrderItemExternalData is built in OperationServiceInternal.5.4.cs
         /// <summary>
         /// baseOrderItemId is a Guid and is not validated here. Only the order, the key and the
         /// item are checked for null.
@@ -523,6 +530,7 @@ namespace IxteMex.Api.V9
                 Log.Trace("End method AddOrUpdateKitchenOrderItemExternalData");
             }
         }
+#endif
 
         #endregion
 	}

@@ -329,6 +329,7 @@ namespace IxteMex.Api.V9
       }
     }
 
+#if REPEAT_OF_OperationServiceInternal_TryEditCurrentOrder // a repeat: OperationServiceInternal.TryEditCurrentOrder is built in OperationServiceInternalV9.cs
     /// <summary>
     /// UI editing is allowed only from the default operation service. Any extension point, even one
     /// with a single flag, is rejected. The callback receives the order with an operation service
@@ -348,7 +349,9 @@ namespace IxteMex.Api.V9
         Log.Trace("End method TryEditCurrentOrder");
       }
     }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_TryEditCurrentPaymentScreen // a repeat: OperationServiceInternal.TryEditCurrentPaymentScreen is built in OperationServiceInternalV9.cs
     /// <summary>
     /// The callback returns pairs of payment id and sum. They are handed back to the inner call to
     /// apply to the payment screen.
@@ -366,7 +369,9 @@ namespace IxteMex.Api.V9
         Log.Trace("End method TryEditCurrentPaymentScreen");
       }
     }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_TryExecuteUiOperation // a repeat: OperationServiceInternal.TryExecuteUiOperation is built in OperationServiceInternal.41.cs
     /// <summary>
     /// Gives the callback a view manager only. The rule is the same: the default operation service
     /// only.
@@ -384,6 +389,7 @@ namespace IxteMex.Api.V9
         Log.Trace("End method TryExecuteUiOperation");
       }
     }
+#endif
 
 #if REPEAT_OF_OperationServiceInternal_GetServerUrl // a repeat: OperationServiceInternal.GetServerUrl is built in OperationServiceInternal.19.2.cs
     /// <summary>

@@ -13,7 +13,6 @@ using IxteMexApiV9::IxteMex.Api.Data.Payments;
 using IxteMexApiV9::IxteMex.Api.Data.Security;
 using Telemetry = Brarovo.Telemetry;
 using CashServerData = Brarovo.CashServer.Services.Data;
-using IxteMexApiV9::IxteMex.Api.V9;
 
 namespace IxteMex.Api.V9
 {
@@ -385,7 +384,6 @@ namespace IxteMex.Api.V9
 			}
 		}
 
-#if REPEAT_OF_OperationServiceInternal_CanProductBePaidWithPaymentType // a repeat: OperationServiceInternal.CanProductBePaidWithPaymentType is built in OperationServiceInternal.15.2.cs
 		bool IOperationServiceInternal.CanProductBePaidWithPaymentType(IProduct product, IPaymentType paymentType)
 		{
 			bool isTraceEnabled = Log.Logger.IsEnabledFor(Level.Trace);
@@ -431,9 +429,7 @@ namespace IxteMex.Api.V9
 				return returnValue;
 			}
 		}
-#endif
 
-#if REPEAT_OF_OperationServiceInternal_DeleteOrder // a repeat: OperationServiceInternal.DeleteOrder is built in OperationServiceInternal.15.2.cs
 		/// <summary>
 		/// Credentials are checked before the order, so a call with both null reports the
 		/// credentials.
@@ -487,9 +483,7 @@ namespace IxteMex.Api.V9
 				}
 			}
 		}
-#endif
 
-#if REPEAT_OF_OperationServiceInternal_CancelReserve // a repeat: OperationServiceInternal.CancelReserve is built in OperationServiceInternal.15.2.cs
 		/// <summary>
 		/// This method follows the same order as DeleteOrder: credentials, then reserve, then the
 		/// extension point, then resolution and the call under the guard.
@@ -542,9 +536,7 @@ namespace IxteMex.Api.V9
 				}
 			}
 		}
-#endif
 
-#if REPEAT_OF_OperationServiceInternal_TryGetReserveByExternalId // a repeat: OperationServiceInternal.TryGetReserveByExternalId is built in OperationServiceInternal.15.2.cs
 		/// <summary>
 		/// The external id is a value type, so there is no null check here, only the extension
 		/// point restriction.
@@ -583,9 +575,7 @@ namespace IxteMex.Api.V9
 				return returnValue;
 			}
 		}
-#endif
 
-#if REPEAT_OF_OperationServiceInternal_IsAllCafeSessionsOpen // a repeat: OperationServiceInternal.IsAllCafeSessionsOpen is built in OperationServiceInternal.15.2.cs
 		/// <summary>
 		/// This call takes no arguments and has no extension point restriction, so notification
 		/// handlers may call it too.
@@ -620,6 +610,5 @@ namespace IxteMex.Api.V9
 				return returnValue;
 			}
 		}
-#endif
 	}
 }

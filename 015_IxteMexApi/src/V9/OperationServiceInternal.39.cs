@@ -18,6 +18,7 @@ namespace IxteMex.Api.V9
     /// </summary>
     sealed partial class OperationServiceInternal : Extensions.DisconnectableMarshalByRefObject, IOperationServiceInternal
     {
+#if REPEAT_OF_OperationServiceInternal_OpenCashDrawer // a repeat: OperationServiceInternal.OpenCashDrawer is built in OperationServiceInternal.17.2.cs
         void IOperationServiceInternal.OpenCashDrawer(IPrinterQueueRef printer)
         {
             // The trace level is read once per call, so the start and end traces are both written
@@ -62,7 +63,9 @@ namespace IxteMex.Api.V9
                     Log.Trace($"End method OpenCashDrawer from plugin “{plugin.Name}” ({debugCallId})");
             }
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_GetReceiptMarkup // a repeat: OperationServiceInternal.GetReceiptMarkup is built in OperationServiceInternal.17.2.cs
         /// <summary>
         /// All three arguments are required; a null in any of them throws ArgumentNullException
         /// before the receipt is built.
@@ -101,7 +104,9 @@ namespace IxteMex.Api.V9
                 return result;
             }
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_FormatDocumentOnPrintingDevice // a repeat: OperationServiceInternal.FormatDocumentOnPrintingDevice is built in OperationServiceInternal.17.2.cs
         Document IOperationServiceInternal.FormatDocumentOnPrintingDevice(IPrintingDeviceInfo printingDeviceInfo, Document documentMarkup)
         {
             var debugEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
@@ -136,7 +141,9 @@ namespace IxteMex.Api.V9
                 return result;
             }
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_GetReportMarkupById // a repeat: OperationServiceInternal.GetReportMarkupById is built in OperationServiceInternal.18.2.cs
         /// <summary>
         /// Получение разметки для отчета по его идентификатору.
         /// </summary>
@@ -174,7 +181,9 @@ namespace IxteMex.Api.V9
                 return result;
             }
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_PrintReceiptCheque // a repeat: OperationServiceInternal.PrintReceiptCheque is built in OperationServiceInternal.18.2.cs
         void IOperationServiceInternal.PrintReceiptCheque(Guid cashRegisterId, Document document)
         {
             var debugEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
@@ -205,7 +214,9 @@ namespace IxteMex.Api.V9
                     Log.Trace($"End method PrintReceiptCheque from plugin “{plugin.Name}” ({debugCallId})");
             }
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_RegisterExternalOperation // a repeat: OperationServiceInternal.RegisterExternalOperation is built in OperationServiceInternal.18.2.cs
         IDisposable IOperationServiceInternal.RegisterExternalOperation(string serviceName, string operationName, RemotingHelpers.IRemotableFunc<(byte[] request, string calleeName, int calleePluginModuleId, Guid terminalId), byte[]> callback)
         {
             var debugEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
@@ -250,7 +261,9 @@ namespace IxteMex.Api.V9
                 return disposable;
             }
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_CallExternalOperation // a repeat: OperationServiceInternal.CallExternalOperation is built in OperationServiceInternal.18.2.cs
         Byte[] IOperationServiceInternal.CallExternalOperation(int pluginModuleId, String serviceName, String operationName, Byte[] request, ITerminal terminal)
         {
             var debugEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
@@ -287,6 +300,7 @@ namespace IxteMex.Api.V9
                 return result;
             }
         }
+#endif
 
 #if REPEAT_OF_OperationServiceInternal_GetExternalOperations // a repeat: OperationServiceInternal.GetExternalOperations is built in OperationServiceInternal.18.2.cs
         /// <summary>
@@ -381,6 +395,7 @@ namespace IxteMex.Api.V9
             }
         }
 
+#if REPEAT_OF_OperationServiceInternal_ExecuteContinuousOperation // a repeat: OperationServiceInternal.ExecuteContinuousOperation is built in OperationServiceInternal.18.2.cs
         void IOperationServiceInternal.ExecuteContinuousOperation(RemotingHelpers.IRemotableAction<IOperationService> continuousOperation)
         {
             var debugEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
@@ -417,7 +432,9 @@ namespace IxteMex.Api.V9
                     Log.Trace($"End method ExecuteContinuousOperation from plugin “{plugin.Name}” ({debugCallId})");
             }
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_TryGetCafeSessionByCashRegister // a repeat: OperationServiceInternal.TryGetCafeSessionByCashRegister is built in OperationServiceInternal.18.2.cs
         /// <summary>
         /// Throws on a null cash register; the host session found for it is projected into the
         /// plugin-facing type before it is returned.
@@ -456,6 +473,7 @@ namespace IxteMex.Api.V9
                 return result;
             }
         }
+#endif
 
 #if REPEAT_OF_OperationServiceInternal_GetPaymentSystemKey // a repeat: OperationServiceInternal.GetPaymentSystemKey is built in OperationServiceInternal.18.2.cs
         /// <summary>

@@ -124,6 +124,7 @@ namespace IxteMex.Api.V9
         }
 #endif
 
+#if REPEAT_OF_OperationServiceInternal_AddButtonToPluginsMenu // a repeat: OperationServiceInternal.AddButtonToPluginsMenu is built in OperationServiceInternal.20.2.cs
         /// <summary>
         /// caption and callback are required. The menu callback gets the view manager and the
         /// receipt printer as one tuple.
@@ -154,7 +155,9 @@ namespace IxteMex.Api.V9
                 return result;
             }
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_AddButtonToClosedOrderScreen // a repeat: OperationServiceInternal.AddButtonToClosedOrderScreen is built in OperationServiceInternal.20.2.cs
         IDisposable IOperationServiceInternal.AddButtonToClosedOrderScreen(string caption, RemotableAction<ValueTuple<IViewManager, IOrder, ICashRegisterInfo>> callback, string iconGeometry)
         {
             Log.Trace(string.Format("Start method AddButtonToClosedOrderScreen with argument(s) caption={0} callback={1} iconGeometry={2} ", caption, callback, iconGeometry));
@@ -178,7 +181,9 @@ namespace IxteMex.Api.V9
                 return result;
             }
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_AddButtonToPastOrderScreen // a repeat: OperationServiceInternal.AddButtonToPastOrderScreen is built in OperationServiceInternal.20.2.cs
         IDisposable IOperationServiceInternal.AddButtonToPastOrderScreen(string caption, RemotableAction<ValueTuple<IViewManager, PastOrder, OrganizationDetailsInfo>> callback, string iconGeometry)
         {
             Log.Trace(string.Format("Start method AddButtonToPastOrderScreen with argument(s) caption={0} callback={1} iconGeometry={2} ", caption, callback, iconGeometry));
@@ -200,7 +205,9 @@ namespace IxteMex.Api.V9
                 return result;
             }
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_AddButtonToProductsReturnScreen // a repeat: OperationServiceInternal.AddButtonToProductsReturnScreen is built in OperationServiceInternal.20.2.cs
         /// <summary>
         /// The callback here receives a Guid rather than an order object, alongside the view
         /// manager and cash register info.
@@ -226,6 +233,7 @@ namespace IxteMex.Api.V9
                 return result;
             }
         }
+#endif
 
 #if REPEAT_OF_OperationServiceInternal_AddButtonToOrderEditScreen // a repeat: OperationServiceInternal.AddButtonToOrderEditScreen is built in OperationServiceInternal.20.2.cs
         IDisposable IOperationServiceInternal.AddButtonToOrderEditScreen(string caption, RemotableAction<ValueTuple<IOrder, IOperationService, IViewManager>> callback, string iconGeometry)
@@ -251,6 +259,7 @@ namespace IxteMex.Api.V9
         }
 #endif
 
+#if REPEAT_OF_OperationServiceInternal_AddButtonToDocumentsScreen // a repeat: OperationServiceInternal.AddButtonToDocumentsScreen is built in OperationServiceInternal.20.2.cs
         IDisposable IOperationServiceInternal.AddButtonToDocumentsScreen(string caption, RemotableAction<ValueTuple<IDocument, IViewManager>> callback, string iconGeometry)
         {
             Log.Trace(string.Format("Start method AddButtonToDocumentsScreen with argument(s) caption={0} callback={1} iconGeometry={2} ", caption, callback, iconGeometry));
@@ -272,6 +281,7 @@ namespace IxteMex.Api.V9
                 return result;
             }
         }
+#endif
 
         ValueTuple<Guid, IDisposable> IOperationServiceInternal.AddButtonToPaymentScreen(string caption, bool isChecked, bool isEnabled, RemotableAction<ValueTuple<IOrder, IOperationService, IViewManager, ValueTuple<Guid, string, bool, string>>> callback, string iconGeometry)
         {
@@ -303,6 +313,7 @@ namespace IxteMex.Api.V9
             }
         }
 
+#if REPEAT_OF_OperationServiceInternal_AddButtonToWindowsServiceMenu // a repeat: OperationServiceInternal.AddButtonToWindowsServiceMenu is built in OperationServiceInternal.20.2.cs
         /// <summary>
         /// Takes no icon. The callback receives only the view manager.
         /// </summary>
@@ -327,7 +338,9 @@ namespace IxteMex.Api.V9
                 return result;
             }
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_AddButtonToDeliveriesScreen // a repeat: OperationServiceInternal.AddButtonToDeliveriesScreen is built in OperationServiceInternal.20.2.cs
         ValueTuple<Guid, IDisposable> IOperationServiceInternal.AddButtonToDeliveriesScreen(string caption, bool isChecked, bool isEnabled, RemotableAction<ValueTuple<IViewManager, ValueTuple<Guid, string, bool, string>>> callback, string iconGeometry)
         {
             Log.Trace(string.Format("Start method AddButtonToDeliveriesScreen with argument(s) caption={0} isChecked={1} isEnabled={2} callback={3} iconGeometry={4} ", caption, isChecked, isEnabled, callback, iconGeometry));
@@ -350,6 +363,7 @@ namespace IxteMex.Api.V9
                 return new ValueTuple<Guid, IDisposable>(result.Item1, result.Item2);
             }
         }
+#endif
 
 #if REPEAT_OF_OperationServiceInternal_UpdateDeliveriesScreenButtonState // a repeat: OperationServiceInternal.UpdateDeliveriesScreenButtonState is built in OperationServiceInternal.20.2.cs
         /// <summary>
@@ -389,6 +403,7 @@ namespace IxteMex.Api.V9
         }
 #endif
 
+#if REPEAT_OF_OperationServiceInternal_AddButtonToDeliveryOrderEditScreen // a repeat: OperationServiceInternal.AddButtonToDeliveryOrderEditScreen is built in OperationServiceInternal.42.cs
         ValueTuple<Guid, IDisposable> IOperationServiceInternal.AddButtonToDeliveryOrderEditScreen(string caption, bool isChecked, bool isEnabled, RemotableAction<ValueTuple<IDeliveryOrder, IOperationService, IViewManager, ValueTuple<Guid, string, bool, string>>> callback, string iconGeometry)
         {
             Log.Trace(string.Format("Start method AddButtonToDeliveryOrderEditScreen with argument(s) caption={0} isChecked={1} isEnabled={2} callback={3} iconGeometry={4} ", caption, isChecked, isEnabled, callback, iconGeometry));
@@ -412,6 +427,7 @@ namespace IxteMex.Api.V9
                 return new ValueTuple<Guid, IDisposable>(result.Item1, result.Item2);
             }
         }
+#endif
 
 #if REPEAT_OF_OperationServiceInternal_UpdateDeliveryOrderEditScreenButtonState // a repeat: OperationServiceInternal.UpdateDeliveryOrderEditScreenButtonState is built in OperationServiceInternal.21.2.cs
         /// <summary>
@@ -461,6 +477,7 @@ namespace IxteMex.Api.V9
         }
 #endif
 
+#if REPEAT_OF_OperationServiceInternal_RegisterCustomRoundingHandler // a repeat: OperationServiceInternal.RegisterCustomRoundingHandler is built in OperationServiceInternal.21.2.cs
         /// <summary>
         /// The callback receives an order and returns a decimal. Disposing the returned handle, or
         /// unloading the plugin, releases the registration.
@@ -486,5 +503,6 @@ namespace IxteMex.Api.V9
                 return result;
             }
         }
+#endif
     }
 }

@@ -8,13 +8,11 @@ using IxteMex.Api.Extensions;
 using IxteMexApiV9::IxteMex.Api.UI;
 using IxteMex.Api.Attributes.JetBrains;
 using Telemetry = Brarovo.Telemetry;
-using IxteMexApiV9::IxteMex.Api.V9;
 
 namespace IxteMex.Api.V9
 {
     sealed partial class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal
     {
-#if REPEAT_OF_OperationServiceInternal_GetProductByBarcode // a repeat: OperationServiceInternal.GetProductByBarcode is built in OperationServiceInternal.21.2.cs
         Api.Data.Assortment.IProduct IOperationServiceInternal.GetProductByBarcode(string barcode,
             bool includeDeleted)
         {
@@ -67,9 +65,7 @@ namespace IxteMex.Api.V9
                 return returnValue;
             }
         }
-#endif
 
-#if REPEAT_OF_OperationServiceInternal_ChangeRideExternalCourier // a repeat: OperationServiceInternal.ChangeRideExternalCourier is built in OperationServiceInternal.21.2.cs
         /// <summary>
         /// Wraps the internal courier change with telemetry, tracing and the shutdown guard. Only
         /// credentials are checked for null; the courier fields are passed on as given.
@@ -113,9 +109,7 @@ namespace IxteMex.Api.V9
                 }
             }
         }
-#endif
 
-#if REPEAT_OF_OperationServiceInternal_ChangeRideStatus // a repeat: OperationServiceInternal.ChangeRideStatus is built in OperationServiceInternal.21.2.cs
         /// <summary>
         /// Wraps the internal ride status change. Only credentials are required; statusDetails is
         /// passed on as given.
@@ -158,9 +152,7 @@ namespace IxteMex.Api.V9
                 }
             }
         }
-#endif
 
-#if REPEAT_OF_OperationServiceInternal_ChangeRideExternalId // a repeat: OperationServiceInternal.ChangeRideExternalId is built in OperationServiceInternal.21.2.cs
         /// <summary>
         /// No argument is checked here. rideId is a value type, and externalId is forwarded as is,
         /// null included.
@@ -194,9 +186,7 @@ namespace IxteMex.Api.V9
                 }
             }
         }
-#endif
 
-#if REPEAT_OF_OperationServiceInternal_ChangeRideRoutePointVisitInfo // a repeat: OperationServiceInternal.ChangeRideRoutePointVisitInfo is built in OperationServiceInternal.21.2.cs
         /// <summary>
         /// Both visit infos are required. rideId needs no check because Guid cannot be null.
         /// </summary>
@@ -241,9 +231,7 @@ namespace IxteMex.Api.V9
                 }
             }
         }
-#endif
 
-#if REPEAT_OF_OperationServiceInternal_TryGetRideByDeliveryOrderId // a repeat: OperationServiceInternal.TryGetRideByDeliveryOrderId is built in OperationServiceInternal.21.2.cs
         /// <summary>
         /// No argument checks are needed because orderId is a Guid. As the Try prefix suggests, the
         /// result may be empty, and it is returned without projection.
@@ -279,9 +267,7 @@ namespace IxteMex.Api.V9
                 return returnValue;
             }
         }
-#endif
 
-#if REPEAT_OF_OperationServiceInternal_TryGetWaiterTeamForUser // a repeat: OperationServiceInternal.TryGetWaiterTeamForUser is built in OperationServiceInternal.21.2.cs
         /// <summary>
         /// Resolves the plugin's user object to its internal counterpart, then projects the found
         /// waiter team into the V9 shape.
@@ -328,7 +314,6 @@ namespace IxteMex.Api.V9
                 return returnValue;
             }
         }
-#endif
 
         /// <summary>
         /// Registers a plugin callback that builds the electronic invoice item list. The returned
@@ -481,7 +466,6 @@ namespace IxteMex.Api.V9
             }
         }
 
-#if REPEAT_OF_OperationServiceInternal_DeleteKitchevaldeNexternalData // a repeat: OperationServiceInternal.DeleteKitchevaldeNexternalData is built in OperationServiceInternal.21.2.cs
         /// <summary>
         /// Order and key are both required. The order is resolved before the guard is entered.
         /// </summary>
@@ -525,9 +509,7 @@ namespace IxteMex.Api.V9
                 }
             }
         }
-#endif
 
-#if REPEAT_OF_OperationServiceInternal_TryGetKitchevaldeNexternalDataByKey // a repeat: OperationServiceInternal.TryGetKitchevaldeNexternalDataByKey is built in OperationServiceInternal.21.2.cs
         /// <summary>
         /// Returns the stored value for the key, or whatever the internal lookup yields when the
         /// key is absent.
@@ -576,9 +558,7 @@ namespace IxteMex.Api.V9
                 return returnValue;
             }
         }
-#endif
 
-#if REPEAT_OF_OperationServiceInternal_TryGetKitchevaldeNexternalDataByKey // a repeat: OperationServiceInternal.TryGetKitchevaldeNexternalDataByKey is built in OperationServiceInternal.21.2.cs
         /// <summary>
         /// This overload takes a Guid, so only key can be null, and it uses the same metric name as
         /// the object overload.
@@ -619,7 +599,6 @@ namespace IxteMex.Api.V9
                 return returnValue;
             }
         }
-#endif
 
         /// <summary>
         /// baseOrderItemId selects the item within the order and is not checked here; Guid.Empty is

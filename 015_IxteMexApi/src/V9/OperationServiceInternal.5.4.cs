@@ -201,6 +201,7 @@ namespace IxteMex.Api.V9 {
             }
         }
 #endif
+#if REPEAT_OF_OperationServiceInternal_RegisterBuildEInvoiceOrderItemsHandler // a repeat: OperationServiceInternal.RegisterBuildEInvoiceOrderItemsHandler is built in OperationServiceInternal.21.2.cs
         /// <summary>
         /// Registers a callback that builds the e-invoice order items. It receives the order, an
         /// optional Guid, the payment split mode, a collection of (Guid?, decimal, bool) entries
@@ -221,6 +222,7 @@ namespace IxteMex.Api.V9 {
                 return remotable;
             }
         }
+#endif
         /// <summary>
         /// This overload takes the kitchen order object. The overload below takes only its Guid and
         /// skips the GetKitchenOrderSource mapping. Argument checks run in order: order, key, item.

@@ -33,7 +33,7 @@ namespace IxteMex.Api.V9.Data
     internal sealed partial class Projector
     {
         /// <summary>
-        /// Создает объект класса <see cref="IxteMex.Api.Data.Orders.IOrderRootItem"/> из объекта класса <see cref="Brarovo.CashServer.Services.Data.Orders.IRootOrderItem"/>
+        /// Создает объект класса <see cref="IxteMexApiV9::IxteMex.Api.Data.Orders.IOrderRootItem"/> из объекта класса <see cref="Brarovo.CashServer.Services.Data.Orders.IRootOrderItem"/>
         /// </summary>
         internal ApiV9.Orders.IOrderRootItem CreateFrom(IRootOrderItem source, IBaseOrderEntity sourceOrder, IOrderPrices orderPrices, IReadOnlyCollection<IAppliedDiscountItem> orderDiscounts, IOrderTaxes orderTaxes)
         {

@@ -6,7 +6,7 @@ using IxteMex.Api.V9.Extensions;
 
 namespace IxteMex.Api.V9.Device
 {
-    /// <summary> Обёртка над кассовым аппаратом плагина <see cref="IxteMex.Api.RemotingHelpers.RemotableCashRegister"/>. </summary>
+    /// <summary> Обёртка над кассовым аппаратом плагина <see cref="IxteMexApiV9::IxteMex.Api.RemotingHelpers.RemotableCashRegister"/>. </summary>
     internal sealed class CashRegisterWrapper : DeviceWrapper, IxteMex.Api.Devices.ICashRegisterWrapper
     {
         private readonly IxteMexApiV9::IxteMex.Api.RemotingHelpers.RemotableCashRegister cashRegister;

@@ -148,7 +148,7 @@ namespace IxteMex.Api.V9.Device
         }
 
         /// <summary>
-        /// Ловит <see cref="IxteMex.Api.Exceptions.DeviceNotStartedException"/> и выбрасывает <see cref="IxteMex.Api.Exceptions.DeviceNotStartedWrapperException"/>.
+        /// Ловит <see cref="IxteMexApiV9::IxteMex.Api.Exceptions.DeviceNotStartedException"/> и выбрасывает <see cref="IxteMex.Api.Exceptions.DeviceNotStartedWrapperException"/>.
         /// </summary>
         private static T WrapExpectedExceptions<T>(Func<T> func)
         {

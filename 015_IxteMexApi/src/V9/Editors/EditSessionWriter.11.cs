@@ -49,7 +49,7 @@ namespace IxteMex.Api.V9.Editors
                 throw new EntityNotFoundException(id, typeof(T));
             }
 
-            ///<inheritdoc cref="ISubmittedEntities.Get(IxteMex.Api.Editors.Stubs.INewOrderGuestItemStub)"/>
+            ///<inheritdoc cref="ISubmittedEntities.Get(IxteMexApiV9::IxteMex.Api.Editors.Stubs.INewOrderGuestItemStub)"/>
             public IOrderGuestItem Get(INewOrderGuestItemStub entityStub)
             {
                 // The cast assumes every stub comes from this API; a stub of another class makes
@@ -78,7 +78,7 @@ namespace IxteMex.Api.V9.Editors
                 return (IOrderCombo)stubs[stub.ActionNumber];
             }
 
-            ///<inheritdoc cref="ISubmittedEntities.Get(IxteMex.Api.Editors.Stubs.INewOrderRootItemStub)"/>
+            ///<inheritdoc cref="ISubmittedEntities.Get(IxteMexApiV9::IxteMex.Api.Editors.Stubs.INewOrderRootItemStub)"/>
             public IOrderRootItem Get(INewOrderRootItemStub entityStub)
             {
                 var stub = (NewEntityStub)entityStub;
@@ -89,7 +89,7 @@ namespace IxteMex.Api.V9.Editors
                 return (IOrderRootItem)stubs[stub.ActionNumber];
             }
 
-            ///<inheritdoc cref="ISubmittedEntities.Get(IxteMex.Api.Editors.Stubs.INewOrderCookingItemStub)"/>
+            ///<inheritdoc cref="ISubmittedEntities.Get(IxteMexApiV9::IxteMex.Api.Editors.Stubs.INewOrderCookingItemStub)"/>
             public IOrderCookingItem Get(INewOrderCookingItemStub entityStub)
             {
                 var stub = (NewEntityStub)entityStub;
@@ -100,7 +100,7 @@ namespace IxteMex.Api.V9.Editors
                 return (IOrderCookingItem)stubs[stub.ActionNumber];
             }
 
-            ///<inheritdoc cref="ISubmittedEntities.Get(IxteMex.Api.Editors.Stubs.INewOrderProductItemStub)"/>
+            ///<inheritdoc cref="ISubmittedEntities.Get(IxteMexApiV9::IxteMex.Api.Editors.Stubs.INewOrderProductItemStub)"/>
             public IOrderProductItem Get(INewOrderProductItemStub entityStub)
             {
                 var stub = (NewEntityStub)entityStub;
@@ -111,7 +111,7 @@ namespace IxteMex.Api.V9.Editors
                 return (IOrderProductItem)stubs[stub.ActionNumber];
             }
 
-            ///<inheritdoc cref="ISubmittedEntities.Get(IxteMex.Api.Editors.Stubs.INewOrderServiceItemStub)"/>
+            ///<inheritdoc cref="ISubmittedEntities.Get(IxteMexApiV9::IxteMex.Api.Editors.Stubs.INewOrderServiceItemStub)"/>
             public IOrderServiceItem Get(INewOrderServiceItemStub entityStub)
             {
                 var stub = (NewEntityStub)entityStub;
@@ -122,7 +122,7 @@ namespace IxteMex.Api.V9.Editors
                 return (IOrderServiceItem)stubs[stub.ActionNumber];
             }
 
-            ///<inheritdoc cref="ISubmittedEntities.Get(IxteMex.Api.Editors.Stubs.INewOrderServiceItemPeriodStub)"/>
+            ///<inheritdoc cref="ISubmittedEntities.Get(IxteMexApiV9::IxteMex.Api.Editors.Stubs.INewOrderServiceItemPeriodStub)"/>
             public IOrderServiceItemPeriod Get(INewOrderServiceItemPeriodStub entityStub)
             {
                 var stub = (NewEntityStub)entityStub;
@@ -133,7 +133,7 @@ namespace IxteMex.Api.V9.Editors
                 return (IOrderServiceItemPeriod)stubs[stub.ActionNumber];
             }
 
-            ///<inheritdoc cref="ISubmittedEntities.Get(IxteMex.Api.Editors.Stubs.INewOrderCompoundItemStub)"/>
+            ///<inheritdoc cref="ISubmittedEntities.Get(IxteMexApiV9::IxteMex.Api.Editors.Stubs.INewOrderCompoundItemStub)"/>
             public IOrderCompoundItem Get(INewOrderCompoundItemStub entityStub)
             {
                 var stub = (NewEntityStub)entityStub;
@@ -144,7 +144,7 @@ namespace IxteMex.Api.V9.Editors
                 return (IOrderCompoundItem)stubs[stub.ActionNumber];
             }
 
-            ///<inheritdoc cref="ISubmittedEntities.Get(IxteMex.Api.Editors.Stubs.INewOrderCompoundItemComponentStub)"/>
+            ///<inheritdoc cref="ISubmittedEntities.Get(IxteMexApiV9::IxteMex.Api.Editors.Stubs.INewOrderCompoundItemComponentStub)"/>
             public IOrderCompoundItemComponent Get(
                 INewOrderCompoundItemComponentStub entityStub)
             {
@@ -156,7 +156,7 @@ namespace IxteMex.Api.V9.Editors
                 return (IOrderCompoundItemComponent)stubs[stub.ActionNumber];
             }
 
-            ///<inheritdoc cref="ISubmittedEntities.Get(IxteMex.Api.Editors.Stubs.INewOrderModifierItemStub)"/>
+            ///<inheritdoc cref="ISubmittedEntities.Get(IxteMexApiV9::IxteMex.Api.Editors.Stubs.INewOrderModifierItemStub)"/>
             public IOrderModifierItem Get(INewOrderModifierItemStub entityStub)
             {
                 var stub = (NewEntityStub)entityStub;
@@ -167,7 +167,7 @@ namespace IxteMex.Api.V9.Editors
                 return (IOrderModifierItem)stubs[stub.ActionNumber];
             }
 
-            ///<inheritdoc cref="ISubmittedEntities.Get(IxteMex.Api.Editors.Stubs.INewOrderStub)"/>
+            ///<inheritdoc cref="ISubmittedEntities.Get(IxteMexApiV9::IxteMex.Api.Editors.Stubs.INewOrderStub)"/>
             public IOrder Get(INewOrderStub entityStub)
             {
                 // Every Get overload follows the same steps: cast to NewEntityStub, reject another
@@ -180,7 +180,7 @@ namespace IxteMex.Api.V9.Editors
                 return (IOrder)stubs[stub.ActionNumber];
             }
 
-            ///<inheritdoc cref="ISubmittedEntities.Get(IxteMex.Api.Editors.Stubs.INewDeliveryOrderStub)"/>
+            ///<inheritdoc cref="ISubmittedEntities.Get(IxteMexApiV9::IxteMex.Api.Editors.Stubs.INewDeliveryOrderStub)"/>
             public IDeliveryOrder Get(INewDeliveryOrderStub entityStub)
             {
                 var stub = (NewEntityStub)entityStub;
@@ -191,7 +191,7 @@ namespace IxteMex.Api.V9.Editors
                 return (IDeliveryOrder)stubs[stub.ActionNumber];
             }
 
-            ///<inheritdoc cref="ISubmittedEntities.Get(IxteMex.Api.Editors.Stubs.INewReserveStub)"/>
+            ///<inheritdoc cref="ISubmittedEntities.Get(IxteMexApiV9::IxteMex.Api.Editors.Stubs.INewReserveStub)"/>
             public IReserve Get(INewReserveStub entityStub)
             {
                 var stub = (NewEntityStub)entityStub;
@@ -202,7 +202,7 @@ namespace IxteMex.Api.V9.Editors
                 return (IReserve)stubs[stub.ActionNumber];
             }
 
-            ///<inheritdoc cref="ISubmittedEntities.Get(IxteMex.Api.Editors.Stubs.INewStreetStub)"/>
+            ///<inheritdoc cref="ISubmittedEntities.Get(IxteMexApiV9::IxteMex.Api.Editors.Stubs.INewStreetStub)"/>
             public IStreet Get(INewStreetStub entityStub)
             {
                 var stub = (NewEntityStub)entityStub;
@@ -213,7 +213,7 @@ namespace IxteMex.Api.V9.Editors
                 return (IStreet)stubs[stub.ActionNumber];
             }
 
-            ///<inheritdoc cref="ISubmittedEntities.Get(IxteMex.Api.Editors.Stubs.INewClientStub)"/>
+            ///<inheritdoc cref="ISubmittedEntities.Get(IxteMexApiV9::IxteMex.Api.Editors.Stubs.INewClientStub)"/>
             public IClient Get(INewClientStub entityStub)
             {
                 var stub = (NewEntityStub)entityStub;
@@ -224,7 +224,7 @@ namespace IxteMex.Api.V9.Editors
                 return (IClient)stubs[stub.ActionNumber];
             }
 
-            ///<inheritdoc cref="ISubmittedEntities.Get(IxteMex.Api.Editors.Stubs.INewPaymentItemStub)"/>
+            ///<inheritdoc cref="ISubmittedEntities.Get(IxteMexApiV9::IxteMex.Api.Editors.Stubs.INewPaymentItemStub)"/>
             public IPaymentItem Get(INewPaymentItemStub entityStub)
             {
                 // Payment items are resolved the same way as order items, keyed by action number
