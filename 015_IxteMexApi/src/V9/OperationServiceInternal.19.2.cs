@@ -17,10 +17,10 @@ namespace IxteMex.Api.V9
     using OperationContexts;
     using RemotingHelpers;
     using ServerProxy;
-    using Services;
+    using Brarovo.CashServer.Services;
     using UI;
-    using Framework.Common.Log;
-    using Services.Config;
+    using Brarovo.Framework.Common.Log;
+    using Brarovo.CashServer.Services.Config;
     using Brarovo.Telemetry;
     using Api.Data.Device.Tasks;
     using Api.Data.DataTransferObjects;

@@ -7,7 +7,7 @@ namespace IxteMex.Api.V9
 	using System.Collections.Generic;
 	using System.Linq;
 	using Extensions;
-	using CashServer.Services;
+	using Brarovo.CashServer.Services;
 	using Brarovo.Framework.Common.Log;
 	using IxteMexApiV9::IxteMex.Api.Data.Common;
 	using IxteMexApiV9::IxteMex.Api.Data.Device;

@@ -2,19 +2,19 @@ extern alias IxteMexApiV8;
 namespace IxteMex.Api.V8.Device
 {
 	using System;
-	using CashServer;
-	using CashServer.Services.Data;
+	using Brarovo.CashServer;
+	using Brarovo.CashServer.Services.Data;
 	using Data;
 	using IxteMexApiV8::IxteMex.Api.Data.Device.Tasks;
 	using Extensions;
-	using Framework;
-	using Framework.Data;
-	using Services.Data.LockInfo;
-	using Services.Data.LongRunningOperations;
+	using Brarovo.Framework;
+	using Brarovo.Framework.Data;
+	using Brarovo.CashServer.Services.Data.LockInfo;
+	using Brarovo.CashServer.Services.Data.LongRunningOperations;
 	using UI;
 	using IxteMexApiV8::IxteMex.Api.Data.Device.Settings;
-	using Services;
-	using Services.Data.AgentTasks;
+	using Brarovo.CashServer.Services;
+	using Brarovo.CashServer.Services.Data.AgentTasks;
 	using DirectIoResult = Brarovo.CashServer.Services.Data.AgentTasks.DirectIoResult;
 	using CashRegisterStatus = Brarovo.CashServer.Services.Data.Device.CashRegisterStatus;
 	using ICashRegisterDriverParameters = Brarovo.CashServer.Services.Data.Device.ICashRegisterDriverParameters;

@@ -3,7 +3,7 @@ namespace IxteMex.Api.V8.OperationContexts
 {
 	using System;
 	using Extensions;
-	using CashServer.Services.Api;
+	using Brarovo.CashServer.Services.Api;
 	using IxteMexApiV8::IxteMex.Api.Data.Payments;
 	using IxteMex.Api.Extensions;
 	using IxteMexApiV8::IxteMex.Api.Extensions;
