@@ -32,19 +32,19 @@ namespace IxteMex.Api
     public interface IOperationServiceInternal
     {
         void AddBraratroCardReferrerToOrder(IOrder order, Guid referrerId);
-        IDisposable AddButtonToClosedOrderScreen(string caption, IRemotableAction<(IxteMex.Api.UI.IViewManager uiPath, IxteMex.Api.Data.Orders.IOrder order, IxteMex.Api.Data.Device.ICashRegisterInfo cashRegisterInfo)> callback, string iconGeometry);
-        IDisposable AddButtonToClosedOrderScreen(string caption, RemotableAction<ValueTuple<IViewManager, IOrder, ICashRegisterInfo>> callback, string iconGeometry);
-        IDisposable AddButtonToOrderEditScreen(string caption, IRemotableAction<(IxteMex.Api.Data.Orders.IOrder order, IOperationService operationService, IxteMex.Api.UI.IViewManager uiPath)> callback, string iconGeometry);
-        IDisposable AddButtonToOrderEditScreen(string caption, RemotableAction<ValueTuple<IOrder, IOperationService, IViewManager>> callback, string iconGeometry);
+        IDisposable AddButtonToClosedOrderScreen(string caption, IRemotableAction<(IViewManager ViewManager, IOrder SelectedOrder, ICashRegisterInfo CashRegisterInfo)> callback, string iconGeometry);
+        IDisposable AddButtonToClosedOrderScreen(string caption, RemotableAction<(IViewManager ViewManager, IOrder Order, ICashRegisterInfo CashRegisterInfo)> callback, string iconGeometry);
+        IDisposable AddButtonToOrderEditScreen(string caption, IRemotableAction<(IOrder Order, IOperationService OperationService, IViewManager ViewManager)> callback, string iconGeometry);
+        IDisposable AddButtonToOrderEditScreen(string caption, RemotableAction<(IOrder order, IOperationService opService, IViewManager viewManager)> callback, string iconGeometry);
         (Guid, IDisposable) AddButtonToPaymentScreen(String caption, Boolean isChecked, Boolean isEnabled, IRemotableAction<(IOrder,
                                                                                                 IOperationService,
                                                                                                 IViewManager,
                                                                                                 (Guid, String, Boolean, String))> callback, String iconGeometry);
-        ValueTuple<Guid, IDisposable> AddButtonToPaymentScreen(string caption, bool isChecked, bool isEnabled, RemotableAction<ValueTuple<IOrder, IOperationService, IViewManager, ValueTuple<Guid, String, Boolean, String>>> callback, string iconGeometry);
+        ValueTuple<Guid, IDisposable> AddButtonToPaymentScreen(string caption, bool isChecked, bool isEnabled, RemotableAction<(IOrder order, IOperationService opService, IViewManager viewManager, (Guid buttonId, string buttonCaption, bool isButtonChecked, string buttonCommand) buttonCommandData)> callback, string iconGeometry);
         IDisposable AddButtonToPluginsMenu(string caption, IRemotableAction<(IxteMex.Api.UI.IViewManager uiPath, IReceiptPrinter receiptPrinter)> callback);
         IDisposable AddButtonToPluginsMenu(String caption, RemotableAction<ValueTuple<IViewManager, IReceiptPrinter>> callback);
-        IDisposable AddButtonToProductsReturnScreen(string caption, IRemotableAction<(IxteMex.Api.UI.IViewManager uiPath, Guid orderId, IxteMex.Api.Data.Device.ICashRegisterInfo cashRegisterInfo)> callback);
-        IDisposable AddButtonToProductsReturnScreen(String caption, RemotableAction<ValueTuple<IViewManager, Guid, ICashRegisterInfo>> callback);
+        IDisposable AddButtonToProductsReturnScreen(string caption, IRemotableAction<(IViewManager ViewManager, Guid SelectedOrderId, ICashRegisterInfo CashRegisterInfo)> callback);
+        IDisposable AddButtonToProductsReturnScreen(string caption, RemotableAction<(IViewManager ViewManager, Guid OrderId, ICashRegisterInfo CashRegisterInfo)> callback);
         bool AddClientToOrder(IOrder order, IClient client, ICredentials credentials);
         IPaymentItem AddDonation(IOrder order, IDonationType donationType, IPaymentType paymentType, Api.Data.Payments.IPaymentItemAdditionalData additionalData, bool isProcessed, decimal donationSum, IxteMex.Api.Data.Security.ICredentials credentials, IOrderGuestItem guest);
         void AddErrorMessage(string message, string sender, TimeSpan? timeout);
@@ -138,7 +138,7 @@ namespace IxteMex.Api
         IReadOnlyList<IDiscountCard> GetDiscountCards();
         IReadOnlyList<IDiscountType> GetDiscountTypes();
         IReadOnlyList<IDonationType> GetDonationTypesCompatibleWith(IOrder order);
-        IReadOnlyList<(int pluginModuleId, string serviceName, string operationName)> GetExternalOperations();
+        IReadOnlyList<(int PluginModuleId, string ServiceName, string OperationName)> GetExternalOperations();
         IFrontDeliverySettings GetFrontDeliverySettings();
         IReadOnlyList<IGroupModifier> GetGroupModifiers(IProduct product, IPriceCategory priceCategory);
         HierarchicalMenu GetHierarchicalMenu();
@@ -243,7 +243,7 @@ namespace IxteMex.Api
         void PrintTableReservedCheque(IReserve reserve, ICredentials credentials);
         void ProcessPrepay(IxteMex.Api.Data.Orders.IOrder order, IxteMex.Api.Data.Payments.IPaymentItem paymentItem, IxteMex.Api.Data.Security.ICredentials credentials, IxteMex.Api.Data.Payments.ChequeAdditionalInfo chequeAdditionalInfo, IxteMex.Api.Data.Payments.OrganizationDetailsInfo organizationDetailsInfo);
         IDisposable RegisterBeforePrintDocumentHandler(IRemotableFunc<(Guid, Document), TextDocumentExtensions> callback);
-        IDisposable RegisterBeforePrintDocumentHandler(RemotableFunc<(Guid, Document), TextDocumentExtensions> callback);
+        IDisposable RegisterBeforePrintDocumentHandler(RemotableFunc<(Guid deviceId, Document document), TextDocumentExtensions> callback);
         IDisposable RegisterBuildEInvoiceOrderItemsHandler(IRemotableFunc<(IOrder, Guid?, PaymentSplitMode, IReadOnlyCollection<(Guid?, decimal, bool)>,
                 IReadOnlyCollection<VatInvoiceOrderItem>),
                 IReadOnlyCollection<VatInvoiceOrderItem>> callback);
@@ -266,7 +266,7 @@ namespace IxteMex.Api
 				  (string entityId, string entityType, string houseId, string levelId))[]> getAddressesCallback);
         IDisposable RegisterExternalCompanyInfoSearchProvider(IRemotableFunc<string, ExternalCompanyInfo> getCompanyInfoCallback);
         IDisposable RegisterExternalCompanyInfoSearchProvider(RemotableFunc<string, ExternalCompanyInfo> getCompanyInfoCallback);
-        IDisposable RegisterExternalCourierServicesProvider(string providerId, IRemotableFunc<ValueTuple<Guid, string>[]> getServicesCallback);
+        IDisposable RegisterExternalCourierServicesProvider(string providerId, IRemotableFunc<(Guid ServiceId, string ServiceName)[]> getServicesCallback);
         IDisposable RegisterExternalCourierServicesProvider(string providerId, RemotableFunc<(Guid serviceId, string serviceName)[]> getServicesCallback);
         IDisposable RegisterExternalOperation(string serviceName, string operationName, IRemotableFunc<(byte[] request, string operationName, int pluginModuleId, Guid terminalId), byte[]> callback);
         IDisposable RegisterExternalOperation(string serviceName, string operationName, RemotableFunc<(byte[] request, string userName, int cashRegisterId, Guid orderId), byte[]> callback);
@@ -292,9 +292,9 @@ namespace IxteMex.Api
         void StornoPastOrder(PastOrder pastOrder, IPaymentType paymentType, IRemovalType removalType, IRestaurantSection restaurantSection, IOrderType orderType, IxteMex.Api.Data.Security.ICredentials credentials, ChequeAdditionalInfo chequeAdditionalInfo, TaxationSystem? taxationSystem, OrganizationDetailsInfo organizationDetailsInfo);
         void StornoPastOrderItems(IReadOnlyList<PastOrderItem> items, IPaymentType paymentType, IRemovalType removalType, IRestaurantSection restaurantSection, IOrderType orderType, ICredentials credentials, ChequeAdditionalInfo chequeAdditionalInfo, TaxationSystem? taxationSystem, OrganizationDetailsInfo organizationDetailsInfo);
         ISubmittedEntities SubmitChanges(IEditSession editSession, ICredentials credentials);
-        void TryEditCurrentOrder(RemotingHelpers.IRemotableAction<(IOrder orderEntity, IOperationService orderOperations, UI.IViewManager viewManager)> callback);
+        void TryEditCurrentOrder(IRemotableAction<(IOrder Order, IOperationService OperationService, IViewManager ViewManager)> callback);
         void TryEditCurrentOrder(RemotableAction<ValueTuple<IOrder, IOperationService, IViewManager>> callback);
-        void TryEditCurrentPaymentScreen(IRemotableFunc<(IxteMex.Api.Data.Orders.IOrder order, IxteMex.Api.OperationContexts.IPaymentScreenUpdatedContext context, IxteMex.Api.UI.IViewManager uiPath), IReadOnlyCollection<(Guid paymentModeGuid, decimal amount)>> callback);
+        void TryEditCurrentPaymentScreen(IRemotableFunc<(IOrder Order, IPaymentScreenUpdatedContext PaymentScreenUpdatedContext, IViewManager ViewManager), IReadOnlyCollection<(Guid PaymentTypeId, decimal Amount)>> callback);
         void TryEditCurrentPaymentScreen(RemotableFunc<ValueTuple<IOrder, IPaymentScreenUpdatedContext, IViewManager>, IReadOnlyCollection<ValueTuple<Guid, decimal>>> callback);
         void TryExecuteUiOperation(IRemotableAction<IxteMex.Api.UI.IViewManager> callback);
         void TryExecuteUiOperation(RemotableAction<IViewManager> callback);

@@ -37,7 +37,7 @@ namespace IxteMex.Api
         INotification<(IOrder order, bool isRefInvoice), IPointOfSale> BillChequePosResolving { get; }
         INotification<(IOrder order, IReadOnlyCollection<IPaymentItem> paymentItems, IOperationService operationService, IViewManager viewManager)> BeforeDoCheque { get; }
         INotification<(IOrder order, IViewManager viewManager)> BeforeOrganizationDetailsEdited { get; }
-        INotification<(CultureInfo oldCulture, CultureInfo newCulture)> CurrentCultureChanged { get; }
+        INotification<(CultureInfo oldCulture, CultureInfo currentCulture)> CurrentCultureChanged { get; }
         INotification<(IPaymentItem paymentItem, IOrder order, IViewManager viewManager)> BeforePaymentAdded { get; }
         INotification<(IReceiptPrinter, IViewManager)> CafeSessionOpening { get; }
         INotification<(IReceiptPrinter, IViewManager)> CafeSessionClosing { get; }
@@ -51,11 +51,11 @@ namespace IxteMex.Api
         INotification<IDocument, ChequeExtensions> DocumentInvoicePrinting { get; }
         INotification<(IOrder parentOrder, IOrder childOrder, IOperationService operationService, IViewManager viewManager)> ChildOrderCreated { get; }
         INotification<IDictionary<string, string>, IReadOnlyCollection<string>> BeforeCustomDataClear { get; }
-        INotification<(Guid Id, bool Result), bool> ConfirmEInvoiceNumberProcessed { get; }
-        INotification<(Guid OrderId, IReadOnlyCollection<(Guid ItemId, decimal Amount)> ItemsAmounts, Guid RemovalTypeId)> PartialOrderItemsRemovalTypeSelected { get; }
-        INotification<(Guid ItemId, Guid RemovalTypeId)> RemovalTypeSelected { get; }
+        INotification<(Guid orderGuid, bool success), bool> ConfirmEInvoiceNumberProcessed { get; }
+        INotification<(Guid orderId, IReadOnlyCollection<(Guid, decimal)> submittedOrderItems, Guid removalTypeId)> PartialOrderItemsRemovalTypeSelected { get; }
+        INotification<(Guid orderGuid, Guid removalTypeGuid)> RemovalTypeSelected { get; }
         INotification<(IOrder order, IViewManager viewManager, IOperationService operationService)> BeforeProceedOrderPayment { get; }
-        INotification<(Guid orderId, IViewManager viewManager), GetEInvoiceNumberResult> GetEInvoiceNumber { get; }
+        INotification<(Guid orderGuid, IViewManager viewManager), GetEInvoiceNumberResult> GetEInvoiceNumber { get; }
         IDisposable SubscribeOnPreliminaryOrdersChange(Action<EntityChangedEventArgs<IPreliminaryOrder>> subscriber);
         IDisposable SubscribeOnProductStocksChange(Action<EntityChangedEventArgs<IProductStocksList>> subscriber);
         IDisposable SubscribeOnDeliveryCancelCausesChange(Action<EntityChangedEventArgs<IDeliveryCancelCause>> subscriber);
@@ -88,7 +88,7 @@ namespace IxteMex.Api
         IObservable<EntityChangedEventArgs<IWaiterTeam>> WaiterTeamChanged { get; }
         IObservable<decimal> ChangeSumChanged { get; }
         IObservable<IScreen> ScreenChanged { get; }
-        IObservable<(IOrder, IUser)> OrderBillCancelled { get; }
+        IObservable<(IOrder order, IUser employee)> OrderBillCancelled { get; }
         IObservable<bool> ConnectionToMainTerminalChanged { get; }
         IObservable<VoidValue> StopListProductsRemainingAmountsChanged { get; }
         IObservable<IDeliverySettings> DeliverySettingsChanged { get; }

@@ -102,9 +102,9 @@ namespace IxteMex.Api.V9
         IDisposable RegisterCashRegisterFactory(RemotingHelpers.IRemotableCashRegisterFactory cashRegisterFactory);
         IDisposable RegisterScaleFactory(RemotingHelpers.IRemotableScaleFactory scaleFactory);
         IDisposable RegisterChequeTaskProcessor(RemotingHelpers.IRemotableChequeTaskProcessor chequeTaskProcessor);
-        IDisposable RegisterExternalCourierServicesProvider(string providerId, RemotingHelpers.IRemotableFunc<(Guid, string)[]> getServicesCallback);
-        IDisposable RegisterExternalCourierServicesProvider(string providerId, RemotingHelpers.IRemotableFunc<(Guid, string, bool, byte[], string)[]> getServicesCallback, RemotingHelpers.IRemotableFunc<ValueTuple<DeliveryPoint, Guid, IViewManager>, DeliveryOfferChooserDialogResult> getOfferCallback);
-        IDisposable RegisterExternalAddressSearchProvider(RemotingHelpers.IRemotableFunc<string, (string UnstructuredName, string City, string District, string Street, decimal Longitude, decimal Latitude, string FullName, (string bld, string housing, string SoCode, string BuildingType, string SuggestionName, string PostalIndex, int? HouseType) externalAddressInfo)[]> getAddressesCallback);
+        IDisposable RegisterExternalCourierServicesProvider(string providerId, RemotingHelpers.IRemotableFunc<(Guid delegateId, string name)[]> getServicesCallback);
+        IDisposable RegisterExternalCourierServicesProvider(string providerId, RemotingHelpers.IRemotableFunc<(Guid delegateId, string name, bool isWebDelivery, byte[] icon, string additionalInfo)[]> getServicesCallback, RemotingHelpers.IRemotableFunc<(DeliveryPoint deliveryPoint, Guid providerId, IViewManager viewManager), DeliveryOfferChooserDialogResult> getOfferCallback);
+        IDisposable RegisterExternalAddressSearchProvider(RemotingHelpers.IRemotableFunc<string, (string Street, string House, string Block, string Housing, decimal latitude, decimal longitude, string id, (string Area, string AreaType, string City, string District, string DistrictType, string Place, int? PostCode))[]> getAddressesCallback);
         IReadOnlyList<IOrderType> GetOrderTypes();
         IReadOnlyList<IOrderType> GetDeletedOrderTypes();
         IReadOnlyList<IProductGroup> GetProductGroups();

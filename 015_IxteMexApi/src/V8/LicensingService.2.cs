@@ -14,7 +14,7 @@ namespace IxteMex.Api.V8
     /// <summary>
     /// Licensing facade.
     /// </summary>
-    internal sealed class LicensingService : MarshalByRefObject, ILicensingService
+    internal sealed partial class LicensingService : MarshalByRefObject, ILicensingService
     {
         private static readonly ILog Log = LogFactory.Instance.GetLogger<OperationServiceInternal>();
 

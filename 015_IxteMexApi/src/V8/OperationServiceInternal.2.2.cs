@@ -25,7 +25,7 @@ namespace IxteMex.Api.V8
     /// <summary>
     /// Предоставляет сервис операций.
     /// </summary>
-    internal sealed class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal
+    internal sealed partial class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal
     {
         /// <summary>
         /// Maps an interface-side delivery order to its internal entity by id. The interface object

@@ -1,4 +1,5 @@
 extern alias IxteMexApiV8;
+using IxteMex.Api.Extensions;
 namespace IxteMex.Api.V8
 {
     using IxteMexApiV8::IxteMex.Api;

@@ -10,7 +10,7 @@ using IxteMexApiV8::IxteMex.Api.Extensions;
 namespace IxteMex.Api.V8
 {
 	using IxteMexApiV8::IxteMex.Api;
-	internal sealed class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal
+	internal sealed partial class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal
 	{
 #if REPEAT_OF_OperationServiceInternal_ProcessPrepay // a repeat: OperationServiceInternal.ProcessPrepay is built in OperationServiceInternal.11.3.cs
 		/// <summary>

@@ -25,7 +25,7 @@ namespace IxteMex.Api.V8
     /// <summary>
     /// Операции. Их можно упорядочить по группам.
     /// </summary>
-    internal sealed class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal
+    internal sealed partial class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal
     {
         /// <summary>
         /// Получает кухонные заказы, которые были добавлены, изменены или удалены начиная с указанной ревизии

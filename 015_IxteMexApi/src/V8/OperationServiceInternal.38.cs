@@ -25,7 +25,7 @@ using Brarovo.Framework.Attributes.JetBrains;
 namespace IxteMex.Api.V8
 {
 	using IxteMexApiV8::IxteMex.Api;
-	internal sealed class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal
+	internal sealed partial class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal
 	{
         #region Old facade api implementation
 

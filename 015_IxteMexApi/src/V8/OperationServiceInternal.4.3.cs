@@ -270,7 +270,7 @@ namespace IxteMex.Api.V8
         }
 
         private void DeletePrepayInternal(IUser user, IBaseOrderEntity order, IPaymentItem item,
-            (PrepayStatus status, ICafeSession session) statusAndSession, ILockedObjectsToken token,
+            (PrepayStatus status, Brarovo.CashServer.Services.Data.ICafeSession session) statusAndSession, ILockedObjectsToken token,
             bool isPrepayReturnFiscal, IxteMexApiV8::IxteMex.Api.Data.Payments.ChequeAdditionalInfo chequeAdditionalInfo)
         {
             var (status, cafeSession) = statusAndSession;
@@ -310,7 +310,7 @@ namespace IxteMex.Api.V8
         }
 
         private void UnprocessPaymentInternal(IUser user, IBaseOrderEntity order, IxteMexApiV8::IxteMex.Api.Data.Payments.ChequeAdditionalInfo chequeAdditionalInfo,
-            bool isReturnUnfiscalWhenCannotReturnFiscal, IPaymentItem paymentItem, ILockHolder lh, (PrepayStatus status, ICafeSession session) statusAndSession)
+            bool isReturnUnfiscalWhenCannotReturnFiscal, IPaymentItem paymentItem, ILockHolder lh, (PrepayStatus status, Brarovo.CashServer.Services.Data.ICafeSession session) statusAndSession)
         {
             var (status, cafeSession) = statusAndSession;
             if (paymentItem.Prepay)

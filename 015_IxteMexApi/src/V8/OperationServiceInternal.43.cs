@@ -438,7 +438,7 @@ namespace IxteMex.Api.V8 {
 		/// SingleOrDefault returns null when no session exists and throws when more than one
 		/// session shares the register.
 		/// </summary>
-		private static ICafeSession GetCafeSessionByCashRegister(ICashRegister cashRegister) {
+		private static Brarovo.CashServer.Services.Data.ICafeSession GetCafeSessionByCashRegister(ICashRegister cashRegister) {
 			return Services.FrontEntities.GetAll<ICafeSession>(s => s.CashRegister.Id == cashRegister.Id).SingleOrDefault();
 		}
 
@@ -446,7 +446,7 @@ namespace IxteMex.Api.V8 {
 		/// Cash can be read only from a session on a local register. A session on a remote register
 		/// throws.
 		/// </summary>
-		private static decimal GetHostTerminalCafeSessionCashSum(ICafeSession cafeSession) {
+		private static decimal GetHostTerminalCafeSessionCashSum(Brarovo.CashServer.Services.Data.ICafeSession cafeSession) {
 			if (!cafeSession.CashRegister.IsLocal()) {
 				throw new ConstraintViolationException(
 					$"Cafe session #{cafeSession.Number} (CashRegister {cafeSession.CashRegister.Name} #{cafeSession.CashRegister.Number}) is not local.");

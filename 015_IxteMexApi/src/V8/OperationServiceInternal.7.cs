@@ -33,6 +33,7 @@ namespace IxteMex.Api.V8
     {
         #region delete methods
 
+#if REPEAT_OF_OperationServiceInternal_DeletePrepayInternal // a repeat: OperationServiceInternal.DeletePrepayInternal is built in OperationServiceInternal.4.3.cs
         private void DeletePrepayInternal(
             Brarovo.CashServer.Services.Data.IUser user,
             Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity order,
@@ -91,7 +92,9 @@ namespace IxteMex.Api.V8
 
             Log.Debug($"Prepay (id={item.Id}, sum={item.Sum}) deletion for order {order.ToLogString()} completed.");
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_UnprocessPaymentInternal // a repeat: OperationServiceInternal.UnprocessPaymentInternal is built in OperationServiceInternal.4.3.cs
         private void UnprocessPaymentInternal(
             Brarovo.CashServer.Services.Data.IUser user,
             Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity order,
@@ -149,6 +152,7 @@ namespace IxteMex.Api.V8
                 Services.FrontEvents.FireDeletedExternalPayment(builder, paymentItem, user);
             }
         }
+#endif
 
 #if REPEAT_OF_OperationServiceInternal_UnprocessPayment // a repeat: OperationServiceInternal.UnprocessPayment is built in OperationServiceInternal.28.cs
         /// <summary>

@@ -9,7 +9,7 @@ namespace IxteMex.Api.V8
   /// <summary>
   /// Класс, реализующий <see cref="IOperationDataContext"/> для плагинов
   /// </summary>
-  internal sealed class PluginOperationDataContext : DisconnectableMarshalByRefObject, IOperationDataContext
+  internal sealed partial class PluginOperationDataContext : DisconnectableMarshalByRefObject, IOperationDataContext
   {
     /// <summary>
     /// Host context that every custom data call on this object is forwarded to.

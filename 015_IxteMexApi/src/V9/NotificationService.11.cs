@@ -26,7 +26,7 @@ using IRestaurantSection = Brarovo.CashServer.Services.Data.IRestaurantSection;
 namespace IxteMex.Api.V9
 {
 	using IxteMexApiV9::IxteMex.Api;
-    internal sealed class NotificationService : MarshalByRefObject, INotificationService
+    internal sealed partial class NotificationService : MarshalByRefObject, INotificationService
     {
         /// <summary>
         /// Each event is projected into the public model with a new projector, and its internal

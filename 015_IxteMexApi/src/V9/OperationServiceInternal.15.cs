@@ -66,7 +66,7 @@ using IxteMexApiV9::IxteMex.Api.V9;
 namespace IxteMex.Api.V9
 {
 	// ReSharper disable once InconsistentNaming
-	internal sealed partial class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal
+	internal sealed partial class OperationServiceInternal : DisconnectableMarshalByRefObject, IxteMexApiV9::IxteMex.Api.V9.IOperationServiceInternal
 	{
 		/// <summary>
 		/// Returns true only when new courier data was passed to the deliveries service and logged.

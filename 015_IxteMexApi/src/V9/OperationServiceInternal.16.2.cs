@@ -36,7 +36,7 @@ using IxteMexApiV9::IxteMex.Api.V9;
 
 namespace IxteMex.Api.V9
 {
-	[UsedImplicitly]
+	[JetBrains.Annotations.UsedImplicitly]
 	[SuppressMessage("ReSharper", "AccessToDisposedClosure")]
 	internal sealed partial class OperationServiceInternal : DisconnectableMarshalByRefObject,
 #pragma warning disable CS0618
@@ -114,7 +114,7 @@ namespace IxteMex.Api.V9
 			}
 		}
 
-		IPreliminaryOrder IOperationServiceInternal.CreatePreliminaryOrder([CanBeNull] String number, [CanBeNull] String originName, IReadOnlyList<PreliminaryOrderItemProduct> products)
+		IPreliminaryOrder IOperationServiceInternal.CreatePreliminaryOrder([JetBrains.Annotations.CanBeNull] String number, [JetBrains.Annotations.CanBeNull] String originName, IReadOnlyList<PreliminaryOrderItemProduct> products)
 		{
 			Brarovo.Telemetry.BrarovoMetrics.RecordWithTags("CreatePreliminaryOrder", new Dictionary<string, Object>
 			{
@@ -224,7 +224,7 @@ namespace IxteMex.Api.V9
 		/// <summary>
 		/// A null price category or discount type is passed on as null instead of being resolved.
 		/// </summary>
-		IDiscountCard IOperationServiceInternal.CreateDiscountCard([CanBeNull] String cardNumber, [CanBeNull] String ownerName, [CanBeNull] IPriceCategory priceCategory, [CanBeNull] IDiscountType discountType)
+		IDiscountCard IOperationServiceInternal.CreateDiscountCard([JetBrains.Annotations.CanBeNull] String cardNumber, [JetBrains.Annotations.CanBeNull] String ownerName, [JetBrains.Annotations.CanBeNull] IPriceCategory priceCategory, [JetBrains.Annotations.CanBeNull] IDiscountType discountType)
 		{
 			Brarovo.Telemetry.BrarovoMetrics.RecordWithTags("CreateDiscountCard", new Dictionary<string, Object>
 			{
@@ -257,7 +257,7 @@ namespace IxteMex.Api.V9
 			}
 		}
 
-		IDiscountCard IOperationServiceInternal.UpdateDiscountCard(Guid id, [CanBeNull] String ownerName, [CanBeNull] IPriceCategory priceCategory, [CanBeNull] IDiscountType cardDiscountType)
+		IDiscountCard IOperationServiceInternal.UpdateDiscountCard(Guid id, [JetBrains.Annotations.CanBeNull] String ownerName, [JetBrains.Annotations.CanBeNull] IPriceCategory priceCategory, [JetBrains.Annotations.CanBeNull] IDiscountType cardDiscountType)
 		{
 			Brarovo.Telemetry.BrarovoMetrics.RecordWithTags("UpdateDiscountCard", new Dictionary<string, Object>
 			{

@@ -1,5 +1,6 @@
 extern alias IxteMexApiV9;
 using IxteMexApiV9::IxteMex.Api.V9;
+using IxteMex.Api.Extensions;
 namespace IxteMex.Api.V9
 {
 	using IxteMexApiV9::IxteMex.Api;

@@ -24,7 +24,7 @@ namespace IxteMex.Api.V9
   ///    - adapter 2 has adapter service's operation service instance 2
   ///    Be careful when you put instance state here (you should not).
   /// </summary>
-  internal sealed class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal
+  internal sealed partial class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal
   {
     /// <summary>Получить список изменившихся заказов на доставку после указанной ревизии</summary>
     /// <remarks>Изменившимися заказами считаются:

@@ -72,7 +72,7 @@ namespace IxteMex.Api.V9 {
     /// <summary>
     /// For internal use only.
     /// </summary>
-    internal sealed partial class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal {
+    internal sealed partial class OperationServiceInternal : DisconnectableMarshalByRefObject, IxteMexApiV9::IxteMex.Api.V9.IOperationServiceInternal {
 
         private void PrintOrderItems(Brarovo.CashServer.Services.Data.IUser user,
                                      IBaseOrderEntity order,

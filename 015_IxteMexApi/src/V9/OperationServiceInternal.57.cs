@@ -376,7 +376,7 @@ namespace IxteMex.Api.V9
             }
         }
 
-        private static ICafeSession GetCafeSessionByCashRegister(ICashRegister cashRegister)
+        private static Brarovo.CashServer.Services.Data.ICafeSession GetCafeSessionByCashRegister(ICashRegister cashRegister)
         {
             // SingleOrDefault throws if more than one session shares the cash register id, and
             // returns null when there are none.
@@ -384,7 +384,7 @@ namespace IxteMex.Api.V9
                 .SingleOrDefault();
         }
 
-        private static decimal GetHostTerminalCafeSessionCashSum(ICafeSession cafeSession)
+        private static decimal GetHostTerminalCafeSessionCashSum(Brarovo.CashServer.Services.Data.ICafeSession cafeSession)
         {
             // Cash is summed only for sessions on a local cash register. A remote one is rejected
             // with its number and name.

@@ -24,7 +24,7 @@ namespace IxteMex.Api.V9 {
     using IxteMex.Api.V9.Editors;
     using IxteMex.Api.V9.Extensions;
 
-    internal sealed class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal {
+    internal sealed partial class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal {
         /// <summary>
         /// Converts a NEW, non-prepay preliminary or external payment item into a fiscal prepay.
         /// All checks run under the order lock and before the cafe-session token is taken. The item
@@ -273,7 +273,7 @@ namespace IxteMex.Api.V9 {
             IUser user,
             IBaseOrderEntity order,
             IPaymentItem item,
-            (PrepayStatus status, ICafeSession session) statusAndSession,
+            (PrepayStatus status, Brarovo.CashServer.Services.Data.ICafeSession session) statusAndSession,
             ILockedObjectsToken token,
             bool isPrepayReturnFiscal,
             IxteMexApiV9::IxteMex.Api.Data.Payments.ChequeAdditionalInfo chequeAdditionalInfo) {
@@ -335,7 +335,7 @@ namespace IxteMex.Api.V9 {
             bool isReturnUnfiscalWhenCannotReturnFiscal,
             IPaymentItem paymentItem,
             ILockHolder lh,
-            (PrepayStatus status, ICafeSession session) statusAndSession) {
+            (PrepayStatus status, Brarovo.CashServer.Services.Data.ICafeSession session) statusAndSession) {
 
             var (prepayStatus, cafeSession) = statusAndSession;
             if (paymentItem.Prepay) {

@@ -286,6 +286,7 @@ namespace IxteMex.Api.V9 {
         }
 #endif
 
+#if REPEAT_OF_OperationServiceInternal_DeletePrepayInternal // a repeat: OperationServiceInternal.DeletePrepayInternal is built in OperationServiceInternal.6.3.cs
         private void DeletePrepayInternal(IUser user, IBaseOrderEntity order, Brarovo.CashServer.Services.Data.IPaymentItem item, (Brarovo.CashServer.Services.Data.PrepayStatus, Brarovo.CashServer.Services.Data.ICafeSession) statusAndSession, Brarovo.CashServer.Services.Data.LockInfo.ILockedObjectsToken token, bool isPrepayReturnFiscal, ChequeAdditionalInfo chequeAdditionalInfo) {
             var (status, cafeSession) = statusAndSession;
             // A fiscal return needs all four conditions: the register supports cancellation, the
@@ -313,7 +314,9 @@ namespace IxteMex.Api.V9 {
             }
             Log.Debug($"Prepay (id={item.Id}, sum={item.Sum}) deletion for order {order.ToLogString()} by user {user.Name} ({user.Id}) completed.");
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_UnprocessPaymentInternal // a repeat: OperationServiceInternal.UnprocessPaymentInternal is built in OperationServiceInternal.6.3.cs
         private void UnprocessPaymentInternal(IUser user, IBaseOrderEntity order, ChequeAdditionalInfo chequeAdditionalInfo, bool isReturnUnfiscalWhenCannotReturnFiscal, Brarovo.CashServer.Services.Data.IPaymentItem paymentItem, Brarovo.CashServer.Services.Data.LockInfo.ILockHolder lh, (Brarovo.CashServer.Services.Data.PrepayStatus, Brarovo.CashServer.Services.Data.ICafeSession) statusAndSession) {
             var (status, cafeSession) = statusAndSession;
             // Prepays need CAN_REMOVE_PREPAY and take the fiscal-return path. Other payments are
@@ -341,6 +344,7 @@ namespace IxteMex.Api.V9 {
                 }
             }
         }
+#endif
 
 #if REPEAT_OF_OperationServiceInternal_UnprocessPayment // a repeat: OperationServiceInternal.UnprocessPayment is built in OperationServiceInternal.16.2.cs
         private void UnprocessPayment(IUser user, IBaseOrderEntity order, IPaymentItem apiPaymentItem, ChequeAdditionalInfo chequeAdditionalInfo, bool isReturnUnfiscalWhenCannotReturnFiscal) {

@@ -339,6 +339,7 @@ namespace IxteMex.Api.V9 {
 		}
 #endif
 
+#if REPEAT_OF_OperationServiceInternal_GetHostTerminalCafeSessionCashSum // a repeat: OperationServiceInternal.GetHostTerminalCafeSessionCashSum is built in OperationServiceInternal.17.2.cs
 		private static decimal GetHostTerminalCafeSessionCashSum(ICafeSession cafeSession)
 		{
 			// Only sessions on a local cash register are accepted, and a remote register is
@@ -348,6 +349,7 @@ namespace IxteMex.Api.V9 {
 					cafeSession.Number, cafeSession.CashRegister.Name, cafeSession.CashRegister.Number));
 			return cafeSession.GetCash();
 		}
+#endif
 
 #if REPEAT_OF_OperationServiceInternal_OpenCashRegisterSession // a repeat: OperationServiceInternal.OpenCashRegisterSession is built in OperationServiceInternal.22.2.cs
 		private static PostResult OpenCashRegisterSession(IUser user, ICashRegister cashRegister)

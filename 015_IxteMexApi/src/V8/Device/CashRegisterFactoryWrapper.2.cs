@@ -14,7 +14,7 @@ namespace IxteMex.Api.V8.Device
   /// <summary>
   /// API фабрики оборудования.
   /// </summary>
-  internal sealed class CashRegisterFactoryWrapper : DeviceFactoryWrapper, ICashRegisterFactoryWrapper
+  internal sealed partial class CashRegisterFactoryWrapper : DeviceFactoryWrapper, ICashRegisterFactoryWrapper
   {
     private readonly IRemotableCashRegisterFactory cashRegisterFactory;
 

@@ -65,7 +65,7 @@ namespace IxteMex.Api.V8.Device
 		    return SafeExecute(() => (cashRegister.GetCashRegisterData().ConvertToBrarovo(DeviceId)));
 		}
 
-		public CashRegisterResult DoZReport(ICafeSession cafeSession, ZReportTask task, IUser cashier)
+		public CashRegisterResult DoZReport(ICafeSession cafeSession, Brarovo.CashServer.Services.Data.AgentTasks.ZReportTask task, IUser cashier)
 		{
 			using (PluginViewManager viewManager = PluginViewManager.CreateInObsoleteWay())
 			{
@@ -75,12 +75,12 @@ namespace IxteMex.Api.V8.Device
 			}
 		}
 
-		public CashRegisterStatus GetCashRegisterStatus(GetCashRegisterStatusTask task)
+		public CashRegisterStatus GetCashRegisterStatus(Brarovo.CashServer.Services.Data.AgentTasks.GetCashRegisterStatusTask task)
 		{
 		    return SafeExecute(() => (cashRegister.GetCashRegisterStatus(task.ConvertToApi()).ConvertToBrarovo(DeviceId)));
 		}
 
-		public CashRegisterResult DoXReport(XReportTask task, IUser cashier)
+		public CashRegisterResult DoXReport(Brarovo.CashServer.Services.Data.AgentTasks.XReportTask task, IUser cashier)
 		{
 			using (PluginViewManager viewManager = PluginViewManager.CreateInObsoleteWay())
 			{
@@ -88,14 +88,14 @@ namespace IxteMex.Api.V8.Device
 			}
 		}
 
-		public CashRegisterResult PrintText(PrintTextTask task, IUser cashier)
+		public CashRegisterResult PrintText(Brarovo.CashServer.Services.Data.AgentTasks.PrintTextTask task, IUser cashier)
 		{
 			// Unlike the other calls, the conversion runs outside SafeExecute, on whatever
 			// SafeExecute returns.
 			return SafeExecute(() => (cashRegister.PrintText(task.ConvertToApi(), new Projector().CreateFrom(cashier)))).ConvertToBrarovo(DeviceId);
 		}
 
-		public CashRegisterResult DoOpenSession(OpenSessionTask task, IUser cashier)
+		public CashRegisterResult DoOpenSession(Brarovo.CashServer.Services.Data.AgentTasks.OpenSessionTask task, IUser cashier)
 		{
 			using (PluginViewManager viewManager = PluginViewManager.CreateInObsoleteWay())
 			{
@@ -103,7 +103,7 @@ namespace IxteMex.Api.V8.Device
 			}
 		}
 
-		public CashRegisterResult DoPayIn(PayInTask task, IUser cashier)
+		public CashRegisterResult DoPayIn(Brarovo.CashServer.Services.Data.AgentTasks.PayInTask task, IUser cashier)
 		{
 			using (PluginViewManager viewManager = PluginViewManager.CreateInObsoleteWay())
 			{
@@ -111,7 +111,7 @@ namespace IxteMex.Api.V8.Device
 			}
 		}
 
-		public CashRegisterResult DoPayOut(PayOutTask task, IUser cashier)
+		public CashRegisterResult DoPayOut(Brarovo.CashServer.Services.Data.AgentTasks.PayOutTask task, IUser cashier)
 		{
 			using (PluginViewManager viewManager = PluginViewManager.CreateInObsoleteWay())
 			{
@@ -144,7 +144,7 @@ namespace IxteMex.Api.V8.Device
 			SafeExecute(() => cashRegister.CustomerDisplayIdle(timeToIdle));
 		}
 
-		public void CustomerDisplayText(CustomerDisplayTextTask task)
+		public void CustomerDisplayText(Brarovo.CashServer.Services.Data.AgentTasks.CustomerDisplayTextTask task)
 		{
 			if (task == null)
 			{
@@ -156,7 +156,7 @@ namespace IxteMex.Api.V8.Device
 			SafeExecute(() => cashRegister.CustomerDisplayText(apiTask));
 		}
 
-		public CashRegisterResult DoBillCheque(BillTask billTask)
+		public CashRegisterResult DoBillCheque(Brarovo.CashServer.Services.Data.AgentTasks.BillTask billTask)
 		{
 			if (billTask == null)
 			{
@@ -175,7 +175,7 @@ namespace IxteMex.Api.V8.Device
 			return SafeExecute(() => cashRegister.GetQueryInfo().ConvertToBrarovo(DeviceId));
 		}
 
-		public void DoFfd10Correction(Ffd10CorrectionTask task, IUser cashier)
+		public void DoFfd10Correction(Brarovo.CashServer.Services.Data.AgentTasks.Ffd10CorrectionTask task, IUser cashier)
 		{
 			if (task == null)
 			{
@@ -198,7 +198,7 @@ namespace IxteMex.Api.V8.Device
 			}
 		}
 
-		public void DoFfd11Correction(Ffd11CorrectionTask task, IUser cashier)
+		public void DoFfd11Correction(Brarovo.CashServer.Services.Data.AgentTasks.Ffd11CorrectionTask task, IUser cashier)
 		{
 			if (task == null)
 			{
@@ -219,12 +219,12 @@ namespace IxteMex.Api.V8.Device
 			}
 		}
 
-		public DirectIoResult DirectIo(DirectIoTask task, IUser cashier)
+		public DirectIoResult DirectIo(Brarovo.CashServer.Services.Data.AgentTasks.DirectIoTask task, IUser cashier)
 		{
 			return SafeExecute(() => cashRegister.DirectIo(task.ConvertToApi(), new Projector().CreateFrom(cashier)).ConvertToBrarovo(DeviceId));
 		}
 
-		public CheckFfd12MarkingResult CheckFfd12Marking(CheckFfd12MarkingTask task, IUser cashier)
+		public CheckFfd12MarkingResult CheckFfd12Marking(Brarovo.CashServer.Services.Data.AgentTasks.CheckFfd12MarkingTask task, IUser cashier)
 		{
 			return SafeExecute(() =>
 			{

@@ -25,7 +25,7 @@ namespace IxteMex.Api.V8.Device
   /// Exposes a plugin cash register to the host. Every device call goes through SafeExecute, so
   /// calls on one wrapper run one at a time.
   /// </summary>
-  internal sealed class CashRegisterWrapper : DeviceWrapper, ICashRegisterWrapper
+  internal sealed partial class CashRegisterWrapper : DeviceWrapper, ICashRegisterWrapper
   {
     /// <summary>
     /// One lock per wrapper instance. Calls on different devices do not block each other.
@@ -74,8 +74,9 @@ namespace IxteMex.Api.V8.Device
     }
 #endif
 
+#if REPEAT_OF_CashRegisterWrapper_DoZReport // a repeat: CashRegisterWrapper.DoZReport is built in CashRegisterWrapper.2.cs
     /// <inheritdoc />
-    public BrarovoResults.CashRegisterResult DoZReport(Brarovo.CashServer.Services.Data.ICafeSession cafeSession, ZReportTask task, Brarovo.CashServer.Services.Data.IUser cashier)
+    public BrarovoResults.CashRegisterResult DoZReport(Brarovo.CashServer.Services.Data.ICafeSession cafeSession, Brarovo.CashServer.Services.Data.AgentTasks.ZReportTask task, Brarovo.CashServer.Services.Data.IUser cashier)
     {
       using (PluginViewManager viewManager = PluginViewManager.CreateInObsoleteWay())
       {
@@ -85,28 +86,36 @@ namespace IxteMex.Api.V8.Device
         return SafeExecute(() => this.cashRegister.DoZReport(projector.CreateFrom(cafeSession), task.ConvertToApi(), projector.CreateFrom(cashier), viewManager).ConvertToBrarovo(DeviceId));
       }
     }
+#endif
 
+#if REPEAT_OF_CashRegisterWrapper_GetCashRegisterStatus // a repeat: CashRegisterWrapper.GetCashRegisterStatus is built in CashRegisterWrapper.2.cs
     /// <inheritdoc />
     public CashRegisterStatus GetCashRegisterStatus(GetCashRegisterStatusTask task)
     {
       return SafeExecute(() => cashRegister.GetCashRegisterStatus(task.ConvertToApi()).ConvertToBrarovo(DeviceId));
     }
+#endif
 
+#if REPEAT_OF_CashRegisterWrapper_DoXReport // a repeat: CashRegisterWrapper.DoXReport is built in CashRegisterWrapper.2.cs
     /// <inheritdoc />
-    public BrarovoResults.CashRegisterResult DoXReport(XReportTask task, Brarovo.CashServer.Services.Data.IUser cashier)
+    public BrarovoResults.CashRegisterResult DoXReport(Brarovo.CashServer.Services.Data.AgentTasks.XReportTask task, Brarovo.CashServer.Services.Data.IUser cashier)
     {
       using (PluginViewManager viewManager = PluginViewManager.CreateInObsoleteWay())
       {
         return SafeExecute(() => this.cashRegister.DoXReport(task.ConvertToApi(), new Projector().CreateFrom(cashier), viewManager).ConvertToBrarovo(DeviceId));
       }
     }
+#endif
 
+#if REPEAT_OF_CashRegisterWrapper_PrintText // a repeat: CashRegisterWrapper.PrintText is built in CashRegisterWrapper.2.cs
     /// <inheritdoc />
-    public BrarovoResults.CashRegisterResult PrintText(PrintTextTask task, Brarovo.CashServer.Services.Data.IUser cashier)
+    public BrarovoResults.CashRegisterResult PrintText(Brarovo.CashServer.Services.Data.AgentTasks.PrintTextTask task, Brarovo.CashServer.Services.Data.IUser cashier)
     {
       return SafeExecute(() => this.cashRegister.PrintText(task.ConvertToApi(), new Projector().CreateFrom(cashier))).ConvertToBrarovo(DeviceId);
     }
+#endif
 
+#if REPEAT_OF_CashRegisterWrapper_DoOpenSession // a repeat: CashRegisterWrapper.DoOpenSession is built in CashRegisterWrapper.2.cs
     /// <inheritdoc />
     public BrarovoResults.CashRegisterResult DoOpenSession(OpenSessionTask task, Brarovo.CashServer.Services.Data.IUser cashier)
     {
@@ -115,25 +124,31 @@ namespace IxteMex.Api.V8.Device
         return SafeExecute(() => this.cashRegister.DoOpenSession(task.ConvertToApi(), new Projector().CreateFrom(cashier), viewManager).ConvertToBrarovo(DeviceId));
       }
     }
+#endif
 
+#if REPEAT_OF_CashRegisterWrapper_DoPayIn // a repeat: CashRegisterWrapper.DoPayIn is built in CashRegisterWrapper.2.cs
     /// <inheritdoc />
-    public BrarovoResults.CashRegisterResult DoPayIn(PayInTask task, Brarovo.CashServer.Services.Data.IUser cashier)
+    public BrarovoResults.CashRegisterResult DoPayIn(Brarovo.CashServer.Services.Data.AgentTasks.PayInTask task, Brarovo.CashServer.Services.Data.IUser cashier)
     {
       using (PluginViewManager viewManager = PluginViewManager.CreateInObsoleteWay())
       {
         return SafeExecute(() => this.cashRegister.DoPayIn(task.ConvertToApi(), new Projector().CreateFrom(cashier), viewManager).ConvertToBrarovo(DeviceId));
       }
     }
+#endif
 
+#if REPEAT_OF_CashRegisterWrapper_DoPayOut // a repeat: CashRegisterWrapper.DoPayOut is built in CashRegisterWrapper.2.cs
     /// <inheritdoc />
-    public BrarovoResults.CashRegisterResult DoPayOut(PayOutTask task, Brarovo.CashServer.Services.Data.IUser cashier)
+    public BrarovoResults.CashRegisterResult DoPayOut(Brarovo.CashServer.Services.Data.AgentTasks.PayOutTask task, Brarovo.CashServer.Services.Data.IUser cashier)
     {
       using (PluginViewManager viewManager = PluginViewManager.CreateInObsoleteWay())
       {
         return SafeExecute(() => this.cashRegister.DoPayOut(task.ConvertToApi(), new Projector().CreateFrom(cashier), viewManager).ConvertToBrarovo(DeviceId));
       }
     }
+#endif
 
+#if REPEAT_OF_CashRegisterWrapper_OpenDrawer // a repeat: CashRegisterWrapper.OpenDrawer is built in CashRegisterWrapper.2.cs
     /// <inheritdoc />
     public void OpenDrawer(Brarovo.CashServer.Services.Data.IUser cashier)
     {
@@ -142,6 +157,7 @@ namespace IxteMex.Api.V8.Device
         SafeExecute(() => this.cashRegister.OpenDrawer(new Projector().CreateFrom(cashier), viewManager));
       }
     }
+#endif
 
 #if REPEAT_OF_CashRegisterWrapper_IsDrawerOpened // a repeat: CashRegisterWrapper.IsDrawerOpened is built in CashRegisterWrapper.2.cs
     /// <inheritdoc />
@@ -173,8 +189,9 @@ namespace IxteMex.Api.V8.Device
     }
 #endif
 
+#if REPEAT_OF_CashRegisterWrapper_CustomerDisplayText // a repeat: CashRegisterWrapper.CustomerDisplayText is built in CashRegisterWrapper.2.cs
     /// <inheritdoc />
-    public void CustomerDisplayText(CustomerDisplayTextTask task)
+    public void CustomerDisplayText(Brarovo.CashServer.Services.Data.AgentTasks.CustomerDisplayTextTask task)
     {
       if (task == null)
       {
@@ -186,7 +203,9 @@ namespace IxteMex.Api.V8.Device
       ApiTasks.CustomerDisplayTextTask apiTask = task.ConvertToApi();
       SafeExecute(() => this.cashRegister.CustomerDisplayText(apiTask));
     }
+#endif
 
+#if REPEAT_OF_CashRegisterWrapper_DoBillCheque // a repeat: CashRegisterWrapper.DoBillCheque is built in CashRegisterWrapper.2.cs
     /// <inheritdoc />
     public BrarovoResults.CashRegisterResult DoBillCheque(BillTask billTask)
     {
@@ -201,6 +220,7 @@ namespace IxteMex.Api.V8.Device
         return SafeExecute(() => this.cashRegister.DoBillCheque(apiTask, viewManager).ConvertToBrarovo(DeviceId));
       }
     }
+#endif
 
 #if REPEAT_OF_CashRegisterWrapper_GetQueryInfo // a repeat: CashRegisterWrapper.GetQueryInfo is built in CashRegisterWrapper.2.cs
     /// <inheritdoc />
@@ -210,6 +230,7 @@ namespace IxteMex.Api.V8.Device
     }
 #endif
 
+#if REPEAT_OF_CashRegisterWrapper_DoFfd10Correction // a repeat: CashRegisterWrapper.DoFfd10Correction is built in CashRegisterWrapper.2.cs
     /// <inheritdoc />
     public void DoFfd10Correction(Ffd10CorrectionTask task, Brarovo.CashServer.Services.Data.IUser cashier)
     {
@@ -235,7 +256,9 @@ namespace IxteMex.Api.V8.Device
         );
       }
     }
+#endif
 
+#if REPEAT_OF_CashRegisterWrapper_DoFfd11Correction // a repeat: CashRegisterWrapper.DoFfd11Correction is built in CashRegisterWrapper.2.cs
     /// <inheritdoc />
     public void DoFfd11Correction(Ffd11CorrectionTask task, Brarovo.CashServer.Services.Data.IUser cashier)
     {
@@ -258,13 +281,17 @@ namespace IxteMex.Api.V8.Device
         );
       }
     }
+#endif
 
+#if REPEAT_OF_CashRegisterWrapper_DirectIo // a repeat: CashRegisterWrapper.DirectIo is built in CashRegisterWrapper.2.cs
     /// <inheritdoc />
     public DirectIoResult DirectIo(DirectIoTask task, Brarovo.CashServer.Services.Data.IUser cashier)
     {
       return SafeExecute(() => this.cashRegister.DirectIo(task.ConvertToApi(), new Projector().CreateFrom(cashier)).ConvertToBrarovo(DeviceId));
     }
+#endif
 
+#if REPEAT_OF_CashRegisterWrapper_CheckFfd12Marking // a repeat: CashRegisterWrapper.CheckFfd12Marking is built in CashRegisterWrapper.2.cs
     /// <inheritdoc />
     public CheckFfd12MarkingResult CheckFfd12Marking(CheckFfd12MarkingTask task, Brarovo.CashServer.Services.Data.IUser cashier)
     {
@@ -281,6 +308,7 @@ namespace IxteMex.Api.V8.Device
         }
       );
     }
+#endif
 
 #if REPEAT_OF_CashRegisterWrapper_GetCashRegisterDriverParameters // a repeat: CashRegisterWrapper.GetCashRegisterDriverParameters is built in CashRegisterWrapper.2.cs
     /// <inheritdoc />

@@ -61,7 +61,7 @@ namespace IxteMex.Api.V8.Device
         }
 #endif
 
-        public CashRegisterResult DoZReport(ICafeSession cafeSession, ZReportTask task, IUser cashier, Action<string> changeProgressBarMessage)
+        public CashRegisterResult DoZReport(Brarovo.CashServer.Services.Data.ICafeSession cafeSession, Brarovo.CashServer.Services.Data.AgentTasks.ZReportTask task, IUser cashier, Action<string> changeProgressBarMessage)
         {
             // One projector builds both the session and the cashier for the driver call.
             var projector = new Projector();
@@ -76,13 +76,13 @@ namespace IxteMex.Api.V8.Device
         }
 #endif
 
-        public CashRegisterResult DoXReport(XReportTask task, IUser cashier, Action<string> changeProgressBarMessage)
+        public CashRegisterResult DoXReport(Brarovo.CashServer.Services.Data.AgentTasks.XReportTask task, IUser cashier, Action<string> changeProgressBarMessage)
         {
             using (var viewManager = new PluginViewManager(changeProgressBarMessage))
                 return SafeExecute(() => cashRegister.DoXReport(task.ConvertToApi(), new Projector().CreateFrom(cashier), viewManager).ConvertToBrarovo(DeviceId));
         }
 
-        public CashRegisterResult PrintText(PrintTextTask task, IUser cashier, Action<string> changeProgressBarMessage)
+        public CashRegisterResult PrintText(Brarovo.CashServer.Services.Data.AgentTasks.PrintTextTask task, IUser cashier, Action<string> changeProgressBarMessage)
         {
             // No view manager is created here, so changeProgressBarMessage is never used.
             return SafeExecute(() => cashRegister.PrintText(task.ConvertToApi(), new Projector().CreateFrom(cashier))).ConvertToBrarovo(DeviceId);
@@ -94,13 +94,13 @@ namespace IxteMex.Api.V8.Device
                 return SafeExecute(() => cashRegister.DoOpenSession(task.ConvertToApi(), new Projector().CreateFrom(cashier), viewManager).ConvertToBrarovo(DeviceId));
         }
 
-        public CashRegisterResult DoPayIn(PayInTask task, IUser cashier, Action<string> changeProgressBarMessage)
+        public CashRegisterResult DoPayIn(Brarovo.CashServer.Services.Data.AgentTasks.PayInTask task, IUser cashier, Action<string> changeProgressBarMessage)
         {
             using (var viewManager = new PluginViewManager(changeProgressBarMessage))
                 return SafeExecute(() => cashRegister.DoPayIn(task.ConvertToApi(), new Projector().CreateFrom(cashier), viewManager).ConvertToBrarovo(DeviceId));
         }
 
-        public CashRegisterResult DoPayOut(PayOutTask task, IUser cashier, Action<string> changeProgressBarMessage)
+        public CashRegisterResult DoPayOut(Brarovo.CashServer.Services.Data.AgentTasks.PayOutTask task, IUser cashier, Action<string> changeProgressBarMessage)
         {
             using (var viewManager = new PluginViewManager(changeProgressBarMessage))
                 return SafeExecute(() => cashRegister.DoPayOut(task.ConvertToApi(), new Projector().CreateFrom(cashier), viewManager).ConvertToBrarovo(DeviceId));

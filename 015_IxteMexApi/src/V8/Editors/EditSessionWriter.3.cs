@@ -238,7 +238,7 @@ namespace IxteMex.Api.V8.Editors
 			}
 		}
 
-		internal static void CheckDeliveryInSelectedStatuses(IDeliveryOrder order, string propertyName, params DeliveryStatus[] statuses)
+		internal static void CheckDeliveryInSelectedStatuses(IDeliveryOrder order, string propertyName, params Brarovo.CashServer.Services.Data.DeliveryStatus[] statuses)
 		{
 			if (order == null)
 			{

@@ -3,7 +3,7 @@ namespace IxteMex.Api.V8.OperationContexts
 {
 	using System;
 	using Extensions;
-	using Brarovo.CashServer.Services.Api;
+	using CashServer.Services.Api;
 	using IxteMexApiV8::IxteMex.Api.Data.Payments;
 	using IxteMex.Api.Extensions;
 	using IxteMexApiV8::IxteMex.Api.Extensions;
@@ -21,7 +21,6 @@ namespace IxteMex.Api.V8.OperationContexts
 			this.context = context;
 		}
 
-#if REPEAT_OF_NavigatingToPaymentScreenOperationContext_ChequeAdditionalInfo // a repeat: NavigatingToPaymentScreenOperationContext.ChequeAdditionalInfo is built in NavigatingToPaymentScreenOperationContext.2.cs
 		ChequeAdditionalInfo INavigatingToPaymentScreenOperationContext.ChequeAdditionalInfo
 		{
 			// Each read converts the stored value to a fresh API object; edits to it are not kept
@@ -35,6 +34,5 @@ namespace IxteMex.Api.V8.OperationContexts
 				context.ChequeAdditionalInfo = value.ConvertFromApi();
 			}
 		}
-#endif
 	}
 }

@@ -8,7 +8,7 @@ namespace IxteMex.Api.V8.Payment
   /// <summary>
   /// Класс, реализующий получение и сохранение информации, связанной с внешним платежом
   /// </summary>
-  internal sealed class PluginPaymentDataContext : MarshalByRefObject, IPaymentDataContext
+  internal sealed partial class PluginPaymentDataContext : MarshalByRefObject, IPaymentDataContext
   {
     /// <summary>
     /// Every call is forwarded to this payment item; the context keeps no copy of card or rollback

@@ -7,7 +7,7 @@ using IxteMex.Api.V9.Extensions;
 namespace IxteMex.Api.V9.Device
 {
     /// <summary> Обёртка над кассовым аппаратом плагина <see cref="IxteMexApiV9::IxteMex.Api.RemotingHelpers.RemotableCashRegister"/>. </summary>
-    internal sealed class CashRegisterWrapper : DeviceWrapper, IxteMex.Api.Devices.ICashRegisterWrapper
+    internal sealed partial class CashRegisterWrapper : DeviceWrapper, IxteMex.Api.Devices.ICashRegisterWrapper
     {
         private readonly IxteMexApiV9::IxteMex.Api.RemotingHelpers.RemotableCashRegister cashRegister;
         private readonly Ipc.IPluginHost plugin;

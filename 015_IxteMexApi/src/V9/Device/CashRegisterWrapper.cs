@@ -93,7 +93,7 @@ namespace IxteMex.Api.V9.Device
 #endif
 
         /// <inheritdoc/>
-        public CashRegisterResult DoZReport(ICafeSession cafeSession, ZReportTask task, IUser cashier, Action<string> changeProgressBarMessage)
+        public CashRegisterResult DoZReport(ICafeSession cafeSession, Brarovo.CashServer.Services.Data.AgentTasks.ZReportTask task, IUser cashier, Action<string> changeProgressBarMessage)
         {
             using (var viewManager = new PluginViewManager(changeProgressBarMessage, false))
             {
@@ -113,7 +113,7 @@ namespace IxteMex.Api.V9.Device
 #endif
 
         /// <inheritdoc/>
-        public CashRegisterResult DoXReport(XReportTask task, IUser cashier, Action<string> changeProgressBarMessage)
+        public CashRegisterResult DoXReport(Brarovo.CashServer.Services.Data.AgentTasks.XReportTask task, IUser cashier, Action<string> changeProgressBarMessage)
         {
             using (var viewManager = new PluginViewManager(changeProgressBarMessage, false))
             {
@@ -123,7 +123,7 @@ namespace IxteMex.Api.V9.Device
         }
 
         /// <inheritdoc/>
-        public CashRegisterResult PrintText(PrintTextTask task, IUser cashier, Action<string> changeProgressBarMessage)
+        public CashRegisterResult PrintText(Brarovo.CashServer.Services.Data.AgentTasks.PrintTextTask task, IUser cashier, Action<string> changeProgressBarMessage)
         {
             using (var viewManager = new PluginViewManager(changeProgressBarMessage, false))
             {
@@ -143,7 +143,7 @@ namespace IxteMex.Api.V9.Device
         }
 
         /// <inheritdoc/>
-        public CashRegisterResult DoPayIn(PayInTask task, IUser cashier, Action<string> changeProgressBarMessage)
+        public CashRegisterResult DoPayIn(Brarovo.CashServer.Services.Data.AgentTasks.PayInTask task, IUser cashier, Action<string> changeProgressBarMessage)
         {
             using (var viewManager = new PluginViewManager(changeProgressBarMessage, false))
             {
@@ -153,7 +153,7 @@ namespace IxteMex.Api.V9.Device
         }
 
         /// <inheritdoc/>
-        public CashRegisterResult DoPayOut(PayOutTask task, IUser cashier, Action<string> changeProgressBarMessage)
+        public CashRegisterResult DoPayOut(Brarovo.CashServer.Services.Data.AgentTasks.PayOutTask task, IUser cashier, Action<string> changeProgressBarMessage)
         {
             using (var viewManager = new PluginViewManager(changeProgressBarMessage, false))
             {
@@ -197,8 +197,9 @@ namespace IxteMex.Api.V9.Device
         }
 #endif
 
+#if REPEAT_OF_CashRegisterWrapper_CustomerDisplayText // a repeat: CashRegisterWrapper.CustomerDisplayText is built in CashRegisterWrapper.2.cs
         /// <inheritdoc/>
-        public void CustomerDisplayText(CustomerDisplayTextTask task)
+        public void CustomerDisplayText(Brarovo.CashServer.Services.Data.AgentTasks.CustomerDisplayTextTask task)
         {
             // Only this display call checks its task for null; other task-taking methods pass it
             // straight to conversion.
@@ -212,6 +213,7 @@ namespace IxteMex.Api.V9.Device
             var apiTask = task.ConvertToApi();
             SafeExecute(() => cashRegister.CustomerDisplayText(apiTask));
         }
+#endif
 
         /// <inheritdoc/>
         public CashRegisterResult DoBillCheque(BillTask billTask, Action<string> changeProgressBarMessage)

@@ -142,7 +142,7 @@ namespace IxteMex.Api.V9.Editors {
             }
         }
 
-        internal static void CheckDeliveryInSelectedStatuses(Brarovo.CashServer.Services.Data.Deliveries.IDeliveryOrder order, string propertyName, params DeliveryStatus[] statuses)
+        internal static void CheckDeliveryInSelectedStatuses(Brarovo.CashServer.Services.Data.Deliveries.IDeliveryOrder order, string propertyName, params Brarovo.CashServer.Services.Data.DeliveryStatus[] statuses)
         {
             if (order == null)
             {

@@ -58,11 +58,11 @@ namespace IxteMex.Api.V9.Editors {
             }
         }
 
-        public static void CheckReserveStatusIsNew(ReserveStatus reserveStatus) {
+        public static void CheckReserveStatusIsNew(Brarovo.CashServer.Services.Data.ReserveStatus reserveStatus) {
             CheckReserveStatusIs(reserveStatus, ReserveStatus.New);
         }
 
-        public static void CheckReserveStatusIs(ReserveStatus reserveStatus, params ReserveStatus[] validStatuses) {
+        public static void CheckReserveStatusIs(Brarovo.CashServer.Services.Data.ReserveStatus reserveStatus, params Brarovo.CashServer.Services.Data.ReserveStatus[] validStatuses) {
             if (reserveStatus.NotIn(validStatuses))
                 throw new ConstraintViolationException("Cannot apply changes to reserve with “{0}” status.", reserveStatus);
         }

@@ -246,7 +246,7 @@ namespace IxteMex.Api.V9.Editors
 			}
 		}
 
-		internal static Address ConvertAddress(Brarovo.Data.AddressDto address)
+		internal static Brarovo.CashServer.Services.Data.Address ConvertAddress(Brarovo.Data.AddressDto address)
 		{
 			if (address == null)
 				throw new ArgumentNullException(nameof(address));
@@ -285,7 +285,7 @@ namespace IxteMex.Api.V9.Editors
 			return convertedAddress;
 		}
 
-		private static void LogAddress(Address address)
+		private static void LogAddress(Brarovo.CashServer.Services.Data.Address address)
 		{
 			LogFactory.Instance.GetLogger<EditSessionWriter>().Info(
 				"Sending following address data to Front:\r\n" +

@@ -11,7 +11,7 @@ namespace IxteMex.Api.V9.Extensions
 	/// Сериализуемое уведомление
 	/// </summary>
 	[Serializable]
-	internal sealed class SerializableNotification<T> : INotification<T>, ISerializable
+	internal sealed partial class SerializableNotification<T> : INotification<T>, ISerializable
 	{
 		/// <summary>
 		/// Only this remotable subscribe function crosses the boundary. The handlers stay in the
@@ -68,7 +68,7 @@ namespace IxteMex.Api.V9.Extensions
 	/// Сериализуемое уведомление
 	/// </summary>
 	[Serializable]
-	internal sealed class SerializableNotification<T, TResult> : INotification<T, TResult>, ISerializable
+	internal sealed partial class SerializableNotification<T, TResult> : INotification<T, TResult>, ISerializable
 	{
 		private readonly IRemotableFunc<IRemotableFunc<T, TResult>, IDisposable> notification;
 

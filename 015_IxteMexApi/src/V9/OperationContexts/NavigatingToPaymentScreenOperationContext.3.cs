@@ -7,7 +7,7 @@ namespace IxteMex.Api.V9.OperationContexts
     /// <summary>
     /// Контекст операции перехода на экран оплаты.
     /// </summary>
-    internal sealed class NavigatingToPaymentScreenOperationContext : IxteMex.Api.Extensions.DisconnectableMarshalByRefObject, IxteMexApiV9::IxteMex.Api.OperationContexts.INavigatingToPaymentScreenOperationContext
+    internal sealed partial class NavigatingToPaymentScreenOperationContext : IxteMex.Api.Extensions.DisconnectableMarshalByRefObject, IxteMexApiV9::IxteMex.Api.OperationContexts.INavigatingToPaymentScreenOperationContext
     {
         private readonly PaymentScreenContext context;
 

@@ -9,7 +9,7 @@ namespace IxteMex.Api.V9.Payment
 	/// V9
 	/// Контекст оплаты для плагина
 	/// </summary>
-	internal sealed class PluginPaymentDataContext : MarshalByRefObject, IPaymentDataContext, IDisposable
+	internal sealed partial class PluginPaymentDataContext : MarshalByRefObject, IPaymentDataContext, IDisposable
 	{
 		/// <summary>
 		/// Every call from a plugin goes to this one payment item, so card data, rollback data and

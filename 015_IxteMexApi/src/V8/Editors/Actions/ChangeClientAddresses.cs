@@ -52,7 +52,7 @@ namespace IxteMex.Api.V8.Editors.Actions
         /// <summary>
         /// Returns a list of permissions that are required to apply the action.
         /// </summary>
-        IEnumerable<Data.Permission> IEditActionBase.GetRequiredPermissions()
+        IEnumerable<Brarovo.Data.Permission> IEditActionBase.GetRequiredPermissions()
         {
             return Enumerable.Empty<Data.Permission>();
         }

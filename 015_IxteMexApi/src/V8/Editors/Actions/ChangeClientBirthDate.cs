@@ -46,7 +46,7 @@ namespace IxteMex.Api.V8.Editors.Actions
         /// <summary>
         /// Returns a list of permissions that are required to apply the action.
         /// </summary>
-        System.Collections.Generic.IEnumerable<Data.Permission> IEditActionBase.GetRequiredPermissions()
+        System.Collections.Generic.IEnumerable<Brarovo.Data.Permission> IEditActionBase.GetRequiredPermissions()
         {
             return Enumerable.Empty<Data.Permission>();
         }

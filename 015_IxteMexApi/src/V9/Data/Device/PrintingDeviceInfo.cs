@@ -5,6 +5,7 @@ using System.Security.Permissions;
 using IxteMexApiV9::IxteMex.Api.Data;
 using IxteMexApiV9::IxteMex.Api.Data.Common;
 using IxteMexApiV9::IxteMex.Api.Data.Organization;
+using IxteMex.Api.Data;
 
 namespace IxteMex.Api.V9.Data.Device
 {

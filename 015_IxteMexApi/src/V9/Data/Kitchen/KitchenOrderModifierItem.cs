@@ -7,6 +7,7 @@ using IxteMexApiV9::IxteMex.Api.Data.Assortment;
 using IxteMexApiV9::IxteMex.Api.Data.DataTransferObjects;
 using IxteMexApiV9::IxteMex.Api.Data.Kitchen;
 using IxteMexApiV9::IxteMex.Api.Data.Organization.Sections;
+using IxteMex.Api.Data;
 
 namespace IxteMex.Api.V9.Data.Kitchen
 {

@@ -7,6 +7,7 @@ using IxteMexApiV9::IxteMex.Api.Data;
 using IxteMexApiV9::IxteMex.Api.Data.Assortment;
 using IxteMexApiV9::IxteMex.Api.Data.Common;
 using IxteMexApiV9::IxteMex.Api.Data.Orders;
+using IxteMex.Api.Data;
 
 namespace IxteMex.Api.V9.Data.Payments
 {

@@ -4,6 +4,7 @@ using System.Runtime.Serialization;
 using System.Security.Permissions;
 using IxteMexApiV9::IxteMex.Api.Data;
 using IxteMexApiV9::IxteMex.Api.Data.Common;
+using IxteMex.Api.Data;
 
 namespace IxteMex.Api.V9.Data.Print
 {
