@@ -89,7 +89,7 @@ namespace IxteMex.Api.V8
         /// returns the same instance. The null check is not synchronized, so two threads reading at
         /// the same moment may each build one; each still subscribes through the same method.
         /// </summary>
-        INotification<ValueTuple<IReceiptPrinter, IViewManager>> INotificationService.CafeSessionOpening => cafeSessionOpening ?? (cafeSessionOpening = new SerializableNotification<ValueTuple<IReceiptPrinter, IViewManager>>(SubscribeOnCafeSessionOpening));
+        IxteMexApiV8::IxteMex.Api.INotification<(IxteMexApiV8::IxteMex.Api.Extensions.IReceiptPrinter, IxteMexApiV8::IxteMex.Api.UI.IViewManager)> INotificationService.CafeSessionOpening => cafeSessionOpening ?? (cafeSessionOpening = new SerializableNotification<ValueTuple<IReceiptPrinter, IViewManager>>(SubscribeOnCafeSessionOpening));
         /// <summary>
         /// Every subscription passes this add-on's plugin, so the provider can tie the handler to
         /// it. The returned handle ends the subscription when disposed.
@@ -99,7 +99,7 @@ namespace IxteMex.Api.V8
             return provider.SubscribeOnCafeSessionOpening(handler, plugin);
         }
 
-        INotification<ValueTuple<IReceiptPrinter, IViewManager>> INotificationService.CafeSessionClosing => cafeSessionClosing ?? (cafeSessionClosing = new SerializableNotification<ValueTuple<IReceiptPrinter, IViewManager>>(SubscribeOnCafeSessionClosing));
+        IxteMexApiV8::IxteMex.Api.INotification<(IxteMexApiV8::IxteMex.Api.Extensions.IReceiptPrinter, IxteMexApiV8::IxteMex.Api.UI.IViewManager)> INotificationService.CafeSessionClosing => cafeSessionClosing ?? (cafeSessionClosing = new SerializableNotification<ValueTuple<IReceiptPrinter, IViewManager>>(SubscribeOnCafeSessionClosing));
         public IDisposable SubscribeOnCafeSessionClosing(RemotableAction<ValueTuple<IReceiptPrinter, IViewManager>> handler)
         {
             return provider.SubscribeOnCafeSessionClosing(handler, plugin);

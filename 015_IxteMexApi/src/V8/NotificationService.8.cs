@@ -18,7 +18,6 @@ using IxteMexApiV8::IxteMex.Api.UI;
 using Brarovo.Framework.Common;
 using IxteMexApiV8::IxteMex.Api.Exceptions;
 using CashServer_Data = Brarovo.CashServer.Services.Data;
-using DataImplementations = IxteMex.Api.V8.Data.Impl;
 using InternalData = Brarovo.CashServer.Services.Data;
 using Config = Brarovo.CashServer.Services.Config;
 

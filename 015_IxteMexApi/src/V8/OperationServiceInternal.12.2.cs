@@ -148,7 +148,7 @@ namespace IxteMex.Api.V8
         }
 #endif
 
-        InternalData::Assortment.IProduct IOperationServiceInternal.GetProductByBarcode(string barcode, bool includeDeleted)
+        IxteMexApiV8::IxteMex.Api.Data.Assortment.IProduct IOperationServiceInternal.GetProductByBarcode(string barcode, bool includeDeleted)
         {
             if (barcode == null)
             {
@@ -213,7 +213,7 @@ namespace IxteMex.Api.V8
             }
         }
 
-        InternalData::Brd.Ride IOperationServiceInternal.TryGetRideByDeliveryOrderId(Guid orderId)
+        IxteMexApiV8::IxteMex.Api.Data.Brd.Ride IOperationServiceInternal.TryGetRideByDeliveryOrderId(Guid orderId)
         {
             using (PreventDisposing())
             {
@@ -589,7 +589,7 @@ namespace IxteMex.Api.V8
 
         #endregion
 
-        IReadOnlyList<InternalData::Organization.Sections.IRestaurantSection> IOperationServiceInternal.GetHostTerminalRestaurantSections()
+        System.Collections.Generic.IReadOnlyList<IxteMexApiV8::IxteMex.Api.Data.Organization.Sections.IRestaurantSection> IOperationServiceInternal.GetHostTerminalRestaurantSections()
         {
             using (PreventDisposing())
             {

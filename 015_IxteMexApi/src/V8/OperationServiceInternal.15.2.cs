@@ -330,6 +330,7 @@ namespace IxteMex.Api.V8 {
 			}
 		}
 
+#if REPEAT_OF_OperationServiceInternal_GetProductByBarcode // a repeat: OperationServiceInternal.GetProductByBarcode is built in OperationServiceInternal.12.2.cs
 		/// <summary>
 		///     Gets product by barcode.
 		/// </summary>
@@ -361,6 +362,7 @@ namespace IxteMex.Api.V8 {
                 return result;
 			}
 		}
+#endif
 
 #if REPEAT_OF_OperationServiceInternal_ChangeRideExternalCourier // a repeat: OperationServiceInternal.ChangeRideExternalCourier is built in OperationServiceInternal.12.2.cs
 		/// <summary>
@@ -453,6 +455,7 @@ namespace IxteMex.Api.V8 {
 		}
 #endif
 
+#if REPEAT_OF_OperationServiceInternal_TryGetRideByDeliveryOrderId // a repeat: OperationServiceInternal.TryGetRideByDeliveryOrderId is built in OperationServiceInternal.12.2.cs
 		/// <summary>
 		/// Получить информацию о поездке по ID доставки
 		/// </summary>
@@ -478,6 +481,7 @@ namespace IxteMex.Api.V8 {
 				return result;
 			}
 		}
+#endif
 
 		/// <summary>
 		/// Получить бригаду официантов для пользователя.

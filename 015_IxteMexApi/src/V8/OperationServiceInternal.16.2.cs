@@ -330,6 +330,7 @@ namespace IxteMex.Api.V8 {
 #endif
         #endregion
 
+#if REPEAT_OF_OperationServiceInternal_GetHostTerminalRestaurantSections // a repeat: OperationServiceInternal.GetHostTerminalRestaurantSections is built in OperationServiceInternal.12.2.cs
         /// <summary>
         /// Has no extension-point check, unlike the custom-data and device calls, so a notification
         /// handler's service may call it too.
@@ -354,6 +355,7 @@ namespace IxteMex.Api.V8 {
                 return hostTerminalRestaurantSections;
             }
         }
+#endif
 
         /// <summary>
         /// Opening a cash register session needs a user from the credentials and is refused for

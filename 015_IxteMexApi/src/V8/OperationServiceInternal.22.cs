@@ -11,7 +11,6 @@ namespace IxteMex.Api.V8
     using Data.Orders;
     using Data.Organization.Sections;
 
-    using ICompoundItemTemplateCS = Brarovo.CashServer.Services.Data.ICompoundItemTemplate;
     using IGroupModifierModel = IxteMexApiV8::IxteMex.Api.Data.Assortment.IGroupModifier;
     using IProductCS = Brarovo.CashServer.Services.Data.IProduct;
     using IProductGroupCS = Brarovo.CashServer.Services.Data.IProductGroup;
@@ -30,7 +29,7 @@ namespace IxteMex.Api.V8
         /// Returns every product as a plugin-facing model. The list is fully built before it is
         /// returned, so the caller never sees a lazy sequence.
         /// </summary>
-        IReadOnlyList<IProduct> IOperationServiceInternal.GetAllProducts()
+        System.Collections.Generic.IReadOnlyList<IxteMexApiV8::IxteMex.Api.Data.Assortment.IProduct> IOperationServiceInternal.GetAllProducts()
         {
             // The trace check is read once, so the Start and End lines of one call are written
             // together or not at all, even if the log level changes in between.

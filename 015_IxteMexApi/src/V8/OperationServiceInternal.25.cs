@@ -206,7 +206,7 @@ namespace IxteMex.Api.V8
         /// This method takes no arguments, so it has no null, licence or extension-point checks.
         /// Only the call is recorded and traced.
         /// </summary>
-        IReadOnlyList<PaymentsDataTypes.IPaymentType> IOperationServiceInternal.GetPaymentTypesToPayOutOnUser()
+        System.Collections.Generic.IReadOnlyList<IxteMexApiV8::IxteMex.Api.Data.Payments.IPaymentType> IOperationServiceInternal.GetPaymentTypesToPayOutOnUser()
         {
             bool doTraceLogging = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             string parentUid = doTraceLogging ? Guid.NewGuid().ToString() : String.Empty;

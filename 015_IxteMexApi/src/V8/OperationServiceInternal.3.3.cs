@@ -37,10 +37,7 @@ namespace IxteMex.Api.V8
     using IxteMex.Api.V8.Data.Orders;
     using IxteMex.Api.V8.Editors;
 
-    using Discount = Brarovo.CashServer.Services.Data.Discounts.Discount;
     using DiscountSource = Brarovo.CashServer.Services.Data.Discounts.DiscountSource;
-    using DiscountValueType = Brarovo.CashServer.Services.Data.Discounts.DiscountValueType;
-    using IDeliveryTypeDiscount = Brarovo.CashServer.Services.Data.Discounts.IDeliveryTypeDiscount;
 
     internal sealed partial class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal
     {

@@ -30,14 +30,6 @@ using IUser = Brarovo.CashServer.Services.Data.IUser;
 using ICashRegister = Brarovo.CashServer.Services.Data.ICashRegister;
 using ICity = Brarovo.CashServer.Services.Data.ICity;
 using IxteMexApiV8::IxteMex.Api.Data.View;
-using CoreProduct = Brarovo.CashServer.Services.Data.Assortment.Product;
-using CoreProductSize = Brarovo.CashServer.Services.Data.Assortment.ProductSize;
-using CoreProductGroup = Brarovo.CashServer.Services.Data.Assortment.ProductGroup;
-using CoreProductCategory = Brarovo.CashServer.Services.Data.Assortment.ProductCategory;
-using CoreCustomerCategory = Brarovo.CashServer.Services.Data.Organization.CustomerCategory;
-using CoreTemplate = Brarovo.CashServer.Services.Data.Templates.Template;
-using CoreAssortment = Brarovo.CashServer.Services.Data.Assortment;
-using CoreOrganization = Brarovo.CashServer.Services.Data.Organization;
 using CoreOrders = Brarovo.CashServer.Services.Data.Orders;
 
 namespace IxteMex.Api.V8 {

@@ -25,7 +25,6 @@ using IxteMex.Api.V8.Data;
 using IxteMex.Api.V8.Helpers;
 using IxteMexApiV8::IxteMex.Api.Data.Kitchen;
 using ServiceUser = Brarovo.CashServer.Services.Data.IUser;
-using ServiceOrderItem = Brarovo.CashServer.Services.Data.Orders.IOrderItem;
 
 namespace IxteMex.Api.V8
 {

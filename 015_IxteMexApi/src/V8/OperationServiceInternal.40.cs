@@ -74,6 +74,7 @@ namespace IxteMex.Api.V8
 			}
 		}
 
+#if REPEAT_OF_OperationServiceInternal_GetPaymentTypesToPayOutOnUser // a repeat: OperationServiceInternal.GetPaymentTypesToPayOutOnUser is built in OperationServiceInternal.25.cs
 		/// <summary>
 		/// Takes no arguments and does no user or licence check; the result is projected into a
 		/// list before the scope ends.
@@ -88,6 +89,7 @@ namespace IxteMex.Api.V8
 					.ToList();
 			}
 		}
+#endif
 
 		bool IOperationServiceInternal.CheckCanEditOrder(IOrder order, ICredentials credentials)
 		{

@@ -620,6 +620,7 @@ namespace IxteMex.Api.V8
         }
 #endif
 
+#if REPEAT_OF_OperationServiceInternal_GetAllProducts // a repeat: OperationServiceInternal.GetAllProducts is built in OperationServiceInternal.22.cs
         /// <summary>
         /// Uses the same projection as GetActiveProducts, but over all products.
         /// </summary>
@@ -637,6 +638,7 @@ namespace IxteMex.Api.V8
                 return GetAllProducts().Select(e => projector.CreateFrom(e)).ToList();
             }
         }
+#endif
 
         /// <summary>
         /// The product is required. A null price category is allowed and is forwarded as null.

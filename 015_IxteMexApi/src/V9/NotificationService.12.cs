@@ -20,7 +20,7 @@ namespace IxteMex.Api.V9
 	using IxteMexApiV9::IxteMex.Api;
     internal sealed partial class NotificationService : MarshalByRefObject, INotificationService
     {
-        INotification<(IOrder order, IUser user, IOperationService operationService, IViewManager viewManager)> INotificationService.BeforeOrderBill
+        IxteMexApiV9::IxteMex.Api.RemotingHelpers.INotification<(IxteMexApiV9::IxteMex.Api.Data.Orders.IOrder, IxteMexApiV9::IxteMex.Api.Data.Security.IUser, IxteMexApiV9::IxteMex.Api.IOperationService, IxteMexApiV9::IxteMex.Api.UI.IViewManager)> INotificationService.BeforeOrderBill
         {
             get
             {
@@ -40,7 +40,7 @@ namespace IxteMex.Api.V9
         {
             return provider.SubscribeOnBeforeOrderBill(handler, plugin);
         }
-        INotification<Guid, ChequeExtensions> INotificationService.BillChequePrinting
+        IxteMexApiV9::IxteMex.Api.RemotingHelpers.INotification<System.Guid, IxteMexApiV9::IxteMex.Api.Data.Documents.ChequeExtensions> INotificationService.BillChequePrinting
         {
             get
             {
@@ -58,7 +58,7 @@ namespace IxteMex.Api.V9
         /// Cash receipts use ShortenedChequeExtensions instead of the full ChequeExtensions that
         /// bill and invoice printing take.
         /// </summary>
-        INotification<Guid, ShortenedChequeExtensions> INotificationService.CashChequePrinting
+        IxteMexApiV9::IxteMex.Api.RemotingHelpers.INotification<System.Guid, IxteMexApiV9::IxteMex.Api.Data.Orders.ShortenedChequeExtensions> INotificationService.CashChequePrinting
         {
             get
             {
@@ -69,7 +69,7 @@ namespace IxteMex.Api.V9
         {
             return provider.SubscribeOnCashChequePrinting(handler, plugin);
         }
-        INotification<IDocument, ChequeExtensions> INotificationService.DocumentInvoicePrinting
+        IxteMexApiV9::IxteMex.Api.RemotingHelpers.INotification<IxteMexApiV9::IxteMex.Api.Data.Documents.IDocument, IxteMexApiV9::IxteMex.Api.Data.Documents.ChequeExtensions> INotificationService.DocumentInvoicePrinting
         {
             get
             {
@@ -82,7 +82,7 @@ namespace IxteMex.Api.V9
         {
             return provider.SubscribeOnDocumentInvoicePrinting(handler, plugin);
         }
-        INotification<(IOrder order, Guid processingStationId, IUser user)> INotificationService.OrderStorned
+        IxteMexApiV9::IxteMex.Api.RemotingHelpers.INotification<(IxteMexApiV9::IxteMex.Api.Data.Orders.IOrder, System.Guid, IxteMexApiV9::IxteMex.Api.Data.Security.IUser)> INotificationService.OrderStorned
         {
             get
             {
@@ -95,7 +95,7 @@ namespace IxteMex.Api.V9
         {
             return provider.SubscribeOnOrderStorned(handler, plugin);
         }
-        INotification<(IReserve reserve, Guid station)> INotificationService.ReserveRestored
+        IxteMexApiV9::IxteMex.Api.RemotingHelpers.INotification<(IxteMexApiV9::IxteMex.Api.Data.Brd.IReserve, System.Guid)> INotificationService.ReserveRestored
         {
             get
             {
@@ -106,7 +106,7 @@ namespace IxteMex.Api.V9
         {
             return provider.SubscribeOnReserveRestored(handler, plugin);
         }
-        INotification<(IOrder order, Guid[] stationIds, IUser user)> INotificationService.OrderSplittedByCashRegisters
+        IxteMexApiV9::IxteMex.Api.RemotingHelpers.INotification<(IxteMexApiV9::IxteMex.Api.Data.Orders.IOrder, System.Guid[], IxteMexApiV9::IxteMex.Api.Data.Security.IUser)> INotificationService.OrderSplittedByCashRegisters
         {
             get
             {
@@ -119,7 +119,7 @@ namespace IxteMex.Api.V9
         {
             return provider.SubscribeOnOrderSplittedByCashRegisters(handler, plugin);
         }
-        INotification<(IOrder order, IReadOnlyCollection<IOrderRootItem> menuItems, IReadOnlyCollection<IOrderCompoundItemComponent> compoundMenuItemsChildren, IReadOnlyCollection<IOrderModifierItem> modifiers, IUser user, IViewManager viewManager)> INotificationService.BeforeAddOrderItems
+        IxteMexApiV9::IxteMex.Api.RemotingHelpers.INotification<(IxteMexApiV9::IxteMex.Api.Data.Orders.IOrder, System.Collections.Generic.IReadOnlyCollection<IxteMexApiV9::IxteMex.Api.Data.Orders.IOrderRootItem>, System.Collections.Generic.IReadOnlyCollection<IxteMexApiV9::IxteMex.Api.Data.Orders.IOrderCompoundItemComponent>, System.Collections.Generic.IReadOnlyCollection<IxteMexApiV9::IxteMex.Api.Data.Orders.IOrderModifierItem>, IxteMexApiV9::IxteMex.Api.Data.Security.IUser, IxteMexApiV9::IxteMex.Api.UI.IViewManager)> INotificationService.BeforeAddOrderItems
         {
             get
             {
@@ -133,7 +133,7 @@ namespace IxteMex.Api.V9
         {
             return provider.SubscribeOnBeforeAddOrderItems(handler, plugin);
         }
-        INotification<(IOrder order, IReadOnlyCollection<IOrderRootItem> menuItems, IReadOnlyCollection<IOrderModifierItem> modifiers, IDeletionMethod deletionMethod, IUser user, IViewManager viewManager)> INotificationService.BeforeDeletePrintedItems
+        IxteMexApiV9::IxteMex.Api.RemotingHelpers.INotification<(IxteMexApiV9::IxteMex.Api.Data.Orders.IOrder, System.Collections.Generic.IReadOnlyCollection<IxteMexApiV9::IxteMex.Api.Data.Orders.IOrderRootItem>, System.Collections.Generic.IReadOnlyCollection<IxteMexApiV9::IxteMex.Api.Data.Orders.IOrderModifierItem>, IxteMexApiV9::IxteMex.Api.Data.Orders.IDeletionMethod, IxteMexApiV9::IxteMex.Api.Data.Security.IUser, IxteMexApiV9::IxteMex.Api.UI.IViewManager)> INotificationService.BeforeDeletePrintedItems
         {
             get
             {
@@ -146,7 +146,7 @@ namespace IxteMex.Api.V9
         {
             return provider.SubscribeOnBeforeDeletePrintedItems(handler, plugin);
         }
-        INotification<(IOrder order, IReadOnlyCollection<IOrderRootItem> menuItems, IReadOnlyCollection<IOrderModifierItem> modifiers, IUser user, IViewManager viewManager)> INotificationService.BeforeDeleteNonPrintedItems
+        IxteMexApiV9::IxteMex.Api.RemotingHelpers.INotification<(IxteMexApiV9::IxteMex.Api.Data.Orders.IOrder order, System.Collections.Generic.IReadOnlyCollection<IxteMexApiV9::IxteMex.Api.Data.Orders.IOrderRootItem> menuItems, System.Collections.Generic.IReadOnlyCollection<IxteMexApiV9::IxteMex.Api.Data.Orders.IOrderModifierItem> modifiers, IxteMexApiV9::IxteMex.Api.Data.Security.IUser user, IxteMexApiV9::IxteMex.Api.UI.IViewManager viewManager)> INotificationService.BeforeDeleteNonPrintedItems
         {
             get
             {
@@ -157,7 +157,7 @@ namespace IxteMex.Api.V9
         {
             return provider.SubscribeOnBeforeDeleteNonPrintedItems(handler, plugin);
         }
-        INotification<(IOrder order, IUser user, IViewManager viewManager)> INotificationService.BeforeDeleteOrder
+        IxteMexApiV9::IxteMex.Api.RemotingHelpers.INotification<(IxteMexApiV9::IxteMex.Api.Data.Orders.IOrder order, IxteMexApiV9::IxteMex.Api.Data.Security.IUser user, IxteMexApiV9::IxteMex.Api.UI.IViewManager viewManager)> INotificationService.BeforeDeleteOrder
         {
             get
             {
@@ -168,7 +168,7 @@ namespace IxteMex.Api.V9
         {
             return provider.SubscribeOnBeforeDeleteOrder(handler, plugin);
         }
-        INotification<(string scannedBarcode, IOrder order, IOperationService operationService, IViewManager viewManager), bool> INotificationService.OrderEditBarcodeScanned
+        IxteMexApiV9::IxteMex.Api.RemotingHelpers.INotification<(string scannedBarcode, IxteMexApiV9::IxteMex.Api.Data.Orders.IOrder order, IxteMexApiV9::IxteMex.Api.IOperationService operationService, IxteMexApiV9::IxteMex.Api.UI.IViewManager viewManager), bool> INotificationService.OrderEditBarcodeScanned
         {
             get
             {
@@ -181,7 +181,7 @@ namespace IxteMex.Api.V9
         {
             return provider.SubscribeOnOrderEditBarcodeScanned(handler, plugin);
         }
-        INotification<(CardInputDialogResult cardCode, IOrder order, IOperationService operationService, IViewManager viewManager), bool> INotificationService.OrderEditCardSlided
+        IxteMexApiV9::IxteMex.Api.RemotingHelpers.INotification<(IxteMexApiV9::IxteMex.Api.Data.View.CardInputDialogResult cardCode, IxteMexApiV9::IxteMex.Api.Data.Orders.IOrder order, IxteMexApiV9::IxteMex.Api.IOperationService operationService, IxteMexApiV9::IxteMex.Api.UI.IViewManager viewManager), bool> INotificationService.OrderEditCardSlided
         {
             get
             {
@@ -194,7 +194,7 @@ namespace IxteMex.Api.V9
         {
             return provider.SubscribeOnOrderEditCardSlided(handler, plugin);
         }
-        INotification<(IOrder order, bool isRefInvoice), IPointOfSale> INotificationService.BillChequePosResolving
+        IxteMexApiV9::IxteMex.Api.RemotingHelpers.INotification<(IxteMexApiV9::IxteMex.Api.Data.Orders.IOrder order, bool isRefInvoice), IxteMexApiV9::IxteMex.Api.Data.Organization.IPointOfSale> INotificationService.BillChequePosResolving
         {
             get
             {

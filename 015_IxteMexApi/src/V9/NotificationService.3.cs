@@ -13,7 +13,6 @@ using System;
 using System.Reactive.Concurrency;
 using System.Reactive.Linq;
 using Entities = Brarovo.CashServer.Services;
-using RoomEntities = Brarovo.CashServer.Services.Data.Rooms;
 
 namespace IxteMex.Api.V9
 {

@@ -252,7 +252,7 @@ namespace IxteMex.Api.V9 {
     /// return the same object. It wraps a remotable delegate to the public subscribe method below,
     /// so the object can cross the remoting boundary.
     /// </summary>
-    INotification<(IReceiptPrinter, IViewManager)> INotificationService.CafeSessionOpening => cafeSessionOpening ??= new SerializableNotification<(IReceiptPrinter, IViewManager)>(new RemotableFunc<IRemotableAction<(IReceiptPrinter, IViewManager)>, IDisposable>(SubscribeOnCafeSessionOpening));
+    IxteMexApiV9::IxteMex.Api.RemotingHelpers.INotification<(IxteMexApiV9::IxteMex.Api.UI.IReceiptPrinter, IxteMexApiV9::IxteMex.Api.UI.IViewManager)> INotificationService.CafeSessionOpening => cafeSessionOpening ??= new SerializableNotification<(IReceiptPrinter, IViewManager)>(new RemotableFunc<IRemotableAction<(IReceiptPrinter, IViewManager)>, IDisposable>(SubscribeOnCafeSessionOpening));
     /// <summary>
     /// The plugin is passed along with the handler, so the provider can attribute this subscription
     /// to the calling plugin. The returned IDisposable comes from the provider.
@@ -262,20 +262,20 @@ namespace IxteMex.Api.V9 {
     /// Closing a cash shift follows the same lazy, cached pattern as opening one, with the same
     /// printer and view manager pair.
     /// </summary>
-    INotification<(IReceiptPrinter, IViewManager)> INotificationService.CafeSessionClosing => cafeSessionClosing ??= new SerializableNotification<(IReceiptPrinter, IViewManager)>(new RemotableFunc<IRemotableAction<(IReceiptPrinter, IViewManager)>, IDisposable>(SubscribeOnCafeSessionClosing));
+    IxteMexApiV9::IxteMex.Api.RemotingHelpers.INotification<(IxteMexApiV9::IxteMex.Api.UI.IReceiptPrinter, IxteMexApiV9::IxteMex.Api.UI.IViewManager)> INotificationService.CafeSessionClosing => cafeSessionClosing ??= new SerializableNotification<(IReceiptPrinter, IViewManager)>(new RemotableFunc<IRemotableAction<(IReceiptPrinter, IViewManager)>, IDisposable>(SubscribeOnCafeSessionClosing));
     public IDisposable SubscribeOnCafeSessionClosing(IRemotableAction<(IReceiptPrinter printer, IViewManager viewManager)> handler) => provider.SubscribeOnCafeSessionClosing(handler, plugin);
     /// <summary>
     /// The tuple element names are part of the notification type. The remotable delegate is
     /// declared with the unnamed tuple, which C# treats as the same type, so the method group still
     /// converts.
     /// </summary>
-    INotification<(IOrder order, Brarovo.CashServer.Services.Data.IPointOfSale pointOfSale, IOperationService operationService, IViewManager viewManager, INavigatingToPaymentScreenOperationContext context)> INotificationService.NavigatingToPaymentScreen => navigatingToPaymentScreen ??= new SerializableNotification<(IOrder order, IPointOfSale pointOfSale, IOperationService operationService, IViewManager viewManager, INavigatingToPaymentScreenOperationContext context)>(new RemotableFunc<IRemotableAction<(IOrder, IPointOfSale, IOperationService, IViewManager, INavigatingToPaymentScreenOperationContext)>, IDisposable>(SubscribeOnNavigatingToPaymentScreen));
+    IxteMexApiV9::IxteMex.Api.RemotingHelpers.INotification<(IxteMexApiV9::IxteMex.Api.Data.Orders.IOrder order, IxteMexApiV9::IxteMex.Api.Data.Organization.IPointOfSale pointOfSale, IxteMexApiV9::IxteMex.Api.IOperationService operationService, IxteMexApiV9::IxteMex.Api.UI.IViewManager viewManager, IxteMexApiV9::IxteMex.Api.OperationContexts.INavigatingToPaymentScreenOperationContext context)> INotificationService.NavigatingToPaymentScreen => navigatingToPaymentScreen ??= new SerializableNotification<(IOrder order, IPointOfSale pointOfSale, IOperationService operationService, IViewManager viewManager, INavigatingToPaymentScreenOperationContext context)>(new RemotableFunc<IRemotableAction<(IOrder, IPointOfSale, IOperationService, IViewManager, INavigatingToPaymentScreenOperationContext)>, IDisposable>(SubscribeOnNavigatingToPaymentScreen));
     public IDisposable SubscribeOnNavigatingToPaymentScreen(IRemotableAction<(IOrder order, Brarovo.CashServer.Services.Data.IPointOfSale pointOfSale, IOperationService operationService, IViewManager viewManager, INavigatingToPaymentScreenOperationContext context)> handler) => provider.SubscribeOnNavigatingToPaymentScreen(handler, plugin);
     /// <summary>
     /// Payment screen updates are cached in their own field, so they don't share a wrapper with the
     /// step that leads to the payment screen.
     /// </summary>
-    INotification<(IPaymentScreenUpdatedContext, IViewManager)> INotificationService.PaymentScreenUpdated => paymentScreenUpdated ??= new SerializableNotification<(IPaymentScreenUpdatedContext, IViewManager)>(new RemotableFunc<IRemotableAction<(IPaymentScreenUpdatedContext, IViewManager)>, IDisposable>(SubscribeOnPaymentScreenUpdated));
+    IxteMexApiV9::IxteMex.Api.RemotingHelpers.INotification<(IxteMexApiV9::IxteMex.Api.OperationContexts.IPaymentScreenUpdatedContext, IxteMexApiV9::IxteMex.Api.UI.IViewManager)> INotificationService.PaymentScreenUpdated => paymentScreenUpdated ??= new SerializableNotification<(IPaymentScreenUpdatedContext, IViewManager)>(new RemotableFunc<IRemotableAction<(IPaymentScreenUpdatedContext, IViewManager)>, IDisposable>(SubscribeOnPaymentScreenUpdated));
     public IDisposable SubscribeOnPaymentScreenUpdated(IRemotableAction<(IPaymentScreenUpdatedContext operationContext, IViewManager viewManager)> handler) => provider.SubscribeOnPaymentScreenUpdated(handler, plugin);
   }
 }

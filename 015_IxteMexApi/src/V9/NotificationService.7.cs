@@ -23,7 +23,7 @@ namespace IxteMex.Api.V9
 		/// return the same instance. The check is not locked, so two threads reading at once may
 		/// each build one and the last write wins.
 		/// </summary>
-		INotification<(IOrder, IReadOnlyCollection<IOrderCookingItem>, IOperationService, IViewManager)> INotificationService.BeforeServiceCheque
+		IxteMexApiV9::IxteMex.Api.RemotingHelpers.INotification<(IxteMexApiV9::IxteMex.Api.Data.Orders.IOrder, System.Collections.Generic.IReadOnlyCollection<IxteMexApiV9::IxteMex.Api.Data.Orders.IOrderCookingItem>, IxteMexApiV9::IxteMex.Api.IOperationService, IxteMexApiV9::IxteMex.Api.UI.IViewManager)> INotificationService.BeforeServiceCheque
 		{
 			get
 			{
@@ -46,7 +46,7 @@ namespace IxteMex.Api.V9
 			return provider.SubscribeOnBeforeServiceCheque(handler, plugin);
 		}
 
-		INotification<(IOrder, IOperationService, IViewManager)> INotificationService.ServiceChequePrinted
+		IxteMexApiV9::IxteMex.Api.RemotingHelpers.INotification<(IxteMexApiV9::IxteMex.Api.Data.Orders.IOrder, IxteMexApiV9::IxteMex.Api.IOperationService, IxteMexApiV9::IxteMex.Api.UI.IViewManager)> INotificationService.ServiceChequePrinted
 		{
 			get
 			{

@@ -21,16 +21,12 @@ using IxteMex.Api.Extensions;
 using Brarovo.Framework.Common;
 using Brarovo.Framework.Common.Log;
 
-using DiscountType = IxteMex.Api.Data.Orders.DiscountType;
 using ExtensionPoints = IxteMex.Api.Plugins.ExtensionPoints;
 using IDiscountCard = IxteMexApiV9::IxteMex.Api.Data.Orders.IDiscountCard;
 using IDiscountType = IxteMexApiV9::IxteMex.Api.Data.Orders.IDiscountType;
 using IPaymentType = IxteMexApiV9::IxteMex.Api.Data.Payments.IPaymentType;
 using IPreliminaryOrder = IxteMexApiV9::IxteMex.Api.Data.PreliminaryOrders.IPreliminaryOrder;
 using IPriceCategory = IxteMexApiV9::IxteMex.Api.Data.Orders.IPriceCategory;
-using IRefundPaymentInfo = IxteMex.Api.Data.Payments.IRefundPaymentInfo;
-using IRmsPaymentInfo = IxteMex.Api.Data.Payments.IRmsPaymentInfo;
-using PriceCategory = IxteMex.Api.Data.Orders.PriceCategory;
 using ISelectiveDiscountItemSettings = IxteMexApiV9::IxteMex.Api.Data.Orders.ISelectiveDiscountItemSettings;
 using IxteMexApiV9::IxteMex.Api.V9;
 

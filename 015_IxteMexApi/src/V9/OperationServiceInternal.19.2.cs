@@ -35,7 +35,7 @@ namespace IxteMex.Api.V9
         /// <summary>
         /// This method has no extension-point gate, so any operation service may call it.
         /// </summary>
-        IReadOnlyList<TaxationSystem> IOperationServiceInternal.GetTaxationSystemsToStornoPastOrderItems()
+        System.Collections.Generic.IReadOnlyList<IxteMexApiV9::IxteMex.Api.Data.Device.Tasks.TaxationSystem> IOperationServiceInternal.GetTaxationSystemsToStornoPastOrderItems()
         {
             // The metric is recorded before anything else, so every call is counted, including
             // those that later fail validation or are refused. Each call carries the API version
@@ -579,7 +579,7 @@ namespace IxteMex.Api.V9
             }
         }
 #endif
-        IReadOnlyList<IAllergenGroup> IOperationServiceInternal.GetAllergenGroupsByProductIds(Guid[] productIds)
+        System.Collections.Generic.IReadOnlyList<IxteMexApiV9::IxteMex.Api.Data.Orders.IAllergenGroup> IOperationServiceInternal.GetAllergenGroupsByProductIds(Guid[] productIds)
         {
             BrarovoMetrics.RecordWithTags(
                 nameof(IOperationServiceInternal.GetAllergenGroupsByProductIds),

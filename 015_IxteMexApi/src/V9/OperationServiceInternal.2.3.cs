@@ -34,7 +34,6 @@ using IxteMex.Api.Print;
 using IxteMex.Api.V9.Editors;
 using IxteMex.Api.V9.Extensions;
 using Brarovo.Framework.Serialization;
-using OrderType = Brarovo.CashServer.Services.Data.OrderType;
 using OrderTypeFillRequirements = Brarovo.CashServer.Services.Data.OrderTypeFillRequirements;
 using OrderStatus = Brarovo.CashServer.Services.Data.OrderStatus;
 using ChequeAdditionalInfo = IxteMexApiV9::IxteMex.Api.Data.Payments.ChequeAdditionalInfo;

@@ -17,8 +17,6 @@ using IxteMexApiV9::IxteMex.Api.Data.Security;
 using IxteMexApiV9::IxteMex.Api.Data.Users;
 using IxteMex.Api.Extensions;
 using IxteMex.Api.V9.Data;
-using ActionContext = Brarovo.Data.ActionContext;
-using ActionContextConverter = IxteMex.Api.V9.Data.ActionContextConverter;
 using Brarovo.Telemetry;
 using IxteMexApiV9::IxteMex.Api.V9;
 

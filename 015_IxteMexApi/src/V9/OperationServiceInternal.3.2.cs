@@ -7,7 +7,6 @@ using IxteMexApiV9::IxteMex.Api.Data.Security;
 using IxteMexApiV9::IxteMex.Api.Exceptions;
 using Brarovo.Framework.Common.Log;
 using IDiscountCard = IxteMexApiV9::IxteMex.Api.Data.Orders.IDiscountCard;
-using IPaymentRemovalType = IxteMex.Api.Data.Orders.IPaymentRemovalType;
 using IxteMexApiV9::IxteMex.Api.V9;
 
 namespace IxteMex.Api.V9 {

@@ -44,6 +44,7 @@ namespace IxteMex.Api.V9
     }
 #endif
 
+#if REPEAT_OF_OperationServiceInternal_GetTaxationSystemsToStornoPastOrderItems // a repeat: OperationServiceInternal.GetTaxationSystemsToStornoPastOrderItems is built in OperationServiceInternal.19.2.cs
     /// <summary>
     /// Returns the list as produced, without projection, unlike the payment-type variant.
     /// </summary>
@@ -58,6 +59,7 @@ namespace IxteMex.Api.V9
         return result;
       }
     }
+#endif
 
     /// <summary>
     /// Starts a timed service on an order item on behalf of the user behind the credentials.
@@ -310,6 +312,7 @@ namespace IxteMex.Api.V9
       }
     }
 
+#if REPEAT_OF_OperationServiceInternal_GetAllergenGroupsByProductIds // a repeat: OperationServiceInternal.GetAllergenGroupsByProductIds is built in OperationServiceInternal.19.2.cs
     /// <summary>
     /// An empty id array is accepted and gives whatever the inner lookup returns for no ids.
     /// </summary>
@@ -328,6 +331,7 @@ namespace IxteMex.Api.V9
         return result;
       }
     }
+#endif
 
 #if REPEAT_OF_OperationServiceInternal_TryEditCurrentOrder // a repeat: OperationServiceInternal.TryEditCurrentOrder is built in OperationServiceInternalV9.cs
     /// <summary>

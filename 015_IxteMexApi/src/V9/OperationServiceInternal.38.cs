@@ -11,13 +11,11 @@ using IxteMex.Api.V9.Data;
 using ApiExceptions = IxteMexApiV9::IxteMex.Api.Exceptions;
 using Api = IxteMex.Api;
 using Telemetry = Brarovo.Telemetry.BrarovoMetrics;
-using IxteMexApiV9::IxteMex.Api.V9;
 
 namespace IxteMex.Api.V9
 {
     internal sealed partial class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal
     {
-#if REPEAT_OF_OperationServiceInternal_DeleteOrderAndHideItemsFromOlap // a repeat: OperationServiceInternal.DeleteOrderAndHideItemsFromOlap is built in OperationServiceInternal.17.2.cs
         void IOperationServiceInternal.DeleteOrderAndHideItemsFromOlap(Api.Data.Orders.IOrder order, Api.Data.Security.ICredentials credentials)
         {
             // The trace level is read once per call so the start and end entries agree, and the
@@ -69,9 +67,7 @@ namespace IxteMex.Api.V9
                     Log.Trace($"End method DeleteOrderAndHideItemsFromOlap from plugin “{plugin.Name}” ({uid})");
             }
         }
-#endif
 
-#if REPEAT_OF_OperationServiceInternal_CancelNewDeliveryAndHideItemsFromOlap // a repeat: OperationServiceInternal.CancelNewDeliveryAndHideItemsFromOlap is built in OperationServiceInternal.17.2.cs
         void IOperationServiceInternal.CancelNewDeliveryAndHideItemsFromOlap(Api.Data.Orders.IDeliveryOrder delivery, Api.Data.Brd.IDeliveryCancelCause cancelCause, Api.Data.Security.ICredentials credentials)
         {
             var logEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
@@ -113,9 +109,7 @@ namespace IxteMex.Api.V9
                     Log.Trace($"End method CancelNewDeliveryAndHideItemsFromOlap from plugin “{plugin.Name}” ({uid})");
             }
         }
-#endif
 
-#if REPEAT_OF_OperationServiceInternal_OpenCafeSession // a repeat: OperationServiceInternal.OpenCafeSession is built in OperationServiceInternal.17.2.cs
         void IOperationServiceInternal.OpenCafeSession(Api.Data.Security.ICredentials credentials)
         {
             var logEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
@@ -151,9 +145,7 @@ namespace IxteMex.Api.V9
                     Log.Trace($"End method OpenCafeSession from plugin “{plugin.Name}” ({uid})");
             }
         }
-#endif
 
-#if REPEAT_OF_OperationServiceInternal_CloseCafeSession // a repeat: OperationServiceInternal.CloseCafeSession is built in OperationServiceInternal.17.2.cs
         void IOperationServiceInternal.CloseCafeSession(Api.Data.Security.ICredentials credentials)
         {
             var logEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
@@ -187,9 +179,7 @@ namespace IxteMex.Api.V9
                     Log.Trace($"End method CloseCafeSession from plugin “{plugin.Name}” ({uid})");
             }
         }
-#endif
 
-#if REPEAT_OF_OperationServiceInternal_GetHostTerminalCafeSessionCashSum // a repeat: OperationServiceInternal.GetHostTerminalCafeSessionCashSum is built in OperationServiceInternal.17.2.cs
         decimal IOperationServiceInternal.GetHostTerminalCafeSessionCashSum(Api.Data.Device.ICafeSession cafeSession)
         {
             var logEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
@@ -229,9 +219,7 @@ namespace IxteMex.Api.V9
                 return sum;
             }
         }
-#endif
 
-#if REPEAT_OF_OperationServiceInternal_TryGetBillPrinter // a repeat: OperationServiceInternal.TryGetBillPrinter is built in OperationServiceInternal.17.2.cs
         Api.Data.Print.IPrinterQueueRef IOperationServiceInternal.TryGetBillPrinter(Api.Data.Organization.Sections.IRestaurantSection section, bool checkIsConfigured)
         {
             var logEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
@@ -265,9 +253,7 @@ namespace IxteMex.Api.V9
                 return result;
             }
         }
-#endif
 
-#if REPEAT_OF_OperationServiceInternal_TryGetDocumentPrinter // a repeat: OperationServiceInternal.TryGetDocumentPrinter is built in OperationServiceInternal.17.2.cs
         Api.Data.Print.IPrinterQueueRef IOperationServiceInternal.TryGetDocumentPrinter(Api.Data.Organization.Sections.IRestaurantSection section, bool checkIsConfigured)
         {
             var logEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
@@ -295,9 +281,7 @@ namespace IxteMex.Api.V9
                 return result;
             }
         }
-#endif
 
-#if REPEAT_OF_OperationServiceInternal_TryGetStickerPrinter // a repeat: OperationServiceInternal.TryGetStickerPrinter is built in OperationServiceInternal.17.2.cs
         Api.Data.Print.IPrinterQueueRef IOperationServiceInternal.TryGetStickerPrinter(Api.Data.Organization.Sections.IRestaurantSection section, bool checkIsConfigured)
         {
             var logEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
@@ -325,7 +309,6 @@ namespace IxteMex.Api.V9
                 return result;
             }
         }
-#endif
 
         Api.Data.Print.IPrinterQueueRef IOperationServiceInternal.TryGetReceiptChequePrinter(bool checkIsConfigured)
         {
@@ -383,7 +366,6 @@ namespace IxteMex.Api.V9
             }
         }
 
-#if REPEAT_OF_OperationServiceInternal_TryGetDishPrinter // a repeat: OperationServiceInternal.TryGetDishPrinter is built in OperationServiceInternal.17.2.cs
         Api.Data.Print.IPrinterQueueRef IOperationServiceInternal.TryGetDishPrinter(Api.Data.Organization.Sections.IRestaurantSection section, bool checkIsConfigured)
         {
             var logEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
@@ -411,9 +393,7 @@ namespace IxteMex.Api.V9
                 return result;
             }
         }
-#endif
 
-#if REPEAT_OF_OperationServiceInternal_Print // a repeat: OperationServiceInternal.Print is built in OperationServiceInternal.17.2.cs
         /// <summary>
         /// This Print overload takes a printer queue reference and has no extension point check, so
         /// it may be called from a notification event handler as well.
@@ -451,9 +431,7 @@ namespace IxteMex.Api.V9
                 return result;
             }
         }
-#endif
 
-#if REPEAT_OF_OperationServiceInternal_Print // a repeat: OperationServiceInternal.Print is built in OperationServiceInternal.17.2.cs
         /// <summary>
         /// This overload takes device info and records the same telemetry name as the queue
         /// overload, so the two are counted together.
@@ -488,6 +466,5 @@ namespace IxteMex.Api.V9
                 return result;
             }
         }
-#endif
     }
 }

@@ -1,8 +1,5 @@
-extern alias IxteMexApiV9;
-using IxteMexApiV9::IxteMex.Api.V9;
 namespace IxteMex.Api.V9
 {
-	using IxteMexApiV9::IxteMex.Api;
     using System;
     using System.Linq;
     using System.Xml.Linq;
@@ -18,7 +15,6 @@ namespace IxteMex.Api.V9
     /// </summary>
     sealed partial class OperationServiceInternal : Extensions.DisconnectableMarshalByRefObject, IOperationServiceInternal
     {
-#if REPEAT_OF_OperationServiceInternal_OpenCashDrawer // a repeat: OperationServiceInternal.OpenCashDrawer is built in OperationServiceInternal.17.2.cs
         void IOperationServiceInternal.OpenCashDrawer(IPrinterQueueRef printer)
         {
             // The trace level is read once per call, so the start and end traces are both written
@@ -63,9 +59,7 @@ namespace IxteMex.Api.V9
                     Log.Trace($"End method OpenCashDrawer from plugin “{plugin.Name}” ({debugCallId})");
             }
         }
-#endif
 
-#if REPEAT_OF_OperationServiceInternal_GetReceiptMarkup // a repeat: OperationServiceInternal.GetReceiptMarkup is built in OperationServiceInternal.17.2.cs
         /// <summary>
         /// All three arguments are required; a null in any of them throws ArgumentNullException
         /// before the receipt is built.
@@ -104,9 +98,7 @@ namespace IxteMex.Api.V9
                 return result;
             }
         }
-#endif
 
-#if REPEAT_OF_OperationServiceInternal_FormatDocumentOnPrintingDevice // a repeat: OperationServiceInternal.FormatDocumentOnPrintingDevice is built in OperationServiceInternal.17.2.cs
         Document IOperationServiceInternal.FormatDocumentOnPrintingDevice(IPrintingDeviceInfo printingDeviceInfo, Document documentMarkup)
         {
             var debugEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
@@ -141,9 +133,7 @@ namespace IxteMex.Api.V9
                 return result;
             }
         }
-#endif
 
-#if REPEAT_OF_OperationServiceInternal_GetReportMarkupById // a repeat: OperationServiceInternal.GetReportMarkupById is built in OperationServiceInternal.18.2.cs
         /// <summary>
         /// Получение разметки для отчета по его идентификатору.
         /// </summary>
@@ -181,9 +171,7 @@ namespace IxteMex.Api.V9
                 return result;
             }
         }
-#endif
 
-#if REPEAT_OF_OperationServiceInternal_PrintReceiptCheque // a repeat: OperationServiceInternal.PrintReceiptCheque is built in OperationServiceInternal.18.2.cs
         void IOperationServiceInternal.PrintReceiptCheque(Guid cashRegisterId, Document document)
         {
             var debugEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
@@ -214,9 +202,7 @@ namespace IxteMex.Api.V9
                     Log.Trace($"End method PrintReceiptCheque from plugin “{plugin.Name}” ({debugCallId})");
             }
         }
-#endif
 
-#if REPEAT_OF_OperationServiceInternal_RegisterExternalOperation // a repeat: OperationServiceInternal.RegisterExternalOperation is built in OperationServiceInternal.18.2.cs
         IDisposable IOperationServiceInternal.RegisterExternalOperation(string serviceName, string operationName, RemotingHelpers.IRemotableFunc<(byte[] request, string calleeName, int calleePluginModuleId, Guid terminalId), byte[]> callback)
         {
             var debugEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
@@ -261,9 +247,7 @@ namespace IxteMex.Api.V9
                 return disposable;
             }
         }
-#endif
 
-#if REPEAT_OF_OperationServiceInternal_CallExternalOperation // a repeat: OperationServiceInternal.CallExternalOperation is built in OperationServiceInternal.18.2.cs
         Byte[] IOperationServiceInternal.CallExternalOperation(int pluginModuleId, String serviceName, String operationName, Byte[] request, ITerminal terminal)
         {
             var debugEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
@@ -300,9 +284,7 @@ namespace IxteMex.Api.V9
                 return result;
             }
         }
-#endif
 
-#if REPEAT_OF_OperationServiceInternal_GetExternalOperations // a repeat: OperationServiceInternal.GetExternalOperations is built in OperationServiceInternal.18.2.cs
         /// <summary>
         /// Lists the operations that plugins have registered, each as its plugin module id, module
         /// name and service name.
@@ -335,7 +317,6 @@ namespace IxteMex.Api.V9
                 return result;
             }
         }
-#endif
 
         ITransportSettings IOperationServiceInternal.GetTransportSettings()
         {
@@ -395,7 +376,6 @@ namespace IxteMex.Api.V9
             }
         }
 
-#if REPEAT_OF_OperationServiceInternal_ExecuteContinuousOperation // a repeat: OperationServiceInternal.ExecuteContinuousOperation is built in OperationServiceInternal.18.2.cs
         void IOperationServiceInternal.ExecuteContinuousOperation(RemotingHelpers.IRemotableAction<IOperationService> continuousOperation)
         {
             var debugEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
@@ -432,9 +412,7 @@ namespace IxteMex.Api.V9
                     Log.Trace($"End method ExecuteContinuousOperation from plugin “{plugin.Name}” ({debugCallId})");
             }
         }
-#endif
 
-#if REPEAT_OF_OperationServiceInternal_TryGetCafeSessionByCashRegister // a repeat: OperationServiceInternal.TryGetCafeSessionByCashRegister is built in OperationServiceInternal.18.2.cs
         /// <summary>
         /// Throws on a null cash register; the host session found for it is projected into the
         /// plugin-facing type before it is returned.
@@ -473,14 +451,12 @@ namespace IxteMex.Api.V9
                 return result;
             }
         }
-#endif
 
-#if REPEAT_OF_OperationServiceInternal_GetPaymentSystemKey // a repeat: OperationServiceInternal.GetPaymentSystemKey is built in OperationServiceInternal.18.2.cs
         /// <summary>
         /// Throws on a null payment type; the plugin-side payment type is resolved to the host's
         /// before the key is looked up.
         /// </summary>
-        String IOperationServiceInternal.GetPaymentSystemKey(IxteMexApiV9::IxteMex.Api.Data.Payments.IPaymentType paymentType)
+        String IOperationServiceInternal.GetPaymentSystemKey(Data.Payments.IPaymentType paymentType)
         {
             var debugEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             var debugCallId = debugEnabled ? Guid.NewGuid().ToString() : String.Empty;
@@ -512,11 +488,9 @@ namespace IxteMex.Api.V9
                 return result;
             }
         }
-#endif
 
         /// <summary>
         /// The guest name, guest id and room number must not be null, though empty strings pass;
-#if REPEAT_OF_OperationServiceInternal_SendHrsCardTransactionToServer // a repeat: OperationServiceInternal.SendHrsCardTransactionToServer is built in OperationServiceInternal.18.2.cs
         /// orderId is not checked.
         /// </summary>
         void IOperationServiceInternal.SendHrsCardTransactionToServer(Guid orderId, String guestName, String guestId, String roomNumber)
@@ -549,13 +523,11 @@ namespace IxteMex.Api.V9
                     Log.Trace($"End method SendHrsCardTransactionToServer from plugin “{plugin.Name}” ({debugCallId})");
             }
         }
-#endif
 
-#if REPEAT_OF_OperationServiceInternal_GetPastOrder // a repeat: OperationServiceInternal.GetPastOrder is built in OperationServiceInternal.18.2.cs
         /// <summary>
         /// No argument is checked, so any Guid is passed to the host lookup as given.
         /// </summary>
-        IxteMexApiV9::IxteMex.Api.Data.Orders.PastOrder IOperationServiceInternal.GetPastOrder(Guid orderId)
+        Data.Orders.PastOrder IOperationServiceInternal.GetPastOrder(Guid orderId)
         {
             var debugEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             var debugCallId = debugEnabled ? Guid.NewGuid().ToString() : String.Empty;
@@ -582,6 +554,5 @@ namespace IxteMex.Api.V9
                 return result;
             }
         }
-#endif
     }
 }

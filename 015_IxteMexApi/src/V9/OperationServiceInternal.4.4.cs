@@ -15,9 +15,6 @@ using Brarovo.Framework.Common.Log;
 using IxteMex.Api.V8;
 using IxteMexApiV9::IxteMex.Api.UI;
 using Brarovo.Framework;
-using TerminalSetupCounters = IxteMex.Api.Data.Terminal.TerminalSetupCounters;
-using OutMessage = IxteMex.Api.Data.Kitchen.OutMessage;
-using RfidUser = IxteMex.Api.Data.Rfid.RfidUser;
 using IxteMexApiV9::IxteMex.Api.V9;
 
 namespace IxteMex.Api.V9

@@ -18,7 +18,6 @@ using Brarovo.Framework.Localization;
 using Brarovo.Telemetry;
 #endif
 using CashServerTable = Brarovo.CashServer.Services.Data.ITable;
-using CashServerProductGroupMarkingValueProvider = Brarovo.CashServer.Services.Data.ProductGroupMarkingValueProvider;
 using FrontTable = IxteMexApiV9::IxteMex.Api.Data.Organization.Sections.ITable;
 using IxteMexApiV9::IxteMex.Api.V9;
 

@@ -30,7 +30,6 @@ namespace IxteMex.Api.V9
 	/// <summary>
 	/// Внутренний необработанный сервис операций API.
 	/// </summary>
-	[UsedImplicitly]
 	internal sealed partial class OperationServiceInternal: Api.Extensions.DisconnectableMarshalByRefObject, IOperationServiceInternal
 	{
         IReadOnlyList<string> IOperationServiceInternal.GetAllExternalNotificationsNames()

@@ -43,7 +43,6 @@ using IxteMexApiV9::IxteMex.Api.V9;
 
 namespace IxteMex.Api.V9
 {
-    [UsedImplicitly]
     internal sealed partial class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal
     {
 #if REPEAT_OF_OperationServiceInternal_GetCardLoyaltyDiscounts // a repeat: OperationServiceInternal.GetCardLoyaltyDiscounts is built in OperationServiceInternal.23.2.cs

@@ -18,7 +18,6 @@ namespace IxteMex.Api.V8.Device
 	using DirectIoResult = Brarovo.CashServer.Services.Data.AgentTasks.DirectIoResult;
 	using CashRegisterStatus = Brarovo.CashServer.Services.Data.Device.CashRegisterStatus;
 	using ICashRegisterDriverParameters = Brarovo.CashServer.Services.Data.Device.ICashRegisterDriverParameters;
-	using CashierTask = Brarovo.CashServer.Services.Data.AgentTasks.CashierTask;
 
 	internal sealed partial class CashRegisterWrapper : DeviceWrapper, Devices.ICashRegisterWrapper
 	{

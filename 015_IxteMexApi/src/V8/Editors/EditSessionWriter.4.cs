@@ -31,7 +31,6 @@ using Brarovo.Framework.ComponentModel;
 using Brarovo.Framework.Data;
 using IxteMex.Api.Extensions;
 using IxteMexApiV8::IxteMex.Api.Extensions;
-using SessionType = Brarovo.CashServer.Services.SessionType;
 using IDeliveryOrder = Brarovo.CashServer.Services.Data.Deliveries.IDeliveryOrder;
 using OrderStatus = Brarovo.CashServer.Services.Data.OrderStatus;
 using Permission = Brarovo.Data.Permission;

@@ -31,7 +31,6 @@ using IxteMexApiV8::IxteMex.Api.Data.Orders;
 using IxteMexApiV8::IxteMex.Api.Data.Payments;
 using IxteMexApiV8::IxteMex.Api.Exceptions;
 using Brarovo.LicenseUsageLogger;
-using EntityUsingException = Brarovo.Framework.Data.EntityUsingException;
 
 namespace IxteMex.Api.V8.Editors {
     internal sealed partial class EditSessionWriter : IDisposable {

@@ -6,7 +6,6 @@ using IxteMexApiV8::IxteMex.Api.RemotingHelpers;
 namespace IxteMex.Api.V8.Extensions
 {
     using IxteMexApiV8::IxteMex.Api;
-    [Serializable]
     internal sealed partial class SerializableNotification<T> : INotification<T>
     {
         public SerializableNotification(Func<RemotableAction<T>, IDisposable> notification)
@@ -34,7 +33,6 @@ namespace IxteMex.Api.V8.Extensions
 #endif
     }
 
-    [Serializable]
     internal sealed partial class SerializableNotification<T, TResult> : INotification<T, TResult>
     {
         public SerializableNotification(Func<RemotableFunc<T, TResult>, IDisposable> notification)

@@ -7,7 +7,6 @@ using IxteMexApiV8::IxteMex.Api.RemotingHelpers;
 namespace IxteMex.Api.V8.Extensions
 {
 	using IxteMexApiV8::IxteMex.Api;
-	[Serializable]
 	sealed partial class SerializableNotification<T> : INotification<T>, ISerializable
 	{
 		public SerializableNotification(RemotableFunc<IRemotableAction<T>, IDisposable> notification)
@@ -58,7 +57,6 @@ namespace IxteMex.Api.V8.Extensions
 #endif
 	}
 
-	[Serializable]
 	sealed partial class
 		SerializableNotification<
 			T, TResult> :

@@ -12,21 +12,10 @@ using Brarovo.Framework.Common;
 using IxteMex.Api.V9.Extensions;
 using ApiV9 = IxteMexApiV9::IxteMex.Api.Data;
 using ApiV10 = IxteMex.Api.V10.Data;
-using ApiV10Common = IxteMex.Api.V10.Data.Common;
-using NativeCashSystems = IxteMex.Api.Data.CashSystems;
 using NativeDeliveries = IxteMex.Api.Data.Delivery;
-using NativeDiagnostics = Brarovo.CashServer.Services.Diagnostics.Protocol;
-using NativeDiscount = IxteMex.Api.Data.Discounts;
 using NativeKitchens = IxteMexApiV9::IxteMex.Api.Data.Kitchen;
-using NativeLayouts = IxteMex.Api.Data.Layout;
-using NativeSchedulePrinting = IxteMex.Api.Data.SchedulePrinting;
 using NativeSecurity = IxteMexApiV9::IxteMex.Api.Data.Security;
 using NativeSettings = IxteMexApiV9::IxteMex.Api.Data.Settings;
-using NativeTransport = IxteMex.Api.Data.Transport;
-using NativeRestaurantSections = IxteMex.Api.Data.View.RestaurantSections;
-using NativeWaiters = IxteMex.Api.Data.Waiters;
-using NativeWriteOff = IxteMex.Api.Data.WriteOff;
-using NativeServerEvents = IxteMex.Api.Data.Events;
 
 namespace IxteMex.Api.V9.Data
 {

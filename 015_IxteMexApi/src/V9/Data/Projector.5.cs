@@ -17,9 +17,6 @@ using IxteMex.Api.V9.Data.Security;
 using IxteMex.Api.V9.Extensions;
 using IAppliedDiscountItem = Brarovo.CashServer.Services.Data.Discounts.IAppliedDiscountItem;
 using IBaseOrder = Brarovo.CashServer.Services.Data.Orders.IBaseOrder;
-using IDiscountPaymentItem = Brarovo.CashServer.Services.PaymentAccounting.Cashless.Discounts.IDiscountPaymentItem;
-using IRetailOrg = Brarovo.CashServer.Services.Data.OrganizationStructure.IRetailOrg;
-using RetailOrg = IxteMex.Api.V9.Data.Warehouse.RetailOrg;
 
 namespace IxteMex.Api.V9.Data {
 	/// <summary>

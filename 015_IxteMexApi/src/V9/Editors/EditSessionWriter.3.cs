@@ -16,10 +16,7 @@ using Brarovo.Localization.Texts;
 using IChoiceBindingEntry = Brarovo.CashServer.Services.Data.Orders.IChoiceBindingEntry;
 using IDishOrderEntry = Brarovo.CashServer.Services.Data.Orders.IDishOrderEntry;
 using IFixedChildChoiceBinding = Brarovo.CashServer.Services.Data.IFixedChildChoiceBinding;
-using IOrderLoyaltyInfo = Brarovo.CashServer.Services.Data.Orders.IOrderLoyaltyInfo;
 using IProduct = Brarovo.CashServer.Services.Data.IProduct;
-using IFixedCustomer = Brarovo.CashServer.Services.Data.IFixedCustomer;
-using OrderCustomerType = Brarovo.Data.OrderCustomerType;
 using Brarovo.Framework.Common;
 
 namespace IxteMex.Api.V9.Editors

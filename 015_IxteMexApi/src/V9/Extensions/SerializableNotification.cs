@@ -10,7 +10,6 @@ namespace IxteMex.Api.V9.Extensions
 	/// V9
 	/// Сериализуемое уведомление
 	/// </summary>
-	[Serializable]
 	internal sealed partial class SerializableNotification<T> : INotification<T>, ISerializable
 	{
 		/// <summary>
@@ -67,7 +66,6 @@ namespace IxteMex.Api.V9.Extensions
 	/// V9
 	/// Сериализуемое уведомление
 	/// </summary>
-	[Serializable]
 	internal sealed partial class SerializableNotification<T, TResult> : INotification<T, TResult>, ISerializable
 	{
 		private readonly IRemotableFunc<IRemotableFunc<T, TResult>, IDisposable> notification;

@@ -16,7 +16,6 @@ using IxteMexApiV9::IxteMex.Api.RemotingHelpers;
 using IxteMexApiV9::IxteMex.Api.UI;
 using IxteMex.Api.V9.Data;
 
-using IProjector = IxteMex.Api.Common.Data.IProjector;
 using Projector = IxteMex.Api.V9.Data.Projector;
 
 #endregion

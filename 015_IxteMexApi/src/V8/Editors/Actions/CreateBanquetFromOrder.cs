@@ -17,7 +17,6 @@ using IxteMexApiV8::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
 using IxteMexApiV8::IxteMex.Api.Extensions;
 using IxteMex.Api.V8.Data;
-using IDataContext = Brarovo.CashServer.Services.Data.IDataContext;
 
 namespace IxteMex.Api.V8.Editors.Actions {
 	[Serializable]

@@ -7,7 +7,6 @@ using Brarovo.Data;
 using IxteMexApiV8::IxteMex.Api.Data.Common;
 using IxteMexApiV8::IxteMex.Api.Editors.Stubs;
 
-using IEditableOrderStub = IxteMex.Api.Editors.Stubs.IEntityEditableStub<Brarovo.CashServer.Services.EntityBuilders.Orders.IBaseOrderBuilder>;
 
 // ReSharper disable once CheckNamespace
 namespace IxteMex.Api.V8.Editors.Actions

@@ -16,7 +16,6 @@ namespace IxteMex.Api.V9.Data.Payments
 	using IxteMexApiV9::IxteMex.Api.Data.View;
 	using IxteMexApiV9::IxteMex.Api.Editors.Stubs;
 	using IxteMexApiV9::IxteMex.Api.Exceptions;
-	using V7Data = IxteMex.Api.V7.Data;
 	
 	
 	/// <summary>
@@ -253,7 +252,6 @@ namespace IxteMex.Api.V9.Data.Brd
 	using IxteMexApiV9::IxteMex.Api.Data.Organization.Sections;
 	using IxteMexApiV9::IxteMex.Api.Editors.Stubs;
 	using IxteMexApiV9::IxteMex.Api.Exceptions;
-	using V7Data = IxteMex.Api.V7.Data;
 	
 	
 	/// <summary>

@@ -20,7 +20,6 @@ using IxteMex.Api.Extensions;
 using IxteMexApiV9::IxteMex.Api.UI;
 using IxteMex.Api.V9.Extensions;
 
-using IDish = IxteMex.Api.Data.Assortment.IDish;
 using IProduct = IxteMexApiV9::IxteMex.Api.Data.Assortment.IProduct;
 
 namespace IxteMex.Api.V9.Editors.Actions

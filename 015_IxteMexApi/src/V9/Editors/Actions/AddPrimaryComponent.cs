@@ -18,7 +18,6 @@ using IxteMexApiV9::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
 using IxteMexApiV9::IxteMex.Api.UI;
 
-using IDish = IxteMex.Api.Data.Assortment.IDish;
 using IProduct = IxteMexApiV9::IxteMex.Api.Data.Assortment.IProduct;
 
 namespace IxteMex.Api.V9.Editors.Actions

@@ -17,7 +17,6 @@ namespace IxteMex.Api.V9.Editors.Actions
 	using Brarovo.CashServer.Services.Data.Deliveries;
 	using Brarovo.CashServer.Services.EntityBuilders.Deliveries;
 
-	using ApiOrder = IxteMex.Api.Data.Delivery.DeliveryOrder;
 	using ApiUser = IxteMexApiV9::IxteMex.Api.Data.Security.IUser;
 	using ServerUser = Brarovo.CashServer.Services.Data.IUser;
 

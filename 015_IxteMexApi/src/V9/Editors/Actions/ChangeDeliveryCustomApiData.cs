@@ -17,7 +17,6 @@ namespace IxteMex.Api.V9.Editors.Actions
 	using Brarovo.CashServer.Services.Data.Deliveries;
 	using Brarovo.CashServer.Services.EntityBuilders.Deliveries;
 
-	using ApiOrder = IxteMex.Api.Data.Delivery.DeliveryOrder;
 
 	/// <summary>
 	/// Allows to store custom data in the delivery order.

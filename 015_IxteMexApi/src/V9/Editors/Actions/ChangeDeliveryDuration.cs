@@ -18,7 +18,6 @@ namespace IxteMex.Api.V9.Editors.Actions
 	using Brarovo.CashServer.Services.Data.Deliveries;
 	using Brarovo.CashServer.Services.EntityBuilders.Deliveries;
 
-	using ApiOrder = IxteMex.Api.Data.Delivery.DeliveryOrder;
 
 	/// <summary>
 	/// Changes order delivery duration. Rounded to minutes!

@@ -15,11 +15,7 @@ using Brarovo.CashServer.Services.Data.Discounts;
 using Brarovo.CashServer.Services.Data.Orders;
 using Brarovo.CashServer.Services.EntityBuilders.Orders;
 
-using CompoundItem = IxteMex.Api.Data.Orders.CompoundItem;
-using CompoundItemComponent = IxteMex.Api.Data.Orders.CompoundItemComponent;
 using IDiscountType = IxteMexApiV9::IxteMex.Api.Data.Orders.IDiscountType;
-using OrderModifierItem = IxteMex.Api.Data.Orders.OrderModifierItem;
-using OrderProductItem = IxteMex.Api.Data.Orders.OrderProductItem;
 
 namespace IxteMex.Api.V9.Editors.Actions
 {

@@ -30,11 +30,6 @@ using IxteMexApiV9::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
 using IxteMex.Api.Helpers;
 using Brarovo.Telemetry;
-using Enums = IxteMex.Api.Data.PrintTemplates.PrintTemplateCustomTag.Enums;
-using ICashServerOrder = Brarovo.CashServer.Services.Data.Orders.IOrder;
-using LinqExtensions = Brarovo.CashServer.Services.Extensions.LinqExtensions;
-using OrderInitializationData = Brarovo.CashServer.Services.Data.Orders.OrderInitializationData;
-using UiAddOrderItemsActionResult = Brarovo.CashServer.Services.Core.AddOrderItemsActionResult;
 #pragma warning disable 1591
 
 namespace IxteMex.Api.V9.Editors.Actions {

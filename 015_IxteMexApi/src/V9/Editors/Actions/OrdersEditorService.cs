@@ -33,7 +33,6 @@ using IxteMexApiV9::IxteMex.Api.Editors.Stubs;
 using IxteMexApiV9::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
 using IxteMex.Localization.Resources;
-using ReferentialCategory = Brarovo.CashServer.Services.Data.Referentials.ReferentialCategory;
 
 namespace IxteMex.Api.V9.Editors.Actions
 {

@@ -13,7 +13,6 @@ using IxteMexApiV9::IxteMex.Api.Data.Orders;
 using IxteMexApiV9::IxteMex.Api.Editors.Stubs;
 using IxteMexApiV9::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
-using EntityNotFoundException = Brarovo.CashServer.Services.Exceptions.EntityNotFoundException;
 using IEntity = IxteMexApiV9::IxteMex.Api.Data.Common.IEntity;
 
 namespace IxteMex.Api.V9.Editors.Actions

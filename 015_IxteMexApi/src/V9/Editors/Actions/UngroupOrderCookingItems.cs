@@ -24,7 +24,7 @@ namespace IxteMex.Api.V9.Editors.Actions {
 				yield return order.Id;
 		}
 
-		IEnumerable<Permission> IEditActionBase.GetRequiredPermissions() {
+		System.Collections.Generic.IEnumerable<Brarovo.Data.Permission> IEditActionBase.GetRequiredPermissions() {
 			return Array.Empty<Permission>();
 		}
 
