@@ -10,10 +10,11 @@ using Brarovo.Framework.Common;
 
 namespace IxteMex.Api.V8
 {
+	using IxteMexApiV8::IxteMex.Api;
     /// <summary>
     /// Licensing facade.
     /// </summary>
-    internal sealed class LicensingService : MarshalByRefObject, ILicensingService
+    internal sealed partial class LicensingService : MarshalByRefObject, ILicensingService
     {
         private static readonly ILog Log = LogFactory.Instance.GetLogger<OperationServiceInternal>();
 

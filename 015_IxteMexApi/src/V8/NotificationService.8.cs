@@ -18,7 +18,6 @@ using IxteMexApiV8::IxteMex.Api.UI;
 using Brarovo.Framework.Common;
 using IxteMexApiV8::IxteMex.Api.Exceptions;
 using CashServer_Data = Brarovo.CashServer.Services.Data;
-using DataImplementations = IxteMex.Api.V8.Data.Impl;
 using InternalData = Brarovo.CashServer.Services.Data;
 using Config = Brarovo.CashServer.Services.Config;
 
@@ -78,7 +77,7 @@ namespace IxteMex.Api.V8
         /// only when its PluginModuleId equals this plugin's ModuleId. Changes made by any other
         /// module give false.
         /// </summary>
-        private bool IsOwnCustomDataChange(CustomDataChangedEventArgs x)
+        private bool IsOwnCustomDataChange(Brarovo.CashServer.Services.CustomDataChangedEventArgs x)
         {
             return x.PluginModuleId == plugin.ModuleId;
         }

@@ -5,7 +5,6 @@ using System.Linq;
 using System.Windows.Forms;
 using Brarovo.CashServer.Services;
 using Brarovo.CashServer.Services.Data;
-using Brarovo.Community.CrossPlatformUtils;
 using IxteMex.Api.Common;
 using IxteMexApiV8::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
@@ -28,7 +27,6 @@ using System.Reactive.Concurrency;
 using System.Reactive.Linq;
 using System.Reactive.Subjects;
 using Brarovo.CashServer.Services.Data.PriceList;
-using Brarovo.Community.Utils;
 using IxteMexApiV8::IxteMex.Api.Data.Orders;
 
 namespace IxteMex.Api.V8
@@ -58,12 +56,14 @@ namespace IxteMex.Api.V8
             this.provider = provider;
         }
 
+#if REPEAT_OF_NotificationService_InitializeLifetimeService // a repeat: NotificationService.InitializeLifetimeService is built in NotificationService.9.cs
         public override object InitializeLifetimeService()
         {
             // A null lease means the remoting proxy handed to the add-on never expires, so live
             // subscriptions across the boundary are not cut off by a lifetime timeout.
             return null; // прокси
         }
+#endif
 
         /// <summary>
         /// SMS-sending and restriction changes carry no settings of their own, so each of them
@@ -172,7 +172,7 @@ namespace IxteMex.Api.V8
             }
         }
 
-        private static UnexpectedInternalException CreateUnexpectedException(string message)
+        private static Brarovo.Framework.Common.UnexpectedInternalException CreateUnexpectedException(string message)
         {
             return new UnexpectedInternalException(message);
         }

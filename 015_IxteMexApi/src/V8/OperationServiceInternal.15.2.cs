@@ -197,6 +197,7 @@ namespace IxteMex.Api.V8 {
 			}
 		}
 
+#if REPEAT_OF_OperationServiceInternal_UpdatePaymentScreenButtonState // a repeat: OperationServiceInternal.UpdatePaymentScreenButtonState is built in OperationServiceInternal.12.2.cs
 		/// <summary>
 		/// Update payment screen button state.
 		/// </summary>
@@ -228,7 +229,9 @@ namespace IxteMex.Api.V8 {
 				Log.Trace($"End method UpdatePaymentScreenButtonState from plugin “{plugin.Name}” ({guid})");
 			}
 		}
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_AddStatusBarInfo // a repeat: OperationServiceInternal.AddStatusBarInfo is built in OperationServiceInternal.12.2.cs
 		/// <summary>
 		/// Добавить информацию в область StatusBar
 		/// </summary>
@@ -262,6 +265,7 @@ namespace IxteMex.Api.V8 {
 				return remotableDisposable;
 			}
 		}
+#endif
 
 		/// <summary>
 		/// Registers the custom rounding handler.
@@ -326,6 +330,7 @@ namespace IxteMex.Api.V8 {
 			}
 		}
 
+#if REPEAT_OF_OperationServiceInternal_GetProductByBarcode // a repeat: OperationServiceInternal.GetProductByBarcode is built in OperationServiceInternal.12.2.cs
 		/// <summary>
 		///     Gets product by barcode.
 		/// </summary>
@@ -357,7 +362,9 @@ namespace IxteMex.Api.V8 {
                 return result;
 			}
 		}
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_ChangeRideExternalCourier // a repeat: OperationServiceInternal.ChangeRideExternalCourier is built in OperationServiceInternal.12.2.cs
 		/// <summary>
 		/// Set external courier data for ride.
 		/// </summary>
@@ -391,6 +398,7 @@ namespace IxteMex.Api.V8 {
 			    Log.Trace($"End method ChangeRideExternalCourier from plugin “{plugin.Name}” ({guid})");
 			}
 		}
+#endif
 
 		/// <summary>
 		/// Change ride status.
@@ -422,6 +430,7 @@ namespace IxteMex.Api.V8 {
 			}
 		}
 
+#if REPEAT_OF_OperationServiceInternal_ChangeRideExternalId // a repeat: OperationServiceInternal.ChangeRideExternalId is built in OperationServiceInternal.12.2.cs
 		/// <summary>
 		/// Change ride external id.
 		/// </summary>
@@ -444,7 +453,9 @@ namespace IxteMex.Api.V8 {
 			    Log.Trace($"End method ChangeRideExternalId from plugin “{plugin.Name}” ({guid})");
 			}
 		}
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_TryGetRideByDeliveryOrderId // a repeat: OperationServiceInternal.TryGetRideByDeliveryOrderId is built in OperationServiceInternal.12.2.cs
 		/// <summary>
 		/// Получить информацию о поездке по ID доставки
 		/// </summary>
@@ -470,6 +481,7 @@ namespace IxteMex.Api.V8 {
 				return result;
 			}
 		}
+#endif
 
 		/// <summary>
 		/// Получить бригаду официантов для пользователя.
@@ -502,6 +514,7 @@ namespace IxteMex.Api.V8 {
 			}
 		}
 
+#if REPEAT_OF_OperationServiceInternal_RegisterBuildEInvoiceOrderItemsHandler // a repeat: OperationServiceInternal.RegisterBuildEInvoiceOrderItemsHandler is built in OperationServiceInternal.3.4.cs
 		/// <summary>
 		/// Регистрирует обработчик построения позиций заказа для электронного счета-фактуры.
 		/// </summary>
@@ -540,6 +553,7 @@ namespace IxteMex.Api.V8 {
 				return remotableDisposable;
 			}
 		}
+#endif
 
 		/// <summary>
 		/// Add or update uniquely identified piece of external data linked to kitchen order.

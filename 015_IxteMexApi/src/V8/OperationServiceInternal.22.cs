@@ -1,17 +1,16 @@
 extern alias IxteMexApiV8;
+using IxteMex.Api.Extensions;
 namespace IxteMex.Api.V8
 {
     using IxteMexApiV8::IxteMex.Api;
     using System;
     using System.Collections.Generic;
     using System.Linq;
-    using Common.Extensions;
     using Data.Assortment;
     using IxteMexApiV8::IxteMex.Api.Data.DataTransferObjects;
     using Data.Orders;
     using Data.Organization.Sections;
 
-    using ICompoundItemTemplateCS = Brarovo.CashServer.Services.Data.ICompoundItemTemplate;
     using IGroupModifierModel = IxteMexApiV8::IxteMex.Api.Data.Assortment.IGroupModifier;
     using IProductCS = Brarovo.CashServer.Services.Data.IProduct;
     using IProductGroupCS = Brarovo.CashServer.Services.Data.IProductGroup;
@@ -30,7 +29,7 @@ namespace IxteMex.Api.V8
         /// Returns every product as a plugin-facing model. The list is fully built before it is
         /// returned, so the caller never sees a lazy sequence.
         /// </summary>
-        IReadOnlyList<IProduct> IOperationServiceInternal.GetAllProducts()
+        System.Collections.Generic.IReadOnlyList<IxteMexApiV8::IxteMex.Api.Data.Assortment.IProduct> IOperationServiceInternal.GetAllProducts()
         {
             // The trace check is read once, so the Start and End lines of one call are written
             // together or not at all, even if the log level changes in between.
@@ -72,6 +71,7 @@ namespace IxteMex.Api.V8
             }
         }
     
+#if REPEAT_OF_OperationServiceInternal_GetSimpleModifiers // a repeat: OperationServiceInternal.GetSimpleModifiers is built in OperationServiceInternal.6.2.cs
         /// <summary>
         /// Returns the simple modifiers of one product, optionally for a price category. product
         /// must not be null.
@@ -129,7 +129,9 @@ namespace IxteMex.Api.V8
                 return result;
             }
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_GetGroupModifiers // a repeat: OperationServiceInternal.GetGroupModifiers is built in OperationServiceInternal.6.2.cs
         /// <summary>
         /// Returns the group modifiers of one product, optionally for a price category. product
         /// must not be null.
@@ -177,7 +179,9 @@ namespace IxteMex.Api.V8
                 return result;
             }
         }
+#endif
         
+#if REPEAT_OF_OperationServiceInternal_GetCommonSimpleModifiers // a repeat: OperationServiceInternal.GetCommonSimpleModifiers is built in OperationServiceInternal.6.2.cs
         /// <summary>
         /// Returns the common simple modifiers of a compound item template. The template is
         /// required and the price category is optional.
@@ -225,7 +229,9 @@ namespace IxteMex.Api.V8
                 return result;
             }
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_GetCommonGroupModifiers // a repeat: OperationServiceInternal.GetCommonGroupModifiers is built in OperationServiceInternal.7.2.cs
         /// <summary>
         /// Returns the common group modifiers of a compound item template. The template is required
         /// and the price category is optional.
@@ -273,7 +279,9 @@ namespace IxteMex.Api.V8
                 return result;
             }
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_GetSplittableSimpleModifiers // a repeat: OperationServiceInternal.GetSplittableSimpleModifiers is built in OperationServiceInternal.7.2.cs
         /// <summary>
         /// Returns the splittable simple modifiers of a compound item template. The template is
         /// required and the price category is optional.
@@ -320,7 +328,9 @@ namespace IxteMex.Api.V8
                 return result;
             }
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_GetSplittableGroupModifiers // a repeat: OperationServiceInternal.GetSplittableGroupModifiers is built in OperationServiceInternal.7.2.cs
         /// <summary>
         /// Returns the splittable group modifiers of a compound item template. The template is
         /// required and the price category is optional.
@@ -367,6 +377,7 @@ namespace IxteMex.Api.V8
                 return result;
             }
         }
+#endif
 
         /// <summary>
         /// Returns the hierarchical menu as built, with no projection step.
@@ -404,6 +415,7 @@ namespace IxteMex.Api.V8
             }
         }
 
+#if REPEAT_OF_OperationServiceInternal_GetQuickMenu // a repeat: OperationServiceInternal.GetQuickMenu is built in OperationServiceInternal.7.2.cs
         /// <summary>
         /// Returns the quick menu pages of a restaurant section for the given day of week. The
         /// section is required. dayOfWeek is passed on unchecked.
@@ -449,7 +461,9 @@ namespace IxteMex.Api.V8
                 return result;
             }
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_TryGetProductMenuImage // a repeat: OperationServiceInternal.TryGetProductMenuImage is built in OperationServiceInternal.7.2.cs
         /// <summary>
         /// Returns the menu image bytes of a product. The product is required.
         /// </summary>
@@ -492,7 +506,9 @@ namespace IxteMex.Api.V8
                 return result;
             }
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_TryGetProductGroupMenuImage // a repeat: OperationServiceInternal.TryGetProductGroupMenuImage is built in OperationServiceInternal.7.2.cs
         /// <summary>
         /// Returns the menu image bytes of a product group. The group is required.
         /// </summary>
@@ -535,5 +551,6 @@ namespace IxteMex.Api.V8
                 return result;
             }
         }
+#endif
     }
 }

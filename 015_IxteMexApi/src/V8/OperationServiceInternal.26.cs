@@ -138,6 +138,7 @@ namespace IxteMex.Api.V8
             }
         }
 
+#if REPEAT_OF_OperationServiceInternal_RegisterExternalAddressSearchProvider // a repeat: OperationServiceInternal.RegisterExternalAddressSearchProvider is built in OperationServiceInternal.10.3.cs
         /// <summary>
         /// Registers an address search provider; the callback takes a search string and returns an
         /// array of address tuples.
@@ -183,7 +184,9 @@ namespace IxteMex.Api.V8
                 return communicationResource;
             }
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_RegisterExternalCompanyInfoSearchProvider // a repeat: OperationServiceInternal.RegisterExternalCompanyInfoSearchProvider is built in OperationServiceInternal.10.3.cs
         /// <summary>
         /// Registers a company info search provider; the callback maps a string to an
         /// ExternalCompanyInfo.
@@ -229,7 +232,9 @@ namespace IxteMex.Api.V8
                 return communicationResource;
             }
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_CanProductBePaidWithPaymentType // a repeat: OperationServiceInternal.CanProductBePaidWithPaymentType is built in OperationServiceInternal.10.3.cs
         /// <summary>
         /// Answers whether the product may be paid with the payment type; both arguments are
         /// required.
@@ -281,7 +286,9 @@ namespace IxteMex.Api.V8
                 return result;
             }
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_DeleteOrder // a repeat: OperationServiceInternal.DeleteOrder is built in OperationServiceInternal.10.3.cs
         /// <summary>
         /// Deletes the order as the user identified by the credentials.
         /// </summary>
@@ -343,7 +350,9 @@ namespace IxteMex.Api.V8
                 }
             }
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_CancelReserve // a repeat: OperationServiceInternal.CancelReserve is built in OperationServiceInternal.10.3.cs
         /// <summary>
         /// Cancels the reserve for the given reason as the user identified by the credentials; the
         /// same argument order and extension point rules apply as in DeleteOrder.
@@ -397,7 +406,9 @@ namespace IxteMex.Api.V8
                 }
             }
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_TryGetReserveByExternalId // a repeat: OperationServiceInternal.TryGetReserveByExternalId is built in OperationServiceInternal.10.3.cs
         /// <summary>
         /// Looks up a reserve by its external id, and is limited to the default operation service.
         /// </summary>
@@ -439,7 +450,9 @@ namespace IxteMex.Api.V8
                 return result;
             }
         }
+#endif
         
+#if REPEAT_OF_OperationServiceInternal_IsAllCafeSessionsOpen // a repeat: OperationServiceInternal.IsAllCafeSessionsOpen is built in OperationServiceInternal.10.3.cs
         /// <summary>
         /// Reports whether every cafe session is open. It is not the negation of
         /// IsAllCafeSessionsClosed, because a mix of open and closed sessions makes both false.
@@ -473,7 +486,9 @@ namespace IxteMex.Api.V8
                 return result;
             }
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_IsAllCafeSessionsClosed // a repeat: OperationServiceInternal.IsAllCafeSessionsClosed is built in OperationServiceInternal.10.3.cs
         /// <summary>
         /// Reports whether every cafe session is closed; see IsAllCafeSessionsOpen for the mixed
         /// case.
@@ -507,7 +522,9 @@ namespace IxteMex.Api.V8
                 return result;
             }
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_IsMultiCashRegisterConfiguration // a repeat: OperationServiceInternal.IsMultiCashRegisterConfiguration is built in OperationServiceInternal.10.3.cs
         /// <summary>
         /// Reports whether the front runs with more than one cash register.
         /// </summary>
@@ -540,7 +557,9 @@ namespace IxteMex.Api.V8
                 return result;
             }
         }
+#endif
         
+#if REPEAT_OF_OperationServiceInternal_GetOrderItemProductGroups // a repeat: OperationServiceInternal.GetOrderItemProductGroups is built in OperationServiceInternal.10.3.cs
         /// <summary>
         /// Returns the order's cooking items grouped by product group, as a list of lists.
         /// </summary>
@@ -582,7 +601,9 @@ namespace IxteMex.Api.V8
                 return result;
             }
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_GetPreliminaryOrders // a repeat: OperationServiceInternal.GetPreliminaryOrders is built in OperationServiceInternal.10.3.cs
         /// <summary>
         /// Returns every pre-order, projected into the API model.
         /// </summary>
@@ -621,7 +642,9 @@ namespace IxteMex.Api.V8
                 return result;
             }
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_GetPreliminaryOrderById // a repeat: OperationServiceInternal.GetPreliminaryOrderById is built in OperationServiceInternal.10.3.cs
         /// <summary>
         /// Fetches a pre-order by id. This is the strict variant; its counterpart
         /// TryGetPreliminaryOrderById differs only in the core call it makes.
@@ -655,7 +678,9 @@ namespace IxteMex.Api.V8
                 return result;
             }
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_TryGetPreliminaryOrderById // a repeat: OperationServiceInternal.TryGetPreliminaryOrderById is built in OperationServiceInternal.10.3.cs
         /// <summary>
         /// The tolerant variant of GetPreliminaryOrderById; the core result is projected as it is.
         /// </summary>
@@ -688,7 +713,9 @@ namespace IxteMex.Api.V8
                 return result;
             }
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_CreatePreliminaryOrder // a repeat: OperationServiceInternal.CreatePreliminaryOrder is built in OperationServiceInternal.11.3.cs
         /// <summary>
         /// Creates a pre-order from the given number, origin name and products. Only products is
         /// required; number and originName are passed on even when null.
@@ -734,5 +761,6 @@ namespace IxteMex.Api.V8
                 return result;
             }
         }
+#endif
     }
 }

@@ -18,14 +18,9 @@ namespace IxteMex.Api.V8
     using Brarovo.CashServer.Services.Data.LockInfo;
     using Brarovo.CashServer.Services.Data.Orders;
     using Brarovo.CashServer.Services.EntityBuilders.Orders;
-    using Brarovo.CashServer.Services.EntityBuilders.TableOrOrders;
     using Brarovo.CashServer.Services.EntityBuilders.Tables;
     using Brarovo.CashServer.Services.Extensions;
-    using Brarovo.CashServer.Services.ExternalSource;
-    using Brarovo.CashServer.Services.LocalDevices;
     using Brarovo.CashServer.Services.Search;
-    using Brarovo.CashServer.Services.Services.Delivery;
-    using Brarovo.CashServer.Services.TableOrOrderJoin;
     using Brarovo.Data;
     using Brarovo.Framework.Common;
     using Brarovo.Framework.Common.Log;
@@ -42,10 +37,7 @@ namespace IxteMex.Api.V8
     using IxteMex.Api.V8.Data.Orders;
     using IxteMex.Api.V8.Editors;
 
-    using Discount = Brarovo.CashServer.Services.Data.Discounts.Discount;
     using DiscountSource = Brarovo.CashServer.Services.Data.Discounts.DiscountSource;
-    using DiscountValueType = Brarovo.CashServer.Services.Data.Discounts.DiscountValueType;
-    using IDeliveryTypeDiscount = Brarovo.CashServer.Services.Data.Discounts.IDeliveryTypeDiscount;
 
     internal sealed partial class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal
     {

@@ -43,6 +43,7 @@ namespace IxteMex.Api.V8
 	internal sealed partial class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal
 	{
 
+#if REPEAT_OF_OperationServiceInternal_StornoOrder // a repeat: OperationServiceInternal.StornoOrder is built in OperationServiceInternal.39.cs
 		/// <summary>
 		/// Reverses a closed order by building a clone under a new number and storning the original
 		/// through the order service. Every failure leaves as a payment exception from
@@ -278,7 +279,9 @@ namespace IxteMex.Api.V8
 				}
 			}
 		}
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_CreateStornoException // a repeat: OperationServiceInternal.CreateStornoException is built in OperationServiceInternal.39.cs
 		/// <summary>
 		/// Builds the API exception and logs the failure. With an inner exception, its message
 		/// becomes the reason text and the exception is logged with it. Otherwise the reason text
@@ -308,7 +311,9 @@ namespace IxteMex.Api.V8
 
 			return new ApiPaymentActionFailedException(failureMessage, state.ToPaymentActionFailedExceptionReason(), reasonMessage);
 		}
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_CreatePaymentExceptionWithDetails // a repeat: OperationServiceInternal.CreatePaymentExceptionWithDetails is built in OperationServiceInternal.39.cs
 		/// <summary>Как <see cref="OperationFaultException{T}.Detail"/> возвращает объект типа <see cref="RemotePaymentFailure"/></summary>
 		ApiPaymentActionFailedException CreatePaymentExceptionWithDetails(OperationFaultException<RemotePaymentFailure> e)
 		{
@@ -322,7 +327,9 @@ namespace IxteMex.Api.V8
 
 			return new ApiPaymentActionFailedException(e.Message, remoteState.ToPaymentActionFailedExceptionReason(), reasonText);
 		}
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_CheckCanEditOrder // a repeat: OperationServiceInternal.CheckCanEditOrder is built in OperationServiceInternal.2.3.cs
 		/// <summary>
 		/// Turns a permission failure into false. Any other exception from the check still
 		/// propagates.
@@ -339,6 +346,7 @@ namespace IxteMex.Api.V8
 			}
 			return true;
 		}
+#endif
 
 		/// <summary>
 		/// Регистрация платежной системы
@@ -392,6 +400,7 @@ namespace IxteMex.Api.V8
 					plugin.Name, paymentSystemKey));
 		}
 
+#if REPEAT_OF_OperationServiceInternal_RegisterExternalCourierServicesProvider // a repeat: OperationServiceInternal.RegisterExternalCourierServicesProvider is built in OperationServiceInternal.10.3.cs
 		private IDisposable RegisterExternalCourierServicesProvider(string providerId,
 			Func<(Guid, string)[]> getServicesCallback)
 		{
@@ -406,6 +415,7 @@ namespace IxteMex.Api.V8
 				() => new OperationNotSupportedException("Plugin {0} doesn't support external courier service providers",
 					plugin.Name));
 		}
+#endif
 
 		private IDisposable RegisterExternalAddressSearchProvider(Func<string, (string Name, string City, string Street, string Housing, decimal Longitude, decimal Latitude, string Type,
 			(string HouseNumber, string BuildingPart, string StructurePart, string Entrance))[]> getAddressesCallback)
@@ -419,6 +429,7 @@ namespace IxteMex.Api.V8
 				plugin.Name);
 		}
 
+#if REPEAT_OF_OperationServiceInternal_RegisterExternalCompanyInfoSearchProvider // a repeat: OperationServiceInternal.RegisterExternalCompanyInfoSearchProvider is built in OperationServiceInternal.10.3.cs
 		private IDisposable RegisterExternalCompanyInfoSearchProvider(Func<string,
 				ExternalCompanyInfo> getCompanyInfoCallback)
 		{
@@ -431,6 +442,7 @@ namespace IxteMex.Api.V8
 				},
 				plugin.Name);
 		}
+#endif
 
 		/// <summary> Регистрация фабрики касс </summary>
 		/// <param name="cashRegisterFactory"> Фабрика касс </param>
@@ -459,6 +471,7 @@ namespace IxteMex.Api.V8
 				ServiceProviderFactory.DevicesIntegrations.RegisterChequeTaskProcessor(new ChequeTaskProcessorWrapper(plugin.Name, chequeTaskProcessor, Log));
 		}
 
+#if REPEAT_OF_OperationServiceInternal_CanProductBePaidWithPaymentType // a repeat: OperationServiceInternal.CanProductBePaidWithPaymentType is built in OperationServiceInternal.10.3.cs
 		private static bool CanProductBePaidWithPaymentType(IProduct product, IPaymentType paymentType)
 		{
 			if (product == null)
@@ -468,7 +481,9 @@ namespace IxteMex.Api.V8
 
 			return !paymentType.IsIncompatibleWithProduct(product);
 		}
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_DeleteOrder // a repeat: OperationServiceInternal.DeleteOrder is built in OperationServiceInternal.10.3.cs
 		private void DeleteOrder(IUser user, IBaseOrderEntity order)
 		{
 			// Delivery orders are never deleted here. They must go through CancelNewDelivery.
@@ -487,7 +502,9 @@ namespace IxteMex.Api.V8
 				DeleteOrderImpl(user, order.CreateBuilder(), orderLock.LockedObjects);
 			}
 		}
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_DeleteOrderImpl // a repeat: OperationServiceInternal.DeleteOrderImpl is built in OperationServiceInternal.2.3.cs
 		private static void DeleteOrderImpl(IUser user, IBaseOrderBuilder orderBuilder, ILockedObjectsToken token, DeliveryCancellationParams cancellationParams = null)
 		{
 			// Only non-prepay payments are removed from the builder before deletion. Prepay items
@@ -506,7 +523,9 @@ namespace IxteMex.Api.V8
 				throw new EntityUsingException(orderBuilder.Id, "Can't delete order. " + ex.Message);
 			}
 		}
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_CancelReserve // a repeat: OperationServiceInternal.CancelReserve is built in OperationServiceInternal.10.3.cs
 		private void CancelReserve(IUser user, IReserveEntity reserve, ReserveCancelReason reason)
 		{
 			using (var reserveLock = GetLockSilent(reserve))
@@ -540,7 +559,9 @@ namespace IxteMex.Api.V8
 				}
 			}
 		}
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_TryGetReserveByExternalId // a repeat: OperationServiceInternal.TryGetReserveByExternalId is built in OperationServiceInternal.2.3.cs
 		private IReserveEntity TryGetReserveByExternalId(Guid externalId)
 		{
 			// Guid.Empty is rejected, since it would match every reserve that has no external id.
@@ -568,6 +589,7 @@ namespace IxteMex.Api.V8
 				}
 			}
 		}
+#endif
 
 	}
 }

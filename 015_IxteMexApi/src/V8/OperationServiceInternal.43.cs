@@ -10,7 +10,6 @@ using Brarovo.CashServer.Services.Data.LockInfo;
 using Brarovo.CashServer.Services.Data.Orders;
 using Brarovo.CashServer.Services.Devices;
 using Brarovo.CashServer.Services.Extensions;
-using Brarovo.Common.Ui.Framework.Localizator;
 using IxteMex.Api.Common;
 using IxteMex.Api.Data;
 using IxteMexApiV8::IxteMex.Api.Data.Assortment;
@@ -173,7 +172,7 @@ namespace IxteMex.Api.V8 {
 		}
 
 
-		private static CheckFfd12MarkingResult CheckFfd12Marking(IUser user, ICashRegister cashRegister, ChequeSale chequeSale) {
+		private static CheckFfd12MarkingResult CheckFfd12Marking(IUser user, ICashRegister cashRegister, Brarovo.Data.ChequeSale chequeSale) {
 			CheckCashregisterOperationPermission(user);
 
 			using (var unlocker = Services.CafeSessions.TryUseCafeSession(cashRegister)) {
@@ -195,7 +194,7 @@ namespace IxteMex.Api.V8 {
 			}
 		}
 
-		private static DirectIoResult CashRegisterDirectIO(IUser user, ICashRegister cashRegister, CommandExecute command) {
+		private static DirectIoResult CashRegisterDirectIO(IUser user, ICashRegister cashRegister, Brarovo.Data.CommandExecute command) {
 			CheckCashregisterOperationPermission(user);
 
 			using (var unlocker = Services.CafeSessions.TryUseCafeSession(cashRegister)) {
@@ -217,6 +216,7 @@ namespace IxteMex.Api.V8 {
 			}
 		}
 
+#if REPEAT_OF_OperationServiceInternal_CashRegisterStart // a repeat: OperationServiceInternal.CashRegisterStart is built in OperationServiceInternal.17.2.cs
 		private static void CashRegisterStart(IUser user, ICashRegister cashRegister) {
 			CheckCashregisterOperationPermission(user);
 
@@ -233,7 +233,9 @@ namespace IxteMex.Api.V8 {
 				}
 			}
 		}
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_CashRegisterStop // a repeat: OperationServiceInternal.CashRegisterStop is built in OperationServiceInternal.17.2.cs
 		private static void CashRegisterStop(IUser user, ICashRegister cashRegister) {
 			CheckCashregisterOperationPermission(user);
 
@@ -249,10 +251,13 @@ namespace IxteMex.Api.V8 {
 				}
 			}
 		}
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_CheckCashregisterOperationPermission // a repeat: OperationServiceInternal.CheckCashregisterOperationPermission is built in OperationServiceInternal.2.cs
 		private static void CheckCashregisterOperationPermission(IUser user) {
 			EditSessionWriter.CheckPermission(user, "perform cash register operation", Permission.CAN_EXECUTE_FISCAL_REGISTER_COMMANDS);
 		}
+#endif
 
 		#endregion
 
@@ -433,7 +438,7 @@ namespace IxteMex.Api.V8 {
 		/// SingleOrDefault returns null when no session exists and throws when more than one
 		/// session shares the register.
 		/// </summary>
-		private static ICafeSession GetCafeSessionByCashRegister(ICashRegister cashRegister) {
+		private static Brarovo.CashServer.Services.Data.ICafeSession GetCafeSessionByCashRegister(ICashRegister cashRegister) {
 			return Services.FrontEntities.GetAll<ICafeSession>(s => s.CashRegister.Id == cashRegister.Id).SingleOrDefault();
 		}
 
@@ -441,7 +446,7 @@ namespace IxteMex.Api.V8 {
 		/// Cash can be read only from a session on a local register. A session on a remote register
 		/// throws.
 		/// </summary>
-		private static decimal GetHostTerminalCafeSessionCashSum(ICafeSession cafeSession) {
+		private static decimal GetHostTerminalCafeSessionCashSum(Brarovo.CashServer.Services.Data.ICafeSession cafeSession) {
 			if (!cafeSession.CashRegister.IsLocal()) {
 				throw new ConstraintViolationException(
 					$"Cafe session #{cafeSession.Number} (CashRegister {cafeSession.CashRegister.Name} #{cafeSession.CashRegister.Number}) is not local.");

@@ -6,49 +6,15 @@ using System.Linq;
 using log4net;
 
 using Brarovo.CashServer.Services;
-using Brarovo.CashServer.Services.Charging;
-using Brarovo.CashServer.Services.Cleaning;
-using Brarovo.CashServer.Services.Communications;
-using Brarovo.CashServer.Services.Control;
-using Brarovo.CashServer.Services.Cooking.Course;
-using Brarovo.CashServer.Services.Cooking.Courses;
-using Brarovo.CashServer.Services.Cooking.Options;
-using Brarovo.CashServer.Services.Cooking.Preparing;
 using Brarovo.CashServer.Services.Data;
-using Brarovo.CashServer.Services.Data.Accounts;
-using Brarovo.CashServer.Services.Data.Accounts.Operations;
-using Brarovo.CashServer.Services.Data.AccountsAccessProviders;
-using Brarovo.CashServer.Services.Data.ActionsHistory.EditSessions;
-using Brarovo.CashServer.Services.Data.AgentTasks.Operations;
 using Brarovo.CashServer.Services.Data.Authentication;
-using Brarovo.CashServer.Services.Data.BalanceProcessing.Data;
-using Brarovo.CashServer.Services.Data.CafeSessions;
-using Brarovo.CashServer.Services.Data.Communications;
-using Brarovo.CashServer.Services.Data.Delayed.Printing;
 using Brarovo.CashServer.Services.Data.Facade;
 using Brarovo.CashServer.Services.Data.LockInfo;
-using Brarovo.CashServer.Services.Data.Menu.MasterCategory;
-using Brarovo.CashServer.Services.Data.Notifications.Events;
-using Brarovo.CashServer.Services.Data.OpenTable;
-using Brarovo.CashServer.Services.Data.OrderExtensions;
-using Brarovo.CashServer.Services.Data.PaymentTransacition.Common;
 using Brarovo.CashServer.Services.Data.Printing;
-using Brarovo.CashServer.Services.Data.Station;
 using Brarovo.CashServer.Services.Extensions;
-using Brarovo.CashServer.Services.Facade;
 using Brarovo.CashServer.Services.Loyalty;
-using Brarovo.CashServer.Services.Menu;
-using Brarovo.CashServer.Services.Menu.Facade;
 using Brarovo.CashServer.Services.Orders;
-using Brarovo.CashServer.Services.Orders.Entries;
-using Brarovo.CashServer.Services.Payments;
-using Brarovo.CashServer.Services.Payments.Facade;
-using Brarovo.CashServer.Services.Printing.FiscalPrinter.Items;
-using Brarovo.CashServer.Services.Printing.Output;
-using Brarovo.CashServer.Services.Printing.PresetsPrinting.Data;
 using Brarovo.CashServer.Services.Security;
-using Brarovo.CashServer.Services.Support;
-using Brarovo.CashServer.Services.User;
 using Brarovo.Data;
 using Brarovo.Data.Processing;
 using IxteMexApiV8::IxteMex.Api.Data.Assortment;
@@ -68,19 +34,7 @@ using IxteMex.Api.V8.Editors;
 using IxteMex.Api.V8.Extensions;
 using IxteMexApiV8::IxteMex.Api.Exceptions;
 using IxteMex.Controllers;
-using IxteMex.Controllers.Login.PinPad;
-using IxteMex.Controllers.Mobile;
 using IxteMex.Model;
-using IxteMex.MVCFramework.Utils;
-using IxteMex.Sounds;
-using Column = Brarovo.CashServer.Services.Facade.AccountsFacadeServiceQuery.Column;
-using OrderTypeProvider = Brarovo.CashServer.Services.Data.Orders.OrderTypeProvider;
-using FacadeOrder = Brarovo.CashServer.Services.Data.Orders.Order;
-using FacadeOrderItem = Brarovo.CashServer.Services.Data.Orders.OrderItem;
-using FacadeRevision = Brarovo.CashServer.Services.Data.Orders.Revision;
-using FacadeRevisionItem = Brarovo.CashServer.Services.Data.Orders.RevisionItem;
-using FacadeCheque = Brarovo.CashServer.Services.Data.Orders.Cheque;
-using FacadeChequeItem = Brarovo.CashServer.Services.Data.Orders.ChequeItem;
 using CashRegisterStatusField = IxteMexApiV8::IxteMex.Api.Data.Device.Tasks.CashRegisterStatusField;
 using CommandExecute = IxteMexApiV8::IxteMex.Api.Data.Device.Tasks.CommandExecute;
 using ChequeSale = IxteMexApiV8::IxteMex.Api.Data.Device.Tasks.ChequeSale;
@@ -103,6 +57,7 @@ namespace IxteMex.Api.V8
 	internal sealed partial class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal
 	{
         #region CloseCafeSession
+#if REPEAT_OF_OperationServiceInternal_CloseCafeSession // a repeat: OperationServiceInternal.CloseCafeSession is built in OperationServiceInternal.43.cs
         /// <summary>
         /// Closes the cafe session on the default cash register. The checks run in this order:
         /// permission, configuration, personal session, open session, cash register lock, payment
@@ -324,14 +279,18 @@ namespace IxteMex.Api.V8
                 }
             }
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_GetCafeSessionByCashRegister // a repeat: OperationServiceInternal.GetCafeSessionByCashRegister is built in OperationServiceInternal.43.cs
         static ICafeSession GetCafeSessionByCashRegister(ICashRegister cashRegister)
         {
             // SingleOrDefault returns null when no session matches and throws when more than one
             // matches this cash register.
             return Services.FrontEntities.GetAll<ICafeSession>(s => s.CashRegister.Id == cashRegister.Id).SingleOrDefault();
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_GetHostTerminalCafeSessionCashSum // a repeat: OperationServiceInternal.GetHostTerminalCafeSessionCashSum is built in OperationServiceInternal.43.cs
         static decimal GetHostTerminalCafeSessionCashSum(ICafeSession cafeSession)
         {
             // Only sessions on a local cash register are accepted.
@@ -340,7 +299,9 @@ namespace IxteMex.Api.V8
 
             return cafeSession.GetCash();
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_OpenCashRegisterSession // a repeat: OperationServiceInternal.OpenCashRegisterSession is built in OperationServiceInternal.12.2.cs
         /// <summary>
         /// Requires the same licence module whose presence turns off the pay out in
         /// CloseCafeSession.
@@ -369,7 +330,9 @@ namespace IxteMex.Api.V8
                 return result.ConvertToApi();
             }
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_DoZReport // a repeat: OperationServiceInternal.DoZReport is built in OperationServiceInternal.12.2.cs
         static PostResult DoZReport(IUser user, ICashRegister cashRegister, bool printCashRegisterTape)
         {
             if (!Services.License.IsModulePresent(21052601))
@@ -394,7 +357,9 @@ namespace IxteMex.Api.V8
                 return result.ConvertToApi();
             }
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_CashRegisterOpenDrawer // a repeat: OperationServiceInternal.CashRegisterOpenDrawer is built in OperationServiceInternal.17.2.cs
         static void CashRegisterOpenDrawer(IUser user, ICashRegister cashRegister, bool ignoreSuspending)
         {
             CheckCashregisterOperationPermission(user);
@@ -407,7 +372,9 @@ namespace IxteMex.Api.V8
                 Services.CashRegister.OpenDrawer(cashRegister, null, ignoreSuspending);
             }
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_CashRegisterDrawerIsOpened // a repeat: OperationServiceInternal.CashRegisterDrawerIsOpened is built in OperationServiceInternal.17.2.cs
         static bool CashRegisterDrawerIsOpened(IUser user, ICashRegister cashRegister)
         {
             CheckCashregisterOperationPermission(user);
@@ -416,7 +383,9 @@ namespace IxteMex.Api.V8
             // register lock.
             return Services.CashRegister.IsDrawerOpened(cashRegister, null);
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_GetCashRegisterStatus // a repeat: OperationServiceInternal.GetCashRegisterStatus is built in OperationServiceInternal.17.2.cs
         static CashRegisterStatus GetCashRegisterStatus(IUser user, ICashRegister cashRegister, IReadOnlyList<CashRegisterStatusField> statusFields)
         {
             CheckCashregisterOperationPermission(user);
@@ -447,7 +416,9 @@ namespace IxteMex.Api.V8
                 throw new ExternalOperationFailedException($"Couldnt get CashRegisterStatus for cash register with id {cashRegister.Id}.");
             }
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_GetQueryInfo // a repeat: OperationServiceInternal.GetQueryInfo is built in OperationServiceInternal.17.2.cs
         static QueryInfoResult GetQueryInfo(IUser user, ICashRegister cashRegister)
         {
             CheckCashregisterOperationPermission(user);
@@ -470,6 +441,7 @@ namespace IxteMex.Api.V8
                 throw new ExternalOperationFailedException($"Couldnt get queryInfoResult for cash register with id {cashRegister.Id}.");
             }
         }
+#endif
 
         static DirectIoResult CashRegisterDirectIO(IUser user, ICashRegister cashRegister, CommandExecute command)
         {
@@ -496,6 +468,7 @@ namespace IxteMex.Api.V8
             }
         }
         
+#if REPEAT_OF_OperationServiceInternal_CashRegisterStart // a repeat: OperationServiceInternal.CashRegisterStart is built in OperationServiceInternal.17.2.cs
         static void CashRegisterStart(IUser user, ICashRegister cashRegister)
         {
             CheckCashregisterOperationPermission(user);
@@ -514,7 +487,9 @@ namespace IxteMex.Api.V8
                     throw new ExternalOperationFailedException($"Couldnt start cash register with id {cashRegister.Id}. Error = {message}");
             }
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_CashRegisterStop // a repeat: OperationServiceInternal.CashRegisterStop is built in OperationServiceInternal.17.2.cs
         static void CashRegisterStop(IUser user, ICashRegister cashRegister)
         {
             CheckCashregisterOperationPermission(user);
@@ -531,7 +506,9 @@ namespace IxteMex.Api.V8
                     throw new ExternalOperationFailedException($"Couldnt stop cash register with id {cashRegister.Id}. Error = {message}");
             }
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_CheckFfd12Marking // a repeat: OperationServiceInternal.CheckFfd12Marking is built in OperationServiceInternal.17.2.cs
         static CheckFfd12MarkingResult CheckFfd12Marking(IUser user, ICashRegister cashRegister, ChequeSale chequeSale)
         {
             CheckCashregisterOperationPermission(user);
@@ -555,7 +532,9 @@ namespace IxteMex.Api.V8
                 throw new ExternalOperationFailedException($"Could get CheckFfd12Markingresult for cash register with id {cashRegister.Id}.");
             }
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_CheckCashregisterOperationPermission // a repeat: OperationServiceInternal.CheckCashregisterOperationPermission is built in OperationServiceInternal.2.cs
         /// <summary>
         /// Every fiscal register command here checks this single permission.
         /// </summary>
@@ -563,10 +542,12 @@ namespace IxteMex.Api.V8
         {
             EditSessionWriter.CheckPermission(user, "perform cash register operation", Permission.CAN_EXECUTE_FISCAL_REGISTER_COMMANDS);
         }
+#endif
         #endregion
 
         #region StopList
 
+#if REPEAT_OF_OperationServiceInternal_GetStopListProductsRemainingAmounts // a repeat: OperationServiceInternal.GetStopListProductsRemainingAmounts is built in OperationServiceInternal.23.cs
         static Dictionary<ProductAndSize, decimal> GetStopListProductsRemainingAmounts()
         {
             var projector = new V8.Data.Projector();
@@ -578,13 +559,17 @@ namespace IxteMex.Api.V8
                     x.Key.ProductSize == null ? null : projector.CreateFrom(x.Key.ProductSize)
                     ), x => x.Value.Amount);
         }
+#endif
 
-        static bool IsStopListProductSellingRestricted(IProduct product, IProductSize productSize)
+#if REPEAT_OF_OperationServiceInternal_IsStopListProductSellingRestricted // a repeat: OperationServiceInternal.IsStopListProductSellingRestricted is built in OperationServiceInternal.23.cs
+        static bool IsStopListProductSellingRestricted(Brarovo.CashServer.Services.Data.IProduct product, Brarovo.CashServer.Services.Data.IProductSize productSize)
         {
             // Checks with a quantity of 1, which asks whether even a single unit is restricted.
             return Services.StopList.IsInStopList(product, productSize, 1);
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_ClearStopList // a repeat: OperationServiceInternal.ClearStopList is built in OperationServiceInternal.23.cs
         static void ClearStopList(IUser user)
         {
 	        // Clearing the stop list requires the menu editing permission. Removing a single
@@ -592,12 +577,15 @@ namespace IxteMex.Api.V8
 	        EditSessionWriter.CheckPermission(user, "clear stop list", Permission.CAN_EDIT_MENU);
             Services.StopList.ClearStopList();
         }
+#endif
 
-        static void RemoveProductFromStopList(IUser user, IProduct product, IProductSize productSize)
+#if REPEAT_OF_OperationServiceInternal_RemoveProductFromStopList // a repeat: OperationServiceInternal.RemoveProductFromStopList is built in OperationServiceInternal.23.cs
+        static void RemoveProductFromStopList(IUser user, Brarovo.CashServer.Services.Data.IProduct product, Brarovo.CashServer.Services.Data.IProductSize productSize)
         {
 	        EditSessionWriter.CheckPermission(user, "remove product from stop list", Permission.CAN_EDIT_MENU);
             Services.StopList.RemoveProductFromStopList(product, productSize);
         }
+#endif
         #endregion
     }
 }

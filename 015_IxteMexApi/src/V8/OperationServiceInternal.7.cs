@@ -33,6 +33,7 @@ namespace IxteMex.Api.V8
     {
         #region delete methods
 
+#if REPEAT_OF_OperationServiceInternal_DeletePrepayInternal // a repeat: OperationServiceInternal.DeletePrepayInternal is built in OperationServiceInternal.4.3.cs
         private void DeletePrepayInternal(
             Brarovo.CashServer.Services.Data.IUser user,
             Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity order,
@@ -91,7 +92,9 @@ namespace IxteMex.Api.V8
 
             Log.Debug($"Prepay (id={item.Id}, sum={item.Sum}) deletion for order {order.ToLogString()} completed.");
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_UnprocessPaymentInternal // a repeat: OperationServiceInternal.UnprocessPaymentInternal is built in OperationServiceInternal.4.3.cs
         private void UnprocessPaymentInternal(
             Brarovo.CashServer.Services.Data.IUser user,
             Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity order,
@@ -149,7 +152,9 @@ namespace IxteMex.Api.V8
                 Services.FrontEvents.FireDeletedExternalPayment(builder, paymentItem, user);
             }
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_UnprocessPayment // a repeat: OperationServiceInternal.UnprocessPayment is built in OperationServiceInternal.28.cs
         /// <summary>
         /// Unprocesses one billed payment of an order under the order lock and the cafe-session
         /// lock. Every failure that is not a FrontApiException is wrapped in
@@ -212,7 +217,9 @@ namespace IxteMex.Api.V8
                     false);
             }
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_DeleteDonation // a repeat: OperationServiceInternal.DeleteDonation is built in OperationServiceInternal.28.cs
         /// <summary>
         /// Deletes a billed donation from an order. Unlike payments, a donation is always handled
         /// on the default cash register's current session, not on the session where it was paid.
@@ -313,6 +320,7 @@ namespace IxteMex.Api.V8
                 }
             }
         }
+#endif
 
         #endregion delete methods
 
@@ -361,6 +369,7 @@ namespace IxteMex.Api.V8
             return markup;
         }
 
+#if REPEAT_OF_OperationServiceInternal_GetReportMarkupById // a repeat: OperationServiceInternal.GetReportMarkupById is built in OperationServiceInternal.10.2.cs
         /// <summary>
         /// X_REPORT and Z_REPORT are built from the cash register and require it. For any other id
         /// the report is looked up among the available reports, and a null register is passed
@@ -428,7 +437,9 @@ namespace IxteMex.Api.V8
                 throw new ReportBuildException(ex.Message);
             }
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_PrintReceiptCheque // a repeat: OperationServiceInternal.PrintReceiptCheque is built in OperationServiceInternal.5.3.cs
         private void PrintReceiptCheque(Guid cashRegisterId, IxteMexApiV8::IxteMex.Api.Data.Print.Document document)
         {
             if (document == null)
@@ -439,7 +450,9 @@ namespace IxteMex.Api.V8
             var realCashRegister = Services.ServerEntities.Get<Brarovo.CashServer.Services.Data.ICashRegister>(cashRegisterId);
             ((CashServer.Agent.Print.IPrintManagerBase)IxteMex.Api.Print.PrintManager.Instance).PrintReceiptCheque(realCashRegister, document.Markup, false);
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_GetLockSilent // a repeat: OperationServiceInternal.GetLockSilent is built in OperationServiceInternal.11.cs
         /// <summary>
         /// Inside a continuous-lock scope, a successful lock is remembered and its objects are
         /// added to the shared token, so later locks in the same scope are taken with it. The
@@ -459,20 +472,26 @@ namespace IxteMex.Api.V8
 
             return lh;
         }
+#endif
 
         #region Внутренний хелпер для работы с удалённым печатным сервером
 
+#if REPEAT_OF_OperationServiceInternal_GetPrinterQueueRefSource // a repeat: OperationServiceInternal.GetPrinterQueueRefSource is built in OperationServiceInternal.5.3.cs
         private static IxteMex.Api.Print.PrinterInfo GetPrinterQueueRefSource(IxteMexApiV8::IxteMex.Api.Data.Print.IPrinterQueueRef printer)
         {
             return new IxteMex.Api.Print.PrinterInfo(printer.Id, printer.CheckIsConfigured);
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_PrinterService // a repeat: OperationServiceInternal.PrinterService is built in OperationServiceInternal.5.3.cs
         private static IxteMex.Api.Print.PrinterService PrinterService => IxteMex.Api.Common.ServiceProviderFactory.PrinterService.Value;
+#endif
 
         #endregion
 
         #region Управление подключением услуг
 
+#if REPEAT_OF_OperationServiceInternal_GetPaymentSystemKey // a repeat: OperationServiceInternal.GetPaymentSystemKey is built in OperationServiceInternal.5.3.cs
         /// <summary>
         /// Returns the payment system name for non-cash base types. It returns an empty string,
         /// never null, when the type is not non-cash or has no payment system.
@@ -482,7 +501,9 @@ namespace IxteMex.Api.V8
             var nonCashPaymentType = paymentType.BaseType as Brarovo.CashServer.Services.Data.INonCashPaymentType;
             return nonCashPaymentType != null ? nonCashPaymentType.PaymentSystem?.Name ?? string.Empty : string.Empty;
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_StartService // a repeat: OperationServiceInternal.StartService is built in OperationServiceInternal.11.2.cs
         /// <summary>
         /// Starts a time-billed service on a NEW order. Starting a service that is already started
         /// throws.
@@ -513,7 +534,9 @@ namespace IxteMex.Api.V8
                 Services.FrontEvents.FireServiceManualStarted((Brarovo.CashServer.Services.Data.Orders.IBaseOrder)order, service);
             }
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_StopService // a repeat: OperationServiceInternal.StopService is built in OperationServiceInternal.11.2.cs
         /// <summary>
         /// Stops a started time-billed service on a NEW order. Stopping a service that is not
         /// started throws.
@@ -542,11 +565,13 @@ namespace IxteMex.Api.V8
                 Services.FrontEvents.FireServiceManualStopped((Brarovo.CashServer.Services.Data.Orders.IBaseOrder)order, service);
             }
         }
+#endif
 
         #endregion 
 
         #region Получение и передачу данных для аутентификации организации
 
+#if REPEAT_OF_OperationServiceInternal_GetOrganizationFingerprint // a repeat: OperationServiceInternal.GetOrganizationFingerprint is built in OperationServiceInternal.11.2.cs
         /// <summary>
         /// Returns a 32-byte SHA-256 hash of the CRM id, hardware id, installation path and
         /// database id, joined in that order. Null parts become empty strings.
@@ -579,9 +604,11 @@ namespace IxteMex.Api.V8
                 return sHA256CryptoServiceProvider.ComputeHash(preHashedFingerprint);
             }
         }
+#endif
 
         #endregion
 
+#if REPEAT_OF_OperationServiceInternal_SendHrsCardTransactionToServer // a repeat: OperationServiceInternal.SendHrsCardTransactionToServer is built in OperationServiceInternal.10.2.cs
         /// <summary>
         /// Queues a hotel-guest card transaction for the server rather than sending it at once.
         /// Every string argument must be non-null, but empty strings are accepted.
@@ -615,6 +642,7 @@ namespace IxteMex.Api.V8
 
             Services.CashServer.UpdateTasksQueueManager.AddEntityToUpdateQueue(tx);
         }
+#endif
 
     }
 }

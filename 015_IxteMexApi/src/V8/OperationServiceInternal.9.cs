@@ -8,15 +8,10 @@ using System.Reactive.Threading.Tasks;
 using Brarovo.CashServer.Services;
 using Brarovo.CashServer.Services.Data;
 using Brarovo.CashServer.Services.Data.Kitchen;
-using Brarovo.CashServer.Services.Dictionary;
 using Brarovo.CashServer.Services.Discounts;
 using Brarovo.CashServer.Services.Extensions;
 using Brarovo.CashServer.Services.Helpers;
 using Brarovo.CashServer.Services.Kitchen;
-using Brarovo.CashServer.Services.Kitchen.Ismp;
-using Brarovo.CashServer.Services.Preparation;
-using Brarovo.CashServer.Services.Printing;
-using Brarovo.CashServer.Services.Printing.Serialization.Json.DataModels;
 using Brarovo.CashServer.Services.Terminals;
 using Brarovo.Data;
 using IxteMexApiV8::IxteMex.Api.Attributes.JetBrains;
@@ -34,20 +29,24 @@ namespace IxteMex.Api.V8 {
     using IxteMexApiV8::IxteMex.Api;
     internal sealed partial class OperationServiceInternal : Api.Extensions.DisconnectableMarshalByRefObject, IOperationServiceInternal
     {
+#if REPEAT_OF_OperationServiceInternal_GetPaymentTypesToStornoPastOrderItems // a repeat: OperationServiceInternal.GetPaymentTypesToStornoPastOrderItems is built in OperationServiceInternal.11.2.cs
         private static IEnumerable<IPaymentType> GetPaymentTypesToStornoPastOrderItems()
         {
             // Only non-deleted payment types that allow a return without an order are listed.
             return Services.ServerEntities.GetAllNotDeleted<IPaymentType>().Where(p => p.CanProcessReturnWithoutOrder());
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_GetTaxationSystemsToStornoPastOrderItems // a repeat: OperationServiceInternal.GetTaxationSystemsToStornoPastOrderItems is built in OperationServiceInternal.11.2.cs
         private static IReadOnlyList<IxteMexApiV8::IxteMex.Api.Data.Device.Tasks.TaxationSystem> GetTaxationSystemsToStornoPastOrderItems()
         {
             return ServiceFactory.Instance.Config.Group.Current.GetAvailableTaxationSystemsToReturnWithoutOrder()
                 .Select(ts => ts.ConvertToApi().Value)
                 .ToList();
         }
+#endif
 
-        private static bool ChangeKitchenOrderItemsProcessingStatus(IKitchenOrder order, IReadOnlyList<IKitchenOrderCookingItem> cookingItems, IReadOnlyList<IKitchenOrderModifierItem> separateModifiers, KitchenOrderItemProcessingStatus newStatus)
+        private static bool ChangeKitchenOrderItemsProcessingStatus(Brarovo.CashServer.Services.Data.Kitchen.IKitchenOrder order, IReadOnlyList<Brarovo.CashServer.Services.Data.Kitchen.IKitchenOrderCookingItem> cookingItems, IReadOnlyList<Brarovo.CashServer.Services.Data.Kitchen.IKitchenOrderModifierItem> separateModifiers, KitchenOrderItemProcessingStatus newStatus)
         {
             // At least one of the two lists must hold an item; nulls in either list are rejected
             // before any lookup.
@@ -195,7 +194,7 @@ namespace IxteMex.Api.V8 {
         /// Only external orders with at least one item not yet deleted may be cleared; an order
         /// with no items counts as already deleted.
         /// </summary>
-        private void DeleteKitchenOrderItems(IKitchenOrder kitchenOrder) {
+        private void DeleteKitchenOrderItems(Brarovo.CashServer.Services.Data.Kitchen.IKitchenOrder kitchenOrder) {
             if (kitchenOrder == null)
                 throw new ArgumentNullException(nameof(kitchenOrder));
             if (!kitchenOrder.IsExternal)

@@ -9,7 +9,7 @@ namespace IxteMex.Api.V8
   /// <summary>
   /// Класс, реализующий <see cref="IOperationDataContext"/> для плагинов
   /// </summary>
-  internal sealed class PluginOperationDataContext : DisconnectableMarshalByRefObject, IOperationDataContext
+  internal sealed partial class PluginOperationDataContext : DisconnectableMarshalByRefObject, IOperationDataContext
   {
     /// <summary>
     /// Host context that every custom data call on this object is forwarded to.
@@ -31,16 +31,20 @@ namespace IxteMex.Api.V8
       this.brarovoContext = context;
     }
 
+#if REPEAT_OF_PluginOperationDataContext_GetCustomData // a repeat: PluginOperationDataContext.GetCustomData is built in PluginOperationDataContext.2.cs
     /// <inheritdoc />
     public string GetCustomData()
     {
       return brarovoContext.GetCustomData();
     }
+#endif
 
+#if REPEAT_OF_PluginOperationDataContext_SetCustomData // a repeat: PluginOperationDataContext.SetCustomData is built in PluginOperationDataContext.2.cs
     /// <inheritdoc />
     public void SetCustomData(string value)
     {
       brarovoContext.SetCustomData(value);
     }
+#endif
   }
 }

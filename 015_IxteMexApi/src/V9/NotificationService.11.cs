@@ -25,7 +25,8 @@ using IRestaurantSection = Brarovo.CashServer.Services.Data.IRestaurantSection;
 
 namespace IxteMex.Api.V9
 {
-    internal sealed class NotificationService : MarshalByRefObject, INotificationService
+	using IxteMexApiV9::IxteMex.Api;
+    internal sealed partial class NotificationService : MarshalByRefObject, INotificationService
     {
         /// <summary>
         /// Each event is projected into the public model with a new projector, and its internal
@@ -124,7 +125,7 @@ namespace IxteMex.Api.V9
                 e => new EntityChangedEventArgs<ITaxCategory>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi()));
         }
 
-        public IDisposable SubscribeOnCafeSessionChange(Action<EntityChangedEventArgs<ICafeSession>> subscriber)
+        public IDisposable SubscribeOnCafeSessionChange(Action<EntityChangedEventArgs<Brarovo.Data.ICafeSession>> subscriber)
         {
             return CashServerPluginServices.Notification.SubscribeOnCafeSessionChange(subscriber,
                 e => new EntityChangedEventArgs<ICafeSession>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi()));

@@ -25,7 +25,9 @@ using System.Runtime.CompilerServices;
 using IxteMex.Api.Extensions;
 
 namespace IxteMex.Api.V9 {
+	using IxteMexApiV9::IxteMex.Api;
   sealed partial class NotificationService : MarshalByRefObject, INotificationService {
+#if REPEAT_OF_NotificationService_ProductChanged // a repeat: NotificationService.ProductChanged is built in NotificationService.2.3.cs
     /// <inheritdoc cref="INotificationService.ProductChanged"/>
     [PublicAPI]
     public IObservable<IProduct> ProductChanged {
@@ -50,9 +52,10 @@ namespace IxteMex.Api.V9 {
           .RemotableForever();
       }
     }
+#endif
     /// <inheritdoc cref="INotificationService.UserSessionChanged"/>
     [PublicAPI]
-    public IObservable<IReadOnlyList<IUser>> UserSessionChanged {
+    public IObservable<IReadOnlyList<Brarovo.CashServer.Services.Data.IUser>> UserSessionChanged {
       get {
         // Same pipeline as the product notification: delivery on the thread pool, errors logged
         // under this name, and the subscription bound to the plugin.
@@ -70,7 +73,7 @@ namespace IxteMex.Api.V9 {
     }
     /// <inheritdoc cref="INotificationService.CurrentUserChanged"/>
     [PublicAPI]
-    public IObservable<IUser> CurrentUserChanged {
+    public IObservable<Brarovo.CashServer.Services.Data.IUser> CurrentUserChanged {
       get {
         return CurrentUserChangedInternal
           .ObserveOn(Scheduler.Default)
@@ -86,7 +89,7 @@ namespace IxteMex.Api.V9 {
     }
     /// <inheritdoc cref="INotificationService.UserChanged"/>
     [PublicAPI]
-    public IObservable<EntityChangedEventArgs<IUser>> UserChanged {
+    public IObservable<EntityChangedEventArgs<Brarovo.CashServer.Services.Data.IUser>> UserChanged {
       get {
         return UserChangedInternal
           .ObserveOn(Scheduler.Default)
@@ -118,7 +121,7 @@ namespace IxteMex.Api.V9 {
     }
     /// <inheritdoc cref="INotificationService.RestaurantSectionChanged"/>
     [PublicAPI]
-    public IObservable<EntityChangedEventArgs<IRestaurantSection>> RestaurantSectionChanged {
+    public IObservable<EntityChangedEventArgs<Brarovo.CashServer.Services.Data.IRestaurantSection>> RestaurantSectionChanged {
       get {
         return RestaurantSectionChangedInternal
           .ObserveOn(Scheduler.Default)
@@ -176,7 +179,7 @@ namespace IxteMex.Api.V9 {
     }
     /// <inheritdoc cref="INotificationService.DeliveryRideChanged"/>
     [PublicAPI]
-    public IObservable<EntityChangedEventArgs<Ride>> DeliveryRideChanged {
+    public IObservable<EntityChangedEventArgs<Brarovo.CashServer.Services.Data.Ride>> DeliveryRideChanged {
       get {
         return DeliveryRideChangedInternal
           .ObserveOn(Scheduler.Default)
@@ -224,6 +227,7 @@ namespace IxteMex.Api.V9 {
           .RemotableForever();
       }
     }
+#if REPEAT_OF_NotificationService_OrderChanged // a repeat: NotificationService.OrderChanged is built in NotificationService.14.cs
     /// <inheritdoc cref="INotificationService.OrderChanged"/>
     [PublicAPI]
     public IObservable<EntityChangedEventArgs<IOrder>> OrderChanged {
@@ -242,12 +246,13 @@ namespace IxteMex.Api.V9 {
           .RemotableForever();
       }
     }
+#endif
     /// <summary>
     /// The notification wrapper is created on first access and cached in the field, so later reads
     /// return the same object. It wraps a remotable delegate to the public subscribe method below,
     /// so the object can cross the remoting boundary.
     /// </summary>
-    INotification<(IReceiptPrinter, IViewManager)> INotificationService.CafeSessionOpening => cafeSessionOpening ??= new SerializableNotification<(IReceiptPrinter, IViewManager)>(new RemotableFunc<IRemotableAction<(IReceiptPrinter, IViewManager)>, IDisposable>(SubscribeOnCafeSessionOpening));
+    IxteMexApiV9::IxteMex.Api.RemotingHelpers.INotification<(IxteMexApiV9::IxteMex.Api.UI.IReceiptPrinter, IxteMexApiV9::IxteMex.Api.UI.IViewManager)> INotificationService.CafeSessionOpening => cafeSessionOpening ??= new SerializableNotification<(IReceiptPrinter, IViewManager)>(new RemotableFunc<IRemotableAction<(IReceiptPrinter, IViewManager)>, IDisposable>(SubscribeOnCafeSessionOpening));
     /// <summary>
     /// The plugin is passed along with the handler, so the provider can attribute this subscription
     /// to the calling plugin. The returned IDisposable comes from the provider.
@@ -257,20 +262,20 @@ namespace IxteMex.Api.V9 {
     /// Closing a cash shift follows the same lazy, cached pattern as opening one, with the same
     /// printer and view manager pair.
     /// </summary>
-    INotification<(IReceiptPrinter, IViewManager)> INotificationService.CafeSessionClosing => cafeSessionClosing ??= new SerializableNotification<(IReceiptPrinter, IViewManager)>(new RemotableFunc<IRemotableAction<(IReceiptPrinter, IViewManager)>, IDisposable>(SubscribeOnCafeSessionClosing));
+    IxteMexApiV9::IxteMex.Api.RemotingHelpers.INotification<(IxteMexApiV9::IxteMex.Api.UI.IReceiptPrinter, IxteMexApiV9::IxteMex.Api.UI.IViewManager)> INotificationService.CafeSessionClosing => cafeSessionClosing ??= new SerializableNotification<(IReceiptPrinter, IViewManager)>(new RemotableFunc<IRemotableAction<(IReceiptPrinter, IViewManager)>, IDisposable>(SubscribeOnCafeSessionClosing));
     public IDisposable SubscribeOnCafeSessionClosing(IRemotableAction<(IReceiptPrinter printer, IViewManager viewManager)> handler) => provider.SubscribeOnCafeSessionClosing(handler, plugin);
     /// <summary>
     /// The tuple element names are part of the notification type. The remotable delegate is
     /// declared with the unnamed tuple, which C# treats as the same type, so the method group still
     /// converts.
     /// </summary>
-    INotification<(IOrder order, IPointOfSale pointOfSale, IOperationService operationService, IViewManager viewManager, INavigatingToPaymentScreenOperationContext context)> INotificationService.NavigatingToPaymentScreen => navigatingToPaymentScreen ??= new SerializableNotification<(IOrder order, IPointOfSale pointOfSale, IOperationService operationService, IViewManager viewManager, INavigatingToPaymentScreenOperationContext context)>(new RemotableFunc<IRemotableAction<(IOrder, IPointOfSale, IOperationService, IViewManager, INavigatingToPaymentScreenOperationContext)>, IDisposable>(SubscribeOnNavigatingToPaymentScreen));
-    public IDisposable SubscribeOnNavigatingToPaymentScreen(IRemotableAction<(IOrder order, IPointOfSale pointOfSale, IOperationService operationService, IViewManager viewManager, INavigatingToPaymentScreenOperationContext context)> handler) => provider.SubscribeOnNavigatingToPaymentScreen(handler, plugin);
+    IxteMexApiV9::IxteMex.Api.RemotingHelpers.INotification<(IxteMexApiV9::IxteMex.Api.Data.Orders.IOrder order, IxteMexApiV9::IxteMex.Api.Data.Organization.IPointOfSale pointOfSale, IxteMexApiV9::IxteMex.Api.IOperationService operationService, IxteMexApiV9::IxteMex.Api.UI.IViewManager viewManager, IxteMexApiV9::IxteMex.Api.OperationContexts.INavigatingToPaymentScreenOperationContext context)> INotificationService.NavigatingToPaymentScreen => navigatingToPaymentScreen ??= new SerializableNotification<(IOrder order, IPointOfSale pointOfSale, IOperationService operationService, IViewManager viewManager, INavigatingToPaymentScreenOperationContext context)>(new RemotableFunc<IRemotableAction<(IOrder, IPointOfSale, IOperationService, IViewManager, INavigatingToPaymentScreenOperationContext)>, IDisposable>(SubscribeOnNavigatingToPaymentScreen));
+    public IDisposable SubscribeOnNavigatingToPaymentScreen(IRemotableAction<(IOrder order, Brarovo.CashServer.Services.Data.IPointOfSale pointOfSale, IOperationService operationService, IViewManager viewManager, INavigatingToPaymentScreenOperationContext context)> handler) => provider.SubscribeOnNavigatingToPaymentScreen(handler, plugin);
     /// <summary>
     /// Payment screen updates are cached in their own field, so they don't share a wrapper with the
     /// step that leads to the payment screen.
     /// </summary>
-    INotification<(IPaymentScreenUpdatedContext, IViewManager)> INotificationService.PaymentScreenUpdated => paymentScreenUpdated ??= new SerializableNotification<(IPaymentScreenUpdatedContext, IViewManager)>(new RemotableFunc<IRemotableAction<(IPaymentScreenUpdatedContext, IViewManager)>, IDisposable>(SubscribeOnPaymentScreenUpdated));
+    IxteMexApiV9::IxteMex.Api.RemotingHelpers.INotification<(IxteMexApiV9::IxteMex.Api.OperationContexts.IPaymentScreenUpdatedContext, IxteMexApiV9::IxteMex.Api.UI.IViewManager)> INotificationService.PaymentScreenUpdated => paymentScreenUpdated ??= new SerializableNotification<(IPaymentScreenUpdatedContext, IViewManager)>(new RemotableFunc<IRemotableAction<(IPaymentScreenUpdatedContext, IViewManager)>, IDisposable>(SubscribeOnPaymentScreenUpdated));
     public IDisposable SubscribeOnPaymentScreenUpdated(IRemotableAction<(IPaymentScreenUpdatedContext operationContext, IViewManager viewManager)> handler) => provider.SubscribeOnPaymentScreenUpdated(handler, plugin);
   }
 }

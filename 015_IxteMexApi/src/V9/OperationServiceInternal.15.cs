@@ -31,41 +31,25 @@ using ExternalCourier = Brarovo.CashServer.Services.Data.Deliveries.ExternalCour
 using ExternalCourierService = Brarovo.CashServer.Services.Data.Deliveries.ExternalCourierService;
 using ExternalCourierServiceData = Brarovo.CashServer.Services.Data.Deliveries.ExternalCourierServiceData;
 using ExternalDataItem = IxteMexApiV9::IxteMex.Api.Data.Common.ExternalDataItem;
-using IBaseOrder = Brarovo.CashServer.Services.Data.IBaseOrder;
-using IBaseOrderItem = Brarovo.CashServer.Services.Data.IBaseOrderItem;
-using IBaseOrderItemBuilder = Brarovo.CashServer.Services.EntityBuilders.Orders.IBaseOrderItemBuilder;
-using IDelivery = Brarovo.CashServer.Services.Data.Deliveries.IDelivery;
 using IDeliveryOrder = Brarovo.CashServer.Services.Data.Deliveries.IDeliveryOrder;
 using IDeliveryOrderEntity = Brarovo.CashServer.Services.Data.Deliveries.IDeliveryOrderEntity;
 using IExternalCourierService = Brarovo.CashServer.Services.Data.IExternalCourierService;
-using IExternalOrder = Brarovo.CashServer.Services.Data.Deliveries.IExternalOrder;
-using IExternalOrderEntity = Brarovo.CashServer.Services.Data.Deliveries.IExternalOrderEntity;
 using IGroup = Brarovo.CashServer.Services.Data.IGroup;
-using IGuest = Brarovo.CashServer.Services.Data.IGuest;
-using IHall = Brarovo.CashServer.Services.Data.Halls.IHall;
 using IKitchenOrder = Brarovo.CashServer.Services.Data.Kitchen.IKitchenOrder;
 using IKitchenOrderCookingItem = Brarovo.CashServer.Services.Data.Kitchen.IKitchenOrderCookingItem;
 using IKitchenOrderItem = Brarovo.CashServer.Services.Data.Kitchen.IKitchenOrderItem;
-using IRegularUser = Brarovo.CashServer.Services.Data.IRegularUser;
 using IRestaurantSection = Brarovo.CashServer.Services.Data.IRestaurantSection;
-using ISevenSignsCalendarData = Brarovo.CashServer.Services.Data.ProductionCalendar.ISevenSignsCalendarData;
-using ISevenSignsCalendarEvent = Brarovo.CashServer.Services.Data.ProductionCalendar.ISevenSignsCalendarEvent;
-using IStoplistItem = Brarovo.CashServer.Services.Data.StopLists.IStoplistItem;
 using ITerminal = Brarovo.CashServer.Services.Data.ITerminal;
 using IUser = Brarovo.CashServer.Services.Data.IUser;
 using IWaiterTeam = Brarovo.CashServer.Services.Data.IWaiterTeam;
-using IWriteoffReasonEntity = Brarovo.CashServer.Services.Data.Writeoffs.IWriteoffReasonEntity;
-using IWriteoffTransaction = Brarovo.CashServer.Services.Data.Writeoffs.IWriteoffTransaction;
-using IWriteoffTransactionBuilder = Brarovo.CashServer.Services.EntityBuilders.Writeoffs.IWriteoffTransactionBuilder;
-using IWroteOffEntity = Brarovo.CashServer.Services.Data.Writeoffs.IWroteOffEntity;
-using MoneyTransferTransaction = IxteMex.Api.Data.Payments.MoneyTransferTransaction;
 using Ride = IxteMexApiV9::IxteMex.Api.Data.Brd.Ride;
 using RoutePointVisitInfo = IxteMexApiV9::IxteMex.Api.Data.Brd.RoutePointVisitInfo;
+using IxteMexApiV9::IxteMex.Api.V9;
 
 namespace IxteMex.Api.V9
 {
 	// ReSharper disable once InconsistentNaming
-	internal sealed partial class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal
+	internal sealed partial class OperationServiceInternal : DisconnectableMarshalByRefObject, IxteMexApiV9::IxteMex.Api.V9.IOperationServiceInternal
 	{
 		/// <summary>
 		/// Returns true only when new courier data was passed to the deliveries service and logged.

@@ -21,21 +21,18 @@ using IxteMex.Api.Extensions;
 using Brarovo.Framework.Common;
 using Brarovo.Framework.Common.Log;
 
-using DiscountType = IxteMex.Api.Data.Orders.DiscountType;
 using ExtensionPoints = IxteMex.Api.Plugins.ExtensionPoints;
 using IDiscountCard = IxteMexApiV9::IxteMex.Api.Data.Orders.IDiscountCard;
 using IDiscountType = IxteMexApiV9::IxteMex.Api.Data.Orders.IDiscountType;
 using IPaymentType = IxteMexApiV9::IxteMex.Api.Data.Payments.IPaymentType;
 using IPreliminaryOrder = IxteMexApiV9::IxteMex.Api.Data.PreliminaryOrders.IPreliminaryOrder;
 using IPriceCategory = IxteMexApiV9::IxteMex.Api.Data.Orders.IPriceCategory;
-using IRefundPaymentInfo = IxteMex.Api.Data.Payments.IRefundPaymentInfo;
-using IRmsPaymentInfo = IxteMex.Api.Data.Payments.IRmsPaymentInfo;
-using PriceCategory = IxteMex.Api.Data.Orders.PriceCategory;
 using ISelectiveDiscountItemSettings = IxteMexApiV9::IxteMex.Api.Data.Orders.ISelectiveDiscountItemSettings;
+using IxteMexApiV9::IxteMex.Api.V9;
 
 namespace IxteMex.Api.V9
 {
-	[UsedImplicitly]
+	[JetBrains.Annotations.UsedImplicitly]
 	[SuppressMessage("ReSharper", "AccessToDisposedClosure")]
 	internal sealed partial class OperationServiceInternal : DisconnectableMarshalByRefObject,
 #pragma warning disable CS0618
@@ -113,7 +110,7 @@ namespace IxteMex.Api.V9
 			}
 		}
 
-		IPreliminaryOrder IOperationServiceInternal.CreatePreliminaryOrder([CanBeNull] String number, [CanBeNull] String originName, IReadOnlyList<PreliminaryOrderItemProduct> products)
+		IPreliminaryOrder IOperationServiceInternal.CreatePreliminaryOrder([JetBrains.Annotations.CanBeNull] String number, [JetBrains.Annotations.CanBeNull] String originName, IReadOnlyList<PreliminaryOrderItemProduct> products)
 		{
 			Brarovo.Telemetry.BrarovoMetrics.RecordWithTags("CreatePreliminaryOrder", new Dictionary<string, Object>
 			{
@@ -223,7 +220,7 @@ namespace IxteMex.Api.V9
 		/// <summary>
 		/// A null price category or discount type is passed on as null instead of being resolved.
 		/// </summary>
-		IDiscountCard IOperationServiceInternal.CreateDiscountCard([CanBeNull] String cardNumber, [CanBeNull] String ownerName, [CanBeNull] IPriceCategory priceCategory, [CanBeNull] IDiscountType discountType)
+		IDiscountCard IOperationServiceInternal.CreateDiscountCard([JetBrains.Annotations.CanBeNull] String cardNumber, [JetBrains.Annotations.CanBeNull] String ownerName, [JetBrains.Annotations.CanBeNull] IPriceCategory priceCategory, [JetBrains.Annotations.CanBeNull] IDiscountType discountType)
 		{
 			Brarovo.Telemetry.BrarovoMetrics.RecordWithTags("CreateDiscountCard", new Dictionary<string, Object>
 			{
@@ -256,7 +253,7 @@ namespace IxteMex.Api.V9
 			}
 		}
 
-		IDiscountCard IOperationServiceInternal.UpdateDiscountCard(Guid id, [CanBeNull] String ownerName, [CanBeNull] IPriceCategory priceCategory, [CanBeNull] IDiscountType cardDiscountType)
+		IDiscountCard IOperationServiceInternal.UpdateDiscountCard(Guid id, [JetBrains.Annotations.CanBeNull] String ownerName, [JetBrains.Annotations.CanBeNull] IPriceCategory priceCategory, [JetBrains.Annotations.CanBeNull] IDiscountType cardDiscountType)
 		{
 			Brarovo.Telemetry.BrarovoMetrics.RecordWithTags("UpdateDiscountCard", new Dictionary<string, Object>
 			{
@@ -285,6 +282,7 @@ namespace IxteMex.Api.V9
 			}
 		}
 
+#if REPEAT_OF_OperationServiceInternal_AddClientToOrder // a repeat: OperationServiceInternal.AddClientToOrder is built in OperationServiceInternal.2.4.cs
 		Boolean IOperationServiceInternal.AddClientToOrder(IOrder order, IClient client, Api.Data.Security.ICredentials credentials)
 		{
 			Brarovo.Telemetry.BrarovoMetrics.RecordWithTags("AddClientToOrder", new Dictionary<string, Object>
@@ -318,7 +316,9 @@ namespace IxteMex.Api.V9
 				return result;
 			}
 		}
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_RemoveOrderClient // a repeat: OperationServiceInternal.RemoveOrderClient is built in OperationServiceInternal.2.4.cs
 		Boolean IOperationServiceInternal.RemoveOrderClient(IOrder order, IClient client, Api.Data.Security.ICredentials credentials)
 		{
 			Brarovo.Telemetry.BrarovoMetrics.RecordWithTags("RemoveOrderClient", new Dictionary<string, Object>
@@ -345,6 +345,7 @@ namespace IxteMex.Api.V9
 				return result;
 			}
 		}
+#endif
 
 		void IOperationServiceInternal.AddBraratroCardReferrerToOrder(IOrder order, Guid referrerId)
 		{

@@ -33,10 +33,12 @@ using IxteMex.Api.V9.Data.Payments;
 using IxteMex.Api.V9.Editors;
 using Brarovo.Localization;
 using DataTransferObjects = IxteMexApiV9::IxteMex.Api.Data.DataTransferObjects;
+using IxteMexApiV9::IxteMex.Api.V9;
 #endregion
 
 namespace IxteMex.Api.V9
 {
+	using IxteMexApiV9::IxteMex.Api;
     internal sealed partial class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal
     {
         #region Kitchen

@@ -17,9 +17,11 @@ using Brarovo.CashServer.Services.Data;
 using Brarovo.Telemetry;
 using PastOrder = IxteMexApiV9::IxteMex.Api.Data.Orders.PastOrder;
 using PastOrderItem = IxteMexApiV9::IxteMex.Api.Data.Orders.PastOrderItem;
+using IxteMexApiV9::IxteMex.Api.V9;
 
 namespace IxteMex.Api.V9
 {
+	using IxteMexApiV9::IxteMex.Api;
     sealed internal partial class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal
     {
         Document IOperationServiceInternal.GetReportMarkupById(string reportId, IxteMexApiV9::IxteMex.Api.Data.Device.ICashRegisterInfo cashRegister)
@@ -369,7 +371,7 @@ namespace IxteMex.Api.V9
             IxteMexApiV9::IxteMex.Api.Data.Organization.IOrderType orderType,
             IxteMexApiV9::IxteMex.Api.Data.Security.ICredentials credentials,
             IxteMexApiV9::IxteMex.Api.Data.Payments.ChequeAdditionalInfo chequeAdditionalInfo,
-            TaxationSystem? taxationSystem,
+            IxteMexApiV9::IxteMex.Api.Data.Device.Tasks.TaxationSystem? taxationSystem,
             IxteMexApiV9::IxteMex.Api.Data.Payments.OrganizationDetailsInfo organizationDetailsInfo)
         {
             BrarovoMetrics.RecordWithTags("StornoPastOrder", new Dictionary<string, object> { {"ApiVersion", "V9"}, {"Plugin.name", plugin.Name}, {"Plugin.version", plugin.Version } });
@@ -434,7 +436,7 @@ namespace IxteMex.Api.V9
             IxteMexApiV9::IxteMex.Api.Data.Organization.IOrderType orderType,
             IxteMexApiV9::IxteMex.Api.Data.Security.ICredentials credentials,
             IxteMexApiV9::IxteMex.Api.Data.Payments.ChequeAdditionalInfo chequeAdditionalInfo,
-            TaxationSystem? taxationSystem,
+            IxteMexApiV9::IxteMex.Api.Data.Device.Tasks.TaxationSystem? taxationSystem,
             IxteMexApiV9::IxteMex.Api.Data.Payments.OrganizationDetailsInfo organizationDetailsInfo)
         {
             BrarovoMetrics.RecordWithTags("StornoPastOrderItems", new Dictionary<string, object> { {"ApiVersion", "V9"}, {"Plugin.name", plugin.Name}, {"Plugin.version", plugin.Version } });

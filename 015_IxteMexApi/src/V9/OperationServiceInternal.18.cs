@@ -34,22 +34,16 @@ using IxteMex.Api.V9.Data.Payments;
 using IxteMex.Api.V9.Data.Security;
 using IxteMex.Api.V9.Editors;
 using Brarovo.Common;
-using CashServerEntityUoF = Brarovo.CashServer.Services.EntityUoF<Brarovo.Data.EntityContext>;
-using CardInfo = IxteMex.Api.V9.Data.Loyalty.CardInfo;
-using Source = Brarovo.Common.Source;
 using Brarovo.CashServer.Services;
 using Brarovo.Framework.Services.IntermediateFunctional.FiscalizationRequisites;
 using Brarovo.Telemetry;
-using DataRow = Brarovo.CashServer.Services.Data.Reporting.DataRow;
-using DataSet = Brarovo.CashServer.Services.Data.Reporting.DataSet;
-using ReportResult = Brarovo.Framework.Data.Reporting.ReportResult;
 using Brarovo.Data.Accounting;
-using Client = Brarovo.Data.Accounting.Client;
 using Brarovo.Framework.Services.IntermediateFunctional.Employees.Accounty;
 using Brarovo.Framework.Services.ExternalServices.FNMarkingService.FNMark46;
 using IProduct = Brarovo.CashServer.Services.Data.IProduct;
 using IProductSize = Brarovo.CashServer.Services.Data.IProductSize;
 using IUser = Brarovo.CashServer.Services.Data.IUser;
+using IxteMexApiV9::IxteMex.Api.V9;
 
 namespace IxteMex.Api.V9 {
     internal sealed partial class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal

@@ -1,5 +1,9 @@
+extern alias IxteMexApiV9;
+using IxteMexApiV9::IxteMex.Api.V9;
+using IxteMex.Api.Extensions;
 namespace IxteMex.Api.V9
 {
+	using IxteMexApiV9::IxteMex.Api;
     #region Using directives
 
     using System;
@@ -14,10 +18,10 @@ namespace IxteMex.Api.V9
     using OperationContexts;
     using RemotingHelpers;
     using ServerProxy;
-    using Services;
+    using Brarovo.CashServer.Services;
     using UI;
-    using Framework.Common.Log;
-    using Services.Config;
+    using Brarovo.Framework.Common.Log;
+    using Brarovo.CashServer.Services.Config;
     using Brarovo.Telemetry;
     using Api.Data.Device.Tasks;
     using Api.Data.DataTransferObjects;
@@ -31,7 +35,7 @@ namespace IxteMex.Api.V9
         /// <summary>
         /// This method has no extension-point gate, so any operation service may call it.
         /// </summary>
-        IReadOnlyList<TaxationSystem> IOperationServiceInternal.GetTaxationSystemsToStornoPastOrderItems()
+        System.Collections.Generic.IReadOnlyList<IxteMexApiV9::IxteMex.Api.Data.Device.Tasks.TaxationSystem> IOperationServiceInternal.GetTaxationSystemsToStornoPastOrderItems()
         {
             // The metric is recorded before anything else, so every call is counted, including
             // those that later fail validation or are refused. Each call carries the API version
@@ -56,6 +60,7 @@ namespace IxteMex.Api.V9
                 return result;
             }
         }
+#if REPEAT_OF_OperationServiceInternal_StartService // a repeat: OperationServiceInternal.StartService is built in OperationServiceInternal.3.4.cs
         void IOperationServiceInternal.StartService(IOrder order, IOrderServiceItem service, ICredentials credentials)
         {
             // The count is taken before argument checks, so rejected calls also appear in the
@@ -121,6 +126,8 @@ namespace IxteMex.Api.V9
                 Log.Trace($"End method {nameof(IOperationServiceInternal.StartService)}");
             }
         }
+#endif
+#if REPEAT_OF_OperationServiceInternal_StopService // a repeat: OperationServiceInternal.StopService is built in OperationServiceInternal.3.4.cs
         void IOperationServiceInternal.StopService(IOrder order, IOrderServiceItem service, ICredentials credentials)
         {
             BrarovoMetrics.RecordWithTags(
@@ -179,6 +186,7 @@ namespace IxteMex.Api.V9
                 Log.Trace($"End method {nameof(IOperationServiceInternal.StopService)}");
             }
         }
+#endif
         /// <summary>
         /// The fingerprint is returned as raw bytes from the inner call, with no argument checks
         /// and no extension-point gate.
@@ -203,6 +211,7 @@ namespace IxteMex.Api.V9
                 return result;
             }
         }
+#if REPEAT_OF_OperationServiceInternal_SetKitchenOrderProcessingStatus // a repeat: OperationServiceInternal.SetKitchenOrderProcessingStatus is built in OperationServiceInternal.3.4.cs
         /// <summary>
         /// newStatus is nullable and is not checked. A null value goes on to the inner call as it
         /// is.
@@ -239,6 +248,8 @@ namespace IxteMex.Api.V9
                 Log.Trace($"End method {nameof(IOperationServiceInternal.SetKitchenOrderProcessingStatus)}");
             }
         }
+#endif
+#if REPEAT_OF_OperationServiceInternal_SetKitchenOrderProcessingStatus // a repeat: OperationServiceInternal.SetKitchenOrderProcessingStatus is built in OperationServiceInternal.3.4.cs
         /// <summary>
         /// This overload takes a raw id, so nothing is resolved on the plugin side before the id is
         /// handed to the inner call. A null newStatus is passed through unchanged, as in the other
@@ -263,6 +274,8 @@ namespace IxteMex.Api.V9
                 Log.Trace($"End method {nameof(IOperationServiceInternal.SetKitchenOrderProcessingStatus)}");
             }
         }
+#endif
+#if REPEAT_OF_OperationServiceInternal_ChangeKitchenOrderItemsProcessingStatus // a repeat: OperationServiceInternal.ChangeKitchenOrderItemsProcessingStatus is built in OperationServiceInternal.3.4.cs
         /// <summary>
         /// cookingItems and separateModifiers must be non-null, but either list may be empty. The
         /// returned flag is whatever the inner call reports.
@@ -317,6 +330,8 @@ namespace IxteMex.Api.V9
                 return result;
             }
         }
+#endif
+#if REPEAT_OF_OperationServiceInternal_ChangeKitchenOrderItemsProcessingStatus // a repeat: OperationServiceInternal.ChangeKitchenOrderItemsProcessingStatus is built in OperationServiceInternal.3.4.cs
         /// <summary>
         /// This overload takes the kitchen order by id, so there is no order argument to check and
         /// no source lookup. Only the two lists are required.
@@ -359,6 +374,8 @@ namespace IxteMex.Api.V9
                 return result;
             }
         }
+#endif
+#if REPEAT_OF_OperationServiceInternal_GetAvailableKitchenStatuses // a repeat: OperationServiceInternal.GetAvailableKitchenStatuses is built in OperationServiceInternal.3.4.cs
         IReadOnlyList<KitchenStatusInfo> IOperationServiceInternal.GetAvailableKitchenStatuses(IRestaurantSection restaurantSection)
         {
             BrarovoMetrics.RecordWithTags(
@@ -392,6 +409,8 @@ namespace IxteMex.Api.V9
                 return result;
             }
         }
+#endif
+#if REPEAT_OF_OperationServiceInternal_OpenPersonalSession // a repeat: OperationServiceInternal.OpenPersonalSession is built in OperationServiceInternal.3.4.cs
         /// <summary>
         /// credentials is required and identifies the user performing the operation. role and user
         /// are optional, and a null for either is passed on as null rather than rejected.
@@ -444,6 +463,8 @@ namespace IxteMex.Api.V9
                 return result;
             }
         }
+#endif
+#if REPEAT_OF_OperationServiceInternal_ClosePersonalSession // a repeat: OperationServiceInternal.ClosePersonalSession is built in OperationServiceInternal.3.4.cs
         /// <summary>
         /// credentials is required. user may be null and is then passed on as null.
         /// </summary>
@@ -484,6 +505,8 @@ namespace IxteMex.Api.V9
                 return result;
             }
         }
+#endif
+#if REPEAT_OF_OperationServiceInternal_GetUserRoles // a repeat: OperationServiceInternal.GetUserRoles is built in OperationServiceInternal.3.4.cs
         IReadOnlyList<IRole> IOperationServiceInternal.GetUserRoles(IUser user)
         {
             BrarovoMetrics.RecordWithTags(
@@ -521,6 +544,8 @@ namespace IxteMex.Api.V9
                 return result;
             }
         }
+#endif
+#if REPEAT_OF_OperationServiceInternal_GetAllergenGroupsByOrderRootItem // a repeat: OperationServiceInternal.GetAllergenGroupsByOrderRootItem is built in OperationServiceInternal.3.4.cs
         IReadOnlyList<IAllergenGroup> IOperationServiceInternal.GetAllergenGroupsByOrderRootItem(IOrderRootItem orderRootItem)
         {
             BrarovoMetrics.RecordWithTags(
@@ -553,7 +578,8 @@ namespace IxteMex.Api.V9
                 return result;
             }
         }
-        IReadOnlyList<IAllergenGroup> IOperationServiceInternal.GetAllergenGroupsByProductIds(Guid[] productIds)
+#endif
+        System.Collections.Generic.IReadOnlyList<IxteMexApiV9::IxteMex.Api.Data.Orders.IAllergenGroup> IOperationServiceInternal.GetAllergenGroupsByProductIds(Guid[] productIds)
         {
             BrarovoMetrics.RecordWithTags(
                 nameof(IOperationServiceInternal.GetAllergenGroupsByProductIds),
@@ -584,6 +610,7 @@ namespace IxteMex.Api.V9
                 return result;
             }
         }
+#if REPEAT_OF_OperationServiceInternal_TryEditCurrentOrder // a repeat: OperationServiceInternal.TryEditCurrentOrder is built in OperationServiceInternalV9.cs
         void IOperationServiceInternal.TryEditCurrentOrder(IRemotableAction<(IOrder bill, IOperationService operationService, IViewManager viewManager)> callback)
         {
             BrarovoMetrics.RecordWithTags(
@@ -621,6 +648,8 @@ namespace IxteMex.Api.V9
                 Log.Trace($"End method {nameof(IOperationServiceInternal.TryEditCurrentOrder)}");
             }
         }
+#endif
+#if REPEAT_OF_OperationServiceInternal_TryEditCurrentPaymentScreen // a repeat: OperationServiceInternal.TryEditCurrentPaymentScreen is built in OperationServiceInternalV9.cs
         void IOperationServiceInternal.TryEditCurrentPaymentScreen(IRemotableFunc<(IOrder bill, IPaymentScreenUpdatedContext paymentScreenUpdatedContext, IOperationService operationService, IViewManager viewManager), IReadOnlyCollection<(Guid, decimal)>> callback)
         {
             BrarovoMetrics.RecordWithTags(
@@ -658,6 +687,8 @@ namespace IxteMex.Api.V9
                 Log.Trace($"End method {nameof(IOperationServiceInternal.TryEditCurrentPaymentScreen)}");
             }
         }
+#endif
+#if REPEAT_OF_OperationServiceInternal_TryExecuteUiOperation // a repeat: OperationServiceInternal.TryExecuteUiOperation is built in OperationServiceInternal.41.cs
         void IOperationServiceInternal.TryExecuteUiOperation(IRemotableAction<IViewManager> callback)
         {
             BrarovoMetrics.RecordWithTags(
@@ -695,6 +726,7 @@ namespace IxteMex.Api.V9
                 Log.Trace($"End method {nameof(IOperationServiceInternal.TryExecuteUiOperation)}");
             }
         }
+#endif
         string IOperationServiceInternal.GetServerUrl()
         {
             BrarovoMetrics.RecordWithTags(
@@ -723,6 +755,7 @@ namespace IxteMex.Api.V9
                 return url;
             }
         }
+#if REPEAT_OF_OperationServiceInternal_SendDeliverySms // a repeat: OperationServiceInternal.SendDeliverySms is built in OperationServiceInternal.3.4.cs
         /// <summary>
         /// phone and message must be non-null, but either may be empty. orderNumber is not
         /// range-checked here.
@@ -783,5 +816,6 @@ namespace IxteMex.Api.V9
                 return result;
             }
         }
+#endif
     }
 }

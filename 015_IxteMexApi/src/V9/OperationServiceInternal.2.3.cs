@@ -34,7 +34,6 @@ using IxteMex.Api.Print;
 using IxteMex.Api.V9.Editors;
 using IxteMex.Api.V9.Extensions;
 using Brarovo.Framework.Serialization;
-using OrderType = Brarovo.CashServer.Services.Data.OrderType;
 using OrderTypeFillRequirements = Brarovo.CashServer.Services.Data.OrderTypeFillRequirements;
 using OrderStatus = Brarovo.CashServer.Services.Data.OrderStatus;
 using ChequeAdditionalInfo = IxteMexApiV9::IxteMex.Api.Data.Payments.ChequeAdditionalInfo;
@@ -43,6 +42,7 @@ using IDeliveryOrder = Brarovo.CashServer.Services.Data.Deliveries.IDeliveryOrde
 using Payment = IxteMexApiV9::IxteMex.Api.Data.Payments.Payment;
 using Brarovo.Framework.Services;
 using Brarovo.CashServer.Services.EntityBuilders.Payments;
+using IxteMexApiV9::IxteMex.Api.V9;
 
 namespace IxteMex.Api.V9
 {

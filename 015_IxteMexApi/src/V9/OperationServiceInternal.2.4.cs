@@ -1,4 +1,5 @@
 extern alias IxteMexApiV9;
+using IxteMexApiV9::IxteMex.Api.V9;
 namespace IxteMex.Api.V9
 {
     using System;
@@ -22,6 +23,7 @@ namespace IxteMex.Api.V9
     [UsedImplicitly]
     internal sealed partial class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal
     {
+#if REPEAT_OF_OperationServiceInternal_RegisterExternalAddressSearchProvider // a repeat: OperationServiceInternal.RegisterExternalAddressSearchProvider is built in OperationServiceInternal.15.2.cs
         IDisposable IOperationServiceInternal.RegisterExternalAddressSearchProvider(
             RemotableFunc<string, (string, string, string?, string?, decimal, decimal, string, (string, string?, string?, string?, string?, string?, int?))[]> getAddressesCallback)
         {
@@ -48,7 +50,9 @@ namespace IxteMex.Api.V9
                 return result;
             }
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_RegisterExternalCompanyInfoSearchProvider // a repeat: OperationServiceInternal.RegisterExternalCompanyInfoSearchProvider is built in OperationServiceInternal.15.2.cs
         System.IDisposable IOperationServiceInternal.RegisterExternalCompanyInfoSearchProvider(RemotableFunc<string, ExternalCompanyInfo> getCompanyInfoCallback)
         {
             Log.Trace($"Start method RegisterExternalCompanyInfoSearchProvider with argument(s) getCompanyInfoCallback={getCompanyInfoCallback} ");
@@ -65,7 +69,9 @@ namespace IxteMex.Api.V9
                 return result;
             }
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_RegisterIdentifierCodeHandler // a repeat: OperationServiceInternal.RegisterIdentifierCodeHandler is built in OperationServiceInternal.15.2.cs
         IDisposable IOperationServiceInternal.RegisterIdentifierCodeHandler(RemotableIdentifierCodeHandler handler)
         {
             Log.Trace($"Start method RegisterIdentifierCodeHandler with argument(s) handler={handler} ");
@@ -82,7 +88,9 @@ namespace IxteMex.Api.V9
                 return result;
             }
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_CanProductBePaidWithPaymentType // a repeat: OperationServiceInternal.CanProductBePaidWithPaymentType is built in OperationServiceInternal.15.2.cs
         bool IOperationServiceInternal.CanProductBePaidWithPaymentType(IProduct product, IPaymentType paymentType)
         {
             Log.Trace($"Start method CanProductBePaidWithPaymentType with argument(s) product={product} paymentType={paymentType} ");
@@ -105,7 +113,9 @@ namespace IxteMex.Api.V9
                 return result;
             }
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_DeleteOrder // a repeat: OperationServiceInternal.DeleteOrder is built in OperationServiceInternal.15.2.cs
         void IOperationServiceInternal.DeleteOrder(IOrder order, ICredentials credentials)
         {
             // Only the order is written to the trace. The credentials argument is never logged,
@@ -134,7 +144,9 @@ namespace IxteMex.Api.V9
                 Log.Trace($"End method DeleteOrder");
             }
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_CancelReserve // a repeat: OperationServiceInternal.CancelReserve is built in OperationServiceInternal.15.2.cs
         void IOperationServiceInternal.CancelReserve(IReserve reserve, ReserveCancelReason reason, ICredentials credentials)
         {
             Log.Trace($"Start method CancelReserve with argument(s) reserve={reserve} reason={reason} ");
@@ -157,7 +169,9 @@ namespace IxteMex.Api.V9
                 Log.Trace($"End method CancelReserve");
             }
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_TryGetReserveByExternalId // a repeat: OperationServiceInternal.TryGetReserveByExternalId is built in OperationServiceInternal.15.2.cs
         IReserve IOperationServiceInternal.TryGetReserveByExternalId(Guid externalId)
         {
             Log.Trace($"Start method TryGetReserveByExternalId with argument(s) externalId={externalId} ");
@@ -176,7 +190,9 @@ namespace IxteMex.Api.V9
                 return result;
             }
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_IsAllCafeSessionsOpen // a repeat: OperationServiceInternal.IsAllCafeSessionsOpen is built in OperationServiceInternal.15.2.cs
         bool IOperationServiceInternal.IsAllCafeSessionsOpen()
         {
             Log.Trace($"Start method IsAllCafeSessionsOpen");
@@ -191,7 +207,9 @@ namespace IxteMex.Api.V9
                 return result;
             }
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_IsAllCafeSessionsClosed // a repeat: OperationServiceInternal.IsAllCafeSessionsClosed is built in OperationServiceInternal.15.2.cs
         bool IOperationServiceInternal.IsAllCafeSessionsClosed()
         {
             Log.Trace($"Start method IsAllCafeSessionsClosed");
@@ -204,7 +222,9 @@ namespace IxteMex.Api.V9
                 return result;
             }
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_IsMultiCashRegisterConfiguration // a repeat: OperationServiceInternal.IsMultiCashRegisterConfiguration is built in OperationServiceInternal.15.2.cs
         bool IOperationServiceInternal.IsMultiCashRegisterConfiguration()
         {
             Log.Trace($"Start method IsMultiCashRegisterConfiguration");
@@ -217,7 +237,9 @@ namespace IxteMex.Api.V9
                 return result;
             }
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_GetOrderItemProductGroups // a repeat: OperationServiceInternal.GetOrderItemProductGroups is built in OperationServiceInternal.15.2.cs
         IReadOnlyList<IReadOnlyList<IOrderCookingItem>> IOperationServiceInternal.GetOrderItemProductGroups(IOrder order)
         {
             Log.Trace($"Start method GetOrderItemProductGroups with argument(s) order={order} ");
@@ -236,7 +258,9 @@ namespace IxteMex.Api.V9
                 return result;
             }
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_GetPreliminaryOrders // a repeat: OperationServiceInternal.GetPreliminaryOrders is built in OperationServiceInternal.16.2.cs
         IReadOnlyList<IPreliminaryOrder> IOperationServiceInternal.GetPreliminaryOrders()
         {
             Log.Trace("Start method GetPreliminaryOrders");
@@ -257,7 +281,9 @@ namespace IxteMex.Api.V9
                 return items;
             }
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_GetPreliminaryOrderById // a repeat: OperationServiceInternal.GetPreliminaryOrderById is built in OperationServiceInternal.16.2.cs
         IPreliminaryOrder IOperationServiceInternal.GetPreliminaryOrderById(Guid id)
         {
             Log.Trace($"Start method GetPreliminaryOrderById with argument(s) id={id} ");
@@ -272,7 +298,9 @@ namespace IxteMex.Api.V9
                 return result;
             }
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_TryGetPreliminaryOrderById // a repeat: OperationServiceInternal.TryGetPreliminaryOrderById is built in OperationServiceInternal.16.2.cs
         IPreliminaryOrder IOperationServiceInternal.TryGetPreliminaryOrderById(Guid id)
         {
             Log.Trace($"Start method TryGetPreliminaryOrderById with argument(s) id={id} ");
@@ -284,7 +312,9 @@ namespace IxteMex.Api.V9
                 return result;
             }
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_CreatePreliminaryOrder // a repeat: OperationServiceInternal.CreatePreliminaryOrder is built in OperationServiceInternal.16.2.cs
         IPreliminaryOrder IOperationServiceInternal.CreatePreliminaryOrder(
             string number,
             string? originName,
@@ -304,7 +334,9 @@ namespace IxteMex.Api.V9
                 return result;
             }
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_DeletePreliminaryOrder // a repeat: OperationServiceInternal.DeletePreliminaryOrder is built in OperationServiceInternal.16.2.cs
         void IOperationServiceInternal.DeletePreliminaryOrder(IPreliminaryOrder order)
         {
             Log.Trace($"Start method DeletePreliminaryOrder with argument(s) order={order} ");
@@ -322,7 +354,9 @@ namespace IxteMex.Api.V9
                 Log.Trace("End method DeletePreliminaryOrder");
             }
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_ChangePreliminaryOrder // a repeat: OperationServiceInternal.ChangePreliminaryOrder is built in OperationServiceInternal.16.2.cs
         void IOperationServiceInternal.ChangePreliminaryOrder(
             IPreliminaryOrder order,
             string newNumber,
@@ -346,7 +380,9 @@ namespace IxteMex.Api.V9
                 Log.Trace("End method ChangePreliminaryOrder");
             }
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_EnablePreliminaryOrdersScreen // a repeat: OperationServiceInternal.EnablePreliminaryOrdersScreen is built in OperationServiceInternal.16.2.cs
         /// <summary>
         /// This method has no arguments, no checks and no extension point guard. It only logs and
         /// forwards the call inside the scope.
@@ -361,7 +397,9 @@ namespace IxteMex.Api.V9
                 Log.Trace("End method EnablePreliminaryOrdersScreen");
             }
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_SearchDiscountCardByNumber // a repeat: OperationServiceInternal.SearchDiscountCardByNumber is built in OperationServiceInternal.16.2.cs
         IDiscountCard IOperationServiceInternal.SearchDiscountCardByNumber(string cardNumber)
         {
             Log.Trace($"Start method SearchDiscountCardByNumber with argument(s) cardNumber={cardNumber} ");
@@ -377,7 +415,9 @@ namespace IxteMex.Api.V9
                 return result;
             }
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_CreateDiscountCard // a repeat: OperationServiceInternal.CreateDiscountCard is built in OperationServiceInternal.16.2.cs
         IDiscountCard IOperationServiceInternal.CreateDiscountCard(
             string cardNumber,
             string ownerName,
@@ -407,7 +447,9 @@ namespace IxteMex.Api.V9
                 return result;
             }
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_UpdateDiscountCard // a repeat: OperationServiceInternal.UpdateDiscountCard is built in OperationServiceInternal.16.2.cs
         IDiscountCard IOperationServiceInternal.UpdateDiscountCard(
             Guid id,
             string ownerName,
@@ -435,6 +477,7 @@ namespace IxteMex.Api.V9
                 return result;
             }
         }
+#endif
 
         bool IOperationServiceInternal.AddClientToOrder(IOrder order, IClient client, ICredentials credentials)
         {
@@ -489,6 +532,7 @@ namespace IxteMex.Api.V9
             }
         }
 
+#if REPEAT_OF_OperationServiceInternal_AddBraratroCardReferrerToOrder // a repeat: OperationServiceInternal.AddBraratroCardReferrerToOrder is built in OperationServiceInternal.16.2.cs
         void IOperationServiceInternal.AddBraratroCardReferrerToOrder(IOrder order, Guid referrerId)
         {
             Log.Trace($"Start method AddBraratroCardReferrerToOrder with argument(s) order={order} referrerId={referrerId} ");
@@ -510,5 +554,6 @@ namespace IxteMex.Api.V9
                 Log.Trace($"End method AddBraratroCardReferrerToOrder");
             }
         }
+#endif
     }
 }

@@ -12,13 +12,16 @@ using IxteMexApiV9::IxteMex.Api.RemotingHelpers;
 using IxteMex.Api.V9.Helpers;
 using Brarovo.Telemetry;
 using Guid = System.Guid;
+using IxteMexApiV9::IxteMex.Api.V9;
 
 namespace IxteMex.Api.V9
 {
+	using IxteMexApiV9::IxteMex.Api;
 	internal sealed partial class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal
 	{
 		#region IOperationServiceInternal members
 
+#if REPEAT_OF_OperationServiceInternal_AddButtonToDeliveryOrderEditScreen // a repeat: OperationServiceInternal.AddButtonToDeliveryOrderEditScreen is built in OperationServiceInternal.42.cs
 		(Guid deliveryOrderButtonId, IDisposable removeButtonAction) IOperationServiceInternal.AddButtonToDeliveryOrderEditScreen(string caption, bool isChecked, bool isEnabled, IRemotableAction<(IDeliveryOrder, IOperationService, UI.IViewManager, (Guid, string, bool, string))> callback, string iconGeometry)
         {
             // Metrics are recorded before any argument check, so the counts include calls that are
@@ -60,6 +63,7 @@ namespace IxteMex.Api.V9
                 return (result.deliveryOrderButtonId, (IDisposable)result.Item2);
 			}
 		}
+#endif
 
 		/// <summary>
 		/// There are no null checks here. A null caption, a null isChecked or isEnabled, and a null
@@ -132,7 +136,8 @@ namespace IxteMex.Api.V9
 			}
 		}
 
-		IDisposable IOperationServiceInternal.RegisterBeforeFormatDocumentHandler(IRemotableFunc<(Guid restaurantSectionId, Data.Print.Document document), Data.Print.Document> callback)
+#if REPEAT_OF_OperationServiceInternal_RegisterBeforeFormatDocumentHandler // a repeat: OperationServiceInternal.RegisterBeforeFormatDocumentHandler is built in OperationServiceInternal.5.4.cs
+		IDisposable IOperationServiceInternal.RegisterBeforeFormatDocumentHandler(IRemotableFunc<(Guid restaurantSectionId, IxteMexApiV9::IxteMex.Api.Data.Print.Document document), IxteMexApiV9::IxteMex.Api.Data.Print.Document> callback)
         {
             BrarovoMetrics.RecordWithTags(nameof(RegisterBeforeFormatDocumentHandler), new Dictionary<string, object>
             {
@@ -154,8 +159,10 @@ namespace IxteMex.Api.V9
 				return result;
 			}
 		}
+#endif
 
-		IDisposable IOperationServiceInternal.RegisterAfterFormatDocumentHandler(IRemotableFunc<(Guid restaurantSectionId, Data.Print.Document document), Data.Print.Document> callback)
+#if REPEAT_OF_OperationServiceInternal_RegisterAfterFormatDocumentHandler // a repeat: OperationServiceInternal.RegisterAfterFormatDocumentHandler is built in OperationServiceInternal.5.4.cs
+		IDisposable IOperationServiceInternal.RegisterAfterFormatDocumentHandler(IRemotableFunc<(Guid restaurantSectionId, IxteMexApiV9::IxteMex.Api.Data.Print.Document document), IxteMexApiV9::IxteMex.Api.Data.Print.Document> callback)
         {
             BrarovoMetrics.RecordWithTags(nameof(RegisterAfterFormatDocumentHandler), new Dictionary<string, object>
             {
@@ -175,8 +182,9 @@ namespace IxteMex.Api.V9
 				return result;
 			}
 		}
+#endif
 
-		Data.Assortment.IProduct IOperationServiceInternal.GetProductByBarcode(string barcode, bool includeDeleted)
+		IxteMexApiV9::IxteMex.Api.Data.Assortment.IProduct IOperationServiceInternal.GetProductByBarcode(string barcode, bool includeDeleted)
         {
             BrarovoMetrics.RecordWithTags(nameof(GetProductByBarcode), new Dictionary<string, object>
             {
@@ -197,7 +205,7 @@ namespace IxteMex.Api.V9
 			}
 		}
 
-        void IOperationServiceInternal.ChangeRideExternalCourier(Guid rideId, string courierName, string courierPhone, string courierComment, Data.Security.ICredentials credentials)
+        void IOperationServiceInternal.ChangeRideExternalCourier(Guid rideId, string courierName, string courierPhone, string courierComment, IxteMexApiV9::IxteMex.Api.Data.Security.ICredentials credentials)
         {
             BrarovoMetrics.RecordWithTags(nameof(ChangeRideExternalCourier), new Dictionary<string, object>
             {
@@ -221,7 +229,7 @@ namespace IxteMex.Api.V9
             }
         }
 
-        void IOperationServiceInternal.ChangeRideStatus(Guid rideId, Data.Brd.RideStatus newStatus, string statusDetails, Data.Security.ICredentials credentials)
+        void IOperationServiceInternal.ChangeRideStatus(Guid rideId, IxteMexApiV9::IxteMex.Api.Data.Brd.RideStatus newStatus, string statusDetails, IxteMexApiV9::IxteMex.Api.Data.Security.ICredentials credentials)
         {
             BrarovoMetrics.RecordWithTags(nameof(ChangeRideStatus), new Dictionary<string, object>
             {
@@ -267,7 +275,7 @@ namespace IxteMex.Api.V9
         /// Both visit infos are required. A null for either rejects the whole call before any
         /// change is made.
         /// </summary>
-        void IOperationServiceInternal.ChangeRideRoutePointVisitInfo(Guid rideId, Data.Brd.RoutePointVisitInfo sourceInfo, Data.Brd.RoutePointVisitInfo destinationInfo)
+        void IOperationServiceInternal.ChangeRideRoutePointVisitInfo(Guid rideId, IxteMexApiV9::IxteMex.Api.Data.Brd.RoutePointVisitInfo sourceInfo, IxteMexApiV9::IxteMex.Api.Data.Brd.RoutePointVisitInfo destinationInfo)
         {
             BrarovoMetrics.RecordWithTags(nameof(ChangeRideRoutePointVisitInfo), new Dictionary<string, object>
             {
@@ -288,7 +296,7 @@ namespace IxteMex.Api.V9
             }
         }
 
-        Data.Brd.Ride IOperationServiceInternal.TryGetRideByDeliveryOrderId(Guid orderId)
+        IxteMexApiV9::IxteMex.Api.Data.Brd.Ride IOperationServiceInternal.TryGetRideByDeliveryOrderId(Guid orderId)
         {
             BrarovoMetrics.RecordWithTags(nameof(TryGetRideByDeliveryOrderId), new Dictionary<string, object>
             {
@@ -308,7 +316,7 @@ namespace IxteMex.Api.V9
             }
         }
 
-        IWaiterTeam IOperationServiceInternal.TryGetWaiterTeamForUser(Data.Security.IUser user)
+        IWaiterTeam IOperationServiceInternal.TryGetWaiterTeamForUser(IxteMexApiV9::IxteMex.Api.Data.Security.IUser user)
         {
             BrarovoMetrics.RecordWithTags(nameof(TryGetWaiterTeamForUser), new Dictionary<string, object>
             {
@@ -333,7 +341,7 @@ namespace IxteMex.Api.V9
             }
         }
 
-        IDisposable IOperationServiceInternal.RegisterBuildEInvoiceOrderItemsHandler(IRemotableFunc<(IOrder order, Guid? preferableSectionId, Data.Payments.PaymentSplitMode splitMode, IReadOnlyCollection<(Guid? sectionId, decimal amount, bool isVoidOrRefund)> paymentSections, IReadOnlyCollection<UI.VatInvoiceOrderItem> baseOrderItems), IReadOnlyCollection<UI.VatInvoiceOrderItem>> callback)
+        IDisposable IOperationServiceInternal.RegisterBuildEInvoiceOrderItemsHandler(IRemotableFunc<(IOrder order, Guid? preferableSectionId, IxteMexApiV9::IxteMex.Api.Data.Payments.PaymentSplitMode splitMode, IReadOnlyCollection<(Guid? sectionId, decimal amount, bool isVoidOrRefund)> paymentSections, IReadOnlyCollection<IxteMexApiV9::IxteMex.Api.UI.VatInvoiceOrderItem> baseOrderItems), IReadOnlyCollection<IxteMexApiV9::IxteMex.Api.UI.VatInvoiceOrderItem>> callback)
         {
             BrarovoMetrics.RecordWithTags(nameof(RegisterBuildEInvoiceOrderItemsHandler), new Dictionary<string, object>
             {
@@ -359,7 +367,8 @@ namespace IxteMex.Api.V9
             }
         }
 
-        void IOperationServiceInternal.AddOrUpdateKitchevaldeNexternalData(Data.Kitchen.IKitchenOrder order, string key, Data.Common.ExternalDataItem externalDataItem)
+#if REPEAT_OF_OperationServiceInternal_AddOrUpdateKitchevaldeNexternalData // a repeat: OperationServiceInternal.AddOrUpdateKitchevaldeNexternalData is built in OperationServiceInternal.5.4.cs
+        void IOperationServiceInternal.AddOrUpdateKitchevaldeNexternalData(IxteMexApiV9::IxteMex.Api.Data.Kitchen.IKitchenOrder order, string key, Data.Common.ExternalDataItem externalDataItem)
         {
             BrarovoMetrics.RecordWithTags(nameof(AddOrUpdateKitchevaldeNexternalData), new Dictionary<string, object>
             {
@@ -384,7 +393,9 @@ namespace IxteMex.Api.V9
                 Log.Trace("End method AddOrUpdateKitchevaldeNexternalData");
             }
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_AddOrUpdateKitchevaldeNexternalData // a repeat: OperationServiceInternal.AddOrUpdateKitchevaldeNexternalData is built in OperationServiceInternal.5.4.cs
         /// <summary>
         /// This overload takes an id, so no order mapping is done. The id is forwarded as given.
         /// </summary>
@@ -410,8 +421,9 @@ namespace IxteMex.Api.V9
                 Log.Trace("End method AddOrUpdateKitchevaldeNexternalData");
             }
         }
+#endif
 
-        void IOperationServiceInternal.DeleteKitchevaldeNexternalData(Data.Kitchen.IKitchenOrder order, string key)
+        void IOperationServiceInternal.DeleteKitchevaldeNexternalData(IxteMexApiV9::IxteMex.Api.Data.Kitchen.IKitchenOrder order, string key)
         {
             BrarovoMetrics.RecordWithTags(nameof(DeleteKitchevaldeNexternalData), new Dictionary<string, object>
             {
@@ -435,7 +447,7 @@ namespace IxteMex.Api.V9
             }
         }
 
-        string IOperationServiceInternal.TryGetKitchevaldeNexternalDataByKey(Data.Kitchen.IKitchenOrder order, string key)
+        string IOperationServiceInternal.TryGetKitchevaldeNexternalDataByKey(IxteMexApiV9::IxteMex.Api.Data.Kitchen.IKitchenOrder order, string key)
         {
             BrarovoMetrics.RecordWithTags(nameof(TryGetKitchevaldeNexternalDataByKey), new Dictionary<string, object>
             {
@@ -460,6 +472,7 @@ namespace IxteMex.Api.V9
             }
         }
 
+#if REPEAT_OF_OperationServiceInternal_TryGetKitchevaldeNexternalDataByKey // a repeat: OperationServiceInternal.TryGetKitchevaldeNexternalDataByKey is built from its other piece
         /// <summary>
         /// This id-based overload shares its metric name with the order-based one and skips the
         /// order mapping.
@@ -485,12 +498,14 @@ namespace IxteMex.Api.V9
                 return result;
             }
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_AddOrUpdateKitchenOrderItemExternalData // a repeat: OperationServiceInternal.AddOrUpdateKitchenOrderItemExternalData is built in OperationServiceInternal.5.4.cs
         /// <summary>
         /// baseOrderItemId is a Guid and is not validated here. Only the order, the key and the
         /// item are checked for null.
         /// </summary>
-        void IOperationServiceInternal.AddOrUpdateKitchenOrderItemExternalData(Data.Kitchen.IKitchenOrder order, Guid baseOrderItemId, string key, Data.Common.ExternalDataItem externalDataItem)
+        void IOperationServiceInternal.AddOrUpdateKitchenOrderItemExternalData(IxteMexApiV9::IxteMex.Api.Data.Kitchen.IKitchenOrder order, Guid baseOrderItemId, string key, Data.Common.ExternalDataItem externalDataItem)
         {
             BrarovoMetrics.RecordWithTags(nameof(AddOrUpdateKitchenOrderItemExternalData), new Dictionary<string, object>
             {
@@ -515,6 +530,7 @@ namespace IxteMex.Api.V9
                 Log.Trace("End method AddOrUpdateKitchenOrderItemExternalData");
             }
         }
+#endif
 
         #endregion
 	}

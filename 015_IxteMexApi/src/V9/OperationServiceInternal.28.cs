@@ -17,21 +17,20 @@ using IxteMexApiV9::IxteMex.Api.Data.Security;
 using IxteMexApiV9::IxteMex.Api.Data.Users;
 using IxteMex.Api.Extensions;
 using IxteMex.Api.V9.Data;
-using ActionContext = Brarovo.Data.ActionContext;
-using ActionContextConverter = IxteMex.Api.V9.Data.ActionContextConverter;
 using Brarovo.Telemetry;
+using IxteMexApiV9::IxteMex.Api.V9;
 
 namespace IxteMex.Api.V9
 {
     using ILog = log4net.ILog;
-    using IProduct = Data.Assortment.IProduct;
-    using IProductGroup = Data.Assortment.IProductGroup;
-    using IUser = Data.Security.IUser;
+    using IProduct = IxteMexApiV9::IxteMex.Api.Data.Assortment.IProduct;
+    using IProductGroup = IxteMexApiV9::IxteMex.Api.Data.Assortment.IProductGroup;
+    using IUser = IxteMexApiV9::IxteMex.Api.Data.Security.IUser;
     using IUserServiceSource = Brarovo.CashServer.Services.Data.IUser;
-    using IOrder = Data.Orders.IOrder;
+    using IOrder = IxteMexApiV9::IxteMex.Api.Data.Orders.IOrder;
     using 
         IOrderSource = Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity;
-    using IDeliveryOrder = Data.Orders.IDeliveryOrder;
+    using IDeliveryOrder = IxteMexApiV9::IxteMex.Api.Data.Orders.IDeliveryOrder;
 
     [SuppressMessage("Microsoft.Maintainability", "CA1506:AvoidExcessiveClassCoupling",
         Justification = DiagnosticCaption.FilledByAutogenerator)]
@@ -124,6 +123,7 @@ namespace IxteMex.Api.V9
             return returnValue;
         }
 
+#if REPEAT_OF_OperationServiceInternal_TryGetChildGroupsByProductGroup // a repeat: OperationServiceInternal.TryGetChildGroupsByProductGroup is built in OperationServiceInternal.10.2.cs
         /// <summary>
         /// Same as GetChildGroupsByProductGroup, but returns null when the group cannot be
         /// resolved.
@@ -154,7 +154,9 @@ namespace IxteMex.Api.V9
                 Log.Trace(string.Format("End method TryGetChildGroupsByProductGroup from plugin “{0}” with {1} items ({2})", plugin.Name, returnValue.Count, uuid));
             return returnValue;
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_GetDefaultCredentials // a repeat: OperationServiceInternal.GetDefaultCredentials is built in OperationServiceInternal.10.2.cs
         /// <summary>
         /// Plugin entry for the default credentials. It counts the call, traces it and delegates
         /// inside a PreventDisposing scope.
@@ -186,7 +188,9 @@ namespace IxteMex.Api.V9
                 return returnValue;
             }
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_AuthenticateByPin // a repeat: OperationServiceInternal.AuthenticateByPin is built in OperationServiceInternal.10.2.cs
         /// <summary>
         /// Signs staff in by PIN. A null PIN throws ArgumentNullException after the call has
         /// already been counted in metrics.
@@ -218,7 +222,9 @@ namespace IxteMex.Api.V9
                 return returnValue;
             }
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_AuthenticateByUser // a repeat: OperationServiceInternal.AuthenticateByUser is built in OperationServiceInternal.10.2.cs
         /// <summary>
         /// Signs in the given user for the given client id. The user must be non-null and
         /// resolvable to a server-side user.
@@ -252,7 +258,9 @@ namespace IxteMex.Api.V9
                 return returnValue;
             }
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_GetUser // a repeat: OperationServiceInternal.GetUser is built in OperationServiceInternal.10.2.cs
         /// <summary>
         /// Returns the user that the given credentials belong to. Null credentials throw
         /// ArgumentNullException.
@@ -288,7 +296,9 @@ namespace IxteMex.Api.V9
                 return returnValue;
             }
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_GetUsers // a repeat: OperationServiceInternal.GetUsers is built in OperationServiceInternal.10.2.cs
         /// <summary>
         /// Lists users, from all departments when fromAllDepartments is true, each projected for
         /// plugins.
@@ -317,7 +327,9 @@ namespace IxteMex.Api.V9
                 return returnValue;
             }
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_GetUserFullName // a repeat: OperationServiceInternal.GetUserFullName is built in OperationServiceInternal.10.2.cs
         /// <summary>
         /// Resolves the user to its server-side counterpart and returns that user's full name.
         /// </summary>
@@ -345,7 +357,9 @@ namespace IxteMex.Api.V9
                 return returnValue;
             }
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_GetOrders // a repeat: OperationServiceInternal.GetOrders is built in OperationServiceInternal.10.2.cs
         /// <summary>
         /// Lists orders, optionally including deleted ones and optionally leaving out delivery
         /// orders.
@@ -375,7 +389,9 @@ namespace IxteMex.Api.V9
                 return returnValue;
             }
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_GetDeliveryOrders // a repeat: OperationServiceInternal.GetDeliveryOrders is built in OperationServiceInternal.10.2.cs
         /// <summary>
         /// Lists delivery orders, optionally including deleted ones, as plugin-facing
         /// IDeliveryOrder values.
@@ -406,5 +422,6 @@ namespace IxteMex.Api.V9
                 return returnValue;
             }
         }
+#endif
     }
 }

@@ -15,11 +15,14 @@ using IxteMexApiV9::IxteMex.Api.OperationContexts;
 using IxteMexApiV9::IxteMex.Api.RemotingHelpers;
 using IxteMexApiV9::IxteMex.Api.UI;
 using IxteMex.Api.V9.Data;
+using IxteMexApiV9::IxteMex.Api.V9;
 
 namespace IxteMex.Api.V9
 {
+	using IxteMexApiV9::IxteMex.Api;
   internal sealed partial class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal
   {
+#if REPEAT_OF_OperationServiceInternal_GetPaymentTypesToStornoPastOrderItems // a repeat: OperationServiceInternal.GetPaymentTypesToStornoPastOrderItems is built in OperationServiceInternal.18.2.cs
     /// <summary>
     /// Lists payment types usable to storno items of past orders, projected into API views. Holds
     /// no checks on extension point or credentials, so any handler's operation service may call it.
@@ -39,7 +42,9 @@ namespace IxteMex.Api.V9
         return result;
       }
     }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_GetTaxationSystemsToStornoPastOrderItems // a repeat: OperationServiceInternal.GetTaxationSystemsToStornoPastOrderItems is built in OperationServiceInternal.19.2.cs
     /// <summary>
     /// Returns the list as produced, without projection, unlike the payment-type variant.
     /// </summary>
@@ -54,6 +59,7 @@ namespace IxteMex.Api.V9
         return result;
       }
     }
+#endif
 
     /// <summary>
     /// Starts a timed service on an order item on behalf of the user behind the credentials.
@@ -112,6 +118,7 @@ namespace IxteMex.Api.V9
       }
     }
 
+#if REPEAT_OF_OperationServiceInternal_GetOrganizationFingerprint // a repeat: OperationServiceInternal.GetOrganizationFingerprint is built in OperationServiceInternal.19.2.cs
     byte[] IOperationServiceInternal.GetOrganizationFingerprint()
     {
       Log.Trace("Start method GetOrganizationFingerprint");
@@ -123,6 +130,7 @@ namespace IxteMex.Api.V9
         return result;
       }
     }
+#endif
 
     /// <summary>
     /// Kitchen status changes have no extension-point restriction, unlike StartService and
@@ -304,6 +312,7 @@ namespace IxteMex.Api.V9
       }
     }
 
+#if REPEAT_OF_OperationServiceInternal_GetAllergenGroupsByProductIds // a repeat: OperationServiceInternal.GetAllergenGroupsByProductIds is built in OperationServiceInternal.19.2.cs
     /// <summary>
     /// An empty id array is accepted and gives whatever the inner lookup returns for no ids.
     /// </summary>
@@ -322,7 +331,9 @@ namespace IxteMex.Api.V9
         return result;
       }
     }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_TryEditCurrentOrder // a repeat: OperationServiceInternal.TryEditCurrentOrder is built in OperationServiceInternalV9.cs
     /// <summary>
     /// UI editing is allowed only from the default operation service. Any extension point, even one
     /// with a single flag, is rejected. The callback receives the order with an operation service
@@ -342,7 +353,9 @@ namespace IxteMex.Api.V9
         Log.Trace("End method TryEditCurrentOrder");
       }
     }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_TryEditCurrentPaymentScreen // a repeat: OperationServiceInternal.TryEditCurrentPaymentScreen is built in OperationServiceInternalV9.cs
     /// <summary>
     /// The callback returns pairs of payment id and sum. They are handed back to the inner call to
     /// apply to the payment screen.
@@ -360,7 +373,9 @@ namespace IxteMex.Api.V9
         Log.Trace("End method TryEditCurrentPaymentScreen");
       }
     }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_TryExecuteUiOperation // a repeat: OperationServiceInternal.TryExecuteUiOperation is built in OperationServiceInternal.41.cs
     /// <summary>
     /// Gives the callback a view manager only. The rule is the same: the default operation service
     /// only.
@@ -378,7 +393,9 @@ namespace IxteMex.Api.V9
         Log.Trace("End method TryExecuteUiOperation");
       }
     }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_GetServerUrl // a repeat: OperationServiceInternal.GetServerUrl is built in OperationServiceInternal.19.2.cs
     /// <summary>
     /// Reads the address straight from the cash server configuration and returns it as text.
     /// </summary>
@@ -396,6 +413,7 @@ namespace IxteMex.Api.V9
         return result;
       }
     }
+#endif
 
     /// <summary>
     /// Phone and message must not be null, but an empty string passes. The order number is
@@ -420,6 +438,7 @@ namespace IxteMex.Api.V9
       }
     }
 
+#if REPEAT_OF_OperationServiceInternal_CreateKitchenOrder // a repeat: OperationServiceInternal.CreateKitchenOrder is built in OperationServiceInternal.20.2.cs
     /// <summary>
     /// Returns the id produced by the inner creation call. The user from credentials is resolved
     /// inside the scope before creation.
@@ -443,7 +462,9 @@ namespace IxteMex.Api.V9
         return result;
       }
     }
+#endif
     
+#if REPEAT_OF_OperationServiceInternal_DeleteKitchenOrderItems // a repeat: OperationServiceInternal.DeleteKitchenOrderItems is built in OperationServiceInternal.20.2.cs
     /// <summary>
     /// Works on the whole kitchen order as resolved to its source. No item subset is taken.
     /// </summary>
@@ -464,5 +485,6 @@ namespace IxteMex.Api.V9
         Log.Trace("End method DeleteKitchenOrderItems");
       }
     }
+#endif
   }
 }

@@ -12,6 +12,7 @@ using IxteMexApiV9::IxteMex.Api.Data.Kitchen;
 using IxteMexApiV9::IxteMex.Api.Data.Orders;
 using IxteMex.Api.Extensions;
 using IxteMex.Api.V9.Data;
+using IxteMexApiV9::IxteMex.Api.V9;
 
 namespace IxteMex.Api.V9
 {
@@ -23,7 +24,7 @@ namespace IxteMex.Api.V9
   ///    - adapter 2 has adapter service's operation service instance 2
   ///    Be careful when you put instance state here (you should not).
   /// </summary>
-  internal sealed class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal
+  internal sealed partial class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal
   {
     /// <summary>Получить список изменившихся заказов на доставку после указанной ревизии</summary>
     /// <remarks>Изменившимися заказами считаются:
@@ -34,7 +35,7 @@ namespace IxteMex.Api.V9
     /// Соответсвенно ревизия любого изменения точно больше, чем <paramref name="revisionFrom"/></remarks>
     /// <param name="revisionFrom">Последняя ревизия клиента</param>
     /// <returns>Список измененных заказов и текущая ревизия запроса (максимальная ревизия изменившихся заказов либо <paramref name="revisionFrom"/> если ничего не изменилось)</returns>
-    private static ChangedEntities<IDeliveryOrder> GetChangedDeliveryOrders(int revisionFrom)
+    private static ChangedEntities<Brarovo.CashServer.Services.Data.Deliveries.IDeliveryOrder> GetChangedDeliveryOrders(int revisionFrom)
     {
       // выбираем все заказы с допустимым статусом, измененные после переданной ревизии клиента
       var liveOrders = Services.FrontEntities.GetAll<IDeliveryOrderEntity>(order => order.LocalRevision > revisionFrom &&

@@ -6,6 +6,7 @@ using Brarovo.Framework.Common.Log;
 using IxteMex.Api.Extensions;
 using IxteMexApiV9::IxteMex.Api.RemotingHelpers;
 using Brarovo.Telemetry;
+using IxteMexApiV9::IxteMex.Api.V9;
 
 namespace IxteMex.Api.V9
 {
@@ -37,13 +38,14 @@ namespace IxteMex.Api.V9
 	        });
 	    }
 
+#if REPEAT_OF_OperationServiceInternal_AddButtonToOrderEditScreen // a repeat: OperationServiceInternal.AddButtonToOrderEditScreen is built in OperationServiceInternal.20.2.cs
 	    /// <summary>
 	    /// Adds a button to the order edit screen for the calling module. The pattern shared by
 	    /// every Add/Register method below runs in this order: record telemetry, trace the start,
 	    /// reject null required arguments, call the internal overload inside PreventDisposing,
 	    /// register the returned handle with the module, then wrap it for the remote caller.
 	    /// </summary>
-	    IDisposable IOperationServiceInternal.AddButtonToOrderEditScreen(String caption, IRemotableAction<ValueTuple<IxteMexApiV9::IxteMex.Api.Data.Orders.IOrder, IxteMex.Api.V9.IOperationService, IxteMexApiV9::IxteMex.Api.UI.IViewManager>> callback, String iconGeometry)
+	    IDisposable IOperationServiceInternal.AddButtonToOrderEditScreen(String caption, IRemotableAction<ValueTuple<IxteMexApiV9::IxteMex.Api.Data.Orders.IOrder, IxteMexApiV9::IxteMex.Api.IOperationService, IxteMexApiV9::IxteMex.Api.UI.IViewManager>> callback, String iconGeometry)
     	{
             var traceEnabled = IsTraceEnabled();
             // A GUID is generated only when tracing is on. It pairs the Start and End lines of one
@@ -82,7 +84,9 @@ namespace IxteMex.Api.V9
                 return remotableResult;
             }
     	}
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_AddButtonToDocumentsScreen // a repeat: OperationServiceInternal.AddButtonToDocumentsScreen is built in OperationServiceInternal.20.2.cs
 	    /// <summary>
 	    /// Same steps as the order edit screen button. The callback receives the document and the
 	    /// view manager, not the operation service.
@@ -110,13 +114,15 @@ namespace IxteMex.Api.V9
                 return remotableResult;
             }
     	}
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_AddButtonToPaymentScreen // a repeat: OperationServiceInternal.AddButtonToPaymentScreen is built in OperationServiceInternal.20.2.cs
 	    /// <summary>
 	    /// Returns a button id together with the removal handle. The id is the key that
 	    /// UpdatePaymentScreenButtonState takes later. isChecked and isEnabled are the initial
 	    /// state.
 	    /// </summary>
-	    ValueTuple<Guid, IDisposable> IOperationServiceInternal.AddButtonToPaymentScreen(String caption, Boolean isChecked, Boolean isEnabled, IRemotableAction<ValueTuple<IxteMexApiV9::IxteMex.Api.Data.Orders.IOrder, IxteMex.Api.V9.IOperationService, IxteMexApiV9::IxteMex.Api.UI.IViewManager, ValueTuple<Guid, String, Boolean, String>>> callback, String iconGeometry)
+	    ValueTuple<Guid, IDisposable> IOperationServiceInternal.AddButtonToPaymentScreen(String caption, Boolean isChecked, Boolean isEnabled, IRemotableAction<ValueTuple<IxteMexApiV9::IxteMex.Api.Data.Orders.IOrder, IxteMexApiV9::IxteMex.Api.IOperationService, IxteMexApiV9::IxteMex.Api.UI.IViewManager, ValueTuple<Guid, String, Boolean, String>>> callback, String iconGeometry)
     	{
             var traceEnabled = IsTraceEnabled();
             var traceId = traceEnabled ? Guid.NewGuid().ToString() : string.Empty;
@@ -141,7 +147,9 @@ namespace IxteMex.Api.V9
                 return remotableResult;
             }
     	}
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_AddButtonToWindowsServiceMenu // a repeat: OperationServiceInternal.AddButtonToWindowsServiceMenu is built in OperationServiceInternal.20.2.cs
 	    /// <summary>
 	    /// Takes no iconGeometry, so caption and callback are the only inputs and both are
 	    /// required.
@@ -169,7 +177,9 @@ namespace IxteMex.Api.V9
                 return remotableResult;
             }
     	}
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_AddButtonToDeliveriesScreen // a repeat: OperationServiceInternal.AddButtonToDeliveriesScreen is built in OperationServiceInternal.20.2.cs
 	    /// <summary>
 	    /// Same shape as the payment screen button: an id for later
 	    /// UpdateDeliveriesScreenButtonState calls plus a removal handle. The callback receives no
@@ -198,7 +208,9 @@ namespace IxteMex.Api.V9
                 return remotableResult;
             }
     	}
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_UpdateDeliveriesScreenButtonState // a repeat: OperationServiceInternal.UpdateDeliveriesScreenButtonState is built in OperationServiceInternal.20.2.cs
 	    /// <summary>
 	    /// Unlike the Add methods, this runs no null checks and creates no resource, so nothing is
 	    /// registered with the module and nothing is returned. Every argument, including a null
@@ -221,7 +233,9 @@ namespace IxteMex.Api.V9
                     Log.Trace("End method UpdateDeliveriesScreenButtonState from plugin “" + plugin.Name + "” (" + traceId + ")");
             }
     	}
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_UpdatePaymentScreenButtonState // a repeat: OperationServiceInternal.UpdatePaymentScreenButtonState is built in OperationServiceInternal.20.2.cs
 	    /// <summary>
 	    /// Same contract as UpdateDeliveriesScreenButtonState, for ids returned by
 	    /// AddButtonToPaymentScreen.
@@ -242,12 +256,13 @@ namespace IxteMex.Api.V9
                     Log.Trace("End method UpdatePaymentScreenButtonState from plugin “" + plugin.Name + "” (" + traceId + ")");
             }
     	}
+#endif
 
 	    /// <summary>
 	    /// Like the payment screen button, but the callback receives an IDeliveryOrder. The
 	    /// returned id is meant for UpdateDeliveryOrderEditScreenButtonState.
 	    /// </summary>
-	    ValueTuple<Guid, IDisposable> IOperationServiceInternal.AddButtonToDeliveryOrderEditScreen(String caption, Boolean isChecked, Boolean isEnabled, IRemotableAction<ValueTuple<IxteMexApiV9::IxteMex.Api.Data.Orders.IDeliveryOrder, IxteMex.Api.V9.IOperationService, IxteMexApiV9::IxteMex.Api.UI.IViewManager, ValueTuple<Guid, String, Boolean, String>>> callback, String iconGeometry)
+	    ValueTuple<Guid, IDisposable> IOperationServiceInternal.AddButtonToDeliveryOrderEditScreen(String caption, Boolean isChecked, Boolean isEnabled, IRemotableAction<ValueTuple<IxteMexApiV9::IxteMex.Api.Data.Orders.IDeliveryOrder, IxteMexApiV9::IxteMex.Api.IOperationService, IxteMexApiV9::IxteMex.Api.UI.IViewManager, ValueTuple<Guid, String, Boolean, String>>> callback, String iconGeometry)
     	{
             var traceEnabled = IsTraceEnabled();
             var traceId = traceEnabled ? Guid.NewGuid().ToString() : string.Empty;
@@ -271,6 +286,7 @@ namespace IxteMex.Api.V9
             }
     	}
 
+#if REPEAT_OF_OperationServiceInternal_UpdateDeliveryOrderEditScreenButtonState // a repeat: OperationServiceInternal.UpdateDeliveryOrderEditScreenButtonState is built in OperationServiceInternal.21.2.cs
 	    /// <summary>
 	    /// No argument checks here. Values are forwarded unchanged, as with the other Update
 	    /// methods.
@@ -291,7 +307,9 @@ namespace IxteMex.Api.V9
                     Log.Trace("End method UpdateDeliveryOrderEditScreenButtonState from plugin “" + plugin.Name + "” (" + traceId + ")");
             }
     	}
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_AddStatusBarInfo // a repeat: OperationServiceInternal.AddStatusBarInfo is built in OperationServiceInternal.21.2.cs
 	    /// <summary>
 	    /// Only text is checked. rank takes any byte value from 0 to 255, and widthRate is
 	    /// forwarded with no range check here, so any bounds on either are enforced only by the
@@ -318,7 +336,9 @@ namespace IxteMex.Api.V9
                 return remotableResult;
             }
     	}
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_RegisterCustomRoundingHandler // a repeat: OperationServiceInternal.RegisterCustomRoundingHandler is built in OperationServiceInternal.21.2.cs
 	    /// <summary>
 	    /// The callback maps an order to a decimal. The handle it returns is tracked per module
 	    /// like a button, so disposing it ends the registration.
@@ -346,7 +366,9 @@ namespace IxteMex.Api.V9
                 return remotableResult;
             }
     	}
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_RegisterBeforeFormatDocumentHandler // a repeat: OperationServiceInternal.RegisterBeforeFormatDocumentHandler is built in OperationServiceInternal.21.2.cs
 	    /// <summary>
 	    /// The handler receives a Guid paired with a print Document and returns a Document. The
 	    /// returned Document is the handler's output.
@@ -372,7 +394,9 @@ namespace IxteMex.Api.V9
                 return remotableResult;
             }
     	}
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_RegisterAfterFormatDocumentHandler // a repeat: OperationServiceInternal.RegisterAfterFormatDocumentHandler is built in OperationServiceInternal.21.2.cs
 	    /// <summary>
 	    /// Same contract and tracking as the before-format handler, registered through the separate
 	    /// after-format entry point.
@@ -398,5 +422,6 @@ namespace IxteMex.Api.V9
                 return remotableResult;
             }
     	}
+#endif
 	}
 }

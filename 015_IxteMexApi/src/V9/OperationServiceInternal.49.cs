@@ -68,6 +68,7 @@ using IPaymentType = IxteMexApiV9::IxteMex.Api.Data.Payments.IPaymentType;
 using IKitchenOrder = IxteMexApiV9::IxteMex.Api.Data.Kitchen.IKitchenOrder;
 using IRole = IxteMexApiV9::IxteMex.Api.Data.Security.IRole;
 using IPreliminaryOrder = IxteMexApiV9::IxteMex.Api.Data.PreliminaryOrders.IPreliminaryOrder;
+using IxteMexApiV9::IxteMex.Api.V9;
 
 namespace IxteMex.Api.V9 {
 	#region Methods for converting CashServer entity into Api entity
@@ -220,7 +221,7 @@ namespace IxteMex.Api.V9 {
 
 		/// <summary>Конвертирует прошлый заказ в возвратный продукт заказа.</summary>
 		/// <exception cref="ConstraintViolationException"></exception>
-		private IEnumerable<ReturnProductData> ConvertReturnProductData(IEnumerable<PastOrderItem> items, PastOrder pastOrder, Brarovo.CashServer.Services.Data.IRestaurantSection section, Brarovo.CashServer.Services.Data.ICashRegister cashRegister, Brarovo.CashServer.Services.Data.IPaymentType paymentType, bool withWriteoff, Brarovo.CashServer.Services.Data.IOrderType orderType, ITaxationSystem taxationSystem) {
+		private IEnumerable<ReturnProductData> ConvertReturnProductData(IEnumerable<Brarovo.Data.PastOrderItem> items, Brarovo.Data.PastOrder pastOrder, Brarovo.CashServer.Services.Data.IRestaurantSection section, Brarovo.CashServer.Services.Data.ICashRegister cashRegister, Brarovo.CashServer.Services.Data.IPaymentType paymentType, bool withWriteoff, Brarovo.CashServer.Services.Data.IOrderType orderType, ITaxationSystem taxationSystem) {
 			// Iterator method: nothing here, including the empty and main-dish checks, runs until
 			// the caller starts enumerating the result, so the exceptions surface on the first
 			// MoveNext, not at the call.

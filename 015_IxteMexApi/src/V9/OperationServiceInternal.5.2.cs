@@ -22,6 +22,7 @@ using ICafeSession = Brarovo.CashServer.Services.Data.ICafeSession;
 using IOuterEconomicActivityNomenclatureCode = Brarovo.CashServer.Services.Data.IOuterEconomicActivityNomenclatureCode;
 using IWaiterTeam = Brarovo.CashServer.Services.Data.IWaiterTeam;
 using IDocumentEntity = Brarovo.CashServer.Services.Data.Documents.IDocumentEntity;
+using IxteMexApiV9::IxteMex.Api.V9;
 
 namespace IxteMex.Api.V9 {
 
@@ -120,6 +121,7 @@ namespace IxteMex.Api.V9 {
 
         /// <summary>
         /// Maps the plugin-facing cash register info to the internal cash register record by Id;
+#if REPEAT_OF_OperationServiceInternal_GetCashRegisterInfoSource // a repeat: OperationServiceInternal.GetCashRegisterInfoSource is built in OperationServiceInternal.18.2.cs
         /// throws when no record matches.
         /// </summary>
         internal ICashRegister GetCashRegisterInfoSource(ICashRegisterInfo cashRegisterInfo)
@@ -136,7 +138,9 @@ namespace IxteMex.Api.V9 {
             Log.Trace("End method GetCashRegisterInfo with " + source);
             return source;
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_TryGetCashRegisterInfoSource // a repeat: OperationServiceInternal.TryGetCashRegisterInfoSource is built in OperationServiceInternal.22.cs
         /// <summary>
         /// Null-returning variant of GetCashRegisterInfoSource.
         /// </summary>
@@ -151,7 +155,9 @@ namespace IxteMex.Api.V9 {
             Log.Trace("End method TryGetCashRegisterInfo with " + source);
             return source;
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_GetPrintingDeviceInfoSource // a repeat: OperationServiceInternal.GetPrintingDeviceInfoSource is built in OperationServiceInternal.17.2.cs
         /// <summary>
         /// Throws EntityNotFoundException naming IPrintingDeviceInfo when no printing device has
         /// the Id.
@@ -170,7 +176,9 @@ namespace IxteMex.Api.V9 {
             Log.Trace("End method GetPrintingDeviceInfo with " + source);
             return source;
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_TryGetPrintingDeviceInfoSource // a repeat: OperationServiceInternal.TryGetPrintingDeviceInfoSource is built in OperationServiceInternal.22.cs
         /// <summary>
         /// Null-returning variant of GetPrintingDeviceInfoSource.
         /// </summary>
@@ -187,6 +195,7 @@ namespace IxteMex.Api.V9 {
             Log.Trace("End method TryGetPrintingDeviceInfo with " + source);
             return source;
         }
+#endif
 
         /// <summary>
         /// Sessions are read from FrontEntities, not ServerEntities as most other lookups here;
@@ -323,6 +332,7 @@ namespace IxteMex.Api.V9 {
         }
 
         #region Security
+#if REPEAT_OF_OperationServiceInternal_TryGetUserById // a repeat: OperationServiceInternal.TryGetUserById is built in OperationServiceInternal.23.cs
         /// <summary>
         /// Id-based lookups take a Guid, so there is no null argument check. The Projector result
         /// is what gets logged and returned; a missing record reaches here only as what CreateFrom
@@ -339,7 +349,9 @@ namespace IxteMex.Api.V9 {
             Log.Trace("End method TryGetUserById with " + result);
             return result;
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_GetUserById // a repeat: OperationServiceInternal.GetUserById is built in OperationServiceInternal.23.cs
         /// <summary>
         /// Relies on TryGetUserById returning null for a missing user; the trace lines are written
         /// by the inner call before this throws.
@@ -348,7 +360,9 @@ namespace IxteMex.Api.V9 {
         {
             return TryGetUserById(id) ?? throw new EntityNotFoundException(id, typeof(IUser));
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_TryGetRoleById // a repeat: OperationServiceInternal.TryGetRoleById is built in OperationServiceInternal.23.cs
         /// <summary>
         /// Same pattern as TryGetUserById, for roles.
         /// </summary>
@@ -362,7 +376,9 @@ namespace IxteMex.Api.V9 {
             Log.Trace("End method TryGetRoleById with " + result);
             return result;
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_GetRoleById // a repeat: OperationServiceInternal.GetRoleById is built in OperationServiceInternal.23.cs
         /// <summary>
         /// Throws EntityNotFoundException when TryGetRoleById yields null.
         /// </summary>
@@ -370,9 +386,11 @@ namespace IxteMex.Api.V9 {
         {
             return TryGetRoleById(id) ?? throw new EntityNotFoundException(id, typeof(IRole));
         }
+#endif
         #endregion
 
         #region Organization
+#if REPEAT_OF_OperationServiceInternal_TryGetTableById // a repeat: OperationServiceInternal.TryGetTableById is built in OperationServiceInternal.23.cs
         /// <summary>
         /// The internal Brarovo.CashServer.Services.Data.ITable is projected to the plugin-facing
         /// ITable aliased above; the two share a name, so the full name is needed here.
@@ -387,7 +405,9 @@ namespace IxteMex.Api.V9 {
             Log.Trace("End method TryGetTableById with " + result);
             return result;
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_GetTableById // a repeat: OperationServiceInternal.GetTableById is built in OperationServiceInternal.23.cs
         /// <summary>
         /// Throws EntityNotFoundException when TryGetTableById yields null.
         /// </summary>
@@ -395,7 +415,9 @@ namespace IxteMex.Api.V9 {
         {
             return TryGetTableById(id) ?? throw new EntityNotFoundException(id, typeof(ITable));
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_TryGetRestaurantSectionById // a repeat: OperationServiceInternal.TryGetRestaurantSectionById is built in OperationServiceInternal.23.cs
         /// <summary>
         /// Looks up the hall section in ServerEntities and projects it to the plugin-facing type.
         /// </summary>
@@ -409,7 +431,9 @@ namespace IxteMex.Api.V9 {
             Log.Trace("End method TryGetRestaurantSectionById with " + result);
             return result;
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_GetRestaurantSectionById // a repeat: OperationServiceInternal.GetRestaurantSectionById is built in OperationServiceInternal.23.cs
         /// <summary>
         /// Throws EntityNotFoundException when TryGetRestaurantSectionById yields null.
         /// </summary>
@@ -417,7 +441,9 @@ namespace IxteMex.Api.V9 {
         {
             return TryGetRestaurantSectionById(id) ?? throw new EntityNotFoundException(id, typeof(IRestaurantSection));
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_TryGetTerminalsGroupById // a repeat: OperationServiceInternal.TryGetTerminalsGroupById is built in OperationServiceInternal.23.cs
         /// <summary>
         /// Terminal groups are stored internally as IGroup and projected to ITerminalsGroup.
         /// </summary>
@@ -431,7 +457,9 @@ namespace IxteMex.Api.V9 {
             Log.Trace("End method TryGetTerminalsGroupById with " + result);
             return result;
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_GetTerminalsGroupById // a repeat: OperationServiceInternal.GetTerminalsGroupById is built in OperationServiceInternal.23.cs
         /// <summary>
         /// Throws EntityNotFoundException when TryGetTerminalsGroupById yields null.
         /// </summary>
@@ -439,7 +467,9 @@ namespace IxteMex.Api.V9 {
         {
             return TryGetTerminalsGroupById(id) ?? throw new EntityNotFoundException(id, typeof(ITerminalsGroup));
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_TryGetTerminalById // a repeat: OperationServiceInternal.TryGetTerminalById is built in OperationServiceInternal.23.cs
         /// <summary>
         /// Looks up the terminal in ServerEntities and projects it to the plugin-facing ITerminal.
         /// </summary>
@@ -453,7 +483,9 @@ namespace IxteMex.Api.V9 {
             Log.Trace("End method TryGetTerminalById with " + result);
             return result;
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_GetTerminalById // a repeat: OperationServiceInternal.GetTerminalById is built in OperationServiceInternal.23.cs
         /// <summary>
         /// Throws EntityNotFoundException when TryGetTerminalById yields null.
         /// </summary>
@@ -461,6 +493,7 @@ namespace IxteMex.Api.V9 {
         {
             return TryGetTerminalById(id) ?? throw new EntityNotFoundException(id, typeof(ITerminal));
         }
+#endif
         #endregion
     }
 }

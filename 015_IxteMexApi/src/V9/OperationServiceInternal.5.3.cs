@@ -1,3 +1,6 @@
+extern alias IxteMexApiV9;
+using IxteMexApiV9::IxteMex.Api.V9;
+using IxteMex.Api.Extensions;
 namespace IxteMex.Api.V9
 {
 	using System;
@@ -130,7 +133,7 @@ namespace IxteMex.Api.V9
 			}
 		}
 
-		static Guid GetPreliminaryOrderSource(Data.PreliminaryOrders.IPreliminaryOrder order)
+		static Guid GetPreliminaryOrderSource(IxteMexApiV9::IxteMex.Api.Data.PreliminaryOrders.IPreliminaryOrder order)
 		{
 			return order.Id;
 		}

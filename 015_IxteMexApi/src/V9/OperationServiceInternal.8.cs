@@ -30,14 +30,17 @@ using IApiDiscountItem = IxteMexApiV9::IxteMex.Api.Data.Orders.IDiscountItem;
 using IOrderProductItem = IxteMexApiV9::IxteMex.Api.Data.Orders.IOrderProductItem;
 using ISelectiveDiscountItemSettings = IxteMexApiV9::IxteMex.Api.Data.Orders.ISelectiveDiscountItemSettings;
 using SearchCustomersType = Brarovo.CashServer.Services.Search.SearchCustomersType;
+using IxteMexApiV9::IxteMex.Api.V9;
 
 
 namespace IxteMex.Api.V9 {
+	using IxteMexApiV9::IxteMex.Api;
 
 	/// <summary>
 	/// См. <see cref="IOperationServiceInternal"/>.
 	/// </summary>
 	internal sealed partial class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal {
+#if REPEAT_OF_OperationServiceInternal_AddClientToOrder // a repeat: OperationServiceInternal.AddClientToOrder is built in OperationServiceInternal.16.2.cs
 		/// <summary>
 		/// Добавляет к заказу клиента.
 		/// </summary>
@@ -96,7 +99,9 @@ namespace IxteMex.Api.V9 {
 				return isClientAdded;
 			}
 		}
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_RemoveOrderClient // a repeat: OperationServiceInternal.RemoveOrderClient is built in OperationServiceInternal.16.2.cs
 		/// <summary>
 		/// Удаляет клиента из заказа.
 		/// </summary>
@@ -131,7 +136,9 @@ namespace IxteMex.Api.V9 {
 				return true;
 			}
 		}
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_AddBraratroCardReferrerToOrder // a repeat: OperationServiceInternal.AddBraratroCardReferrerToOrder is built in OperationServiceInternal.16.2.cs
 		/// <summary>
 		/// Добавляет в заказ пригласившего braratroCard-клиента.
 		/// </summary>
@@ -146,7 +153,9 @@ namespace IxteMex.Api.V9 {
 				}
 			}
 		}
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_GetActivePaymentTypes // a repeat: OperationServiceInternal.GetActivePaymentTypes is built in OperationServiceInternal.16.2.cs
 		/// <summary>
 		/// Возвращает все внешние типы оплаты, которые активны.
 		/// </summary>
@@ -164,6 +173,7 @@ namespace IxteMex.Api.V9 {
 				.Where(pt => pt.PaymentSystem != null && pt.PaymentSystem.Name.Equals(paymentSystemKey))
 				.Where(pt => Services.Payment.IsEnabled(pt, false));
 		}
+#endif
 
 		private static ISelectiveDiscountItemSettings GetSelectiveDiscountItemSettings([NotNull] IBaseOrderEntity order, [NotNull] IApiDiscountItem apiDiscountItem) {
 			if (order == null) {
@@ -342,7 +352,7 @@ namespace IxteMex.Api.V9 {
 
 		[NotNull,
 		 ItemNotNull]
-		private IReadOnlyCollection<ICustomerEntity> SearchCustomers([CanBeNull] IUser user, [NotNull] string query, SearchType searchType, ClientFields fields) {
+		private IReadOnlyCollection<ICustomerEntity> SearchCustomers([CanBeNull] IUser user, [NotNull] string query, Brarovo.Data.SearchType searchType, ClientFields fields) {
 			EditSessionWriter.CheckPermission(user, "search clients", Permission.CAN_ACCESS_GUEST);
 			EditSessionWriter.CheckSearchQuery(query);
 			// ClientFields accepts only the five low bits; any other bit makes the OR differ from
@@ -355,7 +365,7 @@ namespace IxteMex.Api.V9 {
 
 		[NotNull,
 		 ItemNotNull]
-		private IReadOnlyCollection<IStreetEntity> SearchStreets(string query, SearchType searchType, StreetFields fields, [CanBeNull] IReadOnlyCollection<ICity> cities) {
+		private IReadOnlyCollection<IStreetEntity> SearchStreets(string query, Brarovo.Data.SearchType searchType, StreetFields fields, [CanBeNull] IReadOnlyCollection<ICity> cities) {
 			EditSessionWriter.CheckSearchQuery(query);
 			// StreetFields accepts only the two low bits; 4 | 3 = 7, which is rejected.
 			if(((int)fields | 3) != 3) {

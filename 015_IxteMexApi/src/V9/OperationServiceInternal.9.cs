@@ -15,8 +15,10 @@ using IDeliveryOrder = Brarovo.CashServer.Services.Data.Deliveries.IDeliveryOrde
 using IDeliveryOrderEntity = Brarovo.CashServer.Services.Data.Deliveries.IDeliveryOrderEntity;
 using IDeliveryCancelCause = Brarovo.CashServer.Services.Data.IDeliveryCancelCause;
 using DeliveryCancellationParams = Brarovo.CashServer.Services.Data.Deliveries.DeliveryCancellationParams;
+using IxteMexApiV9::IxteMex.Api.V9;
 
 namespace IxteMex.Api.V9 {
+	using IxteMexApiV9::IxteMex.Api;
 	internal sealed partial class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal {
 
         #region Order handling
@@ -84,6 +86,7 @@ namespace IxteMex.Api.V9 {
 
 		#region Payment items handling
 
+#if REPEAT_OF_OperationServiceInternal_ProcessPrepay // a repeat: OperationServiceInternal.ProcessPrepay is built in OperationServiceInternal.16.2.cs
         /// <summary>
         /// Turns one preliminary or external payment item into a fiscal prepay. The order must be
         /// open, free of fiscalization errors, and on a register whose cafe session is open.
@@ -234,7 +237,9 @@ namespace IxteMex.Api.V9 {
                 }
             }
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_IsPrepayReturnFiscal // a repeat: OperationServiceInternal.IsPrepayReturnFiscal is built in OperationServiceInternal.6.3.cs
         /// <summary>
         /// Decides whether a prepay return should be fiscal. Payment types that print no cheque
         /// always give false. For closed-session and other-terminal prepays, the caller's
@@ -279,7 +284,9 @@ namespace IxteMex.Api.V9 {
             }
             return result;
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_DeletePrepayInternal // a repeat: OperationServiceInternal.DeletePrepayInternal is built in OperationServiceInternal.6.3.cs
         private void DeletePrepayInternal(IUser user, IBaseOrderEntity order, Brarovo.CashServer.Services.Data.IPaymentItem item, (Brarovo.CashServer.Services.Data.PrepayStatus, Brarovo.CashServer.Services.Data.ICafeSession) statusAndSession, Brarovo.CashServer.Services.Data.LockInfo.ILockedObjectsToken token, bool isPrepayReturnFiscal, ChequeAdditionalInfo chequeAdditionalInfo) {
             var (status, cafeSession) = statusAndSession;
             // A fiscal return needs all four conditions: the register supports cancellation, the
@@ -307,7 +314,9 @@ namespace IxteMex.Api.V9 {
             }
             Log.Debug($"Prepay (id={item.Id}, sum={item.Sum}) deletion for order {order.ToLogString()} by user {user.Name} ({user.Id}) completed.");
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_UnprocessPaymentInternal // a repeat: OperationServiceInternal.UnprocessPaymentInternal is built in OperationServiceInternal.6.3.cs
         private void UnprocessPaymentInternal(IUser user, IBaseOrderEntity order, ChequeAdditionalInfo chequeAdditionalInfo, bool isReturnUnfiscalWhenCannotReturnFiscal, Brarovo.CashServer.Services.Data.IPaymentItem paymentItem, Brarovo.CashServer.Services.Data.LockInfo.ILockHolder lh, (Brarovo.CashServer.Services.Data.PrepayStatus, Brarovo.CashServer.Services.Data.ICafeSession) statusAndSession) {
             var (status, cafeSession) = statusAndSession;
             // Prepays need CAN_REMOVE_PREPAY and take the fiscal-return path. Other payments are
@@ -335,7 +344,9 @@ namespace IxteMex.Api.V9 {
                 }
             }
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_UnprocessPayment // a repeat: OperationServiceInternal.UnprocessPayment is built in OperationServiceInternal.16.2.cs
         private void UnprocessPayment(IUser user, IBaseOrderEntity order, IPaymentItem apiPaymentItem, ChequeAdditionalInfo chequeAdditionalInfo, bool isReturnUnfiscalWhenCannotReturnFiscal) {
             try {
                 using (var lh = GetLockSilent(order)) {
@@ -377,6 +388,7 @@ namespace IxteMex.Api.V9 {
                 throw new PaymentActionFailedException($"Error while unprocessing payment: {ex.Message}", localized: false);
             }
         }
+#endif
         #endregion
     }
 }

@@ -2,24 +2,22 @@ extern alias IxteMexApiV8;
 namespace IxteMex.Api.V8.Device
 {
 	using System;
-	using CashServer;
-	using CashServer.Services.Data;
+	using Brarovo.CashServer;
+	using Brarovo.CashServer.Services.Data;
 	using Data;
 	using IxteMexApiV8::IxteMex.Api.Data.Device.Tasks;
 	using Extensions;
-	using Framework;
-	using Framework.Data;
-	using Services.Data.LockInfo;
-	using Services.Data.LongRunningOperations;
+	using Brarovo.Framework;
+	using Brarovo.Framework.Data;
+	using Brarovo.CashServer.Services.Data.LockInfo;
+	using Brarovo.CashServer.Services.Data.LongRunningOperations;
 	using UI;
 	using IxteMexApiV8::IxteMex.Api.Data.Device.Settings;
-	using Localization.Properties;
-	using Services;
-	using Services.Data.AgentTasks;
+	using Brarovo.CashServer.Services;
+	using Brarovo.CashServer.Services.Data.AgentTasks;
 	using DirectIoResult = Brarovo.CashServer.Services.Data.AgentTasks.DirectIoResult;
 	using CashRegisterStatus = Brarovo.CashServer.Services.Data.Device.CashRegisterStatus;
 	using ICashRegisterDriverParameters = Brarovo.CashServer.Services.Data.Device.ICashRegisterDriverParameters;
-	using CashierTask = Brarovo.CashServer.Services.Data.AgentTasks.CashierTask;
 
 	internal sealed partial class CashRegisterWrapper : DeviceWrapper, Devices.ICashRegisterWrapper
 	{
@@ -66,7 +64,7 @@ namespace IxteMex.Api.V8.Device
 		    return SafeExecute(() => (cashRegister.GetCashRegisterData().ConvertToBrarovo(DeviceId)));
 		}
 
-		public CashRegisterResult DoZReport(ICafeSession cafeSession, ZReportTask task, IUser cashier)
+		public CashRegisterResult DoZReport(ICafeSession cafeSession, Brarovo.CashServer.Services.Data.AgentTasks.ZReportTask task, IUser cashier)
 		{
 			using (PluginViewManager viewManager = PluginViewManager.CreateInObsoleteWay())
 			{
@@ -76,12 +74,12 @@ namespace IxteMex.Api.V8.Device
 			}
 		}
 
-		public CashRegisterStatus GetCashRegisterStatus(GetCashRegisterStatusTask task)
+		public CashRegisterStatus GetCashRegisterStatus(Brarovo.CashServer.Services.Data.AgentTasks.GetCashRegisterStatusTask task)
 		{
 		    return SafeExecute(() => (cashRegister.GetCashRegisterStatus(task.ConvertToApi()).ConvertToBrarovo(DeviceId)));
 		}
 
-		public CashRegisterResult DoXReport(XReportTask task, IUser cashier)
+		public CashRegisterResult DoXReport(Brarovo.CashServer.Services.Data.AgentTasks.XReportTask task, IUser cashier)
 		{
 			using (PluginViewManager viewManager = PluginViewManager.CreateInObsoleteWay())
 			{
@@ -89,14 +87,14 @@ namespace IxteMex.Api.V8.Device
 			}
 		}
 
-		public CashRegisterResult PrintText(PrintTextTask task, IUser cashier)
+		public CashRegisterResult PrintText(Brarovo.CashServer.Services.Data.AgentTasks.PrintTextTask task, IUser cashier)
 		{
 			// Unlike the other calls, the conversion runs outside SafeExecute, on whatever
 			// SafeExecute returns.
 			return SafeExecute(() => (cashRegister.PrintText(task.ConvertToApi(), new Projector().CreateFrom(cashier)))).ConvertToBrarovo(DeviceId);
 		}
 
-		public CashRegisterResult DoOpenSession(OpenSessionTask task, IUser cashier)
+		public CashRegisterResult DoOpenSession(Brarovo.CashServer.Services.Data.AgentTasks.OpenSessionTask task, IUser cashier)
 		{
 			using (PluginViewManager viewManager = PluginViewManager.CreateInObsoleteWay())
 			{
@@ -104,7 +102,7 @@ namespace IxteMex.Api.V8.Device
 			}
 		}
 
-		public CashRegisterResult DoPayIn(PayInTask task, IUser cashier)
+		public CashRegisterResult DoPayIn(Brarovo.CashServer.Services.Data.AgentTasks.PayInTask task, IUser cashier)
 		{
 			using (PluginViewManager viewManager = PluginViewManager.CreateInObsoleteWay())
 			{
@@ -112,7 +110,7 @@ namespace IxteMex.Api.V8.Device
 			}
 		}
 
-		public CashRegisterResult DoPayOut(PayOutTask task, IUser cashier)
+		public CashRegisterResult DoPayOut(Brarovo.CashServer.Services.Data.AgentTasks.PayOutTask task, IUser cashier)
 		{
 			using (PluginViewManager viewManager = PluginViewManager.CreateInObsoleteWay())
 			{
@@ -145,7 +143,7 @@ namespace IxteMex.Api.V8.Device
 			SafeExecute(() => cashRegister.CustomerDisplayIdle(timeToIdle));
 		}
 
-		public void CustomerDisplayText(CustomerDisplayTextTask task)
+		public void CustomerDisplayText(Brarovo.CashServer.Services.Data.AgentTasks.CustomerDisplayTextTask task)
 		{
 			if (task == null)
 			{
@@ -157,7 +155,7 @@ namespace IxteMex.Api.V8.Device
 			SafeExecute(() => cashRegister.CustomerDisplayText(apiTask));
 		}
 
-		public CashRegisterResult DoBillCheque(BillTask billTask)
+		public CashRegisterResult DoBillCheque(Brarovo.CashServer.Services.Data.AgentTasks.BillTask billTask)
 		{
 			if (billTask == null)
 			{
@@ -176,7 +174,7 @@ namespace IxteMex.Api.V8.Device
 			return SafeExecute(() => cashRegister.GetQueryInfo().ConvertToBrarovo(DeviceId));
 		}
 
-		public void DoFfd10Correction(Ffd10CorrectionTask task, IUser cashier)
+		public void DoFfd10Correction(Brarovo.CashServer.Services.Data.AgentTasks.Ffd10CorrectionTask task, IUser cashier)
 		{
 			if (task == null)
 			{
@@ -199,7 +197,7 @@ namespace IxteMex.Api.V8.Device
 			}
 		}
 
-		public void DoFfd11Correction(Ffd11CorrectionTask task, IUser cashier)
+		public void DoFfd11Correction(Brarovo.CashServer.Services.Data.AgentTasks.Ffd11CorrectionTask task, IUser cashier)
 		{
 			if (task == null)
 			{
@@ -220,12 +218,12 @@ namespace IxteMex.Api.V8.Device
 			}
 		}
 
-		public DirectIoResult DirectIo(DirectIoTask task, IUser cashier)
+		public DirectIoResult DirectIo(Brarovo.CashServer.Services.Data.AgentTasks.DirectIoTask task, IUser cashier)
 		{
 			return SafeExecute(() => cashRegister.DirectIo(task.ConvertToApi(), new Projector().CreateFrom(cashier)).ConvertToBrarovo(DeviceId));
 		}
 
-		public CheckFfd12MarkingResult CheckFfd12Marking(CheckFfd12MarkingTask task, IUser cashier)
+		public CheckFfd12MarkingResult CheckFfd12Marking(Brarovo.CashServer.Services.Data.AgentTasks.CheckFfd12MarkingTask task, IUser cashier)
 		{
 			return SafeExecute(() =>
 			{

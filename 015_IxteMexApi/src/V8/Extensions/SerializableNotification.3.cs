@@ -6,7 +6,6 @@ using IxteMexApiV8::IxteMex.Api.RemotingHelpers;
 namespace IxteMex.Api.V8.Extensions
 {
     using IxteMexApiV8::IxteMex.Api;
-    [Serializable]
     internal sealed partial class SerializableNotification<T> : INotification<T>
     {
         public SerializableNotification(Func<RemotableAction<T>, IDisposable> notification)
@@ -16,6 +15,7 @@ namespace IxteMex.Api.V8.Extensions
             this.notification = notification;
         }
 
+#if REPEAT_OF_SerializableNotification_Subscribe // a repeat: SerializableNotification.Subscribe is built in SerializableNotification.2.cs
         /// <summary>
         /// The handler is wrapped so the remote side can call back into this domain. Disposing the
         /// result ends the subscription and also releases the wrapper.
@@ -30,9 +30,9 @@ namespace IxteMex.Api.V8.Extensions
             // The subscription is listed first, so it is disposed before the remotable handler.
             return new CompositeDisposable(subscription, remoteHandler);
         }
+#endif
     }
 
-    [Serializable]
     internal sealed partial class SerializableNotification<T, TResult> : INotification<T, TResult>
     {
         public SerializableNotification(Func<RemotableFunc<T, TResult>, IDisposable> notification)
@@ -42,6 +42,7 @@ namespace IxteMex.Api.V8.Extensions
             this.notification = notification;
         }
 
+#if REPEAT_OF_SerializableNotification_Subscribe // a repeat: SerializableNotification.Subscribe is built in SerializableNotification.2.cs
         /// <summary>
         /// Same pattern as the single-argument notification, except the handler returns a result to
         /// the caller.
@@ -56,5 +57,6 @@ namespace IxteMex.Api.V8.Extensions
             // Disposing the result drops the subscription first, then the remotable handler.
             return new CompositeDisposable(subscription, remoteHandler);
         }
+#endif
     }
 }

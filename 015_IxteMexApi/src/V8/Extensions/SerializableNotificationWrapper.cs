@@ -7,7 +7,6 @@ using IxteMexApiV8::IxteMex.Api.RemotingHelpers;
 namespace IxteMex.Api.V8.Extensions
 {
 	using IxteMexApiV8::IxteMex.Api;
-	[Serializable]
 	sealed partial class SerializableNotification<T> : INotification<T>, ISerializable
 	{
 		public SerializableNotification(RemotableFunc<IRemotableAction<T>, IDisposable> notification)
@@ -37,6 +36,7 @@ namespace IxteMex.Api.V8.Extensions
 			info.AddValue("notification", notification);
 		}
 
+#if REPEAT_OF_SerializableNotification_Subscribe // a repeat: SerializableNotification.Subscribe is built in SerializableNotification.2.cs
 		public IDisposable Subscribe(Action<T> handler)
 		{
 			if (handler == null)
@@ -54,9 +54,9 @@ namespace IxteMex.Api.V8.Extensions
 			// wrapper, in that order.
 			return new CompositeDisposable(notificationSubscription, callback);
 		}
+#endif
 	}
 
-	[Serializable]
 	sealed partial class
 		SerializableNotification<
 			T, TResult> :
@@ -86,6 +86,7 @@ namespace IxteMex.Api.V8.Extensions
 			info.AddValue("notification", notification);
 		}
 
+#if REPEAT_OF_SerializableNotification_Subscribe // a repeat: SerializableNotification.Subscribe is built in SerializableNotification.2.cs
 		public IDisposable Subscribe(Func<T, TResult> handler)
 		{
 			if (handler == null)
@@ -103,5 +104,6 @@ namespace IxteMex.Api.V8.Extensions
 			// callback.
 			return new CompositeDisposable(notificationSubscription, callback);
 		}
+#endif
 	}
 }

@@ -84,14 +84,16 @@ namespace IxteMex.Api.V9.Device
             }
         }
 
+#if REPEAT_OF_CashRegisterWrapper_GetCashRegisterData // a repeat: CashRegisterWrapper.GetCashRegisterData is built in CashRegisterWrapper.2.cs
         /// <inheritdoc/>
         public CashRegisterResult GetCashRegisterData()
         {
             return SafeExecute(() => cashRegister.GetCashRegisterData().ConvertToBrarovo(DeviceId));
         }
+#endif
 
         /// <inheritdoc/>
-        public CashRegisterResult DoZReport(ICafeSession cafeSession, ZReportTask task, IUser cashier, Action<string> changeProgressBarMessage)
+        public CashRegisterResult DoZReport(ICafeSession cafeSession, Brarovo.CashServer.Services.Data.AgentTasks.ZReportTask task, IUser cashier, Action<string> changeProgressBarMessage)
         {
             using (var viewManager = new PluginViewManager(changeProgressBarMessage, false))
             {
@@ -102,14 +104,16 @@ namespace IxteMex.Api.V9.Device
             }
         }
 
+#if REPEAT_OF_CashRegisterWrapper_GetCashRegisterStatus // a repeat: CashRegisterWrapper.GetCashRegisterStatus is built in CashRegisterWrapper.2.cs
         /// <inheritdoc/>
         public CashRegisterStatus GetCashRegisterStatus(GetCashRegisterStatusTask task)
         {
             return SafeExecute(() => cashRegister.GetCashRegisterStatus(task.ConvertToApi()).ConvertToBrarovo(DeviceId));
         }
+#endif
 
         /// <inheritdoc/>
-        public CashRegisterResult DoXReport(XReportTask task, IUser cashier, Action<string> changeProgressBarMessage)
+        public CashRegisterResult DoXReport(Brarovo.CashServer.Services.Data.AgentTasks.XReportTask task, IUser cashier, Action<string> changeProgressBarMessage)
         {
             using (var viewManager = new PluginViewManager(changeProgressBarMessage, false))
             {
@@ -119,7 +123,7 @@ namespace IxteMex.Api.V9.Device
         }
 
         /// <inheritdoc/>
-        public CashRegisterResult PrintText(PrintTextTask task, IUser cashier, Action<string> changeProgressBarMessage)
+        public CashRegisterResult PrintText(Brarovo.CashServer.Services.Data.AgentTasks.PrintTextTask task, IUser cashier, Action<string> changeProgressBarMessage)
         {
             using (var viewManager = new PluginViewManager(changeProgressBarMessage, false))
             {
@@ -139,7 +143,7 @@ namespace IxteMex.Api.V9.Device
         }
 
         /// <inheritdoc/>
-        public CashRegisterResult DoPayIn(PayInTask task, IUser cashier, Action<string> changeProgressBarMessage)
+        public CashRegisterResult DoPayIn(Brarovo.CashServer.Services.Data.AgentTasks.PayInTask task, IUser cashier, Action<string> changeProgressBarMessage)
         {
             using (var viewManager = new PluginViewManager(changeProgressBarMessage, false))
             {
@@ -149,7 +153,7 @@ namespace IxteMex.Api.V9.Device
         }
 
         /// <inheritdoc/>
-        public CashRegisterResult DoPayOut(PayOutTask task, IUser cashier, Action<string> changeProgressBarMessage)
+        public CashRegisterResult DoPayOut(Brarovo.CashServer.Services.Data.AgentTasks.PayOutTask task, IUser cashier, Action<string> changeProgressBarMessage)
         {
             using (var viewManager = new PluginViewManager(changeProgressBarMessage, false))
             {
@@ -168,6 +172,7 @@ namespace IxteMex.Api.V9.Device
             }
         }
 
+#if REPEAT_OF_CashRegisterWrapper_IsDrawerOpened // a repeat: CashRegisterWrapper.IsDrawerOpened is built in CashRegisterWrapper.2.cs
         /// <inheritdoc/>
         public CashDrawerResult IsDrawerOpened()
         {
@@ -182,15 +187,19 @@ namespace IxteMex.Api.V9.Device
             // agent and machine name.
             return new CashDrawerResult(ServiceFactory.Instance.Config.CashServerConfig.AgentId, currentTimeZoned.ToUnixTimeMilliseconds(), Environment.MachineName, null, true, null, false, DeviceId, result, result);
         }
+#endif
 
+#if REPEAT_OF_CashRegisterWrapper_CustomerDisplayIdle // a repeat: CashRegisterWrapper.CustomerDisplayIdle is built in CashRegisterWrapper.2.cs
         /// <inheritdoc/>
         public void CustomerDisplayIdle(TimeSpan timeToIdle)
         {
             SafeExecute(() => cashRegister.CustomerDisplayIdle(timeToIdle));
         }
+#endif
 
+#if REPEAT_OF_CashRegisterWrapper_CustomerDisplayText // a repeat: CashRegisterWrapper.CustomerDisplayText is built in CashRegisterWrapper.2.cs
         /// <inheritdoc/>
-        public void CustomerDisplayText(CustomerDisplayTextTask task)
+        public void CustomerDisplayText(Brarovo.CashServer.Services.Data.AgentTasks.CustomerDisplayTextTask task)
         {
             // Only this display call checks its task for null; other task-taking methods pass it
             // straight to conversion.
@@ -204,6 +213,7 @@ namespace IxteMex.Api.V9.Device
             var apiTask = task.ConvertToApi();
             SafeExecute(() => cashRegister.CustomerDisplayText(apiTask));
         }
+#endif
 
         /// <inheritdoc/>
         public CashRegisterResult DoBillCheque(BillTask billTask, Action<string> changeProgressBarMessage)
@@ -223,11 +233,13 @@ namespace IxteMex.Api.V9.Device
             }
         }
 
+#if REPEAT_OF_CashRegisterWrapper_GetQueryInfo // a repeat: CashRegisterWrapper.GetQueryInfo is built in CashRegisterWrapper.2.cs
         /// <inheritdoc/>
         public QueryInfoResult GetQueryInfo()
         {
             return SafeExecute(() => cashRegister.GetQueryInfo().ConvertToBrarovo(DeviceId));
         }
+#endif
 
         /// <inheritdoc/>
         public void DoFfd10Correction(Ffd10CorrectionTask task, IUser cashier, Action<string> changeProgressBarMessage)
@@ -338,6 +350,7 @@ namespace IxteMex.Api.V9.Device
             return devAutosearchData.ConvertToBrarovo(task.DeviceId.GetValueOrDefault());
         }
 
+#if REPEAT_OF_CashRegisterWrapper_CheckFfd12Marking // a repeat: CashRegisterWrapper.CheckFfd12Marking is built in CashRegisterWrapper.2.cs
         /// <inheritdoc/>
         public CheckFfd12MarkingResult CheckFfd12Marking(CheckFfd12MarkingTask task, IUser cashier)
         {
@@ -353,6 +366,7 @@ namespace IxteMex.Api.V9.Device
                 return cashRegister.CheckFfd12Marking(task.ConvertToApi(), projector.CreateFrom(cashier)).ConvertToBrarovo(DeviceId);
             });
         }
+#endif
 
         /// <inheritdoc/>
         public FiscalTagsResult GetDocumentFiscalTags(GetFiscalTagsTask task, IUser cashier)

@@ -10,8 +10,7 @@ namespace IxteMex.Api.V9.Extensions
 	/// V9
 	/// Сериализуемое уведомление
 	/// </summary>
-	[Serializable]
-	internal sealed class SerializableNotification<T> : INotification<T>, ISerializable
+	internal sealed partial class SerializableNotification<T> : INotification<T>, ISerializable
 	{
 		/// <summary>
 		/// Only this remotable subscribe function crosses the boundary. The handlers stay in the
@@ -44,6 +43,7 @@ namespace IxteMex.Api.V9.Extensions
 			info.AddValue("notification", notification);
 		}
 
+#if REPEAT_OF_SerializableNotification_Subscribe // a repeat: SerializableNotification.Subscribe is built in SerializableNotification.2.cs
 		public IDisposable Subscribe(Action<T> handler)
 		{
 			if (handler == null)
@@ -59,14 +59,14 @@ namespace IxteMex.Api.V9.Extensions
 			// wrapper, so one Dispose releases both sides.
 			return new CompositeDisposable(disposable, action);
 		}
+#endif
 	}
 
 	/// <summary>
 	/// V9
 	/// Сериализуемое уведомление
 	/// </summary>
-	[Serializable]
-	internal sealed class SerializableNotification<T, TResult> : INotification<T, TResult>, ISerializable
+	internal sealed partial class SerializableNotification<T, TResult> : INotification<T, TResult>, ISerializable
 	{
 		private readonly IRemotableFunc<IRemotableFunc<T, TResult>, IDisposable> notification;
 
@@ -91,6 +91,7 @@ namespace IxteMex.Api.V9.Extensions
 			info.AddValue("notification", notification);
 		}
 
+#if REPEAT_OF_SerializableNotification_Subscribe // a repeat: SerializableNotification.Subscribe is built in SerializableNotification.2.cs
 		public IDisposable Subscribe(Func<T, TResult> handler)
 		{
 			if (handler == null)
@@ -104,5 +105,6 @@ namespace IxteMex.Api.V9.Extensions
 			IDisposable disposable = notification.Invoke(action);
 			return new CompositeDisposable(disposable, action);
 		}
+#endif
 	}
 }

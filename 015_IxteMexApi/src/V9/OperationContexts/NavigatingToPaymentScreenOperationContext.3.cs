@@ -7,16 +7,18 @@ namespace IxteMex.Api.V9.OperationContexts
     /// <summary>
     /// Контекст операции перехода на экран оплаты.
     /// </summary>
-    internal sealed class NavigatingToPaymentScreenOperationContext : IxteMex.Api.Extensions.DisconnectableMarshalByRefObject, IxteMexApiV9::IxteMex.Api.OperationContexts.INavigatingToPaymentScreenOperationContext
+    internal sealed partial class NavigatingToPaymentScreenOperationContext : IxteMex.Api.Extensions.DisconnectableMarshalByRefObject, IxteMexApiV9::IxteMex.Api.OperationContexts.INavigatingToPaymentScreenOperationContext
     {
         private readonly PaymentScreenContext context;
 
+#if REPEAT_OF_NavigatingToPaymentScreenOperationContext_NavigatingToPaymentScreenOperationContext // a repeat: NavigatingToPaymentScreenOperationContext.NavigatingToPaymentScreenOperationContext is built in NavigatingToPaymentScreenOperationContext.2.cs
         public NavigatingToPaymentScreenOperationContext(PaymentScreenContext context)
         {
             if (context == null)
                 throw new System.ArgumentNullException("context");
             this.context = context;
         }
+#endif
 
         IxteMexApiV9::IxteMex.Api.Data.Payments.ChequeAdditionalInfo IxteMexApiV9::IxteMex.Api.OperationContexts.INavigatingToPaymentScreenOperationContext.ChequeAdditionalInfo
         {

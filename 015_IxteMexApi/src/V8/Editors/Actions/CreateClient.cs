@@ -4,10 +4,8 @@ using System.Collections.Generic;
 using System.Linq;
 using Brarovo.CashServer.Services;
 using Brarovo.CashServer.Services.Data;
-using Brarovo.CashServer.Services.Data.Organization;
 using Brarovo.CashServer.Services.Data.Reserves;
 using Brarovo.CashServer.Services.EntityBuilders.Common;
-using Brarovo.CashServer.Services.EntityBuilders.Organization;
 using Brarovo.CashServer.Services.EntityBuilders.Reserves;
 using Brarovo.CashServer.Services.Extensions;
 using Brarovo.Data;
@@ -18,7 +16,6 @@ using IxteMexApiV8::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
 using IxteMexApiV8::IxteMex.Api.Extensions;
 using IxteMex.Api.V8.Data;
-using IDataContext = Brarovo.CashServer.Services.Data.IDataContext;
 
 namespace IxteMex.Api.V8.Editors.Actions {
 	[Serializable]
