@@ -100,6 +100,14 @@ namespace Brarovo.Data
 		{
 			this.warnings = warnings;
 		}
+
+		/// <summary>
+		/// Only Success is set (as 008's AgentOkResult has it); agent and task ids stay null, time is 0.
+		/// </summary>
+		public AgentOkResult(bool success)
+		{
+			Success = success;
+		}
 	}
 
 	[DataClass("AgentOkDeviceResult")]

@@ -20,8 +20,8 @@ using CheckFfd12MarkingTask = Brarovo.CashServer.Services.Data.FrontAgentMessage
 using ConfigureDeviceSettingsTask = Brarovo.CashServer.Services.Data.FrontAgentMessages.ConfigureDeviceSettingsTask;
 using DirectIoTask = Brarovo.CashServer.Services.Data.FrontAgentMessages.DirectIoTask;
 using GetFiscalTagsTask = Brarovo.CashServer.Services.Data.AgentTasks.GetFiscalTagsTask;
-using PayInTask = Brarovo.CashServer.Services.Data.AgentTasks.PayInTask;
-using PayOutTask = Brarovo.CashServer.Services.Data.AgentTasks.PayOutTask;
+using PayInTask = Brarovo.CashServer.Services.Data.FrontAgentMessages.PayInTask;
+using PayOutTask = Brarovo.CashServer.Services.Data.FrontAgentMessages.PayOutTask;
 using ZReportTask = Brarovo.CashServer.Services.Data.AgentTasks.ZReportTask;
 using ChequeTask = Brarovo.Data.ChequeTask;
 

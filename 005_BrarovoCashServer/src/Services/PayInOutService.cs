@@ -16,6 +16,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Runtime.CompilerServices;
 using ICafeSession = Brarovo.CashServer.Services.Data.ICafeSession;
+using PayInOutEvent = Brarovo.CashServer.Data.PayInOutEvent;
 
 
 namespace Brarovo.CashServer.Services
@@ -96,7 +97,7 @@ namespace Brarovo.CashServer.Services
             bool needOpenDrawer = true)
 		{
 			var lroBuilder = longRunningOperationsHelper.CreateBuilder(
-				OperationType.PayInOut, cafeSession.Id, orderId, cafeSession.CashRegister.Id, cafeSession.CashRegister.AgentId);
+				OperationType.PayOutOnWaiter, cafeSession.Id, orderId, cafeSession.CashRegister.Id, cafeSession.CashRegister.AgentId);
 
 		    // The waiter acts both as the responsible user and as the counterparty of the
 		    // transaction.
@@ -238,16 +239,16 @@ namespace Brarovo.CashServer.Services
 
             if (!isPayOutOperationConfigured)
             {
-                return RemotePaymentState.NotConfiguredPayOut;
+                return RemotePaymentState.PayOutTypeIsIncorrect;
             }
 
-            return RemotePaymentState.Success;
+            return RemotePaymentState.Ok;
         }
 
         public RemotePaymentState IsRemotePaymentPossible()
         {
             var result = IsDebtServiceConfigured();
-            if (result != RemotePaymentState.Success)
+            if (result != RemotePaymentState.Ok)
             {
                 return result;
             }
@@ -258,10 +259,10 @@ namespace Brarovo.CashServer.Services
 
             if (isNotReadyForCookingCafeSessionExist)
             {
-                return RemotePaymentState.DataExportInProgress;
+                return RemotePaymentState.SomeOfCafeSessionsIsClosed;
             }
 
-            return RemotePaymentState.Success;
+            return RemotePaymentState.Ok;
         }
 
         #endregion 

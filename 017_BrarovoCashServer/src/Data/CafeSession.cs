@@ -37,6 +37,11 @@ using Brarovo.CashServer.Data.FrontEvents;
 using Brarovo.CashServer.Data.Orders;
 using JetBrains.Annotations;
 using ICafeSession = Brarovo.CashServer.Services.Data.ICafeSession;
+using PayInTask = Brarovo.CashServer.Services.Data.FrontAgentMessages.PayInTask;
+using PayOutTask = Brarovo.CashServer.Services.Data.FrontAgentMessages.PayOutTask;
+using ZReportTask = Brarovo.CashServer.Services.Data.AgentTasks.ZReportTask;
+using PayInOutTransaction = Brarovo.CashServer.Data.Entities.PayInOutTransaction;
+using CreditPaymentType = Brarovo.CashServer.PaymentSystem.CreditPaymentType;
 
 namespace Brarovo.CashServer.Data
 {
@@ -493,7 +498,7 @@ namespace Brarovo.CashServer.Data
                 FinishClose(parameters, cashBeforeClose, determinator);
             }
 
-            Save();
+            this.Save();
 
             return res;
         }
@@ -557,7 +562,7 @@ namespace Brarovo.CashServer.Data
                 var operationBuilder = FrontEntity.Services.LongRunningOperationsHelper.CreateBuilder(
                     OperationType.PayOut,
                     orderId: Id,
-                    groupId: null,
+                    sessionId: null,
                     cashRegisterId: CashRegister.Id,
                     agentId: CashRegister.AgentId,
                     task: payOut
@@ -622,7 +627,7 @@ namespace Brarovo.CashServer.Data
                     PayInOutSessionCloseComment,
                     loggedUser,
                     authData,
-                    this);
+                    this, null);
 
                 Log.Debug("Executing pay out");
                 AgentPostResult post = new AgentOkResult(true);
@@ -641,7 +646,7 @@ namespace Brarovo.CashServer.Data
                     var operationBuilder = FrontEntity.Services.LongRunningOperationsHelper.GetOrCreateBuilder(
                         OperationType.PayOutOnSessionClose,
                         orderId: Id,
-                        groupId: null,
+                        sessionId: null,
                         cashRegisterId: CashRegister.Id,
                         agentId: CashRegister.AgentId,
                         task: payOut
@@ -683,7 +688,7 @@ namespace Brarovo.CashServer.Data
                 var operationBuilder = FrontEntity.Services.LongRunningOperationsHelper.GetOrCreateBuilder(
                     OperationType.PayInOnSessionClose,
                     orderId: Id,
-                    groupId: null,
+                    sessionId: null,
                     cashRegisterId: CashRegister.Id,
                     agentId: CashRegister.AgentId,
                     task: payIn
@@ -709,7 +714,7 @@ namespace Brarovo.CashServer.Data
                         PayInOutSessionCloseComment,
                         loggedUser,
                         authData,
-                        this);
+                        this, null);
 
                     CompletePayInOrOut(evt, determinator, fireEvent: false);
                     // CloseInfo is replaced rather than modified; only the book cash changes, date
@@ -752,7 +757,7 @@ namespace Brarovo.CashServer.Data
                     PayInOutSessionCloseComment,
                     loggedUser,
                     authData,
-                    this);
+                    this, null);
                 CompletePayInOrOut(evt, determinator);
             }
             catch (Exception ex)
@@ -791,7 +796,7 @@ namespace Brarovo.CashServer.Data
                         PayInOutSessionCloseComment,
                         parameters.LoggedUser,
                         parameters.Auth,
-                        this);
+                        this, null);
                     CompletePayInOrOut(evt, determinator);
                     parameters.CashTaking = cashSum;
                     parameters.CashRest -= cashSum;
@@ -826,14 +831,14 @@ namespace Brarovo.CashServer.Data
 
             // The first Save persists the closed state before the close event is rebuilt and sent;
             // the second one persists the cleared responsible users.
-            Save();
+            this.Save();
             FullUpdateCloseSessionEvent();
             FrontEventsHelper.FireSessionClosed(this);
 
             // Responsible users only matter for recount penalties within this shift, so they are
             // cleared once it is closed.
             responsibleUsers.Clear();
-            Save();
+            this.Save();
             Log.Info("Finished FinishClose");
         }
 
@@ -857,7 +862,7 @@ namespace Brarovo.CashServer.Data
             PartialUpdateCloseSessionEvent(null, null, transactions, null, null);
         }
 
-        private static OrderSalesDataContainer BuildOrderSalesDataContainer(
+        private static Brarovo.Data.OrderSalesDataContainer BuildOrderSalesDataContainer(
             IOrderPaymentEvent paymentEvent,
             IEnumerable<IItemSaleEvent> saleEvents,
             IReadOnlyCollection<IOrderPaymentTransaction> paymentTransactions,
@@ -990,7 +995,7 @@ namespace Brarovo.CashServer.Data
             if (!firstCloseDate.HasValue)
             {
                 firstCloseDate = DateTime.Now;
-                Save();
+                this.Save();
             }
         }
 
@@ -1071,7 +1076,7 @@ namespace Brarovo.CashServer.Data
             var transaction = new PayInOutTransaction(evt, fiscal);
 
             LocalTransactionManager.SaveTransactions(new []{ transaction });
-            FrontEntity.Services.CashServer.UpdateTasksQueueManager.AddEntityToUpdateQueue(transaction.NullSafeConvertTo());
+            FrontEntity.Services.CashServer.UpdateTasksQueueManager.AddEntityToUpdateQueue(transaction.NullSafeConvertTo<Brarovo.Data.PayInOutTransaction>());
 
             // Only fiscal operations update the close event and the encashment-limit check.
             if (fiscal)
@@ -1102,7 +1107,7 @@ namespace Brarovo.CashServer.Data
                     PayInOutSessionCloseComment,
                     loggedUser,
                     authData,
-                    this);
+                    this, null);
 
                 FrontEventsHelper.FirePayInOutMade(evt);
 
@@ -1154,8 +1159,8 @@ namespace Brarovo.CashServer.Data
 
         private static object GetMoneyLine(string title, decimal value)
         {
-            var currencySettings = new CurrencySettings();
-            return new Pair(title, PrintUtils.FormatPrice(value) + currencySettings.MainUnit);
+            var currencySettings = CurrencyHelper.CurrencyProvider.Currency;
+            return new Brarovo.Framework.Common.Print.Tags.Xml.Pair(title, PrintUtils.FormatPrice(value) + currencySettings.ShortName);
         }
 
         #endregion
@@ -1177,7 +1182,7 @@ namespace Brarovo.CashServer.Data
             {
                 closeSessionEvent = CreateCloseSessionEvent();
                 closeSessionEventId = closeSessionEvent.Id;
-                Save();
+                this.Save();
             }
             else
             {
@@ -1217,7 +1222,7 @@ namespace Brarovo.CashServer.Data
             if (sessionFullReportId == Guid.Empty)
             {
                 sessionFullReportId = Guid.NewGuid();
-                Save();
+                this.Save();
             }
             return new SessionFullReport(sessionFullReportId, null, DateTime.Now, Id, string.Empty);
         }
@@ -1304,14 +1309,14 @@ namespace Brarovo.CashServer.Data
                 // is actually open; an unknown or closed status leaves it unset.
                 if (updateOnlyIfSessionOpened)
                 {
-                    if (!cashRegStatus.HaveSessionStatus || cashRegStatus.SessionStatus == CashRegisterSessionStatus.NO_CASH_REGISTER_SESSION)
+                    if (!cashRegStatus.HaveSessionStatus || cashRegStatus.SessionStatus == (int)SessionState.Closed)
                     {
                         Log.Debug("Session status is unknown or not open");
                         return;
                     }
                 }
 
-                if (!updateOnlyIfSessionOpened || cashRegStatus.HaveSessionStatus && cashRegStatus.SessionStatus != CashRegisterSessionStatus.NO_CASH_REGISTER_SESSION)
+                if (!updateOnlyIfSessionOpened || cashRegStatus.HaveSessionStatus && cashRegStatus.SessionStatus != (int)SessionState.Closed)
                 {
                     fiscalNumber = cashRegStatus.SessionNumber;
                     closeSessionEvent.FiscalNumber = cashRegStatus.SessionNumber;
@@ -1538,7 +1543,7 @@ namespace Brarovo.CashServer.Data
             PrinterHelper.ContinueWithStandardPrintContinuation(
                 PrintManagerBase.PrintReceiptCheque(CashRegister, GetRecalculateChequeMarkup(this, recalc), false),
                 null);
-            Save();
+            this.Save();
 
             // A surplus is paid into the register so its cash matches the counted amount; a
             // shortage creates no pay-out.
@@ -1553,7 +1558,7 @@ namespace Brarovo.CashServer.Data
                 var operationBuilder = FrontEntity.Services.LongRunningOperationsHelper.GetOrCreateBuilder(
                     operationType,
                     orderId: Id,
-                    groupId: null,
+                    sessionId: null,
                     cashRegisterId: CashRegister.Id,
                     agentId: CashRegister.AgentId,
                     task: null

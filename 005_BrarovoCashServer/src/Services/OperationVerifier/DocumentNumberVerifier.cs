@@ -185,8 +185,8 @@ namespace Brarovo.CashServer.Services.OperationVerifier
                 if (statusAfter.HaveSessionStatus)
                 {
                     if (builder.Request?.Task is OpenSessionTask
-                        ? statusAfter.SessionStatus != (int)SessionStatus.Closed
-                        : statusAfter.SessionStatus == (int)SessionStatus.Closed)
+                        ? statusAfter.SessionStatus != (int)SessionState.Closed
+                        : statusAfter.SessionStatus == (int)SessionState.Closed)
                     {
                         verifierState.CashSumAfter = cashSumAfter;
                         return BuildAndSaveSuccessResult(builder, verifierResult);
@@ -204,7 +204,7 @@ namespace Brarovo.CashServer.Services.OperationVerifier
                 int expectedDiff = 1;
 
                 if (verifierState.FnSessionStatus != null && verifierState.FnSessionStatus.Value ==
-                    (int)SessionStatus.Closed && _expectDocNumberChangeOnSessionOpen)
+                    (int)SessionState.Closed && _expectDocNumberChangeOnSessionOpen)
                 {
                     ++expectedDiff;
                 }
