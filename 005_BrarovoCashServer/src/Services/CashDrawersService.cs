@@ -10,6 +10,7 @@ using Brarovo.CashServer.Services.Extensions;
 using Brarovo.CashServer.Services.MainCash;
 using Brarovo.Data;
 using CafeSetup = Brarovo.CashServer.Data.CafeSetup;
+using CashRegister = Brarovo.CashServer.Data.CashRegister;
 
 namespace Brarovo.CashServer.Services
 {

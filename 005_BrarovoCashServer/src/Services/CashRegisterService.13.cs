@@ -52,6 +52,7 @@ using Brarovo.Licensing.Core.Planning;
 using Brarovo.Pseudofiscal;
 using ICafeSession = Brarovo.CashServer.Services.Data.ICafeSession;
 using ChequeTask = Brarovo.Data.ChequeTask;
+using CashRegisterTask = Brarovo.Data.CashRegisterTask;
 
 namespace Brarovo.CashServer.Services
 {

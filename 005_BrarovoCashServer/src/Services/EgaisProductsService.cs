@@ -10,6 +10,7 @@ using Brarovo.CashServer.Services.Data;
 using Brarovo.Data;
 using Brarovo.Framework.Common;
 using IxteMex.Common.MVCFramework;
+using EgaisProductInfo = Brarovo.CashServer.Data.EgaisProductInfo;
 
 namespace Brarovo.CashServer.Services
 {

@@ -32,6 +32,7 @@ using ICafeSession = Brarovo.CashServer.Services.Data.ICafeSession;
 using CustomerDisplayDevice = Brarovo.CashServer.Data.CustomerDisplayDevice;
 using ServerState = Brarovo.CashServer.Services.Core.ServerState;
 using XReportTask = Brarovo.CashServer.Services.Data.FrontAgentMessages.XReportTask;
+using CashRegister = Brarovo.CashServer.Data.CashRegister;
 
 namespace Brarovo.CashServer.Services
 {

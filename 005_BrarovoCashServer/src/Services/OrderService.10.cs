@@ -32,6 +32,7 @@ using IxteMex.Localization.Resources;
 using OrderStatus = Brarovo.CashServer.Services.Data.OrderStatus;
 using ICafeSession = Brarovo.CashServer.Services.Data.ICafeSession;
 using ChequeTask = Brarovo.Data.ChequeTask;
+using OrderPaymentEvent = Brarovo.CashServer.Data.OrderPaymentEvent;
 
 namespace Brarovo.CashServer.Services
 {

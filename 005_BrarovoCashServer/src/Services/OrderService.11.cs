@@ -22,6 +22,10 @@ using Brarovo.Framework.Common.IoC;
 using JetBrains.Annotations;
 using ICafeSession = Brarovo.CashServer.Services.Data.ICafeSession;
 using ChequeTask = Brarovo.Data.ChequeTask;
+using CashRegisterTask = Brarovo.CashServer.Services.Data.FrontAgentMessages.CashRegisterTask;
+using OrderPaymentEvent = Brarovo.CashServer.Data.OrderPaymentEvent;
+using PayInTask = Brarovo.CashServer.Services.Data.FrontAgentMessages.PayInTask;
+using PayOutTask = Brarovo.CashServer.Services.Data.FrontAgentMessages.PayOutTask;
 
 namespace Brarovo.CashServer.Services
 {
@@ -74,7 +78,7 @@ namespace Brarovo.CashServer.Services
             var resultSum = cashRegister.PrintChange
                 ? (task.ResultSum - cardPaymentSum) - task.PrepaymentSum - task.CreditSum - task.ConsiderationSum
                 : task.CashPayment;
-            var previousFullPaymentLongRunningOperation = ewj.TryGet(item => 
+            var previousFullPaymentLongRunningOperation = _blockingOperationHelper.TryGet(item => 
                 item.CashRegisterId == cashRegister.Id && item.OrderId == orderBuilder.Id
                 && (item.OperationType == OperationType.SecondFullPayment || item.OperationType == OperationType.FirstFullPayment));
 
@@ -198,9 +202,9 @@ namespace Brarovo.CashServer.Services
         /// </summary>
         private void CorrectCashRegisterSumIfRequired(Guid orderId, Guid sessionId, [NotNull] ICashRegister cashRegister, [NotNull] ChequeTask chequeTask, [CanBeNull] IUser cashier, decimal payInOutSum, [CanBeNull] Action<String> changeProgressBarMessage)
         {
-            var firstFullPaymentOperation = ewj.TryGetCompleted(chequeTask.OrderId, OperationType.FirstFullPayment);
-            var cashSumBeforeFfd1161 = ewj.GetCashSumBefore(firstFullPaymentOperation);
-            var cashSumAfterFfd1161 = ewj.GetCashSumAfter(firstFullPaymentOperation);
+            var firstFullPaymentOperation = _blockingOperationHelper.TryGetCompleted(chequeTask.OrderId, OperationType.FirstFullPayment);
+            var cashSumBeforeFfd1161 = _blockingOperationHelper.GetCashSumBefore(firstFullPaymentOperation);
+            var cashSumAfterFfd1161 = _blockingOperationHelper.GetCashSumAfter(firstFullPaymentOperation);
             if (!cashSumBeforeFfd1161.HasValue || !cashSumAfterFfd1161.HasValue || cashSumBeforeFfd1161.Value != cashSumAfterFfd1161.Value)
             {
                 return;
@@ -210,7 +214,7 @@ namespace Brarovo.CashServer.Services
             // cash is paid in.
             var isPayIn = payInOutSum < 0;
 
-            var einvoiceFullPaymentOperation = ewj.TryGetCompleted(chequeTask.OrderId, OperationType.EinvoiceFullPayment);
+            var einvoiceFullPaymentOperation = _blockingOperationHelper.TryGetCompleted(chequeTask.OrderId, OperationType.EinvoiceFullPayment);
             // Without a completed e-invoice full payment, the first operation's check alone
             // decides.
             if (einvoiceFullPaymentOperation == null)
@@ -233,13 +237,13 @@ namespace Brarovo.CashServer.Services
                     };
                 // The builder is fetched or created per operation kind, session, order and
                 // register, so a repeated call finds the same pay-in or pay-out operation.
-                var builder = ewj.GetOrCreateBuilder(operationKind, sessionId, orderId, cashRegister.Id, cashRegister.AgentId, cashRegisterTask);
+                var builder = _blockingOperationHelper.GetOrCreateBuilder(operationKind, sessionId, orderId, cashRegister.Id, cashRegister.AgentId, cashRegisterTask);
                 CorrectionPayInOutFfd11(cashRegister, cashier, builder, payInOutSum, isPayIn, changeProgressBarMessage);
                 return;
             }
 
-            var cashSumBeforeFfd1052 = ewj.GetCashSumBefore(einvoiceFullPaymentOperation);
-            var cashSumAfterFfd1052 = ewj.GetCashSumAfter(einvoiceFullPaymentOperation);
+            var cashSumBeforeFfd1052 = _blockingOperationHelper.GetCashSumBefore(einvoiceFullPaymentOperation);
+            var cashSumAfterFfd1052 = _blockingOperationHelper.GetCashSumAfter(einvoiceFullPaymentOperation);
             // With an e-invoice full payment, its own cash sums must also be present and equal
             // before any correction is made.
             if (cashSumBeforeFfd1052.HasValue && cashSumAfterFfd1052.HasValue && cashSumBeforeFfd1052.Value == cashSumAfterFfd1052.Value)
@@ -259,7 +263,7 @@ namespace Brarovo.CashServer.Services
                     {
                         OperationKind = (int) operationKind
                     };
-                var builder = ewj.GetOrCreateBuilder(isPayIn ? OperationType.PayInSecondFullPayment : OperationType.PayOutSecondFullPayment, sessionId, orderId, cashRegister.Id, cashRegister.AgentId, cashRegisterTask);
+                var builder = _blockingOperationHelper.GetOrCreateBuilder(isPayIn ? OperationType.PayInSecondFullPayment : OperationType.PayOutSecondFullPayment, sessionId, orderId, cashRegister.Id, cashRegister.AgentId, cashRegisterTask);
                 CorrectionPayInOutFfd11(cashRegister, cashier, builder, payInOutSum, isPayIn, changeProgressBarMessage);
             }
         }

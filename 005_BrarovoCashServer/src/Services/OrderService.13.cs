@@ -22,7 +22,6 @@ using Brarovo.Data;
 using Brarovo.Framework.Attributes.JetBrains;
 using Brarovo.Framework.Printing.Builders;
 using Brarovo.CashServer.Services.Deliveries;
-using static Brarovo.CashServer.Data.Entities.CashServerEntities.OrderPayments.OrderPaymentsExtension;
 using IxteMex.Api;
 using Brarovo.CashServer.Services.CashShifting;
 using Brarovo.CashServer.Data.Entities.CashServerEntities.SalesHistory;
@@ -51,6 +50,7 @@ using Brarovo.Framework.Data;
 using IxteMex.Api.Data.Orders;
 using Brarovo.Telemetry;
 using IAppliedDiscountItem = Brarovo.CashServer.Services.Data.Discounts.IAppliedDiscountItem;
+using OrderStatus = Brarovo.CashServer.Services.Data.OrderStatus;
 
 namespace Brarovo.CashServer.Services {
 
@@ -294,7 +294,7 @@ namespace Brarovo.CashServer.Services {
             // and the applied discounts.
             FixPrices(orderBuilder, orderPrices);
 
-            orderBuilder.Discounts.FixAppliedDiscounts(appliedDiscounts);
+            ((DiscountsContainer)orderBuilder.Discounts).FixAppliedDiscounts(appliedDiscounts);
 
             FixVat(orderBuilder, cashRegister, orderPrices, orderTaxes, appliedDiscounts.ToList());
 
@@ -409,7 +409,7 @@ namespace Brarovo.CashServer.Services {
             UnfixVat(orderBuilder);
 
             // Раз мы отменяем закрытие чека, значит нужно установить обычные скидки для заказа
-            orderBuilder.Discounts.UnfixAppliedDiscounts();
+            ((DiscountsContainer)orderBuilder.Discounts).UnfixAppliedDiscounts();
             // After fixed discounts are released, the applicable entries are recomputed against
             // the current order.
             orderBuilder.UpdateDiscountsApplicableEntries();

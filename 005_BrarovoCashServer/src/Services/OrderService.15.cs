@@ -21,6 +21,7 @@ using Brarovo.Framework.Common;
 using IxteMex.Localization.Resources;
 using CurrencyInfo = Brarovo.CashServer.Services.Data.CurrencyInfo;
 using ICafeSession = Brarovo.CashServer.Services.Data.ICafeSession;
+using ValidationException = Brarovo.CashServer.Data.ValidationException;
 
 namespace Brarovo.CashServer.Services
 {

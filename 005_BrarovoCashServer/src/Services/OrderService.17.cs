@@ -120,7 +120,7 @@ namespace Brarovo.CashServer.Services
             // Any printed item not itself deleted blocks deletion, so only never-printed or
             // deleted items reach this point; the fiscal refund runs before the status change, so
             // if it fails the order keeps its previous status.
-            ChangeOrderStatusToDeleted(orderBuilder, deliveryCancellation, cashier, ewk);
+            ChangeOrderStatusToDeleted(orderBuilder, deliveryCancellation, cashier, _serviceProvider);
 
             // Saving comes last, so a throw from any earlier step leaves nothing stored through
             // the token.

@@ -187,7 +187,7 @@ namespace Brarovo.CashServer.Services
 
 			// A fiscal print that ended in Error always counts as a fiscalization error, whatever
 			// its response.
-			var operationSets = ewj.GetAll(operation =>
+			var operationSets = _blockingOperationHelper.GetAll(operation =>
 				operation.ObjectId == order.Id && operation.OperationType == OperationType.PrintFiscal);
 
 			foreach (var operationSet in operationSets)

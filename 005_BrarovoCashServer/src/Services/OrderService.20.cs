@@ -25,6 +25,10 @@ using IxteMex.Localization.Resources;
 using Brarovo.Telemetry;
 using ICafeSession = Brarovo.CashServer.Services.Data.ICafeSession;
 using Brarovo.CashServer.Services.Data.Deliveries;
+using CreditOrderTransaction = Brarovo.CashServer.Data.CreditOrderTransaction;
+using DeliveryStatus = Brarovo.CashServer.Services.Data.DeliveryStatus;
+using OrderPaymentEvent = Brarovo.CashServer.Data.OrderPaymentEvent;
+using OrderPaymentTransaction = Brarovo.CashServer.Data.OrderPaymentTransaction;
 
 namespace Brarovo.CashServer.Services
 {
@@ -54,7 +58,7 @@ namespace Brarovo.CashServer.Services
             orderBuilder.CashRegisterIdPaymentFailed = Guid.Empty;
             orderBuilder.IsShutdownOnClosing = false;
             orderBuilder.SessionId = session.Id;
-            var cashRegisterService = ewk.GetService<ICashRegisterService>();
+            var cashRegisterService = _serviceProvider.GetService<ICashRegisterService>();
             cashRegisterService.PrintReceiptChequeIfRequired(
                 session.CashRegister, orderBuilder.ToBaseOrder(), closeParameters.GetCloseInfo(),
                 closeParameters.OrderPrices,
@@ -63,7 +67,7 @@ namespace Brarovo.CashServer.Services
                 closeParameters.DiscountsForPaymentsProcessedAsDiscount.Concat(closeParameters.DiscountsForPaymentsFiscalizedAsDiscount).ToList(),
                 closeParameters.OrganizationDetails
             );
-            var vatService = ewk.GetService<IVatInvoiceService>();
+            var vatService = _serviceProvider.GetService<IVatInvoiceService>();
             if (vatService.IsNeedPrintVatInvoice && orderBuilder.HasVatInvoiceParameters())
             {
                 if (vatService.IsNeedPrintDetailedVatInvoice)
@@ -83,7 +87,7 @@ namespace Brarovo.CashServer.Services
                 // refresh coupon information as we can create custom transactions, 
                 // which give a coupon with unique identifier AFTER the coupon becomes active.
                 // We need to receive this information before customer will see this info on receipt.
-                var coupons = ewk.GetService<IBraratroCard51Service>()
+                var coupons = _serviceProvider.GetService<IBraratroCard51Service>()
                                  .GetActualCouponsInfo(orderBuilder.ToBaseOrder());
                 // The list is replaced rather than merged, so stale coupon entries from before the
                 // close do not survive next to the refreshed ones.
@@ -190,7 +194,7 @@ namespace Brarovo.CashServer.Services
             }
 
             // Меняем статусы заказа.
-            ChangeOrderStatusToClosed(orderBuilder, closeParameters.DeliveryCancellation, closeParameters.Cashier, ewk);
+            ChangeOrderStatusToClosed(orderBuilder, closeParameters.DeliveryCancellation, closeParameters.Cashier, _serviceProvider);
             // The status change and the flag reset happen before Save, so both are persisted
             // together in one write.
             orderBuilder.BillInProgress = false;
@@ -198,7 +202,7 @@ namespace Brarovo.CashServer.Services
             orderBuilder.ToBaseOrder().Save(token);
 
             // Перевычисляем отчеты в других открытых сессиях (фактически, позиции изменились).
-            ewk.GetService<ICafeSessionService>()
+            _serviceProvider.GetService<ICafeSessionService>()
                .GetNotClosedSessions()
                .Where(x => x.Id != session.Id)
                .ForEach(x => x.UpdateFullReport(false));
@@ -361,10 +365,10 @@ namespace Brarovo.CashServer.Services
 
             // если сессия не указана - считаем, что касса используется через вход-выход,
             // создаём сессию на основной кассе
-            var cashRegister = session?.CashRegister ?? ewk.GetService<ILocalDevicesService>().DefaultCashRegister;
+            var cashRegister = session?.CashRegister ?? _serviceProvider.GetService<ILocalDevicesService>().DefaultCashRegister;
             // If the default register has no session either, this stays null and the order is
             // marked for delayed deletion below.
-            session = session ??  ewk.GetService<ICafeSessionService>()[cashRegister];
+            session = session ??  _serviceProvider.GetService<ICafeSessionService>()[cashRegister];
 
             EnsureWaiter(orderBuilder, cashier);
 
@@ -433,7 +437,7 @@ namespace Brarovo.CashServer.Services
                 throw new BrarovoException(CashServerLocalResources.CannotCloseOrderSessionIsClosed);
 
             // скидки при удалении заказа считаем заново, так как заказ удаляется, а для этого нужно сначала удалить скидки
-            var orderPrices = ewk.GetService<IPriceListService>().CalculateOrGetFixedPriceInfos(orderBuilder);
+            var orderPrices = _serviceProvider.GetService<IPriceListService>().CalculateOrGetFixedPriceInfos(orderBuilder);
             var discounts = Services.Discounts.ApplyOrGetFixedDiscounts(orderBuilder, orderPrices).ToList();
             var orderTaxes = Services.PriceList.CalculateOrGetFixedTaxInfos(orderBuilder, orderPrices, discounts);
 
@@ -472,7 +476,7 @@ namespace Brarovo.CashServer.Services
 
                 // The service is resolved through the container rather than using this instance
                 // directly.
-                var orderService = ewk.GetService<IOrderService>();
+                var orderService = _serviceProvider.GetService<IOrderService>();
                 orderService.UpdateChildOrderPaymentEventsAfterOrderDeletion(orderBuilder);
                 // Unlike the paid close, local transactions are saved after the session close
                 // here, still within the same lock.

@@ -117,7 +117,7 @@ namespace Brarovo.CashServer.Services
 				}
 			}
 
-			var storage = ewk.GetService<IEntitiesManager>().FrontEntities;
+			var storage = _serviceProvider.GetService<IEntitiesManager>().FrontEntities;
 
 			if (Services.ApiExtensions.Notifications.HasBeforeDoChequeHandlers)
 			{
@@ -136,8 +136,8 @@ namespace Brarovo.CashServer.Services
 					orderBuilder.Update(order);
 
 #pragma warning disable CS0618 // Type or member is obsolete
-					orderPrices = ewk.GetService<IPriceListService>().CalculateOrGetFixedPriceInfos(orderBuilder);
-					discounts = ewk.GetService<IDiscountService>().ApplyOrGetFixedDiscountsIncludingZeros(orderBuilder, orderPrices).ToList();
+					orderPrices = _serviceProvider.GetService<IPriceListService>().CalculateOrGetFixedPriceInfos(orderBuilder);
+					discounts = _serviceProvider.GetService<IDiscountService>().ApplyOrGetFixedDiscountsIncludingZeros(orderBuilder, orderPrices).ToList();
 					orderTaxes = Services.PriceList.CalculateOrGetFixedTaxInfos(orderBuilder, orderPrices, discounts);
 #pragma warning restore CS0618 // Type or member is obsolete
 				}
@@ -154,7 +154,7 @@ namespace Brarovo.CashServer.Services
 				}
 			}
 
-			var cashRegisterService = ewk.GetService<ICashRegisterService>();
+			var cashRegisterService = _serviceProvider.GetService<ICashRegisterService>();
 
 			if (fiscalPrepayTransactions.Any())
 			{
@@ -222,7 +222,7 @@ namespace Brarovo.CashServer.Services
 			SavePrepayTransactions(
 				fiscalPrepayTransactions.Concat(nonFiscalPrepayTransactions).ToList(),
 				cafeSession,
-				ewk);
+				_serviceProvider);
 
 			// With a guest id no non-fiscal receipt is printed. Otherwise one is printed when any
 			// item is non-fiscal, the register driver is virtual, or the register is set to print
@@ -253,13 +253,13 @@ namespace Brarovo.CashServer.Services
 		/// </summary>
 		public (PrepayStatus, ICafeSession) CheckPrepayStatusAndGetCafeSessionForDeleting(Guid prepaySessionId, ICashRegister prepayCashRegister)
 		{
-			var storage = ewk.GetService<IEntitiesManager>().FrontEntities;
+			var storage = _serviceProvider.GetService<IEntitiesManager>().FrontEntities;
 			var cafeSession = storage.TryGet<ICafeSession>(prepaySessionId);
 			if (cafeSession != null && cafeSession.CashRegister != prepayCashRegister)
 			{
 				throw new ArgumentException($"prepayCafeSession.CashRegister ({cafeSession.CashRegister.Number}: {cafeSession.CashRegister.FriendlyName}) must be equal to prepayCashRegister ({prepayCashRegister.Number}: {prepayCashRegister.FriendlyName})");
 			}
-			var cafeSessionService = ewk.GetService<ICafeSessionService>();
+			var cafeSessionService = _serviceProvider.GetService<ICafeSessionService>();
 			// A shift that is missing or flagged closed counts as not found; one that is not
 			// flagged closed but absent from the not-closed list counts as closed.
 			var prepayStatus =
@@ -269,7 +269,7 @@ namespace Brarovo.CashServer.Services
 				  ? PrepayStatus.CafeSessionOpen
 				  : PrepayStatus.CafeSessionClosed;
 
-			var localDevices = ewk.GetService<ILocalDevicesService>();
+			var localDevices = _serviceProvider.GetService<ILocalDevicesService>();
 			switch (prepayStatus)
 			{
 				case PrepayStatus.CafeSessionOpen:

@@ -36,6 +36,7 @@ using Brarovo.Framework;
 using Microsoft.Extensions.DependencyInjection;
 using ICafeSession = Brarovo.CashServer.Services.Data.ICafeSession;
 using IAppliedDiscountItem = Brarovo.CashServer.Services.Data.Discounts.IAppliedDiscountItem;
+using CurrencyInfo = Brarovo.CashServer.Services.Data.CurrencyInfo;
 namespace Brarovo.CashServer.Services
 {
 	internal sealed partial class OrderService : ServiceBase, IOrderService
@@ -94,7 +95,7 @@ namespace Brarovo.CashServer.Services
 				}
 				else
 				{
-					ICafeSession cafeSession2 = this.ewk.GetService<IEntitiesManager>().FrontEntities.TryGet<ICafeSession>(paymentItem2.SessionId);
+					ICafeSession cafeSession2 = this._serviceProvider.GetService<IEntitiesManager>().FrontEntities.TryGet<ICafeSession>(paymentItem2.SessionId);
 					if (cafeSession2 != null && !cafeSession2.IsClosed)
 					{
 						cafeSessionId = paymentItem2.SessionId;
@@ -143,7 +144,7 @@ namespace Brarovo.CashServer.Services
 			// All transactions are completed and the order saved before plugins are asked, so a
 			// blocked cheque still leaves the storned state persisted.
 			orderBuilder.ToBaseOrder().Save(token);
-			IFrontEntitiesManager frontEntities = this.ewk.GetService<IEntitiesManager>().FrontEntities;
+			IFrontEntitiesManager frontEntities = this._serviceProvider.GetService<IEntitiesManager>().FrontEntities;
 			bool beforeDoChequeEventRequired = ServiceBase.Services.ApiExtensions.Notifications.HasBeforeDoChequeHandlers;
 			if (beforeDoChequeEventRequired)
 			{
@@ -161,7 +162,7 @@ namespace Brarovo.CashServer.Services
 				if (orderEntity != orderBuilder.ToBaseOrder())
 				{
 					orderBuilder.Update(orderEntity);
-					orderPrices = this.ewk.GetService<IPriceListService>().CalculateOrGetFixedPriceInfos(orderBuilder);
+					orderPrices = this._serviceProvider.GetService<IPriceListService>().CalculateOrGetFixedPriceInfos(orderBuilder);
 				}
 				// Any error text from a plugin blocks the operation; the prepayments are already
 				// storned, but they stay in the order and no transactions are saved.
@@ -178,7 +179,7 @@ namespace Brarovo.CashServer.Services
 					throw new BeforeDoChequeOperationException(text);
 				}
 			}
-			ICashRegisterService cashRegisterService = this.ewk.GetService<ICashRegisterService>();
+			ICashRegisterService cashRegisterService = this._serviceProvider.GetService<ICashRegisterService>();
 			if (prepayTransaction != null)
 			{
 				int? previousPrepaymentChequeNumber = null;
@@ -188,7 +189,7 @@ namespace Brarovo.CashServer.Services
 				{
 					previousPrepaymentChequeNumber = cashRegisterService.TryGetCashRegisterResultData(cafeSession.Id, new Guid[] { paymentItem.Id });
 				}
-				List<IAppliedDiscountItem> list2 = this.ewk.GetService<IDiscountService>().ApplyOrGetFixedDiscounts(orderBuilder, orderPrices).ToList<IAppliedDiscountItem>();
+				List<IAppliedDiscountItem> list2 = this._serviceProvider.GetService<IDiscountService>().ApplyOrGetFixedDiscounts(orderBuilder, orderPrices).ToList<IAppliedDiscountItem>();
 				IOrderTaxes orderTaxesInfo = ServiceBase.Services.PriceList.CalculateOrGetFixedTaxInfos(orderBuilder, orderPrices, list2);
 				AgentPostResult cashRegisterResult = cashRegisterService.PrintPrepayReturn(cashRegister, orderBuilder, prepayTransaction, paymentItem.Id, Enumerable.ToList<IPaymentItem>(Enumerable.Where<IPaymentItem>((IEnumerable<IPaymentItem>) list, (Func<IPaymentItem, bool>) (i => i.IsDiscount()))), currentAdmin, changeProgressBarMessage, chequeAdditionalInfo, fiscalTags, paymentItem.TaxationSystem, paymentItem.GuestId, orderBuilder.PaymentSplitMode == PaymentSplitMode.ByPrepayMethod, (IReadOnlyCollection<IAppliedDiscountItem>) list2, orderPrices, orderTaxesInfo, previousPrepaymentChequeNumber, token, determinator, suggestRepeatOnError);
 				// On a failed receipt the items remain in the order with
@@ -207,7 +208,7 @@ namespace Brarovo.CashServer.Services
 				cashRegisterService.ProcessChequeAdditionalInfo(prepayTransaction.Sum, chequeAdditionalInfo, cashRegister, authData.User, cashRegisterResult as CashRegisterResult);
 			}
 			OrderService.SavePrepaysReturn(orderBuilder, cafeSession, list, currentAdmin, token);
-			OrderService.SavePrepayTransactions(prepayTransactions, cafeSession, this.ewk);
+			OrderService.SavePrepayTransactions(prepayTransactions, cafeSession, this._serviceProvider);
 			// A non-fiscal slip is printed when any transaction is non-fiscal, when the driver is
 			// virtual, or when the register is set to print non-fiscal prepay cheques.
 			if (Enumerable.Any(prepayTransactions, (IOrderPrepayTransaction tr) => !tr.NullableIsFiscal.Value) || cashRegister.Driver.IsVirtual() || cashRegister.GetPrintNonFiscalPrepayCheque())
@@ -391,7 +392,7 @@ namespace Brarovo.CashServer.Services
 			IOrderDonationTransaction orderDonationTransaction = item.Type.CreateDonationTransaction(item, cashier, cafeSession, orderBuilder.Id);
 			item.CompleteOrderTransaction(orderDonationTransaction);
 			OrderService.LocalTransactionManager.SaveTransaction(orderDonationTransaction);
-			this.ewk.GetService<ICashServer>().UpdateTasksQueueManager.AddEntityToUpdateQueue(((Brarovo.CashServer.Data.OrderPaymentTransaction)orderDonationTransaction).ConvertTo());
+			this._serviceProvider.GetService<ICashServer>().UpdateTasksQueueManager.AddEntityToUpdateQueue(((Brarovo.CashServer.Data.OrderPaymentTransaction)orderDonationTransaction).ConvertTo());
 		}
 	}
 }

@@ -23,6 +23,8 @@ using Brarovo.CashServer.Services.Extensions;
 using IDiscountService = Brarovo.CashServer.Services.IDiscountService;
 using ICashServer = Brarovo.CashServer.Services.Core.ICashServer;
 using ICafeSession = Brarovo.CashServer.Services.Data.ICafeSession;
+using OrderPaymentEvent = Brarovo.CashServer.Data.OrderPaymentEvent;
+using OrderPaymentTransaction = Brarovo.CashServer.Data.OrderPaymentTransaction;
 
 namespace Brarovo.CashServer.Services {
 	internal sealed partial class OrderService : ServiceBase, IOrderService {
@@ -92,7 +94,7 @@ namespace Brarovo.CashServer.Services {
 			donationReturnTransaction.Sum = -donationReturnTransaction.Sum;
 			item.CompleteOrderTransaction(donationReturnTransaction);
 			LocalTransactionManager.SaveTransaction(donationReturnTransaction);
-			ewk.GetService<ICashServer>().UpdateTasksQueueManager.AddEntityToUpdateQueue(
+			_serviceProvider.GetService<ICashServer>().UpdateTasksQueueManager.AddEntityToUpdateQueue(
 				((OrderPaymentTransaction)donationReturnTransaction).ConvertTo());
 		}
 
@@ -163,7 +165,7 @@ namespace Brarovo.CashServer.Services {
 				order.Save(token);
 			}
 			Log.Debug("Storning payments");
-			var cashier = ewk.GetService<ICashRegisterService>().TryGetCashier(cafeSession) ?? currentUser;
+			var cashier = _serviceProvider.GetService<ICashRegisterService>().TryGetCashier(cafeSession) ?? currentUser;
 			// Payments already in STORNO_WITH_PRINTING are skipped, so a repeated call does not
 			// reverse them a second time.
 			var payments = orderBuilder.GetPaymentItems().Where(item => item.Status != PaymentItemStatus.STORNO_WITH_PRINTING).ToList();
@@ -196,7 +198,7 @@ namespace Brarovo.CashServer.Services {
 			if (!isPaymentTypeFastReplacement && Services.ApiExtensions.Notifications.HasBeforeDoChequeHandlers) {
 				Log.Debug($"Storno call {nameof(Services.ApiExtensions.Notifications.OnBeforeDoCheque)} for order #{orderBuilder.Number} ({orderBuilder.Id}).");
 				var errors = Services.ApiExtensions.Notifications.OnBeforeDoCheque(orderBuilder.Id, orderBuilder.GetPaymentItems().ToList(), token, changeProgressBarMessage);
-				var actualOrder = ewk.GetService<IEntitiesManager>().FrontEntities.Get<IBaseOrderEntity>(orderBuilder.Id);
+				var actualOrder = _serviceProvider.GetService<IEntitiesManager>().FrontEntities.Get<IBaseOrderEntity>(orderBuilder.Id);
 				if (!ReferenceEquals(actualOrder, orderBuilder.ToBaseOrder())) {
 					//Скрипт изменил заказ без сохранения, обновляем его из кэша.
 					orderBuilder.Update(actualOrder);
@@ -211,7 +213,7 @@ namespace Brarovo.CashServer.Services {
 				}
 			}
 
-			var orderPayments = ewk.GetService<IPriceListService>().GetFixedOrderPrices(orderBuilder);
+			var orderPayments = _serviceProvider.GetService<IPriceListService>().GetFixedOrderPrices(orderBuilder);
 			var orderDiscounts = orderBuilder.Discounts.FixedAppliedDiscounts;
 			var paymentDiscounts = orderBuilder.GetPaymentDiscountsForOrder(p => p.IsDiscount()
 				, orderDiscounts, orderPayments, applyForDeletedItems: false);
@@ -240,7 +242,7 @@ namespace Brarovo.CashServer.Services {
 				isPaymentTypeFastReplacement);
 
 			//возвращаем скидки
-			ewk.GetService<IDiscountService>().OrderStorno(orderBuilder);
+			_serviceProvider.GetService<IDiscountService>().OrderStorno(orderBuilder);
 			FinishStorno(orderBuilder, stornoResult, cafeSession, auth, cashier, externalCashDrawer, clonedOrderBuilder, save,
 				needCancelBill, orderPayments, orderTaxesForFiskal, orderDiscountsForFiskal, needHideOnCashRegister, token,
 				isReturnPayment);
@@ -392,7 +394,7 @@ namespace Brarovo.CashServer.Services {
 
 			EventsManager.Save((OrderPaymentEvent) orderPaymentEvent, itemSaleEvents);
 
-			ewk.GetService<ICashServer>().UpdateTasksQueueManager.AddEntityToUpdateQueue(
+			_serviceProvider.GetService<ICashServer>().UpdateTasksQueueManager.AddEntityToUpdateQueue(
 				OrderSalesDataHelper.ToContainer(orderData));
 		}
 	}

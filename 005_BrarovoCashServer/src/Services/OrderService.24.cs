@@ -49,6 +49,8 @@ using CloseSessionEvent = Brarovo.Data.CloseSessionEvent;
 using ItemSaleEvent = Brarovo.CashServer.Data.ItemSaleEvent;
 using OrderPaymentEvent = Brarovo.CashServer.Data.OrderPaymentEvent;
 using ICafeSession = Brarovo.CashServer.Services.Data.ICafeSession;
+using CreditOrderTransaction = Brarovo.CashServer.Data.CreditOrderTransaction;
+using OrderPaymentTransaction = Brarovo.CashServer.Data.OrderPaymentTransaction;
 
 namespace Brarovo.CashServer.Services
 {
@@ -142,7 +144,7 @@ namespace Brarovo.CashServer.Services
 			// Types other than CARD, CASH and CREDIT throw here, before anything is sent.
 			SetSumByTransactionType(pastOrder, newPaymentType);
 
-			var configService = ewk.GetService<IConfigService>();
+			var configService = _serviceProvider.GetService<IConfigService>();
 			var salesAccount = configService.CafeSetup.Instance.ChartOfAccounts.RevenueIncoming;
 			// Cash payments go to the cash register account. Every other type goes to the
 			// cash-in-transit account.
@@ -217,12 +219,12 @@ namespace Brarovo.CashServer.Services
 		{
 			try
 			{
-				ewk.GetService<ICashServer>().UpdateTasksQueueManager.SendEntitiesSync(sendingCachedEntitiesentities);
+				_serviceProvider.GetService<ICashServer>().UpdateTasksQueueManager.SendEntitiesSync(sendingCachedEntitiesentities);
 			}
 			catch (Exception e)
 			{
 				Log.Error($"Sending Entities Sync error: {e.Message}. Entities will be added to update queue");
-				ewk.GetService<ICashServer>().UpdateTasksQueueManager.AddEntitiesToUpdateQueue(sendingCachedEntitiesentities);
+				_serviceProvider.GetService<ICashServer>().UpdateTasksQueueManager.AddEntitiesToUpdateQueue(sendingCachedEntitiesentities);
 			}
 		}
 
@@ -287,7 +289,7 @@ namespace Brarovo.CashServer.Services
 		private Brarovo.CashServer.Data.CloseSessionEvent GenCloseSessionEvent(Guid cafesessionId, IPaymentType oldPaymentType, IPaymentType newPaymentType, PastOrderPayment pastOrderPayment)
 		{
 			// Looked up by the shift id of the order.
-			var closeSessionEvent = ewk.GetService<IEventsService>().TryGetCloseSessionEventById(cafesessionId);
+			var closeSessionEvent = _serviceProvider.GetService<IEventsService>().TryGetCloseSessionEventById(cafesessionId);
 			if (closeSessionEvent == null)
 			{
 				Log.Error("GetCloseSessionEventById failed, closeSessionEvent == null");

@@ -46,7 +46,7 @@ namespace Brarovo.CashServer.Services
             var paramsToCheck =
                 (pays.Select(tr => new OrderPaymentCloseParameters(tr))).ToList();
 
-			var cashRegisterService = ewk.GetService<ICashRegisterService>();
+			var cashRegisterService = _serviceProvider.GetService<ICashRegisterService>();
 
             if (cashRegisterService.NeedPrintFiscalCheque(orderBuilder, paramsToCheck, cafeSession.CashRegister, orderPrices, paymentDiscounts, orderTaxes, orderBuilder.CloseInfo) && !needTryRestorno)
             {
@@ -93,7 +93,7 @@ namespace Brarovo.CashServer.Services
                 // Storno may have saved a different instance of the order entity. In that case the
                 // builder is refreshed from the stored one, so the later save does not overwrite
                 // those changes.
-                var entity = ewk.GetService<IEntitiesManager>().FrontEntities.Get<IBaseOrderEntity>(orderBuilder.Id);
+                var entity = _serviceProvider.GetService<IEntitiesManager>().FrontEntities.Get<IBaseOrderEntity>(orderBuilder.Id);
                 if (entity != newOrder)
                 {
                     orderBuilder.Update(entity);
@@ -132,7 +132,7 @@ namespace Brarovo.CashServer.Services
                 return null;
             }
 
-            var service = ewk.GetService<ICashDrawersService>();
+            var service = _serviceProvider.GetService<ICashDrawersService>();
             // With drawer mapping the check uses only the transactions of the given drawer. A null
             // drawer passes a null id. Without mapping the whole session cash is used. In both
             // cases the refund is refused only when the result would go below zero, so an exact
@@ -187,7 +187,7 @@ namespace Brarovo.CashServer.Services
         {
             // When this regional feature is allowed, prepays are deliberately kept, and none are
             // removed here.
-            if (ewk.GetService<ILicensingService>().IsRegionalFeatureAllowed(RegionalFeatureId.PREPAID_ORDERS_RETURN_SPECIFICS))
+            if (_serviceProvider.GetService<ILicensingService>().IsRegionalFeatureAllowed(RegionalFeatureId.PREPAID_ORDERS_RETURN_SPECIFICS))
             {
                 Log.Debug("Deleting all prepays is forbidden by license.");
                 return;
@@ -204,7 +204,7 @@ namespace Brarovo.CashServer.Services
                 try
                 {
                     bool needPrintCheque = orderPrepayment.Type.PrintCheque;
-                    var (prepayStatus, cafeSession) = ewk.GetService<IOrderService>().CheckPrepayStatusAndGetCafeSessionForDeleting(orderPrepayment.SessionId, orderPrepayment.CashRegister);
+                    var (prepayStatus, cafeSession) = _serviceProvider.GetService<IOrderService>().CheckPrepayStatusAndGetCafeSessionForDeleting(orderPrepayment.SessionId, orderPrepayment.CashRegister);
                     // A prepay that prints a cheque can be removed only when its status is
                     // SKIP_WITHDRAW. Any other status, or no session, is treated as a per-prepay
                     // failure.
@@ -213,7 +213,7 @@ namespace Brarovo.CashServer.Services
                         throw new BrarovoException("Prepayment added in cafe session, which is nonactive on local terminal.");
                     }
 
-                    var cafeSessionService = ewk.GetService<ICafeSessionService>();
+                    var cafeSessionService = _serviceProvider.GetService<ICafeSessionService>();
                     // The session lock must be obtained and the session must still be the current
                     // one for its register. Otherwise it is closing or closed, and deleting the
                     // prepay would book money to the wrong session.
@@ -289,10 +289,10 @@ namespace Brarovo.CashServer.Services
 
             Log.Debug($"Storning order {orderBuilder.ToLogString()}, new order {clonedOrderBuilder.ToLogString()} was created.");
 
-            CompleteClonedOrder(orderBuilder, clonedOrderBuilder, token, needSaveOrder, needCancelBill, ewk, isReturnPayment);
+            CompleteClonedOrder(orderBuilder, clonedOrderBuilder, token, needSaveOrder, needCancelBill, _serviceProvider, isReturnPayment);
 
             // Every open session report is rebuilt, since the storno changes its totals.
-            ewk.GetService<ICafeSessionService>().GetNotClosedSessions().ForEach(x => x.UpdateFullReport(false));
+            _serviceProvider.GetService<ICafeSessionService>().GetNotClosedSessions().ForEach(x => x.UpdateFullReport(false));
         }
 
         private void CancelBonuses(IBaseOrderBuilder orderBuilder)
@@ -337,7 +337,7 @@ namespace Brarovo.CashServer.Services
                 // instead of throwing.
                 newOrderNumber = order is IDeliveryOrderEntity
                     ? order.Number
-                    : ewk.GetService<IMainCashInfoService>().GetNextOrderNumber();
+                    : _serviceProvider.GetService<IMainCashInfoService>().GetNextOrderNumber();
             }
             catch (FrontConnectionException)
             {
@@ -359,7 +359,7 @@ namespace Brarovo.CashServer.Services
 
             // The clone's own locks are added to the token so that completing it can save both
             // orders.
-            CompleteClonedOrder(order, lockableClonedOrderBuilder.Target, token.Concat(lockableClonedOrderBuilder.LockedObjects), needSaveOrder, needCancelBill, ewk);
+            CompleteClonedOrder(order, lockableClonedOrderBuilder.Target, token.Concat(lockableClonedOrderBuilder.LockedObjects), needSaveOrder, needCancelBill, _serviceProvider);
 
             return lockableClonedOrderBuilder;
         }

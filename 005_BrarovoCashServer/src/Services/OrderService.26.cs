@@ -92,6 +92,8 @@ using System.Reactive.Linq;
 using Brarovo.CashServer.Data.Contracts.Local.Response.Cashless;
 using ICafeSession = Brarovo.CashServer.Services.Data.ICafeSession;
 using ItemSaleEvent = Brarovo.CashServer.Data.ItemSaleEvent;
+using DeliveryStatus = Brarovo.CashServer.Services.Data.DeliveryStatus;
+using ReserveStatus = Brarovo.CashServer.Services.Data.ReserveStatus;
 
 namespace Brarovo.CashServer.Services
 {

@@ -212,7 +212,7 @@ namespace Brarovo.CashServer.Services
 			var ope = CreateReturnOrderPaymentEvent(session, paymentType, section, cashier, authData, fakeOrderId, orderNum, sourceOrderInfo, groupOrderInfo, sum, orderType, documentPaymentType, fiscalChequeNumber, originName, counteragent, now);
 			ope.SetWritOffFields(comment ?? PastOrdersLocalResources.ReturnProductComment, cashier, -1, section.Store);
 
-			var configService = ewk.GetService<IConfigService>();
+			var configService = _serviceProvider.GetService<IConfigService>();
 			var revenueAccount = configService.CafeSetup.Instance.ChartOfAccounts.RevenueIncoming;
 			
 			var orderPaymentTransaction = CreateReturnPaymentTransaction(session, paymentType, cashier, fakeOrderId, sourceOrderInfo, sum, paymentMapping, ope, revenueAccount, configService.CafeSetup.Instance.ChartOfAccounts.CashRegistersAccount, configService.CafeSetup.Instance.ChartOfAccounts.CashInTheWay, bankTransactionDetails, counteragent, log: message => Log.Warn(message));

@@ -36,7 +36,7 @@ namespace Brarovo.CashServer.Services
 	{
 		public IOrderedEnumerable<IOrderType> GetOrderedAvailableOrderTypes(bool isDeliveryOrder)
 		{
-			var configservice = this.ewk.GetService<IConfigService>();
+			var configservice = this._serviceProvider.GetService<IConfigService>();
 
 			OrderServiceTypes[] orderServiceTypes;
 			// Table orders allow only TABLE; for delivery the settings allow courier, takeout, or
@@ -53,7 +53,7 @@ namespace Brarovo.CashServer.Services
 			// Order types excluded for the current group are dropped; the rest are sorted by
 			// service type with OrderServiceTypeComparer, then by name ignoring case in the
 			// current culture.
-			return this.ewk.GetService<IEntitiesManager>().ServerEntities.GetAllNotDeleted<IOrderType>().Where(
+			return this._serviceProvider.GetService<IEntitiesManager>().ServerEntities.GetAllNotDeleted<IOrderType>().Where(
 				ot => !configservice.Group.Current.ExcludedOrderTypes.Contains(ot) && ot.OrderServiceType.In(orderServiceTypes))
 				.OrderBy(ot => ot.OrderServiceType, new OrderServiceTypeComparer()).ThenBy(ot => ot.Name, StringComparer.CurrentCultureIgnoreCase);
 		}
@@ -68,9 +68,9 @@ namespace Brarovo.CashServer.Services
 			builder.Payments.RemoveAll(i => !i.Prepay);
 		}
 
-		private T TryGetEntity<T>(Guid id) where T : class, IServerEntity => this.ewk.GetService<IEntitiesManager>().ServerEntities.TryGet<T>(id);
+		private T TryGetEntity<T>(Guid id) where T : class, IServerEntity => this._serviceProvider.GetService<IEntitiesManager>().ServerEntities.TryGet<T>(id);
 
-		private T GetEntity<T>(Guid id) where T : class, IServerEntity => this.ewk.GetService<IEntitiesManager>().ServerEntities.Get<T>(id);
+		private T GetEntity<T>(Guid id) where T : class, IServerEntity => this._serviceProvider.GetService<IEntitiesManager>().ServerEntities.Get<T>(id);
 
 		public ServicePrintResult CheckAndPrint(IBaseOrderBuilder orderBuilder, List<IRootOrderItemBuilder> itemsToPrint, IPermissionChecker permissionChecker, ILockedObjectsToken token, bool isDeliveryOrder = false, IUser user = null)
 		{

@@ -85,6 +85,9 @@ using Newtonsoft.Json;
 using Brarovo.Common.Ui;
 using ICafeSession = Brarovo.CashServer.Services.Data.ICafeSession;
 using NotNullAttribute = JetBrains.Annotations.NotNullAttribute;
+using DeliveryStatus = Brarovo.CashServer.Services.Data.DeliveryStatus;
+using OrderStatus = Brarovo.CashServer.Services.Data.OrderStatus;
+using ReserveStatus = Brarovo.CashServer.Services.Data.ReserveStatus;
 
 namespace Brarovo.CashServer.Services
 {

@@ -134,6 +134,7 @@ using Brarovo.CashServer.Services.Interfaces.MobWaiterSettings;
 using Brarovo.CashServer.Services.RemoteController.BraraTro;
 using Brarovo.CashServer.Services.RemoteController.Ipc;
 using ICafeSession = Brarovo.CashServer.Services.Data.ICafeSession;
+using DeliveryStatus = Brarovo.CashServer.Services.Data.DeliveryStatus;
 
 namespace Brarovo.CashServer.Services {
     internal sealed partial class OrderService : ServiceBase, IOrderService {
@@ -441,7 +442,7 @@ namespace Brarovo.CashServer.Services {
             var orderIds = Services.FrontEntities.GetAll<IBaseOrderEntity>().ToList(); //Awful. cloning list for using in internal lambda
             foreach (var order in orderIds) {                
                 if (!IsOrderClosed(order)) {
-                    var longRunningOperation = ewj.TryGet(item => item.OrderId == order.Id && item.OperationType.In(OperationType.PAY_COMPLETE, OperationType.PAY) &&
+                    var longRunningOperation = _blockingOperationHelper.TryGet(item => item.OrderId == order.Id && item.OperationType.In(OperationType.PAY_COMPLETE, OperationType.PAY) &&
                                                                                            item.Status == OperationStatus.Started && item.CashRegisterId == Guid.Empty);
                     if (longRunningOperation?.Operation != null) {
                         RollbackUnclosedOrder(order, longRunningOperation.Operation);

@@ -46,7 +46,6 @@ using IxteMex.Api.Data.Common;
 using IxteMex.Api.Helpers;
 using IxteMex.Api.UI;
 using IxteMex.Localization.Resources;
-using static Brarovo.CashServer.Services.Extensions.PromotionLimitationExtensions;
 using System.Data.SqlTypes;
 using Brarovo.CashServer.Data.Entities.Events.Transactions.Cheque;
 using Brarovo.CashServer.Data.Entities.Events.Transactions.Dataset;
@@ -101,6 +100,8 @@ using Brarovo.Data.Entities;
 using Brarovo.CashServer.Data.Loyalty.LoyaltyWallets;
 using Brarovo.CashServer.Services.GroupTransferOrders;
 using ICafeSession = Brarovo.CashServer.Services.Data.ICafeSession;
+using OrderPaymentEvent = Brarovo.CashServer.Data.OrderPaymentEvent;
+using OrderPaymentTransaction = Brarovo.CashServer.Data.OrderPaymentTransaction;
 
 namespace Brarovo.CashServer.Services {
     internal sealed partial class OrderService : ServiceBase, IOrderService {

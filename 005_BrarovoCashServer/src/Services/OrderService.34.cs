@@ -45,6 +45,9 @@ namespace Brarovo.CashServer.Services
 	using Brarovo.CashServer.Data.Entities.Filters.Orders;
 	using ICafeSession = Brarovo.CashServer.Services.Data.ICafeSession;
 	using Brarovo.Framework.Common;
+	using CreditOrderTransaction = Brarovo.CashServer.Data.CreditOrderTransaction;
+	using OrderPaymentEvent = Brarovo.CashServer.Data.OrderPaymentEvent;
+	using OrderPaymentTransaction = Brarovo.CashServer.Data.OrderPaymentTransaction;
 
 	#endregion
 
@@ -110,7 +113,7 @@ namespace Brarovo.CashServer.Services
 
 			orderBuilder.BillInProgress = false;
 			orderBuilder.IsShutdownOnClosing = false;
-			ChangeOrderStatusToClosed(orderBuilder, null, orderPaymentEvent.Cashier, ewk);
+			ChangeOrderStatusToClosed(orderBuilder, null, orderPaymentEvent.Cashier, _serviceProvider);
 			order = orderBuilder.ToBaseOrder();
 			order.Save(false, lockHolder.LockedObjects);
 			// The list is materialized before firing events, so handlers that change the

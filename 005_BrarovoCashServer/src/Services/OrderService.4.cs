@@ -529,7 +529,7 @@ namespace Brarovo.CashServer.Services
             if (token == null) throw new ArgumentNullException("token");
             // CheckAccess is true on the UI thread. Validation may block, so calls from there are
             // refused.
-            if (ewi.CheckAccess())
+            if (_mainThreadDispatcher.CheckAccess())
                 throw new InvalidOperationException("ProcessOrderClose must not be executed in UI thread");
 
             var profiler = Profiler.Start("Payment.Validating", orderBuilder.Id.ToString());
@@ -587,7 +587,7 @@ namespace Brarovo.CashServer.Services
             if (closeParameters == null) throw new ArgumentNullException("closeParameters");
             if (token == null) throw new ArgumentNullException("token");
             if (determinator == null) throw new ArgumentNullException("determinator");
-            if (ewi.CheckAccess()) throw new InvalidOperationException("ProcessOrderClose must not be executed in UI thread");
+            if (_mainThreadDispatcher.CheckAccess()) throw new InvalidOperationException("ProcessOrderClose must not be executed in UI thread");
 
             // Without a caller-supplied saver a local one is used, so changes are still flushed in
             // the finally block below.

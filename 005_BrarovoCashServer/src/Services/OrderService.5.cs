@@ -83,12 +83,12 @@ namespace Brarovo.CashServer.Services {
 			// continues the same operation and does not start a second one. A new operation is
 			// made only when none is pending.
 			var operation =
-				ewj.TryGet(
+				_blockingOperationHelper.TryGet(
 					item =>
 						item.OrderId == orderBuilder.Id &&
 						item.OperationType == OperationType.OrderClosing &&
 						item.Status != OperationStatus.Completed)?.Operation
-				?? ewj.CreateBuilder(OperationType.OrderClosing, orderBuilder.Id)
+				?? _blockingOperationHelper.CreateBuilder(OperationType.OrderClosing, orderBuilder.Id)
 					.Operation;
 
 			return operation;
@@ -98,12 +98,12 @@ namespace Brarovo.CashServer.Services {
 			// This works the same way for reversal: it reuses a reversal operation that is not
 			// completed, and otherwise creates a new one.
 			var operation =
-				ewj.TryGet(
+				_blockingOperationHelper.TryGet(
 					item =>
 						item.OrderId == orderBuilder.Id &&
 						item.OperationType == OperationType.OrderStorning &&
 						item.Status != OperationStatus.Completed)?.Operation
-				?? ewj.CreateBuilder(OperationType.OrderStorning, orderBuilder.Id)
+				?? _blockingOperationHelper.CreateBuilder(OperationType.OrderStorning, orderBuilder.Id)
 					.Operation;
 
 			return operation;
@@ -116,7 +116,7 @@ namespace Brarovo.CashServer.Services {
 			if (closeParameters == null) throw new ArgumentNullException("closeParameters");
 			if (token == null) throw new ArgumentNullException("token");
 			// Closing must not run on the UI thread.
-			if (ewi.CheckAccess())
+			if (_mainThreadDispatcher.CheckAccess())
 				throw new InvalidOperationException("ProcessOrderClose must not be executed in UI thread");
 
 			using (Profiler.Start("Payment.Closing", orderBuilder.Id.ToString())) {

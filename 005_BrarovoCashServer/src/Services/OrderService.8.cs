@@ -30,6 +30,7 @@ using Brarovo.CashServer.Services.Configs.Cooking;
 using Brarovo.Common;
 using Brarovo.Framework.Common.ApiExtensions;
 using IxteMex.Api.Extensions;
+using ICafeSession = Brarovo.CashServer.Services.Data.ICafeSession;
 
 namespace Brarovo.CashServer.Services
 {

@@ -30,6 +30,14 @@ namespace Brarovo.CashServer.Services
 	private IMainThreadDispatcher _mainThreadDispatcher;
 	private ILongRunningOperationsHelper _blockingOperationHelper;
 	private IServiceProvider _serviceProvider;
+
+	public OrderService(IMainThreadDispatcher mainThreadDispatcher, ILongRunningOperationsHelper blockingOperationHelper, IServiceProvider serviceProvider) : base(serviceProvider)
+	{
+		_mainThreadDispatcher = mainThreadDispatcher;
+		_blockingOperationHelper = blockingOperationHelper;
+		_serviceProvider = serviceProvider;
+	}
+
 	private static ICashRegister DefaultCashRegister => Services.LocalDevices.DefaultCashRegister;
 
 	private static IPrintManager PrintManager => DiHelper.Container.Resolve<IPrintManager>();
@@ -56,7 +64,7 @@ namespace Brarovo.CashServer.Services
 
 		// Unlike the discount-aware variant, this one tests the requested tax type directly, even
 		// when the local tax percent is zero.
-		if (item.IsTaxIncluded(order, includedTaxType: withAllTaxes ? OrderTaxTypeIncluded.AllTaxesIncluded : OrderTaxTypeIncluded.VatIncluded))
+		if (item.IsTaxIncluded(order, includedTaxType: withAllTaxes ? OrderTaxTypeIncluded.Any : OrderTaxTypeIncluded.Vat))
 			return 0m;
 
 		var orderEntryVatForOrder = orderTaxes[item].VatPercent;
@@ -102,12 +110,12 @@ namespace Brarovo.CashServer.Services
 		if (orderEntryVatForOrder + orderEntryAllTaxesForOrder == 0m)
 			return 0m;
 
-		var includedTaxType = withAllTaxes ? OrderTaxTypeIncluded.AllTaxesIncluded : OrderTaxTypeIncluded.VatIncluded;
+		var includedTaxType = withAllTaxes ? OrderTaxTypeIncluded.Any : OrderTaxTypeIncluded.Vat;
 		// When no local taxes apply, the all-taxes check falls back to the VAT check, so a line
 		// whose price includes VAT is not treated as having tax excluded just because the
 		// all-taxes flag was asked for.
 		if (orderEntryAllTaxesForOrder == 0m)
-			includedTaxType = OrderTaxTypeIncluded.VatIncluded;
+			includedTaxType = OrderTaxTypeIncluded.Vat;
 		if (item.IsTaxIncluded(order, includedTaxType))
 			return 0m;
 
@@ -140,7 +148,7 @@ namespace Brarovo.CashServer.Services
 		if (orderPrices == null) throw new ArgumentNullException(nameof(orderPrices));
 		if (orderTaxes == null) throw new ArgumentNullException(nameof(orderTaxes));
 
-		if (!item.IsTaxIncluded(order, OrderTaxTypeIncluded.VatIncluded))
+		if (!item.IsTaxIncluded(order, OrderTaxTypeIncluded.Vat))
 			return 0m;
 
 		if (orderTaxes[item].VatPercent == 0m)
@@ -240,7 +248,7 @@ namespace Brarovo.CashServer.Services
 		}
 
 		return GetOrderEntryPriceWithVatInternal(price, discountBeforeVat, discountAfterVat, taxCategory,
-			orderEntry.IsTaxIncluded(order, OrderTaxTypeIncluded.VatIncluded));
+			orderEntry.IsTaxIncluded(order, OrderTaxTypeIncluded.Vat));
 	}
 
 	public decimal GetOrderEntryCostWithVat(IDishOrderEntry orderEntry, decimal cost, IBaseOrder order,
@@ -255,7 +263,7 @@ namespace Brarovo.CashServer.Services
 		var (discountBeforeVat, discountAfterVat) = GetDiscountSums(order, orderEntry, discounts);
 
 		return GetOrderEntryPriceWithVatInternal(cost, discountBeforeVat, discountAfterVat, taxCategory,
-			orderEntry.IsTaxIncluded(order, OrderTaxTypeIncluded.VatIncluded));
+			orderEntry.IsTaxIncluded(order, OrderTaxTypeIncluded.Vat));
 	}
 
 	private decimal GetOrderEntryPriceWithVatInternal(decimal price, decimal discountBeforeVat, decimal discountAfterVat, ITaxCategory taxCategory, bool vatIncluded)
@@ -281,7 +289,7 @@ namespace Brarovo.CashServer.Services
 		// Where all taxes are in the price, the VAT-only path gives the right result. Otherwise
 		// stored local tax data is rounded and used when present, with the VAT path as the
 		// fallback.
-		if (orderEntry.IsTaxIncluded(order, OrderTaxTypeIncluded.AllTaxesIncluded))
+		if (orderEntry.IsTaxIncluded(order, OrderTaxTypeIncluded.Any))
 			return GetOrderEntryPriceWithVat(orderEntry, price, amount, order, taxCategory, discounts);
 
 		//NOTE В СО6 Для новых образов chequeItemEntity всегла цена без налога. Округление тоже применилось.
@@ -299,7 +307,7 @@ namespace Brarovo.CashServer.Services
 		if (orderEntry == null) throw new ArgumentNullException(nameof(orderEntry));
 		if (discounts == null) throw new ArgumentNullException(nameof(discounts));
 
-		if (orderEntry.IsTaxIncluded(order, OrderTaxTypeIncluded.AllTaxesIncluded))
+		if (orderEntry.IsTaxIncluded(order, OrderTaxTypeIncluded.Any))
 			return GetOrderEntryCostWithVat(orderEntry, cost, order, taxCategory, discounts);
 
 		//NOTE В СО6 Для новых образов chequeItemEntity всегла цена без налога. Округление тоже применилось.
@@ -324,7 +332,7 @@ namespace Brarovo.CashServer.Services
 
 		// The included-or-excluded choice is made for the whole order with the all-taxes flag, but
 		// VAT only is summed in both branches.
-		return order.Items.WithIncludedChildren().Sum(x => order.IsTaxIncluded(OrderTaxTypeIncluded.AllTaxesIncluded)
+		return order.Items.WithIncludedChildren().Sum(x => order.IsTaxIncluded(OrderTaxTypeIncluded.Any)
 				? GetIncludedVatSumForOrderEntry(x, order, orderPrices, appliedDiscounts, orderTaxes)
 				: GetExcludedTaxSumForOrderEntry(x, order, orderPrices, orderTaxes, false));
 	}
@@ -343,7 +351,7 @@ namespace Brarovo.CashServer.Services
 		// The guest filter is applied before children are added, so child entries follow their
 		// parent's guest.
 		return order.Items.Where(i => i.GuestId == guestId)
-			.WithIncludedChildren().Sum(x => order.IsTaxIncluded(OrderTaxTypeIncluded.AllTaxesIncluded)
+			.WithIncludedChildren().Sum(x => order.IsTaxIncluded(OrderTaxTypeIncluded.Any)
 				? GetIncludedVatSumForOrderEntry(x, order, orderPrices, appliedDiscounts, orderTaxes)
 				: GetExcludedTaxSumForOrderEntry(x, order, orderPrices, orderTaxes, false));
 	}
@@ -374,7 +382,7 @@ namespace Brarovo.CashServer.Services
 			orderPrices,
 			discountBeforeVat,
 			discountAfterVat,
-			order.IsTaxIncluded(OrderTaxTypeIncluded.VatIncluded),
+			order.IsTaxIncluded(OrderTaxTypeIncluded.Vat),
 			midpointRoundingTowardsZero);
 	}
 
@@ -391,7 +399,7 @@ namespace Brarovo.CashServer.Services
 		// service fee increases are left out. Otherwise the discount's ApplyBeforeExcludedVat flag
 		// picks the side: before-VAT discounts drop only service fee increases, after-VAT ones
 		// drop round discounts and service fee increases as well.
-		if (order.IsTaxIncluded(OrderTaxTypeIncluded.VatIncluded))
+		if (order.IsTaxIncluded(OrderTaxTypeIncluded.Vat))
 		{
 			discountAfterVat = discounts
 				.Where(appliedDiscountItem => !appliedDiscountItem.IsServiceFeeIncrease())

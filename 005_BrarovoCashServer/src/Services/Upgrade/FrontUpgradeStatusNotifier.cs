@@ -16,6 +16,7 @@ using Brarovo.CashServer.Services.Upgrade;
 using Brarovo.Data;
 using Brarovo.Data.V3;
 using Brarovo.Framework.Common;
+using ICafeSession = Brarovo.CashServer.Services.Data.ICafeSession;
 
 namespace Brarovo.CashServer.Services.Upgrade
 {
@@ -137,7 +138,7 @@ namespace Brarovo.CashServer.Services.Upgrade
                     {
                         // Cancellation is the expected outcome of waiting for the connection after
                         // the token is cancelled; any other failure is logged and rethrown.
-                        if (!(ex.GetSingleInnerExceptionOrThrow(Log) is TaskCanceledException))
+                        if (!(RemoteServiceBase.GetSingleInnerExceptionOrThrow(ex, Log) is TaskCanceledException))
                         {
                             Log.Error("Unexpected exception in the awaited task", ex);
                             throw;

@@ -31,7 +31,7 @@ namespace Brarovo.CashServer.Services.Upgrade
 		#region Constructors
 
 		public RmsUpgradeStatusMonitoringService(IEntitiesManager entitiesManager, IServiceProvider serviceProvider)
-			: base(serviceProvider, Array.Empty<IInitable>())
+			: base(serviceProvider)
 		{
 			this.entitiesManager = entitiesManager;
 			syncObj = new object();
