@@ -78,13 +78,13 @@ namespace Brarovo.CashServer
 		{
 			// Both role flags are false while the server is not ON, so neither is just the
 			// negation of the other.
-			get { return ServerState == ServerState.ON &&
+			get { return ServerState == ServerState.Started &&
 						 !Services.MainCash.IsMainCash; } 
 		}
 
 		public bool IsMainCash
 		{
-			get { return ServerState == ServerState.ON &&
+			get { return ServerState == ServerState.Started &&
 						 Services.MainCash.IsMainCash; }
 		}
 
@@ -216,7 +216,7 @@ namespace Brarovo.CashServer
 				// The delivery query runs on the UI dispatcher; paid, prepaid or outdated
 				// deliveries block the close because removing session data would discard them.
 				if (UiDispatcher.Execute(() => ModelFactoryBase.Instance.GetDeliveriesForCloseCafeSession(cafeSession.Id).Any(d =>
-							d.Status.In(OrderDeliveryCloseInfoStatus.IsPaid, OrderDeliveryCloseInfoStatus.IsPrepaid, OrderDeliveryCloseInfoStatus.IsOutdated))))
+							d.Status.In(OrderDeliveryCloseInfoStatus.Paid, OrderDeliveryCloseInfoStatus.Prepaid, OrderDeliveryCloseInfoStatus.Outdated))))
 				{
 					throw new BrarovoException("Cannot close cafe session because there are paid or prepaid, or outdated deliveries.");
 				}
@@ -333,7 +333,7 @@ namespace Brarovo.CashServer
 		{
 			// Delivery lists filter on the delivery status, not the order status.
 			var orders = Services.FrontEntities.GetAll<IDeliveryOrderEntity>(order => 
-				!order.Delivery.Status.In(DeliveryStatus.Closed, DeliveryStatus.Deleted));
+				!order.Delivery.Status.In(DeliveryStatus.Closed, DeliveryStatus.Cancelled));
 			var result = new List<List<string>>();
 			result.AddRange(orders.Select(order => new List<string>
 			{
@@ -344,7 +344,7 @@ namespace Brarovo.CashServer
 				order.Number.ToString(),
 				Services.Orders.GetResultSum(order).MoneyToString(false, true),
 				order.OrderType.OrderServiceType == OrderServiceTypes.DeliveryByCourier ? "Доставка курьером"
-					: order.OrderType.OrderServiceType == OrderServiceTypes.DeliveryPickUp ? "Самовывоз"
+					: order.OrderType.OrderServiceType == OrderServiceTypes.DeliveryPickup ? "Самовывоз"
 					: "",
 				order.Delivery.Status.ToString()
 			}));
@@ -371,7 +371,7 @@ namespace Brarovo.CashServer
 				};
 				// Service type text is empty for types other than courier delivery and pickup.
 				res.Add(order.OrderType.OrderServiceType == OrderServiceTypes.DeliveryByCourier ? "Доставка курьером"
-					: order.OrderType.OrderServiceType == OrderServiceTypes.DeliveryPickUp ? "Самовывоз"
+					: order.OrderType.OrderServiceType == OrderServiceTypes.DeliveryPickup ? "Самовывоз"
 					: "");
 				return res;
 			}));

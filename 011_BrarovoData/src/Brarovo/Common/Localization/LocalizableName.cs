@@ -24,6 +24,11 @@ namespace Brarovo.Common.Localization
 			return String.Compare(this.GetLocalName(), other.GetLocalName(), StringComparison.CurrentCulture);
 		}
 
+		/// <summary>
+		/// The name in the current culture (as 008's version of this class has it).
+		/// </summary>
+		public string LocalName => this.GetLocalName();
+
 		public override string ToString()
 		{
 			return this.GetLocalName();
