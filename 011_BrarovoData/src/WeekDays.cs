@@ -126,5 +126,10 @@ namespace Brarovo.Data {
         public static DayOfWeek ToDayOfWeek(WeekDays day) {
             return day.ToDayOfWeek();
         }
+
+        /// <summary>The week day of a <see cref="DayOfWeek"/>, the inverse of <see cref="ToDayOfWeek()"/>.</summary>
+        public static WeekDays FromDayOfWeek(DayOfWeek dayOfWeek) {
+            return Array.Find(VALUES, day => day.ToDayOfWeek() == dayOfWeek);
+        }
     }
 }

@@ -145,8 +145,8 @@ namespace Brarovo.CashServer.Services {
         /// under one lock so concurrent calls do not both write.
         /// </summary>
         public void SetHideFromMenuProductsInStopList(bool hideFromMenuProductsInStopList) {
-            Brarovo.CashServer.Data.FrontGroupSettings singleton =
-                entitiesManager.FrontEntities.GetSingleton<Brarovo.CashServer.Data.FrontGroupSettings>();
+            Brarovo.CashServer.Data.Entities.FrontGroupSettings singleton =
+                entitiesManager.FrontEntities.GetSingleton<Brarovo.CashServer.Data.Entities.FrontGroupSettings>();
             lock (frontGroupSettingsGate) {
                 if (singleton.HideOutOfStockItemsFromPos == hideFromMenuProductsInStopList) {
                     return;

@@ -65,11 +65,11 @@ namespace Brarovo.CashServer.Services.Kitchen
                         serverEntitiesManager, hostApplicationLifetime);
                     // The server is seeded with the current settings and their revision, so
                     // clients can be answered before any change event arrives.
-                    var lastKitchenSettings = new RemoteKitchenSettings(frontEntitiesManager.GetSingleton<global::Brarovo.CashServer.Data.FrontCommonSettings>());
+                    var lastKitchenSettings = new RemoteKitchenSettings(frontEntitiesManager.GetSingleton<global::Brarovo.CashServer.Data.Entities.FrontCommonSettings>());
                     settingsServer = new(lastKitchenSettings, lastKitchenSettings.Revision, new SettingsServerBehaviour(), log, serverEntitiesManager, configService, hostApplicationLifetime.ApplicationStopping);
                     subscription = frontEntitiesManager
                         .GetObserverableFor<IFrontCommonSettings>()
-                        .Select(e => new RemoteKitchenSettings((global::Brarovo.CashServer.Data.FrontCommonSettings)e.Entity))
+                        .Select(e => new RemoteKitchenSettings((global::Brarovo.CashServer.Data.Entities.FrontCommonSettings)e.Entity))
                         .Subscribe(delegate (RemoteKitchenSettings settings)
                         {
                             // Each settings change is pushed to clients together with its own

@@ -1,6 +1,7 @@
 using System;
 using log4net;
 using Brarovo.CashServer.Data;
+using Brarovo.CashServer.Data.Entities;
 using Brarovo.CashServer.Services.Data;
 using Brarovo.CashServer.Services.RemoteServiceContracts;
 using Brarovo.CashServer.Sync;

@@ -95,7 +95,7 @@ namespace Brarovo.CashServer.Services.Rms {
 
             // While online the request waits 10 seconds; otherwise it is made at once on the
             // calling thread.
-            if (this.rmsConnectionService.ConnectionStatus == ConnectionStatus.Online) {
+            if (this.rmsConnectionService.ConnectionStatus == ConnectionStatus.Connected) {
                 // In case of intensive transaction processing it is possible that there is no enough time for servers to exchange entities. 
                 // So we need to postpone processing of remote revision to the moment when new transaction processing period occurs:
                 delayedRequests.OnNext(new DelayedRequest(remoteAgent, remoteRmsRevision));
