@@ -28,6 +28,7 @@ using Brarovo.Framework.Data;
 using IxteMex.Localization.Resources;
 using ICafeSession = Brarovo.CashServer.Services.Data.ICafeSession;
 using ChequeTask = Brarovo.Data.ChequeTask;
+using FrontCorporatedProperties = Brarovo.CashServer.Data.FrontCorporatedProperties;
 
 namespace Brarovo.CashServer.Services
 {

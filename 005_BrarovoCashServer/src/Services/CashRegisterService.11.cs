@@ -18,6 +18,7 @@ using Brarovo.Framework.Common;
 using AgentMessage = Brarovo.CashServer.Services.Data.FrontAgentMessages.AgentMessage;
 using CashRegisterTask = Brarovo.CashServer.Services.Data.FrontAgentMessages.CashRegisterTask;
 using ChequeTask = Brarovo.Data.ChequeTask;
+using CardOrderTransaction = Brarovo.CashServer.Data.CardOrderTransaction;
 
 namespace Brarovo.CashServer.Services
 {

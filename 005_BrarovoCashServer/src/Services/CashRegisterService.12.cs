@@ -44,6 +44,7 @@ namespace Brarovo.CashServer.Services
     using Brarovo.Data.Reporting;
     using CashRegisterTask = Brarovo.CashServer.Services.Data.FrontAgentMessages.CashRegisterTask;
     using ChequeTask = Brarovo.Data.ChequeTask;
+    using PointOfSale = Brarovo.CashServer.Data.PointOfSale;
     #endregion
 
     /// <summary>

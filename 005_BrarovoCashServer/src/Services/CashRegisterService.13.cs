@@ -53,6 +53,7 @@ using Brarovo.Pseudofiscal;
 using ICafeSession = Brarovo.CashServer.Services.Data.ICafeSession;
 using ChequeTask = Brarovo.Data.ChequeTask;
 using CashRegisterTask = Brarovo.Data.CashRegisterTask;
+using CafeSetup = Brarovo.CashServer.Data.CafeSetup;
 
 namespace Brarovo.CashServer.Services
 {

@@ -39,6 +39,7 @@ using Brarovo.CashServer.Services.Cloud.Tasks;
 using Brarovo.CashServer.Services.Finance.Writeoffs;
 using Brarovo.CashServer.Services.Helpers.Votl;
 using ChequeTask = Brarovo.Data.ChequeTask;
+using FrontCorporatedProperties = Brarovo.CashServer.Data.FrontCorporatedProperties;
 
 namespace Brarovo.CashServer.Services
 {

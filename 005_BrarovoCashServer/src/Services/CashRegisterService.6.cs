@@ -42,6 +42,7 @@ using IxteMex.Api;
 using IxteMex.Api.Ffd12.IdentifiersCollecting;
 using PaymentType = Brarovo.Data.PaymentType;
 using ChequeTask = Brarovo.Data.ChequeTask;
+using CafeSetup = Brarovo.CashServer.Data.CafeSetup;
 
 namespace Brarovo.CashServer.Services
 {

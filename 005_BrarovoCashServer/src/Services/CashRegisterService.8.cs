@@ -36,6 +36,8 @@ using IxteMex.Common.Core;
 using Brarovo.Framework.Common.Io;
 using ServiceBase = Brarovo.CashServer.Services.ServiceBase;
 using Task = Brarovo.CashServer.Services.Data.FrontAgentMessages.CashRegisterTask;
+using FrontCorporatedProperties = Brarovo.CashServer.Data.FrontCorporatedProperties;
+using PaymentTypeToRegisterIdMapping = Brarovo.CashServer.Data.PaymentTypeToRegisterIdMapping;
 
 namespace Brarovo.CashServer.Services {
     internal sealed partial class CashRegisterService : ServiceBase, ICashRegisterService, IDisposable {

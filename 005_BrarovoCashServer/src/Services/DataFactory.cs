@@ -32,6 +32,11 @@ using CurrencyInfo = Brarovo.CashServer.Services.Data.CurrencyInfo;
 using AuthData = Brarovo.CashServer.Data.AuthData;
 using DiscountCard = Brarovo.CashServer.Data.DiscountCard;
 using FrontCorporatedProperties = Brarovo.CashServer.Data.FrontCorporatedProperties;
+using CashPaymentItem = Brarovo.CashServer.PaymentSystem.CashPaymentItem;
+using CreditPaymentItem = Brarovo.CashServer.PaymentSystem.CreditPaymentItem;
+using ManualCardPaymentItem = Brarovo.CashServer.PaymentSystem.ManualCardPaymentItem;
+using VoucherPaymentItem = Brarovo.CashServer.PaymentSystem.VoucherPaymentItem;
+using WriteoffPaymentItem = Brarovo.CashServer.PaymentSystem.WriteoffPaymentItem;
 
 namespace Brarovo.CashServer.Services
 {

@@ -33,6 +33,7 @@ using CustomerDisplayDevice = Brarovo.CashServer.Data.CustomerDisplayDevice;
 using ServerState = Brarovo.CashServer.Services.Core.ServerState;
 using XReportTask = Brarovo.CashServer.Services.Data.FrontAgentMessages.XReportTask;
 using CashRegister = Brarovo.CashServer.Data.CashRegister;
+using RestaurantSection = Brarovo.CashServer.Data.RestaurantSection;
 
 namespace Brarovo.CashServer.Services
 {

@@ -44,6 +44,7 @@ using Brarovo.Framework.Common.Currency;
 using Brarovo.Licensing.Client;
 using Brarovo.Licensing.Client.Attributes.Brarovo.Cashserver;
 using IAppliedDiscountItem = Brarovo.CashServer.Services.Data.Discounts.IAppliedDiscountItem;
+using DepartmentProductCategoryKey = Brarovo.CashServer.Services.Data.DepartmentProductCategoryKey;
 
 
 namespace Brarovo.CashServer.Services

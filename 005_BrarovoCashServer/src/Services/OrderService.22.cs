@@ -37,6 +37,7 @@ using Microsoft.Extensions.DependencyInjection;
 using ICafeSession = Brarovo.CashServer.Services.Data.ICafeSession;
 using IAppliedDiscountItem = Brarovo.CashServer.Services.Data.Discounts.IAppliedDiscountItem;
 using CurrencyInfo = Brarovo.CashServer.Services.Data.CurrencyInfo;
+using CafeSessionTransaction = Brarovo.CashServer.Data.CafeSessionTransaction;
 namespace Brarovo.CashServer.Services
 {
 	internal sealed partial class OrderService : ServiceBase, IOrderService

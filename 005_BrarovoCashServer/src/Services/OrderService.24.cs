@@ -51,6 +51,9 @@ using OrderPaymentEvent = Brarovo.CashServer.Data.OrderPaymentEvent;
 using ICafeSession = Brarovo.CashServer.Services.Data.ICafeSession;
 using CreditOrderTransaction = Brarovo.CashServer.Data.CreditOrderTransaction;
 using OrderPaymentTransaction = Brarovo.CashServer.Data.OrderPaymentTransaction;
+using AuthData = Brarovo.Data.AuthData;
+using CardOrderTransaction = Brarovo.CashServer.Data.CardOrderTransaction;
+using CashOrderTransaction = Brarovo.CashServer.Data.CashOrderTransaction;
 
 namespace Brarovo.CashServer.Services
 {

@@ -88,6 +88,7 @@ using NotNullAttribute = JetBrains.Annotations.NotNullAttribute;
 using DeliveryStatus = Brarovo.CashServer.Services.Data.DeliveryStatus;
 using OrderStatus = Brarovo.CashServer.Services.Data.OrderStatus;
 using ReserveStatus = Brarovo.CashServer.Services.Data.ReserveStatus;
+using ReserveCancelCause = Brarovo.CashServer.Services.Data.ReserveCancelCause;
 
 namespace Brarovo.CashServer.Services
 {

@@ -48,6 +48,7 @@ namespace Brarovo.CashServer.Services
 	using CreditOrderTransaction = Brarovo.CashServer.Data.CreditOrderTransaction;
 	using OrderPaymentEvent = Brarovo.CashServer.Data.OrderPaymentEvent;
 	using OrderPaymentTransaction = Brarovo.CashServer.Data.OrderPaymentTransaction;
+	using ItemSaleEvent = Brarovo.CashServer.Data.ItemSaleEvent;
 
 	#endregion
 

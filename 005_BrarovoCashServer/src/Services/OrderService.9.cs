@@ -69,6 +69,7 @@ using Brarovo.CashServer.Services.Extensions.Strings;
 using Brarovo.Data.Orders;
 using System.Runtime.Caching;
 using ICafeSession = Brarovo.CashServer.Services.Data.ICafeSession;
+using AggregatorCommissionTransaction = Brarovo.CashServer.Data.AggregatorCommissionTransaction;
 
 namespace Brarovo.CashServer.Services
 {

@@ -11,6 +11,8 @@ using Brarovo.CashServer.Services.Data;
 using Brarovo.CashServer.Services.Data.Orders;
 using Brarovo.CashServer.Services.Extensions;
 using Brarovo.Common.Localization;
+using Product = Brarovo.CashServer.Data.Product;
+using ProductSize = Brarovo.CashServer.Data.ProductSize;
 
 namespace Brarovo.CashServer.Services
 {

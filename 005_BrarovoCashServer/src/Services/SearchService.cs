@@ -35,6 +35,7 @@ using Brarovo.CashServer.Services.Core;
 using Brarovo.CashServer.Services.Data;
 using Brarovo.CashServer.Services.Search;
 using Address = Brarovo.CashServer.Services.Data.Address;
+using DBVersion = Brarovo.CashServer.Data.DBVersion;
 
 namespace Brarovo.CashServer.Services
 {
