@@ -4,6 +4,7 @@ using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Extensions.Hosting;
 using Microsoft.Extensions.Logging;
 
+using Brarovo.CashServer.Agent;
 using Brarovo.CashServer.Sync;
 using Brarovo.Framework;
 using Brarovo.Framework.Common.Log;
