@@ -43,23 +43,23 @@ namespace Brarovo.CashServer.Services.Kitchen
 			IHostApplicationLifetime hostApplicationLifetime,
 			IServiceProvider serviceProvider) : base(serviceProvider)
 		{
-			jqg = cashServer;
-			jqh = entitiesManager;
-			jqi = frontEventsService;
-			jqj = priceListService;
-			jqk = lockService;
-			jql = configService;
-			jqm = cookingTimeService;
-			jqn = readyOrderItemsService;
-			jqo = orderService;
-			jqp = mainCashService;
-			jqq = networkingService;
-			jqr = localDevicesService;
-			jqs = rmsEntitiesExchangeService;
-			jqt = serializationService;
-			jqu = mainThreadDispatcher;
-			jqv = serviceCaller;
-			jqw = hostApplicationLifetime;
+			_cashServer = cashServer;
+			_entitiesManager = entitiesManager;
+			_frontEventsService = frontEventsService;
+			_priceListService = priceListService;
+			_lockService = lockService;
+			_configService = configService;
+			_cookingTimeService = cookingTimeService;
+			_readyOrderItemsService = readyOrderItemsService;
+			_orderService = orderService;
+			_mainCashService = mainCashService;
+			_networkingService = networkingService;
+			_localDevicesService = localDevicesService;
+			_rmsEntitiesExchangeService = rmsEntitiesExchangeService;
+			_serializationService = serializationService;
+			_mainThreadDispatcher = mainThreadDispatcher;
+			_serviceCaller = serviceCaller;
+			_hostApplicationLifetime = hostApplicationLifetime;
 			// Guards ServiceInstance and disposed: requests take it for reading in
 			// ExecuteMainCashFunction.
 			serviceInstanceAccessLock = new ReaderWriterLockSlim();
@@ -105,8 +105,8 @@ namespace Brarovo.CashServer.Services.Kitchen
 		{
 			// Get, unlike TryGet in SetRemoteOrderItemsAmount, is used here, so an unknown agent
 			// is not turned into a null result.
-			var remoteAgent = jqh.ServerEntities.Get<IAgent>(kitchenOrder.RemoteMainCashId);
-			var agentAddress = jqq.GetAgentAddress(remoteAgent);
+			var remoteAgent = _entitiesManager.ServerEntities.Get<IAgent>(kitchenOrder.RemoteMainCashId);
+			var agentAddress = _networkingService.GetAgentAddress(remoteAgent);
 			if (agentAddress == null)
 				throw new ArgumentOutOfRangeException("remoteAgent", "Remote agent address not found");
 
@@ -115,7 +115,7 @@ namespace Brarovo.CashServer.Services.Kitchen
 				// The remote desk knows the order by its own base order id when one was recorded.
 				// When RemoteOrderBaseOrderId is Guid.Empty, the local BaseOrderId is sent
 				// instead.
-				jqv.CallRemoteService<IRemoteKitchenService>(
+				_serviceCaller.CallRemoteService<IRemoteKitchenService>(
 					agentAddress,
 					service => service.RemotelyComplexDeleteKitchenOrderAndItemsExternalData(kitchenOrder.RemoteOrderBaseOrderId != Guid.Empty
 						? kitchenOrder.RemoteOrderBaseOrderId
@@ -140,10 +140,10 @@ namespace Brarovo.CashServer.Services.Kitchen
 		/// </summary>
 		private Task<ItemIdAndRevision[]> SetRemoteOrderItemsAmount(IKitchenOrder kitchenOrder, KeyValuePair<Guid, decimal>[] itemsIdWithAmount, Guid userId)
 		{
-			var remoteAgent = jqh.ServerEntities.TryGet<IAgent>(kitchenOrder.RemoteMainCashId);
+			var remoteAgent = _entitiesManager.ServerEntities.TryGet<IAgent>(kitchenOrder.RemoteMainCashId);
 			if (remoteAgent == null)
 				return Task.FromResult<ItemIdAndRevision[]>(null);
-			var remoteAgentAddress = jqq.GetAgentAddress(remoteAgent);
+			var remoteAgentAddress = _networkingService.GetAgentAddress(remoteAgent);
 			if (remoteAgentAddress == null)
 				return Task.FromResult<ItemIdAndRevision[]>(null);
 
@@ -153,7 +153,7 @@ namespace Brarovo.CashServer.Services.Kitchen
 			{
 				try
 				{
-					return jqv.CallRemoteService<IRemoteKitchenService, ItemIdAndRevision[]>(remoteAgentAddress,
+					return _serviceCaller.CallRemoteService<IRemoteKitchenService, ItemIdAndRevision[]>(remoteAgentAddress,
 						service => service.RemotelySetOrderItemsAmount(itemsIdWithAmount, userId)).GetAwaiter().GetResult();
 				}
 				catch (TimeoutException e)
@@ -175,14 +175,14 @@ namespace Brarovo.CashServer.Services.Kitchen
 		/// </summary>
 		private void RemoteChangeTab(IKitchenOrder kitchenOrder, string tabName)
 		{
-			var remoteAgent = jqh.ServerEntities.Get<IAgent>(kitchenOrder.RemoteMainCashId);
-			var agentAddress = jqq.GetAgentAddress(remoteAgent);
+			var remoteAgent = _entitiesManager.ServerEntities.Get<IAgent>(kitchenOrder.RemoteMainCashId);
+			var agentAddress = _networkingService.GetAgentAddress(remoteAgent);
 			if (agentAddress == null)
 				throw new ArgumentOutOfRangeException("remoteAgent", "Remote agent address not found");
 
 			try
 			{
-				jqv.CallRemoteService<IRemoteKitchenService>(
+				_serviceCaller.CallRemoteService<IRemoteKitchenService>(
 					agentAddress,
 					service => service.RemotelyChangeTab(kitchenOrder.RemoteOrderBaseOrderId != Guid.Empty
 						? kitchenOrder.RemoteOrderBaseOrderId
@@ -452,7 +452,7 @@ namespace Brarovo.CashServer.Services.Kitchen
 					// Besides rethrowing to the remote caller, the error is also thrown again on
 					// the main thread dispatcher, so an unexpected failure in a remote request
 					// surfaces locally and is not only returned to the caller.
-					jqu.ExecuteAsync(() => { throw ExceptionHelper.PrepareForRethrow(exception); });
+					_mainThreadDispatcher.ExecuteAsync(() => { throw ExceptionHelper.PrepareForRethrow(exception); });
 					throw;
 				}
 			}
