@@ -176,7 +176,7 @@ namespace Brarovo.CashServer.Services
                         bill.DepartmentCode = FrontCorporatedProperties.Instance.DepartmentCode;
                     }
 
-                    var dataForLog = dge.CreateBuilder(
+                    var dataForLog = this.longRunningOperationsHelper.CreateBuilder(
                         documentType == FfdDocumentType.Buy ? Data.LongRunningOperations.OperationType.ProductsBuy : Data.LongRunningOperations.OperationType.ProductsBuyRefund,
                         cashRegisterId: cashRegister.Id,
                         agentId: cashRegister.AgentId,
@@ -235,11 +235,11 @@ namespace Brarovo.CashServer.Services
                 var payInEvent = new CashServer.Data.PayInOutEvent(DateTime.Now, transactionType, eventType, configService.CafeSetup.Instance.ChartOfAccounts.CashRegistersAccount, null, resultSum, comment, cashier, authData, session);
                 // The event must be saved and queued before its transaction is built from it, and
                 // the transaction must exist before the close-session event is updated with it.
-                dgf.Save(payInEvent);
-                dfs.UpdateTasksQueueManager.AddEntityToUpdateQueue(payInEvent.NullSafeConvertTo<Brarovo.Data.PayInOutEvent>());
+                this.eventsManager.Save(payInEvent);
+                this.cashServer.UpdateTasksQueueManager.AddEntityToUpdateQueue(payInEvent.NullSafeConvertTo<Brarovo.Data.PayInOutEvent>());
                 var payInEventTransaction = new CashServer.Data.PayInOutTransaction(payInEvent, payInEvent.IsFiscal);
-                dgg.SaveTransactions(new[] { payInEventTransaction });
-                dfs.UpdateTasksQueueManager.AddEntityToUpdateQueue(payInEventTransaction.NullSafeConvertTo<Brarovo.Data.PayInOutTransaction>());
+                this.localTransactionManager.SaveTransactions(new[] { payInEventTransaction });
+                this.cashServer.UpdateTasksQueueManager.AddEntityToUpdateQueue(payInEventTransaction.NullSafeConvertTo<Brarovo.Data.PayInOutTransaction>());
                 // Only the new transaction is passed to the session's close event; other arguments
                 // are left null.
                 session.PartialUpdateCloseSessionEvent(null, null, null, new[] { payInEventTransaction }, null, false);
@@ -416,7 +416,7 @@ namespace Brarovo.CashServer.Services
             // The extra markup is placed at the start of the after-cheque block only when the
             // cheque total equals the order sum without excluded VAT plus the excluded VAT, so a
             // partial prepay cheque gets no markup.
-            if (dfz.HasCashRegisterChequeAdditionMarkup())
+            if (this.cashChequeService.HasCashRegisterChequeAdditionMarkup())
             {
                 var resultSumWithoutExcludedVat = orderService.GetResultSumWithoutExcludedVat(order, discounts,
                     orderPrices);
@@ -425,7 +425,7 @@ namespace Brarovo.CashServer.Services
                 if(task.ResultSum == resultSumWithoutExcludedVat + excludedVatSum)
                 {
                     var cashRegisterChequeAdditionMarkup =
-                        dfz.GetCashRegisterChequeAdditionMarkup(
+                        this.cashChequeService.GetCashRegisterChequeAdditionMarkup(
                             order, task, cashRegister, organizationDetails);
 
                     cashRegisterChequeExtensions.AfterCheque.InsertRange(0,
@@ -435,7 +435,7 @@ namespace Brarovo.CashServer.Services
 
             try
             {
-                var dataForLog = dge.CreateBuilder(
+                var dataForLog = this.longRunningOperationsHelper.CreateBuilder(
                     Data.LongRunningOperations.OperationType.Close,
                     cashRegisterId: cashRegister.Id,
                     agentId: cashRegister.AgentId,

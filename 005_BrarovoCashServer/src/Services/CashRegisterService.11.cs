@@ -46,7 +46,7 @@ namespace Brarovo.CashServer.Services
             var chequeExtensions = new CashRegisterChequeExtensions();
             try
             {
-                var lroBuilder = dge.CreateBuilder(OperationType.PrintCheque, null, null, cashRegister.Id, cashRegister.AgentId, task);
+                var lroBuilder = this.longRunningOperationsHelper.CreateBuilder(OperationType.PrintCheque, null, null, cashRegister.Id, cashRegister.AgentId, task);
                 return ExecuteSerialOperationUntilSuccess(
                     cashRegister,
                     cashier,
@@ -120,7 +120,7 @@ namespace Brarovo.CashServer.Services
             }
 
             var totalCost = transactions.Sum(tr => tr.Sum * sign);
-            var orderTaxes = dgb.CalculateOrGetFixedTaxInfos(order, orderPrices, discounts);
+            var orderTaxes = this.priceListService.CalculateOrGetFixedTaxInfos(order, orderPrices, discounts);
             var discountPayments = DiscountHelper.GetDiscountsForPaymentsAsDiscount(order, discountPrepays, discounts, orderPrices, orderTaxes).ToList();
             var resultSum = orderService.GetResultSum(order, orderPrices, discounts, orderTaxes);
             if (order.VatInvoiceParameters?.IsSplitVat == true)
@@ -265,7 +265,7 @@ namespace Brarovo.CashServer.Services
             bool skipDuplicateCheck,
             bool checkSerialNumber = true) where TTask: CashRegisterTask
         {
-            var verifier = CashRegisterOperationVerifier.CreateVerifier(cashRegister, dge, lroBuilder, Log);
+            var verifier = CashRegisterOperationVerifier.CreateVerifier(cashRegister, this.longRunningOperationsHelper, lroBuilder, Log);
             if (beforeOperation != null)
             {
                 // The callback may return a different task instance; the replacement is what the

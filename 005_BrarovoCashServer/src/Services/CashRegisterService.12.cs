@@ -168,7 +168,7 @@ namespace Brarovo.CashServer.Services
                 throw new ArgumentNullException("result");
             }
 
-            var cafeSession = dfv[cashRegister];
+            var cafeSession = this.cafeSessionService[cashRegister];
             if (cafeSession == null)
                 return string.Empty;
             if (cafeSession.CashRegisterSerial.IsNullOrEmpty())
@@ -273,7 +273,7 @@ namespace Brarovo.CashServer.Services
 
             var answer = false;
             // This blocks until the user answers.
-            answer = this.dga.SendTrueFalseRequest(title, message, btnRepeatTitle, btnCancelTitle);
+            answer = this.userInteractionService.SendTrueFalseRequest(title, message, btnRepeatTitle, btnCancelTitle);
 
             Log.InfoFormat("Error on cash register {0}. Try to repeat operation: {1}", cashRegister.Name, answer);
             return answer;

@@ -68,7 +68,7 @@ namespace Brarovo.CashServer.Services
 
             // Each field is copied only when the status carries it and it differs, so server info
             // is written to storage only on a real change.
-            var serverInfo = this.dfs.ServerInfo;
+            var serverInfo = this.cashServer.ServerInfo;
             bool infoChanged = false;
             if (status.HaveOfdOrgName && serverInfo.OfdOrgName != status.OfdOrgName)
             {
@@ -84,7 +84,7 @@ namespace Brarovo.CashServer.Services
 
             if (infoChanged)
             {
-                this.dfs.SaveServerInfo();
+                this.cashServer.SaveServerInfo();
             }
         }
 
@@ -259,12 +259,12 @@ namespace Brarovo.CashServer.Services
 
             lock (this.syncCafeSessions)
             {
-                this.cafeSessions = this.dfu.FrontEntities.GetSingleton<CafeSessions>();
+                this.cafeSessions = this.entitiesManager.FrontEntities.GetSingleton<CafeSessions>();
 
                 // When a cafe session is removed, its register's cashier choice is dropped so a
                 // later session does not inherit it.
                 this.removeCafeSessionSubscription =
-                    this.dfu.FrontEntities
+                    this.entitiesManager.FrontEntities
                         .GetObserverableFor<ICafeSession>()
                         .Where(e => e.EventType == EntityEventType.Removed)
                         .Subscribe(e =>
@@ -297,7 +297,7 @@ namespace Brarovo.CashServer.Services
             }
 
             var notFound = new Pair<GetBillNumberResult, int?>(GetBillNumberResult.NOT_FOUND, null);
-            var session = this.dfv[device];
+            var session = this.cafeSessionService[device];
             if (session == null)
             {
                 return notFound;
@@ -316,7 +316,7 @@ namespace Brarovo.CashServer.Services
                 return defaultResult;
             }
 
-            var order = this.dfu.FrontEntities.TryGet<IBaseOrderEntity>(chequeTask.OrderId);
+            var order = this.entitiesManager.FrontEntities.TryGet<IBaseOrderEntity>(chequeTask.OrderId);
             if (order == null)
             {
                 return notFound;
@@ -342,7 +342,7 @@ namespace Brarovo.CashServer.Services
                 return notFound;
             }
 
-            var operationCashier = this.dfu.ServerEntities.TryGet<IUser>(task.CashierId);
+            var operationCashier = this.entitiesManager.ServerEntities.TryGet<IUser>(task.CashierId);
             if (operationCashier == null)
             {
                 return notFound;
@@ -377,7 +377,7 @@ namespace Brarovo.CashServer.Services
             // Duplicate POS entries are removed before mapping to registers, but two POS entries
             // sharing one register still yield that register twice.
             var billDevices = IxteMex.Api.Common.ServiceProviderFactory.Extensions.Notifications
-                .OnBillChequePosResolving(this.dfu.FrontEntities.Get<IBaseOrderEntity>(order.Id), storno)
+                .OnBillChequePosResolving(this.entitiesManager.FrontEntities.Get<IBaseOrderEntity>(order.Id), storno)
                 .Distinct()
                 .Select(pos => pos.CashRegister);
             foreach (var cashRegister in billDevices)
@@ -399,11 +399,11 @@ namespace Brarovo.CashServer.Services
                 if (isSync)
                 {
                     billTask.Wait();
-                    billTask.RethrowExceptionToMainThread(this.dgd);
+                    billTask.RethrowExceptionToMainThread(this.mainThreadDispatcher);
                 }
                 else
                 {
-                    billTask.RethrowExceptionToMainThread(this.dgd);
+                    billTask.RethrowExceptionToMainThread(this.mainThreadDispatcher);
                 }
             }
         }
@@ -419,7 +419,7 @@ namespace Brarovo.CashServer.Services
                 return;
             }
 
-            var session = this.dfv[cashRegister];
+            var session = this.cafeSessionService[cashRegister];
             if (session == null)
             {
                 Log.WarnFormat("No cafe session for CR '{0}'. Can't save bill number for order '{1}'.", cashRegister, orderId);
@@ -435,8 +435,8 @@ namespace Brarovo.CashServer.Services
                 {
                     // Only records saved for exactly this one order with the previous number are
                     // deleted; records that group this order with others stay in place.
-                    this.dfu.FrontEntities.Delete(
-                        this.dfu.FrontEntities
+                    this.entitiesManager.FrontEntities.Delete(
+                        this.entitiesManager.FrontEntities
                             .GetAll<CashRegisterResultSavedData>(
                                 i => i.SessionId == session.Id
                                 && i.TransactionsId.Length == 1 && i.TransactionsId[0] == orderId
@@ -464,7 +464,7 @@ namespace Brarovo.CashServer.Services
 
         public int? TryGetCashRegisterResultData(Guid sessionId, Guid[] transactionsId)
         {
-            var resultNumbers = this.dfu.FrontEntities.GetAll<CashRegisterResultSavedData>()
+            var resultNumbers = this.entitiesManager.FrontEntities.GetAll<CashRegisterResultSavedData>()
                 .Where(i => i.SessionId == sessionId)
                 .Where(i => i.TransactionsId.Intersect(transactionsId).Any())
                 .Select(i => i.Number)
@@ -529,7 +529,7 @@ namespace Brarovo.CashServer.Services
             // so the next SetBarStatus registers a fresh one.
             if (statusBarItem == null)
             {
-                statusBarItem = this.dfx.RegisterStatusBar(rank, widthRate);
+                statusBarItem = this.statusBarService.RegisterStatusBar(rank, widthRate);
             }
 
             statusBarItem.ChangeStatus(text, hasProblem);
@@ -554,7 +554,7 @@ namespace Brarovo.CashServer.Services
                 return;
             }
 
-            var cashRegister = this.dfw.DefaultCashRegister;
+            var cashRegister = this.localDevicesService.DefaultCashRegister;
             // A missing, virtual or status-unsupported default register ends the polling chain for
             // good until StartPoll runs again.
             if (cashRegister == null || cashRegister.IsVirtual() || !cashRegister.GetShowRegisterStatusSupported())
@@ -593,7 +593,7 @@ namespace Brarovo.CashServer.Services
                 return;
             }
 
-            var cashRegister = this.dfw.DefaultCashRegister;
+            var cashRegister = this.localDevicesService.DefaultCashRegister;
             // Same as the status poll: an unsuitable default register ends the tax-service warning
             // chain.
             if (cashRegister == null || cashRegister.IsVirtual() || !cashRegister.IsOfdSupported)
@@ -630,7 +630,7 @@ namespace Brarovo.CashServer.Services
                 throw new ArgumentNullException(nameof(device));
             }
 
-            var builder = this.dge.CreateBuilder(
+            var builder = this.longRunningOperationsHelper.CreateBuilder(
                 OperationType.OpenSession,
                 cashRegisterId: device.Id,
                 agentId: device.AgentId,
@@ -657,7 +657,7 @@ namespace Brarovo.CashServer.Services
         {
             // Every CafeSetup change rechecks the reset period, but work is only redone when the
             // period type really changed.
-            this.dfu.ServerEntities.AddListener<CafeSetup>(_ =>
+            this.entitiesManager.ServerEntities.AddListener<CafeSetup>(_ =>
             {
                 this.UpdateVatInvoiceCounterReset();
             });
@@ -692,8 +692,8 @@ namespace Brarovo.CashServer.Services
                 if (this.vatInvoiceCounterResetPeriod == VatInvoiceNumberCounterResetPeriodType.NEVER)
                 {
                     this.vatInvoiceCounterResetTokenSource?.Cancel();
-                    this.dfs.ServerInfo.VatInvoiceCounteNextResetDate = DateTime.MinValue;
-                    this.dfs.SaveServerInfo();
+                    this.cashServer.ServerInfo.VatInvoiceCounteNextResetDate = DateTime.MinValue;
+                    this.cashServer.SaveServerInfo();
                 }
                 else if (this.vatInvoiceCounterResetTokenSource == null
                     || this.vatInvoiceCounterResetTokenSource.IsCancellationRequested
@@ -703,7 +703,7 @@ namespace Brarovo.CashServer.Services
                     // finished.
                     this.vatInvoiceCounterResetTokenSource = new CancellationTokenSource();
                     var now = DateTime.Now;
-                    var serverInfo = this.dfs.ServerInfo;
+                    var serverInfo = this.cashServer.ServerInfo;
                     // A reset date already passed while the server was down is caught up once
                     // before the next date is computed; MinValue is skipped so switching from
                     // NEVER does not reset at once.

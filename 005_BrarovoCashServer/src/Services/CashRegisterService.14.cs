@@ -63,7 +63,7 @@ namespace Brarovo.CashServer.Services
                     // A negative span means the stored next reset date has already passed, for
                     // example after the server was down over a period boundary. The reset then
                     // runs at once.
-                    var timespan = dfs.ServerInfo.VatInvoiceCounteNextResetDate - currentDateTime;
+                    var timespan = this.cashServer.ServerInfo.VatInvoiceCounteNextResetDate - currentDateTime;
                     var delay = timespan > TimeSpan.Zero ? timespan : TimeSpan.Zero;
 
                     if (delay <= TimeSpan.Zero)
@@ -141,36 +141,36 @@ namespace Brarovo.CashServer.Services
                 // DayOfWeek counts Sunday as 0, so this always lands on the next Sunday at
                 // midnight. For example, Wednesday (3) gives +4 days, and Sunday itself gives +7
                 // days.
-                dfs.ServerInfo.VatInvoiceCounteNextResetDate = currentDateTime.AddDays(7 - (int)currentDateTime.DayOfWeek).Date;
+                this.cashServer.ServerInfo.VatInvoiceCounteNextResetDate = currentDateTime.AddDays(7 - (int)currentDateTime.DayOfWeek).Date;
             }
             else if (counterResetPeriodType == VatInvoiceNumberCounterResetPeriodType.MONTHLY)
             {
                 // Example: any time on 15 March gives 1 April 00:00.
-                dfs.ServerInfo.VatInvoiceCounteNextResetDate = new DateTime(currentDateTime.Year, currentDateTime.Month, 1).AddMonths(1);
+                this.cashServer.ServerInfo.VatInvoiceCounteNextResetDate = new DateTime(currentDateTime.Year, currentDateTime.Month, 1).AddMonths(1);
             }
             else if (counterResetPeriodType == VatInvoiceNumberCounterResetPeriodType.ANNUALLY)
             {
                 // Example: any time in 2030 gives 1 January 2031 00:00.
-                dfs.ServerInfo.VatInvoiceCounteNextResetDate = new DateTime(currentDateTime.Year + 1, 1, 1);
+                this.cashServer.ServerInfo.VatInvoiceCounteNextResetDate = new DateTime(currentDateTime.Year + 1, 1, 1);
             }
             else
             {
-                dfs.ServerInfo.VatInvoiceCounteNextResetDate = DateTime.MinValue;
+                this.cashServer.ServerInfo.VatInvoiceCounteNextResetDate = DateTime.MinValue;
             }
 
-            dfs.SaveServerInfo();
+            this.cashServer.SaveServerInfo();
             Log.Info($"Updating the time of the next reset of the vat invoice numbering counter. DateTime: {currentDateTime}, Type: {counterResetPeriodType}");
         }
 
         private void ResetVatInvoiceCounters(DateTime currentDateTime)
         {
-            foreach (var vatInvoiceCounterInfo in dfs.ServerInfo.VatInvoiceCounters)
+            foreach (var vatInvoiceCounterInfo in this.cashServer.ServerInfo.VatInvoiceCounters)
             {
                 vatInvoiceCounterInfo.VatInvoiceNumber = 0;
                 vatInvoiceCounterInfo.RefreshDate = currentDateTime;
             }
 
-            dfs.SaveServerInfo();
+            this.cashServer.SaveServerInfo();
             Log.Info($"Reset vat invoice numbering counter. DateTime: {currentDateTime}");
         }
 
@@ -195,7 +195,7 @@ namespace Brarovo.CashServer.Services
             var orderId = chequeTask.OrderId;
             // A saved container means an earlier run was interrupted. Its stored tasks are reused
             // rather than split again, so payment shares stay the same as before.
-            var chequeTasks = dfu.FrontEntities.GetAll<ProblemChequeTasks>().SingleOrDefault(i => i.OrderId == orderId);
+            var chequeTasks = this.entitiesManager.FrontEntities.GetAll<ProblemChequeTasks>().SingleOrDefault(i => i.OrderId == orderId);
             if (chequeTasks == null)
             {
                 // ToArray forces the lazy split now. The split also consumes entries from
@@ -291,7 +291,7 @@ namespace Brarovo.CashServer.Services
         {
             if (task.OperationId != null)
             {
-                var operation = dge.TryGetBuilder(operation =>
+                var operation = this.longRunningOperationsHelper.TryGetBuilder(operation =>
                     operation.Id == task.OperationId.Value && operation.OperationType == OperationType.PrintPerItemRefundCheque);
                 if (operation != null)
                 {
@@ -303,7 +303,7 @@ namespace Brarovo.CashServer.Services
                 task.OperationId = null;
             }
 
-            var result = dge.CreateBuilder(OperationType.PrintPerItemRefundCheque, orderId: chequeTasks.OrderId, deviceId: device.Id, agentId: device.AgentId, requestData: null);
+            var result = this.longRunningOperationsHelper.CreateBuilder(OperationType.PrintPerItemRefundCheque, orderId: chequeTasks.OrderId, deviceId: device.Id, agentId: device.AgentId, requestData: null);
             task.OperationId = result.Operation.Id;
 
             return result;
@@ -311,14 +311,14 @@ namespace Brarovo.CashServer.Services
 
         private void TryDeleteProblemChequeTasks(Guid orderId)
         {
-            var chequeTasks = dfu.FrontEntities.GetAll<ProblemChequeTasks>().SingleOrDefault(i => i.OrderId == orderId);
+            var chequeTasks = this.entitiesManager.FrontEntities.GetAll<ProblemChequeTasks>().SingleOrDefault(i => i.OrderId == orderId);
             if (chequeTasks == null)
             {
                 return;
             }
 
             Log.Info($"Do storno cheque deletes saved container. Order id: {orderId}, remaining tasks: {chequeTasks.Tasks.Count}");
-            dfu.FrontEntities.Delete(chequeTasks);
+            this.entitiesManager.FrontEntities.Delete(chequeTasks);
         }
 
         /// <summary>

@@ -162,7 +162,7 @@ namespace Brarovo.CashServer.Services
                     orderService.GetResultSum(order),
                     writeoff.Reason,
                     false,
-                    dfv.GetNextChequeNumber(writeoff.Type), isDefaultNonCash: true);
+                    this.cafeSessionService.GetNextChequeNumber(writeoff.Type), isDefaultNonCash: true);
             }
 
             decimal result = orderService.GetResultSum(order, orderPrices, orderDiscounts, orderTaxes);
@@ -258,7 +258,7 @@ namespace Brarovo.CashServer.Services
             if (needToPrintNondiscountRounding)
             {
                 var nondiscountRounding =
-                    dgc.GetNondiscountRoundingSum(order.Payments, result);
+                    this.discountService.GetNondiscountRoundingSum(order.Payments, result);
                 task.RoundSum = nondiscountRounding;
                 task.ResultSum += nondiscountRounding;
             }
@@ -434,7 +434,7 @@ namespace Brarovo.CashServer.Services
                     foreach (KeyValuePair<VatData, GroupedOrderItemsInfo> vatDataGroupedItems in groupedOrderItemsInfoByVatData)
                     {
                         Guid? taxCategoryId = vatDataGroupedItems.Key.TaxCategoryId;
-                        ITaxCategory taxCategory = taxCategoryId == null ? null : dfu.ServerEntities.TryGet<ITaxCategory>(taxCategoryId.Value);
+                        ITaxCategory taxCategory = taxCategoryId == null ? null : this.entitiesManager.ServerEntities.TryGet<ITaxCategory>(taxCategoryId.Value);
                         string chequeTaxId = cashRegister.GetTaxId(taxCategoryId);
                         decimal sum = vatDataGroupedItems.Value.VatSum;
                         // Without a tax category the line counts as untaxable and its VAT percent

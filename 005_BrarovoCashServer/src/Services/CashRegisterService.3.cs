@@ -48,7 +48,7 @@ namespace Brarovo.CashServer.Services
                                               bool isPaymentTypeFastReplacement = false, bool isNeedPrintEInvoiceCheque = false)
         {
             // Получаем кассира, открывшего сессию на кассе, иначе берём текущего кассира
-            var cashier = TryGetCashier(dfv[cashRegister]) ?? currentCashier;
+            var cashier = TryGetCashier(this.cafeSessionService[cashRegister]) ?? currentCashier;
 
             // The cashier is the one who opened the register session, or the current cashier when
             // none is found. Without a sale number to cancel, 0 is passed and the flag is false. A
@@ -392,7 +392,7 @@ namespace Brarovo.CashServer.Services
                     ? configService.Group.Current.GetTaxationSystem(appliedServiceFee.Service.CookingPlaceType,
                         order.OrderType)
                     : null;
-                var taxCategory = dgb.GetTaxCategory(appliedServiceFee.Service, null,
+                var taxCategory = this.priceListService.GetTaxCategory(appliedServiceFee.Service, null,
                     order.OrderType, taxationSystem);
                 var vatData = orderService.GetVatData(taxCategory);
                 // The fee's discount sum is negative, so negating it gives the positive amount

@@ -382,15 +382,15 @@ namespace Brarovo.CashServer.Services
 
             // Prices come first, discounts are applied to those prices, and taxes need both, so
             // the order of these calls has to stay.
-            var orderPrices = dgb.CalculateOrGetFixedPriceInfos(order);
-            var discounts = dgc.ApplyOrGetFixedDiscounts(order, orderPrices).ToList();
+            var orderPrices = this.priceListService.CalculateOrGetFixedPriceInfos(order);
+            var discounts = this.discountService.ApplyOrGetFixedDiscounts(order, orderPrices).ToList();
 
             var paymentDiscounts = order.GetPaymentDiscountsForOrder(
                 p => p.IsDiscount(),
                 discounts,
                 orderPrices);
 
-            var orderTaxes = dgb.CalculateOrGetFixedTaxInfos(order, orderPrices, discounts);
+            var orderTaxes = this.priceListService.CalculateOrGetFixedTaxInfos(order, orderPrices, discounts);
 
             // A bill is a preliminary printout, so it gets no payments.
             SetBillData(task,

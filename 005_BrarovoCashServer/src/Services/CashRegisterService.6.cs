@@ -229,26 +229,26 @@ namespace Brarovo.CashServer.Services
             ILocalTransactionManagerBase localTransactionManagerBase,
             IServiceProvider serviceProvider) : base(serviceProvider)
         {
-            dfs = cashServer;
-            dft = mainCashInfoService;
-            dfu = entitiesManager;
+            this.cashServer = cashServer;
+            this.mainCashInfoService = mainCashInfoService;
+            this.entitiesManager = entitiesManager;
             this.productService = productService;
             this.licensingService = licensingService;
-            dfv = cafeSessionService;
+            this.cafeSessionService = cafeSessionService;
             this.orderService = orderService;
             this.configService = configService;
             this.messageService = messageService;
-            dfw = localDevicesService;
-            dfx = statusBarService;
-            dfy = braratroCard51Service;
-            dfz = cashChequeService;
-            dga = userInteractionService;
-            dgb = priceListService;
-            dgc = discountService;
-            dgd = mainThreadDispatcher;
-            dge = longRunningOperationsHelper;
-            dgf = eventsManagerBase;
-            dgg = localTransactionManagerBase;
+            this.localDevicesService = localDevicesService;
+            this.statusBarService = statusBarService;
+            this.braratroCard51Service = braratroCard51Service;
+            this.cashChequeService = cashChequeService;
+            this.userInteractionService = userInteractionService;
+            this.priceListService = priceListService;
+            this.discountService = discountService;
+            this.mainThreadDispatcher = mainThreadDispatcher;
+            this.longRunningOperationsHelper = longRunningOperationsHelper;
+            this.eventsManager = eventsManagerBase;
+            this.localTransactionManager = localTransactionManagerBase;
             pollCancelTokenSource = new CancellationTokenSource();
             ofdWarningTaskTokenSource = new CancellationTokenSource();
             // Status polling runs every 45 seconds, OFD warnings every 10 minutes, and an OFD
@@ -287,7 +287,7 @@ namespace Brarovo.CashServer.Services
             pollCancelTokenSource.Dispose();
             // This removes a new lambda instance, which is a different delegate from any one that
             // was added before.
-            dfu.ServerEntities.RemoveListener<CafeSetup>(_ => UpdateVatInvoiceCounterReset());
+            this.entitiesManager.ServerEntities.RemoveListener<CafeSetup>(_ => UpdateVatInvoiceCounterReset());
             vatInvoiceCounterResetTokenSource?.Dispose();
         }
 
@@ -347,7 +347,7 @@ namespace Brarovo.CashServer.Services
 
                 // With no cafe session for this register the method returns early, so
                 // ProcessRegisterStatus is skipped whenever a result was passed.
-                if (dfv[cashRegister] == null)
+                if (this.cafeSessionService[cashRegister] == null)
                     return;
 
                 //есть активная кассовая сессия, нужно чтобы деньги в ней отображались верно
@@ -391,7 +391,7 @@ namespace Brarovo.CashServer.Services
                 return;
             }
 
-            var chequeMarkup = dfz.GetReceiptMarkup(chequeTask,
+            var chequeMarkup = this.cashChequeService.GetReceiptMarkup(chequeTask,
                 chequeExtensions,
                 cashRegister.FullCheque,
                 cashRegister, // Забиваем тип чека. Полный/Короткий
@@ -448,7 +448,7 @@ namespace Brarovo.CashServer.Services
             var extensions = IxteMex.Api.Common.ServiceProviderFactory.Extensions.Notifications.OnCashChequePrinting(order.Id);
             // The Braratro card block is added when the service is available and module 21099401 is
             // absent. It is placed first among the after-cheque blocks.
-            if (dfy.IsAvailable && !Services.License.IsModulePresent(21099401))
+            if (this.braratroCard51Service.IsAvailable && !Services.License.IsModulePresent(21099401))
             {
                 var extension = GetBraratroCard5CashRegisterChequeExtension(order);
                 if (extension != null)
@@ -459,7 +459,7 @@ namespace Brarovo.CashServer.Services
 
             if (receiptChequeTask != null)
             {
-                var additions = dfz.GetCashRegisterChequeAdditionMarkup(order, receiptChequeTask,
+                var additions = this.cashChequeService.GetCashRegisterChequeAdditionMarkup(order, receiptChequeTask,
                     cashRegister, organizationDetails);
                 // The receipt additions are inserted at index 0 after the card block, so they
                 // print before it.
@@ -526,7 +526,7 @@ namespace Brarovo.CashServer.Services
             if(errorMessage != null && licensingService.IsBulgarianModuleActive(21071101))
                 return AgentErrorResult.Create(errorMessage);
 
-            var operationBuilder = dge.GetOrCreateBuilder(operationType, null, order.Id,
+            var operationBuilder = this.longRunningOperationsHelper.GetOrCreateBuilder(operationType, null, order.Id,
                 cashRegister.Id, cashRegister.AgentId, chequeTask);
 
             if (chequeAdditionalInfo != null)
@@ -535,7 +535,7 @@ namespace Brarovo.CashServer.Services
             // A receipt task is built only if addition markup exists. Without it,
             // GetChequeExtensions adds no addition blocks.
             ChequeTask receiptChequeTask =
-                dfz.HasCashRegisterChequeAdditionMarkup()
+                this.cashChequeService.HasCashRegisterChequeAdditionMarkup()
                     ? CreateReceiptChequeTask(cashRegister, order, closeInfo, chequePayments, false, true,
                     nonCashChange, cashier, orderPrices, orderTaxes, paymentDiscounts, organizationDetails)
                     : null;

@@ -92,7 +92,7 @@ namespace Brarovo.CashServer.Services
             // GetOrCreateBuilder, unlike CreateBuilder in the other methods, can return an
             // operation already stored for this order, register and type, which is what lets a
             // repeated call find an earlier result.
-            var operationBuilder = dge.GetOrCreateBuilder(
+            var operationBuilder = this.longRunningOperationsHelper.GetOrCreateBuilder(
                 operationType,
                 orderId: order.Id,
                 cashRegisterId: cashRegister.Id,
@@ -224,7 +224,7 @@ namespace Brarovo.CashServer.Services
                 throw new ArgumentNullException(nameof(order));
             }
 
-            return dfy.OnCashRegisterChequePrinted(order);
+            return this.braratroCard51Service.OnCashRegisterChequePrinted(order);
         }
 
         internal static void SetChequeText(ChequeTask task, CashRegisterChequeExtensions chequeExtensions, ICashRegister cashRegister, ChequePrinterDriver driver)
@@ -293,7 +293,7 @@ namespace Brarovo.CashServer.Services
 
             // Each Z-report gets a fresh builder, so an earlier Z-report operation is never
             // replayed the way a split return cheque is.
-            var lroBuilder = dge.CreateBuilder(
+            var lroBuilder = this.longRunningOperationsHelper.CreateBuilder(
                 OperationType.ZReport,
                 cashRegisterId: cashRegister.Id,
                 devicePlugin: cashRegister.AgentId,
@@ -381,7 +381,7 @@ namespace Brarovo.CashServer.Services
             }
 
             var operationBuilder =
-                dge.CreateBuilder(
+                this.longRunningOperationsHelper.CreateBuilder(
                     OperationType.Other,
                     cashRegisterId: cashRegister.Id,
                     devicePlugin: cashRegister.AgentId,
@@ -418,7 +418,7 @@ namespace Brarovo.CashServer.Services
             }
 
             var operationBuilder =
-                dge.CreateBuilder(
+                this.longRunningOperationsHelper.CreateBuilder(
                     OperationType.Other,
                     cashRegisterId: cashRegister.Id,
                     devicePlugin: cashRegister.AgentId,
@@ -453,7 +453,7 @@ namespace Brarovo.CashServer.Services
 
             // The stored long-running operations are cleaned before new settings are applied, and
             // this call bypasses the serial operation wrapper.
-            dge.Clean();
+            this.longRunningOperationsHelper.Clean();
             return ChequePrinterDriverHelper.ConfigureSettings(cashRegister, task, cashier);
         }
 
@@ -657,13 +657,13 @@ namespace Brarovo.CashServer.Services
 
         private decimal? GetCalculatedStartCash(ICashRegister cashRegister)
         {
-            return dfv[cashRegister]
+            return this.cafeSessionService[cashRegister]
                 ?.StartCash;
         }
 
         private decimal? GetNullableCalculatedCashSum(ICashRegister cashRegister)
         {
-            return dfv[cashRegister]
+            return this.cafeSessionService[cashRegister]
                 ?.GetCashTransactionSum();
         }
 
@@ -671,7 +671,7 @@ namespace Brarovo.CashServer.Services
         {
             // A null drawer passes a null id, which the register state's own overload then
             // handles.
-            return dfv[cashRegister]
+            return this.cafeSessionService[cashRegister]
                 ?.GetCashTransactionSum(cashDrawer?.Id);
         }
     }

@@ -96,7 +96,7 @@ namespace Brarovo.CashServer.Services {
                 // Splitting is decided on the final task, after fiscal tags and user data are
                 // added, because those can change the task's size.
                 var needToSplitChequeTask = NeedToSplitChequeTask(cashRegister, task);
-                var operationBuilder = dge.CreateBuilder(needToSplitChequeTask ? OperationType.DoSplittedCheque : OperationType.DoCheque, cashRegisterId: cashRegister.Id,
+                var operationBuilder = this.longRunningOperationsHelper.CreateBuilder(needToSplitChequeTask ? OperationType.DoSplittedCheque : OperationType.DoCheque, cashRegisterId: cashRegister.Id,
                     cashRegisterAgentId: cashRegister.AgentId, task: task);
                 // Retries the fiscal operation until it succeeds; the before/after callbacks run
                 // around each attempt, and suggestRepeatOnError controls whether the cashier is

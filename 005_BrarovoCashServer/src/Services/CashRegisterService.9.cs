@@ -117,7 +117,7 @@ namespace Brarovo.CashServer.Services
             // The refund gets a new order identity and number of its own, separate from the source
             // order. Both are passed on to the events and the notification.
             var orderId = Guid.NewGuid();
-            int orderNum = dft.GetNextOrderNumber();
+            int orderNum = this.mainCashInfoService.GetNextOrderNumber();
             var paymentTypeBankTransactionDetailsMapping = cashRegister.GetPaymentTypeToRegisterIdMapping(paymentType);
 
             string documentNumber = null;
@@ -282,7 +282,7 @@ namespace Brarovo.CashServer.Services
                 chequeTask.OrderNum = orderNum;
                 chequeTask.Detailed = true;
 
-                var chequeNum = dfv.GetNextChequeNumber(paymentType);
+                var chequeNum = this.cafeSessionService.GetNextChequeNumber(paymentType);
                 // The receipt total stays at the products' sum. Only the payment line carries any
                 // rounding. For example, a total of 99.97 with a rounding of 0.03 is paid as
                 // 100.00, while ResultSum remains 99.97.
@@ -294,7 +294,7 @@ namespace Brarovo.CashServer.Services
                     var paymentItem = orderService.CreatePaymentItem(paymentType);
                     paymentItem.Sum = totalSum;
 
-                    chequeTask.RoundSum = dgc.GetNondiscountRoundingSum(new List<IPaymentItem> { paymentItem }, totalSum);
+                    chequeTask.RoundSum = this.discountService.GetNondiscountRoundingSum(new List<IPaymentItem> { paymentItem }, totalSum);
                     sumForPayment += chequeTask.RoundSum.Value;
                 }
 
@@ -348,7 +348,7 @@ namespace Brarovo.CashServer.Services
                     chequeTask.DepartmentCode = Brarovo.CashServer.Data.FrontCorporatedProperties.Instance.DepartmentCode;
                 }
 
-                var longRunningOperationBuilder = dge.CreateBuilder(needSplitChequeTask ? OperationType.StornoCheques : OperationType.StornoCheque,
+                var longRunningOperationBuilder = this.longRunningOperationsHelper.CreateBuilder(needSplitChequeTask ? OperationType.StornoCheques : OperationType.StornoCheque,
                     deviceId: cashRegister.Id, agentId: cashRegister.AgentId, task: chequeTask);
 
                 try
