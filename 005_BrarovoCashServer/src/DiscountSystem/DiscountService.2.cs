@@ -167,7 +167,7 @@ namespace Brarovo.CashServer.DiscountSystem
 
             // Rounding works on the integral part of the result sum after currency-specific
             // rounding; a zero or negative total gets no rounding discount.
-            var currentResultSum = nof.GetResultSum(order, orderPrices, appliedDiscounts, orderTaxes).Integral().CurrencySpecificMoneyRound(false);
+            var currentResultSum = _orderService.GetResultSum(order, orderPrices, appliedDiscounts, orderTaxes).Integral().CurrencySpecificMoneyRound(false);
             if (currentResultSum <= 0)
             {
                 return null;
@@ -208,7 +208,7 @@ namespace Brarovo.CashServer.DiscountSystem
                 throw new ArgumentOutOfRangeException($"Cannot add discount item for order {orderBuilder.ToLogString()} because {nameof(correctionValue)} is 0.");
             }
 
-            var correctionDiscount = new CorrectionDiscountItem(noe.ServerEntities.Get<IServiceFeeDiscountType>(correctionValue > 0 ? PredefinedGuids.DISCOUNT_TYPE_CORRECTION_DOWN_GUID.Id : PredefinedGuids.DISCOUNT_TYPE_CORRECTION_UP_GUID.Id), correctionValue);
+            var correctionDiscount = new CorrectionDiscountItem(_entitiesManager.ServerEntities.Get<IServiceFeeDiscountType>(correctionValue > 0 ? PredefinedGuids.DISCOUNT_TYPE_CORRECTION_DOWN_GUID.Id : PredefinedGuids.DISCOUNT_TYPE_CORRECTION_UP_GUID.Id), correctionValue);
             orderBuilder.Discounts.Add(correctionDiscount);
             Log.Trace($"Correction discount item {correctionDiscount.Type.Id} with correction value {correctionDiscount.UserSum} added for order {orderBuilder.ToLogString()}.");
         }
@@ -233,7 +233,7 @@ namespace Brarovo.CashServer.DiscountSystem
             var now = DateTime.Now;
             // Single throws unless exactly one non-deleted service fee uses the Discount strategy,
             // and that fee has exactly one discount type.
-            var discount = noe.ServerEntities.GetAllNotDeleted<IServiceFee>(s => s.Strategy == ServiceFeeStrategyMode.Discount).Single().DiscountTypeToService.Single();
+            var discount = _entitiesManager.ServerEntities.GetAllNotDeleted<IServiceFee>(s => s.Strategy == ServiceFeeStrategyMode.Discount).Single().DiscountTypeToService.Single();
             var discountItem = new RoundSumDiscountItem((IServiceFeeDiscountType)discount.Key, DiscountSource.External, null, discount.Value);
 
             discountItem.SetSum(discountSum);
@@ -332,7 +332,7 @@ namespace Brarovo.CashServer.DiscountSystem
             // prepayments, payments with currency info and non-cash types do not count. If every
             // payment is of those kinds, or their sum already covers the total, the total is left
             // unrounded.
-            if (nog.CashServerConfig.UseRoundSumDiscountOnlyForCashPayments)
+            if (_configService.CashServerConfig.UseRoundSumDiscountOnlyForCashPayments)
             {
                 var paymentItems = order.Payments.Where(
                     p => p.Prepay || p.CurrencyInfo != null || !p.Type.IsCash()).ToList();
@@ -392,7 +392,7 @@ namespace Brarovo.CashServer.DiscountSystem
                 return null;
             }
 
-            return nof.CreateCafeDeletionMethod(discountType.RemovalType, discountType.Name);
+            return _orderService.CreateCafeDeletionMethod(discountType.RemovalType, discountType.Name);
         }
 
         public void ResetFlyers(IBaseOrderBuilder orderBuilder)

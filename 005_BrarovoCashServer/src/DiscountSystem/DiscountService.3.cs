@@ -167,7 +167,7 @@ namespace Brarovo.CashServer.DiscountSystem {
 				throw new ArgumentNullException("order");
 			}
 			// Service fees are loaded lazily, and only if some discount needs one looked up.
-			Lazy<IReadOnlyList<IServiceFee>> serviceFeeCache = new Lazy<IReadOnlyList<IServiceFee>>(() => noe.ServerEntities.GetAllNotDeleted<IServiceFee>().ToList());
+			Lazy<IReadOnlyList<IServiceFee>> serviceFeeCache = new Lazy<IReadOnlyList<IServiceFee>>(() => _entitiesManager.ServerEntities.GetAllNotDeleted<IServiceFee>().ToList());
 			List<IDiscountItem> orderDiscountItems = (from d in order.Discounts.Items
 				where !d.TryGetServiceFee(serviceFeeCache).IsObsolete()
 				select d).ToList();
@@ -176,18 +176,18 @@ namespace Brarovo.CashServer.DiscountSystem {
 				into sf
 				where sf != null
 				select sf;
-			IEnumerable<IBaseDiscountType> discountTypes = from d in noe.ServerEntities.GetAllNotDeleted<IBaseDiscountType>()
+			IEnumerable<IBaseDiscountType> discountTypes = from d in _entitiesManager.ServerEntities.GetAllNotDeleted<IBaseDiscountType>()
 				where (d.Kind == DiscountKind.Itemwise || d.Kind == DiscountKind.OrderWise ||
 				       d.Kind == DiscountKind.ValueWise) && !d.IsZero()
 				select d;
 			// Manual service fees that are not already on the order are offered as discount types.
-			IEnumerable<IBaseDiscountType> dontNeedTrackers = from type in noe.ServerEntities.GetAllNotDeleted<IServiceFee>(
+			IEnumerable<IBaseDiscountType> dontNeedTrackers = from type in _entitiesManager.ServerEntities.GetAllNotDeleted<IServiceFee>(
 						(IServiceFee s) => s.Strategy == ServiceFeeStrategyMode.Manual)
-					.Except(serviceFees).Select((IServiceFee s) => s.FindDiscountTypeOnServer(noe.ServerEntities)
+					.Except(serviceFees).Select((IServiceFee s) => s.FindDiscountTypeOnServer(_entitiesManager.ServerEntities)
 				)
 				where type != null
 				select type;
-			List<IBraratroCardDiscountItem> cardDiscountItems = noj.GetDiscountsFor(order).ToList();
+			List<IBraratroCardDiscountItem> cardDiscountItems = _braratroCard51DiscountsCachingService.GetDiscountsFor(order).ToList();
 			// Types that are disabled on the order, or already present on it, are not offered
 			// again.
 			IEnumerable<IDiscountItem> newDiscountItems =

@@ -28,11 +28,11 @@ namespace Brarovo.CashServer.DiscountSystem
 
 			// Сервисные сборы выбираем один раз и используем многократно
 			var serviceFeeCache = new Lazy<IReadOnlyList<IServiceFee>>(
-				() => noe.ServerEntities.GetAllNotDeleted<IServiceFee>(s => s.Strategy == ServiceFeeStrategyMode.SingleDish));
+				() => _entitiesManager.ServerEntities.GetAllNotDeleted<IServiceFee>(s => s.Strategy == ServiceFeeStrategyMode.SingleDish));
 
-			var orderPrices = noh.CalculateOrGetFixedPriceInfos(order);
+			var orderPrices = _priceListService.CalculateOrGetFixedPriceInfos(order);
 
-			var orderItems = nof.GetIncludedItems(order).ToList();
+			var orderItems = _orderService.GetIncludedItems(order).ToList();
 			// The earliest print time is used. It stays null when no included item has been
 			// printed; Min on an empty list of nullable values also gives null.
 			var printTime = orderItems.Min(orderItem => orderItem.PrintTime);
@@ -50,7 +50,7 @@ namespace Brarovo.CashServer.DiscountSystem
 				});
 
 			var activeDiscountTypes =
-				noe.ServerEntities
+				_entitiesManager.ServerEntities
 					.GetAllNotDeleted<IBaseDiscountType>()
 					// Чтобы в списке скидок не отображались неактивные
 					.Where(discountType => discountType.IsActive())
@@ -83,7 +83,7 @@ namespace Brarovo.CashServer.DiscountSystem
 				{
 					// None of the selected ids is a root item, so the selection holds only nested
 					// entries such as modifiers. Each of them is priced on its own.
-					var modifiers = nof.GetIncludedItems(order).WithIncludedChildren().Where(x => selectedItemsGuids.Contains(x.Id)).ToList();
+					var modifiers = _orderService.GetIncludedItems(order).WithIncludedChildren().Where(x => selectedItemsGuids.Contains(x.Id)).ToList();
 					return activeDiscountTypes.Select(discountType =>
 					{
 						var discountItem = discountType.CreateDiscountItem(DiscountSource.Auto);
@@ -111,9 +111,9 @@ namespace Brarovo.CashServer.DiscountSystem
 				throw new ArgumentNullException(nameof(discountItem));
 			}
 
-			var orderPrices = noh.CalculateOrGetFixedPriceInfos(order);
+			var orderPrices = _priceListService.CalculateOrGetFixedPriceInfos(order);
 
-			var orderItems = nof.GetIncludedItems(order).ToList();
+			var orderItems = _orderService.GetIncludedItems(order).ToList();
 			var printTime = orderItems.Min(orderItem => orderItem.PrintTime);
 
 			return ApplyDiscount(
