@@ -7,7 +7,7 @@ using Brarovo.CashServer.Services.Data.LongRunningOperations;
 using Brarovo.Data;
 using Brarovo.Framework.Reflection;
 using IxteMex.Localization.Resources;
-using ChequeTask = Brarovo.Data.ChequeTask;
+using ChequeTask = Brarovo.CashServer.Services.Data.FrontAgentMessages.ChequeTask;
 using PayInTask = Brarovo.CashServer.Services.Data.FrontAgentMessages.PayInTask;
 using PayOutTask = Brarovo.CashServer.Services.Data.FrontAgentMessages.PayOutTask;
 
@@ -35,7 +35,7 @@ namespace Brarovo.CashServer.Services.OperationVerifier
 
             // Clears any earlier response, so the result read afterwards belongs to this
             // operation.
-            lroBuilder.SetStatus(OperationStatus.Send).
+            lroBuilder.SetStatus(OperationStatus.InProgress).
                 SetDefaultVerifierData(state).
                 SetResponseData(null).
                 Save();
