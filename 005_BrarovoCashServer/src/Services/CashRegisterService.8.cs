@@ -36,6 +36,8 @@ using IxteMex.Common.Core;
 using Brarovo.Framework.Common.Io;
 using ServiceBase = Brarovo.CashServer.Services.ServiceBase;
 using Task = Brarovo.CashServer.Services.Data.FrontAgentMessages.CashRegisterTask;
+using FrontCorporatedProperties = Brarovo.CashServer.Data.FrontCorporatedProperties;
+using PaymentTypeToRegisterIdMapping = Brarovo.CashServer.Data.PaymentTypeToRegisterIdMapping;
 
 namespace Brarovo.CashServer.Services {
     internal sealed partial class CashRegisterService : ServiceBase, ICashRegisterService, IDisposable {
@@ -94,7 +96,7 @@ namespace Brarovo.CashServer.Services {
                 // Splitting is decided on the final task, after fiscal tags and user data are
                 // added, because those can change the task's size.
                 var needToSplitChequeTask = NeedToSplitChequeTask(cashRegister, task);
-                var operationBuilder = dge.CreateBuilder(needToSplitChequeTask ? OperationType.DoSplittedCheque : OperationType.DoCheque, cashRegisterId: cashRegister.Id,
+                var operationBuilder = this.longRunningOperationsHelper.CreateBuilder(needToSplitChequeTask ? OperationType.DoSplittedCheque : OperationType.DoCheque, cashRegisterId: cashRegister.Id,
                     cashRegisterAgentId: cashRegister.AgentId, task: task);
                 // Retries the fiscal operation until it succeeds; the before/after callbacks run
                 // around each attempt, and suggestRepeatOnError controls whether the cashier is

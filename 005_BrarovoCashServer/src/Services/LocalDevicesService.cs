@@ -32,6 +32,8 @@ using ICafeSession = Brarovo.CashServer.Services.Data.ICafeSession;
 using CustomerDisplayDevice = Brarovo.CashServer.Data.CustomerDisplayDevice;
 using ServerState = Brarovo.CashServer.Services.Core.ServerState;
 using XReportTask = Brarovo.CashServer.Services.Data.FrontAgentMessages.XReportTask;
+using CashRegister = Brarovo.CashServer.Data.CashRegister;
+using RestaurantSection = Brarovo.CashServer.Data.RestaurantSection;
 
 namespace Brarovo.CashServer.Services
 {

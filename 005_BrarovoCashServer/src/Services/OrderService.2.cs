@@ -44,6 +44,7 @@ using Brarovo.Framework.Common.Currency;
 using Brarovo.Licensing.Client;
 using Brarovo.Licensing.Client.Attributes.Brarovo.Cashserver;
 using IAppliedDiscountItem = Brarovo.CashServer.Services.Data.Discounts.IAppliedDiscountItem;
+using DepartmentProductCategoryKey = Brarovo.CashServer.Services.Data.DepartmentProductCategoryKey;
 
 
 namespace Brarovo.CashServer.Services
@@ -187,7 +188,7 @@ namespace Brarovo.CashServer.Services
 
 			// A fiscal print that ended in Error always counts as a fiscalization error, whatever
 			// its response.
-			var operationSets = ewj.GetAll(operation =>
+			var operationSets = _blockingOperationHelper.GetAll(operation =>
 				operation.ObjectId == order.Id && operation.OperationType == OperationType.PrintFiscal);
 
 			foreach (var operationSet in operationSets)

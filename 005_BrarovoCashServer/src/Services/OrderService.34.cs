@@ -45,6 +45,10 @@ namespace Brarovo.CashServer.Services
 	using Brarovo.CashServer.Data.Entities.Filters.Orders;
 	using ICafeSession = Brarovo.CashServer.Services.Data.ICafeSession;
 	using Brarovo.Framework.Common;
+	using CreditOrderTransaction = Brarovo.CashServer.Data.CreditOrderTransaction;
+	using OrderPaymentEvent = Brarovo.CashServer.Data.OrderPaymentEvent;
+	using OrderPaymentTransaction = Brarovo.CashServer.Data.OrderPaymentTransaction;
+	using ItemSaleEvent = Brarovo.CashServer.Data.ItemSaleEvent;
 
 	#endregion
 
@@ -110,7 +114,7 @@ namespace Brarovo.CashServer.Services
 
 			orderBuilder.BillInProgress = false;
 			orderBuilder.IsShutdownOnClosing = false;
-			ChangeOrderStatusToClosed(orderBuilder, null, orderPaymentEvent.Cashier, ewk);
+			ChangeOrderStatusToClosed(orderBuilder, null, orderPaymentEvent.Cashier, _serviceProvider);
 			order = orderBuilder.ToBaseOrder();
 			order.Save(false, lockHolder.LockedObjects);
 			// The list is materialized before firing events, so handlers that change the
