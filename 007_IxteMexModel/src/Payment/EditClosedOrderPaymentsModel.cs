@@ -53,9 +53,13 @@ namespace IxteMex.Model.Payment
 						return 4;
 					case PaymentKind.WriteOff:
 						return 6;
-					case PaymentKind.External:
+					case PaymentKind.ExternalNonProcessed:
+					case PaymentKind.ExternalProcessed:
 						return 7;
-					case PaymentKind.Other:
+					case PaymentKind.Payment:
+					case PaymentKind.Automatic:
+					case PaymentKind.Preliminary:
+					case PaymentKind.Donation:
 						return 8;
 					default:
 						throw new UnsupportedEnumValueException<PaymentKind>(iPaymentItemModel.Kind);
@@ -277,8 +281,8 @@ namespace IxteMex.Model.Payment
 			this.OrderTable = order.Tables.First.Num;
 			// The total to cover is the order result sum minus its prepay sum, so payments edited
 			// here only need to cover what prepay did not.
-			this.TotalSum = base.Services.Orders.GetResultSum(order, null, null, null) - order.GetPrepaySum();
-			this.CurrencyRates = Enumerable.ToDictionary<KeyValuePair<IAdditionalCurrency, decimal>, IAdditionalCurrency, decimal>(base.Services.CurrencyRates.GetCurrentOrFixedCurrencyRates(order), (KeyValuePair<IAdditionalCurrency, decimal> p) => p.Key, (KeyValuePair<IAdditionalCurrency, decimal> p) => p.Value);
+			this.TotalSum = Services.Orders.GetResultSum(order, null, null, null) - order.GetPrepaySum();
+			this.CurrencyRates = Enumerable.ToDictionary<KeyValuePair<IAdditionalCurrency, decimal>, IAdditionalCurrency, decimal>(Services.CurrencyRates.GetCurrentOrFixedCurrencyRates(order), (KeyValuePair<IAdditionalCurrency, decimal> p) => p.Key, (KeyValuePair<IAdditionalCurrency, decimal> p) => p.Value);
 			// The sorted wrapper reads from a composite collection holding only PaymentItems; both
 			// are registered as disposables so they are released with this model.
 			this.paymentItemsWrapper = base.AddDisposable<ReadOnlySortingObservableCollection<IPaymentItemBaseModel>>(ReadOnlySortingObservableCollection<IPaymentItemBaseModel>.Create<CompositeCollectionEx<IPaymentItemBaseModel>>(base.AddDisposable<CompositeCollectionEx<IPaymentItemBaseModel>>(new CompositeCollectionEx<IPaymentItemBaseModel>(new IReadOnlyList<IPaymentItemBaseModel>[]
@@ -507,7 +511,7 @@ namespace IxteMex.Model.Payment
 			}
 			// Other, writeoff and external kinds, and types that support multiple items, never
 			// match, so each selection of them adds a new item.
-			return Enumerable.FirstOrDefault<IPaymentItemModel>(this.PaymentItems, (IPaymentItemModel p) => p.Kind.NotIn(PaymentKind.Other, PaymentKind.WriteOff, PaymentKind.External) && !p.Type.IsMultipleItemsSupported() && p.Item.IsSameTypeAndCurrency(paymentType, currency));
+			return Enumerable.FirstOrDefault<IPaymentItemModel>(this.PaymentItems, (IPaymentItemModel p) => p.Kind.NotIn(PaymentKind.Payment, PaymentKind.WriteOff, PaymentKind.ExternalNonProcessed, PaymentKind.ExternalProcessed) && !p.Type.IsMultipleItemsSupported() && p.Item.IsSameTypeAndCurrency(paymentType, currency));
 		}
 
 		/// <summary>

@@ -28,6 +28,9 @@ namespace IxteMex.Model.Payment
             { PaymentKind.ExternalNonProcessed, PaymentPageLocalResources.ExternalPaymentItemWrapperFormat },
             { PaymentKind.ExternalProcessed, PaymentPageLocalResources.ExternalProcessedPaymentItemWrapperFormat },
             { PaymentKind.Payment, PaymentPageLocalResources.PaymentItemWrapperFormat },
+            { PaymentKind.Cash, PaymentPageLocalResources.PaymentItemWrapperFormat },
+            { PaymentKind.Card, PaymentPageLocalResources.PaymentItemWrapperFormat },
+            { PaymentKind.WriteOff, PaymentPageLocalResources.PaymentItemWrapperFormat },
             { PaymentKind.Preliminary, PaymentPageLocalResources.PreliminaryPaymentItemWrapperFormat },
             { PaymentKind.Prepay, PaymentPageLocalResources.PrepaymentItemWrapperFormat },
             { PaymentKind.Donation, PaymentPageLocalResources.DonationItemWrapperFormat },
@@ -65,7 +68,8 @@ namespace IxteMex.Model.Payment
         /// <summary>
         /// The order of the checks sets the priority when several flags are set: preliminary comes
         /// before donation, donation before external, and external before automatic. A prepay flag
-        /// only counts when none of these apply. Moving a check changes the kind, and with it the
+        /// only counts when none of these apply; what is left is a usual payment, cash, card or
+        /// writeoff by its type's group. Moving a check changes the kind, and with it the
         /// edit and delete rights.
         /// </summary>
         private static PaymentKind GetPaymentKind(IPaymentItem item)
@@ -76,7 +80,11 @@ namespace IxteMex.Model.Payment
             if (item.IsExternal)
                 return item.IsProcessedExternally ? PaymentKind.ExternalProcessed : PaymentKind.ExternalNonProcessed;
             if (item.IsAutomatic) { return PaymentKind.Automatic; }
-            return item.Prepay ? PaymentKind.Prepay : PaymentKind.Payment;
+            if (item.Prepay) { return PaymentKind.Prepay; }
+            // A usual payment is told by its type's group (the payment screens rank and pick items by it).
+            if (item.Type.IsCash()) { return PaymentKind.Cash; }
+            if (item.Type.IsCard()) { return PaymentKind.Card; }
+            return item.Type.PaymentGroup == PaymentGroup.WRITEOFF ? PaymentKind.WriteOff : PaymentKind.Payment;
         }
 
         /// <summary>
@@ -180,6 +188,9 @@ namespace IxteMex.Model.Payment
                     AllowEdit = false;
                     break;
                 case PaymentKind.Payment:
+                case PaymentKind.Cash:
+                case PaymentKind.Card:
+                case PaymentKind.WriteOff:
                     AllowDelete = Item.AllowDelete;
                     AllowEdit = false;
                     break;

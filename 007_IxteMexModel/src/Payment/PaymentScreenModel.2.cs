@@ -49,7 +49,7 @@ namespace IxteMex.Model.Payment
 			!(from e in OrderInfo.Items.OfType<OrderEntryInfo>()
 			  where e.IsForPurchase
 			  select e).Any() &&
-			PaymentItems.All(i => i.Kind != PaymentKind.System) &&
+			PaymentItems.All(i => i.Kind != PaymentKind.Automatic) &&
 			(PaymentItems.IsEmpty() ||
 			 PaymentItems.All(i => !i.Item.GuestId.HasValue && i.CanDeleteWithoutProcessing()) ||
 			 PaymentItems.All(i => i.Item.GuestId.HasValue && i.CanDeleteWithoutProcessing()));
@@ -193,7 +193,7 @@ namespace IxteMex.Model.Payment
 				throw new System.ArgumentNullException(nameof(paymentType));
 
 			return PaymentItems.FirstOrDefault(p =>
-				p.Kind.NotIn(PaymentKind.Logical, PaymentKind.System, PaymentKind.Donation)
+				p.Kind.NotIn(PaymentKind.Preliminary, PaymentKind.Automatic, PaymentKind.Donation)
 				&& !p.Type.IsMultipleItemsSupported()
 				&& p.Item.IsSameTypeAndCurrency(paymentType, currency));
 		}
@@ -381,7 +381,7 @@ namespace IxteMex.Model.Payment
 			UpdateCurrencyRates();
 			IsPrepayVisible = CanEditPaymentItems
 							&& (IsDeliveryOrder ||
-							   (!IsFastFoodOrder && PaymentItems.Any(i => i.Kind == PaymentKind.System && !i.Item.GuestId.HasValue)));
+							   (!IsFastFoodOrder && PaymentItems.Any(i => i.Kind == PaymentKind.Automatic && !i.Item.GuestId.HasValue)));
 			IsPaymentSplitEnabled = IsPaymentSplitModesEnabled();
 			IsBill = OrderBuilder.Status == OrderStatus.NEW;
 			cashRegisters.Set(GetAdditionalInfo());

@@ -44,7 +44,7 @@ namespace IxteMex.Model.Payment
 
 		private static decimal CalcPrepaySum([NotNull] PaymentScreenModel model)
 		{
-			return model.PaymentItems.Where(p => p.Kind == PaymentKind.Charge).Sum(p => p.Sum);
+			return model.PaymentItems.Where(p => p.Kind == PaymentKind.Prepay).Sum(p => p.Sum);
 		}
 
 		private static bool CalcIsAverageIncrease([NotNull] PaymentScreenModel model)
@@ -88,11 +88,11 @@ namespace IxteMex.Model.Payment
 			{
 				return model.CurrentResultSum == decimal.Zero && model.TotalSum <= model.PrepaySum;
 			}
-			// A negative total is a refund, so payment is allowed only when the Normal payment
+			// A negative total is a refund, so payment is allowed only when the usual payment
 			// items also add up below zero.
 			if (model.TotalSum < decimal.Zero)
 			{
-				return model.PaymentItems.Where(p => p.Kind == PaymentKind.Normal).Sum(i => i.Sum) < decimal.Zero;
+				return model.PaymentItems.Where(p => p.Kind == PaymentKind.Payment).Sum(i => i.Sum) < decimal.Zero;
 			}
 			// Payments that give no change may not exceed the total, since nothing could hand back
 			// the excess.
@@ -107,7 +107,7 @@ namespace IxteMex.Model.Payment
 
 			// Overpaying is allowed only when at least one real payment exists; a result made up
 			// only of prepay cannot exceed the total.
-			return model.TotalSum < model.CurrentResultSum && model.PaymentItems.Any(p => p.Kind.NotIn(PaymentKind.Charge, PaymentKind.Redemption));
+			return model.TotalSum < model.CurrentResultSum && model.PaymentItems.Any(p => p.Kind.NotIn(PaymentKind.Prepay, PaymentKind.ExternalNonProcessed));
 		}
 
 		private static bool CalcIsPrintFiscalChequeBeforePaymentEnabled([NotNull]PaymentScreenModel model)
@@ -140,7 +140,7 @@ namespace IxteMex.Model.Payment
 			if (model.SelectedGuestTotalSum <= model.CurrentResultSum + model.SelectedGuestPrepaySum)
 			{
 				return model.PaymentItems.Where(p => FilterPaymentItemsBySelectedGuest(p, model))
-					.Any(p => p.Kind.NotIn(PaymentKind.Charge, PaymentKind.Redemption));
+					.Any(p => p.Kind.NotIn(PaymentKind.Prepay, PaymentKind.ExternalNonProcessed));
 			}
 
 			return false;
@@ -167,12 +167,12 @@ namespace IxteMex.Model.Payment
 
 		private static decimal CalcCashlessSum([NotNull] PaymentScreenModel model)
 		{
-			return model.PaymentItems.Where(p => p.Kind.NotIn(PaymentKind.Charge, PaymentKind.Redemption)&& !p.Type.IsCash()).Sum(p => p.Sum);
+			return model.PaymentItems.Where(p => p.Kind.NotIn(PaymentKind.Prepay, PaymentKind.ExternalNonProcessed)&& !p.Type.IsCash()).Sum(p => p.Sum);
 		}
 
 		private static decimal CalcCashSum([NotNull] PaymentScreenModel model)
 		{
-			return model.PaymentItems.Where(p => p.Kind.NotIn(PaymentKind.Charge, PaymentKind.Redemption) && p.Type.IsCash()).Sum(p => p.Sum);
+			return model.PaymentItems.Where(p => p.Kind.NotIn(PaymentKind.Prepay, PaymentKind.ExternalNonProcessed) && p.Type.IsCash()).Sum(p => p.Sum);
 		}
 
 		/// <summary>
@@ -185,7 +185,7 @@ namespace IxteMex.Model.Payment
 				.Where(p => FilterPaymentItemsBySelectedGuest(p, model))
 				.Where(
 					p =>
-						p.Kind.NotIn(PaymentKind.Charge, PaymentKind.Redemption)
+						p.Kind.NotIn(PaymentKind.Prepay, PaymentKind.ExternalNonProcessed)
 						&& (p.Item.CanDisplayChange() || p.Item.Type.IsDonationByCardAvailableFor(model.Order)))
 				.Sum(p => p.Sum);
 		}
@@ -196,7 +196,7 @@ namespace IxteMex.Model.Payment
 				.Where(p => FilterPaymentItemsBySelectedGuest(p, model))
 				.Where(
 					p =>
-						p.Kind.NotIn(PaymentKind.Charge, PaymentKind.Redemption)
+						p.Kind.NotIn(PaymentKind.Prepay, PaymentKind.ExternalNonProcessed)
 						&& !p.Item.CanDisplayChange()
 						&& !p.Item.Type.IsDonationByCardAvailableFor(model.Order))
 				.Sum(p => p.Sum);
@@ -204,7 +204,7 @@ namespace IxteMex.Model.Payment
 
 		private static bool CalcHasPayments([NotNull] PaymentScreenModel model)
 		{
-			return model.PaymentItems.Any(p => p.Kind.NotIn(PaymentKind.Charge, PaymentKind.Redemption));
+			return model.PaymentItems.Any(p => p.Kind.NotIn(PaymentKind.Prepay, PaymentKind.ExternalNonProcessed));
 		}
 
 		/// <summary>
@@ -218,12 +218,12 @@ namespace IxteMex.Model.Payment
 			Func<IPaymentItemModel, bool> filter;
 			if (model.CurrentSplitInfo == null || model.CurrentSplitInfo.Items.Count == 1)
 			{
-				filter = p => p.Kind != PaymentKind.Redemption;
+				filter = p => p.Kind != PaymentKind.ExternalNonProcessed;
 			}
 			else
 			{
 				filter = p => p.Item.GuestId == model.CurrentSplitInfo.SelectedItem.Guest.Id
-				              && p.Kind.NotIn(PaymentKind.Charge, PaymentKind.Redemption);
+				              && p.Kind.NotIn(PaymentKind.Prepay, PaymentKind.ExternalNonProcessed);
 			}
 			return model.PaymentItems
 				.Where(filter)
@@ -252,7 +252,7 @@ namespace IxteMex.Model.Payment
 		private static decimal CalcCardSum([NotNull] PaymentScreenModel model)
 		{
 			return model.PaymentItems
-				.Where(p => p.Kind != PaymentKind.Redemption && p.Type.IsCard())
+				.Where(p => p.Kind != PaymentKind.ExternalNonProcessed && p.Type.IsCard())
 				.Sum(pi => pi.Sum);
 		}
 
@@ -261,7 +261,7 @@ namespace IxteMex.Model.Payment
 			return model.PaymentItems
 				.Where(
 					p =>
-						p.Kind != PaymentKind.Redemption
+						p.Kind != PaymentKind.ExternalNonProcessed
 						&& p.Type.IsCard()
 						&& !p.Type.IsDonationByCardAvailableFor(model.Order))
 				.Sum(pi => pi.Sum);
@@ -278,7 +278,7 @@ namespace IxteMex.Model.Payment
 				return true;
 			}
 			var donationSum = model.PaymentItems
-				.Where(p => p.Kind == PaymentKind.Charge && !p.Type.IsCard())
+				.Where(p => p.Kind == PaymentKind.Donation && !p.Type.IsCard())
 				.Sum(pi => pi.Sum);
 			return model.TotalSum >= model.CardSumWithoutDonations + donationSum;
 		}
@@ -286,6 +286,13 @@ namespace IxteMex.Model.Payment
 		private static PaymentTypeAndCurrency CalcCurrentPaymentTypeAndCurrency([NotNull] PaymentScreenModel model)
 		{
 			return PaymentTypeAndCurrency.Create(model.CurrentPaymentItem?.Type, model.CurrentPaymentItem?.Item.CurrencyInfo?.Currency);
+		}
+
+		private static bool CalcIsNumpadEnabled([NotNull] PaymentScreenModel model)
+		{
+			// The numpad types the sum of the current item, a usual payment (the only kind the screen makes current).
+			return model.CurrentPaymentItem != null
+			       && model.CurrentPaymentItem.Kind.In(PaymentKind.Payment, PaymentKind.Cash, PaymentKind.Card, PaymentKind.WriteOff);
 		}
 
 		private static bool CalcIsExactSumButtonEnabled([NotNull] PaymentScreenModel model)
@@ -342,7 +349,7 @@ namespace IxteMex.Model.Payment
 			// The change is shown once in each currency of the guest's real payments. Null is
 			// returned when there is no such currency, so no empty brackets are shown.
 			var sums = model.PaymentItems
-				.Where(p => FilterPaymentItemsBySelectedGuest(p, model) && p.Kind.NotIn(PaymentKind.Charge, PaymentKind.Redemption) && p.Item.CurrencyInfo != null)
+				.Where(p => FilterPaymentItemsBySelectedGuest(p, model) && p.Kind.NotIn(PaymentKind.Prepay, PaymentKind.ExternalNonProcessed) && p.Item.CurrencyInfo != null)
 				.Select(p =>
 					{
 						var currencyEntityType = p.Item.CurrencyInfo.Currency.ConvertTo();

@@ -43,7 +43,7 @@ namespace IxteMex.Model.Payment {
 			// + card 30 + tips 5 gives 80.
 			return model.PaymentItems
 				.Where(p => FilterPaymentItemsBySelectedGuest(p, model))
-				.Where(p => p.Kind != PaymentKind.Tips)
+				.Where(p => p.Kind != PaymentKind.Donation)
 				.Sum(p => p.Sum);
 		}
 

@@ -357,8 +357,8 @@ namespace IxteMex.Model.Payment
         #region Nested types
 
         /// <summary>
-        /// Orders payment items for display by a fixed rank: card first, then cash, custom,
-        /// donation, bonus, change, sales certificate and ordinary payments.
+        /// Orders payment items for display by a fixed rank: card first, then cash, automatic and
+        /// external, donation, bonus, change, preliminary and prepay, and usual payments.
         /// </summary>
         private sealed class PaymentItemsComparer : IComparer<IPaymentItemBaseModel>
         {
@@ -381,11 +381,13 @@ namespace IxteMex.Model.Payment
                             case PaymentKind.Cash:
                                 return 2;
 
-                            case PaymentKind.CreditCard:
+                            case PaymentKind.Card:
                                 // Card payments come before cash so they are listed first.
                                 return 1;
 
-                            case PaymentKind.Custom:
+                            case PaymentKind.Automatic:
+                            case PaymentKind.ExternalNonProcessed:
+                            case PaymentKind.ExternalProcessed:
                                 return 3;
 
                             case PaymentKind.Donation:
@@ -394,10 +396,12 @@ namespace IxteMex.Model.Payment
                             case PaymentKind.Change:
                                 return 6;
 
-                            case PaymentKind.SalesCertificate:
+                            case PaymentKind.Preliminary:
+                            case PaymentKind.Prepay:
                                 return 7;
 
-                            case PaymentKind.Ordinary:
+                            case PaymentKind.Payment:
+                            case PaymentKind.WriteOff:
                                 return 8;
 
                             default:

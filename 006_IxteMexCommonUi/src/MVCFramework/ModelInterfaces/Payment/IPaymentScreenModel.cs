@@ -59,7 +59,8 @@ namespace IxteMex.Common.Ui.MvcFramework.ModelInterfaces.Payment
         AdvanceFromDeposits,
         ControlCheck,
         PrepaidUsed,
-        PrepaidClosedUsed
+        PrepaidClosedUsed,
+        Card
     }
 
     /// <summary>
