@@ -1353,7 +1353,7 @@ namespace IxteMex.Controllers
                     var logMessage =
                         $"{exception.Message} Reason: {exception.Detail.RemotePaymentState}.{(string.IsNullOrWhiteSpace(exception.Detail.FailureDetails) ? string.Empty : $" Details: {exception.Detail.FailureDetails}")}";
                     Log.Error(logMessage);
-                    MessageBox.ShowError(string.Format(WaiterDebtLocalResources.RemotePaymentUnableFormat, exception.Detail.RemotePaymentState.GetErrorMessage()));
+                    MessageBox.ShowError(string.Format(WaiterDebtLocalResources.RemotePaymentUnableFormat, ((RemotePaymentState)exception.Detail.RemotePaymentState).GetErrorMessage()));
                     return;
                 }
 
@@ -1456,7 +1456,7 @@ namespace IxteMex.Controllers
                         $"{exception.Message} Reason: {exception.Detail.RemotePaymentState}.{(string.IsNullOrWhiteSpace(exception.Detail.FailureDetails) ? string.Empty : $" Details: {exception.Detail.FailureDetails}")}";
                     Log.Error(logMessage);
                     MessageBox.ShowError(string.Format(WaiterDebtLocalResources.RemotePaymentUnableFormat,
-                        exception.Detail.RemotePaymentState.GetErrorMessage()));
+                        ((RemotePaymentState)exception.Detail.RemotePaymentState).GetErrorMessage()));
                     return false;
                 }
                 catch (CashRegisterOperationException exception)

@@ -52,7 +52,7 @@ namespace IxteMex.Model.TimeManagement
         {
             // The allowed order service types decide which kinds of other deliveries are counted
             // and whether the pickup/courier switch is shown.
-            var orderTypes = Services.Orders.GetOrderedAvailableOrderTypes(useCache: true).ToList();
+            var orderTypes = Services.Orders.GetOrderedAvailableOrderTypes(isDeliveryOrder: true).ToList();
             allowCourierDeliveries = orderTypes.Exists(t => t.OrderServiceType == OrderServiceTypes.DeliveryByCourier);
             allowPickupDeliveries = orderTypes.Exists(t => t.OrderServiceType == OrderServiceTypes.DeliveryPickup);
 
@@ -573,6 +573,37 @@ namespace IxteMex.Model.TimeManagement
         /// </summary>
         /// <param name="currentCookingPlaces">Готовящие подразделения, которые не фильтруются в результирующем словаре.</param>
         /// <param name="deliveriesMinDate">Самая ранняя дата, которую можно выбрать. Используется для фильтрации готовящихся блюд, которые перестанут готовиться до выбранной даты.</param>
+        /// <summary>
+        /// The slots (of StepMinutes) in which something finishes cooking from startDate on: the orders and the other
+        /// deliveries (by type) finishing in each, and the amounts per current cooking place.
+        /// </summary>
+        private static IReadOnlyCollection<DeliveryIntervalSummaryInfo> GetSummaryIntervals(
+            Guid currentDeliveryId,
+            IReadOnlyList<IRestaurantSection> currentCookingPlaces,
+            DateTime startDate,
+            DateTime deliveriesMinDate,
+            bool allowPickupDeliveries,
+            bool allowCourierDeliveries)
+        {
+            return GetCommonCookingItems(currentCookingPlaces, deliveriesMinDate)
+                .Concat(GetDeliveryCookingItems(currentDeliveryId, currentCookingPlaces.Contains, deliveriesMinDate, allowPickupDeliveries, allowCourierDeliveries))
+                .GroupBy(x => x.CookingFinishTime.RoundTrim())
+                .Where(slot => slot.Key >= startDate)
+                .Select(slot => new DeliveryIntervalSummaryInfo(
+                    slot.Key,
+                    slot.Key >= deliveriesMinDate,
+                    CountOrders(slot, ProductCookingInfoType.Common),
+                    (allowPickupDeliveries, CountOrders(slot, ProductCookingInfoType.Pickup)),
+                    (allowCourierDeliveries, CountOrders(slot, ProductCookingInfoType.Delivery)),
+                    currentCookingPlaces
+                        .Select(place => new DeliveryCookingSummaryItem(place.Name, slot.Where(x => x.CookingPlace == place).Sum(x => x.Count)))
+                        .ToList()))
+                .ToList();
+
+            int CountOrders(IEnumerable<ProductCookingInfo> items, ProductCookingInfoType type) =>
+                items.Where(x => x.CookingType == type).Select(x => x.OrderId).Distinct().Count();
+        }
+
         private static IEnumerable<ProductCookingInfo> GetCommonCookingItems(
             IReadOnlyList<IRestaurantSection> currentCookingPlaces,
             DateTime deliveriesMinDate)
@@ -589,7 +620,7 @@ namespace IxteMex.Model.TimeManagement
         {
             // A delivery past CookingCompleted adds nothing to any cooking place, so an empty list
             // is returned and no place columns are shown.
-            if (deliveryModel.DeliveryOrderStatus > DeliveryOrderStatus.CookingCompleted)
+            if (deliveryModel.DeliveryOrderStatus > IxteMex.Common.Ui.MvcFramework.ModelInterfaces.Deliveries.DeliveryOrderStatus.CookingCompleted)
             {
                 return Array.Empty<(IRestaurantSection, decimal)>();
             }
@@ -643,25 +674,25 @@ namespace IxteMex.Model.TimeManagement
 
             // The item itself is always listed, whatever shouldIncludeCookingPlace says; the
             // filter only applies to modifiers.
-            yield return (cookingOrderItem.CookingPlace, () => cookingOrderItem.Amount);
+            yield return (cookingOrderItem.CookingPlace, () => cookingOrderItem.GetAmount());
 
-            foreach (var bindingEntry in cookingOrderItem.CommonModifiers.Where(FilterModifier))
+            foreach (var bindingEntry in cookingOrderItem.GetCommonModifiers().Where(FilterModifier))
             {
-                yield return (bindingEntry.CookingPlace, () => bindingEntry.Amount);
+                yield return (bindingEntry.GetCookingPlace(cookingOrderItem), () => bindingEntry.Amount);
             }
 
-            if (cookingOrderItem is ICookingOrderCompoundItemBuilder compound)
+            if (cookingOrderItem is ICompoundOrderItem compound)
             {
                 foreach (var bindingEntry in compound.PrimaryComponent.Modifiers.Where(FilterModifier))
                 {
-                    yield return (bindingEntry.CookingPlace, () => bindingEntry.Amount);
+                    yield return (bindingEntry.GetCookingPlace(cookingOrderItem), () => bindingEntry.Amount);
                 }
 
                 if (compound.SecondaryComponent != null)
                 {
                     foreach (var bindingEntry in compound.SecondaryComponent.Modifiers.Where(FilterModifier))
                     {
-                        yield return (bindingEntry.CookingPlace, () => bindingEntry.Amount);
+                        yield return (bindingEntry.GetCookingPlace(cookingOrderItem), () => bindingEntry.Amount);
                     }
                 }
             }
@@ -676,7 +707,7 @@ namespace IxteMex.Model.TimeManagement
                 .Where(x => !x.IsDeliveryOrder)
                 .SelectMany(kitchenOrder =>
                     kitchenOrder.Items
-                        .Where(item => item.ProcessingStatus < KitchenOrderProcessingStatus.Cooked && !item.IsService())
+                        .Where(item => item.ProcessingStatus < ProductProcessingStatus.Processed && !item.IsService())
                         .Select(item => new KitchenOrderItemCookingModel(kitchenOrder.BaseOrderId, item))
                         .GroupBy(product => product.ServeGroupNumber)
                         .SelectMany(serveGroup =>
@@ -767,25 +798,25 @@ namespace IxteMex.Model.TimeManagement
             // Finish time is start plus required time; e.g. start 12:05 and 20 minutes gives
             // 12:25; all listed modifiers share it.
             var finishTime = cookingOrderItem.CookingStartTime.GetValueOrDefault().Add(cookingOrderItem.CookingRequiredTime.GetValueOrDefault());
-            yield return (orderId, cookingOrderItem.CookingPlace, () => cookingOrderItem.Amount, finishTime);
+            yield return (orderId, cookingOrderItem.CookingPlace, () => cookingOrderItem.GetAmount(), finishTime);
 
-            foreach (var bindingEntry in cookingOrderItem.CommonModifiers.Where(x => FilterNonKitchenModifier(x.GetCookingPlace(cookingOrderItem), x, currentCookingPlaces)))
+            foreach (var bindingEntry in cookingOrderItem.GetCommonModifiers().Where(x => FilterNonKitchenModifier(x.GetCookingPlace(cookingOrderItem), x, currentCookingPlaces)))
             {
-                yield return (orderId, bindingEntry.CookingPlace, () => bindingEntry.Amount, finishTime);
+                yield return (orderId, bindingEntry.GetCookingPlace(cookingOrderItem), () => bindingEntry.Amount, finishTime);
             }
 
-            if (cookingOrderItem is ICookingOrderCompoundItemBuilder compound)
+            if (cookingOrderItem is ICompoundOrderItem compound)
             {
                 foreach (var bindingEntry in compound.PrimaryComponent.Modifiers.Where(x => FilterNonKitchenModifier(x.GetCookingPlace(cookingOrderItem), x, currentCookingPlaces)))
                 {
-                    yield return (orderId, bindingEntry.CookingPlace, () => bindingEntry.Amount, finishTime);
+                    yield return (orderId, bindingEntry.GetCookingPlace(cookingOrderItem), () => bindingEntry.Amount, finishTime);
                 }
 
                 if (compound.SecondaryComponent != null)
                 {
                     foreach (var bindingEntry in compound.SecondaryComponent.Modifiers.Where(x => FilterNonKitchenModifier(x.GetCookingPlace(cookingOrderItem), x, currentCookingPlaces)))
                     {
-                        yield return (orderId, bindingEntry.CookingPlace, () => bindingEntry.Amount, finishTime);
+                        yield return (orderId, bindingEntry.GetCookingPlace(cookingOrderItem), () => bindingEntry.Amount, finishTime);
                     }
                 }
             }

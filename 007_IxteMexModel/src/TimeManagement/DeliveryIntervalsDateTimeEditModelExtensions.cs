@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 
 using Brarovo.CashServer.Services.Data;
 using Brarovo.CashServer.Services.Data.Orders;
@@ -19,6 +20,16 @@ namespace IxteMex.Model.TimeManagement
             // Seconds are dropped first, then rounded up, so 12:31:45 becomes 12:31 and then
             // 12:40.
             return dateTime.Floor(TimeSpan.FromMinutes(1d)).Ceiling(Minutes10);
+        }
+
+        /// <summary>
+        /// The modifiers of the whole item: a dish's choice bindings, a compound item's common modifiers.
+        /// </summary>
+        public static IReadOnlyList<IChoiceBindingEntry> GetCommonModifiers(this ICookingOrderItem cookingOrderItem)
+        {
+            return cookingOrderItem is IProductOrderItem productItem
+                ? productItem.ChoiceBindingEntries
+                : ((ICompoundOrderItem)cookingOrderItem).CommonModifiers;
         }
 
         public static IRestaurantSection GetCookingPlace(

@@ -35,8 +35,8 @@ namespace IxteMex.Controllers.BraratroCard51 {
 			// Both a dedicated card handler and the general card reader are listened to; the
 			// subscription is disposed with the controller.
 			AddDisposable(inputEvents.SubscribeToCardRolled(OnCardRolledEvent, OnCardRollFailEvent, new SubCardHandlerInfo.List {
-				{InputConstants.BraratroCardHandlerInfo, false},
-				{InputConstants.GeneralHandlerInfo, false}
+				{"braratroCard5", false},
+				{"general", false}
 			}));
 
 			Events.BraratroCard51AuthOk += Events_BraratroCard51AuthOk;
@@ -45,12 +45,12 @@ namespace IxteMex.Controllers.BraratroCard51 {
 
 		private void OnCardRolledEvent(object sender, MultiCardRolledEventArgs e) {
 			// The dedicated card's number wins; the general card's Track2 is the fallback.
-			var cardInfo = e.CardInfos[InputConstants.BraratroCardHandlerInfo.Name] as BraratroCard5Card;
+			var cardInfo = e.CardInfos["braratroCard5"] as BraratroCard5Card;
 			string cardNumber;
 			if(cardInfo != null) {
 				cardNumber = cardInfo.CardNumber;
 			} else {
-				var generalCard = e.CardInfos[InputConstants.GeneralHandlerInfo.Name] as GeneralCard;
+				var generalCard = e.CardInfos["general"] as GeneralCard;
 				cardNumber = generalCard?.Track2;
 			}
 
@@ -63,7 +63,7 @@ namespace IxteMex.Controllers.BraratroCard51 {
 		}
 
 		private void OnCardRollFailEvent(object sender, EventArgs<object> e) {
-			Controller.Services.Messages.AddWarningMessage(DiscountCardLocalResources.CardNotRegisteredWarning, BraratroCard51LocalResources.BraratroCard5Module, CommonConstants.RemoveWarningMessagesInterval);
+			Controller.Services.Messages.AddWarningMessage(DiscountCardLocalResources.CardNotRegisteredWarning, BrarovoCard5LocalResources.BraratroCard5Module, CommonConstants.RemoveWarningMessagesInterval);
 		}
 
 		private void Events_BraratroCard51AuthOk(object sender, RoutedEventArgs e) {
