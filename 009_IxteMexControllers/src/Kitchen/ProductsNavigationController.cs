@@ -84,25 +84,25 @@ namespace IxteMex.Controllers.Kitchen
 					Events.OnResetKitchenDisplayScrollPosition(null);
 					break;
 				case Key.Q:
-					ChangeStatus(ProductProcessingStatus.Queued);
+					ChangeStatus(ProductProcessingStatus.Idle);
 					break;
 				case Key.W:
-					ChangeStatus(ProductProcessingStatus.InProcess);
+					ChangeStatus(ProductProcessingStatus.Processing1);
 					break;
 				case Key.T:
-					ChangeStatus(ProductProcessingStatus.Ready);
+					ChangeStatus(ProductProcessingStatus.Processing2);
 					break;
 				case Key.Y:
-					ChangeStatus(ProductProcessingStatus.Served);
+					ChangeStatus(ProductProcessingStatus.Processing3);
 					break;
 				case Key.U:
-					ChangeStatus(ProductProcessingStatus.Paid);
+					ChangeStatus(ProductProcessingStatus.Processing4);
 					break;
 				case Key.E:
-					ChangeStatus(ProductProcessingStatus.Cooked);
+					ChangeStatus(ProductProcessingStatus.Processed);
 					break;
 				case Key.R:
-					ChangeStatus(ProductProcessingStatus.Adopted);
+					ChangeStatus(ProductProcessingStatus.Served);
 					break;
 				// Main and numpad plus or minus both move the dish one status forward or back.
 				case Key.Add:
