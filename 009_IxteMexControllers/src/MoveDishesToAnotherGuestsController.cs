@@ -400,7 +400,7 @@ namespace IxteMex.Controllers
 						if (guest.Equals(sourceGuest))
 							continue;
 
-						guest.AddDishItem(sourceGuest.RemoveDishItem(orderItem, parts[i]));
+						guest.AddDishItem(sourceGuest.RemoveDishItem(orderItem, parts[i]), canMerge: false);
 					}
 				}
 
@@ -436,7 +436,8 @@ namespace IxteMex.Controllers
 				 guestMultipleChooser.SetSelectedItems(new[] { model.LeftGuest, model.RightGuest });
 				 var selectedGuests = ViewManager.ShowMultipleChooserPopup(
 					 guestMultipleChooser,
-					 MoveDishesToAnotherGuestLocalResources.SelectGuestToSplit);
+					 MoveDishesToAnotherGuestLocalResources.SelectGuestToSplit,
+					 help: null);
 
 				 return selectedGuests;
 			}
@@ -494,7 +495,7 @@ namespace IxteMex.Controllers
 			using (var chooser = ModelFactory.GetMultipleChooser(avaliableGuests, guest => guest.Name, 3, 1, int.MaxValue))
 			{
 				chooser.SetSelectedItems(model.RightGuest.AsSequence());
-				selectedGuests = ViewManager.ShowMultipleChooserPopup(chooser, title);
+				selectedGuests = ViewManager.ShowMultipleChooserPopup(chooser, title, help: null);
 			}
 
 			if (selectedGuests.Count == 0)
@@ -511,7 +512,7 @@ namespace IxteMex.Controllers
 
 			// Time-dependent changes, such as time-paid services, are checked every five seconds,
 			// and the model is refreshed only when the order actually changed.
-			if (!Services.Orders.DoTimeDependentChangesToOrder(order, now))
+			if (!Services.Orders.DoTimeDependentChangesToOrder(order, now, raiseEvents: false))
 				return;
 
 			Log.DebugFormat("Updating order {0} by timer", model.Order.Id);
@@ -546,7 +547,7 @@ namespace IxteMex.Controllers
 				// Put the last part to the other guest
 				targetGuestsWithSourceGuest
 					.First(i => !i.Equals(sourceGuest))
-					.AddDishItem(sourceGuest.RemoveDishItem(sourceItem, parts.Last()));
+					.AddDishItem(sourceGuest.RemoveDishItem(sourceItem, parts.Last()), canMerge: false);
 			}
 			else
 			{
@@ -554,7 +555,7 @@ namespace IxteMex.Controllers
 				{
 					// The split is within one guest: each part becomes its own line for the same
 					// guest.
-					sourceGuest.AddDishItem(sourceGuest.RemoveDishItem(sourceItem, part));
+					sourceGuest.AddDishItem(sourceGuest.RemoveDishItem(sourceItem, part), canMerge: false);
 				}
 			}
 
@@ -667,6 +668,36 @@ namespace IxteMex.Controllers
 				orderItems = builder.Items.ToDictionary(p => p.Id, p => p);
 				orderCombos = builder.Combos.ToDictionary(p => p.Id, p => p);
 				allCombosItems = orderCombos.Values.SelectMany(i => i.OrderRootItemsByGroups.Values).ToArray();
+			}
+
+			/// <summary>
+			/// Gives each target guest its amount of the entry: a combo moves as a combo; a dish entry's order items
+			/// (those of combos move with their combo) go whole while they fit, the last one is split.
+			/// </summary>
+			public void MoveEntry(IDishEntry entry, IDictionary<Guid, decimal> movings)
+			{
+				if (entry is IComboEntry comboEntry)
+				{
+					MoveCombo(movings, comboEntry);
+					return;
+				}
+
+				var searchItems = entry.Items.Where(id => !allCombosItems.Contains(id)).Select(id => new SearchItem(GetOrderItem(id))).ToList();
+				foreach (var moving in movings)
+				{
+					var amountLeft = moving.Value;
+					while (amountLeft > decimal.Zero && searchItems.Count > 0)
+					{
+						var item = searchItems[0];
+						var movedAmount = Math.Min(item.Amount, amountLeft);
+						MoveItem(item.Item, moving.Key, movedAmount);
+						amountLeft -= movedAmount;
+						if (movedAmount == item.Amount)
+							searchItems.RemoveAt(0);
+						else
+							item.UpdateAmount();
+					}
+				}
 			}
 
 			private void MoveCombo(IDictionary<Guid, decimal> movings, IComboEntry comboEntry)
