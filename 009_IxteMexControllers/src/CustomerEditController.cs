@@ -206,8 +206,8 @@ namespace IxteMex.Controllers
                 return false;
             }
 
-            return ViewManager.ShowBraratroCard5CustomerVerificationPopup(braratroCard51ControllerClient: null,
-                phoneNumber: phoneNumber, operationId: operationId);
+            return ViewManager.ShowBraratroCard5CustomerVerificationPopup(order: null,
+                phoneNumber: phoneNumber, verificationCode: operationId, initialTimeoutSec: 60);
         }
 
         private ICustomer GetCustomerByCardNumber(string cardNumber, string message)
@@ -219,7 +219,7 @@ namespace IxteMex.Controllers
             // unchanged card number does not report its own card as already in use.
             var baseCustomerId = model.Customer.BaseCustomer.Id;
             return ViewManager.ExecuteWithProgressBar(
-                () => Services.Search.SearchCustomerByCardEqual(cardNumber, excludedCustomerIds: baseCustomerId),
+                () => Services.Search.SearchCustomerByCardEqual(cardNumber, excludeCustomerIds: new[] { baseCustomerId }),
                 message);
         }
 
@@ -346,7 +346,7 @@ namespace IxteMex.Controllers
             // Authorization data is looked up from the phone and card number as they are in the
             // model, before the guest is registered below.
             var guestAuthorizationData =
-                BraratroCard51.AuthorizationData.TryGetForCredentials(model.Phone, model.Customer.CardNumber);
+                Brarovo.CashServer.Services.Data.BraratroCard51.AuthorizationData.TryGetForCredentials(model.Phone, model.Customer.CardNumber);
 
             if (guestAuthorizationData == null)
             {
@@ -360,8 +360,8 @@ namespace IxteMex.Controllers
                 // exists and the user declines replacement, no photo popup is shown.
                 if (ViewManager.ExecuteWithProgressBar(
                         Services.BraratroCard51.RegisterGuest(model.Customer.Name, model.Customer.Surname,
-                            phone: mainPhone,
-                            card: model.Customer.CardNumber, email: model.Email,
+                            phoneNumber: mainPhone,
+                            cardNumber: model.Customer.CardNumber, email: model.Email,
                             comment: model.Customer.Comment,
                             model.Customer.BirthDate, model.Customer.Gender).ContinueWith(t =>
                             Services.BraratroCard51.CheckGuestHasFindFaceId(guestAuthorizationData).Result),

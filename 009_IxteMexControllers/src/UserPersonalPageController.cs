@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reactive;
 using System.Reactive.Linq;
 using System.Windows;
 using System.Windows.Input;
@@ -141,7 +142,7 @@ namespace IxteMex.Controllers
             // Waiter operations can veto the close, for example based on the user's state in the
             // cafe session. The PIN check runs only after that.
             var waiterOperations = Controllers.GetWaiterOperations();
-            if (!waiterOperations.CanClosePersonalSession(model.User, ownSessionClosing: isOwnSessionClosing))
+            if (!waiterOperations.CanClosePersonalSession(model.User, isUserHimself: isOwnSessionClosing))
             {
                 return;
             }
@@ -157,7 +158,7 @@ namespace IxteMex.Controllers
                 var result = ViewManager.ExecuteWithProgressBar(
                     () => Services.Users.ClosePersonalSession(model.User,
                                                               closeTime,
-                                                              displayException: false),
+                                                              sendSync: true),
                     CommonLocalResources.ClosingPersonalSession);
 
                 // The model is left untouched if the server did not confirm the close.
@@ -299,7 +300,7 @@ namespace IxteMex.Controllers
             var salarySettings = Services.ServerEntities.GetSingleton<ISalarySettings>();
             if (!salarySettings.StrictScheduleCheck)
             {
-                return null;
+                return Maybe<IRole>.Return(null);
             }
 
             // Taking two roles is enough to tell none, exactly one and several apart without
@@ -316,7 +317,7 @@ namespace IxteMex.Controllers
             // A single available role is used without showing the chooser.
             if (availableRoles.Count == 1)
             {
-                return availableRoles.Single();
+                return Maybe<IRole>.Return(availableRoles.Single());
             }
 
             return TryGetUserRole();
@@ -380,10 +381,10 @@ namespace IxteMex.Controllers
                             // session schedule, or if the user may confirm unscheduled work.
                             chooserModel.AddItem(
                                 userRole,
-                                isEnabled: availableScheduleRoles.Contains(userRole)
+                                enabled: availableScheduleRoles.Contains(userRole)
                                            || userRole.ScheduleType != RoleScheduleType.BYSESSION
                                            || model.User.Allowed(Permission.CAN_CONFIRM_WORK_AS_UNSCHEDULED),
-                                title: userRole.Name);
+                                name: userRole.Name);
                         }
                         // The role the model currently holds is preselected.
                         chooserModel.SelectedItem =
@@ -432,7 +433,7 @@ namespace IxteMex.Controllers
                 return Maybe<IRole>.Empty;
             }
 
-            return ret;
+            return Maybe<IRole>.Return(ret);
         }
 
         private void Events_GoBackFromUserPersonalPage(object sender, RoutedEventArgs e)
@@ -469,7 +470,9 @@ namespace IxteMex.Controllers
                 var authData = MessageBox.ShowCheckPermission(
                     Permission.CAN_OPEN_PESONAL_SESSION_BY_PIN,
                     CommonUILocalResources.AuthByPINPleaseRollUpWindowText,
-                    title: title);
+                    title: title,
+                    allowCurrentUser: true,
+                    showConfirmPopupAnyway: false);
                 // The confirmation is accepted if it comes from the page's own user or from
                 // someone holding the PIN permission.
                 if (authData == null
@@ -524,6 +527,16 @@ namespace IxteMex.Controllers
             {
                 UiDispatcher.ExecuteAsync(
                     () => model.SetData(loadCash, rows, allTransactions, programDescription, sums, announcements));
+            }
+        }
+
+        private void GetPersonalPageDataFailCallback(Exception exception)
+        {
+            // As UpdateView: the request delivers one result; the model then shows the load error.
+            Log.Error("Getting data for personal page failed.", exception);
+            using (personalPageDataUpdate)
+            {
+                UiDispatcher.ExecuteAsync(() => model.SetDataLoadErrorState());
             }
         }
 
