@@ -391,7 +391,8 @@ namespace IxteMex.Controllers.Hardware.CashRegisters
                         model.CashRegister,
                         task,
                         cashier,
-                        OperationType.CorrectionCheck,
+                        OperationType.Correction,
+                        token: null,
                         changeProgressBarMessage: changeProgressBarMessage),
                     CashPageLocalResources.CorrectionChequePrintInProgress);
                 // The audit event fires only after the register reports success, so failed prints
@@ -579,10 +580,35 @@ namespace IxteMex.Controllers.Hardware.CashRegisters
         {
             var item = ModelFactory.GetCorrectionChequeItem(product);
             item.Amount = initialAmount;
-            item.Price = Services.PriceList.GetPrice(product.BaseProduct);
-            item.TaxCategory = Services.PriceList.GetTaxCategory(product.BaseProduct);
+            item.Price = Services.PriceList.GetPrice(product.BaseProduct, null);
+            var taxCategory = Services.PriceList.GetTaxCategory(product.BaseProduct, null, null, model.TaxSystemType.ConvertToBrarovo());
+            item.TaxCategory = taxCategory != null ? new Maybe<ITaxCategory>(taxCategory) : Maybe<ITaxCategory>.Empty;
             item.ProductFullName = product.BaseProduct.Name;
             return item;
+        }
+
+        /// <summary>
+        /// The order to correct is found by its number, as the closed orders screen searches: among the current
+        /// sessions' closed orders and the server's past orders; the chosen one fills the cheque.
+        /// </summary>
+        private void Events_ShowPastOrders(object sender, RoutedEventArgs e)
+        {
+            var number = ViewManager.ShowPastOrderSearchPopup();
+            if (!number.HasValue)
+                return;
+            var pastOrders = Controllers.GetPastOrdersOperationsController().GetPastOrders(number.Value);
+            if (pastOrders == null)
+                return;
+            var closedOrders = ModelFactory.AllOrders.CurrentClosedOrders.OfType<IClosedOrderInfoModel>().Where(o => o.Number == number.Value);
+            switch (ViewManager.ShowPastOrdersPopup(number.Value, closedOrders, pastOrders.Select(ModelFactory.GetPastOrder), selectionMode: true))
+            {
+                case IPastOrderModel pastOrder:
+                    LoadFromPastOrder(pastOrder);
+                    break;
+                case IClosedOrderInfoModel closedOrder:
+                    LoadFromClosedOrder(closedOrder.BaseOrder);
+                    break;
+            }
         }
 
         private void LoadFromPastOrder(IPastOrderModel order)
@@ -701,7 +727,6 @@ namespace IxteMex.Controllers.Hardware.CashRegisters
                 PrepaymentSum = model.PrepaySum,
                 CreditSum = model.CreditSum,
                 ConsiderationSum = model.ConsiderationSum,
-                Sales = CreateSaleItems().ToList(),
                 Detailed = true,
                 IsBuy = model.DocumentType.In(FfdDocumentType.Buy, FfdDocumentType.BuyRefund),
                 PrintNds = model.CashRegister.PrintNds,
@@ -713,8 +738,9 @@ namespace IxteMex.Controllers.Hardware.CashRegisters
                 AdditionalChequeAttribute = model.FiscalSignRef,
                 OrderNum = model.OrderNumber,
                 OperationTime = DateTime.Now,
-                OperationKind = (int)OperationType.CorrectionCheck
+                OperationKind = (int)OperationType.Correction
             };
+            task.Sales.AddRange(CreateSaleItems());
             // Electronic payment goes in as one card payment, and only when it is non-zero, so a
             // zero sum adds no payment line.
             if (model.ElectronicSum != decimal.Zero)
@@ -825,7 +851,7 @@ namespace IxteMex.Controllers.Hardware.CashRegisters
             var chequeSale = new ChequeSale(item.Product.LocalizedName, itemPrice, amount, 1,
                 taxRateModel?.VatPercent ?? decimal.Zero, decimal.Zero, decimal.Zero, sum)
             {
-                IsTaxable = item.TaxCategory != (ITaxCategory)null,
+                IsTaxable = taxRateModel != null,
                 IsCalculated = taxRateModel?.IsCalculated ?? false,
                 TaxId = model.CashRegister.GetTaxId(taxRateModel?.Id),
                 ItemCategory = product.ItemCategory?.Code,
