@@ -25,6 +25,12 @@ namespace IxteMex.Model
     /// </summary>
     internal sealed class LoginModel : DisposableModelBase<LoginModel>, ILoginModel
     {
+        public LoginModel()
+        {
+            // The same user PIN the permissions popup takes (8 digits).
+            PinpadNumpadState = AddDisposable(ModelFactory.GetDigitStringValueInput(8, true));
+        }
+
         public BlockPageType BlockPage { get; }
 
         public IReadOnlyObservableCollection<IReserveModel> CurrentReserves
