@@ -272,6 +272,7 @@ namespace IxteMex.Api
         private static readonly LazyObject<ExternalOperationsService> externalOperations =
             new LazyObject<ExternalOperationsService>(() => new ExternalOperationsService());
 
+#if REPEAT_OF_SERIALIZABLESERVICEPROVIDER // built copy: 015_IxteMexApi/src/SerializableServiceProvider.cs
         [Serializable]
         private sealed class SerializableServiceProvider : IServiceProvider
         {
@@ -293,6 +294,8 @@ namespace IxteMex.Api
                 sp.Add(typeof(T), serviceInstance);
             }
         }
+
+#endif
 
         /// <summary>
         /// Minimal host for inner plugins; AddResource discards resources, so nothing given to it

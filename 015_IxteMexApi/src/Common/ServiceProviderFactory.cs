@@ -9,6 +9,7 @@ using Brarovo.CashServer.Services;
 using Brarovo.CashServer.Services.Api;
 using IxteMex.Api;
 using IxteMex.Api.Devices;
+using IxteMex.Api.Extensions;
 using IxteMex.Api.Ipc;
 using IxteMex.Api.Licensing;
 using IxteMex.Api.Management;
@@ -133,7 +134,7 @@ namespace IxteMex.Api.Common
 		/// <summary>
 		/// Сервис работы с расширениями.
 		/// </summary>
-		public static IApiExtensionsService Extensions
+		public static Brarovo.CashServer.Services.Api.IApiExtensionsService Extensions
 		{
 			get { return ApiExtensionsService.Value; }
 		}
@@ -359,19 +360,19 @@ namespace IxteMex.Api.Common
 
 		private static Unit RegisterV10ServiceFactories()
 		{
-			var notificationsProvider = new Front.Api.V10.NotificationsProvider();
+			var notificationsProvider = new V10.NotificationsProvider();
 
 			RegisterNotificationsProvider(notificationsProvider);
 
-			RegisterServiceFactory<Front.Api.V10.NotificationService, INotificationService>((ApiServiceFactoryParams p) => new Front.Api.V10.NotificationService(p.Plugin, notificationsProvider), false, false);
+			RegisterServiceFactory<V10.NotificationService, INotificationService>((ApiServiceFactoryParams p) => new V10.NotificationService(p.Plugin, notificationsProvider), false, false);
 
 			RegisterServiceFactory((p, serviceProvider) => {}, false, false);
 
-			RegisterServiceFactory<Front.Api.V10.PluginIntegrationService, IPluginIntegrationService>((ApiServiceFactoryParams p) => new Front.Api.V10.PluginIntegrationService(p.ConfigsPath, p.StoragePath), true, false);
+			RegisterServiceFactory<V10.PluginIntegrationService, IPluginIntegrationService>((ApiServiceFactoryParams p) => new V10.PluginIntegrationService(p.ConfigsPath, p.StoragePath), true, false);
 
-			RegisterServiceFactory<Front.Api.V10.LicensingService, ILicensingService>((ApiServiceFactoryParams p) => new Front.Api.V10.LicensingService(p.Plugin), true, false);
+			RegisterServiceFactory<V10.LicensingService, ILicensingService>((ApiServiceFactoryParams p) => new V10.LicensingService(p.Plugin), true, false);
 
-			RegisterServiceFactory<Front.Api.V10.Management.ManagementService, Management.IManagementService>((ApiServiceFactoryParams p) => new Front.Api.V10.Management.ManagementService(p.Plugin), true, true);
+			RegisterServiceFactory<V10.Management.ManagementService, Management.IManagementService>((ApiServiceFactoryParams p) => new V10.Management.ManagementService(p.Plugin), true, true);
 
 			DisconnectableMarshalByRefObject.Disconnect = RemotingServices.Disconnect;
 

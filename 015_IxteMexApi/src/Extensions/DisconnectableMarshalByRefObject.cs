@@ -21,6 +21,11 @@ namespace IxteMex.Api.Extensions
         private int disposed;
 
         /// <summary>
+        /// Breaks the remote references to an object; the host sets it when it registers its versions.
+        /// </summary>
+        public static Func<MarshalByRefObject, bool> Disconnect { get; set; } = RemotingServices.Disconnect;
+
+        /// <summary>
         /// A null lease keeps the object reachable until Dispose disconnects it explicitly.
         /// </summary>
         public override object InitializeLifetimeService()
@@ -44,7 +49,7 @@ namespace IxteMex.Api.Extensions
             // Only the first caller to switch the flag disconnects; later or concurrent calls do
             // nothing.
             if (Interlocked.CompareExchange(ref disposed, IsDisposed, IsNotDisposed) == IsNotDisposed)
-                RemotingServices.Disconnect(this);
+                Disconnect(this);
         }
     }
 }

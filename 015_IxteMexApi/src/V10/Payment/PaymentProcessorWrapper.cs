@@ -18,7 +18,7 @@ using IxteMex.Api.RemotingHelpers;
 
 namespace IxteMex.Api.V10.Payment
 {
-	internal sealed partial class PaymentProcessorWrapper : IPaymentProcessorWrapper
+	internal sealed partial class PaymentProcessorWrapper : IxteMex.Api.Payment.IPaymentProcessorWrapper
 	{
 		/// <summary>
 		/// Held only so the OperationServiceInternal instances created in Pay, OnPaymentAdded,
