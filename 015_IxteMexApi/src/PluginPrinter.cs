@@ -15,7 +15,7 @@ namespace IxteMex.Api
     /// Remoting printer given to plugins; each version's Print calls the same private method with
     /// the slip's markup.
     /// </summary>
-    internal sealed class PluginPrinter : MarshalByRefObject, IPluginPrinter, IxteMexApiV4::IxteMex.Api.V4.IReceiptPrinter, IxteMexApiV5::IxteMex.Api.V5.IReceiptPrinter, IxteMexApiV6::IxteMex.Api.V6.IReceiptPrinter
+    internal sealed class PluginPrinter : MarshalByRefObject, IDisposable, IPluginPrinter, IxteMexApiV4::IxteMex.Api.V4.IReceiptPrinter, IxteMexApiV5::IxteMex.Api.V5.IReceiptPrinter, IxteMexApiV6::IxteMex.Api.V6.IReceiptPrinter
     {
         // with an infinite initial lease time
         public override Object InitializeLifetimeService()

@@ -10,7 +10,7 @@ namespace IxteMex.Api
     /// <summary>
     /// Remoting wrapper through which plugins update the progress message shown by the host.
     /// </summary>
-    internal sealed class PluginProgressBar : MarshalByRefObject, IPluginProgressBar, IxteMexApiV4::IxteMex.Api.V4.UI.IProgressBar, IxteMexApiV5::IxteMex.Api.V5.UI.IProgressBar, IxteMexApiV6::IxteMex.Api.UI.IProgressBar
+    internal sealed class PluginProgressBar : MarshalByRefObject, IDisposable, IPluginProgressBar, IxteMexApiV4::IxteMex.Api.V4.UI.IProgressBar, IxteMexApiV5::IxteMex.Api.V5.UI.IProgressBar, IxteMexApiV6::IxteMex.Api.UI.IProgressBar
     {
         // with an infinite initial lease time
         public override Object InitializeLifetimeService()

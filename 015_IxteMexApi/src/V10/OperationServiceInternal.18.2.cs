@@ -222,7 +222,7 @@ namespace IxteMex.Api.V10
 			if (paymentItem == null) throw new ArgumentNullException("paymentItem");
 			// The licence check sits after the null checks, so a null argument is reported before
 			// a missing ProcessPayments permission.
-			if ((plugin.AllowedOperations & AllowedOperations.ProcessPayments) == 0) throw new LicenseRestrictionException("Method “ProcessPrepay” isn't licensed.");
+			if ((plugin.AllowedOperations & IxteMex.Api.Licensing.LicensableOperations.PaymentExecuting) == 0) throw new LicenseRestrictionException("Method “ProcessPrepay” isn't licensed.");
 			// Payment processing is refused from any notification handler context; only the
 			// default operation service may run it.
 			if (extensionPoint != ExtensionPoints.None)
@@ -257,7 +257,7 @@ namespace IxteMex.Api.V10
 			if (order == null) throw new ArgumentNullException("order");
 			if (paymentItem == null) throw new ArgumentNullException("paymentItem");
 			// Refunds share the ProcessPayments licence flag with prepayments and donations.
-			if ((plugin.AllowedOperations & AllowedOperations.ProcessPayments) == 0) throw new LicenseRestrictionException("Method “UnprocessPayment” isn't licensed.");
+			if ((plugin.AllowedOperations & IxteMex.Api.Licensing.LicensableOperations.PaymentExecuting) == 0) throw new LicenseRestrictionException("Method “UnprocessPayment” isn't licensed.");
 			if (extensionPoint != ExtensionPoints.None)
 				throw new InvalidOperationException($"Method “UnprocessPayment” cannot be called using operation service of notification event handler, use default operation service.");
 			var orderEntity = GetOrderSource(order);
@@ -288,7 +288,7 @@ namespace IxteMex.Api.V10
 			if (paymentType == null) throw new ArgumentNullException("paymentType");
 			// Adding a donation needs the ProcessPayments licence, the same as processing a
 			// payment.
-			if ((plugin.AllowedOperations & AllowedOperations.ProcessPayments) == 0) throw new LicenseRestrictionException("Method “AddDonation” isn't licensed.");
+			if ((plugin.AllowedOperations & IxteMex.Api.Licensing.LicensableOperations.PaymentExecuting) == 0) throw new LicenseRestrictionException("Method “AddDonation” isn't licensed.");
 			// Unlike the other mutating calls, this one is also allowed from a handler whose
 			// extension point includes the ChequeUpdated flag; any context with that bit set
 			// passes, while other non-None contexts are rejected.
@@ -326,7 +326,7 @@ namespace IxteMex.Api.V10
 			if (paymentItem == null) throw new ArgumentNullException("paymentItem");
 			// Deleting a donation needs the same licence as adding one, but unlike AddDonation it
 			// is never allowed from a ChequeUpdated handler.
-			if ((plugin.AllowedOperations & AllowedOperations.ProcessPayments) == 0) throw new LicenseRestrictionException("Method “DeleteDonation” isn't licensed.");
+			if ((plugin.AllowedOperations & IxteMex.Api.Licensing.LicensableOperations.PaymentExecuting) == 0) throw new LicenseRestrictionException("Method “DeleteDonation” isn't licensed.");
 			if (extensionPoint != ExtensionPoints.None)
 				throw new InvalidOperationException($"Method “DeleteDonation” cannot be called using operation service of notification event handler, use default operation service.");
 			var orderEntity = GetOrderSource(order);

@@ -41,7 +41,7 @@ namespace IxteMex.Api.V10 {
                 throw new ArgumentNullException("credentials");
             // The Sale bit must be set in the plugin's AllowedOperations flags. Any other
             // combination of bits, without Sale, fails this check.
-            if ((plugin.AllowedOperations & AllowedOperations.Sale) == 0)
+            if ((plugin.AllowedOperations & IxteMex.Api.Licensing.LicensableOperations.PaymentExecuting) == 0)
                 throw new LicenseRestrictionException("Method “OpenCafeSession” isn't licensed.");
             // These operations are refused on the operation service handed to notification event
             // handlers. Only the default service, whose extensionPoint is None, may run them.
@@ -82,7 +82,7 @@ namespace IxteMex.Api.V10 {
             // "credentials".
             if (cashRegister == null)
                 throw new ArgumentNullException("cashRegister");
-            if ((plugin.AllowedOperations & AllowedOperations.Sale) == 0)
+            if ((plugin.AllowedOperations & IxteMex.Api.Licensing.LicensableOperations.PaymentExecuting) == 0)
                 throw new LicenseRestrictionException("Method “OpenCafeSession” isn't licensed.");
             if (extensionPoint != ExtensionPoints.None)
                 throw new InvalidOperationException("Method “OpenCafeSession” cannot be called using operation service of notification event handler, use default operation service.");
@@ -119,7 +119,7 @@ namespace IxteMex.Api.V10 {
             
             // The close operations use the same Sale licence bit as the open ones. A plugin that
             // may open shifts may also close them.
-            if ((plugin.AllowedOperations & AllowedOperations.Sale) == 0)
+            if ((plugin.AllowedOperations & IxteMex.Api.Licensing.LicensableOperations.PaymentExecuting) == 0)
                 throw new LicenseRestrictionException("Method “CloseCafeSession” isn't licensed.");
             if (extensionPoint != ExtensionPoints.None)
                 throw new InvalidOperationException("Method “CloseCafeSession” cannot be called using operation service of notification event handler, use default operation service.");
@@ -150,7 +150,7 @@ namespace IxteMex.Api.V10 {
                 throw new ArgumentNullException("credentials");
             if (cashRegister == null)
                 throw new ArgumentNullException("cashRegister");
-            if ((plugin.AllowedOperations & AllowedOperations.Sale) == 0)
+            if ((plugin.AllowedOperations & IxteMex.Api.Licensing.LicensableOperations.PaymentExecuting) == 0)
                 throw new LicenseRestrictionException("Method “CloseCafeSession” isn't licensed.");
             if (extensionPoint != ExtensionPoints.None)
                 throw new InvalidOperationException("Method “CloseCafeSession” cannot be called using operation service of notification event handler, use default operation service.");
@@ -185,7 +185,7 @@ namespace IxteMex.Api.V10 {
 
             if (cafeSession == null)
                 throw new ArgumentNullException("cafeSession");
-            if ((plugin.AllowedOperations & AllowedOperations.Sale) == 0)
+            if ((plugin.AllowedOperations & IxteMex.Api.Licensing.LicensableOperations.PaymentExecuting) == 0)
                 throw new LicenseRestrictionException("Method “GetHostTerminalCafeSessionCashSum” isn't licensed.");
             if (extensionPoint != ExtensionPoints.None)
                 throw new InvalidOperationException("Method “GetHostTerminalCafeSessionCashSum” cannot be called using operation service of notification event handler, use default operation service.");

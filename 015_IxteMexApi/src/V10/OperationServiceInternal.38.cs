@@ -54,7 +54,7 @@ namespace IxteMex.Api.V10
                 throw new ArgumentNullException("order");
             // All of the StornoOrder flag bits must be set. A plugin without this license gets
             // LicenseRestrictionException before the extension point or the order is looked at.
-            if ((plugin.AllowedOperations & AllowedOperations.StornoOrder) != AllowedOperations.StornoOrder)
+            if ((plugin.AllowedOperations & IxteMex.Api.Licensing.LicensableOperations.PaymentExecuting) != IxteMex.Api.Licensing.LicensableOperations.PaymentExecuting)
                 throw new LicenseRestrictionException("Method “StornoOrder” isn't licensed.");
             // Only the default operation service may cancel orders. An instance created for a
             // notification event handler is rejected.
@@ -256,7 +256,7 @@ namespace IxteMex.Api.V10
             // ArgumentNullException even when the plugin is unlicensed.
             if (paymentProcessor == null)
                 throw new ArgumentNullException("paymentProcessor");
-            if ((plugin.AllowedOperations & AllowedOperations.RegisterPaymentSystem) != AllowedOperations.RegisterPaymentSystem)
+            if ((plugin.AllowedOperations & IxteMex.Api.Licensing.LicensableOperations.PaymentProcessing) != IxteMex.Api.Licensing.LicensableOperations.PaymentProcessing)
                 throw new LicenseRestrictionException("Method “RegisterPaymentSystem” isn't licensed.");
             using (PreventDisposing())
             {

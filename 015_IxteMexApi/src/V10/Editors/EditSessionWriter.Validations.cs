@@ -271,7 +271,7 @@ namespace IxteMex.Api.V10.Editors
 		/// The exception carries the permission codes and local names, so callers can show them.
 		/// </summary>
 		internal static void CheckPermission(IUser user, PermissionsCheckMode checkMode, string actionPermissionsNeededFor, params Permission[] permissions) {
-			if (!Services.Users.Allowed(user, checkMode.ToBrarovoType(), permissions)) {
+			if (!Services.Users.Allowed(user, IxteMex.Api.V10.Extensions.PermissionExtensions.ToBrarovoType(checkMode), permissions)) {
 				throw new PermissionDeniedException(
 						string.Format("Access denied. User {0} ({1}) must have {2} of {3} permissions to {4}.",
 							user.Name,

@@ -72,7 +72,7 @@ namespace IxteMex.Api.V10.Editors.Actions
 
 			reserve.Status = ReserveStatus.Eating;
 			// Activation clears any cancel cause left over from earlier.
-			reserve.CancelCause = ReserveCancelCause.Unspecified;
+			reserve.CancelCause = ReserveCancelCause.None;
 			reserve.GuestComing = now;
 			EditSessionWriter.UpdateReserveModificationInfo(reserve, context.User, now);
 

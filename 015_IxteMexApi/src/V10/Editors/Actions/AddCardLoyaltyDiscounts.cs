@@ -115,7 +115,7 @@ namespace IxteMex.Api.V10.Editors.Actions
 					// gives none.
 					var discountAmounts = discountSumsPerItemIds.Where(x => x.Item3 != x.Item1.Amount).ToDictionary(x => x.Item1.Id, x => x.Item3);
 					var braratroCardDiscountItem = ServiceFactory.Instance.Discounts.CreateBraratroCardDiscountItem(discountsByType.Key, discountSums, discountAmounts,
-						discountsByMarketingCampaign.ToDictionary(d => d.MarketingCampaignId, d => d.MarketingCampaignName), DiscountSource.External);
+						discountsByMarketingCampaign.ToDictionary(d => d.MarketingCampaignId, d => d.MarketingCampaignName), DiscountSource.Plugin);
 					
 					EditSessionWriter.AddDiscountItem(order, braratroCardDiscountItem);
 				}

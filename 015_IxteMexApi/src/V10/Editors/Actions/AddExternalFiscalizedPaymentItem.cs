@@ -155,7 +155,7 @@ namespace IxteMex.Api.V10.Editors.Actions
             }
 
             // Without this licence flag the action fails whatever its arguments are.
-            if (!context.AllowedOperations.HasFlag(AllowedOperations.PagingAndExternalRevision))
+            if (!context.AllowedOperations.HasFlag(IxteMex.Api.Licensing.LicensableOperations.PaymentCreating))
             {
                 throw new LicenseRestrictionException($"Method “{nameof(AddExternalFiscalizedPaymentItem)}” isn't licensed.");
             }

@@ -142,7 +142,7 @@ namespace IxteMex.Api.V10.Editors.Actions
                 throw new ArgumentNullException(nameof(AddExternalFiscalizedPaymentItem) + "." + nameof(Order));
             }
 
-            if (!context.AllowedOperations.HasFlag(AllowedOperations.PagingAndExternalRevision))
+            if (!context.AllowedOperations.HasFlag(IxteMex.Api.Licensing.LicensableOperations.PaymentCreating))
             {
                 throw new LicenseRestrictionException($"Method “{nameof(AddExternalFiscalizedPaymentItem)}” isn't licensed.");
             }

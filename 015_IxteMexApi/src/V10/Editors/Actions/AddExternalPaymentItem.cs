@@ -100,7 +100,7 @@ namespace IxteMex.Api.V10.Editors.Actions
 
             // Throws a licence error when the session's allowed operations lack
             // API_ACCESS_RMS_OPERATIONS.
-            if ((context.AllowedOperations & OperationSetList.API_ACCESS_RMS_OPERATIONS) == 0)
+            if ((context.AllowedOperations & IxteMex.Api.Licensing.LicensableOperations.PaymentCreating) == 0)
                 throw new LicenseRestrictionException(
                     $"Method “{nameof(AddExternalPaymentItem)}” isn't licensed.");
 

@@ -151,7 +151,7 @@ namespace IxteMex.Api.V10.Editors.Actions
                 throw new ArgumentNullException( nameof( AddExternalPaymentItem ) + "." + nameof( Order ) );
             }
 
-            if ( ( context.AllowedOperations & Operations.AddTransactions ) == 0 )
+            if ( ( context.AllowedOperations & IxteMex.Api.Licensing.LicensableOperations.PaymentCreating ) == 0 )
             {
                 throw new LicenseRestrictionException( $"Method “{nameof( AddExternalPaymentItem )}” isn't licensed." );
             }

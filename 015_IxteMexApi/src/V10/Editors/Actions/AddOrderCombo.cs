@@ -246,7 +246,7 @@ namespace IxteMex.Api.V10.Editors.Actions
 
 			// Stop-list items only require the sell permission when the stop list is strict;
 			// otherwise they pass without a check.
-			if (CafeSetup.Instance.StopListIsStrict)
+			if (ServiceFactory.Instance.Config.StopListIsStrict)
 			{
 				// Nested child items are checked as well, not just the root items placed in
 				// groups.

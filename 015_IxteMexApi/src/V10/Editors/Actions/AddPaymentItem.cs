@@ -118,7 +118,7 @@ namespace IxteMex.Api.V10.Editors.Actions
 
             // Fails with a licensing error, not a validation error, when the session is not
             // allowed to add payments.
-            if ((context.AllowedOperations & AllowedOperations.AddPaymentItem) == 0)
+            if ((context.AllowedOperations & IxteMex.Api.Licensing.LicensableOperations.PaymentCreating) == 0)
                 throw new LicenseRestrictionException($"Method “{nameof(AddPaymentItem)}” isn't licensed.");
 
             PreCheckArguments(PaymentSum, AdditionalData, Currency, PaymentType, Order, Guest);

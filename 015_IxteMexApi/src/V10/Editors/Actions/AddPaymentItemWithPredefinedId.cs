@@ -70,7 +70,7 @@ namespace IxteMex.Api.V10.Editors.Actions
 				throw new ArgumentNullException("AddPaymentItem.Order");
 			// The licence flag is checked before argument values so an unlicensed call fails the
 			// same way for any input.
-			if (!context.AllowedOperations.HasFlag(AllowedOperations.AccountingSolutions))
+			if (!context.AllowedOperations.HasFlag(IxteMex.Api.Licensing.LicensableOperations.PaymentCreating))
 				throw new LicenseRestrictionException("Method “AddPaymentItem” isn't licensed.");
 			PreCheckArguments(Id, PaymentSum, AdditionalData, Currency, PaymentType, Order, Guest);
 		}

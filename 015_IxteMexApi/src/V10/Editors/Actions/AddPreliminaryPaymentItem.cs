@@ -59,7 +59,7 @@ namespace IxteMex.Api.V10.Editors.Actions
 				throw new ArgumentNullException("AddPreliminaryPaymentItem.PaymentType");
 			if (Order == null)
 				throw new ArgumentNullException("AddPreliminaryPaymentItem.Order");
-			if (!context.AllowedOperations.HasFlag(AllowedOperations.AccountingSolutions))
+			if (!context.AllowedOperations.HasFlag(IxteMex.Api.Licensing.LicensableOperations.PaymentCreating))
 				throw new LicenseRestrictionException("Method “AddPreliminaryPaymentItem” isn't licensed.");
 
 			PreCheckArguments(PaymentSum, AdditionalData, PaymentType, Order, Guest);

@@ -94,7 +94,7 @@ namespace IxteMex.Api.V10.Editors.Actions
 
 			// Licence check runs after the null checks, so a missing argument is reported before a
 			// missing licence.
-			if ((context.AllowedOperations & AllowedApiOperations.ClientPreBill) == 0)
+			if ((context.AllowedOperations & IxteMex.Api.Licensing.LicensableOperations.PaymentCreating) == 0)
 			{
 				throw new LicenseRestrictionException("Method “AddPreliminaryPaymentItem” isn't licensed.");
 			}

@@ -60,13 +60,18 @@ namespace IxteMex.Api.V10.Editors.Actions
 			}
 		}
 
+		private static void Apply(DateTime? estimatedTimeOfArrival, IDeliveryOrderBuilder order, SessionContext context)
+		{
+			// A null value clears any earlier estimate.
+			order.Delivery.EstimatedTimeOfArrival = estimatedTimeOfArrival;
+		}
+
 		void IEditActionBase.WriteChanges(SessionContext context, IDictionary<int, object> createdEntities, IDictionary<int, IActionResult> actionNumbersToCreatedApiEntities, int i)
 		{
 			var estimatedTimeOfArrival = EstimatedTimeOfArrival;
 			// Resolved from entities created in this session or from the cached ones.
 			var order = EditSessionWriter.GetDeliveryOrder(createdEntities, context.CachedEntities, Order);
 
-			// Apply for this action is not in this file, although the class is partial.
 			Apply(estimatedTimeOfArrival, order, context);
 			context.CachedEntities.AddChangedDeliveryOrder(order);
 		}

@@ -40,8 +40,7 @@ namespace IxteMex.Api.V10.Editors.Actions
             EditSessionWriter.CheckDeliveryInSelectedStatuses(
                     order,
                     nameof(IDeliveryOrder.PredictedCookingCompleteTime),
-                    Brarovo.CashServer.Services.Data.DeliveryStatus.NotConfirmed,
-                    Brarovo.CashServer.Services.Data.DeliveryStatus.ToBeAccepted,
+                    Brarovo.CashServer.Services.Data.DeliveryStatus.Unconfirmed,
                     Brarovo.CashServer.Services.Data.DeliveryStatus.New);
 
             order.Delivery.PredictedCookingCompleteTime = predictedCookingCompleteTime;

@@ -38,8 +38,7 @@ namespace IxteMex.Api.V10.Editors.Actions
             EditSessionWriter.CheckDeliveryInSelectedStatuses(
                     order,
                     nameof(IDeliveryOrder.PredictedDeliveryTime),
-                    Brarovo.CashServer.Services.Data.DeliveryStatus.NotConfirmed,
-                    Brarovo.CashServer.Services.Data.DeliveryStatus.ToBeAccepted,
+                    Brarovo.CashServer.Services.Data.DeliveryStatus.Unconfirmed,
                     Brarovo.CashServer.Services.Data.DeliveryStatus.New);
 
             order.Delivery.PredictedDeliveryTime = predictedDeliveryTime;

@@ -84,7 +84,7 @@ namespace IxteMex.Api.V10.Editors.Actions
       {
         throw new ConstraintViolationException(
           "Order item “{0}” ({1}) is in “{2}” status. Items with only “{3}” status can be deleted. Printed items should be deleted with “{4}” operation.",
-          orderItem.GetName(), orderItem.Id, status, OrderItemStatus.Added, nameof(RequestKind.DeletePrintedOrderItems));
+          orderItem.GetName(), orderItem.Id, status, OrderItemStatus.Added, nameof(DeletePrintedOrderItems));
       }
       // The status check comes first, so a request for a printed item fails with the status error
       // even when the user also lacks this permission.

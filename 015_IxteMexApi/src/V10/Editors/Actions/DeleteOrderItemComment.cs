@@ -64,7 +64,7 @@ namespace IxteMex.Api.V10.Editors.Actions
       {
         throw new ConstraintViolationException(string.Format(
           "Cannot delete comment associated with printed item {0} ({1}). Printed item`s comment should be deleted with \"{2}\" operation.",
-          cookingItem.GetName(), cookingItem.Id, nameof(RequestKind.DeletePrintedOrderItemComment)));
+          cookingItem.GetName(), cookingItem.Id, nameof(DeletePrintedOrderItemComment)));
       }
       // Access is checked after the print-state check, so a printed item is rejected with the
       // print error whatever the user's access.

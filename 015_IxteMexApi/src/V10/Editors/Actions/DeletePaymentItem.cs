@@ -69,7 +69,7 @@ namespace IxteMex.Api.V10.Editors.Actions {
 				throw new ArgumentNullException(nameof(DeletePaymentItem) + "." + nameof(Order));
 			}
 			// Throws when the session's allowed operations lack the DataEdit flag.
-			if ((context.AllowedOperations & FeatureOperation.DataEdit) == 0) {
+			if ((context.AllowedOperations & IxteMex.Api.Licensing.LicensableOperations.PaymentCreating) == 0) {
 				throw new LicenseRestrictionException("Method “DeletePaymentItem” isn't licensed.");
 			}
 		}

@@ -51,7 +51,7 @@ namespace IxteMex.Api.V10.Editors.Actions {
             }
             // A session whose allowed operations lack the APIv8 flag is refused before any entity
             // is loaded.
-            if ((context.AllowedOperations & AllowedOperations.APIv8) == 0) {
+            if ((context.AllowedOperations & IxteMex.Api.Licensing.LicensableOperations.PaymentCreating) == 0) {
                 throw new IxteMex.Api.Exceptions.LicenseRestrictionException("Method “DeletePreliminaryPaymentItem” isn't licensed.");
             }
         }

@@ -134,8 +134,8 @@ namespace IxteMex.Api.V10.Editors.Actions
 
 
 			var itemState = cookingItem.CalculateItemState(order.Status);
-			// This relies on the enum order: Cooked and every state after it are refused.
-			if (itemState >= OrderProductState.Cooked)
+			// This relies on the enum order: CookingCompleted and every state after it are refused.
+			if (itemState >= Brarovo.CashServer.Services.Data.OrderProductState.CookingCompleted)
 				throw new EntityUsingException(cookingItem.Id, $"Can`t split item in status {itemState}");
 
 			// At least 0.001 must stay on the original line. For example, an item of 2 allows a
