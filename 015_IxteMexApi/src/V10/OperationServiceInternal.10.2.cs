@@ -218,7 +218,7 @@ namespace IxteMex.Api.V10
 
 		bool IOperationServiceInternal.IsActiveForDeliveries(IDiscountType discountType)
 		{
-			BrarovoMetrics.RecordWithTags(nameof(IsActiveForDeliveries), new Dictionary<string, object>()
+			BrarovoMetrics.RecordWithTags(nameof(IOperationServiceInternal.IsActiveForDeliveries), new Dictionary<string, object>()
 			{
 				{ "ApiVersion", "V10" },
 				{ "Plugin.name", plugin.Name },
@@ -268,7 +268,7 @@ namespace IxteMex.Api.V10
 
 		IRestaurantSection IOperationServiceInternal.GetDeliverySection()
 		{
-			BrarovoMetrics.RecordWithTags(nameof(GetDeliverySection), new Dictionary<string, object>()
+			BrarovoMetrics.RecordWithTags(nameof(IOperationServiceInternal.GetDeliverySection), new Dictionary<string, object>()
 			{
 				{ "ApiVersion", "V10" },
 				{ "Plugin.name", plugin.Name },

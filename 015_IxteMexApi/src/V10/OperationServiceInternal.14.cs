@@ -367,7 +367,7 @@ namespace IxteMex.Api.V10
             // The callback runs inside the screen handler, so its exception cannot propagate
             // through the handler. It is captured here and rethrown after the wait with its
             // original stack. Returning null means the screen is not asked to navigate anywhere.
-            var task = ServiceProviderFactory.Integrations.ScreenHandlers.OnCurrentOrderEdit(
+            var task = IxteMex.Api.Common.ServiceProviderFactory.Integrations.ScreenHandlers.OnCurrentOrderEdit(
                 (order, lockObjectsToken, changeMessage) =>
                 {
                     using (var viewManager = new PluginViewManager(changeMessage))
@@ -431,7 +431,7 @@ namespace IxteMex.Api.V10
         private void TryEditCurrentPaymentScreen(Func<(IxteMex.Api.Data.Orders.IOrder, IxteMex.Api.OperationContexts.IPaymentScreenUpdatedContext, IOperationService, IViewManager), IReadOnlyCollection<(Guid, decimal)>> callback)
         {
             ExceptionDispatchInfo exceptionFromCallback = null;
-            var task = ServiceProviderFactory.Integrations.ScreenHandlers.OnCurrentPaymentScreenEdit(
+            var task = IxteMex.Api.Common.ServiceProviderFactory.Integrations.ScreenHandlers.OnCurrentPaymentScreenEdit(
                 (
                     order,
                     context,
@@ -522,7 +522,7 @@ namespace IxteMex.Api.V10
         private void TryExecuteUiOperation(Action<IViewManager> callback)
         {
             ExceptionDispatchInfo exceptionFromCallback = null;
-            var task = ServiceProviderFactory.Integrations.ScreenHandlers.OnTryExecuteUiOperation(changeMessage =>
+            var task = IxteMex.Api.Common.ServiceProviderFactory.Integrations.ScreenHandlers.OnTryExecuteUiOperation(changeMessage =>
             {
                 using (var viewManager = new PluginViewManager(changeMessage, true))
                 {

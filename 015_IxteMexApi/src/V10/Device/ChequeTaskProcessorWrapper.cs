@@ -126,7 +126,8 @@ namespace IxteMex.Api.V10.Device
                     if (beforeChequeActionResult.Sales != null)
                     {
                         log.Info($"Replacing sales collection of {chequeTask.Sales.Count} items with {beforeChequeActionResult.Sales.Count} items.");
-                        chequeTask.Sales = beforeChequeActionResult.Sales.Select(i => i.ConvertToBrarovo()).ToList();
+                        chequeTask.Sales.Clear();
+                        chequeTask.Sales.AddRange(beforeChequeActionResult.Sales.Select(i => i.ConvertToBrarovo()));
                     }
 
                     // FiscalTags are replaced wholesale in the same way. The existing collection
@@ -186,7 +187,8 @@ namespace IxteMex.Api.V10.Device
                     if (beforeChequeActionResult.Sales != null)
                     {
                         log.Info($"Replacing sales collection of {correctionTask.Sales.Count} items with {beforeChequeActionResult.Sales.Count} items.");
-                        correctionTask.Sales = beforeChequeActionResult.Sales.Select(i => i.ConvertToBrarovo()).ToList();
+                        correctionTask.Sales.Clear();
+                        correctionTask.Sales.AddRange(beforeChequeActionResult.Sales.Select(i => i.ConvertToBrarovo()));
                     }
                     if (beforeChequeActionResult.BeforeCheque != null &&
                         beforeChequeActionResult.BeforeCheque.Count != 0)

@@ -55,7 +55,7 @@ namespace IxteMex.Api.V10.Editors
                 // The order must still be New; the item status is checked separately below, so a
                 // New order can still hold an item that is no longer New.
                 EditSessionWriter.CheckOrderStatusIsNew(order.Status);
-                order.CheckOrderAccessPermissions(context.User);
+                EditSessionWriter.CheckOrderAccessPermissions(order, context.User);
                 // The amount is validated against the item that will own the modifier, with the
                 // product's id and name used for error reporting.
                 EditSessionWriter.CheckModifierAmount(amount, cookingItem, modifier.Id, modifier.Name);

@@ -16,7 +16,7 @@ namespace IxteMex.Api.V10.Extensions
 			new Dictionary<PaymentSplitMode, Api.Data.Payments.PaymentSplitMode>
 			{
 				{PaymentSplitMode.CuisineType, Api.Data.Payments.PaymentSplitMode.CuisineType},
-				{PaymentSplitMode.Default, Api.Data.Payments.PaymentSplitMode.Default},
+				{PaymentSplitMode.WholeOrder, Api.Data.Payments.PaymentSplitMode.Default},
 				{PaymentSplitMode.ByGuests, Api.Data.Payments.PaymentSplitMode.Guest}
 			};
 

@@ -33,7 +33,7 @@ namespace IxteMex.Api.V10.Extensions
 			switch (reason)
 			{
 				case ReserveCancelReason.CANCELED:
-					return Brarovo.CashServer.Services.Data.ReserveCancelCause.CANCELED;
+					return Brarovo.CashServer.Services.Data.ReserveCancelCause.Refused;
 				case ReserveCancelReason.NO_SHOW:
 					return Brarovo.CashServer.Services.Data.ReserveCancelCause.NotArrived;
 				case ReserveCancelReason.OTHER:
@@ -52,7 +52,7 @@ namespace IxteMex.Api.V10.Extensions
 		{
 			switch (reason)
 			{
-				case Brarovo.CashServer.Services.Data.ReserveCancelCause.CANCELED:
+				case Brarovo.CashServer.Services.Data.ReserveCancelCause.Refused:
 					return ReserveCancelReason.CANCELED;
 				case Brarovo.CashServer.Services.Data.ReserveCancelCause.NotArrived:
 					return ReserveCancelReason.NO_SHOW;

@@ -63,10 +63,10 @@ namespace IxteMex.Api.V10.Editors.Actions
 
             // Type and currency are compared together, so for a single-item type one cash item in
             // the base currency and one in an additional currency can both exist.
-            if (!paymentType.IsMultipleItemsSupported() && order.GetPaymentItems().Any(paymentItem => paymentItem.IsSameTypeAndCurrency(paymentType)))
+            if (!paymentType.IsMultipleItemsSupported() && order.GetPaymentItems().Any(paymentItem => paymentItem.IsSameTypeAndCurrency(paymentType, null)))
             {
                 throw new ConstraintViolationException("Order {0} ({1}) already has payment item of type {2} ({3}). Only single payment item of each payment type is allowed.",
-                    order.Number, order.Id, paymentType.GetNameWithCurrency(), paymentType.Id);
+                    order.Number, order.Id, paymentType.GetNameWithCurrency(null), paymentType.Id);
             }
 
             // A null guest means an order-shared item and skips this check.

@@ -91,9 +91,9 @@ namespace IxteMex.Api.V10.Editors.Actions
 
 			// Unless the payment type allows several items, the order may hold only one item of
 			// the same type and currency.
-			if (!paymentType.IsMultipleItemsSupported() && order.GetPaymentItems().Any(paymentItem => paymentItem.IsSameTypeAndCurrency(paymentType)))
+			if (!paymentType.IsMultipleItemsSupported() && order.GetPaymentItems().Any(paymentItem => paymentItem.IsSameTypeAndCurrency(paymentType, null)))
 				throw new ConstraintViolationException(
-				"Order {0} ({1}) already has payment item of type {2} ({3}). Only single payment item of each payment type is allowed.", order.Number, order.Id, paymentType.GetNameWithCurrency(), paymentType.Id);
+				"Order {0} ({1}) already has payment item of type {2} ({3}). Only single payment item of each payment type is allowed.", order.Number, order.Id, paymentType.GetNameWithCurrency(null), paymentType.Id);
 
 			// A guest must belong to this order; a guest from another order is rejected.
 			if (guest != null && !order.Guests.Contains(guest))

@@ -59,9 +59,9 @@ namespace IxteMex.Api.V10.Editors.Actions
 				throw new ConstraintViolationException("Can not change courier on delivery without type, id = {0}.", order.Id);
 			if (order.OrderType.OrderServiceType != OrderServiceTypes.DeliveryByCourier)
 				throw new ConstraintViolationException("Can change courier only if delivery OrderServiceType is DeliveryByCourier, id = {0}.", order.Id);
-			// The service record is built only from the given id and name and is marked enabled;
-			// logo, phone and parent are left null. The change is attributed to the session user.
-			ServiceFactory.Instance.Deliveries.SetExternalCourierServiceData(order, new ExternalCourierServiceData(new ExternalCourierService(serviceId, serviceName, parentId:null, logoUrl:null, isEnabled:true, logoData:null, contactPhone:null)), context.User);
+			// The service record is built only from the given id and name and is marked active;
+			// offer, provider, image and additional info are left null. The change is attributed to the session user.
+			ServiceFactory.Instance.Deliveries.SetExternalCourierServiceData(order, new ExternalCourierServiceData(new ExternalCourierService(serviceId, serviceName, isActive:true)), context.User);
 		}
 
 		void IEditActionBase.WriteChanges(SessionContext context, IDictionary<Int32, Object> createdEntities, IDictionary<int, IActionResult> actionNumbersToCreatedApiEntities, int i)

@@ -92,7 +92,7 @@ namespace IxteMex.Api.V10.Editors.Actions
             // Access is checked against the resolved order builder, which for a new order exists
             // only once earlier actions of the session have been written.
             EditSessionWriter.CheckOrderAccessPermissions(order, context.User);
-            EditSessionWriter.CheckIdentifierCodesExist(orderItem, identifierCodeId);
+            EditSessionWriter.CheckIdentifierCodesExist(orderItem, new[] { identifierCodeId });
             if (verificationResult != null)
             {
                 // The code must require verification for this source key only when a result is

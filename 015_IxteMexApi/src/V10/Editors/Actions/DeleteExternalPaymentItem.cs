@@ -47,7 +47,7 @@ namespace IxteMex.Api.V10.Editors.Actions
 
 		private static void Apply(IPaymentItem paymentItem, IBaseOrderBuilder order, SessionContext context)
 		{
-			ServiceFactory.Instance.Orders.RemoveExternalPaymentItem(order, paymentItem, new PluginPermissionChecker(context.User, BuildError));
+			ServiceFactory.Instance.Orders.RemoveExternalPaymentItem(order, paymentItem, new PluginPermissionChecker(context.User, text => new PermissionDeniedException(text)));
 		}
 
 		/// <summary>

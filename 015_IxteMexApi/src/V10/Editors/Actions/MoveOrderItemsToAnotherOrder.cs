@@ -75,7 +75,7 @@ internal sealed class MoveOrderItemsToAnotherOrder : IEditActionBase
 		}
 		if (sourceOrder.BillCancelledWithoutConfirmation)
 		{
-			ServiceFactory.Instance.Orders.RecalculateConfirmedResultSums((Brarovo.CashServer.Services.Data.Orders.IBaseOrder)sourceOrder);
+			ServiceFactory.Instance.Orders.RecalculateConfirmedResultSums(sourceOrder);
 		}
 	}
 
