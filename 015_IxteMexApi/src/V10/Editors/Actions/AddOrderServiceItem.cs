@@ -126,7 +126,7 @@ namespace IxteMex.Api.V10.Editors.Actions
 			// Only used for the error message; the menu check itself goes by the order's
 			// restaurant section, price category and pricing time, not by the table.
 			var table = order.Tables.First;
-			if (!ServiceFactory.Instance.Products.IsIncludedInSectionMenu(service, order.RestaurantSection, order.GetPriceCategory(), deliveryOrderTypeId: null, pricingTime: order.PricingTime))
+			if (!ServiceFactory.Instance.Products.IsIncludedInSectionMenu(service, order.RestaurantSection, order.GetPriceCategory(), priceListDocumentId: null, pricingTime: order.PricingTime))
 				throw new ConstraintViolationException(ConstraintViolationExceptionReason.OtherError, "Product “{0}” ({1}) is excluded from menu for order's table {2} ({3}).", service.Name, service.Id, table.Num, table.Id);
 
 			EditSessionWriter.CheckOrderStatusIsNew(order.Status);
