@@ -186,9 +186,9 @@ namespace IxteMex.Api.V10 {
 			// guests; each mix group becomes one inner list.
 			return order.Items.
 				GroupBy(orderItem => orderItem.GuestId).
-				SelectMany(itemsOfGuest => itemsOfGuest.GetMixGroups()).
+				SelectMany(itemsOfGuest => itemsOfGuest.GetMixGroups<Brarovo.CashServer.Services.Data.Orders.IRootOrderItem, Brarovo.CashServer.Services.Data.Orders.ICookingOrderItem>()).
 				Select(mixGroup => mixGroup.
-					Select(orderItem => projector.CreateFrom(orderItem, order, projector.OrdersPrices[order],	projector.OrdersDiscounts[order])).ToList()).ToList();
+					Select(orderItem => projector.CreateFrom(orderItem, order, projector.OrdersPrices[order],	projector.OrdersDiscounts[order], projector.OrdersTaxes[order])).ToList()).ToList();
 		}
 		
 		private IEnumerable<IBaseOrderEntity> SplitOrderBetweenCashRegisters(IUser user, IBaseOrderEntity order) {

@@ -19,8 +19,8 @@ namespace IxteMex.Api.V10.Extensions
 			if (checkConditionResult == null)
 				throw new ArgumentNullException("checkConditionResult");
 
-			// Only the fields the plugin supplies are carried over; the restriction, its id,
-			// reasons, duration and active order shift are always null in the result.
+			// Only the fields the plugin supplies are carried over; the allowed restriction item,
+			// terminal, request hash, default duration and address id are always null in the result.
 			return new Brarovo.Data.CheckConditionResult(
 				allow: checkConditionResult.Allow,
 				error: checkConditionResult.Error,
@@ -30,16 +30,16 @@ namespace IxteMex.Api.V10.Extensions
 					? (long)checkConditionResult.DeliveryDurationInMinutes.Value
 					: (long?) null,
 
-				coordinates: checkConditionResult.Coordinates?.ConvertFromApi(),
-				deliveryRestriction: null,
-				deliveryRestrictionId: null,
-				reasons: null,
-				duration: null,
-				activeOrderShift: null,
+				location: checkConditionResult.Coordinates?.ConvertFromApi(),
+				allowedItem: null,
+				deliveryTerminalId: null,
+				deliveryRestrictionsRequestHash: null,
+				defaultTerminalDeliveryDurationInMinutes: null,
+				addressExternalId: null,
 
 				deliveryCost: checkConditionResult.DeliveryCost,
 				deliveryServiceProductId:checkConditionResult.DeliveryServiceProductId,
-				zoneId: checkConditionResult.Zone);
+				zone: checkConditionResult.Zone);
 		}
 		private static OrderLocation ConvertFromApi(this Coordinates coordinates)
 		{

@@ -143,7 +143,7 @@ namespace IxteMex.Api.V10.Editors.Actions
 
             // Mix groups are built only from this guest's items, and SingleOrDefault throws if the
             // first item sits in more than one group.
-            var group = order.Items.Where(orderItem => orderItem.GuestId == guestId).GetMixGroups()
+            var group = order.Items.Where(orderItem => orderItem.GuestId == guestId).GetMixGroups<IRootOrderItemBuilder, Brarovo.CashServer.Services.EntityBuilders.Orders.ICookingOrderItemBuilder>()
                 .SingleOrDefault(mixGroup => mixGroup.Contains(groupMember));
 
             if (group == null)
