@@ -53,14 +53,14 @@ namespace IxteMex.Api.V10 {
 			// Modifiers are validated with a null second argument, against the given price
 			// category only.
 			return modifierSchema.SimpleModifiers.Where(m => m.IsSplittable &&
-				Services.Products.IsValid(m, null, priceCategory));
+				Services.Products.IsValid(m, null, priceCategory, null, false));
 		}
 
 		private static IEnumerable<IGroupChoiceBinding> GetSplittableGroupModifiers(IModifierSchema modifierSchema, IClientPriceCategory priceCategory) {
 			if (modifierSchema == null)
 				throw new ArgumentNullException(nameof(modifierSchema));
 			return modifierSchema.GroupModifiers.Where(m => m.IsSplittable &&
-				Services.Products.IsValid(m, null, priceCategory));
+				Services.Products.IsValid(m, null, priceCategory, null, false));
 		}
 
 		private static HierarchicalMenu GetHierarchicalMenu() {
