@@ -28,6 +28,21 @@ namespace Brarovo.Data
             PREPAY_PAYMENT,
 
             PREPAY_PAYMENT_REFUND,
+
+            // The agent kinds of a line that API V10 plug-ins name (IxteMex.Api.Data.Device.Tasks.ChequeTransferType).
+            BankPayingAgent,
+
+            BankPayingSubagent,
+
+            PayingAgent,
+
+            PayingSubagent,
+
+            Attorney,
+
+            Commissioner,
+
+            Agent,
         }
     }
 }

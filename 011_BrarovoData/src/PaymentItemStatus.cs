@@ -60,5 +60,9 @@ namespace Brarovo.Data
         DEPOSIT,
         /// <summary>Charged (debited) to the payer; the discounts popup drops a discount of its type with it.</summary>
         Debit,
+        // The states that API V10 plug-ins name and no member above stands for.
+        Prepay,
+        PaidEInvoicing,
+        Payment,
     }
 }

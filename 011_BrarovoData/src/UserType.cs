@@ -15,6 +15,10 @@ namespace Brarovo.Data {
         COUNTERAGENT = 8,
         FRONT = 16,
         BACK_OFFICE = 32,
-        API = 64
+        API = 64,
+        // The front roles that API V10 plug-ins read (IxteMex.Api.Data.Security.UserType).
+        CASH = 128,
+        WAITER = 256,
+        COURIER = 512
     }
 }

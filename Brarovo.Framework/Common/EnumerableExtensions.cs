@@ -149,6 +149,13 @@ namespace Brarovo.Framework.Common
             return items.Any(item => !seen.Add(item));
         }
 
+        /// <summary>The first item that stands a second time in the sequence (by its default equality), or the default.</summary>
+        public static T FirstDuplicateOrDefault<T>(this IEnumerable<T> items)
+        {
+            var seen = new HashSet<T>();
+            return items.FirstOrDefault(item => !seen.Add(item));
+        }
+
         public static bool IsNullOrEmpty<T>(this IEnumerable<T> items) => items == null || !items.Any();
 
         /// <summary>Whether the sequence has at least <paramref name="count"/> items (reads no further).</summary>

@@ -8,5 +8,9 @@ namespace Brarovo.CashServer.Services.Data
 		None,
 		OnlyTaxId,
 		Full,
+		// The e-invoice kinds by payment that API V10 plug-ins name (IxteMex.Api.Data.Device.Tasks.EInvoiceType).
+		CashlessOrCredit,
+		BothCashAndCashless,
+		Cash,
 	}
 }

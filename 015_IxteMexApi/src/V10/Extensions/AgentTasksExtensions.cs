@@ -284,7 +284,7 @@ namespace IxteMex.Api.V10.Extensions
                 case Brarovo.CashServer.Services.Data.LongRunningOperations.OperationType.X_REPORT:
                     operationKind = OperationKind.X_REPORT;
                     break;
-                case Brarovo.CashServer.Services.Data.LongRunningOperations.OperationType.Z_REPORT:
+                case Brarovo.CashServer.Services.Data.LongRunningOperations.OperationType.ZReport:
                     operationKind = OperationKind.Z_REPORT;
                     break;
                 case Brarovo.CashServer.Services.Data.LongRunningOperations.OperationType.PRINT_TEXT:
@@ -326,7 +326,7 @@ namespace IxteMex.Api.V10.Extensions
                 case Brarovo.CashServer.Services.Data.LongRunningOperations.OperationType.CASH_INOUT:
                     operationKind = OperationKind.CASH_INOUT;
                     break;
-                case Brarovo.CashServer.Services.Data.LongRunningOperations.OperationType.OPEN_SESSION:
+                case Brarovo.CashServer.Services.Data.LongRunningOperations.OperationType.OpenSession:
                     operationKind = OperationKind.OPEN_SESSION;
                     break;
                 case Brarovo.CashServer.Services.Data.LongRunningOperations.OperationType.OFD_EXCHANGE:
@@ -342,9 +342,8 @@ namespace IxteMex.Api.V10.Extensions
                     // switches together.
                     operationKind = OperationKind.CHECK_FFD12_MARKING;
                     break;
-                case Brarovo.CashServer.Services.Data.LongRunningOperations.OperationType.FFD12_CORRECTION:
-                    // FFD12_CORRECTION maps to the public FFD10_CORRECTION even though the numbers
-                    // in the names differ. The reverse switch undoes this pairing, so keep both
+                case Brarovo.CashServer.Services.Data.LongRunningOperations.OperationType.Correction:
+                    // The correction cheque maps to the public FFD10_CORRECTION. The reverse switch undoes this pairing, so keep both
                     // switches in step.
                     operationKind = OperationKind.FFD10_CORRECTION;
                     break;
@@ -404,7 +403,7 @@ namespace IxteMex.Api.V10.Extensions
                     operationType = Brarovo.CashServer.Services.Data.LongRunningOperations.OperationType.X_REPORT;
                     break;
                 case OperationKind.Z_REPORT:
-                    operationType = Brarovo.CashServer.Services.Data.LongRunningOperations.OperationType.Z_REPORT;
+                    operationType = Brarovo.CashServer.Services.Data.LongRunningOperations.OperationType.ZReport;
                     break;
                 case OperationKind.PRINT_TEXT:
                     operationType = Brarovo.CashServer.Services.Data.LongRunningOperations.OperationType.PRINT_TEXT;
@@ -446,7 +445,7 @@ namespace IxteMex.Api.V10.Extensions
                     operationType = Brarovo.CashServer.Services.Data.LongRunningOperations.OperationType.CASH_INOUT;
                     break;
                 case OperationKind.OPEN_SESSION:
-                    operationType = Brarovo.CashServer.Services.Data.LongRunningOperations.OperationType.OPEN_SESSION;
+                    operationType = Brarovo.CashServer.Services.Data.LongRunningOperations.OperationType.OpenSession;
                     break;
                 case OperationKind.OFD_EXCHANGE:
                     operationType = Brarovo.CashServer.Services.Data.LongRunningOperations.OperationType.OFD_EXCHANGE;
@@ -458,7 +457,7 @@ namespace IxteMex.Api.V10.Extensions
                     operationType = Brarovo.CashServer.Services.Data.LongRunningOperations.OperationType.CHECK_FISCAL_MARKING;
                     break;
                 case OperationKind.FFD10_CORRECTION:
-                    operationType = Brarovo.CashServer.Services.Data.LongRunningOperations.OperationType.FFD12_CORRECTION;
+                    operationType = Brarovo.CashServer.Services.Data.LongRunningOperations.OperationType.Correction;
                     break;
                 case OperationKind.GET_PLU_SEND_STATUS:
                     operationType = Brarovo.CashServer.Services.Data.LongRunningOperations.OperationType.GET_PLU_SEND_STATUS;
@@ -1239,9 +1238,9 @@ namespace IxteMex.Api.V10.Extensions
         {
             switch (type)
             {
-                case Brarovo.CashServer.Services.Data.AgentTasks.CorrectionReason.BY_DESCRIPTION:
+                case Brarovo.CashServer.Services.Data.AgentTasks.CorrectionReason.OwnInitiative:
                     return CorrectionReason.BY_DESCRIPTION;
-                case Brarovo.CashServer.Services.Data.AgentTasks.CorrectionReason.BY_INSTRUCTION:
+                case Brarovo.CashServer.Services.Data.AgentTasks.CorrectionReason.Warrant:
                     return CorrectionReason.BY_INSTRUCTION;
                 default:
                     // Unknown correction reasons throw rather than being defaulted, unlike
@@ -1255,9 +1254,9 @@ namespace IxteMex.Api.V10.Extensions
             switch (type)
             {
                 case CorrectionReason.BY_DESCRIPTION:
-                    return Brarovo.CashServer.Services.Data.AgentTasks.CorrectionReason.BY_DESCRIPTION;
+                    return Brarovo.CashServer.Services.Data.AgentTasks.CorrectionReason.OwnInitiative;
                 case CorrectionReason.BY_INSTRUCTION:
-                    return Brarovo.CashServer.Services.Data.AgentTasks.CorrectionReason.BY_INSTRUCTION;
+                    return Brarovo.CashServer.Services.Data.AgentTasks.CorrectionReason.Warrant;
                 default:
                     throw new ArgumentOutOfRangeException(nameof(type), type, null);
             }
@@ -1419,7 +1418,7 @@ namespace IxteMex.Api.V10.Extensions
         {
             // The switch runs on the underlying string value, so each case label must match that
             // string exactly, including its casing.
-            switch (type?._Value)
+            switch (type.ToString())
             {
                 case "ErrorCode":
                     return IxteMex.Api.Data.Device.Tasks.CashRegisterStatusField.ErrorCode;

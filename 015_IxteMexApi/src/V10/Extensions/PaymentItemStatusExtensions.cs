@@ -19,13 +19,13 @@ namespace IxteMex.Api.V10.Extensions
 			{
 				case Data.PaymentItemStatus.Pending:
 				case Data.PaymentItemStatus.Processed:
-				case Data.PaymentItemStatus.Confirmed:
+				case Data.PaymentItemStatus.Approved:
 				case Data.PaymentItemStatus.Prepay:
 					return Api.PaymentStatus.Checked;
 				case Data.PaymentItemStatus.Paid:
 				case Data.PaymentItemStatus.PaidEInvoicing:
 					return Api.PaymentStatus.Paid;
-				case Data.PaymentItemStatus.ReadyForPay:
+				case Data.PaymentItemStatus.New:
 				case Data.PaymentItemStatus.Processing:
 					return Api.PaymentStatus.ReadyForPay;
 				case Data.PaymentItemStatus.Payment:
