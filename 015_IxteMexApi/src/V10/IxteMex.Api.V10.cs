@@ -86,7 +86,7 @@ namespace IxteMex.Api.V10
             // The first non-deleted configurable payment type with a write-off document is used.
             // It is only required when the removal type writes off.
             var writeoffPaymentType = Services.ServerEntities.GetAllNotDeleted<IPaymentType>()
-                .OfType<IConfigurablePaymentType>().FirstOrDefault(p => p.DocumentType == DocumentType.WriteOff);
+                .OfType<IConfigurablePaymentType>().FirstOrDefault(p => p.DocumentType == DocumentType.Writeoff);
             if (withWriteoff && writeoffPaymentType == null)
             {
                 throw new ConstraintViolationException("There is no document payment type to storno past order items with write off.");

@@ -21,6 +21,7 @@ namespace IxteMex.Api.V10 {
 	using Device;
 	using RemotingHelpers;
 	using Brarovo.Common;
+	using Brarovo.Framework.Common;
 	using Brarovo.CashServer.Services;
 	using Brarovo.CashServer.Services.Data;
 	using Brarovo.CashServer.Services.Data.Deliveries;

@@ -278,7 +278,7 @@ namespace IxteMex.Api.V10
                         // below is computed from the returned value. For example, cash 1500 with a
                         // returned payOutSum of 1200 leaves 300. A failed payout throws before the
                         // session is closed.
-                        var payOutResult = cafeSession.DoPayOutOnClose(authData, user, ref payOutSum, cashRegister.GetZeroCashOnClose(), ref hasExecuted, PluginCallerDeterminator.Instance);
+                        var payOutResult = cafeSession.DoPayOutOnClose(authData, user, ref payOutSum, cashRegister.GetZeroCashOnClose(), out hasExecuted, PluginCallerDeterminator.Instance);
                         if (!payOutResult.Success)
                         {
                             Log.ErrorFormat("Failed execute pay out on cash register “{0}” (id={1}): {2}", cashRegister.FriendlyName, cashRegister.Id, payOutResult.Message);
@@ -293,7 +293,8 @@ namespace IxteMex.Api.V10
                         cafeSessionCash - payOutSum,
                         cafeSessionCash,
                         authData,
-                        user);
+                        user,
+                        false);
                     Log.Debug("Closing cafe session.");
                     string closeCafeSessionMessages;
                     if (!Services.CafeSessions.CloseActiveCafeSession(
@@ -301,7 +302,9 @@ namespace IxteMex.Api.V10
                         cashRegister,
                         report,
                         out closeCafeSessionMessages,
-                        PluginCallerDeterminator.Instance))
+                        PluginCallerDeterminator.Instance,
+                        false,
+                        null))
                     {
                         Log.ErrorFormat("Failed to close session on cash register “{0}” (id={1}): {2}", cashRegister.FriendlyName, cashRegister.Id,
                             closeCafeSessionMessages);
@@ -363,7 +366,7 @@ namespace IxteMex.Api.V10
 
             CheckCashregisterOperationPermission(user);
 
-            var openSessionTask = new OpenSessionTask(cashRegister.Id, user) { OperationKind = CashRegisterTaskOperationKind.OPEN_SESSION };
+            var openSessionTask = new OpenSessionTask(cashRegister.Id, user) { OperationKind = (int)Brarovo.CashServer.Services.Data.LongRunningOperations.OperationType.OpenSession };
             var cashRegisterPostResult = ServiceFactory.Instance.CashRegister.OpenSession(cashRegister, openSessionTask, user);
 
             // Only a null result becomes an exception. A non-null result is converted and returned
@@ -397,9 +400,9 @@ namespace IxteMex.Api.V10
                 }
 
                 var report = Services.Reports.GetAndExecuteXReport(true, cashRegister).GetMarkup();
-                var zReportTask = new ZReportTask(cashRegister.Id, printCashRegisterTape, user) { OperationKind = CashRegisterTaskOperationKind.ZREPORT };
+                var zReportTask = new ZReportTask(cashRegister.Id, printCashRegisterTape, user) { OperationKind = (int)Brarovo.CashServer.Services.Data.LongRunningOperations.OperationType.ZReport };
                 // The amount passed is zero with one decimal place (0.0).
-                var zReportTaskPostResult = Services.CashRegister.DoZReport(cashRegister, zReportTask, report, user, new Decimal(0, 0, 0, false, 1), PluginCallerDeterminator.Instance);
+                var zReportTaskPostResult = Services.CashRegister.DoZReport(cashRegister, zReportTask, report, user, new Decimal(0, 0, 0, false, 1), PluginCallerDeterminator.Instance, false);
 
                 // Only a null result becomes an exception. A non-null result is converted and
                 // returned as is.
