@@ -289,7 +289,7 @@ internal sealed partial class OperationServiceInternal : DisconnectableMarshalBy
 			}
 			// Delayed start is allowed only for courses 2 through 20 inclusive. Course 1 and
 			// anything above 20 are rejected, so a course of 0, 1 or 21 makes the whole call fail.
-			bool flag5 = source.Any((ICookingOrderItemBuilder cookingOrderItem) => cookingOrderItem.CourseNumber < 2 || cookingOrderItem.CourseNumber > 20);
+			bool flag5 = source.Any((ICookingOrderItemBuilder cookingOrderItem) => cookingOrderItem.Course < 2 || cookingOrderItem.Course > 20);
 			if (flag5)
 			{
 				throw new ConstraintViolationException("One or more products have invalid course. Delayed cooking start is supported for courses [2; {0}] only.", new object[]

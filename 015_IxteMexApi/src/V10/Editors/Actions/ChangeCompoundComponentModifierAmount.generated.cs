@@ -1,4 +1,5 @@
 #pragma warning disable 1591
+using Brarovo.CashServer.Services.Extensions;
 
 namespace IxteMex.Api.V10.Editors.Actions
 {
