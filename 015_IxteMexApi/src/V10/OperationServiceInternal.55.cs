@@ -273,7 +273,7 @@ namespace IxteMex.Api.V10
         private bool PrintDeliveryBillInternal(IUser user, IDeliveryOrderBuilder order)
         {
             // Bills are refused for closed or cancelled deliveries whatever the print time option.
-            var deliveryBillCannotBePrintedStatuses = new[] { DeliveryStatus.Finish, DeliveryStatus.Canceled, DeliveryStatus.ClosedWithoutPayment };
+            var deliveryBillCannotBePrintedStatuses = new[] { DeliveryStatus.Closed, DeliveryStatus.Cancelled };
             if (order.Delivery.Status.In(deliveryBillCannotBePrintedStatuses))
             {
                 throw new InvalidOperationException(string.Format("Cannot print delivery bill for order #{0} ({1}) which delivery status is {2}.", order.Number, order.Id, order.Delivery.Status));
