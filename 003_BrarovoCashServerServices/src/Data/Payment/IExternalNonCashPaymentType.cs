@@ -27,7 +27,10 @@ namespace Brarovo.CashServer.Services.Data.Payment
         /// <summary>
         /// Любое электронное средство платежа (PayPal, Qiwi и т.п.)
         /// </summary>
-        NonCash
+        NonCash,
+        // The cash and prepayment groups that API V10 plug-ins name (IxteMex.Api FiscalPaymentTypeGroup).
+        Cash,
+        Prepayment
     }
     /// <summary>
     /// Non-cash payment type processed by some external service (e.g. acquiring bank)
