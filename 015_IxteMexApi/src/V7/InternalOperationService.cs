@@ -1,3 +1,4 @@
+extern alias IxteMexApiV7;
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -9,15 +10,15 @@ using Brarovo.CashServer.Services.Extensions;
 using Brarovo.CashServer.Services.Kitchen;
 using Brarovo.Data;
 using Brarovo.Framework.Common;
-using IxteMex.Api.Data.Common;
-using IxteMex.Api.Data.DataTransferObjects;
-using IxteMex.Api.Data.Security;
-using IxteMex.Api.Exceptions;
+using IxteMexApiV7::IxteMex.Api.Data.Common;
+using IxteMexApiV7::IxteMex.Api.Data.DataTransferObjects;
+using IxteMexApiV7::IxteMex.Api.Data.Security;
+using IxteMexApiV7::IxteMex.Api.Exceptions;
 using IxteMex.Api.V7.Extensions;
 using IxteMex.Model;
-using IOrder = IxteMex.Api.Data.Orders.IOrder;
-using IDeliveryOrder = IxteMex.Api.Data.Orders.IDeliveryOrder;
-using SmsSendingResultDto = IxteMex.Api.Data.DataTransferObjects.SmsSendingResultDto;
+using IOrder = IxteMexApiV7::IxteMex.Api.Data.Orders.IOrder;
+using IDeliveryOrder = IxteMexApiV7::IxteMex.Api.Data.Orders.IDeliveryOrder;
+using SmsSendingResultDto = IxteMexApiV7::IxteMex.Api.Data.DataTransferObjects.SmsSendingResultDto;
 using IProductSize = Brarovo.CashServer.Services.Data.IProductSize;
 using IRestaurantSection = Brarovo.CashServer.Services.Data.IRestaurantSection;
 using ICookingPlaceType = Brarovo.CashServer.Services.Data.ICookingPlaceType;
@@ -108,7 +109,7 @@ namespace IxteMex.Api.V7
             ServiceFactory.Instance.DeliveryTerminals.SetDeliveryTerminalId(deliveryTerminalId);
         }
 
-        public IxteMex.Api.Data.Security.IUser GetLastUser()
+        public IxteMexApiV7::IxteMex.Api.Data.Security.IUser GetLastUser()
         {
             var serverUser = ModelFactoryBase.Instance.ActiveSession.LastUser;
             // The last session user is projected into the API user type so plugins never get the
@@ -128,7 +129,7 @@ namespace IxteMex.Api.V7
             ServiceFactory.Instance.Kitchen.DeleteKitchenOrderItemsFromApi(baseOrderId);
         }
 
-        public Guid CreateKitchenOrder([NotNull] IxteMex.Api.Data.Kitchen.KitchenOrderDto apiKitchenOrder)
+        public Guid CreateKitchenOrder([NotNull] IxteMexApiV7::IxteMex.Api.Data.Kitchen.KitchenOrderDto apiKitchenOrder)
         {
             // Checked before anything is resolved, so a non-main cash fails fast without touching
             // server entities.
@@ -141,18 +142,18 @@ namespace IxteMex.Api.V7
             // given and not found throws instead of being dropped. The table is always required.
             var orderType = apiKitchenOrder.OrderTypeId.HasValue
                 ? ServiceFactory.Instance.ServerEntities.TryGet<IOrderType>(apiKitchenOrder.OrderTypeId.Value) ??
-                    throw new EntityNotFoundException(apiKitchenOrder.OrderTypeId.Value, typeof(IxteMex.Api.Data.Organization.IOrderType))
+                    throw new EntityNotFoundException(apiKitchenOrder.OrderTypeId.Value, typeof(IxteMexApiV7::IxteMex.Api.Data.Organization.IOrderType))
                 : null;
 
             var waiter = apiKitchenOrder.WaiterId.HasValue
                 ? ServiceFactory.Instance.ServerEntities.TryGet<IUser>(apiKitchenOrder.WaiterId.Value) ??
-                    throw new EntityNotFoundException(apiKitchenOrder.WaiterId.Value, typeof(IxteMex.Api.Data.Security.IUser))
+                    throw new EntityNotFoundException(apiKitchenOrder.WaiterId.Value, typeof(IxteMexApiV7::IxteMex.Api.Data.Security.IUser))
                 : null;
 
             // TableId is not nullable here, so every kitchen order must point at a table that
             // exists.
             var table = ServiceFactory.Instance.ServerEntities.TryGet<ITable>(apiKitchenOrder.TableId)
-                        ?? throw new EntityNotFoundException(apiKitchenOrder.TableId, typeof(IxteMex.Api.Data.Organization.Sections.ITable));
+                        ?? throw new EntityNotFoundException(apiKitchenOrder.TableId, typeof(IxteMexApiV7::IxteMex.Api.Data.Organization.Sections.ITable));
 
             var kitchenOrderDto = new KitchenOrderDto(
                 baseOrderId: apiKitchenOrder.BaseOrderId,
@@ -177,13 +178,13 @@ namespace IxteMex.Api.V7
         /// fetched once, however many items share it.
         /// </summary>
         private IReadOnlyCollection<IKitchenOrderCookingItemDto> GetKitchenOrderItems(
-            [NotNull] IReadOnlyCollection<IxteMex.Api.Data.Kitchen.IKitchenOrderCookingItemDto>
+            [NotNull] IReadOnlyCollection<IxteMexApiV7::IxteMex.Api.Data.Kitchen.IKitchenOrderCookingItemDto>
                 apiItems)
         {
             // Items are split by concrete type; an item of any other implementation of the
             // interface matches neither OfType filter and is silently left out of the result.
-            var productItems = apiItems.OfType<IxteMex.Api.Data.Kitchen.KitchenOrderProductItemDto>().ToList();
-            var compoundItems = apiItems.OfType<IxteMex.Api.Data.Kitchen.KitchenOrderCompoundItemDto>().ToList();
+            var productItems = apiItems.OfType<IxteMexApiV7::IxteMex.Api.Data.Kitchen.KitchenOrderProductItemDto>().ToList();
+            var compoundItems = apiItems.OfType<IxteMexApiV7::IxteMex.Api.Data.Kitchen.KitchenOrderCompoundItemDto>().ToList();
 
 
             // Get required cooking places
@@ -198,7 +199,7 @@ namespace IxteMex.Api.V7
                 .ToDictionary(
                     cookingPlaceId => cookingPlaceId,
                     cookingPlaceId => ServiceFactory.Instance.ServerEntities.TryGet<IRestaurantSection>(cookingPlaceId) ??
-                        throw new EntityNotFoundException(cookingPlaceId, typeof(IxteMex.Api.Data.Organization.Sections.IRestaurantSection)),
+                        throw new EntityNotFoundException(cookingPlaceId, typeof(IxteMexApiV7::IxteMex.Api.Data.Organization.Sections.IRestaurantSection)),
                     GuidComparer.Default
                 );
 
@@ -215,7 +216,7 @@ namespace IxteMex.Api.V7
                 .ToDictionary(
                     cookingPlaceTypeId => cookingPlaceTypeId,
                     cookingPlaceTypeId => ServiceFactory.Instance.ServerEntities.TryGet<ICookingPlaceType>(cookingPlaceTypeId) ??
-                        throw new EntityNotFoundException(cookingPlaceTypeId, typeof(IxteMex.Api.Data.Orders.ICookingPlaceType)),
+                        throw new EntityNotFoundException(cookingPlaceTypeId, typeof(IxteMexApiV7::IxteMex.Api.Data.Orders.ICookingPlaceType)),
                     GuidComparer.Default
                 );
 
@@ -230,7 +231,7 @@ namespace IxteMex.Api.V7
                 .ToDictionary(
                     productSizeId => productSizeId,
                     productSizeId => ServiceFactory.Instance.ServerEntities.TryGet<IProductSize>(productSizeId) ??
-                        throw new EntityNotFoundException(productSizeId, typeof(IxteMex.Api.Data.Assortment.IProductSize))
+                        throw new EntityNotFoundException(productSizeId, typeof(IxteMexApiV7::IxteMex.Api.Data.Assortment.IProductSize))
                 );
 
 
@@ -248,7 +249,7 @@ namespace IxteMex.Api.V7
                 .ToDictionary(
                     productId => productId,
                     productId => ServiceFactory.Instance.ServerEntities.TryGet<IProduct>(productId) ??
-                        throw new EntityNotFoundException(productId, typeof(IxteMex.Api.Data.Assortment.IProduct))
+                        throw new EntityNotFoundException(productId, typeof(IxteMexApiV7::IxteMex.Api.Data.Assortment.IProduct))
                 );
 
 
@@ -260,7 +261,7 @@ namespace IxteMex.Api.V7
                 .ToDictionary(
                     modifierSchemaId => modifierSchemaId,
                     modifierSchemaId => ServiceFactory.Instance.ServerEntities.TryGet<IModifierSchema>(modifierSchemaId) ??
-                        throw new EntityNotFoundException(modifierSchemaId, typeof(IxteMex.Api.Data.Assortment.ICompoundItemTemplate))
+                        throw new EntityNotFoundException(modifierSchemaId, typeof(IxteMexApiV7::IxteMex.Api.Data.Assortment.ICompoundItemTemplate))
                 );
 
 

@@ -1,9 +1,11 @@
+extern alias IxteMexApiV7;
 using System;
 using log4net;
 using Brarovo.CashServer.Services;
 using Brarovo.CashServer.Services.Licensing;
-using IxteMex.Api.Exceptions;
+using IxteMexApiV7::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
+using IxteMexApiV7::IxteMex.Api.Extensions;
 using IxteMex.Api.Ipc;
 using Brarovo.Framework.Common;
 using InsufficientLicenseException = Brarovo.CashServer.Services.Licensing.InsufficientLicenseException;

@@ -1,7 +1,9 @@
+extern alias IxteMexApiV7;
 using System;
 using Brarovo.CashServer.Services;
-using IxteMex.Api.Exceptions;
+using IxteMexApiV7::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
+using IxteMexApiV7::IxteMex.Api.Extensions;
 using IxteMex.Api.Ipc;
 
 namespace IxteMex.Api.V7 {

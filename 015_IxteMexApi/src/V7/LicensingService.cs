@@ -1,6 +1,8 @@
+extern alias IxteMexApiV7;
 using System;
-using IxteMex.Api.Exceptions;
+using IxteMexApiV7::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
+using IxteMexApiV7::IxteMex.Api.Extensions;
 using IxteMex.Api.Ipc;
 
 namespace IxteMex.Api.V7

@@ -1,11 +1,13 @@
+extern alias IxteMexApiV7;
 using System;
 using System.Linq;
 using System.Reactive.Concurrency;
 using System.Reactive.Linq;
 using log4net;
-using IxteMex.Api.Data.Common;
-using IxteMex.Api.Exceptions;
+using IxteMexApiV7::IxteMex.Api.Data.Common;
+using IxteMexApiV7::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
+using IxteMexApiV7::IxteMex.Api.Extensions;
 using IxteMex.Api.V7.Extensions;
 using ApiData = IxteMex.Api.Data;
 using ServerData = Brarovo.CashServer.Services.Data;
@@ -14,6 +16,7 @@ using EntityEventTypeExtensions = IxteMex.Api.V7.Extensions.EntityEventTypeExten
 
 namespace IxteMex.Api.V7
 {
+    using IxteMexApiV7::IxteMex.Api;
     internal sealed partial class NotificationService : MarshalByRefObject, INotificationService
     {
         /// <summary>

@@ -1,26 +1,29 @@
+extern alias IxteMexApiV7;
 using System;
 using System.Linq;
 using System.Reactive.Concurrency;
 using System.Reactive.Linq;
 using Brarovo.CashServer.Services.Data;
 using Brarovo.CashServer.Services.Data.ProductStocks;
-using IxteMex.Api.Data.Common;
-using IxteMex.Api.Exceptions;
+using IxteMexApiV7::IxteMex.Api.Data.Common;
+using IxteMexApiV7::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
+using IxteMexApiV7::IxteMex.Api.Extensions;
 using IxteMex.Api.V7.Extensions;
 using ServiceFactory = Brarovo.CashServer.Services.ServiceFactory;
-using IDeliveryCancelCause = IxteMex.Api.Data.Brd.IDeliveryCancelCause;
-using IClient = IxteMex.Api.Data.Brd.IClient;
-using ICity = IxteMex.Api.Data.Brd.ICity;
-using IDiscountCard = IxteMex.Api.Data.Orders.IDiscountCard;
-using IKitchenOrder = IxteMex.Api.Data.Kitchen.IKitchenOrder;
-using IPreliminaryOrder = IxteMex.Api.Data.PreliminaryOrders.IPreliminaryOrder;
-using IProductStocksList = IxteMex.Api.Data.ProductStocks.IProductStocksList;
-using IRegion = IxteMex.Api.Data.Brd.IRegion;
-using IReserve = IxteMex.Api.Data.Brd.IReserve;
-using IStreet = IxteMex.Api.Data.Brd.IStreet;
+using IDeliveryCancelCause = IxteMexApiV7::IxteMex.Api.Data.Brd.IDeliveryCancelCause;
+using IClient = IxteMexApiV7::IxteMex.Api.Data.Brd.IClient;
+using ICity = IxteMexApiV7::IxteMex.Api.Data.Brd.ICity;
+using IDiscountCard = IxteMexApiV7::IxteMex.Api.Data.Orders.IDiscountCard;
+using IKitchenOrder = IxteMexApiV7::IxteMex.Api.Data.Kitchen.IKitchenOrder;
+using IPreliminaryOrder = IxteMexApiV7::IxteMex.Api.Data.PreliminaryOrders.IPreliminaryOrder;
+using IProductStocksList = IxteMexApiV7::IxteMex.Api.Data.ProductStocks.IProductStocksList;
+using IRegion = IxteMexApiV7::IxteMex.Api.Data.Brd.IRegion;
+using IReserve = IxteMexApiV7::IxteMex.Api.Data.Brd.IReserve;
+using IStreet = IxteMexApiV7::IxteMex.Api.Data.Brd.IStreet;
 
 namespace IxteMex.Api.V7 {
+    using IxteMexApiV7::IxteMex.Api;
     internal sealed partial class NotificationService : MarshalByRefObject, INotificationService {
 
         #region Notifications

@@ -1,7 +1,9 @@
+extern alias IxteMexApiV7;
 using System;
 
 namespace IxteMex.Api.V7
 {
+	using IxteMexApiV7::IxteMex.Api;
 	internal sealed partial class NotificationService : MarshalByRefObject, INotificationService
 	{
 		/// <summary>
@@ -11,7 +13,7 @@ namespace IxteMex.Api.V7
 		/// SubscribeOnOrderSplittedByCashRegisters, so each subscription made through it goes
 		/// through this service and is tied to this plugin.
 		/// </summary>
-		INotification<(IxteMex.Api.Data.Orders.IOrder, global::System.Guid[], IxteMex.Api.Data.Security.IUser)> INotificationService.OrderSplittedByCashRegisters
+		INotification<(IxteMexApiV7::IxteMex.Api.Data.Orders.IOrder, global::System.Guid[], IxteMexApiV7::IxteMex.Api.Data.Security.IUser)> INotificationService.OrderSplittedByCashRegisters
 		{
 			get
 			{
@@ -24,10 +26,10 @@ namespace IxteMex.Api.V7
 					// The handler type is IRemotableAction because this notification yields no
 					// result. The Guid array in the payload is passed through exactly as the host
 					// supplies it.
-					obj = new global::IxteMex.Api.V7.Extensions.SerializableNotification<(IxteMex.Api.Data.Orders.IOrder, global::System.Guid[], IxteMex.Api.Data.Security.IUser)>(new global::IxteMex.Api.RemotingHelpers.RemotableFunc<global::IxteMex.Api.RemotingHelpers.IRemotableAction<(IxteMex.Api.Data.Orders.IOrder, global::System.Guid[], IxteMex.Api.Data.Security.IUser)>, IDisposable>(SubscribeOnOrderSplittedByCashRegisters));
-					orderSplittedByCashRegisters = (global::IxteMex.Api.V7.Extensions.SerializableNotification<(IxteMex.Api.Data.Orders.IOrder, global::System.Guid[], IxteMex.Api.Data.Security.IUser)>)obj;
+					obj = new global::IxteMex.Api.V7.Extensions.SerializableNotification<(IxteMexApiV7::IxteMex.Api.Data.Orders.IOrder, global::System.Guid[], IxteMexApiV7::IxteMex.Api.Data.Security.IUser)>(new IxteMexApiV7::IxteMex.Api.RemotingHelpers.RemotableFunc<IxteMexApiV7::IxteMex.Api.RemotingHelpers.IRemotableAction<(IxteMexApiV7::IxteMex.Api.Data.Orders.IOrder, global::System.Guid[], IxteMexApiV7::IxteMex.Api.Data.Security.IUser)>, IDisposable>(SubscribeOnOrderSplittedByCashRegisters));
+					orderSplittedByCashRegisters = (global::IxteMex.Api.V7.Extensions.SerializableNotification<(IxteMexApiV7::IxteMex.Api.Data.Orders.IOrder, global::System.Guid[], IxteMexApiV7::IxteMex.Api.Data.Security.IUser)>)obj;
 				}
-				return (global::IxteMex.Api.V7.Extensions.SerializableNotification<(IxteMex.Api.Data.Orders.IOrder, global::System.Guid[], IxteMex.Api.Data.Security.IUser)>)obj;
+				return (global::IxteMex.Api.V7.Extensions.SerializableNotification<(IxteMexApiV7::IxteMex.Api.Data.Orders.IOrder, global::System.Guid[], IxteMexApiV7::IxteMex.Api.Data.Security.IUser)>)obj;
 			}
 		}
 
@@ -36,7 +38,7 @@ namespace IxteMex.Api.V7
 		/// plugin each subscription belongs to. The returned IDisposable ends the subscription when
 		/// disposed.
 		/// </summary>
-		public IDisposable SubscribeOnOrderSplittedByCashRegisters(global::IxteMex.Api.RemotingHelpers.IRemotableAction<(IxteMex.Api.Data.Orders.IOrder, global::System.Guid[], IxteMex.Api.Data.Security.IUser)> handler)
+		public IDisposable SubscribeOnOrderSplittedByCashRegisters(IxteMexApiV7::IxteMex.Api.RemotingHelpers.IRemotableAction<(IxteMexApiV7::IxteMex.Api.Data.Orders.IOrder, global::System.Guid[], IxteMexApiV7::IxteMex.Api.Data.Security.IUser)> handler)
 		{
 			return provider.SubscribeOnOrderSplittedByCashRegisters(handler, plugin);
 		}
@@ -46,17 +48,17 @@ namespace IxteMex.Api.V7
 		/// the order, the root and modifier items being removed, the deletion method, the user and
 		/// a view manager.
 		/// </summary>
-		INotification<(IxteMex.Api.Data.Orders.IOrder, global::System.Collections.Generic.IReadOnlyCollection<IxteMex.Api.Data.Orders.IOrderRootItem>, global::System.Collections.Generic.IReadOnlyCollection<IxteMex.Api.Data.Orders.IOrderModifierItem>, IxteMex.Api.Data.Orders.IDeletionMethod, IxteMex.Api.Data.Security.IUser, IxteMex.Api.UI.IViewManager)> INotificationService.BeforeDeletePrintedItems
+		INotification<(IxteMexApiV7::IxteMex.Api.Data.Orders.IOrder, global::System.Collections.Generic.IReadOnlyCollection<IxteMexApiV7::IxteMex.Api.Data.Orders.IOrderRootItem>, global::System.Collections.Generic.IReadOnlyCollection<IxteMexApiV7::IxteMex.Api.Data.Orders.IOrderModifierItem>, IxteMexApiV7::IxteMex.Api.Data.Orders.IDeletionMethod, IxteMexApiV7::IxteMex.Api.Data.Security.IUser, IxteMexApiV7::IxteMex.Api.UI.IViewManager)> INotificationService.BeforeDeletePrintedItems
 		{
 			get
 			{
 				object obj = beforeDeletePrintedItems;
 				if (obj == null)
 				{
-					obj = new global::IxteMex.Api.V7.Extensions.SerializableNotification<(IxteMex.Api.Data.Orders.IOrder, global::System.Collections.Generic.IReadOnlyCollection<IxteMex.Api.Data.Orders.IOrderRootItem>, global::System.Collections.Generic.IReadOnlyCollection<IxteMex.Api.Data.Orders.IOrderModifierItem>, IxteMex.Api.Data.Orders.IDeletionMethod, IxteMex.Api.Data.Security.IUser, IxteMex.Api.UI.IViewManager)>(new global::IxteMex.Api.RemotingHelpers.RemotableFunc<global::IxteMex.Api.RemotingHelpers.IRemotableAction<(IxteMex.Api.Data.Orders.IOrder, global::System.Collections.Generic.IReadOnlyCollection<IxteMex.Api.Data.Orders.IOrderRootItem>, global::System.Collections.Generic.IReadOnlyCollection<IxteMex.Api.Data.Orders.IOrderModifierItem>, IxteMex.Api.Data.Orders.IDeletionMethod, IxteMex.Api.Data.Security.IUser, IxteMex.Api.UI.IViewManager)>, IDisposable>(SubscribeOnBeforeDeletePrintedItems));
-					beforeDeletePrintedItems = (global::IxteMex.Api.V7.Extensions.SerializableNotification<(IxteMex.Api.Data.Orders.IOrder, global::System.Collections.Generic.IReadOnlyCollection<IxteMex.Api.Data.Orders.IOrderRootItem>, global::System.Collections.Generic.IReadOnlyCollection<IxteMex.Api.Data.Orders.IOrderModifierItem>, IxteMex.Api.Data.Orders.IDeletionMethod, IxteMex.Api.Data.Security.IUser, IxteMex.Api.UI.IViewManager)>)obj;
+					obj = new global::IxteMex.Api.V7.Extensions.SerializableNotification<(IxteMexApiV7::IxteMex.Api.Data.Orders.IOrder, global::System.Collections.Generic.IReadOnlyCollection<IxteMexApiV7::IxteMex.Api.Data.Orders.IOrderRootItem>, global::System.Collections.Generic.IReadOnlyCollection<IxteMexApiV7::IxteMex.Api.Data.Orders.IOrderModifierItem>, IxteMexApiV7::IxteMex.Api.Data.Orders.IDeletionMethod, IxteMexApiV7::IxteMex.Api.Data.Security.IUser, IxteMexApiV7::IxteMex.Api.UI.IViewManager)>(new IxteMexApiV7::IxteMex.Api.RemotingHelpers.RemotableFunc<IxteMexApiV7::IxteMex.Api.RemotingHelpers.IRemotableAction<(IxteMexApiV7::IxteMex.Api.Data.Orders.IOrder, global::System.Collections.Generic.IReadOnlyCollection<IxteMexApiV7::IxteMex.Api.Data.Orders.IOrderRootItem>, global::System.Collections.Generic.IReadOnlyCollection<IxteMexApiV7::IxteMex.Api.Data.Orders.IOrderModifierItem>, IxteMexApiV7::IxteMex.Api.Data.Orders.IDeletionMethod, IxteMexApiV7::IxteMex.Api.Data.Security.IUser, IxteMexApiV7::IxteMex.Api.UI.IViewManager)>, IDisposable>(SubscribeOnBeforeDeletePrintedItems));
+					beforeDeletePrintedItems = (global::IxteMex.Api.V7.Extensions.SerializableNotification<(IxteMexApiV7::IxteMex.Api.Data.Orders.IOrder, global::System.Collections.Generic.IReadOnlyCollection<IxteMexApiV7::IxteMex.Api.Data.Orders.IOrderRootItem>, global::System.Collections.Generic.IReadOnlyCollection<IxteMexApiV7::IxteMex.Api.Data.Orders.IOrderModifierItem>, IxteMexApiV7::IxteMex.Api.Data.Orders.IDeletionMethod, IxteMexApiV7::IxteMex.Api.Data.Security.IUser, IxteMexApiV7::IxteMex.Api.UI.IViewManager)>)obj;
 				}
-				return (global::IxteMex.Api.V7.Extensions.SerializableNotification<(IxteMex.Api.Data.Orders.IOrder, global::System.Collections.Generic.IReadOnlyCollection<IxteMex.Api.Data.Orders.IOrderRootItem>, global::System.Collections.Generic.IReadOnlyCollection<IxteMex.Api.Data.Orders.IOrderModifierItem>, IxteMex.Api.Data.Orders.IDeletionMethod, IxteMex.Api.Data.Security.IUser, IxteMex.Api.UI.IViewManager)>)obj;
+				return (global::IxteMex.Api.V7.Extensions.SerializableNotification<(IxteMexApiV7::IxteMex.Api.Data.Orders.IOrder, global::System.Collections.Generic.IReadOnlyCollection<IxteMexApiV7::IxteMex.Api.Data.Orders.IOrderRootItem>, global::System.Collections.Generic.IReadOnlyCollection<IxteMexApiV7::IxteMex.Api.Data.Orders.IOrderModifierItem>, IxteMexApiV7::IxteMex.Api.Data.Orders.IDeletionMethod, IxteMexApiV7::IxteMex.Api.Data.Security.IUser, IxteMexApiV7::IxteMex.Api.UI.IViewManager)>)obj;
 			}
 		}
 
@@ -64,7 +66,7 @@ namespace IxteMex.Api.V7
 		/// Passes the plugin along with the handler so the provider records the subscription
 		/// against it.
 		/// </summary>
-		public IDisposable SubscribeOnBeforeDeletePrintedItems(global::IxteMex.Api.RemotingHelpers.IRemotableAction<(IxteMex.Api.Data.Orders.IOrder, global::System.Collections.Generic.IReadOnlyCollection<IxteMex.Api.Data.Orders.IOrderRootItem>, global::System.Collections.Generic.IReadOnlyCollection<IxteMex.Api.Data.Orders.IOrderModifierItem>, IxteMex.Api.Data.Orders.IDeletionMethod, IxteMex.Api.Data.Security.IUser, IxteMex.Api.UI.IViewManager)> handler)
+		public IDisposable SubscribeOnBeforeDeletePrintedItems(IxteMexApiV7::IxteMex.Api.RemotingHelpers.IRemotableAction<(IxteMexApiV7::IxteMex.Api.Data.Orders.IOrder, global::System.Collections.Generic.IReadOnlyCollection<IxteMexApiV7::IxteMex.Api.Data.Orders.IOrderRootItem>, global::System.Collections.Generic.IReadOnlyCollection<IxteMexApiV7::IxteMex.Api.Data.Orders.IOrderModifierItem>, IxteMexApiV7::IxteMex.Api.Data.Orders.IDeletionMethod, IxteMexApiV7::IxteMex.Api.Data.Security.IUser, IxteMexApiV7::IxteMex.Api.UI.IViewManager)> handler)
 		{
 			return provider.SubscribeOnBeforeDeletePrintedItems(handler, plugin);
 		}
@@ -73,24 +75,24 @@ namespace IxteMex.Api.V7
 		/// Same pattern as BeforeDeletePrintedItems, but this payload has no deletion method
 		/// element. Handlers for the two notifications cannot share one tuple type.
 		/// </summary>
-		INotification<(IxteMex.Api.Data.Orders.IOrder, global::System.Collections.Generic.IReadOnlyCollection<IxteMex.Api.Data.Orders.IOrderRootItem>, global::System.Collections.Generic.IReadOnlyCollection<IxteMex.Api.Data.Orders.IOrderModifierItem>, IxteMex.Api.Data.Security.IUser, IxteMex.Api.UI.IViewManager)> INotificationService.BeforeDeleteNonPrintedItems
+		INotification<(IxteMexApiV7::IxteMex.Api.Data.Orders.IOrder, global::System.Collections.Generic.IReadOnlyCollection<IxteMexApiV7::IxteMex.Api.Data.Orders.IOrderRootItem>, global::System.Collections.Generic.IReadOnlyCollection<IxteMexApiV7::IxteMex.Api.Data.Orders.IOrderModifierItem>, IxteMexApiV7::IxteMex.Api.Data.Security.IUser, IxteMexApiV7::IxteMex.Api.UI.IViewManager)> INotificationService.BeforeDeleteNonPrintedItems
 		{
 			get
 			{
 				object obj = beforeDeleteNonPrintedItems;
 				if (obj == null)
 				{
-					obj = new global::IxteMex.Api.V7.Extensions.SerializableNotification<(IxteMex.Api.Data.Orders.IOrder, global::System.Collections.Generic.IReadOnlyCollection<IxteMex.Api.Data.Orders.IOrderRootItem>, global::System.Collections.Generic.IReadOnlyCollection<IxteMex.Api.Data.Orders.IOrderModifierItem>, IxteMex.Api.Data.Security.IUser, IxteMex.Api.UI.IViewManager)>(new global::IxteMex.Api.RemotingHelpers.RemotableFunc<global::IxteMex.Api.RemotingHelpers.IRemotableAction<(IxteMex.Api.Data.Orders.IOrder, global::System.Collections.Generic.IReadOnlyCollection<IxteMex.Api.Data.Orders.IOrderRootItem>, global::System.Collections.Generic.IReadOnlyCollection<IxteMex.Api.Data.Orders.IOrderModifierItem>, IxteMex.Api.Data.Security.IUser, IxteMex.Api.UI.IViewManager)>, IDisposable>(SubscribeOnBeforeDeleteNonPrintedItems));
-					beforeDeleteNonPrintedItems = (global::IxteMex.Api.V7.Extensions.SerializableNotification<(IxteMex.Api.Data.Orders.IOrder, global::System.Collections.Generic.IReadOnlyCollection<IxteMex.Api.Data.Orders.IOrderRootItem>, global::System.Collections.Generic.IReadOnlyCollection<IxteMex.Api.Data.Orders.IOrderModifierItem>, IxteMex.Api.Data.Security.IUser, IxteMex.Api.UI.IViewManager)>)obj;
+					obj = new global::IxteMex.Api.V7.Extensions.SerializableNotification<(IxteMexApiV7::IxteMex.Api.Data.Orders.IOrder, global::System.Collections.Generic.IReadOnlyCollection<IxteMexApiV7::IxteMex.Api.Data.Orders.IOrderRootItem>, global::System.Collections.Generic.IReadOnlyCollection<IxteMexApiV7::IxteMex.Api.Data.Orders.IOrderModifierItem>, IxteMexApiV7::IxteMex.Api.Data.Security.IUser, IxteMexApiV7::IxteMex.Api.UI.IViewManager)>(new IxteMexApiV7::IxteMex.Api.RemotingHelpers.RemotableFunc<IxteMexApiV7::IxteMex.Api.RemotingHelpers.IRemotableAction<(IxteMexApiV7::IxteMex.Api.Data.Orders.IOrder, global::System.Collections.Generic.IReadOnlyCollection<IxteMexApiV7::IxteMex.Api.Data.Orders.IOrderRootItem>, global::System.Collections.Generic.IReadOnlyCollection<IxteMexApiV7::IxteMex.Api.Data.Orders.IOrderModifierItem>, IxteMexApiV7::IxteMex.Api.Data.Security.IUser, IxteMexApiV7::IxteMex.Api.UI.IViewManager)>, IDisposable>(SubscribeOnBeforeDeleteNonPrintedItems));
+					beforeDeleteNonPrintedItems = (global::IxteMex.Api.V7.Extensions.SerializableNotification<(IxteMexApiV7::IxteMex.Api.Data.Orders.IOrder, global::System.Collections.Generic.IReadOnlyCollection<IxteMexApiV7::IxteMex.Api.Data.Orders.IOrderRootItem>, global::System.Collections.Generic.IReadOnlyCollection<IxteMexApiV7::IxteMex.Api.Data.Orders.IOrderModifierItem>, IxteMexApiV7::IxteMex.Api.Data.Security.IUser, IxteMexApiV7::IxteMex.Api.UI.IViewManager)>)obj;
 				}
-				return (global::IxteMex.Api.V7.Extensions.SerializableNotification<(IxteMex.Api.Data.Orders.IOrder, global::System.Collections.Generic.IReadOnlyCollection<IxteMex.Api.Data.Orders.IOrderRootItem>, global::System.Collections.Generic.IReadOnlyCollection<IxteMex.Api.Data.Orders.IOrderModifierItem>, IxteMex.Api.Data.Security.IUser, IxteMex.Api.UI.IViewManager)>)obj;
+				return (global::IxteMex.Api.V7.Extensions.SerializableNotification<(IxteMexApiV7::IxteMex.Api.Data.Orders.IOrder, global::System.Collections.Generic.IReadOnlyCollection<IxteMexApiV7::IxteMex.Api.Data.Orders.IOrderRootItem>, global::System.Collections.Generic.IReadOnlyCollection<IxteMexApiV7::IxteMex.Api.Data.Orders.IOrderModifierItem>, IxteMexApiV7::IxteMex.Api.Data.Security.IUser, IxteMexApiV7::IxteMex.Api.UI.IViewManager)>)obj;
 			}
 		}
 
 		/// <summary>
 		/// Forwards to the provider with the owning plugin.
 		/// </summary>
-		public IDisposable SubscribeOnBeforeDeleteNonPrintedItems(global::IxteMex.Api.RemotingHelpers.IRemotableAction<(IxteMex.Api.Data.Orders.IOrder, global::System.Collections.Generic.IReadOnlyCollection<IxteMex.Api.Data.Orders.IOrderRootItem>, global::System.Collections.Generic.IReadOnlyCollection<IxteMex.Api.Data.Orders.IOrderModifierItem>, IxteMex.Api.Data.Security.IUser, IxteMex.Api.UI.IViewManager)> handler)
+		public IDisposable SubscribeOnBeforeDeleteNonPrintedItems(IxteMexApiV7::IxteMex.Api.RemotingHelpers.IRemotableAction<(IxteMexApiV7::IxteMex.Api.Data.Orders.IOrder, global::System.Collections.Generic.IReadOnlyCollection<IxteMexApiV7::IxteMex.Api.Data.Orders.IOrderRootItem>, global::System.Collections.Generic.IReadOnlyCollection<IxteMexApiV7::IxteMex.Api.Data.Orders.IOrderModifierItem>, IxteMexApiV7::IxteMex.Api.Data.Security.IUser, IxteMexApiV7::IxteMex.Api.UI.IViewManager)> handler)
 		{
 			return provider.SubscribeOnBeforeDeleteNonPrintedItems(handler, plugin);
 		}
@@ -99,24 +101,24 @@ namespace IxteMex.Api.V7
 		/// Lazily creates and caches the wrapper for BeforeDeleteOrder. The payload is the order,
 		/// the user and a view manager.
 		/// </summary>
-		INotification<(IxteMex.Api.Data.Orders.IOrder, IxteMex.Api.Data.Security.IUser, IxteMex.Api.UI.IViewManager)> INotificationService.BeforeDeleteOrder
+		INotification<(IxteMexApiV7::IxteMex.Api.Data.Orders.IOrder, IxteMexApiV7::IxteMex.Api.Data.Security.IUser, IxteMexApiV7::IxteMex.Api.UI.IViewManager)> INotificationService.BeforeDeleteOrder
 		{
 			get
 			{
 				object obj = beforeDeleteOrder;
 				if (obj == null)
 				{
-					obj = new global::IxteMex.Api.V7.Extensions.SerializableNotification<(IxteMex.Api.Data.Orders.IOrder, IxteMex.Api.Data.Security.IUser, IxteMex.Api.UI.IViewManager)>(new global::IxteMex.Api.RemotingHelpers.RemotableFunc<global::IxteMex.Api.RemotingHelpers.IRemotableAction<(IxteMex.Api.Data.Orders.IOrder, IxteMex.Api.Data.Security.IUser, IxteMex.Api.UI.IViewManager)>, IDisposable>(SubscribeOnBeforeDeleteOrder));
-					beforeDeleteOrder = (global::IxteMex.Api.V7.Extensions.SerializableNotification<(IxteMex.Api.Data.Orders.IOrder, IxteMex.Api.Data.Security.IUser, IxteMex.Api.UI.IViewManager)>)obj;
+					obj = new global::IxteMex.Api.V7.Extensions.SerializableNotification<(IxteMexApiV7::IxteMex.Api.Data.Orders.IOrder, IxteMexApiV7::IxteMex.Api.Data.Security.IUser, IxteMexApiV7::IxteMex.Api.UI.IViewManager)>(new IxteMexApiV7::IxteMex.Api.RemotingHelpers.RemotableFunc<IxteMexApiV7::IxteMex.Api.RemotingHelpers.IRemotableAction<(IxteMexApiV7::IxteMex.Api.Data.Orders.IOrder, IxteMexApiV7::IxteMex.Api.Data.Security.IUser, IxteMexApiV7::IxteMex.Api.UI.IViewManager)>, IDisposable>(SubscribeOnBeforeDeleteOrder));
+					beforeDeleteOrder = (global::IxteMex.Api.V7.Extensions.SerializableNotification<(IxteMexApiV7::IxteMex.Api.Data.Orders.IOrder, IxteMexApiV7::IxteMex.Api.Data.Security.IUser, IxteMexApiV7::IxteMex.Api.UI.IViewManager)>)obj;
 				}
-				return (global::IxteMex.Api.V7.Extensions.SerializableNotification<(IxteMex.Api.Data.Orders.IOrder, IxteMex.Api.Data.Security.IUser, IxteMex.Api.UI.IViewManager)>)obj;
+				return (global::IxteMex.Api.V7.Extensions.SerializableNotification<(IxteMexApiV7::IxteMex.Api.Data.Orders.IOrder, IxteMexApiV7::IxteMex.Api.Data.Security.IUser, IxteMexApiV7::IxteMex.Api.UI.IViewManager)>)obj;
 			}
 		}
 
 		/// <summary>
 		/// Forwards to the provider with the owning plugin.
 		/// </summary>
-		public IDisposable SubscribeOnBeforeDeleteOrder(global::IxteMex.Api.RemotingHelpers.IRemotableAction<(IxteMex.Api.Data.Orders.IOrder, IxteMex.Api.Data.Security.IUser, IxteMex.Api.UI.IViewManager)> handler)
+		public IDisposable SubscribeOnBeforeDeleteOrder(IxteMexApiV7::IxteMex.Api.RemotingHelpers.IRemotableAction<(IxteMexApiV7::IxteMex.Api.Data.Orders.IOrder, IxteMexApiV7::IxteMex.Api.Data.Security.IUser, IxteMexApiV7::IxteMex.Api.UI.IViewManager)> handler)
 		{
 			return provider.SubscribeOnBeforeDeleteOrder(handler, plugin);
 		}
@@ -127,7 +129,7 @@ namespace IxteMex.Api.V7
 		/// is an IRemotableFunc. The string in the payload is the scanned barcode text, passed
 		/// through unchanged.
 		/// </summary>
-		INotification<(string, IxteMex.Api.Data.Orders.IOrder, IOperationService, IxteMex.Api.UI.IViewManager), bool> INotificationService.OrderEditBarcodeScanned
+		INotification<(string, IxteMexApiV7::IxteMex.Api.Data.Orders.IOrder, IOperationService, IxteMexApiV7::IxteMex.Api.UI.IViewManager), bool> INotificationService.OrderEditBarcodeScanned
 		{
 			get
 			{
@@ -136,10 +138,10 @@ namespace IxteMex.Api.V7
 				{
 					// The generic arguments here must match SubscribeOnOrderEditBarcodeScanned
 					// exactly, or the method group will not bind to the RemotableFunc.
-					obj = new global::IxteMex.Api.V7.Extensions.SerializableNotification<(string, IxteMex.Api.Data.Orders.IOrder, IOperationService, IxteMex.Api.UI.IViewManager), bool>(new global::IxteMex.Api.RemotingHelpers.RemotableFunc<global::IxteMex.Api.RemotingHelpers.IRemotableFunc<(string, IxteMex.Api.Data.Orders.IOrder, IOperationService, IxteMex.Api.UI.IViewManager), bool>, IDisposable>(SubscribeOnOrderEditBarcodeScanned));
-					orderEditBarcodeScanned = (global::IxteMex.Api.V7.Extensions.SerializableNotification<(string, IxteMex.Api.Data.Orders.IOrder, IOperationService, IxteMex.Api.UI.IViewManager), bool>)obj;
+					obj = new global::IxteMex.Api.V7.Extensions.SerializableNotification<(string, IxteMexApiV7::IxteMex.Api.Data.Orders.IOrder, IOperationService, IxteMexApiV7::IxteMex.Api.UI.IViewManager), bool>(new IxteMexApiV7::IxteMex.Api.RemotingHelpers.RemotableFunc<IxteMexApiV7::IxteMex.Api.RemotingHelpers.IRemotableFunc<(string, IxteMexApiV7::IxteMex.Api.Data.Orders.IOrder, IOperationService, IxteMexApiV7::IxteMex.Api.UI.IViewManager), bool>, IDisposable>(SubscribeOnOrderEditBarcodeScanned));
+					orderEditBarcodeScanned = (global::IxteMex.Api.V7.Extensions.SerializableNotification<(string, IxteMexApiV7::IxteMex.Api.Data.Orders.IOrder, IOperationService, IxteMexApiV7::IxteMex.Api.UI.IViewManager), bool>)obj;
 				}
-				return (global::IxteMex.Api.V7.Extensions.SerializableNotification<(string, IxteMex.Api.Data.Orders.IOrder, IOperationService, IxteMex.Api.UI.IViewManager), bool>)obj;
+				return (global::IxteMex.Api.V7.Extensions.SerializableNotification<(string, IxteMexApiV7::IxteMex.Api.Data.Orders.IOrder, IOperationService, IxteMexApiV7::IxteMex.Api.UI.IViewManager), bool>)obj;
 			}
 		}
 
@@ -147,7 +149,7 @@ namespace IxteMex.Api.V7
 		/// The bool returned by the handler travels back to the host through the provider. This
 		/// class does not inspect it.
 		/// </summary>
-		public IDisposable SubscribeOnOrderEditBarcodeScanned(global::IxteMex.Api.RemotingHelpers.IRemotableFunc<(string, IxteMex.Api.Data.Orders.IOrder, IOperationService, IxteMex.Api.UI.IViewManager), bool> handler)
+		public IDisposable SubscribeOnOrderEditBarcodeScanned(IxteMexApiV7::IxteMex.Api.RemotingHelpers.IRemotableFunc<(string, IxteMexApiV7::IxteMex.Api.Data.Orders.IOrder, IOperationService, IxteMexApiV7::IxteMex.Api.UI.IViewManager), bool> handler)
 		{
 			return provider.SubscribeOnOrderEditBarcodeScanned(handler, plugin);
 		}
@@ -156,17 +158,17 @@ namespace IxteMex.Api.V7
 		/// Lazily creates and caches a bool-returning notification, following the same pattern as
 		/// OrderEditBarcodeScanned. The first payload element is the CardInputDialogResult.
 		/// </summary>
-		INotification<(IxteMex.Api.Data.View.CardInputDialogResult, IxteMex.Api.Data.Orders.IOrder, IOperationService, IxteMex.Api.UI.IViewManager), bool> INotificationService.OrderEditCardSlided
+		INotification<(IxteMexApiV7::IxteMex.Api.Data.View.CardInputDialogResult, IxteMexApiV7::IxteMex.Api.Data.Orders.IOrder, IOperationService, IxteMexApiV7::IxteMex.Api.UI.IViewManager), bool> INotificationService.OrderEditCardSlided
 		{
 			get
 			{
 				object obj = orderEditCardSlided;
 				if (obj == null)
 				{
-					obj = new global::IxteMex.Api.V7.Extensions.SerializableNotification<(IxteMex.Api.Data.View.CardInputDialogResult, IxteMex.Api.Data.Orders.IOrder, IOperationService, IxteMex.Api.UI.IViewManager), bool>(new global::IxteMex.Api.RemotingHelpers.RemotableFunc<global::IxteMex.Api.RemotingHelpers.IRemotableFunc<(IxteMex.Api.Data.View.CardInputDialogResult, IxteMex.Api.Data.Orders.IOrder, IOperationService, IxteMex.Api.UI.IViewManager), bool>, IDisposable>(SubscribeOnOrderEditCardSlided));
-					orderEditCardSlided = (global::IxteMex.Api.V7.Extensions.SerializableNotification<(IxteMex.Api.Data.View.CardInputDialogResult, IxteMex.Api.Data.Orders.IOrder, IOperationService, IxteMex.Api.UI.IViewManager), bool>)obj;
+					obj = new global::IxteMex.Api.V7.Extensions.SerializableNotification<(IxteMexApiV7::IxteMex.Api.Data.View.CardInputDialogResult, IxteMexApiV7::IxteMex.Api.Data.Orders.IOrder, IOperationService, IxteMexApiV7::IxteMex.Api.UI.IViewManager), bool>(new IxteMexApiV7::IxteMex.Api.RemotingHelpers.RemotableFunc<IxteMexApiV7::IxteMex.Api.RemotingHelpers.IRemotableFunc<(IxteMexApiV7::IxteMex.Api.Data.View.CardInputDialogResult, IxteMexApiV7::IxteMex.Api.Data.Orders.IOrder, IOperationService, IxteMexApiV7::IxteMex.Api.UI.IViewManager), bool>, IDisposable>(SubscribeOnOrderEditCardSlided));
+					orderEditCardSlided = (global::IxteMex.Api.V7.Extensions.SerializableNotification<(IxteMexApiV7::IxteMex.Api.Data.View.CardInputDialogResult, IxteMexApiV7::IxteMex.Api.Data.Orders.IOrder, IOperationService, IxteMexApiV7::IxteMex.Api.UI.IViewManager), bool>)obj;
 				}
-				return (global::IxteMex.Api.V7.Extensions.SerializableNotification<(IxteMex.Api.Data.View.CardInputDialogResult, IxteMex.Api.Data.Orders.IOrder, IOperationService, IxteMex.Api.UI.IViewManager), bool>)obj;
+				return (global::IxteMex.Api.V7.Extensions.SerializableNotification<(IxteMexApiV7::IxteMex.Api.Data.View.CardInputDialogResult, IxteMexApiV7::IxteMex.Api.Data.Orders.IOrder, IOperationService, IxteMexApiV7::IxteMex.Api.UI.IViewManager), bool>)obj;
 			}
 		}
 
@@ -174,7 +176,7 @@ namespace IxteMex.Api.V7
 		/// Forwards to the provider with the owning plugin. The handler's bool result is returned
 		/// to the host and not read here.
 		/// </summary>
-		public IDisposable SubscribeOnOrderEditCardSlided(global::IxteMex.Api.RemotingHelpers.IRemotableFunc<(IxteMex.Api.Data.View.CardInputDialogResult, IxteMex.Api.Data.Orders.IOrder, IOperationService, IxteMex.Api.UI.IViewManager), bool> handler)
+		public IDisposable SubscribeOnOrderEditCardSlided(IxteMexApiV7::IxteMex.Api.RemotingHelpers.IRemotableFunc<(IxteMexApiV7::IxteMex.Api.Data.View.CardInputDialogResult, IxteMexApiV7::IxteMex.Api.Data.Orders.IOrder, IOperationService, IxteMexApiV7::IxteMex.Api.UI.IViewManager), bool> handler)
 		{
 			return provider.SubscribeOnOrderEditCardSlided(handler, plugin);
 		}
@@ -183,17 +185,17 @@ namespace IxteMex.Api.V7
 		/// The handler result for this notification is an IPointOfSale rather than a bool. The
 		/// payload pairs the order with a bool flag supplied by the host.
 		/// </summary>
-		INotification<(IxteMex.Api.Data.Orders.IOrder, bool), IxteMex.Api.Data.Organization.IPointOfSale> INotificationService.BillChequePosResolving
+		INotification<(IxteMexApiV7::IxteMex.Api.Data.Orders.IOrder, bool), IxteMexApiV7::IxteMex.Api.Data.Organization.IPointOfSale> INotificationService.BillChequePosResolving
 		{
 			get
 			{
 				object obj = billChequePosResolving;
 				if (obj == null)
 				{
-					obj = new global::IxteMex.Api.V7.Extensions.SerializableNotification<(IxteMex.Api.Data.Orders.IOrder, bool), IxteMex.Api.Data.Organization.IPointOfSale>(new global::IxteMex.Api.RemotingHelpers.RemotableFunc<global::IxteMex.Api.RemotingHelpers.IRemotableFunc<(IxteMex.Api.Data.Orders.IOrder, bool), IxteMex.Api.Data.Organization.IPointOfSale>, IDisposable>(SubscribeOnBillChequePosResolving));
-					billChequePosResolving = (global::IxteMex.Api.V7.Extensions.SerializableNotification<(IxteMex.Api.Data.Orders.IOrder, bool), IxteMex.Api.Data.Organization.IPointOfSale>)obj;
+					obj = new global::IxteMex.Api.V7.Extensions.SerializableNotification<(IxteMexApiV7::IxteMex.Api.Data.Orders.IOrder, bool), IxteMexApiV7::IxteMex.Api.Data.Organization.IPointOfSale>(new IxteMexApiV7::IxteMex.Api.RemotingHelpers.RemotableFunc<IxteMexApiV7::IxteMex.Api.RemotingHelpers.IRemotableFunc<(IxteMexApiV7::IxteMex.Api.Data.Orders.IOrder, bool), IxteMexApiV7::IxteMex.Api.Data.Organization.IPointOfSale>, IDisposable>(SubscribeOnBillChequePosResolving));
+					billChequePosResolving = (global::IxteMex.Api.V7.Extensions.SerializableNotification<(IxteMexApiV7::IxteMex.Api.Data.Orders.IOrder, bool), IxteMexApiV7::IxteMex.Api.Data.Organization.IPointOfSale>)obj;
 				}
-				return (global::IxteMex.Api.V7.Extensions.SerializableNotification<(IxteMex.Api.Data.Orders.IOrder, bool), IxteMex.Api.Data.Organization.IPointOfSale>)obj;
+				return (global::IxteMex.Api.V7.Extensions.SerializableNotification<(IxteMexApiV7::IxteMex.Api.Data.Orders.IOrder, bool), IxteMexApiV7::IxteMex.Api.Data.Organization.IPointOfSale>)obj;
 			}
 		}
 
@@ -201,7 +203,7 @@ namespace IxteMex.Api.V7
 		/// Forwards to the provider with the owning plugin. The IPointOfSale returned by the
 		/// handler is passed back to the host and not examined here.
 		/// </summary>
-		public IDisposable SubscribeOnBillChequePosResolving(global::IxteMex.Api.RemotingHelpers.IRemotableFunc<(IxteMex.Api.Data.Orders.IOrder, bool), IxteMex.Api.Data.Organization.IPointOfSale> handler)
+		public IDisposable SubscribeOnBillChequePosResolving(IxteMexApiV7::IxteMex.Api.RemotingHelpers.IRemotableFunc<(IxteMexApiV7::IxteMex.Api.Data.Orders.IOrder, bool), IxteMexApiV7::IxteMex.Api.Data.Organization.IPointOfSale> handler)
 		{
 			return provider.SubscribeOnBillChequePosResolving(handler, plugin);
 		}
@@ -210,24 +212,24 @@ namespace IxteMex.Api.V7
 		/// Lazily creates and caches an action-based notification. The payload is the order, an
 		/// IOperationService and a view manager.
 		/// </summary>
-		INotification<(IxteMex.Api.Data.Orders.IOrder, IOperationService, IxteMex.Api.UI.IViewManager)> INotificationService.BeforeDoCheque
+		INotification<(IxteMexApiV7::IxteMex.Api.Data.Orders.IOrder, IOperationService, IxteMexApiV7::IxteMex.Api.UI.IViewManager)> INotificationService.BeforeDoCheque
 		{
 			get
 			{
 				object obj = beforeDoCheque;
 				if (obj == null)
 				{
-					obj = new global::IxteMex.Api.V7.Extensions.SerializableNotification<(IxteMex.Api.Data.Orders.IOrder, IOperationService, IxteMex.Api.UI.IViewManager)>(new global::IxteMex.Api.RemotingHelpers.RemotableFunc<global::IxteMex.Api.RemotingHelpers.IRemotableAction<(IxteMex.Api.Data.Orders.IOrder, IOperationService, IxteMex.Api.UI.IViewManager)>, IDisposable>(SubscribeOnBeforeDoCheque));
-					beforeDoCheque = (global::IxteMex.Api.V7.Extensions.SerializableNotification<(IxteMex.Api.Data.Orders.IOrder, IOperationService, IxteMex.Api.UI.IViewManager)>)obj;
+					obj = new global::IxteMex.Api.V7.Extensions.SerializableNotification<(IxteMexApiV7::IxteMex.Api.Data.Orders.IOrder, IOperationService, IxteMexApiV7::IxteMex.Api.UI.IViewManager)>(new IxteMexApiV7::IxteMex.Api.RemotingHelpers.RemotableFunc<IxteMexApiV7::IxteMex.Api.RemotingHelpers.IRemotableAction<(IxteMexApiV7::IxteMex.Api.Data.Orders.IOrder, IOperationService, IxteMexApiV7::IxteMex.Api.UI.IViewManager)>, IDisposable>(SubscribeOnBeforeDoCheque));
+					beforeDoCheque = (global::IxteMex.Api.V7.Extensions.SerializableNotification<(IxteMexApiV7::IxteMex.Api.Data.Orders.IOrder, IOperationService, IxteMexApiV7::IxteMex.Api.UI.IViewManager)>)obj;
 				}
-				return (global::IxteMex.Api.V7.Extensions.SerializableNotification<(IxteMex.Api.Data.Orders.IOrder, IOperationService, IxteMex.Api.UI.IViewManager)>)obj;
+				return (global::IxteMex.Api.V7.Extensions.SerializableNotification<(IxteMexApiV7::IxteMex.Api.Data.Orders.IOrder, IOperationService, IxteMexApiV7::IxteMex.Api.UI.IViewManager)>)obj;
 			}
 		}
 
 		/// <summary>
 		/// Forwards to the provider with the owning plugin.
 		/// </summary>
-		public IDisposable SubscribeOnBeforeDoCheque(global::IxteMex.Api.RemotingHelpers.IRemotableAction<(IxteMex.Api.Data.Orders.IOrder, IOperationService, IxteMex.Api.UI.IViewManager)> handler)
+		public IDisposable SubscribeOnBeforeDoCheque(IxteMexApiV7::IxteMex.Api.RemotingHelpers.IRemotableAction<(IxteMexApiV7::IxteMex.Api.Data.Orders.IOrder, IOperationService, IxteMexApiV7::IxteMex.Api.UI.IViewManager)> handler)
 		{
 			return provider.SubscribeOnBeforeDoCheque(handler, plugin);
 		}
@@ -245,7 +247,7 @@ namespace IxteMex.Api.V7
 					// Same caching pattern as the other notifications. After the first read, the
 					// field holds the only wrapper this instance hands out for
 					// CurrentCultureChanged.
-					obj = new global::IxteMex.Api.V7.Extensions.SerializableNotification<(global::System.Globalization.CultureInfo, global::System.Globalization.CultureInfo)>(new global::IxteMex.Api.RemotingHelpers.RemotableFunc<global::IxteMex.Api.RemotingHelpers.IRemotableAction<(global::System.Globalization.CultureInfo, global::System.Globalization.CultureInfo)>, IDisposable>(SubscribeOnCurrentCultureChanged));
+					obj = new global::IxteMex.Api.V7.Extensions.SerializableNotification<(global::System.Globalization.CultureInfo, global::System.Globalization.CultureInfo)>(new IxteMexApiV7::IxteMex.Api.RemotingHelpers.RemotableFunc<IxteMexApiV7::IxteMex.Api.RemotingHelpers.IRemotableAction<(global::System.Globalization.CultureInfo, global::System.Globalization.CultureInfo)>, IDisposable>(SubscribeOnCurrentCultureChanged));
 					currentCultureChanged = (global::IxteMex.Api.V7.Extensions.SerializableNotification<(global::System.Globalization.CultureInfo, global::System.Globalization.CultureInfo)>)obj;
 				}
 				return (global::IxteMex.Api.V7.Extensions.SerializableNotification<(global::System.Globalization.CultureInfo, global::System.Globalization.CultureInfo)>)obj;
@@ -255,7 +257,7 @@ namespace IxteMex.Api.V7
 		/// <summary>
 		/// Forwards to the provider with the owning plugin.
 		/// </summary>
-		public IDisposable SubscribeOnCurrentCultureChanged(global::IxteMex.Api.RemotingHelpers.IRemotableAction<(global::System.Globalization.CultureInfo, global::System.Globalization.CultureInfo)> handler)
+		public IDisposable SubscribeOnCurrentCultureChanged(IxteMexApiV7::IxteMex.Api.RemotingHelpers.IRemotableAction<(global::System.Globalization.CultureInfo, global::System.Globalization.CultureInfo)> handler)
 		{
 			return provider.SubscribeOnCurrentCultureChanged(handler, plugin);
 		}

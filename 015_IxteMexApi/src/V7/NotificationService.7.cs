@@ -1,23 +1,25 @@
+extern alias IxteMexApiV7;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 
-using IxteMex.Api.Data.Brd;
-using IxteMex.Api.Data.Common;
-using IxteMex.Api.Data.Device;
-using IxteMex.Api.Data.Kitchen;
-using IxteMex.Api.Data.Orders;
-using IxteMex.Api.Data.Organization;
-using IxteMex.Api.Data.Payments;
-using IxteMex.Api.Data.PreliminaryOrders;
-using IxteMex.Api.Data.ProductStocks;
-using IxteMex.Api.Data.Security;
-using IxteMex.Api.Data.Taxes;
+using IxteMexApiV7::IxteMex.Api.Data.Brd;
+using IxteMexApiV7::IxteMex.Api.Data.Common;
+using IxteMexApiV7::IxteMex.Api.Data.Device;
+using IxteMexApiV7::IxteMex.Api.Data.Kitchen;
+using IxteMexApiV7::IxteMex.Api.Data.Orders;
+using IxteMexApiV7::IxteMex.Api.Data.Organization;
+using IxteMexApiV7::IxteMex.Api.Data.Payments;
+using IxteMexApiV7::IxteMex.Api.Data.PreliminaryOrders;
+using IxteMexApiV7::IxteMex.Api.Data.ProductStocks;
+using IxteMexApiV7::IxteMex.Api.Data.Security;
+using IxteMexApiV7::IxteMex.Api.Data.Taxes;
 using IxteMex.Api.V7.Data;
 using IxteMex.Api.V7.Extensions;
 
 namespace IxteMex.Api.V7
 {
+	using IxteMexApiV7::IxteMex.Api;
 	/// <summary>
 	/// Exposed as MarshalByRefObject so a plugin in another AppDomain calls this instance through a
 	/// proxy rather than a copy. Each Subscribe method wraps the plugin callback so it receives

@@ -1,3 +1,4 @@
+extern alias IxteMexApiV7;
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -15,17 +16,19 @@ using Brarovo.Framework.Common;
 using IxteMex.Api.V7.Extensions;
 using IxteMex.Common.Ui.Core.CustomerDisplayHelper;
 using IxteMex.Common.Ui.MvcFramework;
-using IxteMex.Api.OperationContexts;
-using IxteMex.Api.Exceptions;
+using IxteMexApiV7::IxteMex.Api.OperationContexts;
+using IxteMexApiV7::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
+using IxteMexApiV7::IxteMex.Api.Extensions;
 using IxteMex.Api.Ipc;
-using IxteMex.Api.RemotingHelpers;
-using IxteMex.Api.UI;
+using IxteMexApiV7::IxteMex.Api.RemotingHelpers;
+using IxteMexApiV7::IxteMex.Api.UI;
 using IxteMex.Api.V7.Data;
 using IxteMex.Model;
 
 namespace IxteMex.Api.V7
 {
+    using IxteMexApiV7::IxteMex.Api;
     using IxteMex.Api.Data.Brd;
     using IxteMex.Api.Data.Cheques;
     using IxteMex.Api.Data.Common;

@@ -1,3 +1,4 @@
+extern alias IxteMexApiV7;
 #region
 
 using System;
@@ -8,9 +9,10 @@ using System.Reactive.Linq;
 using Brarovo.CashServer.Services.Data;
 using Brarovo.CashServer.Services.Data.PriceList;
 using IxteMex.Api.Common;
-using IxteMex.Api.Data.Common;
-using IxteMex.Api.Exceptions;
+using IxteMexApiV7::IxteMex.Api.Data.Common;
+using IxteMexApiV7::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
+using IxteMexApiV7::IxteMex.Api.Extensions;
 using IxteMex.Api.Ipc;
 using IxteMex.Api.V7.Data;
 using IxteMex.Api.V7.Extensions;
@@ -21,6 +23,7 @@ using IxteMex.Common.MvcFramework;
 
 namespace IxteMex.Api.V7
 {
+	using IxteMexApiV7::IxteMex.Api;
 	internal sealed partial class NotificationService : MarshalByRefObject, INotificationService
 	{
 		#region Services
@@ -84,7 +87,7 @@ namespace IxteMex.Api.V7
 
 		#region ProductChanged
 
-		private static IObservable<IxteMex.Api.Data.Assortment.IProduct> ProductChangedInternal
+		private static IObservable<IxteMexApiV7::IxteMex.Api.Data.Assortment.IProduct> ProductChangedInternal
 		{
 			get
 			{
@@ -102,18 +105,18 @@ namespace IxteMex.Api.V7
 
 		#region UserChanged
 
-		private static IObservable<EntityChangedEventArgs<IxteMex.Api.Data.Security.IUser>> UserChangedInternal
+		private static IObservable<EntityChangedEventArgs<IxteMexApiV7::IxteMex.Api.Data.Security.IUser>> UserChangedInternal
 		{
 			get
 			{
 				var userChanged = Services.ServerEntities.GetObserverableFor<IUser>()
-					.Select( e => new EntityChangedEventArgs<IxteMex.Api.Data.Security.IUser>( new Projector().CreateFrom( e.Entity ), e.EventType.ToApi() ) );
+					.Select( e => new EntityChangedEventArgs<IxteMexApiV7::IxteMex.Api.Data.Security.IUser>( new Projector().CreateFrom( e.Entity ), e.EventType.ToApi() ) );
 
 				// Opening, role-changing or closing a personal session is reported as an Updated
 				// event on that user, even though the user entity itself did not change.
 				var sessionChanged = Services.Users.PersonalSessionsChanged
 					.SelectMany( args => args.OpenedSessions.Keys.Concat( args.RoleChangedSessions.Keys ).Concat( args.ClosedSessions ) )
-					.Select( user => new EntityChangedEventArgs<IxteMex.Api.Data.Security.IUser>( new Projector().CreateFrom( user ), EntityEventType.Updated ) );
+					.Select( user => new EntityChangedEventArgs<IxteMexApiV7::IxteMex.Api.Data.Security.IUser>( new Projector().CreateFrom( user ), EntityEventType.Updated ) );
 
 				return userChanged.Merge( sessionChanged );
 			}
@@ -123,7 +126,7 @@ namespace IxteMex.Api.V7
 
 		#region UserSessionChanged
 
-		private static IObservable<IReadOnlyList<IxteMex.Api.Data.Security.IUser>> UserSessionChangedInternal
+		private static IObservable<IReadOnlyList<IxteMexApiV7::IxteMex.Api.Data.Security.IUser>> UserSessionChangedInternal
 		{
 			get
 			{
@@ -152,7 +155,7 @@ namespace IxteMex.Api.V7
 
 		#region CurrentUserChanged
 
-		private static IObservable<IxteMex.Api.Data.Security.IUser> CurrentUserChangedInternal
+		private static IObservable<IxteMexApiV7::IxteMex.Api.Data.Security.IUser> CurrentUserChangedInternal
 		{
 			// StartWith replays the current user on subscription, so a subscriber sees the active
 			// user at once instead of waiting for the next change.
@@ -163,12 +166,12 @@ namespace IxteMex.Api.V7
 
 		#region ExternalOperations
 
-		private static IObservable<IxteMex.Api.Data.Common.ExternalOperationChangedEventArgs> ExternalOperationChangedInternal
+		private static IObservable<IxteMexApiV7::IxteMex.Api.Data.Common.ExternalOperationChangedEventArgs> ExternalOperationChangedInternal
 		{
 			get
 			{
 				return ServiceProviderFactory.ExternalOperations.Changes
-					.Select( e => new IxteMex.Api.Data.Common.ExternalOperationChangedEventArgs( e.PluginModuleId, e.ServiceName, e.OperationName, e.Registered ) );
+					.Select( e => new IxteMexApiV7::IxteMex.Api.Data.Common.ExternalOperationChangedEventArgs( e.PluginModuleId, e.ServiceName, e.OperationName, e.Registered ) );
 			}
 		}
 
@@ -176,7 +179,7 @@ namespace IxteMex.Api.V7
 
 		#region RestaurantSectionChanged
 
-		private static IObservable<EntityChangedEventArgs<IxteMex.Api.Data.Organization.Sections.IRestaurantSection>> RestaurantSectionChangedInternal
+		private static IObservable<EntityChangedEventArgs<IxteMexApiV7::IxteMex.Api.Data.Organization.Sections.IRestaurantSection>> RestaurantSectionChangedInternal
 		{
 			get
 			{
@@ -190,7 +193,7 @@ namespace IxteMex.Api.V7
 
 				var sectionChangedBySelf = Services.ServerEntities.GetObserverableFor<IRestaurantSection>().Merge( sectionChangedByChangedSchema );
 
-				return sectionChangedBySelf.Select( e => new EntityChangedEventArgs<IxteMex.Api.Data.Organization.Sections.IRestaurantSection>( new Projector().CreateFrom( e.Entity ), e.EventType.ToApi() ) );
+				return sectionChangedBySelf.Select( e => new EntityChangedEventArgs<IxteMexApiV7::IxteMex.Api.Data.Organization.Sections.IRestaurantSection>( new Projector().CreateFrom( e.Entity ), e.EventType.ToApi() ) );
 			}
 		}
 
@@ -223,16 +226,16 @@ namespace IxteMex.Api.V7
 
 		#region RoleChanged
 
-		public IObservable<EntityChangedEventArgs<IxteMex.Api.Data.Security.IRole>> RoleChanged
+		public IObservable<EntityChangedEventArgs<IxteMexApiV7::IxteMex.Api.Data.Security.IRole>> RoleChanged
 		{
 			get
 			{
 				return
 					Services.ServerEntities.GetObserverableFor<IRole>().ObserveOn( Scheduler.Default ).Select(
 						e =>
-							new EntityChangedEventArgs<IxteMex.Api.Data.Security.IRole>(
+							new EntityChangedEventArgs<IxteMexApiV7::IxteMex.Api.Data.Security.IRole>(
 								new Projector().CreateFrom( e.Entity ),
-								e.EventType.ToApi() ) ).CatchToLog<EntityChangedEventArgs<IxteMex.Api.Data.Security.IRole>, UnexpectedInternalException>(
+								e.EventType.ToApi() ) ).CatchToLog<EntityChangedEventArgs<IxteMexApiV7::IxteMex.Api.Data.Security.IRole>, UnexpectedInternalException>(
 									this.plugin.Name,
 									"RoleChanged",
 									Log,
@@ -261,16 +264,16 @@ namespace IxteMex.Api.V7
 
 		#region Table Changed notification
 
-		public IObservable<EntityChangedEventArgs<IxteMex.Api.Data.Organization.Sections.ITable>> TableChanged
+		public IObservable<EntityChangedEventArgs<IxteMexApiV7::IxteMex.Api.Data.Organization.Sections.ITable>> TableChanged
 		{
 			get
 			{
 				return
 					Services.ServerEntities.GetObserverableFor<ITable>().ObserveOn( Scheduler.Default ).Select(
 						e =>
-							new EntityChangedEventArgs<IxteMex.Api.Data.Organization.Sections.ITable>(
+							new EntityChangedEventArgs<IxteMexApiV7::IxteMex.Api.Data.Organization.Sections.ITable>(
 								new Projector().CreateFrom( e.Entity ),
-								e.EventType.ToApi() ) ).CatchToLog<EntityChangedEventArgs<IxteMex.Api.Data.Organization.Sections.ITable>, UnexpectedInternalException>(
+								e.EventType.ToApi() ) ).CatchToLog<EntityChangedEventArgs<IxteMexApiV7::IxteMex.Api.Data.Organization.Sections.ITable>, UnexpectedInternalException>(
 									this.plugin.Name,
 									"TableChanged",
 									Log,
@@ -297,16 +300,16 @@ namespace IxteMex.Api.V7
 
 		#region Terminal Changed notification
 
-		public IObservable<EntityChangedEventArgs<IxteMex.Api.Data.Organization.ITerminal>> TerminalChanged
+		public IObservable<EntityChangedEventArgs<IxteMexApiV7::IxteMex.Api.Data.Organization.ITerminal>> TerminalChanged
 		{
 			get
 			{
 				return
 					Services.ServerEntities.GetObserverableFor<ITerminal>().ObserveOn( Scheduler.Default ).Select(
 						e =>
-							new EntityChangedEventArgs<IxteMex.Api.Data.Organization.ITerminal>(
+							new EntityChangedEventArgs<IxteMexApiV7::IxteMex.Api.Data.Organization.ITerminal>(
 								new Projector().CreateFrom( e.Entity ),
-								e.EventType.ToApi() ) ).CatchToLog<EntityChangedEventArgs<IxteMex.Api.Data.Organization.ITerminal>, UnexpectedInternalException>(
+								e.EventType.ToApi() ) ).CatchToLog<EntityChangedEventArgs<IxteMexApiV7::IxteMex.Api.Data.Organization.ITerminal>, UnexpectedInternalException>(
 									this.plugin.Name,
 									"TerminalChanged",
 									Log,
@@ -333,16 +336,16 @@ namespace IxteMex.Api.V7
 
 		#region OrderType Changed notification
 
-		public IObservable<EntityChangedEventArgs<IxteMex.Api.Data.Organization.IOrderType>> OrderTypeChanged
+		public IObservable<EntityChangedEventArgs<IxteMexApiV7::IxteMex.Api.Data.Organization.IOrderType>> OrderTypeChanged
 		{
 			get
 			{
 				return
 					Services.ServerEntities.GetObserverableFor<IOrderType>().ObserveOn( Scheduler.Default ).Select(
 						e =>
-							new EntityChangedEventArgs<IxteMex.Api.Data.Organization.IOrderType>(
+							new EntityChangedEventArgs<IxteMexApiV7::IxteMex.Api.Data.Organization.IOrderType>(
 								new Projector().CreateFrom( e.Entity ),
-								e.EventType.ToApi() ) ).CatchToLog<EntityChangedEventArgs<IxteMex.Api.Data.Organization.IOrderType>, UnexpectedInternalException>(
+								e.EventType.ToApi() ) ).CatchToLog<EntityChangedEventArgs<IxteMexApiV7::IxteMex.Api.Data.Organization.IOrderType>, UnexpectedInternalException>(
 									this.plugin.Name,
 									"OrderTypeChanged",
 									Log,

@@ -1,3 +1,4 @@
+extern alias IxteMexApiV7;
 using System;
 using System.Linq;
 using System.Reactive.Linq;
@@ -10,11 +11,11 @@ using Brarovo.CashServer.Services.Extensions;
 using Brarovo.CashServer.Services.Model;
 using Brarovo.Data;
 using IxteMex.Api.Data;
-using IxteMex.Api.Data.Assortment;
-using IxteMex.Api.Data.Common;
-using IxteMex.Api.Data.Organization;
-using IxteMex.Api.Data.Organization.Sections;
-using IxteMex.Api.Data.Security;
+using IxteMexApiV7::IxteMex.Api.Data.Assortment;
+using IxteMexApiV7::IxteMex.Api.Data.Common;
+using IxteMexApiV7::IxteMex.Api.Data.Organization;
+using IxteMexApiV7::IxteMex.Api.Data.Organization.Sections;
+using IxteMexApiV7::IxteMex.Api.Data.Security;
 using IxteMex.Api.Ipc;
 using IxteMex.Api.V7.Data;
 using IxteMex.Api.V7.Extensions;
@@ -24,6 +25,7 @@ using Brarovo.Framework.Common;
 
 namespace IxteMex.Api.V7
 {
+	using IxteMexApiV7::IxteMex.Api;
 	sealed partial class NotificationService : MarshalByRefObject, INotificationService
 	{
 		/// <summary>

@@ -1,3 +1,4 @@
+extern alias IxteMexApiV7;
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -20,31 +21,34 @@ using Brarovo.Data.Core;
 using Brarovo.Framework.Common;
 using Brarovo.Framework.Common.CardProcessor;
 using IxteMex.Api;
-using IxteMex.Api.Data.Cheques;
-using IxteMex.Api.Data.Common;
-using IxteMex.Api.Data.Orders;
-using IxteMex.Api.Data.Organization;
-using IxteMex.Api.Data.Payments;
-using IxteMex.Api.Data.Screens;
+using IxteMexApiV7::IxteMex.Api;
+using IxteMexApiV7::IxteMex.Api.Data.Cheques;
+using IxteMexApiV7::IxteMex.Api.Data.Common;
+using IxteMexApiV7::IxteMex.Api.Data.Orders;
+using IxteMexApiV7::IxteMex.Api.Data.Organization;
+using IxteMexApiV7::IxteMex.Api.Data.Payments;
+using IxteMexApiV7::IxteMex.Api.Data.Screens;
 using IxteMex.Api.Ipc;
-using IxteMex.Api.Data.Security;
-using IxteMex.Api.Data.View;
+using IxteMexApiV7::IxteMex.Api.Data.Security;
+using IxteMexApiV7::IxteMex.Api.Data.View;
 using IxteMex.Api.Extensions;
-using IxteMex.Api.OperationContexts;
-using IxteMex.Api.RemotingHelpers;
-using IxteMex.Api.UI;
+using IxteMexApiV7::IxteMex.Api.Extensions;
+using IxteMexApiV7::IxteMex.Api.OperationContexts;
+using IxteMexApiV7::IxteMex.Api.RemotingHelpers;
+using IxteMexApiV7::IxteMex.Api.UI;
 using IxteMex.Api.V7.Data;
 using IxteMex.Api.V7.Data.Screens;
 using IxteMex.Api.V7.Extensions;
 using IxteMex.Api.V7.OperationContexts;
 using log4net;
 using UnknownScreen = IxteMex.Api.V7.Data.Screens.UnknownScreen;
-using IUser = IxteMex.Api.Data.Security.IUser;
-using IPointOfSale = IxteMex.Api.Data.Organization.IPointOfSale;
-using PaymentScreenUpdatedContext = IxteMex.Api.OperationContexts.PaymentScreenUpdatedContext;
+using IUser = IxteMexApiV7::IxteMex.Api.Data.Security.IUser;
+using IPointOfSale = IxteMexApiV7::IxteMex.Api.Data.Organization.IPointOfSale;
+using PaymentScreenUpdatedContext = IxteMexApiV7::IxteMex.Api.OperationContexts.PaymentScreenUpdatedContext;
 
 namespace IxteMex.Api.V7
 {
+    using IxteMexApiV7::IxteMex.Api;
     /// <summary>
     ///     Предоставляет уведомления прикладным плагинам о действиях пользователя.
     /// </summary>
@@ -537,7 +541,7 @@ namespace IxteMex.Api.V7
             // The e-invoice flag is taken from the first guest entry only in All split mode, and
             // First() throws if PaymentSplitGuestInfos is empty in that mode. In any other mode
             // the flag is false and the guest list is never read.
-            var apiContext = new IxteMex.Api.OperationContexts.PaymentScreenUpdatedContext(baseOrder.Id,
+            var apiContext = new IxteMexApiV7::IxteMex.Api.OperationContexts.PaymentScreenUpdatedContext(baseOrder.Id,
                 (context.PaymentSplitMode == PaymentSplitMode.All) && context.PaymentSplitGuestInfos.First().IsEInvoice,
                 context.PaymentSplitMode.ToApiPaymentSplitMode(),
                 context.Payments.Select(item => p.CreateFrom(item, baseOrder)).ToList());

@@ -1,3 +1,4 @@
+extern alias IxteMexApiV7;
 #region Usings
 
 using System;
@@ -12,27 +13,29 @@ using Brarovo.CashServer.Services.Data.Orders;
 using Brarovo.CashServer.Services.Extensions;
 using Brarovo.Data;
 using Brarovo.Framework.Common;
-using IxteMex.Api.Data.Device;
-using IxteMex.Api.Data.Kitchen;
-using IxteMex.Api.Data.Orders;
-using IxteMex.Api.Data.Organization;
-using IxteMex.Api.Data.Payments;
-using IxteMex.Api.Data.Security;
-using IxteMex.Api.Exceptions;
+using IxteMexApiV7::IxteMex.Api.Data.Device;
+using IxteMexApiV7::IxteMex.Api.Data.Kitchen;
+using IxteMexApiV7::IxteMex.Api.Data.Orders;
+using IxteMexApiV7::IxteMex.Api.Data.Organization;
+using IxteMexApiV7::IxteMex.Api.Data.Payments;
+using IxteMexApiV7::IxteMex.Api.Data.Security;
+using IxteMexApiV7::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
+using IxteMexApiV7::IxteMex.Api.Extensions;
 using IxteMex.Api.Ipc;
 using IxteMex.Api.V7.Data;
 using IxteMex.Api.V7.Data.Organization;
-using IPointOfSale = IxteMex.Api.Data.Organization.IPointOfSale;
-using IPaymentType = IxteMex.Api.Data.Payments.IPaymentType;
-using IUser = IxteMex.Api.Data.Security.IUser;
-using IRole = IxteMex.Api.Data.Security.IRole;
-using IAllergenGroup = IxteMex.Api.Data.Orders.IAllergenGroup;
+using IPointOfSale = IxteMexApiV7::IxteMex.Api.Data.Organization.IPointOfSale;
+using IPaymentType = IxteMexApiV7::IxteMex.Api.Data.Payments.IPaymentType;
+using IUser = IxteMexApiV7::IxteMex.Api.Data.Security.IUser;
+using IRole = IxteMexApiV7::IxteMex.Api.Data.Security.IRole;
+using IAllergenGroup = IxteMexApiV7::IxteMex.Api.Data.Orders.IAllergenGroup;
 
 #endregion
 
 namespace IxteMex.Api.V7
 {
+    using IxteMexApiV7::IxteMex.Api;
     internal sealed partial class OperationService : DisconnectableMarshalByRefObject, IOperationService
     {
         #region IOperationService members

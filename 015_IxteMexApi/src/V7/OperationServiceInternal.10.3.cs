@@ -1,3 +1,4 @@
+extern alias IxteMexApiV7;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -5,13 +6,14 @@ using log4net;
 using Brarovo.Framework.Common;
 using Brarovo.CashServer.Services.Data.Deliveries;
 using Brarovo.CashServer.Services.Data.Orders;
-using IxteMex.Api.Data.Assortment;
-using IxteMex.Api.Data.Brd;
-using IxteMex.Api.Data.Orders;
-using IxteMex.Api.Data.Search;
-using IxteMex.Api.Data.Security;
-using IxteMex.Api.Editors;
+using IxteMexApiV7::IxteMex.Api.Data.Assortment;
+using IxteMexApiV7::IxteMex.Api.Data.Brd;
+using IxteMexApiV7::IxteMex.Api.Data.Orders;
+using IxteMexApiV7::IxteMex.Api.Data.Search;
+using IxteMexApiV7::IxteMex.Api.Data.Security;
+using IxteMexApiV7::IxteMex.Api.Editors;
 using IxteMex.Api.Extensions;
+using IxteMexApiV7::IxteMex.Api.Extensions;
 using IxteMex.Api.V7.Data;
 using Brarovo.Framework.Common.Log;
 
@@ -19,6 +21,7 @@ using Brarovo.Telemetry;
 
 namespace IxteMex.Api.V7
 {
+    using IxteMexApiV7::IxteMex.Api;
   internal sealed partial class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal
   {
     byte[] IOperationServiceInternal.TryGetProductGroupMenuImage(IProductGroup productGroup)

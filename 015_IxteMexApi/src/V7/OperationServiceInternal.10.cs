@@ -1,3 +1,4 @@
+extern alias IxteMexApiV7;
 using System;
 using System.Linq;
 using System.Collections.Generic;
@@ -20,21 +21,22 @@ using Brarovo.Framework.Config;
 using Brarovo.Framework.Data;
 using Brarovo.Framework.Serialization.XmlRpc.Marshalling.Registration;
 using Brarovo.Framework.Services;
-using IxteMex.Api.Data.Common;
-using IxteMex.Api.Exceptions;
+using IxteMexApiV7::IxteMex.Api.Data.Common;
+using IxteMexApiV7::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
-using IxteMex.Api.UI;
+using IxteMexApiV7::IxteMex.Api.Extensions;
+using IxteMexApiV7::IxteMex.Api.UI;
 using Brarovo.CashServer.Services.Data.PaymentTransactions.Fiscal.FiscalPrinters;
 using Brarovo.Data;
-using IxteMex.Api.Data.Kitchen;
+using IxteMexApiV7::IxteMex.Api.Data.Kitchen;
 using IxteMex.Api.V7.Data;
 using IxteMex.Api.V7.Data.Orders;
-using IOrder = IxteMex.Api.Data.Orders.IOrder;
+using IOrder = IxteMexApiV7::IxteMex.Api.Data.Orders.IOrder;
 using IxteMex.Api.V7.Extensions;
 using Brarovo.Telemetry;
 using IWorkplace = Brarovo.CashServer.Services.Data.IWorkplace;
 using IWorkplaceIdentInfo = Brarovo.CashServer.Services.Data.IWorkplaceIdentInfo;
-using IDelivery = IxteMex.Api.Data.Orders.IDelivery;
+using IDelivery = IxteMexApiV7::IxteMex.Api.Data.Orders.IDelivery;
 using PastOrder = IxteMex.Api.V7.Data.Orders.PastOrder;
 using PastOrderItem = IxteMex.Api.V7.Data.Orders.PastOrderItem;
 using PastOrderPayment = IxteMex.Api.V7.Data.Orders.PastOrderPayment;
@@ -48,6 +50,7 @@ using Brarovo.Common.Extensions;
 using Brarovo.Data.Kitchen;
 
 namespace IxteMex.Api.V7 {
+    using IxteMexApiV7::IxteMex.Api;
     internal sealed partial class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal {
         private static PastOrder GetPastOrder(Guid orderId, int orderNumber)
         {

@@ -1,3 +1,4 @@
+extern alias IxteMexApiV7;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -13,20 +14,21 @@ using Brarovo.CashServer.Services.Data.Deliveries;
 using Brarovo.CashServer.Services.Data.Orders;
 using Brarovo.CashServer.Services.Extensions;
 using Brarovo.Data.DataTransferObject;
-using IxteMex.Api.Data.Common;
-using IxteMex.Api.Data.DataTransferObjects;
-using IxteMex.Api.Data.Orders;
+using IxteMexApiV7::IxteMex.Api.Data.Common;
+using IxteMexApiV7::IxteMex.Api.Data.DataTransferObjects;
+using IxteMexApiV7::IxteMex.Api.Data.Orders;
 using IxteMex.Api.Extensions;
-using IxteMex.Api.UI;
+using IxteMexApiV7::IxteMex.Api.Extensions;
+using IxteMexApiV7::IxteMex.Api.UI;
 using IxteMex.Api.V7.Extensions;
-using ApiKitchenOrderDto = IxteMex.Api.Data.Kitchen.KitchenOrderDto;
-using ApiKitchenOrderCookingItemDto = IxteMex.Api.Data.Kitchen.IKitchenOrderCookingItemDto;
-using ApiKitchenOrderCompoundItemDto = IxteMex.Api.Data.Kitchen.KitchenOrderCompoundItemDto;
-using ApiKitchenOrderCompoundItemComponentDto = IxteMex.Api.Data.Kitchen.KitchenOrderCompoundItemComponentDto;
-using ApiKitchenOrderModifierItemDto = IxteMex.Api.Data.Kitchen.KitchenOrderModifierItemDto;
-using ApiKitchenOrderProductItemDto = IxteMex.Api.Data.Kitchen.KitchenOrderProductItemDto;
-using SmsSendingResultDto = IxteMex.Api.Data.DataTransferObjects.SmsSendingResultDto;
-using IxteMex.Api.Exceptions;
+using ApiKitchenOrderDto = IxteMexApiV7::IxteMex.Api.Data.Kitchen.KitchenOrderDto;
+using ApiKitchenOrderCookingItemDto = IxteMexApiV7::IxteMex.Api.Data.Kitchen.IKitchenOrderCookingItemDto;
+using ApiKitchenOrderCompoundItemDto = IxteMexApiV7::IxteMex.Api.Data.Kitchen.KitchenOrderCompoundItemDto;
+using ApiKitchenOrderCompoundItemComponentDto = IxteMexApiV7::IxteMex.Api.Data.Kitchen.KitchenOrderCompoundItemComponentDto;
+using ApiKitchenOrderModifierItemDto = IxteMexApiV7::IxteMex.Api.Data.Kitchen.KitchenOrderModifierItemDto;
+using ApiKitchenOrderProductItemDto = IxteMexApiV7::IxteMex.Api.Data.Kitchen.KitchenOrderProductItemDto;
+using SmsSendingResultDto = IxteMexApiV7::IxteMex.Api.Data.DataTransferObjects.SmsSendingResultDto;
+using IxteMexApiV7::IxteMex.Api.Exceptions;
 using NRConverter = IxteMex.Api.V7.Editors.EditSessionWriter;
 using Brarovo.Data.Survey;
 using Brarovo.CashServer.Services.Data.LockInfo;
@@ -36,6 +38,7 @@ using Brarovo.Data.MoneyOperation;
 
 namespace IxteMex.Api.V7
 {
+	using IxteMexApiV7::IxteMex.Api;
 	internal sealed partial class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal
 	{
 		private static IEnumerable<KitchenProductCookingStatus> GetAvailableKitchenStatusesCore(IProductCookingScenario scenario)

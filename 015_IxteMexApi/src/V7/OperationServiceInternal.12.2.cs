@@ -1,3 +1,4 @@
+extern alias IxteMexApiV7;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -6,22 +7,24 @@ using Brarovo.Framework.Common.Log;
 using Brarovo.Framework.Attributes.JetBrains;
 using Brarovo.Telemetry;
 
-using IxteMex.Api.Data.Orders;
-using IxteMex.Api.Data.Brd;
-using IxteMex.Api.Data.Security;
-using IxteMex.Api.Data.Organization;
-using IxteMex.Api.Data.Organization.Sections;
+using IxteMexApiV7::IxteMex.Api.Data.Orders;
+using IxteMexApiV7::IxteMex.Api.Data.Brd;
+using IxteMexApiV7::IxteMex.Api.Data.Security;
+using IxteMexApiV7::IxteMex.Api.Data.Organization;
+using IxteMexApiV7::IxteMex.Api.Data.Organization.Sections;
 using IxteMex.Api.Extensions;
-using IxteMex.Api.Data.Print;
+using IxteMexApiV7::IxteMex.Api.Extensions;
+using IxteMexApiV7::IxteMex.Api.Data.Print;
 using PrinterService = global::Brarovo.CashServer.Services.PrinterService;
 using Document = global::IxteMex.Api.Data.Print.Document;
-using IxteMex.Api.Data.Device.Tasks;
-using IxteMex.Api.Data.Device;
+using IxteMexApiV7::IxteMex.Api.Data.Device.Tasks;
+using IxteMexApiV7::IxteMex.Api.Data.Device;
 
 #region Auto-generated
 namespace IxteMex.Api.V7
 #endregion
 {
+    using IxteMexApiV7::IxteMex.Api;
     internal sealed partial class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal
     {
         /// <summary>
@@ -431,7 +434,7 @@ namespace IxteMex.Api.V7
         /// the remoting proxy. The registration is also added to the plugin's resources, so it is
         /// released along with the plugin even if the plugin never disposes the handle.
         /// </summary>
-        IDisposable IOperationServiceInternal.RegisterExternalOperation(string serviceName, string operationName, global::IxteMex.Api.RemotingHelpers.RemotableFunc<(Byte[] request, String terminalName, Int32 operatorId, Guid pluginModuleGuid), Byte[]> callback)
+        IDisposable IOperationServiceInternal.RegisterExternalOperation(string serviceName, string operationName, IxteMexApiV7::IxteMex.Api.RemotingHelpers.RemotableFunc<(Byte[] request, String terminalName, Int32 operatorId, Guid pluginModuleGuid), Byte[]> callback)
         {
             var guid = Guid.NewGuid();
             Log.Trace($"Start method RegisterExternalOperation from plugin “{plugin.Name}” with argument(s) serviceName=\"{serviceName}\" operationName=\"{operationName}\" callback=\"{callback}\" ({guid})");

@@ -1,3 +1,4 @@
+extern alias IxteMexApiV7;
 using System;
 using System.Linq;
 using System.Reactive;
@@ -11,15 +12,16 @@ using Brarovo.Data;
 using Brarovo.Framework.Common;
 using Brarovo.Framework.Common.Log;
 using IxteMex.Api.Common;
-using IxteMex.Api.Data.Device;
-using IxteMex.Api.Data.Organization;
-using IxteMex.Api.Exceptions;
+using IxteMexApiV7::IxteMex.Api.Data.Device;
+using IxteMexApiV7::IxteMex.Api.Data.Organization;
+using IxteMexApiV7::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
-using IxteMex.Api.UI;
+using IxteMexApiV7::IxteMex.Api.Extensions;
+using IxteMexApiV7::IxteMex.Api.UI;
 using IxteMex.Api.V7.Extensions;
 using IBaseOrderEntity = Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity;
 using IGroup = Brarovo.CashServer.Services.Data.IGroup;
-using IOrder = IxteMex.Api.Data.Orders.IOrder;
+using IOrder = IxteMexApiV7::IxteMex.Api.Data.Orders.IOrder;
 using IProduct = Brarovo.CashServer.Services.Data.IProduct;
 using IRestaurantSection = Brarovo.CashServer.Services.Data.IRestaurantSection;
 using IRole = Brarovo.CashServer.Services.Data.IRole;
@@ -28,6 +30,7 @@ using IUser = Brarovo.CashServer.Services.Data.IUser;
 
 namespace IxteMex.Api.V7
 {
+    using IxteMexApiV7::IxteMex.Api;
     internal sealed partial class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal
     {
         #region Permissions
@@ -307,14 +310,14 @@ namespace IxteMex.Api.V7
         #region Devices
 
         private IDisposable RegisterBeforePrintDocumentHandler(
-            Func<(Guid, IxteMex.Api.Data.Print.Document), IxteMex.Api.Data.Cheques.TextDocumentExtensions> handler)
+            Func<(Guid, IxteMexApiV7::IxteMex.Api.Data.Print.Document), IxteMexApiV7::IxteMex.Api.Data.Cheques.TextDocumentExtensions> handler)
         {
             return ServiceProviderFactory.DevicesIntegrations.RegisterBeforePrintDocumentHandler(
                 (Guid printingDeviceId, XElement documentMarkup) =>
                 {
                     try
                     {
-                        var document = new IxteMex.Api.Data.Print.Document { Markup = documentMarkup };
+                        var document = new IxteMexApiV7::IxteMex.Api.Data.Print.Document { Markup = documentMarkup };
                         var settings = handler.Invoke((printingDeviceId, document));
                         // If the handler returns null, or sets neither part, the document prints
                         // without extensions and nothing is logged.
@@ -358,7 +361,7 @@ namespace IxteMex.Api.V7
 
         #region GetEntitySource
 
-        internal IUser GetUserSource(IxteMex.Api.Data.Security.IUser user)
+        internal IUser GetUserSource(IxteMexApiV7::IxteMex.Api.Data.Security.IUser user)
         {
             // The trace level is read once, so the correlation id and both trace lines agree even
             // if the log level changes during the call.
@@ -377,14 +380,14 @@ namespace IxteMex.Api.V7
             // The Get variants throw EntityNotFoundException naming the plugin-side type when the
             // entity is missing; the TryGet variants return null instead.
             var entity = ServiceFactory.Instance.ServerEntities.TryGet<IUser>(user.Id)
-                ?? throw new EntityNotFoundException(user.Id, typeof(IxteMex.Api.Data.Security.IUser));
+                ?? throw new EntityNotFoundException(user.Id, typeof(IxteMexApiV7::IxteMex.Api.Data.Security.IUser));
 
             if (loggingTraceEnabled)
                 Log.Trace($"End method GetUserSource from plugin “{plugin.Name}” with {entity} ({correlationId})");
             return entity;
         }
 
-        internal IUser? TryGetUserSource(IxteMex.Api.Data.Security.IUser user)
+        internal IUser? TryGetUserSource(IxteMexApiV7::IxteMex.Api.Data.Security.IUser user)
         {
             var loggingTraceEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             var correlationId = loggingTraceEnabled ? Guid.NewGuid().ToString() : string.Empty;
@@ -402,7 +405,7 @@ namespace IxteMex.Api.V7
             return entity;
         }
 
-        internal IRole GetRoleSource(IxteMex.Api.Data.Security.IRole role)
+        internal IRole GetRoleSource(IxteMexApiV7::IxteMex.Api.Data.Security.IRole role)
         {
             var loggingTraceEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             var correlationId = loggingTraceEnabled ? Guid.NewGuid().ToString() : string.Empty;
@@ -413,14 +416,14 @@ namespace IxteMex.Api.V7
                 throw new ArgumentNullException(nameof(role));
 
             var entity = ServiceFactory.Instance.ServerEntities.TryGet<IRole>(role.Id)
-                ?? throw new EntityNotFoundException(role.Id, typeof(IxteMex.Api.Data.Security.IRole));
+                ?? throw new EntityNotFoundException(role.Id, typeof(IxteMexApiV7::IxteMex.Api.Data.Security.IRole));
 
             if (loggingTraceEnabled)
                 Log.Trace($"End method GetRoleSource from plugin “{plugin.Name}” with {entity} ({correlationId})");
             return entity;
         }
 
-        internal IRole? TryGetRoleSource(IxteMex.Api.Data.Security.IRole role)
+        internal IRole? TryGetRoleSource(IxteMexApiV7::IxteMex.Api.Data.Security.IRole role)
         {
             var loggingTraceEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             var correlationId = loggingTraceEnabled ? Guid.NewGuid().ToString() : string.Empty;
@@ -437,7 +440,7 @@ namespace IxteMex.Api.V7
             return entity;
         }
 
-        internal ITable GetTableSource(IxteMex.Api.Data.Organization.Sections.ITable table)
+        internal ITable GetTableSource(IxteMexApiV7::IxteMex.Api.Data.Organization.Sections.ITable table)
         {
             var loggingTraceEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             var correlationId = loggingTraceEnabled ? Guid.NewGuid().ToString() : string.Empty;
@@ -448,14 +451,14 @@ namespace IxteMex.Api.V7
                 throw new ArgumentNullException(nameof(table));
 
             var entity = ServiceFactory.Instance.ServerEntities.TryGet<ITable>(table.Id)
-                ?? throw new EntityNotFoundException(table.Id, typeof(IxteMex.Api.Data.Organization.Sections.ITable));
+                ?? throw new EntityNotFoundException(table.Id, typeof(IxteMexApiV7::IxteMex.Api.Data.Organization.Sections.ITable));
 
             if (loggingTraceEnabled)
                 Log.Trace($"End method GetTableSource from plugin “{plugin.Name}” with {entity} ({correlationId})");
             return entity;
         }
 
-        internal ITable? TryGetTableSource(IxteMex.Api.Data.Organization.Sections.ITable table)
+        internal ITable? TryGetTableSource(IxteMexApiV7::IxteMex.Api.Data.Organization.Sections.ITable table)
         {
             var loggingTraceEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             var correlationId = loggingTraceEnabled ? Guid.NewGuid().ToString() : string.Empty;
@@ -472,7 +475,7 @@ namespace IxteMex.Api.V7
             return entity;
         }
 
-        internal IRestaurantSection GetRestaurantSectionSource(IxteMex.Api.Data.Organization.Sections.IRestaurantSection restaurantSection)
+        internal IRestaurantSection GetRestaurantSectionSource(IxteMexApiV7::IxteMex.Api.Data.Organization.Sections.IRestaurantSection restaurantSection)
         {
             var loggingTraceEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             var correlationId = loggingTraceEnabled ? Guid.NewGuid().ToString() : string.Empty;
@@ -483,14 +486,14 @@ namespace IxteMex.Api.V7
                 throw new ArgumentNullException(nameof(restaurantSection));
 
             var entity = ServiceFactory.Instance.ServerEntities.TryGet<IRestaurantSection>(restaurantSection.Id)
-                ?? throw new EntityNotFoundException(restaurantSection.Id, typeof(IxteMex.Api.Data.Organization.Sections.IRestaurantSection));
+                ?? throw new EntityNotFoundException(restaurantSection.Id, typeof(IxteMexApiV7::IxteMex.Api.Data.Organization.Sections.IRestaurantSection));
 
             if (loggingTraceEnabled)
                 Log.Trace($"End method GetRestaurantSectionSource from plugin “{plugin.Name}” with {entity} ({correlationId})");
             return entity;
         }
 
-        internal IRestaurantSection? TryGetRestaurantSectionSource(IxteMex.Api.Data.Organization.Sections.IRestaurantSection restaurantSection)
+        internal IRestaurantSection? TryGetRestaurantSectionSource(IxteMexApiV7::IxteMex.Api.Data.Organization.Sections.IRestaurantSection restaurantSection)
         {
             var loggingTraceEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             var correlationId = loggingTraceEnabled ? Guid.NewGuid().ToString() : string.Empty;

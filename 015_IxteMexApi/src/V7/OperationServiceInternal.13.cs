@@ -1,15 +1,18 @@
+extern alias IxteMexApiV7;
 using System;
 using System.Linq;
 using Brarovo.CashServer.Services;
 using Brarovo.CashServer.Services.Data;
 using Brarovo.Framework.Common.Log;
-using IxteMex.Api.Data.Common;
-using IxteMex.Api.Exceptions;
+using IxteMexApiV7::IxteMex.Api.Data.Common;
+using IxteMexApiV7::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
+using IxteMexApiV7::IxteMex.Api.Extensions;
 #pragma warning disable 1591
 
 namespace IxteMex.Api.V7
 {
+    using IxteMexApiV7::IxteMex.Api;
     internal sealed partial class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal
     {
         /// <summary>
@@ -17,7 +20,7 @@ namespace IxteMex.Api.V7
         /// other field of the passed object is read. Throws when the argument is null or no server
         /// terminal has that Id, so callers never get null back.
         /// </summary>
-        internal ITerminal GetTerminalSource(IxteMex.Api.Data.Organization.ITerminal terminal)
+        internal ITerminal GetTerminalSource(IxteMexApiV7::IxteMex.Api.Data.Organization.ITerminal terminal)
         {
             // The trace level is read once and reused for both the Start and End lines, so one
             // call always writes both lines or neither, even if the level changes mid-call.
@@ -39,7 +42,7 @@ namespace IxteMex.Api.V7
             // exception. The exception names the plugin-facing interface type, not the server
             // type, so the plugin sees its own contract in the error.
             if (entity == null)
-                throw new EntityNotFoundException(terminal.Id, typeof (IxteMex.Api.Data.Organization.ITerminal));
+                throw new EntityNotFoundException(terminal.Id, typeof (IxteMexApiV7::IxteMex.Api.Data.Organization.ITerminal));
 
             // Reached only on success. A Start line with no matching End line for the same event
             // id means the call threw.
@@ -51,7 +54,7 @@ namespace IxteMex.Api.V7
         /// Lenient twin of GetTerminalSource. A missing terminal gives null instead of an
         /// exception, but a null argument still throws ArgumentNullException.
         /// </summary>
-        internal ITerminal TryGetTerminalSource(IxteMex.Api.Data.Organization.ITerminal terminal)
+        internal ITerminal TryGetTerminalSource(IxteMexApiV7::IxteMex.Api.Data.Organization.ITerminal terminal)
         {
             var isEnabledLevel = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             var eventId = isEnabledLevel ? Guid.NewGuid().ToString() : String.Empty;
@@ -70,7 +73,7 @@ namespace IxteMex.Api.V7
         /// Strict lookup of a concept by Id. Same order as the terminal version: trace, null check,
         /// lookup, throw if missing, trace.
         /// </summary>
-        internal IConception GetConceptionSource(IxteMex.Api.Data.Organization.IConception conception)
+        internal IConception GetConceptionSource(IxteMexApiV7::IxteMex.Api.Data.Organization.IConception conception)
         {
             var isEnabledLevel = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             var eventId = isEnabledLevel ? Guid.NewGuid().ToString() : String.Empty;
@@ -80,7 +83,7 @@ namespace IxteMex.Api.V7
 
             var entity = ServiceFactory.Instance.ServerEntities.TryGet<IConception>(conception.Id);
             if (entity == null)
-                throw new EntityNotFoundException(conception.Id, typeof (IxteMex.Api.Data.Organization.IConception));
+                throw new EntityNotFoundException(conception.Id, typeof (IxteMexApiV7::IxteMex.Api.Data.Organization.IConception));
 
             if (isEnabledLevel) Log.Trace($"End method GetConceptionSource from plugin “{plugin.Name}” with {entity} ({eventId})"); 
             return entity;
@@ -90,7 +93,7 @@ namespace IxteMex.Api.V7
         /// Lenient lookup of a concept. Returns null when the Id is unknown and throws only on a
         /// null argument.
         /// </summary>
-        internal IConception TryGetConceptionSource(IxteMex.Api.Data.Organization.IConception conception)
+        internal IConception TryGetConceptionSource(IxteMexApiV7::IxteMex.Api.Data.Organization.IConception conception)
         {
             var isEnabledLevel = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             var eventId = isEnabledLevel ? Guid.NewGuid().ToString() : String.Empty;
@@ -107,7 +110,7 @@ namespace IxteMex.Api.V7
         /// Strict lookup of a point of sale by Id. Throws EntityNotFoundException tagged with the
         /// plugin interface type when it is missing.
         /// </summary>
-        internal IPointOfSale GetPointOfSaleSource(IxteMex.Api.Data.Organization.IPointOfSale pointOfSale)
+        internal IPointOfSale GetPointOfSaleSource(IxteMexApiV7::IxteMex.Api.Data.Organization.IPointOfSale pointOfSale)
         {
             var isEnabledLevel = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             var eventId = isEnabledLevel ? Guid.NewGuid().ToString() : String.Empty;
@@ -117,7 +120,7 @@ namespace IxteMex.Api.V7
 
             var entity = ServiceFactory.Instance.ServerEntities.TryGet<IPointOfSale>(pointOfSale.Id);
             if (entity == null)
-                throw new EntityNotFoundException(pointOfSale.Id, typeof (IxteMex.Api.Data.Organization.IPointOfSale));
+                throw new EntityNotFoundException(pointOfSale.Id, typeof (IxteMexApiV7::IxteMex.Api.Data.Organization.IPointOfSale));
 
             if (isEnabledLevel) Log.Trace($"End method GetPointOfSaleSource from plugin “{plugin.Name}” with {entity} ({eventId})"); 
             return entity;
@@ -126,7 +129,7 @@ namespace IxteMex.Api.V7
         /// <summary>
         /// Lenient lookup of a point of sale. Null result means not found.
         /// </summary>
-        internal IPointOfSale TryGetPointOfSaleSource(IxteMex.Api.Data.Organization.IPointOfSale pointOfSale)
+        internal IPointOfSale TryGetPointOfSaleSource(IxteMexApiV7::IxteMex.Api.Data.Organization.IPointOfSale pointOfSale)
         {
             var isEnabledLevel = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             var eventId = isEnabledLevel ? Guid.NewGuid().ToString() : String.Empty;
@@ -142,7 +145,7 @@ namespace IxteMex.Api.V7
         /// <summary>
         /// Strict lookup of an order type by Id.
         /// </summary>
-        internal IOrderType GetOrderTypeSource(IxteMex.Api.Data.Organization.IOrderType orderType)
+        internal IOrderType GetOrderTypeSource(IxteMexApiV7::IxteMex.Api.Data.Organization.IOrderType orderType)
         {
             var isEnabledLevel = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             var eventId = isEnabledLevel ? Guid.NewGuid().ToString() : String.Empty;
@@ -152,7 +155,7 @@ namespace IxteMex.Api.V7
 
             var entity = ServiceFactory.Instance.ServerEntities.TryGet<IOrderType>(orderType.Id);
             if (entity == null)
-                throw new EntityNotFoundException(orderType.Id, typeof (IxteMex.Api.Data.Organization.IOrderType));
+                throw new EntityNotFoundException(orderType.Id, typeof (IxteMexApiV7::IxteMex.Api.Data.Organization.IOrderType));
 
             if (isEnabledLevel) Log.Trace($"End method GetOrderTypeSource from plugin “{plugin.Name}” with {entity} ({eventId})"); 
             return entity;
@@ -161,7 +164,7 @@ namespace IxteMex.Api.V7
         /// <summary>
         /// Lenient lookup of an order type. Null result means not found.
         /// </summary>
-        internal IOrderType TryGetOrderTypeSource(IxteMex.Api.Data.Organization.IOrderType orderType)
+        internal IOrderType TryGetOrderTypeSource(IxteMexApiV7::IxteMex.Api.Data.Organization.IOrderType orderType)
         {
             var isEnabledLevel = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             var eventId = isEnabledLevel ? Guid.NewGuid().ToString() : String.Empty;
@@ -179,7 +182,7 @@ namespace IxteMex.Api.V7
         /// parameter's type in Data.Assortment, so the plugin type is always written fully
         /// qualified.
         /// </summary>
-        internal IProduct GetProductSource(IxteMex.Api.Data.Assortment.IProduct product)
+        internal IProduct GetProductSource(IxteMexApiV7::IxteMex.Api.Data.Assortment.IProduct product)
         {
             var isEnabledLevel = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             var eventId = isEnabledLevel ? Guid.NewGuid().ToString() : String.Empty;
@@ -189,7 +192,7 @@ namespace IxteMex.Api.V7
 
             var entity = ServiceFactory.Instance.ServerEntities.TryGet<IProduct>(product.Id);
             if (entity == null)
-                throw new EntityNotFoundException(product.Id, typeof (IxteMex.Api.Data.Assortment.IProduct));
+                throw new EntityNotFoundException(product.Id, typeof (IxteMexApiV7::IxteMex.Api.Data.Assortment.IProduct));
 
             if (isEnabledLevel) Log.Trace($"End method GetProductSource from plugin “{plugin.Name}” with {entity} ({eventId})"); 
             return entity;
@@ -198,7 +201,7 @@ namespace IxteMex.Api.V7
         /// <summary>
         /// Lenient lookup of a product. Null result means not found.
         /// </summary>
-        internal IProduct TryGetProductSource(IxteMex.Api.Data.Assortment.IProduct product)
+        internal IProduct TryGetProductSource(IxteMexApiV7::IxteMex.Api.Data.Assortment.IProduct product)
         {
             var isEnabledLevel = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             var eventId = isEnabledLevel ? Guid.NewGuid().ToString() : String.Empty;
@@ -214,7 +217,7 @@ namespace IxteMex.Api.V7
         /// <summary>
         /// Strict lookup of a product group by Id.
         /// </summary>
-        internal IProductGroup GetProductGroupSource(IxteMex.Api.Data.Assortment.IProductGroup productGroup)
+        internal IProductGroup GetProductGroupSource(IxteMexApiV7::IxteMex.Api.Data.Assortment.IProductGroup productGroup)
         {
             var isEnabledLevel = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             var eventId = isEnabledLevel ? Guid.NewGuid().ToString() : String.Empty;
@@ -224,7 +227,7 @@ namespace IxteMex.Api.V7
 
             var entity = ServiceFactory.Instance.ServerEntities.TryGet<IProductGroup>(productGroup.Id);
             if (entity == null)
-                throw new EntityNotFoundException(productGroup.Id, typeof (IxteMex.Api.Data.Assortment.IProductGroup));
+                throw new EntityNotFoundException(productGroup.Id, typeof (IxteMexApiV7::IxteMex.Api.Data.Assortment.IProductGroup));
 
             if (isEnabledLevel) Log.Trace($"End method GetProductGroupSource from plugin “{plugin.Name}” with {entity} ({eventId})"); 
             return entity;
@@ -233,7 +236,7 @@ namespace IxteMex.Api.V7
         /// <summary>
         /// Lenient lookup of a product group. Null result means not found.
         /// </summary>
-        internal IProductGroup TryGetProductGroupSource(IxteMex.Api.Data.Assortment.IProductGroup productGroup)
+        internal IProductGroup TryGetProductGroupSource(IxteMexApiV7::IxteMex.Api.Data.Assortment.IProductGroup productGroup)
         {
             var isEnabledLevel = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             var eventId = isEnabledLevel ? Guid.NewGuid().ToString() : String.Empty;
@@ -249,7 +252,7 @@ namespace IxteMex.Api.V7
         /// <summary>
         /// Strict lookup of a product category by Id.
         /// </summary>
-        internal IProductCategory GetProductCategorySource(IxteMex.Api.Data.Assortment.IProductCategory productCategory)
+        internal IProductCategory GetProductCategorySource(IxteMexApiV7::IxteMex.Api.Data.Assortment.IProductCategory productCategory)
         {
             var isEnabledLevel = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             var eventId = isEnabledLevel ? Guid.NewGuid().ToString() : String.Empty;
@@ -259,7 +262,7 @@ namespace IxteMex.Api.V7
 
             var entity = ServiceFactory.Instance.ServerEntities.TryGet<IProductCategory>(productCategory.Id);
             if (entity == null)
-                throw new EntityNotFoundException(productCategory.Id, typeof (IxteMex.Api.Data.Assortment.IProductCategory));
+                throw new EntityNotFoundException(productCategory.Id, typeof (IxteMexApiV7::IxteMex.Api.Data.Assortment.IProductCategory));
 
             if (isEnabledLevel) Log.Trace($"End method GetProductCategorySource from plugin “{plugin.Name}” with {entity} ({eventId})"); 
             return entity;
@@ -268,7 +271,7 @@ namespace IxteMex.Api.V7
         /// <summary>
         /// Lenient lookup of a product category. Null result means not found.
         /// </summary>
-        internal IProductCategory TryGetProductCategorySource(IxteMex.Api.Data.Assortment.IProductCategory productCategory)
+        internal IProductCategory TryGetProductCategorySource(IxteMexApiV7::IxteMex.Api.Data.Assortment.IProductCategory productCategory)
         {
             var isEnabledLevel = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             var eventId = isEnabledLevel ? Guid.NewGuid().ToString() : String.Empty;
@@ -284,7 +287,7 @@ namespace IxteMex.Api.V7
         /// <summary>
         /// Strict lookup of a product scale by Id.
         /// </summary>
-        internal IProductScale GetProductScaleSource(IxteMex.Api.Data.Assortment.IProductScale productScale)
+        internal IProductScale GetProductScaleSource(IxteMexApiV7::IxteMex.Api.Data.Assortment.IProductScale productScale)
         {
             var isEnabledLevel = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             var eventId = isEnabledLevel ? Guid.NewGuid().ToString() : String.Empty;
@@ -294,7 +297,7 @@ namespace IxteMex.Api.V7
 
             var entity = ServiceFactory.Instance.ServerEntities.TryGet<IProductScale>(productScale.Id);
             if (entity == null)
-                throw new EntityNotFoundException(productScale.Id, typeof (IxteMex.Api.Data.Assortment.IProductScale));
+                throw new EntityNotFoundException(productScale.Id, typeof (IxteMexApiV7::IxteMex.Api.Data.Assortment.IProductScale));
 
             if (isEnabledLevel) Log.Trace($"End method GetProductScaleSource from plugin “{plugin.Name}” with {entity} ({eventId})"); 
             return entity;
@@ -303,7 +306,7 @@ namespace IxteMex.Api.V7
         /// <summary>
         /// Lenient lookup of a product scale. Null result means not found.
         /// </summary>
-        internal IProductScale TryGetProductScaleSource(IxteMex.Api.Data.Assortment.IProductScale productScale)
+        internal IProductScale TryGetProductScaleSource(IxteMexApiV7::IxteMex.Api.Data.Assortment.IProductScale productScale)
         {
             var isEnabledLevel = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             var eventId = isEnabledLevel ? Guid.NewGuid().ToString() : String.Empty;
@@ -320,7 +323,7 @@ namespace IxteMex.Api.V7
         /// Strict lookup of a product size by Id. As in every method here, the lookup type argument
         /// must be the server interface, while the exception names the Data.Assortment one.
         /// </summary>
-        internal IProductSize GetProductSizeSource(IxteMex.Api.Data.Assortment.IProductSize productSize)
+        internal IProductSize GetProductSizeSource(IxteMexApiV7::IxteMex.Api.Data.Assortment.IProductSize productSize)
         {
             var isEnabledLevel = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             var eventId = isEnabledLevel ? Guid.NewGuid().ToString() : String.Empty;
@@ -330,7 +333,7 @@ namespace IxteMex.Api.V7
 
             var entity = ServiceFactory.Instance.ServerEntities.TryGet<IProductSize>(productSize.Id);
             if (entity == null)
-                throw new EntityNotFoundException(productSize.Id, typeof (IxteMex.Api.Data.Assortment.IProductSize));
+                throw new EntityNotFoundException(productSize.Id, typeof (IxteMexApiV7::IxteMex.Api.Data.Assortment.IProductSize));
 
             if (isEnabledLevel) Log.Trace($"End method GetProductSizeSource from plugin “{plugin.Name}” with {entity} ({eventId})"); 
             return entity;
@@ -340,7 +343,7 @@ namespace IxteMex.Api.V7
         /// Lenient lookup of a product size. Null result means not found, and a null argument still
         /// throws.
         /// </summary>
-        internal IProductSize TryGetProductSizeSource(IxteMex.Api.Data.Assortment.IProductSize productSize)
+        internal IProductSize TryGetProductSizeSource(IxteMexApiV7::IxteMex.Api.Data.Assortment.IProductSize productSize)
         {
             var isEnabledLevel = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             var eventId = isEnabledLevel ? Guid.NewGuid().ToString() : String.Empty;

@@ -1,7 +1,9 @@
+extern alias IxteMexApiV7;
 using System;
 using log4net;
 using Brarovo.CashServer.Services;
 using IxteMex.Api.Extensions;
+using IxteMexApiV7::IxteMex.Api.Extensions;
 using Brarovo.Framework.Common.Log;
 using IBaseDiscountType = Brarovo.CashServer.Services.Data.IBaseDiscountType;
 using IBaseOrderEntity = Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity;
@@ -15,6 +17,7 @@ using IRemovalType = Brarovo.CashServer.Services.Data.IRemovalType;
 
 namespace IxteMex.Api.V7
 {
+    using IxteMexApiV7::IxteMex.Api;
     internal sealed partial class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal
     {
         #region Area: CompoundItemTemplates
@@ -24,7 +27,7 @@ namespace IxteMex.Api.V7
         /// Id, using the server entity store. A null argument throws ArgumentNullException, and an
         /// Id with no stored schema throws EntityNotFoundException.
         /// </summary>
-        internal IModifierSchema GetCompoundItemTemplateSource(IxteMex.Api.Data.Assortment.ICompoundItemTemplate compoundItemTemplate)
+        internal IModifierSchema GetCompoundItemTemplateSource(IxteMexApiV7::IxteMex.Api.Data.Assortment.ICompoundItemTemplate compoundItemTemplate)
         {
             bool traceEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             // The trace id is built only when trace logging is on, so normal calls never pay for a
@@ -50,7 +53,7 @@ namespace IxteMex.Api.V7
                 // The exception names the plugin-facing type rather than the internal schema type,
                 // so the plugin sees the type it passed in. Unlike the TryGet variant, this method
                 // never returns null.
-                throw new Exceptions.EntityNotFoundException(compoundItemTemplate.Id, typeof(IxteMex.Api.Data.Assortment.ICompoundItemTemplate));
+                throw new Exceptions.EntityNotFoundException(compoundItemTemplate.Id, typeof(IxteMexApiV7::IxteMex.Api.Data.Assortment.ICompoundItemTemplate));
             }
 
             if (traceEnabled)
@@ -67,7 +70,7 @@ namespace IxteMex.Api.V7
         /// Same lookup as GetCompoundItemTemplateSource, but an unknown Id returns null instead of
         /// throwing. A null argument still throws, so callers must check only the result.
         /// </summary>
-        internal IModifierSchema TryGetCompoundItemTemplateSource(IxteMex.Api.Data.Assortment.ICompoundItemTemplate compoundItemTemplate)
+        internal IModifierSchema TryGetCompoundItemTemplateSource(IxteMexApiV7::IxteMex.Api.Data.Assortment.ICompoundItemTemplate compoundItemTemplate)
         {
             bool traceEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             string traceId = traceEnabled ? Guid.NewGuid().ToString() : String.Empty;
@@ -102,7 +105,7 @@ namespace IxteMex.Api.V7
         /// Resolves the cash server's removal type for a plugin removal reason from the server
         /// entity store. It throws when the argument is null or the Id is unknown.
         /// </summary>
-        internal IRemovalType GetRemovalTypeSource(IxteMex.Api.Data.Orders.IRemovalType removalType)
+        internal IRemovalType GetRemovalTypeSource(IxteMexApiV7::IxteMex.Api.Data.Orders.IRemovalType removalType)
         {
             bool traceEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             string traceId = traceEnabled ? Guid.NewGuid().ToString() : String.Empty;
@@ -123,7 +126,7 @@ namespace IxteMex.Api.V7
             {
                 // The reported type is the plugin's IRemovalType, not the server-side interface
                 // that has the same short name through the alias above.
-                throw new Exceptions.EntityNotFoundException(removalType.Id, typeof(IxteMex.Api.Data.Orders.IRemovalType));
+                throw new Exceptions.EntityNotFoundException(removalType.Id, typeof(IxteMexApiV7::IxteMex.Api.Data.Orders.IRemovalType));
             }
 
             if (traceEnabled)
@@ -137,7 +140,7 @@ namespace IxteMex.Api.V7
         /// <summary>
         /// Null-returning counterpart of GetRemovalTypeSource. Only a null argument throws.
         /// </summary>
-        internal IRemovalType TryGetRemovalTypeSource(IxteMex.Api.Data.Orders.IRemovalType removalType)
+        internal IRemovalType TryGetRemovalTypeSource(IxteMexApiV7::IxteMex.Api.Data.Orders.IRemovalType removalType)
         {
             bool traceEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             string traceId = traceEnabled ? Guid.NewGuid().ToString() : String.Empty;
@@ -171,7 +174,7 @@ namespace IxteMex.Api.V7
         /// data such as removal types and price categories. The result is the shared base order
         /// entity, whatever the order's concrete kind.
         /// </summary>
-        internal IBaseOrderEntity GetOrderSource(IxteMex.Api.Data.Orders.IOrder order)
+        internal IBaseOrderEntity GetOrderSource(IxteMexApiV7::IxteMex.Api.Data.Orders.IOrder order)
         {
             bool traceEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             string traceId = traceEnabled ? Guid.NewGuid().ToString() : String.Empty;
@@ -192,7 +195,7 @@ namespace IxteMex.Api.V7
 
             if (result == null)
             {
-                throw new Exceptions.EntityNotFoundException(order.Id, typeof(IxteMex.Api.Data.Orders.IOrder));
+                throw new Exceptions.EntityNotFoundException(order.Id, typeof(IxteMexApiV7::IxteMex.Api.Data.Orders.IOrder));
             }
 
             if (traceEnabled)
@@ -206,7 +209,7 @@ namespace IxteMex.Api.V7
         /// <summary>
         /// Null-returning counterpart of GetOrderSource, backed by the same front entity store.
         /// </summary>
-        internal IBaseOrderEntity TryGetOrderSource(IxteMex.Api.Data.Orders.IOrder order)
+        internal IBaseOrderEntity TryGetOrderSource(IxteMexApiV7::IxteMex.Api.Data.Orders.IOrder order)
         {
             bool traceEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             string traceId = traceEnabled ? Guid.NewGuid().ToString() : String.Empty;
@@ -239,7 +242,7 @@ namespace IxteMex.Api.V7
         /// Resolves the front-side delivery order entity for a plugin delivery order. A null
         /// argument or an unknown Id throws.
         /// </summary>
-        internal IDeliveryOrderEntity GetDeliveryOrderSource(IxteMex.Api.Data.Orders.IDeliveryOrder deliveryOrder)
+        internal IDeliveryOrderEntity GetDeliveryOrderSource(IxteMexApiV7::IxteMex.Api.Data.Orders.IDeliveryOrder deliveryOrder)
         {
             bool traceEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             string traceId = traceEnabled ? Guid.NewGuid().ToString() : String.Empty;
@@ -260,7 +263,7 @@ namespace IxteMex.Api.V7
 
             if (result == null)
             {
-                throw new Exceptions.EntityNotFoundException(deliveryOrder.Id, typeof(IxteMex.Api.Data.Orders.IDeliveryOrder));
+                throw new Exceptions.EntityNotFoundException(deliveryOrder.Id, typeof(IxteMexApiV7::IxteMex.Api.Data.Orders.IDeliveryOrder));
             }
 
             if (traceEnabled)
@@ -274,7 +277,7 @@ namespace IxteMex.Api.V7
         /// <summary>
         /// Null-returning counterpart of GetDeliveryOrderSource. Only a null argument throws.
         /// </summary>
-        internal IDeliveryOrderEntity TryGetDeliveryOrderSource(IxteMex.Api.Data.Orders.IDeliveryOrder deliveryOrder)
+        internal IDeliveryOrderEntity TryGetDeliveryOrderSource(IxteMexApiV7::IxteMex.Api.Data.Orders.IDeliveryOrder deliveryOrder)
         {
             bool traceEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             string traceId = traceEnabled ? Guid.NewGuid().ToString() : String.Empty;
@@ -307,7 +310,7 @@ namespace IxteMex.Api.V7
         /// Maps a plugin price category to the cash server's client price category in the server
         /// entity store. A null argument or an unknown Id throws.
         /// </summary>
-        internal IClientPriceCategory GetPriceCategorySource(IxteMex.Api.Data.Orders.IPriceCategory priceCategory)
+        internal IClientPriceCategory GetPriceCategorySource(IxteMexApiV7::IxteMex.Api.Data.Orders.IPriceCategory priceCategory)
         {
             bool traceEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             string traceId = traceEnabled ? Guid.NewGuid().ToString() : String.Empty;
@@ -326,7 +329,7 @@ namespace IxteMex.Api.V7
 
             if (result == null)
             {
-                throw new Exceptions.EntityNotFoundException(priceCategory.Id, typeof(IxteMex.Api.Data.Orders.IPriceCategory));
+                throw new Exceptions.EntityNotFoundException(priceCategory.Id, typeof(IxteMexApiV7::IxteMex.Api.Data.Orders.IPriceCategory));
             }
 
             if (traceEnabled)
@@ -340,7 +343,7 @@ namespace IxteMex.Api.V7
         /// <summary>
         /// Null-returning counterpart of GetPriceCategorySource.
         /// </summary>
-        internal IClientPriceCategory TryGetPriceCategorySource(IxteMex.Api.Data.Orders.IPriceCategory priceCategory)
+        internal IClientPriceCategory TryGetPriceCategorySource(IxteMexApiV7::IxteMex.Api.Data.Orders.IPriceCategory priceCategory)
         {
             bool traceEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             string traceId = traceEnabled ? Guid.NewGuid().ToString() : String.Empty;
@@ -373,7 +376,7 @@ namespace IxteMex.Api.V7
         /// Maps a plugin discount type to the server's base discount type. Any stored discount type
         /// assignable to the base interface matches.
         /// </summary>
-        internal IBaseDiscountType GetDiscountTypeSource(IxteMex.Api.Data.Orders.IDiscountType discountType)
+        internal IBaseDiscountType GetDiscountTypeSource(IxteMexApiV7::IxteMex.Api.Data.Orders.IDiscountType discountType)
         {
             bool traceEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             string traceId = traceEnabled ? Guid.NewGuid().ToString() : String.Empty;
@@ -394,7 +397,7 @@ namespace IxteMex.Api.V7
             {
                 // The plugin-facing IDiscountType is named here so the error matches what the
                 // plugin passed.
-                throw new Exceptions.EntityNotFoundException(discountType.Id, typeof(IxteMex.Api.Data.Orders.IDiscountType));
+                throw new Exceptions.EntityNotFoundException(discountType.Id, typeof(IxteMexApiV7::IxteMex.Api.Data.Orders.IDiscountType));
             }
 
             if (traceEnabled)
@@ -408,7 +411,7 @@ namespace IxteMex.Api.V7
         /// <summary>
         /// Null-returning counterpart of GetDiscountTypeSource. Only a null argument throws.
         /// </summary>
-        internal IBaseDiscountType TryGetDiscountTypeSource(IxteMex.Api.Data.Orders.IDiscountType discountType)
+        internal IBaseDiscountType TryGetDiscountTypeSource(IxteMexApiV7::IxteMex.Api.Data.Orders.IDiscountType discountType)
         {
             bool traceEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             string traceId = traceEnabled ? Guid.NewGuid().ToString() : String.Empty;
@@ -441,7 +444,7 @@ namespace IxteMex.Api.V7
         /// Maps a plugin discount card to the server-side discount card record. A null argument or
         /// an unknown Id throws.
         /// </summary>
-        internal IDiscountCard GetDiscountCardSource(IxteMex.Api.Data.Orders.IDiscountCard discountCard)
+        internal IDiscountCard GetDiscountCardSource(IxteMexApiV7::IxteMex.Api.Data.Orders.IDiscountCard discountCard)
         {
             bool traceEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             string traceId = traceEnabled ? Guid.NewGuid().ToString() : String.Empty;
@@ -462,7 +465,7 @@ namespace IxteMex.Api.V7
             {
                 // The reported type is the plugin's IDiscountCard, not the server-side interface
                 // with the same short name.
-                throw new Exceptions.EntityNotFoundException(discountCard.Id, typeof(IxteMex.Api.Data.Orders.IDiscountCard));
+                throw new Exceptions.EntityNotFoundException(discountCard.Id, typeof(IxteMexApiV7::IxteMex.Api.Data.Orders.IDiscountCard));
             }
 
             if (traceEnabled)
@@ -476,7 +479,7 @@ namespace IxteMex.Api.V7
         /// <summary>
         /// Null-returning counterpart of GetDiscountCardSource.
         /// </summary>
-        internal IDiscountCard TryGetDiscountCardSource(IxteMex.Api.Data.Orders.IDiscountCard discountCard)
+        internal IDiscountCard TryGetDiscountCardSource(IxteMexApiV7::IxteMex.Api.Data.Orders.IDiscountCard discountCard)
         {
             bool traceEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             string traceId = traceEnabled ? Guid.NewGuid().ToString() : String.Empty;
@@ -509,7 +512,7 @@ namespace IxteMex.Api.V7
         /// Kitchen orders come from the front entity store, like table and delivery orders. A null
         /// argument or an unknown Id throws.
         /// </summary>
-        internal IKitchenOrder GetKitchenOrderSource(IxteMex.Api.Data.Kitchen.IKitchenOrder kitchenOrder)
+        internal IKitchenOrder GetKitchenOrderSource(IxteMexApiV7::IxteMex.Api.Data.Kitchen.IKitchenOrder kitchenOrder)
         {
             bool traceEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             string traceId = traceEnabled ? Guid.NewGuid().ToString() : String.Empty;
@@ -528,7 +531,7 @@ namespace IxteMex.Api.V7
 
             if (result == null)
             {
-                throw new Exceptions.EntityNotFoundException(kitchenOrder.Id, typeof(IxteMex.Api.Data.Kitchen.IKitchenOrder));
+                throw new Exceptions.EntityNotFoundException(kitchenOrder.Id, typeof(IxteMexApiV7::IxteMex.Api.Data.Kitchen.IKitchenOrder));
             }
 
             if (traceEnabled)
@@ -542,7 +545,7 @@ namespace IxteMex.Api.V7
         /// <summary>
         /// Null-returning counterpart of GetKitchenOrderSource. Only a null argument throws.
         /// </summary>
-        internal IKitchenOrder TryGetKitchenOrderSource(IxteMex.Api.Data.Kitchen.IKitchenOrder kitchenOrder)
+        internal IKitchenOrder TryGetKitchenOrderSource(IxteMexApiV7::IxteMex.Api.Data.Kitchen.IKitchenOrder kitchenOrder)
         {
             bool traceEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             string traceId = traceEnabled ? Guid.NewGuid().ToString() : String.Empty;
@@ -575,7 +578,7 @@ namespace IxteMex.Api.V7
         /// Maps a plugin stock list to the front-side product stocks container. It throws on a null
         /// argument or an unknown Id, and it never returns null.
         /// </summary>
-        internal IProductStocksContainer GetProductStocksListSource(IxteMex.Api.Data.ProductStocks.IProductStocksList productStocksList)
+        internal IProductStocksContainer GetProductStocksListSource(IxteMexApiV7::IxteMex.Api.Data.ProductStocks.IProductStocksList productStocksList)
         {
             bool traceEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             string traceId = traceEnabled ? Guid.NewGuid().ToString() : String.Empty;
@@ -596,7 +599,7 @@ namespace IxteMex.Api.V7
 
             if (result == null)
             {
-                throw new Exceptions.EntityNotFoundException(productStocksList.Id, typeof(IxteMex.Api.Data.ProductStocks.IProductStocksList));
+                throw new Exceptions.EntityNotFoundException(productStocksList.Id, typeof(IxteMexApiV7::IxteMex.Api.Data.ProductStocks.IProductStocksList));
             }
 
             if (traceEnabled)

@@ -1,24 +1,27 @@
+extern alias IxteMexApiV7;
 using System;
 using System.Reactive.Subjects;
 using IxteMex.Api.Extensions;
-using IxteMex.Api.UI;
+using IxteMexApiV7::IxteMex.Api.Extensions;
+using IxteMexApiV7::IxteMex.Api.UI;
 using Brarovo.Framework.Common;
 using Brarovo.Framework.Common.Log;
 using Brarovo.CashServer.Services;
 using Brarovo.CashServer.Services.Data;
 using Brarovo.CashServer.Services.Data.ProductStocks;
 using Brarovo.Framework.Common.Extensions;
-using IxteMex.Api.Attributes.JetBrains;
-using IxteMex.Api.Exceptions;
+using IxteMexApiV7::IxteMex.Api.Attributes.JetBrains;
+using IxteMexApiV7::IxteMex.Api.Exceptions;
 
 namespace IxteMex.Api.V7
 {
+    using IxteMexApiV7::IxteMex.Api;
     /// <summary>
     /// Не предназначен для использования в плагинах.
     /// </summary>
     internal sealed partial class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal
     {
-        internal IProductStocksContainer TryGetProductStocksListSource(IxteMex.Api.Data.ProductStocks.IProductStocksList productStocksList)
+        internal IProductStocksContainer TryGetProductStocksListSource(IxteMexApiV7::IxteMex.Api.Data.ProductStocks.IProductStocksList productStocksList)
         {
             // The trace level is read once so that the start and end entries of one call are both
             // written or both skipped, even if the level changes in between.
@@ -60,7 +63,7 @@ namespace IxteMex.Api.V7
         /// Maps a plugin-side cause to the server entity with the same id. Unlike
         /// TryGetDeliveryCancelCauseSource, it never returns null.
         /// </summary>
-        internal IDeliveryCancelCause GetDeliveryCancelCauseSource(IxteMex.Api.Data.Brd.IDeliveryCancelCause deliveryCancelCause)
+        internal IDeliveryCancelCause GetDeliveryCancelCauseSource(IxteMexApiV7::IxteMex.Api.Data.Brd.IDeliveryCancelCause deliveryCancelCause)
         {
             var loggingOn = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             var loggingId = loggingOn ? Guid.NewGuid().ToString() : string.Empty;
@@ -86,7 +89,7 @@ namespace IxteMex.Api.V7
             {
                 // The exception names the plugin-facing interface (Data.Brd), not the internal
                 // type, because that is the type the plugin passed in.
-                throw new EntityNotFoundException(deliveryCancelCause.Id, typeof(IxteMex.Api.Data.Brd.IDeliveryCancelCause));
+                throw new EntityNotFoundException(deliveryCancelCause.Id, typeof(IxteMexApiV7::IxteMex.Api.Data.Brd.IDeliveryCancelCause));
             }
 
             if (loggingOn)
@@ -100,7 +103,7 @@ namespace IxteMex.Api.V7
         /// Same lookup as GetDeliveryCancelCauseSource, but a missing id returns null instead of
         /// throwing. A null argument still throws.
         /// </summary>
-        internal IDeliveryCancelCause TryGetDeliveryCancelCauseSource(IxteMex.Api.Data.Brd.IDeliveryCancelCause deliveryCancelCause)
+        internal IDeliveryCancelCause TryGetDeliveryCancelCauseSource(IxteMexApiV7::IxteMex.Api.Data.Brd.IDeliveryCancelCause deliveryCancelCause)
         {
             var loggingOn = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             var loggingId = loggingOn ? Guid.NewGuid().ToString() : string.Empty;
@@ -130,7 +133,7 @@ namespace IxteMex.Api.V7
         /// Reserves come from FrontEntities. This throws EntityNotFoundException when the id is
         /// unknown.
         /// </summary>
-        internal IReserveEntity GetReserveSource(IxteMex.Api.Data.Brd.IReserve reserve)
+        internal IReserveEntity GetReserveSource(IxteMexApiV7::IxteMex.Api.Data.Brd.IReserve reserve)
         {
             var loggingOn = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             var loggingId = loggingOn ? Guid.NewGuid().ToString() : string.Empty;
@@ -151,7 +154,7 @@ namespace IxteMex.Api.V7
             var reserveSource = ServiceFactory.Instance.FrontEntities.TryGet<IReserveEntity>(reserve.Id);
             if (reserveSource == null)
             {
-                throw new EntityNotFoundException(reserve.Id, typeof(IxteMex.Api.Data.Brd.IReserve));
+                throw new EntityNotFoundException(reserve.Id, typeof(IxteMexApiV7::IxteMex.Api.Data.Brd.IReserve));
             }
 
             if (loggingOn)
@@ -164,7 +167,7 @@ namespace IxteMex.Api.V7
         /// <summary>
         /// Returns null for an unknown reserve id and throws only on a null argument.
         /// </summary>
-        internal IReserveEntity TryGetReserveSource(IxteMex.Api.Data.Brd.IReserve reserve)
+        internal IReserveEntity TryGetReserveSource(IxteMexApiV7::IxteMex.Api.Data.Brd.IReserve reserve)
         {
             var loggingOn = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             var loggingId = loggingOn ? Guid.NewGuid().ToString() : string.Empty;
@@ -193,7 +196,7 @@ namespace IxteMex.Api.V7
         /// Regions come from ServerEntities. An unknown id throws EntityNotFoundException typed as
         /// Data.Brd.IRegion.
         /// </summary>
-        internal IRegion GetRegionSource(IxteMex.Api.Data.Brd.IRegion region)
+        internal IRegion GetRegionSource(IxteMexApiV7::IxteMex.Api.Data.Brd.IRegion region)
         {
             var loggingOn = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             var loggingId = loggingOn ? Guid.NewGuid().ToString() : string.Empty;
@@ -212,7 +215,7 @@ namespace IxteMex.Api.V7
             var regionSource = ServiceFactory.Instance.ServerEntities.TryGet<IRegion>(region.Id);
             if (regionSource == null)
             {
-                throw new EntityNotFoundException(region.Id, typeof(IxteMex.Api.Data.Brd.IRegion));
+                throw new EntityNotFoundException(region.Id, typeof(IxteMexApiV7::IxteMex.Api.Data.Brd.IRegion));
             }
 
             if (loggingOn)
@@ -225,7 +228,7 @@ namespace IxteMex.Api.V7
         /// <summary>
         /// Returns null for an unknown region id.
         /// </summary>
-        internal IRegion TryGetRegionSource(IxteMex.Api.Data.Brd.IRegion region)
+        internal IRegion TryGetRegionSource(IxteMexApiV7::IxteMex.Api.Data.Brd.IRegion region)
         {
             var loggingOn = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             var loggingId = loggingOn ? Guid.NewGuid().ToString() : string.Empty;
@@ -254,7 +257,7 @@ namespace IxteMex.Api.V7
         /// Cities come from ServerEntities. An unknown id throws EntityNotFoundException typed as
         /// Data.Brd.ICity.
         /// </summary>
-        internal ICity GetCitySource(IxteMex.Api.Data.Brd.ICity city)
+        internal ICity GetCitySource(IxteMexApiV7::IxteMex.Api.Data.Brd.ICity city)
         {
             var loggingOn = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             var loggingId = loggingOn ? Guid.NewGuid().ToString() : string.Empty;
@@ -273,7 +276,7 @@ namespace IxteMex.Api.V7
             var citySource = ServiceFactory.Instance.ServerEntities.TryGet<ICity>(city.Id);
             if (citySource == null)
             {
-                throw new EntityNotFoundException(city.Id, typeof(IxteMex.Api.Data.Brd.ICity));
+                throw new EntityNotFoundException(city.Id, typeof(IxteMexApiV7::IxteMex.Api.Data.Brd.ICity));
             }
 
             if (loggingOn)
@@ -286,7 +289,7 @@ namespace IxteMex.Api.V7
         /// <summary>
         /// Returns null for an unknown city id.
         /// </summary>
-        internal ICity TryGetCitySource(IxteMex.Api.Data.Brd.ICity city)
+        internal ICity TryGetCitySource(IxteMexApiV7::IxteMex.Api.Data.Brd.ICity city)
         {
             var loggingOn = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             var loggingId = loggingOn ? Guid.NewGuid().ToString() : string.Empty;
@@ -315,7 +318,7 @@ namespace IxteMex.Api.V7
         /// Streets come from CommonEntities, not ServerEntities like regions and cities. An unknown
         /// id throws.
         /// </summary>
-        internal IStreetEntity GetStreetSource(IxteMex.Api.Data.Brd.IStreet street)
+        internal IStreetEntity GetStreetSource(IxteMexApiV7::IxteMex.Api.Data.Brd.IStreet street)
         {
             var loggingOn = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             var loggingId = loggingOn ? Guid.NewGuid().ToString() : string.Empty;
@@ -336,7 +339,7 @@ namespace IxteMex.Api.V7
             var streetSource = ServiceFactory.Instance.CommonEntities.TryGet<IStreetEntity>(street.Id);
             if (streetSource == null)
             {
-                throw new EntityNotFoundException(street.Id, typeof(IxteMex.Api.Data.Brd.IStreet));
+                throw new EntityNotFoundException(street.Id, typeof(IxteMexApiV7::IxteMex.Api.Data.Brd.IStreet));
             }
 
             if (loggingOn)
@@ -349,7 +352,7 @@ namespace IxteMex.Api.V7
         /// <summary>
         /// Returns null for an unknown street id.
         /// </summary>
-        internal IStreetEntity TryGetStreetSource(IxteMex.Api.Data.Brd.IStreet street)
+        internal IStreetEntity TryGetStreetSource(IxteMexApiV7::IxteMex.Api.Data.Brd.IStreet street)
         {
             var loggingOn = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             var loggingId = loggingOn ? Guid.NewGuid().ToString() : string.Empty;
@@ -378,7 +381,7 @@ namespace IxteMex.Api.V7
         /// The plugin's client maps to the internal customer entity found in CommonEntities. An
         /// unknown id throws typed as Data.Brd.IClient.
         /// </summary>
-        internal ICustomerEntity GetClientSource(IxteMex.Api.Data.Brd.IClient client)
+        internal ICustomerEntity GetClientSource(IxteMexApiV7::IxteMex.Api.Data.Brd.IClient client)
         {
             var loggingOn = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             var loggingId = loggingOn ? Guid.NewGuid().ToString() : string.Empty;
@@ -399,7 +402,7 @@ namespace IxteMex.Api.V7
             var clientSource = ServiceFactory.Instance.CommonEntities.TryGet<ICustomerEntity>(client.Id);
             if (clientSource == null)
             {
-                throw new EntityNotFoundException(client.Id, typeof(IxteMex.Api.Data.Brd.IClient));
+                throw new EntityNotFoundException(client.Id, typeof(IxteMexApiV7::IxteMex.Api.Data.Brd.IClient));
             }
 
             if (loggingOn)
@@ -412,7 +415,7 @@ namespace IxteMex.Api.V7
         /// <summary>
         /// Returns null for an unknown client id.
         /// </summary>
-        internal ICustomerEntity TryGetClientSource(IxteMex.Api.Data.Brd.IClient client)
+        internal ICustomerEntity TryGetClientSource(IxteMexApiV7::IxteMex.Api.Data.Brd.IClient client)
         {
             var loggingOn = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             var loggingId = loggingOn ? Guid.NewGuid().ToString() : string.Empty;
@@ -441,7 +444,7 @@ namespace IxteMex.Api.V7
         /// Marketing sources come from ServerEntities. An unknown id throws typed as
         /// Data.Brd.IMarketingSource.
         /// </summary>
-        internal IMarketingSource GetMarketingSourceSource(IxteMex.Api.Data.Brd.IMarketingSource marketingSource)
+        internal IMarketingSource GetMarketingSourceSource(IxteMexApiV7::IxteMex.Api.Data.Brd.IMarketingSource marketingSource)
         {
             var loggingOn = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             var loggingId = loggingOn ? Guid.NewGuid().ToString() : string.Empty;
@@ -460,7 +463,7 @@ namespace IxteMex.Api.V7
             var marketingSourceSource = ServiceFactory.Instance.ServerEntities.TryGet<IMarketingSource>(marketingSource.Id);
             if (marketingSourceSource == null)
             {
-                throw new EntityNotFoundException(marketingSource.Id, typeof(IxteMex.Api.Data.Brd.IMarketingSource));
+                throw new EntityNotFoundException(marketingSource.Id, typeof(IxteMexApiV7::IxteMex.Api.Data.Brd.IMarketingSource));
             }
 
             if (loggingOn)
@@ -473,7 +476,7 @@ namespace IxteMex.Api.V7
         /// <summary>
         /// Returns null for an unknown marketing source id.
         /// </summary>
-        internal IMarketingSource TryGetMarketingSourceSource(IxteMex.Api.Data.Brd.IMarketingSource marketingSource)
+        internal IMarketingSource TryGetMarketingSourceSource(IxteMexApiV7::IxteMex.Api.Data.Brd.IMarketingSource marketingSource)
         {
             var loggingOn = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             var loggingId = loggingOn ? Guid.NewGuid().ToString() : string.Empty;
@@ -502,7 +505,7 @@ namespace IxteMex.Api.V7
         /// The return type is fully qualified because the plugin side has its own ISurveyItem in
         /// Data.Brd. The two would clash otherwise.
         /// </summary>
-        internal Brarovo.CashServer.Services.Data.Survey.ISurveyItem GetSurveyItemSource(IxteMex.Api.Data.Brd.ISurveyItem surveyItem)
+        internal Brarovo.CashServer.Services.Data.Survey.ISurveyItem GetSurveyItemSource(IxteMexApiV7::IxteMex.Api.Data.Brd.ISurveyItem surveyItem)
         {
             var loggingOn = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             var loggingId = loggingOn ? Guid.NewGuid().ToString() : string.Empty;
@@ -523,7 +526,7 @@ namespace IxteMex.Api.V7
             var surveyItemSource = ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.Survey.ISurveyItem>(surveyItem.Id);
             if (surveyItemSource == null)
             {
-                throw new EntityNotFoundException(surveyItem.Id, typeof(IxteMex.Api.Data.Brd.ISurveyItem));
+                throw new EntityNotFoundException(surveyItem.Id, typeof(IxteMexApiV7::IxteMex.Api.Data.Brd.ISurveyItem));
             }
 
             if (loggingOn)
@@ -536,7 +539,7 @@ namespace IxteMex.Api.V7
         /// <summary>
         /// Returns null for an unknown survey item id.
         /// </summary>
-        internal Brarovo.CashServer.Services.Data.Survey.ISurveyItem TryGetSurveyItemSource(IxteMex.Api.Data.Brd.ISurveyItem surveyItem)
+        internal Brarovo.CashServer.Services.Data.Survey.ISurveyItem TryGetSurveyItemSource(IxteMexApiV7::IxteMex.Api.Data.Brd.ISurveyItem surveyItem)
         {
             var loggingOn = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             var loggingId = loggingOn ? Guid.NewGuid().ToString() : string.Empty;
@@ -565,7 +568,7 @@ namespace IxteMex.Api.V7
         /// The payment type is fully qualified because the plugin's Data.Payments.IPaymentType has
         /// the same name. Only a throwing variant is shown.
         /// </summary>
-        internal Brarovo.CashServer.Services.Data.IPaymentType GetPaymentTypeSource(IxteMex.Api.Data.Payments.IPaymentType paymentType)
+        internal Brarovo.CashServer.Services.Data.IPaymentType GetPaymentTypeSource(IxteMexApiV7::IxteMex.Api.Data.Payments.IPaymentType paymentType)
         {
             var loggingOn = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             var loggingId = loggingOn ? Guid.NewGuid().ToString() : string.Empty;
@@ -588,7 +591,7 @@ namespace IxteMex.Api.V7
             {
                 // The exception carries the plugin-facing payment type so the plugin can tell
                 // which of its own objects failed to map.
-                throw new EntityNotFoundException(paymentType.Id, typeof(IxteMex.Api.Data.Payments.IPaymentType));
+                throw new EntityNotFoundException(paymentType.Id, typeof(IxteMexApiV7::IxteMex.Api.Data.Payments.IPaymentType));
             }
 
             if (loggingOn)

@@ -1,13 +1,16 @@
+extern alias IxteMexApiV7;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using Brarovo.CashServer.Services;
 using Brarovo.Framework.Common.Log;
 using IxteMex.Api.Extensions;
+using IxteMexApiV7::IxteMex.Api.Extensions;
 using IxteMex.Api.V7.Data;
 
 namespace IxteMex.Api.V7
 {
+    using IxteMexApiV7::IxteMex.Api;
     internal sealed partial class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal
     {
         #region Collections
@@ -17,7 +20,7 @@ namespace IxteMex.Api.V7
         /// entities, then logs an end line with the item count. The same timing guid appears in
         /// both lines, so concurrent calls from different plugins can be paired in the trace log.
         /// </summary>
-        IReadOnlyList<IxteMex.Api.Data.Security.IUser> IOperationServiceInternal.GetUsers()
+        IReadOnlyList<IxteMexApiV7::IxteMex.Api.Data.Security.IUser> IOperationServiceInternal.GetUsers()
         {
             // The logger level is read once. Start and end lines therefore agree even if the level
             // changes during the call.
@@ -40,7 +43,7 @@ namespace IxteMex.Api.V7
             return values;
         }
 
-        IReadOnlyList<IxteMex.Api.Data.Security.IRole> IOperationServiceInternal.GetRoles()
+        IReadOnlyList<IxteMexApiV7::IxteMex.Api.Data.Security.IRole> IOperationServiceInternal.GetRoles()
         {
             bool traceTiming = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             string timingGuid = traceTiming ? Guid.NewGuid().ToString() : String.Empty;
@@ -54,7 +57,7 @@ namespace IxteMex.Api.V7
             return values;
         }
 
-        IReadOnlyList<IxteMex.Api.Data.Organization.Sections.ITable> IOperationServiceInternal.GetTables()
+        IReadOnlyList<IxteMexApiV7::IxteMex.Api.Data.Organization.Sections.ITable> IOperationServiceInternal.GetTables()
         {
             bool traceTiming = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             string timingGuid = traceTiming ? Guid.NewGuid().ToString() : String.Empty;
@@ -68,7 +71,7 @@ namespace IxteMex.Api.V7
             return values;
         }
 
-        IReadOnlyList<IxteMex.Api.Data.Organization.Sections.IRestaurantSection> IOperationServiceInternal.GetRestaurantSections()
+        IReadOnlyList<IxteMexApiV7::IxteMex.Api.Data.Organization.Sections.IRestaurantSection> IOperationServiceInternal.GetRestaurantSections()
         {
             bool traceTiming = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             string timingGuid = traceTiming ? Guid.NewGuid().ToString() : String.Empty;
@@ -82,7 +85,7 @@ namespace IxteMex.Api.V7
             return values;
         }
 
-        IReadOnlyList<IxteMex.Api.Data.Organization.ITerminalsGroup> IOperationServiceInternal.GetTerminalsGroups()
+        IReadOnlyList<IxteMexApiV7::IxteMex.Api.Data.Organization.ITerminalsGroup> IOperationServiceInternal.GetTerminalsGroups()
         {
             bool traceTiming = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             string timingGuid = traceTiming ? Guid.NewGuid().ToString() : String.Empty;
@@ -97,7 +100,7 @@ namespace IxteMex.Api.V7
             return values;
         }
 
-        IReadOnlyList<IxteMex.Api.Data.Organization.IOrderType> IOperationServiceInternal.GetOrderTypes()
+        IReadOnlyList<IxteMexApiV7::IxteMex.Api.Data.Organization.IOrderType> IOperationServiceInternal.GetOrderTypes()
         {
             bool traceTiming = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             string timingGuid = traceTiming ? Guid.NewGuid().ToString() : String.Empty;
@@ -111,7 +114,7 @@ namespace IxteMex.Api.V7
             return values;
         }
 
-        IReadOnlyList<IxteMex.Api.Data.Organization.IOrderType> IOperationServiceInternal.GetDeletedOrderTypes()
+        IReadOnlyList<IxteMexApiV7::IxteMex.Api.Data.Organization.IOrderType> IOperationServiceInternal.GetDeletedOrderTypes()
         {
             bool traceTiming = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             string timingGuid = traceTiming ? Guid.NewGuid().ToString() : String.Empty;
@@ -132,7 +135,7 @@ namespace IxteMex.Api.V7
 
         #region Catalogs
 
-        IReadOnlyList<IxteMex.Api.Data.Assortment.IProductGroup> IOperationServiceInternal.GetProductGroups()
+        IReadOnlyList<IxteMexApiV7::IxteMex.Api.Data.Assortment.IProductGroup> IOperationServiceInternal.GetProductGroups()
         {
             bool traceTiming = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             string timingGuid = traceTiming ? Guid.NewGuid().ToString() : String.Empty;
@@ -146,7 +149,7 @@ namespace IxteMex.Api.V7
             return values;
         }
 
-        IReadOnlyList<IxteMex.Api.Data.Assortment.IProductCategory> IOperationServiceInternal.GetProductCategories()
+        IReadOnlyList<IxteMexApiV7::IxteMex.Api.Data.Assortment.IProductCategory> IOperationServiceInternal.GetProductCategories()
         {
             bool traceTiming = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             string timingGuid = traceTiming ? Guid.NewGuid().ToString() : String.Empty;
@@ -160,7 +163,7 @@ namespace IxteMex.Api.V7
             return values;
         }
 
-        IReadOnlyList<IxteMex.Api.Data.Assortment.IProductScale> IOperationServiceInternal.GetProductScales()
+        IReadOnlyList<IxteMexApiV7::IxteMex.Api.Data.Assortment.IProductScale> IOperationServiceInternal.GetProductScales()
         {
             bool traceTiming = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             string timingGuid = traceTiming ? Guid.NewGuid().ToString() : String.Empty;
@@ -174,7 +177,7 @@ namespace IxteMex.Api.V7
             return values;
         }
 
-        IReadOnlyList<IxteMex.Api.Data.Assortment.IProductSize> IOperationServiceInternal.GetProductSizes()
+        IReadOnlyList<IxteMexApiV7::IxteMex.Api.Data.Assortment.IProductSize> IOperationServiceInternal.GetProductSizes()
         {
             bool traceTiming = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             string timingGuid = traceTiming ? Guid.NewGuid().ToString() : String.Empty;
@@ -188,7 +191,7 @@ namespace IxteMex.Api.V7
             return values;
         }
 
-        IReadOnlyList<IxteMex.Api.Data.Assortment.ICompoundItemTemplate> IOperationServiceInternal.GetCompoundItemTemplates()
+        IReadOnlyList<IxteMexApiV7::IxteMex.Api.Data.Assortment.ICompoundItemTemplate> IOperationServiceInternal.GetCompoundItemTemplates()
         {
             bool traceTiming = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             string timingGuid = traceTiming ? Guid.NewGuid().ToString() : String.Empty;
@@ -205,7 +208,7 @@ namespace IxteMex.Api.V7
             return values;
         }
 
-        IReadOnlyList<IxteMex.Api.Data.Orders.IPriceCategory> IOperationServiceInternal.GetPriceCategories()
+        IReadOnlyList<IxteMexApiV7::IxteMex.Api.Data.Orders.IPriceCategory> IOperationServiceInternal.GetPriceCategories()
         {
             bool traceTiming = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             string timingGuid = traceTiming ? Guid.NewGuid().ToString() : String.Empty;
@@ -228,12 +231,12 @@ namespace IxteMex.Api.V7
         /// Strict variant: it throws EntityNotFoundException carrying the id and the public type
         /// instead of returning null. Callers that can handle a miss should use the Try form.
         /// </summary>
-        public IxteMex.Api.Data.Brd.IMarketingSource GetMarketingSourceById(Guid id)
+        public IxteMexApiV7::IxteMex.Api.Data.Brd.IMarketingSource GetMarketingSourceById(Guid id)
         {
             var marketingSource = TryGetMarketingSourceById(id);
             if (marketingSource == null)
             {
-                throw new Exceptions.EntityNotFoundException(id, typeof (IxteMex.Api.Data.Brd.IMarketingSource));
+                throw new Exceptions.EntityNotFoundException(id, typeof (IxteMexApiV7::IxteMex.Api.Data.Brd.IMarketingSource));
             }
             return marketingSource;
         }
@@ -242,7 +245,7 @@ namespace IxteMex.Api.V7
         /// Returns null when no survey item has this id. Deleted state is not filtered here, so any
         /// stored entity with the id is returned.
         /// </summary>
-        public IxteMex.Api.Data.Brd.ISurveyItem TryGetSurveyItemById(Guid id)
+        public IxteMexApiV7::IxteMex.Api.Data.Brd.ISurveyItem TryGetSurveyItemById(Guid id)
         {
             bool traceTiming = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             string timingGuid = traceTiming ? Guid.NewGuid().ToString() : String.Empty;
@@ -263,12 +266,12 @@ namespace IxteMex.Api.V7
         /// Throws EntityNotFoundException when the Try lookup yields null. A survey item that is
         /// found is returned unchanged.
         /// </summary>
-        public IxteMex.Api.Data.Brd.ISurveyItem GetSurveyItemById(Guid id)
+        public IxteMexApiV7::IxteMex.Api.Data.Brd.ISurveyItem GetSurveyItemById(Guid id)
         {
             var surveyItem = TryGetSurveyItemById(id);
             if (surveyItem == null)
             {
-                throw new Exceptions.EntityNotFoundException(id, typeof (IxteMex.Api.Data.Brd.ISurveyItem));
+                throw new Exceptions.EntityNotFoundException(id, typeof (IxteMexApiV7::IxteMex.Api.Data.Brd.ISurveyItem));
             }
             return surveyItem;
         }
@@ -281,7 +284,7 @@ namespace IxteMex.Api.V7
         /// Returns null when no payment type has this id. The lookup goes straight to TryGet by id
         /// with no deleted filter, unlike the list methods.
         /// </summary>
-        public IxteMex.Api.Data.Payments.IPaymentType TryGetPaymentTypeById(Guid id)
+        public IxteMexApiV7::IxteMex.Api.Data.Payments.IPaymentType TryGetPaymentTypeById(Guid id)
         {
             bool traceTiming = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             string timingGuid = traceTiming ? Guid.NewGuid().ToString() : String.Empty;
@@ -299,12 +302,12 @@ namespace IxteMex.Api.V7
         /// Throws EntityNotFoundException naming IPaymentType when nothing is found. All tracing is
         /// done by the Try call, so this method adds no log lines of its own.
         /// </summary>
-        public IxteMex.Api.Data.Payments.IPaymentType GetPaymentTypeById(Guid id)
+        public IxteMexApiV7::IxteMex.Api.Data.Payments.IPaymentType GetPaymentTypeById(Guid id)
         {
             var paymentType = TryGetPaymentTypeById(id);
             if (paymentType == null)
             {
-                throw new Exceptions.EntityNotFoundException(id, typeof (IxteMex.Api.Data.Payments.IPaymentType));
+                throw new Exceptions.EntityNotFoundException(id, typeof (IxteMexApiV7::IxteMex.Api.Data.Payments.IPaymentType));
             }
             return paymentType;
         }
@@ -316,7 +319,7 @@ namespace IxteMex.Api.V7
         /// Returns null for an unknown tax category id, and traces the id in both the start and the
         /// end line.
         /// </summary>
-        public IxteMex.Api.Data.Taxes.ITaxCategory TryGetTaxCategoryById(Guid id)
+        public IxteMexApiV7::IxteMex.Api.Data.Taxes.ITaxCategory TryGetTaxCategoryById(Guid id)
         {
             bool traceTiming = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             string timingGuid = traceTiming ? Guid.NewGuid().ToString() : String.Empty;
@@ -334,12 +337,12 @@ namespace IxteMex.Api.V7
         /// Strict form of the tax category lookup. It fails with EntityNotFoundException rather
         /// than returning null.
         /// </summary>
-        public IxteMex.Api.Data.Taxes.ITaxCategory GetTaxCategoryById(Guid id)
+        public IxteMexApiV7::IxteMex.Api.Data.Taxes.ITaxCategory GetTaxCategoryById(Guid id)
         {
             var taxCategory = TryGetTaxCategoryById(id);
             if (taxCategory == null)
             {
-                throw new Exceptions.EntityNotFoundException(id, typeof (IxteMex.Api.Data.Taxes.ITaxCategory));
+                throw new Exceptions.EntityNotFoundException(id, typeof (IxteMexApiV7::IxteMex.Api.Data.Taxes.ITaxCategory));
             }
             return taxCategory;
         }
@@ -352,7 +355,7 @@ namespace IxteMex.Api.V7
         /// Looks up the cash register entity and projects it into cash register info. The result is
         /// null when the id is unknown.
         /// </summary>
-        public IxteMex.Api.Data.Device.ICashRegisterInfo TryGetCashRegisterInfoById(Guid id)
+        public IxteMexApiV7::IxteMex.Api.Data.Device.ICashRegisterInfo TryGetCashRegisterInfoById(Guid id)
         {
             bool traceTiming = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             string timingGuid = traceTiming ? Guid.NewGuid().ToString() : String.Empty;
@@ -370,12 +373,12 @@ namespace IxteMex.Api.V7
         /// Throws EntityNotFoundException typed as ICashRegisterInfo, the public type, not the
         /// stored cash register type.
         /// </summary>
-        public IxteMex.Api.Data.Device.ICashRegisterInfo GetCashRegisterInfoById(Guid id)
+        public IxteMexApiV7::IxteMex.Api.Data.Device.ICashRegisterInfo GetCashRegisterInfoById(Guid id)
         {
             var computerDevice = TryGetCashRegisterInfoById(id);
             if (computerDevice == null)
             {
-                throw new Exceptions.EntityNotFoundException(id, typeof (IxteMex.Api.Data.Device.ICashRegisterInfo));
+                throw new Exceptions.EntityNotFoundException(id, typeof (IxteMexApiV7::IxteMex.Api.Data.Device.ICashRegisterInfo));
             }
             return computerDevice;
         }
@@ -383,7 +386,7 @@ namespace IxteMex.Api.V7
         /// <summary>
         /// Returns null when FrontEntities holds no session with this id.
         /// </summary>
-        public IxteMex.Api.Data.Device.ICafeSession TryGetCafeSessionById(Guid id)
+        public IxteMexApiV7::IxteMex.Api.Data.Device.ICafeSession TryGetCafeSessionById(Guid id)
         {
             bool traceTiming = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             string timingGuid = traceTiming ? Guid.NewGuid().ToString() : String.Empty;
@@ -404,12 +407,12 @@ namespace IxteMex.Api.V7
         /// Throws EntityNotFoundException typed as ICafeSession when the session is missing from
         /// FrontEntities.
         /// </summary>
-        public IxteMex.Api.Data.Device.ICafeSession GetCafeSessionById(Guid id)
+        public IxteMexApiV7::IxteMex.Api.Data.Device.ICafeSession GetCafeSessionById(Guid id)
         {
             var computerDevice = TryGetCafeSessionById(id);
             if (computerDevice == null)
             {
-                throw new Exceptions.EntityNotFoundException(id, typeof (IxteMex.Api.Data.Device.ICafeSession));
+                throw new Exceptions.EntityNotFoundException(id, typeof (IxteMexApiV7::IxteMex.Api.Data.Device.ICafeSession));
             }
             return computerDevice;
         }

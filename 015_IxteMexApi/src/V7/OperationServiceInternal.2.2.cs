@@ -1,3 +1,4 @@
+extern alias IxteMexApiV7;
 using System;
 using Brarovo.CashServer.Services;
 using Brarovo.CashServer.Services.Data;
@@ -7,6 +8,7 @@ using Brarovo.CashServer.Services.Data.Survey;
 
 namespace IxteMex.Api.V7
 {
+    using IxteMexApiV7::IxteMex.Api;
     /// <summary>
     /// Maps plugin-facing entity references to the server's internal records. Each pair follows one
     /// rule. A Get method throws EntityNotFoundException when the id is unknown. A TryGet method

@@ -1,3 +1,4 @@
+extern alias IxteMexApiV7;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -18,22 +19,25 @@ using Brarovo.Framework.Common;
 using Brarovo.Framework.Exceptions;
 using IxteMex.Api.Common;
 using IxteMex.Api.Devices;
-using IxteMex.Api.Exceptions;
+using IxteMexApiV7::IxteMex.Api.Devices;
+using IxteMexApiV7::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
+using IxteMexApiV7::IxteMex.Api.Extensions;
 using IxteMex.Api.V7.Device;
 using IxteMex.Api.V7.Editors;
 using IxteMex.Api.V7.Extensions;
 using IxteMex.Api.V7.Payment;
-using ChequeAdditionalInfo = IxteMex.Api.Data.Payments.ChequeAdditionalInfo;
-using CookingStatus = IxteMex.Api.Data.Orders.CookingStatus;
+using ChequeAdditionalInfo = IxteMexApiV7::IxteMex.Api.Data.Payments.ChequeAdditionalInfo;
+using CookingStatus = IxteMexApiV7::IxteMex.Api.Data.Orders.CookingStatus;
 using OrderStatus = Brarovo.CashServer.Services.Data.OrderStatus;
 using PrintManager = IxteMex.Api.Print.PrintManager;
-using ProductsSellingPossibility = IxteMex.Api.Data.Orders.ProductsSellingPossibility;
-using ProductsSellingRestrictions = IxteMex.Api.Data.Orders.ProductsSellingRestrictions;
+using ProductsSellingPossibility = IxteMexApiV7::IxteMex.Api.Data.Orders.ProductsSellingPossibility;
+using ProductsSellingRestrictions = IxteMexApiV7::IxteMex.Api.Data.Orders.ProductsSellingRestrictions;
 using ReserveStatus = Brarovo.CashServer.Services.Data.ReserveStatus;
 
 namespace IxteMex.Api.V7
 {
+    using IxteMexApiV7::IxteMex.Api;
     internal sealed partial class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal
     {
 
@@ -69,7 +73,7 @@ namespace IxteMex.Api.V7
                 throw new InvalidOperationException("Cannot cancel bill for order without waiter.");
         }
 
-        private void StartProductsCooking(IUser user, IBaseOrderEntity order, IEnumerable<IxteMex.Api.Data.Orders.IOrderCookingItem> products)
+        private void StartProductsCooking(IUser user, IBaseOrderEntity order, IEnumerable<IxteMexApiV7::IxteMex.Api.Data.Orders.IOrderCookingItem> products)
         {
             using (var lockHolder = GetLockSilent(order))
             {
@@ -251,7 +255,7 @@ namespace IxteMex.Api.V7
             return true;
         }
 
-        private ProductsSellingRestrictions CheckProductsSellingRestrictions(IUser user, Dictionary<IxteMex.Api.Data.Assortment.IProduct, decimal> productsAndAmount)
+        private ProductsSellingRestrictions CheckProductsSellingRestrictions(IUser user, Dictionary<IxteMexApiV7::IxteMex.Api.Data.Assortment.IProduct, decimal> productsAndAmount)
         {
             // Both bounds are inclusive. 0.001 and 999.999 pass, while 0 and 1000 are rejected.
             // Only the first offending entry is reported in the message.

@@ -1,3 +1,4 @@
+extern alias IxteMexApiV7;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -11,9 +12,10 @@ using Brarovo.CashServer.Services.EntityBuilders.Orders;
 using Brarovo.CashServer.Services.Extensions;
 using Brarovo.CashServer.Services.Kitchen;
 using Brarovo.Framework.Common;
-using IxteMex.Api.Data.Kitchen;
-using IxteMex.Api.Exceptions;
+using IxteMexApiV7::IxteMex.Api.Data.Kitchen;
+using IxteMexApiV7::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
+using IxteMexApiV7::IxteMex.Api.Extensions;
 using IxteMex.Api.V7.Editors;
 using IxteMex.Api.V7.Extensions;
 using IxteMex.Common.MVCFramework.ModelInterfaces.CafeSession;
@@ -23,6 +25,7 @@ using PredefinedGuids = Brarovo.Data.PredefinedGuids;
 
 namespace IxteMex.Api.V7
 {
+	using IxteMexApiV7::IxteMex.Api;
 	/// <summary>
 	/// Внутренний сервис для обработки внешних запросов.
 	/// </summary>
@@ -136,26 +139,26 @@ namespace IxteMex.Api.V7
 				return x.Course < 2 && x.Course > 20;
 			}
 
-			internal bool IsAmountOutOfRange(KeyValuePair<IxteMex.Api.Data.Assortment.IProduct, decimal> p)
+			internal bool IsAmountOutOfRange(KeyValuePair<IxteMexApiV7::IxteMex.Api.Data.Assortment.IProduct, decimal> p)
 			{
 				// Valid amounts run from 0.001 to 999.999 inclusive. For example, 0.0005 and 1000
 				// are rejected, while 0.001 and 999.999 pass.
 				return p.Value < 0.001m || p.Value > 999.999m;
 			}
 
-			internal bool HasOverdraft(ProductOverdraft<IxteMex.Api.Data.Assortment.IProduct, decimal?> p)
+			internal bool HasOverdraft(ProductOverdraft<IxteMexApiV7::IxteMex.Api.Data.Assortment.IProduct, decimal?> p)
 			{
 				// A null overdraft compares as false under lifted decimal comparison, so items
 				// without an overdraft value are dropped here.
 				return p.overdraft > 0m;
 			}
 
-			internal IxteMex.Api.Data.Assortment.IProduct GetOverdraftProduct(ProductOverdraft<IxteMex.Api.Data.Assortment.IProduct, decimal?> p)
+			internal IxteMexApiV7::IxteMex.Api.Data.Assortment.IProduct GetOverdraftProduct(ProductOverdraft<IxteMexApiV7::IxteMex.Api.Data.Assortment.IProduct, decimal?> p)
 			{
 				return p.product;
 			}
 
-			internal decimal GetOverdraftAmount(ProductOverdraft<IxteMex.Api.Data.Assortment.IProduct, decimal?> a)
+			internal decimal GetOverdraftAmount(ProductOverdraft<IxteMexApiV7::IxteMex.Api.Data.Assortment.IProduct, decimal?> a)
 			{
 				// Only safe after HasOverdraft has passed, since a null overdraft makes Value
 				// throw.
@@ -578,7 +581,7 @@ namespace IxteMex.Api.V7
 			{
 				// Fails with EntityNotFoundException for an unknown type id. The exception reports
 				// the API cooking place type interface rather than the server one.
-				return OperationServiceInternal.Services.ServerEntities.TryGet<ICookingPlaceType>(cookingPlaceTypeId) ?? throw new EntityNotFoundException(cookingPlaceTypeId, typeof(IxteMex.Api.Data.Orders.ICookingPlaceType));
+				return OperationServiceInternal.Services.ServerEntities.TryGet<ICookingPlaceType>(cookingPlaceTypeId) ?? throw new EntityNotFoundException(cookingPlaceTypeId, typeof(IxteMexApiV7::IxteMex.Api.Data.Orders.ICookingPlaceType));
 			}
 
 			internal bool HasProductSize(KitchenOrderProductItemDto i)

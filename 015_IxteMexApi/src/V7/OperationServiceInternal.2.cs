@@ -1,3 +1,4 @@
+extern alias IxteMexApiV7;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -11,19 +12,21 @@ using Brarovo.Data;
 using Brarovo.Framework.Attributes.JetBrains;
 using Brarovo.Framework.Common;
 using Brarovo.Framework.Data;
-using IxteMex.Api.Data.Assortment;
-using IxteMex.Api.Data.Brd;
-using IxteMex.Api.Data.Common;
-using IxteMex.Api.Data.DataTransferObjects;
+using IxteMexApiV7::IxteMex.Api.Data.Assortment;
+using IxteMexApiV7::IxteMex.Api.Data.Brd;
+using IxteMexApiV7::IxteMex.Api.Data.Common;
+using IxteMexApiV7::IxteMex.Api.Data.DataTransferObjects;
 using IxteMex.Api.Extensions;
+using IxteMexApiV7::IxteMex.Api.Extensions;
 using IxteMex.Api.V7.Data;
 using IxteMex.Api.V7.Data.Assortment;
 using IProduct = Brarovo.CashServer.Services.Data.IProduct;
 using IProductGroup = Brarovo.CashServer.Services.Data.IProductGroup;
-using FrontProduct = IxteMex.Api.Data.Assortment.IProduct;
+using FrontProduct = IxteMexApiV7::IxteMex.Api.Data.Assortment.IProduct;
 
 namespace IxteMex.Api.V7
 {
+	using IxteMexApiV7::IxteMex.Api;
 	internal sealed class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal
 	{
 		private static ChangedEntities<IReserve> GetChangedReserves(int revisionFrom)

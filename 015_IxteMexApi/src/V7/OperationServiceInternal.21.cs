@@ -1,21 +1,24 @@
+extern alias IxteMexApiV7;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using AdvancedRpcLib;
 using Brarovo.CashServer.Services.Data.Orders;
-using IxteMex.Api.Data.Common;
-using IxteMex.Api.Data.Payments;
-using IxteMex.Api.Data.Orders;
+using IxteMexApiV7::IxteMex.Api.Data.Common;
+using IxteMexApiV7::IxteMex.Api.Data.Payments;
+using IxteMexApiV7::IxteMex.Api.Data.Orders;
 using IxteMex.Api.Extensions;
-using IxteMex.Api.UI;
+using IxteMexApiV7::IxteMex.Api.Extensions;
+using IxteMexApiV7::IxteMex.Api.UI;
 using IxteMex.Api.V7.Data;
 using Brarovo.Framework.Common;
 using Brarovo.Framework.Common.Log;
-using IxteMex.Api.Data.Assortment;
+using IxteMexApiV7::IxteMex.Api.Data.Assortment;
 using Brarovo.Telemetry;
 
 namespace IxteMex.Api.V7
 {
+    using IxteMexApiV7::IxteMex.Api;
     internal sealed partial class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal
     {
         IReadOnlyList<IRemovalType> IOperationServiceInternal.GetActiveRemovalTypes()

@@ -1,7 +1,9 @@
+extern alias IxteMexApiV7;
 using IxteMex.Api.V7.Data;
 
 namespace IxteMex.Api.V7
 {
+	using IxteMexApiV7::IxteMex.Api;
 	using System;
 	using System.Linq;
 	using System.Collections.Generic;
@@ -381,7 +383,7 @@ namespace IxteMex.Api.V7
 		}
 
 
-		IPreliminaryOrder IOperationServiceInternal.CreatePreliminaryOrder(string number, string originName, IReadOnlyList<IxteMex.Api.Data.DataTransferObjects.PreliminaryOrderItemProduct> products)
+		IPreliminaryOrder IOperationServiceInternal.CreatePreliminaryOrder(string number, string originName, IReadOnlyList<IxteMexApiV7::IxteMex.Api.Data.DataTransferObjects.PreliminaryOrderItemProduct> products)
 		{
 			bool isTraceEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
 			string callLog = isTraceEnabled ? Guid.NewGuid().ToString() : string.Empty;
@@ -461,7 +463,7 @@ namespace IxteMex.Api.V7
 		}
 
 
-		void IOperationServiceInternal.ChangePreliminaryOrder(IPreliminaryOrder order, string newNumber, string newOriginName, IReadOnlyList<IxteMex.Api.Data.DataTransferObjects.PreliminaryOrderItemProduct> newProducts)
+		void IOperationServiceInternal.ChangePreliminaryOrder(IPreliminaryOrder order, string newNumber, string newOriginName, IReadOnlyList<IxteMexApiV7::IxteMex.Api.Data.DataTransferObjects.PreliminaryOrderItemProduct> newProducts)
 		{
 			bool isTraceEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
 			string callLog = isTraceEnabled ? Guid.NewGuid().ToString() : string.Empty;

@@ -1,18 +1,21 @@
+extern alias IxteMexApiV7;
 using System;
 using System.Collections.Generic;
 using Brarovo.CashServer.Services.Data.LockInfo;
-using IxteMex.Api.Data.Device;
-using IxteMex.Api.Data.Orders;
-using IxteMex.Api.Data.Print;
+using IxteMexApiV7::IxteMex.Api.Data.Device;
+using IxteMexApiV7::IxteMex.Api.Data.Orders;
+using IxteMexApiV7::IxteMex.Api.Data.Print;
 using IxteMex.Api.Extensions;
-using IxteMex.Api.RemotingHelpers;
-using IxteMex.Api.UI;
+using IxteMexApiV7::IxteMex.Api.Extensions;
+using IxteMexApiV7::IxteMex.Api.RemotingHelpers;
+using IxteMexApiV7::IxteMex.Api.UI;
 using IxteMex.Api.V7.Helpers;
 using Brarovo.Framework.Common;
 using Brarovo.Framework.Common.Log;
 using Brarovo.Telemetry;
 
 namespace IxteMex.Api.V7 {
+	using IxteMexApiV7::IxteMex.Api;
 
 	/// <summary>
 	/// Реализует интерфейс для взаимодействия Front с плагинами и скриптами.
@@ -303,7 +306,7 @@ namespace IxteMex.Api.V7 {
 		/// The handler receives the order id and the document about to be printed and returns text
 		/// extensions for it.
 		/// </summary>
-		System.IDisposable IOperationServiceInternal.RegisterBeforePrintDocumentHandler(IRemotableFunc<(Guid OrderId, Document PrintingDocument), IxteMex.Api.Data.Cheques.TextDocumentExtensions> callback) {
+		System.IDisposable IOperationServiceInternal.RegisterBeforePrintDocumentHandler(IRemotableFunc<(Guid OrderId, Document PrintingDocument), IxteMexApiV7::IxteMex.Api.Data.Cheques.TextDocumentExtensions> callback) {
 			var isLogTrace = Log.Logger.IsEnabledFor( log4net.Core.Level.Trace );
 			var logId = isLogTrace ? Guid.NewGuid().ToString() : string.Empty;
 			if (isLogTrace) {
@@ -334,7 +337,7 @@ namespace IxteMex.Api.V7 {
 		/// Returns data rather than a resource, so nothing is added to the plugin and no remotable
 		/// handle is created.
 		/// </summary>
-		IxteMex.Api.Data.Assortment.IProduct IOperationServiceInternal.GetProductByBarcode(string barcode, bool includeDeleted) {
+		IxteMexApiV7::IxteMex.Api.Data.Assortment.IProduct IOperationServiceInternal.GetProductByBarcode(string barcode, bool includeDeleted) {
 			var isLogTrace = Log.Logger.IsEnabledFor( log4net.Core.Level.Trace );
 			var logId = isLogTrace ? Guid.NewGuid().ToString() : string.Empty;
 			if (isLogTrace) {

@@ -1,3 +1,4 @@
+extern alias IxteMexApiV7;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -29,17 +30,18 @@ using Brarovo.Framework.Attributes;
 using Brarovo.Framework.Attributes.JetBrains;
 using Brarovo.Framework.Common;
 using Brarovo.Framework.Data;
-using IxteMex.Api.Data.Brd;
-using IxteMex.Api.Data.Cheques;
-using IxteMex.Api.Data.Common;
-using IxteMex.Api.Data.Device;
+using IxteMexApiV7::IxteMex.Api.Data.Brd;
+using IxteMexApiV7::IxteMex.Api.Data.Cheques;
+using IxteMexApiV7::IxteMex.Api.Data.Common;
+using IxteMexApiV7::IxteMex.Api.Data.Device;
 using IxteMex.Api.Data.Discounts;
-using IxteMex.Api.Data.Kitchen;
+using IxteMexApiV7::IxteMex.Api.Data.Kitchen;
 using IxteMex.Api.Data.Nomenclature;
-using IxteMex.Api.Data.Orders;
-using IxteMex.Api.Exceptions;
+using IxteMexApiV7::IxteMex.Api.Data.Orders;
+using IxteMexApiV7::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
-using IxteMex.Api.UI;
+using IxteMexApiV7::IxteMex.Api.Extensions;
+using IxteMexApiV7::IxteMex.Api.UI;
 using IxteMex.Common.MvcFramework.Domain.PluginView;
 using IxteMex.Common.MvcFramework.ModelFactories.CafeSession;
 using IxteMex.Common.MvcFramework.ModelInterfaces.CafeSession;
@@ -51,34 +53,34 @@ using CookingScenario = Brarovo.CashServer.Services.CookingScenario;
 using ITerminal = Brarovo.CashServer.Services.Data.ITerminal;
 using IContainer = Brarovo.CashServer.Services.Data.IContainer;
 using Constants = Brarovo.Data.Constants;
-using IDiscountCard = IxteMex.Api.Data.Orders.IDiscountCard;
-using IOrderType = IxteMex.Api.Data.Organization.IOrderType;
-using IPaymentType = IxteMex.Api.Data.Payments.IPaymentType;
+using IDiscountCard = IxteMexApiV7::IxteMex.Api.Data.Orders.IDiscountCard;
+using IOrderType = IxteMexApiV7::IxteMex.Api.Data.Organization.IOrderType;
+using IPaymentType = IxteMexApiV7::IxteMex.Api.Data.Payments.IPaymentType;
 using IProduct = Brarovo.CashServer.Services.Data.IProduct;
-using IProductCategory = IxteMex.Api.Data.Assortment.IProductCategory;
-using IProductGroup = IxteMex.Api.Data.Assortment.IProductGroup;
-using IProductScale = IxteMex.Api.Data.Assortment.IProductScale;
-using IProductSize = IxteMex.Api.Data.Assortment.IProductSize;
-using ICompoundItemTemplate = IxteMex.Api.Data.Assortment.ICompoundItemTemplate;
-using IRestaurantSection = IxteMex.Api.Data.Organization.Sections.IRestaurantSection;
-using ITerminalsGroup = IxteMex.Api.Data.Organization.ITerminalsGroup;
-using IRole = IxteMex.Api.Data.Security.IRole;
-using ISurveyItem = IxteMex.Api.Data.Brd.ISurveyItem;
-using ITable = IxteMex.Api.Data.Organization.Sections.ITable;
-using IUser = IxteMex.Api.Data.Security.IUser;
-using IKitchenOrder = IxteMex.Api.Data.Kitchen.IKitchenOrder;
-using IProductStocksList = IxteMex.Api.Data.ProductStocks.IProductStocksList;
-using IDeliveryCancelCause = IxteMex.Api.Data.Brd.IDeliveryCancelCause;
-using IRegion = IxteMex.Api.Data.Brd.IRegion;
-using ICity = IxteMex.Api.Data.Brd.ICity;
-using IMarketingSource = IxteMex.Api.Data.Brd.IMarketingSource;
-using ITaxCategory = IxteMex.Api.Data.Taxes.ITaxCategory;
-using IDeliveryOrder = IxteMex.Api.Data.Orders.IDeliveryOrder;
+using IProductCategory = IxteMexApiV7::IxteMex.Api.Data.Assortment.IProductCategory;
+using IProductGroup = IxteMexApiV7::IxteMex.Api.Data.Assortment.IProductGroup;
+using IProductScale = IxteMexApiV7::IxteMex.Api.Data.Assortment.IProductScale;
+using IProductSize = IxteMexApiV7::IxteMex.Api.Data.Assortment.IProductSize;
+using ICompoundItemTemplate = IxteMexApiV7::IxteMex.Api.Data.Assortment.ICompoundItemTemplate;
+using IRestaurantSection = IxteMexApiV7::IxteMex.Api.Data.Organization.Sections.IRestaurantSection;
+using ITerminalsGroup = IxteMexApiV7::IxteMex.Api.Data.Organization.ITerminalsGroup;
+using IRole = IxteMexApiV7::IxteMex.Api.Data.Security.IRole;
+using ISurveyItem = IxteMexApiV7::IxteMex.Api.Data.Brd.ISurveyItem;
+using ITable = IxteMexApiV7::IxteMex.Api.Data.Organization.Sections.ITable;
+using IUser = IxteMexApiV7::IxteMex.Api.Data.Security.IUser;
+using IKitchenOrder = IxteMexApiV7::IxteMex.Api.Data.Kitchen.IKitchenOrder;
+using IProductStocksList = IxteMexApiV7::IxteMex.Api.Data.ProductStocks.IProductStocksList;
+using IDeliveryCancelCause = IxteMexApiV7::IxteMex.Api.Data.Brd.IDeliveryCancelCause;
+using IRegion = IxteMexApiV7::IxteMex.Api.Data.Brd.IRegion;
+using ICity = IxteMexApiV7::IxteMex.Api.Data.Brd.ICity;
+using IMarketingSource = IxteMexApiV7::IxteMex.Api.Data.Brd.IMarketingSource;
+using ITaxCategory = IxteMexApiV7::IxteMex.Api.Data.Taxes.ITaxCategory;
+using IDeliveryOrder = IxteMexApiV7::IxteMex.Api.Data.Orders.IDeliveryOrder;
 using OrderStatus = Brarovo.CashServer.Services.Data.OrderStatus;
 using PastOrderItem = Brarovo.Data.PastOrderItem;
 using PastOrderPayment = Brarovo.Data.PastOrderPayment;
 using Printing = Brarovo.CashServer.Services.Data.Printing;
-using TextDocumentExtensions = IxteMex.Api.Data.Cheques.TextDocumentExtensions;
+using TextDocumentExtensions = IxteMexApiV7::IxteMex.Api.Data.Cheques.TextDocumentExtensions;
 using FrontApi = IxteMex.Api;
 using Projector = IxteMex.Api.V7.Data.Projector;
 using IxteMex.Api.Extensions.CookingScenario;
@@ -87,6 +89,7 @@ using Brarovo.CrossPlatformUtils;
 
 namespace IxteMex.Api.V7
 {
+	using IxteMexApiV7::IxteMex.Api;
 	[SkipInnerExceptionLogging]
 	internal sealed partial class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal
 	{
@@ -1048,7 +1051,7 @@ namespace IxteMex.Api.V7
 		}
 
 		/// <inheritdoc />
-		public void SetBeforePrintDocumentHandler(Func<(Guid printingDeviceId, IxteMex.Api.Data.Print.Document document), TextDocumentExtensions> handler)
+		public void SetBeforePrintDocumentHandler(Func<(Guid printingDeviceId, IxteMexApiV7::IxteMex.Api.Data.Print.Document document), TextDocumentExtensions> handler)
 		{
 			// A null result, or extensions with neither part set, means nothing is added to the
 			// document.
@@ -1056,7 +1059,7 @@ namespace IxteMex.Api.V7
 			{
 				try
 				{
-					var extensions = handler((printingDeviceId, new IxteMex.Api.Data.Print.Document { Markup = documentMarkup }));
+					var extensions = handler((printingDeviceId, new IxteMexApiV7::IxteMex.Api.Data.Print.Document { Markup = documentMarkup }));
 					if (extensions?.BeforeDocument == null && extensions?.AfterDocument == null)
 						return null;
 

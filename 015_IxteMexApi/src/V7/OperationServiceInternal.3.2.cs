@@ -1,3 +1,4 @@
+extern alias IxteMexApiV7;
 #region
 
 using System;
@@ -5,24 +6,26 @@ using System.Collections.Generic;
 using System.Linq;
 using Brarovo.CashServer.Services;
 using Brarovo.Framework.Common;
-using IxteMex.Api.Data.Assortment;
-using IxteMex.Api.Data.Brd;
-using IxteMex.Api.Data.Device;
-using IxteMex.Api.Data.Kitchen;
-using IxteMex.Api.Data.Orders;
-using IxteMex.Api.Data.Organization;
-using IxteMex.Api.Data.Organization.Sections;
-using IxteMex.Api.Data.Payments;
-using IxteMex.Api.Data.ProductStocks;
-using IxteMex.Api.Data.Security;
-using IxteMex.Api.Data.Taxes;
-using IxteMex.Api.Exceptions;
+using IxteMexApiV7::IxteMex.Api.Data.Assortment;
+using IxteMexApiV7::IxteMex.Api.Data.Brd;
+using IxteMexApiV7::IxteMex.Api.Data.Device;
+using IxteMexApiV7::IxteMex.Api.Data.Kitchen;
+using IxteMexApiV7::IxteMex.Api.Data.Orders;
+using IxteMexApiV7::IxteMex.Api.Data.Organization;
+using IxteMexApiV7::IxteMex.Api.Data.Organization.Sections;
+using IxteMexApiV7::IxteMex.Api.Data.Payments;
+using IxteMexApiV7::IxteMex.Api.Data.ProductStocks;
+using IxteMexApiV7::IxteMex.Api.Data.Security;
+using IxteMexApiV7::IxteMex.Api.Data.Taxes;
+using IxteMexApiV7::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
+using IxteMexApiV7::IxteMex.Api.Extensions;
 
 #endregion
 
 namespace IxteMex.Api.V7
 {
+	using IxteMexApiV7::IxteMex.Api;
 	internal sealed partial class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal
 	{
 		#region IOperationServiceInternal members

@@ -1,3 +1,4 @@
+extern alias IxteMexApiV7;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -13,12 +14,13 @@ using Brarovo.CashServer.Services.Exceptions.PreliminaryOrders;
 using Brarovo.CashServer.Services.Extensions;
 using Brarovo.Data;
 using Brarovo.Framework.Common;
-using IxteMex.Api.Exceptions;
+using IxteMexApiV7::IxteMex.Api.Exceptions;
 using Brarovo.Framework.Attributes.JetBrains;
-using IxteMex.Api.Data.Brd;
-using IxteMex.Api.Data.DataTransferObjects;
-using IxteMex.Api.Data.Orders;
+using IxteMexApiV7::IxteMex.Api.Data.Brd;
+using IxteMexApiV7::IxteMex.Api.Data.DataTransferObjects;
+using IxteMexApiV7::IxteMex.Api.Data.Orders;
 using IxteMex.Api.Extensions;
+using IxteMexApiV7::IxteMex.Api.Extensions;
 using IxteMex.Api.V7.Data;
 using IxteMex.Api.V7.Editors;
 using IxteMex.Api.V7.Extensions;
@@ -30,6 +32,7 @@ using OrderPaymentInfo = Brarovo.CashServer.Services.OrderPaymentInfo;
 using IPreliminaryOrder = Brarovo.CashServer.Services.Data.PreliminaryOrders.IPreliminaryOrder;
 
 namespace IxteMex.Api.V7 {
+    using IxteMexApiV7::IxteMex.Api;
     internal sealed partial class OperationServiceInternal :
         Api.Extensions.DisconnectableMarshalByRefObject,
         IOperationServiceInternal {

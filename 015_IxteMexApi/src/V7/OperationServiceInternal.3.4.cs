@@ -1,3 +1,4 @@
+extern alias IxteMexApiV7;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -14,12 +15,14 @@ using Brarovo.CashServer.Services.EntityBuilders.Orders;
 using Brarovo.CashServer.Services.Kitchen;
 using Brarovo.Framework.Common;
 using IxteMex.Api.Extensions;
-using IxteMex.Api.UI;
+using IxteMexApiV7::IxteMex.Api.Extensions;
+using IxteMexApiV7::IxteMex.Api.UI;
 using IxteMex.Api.V7.Data;
 using IxteMex.Api.V7.Extensions;
 
 namespace IxteMex.Api.V7
 {
+    using IxteMexApiV7::IxteMex.Api;
     internal sealed partial class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal
     {
         /// <summary>
@@ -27,7 +30,7 @@ namespace IxteMex.Api.V7
         /// (product, cooking place, place type, modifier schema) must be present in the given
         /// dictionaries, or the returned function throws KeyNotFoundException.
         /// </summary>
-        private static Func<IxteMex.Api.Data.Kitchen.KitchenOrderCompoundItemDto, KitchenOrderCompoundItemDto> KitchenOrderItemCtor(
+        private static Func<IxteMexApiV7::IxteMex.Api.Data.Kitchen.KitchenOrderCompoundItemDto, KitchenOrderCompoundItemDto> KitchenOrderItemCtor(
             Dictionary<Guid, IProduct> products,
             Dictionary<Guid, IRestaurantSection> cookingPlaces,
             Dictionary<Guid, ICookingPlaceType> cookingPlaceTypes,
@@ -184,7 +187,7 @@ namespace IxteMex.Api.V7
         /// runs; the view manager is valid only during the call.
         /// </summary>
         private static IScreenToNavigate OverChangeAndPillForCashDrawerChargerCoins(
-            Action<(IViewManager, IxteMex.Api.Data.Orders.IOrder, IxteMex.Api.Data.Device.ICashRegisterInfo)> callback,
+            Action<(IViewManager, IxteMexApiV7::IxteMex.Api.Data.Orders.IOrder, IxteMexApiV7::IxteMex.Api.Data.Device.ICashRegisterInfo)> callback,
             (IBaseOrderEntity Order, ICashRegister CashRegister) x, Action<string> changeMessage)
         {
             var projector = new Projector();
@@ -196,7 +199,7 @@ namespace IxteMex.Api.V7
         }
 
         private static IScreenToNavigate OverChangeAndPillForCashDrawerChargerCoins(
-            Action<(IViewManager, Guid, IxteMex.Api.Data.Device.ICashRegisterInfo)> callback,
+            Action<(IViewManager, Guid, IxteMexApiV7::IxteMex.Api.Data.Device.ICashRegisterInfo)> callback,
             (Guid, ICashRegister) x, Action<string> changeMessage)
         {
             // The view manager is disposed as soon as the callback returns, and the result is
@@ -210,7 +213,7 @@ namespace IxteMex.Api.V7
 
         private static Maybe<decimal> ExecuteCustomRoundingHandler(
             string pluginName,
-            Func<IxteMex.Api.Data.Orders.IOrder, decimal?> handler,
+            Func<IxteMexApiV7::IxteMex.Api.Data.Orders.IOrder, decimal?> handler,
             (IBaseOrder Order, IOrderPrices OrderPrices, IReadOnlyCollection<IAppliedDiscountItem> ItemDiscounts, IReadOnlyCollection<IAppliedDiscountItem> PositionOrAllOrderDiscounts) x)
         {
             var projector = new Projector();
@@ -236,12 +239,12 @@ namespace IxteMex.Api.V7
 
         private static Brarovo.CashServer.Services.Data.TextDocumentExtensions BeforePrintDocumentCtor(
             string pluginName,
-            Func<(Guid, IxteMex.Api.Data.Print.Document), IxteMex.Api.Data.Cheques.TextDocumentExtensions> handler,
+            Func<(Guid, IxteMexApiV7::IxteMex.Api.Data.Print.Document), IxteMexApiV7::IxteMex.Api.Data.Cheques.TextDocumentExtensions> handler,
             Guid printingDeviceId, XElement documentMarkup)
         {
             try
             {
-                IxteMex.Api.Data.Cheques.TextDocumentExtensions extensions = handler((printingDeviceId, new IxteMex.Api.Data.Print.Document { Markup = documentMarkup }));
+                IxteMexApiV7::IxteMex.Api.Data.Cheques.TextDocumentExtensions extensions = handler((printingDeviceId, new IxteMexApiV7::IxteMex.Api.Data.Print.Document { Markup = documentMarkup }));
                 // A null result, or one with neither BeforeDocument nor AfterDocument set, means
                 // the plugin adds nothing; returning null here also skips the info log.
                 if (extensions?.BeforeDocument == null && extensions?.AfterDocument == null)

@@ -1,3 +1,4 @@
+extern alias IxteMexApiV7;
 extern alias CashServerServicesData;
 using System;
 using System.Collections.Generic;
@@ -5,26 +6,27 @@ using System.Linq;
 using Brarovo.Common;
 using Brarovo.Data;
 using Brarovo.Framework.Attributes.JetBrains;
-using IxteMex.Api.Data.Brd;
+using IxteMexApiV7::IxteMex.Api.Data.Brd;
 using IxteMex.Api.Data.Cashboxes;
 using IxteMex.Api.Data.Cashfront;
-using IxteMex.Api.Data.Common;
+using IxteMexApiV7::IxteMex.Api.Data.Common;
 using IxteMex.Api.Data.Deliveries;
-using IxteMex.Api.Data.Device;
+using IxteMexApiV7::IxteMex.Api.Data.Device;
 using IxteMex.Api.Data.Leds;
 using IxteMex.Api.Data.Marketing;
-using IxteMex.Api.Data.Organization;
-using IxteMex.Api.Data.Organization.Sections;
-using IxteMex.Api.Data.Orders;
+using IxteMexApiV7::IxteMex.Api.Data.Organization;
+using IxteMexApiV7::IxteMex.Api.Data.Organization.Sections;
+using IxteMexApiV7::IxteMex.Api.Data.Orders;
 using IxteMex.Api.Data.PosServer;
-using IxteMex.Api.Data.PreliminaryOrders;
+using IxteMexApiV7::IxteMex.Api.Data.PreliminaryOrders;
 using IxteMex.Api.Data.Remote;
 using IxteMex.Api.Data.Rpc;
-using IxteMex.Api.Data.Security;
+using IxteMexApiV7::IxteMex.Api.Data.Security;
 using IxteMex.Api.Data.Virtual;
-using IxteMex.Api;
-using IxteMex.Api.Data.Payments;
+using IxteMexApiV7::IxteMex.Api;
+using IxteMexApiV7::IxteMex.Api.Data.Payments;
 using IxteMex.Api.Extensions;
+using IxteMexApiV7::IxteMex.Api.Extensions;
 using IxteMex.Api.V10;
 using IxteMex.Api.V10.Attributes.JetBrains;
 using IxteMex.Api.V7.Data.Cashfront.Cheques;
@@ -39,6 +41,7 @@ using CashServerPaymentOperations = CashServerServicesData::Brarovo.CashServer.S
 using CashServerServerStuff = CashServerServicesData::Brarovo.Data;
 
 namespace IxteMex.Api.V7 {
+    using IxteMexApiV7::IxteMex.Api;
     [SaasApi]
     internal sealed partial class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal {
         #region IOperationService

@@ -1,5 +1,7 @@
+extern alias IxteMexApiV7;
 using IxteMex.Api.Data.Print;using IxteMex.Api.Exceptions;using System;using System.Collections.Generic;using System.Linq;using Brarovo.CashServer.Services;using Brarovo.CashServer.Services.Data;using Brarovo.CashServer.Services.Data.Discounts;using Brarovo.CashServer.Services.Data.Deliveries;using Brarovo.CashServer.Services.Data.LockInfo;using Brarovo.CashServer.Services.Data.Orders;using Brarovo.CashServer.Services.Data.PriceList;using Brarovo.CashServer.Services.EntityBuilders.Deliveries;using Brarovo.CashServer.Services.EntityBuilders.Orders;using Brarovo.CashServer.Services.Exceptions;using Brarovo.CashServer.Services.Extensions;using Brarovo.CashServer.Services.Helpers;using Brarovo.Data;using Brarovo.Framework.Common;using Brarovo.Framework.Data;using IxteMex.Api.Extensions;using IxteMex.Api.Print;using IxteMex.Api.V7.Editors;using IxteMex.Api.V7.Extensions;
 namespace IxteMex.Api.V7 {
+    using IxteMexApiV7::IxteMex.Api;
 internal sealed partial class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal {
 /// <summary>
 /// Moves a new courier delivery to WAITING_A_SEND after checks, auto-addition and billing. This
@@ -90,7 +92,7 @@ private static void AddNotificationMessageImpl(string message,string sender,Time
 /// Only items that are not deleted, in an order with status new, can be printed. An empty item list
 /// is an argument error and is raised before any permission check.
 /// </summary>
-private void PrintOrderItems(IUser user,IBaseOrderEntity order,IEnumerable<IxteMex.Api.Data.Orders.IOrderCookingItem>orderItems){using(var lckHolder=GetLockSilent(order)){CheckLock(lckHolder);var orderBuilder=order.CreateBuilder();var orderItemBuilders=EditSessionWriter.ConvertOrderCookingItems(orderItems,orderBuilder).ToList();if(orderItemBuilders.IsEmpty()){throw new ArgumentException("Products list is empty.","orderItems");}
+private void PrintOrderItems(IUser user,IBaseOrderEntity order,IEnumerable<IxteMexApiV7::IxteMex.Api.Data.Orders.IOrderCookingItem>orderItems){using(var lckHolder=GetLockSilent(order)){CheckLock(lckHolder);var orderBuilder=order.CreateBuilder();var orderItemBuilders=EditSessionWriter.ConvertOrderCookingItems(orderItems,orderBuilder).ToList();if(orderItemBuilders.IsEmpty()){throw new ArgumentException("Products list is empty.","orderItems");}
 if(orderItemBuilders.Any(i=>i.Deleted)){throw new ConstraintViolationException("Cannot print deleted items.");}
 EditSessionWriter.CheckOrderStatusIsNew(orderBuilder.Status);
 EditSessionWriter.CheckOrderAccessPermissions(orderBuilder,user);
@@ -115,7 +117,7 @@ PrintManager.Instance.PrintBill(orderBuilder,user,isBilled,printerSelectionMode!
 /// </summary>
 private String BillOrder(IUser user, IBaseOrderEntity order, int tapeWidth){String billChequeText;using(var lckHolder=GetLockSilent(order)){CheckLock(lckHolder);
 var orderBuilder=order.CreateBuilder();PrecheckBillOperation(user,orderBuilder);
-if(orderBuilder.Status==OrderStatus.BILL&&!user.Allowed(Permission.CAN_PRINT_BILL_AGAIN)){throw new PermissionDeniedException(string.Format("Printing bill cheque for order in status {0} requires permission {1}",IxteMex.Api.Data.Orders.OrderStatus.BILL,Permission.CAN_PRINT_BILL_AGAIN),new[]{Permission.CAN_PRINT_BILL_AGAIN.Code},new[]{Permission.CAN_PRINT_BILL_AGAIN.LocalName});}
+if(orderBuilder.Status==OrderStatus.BILL&&!user.Allowed(Permission.CAN_PRINT_BILL_AGAIN)){throw new PermissionDeniedException(string.Format("Printing bill cheque for order in status {0} requires permission {1}",IxteMexApiV7::IxteMex.Api.Data.Orders.OrderStatus.BILL,Permission.CAN_PRINT_BILL_AGAIN),new[]{Permission.CAN_PRINT_BILL_AGAIN.Code},new[]{Permission.CAN_PRINT_BILL_AGAIN.LocalName});}
 // Unlike PrintBillCheque, Bill is called here even when the status is already BILL.
 try
 {Services.Orders.Bill(orderBuilder,user,ServiceBackgroundRunner.Silent,lckHolder.LockedObjects);}

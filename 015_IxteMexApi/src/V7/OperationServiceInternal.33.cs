@@ -1,24 +1,26 @@
+extern alias IxteMexApiV7;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using log4net;
 
 using Brarovo.CashServer.Services.Extensions;
-using IxteMex.Api.Data.Brd;
-using IxteMex.Api.Data.Device;
-using IxteMex.Api.Data.Device.Tasks;
-using IxteMex.Api.Data.Kitchen;
-using IxteMex.Api.Data.Orders;
-using IxteMex.Api.Data.Organization;
-using IxteMex.Api.Data.Organization.Sections;
-using IxteMex.Api.Data.Payments;
-using IxteMex.Api.Data.Print;
-using IxteMex.Api.Data.Security;
+using IxteMexApiV7::IxteMex.Api.Data.Brd;
+using IxteMexApiV7::IxteMex.Api.Data.Device;
+using IxteMexApiV7::IxteMex.Api.Data.Device.Tasks;
+using IxteMexApiV7::IxteMex.Api.Data.Kitchen;
+using IxteMexApiV7::IxteMex.Api.Data.Orders;
+using IxteMexApiV7::IxteMex.Api.Data.Organization;
+using IxteMexApiV7::IxteMex.Api.Data.Organization.Sections;
+using IxteMexApiV7::IxteMex.Api.Data.Payments;
+using IxteMexApiV7::IxteMex.Api.Data.Print;
+using IxteMexApiV7::IxteMex.Api.Data.Security;
 using IxteMex.Api.Extensions;
-using IxteMex.Api.Exceptions;
+using IxteMexApiV7::IxteMex.Api.Extensions;
+using IxteMexApiV7::IxteMex.Api.Exceptions;
 using IxteMex.Api.Licensing;
 using IxteMex.Api.Print;
-using IxteMex.Api.RemotingHelpers;
+using IxteMexApiV7::IxteMex.Api.RemotingHelpers;
 using IxteMex.Api.V7.Data;
 using BaseOrder = Brarovo.CashServer.Services.Data.Orders.IBaseOrder;
 using BaseOrderEntity = Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity;
@@ -36,10 +38,11 @@ using User = Brarovo.CashServer.Services.Data.IUser;
 using Role = Brarovo.CashServer.Services.Data.IRole;
 using KitchenOrder = Brarovo.CashServer.Services.Data.Kitchen.IKitchenOrder;
 
-using RestaurantSection = IxteMex.Api.Data.Organization.Sections.IRestaurantSection;
+using RestaurantSection = IxteMexApiV7::IxteMex.Api.Data.Organization.Sections.IRestaurantSection;
 
 namespace IxteMex.Api.V7
 {
+    using IxteMexApiV7::IxteMex.Api;
     internal sealed partial class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal
     {
         /// <summary>

@@ -1,19 +1,22 @@
+extern alias IxteMexApiV7;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using Brarovo.CashServer.Services.Extensions;
 using IxteMex.Api.Extensions;
+using IxteMexApiV7::IxteMex.Api.Extensions;
 
 namespace IxteMex.Api.V7 {
+    using IxteMexApiV7::IxteMex.Api;
     internal sealed class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal {
         /// <summary>
         /// Creates a kitchen order from an API request and returns the id given by the kitchen
         /// service. This is allowed only on the main cash register. The order type and waiter are
         /// optional, but if an id is given it must resolve. The table is always required.
         /// </summary>
-        private Guid CreateKitchenOrder(IxteMex.Api.Data.Kitchen.KitchenOrderDto apiKitchenOrder) {
+        private Guid CreateKitchenOrder(IxteMexApiV7::IxteMex.Api.Data.Kitchen.KitchenOrderDto apiKitchenOrder) {
             if (!Services.MainCash.IsMainCash)
-                throw new IxteMex.Api.Exceptions.ConstraintViolationException("Kitchen order creating is supported for main cash only.");
+                throw new IxteMexApiV7::IxteMex.Api.Exceptions.ConstraintViolationException("Kitchen order creating is supported for main cash only.");
 
             var orderType = apiKitchenOrder.OrderTypeId.HasValue
                 ? Services.ServerEntities.TryGet<CashServer.Services.Data.IOrderType>(apiKitchenOrder.OrderTypeId.Value)
@@ -21,17 +24,17 @@ namespace IxteMex.Api.V7 {
             // A supplied order type id that does not resolve is rejected, rather than passed on as
             // a missing order type.
             if (apiKitchenOrder.OrderTypeId.HasValue && orderType == null)
-                throw new IxteMex.Api.Exceptions.EntityNotFoundException(apiKitchenOrder.OrderTypeId.Value, typeof(IxteMex.Api.Data.Organization.IOrderType));
+                throw new IxteMexApiV7::IxteMex.Api.Exceptions.EntityNotFoundException(apiKitchenOrder.OrderTypeId.Value, typeof(IxteMexApiV7::IxteMex.Api.Data.Organization.IOrderType));
 
             var waiter = apiKitchenOrder.WaiterId.HasValue
                 ? Services.ServerEntities.TryGet<CashServer.Services.Data.IUser>(apiKitchenOrder.WaiterId.Value)
                 : null;
             if (apiKitchenOrder.WaiterId.HasValue && waiter == null)
-                throw new IxteMex.Api.Exceptions.EntityNotFoundException(apiKitchenOrder.WaiterId.Value, typeof(CashServer.Services.Data.IUser));
+                throw new IxteMexApiV7::IxteMex.Api.Exceptions.EntityNotFoundException(apiKitchenOrder.WaiterId.Value, typeof(CashServer.Services.Data.IUser));
 
             // The table id is not nullable, so the table is always looked up and must exist.
             var table = Services.ServerEntities.TryGet<CashServer.Services.Data.ITable>(apiKitchenOrder.TableId)
-                        ?? throw new IxteMex.Api.Exceptions.EntityNotFoundException(apiKitchenOrder.TableId, typeof(CashServer.Services.Data.ITable));
+                        ?? throw new IxteMexApiV7::IxteMex.Api.Exceptions.EntityNotFoundException(apiKitchenOrder.TableId, typeof(CashServer.Services.Data.ITable));
 
             var kitchenOrderDto = new CashServer.Services.Kitchen.KitchenOrderDto(
                 apiKitchenOrder.BaseOrderId,
@@ -52,11 +55,11 @@ namespace IxteMex.Api.V7 {
         /// an empty list.
         /// </summary>
         private static IReadOnlyCollection<CashServer.Services.Kitchen.IKitchenOrderCookingItemDto> GetKitchenOrderItems(
-            IReadOnlyCollection<IxteMex.Api.Data.Kitchen.IKitchenOrderCookingItemDto> apiItems) {
+            IReadOnlyCollection<IxteMexApiV7::IxteMex.Api.Data.Kitchen.IKitchenOrderCookingItemDto> apiItems) {
             // Items are split by concrete type. An item of any other type matches neither OfType
             // call, so it is silently left out of the kitchen order.
-            var productItems = apiItems.OfType<IxteMex.Api.Data.Kitchen.KitchenOrderProductItemDto>().ToList();
-            var compoundItems = apiItems.OfType<IxteMex.Api.Data.Kitchen.KitchenOrderCompoundItemDto>().ToList();
+            var productItems = apiItems.OfType<IxteMexApiV7::IxteMex.Api.Data.Kitchen.KitchenOrderProductItemDto>().ToList();
+            var compoundItems = apiItems.OfType<IxteMexApiV7::IxteMex.Api.Data.Kitchen.KitchenOrderCompoundItemDto>().ToList();
 
             // Every cooking place referenced anywhere in the order is collected and resolved once,
             // before any item is built. This covers items, common modifiers and the modifiers of
@@ -73,7 +76,7 @@ namespace IxteMex.Api.V7 {
                 .Distinct(Framework.Common.GuidComparer.Default)
                 .ToDictionary(
                     id => id,
-                    id => Services.ServerEntities.TryGet<CashServer.Services.Data.IRestaurantSection>(id) ?? throw new IxteMex.Api.Exceptions.EntityNotFoundException(id, typeof(CashServer.Services.Data.IRestaurantSection)),
+                    id => Services.ServerEntities.TryGet<CashServer.Services.Data.IRestaurantSection>(id) ?? throw new IxteMexApiV7::IxteMex.Api.Exceptions.EntityNotFoundException(id, typeof(CashServer.Services.Data.IRestaurantSection)),
                     Framework.Common.GuidComparer.Default);
 
             var cookingPlaceTypes = productItems.SelectMany(pi => new[] { pi.CookingPlaceTypeId }
@@ -85,7 +88,7 @@ namespace IxteMex.Api.V7 {
                 .Distinct(Framework.Common.GuidComparer.Default)
                 .ToDictionary(
                     id => id,
-                    id => Services.ServerEntities.TryGet<CashServer.Services.Data.ICookingPlaceType>(id) ?? throw new IxteMex.Api.Exceptions.EntityNotFoundException(id, typeof(CashServer.Services.Data.ICookingPlaceType)),
+                    id => Services.ServerEntities.TryGet<CashServer.Services.Data.ICookingPlaceType>(id) ?? throw new IxteMexApiV7::IxteMex.Api.Exceptions.EntityNotFoundException(id, typeof(CashServer.Services.Data.ICookingPlaceType)),
                     Framework.Common.GuidComparer.Default);
 
             // Only items that specify a size contribute, so an order with no sized items yields an
@@ -95,7 +98,7 @@ namespace IxteMex.Api.V7 {
                 .Distinct(Framework.Common.GuidComparer.Default)
                 .ToDictionary(
                     id => id,
-                    id => Services.ServerEntities.TryGet<CashServer.Services.Data.IProductSize>(id) ?? throw new IxteMex.Api.Exceptions.EntityNotFoundException(id, typeof(CashServer.Services.Data.IProductSize)));
+                    id => Services.ServerEntities.TryGet<CashServer.Services.Data.IProductSize>(id) ?? throw new IxteMexApiV7::IxteMex.Api.Exceptions.EntityNotFoundException(id, typeof(CashServer.Services.Data.IProductSize)));
 
             // Products come from item products, the component products of compound items, and all
             // modifier products. A compound item's own product id is not collected; only its
@@ -111,7 +114,7 @@ namespace IxteMex.Api.V7 {
                 .Distinct(Framework.Common.GuidComparer.Default)
                 .ToDictionary(
                     id => id,
-                    id => Services.ServerEntities.TryGet<CashServer.Services.Data.IProduct>(id) ?? throw new IxteMex.Api.Exceptions.EntityNotFoundException(id, typeof(CashServer.Services.Data.IProduct)));
+                    id => Services.ServerEntities.TryGet<CashServer.Services.Data.IProduct>(id) ?? throw new IxteMexApiV7::IxteMex.Api.Exceptions.EntityNotFoundException(id, typeof(CashServer.Services.Data.IProduct)));
 
             // Only compound items have a modifier schema, and each one must resolve. Product items
             // never index this dictionary.
@@ -119,7 +122,7 @@ namespace IxteMex.Api.V7 {
                 .Distinct(Framework.Common.GuidComparer.Default)
                 .ToDictionary(
                     id => id,
-                    id => Services.ServerEntities.TryGet<CashServer.Services.Data.IModifierSchema>(id) ?? throw new IxteMex.Api.Exceptions.EntityNotFoundException(id, typeof(CashServer.Services.Data.IModifierSchema)));
+                    id => Services.ServerEntities.TryGet<CashServer.Services.Data.IModifierSchema>(id) ?? throw new IxteMexApiV7::IxteMex.Api.Exceptions.EntityNotFoundException(id, typeof(CashServer.Services.Data.IModifierSchema)));
 
             // A product item is sent when either the product itself or at least one of its
             // modifiers is a kitchen entry. An item whose own product is not a kitchen entry can

@@ -1,3 +1,4 @@
+extern alias IxteMexApiV7;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -10,15 +11,17 @@ using Brarovo.Framework.Common.Phone;
 using Brarovo.Framework.Data;
 using Brarovo.Framework.Localization;
 using IxteMex.Api.Common;
-using IxteMex.Api.Data.DataTransferObjects;
-using IxteMex.Api.Exceptions;
+using IxteMexApiV7::IxteMex.Api.Data.DataTransferObjects;
+using IxteMexApiV7::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
+using IxteMexApiV7::IxteMex.Api.Extensions;
 using IxteMex.Api.V7.Data;
 using IxteMex.Api.V7.Editors;
-using ProductType = IxteMex.Api.Data.Assortment.ProductType;
+using ProductType = IxteMexApiV7::IxteMex.Api.Data.Assortment.ProductType;
 
 namespace IxteMex.Api.V7
 {
+    using IxteMexApiV7::IxteMex.Api;
     internal sealed partial class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal
     {
         #region Utility methods
@@ -359,9 +362,9 @@ namespace IxteMex.Api.V7
                 .Where(pt => Services.Payment.IsEnabled(pt));
         }
 
-        private static IxteMex.Api.Data.Orders.ISelectiveDiscountItemSettings GetSelectiveDiscountItemSettings(
+        private static IxteMexApiV7::IxteMex.Api.Data.Orders.ISelectiveDiscountItemSettings GetSelectiveDiscountItemSettings(
             CashServer.Services.Data.Orders.IBaseOrderEntity order,
-            IxteMex.Api.Data.Orders.IDiscountItem apiDiscountItem)
+            IxteMexApiV7::IxteMex.Api.Data.Orders.IDiscountItem apiDiscountItem)
         {
             if (order == null)
                 throw new ArgumentNullException("order");
@@ -452,7 +455,7 @@ namespace IxteMex.Api.V7
             return ServiceProviderFactory.ExternalOperations.GetOperationNames();
         }
         
-        public IxteMex.Api.Editors.IEditSession CreateEditSession()
+        public IxteMexApiV7::IxteMex.Api.Editors.IEditSession CreateEditSession()
         {
             // Each session gets a unique number even across threads, because the shared counter is
             // incremented atomically.

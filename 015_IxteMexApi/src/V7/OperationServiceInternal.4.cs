@@ -1,3 +1,4 @@
+extern alias IxteMexApiV7;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -19,18 +20,20 @@ using Brarovo.Data.V3;
 using Brarovo.Framework.Data;
 using Brarovo.Framework.Exceptions;
 using IxteMex.Api.Common;
-using IxteMex.Api.Exceptions;
+using IxteMexApiV7::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
+using IxteMexApiV7::IxteMex.Api.Extensions;
 using IxteMex.Api.Print;
 using IxteMex.Api.V7.Device;
 using IxteMex.Api.V7.Editors;
 using IxteMex.Api.V7.Extensions;
-using ChequeAdditionalInfo = IxteMex.Api.Data.Payments.ChequeAdditionalInfo;
-using IOrderCookingItem = IxteMex.Api.Data.Orders.IOrderCookingItem;
-using ProductsSellingPossibility = IxteMex.Api.Data.Orders.ProductsSellingPossibility;
-using ProductsSellingRestrictions = IxteMex.Api.Data.Orders.ProductsSellingRestrictions;
+using ChequeAdditionalInfo = IxteMexApiV7::IxteMex.Api.Data.Payments.ChequeAdditionalInfo;
+using IOrderCookingItem = IxteMexApiV7::IxteMex.Api.Data.Orders.IOrderCookingItem;
+using ProductsSellingPossibility = IxteMexApiV7::IxteMex.Api.Data.Orders.ProductsSellingPossibility;
+using ProductsSellingRestrictions = IxteMexApiV7::IxteMex.Api.Data.Orders.ProductsSellingRestrictions;
 
 namespace IxteMex.Api.V7 {
+	using IxteMexApiV7::IxteMex.Api;
 
 	internal sealed partial class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal {
 
@@ -311,10 +314,10 @@ namespace IxteMex.Api.V7 {
 			return true;
 		}
 
-		private ProductsSellingRestrictions CheckProductsSellingRestrictions(IUser user, Dictionary<IxteMex.Api.Data.Assortment.IProduct, decimal> productsAndAmount) {
+		private ProductsSellingRestrictions CheckProductsSellingRestrictions(IUser user, Dictionary<IxteMexApiV7::IxteMex.Api.Data.Assortment.IProduct, decimal> productsAndAmount) {
 			// Each amount must lie in [0.001; 999.999]; zero and negative amounts are rejected.
 			// Only the first invalid pair is reported in the exception.
-			List<KeyValuePair<IxteMex.Api.Data.Assortment.IProduct, decimal>> invalidProducts =
+			List<KeyValuePair<IxteMexApiV7::IxteMex.Api.Data.Assortment.IProduct, decimal>> invalidProducts =
 				productsAndAmount
 					.Where(p => p.Value < 0.001m || p.Value > 999.999m)
 					.ToList();
@@ -323,9 +326,9 @@ namespace IxteMex.Api.V7 {
 				throw new ConstraintViolationException("Invalid product '{0}' ({1}) amount '{2}'. Amount must be between {3} and {4}.", invalidProducts[0].Key.Name, invalidProducts[0].Key.Id, invalidProducts[0].Value, 0.001m, 999.999m);
 			}
 
-			Dictionary<IxteMex.Api.Data.Assortment.IProduct, decimal> restrictedDictionary =
+			Dictionary<IxteMexApiV7::IxteMex.Api.Data.Assortment.IProduct, decimal> restrictedDictionary =
 				productsAndAmount.Select(pair => {
-							IxteMex.Api.Data.Assortment.IProduct restrictedProduct = pair.Key;
+							IxteMexApiV7::IxteMex.Api.Data.Assortment.IProduct restrictedProduct = pair.Key;
 							decimal requestedAmount = pair.Value;
 							var availableAmount = Services.StopList.GetAmount(GetProductSource(pair.Key));
 							// Stop-list amount is nullable; when it is null the overdraft is null

@@ -1,30 +1,33 @@
+extern alias IxteMexApiV7;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 
 using Brarovo.CashServer.Services.Data.Deliveries;
 using Brarovo.Framework.Common;
-using IxteMex.Api.Data.Assortment;
-using IxteMex.Api.Data.Brd;
-using IxteMex.Api.Data.Common;
-using IxteMex.Api.Data.Orders;
-using IxteMex.Api.Data.Organization;
-using IxteMex.Api.Data.Organization.Sections;
+using IxteMexApiV7::IxteMex.Api.Data.Assortment;
+using IxteMexApiV7::IxteMex.Api.Data.Brd;
+using IxteMexApiV7::IxteMex.Api.Data.Common;
+using IxteMexApiV7::IxteMex.Api.Data.Orders;
+using IxteMexApiV7::IxteMex.Api.Data.Organization;
+using IxteMexApiV7::IxteMex.Api.Data.Organization.Sections;
 using IxteMex.Api.Extensions;
+using IxteMexApiV7::IxteMex.Api.Extensions;
 using IxteMex.Api.V7.Data;
-using SecurityData = IxteMex.Api.Data.Security;
-using OrdersData = IxteMex.Api.Data.Orders;
-using PaymentsData = IxteMex.Api.Data.Payments;
+using SecurityData = IxteMexApiV7::IxteMex.Api.Data.Security;
+using OrdersData = IxteMexApiV7::IxteMex.Api.Data.Orders;
+using PaymentsData = IxteMexApiV7::IxteMex.Api.Data.Payments;
 using ServicesData = Brarovo.CashServer.Services.Data;
 using IBaseOrderEntity = Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity;
 
 using IReserveEntity = Brarovo.CashServer.Services.Data.IReserveEntity;
-using IReserveApi = IxteMex.Api.Data.Brd.IReserve;
+using IReserveApi = IxteMexApiV7::IxteMex.Api.Data.Brd.IReserve;
 using Brarovo.Telemetry;
 using IxteMex.Api.Attributes;
-using IxteMex.Api.Attributes.JetBrains;
+using IxteMexApiV7::IxteMex.Api.Attributes.JetBrains;
 
 namespace IxteMex.Api.V7 {
+	using IxteMexApiV7::IxteMex.Api;
 	[PublicAPI]
 	internal sealed partial class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal {
 		/// <summary>

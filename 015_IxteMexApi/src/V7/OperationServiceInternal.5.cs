@@ -1,3 +1,4 @@
+extern alias IxteMexApiV7;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -7,15 +8,16 @@ using Brarovo.Data;
 using Brarovo.Framework.Attributes;
 using Brarovo.Framework.Attributes.JetBrains;
 using Brarovo.Framework.Common;
-using IxteMex.Api.Data.Brd;
-using IxteMex.Api.Data.Common;
-using IxteMex.Api.Data.DataTransferObjects;
-using IxteMex.Api.Data.Organization;
-using IxteMex.Api.Data.Orders;
-using IxteMex.Api.Data.PreliminaryOrders;
-using IxteMex.Api.Devices;
-using IxteMex.Api.Exceptions;
+using IxteMexApiV7::IxteMex.Api.Data.Brd;
+using IxteMexApiV7::IxteMex.Api.Data.Common;
+using IxteMexApiV7::IxteMex.Api.Data.DataTransferObjects;
+using IxteMexApiV7::IxteMex.Api.Data.Organization;
+using IxteMexApiV7::IxteMex.Api.Data.Orders;
+using IxteMexApiV7::IxteMex.Api.Data.PreliminaryOrders;
+using IxteMexApiV7::IxteMex.Api.Devices;
+using IxteMexApiV7::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
+using IxteMexApiV7::IxteMex.Api.Extensions;
 using IxteMex.Common.MvcFramework.ModelInterfaces;
 using IxteMex.Api.V7.Editors;
 using Brarovo.CashServer.Services;
@@ -34,15 +36,16 @@ using Brarovo.CashServer.Services.Extensions;
 using Brarovo.CashServer.Services.Helpers;
 using Brarovo.Telemetry;
 using IxteMex.Api.Common;
-using IxteMex.Api.UI;
+using IxteMexApiV7::IxteMex.Api.UI;
 using IxteMex.Common.MvcFramework;
 using IxteMex.Api.V7.Data;
 using IxteMex.Api.V7.Device;
 using IxteMex.Api.V7.Extensions;
 using IPreliminaryOrder = Brarovo.CashServer.Services.Data.PreliminaryOrders.IPreliminaryOrder;
-using PreliminaryOrderItemProduct = IxteMex.Api.Data.DataTransferObjects.PreliminaryOrderItemProduct;
+using PreliminaryOrderItemProduct = IxteMexApiV7::IxteMex.Api.Data.DataTransferObjects.PreliminaryOrderItemProduct;
 
 namespace IxteMex.Api.V7 {
+	using IxteMexApiV7::IxteMex.Api;
 	internal sealed partial class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal {
 		private IDisposable RegisterChequeTaskProcessor(IChequeTaskProcessor chequeTaskProcessor) {
 			if (chequeTaskProcessor == null) {
@@ -341,7 +344,7 @@ namespace IxteMex.Api.V7 {
 		private static IPreliminaryOrder GetPreliminaryOrderById(Guid id) {
 			var order = TryGetPreliminaryOrderById(id);
 			if (order == null) {
-				throw new EntityNotFoundException(id, typeof(IxteMex.Api.Data.PreliminaryOrders.IPreliminaryOrder));
+				throw new EntityNotFoundException(id, typeof(IxteMexApiV7::IxteMex.Api.Data.PreliminaryOrders.IPreliminaryOrder));
 			}
 			return order;
 		}

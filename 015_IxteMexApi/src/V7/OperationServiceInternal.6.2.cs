@@ -1,20 +1,22 @@
+extern alias IxteMexApiV7;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using Brarovo.Data;
 using Brarovo.Framework.Common;
 using IxteMex.Api.Attributes;
-using IxteMex.Api.Data.Brd;
-using IxteMex.Api.Data.DataTransferObjects;
-using IxteMex.Api.Data.Orders;
-using IxteMex.Api.Data.Organization;
-using IxteMex.Api.Data.Payments;
-using IxteMex.Api.Data.Search;
-using IxteMex.Api.Data.Security;
-using IxteMex.Api.Editors;
-using IxteMex.Api.Exceptions;
+using IxteMexApiV7::IxteMex.Api.Data.Brd;
+using IxteMexApiV7::IxteMex.Api.Data.DataTransferObjects;
+using IxteMexApiV7::IxteMex.Api.Data.Orders;
+using IxteMexApiV7::IxteMex.Api.Data.Organization;
+using IxteMexApiV7::IxteMex.Api.Data.Payments;
+using IxteMexApiV7::IxteMex.Api.Data.Search;
+using IxteMexApiV7::IxteMex.Api.Data.Security;
+using IxteMexApiV7::IxteMex.Api.Editors;
+using IxteMexApiV7::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
-using IxteMex.Api.UI;
+using IxteMexApiV7::IxteMex.Api.Extensions;
+using IxteMexApiV7::IxteMex.Api.UI;
 using IxteMex.Api.V7.Data.Brd;
 using IxteMex.Api.V7.Data.Orders;
 using IxteMex.Common;
@@ -22,26 +24,26 @@ using IxteMex.Api.V7.Data;
 using Brarovo.Telemetry;
 using ClientEntity = Brarovo.CashServer.Services.Data.ClientEntity;
 using ICity = Brarovo.CashServer.Services.Data.ICity;
-using IGroup = IxteMex.Api.Data.Assortment.IGroup;
-using IGroupChoiceBinding = IxteMex.Api.Data.Assortment.IGroupChoiceBinding;
-using IGroupModifier = IxteMex.Api.Data.Assortment.IGroupModifier;
+using IGroup = IxteMexApiV7::IxteMex.Api.Data.Assortment.IGroup;
+using IGroupChoiceBinding = IxteMexApiV7::IxteMex.Api.Data.Assortment.IGroupChoiceBinding;
+using IGroupModifier = IxteMexApiV7::IxteMex.Api.Data.Assortment.IGroupModifier;
 using IModifierSchema = Brarovo.CashServer.Services.Data.IModifierSchema;
-using IProduct = IxteMex.Api.Data.Assortment.IProduct;
-using IProductCategory = IxteMex.Api.Data.Assortment.IProductCategory;
-using IProductSize = IxteMex.Api.Data.Assortment.IProductSize;
-using IQuickMenuPage = IxteMex.Api.Data.Assortment.IQuickMenuPage;
-using IRestaurantSection = IxteMex.Api.Data.Organization.Sections.IRestaurantSection;
-using ISimpleChoiceBinding = IxteMex.Api.Data.Assortment.ISimpleChoiceBinding;
-using ISimpleModifier = IxteMex.Api.Data.Assortment.ISimpleModifier;
+using IProduct = IxteMexApiV7::IxteMex.Api.Data.Assortment.IProduct;
+using IProductCategory = IxteMexApiV7::IxteMex.Api.Data.Assortment.IProductCategory;
+using IProductSize = IxteMexApiV7::IxteMex.Api.Data.Assortment.IProductSize;
+using IQuickMenuPage = IxteMexApiV7::IxteMex.Api.Data.Assortment.IQuickMenuPage;
+using IRestaurantSection = IxteMexApiV7::IxteMex.Api.Data.Organization.Sections.IRestaurantSection;
+using ISimpleChoiceBinding = IxteMexApiV7::IxteMex.Api.Data.Assortment.ISimpleChoiceBinding;
+using ISimpleModifier = IxteMexApiV7::IxteMex.Api.Data.Assortment.ISimpleModifier;
 using IStreetEntity = Brarovo.CashServer.Services.Data.IStreetEntity;
 using IUser = Brarovo.CashServer.Services.Data.IUser;
 using Services = Brarovo.CashServer.Services.Services;
 using Brarovo.CashServer.Services.Data;
-using IProductGroup = IxteMex.Api.Data.Assortment.IProductGroup;
-using ICompoundItemTemplate = IxteMex.Api.Data.Assortment.ICompoundItemTemplate;
-using IPriceCategory = IxteMex.Api.Data.Orders.IPriceCategory;
-using IProductScale = IxteMex.Api.Data.Assortment.IProductScale;
-using IDeliveryOrder = IxteMex.Api.Data.Orders.IDeliveryOrder;
+using IProductGroup = IxteMexApiV7::IxteMex.Api.Data.Assortment.IProductGroup;
+using ICompoundItemTemplate = IxteMexApiV7::IxteMex.Api.Data.Assortment.ICompoundItemTemplate;
+using IPriceCategory = IxteMexApiV7::IxteMex.Api.Data.Orders.IPriceCategory;
+using IProductScale = IxteMexApiV7::IxteMex.Api.Data.Assortment.IProductScale;
+using IDeliveryOrder = IxteMexApiV7::IxteMex.Api.Data.Orders.IDeliveryOrder;
 using DeliveryOrder = Brarovo.CashServer.Services.Data.Deliveries.DeliveryOrder;
 using IDeliveryOrderEntity = Brarovo.CashServer.Services.Data.Deliveries.IDeliveryOrderEntity;
 using Microsoft.Extensions.Logging;
@@ -52,6 +54,7 @@ using Brarovo.Common.Abstability;
 
 namespace IxteMex.Api.V7
 {
+	using IxteMexApiV7::IxteMex.Api;
 	internal sealed partial class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal
 	{
 		// ReSharper disable PossibleMultipleEnumeration
@@ -294,7 +297,7 @@ namespace IxteMex.Api.V7
 		}
 
 		IReadOnlyList<IStreet> IOperationServiceInternal.SearchStreets(string query, SearchType searchType, StreetFields fields,
-			IReadOnlyList<IxteMex.Api.Data.Brd.ICity> cities)
+			IReadOnlyList<IxteMexApiV7::IxteMex.Api.Data.Brd.ICity> cities)
 		{
 			// Only the query is required; searchType and fields are enum values and are passed
 			// through as given.

@@ -1,3 +1,4 @@
+extern alias IxteMexApiV7;
 using System;
 using System.Linq;
 using log4net;
@@ -26,17 +27,19 @@ using IxteMex.Api.Common;
 using IxteMex.Common.MvcFramework;
 using IxteMex.Common.MvcFramework.ModelInterfaces.CafeSession;
 using Brarovo.Framework.Common;
-using IxteMex.Api.Editors;
-using IxteMex.Api.Exceptions;
+using IxteMexApiV7::IxteMex.Api.Editors;
+using IxteMexApiV7::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
+using IxteMexApiV7::IxteMex.Api.Extensions;
 using IxteMex.Api.V7.Editors;
 using IxteMex.Api.V7.Extensions;
 using Data = IxteMex.Api.Data;
-using Payments = IxteMex.Api.Data.Payments;
+using Payments = IxteMexApiV7::IxteMex.Api.Data.Payments;
 using Print = IxteMex.Api.Print;
 using Brarovo.Framework.Data;
 
 namespace IxteMex.Api.V7 {
+    using IxteMexApiV7::IxteMex.Api;
     internal sealed partial class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal {
         private const int OfdLicenseModuleId = 21052601;
 
@@ -340,7 +343,7 @@ namespace IxteMex.Api.V7 {
             }
         }
 
-        private IxteMex.Api.Data.Print.Document GetReceiptMarkup(IxteMex.Api.Data.Device.Tasks.ChequeTask chequeTask, IxteMex.Api.Data.Device.CashRegisterChequeExtensions apiChequeExtensions, IxteMex.Api.Data.Device.ICashRegisterInfo apiCashRegister) {
+        private IxteMexApiV7::IxteMex.Api.Data.Print.Document GetReceiptMarkup(IxteMexApiV7::IxteMex.Api.Data.Device.Tasks.ChequeTask chequeTask, IxteMexApiV7::IxteMex.Api.Data.Device.CashRegisterChequeExtensions apiChequeExtensions, IxteMexApiV7::IxteMex.Api.Data.Device.ICashRegisterInfo apiCashRegister) {
             if (chequeTask == null) {
                 throw new ArgumentNullException("chequeTask");
             }
@@ -362,7 +365,7 @@ namespace IxteMex.Api.V7 {
             // НЕ кассу с которой пришла задача, a кассу для которой пришла задача.
             var currentCashRegister = Services.ServerEntities.Get<ICashRegister>(apiCashRegister.Id);
 
-            var result = new IxteMex.Api.Data.Print.Document();
+            var result = new IxteMexApiV7::IxteMex.Api.Data.Print.Document();
             result.Markup = Services.CashCheques.GetReceiptMarkup(chequeTask.ConvertToBrarovo(apiCashRegister.Id), chequeExtensions,
                 currentCashRegister.FullCheque, currentCashRegister, fixedPriceInfo);
             return result;
@@ -370,7 +373,7 @@ namespace IxteMex.Api.V7 {
 
         /// <exception cref="ArgumentNullException"><paramref name="reportId"/> = <c>null</c>.</exception>
         /// <exception cref="ArgumentOutOfRangeException"><paramref name="reportId"/> содержит неизвестный отчет.</exception>
-        private IxteMex.Api.Data.Print.Document GetReportMarkupById(string reportId, ICashRegister cashRegister) {
+        private IxteMexApiV7::IxteMex.Api.Data.Print.Document GetReportMarkupById(string reportId, ICashRegister cashRegister) {
             if (reportId == null) {
                 throw new ArgumentNullException("reportId");
             }
@@ -417,7 +420,7 @@ namespace IxteMex.Api.V7 {
             }
 
             try {
-                var result = new IxteMex.Api.Data.Print.Document();
+                var result = new IxteMexApiV7::IxteMex.Api.Data.Print.Document();
                 result.Markup = report.GetMarkup();
                 return result;
             } catch (Exception ex) {
@@ -430,7 +433,7 @@ namespace IxteMex.Api.V7 {
         /// <exception cref="EntityNotFoundException"><paramref name="cashRegisterId"/> не указывает на существующую кассу.</exception>
         /// <exception cref="EntityRemovedException">Касса была удалена.</exception>
         /// <exception cref="RMSEntityRemovedException">Модель касса была удалена в RMS.</exception>
-        private void PrintReceiptCheque(Guid cashRegisterId, IxteMex.Api.Data.Print.Document document) {
+        private void PrintReceiptCheque(Guid cashRegisterId, IxteMexApiV7::IxteMex.Api.Data.Print.Document document) {
             if (document == null) {
                 throw new ArgumentNullException("document");
             }
@@ -461,7 +464,7 @@ namespace IxteMex.Api.V7 {
             return lockHolder;
         }
 
-        private static Print.PrinterInfo GetPrinterRefSource(IxteMex.Api.Data.Print.IPrinterRef printer) {
+        private static Print.PrinterInfo GetPrinterRefSource(IxteMexApiV7::IxteMex.Api.Data.Print.IPrinterRef printer) {
             return new Print.PrinterInfo(printer.Id, printer.CheckIsConfigured);
         }
 

@@ -1,3 +1,4 @@
+extern alias IxteMexApiV7;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -12,11 +13,12 @@ using Brarovo.Framework.Common;
 using Brarovo.Framework.Data;
 using IxteMex.Api.V7.Editors;
 using IxteMex.Api.Extensions;
+using IxteMexApiV7::IxteMex.Api.Extensions;
 
-using EntityNotFoundException = IxteMex.Api.Exceptions.EntityNotFoundException;
-using ConstraintViolationException = IxteMex.Api.Exceptions.ConstraintViolationException;
-using EntityUsingException = IxteMex.Api.Exceptions.EntityUsingException;
-using PreliminaryOrderEditTemporaryUnavailableException = IxteMex.Api.Exceptions.PreliminaryOrderEditTemporaryUnavailableException;
+using EntityNotFoundException = IxteMexApiV7::IxteMex.Api.Exceptions.EntityNotFoundException;
+using ConstraintViolationException = IxteMexApiV7::IxteMex.Api.Exceptions.ConstraintViolationException;
+using EntityUsingException = IxteMexApiV7::IxteMex.Api.Exceptions.EntityUsingException;
+using PreliminaryOrderEditTemporaryUnavailableException = IxteMexApiV7::IxteMex.Api.Exceptions.PreliminaryOrderEditTemporaryUnavailableException;
 using CashServerRemoteCallException = Brarovo.CashServer.Services.Exceptions.PreliminaryOrders.RemoteCallException;
 using ProductNotFoundException = Brarovo.CashServer.Services.Exceptions.PreliminaryOrders.ProductNotFoundException;
 using Brarovo.CashServer.Services.Exceptions.PreliminaryOrders;
@@ -24,6 +26,7 @@ using Brarovo.CashServer.Services.Extensions;
 
 namespace IxteMex.Api.V7
 {
+    using IxteMexApiV7::IxteMex.Api;
     /// <summary>
     /// Класс с общими методами.
     /// </summary>
@@ -42,14 +45,14 @@ namespace IxteMex.Api.V7
             Guid orderId,
             string newNumber,
             string newOriginName,
-            IReadOnlyList<IxteMex.Api.Data.DataTransferObjects.PreliminaryOrderItemProduct> newProducts)
+            IReadOnlyList<IxteMexApiV7::IxteMex.Api.Data.DataTransferObjects.PreliminaryOrderItemProduct> newProducts)
         {
             var order = Services.FrontEntities.TryGet<Brarovo.CashServer.Services.Data.PreliminaryOrders.IPreliminaryOrder>(orderId);
             // A soft-deleted pre-order is reported the same way as one that does not exist.
             if (order == null || order.Deleted)
             {
                 //Подразумевается, что предварительного заказа больше не существует.
-                throw new EntityNotFoundException(orderId, typeof(IxteMex.Api.Data.PreliminaryOrders.IPreliminaryOrder));
+                throw new EntityNotFoundException(orderId, typeof(IxteMexApiV7::IxteMex.Api.Data.PreliminaryOrders.IPreliminaryOrder));
             }
 
             // Number and origin are checked before items are converted, so a bad header fails
@@ -70,7 +73,7 @@ namespace IxteMex.Api.V7
             {
                 // The order can be deleted or unposted while the edit is in progress; this is
                 // reported as not found, like a missing order.
-                throw new EntityNotFoundException(order.Id, typeof(IxteMex.Api.Data.PreliminaryOrders.IPreliminaryOrder));
+                throw new EntityNotFoundException(order.Id, typeof(IxteMexApiV7::IxteMex.Api.Data.PreliminaryOrders.IPreliminaryOrder));
             }
             catch (ProductNotFoundException e)
             {
@@ -89,7 +92,7 @@ namespace IxteMex.Api.V7
         /// </summary>
         /// <param name="order">Предварительный заказ.</param>
         /// <returns>Источник заказа.</returns>
-        private static Guid GetPreliminaryOrderSource(IxteMex.Api.Data.PreliminaryOrders.IPreliminaryOrder order)
+        private static Guid GetPreliminaryOrderSource(IxteMexApiV7::IxteMex.Api.Data.PreliminaryOrders.IPreliminaryOrder order)
         {
             // The order's own Id serves as its source.
             return order.Id;
@@ -150,7 +153,7 @@ namespace IxteMex.Api.V7
         /// Преобразование коллекции позиций для редактирования в позиции бэка.
         /// </summary>
         private PreliminaryOrderProductItem[] ConvertPreliminaryOrderItems(
-            IReadOnlyList<IxteMex.Api.Data.DataTransferObjects.PreliminaryOrderItemProduct> productsItems)
+            IReadOnlyList<IxteMexApiV7::IxteMex.Api.Data.DataTransferObjects.PreliminaryOrderItemProduct> productsItems)
         {
             // The item list may be empty and gives an empty array; only null is rejected.
             if (productsItems == null) throw new ArgumentNullException(nameof(productsItems));
@@ -168,7 +171,7 @@ namespace IxteMex.Api.V7
         /// Преобразование позции для редактирования в позиции бэка.
         /// </summary>
         private PreliminaryOrderProductItem ConvertPreliminaryOrderProductItem(
-            IxteMex.Api.Data.DataTransferObjects.PreliminaryOrderItemProduct productItem)
+            IxteMexApiV7::IxteMex.Api.Data.DataTransferObjects.PreliminaryOrderItemProduct productItem)
         {
             if (productItem == null) throw new ArgumentNullException(nameof(productItem));
 
@@ -207,14 +210,14 @@ namespace IxteMex.Api.V7
             // Редактировать на данном этапе можно ТОЛЬКО НЕКОТОРЫЕ типы блюд.
             // Фиксирую, что это не только ограничение API, но и бэка.
             if (productItem.Dish.Type.NotIn(
-                IxteMex.Api.Data.Assortment.ProductType.GOODS,
-                IxteMex.Api.Data.Assortment.ProductType.MODIFIER,
-                IxteMex.Api.Data.Assortment.ProductType.DISH))
+                IxteMexApiV7::IxteMex.Api.Data.Assortment.ProductType.GOODS,
+                IxteMexApiV7::IxteMex.Api.Data.Assortment.ProductType.MODIFIER,
+                IxteMexApiV7::IxteMex.Api.Data.Assortment.ProductType.DISH))
             {
                 throw new ConstraintViolationException(
                     "Unsupported product type '{0}' of product item's dish. Only '{1}', '{2}' and '{3}' product types allowed.",
-                    productItem.Dish.Type, IxteMex.Api.Data.Assortment.ProductType.GOODS, IxteMex.Api.Data.Assortment.ProductType.MODIFIER,
-                    IxteMex.Api.Data.Assortment.ProductType.DISH);
+                    productItem.Dish.Type, IxteMexApiV7::IxteMex.Api.Data.Assortment.ProductType.GOODS, IxteMexApiV7::IxteMex.Api.Data.Assortment.ProductType.MODIFIER,
+                    IxteMexApiV7::IxteMex.Api.Data.Assortment.ProductType.DISH);
             }
 
             // Проверки на совместимость блюда и размера мы можем либо писать долго и нудно сами,
@@ -304,7 +307,7 @@ namespace IxteMex.Api.V7
         /// Преобразует позицию-модификатор в позицию для редактирования.
         /// </summary>
         private PreliminaryOrderModifierItem ConvertPreliminaryOrderModifierItem(
-            IxteMex.Api.Data.DataTransferObjects.PreliminaryOrderItemModifier modifierItem)
+            IxteMexApiV7::IxteMex.Api.Data.DataTransferObjects.PreliminaryOrderItemModifier modifierItem)
         {
             if (modifierItem == null) throw new ArgumentNullException(nameof(modifierItem));
 
@@ -332,26 +335,26 @@ namespace IxteMex.Api.V7
             {
                 // A child modifier must use a dish of type Modifier; simple modifiers also allow
                 // Goods and Dish.
-                if (modifierItem.Dish.Type != IxteMex.Api.Data.Assortment.ProductType.MODIFIER)
+                if (modifierItem.Dish.Type != IxteMexApiV7::IxteMex.Api.Data.Assortment.ProductType.MODIFIER)
                 {
                     throw new ConstraintViolationException("Unsupported product type '{0}' of child modifier item's dish. Only '{1}' product type allowed.",
                         modifierItem.Dish.Type,
-                        IxteMex.Api.Data.Assortment.ProductType.MODIFIER);
+                        IxteMexApiV7::IxteMex.Api.Data.Assortment.ProductType.MODIFIER);
                 }
             }
             // В противном случае тип блюда модификатора не может быть дочерним модификатором,
             // а всё прочее, по идее, допустимо.
             else if (modifierItem.Dish.Type.NotIn(
-                IxteMex.Api.Data.Assortment.ProductType.GOODS,
-                IxteMex.Api.Data.Assortment.ProductType.MODIFIER,
-                IxteMex.Api.Data.Assortment.ProductType.DISH))
+                IxteMexApiV7::IxteMex.Api.Data.Assortment.ProductType.GOODS,
+                IxteMexApiV7::IxteMex.Api.Data.Assortment.ProductType.MODIFIER,
+                IxteMexApiV7::IxteMex.Api.Data.Assortment.ProductType.DISH))
             {
                 throw new ConstraintViolationException(
                     "Unsupported product type '{0}' of simple modifier item's dish. Only '{1}', '{2}' and '{3}' product types allowed.",
                     modifierItem.Dish.Type,
-                    IxteMex.Api.Data.Assortment.ProductType.GOODS,
-                    IxteMex.Api.Data.Assortment.ProductType.MODIFIER,
-                    IxteMex.Api.Data.Assortment.ProductType.DISH);
+                    IxteMexApiV7::IxteMex.Api.Data.Assortment.ProductType.GOODS,
+                    IxteMexApiV7::IxteMex.Api.Data.Assortment.ProductType.MODIFIER,
+                    IxteMexApiV7::IxteMex.Api.Data.Assortment.ProductType.DISH);
             }
 
             return new PreliminaryOrderModifierItem(

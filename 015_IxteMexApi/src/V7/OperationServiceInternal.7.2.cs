@@ -1,30 +1,33 @@
+extern alias IxteMexApiV7;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using Brarovo.CashServer.Services.Data;
 using Brarovo.CashServer.Services.Data.Orders;
-using IxteMex.Api.Data.Assortment;
-using IxteMex.Api.Data.Brd;
-using IxteMex.Api.Data.DataTransferObjects;
-using IxteMex.Api.Data.Orders;
-using IxteMex.Api.Data.Payments;
-using IxteMex.Api.Data.Print;
-using IxteMex.Api.Data.Security;
-using IxteMex.Api.Devices;
-using IxteMex.Api.Exceptions;
+using IxteMexApiV7::IxteMex.Api.Data.Assortment;
+using IxteMexApiV7::IxteMex.Api.Data.Brd;
+using IxteMexApiV7::IxteMex.Api.Data.DataTransferObjects;
+using IxteMexApiV7::IxteMex.Api.Data.Orders;
+using IxteMexApiV7::IxteMex.Api.Data.Payments;
+using IxteMexApiV7::IxteMex.Api.Data.Print;
+using IxteMexApiV7::IxteMex.Api.Data.Security;
+using IxteMexApiV7::IxteMex.Api.Devices;
+using IxteMexApiV7::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
+using IxteMexApiV7::IxteMex.Api.Extensions;
 using Brarovo.Framework.Common;
 using IxteMex.Api.V7.Helpers;
 using Brarovo.Telemetry;
-using IBaseProduct = IxteMex.Api.Data.Assortment.IProduct;
+using IBaseProduct = IxteMexApiV7::IxteMex.Api.Data.Assortment.IProduct;
 using IBaseOrder = Brarovo.CashServer.Services.Data.Orders.IOrder;
 using IProduct = Brarovo.CashServer.Services.Data.IProduct;
 using IUser = Brarovo.CashServer.Services.Data.IUser;
-using IOrder = IxteMex.Api.Data.Orders.IOrder;
-using IPaymentType = IxteMex.Api.Data.Payments.IPaymentType;
+using IOrder = IxteMexApiV7::IxteMex.Api.Data.Orders.IOrder;
+using IPaymentType = IxteMexApiV7::IxteMex.Api.Data.Payments.IPaymentType;
 
 namespace IxteMex.Api.V7
 {
+    using IxteMexApiV7::IxteMex.Api;
     internal sealed partial class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal
     {
         #region IOperationServiceInternal Members

@@ -1,3 +1,4 @@
+extern alias IxteMexApiV7;
 using System;
 using System.Data;
 using System.Linq;
@@ -10,12 +11,13 @@ using Brarovo.CashServer.Services.Data;
 using Brarovo.CashServer.Services.Extensions;
 using Brarovo.Data;
 using Brarovo.Data.V3;
-using IxteMex.Api.Exceptions;
+using IxteMexApiV7::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
+using IxteMexApiV7::IxteMex.Api.Extensions;
 using IxteMex.Api.V7.Editors;
 using Brarovo.Framework.Attributes.JetBrains;
 using log4net;
-using IOrderServiceItem = IxteMex.Api.Data.Orders.IOrderServiceItem;
+using IOrderServiceItem = IxteMexApiV7::IxteMex.Api.Data.Orders.IOrderServiceItem;
 using PastOrder = IxteMex.Api.V7.Data.Orders.PastOrder;
 using PastOrderItem = IxteMex.Api.V7.Data.Orders.PastOrderItem;
 using PastOrderPayment = IxteMex.Api.V7.Data.Orders.PastOrderPayment;
@@ -24,6 +26,7 @@ using Projector = IxteMex.Api.V7.Data.Projector;
 
 namespace IxteMex.Api.V7
 {
+    using IxteMexApiV7::IxteMex.Api;
     /// <summary>
     /// Service for internal needs of Front Api.
     /// </summary>

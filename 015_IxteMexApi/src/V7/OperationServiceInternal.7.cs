@@ -1,3 +1,4 @@
+extern alias IxteMexApiV7;
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
@@ -14,10 +15,11 @@ using Brarovo.CashServer.Services.Extensions;
 using Brarovo.CashServer.Services.Search;
 using Brarovo.Data;
 using IxteMex.Api.Common;
-using IxteMex.Api.Data.Common;
-using IxteMex.Api.Data.Orders;
-using IxteMex.Api.Editors;
+using IxteMexApiV7::IxteMex.Api.Data.Common;
+using IxteMexApiV7::IxteMex.Api.Data.Orders;
+using IxteMexApiV7::IxteMex.Api.Editors;
 using IxteMex.Api.Extensions;
+using IxteMexApiV7::IxteMex.Api.Extensions;
 using IxteMex.Api.V7.Editors;
 using IxteMex.Api.V7.Extensions;
 using Brarovo.Framework.Common;
@@ -26,15 +28,16 @@ using Brarovo.Framework.Common.Extensions;
 using Brarovo.Framework.Common.Log;
 using Brarovo.Framework.Common.Phone;
 
-using ClientFields = IxteMex.Api.Data.Search.ClientFields;
+using ClientFields = IxteMexApiV7::IxteMex.Api.Data.Search.ClientFields;
 using SearchCustomersType = Brarovo.CashServer.Services.Search.SearchCustomersType;
-using SearchType = IxteMex.Api.Data.Search.SearchType;
-using StreetFields = IxteMex.Api.Data.Search.StreetFields;
+using SearchType = IxteMexApiV7::IxteMex.Api.Data.Search.SearchType;
+using StreetFields = IxteMexApiV7::IxteMex.Api.Data.Search.StreetFields;
 using IxteMex.Api.V7.Data;
 using IxteMex.Api.V7.Data.Orders;
 
 namespace IxteMex.Api.V7
 {
+    using IxteMexApiV7::IxteMex.Api;
     internal sealed partial class OperationServiceInternal : 
         DisconnectableMarshalByRefObject, IOperationServiceInternal
     {
@@ -244,7 +247,7 @@ namespace IxteMex.Api.V7
             // other than an operation error. Printed items with no deletion method do not block
             // removal here.
             if (order.Items.Any(i => i.PrintTime != null && i.DeletionMethod != null && i.DeletionMethod.DeletionMethodType != Brarovo.Data.DeletionMethodType.OPERATION_ERROR))
-                throw new IxteMex.Api.Exceptions.ConstraintViolationException("Cannot remove order with writeoff printed items.");
+                throw new IxteMexApiV7::IxteMex.Api.Exceptions.ConstraintViolationException("Cannot remove order with writeoff printed items.");
         }
 
         private void DeleteOrderAndHideItemsFromOlap(IUser user, IBaseOrderEntity order)

@@ -1,3 +1,4 @@
+extern alias IxteMexApiV7;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -5,14 +6,15 @@ using log4net;
 using Brarovo.Framework.Common.Log;
 using Brarovo.Telemetry;
 using IxteMex.Api.V7.Data;
-using IxteMex.Api.Data.Common;
-using IxteMex.Api.Data.Organization;
-using IxteMex.Api.Data.Orders;
-using IxteMex.Api.Data.Security;
-using IxteMex.Api.Data.Organization.Sections;
+using IxteMexApiV7::IxteMex.Api.Data.Common;
+using IxteMexApiV7::IxteMex.Api.Data.Organization;
+using IxteMexApiV7::IxteMex.Api.Data.Orders;
+using IxteMexApiV7::IxteMex.Api.Data.Security;
+using IxteMexApiV7::IxteMex.Api.Data.Organization.Sections;
 using Brarovo.Framework.Common;
 
 namespace IxteMex.Api.V7 {
+	using IxteMexApiV7::IxteMex.Api;
 	internal sealed partial class OperationServiceInternal : IxteMex.Api.Extensions.DisconnectableMarshalByRefObject, IOperationServiceInternal {
 
 		void IOperationServiceInternal.PrepareDeliveryForSending ( ICredentials credentials, IDeliveryOrder delivery, Boolean throwOnChanges ) {

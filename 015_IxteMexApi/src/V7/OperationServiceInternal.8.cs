@@ -1,3 +1,4 @@
+extern alias IxteMexApiV7;
 using System;
 using System.ComponentModel;
 using System.Linq;
@@ -9,14 +10,15 @@ using Brarovo.CashServer.Services.Extensions;
 using Brarovo.CashServer.Services.Helpers;
 using Brarovo.Data;
 using Brarovo.Framework.Common;
-using IxteMex.Api.Exceptions;
+using IxteMexApiV7::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
+using IxteMexApiV7::IxteMex.Api.Extensions;
 using IxteMex.Api.Print;
 using IxteMex.Api.V7.Editors;
 using IxteMex.Api.V7.Extensions;
-using IPaymentItem = IxteMex.Api.Data.Payments.IPaymentItem;
-using ChequeAdditionalInfo = IxteMex.Api.Data.Payments.ChequeAdditionalInfo;
-using OrganizationDetailsInfo = IxteMex.Api.Data.Payments.OrganizationDetailsInfo;
+using IPaymentItem = IxteMexApiV7::IxteMex.Api.Data.Payments.IPaymentItem;
+using ChequeAdditionalInfo = IxteMexApiV7::IxteMex.Api.Data.Payments.ChequeAdditionalInfo;
+using OrganizationDetailsInfo = IxteMexApiV7::IxteMex.Api.Data.Payments.OrganizationDetailsInfo;
 using PaymentItemStatus = Brarovo.Data.PaymentItemStatus;
 using OrderStatus = Brarovo.CashServer.Services.Data.OrderStatus;
 // ReSharper disable RedundantNameQualifier
@@ -24,6 +26,7 @@ using OrderStatus = Brarovo.CashServer.Services.Data.OrderStatus;
 // ReSharper disable once CheckNamespace
 namespace IxteMex.Api.V7
 {
+    using IxteMexApiV7::IxteMex.Api;
 /// <summary>
 /// Сервис основных операций Front API. Предоставляет предназначенную для внутреннего
 /// использования API-сервиса функциональность, используя объектную модель бэк-офиса. Не

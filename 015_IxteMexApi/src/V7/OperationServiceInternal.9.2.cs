@@ -1,30 +1,33 @@
+extern alias IxteMexApiV7;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reactive.Linq;
 using Brarovo.CashServer.Services.Extensions;
 using Brarovo.Framework.Attributes.JetBrains;
-using IxteMex.Api.Data.Device;
-using IxteMex.Api.Data.Device.Tasks;
-using IxteMex.Api.Data.DataTransferObjects;
-using IxteMex.Api.Data.Kitchen;
-using IxteMex.Api.Data.Orders;
-using IxteMex.Api.Data.Organization;
-using IxteMex.Api.Data.Organization.Sections;
-using IxteMex.Api.Data.Payments;
-using IxteMex.Api.Data.Security;
+using IxteMexApiV7::IxteMex.Api.Data.Device;
+using IxteMexApiV7::IxteMex.Api.Data.Device.Tasks;
+using IxteMexApiV7::IxteMex.Api.Data.DataTransferObjects;
+using IxteMexApiV7::IxteMex.Api.Data.Kitchen;
+using IxteMexApiV7::IxteMex.Api.Data.Orders;
+using IxteMexApiV7::IxteMex.Api.Data.Organization;
+using IxteMexApiV7::IxteMex.Api.Data.Organization.Sections;
+using IxteMexApiV7::IxteMex.Api.Data.Payments;
+using IxteMexApiV7::IxteMex.Api.Data.Security;
 using IxteMex.Api.Extensions;
-using IxteMex.Api.RemotingHelpers;
-using IxteMex.Api.UI;
+using IxteMexApiV7::IxteMex.Api.Extensions;
+using IxteMexApiV7::IxteMex.Api.RemotingHelpers;
+using IxteMexApiV7::IxteMex.Api.UI;
 using IxteMex.Api.V7.Data;
 using IxteMex.Api.V7.Helpers;
 using Brarovo.Telemetry;
 
 namespace IxteMex.Api.V7
 {
+    using IxteMexApiV7::IxteMex.Api;
     internal sealed partial class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal
     {
-        IxteMex.Api.Data.Print.IPrinterRef IOperationServiceInternal.TryGetReceiptChequePrinter(bool checkIsConfigured)
+        IxteMexApiV7::IxteMex.Api.Data.Print.IPrinterRef IOperationServiceInternal.TryGetReceiptChequePrinter(bool checkIsConfigured)
         {
             // Only the default operation service may do this. Any extension point other than None,
             // notification handlers included, is refused before anything is recorded.
@@ -49,7 +52,7 @@ namespace IxteMex.Api.V7
             }
         }
 
-        IxteMex.Api.Data.Print.IPrinterRef IOperationServiceInternal.GetReportPrinter()
+        IxteMexApiV7::IxteMex.Api.Data.Print.IPrinterRef IOperationServiceInternal.GetReportPrinter()
         {
             if (extensionPoint != ExtensionPoints.None)
             {
@@ -70,7 +73,7 @@ namespace IxteMex.Api.V7
             }
         }
 
-        bool IOperationServiceInternal.Print(IxteMex.Api.Data.Print.IPrinterRef printer, IxteMex.Api.Data.Print.Document document, bool checkIsCompleted)
+        bool IOperationServiceInternal.Print(IxteMexApiV7::IxteMex.Api.Data.Print.IPrinterRef printer, IxteMexApiV7::IxteMex.Api.Data.Print.Document document, bool checkIsCompleted)
         {
             // The arguments are checked first, so a null argument fails fast with no metric and no
             // log line.
@@ -99,7 +102,7 @@ namespace IxteMex.Api.V7
             }
         }
 
-        IxteMex.Api.Data.Print.Document IOperationServiceInternal.GetReceiptMarkup(ChequeTask chequeTask,
+        IxteMexApiV7::IxteMex.Api.Data.Print.Document IOperationServiceInternal.GetReceiptMarkup(ChequeTask chequeTask,
             CashRegisterChequeExtensions chequeExtensions, ICashRegisterInfo cashRegister)
         {
             if (chequeTask == null)
@@ -125,8 +128,8 @@ namespace IxteMex.Api.V7
         /// <summary>
         /// printingDeviceId is a Guid value and is not checked. Only the markup must be non-null.
         /// </summary>
-        IxteMex.Api.Data.Print.Document IOperationServiceInternal.FormatDocumentOnPrintingDevice(Guid printingDeviceId,
-            IxteMex.Api.Data.Print.Document documentMarkup)
+        IxteMexApiV7::IxteMex.Api.Data.Print.Document IOperationServiceInternal.FormatDocumentOnPrintingDevice(Guid printingDeviceId,
+            IxteMexApiV7::IxteMex.Api.Data.Print.Document documentMarkup)
         {
             if (documentMarkup == null)
                 throw new ArgumentNullException("documentMarkup");
@@ -144,7 +147,7 @@ namespace IxteMex.Api.V7
             }
         }
 
-        IxteMex.Api.Data.Print.Document IOperationServiceInternal.GetReportMarkupById(string reportId, ICashRegisterInfo cashRegister)
+        IxteMexApiV7::IxteMex.Api.Data.Print.Document IOperationServiceInternal.GetReportMarkupById(string reportId, ICashRegisterInfo cashRegister)
         {
             if (reportId == null)
                 throw new ArgumentNullException("reportId");
@@ -171,7 +174,7 @@ namespace IxteMex.Api.V7
         /// <summary>
         /// cashRegisterId is not validated here. The document must be non-null.
         /// </summary>
-        void IOperationServiceInternal.PrintReceiptCheque(Guid cashRegisterId, IxteMex.Api.Data.Print.Document document)
+        void IOperationServiceInternal.PrintReceiptCheque(Guid cashRegisterId, IxteMexApiV7::IxteMex.Api.Data.Print.Document document)
         {
             if (document == null)
                 throw new ArgumentNullException("document");
@@ -475,7 +478,7 @@ namespace IxteMex.Api.V7
         }
 
         bool IOperationServiceInternal.ChangeKitchenOrderItemsProcessingStatus(IKitchenOrder order, IReadOnlyList<IKitchenOrderCookingItem> cookingItems, IReadOnlyList<IKitchenOrderModifierItem> separateModifiers,
-            IxteMex.Api.Data.Kitchen.KitchenOrderItemProcessingStatus newStatus)
+            IxteMexApiV7::IxteMex.Api.Data.Kitchen.KitchenOrderItemProcessingStatus newStatus)
         {
             if (order == null) throw new ArgumentNullException(nameof(order));
             if (cookingItems == null) throw new ArgumentNullException(nameof(cookingItems));
@@ -499,7 +502,7 @@ namespace IxteMex.Api.V7
             }
         }
 
-        IReadOnlyList<IxteMex.Api.Data.Kitchen.KitchenStatusInfo> IOperationServiceInternal.GetAvailableKitchenStatuses(IRestaurantSection restaurantSection)
+        IReadOnlyList<IxteMexApiV7::IxteMex.Api.Data.Kitchen.KitchenStatusInfo> IOperationServiceInternal.GetAvailableKitchenStatuses(IRestaurantSection restaurantSection)
         {
             if (restaurantSection == null) throw new ArgumentNullException(nameof(restaurantSection));
 

@@ -1,3 +1,4 @@
+extern alias IxteMexApiV7;
 using System;
 using System.Linq;
 using Brarovo.CashServer.Services;
@@ -13,11 +14,12 @@ using Brarovo.Data;
 using Brarovo.Framework.Common;
 using Brarovo.Framework.Data;
 using IxteMex.Api.Common;
-using IxteMex.Api.Data.Device;
-using IxteMex.Api.Data.Device.Tasks;
-using IxteMex.Api.Data.Print;
-using IxteMex.Api.Exceptions;
+using IxteMexApiV7::IxteMex.Api.Data.Device;
+using IxteMexApiV7::IxteMex.Api.Data.Device.Tasks;
+using IxteMexApiV7::IxteMex.Api.Data.Print;
+using IxteMexApiV7::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
+using IxteMexApiV7::IxteMex.Api.Extensions;
 using IxteMex.Api.Print;
 using IxteMex.Api.V7.Editors;
 using IxteMex.Api.V7.Extensions;
@@ -26,6 +28,7 @@ using IxteMex.Common.MvcFramework.ModelInterfaces.CafeSession;
 
 namespace IxteMex.Api.V7
 {
+	using IxteMexApiV7::IxteMex.Api;
 	sealed internal partial class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal
 	{
 		/// <summary>
@@ -223,7 +226,7 @@ namespace IxteMex.Api.V7
 			}
 		}
 
-		private Document GetReceiptMarkup(ChequeTask chequeTask, IxteMex.Api.Data.Device.CashRegisterChequeExtensions apiChequeExtensions, ICashRegisterInfo apiCashRegister)
+		private Document GetReceiptMarkup(ChequeTask chequeTask, IxteMexApiV7::IxteMex.Api.Data.Device.CashRegisterChequeExtensions apiChequeExtensions, ICashRegisterInfo apiCashRegister)
 		{
 			if (chequeTask == null)
 			{
@@ -376,7 +379,7 @@ namespace IxteMex.Api.V7
 			return nonCashPaymentType != null ? nonCashPaymentType.PaymentSystem?.Name ?? string.Empty : string.Empty;
 		}
 
-		private void StartService(IUser user, IBaseOrderEntity order, IxteMex.Api.Data.Orders.IOrderServiceItem sourceService)
+		private void StartService(IUser user, IBaseOrderEntity order, IxteMexApiV7::IxteMex.Api.Data.Orders.IOrderServiceItem sourceService)
 		{
 			// The order is locked before the status, permission and started checks, so no one can
 			// change it between the checks and the save.
@@ -400,7 +403,7 @@ namespace IxteMex.Api.V7
 			}
 		}
 
-		private void StopService(IUser user, IBaseOrderEntity order, IxteMex.Api.Data.Orders.IOrderServiceItem sourceService)
+		private void StopService(IUser user, IBaseOrderEntity order, IxteMexApiV7::IxteMex.Api.Data.Orders.IOrderServiceItem sourceService)
 		{
 			using (var splitLock = GetLockSilent(order))
 			{

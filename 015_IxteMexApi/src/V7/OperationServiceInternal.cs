@@ -1,3 +1,4 @@
+extern alias IxteMexApiV7;
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -20,16 +21,17 @@ using Brarovo.Framework.Common;
 using Brarovo.Framework.Common.DependencyInjection;
 using Brarovo.Framework.Data;
 using Brarovo.Framework.Localization;
-using IxteMex.Api.Data.Common;
-using IxteMex.Api.Data.Kitchen;
-using IxteMex.Api.Data.Orders;
-using IxteMex.Api.Data.Organization;
-using IxteMex.Api.Data.Security;
-using IxteMex.Api.Data.View;
-using IxteMex.Api.Exceptions;
+using IxteMexApiV7::IxteMex.Api.Data.Common;
+using IxteMexApiV7::IxteMex.Api.Data.Kitchen;
+using IxteMexApiV7::IxteMex.Api.Data.Orders;
+using IxteMexApiV7::IxteMex.Api.Data.Organization;
+using IxteMexApiV7::IxteMex.Api.Data.Security;
+using IxteMexApiV7::IxteMex.Api.Data.View;
+using IxteMexApiV7::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
+using IxteMexApiV7::IxteMex.Api.Extensions;
 using IxteMex.Api.Ipc;
-using IxteMex.Api.UI;
+using IxteMexApiV7::IxteMex.Api.UI;
 using IxteMex.Api.V7.Data;
 using IxteMex.Api.V7.Data.Organization;
 using IxteMex.Api.V7.Data.Security;
@@ -40,6 +42,7 @@ using IMainThreadDispatcher = Brarovo.Framework.Common.IMainThreadDispatcher;
 
 namespace IxteMex.Api.V7
 {
+    using IxteMexApiV7::IxteMex.Api;
     /// <summary>
     /// Сервис для работы с заказами
     /// </summary>

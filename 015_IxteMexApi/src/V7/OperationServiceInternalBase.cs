@@ -1,3 +1,4 @@
+extern alias IxteMexApiV7;
 using System;
 
 using Brarovo.Framework.Common.Log;
@@ -7,6 +8,7 @@ using v7 = IxteMex.Api;
 
 namespace IxteMex.Api.V7
 {
+    using IxteMexApiV7::IxteMex.Api;
     internal sealed partial class OperationServiceInternal : IxteMex.Api.Extensions.DisconnectableMarshalByRefObject, IOperationServiceInternal
     {
         /// <summary>
@@ -19,7 +21,7 @@ namespace IxteMex.Api.V7
         /// <exception cref="ArgumentNullException">Входной параметр null.</exception>
         /// <exception cref="ArgumentException">Входной параметр имеет недопустимое значение.</exception>
         /// <exception cref="Extensions.FaultException">Выполнение операции завершилось с ошибкой.</exception>
-        void IOperationServiceInternal.PrintDeliveryBill(IxteMex.Api.Data.Security.ICredentials credentials, IxteMex.Api.Data.Orders.IDeliveryOrder delivery)
+        void IOperationServiceInternal.PrintDeliveryBill(IxteMexApiV7::IxteMex.Api.Data.Security.ICredentials credentials, IxteMexApiV7::IxteMex.Api.Data.Orders.IDeliveryOrder delivery)
         {
             // Whether trace is enabled is read once per call, so the start and end lines are
             // written consistently even if the log level changes during the call.
@@ -157,7 +159,7 @@ namespace IxteMex.Api.V7
         /// </summary>
         /// <returns>Данные о Terminal'e, на котором запущен текущий запущенный экземпляр Front.</returns>
         /// <exception cref="Extensions.FaultException">Выполнение операции завершилось с ошибкой.</exception>
-        IxteMex.Api.Data.Organization.ITerminal v7.IOperationServiceInternal.GetHostTerminal()
+        IxteMexApiV7::IxteMex.Api.Data.Organization.ITerminal v7.IOperationServiceInternal.GetHostTerminal()
         {
             bool isTraceEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             string callGuid = isTraceEnabled ? Guid.NewGuid().ToString() : string.Empty;
@@ -189,7 +191,7 @@ namespace IxteMex.Api.V7
         /// </summary>
         /// <returns>Список данных обо всех доступных в системе Terminal'ах.</returns>
         /// <exception cref="Extensions.FaultException">Выполнение операции завершилось с ошибкой.</exception>
-        System.Collections.Generic.IReadOnlyList<IxteMex.Api.Data.Organization.ITerminal> v7.IOperationServiceInternal.GetTerminals()
+        System.Collections.Generic.IReadOnlyList<IxteMexApiV7::IxteMex.Api.Data.Organization.ITerminal> v7.IOperationServiceInternal.GetTerminals()
         {
             bool isTraceEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             string callGuid = isTraceEnabled ? Guid.NewGuid().ToString() : string.Empty;
@@ -222,7 +224,7 @@ namespace IxteMex.Api.V7
         /// </summary>
         /// <returns>Настройки текущего запущенного экземпляра Front.</returns>
         /// <exception cref="Extensions.FaultException">Выполнение операции завершилось с ошибкой.</exception>
-        IxteMex.Api.Data.Organization.IHostTerminalSettings v7.IOperationServiceInternal.GetHostTerminalSettings()
+        IxteMexApiV7::IxteMex.Api.Data.Organization.IHostTerminalSettings v7.IOperationServiceInternal.GetHostTerminalSettings()
         {
             bool isTraceEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             string callGuid = isTraceEnabled ? Guid.NewGuid().ToString() : string.Empty;
@@ -252,7 +254,7 @@ namespace IxteMex.Api.V7
         /// </summary>
         /// <returns>Список точек продаж, доступных для Hall на текущем запущенном экземпляре Front.</returns>
         /// <exception cref="Extensions.FaultException">Выполнение операции завершилось с ошибкой.</exception>
-        System.Collections.Generic.IReadOnlyList<IxteMex.Api.Data.Organization.IPointOfSale> v7.IOperationServiceInternal.GetHostTerminalPointsOfSale()
+        System.Collections.Generic.IReadOnlyList<IxteMexApiV7::IxteMex.Api.Data.Organization.IPointOfSale> v7.IOperationServiceInternal.GetHostTerminalPointsOfSale()
         {
             bool isTraceEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             string callGuid = isTraceEnabled ? Guid.NewGuid().ToString() : string.Empty;
@@ -284,7 +286,7 @@ namespace IxteMex.Api.V7
         /// </summary>
         /// <returns>Данные о TerminalsGroup'е, на котором запущен текущий запущенный экземпляр Front.</returns>
         /// <exception cref="Extensions.FaultException">Выполнение операции завершилось с ошибкой.</exception>
-        IxteMex.Api.Data.Organization.ITerminalsGroup v7.IOperationServiceInternal.GetHostTerminalsGroup()
+        IxteMexApiV7::IxteMex.Api.Data.Organization.ITerminalsGroup v7.IOperationServiceInternal.GetHostTerminalsGroup()
         {
             bool isTraceEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             string callGuid = isTraceEnabled ? Guid.NewGuid().ToString() : string.Empty;
@@ -315,7 +317,7 @@ namespace IxteMex.Api.V7
         /// <returns>Список точек продаж, доступных для указанной группировки.</returns>
         /// <exception cref="ArgumentNullException">Входной параметр null.</exception>
         /// <exception cref="Extensions.FaultException">Выполнение операции завершилось с ошибкой.</exception>
-        System.Collections.Generic.IReadOnlyList<IxteMex.Api.Data.Organization.IPointOfSale> v7.IOperationServiceInternal.GetTerminalsGroupPointsOfSale(IxteMex.Api.Data.Organization.ITerminalsGroup terminalsGroup)
+        System.Collections.Generic.IReadOnlyList<IxteMexApiV7::IxteMex.Api.Data.Organization.IPointOfSale> v7.IOperationServiceInternal.GetTerminalsGroupPointsOfSale(IxteMexApiV7::IxteMex.Api.Data.Organization.ITerminalsGroup terminalsGroup)
         {
             bool isTraceEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             string callGuid = isTraceEnabled ? Guid.NewGuid().ToString() : string.Empty;
@@ -355,7 +357,7 @@ namespace IxteMex.Api.V7
         /// <returns>Список данных о секциях ресторана.</returns>
         /// <exception cref="ArgumentNullException">Входной параметр null.</exception>
         /// <exception cref="Extensions.FaultException">Выполнение операции завершилось с ошибкой.</exception>
-        System.Collections.Generic.IReadOnlyList<IxteMex.Api.Data.Organization.Sections.IRestaurantSection> v7.IOperationServiceInternal.GetTerminalsGroupRestaurantSections(IxteMex.Api.Data.Organization.ITerminalsGroup terminalsGroup)
+        System.Collections.Generic.IReadOnlyList<IxteMexApiV7::IxteMex.Api.Data.Organization.Sections.IRestaurantSection> v7.IOperationServiceInternal.GetTerminalsGroupRestaurantSections(IxteMexApiV7::IxteMex.Api.Data.Organization.ITerminalsGroup terminalsGroup)
         {
             bool isTraceEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             string callGuid = isTraceEnabled ? Guid.NewGuid().ToString() : string.Empty;
@@ -394,7 +396,7 @@ namespace IxteMex.Api.V7
         /// <returns>Список данных о Terminal'ах, ассоциированных с указанной группировкой.</returns>
         /// <exception cref="ArgumentNullException">Входной параметр null.</exception>
         /// <exception cref="Extensions.FaultException">Выполнение операции завершилось с ошибкой.</exception>
-        System.Collections.Generic.IReadOnlyList<IxteMex.Api.Data.Organization.ITerminal> v7.IOperationServiceInternal.GetTerminalsGroupTerminals(IxteMex.Api.Data.Organization.ITerminalsGroup terminalsGroup)
+        System.Collections.Generic.IReadOnlyList<IxteMexApiV7::IxteMex.Api.Data.Organization.ITerminal> v7.IOperationServiceInternal.GetTerminalsGroupTerminals(IxteMexApiV7::IxteMex.Api.Data.Organization.ITerminalsGroup terminalsGroup)
         {
             bool isTraceEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             string callGuid = isTraceEnabled ? Guid.NewGuid().ToString() : string.Empty;
@@ -431,7 +433,7 @@ namespace IxteMex.Api.V7
         /// </summary>
         /// <returns>Данные о Restaurant'e, на котором запущен текущий запущенный экземпляр Front.</returns>
         /// <exception cref="Extensions.FaultException">Выполнение операции завершилось с ошибкой.</exception>
-        IxteMex.Api.Data.Organization.IRestaurant v7.IOperationServiceInternal.GetHostRestaurant()
+        IxteMexApiV7::IxteMex.Api.Data.Organization.IRestaurant v7.IOperationServiceInternal.GetHostRestaurant()
         {
             bool isTraceEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             string callGuid = isTraceEnabled ? Guid.NewGuid().ToString() : string.Empty;
@@ -460,7 +462,7 @@ namespace IxteMex.Api.V7
         /// </summary>
         /// <returns>Данные о настройках доставки в заведении.</returns>
         /// <exception cref="Extensions.FaultException">Выполнение операции завершилось с ошибкой.</exception>
-        IxteMex.Api.Data.Organization.IDeliverySettings v7.IOperationServiceInternal.GetHostDeliverySettings()
+        IxteMexApiV7::IxteMex.Api.Data.Organization.IDeliverySettings v7.IOperationServiceInternal.GetHostDeliverySettings()
         {
             bool isTraceEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             string callGuid = isTraceEnabled ? Guid.NewGuid().ToString() : string.Empty;
@@ -489,7 +491,7 @@ namespace IxteMex.Api.V7
         /// </summary>
         /// <returns>Данные о настройках доставки в заведении.</returns>
         /// <exception cref="Extensions.FaultException">Выполнение операции завершилось с ошибкой.</exception>
-        IxteMex.Api.Data.Orders.IFrontDeliverySettings v7.IOperationServiceInternal.GetFrontDeliverySettings()
+        IxteMexApiV7::IxteMex.Api.Data.Orders.IFrontDeliverySettings v7.IOperationServiceInternal.GetFrontDeliverySettings()
         {
             bool isTraceEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             string callGuid = isTraceEnabled ? Guid.NewGuid().ToString() : string.Empty;
@@ -559,7 +561,7 @@ namespace IxteMex.Api.V7
         /// <returns>Данные под ключом.</returns>
         /// <exception cref="ArgumentNullException">Входной параметр null.</exception>
         /// <exception cref="Extensions.FaultException">Выполнение операции завершилось с ошибкой.</exception>
-        string v7.IOperationServiceInternal.TryGetOrderExternalDataByKey(IxteMex.Api.Data.Orders.IOrder order, string key)
+        string v7.IOperationServiceInternal.TryGetOrderExternalDataByKey(IxteMexApiV7::IxteMex.Api.Data.Orders.IOrder order, string key)
         {
             bool isTraceEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             string callGuid = isTraceEnabled ? Guid.NewGuid().ToString() : string.Empty;

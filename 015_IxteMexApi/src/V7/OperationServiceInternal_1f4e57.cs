@@ -1,21 +1,24 @@
+extern alias IxteMexApiV7;
 using System;
 using log4net.Core;
 using Brarovo.Framework.Common;
 using Brarovo.Framework.Common.Log;
-using IxteMex.Api.Data.Common;
-using IxteMex.Api.Data.Payments;
-using IxteMex.Api.Data.Taxes;
-using IxteMex.Api.Data.Device;
-using IxteMex.Api.Data.Security;
-using IxteMex.Api.Data.Organization.Sections;
-using IxteMex.Api.Data.Organization;
-using IxteMex.Api.Data.Assortment;
-using IxteMex.Api.Exceptions;
+using IxteMexApiV7::IxteMex.Api.Data.Common;
+using IxteMexApiV7::IxteMex.Api.Data.Payments;
+using IxteMexApiV7::IxteMex.Api.Data.Taxes;
+using IxteMexApiV7::IxteMex.Api.Data.Device;
+using IxteMexApiV7::IxteMex.Api.Data.Security;
+using IxteMexApiV7::IxteMex.Api.Data.Organization.Sections;
+using IxteMexApiV7::IxteMex.Api.Data.Organization;
+using IxteMexApiV7::IxteMex.Api.Data.Assortment;
+using IxteMexApiV7::IxteMex.Api.Exceptions;
 using Brarovo.CashServer.Services;
 using ServerData = Brarovo.CashServer.Services.Data;
 using IxteMex.Api.Extensions;
+using IxteMexApiV7::IxteMex.Api.Extensions;
 
 namespace IxteMex.Api.V7 {
+	using IxteMexApiV7::IxteMex.Api;
     internal sealed partial class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal {
 		internal ServerData.IPaymentType TryGetPaymentTypeSource(IPaymentType paymentType) {
 			// The trace level is read once, so the start and end lines are either both written or

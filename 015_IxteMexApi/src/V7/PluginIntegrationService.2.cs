@@ -1,20 +1,22 @@
+extern alias IxteMexApiV7;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using Brarovo.CashServer.Services;
 using Brarovo.CashServer.Services.Extensions;
-using IxteMex.Api.Data.Device;
-using ApiButton = IxteMex.Api.UI.Button;
-using ApiButtonOnClosedOrderView = IxteMex.Api.UI.ButtonOnClosedOrderView;
-using ApiButtonOnPastOrderView = IxteMex.Api.UI.ButtonOnPastOrderView;
+using IxteMexApiV7::IxteMex.Api.Data.Device;
+using ApiButton = IxteMexApiV7::IxteMex.Api.UI.Button;
+using ApiButtonOnClosedOrderView = IxteMexApiV7::IxteMex.Api.UI.ButtonOnClosedOrderView;
+using ApiButtonOnPastOrderView = IxteMexApiV7::IxteMex.Api.UI.ButtonOnPastOrderView;
 using Brarovo.Data;
 using Brarovo.Framework.Common;
 using Brarovo.Common.Plugins;
 using Brarovo.Framework.Data;
-using IxteMex.Api.Data.Orders;
-using IxteMex.Api.Data.Settings;
-using IxteMex.Api.Exceptions;
+using IxteMexApiV7::IxteMex.Api.Data.Orders;
+using IxteMexApiV7::IxteMex.Api.Data.Settings;
+using IxteMexApiV7::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
+using IxteMexApiV7::IxteMex.Api.Extensions;
 using IxteMex.Api.V7.Data;
 using IxteMex.Api.V7.Extensions;
 using IxteMex.Api.Ipc;
@@ -23,6 +25,7 @@ namespace IxteMex.Api.V7;
 
 sealed class PluginIntegrationService : MarshalByRefObject, IPluginIntegrationService
 {
+    using IxteMexApiV7::IxteMex.Api;
     /// <summary>
     /// Returning null gives this remoting object an infinite lease, so the proxy held by the
     /// add-on's domain never expires while the add-on runs.

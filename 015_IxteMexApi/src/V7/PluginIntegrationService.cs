@@ -1,3 +1,4 @@
+extern alias IxteMexApiV7;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -6,8 +7,8 @@ using Brarovo.CashServer.Services.Data;
 using Brarovo.CashServer.Services.Extensions;
 using Brarovo.Common.Plugins;
 using Brarovo.Data;
-using IxteMex.Api.Data.Settings;
-using IxteMex.Api.Exceptions;
+using IxteMexApiV7::IxteMex.Api.Data.Settings;
+using IxteMexApiV7::IxteMex.Api.Exceptions;
 using IxteMex.Api.V7.Extensions;
 using Brarovo.Framework.Data;
 using Brarovo.Data.V3;
@@ -17,6 +18,7 @@ using Brarovo.Framework.Common;
 
 namespace IxteMex.Api.V7
 {
+	using IxteMexApiV7::IxteMex.Api;
 	internal sealed partial class PluginIntegrationService : MarshalByRefObject, IPluginIntegrationService
 	{
 		public override object InitializeLifetimeService()
@@ -47,7 +49,7 @@ namespace IxteMex.Api.V7
 			return configsDirectory;
 		}
 
-		public void UpdatePluginSettings(List<IxteMex.Api.Data.Settings.IPluginSettings> updatedSettings)
+		public void UpdatePluginSettings(List<IxteMexApiV7::IxteMex.Api.Data.Settings.IPluginSettings> updatedSettings)
 		{
 			if (updatedSettings == null) throw new ArgumentNullException("updatedSettings");
 			// An empty batch returns without contacting the server.

@@ -1,8 +1,10 @@
+extern alias IxteMexApiV7;
 using System;
 using Brarovo.CashServer.Services.Data;
 using Brarovo.Data;
-using IxteMex.Api.Data.Cheques;
+using IxteMexApiV7::IxteMex.Api.Data.Cheques;
 using IxteMex.Api.Extensions;
+using IxteMexApiV7::IxteMex.Api.Extensions;
 using IxteMex.Common.Core;
 using IxteMex.Controllers.Core;
 

@@ -1,6 +1,8 @@
+extern alias IxteMexApiV7;
 using Brarovo.CashServer.Services.Data;
-using IxteMex.Api.Data.Cheques;
+using IxteMexApiV7::IxteMex.Api.Data.Cheques;
 using IxteMex.Api.Extensions;
+using IxteMexApiV7::IxteMex.Api.Extensions;
 using IxteMex.Common.Core;
 using IxteMex.Api.Print;
 using System;

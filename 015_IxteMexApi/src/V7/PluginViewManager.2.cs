@@ -1,3 +1,4 @@
+extern alias IxteMexApiV7;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -7,11 +8,12 @@ using Brarovo.Data;
 using Brarovo.Framework.Common;
 using Brarovo.Framework.Common.DependencyInjection;
 using IxteMex.Api.Extensions;
+using IxteMexApiV7::IxteMex.Api.Extensions;
 using IxteMex.Api.V7.Data;
 using IxteMex.Api.V7.Extensions;
-using IxteMex.Api.UI;
-using IxteMex.Api.Data.View;
-using IxteMex.Api.Data.Security;
+using IxteMexApiV7::IxteMex.Api.UI;
+using IxteMexApiV7::IxteMex.Api.Data.View;
+using IxteMexApiV7::IxteMex.Api.Data.Security;
 using IxteMex.Common;
 using IxteMex.Common.MessageBox;
 using IxteMex.Common.Ui.MvcFramework;
@@ -21,6 +23,7 @@ using IxteMex.Controllers.Core;
 
 namespace IxteMex.Api.V7
 {
+	using IxteMexApiV7::IxteMex.Api;
 	internal sealed partial class PluginViewManager : DisconnectableMarshalByRefObject, IViewManager
 	{
 		/// <summary>

@@ -1,14 +1,16 @@
+extern alias IxteMexApiV7;
 using System;
 using System.Collections.Generic;
 using System.Diagnostics.CodeAnalysis;
 using System.Linq;
-using Dia = IxteMex.Api.Data.View.InputDialogTypes;
+using Dia = IxteMexApiV7::IxteMex.Api.Data.View.InputDialogTypes;
 using IInputResult = Brarovo.CashServer.Services.Api.IInputResult;
-using InputDialogSettings = IxteMex.Api.UI.ExtendedInputDialogSettings;
+using InputDialogSettings = IxteMexApiV7::IxteMex.Api.UI.ExtendedInputDialogSettings;
 using System.Reactive;
 using Brarovo.Framework.Common;
-using IxteMex.Api.Data.Common;
+using IxteMexApiV7::IxteMex.Api.Data.Common;
 using IxteMex.Api.Extensions;
+using IxteMexApiV7::IxteMex.Api.Extensions;
 using IxteMex.Api.V7.Extensions;
 using IxteMex.Common.MessageBox;
 using IxteMex.Common.MvcFramework.ModelInterfaces;
@@ -16,6 +18,7 @@ using IxteMex.Common.Ui.MvcFramework;
 using IxteMex.Common.MvcFramework;
 
 namespace IxteMex.Api.V7 {
+	using IxteMexApiV7::IxteMex.Api;
 	[SuppressMessage("ReSharper", "inconsistentnaming")]
 	[SuppressMessage("ReSharper", "FieldCanBeMadeReadOnly.Local")]
 	[SuppressMessage("ReSharper", "PossibleNullReferenceException")]
@@ -50,8 +53,8 @@ namespace IxteMex.Api.V7 {
 		}
 
 		[NotNull]
-		IxteMex.Api.Data.View.IInputDialogResult UI.IViewManager.ShowInputDialog(string title,
-			IxteMex.Api.Data.View.InputDialogTypes type,
+		IxteMexApiV7::IxteMex.Api.Data.View.IInputDialogResult UI.IViewManager.ShowInputDialog(string title,
+			IxteMexApiV7::IxteMex.Api.Data.View.InputDialogTypes type,
 			int? initialValue) {
 			#region contracts
 
@@ -72,7 +75,7 @@ namespace IxteMex.Api.V7 {
 		}
 
 		[CanBeNull]
-		IxteMex.Api.Data.Security.IUser UI.IViewManager.ShowCheckPermissionPopup([NotNull] string permissionCode, bool showConfirmPopupAnyway) {
+		IxteMexApiV7::IxteMex.Api.Data.Security.IUser UI.IViewManager.ShowCheckPermissionPopup([NotNull] string permissionCode, bool showConfirmPopupAnyway) {
 			#region contracts
 
 			CheckNotDisposed();
@@ -102,7 +105,7 @@ namespace IxteMex.Api.V7 {
 		}
 
 		[CanBeNull]
-		IxteMex.Api.Data.Security.IUser UI.IViewManager.ShowCheckPermissionsPopup(string[] permissionCodes, bool showConfirmPopupAnyway, PermissionsCheckMode checkMode) {
+		IxteMexApiV7::IxteMex.Api.Data.Security.IUser UI.IViewManager.ShowCheckPermissionsPopup(string[] permissionCodes, bool showConfirmPopupAnyway, PermissionsCheckMode checkMode) {
 			#region contracts
 
 			CheckNotDisposed();
@@ -234,7 +237,7 @@ namespace IxteMex.Api.V7 {
 				items));
 		}
 
-		IxteMex.Api.Data.View.IInputDialogResult UI.IViewManager.ShowExtendedInputDialog(string title, string hint, UI.ExtendedInputDialogSettings settings) {
+		IxteMexApiV7::IxteMex.Api.Data.View.IInputDialogResult UI.IViewManager.ShowExtendedInputDialog(string title, string hint, UI.ExtendedInputDialogSettings settings) {
 			#region contracts
 			CheckNotDisposed();
 			CheckNotBackground();
@@ -319,7 +322,7 @@ namespace IxteMex.Api.V7 {
 			return Show(mb => mb.ShowKeyboard(title, isMultiline, initialText, maxLength, capitalize, isPassword));
 		}
 
-		public IxteMex.Api.Data.View.IInputDialogResult ShowExtendedKeyboardDialog(string title, string initialText = "", bool isMultiline = true, int maxLength = int.MaxValue, bool capitalize = false, bool isPassword = false, bool enableCardSlider = false, bool enableBarcode = false) {
+		public IxteMexApiV7::IxteMex.Api.Data.View.IInputDialogResult ShowExtendedKeyboardDialog(string title, string initialText = "", bool isMultiline = true, int maxLength = int.MaxValue, bool capitalize = false, bool isPassword = false, bool enableCardSlider = false, bool enableBarcode = false) {
 			return ConvertToV7InputResult(Show(mb => mb.ShowExtendedKeyboardDialog(title, isMultiline, initialText, maxLength, capitalize, isPassword, enableCardSlider, enableBarcode)));
 		}
 

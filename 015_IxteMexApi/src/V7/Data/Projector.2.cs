@@ -1,8 +1,9 @@
+extern alias IxteMexApiV7;
 using System;
 using System.Linq;
 using Brarovo.CashServer.Services.Extensions;
-using IxteMex.Api.Data.Assortment;
-using IxteMex.Api.Data.Orders;
+using IxteMexApiV7::IxteMex.Api.Data.Assortment;
+using IxteMexApiV7::IxteMex.Api.Data.Orders;
 using IxteMex.Api.V7.Data.Assortment;
 using IxteMex.Api.V7.Data.Orders;
 using IxteMex.Api.V7.Extensions;

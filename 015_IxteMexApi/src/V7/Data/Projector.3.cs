@@ -1,3 +1,4 @@
+extern alias IxteMexApiV7;
 #pragma warning disable 612,618
 using System;
 using System.Collections.Generic;
@@ -19,7 +20,7 @@ namespace IxteMex.Api.V7.Data
         /// time-billed service item. Results are cached by source id, so repeated calls for the
         /// same item return the same instance.
         /// </summary>
-        internal IxteMex.Api.Data.Orders.IOrderRootItem CreateFrom(IRootOrderItem source, Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity sourceOrder, IOrderPrices orderPrices, IReadOnlyCollection<Brarovo.CashServer.Services.Data.Discounts.IAppliedDiscountItem> orderDiscounts, IOrderTaxes orderTaxes)
+        internal IxteMexApiV7::IxteMex.Api.Data.Orders.IOrderRootItem CreateFrom(IRootOrderItem source, Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity sourceOrder, IOrderPrices orderPrices, IReadOnlyCollection<Brarovo.CashServer.Services.Data.Discounts.IAppliedDiscountItem> orderDiscounts, IOrderTaxes orderTaxes)
         {
             if (source == null)
             {
@@ -31,7 +32,7 @@ namespace IxteMex.Api.V7.Data
             // first projection are what every later caller sees for this id.
             if (this.cache.TryGetValue(source.Id, out entity))
             {
-                return (IxteMex.Api.Data.Orders.IOrderRootItem)entity;
+                return (IxteMexApiV7::IxteMex.Api.Data.Orders.IOrderRootItem)entity;
             }
 
             if (source is IProductOrderItem)

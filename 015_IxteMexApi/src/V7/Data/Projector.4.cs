@@ -1,3 +1,4 @@
+extern alias IxteMexApiV7;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -9,13 +10,13 @@ using Brarovo.CashServer.Services.Data.PriceList;
 using Brarovo.CashServer.Services.EntityBuilders.Orders;
 using Brarovo.CashServer.Services.Extensions;
 using IxteMex.Api.Data;
-using IxteMex.Api.Data.Kitchen;
-using IxteMex.Api.Data.Orders;
-using IxteMex.Api.Data.Security;
+using IxteMexApiV7::IxteMex.Api.Data.Kitchen;
+using IxteMexApiV7::IxteMex.Api.Data.Orders;
+using IxteMexApiV7::IxteMex.Api.Data.Security;
 using IxteMex.Api.V7.Data.Orders;
 using IxteMex.Api.V7.Extensions;
 using Brarovo.Framework.Common;
-using ApiIOrderModifierItem = IxteMex.Api.Data.Orders.IOrderModifierItem;
+using ApiIOrderModifierItem = IxteMexApiV7::IxteMex.Api.Data.Orders.IOrderModifierItem;
 using SourceIOrderModifierItem = Brarovo.CashServer.Services.Data.Orders.IOrderModifierItem;
 
 namespace IxteMex.Api.V7.Data {

@@ -1,3 +1,4 @@
+extern alias IxteMexApiV7;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -8,7 +9,7 @@ using Brarovo.CashServer.Services.Extensions;
 using IxteMex.Api.Data;
 using IxteMex.Api.V7.Extensions;
 using IAppliedDiscountItem = Brarovo.CashServer.Services.Data.Discounts.IAppliedDiscountItem;
-using IOrder = IxteMex.Api.Data.Orders.IOrder;
+using IOrder = IxteMexApiV7::IxteMex.Api.Data.Orders.IOrder;
 using Order = IxteMex.Api.V7.Data.Orders.Order;
 using DeliveryOrder = IxteMex.Api.V7.Data.Orders.DeliveryOrder;
 

@@ -1,3 +1,4 @@
+extern alias IxteMexApiV7;
 namespace IxteMex.Api.V7.Data
 {
 	using System;
@@ -35,15 +36,15 @@ namespace IxteMex.Api.V7.Data
 	using IxteMex.Api.V7.Data.Orders;
 	using Brarovo.Support.MarkingOfProductLight;
 	using FiskalizationProcess = Brarovo.CashServer.Services.Data.Payments.PaymentFiscatlization.FiscalizationProcess;
-	using IDeliveryOrder = IxteMex.Api.Data.Orders.IDeliveryOrder;
-	using ICookingPlaceType = IxteMex.Api.Data.Orders.ICookingPlaceType;
-	using IFrontDeliverySettings = IxteMex.Api.Data.Orders.IFrontDeliverySettings;
-	using IDeliveryTerminalWorkload = IxteMex.Api.Data.Orders.IDeliveryTerminalWorkload;
-	using IKitchenWorkload = IxteMex.Api.Data.Orders.IKitchenWorkload;
-	using ICourierWorkload = IxteMex.Api.Data.Orders.ICourierWorkload;
-	using IDiscountCard = IxteMex.Api.Data.Orders.IDiscountCard;
-	using IAllergenGroup = IxteMex.Api.Data.Orders.IAllergenGroup;
-	using IKitchenOrder = IxteMex.Api.Data.Kitchen.IKitchenOrder;
+	using IDeliveryOrder = IxteMexApiV7::IxteMex.Api.Data.Orders.IDeliveryOrder;
+	using ICookingPlaceType = IxteMexApiV7::IxteMex.Api.Data.Orders.ICookingPlaceType;
+	using IFrontDeliverySettings = IxteMexApiV7::IxteMex.Api.Data.Orders.IFrontDeliverySettings;
+	using IDeliveryTerminalWorkload = IxteMexApiV7::IxteMex.Api.Data.Orders.IDeliveryTerminalWorkload;
+	using IKitchenWorkload = IxteMexApiV7::IxteMex.Api.Data.Orders.IKitchenWorkload;
+	using ICourierWorkload = IxteMexApiV7::IxteMex.Api.Data.Orders.ICourierWorkload;
+	using IDiscountCard = IxteMexApiV7::IxteMex.Api.Data.Orders.IDiscountCard;
+	using IAllergenGroup = IxteMexApiV7::IxteMex.Api.Data.Orders.IAllergenGroup;
+	using IKitchenOrder = IxteMexApiV7::IxteMex.Api.Data.Kitchen.IKitchenOrder;
 	using KitchenOrder = IxteMex.Api.V7.Data.Kitchen.KitchenOrder;
 	using Brarovo.CashServer.Services.Data.Empties;
 	using Brarovo.CashServer.Services.Data.Kitchen.LabelPrinters;

@@ -1,12 +1,13 @@
+extern alias IxteMexApiV7;
 using Brarovo.CashServer.Services;
 using Brarovo.Framework.Common;
 using System.Linq;
 using IxteMex.Api.Data;
-using IxteMex.Api.Data.Orders;
-using IxteMex.Api.Data.PreliminaryOrders;
-using IxteMex.Api.Data.ProductStocks;
+using IxteMexApiV7::IxteMex.Api.Data.Orders;
+using IxteMexApiV7::IxteMex.Api.Data.PreliminaryOrders;
+using IxteMexApiV7::IxteMex.Api.Data.ProductStocks;
 using IxteMex.Api.V7.Extensions;
-using IxteMex.Api.Data.Kitchen;
+using IxteMexApiV7::IxteMex.Api.Data.Kitchen;
 
 namespace IxteMex.Api.V7.Data
 {

@@ -1,3 +1,4 @@
+extern alias IxteMexApiV7;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -16,17 +17,17 @@ using Brarovo.CashServer.Services.Ordering.Discounts.Common;
 using Brarovo.Data;
 
 using IxteMex.Api.Data;
-using IxteMex.Api.Data.Assortment;
-using IxteMex.Api.Data.Brd;
-using IxteMex.Api.Data.Common;
-using IxteMex.Api.Data.Device;
-using IxteMex.Api.Data.Orders;
-using IxteMex.Api.Data.Organization;
-using IxteMex.Api.Data.Organization.Sections;
-using IxteMex.Api.Data.Payments;
-using IxteMex.Api.Data.Print;
-using IxteMex.Api.Data.Taxes;
-using IxteMex.Api.UI;
+using IxteMexApiV7::IxteMex.Api.Data.Assortment;
+using IxteMexApiV7::IxteMex.Api.Data.Brd;
+using IxteMexApiV7::IxteMex.Api.Data.Common;
+using IxteMexApiV7::IxteMex.Api.Data.Device;
+using IxteMexApiV7::IxteMex.Api.Data.Orders;
+using IxteMexApiV7::IxteMex.Api.Data.Organization;
+using IxteMexApiV7::IxteMex.Api.Data.Organization.Sections;
+using IxteMexApiV7::IxteMex.Api.Data.Payments;
+using IxteMexApiV7::IxteMex.Api.Data.Print;
+using IxteMexApiV7::IxteMex.Api.Data.Taxes;
+using IxteMexApiV7::IxteMex.Api.UI;
 using IxteMex.Api.V7.Data.Assortment;
 using IxteMex.Api.V7.Data.Brd;
 using IxteMex.Api.V7.Data.Device;
@@ -46,6 +47,7 @@ using PaymentItemData = IxteMex.Api.V7.Data.Payments.PaymentItemData;
 using Table = IxteMex.Api.V7.Data.Organization.Sections.Table;
 using Brarovo.Data.Mobile;
 using IxteMex.Api.Extensions;
+using IxteMexApiV7::IxteMex.Api.Extensions;
 using Brarovo.CashServer.Services.AsyncAPI;
 using Brarovo.CashServer.Services.Data.Companies;
 using Brarovo.Framework.Common.Diagnostics;
@@ -54,12 +56,12 @@ using IxteMex.Api.V7.Extensions;
 using Brarovo.CashServer.Services.Data.Device;
 using Brarovo.CashServer.Services.Data.Kitchen;
 using Brarovo.CashServer.Services.Data.Survey;
-using IxteMex.Api.Data.Kitchen;
+using IxteMexApiV7::IxteMex.Api.Data.Kitchen;
 using IxteMex.Api.V7.Data.Kitchen;
 using Brarovo.CashServer.Services.Extensions.Attributes;
 using Brarovo.CashServer.Services.Ordering;
 using Brarovo.Data.Mobile.JSON;
-using IxteMex.Api.Exceptions;
+using IxteMexApiV7::IxteMex.Api.Exceptions;
 using Brarovo.Framework;
 using Brarovo.Framework.Attributes.JetBrains;
 using BillPostponingReason = IxteMex.Api.V7.Data.Orders.BillPostponingReason;
@@ -82,14 +84,14 @@ namespace IxteMex.Api.V7.Data
         /// </summary>
         private readonly Dictionary<Guid, Entity> cache = new Dictionary<Guid, Entity>();
 
-        internal IxteMex.Api.Data.ProductStocks.IProductStocksList CreateFrom(IProductStocksContainer source)
+        internal IxteMexApiV7::IxteMex.Api.Data.ProductStocks.IProductStocksList CreateFrom(IProductStocksContainer source)
         {
             if (source == null)
                 return null;
 
             Entity entity;
             if (this.cache.TryGetValue(source.Id, out entity))
-                return (IxteMex.Api.Data.ProductStocks.IProductStocksList)entity;
+                return (IxteMexApiV7::IxteMex.Api.Data.ProductStocks.IProductStocksList)entity;
 
             var result = new ProductStocks.ProductStocksList(source.Id);
             // The new object is cached before its child fields are filled, so a cycle that leads
@@ -101,7 +103,7 @@ namespace IxteMex.Api.V7.Data
             // elsewhere reuse their cached objects. ToList takes a snapshot of the stocks at this
             // moment; later changes to the source list are not reflected.
             result.Stocks = source.ProductStocks.Stocks.Select(
-                item => (IxteMex.Api.Data.ProductStocks.IProductStock)this.CreateFrom(item)).ToList();
+                item => (IxteMexApiV7::IxteMex.Api.Data.ProductStocks.IProductStock)this.CreateFrom(item)).ToList();
             return result;
         }
 
@@ -126,14 +128,14 @@ namespace IxteMex.Api.V7.Data
         /// is cached by reservation id, the customer given on the first call for an id is the one
         /// kept; a different customer on a later call is ignored.
         /// </summary>
-        internal IxteMex.Api.Data.Brd.IReserve CreateFrom(CashServer.Services.Data.IReserveEntity source, CashServer.Services.Data.ICustomerEntity customer)
+        internal IxteMexApiV7::IxteMex.Api.Data.Brd.IReserve CreateFrom(CashServer.Services.Data.IReserveEntity source, CashServer.Services.Data.ICustomerEntity customer)
         {
             if (source == null)
                 return null;
 
             Entity entity;
             if (this.cache.TryGetValue(source.Id, out entity))
-                return (IxteMex.Api.Data.Brd.IReserve)entity;
+                return (IxteMexApiV7::IxteMex.Api.Data.Brd.IReserve)entity;
 
             var result = new Brd.Reserve(source.Id);
             // Cached before Order, Client and Tables are projected, so a reference that leads back
@@ -154,7 +156,7 @@ namespace IxteMex.Api.V7.Data
             // A null ReservedTables gives an empty Tables list rather than null. Plugins can
             // always enumerate Tables.
             result.Tables = (((CashServer.Services.Data.IReserve)source).ReservedTables?.ToArray<CashServer.Services.Data.ITable>() ?? Array.Empty<CashServer.Services.Data.ITable>())
-                .Select(item => (IxteMex.Api.Data.Organization.Sections.ITable)this.CreateFrom(item)).ToList();
+                .Select(item => (IxteMexApiV7::IxteMex.Api.Data.Organization.Sections.ITable)this.CreateFrom(item)).ToList();
 
             result.GuestsCount = ((CashServer.Services.Data.IReserve)source).GuestsCount;
             result.Duration = ((CashServer.Services.Data.IReserve)source).Duration;
@@ -169,14 +171,14 @@ namespace IxteMex.Api.V7.Data
         }
 
         #region Regions
-        internal IxteMex.Api.Data.Brd.IRegion CreateFrom(CashServer.Services.Data.IRegion source)
+        internal IxteMexApiV7::IxteMex.Api.Data.Brd.IRegion CreateFrom(CashServer.Services.Data.IRegion source)
         {
             if (source == null)
                 return null;
 
             Entity entity;
             if (this.cache.TryGetValue(source.Id, out entity))
-                return (IxteMex.Api.Data.Brd.IRegion)entity;
+                return (IxteMexApiV7::IxteMex.Api.Data.Brd.IRegion)entity;
 
             var result = new Region(source.Id);
             this.cache.Add(result.Id, result);
@@ -188,14 +190,14 @@ namespace IxteMex.Api.V7.Data
         #endregion
 
         #region Cities
-        internal IxteMex.Api.Data.Brd.ICity CreateFrom(CashServer.Services.Data.ICity source)
+        internal IxteMexApiV7::IxteMex.Api.Data.Brd.ICity CreateFrom(CashServer.Services.Data.ICity source)
         {
             if (source == null)
                 return null;
 
             Entity entity;
             if (this.cache.TryGetValue(source.Id, out entity))
-                return (IxteMex.Api.Data.Brd.ICity)entity;
+                return (IxteMexApiV7::IxteMex.Api.Data.Brd.ICity)entity;
 
             var result = new City(source.Id);
             this.cache.Add(result.Id, result);
@@ -210,14 +212,14 @@ namespace IxteMex.Api.V7.Data
         #endregion
 
         #region Streets
-        internal IxteMex.Api.Data.Brd.IStreet CreateFrom(CashServer.Services.Data.IStreetEntity source)
+        internal IxteMexApiV7::IxteMex.Api.Data.Brd.IStreet CreateFrom(CashServer.Services.Data.IStreetEntity source)
         {
             if (source == null)
                 return null;
 
             Entity entity;
             if (this.cache.TryGetValue(source.Id, out entity))
-                return (IxteMex.Api.Data.Brd.IStreet)entity;
+                return (IxteMexApiV7::IxteMex.Api.Data.Brd.IStreet)entity;
 
             var result = new Street(source.Id);
             this.cache.Add(result.Id, result);
@@ -241,7 +243,7 @@ namespace IxteMex.Api.V7.Data
         /// addresses with equal fields are distinct objects. The region and street inside are taken
         /// from the cache.
         /// </summary>
-        internal IxteMex.Api.Data.Brd.IAddress CreateFrom(CashServer.Services.Data.Address source)
+        internal IxteMexApiV7::IxteMex.Api.Data.Brd.IAddress CreateFrom(CashServer.Services.Data.Address source)
         {
             if (source == null)
                 return null;
@@ -267,7 +269,7 @@ namespace IxteMex.Api.V7.Data
         /// <summary>
         /// The service keeps the source Id but is not cached; every call returns a new object.
         /// </summary>
-        internal IxteMex.Api.Data.Brd.IExternalCourierService CreateFrom(CashServer.Services.Data.IExternalCourierService source)
+        internal IxteMexApiV7::IxteMex.Api.Data.Brd.IExternalCourierService CreateFrom(CashServer.Services.Data.IExternalCourierService source)
         {
             if (source == null)
                 return null;
@@ -284,7 +286,7 @@ namespace IxteMex.Api.V7.Data
         /// <summary>
         /// A courier has no id here and is not cached; each call returns a new object.
         /// </summary>
-        internal IxteMex.Api.Data.Brd.IExternalCourier CreateFrom(CashServer.Services.Data.Deliveries.ExternalCourier source)
+        internal IxteMexApiV7::IxteMex.Api.Data.Brd.IExternalCourier CreateFrom(CashServer.Services.Data.Deliveries.ExternalCourier source)
         {
             if (source == null)
                 return null;
@@ -303,7 +305,7 @@ namespace IxteMex.Api.V7.Data
         /// Built fresh on each call; a null Service or Courier comes out as null, because the
         /// nested overloads return null for null.
         /// </summary>
-        internal IxteMex.Api.Data.Brd.IExternalCourierServiceData CreateFrom(CashServer.Services.Data.IExternalCourierServiceData source)
+        internal IxteMexApiV7::IxteMex.Api.Data.Brd.IExternalCourierServiceData CreateFrom(CashServer.Services.Data.IExternalCourierServiceData source)
         {
             if (source == null)
                 return null;
@@ -320,7 +322,7 @@ namespace IxteMex.Api.V7.Data
         /// <summary>
         /// Not cached; each phone in a client's list becomes its own new object.
         /// </summary>
-        internal IxteMex.Api.Data.Brd.IPhone CreateFrom(CashServer.Services.Data.Phone source)
+        internal IxteMexApiV7::IxteMex.Api.Data.Brd.IPhone CreateFrom(CashServer.Services.Data.Phone source)
         {
             if (source == null)
                 return null;
@@ -334,7 +336,7 @@ namespace IxteMex.Api.V7.Data
         #endregion
 
         #region E-mails
-        internal IxteMex.Api.Data.Brd.IEmail CreateFrom(CashServer.Services.Data.Email source)
+        internal IxteMexApiV7::IxteMex.Api.Data.Brd.IEmail CreateFrom(CashServer.Services.Data.Email source)
         {
             if (source == null)
                 return null;
@@ -354,7 +356,7 @@ namespace IxteMex.Api.V7.Data
         /// LinkedCounteragent and Counteragent of one client are always two separate objects, even
         /// when the source is the same.
         /// </summary>
-        internal IxteMex.Api.Data.Brd.ICounteragent CreateFrom(CashServer.Services.Data.Counteragent source)
+        internal IxteMexApiV7::IxteMex.Api.Data.Brd.ICounteragent CreateFrom(CashServer.Services.Data.Counteragent source)
         {
             if (source == null)
                 return null;
@@ -381,14 +383,14 @@ namespace IxteMex.Api.V7.Data
         /// The source must also implement ICustomer and ICommonEntityData; most fields are read
         /// through those views, and a source lacking either makes the cast throw.
         /// </summary>
-        internal IxteMex.Api.Data.Brd.IClient CreateFrom(CashServer.Services.Data.ICustomerEntity source)
+        internal IxteMexApiV7::IxteMex.Api.Data.Brd.IClient CreateFrom(CashServer.Services.Data.ICustomerEntity source)
         {
             if (source == null)
                 return null;
 
             Entity entity;
             if (this.cache.TryGetValue(source.Id, out entity))
-                return (IxteMex.Api.Data.Brd.IClient)entity;
+                return (IxteMexApiV7::IxteMex.Api.Data.Brd.IClient)entity;
 
             var result = new Client(source.Id);
             // Cached before addresses, phones and the marketing source are projected, so a
@@ -403,16 +405,16 @@ namespace IxteMex.Api.V7.Data
             result.InBlacklist = source.InBlackList;
             result.BlacklistReason = ((CashServer.Services.Data.ICustomer)source).BlackListReason;
             result.Addresses = ((CashServer.Services.Data.ICustomer)source).Addresses.Select(
-                item => (IxteMex.Api.Data.Brd.IAddress)this.CreateFrom(item)).ToList();
+                item => (IxteMexApiV7::IxteMex.Api.Data.Brd.IAddress)this.CreateFrom(item)).ToList();
             // MainAddressIndex points into the Addresses list just built, which keeps the source
             // order, so the index matches. With no main address, -1 becomes null. With several,
             // the first one wins, e.g. main flags at positions 1 and 3 give index 1.
             var mainAddressIndex = ((CashServer.Services.Data.ICustomer)source).Addresses.IndexOf(a => a.IsMain);
             result.MainAddressIndex = mainAddressIndex == -1 ? (int?)null : mainAddressIndex;
             result.Phones = ((CashServer.Services.Data.ICustomer)source).Phones.Select(
-                item => (IxteMex.Api.Data.Brd.IPhone)this.CreateFrom(item)).ToList();
+                item => (IxteMexApiV7::IxteMex.Api.Data.Brd.IPhone)this.CreateFrom(item)).ToList();
             result.Emails = ((CashServer.Services.Data.ICustomer)source).Emails.Select(
-                item => (IxteMex.Api.Data.Brd.IEmail)this.CreateFrom(item)).ToList();
+                item => (IxteMexApiV7::IxteMex.Api.Data.Brd.IEmail)this.CreateFrom(item)).ToList();
             result.MarketingSource = this.CreateFrom(((CashServer.Services.Data.ICustomer)source).MarketingSource);
             result.BraratroBizId = ((CashServer.Services.Data.ICustomer)source).BraratroBizId;
             result.DateCreated = ((CashServer.Services.Data.ICustomer)source).DateCreated;
@@ -436,14 +438,14 @@ namespace IxteMex.Api.V7.Data
         #endregion
 
         #region Marketing sources
-        internal IxteMex.Api.Data.Brd.IMarketingSource CreateFrom(CashServer.Services.Data.IMarketingSource source)
+        internal IxteMexApiV7::IxteMex.Api.Data.Brd.IMarketingSource CreateFrom(CashServer.Services.Data.IMarketingSource source)
         {
             if (source == null)
                 return null;
 
             Entity entity;
             if (this.cache.TryGetValue(source.Id, out entity))
-                return (IxteMex.Api.Data.Brd.IMarketingSource)entity;
+                return (IxteMexApiV7::IxteMex.Api.Data.Brd.IMarketingSource)entity;
 
             var result = new MarketingSource(source.Id);
             this.cache.Add(result.Id, result);
@@ -455,14 +457,14 @@ namespace IxteMex.Api.V7.Data
         #endregion
 
         #region Survey items
-        internal IxteMex.Api.Data.Brd.ISurveyItem CreateFrom(CashServer.Services.Data.Survey.ISurveyItem source)
+        internal IxteMexApiV7::IxteMex.Api.Data.Brd.ISurveyItem CreateFrom(CashServer.Services.Data.Survey.ISurveyItem source)
         {
             if (source == null)
                 return null;
 
             Entity entity;
             if (this.cache.TryGetValue(source.Id, out entity))
-                return (IxteMex.Api.Data.Brd.ISurveyItem)entity;
+                return (IxteMexApiV7::IxteMex.Api.Data.Brd.ISurveyItem)entity;
 
             var result = new SurveyItem(source.Id);
             this.cache.Add(result.Id, result);
@@ -515,14 +517,14 @@ namespace IxteMex.Api.V7.Data
         /// payment id, the order given on the first call for an id decides PointOfSale for every
         /// later call.
         /// </summary>
-        internal IxteMex.Api.Data.Payments.IPaymentItem CreateFrom(CashServer.Services.Data.IPaymentItem source, CashServer.Services.Data.Orders.IBaseOrder sourceOrder)
+        internal IxteMexApiV7::IxteMex.Api.Data.Payments.IPaymentItem CreateFrom(CashServer.Services.Data.IPaymentItem source, CashServer.Services.Data.Orders.IBaseOrder sourceOrder)
         {
             if (source == null)
                 return null;
 
             Entity entity;
             if (this.cache.TryGetValue(source.Id, out entity))
-                return (IxteMex.Api.Data.Payments.IPaymentItem)entity;
+                return (IxteMexApiV7::IxteMex.Api.Data.Payments.IPaymentItem)entity;
 
             var result = new PaymentItem(source.Id);
             this.cache.Add(result.Id, result);
@@ -553,14 +555,14 @@ namespace IxteMex.Api.V7.Data
         #endregion
 
         #region Donation types
-        internal IxteMex.Api.Data.Payments.IDonationType CreateFrom(CashServer.Services.Data.IDonationType source)
+        internal IxteMexApiV7::IxteMex.Api.Data.Payments.IDonationType CreateFrom(CashServer.Services.Data.IDonationType source)
         {
             if (source == null)
                 return null;
 
             Entity entity;
             if (this.cache.TryGetValue(source.Id, out entity))
-                return (IxteMex.Api.Data.Payments.IDonationType)entity;
+                return (IxteMexApiV7::IxteMex.Api.Data.Payments.IDonationType)entity;
 
             // Cached before PaymentTypes is filled, so a payment type that leads back to this
             // donation type reuses this object.
@@ -580,14 +582,14 @@ namespace IxteMex.Api.V7.Data
         #endregion
 
         #region Tax categories
-        internal IxteMex.Api.Data.Taxes.ITaxCategory CreateFrom(CashServer.Services.Data.ITaxCategory source)
+        internal IxteMexApiV7::IxteMex.Api.Data.Taxes.ITaxCategory CreateFrom(CashServer.Services.Data.ITaxCategory source)
         {
             if (source == null)
                 return null;
 
             Entity entity;
             if (this.cache.TryGetValue(source.Id, out entity))
-                return (IxteMex.Api.Data.Taxes.ITaxCategory)entity;
+                return (IxteMexApiV7::IxteMex.Api.Data.Taxes.ITaxCategory)entity;
 
             var result = new TaxCategory(source.Id);
             this.cache.Add(result.Id, result);

@@ -1,3 +1,4 @@
+extern alias IxteMexApiV7;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -17,18 +18,19 @@ using Brarovo.CashServer.Services.EntityBuilders.Orders;
 using Brarovo.CashServer.Services.Functional;
 using Brarovo.Framework.Common;
 using IxteMex.Api.Extensions;
+using IxteMexApiV7::IxteMex.Api.Extensions;
 using IxteMex.Api.V7.Extensions;
 using FromService = Brarovo.CashServer.Services.ServiceFactory;
 using ITransportSettings = Brarovo.CashServer.Services.Data.ITransportSettings;
 
 using ApiCategory = IxteMex.Api.V7.Data.Assortment.Category;
 using ApiCurrencySettings = IxteMex.Api.V7.Data.Organization.CurrencySettings;
-using ICurrencySettings = IxteMex.Api.Data.Organization.ICurrencySettings;
+using ICurrencySettings = IxteMexApiV7::IxteMex.Api.Data.Organization.ICurrencySettings;
 using ApiDeliverySettings = IxteMex.Api.V7.Data.Organization.DeliverySettings;
-using IDeliverySettings = IxteMex.Api.Data.Organization.IDeliverySettings;
+using IDeliverySettings = IxteMexApiV7::IxteMex.Api.Data.Organization.IDeliverySettings;
 using ApiRestaurantSection = IxteMex.Api.V7.Data.Organization.Sections.RestaurantSection;
 using ApiRestaurant = IxteMex.Api.V7.Data.Organization.Restaurant;
-using IRestaurant = IxteMex.Api.Data.Organization.IRestaurant;
+using IRestaurant = IxteMexApiV7::IxteMex.Api.Data.Organization.IRestaurant;
 using ApiSectionSchema = IxteMex.Api.V7.Data.Organization.Sections.SectionSchema;
 using ApiTerminalsGroup = IxteMex.Api.V7.Data.Organization.TerminalsGroup;
 using ApiTransportSettings = IxteMex.Api.V7.Data.Organization.TransportSettings;
@@ -74,11 +76,11 @@ using ApiTable = IxteMex.Api.V7.Data.Organization.Sections.Table;
 using ApiTableElement = IxteMex.Api.V7.Data.Organization.Sections.TableElement;
 using ApiTerminal = IxteMex.Api.V7.Data.Organization.Terminal;
 using ApiUser = IxteMex.Api.V7.Data.Security.User;
-using IReserve = IxteMex.Api.Data.Brd.IReserve;
-using IRestaurantSection = IxteMex.Api.Data.Organization.Sections.IRestaurantSection;
-using IRole = IxteMex.Api.Data.Security.IRole;
+using IReserve = IxteMexApiV7::IxteMex.Api.Data.Brd.IReserve;
+using IRestaurantSection = IxteMexApiV7::IxteMex.Api.Data.Organization.Sections.IRestaurantSection;
+using IRole = IxteMexApiV7::IxteMex.Api.Data.Security.IRole;
 using ApiTax = IxteMex.Api.V7.Data.Organization.Tax;
-using IUser = IxteMex.Api.Data.Security.IUser;
+using IUser = IxteMexApiV7::IxteMex.Api.Data.Security.IUser;
 using BankCardPaymentMessage = IxteMex.Api.V7.Data.Payments.BankCardPaymentMessage;
 using ChequePaymentMessage = IxteMex.Api.V7.Data.Payments.ChequePaymentMessage;
 using AdditionalCookingInfo = IxteMex.Api.V7.Data.Orders.AdditionalCookingInfo;
@@ -139,7 +141,7 @@ namespace IxteMex.Api.V7.Data
 			}
 		}
 
-		internal IxteMex.Api.Data.Orders.IOrder CreateFrom( IBaseOrderEntity order )
+		internal IxteMexApiV7::IxteMex.Api.Data.Orders.IOrder CreateFrom( IBaseOrderEntity order )
 		{
 		    if ( order == null )
 		    {
@@ -150,7 +152,7 @@ namespace IxteMex.Api.V7.Data
 		    return this.CreateFrom( order, OrdersPrices[ order ], OrdersTaxes[ order ], OrdersDiscounts[ order ] );
 		}
 
-		internal IxteMex.Api.Data.Orders.IOrder CreateFrom( IBaseOrderEntity order, IOrderPrices prices, IOrderTaxes taxes, IReadOnlyCollection<IAppliedDiscountItem> discounts )
+		internal IxteMexApiV7::IxteMex.Api.Data.Orders.IOrder CreateFrom( IBaseOrderEntity order, IOrderPrices prices, IOrderTaxes taxes, IReadOnlyCollection<IAppliedDiscountItem> discounts )
 		{
 			// A null order is a caller error here. The single-argument overload filters null out
 			// before it gets this far.
@@ -168,7 +170,7 @@ namespace IxteMex.Api.V7.Data
 		/// A null item gives null. A null order for an existing item throws, because prices,
 		/// discounts and taxes cannot be looked up without one.
 		/// </summary>
-		internal IxteMex.Api.Data.Orders.IOrderCookingItem CreateFrom( ICookingOrderItem item, IBaseOrderBuilder order )
+		internal IxteMexApiV7::IxteMex.Api.Data.Orders.IOrderCookingItem CreateFrom( ICookingOrderItem item, IBaseOrderBuilder order )
 		{
 			if ( item == null ) return null;
 			if ( order == null ) throw new ArgumentNullException( "order" );
@@ -177,7 +179,7 @@ namespace IxteMex.Api.V7.Data
 			return CreateFrom( item, o, OrdersPrices[ o ], OrdersDiscounts[ o ], OrdersTaxes[ o ] );
 		}
 
-		internal IxteMex.Api.Data.Orders.IOrderCompoundItemComponent CreateFrom( ICompoundItemComponent component, IBaseOrderBuilder order )
+		internal IxteMexApiV7::IxteMex.Api.Data.Orders.IOrderCompoundItemComponent CreateFrom( ICompoundItemComponent component, IBaseOrderBuilder order )
 		{
 			if ( component == null ) return null;
 			if ( order == null ) throw new ArgumentNullException( "order" );
@@ -186,7 +188,7 @@ namespace IxteMex.Api.V7.Data
 			return CreateFrom( component, o, OrdersPrices[ o ], OrdersDiscounts[ o ], OrdersTaxes[ o ] );
 		}
 
-		internal IxteMex.Api.Data.Orders.IOrderModifierItem CreateFrom( IChoiceBindingEntry modifier, IBaseOrderBuilder order )
+		internal IxteMexApiV7::IxteMex.Api.Data.Orders.IOrderModifierItem CreateFrom( IChoiceBindingEntry modifier, IBaseOrderBuilder order )
 		{
 			if ( modifier == null ) return null;
 			if ( order == null ) throw new ArgumentNullException( "order" );
@@ -195,7 +197,7 @@ namespace IxteMex.Api.V7.Data
 			return CreateFrom( modifier, o, OrdersPrices[ o ], OrdersDiscounts[ o ], OrdersTaxes[ o ] );
 		}
 
-		internal IxteMex.Api.Data.Orders.IOrderServiceItem CreateFrom( ITimePayServiceOrderItem serviceItem, IBaseOrderBuilder order )
+		internal IxteMexApiV7::IxteMex.Api.Data.Orders.IOrderServiceItem CreateFrom( ITimePayServiceOrderItem serviceItem, IBaseOrderBuilder order )
 		{
 			if ( serviceItem == null ) return null;
 			if ( order == null ) throw new ArgumentNullException( "order" );
@@ -208,7 +210,7 @@ namespace IxteMex.Api.V7.Data
 		/// When no customer is supplied, the default Maybe makes GetValueOrDefault fall back to the
 		/// customer attached to the delivery. Passing a customer explicitly skips that lookup.
 		/// </summary>
-		internal IxteMex.Api.Data.Orders.IDeliveryOrder CreateFrom( IDeliveryOrderEntity order, Maybe<ICustomerEntity> customer = default( Maybe<ICustomerEntity> ) )
+		internal IxteMexApiV7::IxteMex.Api.Data.Orders.IDeliveryOrder CreateFrom( IDeliveryOrderEntity order, Maybe<ICustomerEntity> customer = default( Maybe<ICustomerEntity> ) )
 		{
 		    if ( order == null )
 		    {
@@ -300,7 +302,7 @@ namespace IxteMex.Api.V7.Data
             return destination;
 		}
 
-		internal IxteMex.Api.Data.Organization.Sections.ITable CreateFrom( ITable source )
+		internal IxteMexApiV7::IxteMex.Api.Data.Organization.Sections.ITable CreateFrom( ITable source )
 		{
 		    if ( source == null )
 		    {
@@ -309,7 +311,7 @@ namespace IxteMex.Api.V7.Data
 		    IxteMex.Api.Data.Entity cached;
             if ( cache.TryGetValue( source.Id, out cached ) )
             {
-                return (IxteMex.Api.Data.Organization.Sections.ITable)cached;
+                return (IxteMexApiV7::IxteMex.Api.Data.Organization.Sections.ITable)cached;
             }
 
             var destination = new ApiTable( source.Id );
@@ -366,7 +368,7 @@ namespace IxteMex.Api.V7.Data
 	    /// Schemas are built anew on each call and are not cached by id. The table elements receive
 	    /// this projector so they reuse cached tables.
 	    /// </summary>
-	    internal IxteMex.Api.Data.Organization.Sections.ISectionSchema CreateFrom( IRestaurantSectionSchema source )
+	    internal IxteMexApiV7::IxteMex.Api.Data.Organization.Sections.ISectionSchema CreateFrom( IRestaurantSectionSchema source )
 	    {
 		    if ( source == null )
 		    {
@@ -386,7 +388,7 @@ namespace IxteMex.Api.V7.Data
 				    };
 	    }
 
-        internal IxteMex.Api.Data.Organization.ITerminalsGroup CreateFrom( IGroup source )
+        internal IxteMexApiV7::IxteMex.Api.Data.Organization.ITerminalsGroup CreateFrom( IGroup source )
         {
             if ( source == null )
             {
@@ -395,7 +397,7 @@ namespace IxteMex.Api.V7.Data
             IxteMex.Api.Data.Entity cached;
             if ( cache.TryGetValue( source.Id, out cached ) )
             {
-                return (IxteMex.Api.Data.Organization.ITerminalsGroup)cached;
+                return (IxteMexApiV7::IxteMex.Api.Data.Organization.ITerminalsGroup)cached;
             }
 
             var destination = new ApiTerminalsGroup( source.Id );
@@ -418,7 +420,7 @@ namespace IxteMex.Api.V7.Data
             return destination;
         }
 
-        internal IxteMex.Api.Data.Organization.ITerminal CreateFrom( ITerminal source )
+        internal IxteMexApiV7::IxteMex.Api.Data.Organization.ITerminal CreateFrom( ITerminal source )
         {
             if ( source == null )
             {
@@ -427,7 +429,7 @@ namespace IxteMex.Api.V7.Data
             IxteMex.Api.Data.Entity cached;
             if ( cache.TryGetValue( source.Id, out cached ) )
             {
-                return (IxteMex.Api.Data.Organization.ITerminal)cached;
+                return (IxteMexApiV7::IxteMex.Api.Data.Organization.ITerminal)cached;
             }
 
             var destination = new ApiTerminal( source.Id );
@@ -510,7 +512,7 @@ namespace IxteMex.Api.V7.Data
 		    };
 	    }
 
-        internal IxteMex.Api.Data.Organization.IConception CreateFrom( IConception source )
+        internal IxteMexApiV7::IxteMex.Api.Data.Organization.IConception CreateFrom( IConception source )
         {
             if ( source == null )
             {
@@ -519,7 +521,7 @@ namespace IxteMex.Api.V7.Data
             IxteMex.Api.Data.Entity cached;
             if ( cache.TryGetValue( source.Id, out cached ) )
             {
-                return (IxteMex.Api.Data.Organization.IConception)cached;
+                return (IxteMexApiV7::IxteMex.Api.Data.Organization.IConception)cached;
             }
 
             var destination = new ApiConception( source.Id );
@@ -531,7 +533,7 @@ namespace IxteMex.Api.V7.Data
             return destination;
         }
 
-		internal IxteMex.Api.Data.Organization.IPointOfSale CreateFrom(IPointOfSale source)
+		internal IxteMexApiV7::IxteMex.Api.Data.Organization.IPointOfSale CreateFrom(IPointOfSale source)
 		{
 		    if ( source == null )
 		    {
@@ -540,7 +542,7 @@ namespace IxteMex.Api.V7.Data
 		    IxteMex.Api.Data.Entity cached;
             if ( cache.TryGetValue( source.Id, out cached ) )
             {
-                return (IxteMex.Api.Data.Organization.IPointOfSale)cached;
+                return (IxteMexApiV7::IxteMex.Api.Data.Organization.IPointOfSale)cached;
             }
 
             var destination = new ApiPointOfSale( source.Id );
@@ -553,7 +555,7 @@ namespace IxteMex.Api.V7.Data
 		    return destination;
 		}
 
-		internal IxteMex.Api.Data.Organization.IOrderType CreateFrom(IOrderType source)
+		internal IxteMexApiV7::IxteMex.Api.Data.Organization.IOrderType CreateFrom(IOrderType source)
 		{
 		    if ( source == null )
 		    {
@@ -562,7 +564,7 @@ namespace IxteMex.Api.V7.Data
 		    IxteMex.Api.Data.Entity cached;
             if ( cache.TryGetValue( source.Id, out cached ) )
             {
-                return (IxteMex.Api.Data.Organization.IOrderType)cached;
+                return (IxteMexApiV7::IxteMex.Api.Data.Organization.IOrderType)cached;
             }
 
             var destination = new ApiOrderType( source.Id );
@@ -577,7 +579,7 @@ namespace IxteMex.Api.V7.Data
             return destination;
 		}
 
-		internal IxteMex.Api.Data.Organization.ITransportSettings CreateFrom( ITransportSettings source )
+		internal IxteMexApiV7::IxteMex.Api.Data.Organization.ITransportSettings CreateFrom( ITransportSettings source )
 		{
 			if ( source == null ) return null;
 

@@ -1,6 +1,8 @@
+extern alias IxteMexApiV7;
 using System;
-using IxteMex.Api.Data.Device.Settings;
+using IxteMexApiV7::IxteMex.Api.Data.Device.Settings;
 using IxteMex.Api.Devices;
+using IxteMexApiV7::IxteMex.Api.Devices;
 using SettingsWrapper = Brarovo.Data.ExternalDeviceSettings;
 using IxteMex.Api.V7.Extensions;
 

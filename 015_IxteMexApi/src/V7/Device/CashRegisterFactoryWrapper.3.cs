@@ -1,8 +1,11 @@
+extern alias IxteMexApiV7;
 using System;
 
 using Brarovo.CashServer.Services.Data.Device;
 using IxteMex.Api.Devices;
+using IxteMexApiV7::IxteMex.Api.Devices;
 using IxteMex.Api.Extensions;
+using IxteMexApiV7::IxteMex.Api.Extensions;
 using IxteMex.Api.V7.Extensions;
 
 namespace IxteMex.Api.V7.Device;

@@ -1,3 +1,4 @@
+extern alias IxteMexApiV7;
 using System;
 using System.Drawing.Imaging;
 using System.Linq;
@@ -13,6 +14,7 @@ using Brarovo.Data;
 using IxteMex.Api.V7.Data;
 using IxteMex.Api.V7.Extensions;
 using IxteMex.Api.Devices;
+using IxteMexApiV7::IxteMex.Api.Devices;
 using DirectIoResult = Brarovo.CashServer.Services.Data.AgentTasks.DirectIoResult;
 
 namespace IxteMex.Api.V7.Device

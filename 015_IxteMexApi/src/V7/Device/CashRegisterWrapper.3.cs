@@ -1,3 +1,4 @@
+extern alias IxteMexApiV7;
 using System;
 using System.Collections.Generic;
 using Brarovo.CashServer.Services;
@@ -7,7 +8,8 @@ using Brarovo.CashServer.Services.Data.Device;
 using Brarovo.CashServer.Services.Data.Payments;
 using Brarovo.Data;
 using IxteMex.Api.Devices;
-using IxteMex.Api.Exceptions;
+using IxteMexApiV7::IxteMex.Api.Devices;
+using IxteMexApiV7::IxteMex.Api.Exceptions;
 using IxteMex.Api.V7.Extensions;
 using Brarovo.Framework;
 

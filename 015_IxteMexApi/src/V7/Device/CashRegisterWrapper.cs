@@ -1,3 +1,4 @@
+extern alias IxteMexApiV7;
 using System;
 using System.Diagnostics.CodeAnalysis;
 using Brarovo.Data;
@@ -9,9 +10,10 @@ using Brarovo.CashServer.Services.Data.LockInfo;
 using Brarovo.Data.AgentTasks;
 using Brarovo.Framework.Common;
 using Brarovo.Framework.Common.Print.VirtualTape.Drivers;
-using IxteMex.Api.Data.Common;
-using IxteMex.Api.Data.Device.Settings;
+using IxteMexApiV7::IxteMex.Api.Data.Common;
+using IxteMexApiV7::IxteMex.Api.Data.Device.Settings;
 using IxteMex.Api.Devices;
+using IxteMexApiV7::IxteMex.Api.Devices;
 using IxteMex.Api.V7.Data;
 using IxteMex.Api.V7.Extensions;
 using ChequeTask = Brarovo.Data.ChequeTask;
@@ -226,7 +228,7 @@ namespace IxteMex.Api.V7.Device
                 throw new ArgumentNullException(nameof(task));
 
             // ReSharper disable once RedundantNameQualifier
-            global::IxteMex.Api.Data.Device.Tasks.CorrectionTask apiTask = task.ConvertToApi();
+            IxteMexApiV7::IxteMex.Api.Data.Device.Tasks.CorrectionTask apiTask = task.ConvertToApi();
 
             using (var viewManager = new PluginViewManager(changeProgressBarMessage))
             {

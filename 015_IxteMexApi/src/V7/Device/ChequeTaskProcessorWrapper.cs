@@ -1,5 +1,6 @@
+extern alias IxteMexApiV7;
 using System;
-using IxteMex.Api.UI;
+using IxteMexApiV7::IxteMex.Api.UI;
 
 using IxteMex.Api.V7.Extensions;
 using CashRegister = Brarovo.CashServer.Services.Data.ICashRegister;

@@ -1,4 +1,6 @@
+extern alias IxteMexApiV7;
 using IxteMex.Api.Devices;
+using IxteMexApiV7::IxteMex.Api.Devices;
 using IxteMex.Api.V7.Extensions;
 
 namespace IxteMex.Api.V7.Device

@@ -1,9 +1,12 @@
+extern alias IxteMexApiV7;
 using System;
 using System.Reactive;
 using System.Reactive.Concurrency;
-using IxteMex.Api.Data.Device;
+using IxteMexApiV7::IxteMex.Api.Data.Device;
 using IxteMex.Api.Devices;
+using IxteMexApiV7::IxteMex.Api.Devices;
 using IxteMex.Api.Exceptions;
+using IxteMexApiV7::IxteMex.Api.Exceptions;
 using IxteMex.Api.V7.Extensions;
 using DeviceInfo = Brarovo.CashServer.Services.Data.Device.DeviceInfo;
 using DeviceSettings = Brarovo.Data.DeviceSettings;

@@ -1,6 +1,8 @@
+extern alias IxteMexApiV7;
 using System;
 using Brarovo.Data;
 using IxteMex.Api.Devices;
+using IxteMexApiV7::IxteMex.Api.Devices;
 using IxteMex.Api.V7.Extensions;
 
 namespace IxteMex.Api.V7.Device

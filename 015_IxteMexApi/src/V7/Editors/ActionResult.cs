@@ -1,3 +1,4 @@
+extern alias IxteMexApiV7;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -6,8 +7,8 @@ using Brarovo.CashServer.Services.Data.LockInfo;
 using Brarovo.CashServer.Services.EntityBuilders.Orders;
 using Brarovo.Data;
 using Brarovo.Framework.Data;
-using IxteMex.Api.Data.Common;
-using IEntity = IxteMex.Api.Data.Common.IEntity;
+using IxteMexApiV7::IxteMex.Api.Data.Common;
+using IEntity = IxteMexApiV7::IxteMex.Api.Data.Common.IEntity;
 
 namespace IxteMex.Api.V7.Editors {
     /// <summary>

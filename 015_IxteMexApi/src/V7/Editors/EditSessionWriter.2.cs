@@ -1,3 +1,4 @@
+extern alias IxteMexApiV7;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -9,9 +10,9 @@ using Brarovo.CashServer.Services.EntityBuilders.Orders;
 using Brarovo.CashServer.Services.Extensions;
 using Brarovo.Data;
 using Brarovo.Framework.Common;
-using IxteMex.Api.Exceptions;
+using IxteMexApiV7::IxteMex.Api.Exceptions;
 using Brarovo.Framework;
-using IxteMex.Api.Attributes.JetBrains;
+using IxteMexApiV7::IxteMex.Api.Attributes.JetBrains;
 
 namespace IxteMex.Api.V7.Editors
 {

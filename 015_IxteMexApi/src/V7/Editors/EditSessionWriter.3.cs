@@ -1,3 +1,4 @@
+extern alias IxteMexApiV7;
 namespace IxteMex.Api.V7.Editors {
 	using System;
 	using System.Collections.Generic;
@@ -147,7 +148,7 @@ namespace IxteMex.Api.V7.Editors {
 			}
 		}
 
-		internal static void CheckExistingEntityStub<TFrontEntity>([NotNull] IxteMex.Api.Data.Common.IEntity entity) where TFrontEntity : class, ISynchronizedFrontEntity {
+		internal static void CheckExistingEntityStub<TFrontEntity>([NotNull] IxteMexApiV7::IxteMex.Api.Data.Common.IEntity entity) where TFrontEntity : class, ISynchronizedFrontEntity {
 			var versionedEntity = entity as IVersionedEntity;
 			if (versionedEntity != null) {
 				TFrontEntity frontEntity = Services.FrontEntities.Get<TFrontEntity>(versionedEntity.Id);
@@ -354,7 +355,7 @@ namespace IxteMex.Api.V7.Editors {
 				throw new ConstraintViolationException(
 					"Cannot apply changes to order with “{0}” status. Operation supported only for order in status “{1}”.",
 					orderStatus.ToApiOrderStatus(),
-					IxteMex.Api.Data.Orders.OrderStatus.NEW
+					IxteMexApiV7::IxteMex.Api.Data.Orders.OrderStatus.NEW
 					);
 			}
 		}

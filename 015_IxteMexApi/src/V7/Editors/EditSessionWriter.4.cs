@@ -1,3 +1,4 @@
+extern alias IxteMexApiV7;
 using System;
 using System.Collections.Generic;
 using System.Data.SqlTypes;
@@ -17,12 +18,13 @@ using Brarovo.CashServer.Services.EntityBuilders.Orders.Modifiers;
 using Brarovo.CashServer.Services.Extensions;
 using Brarovo.Data;
 using IxteMex.Api.Attributes;
-using IxteMex.Api.Exceptions;
+using IxteMexApiV7::IxteMex.Api.Exceptions;
 using IxteMex.Api.V7.Extensions;
 using Brarovo.Framework;
 using Brarovo.Framework.Common;
 
 namespace IxteMex.Api.V7.Editors {
+    using IxteMexApiV7::IxteMex.Api;
     using PermissionsCheckMode = Brarovo.CashServer.Services.PermissionsCheckMode;
     #region Utils
     internal sealed partial class EditSessionWriter : IDisposable {

@@ -1,3 +1,4 @@
+extern alias IxteMexApiV7;
 namespace IxteMex.Api.V7.Editors
 {
     using System;
@@ -71,7 +72,7 @@ namespace IxteMex.Api.V7.Editors
             CheckPriceForCurrencySettings(predefinedPrice.Value, "predefinedPrice");
         }
 
-        public static void CheckCanAddBraratroCardDiscount(IBaseOrder order, IReadOnlyCollection<IxteMex.Api.Data.Orders.BraratroCardDiscount> discounts)
+        public static void CheckCanAddBraratroCardDiscount(IBaseOrder order, IReadOnlyCollection<IxteMexApiV7::IxteMex.Api.Data.Orders.BraratroCardDiscount> discounts)
         {
             // Every order item id referenced by any of the discounts must exist in the order,
             // including child items. Missing ids are listed in the message, duplicates included.
@@ -135,7 +136,7 @@ namespace IxteMex.Api.V7.Editors
             PrecheckStringPropertyConstraints(query, "query", false, 200);
         }
 
-        internal static void CheckChequeAdditionalInfo(ICashRegister cashRegister, IxteMex.Api.Data.Payments.ChequeAdditionalInfo info)
+        internal static void CheckChequeAdditionalInfo(ICashRegister cashRegister, IxteMexApiV7::IxteMex.Api.Data.Payments.ChequeAdditionalInfo info)
         {
             if (cashRegister == null)
             {
@@ -262,7 +263,7 @@ namespace IxteMex.Api.V7.Editors
             {
                 // When the blocking lock has no user, the exception carries a null user and only
                 // the terminal name.
-                IxteMex.Api.Data.Security.IUser lockedUser = holderForLock.LockedUser != null
+                IxteMexApiV7::IxteMex.Api.Data.Security.IUser lockedUser = holderForLock.LockedUser != null
                     ? new Projector().CreateFrom(holderForLock.LockedUser)
                     : null;
 

@@ -1,3 +1,4 @@
+extern alias IxteMexApiV7;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -10,9 +11,9 @@ using Brarovo.CashServer.Services.EntityBuilders.Common;
 using Brarovo.CashServer.Services.Data.Orders;
 using Brarovo.CashServer.Services.Data.Payments;
 using Brarovo.CashServer.Services.Data.Deliveries;
-using IxteMex.Api.Data.Common;
-using IxteMex.Api.Editors.Stubs;
-using IxteMex.Api.Exceptions;
+using IxteMexApiV7::IxteMex.Api.Data.Common;
+using IxteMexApiV7::IxteMex.Api.Editors.Stubs;
+using IxteMexApiV7::IxteMex.Api.Exceptions;
 
 namespace IxteMex.Api.V7.Editors {
     internal sealed partial class EditSessionWriter : IDisposable {
@@ -30,7 +31,7 @@ namespace IxteMex.Api.V7.Editors {
             }
             IOrderCombo entity = convert();
             if (entity == null) {
-                throw new EntityNotFoundException(entityStub.Id, typeof(IxteMex.Api.Data.Orders.IOrderCombo));
+                throw new EntityNotFoundException(entityStub.Id, typeof(IxteMexApiV7::IxteMex.Api.Data.Orders.IOrderCombo));
             }
             return entity;
         }
@@ -41,7 +42,7 @@ namespace IxteMex.Api.V7.Editors {
             }
             IRootOrderItemBuilder entity = convert();
             if (entity == null) {
-                throw new EntityNotFoundException(entityStub.Id, typeof(IxteMex.Api.Data.Orders.IOrderRootItem));
+                throw new EntityNotFoundException(entityStub.Id, typeof(IxteMexApiV7::IxteMex.Api.Data.Orders.IOrderRootItem));
             }
             return entity;
         }
@@ -52,7 +53,7 @@ namespace IxteMex.Api.V7.Editors {
             }
             ICookingOrderItemBuilder entity = convert();
             if (entity == null) {
-                throw new EntityNotFoundException(entityStub.Id, typeof(IxteMex.Api.Data.Orders.IOrderCookingItem));
+                throw new EntityNotFoundException(entityStub.Id, typeof(IxteMexApiV7::IxteMex.Api.Data.Orders.IOrderCookingItem));
             }
             return entity;
         }
@@ -63,7 +64,7 @@ namespace IxteMex.Api.V7.Editors {
             }
             IProductOrderItemBuilder entity = convert();
             if (entity == null) {
-                throw new EntityNotFoundException(entityStub.Id, typeof(IxteMex.Api.Data.Orders.IOrderProductItem));
+                throw new EntityNotFoundException(entityStub.Id, typeof(IxteMexApiV7::IxteMex.Api.Data.Orders.IOrderProductItem));
             }
             return entity;
         }
@@ -74,7 +75,7 @@ namespace IxteMex.Api.V7.Editors {
             }
             ITimePayServiceOrderItemBuilder entity = convert();
             if (entity == null) {
-                throw new EntityNotFoundException(entityStub.Id, typeof(IxteMex.Api.Data.Orders.IOrderServiceItem));
+                throw new EntityNotFoundException(entityStub.Id, typeof(IxteMexApiV7::IxteMex.Api.Data.Orders.IOrderServiceItem));
             }
             return entity;
         }
@@ -85,7 +86,7 @@ namespace IxteMex.Api.V7.Editors {
             }
             IRateScheduleEntryBuilder entity = convert();
             if (entity == null) {
-                throw new EntityNotFoundException(entityStub.Id, typeof(IxteMex.Api.Data.Orders.IOrderServiceItemPeriod));
+                throw new EntityNotFoundException(entityStub.Id, typeof(IxteMexApiV7::IxteMex.Api.Data.Orders.IOrderServiceItemPeriod));
             }
             return entity;
         }
@@ -96,7 +97,7 @@ namespace IxteMex.Api.V7.Editors {
             }
             ICompoundOrderItemBuilder entity = convert();
             if (entity == null) {
-                throw new EntityNotFoundException(entityStub.Id, typeof(IxteMex.Api.Data.Orders.IOrderCompoundItem));
+                throw new EntityNotFoundException(entityStub.Id, typeof(IxteMexApiV7::IxteMex.Api.Data.Orders.IOrderCompoundItem));
             }
             return entity;
         }
@@ -107,7 +108,7 @@ namespace IxteMex.Api.V7.Editors {
             }
             ICompoundItemComponentBuilder entity = convert();
             if (entity == null) {
-                throw new EntityNotFoundException(entityStub.Id, typeof(IxteMex.Api.Data.Orders.IOrderCompoundItemComponent));
+                throw new EntityNotFoundException(entityStub.Id, typeof(IxteMexApiV7::IxteMex.Api.Data.Orders.IOrderCompoundItemComponent));
             }
             return entity;
         }
@@ -118,7 +119,7 @@ namespace IxteMex.Api.V7.Editors {
             }
             IChoiceBindingEntryBuilder entity = convert();
             if (entity == null) {
-                throw new EntityNotFoundException(entityStub.Id, typeof(IxteMex.Api.Data.Orders.IOrderModifierItem));
+                throw new EntityNotFoundException(entityStub.Id, typeof(IxteMexApiV7::IxteMex.Api.Data.Orders.IOrderModifierItem));
             }
             return entity;
         }
@@ -149,7 +150,7 @@ namespace IxteMex.Api.V7.Editors {
 
             IBaseOrderEntity entity = Services.FrontEntities.Get<IBaseOrderEntity>(entityId);
             if (entity == null) {
-                throw new EntityNotFoundException(entityId, typeof(IxteMex.Api.Data.Orders.IOrder));
+                throw new EntityNotFoundException(entityId, typeof(IxteMexApiV7::IxteMex.Api.Data.Orders.IOrder));
             }
 
             // Delivery orders are cached apart so that GetDeliveryOrder can later return this same
@@ -185,7 +186,7 @@ namespace IxteMex.Api.V7.Editors {
             IDeliveryOrderEntity entity = Services.FrontEntities.Get<IDeliveryOrderEntity>(entityId);
 
             if (entity == null) {
-                throw new EntityNotFoundException(entityId, typeof(IxteMex.Api.Data.Orders.IDeliveryOrder));
+                throw new EntityNotFoundException(entityId, typeof(IxteMexApiV7::IxteMex.Api.Data.Orders.IDeliveryOrder));
             }
 
             IDeliveryOrderBuilder entityBuilder = entity.CreateBuilder();
@@ -212,7 +213,7 @@ namespace IxteMex.Api.V7.Editors {
 
             IReserveEntity entity = Services.FrontEntities.Get<IReserveEntity>(entityId);
             if (entity == null) {
-                throw new EntityNotFoundException(entityId, typeof(IxteMex.Api.Data.Brd.IReserve));
+                throw new EntityNotFoundException(entityId, typeof(IxteMexApiV7::IxteMex.Api.Data.Brd.IReserve));
             }
 
             IReserveBuilder entityBuilder = entity.CreateBuilder();
@@ -237,7 +238,7 @@ namespace IxteMex.Api.V7.Editors {
 
             IStreetEntity entity = Services.CommonEntities.Get<IStreetEntity>(entityId);
             if (entity == null) {
-                throw new EntityNotFoundException(entityId, typeof(IxteMex.Api.Data.Brd.IStreet));
+                throw new EntityNotFoundException(entityId, typeof(IxteMexApiV7::IxteMex.Api.Data.Brd.IStreet));
             }
 
             IStreetBuilder entityBuilder = entity.CreateBuilder();
@@ -261,7 +262,7 @@ namespace IxteMex.Api.V7.Editors {
 
             ICustomerEntity entity = Services.CommonEntities.Get<ICustomerEntity>(entityId);
             if (entity == null) {
-                throw new EntityNotFoundException(entityId, typeof(IxteMex.Api.Data.Brd.IClient));
+                throw new EntityNotFoundException(entityId, typeof(IxteMexApiV7::IxteMex.Api.Data.Brd.IClient));
             }
 
             ICustomerBuilder entityBuilder = entity.CreateBuilder();
@@ -283,7 +284,7 @@ namespace IxteMex.Api.V7.Editors {
             }
             IPaymentItem entity = convert();
             if (entity == null) {
-                throw new EntityNotFoundException(entityStub.Id, typeof(IxteMex.Api.Data.Payments.IPaymentItem));
+                throw new EntityNotFoundException(entityStub.Id, typeof(IxteMexApiV7::IxteMex.Api.Data.Payments.IPaymentItem));
             }
             return entity;
         }
@@ -297,15 +298,15 @@ namespace IxteMex.Api.V7.Editors {
         /// They do no caching and no null check, so whatever Get returns for an unknown id is
         /// passed straight back to the caller.
         /// </summary>
-        internal static ITable GetTable(IxteMex.Api.Data.Organization.Sections.ITable entity) {
+        internal static ITable GetTable(IxteMexApiV7::IxteMex.Api.Data.Organization.Sections.ITable entity) {
             return Services.ServerEntities.Get<ITable>(entity.Id);
         }
 
-        internal static IUser GetUser(IxteMex.Api.Data.Security.IUser entity) {
+        internal static IUser GetUser(IxteMexApiV7::IxteMex.Api.Data.Security.IUser entity) {
             return Services.ServerEntities.Get<IUser>(entity.Id);
         }
 
-        internal static IOrderType GetOrderType(IxteMex.Api.Data.Organization.IOrderType entity) {
+        internal static IOrderType GetOrderType(IxteMexApiV7::IxteMex.Api.Data.Organization.IOrderType entity) {
             return Services.ServerEntities.Get<IOrderType>(entity.Id);
         }
 
@@ -313,14 +314,14 @@ namespace IxteMex.Api.V7.Editors {
 
         #region Assortment
 
-        internal static IProduct GetProduct(IxteMex.Api.Data.Assortment.IProduct entity) {
+        internal static IProduct GetProduct(IxteMexApiV7::IxteMex.Api.Data.Assortment.IProduct entity) {
             return Services.ServerEntities.Get<IProduct>(entity.Id);
         }
-        internal static IProductSize GetProductSize(IxteMex.Api.Data.Assortment.IProductSize entity) {
+        internal static IProductSize GetProductSize(IxteMexApiV7::IxteMex.Api.Data.Assortment.IProductSize entity) {
             return Services.ServerEntities.Get<IProductSize>(entity.Id);
         }
 
-        internal static IProductGroup GetProductGroup(IxteMex.Api.Data.Assortment.IProductGroup entity) {
+        internal static IProductGroup GetProductGroup(IxteMexApiV7::IxteMex.Api.Data.Assortment.IProductGroup entity) {
             return Services.ServerEntities.Get<IProductGroup>(entity.Id);
         }
 
@@ -328,11 +329,11 @@ namespace IxteMex.Api.V7.Editors {
 
         #region Discounts
 
-        internal static IBaseDiscountType GetDiscountType(IxteMex.Api.Data.Orders.IDiscountType entity) {
+        internal static IBaseDiscountType GetDiscountType(IxteMexApiV7::IxteMex.Api.Data.Orders.IDiscountType entity) {
             return Services.ServerEntities.Get<IBaseDiscountType>(entity.Id);
         }
 
-        internal static IDiscountCard GetDiscountCard(IxteMex.Api.Data.Orders.IDiscountCard entity) {
+        internal static IDiscountCard GetDiscountCard(IxteMexApiV7::IxteMex.Api.Data.Orders.IDiscountCard entity) {
             return Services.ServerEntities.Get<IDiscountCard>(entity.Id);
         }
 
@@ -340,21 +341,21 @@ namespace IxteMex.Api.V7.Editors {
 
         #region PaymentType
 
-        internal static IPaymentType GetPaymentType(IxteMex.Api.Data.Payments.IPaymentType entity) {
+        internal static IPaymentType GetPaymentType(IxteMexApiV7::IxteMex.Api.Data.Payments.IPaymentType entity) {
             return Services.ServerEntities.Get<IPaymentType>(entity.Id);
         }
 
         #endregion
 
-        internal static ICity GetCity(IxteMex.Api.Data.Brd.ICity entity) {
+        internal static ICity GetCity(IxteMexApiV7::IxteMex.Api.Data.Brd.ICity entity) {
             return Services.ServerEntities.Get<ICity>(entity.Id);
         }
 
-        internal static IMarketingSource GetMarketingSource(IxteMex.Api.Data.Brd.IMarketingSource entity) {
+        internal static IMarketingSource GetMarketingSource(IxteMexApiV7::IxteMex.Api.Data.Brd.IMarketingSource entity) {
             return Services.ServerEntities.Get<IMarketingSource>(entity.Id);
         }
 
-        internal static IClientPriceCategory GetPriceCategory(IxteMex.Api.Data.Orders.IPriceCategory entity) {
+        internal static IClientPriceCategory GetPriceCategory(IxteMexApiV7::IxteMex.Api.Data.Orders.IPriceCategory entity) {
             return Services.ServerEntities.Get<IClientPriceCategory>(entity.Id);
         }
 

@@ -1,9 +1,10 @@
+extern alias IxteMexApiV7;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using Brarovo.CashServer.Services.EntityBuilders.Orders;
 using Brarovo.Framework.Common;
-using IxteMex.Api.Data.Orders;
+using IxteMexApiV7::IxteMex.Api.Data.Orders;
 
 namespace IxteMex.Api.V7.Editors
 {
@@ -28,8 +29,8 @@ namespace IxteMex.Api.V7.Editors
                 // sequence; nothing after it is yielded.
                 if (pair.Second.IsEmpty)
                 {
-                    throw new IxteMex.Api.Exceptions.EntityNotFoundException(
-                        ((IxteMex.Api.Data.Common.IEntity)pair.First).Id,
+                    throw new IxteMexApiV7::IxteMex.Api.Exceptions.EntityNotFoundException(
+                        ((IxteMexApiV7::IxteMex.Api.Data.Common.IEntity)pair.First).Id,
                         typeof(IOrderCookingItem));
                 }
 

@@ -1,3 +1,4 @@
+extern alias IxteMexApiV7;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -19,12 +20,12 @@ using Brarovo.CashServer.Services.Modifiers;
 using Brarovo.CashServer.Services.Payments;
 using Brarovo.Data;
 using Brarovo.Framework.Common;
-using IxteMex.Api;
-using IxteMex.Api.Data.Brd;
-using IxteMex.Api.Data.Common;
-using IxteMex.Api.Data.Orders;
-using IxteMex.Api.Data.Payments;
-using IxteMex.Api.Exceptions;
+using IxteMexApiV7::IxteMex.Api;
+using IxteMexApiV7::IxteMex.Api.Data.Brd;
+using IxteMexApiV7::IxteMex.Api.Data.Common;
+using IxteMexApiV7::IxteMex.Api.Data.Orders;
+using IxteMexApiV7::IxteMex.Api.Data.Payments;
+using IxteMexApiV7::IxteMex.Api.Exceptions;
 using PaymentType = Brarovo.CashServer.Services.Data.Payments.PaymentType;
 using GuestType = Brarovo.Data.GuestType;
 // ReSharper disable UseNameofExpression
@@ -221,7 +222,7 @@ namespace IxteMex.Api.V7.Editors
 			}
 		}
 
-		internal static void PrecheckAddress(IxteMex.Api.Data.Brd.AddressDto address)
+		internal static void PrecheckAddress(IxteMexApiV7::IxteMex.Api.Data.Brd.AddressDto address)
 		{
 			// A missing address is allowed and is not checked.
 			if (address == null)

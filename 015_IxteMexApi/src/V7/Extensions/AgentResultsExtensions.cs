@@ -1,3 +1,4 @@
+extern alias IxteMexApiV7;
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -8,10 +9,10 @@ using Brarovo.CashServer.Services.Data.Device;
 using Brarovo.CashServer.Services.Extensions;
 using Brarovo.Data;
 using Brarovo.CashServer.Services.Data;
-using IxteMex.Api.Data.Device;
-using IxteMex.Api.Data.Device.Results;
-using IxteMex.Api.Data.Device.Settings;
-using IxteMex.Api.Data.Device.Tasks;
+using IxteMexApiV7::IxteMex.Api.Data.Device;
+using IxteMexApiV7::IxteMex.Api.Data.Device.Results;
+using IxteMexApiV7::IxteMex.Api.Data.Device.Settings;
+using IxteMexApiV7::IxteMex.Api.Data.Device.Tasks;
 using RequiredParameter = Brarovo.Data.RequiredParameter;
 using SupportedCommand = Brarovo.Data.SupportedCommand;
 using CashServerDeviceInfo = Brarovo.CashServer.Services.Data.Device.DeviceInfo;
@@ -29,7 +30,7 @@ namespace IxteMex.Api.V7.Extensions {
 		/// <summary>
 		/// A command without parameters keeps a null parameter list rather than an empty one.
 		/// </summary>
-		static List<SupportedCommand> ConvertToBrarovo(this IReadOnlyCollection<IxteMex.Api.Data.Device.Tasks.SupportedCommand> supportedCommands) {
+		static List<SupportedCommand> ConvertToBrarovo(this IReadOnlyCollection<IxteMexApiV7::IxteMex.Api.Data.Device.Tasks.SupportedCommand> supportedCommands) {
 			if(supportedCommands == null)
 				throw new ArgumentNullException(nameof(supportedCommands));
 
@@ -45,7 +46,7 @@ namespace IxteMex.Api.V7.Extensions {
 		/// <summary>
 		/// Each parameter keeps its name, resource texts and type unchanged.
 		/// </summary>
-		static List<RequiredParameter> ConvertToBrarovo(this IReadOnlyCollection<IxteMex.Api.Data.Device.Tasks.RequiredParameter> parameters) {
+		static List<RequiredParameter> ConvertToBrarovo(this IReadOnlyCollection<IxteMexApiV7::IxteMex.Api.Data.Device.Tasks.RequiredParameter> parameters) {
 			if(parameters == null)
 				throw new ArgumentNullException(nameof(parameters));
 
@@ -57,7 +58,7 @@ namespace IxteMex.Api.V7.Extensions {
 		/// The numeric state code and its readable name both come from the same device state. The
 		/// device comment becomes the status text.
 		/// </summary>
-		public static CashServerDeviceInfo ConvertToBrarovo(this IxteMex.Api.Data.Device.Results.DeviceInfo result) {
+		public static CashServerDeviceInfo ConvertToBrarovo(this IxteMexApiV7::IxteMex.Api.Data.Device.Results.DeviceInfo result) {
 			if(result == null)
 				throw new ArgumentNullException(nameof(result));
 			// Both factory calls need the device settings, so their absence is rejected before any
@@ -73,7 +74,7 @@ namespace IxteMex.Api.V7.Extensions {
 			};
 		}
 
-		public static ExternalDeviceSettings ConvertToBrarovo(this IxteMex.Api.Data.Device.Settings.DeviceSettings settings) {
+		public static ExternalDeviceSettings ConvertToBrarovo(this IxteMexApiV7::IxteMex.Api.Data.Device.Settings.DeviceSettings settings) {
 			if(settings == null)
 				throw new ArgumentNullException(nameof(settings));
 
@@ -87,13 +88,13 @@ namespace IxteMex.Api.V7.Extensions {
 				case CashRegisterSettings cashRegisterSettings: {
 						// Both item sequences are deferred and left empty when the device sends no
 						// list.
-						var paymentItems = (cashRegisterSettings.FiscalRegisterPaymentTypes ?? Enumerable.Empty<IxteMex.Api.Data.Device.Settings.FiscalRegisterPaymentType>()).Select(item =>
+						var paymentItems = (cashRegisterSettings.FiscalRegisterPaymentTypes ?? Enumerable.Empty<IxteMexApiV7::IxteMex.Api.Data.Device.Settings.FiscalRegisterPaymentType>()).Select(item =>
 							new FiscalRegisterPaymentItem() {
 								PaymentId = item.Id,
 								PaymentName = item.Name
 							});
 
-						var taxItems = (cashRegisterSettings.FiscalRegisterTaxItems ?? Enumerable.Empty<IxteMex.Api.Data.Device.Results.FiscalRegisterTaxItem>()).Select(item =>
+						var taxItems = (cashRegisterSettings.FiscalRegisterTaxItems ?? Enumerable.Empty<IxteMexApiV7::IxteMex.Api.Data.Device.Results.FiscalRegisterTaxItem>()).Select(item =>
 							new FiscalRegisterTaxItem() {
 								TaxId = item.TaxId,
 								IsTaxable = item.IsTaxable,
@@ -192,7 +193,7 @@ namespace IxteMex.Api.V7.Extensions {
 			}
 		}
 
-		static IxteMex.Api.Data.Device.Results.CashRegisterResult ConvertToApi(this CashRegisterResult result) {
+		static IxteMexApiV7::IxteMex.Api.Data.Device.Results.CashRegisterResult ConvertToApi(this CashRegisterResult result) {
 			if(result == null)
 				throw new ArgumentNullException(nameof(result));
 
@@ -204,7 +205,7 @@ namespace IxteMex.Api.V7.Extensions {
 				? documentNumberValue
 				: (int?)null;
 
-			return new IxteMex.Api.Data.Device.Results.CashRegisterResult(
+			return new IxteMexApiV7::IxteMex.Api.Data.Device.Results.CashRegisterResult(
 				result.CashSum,
 				result.TotalIncomeSum,
 				result.Session,
@@ -218,7 +219,7 @@ namespace IxteMex.Api.V7.Extensions {
 				};
 		}
 
-		public static CashRegisterResult ConvertToBrarovo(this IxteMex.Api.Data.Device.Results.CashRegisterResult result, Guid deviceId) {
+		public static CashRegisterResult ConvertToBrarovo(this IxteMexApiV7::IxteMex.Api.Data.Device.Results.CashRegisterResult result, Guid deviceId) {
 			if(result == null)
 				throw new ArgumentNullException(nameof(result));
 
@@ -271,7 +272,7 @@ namespace IxteMex.Api.V7.Extensions {
 			return brarovoResult;
 		}
 
-		static CashRegisterVatData ConvertToBrarovo(this IxteMex.Api.Data.Device.Results.CashRegisterVatData result) {
+		static CashRegisterVatData ConvertToBrarovo(this IxteMexApiV7::IxteMex.Api.Data.Device.Results.CashRegisterVatData result) {
 			if(result == null)
 				throw new ArgumentNullException(nameof(result));
 
@@ -288,7 +289,7 @@ namespace IxteMex.Api.V7.Extensions {
 			};
 		}
 
-		public static CashRegisterStatus ConvertToBrarovo(this IxteMex.Api.Data.Device.Results.CashRegisterStatus result, Guid deviceId) {
+		public static CashRegisterStatus ConvertToBrarovo(this IxteMexApiV7::IxteMex.Api.Data.Device.Results.CashRegisterStatus result, Guid deviceId) {
 			if(result == null)
 				throw new ArgumentNullException(nameof(result));
 
@@ -354,7 +355,7 @@ namespace IxteMex.Api.V7.Extensions {
 			};
 		}
 
-		public static DirectIoResult ConvertToBrarovo(this IxteMex.Api.Data.Device.Results.DirectIoResult result, Guid deviceId) {
+		public static DirectIoResult ConvertToBrarovo(this IxteMexApiV7::IxteMex.Api.Data.Device.Results.DirectIoResult result, Guid deviceId) {
 			if(result == null)
 				throw new ArgumentNullException(nameof(result));
 
@@ -371,7 +372,7 @@ namespace IxteMex.Api.V7.Extensions {
 				parameters: new Dictionary<string, string>());
 		}
 
-		public static CheckFfd12MarkingResult ConvertToBrarovo(this IxteMex.Api.Data.Device.Results.CheckFfd12MarkingResult result, Guid deviceId) {
+		public static CheckFfd12MarkingResult ConvertToBrarovo(this IxteMexApiV7::IxteMex.Api.Data.Device.Results.CheckFfd12MarkingResult result, Guid deviceId) {
 			if(result == null)
 				throw new ArgumentNullException(nameof(result));
 
@@ -402,7 +403,7 @@ namespace IxteMex.Api.V7.Extensions {
 				};
 		}
 
-		public static QueryInfoResult ConvertToBrarovo(this IxteMex.Api.Data.Device.Results.QueryInfoResult result, Guid deviceId) {
+		public static QueryInfoResult ConvertToBrarovo(this IxteMexApiV7::IxteMex.Api.Data.Device.Results.QueryInfoResult result, Guid deviceId) {
 			if(result == null)
 				throw new ArgumentNullException(nameof(result));
 
@@ -431,7 +432,7 @@ namespace IxteMex.Api.V7.Extensions {
 				};
 		}
 
-		public static ScaleWeightResult ConvertToBrarovo(this IxteMex.Api.Data.Device.Results.ScaleWeightResult result, Guid deviceId) {
+		public static ScaleWeightResult ConvertToBrarovo(this IxteMexApiV7::IxteMex.Api.Data.Device.Results.ScaleWeightResult result, Guid deviceId) {
 			if(result == null)
 				throw new ArgumentNullException(nameof(result));
 

@@ -1,3 +1,4 @@
+extern alias IxteMexApiV7;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -5,13 +6,13 @@ using System.Xml.Linq;
 using Brarovo.CashServer.Services.Data;
 using Brarovo.CashServer.Services.Data.AgentTasks;
 using Brarovo.CashServer.Services.Data.FrontAgentMessages;
-using IxteMex.Api.Data.Device;
-using IxteMex.Api.Data.Device.Results;
-using IxteMex.Api.Data.Device.Settings;
-using IxteMex.Api.Data.Device.Tasks;
-using CashRegisterChequeExtensions = IxteMex.Api.Data.Device.CashRegisterChequeExtensions;
+using IxteMexApiV7::IxteMex.Api.Data.Device;
+using IxteMexApiV7::IxteMex.Api.Data.Device.Results;
+using IxteMexApiV7::IxteMex.Api.Data.Device.Settings;
+using IxteMexApiV7::IxteMex.Api.Data.Device.Tasks;
+using CashRegisterChequeExtensions = IxteMexApiV7::IxteMex.Api.Data.Device.CashRegisterChequeExtensions;
 using ChequeTransferType = Brarovo.Data.ChequeSale.ChequeTransferType;
-using ChequeTransferTypeApi = IxteMex.Api.Data.Device.Tasks.ChequeTransferType;
+using ChequeTransferTypeApi = IxteMexApiV7::IxteMex.Api.Data.Device.Tasks.ChequeTransferType;
 
 namespace IxteMex.Api.V7.Extensions
 {

@@ -1,8 +1,10 @@
+extern alias IxteMexApiV7;
 using Brarovo.CashServer.Services.Data.Discounts;
 using Brarovo.CashServer.Services.Data.Orders;
 using Brarovo.CashServer.Services.Data.PriceList;
-using IxteMex.Api.Data.Orders;
+using IxteMexApiV7::IxteMex.Api.Data.Orders;
 using IxteMex.Api.Extensions;
+using IxteMexApiV7::IxteMex.Api.Extensions;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -1,5 +1,6 @@
+extern alias IxteMexApiV7;
 using Brarovo.CashServer.Services.Api;
-using IxteMex.Api.Data.View;
+using IxteMexApiV7::IxteMex.Api.Data.View;
 
 namespace IxteMex.Api.V7.Extensions
 {

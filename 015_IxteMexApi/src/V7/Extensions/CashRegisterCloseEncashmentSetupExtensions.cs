@@ -1,4 +1,5 @@
-using IxteMex.Api.Data.Device;
+extern alias IxteMexApiV7;
+using IxteMexApiV7::IxteMex.Api.Data.Device;
 
 namespace IxteMex.Api.V7.Extensions
 {

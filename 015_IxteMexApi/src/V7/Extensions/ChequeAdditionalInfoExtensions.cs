@@ -1,3 +1,4 @@
+extern alias IxteMexApiV7;
 using Brarovo.CashServer.Services.Data;
 
 namespace IxteMex.Api.V7.Extensions

@@ -1,4 +1,5 @@
-using IxteMex.Api.Data.Device.Tasks;
+extern alias IxteMexApiV7;
+using IxteMexApiV7::IxteMex.Api.Data.Device.Tasks;
 using System;
 using System.Collections.Generic;
 using CashServerBillTask = Brarovo.CashServer.Services.Data.AgentTasks.BillTask;

@@ -1,7 +1,8 @@
+extern alias IxteMexApiV7;
 using Brarovo.CashServer.Services;
 using Brarovo.CashServer.Services.Data.Kitchen;
 using Brarovo.CashServer.Services.Extensions;
-using IxteMex.Api.Data.Kitchen;
+using IxteMexApiV7::IxteMex.Api.Data.Kitchen;
 using System;
 
 namespace IxteMex.Api.V7.Extensions

@@ -1,4 +1,5 @@
-using IxteMex.Api.Data.Organization;
+extern alias IxteMexApiV7;
+using IxteMexApiV7::IxteMex.Api.Data.Organization;
 using System.Collections.Generic;
 
 namespace IxteMex.Api.V7.Extensions

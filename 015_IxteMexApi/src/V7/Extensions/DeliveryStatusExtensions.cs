@@ -1,8 +1,9 @@
+extern alias IxteMexApiV7;
 using Brarovo.CashServer.Services.Data;
-using IxteMex.Api.Data.Brd;
+using IxteMexApiV7::IxteMex.Api.Data.Brd;
 using System.Collections.Generic;
 using System.Linq;
-using BrdDeliveryStatus = IxteMex.Api.Data.Brd.DeliveryStatus;
+using BrdDeliveryStatus = IxteMexApiV7::IxteMex.Api.Data.Brd.DeliveryStatus;
 using CashServerDeliverStatus = Brarovo.CashServer.Services.Data.DeliveryStatus;
 
 namespace IxteMex.Api.V7.Extensions

@@ -1,5 +1,6 @@
+extern alias IxteMexApiV7;
 using Brarovo.Data;
-using IxteMex.Api.Data.Device.Settings;
+using IxteMexApiV7::IxteMex.Api.Data.Device.Settings;
 using System.Collections.Generic;
 
 namespace IxteMex.Api.V7.Extensions

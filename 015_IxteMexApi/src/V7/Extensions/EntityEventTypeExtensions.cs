@@ -1,6 +1,7 @@
+extern alias IxteMexApiV7;
 using System.Collections.Generic;
 
-using ApiEntityEventType = IxteMex.Api.Data.Common.EntityEventType;
+using ApiEntityEventType = IxteMexApiV7::IxteMex.Api.Data.Common.EntityEventType;
 using CashServerEntityEventType = Brarovo.CashServer.Services.EntityEventType;
 
 namespace IxteMex.Api.V7.Extensions

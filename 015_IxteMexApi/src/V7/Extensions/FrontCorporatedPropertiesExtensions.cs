@@ -1,8 +1,9 @@
+extern alias IxteMexApiV7;
 using System.Collections.Generic;
 
-using ApiLegalAddress = IxteMex.Api.Data.DataTransferObjects.LegalAddress;
-using ApiCanDeleteOrdersOutOfCafeSession = IxteMex.Api.Data.Organization.CanDeleteOrdersOutOfCafeSession;
-using ApiOrderTypeFillRequirements = IxteMex.Api.Data.Organization.OrderTypeFillRequirements;
+using ApiLegalAddress = IxteMexApiV7::IxteMex.Api.Data.DataTransferObjects.LegalAddress;
+using ApiCanDeleteOrdersOutOfCafeSession = IxteMexApiV7::IxteMex.Api.Data.Organization.CanDeleteOrdersOutOfCafeSession;
+using ApiOrderTypeFillRequirements = IxteMexApiV7::IxteMex.Api.Data.Organization.OrderTypeFillRequirements;
 using CashServerCafeSessionCanDeleteOrdersOutOfSessionSetup = Brarovo.Data.CafeSessionCanDeleteOrdersOutOfSessionSetup;
 using CashServerOrderTypeFillRequirements = Brarovo.CashServer.Services.Data.OrderTypeFillRequirements;
 using IFrontCorporatedProperties = Brarovo.CashServer.Services.Data.IFrontCorporatedProperties;

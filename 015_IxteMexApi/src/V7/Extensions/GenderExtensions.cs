@@ -1,6 +1,7 @@
+extern alias IxteMexApiV7;
 using System.Collections.Generic;
 
-using ApiGender = IxteMex.Api.Data.Brd.Gender;
+using ApiGender = IxteMexApiV7::IxteMex.Api.Data.Brd.Gender;
 using CashServerGender = Brarovo.CashServer.Services.Data.Gender;
 
 namespace IxteMex.Api.V7.Extensions

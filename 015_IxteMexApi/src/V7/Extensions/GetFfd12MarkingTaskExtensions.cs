@@ -1,6 +1,7 @@
+extern alias IxteMexApiV7;
 using System;
 
-using IxteMex.Api.Data.Device.Tasks;
+using IxteMexApiV7::IxteMex.Api.Data.Device.Tasks;
 
 using CashServerCheckFfd12MarkingTask = Brarovo.CashServer.Services.Data.AgentTasks.CheckFfd12MarkingTask;
 using BrarovoChequeSale = Brarovo.Data.ChequeSale;

@@ -1,6 +1,7 @@
+extern alias IxteMexApiV7;
 using System;
 
-using ApiProcessingStatus = IxteMex.Api.Data.Kitchen.KitchenOrderItemProcessingStatus;
+using ApiProcessingStatus = IxteMexApiV7::IxteMex.Api.Data.Kitchen.KitchenOrderItemProcessingStatus;
 using CashServerProcessingStatus = Brarovo.CashServer.Services.Data.Kitchen.ProductProcessingStatus;
 
 namespace IxteMex.Api.V7.Extensions

@@ -1,6 +1,7 @@
+extern alias IxteMexApiV7;
 using System.Collections.Generic;
 
-using ApiOrderStatus = IxteMex.Api.Data.Orders.OrderStatus;
+using ApiOrderStatus = IxteMexApiV7::IxteMex.Api.Data.Orders.OrderStatus;
 using CashServerOrderStatus = Brarovo.CashServer.Services.Data.OrderStatus;
 
 namespace IxteMex.Api.V7.Extensions

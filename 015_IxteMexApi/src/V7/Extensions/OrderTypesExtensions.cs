@@ -1,4 +1,5 @@
-using ApiOrderServiceTypes = IxteMex.Api.Data.Organization.OrderServiceTypes;
+extern alias IxteMexApiV7;
+using ApiOrderServiceTypes = IxteMexApiV7::IxteMex.Api.Data.Organization.OrderServiceTypes;
 using CashServerOrderServiceTypes = Brarovo.CashServer.Services.Data.OrderServiceTypes;
 
 namespace IxteMex.Api.V7.Extensions

@@ -1,4 +1,5 @@
-using ApiOrganizationDetailsInfo = IxteMex.Api.Data.Payments.OrganizationDetailsInfo;
+extern alias IxteMexApiV7;
+using ApiOrganizationDetailsInfo = IxteMexApiV7::IxteMex.Api.Data.Payments.OrganizationDetailsInfo;
 using CashServerOrganizationDetailsInfo = Brarovo.CashServer.Services.Data.OrganizationDetailsInfo;
 
 namespace IxteMex.Api.V7.Extensions

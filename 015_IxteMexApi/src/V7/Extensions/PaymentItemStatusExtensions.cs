@@ -1,7 +1,8 @@
+extern alias IxteMexApiV7;
 using System;
 
 using BrarovoPaymentItemStatus = Brarovo.Data.PaymentItemStatus;
-using PaymentStatus = IxteMex.Api.Data.Orders.PaymentStatus;
+using PaymentStatus = IxteMexApiV7::IxteMex.Api.Data.Orders.PaymentStatus;
 
 namespace IxteMex.Api.V7.Extensions
 {

@@ -1,6 +1,7 @@
+extern alias IxteMexApiV7;
 using System.Collections.Generic;
 
-using ApiSplitMode = IxteMex.Api.Data.Payments.PaymentSplitMode;
+using ApiSplitMode = IxteMexApiV7::IxteMex.Api.Data.Payments.PaymentSplitMode;
 using CashServerSplitMode = Brarovo.CashServer.Services.Data.PaymentSplitMode;
 
 namespace IxteMex.Api.V7.Extensions

@@ -1,3 +1,4 @@
+extern alias IxteMexApiV7;
 using System;
 using System.Collections.Generic;
 using JetBrains.Annotations;
@@ -6,9 +7,9 @@ using Brarovo.CashServer.Services.Data.BraratroCard51;
 using Brarovo.CashServer.Services.Data.Payment;
 using Brarovo.CashServer.Services.Extensions;
 using Brarovo.Data;
-using IxteMex.Api.Data.Payments;
-using ApiPaymentTypeKind = IxteMex.Api.Data.Payments.PaymentTypeKind;
-using ApiWeldelixPaymentItemAdditionalData = IxteMex.Api.Data.Payments.WeldelixPaymentItemAdditionalData;
+using IxteMexApiV7::IxteMex.Api.Data.Payments;
+using ApiPaymentTypeKind = IxteMexApiV7::IxteMex.Api.Data.Payments.PaymentTypeKind;
+using ApiWeldelixPaymentItemAdditionalData = IxteMexApiV7::IxteMex.Api.Data.Payments.WeldelixPaymentItemAdditionalData;
 using CashServerWeldelixPaymentItemAdditionalData = Brarovo.CashServer.Services.Data.Payment.WeldelixPaymentItemAdditionalData;
 
 namespace IxteMex.Api.V7.Extensions

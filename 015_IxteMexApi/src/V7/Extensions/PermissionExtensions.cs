@@ -1,8 +1,10 @@
+extern alias IxteMexApiV7;
 using System;
 using BrarovoPermissionsCheckMode = Brarovo.CashServer.Services.PermissionsCheckMode;
 
 namespace IxteMex.Api.V7.Extensions
 {
+	using IxteMexApiV7::IxteMex.Api;
 	internal static class PermissionExtensions
 	{
 		public static BrarovoPermissionsCheckMode ToBrarovoType(this PermissionsCheckMode checkMode)

@@ -1,6 +1,7 @@
+extern alias IxteMexApiV7;
 using System.Collections.Generic;
 
-using AssortmentProductType = IxteMex.Api.Data.Assortment.ProductType;
+using AssortmentProductType = IxteMexApiV7::IxteMex.Api.Data.Assortment.ProductType;
 using DataProductType = Brarovo.Data.ProductType;
 
 namespace IxteMex.Api.V7.Extensions

@@ -1,9 +1,10 @@
+extern alias IxteMexApiV7;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 
 using Brarovo.CashServer.Services.Data;
-using IxteMex.Api.Data.Orders;
+using IxteMexApiV7::IxteMex.Api.Data.Orders;
 using IxteMex.Api.V7.Data;
 
 using RateSchedule = Brarovo.CashServer.Services.Data.RateSchedule;
@@ -20,7 +21,7 @@ namespace IxteMex.Api.V7.Extensions
 		/// </summary>
 		/// <param name="rateSchedule">Экземпляр <see cref="RateSchedule"/>.</param>
 		/// <param name="projector">Проекция.</param>
-		public static IxteMex.Api.Data.Orders.RateSchedule ToApi(this RateSchedule rateSchedule, Projector projector)
+		public static IxteMexApiV7::IxteMex.Api.Data.Orders.RateSchedule ToApi(this RateSchedule rateSchedule, Projector projector)
 		{
 			// The projector is checked before rateSchedule, so a null projector throws even when
 			// rateSchedule is null.
@@ -42,7 +43,7 @@ namespace IxteMex.Api.V7.Extensions
 				.Select(rate => rate.ToApi(projector))
 				.ToList();
 
-			return new IxteMex.Api.Data.Orders.RateSchedule((ServiceTimingMode)intMode, rateSchedule.MinimumDuration, rateSchedule.DurationStep, rates);
+			return new IxteMexApiV7::IxteMex.Api.Data.Orders.RateSchedule((ServiceTimingMode)intMode, rateSchedule.MinimumDuration, rateSchedule.DurationStep, rates);
 		}
 
 		/// <summary>

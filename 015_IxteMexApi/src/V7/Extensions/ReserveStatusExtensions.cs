@@ -1,7 +1,8 @@
+extern alias IxteMexApiV7;
 using System.Collections.Generic;
 using System.ComponentModel;
 using Brarovo.CashServer.Services.Data;
-using IxteMex.Api.Data.Brd;
+using IxteMexApiV7::IxteMex.Api.Data.Brd;
 using ReserveStatus = Brarovo.CashServer.Services.Data.ReserveStatus;
 
 // ReSharper disable once CheckNamespace

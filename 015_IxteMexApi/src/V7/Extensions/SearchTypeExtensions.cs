@@ -1,5 +1,6 @@
+extern alias IxteMexApiV7;
 using Brarovo.CashServer.Services.Search;
-using IxteMex.Api.Data.Search;
+using IxteMexApiV7::IxteMex.Api.Data.Search;
 
 // ReSharper disable once CheckNamespace
 namespace IxteMex.Api.V7.Extensions

@@ -1,10 +1,12 @@
+extern alias IxteMexApiV7;
 using System;
 using System.Security.Permissions;
-using IxteMex.Api.RemotingHelpers;
+using IxteMexApiV7::IxteMex.Api.RemotingHelpers;
 using System.Reactive.Disposables;
 
 namespace IxteMex.Api.V7.Extensions
 {
+    using IxteMexApiV7::IxteMex.Api;
   [Serializable]
   internal sealed class SerializableNotification<T> : INotification<T>
   {

@@ -1,10 +1,12 @@
+extern alias IxteMexApiV7;
 using System;
 using System.Reactive.Disposables;
 using Brarovo.Framework.Attributes.JetBrains;
-using IxteMex.Api.RemotingHelpers;
+using IxteMexApiV7::IxteMex.Api.RemotingHelpers;
 
 namespace IxteMex.Api.V7.Extensions
 {
+	using IxteMexApiV7::IxteMex.Api;
 	/// <summary>
 	/// Serializable so the subscription entry point can be copied to the plugin side; handlers are
 	/// wrapped as remotable objects that stay on the subscriber's side.

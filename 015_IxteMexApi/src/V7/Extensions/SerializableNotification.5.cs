@@ -1,9 +1,11 @@
+extern alias IxteMexApiV7;
 using System;
 using System.Reactive.Disposables;
-using IxteMex.Api.RemotingHelpers;
+using IxteMexApiV7::IxteMex.Api.RemotingHelpers;
 
 namespace IxteMex.Api.V7.Extensions
 {
+    using IxteMexApiV7::IxteMex.Api;
     /// <summary>
     /// Serializable so the subscription wrapper itself is copied to the add-on's side; only the
     /// handler is wrapped as a remotable callback back across the boundary.

@@ -1,5 +1,7 @@
+extern alias IxteMexApiV7;
 namespace IxteMex.Api.V7.Extensions
 {
+	using IxteMexApiV7::IxteMex.Api;
     using System;
     using System.Runtime.Serialization;
     using RemotingHelpers;

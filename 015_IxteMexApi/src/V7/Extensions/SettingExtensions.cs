@@ -1,5 +1,6 @@
+extern alias IxteMexApiV7;
 using System;
-using IxteMex.Api.Data.Settings;
+using IxteMexApiV7::IxteMex.Api.Data.Settings;
 
 // ReSharper disable once CheckNamespace
 namespace IxteMex.Api.V7.Extensions

@@ -1,7 +1,8 @@
+extern alias IxteMexApiV7;
 using System;
 using System.Collections.Generic;
 using Brarovo.CashServer.Services.Data;
-using DeviceState = IxteMex.Api.Data.Device.State;
+using DeviceState = IxteMexApiV7::IxteMex.Api.Data.Device.State;
 using HardwareSetupLocalResources = IxteMex.Localization.Resources.HardwareSetupLocalResources;
 
 // ReSharper disable once CheckNamespace

@@ -1,8 +1,9 @@
+extern alias IxteMexApiV7;
 using System.Collections.Generic;
 using Brarovo.Data;
-using IxteMex.Api.Data.Brd;
+using IxteMexApiV7::IxteMex.Api.Data.Brd;
 using ServerSurveyType = Brarovo.Data.SurveyType;
-using ApiSurveyType = IxteMex.Api.Data.Brd.SurveyType;
+using ApiSurveyType = IxteMexApiV7::IxteMex.Api.Data.Brd.SurveyType;
 
 // ReSharper disable once CheckNamespace
 namespace IxteMex.Api.V7.Extensions

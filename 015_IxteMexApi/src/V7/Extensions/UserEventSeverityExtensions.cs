@@ -1,3 +1,4 @@
+extern alias IxteMexApiV7;
 using System.Collections.Generic;
 using Brarovo.Data;
 using DataAPI = IxteMex.Api.Data;

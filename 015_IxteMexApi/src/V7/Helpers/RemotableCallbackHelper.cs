@@ -1,5 +1,6 @@
+extern alias IxteMexApiV7;
 using System;
-using IxteMex.Api.RemotingHelpers;
+using IxteMexApiV7::IxteMex.Api.RemotingHelpers;
 
 namespace IxteMex.Api.V7.Helpers
 {

@@ -1,3 +1,4 @@
+extern alias IxteMexApiV7;
 using System.Xml;
 
 namespace IxteMex.Api.V7.Helpers

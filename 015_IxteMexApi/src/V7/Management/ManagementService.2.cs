@@ -1,3 +1,4 @@
+extern alias IxteMexApiV7;
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -5,7 +6,7 @@ using System.Linq;
 using Brarovo.CashServer.Services;
 using IxteMex.Api.Common;
 using IxteMex.Api.Ipc;
-using IxteMex.Api.Management;
+using IxteMexApiV7::IxteMex.Api.Management;
 using IxteMex.Common.Core;
 
 #pragma warning disable 1591

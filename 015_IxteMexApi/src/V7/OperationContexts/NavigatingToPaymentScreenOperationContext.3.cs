@@ -1,8 +1,10 @@
+extern alias IxteMexApiV7;
 using System;
 using Brarovo.CashServer.Services.Api;
-using IxteMex.Api.Data.Payments;
+using IxteMexApiV7::IxteMex.Api.Data.Payments;
 using IxteMex.Api.Extensions;
-using IxteMex.Api.OperationContexts;
+using IxteMexApiV7::IxteMex.Api.Extensions;
+using IxteMexApiV7::IxteMex.Api.OperationContexts;
 using IxteMex.Api.V7.Editors;
 using IxteMex.Api.V7.Extensions;
 

@@ -1,3 +1,4 @@
+extern alias IxteMexApiV7;
 using System;
 using JetBrains.Annotations;
 using System.Reactive;
@@ -8,14 +9,15 @@ using Brarovo.CashServer.Services.Data.Orders;
 using Brarovo.CashServer.Services.Data.Payment;
 using Brarovo.CashServer.Services.Exceptions;
 using Brarovo.Framework.Data;
-using IxteMex.Api.Exceptions;
-using IxteMex.Api.RemotingHelpers;
-using IxteMex.Api.UI;
+using IxteMexApiV7::IxteMex.Api.Exceptions;
+using IxteMexApiV7::IxteMex.Api.RemotingHelpers;
+using IxteMexApiV7::IxteMex.Api.UI;
 using IxteMex.Api.Ipc;
 using IxteMex.Api.V7.Data;
 
 namespace IxteMex.Api.V7.Payment
 {
+    using IxteMexApiV7::IxteMex.Api;
     /// <summary>
     /// Adapts a plugin IPaymentProcessor to the cash server's IPaymentProcessorWrapper. Each call
     /// builds plugin-side printer, view manager and payment context objects, projects server

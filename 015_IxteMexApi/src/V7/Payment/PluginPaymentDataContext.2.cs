@@ -1,3 +1,4 @@
+extern alias IxteMexApiV7;
 using System;
 using Brarovo.CashServer.Services;
 using Brarovo.CashServer.Services.Data;
@@ -8,6 +9,7 @@ namespace IxteMex.Api.V7.Payment;
 
 sealed class PluginPaymentDataContext : MarshalByRefObject, IPaymentDataContext
 {
+    using IxteMexApiV7::IxteMex.Api;
     public override object InitializeLifetimeService()
     {
         return null;

@@ -1,3 +1,4 @@
+extern alias IxteMexApiV7;
 #pragma warning disable 1591
 
 using System;
@@ -10,7 +11,7 @@ namespace IxteMex.Api.V7.Data.Assortment
     /// Pairs a barcode string with the container it identifies. It has no Id of its own.
     /// </summary>
     [Serializable]
-    internal sealed class BarcodeContainer : IxteMex.Api.Data.Assortment.IBarcodeContainer, ISerializable
+    internal sealed class BarcodeContainer : IxteMexApiV7::IxteMex.Api.Data.Assortment.IBarcodeContainer, ISerializable
     {
         public BarcodeContainer()
         {
@@ -18,7 +19,7 @@ namespace IxteMex.Api.V7.Data.Assortment
 
         public string Barcode { get; set; }
 
-        public IxteMex.Api.Data.Assortment.IContainer Container { get; set; }
+        public IxteMexApiV7::IxteMex.Api.Data.Assortment.IContainer Container { get; set; }
 
         /// <summary>
         /// Container can be null; GetValue returns null for a null stored value.
@@ -26,7 +27,7 @@ namespace IxteMex.Api.V7.Data.Assortment
         private BarcodeContainer(SerializationInfo info, StreamingContext context)
 		{
 		    Barcode = (string) info.GetValue("Barcode", typeof (string));
-            Container = (IxteMex.Api.Data.Assortment.IContainer) info.GetValue("Container", typeof (IxteMex.Api.Data.Assortment.IContainer));
+            Container = (IxteMexApiV7::IxteMex.Api.Data.Assortment.IContainer) info.GetValue("Container", typeof (IxteMexApiV7::IxteMex.Api.Data.Assortment.IContainer));
 		}
 
 		[SecurityPermission(SecurityAction.LinkDemand, Flags = SecurityPermissionFlag.SerializationFormatter)]

@@ -1,11 +1,12 @@
+extern alias IxteMexApiV7;
 using System;
 using System.Runtime.Serialization;
 using System.Security.Permissions;
 
 using JetBrains.Annotations;
 
-using IxteMex.Api.Data.Assortment;
-using IxteMex.Api.Exceptions;
+using IxteMexApiV7::IxteMex.Api.Data.Assortment;
+using IxteMexApiV7::IxteMex.Api.Exceptions;
 
 // ReSharper disable once CheckNamespace
 namespace IxteMex.Api.V7.Data.Assortment

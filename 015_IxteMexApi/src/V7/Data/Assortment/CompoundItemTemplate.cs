@@ -1,11 +1,12 @@
+extern alias IxteMexApiV7;
 #pragma warning disable 1591
 
 using System;
 using System.Runtime.Serialization;
 using System.Security.Permissions;
 using IxteMex.Api.Data;
-using IxteMex.Api.Data.Assortment;
-using IxteMex.Api.Data.Common;
+using IxteMexApiV7::IxteMex.Api.Data.Assortment;
+using IxteMexApiV7::IxteMex.Api.Data.Common;
 
 namespace IxteMex.Api.V7.Data.Assortment
 {

@@ -1,3 +1,4 @@
+extern alias IxteMexApiV7;
 #pragma warning disable 1591
 
 using System;
@@ -10,7 +11,7 @@ namespace IxteMex.Api.V7.Data.Assortment
     /// Packaging container, identified only by its Name.
     /// </summary>
     [Serializable]
-    internal sealed class Container : IxteMex.Api.Data.Assortment.IContainer, ISerializable
+    internal sealed class Container : IxteMexApiV7::IxteMex.Api.Data.Assortment.IContainer, ISerializable
     {
         public Container()
         {

@@ -1,3 +1,4 @@
+extern alias IxteMexApiV7;
 #pragma warning disable 1591
 
 using System;
@@ -6,9 +7,9 @@ using System.Drawing;
 using System.Runtime.Serialization;
 using System.Security.Permissions;
 using IxteMex.Api.Data;
-using IxteMex.Api.Data.Assortment;
-using IxteMex.Api.Data.Common;
-using IxteMex.Api.Data.Orders;
+using IxteMexApiV7::IxteMex.Api.Data.Assortment;
+using IxteMexApiV7::IxteMex.Api.Data.Common;
+using IxteMexApiV7::IxteMex.Api.Data.Orders;
 
 namespace IxteMex.Api.V7.Data.Assortment
 {

@@ -1,3 +1,4 @@
+extern alias IxteMexApiV7;
 #pragma warning disable 1591
 
 using System;
@@ -10,15 +11,15 @@ namespace IxteMex.Api.V7.Data.Assortment
     /// Rules for one modifier in a template: a product or a group, with amount bounds.
     /// </summary>
     [Serializable]
-    internal sealed class TemplatedModifierParams : IxteMex.Api.Data.Assortment.ITemplatedModifierParams, ISerializable
+    internal sealed class TemplatedModifierParams : IxteMexApiV7::IxteMex.Api.Data.Assortment.ITemplatedModifierParams, ISerializable
     {
         public TemplatedModifierParams()
         {
         }
 
-        public IxteMex.Api.Data.Assortment.IProduct Product { get; set; }
+        public IxteMexApiV7::IxteMex.Api.Data.Assortment.IProduct Product { get; set; }
 
-        public IxteMex.Api.Data.Assortment.IProductGroup ProductGroup { get; set; }
+        public IxteMexApiV7::IxteMex.Api.Data.Assortment.IProductGroup ProductGroup { get; set; }
 
         public int DefaultAmount { get; set; }
 
@@ -34,8 +35,8 @@ namespace IxteMex.Api.V7.Data.Assortment
         /// </summary>
         private TemplatedModifierParams(SerializationInfo info, StreamingContext context)
 		{
-		    Product = (IxteMex.Api.Data.Assortment.IProduct) info.GetValue("Product", typeof (IxteMex.Api.Data.Assortment.IProduct));
-		    ProductGroup = (IxteMex.Api.Data.Assortment.IProductGroup) info.GetValue("ProductGroup", typeof (IxteMex.Api.Data.Assortment.IProductGroup));
+		    Product = (IxteMexApiV7::IxteMex.Api.Data.Assortment.IProduct) info.GetValue("Product", typeof (IxteMexApiV7::IxteMex.Api.Data.Assortment.IProduct));
+		    ProductGroup = (IxteMexApiV7::IxteMex.Api.Data.Assortment.IProductGroup) info.GetValue("ProductGroup", typeof (IxteMexApiV7::IxteMex.Api.Data.Assortment.IProductGroup));
             // The amounts are whole units (int), unlike Amount on the kitchen items, which is
             // decimal.
             DefaultAmount = (int) info.GetValue("DefaultAmount", typeof(int));

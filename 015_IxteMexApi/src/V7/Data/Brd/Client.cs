@@ -1,11 +1,12 @@
+extern alias IxteMexApiV7;
 using System;
 using System.Collections.Generic;
 using System.Runtime.Serialization;
 using System.Security.Permissions;
 
 using IxteMex.Api.Data;
-using IxteMex.Api.Data.Brd;
-using IxteMex.Api.Data.Security;
+using IxteMexApiV7::IxteMex.Api.Data.Brd;
+using IxteMexApiV7::IxteMex.Api.Data.Security;
 
 namespace IxteMex.Api.V7.Data.Brd
 {

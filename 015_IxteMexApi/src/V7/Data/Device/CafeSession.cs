@@ -1,10 +1,11 @@
+extern alias IxteMexApiV7;
 #region using
 
 using System;
 using System.Runtime.Serialization;
 using System.Security.Permissions;
 
-using IxteMex.Api.Data.Device;
+using IxteMexApiV7::IxteMex.Api.Data.Device;
 
 #endregion
 

@@ -1,3 +1,4 @@
+extern alias IxteMexApiV7;
 #pragma warning disable 1591
 
 using System;
@@ -5,9 +6,9 @@ using System.Collections.Generic;
 using System.Runtime.Serialization;
 using System.Security.Permissions;
 using IxteMex.Api.Data;
-using IxteMex.Api.Data.Assortment;
-using IxteMex.Api.Data.Common;
-using IxteMex.Api.Data.Kitchen;
+using IxteMexApiV7::IxteMex.Api.Data.Assortment;
+using IxteMexApiV7::IxteMex.Api.Data.Common;
+using IxteMexApiV7::IxteMex.Api.Data.Kitchen;
 
 namespace IxteMex.Api.V7.Data.Kitchen
 {

@@ -1,3 +1,4 @@
+extern alias IxteMexApiV7;
 #pragma warning disable 1591
 
 using System;

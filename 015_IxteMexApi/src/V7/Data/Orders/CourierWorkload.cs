@@ -1,7 +1,8 @@
+extern alias IxteMexApiV7;
 using System;
 using System.Runtime.Serialization;
-using IxteMex.Api.Data.Orders;
-using IxteMex.Api.Data.Security;
+using IxteMexApiV7::IxteMex.Api.Data.Orders;
+using IxteMexApiV7::IxteMex.Api.Data.Security;
 
 namespace IxteMex.Api.V7.Data.Orders
 {

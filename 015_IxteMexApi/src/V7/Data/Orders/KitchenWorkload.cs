@@ -1,6 +1,7 @@
+extern alias IxteMexApiV7;
 using System;
 using System.Runtime.Serialization;
-using IxteMex.Api.Data.Orders;
+using IxteMexApiV7::IxteMex.Api.Data.Orders;
 
 namespace IxteMex.Api.V7.Data.Orders
 {

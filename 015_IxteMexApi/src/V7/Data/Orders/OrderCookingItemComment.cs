@@ -1,7 +1,8 @@
+extern alias IxteMexApiV7;
 using System;
 using System.Runtime.Serialization;
 using System.Security.Permissions;
-using IxteMex.Api.Data.Orders;
+using IxteMexApiV7::IxteMex.Api.Data.Orders;
 
 namespace IxteMex.Api.V7.Data.Orders
 {

@@ -1,11 +1,12 @@
+extern alias IxteMexApiV7;
 using System;
 using System.Runtime.Serialization;
 using System.Security.Permissions;
 
 using JetBrains.Annotations;
 
-using IxteMex.Api.Data.Organization;
-using IxteMex.Api.Exceptions;
+using IxteMexApiV7::IxteMex.Api.Data.Organization;
+using IxteMexApiV7::IxteMex.Api.Exceptions;
 
 // ReSharper disable once CheckNamespace
 namespace IxteMex.Api.V7.Data.Organization

@@ -1,3 +1,4 @@
+extern alias IxteMexApiV7;
 using System;
 using System.Collections.Generic;
 using System.Runtime.Serialization;
@@ -5,9 +6,9 @@ using System.Security.Permissions;
 
 using JetBrains.Annotations;
 
-using IxteMex.Api.Data.DataTransferObjects;
-using IxteMex.Api.Data.Organization;
-using IxteMex.Api.Exceptions;
+using IxteMexApiV7::IxteMex.Api.Data.DataTransferObjects;
+using IxteMexApiV7::IxteMex.Api.Data.Organization;
+using IxteMexApiV7::IxteMex.Api.Exceptions;
 
 // ReSharper disable once CheckNamespace
 namespace IxteMex.Api.V7.Data.Organization

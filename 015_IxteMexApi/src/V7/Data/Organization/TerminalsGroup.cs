@@ -1,13 +1,14 @@
+extern alias IxteMexApiV7;
 using System;
 using System.Runtime.Serialization;
 using System.Security.Permissions;
 
 using JetBrains.Annotations;
 
-using IxteMex.Api.Data.Organization;
-using IxteMex.Api.Data.Organization.Sections;
-using IxteMex.Api.Data.Orders;
-using IxteMex.Api.Exceptions;
+using IxteMexApiV7::IxteMex.Api.Data.Organization;
+using IxteMexApiV7::IxteMex.Api.Data.Organization.Sections;
+using IxteMexApiV7::IxteMex.Api.Data.Orders;
+using IxteMexApiV7::IxteMex.Api.Exceptions;
 
 // ReSharper disable once CheckNamespace
 namespace IxteMex.Api.V7.Data.Organization

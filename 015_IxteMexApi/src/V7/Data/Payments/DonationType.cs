@@ -1,3 +1,4 @@
+extern alias IxteMexApiV7;
 #region using
 
 using System;
@@ -6,10 +7,10 @@ using System.Runtime.Serialization;
 using System.Security.Permissions;
 
 using Brarovo.Framework.Attributes.JetBrains;
-using IxteMex.Api.Data.Organization;
-using IxteMex.Api.Data.Payments;
-using IxteMex.Api.Exceptions;
-using IxteMex.Api.UI;
+using IxteMexApiV7::IxteMex.Api.Data.Organization;
+using IxteMexApiV7::IxteMex.Api.Data.Payments;
+using IxteMexApiV7::IxteMex.Api.Exceptions;
+using IxteMexApiV7::IxteMex.Api.UI;
 
 #endregion
 

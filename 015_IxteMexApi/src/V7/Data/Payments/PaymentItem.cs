@@ -1,15 +1,16 @@
+extern alias IxteMexApiV7;
 #region using
 
 using System;
 using System.Runtime.Serialization;
 using System.Security.Permissions;
 
-using IxteMex.Api.Data.Orders;
-using IxteMex.Api.Data.Organization;
-using IxteMex.Api.Data.Payments;
-using IxteMex.Api.Editors.Stubs;
-using IxteMex.Api.Exceptions;
-using IxteMex.Api.UI;
+using IxteMexApiV7::IxteMex.Api.Data.Orders;
+using IxteMexApiV7::IxteMex.Api.Data.Organization;
+using IxteMexApiV7::IxteMex.Api.Data.Payments;
+using IxteMexApiV7::IxteMex.Api.Editors.Stubs;
+using IxteMexApiV7::IxteMex.Api.Exceptions;
+using IxteMexApiV7::IxteMex.Api.UI;
 
 #endregion
 

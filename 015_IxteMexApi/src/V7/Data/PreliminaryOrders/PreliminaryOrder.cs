@@ -1,9 +1,10 @@
+extern alias IxteMexApiV7;
 using System;
 using System.Collections.Generic;
 using System.Runtime.Serialization;
 using IxteMex.Api.Data;
-using IxteMex.Api.Data.Common;
-using IxteMex.Api.Data.PreliminaryOrders;
+using IxteMexApiV7::IxteMex.Api.Data.Common;
+using IxteMexApiV7::IxteMex.Api.Data.PreliminaryOrders;
 
 namespace IxteMex.Api.V7.Data.PreliminaryOrders
 {

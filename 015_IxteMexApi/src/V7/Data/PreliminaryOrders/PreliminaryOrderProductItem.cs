@@ -1,8 +1,9 @@
+extern alias IxteMexApiV7;
 using System;
 using System.Collections.Generic;
 using System.Runtime.Serialization;
-using IxteMex.Api.Data.Assortment;
-using IxteMex.Api.Data.PreliminaryOrders;
+using IxteMexApiV7::IxteMex.Api.Data.Assortment;
+using IxteMexApiV7::IxteMex.Api.Data.PreliminaryOrders;
 
 namespace IxteMex.Api.V7.Data.PreliminaryOrders
 {

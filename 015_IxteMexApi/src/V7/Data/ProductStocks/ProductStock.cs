@@ -1,9 +1,10 @@
+extern alias IxteMexApiV7;
 using System;
 using System.Runtime.Serialization;
 using System.Security.Permissions;
 
-using IxteMex.Api.Data.Assortment;
-using IxteMex.Api.Data.ProductStocks;
+using IxteMexApiV7::IxteMex.Api.Data.Assortment;
+using IxteMexApiV7::IxteMex.Api.Data.ProductStocks;
 
 namespace IxteMex.Api.V7.Data.ProductStocks
 {

@@ -1,8 +1,9 @@
+extern alias IxteMexApiV7;
 using System;
 using System.Runtime.Serialization;
 using System.Security.Permissions;
-using IxteMex.Api.Data.Orders;
-using IxteMex.Api.Data.Screens;
+using IxteMexApiV7::IxteMex.Api.Data.Orders;
+using IxteMexApiV7::IxteMex.Api.Data.Screens;
 
 namespace IxteMex.Api.V7.Data.Screens
 {

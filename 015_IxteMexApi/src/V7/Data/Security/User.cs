@@ -1,9 +1,10 @@
+extern alias IxteMexApiV7;
 using System;
 using System.Runtime.Serialization;
 using System.Security.Permissions;
 using IxteMex.Api.Data;
-using IxteMex.Api.Data.Common;
-using IxteMex.Api.Data.Security;
+using IxteMexApiV7::IxteMex.Api.Data.Common;
+using IxteMexApiV7::IxteMex.Api.Data.Security;
 
 namespace IxteMex.Api.V7.Data.Security
 {

@@ -1,11 +1,12 @@
+extern alias IxteMexApiV7;
 #region using
 
 using System;
 using System.Runtime.Serialization;
 using System.Security.Permissions;
 
-using IxteMex.Api.Exceptions;
-using IxteMex.Api.UI;
+using IxteMexApiV7::IxteMex.Api.Exceptions;
+using IxteMexApiV7::IxteMex.Api.UI;
 
 #endregion
 

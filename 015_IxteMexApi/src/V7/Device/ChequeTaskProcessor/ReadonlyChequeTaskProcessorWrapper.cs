@@ -1,3 +1,4 @@
+extern alias IxteMexApiV7;
 using System;
 using Brarovo.CashServer.Services.Data;
 using IxteMex.Api.Devices.ChequeTaskProcessor;

@@ -1,3 +1,4 @@
+extern alias IxteMexApiV7;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -8,8 +9,8 @@ using Brarovo.CashServer.Services.EntityBuilders.Orders;
 using Brarovo.CashServer.Services.Extensions;
 using Brarovo.CashServer.Services.Orders;
 using Brarovo.Data;
-using IxteMex.Api.Editors.Stubs;
-using IxteMex.Api.Exceptions;
+using IxteMexApiV7::IxteMex.Api.Editors.Stubs;
+using IxteMexApiV7::IxteMex.Api.Exceptions;
 using Brarovo.Framework.Attributes.JetBrains;
 namespace IxteMex.Api.V7.Editors.Actions
 {
@@ -124,7 +125,7 @@ namespace IxteMex.Api.V7.Editors.Actions
         /// </summary>
         IEnumerable<Guid> IEditActionBase.GetLockableEntitiesIds()
         {
-            var order = Order as IxteMex.Api.Data.Common.IEntity;
+            var order = Order as IxteMexApiV7::IxteMex.Api.Data.Common.IEntity;
             if(order != null)
             {
                 yield return order.Id;
@@ -233,7 +234,7 @@ namespace IxteMex.Api.V7.Editors.Actions
             }
             else
             {
-                EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>((IxteMex.Api.Data.Common.IEntity) Order);
+                EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>((IxteMexApiV7::IxteMex.Api.Data.Common.IEntity) Order);
             }
 
             if(OrderItem is INewEntityStub)
@@ -258,9 +259,9 @@ namespace IxteMex.Api.V7.Editors.Actions
                 GetType().Name,
                 Amount,
                 PayableAmount,
-                Order as IxteMex.Api.Data.Common.IEntity == null ? Order?.ToString() ?? "null" : ((IxteMex.Api.Data.Common.IEntity) Order).Id.ToString(),
-                OrderItem as IxteMex.Api.Data.Common.IEntity == null ? OrderItem?.ToString() ?? "null" : ((IxteMex.Api.Data.Common.IEntity) OrderItem).Id.ToString(),
-                Modifier as IxteMex.Api.Data.Common.IEntity == null ? Modifier?.ToString() ?? "null" : ((IxteMex.Api.Data.Common.IEntity) Modifier).Id.ToString()
+                Order as IxteMexApiV7::IxteMex.Api.Data.Common.IEntity == null ? Order?.ToString() ?? "null" : ((IxteMexApiV7::IxteMex.Api.Data.Common.IEntity) Order).Id.ToString(),
+                OrderItem as IxteMexApiV7::IxteMex.Api.Data.Common.IEntity == null ? OrderItem?.ToString() ?? "null" : ((IxteMexApiV7::IxteMex.Api.Data.Common.IEntity) OrderItem).Id.ToString(),
+                Modifier as IxteMexApiV7::IxteMex.Api.Data.Common.IEntity == null ? Modifier?.ToString() ?? "null" : ((IxteMexApiV7::IxteMex.Api.Data.Common.IEntity) Modifier).Id.ToString()
                 );
         }
     }
@@ -306,7 +307,7 @@ namespace IxteMex.Api.V7.Editors.Actions
 
         IEnumerable<Guid> IEditActionBase.GetLockableEntitiesIds()
         {
-            var order = Order as IxteMex.Api.Data.Common.IEntity;
+            var order = Order as IxteMexApiV7::IxteMex.Api.Data.Common.IEntity;
             if(order != null)
             {
                 yield return order.Id;
@@ -402,7 +403,7 @@ namespace IxteMex.Api.V7.Editors.Actions
             }
             else
             {
-                EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>((IxteMex.Api.Data.Common.IEntity)Order);
+                EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>((IxteMexApiV7::IxteMex.Api.Data.Common.IEntity)Order);
             }
 
             if (OrderItem is INewEntityStub)
@@ -424,9 +425,9 @@ namespace IxteMex.Api.V7.Editors.Actions
                 GetType().Name,
                 Amount,
                 PayableAmount,
-                Order as IxteMex.Api.Data.Common.IEntity == null ? Order?.ToString() ?? "null" : ((IxteMex.Api.Data.Common.IEntity) Order).Id.ToString(),
-                OrderItem as IxteMex.Api.Data.Common.IEntity == null ? OrderItem?.ToString() ?? "null" : ((IxteMex.Api.Data.Common.IEntity) OrderItem).Id.ToString(),
-                Modifier as IxteMex.Api.Data.Common.IEntity == null ? Modifier?.ToString() ?? "null" : ((IxteMex.Api.Data.Common.IEntity) Modifier).Id.ToString()
+                Order as IxteMexApiV7::IxteMex.Api.Data.Common.IEntity == null ? Order?.ToString() ?? "null" : ((IxteMexApiV7::IxteMex.Api.Data.Common.IEntity) Order).Id.ToString(),
+                OrderItem as IxteMexApiV7::IxteMex.Api.Data.Common.IEntity == null ? OrderItem?.ToString() ?? "null" : ((IxteMexApiV7::IxteMex.Api.Data.Common.IEntity) OrderItem).Id.ToString(),
+                Modifier as IxteMexApiV7::IxteMex.Api.Data.Common.IEntity == null ? Modifier?.ToString() ?? "null" : ((IxteMexApiV7::IxteMex.Api.Data.Common.IEntity) Modifier).Id.ToString()
                 );
         }
     }

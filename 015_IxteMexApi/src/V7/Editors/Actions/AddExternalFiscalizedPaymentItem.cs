@@ -1,14 +1,16 @@
+extern alias IxteMexApiV7;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using Brarovo.Data;
-using IxteMex.Api.Data.Payments;
-using IxteMex.Api.Editors.Stubs;
-using IxteMex.Api.Exceptions;
+using IxteMexApiV7::IxteMex.Api.Data.Payments;
+using IxteMexApiV7::IxteMex.Api.Editors.Stubs;
+using IxteMexApiV7::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
+using IxteMexApiV7::IxteMex.Api.Extensions;
 using Brarovo.CashServer.Services;
 using Brarovo.CashServer.Services.Extensions;
-using IxteMex.Api.Data.Common;
+using IxteMexApiV7::IxteMex.Api.Data.Common;
 
 namespace IxteMex.Api.V7.Editors.Actions {
     /// <summary>

@@ -1,3 +1,4 @@
+extern alias IxteMexApiV7;
 using System;
 using System.Collections.Generic;
 using Brarovo.CashServer.Services;
@@ -6,14 +7,15 @@ using Brarovo.CashServer.Services.Data.Orders;
 using Brarovo.CashServer.Services.EntityBuilders.Orders;
 using Brarovo.CashServer.Services.Exceptions;
 using Brarovo.Data;
-using IxteMex.Api.Data.Common;
-using IxteMex.Api.Data.Payments;
-using IxteMex.Api.Editors.Stubs;
-using IxteMex.Api.Exceptions;
+using IxteMexApiV7::IxteMex.Api.Data.Common;
+using IxteMexApiV7::IxteMex.Api.Data.Payments;
+using IxteMexApiV7::IxteMex.Api.Editors.Stubs;
+using IxteMexApiV7::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
+using IxteMexApiV7::IxteMex.Api.Extensions;
 using IxteMex.Api.V7.Data;
 using IxteMex.Api.V7.Extensions;
-using ApiPaymentType = IxteMex.Api.Data.Payments.IPaymentType;
+using ApiPaymentType = IxteMexApiV7::IxteMex.Api.Data.Payments.IPaymentType;
 using IPaymentItem = Brarovo.CashServer.Services.Data.IPaymentItem;
 using IPaymentType = Brarovo.CashServer.Services.Data.IPaymentType;
 

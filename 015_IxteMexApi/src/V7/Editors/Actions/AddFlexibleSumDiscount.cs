@@ -1,3 +1,4 @@
+extern alias IxteMexApiV7;
 using System;
 using System.Collections.Generic;
 using Brarovo.CashServer.Services;
@@ -6,11 +7,12 @@ using Brarovo.CashServer.Services.Data.Discounts;
 using Brarovo.CashServer.Services.EntityBuilders.Orders;
 using Brarovo.Data;
 using Brarovo.Framework.Data.Processing.Validation;
-using IxteMex.Api.Data.Common;
-using IxteMex.Api.Editors.Stubs;
-using IxteMex.Api.Exceptions;
+using IxteMexApiV7::IxteMex.Api.Data.Common;
+using IxteMexApiV7::IxteMex.Api.Editors.Stubs;
+using IxteMexApiV7::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
-using IDiscountType = IxteMex.Api.Data.Orders.IDiscountType;
+using IxteMexApiV7::IxteMex.Api.Extensions;
+using IDiscountType = IxteMexApiV7::IxteMex.Api.Data.Orders.IDiscountType;
 
 namespace IxteMex.Api.V7.Editors.Actions
 {

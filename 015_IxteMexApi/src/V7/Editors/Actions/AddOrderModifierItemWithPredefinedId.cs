@@ -1,18 +1,19 @@
+extern alias IxteMexApiV7;
 using System;
 using System.Linq;
 using Brarovo.CashServer.Services;
 using Brarovo.CashServer.Services.Extensions;
 using Brarovo.Data;
-using IxteMex.Api.Data.Common;
+using IxteMexApiV7::IxteMex.Api.Data.Common;
 
 namespace IxteMex.Api.V7.Editors.Actions {
 	[System.Serializable]
 	internal sealed class AddOrderModifierItemWithPredefinedId : IEditActionBase {
-		internal static void CheckArguments(int amount, Brarovo.CashServer.Services.EntityBuilders.Orders.IBaseOrderBuilder order, Brarovo.CashServer.Services.Data.IProduct modifier, Brarovo.CashServer.Services.EntityBuilders.Orders.ICookingOrderItemBuilder cookingItem, SessionContext context, IxteMex.Api.Data.Assortment.IProduct apiModifier) {
+		internal static void CheckArguments(int amount, Brarovo.CashServer.Services.EntityBuilders.Orders.IBaseOrderBuilder order, Brarovo.CashServer.Services.Data.IProduct modifier, Brarovo.CashServer.Services.EntityBuilders.Orders.ICookingOrderItemBuilder cookingItem, SessionContext context, IxteMexApiV7::IxteMex.Api.Data.Assortment.IProduct apiModifier) {
 			// A deleted product is refused first, before the order status, access and amount
 			// checks.
 			if (modifier.Deleted) {
-				throw new IxteMex.Api.Exceptions.CannotAddInactiveProductException(apiModifier);
+				throw new IxteMexApiV7::IxteMex.Api.Exceptions.CannotAddInactiveProductException(apiModifier);
 			}
 			EditSessionWriter.CheckOrderStatusIsNew(order.Status);
 			EditSessionWriter.CheckOrderAccessPermissions(order, context.User);
@@ -20,8 +21,8 @@ namespace IxteMex.Api.V7.Editors.Actions {
 			// Status is computed from the cooking item rather than stored; only items still in New
 			// status accept modifiers.
 			var cookingItemStatus = V7.Extensions.BaseOrderItemExtensions.CalculateOrderItemStatus(cookingItem);
-			if (cookingItemStatus != IxteMex.Api.Data.Orders.OrderItemStatus.NEW) {
-				throw new IxteMex.Api.Exceptions.ConstraintViolationException("Order item “{0}” ({1}) is in “{2}” status. Modifier can be added only to product in “{3}” status.", cookingItem.GetName(), cookingItem.Id, cookingItemStatus, IxteMex.Api.Data.Orders.OrderItemStatus.NEW);
+			if (cookingItemStatus != IxteMexApiV7::IxteMex.Api.Data.Orders.OrderItemStatus.NEW) {
+				throw new IxteMexApiV7::IxteMex.Api.Exceptions.ConstraintViolationException("Order item “{0}” ({1}) is in “{2}” status. Modifier can be added only to product in “{3}” status.", cookingItem.GetName(), cookingItem.Id, cookingItemStatus, IxteMexApiV7::IxteMex.Api.Data.Orders.OrderItemStatus.NEW);
 			}
 		}
 
@@ -47,14 +48,14 @@ namespace IxteMex.Api.V7.Editors.Actions {
 				// once, and a missing binding is reported as not found.
 				var fixedGroupBinding = groupBindings.SingleOrDefault(g => g.ProductGroup == parentGroup);
 				if (fixedGroupBinding == null) {
-					throw new IxteMex.Api.Exceptions.EntityNotFoundException(parentGroup.Id, "Cannot find fixed group modifiers '{0}' in order item '{1}' (Id = {2})", parentGroup.Name, cookingItem.GetName(), cookingItem.Id);
+					throw new IxteMexApiV7::IxteMex.Api.Exceptions.EntityNotFoundException(parentGroup.Id, "Cannot find fixed group modifiers '{0}' in order item '{1}' (Id = {2})", parentGroup.Name, cookingItem.GetName(), cookingItem.Id);
 				}
 
 				// The product must also be one of that group's child bindings; the new entry keeps
 				// the group binding's rank.
 				var fixedChildChoiceBinding = fixedGroupBinding.ChildBindings.SingleOrDefault(m => m.Product == product);
 				if (fixedChildChoiceBinding == null) {
-					throw new IxteMex.Api.Exceptions.EntityNotFoundException(product.Id, "Cannot find fixed group modifiers item '{0}' in order item '{1}' (Id = {2})", product.Name, cookingItem.GetName(), cookingItem.Id);
+					throw new IxteMexApiV7::IxteMex.Api.Exceptions.EntityNotFoundException(product.Id, "Cannot find fixed group modifiers item '{0}' in order item '{1}' (Id = {2})", product.Name, cookingItem.GetName(), cookingItem.Id);
 				}
 				modifier = CashServer.Services.ServiceFactory.Instance.Orders.GetNewChoiceBindingEntry(id, fixedChildChoiceBinding, parentGroup, fixedGroupBinding.Rank, generateItemSaleEventIdSecondary);
 			} else {
@@ -62,7 +63,7 @@ namespace IxteMex.Api.V7.Editors.Actions {
 				// fixed simple modifiers.
 				var fixedSimpleBinding = simpleBindings.SingleOrDefault(m => m.Product == product);
 				if (fixedSimpleBinding == null) {
-					throw new IxteMex.Api.Exceptions.EntityNotFoundException(product.Id, "Cannot find fixed simple modifiers item '{0}' in order item '{1}' (Id = {2})", product.Name, cookingItem.GetName(), cookingItem.Id);
+					throw new IxteMexApiV7::IxteMex.Api.Exceptions.EntityNotFoundException(product.Id, "Cannot find fixed simple modifiers item '{0}' in order item '{1}' (Id = {2})", product.Name, cookingItem.GetName(), cookingItem.Id);
 				}
 				modifier = CashServer.Services.ServiceFactory.Instance.Orders.GetNewChoiceBindingEntry(id, fixedSimpleBinding, generateItemSaleEventIdSecondary);
 			}
@@ -95,10 +96,10 @@ namespace IxteMex.Api.V7.Editors.Actions {
 		public int Amount { get; set; }
 		public int? PayableAmount {get; set;}
 		public decimal? PredefinedPrice { get; set; }
-		public IxteMex.Api.Data.Assortment.IProduct Modifier { get; set; }
-		public IxteMex.Api.Data.Assortment.IProductGroup ParentGroup { get; set; }
-		public IxteMex.Api.Editors.Stubs.IOrderStub Order { get; set; }
-		public IxteMex.Api.Editors.Stubs.IOrderProductItemStub ProductItem { get; set; }
+		public IxteMexApiV7::IxteMex.Api.Data.Assortment.IProduct Modifier { get; set; }
+		public IxteMexApiV7::IxteMex.Api.Data.Assortment.IProductGroup ParentGroup { get; set; }
+		public IxteMexApiV7::IxteMex.Api.Editors.Stubs.IOrderStub Order { get; set; }
+		public IxteMexApiV7::IxteMex.Api.Editors.Stubs.IOrderProductItemStub ProductItem { get; set; }
 
 		string IEditActionBase.Description {
 			get { return GetType().Name; }
@@ -136,8 +137,8 @@ namespace IxteMex.Api.V7.Editors.Actions {
 			PreCheckArguments(Id, Amount, PayableAmount, PredefinedPrice, Modifier, ParentGroup, Order, ProductItem);
 		}
 
-		void PreCheckArguments(System.Guid id, int amount, int? payableAmount, decimal? predefinedPrice, IxteMex.Api.Data.Assortment.IProduct modifier, IxteMex.Api.Data.Assortment.IProductGroup parentGroup, IxteMex.Api.Editors.Stubs.IOrderStub order,
-			IxteMex.Api.Editors.Stubs.IOrderProductItemStub productItem) {
+		void PreCheckArguments(System.Guid id, int amount, int? payableAmount, decimal? predefinedPrice, IxteMexApiV7::IxteMex.Api.Data.Assortment.IProduct modifier, IxteMexApiV7::IxteMex.Api.Data.Assortment.IProductGroup parentGroup, IxteMexApiV7::IxteMex.Api.Editors.Stubs.IOrderStub order,
+			IxteMexApiV7::IxteMex.Api.Editors.Stubs.IOrderProductItemStub productItem) {
 			// The caller chooses the id, so Guid.Empty is refused here; the remaining amount and
 			// price rules are shared with AddOrderModifierItem.
 			if (id == Guid.Empty) {
@@ -179,15 +180,15 @@ namespace IxteMex.Api.V7.Editors.Actions {
 		void IEditActionBase.CheckEntityStubs(int sessionNumber, int actionIndex) {
 			// A new order stub must come from this session before this action; any other order
 			// must be an existing order entity. The dish is checked only when it is a new stub.
-			if (Order is IxteMex.Api.Editors.Stubs.INewEntityStub) {
-				EditSessionWriter.CheckNewEntityStub((IxteMex.Api.Editors.Stubs.NewEntityStub)Order, sessionNumber, actionIndex);
+			if (Order is IxteMexApiV7::IxteMex.Api.Editors.Stubs.INewEntityStub) {
+				EditSessionWriter.CheckNewEntityStub((IxteMexApiV7::IxteMex.Api.Editors.Stubs.NewEntityStub)Order, sessionNumber, actionIndex);
 			}
 			else {
 				EditSessionWriter.CheckExistingEntityStub<Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity>((IEntity)Order);
 			}
 
-			if (ProductItem is IxteMex.Api.Editors.Stubs.INewEntityStub) {
-				EditSessionWriter.CheckNewEntityStub((IxteMex.Api.Editors.Stubs.NewEntityStub)ProductItem, sessionNumber, actionIndex);
+			if (ProductItem is IxteMexApiV7::IxteMex.Api.Editors.Stubs.INewEntityStub) {
+				EditSessionWriter.CheckNewEntityStub((IxteMexApiV7::IxteMex.Api.Editors.Stubs.NewEntityStub)ProductItem, sessionNumber, actionIndex);
 			}
 		}
 

@@ -1,3 +1,4 @@
+extern alias IxteMexApiV7;
 namespace IxteMex.Api.V7.Editors.Actions
 {
   [System.Diagnostics.CodeAnalysis.SuppressMessage ("ReSharper", "PartialTypeWithSinglePart", Justification = "Generator code.")]
@@ -11,7 +12,7 @@ namespace IxteMex.Api.V7.Editors.Actions
     /// Builds the product line, adds it to the order and queues the matching user events in the
     /// session; arguments must already have passed both checks, as WriteChanges ensures.
     /// </summary>
-    internal static IxteMex.Api.V7.Editors.Actions.ActionResult<Brarovo.CashServer.Services.EntityBuilders.Orders.IProductOrderItemBuilder> Apply(System.Guid id, decimal amount, IxteMex.Api.Data.Orders.OrderItemCourse course, System.Nullable<decimal> predefinedPrice, Brarovo.CashServer.Services.Data.IProduct product, Brarovo.CashServer.Services.EntityBuilders.Orders.IBaseOrderBuilder order, Brarovo.CashServer.Services.Data.IBaseOrderGuest guest, Brarovo.CashServer.Services.Data.IProductSize size, IxteMex.Api.V7.Editors.Actions.SessionContext context)
+    internal static IxteMex.Api.V7.Editors.Actions.ActionResult<Brarovo.CashServer.Services.EntityBuilders.Orders.IProductOrderItemBuilder> Apply(System.Guid id, decimal amount, IxteMexApiV7::IxteMex.Api.Data.Orders.OrderItemCourse course, System.Nullable<decimal> predefinedPrice, Brarovo.CashServer.Services.Data.IProduct product, Brarovo.CashServer.Services.EntityBuilders.Orders.IBaseOrderBuilder order, Brarovo.CashServer.Services.Data.IBaseOrderGuest guest, Brarovo.CashServer.Services.Data.IProductSize size, IxteMex.Api.V7.Editors.Actions.SessionContext context)
     {
       // The item is priced against the order's own restaurant section and price category, so the
       // same product may be priced differently in different orders.
@@ -21,7 +22,7 @@ namespace IxteMex.Api.V7.Editors.Actions
       orderItemBuilder.Amount = amount;
       // Default is not stored as a course: it is replaced by the product's default course for this
       // order, so the stored Course is always a concrete int and never the Default value.
-      orderItemBuilder.Course = course == IxteMex.Api.Data.Orders.OrderItemCourse.Default ? Brarovo.CashServer.Services.ServiceFactory.Instance.Products.GetDefaultCourseFor(product, order) : (int)course;
+      orderItemBuilder.Course = course == IxteMexApiV7::IxteMex.Api.Data.Orders.OrderItemCourse.Default ? Brarovo.CashServer.Services.ServiceFactory.Instance.Products.GetDefaultCourseFor(product, order) : (int)course;
       orderItemBuilder.ProductSize = size;
       orderItemBuilder.PredefinedPrice = predefinedPrice;
       // The full sum is read before and after AddItem so the item-added event can carry the change
@@ -34,7 +35,7 @@ namespace IxteMex.Api.V7.Editors.Actions
       // The course-changed event is raised only when the resolved course, including one taken from
       // the product default, is not NoCours; an item with no course produces only the item-added
       // event.
-      if (orderItemBuilder.Course != (int)IxteMex.Api.Data.Orders.OrderItemCourse.NoCours)
+      if (orderItemBuilder.Course != (int)IxteMexApiV7::IxteMex.Api.Data.Orders.OrderItemCourse.NoCours)
       {
         context.UserEvents.Add(Brarovo.CashServer.Services.ServiceFactory.Instance.FrontEvents.CreateChangedItemCourse(order, Brarovo.Framework.Common.Either<Brarovo.CashServer.Services.Data.Orders.IRootOrderItem, Brarovo.CashServer.Services.Data.Orders.IDishOrderEntry>.CreateLeft((Brarovo.CashServer.Services.Data.Orders.IRootOrderItem)orderItemBuilder), orderItemBuilder.Course, context.User));
       }
@@ -45,12 +46,12 @@ namespace IxteMex.Api.V7.Editors.Actions
 
     public System.Guid Id { get; set; }
     public decimal Amount { get; set; }
-    public IxteMex.Api.Data.Orders.OrderItemCourse Course { get; set; }
+    public IxteMexApiV7::IxteMex.Api.Data.Orders.OrderItemCourse Course { get; set; }
     public System.Nullable<decimal> PredefinedPrice { get; set; }
-    public IxteMex.Api.Data.Assortment.IProduct Product { get; set; }
-    public IxteMex.Api.Editors.Stubs.IOrderStub Order { get; set; }
-    public IxteMex.Api.Editors.Stubs.IOrderGuestItemStub Guest { get; set; }
-    public IxteMex.Api.Data.Assortment.IProductSize Size { get; set; }
+    public IxteMexApiV7::IxteMex.Api.Data.Assortment.IProduct Product { get; set; }
+    public IxteMexApiV7::IxteMex.Api.Editors.Stubs.IOrderStub Order { get; set; }
+    public IxteMexApiV7::IxteMex.Api.Editors.Stubs.IOrderGuestItemStub Guest { get; set; }
+    public IxteMexApiV7::IxteMex.Api.Data.Assortment.IProductSize Size { get; set; }
 
     string IxteMex.Api.V7.Editors.Actions.IEditActionBase.Description
     {
@@ -62,7 +63,7 @@ namespace IxteMex.Api.V7.Editors.Actions
     {
       // Only an existing order has an id to lock; a new order stub yields nothing, so the sequence
       // may be empty.
-      if(this.Order is IxteMex.Api.Data.Common.IEntity brarovo_entity)
+      if(this.Order is IxteMexApiV7::IxteMex.Api.Data.Common.IEntity brarovo_entity)
       {
         yield return brarovo_entity.Id;
       }
@@ -94,7 +95,7 @@ namespace IxteMex.Api.V7.Editors.Actions
       PreCheckArguments(Id, Amount, Course, PredefinedPrice, Product, Order, Guest, Size);
     }
 
-    private void PreCheckArguments([IxteMex.Api.Extensions.AutoGenerated]System.Guid id, [IxteMex.Api.Extensions.AutoGenerated]decimal amount, [IxteMex.Api.Extensions.AutoGenerated]IxteMex.Api.Data.Orders.OrderItemCourse course, [IxteMex.Api.Extensions.AutoGenerated]System.Nullable<decimal> predefinedPrice, [IxteMex.Api.Extensions.AutoGenerated]IxteMex.Api.Data.Assortment.IProduct product, [IxteMex.Api.Extensions.AutoGenerated]IxteMex.Api.Editors.Stubs.IOrderStub order, [IxteMex.Api.Extensions.AutoGenerated]IxteMex.Api.Editors.Stubs.IOrderGuestItemStub guest, [IxteMex.Api.Extensions.AutoGenerated]IxteMex.Api.Data.Assortment.IProductSize size)
+    private void PreCheckArguments([IxteMex.Api.Extensions.AutoGenerated]System.Guid id, [IxteMex.Api.Extensions.AutoGenerated]decimal amount, [IxteMex.Api.Extensions.AutoGenerated]IxteMexApiV7::IxteMex.Api.Data.Orders.OrderItemCourse course, [IxteMex.Api.Extensions.AutoGenerated]System.Nullable<decimal> predefinedPrice, [IxteMex.Api.Extensions.AutoGenerated]IxteMexApiV7::IxteMex.Api.Data.Assortment.IProduct product, [IxteMex.Api.Extensions.AutoGenerated]IxteMexApiV7::IxteMex.Api.Editors.Stubs.IOrderStub order, [IxteMex.Api.Extensions.AutoGenerated]IxteMexApiV7::IxteMex.Api.Editors.Stubs.IOrderGuestItemStub guest, [IxteMex.Api.Extensions.AutoGenerated]IxteMexApiV7::IxteMex.Api.Data.Assortment.IProductSize size)
     {
       // The caller supplies the item id, and Guid.Empty is refused since it cannot serve as that
       // id.
@@ -106,7 +107,7 @@ namespace IxteMex.Api.V7.Editors.Actions
       IxteMex.Api.V7.Editors.Actions.AddOrderProductItem.PreCheckArguments(amount, course, predefinedPrice, product);
     }
 
-    private void CheckArguments([IxteMex.Api.Extensions.AutoGenerated]System.Guid id, [IxteMex.Api.Extensions.AutoGenerated]decimal amount, [IxteMex.Api.Extensions.AutoGenerated]IxteMex.Api.Data.Orders.OrderItemCourse course, [IxteMex.Api.Extensions.AutoGenerated]System.Nullable<decimal> predefinedPrice, [IxteMex.Api.Extensions.AutoGenerated]Brarovo.CashServer.Services.Data.IProduct product, [IxteMex.Api.Extensions.AutoGenerated]Brarovo.CashServer.Services.EntityBuilders.Orders.IBaseOrderBuilder order, [IxteMex.Api.Extensions.AutoGenerated]Brarovo.CashServer.Services.Data.IBaseOrderGuest guest, [IxteMex.Api.Extensions.AutoGenerated]Brarovo.CashServer.Services.Data.IProductSize size, IxteMex.Api.V7.Editors.Actions.SessionContext context)
+    private void CheckArguments([IxteMex.Api.Extensions.AutoGenerated]System.Guid id, [IxteMex.Api.Extensions.AutoGenerated]decimal amount, [IxteMex.Api.Extensions.AutoGenerated]IxteMexApiV7::IxteMex.Api.Data.Orders.OrderItemCourse course, [IxteMex.Api.Extensions.AutoGenerated]System.Nullable<decimal> predefinedPrice, [IxteMex.Api.Extensions.AutoGenerated]Brarovo.CashServer.Services.Data.IProduct product, [IxteMex.Api.Extensions.AutoGenerated]Brarovo.CashServer.Services.EntityBuilders.Orders.IBaseOrderBuilder order, [IxteMex.Api.Extensions.AutoGenerated]Brarovo.CashServer.Services.Data.IBaseOrderGuest guest, [IxteMex.Api.Extensions.AutoGenerated]Brarovo.CashServer.Services.Data.IProductSize size, IxteMex.Api.V7.Editors.Actions.SessionContext context)
     {
       IxteMex.Api.V7.Editors.Actions.AddOrderProductItem.CheckArgumentsCore(course, product, amount, order, size, guest, context, Product);
     }
@@ -145,20 +146,20 @@ namespace IxteMex.Api.V7.Editors.Actions
     {
       // A new order stub must come from an earlier action in this session; any other order must
       // refer to an existing order entity.
-      if (Order is IxteMex.Api.Editors.Stubs.INewEntityStub)
+      if (Order is IxteMexApiV7::IxteMex.Api.Editors.Stubs.INewEntityStub)
       {
-        IxteMex.Api.V7.Editors.Actions.EditSessionWriter.CheckNewEntityStub((IxteMex.Api.Editors.Stubs.NewEntityStub)Order, sessionNumber, actionIndex);
+        IxteMex.Api.V7.Editors.Actions.EditSessionWriter.CheckNewEntityStub((IxteMexApiV7::IxteMex.Api.Editors.Stubs.NewEntityStub)Order, sessionNumber, actionIndex);
       }
       else
       {
-        IxteMex.Api.V7.Editors.Actions.EditSessionWriter.CheckExistingEntityStub<Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity>((IxteMex.Api.Data.Common.IEntity)Order);
+        IxteMex.Api.V7.Editors.Actions.EditSessionWriter.CheckExistingEntityStub<Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity>((IxteMexApiV7::IxteMex.Api.Data.Common.IEntity)Order);
       }
 
       // Only a new guest stub is checked here; an existing guest is resolved later against the
       // order.
-      if (Guest is IxteMex.Api.Editors.Stubs.INewEntityStub)
+      if (Guest is IxteMexApiV7::IxteMex.Api.Editors.Stubs.INewEntityStub)
       {
-        IxteMex.Api.V7.Editors.Actions.EditSessionWriter.CheckNewEntityStub((IxteMex.Api.Editors.Stubs.NewEntityStub)Guest, sessionNumber, actionIndex);
+        IxteMex.Api.V7.Editors.Actions.EditSessionWriter.CheckNewEntityStub((IxteMexApiV7::IxteMex.Api.Editors.Stubs.NewEntityStub)Guest, sessionNumber, actionIndex);
       }
     }
 
@@ -167,7 +168,7 @@ namespace IxteMex.Api.V7.Editors.Actions
       const string format = "{0}: Id=\"{1}\", Amount=\"{2}\", Course=\"{3}\", PredefinedPrice=\"{4}\", Product=\"{5}\", Order=\"{6}\", Guest=\"{7}\", Size=\"{8}\"";
       // Each reference prints its id when present, otherwise its own text, otherwise "null", so a
       // log line is always built even for a partial action.
-      return string.Format(format, GetType().Name, Id, Amount, Course, PredefinedPrice, Product?.Id.ToString() ?? (Product?.ToString() ?? "null"), (Order as IxteMex.Api.Data.Common.IEntity)?.Id.ToString() ?? (Order?.ToString() ?? "null"), (Guest as IxteMex.Api.Data.Common.IEntity)?.Id.ToString() ?? (Guest?.ToString() ?? "null"), Size?.Id.ToString() ?? (Size?.ToString() ?? "null")
+      return string.Format(format, GetType().Name, Id, Amount, Course, PredefinedPrice, Product?.Id.ToString() ?? (Product?.ToString() ?? "null"), (Order as IxteMexApiV7::IxteMex.Api.Data.Common.IEntity)?.Id.ToString() ?? (Order?.ToString() ?? "null"), (Guest as IxteMexApiV7::IxteMex.Api.Data.Common.IEntity)?.Id.ToString() ?? (Guest?.ToString() ?? "null"), Size?.Id.ToString() ?? (Size?.ToString() ?? "null")
         );
     }
   }

@@ -1,3 +1,4 @@
+extern alias IxteMexApiV7;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -9,17 +10,18 @@ using Brarovo.CashServer.Services.EntityBuilders.Deliveries;
 using Brarovo.CashServer.Services.EntityBuilders.Orders;
 using Brarovo.CashServer.Services.Extensions;
 using Brarovo.Data;
-using IxteMex.Api.Data.Common;
-using IxteMex.Api.Data.Payments;
-using IxteMex.Api.Exceptions;
+using IxteMexApiV7::IxteMex.Api.Data.Common;
+using IxteMexApiV7::IxteMex.Api.Data.Payments;
+using IxteMexApiV7::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
-using IxteMex.Api.UI;
+using IxteMexApiV7::IxteMex.Api.Extensions;
+using IxteMexApiV7::IxteMex.Api.UI;
 using IxteMex.Api.V7.Extensions;
-using IxteMex.Api.Editors.Stubs;
+using IxteMexApiV7::IxteMex.Api.Editors.Stubs;
 
 using IPaymentItem = Brarovo.CashServer.Services.Data.IPaymentItem;
 using IPaymentType = Brarovo.CashServer.Services.Data.IPaymentType;
-using ApiPaymentType = IxteMex.Api.Data.Payments.IPaymentType;
+using ApiPaymentType = IxteMexApiV7::IxteMex.Api.Data.Payments.IPaymentType;
 
 namespace IxteMex.Api.V7.Editors.Actions
 {

@@ -1,15 +1,17 @@
+extern alias IxteMexApiV7;
 using System;
 using System.Collections.Generic;
 using Brarovo.CashServer.Services;
 using Brarovo.CashServer.Services.Data.Deliveries;
 using Brarovo.CashServer.Services.EntityBuilders.Deliveries;
 using Brarovo.Data;
-using IxteMex.Api.Data.Assortment;
-using IxteMex.Api.Data.Common;
-using IxteMex.Api.Data.Payments;
-using IxteMex.Api.Editors.Stubs;
-using IxteMex.Api.Exceptions;
+using IxteMexApiV7::IxteMex.Api.Data.Assortment;
+using IxteMexApiV7::IxteMex.Api.Data.Common;
+using IxteMexApiV7::IxteMex.Api.Data.Payments;
+using IxteMexApiV7::IxteMex.Api.Editors.Stubs;
+using IxteMexApiV7::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
+using IxteMexApiV7::IxteMex.Api.Extensions;
 using IxteMex.Api.V7.Data;
 using IxteMex.Api.V7.Extensions;
 
@@ -73,7 +75,7 @@ namespace IxteMex.Api.V7.Editors.Actions
 		{
 			// Only an order that is an IEntity yields an id to lock. A stub that is not an IEntity
 			// adds no lock.
-			var order = Order as IxteMex.Api.Data.Common.IEntity;
+			var order = Order as IxteMexApiV7::IxteMex.Api.Data.Common.IEntity;
 			if (order != null) yield return order.Id;
 		}
 

@@ -1,3 +1,4 @@
+extern alias IxteMexApiV7;
 // WARNING! THIS CODE IS AUTO-GENERATED
 // Changes could be lost after class regeneration.
 
@@ -9,13 +10,14 @@ using System.Collections.Generic;
 using System.Linq;
 
 using Brarovo.Data;
-using IxteMex.Api.Exceptions;
+using IxteMexApiV7::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
-using IxteMex.Api.Editors.Stubs;
-using IxteMex.Api.UI;
-using IxteMex.Api.Data.Assortment;
-using IxteMex.Api.Data.Common;
-using IxteMex.Api.Data.Organization;
+using IxteMexApiV7::IxteMex.Api.Extensions;
+using IxteMexApiV7::IxteMex.Api.Editors.Stubs;
+using IxteMexApiV7::IxteMex.Api.UI;
+using IxteMexApiV7::IxteMex.Api.Data.Assortment;
+using IxteMexApiV7::IxteMex.Api.Data.Common;
+using IxteMexApiV7::IxteMex.Api.Data.Organization;
 
 namespace IxteMex.Api.V7.Editors.Actions
 {

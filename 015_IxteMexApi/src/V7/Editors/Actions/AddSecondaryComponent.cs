@@ -1,8 +1,9 @@
+extern alias IxteMexApiV7;
 using System;
 using Brarovo.CashServer.Services.Data;
 using Brarovo.CashServer.Services.EntityBuilders.Orders;
 using Brarovo.Data;
-using IxteMex.Api.Editors.Stubs;
+using IxteMexApiV7::IxteMex.Api.Editors.Stubs;
 
 namespace IxteMex.Api.V7.Editors.Actions
 {

@@ -1,12 +1,14 @@
+extern alias IxteMexApiV7;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
 using Brarovo.CashServer.Services.EntityBuilders.Common;
-using IxteMex.Api.Data.Brd;
-using IxteMex.Api.Data.Common;
-using IxteMex.Api.Editors.Stubs;
+using IxteMexApiV7::IxteMex.Api.Data.Brd;
+using IxteMexApiV7::IxteMex.Api.Data.Common;
+using IxteMexApiV7::IxteMex.Api.Editors.Stubs;
 using IxteMex.Api.Extensions;
+using IxteMexApiV7::IxteMex.Api.Extensions;
 using Brarovo.Data;
 
 namespace IxteMex.Api.V7.Editors.Actions
@@ -24,13 +26,13 @@ internal sealed class ChangeClientGender : IEditActionBase
 		{
 			switch(gender)
 			{
-				case IxteMex.Api.Data.Brd.Gender.NONE:
+				case IxteMexApiV7::IxteMex.Api.Data.Brd.Gender.NONE:
 					client.Gender = CashServer.Services.Data.Gender.NotSpecified;
 					break;
-				case IxteMex.Api.Data.Brd.Gender.MALE:
+				case IxteMexApiV7::IxteMex.Api.Data.Brd.Gender.MALE:
 					client.Gender = CashServer.Services.Data.Gender.Male;
 					break;
-				case IxteMex.Api.Data.Brd.Gender.FEMALE:
+				case IxteMexApiV7::IxteMex.Api.Data.Brd.Gender.FEMALE:
 					client.Gender = CashServer.Services.Data.Gender.Female;
 					break;
 				default:

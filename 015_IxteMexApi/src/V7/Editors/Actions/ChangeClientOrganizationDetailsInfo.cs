@@ -1,11 +1,13 @@
+extern alias IxteMexApiV7;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using Brarovo.Data;
-using IxteMex.Api.Data.Common;
-using IxteMex.Api.Editors.Stubs;
+using IxteMexApiV7::IxteMex.Api.Data.Common;
+using IxteMexApiV7::IxteMex.Api.Editors.Stubs;
 using IxteMex.Api.Extensions;
-using IxteMex.Api.Exceptions;
+using IxteMexApiV7::IxteMex.Api.Extensions;
+using IxteMexApiV7::IxteMex.Api.Exceptions;
 using Brarovo.CashServer.Services.EntityBuilders.Common;
 using Brarovo.CashServer.Services.Data;
 

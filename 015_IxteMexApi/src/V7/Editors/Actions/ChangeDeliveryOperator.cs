@@ -1,3 +1,4 @@
+extern alias IxteMexApiV7;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -5,10 +6,10 @@ using Brarovo.CashServer.Services.Data.Security;
 using Brarovo.CashServer.Services.EntityBuilders.Deliveries;
 using Brarovo.CashServer.Services.EntityBuilders.Security;
 using Brarovo.Data;
-using IxteMex.Api.Editors;
-using IxteMex.Api.Editors.Stubs;
+using IxteMexApiV7::IxteMex.Api.Editors;
+using IxteMexApiV7::IxteMex.Api.Editors.Stubs;
 using IUser = Brarovo.CashServer.Services.Data.IUser;
-using IEntity = IxteMex.Api.Data.Common.IEntity;
+using IEntity = IxteMexApiV7::IxteMex.Api.Data.Common.IEntity;
 
 namespace IxteMex.Api.V7.Editors.Actions
 {
@@ -29,7 +30,7 @@ namespace IxteMex.Api.V7.Editors.Actions
         }
 
 		public IDeliveryOrderStub Order { get; set; }
-		public IxteMex.Api.Data.Security.IUser DeliveryOperator { get; set; }
+		public IxteMexApiV7::IxteMex.Api.Data.Security.IUser DeliveryOperator { get; set; }
 
 		string IEditActionBase.Description => GetType().Name;
 
@@ -71,7 +72,7 @@ namespace IxteMex.Api.V7.Editors.Actions
 			if (Order is INewEntityStub)
 				EditSessionWriter.CheckNewEntityStub((NewEntityStub)Order, sessionNumber, actionIndex);
 			else
-				EditSessionWriter.CheckExistingEntityStub<CashServer.Services.Data.Deliveries.IDeliveryOrderEntity>((IxteMex.Api.Data.Common.IEntity)Order);
+				EditSessionWriter.CheckExistingEntityStub<CashServer.Services.Data.Deliveries.IDeliveryOrderEntity>((IxteMexApiV7::IxteMex.Api.Data.Common.IEntity)Order);
 		}
 
 		public override string ToString()

@@ -1,12 +1,14 @@
+extern alias IxteMexApiV7;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using IxteMex.Api.Data.Assortment;
-using IxteMex.Api.Data.Common;
-using IxteMex.Api.Data.Orders;
-using IxteMex.Api.Editors.Stubs;
-using IxteMex.Api.Exceptions;
+using IxteMexApiV7::IxteMex.Api.Data.Assortment;
+using IxteMexApiV7::IxteMex.Api.Data.Common;
+using IxteMexApiV7::IxteMex.Api.Data.Orders;
+using IxteMexApiV7::IxteMex.Api.Editors.Stubs;
+using IxteMexApiV7::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
+using IxteMexApiV7::IxteMex.Api.Extensions;
 using IxteMex.Api.V7.Extensions;
 using Brarovo.CashServer.Services;
 using Brarovo.CashServer.Services.Data;
@@ -14,7 +16,7 @@ using Brarovo.CashServer.Services.Data.Orders;
 using Brarovo.CashServer.Services.EntityBuilders.Orders;
 using Brarovo.Data;
 using Brarovo.Framework.Data;
-using IOrder = IxteMex.Api.Data.Orders.IOrder;
+using IOrder = IxteMexApiV7::IxteMex.Api.Data.Orders.IOrder;
 using Brarovo.CashServer.Services.Extensions;
 
 namespace IxteMex.Api.V7.Editors.Actions {
@@ -31,7 +33,7 @@ namespace IxteMex.Api.V7.Editors.Actions {
             cookingItem.ProductSize = size;
         }
 
-        public IxteMex.Api.Data.Assortment.IProductSize Size { get; set; }
+        public IxteMexApiV7::IxteMex.Api.Data.Assortment.IProductSize Size { get; set; }
 
         public IOrderCookingItem CookingItem { get; set; }
 

@@ -1,3 +1,4 @@
+extern alias IxteMexApiV7;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -14,16 +15,16 @@ using Brarovo.Data.Print;
 using Brarovo.Data.Table;
 using Brarovo.Data.Tips;
 using Brarovo.Data.UserSecurity;
-using IxteMex.Api.Data.Common;
-using IxteMex.Api.Data.Organization.Sections;
-using IxteMex.Api.Data.Orders;
-using IxteMex.Api.Data.Security;
-using IxteMex.Api.Editors.Stubs;
-using IxteMex.Api.Exceptions;
+using IxteMexApiV7::IxteMex.Api.Data.Common;
+using IxteMexApiV7::IxteMex.Api.Data.Organization.Sections;
+using IxteMexApiV7::IxteMex.Api.Data.Orders;
+using IxteMexApiV7::IxteMex.Api.Data.Security;
+using IxteMexApiV7::IxteMex.Api.Editors.Stubs;
+using IxteMexApiV7::IxteMex.Api.Exceptions;
 using Brarovo.Framework.Common;
 using Brarovo.Framework.Data;
 using IBaseOrder = Brarovo.CashServer.Services.Data.Orders.IBaseOrder;
-using IDeliveryOrder = IxteMex.Api.Data.Orders.IDeliveryOrder;
+using IDeliveryOrder = IxteMexApiV7::IxteMex.Api.Data.Orders.IDeliveryOrder;
 using IOrganization = Brarovo.CashServer.Services.Data.IOrganization;
 using IPaymentType = Brarovo.CashServer.Services.Data.IPaymentType;
 using IRestaurantBouquet = Brarovo.CashServer.Services.Data.Orders.IRestaurantBouquet;
@@ -101,7 +102,7 @@ namespace IxteMex.Api.V7.Editors.Actions
 
         public IOrderStub Order { get; set; }
 
-        public IxteMex.Api.Data.Security.IUser Waiter { get; set; }
+        public IxteMexApiV7::IxteMex.Api.Data.Security.IUser Waiter { get; set; }
 
         void IEditActionBase.WriteChanges(SessionContext context, IDictionary<int, object> createdEntities, IDictionary<int, IActionResult> actionNumbersToCreatedApiEntities, int i)
         {

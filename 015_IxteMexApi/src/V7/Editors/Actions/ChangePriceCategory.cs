@@ -1,12 +1,14 @@
+extern alias IxteMexApiV7;
 using System;
 using System.Collections.Generic;
 using Brarovo.CashServer.Services.Data;
 using Brarovo.CashServer.Services.EntityBuilders.Orders;
 using Brarovo.Data;
-using IxteMex.Api.Data.Common;
-using IxteMex.Api.Editors.Stubs;
-using IxteMex.Api.Exceptions;
+using IxteMexApiV7::IxteMex.Api.Data.Common;
+using IxteMexApiV7::IxteMex.Api.Editors.Stubs;
+using IxteMexApiV7::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
+using IxteMexApiV7::IxteMex.Api.Extensions;
 
 namespace IxteMex.Api.V7.Editors.Actions
 {
@@ -30,7 +32,7 @@ namespace IxteMex.Api.V7.Editors.Actions
                 CashServer.Services.ServiceFactory.Instance.DataFactory.GetAppliedPriceCategory(priceCategory, null, null));
         }
 
-        public IxteMex.Api.Data.Orders.IPriceCategory PriceCategory { get; set; }
+        public IxteMexApiV7::IxteMex.Api.Data.Orders.IPriceCategory PriceCategory { get; set; }
 
         public IOrderStub Order { get; set; }
 

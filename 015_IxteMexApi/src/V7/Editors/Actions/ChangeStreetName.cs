@@ -1,3 +1,4 @@
+extern alias IxteMexApiV7;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -5,9 +6,10 @@ using System.Linq;
 using Brarovo.Data;
 using Brarovo.CashServer.Services.Data.Common;
 using Brarovo.CashServer.Services.EntityBuilders.Common;
-using IxteMex.Api.Data.Common;
-using IxteMex.Api.Editors.Stubs;
+using IxteMexApiV7::IxteMex.Api.Data.Common;
+using IxteMexApiV7::IxteMex.Api.Editors.Stubs;
 using IxteMex.Api.Extensions;
+using IxteMexApiV7::IxteMex.Api.Extensions;
 
 namespace IxteMex.Api.V7.Editors.Actions {
     [Serializable]

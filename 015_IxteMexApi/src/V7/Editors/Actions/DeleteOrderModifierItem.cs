@@ -1,3 +1,4 @@
+extern alias IxteMexApiV7;
 namespace IxteMex.Api.V7.Editors.Actions {
     using System;
     using System.Collections.Generic;

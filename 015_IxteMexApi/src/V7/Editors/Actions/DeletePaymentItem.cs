@@ -1,3 +1,4 @@
+extern alias IxteMexApiV7;
 using System;
 using System.Collections.Generic;
 using Brarovo.CashServer.Services;
@@ -5,11 +6,12 @@ using Brarovo.CashServer.Services.Data;
 using Brarovo.CashServer.Services.EntityBuilders.Orders;
 using Brarovo.CashServer.Services.Extensions;
 using Brarovo.Data;
-using IxteMex.Api.Data.Common;
-using IxteMex.Api.Data.Payments;
-using IxteMex.Api.Editors.Stubs;
-using IxteMex.Api.Exceptions;
+using IxteMexApiV7::IxteMex.Api.Data.Common;
+using IxteMexApiV7::IxteMex.Api.Data.Payments;
+using IxteMexApiV7::IxteMex.Api.Editors.Stubs;
+using IxteMexApiV7::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
+using IxteMexApiV7::IxteMex.Api.Extensions;
 
 namespace IxteMex.Api.V7.Editors.Actions
 {
@@ -20,7 +22,7 @@ namespace IxteMex.Api.V7.Editors.Actions
 	[Serializable]
 	sealed class DeletePaymentItem : IEditActionBase
 	{
-		public IxteMex.Api.Data.Payments.IPaymentItem PaymentItem { get; set; }
+		public IxteMexApiV7::IxteMex.Api.Data.Payments.IPaymentItem PaymentItem { get; set; }
 
 		public IOrderStub Order { get; set; }
 

@@ -1,3 +1,4 @@
+extern alias IxteMexApiV7;
 using System;
 using System.Collections.Generic;
 using Brarovo.CashServer.Services;
@@ -6,11 +7,12 @@ using Brarovo.CashServer.Services.Data.Deliveries;
 using Brarovo.CashServer.Services.EntityBuilders.Deliveries;
 using Brarovo.CashServer.Services.EntityBuilders.Orders;
 using Brarovo.Data;
-using IxteMex.Api.Data.Common;
-using IxteMex.Api.Data.Payments;
-using IxteMex.Api.Editors.Stubs;
-using IxteMex.Api.Exceptions;
+using IxteMexApiV7::IxteMex.Api.Data.Common;
+using IxteMexApiV7::IxteMex.Api.Data.Payments;
+using IxteMexApiV7::IxteMex.Api.Editors.Stubs;
+using IxteMexApiV7::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
+using IxteMexApiV7::IxteMex.Api.Extensions;
 
 // ReSharper disable once CheckNamespace
 namespace IxteMex.Api.V7.Editors.Actions
@@ -22,7 +24,7 @@ namespace IxteMex.Api.V7.Editors.Actions
 	[Serializable]
 	sealed class DeletePreliminaryPaymentItem : IEditActionBase
 	{
-		public IxteMex.Api.Data.Payments.IPaymentItem PaymentItem { get; set; }
+		public IxteMexApiV7::IxteMex.Api.Data.Payments.IPaymentItem PaymentItem { get; set; }
 
 		public IDeliveryOrderStub Order { get; set; }
 

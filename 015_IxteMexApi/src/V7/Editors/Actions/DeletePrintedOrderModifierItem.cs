@@ -1,3 +1,4 @@
+extern alias IxteMexApiV7;
 namespace IxteMex.Api.V7.Editors.Actions
 {
     using System;
@@ -21,7 +22,7 @@ namespace IxteMex.Api.V7.Editors.Actions
     using IxteMex.Api.Print;
     using IxteMex.Localization;
 
-    using WriteoffOptions = IxteMex.Api.Data.Orders.WriteoffOptions;
+    using WriteoffOptions = IxteMexApiV7::IxteMex.Api.Data.Orders.WriteoffOptions;
 
     /// <summary>
     /// Printed order modifier item deletion action.

@@ -1,3 +1,4 @@
+extern alias IxteMexApiV7;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -9,11 +10,12 @@ using Brarovo.CashServer.Services.Exceptions;
 using Brarovo.CashServer.Services.Extensions;
 using Brarovo.Data;
 using Brarovo.Framework;
-using IxteMex.Api.Data.Common;
-using IxteMex.Api.Editors.Stubs;
-using IxteMex.Api.Exceptions;
+using IxteMexApiV7::IxteMex.Api.Data.Common;
+using IxteMexApiV7::IxteMex.Api.Editors.Stubs;
+using IxteMexApiV7::IxteMex.Api.Exceptions;
 using Brarovo.Framework.Common;
 using IxteMex.Api.Extensions;
+using IxteMexApiV7::IxteMex.Api.Extensions;
 
 namespace IxteMex.Api.V7.Editors.Actions
 {
@@ -107,7 +109,7 @@ namespace IxteMex.Api.V7.Editors.Actions
 			if (!sourceOrder.Waiter.Equals(destinationOrder.Waiter))
 				EditSessionWriter.CheckPermission(context.User, "move items to another waiter's order", Permission.CAN_CHANGE_ORDER_WAITER);
 			// The destination order type must accept the item's course.
-			EditSessionWriter.CheckProductCourseAndOrderTypeCompatibility((IxteMex.Api.Data.Orders.OrderItemCourse)orderItem.GetCourse(), orderItem.GetName(), destinationOrder);
+			EditSessionWriter.CheckProductCourseAndOrderTypeCompatibility((IxteMexApiV7::IxteMex.Api.Data.Orders.OrderItemCourse)orderItem.GetCourse(), orderItem.GetName(), destinationOrder);
 		}
 
 		void IEditActionBase.WriteChanges(

@@ -1,3 +1,4 @@
+extern alias IxteMexApiV7;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -5,10 +6,11 @@ using Brarovo.CashServer.Services.Data;
 using Brarovo.CashServer.Services.Data.Orders;
 using Brarovo.CashServer.Services.EntityBuilders.Reserves;
 using Brarovo.Data;
-using IxteMex.Api.Editors.Stubs;
-using IxteMex.Api.Exceptions;
+using IxteMexApiV7::IxteMex.Api.Editors.Stubs;
+using IxteMexApiV7::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
-using IEntity = IxteMex.Api.Data.Common.IEntity;
+using IxteMexApiV7::IxteMex.Api.Extensions;
+using IEntity = IxteMexApiV7::IxteMex.Api.Data.Common.IEntity;
 using SPermission = Brarovo.Data.Permission;
 
 namespace IxteMex.Api.V7.Editors.Actions

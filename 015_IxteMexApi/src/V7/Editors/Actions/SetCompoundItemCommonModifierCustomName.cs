@@ -1,9 +1,11 @@
+extern alias IxteMexApiV7;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using Brarovo.Data;
-using IxteMex.Api.Editors.Stubs;
+using IxteMexApiV7::IxteMex.Api.Editors.Stubs;
 using IxteMex.Api.Extensions;
+using IxteMexApiV7::IxteMex.Api.Extensions;
 using Brarovo.CashServer.Services.EntityBuilders.Orders;
 
 namespace IxteMex.Api.V7.Editors.Actions
@@ -25,9 +27,9 @@ namespace IxteMex.Api.V7.Editors.Actions
     IEnumerable<Guid> IEditActionBase.GetLockableEntitiesIds()
     {
       // Only an existing entity has an Id to lock; a new order stub yields nothing.
-      if (Order is IxteMex.Api.Data.Common.IEntity)
+      if (Order is IxteMexApiV7::IxteMex.Api.Data.Common.IEntity)
       {
-        yield return ((IxteMex.Api.Data.Common.IEntity)Order).Id;
+        yield return ((IxteMexApiV7::IxteMex.Api.Data.Common.IEntity)Order).Id;
       }
     }
 
@@ -107,6 +109,6 @@ namespace IxteMex.Api.V7.Editors.Actions
       }
     }
 
-    public override string ToString() { return GetType().Name + ": CustomName=\"" + CustomName + "\", Order=\"" + ((Order as IxteMex.Api.Data.Common.IEntity)?.Id.ToString() ?? Order?.ToString() ?? "null") + "\", OrderItem=\"" + ((OrderItem as IxteMex.Api.Data.Common.IEntity)?.Id.ToString() ?? OrderItem?.ToString() ?? "null") + "\", Modifier=\"" + ((Modifier as IxteMex.Api.Data.Common.IEntity)?.Id.ToString() ?? Modifier?.ToString() ?? "null") + "\""; }
+    public override string ToString() { return GetType().Name + ": CustomName=\"" + CustomName + "\", Order=\"" + ((Order as IxteMexApiV7::IxteMex.Api.Data.Common.IEntity)?.Id.ToString() ?? Order?.ToString() ?? "null") + "\", OrderItem=\"" + ((OrderItem as IxteMexApiV7::IxteMex.Api.Data.Common.IEntity)?.Id.ToString() ?? OrderItem?.ToString() ?? "null") + "\", Modifier=\"" + ((Modifier as IxteMexApiV7::IxteMex.Api.Data.Common.IEntity)?.Id.ToString() ?? Modifier?.ToString() ?? "null") + "\""; }
   }
 }

@@ -1,9 +1,10 @@
+extern alias IxteMexApiV7;
 using System;
 using System.Collections.Generic;
 using System.Runtime.Serialization;
 using System.Security.Permissions;
-using IxteMex.Api.Data.Organization.Sections;
-using IxteMex.Api.Data.View;
+using IxteMexApiV7::IxteMex.Api.Data.Organization.Sections;
+using IxteMexApiV7::IxteMex.Api.Data.View;
 
 namespace IxteMex.Api.V7.Data.Organization.Sections
 {
