@@ -21,6 +21,7 @@ using IxteMex.Common.MessageBox;
 using IxteMex.Controllers.Core;
 using Brarovo.Framework.Common;
 using ModelInterfaces = IxteMex.Common.MVCFramework.ModelInterfaces;
+using IUser = IxteMexApiV7::IxteMex.Api.Data.Security.IUser;
 
 namespace IxteMex.Api.V7
 {
@@ -31,6 +32,8 @@ namespace IxteMex.Api.V7
 		/// The cash register may be null, and Print then sends the slip as a report instead of a
 		/// receipt cheque.
 		/// </summary>
+#if REPEAT_OF_PluginPrinter
+		// a repeat: the built copy stands in PluginPrinter.cs
 		public PluginPrinter(ICashRegister cashRegister)
 		{
 			this.cashRegister = cashRegister;
@@ -57,6 +60,7 @@ namespace IxteMex.Api.V7
 				Controller.PrintManager.PrintReceiptCheque(cashRegister, slip.Doc)
 					.ContinueWithStandardPrintContinuation();
 		}
+#endif
 	}
 
 	internal sealed partial class PluginViewManager : DisconnectableMarshalByRefObject, IViewManager

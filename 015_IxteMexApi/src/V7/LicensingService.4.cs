@@ -37,7 +37,7 @@ namespace IxteMex.Api.V7 {
 				plugin.AddResource(result);
 				Log.Debug("The slot has been acquired.");
 				return new RemotableDisposable(result);
-			} catch(CashServer.Services.Licensing.InsufficientLicenseException e) {
+			} catch(Brarovo.CashServer.Services.Licensing.InsufficientLicenseException e) {
 				Log.Debug(e.Message);
 				// Rethrown as the front API's own exception type, keeping the licensing reason for
 				// the add-on.

@@ -13,7 +13,7 @@ namespace IxteMex.Api.V7
     /// </summary>
     sealed class LicensingService : MarshalByRefObject, ILicensingService
     {
-        static readonly CashServer.Services.Logging.ILog Log = Framework.Common.ILoggingFactoryExtensions.GetLogger<OperationServiceInternal>(Framework.Common.LogFactory.Instance);
+        static readonly Brarovo.CashServer.Services.Logging.ILog Log = Framework.Common.ILoggingFactoryExtensions.GetLogger<OperationServiceInternal>(Framework.Common.LogFactory.Instance);
 
         readonly IPluginHost plugin;
 
@@ -45,7 +45,7 @@ namespace IxteMex.Api.V7
         {
             try {
                 Log.Debug($"Plugin {plugin.Name} is trying to acquire slot for module {moduleId} and client {clientId}...");
-                var slot = CashServer.Services.ServiceFactory.Instance.License.GetPluralConnection(moduleId, clientId);
+                var slot = Brarovo.CashServer.Services.ServiceFactory.Instance.License.GetPluralConnection(moduleId, clientId);
                 // Registering the slot with the plug-in host ties its lifetime to the plug-in, so
                 // it is still released if the plug-in never disposes it.
                 plugin.AddResource(slot);
@@ -54,7 +54,7 @@ namespace IxteMex.Api.V7
                 // a proxy.
                 return new RemotableDisposable(slot);
             }
-            catch( CashServer.Services.Licensing.InsufficientLicenseException ex ) {
+            catch( Brarovo.CashServer.Services.Licensing.InsufficientLicenseException ex ) {
                 Log.Debug(ex.Message);
                 throw new Exceptions.InsufficientLicenseException(
                     "Cannot acquire slot for module {0} and client {1}: {2}.",
@@ -73,7 +73,7 @@ namespace IxteMex.Api.V7
         {
             // Null expire date means not licensed; any non-null date counts as enabled here, and
             // no comparison with the current time is made.
-            var expireDate = CashServer.Services.ServiceFactory.Instance.License.GetModuleExpireDate(moduleId);
+            var expireDate = Brarovo.CashServer.Services.ServiceFactory.Instance.License.GetModuleExpireDate(moduleId);
             return expireDate != null;
         }
     }

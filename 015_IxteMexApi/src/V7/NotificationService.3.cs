@@ -33,7 +33,7 @@ namespace IxteMex.Api.V7 {
                 // Each read of this property builds a new pipeline; nothing is shared between
                 // calls, so two reads give two independent streams and two subscriptions added to
                 // the plugin.
-                return ServiceFactory.Instance.ServerEntities.GetObserverableFor<CashServer.Services.Data.IDiscountCard>()
+                return ServiceFactory.Instance.ServerEntities.GetObserverableFor<Brarovo.CashServer.Services.Data.IDiscountCard>()
                     .ObserveOn(Scheduler.Default)
                     .Select(e => new EntityChangedEventArgs<IDiscountCard>(new Data.Projector().CreateFrom(e.Entity), e.EventType.ToApi()))
                     .CatchToLog<EntityChangedEventArgs<IDiscountCard>, UnexpectedInternalException>(plugin.Name, nameof(DiscountCardChanged), Log, CreateUnexpectedException)
@@ -61,7 +61,7 @@ namespace IxteMex.Api.V7 {
         /// </summary>
         public IObservable<EntityChangedEventArgs<IKitchenOrder>> KitchenOrderChanged {
             get {
-                return ServiceFactory.Instance.FrontEntities.GetObserverableFor<CashServer.Services.Data.Kitchen.IKitchenOrder>()
+                return ServiceFactory.Instance.FrontEntities.GetObserverableFor<Brarovo.CashServer.Services.Data.Kitchen.IKitchenOrder>()
                     .ObserveOn(Scheduler.Default)
                     .Select(e => new EntityChangedEventArgs<IKitchenOrder>(new Data.Projector().CreateFrom(e.Entity), e.EventType.ToApi()))
                     .CatchToLog<EntityChangedEventArgs<IKitchenOrder>, UnexpectedInternalException>(plugin.Name, nameof(KitchenOrderChanged), Log, CreateUnexpectedException)
@@ -83,7 +83,7 @@ namespace IxteMex.Api.V7 {
 
         public IObservable<EntityChangedEventArgs<IPreliminaryOrder>> PreliminaryOrderChanged {
             get {
-                return ServiceFactory.Instance.FrontEntities.GetObserverableFor<CashServer.Services.Data.PreliminaryOrders.IPreliminaryOrder>()
+                return ServiceFactory.Instance.FrontEntities.GetObserverableFor<Brarovo.CashServer.Services.Data.PreliminaryOrders.IPreliminaryOrder>()
                     .ObserveOn(Scheduler.Default)
                     .Select(e => new EntityChangedEventArgs<IPreliminaryOrder>(new Data.Projector().CreateFrom(e.Entity), e.EventType.ToApi()))
                     .CatchToLog<EntityChangedEventArgs<IPreliminaryOrder>, UnexpectedInternalException>(plugin.Name, nameof(PreliminaryOrderChanged), Log, CreateUnexpectedException)
@@ -122,7 +122,7 @@ namespace IxteMex.Api.V7 {
 
         public IObservable<EntityChangedEventArgs<IDeliveryCancelCause>> DeliveryCancelCauseChanged {
             get {
-                return ServiceFactory.Instance.ServerEntities.GetObserverableFor<CashServer.Services.Data.IDeliveryCancelCause>()
+                return ServiceFactory.Instance.ServerEntities.GetObserverableFor<Brarovo.CashServer.Services.Data.IDeliveryCancelCause>()
                     .ObserveOn(Scheduler.Default)
                     .Select(e => new EntityChangedEventArgs<IDeliveryCancelCause>(new Data.Projector().CreateFrom(e.Entity), e.EventType.ToApi()))
                     .CatchToLog<EntityChangedEventArgs<IDeliveryCancelCause>, UnexpectedInternalException>(plugin.Name, nameof(DeliveryCancelCauseChanged), Log, CreateUnexpectedException)
@@ -158,7 +158,7 @@ namespace IxteMex.Api.V7 {
 
         public IObservable<EntityChangedEventArgs<IRegion>> RegionChanged {
             get {
-                return ServiceFactory.Instance.ServerEntities.GetObserverableFor<CashServer.Services.Data.IRegion>()
+                return ServiceFactory.Instance.ServerEntities.GetObserverableFor<Brarovo.CashServer.Services.Data.IRegion>()
                     .ObserveOn(Scheduler.Default)
                     .Select(e => new EntityChangedEventArgs<IRegion>(new Data.Projector().CreateFrom(e.Entity), e.EventType.ToApi()))
                     .CatchToLog<EntityChangedEventArgs<IRegion>, UnexpectedInternalException>(plugin.Name, nameof(RegionChanged), Log, CreateUnexpectedException)
@@ -175,7 +175,7 @@ namespace IxteMex.Api.V7 {
 
         public IObservable<EntityChangedEventArgs<ICity>> CityChanged {
             get {
-                return ServiceFactory.Instance.ServerEntities.GetObserverableFor<CashServer.Services.Data.ICity>()
+                return ServiceFactory.Instance.ServerEntities.GetObserverableFor<Brarovo.CashServer.Services.Data.ICity>()
                     .ObserveOn(Scheduler.Default)
                     .Select(e => new EntityChangedEventArgs<ICity>(new Data.Projector().CreateFrom(e.Entity), e.EventType.ToApi()))
                     .CatchToLog<EntityChangedEventArgs<ICity>, UnexpectedInternalException>(plugin.Name, nameof(CityChanged), Log, CreateUnexpectedException)

@@ -34,8 +34,8 @@ namespace IxteMex.Api.V7 {
         /// </summary>
         public IObservable<EntityChangedEventArgs<IMarketingSource>> MarketingSourceChanged {
             get {
-                return Observable.RemotableForever(CashServer.Services.ServiceFactory.Instance
-                    .ServerEntities.GetObserverableFor<CashServer.Services.Data.IMarketingSource>()
+                return Observable.RemotableForever(Brarovo.CashServer.Services.ServiceFactory.Instance
+                    .ServerEntities.GetObserverableFor<Brarovo.CashServer.Services.Data.IMarketingSource>()
                     .ObserveOn(Scheduler.Default)
                     .Select(e => new EntityChangedEventArgs<IMarketingSource>(new Projector().CreateFrom(e.Entity),
                         e.EventType.ToApi()))
@@ -63,8 +63,8 @@ namespace IxteMex.Api.V7 {
         /// </summary>
         public IObservable<EntityChangedEventArgs<IPaymentType>> PaymentTypeChanged {
             get {
-                return Observable.RemotableForever(CashServer.Services.ServiceFactory.Instance
-                    .ServerEntities.GetObserverableFor<CashServer.Services.Data.IPaymentType>()
+                return Observable.RemotableForever(Brarovo.CashServer.Services.ServiceFactory.Instance
+                    .ServerEntities.GetObserverableFor<Brarovo.CashServer.Services.Data.IPaymentType>()
                     .ObserveOn(Scheduler.Default)
                     .Select(e => new EntityChangedEventArgs<IPaymentType>(new Projector().CreateFrom(e.Entity),
                         e.EventType.ToApi()))
@@ -87,8 +87,8 @@ namespace IxteMex.Api.V7 {
         /// </summary>
         public IObservable<EntityChangedEventArgs<IDonationType>> DonationTypeChanged {
             get {
-                return Observable.RemotableForever(CashServer.Services.ServiceFactory.Instance
-                    .ServerEntities.GetObserverableFor<CashServer.Services.Data.IDonationType>()
+                return Observable.RemotableForever(Brarovo.CashServer.Services.ServiceFactory.Instance
+                    .ServerEntities.GetObserverableFor<Brarovo.CashServer.Services.Data.IDonationType>()
                     .ObserveOn(Scheduler.Default)
                     .Select(e => new EntityChangedEventArgs<IDonationType>(new Projector().CreateFrom(e.Entity),
                         e.EventType.ToApi()))
@@ -109,8 +109,8 @@ namespace IxteMex.Api.V7 {
         /// </summary>
         public IObservable<EntityChangedEventArgs<ITaxCategory>> TaxCategoryChanged {
             get {
-                return Observable.RemotableForever(CashServer.Services.ServiceFactory.Instance
-                    .ServerEntities.GetObserverableFor<CashServer.Services.Data.ITaxCategory>()
+                return Observable.RemotableForever(Brarovo.CashServer.Services.ServiceFactory.Instance
+                    .ServerEntities.GetObserverableFor<Brarovo.CashServer.Services.Data.ITaxCategory>()
                     .ObserveOn(Scheduler.Default)
                     .Select(e => new EntityChangedEventArgs<ITaxCategory>(new Projector().CreateFrom(e.Entity),
                         e.EventType.ToApi()))
@@ -131,8 +131,8 @@ namespace IxteMex.Api.V7 {
         /// </summary>
         public IObservable<EntityChangedEventArgs<ICafeSession>> CafeSessionChanged {
             get {
-                return Observable.RemotableForever(CashServer.Services.ServiceFactory.Instance
-                    .FrontEntities.GetObserverableFor<CashServer.Services.Data.ICafeSession>()
+                return Observable.RemotableForever(Brarovo.CashServer.Services.ServiceFactory.Instance
+                    .FrontEntities.GetObserverableFor<Brarovo.CashServer.Services.Data.ICafeSession>()
                     .ObserveOn(Scheduler.Default)
                     .Select(e => new EntityChangedEventArgs<ICafeSession>(new Projector().CreateFrom(e.Entity),
                         e.EventType.ToApi()))
@@ -268,7 +268,7 @@ namespace IxteMex.Api.V7 {
         /// </summary>
         public IObservable<VoidValue> QuickMenuUpdated {
             get {
-                return Observable.RemotableForever(Services.ServerEntities.GetObserverableFor<CashServer.Services.Data.IQuickLabels>()
+                return Observable.RemotableForever(Services.ServerEntities.GetObserverableFor<Brarovo.CashServer.Services.Data.IQuickLabels>()
                     .Select(_ => VoidValue.Default)
                     .ObserveOn(Scheduler.Default)
                     .CatchToLog<VoidValue, UnexpectedInternalException>(plugin.Name,

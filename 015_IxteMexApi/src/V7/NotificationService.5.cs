@@ -28,6 +28,8 @@ namespace IxteMex.Api.V7
         /// Every read of this property builds a new pipeline. Two reads therefore give two
         /// independent sequences, each with its own logging and its own resource registration.
         /// </summary>
+#if REPEAT_OF_NotificationService
+        // a repeat: the built copy stands in NotificationService.8.cs
         public IObservable<EntityChangedEventArgs<IUser>> UserChanged
         {
             get
@@ -118,11 +120,14 @@ namespace IxteMex.Api.V7
                     .RemotableForever();
             }
         }
+#endif
 
         /// <summary>
         /// Only the projected group is passed on. Unlike UserChanged, subscribers are not told what
         /// kind of change happened.
         /// </summary>
+#if REPEAT_OF_NotificationService
+        // a repeat: the built copy stands in NotificationService.8.cs
         public IObservable<ITerminalsGroup> TerminalsGroupChanged
         {
             get
@@ -185,14 +190,18 @@ namespace IxteMex.Api.V7
                     .RemotableForever();
             }
         }
+#endif
 
         /// <summary>
         /// The notification is created on first access and cached in its field, so later reads
         /// return the same instance. There is no locking, so two threads reading it for the first
         /// time at the same moment may each build one.
         /// </summary>
+#if REPEAT_OF_NotificationService
+        // a repeat: the built copy stands in NotificationService.8.cs
         INotification<ValueTuple<IReceiptPrinter, IViewManager>> INotificationService.CafeSessionOpening => cafeSessionOpening
             ?? (cafeSessionOpening = new SerializableNotification<ValueTuple<IReceiptPrinter, IViewManager>>(new RemotableFunc<IRemotableAction<ValueTuple<IReceiptPrinter, IViewManager>>, IDisposable>(SubscribeOnCafeSessionOpening)));
+#endif
 
         /// <summary>
         /// The remotable wrapper calls this method whenever a plugin subscribes. The plugin is
@@ -203,8 +212,11 @@ namespace IxteMex.Api.V7
         {
             return provider.SubscribeOnCafeSessionOpening(handler, plugin);
         }
+#if REPEAT_OF_NotificationService
+        // a repeat: the built copy stands in NotificationService.8.cs
         INotification<ValueTuple<IReceiptPrinter, IViewManager>> INotificationService.CafeSessionClosing => cafeSessionClosing
             ?? (cafeSessionClosing = new SerializableNotification<ValueTuple<IReceiptPrinter, IViewManager>>(new RemotableFunc<IRemotableAction<ValueTuple<IReceiptPrinter, IViewManager>>, IDisposable>(SubscribeOnCafeSessionClosing)));
+#endif
 
         public IDisposable SubscribeOnCafeSessionClosing(IRemotableAction<ValueTuple<IReceiptPrinter, IViewManager>> handler)
         {
@@ -214,15 +226,21 @@ namespace IxteMex.Api.V7
         /// The operation context is the fifth element of the tuple. It is how a handler interacts
         /// with navigation to the payment screen, beyond just reading the order.
         /// </summary>
+#if REPEAT_OF_NotificationService
+        // a repeat: the built copy stands in NotificationService.8.cs
         INotification<ValueTuple<IOrder, IPointOfSale, IOperationService, IViewManager, INavigatingToPaymentScreenOperationContext>> INotificationService.NavigatingToPaymentScreen => navigatingToPaymentScreen
             ?? (navigatingToPaymentScreen = new SerializableNotification<ValueTuple<IOrder, IPointOfSale, IOperationService, IViewManager, INavigatingToPaymentScreenOperationContext>>(new RemotableFunc<IRemotableAction<ValueTuple<IOrder, IPointOfSale, IOperationService, IViewManager, INavigatingToPaymentScreenOperationContext>>, IDisposable>(SubscribeOnNavigatingToPaymentScreen)));
+#endif
 
         public IDisposable SubscribeOnNavigatingToPaymentScreen(IRemotableAction<ValueTuple<IOrder, IPointOfSale, IOperationService, IViewManager, INavigatingToPaymentScreenOperationContext>> handler)
         {
             return provider.SubscribeOnNavigatingToPaymentScreen(handler, plugin);
         }
+#if REPEAT_OF_NotificationService
+        // a repeat: the built copy stands in NotificationService.8.cs
         INotification<ValueTuple<PaymentScreenUpdatedContext, IViewManager>> INotificationService.PaymentScreenUpdated => paymentScreenUpdated
             ?? (paymentScreenUpdated = new SerializableNotification<ValueTuple<PaymentScreenUpdatedContext, IViewManager>>(new RemotableFunc<IRemotableAction<ValueTuple<PaymentScreenUpdatedContext, IViewManager>>, IDisposable>(SubscribeOnPaymentScreenUpdated)));
+#endif
 
         public IDisposable SubscribeOnPaymentScreenUpdated(IRemotableAction<ValueTuple<PaymentScreenUpdatedContext, IViewManager>> handler)
         {
@@ -232,22 +250,31 @@ namespace IxteMex.Api.V7
         /// The handler gets the order together with the cooking items being sent. This lets it look
         /// at the items before the service cheque is produced.
         /// </summary>
+#if REPEAT_OF_NotificationService
+        // a repeat: the built copy stands in NotificationService.8.cs
         INotification<ValueTuple<IOrder, IReadOnlyCollection<IOrderCookingItem>, IViewManager>> INotificationService.BeforeServiceCheque => beforeServiceCheque
             ?? (beforeServiceCheque = new SerializableNotification<ValueTuple<IOrder, IReadOnlyCollection<IOrderCookingItem>, IViewManager>>(new RemotableFunc<IRemotableAction<ValueTuple<IOrder, IReadOnlyCollection<IOrderCookingItem>, IViewManager>>, IDisposable>(SubscribeOnBeforeServiceCheque)));
+#endif
 
         public IDisposable SubscribeOnBeforeServiceCheque(IRemotableAction<ValueTuple<IOrder, IReadOnlyCollection<IOrderCookingItem>, IViewManager>> handler)
         {
             return provider.SubscribeOnBeforeServiceCheque(handler, plugin);
         }
+#if REPEAT_OF_NotificationService
+        // a repeat: the built copy stands in NotificationService.8.cs
         INotification<ValueTuple<IOrder, IOperationService, IViewManager>> INotificationService.ServiceChequePrinted => serviceChequePrinted
             ?? (serviceChequePrinted = new SerializableNotification<ValueTuple<IOrder, IOperationService, IViewManager>>(new RemotableFunc<IRemotableAction<ValueTuple<IOrder, IOperationService, IViewManager>>, IDisposable>(SubscribeOnServiceChequePrinted)));
+#endif
 
         public IDisposable SubscribeOnServiceChequePrinted(IRemotableAction<ValueTuple<IOrder, IOperationService, IViewManager>> handler)
         {
             return provider.SubscribeOnServiceChequePrinted(handler, plugin);
         }
+#if REPEAT_OF_NotificationService
+        // a repeat: the built copy stands in NotificationService.8.cs
         INotification<ValueTuple<IOrder, IUser, IOperationService, IViewManager>> INotificationService.BeforeOrderBill => beforeOrderBill
             ?? (beforeOrderBill = new SerializableNotification<ValueTuple<IOrder, IUser, IOperationService, IViewManager>>(new RemotableFunc<IRemotableAction<ValueTuple<IOrder, IUser, IOperationService, IViewManager>>, IDisposable>(SubscribeOnBeforeOrderBill)));
+#endif
 
         public IDisposable SubscribeOnBeforeOrderBill(IRemotableAction<ValueTuple<IOrder, IUser, IOperationService, IViewManager>> handler)
         {
@@ -258,8 +285,11 @@ namespace IxteMex.Api.V7
         /// a BillCheque. The hook therefore supplies content to the printing step instead of only
         /// observing it.
         /// </summary>
+#if REPEAT_OF_NotificationService
+        // a repeat: the built copy stands in NotificationService.8.cs
         INotification<Guid, BillCheque> INotificationService.BillChequePrinting => billChequePrinting
             ?? (billChequePrinting = new SerializableNotification<Guid, BillCheque>(new RemotableFunc<IRemotableFunc<Guid, BillCheque>, IDisposable>(SubscribeOnBillChequePrinting)));
+#endif
 
         public IDisposable SubscribeOnBillChequePrinting(IRemotableFunc<Guid, BillCheque> handler)
         {
@@ -269,8 +299,11 @@ namespace IxteMex.Api.V7
         /// This works the same way as BillChequePrinting. The handler maps a Guid to a CashCheque
         /// that the provider uses.
         /// </summary>
+#if REPEAT_OF_NotificationService
+        // a repeat: the built copy stands in NotificationService.8.cs
         INotification<Guid, CashCheque> INotificationService.CashChequePrinting => cashChequePrinting
             ?? (cashChequePrinting = new SerializableNotification<Guid, CashCheque>(new RemotableFunc<IRemotableFunc<Guid, CashCheque>, IDisposable>(SubscribeOnCashChequePrinting)));
+#endif
 
         public IDisposable SubscribeOnCashChequePrinting(IRemotableFunc<Guid, CashCheque> handler)
         {
@@ -280,8 +313,11 @@ namespace IxteMex.Api.V7
         /// The Guid in the tuple is separate from the order itself. The IUser is sent next to the
         /// order.
         /// </summary>
+#if REPEAT_OF_NotificationService
+        // a repeat: the built copy stands in NotificationService.8.cs
         INotification<ValueTuple<IOrder, Guid, IUser>> INotificationService.OrderStorned => orderStorned
             ?? (orderStorned = new SerializableNotification<ValueTuple<IOrder, Guid, IUser>>(new RemotableFunc<IRemotableAction<ValueTuple<IOrder, Guid, IUser>>, IDisposable>(SubscribeOnOrderStorned)));
+#endif
 
         public IDisposable SubscribeOnOrderStorned(IRemotableAction<ValueTuple<IOrder, Guid, IUser>> handler)
         {

@@ -25,7 +25,7 @@ namespace IxteMex.Api.V7
 	/// proxy rather than a copy. Each Subscribe method wraps the plugin callback so it receives
 	/// public-model objects and event types converted with ToApi.
 	/// </summary>
-	internal sealed class NotificationService : MarshalByRefObject, INotificationService
+	internal sealed partial class NotificationService : MarshalByRefObject, INotificationService
 	{
 		#region INotificationService Members
 

@@ -14,7 +14,6 @@ using Brarovo.CashServer.Services.Data.PreliminaryOrders;
 using Brarovo.CashServer.Services.Data.ProductStocks;
 using Brarovo.Framework.Common;
 using IxteMex.Api.V7.Extensions;
-using IxteMex.Common.Ui.Core.CustomerDisplayHelper;
 using IxteMex.Common.Ui.MvcFramework;
 using IxteMexApiV7::IxteMex.Api.OperationContexts;
 using IxteMexApiV7::IxteMex.Api.Exceptions;
@@ -25,25 +24,26 @@ using IxteMexApiV7::IxteMex.Api.RemotingHelpers;
 using IxteMexApiV7::IxteMex.Api.UI;
 using IxteMex.Api.V7.Data;
 using IxteMex.Model;
+using UnexpectedInternalException = IxteMexApiV7::IxteMex.Api.Exceptions.UnexpectedInternalException;
 
 namespace IxteMex.Api.V7
 {
     using IxteMexApiV7::IxteMex.Api;
-    using IxteMex.Api.Data.Brd;
-    using IxteMex.Api.Data.Cheques;
-    using IxteMex.Api.Data.Common;
-    using IxteMex.Api.Data.Device;
-    using IxteMex.Api.Data.Organization;
-    using IxteMex.Api.Data.Organization.Sections;
-    using IxteMex.Api.Data.Payments;
-    using IxteMex.Api.Data.ProductStocks;
-    using IxteMex.Api.Data.View;
-    using IxteMex.Api.Data.Assortment;
-    using IxteMex.Api.Data.Kitchen;
-    using IxteMex.Api.Data.Orders;
-    using IxteMex.Api.Data.PreliminaryOrders;
-    using IxteMex.Api.Data.Security;
-    using IxteMex.Api.Data.Taxes;
+    using IxteMexApiV7::IxteMex.Api.Data.Brd;
+    using IxteMexApiV7::IxteMex.Api.Data.Cheques;
+    using IxteMexApiV7::IxteMex.Api.Data.Common;
+    using IxteMexApiV7::IxteMex.Api.Data.Device;
+    using IxteMexApiV7::IxteMex.Api.Data.Organization;
+    using IxteMexApiV7::IxteMex.Api.Data.Organization.Sections;
+    using IxteMexApiV7::IxteMex.Api.Data.Payments;
+    using IxteMexApiV7::IxteMex.Api.Data.ProductStocks;
+    using IxteMexApiV7::IxteMex.Api.Data.View;
+    using IxteMexApiV7::IxteMex.Api.Data.Assortment;
+    using IxteMexApiV7::IxteMex.Api.Data.Kitchen;
+    using IxteMexApiV7::IxteMex.Api.Data.Orders;
+    using IxteMexApiV7::IxteMex.Api.Data.PreliminaryOrders;
+    using IxteMexApiV7::IxteMex.Api.Data.Security;
+    using IxteMexApiV7::IxteMex.Api.Data.Taxes;
     using V7Api = IxteMex.Api;
 
     sealed partial class NotificationService : MarshalByRefObject, INotificationService
@@ -52,10 +52,13 @@ namespace IxteMex.Api.V7
         /// This runs once, before the first use of the type, so Log is set before any stream can
         /// pass it to CatchToLog.
         /// </summary>
+#if REPEAT_OF_NotificationService
+        // a repeat: the built copy stands in NotificationService.6.cs
         static NotificationService()
         {
             Log = LogFactory.Instance.GetLogger(typeof(NotificationService));
         }
+#endif
 
         /// <summary>
         /// The singleton is read on every access rather than kept in a field, so each pipeline uses
@@ -95,11 +98,11 @@ namespace IxteMex.Api.V7
         /// always get a complete settings object. Entity events on IDeliverySettings emit the
         /// changed entity instead.
         /// </summary>
-        private static IObservable<CashServer.Services.Data.IDeliverySettings> DeliverySettingsChangedInternal
+        private static IObservable<Brarovo.CashServer.Services.Data.IDeliverySettings> DeliverySettingsChangedInternal
         {
             get
             {
-                return Services.ServerEntities.GetObserverableFor<CashServer.Services.Data.IDeliverySettings>().Select(e => e.Entity)
+                return Services.ServerEntities.GetObserverableFor<Brarovo.CashServer.Services.Data.IDeliverySettings>().Select(e => e.Entity)
                     .Merge(Services.ServerEntities.GetObserverableFor<IDeliverySmsSendingSettings>().Select(_ => Services.Config.DeliverySettings))
                     .Merge(Services.ServerEntities.GetObserverableFor<IDeliveryRestrictions>().Select(_ => Services.Config.DeliverySettings));
             }
@@ -117,7 +120,7 @@ namespace IxteMex.Api.V7
                 // product within one batch. For example, keys (A, cat1), (A, cat2) and (B, cat1)
                 // give A and B once each. Nothing removes repeats across batches or against entity
                 // events, so a product can appear more than once.
-                return Services.ServerEntities.GetObserverableFor<CashServer.Services.Data.IProduct>().Select(e => e.Entity)
+                return Services.ServerEntities.GetObserverableFor<Brarovo.CashServer.Services.Data.IProduct>().Select(e => e.Entity)
                     .Merge(Services.PriceList.Changes.SelectMany(keys =>
                         keys.Select(k => k.Product).Distinct()))
                     .Select(product => new Projector().CreateFrom(product));
@@ -133,7 +136,7 @@ namespace IxteMex.Api.V7
             get
             {
                 var userStoreChanged =
-                    Services.ServerEntities.GetObserverableFor<CashServer.Services.Data.IUser>().Select(e => new EntityChangedEventArgs<IUser>(new Projector().CreateFrom(e.Entity),
+                    Services.ServerEntities.GetObserverableFor<Brarovo.CashServer.Services.Data.IUser>().Select(e => new EntityChangedEventArgs<IUser>(new Projector().CreateFrom(e.Entity),
                             e.EventType.ToApi()));
 
                 // The opened, role-changed and closed sets are concatenated without Distinct. A
@@ -213,15 +216,15 @@ namespace IxteMex.Api.V7
             get
             {
                 var sectionsChanged = Services.ServerEntities.GetObserverableFor<IRestaurantSectionSchema>()
-                    .SelectMany(schema => Services.ServerEntities.GetAll<CashServer.Services.Data.IRestaurantSection>(section => section.SectionSchema == schema.Entity))
+                    .SelectMany(schema => Services.ServerEntities.GetAll<Brarovo.CashServer.Services.Data.IRestaurantSection>(section => section.SectionSchema == schema.Entity))
                     .Select(
                         section =>
-                            new CashServer.Services.EntityChangedEventArgs<CashServer.Services.Data.IRestaurantSection>(section, CashServer.Services.EntityEventType.Updated));
+                            new Brarovo.CashServer.Services.EntityChangedEventArgs<Brarovo.CashServer.Services.Data.IRestaurantSection>(section, Brarovo.CashServer.Services.EntityEventType.Updated));
 
                 // Direct section events keep their own event type. The schema fan-out is merged in
                 // without any de-duplication, so one section can be reported twice when its own
                 // entity and its schema change together.
-                return Services.ServerEntities.GetObserverableFor<CashServer.Services.Data.IRestaurantSection>()
+                return Services.ServerEntities.GetObserverableFor<Brarovo.CashServer.Services.Data.IRestaurantSection>()
                     .Merge(sectionsChanged)
                     .Select(e => new EntityChangedEventArgs<IRestaurantSection>(new Projector().CreateFrom(e.Entity),
                         e.EventType.ToApi()));
@@ -252,7 +255,7 @@ namespace IxteMex.Api.V7
                 // Each subscription is handed to plugin.AddResource. RemotableForever is applied
                 // last, so it wraps the fully built sequence that the plugin receives.
                 return
-                    Services.ServerEntities.GetObserverableFor<CashServer.Services.Data.IRole>()
+                    Services.ServerEntities.GetObserverableFor<Brarovo.CashServer.Services.Data.IRole>()
                         .ObserveOn(Scheduler.Default)
                         .Select(e => new EntityChangedEventArgs<Api.Data.Security.IRole>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi()))
                         .CatchToLog<EntityChangedEventArgs<Api.Data.Security.IRole>, UnexpectedInternalException>(plugin.Name, "RoleChanged", Log, CreateUnexpectedException)
@@ -266,7 +269,7 @@ namespace IxteMex.Api.V7
             get
             {
                 return
-                    Services.ServerEntities.GetObserverableFor<CashServer.Services.Data.ITable>()
+                    Services.ServerEntities.GetObserverableFor<Brarovo.CashServer.Services.Data.ITable>()
                         .ObserveOn(Scheduler.Default)
                         .Select(e => new EntityChangedEventArgs<Api.Data.Organization.Sections.ITable>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi()))
                         .CatchToLog<EntityChangedEventArgs<Api.Data.Organization.Sections.ITable>, UnexpectedInternalException>(plugin.Name, "TableChanged", Log, CreateUnexpectedException)
@@ -279,7 +282,7 @@ namespace IxteMex.Api.V7
         {
             get
             {
-                return Services.ServerEntities.GetObserverableFor<CashServer.Services.Data.ITerminal>()
+                return Services.ServerEntities.GetObserverableFor<Brarovo.CashServer.Services.Data.ITerminal>()
                         .ObserveOn(Scheduler.Default)
                         .Select(e => new EntityChangedEventArgs<V7Api.Data.Organization.ITerminal>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi()))
                         .CatchToLog<EntityChangedEventArgs<V7Api.Data.Organization.ITerminal>, UnexpectedInternalException>(plugin.Name, "TerminalChanged", Log, CreateUnexpectedException)
@@ -293,7 +296,7 @@ namespace IxteMex.Api.V7
             get
             {
                 return
-                    Services.ServerEntities.GetObserverableFor<CashServer.Services.Data.IOrderType>()
+                    Services.ServerEntities.GetObserverableFor<Brarovo.CashServer.Services.Data.IOrderType>()
                         .ObserveOn(Scheduler.Default)
                         .Select(e => new EntityChangedEventArgs<V7Api.Data.Organization.IOrderType>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi()))
                         .CatchToLog<EntityChangedEventArgs<V7Api.Data.Organization.IOrderType>, UnexpectedInternalException>(plugin.Name, "OrderTypeChanged", Log, CreateUnexpectedException)
@@ -307,7 +310,7 @@ namespace IxteMex.Api.V7
             get
             {
                 return
-                    Services.ServerEntities.GetObserverableFor<CashServer.Services.Data.IProductGroup>()
+                    Services.ServerEntities.GetObserverableFor<Brarovo.CashServer.Services.Data.IProductGroup>()
                         .ObserveOn(Scheduler.Default)
                         .Select(e => new EntityChangedEventArgs<V7Api.Data.Assortment.IProductGroup>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi()))
                         .CatchToLog<EntityChangedEventArgs<V7Api.Data.Assortment.IProductGroup>, UnexpectedInternalException>(plugin.Name, "ProductGroupChanged", Log, CreateUnexpectedException)
@@ -321,7 +324,7 @@ namespace IxteMex.Api.V7
             get
             {
                 return
-                    Services.ServerEntities.GetObserverableFor<CashServer.Services.Data.IProductCategory>()
+                    Services.ServerEntities.GetObserverableFor<Brarovo.CashServer.Services.Data.IProductCategory>()
                         .ObserveOn(Scheduler.Default)
                         .Select(e => new EntityChangedEventArgs<V7Api.Data.Assortment.IProductCategory>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi()))
                         .CatchToLog<EntityChangedEventArgs<V7Api.Data.Assortment.IProductCategory>, UnexpectedInternalException>(plugin.Name, "ProductCategoryChanged", Log, CreateUnexpectedException)
@@ -335,7 +338,7 @@ namespace IxteMex.Api.V7
             get
             {
                 return
-                    Services.ServerEntities.GetObserverableFor<CashServer.Services.Data.IProductScale>()
+                    Services.ServerEntities.GetObserverableFor<Brarovo.CashServer.Services.Data.IProductScale>()
                         .ObserveOn(Scheduler.Default)
                         .Select(e => new EntityChangedEventArgs<V7Api.Data.Assortment.IProductScale>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi()))
                         .CatchToLog<EntityChangedEventArgs<V7Api.Data.Assortment.IProductScale>, UnexpectedInternalException>(plugin.Name, "ProductScaleChanged", Log, CreateUnexpectedException)
@@ -349,7 +352,7 @@ namespace IxteMex.Api.V7
             get
             {
                 return
-                    Services.ServerEntities.GetObserverableFor<CashServer.Services.Data.IProductSize>()
+                    Services.ServerEntities.GetObserverableFor<Brarovo.CashServer.Services.Data.IProductSize>()
                         .ObserveOn(Scheduler.Default)
                         .Select(e => new EntityChangedEventArgs<V7Api.Data.Assortment.IProductSize>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi()))
                         .CatchToLog<EntityChangedEventArgs<V7Api.Data.Assortment.IProductSize>, UnexpectedInternalException>(plugin.Name, "ProductSizeChanged", Log, CreateUnexpectedException)
@@ -383,7 +386,7 @@ namespace IxteMex.Api.V7
             get
             {
                 return
-                    Services.ServerEntities.GetObserverableFor<CashServer.Services.Data.IRemovalType>()
+                    Services.ServerEntities.GetObserverableFor<Brarovo.CashServer.Services.Data.IRemovalType>()
                         .ObserveOn(Scheduler.Default)
                         .Select(e => new EntityChangedEventArgs<Api.Data.Orders.IRemovalType>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi()))
                         .CatchToLog<EntityChangedEventArgs<Api.Data.Orders.IRemovalType>, UnexpectedInternalException>(plugin.Name, "RemovalTypeChanged", Log, CreateUnexpectedException)
@@ -456,7 +459,7 @@ namespace IxteMex.Api.V7
             get
             {
                 return
-                    Services.ServerEntities.GetObserverableFor<CashServer.Services.Data.IDiscountCard>()
+                    Services.ServerEntities.GetObserverableFor<Brarovo.CashServer.Services.Data.IDiscountCard>()
                         .ObserveOn(Scheduler.Default)
                         .Select(e => new EntityChangedEventArgs<Api.Data.Orders.IDiscountCard>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi()))
                         .CatchToLog<EntityChangedEventArgs<Api.Data.Orders.IDiscountCard>, UnexpectedInternalException>(plugin.Name, "DiscountCardChanged", Log, CreateUnexpectedException)
@@ -470,7 +473,7 @@ namespace IxteMex.Api.V7
             get
             {
                 return
-                    Services.FrontEntities.GetObserverableFor<CashServer.Services.Data.Kitchen.IKitchenOrder>()
+                    Services.FrontEntities.GetObserverableFor<Brarovo.CashServer.Services.Data.Kitchen.IKitchenOrder>()
                         .ObserveOn(Scheduler.Default)
                         .Select(
                             e =>
@@ -487,7 +490,7 @@ namespace IxteMex.Api.V7
             get
             {
                 return
-                    Services.FrontEntities.GetObserverableFor<CashServer.Services.Data.PreliminaryOrders.IPreliminaryOrder>()
+                    Services.FrontEntities.GetObserverableFor<Brarovo.CashServer.Services.Data.PreliminaryOrders.IPreliminaryOrder>()
                         .ObserveOn(Scheduler.Default)
                         .Select(e => new EntityChangedEventArgs<Api.Data.PreliminaryOrders.IPreliminaryOrder>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi()))
                         .CatchToLog<EntityChangedEventArgs<Api.Data.PreliminaryOrders.IPreliminaryOrder>, UnexpectedInternalException>(plugin.Name, "PreliminaryOrderChanged", Log, CreateUnexpectedException)
@@ -501,7 +504,7 @@ namespace IxteMex.Api.V7
             get
             {
                 return
-                    Services.FrontEntities.GetObserverableFor<CashServer.Services.Data.ProductStocks.IProductStocksContainer>()
+                    Services.FrontEntities.GetObserverableFor<Brarovo.CashServer.Services.Data.ProductStocks.IProductStocksContainer>()
                         .ObserveOn(Scheduler.Default)
                         .Select(e => new EntityChangedEventArgs<IProductStocksList>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi()))
                         .CatchToLog<EntityChangedEventArgs<IProductStocksList>, UnexpectedInternalException>(plugin.Name, "ProductStocksListChanged", Log, CreateUnexpectedException)
@@ -515,7 +518,7 @@ namespace IxteMex.Api.V7
             get
             {
                 return
-                    Services.ServerEntities.GetObserverableFor<CashServer.Services.Data.IDeliveryCancelCause>()
+                    Services.ServerEntities.GetObserverableFor<Brarovo.CashServer.Services.Data.IDeliveryCancelCause>()
                         .ObserveOn(Scheduler.Default)
                         .Select(e => new EntityChangedEventArgs<V7Api.Data.Brd.IDeliveryCancelCause>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi()))
                         .CatchToLog<EntityChangedEventArgs<V7Api.Data.Brd.IDeliveryCancelCause>, UnexpectedInternalException>(plugin.Name, "DeliveryCancelCauseChanged", Log, CreateUnexpectedException)
@@ -540,7 +543,7 @@ namespace IxteMex.Api.V7
             get
             {
                 return
-                    Services.ServerEntities.GetObserverableFor<CashServer.Services.Data.IRegion>()
+                    Services.ServerEntities.GetObserverableFor<Brarovo.CashServer.Services.Data.IRegion>()
                         .ObserveOn(Scheduler.Default)
                         .Select(e => new EntityChangedEventArgs<V7Api.Data.Brd.IRegion>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi()))
                         .CatchToLog<EntityChangedEventArgs<V7Api.Data.Brd.IRegion>, UnexpectedInternalException>(plugin.Name, "RegionChanged", Log, CreateUnexpectedException)
@@ -554,7 +557,7 @@ namespace IxteMex.Api.V7
             get
             {
                 return
-                    Services.ServerEntities.GetObserverableFor<CashServer.Services.Data.ICity>()
+                    Services.ServerEntities.GetObserverableFor<Brarovo.CashServer.Services.Data.ICity>()
                         .ObserveOn(Scheduler.Default)
                         .Select(e => new EntityChangedEventArgs<V7Api.Data.Brd.ICity>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi()))
                         .CatchToLog<EntityChangedEventArgs<V7Api.Data.Brd.ICity>, UnexpectedInternalException>(plugin.Name, "CityChanged", Log, CreateUnexpectedException)
@@ -612,7 +615,7 @@ namespace IxteMex.Api.V7
             get
             {
                 return
-                    Services.ServerEntities.GetObserverableFor<CashServer.Services.Data.IMarketingSource>()
+                    Services.ServerEntities.GetObserverableFor<Brarovo.CashServer.Services.Data.IMarketingSource>()
                         .ObserveOn(Scheduler.Default)
                         .Select(e => new EntityChangedEventArgs<V7Api.Data.Brd.IMarketingSource>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi()))
                         .CatchToLog<EntityChangedEventArgs<V7Api.Data.Brd.IMarketingSource>, UnexpectedInternalException>(plugin.Name, "MarketingSourceChanged", Log, CreateUnexpectedException)
@@ -626,7 +629,7 @@ namespace IxteMex.Api.V7
             get
             {
                 return
-                    Services.ServerEntities.GetObserverableFor<CashServer.Services.Data.IPaymentType>()
+                    Services.ServerEntities.GetObserverableFor<Brarovo.CashServer.Services.Data.IPaymentType>()
                         .ObserveOn(Scheduler.Default)
                         .Select(e => new EntityChangedEventArgs<Api.Data.Payments.IPaymentType>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi()))
                         .CatchToLog<EntityChangedEventArgs<Api.Data.Payments.IPaymentType>, UnexpectedInternalException>(plugin.Name, "PaymentTypeChanged", Log, CreateUnexpectedException)
@@ -640,7 +643,7 @@ namespace IxteMex.Api.V7
             get
             {
                 return
-                    Services.ServerEntities.GetObserverableFor<CashServer.Services.Data.IDonationType>()
+                    Services.ServerEntities.GetObserverableFor<Brarovo.CashServer.Services.Data.IDonationType>()
                         .ObserveOn(Scheduler.Default)
                         .Select(e => new EntityChangedEventArgs<Api.Data.Payments.IDonationType>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi()))
                         .CatchToLog<EntityChangedEventArgs<Api.Data.Payments.IDonationType>, UnexpectedInternalException>(plugin.Name, "DonationTypeChanged", Log, CreateUnexpectedException)
@@ -653,7 +656,7 @@ namespace IxteMex.Api.V7
         {
             get
             {
-                return Services.ServerEntities.GetObserverableFor<CashServer.Services.Data.ITaxCategory>()
+                return Services.ServerEntities.GetObserverableFor<Brarovo.CashServer.Services.Data.ITaxCategory>()
                         .ObserveOn(Scheduler.Default)
                         .Select(e => new EntityChangedEventArgs<V7Api.Data.Taxes.ITaxCategory>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi()))
                         .CatchToLog<EntityChangedEventArgs<V7Api.Data.Taxes.ITaxCategory>, UnexpectedInternalException>(plugin.Name, "TaxCategoryChanged", Log, CreateUnexpectedException)
@@ -666,7 +669,7 @@ namespace IxteMex.Api.V7
         {
             get
             {
-                return Services.FrontEntities.GetObserverableFor<CashServer.Services.Data.ICafeSession>()
+                return Services.FrontEntities.GetObserverableFor<Brarovo.CashServer.Services.Data.ICafeSession>()
                         .ObserveOn(Scheduler.Default)
                         .Select(e => new EntityChangedEventArgs<Api.Data.Device.ICafeSession>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi()))
                         .CatchToLog<EntityChangedEventArgs<Api.Data.Device.ICafeSession>, UnexpectedInternalException>(plugin.Name, "CafeSessionChanged", Log, CreateUnexpectedException)
@@ -1038,10 +1041,13 @@ namespace IxteMex.Api.V7
             return provider.SubscribeOnOrderStorned(handler, plugin);
         }
 
+#if REPEAT_OF_NotificationService
+        // a repeat: the built copy stands in NotificationService.6.cs
         INotification<(V7Api.Data.Orders.IOrder order, Guid[] cashRegistersBusinessIds, Api.Data.Security.IUser user)> INotificationService.OrderSplittedByCashRegisters
         {
             get { return orderSplittedByCashRegisters ?? (orderSplittedByCashRegisters = new SerializableNotification<(V7Api.Data.Orders.IOrder order, Guid[] cashRegistersBusinessIds, Api.Data.Security.IUser user)>(SubscribeOnOrderSplittedByCashRegisters)); }
         }
+#endif
 
         /// <summary>
         ///     Вызывается при разделении заказа по кассам при разделении пр. чека.
@@ -1054,10 +1060,13 @@ namespace IxteMex.Api.V7
         /// <summary>
         /// Unlike the non-printed variant, this tuple also carries the IDeletionMethod.
         /// </summary>
+#if REPEAT_OF_NotificationService
+        // a repeat: the built copy stands in NotificationService.6.cs
         INotification<(V7Api.Data.Orders.IOrder order, IReadOnlyCollection<IOrderRootItem> deletedRootItems, IReadOnlyCollection<IOrderModifierItem> deletedModifierItems, IDeletionMethod deletionMethod, Api.Data.Security.IUser user, IViewManager viewManager)> INotificationService.BeforeDeletePrintedItems
         {
             get { return beforeDeletePrintedItems ?? (beforeDeletePrintedItems = new SerializableNotification<(V7Api.Data.Orders.IOrder order, IReadOnlyCollection<IOrderRootItem> deletedRootItems, IReadOnlyCollection<IOrderModifierItem> deletedModifierItems, IDeletionMethod deletionMethod, Api.Data.Security.IUser user, IViewManager viewManager)>(SubscribeOnBeforeDeletePrintedItems)); }
         }
+#endif
 
         /// <summary>
         /// Вызывается перед удалением печатных позиций заказа
@@ -1070,11 +1079,14 @@ namespace IxteMex.Api.V7
         /// <summary>
         /// Unlike the printed variant, this tuple carries no IDeletionMethod.
         /// </summary>
+#if REPEAT_OF_NotificationService
+        // a repeat: the built copy stands in NotificationService.6.cs
         INotification<(V7Api.Data.Orders.IOrder order, IReadOnlyCollection<IOrderRootItem> deletedRootItems, IReadOnlyCollection<IOrderModifierItem> deletedModifierItems, Api.Data.Security.IUser user, IViewManager viewManager)>
             INotificationService.BeforeDeleteNonPrintedItems
         {
             get { return beforeDeleteNonPrintedItems ?? (beforeDeleteNonPrintedItems = new SerializableNotification<(V7Api.Data.Orders.IOrder order, IReadOnlyCollection<IOrderRootItem> deletedRootItems, IReadOnlyCollection<IOrderModifierItem> deletedModifierItems, Api.Data.Security.IUser user, IViewManager viewManager)>(SubscribeOnBeforeDeleteNonPrintedItems)); }
         }
+#endif
 
         /// <summary>
         /// Вызывается перед удалением непечатных позиций заказа
@@ -1085,10 +1097,13 @@ namespace IxteMex.Api.V7
             return provider.SubscribeOnBeforeDeleteNonPrintedItems(handler, plugin);
         }
 
+#if REPEAT_OF_NotificationService
+        // a repeat: the built copy stands in NotificationService.6.cs
         INotification<(V7Api.Data.Orders.IOrder order, Api.Data.Security.IUser user, IViewManager viewManager)> INotificationService.BeforeDeleteOrder
         {
             get { return beforeDeleteOrder ?? (beforeDeleteOrder = new SerializableNotification<(V7Api.Data.Orders.IOrder order, Api.Data.Security.IUser user, IViewManager viewManager)>(SubscribeOnBeforeDeleteOrder)); }
         }
+#endif
 
         /// <summary>
         /// The handler is forwarded with plugin to the provider, like the other SubscribeOn
@@ -1104,10 +1119,13 @@ namespace IxteMex.Api.V7
         /// This notification is function-based: the handler returns a bool to the provider for each
         /// scanned barcode.
         /// </summary>
+#if REPEAT_OF_NotificationService
+        // a repeat: the built copy stands in NotificationService.6.cs
         INotification<(string barcode, V7Api.Data.Orders.IOrder order, IOperationService operations, IViewManager viewManager), bool> INotificationService.OrderEditBarcodeScanned
         {
             get { return orderEditBarcodeScanned ?? (orderEditBarcodeScanned = new SerializableNotification<(string barcode, V7Api.Data.Orders.IOrder order, IOperationService operations, IViewManager viewManager), bool>(SubscribeOnOrderEditBarcodeScanned)); }
         }
+#endif
 
         /// <summary>
         /// Вызывается, когда в окне редактирования заказа считали штрихкод
@@ -1121,10 +1139,13 @@ namespace IxteMex.Api.V7
         /// The element named barcode is of type CardInputDialogResult here. The handler returns a
         /// bool.
         /// </summary>
+#if REPEAT_OF_NotificationService
+        // a repeat: the built copy stands in NotificationService.6.cs
         INotification<(CardInputDialogResult barcode, V7Api.Data.Orders.IOrder order, IOperationService operations, IViewManager viewManager), bool> INotificationService.OrderEditCardSlided
         {
             get { return orderEditCardSlided ?? (orderEditCardSlided = new SerializableNotification<(CardInputDialogResult barcode, V7Api.Data.Orders.IOrder order, IOperationService operations, IViewManager viewManager), bool>(SubscribeOnOrderEditCardSlided)); }
         }
+#endif
 
         /// <summary>
         /// Вызывается, когда в окне редактирования заказа считали карту
@@ -1138,10 +1159,13 @@ namespace IxteMex.Api.V7
         /// This notification is function-based: the handler gets the order and the isPreliminary
         /// flag and returns an IPointOfSale to the provider.
         /// </summary>
+#if REPEAT_OF_NotificationService
+        // a repeat: the built copy stands in NotificationService.6.cs
         INotification<(V7Api.Data.Orders.IOrder order, bool isPreliminary), IPointOfSale> INotificationService.BillChequePosResolving
         {
             get { return billChequePosResolving ?? (billChequePosResolving = new SerializableNotification<(V7Api.Data.Orders.IOrder order, bool isPreliminary), IPointOfSale>(SubscribeOnBillChequePosResolving)); }
         }
+#endif
 
         /// <summary>
         /// Вызывается во время определения Pos-а для печати чека оплаты.
@@ -1154,10 +1178,13 @@ namespace IxteMex.Api.V7
         /// <summary>
         /// This notification is action-based, so the handler returns nothing to the provider.
         /// </summary>
+#if REPEAT_OF_NotificationService
+        // a repeat: the built copy stands in NotificationService.6.cs
         INotification<(V7Api.Data.Orders.IOrder order, IOperationService operations, IViewManager viewManager)> INotificationService.BeforeDoCheque
         {
             get { return beforeDoCheque ?? (beforeDoCheque = new SerializableNotification<(V7Api.Data.Orders.IOrder order, IOperationService operations, IViewManager viewManager)>(SubscribeOnBeforeDoCheque)); }
         }
+#endif
 
         /// <summary>
         /// Вызывается перед печатью чека при оплате, до проведения оплаты.
@@ -1177,10 +1204,13 @@ namespace IxteMex.Api.V7
             return provider.SubscribeOnCurrentCultureChanged(handler, plugin);
         }
 
+#if REPEAT_OF_NotificationService
+        // a repeat: the built copy stands in NotificationService.6.cs
         INotification<(CultureInfo oldCulture, CultureInfo newCulture)> INotificationService.CurrentCultureChanged
         {
             // This is created once on first access and wraps SubscribeOnCurrentCultureChanged.
             get { return currentCultureChanged ?? (currentCultureChanged = new SerializableNotification<(CultureInfo oldCulture, CultureInfo newCulture)>(SubscribeOnCurrentCultureChanged)); }
         }
+#endif
     }
 }

@@ -28,15 +28,20 @@ namespace IxteMex.Api.V7
 	{
 		#region Services
 
-		private static CashServer.Services.IServiceFactory Services
+#if REPEAT_OF_NotificationService
+		// a repeat: the built copy stands in NotificationService.8.cs
+		private static Brarovo.CashServer.Services.IServiceFactory Services
 		{
-			get { return CashServer.Services.ServiceFactory.Instance; }
+			get { return Brarovo.CashServer.Services.ServiceFactory.Instance; }
 		}
+#endif
 
 		#endregion
 
 		#region Construction
 
+#if REPEAT_OF_NotificationService
+		// a repeat: the built copy stands in NotificationService.8.cs
 		/// <summary>
 		/// Both arguments are required; each public stream reads the plugin's name and registers
 		/// its subscriptions with the plugin.
@@ -52,20 +57,26 @@ namespace IxteMex.Api.V7
 			this.plugin = plugin;
 			this.provider = provider;
 		}
+#endif
 
 		/// <summary>
 		/// Returning null gives the remoted object an unlimited lease, so an add-on's proxy is not
 		/// disconnected after the default lease time.
 		/// </summary>
+#if REPEAT_OF_NotificationService
+		// a repeat: the built copy stands in NotificationService.8.cs
 		public override object InitializeLifetimeService()
 		{
 			return null;
 		}
+#endif
 
 		#endregion
 
 		#region DeliverySettingsChanged
 
+#if REPEAT_OF_NotificationService
+		// a repeat: the built copy stands in NotificationService.8.cs
 		private static IObservable<IDeliverySettings> DeliverySettingsChangedInternal
 		{
 			get
@@ -82,11 +93,14 @@ namespace IxteMex.Api.V7
 						Services.Config.DeliverySettings ) );
 			}
 		}
+#endif
 
 		#endregion
 
 		#region ProductChanged
 
+#if REPEAT_OF_NotificationService
+		// a repeat: the built copy stands in NotificationService.8.cs
 		private static IObservable<IxteMexApiV7::IxteMex.Api.Data.Assortment.IProduct> ProductChangedInternal
 		{
 			get
@@ -100,11 +114,14 @@ namespace IxteMex.Api.V7
 					.Select( product => new Projector().CreateFrom( product ) );
 			}
 		}
+#endif
 
 		#endregion
 
 		#region UserChanged
 
+#if REPEAT_OF_NotificationService
+		// a repeat: the built copy stands in NotificationService.8.cs
 		private static IObservable<EntityChangedEventArgs<IxteMexApiV7::IxteMex.Api.Data.Security.IUser>> UserChangedInternal
 		{
 			get
@@ -121,11 +138,14 @@ namespace IxteMex.Api.V7
 				return userChanged.Merge( sessionChanged );
 			}
 		}
+#endif
 
 		#endregion
 
 		#region UserSessionChanged
 
+#if REPEAT_OF_NotificationService
+		// a repeat: the built copy stands in NotificationService.8.cs
 		private static IObservable<IReadOnlyList<IxteMexApiV7::IxteMex.Api.Data.Security.IUser>> UserSessionChangedInternal
 		{
 			get
@@ -150,22 +170,28 @@ namespace IxteMex.Api.V7
 					} );
 			}
 		}
+#endif
 
 		#endregion
 
 		#region CurrentUserChanged
 
+#if REPEAT_OF_NotificationService
+		// a repeat: the built copy stands in NotificationService.8.cs
 		private static IObservable<IxteMexApiV7::IxteMex.Api.Data.Security.IUser> CurrentUserChangedInternal
 		{
 			// StartWith replays the current user on subscription, so a subscriber sees the active
 			// user at once instead of waiting for the next change.
 			get { return ModelFactoryForApi.Instance.ActiveSessionForApi.CurrentUserChanged.StartWith( ModelFactoryForApi.Instance.ActiveSessionForApi.CurrentUser ).Select( user => new Projector().CreateFrom( user ) ); }
 		}
+#endif
 
 		#endregion
 
 		#region ExternalOperations
 
+#if REPEAT_OF_NotificationService
+		// a repeat: the built copy stands in NotificationService.8.cs
 		private static IObservable<IxteMexApiV7::IxteMex.Api.Data.Common.ExternalOperationChangedEventArgs> ExternalOperationChangedInternal
 		{
 			get
@@ -174,11 +200,14 @@ namespace IxteMex.Api.V7
 					.Select( e => new IxteMexApiV7::IxteMex.Api.Data.Common.ExternalOperationChangedEventArgs( e.PluginModuleId, e.ServiceName, e.OperationName, e.Registered ) );
 			}
 		}
+#endif
 
 		#endregion
 
 		#region RestaurantSectionChanged
 
+#if REPEAT_OF_NotificationService
+		// a repeat: the built copy stands in NotificationService.8.cs
 		private static IObservable<EntityChangedEventArgs<IxteMexApiV7::IxteMex.Api.Data.Organization.Sections.IRestaurantSection>> RestaurantSectionChangedInternal
 		{
 			get
@@ -189,22 +218,26 @@ namespace IxteMex.Api.V7
 				var sectionChangedByChangedSchema = Services.ServerEntities
 						.GetObserverableFor<IRestaurantSectionSchema>()
 						.SelectMany( schema => Services.ServerEntities.GetAll<IRestaurantSection>( section => section.SectionSchema == schema.Entity ) )
-						.Select( section => new CashServer.Services.EntityChangedEventArgs<IRestaurantSection>( section, CashServer.Services.EntityEventType.Insert ) );
+						.Select( section => new Brarovo.CashServer.Services.EntityChangedEventArgs<IRestaurantSection>( section, Brarovo.CashServer.Services.EntityEventType.Insert ) );
 
 				var sectionChangedBySelf = Services.ServerEntities.GetObserverableFor<IRestaurantSection>().Merge( sectionChangedByChangedSchema );
 
 				return sectionChangedBySelf.Select( e => new EntityChangedEventArgs<IxteMexApiV7::IxteMex.Api.Data.Organization.Sections.IRestaurantSection>( new Projector().CreateFrom( e.Entity ), e.EventType.ToApi() ) );
 			}
 		}
+#endif
 
 		#endregion
 
 		#region Utilities
 
+#if REPEAT_OF_NotificationService
+		// a repeat: the built copy stands in NotificationService.8.cs
 		private static UnexpectedInternalException CreateUnexpectedException( string message )
 		{
 			return new UnexpectedInternalException( message );
 		}
+#endif
 
 		#endregion
 
@@ -226,6 +259,8 @@ namespace IxteMex.Api.V7
 
 		#region RoleChanged
 
+#if REPEAT_OF_NotificationService
+		// a repeat: the built copy stands in NotificationService.8.cs
 		public IObservable<EntityChangedEventArgs<IxteMexApiV7::IxteMex.Api.Data.Security.IRole>> RoleChanged
 		{
 			get
@@ -259,11 +294,14 @@ namespace IxteMex.Api.V7
 										} ).RemotableForever();
 			}
 		}
+#endif
 
 		#endregion
 
 		#region Table Changed notification
 
+#if REPEAT_OF_NotificationService
+		// a repeat: the built copy stands in NotificationService.8.cs
 		public IObservable<EntityChangedEventArgs<IxteMexApiV7::IxteMex.Api.Data.Organization.Sections.ITable>> TableChanged
 		{
 			get
@@ -295,11 +333,14 @@ namespace IxteMex.Api.V7
 										} ).RemotableForever();
 			}
 		}
+#endif
 
 		#endregion
 
 		#region Terminal Changed notification
 
+#if REPEAT_OF_NotificationService
+		// a repeat: the built copy stands in NotificationService.8.cs
 		public IObservable<EntityChangedEventArgs<IxteMexApiV7::IxteMex.Api.Data.Organization.ITerminal>> TerminalChanged
 		{
 			get
@@ -331,11 +372,14 @@ namespace IxteMex.Api.V7
 										} ).RemotableForever();
 			}
 		}
+#endif
 
 		#endregion
 
 		#region OrderType Changed notification
 
+#if REPEAT_OF_NotificationService
+		// a repeat: the built copy stands in NotificationService.8.cs
 		public IObservable<EntityChangedEventArgs<IxteMexApiV7::IxteMex.Api.Data.Organization.IOrderType>> OrderTypeChanged
 		{
 			get
@@ -367,6 +411,7 @@ namespace IxteMex.Api.V7
 										} ).RemotableForever();
 			}
 		}
+#endif
 
 		#endregion
 	}

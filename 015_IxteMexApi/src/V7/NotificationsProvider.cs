@@ -45,6 +45,8 @@ using UnknownScreen = IxteMex.Api.V7.Data.Screens.UnknownScreen;
 using IUser = IxteMexApiV7::IxteMex.Api.Data.Security.IUser;
 using IPointOfSale = IxteMexApiV7::IxteMex.Api.Data.Organization.IPointOfSale;
 using PaymentScreenUpdatedContext = IxteMexApiV7::IxteMex.Api.OperationContexts.PaymentScreenUpdatedContext;
+using BillCheque = IxteMexApiV7::IxteMex.Api.Data.Cheques.BillCheque;
+using PaymentSplitMode = Brarovo.CashServer.Services.Data.PaymentSplitMode;
 
 namespace IxteMex.Api.V7
 {

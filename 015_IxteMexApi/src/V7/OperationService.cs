@@ -30,6 +30,9 @@ using IPaymentType = IxteMexApiV7::IxteMex.Api.Data.Payments.IPaymentType;
 using IUser = IxteMexApiV7::IxteMex.Api.Data.Security.IUser;
 using IRole = IxteMexApiV7::IxteMex.Api.Data.Security.IRole;
 using IAllergenGroup = IxteMexApiV7::IxteMex.Api.Data.Orders.IAllergenGroup;
+using ICafeSession = IxteMexApiV7::IxteMex.Api.Data.Device.ICafeSession;
+using IDeliverySettings = Brarovo.CashServer.Services.Data.IDeliverySettings;
+using IDonationType = Brarovo.CashServer.Services.Data.IDonationType;
 
 #endregion
 

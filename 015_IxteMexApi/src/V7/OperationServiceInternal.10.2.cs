@@ -346,6 +346,8 @@ namespace IxteMex.Api.V7
         /// </summary>
         private sealed class UnreleasableLockHolder : ILockHolder, IDisposable
         {
+#if REPEAT_OF_OperationServiceInternal
+            // a repeat: the built copy stands in OperationServiceInternal.28.cs
             public UnreleasableLockHolder(ILockHolder underlyingLockHolder)
             {
                 if (underlyingLockHolder == null)
@@ -363,14 +365,18 @@ namespace IxteMex.Api.V7
             public bool IsSuccessLock => true;
 
             public ILockedObjectsToken LockedObjects { get; }
+#endif
 
             /// <summary>
             /// Intentionally empty: releasing the lock is left to the owner of the underlying
             /// holder.
             /// </summary>
+#if REPEAT_OF_OperationServiceInternal
+            // a repeat: the built copy stands in OperationServiceInternal.28.cs
             public void Dispose()
             {
             }
+#endif
         }
     }
 }

@@ -8,12 +8,9 @@ using System.Reactive.Threading.Tasks;
 using Brarovo.CashServer.Services;
 using Brarovo.CashServer.Services.Data;
 using Brarovo.CashServer.Services.Data.Kitchen;
-using Brarovo.CashServer.Services.Data.PaymentTransactions;
 using Brarovo.CashServer.Services.Extensions;
 using Brarovo.CashServer.Services.Helpers;
 using Brarovo.CashServer.Services.Kitchen;
-using Brarovo.CashServer.Services.Ordering;
-using Brarovo.CashServer.Services.PaymentTransactions;
 using Brarovo.Data.Orders;
 using Brarovo.Data.PaymentTransactions;
 using Brarovo.Framework.Common;
@@ -26,7 +23,6 @@ using IxteMexApiV7::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
 using IxteMexApiV7::IxteMex.Api.Extensions;
 using IxteMexApiV7::IxteMex.Api.UI;
-using Brarovo.CashServer.Services.Data.PaymentTransactions.Fiscal.FiscalPrinters;
 using Brarovo.Data;
 using IxteMexApiV7::IxteMex.Api.Data.Kitchen;
 using IxteMex.Api.V7.Data;
@@ -34,8 +30,6 @@ using IxteMex.Api.V7.Data.Orders;
 using IOrder = IxteMexApiV7::IxteMex.Api.Data.Orders.IOrder;
 using IxteMex.Api.V7.Extensions;
 using Brarovo.Telemetry;
-using IWorkplace = Brarovo.CashServer.Services.Data.IWorkplace;
-using IWorkplaceIdentInfo = Brarovo.CashServer.Services.Data.IWorkplaceIdentInfo;
 using IDelivery = IxteMexApiV7::IxteMex.Api.Data.Orders.IDelivery;
 using PastOrder = IxteMex.Api.V7.Data.Orders.PastOrder;
 using PastOrderItem = IxteMex.Api.V7.Data.Orders.PastOrderItem;
@@ -88,8 +82,8 @@ namespace IxteMex.Api.V7 {
                                 Price = item.Price,
                                 SumWithDiscounts = item.SumWithDiscounts,
                                 SumWithoutDiscounts = item.SumWithoutDiscounts,
-                                Product = projector.CreateFrom(Services.ServerEntities.Get<CashServer.Services.Data.IProduct>(item.Product.Id)),
-                                ProductSize = item.ProductSize == null ? null : projector.CreateFrom(Services.ServerEntities.TryGet<CashServer.Services.Data.IProductSize>(item.ProductSize.Id))
+                                Product = projector.CreateFrom(Services.ServerEntities.Get<Brarovo.CashServer.Services.Data.IProduct>(item.Product.Id)),
+                                ProductSize = item.ProductSize == null ? null : projector.CreateFrom(Services.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IProductSize>(item.ProductSize.Id))
                             }).ToList(),
                     Payments = pastOrder.Payments
                         .Select(payment =>
@@ -225,7 +219,7 @@ namespace IxteMex.Api.V7 {
             }
         }
 
-        private static IReadOnlyList<KitchenStatusInfo> GetAvailableKitchenStatuses(CashServer.Services.Data.IRestaurantSection restaurantSection)
+        private static IReadOnlyList<KitchenStatusInfo> GetAvailableKitchenStatuses(Brarovo.CashServer.Services.Data.IRestaurantSection restaurantSection)
             => GetAvailableKitchenStatusesCore(restaurantSection.CookingScenario).Select(x => new KitchenStatusInfo(x.ToApi(), restaurantSection.CookingScenario.GetStatusName(x))).ToList();
     }
 }

@@ -26,6 +26,8 @@ namespace IxteMex.Api.V7
 	using IxteMexApiV7::IxteMex.Api;
     internal sealed partial class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal
     {
+#if REPEAT_OF_OperationServiceInternal
+        // a repeat: the built copy stands in OperationServiceInternal.7.2.cs
         IDisposable IOperationServiceInternal.RegisterPaymentSystem(IPaymentProcessor paymentProcessor, bool canProcessPaymentReturnWithoutOrder)
 	        
         {
@@ -135,6 +137,7 @@ namespace IxteMex.Api.V7
                 return result;
             }
         }
+#endif
 
         IDisposable IOperationServiceInternal.RegisterExternalCourierServicesProvider(string providerId, RemotableFunc<(Guid courierServiceId, string courierServiceName)[]> getServicesCallback)
 	        
@@ -195,6 +198,8 @@ namespace IxteMex.Api.V7
             }
         }
 
+#if REPEAT_OF_OperationServiceInternal
+        // a repeat: the built copy stands in OperationServiceInternal.7.2.cs
         void IOperationServiceInternal.DeleteOrder(ICredentials credentials, IOrder order)
 	        
         {
@@ -365,6 +370,7 @@ namespace IxteMex.Api.V7
                 return returnValue;
             }
         }
+#endif
 
         IReadOnlyList<IPreliminaryOrder> IOperationServiceInternal.GetPreliminaryOrders()
 	        
@@ -426,6 +432,8 @@ namespace IxteMex.Api.V7
             }
         }
 
+#if REPEAT_OF_OperationServiceInternal
+        // a repeat: the built copy stands in OperationServiceInternal.8.2.cs
         IPreliminaryOrder IOperationServiceInternal.CreatePreliminaryOrder(string number, string originName, IReadOnlyList<PreliminaryOrderItemProduct> products)
 	        
         {
@@ -452,6 +460,7 @@ namespace IxteMex.Api.V7
                 return returnValue;
             }
         }
+#endif
 
         void IOperationServiceInternal.DeletePreliminaryOrder(IPreliminaryOrder order)
 	        
@@ -477,6 +486,8 @@ namespace IxteMex.Api.V7
             }
         }
 
+#if REPEAT_OF_OperationServiceInternal
+        // a repeat: the built copy stands in OperationServiceInternal.8.2.cs
         void IOperationServiceInternal.ChangePreliminaryOrder(IPreliminaryOrder order, string newNumber, string newOriginName, IReadOnlyList<PreliminaryOrderItemProduct> newProducts)
 	        
         {
@@ -506,6 +517,7 @@ namespace IxteMex.Api.V7
                 Log.Trace(string.Format("End method ChangePreliminaryOrder from plugin “{0}” ({1})", plugin.Name, callId));
             }
         }
+#endif
 
     }
 }

@@ -32,9 +32,9 @@ using IxteMexApiV7::IxteMex.Api.Exceptions;
 using NRConverter = IxteMex.Api.V7.Editors.EditSessionWriter;
 using Brarovo.Data.Survey;
 using Brarovo.CashServer.Services.Data.LockInfo;
-using Brarovo.CashServer.Services.Data.Balances;
-using Brarovo.CashServer.Services.Data.Shared;
 using Brarovo.Data.MoneyOperation;
+using KitchenProductCookingStatus = Brarovo.CashServer.Services.KitchenProductCookingStatus;
+using IAllergenGroup = Brarovo.CashServer.Services.Data.IAllergenGroup;
 
 namespace IxteMex.Api.V7
 {

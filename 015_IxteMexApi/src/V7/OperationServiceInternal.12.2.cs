@@ -32,6 +32,8 @@ namespace IxteMex.Api.V7
         /// operation service: a service created for a notification event handler has a non-None
         /// extension point and is rejected before anything is resolved or recorded.
         /// </summary>
+#if REPEAT_OF_OperationServiceInternal
+        // a repeat: the built copy stands in OperationServiceInternal.33.cs
         void IOperationServiceInternal.DeleteOrderAndHideItemsFromOlap(ICredentials credentials, IOrder order)
         {
             // A fresh id per call ties the start and end trace lines together when calls from
@@ -78,10 +80,13 @@ namespace IxteMex.Api.V7
                 Log.Trace($"End method DeleteOrderAndHideItemsFromOlap from plugin “{plugin.Name}” ({guid})");
             }
         }
+#endif
         /// <summary>
         /// Cancels a new delivery and hides its items from analytics. All three arguments are
         /// required, and, as with order deletion, notification event handlers may not call it.
         /// </summary>
+#if REPEAT_OF_OperationServiceInternal
+        // a repeat: the built copy stands in OperationServiceInternal.33.cs
         void IOperationServiceInternal.CancelNewDeliveryAndHideItemsFromOlap(ICredentials credentials, IDeliveryOrder delivery, IDeliveryCancelCause cancelCause)
         {
             var guid = Guid.NewGuid();
@@ -116,10 +121,13 @@ namespace IxteMex.Api.V7
                 Log.Trace($"End method CancelNewDeliveryAndHideItemsFromOlap from plugin “{plugin.Name}” ({guid})");
             }
         }
+#endif
         /// <summary>
         /// Opening a cash session requires the CafeSessions bit in the plugin's allowed operations.
         /// It is tested with a bitwise AND, so other licensed bits do not matter.
         /// </summary>
+#if REPEAT_OF_OperationServiceInternal
+        // a repeat: the built copy stands in OperationServiceInternal.33.cs
         void IOperationServiceInternal.OpenCafeSession(ICredentials credentials)
         {
             var guid = Guid.NewGuid();
@@ -146,10 +154,13 @@ namespace IxteMex.Api.V7
                 Log.Trace($"End method OpenCafeSession from plugin “{plugin.Name}” ({guid})");
             }
         }
+#endif
         /// <summary>
         /// Closing is gated by the same CafeSessions license bit as opening; a plugin can have both
         /// operations or neither.
         /// </summary>
+#if REPEAT_OF_OperationServiceInternal
+        // a repeat: the built copy stands in OperationServiceInternal.33.cs
         void IOperationServiceInternal.CloseCafeSession(ICredentials credentials)
         {
             var guid = Guid.NewGuid();
@@ -174,6 +185,7 @@ namespace IxteMex.Api.V7
                 Log.Trace($"End method CloseCafeSession from plugin “{plugin.Name}” ({guid})");
             }
         }
+#endif
         /// <summary>
         /// A null section is allowed and is passed to the printer service as the default, null. How
         /// null is read is up to that service. Projector converts the core printer into the
@@ -261,6 +273,8 @@ namespace IxteMex.Api.V7
                 return returnValue;
             }
         }
+#if REPEAT_OF_OperationServiceInternal
+        // a repeat: the built copy stands in OperationServiceInternal.33.cs
         IPrinterRef IOperationServiceInternal.TryGetReceiptChequePrinter(bool checkIsConfigured)
         {
             var guid = Guid.NewGuid();
@@ -278,10 +292,13 @@ namespace IxteMex.Api.V7
                 return returnValue;
             }
         }
+#endif
         /// <summary>
         /// Takes no arguments, so its only guard is the context check. Its name has no Try prefix,
         /// unlike the other printer lookups.
         /// </summary>
+#if REPEAT_OF_OperationServiceInternal
+        // a repeat: the built copy stands in OperationServiceInternal.33.cs
         IPrinterRef IOperationServiceInternal.GetReportPrinter()
         {
             var guid = Guid.NewGuid();
@@ -301,11 +318,14 @@ namespace IxteMex.Api.V7
                 return returnValue;
             }
         }
+#endif
         /// <summary>
         /// Unlike the lookups, printing has no extension-point check, so notification event
         /// handlers may call it. The document goes to the printer service as it is; only the
         /// printer reference is resolved.
         /// </summary>
+#if REPEAT_OF_OperationServiceInternal
+        // a repeat: the built copy stands in OperationServiceInternal.33.cs
         bool IOperationServiceInternal.Print(IPrinterRef printer, Document document, bool checkIsCompleted)
         {
             var guid = Guid.NewGuid();
@@ -335,10 +355,13 @@ namespace IxteMex.Api.V7
                 return returnValue;
             }
         }
+#endif
         /// <summary>
         /// All three arguments are required. The cash register is passed on without conversion to a
         /// source object, unlike GetReportMarkupById, which converts its register argument.
         /// </summary>
+#if REPEAT_OF_OperationServiceInternal
+        // a repeat: the built copy stands in OperationServiceInternal.33.cs
         Document IOperationServiceInternal.GetReceiptMarkup(ChequeTask chequeTask, CashRegisterChequeExtensions chequeExtensions, ICashRegisterInfo cashRegister)
         {
             var guid = Guid.NewGuid();
@@ -359,10 +382,13 @@ namespace IxteMex.Api.V7
                 return returnValue;
             }
         }
+#endif
         /// <summary>
         /// The device id is a plain Guid with no empty check, so Guid.Empty reaches the printer
         /// service as is.
         /// </summary>
+#if REPEAT_OF_OperationServiceInternal
+        // a repeat: the built copy stands in OperationServiceInternal.33.cs
         Document IOperationServiceInternal.FormatDocumentOnPrintingDevice(Guid printingDeviceId, Document documentMarkup)
         {
             var guid = Guid.NewGuid();
@@ -381,10 +407,13 @@ namespace IxteMex.Api.V7
                 return returnValue;
             }
         }
+#endif
         /// <summary>
         /// Only the report id is required. A null cash register becomes the default core register,
         /// which is null, and is still forwarded.
         /// </summary>
+#if REPEAT_OF_OperationServiceInternal
+        // a repeat: the built copy stands in OperationServiceInternal.33.cs
         Document IOperationServiceInternal.GetReportMarkupById(string reportId, ICashRegisterInfo cashRegister)
         {
             var guid = Guid.NewGuid();
@@ -408,10 +437,13 @@ namespace IxteMex.Api.V7
                 return returnValue;
             }
         }
+#endif
         /// <summary>
         /// Only the document is checked here. The register id is forwarded unvalidated, and nothing
         /// is returned to the caller.
         /// </summary>
+#if REPEAT_OF_OperationServiceInternal
+        // a repeat: the built copy stands in OperationServiceInternal.33.cs
         void IOperationServiceInternal.PrintReceiptCheque(Guid cashRegisterId, Document document)
         {
             var guid = Guid.NewGuid();
@@ -429,6 +461,9 @@ namespace IxteMex.Api.V7
                 Log.Trace($"End method PrintReceiptCheque from plugin “{plugin.Name}” ({guid})");
             }
         }
+#endif
+#if REPEAT_OF_OperationServiceInternal
+        // a repeat: the built copy stands in OperationServiceInternal.33.cs
         /// <summary>
         /// The callback from the plugin is wrapped in a local Func, so the core calls it through
         /// the remoting proxy. The registration is also added to the plugin's resources, so it is
@@ -462,10 +497,13 @@ namespace IxteMex.Api.V7
                 return result;
             }
         }
+#endif
         /// <summary>
         /// Calls an operation registered by another plugin module. The request must not be null,
         /// but the terminal may be, and is then forwarded as null.
         /// </summary>
+#if REPEAT_OF_OperationServiceInternal
+        // a repeat: the built copy stands in OperationServiceInternal.33.cs
         Byte[] IOperationServiceInternal.CallExternalOperation(Int32 pluginModuleId, String serviceName, String operationName, Byte[] request, ITerminal terminal)
         {
             var guid = Guid.NewGuid();
@@ -494,5 +532,6 @@ namespace IxteMex.Api.V7
                 return returnValue;
             }
         }
+#endif
     }
 }

@@ -325,7 +325,7 @@ namespace IxteMex.Api.V7
                             return null;
 
                         Log.Info($"BeforePrintDocumentHandler of the “{plugin.Name}” plugin added extensions for printing on device {printingDeviceId}");
-                        return new CashServer.Services.Data.TextDocumentExtensions(settings.BeforeDocument, settings.AfterDocument);
+                        return new Brarovo.CashServer.Services.Data.TextDocumentExtensions(settings.BeforeDocument, settings.AfterDocument);
                     }
                     catch (OperationCanceledException)
                     {

@@ -22,6 +22,7 @@ using Brarovo.Framework.Common;
 using Brarovo.Framework.Common.Log;
 using Brarovo.Telemetry;
 using IxteMex.Localization;
+using SmsSendingResultDto = IxteMexApiV7::IxteMex.Api.Data.DataTransferObjects.SmsSendingResultDto;
 
 #endregion
 
@@ -197,6 +198,8 @@ namespace IxteMex.Api.V7
         /// Guid is a value type, so there is nothing to null-check. An empty Guid is passed through
         /// unchanged.
         /// </summary>
+#if REPEAT_OF_OperationServiceInternal
+        // a repeat: the built copy stands in OperationServiceInternal.10.2.cs
         void IOperationServiceInternal.DeleteKitchenOrderItems(Guid baseOrderId)
         {
             var operationCid = Guid.NewGuid();
@@ -217,11 +220,14 @@ namespace IxteMex.Api.V7
                 Log.Trace($"End method DeleteKitchenOrderItems from plugin “{plugin.Name}” ({operationCid})");
             }
         }
+#endif
 
         /// <summary>
         /// Unlike the order, kitchen and server calls, this has no extension-point check.
         /// Notification-handler instances may call it.
         /// </summary>
+#if REPEAT_OF_OperationServiceInternal
+        // a repeat: the built copy stands in OperationServiceInternal.10.2.cs
         IUser IOperationServiceInternal.GetCurrentUser()
         {
             var operationCid = Guid.NewGuid();
@@ -243,10 +249,13 @@ namespace IxteMex.Api.V7
                 return result;
             }
         }
+#endif
 
         /// <summary>
         /// Returns the user's role under strict schedule accordance, projected for the plugin.
         /// </summary>
+#if REPEAT_OF_OperationServiceInternal
+        // a repeat: the built copy stands in OperationServiceInternal.10.2.cs
         IRole IOperationServiceInternal.GetStrictAccordanceToScheduleUserRole(IUser user)
         {
             var operationCid = Guid.NewGuid();
@@ -271,10 +280,13 @@ namespace IxteMex.Api.V7
                 return result;
             }
         }
+#endif
 
         /// <summary>
         /// Checks a single permission code for the user. The role is optional.
         /// </summary>
+#if REPEAT_OF_OperationServiceInternal
+        // a repeat: the built copy stands in OperationServiceInternal.10.2.cs
         bool IOperationServiceInternal.CheckPermission(IUser user, string permissionCode, IRole role)
         {
             var operationCid = Guid.NewGuid();
@@ -301,11 +313,14 @@ namespace IxteMex.Api.V7
                 return result;
             }
         }
+#endif
 
         /// <summary>
         /// Multi-code variant. checkMode selects how the individual results combine, and that
         /// combining happens inside the inner call.
         /// </summary>
+#if REPEAT_OF_OperationServiceInternal
+        // a repeat: the built copy stands in OperationServiceInternal.10.2.cs
         bool IOperationServiceInternal.CheckPermissions(IUser user, string[] permissionCodes, PermissionsCheckMode checkMode, IRole role)
         {
             var operationCid = Guid.NewGuid();
@@ -333,6 +348,7 @@ namespace IxteMex.Api.V7
                 return result;
             }
         }
+#endif
 
         /// <summary>
         /// Adds a plugin-menu button and returns a handle that removes it.
@@ -488,6 +504,8 @@ namespace IxteMex.Api.V7
         /// AddButtonToPaymentScreen returned. Null nullable flags, and the caption and icon, are
         /// forwarded unchecked, so what null means is decided by the inner call.
         /// </summary>
+#if REPEAT_OF_OperationServiceInternal
+        // a repeat: the built copy stands in OperationServiceInternal.28.cs
         void IOperationServiceInternal.UpdatePaymentScreenButtonState(Guid buttonId, string caption, bool? isChecked, bool? isEnabled, string iconGeometry)
         {
             var operationCid = Guid.NewGuid();
@@ -508,11 +526,14 @@ namespace IxteMex.Api.V7
                 Log.Trace($"End method UpdatePaymentScreenButtonState from plugin “{plugin.Name}” ({operationCid})");
             }
         }
+#endif
 
         /// <summary>
         /// Adds a status-bar entry. rank is a byte, so it ranges from 0 to 255. widthRate is
         /// forwarded without a range check.
         /// </summary>
+#if REPEAT_OF_OperationServiceInternal
+        // a repeat: the built copy stands in OperationServiceInternal.28.cs
         IDisposable IOperationServiceInternal.AddStatusBarInfo(string text, bool isError, byte rank, double widthRate)
         {
             var operationCid = Guid.NewGuid();
@@ -539,5 +560,6 @@ namespace IxteMex.Api.V7
                 return result;
             }
         }
+#endif
     }
 }

@@ -523,7 +523,7 @@ namespace IxteMex.Api.V7
                 throw new ArgumentNullException(nameof(surveyItem));
             // The lookup type is qualified through the CashServer namespace for the same reason.
             // Asking for Data.Brd.ISurveyItem would find the wrong type.
-            var surveyItemSource = ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.Survey.ISurveyItem>(surveyItem.Id);
+            var surveyItemSource = ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.Survey.ISurveyItem>(surveyItem.Id);
             if (surveyItemSource == null)
             {
                 throw new EntityNotFoundException(surveyItem.Id, typeof(IxteMexApiV7::IxteMex.Api.Data.Brd.ISurveyItem));
@@ -555,7 +555,7 @@ namespace IxteMex.Api.V7
 
             if (surveyItem == null)
                 throw new ArgumentNullException(nameof(surveyItem));
-            var surveyItemSource = ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.Survey.ISurveyItem>(surveyItem.Id);
+            var surveyItemSource = ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.Survey.ISurveyItem>(surveyItem.Id);
 
             if (loggingOn)
             {
@@ -586,7 +586,7 @@ namespace IxteMex.Api.V7
                 throw new ArgumentNullException(nameof(paymentType));
             // Payment types come from ServerEntities. The generic argument must be the internal
             // IPaymentType, or the lookup would search for the plugin type.
-            var paymentTypeSource = ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IPaymentType>(paymentType.Id);
+            var paymentTypeSource = ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IPaymentType>(paymentType.Id);
             if (paymentTypeSource == null)
             {
                 // The exception carries the plugin-facing payment type so the plugin can tell

@@ -35,7 +35,7 @@ namespace IxteMex.Api.V7
 
 			// A missing id is reported as null rather than an exception. Every Get method below
 			// treats a null projection as "not found".
-			var productGroup = ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IProductGroup>(id);
+			var productGroup = ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IProductGroup>(id);
 			// The record is converted from the server's data type to the plugin-facing type. The
 			// generic type on the line above picks which CreateFrom overload runs, so the two must
 			// change together.
@@ -84,7 +84,7 @@ namespace IxteMex.Api.V7
 				Log.Trace($"Start method TryGetProductCategoryById from plugin “{plugin.Name}” with id=\"{id}\" ({methodId})");
 			}
 
-			var productCategory = ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IProductCategory>(id);
+			var productCategory = ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IProductCategory>(id);
 			var result = new Projector().CreateFrom(productCategory);
 
 			if (isTrace)
@@ -121,7 +121,7 @@ namespace IxteMex.Api.V7
 				Log.Trace($"Start method TryGetProductScaleById from plugin “{plugin.Name}” with id=\"{id}\" ({methodId})");
 			}
 
-			var productScale = ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IProductScale>(id);
+			var productScale = ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IProductScale>(id);
 			var result = new Projector().CreateFrom(productScale);
 
 			if (isTrace)
@@ -155,7 +155,7 @@ namespace IxteMex.Api.V7
 				Log.Trace($"Start method TryGetProductSizeById from plugin “{plugin.Name}” with id=\"{id}\" ({methodId})");
 			}
 
-			var productSize = ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IProductSize>(id);
+			var productSize = ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IProductSize>(id);
 			var result = new Projector().CreateFrom(productSize);
 
 			if (isTrace)
@@ -188,7 +188,7 @@ namespace IxteMex.Api.V7
 
 			// Compound item templates are stored as modifier schemas, so the lookup asks for that
 			// server type.
-			var compoundItemTemplate = ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IModifierSchema>(id);
+			var compoundItemTemplate = ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IModifierSchema>(id);
 			var result = new Projector().CreateFrom(compoundItemTemplate);
 
 			if (isTrace)
@@ -222,7 +222,7 @@ namespace IxteMex.Api.V7
 				Log.Trace($"Start method TryGetRemovalTypeById from plugin “{plugin.Name}” with id=\"{id}\" ({methodId})");
 			}
 
-			var removalType = ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IRemovalType>(id);
+			var removalType = ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IRemovalType>(id);
 			var result = new Projector().CreateFrom(removalType);
 
 			if (isTrace)
@@ -291,7 +291,7 @@ namespace IxteMex.Api.V7
 				Log.Trace($"Start method TryGetDeliveryOrderById from plugin “{plugin.Name}” with id=\"{id}\" ({methodId})");
 			}
 
-			var deliveryOrder = ServiceFactory.Instance.FrontEntities.TryGet<CashServer.Services.Data.Deliveries.IDeliveryOrderEntity>(id);
+			var deliveryOrder = ServiceFactory.Instance.FrontEntities.TryGet<Brarovo.CashServer.Services.Data.Deliveries.IDeliveryOrderEntity>(id);
 			var result = new Projector().CreateFrom(deliveryOrder);
 
 			if (isTrace)
@@ -323,7 +323,7 @@ namespace IxteMex.Api.V7
 			}
 
 			// Price categories are stored as client price categories on the server side.
-			var priceCategory = ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IClientPriceCategory>(id);
+			var priceCategory = ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IClientPriceCategory>(id);
 			var result = new Projector().CreateFrom(priceCategory);
 
 			if (isTrace)
@@ -356,7 +356,7 @@ namespace IxteMex.Api.V7
 
 			// The base discount type is requested, so every kind of discount type stored under
 			// this id can be found.
-			var discountType = ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IBaseDiscountType>(id);
+			var discountType = ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IBaseDiscountType>(id);
 			var result = new Projector().CreateFrom(discountType);
 
 			if (isTrace)
@@ -387,7 +387,7 @@ namespace IxteMex.Api.V7
 				Log.Trace($"Start method TryGetDiscountCardById from plugin “{plugin.Name}” with id=\"{id}\" ({methodId})");
 			}
 
-			var discountCard = ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IDiscountCard>(id);
+			var discountCard = ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IDiscountCard>(id);
 			var result = new Projector().CreateFrom(discountCard);
 
 			if (isTrace)
@@ -421,7 +421,7 @@ namespace IxteMex.Api.V7
 				Log.Trace($"Start method TryGetKitchenOrderById from plugin “{plugin.Name}” with id=\"{id}\" ({methodId})");
 			}
 
-			var kitchenOrder = ServiceFactory.Instance.FrontEntities.TryGet<CashServer.Services.Data.Kitchen.IKitchenOrder>(id);
+			var kitchenOrder = ServiceFactory.Instance.FrontEntities.TryGet<Brarovo.CashServer.Services.Data.Kitchen.IKitchenOrder>(id);
 			var result = new Projector().CreateFrom(kitchenOrder);
 
 			if (isTrace)
@@ -453,7 +453,7 @@ namespace IxteMex.Api.V7
 			}
 
 			// Stock lists are stored as product stock containers.
-			var productStocksList = ServiceFactory.Instance.FrontEntities.TryGet<CashServer.Services.Data.ProductStocks.IProductStocksContainer>(id);
+			var productStocksList = ServiceFactory.Instance.FrontEntities.TryGet<Brarovo.CashServer.Services.Data.ProductStocks.IProductStocksContainer>(id);
 			var result = new Projector().CreateFrom(productStocksList);
 
 			if (isTrace)
@@ -487,7 +487,7 @@ namespace IxteMex.Api.V7
 				Log.Trace($"Start method TryGetDeliveryCancelCauseById from plugin “{plugin.Name}” with id=\"{id}\" ({methodId})");
 			}
 
-			var deliveryCancelCause = ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IDeliveryCancelCause>(id);
+			var deliveryCancelCause = ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IDeliveryCancelCause>(id);
 			var result = new Projector().CreateFrom(deliveryCancelCause);
 
 			if (isTrace)
@@ -521,7 +521,7 @@ namespace IxteMex.Api.V7
 				Log.Trace($"Start method TryGetReserveById from plugin “{plugin.Name}” with id=\"{id}\" ({methodId})");
 			}
 
-			var reserve = ServiceFactory.Instance.FrontEntities.TryGet<CashServer.Services.Data.IReserveEntity>(id);
+			var reserve = ServiceFactory.Instance.FrontEntities.TryGet<Brarovo.CashServer.Services.Data.IReserveEntity>(id);
 			var result = new Projector().CreateFrom(reserve);
 
 			if (isTrace)
@@ -555,7 +555,7 @@ namespace IxteMex.Api.V7
 				Log.Trace($"Start method TryGetRegionById from plugin “{plugin.Name}” with id=\"{id}\" ({methodId})");
 			}
 
-			var region = ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IRegion>(id);
+			var region = ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IRegion>(id);
 			var result = new Projector().CreateFrom(region);
 
 			if (isTrace)
@@ -589,7 +589,7 @@ namespace IxteMex.Api.V7
 				Log.Trace($"Start method TryGetCityById from plugin “{plugin.Name}” with id=\"{id}\" ({methodId})");
 			}
 
-			var city = ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.ICity>(id);
+			var city = ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.ICity>(id);
 			var result = new Projector().CreateFrom(city);
 
 			if (isTrace)
@@ -621,7 +621,7 @@ namespace IxteMex.Api.V7
 			}
 
 			// Streets are read from CommonEntities, not ServerEntities like regions and cities.
-			var street = ServiceFactory.Instance.CommonEntities.TryGet<CashServer.Services.Data.IStreetEntity>(id);
+			var street = ServiceFactory.Instance.CommonEntities.TryGet<Brarovo.CashServer.Services.Data.IStreetEntity>(id);
 			var result = new Projector().CreateFrom(street);
 
 			if (isTrace)
@@ -653,7 +653,7 @@ namespace IxteMex.Api.V7
 			}
 
 			// Clients are stored as customer entities, and the projection maps them to IClient.
-			var customer = ServiceFactory.Instance.CommonEntities.TryGet<CashServer.Services.Data.ICustomerEntity>(id);
+			var customer = ServiceFactory.Instance.CommonEntities.TryGet<Brarovo.CashServer.Services.Data.ICustomerEntity>(id);
 			var result = new Projector().CreateFrom(customer);
 
 			if (isTrace)
@@ -688,7 +688,7 @@ namespace IxteMex.Api.V7
 				Log.Trace($"Start method TryGetMarketingSourceById from plugin “{plugin.Name}” with id=\"{id}\" ({methodId})");
 			}
 
-			var marketingSource = ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IMarketingSource>(id);
+			var marketingSource = ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IMarketingSource>(id);
 			var result = new Projector().CreateFrom(marketingSource);
 
 			if (isTrace)

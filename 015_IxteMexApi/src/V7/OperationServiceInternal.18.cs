@@ -43,7 +43,7 @@ namespace IxteMex.Api.V7 {
             var projector = new Projector();
             // Server entities are read with GetAllNotDeleted, so soft-deleted discount types are
             // left out.
-            var result = ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<CashServer.Services.Data.IBaseDiscountType>()
+            var result = ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<Brarovo.CashServer.Services.Data.IBaseDiscountType>()
                 .Select(e => projector.CreateFrom(e))
                 .ToList();
 
@@ -62,7 +62,7 @@ namespace IxteMex.Api.V7 {
             }
 
             var projector = new Projector();
-            var result = ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<CashServer.Services.Data.IDiscountCard>()
+            var result = ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<Brarovo.CashServer.Services.Data.IDiscountCard>()
                 .Select(e => projector.CreateFrom(e))
                 .ToList();
 
@@ -123,7 +123,7 @@ namespace IxteMex.Api.V7 {
             }
 
             var projector = new Projector();
-            var result = ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<CashServer.Services.Data.IDeliveryCancelCause>()
+            var result = ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<Brarovo.CashServer.Services.Data.IDeliveryCancelCause>()
                 .Select(e => projector.CreateFrom(e))
                 .ToList();
 
@@ -142,7 +142,7 @@ namespace IxteMex.Api.V7 {
             }
 
             var projector = new Projector();
-            var result = ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<CashServer.Services.Data.IRegion>()
+            var result = ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<Brarovo.CashServer.Services.Data.IRegion>()
                 .Select(e => projector.CreateFrom(e))
                 .ToList();
 
@@ -161,7 +161,7 @@ namespace IxteMex.Api.V7 {
             }
 
             var projector = new Projector();
-            var result = ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<CashServer.Services.Data.ICity>()
+            var result = ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<Brarovo.CashServer.Services.Data.ICity>()
                 .Select(e => projector.CreateFrom(e))
                 .ToList();
 
@@ -180,7 +180,7 @@ namespace IxteMex.Api.V7 {
             }
 
             var projector = new Projector();
-            var result = ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<CashServer.Services.Data.IMarketingSource>()
+            var result = ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<Brarovo.CashServer.Services.Data.IMarketingSource>()
                 .Select(e => projector.CreateFrom(e))
                 .ToList();
 
@@ -199,7 +199,7 @@ namespace IxteMex.Api.V7 {
             }
 
             var projector = new Projector();
-            var result = ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<CashServer.Services.Data.Survey.ISurveyItem>()
+            var result = ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<Brarovo.CashServer.Services.Data.Survey.ISurveyItem>()
                 .Select(e => projector.CreateFrom(e))
                 .ToList();
 
@@ -218,7 +218,7 @@ namespace IxteMex.Api.V7 {
             }
 
             var projector = new Projector();
-            var result = ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<CashServer.Services.Data.IPaymentType>()
+            var result = ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<Brarovo.CashServer.Services.Data.IPaymentType>()
                 .Select(e => projector.CreateFrom(e))
                 .ToList();
 
@@ -237,7 +237,7 @@ namespace IxteMex.Api.V7 {
             }
 
             var projector = new Projector();
-            var result = ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<CashServer.Services.Data.ITaxCategory>()
+            var result = ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<Brarovo.CashServer.Services.Data.ITaxCategory>()
                 .Select(e => projector.CreateFrom(e))
                 .ToList();
 
@@ -258,7 +258,7 @@ namespace IxteMex.Api.V7 {
             var projector = new Projector();
             // Cash registers are projected into info objects. Registers marked deleted are
             // excluded by GetAllNotDeleted.
-            var result = ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<CashServer.Services.Data.ICashRegister>()
+            var result = ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<Brarovo.CashServer.Services.Data.ICashRegister>()
                 .Select(e => projector.CreateFrom(e))
                 .ToList();
 
@@ -279,7 +279,7 @@ namespace IxteMex.Api.V7 {
             var projector = new Projector();
             // Cafe sessions come from FrontEntities through GetAll, so every session the store
             // returns is included, whatever its state.
-            var result = ServiceFactory.Instance.FrontEntities.GetAll<CashServer.Services.Data.ICafeSession>()
+            var result = ServiceFactory.Instance.FrontEntities.GetAll<Brarovo.CashServer.Services.Data.ICafeSession>()
                 .Select(e => projector.CreateFrom(e))
                 .ToList();
 

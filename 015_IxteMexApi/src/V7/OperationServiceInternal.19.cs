@@ -43,7 +43,7 @@ namespace IxteMex.Api.V7
 
 			// The Try lookup may yield null; that case ends the call with a null result and a
 			// separate end trace.
-			CashServer.Services.Data.IProduct serverProduct = TryGetProductSource(product);
+			Brarovo.CashServer.Services.Data.IProduct serverProduct = TryGetProductSource(product);
 			if (serverProduct == null)
 			{
 				if (isTraceEnabled)
@@ -86,7 +86,7 @@ namespace IxteMex.Api.V7
 			// class.
 			if (product == null) throw new ArgumentNullException(nameof(product));
 
-			CashServer.Services.Data.IProduct serverProduct = GetProductSource(product);
+			Brarovo.CashServer.Services.Data.IProduct serverProduct = GetProductSource(product);
 
 			var projector = new Projector();
 			var result = new List<IProductSize>(serverProduct.GetDisabledSizes().Select(e => projector.CreateFrom(e)));
@@ -115,7 +115,7 @@ namespace IxteMex.Api.V7
 
 			if (product == null) throw new ArgumentNullException(nameof(product));
 
-			CashServer.Services.Data.IProduct serverProduct = TryGetProductSource(product);
+			Brarovo.CashServer.Services.Data.IProduct serverProduct = TryGetProductSource(product);
 			if (serverProduct == null)
 			{
 				if (isTraceEnabled)
@@ -153,7 +153,7 @@ namespace IxteMex.Api.V7
 
 			if (product == null) throw new ArgumentNullException(nameof(product));
 
-			CashServer.Services.Data.IProduct serverProduct = GetProductSource(product);
+			Brarovo.CashServer.Services.Data.IProduct serverProduct = GetProductSource(product);
 
 			var projector = new Projector();
 			var result = new List<ITemplatedModifierParams>(serverProduct.ModifierSchemaAdditions.Select(e => projector.CreateFrom(e)));
@@ -183,7 +183,7 @@ namespace IxteMex.Api.V7
 
 			if (product == null) throw new ArgumentNullException(nameof(product));
 
-			CashServer.Services.Data.IProduct serverProduct = TryGetProductSource(product);
+			Brarovo.CashServer.Services.Data.IProduct serverProduct = TryGetProductSource(product);
 			if (serverProduct == null)
 			{
 				if (isTraceEnabled)
@@ -221,7 +221,7 @@ namespace IxteMex.Api.V7
 
 			if (productGroup == null) throw new ArgumentNullException(nameof(productGroup));
 
-			CashServer.Services.Data.IProductGroup serverProductGroup = TryGetProductGroupSource(productGroup);
+			Brarovo.CashServer.Services.Data.IProductGroup serverProductGroup = TryGetProductGroupSource(productGroup);
 			if (serverProductGroup == null)
 			{
 				if (isTraceEnabled)
@@ -258,7 +258,7 @@ namespace IxteMex.Api.V7
 
 			if (productGroup == null) throw new ArgumentNullException(nameof(productGroup));
 
-			CashServer.Services.Data.IProductGroup serverProductGroup = GetProductGroupSource(productGroup);
+			Brarovo.CashServer.Services.Data.IProductGroup serverProductGroup = GetProductGroupSource(productGroup);
 
 			var projector = new Projector();
 			// The ordering here must stay the same as in TryGetChildProductsByProductGroup so both
@@ -291,7 +291,7 @@ namespace IxteMex.Api.V7
 
 			if (productGroup == null) throw new ArgumentNullException(nameof(productGroup));
 
-			CashServer.Services.Data.IProductGroup serverProductGroup = TryGetProductGroupSource(productGroup);
+			Brarovo.CashServer.Services.Data.IProductGroup serverProductGroup = TryGetProductGroupSource(productGroup);
 			if (serverProductGroup == null)
 			{
 				if (isTraceEnabled)
@@ -336,13 +336,13 @@ namespace IxteMex.Api.V7
 
 			if (productGroup == null) throw new ArgumentNullException(nameof(productGroup));
 
-			CashServer.Services.Data.IProductGroup serverProductGroup = GetProductGroupSource(productGroup);
+			Brarovo.CashServer.Services.Data.IProductGroup serverProductGroup = GetProductGroupSource(productGroup);
 
 			var projector = new Projector();
 			// The Position-then-Name ordering here must match the one in
 			// TryGetChildGroupsByProductGroup.
 			var result = new List<IProductGroup>(
-				Services.ServerEntities.GetAllNotDeleted<CashServer.Services.Data.IProductGroup>()
+				Services.ServerEntities.GetAllNotDeleted<Brarovo.CashServer.Services.Data.IProductGroup>()
 					.Where(subGroup => subGroup.Parent == serverProductGroup)
 					.OrderBy(subGroup => subGroup.Position)
 					.ThenBy(subGroup => subGroup.Name)
@@ -369,7 +369,7 @@ namespace IxteMex.Api.V7
 
 			if (productGroup == null) throw new ArgumentNullException(nameof(productGroup));
 
-			CashServer.Services.Data.IProductGroup serverProductGroup = TryGetProductGroupSource(productGroup);
+			Brarovo.CashServer.Services.Data.IProductGroup serverProductGroup = TryGetProductGroupSource(productGroup);
 			if (serverProductGroup == null)
 			{
 				if (isTraceEnabled)
@@ -381,7 +381,7 @@ namespace IxteMex.Api.V7
 
 			var projector = new Projector();
 			var result = new List<IProductGroup>(
-				Services.ServerEntities.GetAllNotDeleted<CashServer.Services.Data.IProductGroup>()
+				Services.ServerEntities.GetAllNotDeleted<Brarovo.CashServer.Services.Data.IProductGroup>()
 					.Where(subGroup => subGroup.Parent == serverProductGroup)
 					.OrderBy(subGroup => subGroup.Position)
 					.ThenBy(subGroup => subGroup.Name)

@@ -14,7 +14,7 @@ namespace IxteMex.Api.V7
     /// rule. A Get method throws EntityNotFoundException when the id is unknown. A TryGet method
     /// returns null instead. Both throw ArgumentNullException on a null reference.
     /// </summary>
-    internal sealed class OperationServiceInternal : Api.Extensions.DisconnectableMarshalByRefObject, IOperationServiceInternal
+    internal sealed partial class OperationServiceInternal : Api.Extensions.DisconnectableMarshalByRefObject, IOperationServiceInternal
     {
         #region IDiscountCard
 
@@ -284,7 +284,7 @@ namespace IxteMex.Api.V7
             if (paymentType == null)
                 throw new ArgumentNullException(nameof(paymentType));
             // Fully qualified because IPaymentType exists both in the API and in
-            // CashServer.Services.Data. The internal one is the one wanted from the store.
+            // Brarovo.CashServer.Services.Data. The internal one is the one wanted from the store.
             var pt = ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IPaymentType>(paymentType.Id);
             if (pt == null)
                 throw new Exceptions.EntityNotFoundException(paymentType.Id, typeof(Api.Data.Payments.IPaymentType));

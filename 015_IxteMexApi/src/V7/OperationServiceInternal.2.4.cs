@@ -22,6 +22,9 @@ using IxteMex.Common.MVCFramework.ModelInterfaces.CafeSession;
 using IxteMex.Common.MvcFramework.ModelInterfaces.CafeSession;
 using PaymentItemStatus = Brarovo.Data.PaymentItemStatus;
 using PredefinedGuids = Brarovo.Data.PredefinedGuids;
+using KitchenOrderProductItemDto = Brarovo.CashServer.Services.Kitchen.KitchenOrderProductItemDto;
+using KitchenOrderModifierItemDto = Brarovo.CashServer.Services.Kitchen.KitchenOrderModifierItemDto;
+using KitchenOrderCompoundItemDto = Brarovo.CashServer.Services.Kitchen.KitchenOrderCompoundItemDto;
 
 namespace IxteMex.Api.V7
 {
@@ -381,7 +384,7 @@ namespace IxteMex.Api.V7
 				return modifierItem.Id;
 			}
 
-			internal IEnumerable<CashServer.Services.Data.Kitchen.IKitchenOrderItem> GetItemWithChildren(CashServer.Services.Data.Kitchen.IKitchenOrderCookingItem item)
+			internal IEnumerable<Brarovo.CashServer.Services.Data.Kitchen.IKitchenOrderItem> GetItemWithChildren(Brarovo.CashServer.Services.Data.Kitchen.IKitchenOrderCookingItem item)
 			{
 				return item.WithAllChildren();
 			}
@@ -391,44 +394,44 @@ namespace IxteMex.Api.V7
 				return id;
 			}
 
-			internal Guid GetKitchenItemId(CashServer.Services.Data.Kitchen.IKitchenOrderItem item)
+			internal Guid GetKitchenItemId(Brarovo.CashServer.Services.Data.Kitchen.IKitchenOrderItem item)
 			{
 				return item.Id;
 			}
 
-			internal bool IsMissingItem(Pair<Guid, Maybe<CashServer.Services.Data.Kitchen.IKitchenOrderItem>> p)
+			internal bool IsMissingItem(Pair<Guid, Maybe<Brarovo.CashServer.Services.Data.Kitchen.IKitchenOrderItem>> p)
 			{
 				return p.Second.IsEmpty;
 			}
 
-			internal Guid? GetMissingItemId(Pair<Guid, Maybe<CashServer.Services.Data.Kitchen.IKitchenOrderItem>> p)
+			internal Guid? GetMissingItemId(Pair<Guid, Maybe<Brarovo.CashServer.Services.Data.Kitchen.IKitchenOrderItem>> p)
 			{
 				return p.First;
 			}
 
-			internal CashServer.Services.Data.Kitchen.IKitchenOrderItem GetFoundItem(Pair<Guid, Maybe<CashServer.Services.Data.Kitchen.IKitchenOrderItem>> p)
+			internal Brarovo.CashServer.Services.Data.Kitchen.IKitchenOrderItem GetFoundItem(Pair<Guid, Maybe<Brarovo.CashServer.Services.Data.Kitchen.IKitchenOrderItem>> p)
 			{
 				// Reads Value of the Maybe, so this only applies to pairs that IsMissingItem
 				// rejected.
 				return p.Second.Value;
 			}
 
-			internal bool IsKitchenItemDeleted(CashServer.Services.Data.Kitchen.IKitchenOrderItem i)
+			internal bool IsKitchenItemDeleted(Brarovo.CashServer.Services.Data.Kitchen.IKitchenOrderItem i)
 			{
 				return i.Deleted;
 			}
 
-			internal bool IsNotSeparate(CashServer.Services.Data.Kitchen.IKitchenOrderItem i)
+			internal bool IsNotSeparate(Brarovo.CashServer.Services.Data.Kitchen.IKitchenOrderItem i)
 			{
 				return !i.IsSeparate;
 			}
 
-			internal string KitchenItemIdToString(CashServer.Services.Data.Kitchen.IKitchenOrderItem i)
+			internal string KitchenItemIdToString(Brarovo.CashServer.Services.Data.Kitchen.IKitchenOrderItem i)
 			{
 				return i.Id.ToString();
 			}
 
-			internal ItemIdAndRevision ToItemIdAndRevision(CashServer.Services.Data.Kitchen.IKitchenOrderItem item)
+			internal ItemIdAndRevision ToItemIdAndRevision(Brarovo.CashServer.Services.Data.Kitchen.IKitchenOrderItem item)
 			{
 				// The revision snapshot carries the base order item id together with the current
 				// amount and processing status, so a later comparison can see changes beyond the
@@ -436,29 +439,29 @@ namespace IxteMex.Api.V7
 				return new ItemIdAndRevision(item.BaseOrderItemId, item.Revision, (item.GetAmount(), item.ProcessingStatus));
 			}
 
-			internal bool IsUpdateEvent(EntityChangedEventArgs<CashServer.Services.Data.Kitchen.IKitchenOrder> e)
+			internal bool IsUpdateEvent(EntityChangedEventArgs<Brarovo.CashServer.Services.Data.Kitchen.IKitchenOrder> e)
 			{
 				return e.EventType == EntityEventType.Updated;
 			}
 
-			internal CashServer.Services.Data.Kitchen.IKitchenOrder GetChangedOrder(EntityChangedEventArgs<CashServer.Services.Data.Kitchen.IKitchenOrder> e)
+			internal Brarovo.CashServer.Services.Data.Kitchen.IKitchenOrder GetChangedOrder(EntityChangedEventArgs<Brarovo.CashServer.Services.Data.Kitchen.IKitchenOrder> e)
 			{
 				return e.Entity;
 			}
 
-			internal IEnumerable<CashServer.Services.Data.Kitchen.IKitchenOrderItem> GetAllOrderItems(CashServer.Services.Data.Kitchen.IKitchenOrder updatedOrder)
+			internal IEnumerable<Brarovo.CashServer.Services.Data.Kitchen.IKitchenOrderItem> GetAllOrderItems(Brarovo.CashServer.Services.Data.Kitchen.IKitchenOrder updatedOrder)
 			{
 				// Flattens every top-level item with all of its children, so modifiers and nested
 				// items are included.
 				return updatedOrder.Items.SelectMany(i => i.WithAllChildren());
 			}
 
-			internal IEnumerable<CashServer.Services.Data.Kitchen.IKitchenOrderItem> GetCookingItemWithChildren(CashServer.Services.Data.Kitchen.IKitchenOrderCookingItem i)
+			internal IEnumerable<Brarovo.CashServer.Services.Data.Kitchen.IKitchenOrderItem> GetCookingItemWithChildren(Brarovo.CashServer.Services.Data.Kitchen.IKitchenOrderCookingItem i)
 			{
 				return i.WithAllChildren();
 			}
 
-			internal Guid GetBaseOrderItemId(CashServer.Services.Data.Kitchen.IKitchenOrderItem item)
+			internal Guid GetBaseOrderItemId(Brarovo.CashServer.Services.Data.Kitchen.IKitchenOrderItem item)
 			{
 				return item.BaseOrderItemId;
 			}
@@ -468,7 +471,7 @@ namespace IxteMex.Api.V7
 				return r.ItemId;
 			}
 
-			internal bool HasExpectedRevision(CashServer.Services.Data.Kitchen.IKitchenOrderItem item, ItemIdAndRevision r)
+			internal bool HasExpectedRevision(Brarovo.CashServer.Services.Data.Kitchen.IKitchenOrderItem item, ItemIdAndRevision r)
 			{
 				// Any revision equal to or newer than the expected one counts as up to date. For
 				// example, expected 5 is satisfied by 5 or 7 but not by 4.

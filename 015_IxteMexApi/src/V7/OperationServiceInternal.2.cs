@@ -23,11 +23,14 @@ using IxteMex.Api.V7.Data.Assortment;
 using IProduct = Brarovo.CashServer.Services.Data.IProduct;
 using IProductGroup = Brarovo.CashServer.Services.Data.IProductGroup;
 using FrontProduct = IxteMexApiV7::IxteMex.Api.Data.Assortment.IProduct;
+using IGroupChoiceBinding = Brarovo.CashServer.Services.Data.IGroupChoiceBinding;
+using ISimpleChoiceBinding = Brarovo.CashServer.Services.Data.ISimpleChoiceBinding;
+using IReserve = IxteMexApiV7::IxteMex.Api.Data.Brd.IReserve;
 
 namespace IxteMex.Api.V7
 {
 	using IxteMexApiV7::IxteMex.Api;
-	internal sealed class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal
+	internal sealed partial class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal
 	{
 		private static ChangedEntities<IReserve> GetChangedReserves(int revisionFrom)
 		{

@@ -18,7 +18,7 @@ namespace IxteMex.Api.V7
     /// do the work inside a PreventDisposing scope where metrics, debug log, the operation and the
     /// end trace happen.
     /// </summary>
-    internal sealed class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal
+    internal sealed partial class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal
     {
         Api.Editors.IEditSession IOperationServiceInternal.CreateEditSession()
         {
@@ -147,6 +147,8 @@ namespace IxteMex.Api.V7
             }
         }
         
+#if REPEAT_OF_OperationServiceInternal
+        // a repeat: the built copy stands in OperationServiceInternal.6.2.cs
         void IOperationServiceInternal.PrintOrderItems(Api.Data.Security.ICredentials credentials, Api.Data.Orders.IOrder order, IReadOnlyList<Api.Data.Orders.IOrderCookingItem> orderItems)
         {
             bool verboseLoggingEnabled = Log.Logger.IsEnabledFor(Level.Trace);
@@ -188,7 +190,10 @@ namespace IxteMex.Api.V7
                 if (verboseLoggingEnabled) Log.Trace("End method PrintOrderItems from plugin “" + plugin.Name + "” (" + operationId + ")");
             }
         }
+#endif
         
+#if REPEAT_OF_OperationServiceInternal
+        // a repeat: the built copy stands in OperationServiceInternal.7.2.cs
         void IOperationServiceInternal.PrintBillCheque(Api.Data.Security.ICredentials credentials, Api.Data.Orders.IOrder order, Api.Data.Print.PrinterSelectionMode printerSelectionMode)
         {
             bool verboseLoggingEnabled = Log.Logger.IsEnabledFor(Level.Trace);
@@ -331,7 +336,10 @@ namespace IxteMex.Api.V7
                 if (verboseLoggingEnabled) Log.Trace("End method StartCourseCooking from plugin “" + plugin.Name + "” (" + operationId + ")");
             }
         }
+#endif
         
+#if REPEAT_OF_OperationServiceInternal
+        // a repeat: the built copy stands in OperationServiceInternal.7.2.cs
         void IOperationServiceInternal.StartProductsCooking(Api.Data.Security.ICredentials credentials, Api.Data.Orders.IOrder order, IReadOnlyList<Api.Data.Orders.IOrderCookingItem> products)
         {
             bool verboseLoggingEnabled = Log.Logger.IsEnabledFor(Level.Trace);
@@ -367,7 +375,10 @@ namespace IxteMex.Api.V7
                 if (verboseLoggingEnabled) Log.Trace("End method StartProductsCooking from plugin “" + plugin.Name + "” (" + operationId + ")");
             }
         }
+#endif
         
+#if REPEAT_OF_OperationServiceInternal
+        // a repeat: the built copy stands in OperationServiceInternal.7.2.cs
         void IOperationServiceInternal.PrintBanquet(Api.Data.Security.ICredentials credentials, Api.Data.Brd.IReserve banquet)
         {
             bool verboseLoggingEnabled = Log.Logger.IsEnabledFor(Level.Trace);
@@ -474,5 +485,6 @@ namespace IxteMex.Api.V7
                 if (verboseLoggingEnabled) Log.Trace("End method PayOrderAndPayOutOnUser from plugin “" + plugin.Name + "” (" + operationId + ")");
             }
         }
+#endif
     }
 }

@@ -23,8 +23,8 @@ using IxteMex.Api.V7.Helpers;
 using Brarovo.Telemetry;
 
 using ExtensionPoints = IxteMex.Api.ExtensionPoints;
-using FrontPlugin = IxteMex.Api.V7.Data.Plugin;
 using IFrontPlugin = IxteMexApiV7::IxteMex.Api.Data.Security.IPlugin;
+using IProduct = IxteMexApiV7::IxteMex.Api.Data.Assortment.IProduct;
 
 namespace IxteMex.Api.V7 {
     using IxteMexApiV7::IxteMex.Api;
@@ -34,6 +34,8 @@ namespace IxteMex.Api.V7 {
         /// then the licence, then the extension point, so a call that fails any of them never
         /// reaches metrics or the payment itself.
         /// </summary>
+#if REPEAT_OF_OperationServiceInternal
+        // a repeat: the built copy stands in OperationServiceInternal.7.2.cs
         void IOperationServiceInternal.PayOrder([NotNull] ICredentials credentials, [NotNull] IOrder order, ChequeAdditionalInfo chequeAdditionalInfo) {
             // Read the trace level once, so the start and end traces of this call agree even if
             // the level changes while it runs.
@@ -92,12 +94,15 @@ namespace IxteMex.Api.V7 {
                     Log.Trace("End method PayOrder from plugin “" + plugin.Name + "” (" + guid + ")");
             }
         }
+#endif
 
         /// <summary>
         /// Splits the order between cash registers and returns the resulting orders projected to
         /// the API model. No licence flag is checked here, only the arguments and the extension
         /// point.
         /// </summary>
+#if REPEAT_OF_OperationServiceInternal
+        // a repeat: the built copy stands in OperationServiceInternal.7.2.cs
         IReadOnlyList<IOrder> IOperationServiceInternal.SplitOrderBetweenCashRegisters([NotNull] ICredentials credentials, [NotNull] IOrder order) {
             bool shouldTrace = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             var guid = shouldTrace ? Guid.NewGuid().ToString() : string.Empty;
@@ -139,11 +144,14 @@ namespace IxteMex.Api.V7 {
                 return result;
             }
         }
+#endif
 
         /// <summary>
         /// Asks whether the order has to be split before it can be paid. It takes no credentials
         /// and needs no user, but it is still refused from a notification event handler's service.
         /// </summary>
+#if REPEAT_OF_OperationServiceInternal
+        // a repeat: the built copy stands in OperationServiceInternal.7.2.cs
         CheckSplitResultDto IOperationServiceInternal.NeedToSplitOrderBeforePayment([NotNull] IOrder order) {
             bool shouldTrace = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             var guid = shouldTrace ? Guid.NewGuid().ToString() : string.Empty;
@@ -173,9 +181,12 @@ namespace IxteMex.Api.V7 {
                 return result;
             }
         }
+#endif
 
         // IPaymentsManipulationOperations
 
+#if REPEAT_OF_OperationServiceInternal
+        // a repeat: the built copy stands in OperationServiceInternal.7.2.cs
         IReadOnlyList<IPaymentType> IOperationServiceInternal.GetPaymentTypesToPayOutOnUser() {
             // Takes no arguments, so only the trace and metric steps surround the call. There is
             // no licence or extension point check.
@@ -201,9 +212,12 @@ namespace IxteMex.Api.V7 {
                 return result;
             }
         }
+#endif
 
         // IOrderAccessOperations
 
+#if REPEAT_OF_OperationServiceInternal
+        // a repeat: the built copy stands in OperationServiceInternal.7.2.cs
         bool IOperationServiceInternal.CheckCanEditOrder([NotNull] ICredentials credentials, [NotNull] IOrder order) {
             // Reports whether the user in the credentials may edit the order. There is no
             // extension point check here, so a notification event handler's service may call it
@@ -237,6 +251,7 @@ namespace IxteMex.Api.V7 {
                 return result;
             }
         }
+#endif
 
         // IProductSellingOperations
 
@@ -273,6 +288,8 @@ namespace IxteMex.Api.V7 {
 
         // Operations on plugin resources
 
+#if REPEAT_OF_OperationServiceInternal
+        // a repeat: the built copy stands in OperationServiceInternal.7.2.cs
         IDisposable IOperationServiceInternal.RegisterPaymentSystem(IPaymentProcessor paymentProcessor, bool canProcessPaymentReturnWithoutOrder) {
             // Registers a payment processor for this plugin. Both a null check and the
             // RegisterPaymentSystem licence flag must pass before anything is recorded.
@@ -313,12 +330,15 @@ namespace IxteMex.Api.V7 {
                 return disposable;
             }
         }
+#endif
 
         /// <summary>
         /// Registers a cash register factory for this plugin. The steps are the same as
         /// RegisterPaymentSystem without a licence check: register, add it to the plugin's
         /// resources, then return a remotable handle.
         /// </summary>
+#if REPEAT_OF_OperationServiceInternal
+        // a repeat: the built copy stands in OperationServiceInternal.7.2.cs
         IDisposable IOperationServiceInternal.RegisterCashRegisterFactory(ICashRegisterFactory cashRegisterFactory) {
             bool shouldTrace = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             var guid = shouldTrace ? Guid.NewGuid().ToString() : string.Empty;
@@ -350,10 +370,13 @@ namespace IxteMex.Api.V7 {
                 return disposable;
             }
         }
+#endif
 
         /// <summary>
         /// Registers a scale factory, following the same register, add resource, wrap sequence.
         /// </summary>
+#if REPEAT_OF_OperationServiceInternal
+        // a repeat: the built copy stands in OperationServiceInternal.7.2.cs
         IDisposable IOperationServiceInternal.RegisterScaleFactory(IScaleFactory scaleFactory) {
             bool shouldTrace = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             var guid = shouldTrace ? Guid.NewGuid().ToString() : string.Empty;
@@ -383,11 +406,14 @@ namespace IxteMex.Api.V7 {
                 return disposable;
             }
         }
+#endif
 
         /// <summary>
         /// Registers a cheque task processor, following the same register, add resource, wrap
         /// sequence.
         /// </summary>
+#if REPEAT_OF_OperationServiceInternal
+        // a repeat: the built copy stands in OperationServiceInternal.7.2.cs
         IDisposable IOperationServiceInternal.RegisterChequeTaskProcessor(IChequeTaskProcessor chequeTaskProcessor) {
             bool shouldTrace = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             var guid = shouldTrace ? Guid.NewGuid().ToString() : string.Empty;
@@ -417,7 +443,10 @@ namespace IxteMex.Api.V7 {
                 return disposable;
             }
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal
+        // a repeat: the built copy stands in OperationServiceInternal.7.2.cs
         /// <summary>
         /// Registers a courier services provider under providerId. Its services are supplied by a
         /// callback that lives in the plugin.
@@ -458,9 +487,12 @@ namespace IxteMex.Api.V7 {
                 return disposable;
             }
         }
+#endif
 
         // ICheckingProductOperations
 
+#if REPEAT_OF_OperationServiceInternal
+        // a repeat: the built copy stands in OperationServiceInternal.11.2.cs
         bool IOperationServiceInternal.CanProductBePaidWithPaymentType([NotNull] IProduct product, [NotNull] IPaymentType paymentType) {
             // Checks whether the product may be paid with the payment type. No credentials,
             // licence or extension point checks apply.
@@ -493,9 +525,12 @@ namespace IxteMex.Api.V7 {
                 return result;
             }
         }
+#endif
 
         // IOrdersDeletingOperation
 
+#if REPEAT_OF_OperationServiceInternal
+        // a repeat: the built copy stands in OperationServiceInternal.7.2.cs
         void IOperationServiceInternal.DeleteOrder([NotNull] ICredentials credentials, [NotNull] IOrder order) {
             // Deletes the order on behalf of the user. It is refused from a notification event
             // handler's service, and unlike PayOrder there is no licence flag check.
@@ -532,5 +567,6 @@ namespace IxteMex.Api.V7 {
                     Log.Trace("End method DeleteOrder from plugin “" + plugin.Name + "” (" + guid + ")");
             }
         }
+#endif
     }
 }

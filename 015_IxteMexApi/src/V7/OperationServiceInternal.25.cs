@@ -7,22 +7,22 @@ namespace IxteMex.Api.V7
 	using System;
 	using System.Linq;
 	using System.Collections.Generic;
-	using IxteMex.Api.Data.Common;
+	using IxteMexApiV7::IxteMex.Api.Data.Common;
 	using Data.Brd;
 	using Data.Images;
-	using CashServer.Services.Images;
+	using Brarovo.CashServer.Services.Images;
 	using Data.Menu;
 	using Data.PreliminaryOrders;
 	using Data.Orders;
 	using Extensions.Localization;
 	using Data.Security;
-	using CashServer.Services.Security;
+	using Brarovo.CashServer.Services.Security;
 	using Extensions;
 	using Localization;
 	using Brarovo.Common;
-	using CashServer.Services.UIManaging;
+	using Brarovo.CashServer.Services.UIManaging;
 	using Data.Kitchen;
-	using CashServer.Services.Data;
+	using Brarovo.CashServer.Services.Data;
 	using Common.Printing;
 	using Common.Printing.Documents;
 	using Common.Printing.Pages;
@@ -31,7 +31,7 @@ namespace IxteMex.Api.V7
 	using Common.Printing.Pages.Contents.Values.Images;
 	using Data.Kitchen.Tickets;
 	using Front.Data;
-	using CashServer.Services.UIManaging.VisualTreeManaging;
+	using Brarovo.CashServer.Services.UIManaging.VisualTreeManaging;
 	using Data.UIManaging;
 	using Brarovo.Telemetry;
 
@@ -257,7 +257,7 @@ namespace IxteMex.Api.V7
 
 			// The order is resolved to its cash-server entity before the guard, so an order
 			// unknown to this terminal fails before the metric is recorded.
-			CashServer.Services.Data.Orders.IBaseOrderEntity orderSource = GetOrderSource(order);
+			Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity orderSource = GetOrderSource(order);
 
 			using (PreventDisposing())
 			{

@@ -33,6 +33,8 @@ namespace IxteMex.Api.V7 {
 		/// <param name="caption">Текст на кнопке.</param>
 		/// <param name="callback">Обработчик, вызываемый при нажатии на кнопку.</param>
 		/// <returns>Объект, освобождение которого удаляет кнопку из меню.</returns>
+#if REPEAT_OF_OperationServiceInternal
+		// a repeat: the built copy stands in OperationServiceInternal.10.2.cs
 		System.IDisposable IOperationServiceInternal.AddButtonToPluginsMenu(string caption, IRemotableAction<(IViewManager viewManager, IReceiptPrinter receiptPrinter)> callback) {
 			// The trace level is read once per call so the start and end records always agree,
 			// even if the log configuration changes mid-call.
@@ -80,11 +82,14 @@ namespace IxteMex.Api.V7 {
 				return result;
 			}
 		}
+#endif
 
 		/// <summary>
 		/// Same pattern as AddButtonToPluginsMenu; iconGeometry is passed through unchecked and may
 		/// be null.
 		/// </summary>
+#if REPEAT_OF_OperationServiceInternal
+		// a repeat: the built copy stands in OperationServiceInternal.10.2.cs
 		System.IDisposable IOperationServiceInternal.AddButtonToClosedOrderScreen(string caption, IRemotableAction<(IViewManager viewManager, IOrder order, ICashRegisterInfo cashRegister)> callback, string iconGeometry) {
 			var isLogTrace = Log.Logger.IsEnabledFor( log4net.Core.Level.Trace );
 			var logId = isLogTrace ? Guid.NewGuid().ToString() : string.Empty;
@@ -113,11 +118,14 @@ namespace IxteMex.Api.V7 {
 				return result;
 			}
 		}
+#endif
 
 		/// <summary>
 		/// Same pattern as AddButtonToPluginsMenu; the callback receives the order id rather than
 		/// an order object.
 		/// </summary>
+#if REPEAT_OF_OperationServiceInternal
+		// a repeat: the built copy stands in OperationServiceInternal.10.2.cs
 		System.IDisposable IOperationServiceInternal.AddButtonToProductsReturnScreen(string caption, IRemotableAction<(IViewManager viewManager, Guid orderId, ICashRegisterInfo cashRegister)> callback) {
 			var isLogTrace = Log.Logger.IsEnabledFor( log4net.Core.Level.Trace );
 			var logId = isLogTrace ? Guid.NewGuid().ToString() : string.Empty;
@@ -146,11 +154,14 @@ namespace IxteMex.Api.V7 {
 				return result;
 			}
 		}
+#endif
 
 		/// <summary>
 		/// Same pattern as AddButtonToPluginsMenu; iconGeometry is passed through unchecked and may
 		/// be null.
 		/// </summary>
+#if REPEAT_OF_OperationServiceInternal
+		// a repeat: the built copy stands in OperationServiceInternal.10.2.cs
 		System.IDisposable IOperationServiceInternal.AddButtonToOrderEditScreen(string caption, IRemotableAction<(IOrder order, IOperationService operationService, IViewManager viewManager)> callback, string iconGeometry) {
 			var isLogTrace = Log.Logger.IsEnabledFor( log4net.Core.Level.Trace );
 			var logId = isLogTrace ? Guid.NewGuid().ToString() : string.Empty;
@@ -211,11 +222,14 @@ namespace IxteMex.Api.V7 {
 				return result;
 			}
 		}
+#endif
 
 		/// <summary>
 		/// Nullable flags and null strings are passed through unchanged; there is no argument
 		/// check, so any buttonId reaches the inner method.
 		/// </summary>
+#if REPEAT_OF_OperationServiceInternal
+		// a repeat: the built copy stands in OperationServiceInternal.10.2.cs
 		void IOperationServiceInternal.UpdatePaymentScreenButtonState(Guid buttonId, string caption, bool? isChecked, bool? isEnabled, string iconGeometry) {
 			var isLogTrace = Log.Logger.IsEnabledFor( log4net.Core.Level.Trace );
 			var logId = isLogTrace ? Guid.NewGuid().ToString() : string.Empty;
@@ -238,10 +252,13 @@ namespace IxteMex.Api.V7 {
 				}
 			}
 		}
+#endif
 
 		/// <summary>
 		/// Only text is checked; rank and widthRate are passed on without range checks.
 		/// </summary>
+#if REPEAT_OF_OperationServiceInternal
+		// a repeat: the built copy stands in OperationServiceInternal.10.2.cs
 		System.IDisposable IOperationServiceInternal.AddStatusBarInfo(string text, bool isError, byte rank, double widthRate) {
 			var isLogTrace = Log.Logger.IsEnabledFor( log4net.Core.Level.Trace );
 			var logId = isLogTrace ? Guid.NewGuid().ToString() : string.Empty;
@@ -268,11 +285,14 @@ namespace IxteMex.Api.V7 {
 				return result;
 			}
 		}
+#endif
 
 		/// <summary>
 		/// The handler computes a decimal for an order; registering returns a handle that removes
 		/// it when disposed, and the plugin keeps the registration as a resource.
 		/// </summary>
+#if REPEAT_OF_OperationServiceInternal
+		// a repeat: the built copy stands in OperationServiceInternal.10.2.cs
 		System.IDisposable IOperationServiceInternal.RegisterCustomRoundingHandler(IRemotableFunc<IOrder, decimal> callback) {
 			var isLogTrace = Log.Logger.IsEnabledFor( log4net.Core.Level.Trace );
 			var logId = isLogTrace ? Guid.NewGuid().ToString() : string.Empty;
@@ -301,11 +321,14 @@ namespace IxteMex.Api.V7 {
 				return result;
 			}
 		}
+#endif
 
 		/// <summary>
 		/// The handler receives the order id and the document about to be printed and returns text
 		/// extensions for it.
 		/// </summary>
+#if REPEAT_OF_OperationServiceInternal
+		// a repeat: the built copy stands in OperationServiceInternal.10.2.cs
 		System.IDisposable IOperationServiceInternal.RegisterBeforePrintDocumentHandler(IRemotableFunc<(Guid OrderId, Document PrintingDocument), IxteMexApiV7::IxteMex.Api.Data.Cheques.TextDocumentExtensions> callback) {
 			var isLogTrace = Log.Logger.IsEnabledFor( log4net.Core.Level.Trace );
 			var logId = isLogTrace ? Guid.NewGuid().ToString() : string.Empty;
@@ -332,11 +355,14 @@ namespace IxteMex.Api.V7 {
 				return result;
 			}
 		}
+#endif
 
 		/// <summary>
 		/// Returns data rather than a resource, so nothing is added to the plugin and no remotable
 		/// handle is created.
 		/// </summary>
+#if REPEAT_OF_OperationServiceInternal
+		// a repeat: the built copy stands in OperationServiceInternal.10.2.cs
 		IxteMexApiV7::IxteMex.Api.Data.Assortment.IProduct IOperationServiceInternal.GetProductByBarcode(string barcode, bool includeDeleted) {
 			var isLogTrace = Log.Logger.IsEnabledFor( log4net.Core.Level.Trace );
 			var logId = isLogTrace ? Guid.NewGuid().ToString() : string.Empty;
@@ -362,11 +388,14 @@ namespace IxteMex.Api.V7 {
 				return result;
 			}
 		}
+#endif
 
 		/// <summary>
 		/// Wraps a lock that was taken successfully so callers see it as held, while disposing the
 		/// wrapper does nothing and leaves the underlying lock in place.
 		/// </summary>
+#if REPEAT_OF_OperationServiceInternal
+		// a repeat: the built copy stands in OperationServiceInternal.10.2.cs
 		private sealed class UnreleasableLockHolder : ILockHolder, System.IDisposable {
 			public UnreleasableLockHolder(ILockHolder underlyingLockHolder) {
 				if (underlyingLockHolder == null) {
@@ -389,5 +418,6 @@ namespace IxteMex.Api.V7 {
 			public void Dispose() {
 			}
 		}
+#endif
 	}
 }

@@ -23,10 +23,11 @@ namespace IxteMex.Api.V7
     using Brarovo.CashServer.Services.Helpers;
     using Brarovo.Data;
     using Brarovo.Framework.Common;
-    using IxteMex.Api.Data.Common;
-    using IxteMex.Api.Data.Print;
-    using IxteMex.Api.Exceptions;
+    using IxteMexApiV7::IxteMex.Api.Data.Common;
+    using IxteMexApiV7::IxteMex.Api.Data.Print;
+    using IxteMexApiV7::IxteMex.Api.Exceptions;
     using IxteMex.Api.Extensions;
+    using IxteMexApiV7::IxteMex.Api.Extensions;
     using IxteMex.Api.Print;
     using IxteMex.Api.V7.Editors;
     using IxteMex.Api.V7.Extensions;

@@ -413,21 +413,21 @@ namespace IxteMex.Api.V7 {
         #endregion
 
         public IReadOnlyList<IOrder> GetOpenedOrders() {
-            return CashServer.GetOpenedOrders().Select(e => projector.CreateFrom(e)).ToArray();
+            return Brarovo.CashServer.GetOpenedOrders().Select(e => projector.CreateFrom(e)).ToArray();
         }
 
         public IReadOnlyList<IOrder> GetOpenedOrders(Kitchen.KitchenProductStatusFilter filter) {
-            return CashServer.GetOpenedOrders(filter).Select(e => projector.CreateFrom(e)).ToArray();
+            return Brarovo.CashServer.GetOpenedOrders(filter).Select(e => projector.CreateFrom(e)).ToArray();
         }
 
         public IReadOnlyList<IOrder> GetPendingDeliveries() {
-            return CashServer.GetPendingDeliveries().Select(e => projector.CreateFrom(e)).ToArray();
+            return Brarovo.CashServer.GetPendingDeliveries().Select(e => projector.CreateFrom(e)).ToArray();
         }
 
         public IReadOnlyList<IDeliveryOrder> GetPendingDeliveryOrders() {
             // Each projected pending delivery is cast to IDeliveryOrder; one that projects to
             // another order type makes the whole call throw.
-            return CashServer.GetPendingDeliveries()
+            return Brarovo.CashServer.GetPendingDeliveries()
                 .Select(e => (IDeliveryOrder)projector.CreateFrom(e))
                 .ToArray();
         }

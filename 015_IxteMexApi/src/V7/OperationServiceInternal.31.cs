@@ -85,6 +85,8 @@ namespace IxteMex.Api.V7
         /// 255 characters and the remaining 45 are dropped. A null text throws
         /// NullReferenceException on the length check.
         /// </summary>
+#if REPEAT_OF_OperationServiceInternal
+        // a repeat: the built copy stands in OperationServiceInternal.12.cs
         private IDisposable AddStatusBarInfo(string text, bool isError, byte rank, double widthRate)
         {
             if (text.Length > 255)
@@ -111,9 +113,9 @@ namespace IxteMex.Api.V7
                     // The incoming order is either a finished order entity or an order builder; a
                     // builder is first converted with ToBaseOrder so the projector always receives
                     // an IBaseOrderEntity.
-                    var order = x.Item1 is CashServer.Services.Data.Orders.IBaseOrderEntity orderEntity
+                    var order = x.Item1 is Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity orderEntity
                         ? orderEntity
-                        : ((CashServer.Services.EntityBuilders.Orders.IBaseOrderBuilder)x.Item1).ToBaseOrder();
+                        : ((Brarovo.CashServer.Services.EntityBuilders.Orders.IBaseOrderBuilder)x.Item1).ToBaseOrder();
                     // The visual order is built outside the try block, so a failure while
                     // projecting the order is not caught here and propagates to the caller of the
                     // handler.
@@ -167,7 +169,7 @@ namespace IxteMex.Api.V7
                     // The API-side extensions are copied into the cash server's own
                     // TextDocumentExtensions type, carrying the before and after parts in the same
                     // order.
-                    return new CashServer.Services.Data.TextDocumentExtensions(extensions.BeforeDocument, extensions.AfterDocument);
+                    return new Brarovo.CashServer.Services.Data.TextDocumentExtensions(extensions.BeforeDocument, extensions.AfterDocument);
                 }
                 catch (System.OperationCanceledException)
                 {
@@ -185,24 +187,27 @@ namespace IxteMex.Api.V7
             });
         }
 
-        private static CashServer.Services.Data.IProduct GetProductByBarcode(string barcode, bool includeDeleted)
+        private static Brarovo.CashServer.Services.Data.IProduct GetProductByBarcode(string barcode, bool includeDeleted)
         {
             // With includeDeleted the search also covers deleted products. In both branches, when
             // several products share the barcode, the first one the query returns is used, and
             // null is returned when none match.
             if (includeDeleted)
             {
-                return Services.ServerEntities.GetAll<CashServer.Services.Data.IProduct>(p => p.Barcode == barcode).FirstOrDefault();
+                return Services.ServerEntities.GetAll<Brarovo.CashServer.Services.Data.IProduct>(p => p.Barcode == barcode).FirstOrDefault();
             }
-            return Services.ServerEntities.GetAllNotDeleted<CashServer.Services.Data.IProduct>(p => p.Barcode == barcode).FirstOrDefault();
+            return Services.ServerEntities.GetAllNotDeleted<Brarovo.CashServer.Services.Data.IProduct>(p => p.Barcode == barcode).FirstOrDefault();
         }
+#endif
 
         /// <summary>
         /// Возвращает связанный со слоем обработки данных пользователь
         /// </summary>
         /// <param name="user">Пользователь</param>
         /// <returns>Пользователь со слоя обработки данных</returns>
-        internal CashServer.Services.Data.IUser GetUserSource(Api.Data.Security.IUser user)
+#if REPEAT_OF_OperationServiceInternal
+        // a repeat: the built copy stands in OperationServiceInternal.12.cs
+        internal Brarovo.CashServer.Services.Data.IUser GetUserSource(Api.Data.Security.IUser user)
         {
             // The Get*Source methods below all follow the same rule: a null argument throws
             // ArgumentNullException, and an id with no matching entity throws
@@ -214,20 +219,23 @@ namespace IxteMex.Api.V7
 
             // The lookup goes by Id alone; any other data on the plugin object is not checked
             // against the stored entity.
-            var userEntity = CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IUser>(user.Id);
+            var userEntity = Brarovo.CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IUser>(user.Id);
             if (userEntity == null)
             {
                 throw new EntityNotFoundException(user.Id, typeof(Api.Data.Security.IUser));
             }
             return userEntity;
         }
+#endif
 
         /// <summary>
         /// Возвращает связанного со слоем обработки данных пользователя или null, если не найден
         /// </summary>
         /// <param name="user">Пользователь</param>
         /// <returns>Пользователь со слоя обработки данных или null, если не найден</returns>
-        internal CashServer.Services.Data.IUser TryGetUserSource(Api.Data.Security.IUser user)
+#if REPEAT_OF_OperationServiceInternal
+        // a repeat: the built copy stands in OperationServiceInternal.12.cs
+        internal Brarovo.CashServer.Services.Data.IUser TryGetUserSource(Api.Data.Security.IUser user)
         {
             // The TryGet*Source methods below also reject a null argument, but they return null
             // instead of throwing when the id is not found.
@@ -236,120 +244,141 @@ namespace IxteMex.Api.V7
                 throw new ArgumentNullException("user");
             }
 
-            return CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IUser>(user.Id);
+            return Brarovo.CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IUser>(user.Id);
         }
+#endif
 
         /// <summary>
         /// Возвращает связанную со слоем обработки данных роль
         /// </summary>
         /// <param name="role">Роль</param>
         /// <returns>Роль со слоя обработки данных</returns>
-        internal CashServer.Services.Data.IRole GetRoleSource(IRole role)
+#if REPEAT_OF_OperationServiceInternal
+        // a repeat: the built copy stands in OperationServiceInternal.12.cs
+        internal Brarovo.CashServer.Services.Data.IRole GetRoleSource(IRole role)
         {
             if (role == null)
             {
                 throw new ArgumentNullException("role");
             }
 
-            var roleEntity = CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IRole>(role.Id);
+            var roleEntity = Brarovo.CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IRole>(role.Id);
             if (roleEntity == null)
             {
                 throw new EntityNotFoundException(role.Id, typeof(IRole));
             }
             return roleEntity;
         }
+#endif
 
         /// <summary>
         /// Возвращает связанной со слоем обработки данных роль или null, если не найден
         /// </summary>
         /// <param name="role">Роль</param>
         /// <returns>Роль со слоя обработки данных или null, если не найден</returns>
-        internal CashServer.Services.Data.IRole TryGetRoleSource(Api.Data.Security.IRole role)
+#if REPEAT_OF_OperationServiceInternal
+        // a repeat: the built copy stands in OperationServiceInternal.12.cs
+        internal Brarovo.CashServer.Services.Data.IRole TryGetRoleSource(Api.Data.Security.IRole role)
         {
             if (role == null)
             {
                 throw new ArgumentNullException("role");
             }
 
-            return CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IRole>(role.Id);
+            return Brarovo.CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IRole>(role.Id);
         }
+#endif
 
         /// <summary>
         /// Возвращает связанный со слоем обработки данных стол
         /// </summary>
         /// <param name="table">Стол</param>
         /// <returns>Стол со слоя обработки данных</returns>
-        internal CashServer.Services.Data.ITable GetTableSource(Api.Data.Organization.Sections.ITable table)
+#if REPEAT_OF_OperationServiceInternal
+        // a repeat: the built copy stands in OperationServiceInternal.12.cs
+        internal Brarovo.CashServer.Services.Data.ITable GetTableSource(Api.Data.Organization.Sections.ITable table)
         {
             if (table == null)
             {
                 throw new ArgumentNullException("table");
             }
 
-            var tableEntity = CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.ITable>(table.Id);
+            var tableEntity = Brarovo.CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.ITable>(table.Id);
             if (tableEntity == null)
             {
                 throw new EntityNotFoundException(table.Id, typeof(Api.Data.Organization.Sections.ITable));
             }
             return tableEntity;
         }
+#endif
 
         /// <summary>
         /// Возвращает связанной со слоем обработки данных стол или null, если не найден
         /// </summary>
         /// <param name="table">Стол</param>
         /// <returns>Стол со слоя обработки данных или null, если не найден</returns>
-        internal CashServer.Services.Data.ITable TryGetTableSource(Api.Data.Organization.Sections.ITable table)
+#if REPEAT_OF_OperationServiceInternal
+        // a repeat: the built copy stands in OperationServiceInternal.12.cs
+        internal Brarovo.CashServer.Services.Data.ITable TryGetTableSource(Api.Data.Organization.Sections.ITable table)
         {
             if (table == null)
             {
                 throw new ArgumentNullException("table");
             }
 
-            return CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.ITable>(table.Id);
+            return Brarovo.CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.ITable>(table.Id);
         }
+#endif
 
         /// <summary>
         /// Возвращает связанную со слоем обработки данных секцию столов
         /// </summary>
         /// <param name="restaurantSection">Секция столов</param>
         /// <returns>Секция столов со слоя обработки данных</returns>
-        internal CashServer.Services.Data.IRestaurantSection GetRestaurantSectionSource(Api.Data.Organization.Sections.IRestaurantSection restaurantSection)
+#if REPEAT_OF_OperationServiceInternal
+        // a repeat: the built copy stands in OperationServiceInternal.12.cs
+        internal Brarovo.CashServer.Services.Data.IRestaurantSection GetRestaurantSectionSource(Api.Data.Organization.Sections.IRestaurantSection restaurantSection)
         {
             if (restaurantSection == null)
             {
                 throw new ArgumentNullException("restaurantSection");
             }
 
-            var restaurantSectionEntity = CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IRestaurantSection>(restaurantSection.Id);
+            var restaurantSectionEntity = Brarovo.CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IRestaurantSection>(restaurantSection.Id);
             if (restaurantSectionEntity == null)
             {
                 throw new EntityNotFoundException(restaurantSection.Id, typeof(Api.Data.Organization.Sections.IRestaurantSection));
             }
             return restaurantSectionEntity;
         }
+#endif
 
         /// <summary>
         /// Возвращает связанной со слоем обработки данных секцию столов или null, если не найден
         /// </summary>
         /// <param name="restaurantSection">Секция столов</param>
         /// <returns>Секция столов со слоя обработки данных или null, если не найден</returns>
-        internal CashServer.Services.Data.IRestaurantSection TryGetRestaurantSectionSource(Api.Data.Organization.Sections.IRestaurantSection restaurantSection)
+#if REPEAT_OF_OperationServiceInternal
+        // a repeat: the built copy stands in OperationServiceInternal.12.cs
+        internal Brarovo.CashServer.Services.Data.IRestaurantSection TryGetRestaurantSectionSource(Api.Data.Organization.Sections.IRestaurantSection restaurantSection)
         {
             if (restaurantSection == null)
             {
                 throw new ArgumentNullException("restaurantSection");
             }
 
-            return CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IRestaurantSection>(restaurantSection.Id);
+            return Brarovo.CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IRestaurantSection>(restaurantSection.Id);
         }
+#endif
 
         /// <summary>
         /// Возвращает связанную со слоем обработки данных группу терминалов
         /// </summary>
         /// <param name="terminalsGroup">Группа терминалов</param>
         /// <returns>Группа терминалов со слоя обработки данных</returns>
-        internal CashServer.Services.Data.IGroup GetTerminalsGroupSource(ITerminalsGroup terminalsGroup)
+#if REPEAT_OF_OperationServiceInternal
+        // a repeat: the built copy stands in OperationServiceInternal.12.cs
+        internal Brarovo.CashServer.Services.Data.IGroup GetTerminalsGroupSource(ITerminalsGroup terminalsGroup)
         {
             if (terminalsGroup == null)
             {
@@ -357,42 +386,46 @@ namespace IxteMex.Api.V7
             }
 
             // Terminal groups are stored as IGroup entities in the server entity store.
-            var loyaltyProgramEntity = CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IGroup>(terminalsGroup.Id);
+            var loyaltyProgramEntity = Brarovo.CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IGroup>(terminalsGroup.Id);
             if (loyaltyProgramEntity == null)
             {
                 throw new EntityNotFoundException(terminalsGroup.Id, typeof(ITerminalsGroup));
             }
             return loyaltyProgramEntity;
         }
+#endif
 
         /// <summary>
         /// Возвращает связанной со слоем обработки данных группу терминалов или null, если не найден
         /// </summary>
         /// <param name="terminalsGroup">Группа терминалов</param>
         /// <returns>Группа терминалов со слоя обработки данных или null, если не найден</returns>
-        internal CashServer.Services.Data.IGroup TryGetTerminalsGroupSource(ITerminalsGroup terminalsGroup)
+#if REPEAT_OF_OperationServiceInternal
+        // a repeat: the built copy stands in OperationServiceInternal.12.cs
+        internal Brarovo.CashServer.Services.Data.IGroup TryGetTerminalsGroupSource(ITerminalsGroup terminalsGroup)
         {
             if (terminalsGroup == null)
             {
                 throw new ArgumentNullException("terminalsGroup");
             }
 
-            return CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IGroup>(terminalsGroup.Id);
+            return Brarovo.CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IGroup>(terminalsGroup.Id);
         }
+#endif
 
         /// <summary>
         /// Возвращает связанный со слоем обработки данных терминал
         /// </summary>
         /// <param name="terminal">Терминал</param>
         /// <returns>Терминал со слоя обработки данных</returns>
-        internal CashServer.Services.Data.ITerminal GetTerminalSource(ITerminal terminal)
+        internal Brarovo.CashServer.Services.Data.ITerminal GetTerminalSource(ITerminal terminal)
         {
             if (terminal == null)
             {
                 throw new ArgumentNullException("terminal");
             }
 
-            var terminalEntity = CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.ITerminal>(terminal.Id);
+            var terminalEntity = Brarovo.CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.ITerminal>(terminal.Id);
             if (terminalEntity == null)
             {
                 throw new EntityNotFoundException(terminal.Id, typeof(ITerminal));
@@ -405,14 +438,14 @@ namespace IxteMex.Api.V7
         /// </summary>
         /// <param name="terminal">Терминал</param>
         /// <returns>Терминал со слоя обработки данных или null, если не найден</returns>
-        internal CashServer.Services.Data.ITerminal TryGetTerminalSource(ITerminal terminal)
+        internal Brarovo.CashServer.Services.Data.ITerminal TryGetTerminalSource(ITerminal terminal)
         {
             if (terminal == null)
             {
                 throw new ArgumentNullException("terminal");
             }
 
-            return CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.ITerminal>(terminal.Id);
+            return Brarovo.CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.ITerminal>(terminal.Id);
         }
 
         /// <summary>
@@ -420,14 +453,14 @@ namespace IxteMex.Api.V7
         /// </summary>
         /// <param name="conception">Концепция</param>
         /// <returns>Концепция со слоя обработки данных</returns>
-        internal CashServer.Services.Data.IConception GetConceptionSource(IConception conception)
+        internal Brarovo.CashServer.Services.Data.IConception GetConceptionSource(IConception conception)
         {
             if (conception == null)
             {
                 throw new ArgumentNullException("conception");
             }
 
-            var conceptionEntity = CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IConception>(conception.Id);
+            var conceptionEntity = Brarovo.CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IConception>(conception.Id);
             if (conceptionEntity == null)
             {
                 throw new EntityNotFoundException(conception.Id, typeof(IConception));
@@ -440,14 +473,14 @@ namespace IxteMex.Api.V7
         /// </summary>
         /// <param name="conception">Концепция</param>
         /// <returns>Концепция со слоя обработки данных или null, если не найден</returns>
-        internal CashServer.Services.Data.IConception TryGetConceptionSource(IConception conception)
+        internal Brarovo.CashServer.Services.Data.IConception TryGetConceptionSource(IConception conception)
         {
             if (conception == null)
             {
                 throw new ArgumentNullException("conception");
             }
 
-            return CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IConception>(conception.Id);
+            return Brarovo.CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IConception>(conception.Id);
         }
 
         /// <summary>
@@ -455,14 +488,14 @@ namespace IxteMex.Api.V7
         /// </summary>
         /// <param name="pointOfSale">Торговая точка</param>
         /// <returns>Торговая точка со слоя обработки данных</returns>
-        internal CashServer.Services.Data.IPointOfSale GetPointOfSaleSource(Api.Data.Organization.IPointOfSale pointOfSale)
+        internal Brarovo.CashServer.Services.Data.IPointOfSale GetPointOfSaleSource(Api.Data.Organization.IPointOfSale pointOfSale)
         {
             if (pointOfSale == null)
             {
                 throw new ArgumentNullException("pointOfSale");
             }
 
-            var pointOfSaleEntity = CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IPointOfSale>(pointOfSale.Id);
+            var pointOfSaleEntity = Brarovo.CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IPointOfSale>(pointOfSale.Id);
             if (pointOfSaleEntity == null)
             {
                 throw new EntityNotFoundException(pointOfSale.Id, typeof(Api.Data.Organization.IPointOfSale));
@@ -475,14 +508,14 @@ namespace IxteMex.Api.V7
         /// </summary>
         /// <param name="pointOfSale">Торговая точка</param>
         /// <returns>Торговая точка со слоя обработки данных или null, если не найден</returns>
-        internal CashServer.Services.Data.IPointOfSale TryGetPointOfSaleSource(Api.Data.Organization.IPointOfSale pointOfSale)
+        internal Brarovo.CashServer.Services.Data.IPointOfSale TryGetPointOfSaleSource(Api.Data.Organization.IPointOfSale pointOfSale)
         {
             if (pointOfSale == null)
             {
                 throw new ArgumentNullException("pointOfSale");
             }
 
-            return CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IPointOfSale>(pointOfSale.Id);
+            return Brarovo.CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IPointOfSale>(pointOfSale.Id);
         }
 
         /// <summary>
@@ -490,14 +523,14 @@ namespace IxteMex.Api.V7
         /// </summary>
         /// <param name="orderType">Тип заказа</param>
         /// <returns>Тип заказа со слоя обработки данных</returns>
-        internal CashServer.Services.Data.IOrderType GetOrderTypeSource(Api.Data.Organization.IOrderType orderType)
+        internal Brarovo.CashServer.Services.Data.IOrderType GetOrderTypeSource(Api.Data.Organization.IOrderType orderType)
         {
             if (orderType == null)
             {
                 throw new ArgumentNullException("orderType");
             }
 
-            var orderTypeEntity = CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IOrderType>(orderType.Id);
+            var orderTypeEntity = Brarovo.CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IOrderType>(orderType.Id);
             if (orderTypeEntity == null)
             {
                 throw new EntityNotFoundException(orderType.Id, typeof(Api.Data.Organization.IOrderType));
@@ -510,14 +543,14 @@ namespace IxteMex.Api.V7
         /// </summary>
         /// <param name="orderType">Тип заказа</param>
         /// <returns>Тип заказа со слоя обработки данных или null, если не найден</returns>
-        internal CashServer.Services.Data.IOrderType TryGetOrderTypeSource(Api.Data.Organization.IOrderType orderType)
+        internal Brarovo.CashServer.Services.Data.IOrderType TryGetOrderTypeSource(Api.Data.Organization.IOrderType orderType)
         {
             if (orderType == null)
             {
                 throw new ArgumentNullException("orderType");
             }
 
-            return CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IOrderType>(orderType.Id);
+            return Brarovo.CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IOrderType>(orderType.Id);
         }
 
         /// <summary>
@@ -525,14 +558,14 @@ namespace IxteMex.Api.V7
         /// </summary>
         /// <param name="product">Товар</param>
         /// <returns>Товар со слоя обработки данных</returns>
-        internal CashServer.Services.Data.IProduct GetProductSource(IProduct product)
+        internal Brarovo.CashServer.Services.Data.IProduct GetProductSource(IProduct product)
         {
             if (product == null)
             {
                 throw new ArgumentNullException("product");
             }
 
-            var productEntity = CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IProduct>(product.Id);
+            var productEntity = Brarovo.CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IProduct>(product.Id);
             if (productEntity == null)
             {
                 throw new EntityNotFoundException(product.Id, typeof(IProduct));
@@ -545,14 +578,14 @@ namespace IxteMex.Api.V7
         /// </summary>
         /// <param name="product">Товар</param>
         /// <returns>Товар со слоя обработки данных или null, если не найден</returns>
-        internal CashServer.Services.Data.IProduct TryGetProductSource(IProduct product)
+        internal Brarovo.CashServer.Services.Data.IProduct TryGetProductSource(IProduct product)
         {
             if (product == null)
             {
                 throw new ArgumentNullException("product");
             }
 
-            return CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IProduct>(product.Id);
+            return Brarovo.CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IProduct>(product.Id);
         }
 
         /// <summary>
@@ -560,14 +593,14 @@ namespace IxteMex.Api.V7
         /// </summary>
         /// <param name="productGroup">Категория товаров</param>
         /// <returns>Категория товаров со слоя обработки данных</returns>
-        internal CashServer.Services.Data.IProductGroup GetProductGroupSource(IProductGroup productGroup)
+        internal Brarovo.CashServer.Services.Data.IProductGroup GetProductGroupSource(IProductGroup productGroup)
         {
             if (productGroup == null)
             {
                 throw new ArgumentNullException("productGroup");
             }
 
-            var productGroupEntity = CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IProductGroup>(productGroup.Id);
+            var productGroupEntity = Brarovo.CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IProductGroup>(productGroup.Id);
             if (productGroupEntity == null)
             {
                 throw new EntityNotFoundException(productGroup.Id, typeof(IProductGroup));
@@ -580,14 +613,14 @@ namespace IxteMex.Api.V7
         /// </summary>
         /// <param name="productGroup">Категория товаров</param>
         /// <returns>Категория товаров со слоя обработки данных или null, если не найден</returns>
-        internal CashServer.Services.Data.IProductGroup TryGetProductGroupSource(IProductGroup productGroup)
+        internal Brarovo.CashServer.Services.Data.IProductGroup TryGetProductGroupSource(IProductGroup productGroup)
         {
             if (productGroup == null)
             {
                 throw new ArgumentNullException("productGroup");
             }
 
-            return CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IProductGroup>(productGroup.Id);
+            return Brarovo.CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IProductGroup>(productGroup.Id);
         }
 
         /// <summary>
@@ -595,14 +628,14 @@ namespace IxteMex.Api.V7
         /// </summary>
         /// <param name="productCategory">Категория</param>
         /// <returns>Категория со слоя обработки данных</returns>
-        internal CashServer.Services.Data.IProductCategory GetProductCategorySource(IProductCategory productCategory)
+        internal Brarovo.CashServer.Services.Data.IProductCategory GetProductCategorySource(IProductCategory productCategory)
         {
             if (productCategory == null)
             {
                 throw new ArgumentNullException("productCategory");
             }
 
-            var productCategoryEntity = CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IProductCategory>(productCategory.Id);
+            var productCategoryEntity = Brarovo.CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IProductCategory>(productCategory.Id);
             if (productCategoryEntity == null)
             {
                 throw new EntityNotFoundException(productCategory.Id, typeof(IProductCategory));
@@ -615,14 +648,14 @@ namespace IxteMex.Api.V7
         /// </summary>
         /// <param name="productCategory">Категория</param>
         /// <returns>Категория со слоя обработки данных или null, если не найден</returns>
-        internal CashServer.Services.Data.IProductCategory TryGetProductCategorySource(IProductCategory productCategory)
+        internal Brarovo.CashServer.Services.Data.IProductCategory TryGetProductCategorySource(IProductCategory productCategory)
         {
             if (productCategory == null)
             {
                 throw new ArgumentNullException("productCategory");
             }
 
-            return CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IProductCategory>(productCategory.Id);
+            return Brarovo.CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IProductCategory>(productCategory.Id);
         }
 
         /// <summary>
@@ -630,14 +663,14 @@ namespace IxteMex.Api.V7
         /// </summary>
         /// <param name="productScale">Шкала товара</param>
         /// <returns>Шкала товара со слоя обработки данных</returns>
-        internal CashServer.Services.Data.IProductScale GetProductScaleSource(IProductScale productScale)
+        internal Brarovo.CashServer.Services.Data.IProductScale GetProductScaleSource(IProductScale productScale)
         {
             if (productScale == null)
             {
                 throw new ArgumentNullException("productScale");
             }
 
-            var productScaleEntity = CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IProductScale>(productScale.Id);
+            var productScaleEntity = Brarovo.CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IProductScale>(productScale.Id);
             if (productScaleEntity == null)
             {
                 throw new EntityNotFoundException(productScale.Id, typeof(IProductScale));
@@ -650,14 +683,14 @@ namespace IxteMex.Api.V7
         /// </summary>
         /// <param name="productScale">Шкала товара</param>
         /// <returns>Шкала товара со слоя обработки данных или null, если не найден</returns>
-        internal CashServer.Services.Data.IProductScale TryGetProductScaleSource(IProductScale productScale)
+        internal Brarovo.CashServer.Services.Data.IProductScale TryGetProductScaleSource(IProductScale productScale)
         {
             if (productScale == null)
             {
                 throw new ArgumentNullException("productScale");
             }
 
-            return CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IProductScale>(productScale.Id);
+            return Brarovo.CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IProductScale>(productScale.Id);
         }
 
         /// <summary>
@@ -665,14 +698,14 @@ namespace IxteMex.Api.V7
         /// </summary>
         /// <param name="productSize">Порция товара</param>
         /// <returns>Порция товара со слоя обработки данных</returns>
-        internal CashServer.Services.Data.IProductSize GetProductSizeSource(IProductSize productSize)
+        internal Brarovo.CashServer.Services.Data.IProductSize GetProductSizeSource(IProductSize productSize)
         {
             if (productSize == null)
             {
                 throw new ArgumentNullException("productSize");
             }
 
-            var productSizeEntity = CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IProductSize>(productSize.Id);
+            var productSizeEntity = Brarovo.CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IProductSize>(productSize.Id);
             if (productSizeEntity == null)
             {
                 throw new EntityNotFoundException(productSize.Id, typeof(IProductSize));
@@ -685,14 +718,14 @@ namespace IxteMex.Api.V7
         /// </summary>
         /// <param name="productSize">Порция товара</param>
         /// <returns>Порция товара со слоя обработки данных или null, если не найден</returns>
-        internal CashServer.Services.Data.IProductSize TryGetProductSizeSource(IProductSize productSize)
+        internal Brarovo.CashServer.Services.Data.IProductSize TryGetProductSizeSource(IProductSize productSize)
         {
             if (productSize == null)
             {
                 throw new ArgumentNullException("productSize");
             }
 
-            return CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IProductSize>(productSize.Id);
+            return Brarovo.CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IProductSize>(productSize.Id);
         }
 
         /// <summary>
@@ -700,7 +733,7 @@ namespace IxteMex.Api.V7
         /// </summary>
         /// <param name="compoundItemTemplate">Шаблон блюда, группируемоего из компонентов</param>
         /// <returns>Шаблон блюда, группируемоего из компонентов со слоя обработки данных</returns>
-        internal CashServer.Services.Data.IModifierSchema GetCompoundItemTemplateSource(ICompoundItemTemplate compoundItemTemplate)
+        internal Brarovo.CashServer.Services.Data.IModifierSchema GetCompoundItemTemplateSource(ICompoundItemTemplate compoundItemTemplate)
         {
             if (compoundItemTemplate == null)
             {
@@ -709,7 +742,7 @@ namespace IxteMex.Api.V7
 
             // Compound item templates are stored as IModifierSchema entities, so the id is looked
             // up against modifier schemas.
-            var compoundItemTemplateEntity = CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IModifierSchema>(compoundItemTemplate.Id);
+            var compoundItemTemplateEntity = Brarovo.CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IModifierSchema>(compoundItemTemplate.Id);
             if (compoundItemTemplateEntity == null)
             {
                 throw new EntityNotFoundException(compoundItemTemplate.Id, typeof(ICompoundItemTemplate));
@@ -722,14 +755,14 @@ namespace IxteMex.Api.V7
         /// </summary>
         /// <param name="compoundItemTemplate">Шаблон блюда, группируемоего из компонентов</param>
         /// <returns>Шаблон блюда, группируемоего из компонентов со слоя обработки данных или null, если не найден</returns>
-        internal CashServer.Services.Data.IModifierSchema TryGetCompoundItemTemplateSource(ICompoundItemTemplate compoundItemTemplate)
+        internal Brarovo.CashServer.Services.Data.IModifierSchema TryGetCompoundItemTemplateSource(ICompoundItemTemplate compoundItemTemplate)
         {
             if (compoundItemTemplate == null)
             {
                 throw new ArgumentNullException("compoundItemTemplate");
             }
 
-            return CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IModifierSchema>(compoundItemTemplate.Id);
+            return Brarovo.CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IModifierSchema>(compoundItemTemplate.Id);
         }
 
         /// <summary>
@@ -737,14 +770,14 @@ namespace IxteMex.Api.V7
         /// </summary>
         /// <param name="removalType">Вид удаления</param>
         /// <returns>Вид удаления со слоя обработки данных</returns>
-        internal CashServer.Services.Data.IRemovalType GetRemovalTypeSource(IRemovalType removalType)
+        internal Brarovo.CashServer.Services.Data.IRemovalType GetRemovalTypeSource(IRemovalType removalType)
         {
             if (removalType == null)
             {
                 throw new ArgumentNullException("removalType");
             }
 
-            var removalTypeEntity = CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IRemovalType>(removalType.Id);
+            var removalTypeEntity = Brarovo.CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IRemovalType>(removalType.Id);
             if (removalTypeEntity == null)
             {
                 throw new EntityNotFoundException(removalType.Id, typeof(IRemovalType));
@@ -757,14 +790,14 @@ namespace IxteMex.Api.V7
         /// </summary>
         /// <param name="removalType">Вид удаления</param>
         /// <returns>Вид удаления со слоя обработки данных или null, если не найден</returns>
-        internal CashServer.Services.Data.IRemovalType TryGetRemovalTypeSource(IRemovalType removalType)
+        internal Brarovo.CashServer.Services.Data.IRemovalType TryGetRemovalTypeSource(IRemovalType removalType)
         {
             if (removalType == null)
             {
                 throw new ArgumentNullException("removalType");
             }
 
-            return CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IRemovalType>(removalType.Id);
+            return Brarovo.CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IRemovalType>(removalType.Id);
         }
 
         /// <summary>
@@ -772,7 +805,7 @@ namespace IxteMex.Api.V7
         /// </summary>
         /// <param name="order">Заказ</param>
         /// <returns>Заказ со слоя обработки данных</returns>
-        internal CashServer.Services.Data.Orders.IBaseOrderEntity GetOrderSource(IOrder order)
+        internal Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity GetOrderSource(IOrder order)
         {
             if (order == null)
             {
@@ -781,7 +814,7 @@ namespace IxteMex.Api.V7
 
             // Orders are read from FrontEntities, not ServerEntities, unlike the reference data
             // above; an order that is not present there throws even if it exists elsewhere.
-            var orderEntity = CashServer.Services.ServiceFactory.Instance.FrontEntities.TryGet<CashServer.Services.Data.Orders.IBaseOrderEntity>(order.Id);
+            var orderEntity = Brarovo.CashServer.Services.ServiceFactory.Instance.FrontEntities.TryGet<Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity>(order.Id);
             if (orderEntity == null)
             {
                 throw new EntityNotFoundException(order.Id, typeof(IOrder));
@@ -794,14 +827,14 @@ namespace IxteMex.Api.V7
         /// </summary>
         /// <param name="order">Заказ</param>
         /// <returns>Заказ со слоя обработки данных или null, если не найден</returns>
-        internal CashServer.Services.Data.Orders.IBaseOrderEntity TryGetOrderSource(IOrder order)
+        internal Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity TryGetOrderSource(IOrder order)
         {
             if (order == null)
             {
                 throw new ArgumentNullException("order");
             }
 
-            return CashServer.Services.ServiceFactory.Instance.FrontEntities.TryGet<CashServer.Services.Data.Orders.IBaseOrderEntity>(order.Id);
+            return Brarovo.CashServer.Services.ServiceFactory.Instance.FrontEntities.TryGet<Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity>(order.Id);
         }
 
         /// <summary>
@@ -809,7 +842,7 @@ namespace IxteMex.Api.V7
         /// </summary>
         /// <param name="deliveryOrder">Заказ</param>
         /// <returns>Заказ со слоя обработки данных</returns>
-        internal CashServer.Services.Data.Deliveries.IDeliveryOrderEntity GetDeliveryOrderSource(IDeliveryOrder deliveryOrder)
+        internal Brarovo.CashServer.Services.Data.Deliveries.IDeliveryOrderEntity GetDeliveryOrderSource(IDeliveryOrder deliveryOrder)
         {
             if (deliveryOrder == null)
             {
@@ -818,7 +851,7 @@ namespace IxteMex.Api.V7
 
             // Delivery orders also come from FrontEntities, looked up as IDeliveryOrderEntity by
             // the delivery order's id.
-            var orderEntity = CashServer.Services.ServiceFactory.Instance.FrontEntities.TryGet<CashServer.Services.Data.Deliveries.IDeliveryOrderEntity>(deliveryOrder.Id);
+            var orderEntity = Brarovo.CashServer.Services.ServiceFactory.Instance.FrontEntities.TryGet<Brarovo.CashServer.Services.Data.Deliveries.IDeliveryOrderEntity>(deliveryOrder.Id);
             if (orderEntity == null)
             {
                 throw new EntityNotFoundException(deliveryOrder.Id, typeof(IDeliveryOrder));
@@ -831,14 +864,14 @@ namespace IxteMex.Api.V7
         /// </summary>
         /// <param name="deliveryOrder">Заказ</param>
         /// <returns>Заказ со слоя обработки данных или null, если не найден</returns>
-        internal CashServer.Services.Data.Deliveries.IDeliveryOrderEntity TryGetDeliveryOrderSource(IDeliveryOrder deliveryOrder)
+        internal Brarovo.CashServer.Services.Data.Deliveries.IDeliveryOrderEntity TryGetDeliveryOrderSource(IDeliveryOrder deliveryOrder)
         {
             if (deliveryOrder == null)
             {
                 throw new ArgumentNullException("deliveryOrder");
             }
 
-            return CashServer.Services.ServiceFactory.Instance.FrontEntities.TryGet<CashServer.Services.Data.Deliveries.IDeliveryOrderEntity>(deliveryOrder.Id);
+            return Brarovo.CashServer.Services.ServiceFactory.Instance.FrontEntities.TryGet<Brarovo.CashServer.Services.Data.Deliveries.IDeliveryOrderEntity>(deliveryOrder.Id);
         }
 
         /// <summary>
@@ -846,7 +879,7 @@ namespace IxteMex.Api.V7
         /// </summary>
         /// <param name="priceCategory">Категория цен</param>
         /// <returns>Категория цен со слоя обработки данных</returns>
-        internal CashServer.Services.Data.IClientPriceCategory GetPriceCategorySource(IPriceCategory priceCategory)
+        internal Brarovo.CashServer.Services.Data.IClientPriceCategory GetPriceCategorySource(IPriceCategory priceCategory)
         {
             if (priceCategory == null)
             {
@@ -854,7 +887,7 @@ namespace IxteMex.Api.V7
             }
 
             // API price categories map to IClientPriceCategory entities on the server side.
-            var priceCategoryEntity = CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IClientPriceCategory>(priceCategory.Id);
+            var priceCategoryEntity = Brarovo.CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IClientPriceCategory>(priceCategory.Id);
             if (priceCategoryEntity == null)
             {
                 throw new EntityNotFoundException(priceCategory.Id, typeof(IPriceCategory));
@@ -867,14 +900,14 @@ namespace IxteMex.Api.V7
         /// </summary>
         /// <param name="priceCategory">Категория цен</param>
         /// <returns>Категория цен со слоя обработки данных или null, если не найден</returns>
-        internal CashServer.Services.Data.IClientPriceCategory TryGetPriceCategorySource(IPriceCategory priceCategory)
+        internal Brarovo.CashServer.Services.Data.IClientPriceCategory TryGetPriceCategorySource(IPriceCategory priceCategory)
         {
             if (priceCategory == null)
             {
                 throw new ArgumentNullException("priceCategory");
             }
 
-            return CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IClientPriceCategory>(priceCategory.Id);
+            return Brarovo.CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IClientPriceCategory>(priceCategory.Id);
         }
 
         /// <summary>
@@ -882,7 +915,7 @@ namespace IxteMex.Api.V7
         /// </summary>
         /// <param name="discountType">Вид скидки/наценки</param>
         /// <returns>Вид скидки/наценки со слоя обработки данных</returns>
-        internal CashServer.Services.Data.IBaseDiscountType GetDiscountTypeSource(IDiscountType discountType)
+        internal Brarovo.CashServer.Services.Data.IBaseDiscountType GetDiscountTypeSource(IDiscountType discountType)
         {
             if (discountType == null)
             {
@@ -891,7 +924,7 @@ namespace IxteMex.Api.V7
 
             // The discount type is looked up through the base IBaseDiscountType interface, so any
             // stored discount or surcharge type with this id matches.
-            var discountTypeEntity = CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IBaseDiscountType>(discountType.Id);
+            var discountTypeEntity = Brarovo.CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IBaseDiscountType>(discountType.Id);
             if (discountTypeEntity == null)
             {
                 throw new EntityNotFoundException(discountType.Id, typeof(IDiscountType));
@@ -904,14 +937,14 @@ namespace IxteMex.Api.V7
         /// </summary>
         /// <param name="discountType">Вид скидки/наценки</param>
         /// <returns>Вид скидки/наценки со слоя обработки данных или null, если не найден</returns>
-        internal CashServer.Services.Data.IBaseDiscountType TryGetDiscountTypeSource(IDiscountType discountType)
+        internal Brarovo.CashServer.Services.Data.IBaseDiscountType TryGetDiscountTypeSource(IDiscountType discountType)
         {
             if (discountType == null)
             {
                 throw new ArgumentNullException("discountType");
             }
 
-            return CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IBaseDiscountType>(discountType.Id);
+            return Brarovo.CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IBaseDiscountType>(discountType.Id);
         }
     }
 }

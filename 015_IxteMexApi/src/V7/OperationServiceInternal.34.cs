@@ -8,7 +8,7 @@ using IxteMexApiV7::IxteMex.Api.Extensions;
 
 namespace IxteMex.Api.V7 {
     using IxteMexApiV7::IxteMex.Api;
-    internal sealed class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal {
+    internal sealed partial class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal {
         /// <summary>
         /// Creates a kitchen order from an API request and returns the id given by the kitchen
         /// service. This is allowed only on the main cash register. The order type and waiter are
@@ -19,7 +19,7 @@ namespace IxteMex.Api.V7 {
                 throw new IxteMexApiV7::IxteMex.Api.Exceptions.ConstraintViolationException("Kitchen order creating is supported for main cash only.");
 
             var orderType = apiKitchenOrder.OrderTypeId.HasValue
-                ? Services.ServerEntities.TryGet<CashServer.Services.Data.IOrderType>(apiKitchenOrder.OrderTypeId.Value)
+                ? Services.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IOrderType>(apiKitchenOrder.OrderTypeId.Value)
                 : null;
             // A supplied order type id that does not resolve is rejected, rather than passed on as
             // a missing order type.
@@ -27,16 +27,16 @@ namespace IxteMex.Api.V7 {
                 throw new IxteMexApiV7::IxteMex.Api.Exceptions.EntityNotFoundException(apiKitchenOrder.OrderTypeId.Value, typeof(IxteMexApiV7::IxteMex.Api.Data.Organization.IOrderType));
 
             var waiter = apiKitchenOrder.WaiterId.HasValue
-                ? Services.ServerEntities.TryGet<CashServer.Services.Data.IUser>(apiKitchenOrder.WaiterId.Value)
+                ? Services.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IUser>(apiKitchenOrder.WaiterId.Value)
                 : null;
             if (apiKitchenOrder.WaiterId.HasValue && waiter == null)
-                throw new IxteMexApiV7::IxteMex.Api.Exceptions.EntityNotFoundException(apiKitchenOrder.WaiterId.Value, typeof(CashServer.Services.Data.IUser));
+                throw new IxteMexApiV7::IxteMex.Api.Exceptions.EntityNotFoundException(apiKitchenOrder.WaiterId.Value, typeof(Brarovo.CashServer.Services.Data.IUser));
 
             // The table id is not nullable, so the table is always looked up and must exist.
-            var table = Services.ServerEntities.TryGet<CashServer.Services.Data.ITable>(apiKitchenOrder.TableId)
-                        ?? throw new IxteMexApiV7::IxteMex.Api.Exceptions.EntityNotFoundException(apiKitchenOrder.TableId, typeof(CashServer.Services.Data.ITable));
+            var table = Services.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.ITable>(apiKitchenOrder.TableId)
+                        ?? throw new IxteMexApiV7::IxteMex.Api.Exceptions.EntityNotFoundException(apiKitchenOrder.TableId, typeof(Brarovo.CashServer.Services.Data.ITable));
 
-            var kitchenOrderDto = new CashServer.Services.Kitchen.KitchenOrderDto(
+            var kitchenOrderDto = new Brarovo.CashServer.Services.Kitchen.KitchenOrderDto(
                 apiKitchenOrder.BaseOrderId,
                 apiKitchenOrder.Number,
                 orderType,
@@ -54,7 +54,7 @@ namespace IxteMex.Api.V7 {
         /// Items and modifiers that do not belong in the kitchen are dropped. An empty input yields
         /// an empty list.
         /// </summary>
-        private static IReadOnlyCollection<CashServer.Services.Kitchen.IKitchenOrderCookingItemDto> GetKitchenOrderItems(
+        private static IReadOnlyCollection<Brarovo.CashServer.Services.Kitchen.IKitchenOrderCookingItemDto> GetKitchenOrderItems(
             IReadOnlyCollection<IxteMexApiV7::IxteMex.Api.Data.Kitchen.IKitchenOrderCookingItemDto> apiItems) {
             // Items are split by concrete type. An item of any other type matches neither OfType
             // call, so it is silently left out of the kitchen order.
@@ -76,7 +76,7 @@ namespace IxteMex.Api.V7 {
                 .Distinct(Framework.Common.GuidComparer.Default)
                 .ToDictionary(
                     id => id,
-                    id => Services.ServerEntities.TryGet<CashServer.Services.Data.IRestaurantSection>(id) ?? throw new IxteMexApiV7::IxteMex.Api.Exceptions.EntityNotFoundException(id, typeof(CashServer.Services.Data.IRestaurantSection)),
+                    id => Services.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IRestaurantSection>(id) ?? throw new IxteMexApiV7::IxteMex.Api.Exceptions.EntityNotFoundException(id, typeof(Brarovo.CashServer.Services.Data.IRestaurantSection)),
                     Framework.Common.GuidComparer.Default);
 
             var cookingPlaceTypes = productItems.SelectMany(pi => new[] { pi.CookingPlaceTypeId }
@@ -88,7 +88,7 @@ namespace IxteMex.Api.V7 {
                 .Distinct(Framework.Common.GuidComparer.Default)
                 .ToDictionary(
                     id => id,
-                    id => Services.ServerEntities.TryGet<CashServer.Services.Data.ICookingPlaceType>(id) ?? throw new IxteMexApiV7::IxteMex.Api.Exceptions.EntityNotFoundException(id, typeof(CashServer.Services.Data.ICookingPlaceType)),
+                    id => Services.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.ICookingPlaceType>(id) ?? throw new IxteMexApiV7::IxteMex.Api.Exceptions.EntityNotFoundException(id, typeof(Brarovo.CashServer.Services.Data.ICookingPlaceType)),
                     Framework.Common.GuidComparer.Default);
 
             // Only items that specify a size contribute, so an order with no sized items yields an
@@ -98,7 +98,7 @@ namespace IxteMex.Api.V7 {
                 .Distinct(Framework.Common.GuidComparer.Default)
                 .ToDictionary(
                     id => id,
-                    id => Services.ServerEntities.TryGet<CashServer.Services.Data.IProductSize>(id) ?? throw new IxteMexApiV7::IxteMex.Api.Exceptions.EntityNotFoundException(id, typeof(CashServer.Services.Data.IProductSize)));
+                    id => Services.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IProductSize>(id) ?? throw new IxteMexApiV7::IxteMex.Api.Exceptions.EntityNotFoundException(id, typeof(Brarovo.CashServer.Services.Data.IProductSize)));
 
             // Products come from item products, the component products of compound items, and all
             // modifier products. A compound item's own product id is not collected; only its
@@ -114,7 +114,7 @@ namespace IxteMex.Api.V7 {
                 .Distinct(Framework.Common.GuidComparer.Default)
                 .ToDictionary(
                     id => id,
-                    id => Services.ServerEntities.TryGet<CashServer.Services.Data.IProduct>(id) ?? throw new IxteMexApiV7::IxteMex.Api.Exceptions.EntityNotFoundException(id, typeof(CashServer.Services.Data.IProduct)));
+                    id => Services.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IProduct>(id) ?? throw new IxteMexApiV7::IxteMex.Api.Exceptions.EntityNotFoundException(id, typeof(Brarovo.CashServer.Services.Data.IProduct)));
 
             // Only compound items have a modifier schema, and each one must resolve. Product items
             // never index this dictionary.
@@ -122,16 +122,16 @@ namespace IxteMex.Api.V7 {
                 .Distinct(Framework.Common.GuidComparer.Default)
                 .ToDictionary(
                     id => id,
-                    id => Services.ServerEntities.TryGet<CashServer.Services.Data.IModifierSchema>(id) ?? throw new IxteMexApiV7::IxteMex.Api.Exceptions.EntityNotFoundException(id, typeof(CashServer.Services.Data.IModifierSchema)));
+                    id => Services.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IModifierSchema>(id) ?? throw new IxteMexApiV7::IxteMex.Api.Exceptions.EntityNotFoundException(id, typeof(Brarovo.CashServer.Services.Data.IModifierSchema)));
 
             // A product item is sent when either the product itself or at least one of its
             // modifiers is a kitchen entry. An item whose own product is not a kitchen entry can
             // still be sent to carry its kitchen modifiers. Modifiers are filtered again below, so
             // only kitchen modifiers travel with the item.
-            IEnumerable<CashServer.Services.Kitchen.KitchenOrderProductItemDto> productOrderItems = productItems
+            IEnumerable<Brarovo.CashServer.Services.Kitchen.KitchenOrderProductItemDto> productOrderItems = productItems
                 .Where(pi => Services.Kitchen.IsKitchenOrderEntry(products[pi.ProductId], cookingPlaces[pi.CookingPlaceId])
                              || pi.Modifiers.Any(mi => Services.Kitchen.IsKitchenOrderEntry(products[mi.ProductId], cookingPlaces[mi.CookingPlaceId])))
-                .Select(pi => new CashServer.Services.Kitchen.KitchenOrderProductItemDto(
+                .Select(pi => new Brarovo.CashServer.Services.Kitchen.KitchenOrderProductItemDto(
                     pi.BaseOrderItemId,
                     cookingPlaces[pi.CookingPlaceId],
                     cookingPlaceTypes[pi.CookingPlaceTypeId],
@@ -140,7 +140,7 @@ namespace IxteMex.Api.V7 {
                     pi.ServeGroupNumber,
                     pi.OrderRank,
                     pi.GuestName,
-                    pi.Comment == null ? null : new CashServer.Services.Kitchen.KitchenOrderItemCommentDto(pi.Comment.Comment, pi.Comment.Deleted),
+                    pi.Comment == null ? null : new Brarovo.CashServer.Services.Kitchen.KitchenOrderItemCommentDto(pi.Comment.Comment, pi.Comment.Deleted),
                     pi.ProductSizeId.HasValue ? productSizes[pi.ProductSizeId.Value] : null,
                     products[pi.ProductId],
                     pi.ItemSaleEventId,
@@ -148,7 +148,7 @@ namespace IxteMex.Api.V7 {
                     pi.Amount,
                     pi.Modifiers
                         .Where(mi => Services.Kitchen.IsKitchenOrderEntry(products[mi.ProductId], cookingPlaces[mi.CookingPlaceId]))
-                        .Select(mi => new CashServer.Services.Kitchen.KitchenOrderModifierItemDto(
+                        .Select(mi => new Brarovo.CashServer.Services.Kitchen.KitchenOrderModifierItemDto(
                             mi.BaseOrderItemId,
                             cookingPlaces[mi.CookingPlaceId],
                             cookingPlaceTypes[mi.CookingPlaceTypeId],
@@ -167,14 +167,14 @@ namespace IxteMex.Api.V7 {
             // against the compound item's own cooking place, because components carry no cooking
             // place of their own. The secondary-component checks are skipped when there is no
             // secondary component.
-            IEnumerable<CashServer.Services.Kitchen.KitchenOrderCompoundItemDto> compoundOrderItems = compoundItems
+            IEnumerable<Brarovo.CashServer.Services.Kitchen.KitchenOrderCompoundItemDto> compoundOrderItems = compoundItems
                 .Where(ci => ci.CommonModifiers.Any(mi => Services.Kitchen.IsKitchenOrderEntry(products[mi.ProductId], cookingPlaces[mi.CookingPlaceId])) ||
                              Services.Kitchen.IsKitchenOrderEntry(products[ci.PrimaryComponent.ProductId], cookingPlaces[ci.CookingPlaceId]) ||
                              ci.PrimaryComponent.Modifiers.Any(mi => Services.Kitchen.IsKitchenOrderEntry(products[mi.ProductId], cookingPlaces[mi.CookingPlaceId])) ||
                              ci.SecondaryComponent != null && (
                                  Services.Kitchen.IsKitchenOrderEntry(products[ci.SecondaryComponent.ProductId], cookingPlaces[ci.CookingPlaceId]) ||
                                  ci.SecondaryComponent.Modifiers.Any(mi => Services.Kitchen.IsKitchenOrderEntry(products[mi.ProductId], cookingPlaces[mi.CookingPlaceId]))))
-                .Select(ci => new CashServer.Services.Kitchen.KitchenOrderCompoundItemDto(
+                .Select(ci => new Brarovo.CashServer.Services.Kitchen.KitchenOrderCompoundItemDto(
                     ci.BaseOrderItemId,
                     cookingPlaces[ci.CookingPlaceId],
                     cookingPlaceTypes[ci.CookingPlaceTypeId],
@@ -183,12 +183,12 @@ namespace IxteMex.Api.V7 {
                     ci.ServeGroupNumber,
                     ci.OrderRank,
                     ci.GuestName,
-                    ci.Comment == null ? null : new CashServer.Services.Kitchen.KitchenOrderItemCommentDto(ci.Comment.Comment, ci.Comment.Deleted),
+                    ci.Comment == null ? null : new Brarovo.CashServer.Services.Kitchen.KitchenOrderItemCommentDto(ci.Comment.Comment, ci.Comment.Deleted),
                     ci.ProductSizeId.HasValue ? productSizes[ci.ProductSizeId.Value] : null,
                     modifiersSchemas[ci.ModifierSchemaId],
                     ci.CommonModifiers
                         .Where(mi => Services.Kitchen.IsKitchenOrderEntry(products[mi.ProductId], cookingPlaces[mi.CookingPlaceId]))
-                        .Select(mi => new CashServer.Services.Kitchen.KitchenOrderModifierItemDto(
+                        .Select(mi => new Brarovo.CashServer.Services.Kitchen.KitchenOrderModifierItemDto(
                             mi.BaseOrderItemId,
                             cookingPlaces[mi.CookingPlaceId],
                             cookingPlaceTypes[mi.CookingPlaceTypeId],
@@ -201,7 +201,7 @@ namespace IxteMex.Api.V7 {
                             mi.ItemSaleEventId,
                             mi.ItemCookingEventId,
                             mi.Amount)).ToList(),
-                    new CashServer.Services.Kitchen.KitchenOrderCompoundItemComponentDto(
+                    new Brarovo.CashServer.Services.Kitchen.KitchenOrderCompoundItemComponentDto(
                         ci.PrimaryComponent.BaseCompoundItemComponentId,
                         products[ci.PrimaryComponent.ProductId],
                         ci.PrimaryComponent.ItemSaleEventId,
@@ -209,7 +209,7 @@ namespace IxteMex.Api.V7 {
                         ci.PrimaryComponent.Amount,
                         ci.PrimaryComponent.Modifiers
                             .Where(mi => Services.Kitchen.IsKitchenOrderEntry(products[mi.ProductId], cookingPlaces[mi.CookingPlaceId]))
-                            .Select(mi => new CashServer.Services.Kitchen.KitchenOrderModifierItemDto(
+                            .Select(mi => new Brarovo.CashServer.Services.Kitchen.KitchenOrderModifierItemDto(
                                 mi.BaseOrderItemId,
                                 cookingPlaces[mi.CookingPlaceId],
                                 cookingPlaceTypes[mi.CookingPlaceTypeId],
@@ -222,7 +222,7 @@ namespace IxteMex.Api.V7 {
                                 mi.ItemSaleEventId,
                                 mi.ItemCookingEventId,
                                 mi.Amount)).ToList()),
-                    ci.SecondaryComponent == null ? null : new CashServer.Services.Kitchen.KitchenOrderCompoundItemComponentDto(
+                    ci.SecondaryComponent == null ? null : new Brarovo.CashServer.Services.Kitchen.KitchenOrderCompoundItemComponentDto(
                         ci.SecondaryComponent.BaseCompoundItemComponentId,
                         products[ci.SecondaryComponent.ProductId],
                         ci.SecondaryComponent.ItemSaleEventId,
@@ -230,7 +230,7 @@ namespace IxteMex.Api.V7 {
                         ci.SecondaryComponent.Amount,
                         ci.SecondaryComponent.Modifiers
                             .Where(mi => Services.Kitchen.IsKitchenOrderEntry(products[mi.ProductId], cookingPlaces[mi.CookingPlaceId]))
-                            .Select(mi => new CashServer.Services.Kitchen.KitchenOrderModifierItemDto(
+                            .Select(mi => new Brarovo.CashServer.Services.Kitchen.KitchenOrderModifierItemDto(
                                 mi.BaseOrderItemId,
                                 cookingPlaces[mi.CookingPlaceId],
                                 cookingPlaceTypes[mi.CookingPlaceTypeId],
@@ -247,7 +247,7 @@ namespace IxteMex.Api.V7 {
             // Product items come first, then compound items, and the relative order within each
             // group is kept. ToList forces all the deferred filtering and mapping to run here.
             // This is also where a failed lookup or IsKitchenOrderEntry call would surface.
-            return productOrderItems.Concat<CashServer.Services.Kitchen.IKitchenOrderCookingItemDto>(compoundOrderItems).ToList();
+            return productOrderItems.Concat<Brarovo.CashServer.Services.Kitchen.IKitchenOrderCookingItemDto>(compoundOrderItems).ToList();
         }
 
         /// <summary>
@@ -255,8 +255,10 @@ namespace IxteMex.Api.V7 {
         /// given. Permissions are checked before the role, and both checks run before the session
         /// is opened. Either check throws on failure, so no session is opened.
         /// </summary>
-        private static bool OpenPersonalSession(CashServer.Services.Data.IUser authorizedUser, CashServer.Services.Data.IRole role,
-                                                CashServer.Services.Data.IUser user) {
+#if REPEAT_OF_OperationServiceInternal
+        // a repeat: the built copy stands in OperationServiceInternal.11.cs
+        private static bool OpenPersonalSession(Brarovo.CashServer.Services.Data.IUser authorizedUser, Brarovo.CashServer.Services.Data.IRole role,
+                                                Brarovo.CashServer.Services.Data.IUser user) {
             user = user ?? authorizedUser;
             CheckPersonalSessionManagementPermission(user, isOpeningSession: true, authorizedUser: authorizedUser);
             // A single timestamp is used for both the role availability check and the session
@@ -265,34 +267,40 @@ namespace IxteMex.Api.V7 {
             CheckSessionRole(user, now, role);
             return Services.Users.OpenPersonalSession(user, now, role);
         }
+#endif
 
         /// <summary>
         /// When the StrictScheduleCheck setting is off, the role must be null. When it is on, the
         /// role is required and must be one of the user's roles available at the given time.
         /// </summary>
+#if REPEAT_OF_OperationServiceInternal
+        // a repeat: the built copy stands in OperationServiceInternal.11.cs
         private static void CheckSessionRole(
-            CashServer.Services.Data.IUser user, DateTime now, CashServer.Services.Data.IRole role)
+            Brarovo.CashServer.Services.Data.IUser user, DateTime now, Brarovo.CashServer.Services.Data.IRole role)
         {
-            if (!Services.ServerEntities.GetSingleton<CashServer.Services.Data.ISalarySettings>().StrictScheduleCheck)
+            if (!Services.ServerEntities.GetSingleton<Brarovo.CashServer.Services.Data.ISalarySettings>().StrictScheduleCheck)
             {
                 if (role != null)
                     throw new ArgumentException(
-                        $"The restaurant doesn't use roles ({nameof(CashServer.Services.Data.ISalarySettings.UsePersonalRoles)} is false), therefore the {nameof(role)} parameter must be null.", nameof(role));
+                        $"The restaurant doesn't use roles ({nameof(Brarovo.CashServer.Services.Data.ISalarySettings.UsePersonalRoles)} is false), therefore the {nameof(role)} parameter must be null.", nameof(role));
                 return;
             }
             if (role == null)
-                throw new ArgumentException($"The restaurant uses roles ({nameof(CashServer.Services.Data.ISalarySettings.UsePersonalRoles)} is true), therefore the {nameof(role)} must be specified", nameof(role));
+                throw new ArgumentException($"The restaurant uses roles ({nameof(Brarovo.CashServer.Services.Data.ISalarySettings.UsePersonalRoles)} is true), therefore the {nameof(role)} must be specified", nameof(role));
 
             if (!user.GetAvailableRoles(now).Contains(role))
                 throw new ArgumentException($"The role {role.Name} ({role.Id}) isn't available for the user {user.Name} ({user.Id}).", nameof(role));
         }
+#endif
 
         /// <summary>
         /// Opening your own session requires the permission to open a personal session by PIN.
         /// Acting on another user's session, whether opening or not, requires the permission to
         /// kick from a session. Closing your own session requires neither permission here.
         /// </summary>
-        private static void CheckPersonalSessionManagementPermission(CashServer.Services.Data.IUser user, bool isOpeningSession, CashServer.Services.Data.IUser authorizedUser) {
+#if REPEAT_OF_OperationServiceInternal
+        // a repeat: the built copy stands in OperationServiceInternal.11.cs
+        private static void CheckPersonalSessionManagementPermission(Brarovo.CashServer.Services.Data.IUser user, bool isOpeningSession, Brarovo.CashServer.Services.Data.IUser authorizedUser) {
             if (user == authorizedUser && isOpeningSession)
                 Editors.EditSessionWriter.CheckPermission(authorizedUser, "open his personal session by pin", Brarovo.Data.Permission.CAN_OPEN_PESONAL_SESSION_BY_PIN);
             // Users are compared by reference, so this relies on both users being the same
@@ -300,5 +308,6 @@ namespace IxteMex.Api.V7 {
             if (user != authorizedUser)
                 Editors.EditSessionWriter.CheckPermission(authorizedUser, "manage personal session of another user", Brarovo.Data.Permission.CAN_KICK_FROM_SESSION);
         }
+#endif
     }
 }

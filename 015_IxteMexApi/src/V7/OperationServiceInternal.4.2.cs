@@ -35,7 +35,7 @@ namespace IxteMex.Api.V7
 			// Stock lists and cafe sessions come from FrontEntities with GetAll, so no deleted
 			// filter is applied here, unlike the reference lists below that use GetAllNotDeleted
 			// on ServerEntities.
-			return CashServer.Services.ServiceFactory.Instance.FrontEntities.GetAll<CashServer.Services.Data.ProductStocks.IProductStocksContainer>()
+			return Brarovo.CashServer.Services.ServiceFactory.Instance.FrontEntities.GetAll<Brarovo.CashServer.Services.Data.ProductStocks.IProductStocksContainer>()
 				.Select(e => projector.CreateFrom(e)).ToList();
 		}
 
@@ -47,7 +47,7 @@ namespace IxteMex.Api.V7
 			var projector = new IxteMex.Api.V7.Data.Projector();
 			// Deleted entries are left out; each call builds a new list, so changes a plugin makes
 			// to it do not reach the source.
-			return CashServer.Services.ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<CashServer.Services.Data.IDeliveryCancelCause>()
+			return Brarovo.CashServer.Services.ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<Brarovo.CashServer.Services.Data.IDeliveryCancelCause>()
 				.Select(e => projector.CreateFrom(e)).ToList();
 		}
 
@@ -57,7 +57,7 @@ namespace IxteMex.Api.V7
 		IReadOnlyList<IRegion> IOperationServiceInternal.GetRegions()
 		{
 			var projector = new IxteMex.Api.V7.Data.Projector();
-			return CashServer.Services.ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<CashServer.Services.Data.IRegion>()
+			return Brarovo.CashServer.Services.ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<Brarovo.CashServer.Services.Data.IRegion>()
 				.Select(e => projector.CreateFrom(e)).ToList();
 		}
 
@@ -67,7 +67,7 @@ namespace IxteMex.Api.V7
 		IReadOnlyList<ICity> IOperationServiceInternal.GetCities()
 		{
 			var projector = new IxteMex.Api.V7.Data.Projector();
-			return CashServer.Services.ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<CashServer.Services.Data.ICity>()
+			return Brarovo.CashServer.Services.ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<Brarovo.CashServer.Services.Data.ICity>()
 				.Select(e => projector.CreateFrom(e)).ToList();
 		}
 
@@ -77,7 +77,7 @@ namespace IxteMex.Api.V7
 		IReadOnlyList<IMarketingSource> IOperationServiceInternal.GetMarketingSources()
 		{
 			var projector = new IxteMex.Api.V7.Data.Projector();
-			return CashServer.Services.ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<CashServer.Services.Data.IMarketingSource>()
+			return Brarovo.CashServer.Services.ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<Brarovo.CashServer.Services.Data.IMarketingSource>()
 				.Select(e => projector.CreateFrom(e)).ToList();
 		}
 
@@ -87,7 +87,7 @@ namespace IxteMex.Api.V7
 		IReadOnlyList<ISurveyItem> IOperationServiceInternal.GetSurveyItems()
 		{
 			var projector = new IxteMex.Api.V7.Data.Projector();
-			return CashServer.Services.ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<CashServer.Services.Data.Survey.ISurveyItem>()
+			return Brarovo.CashServer.Services.ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<Brarovo.CashServer.Services.Data.Survey.ISurveyItem>()
 				.Select(e => projector.CreateFrom(e)).ToList();
 		}
 
@@ -97,7 +97,7 @@ namespace IxteMex.Api.V7
 		IReadOnlyList<IPaymentType> IOperationServiceInternal.GetPaymentTypes()
 		{
 			var projector = new IxteMex.Api.V7.Data.Projector();
-			return CashServer.Services.ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<CashServer.Services.Data.IPaymentType>()
+			return Brarovo.CashServer.Services.ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<Brarovo.CashServer.Services.Data.IPaymentType>()
 				.Select(e => projector.CreateFrom(e)).ToList();
 		}
 
@@ -107,7 +107,7 @@ namespace IxteMex.Api.V7
 		IReadOnlyList<ITaxCategory> IOperationServiceInternal.GetTaxCategories()
 		{
 			var projector = new IxteMex.Api.V7.Data.Projector();
-			return CashServer.Services.ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<CashServer.Services.Data.ITaxCategory>()
+			return Brarovo.CashServer.Services.ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<Brarovo.CashServer.Services.Data.ITaxCategory>()
 				.Select(e => projector.CreateFrom(e)).ToList();
 		}
 
@@ -117,7 +117,7 @@ namespace IxteMex.Api.V7
 		IReadOnlyList<ICashRegisterInfo> IOperationServiceInternal.GetCashRegisterInfos()
 		{
 			var projector = new IxteMex.Api.V7.Data.Projector();
-			return CashServer.Services.ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<CashServer.Services.Data.ICashRegister>()
+			return Brarovo.CashServer.Services.ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<Brarovo.CashServer.Services.Data.ICashRegister>()
 				.Select(e => projector.CreateFrom(e)).ToList();
 		}
 
@@ -129,7 +129,7 @@ namespace IxteMex.Api.V7
 			var projector = new IxteMex.Api.V7.Data.Projector();
 			// Taken from FrontEntities with GetAll, so every session held there is returned,
 			// including closed ones.
-			return CashServer.Services.ServiceFactory.Instance.FrontEntities.GetAll<CashServer.Services.Data.ICafeSession>()
+			return Brarovo.CashServer.Services.ServiceFactory.Instance.FrontEntities.GetAll<Brarovo.CashServer.Services.Data.ICafeSession>()
 				.Select(e => projector.CreateFrom(e)).ToList();
 		}
 
@@ -367,7 +367,7 @@ namespace IxteMex.Api.V7
 			// are left out; the result is ordered by Position, then by Name, so groups with equal
 			// positions come back alphabetically.
 			var query =
-				from subGroup in Services.ServerEntities.GetAllNotDeleted<CashServer.Services.Data.IProductGroup>()
+				from subGroup in Services.ServerEntities.GetAllNotDeleted<Brarovo.CashServer.Services.Data.IProductGroup>()
 				where subGroup.Parent == source
 				orderby subGroup.Position, subGroup.Name
 				select projector.CreateFrom(subGroup);
@@ -388,7 +388,7 @@ namespace IxteMex.Api.V7
 
 			var projector = new Data.Projector();
 			var query =
-				from subGroup in Services.ServerEntities.GetAllNotDeleted<CashServer.Services.Data.IProductGroup>()
+				from subGroup in Services.ServerEntities.GetAllNotDeleted<Brarovo.CashServer.Services.Data.IProductGroup>()
 				where subGroup.Parent == source
 				orderby subGroup.Position, subGroup.Name
 				select projector.CreateFrom(subGroup);

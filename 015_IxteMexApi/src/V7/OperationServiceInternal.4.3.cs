@@ -26,7 +26,9 @@ namespace IxteMex.Api.V7
     {
         #region Utility methods
 
-        private CashServer.Services.Data.PreliminaryOrders.PreliminaryOrderProductItem ConvertPreliminaryOrderProductItem(PreliminaryOrderItemProduct productItem)
+#if REPEAT_OF_OperationServiceInternal
+        // a repeat: the built copy stands in OperationServiceInternal.6.cs
+        private Brarovo.CashServer.Services.Data.PreliminaryOrders.PreliminaryOrderProductItem ConvertPreliminaryOrderProductItem(PreliminaryOrderItemProduct productItem)
         {
             if (productItem == null)
                 throw new ArgumentNullException("productItem");
@@ -82,8 +84,8 @@ namespace IxteMex.Api.V7
             // Child and simple modifiers are checked for duplicate dishes separately, so the same
             // dish may appear once as a child modifier and once as a simple modifier, but not
             // twice in either group.
-            HashSet<CashServer.Services.Data.IProduct> uniqueModifiers = new HashSet<CashServer.Services.Data.IProduct>();
-            HashSet<CashServer.Services.Data.IProduct> uniqueChildModifiers = new HashSet<CashServer.Services.Data.IProduct>();
+            HashSet<Brarovo.CashServer.Services.Data.IProduct> uniqueModifiers = new HashSet<Brarovo.CashServer.Services.Data.IProduct>();
+            HashSet<Brarovo.CashServer.Services.Data.IProduct> uniqueChildModifiers = new HashSet<Brarovo.CashServer.Services.Data.IProduct>();
             for (var i = 0; i < productItem.Modifiers.Count; i++)
             {
                 // Each modifier is fully validated and converted before its duplicate check, so a
@@ -102,10 +104,10 @@ namespace IxteMex.Api.V7
                 modifiers[i] = modifierItem;
             }
 
-            return new CashServer.Services.Data.PreliminaryOrders.PreliminaryOrderProductItem(dish, productItem.Amount, productSize, modifiers);
+            return new Brarovo.CashServer.Services.Data.PreliminaryOrders.PreliminaryOrderProductItem(dish, productItem.Amount, productSize, modifiers);
         }
 
-        private CashServer.Services.Data.PreliminaryOrders.PreliminaryOrderModifierItem ConvertPreliminaryOrderModifierItem(PreliminaryOrderItemModifier modifierItem)
+        private Brarovo.CashServer.Services.Data.PreliminaryOrders.PreliminaryOrderModifierItem ConvertPreliminaryOrderModifierItem(PreliminaryOrderItemModifier modifierItem)
         {
             if (modifierItem == null)
                 throw new ArgumentNullException("modifierItem");
@@ -139,26 +141,29 @@ namespace IxteMex.Api.V7
 
             var dish = GetProductSource(modifierItem.Dish);
 
-            return new CashServer.Services.Data.PreliminaryOrders.PreliminaryOrderModifierItem(dish, modifierItem.Amount, modifierItem.IsChildModifier);
+            return new Brarovo.CashServer.Services.Data.PreliminaryOrders.PreliminaryOrderModifierItem(dish, modifierItem.Amount, modifierItem.IsChildModifier);
         }
+#endif
 
         #endregion
 
+#if REPEAT_OF_OperationServiceInternal
+        // a repeat: the built copy stands in OperationServiceInternal.6.cs
         private static void EnablePreliminaryOrdersScreen()
         {
             Services.PreliminaryOrders.EnablePreliminaryOrdersScreen();
         }
 
-        private static CashServer.Services.Data.IDiscountCard SearchDiscountCardByNumber(string cardNumber)
+        private static Brarovo.CashServer.Services.Data.IDiscountCard SearchDiscountCardByNumber(string cardNumber)
         {
-            return Services.Discounts.GetCardInfo(cardNumber) as CashServer.Services.Data.IDiscountCard;
+            return Services.Discounts.GetCardInfo(cardNumber) as Brarovo.CashServer.Services.Data.IDiscountCard;
         }
         
-        private static CashServer.Services.Data.IDiscountCard CreateDiscountCard(
+        private static Brarovo.CashServer.Services.Data.IDiscountCard CreateDiscountCard(
             string cardNumber,
             string ownerName,
-            CashServer.Services.Data.IClientPriceCategory priceCategory,
-            CashServer.Services.Data.IBaseDiscountType cardDiscountType)
+            Brarovo.CashServer.Services.Data.IClientPriceCategory priceCategory,
+            Brarovo.CashServer.Services.Data.IBaseDiscountType cardDiscountType)
         {
             if (cardNumber == null) throw new ArgumentNullException("cardNumber");
             if (ownerName == null) throw new ArgumentNullException("ownerName");
@@ -173,45 +178,45 @@ namespace IxteMex.Api.V7
 
             // Card numbers must be unique, so an existing card with this number makes creation
             // fail and reports its id.
-            var existCard = Services.Discounts.GetCardInfo(cardNumber) as CashServer.Services.Data.IDiscountCard;
+            var existCard = Services.Discounts.GetCardInfo(cardNumber) as Brarovo.CashServer.Services.Data.IDiscountCard;
             if (existCard != null)
                 throw new InvalidOperationException(String.Format("Discount card with number {0} already exists: {1}", cardNumber, existCard.Id));
             
-            var card = Services.DataFactory.CreateDiscountCard(cardNumber, ownerName, priceCategory, cardDiscountType as CashServer.Services.Data.ICardDiscountType);
+            var card = Services.DataFactory.CreateDiscountCard(cardNumber, ownerName, priceCategory, cardDiscountType as Brarovo.CashServer.Services.Data.ICardDiscountType);
             // The new card is queued for the server as a full by-value entity with a fresh task
             // id.
             SendDiscountCardToServer(card);
             return card;
         }
         
-        private static CashServer.Services.Data.IDiscountCard UpdateDiscountCard(
+        private static Brarovo.CashServer.Services.Data.IDiscountCard UpdateDiscountCard(
             Guid id,
             string ownerName,
-            CashServer.Services.Data.IClientPriceCategory priceCategory,
-            CashServer.Services.Data.IBaseDiscountType cardDiscountType)
+            Brarovo.CashServer.Services.Data.IClientPriceCategory priceCategory,
+            Brarovo.CashServer.Services.Data.IBaseDiscountType cardDiscountType)
         {
             if (ownerName == null) throw new ArgumentNullException("ownerName");
             if (priceCategory != null && cardDiscountType != null) throw new InvalidOperationException("Discount card can have either a discount type or price category.");
             if (priceCategory == null && cardDiscountType == null) throw new InvalidOperationException("Discount card must have either a discount type or price category.");
 
-            var card = Services.ServerEntities.TryGet<CashServer.Services.Data.IDiscountCard>(id);
+            var card = Services.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IDiscountCard>(id);
             if (card == null)
                 throw new ArgumentException(String.Format("Discount card with id {0} doesn't exist.", id), "id");
             
             // The card is changed in place and then re-queued, so the server receives the whole
             // updated card.
-            card.Update(ownerName, cardDiscountType as CashServer.Services.Data.ICardDiscountType, priceCategory);   
+            card.Update(ownerName, cardDiscountType as Brarovo.CashServer.Services.Data.ICardDiscountType, priceCategory);   
             SendDiscountCardToServer(card);
             return card;
         }
 
-        private static void SendDiscountCardToServer(CashServer.Services.Data.IDiscountCard discountCard)
+        private static void SendDiscountCardToServer(Brarovo.CashServer.Services.Data.IDiscountCard discountCard)
         {
             Services.CashServer.UpdateTasksQueueManager.AddEntityToUpdateQueue(
                 new ByValueSaveOrUpdateEntity(Guid.NewGuid(), ObjectType.DiscountCard, discountCard.Id, new ByValue<PersistedEntity>((PersistedEntity)discountCard.ConvertTo())));
         }
 
-        private static void AssignPriceCategory(CashServer.Services.EntityBuilders.Orders.IBaseOrderBuilder orderBuilder, CashServer.Services.Data.IClientPriceCategory priceCategory, CashServer.Services.Data.IDiscountCardInfo discountCard, CashServer.Services.Data.CardParsers.AuthCard authCard, Guid clientId)
+        private static void AssignPriceCategory(Brarovo.CashServer.Services.EntityBuilders.Orders.IBaseOrderBuilder orderBuilder, Brarovo.CashServer.Services.Data.IClientPriceCategory priceCategory, Brarovo.CashServer.Services.Data.IDiscountCardInfo discountCard, Brarovo.CashServer.Services.Data.CardParsers.AuthCard authCard, Guid clientId)
         {
             if (orderBuilder == null) throw new ArgumentNullException("orderBuilder");
 
@@ -221,12 +226,15 @@ namespace IxteMex.Api.V7
             
             Services.Orders.AssignPriceCategory(orderBuilder, appliedCategory);
         }
+#endif
 
         /// <summary>
         /// The order lock is held for the whole edit, from the checks through saving with the
         /// locked objects.
         /// </summary>
-        private bool AddClientToOrder(CashServer.Services.Data.IUser user, CashServer.Services.Data.Orders.IBaseOrderEntity order, CashServer.Services.Data.ICustomer client)
+#if REPEAT_OF_OperationServiceInternal
+        // a repeat: the built copy stands in OperationServiceInternal.6.cs
+        private bool AddClientToOrder(Brarovo.CashServer.Services.Data.IUser user, Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity order, Brarovo.CashServer.Services.Data.ICustomer client)
         {
             using (
                 var lockHolder = GetLockSilent(order))
@@ -246,7 +254,7 @@ namespace IxteMex.Api.V7
                 var authData = Services.DataFactory.CreateAuthData(user);
                 var discountCard = string.IsNullOrWhiteSpace(client.CardNumber)
                     ? null
-                    : Services.Discounts.GetCardInfo(client.CardNumber) as CashServer.Services.Data.IDiscountCard;
+                    : Services.Discounts.GetCardInfo(client.CardNumber) as Brarovo.CashServer.Services.Data.IDiscountCard;
                 var builder = order.CreateBuilder();
                 EditSessionWriter.CheckBillCancelledWithoutConfirmation(order, user);
                 // The card's discount or price category is applied only when the card is found and
@@ -266,7 +274,7 @@ namespace IxteMex.Api.V7
                             throw new EntityUsingException(discountCard.Id, "discountCard.Type (Id = {0}, Name = {1}) cannot be applied by card number", discountCard.Type.Id, discountCard.Type.Name);
 
                         EditSessionWriter.CheckDiscountIsActiveAndApplicable(discountCard.Type, order);
-                        EditSessionWriter.AddDiscountItem(builder, discountCard.CreateDiscountItem(CashServer.Services.Data.Discounts.DiscountSource.Manual, authData, client.Id));
+                        EditSessionWriter.AddDiscountItem(builder, discountCard.CreateDiscountItem(Brarovo.CashServer.Services.Data.Discounts.DiscountSource.Manual, authData, client.Id));
                     }
                     else if (discountCard.PriceCategory != null)
                     {
@@ -296,8 +304,8 @@ namespace IxteMex.Api.V7
             }
         }
 
-        private bool RemoveOrderClient(CashServer.Services.Data.IUser user, CashServer.Services.Data.Orders.IBaseOrderEntity order,
-            CashServer.Services.Data.ICustomer customer)
+        private bool RemoveOrderClient(Brarovo.CashServer.Services.Data.IUser user, Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity order,
+            Brarovo.CashServer.Services.Data.ICustomer customer)
         {
             using (
                 var lockHolder = GetLockSilent(order))
@@ -311,7 +319,7 @@ namespace IxteMex.Api.V7
                     return false;
 
                 // Only the first card discount matching the guest's card number is removed.
-                var discount = builder.Discounts.Items.OfType<CashServer.Services.Data.Discounts.ICardDiscountItem>()
+                var discount = builder.Discounts.Items.OfType<Brarovo.CashServer.Services.Data.Discounts.ICardDiscountItem>()
                     .FirstOrDefault(i => i.CardNumber == customer.CardNumber);
                 if (discount != null)
                 {
@@ -320,7 +328,7 @@ namespace IxteMex.Api.V7
 
                 // The price category is cleared only when it was applied by a discount card for
                 // this same guest.
-                if (builder.AppliedPriceCategory is CashServer.Services.Data.IPriceCategoryByDiscountCard appliedPriceCategory &&
+                if (builder.AppliedPriceCategory is Brarovo.CashServer.Services.Data.IPriceCategoryByDiscountCard appliedPriceCategory &&
                     appliedPriceCategory.CustomerId == customer.Id)
                 {
                     Services.Orders.AssignPriceCategory(builder, null);
@@ -336,7 +344,7 @@ namespace IxteMex.Api.V7
             }
         }
 
-        private void AddBraratroCardReferrerToOrder(CashServer.Services.Data.Orders.IBaseOrderEntity order, Guid referrerId)
+        private void AddBraratroCardReferrerToOrder(Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity order, Guid referrerId)
         {
             // Setting the referrer is skipped without authorization data, and any failure is
             // swallowed, so the order flow never fails here.
@@ -352,18 +360,19 @@ namespace IxteMex.Api.V7
             }
         }
         
-        private static IEnumerable<CashServer.Services.Data.IPaymentType> GetActivePaymentTypes(string paymentSystemKey)
+        private static IEnumerable<Brarovo.CashServer.Services.Data.IPaymentType> GetActivePaymentTypes(string paymentSystemKey)
         {
             if (paymentSystemKey == null) throw new ArgumentNullException("paymentSystemKey");
             // Payment system names are compared with ordinal, case-sensitive equality; types
             // without a payment system are skipped.
-            return Services.ServerEntities.GetAllNotDeleted<CashServer.Services.Data.IExternalPaymentType>()
+            return Services.ServerEntities.GetAllNotDeleted<Brarovo.CashServer.Services.Data.IExternalPaymentType>()
                 .Where(pt => pt.PaymentSystem != null && pt.PaymentSystem.Name.Equals(paymentSystemKey))
                 .Where(pt => Services.Payment.IsEnabled(pt));
         }
+#endif
 
         private static IxteMexApiV7::IxteMex.Api.Data.Orders.ISelectiveDiscountItemSettings GetSelectiveDiscountItemSettings(
-            CashServer.Services.Data.Orders.IBaseOrderEntity order,
+            Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity order,
             IxteMexApiV7::IxteMex.Api.Data.Orders.IDiscountItem apiDiscountItem)
         {
             if (order == null)
@@ -380,7 +389,7 @@ namespace IxteMex.Api.V7
                     "Order №{0} ({1}) doesn't contain discount item of type “{2}” ({3})",
                     order.Number, order.Id, apiDiscountType.Name, apiDiscountType.Id));
 
-            var simpleItem = discountItem as CashServer.Services.Data.Discounts.ISimpleDiscountItem;
+            var simpleItem = discountItem as Brarovo.CashServer.Services.Data.Discounts.ISimpleDiscountItem;
             // Null means the discount is not selective: it is not a simple item or has no
             // applicable-entry list.
             if (simpleItem?.ApplicableEntryIds == null) return null;
@@ -390,24 +399,24 @@ namespace IxteMex.Api.V7
             // Order items, nested modifiers and set components are matched against the applicable
             // entry ids separately and returned as three groups.
             var positions =
-                from item in order.Items.OfType<CashServer.Services.Data.Orders.IProductOrderItem>()
+                from item in order.Items.OfType<Brarovo.CashServer.Services.Data.Orders.IProductOrderItem>()
                 join itemId in simpleItem.ApplicableEntryIds.Keys on item.Id equals itemId
                 select projector.CreateFrom(item, order, projector.OrdersPrices[order], projector.OrdersDiscounts[order]);
 
             var modifierPositions =
-                from modifier in order.Items.WithIncludedChildren().OfType<CashServer.Services.Data.Orders.IChoiceBindingEntry>()
+                from modifier in order.Items.WithIncludedChildren().OfType<Brarovo.CashServer.Services.Data.Orders.IChoiceBindingEntry>()
                 join modifierId in simpleItem.ApplicableEntryIds.Keys on modifier.Id equals modifierId
                 select projector.CreateFrom(modifier, order, projector.OrdersPrices[order], projector.OrdersDiscounts[order]);
 
             var compoundItemComponentPositions =
-                from component in order.Items.WithIncludedChildren().OfType<CashServer.Services.Data.Orders.ICompoundItemComponent>()
+                from component in order.Items.WithIncludedChildren().OfType<Brarovo.CashServer.Services.Data.Orders.ICompoundItemComponent>()
                 join id in simpleItem.ApplicableEntryIds.Keys on component.Id equals id
                 select projector.CreateFrom(component, order, projector.OrdersPrices[order], projector.OrdersDiscounts[order]);
 
             return new Data.Orders.SelectiveDiscountItemSettings(positions, modifierPositions, compoundItemComponentPositions);
         }
 
-        private static CashServer.Services.Data.ICustomerEntity TryGetClientByPhone(CashServer.Services.Data.IUser user,
+        private static Brarovo.CashServer.Services.Data.ICustomerEntity TryGetClientByPhone(Brarovo.CashServer.Services.Data.IUser user,
             string phone)
         {
             if (phone == null) throw new ArgumentNullException("phone");
@@ -427,15 +436,18 @@ namespace IxteMex.Api.V7
             return Services.Search.SearchCustomersByPhone(normalizedPhone, 1).SingleOrDefault();
         }
 
+#if REPEAT_OF_OperationServiceInternal
+        // a repeat: the built copy stands in OperationServiceInternal.7.cs
         private IDisposable RegisterExternalOperation(string serviceName, string operationName,
             Func<(byte[] request, string pluginUniqueName, int pluginModuleId, Guid terminalDeviceId), byte[]> operation)
         {
             return ServiceProviderFactory.ExternalOperations.Register(plugin.ModuleId, serviceName, operationName, operation,
                 plugin.Name);
         }
+#endif
 
         private byte[] CallExternalOperation(int pluginModuleId, string serviceName, string operationName, byte[] request,
-            CashServer.Services.Data.ITerminal terminal)
+            Brarovo.CashServer.Services.Data.ITerminal terminal)
         {
             return ServiceProviderFactory.ExternalOperations.Call(
                 pluginModuleId,

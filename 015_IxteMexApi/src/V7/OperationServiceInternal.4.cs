@@ -94,6 +94,8 @@ namespace IxteMex.Api.V7 {
 			EditSessionWriter.CheckBillCancelledWithoutConfirmationAndResultSums(orderBuilder, user, null, null, null);
 		}
 
+#if REPEAT_OF_OperationServiceInternal
+		// a repeat: the built copy stands in OperationServiceInternal.2.3.cs
 		private void PrecheckCancelBillOperation(IUser user, IBaseOrder orderBuilder, bool unconfirmedBillCancellation) {
 			if (orderBuilder is IDeliveryOrderBuilder) {
 				throw new ConstraintViolationException("Cannot cancel bill for delivery order.");
@@ -127,7 +129,10 @@ namespace IxteMex.Api.V7 {
 				throw new InvalidOperationException("Cannot cancel bill for order without waiter.");
 			}
 		}
+#endif
 
+#if REPEAT_OF_OperationServiceInternal
+		// a repeat: the built copy stands in OperationServiceInternal.2.3.cs
 		private void StartProductsCooking(IUser user, IBaseOrderEntity order, IEnumerable<IOrderCookingItem> products) {
 			// All checks and the print run under the order lock so the cooking state cannot change
 			// between validation and start.
@@ -174,7 +179,10 @@ namespace IxteMex.Api.V7 {
 				Services.Orders.StartProductsCooking(orderBuilder, cookingOrderItems, true, lockHolder.LockedObjects);
 			}
 		}
+#endif
 
+#if REPEAT_OF_OperationServiceInternal
+		// a repeat: the built copy stands in OperationServiceInternal.2.3.cs
 		private void PrintBanquet(IUser user, IReserveEntity reserve) {
 			using (ILockHolder lockHolder = GetLockSilent(reserve)) {
 				CheckLock(lockHolder);
@@ -209,16 +217,19 @@ namespace IxteMex.Api.V7 {
 
 			PrintManager.Instance.PrintTablesReserveInfo(reserve);
 		}
+#endif
 
 		#endregion
 
 		#region Payment: (part of V6) methods to pay and refund an order
 
+#if REPEAT_OF_OperationServiceInternal
+		// a repeat: the built copy stands in OperationServiceInternal.2.3.cs
 		private void PayOrderAndPayOutOnUser(IUser user, IBaseOrderEntity order, IPaymentType paymentType, decimal sum, ChequeAdditionalInfo apiChequeAdditionalInfo) {
 			bool askCashier = Services.Config.Group.Current.AskCashierForMultiCashRegisterPayment;
 			bool isMainCash = ServiceFactory.Instance.MainCash.IsMainCash;
 
-			CashServer.Services.Data.ChequeAdditionalInfo info = apiChequeAdditionalInfo.ConvertFromApi();
+			Brarovo.CashServer.Services.Data.ChequeAdditionalInfo info = apiChequeAdditionalInfo.ConvertFromApi();
 
 			using (ILockHolder lockHolder = GetLockSilent(order)) {
 				CheckLock(lockHolder);
@@ -296,11 +307,14 @@ namespace IxteMex.Api.V7 {
 		private void PayOrder(IUser user, IBaseOrderEntity order, ChequeAdditionalInfo apiChequeAdditionalInfo) {
 			PayOrderAndPayOutOnUser(user, order, null, 0m, apiChequeAdditionalInfo);
 		}
+#endif
 
 		#endregion
 
 		#region Orders (part of V6): functions to calculate order and products restrictions
 
+#if REPEAT_OF_OperationServiceInternal
+		// a repeat: the built copy stands in OperationServiceInternal.2.3.cs
 		/// <summary>
 		/// Turns a permission failure into false; any other exception still propagates.
 		/// </summary>
@@ -344,11 +358,14 @@ namespace IxteMex.Api.V7 {
 			// the dictionary is empty.
 			return new ProductsSellingRestrictions(restrictedDictionary.Count > 0 ? user.Allowed(Permission.CAN_SELL_STOP_LIST) ? ProductsSellingPossibility.AllowedWithRoleCheck : ProductsSellingPossibility.Banned : ProductsSellingPossibility.Allowed, restrictedDictionary);
 		}
+#endif
 
 		#endregion
 
 		#region Integration: (part of V6) shared helper methods for V6 and V7 implementations
 
+#if REPEAT_OF_OperationServiceInternal
+		// a repeat: the built copy stands in OperationServiceInternal.2.3.cs
 		private IDisposable RegisterPaymentSystem(IPaymentProcessor paymentProcessor, bool canProcessPaymentReturnWithoutOrder) {
 			string key = paymentProcessor.PaymentSystemKey;
 			string name = paymentProcessor.PaymentSystemName;
@@ -378,7 +395,10 @@ namespace IxteMex.Api.V7 {
 			return ServiceProviderFactory.Integrations.RegisterPaymentProcessor(paymentProcessor.PaymentSystemKey, new Payment.PaymentProcessorWrapper(paymentProcessor, plugin, canProcessPaymentReturnWithoutOrder),
 				() => new PaymentSystemRegistrationException("Payment processor '{0}' is already registered.", key));
 		}
+#endif
 
+#if REPEAT_OF_OperationServiceInternal
+		// a repeat: the built copy stands in OperationServiceInternal.2.3.cs
 		private IDisposable RegisterExternalCourierServicesProvider(string providerId, Func<(Guid, string)[]> getServicesCallback) {
 			// Every service is reported with the flag false and null for the byte array and
 			// string; the offer chooser always returns Success with no data.
@@ -388,11 +408,14 @@ namespace IxteMex.Api.V7 {
 				() => new InvalidOperationException($"External courier services provider '{providerId}' is already registered.")
 			);
 		}
+#endif
 
 		#endregion
 
 		#region Devices: (part of V6) register device factories
 
+#if REPEAT_OF_OperationServiceInternal
+		// a repeat: the built copy stands in OperationServiceInternal.2.3.cs
 		private IDisposable RegisterCashRegisterFactory(Devices.ICashRegisterFactory cashRegisterFactory) {
 			return RegisterDeviceFactory(cashRegisterFactory, new CashRegisterFactoryWrapper(cashRegisterFactory));
 		}
@@ -407,6 +430,7 @@ namespace IxteMex.Api.V7 {
 			// The exception factory is used when the device type code name is not valid.
 			return ServiceProviderFactory.DevicesIntegrations.RegisterDeviceFactory(codeName: deviceFactory.CodeName, deviceFactory: deviceFactoryWrapper, exceptionFactory: deviceTypeCodeName => new ArgumentException($"Invalid device type code name '{deviceTypeCodeName}'"));
 		}
+#endif
 
 		#endregion
 

@@ -25,6 +25,7 @@ using IReserveApi = IxteMexApiV7::IxteMex.Api.Data.Brd.IReserve;
 using Brarovo.Telemetry;
 using IxteMex.Api.Attributes;
 using IxteMexApiV7::IxteMex.Api.Attributes.JetBrains;
+using IDeliveryOrder = IxteMexApiV7::IxteMex.Api.Data.Orders.IDeliveryOrder;
 
 namespace IxteMex.Api.V7 {
 	using IxteMexApiV7::IxteMex.Api;
@@ -295,6 +296,8 @@ namespace IxteMex.Api.V7 {
 		/// <param name="credentials">Credentials of a user who does this action</param>
 		/// <param name="delivery">A delivery to prepare for sending</param>
 		/// <param name="throwOnChanges">A flag that allows to throw an exception on prices recalculation</param>
+#if REPEAT_OF_OperationServiceInternal
+		// a repeat: the built copy stands in OperationServiceInternal.8.3.cs
 		void IOperationServiceInternal.PrepareDeliveryForSending(SecurityData.ICredentials credentials, IDeliveryOrder delivery, bool throwOnChanges) {
 			// The credentials and the delivery are required. throwOnChanges is passed through
 			// unchanged to decide whether a price recalculation throws.
@@ -325,12 +328,15 @@ namespace IxteMex.Api.V7 {
 				PrepareDeliveryForSending(user, deliverySource, throwOnChanges);
 			}
 		}
+#endif
 
 		/// <summary>
 		/// Sends a delivery
 		/// </summary>
 		/// <param name="credentials">Credentials of a user who does this action</param>
 		/// <param name="delivery">A delivery to send</param>
+#if REPEAT_OF_OperationServiceInternal
+		// a repeat: the built copy stands in OperationServiceInternal.8.3.cs
 		void IOperationServiceInternal.SendDelivery(SecurityData.ICredentials credentials, IDeliveryOrder delivery) {
 			// Sending has the same order of steps as the other delivery operations: null checks,
 			// then the extension point rule, then resolving the source, then the guarded call.
@@ -359,10 +365,13 @@ namespace IxteMex.Api.V7 {
 				SendDelivery(user, deliverySource);
 			}
 		}
+#endif
 
 		/// <summary>
 		/// Prints a two-copied waiter bill of a delivery
 		/// </summary>
+#if REPEAT_OF_OperationServiceInternal
+		// a repeat: the built copy stands in OperationServiceInternal.8.3.cs
 		void IOperationServiceInternal.PrintDeliveryBill(SecurityData.ICredentials credentials, IDeliveryOrder delivery) {
 			// Printing the bill goes through the same checks as the other delivery operations,
 			// including the rule about the default operation service.
@@ -391,7 +400,10 @@ namespace IxteMex.Api.V7 {
 				PrintDeliveryBill(user, deliverySource);
 			}
 		}
+#endif
 		
+#if REPEAT_OF_OperationServiceInternal
+		// a repeat: the built copy stands in OperationServiceInternal.8.3.cs
 		/// <summary>
 		/// Gives a customer feedback for a delivery
 		/// </summary>
@@ -416,10 +428,13 @@ namespace IxteMex.Api.V7 {
 				ChangeDeliveryOpinion(DeliveryId, OpinionComment, Marks);
 			}
 		}
+#endif
 
 		/// <summary>
 		/// This returns the host agent id as is, with no projection.
 		/// </summary>
+#if REPEAT_OF_OperationServiceInternal
+		// a repeat: the built copy stands in OperationServiceInternal.8.3.cs
 		Guid IOperationServiceInternal.GetHostAgentId() {
 			using (PreventDisposing()) {
 				BrarovoMetrics.RecordWithTags(
@@ -614,10 +629,13 @@ namespace IxteMex.Api.V7 {
 				return new Projector().CreateFrom(GetHostRestaurant());
 			}
 		}
+#endif
 
 		/// <summary>
 		/// Gets host terminal delivery settings
 		/// </summary>
+#if REPEAT_OF_OperationServiceInternal
+		// a repeat: the built copy stands in OperationServiceInternal.8.3.cs
 		IDeliverySettings IOperationServiceInternal.GetHostDeliverySettings() {
 			using (PreventDisposing()) {
 				BrarovoMetrics.RecordWithTags(
@@ -632,10 +650,13 @@ namespace IxteMex.Api.V7 {
 				return new Projector().CreateFrom(GetHostDeliverySettings());
 			}
 		}
+#endif
 
 		/// <summary>
 		/// Gets front terminal delivery settings
 		/// </summary>
+#if REPEAT_OF_OperationServiceInternal
+		// a repeat: the built copy stands in OperationServiceInternal.8.3.cs
 		IFrontDeliverySettings IOperationServiceInternal.GetFrontDeliverySettings() {
 			using (PreventDisposing()) {
 				BrarovoMetrics.RecordWithTags(
@@ -673,10 +694,13 @@ namespace IxteMex.Api.V7 {
 				Services.DeliveryTerminals.SetDeliveryTerminalId(deliveryTerminalId);
 			}
 		}
+#endif
 
 		/// <summary>
 		/// Получает значение допданных для заказа по его ключу. Возвращает null, если данные с переданным ключом отсутствуют.
 		/// </summary>
+#if REPEAT_OF_OperationServiceInternal
+		// a repeat: the built copy stands in OperationServiceInternal.8.3.cs
 		string IOperationServiceInternal.TryGetOrderExternalDataByKey(IOrder order, string key) {
 			// A null key is rejected. A missing value for an existing key returns null instead of
 			// throwing, as the summary states.
@@ -700,6 +724,7 @@ namespace IxteMex.Api.V7 {
 				return TryGetOrderExternalDataByKey(orderSource, key);
 			}
 		}
+#endif
 
 		/// <summary>
 		/// Возвращает список доступных для добавления заказу причин удаления позиции.

@@ -6,7 +6,6 @@ using System.Diagnostics;
 using System.Linq;
 using log4net;
 using Brarovo.CashServer.Services;
-using Brarovo.CashServer.Services.Common;
 using Brarovo.CashServer.Services.Config;
 using Brarovo.CashServer.Services.Data;
 using Brarovo.CashServer.Services.Data.Deliveries;
@@ -38,6 +37,9 @@ using IxteMex.Api.V7.Extensions;
 
 using NotNullAttribute = JetBrains.Annotations.NotNullAttribute;
 using CanBeNullAttribute = JetBrains.Annotations.CanBeNullAttribute;
+using IPaymentItem = IxteMexApiV7::IxteMex.Api.Data.Payments.IPaymentItem;
+using ChequeAdditionalInfo = IxteMexApiV7::IxteMex.Api.Data.Payments.ChequeAdditionalInfo;
+using OrganizationDetailsInfo = IxteMexApiV7::IxteMex.Api.Data.Payments.OrganizationDetailsInfo;
 
 namespace IxteMex.Api.V7
 {
@@ -46,6 +48,8 @@ namespace IxteMex.Api.V7
     {
         #region IOperationServiceInternal Members
 
+#if REPEAT_OF_OperationServiceInternal
+        // a repeat: the built copy stands in OperationServiceInternal.7.cs
         internal ISubmittedEntities SubmitChanges(IUser user, IEditSession editSession)
         {
             if (user == null)
@@ -111,9 +115,12 @@ namespace IxteMex.Api.V7
                 return submittedEntities;
             }
         }
+#endif
 
         #endregion
 
+#if REPEAT_OF_OperationServiceInternal
+        // a repeat: the built copy stands in OperationServiceInternal.7.cs
         /// <summary>
         /// A read lock is held while the caller works, so disposal, which needs the write lock,
         /// waits for it. When already disposed, the lock is released before throwing so it does not
@@ -156,11 +163,14 @@ namespace IxteMex.Api.V7
 
             return Services.Search.SearchStreets(query, cities, searchType.FromApi(), fields.FromApi(), Services.Config.CashServerConfig.MaxSearchResults);
         }
+#endif
 
         /// <summary>
         /// Orders whose items were printed and then deleted with a write-off cannot be removed
         /// permanently, since removal would drop the write-off from reports.
         /// </summary>
+#if REPEAT_OF_OperationServiceInternal
+        // a repeat: the built copy stands in OperationServiceInternal.7.cs
         private static void CheckOrderCanBePermanentRemove(IBaseOrder order)
         {
             if (order.Items.Any(i => i.PrintTime.HasValue && i.DeletionMethod != null && i.DeletionMethod.DeletionMethodType != DeletionMethodType.NotDeleted))
@@ -217,6 +227,7 @@ namespace IxteMex.Api.V7
                 }
             }
         }
+#endif
 
         private void ProcessPrepay([NotNull] IUser user, [NotNull] IBaseOrderEntity order, [NotNull] IPaymentItem apiPaymentItem, [CanBeNull] ChequeAdditionalInfo chequeAdditionalInfo, [CanBeNull] OrganizationDetailsInfo organizationDetailsInfo)
         {

@@ -22,7 +22,6 @@ using IxteMex.Api.V7.Data.Orders;
 using IxteMex.Common;
 using IxteMex.Api.V7.Data;
 using Brarovo.Telemetry;
-using ClientEntity = Brarovo.CashServer.Services.Data.ClientEntity;
 using ICity = Brarovo.CashServer.Services.Data.ICity;
 using IGroup = IxteMexApiV7::IxteMex.Api.Data.Assortment.IGroup;
 using IGroupChoiceBinding = IxteMexApiV7::IxteMex.Api.Data.Assortment.IGroupChoiceBinding;
@@ -44,13 +43,14 @@ using ICompoundItemTemplate = IxteMexApiV7::IxteMex.Api.Data.Assortment.ICompoun
 using IPriceCategory = IxteMexApiV7::IxteMex.Api.Data.Orders.IPriceCategory;
 using IProductScale = IxteMexApiV7::IxteMex.Api.Data.Assortment.IProductScale;
 using IDeliveryOrder = IxteMexApiV7::IxteMex.Api.Data.Orders.IDeliveryOrder;
-using DeliveryOrder = Brarovo.CashServer.Services.Data.Deliveries.DeliveryOrder;
 using IDeliveryOrderEntity = Brarovo.CashServer.Services.Data.Deliveries.IDeliveryOrderEntity;
 using Microsoft.Extensions.Logging;
 using System.Data.SqlTypes;
 using Brarovo.CrossPlatformUtils;
 using Brarovo.Telemetry;
 using Brarovo.Common.Abstability;
+using IStreet = IxteMexApiV7::IxteMex.Api.Data.Brd.IStreet;
+using SearchType = IxteMexApiV7::IxteMex.Api.Data.Search.SearchType;
 
 namespace IxteMex.Api.V7
 {
@@ -382,6 +382,8 @@ namespace IxteMex.Api.V7
 			}
 		}
 
+#if REPEAT_OF_OperationServiceInternal
+		// a repeat: the built copy stands in OperationServiceInternal.23.cs
 		IEditSession IOperationServiceInternal.CreateEditSession()
 		{
 			// Edit sessions may only be opened from the constructor call or from a context whose
@@ -442,6 +444,7 @@ namespace IxteMex.Api.V7
 				AddNotificationMessageImpl(message, sender, timeout);
 			}
 		}
+#endif
 
 		void IOperationServiceInternal.PrintOrderItems(ICredentials credentials, IOrder order, IReadOnlyList<IOrderCookingItem> orderItems)
 		{

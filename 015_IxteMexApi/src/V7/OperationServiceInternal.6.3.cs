@@ -7,12 +7,6 @@ using Brarovo.CashServer.Services;
 using Brarovo.CashServer.Services.Core;
 using Brarovo.CashServer.Services.Data;
 using Brarovo.CashServer.Services.Data.Device;
-using Brarovo.CashServer.Services.Data.Device.Callbacks;
-using Brarovo.CashServer.Services.Data.Device.ExternalDevices.Handlers;
-using Brarovo.CashServer.Services.Data.Device.ExternalDevices.HardwareLinks;
-using Brarovo.CashServer.Services.Data.Device.ExternalDevices.PaymentSystems;
-using Brarovo.CashServer.Services.Data.Device.PaymentDevices;
-using Brarovo.CashServer.Services.Data.DishPackages;
 using Brarovo.CashServer.Services.Data.LockInfo;
 using Brarovo.CashServer.Services.Data.Orders;
 using Brarovo.CashServer.Services.Data.PriceList;
@@ -37,6 +31,7 @@ using Data = IxteMex.Api.Data;
 using Payments = IxteMexApiV7::IxteMex.Api.Data.Payments;
 using Print = IxteMex.Api.Print;
 using Brarovo.Framework.Data;
+using ICafeSession = Brarovo.CashServer.Services.Data.ICafeSession;
 
 namespace IxteMex.Api.V7 {
     using IxteMexApiV7::IxteMex.Api;

@@ -34,6 +34,8 @@ namespace IxteMex.Api.V7
     {
         #region Предварительные заказы
 
+#if REPEAT_OF_OperationServiceInternal
+        // a repeat: the built copy stands in OperationServiceInternal.3.3.cs
         /// <summary>
         /// Серверная часть метода редактирования предварительного заказа.
         /// </summary>
@@ -86,23 +88,29 @@ namespace IxteMex.Api.V7
                 throw new PreliminaryOrderEditTemporaryUnavailableException(e.Message);
             }
         }
+#endif
 
         /// <summary>
         /// Получение источника заказа.
         /// </summary>
         /// <param name="order">Предварительный заказ.</param>
         /// <returns>Источник заказа.</returns>
+#if REPEAT_OF_OperationServiceInternal
+        // a repeat: the built copy stands in OperationServiceInternal.3.3.cs
         private static Guid GetPreliminaryOrderSource(IxteMexApiV7::IxteMex.Api.Data.PreliminaryOrders.IPreliminaryOrder order)
         {
             // The order's own Id serves as its source.
             return order.Id;
         }
+#endif
 
         /// <summary>
         /// Проверяет что номер предварительного заказа валиден.
         /// </summary>
         /// <param name="number">Номер.</param>
         /// <exception cref="ConstraintViolationException">Номер невалиден.</exception>
+#if REPEAT_OF_OperationServiceInternal
+        // a repeat: the built copy stands in OperationServiceInternal.3.3.cs
         private static void CheckPreliminaryOrderNumber(string number)
         {
             // A null number passes: the null-conditional comparison is false. The limit is 50
@@ -116,12 +124,15 @@ namespace IxteMex.Api.V7
                     number.Length);
             }
         }
+#endif
 
         /// <summary>
         /// Проверка источника ресторанов на валидность.
         /// </summary>
         /// <param name="originName">Источник ресторана.</param>
         /// <exception cref="ConstraintViolationException">Выбрасывается, если имя источника невалидно.</exception>
+#if REPEAT_OF_OperationServiceInternal
+        // a repeat: the built copy stands in OperationServiceInternal.3.3.cs
         private static void CheckPreliminaryOrderOriginName(string originName)
         {
             // null НЕ является ошибкой
@@ -148,7 +159,10 @@ namespace IxteMex.Api.V7
                     originName.Length);
             }
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal
+        // a repeat: the built copy stands in OperationServiceInternal.3.3.cs
         /// <summary>
         /// Преобразование коллекции позиций для редактирования в позиции бэка.
         /// </summary>
@@ -166,6 +180,7 @@ namespace IxteMex.Api.V7
 
             return result;
         }
+#endif
 
         /// <summary>
         /// Преобразование позции для редактирования в позиции бэка.

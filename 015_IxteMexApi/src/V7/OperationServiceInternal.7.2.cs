@@ -19,11 +19,12 @@ using Brarovo.Framework.Common;
 using IxteMex.Api.V7.Helpers;
 using Brarovo.Telemetry;
 using IBaseProduct = IxteMexApiV7::IxteMex.Api.Data.Assortment.IProduct;
-using IBaseOrder = Brarovo.CashServer.Services.Data.Orders.IOrder;
 using IProduct = Brarovo.CashServer.Services.Data.IProduct;
 using IUser = Brarovo.CashServer.Services.Data.IUser;
 using IOrder = IxteMexApiV7::IxteMex.Api.Data.Orders.IOrder;
 using IPaymentType = IxteMexApiV7::IxteMex.Api.Data.Payments.IPaymentType;
+using IReserve = IxteMexApiV7::IxteMex.Api.Data.Brd.IReserve;
+using ChequeAdditionalInfo = IxteMexApiV7::IxteMex.Api.Data.Payments.ChequeAdditionalInfo;
 
 namespace IxteMex.Api.V7
 {

@@ -41,6 +41,8 @@ namespace IxteMex.Api.V7
     internal sealed partial class OperationServiceInternal : 
         DisconnectableMarshalByRefObject, IOperationServiceInternal
     {
+#if REPEAT_OF_OperationServiceInternal
+        // a repeat: the built copy stands in OperationServiceInternal.4.3.cs
         private static ISelectiveDiscountItemSettings GetSelectiveDiscountItemSettings(IBaseOrderEntity order, [NotNull] IDiscountItem apiDiscountItem)
         {
             if (order == null) throw new ArgumentNullException(nameof(order));
@@ -99,12 +101,15 @@ namespace IxteMex.Api.V7
             // one customer.
             return Services.Search.SearchCustomersByPhone(normalizedPhone, maxQueries: 1).SingleOrDefault();
         }
+#endif
 
         private IDisposable RegisterExternalOperation(string serviceName, string operationName, Func<(byte[] request, string pluginName, int pluginModuleId, Guid localTerminalId), byte[]> operation)
         {
             return ServiceProviderFactory.ExternalOperations.Register(plugin.ModuleId, serviceName, operationName, operation, plugin.Name);
         }
 
+#if REPEAT_OF_OperationServiceInternal
+        // a repeat: the built copy stands in OperationServiceInternal.4.3.cs
         private byte[] CallExternalOperation(int pluginModuleId, string serviceName, string operationName, byte[] request, ITerminal terminal)
         {
             return ServiceProviderFactory.ExternalOperations.Call(
@@ -116,17 +121,21 @@ namespace IxteMex.Api.V7
         {
             return ServiceProviderFactory.ExternalOperations.GetOperationNames();
         }
+#endif
 
         /// <summary>
         /// Creates a new edit session.
         /// </summary>
         /// <returns>The created edit session.</returns>
+#if REPEAT_OF_OperationServiceInternal
+        // a repeat: the built copy stands in OperationServiceInternal.4.3.cs
         public IEditSession CreateEditSession()
         {
             // Interlocked gives each session a distinct number even when sessions are created from
             // several threads at once.
             return new EditSession(Interlocked.Increment(ref editSessionCounter));
         }
+#endif
 
         /// <summary>
         /// Submits changes within edit session.

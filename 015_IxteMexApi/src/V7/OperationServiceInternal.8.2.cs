@@ -16,7 +16,6 @@ using IxteMex.Api.Extensions;
 using IxteMexApiV7::IxteMex.Api.Extensions;
 using Brarovo.Framework.Common;
 using Brarovo.Telemetry;
-using IxteMex.Common.Data.Security;
 
 namespace IxteMex.Api.V7
 {
@@ -24,6 +23,8 @@ namespace IxteMex.Api.V7
     internal sealed partial class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal
     {
         #region PreliminaryOrders
+#if REPEAT_OF_OperationServiceInternal
+        // a repeat: the built copy stands in OperationServiceInternal.11.2.cs
         IReadOnlyList<IPreliminaryOrder> IOperationServiceInternal.GetPreliminaryOrders()
         {
             // Read operations record metrics but write no debug log. Only state-changing
@@ -78,6 +79,7 @@ namespace IxteMex.Api.V7
                 return projector.CreateFrom(TryGetPreliminaryOrderById(id));
             }
         }
+#endif
 
         Api.Data.PreliminaryOrders.IPreliminaryOrder IOperationServiceInternal.CreatePreliminaryOrder(string number, string originName, IReadOnlyList<Api.Data.DataTransferObjects.PreliminaryOrderItemProduct> products)
         {
@@ -100,6 +102,8 @@ namespace IxteMex.Api.V7
             }
         }
 
+#if REPEAT_OF_OperationServiceInternal
+        // a repeat: the built copy stands in OperationServiceInternal.11.2.cs
         void IOperationServiceInternal.DeletePreliminaryOrder(Api.Data.PreliminaryOrders.IPreliminaryOrder order)
         {
             if (order == null)
@@ -120,6 +124,7 @@ namespace IxteMex.Api.V7
                 DeletePreliminaryOrder(orderSource);
             }
         }
+#endif
 
         void IOperationServiceInternal.ChangePreliminaryOrder(Api.Data.PreliminaryOrders.IPreliminaryOrder order, string newNumber, string newOriginName, IReadOnlyList<Api.Data.DataTransferObjects.PreliminaryOrderItemProduct> newProducts)
         {
@@ -402,6 +407,8 @@ namespace IxteMex.Api.V7
         #endregion
 
         #region Payments
+#if REPEAT_OF_OperationServiceInternal
+        // a repeat: the built copy stands in OperationServiceInternal.33.cs
         /// <summary>
         /// chequeAdditionalInfo and organizationDetailsInfo are optional and are passed through
         /// without a null check.
@@ -521,9 +528,12 @@ namespace IxteMex.Api.V7
                 DeleteDonation(userSource, orderSource, paymentItem);
             }
         }
+#endif
         #endregion
 
         #region HideFromOlap
+#if REPEAT_OF_OperationServiceInternal
+        // a repeat: the built copy stands in OperationServiceInternal.33.cs
         void IOperationServiceInternal.DeleteOrderAndHideItemsFromOlap(ICredentials credentials, IOrder order)
         {
             if(credentials == null)
@@ -580,10 +590,13 @@ namespace IxteMex.Api.V7
                 CancelNewDeliveryAndHideItemsFromOlap(userSource, deliverySource, cancelCauseSource);
             }
         }
+#endif
 
         #endregion
         
         #region CafeSessionManagement
+#if REPEAT_OF_OperationServiceInternal
+        // a repeat: the built copy stands in OperationServiceInternal.33.cs
         void IOperationServiceInternal.OpenCafeSession(ICredentials credentials)
         {
             if(credentials == null)
@@ -633,10 +646,13 @@ namespace IxteMex.Api.V7
                 CloseCafeSession(userSource);
             }
         }
+#endif
         
         #endregion
         
         #region Printing
+#if REPEAT_OF_OperationServiceInternal
+        // a repeat: the built copy stands in OperationServiceInternal.12.2.cs
         IPrinterRef IOperationServiceInternal.TryGetBillPrinter(IRestaurantSection section, bool checkIsConfigured)
         {
             // Printer lookups are refused from event-handler services. This check runs before the
@@ -702,6 +718,7 @@ namespace IxteMex.Api.V7
                 return projector.CreateFrom(printerRef);
             }
         }
+#endif
         #endregion PrintingRegion
     }
 }

@@ -27,6 +27,8 @@ namespace IxteMex.Api.V7
     using IxteMexApiV7::IxteMex.Api;
     internal sealed partial class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal
     {
+#if REPEAT_OF_OperationServiceInternal
+        // a repeat: the built copy stands in OperationServiceInternal.33.cs
         IxteMexApiV7::IxteMex.Api.Data.Print.IPrinterRef IOperationServiceInternal.TryGetReceiptChequePrinter(bool checkIsConfigured)
         {
             // Only the default operation service may do this. Any extension point other than None,
@@ -124,10 +126,13 @@ namespace IxteMex.Api.V7
                 return GetReceiptMarkup(chequeTask, chequeExtensions, cashRegister);
             }
         }
+#endif
 
         /// <summary>
         /// printingDeviceId is a Guid value and is not checked. Only the markup must be non-null.
         /// </summary>
+#if REPEAT_OF_OperationServiceInternal
+        // a repeat: the built copy stands in OperationServiceInternal.33.cs
         IxteMexApiV7::IxteMex.Api.Data.Print.Document IOperationServiceInternal.FormatDocumentOnPrintingDevice(Guid printingDeviceId,
             IxteMexApiV7::IxteMex.Api.Data.Print.Document documentMarkup)
         {
@@ -170,10 +175,13 @@ namespace IxteMex.Api.V7
                 return GetReportMarkupById(reportId, cashRegisterInfo);
             }
         }
+#endif
 
         /// <summary>
         /// cashRegisterId is not validated here. The document must be non-null.
         /// </summary>
+#if REPEAT_OF_OperationServiceInternal
+        // a repeat: the built copy stands in OperationServiceInternal.33.cs
         void IOperationServiceInternal.PrintReceiptCheque(Guid cashRegisterId, IxteMexApiV7::IxteMex.Api.Data.Print.Document document)
         {
             if (document == null)
@@ -191,6 +199,7 @@ namespace IxteMex.Api.V7
                 PrintReceiptCheque(cashRegisterId, document);
             }
         }
+#endif
 
         /// <summary>
         /// The returned handle controls the registration, so callers must keep it rather than drop
@@ -225,6 +234,8 @@ namespace IxteMex.Api.V7
             }
         }
 
+#if REPEAT_OF_OperationServiceInternal
+        // a repeat: the built copy stands in OperationServiceInternal.33.cs
         [MustUseReturnValue]
         byte[] IOperationServiceInternal.CallExternalOperation(int pluginModuleId, string serviceName, string operationName, byte[] request, ITerminal terminal)
         {
@@ -288,6 +299,7 @@ namespace IxteMex.Api.V7
                 return new Projector().CreateFrom(Services.RmsConfig.GetTransportSettings());
             }
         }
+#endif
 
         void IOperationServiceInternal.ExecuteContinuousOperation(IRemotableAction<IOperationService> continuousOperation)
         {
@@ -319,6 +331,8 @@ namespace IxteMex.Api.V7
             }
         }
 
+#if REPEAT_OF_OperationServiceInternal
+        // a repeat: the built copy stands in OperationServiceInternal.33.cs
         ICafeSession IOperationServiceInternal.TryGetCafeSessionByCashRegister(ICashRegisterInfo cashRegister)
         {
             if (cashRegister == null)
@@ -340,10 +354,13 @@ namespace IxteMex.Api.V7
                 return new Projector().CreateFrom(GetCafeSessionByCashRegister(cashRegisterInfo));
             }
         }
+#endif
 
         /// <summary>
         /// The payment type is resolved to its host source before the metric is recorded.
         /// </summary>
+#if REPEAT_OF_OperationServiceInternal
+        // a repeat: the built copy stands in OperationServiceInternal.33.cs
         string IOperationServiceInternal.GetPaymentSystemKey(IPaymentType paymentType)
         {
             if (paymentType == null)
@@ -382,11 +399,14 @@ namespace IxteMex.Api.V7
                 SendHrsCardTransactionToServer(orderId, guestName, guestId, roomNumber);
             }
         }
+#endif
 
         /// <summary>
         /// No argument checks apply. Both identifiers are forwarded as given, and the host overload
         /// returns the IPastOrder directly.
         /// </summary>
+#if REPEAT_OF_OperationServiceInternal
+        // a repeat: the built copy stands in OperationServiceInternal.33.cs
         IPastOrder IOperationServiceInternal.GetPastOrder(Guid orderId, int orderNumber)
         {
             using (PreventDisposing())
@@ -501,6 +521,7 @@ namespace IxteMex.Api.V7
                 return ChangeKitchenOrderItemsProcessingStatus(orderInfo, cookingItems, separateModifiers, newStatus);
             }
         }
+#endif
 
         IReadOnlyList<IxteMexApiV7::IxteMex.Api.Data.Kitchen.KitchenStatusInfo> IOperationServiceInternal.GetAvailableKitchenStatuses(IRestaurantSection restaurantSection)
         {
@@ -522,6 +543,8 @@ namespace IxteMex.Api.V7
             }
         }
 
+#if REPEAT_OF_OperationServiceInternal
+        // a repeat: the built copy stands in OperationServiceInternal.33.cs
         bool IOperationServiceInternal.OpenPersonalSession(ICredentials credentials, IRole role, IUser user)
         {
             // Only the credentials are required. The role and the user may be null, and a null one
@@ -590,6 +613,7 @@ namespace IxteMex.Api.V7
                 return userInfo.GetActiveRoles().Select(e => projector.CreateFrom(e)).ToList();
             }
         }
+#endif
 
         IReadOnlyList<IAllergenGroup> IOperationServiceInternal.GetAllergenGroupsByOrderRootItem(
             IOrderRootItem orderRootItem)
@@ -613,6 +637,8 @@ namespace IxteMex.Api.V7
             }
         }
 
+#if REPEAT_OF_OperationServiceInternal
+        // a repeat: the built copy stands in OperationServiceInternal.14.2.cs
         IReadOnlyList<IAllergenGroup> IOperationServiceInternal.GetAllergenGroupsByProductIds(Guid[] productIds)
         {
             // A null array is rejected, but an empty one is allowed.
@@ -632,6 +658,7 @@ namespace IxteMex.Api.V7
                 return GetAllergenGroupsByProductIds(productIds).Select(e => projector.CreateFrom(e)).ToList();
             }
         }
+#endif
 
         void IOperationServiceInternal.TryEditCurrentOrder(IRemotableAction<(IOrder, IOperationService, IViewManager)> callback)
         {
@@ -659,6 +686,8 @@ namespace IxteMex.Api.V7
             }
         }
 
+#if REPEAT_OF_OperationServiceInternal
+        // a repeat: the built copy stands in OperationServiceInternal.14.2.cs
         string IOperationServiceInternal.GetServerUrl()
         {
             // The server address is given only to the default operation service.
@@ -733,5 +762,6 @@ namespace IxteMex.Api.V7
                 return CreateKitchenOrder(kitchenOrder);
             }
         }
+#endif
     }
 }

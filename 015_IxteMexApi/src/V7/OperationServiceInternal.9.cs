@@ -35,6 +35,8 @@ namespace IxteMex.Api.V7
 		/// Закрытие кафе сессии.
 		/// </summary>
 		/// <param name="user">Пользователь, закрывающий кафе сессию</param>
+#if REPEAT_OF_OperationServiceInternal
+		// a repeat: the built copy stands in OperationServiceInternal.6.3.cs
 		private void CloseCafeSession(IUser user)
 		{
 			EditSessionWriter.CheckPermission(user, "close cafe session", Permission.CAN_CLOSE_SESSION);
@@ -378,6 +380,7 @@ namespace IxteMex.Api.V7
 			// system, give an empty key.
 			return nonCashPaymentType != null ? nonCashPaymentType.PaymentSystem?.Name ?? string.Empty : string.Empty;
 		}
+#endif
 
 		private void StartService(IUser user, IBaseOrderEntity order, IxteMexApiV7::IxteMex.Api.Data.Orders.IOrderServiceItem sourceService)
 		{

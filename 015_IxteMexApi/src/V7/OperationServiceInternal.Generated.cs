@@ -11,13 +11,13 @@ namespace IxteMex.Api.V7
 	using Exceptions;
 	using Brarovo.Framework.Common;
 	using Brarovo.Telemetry;
-	using IxteMex.Api.Data.Brd;
-	using IxteMex.Api.Data.Payments;
-	using IxteMex.Api.Data.Orders;
-	using IxteMex.Api.Data.Print;
-	using IxteMex.Api.Data.Security;
-	using IxteMex.Api.Data.DataTransferObjects;
-	using IxteMex.Api.Data.Assortment;
+	using IxteMexApiV7::IxteMex.Api.Data.Brd;
+	using IxteMexApiV7::IxteMex.Api.Data.Payments;
+	using IxteMexApiV7::IxteMex.Api.Data.Orders;
+	using IxteMexApiV7::IxteMex.Api.Data.Print;
+	using IxteMexApiV7::IxteMex.Api.Data.Security;
+	using IxteMexApiV7::IxteMex.Api.Data.DataTransferObjects;
+	using IxteMexApiV7::IxteMex.Api.Data.Assortment;
 
 	internal sealed partial class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal
 	{

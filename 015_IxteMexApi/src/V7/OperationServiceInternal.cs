@@ -12,8 +12,6 @@ using Brarovo.CashServer.Services.Data.Deliveries;
 using Brarovo.CashServer.Services.Data.LockInfo;
 using Brarovo.CashServer.Services.Data.Orders;
 using Brarovo.CashServer.Services.Data.Orders.References;
-using Brarovo.CashServer.Services.Data.Reserve;
-using Brarovo.CashServer.Services.Data.Security.Permissions;
 using Brarovo.CashServer.Services.Extensions;
 using Brarovo.CashServer.Services.Operations;
 using Brarovo.Data;
@@ -35,10 +33,13 @@ using IxteMexApiV7::IxteMex.Api.UI;
 using IxteMex.Api.V7.Data;
 using IxteMex.Api.V7.Data.Organization;
 using IxteMex.Api.V7.Data.Security;
-using ISetting = Brarovo.CashServer.Services.Data.ISetting;
-using ModifierAction = Brarovo.CashServer.Services.Data.Orders.ModifierAction;
 using Projector = IxteMex.Api.V7.Data.Projector;
 using IMainThreadDispatcher = Brarovo.Framework.Common.IMainThreadDispatcher;
+using IUser = Brarovo.CashServer.Services.Data.IUser;
+using ITerminal = Brarovo.CashServer.Services.Data.ITerminal;
+using IPointOfSale = Brarovo.CashServer.Services.Data.IPointOfSale;
+using IDeliverySettings = Brarovo.CashServer.Services.Data.IDeliverySettings;
+using IDeliveryOrder = IxteMexApiV7::IxteMex.Api.Data.Orders.IDeliveryOrder;
 
 namespace IxteMex.Api.V7
 {

@@ -507,7 +507,7 @@ namespace IxteMex.Api.V7
                 // Front delivery settings are taken as the single IFrontDeliverySettings entity
                 // from the front entities service and projected; no host lookup method is
                 // involved.
-                var result = projector.CreateFrom(Services.FrontEntities.GetSingleton<CashServer.Services.Data.IFrontDeliverySettings>());
+                var result = projector.CreateFrom(Services.FrontEntities.GetSingleton<Brarovo.CashServer.Services.Data.IFrontDeliverySettings>());
                 if (isTraceEnabled)
                 {
                     Log.Trace($"End method {nameof(v7.IOperationServiceInternal.GetFrontDeliverySettings)} from plugin “{plugin.Name}” with {result} ({callGuid})");

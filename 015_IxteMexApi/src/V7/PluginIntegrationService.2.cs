@@ -22,10 +22,10 @@ using IxteMex.Api.V7.Extensions;
 using IxteMex.Api.Ipc;
 
 namespace IxteMex.Api.V7;
+using IxteMexApiV7::IxteMex.Api;
 
-sealed class PluginIntegrationService : MarshalByRefObject, IPluginIntegrationService
+sealed partial class PluginIntegrationService : MarshalByRefObject, IPluginIntegrationService
 {
-    using IxteMexApiV7::IxteMex.Api;
     /// <summary>
     /// Returning null gives this remoting object an infinite lease, so the proxy held by the
     /// add-on's domain never expires while the add-on runs.

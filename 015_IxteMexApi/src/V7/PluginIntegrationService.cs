@@ -21,12 +21,15 @@ namespace IxteMex.Api.V7
 	using IxteMexApiV7::IxteMex.Api;
 	internal sealed partial class PluginIntegrationService : MarshalByRefObject, IPluginIntegrationService
 	{
+#if REPEAT_OF_PluginIntegrationService
+		// a repeat: the built copy stands in PluginIntegrationService.2.cs
 		public override object InitializeLifetimeService()
 		{
 			// Returning null gives this remoting object an unlimited lease, so add-ons in another
 			// app domain can keep calling it without it being collected.
 			return null;
 		}
+#endif
 
 		/// <summary>
 		/// Both folders are required; a null either way throws before any field is set.
@@ -39,6 +42,8 @@ namespace IxteMex.Api.V7
 			this.configsDirectory = configsDirectory;
 		}
 
+#if REPEAT_OF_PluginIntegrationService
+		// a repeat: the built copy stands in PluginIntegrationService.2.cs
 		public string GetDataStorageDirectoryPath()
 		{
 			return storageDirectory;
@@ -48,7 +53,10 @@ namespace IxteMex.Api.V7
 		{
 			return configsDirectory;
 		}
+#endif
 
+#if REPEAT_OF_PluginIntegrationService
+		// a repeat: the built copy stands in PluginIntegrationService.2.cs
 		public void UpdatePluginSettings(List<IxteMexApiV7::IxteMex.Api.Data.Settings.IPluginSettings> updatedSettings)
 		{
 			if (updatedSettings == null) throw new ArgumentNullException("updatedSettings");
@@ -99,6 +107,7 @@ namespace IxteMex.Api.V7
 				throw new PaymentSystemRegistrationException(e.Message);
 			}
 		}
+#endif
 
 		public Guid GetPaymentProcessorSettingsKey(IPaymentProcessor processor)
 		{
@@ -117,8 +126,11 @@ namespace IxteMex.Api.V7
 			return paymentSystem.Id;
 		}
 
+#if REPEAT_OF_PluginIntegrationService
+		// a repeat: the built copy stands in PluginIntegrationService.2.cs
 		public IReadOnlyList<string> GetSupportedApiVersions(bool includePrerelease) => ApiVersionBase.GetSupportedApiVersions(includePrerelease).ToList();
 
 		public string GetApplicationVersion() => EnvironmentHelper.GetMainVersion();
+#endif
 	}
 }

@@ -30,16 +30,21 @@ namespace IxteMex.Api.V7
 		/// A null callback marks the manager as serving a background operation. Every dialog method
 		/// then throws, and only ChangeProgressBarMessage may still be called.
 		/// </summary>
+#if REPEAT_OF_PluginViewManager
+		// a repeat: the built copy stands in Controllers.cs
 		public PluginViewManager(Action<string> changeProgressBarMessage)
 		{
 			this.changeProgressBarMessage = changeProgressBarMessage;
 			IsBackground = changeProgressBarMessage == null;
 		}
+#endif
 
 		/// <summary>
 		/// The dispatcher is resolved from the container on every access rather than cached in a
 		/// field.
 		/// </summary>
+#if REPEAT_OF_PluginViewManager
+		// a repeat: the built copy stands in Controllers.cs, PluginViewManager.cs
 		private static IMainThreadDispatcher MainThreadDispatcher => DiHelper.Container.Resolve<IMainThreadDispatcher>();
 
 		private bool IsBackground { get; }
@@ -161,6 +166,7 @@ namespace IxteMex.Api.V7
 			// duplicate strings the first index wins, e.g. {"a","b","a"} gives 0 for either "a".
 			return input.IndexOf(result);
 		}
+#endif
 
 		IReadOnlyCollection<int> IViewManager.ShowQuantityChangerPopup(string title, string text, int minimalQuantity,
 			int maximalQuantity, IReadOnlyCollection<ValueTuple<string, int, int, int>> items)
@@ -225,6 +231,8 @@ namespace IxteMex.Api.V7
 			return MainThreadDispatcher.Execute(() => Controller.ViewManager.ShowPluginQuantityChangerPopup(title, text, minimalQuantity, maximalQuantity, items));
 		}
 
+#if REPEAT_OF_PluginViewManager
+		// a repeat: the built copy stands in Controllers.cs
 		IInputDialogResult IViewManager.ShowExtendedInputDialog(string title, string hint, ExtendedInputDialogSettings settings)
 		{
 			CheckNotDisposed();
@@ -269,10 +277,13 @@ namespace IxteMex.Api.V7
 
 		public bool ShowRetryCancelPopup(string title, string message)
 			=> Show(mb => mb.Show(message, title, MessageBoxButtons.RetryCancel)) == DialogResult.Retry;
+#endif
 
 		/// <summary>
 		/// Yes maps to true, No to false, and Cancel or any other result to null.
 		/// </summary>
+#if REPEAT_OF_PluginViewManager
+		// a repeat: the built copy stands in Controllers.cs
 		public bool? ShowYesNoCancelPopup(string title, string message) =>
 			Show(mb => mb.Show(message, title, MessageBoxButtons.YesNoCancel)) switch
 			{
@@ -280,10 +291,13 @@ namespace IxteMex.Api.V7
 				DialogResult.No => false,
 				_ => null
 			};
+#endif
 
 		/// <summary>
 		/// Retry maps to true, Ignore to false, and anything else to null.
 		/// </summary>
+#if REPEAT_OF_PluginViewManager
+		// a repeat: the built copy stands in Controllers.cs
 		public bool? ShowRetryIgnoreCancelPopup(string title, string message) =>
 			Show(mb => mb.Show(message, title, MessageBoxButtons.RetryIgnoreCancel)) switch
 			{
@@ -318,11 +332,14 @@ namespace IxteMex.Api.V7
 
 		public DateTime? ShowDateTimePopup(DateTime selectedDate, string title, DateTime minDate, DateTime maxDate)
 			=> Show(mb => mb.ShowDateTimePopup(selectedDate, title, minDate, maxDate));
+#endif
 
 		/// <summary>
 		/// This method skips the background check because it is the one call meant for background
 		/// operations.
 		/// </summary>
+#if REPEAT_OF_PluginViewManager
+		// a repeat: the built copy stands in Controllers.cs
 		public void ChangeProgressBarMessage(string message)
 		{
 			// The null check comes before the disposed check, so a null message throws
@@ -335,11 +352,14 @@ namespace IxteMex.Api.V7
 			// supplied by construction, so the call reaches the progress bar.
 			changeProgressBarMessage?.Invoke(message);
 		}
+#endif
 
 		/// <summary>
 		/// All message box dialogs pass through here, so each one checks disposal and background
 		/// state and then runs on the main thread.
 		/// </summary>
+#if REPEAT_OF_PluginViewManager
+		// a repeat: the built copy stands in PluginViewManager.3.cs
 		private TResult Show<TResult>(Func<IMessageBox, TResult> func)
 		{
 			CheckNotDisposed();
@@ -357,5 +377,6 @@ namespace IxteMex.Api.V7
 				return Unit.Default;
 			});
 		}
+#endif
 	}
 }

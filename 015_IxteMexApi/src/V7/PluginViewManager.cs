@@ -27,12 +27,17 @@ namespace IxteMex.Api.V7 {
 		private static IMainThreadDispatcher MainThreadDispatcher => Brarovo.Framework.Common.DependencyInjection.DiHelper.Container.Resolve<IMainThreadDispatcher>();
 
 		// ReSharper disable once InconsistentNaming
+#if REPEAT_OF_PluginViewManager
+		// a repeat: the built copy stands in Controllers.cs
 		private bool IsBackground { get; }
+#endif
 
 		/// <summary>
 		/// A null progress callback marks this manager as serving a background operation. Every
 		/// dialog method then refuses to run, and ChangeProgressBarMessage becomes a no-op.
 		/// </summary>
+#if REPEAT_OF_PluginViewManager
+		// a repeat: the built copy stands in Controllers.cs
 		public PluginViewManager([CanBeNull] Action<string> changeProgressBarMessage) {
 			this.changeProgressBarMessage = changeProgressBarMessage;
 			IsBackground = changeProgressBarMessage == null;
@@ -43,11 +48,14 @@ namespace IxteMex.Api.V7 {
 				throw new ObjectDisposedException(nameof(PluginViewManager));
 			}
 		}
+#endif
 
 		/// <summary>
 		/// A manager created without a progress callback belongs to a background operation, where
 		/// showing dialogs is refused.
 		/// </summary>
+#if REPEAT_OF_PluginViewManager
+		// a repeat: the built copy stands in Controllers.cs
 		private void CheckNotBackground() {
 			if (IsBackground) throw new InvalidOperationException("It is background operation.");
 		}
@@ -169,7 +177,10 @@ namespace IxteMex.Api.V7 {
 			// picked. A cancelled chooser gives -1.
 			return result == null ? -1 : input.IndexOf(result);
 		}
+#endif
 
+#if REPEAT_OF_PluginViewManager
+		// a repeat: the built copy stands in Controllers.cs
 		IReadOnlyCollection<int> UI.IViewManager.ShowQuantityChangerPopup(string title,
 			string text,
 			int minimalQuantity,
@@ -236,7 +247,10 @@ namespace IxteMex.Api.V7 {
 				maximalQuantity,
 				items));
 		}
+#endif
 
+#if REPEAT_OF_PluginViewManager
+		// a repeat: the built copy stands in Controllers.cs
 		IxteMexApiV7::IxteMex.Api.Data.View.IInputDialogResult UI.IViewManager.ShowExtendedInputDialog(string title, string hint, UI.ExtendedInputDialogSettings settings) {
 			#region contracts
 			CheckNotDisposed();
@@ -352,6 +366,7 @@ namespace IxteMex.Api.V7 {
 			// ReSharper disable once PossibleNullReferenceException
 			changeProgressBarMessage?.Invoke(message);
 		}
+#endif
 
 		/// <summary>
 		/// Every message-box style dialog goes through here. The disposed and background checks run

@@ -17,7 +17,7 @@ using IxteMex.Api.V7.Data.Orders;
 using IxteMex.Api.V7.Extensions;
 using Brarovo.Framework.Common;
 using ApiIOrderModifierItem = IxteMexApiV7::IxteMex.Api.Data.Orders.IOrderModifierItem;
-using SourceIOrderModifierItem = Brarovo.CashServer.Services.Data.Orders.IOrderModifierItem;
+using IAppliedDiscountItem = Brarovo.CashServer.Services.Data.Discounts.IAppliedDiscountItem;
 
 namespace IxteMex.Api.V7.Data {
 	sealed internal partial class Projector {

@@ -20,7 +20,7 @@ namespace IxteMex.Api.V7.Data {
 		/// the same id. A delivery order gets the delivery fields plus every field a dine-in order
 		/// gets; anything else is built as a plain order. Returns null for a null source.
 		/// </summary>
-		internal IOrder CreateFrom(CashServer.Services.Data.Orders.IBaseOrderEntity source, IOrderPrices orderPrices, IReadOnlyCollection<IAppliedDiscountItem> orderDiscounts, IOrderTaxes orderTaxes, ICustomerEntity customer) {
+		internal IOrder CreateFrom(Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity source, IOrderPrices orderPrices, IReadOnlyCollection<IAppliedDiscountItem> orderDiscounts, IOrderTaxes orderTaxes, ICustomerEntity customer) {
 			if (source == null) return null;
 			Entity cached;
 			// A cache hit returns the earlier object as it stands, so the prices, discounts, taxes

@@ -10,32 +10,25 @@ namespace IxteMex.Api.V7.Data
 	using Brarovo.CashServer.Services.Data.Deliveries;
 	using Brarovo.CashServer.Services.Data.Discounts;
 	using IxteMex.Api.Data;
-	using IxteMex.Api.Data.Organization.Sections;
+	using IxteMexApiV7::IxteMex.Api.Data.Organization.Sections;
 	using Brarovo.CashServer.Services.EntityBuilders.Orders;
 	using Brarovo.CashServer.Services.Data.PriceList;
-	using IxteMex.Api.Data.Orders;
-	using IxteMex.Api.Data.Payments;
-	using IxteMex.Api.Data.Security;
+	using IxteMexApiV7::IxteMex.Api.Data.Orders;
+	using IxteMexApiV7::IxteMex.Api.Data.Payments;
+	using IxteMexApiV7::IxteMex.Api.Data.Security;
 	using IxteMex.Api.V7.Extensions;
 	using Brarovo.CashServer.Services.Extensions;
-	using IxteMex.Api.Data.Kitchen;
-	using CashServer.Services.Data.Kitchen;
+	using IxteMexApiV7::IxteMex.Api.Data.Kitchen;
+	using Brarovo.CashServer.Services.Data.Kitchen;
 	using Brarovo.CashServer.Services.Data;
 	using Brarovo.Framework.Common;
 	using Brarovo.Framework.Data;
 	using Brarovo.CashServer.Services.Data.Payments;
-	using Brarovo.CashServer.Services.Data.Payments.PaymentFiscatlization;
-	using Brarovo.CashServer.Services.Data.Payments.PurchaseOrders;
-	using Brarovo.CashServer.Services.Data.Security;
-	using Brarovo.CashServer.Services.Data.Empties.ChargingBack;
 	using Brarovo.Common.Extensions;
 	using Brarovo.Common;
-	using IxteMex.Api.Data.Organization;
-	using Brarovo.CashServer.Services.Data.Localization;
-	using IxteMex.Api.Data.View;
+	using IxteMexApiV7::IxteMex.Api.Data.Organization;
+	using IxteMexApiV7::IxteMex.Api.Data.View;
 	using IxteMex.Api.V7.Data.Orders;
-	using Brarovo.Support.MarkingOfProductLight;
-	using FiskalizationProcess = Brarovo.CashServer.Services.Data.Payments.PaymentFiscatlization.FiscalizationProcess;
 	using IDeliveryOrder = IxteMexApiV7::IxteMex.Api.Data.Orders.IDeliveryOrder;
 	using ICookingPlaceType = IxteMexApiV7::IxteMex.Api.Data.Orders.ICookingPlaceType;
 	using IFrontDeliverySettings = IxteMexApiV7::IxteMex.Api.Data.Orders.IFrontDeliverySettings;
@@ -46,26 +39,13 @@ namespace IxteMex.Api.V7.Data
 	using IAllergenGroup = IxteMexApiV7::IxteMex.Api.Data.Orders.IAllergenGroup;
 	using IKitchenOrder = IxteMexApiV7::IxteMex.Api.Data.Kitchen.IKitchenOrder;
 	using KitchenOrder = IxteMex.Api.V7.Data.Kitchen.KitchenOrder;
-	using Brarovo.CashServer.Services.Data.Empties;
-	using Brarovo.CashServer.Services.Data.Kitchen.LabelPrinters;
-	using Brarovo.CashServer.Services.Data.Discounts.ActiveLoyaltyPrograms;
-	using Brarovo.CashServer.Services.Data.ExternalOrdering;
-	using Brarovo.CashServer.Services.Data.ExternalOrdering.SaleChannels;
 	using Brarovo.Localization.Dictionaries.BaseCurrency;
-	using BiOnline.BraratroTransport.KkmProvider.Contracts;
-	using Brarovo.CashServer.Services.Data.Characteristics;
-	using Brarovo.CashServer.Services.Data.Payments.Fiscalization;
-	using Brarovo.CashServer.Services.Data.Payments.Fiscalization.Fztp;
 	using Brarovo.CashServer.Services.Localization;
-	using Brarovo.KkmProcessing.Options.CryptoWizCode;
-	using CashServer.Services.Data.Payments.PrintText.Table;
 	using Brarovo.DeflatedPriceLists;
-    using CashServer.Services.Data.Payments.Fiscalization.Fztp.FtpApiModels.Cashboxes;
-    using CashServer.Services.Data.Payments.Fiscalization.ChinaFiscalNumbers;
 
     internal sealed partial class Projector
 	{
-        internal IDeliveryOrder CreateFrom(IDeliveryOrderEntity source, IOrderPrices orderPrices, IReadOnlyCollection<CashServer.Services.Data.Discounts.IAppliedDiscountItem> orderDiscounts, IOrderTaxes orderTaxes, ICustomerEntity customer)
+        internal IDeliveryOrder CreateFrom(IDeliveryOrderEntity source, IOrderPrices orderPrices, IReadOnlyCollection<Brarovo.CashServer.Services.Data.Discounts.IAppliedDiscountItem> orderDiscounts, IOrderTaxes orderTaxes, ICustomerEntity customer)
         {
             if (source == null)
             {
@@ -194,7 +174,7 @@ namespace IxteMex.Api.V7.Data
 		/// Not cached: every call builds a new object, so two results for the same cooking place
 		/// type are different instances.
 		/// </summary>
-		internal ICookingPlaceType CreateFrom(CashServer.Services.Data.ICookingPlaceType source)
+		internal ICookingPlaceType CreateFrom(Brarovo.CashServer.Services.Data.ICookingPlaceType source)
 		{
 			if (source == null)
 			{
@@ -208,7 +188,7 @@ namespace IxteMex.Api.V7.Data
 				   };
 		}
 
-		internal IFrontDeliverySettings CreateFrom(CashServer.Services.Data.IFrontDeliverySettings source)
+		internal IFrontDeliverySettings CreateFrom(Brarovo.CashServer.Services.Data.IFrontDeliverySettings source)
 		{
 			if (source == null)
 			{
@@ -238,7 +218,7 @@ namespace IxteMex.Api.V7.Data
 		/// Workloads have no id and are rebuilt on every call; only the couriers inside them may
 		/// come from the cache.
 		/// </summary>
-		internal IDeliveryTerminalWorkload CreateFrom(CashServer.Services.Data.IDeliveryTerminalWorkload source)
+		internal IDeliveryTerminalWorkload CreateFrom(Brarovo.CashServer.Services.Data.IDeliveryTerminalWorkload source)
 		{
 			if (source == null)
 			{
@@ -253,7 +233,7 @@ namespace IxteMex.Api.V7.Data
 			};
 		}
 
-		internal IKitchenWorkload CreateFrom(CashServer.Services.Data.IKitchenWorkload source)
+		internal IKitchenWorkload CreateFrom(Brarovo.CashServer.Services.Data.IKitchenWorkload source)
 		{
 			if (source == null)
 			{
@@ -271,7 +251,7 @@ namespace IxteMex.Api.V7.Data
 			};
 		}
 
-		internal ICourierWorkload CreateFrom(CashServer.Services.Data.ICourierWorkload source)
+		internal ICourierWorkload CreateFrom(Brarovo.CashServer.Services.Data.ICourierWorkload source)
 		{
 			if (source == null)
 			{
@@ -285,7 +265,7 @@ namespace IxteMex.Api.V7.Data
 			};
 		}
 
-		internal IPriceCategory CreateFrom(CashServer.Services.Data.IClientPriceCategory source)
+		internal IPriceCategory CreateFrom(Brarovo.CashServer.Services.Data.IClientPriceCategory source)
 		{
 			if (source == null)
 			{
@@ -346,7 +326,7 @@ namespace IxteMex.Api.V7.Data
 			}
 		}
 
-		internal IDiscountCard CreateFrom(CashServer.Services.Data.IDiscountCard source)
+		internal IDiscountCard CreateFrom(Brarovo.CashServer.Services.Data.IDiscountCard source)
 		{
 			if (source == null)
 			{
@@ -372,7 +352,7 @@ namespace IxteMex.Api.V7.Data
 			}
 		}
 
-		internal IAllergenGroup CreateFrom(CashServer.Services.Data.IAllergenGroup source)
+		internal IAllergenGroup CreateFrom(Brarovo.CashServer.Services.Data.IAllergenGroup source)
 		{
 			if (source == null)
 			{
@@ -387,7 +367,7 @@ namespace IxteMex.Api.V7.Data
 				   };
 		}
 
-		internal IKitchenOrder CreateFrom(CashServer.Services.Data.Kitchen.IKitchenOrder source)
+		internal IKitchenOrder CreateFrom(Brarovo.CashServer.Services.Data.Kitchen.IKitchenOrder source)
 		{
 			if (source == null)
 			{

@@ -4,16 +4,12 @@ using System.Collections.Generic;
 using System.Linq;
 
 using Brarovo.CashServer.Services;
-using Brarovo.CashServer.Services.Data.Assortment;
 using Brarovo.CashServer.Services.Data.Orders;
 using Brarovo.CashServer.Services.Data.Payments;
 using Brarovo.CashServer.Services.Data.ProductStocks;
-using Brarovo.CashServer.Services.Data.Recipes;
 using Brarovo.CashServer.Services.Data.Reservations;
 using Brarovo.CashServer.Services.Data.Taxes;
-using Brarovo.CashServer.Services.Data.UserInterface;
 using Brarovo.CashServer.Services.Extensions;
-using Brarovo.CashServer.Services.Ordering.Discounts.Common;
 using Brarovo.Data;
 
 using IxteMex.Api.Data;
@@ -38,17 +34,10 @@ using IxteMex.Api.V7.Data.Payments;
 using IxteMex.Api.V7.Data.Print;
 using IxteMex.Api.V7.Data.Taxes;
 
-using Recipe = Brarovo.CashServer.Services.Data.Recipes.Recipe;
-using AttributeConstants = Brarovo.CashServer.Services.Data.AttributeConstants;
-using CategoryClassification = IxteMex.Api.V7.Data.Common.CategoryClassification;
-using MarkingInfo = IxteMex.Api.V7.Data.Orders.MarkingInfo;
-using OrderItem = Brarovo.CashServer.Services.Data.Orders.OrderItem;
-using PaymentItemData = IxteMex.Api.V7.Data.Payments.PaymentItemData;
 using Table = IxteMex.Api.V7.Data.Organization.Sections.Table;
 using Brarovo.Data.Mobile;
 using IxteMex.Api.Extensions;
 using IxteMexApiV7::IxteMex.Api.Extensions;
-using Brarovo.CashServer.Services.AsyncAPI;
 using Brarovo.CashServer.Services.Data.Companies;
 using Brarovo.Framework.Common.Diagnostics;
 using Brarovo.Framework.ObjectModel;
@@ -58,19 +47,15 @@ using Brarovo.CashServer.Services.Data.Kitchen;
 using Brarovo.CashServer.Services.Data.Survey;
 using IxteMexApiV7::IxteMex.Api.Data.Kitchen;
 using IxteMex.Api.V7.Data.Kitchen;
-using Brarovo.CashServer.Services.Extensions.Attributes;
-using Brarovo.CashServer.Services.Ordering;
 using Brarovo.Data.Mobile.JSON;
 using IxteMexApiV7::IxteMex.Api.Exceptions;
 using Brarovo.Framework;
 using Brarovo.Framework.Attributes.JetBrains;
-using BillPostponingReason = IxteMex.Api.V7.Data.Orders.BillPostponingReason;
 using Entity = IxteMex.Api.Data.Entity;
 using IBaseOrderEntity = Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity;
 using IBaseOrderBuilder = Brarovo.CashServer.Services.EntityBuilders.Orders.IBaseOrderBuilder;
-using Brarovo.CashServer.Services.Data.Stored;
-using Brarovo.Data.Common.Analytics.Uniwersal;
 using Brarovo.Framework.Common;
+using ICafeSession = IxteMexApiV7::IxteMex.Api.Data.Device.ICafeSession;
 
 namespace IxteMex.Api.V7.Data
 {
@@ -107,7 +92,7 @@ namespace IxteMex.Api.V7.Data
             return result;
         }
 
-        internal IDeliveryCancelCause CreateFrom(CashServer.Services.Data.IDeliveryCancelCause source)
+        internal IDeliveryCancelCause CreateFrom(Brarovo.CashServer.Services.Data.IDeliveryCancelCause source)
         {
             if (source == null)
                 return null;
@@ -128,7 +113,7 @@ namespace IxteMex.Api.V7.Data
         /// is cached by reservation id, the customer given on the first call for an id is the one
         /// kept; a different customer on a later call is ignored.
         /// </summary>
-        internal IxteMexApiV7::IxteMex.Api.Data.Brd.IReserve CreateFrom(CashServer.Services.Data.IReserveEntity source, CashServer.Services.Data.ICustomerEntity customer)
+        internal IxteMexApiV7::IxteMex.Api.Data.Brd.IReserve CreateFrom(Brarovo.CashServer.Services.Data.IReserveEntity source, Brarovo.CashServer.Services.Data.ICustomerEntity customer)
         {
             if (source == null)
                 return null;
@@ -147,31 +132,31 @@ namespace IxteMex.Api.V7.Data
             // The reservation fields come from the IReserve view of the same source object, so the
             // source has to implement IReserve as well as IReserveEntity, or the cast throws
             // InvalidCastException.
-            result.GuestsComingTime = ((CashServer.Services.Data.IReserve)source).GuestComing;
-            result.EstimatedStartTime = ((CashServer.Services.Data.IReserve)source).DateTime;
-            result.Comment = ((CashServer.Services.Data.IReserve)source).Comment;
+            result.GuestsComingTime = ((Brarovo.CashServer.Services.Data.IReserve)source).GuestComing;
+            result.EstimatedStartTime = ((Brarovo.CashServer.Services.Data.IReserve)source).DateTime;
+            result.Comment = ((Brarovo.CashServer.Services.Data.IReserve)source).Comment;
             result.Status = source.Status.ToApiReserveStatus();
 
-            result.CancelReason = ((CashServer.Services.Data.IReserve)source).CancelCause.ConvertCancelCause();
+            result.CancelReason = ((Brarovo.CashServer.Services.Data.IReserve)source).CancelCause.ConvertCancelCause();
             // A null ReservedTables gives an empty Tables list rather than null. Plugins can
             // always enumerate Tables.
-            result.Tables = (((CashServer.Services.Data.IReserve)source).ReservedTables?.ToArray<CashServer.Services.Data.ITable>() ?? Array.Empty<CashServer.Services.Data.ITable>())
+            result.Tables = (((Brarovo.CashServer.Services.Data.IReserve)source).ReservedTables?.ToArray<Brarovo.CashServer.Services.Data.ITable>() ?? Array.Empty<Brarovo.CashServer.Services.Data.ITable>())
                 .Select(item => (IxteMexApiV7::IxteMex.Api.Data.Organization.Sections.ITable)this.CreateFrom(item)).ToList();
 
-            result.GuestsCount = ((CashServer.Services.Data.IReserve)source).GuestsCount;
-            result.Duration = ((CashServer.Services.Data.IReserve)source).Duration;
-            result.ShouldRemind = ((CashServer.Services.Data.IReserve)source).ShouldRemind;
-            result.ExternalId = ((CashServer.Services.Data.IReserve)source).ExternalId;
+            result.GuestsCount = ((Brarovo.CashServer.Services.Data.IReserve)source).GuestsCount;
+            result.Duration = ((Brarovo.CashServer.Services.Data.IReserve)source).Duration;
+            result.ShouldRemind = ((Brarovo.CashServer.Services.Data.IReserve)source).ShouldRemind;
+            result.ExternalId = ((Brarovo.CashServer.Services.Data.IReserve)source).ExternalId;
             // The revision fields come from the ISynchronizedFrontEntity view, which the source
             // must also implement.
-            result.LastChangedTerminalId = ((CashServer.Services.Data.ISynchronizedFrontEntity)source).LastChangedTerminalId;
-            result.Revision = ((CashServer.Services.Data.ISynchronizedFrontEntity)source).SyncRevision;
+            result.LastChangedTerminalId = ((Brarovo.CashServer.Services.Data.ISynchronizedFrontEntity)source).LastChangedTerminalId;
+            result.Revision = ((Brarovo.CashServer.Services.Data.ISynchronizedFrontEntity)source).SyncRevision;
 
             return result;
         }
 
         #region Regions
-        internal IxteMexApiV7::IxteMex.Api.Data.Brd.IRegion CreateFrom(CashServer.Services.Data.IRegion source)
+        internal IxteMexApiV7::IxteMex.Api.Data.Brd.IRegion CreateFrom(Brarovo.CashServer.Services.Data.IRegion source)
         {
             if (source == null)
                 return null;
@@ -190,7 +175,7 @@ namespace IxteMex.Api.V7.Data
         #endregion
 
         #region Cities
-        internal IxteMexApiV7::IxteMex.Api.Data.Brd.ICity CreateFrom(CashServer.Services.Data.ICity source)
+        internal IxteMexApiV7::IxteMex.Api.Data.Brd.ICity CreateFrom(Brarovo.CashServer.Services.Data.ICity source)
         {
             if (source == null)
                 return null;
@@ -212,7 +197,7 @@ namespace IxteMex.Api.V7.Data
         #endregion
 
         #region Streets
-        internal IxteMexApiV7::IxteMex.Api.Data.Brd.IStreet CreateFrom(CashServer.Services.Data.IStreetEntity source)
+        internal IxteMexApiV7::IxteMex.Api.Data.Brd.IStreet CreateFrom(Brarovo.CashServer.Services.Data.IStreetEntity source)
         {
             if (source == null)
                 return null;
@@ -243,7 +228,7 @@ namespace IxteMex.Api.V7.Data
         /// addresses with equal fields are distinct objects. The region and street inside are taken
         /// from the cache.
         /// </summary>
-        internal IxteMexApiV7::IxteMex.Api.Data.Brd.IAddress CreateFrom(CashServer.Services.Data.Address source)
+        internal IxteMexApiV7::IxteMex.Api.Data.Brd.IAddress CreateFrom(Brarovo.CashServer.Services.Data.Address source)
         {
             if (source == null)
                 return null;
@@ -269,7 +254,7 @@ namespace IxteMex.Api.V7.Data
         /// <summary>
         /// The service keeps the source Id but is not cached; every call returns a new object.
         /// </summary>
-        internal IxteMexApiV7::IxteMex.Api.Data.Brd.IExternalCourierService CreateFrom(CashServer.Services.Data.IExternalCourierService source)
+        internal IxteMexApiV7::IxteMex.Api.Data.Brd.IExternalCourierService CreateFrom(Brarovo.CashServer.Services.Data.IExternalCourierService source)
         {
             if (source == null)
                 return null;
@@ -286,7 +271,7 @@ namespace IxteMex.Api.V7.Data
         /// <summary>
         /// A courier has no id here and is not cached; each call returns a new object.
         /// </summary>
-        internal IxteMexApiV7::IxteMex.Api.Data.Brd.IExternalCourier CreateFrom(CashServer.Services.Data.Deliveries.ExternalCourier source)
+        internal IxteMexApiV7::IxteMex.Api.Data.Brd.IExternalCourier CreateFrom(Brarovo.CashServer.Services.Data.Deliveries.ExternalCourier source)
         {
             if (source == null)
                 return null;
@@ -305,7 +290,7 @@ namespace IxteMex.Api.V7.Data
         /// Built fresh on each call; a null Service or Courier comes out as null, because the
         /// nested overloads return null for null.
         /// </summary>
-        internal IxteMexApiV7::IxteMex.Api.Data.Brd.IExternalCourierServiceData CreateFrom(CashServer.Services.Data.IExternalCourierServiceData source)
+        internal IxteMexApiV7::IxteMex.Api.Data.Brd.IExternalCourierServiceData CreateFrom(Brarovo.CashServer.Services.Data.IExternalCourierServiceData source)
         {
             if (source == null)
                 return null;
@@ -322,7 +307,7 @@ namespace IxteMex.Api.V7.Data
         /// <summary>
         /// Not cached; each phone in a client's list becomes its own new object.
         /// </summary>
-        internal IxteMexApiV7::IxteMex.Api.Data.Brd.IPhone CreateFrom(CashServer.Services.Data.Phone source)
+        internal IxteMexApiV7::IxteMex.Api.Data.Brd.IPhone CreateFrom(Brarovo.CashServer.Services.Data.Phone source)
         {
             if (source == null)
                 return null;
@@ -336,7 +321,7 @@ namespace IxteMex.Api.V7.Data
         #endregion
 
         #region E-mails
-        internal IxteMexApiV7::IxteMex.Api.Data.Brd.IEmail CreateFrom(CashServer.Services.Data.Email source)
+        internal IxteMexApiV7::IxteMex.Api.Data.Brd.IEmail CreateFrom(Brarovo.CashServer.Services.Data.Email source)
         {
             if (source == null)
                 return null;
@@ -356,7 +341,7 @@ namespace IxteMex.Api.V7.Data
         /// LinkedCounteragent and Counteragent of one client are always two separate objects, even
         /// when the source is the same.
         /// </summary>
-        internal IxteMexApiV7::IxteMex.Api.Data.Brd.ICounteragent CreateFrom(CashServer.Services.Data.Counteragent source)
+        internal IxteMexApiV7::IxteMex.Api.Data.Brd.ICounteragent CreateFrom(Brarovo.CashServer.Services.Data.Counteragent source)
         {
             if (source == null)
                 return null;
@@ -383,7 +368,7 @@ namespace IxteMex.Api.V7.Data
         /// The source must also implement ICustomer and ICommonEntityData; most fields are read
         /// through those views, and a source lacking either makes the cast throw.
         /// </summary>
-        internal IxteMexApiV7::IxteMex.Api.Data.Brd.IClient CreateFrom(CashServer.Services.Data.ICustomerEntity source)
+        internal IxteMexApiV7::IxteMex.Api.Data.Brd.IClient CreateFrom(Brarovo.CashServer.Services.Data.ICustomerEntity source)
         {
             if (source == null)
                 return null;
@@ -403,42 +388,42 @@ namespace IxteMex.Api.V7.Data
             result.Comment = source.Comment;
             result.CardNumber = source.CardNumber;
             result.InBlacklist = source.InBlackList;
-            result.BlacklistReason = ((CashServer.Services.Data.ICustomer)source).BlackListReason;
-            result.Addresses = ((CashServer.Services.Data.ICustomer)source).Addresses.Select(
+            result.BlacklistReason = ((Brarovo.CashServer.Services.Data.ICustomer)source).BlackListReason;
+            result.Addresses = ((Brarovo.CashServer.Services.Data.ICustomer)source).Addresses.Select(
                 item => (IxteMexApiV7::IxteMex.Api.Data.Brd.IAddress)this.CreateFrom(item)).ToList();
             // MainAddressIndex points into the Addresses list just built, which keeps the source
             // order, so the index matches. With no main address, -1 becomes null. With several,
             // the first one wins, e.g. main flags at positions 1 and 3 give index 1.
-            var mainAddressIndex = ((CashServer.Services.Data.ICustomer)source).Addresses.IndexOf(a => a.IsMain);
+            var mainAddressIndex = ((Brarovo.CashServer.Services.Data.ICustomer)source).Addresses.IndexOf(a => a.IsMain);
             result.MainAddressIndex = mainAddressIndex == -1 ? (int?)null : mainAddressIndex;
-            result.Phones = ((CashServer.Services.Data.ICustomer)source).Phones.Select(
+            result.Phones = ((Brarovo.CashServer.Services.Data.ICustomer)source).Phones.Select(
                 item => (IxteMexApiV7::IxteMex.Api.Data.Brd.IPhone)this.CreateFrom(item)).ToList();
-            result.Emails = ((CashServer.Services.Data.ICustomer)source).Emails.Select(
+            result.Emails = ((Brarovo.CashServer.Services.Data.ICustomer)source).Emails.Select(
                 item => (IxteMexApiV7::IxteMex.Api.Data.Brd.IEmail)this.CreateFrom(item)).ToList();
-            result.MarketingSource = this.CreateFrom(((CashServer.Services.Data.ICustomer)source).MarketingSource);
-            result.BraratroBizId = ((CashServer.Services.Data.ICustomer)source).BraratroBizId;
-            result.DateCreated = ((CashServer.Services.Data.ICustomer)source).DateCreated;
-            result.LinkedCounteragent = this.CreateFrom(((CashServer.Services.Data.ICustomer)source).LinkedCounteragent);
+            result.MarketingSource = this.CreateFrom(((Brarovo.CashServer.Services.Data.ICustomer)source).MarketingSource);
+            result.BraratroBizId = ((Brarovo.CashServer.Services.Data.ICustomer)source).BraratroBizId;
+            result.DateCreated = ((Brarovo.CashServer.Services.Data.ICustomer)source).DateCreated;
+            result.LinkedCounteragent = this.CreateFrom(((Brarovo.CashServer.Services.Data.ICustomer)source).LinkedCounteragent);
             // The client's revision is its local revision.
-            result.Revision = ((CashServer.Services.Data.ICommonEntityData)source).LocalRevision;
-            result.BirthDate = ((CashServer.Services.Data.ICustomer)source).BirthDate;
-            result.LastOrderDate = ((CashServer.Services.Data.ICustomer)source).LastOrderDate;
-            result.Gender = ((CashServer.Services.Data.ICustomer)source).Gender.ToApiGender();
-            result.PersonalDataConsent = ((CashServer.Services.Data.ICustomer)source).PersonalDataConsent;
-            result.ReceivesOrderStatusNotifications = ((CashServer.Services.Data.ICustomer)source).ReceivesOrderStatusNotifications;
-            result.ReceivesLoyaltySystemNotifications = ((CashServer.Services.Data.ICustomer)source).ReceivesLoyaltySystemNotifications;
-            result.ReceivesPromotionalNotifications = ((CashServer.Services.Data.ICustomer)source).ReceivesPromotionalNotifications;
-            result.ConsentDateTo = ((CashServer.Services.Data.ICustomer)source).ConsentDateTo;
-            result.ConsentDateFrom = ((CashServer.Services.Data.ICustomer)source).ConsentDateFrom;
-            result.ProcessingDateFrom = ((CashServer.Services.Data.ICustomer)source).ProcessingDateFrom;
-            result.ProcessingDateTo = ((CashServer.Services.Data.ICustomer)source).ProcessingDateTo;
-            result.Counteragent = this.CreateFrom(((CashServer.Services.Data.ICustomer)source).Counteragent);
+            result.Revision = ((Brarovo.CashServer.Services.Data.ICommonEntityData)source).LocalRevision;
+            result.BirthDate = ((Brarovo.CashServer.Services.Data.ICustomer)source).BirthDate;
+            result.LastOrderDate = ((Brarovo.CashServer.Services.Data.ICustomer)source).LastOrderDate;
+            result.Gender = ((Brarovo.CashServer.Services.Data.ICustomer)source).Gender.ToApiGender();
+            result.PersonalDataConsent = ((Brarovo.CashServer.Services.Data.ICustomer)source).PersonalDataConsent;
+            result.ReceivesOrderStatusNotifications = ((Brarovo.CashServer.Services.Data.ICustomer)source).ReceivesOrderStatusNotifications;
+            result.ReceivesLoyaltySystemNotifications = ((Brarovo.CashServer.Services.Data.ICustomer)source).ReceivesLoyaltySystemNotifications;
+            result.ReceivesPromotionalNotifications = ((Brarovo.CashServer.Services.Data.ICustomer)source).ReceivesPromotionalNotifications;
+            result.ConsentDateTo = ((Brarovo.CashServer.Services.Data.ICustomer)source).ConsentDateTo;
+            result.ConsentDateFrom = ((Brarovo.CashServer.Services.Data.ICustomer)source).ConsentDateFrom;
+            result.ProcessingDateFrom = ((Brarovo.CashServer.Services.Data.ICustomer)source).ProcessingDateFrom;
+            result.ProcessingDateTo = ((Brarovo.CashServer.Services.Data.ICustomer)source).ProcessingDateTo;
+            result.Counteragent = this.CreateFrom(((Brarovo.CashServer.Services.Data.ICustomer)source).Counteragent);
             return result;
         }
         #endregion
 
         #region Marketing sources
-        internal IxteMexApiV7::IxteMex.Api.Data.Brd.IMarketingSource CreateFrom(CashServer.Services.Data.IMarketingSource source)
+        internal IxteMexApiV7::IxteMex.Api.Data.Brd.IMarketingSource CreateFrom(Brarovo.CashServer.Services.Data.IMarketingSource source)
         {
             if (source == null)
                 return null;
@@ -457,7 +442,7 @@ namespace IxteMex.Api.V7.Data
         #endregion
 
         #region Survey items
-        internal IxteMexApiV7::IxteMex.Api.Data.Brd.ISurveyItem CreateFrom(CashServer.Services.Data.Survey.ISurveyItem source)
+        internal IxteMexApiV7::IxteMex.Api.Data.Brd.ISurveyItem CreateFrom(Brarovo.CashServer.Services.Data.Survey.ISurveyItem source)
         {
             if (source == null)
                 return null;
@@ -477,7 +462,7 @@ namespace IxteMex.Api.V7.Data
         #endregion
 
         #region Payment types
-        internal IPaymentType CreateFrom(CashServer.Services.Data.IPaymentType source)
+        internal IPaymentType CreateFrom(Brarovo.CashServer.Services.Data.IPaymentType source)
         {
             if (source == null)
                 return null;
@@ -502,7 +487,7 @@ namespace IxteMex.Api.V7.Data
             // The discount is cast to IBaseDiscountType before projection so the overload for that
             // interface is chosen. A discount that does not implement it throws
             // InvalidCastException.
-            result.DiscountType = this.CreateFrom((CashServer.Services.Data.IBaseDiscountType)source.Discount);
+            result.DiscountType = this.CreateFrom((Brarovo.CashServer.Services.Data.IBaseDiscountType)source.Discount);
 
             result.CanBeExternalProcessed = source.CanBeExternalProcessed();
             result.OpenCashDrawerOnPay = source.BaseType.OpenCashDrawerOnPay;
@@ -517,7 +502,7 @@ namespace IxteMex.Api.V7.Data
         /// payment id, the order given on the first call for an id decides PointOfSale for every
         /// later call.
         /// </summary>
-        internal IxteMexApiV7::IxteMex.Api.Data.Payments.IPaymentItem CreateFrom(CashServer.Services.Data.IPaymentItem source, CashServer.Services.Data.Orders.IBaseOrder sourceOrder)
+        internal IxteMexApiV7::IxteMex.Api.Data.Payments.IPaymentItem CreateFrom(Brarovo.CashServer.Services.Data.IPaymentItem source, Brarovo.CashServer.Services.Data.Orders.IBaseOrder sourceOrder)
         {
             if (source == null)
                 return null;
@@ -555,7 +540,7 @@ namespace IxteMex.Api.V7.Data
         #endregion
 
         #region Donation types
-        internal IxteMexApiV7::IxteMex.Api.Data.Payments.IDonationType CreateFrom(CashServer.Services.Data.IDonationType source)
+        internal IxteMexApiV7::IxteMex.Api.Data.Payments.IDonationType CreateFrom(Brarovo.CashServer.Services.Data.IDonationType source)
         {
             if (source == null)
                 return null;
@@ -582,7 +567,7 @@ namespace IxteMex.Api.V7.Data
         #endregion
 
         #region Tax categories
-        internal IxteMexApiV7::IxteMex.Api.Data.Taxes.ITaxCategory CreateFrom(CashServer.Services.Data.ITaxCategory source)
+        internal IxteMexApiV7::IxteMex.Api.Data.Taxes.ITaxCategory CreateFrom(Brarovo.CashServer.Services.Data.ITaxCategory source)
         {
             if (source == null)
                 return null;
@@ -625,7 +610,7 @@ namespace IxteMex.Api.V7.Data
         }
 
         #region Cash registers
-        internal ICashRegisterInfo CreateFrom(CashServer.Services.Data.ICashRegister source)
+        internal ICashRegisterInfo CreateFrom(Brarovo.CashServer.Services.Data.ICashRegister source)
         {
             if (source == null)
                 return null;
@@ -640,10 +625,10 @@ namespace IxteMex.Api.V7.Data
             result.Name = source.Name;
             // FriendlyName and the driver check come from the IAgentDevice view, which the
             // register must also implement, or the cast throws.
-            result.FriendlyName = ((CashServer.Services.Data.IAgentDevice)source).FriendlyName;
+            result.FriendlyName = ((Brarovo.CashServer.Services.Data.IAgentDevice)source).FriendlyName;
             result.Number = source.Number;
             // Only the presence of a driver is exposed, never the driver itself.
-            result.HasDriver = ((CashServer.Services.Data.IAgentDevice)source).Driver != null;
+            result.HasDriver = ((Brarovo.CashServer.Services.Data.IAgentDevice)source).Driver != null;
             result.IsVirtual = source.IsVirtual();
             result.FullCheque = source.FullCheque;
             result.SerialNumber = source.SerialNumber;
@@ -667,7 +652,7 @@ namespace IxteMex.Api.V7.Data
         #endregion
 
         #region Cafe sessions
-        internal ICafeSession CreateFrom(CashServer.Services.Data.ICafeSession source)
+        internal ICafeSession CreateFrom(Brarovo.CashServer.Services.Data.ICafeSession source)
         {
             if (source == null)
                 return null;

@@ -7,15 +7,11 @@ using Brarovo.CashServer.Services;
 using Brarovo.CashServer.Services.Data;
 using Brarovo.CashServer.Services.Data.Deliveries;
 using Brarovo.CashServer.Services.Data.Discounts;
-using Brarovo.CashServer.Services.Data.Foods;
 using Brarovo.CashServer.Services.Data.Marketing;
 using Brarovo.CashServer.Services.Data.Orders;
 using Brarovo.CashServer.Services.Data.PriceList;
-using Brarovo.CashServer.Services.Data.TransactionDocuments;
 using Brarovo.CashServer.Services.Extensions;
-using Brarovo.CashServer.Services.Data.WorkSchedules;
 using Brarovo.CashServer.Services.EntityBuilders.Orders;
-using Brarovo.CashServer.Services.Functional;
 using Brarovo.Framework.Common;
 using IxteMex.Api.Extensions;
 using IxteMexApiV7::IxteMex.Api.Extensions;
@@ -23,7 +19,6 @@ using IxteMex.Api.V7.Extensions;
 using FromService = Brarovo.CashServer.Services.ServiceFactory;
 using ITransportSettings = Brarovo.CashServer.Services.Data.ITransportSettings;
 
-using ApiCategory = IxteMex.Api.V7.Data.Assortment.Category;
 using ApiCurrencySettings = IxteMex.Api.V7.Data.Organization.CurrencySettings;
 using ICurrencySettings = IxteMexApiV7::IxteMex.Api.Data.Organization.ICurrencySettings;
 using ApiDeliverySettings = IxteMex.Api.V7.Data.Organization.DeliverySettings;
@@ -34,59 +29,26 @@ using IRestaurant = IxteMexApiV7::IxteMex.Api.Data.Organization.IRestaurant;
 using ApiSectionSchema = IxteMex.Api.V7.Data.Organization.Sections.SectionSchema;
 using ApiTerminalsGroup = IxteMex.Api.V7.Data.Organization.TerminalsGroup;
 using ApiTransportSettings = IxteMex.Api.V7.Data.Organization.TransportSettings;
-using ApiBanquetOrder = IxteMex.Api.V7.Data.Orders.BanquetOrder;
-using ApiCookingOrderItem = IxteMex.Api.V7.Data.Orders.OrderCookingItem;
 using ApiDeliveryOrder = IxteMex.Api.V7.Data.Orders.DeliveryOrder;
 using ApiOrderCompoundItemComponent = IxteMex.Api.V7.Data.Orders.OrderCompoundItemComponent;
 using ApiOrderModifierItem = IxteMex.Api.V7.Data.Orders.OrderModifierItem;
 using ApiOrderServiceItem = IxteMex.Api.V7.Data.Orders.OrderServiceItem;
-using ApiProductOrderItem = IxteMex.Api.V7.Data.Orders.ProductOrderItem;
-using ApiPayment = IxteMex.Api.V7.Data.Payments.Payment;
-using ApiBooking = IxteMex.Api.V7.Data.Brd.Booking;
-using ApiCash = IxteMex.Api.V7.Data.Organization.CashRegisters.Cash;
-using ApiCashRegister = IxteMex.Api.V7.Data.Organization.CashRegisters.CashRegister;
-using ApiClientPriceCategory = IxteMex.Api.V7.Data.Organization.ClientPriceCategory;
-using ApiCompoundItemNacComponent = IxteMex.Api.V7.Data.Assortment.CompoundItemNacComponent;
 using ApiConception = IxteMex.Api.V7.Data.Organization.Conception;
-using ApiDealDiscount = IxteMex.Api.V7.Data.Assortment.DealDiscount;
-using ApiDealDiscountProduct = IxteMex.Api.V7.Data.Assortment.DealDiscountProduct;
-using ApiExtendedCustomer = IxteMex.Api.V7.Data.Customers.ExtendedCustomer;
-using ApiExtendedNutritionalFacts90 = IxteMex.Api.V7.Data.Assortment.ExtendedNutritionalFacts90;
-using ApiExtendedProduct = IxteMex.Api.V7.Data.Assortment.ExtendedProduct;
-using ApiBraratro = IxteMex.Api.V7.Data.Assortment.Braratro;
-using ApiItemSaleEventDiscount = IxteMex.Api.V7.Data.Assortment.ItemSaleEventDiscount;
-using ApiModifier = IxteMex.Api.V7.Data.Assortment.Modifier;
-using ApiModifierSchema = IxteMex.Api.V7.Data.Assortment.ModifierSchema;
-using ApiMoneyBox = IxteMex.Api.V7.Data.Organization.CashRegisters.MoneyBox;
-using ApiOrderDiscount = IxteMex.Api.V7.Data.Orders.OrderDiscount;
-using ApiOrderItemDiscount = IxteMex.Api.V7.Data.Orders.OrderItemDiscount;
-using ApiOrderTax = IxteMex.Api.V7.Data.Orders.OrderTax;
 using ApiOrderType = IxteMex.Api.V7.Data.Organization.OrderType;
 using ApiPaymentType = IxteMex.Api.V7.Data.Payments.PaymentType;
 using ApiPointOfSale = IxteMex.Api.V7.Data.Organization.PointOfSale;
 using ApiProduct = IxteMex.Api.V7.Data.Assortment.Product;
 using ApiProductGroup = IxteMex.Api.V7.Data.Assortment.ProductGroup;
-using ApiProductGroupMode = IxteMex.Api.V7.Data.Assortment.ProductGroupMode;
 using ApiProductSize = IxteMex.Api.V7.Data.Assortment.ProductSize;
-using ApiProductsAssortmentSchema = IxteMex.Api.V7.Data.Assortment.ProductsAssortmentSchema;
 using ApiReserve = IxteMex.Api.V7.Data.Brd.Reserve;
 using ApiRole = IxteMex.Api.V7.Data.Security.Role;
-using ApiStopList = IxteMex.Api.V7.Data.Menu.StopList;
 using ApiTable = IxteMex.Api.V7.Data.Organization.Sections.Table;
-using ApiTableElement = IxteMex.Api.V7.Data.Organization.Sections.TableElement;
 using ApiTerminal = IxteMex.Api.V7.Data.Organization.Terminal;
 using ApiUser = IxteMex.Api.V7.Data.Security.User;
 using IReserve = IxteMexApiV7::IxteMex.Api.Data.Brd.IReserve;
 using IRestaurantSection = IxteMexApiV7::IxteMex.Api.Data.Organization.Sections.IRestaurantSection;
 using IRole = IxteMexApiV7::IxteMex.Api.Data.Security.IRole;
-using ApiTax = IxteMex.Api.V7.Data.Organization.Tax;
 using IUser = IxteMexApiV7::IxteMex.Api.Data.Security.IUser;
-using BankCardPaymentMessage = IxteMex.Api.V7.Data.Payments.BankCardPaymentMessage;
-using ChequePaymentMessage = IxteMex.Api.V7.Data.Payments.ChequePaymentMessage;
-using AdditionalCookingInfo = IxteMex.Api.V7.Data.Orders.AdditionalCookingInfo;
-using OrderPreparedBatch = IxteMex.Api.V7.Data.Orders.OrderPreparedBatch;
-using ApiReceipt = IxteMex.Api.V7.Data.Receipts.Receipt;
-using ApiReceiptProduct = IxteMex.Api.V7.Data.Receipts.ReceiptProduct;
 
 namespace IxteMex.Api.V7.Data
 {
@@ -247,7 +209,7 @@ namespace IxteMex.Api.V7.Data
                 };
         }
 
-		internal IUser CreateFrom( CashServer.Services.Data.IUser source )
+		internal IUser CreateFrom( Brarovo.CashServer.Services.Data.IUser source )
 		{
 		    if ( source == null )
 		    {
@@ -282,7 +244,7 @@ namespace IxteMex.Api.V7.Data
             return destination;
 		}
 
-		internal IRole CreateFrom( CashServer.Services.Data.IRole source )
+		internal IRole CreateFrom( Brarovo.CashServer.Services.Data.IRole source )
 		{
 		    if ( source == null )
 		    {
@@ -330,7 +292,7 @@ namespace IxteMex.Api.V7.Data
             return destination;
 		}
 
-        internal IRestaurantSection CreateFrom( CashServer.Services.Data.IRestaurantSection source )
+        internal IRestaurantSection CreateFrom( Brarovo.CashServer.Services.Data.IRestaurantSection source )
         {
             if ( source == null )
             {
@@ -475,7 +437,7 @@ namespace IxteMex.Api.V7.Data
                     };
         }
 
-	    internal IDeliverySettings CreateFrom(CashServer.Services.Data.IDeliverySettings source)
+	    internal IDeliverySettings CreateFrom(Brarovo.CashServer.Services.Data.IDeliverySettings source)
 	    {
 	        if ( source == null )
 	        {

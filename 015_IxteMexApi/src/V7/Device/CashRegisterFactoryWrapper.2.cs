@@ -12,8 +12,10 @@ namespace IxteMex.Api.V7.Device
 	/// Wraps a factory from the older plugin interface so the host can create cash registers
 	/// through it.
 	/// </summary>
-	internal sealed class CashRegisterFactoryWrapper: DeviceFactoryWrapper, ICashRegisterFactoryWrapper
+	internal sealed partial class CashRegisterFactoryWrapper: DeviceFactoryWrapper, ICashRegisterFactoryWrapper
 	{
+#if REPEAT_OF_CashRegisterFactoryWrapper
+		// a repeat: the built copy stands in Device/CashRegisterFactoryWrapper.cs
 		private readonly ICashRegisterFactory cashRegisterFactory;
 
 		public CashRegisterFactoryWrapper( ICashRegisterFactory cashRegisterFactory )
@@ -21,6 +23,7 @@ namespace IxteMex.Api.V7.Device
 		{
 			this.cashRegisterFactory = cashRegisterFactory;
 		}
+#endif
 		
 		public IxteMex.Api.Devices.ICashRegisterWrapper Create(Guid deviceId, SettingsWrapper settings)
 		{

@@ -10,13 +10,16 @@ using IxteMex.Api.V7.Extensions;
 
 namespace IxteMex.Api.V7.Device;
 
-sealed class CashRegisterFactoryWrapper : DeviceFactoryWrapper, ICashRegisterFactoryWrapper
+sealed partial class CashRegisterFactoryWrapper : DeviceFactoryWrapper, ICashRegisterFactoryWrapper
 {
+#if REPEAT_OF_CashRegisterFactoryWrapper
+    // a repeat: the built copy stands in Device/CashRegisterFactoryWrapper.cs
     public CashRegisterFactoryWrapper(ICashRegisterFactory cashRegisterFactory)
         : base(cashRegisterFactory)
     {
         this.cashRegisterFactory = cashRegisterFactory;
     }
+#endif
 
     #region ICashRegisterFactoryWrapper Members
 
@@ -34,5 +37,8 @@ sealed class CashRegisterFactoryWrapper : DeviceFactoryWrapper, ICashRegisterFac
 
     #endregion
 
+#if REPEAT_OF_CashRegisterFactoryWrapper
+    // a repeat: the built copy stands in Device/CashRegisterFactoryWrapper.cs
     private readonly ICashRegisterFactory cashRegisterFactory;
+#endif
 }

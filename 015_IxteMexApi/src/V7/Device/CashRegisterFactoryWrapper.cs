@@ -8,7 +8,7 @@ using IxteMex.Api.V7.Extensions;
 
 namespace IxteMex.Api.V7.Device
 {
-    internal sealed class CashRegisterFactoryWrapper : DeviceFactoryWrapper, ICashRegisterFactoryWrapper
+    internal sealed partial class CashRegisterFactoryWrapper : DeviceFactoryWrapper, ICashRegisterFactoryWrapper
     {
         private readonly ICashRegisterFactory cashRegisterFactory;
 

@@ -16,6 +16,13 @@ using IxteMex.Api.V7.Extensions;
 using IxteMex.Api.Devices;
 using IxteMexApiV7::IxteMex.Api.Devices;
 using DirectIoResult = Brarovo.CashServer.Services.Data.AgentTasks.DirectIoResult;
+using ZReportTask = Brarovo.CashServer.Services.Data.AgentTasks.ZReportTask;
+using XReportTask = Brarovo.CashServer.Services.Data.AgentTasks.XReportTask;
+using PrintTextTask = Brarovo.CashServer.Services.Data.AgentTasks.PrintTextTask;
+using PayInTask = Brarovo.CashServer.Services.Data.AgentTasks.PayInTask;
+using PayOutTask = Brarovo.CashServer.Services.Data.AgentTasks.PayOutTask;
+using CustomerDisplayTextTask = Brarovo.CashServer.Services.Data.AgentTasks.CustomerDisplayTextTask;
+using ICafeSession = Brarovo.CashServer.Services.Data.ICafeSession;
 
 namespace IxteMex.Api.V7.Device
 {
@@ -23,11 +30,13 @@ namespace IxteMex.Api.V7.Device
 	/// Adapts a plugin cash register to the host's fiscal device layer; every plugin call goes
 	/// through SafeExecute and results are converted back with this DeviceId.
 	/// </summary>
-	internal sealed class CashRegisterWrapper : DeviceWrapper, ICashRegisterWrapper
+	internal sealed partial class CashRegisterWrapper : DeviceWrapper, ICashRegisterWrapper
 	{
 		/// <summary>
 		/// Declared for transactional operations but not taken by any method in this class.
 		/// </summary>
+#if REPEAT_OF_CashRegisterWrapper
+		// a repeat: the built copy stands in Device/CashRegisterWrapper.3.cs
 		private readonly object transactionOperationLock = new object();
 		private readonly ICashRegister cashRegister;
 
@@ -40,6 +49,7 @@ namespace IxteMex.Api.V7.Device
 			}
 			this.cashRegister = cashRegister;
 		}
+#endif
 
 		#region функции для транзакционных операций
 		/// <summary>
@@ -58,10 +68,13 @@ namespace IxteMex.Api.V7.Device
 			}
 		}
 
+#if REPEAT_OF_CashRegisterWrapper
+		// a repeat: the built copy stands in Device/CashRegisterWrapper.3.cs
 		public CashRegisterResult GetCashRegisterData()
 		{
 			return SafeExecute(() => cashRegister.GetCashRegisterData().ConvertToBrarovo(DeviceId));
 		}
+#endif
 		#endregion
 
 
@@ -76,10 +89,13 @@ namespace IxteMex.Api.V7.Device
 			}
 		}
 
+#if REPEAT_OF_CashRegisterWrapper
+		// a repeat: the built copy stands in Device/CashRegisterWrapper.cs
 		public CashRegisterStatus GetCashRegisterStatus(GetCashRegisterStatusTask task)
 		{
 			return SafeExecute(() => cashRegister.GetCashRegisterStatus(task.StatusFields.ConvertToApi()).ConvertToBrarovo(DeviceId));
 		}
+#endif
 
 		public CashRegisterResult DoXReport(XReportTask task, IUser cashier)
 		{
@@ -128,6 +144,8 @@ namespace IxteMex.Api.V7.Device
 			}
 		}
 
+#if REPEAT_OF_CashRegisterWrapper
+		// a repeat: the built copy stands in Device/CashRegisterWrapper.3.cs
 		public void OpenDrawer(IUser cashier)
 		{
 			using (var viewManager = PluginViewManager.CreateInObsoleteWay())
@@ -135,11 +153,14 @@ namespace IxteMex.Api.V7.Device
 				SafeExecute(() => cashRegister.OpenDrawer(new Projector().CreateFrom(cashier), viewManager));
 			}
 		}
+#endif
 
 		/// <summary>
 		/// The plugin reports only open or closed, so the same value fills both drawer state
 		/// arguments of the result.
 		/// </summary>
+#if REPEAT_OF_CashRegisterWrapper
+		// a repeat: the built copy stands in Device/CashRegisterWrapper.3.cs
 		public CashDrawerResult IsDrawerOpened()
 		{
 			bool drawerStatus = SafeExecute(() => cashRegister.IsDrawerOpened());
@@ -177,6 +198,7 @@ namespace IxteMex.Api.V7.Device
 		{
 			return SafeExecute(() => cashRegister.GetQueryInfo().ConvertToBrarovo(DeviceId));
 		}
+#endif
 		#endregion
 
 
@@ -209,13 +231,18 @@ namespace IxteMex.Api.V7.Device
 			return SafeExecute( () => cashRegister.DirectIo( task.Command.ConvertToApi()).ConvertToBrarovo(DeviceId));
 		}
 
+#if REPEAT_OF_CashRegisterWrapper
+		// a repeat: the built copy stands in Device/CashRegisterWrapper.cs
 		public CheckFfd12MarkingResult CheckFfd12Marking( CheckFfd12MarkingTask task, IUser cashier )
 		{
 			return SafeExecute( () => cashRegister.CheckFfd12Marking( task.ConvertToApi()).ConvertToBrarovo(DeviceId));
 		}
+#endif
 		#endregion
 
 
+#if REPEAT_OF_CashRegisterWrapper
+		// a repeat: the built copy stands in Device/CashRegisterWrapper.3.cs
 		/// <summary>
 		/// Copies the plugin's capabilities into host driver parameters; the argument after
 		/// PrintDatailedChequeWithPrepay is always false because the plugin does not supply it.
@@ -243,5 +270,6 @@ namespace IxteMex.Api.V7.Device
 				false,
 				existingDriverParametersId);
 		}
+#endif
 	}
 }

@@ -12,6 +12,14 @@ using IxteMexApiV7::IxteMex.Api.Devices;
 using IxteMexApiV7::IxteMex.Api.Exceptions;
 using IxteMex.Api.V7.Extensions;
 using Brarovo.Framework;
+using ZReportTask = Brarovo.CashServer.Services.Data.AgentTasks.ZReportTask;
+using XReportTask = Brarovo.CashServer.Services.Data.AgentTasks.XReportTask;
+using PrintTextTask = Brarovo.CashServer.Services.Data.AgentTasks.PrintTextTask;
+using PayInTask = Brarovo.CashServer.Services.Data.AgentTasks.PayInTask;
+using PayOutTask = Brarovo.CashServer.Services.Data.AgentTasks.PayOutTask;
+using CustomerDisplayTextTask = Brarovo.CashServer.Services.Data.AgentTasks.CustomerDisplayTextTask;
+using ICafeSession = Brarovo.CashServer.Services.Data.ICafeSession;
+using ICashRegister = IxteMexApiV7::IxteMex.Api.Devices.ICashRegister;
 
 namespace IxteMex.Api.V7.Device
 {
@@ -19,7 +27,7 @@ namespace IxteMex.Api.V7.Device
     /// Forwards every cash register call to the add-on driver one at a time, converting tasks to
     /// the add-on API and results back with this wrapper's DeviceId attached.
     /// </summary>
-    internal sealed class CashRegisterWrapper : DeviceWrapper, ICashRegisterWrapper
+    internal sealed partial class CashRegisterWrapper : DeviceWrapper, ICashRegisterWrapper
     {
         private readonly ICashRegister cashRegister;
         /// <summary>

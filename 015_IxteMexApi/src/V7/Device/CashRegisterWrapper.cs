@@ -17,18 +17,30 @@ using IxteMexApiV7::IxteMex.Api.Devices;
 using IxteMex.Api.V7.Data;
 using IxteMex.Api.V7.Extensions;
 using ChequeTask = Brarovo.Data.ChequeTask;
+using ZReportTask = Brarovo.CashServer.Services.Data.AgentTasks.ZReportTask;
+using XReportTask = Brarovo.CashServer.Services.Data.AgentTasks.XReportTask;
+using PrintTextTask = Brarovo.CashServer.Services.Data.AgentTasks.PrintTextTask;
+using PayInTask = Brarovo.CashServer.Services.Data.AgentTasks.PayInTask;
+using PayOutTask = Brarovo.CashServer.Services.Data.AgentTasks.PayOutTask;
+using CustomerDisplayTextTask = Brarovo.CashServer.Services.Data.AgentTasks.CustomerDisplayTextTask;
+using ICafeSession = Brarovo.CashServer.Services.Data.ICafeSession;
 
 namespace IxteMex.Api.V7.Device
 {
     [SuppressMessage("StyleCop.CSharp.DocumentationRules", "SA1600:Elements must be documented", Justification = "False positive")]
-    internal sealed class CashRegisterWrapper : DeviceWrapper, ICashRegisterWrapper
+    internal sealed partial class CashRegisterWrapper : DeviceWrapper, ICashRegisterWrapper
     {
+#if REPEAT_OF_CashRegisterWrapper
+        // a repeat: the built copy stands in Device/CashRegisterWrapper.3.cs
         private readonly ICashRegister cashRegister;
+#endif
 
         /// <summary>
         /// The base wrapper receives the same driver, and this typed reference is kept for the cash
         /// register calls.
         /// </summary>
+#if REPEAT_OF_CashRegisterWrapper
+        // a repeat: the built copy stands in Device/CashRegisterWrapper.3.cs
         public CashRegisterWrapper(ICashRegister cashRegister, Guid deviceId) : base(cashRegister, deviceId)
         {
             // Checked here so a missing driver fails at construction rather than at the first
@@ -38,6 +50,7 @@ namespace IxteMex.Api.V7.Device
 
             this.cashRegister = cashRegister;
         }
+#endif
 
         public CashRegisterResult DoCheque(ChequeTask chequeTask, ILockedObjectsToken token,
             Action<string> changeProgressBarMessage)
@@ -56,10 +69,13 @@ namespace IxteMex.Api.V7.Device
             }
         }
 
+#if REPEAT_OF_CashRegisterWrapper
+        // a repeat: the built copy stands in Device/CashRegisterWrapper.3.cs
         public CashRegisterResult GetCashRegisterData()
         {
             return SafeExecute(() => cashRegister.GetCashRegisterData().ConvertToBrarovo(DeviceId));
         }
+#endif
 
         public CashRegisterResult DoZReport(ICafeSession cafeSession, ZReportTask task, IUser cashier,
             Action<string> changeProgressBarMessage)
@@ -164,6 +180,8 @@ namespace IxteMex.Api.V7.Device
             }
         }
 
+#if REPEAT_OF_CashRegisterWrapper
+        // a repeat: the built copy stands in Device/CashRegisterWrapper.3.cs
         public CashDrawerResult IsDrawerOpened()
         {
             var result = SafeExecute(() => cashRegister.IsDrawerOpened());
@@ -202,6 +220,7 @@ namespace IxteMex.Api.V7.Device
                 return;
             });
         }
+#endif
 
         public CashRegisterResult DoBillCheque(BillTask billTask, Action<string> changeProgressBarMessage)
         {
@@ -216,10 +235,13 @@ namespace IxteMex.Api.V7.Device
             }
         }
 
+#if REPEAT_OF_CashRegisterWrapper
+        // a repeat: the built copy stands in Device/CashRegisterWrapper.3.cs
         public QueryInfoResult GetQueryInfo()
         {
             return SafeExecute(() => cashRegister.GetQueryInfo().ConvertToBrarovo(DeviceId));
         }
+#endif
 
         public void DoFfd10Correction(Ffd10CorrectionTask task, IUser cashier,
             Action<string> changeProgressBarMessage)
@@ -269,6 +291,8 @@ namespace IxteMex.Api.V7.Device
             throw new NotSupportedException();
         }
 
+#if REPEAT_OF_CashRegisterWrapper
+        // a repeat: the built copy stands in Device/CashRegisterWrapper.3.cs
         public ICashRegisterDriverParameters GetCashRegisterDriverParameters(Guid? existingDriverParametersId)
         {
             // Page geometry always comes from the default page settings, not from the driver; only
@@ -305,5 +329,6 @@ namespace IxteMex.Api.V7.Device
                 false,
                 existingDriverParametersId, false, false);
         }
+#endif
     }
 }

@@ -131,7 +131,7 @@ namespace IxteMex.Api.V7.Device
         }
 
         public void AfterDoCheckAction(Brarovo.Data.ChequeTask chequeTask, Brarovo.Data.AgentPostResult result,
-            CashRegister device, CashServer.Services.Data.LockInfo.ILockedObjectsToken token, Action<string> changeProgressBarMessage)
+            CashRegister device, Brarovo.CashServer.Services.Data.LockInfo.ILockedObjectsToken token, Action<string> changeProgressBarMessage)
         {
             using (var viewManager = new PluginViewManager(changeProgressBarMessage))
             {
@@ -190,7 +190,7 @@ namespace IxteMex.Api.V7.Device
         {
         }
 
-        public void AfterDoFfd11CorrectionAction(FfdTask correctionTask, Brarovo.Data.AgentPostResult result, CashRegister device, CashServer.Services.Data.LockInfo.ILockedObjectsToken token,
+        public void AfterDoFfd11CorrectionAction(FfdTask correctionTask, Brarovo.Data.AgentPostResult result, CashRegister device, Brarovo.CashServer.Services.Data.LockInfo.ILockedObjectsToken token,
            Action<string> changeProgressBarMessage)
         {
         }

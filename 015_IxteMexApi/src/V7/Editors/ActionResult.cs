@@ -12,6 +12,13 @@ using IEntity = IxteMexApiV7::IxteMex.Api.Data.Common.IEntity;
 
 namespace IxteMex.Api.V7.Editors {
     /// <summary>
+    /// What an edit action produced, built into its API entity once the session's changes are written.
+    /// </summary>
+    internal interface IActionResult {
+        IEntity GetResult(Data.Projector projector, IEnumerable<IFrontEntity> changedFrontEntities, IEnumerable<ICommonEntity> changedCommonEntities);
+    }
+
+    /// <summary>
     /// Holds an entity changed by a plugin edit and defers building the plugin-visible result until
     /// the changed front and common entities are known after saving.
     /// </summary>

@@ -1710,4 +1710,24 @@ namespace IxteMex.Api.V7.Editors
       this.editActions.Add((IEditActionBase) changeTimeByWaiter);
     }
   }
+
+  /// <summary>
+  /// One edit of a session, as the session writer runs it: names itself, tells what it locks,
+  /// asks for its permissions, checks its stubs, then writes its changes (the explicit members
+  /// every V7 action class implements).
+  /// </summary>
+  internal interface IEditActionBase
+  {
+    string Description { get; }
+
+    IEnumerable<Guid> GetLockableEntitiesIds();
+
+    IEnumerable<Brarovo.Data.Permission> GetRequiredPermissions();
+
+    void PreCheckArguments(SessionContext context);
+
+    void CheckEntityStubs(int sessionNumber, int actionIndex);
+
+    void WriteChanges(SessionContext context, IDictionary<int, object> createdEntities, IDictionary<int, IActionResult> actionNumbersToCreatedApiEntities, int actionIndex);
+  }
 }

@@ -16,14 +16,19 @@ namespace IxteMex.Api.V7.Editors {
     using Brarovo.CashServer.Services.EntityBuilders.Reserves;
     using Brarovo.Framework.Common;
     using Brarovo.Framework.Data;
-    using IxteMex.Api.Data.Brd;
-    using IxteMex.Api.Data.Common;
-    using IxteMex.Api.Data.Orders;
-    using IxteMex.Api.Editors.Stubs;
-    using IxteMex.Api.Exceptions;
+    using IxteMexApiV7::IxteMex.Api.Data.Brd;
+    using IxteMexApiV7::IxteMex.Api.Data.Common;
+    using IxteMexApiV7::IxteMex.Api.Data.Orders;
+    using IxteMexApiV7::IxteMex.Api.Editors.Stubs;
+    using IxteMexApiV7::IxteMex.Api.Exceptions;
     using IxteMex.Api.V7.Extensions;
 
     using OrderStatus = Brarovo.CashServer.Services.Data.OrderStatus;
+    using IReserve = Brarovo.CashServer.Services.Data.IReserve;
+    using IDeliveryOrder = Brarovo.CashServer.Services.Data.Deliveries.IDeliveryOrder;
+    using DeliveryStatus = Brarovo.CashServer.Services.Data.DeliveryStatus;
+    using Gender = IxteMexApiV7::IxteMex.Api.Data.Brd.Gender;
+    using IRemovalType = Brarovo.CashServer.Services.Data.IRemovalType;
 
     internal sealed partial class EditSessionWriter : IDisposable {
 		private static void CheckDuplicatedModifiers(IBaseOrderBuilder order) {

@@ -4,18 +4,17 @@ namespace IxteMex.Api.V7.Editors
     using System;
     using System.Collections.Generic;
     using System.Linq;
-    using CashServer.Services;
-    using CashServer.Services.Data;
-    using CashServer.Services.Data.LockInfo;
-    using CashServer.Services.Data.Orders;
-    using CashServer.Services.EntityBuilders;
-    using CashServer.Services.EntityBuilders.Orders;
-    using CashServer.Services.Extensions;
+    using Brarovo.CashServer.Services;
+    using Brarovo.CashServer.Services.Data;
+    using Brarovo.CashServer.Services.Data.LockInfo;
+    using Brarovo.CashServer.Services.Data.Orders;
+    using Brarovo.CashServer.Services.EntityBuilders;
+    using Brarovo.CashServer.Services.EntityBuilders.Orders;
+    using Brarovo.CashServer.Services.Extensions;
     using Exceptions;
-    using Framework.Common;
     using Licensing;
     using log4net;
-    using IxteMex.Api.Editors;
+    using IxteMexApiV7::IxteMex.Api.Editors;
     using V7.Data;
 
     internal sealed partial class EditSessionWriter : IDisposable
@@ -375,7 +374,7 @@ namespace IxteMex.Api.V7.Editors
             return new SubmittedEntities(createdEntities, this.session.Number, changedEntityRevisions);
         }
 
-        private static IServiceFactory Services => CashServer.Services.ServiceFactory.Instance;
+        private static IServiceFactory Services => Brarovo.CashServer.Services.ServiceFactory.Instance;
 
         private void PreCheckActionsPermissions()
         {

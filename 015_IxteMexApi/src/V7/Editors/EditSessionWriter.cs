@@ -15,9 +15,6 @@ using Brarovo.CashServer.Services.EntityBuilders.Deliveries;
 using Brarovo.CashServer.Services.EntityBuilders.Orders;
 using Brarovo.CashServer.Services.EntityBuilders.Reserves;
 using Brarovo.CashServer.Services.Exceptions;
-using Brarovo.CashServer.Services.MenuItems;
-using Brarovo.CashServer.Services.Modifiers;
-using Brarovo.CashServer.Services.Payments;
 using Brarovo.Data;
 using Brarovo.Framework.Common;
 using IxteMexApiV7::IxteMex.Api;
@@ -26,8 +23,10 @@ using IxteMexApiV7::IxteMex.Api.Data.Common;
 using IxteMexApiV7::IxteMex.Api.Data.Orders;
 using IxteMexApiV7::IxteMex.Api.Data.Payments;
 using IxteMexApiV7::IxteMex.Api.Exceptions;
-using PaymentType = Brarovo.CashServer.Services.Data.Payments.PaymentType;
-using GuestType = Brarovo.Data.GuestType;
+using OrderTypeFillRequirements = Brarovo.CashServer.Services.Data.OrderTypeFillRequirements;
+using IDiscountItem = Brarovo.CashServer.Services.Data.Discounts.IDiscountItem;
+using IPaymentItem = Brarovo.CashServer.Services.Data.IPaymentItem;
+using IRemovalType = Brarovo.CashServer.Services.Data.IRemovalType;
 // ReSharper disable UseNameofExpression
 
 namespace IxteMex.Api.V7.Editors
@@ -35,7 +34,10 @@ namespace IxteMex.Api.V7.Editors
 	internal sealed partial class EditSessionWriter : IDisposable
 	{
 		#region Services
+#if REPEAT_OF_EditSessionWriter
+		// a repeat: the built copy stands in Editors/EditSessionWriter.5.cs
 		private static IServiceFactory Services { get { return ServiceFactory.Instance; } }
+#endif
 		#endregion
 
 		private readonly SessionContext context;

@@ -7,7 +7,6 @@ using Brarovo.CashServer.Services.Data;
 using Brarovo.CashServer.Services.Data.LockInfo;
 using Brarovo.CashServer.Services.EntityBuilders.Orders;
 using Brarovo.CashServer.Services.Extensions;
-using Brarovo.CashServer.Services.Interlayers;
 using Brarovo.CashServer.Services.Security;
 using Brarovo.Data;
 using IxteMex.Api.Licensing;

@@ -13,6 +13,8 @@ using IxteMexApiV7::IxteMex.Api.Data.Device.Tasks;
 using CashRegisterChequeExtensions = IxteMexApiV7::IxteMex.Api.Data.Device.CashRegisterChequeExtensions;
 using ChequeTransferType = Brarovo.Data.ChequeSale.ChequeTransferType;
 using ChequeTransferTypeApi = IxteMexApiV7::IxteMex.Api.Data.Device.Tasks.ChequeTransferType;
+using CorrectionTask = IxteMexApiV7::IxteMex.Api.Data.Device.Tasks.CorrectionTask;
+using Ffd10CorrectionTask = Brarovo.CashServer.Services.Data.AgentTasks.Ffd10CorrectionTask;
 
 namespace IxteMex.Api.V7.Extensions
 {

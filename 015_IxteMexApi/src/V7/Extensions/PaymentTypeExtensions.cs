@@ -11,6 +11,7 @@ using IxteMexApiV7::IxteMex.Api.Data.Payments;
 using ApiPaymentTypeKind = IxteMexApiV7::IxteMex.Api.Data.Payments.PaymentTypeKind;
 using ApiWeldelixPaymentItemAdditionalData = IxteMexApiV7::IxteMex.Api.Data.Payments.WeldelixPaymentItemAdditionalData;
 using CashServerWeldelixPaymentItemAdditionalData = Brarovo.CashServer.Services.Data.Payment.WeldelixPaymentItemAdditionalData;
+using IPaymentType = Brarovo.CashServer.Services.Data.IPaymentType;
 
 namespace IxteMex.Api.V7.Extensions
 {

@@ -11,7 +11,7 @@ namespace IxteMex.Api.V7.Extensions
     /// handler is wrapped as a remotable callback back across the boundary.
     /// </summary>
     [Serializable]
-    internal sealed class SerializableNotification<T> : INotification<T>
+    internal sealed partial class SerializableNotification<T> : INotification<T>
     {
         private readonly Func<RemotableAction<T>, IDisposable> notification;
 
@@ -21,6 +21,8 @@ namespace IxteMex.Api.V7.Extensions
             this.notification = notification;
         }
 
+#if REPEAT_OF_SerializableNotification
+        // a repeat: the built copy stands in Extensions/SerializableNotification.cs
         public IDisposable Subscribe(Action<T> handler)
         {
             if (handler == null) throw new ArgumentNullException("handler");
@@ -32,10 +34,11 @@ namespace IxteMex.Api.V7.Extensions
             // wrapper, in the order CompositeDisposable holds them.
             return new CompositeDisposable(innerDisposable, remotableAction);
         }
+#endif
     }
 
     [Serializable]
-    internal sealed class SerializableNotification<T, TResult> : INotification<T, TResult>
+    internal sealed partial class SerializableNotification<T, TResult> : INotification<T, TResult>
     {
         private readonly Func<RemotableFunc<T, TResult>, IDisposable> notification;
 
@@ -48,6 +51,8 @@ namespace IxteMex.Api.V7.Extensions
         /// <summary>
         /// Same as the action form, but the handler returns a result to the event source.
         /// </summary>
+#if REPEAT_OF_SerializableNotification
+        // a repeat: the built copy stands in Extensions/SerializableNotification.cs
         public IDisposable Subscribe(Func<T, TResult> handler)
         {
             if (handler == null) throw new ArgumentNullException("handler");
@@ -56,5 +61,6 @@ namespace IxteMex.Api.V7.Extensions
             var innerDisposable = notification(remotableAction);
             return new CompositeDisposable(innerDisposable, remotableAction);
         }
+#endif
     }
 }

@@ -6,9 +6,8 @@ namespace IxteMex.Api.V7.Management
 	using System.IO;
 	using System.Linq;
 
-	using CashServer.Services;
+	using Brarovo.CashServer.Services;
 	using Common;
-	using Front.Common.Core;
 	using Ipc;
 	using Api.Management;
 

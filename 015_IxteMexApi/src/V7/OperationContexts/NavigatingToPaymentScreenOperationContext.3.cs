@@ -14,7 +14,7 @@ namespace IxteMex.Api.V7.OperationContexts
     /// Remoting proxy that lets an add-on read and edit the receipt's additional info before the
     /// payment screen opens.
     /// </summary>
-    internal sealed class NavigatingToPaymentScreenOperationContext : DisconnectableMarshalByRefObject, INavigatingToPaymentScreenOperationContext
+    internal sealed partial class NavigatingToPaymentScreenOperationContext : DisconnectableMarshalByRefObject, INavigatingToPaymentScreenOperationContext
     {
         private readonly PaymentScreenContext context;
 
@@ -25,6 +25,8 @@ namespace IxteMex.Api.V7.OperationContexts
             this.context = context;
         }
 
+#if REPEAT_OF_NavigatingToPaymentScreenOperationContext
+        // a repeat: the built copy stands in OperationContexts/NavigatingToPaymentScreenOperationContext.cs
         ChequeAdditionalInfo INavigatingToPaymentScreenOperationContext.ChequeAdditionalInfo
         {
             // Each read returns a fresh API conversion, so changing the returned object does not
@@ -38,5 +40,6 @@ namespace IxteMex.Api.V7.OperationContexts
                 context.ChequeAdditionalInfo = value.ConvertFromApi();
             }
         }
+#endif
     }
 }

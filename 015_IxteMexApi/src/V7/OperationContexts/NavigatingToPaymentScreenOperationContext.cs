@@ -8,7 +8,7 @@ namespace IxteMex.Api.V7.OperationContexts
 	using Api.Extensions;
 	using Api.OperationContexts;
 
-	using ApiContext = CashServer.Services.Api.PaymentScreenContext;
+	using ApiContext = Brarovo.CashServer.Services.Api.PaymentScreenContext;
 
 	/// <summary>
 	/// Context of the operation of navigating to the payment screen.

@@ -6,10 +6,10 @@ using IxteMex.Api.V7.Extensions;
 using IxteMex.Api.V7.Payment;
 
 namespace IxteMex.Api.V7.Payment;
+using IxteMexApiV7::IxteMex.Api;
 
 sealed class PluginPaymentDataContext : MarshalByRefObject, IPaymentDataContext
 {
-    using IxteMexApiV7::IxteMex.Api;
     public override object InitializeLifetimeService()
     {
         return null;

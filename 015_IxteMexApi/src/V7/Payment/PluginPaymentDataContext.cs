@@ -3,7 +3,7 @@ namespace IxteMex.Api.V7.Payment
 {
 	using IxteMexApiV7::IxteMex.Api;
 	using System;
-	using CashServer.Services.Data;
+	using Brarovo.CashServer.Services.Data;
 
 	/// <summary>
 	/// Plugin payment data context.

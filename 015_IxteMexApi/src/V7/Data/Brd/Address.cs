@@ -5,7 +5,7 @@ namespace IxteMex.Api.V7.Data.Brd
     using System.Runtime.Serialization;
     using System.Security.Permissions;
 
-    using IxteMex.Api.Data.Brd;
+    using IxteMexApiV7::IxteMex.Api.Data.Brd;
 
     /// <summary>
     /// Sealed serializable address record. The private constructor reads back every key that

@@ -17,6 +17,7 @@ using IxteMexApiV7::IxteMex.Api.Extensions;
 using ApiPaymentType = IxteMexApiV7::IxteMex.Api.Data.Payments.IPaymentType;
 using IPaymentItem = Brarovo.CashServer.Services.Data.IPaymentItem;
 using IPaymentType = Brarovo.CashServer.Services.Data.IPaymentType;
+using OrganizationDetailsInfo = IxteMexApiV7::IxteMex.Api.Data.Payments.OrganizationDetailsInfo;
 
 namespace IxteMex.Api.V7.Editors.Actions
 {

@@ -120,7 +120,7 @@ namespace IxteMex.Api.V7.Editors.Actions
 			if (Order is INewEntityStub)
 				EditSessionWriter.CheckNewEntityStub((NewEntityStub)Order, sessionNumber, actionIndex);
 			else
-				EditSessionWriter.CheckExistingEntityStub<CashServer.Services.Data.Orders.IBaseOrderEntity>(Order);
+				EditSessionWriter.CheckExistingEntityStub<Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity>(Order);
 		}
 
 		#region ToString

@@ -57,7 +57,7 @@ namespace IxteMex.Api.V7.Editors.Actions {
 				if (fixedChildChoiceBinding == null) {
 					throw new IxteMexApiV7::IxteMex.Api.Exceptions.EntityNotFoundException(product.Id, "Cannot find fixed group modifiers item '{0}' in order item '{1}' (Id = {2})", product.Name, cookingItem.GetName(), cookingItem.Id);
 				}
-				modifier = CashServer.Services.ServiceFactory.Instance.Orders.GetNewChoiceBindingEntry(id, fixedChildChoiceBinding, parentGroup, fixedGroupBinding.Rank, generateItemSaleEventIdSecondary);
+				modifier = Brarovo.CashServer.Services.ServiceFactory.Instance.Orders.GetNewChoiceBindingEntry(id, fixedChildChoiceBinding, parentGroup, fixedGroupBinding.Rank, generateItemSaleEventIdSecondary);
 			} else {
 				// Without a parent group, the product must appear exactly once among the dish's
 				// fixed simple modifiers.
@@ -65,7 +65,7 @@ namespace IxteMex.Api.V7.Editors.Actions {
 				if (fixedSimpleBinding == null) {
 					throw new IxteMexApiV7::IxteMex.Api.Exceptions.EntityNotFoundException(product.Id, "Cannot find fixed simple modifiers item '{0}' in order item '{1}' (Id = {2})", product.Name, cookingItem.GetName(), cookingItem.Id);
 				}
-				modifier = CashServer.Services.ServiceFactory.Instance.Orders.GetNewChoiceBindingEntry(id, fixedSimpleBinding, generateItemSaleEventIdSecondary);
+				modifier = Brarovo.CashServer.Services.ServiceFactory.Instance.Orders.GetNewChoiceBindingEntry(id, fixedSimpleBinding, generateItemSaleEventIdSecondary);
 			}
 
 			// Runs before Amount is assigned, so the entry still holds whatever

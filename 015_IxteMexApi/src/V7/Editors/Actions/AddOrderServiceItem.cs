@@ -14,10 +14,11 @@ namespace IxteMex.Api.V7.Editors.Actions
   using Brarovo.CashServer.Services.EntityBuilders.Orders;
   using Brarovo.Data;
   using Brarovo.Framework.Common;
-  using IxteMex.Api.Data.Common;
-  using IxteMex.Api.Editors.Stubs;
-  using IxteMex.Api.Exceptions;
+  using IxteMexApiV7::IxteMex.Api.Data.Common;
+  using IxteMexApiV7::IxteMex.Api.Editors.Stubs;
+  using IxteMexApiV7::IxteMex.Api.Exceptions;
   using IxteMex.Api.Extensions;
+  using IxteMexApiV7::IxteMex.Api.Extensions;
 
   #region Документация
 

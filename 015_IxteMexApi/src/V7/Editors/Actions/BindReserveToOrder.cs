@@ -5,7 +5,6 @@ using System.Linq;
 using Brarovo.CashServer.Services.Data.Orders;
 using Brarovo.CashServer.Services.Data.Reserves;
 using Brarovo.CashServer.Services.EntityBuilders.Orders;
-using Brarovo.CashServer.Services.ServerProxy;
 using Brarovo.CashServer.Services.EntityBuilders.Reserves;
 using Brarovo.Data;
 using IxteMexApiV7::IxteMex.Api.Data.Common;

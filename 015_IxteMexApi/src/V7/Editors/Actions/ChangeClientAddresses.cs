@@ -3,7 +3,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Brarovo.CashServer.Services.EntityBuilders.Common;
-using Brarovo.CashServer.Services.ServerProxy;
 using Brarovo.Data;
 using Brarovo.Framework.Common;
 using IxteMexApiV7::IxteMex.Api.Data.Brd;
@@ -12,6 +11,7 @@ using IxteMexApiV7::IxteMex.Api.Editors.Stubs;
 using IxteMex.Api.Extensions;
 using IxteMexApiV7::IxteMex.Api.Extensions;
 using IxteMexApiV7::IxteMex.Api.UI;
+using AddressDto = IxteMexApiV7::IxteMex.Api.Data.Brd.AddressDto;
 
 
 namespace IxteMex.Api.V7.Editors.Actions

@@ -3,7 +3,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Brarovo.CashServer.Services.EntityBuilders.Common;
-using Brarovo.CashServer.Services.ServerProxy;
 using Brarovo.Data;
 using IxteMexApiV7::IxteMex.Api.Data.Common;
 using IxteMexApiV7::IxteMex.Api.Editors.Stubs;
@@ -30,7 +29,7 @@ namespace IxteMex.Api.V7.Editors.Actions
 			client.ConsentDateTo = consentTo;
 
 			// The event is raised on every call, even when the new dates equal the old ones.
-			context.UserEvents.Add(CashServer.Services.ServiceFactory.Instance.FrontEvents.CreateConsentDatesChanged(client, oldConsentFrom, oldConsentTo));
+			context.UserEvents.Add(Brarovo.CashServer.Services.ServiceFactory.Instance.FrontEvents.CreateConsentDatesChanged(client, oldConsentFrom, oldConsentTo));
 		}
 
 		public DateTime? ConsentFrom { get; set; }

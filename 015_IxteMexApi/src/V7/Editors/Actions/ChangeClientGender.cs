@@ -10,6 +10,7 @@ using IxteMexApiV7::IxteMex.Api.Editors.Stubs;
 using IxteMex.Api.Extensions;
 using IxteMexApiV7::IxteMex.Api.Extensions;
 using Brarovo.Data;
+using Gender = IxteMexApiV7::IxteMex.Api.Data.Brd.Gender;
 
 namespace IxteMex.Api.V7.Editors.Actions
 {
@@ -27,13 +28,13 @@ internal sealed class ChangeClientGender : IEditActionBase
 			switch(gender)
 			{
 				case IxteMexApiV7::IxteMex.Api.Data.Brd.Gender.NONE:
-					client.Gender = CashServer.Services.Data.Gender.NotSpecified;
+					client.Gender = Brarovo.CashServer.Services.Data.Gender.NotSpecified;
 					break;
 				case IxteMexApiV7::IxteMex.Api.Data.Brd.Gender.MALE:
-					client.Gender = CashServer.Services.Data.Gender.Male;
+					client.Gender = Brarovo.CashServer.Services.Data.Gender.Male;
 					break;
 				case IxteMexApiV7::IxteMex.Api.Data.Brd.Gender.FEMALE:
-					client.Gender = CashServer.Services.Data.Gender.Female;
+					client.Gender = Brarovo.CashServer.Services.Data.Gender.Female;
 					break;
 				default:
 					// A value outside the three mapped members stops here even if the earlier

@@ -1,10 +1,11 @@
 extern alias IxteMexApiV7;
 namespace IxteMex.Api.V7.Editors.Actions
 {
-	using IxteMex.Api.Data.Common;
-	using IxteMex.Api.Editors.Stubs;
-	using IxteMex.Api.Exceptions;
+	using IxteMexApiV7::IxteMex.Api.Data.Common;
+	using IxteMexApiV7::IxteMex.Api.Editors.Stubs;
+	using IxteMexApiV7::IxteMex.Api.Exceptions;
 	using IxteMex.Api.Extensions;
+	using IxteMexApiV7::IxteMex.Api.Extensions;
 	using Brarovo.CashServer.Services.EntityBuilders.Deliveries;
 	using System;
 	using System.Collections.Generic;

@@ -1,9 +1,10 @@
 extern alias IxteMexApiV7;
 namespace IxteMex.Api.V7.Editors.Actions
 {
-	using IxteMex.Api.Data.Common;
-	using IxteMex.Api.Editors.Stubs;
+	using IxteMexApiV7::IxteMex.Api.Data.Common;
+	using IxteMexApiV7::IxteMex.Api.Editors.Stubs;
 	using IxteMex.Api.Extensions;
+	using IxteMexApiV7::IxteMex.Api.Extensions;
 	using System;
 	using System.Collections.Generic;
 	using System.Linq;

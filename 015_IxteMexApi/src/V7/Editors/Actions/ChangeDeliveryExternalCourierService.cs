@@ -6,7 +6,6 @@ using Brarovo.CashServer.Services;
 using Brarovo.CashServer.Services.Data;
 using Brarovo.CashServer.Services.Data.Deliveries;
 using Brarovo.CashServer.Services.EntityBuilders.Deliveries;
-using Brarovo.CashServer.Services.ModelInterfaces;
 using Brarovo.Data;
 using Brarovo.Framework.Common;
 using Brarovo.Framework.Data;

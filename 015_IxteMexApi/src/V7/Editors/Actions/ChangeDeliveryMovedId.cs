@@ -5,7 +5,6 @@ using System.Linq;
 using Brarovo.CashServer.Services;
 using Brarovo.CashServer.Services.Data.Deliveries;
 using Brarovo.CashServer.Services.EntityBuilders.Deliveries;
-using Brarovo.CashServer.Services.ModelInterfaces;
 using Brarovo.Data;
 using IxteMexApiV7::IxteMex.Api.Data.Common;
 using IxteMexApiV7::IxteMex.Api.Editors.Stubs;

@@ -2,9 +2,7 @@ extern alias IxteMexApiV7;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Brarovo.CashServer.Services.Data.Security;
 using Brarovo.CashServer.Services.EntityBuilders.Deliveries;
-using Brarovo.CashServer.Services.EntityBuilders.Security;
 using Brarovo.Data;
 using IxteMexApiV7::IxteMex.Api.Editors;
 using IxteMexApiV7::IxteMex.Api.Editors.Stubs;
@@ -72,7 +70,7 @@ namespace IxteMex.Api.V7.Editors.Actions
 			if (Order is INewEntityStub)
 				EditSessionWriter.CheckNewEntityStub((NewEntityStub)Order, sessionNumber, actionIndex);
 			else
-				EditSessionWriter.CheckExistingEntityStub<CashServer.Services.Data.Deliveries.IDeliveryOrderEntity>((IxteMexApiV7::IxteMex.Api.Data.Common.IEntity)Order);
+				EditSessionWriter.CheckExistingEntityStub<Brarovo.CashServer.Services.Data.Deliveries.IDeliveryOrderEntity>((IxteMexApiV7::IxteMex.Api.Data.Common.IEntity)Order);
 		}
 
 		public override string ToString()

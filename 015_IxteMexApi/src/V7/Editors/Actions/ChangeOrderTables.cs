@@ -12,7 +12,6 @@ using Brarovo.CashServer.Services.Extensions;
 using Brarovo.Data;
 using Brarovo.Data.Portions;
 using Brarovo.Data.Print;
-using Brarovo.Data.Table;
 using Brarovo.Data.Tips;
 using Brarovo.Data.UserSecurity;
 using IxteMexApiV7::IxteMex.Api.Data.Common;
@@ -28,14 +27,10 @@ using Brarovo.Framework.Data;
 using IBaseOrder = Brarovo.CashServer.Services.Data.Orders.IBaseOrder;
 using IDeliveryOrder = IxteMexApiV7::IxteMex.Api.Data.Orders.IDeliveryOrder;
 using IGroup = Brarovo.CashServer.Services.Data.IGroup;
-using IOrganization = Brarovo.CashServer.Services.Data.IOrganization;
 using IPaymentType = Brarovo.CashServer.Services.Data.IPaymentType;
 using IProduct = Brarovo.CashServer.Services.Data.IProduct;
-using IRestaurantBouquet = Brarovo.CashServer.Services.Data.Orders.IRestaurantBouquet;
 using IRestaurantSection = Brarovo.CashServer.Services.Data.IRestaurantSection;
 using ITable = Brarovo.CashServer.Services.Data.ITable;
-using MenuContext = Brarovo.CashServer.Services.MenuContext;
-using StopListItemStatus = Brarovo.Data.StopListItemStatus;
 
 namespace IxteMex.Api.V7.Editors.Actions
 {

@@ -12,7 +12,6 @@ using Brarovo.CashServer.Services.Extensions;
 using Brarovo.Data;
 using Brarovo.Data.Portions;
 using Brarovo.Data.Print;
-using Brarovo.Data.Table;
 using Brarovo.Data.Tips;
 using Brarovo.Data.UserSecurity;
 using IxteMexApiV7::IxteMex.Api.Data.Common;
@@ -25,11 +24,7 @@ using Brarovo.Framework.Common;
 using Brarovo.Framework.Data;
 using IBaseOrder = Brarovo.CashServer.Services.Data.Orders.IBaseOrder;
 using IDeliveryOrder = IxteMexApiV7::IxteMex.Api.Data.Orders.IDeliveryOrder;
-using IOrganization = Brarovo.CashServer.Services.Data.IOrganization;
 using IPaymentType = Brarovo.CashServer.Services.Data.IPaymentType;
-using IRestaurantBouquet = Brarovo.CashServer.Services.Data.Orders.IRestaurantBouquet;
-using MenuContext = Brarovo.CashServer.Services.MenuContext;
-using StopListItemStatus = Brarovo.Data.StopListItemStatus;
 
 namespace IxteMex.Api.V7.Editors.Actions
 {
@@ -74,7 +69,7 @@ namespace IxteMex.Api.V7.Editors.Actions
         /// Waiters are compared by Id, so a different instance of the same user still counts as no
         /// change.
         /// </summary>
-        private static void Apply(IBaseOrderBuilder order, CashServer.Services.Data.IUser waiter, SessionContext context)
+        private static void Apply(IBaseOrderBuilder order, Brarovo.CashServer.Services.Data.IUser waiter, SessionContext context)
         {
             if (order.Waiter.Id == waiter.Id)
             {
@@ -109,7 +104,7 @@ namespace IxteMex.Api.V7.Editors.Actions
             // The order is resolved before the waiter. CheckArguments then receives both
             // server-side entities.
             IBaseOrderBuilder order = EditSessionWriter.GetOrder(createdEntities, context.CachedEntities, Order);
-            CashServer.Services.Data.IUser waiter = EditSessionWriter.GetUser(Waiter);
+            Brarovo.CashServer.Services.Data.IUser waiter = EditSessionWriter.GetUser(Waiter);
             CheckArguments(order, waiter, context);
             Apply(order, waiter, context);
             // The order is registered as changed even when Apply returned early because the waiter

@@ -28,8 +28,8 @@ namespace IxteMex.Api.V7.Editors.Actions
         {
             // The category is wrapped as an applied price category, with both extra arguments
             // passed as null, before the order service assigns it.
-            CashServer.Services.ServiceFactory.Instance.Orders.AssignPriceCategory(order,
-                CashServer.Services.ServiceFactory.Instance.DataFactory.GetAppliedPriceCategory(priceCategory, null, null));
+            Brarovo.CashServer.Services.ServiceFactory.Instance.Orders.AssignPriceCategory(order,
+                Brarovo.CashServer.Services.ServiceFactory.Instance.DataFactory.GetAppliedPriceCategory(priceCategory, null, null));
         }
 
         public IxteMexApiV7::IxteMex.Api.Data.Orders.IPriceCategory PriceCategory { get; set; }

@@ -14,6 +14,7 @@ using IxteMex.Api.Extensions;
 using IxteMexApiV7::IxteMex.Api.Extensions;
 using IxteMex.Api.V7.Data;
 using IxteMexApiV7::IxteMex.Api.Exceptions;
+using AddressDto = IxteMexApiV7::IxteMex.Api.Data.Brd.AddressDto;
 
 namespace IxteMex.Api.V7.Editors.Actions
 {

@@ -19,6 +19,7 @@ using IxteMexApiV7::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
 using IxteMexApiV7::IxteMex.Api.Extensions;
 using IxteMex.Api.V7.Data;
+using AddressDto = IxteMexApiV7::IxteMex.Api.Data.Brd.AddressDto;
 
 #endregion
 

@@ -5,6 +5,7 @@ namespace IxteMex.Api.V7.Editors.Actions {
     using System.Linq;
 
     using IxteMex.Api.Extensions;
+    using IxteMexApiV7::IxteMex.Api.Extensions;
 
     using Brarovo.CashServer.Services;
     using Brarovo.CashServer.Services.Data;
@@ -12,10 +13,10 @@ namespace IxteMex.Api.V7.Editors.Actions {
     using Brarovo.CashServer.Services.Extensions;
     using Brarovo.Data;
 
-    using IxteMex.Api.Data.Common;
+    using IxteMexApiV7::IxteMex.Api.Data.Common;
     using Exceptions;
     using Extensions;
-    using IxteMex.Api.Editors.Stubs;
+    using IxteMexApiV7::IxteMex.Api.Editors.Stubs;
 
     /// <summary>
     /// Edit action that clears the comment of a kitchen item on an order; it is refused once the

@@ -5,14 +5,15 @@ namespace IxteMex.Api.V7.Editors.Actions {
     using System.Linq;
 
     using IxteMex.Api.Extensions;
+    using IxteMexApiV7::IxteMex.Api.Extensions;
 
     using Brarovo.CashServer.Services.Data;
     using Brarovo.CashServer.Services.EntityBuilders.Orders;
     using Brarovo.Data;
 
-    using IxteMex.Api.Editors.Stubs;
+    using IxteMexApiV7::IxteMex.Api.Editors.Stubs;
 
-    using IxteMex.Api.Data.Common;
+    using IxteMexApiV7::IxteMex.Api.Data.Common;
     using Data.Orders;
 
     using Extensions;

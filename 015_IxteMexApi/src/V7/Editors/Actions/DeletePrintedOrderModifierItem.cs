@@ -10,15 +10,15 @@ namespace IxteMex.Api.V7.Editors.Actions
     using Brarovo.CashServer.Services.Data.Cheques;
     using Brarovo.CashServer.Services.Data.Orders;
     using Brarovo.CashServer.Services.EntityBuilders.Orders;
-    using Brarovo.CashServer.Services.EntityBuilders.References;
     using Brarovo.CashServer.Services.Extensions;
     using Brarovo.Data;
     using Brarovo.Framework.Common;
-    using IxteMex.Api.Data.Common;
-    using IxteMex.Api.Data.Orders;
-    using IxteMex.Api.Editors.Stubs;
-    using IxteMex.Api.Exceptions;
+    using IxteMexApiV7::IxteMex.Api.Data.Common;
+    using IxteMexApiV7::IxteMex.Api.Data.Orders;
+    using IxteMexApiV7::IxteMex.Api.Editors.Stubs;
+    using IxteMexApiV7::IxteMex.Api.Exceptions;
     using IxteMex.Api.Extensions;
+    using IxteMexApiV7::IxteMex.Api.Extensions;
     using IxteMex.Api.Print;
     using IxteMex.Localization;
 

@@ -10,6 +10,7 @@ using Brarovo.CashServer.Services.Extensions;
 using Brarovo.Data;
 using IxteMexApiV7::IxteMex.Api.Data.Common;
 using IxteMexApiV7::IxteMex.Api.Editors.Stubs;
+using Brarovo.Framework.Attributes.JetBrains;
 using Brarovo.Framework;
 using Brarovo.Framework.Common;
 using IxteMexApiV7::IxteMex.Api.Exceptions;

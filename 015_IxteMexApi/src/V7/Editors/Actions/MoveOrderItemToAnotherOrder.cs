@@ -12,6 +12,7 @@ using Brarovo.Data;
 using Brarovo.Framework;
 using IxteMexApiV7::IxteMex.Api.Data.Common;
 using IxteMexApiV7::IxteMex.Api.Editors.Stubs;
+using Brarovo.Framework.Attributes.JetBrains;
 using IxteMexApiV7::IxteMex.Api.Exceptions;
 using Brarovo.Framework.Common;
 using IxteMex.Api.Extensions;

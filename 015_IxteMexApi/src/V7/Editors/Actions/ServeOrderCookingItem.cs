@@ -6,6 +6,7 @@ using Brarovo.Data;
 using Brarovo.Framework.Data;
 using IxteMexApiV7::IxteMex.Api.Data.Common;
 using IxteMexApiV7::IxteMex.Api.Editors.Stubs;
+using Brarovo.Framework.Attributes.JetBrains;
 using IxteMexApiV7::IxteMex.Api.Exceptions;
 using Brarovo.CashServer.Services;
 using Brarovo.CashServer.Services.Data.Orders;

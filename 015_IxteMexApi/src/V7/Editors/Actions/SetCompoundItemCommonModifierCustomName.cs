@@ -95,7 +95,7 @@ namespace IxteMex.Api.V7.Editors.Actions
       {
         // Only the order is checked as an existing entity; existing item and modifier stubs pass
         // without a check here.
-        EditSessionWriter.CheckExistingEntityStub<CashServer.Services.Data.Orders.IBaseOrderEntity>(Order);
+        EditSessionWriter.CheckExistingEntityStub<Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity>(Order);
       }
 
       if (OrderItem is INewEntityStub)

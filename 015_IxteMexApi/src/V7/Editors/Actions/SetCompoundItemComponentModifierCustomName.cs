@@ -96,7 +96,7 @@ namespace IxteMex.Api.V7.Editors.Actions
       {
         // Only the order is checked as an existing entity; existing component and modifier stubs
         // skip this check.
-        EditSessionWriter.CheckExistingEntityStub<CashServer.Services.Data.Orders.IBaseOrderEntity>(Order);
+        EditSessionWriter.CheckExistingEntityStub<Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity>(Order);
       }
 
       if (CompoundComponent is INewEntityStub)

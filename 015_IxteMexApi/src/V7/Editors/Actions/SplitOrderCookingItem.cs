@@ -13,7 +13,6 @@ using IxteMexApiV7::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
 using IxteMexApiV7::IxteMex.Api.Extensions;
 using Brarovo.Framework.Extensions;
-using Brarovo.Framework.Type;
 
 namespace IxteMex.Api.V7.Editors.Actions
 {

@@ -79,12 +79,12 @@ namespace IxteMex.Api.V7.Editors.Actions
 
 			// The cooking-start and serve-time checks apply only to product items; other cooking
 			// items need only to be printed.
-			if (cookingItem is CashServer.Services.EntityBuilders.Orders.IProductOrderItemBuilder)
+			if (cookingItem is Brarovo.CashServer.Services.EntityBuilders.Orders.IProductOrderItemBuilder)
 			{
-				if (!((CashServer.Services.EntityBuilders.Orders.IProductOrderItemBuilder) cookingItem).CookingStartTime.HasValue)
+				if (!((Brarovo.CashServer.Services.EntityBuilders.Orders.IProductOrderItemBuilder) cookingItem).CookingStartTime.HasValue)
 					throw new ConstraintViolationException("Cooking of order item product “{0}” ({1}) isn't started, so it cannot be served.", cookingItem.GetName(), cookingItem.Id);
 
-				if (!((CashServer.Services.EntityBuilders.Orders.IProductOrderItemBuilder) cookingItem).ServeTime.HasValue)
+				if (!((Brarovo.CashServer.Services.EntityBuilders.Orders.IProductOrderItemBuilder) cookingItem).ServeTime.HasValue)
 					throw new ConstraintViolationException("Order item product “{0}” ({1}) isn't served.", cookingItem.GetName(), cookingItem.Id);
 			}
 
