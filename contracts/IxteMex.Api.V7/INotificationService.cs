@@ -54,21 +54,21 @@ namespace IxteMex.Api
         INotification<(IxteMex.Api.Data.Orders.IOrder order, Api.Data.Security.IUser user, IViewManager viewManager)> BeforeDeleteOrder { get; }
         INotification<(IxteMex.Api.Data.Orders.IOrder order, IReadOnlyCollection<IOrderRootItem> deletedRootItems, IReadOnlyCollection<IOrderModifierItem> deletedModifierItems, IDeletionMethod deletionMethod, Api.Data.Security.IUser user, IViewManager viewManager)> BeforeDeletePrintedItems { get; }
         INotification<(IxteMex.Api.Data.Orders.IOrder order, IOperationService operations, IViewManager viewManager)> BeforeDoCheque { get; }
-        INotification<ValueTuple<IOrder, IUser, IOperationService, IViewManager>> BeforeOrderBill { get; }
-        INotification<ValueTuple<IOrder, IReadOnlyCollection<IOrderCookingItem>, IViewManager>> BeforeServiceCheque { get; }
+        INotification<(IOrder order, IUser user, IOperationService operations, IViewManager viewManager)> BeforeOrderBill { get; }
+        INotification<(IOrder order, IReadOnlyCollection<IOrderCookingItem> cookings, IViewManager viewManager)> BeforeServiceCheque { get; }
         INotification<(IxteMex.Api.Data.Orders.IOrder order, bool isPreliminary), IPointOfSale> BillChequePosResolving { get; }
         INotification<Guid, BillCheque> BillChequePrinting { get; }
-        INotification<ValueTuple<IReceiptPrinter, IViewManager>> CafeSessionClosing { get; }
-        INotification<ValueTuple<IReceiptPrinter, IViewManager>> CafeSessionOpening { get; }
+        INotification<(IReceiptPrinter printer, IViewManager view)> CafeSessionClosing { get; }
+        INotification<(IReceiptPrinter printer, IViewManager view)> CafeSessionOpening { get; }
         INotification<Guid, CashCheque> CashChequePrinting { get; }
         INotification<(CultureInfo oldCulture, CultureInfo newCulture)> CurrentCultureChanged { get; }
-        INotification<ValueTuple<IOrder, IPointOfSale, IOperationService, IViewManager, INavigatingToPaymentScreenOperationContext>> NavigatingToPaymentScreen { get; }
+        INotification<(IOrder order, IPointOfSale restaurantSection, IOperationService operations, IViewManager viewManager, INavigatingToPaymentScreenOperationContext operationContext)> NavigatingToPaymentScreen { get; }
         INotification<(string barcode, IxteMex.Api.Data.Orders.IOrder order, IOperationService operations, IViewManager viewManager), bool> OrderEditBarcodeScanned { get; }
         INotification<(CardInputDialogResult barcode, IxteMex.Api.Data.Orders.IOrder order, IOperationService operations, IViewManager viewManager), bool> OrderEditCardSlided { get; }
         INotification<(IxteMex.Api.Data.Orders.IOrder order, Guid[] cashRegistersBusinessIds, Api.Data.Security.IUser user)> OrderSplittedByCashRegisters { get; }
-        INotification<ValueTuple<IOrder, Guid, IUser>> OrderStorned { get; }
-        INotification<ValueTuple<PaymentScreenUpdatedContext, IViewManager>> PaymentScreenUpdated { get; }
-        INotification<ValueTuple<IOrder, IOperationService, IViewManager>> ServiceChequePrinted { get; }
+        INotification<(IOrder order, Guid menuItemId, IUser user)> OrderStorned { get; }
+        INotification<(PaymentScreenUpdatedContext updatedContext, IViewManager viewManager)> PaymentScreenUpdated { get; }
+        INotification<(IOrder order, IOperationService operations, IViewManager view)> ServiceChequePrinted { get; }
 
         IObservable<EntityChangedEventArgs<ICafeSession>> CafeSessionChanged { get; }
         IObservable<decimal> ChangeSumChanged { get; }

@@ -29,11 +29,11 @@ namespace IxteMex.Api
     public interface IOperationServiceInternal
     {
         void AddBraratroCardReferrerToOrder(IOrder order, Guid referrerId);
-        System.IDisposable AddButtonToClosedOrderScreen(string caption, IRemotableAction<(IViewManager viewManager, IOrder order, ICashRegisterInfo cashRegister)> callback, string iconGeometry);
+        System.IDisposable AddButtonToClosedOrderScreen(string caption, IRemotableAction<(IViewManager viewManager, IOrder closedOrder, ICashRegisterInfo cashRegister)> callback, string iconGeometry);
         IDisposable AddButtonToClosedOrderScreen(string caption, RemotableAction<(IViewManager viewManager, IOrder order, ICashRegisterInfo cashRegisterInfo)> callback, string iconGeometry);
         System.IDisposable AddButtonToOrderEditScreen(string caption, IRemotableAction<(IOrder order, IOperationService operationService, IViewManager viewManager)> callback, string iconGeometry);
         IDisposable AddButtonToOrderEditScreen(string caption, RemotableAction<(IOrder order, IOperationService operation, IViewManager viewManager)> callback, string iconGeometry);
-        (Guid, System.IDisposable) AddButtonToPaymentScreen(string caption, bool isChecked, bool isEnabled, IRemotableAction<(IOrder order, IOperationService operationService, IViewManager viewManager, (Guid buttonid, string caption, bool isChecked, string iconGeometry))> callback, string iconGeometry);
+        (Guid buttonId, System.IDisposable disposable) AddButtonToPaymentScreen(string caption, bool isChecked, bool isEnabled, IRemotableAction<(IOrder order, IOperationService operationService, IViewManager viewManager, (Guid paymentTypeId, string groupName, bool isChecked, string iconGeometry) parameters)> callback, string iconGeometry);
         (Guid buttonId, IDisposable disposable) AddButtonToPaymentScreen(string caption, bool isChecked, bool isEnabled, RemotableAction<(IOrder order, IOperationService operation, IViewManager viewManager, (Guid buttonId, string caption, bool isChecked, string iconGeometry))> callback, string iconGeometry);
         System.IDisposable AddButtonToPluginsMenu(string caption, IRemotableAction<(IViewManager viewManager, IReceiptPrinter receiptPrinter)> callback);
         IDisposable AddButtonToPluginsMenu(string caption, RemotableAction<(IViewManager viewManager, IReceiptPrinter receiptPrinter)> callback);
@@ -105,7 +105,7 @@ namespace IxteMex.Api
         IReadOnlyList<IDiscountCard> GetDiscountCards();
         IReadOnlyList<IDiscountType> GetDiscountTypes();
         IReadOnlyList<IDonationType> GetDonationTypesCompatibleWith(IOrder order);
-        IReadOnlyList<(int displayOrder, string type, string url)> GetExternalOperations();
+        IReadOnlyList<(int PluginId, string ServiceName, string Method)> GetExternalOperations();
         IFrontDeliverySettings GetFrontDeliverySettings();
         IReadOnlyList<IGroupModifier> GetGroupModifiers(IProduct product, IPriceCategory priceCategory);
         HierarchicalMenu GetHierarchicalMenu();
@@ -188,12 +188,12 @@ namespace IxteMex.Api
         void PrintReceiptCheque(Guid cashRegisterId, IxteMex.Api.Data.Print.Document document);
         void PrintTableReservedCheque(ICredentials credentials, IReserve reserve);
         void ProcessPrepay(ICredentials credentials, IOrder order, IPaymentItem paymentItem, ChequeAdditionalInfo chequeAdditionalInfo, OrganizationDetailsInfo organizationDetailsInfo);
-        System.IDisposable RegisterBeforePrintDocumentHandler(IRemotableFunc<(Guid OrderId, Document PrintingDocument), IxteMex.Api.Data.Cheques.TextDocumentExtensions> callback);
+        System.IDisposable RegisterBeforePrintDocumentHandler(IRemotableFunc<(Guid visitId, Document document), IxteMex.Api.Data.Cheques.TextDocumentExtensions> callback);
         IDisposable RegisterCashRegisterFactory(ICashRegisterFactory cashRegisterFactory);
         IDisposable RegisterChequeTaskProcessor(IChequeTaskProcessor chequeTaskProcessor);
         System.IDisposable RegisterCustomRoundingHandler(IRemotableFunc<IOrder, decimal> callback);
         void RegisterDeliveryTerminal(Guid deliveryTerminalId);
-        IDisposable RegisterExternalCourierServicesProvider(string providerId, IRemotableFunc<(Guid, string)[]> getServicesCallback);
+        IDisposable RegisterExternalCourierServicesProvider(string providerId, IRemotableFunc<(Guid ExternalId, string Name)[]> getServicesCallback);
         IDisposable RegisterExternalCourierServicesProvider(string providerId, RemotableFunc<(Guid courierServiceId, string courierServiceName)[]> getServicesCallback);
         IDisposable RegisterExternalOperation(string serviceName, string operationName, IRemotableFunc<(byte[] Request, string TerminalName, int TerminalExtensionId, Guid TerminalId), byte[]> callback);
         IDisposable RegisterExternalOperation(string serviceName, string operationName, RemotableFunc<(byte[], string, int, Guid), byte[]> callback);

@@ -26,6 +26,7 @@ using IUser = IxteMexApiV7::IxteMex.Api.Data.Security.IUser;
 namespace IxteMex.Api.V7
 {
 	using IxteMexApiV7::IxteMex.Api;
+	using IReceiptPrinter = IxteMexApiV7::IxteMex.Api.Extensions.IReceiptPrinter;
 	internal sealed partial class PluginPrinter : DisconnectableMarshalByRefObject, IReceiptPrinter
 	{
 		/// <summary>
@@ -403,14 +404,14 @@ namespace IxteMex.Api.V7
 		/// All message-box calls go through here so that the disposed and background checks run
 		/// before dispatching to the UI thread.
 		/// </summary>
-		private TResult Show<TResult>(Func<Common.MVCFramework.IMessageBox, TResult> func)
+		private TResult Show<TResult>(Func<IxteMex.Common.Ui.MvcFramework.IMessageBox, TResult> func)
 		{
 			CheckNotDisposed();
 			CheckNotBackground();
 			return UiDispatcher.Execute(() => func(Controller.ViewManager.MessageBox));
 		}
 
-		private void Show(Action<Common.MVCFramework.IMessageBox> action)
+		private void Show(Action<IxteMex.Common.Ui.MvcFramework.IMessageBox> action)
 		{
 			// Unit.Default stands in for a return value so that void actions can reuse the generic
 			// path.

@@ -13,7 +13,7 @@ namespace IxteMex.Api.V7
     /// </summary>
     sealed class LicensingService : MarshalByRefObject, ILicensingService
     {
-        static readonly Brarovo.CashServer.Services.Logging.ILog Log = Framework.Common.ILoggingFactoryExtensions.GetLogger<OperationServiceInternal>(Framework.Common.LogFactory.Instance);
+        static readonly log4net.ILog Log = Brarovo.Framework.Common.ILoggingFactoryExtensions.GetLogger<OperationServiceInternal>(Brarovo.Framework.Common.LogFactory.Instance);
 
         readonly IPluginHost plugin;
 
@@ -56,7 +56,7 @@ namespace IxteMex.Api.V7
             }
             catch( Brarovo.CashServer.Services.Licensing.InsufficientLicenseException ex ) {
                 Log.Debug(ex.Message);
-                throw new Exceptions.InsufficientLicenseException(
+                throw new IxteMexApiV7::IxteMex.Api.Exceptions.InsufficientLicenseException(
                     "Cannot acquire slot for module {0} and client {1}: {2}.",
                     moduleId,
                     clientId,

@@ -22,6 +22,8 @@ using IxteMex.Api.V7.Extensions;
 namespace IxteMex.Api.V7
 {
     using IxteMexApiV7::IxteMex.Api;
+    using ExternalOperationChangedEventArgs = IxteMexApiV7::IxteMex.Api.Data.Common.ExternalOperationChangedEventArgs;
+    using IReceiptPrinter = IxteMexApiV7::IxteMex.Api.Extensions.IReceiptPrinter;
     internal sealed partial class NotificationService : MarshalByRefObject, INotificationService
     {
         /// <summary>

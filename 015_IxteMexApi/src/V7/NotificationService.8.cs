@@ -29,6 +29,8 @@ using UnexpectedInternalException = IxteMexApiV7::IxteMex.Api.Exceptions.Unexpec
 namespace IxteMex.Api.V7
 {
     using IxteMexApiV7::IxteMex.Api;
+    using ExternalOperationChangedEventArgs = IxteMexApiV7::IxteMex.Api.Data.Common.ExternalOperationChangedEventArgs;
+    using IReceiptPrinter = IxteMexApiV7::IxteMex.Api.Extensions.IReceiptPrinter;
     using IxteMexApiV7::IxteMex.Api.Data.Brd;
     using IxteMexApiV7::IxteMex.Api.Data.Cheques;
     using IxteMexApiV7::IxteMex.Api.Data.Common;
@@ -44,7 +46,7 @@ namespace IxteMex.Api.V7
     using IxteMexApiV7::IxteMex.Api.Data.PreliminaryOrders;
     using IxteMexApiV7::IxteMex.Api.Data.Security;
     using IxteMexApiV7::IxteMex.Api.Data.Taxes;
-    using V7Api = IxteMex.Api;
+    using V7Api = IxteMexApiV7::IxteMex.Api;
 
     sealed partial class NotificationService : MarshalByRefObject, INotificationService
     {
@@ -149,7 +151,7 @@ namespace IxteMex.Api.V7
                         .Concat(args.ClosedSessions))
                     .Select(user => new
                         EntityChangedEventArgs<IUser>(new Projector().CreateFrom(user),
-                            Api.Data.Common.EntityEventType.Updated));
+                            IxteMexApiV7::IxteMex.Api.Data.Common.EntityEventType.Updated));
 
                 // Merge interleaves the two sources in arrival order. There is no ordering
                 // guarantee between a store event and a session event for the same user.
@@ -257,8 +259,8 @@ namespace IxteMex.Api.V7
                 return
                     Services.ServerEntities.GetObserverableFor<Brarovo.CashServer.Services.Data.IRole>()
                         .ObserveOn(Scheduler.Default)
-                        .Select(e => new EntityChangedEventArgs<Api.Data.Security.IRole>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi()))
-                        .CatchToLog<EntityChangedEventArgs<Api.Data.Security.IRole>, UnexpectedInternalException>(plugin.Name, "RoleChanged", Log, CreateUnexpectedException)
+                        .Select(e => new EntityChangedEventArgs<IxteMexApiV7::IxteMex.Api.Data.Security.IRole>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi()))
+                        .CatchToLog<EntityChangedEventArgs<IxteMexApiV7::IxteMex.Api.Data.Security.IRole>, UnexpectedInternalException>(plugin.Name, "RoleChanged", Log, CreateUnexpectedException)
                         .ForEachSubscription(plugin.AddResource)
                         .RemotableForever();
             }
@@ -271,8 +273,8 @@ namespace IxteMex.Api.V7
                 return
                     Services.ServerEntities.GetObserverableFor<Brarovo.CashServer.Services.Data.ITable>()
                         .ObserveOn(Scheduler.Default)
-                        .Select(e => new EntityChangedEventArgs<Api.Data.Organization.Sections.ITable>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi()))
-                        .CatchToLog<EntityChangedEventArgs<Api.Data.Organization.Sections.ITable>, UnexpectedInternalException>(plugin.Name, "TableChanged", Log, CreateUnexpectedException)
+                        .Select(e => new EntityChangedEventArgs<IxteMexApiV7::IxteMex.Api.Data.Organization.Sections.ITable>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi()))
+                        .CatchToLog<EntityChangedEventArgs<IxteMexApiV7::IxteMex.Api.Data.Organization.Sections.ITable>, UnexpectedInternalException>(plugin.Name, "TableChanged", Log, CreateUnexpectedException)
                         .ForEachSubscription(plugin.AddResource)
                         .RemotableForever();
             }
@@ -364,7 +366,7 @@ namespace IxteMex.Api.V7
         /// <summary>
         /// Compound item templates are projected from modifier schema entities.
         /// </summary>
-        public IObservable<EntityChangedEventArgs<Api.Data.Assortment.ICompoundItemTemplate>> CompoundItemTemplateChanged
+        public IObservable<EntityChangedEventArgs<IxteMexApiV7::IxteMex.Api.Data.Assortment.ICompoundItemTemplate>> CompoundItemTemplateChanged
         {
             get
             {
@@ -381,21 +383,21 @@ namespace IxteMex.Api.V7
             }
         }
 
-        public IObservable<EntityChangedEventArgs<Api.Data.Orders.IRemovalType>> RemovalTypeChanged
+        public IObservable<EntityChangedEventArgs<IxteMexApiV7::IxteMex.Api.Data.Orders.IRemovalType>> RemovalTypeChanged
         {
             get
             {
                 return
                     Services.ServerEntities.GetObserverableFor<Brarovo.CashServer.Services.Data.IRemovalType>()
                         .ObserveOn(Scheduler.Default)
-                        .Select(e => new EntityChangedEventArgs<Api.Data.Orders.IRemovalType>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi()))
-                        .CatchToLog<EntityChangedEventArgs<Api.Data.Orders.IRemovalType>, UnexpectedInternalException>(plugin.Name, "RemovalTypeChanged", Log, CreateUnexpectedException)
+                        .Select(e => new EntityChangedEventArgs<IxteMexApiV7::IxteMex.Api.Data.Orders.IRemovalType>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi()))
+                        .CatchToLog<EntityChangedEventArgs<IxteMexApiV7::IxteMex.Api.Data.Orders.IRemovalType>, UnexpectedInternalException>(plugin.Name, "RemovalTypeChanged", Log, CreateUnexpectedException)
                         .ForEachSubscription(plugin.AddResource)
                         .RemotableForever();
             }
         }
 
-        public IObservable<EntityChangedEventArgs<Api.Data.Orders.IOrder>> OrderChanged
+        public IObservable<EntityChangedEventArgs<IxteMexApiV7::IxteMex.Api.Data.Orders.IOrder>> OrderChanged
         {
             get
             {
@@ -403,14 +405,14 @@ namespace IxteMex.Api.V7
                 return
                     Services.FrontEntities.GetObserverableFor<IBaseOrderEntity>()
                         .ObserveOn(Scheduler.Default)
-                        .Select(e => new EntityChangedEventArgs<Api.Data.Orders.IOrder>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi()))
-                        .CatchToLog<EntityChangedEventArgs<Api.Data.Orders.IOrder>, UnexpectedInternalException>(plugin.Name, "OrderChanged", Log, CreateUnexpectedException)
+                        .Select(e => new EntityChangedEventArgs<IxteMexApiV7::IxteMex.Api.Data.Orders.IOrder>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi()))
+                        .CatchToLog<EntityChangedEventArgs<IxteMexApiV7::IxteMex.Api.Data.Orders.IOrder>, UnexpectedInternalException>(plugin.Name, "OrderChanged", Log, CreateUnexpectedException)
                         .ForEachSubscription(plugin.AddResource)
                         .RemotableForever();
             }
         }
 
-        public IObservable<EntityChangedEventArgs<Api.Data.Orders.IDeliveryOrder>> DeliveryOrderChanged
+        public IObservable<EntityChangedEventArgs<IxteMexApiV7::IxteMex.Api.Data.Orders.IDeliveryOrder>> DeliveryOrderChanged
         {
             get
             {
@@ -419,50 +421,50 @@ namespace IxteMex.Api.V7
                 return
                     Services.FrontEntities.GetObserverableFor<IDeliveryOrderEntity>()
                         .ObserveOn(Scheduler.Default)
-                        .Select(e => new EntityChangedEventArgs<Api.Data.Orders.IDeliveryOrder>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi()))
-                        .CatchToLog<EntityChangedEventArgs<Api.Data.Orders.IDeliveryOrder>, UnexpectedInternalException>(plugin.Name, "DeliveryOrderChanged", Log, CreateUnexpectedException)
+                        .Select(e => new EntityChangedEventArgs<IxteMexApiV7::IxteMex.Api.Data.Orders.IDeliveryOrder>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi()))
+                        .CatchToLog<EntityChangedEventArgs<IxteMexApiV7::IxteMex.Api.Data.Orders.IDeliveryOrder>, UnexpectedInternalException>(plugin.Name, "DeliveryOrderChanged", Log, CreateUnexpectedException)
                         .ForEachSubscription(plugin.AddResource)
                         .RemotableForever();
             }
         }
 
-        public IObservable<EntityChangedEventArgs<Api.Data.Orders.IPriceCategory>> PriceCategoryChanged
+        public IObservable<EntityChangedEventArgs<IxteMexApiV7::IxteMex.Api.Data.Orders.IPriceCategory>> PriceCategoryChanged
         {
             get
             {
                 return
                     Services.ServerEntities.GetObserverableFor<IClientPriceCategory>()
                         .ObserveOn(Scheduler.Default)
-                        .Select(e => new EntityChangedEventArgs<Api.Data.Orders.IPriceCategory>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi()))
-                        .CatchToLog<EntityChangedEventArgs<Api.Data.Orders.IPriceCategory>, UnexpectedInternalException>(plugin.Name, "PriceCategoryChanged", Log, CreateUnexpectedException)
+                        .Select(e => new EntityChangedEventArgs<IxteMexApiV7::IxteMex.Api.Data.Orders.IPriceCategory>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi()))
+                        .CatchToLog<EntityChangedEventArgs<IxteMexApiV7::IxteMex.Api.Data.Orders.IPriceCategory>, UnexpectedInternalException>(plugin.Name, "PriceCategoryChanged", Log, CreateUnexpectedException)
                         .ForEachSubscription(plugin.AddResource)
                         .RemotableForever();
             }
         }
 
-        public IObservable<EntityChangedEventArgs<Api.Data.Orders.IDiscountType>> DiscountTypeChanged
+        public IObservable<EntityChangedEventArgs<IxteMexApiV7::IxteMex.Api.Data.Orders.IDiscountType>> DiscountTypeChanged
         {
             get
             {
                 return
                     Services.ServerEntities.GetObserverableFor<IBaseDiscountType>()
                         .ObserveOn(Scheduler.Default)
-                        .Select(e => new EntityChangedEventArgs<Api.Data.Orders.IDiscountType>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi()))
-                        .CatchToLog<EntityChangedEventArgs<Api.Data.Orders.IDiscountType>, UnexpectedInternalException>(plugin.Name, "DiscountTypeChanged", Log, CreateUnexpectedException)
+                        .Select(e => new EntityChangedEventArgs<IxteMexApiV7::IxteMex.Api.Data.Orders.IDiscountType>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi()))
+                        .CatchToLog<EntityChangedEventArgs<IxteMexApiV7::IxteMex.Api.Data.Orders.IDiscountType>, UnexpectedInternalException>(plugin.Name, "DiscountTypeChanged", Log, CreateUnexpectedException)
                         .ForEachSubscription(plugin.AddResource)
                         .RemotableForever();
             }
         }
 
-        public IObservable<EntityChangedEventArgs<Api.Data.Orders.IDiscountCard>> DiscountCardChanged
+        public IObservable<EntityChangedEventArgs<IxteMexApiV7::IxteMex.Api.Data.Orders.IDiscountCard>> DiscountCardChanged
         {
             get
             {
                 return
                     Services.ServerEntities.GetObserverableFor<Brarovo.CashServer.Services.Data.IDiscountCard>()
                         .ObserveOn(Scheduler.Default)
-                        .Select(e => new EntityChangedEventArgs<Api.Data.Orders.IDiscountCard>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi()))
-                        .CatchToLog<EntityChangedEventArgs<Api.Data.Orders.IDiscountCard>, UnexpectedInternalException>(plugin.Name, "DiscountCardChanged", Log, CreateUnexpectedException)
+                        .Select(e => new EntityChangedEventArgs<IxteMexApiV7::IxteMex.Api.Data.Orders.IDiscountCard>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi()))
+                        .CatchToLog<EntityChangedEventArgs<IxteMexApiV7::IxteMex.Api.Data.Orders.IDiscountCard>, UnexpectedInternalException>(plugin.Name, "DiscountCardChanged", Log, CreateUnexpectedException)
                         .ForEachSubscription(plugin.AddResource)
                         .RemotableForever();
             }
@@ -477,23 +479,23 @@ namespace IxteMex.Api.V7
                         .ObserveOn(Scheduler.Default)
                         .Select(
                             e =>
-                                new EntityChangedEventArgs<Api.Data.Kitchen.IKitchenOrder>(new Projector().CreateFrom(e.Entity),
+                                new EntityChangedEventArgs<IxteMexApiV7::IxteMex.Api.Data.Kitchen.IKitchenOrder>(new Projector().CreateFrom(e.Entity),
                                     e.EventType.ToApi()))
-                        .CatchToLog<EntityChangedEventArgs<Api.Data.Kitchen.IKitchenOrder>, UnexpectedInternalException>(plugin.Name, "KitchenOrderChanged", Log, CreateUnexpectedException)
+                        .CatchToLog<EntityChangedEventArgs<IxteMexApiV7::IxteMex.Api.Data.Kitchen.IKitchenOrder>, UnexpectedInternalException>(plugin.Name, "KitchenOrderChanged", Log, CreateUnexpectedException)
                         .ForEachSubscription(plugin.AddResource)
                         .RemotableForever();
             }
         }
 
-        public IObservable<EntityChangedEventArgs<Api.Data.PreliminaryOrders.IPreliminaryOrder>> PreliminaryOrderChanged
+        public IObservable<EntityChangedEventArgs<IxteMexApiV7::IxteMex.Api.Data.PreliminaryOrders.IPreliminaryOrder>> PreliminaryOrderChanged
         {
             get
             {
                 return
                     Services.FrontEntities.GetObserverableFor<Brarovo.CashServer.Services.Data.PreliminaryOrders.IPreliminaryOrder>()
                         .ObserveOn(Scheduler.Default)
-                        .Select(e => new EntityChangedEventArgs<Api.Data.PreliminaryOrders.IPreliminaryOrder>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi()))
-                        .CatchToLog<EntityChangedEventArgs<Api.Data.PreliminaryOrders.IPreliminaryOrder>, UnexpectedInternalException>(plugin.Name, "PreliminaryOrderChanged", Log, CreateUnexpectedException)
+                        .Select(e => new EntityChangedEventArgs<IxteMexApiV7::IxteMex.Api.Data.PreliminaryOrders.IPreliminaryOrder>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi()))
+                        .CatchToLog<EntityChangedEventArgs<IxteMexApiV7::IxteMex.Api.Data.PreliminaryOrders.IPreliminaryOrder>, UnexpectedInternalException>(plugin.Name, "PreliminaryOrderChanged", Log, CreateUnexpectedException)
                         .ForEachSubscription(plugin.AddResource)
                         .RemotableForever();
             }
@@ -513,7 +515,7 @@ namespace IxteMex.Api.V7
             }
         }
 
-        public IObservable<EntityChangedEventArgs<Api.Data.Brd.IDeliveryCancelCause>> DeliveryCancelCauseChanged
+        public IObservable<EntityChangedEventArgs<IxteMexApiV7::IxteMex.Api.Data.Brd.IDeliveryCancelCause>> DeliveryCancelCauseChanged
         {
             get
             {
@@ -531,14 +533,14 @@ namespace IxteMex.Api.V7
         /// This is the same pipeline as the other entity streams, written as an expression body. It
         /// is still built anew on every access.
         /// </summary>
-        public IObservable<EntityChangedEventArgs<Api.Data.Brd.IReserve>> ReserveChanged => Services.FrontEntities.GetObserverableFor<IReserveEntity>()
+        public IObservable<EntityChangedEventArgs<IxteMexApiV7::IxteMex.Api.Data.Brd.IReserve>> ReserveChanged => Services.FrontEntities.GetObserverableFor<IReserveEntity>()
                 .ObserveOn(Scheduler.Default)
                 .Select(e => new EntityChangedEventArgs<V7Api.Data.Brd.IReserve>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi()))
                 .CatchToLog<EntityChangedEventArgs<V7Api.Data.Brd.IReserve>, UnexpectedInternalException>(plugin.Name, "ReserveChanged", Log, CreateUnexpectedException)
                 .ForEachSubscription(plugin.AddResource)
                 .RemotableForever();
 
-        public IObservable<EntityChangedEventArgs<Api.Data.Brd.IRegion>> RegionChanged
+        public IObservable<EntityChangedEventArgs<IxteMexApiV7::IxteMex.Api.Data.Brd.IRegion>> RegionChanged
         {
             get
             {
@@ -552,7 +554,7 @@ namespace IxteMex.Api.V7
             }
         }
 
-        public IObservable<EntityChangedEventArgs<Api.Data.Brd.ICity>> CityChanged
+        public IObservable<EntityChangedEventArgs<IxteMexApiV7::IxteMex.Api.Data.Brd.ICity>> CityChanged
         {
             get
             {
@@ -571,7 +573,7 @@ namespace IxteMex.Api.V7
         /// get one item per street and no event type, so this stream alone does not tell additions
         /// from deletions.
         /// </summary>
-        public IObservable<Api.Data.Brd.IStreet> StreetChanged
+        public IObservable<IxteMexApiV7::IxteMex.Api.Data.Brd.IStreet> StreetChanged
         {
             get
             {
@@ -590,7 +592,7 @@ namespace IxteMex.Api.V7
             }
         }
 
-        public IObservable<Api.Data.Brd.IClient> ClientChanged
+        public IObservable<IxteMexApiV7::IxteMex.Api.Data.Brd.IClient> ClientChanged
         {
             get
             {
@@ -610,7 +612,7 @@ namespace IxteMex.Api.V7
             }
         }
 
-        public IObservable<EntityChangedEventArgs<Api.Data.Brd.IMarketingSource>> MarketingSourceChanged
+        public IObservable<EntityChangedEventArgs<IxteMexApiV7::IxteMex.Api.Data.Brd.IMarketingSource>> MarketingSourceChanged
         {
             get
             {
@@ -624,35 +626,35 @@ namespace IxteMex.Api.V7
             }
         }
 
-        public IObservable<EntityChangedEventArgs<Api.Data.Payments.IPaymentType>> PaymentTypeChanged
+        public IObservable<EntityChangedEventArgs<IxteMexApiV7::IxteMex.Api.Data.Payments.IPaymentType>> PaymentTypeChanged
         {
             get
             {
                 return
                     Services.ServerEntities.GetObserverableFor<Brarovo.CashServer.Services.Data.IPaymentType>()
                         .ObserveOn(Scheduler.Default)
-                        .Select(e => new EntityChangedEventArgs<Api.Data.Payments.IPaymentType>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi()))
-                        .CatchToLog<EntityChangedEventArgs<Api.Data.Payments.IPaymentType>, UnexpectedInternalException>(plugin.Name, "PaymentTypeChanged", Log, CreateUnexpectedException)
+                        .Select(e => new EntityChangedEventArgs<IxteMexApiV7::IxteMex.Api.Data.Payments.IPaymentType>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi()))
+                        .CatchToLog<EntityChangedEventArgs<IxteMexApiV7::IxteMex.Api.Data.Payments.IPaymentType>, UnexpectedInternalException>(plugin.Name, "PaymentTypeChanged", Log, CreateUnexpectedException)
                         .ForEachSubscription(plugin.AddResource)
                         .RemotableForever();
             }
         }
 
-        public IObservable<EntityChangedEventArgs<Api.Data.Payments.IDonationType>> DonationTypeChanged
+        public IObservable<EntityChangedEventArgs<IxteMexApiV7::IxteMex.Api.Data.Payments.IDonationType>> DonationTypeChanged
         {
             get
             {
                 return
                     Services.ServerEntities.GetObserverableFor<Brarovo.CashServer.Services.Data.IDonationType>()
                         .ObserveOn(Scheduler.Default)
-                        .Select(e => new EntityChangedEventArgs<Api.Data.Payments.IDonationType>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi()))
-                        .CatchToLog<EntityChangedEventArgs<Api.Data.Payments.IDonationType>, UnexpectedInternalException>(plugin.Name, "DonationTypeChanged", Log, CreateUnexpectedException)
+                        .Select(e => new EntityChangedEventArgs<IxteMexApiV7::IxteMex.Api.Data.Payments.IDonationType>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi()))
+                        .CatchToLog<EntityChangedEventArgs<IxteMexApiV7::IxteMex.Api.Data.Payments.IDonationType>, UnexpectedInternalException>(plugin.Name, "DonationTypeChanged", Log, CreateUnexpectedException)
                         .ForEachSubscription(plugin.AddResource)
                         .RemotableForever();
             }
         }
 
-        public IObservable<EntityChangedEventArgs<Api.Data.Taxes.ITaxCategory>> TaxCategoryChanged
+        public IObservable<EntityChangedEventArgs<IxteMexApiV7::IxteMex.Api.Data.Taxes.ITaxCategory>> TaxCategoryChanged
         {
             get
             {
@@ -665,14 +667,14 @@ namespace IxteMex.Api.V7
             }
         }
 
-        public IObservable<EntityChangedEventArgs<Api.Data.Device.ICafeSession>> CafeSessionChanged
+        public IObservable<EntityChangedEventArgs<IxteMexApiV7::IxteMex.Api.Data.Device.ICafeSession>> CafeSessionChanged
         {
             get
             {
                 return Services.FrontEntities.GetObserverableFor<Brarovo.CashServer.Services.Data.ICafeSession>()
                         .ObserveOn(Scheduler.Default)
-                        .Select(e => new EntityChangedEventArgs<Api.Data.Device.ICafeSession>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi()))
-                        .CatchToLog<EntityChangedEventArgs<Api.Data.Device.ICafeSession>, UnexpectedInternalException>(plugin.Name, "CafeSessionChanged", Log, CreateUnexpectedException)
+                        .Select(e => new EntityChangedEventArgs<IxteMexApiV7::IxteMex.Api.Data.Device.ICafeSession>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi()))
+                        .CatchToLog<EntityChangedEventArgs<IxteMexApiV7::IxteMex.Api.Data.Device.ICafeSession>, UnexpectedInternalException>(plugin.Name, "CafeSessionChanged", Log, CreateUnexpectedException)
                         .ForEachSubscription(plugin.AddResource)
                         .RemotableForever();
             }
@@ -695,27 +697,27 @@ namespace IxteMex.Api.V7
             }
         }
 
-        public IObservable<Api.Data.Screens.IScreen> ScreenChanged
+        public IObservable<IxteMexApiV7::IxteMex.Api.Data.Screens.IScreen> ScreenChanged
         {
             get
             {
                 // The provider already yields API screen objects, so no projection is done here.
                 return provider.ScreenChanged
                         .ObserveOn(Scheduler.Default)
-                        .CatchToLog<Api.Data.Screens.IScreen, UnexpectedInternalException>(plugin.Name, "ScreenChanged", Log, CreateUnexpectedException)
+                        .CatchToLog<IxteMexApiV7::IxteMex.Api.Data.Screens.IScreen, UnexpectedInternalException>(plugin.Name, "ScreenChanged", Log, CreateUnexpectedException)
                         .ForEachSubscription(plugin.AddResource)
                         .RemotableForever();
             }
         }
 
-        public IObservable<(Api.Data.Orders.IOrder order, Api.Data.Security.IUser user)> OrderBillCancelled
+        public IObservable<(IxteMexApiV7::IxteMex.Api.Data.Orders.IOrder order, IxteMexApiV7::IxteMex.Api.Data.Security.IUser user)> OrderBillCancelled
         {
             get
             {
                 // Items come from the provider already projected as an order and user pair.
                 return provider.OrderBillCancelled
                         .ObserveOn(Scheduler.Default)
-                        .CatchToLog<(V7Api.Data.Orders.IOrder, Api.Data.Security.IUser), UnexpectedInternalException>(plugin.Name, "OrderBillCancelled", Log, CreateUnexpectedException)
+                        .CatchToLog<(V7Api.Data.Orders.IOrder, IxteMexApiV7::IxteMex.Api.Data.Security.IUser), UnexpectedInternalException>(plugin.Name, "OrderBillCancelled", Log, CreateUnexpectedException)
                     .ForEachSubscription(plugin.AddResource)
                     .RemotableForever();
             }
@@ -743,7 +745,7 @@ namespace IxteMex.Api.V7
                 // ObserveOn, on the raising thread.
                 return DeliverySettingsChangedInternal.Select(e => new Projector().CreateFrom(e))
                     .ObserveOn(Scheduler.Default)
-                    .CatchToLog<Api.Data.Organization.IDeliverySettings, UnexpectedInternalException>(plugin.Name, "DeliverySettingsChanged", Log, CreateUnexpectedException)
+                    .CatchToLog<IxteMexApiV7::IxteMex.Api.Data.Organization.IDeliverySettings, UnexpectedInternalException>(plugin.Name, "DeliverySettingsChanged", Log, CreateUnexpectedException)
                     .ForEachSubscription(plugin.AddResource)
                     .RemotableForever();
             }
@@ -764,7 +766,7 @@ namespace IxteMex.Api.V7
             }
         }
 
-        public IObservable<Api.Data.Assortment.IProduct> ProductChanged
+        public IObservable<IxteMexApiV7::IxteMex.Api.Data.Assortment.IProduct> ProductChanged
         {
             get
             {
@@ -774,13 +776,13 @@ namespace IxteMex.Api.V7
                 return
                     ProductChangedInternal
                         .ObserveOn(Scheduler.Default)
-                        .CatchToLog<Api.Data.Assortment.IProduct, UnexpectedInternalException>(plugin.Name, "ProductChanged", Log, CreateUnexpectedException)
+                        .CatchToLog<IxteMexApiV7::IxteMex.Api.Data.Assortment.IProduct, UnexpectedInternalException>(plugin.Name, "ProductChanged", Log, CreateUnexpectedException)
                         .ForEachSubscription(plugin.AddResource)
                         .RemotableForever();
             }
         }
 
-        public IObservable<IReadOnlyList<Api.Data.Security.IUser>> UserSessionChanged
+        public IObservable<IReadOnlyList<IxteMexApiV7::IxteMex.Api.Data.Security.IUser>> UserSessionChanged
         {
             get
             {
@@ -789,13 +791,13 @@ namespace IxteMex.Api.V7
                 return
                     UserSessionChangedInternal
                         .ObserveOn(Scheduler.Default)
-                        .CatchToLog<IReadOnlyList<Api.Data.Security.IUser>, UnexpectedInternalException>(plugin.Name, "UserSessionChanged", Log, CreateUnexpectedException)
+                        .CatchToLog<IReadOnlyList<IxteMexApiV7::IxteMex.Api.Data.Security.IUser>, UnexpectedInternalException>(plugin.Name, "UserSessionChanged", Log, CreateUnexpectedException)
                         .ForEachSubscription(plugin.AddResource)
                         .RemotableForever();
             }
         }
 
-        public IObservable<Api.Data.Security.IUser> CurrentUserChanged
+        public IObservable<IxteMexApiV7::IxteMex.Api.Data.Security.IUser> CurrentUserChanged
         {
             get
             {
@@ -804,13 +806,13 @@ namespace IxteMex.Api.V7
                 return
                     CurrentUserChangedInternal
                         .ObserveOn(Scheduler.Default)
-                        .CatchToLog<Api.Data.Security.IUser, UnexpectedInternalException>(plugin.Name, "CurrentUserChanged", Log, CreateUnexpectedException)
+                        .CatchToLog<IxteMexApiV7::IxteMex.Api.Data.Security.IUser, UnexpectedInternalException>(plugin.Name, "CurrentUserChanged", Log, CreateUnexpectedException)
                         .ForEachSubscription(plugin.AddResource)
                         .RemotableForever();
             }
         }
 
-        public IObservable<EntityChangedEventArgs<Api.Data.Security.IUser>> UserChanged
+        public IObservable<EntityChangedEventArgs<IxteMexApiV7::IxteMex.Api.Data.Security.IUser>> UserChanged
         {
             get
             {
@@ -819,7 +821,7 @@ namespace IxteMex.Api.V7
                 return
                     UserChangedInternal
                         .ObserveOn(Scheduler.Default)
-                        .CatchToLog<EntityChangedEventArgs<Api.Data.Security.IUser>, UnexpectedInternalException>(plugin.Name, "UserChanged", Log, CreateUnexpectedException)
+                        .CatchToLog<EntityChangedEventArgs<IxteMexApiV7::IxteMex.Api.Data.Security.IUser>, UnexpectedInternalException>(plugin.Name, "UserChanged", Log, CreateUnexpectedException)
                         .ForEachSubscription(plugin.AddResource)
                         .RemotableForever();
             }
@@ -847,7 +849,7 @@ namespace IxteMex.Api.V7
                 return
                     RestaurantSectionChangedInternal
                         .ObserveOn(Scheduler.Default)
-                        .CatchToLog<EntityChangedEventArgs<Api.Data.Organization.Sections.IRestaurantSection>, UnexpectedInternalException>(plugin.Name, "RestaurantSectionChanged", Log, CreateUnexpectedException)
+                        .CatchToLog<EntityChangedEventArgs<IxteMexApiV7::IxteMex.Api.Data.Organization.Sections.IRestaurantSection>, UnexpectedInternalException>(plugin.Name, "RestaurantSectionChanged", Log, CreateUnexpectedException)
                         .ForEachSubscription(plugin.AddResource)
                         .RemotableForever();
             }
@@ -863,7 +865,7 @@ namespace IxteMex.Api.V7
                     Services.ServerEntities.GetObserverableFor<IGroup>()
                         .Select(e => new Projector().CreateFrom(e.Entity))
                         .ObserveOn(Scheduler.Default)
-                        .CatchToLog<Api.Data.Organization.ITerminalsGroup, UnexpectedInternalException>(plugin.Name, "TerminalsGroupChanged", Log, CreateUnexpectedException)
+                        .CatchToLog<IxteMexApiV7::IxteMex.Api.Data.Organization.ITerminalsGroup, UnexpectedInternalException>(plugin.Name, "TerminalsGroupChanged", Log, CreateUnexpectedException)
                         .ForEachSubscription(plugin.AddResource)
                         .RemotableForever();
             }
@@ -922,15 +924,15 @@ namespace IxteMex.Api.V7
             return provider.SubscribeOnCafeSessionClosing(handler, plugin);
         }
 
-        INotification<(Api.Data.Orders.IOrder order, IPointOfSale restaurantSection, IOperationService operations, IViewManager viewManager, INavigatingToPaymentScreenOperationContext operationContext)> INotificationService.NavigatingToPaymentScreen
+        INotification<(IxteMexApiV7::IxteMex.Api.Data.Orders.IOrder order, IPointOfSale restaurantSection, IOperationService operations, IViewManager viewManager, INavigatingToPaymentScreenOperationContext operationContext)> INotificationService.NavigatingToPaymentScreen
         {
-            get { return navigatingToPaymentScreen ?? (navigatingToPaymentScreen = new SerializableNotification<(Api.Data.Orders.IOrder order, IPointOfSale restaurantSection, IOperationService operations, IViewManager viewManager, INavigatingToPaymentScreenOperationContext operationContext)>(SubscribeOnNavigatingToPaymentScreen)); }
+            get { return navigatingToPaymentScreen ?? (navigatingToPaymentScreen = new SerializableNotification<(IxteMexApiV7::IxteMex.Api.Data.Orders.IOrder order, IPointOfSale restaurantSection, IOperationService operations, IViewManager viewManager, INavigatingToPaymentScreenOperationContext operationContext)>(SubscribeOnNavigatingToPaymentScreen)); }
         }
 
         /// <summary>
         /// Вызывается при переходе на экран оплаты
         /// </summary>
-        public IDisposable SubscribeOnNavigatingToPaymentScreen(RemotableAction<(Api.Data.Orders.IOrder order, IPointOfSale restaurantSection, IOperationService operations, IViewManager viewManager, INavigatingToPaymentScreenOperationContext operationContext)> handler)
+        public IDisposable SubscribeOnNavigatingToPaymentScreen(RemotableAction<(IxteMexApiV7::IxteMex.Api.Data.Orders.IOrder order, IPointOfSale restaurantSection, IOperationService operations, IViewManager viewManager, INavigatingToPaymentScreenOperationContext operationContext)> handler)
         {
             return provider.SubscribeOnNavigatingToPaymentScreen(handler, plugin);
         }
@@ -978,9 +980,9 @@ namespace IxteMex.Api.V7
             return provider.SubscribeOnServiceChequePrinted(handler, plugin);
         }
 
-        INotification<(V7Api.Data.Orders.IOrder order, Api.Data.Security.IUser user, IOperationService operations, IViewManager viewManager)> INotificationService.BeforeOrderBill
+        INotification<(V7Api.Data.Orders.IOrder order, IxteMexApiV7::IxteMex.Api.Data.Security.IUser user, IOperationService operations, IViewManager viewManager)> INotificationService.BeforeOrderBill
         {
-            get { return beforeOrderBill ?? (beforeOrderBill = new SerializableNotification<(V7Api.Data.Orders.IOrder order, Api.Data.Security.IUser user, IOperationService operations, IViewManager viewManager)>(SubscribeOnBeforeOrderBill)); }
+            get { return beforeOrderBill ?? (beforeOrderBill = new SerializableNotification<(V7Api.Data.Orders.IOrder order, IxteMexApiV7::IxteMex.Api.Data.Security.IUser user, IOperationService operations, IViewManager viewManager)>(SubscribeOnBeforeOrderBill)); }
         }
 
         /// <summary>
@@ -988,7 +990,7 @@ namespace IxteMex.Api.V7
         /// </summary>
         public IDisposable
             SubscribeOnBeforeOrderBill(
-            RemotableAction<(V7Api.Data.Orders.IOrder order, Api.Data.Security.IUser user, IOperationService operations, IViewManager viewManager)> handler)
+            RemotableAction<(V7Api.Data.Orders.IOrder order, IxteMexApiV7::IxteMex.Api.Data.Security.IUser user, IOperationService operations, IViewManager viewManager)> handler)
         {
             return provider.SubscribeOnBeforeOrderBill(handler, plugin);
         }
@@ -1028,31 +1030,31 @@ namespace IxteMex.Api.V7
             return provider.SubscribeOnCashChequePrinting(handler, plugin);
         }
 
-        INotification<(V7Api.Data.Orders.IOrder order, Guid menuItemId, Api.Data.Security.IUser user)> INotificationService.OrderStorned
+        INotification<(V7Api.Data.Orders.IOrder order, Guid menuItemId, IxteMexApiV7::IxteMex.Api.Data.Security.IUser user)> INotificationService.OrderStorned
         {
-            get { return orderStorned ?? (orderStorned = new SerializableNotification<(V7Api.Data.Orders.IOrder order, Guid menuItemId, Api.Data.Security.IUser user)>(SubscribeOnOrderStorned)); }
+            get { return orderStorned ?? (orderStorned = new SerializableNotification<(V7Api.Data.Orders.IOrder order, Guid menuItemId, IxteMexApiV7::IxteMex.Api.Data.Security.IUser user)>(SubscribeOnOrderStorned)); }
         }
 
         /// <summary>
         ///     Вызывается при удалении стоимости блюда с помощью услуги "Сторно".
         /// </summary>
-        public IDisposable SubscribeOnOrderStorned(RemotableAction<(V7Api.Data.Orders.IOrder order, Guid menuItemId, Api.Data.Security.IUser user)> handler)
+        public IDisposable SubscribeOnOrderStorned(RemotableAction<(V7Api.Data.Orders.IOrder order, Guid menuItemId, IxteMexApiV7::IxteMex.Api.Data.Security.IUser user)> handler)
         {
             return provider.SubscribeOnOrderStorned(handler, plugin);
         }
 
 #if REPEAT_OF_NotificationService
         // a repeat: the built copy stands in NotificationService.6.cs
-        INotification<(V7Api.Data.Orders.IOrder order, Guid[] cashRegistersBusinessIds, Api.Data.Security.IUser user)> INotificationService.OrderSplittedByCashRegisters
+        INotification<(V7Api.Data.Orders.IOrder order, Guid[] cashRegistersBusinessIds, IxteMexApiV7::IxteMex.Api.Data.Security.IUser user)> INotificationService.OrderSplittedByCashRegisters
         {
-            get { return orderSplittedByCashRegisters ?? (orderSplittedByCashRegisters = new SerializableNotification<(V7Api.Data.Orders.IOrder order, Guid[] cashRegistersBusinessIds, Api.Data.Security.IUser user)>(SubscribeOnOrderSplittedByCashRegisters)); }
+            get { return orderSplittedByCashRegisters ?? (orderSplittedByCashRegisters = new SerializableNotification<(V7Api.Data.Orders.IOrder order, Guid[] cashRegistersBusinessIds, IxteMexApiV7::IxteMex.Api.Data.Security.IUser user)>(SubscribeOnOrderSplittedByCashRegisters)); }
         }
 #endif
 
         /// <summary>
         ///     Вызывается при разделении заказа по кассам при разделении пр. чека.
         /// </summary>
-        public IDisposable SubscribeOnOrderSplittedByCashRegisters(RemotableAction<(V7Api.Data.Orders.IOrder order, Guid[] cashRegistersBusinessIds, Api.Data.Security.IUser user)> handler)
+        public IDisposable SubscribeOnOrderSplittedByCashRegisters(RemotableAction<(V7Api.Data.Orders.IOrder order, Guid[] cashRegistersBusinessIds, IxteMexApiV7::IxteMex.Api.Data.Security.IUser user)> handler)
         {
             return provider.SubscribeOnOrderSplittedByCashRegisters(handler, plugin);
         }
@@ -1062,16 +1064,16 @@ namespace IxteMex.Api.V7
         /// </summary>
 #if REPEAT_OF_NotificationService
         // a repeat: the built copy stands in NotificationService.6.cs
-        INotification<(V7Api.Data.Orders.IOrder order, IReadOnlyCollection<IOrderRootItem> deletedRootItems, IReadOnlyCollection<IOrderModifierItem> deletedModifierItems, IDeletionMethod deletionMethod, Api.Data.Security.IUser user, IViewManager viewManager)> INotificationService.BeforeDeletePrintedItems
+        INotification<(V7Api.Data.Orders.IOrder order, IReadOnlyCollection<IOrderRootItem> deletedRootItems, IReadOnlyCollection<IOrderModifierItem> deletedModifierItems, IDeletionMethod deletionMethod, IxteMexApiV7::IxteMex.Api.Data.Security.IUser user, IViewManager viewManager)> INotificationService.BeforeDeletePrintedItems
         {
-            get { return beforeDeletePrintedItems ?? (beforeDeletePrintedItems = new SerializableNotification<(V7Api.Data.Orders.IOrder order, IReadOnlyCollection<IOrderRootItem> deletedRootItems, IReadOnlyCollection<IOrderModifierItem> deletedModifierItems, IDeletionMethod deletionMethod, Api.Data.Security.IUser user, IViewManager viewManager)>(SubscribeOnBeforeDeletePrintedItems)); }
+            get { return beforeDeletePrintedItems ?? (beforeDeletePrintedItems = new SerializableNotification<(V7Api.Data.Orders.IOrder order, IReadOnlyCollection<IOrderRootItem> deletedRootItems, IReadOnlyCollection<IOrderModifierItem> deletedModifierItems, IDeletionMethod deletionMethod, IxteMexApiV7::IxteMex.Api.Data.Security.IUser user, IViewManager viewManager)>(SubscribeOnBeforeDeletePrintedItems)); }
         }
 #endif
 
         /// <summary>
         /// Вызывается перед удалением печатных позиций заказа
         /// </summary>
-        public IDisposable SubscribeOnBeforeDeletePrintedItems(RemotableAction<(V7Api.Data.Orders.IOrder order, IReadOnlyCollection<IOrderRootItem> deletedRootItems, IReadOnlyCollection<IOrderModifierItem> deletedModifierItems, IDeletionMethod deletionMethod, Api.Data.Security.IUser user, IViewManager viewManager)> handler)
+        public IDisposable SubscribeOnBeforeDeletePrintedItems(RemotableAction<(V7Api.Data.Orders.IOrder order, IReadOnlyCollection<IOrderRootItem> deletedRootItems, IReadOnlyCollection<IOrderModifierItem> deletedModifierItems, IDeletionMethod deletionMethod, IxteMexApiV7::IxteMex.Api.Data.Security.IUser user, IViewManager viewManager)> handler)
         {
             return provider.SubscribeOnBeforeDeletePrintedItems(handler, plugin);
         }
@@ -1081,10 +1083,10 @@ namespace IxteMex.Api.V7
         /// </summary>
 #if REPEAT_OF_NotificationService
         // a repeat: the built copy stands in NotificationService.6.cs
-        INotification<(V7Api.Data.Orders.IOrder order, IReadOnlyCollection<IOrderRootItem> deletedRootItems, IReadOnlyCollection<IOrderModifierItem> deletedModifierItems, Api.Data.Security.IUser user, IViewManager viewManager)>
+        INotification<(V7Api.Data.Orders.IOrder order, IReadOnlyCollection<IOrderRootItem> deletedRootItems, IReadOnlyCollection<IOrderModifierItem> deletedModifierItems, IxteMexApiV7::IxteMex.Api.Data.Security.IUser user, IViewManager viewManager)>
             INotificationService.BeforeDeleteNonPrintedItems
         {
-            get { return beforeDeleteNonPrintedItems ?? (beforeDeleteNonPrintedItems = new SerializableNotification<(V7Api.Data.Orders.IOrder order, IReadOnlyCollection<IOrderRootItem> deletedRootItems, IReadOnlyCollection<IOrderModifierItem> deletedModifierItems, Api.Data.Security.IUser user, IViewManager viewManager)>(SubscribeOnBeforeDeleteNonPrintedItems)); }
+            get { return beforeDeleteNonPrintedItems ?? (beforeDeleteNonPrintedItems = new SerializableNotification<(V7Api.Data.Orders.IOrder order, IReadOnlyCollection<IOrderRootItem> deletedRootItems, IReadOnlyCollection<IOrderModifierItem> deletedModifierItems, IxteMexApiV7::IxteMex.Api.Data.Security.IUser user, IViewManager viewManager)>(SubscribeOnBeforeDeleteNonPrintedItems)); }
         }
 #endif
 
@@ -1092,16 +1094,16 @@ namespace IxteMex.Api.V7
         /// Вызывается перед удалением непечатных позиций заказа
         /// </summary>
         public IDisposable SubscribeOnBeforeDeleteNonPrintedItems(
-            RemotableAction<(V7Api.Data.Orders.IOrder order, IReadOnlyCollection<IOrderRootItem> deletedRootItems, IReadOnlyCollection<IOrderModifierItem> deletedModifierItems, Api.Data.Security.IUser user, IViewManager viewManager)> handler)
+            RemotableAction<(V7Api.Data.Orders.IOrder order, IReadOnlyCollection<IOrderRootItem> deletedRootItems, IReadOnlyCollection<IOrderModifierItem> deletedModifierItems, IxteMexApiV7::IxteMex.Api.Data.Security.IUser user, IViewManager viewManager)> handler)
         {
             return provider.SubscribeOnBeforeDeleteNonPrintedItems(handler, plugin);
         }
 
 #if REPEAT_OF_NotificationService
         // a repeat: the built copy stands in NotificationService.6.cs
-        INotification<(V7Api.Data.Orders.IOrder order, Api.Data.Security.IUser user, IViewManager viewManager)> INotificationService.BeforeDeleteOrder
+        INotification<(V7Api.Data.Orders.IOrder order, IxteMexApiV7::IxteMex.Api.Data.Security.IUser user, IViewManager viewManager)> INotificationService.BeforeDeleteOrder
         {
-            get { return beforeDeleteOrder ?? (beforeDeleteOrder = new SerializableNotification<(V7Api.Data.Orders.IOrder order, Api.Data.Security.IUser user, IViewManager viewManager)>(SubscribeOnBeforeDeleteOrder)); }
+            get { return beforeDeleteOrder ?? (beforeDeleteOrder = new SerializableNotification<(V7Api.Data.Orders.IOrder order, IxteMexApiV7::IxteMex.Api.Data.Security.IUser user, IViewManager viewManager)>(SubscribeOnBeforeDeleteOrder)); }
         }
 #endif
 
@@ -1110,7 +1112,7 @@ namespace IxteMex.Api.V7
         /// methods.
         /// </summary>
         public IDisposable SubscribeOnBeforeDeleteOrder(
-            RemotableAction<(V7Api.Data.Orders.IOrder order, Api.Data.Security.IUser user, IViewManager viewManager)> handler)
+            RemotableAction<(V7Api.Data.Orders.IOrder order, IxteMexApiV7::IxteMex.Api.Data.Security.IUser user, IViewManager viewManager)> handler)
         {
             return provider.SubscribeOnBeforeDeleteOrder(handler, plugin);
         }

@@ -51,6 +51,7 @@ using PaymentSplitMode = Brarovo.CashServer.Services.Data.PaymentSplitMode;
 namespace IxteMex.Api.V7
 {
     using IxteMexApiV7::IxteMex.Api;
+    using IReceiptPrinter = IxteMexApiV7::IxteMex.Api.Extensions.IReceiptPrinter;
     /// <summary>
     ///     Предоставляет уведомления прикладным плагинам о действиях пользователя.
     /// </summary>
@@ -1022,7 +1023,7 @@ namespace IxteMex.Api.V7
         ///     Internal method for notifying subscribers
         /// </summary>
         /// <param name="culture">Culture information</param>
-        public void OnCurrentCultureChanged((CultureInfo Old, CultureInfo New) culture)
+        public void OnCurrentCultureChanged((CultureInfo currentCulture, CultureInfo currentUICulture) culture)
         {
             // Skips the call entirely when there are no handlers. The tuple's element names are
             // not passed to handlers, which receive old and new in that order.

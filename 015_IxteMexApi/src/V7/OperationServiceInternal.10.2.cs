@@ -22,6 +22,7 @@ using Brarovo.Telemetry;
 namespace IxteMex.Api.V7
 {
     using IxteMexApiV7::IxteMex.Api;
+    using IReceiptPrinter = IxteMexApiV7::IxteMex.Api.Extensions.IReceiptPrinter;
     internal sealed partial class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal
     {
         /// <summary>
@@ -132,7 +133,7 @@ namespace IxteMex.Api.V7
                 return CheckPermissions(user_V4, permissionCodes, checkMode, role_V4); }
         }
 
-        IDisposable IOperationServiceInternal.AddButtonToPluginsMenu(String caption, IRemotableAction<(IViewManager viewManager, IReceiptPrinter)> callback)
+        IDisposable IOperationServiceInternal.AddButtonToPluginsMenu(String caption, IRemotableAction<(IViewManager viewManager, IReceiptPrinter receiptPrinter)> callback)
         {
             if (caption == null)
                 throw new ArgumentNullException(nameof(caption));
@@ -346,8 +347,6 @@ namespace IxteMex.Api.V7
         /// </summary>
         private sealed class UnreleasableLockHolder : ILockHolder, IDisposable
         {
-#if REPEAT_OF_OperationServiceInternal
-            // a repeat: the built copy stands in OperationServiceInternal.28.cs
             public UnreleasableLockHolder(ILockHolder underlyingLockHolder)
             {
                 if (underlyingLockHolder == null)
@@ -365,18 +364,14 @@ namespace IxteMex.Api.V7
             public bool IsSuccessLock => true;
 
             public ILockedObjectsToken LockedObjects { get; }
-#endif
 
             /// <summary>
             /// Intentionally empty: releasing the lock is left to the owner of the underlying
             /// holder.
             /// </summary>
-#if REPEAT_OF_OperationServiceInternal
-            // a repeat: the built copy stands in OperationServiceInternal.28.cs
             public void Dispose()
             {
             }
-#endif
         }
     }
 }

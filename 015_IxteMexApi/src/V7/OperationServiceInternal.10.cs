@@ -109,7 +109,7 @@ namespace IxteMex.Api.V7 {
             }
         }
 
-        private static bool ChangeKitchenOrderItemsProcessingStatus(IKitchenOrder order, IReadOnlyList<Api.Data.Kitchen.IKitchenOrderCookingItem> cookingItems, IReadOnlyList<Api.Data.Kitchen.IKitchenOrderModifierItem> separateModifiers, KitchenOrderItemProcessingStatus newStatus)
+        private static bool ChangeKitchenOrderItemsProcessingStatus(IKitchenOrder order, IReadOnlyList<IxteMexApiV7::IxteMex.Api.Data.Kitchen.IKitchenOrderCookingItem> cookingItems, IReadOnlyList<IxteMexApiV7::IxteMex.Api.Data.Kitchen.IKitchenOrderModifierItem> separateModifiers, KitchenOrderItemProcessingStatus newStatus)
         {
             // Either list may be empty, but not both. Null elements are rejected next, before any
             // id is read.
@@ -136,7 +136,7 @@ namespace IxteMex.Api.V7 {
             var missingId = leftOuterJoin.Where(p => p.Second.IsEmpty).Select(p => (Guid?) p.First).FirstOrDefault();
             if (missingId.HasValue)
             {
-                throw new EntityNotFoundException(missingId.Value, cookingItems.Any(i => i.Id == missingId.Value) ? typeof(Api.Data.Kitchen.IKitchenOrderCookingItem) : typeof(Api.Data.Kitchen.IKitchenOrderModifierItem));
+                throw new EntityNotFoundException(missingId.Value, cookingItems.Any(i => i.Id == missingId.Value) ? typeof(IxteMexApiV7::IxteMex.Api.Data.Kitchen.IKitchenOrderCookingItem) : typeof(IxteMexApiV7::IxteMex.Api.Data.Kitchen.IKitchenOrderModifierItem));
             }
 
             // Safe to read Value here, because every pair is known to have a match after the check

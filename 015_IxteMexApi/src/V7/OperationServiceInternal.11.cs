@@ -39,6 +39,7 @@ using IAllergenGroup = Brarovo.CashServer.Services.Data.IAllergenGroup;
 namespace IxteMex.Api.V7
 {
 	using IxteMexApiV7::IxteMex.Api;
+	using IDeliveryOrder = Brarovo.CashServer.Services.Data.Deliveries.IDeliveryOrder;
 	internal sealed partial class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal
 	{
 		private static IEnumerable<KitchenProductCookingStatus> GetAvailableKitchenStatusesCore(IProductCookingScenario scenario)

@@ -15,7 +15,7 @@ using IxteMexApiV7::IxteMex.Api.Data.Organization.Sections;
 using IxteMex.Api.Extensions;
 using IxteMexApiV7::IxteMex.Api.Extensions;
 using IxteMexApiV7::IxteMex.Api.Data.Print;
-using PrinterService = global::Brarovo.CashServer.Services.PrinterService;
+using PrinterService = IxteMex.Api.Print.PrinterService;
 using Document = global::IxteMex.Api.Data.Print.Document;
 using IxteMexApiV7::IxteMex.Api.Data.Device.Tasks;
 using IxteMexApiV7::IxteMex.Api.Data.Device;
@@ -137,7 +137,7 @@ namespace IxteMex.Api.V7
             // The license check comes after the null check and before the context check, so an
             // unlicensed handler gets the license error first.
             if ((plugin.AllowedOperations & PluginOperations.CafeSessions) == 0)
-                throw new Exceptions.LicenseRestrictionException($"Method “OpenCafeSession” isn't licensed.");
+                throw new IxteMexApiV7::IxteMex.Api.Exceptions.LicenseRestrictionException($"Method “OpenCafeSession” isn't licensed.");
             if (extensionPoint != ExtensionPoints.None)
                 throw new InvalidOperationException($"Method “OpenCafeSession” cannot be called using operation service of notification event handler, use default operation service.");
             using (PreventDisposing())
@@ -168,7 +168,7 @@ namespace IxteMex.Api.V7
             if (credentials == null)
                 throw new ArgumentNullException(nameof(credentials));
             if ((plugin.AllowedOperations & PluginOperations.CafeSessions) == 0)
-                throw new Exceptions.LicenseRestrictionException($"Method “CloseCafeSession” isn't licensed.");
+                throw new IxteMexApiV7::IxteMex.Api.Exceptions.LicenseRestrictionException($"Method “CloseCafeSession” isn't licensed.");
             if (extensionPoint != ExtensionPoints.None)
                 throw new InvalidOperationException($"Method “CloseCafeSession” cannot be called using operation service of notification event handler, use default operation service.");
             using (PreventDisposing())

@@ -18,7 +18,7 @@ namespace IxteMex.Api.V7
     {
         #region IDiscountCard
 
-        internal IDiscountCard GetDiscountCardSource(Api.Data.Orders.IDiscountCard discountCard)
+        internal IDiscountCard GetDiscountCardSource(IxteMexApiV7::IxteMex.Api.Data.Orders.IDiscountCard discountCard)
         {
             if (discountCard == null)
                 throw new ArgumentNullException(nameof(discountCard));
@@ -26,11 +26,11 @@ namespace IxteMex.Api.V7
             // read, so a stale copy still resolves to the current server record.
             var card = ServiceFactory.Instance.ServerEntities.TryGet<IDiscountCard>(discountCard.Id);
             if (card == null)
-                throw new Exceptions.EntityNotFoundException(discountCard.Id, typeof(Api.Data.Orders.IDiscountCard));
+                throw new IxteMexApiV7::IxteMex.Api.Exceptions.EntityNotFoundException(discountCard.Id, typeof(IxteMexApiV7::IxteMex.Api.Data.Orders.IDiscountCard));
             return card;
         }
 
-        internal IDiscountCard TryGetDiscountCardSource(Api.Data.Orders.IDiscountCard discountCard)
+        internal IDiscountCard TryGetDiscountCardSource(IxteMexApiV7::IxteMex.Api.Data.Orders.IDiscountCard discountCard)
         {
             if (discountCard == null)
                 throw new ArgumentNullException(nameof(discountCard));
@@ -44,7 +44,7 @@ namespace IxteMex.Api.V7
 
         #region IKitchenOrder
 
-        internal IKitchenOrder GetKitchenOrderSource(Api.Data.Kitchen.IKitchenOrder kitchenOrder)
+        internal IKitchenOrder GetKitchenOrderSource(IxteMexApiV7::IxteMex.Api.Data.Kitchen.IKitchenOrder kitchenOrder)
         {
             if (kitchenOrder == null)
                 throw new ArgumentNullException(nameof(kitchenOrder));
@@ -53,11 +53,11 @@ namespace IxteMex.Api.V7
             // ServerEntities.
             var newKitchenOrder = ServiceFactory.Instance.FrontEntities.TryGet<IKitchenOrder>(kitchenOrder.Id);
             if (newKitchenOrder == null)
-                throw new Exceptions.EntityNotFoundException(kitchenOrder.Id, typeof(Api.Data.Kitchen.IKitchenOrder));
+                throw new IxteMexApiV7::IxteMex.Api.Exceptions.EntityNotFoundException(kitchenOrder.Id, typeof(IxteMexApiV7::IxteMex.Api.Data.Kitchen.IKitchenOrder));
             return newKitchenOrder;
         }
 
-        internal IKitchenOrder TryGetKitchenOrderSource(Api.Data.Kitchen.IKitchenOrder kitchenOrder)
+        internal IKitchenOrder TryGetKitchenOrderSource(IxteMexApiV7::IxteMex.Api.Data.Kitchen.IKitchenOrder kitchenOrder)
         {
             if (kitchenOrder == null)
                 throw new ArgumentNullException(nameof(kitchenOrder));
@@ -69,18 +69,18 @@ namespace IxteMex.Api.V7
 
         #region IProductStocksList
 
-        internal IProductStocksContainer GetProductStocksListSource(Api.Data.ProductStocks.IProductStocksList productStocksList)
+        internal IProductStocksContainer GetProductStocksListSource(IxteMexApiV7::IxteMex.Api.Data.ProductStocks.IProductStocksList productStocksList)
         {
             if (productStocksList == null) throw new ArgumentNullException(nameof(productStocksList));
             // An API stock list maps to an IProductStocksContainer in FrontEntities. The id is
             // shared, but the type is not.
             var container = ServiceFactory.Instance.FrontEntities.TryGet<IProductStocksContainer>(productStocksList.Id);
             if (container == null)
-                throw new Exceptions.EntityNotFoundException(productStocksList.Id, typeof(Api.Data.ProductStocks.IProductStocksList));
+                throw new IxteMexApiV7::IxteMex.Api.Exceptions.EntityNotFoundException(productStocksList.Id, typeof(IxteMexApiV7::IxteMex.Api.Data.ProductStocks.IProductStocksList));
             return container;
         }
 
-        internal IProductStocksContainer TryGetProductStocksListSource(Api.Data.ProductStocks.IProductStocksList productStocksList)
+        internal IProductStocksContainer TryGetProductStocksListSource(IxteMexApiV7::IxteMex.Api.Data.ProductStocks.IProductStocksList productStocksList)
         {
             if (productStocksList == null)
                 throw new ArgumentNullException(nameof(productStocksList));
@@ -91,18 +91,18 @@ namespace IxteMex.Api.V7
 
         #region IDeliveryCancelCause
 
-        internal IDeliveryCancelCause GetDeliveryCancelCauseSource(Api.Data.Brd.IDeliveryCancelCause deliveryCancelCause)
+        internal IDeliveryCancelCause GetDeliveryCancelCauseSource(IxteMexApiV7::IxteMex.Api.Data.Brd.IDeliveryCancelCause deliveryCancelCause)
         {
             if (deliveryCancelCause == null)
                 throw new ArgumentNullException(nameof(deliveryCancelCause));
             // Delivery cancel causes live in ServerEntities.
             var cause = ServiceFactory.Instance.ServerEntities.TryGet<IDeliveryCancelCause>(deliveryCancelCause.Id);
             if (cause == null)
-                throw new Exceptions.EntityNotFoundException(deliveryCancelCause.Id, typeof(Api.Data.Brd.IDeliveryCancelCause));
+                throw new IxteMexApiV7::IxteMex.Api.Exceptions.EntityNotFoundException(deliveryCancelCause.Id, typeof(IxteMexApiV7::IxteMex.Api.Data.Brd.IDeliveryCancelCause));
             return cause;
         }
 
-        internal IDeliveryCancelCause TryGetDeliveryCancelCauseSource(Api.Data.Brd.IDeliveryCancelCause deliveryCancelCause)
+        internal IDeliveryCancelCause TryGetDeliveryCancelCauseSource(IxteMexApiV7::IxteMex.Api.Data.Brd.IDeliveryCancelCause deliveryCancelCause)
         {
             if (deliveryCancelCause == null)
                 throw new ArgumentNullException(nameof(deliveryCancelCause));
@@ -114,18 +114,18 @@ namespace IxteMex.Api.V7
 
         #region IReserve
 
-        internal IReserveEntity GetReserveSource(Api.Data.Brd.IReserve reserve)
+        internal IReserveEntity GetReserveSource(IxteMexApiV7::IxteMex.Api.Data.Brd.IReserve reserve)
         {
             if (reserve == null)
                 throw new ArgumentNullException(nameof(reserve));
             // Reserves are held as IReserveEntity in FrontEntities.
             var reserveEntity = ServiceFactory.Instance.FrontEntities.TryGet<IReserveEntity>(reserve.Id);
             if (reserveEntity == null)
-                throw new Exceptions.EntityNotFoundException(reserve.Id, typeof(Api.Data.Brd.IReserve));
+                throw new IxteMexApiV7::IxteMex.Api.Exceptions.EntityNotFoundException(reserve.Id, typeof(IxteMexApiV7::IxteMex.Api.Data.Brd.IReserve));
             return reserveEntity;
         }
 
-        internal IReserveEntity TryGetReserveSource(Api.Data.Brd.IReserve reserve)
+        internal IReserveEntity TryGetReserveSource(IxteMexApiV7::IxteMex.Api.Data.Brd.IReserve reserve)
         {
             if (reserve == null)
                 throw new ArgumentNullException(nameof(reserve));
@@ -137,18 +137,18 @@ namespace IxteMex.Api.V7
 
         #region IRegion
 
-        internal IRegion GetRegionSource(Api.Data.Brd.IRegion region)
+        internal IRegion GetRegionSource(IxteMexApiV7::IxteMex.Api.Data.Brd.IRegion region)
         {
             if (region == null)
                 throw new ArgumentNullException(nameof(region));
             // Regions and cities, unlike streets, are read from ServerEntities.
             var newRegion = ServiceFactory.Instance.ServerEntities.TryGet<IRegion>(region.Id);
             if (newRegion == null)
-                throw new Exceptions.EntityNotFoundException(region.Id, typeof(Api.Data.Brd.IRegion));
+                throw new IxteMexApiV7::IxteMex.Api.Exceptions.EntityNotFoundException(region.Id, typeof(IxteMexApiV7::IxteMex.Api.Data.Brd.IRegion));
             return newRegion;
         }
 
-        internal IRegion TryGetRegionSource(Api.Data.Brd.IRegion region)
+        internal IRegion TryGetRegionSource(IxteMexApiV7::IxteMex.Api.Data.Brd.IRegion region)
         {
             if (region == null)
                 throw new ArgumentNullException(nameof(region));
@@ -160,17 +160,17 @@ namespace IxteMex.Api.V7
 
         #region ICity
 
-        internal ICity GetCitySource(Api.Data.Brd.ICity city)
+        internal ICity GetCitySource(IxteMexApiV7::IxteMex.Api.Data.Brd.ICity city)
         {
             if (city == null)
                 throw new ArgumentNullException(nameof(city));
             var newCity = ServiceFactory.Instance.ServerEntities.TryGet<ICity>(city.Id);
             if (newCity == null)
-                throw new Exceptions.EntityNotFoundException(city.Id, typeof(Api.Data.Brd.ICity));
+                throw new IxteMexApiV7::IxteMex.Api.Exceptions.EntityNotFoundException(city.Id, typeof(IxteMexApiV7::IxteMex.Api.Data.Brd.ICity));
             return newCity;
         }
 
-        internal ICity TryGetCitySource(Api.Data.Brd.ICity city)
+        internal ICity TryGetCitySource(IxteMexApiV7::IxteMex.Api.Data.Brd.ICity city)
         {
             if (city == null)
                 throw new ArgumentNullException(nameof(city));
@@ -182,7 +182,7 @@ namespace IxteMex.Api.V7
 
         #region IStreet
 
-        internal IStreetEntity GetStreetSource(Api.Data.Brd.IStreet street)
+        internal IStreetEntity GetStreetSource(IxteMexApiV7::IxteMex.Api.Data.Brd.IStreet street)
         {
             if (street == null)
                 throw new ArgumentNullException(nameof(street));
@@ -191,11 +191,11 @@ namespace IxteMex.Api.V7
             // exist.
             var newStreet = ServiceFactory.Instance.CommonEntities.TryGet<IStreetEntity>(street.Id);
             if (newStreet == null)
-                throw new Exceptions.EntityNotFoundException(street.Id, typeof(Api.Data.Brd.IStreet));
+                throw new IxteMexApiV7::IxteMex.Api.Exceptions.EntityNotFoundException(street.Id, typeof(IxteMexApiV7::IxteMex.Api.Data.Brd.IStreet));
             return newStreet;
         }
 
-        internal IStreetEntity TryGetStreetSource(Api.Data.Brd.IStreet street)
+        internal IStreetEntity TryGetStreetSource(IxteMexApiV7::IxteMex.Api.Data.Brd.IStreet street)
         {
             if (street == null)
                 throw new ArgumentNullException(nameof(street));
@@ -207,7 +207,7 @@ namespace IxteMex.Api.V7
 
         #region IClient
 
-        internal ICustomerEntity GetClientSource(Api.Data.Brd.IClient client)
+        internal ICustomerEntity GetClientSource(IxteMexApiV7::IxteMex.Api.Data.Brd.IClient client)
         {
             if (client == null)
                 throw new ArgumentNullException(nameof(client));
@@ -215,11 +215,11 @@ namespace IxteMex.Api.V7
             // name differs from the plugin-facing one.
             var customer = ServiceFactory.Instance.CommonEntities.TryGet<ICustomerEntity>(client.Id);
             if (customer == null)
-                throw new Exceptions.EntityNotFoundException(client.Id, typeof(Api.Data.Brd.IClient));
+                throw new IxteMexApiV7::IxteMex.Api.Exceptions.EntityNotFoundException(client.Id, typeof(IxteMexApiV7::IxteMex.Api.Data.Brd.IClient));
             return customer;
         }
 
-        internal ICustomerEntity TryGetClientSource(Api.Data.Brd.IClient client)
+        internal ICustomerEntity TryGetClientSource(IxteMexApiV7::IxteMex.Api.Data.Brd.IClient client)
         {
             if (client == null)
                 throw new ArgumentNullException(nameof(client));
@@ -231,7 +231,7 @@ namespace IxteMex.Api.V7
 
         #region IMarketingSource
 
-        internal IMarketingSource GetMarketingSourceSource(Api.Data.Brd.IMarketingSource marketingSource)
+        internal IMarketingSource GetMarketingSourceSource(IxteMexApiV7::IxteMex.Api.Data.Brd.IMarketingSource marketingSource)
         {
             if (marketingSource == null)
                 throw new ArgumentNullException(nameof(marketingSource));
@@ -239,11 +239,11 @@ namespace IxteMex.Api.V7
             // supplied.
             var newMarketingSource = ServiceFactory.Instance.ServerEntities.TryGet<IMarketingSource>(marketingSource.Id);
             if (newMarketingSource == null)
-                throw new Exceptions.EntityNotFoundException(marketingSource.Id, typeof(Api.Data.Brd.IMarketingSource));
+                throw new IxteMexApiV7::IxteMex.Api.Exceptions.EntityNotFoundException(marketingSource.Id, typeof(IxteMexApiV7::IxteMex.Api.Data.Brd.IMarketingSource));
             return newMarketingSource;
         }
 
-        internal IMarketingSource TryGetMarketingSourceSource(Api.Data.Brd.IMarketingSource marketingSource)
+        internal IMarketingSource TryGetMarketingSourceSource(IxteMexApiV7::IxteMex.Api.Data.Brd.IMarketingSource marketingSource)
         {
             if (marketingSource == null)
                 throw new ArgumentNullException(nameof(marketingSource));
@@ -255,7 +255,7 @@ namespace IxteMex.Api.V7
 
         #region ISurveyItem
 
-        internal ISurveyItem GetSurveyItemSource(Api.Data.Brd.ISurveyItem surveyItem)
+        internal ISurveyItem GetSurveyItemSource(IxteMexApiV7::IxteMex.Api.Data.Brd.ISurveyItem surveyItem)
         {
             if (surveyItem == null)
                 throw new ArgumentNullException(nameof(surveyItem));
@@ -263,11 +263,11 @@ namespace IxteMex.Api.V7
             // namespace.
             var newSurveyItem = ServiceFactory.Instance.ServerEntities.TryGet<ISurveyItem>(surveyItem.Id);
             if (newSurveyItem == null)
-                throw new Exceptions.EntityNotFoundException(surveyItem.Id, typeof(Api.Data.Brd.ISurveyItem));
+                throw new IxteMexApiV7::IxteMex.Api.Exceptions.EntityNotFoundException(surveyItem.Id, typeof(IxteMexApiV7::IxteMex.Api.Data.Brd.ISurveyItem));
             return newSurveyItem;
         }
 
-        internal ISurveyItem TryGetSurveyItemSource(Api.Data.Brd.ISurveyItem surveyItem)
+        internal ISurveyItem TryGetSurveyItemSource(IxteMexApiV7::IxteMex.Api.Data.Brd.ISurveyItem surveyItem)
         {
             if (surveyItem == null)
                 throw new ArgumentNullException(nameof(surveyItem));
@@ -279,7 +279,7 @@ namespace IxteMex.Api.V7
 
         #region IPaymentType
 
-        internal Brarovo.CashServer.Services.Data.IPaymentType GetPaymentTypeSource(Api.Data.Payments.IPaymentType paymentType)
+        internal Brarovo.CashServer.Services.Data.IPaymentType GetPaymentTypeSource(IxteMexApiV7::IxteMex.Api.Data.Payments.IPaymentType paymentType)
         {
             if (paymentType == null)
                 throw new ArgumentNullException(nameof(paymentType));
@@ -287,11 +287,11 @@ namespace IxteMex.Api.V7
             // Brarovo.CashServer.Services.Data. The internal one is the one wanted from the store.
             var pt = ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IPaymentType>(paymentType.Id);
             if (pt == null)
-                throw new Exceptions.EntityNotFoundException(paymentType.Id, typeof(Api.Data.Payments.IPaymentType));
+                throw new IxteMexApiV7::IxteMex.Api.Exceptions.EntityNotFoundException(paymentType.Id, typeof(IxteMexApiV7::IxteMex.Api.Data.Payments.IPaymentType));
             return pt;
         }
 
-        internal Brarovo.CashServer.Services.Data.IPaymentType TryGetPaymentTypeSource(Api.Data.Payments.IPaymentType paymentType)
+        internal Brarovo.CashServer.Services.Data.IPaymentType TryGetPaymentTypeSource(IxteMexApiV7::IxteMex.Api.Data.Payments.IPaymentType paymentType)
         {
             if (paymentType == null)
                 throw new ArgumentNullException(nameof(paymentType));
@@ -303,18 +303,18 @@ namespace IxteMex.Api.V7
 
         #region IDonationType
 
-        internal IDonationType GetDonationTypeSource(Api.Data.Payments.IDonationType donationType)
+        internal IDonationType GetDonationTypeSource(IxteMexApiV7::IxteMex.Api.Data.Payments.IDonationType donationType)
         {
             if (donationType == null)
                 throw new ArgumentNullException(nameof(donationType));
             // Donation types are read from ServerEntities. The API type lives under Payments.
             var dt = ServiceFactory.Instance.ServerEntities.TryGet<IDonationType>(donationType.Id);
             if (dt == null)
-                throw new Exceptions.EntityNotFoundException(donationType.Id, typeof(Api.Data.Payments.IDonationType));
+                throw new IxteMexApiV7::IxteMex.Api.Exceptions.EntityNotFoundException(donationType.Id, typeof(IxteMexApiV7::IxteMex.Api.Data.Payments.IDonationType));
             return dt;
         }
 
-        internal IDonationType TryGetDonationTypeSource(Api.Data.Payments.IDonationType donationType)
+        internal IDonationType TryGetDonationTypeSource(IxteMexApiV7::IxteMex.Api.Data.Payments.IDonationType donationType)
         {
             if (donationType == null)
                 throw new ArgumentNullException(nameof(donationType));
@@ -326,18 +326,18 @@ namespace IxteMex.Api.V7
 
         #region ITaxCategory
 
-        internal ITaxCategory GetTaxCategorySource(Api.Data.Taxes.ITaxCategory taxCategory)
+        internal ITaxCategory GetTaxCategorySource(IxteMexApiV7::IxteMex.Api.Data.Taxes.ITaxCategory taxCategory)
         {
             if (taxCategory == null)
                 throw new ArgumentNullException(nameof(taxCategory));
             // Tax categories are resolved in ServerEntities by id.
             var newTaxCategory = ServiceFactory.Instance.ServerEntities.TryGet<ITaxCategory>(taxCategory.Id);
             if (newTaxCategory == null)
-                throw new Exceptions.EntityNotFoundException(taxCategory.Id, typeof(Api.Data.Taxes.ITaxCategory));
+                throw new IxteMexApiV7::IxteMex.Api.Exceptions.EntityNotFoundException(taxCategory.Id, typeof(IxteMexApiV7::IxteMex.Api.Data.Taxes.ITaxCategory));
             return newTaxCategory;
         }
 
-        internal ITaxCategory TryGetTaxCategorySource(Api.Data.Taxes.ITaxCategory taxCategory)
+        internal ITaxCategory TryGetTaxCategorySource(IxteMexApiV7::IxteMex.Api.Data.Taxes.ITaxCategory taxCategory)
         {
             if (taxCategory == null)
                 throw new ArgumentNullException(nameof(taxCategory));
@@ -349,7 +349,7 @@ namespace IxteMex.Api.V7
 
         #region ICashRegisterInfo
 
-        internal Brarovo.CashServer.Services.Data.ICashRegister GetCashRegisterInfoSource(Api.Data.Device.ICashRegisterInfo cashRegisterInfo)
+        internal Brarovo.CashServer.Services.Data.ICashRegister GetCashRegisterInfoSource(IxteMexApiV7::IxteMex.Api.Data.Device.ICashRegisterInfo cashRegisterInfo)
         {
             if (cashRegisterInfo == null)
                 throw new ArgumentNullException(nameof(cashRegisterInfo));
@@ -359,13 +359,13 @@ namespace IxteMex.Api.V7
             var cashRegister = ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.ICashRegister>(
                 cashRegisterInfo.Id);
             if (cashRegister == null)
-                throw new Exceptions.EntityNotFoundException(cashRegisterInfo.Id,
-                    typeof(Api.Data.Device.ICashRegisterInfo));
+                throw new IxteMexApiV7::IxteMex.Api.Exceptions.EntityNotFoundException(cashRegisterInfo.Id,
+                    typeof(IxteMexApiV7::IxteMex.Api.Data.Device.ICashRegisterInfo));
             return cashRegister;
         }
 
         internal Brarovo.CashServer.Services.Data.ICashRegister TryGetCashRegisterInfoSource(
-            Api.Data.Device.ICashRegisterInfo cashRegisterInfo)
+            IxteMexApiV7::IxteMex.Api.Data.Device.ICashRegisterInfo cashRegisterInfo)
         {
             if (cashRegisterInfo == null)
                 throw new ArgumentNullException(nameof(cashRegisterInfo));
@@ -378,7 +378,7 @@ namespace IxteMex.Api.V7
 
         #region ICafeSession
 
-        internal ICafeSession GetCafeSessionSource(Api.Data.Device.ICafeSession cafeSession)
+        internal ICafeSession GetCafeSessionSource(IxteMexApiV7::IxteMex.Api.Data.Device.ICafeSession cafeSession)
         {
             if (cafeSession == null)
                 throw new ArgumentNullException(nameof(cafeSession));
@@ -386,11 +386,11 @@ namespace IxteMex.Api.V7
             // reference.
             var newCafeSession = ServiceFactory.Instance.FrontEntities.TryGet<ICafeSession>(cafeSession.Id);
             if (newCafeSession == null)
-                throw new Exceptions.EntityNotFoundException(cafeSession.Id, typeof(Api.Data.Device.ICafeSession));
+                throw new IxteMexApiV7::IxteMex.Api.Exceptions.EntityNotFoundException(cafeSession.Id, typeof(IxteMexApiV7::IxteMex.Api.Data.Device.ICafeSession));
             return newCafeSession;
         }
 
-        internal ICafeSession TryGetCafeSessionSource(Api.Data.Device.ICafeSession cafeSession)
+        internal ICafeSession TryGetCafeSessionSource(IxteMexApiV7::IxteMex.Api.Data.Device.ICafeSession cafeSession)
         {
             if (cafeSession == null)
                 throw new ArgumentNullException(nameof(cafeSession));
@@ -408,13 +408,13 @@ namespace IxteMex.Api.V7
         /// missing user. If the projector ever returns a non-null object for null input,
         /// GetUserById will stop throwing.
         /// </summary>
-        public Api.Data.Security.IUser TryGetUserById(Guid id)
+        public IxteMexApiV7::IxteMex.Api.Data.Security.IUser TryGetUserById(Guid id)
         {
             var user = ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IUser>(id);
             return new Api.V7.Data.Projector().CreateFrom(user);
         }
 
-        public Api.Data.Security.IUser GetUserById(Guid id)
+        public IxteMexApiV7::IxteMex.Api.Data.Security.IUser GetUserById(Guid id)
         {
             // Builds on the TryGet variant rather than querying the store itself, so both methods
             // always see the same lookup and projection.
@@ -424,7 +424,7 @@ namespace IxteMex.Api.V7
             {
                 // The exception names the API interface type, not the internal one, so the plugin
                 // sees the type it asked for.
-                throw new Exceptions.EntityNotFoundException(id, typeof(Api.Data.Security.IUser));
+                throw new IxteMexApiV7::IxteMex.Api.Exceptions.EntityNotFoundException(id, typeof(IxteMexApiV7::IxteMex.Api.Data.Security.IUser));
             }
 
             return user;
@@ -434,7 +434,7 @@ namespace IxteMex.Api.V7
 
         #region IRole
 
-        public Api.Data.Security.IRole TryGetRoleById(Guid id)
+        public IxteMexApiV7::IxteMex.Api.Data.Security.IRole TryGetRoleById(Guid id)
         {
             // Same pattern as users: look up in ServerEntities by raw id, then project to the API
             // type. An empty Guid is not rejected here and simply goes to the store.
@@ -442,14 +442,14 @@ namespace IxteMex.Api.V7
             return new Api.V7.Data.Projector().CreateFrom(role);
         }
 
-        public Api.Data.Security.IRole GetRoleById(Guid id)
+        public IxteMexApiV7::IxteMex.Api.Data.Security.IRole GetRoleById(Guid id)
         {
             // GetRoleById throws only when the projected role is null.
             var role = TryGetRoleById(id);
 
             if (role == null)
             {
-                throw new Exceptions.EntityNotFoundException(id, typeof(Api.Data.Security.IRole));
+                throw new IxteMexApiV7::IxteMex.Api.Exceptions.EntityNotFoundException(id, typeof(IxteMexApiV7::IxteMex.Api.Data.Security.IRole));
             }
 
             return role;
@@ -459,20 +459,20 @@ namespace IxteMex.Api.V7
 
         #region ITable
 
-        public Api.Data.Organization.Sections.ITable TryGetTableById(Guid id)
+        public IxteMexApiV7::IxteMex.Api.Data.Organization.Sections.ITable TryGetTableById(Guid id)
         {
             // Tables are projected from the internal ITable into the API's Sections.ITable.
             var table = ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.ITable>(id);
             return new Api.V7.Data.Projector().CreateFrom(table);
         }
 
-        public Api.Data.Organization.Sections.ITable GetTableById(Guid id)
+        public IxteMexApiV7::IxteMex.Api.Data.Organization.Sections.ITable GetTableById(Guid id)
         {
             var table = TryGetTableById(id);
 
             if (table == null)
             {
-                throw new Exceptions.EntityNotFoundException(id, typeof(Api.Data.Organization.Sections.ITable));
+                throw new IxteMexApiV7::IxteMex.Api.Exceptions.EntityNotFoundException(id, typeof(IxteMexApiV7::IxteMex.Api.Data.Organization.Sections.ITable));
             }
 
             return table;
@@ -482,20 +482,20 @@ namespace IxteMex.Api.V7
 
         #region IRestaurantSection
 
-        public Api.Data.Organization.Sections.IRestaurantSection TryGetRestaurantSectionById(Guid id)
+        public IxteMexApiV7::IxteMex.Api.Data.Organization.Sections.IRestaurantSection TryGetRestaurantSectionById(Guid id)
         {
             // Restaurant sections follow the same projection path as tables.
             var restaurantSection = ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IRestaurantSection>(id);
             return new Api.V7.Data.Projector().CreateFrom(restaurantSection);
         }
 
-        public Api.Data.Organization.Sections.IRestaurantSection GetRestaurantSectionById(Guid id)
+        public IxteMexApiV7::IxteMex.Api.Data.Organization.Sections.IRestaurantSection GetRestaurantSectionById(Guid id)
         {
             var restaurantSection = TryGetRestaurantSectionById(id);
 
             if (restaurantSection == null)
             {
-                throw new Exceptions.EntityNotFoundException(id, typeof(Api.Data.Organization.Sections.IRestaurantSection));
+                throw new IxteMexApiV7::IxteMex.Api.Exceptions.EntityNotFoundException(id, typeof(IxteMexApiV7::IxteMex.Api.Data.Organization.Sections.IRestaurantSection));
             }
 
             return restaurantSection;
@@ -505,7 +505,7 @@ namespace IxteMex.Api.V7
 
         #region ITerminalsGroup
 
-        public Api.Data.Organization.ITerminalsGroup TryGetTerminalsGroupById(Guid id)
+        public IxteMexApiV7::IxteMex.Api.Data.Organization.ITerminalsGroup TryGetTerminalsGroupById(Guid id)
         {
             // A terminals group is stored as IGroup in the server store. The projector turns it
             // into the API's ITerminalsGroup.
@@ -513,13 +513,13 @@ namespace IxteMex.Api.V7
             return new Api.V7.Data.Projector().CreateFrom(terminalsGroup);
         }
 
-        public Api.Data.Organization.ITerminalsGroup GetTerminalsGroupById(Guid id)
+        public IxteMexApiV7::IxteMex.Api.Data.Organization.ITerminalsGroup GetTerminalsGroupById(Guid id)
         {
             var terminalsGroup = TryGetTerminalsGroupById(id);
 
             if (terminalsGroup == null)
             {
-                throw new Exceptions.EntityNotFoundException(id, typeof(Api.Data.Organization.ITerminalsGroup));
+                throw new IxteMexApiV7::IxteMex.Api.Exceptions.EntityNotFoundException(id, typeof(IxteMexApiV7::IxteMex.Api.Data.Organization.ITerminalsGroup));
             }
 
             return terminalsGroup;
@@ -529,7 +529,7 @@ namespace IxteMex.Api.V7
 
         #region ITerminal
 
-        public Api.Data.Organization.ITerminal TryGetTerminalById(Guid id)
+        public IxteMexApiV7::IxteMex.Api.Data.Organization.ITerminal TryGetTerminalById(Guid id)
         {
             // Terminals are looked up by id and projected. A null result makes GetTerminalById
             // throw.
@@ -537,13 +537,13 @@ namespace IxteMex.Api.V7
             return new Api.V7.Data.Projector().CreateFrom(terminal);
         }
 
-        public Api.Data.Organization.ITerminal GetTerminalById(Guid id)
+        public IxteMexApiV7::IxteMex.Api.Data.Organization.ITerminal GetTerminalById(Guid id)
         {
             var terminal = TryGetTerminalById(id);
 
             if (terminal == null)
             {
-                throw new Exceptions.EntityNotFoundException(id, typeof(Api.Data.Organization.ITerminal));
+                throw new IxteMexApiV7::IxteMex.Api.Exceptions.EntityNotFoundException(id, typeof(IxteMexApiV7::IxteMex.Api.Data.Organization.ITerminal));
             }
 
             return terminal;
@@ -553,20 +553,20 @@ namespace IxteMex.Api.V7
 
         #region IConception
 
-        public Api.Data.Organization.IConception TryGetConceptionById(Guid id)
+        public IxteMexApiV7::IxteMex.Api.Data.Organization.IConception TryGetConceptionById(Guid id)
         {
             // Conceptions are read from ServerEntities and projected.
             var conception = ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IConception>(id);
             return new Api.V7.Data.Projector().CreateFrom(conception);
         }
 
-        public Api.Data.Organization.IConception GetConceptionById(Guid id)
+        public IxteMexApiV7::IxteMex.Api.Data.Organization.IConception GetConceptionById(Guid id)
         {
             var conception = TryGetConceptionById(id);
 
             if (conception == null)
             {
-                throw new Exceptions.EntityNotFoundException(id, typeof(Api.Data.Organization.IConception));
+                throw new IxteMexApiV7::IxteMex.Api.Exceptions.EntityNotFoundException(id, typeof(IxteMexApiV7::IxteMex.Api.Data.Organization.IConception));
             }
 
             return conception;
@@ -576,20 +576,20 @@ namespace IxteMex.Api.V7
 
         #region IPointOfSale
 
-        public Api.Data.Organization.IPointOfSale TryGetPointOfSaleById(Guid id)
+        public IxteMexApiV7::IxteMex.Api.Data.Organization.IPointOfSale TryGetPointOfSaleById(Guid id)
         {
             // Points of sale are read from ServerEntities and projected.
             var pointOfSale = ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IPointOfSale>(id);
             return new Api.V7.Data.Projector().CreateFrom(pointOfSale);
         }
 
-        public Api.Data.Organization.IPointOfSale GetPointOfSaleById(Guid id)
+        public IxteMexApiV7::IxteMex.Api.Data.Organization.IPointOfSale GetPointOfSaleById(Guid id)
         {
             var pointOfSale = TryGetPointOfSaleById(id);
 
             if (pointOfSale == null)
             {
-                throw new Exceptions.EntityNotFoundException(id, typeof(Api.Data.Organization.IPointOfSale));
+                throw new IxteMexApiV7::IxteMex.Api.Exceptions.EntityNotFoundException(id, typeof(IxteMexApiV7::IxteMex.Api.Data.Organization.IPointOfSale));
             }
 
             return pointOfSale;
@@ -599,20 +599,20 @@ namespace IxteMex.Api.V7
 
         #region IOrderType
 
-        public Api.Data.Organization.IOrderType TryGetOrderTypeById(Guid id)
+        public IxteMexApiV7::IxteMex.Api.Data.Organization.IOrderType TryGetOrderTypeById(Guid id)
         {
             // Order types are read from ServerEntities and projected.
             var orderType = ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IOrderType>(id);
             return new Api.V7.Data.Projector().CreateFrom(orderType);
         }
 
-        public Api.Data.Organization.IOrderType GetOrderTypeById(Guid id)
+        public IxteMexApiV7::IxteMex.Api.Data.Organization.IOrderType GetOrderTypeById(Guid id)
         {
             var orderType = TryGetOrderTypeById(id);
 
             if (orderType == null)
             {
-                throw new Exceptions.EntityNotFoundException(id, typeof(Api.Data.Organization.IOrderType));
+                throw new IxteMexApiV7::IxteMex.Api.Exceptions.EntityNotFoundException(id, typeof(IxteMexApiV7::IxteMex.Api.Data.Organization.IOrderType));
             }
 
             return orderType;
@@ -622,7 +622,7 @@ namespace IxteMex.Api.V7
 
         #region IProduct
 
-        public Api.Data.Assortment.IProduct TryGetProductById(Guid id)
+        public IxteMexApiV7::IxteMex.Api.Data.Assortment.IProduct TryGetProductById(Guid id)
         {
             // Products, groups, categories, scales and sizes are all resolved from ServerEntities
             // with the same internal type name as the API name.
@@ -630,13 +630,13 @@ namespace IxteMex.Api.V7
             return new Api.V7.Data.Projector().CreateFrom(product);
         }
 
-        public Api.Data.Assortment.IProduct GetProductById(Guid id)
+        public IxteMexApiV7::IxteMex.Api.Data.Assortment.IProduct GetProductById(Guid id)
         {
             var product = TryGetProductById(id);
 
             if (product == null)
             {
-                throw new Exceptions.EntityNotFoundException(id, typeof(Api.Data.Assortment.IProduct));
+                throw new IxteMexApiV7::IxteMex.Api.Exceptions.EntityNotFoundException(id, typeof(IxteMexApiV7::IxteMex.Api.Data.Assortment.IProduct));
             }
 
             return product;
@@ -646,20 +646,20 @@ namespace IxteMex.Api.V7
 
         #region IProductGroup
 
-        public Api.Data.Assortment.IProductGroup TryGetProductGroupById(Guid id)
+        public IxteMexApiV7::IxteMex.Api.Data.Assortment.IProductGroup TryGetProductGroupById(Guid id)
         {
             // A product group with an unknown id yields whatever the projector returns for null.
             var productGroup = ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IProductGroup>(id);
             return new Api.V7.Data.Projector().CreateFrom(productGroup);
         }
 
-        public Api.Data.Assortment.IProductGroup GetProductGroupById(Guid id)
+        public IxteMexApiV7::IxteMex.Api.Data.Assortment.IProductGroup GetProductGroupById(Guid id)
         {
             var productGroup = TryGetProductGroupById(id);
 
             if (productGroup == null)
             {
-                throw new Exceptions.EntityNotFoundException(id, typeof(Api.Data.Assortment.IProductGroup));
+                throw new IxteMexApiV7::IxteMex.Api.Exceptions.EntityNotFoundException(id, typeof(IxteMexApiV7::IxteMex.Api.Data.Assortment.IProductGroup));
             }
 
             return productGroup;
@@ -669,7 +669,7 @@ namespace IxteMex.Api.V7
 
         #region IProductCategory
 
-        public Api.Data.Assortment.IProductCategory TryGetProductCategoryById(Guid id)
+        public IxteMexApiV7::IxteMex.Api.Data.Assortment.IProductCategory TryGetProductCategoryById(Guid id)
         {
             // A product category is projected the same way. GetProductCategoryById throws on a
             // null result.
@@ -677,13 +677,13 @@ namespace IxteMex.Api.V7
             return new Api.V7.Data.Projector().CreateFrom(productCategory);
         }
 
-        public Api.Data.Assortment.IProductCategory GetProductCategoryById(Guid id)
+        public IxteMexApiV7::IxteMex.Api.Data.Assortment.IProductCategory GetProductCategoryById(Guid id)
         {
             var productCategory = TryGetProductCategoryById(id);
 
             if (productCategory == null)
             {
-                throw new Exceptions.EntityNotFoundException(id, typeof(Api.Data.Assortment.IProductCategory));
+                throw new IxteMexApiV7::IxteMex.Api.Exceptions.EntityNotFoundException(id, typeof(IxteMexApiV7::IxteMex.Api.Data.Assortment.IProductCategory));
             }
 
             return productCategory;
@@ -693,20 +693,20 @@ namespace IxteMex.Api.V7
 
         #region IProductScale
 
-        public Api.Data.Assortment.IProductScale TryGetProductScaleById(Guid id)
+        public IxteMexApiV7::IxteMex.Api.Data.Assortment.IProductScale TryGetProductScaleById(Guid id)
         {
             // Product scales follow the same lookup and projection pattern.
             var productScale = ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IProductScale>(id);
             return new Api.V7.Data.Projector().CreateFrom(productScale);
         }
 
-        public Api.Data.Assortment.IProductScale GetProductScaleById(Guid id)
+        public IxteMexApiV7::IxteMex.Api.Data.Assortment.IProductScale GetProductScaleById(Guid id)
         {
             var productScale = TryGetProductScaleById(id);
 
             if (productScale == null)
             {
-                throw new Exceptions.EntityNotFoundException(id, typeof(Api.Data.Assortment.IProductScale));
+                throw new IxteMexApiV7::IxteMex.Api.Exceptions.EntityNotFoundException(id, typeof(IxteMexApiV7::IxteMex.Api.Data.Assortment.IProductScale));
             }
 
             return productScale;
@@ -716,20 +716,20 @@ namespace IxteMex.Api.V7
 
         #region IProductSize
 
-        public Api.Data.Assortment.IProductSize TryGetProductSizeById(Guid id)
+        public IxteMexApiV7::IxteMex.Api.Data.Assortment.IProductSize TryGetProductSizeById(Guid id)
         {
             // Product sizes follow the same lookup and projection pattern.
             var productSize = ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IProductSize>(id);
             return new Api.V7.Data.Projector().CreateFrom(productSize);
         }
 
-        public Api.Data.Assortment.IProductSize GetProductSizeById(Guid id)
+        public IxteMexApiV7::IxteMex.Api.Data.Assortment.IProductSize GetProductSizeById(Guid id)
         {
             var productSize = TryGetProductSizeById(id);
 
             if (productSize == null)
             {
-                throw new Exceptions.EntityNotFoundException(id, typeof(Api.Data.Assortment.IProductSize));
+                throw new IxteMexApiV7::IxteMex.Api.Exceptions.EntityNotFoundException(id, typeof(IxteMexApiV7::IxteMex.Api.Data.Assortment.IProductSize));
             }
 
             return productSize;
@@ -739,7 +739,7 @@ namespace IxteMex.Api.V7
 
         #region ICompoundItemTemplate
 
-        public Api.Data.Assortment.ICompoundItemTemplate TryGetCompoundItemTemplateById(Guid id)
+        public IxteMexApiV7::IxteMex.Api.Data.Assortment.ICompoundItemTemplate TryGetCompoundItemTemplateById(Guid id)
         {
             // The API calls this a compound item template, but the record is stored and looked up
             // as IModifierSchema. Asking the store for any other internal type would find nothing
@@ -748,13 +748,13 @@ namespace IxteMex.Api.V7
             return new Api.V7.Data.Projector().CreateFrom(compoundItemTemplate);
         }
 
-        public Api.Data.Assortment.ICompoundItemTemplate GetCompoundItemTemplateById(Guid id)
+        public IxteMexApiV7::IxteMex.Api.Data.Assortment.ICompoundItemTemplate GetCompoundItemTemplateById(Guid id)
         {
             var compoundItemTemplate = TryGetCompoundItemTemplateById(id);
 
             if (compoundItemTemplate == null)
             {
-                throw new Exceptions.EntityNotFoundException(id, typeof(Api.Data.Assortment.ICompoundItemTemplate));
+                throw new IxteMexApiV7::IxteMex.Api.Exceptions.EntityNotFoundException(id, typeof(IxteMexApiV7::IxteMex.Api.Data.Assortment.ICompoundItemTemplate));
             }
 
             return compoundItemTemplate;
@@ -768,7 +768,7 @@ namespace IxteMex.Api.V7
         /// This type has only the non-throwing lookup. Callers must handle a null result
         /// themselves.
         /// </summary>
-        public Api.Data.Orders.IRemovalType TryGetRemovalTypeById(Guid id)
+        public IxteMexApiV7::IxteMex.Api.Data.Orders.IRemovalType TryGetRemovalTypeById(Guid id)
         {
             var removalType = ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IRemovalType>(id);
             return new Api.V7.Data.Projector().CreateFrom(removalType);

@@ -30,7 +30,7 @@ using IxteMex.Api.V7.Payment;
 using ChequeAdditionalInfo = IxteMexApiV7::IxteMex.Api.Data.Payments.ChequeAdditionalInfo;
 using CookingStatus = IxteMexApiV7::IxteMex.Api.Data.Orders.CookingStatus;
 using OrderStatus = Brarovo.CashServer.Services.Data.OrderStatus;
-using PrintManager = IxteMex.Api.Print.PrintManager;
+using PrintManager = IxteMex.Api.PrintManager;
 using ProductsSellingPossibility = IxteMexApiV7::IxteMex.Api.Data.Orders.ProductsSellingPossibility;
 using ProductsSellingRestrictions = IxteMexApiV7::IxteMex.Api.Data.Orders.ProductsSellingRestrictions;
 using ReserveStatus = Brarovo.CashServer.Services.Data.ReserveStatus;

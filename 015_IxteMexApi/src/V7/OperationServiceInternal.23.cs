@@ -20,7 +20,7 @@ namespace IxteMex.Api.V7
     /// </summary>
     internal sealed partial class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal
     {
-        Api.Editors.IEditSession IOperationServiceInternal.CreateEditSession()
+        IxteMexApiV7::IxteMex.Api.Editors.IEditSession IOperationServiceInternal.CreateEditSession()
         {
             // The trace level is read once per call, so the start and end lines are both written
             // or both skipped even if the level changes mid-call.
@@ -149,7 +149,7 @@ namespace IxteMex.Api.V7
         
 #if REPEAT_OF_OperationServiceInternal
         // a repeat: the built copy stands in OperationServiceInternal.6.2.cs
-        void IOperationServiceInternal.PrintOrderItems(Api.Data.Security.ICredentials credentials, Api.Data.Orders.IOrder order, IReadOnlyList<Api.Data.Orders.IOrderCookingItem> orderItems)
+        void IOperationServiceInternal.PrintOrderItems(IxteMexApiV7::IxteMex.Api.Data.Security.ICredentials credentials, IxteMexApiV7::IxteMex.Api.Data.Orders.IOrder order, IReadOnlyList<IxteMexApiV7::IxteMex.Api.Data.Orders.IOrderCookingItem> orderItems)
         {
             bool verboseLoggingEnabled = Log.Logger.IsEnabledFor(Level.Trace);
             string operationId = verboseLoggingEnabled ? Guid.NewGuid().ToString() : string.Empty;
@@ -194,7 +194,7 @@ namespace IxteMex.Api.V7
         
 #if REPEAT_OF_OperationServiceInternal
         // a repeat: the built copy stands in OperationServiceInternal.7.2.cs
-        void IOperationServiceInternal.PrintBillCheque(Api.Data.Security.ICredentials credentials, Api.Data.Orders.IOrder order, Api.Data.Print.PrinterSelectionMode printerSelectionMode)
+        void IOperationServiceInternal.PrintBillCheque(IxteMexApiV7::IxteMex.Api.Data.Security.ICredentials credentials, IxteMexApiV7::IxteMex.Api.Data.Orders.IOrder order, IxteMexApiV7::IxteMex.Api.Data.Print.PrinterSelectionMode printerSelectionMode)
         {
             bool verboseLoggingEnabled = Log.Logger.IsEnabledFor(Level.Trace);
             string operationId = verboseLoggingEnabled ? Guid.NewGuid().ToString() : string.Empty;
@@ -230,7 +230,7 @@ namespace IxteMex.Api.V7
             }
         }
         
-        string IOperationServiceInternal.BillOrder(Api.Data.Security.ICredentials credentials, Api.Data.Orders.IOrder order, int tapeWidth)
+        string IOperationServiceInternal.BillOrder(IxteMexApiV7::IxteMex.Api.Data.Security.ICredentials credentials, IxteMexApiV7::IxteMex.Api.Data.Orders.IOrder order, int tapeWidth)
         {
             bool verboseLoggingEnabled = Log.Logger.IsEnabledFor(Level.Trace);
             string operationId = verboseLoggingEnabled ? Guid.NewGuid().ToString() : string.Empty;
@@ -269,7 +269,7 @@ namespace IxteMex.Api.V7
             }
         }
         
-        void IOperationServiceInternal.CancelBill(Api.Data.Security.ICredentials credentials, Api.Data.Orders.IOrder order)
+        void IOperationServiceInternal.CancelBill(IxteMexApiV7::IxteMex.Api.Data.Security.ICredentials credentials, IxteMexApiV7::IxteMex.Api.Data.Orders.IOrder order)
         {
             bool verboseLoggingEnabled = Log.Logger.IsEnabledFor(Level.Trace);
             string operationId = verboseLoggingEnabled ? Guid.NewGuid().ToString() : string.Empty;
@@ -302,7 +302,7 @@ namespace IxteMex.Api.V7
             }
         }
         
-        void IOperationServiceInternal.StartCourseCooking(Api.Data.Security.ICredentials credentials, Api.Data.Orders.IOrder order, Api.Data.Orders.OrderItemCourse course)
+        void IOperationServiceInternal.StartCourseCooking(IxteMexApiV7::IxteMex.Api.Data.Security.ICredentials credentials, IxteMexApiV7::IxteMex.Api.Data.Orders.IOrder order, IxteMexApiV7::IxteMex.Api.Data.Orders.OrderItemCourse course)
         {
             bool verboseLoggingEnabled = Log.Logger.IsEnabledFor(Level.Trace);
             string operationId = verboseLoggingEnabled ? Guid.NewGuid().ToString() : string.Empty;
@@ -340,7 +340,7 @@ namespace IxteMex.Api.V7
         
 #if REPEAT_OF_OperationServiceInternal
         // a repeat: the built copy stands in OperationServiceInternal.7.2.cs
-        void IOperationServiceInternal.StartProductsCooking(Api.Data.Security.ICredentials credentials, Api.Data.Orders.IOrder order, IReadOnlyList<Api.Data.Orders.IOrderCookingItem> products)
+        void IOperationServiceInternal.StartProductsCooking(IxteMexApiV7::IxteMex.Api.Data.Security.ICredentials credentials, IxteMexApiV7::IxteMex.Api.Data.Orders.IOrder order, IReadOnlyList<IxteMexApiV7::IxteMex.Api.Data.Orders.IOrderCookingItem> products)
         {
             bool verboseLoggingEnabled = Log.Logger.IsEnabledFor(Level.Trace);
             string operationId = verboseLoggingEnabled ? Guid.NewGuid().ToString() : string.Empty;
@@ -379,7 +379,7 @@ namespace IxteMex.Api.V7
         
 #if REPEAT_OF_OperationServiceInternal
         // a repeat: the built copy stands in OperationServiceInternal.7.2.cs
-        void IOperationServiceInternal.PrintBanquet(Api.Data.Security.ICredentials credentials, Api.Data.Brd.IReserve banquet)
+        void IOperationServiceInternal.PrintBanquet(IxteMexApiV7::IxteMex.Api.Data.Security.ICredentials credentials, IxteMexApiV7::IxteMex.Api.Data.Brd.IReserve banquet)
         {
             bool verboseLoggingEnabled = Log.Logger.IsEnabledFor(Level.Trace);
             string operationId = verboseLoggingEnabled ? Guid.NewGuid().ToString() : string.Empty;
@@ -409,7 +409,7 @@ namespace IxteMex.Api.V7
             }
         }
         
-        void IOperationServiceInternal.PrintTableReservedCheque(Api.Data.Security.ICredentials credentials, Api.Data.Brd.IReserve reserve)
+        void IOperationServiceInternal.PrintTableReservedCheque(IxteMexApiV7::IxteMex.Api.Data.Security.ICredentials credentials, IxteMexApiV7::IxteMex.Api.Data.Brd.IReserve reserve)
         {
             bool verboseLoggingEnabled = Log.Logger.IsEnabledFor(Level.Trace);
             string operationId = verboseLoggingEnabled ? Guid.NewGuid().ToString() : string.Empty;
@@ -439,7 +439,7 @@ namespace IxteMex.Api.V7
             }
         }
         
-        void IOperationServiceInternal.PayOrderAndPayOutOnUser(Api.Data.Security.ICredentials credentials, Api.Data.Orders.IOrder order, Api.Data.Payments.IPaymentType paymentType, decimal sum, Api.Data.Payments.ChequeAdditionalInfo chequeAdditionalInfo)
+        void IOperationServiceInternal.PayOrderAndPayOutOnUser(IxteMexApiV7::IxteMex.Api.Data.Security.ICredentials credentials, IxteMexApiV7::IxteMex.Api.Data.Orders.IOrder order, IxteMexApiV7::IxteMex.Api.Data.Payments.IPaymentType paymentType, decimal sum, IxteMexApiV7::IxteMex.Api.Data.Payments.ChequeAdditionalInfo chequeAdditionalInfo)
         {
             bool verboseLoggingEnabled = Log.Logger.IsEnabledFor(Level.Trace);
             string operationId = verboseLoggingEnabled ? Guid.NewGuid().ToString() : string.Empty;

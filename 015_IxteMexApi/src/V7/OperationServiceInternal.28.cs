@@ -16,6 +16,7 @@ using Brarovo.Telemetry;
 
 namespace IxteMex.Api.V7 {
 	using IxteMexApiV7::IxteMex.Api;
+	using IReceiptPrinter = IxteMexApiV7::IxteMex.Api.Extensions.IReceiptPrinter;
 
 	/// <summary>
 	/// Реализует интерфейс для взаимодействия Front с плагинами и скриптами.

@@ -1074,7 +1074,7 @@ namespace IxteMex.Api.V7
 				catch (Exception ex)
 				{
 					Log.Warn($"BeforePrintDocumentHandler of the “{plugin.Name}” plugin failed printing on device {printingDeviceId}", ex);
-					throw new Framework.Common.BrarovoException(ex.Message);
+					throw new Brarovo.Framework.Common.BrarovoException(ex.Message);
 				}
 			});
 		}

@@ -169,7 +169,7 @@ namespace IxteMex.Api.V7 {
         }
 
         [NotNull, ItemNotNull]
-        private static List<List<Api.Data.Orders.IOrderCookingItem>> GetOrderItemProductGroups([NotNull] IBaseOrderEntity order) {
+        private static List<List<IxteMexApiV7::IxteMex.Api.Data.Orders.IOrderCookingItem>> GetOrderItemProductGroups([NotNull] IBaseOrderEntity order) {
             var projector = new Projector();
             return
                 order.Items
@@ -304,7 +304,7 @@ namespace IxteMex.Api.V7 {
             var order = TryGetPreliminaryOrderById(id);
 
             if(order == null) {
-                throw new EntityNotFoundException(id, typeof(Api.Data.PreliminaryOrders.IPreliminaryOrder));
+                throw new EntityNotFoundException(id, typeof(IxteMexApiV7::IxteMex.Api.Data.PreliminaryOrders.IPreliminaryOrder));
             }
 
             return order;
@@ -346,7 +346,7 @@ namespace IxteMex.Api.V7 {
             var cashServerEntity = Services.FrontEntities.TryGet<IPreliminaryOrder>(orderId);
 
             if(cashServerEntity == null || cashServerEntity.Deleted) {
-                throw new EntityNotFoundException(orderId, typeof(Api.Data.PreliminaryOrders.IPreliminaryOrder));
+                throw new EntityNotFoundException(orderId, typeof(IxteMexApiV7::IxteMex.Api.Data.PreliminaryOrders.IPreliminaryOrder));
             }
 
             CheckPreliminaryOrderNumber(newNumber);
@@ -360,7 +360,7 @@ namespace IxteMex.Api.V7 {
             try {
                 Services.PreliminaryOrders.ChangeOrder(cashServerEntity, newNumber, newOriginName, productItems);
             } catch (OrderWasDeletedException) {
-                throw new EntityNotFoundException(cashServerEntity.Id, typeof(Api.Data.PreliminaryOrders.IPreliminaryOrder));
+                throw new EntityNotFoundException(cashServerEntity.Id, typeof(IxteMexApiV7::IxteMex.Api.Data.PreliminaryOrders.IPreliminaryOrder));
             } catch (ProductNotFoundException e) {
                 throw new PreliminaryOrderEditTemporaryUnavailableException(e.Message);
             } catch (RemoteCallException e) {
@@ -368,7 +368,7 @@ namespace IxteMex.Api.V7 {
             }
         }
 
-        private static Guid GetPreliminaryOrderSource(Api.Data.PreliminaryOrders.IPreliminaryOrder order) {
+        private static Guid GetPreliminaryOrderSource(IxteMexApiV7::IxteMex.Api.Data.PreliminaryOrders.IPreliminaryOrder order) {
             return order.Id;
         }
 

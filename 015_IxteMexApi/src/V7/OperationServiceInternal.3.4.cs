@@ -23,6 +23,7 @@ using IxteMex.Api.V7.Extensions;
 namespace IxteMex.Api.V7
 {
     using IxteMexApiV7::IxteMex.Api;
+    using IReceiptPrinter = IxteMexApiV7::IxteMex.Api.Extensions.IReceiptPrinter;
     internal sealed partial class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal
     {
         /// <summary>

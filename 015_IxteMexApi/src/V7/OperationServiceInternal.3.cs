@@ -410,7 +410,7 @@ namespace IxteMex.Api.V7
 
         #endregion
 
-        private void PrintOrderItems(IUser user, IBaseOrderEntity order, IEnumerable<Api.Data.Orders.IOrderCookingItem> orderItems)
+        private void PrintOrderItems(IUser user, IBaseOrderEntity order, IEnumerable<IxteMexApiV7::IxteMex.Api.Data.Orders.IOrderCookingItem> orderItems)
         {
             using (var lockHolder = GetLockSilent(order))
             {
@@ -522,7 +522,7 @@ namespace IxteMex.Api.V7
                 if (orderBuilder.Status == OrderStatus.BILL && !user.Allowed(Permission.CAN_PRINT_BILL_AGAIN))
                 {
                     throw new PermissionDeniedException(
-                        $"Printing bill cheque for order in status {Api.Data.Orders.OrderStatus.BILL} requires permission {Permission.CAN_PRINT_BILL_AGAIN}",
+                        $"Printing bill cheque for order in status {IxteMexApiV7::IxteMex.Api.Data.Orders.OrderStatus.BILL} requires permission {Permission.CAN_PRINT_BILL_AGAIN}",
                         new[] { Permission.CAN_PRINT_BILL_AGAIN.Code },
                         new[] { Permission.CAN_PRINT_BILL_AGAIN.LocalName });
                 }

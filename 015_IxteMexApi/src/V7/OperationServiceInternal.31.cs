@@ -20,6 +20,8 @@ namespace IxteMex.Api.V7
     using IxteMexApiV7::IxteMex.Api;
     internal sealed partial class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal
     {
+#if REPEAT_OF_OperationServiceInternal
+        // a repeat: the built copy stands in OperationServiceInternal.12.cs
         private (Guid id, IDisposable disposer) AddButtonToPaymentScreen(string caption, bool isChecked,
             bool isEnabled, Action<(IOrder order, IOperationService operationService, IViewManager viewManager, InternalButtonInfo buttonInfo)> callback, string iconGeometry)
         {
@@ -60,11 +62,14 @@ namespace IxteMex.Api.V7
                 },
                 iconGeometry);
         }
+#endif
 
         /// <summary>
         /// Null arguments mean "leave this property as it is", so a caller can change one property
         /// without resending the others.
         /// </summary>
+#if REPEAT_OF_OperationServiceInternal
+        // a repeat: the built copy stands in OperationServiceInternal.12.cs
         private static void UpdatePaymentScreenButtonState(
             ButtonId buttonId,
             string caption = null,
@@ -79,6 +84,7 @@ namespace IxteMex.Api.V7
                 isEnabled,
                 iconGeometry);
         }
+#endif
 
         /// <summary>
         /// Text is limited to 255 characters. For example, a 300-character message keeps its first
@@ -148,7 +154,7 @@ namespace IxteMex.Api.V7
             return disposer;
         }
 
-        private IDisposable RegisterBeforePrintDocumentHandler(Func<(Guid, Document), Api.Data.Cheques.TextDocumentExtensions> handler)
+        private IDisposable RegisterBeforePrintDocumentHandler(Func<(Guid, Document), IxteMexApiV7::IxteMex.Api.Data.Cheques.TextDocumentExtensions> handler)
         {
             // Every exception from the plugin handler leaves this lambda: cancellation is rethrown
             // unchanged, and any other failure is rethrown as BrarovoException after logging.
@@ -207,7 +213,7 @@ namespace IxteMex.Api.V7
         /// <returns>Пользователь со слоя обработки данных</returns>
 #if REPEAT_OF_OperationServiceInternal
         // a repeat: the built copy stands in OperationServiceInternal.12.cs
-        internal Brarovo.CashServer.Services.Data.IUser GetUserSource(Api.Data.Security.IUser user)
+        internal Brarovo.CashServer.Services.Data.IUser GetUserSource(IxteMexApiV7::IxteMex.Api.Data.Security.IUser user)
         {
             // The Get*Source methods below all follow the same rule: a null argument throws
             // ArgumentNullException, and an id with no matching entity throws
@@ -222,7 +228,7 @@ namespace IxteMex.Api.V7
             var userEntity = Brarovo.CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IUser>(user.Id);
             if (userEntity == null)
             {
-                throw new EntityNotFoundException(user.Id, typeof(Api.Data.Security.IUser));
+                throw new EntityNotFoundException(user.Id, typeof(IxteMexApiV7::IxteMex.Api.Data.Security.IUser));
             }
             return userEntity;
         }
@@ -235,7 +241,7 @@ namespace IxteMex.Api.V7
         /// <returns>Пользователь со слоя обработки данных или null, если не найден</returns>
 #if REPEAT_OF_OperationServiceInternal
         // a repeat: the built copy stands in OperationServiceInternal.12.cs
-        internal Brarovo.CashServer.Services.Data.IUser TryGetUserSource(Api.Data.Security.IUser user)
+        internal Brarovo.CashServer.Services.Data.IUser TryGetUserSource(IxteMexApiV7::IxteMex.Api.Data.Security.IUser user)
         {
             // The TryGet*Source methods below also reject a null argument, but they return null
             // instead of throwing when the id is not found.
@@ -278,7 +284,7 @@ namespace IxteMex.Api.V7
         /// <returns>Роль со слоя обработки данных или null, если не найден</returns>
 #if REPEAT_OF_OperationServiceInternal
         // a repeat: the built copy stands in OperationServiceInternal.12.cs
-        internal Brarovo.CashServer.Services.Data.IRole TryGetRoleSource(Api.Data.Security.IRole role)
+        internal Brarovo.CashServer.Services.Data.IRole TryGetRoleSource(IxteMexApiV7::IxteMex.Api.Data.Security.IRole role)
         {
             if (role == null)
             {
@@ -296,7 +302,7 @@ namespace IxteMex.Api.V7
         /// <returns>Стол со слоя обработки данных</returns>
 #if REPEAT_OF_OperationServiceInternal
         // a repeat: the built copy stands in OperationServiceInternal.12.cs
-        internal Brarovo.CashServer.Services.Data.ITable GetTableSource(Api.Data.Organization.Sections.ITable table)
+        internal Brarovo.CashServer.Services.Data.ITable GetTableSource(IxteMexApiV7::IxteMex.Api.Data.Organization.Sections.ITable table)
         {
             if (table == null)
             {
@@ -306,7 +312,7 @@ namespace IxteMex.Api.V7
             var tableEntity = Brarovo.CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.ITable>(table.Id);
             if (tableEntity == null)
             {
-                throw new EntityNotFoundException(table.Id, typeof(Api.Data.Organization.Sections.ITable));
+                throw new EntityNotFoundException(table.Id, typeof(IxteMexApiV7::IxteMex.Api.Data.Organization.Sections.ITable));
             }
             return tableEntity;
         }
@@ -319,7 +325,7 @@ namespace IxteMex.Api.V7
         /// <returns>Стол со слоя обработки данных или null, если не найден</returns>
 #if REPEAT_OF_OperationServiceInternal
         // a repeat: the built copy stands in OperationServiceInternal.12.cs
-        internal Brarovo.CashServer.Services.Data.ITable TryGetTableSource(Api.Data.Organization.Sections.ITable table)
+        internal Brarovo.CashServer.Services.Data.ITable TryGetTableSource(IxteMexApiV7::IxteMex.Api.Data.Organization.Sections.ITable table)
         {
             if (table == null)
             {
@@ -337,7 +343,7 @@ namespace IxteMex.Api.V7
         /// <returns>Секция столов со слоя обработки данных</returns>
 #if REPEAT_OF_OperationServiceInternal
         // a repeat: the built copy stands in OperationServiceInternal.12.cs
-        internal Brarovo.CashServer.Services.Data.IRestaurantSection GetRestaurantSectionSource(Api.Data.Organization.Sections.IRestaurantSection restaurantSection)
+        internal Brarovo.CashServer.Services.Data.IRestaurantSection GetRestaurantSectionSource(IxteMexApiV7::IxteMex.Api.Data.Organization.Sections.IRestaurantSection restaurantSection)
         {
             if (restaurantSection == null)
             {
@@ -347,7 +353,7 @@ namespace IxteMex.Api.V7
             var restaurantSectionEntity = Brarovo.CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IRestaurantSection>(restaurantSection.Id);
             if (restaurantSectionEntity == null)
             {
-                throw new EntityNotFoundException(restaurantSection.Id, typeof(Api.Data.Organization.Sections.IRestaurantSection));
+                throw new EntityNotFoundException(restaurantSection.Id, typeof(IxteMexApiV7::IxteMex.Api.Data.Organization.Sections.IRestaurantSection));
             }
             return restaurantSectionEntity;
         }
@@ -360,7 +366,7 @@ namespace IxteMex.Api.V7
         /// <returns>Секция столов со слоя обработки данных или null, если не найден</returns>
 #if REPEAT_OF_OperationServiceInternal
         // a repeat: the built copy stands in OperationServiceInternal.12.cs
-        internal Brarovo.CashServer.Services.Data.IRestaurantSection TryGetRestaurantSectionSource(Api.Data.Organization.Sections.IRestaurantSection restaurantSection)
+        internal Brarovo.CashServer.Services.Data.IRestaurantSection TryGetRestaurantSectionSource(IxteMexApiV7::IxteMex.Api.Data.Organization.Sections.IRestaurantSection restaurantSection)
         {
             if (restaurantSection == null)
             {
@@ -488,7 +494,7 @@ namespace IxteMex.Api.V7
         /// </summary>
         /// <param name="pointOfSale">Торговая точка</param>
         /// <returns>Торговая точка со слоя обработки данных</returns>
-        internal Brarovo.CashServer.Services.Data.IPointOfSale GetPointOfSaleSource(Api.Data.Organization.IPointOfSale pointOfSale)
+        internal Brarovo.CashServer.Services.Data.IPointOfSale GetPointOfSaleSource(IxteMexApiV7::IxteMex.Api.Data.Organization.IPointOfSale pointOfSale)
         {
             if (pointOfSale == null)
             {
@@ -498,7 +504,7 @@ namespace IxteMex.Api.V7
             var pointOfSaleEntity = Brarovo.CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IPointOfSale>(pointOfSale.Id);
             if (pointOfSaleEntity == null)
             {
-                throw new EntityNotFoundException(pointOfSale.Id, typeof(Api.Data.Organization.IPointOfSale));
+                throw new EntityNotFoundException(pointOfSale.Id, typeof(IxteMexApiV7::IxteMex.Api.Data.Organization.IPointOfSale));
             }
             return pointOfSaleEntity;
         }
@@ -508,7 +514,7 @@ namespace IxteMex.Api.V7
         /// </summary>
         /// <param name="pointOfSale">Торговая точка</param>
         /// <returns>Торговая точка со слоя обработки данных или null, если не найден</returns>
-        internal Brarovo.CashServer.Services.Data.IPointOfSale TryGetPointOfSaleSource(Api.Data.Organization.IPointOfSale pointOfSale)
+        internal Brarovo.CashServer.Services.Data.IPointOfSale TryGetPointOfSaleSource(IxteMexApiV7::IxteMex.Api.Data.Organization.IPointOfSale pointOfSale)
         {
             if (pointOfSale == null)
             {
@@ -523,7 +529,7 @@ namespace IxteMex.Api.V7
         /// </summary>
         /// <param name="orderType">Тип заказа</param>
         /// <returns>Тип заказа со слоя обработки данных</returns>
-        internal Brarovo.CashServer.Services.Data.IOrderType GetOrderTypeSource(Api.Data.Organization.IOrderType orderType)
+        internal Brarovo.CashServer.Services.Data.IOrderType GetOrderTypeSource(IxteMexApiV7::IxteMex.Api.Data.Organization.IOrderType orderType)
         {
             if (orderType == null)
             {
@@ -533,7 +539,7 @@ namespace IxteMex.Api.V7
             var orderTypeEntity = Brarovo.CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IOrderType>(orderType.Id);
             if (orderTypeEntity == null)
             {
-                throw new EntityNotFoundException(orderType.Id, typeof(Api.Data.Organization.IOrderType));
+                throw new EntityNotFoundException(orderType.Id, typeof(IxteMexApiV7::IxteMex.Api.Data.Organization.IOrderType));
             }
             return orderTypeEntity;
         }
@@ -543,7 +549,7 @@ namespace IxteMex.Api.V7
         /// </summary>
         /// <param name="orderType">Тип заказа</param>
         /// <returns>Тип заказа со слоя обработки данных или null, если не найден</returns>
-        internal Brarovo.CashServer.Services.Data.IOrderType TryGetOrderTypeSource(Api.Data.Organization.IOrderType orderType)
+        internal Brarovo.CashServer.Services.Data.IOrderType TryGetOrderTypeSource(IxteMexApiV7::IxteMex.Api.Data.Organization.IOrderType orderType)
         {
             if (orderType == null)
             {

@@ -256,6 +256,8 @@ namespace IxteMex.Api.V7
         /// Printer lookups take no credentials and have no licence check; a null section is allowed
         /// and is passed on as null rather than rejected.
         /// </summary>
+#if REPEAT_OF_OperationServiceInternal
+        // a repeat: the built copy stands in OperationServiceInternal.12.2.cs
         IPrinterRef IOperationServiceInternal.TryGetBillPrinter(RestaurantSection section, bool checkIsConfigured)
         {
             if (extensionPoint != ExtensionPoints.None)
@@ -271,7 +273,10 @@ namespace IxteMex.Api.V7
                 return new Projector().CreateFrom(PrinterService.TryGetBillPrinter(sectionSource, checkIsConfigured));
             }
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal
+        // a repeat: the built copy stands in OperationServiceInternal.12.2.cs
         IPrinterRef IOperationServiceInternal.TryGetDocumentPrinter(RestaurantSection section, bool checkIsConfigured)
         {
             if (extensionPoint != ExtensionPoints.None)
@@ -285,7 +290,10 @@ namespace IxteMex.Api.V7
                 return new Projector().CreateFrom(PrinterService.TryGetDocumentPrinter(sectionSource, checkIsConfigured));
             }
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal
+        // a repeat: the built copy stands in OperationServiceInternal.12.2.cs
         IPrinterRef IOperationServiceInternal.TryGetStickerPrinter(RestaurantSection section, bool checkIsConfigured)
         {
             if (extensionPoint != ExtensionPoints.None)
@@ -299,6 +307,7 @@ namespace IxteMex.Api.V7
                 return new Projector().CreateFrom(PrinterService.TryGetStickerPrinter(sectionSource, checkIsConfigured));
             }
         }
+#endif
 
         /// <summary>
         /// The receipt cheque printer lookup takes no section at all.

@@ -14,6 +14,8 @@ namespace IxteMex.Api.V7 {
         /// service. This is allowed only on the main cash register. The order type and waiter are
         /// optional, but if an id is given it must resolve. The table is always required.
         /// </summary>
+#if REPEAT_OF_OperationServiceInternal
+        // a repeat: the built copy stands in OperationServiceInternal.11.cs
         private Guid CreateKitchenOrder(IxteMexApiV7::IxteMex.Api.Data.Kitchen.KitchenOrderDto apiKitchenOrder) {
             if (!Services.MainCash.IsMainCash)
                 throw new IxteMexApiV7::IxteMex.Api.Exceptions.ConstraintViolationException("Kitchen order creating is supported for main cash only.");
@@ -48,12 +50,15 @@ namespace IxteMex.Api.V7 {
                 GetKitchenOrderItems(apiKitchenOrder.Items));
             return Services.Kitchen.CreateKitchenOrderFromApi(kitchenOrderDto);
         }
+#endif
 
         /// <summary>
         /// Resolves every referenced entity up front, then converts API items into service items.
         /// Items and modifiers that do not belong in the kitchen are dropped. An empty input yields
         /// an empty list.
         /// </summary>
+#if REPEAT_OF_OperationServiceInternal
+        // a repeat: the built copy stands in OperationServiceInternal.11.cs
         private static IReadOnlyCollection<Brarovo.CashServer.Services.Kitchen.IKitchenOrderCookingItemDto> GetKitchenOrderItems(
             IReadOnlyCollection<IxteMexApiV7::IxteMex.Api.Data.Kitchen.IKitchenOrderCookingItemDto> apiItems) {
             // Items are split by concrete type. An item of any other type matches neither OfType
@@ -73,11 +78,11 @@ namespace IxteMex.Api.V7 {
                     .Concat(ci.CommonModifiers.Select(mi => mi.CookingPlaceId))
                     .Concat(ci.PrimaryComponent.Modifiers.Select(mi => mi.CookingPlaceId))
                     .Concat(ci.SecondaryComponent == null ? Enumerable.Empty<Guid>() : ci.SecondaryComponent.Modifiers.Select(mi => mi.CookingPlaceId))))
-                .Distinct(Framework.Common.GuidComparer.Default)
+                .Distinct(Brarovo.Framework.Common.GuidComparer.Default)
                 .ToDictionary(
                     id => id,
                     id => Services.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IRestaurantSection>(id) ?? throw new IxteMexApiV7::IxteMex.Api.Exceptions.EntityNotFoundException(id, typeof(Brarovo.CashServer.Services.Data.IRestaurantSection)),
-                    Framework.Common.GuidComparer.Default);
+                    Brarovo.Framework.Common.GuidComparer.Default);
 
             var cookingPlaceTypes = productItems.SelectMany(pi => new[] { pi.CookingPlaceTypeId }
                     .Concat(pi.Modifiers.Select(mi => mi.CookingPlaceTypeId)))
@@ -85,17 +90,17 @@ namespace IxteMex.Api.V7 {
                     .Concat(ci.CommonModifiers.Select(mi => mi.CookingPlaceTypeId))
                     .Concat(ci.PrimaryComponent.Modifiers.Select(mi => mi.CookingPlaceTypeId))
                     .Concat(ci.SecondaryComponent == null ? Enumerable.Empty<Guid>() : ci.SecondaryComponent.Modifiers.Select(mi => mi.CookingPlaceTypeId))))
-                .Distinct(Framework.Common.GuidComparer.Default)
+                .Distinct(Brarovo.Framework.Common.GuidComparer.Default)
                 .ToDictionary(
                     id => id,
                     id => Services.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.ICookingPlaceType>(id) ?? throw new IxteMexApiV7::IxteMex.Api.Exceptions.EntityNotFoundException(id, typeof(Brarovo.CashServer.Services.Data.ICookingPlaceType)),
-                    Framework.Common.GuidComparer.Default);
+                    Brarovo.Framework.Common.GuidComparer.Default);
 
             // Only items that specify a size contribute, so an order with no sized items yields an
             // empty dictionary. Items without a size get a null size below rather than a lookup.
             var productSizes = productItems.Where(pi => pi.ProductSizeId.HasValue).Select(pi => pi.ProductSizeId.Value)
                 .Concat(compoundItems.Where(ci => ci.ProductSizeId.HasValue).Select(ci => ci.ProductSizeId.Value))
-                .Distinct(Framework.Common.GuidComparer.Default)
+                .Distinct(Brarovo.Framework.Common.GuidComparer.Default)
                 .ToDictionary(
                     id => id,
                     id => Services.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IProductSize>(id) ?? throw new IxteMexApiV7::IxteMex.Api.Exceptions.EntityNotFoundException(id, typeof(Brarovo.CashServer.Services.Data.IProductSize)));
@@ -111,7 +116,7 @@ namespace IxteMex.Api.V7 {
                     .Concat(ci.CommonModifiers.Select(mi => mi.ProductId))
                     .Concat(ci.PrimaryComponent.Modifiers.Select(mi => mi.ProductId))
                     .Concat(ci.SecondaryComponent == null ? Enumerable.Empty<Guid>() : ci.SecondaryComponent.Modifiers.Select(mi => mi.ProductId))))
-                .Distinct(Framework.Common.GuidComparer.Default)
+                .Distinct(Brarovo.Framework.Common.GuidComparer.Default)
                 .ToDictionary(
                     id => id,
                     id => Services.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IProduct>(id) ?? throw new IxteMexApiV7::IxteMex.Api.Exceptions.EntityNotFoundException(id, typeof(Brarovo.CashServer.Services.Data.IProduct)));
@@ -119,7 +124,7 @@ namespace IxteMex.Api.V7 {
             // Only compound items have a modifier schema, and each one must resolve. Product items
             // never index this dictionary.
             var modifiersSchemas = compoundItems.Select(ci => ci.ModifierSchemaId)
-                .Distinct(Framework.Common.GuidComparer.Default)
+                .Distinct(Brarovo.Framework.Common.GuidComparer.Default)
                 .ToDictionary(
                     id => id,
                     id => Services.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IModifierSchema>(id) ?? throw new IxteMexApiV7::IxteMex.Api.Exceptions.EntityNotFoundException(id, typeof(Brarovo.CashServer.Services.Data.IModifierSchema)));
@@ -249,6 +254,7 @@ namespace IxteMex.Api.V7 {
             // This is also where a failed lookup or IsKitchenOrderEntry call would surface.
             return productOrderItems.Concat<Brarovo.CashServer.Services.Kitchen.IKitchenOrderCookingItemDto>(compoundOrderItems).ToList();
         }
+#endif
 
         /// <summary>
         /// Opens a personal session for the given user, or for the authorized user when no user is

@@ -416,16 +416,16 @@ namespace IxteMex.Api.V7 {
 
 #if REPEAT_OF_OperationServiceInternal
 		// a repeat: the built copy stands in OperationServiceInternal.2.3.cs
-		private IDisposable RegisterCashRegisterFactory(Devices.ICashRegisterFactory cashRegisterFactory) {
+		private IDisposable RegisterCashRegisterFactory(IxteMexApiV7::IxteMex.Api.Devices.ICashRegisterFactory cashRegisterFactory) {
 			return RegisterDeviceFactory(cashRegisterFactory, new CashRegisterFactoryWrapper(cashRegisterFactory));
 		}
 
-		private IDisposable RegisterScaleFactory(Devices.IScaleFactory scaleFactory) {
+		private IDisposable RegisterScaleFactory(IxteMexApiV7::IxteMex.Api.Devices.IScaleFactory scaleFactory) {
 			return RegisterDeviceFactory(scaleFactory, new ScaleFactoryWrapper(scaleFactory));
 		}
 
 		private static IDisposable RegisterDeviceFactory<T>(T deviceFactory, Devices.IDeviceFactoryWrapper deviceFactoryWrapper)
-			where T : Devices.IDeviceFactory {
+			where T : IxteMexApiV7::IxteMex.Api.Devices.IDeviceFactory {
 
 			// The exception factory is used when the device type code name is not valid.
 			return ServiceProviderFactory.DevicesIntegrations.RegisterDeviceFactory(codeName: deviceFactory.CodeName, deviceFactory: deviceFactoryWrapper, exceptionFactory: deviceTypeCodeName => new ArgumentException($"Invalid device type code name '{deviceTypeCodeName}'"));

@@ -36,7 +36,6 @@ using ISimpleChoiceBinding = IxteMexApiV7::IxteMex.Api.Data.Assortment.ISimpleCh
 using ISimpleModifier = IxteMexApiV7::IxteMex.Api.Data.Assortment.ISimpleModifier;
 using IStreetEntity = Brarovo.CashServer.Services.Data.IStreetEntity;
 using IUser = Brarovo.CashServer.Services.Data.IUser;
-using Services = Brarovo.CashServer.Services.Services;
 using Brarovo.CashServer.Services.Data;
 using IProductGroup = IxteMexApiV7::IxteMex.Api.Data.Assortment.IProductGroup;
 using ICompoundItemTemplate = IxteMexApiV7::IxteMex.Api.Data.Assortment.ICompoundItemTemplate;

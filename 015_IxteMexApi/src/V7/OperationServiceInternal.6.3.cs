@@ -38,7 +38,7 @@ namespace IxteMex.Api.V7 {
     internal sealed partial class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal {
         private const int OfdLicenseModuleId = 21052601;
 
-        private void DeleteDonation(IUser user, IBaseOrderEntity orderFront, Payments.IPaymentItem apiPaymentItem) {
+        private void DeleteDonation(IUser user, IBaseOrderEntity orderFront, IxteMexApiV7::IxteMex.Api.Data.Payments.IPaymentItem apiPaymentItem) {
             if (orderFront == null) {
                 throw new ArgumentNullException("orderFront");
             }

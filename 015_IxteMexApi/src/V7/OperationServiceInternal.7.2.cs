@@ -563,6 +563,8 @@ namespace IxteMex.Api.V7
         }
 
         /// <exception cref="System.ArgumentNullException"><paramref name="credentials"/> is null.</exception>
+#if REPEAT_OF_OperationServiceInternal
+        // a repeat: the built copy stands in OperationServiceInternal.24.cs
         ProductsSellingRestrictions IOperationServiceInternal.CheckProductsSellingRestrictions(ICredentials credentials, Dictionary<IBaseProduct, decimal> productsAndAmount)
         {
             if (credentials == null)
@@ -587,6 +589,7 @@ namespace IxteMex.Api.V7
                 return CheckProductsSellingRestrictions(user, productsAndAmount);
             }
         }
+#endif
 
         /// <exception cref="System.ArgumentNullException"><paramref name="paymentProcessor"/> is null.</exception>
         /// <exception cref="LicenseRestrictionException">Method “RegisterPaymentSystem” isn't licensed.</exception>
@@ -721,7 +724,7 @@ namespace IxteMex.Api.V7
 
         /// <exception cref="System.ArgumentNullException"><paramref name="providerId"/> is null.</exception>
         /// <exception cref="System.ArgumentNullException"><paramref name="getServicesCallback"/> is null.</exception>
-        IDisposable IOperationServiceInternal.RegisterExternalCourierServicesProvider(string providerId, Api.RemotingHelpers.IRemotableFunc<(Guid ExternalId, string Name)[]> getServicesCallback)
+        IDisposable IOperationServiceInternal.RegisterExternalCourierServicesProvider(string providerId, IxteMexApiV7::IxteMex.Api.RemotingHelpers.IRemotableFunc<(Guid ExternalId, string Name)[]> getServicesCallback)
         {
             // A null providerId is refused. An empty string passes and is handed to the registry
             // as is.
@@ -762,6 +765,8 @@ namespace IxteMex.Api.V7
 
         /// <exception cref="System.ArgumentNullException"><paramref name="product"/> is null.</exception>
         /// <exception cref="System.ArgumentNullException"><paramref name="paymentType"/> is null.</exception>
+#if REPEAT_OF_OperationServiceInternal
+        // a repeat: the built copy stands in OperationServiceInternal.11.2.cs
         bool IOperationServiceInternal.CanProductBePaidWithPaymentType(IBaseProduct product, IPaymentType paymentType)
         {
             if (product == null)
@@ -793,6 +798,7 @@ namespace IxteMex.Api.V7
                 return CanProductBePaidWithPaymentType(productSource, paymentTypeSource);
             }
         }
+#endif
 
         /// <exception cref="System.ArgumentNullException"><paramref name="credentials"/> is null.</exception>
         /// <exception cref="System.ArgumentNullException"><paramref name="order"/> is null.</exception>

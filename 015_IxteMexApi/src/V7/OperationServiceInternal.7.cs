@@ -178,7 +178,7 @@ namespace IxteMex.Api.V7
                 catch (System.Data.DataException exception)
                 {
                     Log.Debug($"Cancelled submitting edit session #{session.Number} for plugin “{plugin.Name}”: {exception}");
-                    throw new Exceptions.UnexpectedInternalException("An unexpected database exception occured.");
+                    throw new IxteMexApiV7::IxteMex.Api.Exceptions.UnexpectedInternalException("An unexpected database exception occured.");
                 }
                 catch (Exception exception)
                 {
@@ -263,7 +263,7 @@ namespace IxteMex.Api.V7
         {
             // Delivery orders have to go through the cancel path, which records a cancel cause.
             if (order is IDeliveryOrder)
-                throw new Exceptions.EntityUsingException(order.Id, "Delivery orders cannot be removed. Use “{0}” method to remove them.", nameof(CancelNewDeliveryAndHideItemsFromOlap));
+                throw new IxteMexApiV7::IxteMex.Api.Exceptions.EntityUsingException(order.Id, "Delivery orders cannot be removed. Use “{0}” method to remove them.", nameof(CancelNewDeliveryAndHideItemsFromOlap));
 
             using (var writeLock = GetLockSilent(order))
             {
@@ -280,7 +280,7 @@ namespace IxteMex.Api.V7
                 }
                 catch (Brarovo.CashServer.Services.Exceptions.DeleteOperationException exception)
                 {
-                    throw new Exceptions.EntityUsingException(order.Id, "Can't delete order. " + exception.Message);
+                    throw new IxteMexApiV7::IxteMex.Api.Exceptions.EntityUsingException(order.Id, "Can't delete order. " + exception.Message);
                 }
             }
         }
@@ -289,7 +289,7 @@ namespace IxteMex.Api.V7
         {
             // An inactive cancel cause is rejected before any lock is taken.
             if (cancelCause.Deleted)
-                throw new Exceptions.CannotUseInactiveEntityException(cancelCause.Id, "DeliveryCancelCause");
+                throw new IxteMexApiV7::IxteMex.Api.Exceptions.CannotUseInactiveEntityException(cancelCause.Id, "DeliveryCancelCause");
 
             using (var writeLock = GetLockSilent(order))
             {
@@ -309,7 +309,7 @@ namespace IxteMex.Api.V7
                 }
                 catch (Brarovo.CashServer.Services.Exceptions.DeleteOperationException exception)
                 {
-                    throw new Exceptions.EntityUsingException(order.Id, "Can't delete order. " + exception.Message);
+                    throw new IxteMexApiV7::IxteMex.Api.Exceptions.EntityUsingException(order.Id, "Can't delete order. " + exception.Message);
                 }
             }
         }

@@ -63,7 +63,7 @@ namespace IxteMex.Api.V7
             }
         }
 
-        Api.Data.PreliminaryOrders.IPreliminaryOrder IOperationServiceInternal.TryGetPreliminaryOrderById(Guid id)
+        IxteMexApiV7::IxteMex.Api.Data.PreliminaryOrders.IPreliminaryOrder IOperationServiceInternal.TryGetPreliminaryOrderById(Guid id)
         {
             using (PreventDisposing())
             {
@@ -81,7 +81,7 @@ namespace IxteMex.Api.V7
         }
 #endif
 
-        Api.Data.PreliminaryOrders.IPreliminaryOrder IOperationServiceInternal.CreatePreliminaryOrder(string number, string originName, IReadOnlyList<Api.Data.DataTransferObjects.PreliminaryOrderItemProduct> products)
+        IxteMexApiV7::IxteMex.Api.Data.PreliminaryOrders.IPreliminaryOrder IOperationServiceInternal.CreatePreliminaryOrder(string number, string originName, IReadOnlyList<IxteMexApiV7::IxteMex.Api.Data.DataTransferObjects.PreliminaryOrderItemProduct> products)
         {
             // Only products is null-checked. Number and originName are passed through to the inner
             // call, even when null.
@@ -104,7 +104,7 @@ namespace IxteMex.Api.V7
 
 #if REPEAT_OF_OperationServiceInternal
         // a repeat: the built copy stands in OperationServiceInternal.11.2.cs
-        void IOperationServiceInternal.DeletePreliminaryOrder(Api.Data.PreliminaryOrders.IPreliminaryOrder order)
+        void IOperationServiceInternal.DeletePreliminaryOrder(IxteMexApiV7::IxteMex.Api.Data.PreliminaryOrders.IPreliminaryOrder order)
         {
             if (order == null)
                 throw new ArgumentNullException(nameof(order));
@@ -126,7 +126,7 @@ namespace IxteMex.Api.V7
         }
 #endif
 
-        void IOperationServiceInternal.ChangePreliminaryOrder(Api.Data.PreliminaryOrders.IPreliminaryOrder order, string newNumber, string newOriginName, IReadOnlyList<Api.Data.DataTransferObjects.PreliminaryOrderItemProduct> newProducts)
+        void IOperationServiceInternal.ChangePreliminaryOrder(IxteMexApiV7::IxteMex.Api.Data.PreliminaryOrders.IPreliminaryOrder order, string newNumber, string newOriginName, IReadOnlyList<IxteMexApiV7::IxteMex.Api.Data.DataTransferObjects.PreliminaryOrderItemProduct> newProducts)
         {
             // Only order and newProducts are checked. newNumber and newOriginName may be null and
             // are passed through unchanged.

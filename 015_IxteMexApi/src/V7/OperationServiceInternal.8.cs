@@ -285,7 +285,7 @@ internal sealed partial class OperationServiceInternal : DisconnectableMarshalBy
                             cafeSession.Number, cafeSession.Id);
                     }
                 }
-                catch (Framework.Common.BrarovoException ex)
+                catch (Brarovo.Framework.Common.BrarovoException ex)
                 {
                     Log.Warn(ex);
 

@@ -523,6 +523,8 @@ namespace IxteMex.Api.V7
         }
 #endif
 
+#if REPEAT_OF_OperationServiceInternal
+        // a repeat: the built copy stands in OperationServiceInternal.33.cs
         IReadOnlyList<IxteMexApiV7::IxteMex.Api.Data.Kitchen.KitchenStatusInfo> IOperationServiceInternal.GetAvailableKitchenStatuses(IRestaurantSection restaurantSection)
         {
             if (restaurantSection == null) throw new ArgumentNullException(nameof(restaurantSection));
@@ -542,6 +544,7 @@ namespace IxteMex.Api.V7
                 return GetAvailableKitchenStatuses(restaurantSectionInfo);
             }
         }
+#endif
 
 #if REPEAT_OF_OperationServiceInternal
         // a repeat: the built copy stands in OperationServiceInternal.33.cs

@@ -205,6 +205,8 @@ sealed partial class PluginIntegrationService : MarshalByRefObject, IPluginInteg
         }
     }
 
+#if REPEAT_OF_PluginIntegrationService
+    // a repeat: the built copy stands in PluginIntegrationService.cs
     public Guid GetPaymentProcessorSettingsKey(IExternalPaymentProcessor processor)
     {
         if (processor == null) {
@@ -220,6 +222,7 @@ sealed partial class PluginIntegrationService : MarshalByRefObject, IPluginInteg
         
         return paymentSystem.Id;
     }
+#endif
 
     public IReadOnlyList<string> GetSupportedApiVersions(bool includePrerelease)
     {

@@ -9,6 +9,7 @@ using System;
 
 namespace IxteMex.Api.V7
 {
+	using IReceiptPrinter = IxteMexApiV7::IxteMex.Api.Extensions.IReceiptPrinter;
 	internal sealed partial class PluginPrinter : DisconnectableMarshalByRefObject, IReceiptPrinter
 	{
 		public PluginPrinter(ICashRegister cashRegister)

@@ -168,6 +168,8 @@ namespace IxteMex.Api.V7
 		}
 #endif
 
+#if REPEAT_OF_PluginViewManager
+		// a repeat: the built copy stands in Controllers.cs
 		IReadOnlyCollection<int> IViewManager.ShowQuantityChangerPopup(string title, string text, int minimalQuantity,
 			int maximalQuantity, IReadOnlyCollection<ValueTuple<string, int, int, int>> items)
 		{
@@ -230,6 +232,7 @@ namespace IxteMex.Api.V7
 
 			return MainThreadDispatcher.Execute(() => Controller.ViewManager.ShowPluginQuantityChangerPopup(title, text, minimalQuantity, maximalQuantity, items));
 		}
+#endif
 
 #if REPEAT_OF_PluginViewManager
 		// a repeat: the built copy stands in Controllers.cs

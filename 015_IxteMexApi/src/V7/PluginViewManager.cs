@@ -16,13 +16,14 @@ using IxteMex.Common.MessageBox;
 using IxteMex.Common.MvcFramework.ModelInterfaces;
 using IxteMex.Common.Ui.MvcFramework;
 using IxteMex.Common.MvcFramework;
+using Brarovo.Framework.Attributes.JetBrains;
 
 namespace IxteMex.Api.V7 {
 	using IxteMexApiV7::IxteMex.Api;
 	[SuppressMessage("ReSharper", "inconsistentnaming")]
 	[SuppressMessage("ReSharper", "FieldCanBeMadeReadOnly.Local")]
 	[SuppressMessage("ReSharper", "PossibleNullReferenceException")]
-	internal sealed partial class PluginViewManager : DisconnectableMarshalByRefObject, UI.IViewManager {
+	internal sealed partial class PluginViewManager : DisconnectableMarshalByRefObject, IxteMexApiV7::IxteMex.Api.UI.IViewManager {
 		[NotNull]
 		private static IMainThreadDispatcher MainThreadDispatcher => Brarovo.Framework.Common.DependencyInjection.DiHelper.Container.Resolve<IMainThreadDispatcher>();
 
@@ -61,7 +62,7 @@ namespace IxteMex.Api.V7 {
 		}
 
 		[NotNull]
-		IxteMexApiV7::IxteMex.Api.Data.View.IInputDialogResult UI.IViewManager.ShowInputDialog(string title,
+		IxteMexApiV7::IxteMex.Api.Data.View.IInputDialogResult IxteMexApiV7::IxteMex.Api.UI.IViewManager.ShowInputDialog(string title,
 			IxteMexApiV7::IxteMex.Api.Data.View.InputDialogTypes type,
 			int? initialValue) {
 			#region contracts
@@ -83,7 +84,7 @@ namespace IxteMex.Api.V7 {
 		}
 
 		[CanBeNull]
-		IxteMexApiV7::IxteMex.Api.Data.Security.IUser UI.IViewManager.ShowCheckPermissionPopup([NotNull] string permissionCode, bool showConfirmPopupAnyway) {
+		IxteMexApiV7::IxteMex.Api.Data.Security.IUser IxteMexApiV7::IxteMex.Api.UI.IViewManager.ShowCheckPermissionPopup([NotNull] string permissionCode, bool showConfirmPopupAnyway) {
 			#region contracts
 
 			CheckNotDisposed();
@@ -113,7 +114,7 @@ namespace IxteMex.Api.V7 {
 		}
 
 		[CanBeNull]
-		IxteMexApiV7::IxteMex.Api.Data.Security.IUser UI.IViewManager.ShowCheckPermissionsPopup(string[] permissionCodes, bool showConfirmPopupAnyway, PermissionsCheckMode checkMode) {
+		IxteMexApiV7::IxteMex.Api.Data.Security.IUser IxteMexApiV7::IxteMex.Api.UI.IViewManager.ShowCheckPermissionsPopup(string[] permissionCodes, bool showConfirmPopupAnyway, PermissionsCheckMode checkMode) {
 			#region contracts
 
 			CheckNotDisposed();
@@ -153,7 +154,7 @@ namespace IxteMex.Api.V7 {
 			});
 		}
 
-		int UI.IViewManager.ShowChooserPopup(string title, IList<string> input, int selectedItemindex, UI.ButtonWidth buttonWidth) {
+		int IxteMexApiV7::IxteMex.Api.UI.IViewManager.ShowChooserPopup(string title, IList<string> input, int selectedItemindex, IxteMexApiV7::IxteMex.Api.UI.ButtonWidth buttonWidth) {
 			#region contracts
 
 			CheckNotDisposed();
@@ -181,7 +182,7 @@ namespace IxteMex.Api.V7 {
 
 #if REPEAT_OF_PluginViewManager
 		// a repeat: the built copy stands in Controllers.cs
-		IReadOnlyCollection<int> UI.IViewManager.ShowQuantityChangerPopup(string title,
+		IReadOnlyCollection<int> IxteMexApiV7::IxteMex.Api.UI.IViewManager.ShowQuantityChangerPopup(string title,
 			string text,
 			int minimalQuantity,
 			int maximalQuantity,
@@ -251,7 +252,7 @@ namespace IxteMex.Api.V7 {
 
 #if REPEAT_OF_PluginViewManager
 		// a repeat: the built copy stands in Controllers.cs
-		IxteMexApiV7::IxteMex.Api.Data.View.IInputDialogResult UI.IViewManager.ShowExtendedInputDialog(string title, string hint, UI.ExtendedInputDialogSettings settings) {
+		IxteMexApiV7::IxteMex.Api.Data.View.IInputDialogResult IxteMexApiV7::IxteMex.Api.UI.IViewManager.ShowExtendedInputDialog(string title, string hint, IxteMexApiV7::IxteMex.Api.UI.ExtendedInputDialogSettings settings) {
 			#region contracts
 			CheckNotDisposed();
 			CheckNotBackground();
@@ -275,7 +276,7 @@ namespace IxteMex.Api.V7 {
 			// checks. With nothing enabled at all, the call throws.
 			if (inputTypeHints.Count == 0) {
 				if (settings.EnableCardSlider) {
-					return ((UI.IViewManager)this).ShowInputDialog(title, Dia.Card, null);
+					return ((IxteMexApiV7::IxteMex.Api.UI.IViewManager)this).ShowInputDialog(title, Dia.Card, null);
 				}
 				throw new ArgumentOutOfRangeException(nameof(settings), settings, "Some input types must be selected.");
 			}

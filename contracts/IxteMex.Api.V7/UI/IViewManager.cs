@@ -12,7 +12,7 @@ namespace IxteMex.Api.UI
         int ShowChooserPopup(string title, IList<string> input, int selectedItemindex, ButtonWidth buttonWidth);
         IInputDialogResult ShowExtendedInputDialog(string title, string hint, ExtendedInputDialogSettings settings);
         IInputDialogResult ShowInputDialog(string title, InputDialogTypes type, int? initialValue = null);
-        IReadOnlyCollection<int> ShowQuantityChangerPopup(string title, string text, int minimalQuantity, int maximalQuantity, IReadOnlyCollection<ValueTuple<string, int, int, int>> items);
+        IReadOnlyCollection<int> ShowQuantityChangerPopup(string title, string text, int minimalQuantity, int maximalQuantity, IReadOnlyCollection<(string Name, int RepresentedQuantity, int MinimalQuantity, int MaximalQuantity)> items);
         void ChangeProgressBarMessage(string message);
         DateTime? ShowCalendarPopup(DateTime selectedDate, string title, DateTime minDate, DateTime maxDate);
         void ShowClosePopup(string title, string message);

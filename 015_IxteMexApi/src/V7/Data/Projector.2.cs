@@ -365,7 +365,7 @@ namespace IxteMex.Api.V7.Data
 			return dest;
 		}
 
-		internal Api.Data.Orders.IOrderCombo CreateFrom(CashServices.Data.Orders.IOrderCombo source)
+		internal IxteMexApiV7::IxteMex.Api.Data.Orders.IOrderCombo CreateFrom(CashServices.Data.Orders.IOrderCombo source)
 		{
 			if(source == null)
 			{
@@ -374,7 +374,7 @@ namespace IxteMex.Api.V7.Data
 			Api.Data.Entity orderCombo;
 			if(cache.TryGetValue(source.Id, out orderCombo))
 			{
-				return (Api.Data.Orders.IOrderCombo)orderCombo;
+				return (IxteMexApiV7::IxteMex.Api.Data.Orders.IOrderCombo)orderCombo;
 			}
 			var dest = new OrderCombo(source.Id);
 			cache.Add(dest.Id, dest);

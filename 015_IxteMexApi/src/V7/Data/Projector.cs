@@ -459,7 +459,7 @@ namespace IxteMex.Api.V7.Data
 	        };
         }
 
-	    internal ICurrencySettings CreateFrom(Framework.Common.Currency.ICurrency source)
+	    internal ICurrencySettings CreateFrom(Brarovo.Framework.Common.Currency.ICurrency source)
 	    {
 		    if ( source == null)
 		    {

@@ -32,7 +32,7 @@ sealed partial class CashRegisterFactoryWrapper : DeviceFactoryWrapper, ICashReg
         // Settings are converted to the API form and cast to the cash register settings type; a
         // different converted type makes the cast throw InvalidCastException. The device id is
         // passed both to the factory and to the wrapper.
-        return new CashRegisterWrapper(cashRegisterFactory.Create(deviceId, ((Api.Data.Device.Settings.CashRegisterSettings)settings.ConvertToApi())), deviceId);
+        return new CashRegisterWrapper(cashRegisterFactory.Create(deviceId, ((IxteMexApiV7::IxteMex.Api.Data.Device.Settings.CashRegisterSettings)settings.ConvertToApi())), deviceId);
     }
 
     #endregion

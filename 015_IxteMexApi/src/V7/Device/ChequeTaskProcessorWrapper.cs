@@ -20,10 +20,10 @@ namespace IxteMex.Api.V7.Device
     /// </summary>
     internal sealed class ChequeTaskProcessorWrapper : ChequeTaskProcessor.IChequeTaskProcessorWrapper
     {
-        private readonly Api.Devices.IChequeTaskProcessor chequeTaskProcessor;
+        private readonly IxteMexApiV7::IxteMex.Api.Devices.IChequeTaskProcessor chequeTaskProcessor;
         private readonly log4net.ILog log;
 
-        public ChequeTaskProcessorWrapper(string pluginName, Api.Devices.IChequeTaskProcessor chequeTaskProcessor, log4net.ILog log)
+        public ChequeTaskProcessorWrapper(string pluginName, IxteMexApiV7::IxteMex.Api.Devices.IChequeTaskProcessor chequeTaskProcessor, log4net.ILog log)
         {
             // Both checks run before any field is set, so a failed construction never reads
             // IsPrimary from a null processor.

@@ -28,7 +28,7 @@ namespace IxteMex.Api.V7.Device
         /// </summary>
         protected readonly object TransactionOperationLock = new object();
 
-        protected DeviceWrapper(Api.Devices.IDevice device, Guid deviceId)
+        protected DeviceWrapper(IxteMexApiV7::IxteMex.Api.Devices.IDevice device, Guid deviceId)
         {
             if (device == null)
                 throw new ArgumentNullException(nameof(device));

@@ -13,7 +13,7 @@ namespace IxteMex.Api.V7.Device
         /// The base constructor already rejects a null device; this check also guards the scale
         /// field.
         /// </summary>
-        public ScaleWrapper(IScale scale, Guid deviceId) : base(scale, deviceId)
+        public ScaleWrapper(IxteMexApiV7::IxteMex.Api.Devices.IScale scale, Guid deviceId) : base(scale, deviceId)
         {
             if (scale == null)
                 throw new ArgumentNullException(nameof(scale));

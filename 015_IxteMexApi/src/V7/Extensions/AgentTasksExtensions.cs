@@ -34,7 +34,7 @@ namespace IxteMex.Api.V7.Extensions
             return statusFields.Select(statusField => ConvertToApi(statusField)).ToList();
         }
 
-        public static Api.Data.Device.Settings.DeviceSettings ConvertToApi(this Brarovo.Data.DeviceSettings settings, Guid deviceId)
+        public static IxteMexApiV7::IxteMex.Api.Data.Device.Settings.DeviceSettings ConvertToApi(this Brarovo.Data.DeviceSettings settings, Guid deviceId)
         {
             if (settings == null)
             {
@@ -46,7 +46,7 @@ namespace IxteMex.Api.V7.Extensions
             var cashRegisterSettings = settings as Brarovo.Data.ExternalCashRegisterSettings;
             if (cashRegisterSettings != null)
             {
-                var result = new Api.Data.Device.Settings.CashRegisterSettings();
+                var result = new IxteMexApiV7::IxteMex.Api.Data.Device.Settings.CashRegisterSettings();
                 FillApiExternalDeviceSettings(result, cashRegisterSettings, deviceId);
                 // The casts assume the nested conversion returns the matching setting type; a null
                 // source setting stays null, while a type that does not match makes the cast
@@ -67,12 +67,12 @@ namespace IxteMex.Api.V7.Extensions
                 return result;
             }
 
-            var ret = new Api.Data.Device.Settings.DeviceSettings();
+            var ret = new IxteMexApiV7::IxteMex.Api.Data.Device.Settings.DeviceSettings();
             FillApiExternalDeviceSettings(ret, settings, deviceId);
             return ret;
         }
 
-        private static void FillApiExternalDeviceSettings(Api.Data.Device.Settings.DeviceSettings apiSettings, Brarovo.Data.DeviceSettings settings, Guid deviceId)
+        private static void FillApiExternalDeviceSettings(IxteMexApiV7::IxteMex.Api.Data.Device.Settings.DeviceSettings apiSettings, Brarovo.Data.DeviceSettings settings, Guid deviceId)
         {
             if (apiSettings == null)
             {
@@ -292,7 +292,7 @@ namespace IxteMex.Api.V7.Extensions
         /// <param name="task">Задача по печати чека.</param>
         /// <param name="deviceId">Идентификатор устройства.</param>
         /// <returns>Задача для фронт агента.</returns>
-        public static Brarovo.CashServer.Services.Data.FrontAgentMessages.ChequeTask ConvertToBrarovo(this Api.Data.Device.Tasks.ChequeTask task, Guid deviceId)
+        public static Brarovo.CashServer.Services.Data.FrontAgentMessages.ChequeTask ConvertToBrarovo(this IxteMexApiV7::IxteMex.Api.Data.Device.Tasks.ChequeTask task, Guid deviceId)
         {
             if (task == null)
             {
@@ -561,12 +561,12 @@ namespace IxteMex.Api.V7.Extensions
         /// </summary>
         /// <param name="task">Задача по выводу текста на дисплей покупателя</param>
         /// <returns>Задача по выводу текста на дисплей покупателя для фронта</returns>
-        public static Api.Data.Device.Tasks.CustomerDisplayTextTask ConvertToApi( this Brarovo.CashServer.Services.Data.AgentTasks.CustomerDisplayTextTask task )
+        public static IxteMexApiV7::IxteMex.Api.Data.Device.Tasks.CustomerDisplayTextTask ConvertToApi( this Brarovo.CashServer.Services.Data.AgentTasks.CustomerDisplayTextTask task )
         {
             if(task == null)
                 throw new ArgumentNullException( nameof( task ) );
 
-            return new Api.Data.Device.Tasks.CustomerDisplayTextTask(task.MaxShowTimeMillis, task.TopLeft,task.TopRight, task.BottomLeft, task.BottomRight);
+            return new IxteMexApiV7::IxteMex.Api.Data.Device.Tasks.CustomerDisplayTextTask(task.MaxShowTimeMillis, task.TopLeft,task.TopRight, task.BottomLeft, task.BottomRight);
         }
         public static InternalCustomerDisplaySettings ConvertToApi( this Brarovo.Data.InternalCustomerDisplaySettings task )
         {

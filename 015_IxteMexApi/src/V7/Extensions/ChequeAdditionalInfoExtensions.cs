@@ -8,16 +8,16 @@ namespace IxteMex.Api.V7.Extensions
 		/// <summary>
 		/// Null maps to null in both directions.
 		/// </summary>
-		public static Api.Data.Payments.ChequeAdditionalInfo ConvertToApi(this ChequeAdditionalInfo info)
+		public static IxteMexApiV7::IxteMex.Api.Data.Payments.ChequeAdditionalInfo ConvertToApi(this ChequeAdditionalInfo info)
 		{
 			if (info != null)
 			{
-				return new Api.Data.Payments.ChequeAdditionalInfo(info.NeedReceipt, info.Phone, info.Email, info.SettlementPlace);
+				return new IxteMexApiV7::IxteMex.Api.Data.Payments.ChequeAdditionalInfo(info.NeedReceipt, info.Phone, info.Email, info.SettlementPlace);
 			}
 			return null;
 		}
 
-		public static ChequeAdditionalInfo ConvertFromApi(this Api.Data.Payments.ChequeAdditionalInfo info)
+		public static ChequeAdditionalInfo ConvertFromApi(this IxteMexApiV7::IxteMex.Api.Data.Payments.ChequeAdditionalInfo info)
 		{
 			if (info != null)
 			{

@@ -11,13 +11,13 @@ namespace IxteMex.Api.V7.Extensions
 		/// Fills one template per SMS event; the unconfirmed-status template comes from the
 		/// STATUS_CHANGE_TO_INVALID event.
 		/// </summary>
-		public static Api.Data.Brd.DeliverySmsNotificationTemplates GetNotificationTemplates(this IDeliverySettings deliverySettings)
+		public static IxteMexApiV7::IxteMex.Api.Data.Brd.DeliverySmsNotificationTemplates GetNotificationTemplates(this IDeliverySettings deliverySettings)
 		{
 			if (deliverySettings == null)
 			{
 				throw new ArgumentNullException("deliverySettings");
 			}
-			Api.Data.Brd.DeliverySmsNotificationTemplates deliverySmsNotificationTemplates = new Api.Data.Brd.DeliverySmsNotificationTemplates();
+			IxteMexApiV7::IxteMex.Api.Data.Brd.DeliverySmsNotificationTemplates deliverySmsNotificationTemplates = new IxteMexApiV7::IxteMex.Api.Data.Brd.DeliverySmsNotificationTemplates();
 			deliverySmsNotificationTemplates.SumChange = deliverySettings.GetSmsTemplateForEvent(DeliverySmsSendingEventType.SUM_CHANGE);
 			deliverySmsNotificationTemplates.ChangeToUnconfirmedStatus = deliverySettings.GetSmsTemplateForEvent(DeliverySmsSendingEventType.STATUS_CHANGE_TO_INVALID);
 			deliverySmsNotificationTemplates.ChangeToNewStatus = deliverySettings.GetSmsTemplateForEvent(DeliverySmsSendingEventType.STATUS_CHANGE_TO_NEW);
@@ -35,7 +35,7 @@ namespace IxteMex.Api.V7.Extensions
 		/// Compared by reference: AT_DELIVERY_SEND maps to itself and every other instance falls
 		/// back to AT_DELIVERY.
 		/// </summary>
-		public static Api.Data.Brd.DeliveryPaymentTimeOption ToApi(this Brarovo.Data.DeliveryPaymentTimeOption option)
+		public static IxteMexApiV7::IxteMex.Api.Data.Brd.DeliveryPaymentTimeOption ToApi(this Brarovo.Data.DeliveryPaymentTimeOption option)
 		{
 			if (option == null)
 			{
@@ -43,16 +43,16 @@ namespace IxteMex.Api.V7.Extensions
 			}
 			if ((object)option != Brarovo.Data.DeliveryPaymentTimeOption.AT_DELIVERY_SEND)
 			{
-				return Api.Data.Brd.DeliveryPaymentTimeOption.AT_DELIVERY;
+				return IxteMexApiV7::IxteMex.Api.Data.Brd.DeliveryPaymentTimeOption.AT_DELIVERY;
 			}
-			return Api.Data.Brd.DeliveryPaymentTimeOption.AT_DELIVERY_SEND;
+			return IxteMexApiV7::IxteMex.Api.Data.Brd.DeliveryPaymentTimeOption.AT_DELIVERY_SEND;
 		}
 
 		/// <summary>
 		/// Compared by reference against the shared instances; an option matching none of the five
 		/// throws NotSupportedException.
 		/// </summary>
-		public static Api.Data.Brd.DeliveryBillPrintTimeOption ToApi(this Brarovo.Data.DeliveryBillPrintTimeOption option)
+		public static IxteMexApiV7::IxteMex.Api.Data.Brd.DeliveryBillPrintTimeOption ToApi(this Brarovo.Data.DeliveryBillPrintTimeOption option)
 		{
 			if (option == null)
 			{
@@ -60,23 +60,23 @@ namespace IxteMex.Api.V7.Extensions
 			}
 			if ((object)option == Brarovo.Data.DeliveryBillPrintTimeOption.MANUALLY)
 			{
-				return Api.Data.Brd.DeliveryBillPrintTimeOption.MANUALLY;
+				return IxteMexApiV7::IxteMex.Api.Data.Brd.DeliveryBillPrintTimeOption.MANUALLY;
 			}
 			if ((object)option == Brarovo.Data.DeliveryBillPrintTimeOption.AT_COOKING_STARTED)
 			{
-				return Api.Data.Brd.DeliveryBillPrintTimeOption.AT_COOKING_STARTED;
+				return IxteMexApiV7::IxteMex.Api.Data.Brd.DeliveryBillPrintTimeOption.AT_COOKING_STARTED;
 			}
 			if ((object)option == Brarovo.Data.DeliveryBillPrintTimeOption.AT_COOKING_COMPLETED)
 			{
-				return Api.Data.Brd.DeliveryBillPrintTimeOption.AT_COOKING_COMPLETED;
+				return IxteMexApiV7::IxteMex.Api.Data.Brd.DeliveryBillPrintTimeOption.AT_COOKING_COMPLETED;
 			}
 			if ((object)option == Brarovo.Data.DeliveryBillPrintTimeOption.AT_DELIVERY_SEND)
 			{
-				return Api.Data.Brd.DeliveryBillPrintTimeOption.AT_DELIVERY_SEND;
+				return IxteMexApiV7::IxteMex.Api.Data.Brd.DeliveryBillPrintTimeOption.AT_DELIVERY_SEND;
 			}
 			if ((object)option == Brarovo.Data.DeliveryBillPrintTimeOption.AT_ORDER_PAYMENT)
 			{
-				return Api.Data.Brd.DeliveryBillPrintTimeOption.AT_ORDER_PAYMENT;
+				return IxteMexApiV7::IxteMex.Api.Data.Brd.DeliveryBillPrintTimeOption.AT_ORDER_PAYMENT;
 			}
 			throw new NotSupportedException($"No mapping for {option}");
 		}

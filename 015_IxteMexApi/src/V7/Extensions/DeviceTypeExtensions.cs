@@ -12,20 +12,20 @@ namespace IxteMex.Api.V7.Extensions
 		/// </summary>
 		static DeviceTypeExtensions()
 		{
-			ApiDeviceTypeToBrarovoDeviceType = new Dictionary<Api.Data.Device.DeviceType, DeviceType>
+			ApiDeviceTypeToBrarovoDeviceType = new Dictionary<IxteMexApiV7::IxteMex.Api.Data.Device.DeviceType, DeviceType>
 			{
-				{ Api.Data.Device.DeviceType.CashRegister, DeviceType.CASH_REGISTER },
-				{ Api.Data.Device.DeviceType.Camera, DeviceType.CAMERA_DEVICE },
-				{ Api.Data.Device.DeviceType.CardProcessing, DeviceType.CARD_PROCESSING },
-				{ Api.Data.Device.DeviceType.CashDrawer, DeviceType.CASH_DRAWER_DEVICE },
-				{ Api.Data.Device.DeviceType.CustomerDisplay, DeviceType.CUSTOMER_DISPLAY },
-				{ Api.Data.Device.DeviceType.PowerDevice, DeviceType.POWER_DEVICE },
-				{ Api.Data.Device.DeviceType.Printer, DeviceType.PRINTER_DEVICE },
-				{ Api.Data.Device.DeviceType.Scale, DeviceType.SCALE_DEVICE },
+				{ IxteMexApiV7::IxteMex.Api.Data.Device.DeviceType.CashRegister, DeviceType.CASH_REGISTER },
+				{ IxteMexApiV7::IxteMex.Api.Data.Device.DeviceType.Camera, DeviceType.CAMERA_DEVICE },
+				{ IxteMexApiV7::IxteMex.Api.Data.Device.DeviceType.CardProcessing, DeviceType.CARD_PROCESSING },
+				{ IxteMexApiV7::IxteMex.Api.Data.Device.DeviceType.CashDrawer, DeviceType.CASH_DRAWER_DEVICE },
+				{ IxteMexApiV7::IxteMex.Api.Data.Device.DeviceType.CustomerDisplay, DeviceType.CUSTOMER_DISPLAY },
+				{ IxteMexApiV7::IxteMex.Api.Data.Device.DeviceType.PowerDevice, DeviceType.POWER_DEVICE },
+				{ IxteMexApiV7::IxteMex.Api.Data.Device.DeviceType.Printer, DeviceType.PRINTER_DEVICE },
+				{ IxteMexApiV7::IxteMex.Api.Data.Device.DeviceType.Scale, DeviceType.SCALE_DEVICE },
 			};
 		}
 
-		public static DeviceType ToBrarovoDeviceType(this Api.Data.Device.DeviceType deviceType)
+		public static DeviceType ToBrarovoDeviceType(this IxteMexApiV7::IxteMex.Api.Data.Device.DeviceType deviceType)
 		{
 			// Throws KeyNotFoundException for an API device type that is missing from the table.
 			return ApiDeviceTypeToBrarovoDeviceType[deviceType];

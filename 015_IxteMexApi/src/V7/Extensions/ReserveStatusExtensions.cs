@@ -14,18 +14,18 @@ namespace IxteMex.Api.V7.Extensions
     /// Server reservation statuses mapped one-to-one onto API statuses; a status missing from this
     /// table makes ToApiReserveStatus throw.
     /// </summary>
-    private static readonly Dictionary<ReserveStatus, Api.Data.Brd.ReserveStatus> ServerOrderStatusToApiOrderStatus = new Dictionary<ReserveStatus, Api.Data.Brd.ReserveStatus>
+    private static readonly Dictionary<ReserveStatus, IxteMexApiV7::IxteMex.Api.Data.Brd.ReserveStatus> ServerOrderStatusToApiOrderStatus = new Dictionary<ReserveStatus, IxteMexApiV7::IxteMex.Api.Data.Brd.ReserveStatus>
     {
-      {ReserveStatus.New, Api.Data.Brd.ReserveStatus.New},
-      {ReserveStatus.Processed, Api.Data.Brd.ReserveStatus.Processed},
-      {ReserveStatus.Cancelled, Api.Data.Brd.ReserveStatus.Cancelled},
+      {ReserveStatus.New, IxteMexApiV7::IxteMex.Api.Data.Brd.ReserveStatus.New},
+      {ReserveStatus.Processed, IxteMexApiV7::IxteMex.Api.Data.Brd.ReserveStatus.Processed},
+      {ReserveStatus.Cancelled, IxteMexApiV7::IxteMex.Api.Data.Brd.ReserveStatus.Cancelled},
     };
 
     /// <summary>
     /// The indexer throws KeyNotFoundException for any status not listed above, so a new server
     /// status must be added here.
     /// </summary>
-    public static Api.Data.Brd.ReserveStatus ToApiReserveStatus(this ReserveStatus status) { return ServerOrderStatusToApiOrderStatus[status]; }
+    public static IxteMexApiV7::IxteMex.Api.Data.Brd.ReserveStatus ToApiReserveStatus(this ReserveStatus status) { return ServerOrderStatusToApiOrderStatus[status]; }
 
     /// <summary>
     /// Every server reason has an API cause, so this direction never returns null; unknown values

@@ -11,18 +11,18 @@ namespace IxteMex.Api.V7.Extensions
 {
   internal static class RestaurantSectionItemExtensions
   {
-    public static IReadOnlyList<Api.Data.View.RestaurantSectionMark> MarkElementsToApiMarkElements(this IEnumerable<IRestaurantSectionObject> items)
+    public static IReadOnlyList<IxteMexApiV7::IxteMex.Api.Data.View.RestaurantSectionMark> MarkElementsToApiMarkElements(this IEnumerable<IRestaurantSectionObject> items)
     {
       // Only mark elements are taken; other section objects in the same sequence are silently
       // skipped.
-      return items.OfType<IRestaurantSectionMark>().Select(item => new Api.Data.View.RestaurantSectionMark(
+      return items.OfType<IRestaurantSectionMark>().Select(item => new IxteMexApiV7::IxteMex.Api.Data.View.RestaurantSectionMark(
         item.Text,
         item.Font.ToApiFont(),
         item.Color.ToSystemColor(),
         item.X, item.Y, item.Z, item.Angle, item.Width, item.Height)).ToList();
     }
 
-    public static IReadOnlyList<Api.Data.View.RestaurantSectionImage> ImageElementsToApiImageElements(this IEnumerable<IRestaurantSectionObject> items)
+    public static IReadOnlyList<IxteMexApiV7::IxteMex.Api.Data.View.RestaurantSectionImage> ImageElementsToApiImageElements(this IEnumerable<IRestaurantSectionObject> items)
     {
       // An image is dropped when its image source cannot be found, so the result may hold fewer
       // images than the section defines.
@@ -31,7 +31,7 @@ namespace IxteMex.Api.V7.Extensions
                   .Select(a => new {a, imageSource = ServiceFactory.Instance.SavedImages.TryGetImageSource(a.restaurantSectionImage.ImageId)})
                   .Where(a => a.imageSource != null)
                   .Select(a =>
-                    new Api.Data.View.RestaurantSectionImage(
+                    new IxteMexApiV7::IxteMex.Api.Data.View.RestaurantSectionImage(
                       a.imageSource,
                       a.a.item.X, a.a.item.Y, a.a.item.Z, a.a.item.Angle, a.a.item.Width, a.a.item.Height)).ToList();
     }
@@ -40,35 +40,35 @@ namespace IxteMex.Api.V7.Extensions
     /// The projector builds the API table object; position, depth, angle and size are copied
     /// unchanged.
     /// </summary>
-    public static IReadOnlyList<Api.Data.View.RestaurantSectionTable> TableElementsToApiTableElements(this IEnumerable<IRestaurantSectionObject> items, Projector projector)
+    public static IReadOnlyList<IxteMexApiV7::IxteMex.Api.Data.View.RestaurantSectionTable> TableElementsToApiTableElements(this IEnumerable<IRestaurantSectionObject> items, Projector projector)
     {
       // Tables flagged as deleted are left out, so the floor plan never shows a table that no
       // longer exists.
       return items.OfType<IRestaurantSectionTable>()
                   .Where(rsTable => !rsTable.Table.Deleted)
-                  .Select(item => new Api.Data.View.RestaurantSectionTable(
+                  .Select(item => new IxteMexApiV7::IxteMex.Api.Data.View.RestaurantSectionTable(
                     projector.CreateFrom(item.Table),
                     item.X, item.Y, item.Z, item.Angle, item.Width, item.Height))
                   .ToList();
     }
 
-    public static IReadOnlyList<Api.Data.View.RestaurantSectionRectangle> ItemElementsToApiRectangleElements(this IEnumerable<IRestaurantSectionObject> items)
+    public static IReadOnlyList<IxteMexApiV7::IxteMex.Api.Data.View.RestaurantSectionRectangle> ItemElementsToApiRectangleElements(this IEnumerable<IRestaurantSectionObject> items)
     {
       // Only items of rectangle type are kept; ellipses come from the same item sequence through
       // the sibling method.
       return items.OfType<IRestaurantSectionItem>()
                   .Where(item => item.Type == Brarovo.Data.ItemType.RECTANGLE)
-                  .Select(item => new Api.Data.View.RestaurantSectionRectangle(
+                  .Select(item => new IxteMexApiV7::IxteMex.Api.Data.View.RestaurantSectionRectangle(
                     item.Color.ToSystemColor(),
                     item.X, item.Y, item.Z, item.Angle, item.Width, item.Height))
                   .ToList();
     }
 
-    public static IReadOnlyList<Api.Data.View.RestaurantSectionEllipse> ItemElementsToApiEllipseElements(this IEnumerable<IRestaurantSectionObject> items)
+    public static IReadOnlyList<IxteMexApiV7::IxteMex.Api.Data.View.RestaurantSectionEllipse> ItemElementsToApiEllipseElements(this IEnumerable<IRestaurantSectionObject> items)
     {
       return items.OfType<IRestaurantSectionItem>()
                   .Where(item => item.Type == Brarovo.Data.ItemType.ELLIPSE)
-                  .Select(item => new Api.Data.View.RestaurantSectionEllipse(
+                  .Select(item => new IxteMexApiV7::IxteMex.Api.Data.View.RestaurantSectionEllipse(
                     item.Color.ToSystemColor(),
                     item.X, item.Y, item.Z, item.Angle, item.Width, item.Height))
                   .ToList();

@@ -10,7 +10,6 @@ namespace IxteMex.Api.V7.Extensions
     /// Serializable so the subscription wrapper itself is copied to the add-on's side; only the
     /// handler is wrapped as a remotable callback back across the boundary.
     /// </summary>
-    [Serializable]
     internal sealed partial class SerializableNotification<T> : INotification<T>
     {
         private readonly Func<RemotableAction<T>, IDisposable> notification;
@@ -37,7 +36,6 @@ namespace IxteMex.Api.V7.Extensions
 #endif
     }
 
-    [Serializable]
     internal sealed partial class SerializableNotification<T, TResult> : INotification<T, TResult>
     {
         private readonly Func<RemotableFunc<T, TResult>, IDisposable> notification;

@@ -4,7 +4,7 @@ namespace IxteMex.Api.V7.Extensions
 	using IxteMexApiV7::IxteMex.Api;
     using System;
     using System.Runtime.Serialization;
-    using RemotingHelpers;
+    using IxteMexApiV7::IxteMex.Api.RemotingHelpers;
 
 	#region INotification<T>
 	[Serializable]

@@ -9,7 +9,8 @@ namespace IxteMex.Api.V7.Management
 	using Brarovo.CashServer.Services;
 	using Common;
 	using Ipc;
-	using Api.Management;
+	using IxteMexApiV7::IxteMex.Api.Management;
+	using PluginInfo = IxteMexApiV7::IxteMex.Api.Management.PluginInfo;
 
 	/// <summary>
 	/// Plugin management service implementation.

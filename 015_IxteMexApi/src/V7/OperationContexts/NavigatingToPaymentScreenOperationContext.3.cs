@@ -18,12 +18,15 @@ namespace IxteMex.Api.V7.OperationContexts
     {
         private readonly PaymentScreenContext context;
 
+#if REPEAT_OF_NavigatingToPaymentScreenOperationContext
+        // a repeat: the built copy stands in NavigatingToPaymentScreenOperationContext.cs
         public NavigatingToPaymentScreenOperationContext(PaymentScreenContext context)
         {
             if (context == null) throw new ArgumentNullException("context");
 
             this.context = context;
         }
+#endif
 
 #if REPEAT_OF_NavigatingToPaymentScreenOperationContext
         // a repeat: the built copy stands in OperationContexts/NavigatingToPaymentScreenOperationContext.cs

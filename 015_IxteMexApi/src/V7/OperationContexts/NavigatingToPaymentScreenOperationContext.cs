@@ -2,11 +2,12 @@ extern alias IxteMexApiV7;
 namespace IxteMex.Api.V7.OperationContexts
 {
 	using System;
-	using Api.Data.Payments;
+	using IxteMexApiV7::IxteMex.Api.Data.Payments;
 	using Editors;
 	using Extensions;
-	using Api.Extensions;
-	using Api.OperationContexts;
+	using IxteMex.Api.Extensions;
+	using IxteMexApiV7::IxteMex.Api.Extensions;
+	using IxteMexApiV7::IxteMex.Api.OperationContexts;
 
 	using ApiContext = Brarovo.CashServer.Services.Api.PaymentScreenContext;
 

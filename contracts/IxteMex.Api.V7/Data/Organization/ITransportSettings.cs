@@ -2,5 +2,6 @@ namespace IxteMex.Api.Data.Organization
 {
     public interface ITransportSettings
     {
+        string ServerUri { get; }
     }
 }

@@ -17,7 +17,7 @@ namespace IxteMex.Api.V7.Data.Brd
     /// Город
     /// </summary>
     [Serializable]
-    internal sealed class City : Api.Data.Entity, Api.Data.Brd.ICity, ISerializable, Api.Data.Common.IEntity
+    internal sealed class City : Api.Data.Entity, IxteMexApiV7::IxteMex.Api.Data.Brd.ICity, ISerializable, IxteMexApiV7::IxteMex.Api.Data.Common.IEntity
     {
         #region Constructor
 
@@ -83,7 +83,7 @@ namespace IxteMex.Api.V7.Data.Brd
         /// <summary>
         /// Explicit IEntity.Id returns the base Id.
         /// </summary>
-        Guid Api.Data.Common.IEntity.Id
+        Guid IxteMexApiV7::IxteMex.Api.Data.Common.IEntity.Id
         {
             get { return Id; }
         }

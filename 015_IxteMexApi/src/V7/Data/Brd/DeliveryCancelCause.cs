@@ -17,7 +17,7 @@ namespace IxteMex.Api.V7.Data.Brd
     /// Причина отмены доставки
     /// </summary>
     [Serializable]
-    internal sealed class DeliveryCancelCause : Api.Data.Entity, Api.Data.Brd.IDeliveryCancelCause, ISerializable, Api.Data.Common.IEntity
+    internal sealed class DeliveryCancelCause : Api.Data.Entity, IxteMexApiV7::IxteMex.Api.Data.Brd.IDeliveryCancelCause, ISerializable, IxteMexApiV7::IxteMex.Api.Data.Common.IEntity
     {
         #region Constructor
 
@@ -77,7 +77,7 @@ namespace IxteMex.Api.V7.Data.Brd
         /// <summary>
         /// Explicit IEntity.Id returns the base Id.
         /// </summary>
-        Guid Api.Data.Common.IEntity.Id
+        Guid IxteMexApiV7::IxteMex.Api.Data.Common.IEntity.Id
         {
             get { return Id; }
         }

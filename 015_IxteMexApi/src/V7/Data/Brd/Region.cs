@@ -17,7 +17,7 @@ namespace IxteMex.Api.V7.Data.Brd
     /// Регион
     /// </summary>
     [Serializable]
-    internal sealed class Region : Api.Data.Entity, Api.Data.Brd.IRegion, ISerializable, Api.Data.Common.IEntity
+    internal sealed class Region : Api.Data.Entity, IxteMexApiV7::IxteMex.Api.Data.Brd.IRegion, ISerializable, IxteMexApiV7::IxteMex.Api.Data.Common.IEntity
     {
         #region Constructor
 
@@ -75,7 +75,7 @@ namespace IxteMex.Api.V7.Data.Brd
         /// <summary>
         /// Forwards to the base Id for the IEntity view.
         /// </summary>
-        Guid Api.Data.Common.IEntity.Id
+        Guid IxteMexApiV7::IxteMex.Api.Data.Common.IEntity.Id
         {
             get { return Id; }
         }

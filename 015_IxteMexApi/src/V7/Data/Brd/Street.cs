@@ -19,7 +19,7 @@ namespace IxteMex.Api.V7.Data.Brd
     /// Улица
     /// </summary>
     [Serializable]
-    internal sealed class Street : Api.Data.Entity, Api.Data.Brd.IStreet, ISerializable, IEntity, IVersionedEntity, IStreetStub
+    internal sealed class Street : Api.Data.Entity, IxteMexApiV7::IxteMex.Api.Data.Brd.IStreet, ISerializable, IEntity, IVersionedEntity, IStreetStub
     {
         #region Constructor
 
@@ -49,7 +49,7 @@ namespace IxteMex.Api.V7.Data.Brd
         /// <summary>
         /// Город, в котором располагается улица
         /// </summary>
-        public Api.Data.Brd.ICity City { get; set; }
+        public IxteMexApiV7::IxteMex.Api.Data.Brd.ICity City { get; set; }
 
         /// <summary>
         /// Уникальный идентификатор в синхронизированной с фронтом системе
@@ -76,7 +76,7 @@ namespace IxteMex.Api.V7.Data.Brd
             IsActive = (bool)info.GetValue("IsActive", typeof(bool));
             // City is rebuilt as a nested object and may be null. When set, its runtime type must
             // be serializable.
-            City = (Api.Data.Brd.ICity)info.GetValue("City", typeof(Api.Data.Brd.ICity));
+            City = (IxteMexApiV7::IxteMex.Api.Data.Brd.ICity)info.GetValue("City", typeof(IxteMexApiV7::IxteMex.Api.Data.Brd.ICity));
             // ExternalId here is a string, unlike the Guid ExternalId on Reserve. The cast must
             // stay string, or reading existing data fails.
             ExternalId = (string)info.GetValue("ExternalId", typeof(string));

@@ -16,7 +16,7 @@ namespace IxteMex.Api.V7.Data.Device
     /// Смена
     /// </summary>
     [Serializable]
-    internal sealed class CafeSession : Api.Data.Entity, ICafeSession, ISerializable, Api.Data.Common.IEntity
+    internal sealed class CafeSession : Api.Data.Entity, ICafeSession, ISerializable, IxteMexApiV7::IxteMex.Api.Data.Common.IEntity
     {
         #region Constructor
 
@@ -92,7 +92,7 @@ namespace IxteMex.Api.V7.Data.Device
         /// <summary>
         /// Explicit IEntity.Id forwards to the base Id so both views report one identifier.
         /// </summary>
-        Guid Api.Data.Common.IEntity.Id
+        Guid IxteMexApiV7::IxteMex.Api.Data.Common.IEntity.Id
         {
             get { return Id; }
         }

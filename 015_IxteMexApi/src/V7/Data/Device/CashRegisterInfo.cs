@@ -19,7 +19,7 @@ namespace IxteMex.Api.V7.Data.Device
     /// Информация о кассе
     /// </summary>
     [Serializable]
-    internal sealed class CashRegisterInfo : Api.Data.Entity, ICashRegisterInfo, ISerializable, Api.Data.Common.IEntity
+    internal sealed class CashRegisterInfo : Api.Data.Entity, ICashRegisterInfo, ISerializable, IxteMexApiV7::IxteMex.Api.Data.Common.IEntity
     {
         #region Constructor
 
@@ -221,7 +221,7 @@ namespace IxteMex.Api.V7.Data.Device
         /// The explicit implementation returns the base Id. Callers that see the object only as
         /// Api.Data.Common.IEntity get the same identifier that is serialized under "Id".
         /// </summary>
-        Guid Api.Data.Common.IEntity.Id
+        Guid IxteMexApiV7::IxteMex.Api.Data.Common.IEntity.Id
         {
             get { return Id; }
         }

@@ -12,7 +12,7 @@ namespace IxteMex.Api.V7.Data.Kitchen
     /// the process boundary.
     /// </summary>
     [Serializable]
-    internal sealed class KitchenOrderCookingItemComment : Api.Data.Kitchen.IKitchenOrderCookingItemComment, ISerializable
+    internal sealed class KitchenOrderCookingItemComment : IxteMexApiV7::IxteMex.Api.Data.Kitchen.IKitchenOrderCookingItemComment, ISerializable
     {
         public KitchenOrderCookingItemComment()
         {

@@ -16,7 +16,7 @@ namespace IxteMex.Api.V7.Data.Kitchen
     /// keys.
     /// </summary>
     [Serializable]
-    internal sealed class KitchenOrderModifierItem : Entity, Api.Data.Kitchen.IKitchenOrderModifierItem, ISerializable, IEntity
+    internal sealed class KitchenOrderModifierItem : Entity, IxteMexApiV7::IxteMex.Api.Data.Kitchen.IKitchenOrderModifierItem, ISerializable, IEntity
     {
         public KitchenOrderModifierItem(Guid id)
             : base(id)
@@ -47,7 +47,7 @@ namespace IxteMex.Api.V7.Data.Kitchen
 
         public DateTime? ServeTime { get; set; }
 
-        public Api.Data.Kitchen.KitchenOrderItemProcessingStatus ProcessingStatus { get; set; }
+        public IxteMexApiV7::IxteMex.Api.Data.Kitchen.KitchenOrderItemProcessingStatus ProcessingStatus { get; set; }
 
         public TimeSpan? CookingTime { get; set; }
 
@@ -78,7 +78,7 @@ namespace IxteMex.Api.V7.Data.Kitchen
             ServeTime = (DateTime?) info.GetValue("ServeTime", typeof(DateTime?));
             // The enum is stored as its boxed enum value, so renaming its type or namespace breaks
             // reading older streams.
-            ProcessingStatus = (Api.Data.Kitchen.KitchenOrderItemProcessingStatus)info.GetValue("ProcessingStatus", typeof(Api.Data.Kitchen.KitchenOrderItemProcessingStatus));
+            ProcessingStatus = (IxteMexApiV7::IxteMex.Api.Data.Kitchen.KitchenOrderItemProcessingStatus)info.GetValue("ProcessingStatus", typeof(IxteMexApiV7::IxteMex.Api.Data.Kitchen.KitchenOrderItemProcessingStatus));
             // CookingTime is nullable; a missing duration stays null after the round trip.
             CookingTime = (TimeSpan?)info.GetValue("CookingTime", typeof(TimeSpan?));
             IsSeparate = (bool)info.GetValue("IsSeparate", typeof(bool));

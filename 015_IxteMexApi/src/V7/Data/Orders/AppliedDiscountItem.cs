@@ -5,7 +5,7 @@ namespace IxteMex.Api.V7.Data.Orders
     using System.Collections.Generic;
     using System.Runtime.Serialization;
     using System.Security.Permissions;
-    using Api.Data.Orders;
+    using IxteMexApiV7::IxteMex.Api.Data.Orders;
 
     /// <summary>
     /// Result of applying a discount: the total and its split per order item.

@@ -4,7 +4,7 @@ namespace IxteMex.Api.V7.Data.Orders
     using System;
     using System.Runtime.Serialization;
     using System.Security.Permissions;
-    using Api.Data.Orders;
+    using IxteMexApiV7::IxteMex.Api.Data.Orders;
 
     /// <summary>
     /// A discount as chosen for an order: its type plus whether it applies to selected items only.

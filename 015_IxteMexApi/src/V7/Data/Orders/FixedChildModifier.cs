@@ -4,8 +4,8 @@ namespace IxteMex.Api.V7.Data.Orders
     using System;
     using System.Runtime.Serialization;
     using System.Security.Permissions;
-    using Api.Data.Assortment;
-    using Api.Data.Orders;
+    using IxteMexApiV7::IxteMex.Api.Data.Assortment;
+    using IxteMexApiV7::IxteMex.Api.Data.Orders;
 
     /// <summary>
     /// One choice inside a group modifier, restored by value with no identity of its own.

@@ -5,8 +5,8 @@ namespace IxteMex.Api.V7.Data.Orders
     using System.Collections.Generic;
     using System.Runtime.Serialization;
     using System.Security.Permissions;
-    using Api.Data.Assortment;
-    using Api.Data.Orders;
+    using IxteMexApiV7::IxteMex.Api.Data.Assortment;
+    using IxteMexApiV7::IxteMex.Api.Data.Orders;
 
     /// <summary>
     /// A group of modifier choices with shared amount limits over its child entries.

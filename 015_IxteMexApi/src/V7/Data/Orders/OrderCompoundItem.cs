@@ -6,10 +6,10 @@ namespace IxteMex.Api.V7.Data.Orders
     using System.Runtime.Serialization;
     using System.Security.Permissions;
     using Api.Data;
-    using Api.Data.Assortment;
-    using Api.Data.Orders;
-    using Api.Data.Organization.Sections;
-    using Api.Data.Security;
+    using IxteMexApiV7::IxteMex.Api.Data.Assortment;
+    using IxteMexApiV7::IxteMex.Api.Data.Orders;
+    using IxteMexApiV7::IxteMex.Api.Data.Organization.Sections;
+    using IxteMexApiV7::IxteMex.Api.Data.Security;
 
     /// <summary>
     /// Serializable carrier for a dish made of two halves. Every field is written by GetObjectData

@@ -6,8 +6,8 @@ namespace IxteMex.Api.V7.Data.Orders
     using System.Runtime.Serialization;
     using System.Security.Permissions;
     using Api.Data;
-    using Api.Data.Assortment;
-    using Api.Data.Orders;
+    using IxteMexApiV7::IxteMex.Api.Data.Assortment;
+    using IxteMexApiV7::IxteMex.Api.Data.Orders;
 
     /// <summary>
     /// One half of a compound item, with its own product, pricing and modifiers. It round-trips

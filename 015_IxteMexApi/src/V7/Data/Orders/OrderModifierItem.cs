@@ -5,9 +5,9 @@ namespace IxteMex.Api.V7.Data.Orders
     using System.Runtime.Serialization;
     using System.Security.Permissions;
     using Api.Data;
-    using Api.Data.Assortment;
-    using Api.Data.Orders;
-    using Api.Data.Organization.Sections;
+    using IxteMexApiV7::IxteMex.Api.Data.Assortment;
+    using IxteMexApiV7::IxteMex.Api.Data.Orders;
+    using IxteMexApiV7::IxteMex.Api.Data.Organization.Sections;
 
     /// <summary>
     /// A modifier actually added to an order item, with its own Id, pricing and deletion state. It

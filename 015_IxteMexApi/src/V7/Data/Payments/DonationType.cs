@@ -21,7 +21,7 @@ namespace IxteMex.Api.V7.Data.Payments
     /// Тип пожертвования
     /// </summary>
     [Serializable]
-    internal sealed class DonationType : Api.Data.Entity, IDonationType, ISerializable, Api.Data.Common.IEntity
+    internal sealed class DonationType : Api.Data.Entity, IDonationType, ISerializable, IxteMexApiV7::IxteMex.Api.Data.Common.IEntity
     {
         #region Constructor
 
@@ -52,7 +52,7 @@ namespace IxteMex.Api.V7.Data.Payments
         /// <summary>
         /// Список типов оплат, допустимых для данного типа пожертвования
         /// </summary>
-        public IReadOnlyList<Api.Data.Payments.IPaymentType> PaymentTypes { get; internal set; }
+        public IReadOnlyList<IxteMexApiV7::IxteMex.Api.Data.Payments.IPaymentType> PaymentTypes { get; internal set; }
 
         #endregion
 
@@ -71,7 +71,7 @@ namespace IxteMex.Api.V7.Data.Payments
             // The list is rebuilt as whatever concrete collection was written, then viewed through
             // IReadOnlyList. That concrete type and every payment type in it must be serializable.
             // A null list reads back as null.
-            PaymentTypes = (IReadOnlyList<Api.Data.Payments.IPaymentType>)info.GetValue("PaymentTypes", typeof(IReadOnlyList<Api.Data.Payments.IPaymentType>));
+            PaymentTypes = (IReadOnlyList<IxteMexApiV7::IxteMex.Api.Data.Payments.IPaymentType>)info.GetValue("PaymentTypes", typeof(IReadOnlyList<IxteMexApiV7::IxteMex.Api.Data.Payments.IPaymentType>));
         }
 
         /// <summary>
@@ -101,7 +101,7 @@ namespace IxteMex.Api.V7.Data.Payments
         /// <summary>
         /// Forwards to the base Id for the IEntity view.
         /// </summary>
-        Guid Api.Data.Common.IEntity.Id
+        Guid IxteMexApiV7::IxteMex.Api.Data.Common.IEntity.Id
         {
             get { return Id; }
         }

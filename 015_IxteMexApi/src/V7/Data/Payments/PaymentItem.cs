@@ -21,7 +21,7 @@ namespace IxteMex.Api.V7.Data.Payments
     /// Оплата по заказу
     /// </summary>
     [Serializable]
-    internal sealed class PaymentItem : Api.Data.Entity, IPaymentItem, ISerializable, Api.Data.Common.IEntity, IPaymentItemStub
+    internal sealed class PaymentItem : Api.Data.Entity, IPaymentItem, ISerializable, IxteMexApiV7::IxteMex.Api.Data.Common.IEntity, IPaymentItemStub
     {
         #region Constructor
 
@@ -67,7 +67,7 @@ namespace IxteMex.Api.V7.Data.Payments
         /// <summary>
         /// Тип оплаты
         /// </summary>
-        public Api.Data.Payments.IPaymentType Type { get; set; }
+        public IxteMexApiV7::IxteMex.Api.Data.Payments.IPaymentType Type { get; set; }
 
         /// <summary>
         /// Тип пожертвования
@@ -137,7 +137,7 @@ namespace IxteMex.Api.V7.Data.Payments
             AdditionalData = info.GetValue("AdditionalData", typeof(object));
             // Type, DonationType, PointOfSale and OrganizationDetailsInfo are rebuilt as nested
             // objects and may each be null.
-            Type = (Api.Data.Payments.IPaymentType)info.GetValue("Type", typeof(Api.Data.Payments.IPaymentType));
+            Type = (IxteMexApiV7::IxteMex.Api.Data.Payments.IPaymentType)info.GetValue("Type", typeof(IxteMexApiV7::IxteMex.Api.Data.Payments.IPaymentType));
             DonationType = (IDonationType)info.GetValue("DonationType", typeof(IDonationType));
             IsPreliminary = (bool)info.GetValue("IsPreliminary", typeof(bool));
             IsExternal = (bool)info.GetValue("IsExternal", typeof(bool));
@@ -190,7 +190,7 @@ namespace IxteMex.Api.V7.Data.Payments
         /// <summary>
         /// Explicit IEntity.Id returns the base Id written under "Id".
         /// </summary>
-        Guid Api.Data.Common.IEntity.Id
+        Guid IxteMexApiV7::IxteMex.Api.Data.Common.IEntity.Id
         {
             get { return Id; }
         }

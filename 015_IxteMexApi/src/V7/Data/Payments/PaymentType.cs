@@ -18,7 +18,7 @@ namespace IxteMex.Api.V7.Data.Payments
     /// Тип оплаты
     /// </summary>
     [Serializable]
-    internal sealed class PaymentType : Api.Data.Entity, IPaymentType, ISerializable, Api.Data.Common.IEntity
+    internal sealed class PaymentType : Api.Data.Entity, IPaymentType, ISerializable, IxteMexApiV7::IxteMex.Api.Data.Common.IEntity
     {
         #region Constructor
 
@@ -68,7 +68,7 @@ namespace IxteMex.Api.V7.Data.Payments
         /// <summary>
         /// Тип скидки, отменяемой этим типом оплаты
         /// </summary>
-        public Api.Data.Orders.IDiscountType DiscountType { get; set; }
+        public IxteMexApiV7::IxteMex.Api.Data.Orders.IDiscountType DiscountType { get; set; }
 
         /// <summary>
         /// Можно ли произвести внешнюю обработку данного типа оплаты
@@ -101,7 +101,7 @@ namespace IxteMex.Api.V7.Data.Payments
             CanDisplayChange = (bool)info.GetValue("CanDisplayChange", typeof(bool));
             // DiscountType is stored as a nested object and may be null. When it is set, its
             // runtime type must be serializable.
-            DiscountType = (Api.Data.Orders.IDiscountType)info.GetValue("DiscountType", typeof(Api.Data.Orders.IDiscountType));
+            DiscountType = (IxteMexApiV7::IxteMex.Api.Data.Orders.IDiscountType)info.GetValue("DiscountType", typeof(IxteMexApiV7::IxteMex.Api.Data.Orders.IDiscountType));
             CanBeExternalProcessed = (bool)info.GetValue("CanBeExternalProcessed", typeof(bool));
             OpenCashDrawerOnPay = (bool)info.GetValue("OpenCashDrawerOnPay", typeof(bool));
         }
@@ -139,7 +139,7 @@ namespace IxteMex.Api.V7.Data.Payments
         /// <summary>
         /// Forwards to the base Id for the IEntity view.
         /// </summary>
-        Guid Api.Data.Common.IEntity.Id
+        Guid IxteMexApiV7::IxteMex.Api.Data.Common.IEntity.Id
         {
             get { return Id; }
         }

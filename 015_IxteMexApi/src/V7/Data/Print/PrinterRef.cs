@@ -18,7 +18,7 @@ namespace IxteMex.Api.V7.Data.Print
     /// Ссылка на принтер
     /// </summary>
     [Serializable]
-    internal sealed class PrinterRef : Api.Data.Entity, ISerializable, Api.Data.Common.IEntity
+    internal sealed class PrinterRef : Api.Data.Entity, ISerializable, IxteMexApiV7::IxteMex.Api.Data.Common.IEntity
     {
         #region Constructor
 
@@ -76,7 +76,7 @@ namespace IxteMex.Api.V7.Data.Print
         /// <summary>
         /// Forwards to the base Id for callers using the IEntity view.
         /// </summary>
-        Guid Api.Data.Common.IEntity.Id
+        Guid IxteMexApiV7::IxteMex.Api.Data.Common.IEntity.Id
         {
             get { return Id; }
         }

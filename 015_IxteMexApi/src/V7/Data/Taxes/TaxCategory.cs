@@ -17,7 +17,7 @@ namespace IxteMex.Api.V7.Data.Taxes
     /// Категория НДС
     /// </summary>
     [Serializable]
-    internal sealed class TaxCategory : Api.Data.Entity, Api.Data.Taxes.ITaxCategory, ISerializable, Api.Data.Common.IEntity
+    internal sealed class TaxCategory : Api.Data.Entity, IxteMexApiV7::IxteMex.Api.Data.Taxes.ITaxCategory, ISerializable, IxteMexApiV7::IxteMex.Api.Data.Common.IEntity
     {
         #region Constructor
 
@@ -84,7 +84,7 @@ namespace IxteMex.Api.V7.Data.Taxes
         /// <summary>
         /// Explicit IEntity.Id returns the same base Id that is serialized.
         /// </summary>
-        Guid Api.Data.Common.IEntity.Id
+        Guid IxteMexApiV7::IxteMex.Api.Data.Common.IEntity.Id
         {
             get { return Id; }
         }

@@ -93,7 +93,7 @@ namespace IxteMex.Api.V7.Editors.Actions
 		/// <summary>
 		/// Тип дисконтной карты.
 		/// </summary>
-		public Api.Data.Orders.IDiscountCard DiscountCard { get; set; }
+		public IxteMexApiV7::IxteMex.Api.Data.Orders.IDiscountCard DiscountCard { get; set; }
 
 		string IEditActionBase.Description => GetType().Name;
 

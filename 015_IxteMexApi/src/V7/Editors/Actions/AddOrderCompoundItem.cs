@@ -33,7 +33,7 @@ namespace IxteMex.Api.V7.Editors.Actions {
 		/// Product must admit cooking and serving (i.e. type must be DISH, GOOD, MODIFIER or SERVICE);
 		/// timepay (pay per hour) services are prohibited too.
 		/// </summary>
-		public Api.Data.Assortment.IProduct Product { get; set; }
+		public IxteMexApiV7::IxteMex.Api.Data.Assortment.IProduct Product { get; set; }
 
 		/// <summary>
 		/// Gets or sets the order in which the new item will be placed.
@@ -48,7 +48,7 @@ namespace IxteMex.Api.V7.Editors.Actions {
 		/// <summary>
 		/// Gets or sets the product size, if product is portionable.
 		/// </summary>
-		public Api.Data.Assortment.IProductSize Size { get; set; }
+		public IxteMexApiV7::IxteMex.Api.Data.Assortment.IProductSize Size { get; set; }
 
 		string IEditActionBase.Description { get { return GetType().Name; } }
 
@@ -83,8 +83,8 @@ namespace IxteMex.Api.V7.Editors.Actions {
 		/// Only the course is checked before the session is written; product, order, guest and size
 		/// can be resolved only in WriteChanges, so their checks wait for CheckArguments.
 		/// </summary>
-		private void PreCheckArguments(OrderItemCourse course, Api.Data.Assortment.IProduct product, IOrderStub order, IOrderGuestItemStub guest,
-			Api.Data.Assortment.IProductSize size) =>
+		private void PreCheckArguments(OrderItemCourse course, IxteMexApiV7::IxteMex.Api.Data.Assortment.IProduct product, IOrderStub order, IOrderGuestItemStub guest,
+			IxteMexApiV7::IxteMex.Api.Data.Assortment.IProductSize size) =>
 			AddOrderCompoundItemWithPredefinedId.PreCheckArgumentsCore(course);
 
 		private void CheckArguments(OrderItemCourse course, IProduct product, IBaseOrderBuilder order, IBaseOrderGuest guest,

@@ -40,7 +40,7 @@ namespace IxteMex.Api.V7.Editors.Actions {
 		/// Product must admit cooking and serving (i.e. type must be DISH, GOOD, MODIFIER or SERVICE);
 		/// timepay (pay per hour) services are prohibited too.
 		/// </summary>
-		public Api.Data.Assortment.IProduct Product { get; set; }
+		public IxteMexApiV7::IxteMex.Api.Data.Assortment.IProduct Product { get; set; }
 
 		/// <summary>
 		/// Gets or sets the order in which the new item will be placed.
@@ -55,7 +55,7 @@ namespace IxteMex.Api.V7.Editors.Actions {
 		/// <summary>
 		/// Gets or sets the product size, if product is portionable.
 		/// </summary>
-		public Api.Data.Assortment.IProductSize Size { get; set; }
+		public IxteMexApiV7::IxteMex.Api.Data.Assortment.IProductSize Size { get; set; }
 
 		string IEditActionBase.Description { get { return GetType().Name; } }
 
@@ -87,8 +87,8 @@ namespace IxteMex.Api.V7.Editors.Actions {
 			PreCheckArguments(Id, Course, Product, Order, Guest, Size);
 		}
 
-		private void PreCheckArguments(Guid id, OrderItemCourse course, Api.Data.Assortment.IProduct product, IOrderStub order,
-			IOrderGuestItemStub guest, Api.Data.Assortment.IProductSize size) {
+		private void PreCheckArguments(Guid id, OrderItemCourse course, IxteMexApiV7::IxteMex.Api.Data.Assortment.IProduct product, IOrderStub order,
+			IOrderGuestItemStub guest, IxteMexApiV7::IxteMex.Api.Data.Assortment.IProductSize size) {
 			// Guid.Empty is refused because the caller-given id becomes the new item's identity.
 			if (id == Guid.Empty)
 				throw new ArgumentOutOfRangeException(nameof(id), id, "Id of order compound item cannot be Guid.Empty.");
@@ -106,7 +106,7 @@ namespace IxteMex.Api.V7.Editors.Actions {
 		/// can report the caller's own product object.
 		/// </summary>
 		internal static void CheckArgumentsCore(IProduct product, IBaseOrderBuilder order, IProductSize size,
-			IBaseOrderGuest guest, SessionContext context, Api.Data.Assortment.IProduct apiProduct) {
+			IBaseOrderGuest guest, SessionContext context, IxteMexApiV7::IxteMex.Api.Data.Assortment.IProduct apiProduct) {
 			
 			if(product.Deleted) {
 				throw new CannotAddInactiveProductException(apiProduct);

@@ -113,7 +113,7 @@ namespace IxteMex.Api.V7.Editors.Actions
     }
 
     [System.Diagnostics.CodeAnalysis.SuppressMessage("ReSharper", "UnusedParameter.Local", Justification="Generator code.")]
-    void IxteMex.Api.V7.Editors.IEditActionBase.WriteChanges(IxteMex.Api.V7.Editors.SessionContext context, System.Collections.Generic.IDictionary<int, object> createdEntities, System.Collections.Generic.IDictionary<int, IxteMex.Api.V7.Editors.Actions.IActionResult> actionNumbersToCreatedApiEntities, int i)
+    void IxteMex.Api.V7.Editors.IEditActionBase.WriteChanges(IxteMex.Api.V7.Editors.SessionContext context, System.Collections.Generic.IDictionary<int, object> createdEntities, System.Collections.Generic.IDictionary<int, IxteMex.Api.V7.Editors.IActionResult> actionNumbersToCreatedApiEntities, int i)
     {
       // Stubs are resolved to cash server entities here; an order or guest created earlier in the
       // same session is looked up in createdEntities first.

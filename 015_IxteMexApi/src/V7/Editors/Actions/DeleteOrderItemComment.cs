@@ -14,7 +14,7 @@ namespace IxteMex.Api.V7.Editors.Actions {
     using Brarovo.Data;
 
     using IxteMexApiV7::IxteMex.Api.Data.Common;
-    using Exceptions;
+    using IxteMexApiV7::IxteMex.Api.Exceptions;
     using Extensions;
     using IxteMexApiV7::IxteMex.Api.Editors.Stubs;
 

@@ -18,9 +18,10 @@ namespace IxteMex.Api.V7.Editors.Actions {
     using IxteMexApiV7::IxteMex.Api.Data.Common;
     using Data.Orders;
 
-    using Exceptions;
+    using IxteMexApiV7::IxteMex.Api.Exceptions;
 
     using Extensions;
+    using IOrderModifierItem = IxteMexApiV7::IxteMex.Api.Data.Orders.IOrderModifierItem;
 
 
     /// <summary>

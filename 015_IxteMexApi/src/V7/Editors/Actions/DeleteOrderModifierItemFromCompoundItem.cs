@@ -17,6 +17,7 @@ namespace IxteMex.Api.V7.Editors.Actions {
     using Data.Orders;
 
     using Extensions;
+    using IOrderModifierItem = IxteMexApiV7::IxteMex.Api.Data.Orders.IOrderModifierItem;
 
     /// <summary>
     /// Edit action that removes a common modifier from an unprinted compound dish; it reuses the

@@ -38,7 +38,7 @@ namespace IxteMex.Api.V7.Editors.Actions
         {
             // Only an existing order yields an id to lock. A new-entity stub has nothing to lock
             // yet.
-            if (Order is Api.Data.Common.IEntity order)
+            if (Order is IxteMexApiV7::IxteMex.Api.Data.Common.IEntity order)
             {
                 yield return order.Id;
             }
@@ -156,7 +156,7 @@ namespace IxteMex.Api.V7.Editors.Actions
             }
             else
             {
-                EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>((Api.Data.Common.IEntity)Order);
+                EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>((IxteMexApiV7::IxteMex.Api.Data.Common.IEntity)Order);
             }
             // Only a new item stub is checked here. An existing item is resolved against the order
             // later.
@@ -169,8 +169,8 @@ namespace IxteMex.Api.V7.Editors.Actions
         public override string ToString()
         {
             return string.Format("{0}: Amount=\"{1}\", Order=\"{2}\", CookingItem=\"{3}\"",
-                GetType().Name, Amount, Order is Api.Data.Common.IEntity order ? order.Id.ToString() : Order?.ToString() ?? "null",
-                    CookingItem is Api.Data.Common.IEntity cookingItem ? cookingItem.Id.ToString() : CookingItem?.ToString() ?? "null");
+                GetType().Name, Amount, Order is IxteMexApiV7::IxteMex.Api.Data.Common.IEntity order ? order.Id.ToString() : Order?.ToString() ?? "null",
+                    CookingItem is IxteMexApiV7::IxteMex.Api.Data.Common.IEntity cookingItem ? cookingItem.Id.ToString() : CookingItem?.ToString() ?? "null");
         }
     }
 }

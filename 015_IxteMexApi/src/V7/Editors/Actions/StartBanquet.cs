@@ -40,7 +40,7 @@ namespace IxteMex.Api.V7.Editors.Actions
         IEnumerable<Guid> IEditActionBase.GetLockableEntitiesIds()
         {
             // Only the reserve is locked. The linked order is resolved by id inside Apply.
-            if (Reserve is Api.Data.Common.IEntity reserve)
+            if (Reserve is IxteMexApiV7::IxteMex.Api.Data.Common.IEntity reserve)
             {
                 yield return reserve.Id;
             }
@@ -140,8 +140,8 @@ namespace IxteMex.Api.V7.Editors.Actions
         public override string ToString()
         {
             return string.Format("{0}: Reserve=\"{1}\", Waiter=\"{2}\"",
-                GetType().Name, Reserve is Api.Data.Common.IEntity reserve ? reserve.Id.ToString() : Reserve?.ToString() ?? "null",
-                    Waiter is Api.Data.Common.IEntity waiter ? waiter.Id.ToString() : Waiter?.ToString() ?? "null");
+                GetType().Name, Reserve is IxteMexApiV7::IxteMex.Api.Data.Common.IEntity reserve ? reserve.Id.ToString() : Reserve?.ToString() ?? "null",
+                    Waiter is IxteMexApiV7::IxteMex.Api.Data.Common.IEntity waiter ? waiter.Id.ToString() : Waiter?.ToString() ?? "null");
         }
     }
 }

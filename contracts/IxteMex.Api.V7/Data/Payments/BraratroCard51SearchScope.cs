@@ -1,0 +1,11 @@
+namespace IxteMex.Api.Data.Payments
+{
+    public enum BraratroCard51SearchScope
+    {
+        Customer,
+        Organization,
+        Network,
+        Chain,
+        Branch,
+    }
+}
