@@ -71,6 +71,14 @@ namespace IxteMex.Api.V7
             get { return Brarovo.CashServer.Services.ServiceFactory.Instance; }
         }
 
+        /// <summary>Set once by the static constructor.</summary>
+        private static readonly log4net.ILog Log;
+
+        /// <summary>The subscribing plug-in: its subscriptions, its name in the log.</summary>
+        private readonly IPluginHost plugin;
+
+        private readonly NotificationsProvider provider;
+
         /// <summary>
         /// Both dependencies are required. plugin supplies the name used in every CatchToLog call
         /// and the AddResource sink for subscriptions. provider backs the screen and bill-cancel

@@ -29,6 +29,7 @@ using KitchenOrderCompoundItemDto = Brarovo.CashServer.Services.Kitchen.KitchenO
 namespace IxteMex.Api.V7
 {
 	using IxteMexApiV7::IxteMex.Api;
+	using IOrderDeliveryCloseInfoModel = IxteMex.Common.Ui.MvcFramework.ModelInterfaces.CafeSession.IOrderDeliveryCloseInfoModel;
 	/// <summary>
 	/// Внутренний сервис для обработки внешних запросов.
 	/// </summary>
@@ -95,13 +96,13 @@ namespace IxteMex.Api.V7
 				return product.Name;
 			}
 
-			internal bool HasNoProductSize(KeyValuePair<IFrontBalancesKey, IStopListItem> kvp)
+			internal bool HasNoProductSize(KeyValuePair<FrontBalancesKey, StopListItem> kvp)
 			{
 				// Stop list entries without a product size apply to the product as a whole.
 				return kvp.Key.ProductSize == null;
 			}
 
-			internal decimal GetStopListAmount(KeyValuePair<IFrontBalancesKey, IStopListItem> x)
+			internal decimal GetStopListAmount(KeyValuePair<FrontBalancesKey, StopListItem> x)
 			{
 				return x.Value.Amount;
 			}

@@ -33,6 +33,7 @@ using IPreliminaryOrder = Brarovo.CashServer.Services.Data.PreliminaryOrders.IPr
 
 namespace IxteMex.Api.V7 {
     using IxteMexApiV7::IxteMex.Api;
+    using ReserveStatus = Brarovo.CashServer.Services.Data.ReserveStatus;
     internal sealed partial class OperationServiceInternal :
         Api.Extensions.DisconnectableMarshalByRefObject,
         IOperationServiceInternal {

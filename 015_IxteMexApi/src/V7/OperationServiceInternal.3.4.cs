@@ -273,6 +273,8 @@ namespace IxteMex.Api.V7
             return product => product.Barcodes.Select(b => b.First).Contains(barcode);
         }
 
+#if REPEAT_OF_OperationServiceInternal
+        // a repeat: the built copy stands in OperationServiceInternal.11.cs (GetAvailableKitchenStatusesCore)
         private static IEnumerable<KitchenProductCookingStatus> GetActiveCookingStatuses(CookingScenario scenario)
         {
             // Regular and recall filters are combined with bitwise OR, so a status counts as
@@ -298,5 +300,6 @@ namespace IxteMex.Api.V7
             if (scenario.IsStatusActive(result, (KitchenProductStatusFilter.Served, KitchenProductCookingStatus.Served)))
                 yield return KitchenProductCookingStatus.Served;
         }
+#endif
     }
 }

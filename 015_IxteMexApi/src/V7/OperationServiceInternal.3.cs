@@ -31,6 +31,8 @@ namespace IxteMex.Api.V7
     using IxteMex.Api.Print;
     using IxteMex.Api.V7.Editors;
     using IxteMex.Api.V7.Extensions;
+    using DeliveryStatus = Brarovo.CashServer.Services.Data.DeliveryStatus;
+    using OrderTypeFillRequirements = Brarovo.CashServer.Services.Data.OrderTypeFillRequirements;
 
     internal sealed partial class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal
     {

@@ -34,6 +34,8 @@ using ProductsSellingRestrictions = IxteMexApiV7::IxteMex.Api.Data.Orders.Produc
 
 namespace IxteMex.Api.V7 {
 	using IxteMexApiV7::IxteMex.Api;
+	using OrderTypeFillRequirements = Brarovo.CashServer.Services.Data.OrderTypeFillRequirements;
+	using ReserveStatus = Brarovo.CashServer.Services.Data.ReserveStatus;
 
 	internal sealed partial class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal {
 

@@ -35,6 +35,7 @@ using ICafeSession = Brarovo.CashServer.Services.Data.ICafeSession;
 
 namespace IxteMex.Api.V7 {
     using IxteMexApiV7::IxteMex.Api;
+    using ReportRequirements = Brarovo.CashServer.Services.Data.Reports.ReportRequirements;
     internal sealed partial class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal {
         private const int OfdLicenseModuleId = 21052601;
 

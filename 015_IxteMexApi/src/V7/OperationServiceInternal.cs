@@ -44,12 +44,27 @@ using IDeliveryOrder = IxteMexApiV7::IxteMex.Api.Data.Orders.IDeliveryOrder;
 namespace IxteMex.Api.V7
 {
     using IxteMexApiV7::IxteMex.Api;
+    using DeliveryStatus = Brarovo.CashServer.Services.Data.DeliveryStatus;
     /// <summary>
     /// Сервис для работы с заказами
     /// </summary>
     internal sealed partial class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal
     {
         private static IMainThreadDispatcher MainThreadDispatcher => DiHelper.Container.Resolve<IMainThreadDispatcher>();
+
+        /// <summary>The plug-in this service serves; its name goes into traces and errors.</summary>
+        private readonly IPluginHost plugin;
+
+        private readonly ExtensionPoints extensionPoint;
+
+        /// <summary>The caller's locks; calls that lock more objects add theirs to it.</summary>
+        private ILockedObjectsToken lockedObjectsToken;
+
+        /// <summary>
+        /// The locks a continuous service keeps until it is disposed; null when the service is not
+        /// continuous.
+        /// </summary>
+        private volatile CompositeDisposable continuousLocks;
 
         public OperationServiceInternal(IPluginHost plugin, ExtensionPoints extensionPoint, ILockedObjectsToken lockedObjectsToken, Boolean isContinuous = false)
         {

@@ -38,6 +38,7 @@ using IFixedSimpleModifier_Dto = IxteMex.Api.V7.Data.Orders.FixedSimpleModifier;
 using IModifierItem_Data = Brarovo.CashServer.Services.Data.Orders.IChoiceBindingEntry;
 using IModifierItem_Api = IxteMexApiV7::IxteMex.Api.Data.Orders.IOrderModifierItem;
 using IModifierItem_Dto = IxteMex.Api.V7.Data.Orders.OrderModifierItem;
+using Entity = IxteMex.Api.Data.Entity;
 
 namespace IxteMex.Api.V7.Data
 {

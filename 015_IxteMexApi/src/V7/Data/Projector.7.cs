@@ -42,6 +42,7 @@ namespace IxteMex.Api.V7.Data
 	using Brarovo.Localization.Dictionaries.BaseCurrency;
 	using Brarovo.CashServer.Services.Localization;
 	using Brarovo.DeflatedPriceLists;
+	using Entity = IxteMex.Api.Data.Entity;
 
     internal sealed partial class Projector
 	{

@@ -56,6 +56,13 @@ using IBaseOrderEntity = Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntit
 using IBaseOrderBuilder = Brarovo.CashServer.Services.EntityBuilders.Orders.IBaseOrderBuilder;
 using Brarovo.Framework.Common;
 using ICafeSession = IxteMexApiV7::IxteMex.Api.Data.Device.ICafeSession;
+using MarketingSource = IxteMex.Api.V7.Data.Brd.MarketingSource;
+using PaymentItem = IxteMex.Api.V7.Data.Payments.PaymentItem;
+using PaymentType = IxteMex.Api.V7.Data.Payments.PaymentType;
+using Region = IxteMex.Api.V7.Data.Brd.Region;
+using Street = IxteMex.Api.V7.Data.Brd.Street;
+using SurveyItem = IxteMex.Api.V7.Data.Brd.SurveyItem;
+using TaxCategory = IxteMex.Api.V7.Data.Taxes.TaxCategory;
 
 namespace IxteMex.Api.V7.Data
 {

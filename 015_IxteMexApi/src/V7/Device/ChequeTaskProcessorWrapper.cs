@@ -18,7 +18,7 @@ namespace IxteMex.Api.V7.Device
     /// Adapts a plugin's cheque task processor to the host's hook interface, turning host objects
     /// into plugin API objects before each call.
     /// </summary>
-    internal sealed class ChequeTaskProcessorWrapper : ChequeTaskProcessor.IChequeTaskProcessorWrapper
+    internal sealed class ChequeTaskProcessorWrapper : IxteMex.Api.Devices.ChequeTaskProcessor.IChequeTaskProcessorWrapper
     {
         private readonly IxteMexApiV7::IxteMex.Api.Devices.IChequeTaskProcessor chequeTaskProcessor;
         private readonly log4net.ILog log;

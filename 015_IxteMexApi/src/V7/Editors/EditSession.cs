@@ -26,6 +26,14 @@ namespace IxteMex.Api.V7.Editors
   public sealed partial class EditSession : IEditSession, IDisposable
   {
     /// <summary>
+    /// The recorded actions in call order; the session's number goes into every stub it hands
+    /// out; once disposed, it records and shows nothing.
+    /// </summary>
+    private readonly List<IEditActionBase> editActions;
+    private readonly int number;
+    private bool disposed;
+
+    /// <summary>
     /// <para>Ru: Есть ли в этой сессии редактирования не принятые изменения.</para>
     /// </summary>
     public bool HasChanges

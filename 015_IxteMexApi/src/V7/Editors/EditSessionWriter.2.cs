@@ -13,6 +13,7 @@ using Brarovo.Framework.Common;
 using IxteMexApiV7::IxteMex.Api.Exceptions;
 using Brarovo.Framework;
 using IxteMexApiV7::IxteMex.Api.Attributes.JetBrains;
+using DeliveryStatus = Brarovo.CashServer.Services.Data.DeliveryStatus;
 
 namespace IxteMex.Api.V7.Editors
 {

@@ -23,7 +23,7 @@ namespace IxteMex.Api.V7.Payment
     /// builds plugin-side printer, view manager and payment context objects, projects server
     /// entities for the plugin, and disposes the helpers when the call returns or throws.
     /// </summary>
-    internal sealed class PaymentProcessorWrapper: IPaymentProcessorWrapper
+    internal sealed class PaymentProcessorWrapper: IxteMex.Api.Payment.IPaymentProcessorWrapper
     {
         private readonly IPaymentProcessor _paymentProcessor;
         private readonly IPluginHost _plugin;

@@ -15,6 +15,8 @@ using IxteMexApiV7::IxteMex.Api.Editors.Stubs;
 using IxteMexApiV7::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
 using IxteMexApiV7::IxteMex.Api.Extensions;
+using ReserveCancelCause = Brarovo.CashServer.Services.Data.ReserveCancelCause;
+using ReserveStatus = Brarovo.CashServer.Services.Data.ReserveStatus;
 
 namespace IxteMex.Api.V7.Editors.Actions
 {

@@ -15,6 +15,7 @@ using Brarovo.CashServer.Services.Data;
 using Brarovo.CashServer.Services.Data.Discounts;
 using Brarovo.CashServer.Services.Data.Orders;
 using Brarovo.CashServer.Services.EntityBuilders.Orders;
+using IEntity = IxteMexApiV7::IxteMex.Api.Data.Common.IEntity;
 
 namespace IxteMex.Api.V7.Editors.Actions
 {

@@ -72,6 +72,16 @@ namespace IxteMex.Api.V7.Editors.Actions
 			Apply(order, journalEvent, context);
 		}
 
+		void IEditActionBase.CheckEntityStubs(int sessionNumber, int actionIndex)
+		{
+			if (Order is INewEntityStub)
+				EditSessionWriter.CheckNewEntityStub((NewEntityStub)Order, sessionNumber, actionIndex);
+			else
+				EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>((IxteMexApiV7::IxteMex.Api.Data.Common.IEntity)Order);
+
+			EditSessionWriter.CheckNewEntityStub((NewEntityStub)JournalEvent, sessionNumber, actionIndex);
+		}
+
 		private static void Apply(IBaseOrderBuilder order, IUserEventBuilder journalEvent, SessionContext context)
 		{
 			// The journal event takes its shared attributes from the order, and the order itself

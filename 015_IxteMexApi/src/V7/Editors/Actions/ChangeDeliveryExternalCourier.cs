@@ -17,6 +17,8 @@ using IxteMexApiV7::IxteMex.Api.Extensions;
 using Brarovo.CashServer.Services.Data;
 using Brarovo.CashServer.Services.Data.Deliveries;
 using IxteMexApiV7::IxteMex.Api.Exceptions;
+using DeliveryStatus = Brarovo.CashServer.Services.Data.DeliveryStatus;
+using IEntity = IxteMexApiV7::IxteMex.Api.Data.Common.IEntity;
 
 namespace IxteMex.Api.V7.Editors.Actions
 {

@@ -12,6 +12,8 @@ using Brarovo.Framework.Data;
 using IxteMexApiV7::IxteMex.Api.Data.Common;
 using IxteMexApiV7::IxteMex.Api.Editors.Stubs;
 using IxteMexApiV7::IxteMex.Api.Exceptions;
+using DeliveryStatus = Brarovo.CashServer.Services.Data.DeliveryStatus;
+using IEntity = IxteMexApiV7::IxteMex.Api.Data.Common.IEntity;
 
 namespace IxteMex.Api.V7.Editors.Actions
 {

@@ -11,6 +11,7 @@ using IxteMexApiV7::IxteMex.Api.Editors.Stubs;
 using IxteMex.Api.Extensions;
 using IxteMexApiV7::IxteMex.Api.Extensions;
 using IEntity = IxteMexApiV7::IxteMex.Api.Data.Common.IEntity;
+using DeliveryStatus = Brarovo.CashServer.Services.Data.DeliveryStatus;
 
 namespace IxteMex.Api.V7.Editors.Actions
 {

@@ -17,6 +17,7 @@ using IxteMex.Api.Extensions;
 using IxteMexApiV7::IxteMex.Api.Extensions;
 using IxteMexApiV7::IxteMex.Api.UI;
 using Brarovo.Telemetry;
+using IEntity = IxteMexApiV7::IxteMex.Api.Data.Common.IEntity;
 
 namespace IxteMex.Api.V7.Editors.Actions
 {

@@ -31,6 +31,7 @@ using IPaymentType = Brarovo.CashServer.Services.Data.IPaymentType;
 using IProduct = Brarovo.CashServer.Services.Data.IProduct;
 using IRestaurantSection = Brarovo.CashServer.Services.Data.IRestaurantSection;
 using ITable = Brarovo.CashServer.Services.Data.ITable;
+using IEntity = IxteMexApiV7::IxteMex.Api.Data.Common.IEntity;
 
 namespace IxteMex.Api.V7.Editors.Actions
 {

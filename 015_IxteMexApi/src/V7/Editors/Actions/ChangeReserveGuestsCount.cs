@@ -11,6 +11,7 @@ using IxteMexApiV7::IxteMex.Api.Editors;
 using IxteMexApiV7::IxteMex.Api.Editors.Stubs;
 using IxteMex.Api.Extensions;
 using IxteMexApiV7::IxteMex.Api.Extensions;
+using ReserveStatus = Brarovo.CashServer.Services.Data.ReserveStatus;
 
 namespace IxteMex.Api.V7.Editors.Actions
 {

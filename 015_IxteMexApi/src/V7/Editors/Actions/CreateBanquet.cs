@@ -19,6 +19,7 @@ using Brarovo.Framework.Common;
 using Brarovo.Framework.Data;
 using IRestaurantSection = Brarovo.CashServer.Services.Data.IRestaurantSection;
 using ITable = IxteMexApiV7::IxteMex.Api.Data.Organization.Sections.ITable;
+using IEntity = IxteMexApiV7::IxteMex.Api.Data.Common.IEntity;
 
 namespace IxteMex.Api.V7.Editors.Actions
 {

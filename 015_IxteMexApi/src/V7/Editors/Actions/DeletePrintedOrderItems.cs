@@ -19,6 +19,7 @@ using IxteMex.Api.Extensions;
 using IxteMexApiV7::IxteMex.Api.Extensions;
 using IxteMex.Api.Print;
 using IxteMex.Localization.Resources;
+using IEntity = IxteMexApiV7::IxteMex.Api.Data.Common.IEntity;
 
 namespace IxteMex.Api.V7.Editors.Actions {
 	[Serializable]

@@ -12,6 +12,7 @@ using IxteMex.Api.Extensions;
 using IxteMexApiV7::IxteMex.Api.Extensions;
 using IEntity = IxteMexApiV7::IxteMex.Api.Data.Common.IEntity;
 using SPermission = Brarovo.Data.Permission;
+using ReserveStatus = Brarovo.CashServer.Services.Data.ReserveStatus;
 
 namespace IxteMex.Api.V7.Editors.Actions
 {

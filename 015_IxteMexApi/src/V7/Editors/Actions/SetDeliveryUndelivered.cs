@@ -13,6 +13,7 @@ using IxteMexApiV7::IxteMex.Api.Editors.Stubs;
 using IxteMexApiV7::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
 using IxteMexApiV7::IxteMex.Api.Extensions;
+using DeliveryStatus = Brarovo.CashServer.Services.Data.DeliveryStatus;
 
 namespace IxteMex.Api.V7.Editors.Actions
 {

@@ -88,6 +88,11 @@ namespace IxteMex.Api.V7.Editors.Actions
             Apply(attributeName, value, journalEvent, context);
         }
 
+        void IEditActionBase.CheckEntityStubs(int sessionNumber, int actionIndex)
+        {
+            EditSessionWriter.CheckNewEntityStub((NewEntityStub)JournalEvent, sessionNumber, actionIndex);
+        }
+
         private static void Apply(
             string attributeName,
             string value,

@@ -12,6 +12,7 @@ using IxteMexApiV7::IxteMex.Api.Editors.Stubs;
 using IxteMexApiV7::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
 using IxteMexApiV7::IxteMex.Api.Extensions;
+using IEntity = IxteMexApiV7::IxteMex.Api.Data.Common.IEntity;
 
 namespace IxteMex.Api.V7.Editors.Actions
 {

@@ -18,6 +18,7 @@ using Brarovo.Framework.Data;
 using Brarovo.Framework.Extensions;
 using IApiUser = IxteMexApiV7::IxteMex.Api.Data.Security.IUser;
 using IReserve = IxteMexApiV7::IxteMex.Api.Data.Brd.IReserve;
+using ReserveStatus = Brarovo.CashServer.Services.Data.ReserveStatus;
 
 namespace IxteMex.Api.V7.Editors.Actions
 {
