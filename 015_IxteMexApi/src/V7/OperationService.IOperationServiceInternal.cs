@@ -29,7 +29,7 @@ namespace IxteMex.Api.V7
             // therefore never counted in the metrics.
             using (PreventDisposing())
             {
-                Telemetry.BrarovoMetrics.RecordWithTags("EnablePreliminaryOrdersScreen", new() { {"ApiVersion", "V7"}, {"Plugin.name", plugin.Name}, {"Plugin.version", plugin.Version} });
+                Telemetry.BrarovoMetrics.RecordWithTags("EnablePreliminaryOrdersScreen", new Dictionary<string, object> { {"ApiVersion", "V7"}, {"Plugin.name", plugin.Name}, {"Plugin.version", plugin.Version} });
                 Log.DebugFormat("Plugin “{0}” is calling EnablePreliminaryOrdersScreen operation", plugin.Name);
                 EnablePreliminaryOrdersScreen();
 
@@ -48,7 +48,7 @@ namespace IxteMex.Api.V7
 
             using (PreventDisposing())
             {
-                Telemetry.BrarovoMetrics.RecordWithTags("SearchDiscountCardByNumber", new() { {"ApiVersion", "V7"}, {"Plugin.name", plugin.Name}, {"Plugin.version", plugin.Version} });
+                Telemetry.BrarovoMetrics.RecordWithTags("SearchDiscountCardByNumber", new Dictionary<string, object> { {"ApiVersion", "V7"}, {"Plugin.name", plugin.Name}, {"Plugin.version", plugin.Version} });
                 var returnValue = new Data.Projector().CreateFrom(SearchDiscountCardByNumber(cardNumber));
 
                 Log.Trace($"End method SearchDiscountCardByNumber from plugin “{plugin.Name}” with {returnValue} ({requestId})");
@@ -82,7 +82,7 @@ namespace IxteMex.Api.V7
 
             using (PreventDisposing())
             {
-                Telemetry.BrarovoMetrics.RecordWithTags("CreateDiscountCard", new() { {"ApiVersion", "V7"}, {"Plugin.name", plugin.Name}, {"Plugin.version", plugin.Version} });
+                Telemetry.BrarovoMetrics.RecordWithTags("CreateDiscountCard", new Dictionary<string, object> { {"ApiVersion", "V7"}, {"Plugin.name", plugin.Name}, {"Plugin.version", plugin.Version} });
                 Log.DebugFormat("Plugin “{0}” is calling CreateDiscountCard operation", plugin.Name);
                 var returnValue = new Data.Projector().CreateFrom(CreateDiscountCard(cardNumber, ownerName, priceCategorySource, discountTypeSource));
 
@@ -111,7 +111,7 @@ namespace IxteMex.Api.V7
 
             using (PreventDisposing())
             {
-                Telemetry.BrarovoMetrics.RecordWithTags("UpdateDiscountCard", new() { {"ApiVersion", "V7"}, {"Plugin.name", plugin.Name}, {"Plugin.version", plugin.Version} });
+                Telemetry.BrarovoMetrics.RecordWithTags("UpdateDiscountCard", new Dictionary<string, object> { {"ApiVersion", "V7"}, {"Plugin.name", plugin.Name}, {"Plugin.version", plugin.Version} });
                 Log.DebugFormat("Plugin “{0}” is calling UpdateDiscountCard operation", plugin.Name);
                 var returnValue = new Data.Projector().CreateFrom(UpdateDiscountCard(id, ownerName, priceCategorySource, cardDiscountTypeSource));
 
@@ -143,7 +143,7 @@ namespace IxteMex.Api.V7
 
             using (PreventDisposing())
             {
-                Telemetry.BrarovoMetrics.RecordWithTags("AddClientToOrder", new() { {"ApiVersion", "V7"}, {"Plugin.name", plugin.Name}, {"Plugin.version", plugin.Version} });
+                Telemetry.BrarovoMetrics.RecordWithTags("AddClientToOrder", new Dictionary<string, object> { {"ApiVersion", "V7"}, {"Plugin.name", plugin.Name}, {"Plugin.version", plugin.Version} });
                 // The user is resolved from the credentials inside the scope and after telemetry.
                 // A credentials failure is therefore still counted as a call.
                 var userSource = GetUser(credentials);
@@ -179,7 +179,7 @@ namespace IxteMex.Api.V7
 
             using (PreventDisposing())
             {
-                Telemetry.BrarovoMetrics.RecordWithTags("RemoveOrderClient", new() { {"ApiVersion", "V7"}, {"Plugin.name", plugin.Name}, {"Plugin.version", plugin.Version} });
+                Telemetry.BrarovoMetrics.RecordWithTags("RemoveOrderClient", new Dictionary<string, object> { {"ApiVersion", "V7"}, {"Plugin.name", plugin.Name}, {"Plugin.version", plugin.Version} });
                 var userSource = GetUser(credentials);
                 Log.DebugFormat("Plugin “{0}” is calling RemoveOrderClient operation", plugin.Name);
                 var returnValue = RemoveOrderClient(userSource, orderSource, clientSource);
@@ -208,7 +208,7 @@ namespace IxteMex.Api.V7
 
             using (PreventDisposing())
             {
-                Telemetry.BrarovoMetrics.RecordWithTags("AddBraratroCardReferrerToOrder", new() { {"ApiVersion", "V7"}, {"Plugin.name", plugin.Name}, {"Plugin.version", plugin.Version} });
+                Telemetry.BrarovoMetrics.RecordWithTags("AddBraratroCardReferrerToOrder", new Dictionary<string, object> { {"ApiVersion", "V7"}, {"Plugin.name", plugin.Name}, {"Plugin.version", plugin.Version} });
                 Log.DebugFormat("Plugin “{0}” is calling AddBraratroCardReferrerToOrder operation", plugin.Name);
                 AddBraratroCardReferrerToOrder(orderSource, referrerId);
 
@@ -228,7 +228,7 @@ namespace IxteMex.Api.V7
 
             using (PreventDisposing())
             {
-                Telemetry.BrarovoMetrics.RecordWithTags("GetActivePaymentTypes", new() { {"ApiVersion", "V7"}, {"Plugin.name", plugin.Name}, {"Plugin.version", plugin.Version} });
+                Telemetry.BrarovoMetrics.RecordWithTags("GetActivePaymentTypes", new Dictionary<string, object> { {"ApiVersion", "V7"}, {"Plugin.name", plugin.Name}, {"Plugin.version", plugin.Version} });
                 var projector = new Data.Projector();
                 // ToList forces every item to be projected while still inside the PreventDisposing
                 // scope, rather than lazily after the method returns. An empty source yields an
@@ -260,7 +260,7 @@ namespace IxteMex.Api.V7
 
             using (PreventDisposing())
             {
-                Telemetry.BrarovoMetrics.RecordWithTags("TryGetSelectiveDiscountItemSettings", new() { {"ApiVersion", "V7"}, {"Plugin.name", plugin.Name}, {"Plugin.version", plugin.Version} });
+                Telemetry.BrarovoMetrics.RecordWithTags("TryGetSelectiveDiscountItemSettings", new Dictionary<string, object> { {"ApiVersion", "V7"}, {"Plugin.name", plugin.Name}, {"Plugin.version", plugin.Version} });
                 // The result goes back to the plugin without passing through the Projector, unlike
                 // the discount card and client lookups.
                 var returnValue = GetSelectiveDiscountItemSettings(OrderSource, DiscountItem);
@@ -286,7 +286,7 @@ namespace IxteMex.Api.V7
 
             using (PreventDisposing())
             {
-                Telemetry.BrarovoMetrics.RecordWithTags("TryGetClientByPhone", new() { {"ApiVersion", "V7"}, {"Plugin.name", plugin.Name}, {"Plugin.version", plugin.Version} });
+                Telemetry.BrarovoMetrics.RecordWithTags("TryGetClientByPhone", new Dictionary<string, object> { {"ApiVersion", "V7"}, {"Plugin.name", plugin.Name}, {"Plugin.version", plugin.Version} });
                 var userSource = GetUser(credentials);
                 // The lookup result is projected before it is returned to the plugin.
                 var returnValue = new Data.Projector().CreateFrom(TryGetClientByPhone(userSource, phone));
@@ -331,7 +331,7 @@ namespace IxteMex.Api.V7
 
             using (PreventDisposing())
             {
-                Telemetry.BrarovoMetrics.RecordWithTags("ProcessPrepay", new() { {"ApiVersion", "V7"}, {"Plugin.name", plugin.Name}, {"Plugin.version", plugin.Version} });
+                Telemetry.BrarovoMetrics.RecordWithTags("ProcessPrepay", new Dictionary<string, object> { {"ApiVersion", "V7"}, {"Plugin.name", plugin.Name}, {"Plugin.version", plugin.Version} });
                 var userSource = GetUser(credentials);
                 Log.DebugFormat("Plugin “{0}” is calling ProcessPrepay operation", plugin.Name);
                 // The payment item and cheque details are passed through unconverted; only the
@@ -386,7 +386,7 @@ namespace IxteMex.Api.V7
 
             using (PreventDisposing())
             {
-                Telemetry.BrarovoMetrics.RecordWithTags("AddDonation", new() { {"ApiVersion", "V7"}, {"Plugin.name", plugin.Name}, {"Plugin.version", plugin.Version} });
+                Telemetry.BrarovoMetrics.RecordWithTags("AddDonation", new Dictionary<string, object> { {"ApiVersion", "V7"}, {"Plugin.name", plugin.Name}, {"Plugin.version", plugin.Version} });
                 var userSource = GetUser(credentials);
                 Log.DebugFormat("Plugin “{0}” is calling AddDonation operation", plugin.Name);
                 // The order source is passed to the projector along with the new payment item, so
@@ -431,7 +431,7 @@ namespace IxteMex.Api.V7
 
             using (PreventDisposing())
             {
-                Telemetry.BrarovoMetrics.RecordWithTags("DeleteDonation", new() { {"ApiVersion", "V7"}, {"Plugin.name", plugin.Name}, {"Plugin.version", plugin.Version} });
+                Telemetry.BrarovoMetrics.RecordWithTags("DeleteDonation", new Dictionary<string, object> { {"ApiVersion", "V7"}, {"Plugin.name", plugin.Name}, {"Plugin.version", plugin.Version} });
                 var userSource = GetUser(credentials);
                 Log.DebugFormat("Plugin “{0}” is calling DeleteDonation operation", plugin.Name);
                 // The payment item is forwarded as supplied; only the order is converted.

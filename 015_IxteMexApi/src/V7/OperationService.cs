@@ -39,6 +39,7 @@ using IDonationType = Brarovo.CashServer.Services.Data.IDonationType;
 namespace IxteMex.Api.V7
 {
     using IxteMexApiV7::IxteMex.Api;
+    using OrderStatus = Brarovo.CashServer.Services.Data.OrderStatus;
     internal sealed partial class OperationService : DisconnectableMarshalByRefObject, IOperationService
     {
         #region IOperationService members
@@ -269,6 +270,30 @@ namespace IxteMex.Api.V7
 
         #endregion
 
+        #region Fields
+
+        /// <summary>The plug-in this service serves; its name goes into traces and errors.</summary>
+        private readonly IPluginHost plugin;
+
+        private readonly ExtensionPoints extensionPoint;
+
+        /// <summary>The caller's locks.</summary>
+        private ILockedObjectsToken lockedObjectsToken;
+
+        /// <summary>Held for reading by the calls (PreventDisposing), for writing by Dispose.</summary>
+        private readonly ReaderWriterLockSlim disposingLock;
+
+        /// <summary>
+        /// The locks a continuous service keeps until it is disposed; null when the service is not
+        /// continuous.
+        /// </summary>
+        private volatile CompositeDisposable continuousLocks;
+
+        /// <summary>The number of the last edit session handed out.</summary>
+        private int editSessionCounter;
+
+        #endregion
+
         #region Ctor & Dispose
 
         /// <summary>
@@ -318,6 +343,21 @@ namespace IxteMex.Api.V7
         }
 
         #endregion
+
+        /// <summary>
+        /// The read lock is taken before Disposed is checked, so disposal cannot finish between the
+        /// check and the caller's work. If the object is already disposed, the lock is released
+        /// before throwing.
+        /// </summary>
+        private ReaderWriterLockSlimExtensions.ReadLock PreventDisposing()
+        {
+            var readLock = disposingLock.GetReadLock();
+            if (!Disposed)
+                return readLock;
+
+            readLock.Dispose();
+            throw new ObjectDisposedException(string.Format("{0} ({1})", GetType().Name, extensionPoint));
+        }
 
         #region Private static properties
 

@@ -45,6 +45,8 @@ using Brarovo.Data.Kitchen;
 
 namespace IxteMex.Api.V7 {
     using IxteMexApiV7::IxteMex.Api;
+    using BrarovoServiceException = Brarovo.Data.BrarovoServiceException;
+    using EntityEventType = Brarovo.CashServer.Services.EntityEventType;
     internal sealed partial class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal {
         private static PastOrder GetPastOrder(Guid orderId, int orderNumber)
         {

@@ -17,6 +17,7 @@ using IxteMexApiV7::IxteMex.Api.Extensions;
 using IxteMexApiV7::IxteMex.Api.RemotingHelpers;
 using IxteMex.Api.V7.Data;
 using Brarovo.Framework.Common;
+using Brarovo.Framework.Common.Log;
 using Brarovo.Telemetry;
 using IPreliminaryOrder = IxteMexApiV7::IxteMex.Api.Data.PreliminaryOrders.IPreliminaryOrder;
 using PreliminaryOrderItemProduct = IxteMexApiV7::IxteMex.Api.Data.DataTransferObjects.PreliminaryOrderItemProduct;

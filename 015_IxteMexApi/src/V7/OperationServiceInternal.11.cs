@@ -40,6 +40,8 @@ namespace IxteMex.Api.V7
 {
 	using IxteMexApiV7::IxteMex.Api;
 	using IDeliveryOrder = Brarovo.CashServer.Services.Data.Deliveries.IDeliveryOrder;
+	using BrarovoServiceException = Brarovo.Data.BrarovoServiceException;
+	using IDelivery = Brarovo.CashServer.Services.Data.IDelivery;
 	internal sealed partial class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal
 	{
 		private static IEnumerable<KitchenProductCookingStatus> GetAvailableKitchenStatusesCore(IProductCookingScenario scenario)

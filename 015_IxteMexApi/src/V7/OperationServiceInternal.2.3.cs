@@ -39,6 +39,7 @@ namespace IxteMex.Api.V7
 {
     using IxteMexApiV7::IxteMex.Api;
     using OrderTypeFillRequirements = Brarovo.CashServer.Services.Data.OrderTypeFillRequirements;
+    using BrarovoServiceException = Brarovo.Data.BrarovoServiceException;
     internal sealed partial class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal
     {
 

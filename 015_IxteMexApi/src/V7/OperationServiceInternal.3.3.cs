@@ -34,6 +34,8 @@ using IPreliminaryOrder = Brarovo.CashServer.Services.Data.PreliminaryOrders.IPr
 namespace IxteMex.Api.V7 {
     using IxteMexApiV7::IxteMex.Api;
     using ReserveStatus = Brarovo.CashServer.Services.Data.ReserveStatus;
+    using DeviceException = IxteMexApiV7::IxteMex.Api.Exceptions.DeviceException;
+    using ISurveyItem = Brarovo.CashServer.Services.Data.Survey.ISurveyItem;
     internal sealed partial class OperationServiceInternal :
         Api.Extensions.DisconnectableMarshalByRefObject,
         IOperationServiceInternal {

@@ -80,7 +80,7 @@ namespace IxteMex.Api.V7
 				// so rejected calls are never counted. It is recorded before the work itself, so a
 				// call that fails later is still counted once. The tags carry the API version and
 				// the plugin's name and version.
-				BrarovoMetrics.RecordWithTags(nameof(IOperationServiceInternal.GetSimpleModifiers), new() { ["ApiVersion"] = "V7", ["Plugin.name"] = plugin.Name, ["Plugin.version"] = plugin.Version });
+				BrarovoMetrics.RecordWithTags(nameof(IOperationServiceInternal.GetSimpleModifiers), new Dictionary<string, object> { ["ApiVersion"] = "V7", ["Plugin.name"] = plugin.Name, ["Plugin.version"] = plugin.Version });
 				// A new Projector is created for each call, so nothing projected is shared between
 				// calls.
 				var p = new Projector();
@@ -101,7 +101,7 @@ namespace IxteMex.Api.V7
 			using (PreventDisposing())
 			{
 				
-				BrarovoMetrics.RecordWithTags(nameof(IOperationServiceInternal.GetGroupModifiers), new() { ["ApiVersion"] = "V7", ["Plugin.name"] = plugin.Name, ["Plugin.version"] = plugin.Version });
+				BrarovoMetrics.RecordWithTags(nameof(IOperationServiceInternal.GetGroupModifiers), new Dictionary<string, object> { ["ApiVersion"] = "V7", ["Plugin.name"] = plugin.Name, ["Plugin.version"] = plugin.Version });
 				var p = new Projector();
 				// Group modifiers are projected with the resolved price category, unlike simple
 				// modifiers, whose projection takes only the entity. A null category reaches the
@@ -120,7 +120,7 @@ namespace IxteMex.Api.V7
 			using (PreventDisposing())
 			{
 				
-				BrarovoMetrics.RecordWithTags(nameof(IOperationServiceInternal.GetCommonSimpleModifiers), new() { ["ApiVersion"] = "V7", ["Plugin.name"] = plugin.Name, ["Plugin.version"] = plugin.Version });
+				BrarovoMetrics.RecordWithTags(nameof(IOperationServiceInternal.GetCommonSimpleModifiers), new Dictionary<string, object> { ["ApiVersion"] = "V7", ["Plugin.name"] = plugin.Name, ["Plugin.version"] = plugin.Version });
 				var p = new Projector();
 				return GetCommonSimpleModifiers(compoundItemTemplateSource, priceCategorySource).Select(e => p.CreateFrom(e)).ToList();
 			}
@@ -136,7 +136,7 @@ namespace IxteMex.Api.V7
 			using (PreventDisposing())
 			{
 				
-				BrarovoMetrics.RecordWithTags(nameof(IOperationServiceInternal.GetCommonGroupModifiers), new() { ["ApiVersion"] = "V7", ["Plugin.name"] = plugin.Name, ["Plugin.version"] = plugin.Version });
+				BrarovoMetrics.RecordWithTags(nameof(IOperationServiceInternal.GetCommonGroupModifiers), new Dictionary<string, object> { ["ApiVersion"] = "V7", ["Plugin.name"] = plugin.Name, ["Plugin.version"] = plugin.Version });
 				var p = new Projector();
 				return GetCommonGroupModifiers(compoundItemTemplateSource, priceCategoryFront).Select(e => p.CreateFrom(e, priceCategoryFront)).ToList();
 			}
@@ -152,7 +152,7 @@ namespace IxteMex.Api.V7
 			using (PreventDisposing())
 			{
 				
-				BrarovoMetrics.RecordWithTags(nameof(IOperationServiceInternal.GetSplittableSimpleModifiers), new() { ["ApiVersion"] = "V7", ["Plugin.name"] = plugin.Name, ["Plugin.version"] = plugin.Version });
+				BrarovoMetrics.RecordWithTags(nameof(IOperationServiceInternal.GetSplittableSimpleModifiers), new Dictionary<string, object> { ["ApiVersion"] = "V7", ["Plugin.name"] = plugin.Name, ["Plugin.version"] = plugin.Version });
 				var p = new Projector();
 				return GetSplittableSimpleModifiers(compoundItemTemplateSource, priceCategorySource).Select(e => p.CreateFrom(e)).ToList();
 			}
@@ -168,7 +168,7 @@ namespace IxteMex.Api.V7
 			using (PreventDisposing())
 			{
 				
-				BrarovoMetrics.RecordWithTags(nameof(IOperationServiceInternal.GetSplittableGroupModifiers), new() { ["ApiVersion"] = "V7", ["Plugin.name"] = plugin.Name, ["Plugin.version"] = plugin.Version });
+				BrarovoMetrics.RecordWithTags(nameof(IOperationServiceInternal.GetSplittableGroupModifiers), new Dictionary<string, object> { ["ApiVersion"] = "V7", ["Plugin.name"] = plugin.Name, ["Plugin.version"] = plugin.Version });
 				var p = new Projector();
 				return GetSplittableGroupModifiers(compoundItemTemplateSource, priceCategoryFront).Select(e => p.CreateFrom(e, priceCategoryFront)).ToList();
 			}
@@ -179,7 +179,7 @@ namespace IxteMex.Api.V7
 			using (PreventDisposing())
 			{
 				
-				BrarovoMetrics.RecordWithTags(nameof(IOperationServiceInternal.GetHierarchicalMenu), new() { ["ApiVersion"] = "V7", ["Plugin.name"] = plugin.Name, ["Plugin.version"] = plugin.Version });
+				BrarovoMetrics.RecordWithTags(nameof(IOperationServiceInternal.GetHierarchicalMenu), new Dictionary<string, object> { ["ApiVersion"] = "V7", ["Plugin.name"] = plugin.Name, ["Plugin.version"] = plugin.Version });
 				
 				// This takes no arguments, so there is nothing to validate before the lock; the
 				// menu is built entirely inside it.
@@ -196,7 +196,7 @@ namespace IxteMex.Api.V7
 			using (PreventDisposing())
 			{
 				
-				BrarovoMetrics.RecordWithTags(nameof(IOperationServiceInternal.GetQuickMenu), new() { ["ApiVersion"] = "V7", ["Plugin.name"] = plugin.Name, ["Plugin.version"] = plugin.Version });
+				BrarovoMetrics.RecordWithTags(nameof(IOperationServiceInternal.GetQuickMenu), new Dictionary<string, object> { ["ApiVersion"] = "V7", ["Plugin.name"] = plugin.Name, ["Plugin.version"] = plugin.Version });
 				
 				// The day of week is an enum and is passed through without a range check.
 				return GetQuickMenu(restaurantSectionSource, dayOfWeek);
@@ -212,7 +212,7 @@ namespace IxteMex.Api.V7
 			using (PreventDisposing())
 			{
 				
-				BrarovoMetrics.RecordWithTags(nameof(IOperationServiceInternal.TryGetProductMenuImage), new() { ["ApiVersion"] = "V7", ["Plugin.name"] = plugin.Name, ["Plugin.version"] = plugin.Version });
+				BrarovoMetrics.RecordWithTags(nameof(IOperationServiceInternal.TryGetProductMenuImage), new Dictionary<string, object> { ["ApiVersion"] = "V7", ["Plugin.name"] = plugin.Name, ["Plugin.version"] = plugin.Version });
 				
 				return GetProductMenuImage(productSource);
 			}
@@ -227,7 +227,7 @@ namespace IxteMex.Api.V7
 			using (PreventDisposing())
 			{
 				
-				BrarovoMetrics.RecordWithTags(nameof(IOperationServiceInternal.TryGetProductGroupMenuImage), new() { ["ApiVersion"] = "V7", ["Plugin.name"] = plugin.Name, ["Plugin.version"] = plugin.Version });
+				BrarovoMetrics.RecordWithTags(nameof(IOperationServiceInternal.TryGetProductGroupMenuImage), new Dictionary<string, object> { ["ApiVersion"] = "V7", ["Plugin.name"] = plugin.Name, ["Plugin.version"] = plugin.Version });
 				
 				// Product groups use the same GetProductMenuImage overload name as products. The
 				// result is returned as is, so a missing image is whatever that call yields.
@@ -239,7 +239,7 @@ namespace IxteMex.Api.V7
 		{
 			using (PreventDisposing())
 			{
-				BrarovoMetrics.RecordWithTags(nameof(IOperationServiceInternal.GetProductsRemainingAmounts), new() { ["ApiVersion"] = "V7", ["Plugin.name"] = plugin.Name, ["Plugin.version"] = plugin.Version });
+				BrarovoMetrics.RecordWithTags(nameof(IOperationServiceInternal.GetProductsRemainingAmounts), new Dictionary<string, object> { ["ApiVersion"] = "V7", ["Plugin.name"] = plugin.Name, ["Plugin.version"] = plugin.Version });
 				// The dictionary is returned directly from the internal call without projection.
 				return GetProductsRemainingAmounts();
 			}
@@ -253,7 +253,7 @@ namespace IxteMex.Api.V7
 			var productSource = GetProductSource(product);
 			using (PreventDisposing())
 			{
-				BrarovoMetrics.RecordWithTags(nameof(IOperationServiceInternal.IsProductSellingRestricted), new() { ["ApiVersion"] = "V7", ["Plugin.name"] = plugin.Name, ["Plugin.version"] = plugin.Version });
+				BrarovoMetrics.RecordWithTags(nameof(IOperationServiceInternal.IsProductSellingRestricted), new Dictionary<string, object> { ["ApiVersion"] = "V7", ["Plugin.name"] = plugin.Name, ["Plugin.version"] = plugin.Version });
 				return IsProductSellingRestricted(productSource);
 			}
 		}
@@ -267,7 +267,7 @@ namespace IxteMex.Api.V7
 			var priceCategorySource = priceCategory == null ? null : GetPriceCategorySource(priceCategory);
 			using (PreventDisposing())
 			{
-				BrarovoMetrics.RecordWithTags(nameof(IOperationServiceInternal.GetPrice), new() { ["ApiVersion"] = "V7", ["Plugin.name"] = plugin.Name, ["Plugin.version"] = plugin.Version });
+				BrarovoMetrics.RecordWithTags(nameof(IOperationServiceInternal.GetPrice), new Dictionary<string, object> { ["ApiVersion"] = "V7", ["Plugin.name"] = plugin.Name, ["Plugin.version"] = plugin.Version });
 				return GetPrice(productSource, productSizeSource, priceCategorySource, pricingTime);
 			}
 		}
@@ -276,7 +276,7 @@ namespace IxteMex.Api.V7
 		{
 			using (PreventDisposing())
 			{
-				BrarovoMetrics.RecordWithTags(nameof(IOperationServiceInternal.GetAllStreets), new() { ["ApiVersion"] = "V7", ["Plugin.name"] = plugin.Name, ["Plugin.version"] = plugin.Version });
+				BrarovoMetrics.RecordWithTags(nameof(IOperationServiceInternal.GetAllStreets), new Dictionary<string, object> { ["ApiVersion"] = "V7", ["Plugin.name"] = plugin.Name, ["Plugin.version"] = plugin.Version });
 				var p = new Projector();
 				// All streets come from the common entity service, while GetActiveStreets reads
 				// the not-deleted streets from the street service. Both are materialized inside
@@ -289,7 +289,7 @@ namespace IxteMex.Api.V7
 		{
 			using (PreventDisposing())
 			{
-				BrarovoMetrics.RecordWithTags(nameof(IOperationServiceInternal.GetActiveStreets), new() { ["ApiVersion"] = "V7", ["Plugin.name"] = plugin.Name, ["Plugin.version"] = plugin.Version });
+				BrarovoMetrics.RecordWithTags(nameof(IOperationServiceInternal.GetActiveStreets), new Dictionary<string, object> { ["ApiVersion"] = "V7", ["Plugin.name"] = plugin.Name, ["Plugin.version"] = plugin.Version });
 				var p = new Projector();
 				return Services.Streets.GetAllNotDeleted().Select(e => p.CreateFrom(e)).ToList();
 			}
@@ -309,7 +309,7 @@ namespace IxteMex.Api.V7
 			var citiesFront = cities == null ? null : cities.Select(o => GetCitySource(o)).ToList();
 			using (PreventDisposing())
 			{
-				BrarovoMetrics.RecordWithTags(nameof(IOperationServiceInternal.SearchStreets), new() { ["ApiVersion"] = "V7", ["Plugin.name"] = plugin.Name, ["Plugin.version"] = plugin.Version });
+				BrarovoMetrics.RecordWithTags(nameof(IOperationServiceInternal.SearchStreets), new Dictionary<string, object> { ["ApiVersion"] = "V7", ["Plugin.name"] = plugin.Name, ["Plugin.version"] = plugin.Version });
 				var p = new Projector();
 				return SearchStreets(query, searchType, fields, citiesFront).Select(e => p.CreateFrom(e)).ToList();
 			}
@@ -325,7 +325,7 @@ namespace IxteMex.Api.V7
 
 			using (PreventDisposing())
 			{
-				BrarovoMetrics.RecordWithTags(nameof(IOperationServiceInternal.SearchClients), new() { ["ApiVersion"] = "V7", ["Plugin.name"] = plugin.Name, ["Plugin.version"] = plugin.Version });
+				BrarovoMetrics.RecordWithTags(nameof(IOperationServiceInternal.SearchClients), new Dictionary<string, object> { ["ApiVersion"] = "V7", ["Plugin.name"] = plugin.Name, ["Plugin.version"] = plugin.Version });
 				// Credentials are resolved to a user inside the lock, after the metric. A failed
 				// user lookup is therefore still counted as a SearchClients call.
 				var userSource = GetUser(credentials);
@@ -343,7 +343,7 @@ namespace IxteMex.Api.V7
 
 			using (PreventDisposing())
 			{
-				BrarovoMetrics.RecordWithTags(nameof(IOperationServiceInternal.GetProductScaleSizes), new() { ["ApiVersion"] = "V7", ["Plugin.name"] = plugin.Name, ["Plugin.version"] = plugin.Version });
+				BrarovoMetrics.RecordWithTags(nameof(IOperationServiceInternal.GetProductScaleSizes), new Dictionary<string, object> { ["ApiVersion"] = "V7", ["Plugin.name"] = plugin.Name, ["Plugin.version"] = plugin.Version });
 				var p = new Projector();
 				// The sizes are materialized inside the lock, as with every projected list here.
 				return GetProductScaleSizes(productScaleSource).Select(e => p.CreateFrom(e)).ToList();
@@ -358,7 +358,7 @@ namespace IxteMex.Api.V7
 
 			using (PreventDisposing())
 			{
-				BrarovoMetrics.RecordWithTags(nameof(IOperationServiceInternal.GetRelatedDeliveryOrders), new() { ["ApiVersion"] = "V7", ["Plugin.name"] = plugin.Name, ["Plugin.version"] = plugin.Version });
+				BrarovoMetrics.RecordWithTags(nameof(IOperationServiceInternal.GetRelatedDeliveryOrders), new Dictionary<string, object> { ["ApiVersion"] = "V7", ["Plugin.name"] = plugin.Name, ["Plugin.version"] = plugin.Version });
 				var p = new Projector();
 				// Related deliveries are projected with an empty Maybe customer, so no customer
 				// entity is attached to the returned orders.
@@ -373,7 +373,7 @@ namespace IxteMex.Api.V7
 
 			using (PreventDisposing())
 			{
-				BrarovoMetrics.RecordWithTags(nameof(IOperationServiceInternal.SubmitChanges), new() { ["ApiVersion"] = "V7", ["Plugin.name"] = plugin.Name, ["Plugin.version"] = plugin.Version });
+				BrarovoMetrics.RecordWithTags(nameof(IOperationServiceInternal.SubmitChanges), new Dictionary<string, object> { ["ApiVersion"] = "V7", ["Plugin.name"] = plugin.Name, ["Plugin.version"] = plugin.Version });
 				// The user is resolved inside the lock, so invalid credentials are reported after
 				// the metric has been recorded.
 				var userSource = GetUser(credentials);
@@ -399,7 +399,7 @@ namespace IxteMex.Api.V7
 
 			using (PreventDisposing())
 			{
-				BrarovoMetrics.RecordWithTags(nameof(IOperationServiceInternal.CreateEditSession), new() { ["ApiVersion"] = "V7", ["Plugin.name"] = plugin.Name, ["Plugin.version"] = plugin.Version });
+				BrarovoMetrics.RecordWithTags(nameof(IOperationServiceInternal.CreateEditSession), new Dictionary<string, object> { ["ApiVersion"] = "V7", ["Plugin.name"] = plugin.Name, ["Plugin.version"] = plugin.Version });
 				
 				return CreateEditSession();
 			}
@@ -412,7 +412,7 @@ namespace IxteMex.Api.V7
 
 			using (PreventDisposing())
 			{
-				BrarovoMetrics.RecordWithTags(nameof(IOperationServiceInternal.AddErrorMessage), new() { ["ApiVersion"] = "V7", ["Plugin.name"] = plugin.Name, ["Plugin.version"] = plugin.Version });
+				BrarovoMetrics.RecordWithTags(nameof(IOperationServiceInternal.AddErrorMessage), new Dictionary<string, object> { ["ApiVersion"] = "V7", ["Plugin.name"] = plugin.Name, ["Plugin.version"] = plugin.Version });
 				Log.DebugFormat("Plugin “{0}” is calling AddErrorMessage operation", plugin.Name);
 				AddErrorMessageImpl(message, sender, timeout);
 			}
@@ -425,7 +425,7 @@ namespace IxteMex.Api.V7
 
 			using (PreventDisposing())
 			{
-				BrarovoMetrics.RecordWithTags(nameof(IOperationServiceInternal.AddWarningMessage), new() { ["ApiVersion"] = "V7", ["Plugin.name"] = plugin.Name, ["Plugin.version"] = plugin.Version });
+				BrarovoMetrics.RecordWithTags(nameof(IOperationServiceInternal.AddWarningMessage), new Dictionary<string, object> { ["ApiVersion"] = "V7", ["Plugin.name"] = plugin.Name, ["Plugin.version"] = plugin.Version });
 				Log.DebugFormat("Plugin “{0}” is calling AddWarningMessage operation", plugin.Name);
 				AddWarningMessageImpl(message, sender, timeout);
 			}
@@ -438,7 +438,7 @@ namespace IxteMex.Api.V7
 
 			using (PreventDisposing())
 			{
-				BrarovoMetrics.RecordWithTags(nameof(IOperationServiceInternal.AddNotificationMessage), new() { ["ApiVersion"] = "V7", ["Plugin.name"] = plugin.Name, ["Plugin.version"] = plugin.Version });
+				BrarovoMetrics.RecordWithTags(nameof(IOperationServiceInternal.AddNotificationMessage), new Dictionary<string, object> { ["ApiVersion"] = "V7", ["Plugin.name"] = plugin.Name, ["Plugin.version"] = plugin.Version });
 				Log.DebugFormat("Plugin “{0}” is calling AddNotificationMessage operation", plugin.Name);
 				AddNotificationMessageImpl(message, sender, timeout);
 			}
@@ -469,7 +469,7 @@ namespace IxteMex.Api.V7
 			
 			using (PreventDisposing())
 			{
-				BrarovoMetrics.RecordWithTags(nameof(IOperationServiceInternal.PrintOrderItems), new() { ["ApiVersion"] = "V7", ["Plugin.name"] = plugin.Name, ["Plugin.version"] = plugin.Version });
+				BrarovoMetrics.RecordWithTags(nameof(IOperationServiceInternal.PrintOrderItems), new Dictionary<string, object> { ["ApiVersion"] = "V7", ["Plugin.name"] = plugin.Name, ["Plugin.version"] = plugin.Version });
 				// The user is resolved after the metric and inside the lock, as in SubmitChanges.
 				var user = GetUser(credentials);
 				Log.DebugFormat("Plugin “{0}” is calling PrintOrderItems operation", plugin.Name);

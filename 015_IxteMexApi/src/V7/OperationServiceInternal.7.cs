@@ -38,6 +38,7 @@ using IxteMex.Api.V7.Data.Orders;
 namespace IxteMex.Api.V7
 {
     using IxteMexApiV7::IxteMex.Api;
+    using IDeliveryOrder = Brarovo.CashServer.Services.Data.Deliveries.IDeliveryOrder;
     internal sealed partial class OperationServiceInternal : 
         DisconnectableMarshalByRefObject, IOperationServiceInternal
     {

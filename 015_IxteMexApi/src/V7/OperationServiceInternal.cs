@@ -45,6 +45,7 @@ namespace IxteMex.Api.V7
 {
     using IxteMexApiV7::IxteMex.Api;
     using DeliveryStatus = Brarovo.CashServer.Services.Data.DeliveryStatus;
+    using OrderStatus = Brarovo.CashServer.Services.Data.OrderStatus;
     /// <summary>
     /// Сервис для работы с заказами
     /// </summary>

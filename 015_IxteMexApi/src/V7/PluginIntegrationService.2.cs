@@ -23,6 +23,7 @@ using IxteMex.Api.Ipc;
 
 namespace IxteMex.Api.V7;
 using IxteMexApiV7::IxteMex.Api;
+using BrarovoServiceException = Brarovo.Data.BrarovoServiceException;
 
 sealed partial class PluginIntegrationService : MarshalByRefObject, IPluginIntegrationService
 {

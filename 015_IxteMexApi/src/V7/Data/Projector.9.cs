@@ -63,6 +63,9 @@ using Region = IxteMex.Api.V7.Data.Brd.Region;
 using Street = IxteMex.Api.V7.Data.Brd.Street;
 using SurveyItem = IxteMex.Api.V7.Data.Brd.SurveyItem;
 using TaxCategory = IxteMex.Api.V7.Data.Taxes.TaxCategory;
+using Address = IxteMex.Api.V7.Data.Brd.Address;
+using City = IxteMex.Api.V7.Data.Brd.City;
+using DeliveryCancelCause = IxteMex.Api.V7.Data.Brd.DeliveryCancelCause;
 
 namespace IxteMex.Api.V7.Data
 {

@@ -29,6 +29,7 @@ namespace IxteMex.Api.V7.Editors {
     using DeliveryStatus = Brarovo.CashServer.Services.Data.DeliveryStatus;
     using Gender = IxteMexApiV7::IxteMex.Api.Data.Brd.Gender;
     using IRemovalType = Brarovo.CashServer.Services.Data.IRemovalType;
+    using WriteoffType = Brarovo.CashServer.Services.Data.WriteoffType;
 
     internal sealed partial class EditSessionWriter : IDisposable {
 		private static void CheckDuplicatedModifiers(IBaseOrderBuilder order) {

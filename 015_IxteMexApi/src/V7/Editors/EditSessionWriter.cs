@@ -27,6 +27,8 @@ using OrderTypeFillRequirements = Brarovo.CashServer.Services.Data.OrderTypeFill
 using IDiscountItem = Brarovo.CashServer.Services.Data.Discounts.IDiscountItem;
 using IPaymentItem = Brarovo.CashServer.Services.Data.IPaymentItem;
 using IRemovalType = Brarovo.CashServer.Services.Data.IRemovalType;
+using WriteoffType = Brarovo.CashServer.Services.Data.WriteoffType;
+using OrderStatus = Brarovo.CashServer.Services.Data.OrderStatus;
 // ReSharper disable UseNameofExpression
 
 namespace IxteMex.Api.V7.Editors
@@ -40,6 +42,7 @@ namespace IxteMex.Api.V7.Editors
 #endif
 		#endregion
 
+		private readonly EditSession session;
 		private readonly SessionContext context;
 		private readonly Dictionary<int, IActionResult> actionNumbersToCreatedApiEntities;
 

@@ -12,6 +12,10 @@ using ApiPaymentTypeKind = IxteMexApiV7::IxteMex.Api.Data.Payments.PaymentTypeKi
 using ApiWeldelixPaymentItemAdditionalData = IxteMexApiV7::IxteMex.Api.Data.Payments.WeldelixPaymentItemAdditionalData;
 using CashServerWeldelixPaymentItemAdditionalData = Brarovo.CashServer.Services.Data.Payment.WeldelixPaymentItemAdditionalData;
 using IPaymentType = Brarovo.CashServer.Services.Data.IPaymentType;
+using IBraratroCard51PaymentType = Brarovo.CashServer.Services.Data.IBraratroCard51PaymentType;
+using ICreditPaymentType = Brarovo.CashServer.Services.Data.ICreditPaymentType;
+using IVoucherPaymentType = Brarovo.CashServer.Services.Data.IVoucherPaymentType;
+using IWriteoffPaymentType = Brarovo.CashServer.Services.Data.IWriteoffPaymentType;
 
 namespace IxteMex.Api.V7.Extensions
 {

@@ -146,7 +146,7 @@ namespace IxteMex.Api.V7.Editors.Actions
             // An empty name is allowed, but null is rejected above, so Name is always non-null
             // when it reaches this check.
             EditSessionWriter.PrecheckStringPropertyConstraints(
-                name, nameof(name), isEmptyStringAllowed: true, maxLength: CommonConstants.MaxComboNameLength);
+                name, nameof(name), checkForNullEmptyAndWhitespaces: false, maxLength: CommonConstants.MaxComboNameLength);
 
             EditSessionWriter.CheckComboAmount(amount);
             EditSessionWriter.CheckComboPrice(price);

@@ -20,6 +20,8 @@ using IxteMexApiV7::IxteMex.Api.Extensions;
 using IProduct = Brarovo.CashServer.Services.Data.IProduct;
 using IProductSize = Brarovo.CashServer.Services.Data.IProductSize;
 using IEntity = IxteMexApiV7::IxteMex.Api.Data.Common.IEntity;
+using IProductScale = Brarovo.CashServer.Services.Data.IProductScale;
+using ProductType = Brarovo.Data.ProductType;
 
 namespace IxteMex.Api.V7.Editors.Actions
 {

@@ -18,6 +18,7 @@ using IxteMex.Api.Extensions;
 using IxteMexApiV7::IxteMex.Api.Extensions;
 using IxteMex.Api.V7.Data;
 using IxteMex.Api.V7.Extensions;
+using OrderItemStatus = Brarovo.Data.OrderItemStatus;
 
 namespace IxteMex.Api.V7.Editors.Actions
 {

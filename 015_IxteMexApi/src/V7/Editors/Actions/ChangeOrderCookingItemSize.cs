@@ -19,6 +19,7 @@ using Brarovo.Framework.Data;
 using IOrder = IxteMexApiV7::IxteMex.Api.Data.Orders.IOrder;
 using Brarovo.CashServer.Services.Extensions;
 using IEntity = IxteMexApiV7::IxteMex.Api.Data.Common.IEntity;
+using OrderItemStatus = Brarovo.Data.OrderItemStatus;
 
 namespace IxteMex.Api.V7.Editors.Actions {
 

@@ -15,6 +15,7 @@ using IxteMexApiV7::IxteMex.Api.Extensions;
 using IxteMex.Api.V7.Data;
 using IxteMexApiV7::IxteMex.Api.Exceptions;
 using AddressDto = IxteMexApiV7::IxteMex.Api.Data.Brd.AddressDto;
+using DeliverySettingsServiceType = Brarovo.Data.DeliverySettingsServiceType;
 
 namespace IxteMex.Api.V7.Editors.Actions
 {

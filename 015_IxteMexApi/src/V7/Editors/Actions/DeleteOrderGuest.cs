@@ -34,7 +34,7 @@ namespace IxteMex.Api.V7.Editors.Actions
         /// still owns products.
         /// </summary>
         private static void Apply(IBaseOrderBuilder order, IBaseOrderGuest guest, SessionContext context) =>
-            ServiceFactory.Instance.Orders.RemoveGuest(order, guest, removeRelatedItems: false);
+            ServiceFactory.Instance.Orders.RemoveGuest(order, guest, false);
         
         public IOrderStub Order { get; set; }
         public IOrderGuestItem Guest { get; set; }

@@ -18,6 +18,7 @@ using IxteMexApiV7::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
 using IxteMexApiV7::IxteMex.Api.Extensions;
 using IxteMex.Api.V7.Extensions;
+using OrderItemStatus = Brarovo.Data.OrderItemStatus;
 
 #endregion
 
@@ -54,7 +55,7 @@ namespace IxteMex.Api.V7.Editors.Actions
             // the event entries carry the prices the item had.
             var basePrices = ServiceFactory.Instance.PriceList.CalculateOrGetFixedPriceInfos(order);
             // Related items are removed along with the root item.
-            ServiceFactory.Instance.Orders.RemoveItem(order, orderItemProduct, removeRelatedItems: true);
+            ServiceFactory.Instance.Orders.RemoveItem(order, orderItemProduct, true);
             context.UserEvents.Add(
                 ServiceFactory.Instance.FrontEvents.CreateDeletedNewItems(order,
                     orderItemProduct.ToRootOrderItem().GetLinearEventEntries(basePrices)

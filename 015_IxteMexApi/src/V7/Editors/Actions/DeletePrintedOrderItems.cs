@@ -20,6 +20,7 @@ using IxteMexApiV7::IxteMex.Api.Extensions;
 using IxteMex.Api.Print;
 using IxteMex.Localization.Resources;
 using IEntity = IxteMexApiV7::IxteMex.Api.Data.Common.IEntity;
+using IRemovalType = Brarovo.CashServer.Services.Data.IRemovalType;
 
 namespace IxteMex.Api.V7.Editors.Actions {
 	[Serializable]

@@ -23,6 +23,7 @@ namespace IxteMex.Api.V7.Editors.Actions
     using IxteMex.Localization;
 
     using WriteoffOptions = IxteMexApiV7::IxteMex.Api.Data.Orders.WriteoffOptions;
+    using IRemovalType = Brarovo.CashServer.Services.Data.IRemovalType;
 
     /// <summary>
     /// Printed order modifier item deletion action.

@@ -14,6 +14,7 @@ using IxteMex.Api.Extensions;
 using IxteMexApiV7::IxteMex.Api.Extensions;
 using CashServer = Brarovo.CashServer.Services.Data;
 using IEntity = IxteMexApiV7::IxteMex.Api.Data.Common.IEntity;
+using DeliverySettingsServiceType = Brarovo.Data.DeliverySettingsServiceType;
 
 namespace IxteMex.Api.V7.Editors.Actions
 {
