@@ -40,6 +40,7 @@ namespace IxteMex.Api.V7
     using IxteMexApiV7::IxteMex.Api;
     using OrderTypeFillRequirements = Brarovo.CashServer.Services.Data.OrderTypeFillRequirements;
     using BrarovoServiceException = Brarovo.Data.BrarovoServiceException;
+    using Brarovo.Common.Localization;
     internal sealed partial class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal
     {
 
@@ -55,8 +56,8 @@ namespace IxteMex.Api.V7
 
             // The CAN_CANCEL_BILL permission is not required when the cancellation is unconfirmed.
             if (!unconfirmedBillCancellation && !user.Allowed(Permission.CAN_CANCEL_BILL))
-                throw new PermissionDeniedException("Access denied. User must have " + Permission.CAN_CANCEL_BILL.LocalName + " permission to cancel bill.",
-                    new[] { Permission.CAN_CANCEL_BILL.Code }, new[] { Permission.CAN_CANCEL_BILL.LocalName });
+                throw new PermissionDeniedException("Access denied. User must have " + Permission.CAN_CANCEL_BILL.GetLocalName() + " permission to cancel bill.",
+                    new[] { Permission.CAN_CANCEL_BILL.Code }, new[] { Permission.CAN_CANCEL_BILL.GetLocalName() });
 
             EditSessionWriter.CheckOrderAccessPermissions(orderBuilder, user);
             EditSessionWriter.CheckOrderHasNoFiscalizationError(orderBuilder);

@@ -33,6 +33,7 @@ namespace IxteMex.Api.V7
     using IxteMex.Api.V7.Extensions;
     using DeliveryStatus = Brarovo.CashServer.Services.Data.DeliveryStatus;
     using OrderTypeFillRequirements = Brarovo.CashServer.Services.Data.OrderTypeFillRequirements;
+    using Brarovo.Common.Localization;
 
     internal sealed partial class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal
     {
@@ -526,7 +527,7 @@ namespace IxteMex.Api.V7
                     throw new PermissionDeniedException(
                         $"Printing bill cheque for order in status {IxteMexApiV7::IxteMex.Api.Data.Orders.OrderStatus.BILL} requires permission {Permission.CAN_PRINT_BILL_AGAIN}",
                         new[] { Permission.CAN_PRINT_BILL_AGAIN.Code },
-                        new[] { Permission.CAN_PRINT_BILL_AGAIN.LocalName });
+                        new[] { Permission.CAN_PRINT_BILL_AGAIN.GetLocalName() });
                 }
 
                 try

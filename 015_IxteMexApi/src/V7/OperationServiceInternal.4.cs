@@ -36,6 +36,7 @@ namespace IxteMex.Api.V7 {
 	using IxteMexApiV7::IxteMex.Api;
 	using OrderTypeFillRequirements = Brarovo.CashServer.Services.Data.OrderTypeFillRequirements;
 	using ReserveStatus = Brarovo.CashServer.Services.Data.ReserveStatus;
+	using Brarovo.Common.Localization;
 
 	internal sealed partial class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal {
 
@@ -54,8 +55,8 @@ namespace IxteMex.Api.V7 {
 			if (user != orderBuilder.Waiter && !WaiterTeamHelper.IsSameWaiterTeam(user, orderBuilder.Waiter)
 				&& !user.Allowed(Permission.CAN_PRINT_OTHERS_TABLES_BILL)) {
 				throw new PermissionDeniedException(
-					$"Access denied. User must have {Permission.CAN_PRINT_OTHERS_TABLES_BILL.LocalName} permission to bill others orders.",
-					new[] { Permission.CAN_PRINT_OTHERS_TABLES_BILL.Code }, new[] { Permission.CAN_PRINT_OTHERS_TABLES_BILL.LocalName });
+					$"Access denied. User must have {Permission.CAN_PRINT_OTHERS_TABLES_BILL.GetLocalName()} permission to bill others orders.",
+					new[] { Permission.CAN_PRINT_OTHERS_TABLES_BILL.Code }, new[] { Permission.CAN_PRINT_OTHERS_TABLES_BILL.GetLocalName() });
 			}
 
 			if (user == orderBuilder.Waiter) {

@@ -24,6 +24,7 @@ using ReserveStatus = Brarovo.CashServer.Services.Data.ReserveStatus;
 namespace IxteMex.Api.V7.Editors {
     using IxteMexApiV7::IxteMex.Api;
     using PermissionsCheckMode = Brarovo.CashServer.Services.PermissionsCheckMode;
+    using Brarovo.Common.Localization;
     #region Utils
     internal sealed partial class EditSessionWriter : IDisposable {
         /// <summary>
@@ -247,8 +248,8 @@ namespace IxteMex.Api.V7.Editors {
             string actionPermissionsNeededFor, params Permission[] permissions) {
             if (!user.Allowed(checkMode, permissions)) {
                 throw new PermissionDeniedException(
-                    $"Access denied. User {user.Name} ({user.Id}) must have {(checkMode == PermissionsCheckMode.All ? "all" : "any")} of {string.Join(", ", permissions.Select(p => p.LocalName))} permissions to {actionPermissionsNeededFor}.",
-                    permissions.Select(p => p.Code).ToArray(), permissions.Select(p => p.LocalName).ToArray());
+                    $"Access denied. User {user.Name} ({user.Id}) must have {(checkMode == PermissionsCheckMode.All ? "all" : "any")} of {string.Join(", ", permissions.Select(p => p.GetLocalName()))} permissions to {actionPermissionsNeededFor}.",
+                    permissions.Select(p => p.Code).ToArray(), permissions.Select(p => p.GetLocalName()).ToArray());
             }
         }
 
@@ -263,7 +264,7 @@ namespace IxteMex.Api.V7.Editors {
         internal static void CheckPermission(IUser user, Permission permission, string actions) {
             if (!user.Allowed(permission)) {
                 throw new PermissionDeniedException(
-                    $"User {user.Name} ({user.Id}) require permission {permission.LocalName} to perform actions {actions}.",
+                    $"User {user.Name} ({user.Id}) require permission {permission.GetLocalName()} to perform actions {actions}.",
                     null, null);
             }
         }

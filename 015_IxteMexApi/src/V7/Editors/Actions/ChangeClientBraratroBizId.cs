@@ -67,7 +67,7 @@ public IClientStub Client
 		{
 			var braratroBizId = BraratroBizId;
 
-			var client = createdEntities.GetClient(context.CachedEntities, Client);
+			var client = EditSessionWriter.GetClient(createdEntities, context.CachedEntities, Client);
 
 			Apply(braratroBizId, client, context);
 			context.CachedEntities.AddChangedClient(client);

@@ -92,7 +92,7 @@ public IClientStub Client
 		{
 			var emails = Emails;
 
-			var client = createdEntities.GetClient(context.CachedEntities, Client);
+			var client = EditSessionWriter.GetClient(createdEntities, context.CachedEntities, Client);
 
 			Apply(emails, client, context);
 			context.CachedEntities.AddChangedClient(client);

@@ -92,7 +92,7 @@ public IClientStub Client
 		{
 			var gender = Gender;
 
-			var client = createdEntities.GetClient(context.CachedEntities, Client);
+			var client = EditSessionWriter.GetClient(createdEntities, context.CachedEntities, Client);
 
 			Apply(gender, client, context);
 			context.CachedEntities.AddChangedClient(client);

@@ -74,7 +74,7 @@ public IClientStub Client
 		{
 			var lastOrderDate = LastOrderDate;
 
-			var client = createdEntities.GetClient(context.CachedEntities, Client);
+			var client = EditSessionWriter.GetClient(createdEntities, context.CachedEntities, Client);
 
 			Apply(lastOrderDate, client, context);
 			context.CachedEntities.AddChangedClient(client);

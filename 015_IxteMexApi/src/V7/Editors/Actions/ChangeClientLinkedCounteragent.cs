@@ -75,7 +75,7 @@ public IUser LinkedCounteragent
 
 		void IEditActionBase.WriteChanges(SessionContext context, IDictionary<int, object> createdEntities, IDictionary<int, IActionResult> actionNumbersToCreatedApiEntities, int i)
 		{
-			var client = createdEntities.GetClient(context.CachedEntities, Client);
+			var client = EditSessionWriter.GetClient(createdEntities, context.CachedEntities, Client);
 			// The stub is resolved to a server user only when one is given, so null passes through
 			// to Apply as "no link".
 			var linkedCounteragent = LinkedCounteragent == null ? null : EditSessionWriter.GetUser(LinkedCounteragent);

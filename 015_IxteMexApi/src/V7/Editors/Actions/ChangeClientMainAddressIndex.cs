@@ -74,7 +74,7 @@ public IClientStub Client
 		void IEditActionBase.WriteChanges(SessionContext context, IDictionary<int, object> createdEntities, IDictionary<int, IActionResult> actionNumbersToCreatedApiEntities, int i)
 		{
 			int mainAddressIndex = MainAddressIndex;
-			var client = createdEntities.GetClient(context.CachedEntities, Client);
+			var client = EditSessionWriter.GetClient(createdEntities, context.CachedEntities, Client);
 
 			// Index is checked against the address count before it is applied, so an out-of-range
 			// value leaves the client untouched.

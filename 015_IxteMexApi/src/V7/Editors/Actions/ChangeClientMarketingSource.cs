@@ -66,7 +66,7 @@ public IClientStub Client
 		{
 			var marketingSource = MarketingSource;
 
-			var client = createdEntities.GetClient(context.CachedEntities, Client);
+			var client = EditSessionWriter.GetClient(createdEntities, context.CachedEntities, Client);
 
 			Apply(marketingSource, client, context);
 			context.CachedEntities.AddChangedClient(client);

@@ -77,7 +77,7 @@ public IClientStub Client
 		{
 			var name = Name;
 
-			var client = createdEntities.GetClient(context.CachedEntities, Client);
+			var client = EditSessionWriter.GetClient(createdEntities, context.CachedEntities, Client);
 
 			Apply(name, client, context);
 			context.CachedEntities.AddChangedClient(client);

@@ -74,7 +74,7 @@ public IClientStub Client
 		{
 			var nick = Nick;
 
-			var client = createdEntities.GetClient(context.CachedEntities, Client);
+			var client = EditSessionWriter.GetClient(createdEntities, context.CachedEntities, Client);
 
 			Apply(nick, client, context);
 			context.CachedEntities.AddChangedClient(client);

@@ -19,6 +19,7 @@ using Brarovo.Framework.Extensions;
 using IApiUser = IxteMexApiV7::IxteMex.Api.Data.Security.IUser;
 using IReserve = IxteMexApiV7::IxteMex.Api.Data.Brd.IReserve;
 using ReserveStatus = Brarovo.CashServer.Services.Data.ReserveStatus;
+using Brarovo.Common.Localization;
 
 namespace IxteMex.Api.V7.Editors.Actions
 {
@@ -93,7 +94,7 @@ namespace IxteMex.Api.V7.Editors.Actions
             }
             if (!waiter.Allowed(Permission.CAN_HAVE_ORDERS))
             {
-                throw new System.ArgumentException(string.Format("Waiter must have {0} permission.", Permission.CAN_HAVE_ORDERS.LocalName), "waiter");
+                throw new System.ArgumentException(string.Format("Waiter must have {0} permission.", Permission.CAN_HAVE_ORDERS.GetLocalName()), "waiter");
             }
         }
 
