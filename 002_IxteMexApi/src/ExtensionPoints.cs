@@ -35,6 +35,12 @@ namespace IxteMex.Api
         /// renumber existing ones.
         /// </summary>
         BeforeOrderBillWithOrderId = 1ul << 16,
-        ChildOrderCreated = 1ul << 17
+        ChildOrderCreated = 1ul << 17,
+        OnOrderClosing = 1ul << 18,
+        OnOrderDeleting = 1ul << 19,
+        Background = 1ul << 20,
+        ConstructorInvoke = 1ul << 21,
+        CookReadyItemsEventHandler = 1ul << 22,
+        UserInteractionAllowed = 1ul << 23
     }
 }

@@ -6,6 +6,15 @@ namespace IxteMex.Api.V7
 	using IxteMexApiV7::IxteMex.Api;
 	internal sealed partial class NotificationService : MarshalByRefObject, INotificationService
 	{
+		private global::IxteMex.Api.V7.Extensions.SerializableNotification<(IxteMexApiV7::IxteMex.Api.Data.Orders.IOrder, IxteMexApiV7::IxteMex.Api.Data.Security.IUser, IxteMexApiV7::IxteMex.Api.UI.IViewManager)> beforeDeleteOrder;
+		private global::IxteMex.Api.V7.Extensions.SerializableNotification<(string, IxteMexApiV7::IxteMex.Api.Data.Orders.IOrder, IOperationService, IxteMexApiV7::IxteMex.Api.UI.IViewManager), bool> orderEditBarcodeScanned;
+		private global::IxteMex.Api.V7.Extensions.SerializableNotification<(IxteMexApiV7::IxteMex.Api.Data.View.CardInputDialogResult, IxteMexApiV7::IxteMex.Api.Data.Orders.IOrder, IOperationService, IxteMexApiV7::IxteMex.Api.UI.IViewManager), bool> orderEditCardSlided;
+		private global::IxteMex.Api.V7.Extensions.SerializableNotification<(IxteMexApiV7::IxteMex.Api.Data.Orders.IOrder, bool), IxteMexApiV7::IxteMex.Api.Data.Organization.IPointOfSale> billChequePosResolving;
+		private global::IxteMex.Api.V7.Extensions.SerializableNotification<(IxteMexApiV7::IxteMex.Api.Data.Orders.IOrder, IOperationService, IxteMexApiV7::IxteMex.Api.UI.IViewManager)> beforeDoCheque;
+		private global::IxteMex.Api.V7.Extensions.SerializableNotification<(IxteMexApiV7::IxteMex.Api.Data.Orders.IOrder, global::System.Guid[], IxteMexApiV7::IxteMex.Api.Data.Security.IUser)> orderSplittedByCashRegisters;
+		private global::IxteMex.Api.V7.Extensions.SerializableNotification<(global::System.Globalization.CultureInfo, global::System.Globalization.CultureInfo)> currentCultureChanged;
+		private global::IxteMex.Api.V7.Extensions.SerializableNotification<(IxteMexApiV7::IxteMex.Api.Data.Orders.IOrder, global::System.Collections.Generic.IReadOnlyCollection<IxteMexApiV7::IxteMex.Api.Data.Orders.IOrderRootItem>, global::System.Collections.Generic.IReadOnlyCollection<IxteMexApiV7::IxteMex.Api.Data.Orders.IOrderModifierItem>, IxteMexApiV7::IxteMex.Api.Data.Orders.IDeletionMethod, IxteMexApiV7::IxteMex.Api.Data.Security.IUser, IxteMexApiV7::IxteMex.Api.UI.IViewManager)> beforeDeletePrintedItems;
+		private global::IxteMex.Api.V7.Extensions.SerializableNotification<(IxteMexApiV7::IxteMex.Api.Data.Orders.IOrder, global::System.Collections.Generic.IReadOnlyCollection<IxteMexApiV7::IxteMex.Api.Data.Orders.IOrderRootItem>, global::System.Collections.Generic.IReadOnlyCollection<IxteMexApiV7::IxteMex.Api.Data.Orders.IOrderModifierItem>, IxteMexApiV7::IxteMex.Api.Data.Security.IUser, IxteMexApiV7::IxteMex.Api.UI.IViewManager)> beforeDeleteNonPrintedItems;
 		/// <summary>
 		/// Explicit implementation of the interface property. The wrapper is built on first read
 		/// and cached in the field, so later reads return the same SerializableNotification

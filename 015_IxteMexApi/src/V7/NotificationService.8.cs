@@ -79,6 +79,17 @@ namespace IxteMex.Api.V7
 
         private readonly NotificationsProvider provider;
 
+        private SerializableNotification<Guid, BillCheque> billChequePrinting;
+        private SerializableNotification<Guid, CashCheque> cashChequePrinting;
+        private SerializableNotification<(V7Api.Data.Orders.IOrder order, Guid menuItemId, IxteMexApiV7::IxteMex.Api.Data.Security.IUser user)> orderStorned;
+        private SerializableNotification<(IReceiptPrinter printer, IViewManager view)> cafeSessionOpening;
+        private SerializableNotification<(IReceiptPrinter printer, IViewManager view)> cafeSessionClosing;
+        private SerializableNotification<(IxteMexApiV7::IxteMex.Api.Data.Orders.IOrder order, IPointOfSale restaurantSection, IOperationService operations, IViewManager viewManager, INavigatingToPaymentScreenOperationContext operationContext)> navigatingToPaymentScreen;
+        private SerializableNotification<(PaymentScreenUpdatedContext updatedContext, IViewManager viewManager)> paymentScreenUpdated;
+        private SerializableNotification<(V7Api.Data.Orders.IOrder order, IReadOnlyCollection<IOrderCookingItem> cookings, IViewManager viewManager)> beforeServiceCheque;
+        private SerializableNotification<(V7Api.Data.Orders.IOrder order, IOperationService operations, IViewManager view)> serviceChequePrinted;
+        private SerializableNotification<(V7Api.Data.Orders.IOrder order, IxteMexApiV7::IxteMex.Api.Data.Security.IUser user, IOperationService operations, IViewManager viewManager)> beforeOrderBill;
+
         /// <summary>
         /// Both dependencies are required. plugin supplies the name used in every CatchToLog call
         /// and the AddResource sink for subscriptions. provider backs the screen and bill-cancel

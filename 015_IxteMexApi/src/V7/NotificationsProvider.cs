@@ -514,7 +514,7 @@ namespace IxteMex.Api.V7
             // gets the same viewManager and context wrapper, so a change one handler makes to the
             // context is visible to the next.
             return CallHandlers(navigatingToPaymentScreenSubscriptions, "NavigatingToPaymentScreen",
-                ExtensionPoints.MoveOrderBetweenSections, baseOrder.Id, pointOfSale, token, 
+                ExtensionPoints.NavigatingToPaymentScreen, baseOrder.Id, pointOfSale, token, 
                 (subscription, order, apiPointOfSale, operationService) =>
                 subscription.Handler.Invoke((order, apiPointOfSale, operationService, viewManager, contextWrapper)));
         }
@@ -605,7 +605,7 @@ namespace IxteMex.Api.V7
         {
             using var viewManager = GetViewManagerOrNull(changeProgressBarMessage);
             // Messages from OperateOrder are discarded; this event cannot cancel anything.
-            CallHandlers(serviceChequePrintedSubscriptions, "ServiceChequePrinted", ExtensionPoints.SendOrderToDeliveryGuests, baseOrder.Id, token,
+            CallHandlers(serviceChequePrintedSubscriptions, "ServiceChequePrinted", ExtensionPoints.ServiceChequePrinted, baseOrder.Id, token,
                 (subscription, order, operationService) => subscription.Handler.Invoke((order, operationService, viewManager)));
         }
 
@@ -641,7 +641,7 @@ namespace IxteMex.Api.V7
             {
                 // The Payment extension point is used. The projector passed here is ignored by
                 // this overload and is only used for the user.
-                return CallHandlers(beforeOrderBillSubscriptions, "BeforeOrderBill", ExtensionPoints.Payment,
+                return CallHandlers(beforeOrderBillSubscriptions, "BeforeOrderBill", ExtensionPoints.BeforeOrderBill,
                     baseOrder.Id, token, (subscription, order, operationService) => subscription.Handler.Invoke((order, apiUser, operationService, viewManager)), projector);
             }
         }
@@ -916,7 +916,7 @@ namespace IxteMex.Api.V7
             // Uses the CreditCardPayment extension point for barcode scanning too. Returns true
             // only when a handler reports the barcode as handled, and stops calling the remaining
             // handlers at that point.
-            return CallHandlersUntilHandled(orderEditBarcodeScannedSubscriptions, "OrderEditBarcodeScanned", baseOrder.Id, ExtensionPoints.CreditCardPayment,
+            return CallHandlersUntilHandled(orderEditBarcodeScannedSubscriptions, "OrderEditBarcodeScanned", baseOrder.Id, ExtensionPoints.OrderEditor,
                 token, changeProgressBarMessage, (s, order, os, vm) =>
                     s.Handler.Invoke((barcode, order, os, vm)));
         }
@@ -941,7 +941,7 @@ namespace IxteMex.Api.V7
         /// <returns>True, if the hanlders have completed successfully, otherwise false</returns>
         public bool OnOrderEditCardSlided(CardInputResult card, IBaseOrder baseOrder, ILockedObjectsToken token, Action<string> changeProgressBarMessage)
         {
-            return CallHandlersUntilHandled(orderEditCardSlidedSubscriptions, "OrderEditCardSlided", baseOrder.Id, ExtensionPoints.CreditCardPayment,
+            return CallHandlersUntilHandled(orderEditCardSlidedSubscriptions, "OrderEditCardSlided", baseOrder.Id, ExtensionPoints.OrderEditor,
                 token, changeProgressBarMessage, (s, order, os, vm) =>
                     s.Handler.Invoke((card.ToApi(), order, os, vm)));
         }
@@ -970,7 +970,7 @@ namespace IxteMex.Api.V7
                 // Returned messages come from OperateOrder. paymentItems is not passed to
                 // handlers.
                 return CallHandlers(beforeDoChequeSubscriptions, "BeforeDoCheque",
-                    ExtensionPoints.PrepareBillAndReconciliation, orderId, token, (s, order, operationService) =>
+                    ExtensionPoints.BeforeDoCheque, orderId, token, (s, order, operationService) =>
                         s.Handler.Invoke((order, operationService, viewManager)));
             }
         }

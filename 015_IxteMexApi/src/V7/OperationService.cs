@@ -42,6 +42,8 @@ namespace IxteMex.Api.V7
     using OrderStatus = Brarovo.CashServer.Services.Data.OrderStatus;
     internal sealed partial class OperationService : DisconnectableMarshalByRefObject, IOperationService
     {
+        private static readonly log4net.ILog Log = Brarovo.Framework.Common.LogFactory.Instance.GetLogger(typeof(OperationService));
+
         #region IOperationService members
 
         IReadOnlyList<IPointOfSale> IOperationService.GetTerminalsGroupPointsOfSale(ITerminalsGroup terminalsGroup)
@@ -374,14 +376,14 @@ namespace IxteMex.Api.V7
         {
             // A failed PIN check is turned into a SecurityException that carries the message from
             // the authentication layer.
-            return plugin.Authentication.AuthenticateByPin(pin,
-                message => new SecurityException("Failed authentication. Message: " + message));
+            return (ICredentials)plugin.Authentication.AuthenticateByPin(pin,
+                message => new System.Security.SecurityException("Failed authentication. Message: " + message));
         }
 
         private Brarovo.CashServer.Services.Data.IUser GetUser(ICredentials credentials)
         {
             return plugin.Authentication.GetUser(credentials.Id,
-                () => new SecurityException("User not found"));
+                () => new System.Security.SecurityException("User not found"));
         }
 
         private static IEnumerable<Brarovo.CashServer.Services.Data.IPointOfSale> GetCurrentTerminalPointsOfSale()

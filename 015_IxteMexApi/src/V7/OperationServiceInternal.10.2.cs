@@ -40,7 +40,7 @@ namespace IxteMex.Api.V7
             // Only the default operation service may delete kitchen order items. A service handed
             // to a notification event handler has a non-Nothing extension point and is refused
             // before any metric is recorded.
-            if (extensionPoint != ExtensionPoints.Nothing)
+            if (extensionPoint != ExtensionPoints.None)
                 throw new InvalidOperationException($"Method “DeleteKitchenOrderItems” cannot be called using operation service of notification event handler, use default operation service.");
             
             // PreventDisposing wraps the metric and the inner call, so the service is held for the

@@ -303,7 +303,7 @@ namespace IxteMex.Api.V7
 				throw new ArgumentException("The restaurant uses roles (UsePersonalRoles is true), therefore the role must be specified", nameof(role));
 
 			if (!user.GetAvailableRoles(now).Contains(role))
-				throw new ArgumentException($"The role {role.Name} ({((Framework.Data.IWithId<Guid>) role).Id}) isn't available for the user {user.Name} ({((Framework.Data.IWithId<Guid>) user).Id}).", nameof(role));
+				throw new ArgumentException($"The role {role.Name} ({((Brarovo.Framework.Data.IWithId<Guid>) role).Id}) isn't available for the user {user.Name} ({((Brarovo.Framework.Data.IWithId<Guid>) user).Id}).", nameof(role));
 		}
 
 		private static void CheckPersonalSessionManagementPermission(IUser user, bool isOpeningSession, IUser authorizedUser)
@@ -393,7 +393,7 @@ namespace IxteMex.Api.V7
 
 		private void TryEditCurrentOrder(Action<(IOrder Order, IOperationService operationService, IViewManager viewManager)> callback)
 		{
-			Exception exceptionFromCallback = null;
+			System.Runtime.ExceptionServices.ExceptionDispatchInfo exceptionFromCallback = null;
 			// The callback is wrapped so that an exception from plugin code is stored rather than
 			// thrown. The screen handler still gets a screen to navigate to, and the exception is
 			// rethrown on this thread once the handler has finished.
@@ -406,7 +406,7 @@ namespace IxteMex.Api.V7
 				}
 				catch (Exception e)
 				{
-					exceptionFromCallback = e;
+					exceptionFromCallback = System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(e);
 				}
 
 				return lockedObjectsToken.GetResourceService().GetScreenToNavigate();

@@ -189,7 +189,7 @@ namespace IxteMex.Api.V7
         /// Returns the new button's id, used later with UpdatePaymentScreenButtonState, together
         /// with a handle that removes the button.
         /// </summary>
-        private (Guid, IDisposable) AddButtonToPaymentScreen(
+        private (Guid buttonId, IDisposable disposable) AddButtonToPaymentScreen(
             string caption,
             bool isChecked,
             bool isEnabled,

@@ -51,7 +51,7 @@ namespace IxteMex.Api.V7
 
             // A bill can only be cancelled while the order is in NotPrinted status. Delivery
             // orders are rejected before this point.
-            if (orderBuilder.Status != OrderStatus.NotPrinted)
+            if (orderBuilder.Status != OrderStatus.NEW)
                 throw new ConstraintViolationException("Cannot cancel bill for order in status {0}.", orderBuilder.Status);
 
             // The CAN_CANCEL_BILL permission is not required when the cancellation is unconfirmed.
@@ -67,7 +67,7 @@ namespace IxteMex.Api.V7
             if (orderBuilder.ReserveId != Guid.Empty)
             {
                 var reserve = Services.FrontEntities.Get<IReserveEntity>(orderBuilder.ReserveId);
-                if (reserve.Status != ReserveStatus.Sitting)
+                if (reserve.Status != ReserveStatus.Eating)
                     throw new ConstraintViolationException("Cannot cancel bill cheque for banquet in status {0}.",
                         reserve.Status.ToApiReserveStatus());
             }

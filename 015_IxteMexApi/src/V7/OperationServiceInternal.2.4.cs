@@ -337,7 +337,7 @@ namespace IxteMex.Api.V7
 			/// </summary>
 			internal bool IsEditableOrder(ICommonOrderEntity o)
 			{
-				if (o.Status.In(OrderStatus.NotConfirmed, OrderStatus.Open))
+				if (o.Status.In(OrderStatus.NotConfirmed, OrderStatus.NEW))
 				{
 					// Terminal ownership is checked against the local terminal, so the same order
 					// can be editable on one terminal and not on another.
@@ -352,7 +352,7 @@ namespace IxteMex.Api.V7
 
 			internal bool IsOpenOrder(ICommonOrderEntity o)
 			{
-				return o.Status == OrderStatus.Open;
+				return o.Status == OrderStatus.NEW;
 			}
 
 			internal bool IsDeliveryCloseInfoFinal(IOrderDeliveryCloseInfoModel d)

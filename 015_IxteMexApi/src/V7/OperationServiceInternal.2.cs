@@ -289,7 +289,7 @@ namespace IxteMex.Api.V7
 			IRestaurantSection deliverySectionImpl = GetDeliverySectionImpl();
 			// The discount must be active, allowed in the default table's section, and allowed for
 			// at least one of the two delivery service types.
-			return discountType.IsActive() && discountType.CanApplyFor(deliverySectionImpl) && (discountType.CanApplyFor(OrderServiceTypes.Delivery) || discountType.CanApplyFor(OrderServiceTypes.DeliveryOrder));
+			return discountType.IsActive() && discountType.CanApplyFor(deliverySectionImpl) && (discountType.CanApplyFor(OrderServiceTypes.DeliveryByCourier) || discountType.CanApplyFor(OrderServiceTypes.DeliveryPickup));
 		}
 
 		private static IDeliveryTerminalWorkload CalculateDeliveryTerminalWorkload()

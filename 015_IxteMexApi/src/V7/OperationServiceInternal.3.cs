@@ -56,7 +56,7 @@ namespace IxteMex.Api.V7
             // Only NEW or UNCONFIRMED deliveries may be cancelled. The status check comes before
             // the permission check, so a wrong status is reported even to users who lack the
             // permission.
-            if (order.Delivery.Status.NotIn(DeliveryStatus.NEW, DeliveryStatus.UNCONFIRMED))
+            if (order.Delivery.Status.NotIn(DeliveryStatus.New, DeliveryStatus.Unconfirmed))
             {
                 throw new CannotCancelNotNewDeliveryException(order.Id);
             }
@@ -107,7 +107,7 @@ namespace IxteMex.Api.V7
                         $"Order #{order.Number} ({order.Id}) type is pick up ({order.OrderType.Name}). Only courier orders can be prepared for sending.");
                 }
 
-                if (order.Delivery.Status != DeliveryStatus.NEW)
+                if (order.Delivery.Status != DeliveryStatus.New)
                 {
                     throw new InvalidOperationException(
                         $"Order #{order.Number} ({order.Id}) delivery status is {order.Delivery.Status}. Only new deliveries can be prepared for sending.");
@@ -171,7 +171,7 @@ namespace IxteMex.Api.V7
 
                 // The status becomes WAITING only after billing has succeeded. A billing failure
                 // leaves the order NEW, so preparation can be retried.
-                orderBuilder.Delivery.Status = DeliveryStatus.WAITING;
+                orderBuilder.Delivery.Status = DeliveryStatus.Waiting;
 
                 // A single save covers both the bill state and the new WAITING status, under the
                 // same locked objects.
@@ -194,7 +194,7 @@ namespace IxteMex.Api.V7
                         $"Order #{order.Number} ({order.Id}) type is pick up ({order.OrderType.Name}). Only courier orders can be sent.");
                 }
 
-                if (order.Delivery.Status != DeliveryStatus.WAITING)
+                if (order.Delivery.Status != DeliveryStatus.Waiting)
                 {
                     throw new InvalidOperationException(
                         $"Order #{order.Number} ({order.Id}) delivery status is {order.Delivery.Status}. Only waiting deliveries can be sent.");
@@ -221,7 +221,7 @@ namespace IxteMex.Api.V7
                 // The send time and the SENT status are set together, after any bill printing. A
                 // failed print therefore leaves the order WAITING with no send time.
                 orderBuilder.Delivery.LastSendTime = DateTime.Now;
-                orderBuilder.Delivery.Status = DeliveryStatus.SENT;
+                orderBuilder.Delivery.Status = DeliveryStatus.OnWay;
 
                 orderBuilder.ToBaseOrder().Save(lockHolder.LockedObjects);
             }
@@ -260,7 +260,7 @@ namespace IxteMex.Api.V7
         {
             // Bills can only be printed for deliveries that are still in progress. DELIVERED,
             // CLOSED and CANCELLED are refused.
-            if (order.Delivery.Status.In(DeliveryStatus.DELIVERED, DeliveryStatus.CLOSED, DeliveryStatus.CANCELLED))
+            if (order.Delivery.Status.In(DeliveryStatus.Delivered, DeliveryStatus.Closed, DeliveryStatus.Cancelled))
             {
                 throw new InvalidOperationException(
                     $"Cannot print delivery bill for order #{order.Number} ({order.Id}) which delivery status is {order.Delivery.Status}.");
@@ -439,7 +439,7 @@ namespace IxteMex.Api.V7
                 EditSessionWriter.CheckOrderStatusIsNew(orderBuilder.Status);
 
                 EditSessionWriter.CheckOrderAccessPermissions(orderBuilder, user);
-                EditSessionWriter.CheckOrderTypeFilledIfRequired(orderBuilder, OrderTypeFillRequirements.PRINT);
+                EditSessionWriter.CheckOrderTypeFilledIfRequired(orderBuilder, OrderTypeFillRequirements.FillOnServicePrint);
 
                 var pluginPermissionChecker = new PluginPermissionChecker(user, PluginError);
                 var checkAndPrintResult = Services.Orders.CheckAndPrint(

@@ -91,7 +91,7 @@ namespace IxteMex.Api.V7 {
 				throw new InvalidOperationException("Cannot print bill cheque for order without waiter.");
 			}
 
-			EditSessionWriter.CheckOrderTypeFilledIfRequired(orderBuilder, OrderTypeFillRequirements.BillCheques);
+			EditSessionWriter.CheckOrderTypeFilledIfRequired(orderBuilder, OrderTypeFillRequirements.FillOnPrecheque);
 			// Passing null prices, discounts and taxes lets the callee take them itself; the
 			// payment path passes precomputed values.
 			EditSessionWriter.CheckBillCancelledWithoutConfirmationAndResultSums(orderBuilder, user, null, null, null);

@@ -245,7 +245,7 @@ namespace IxteMex.Api.V7
                 if (paymentItem == null)
                     throw new ArgumentException(
                         $"Order №{order.Number} ({order.Id}) doesn't contain payment item ({apiPaymentItem.Id}).");
-                if (paymentItem.Status != PaymentItemStatus.Ok)
+                if (paymentItem.Status != PaymentItemStatus.New)
                     throw new ConstraintViolationException($"Cannot process payment item in status {paymentItem.Status}.");
                 if (paymentItem.Prepay)
                     throw new ConstraintViolationException("Cannot process prepay.");

@@ -54,7 +54,7 @@ namespace IxteMex.Api.V7 {
 
                 // Despite the name, these are the only statuses from which a donation may be
                 // removed; any other status is rejected and the message lists these three.
-                var invalidStatuses = new[] {OrderStatus.NEW, OrderStatus.NOT_PAID, OrderStatus.CLOSED};
+                var invalidStatuses = new[] {OrderStatus.NEW, OrderStatus.BILL, OrderStatus.CLOSED};
                 if (orderFront.Status.NotIn(invalidStatuses)) {
                     throw new ConstraintViolationException(
                         "Cannot delete donation from order with “{0}” status. Available order statuses: {1}.",
@@ -68,7 +68,7 @@ namespace IxteMex.Api.V7 {
                     throw new ArgumentException(string.Format("Order №{0} ({1}) doesn't contain donation ({2}).", orderFront.Number, orderFront.Id, apiPaymentItem.Id));
                 }
 
-                if (donation.Status != PaymentItemStatus.PROCESSED) {
+                if (donation.Status != PaymentItemStatus.Processed) {
                     throw new ConstraintViolationException("Cannot unprocess donation in status “{0}”.", donation.Status);
                 }
 
@@ -252,7 +252,7 @@ namespace IxteMex.Api.V7 {
                     // table-service orders, owned by this terminal, or the group runs in tab mode.
                     var orders = GetOrders(false, true).Cast<ICommonOrderEntity>()
                         .Where(o => 
-                            o.Status.In(OrderStatus.NEW, OrderStatus.NOT_PAID) && 
+                            o.Status.In(OrderStatus.NEW, OrderStatus.BILL) && 
                             (o.IsTableServiceOrder() || 
                              o.OwnerTerminalId == Services.LocalDevices.LocalTerminal.Id || 
                              Services.Config.Group.Current.IsTabMode) && o.ReserveId == Guid.Empty)
@@ -264,7 +264,7 @@ namespace IxteMex.Api.V7 {
                         }
                         // Billed orders need only the general unclosed-orders permission; when all
                         // are unbilled, both permissions are required together (ALL mode).
-                        if (orders.Any(o => o.Status == OrderStatus.NOT_PAID)) {
+                        if (orders.Any(o => o.Status == OrderStatus.BILL)) {
                             EditSessionWriter.CheckPermission(user, "transfer unclosed billed orders", Permission.CAN_CLOSE_SESSION_WITH_UNCLOSED_ORDERS);
                         } else {
                             EditSessionWriter.CheckPermission(user, Brarovo.CashServer.Services.PermissionsCheckMode.All, "transfer unclosed orders", Permission.CAN_CLOSE_SESSION_WITH_UNCLOSED_ORDERS, Permission.CAN_CLOSE_SESSION_WITH_UNCLOSED_UNBILLED_ORDERS);

@@ -344,7 +344,7 @@ namespace IxteMex.Api.V7
 
             // The licence is checked before the calling context. An unlicensed plugin calling from
             // an event handler gets LicenseRestrictionException, not InvalidOperationException.
-            if ((plugin.AllowedOperations & LicenseOperation.OrderPayment) == LicenseOperation.None)
+            if ((plugin.AllowedOperations & IxteMex.Api.Licensing.LicensableOperations.PaymentExecuting) == IxteMex.Api.Licensing.LicensableOperations.None)
             {
                 throw new LicenseRestrictionException(string.Format("Method “{0}” isn't licensed.", "PayOrderAndPayOutOnUser"));
             }
@@ -394,9 +394,9 @@ namespace IxteMex.Api.V7
                 throw new ArgumentNullException(nameof(order));
             }
             
-            // The same licence flag, OrderPayment, gates both PayOrder and
+            // The same licence flag, PaymentExecuting, gates both PayOrder and
             // PayOrderAndPayOutOnUser. Revoking it blocks both.
-            if ((plugin.AllowedOperations & LicenseOperation.OrderPayment) == LicenseOperation.None)
+            if ((plugin.AllowedOperations & IxteMex.Api.Licensing.LicensableOperations.PaymentExecuting) == IxteMex.Api.Licensing.LicensableOperations.None)
             {
                 throw new LicenseRestrictionException($"Method “{nameof(PayOrder)}” isn't licensed.");
             }
@@ -601,8 +601,8 @@ namespace IxteMex.Api.V7
             }
 
             // Registering a payment system requires the PaymentProcessing licence flag, which is
-            // separate from OrderPayment.
-            if ((plugin.AllowedOperations & LicenseOperation.PaymentProcessing) == LicenseOperation.None)
+            // separate from PaymentExecuting.
+            if ((plugin.AllowedOperations & IxteMex.Api.Licensing.LicensableOperations.PaymentProcessing) == IxteMex.Api.Licensing.LicensableOperations.None)
             {
                 throw new LicenseRestrictionException(string.Format("Method “{0}” isn't licensed.", "RegisterPaymentSystem"));
             }

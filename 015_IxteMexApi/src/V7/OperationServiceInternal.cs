@@ -183,10 +183,10 @@ namespace IxteMex.Api.V7
                 if (includeDeleted)
                     return !excludeDeliveryOrders || order is ICommonOrderEntity;
                 if (excludeDeliveryOrders)
-                    return order.Status != OrderStatus.Deleted && order is ICommonOrderEntity;
+                    return order.Status != OrderStatus.DELETED && order is ICommonOrderEntity;
                 // Without includeDeleted, a deleted order is still returned when it is a delivery
                 // order whose delivery is also marked deleted.
-                if (order.Status != OrderStatus.Deleted)
+                if (order.Status != OrderStatus.DELETED)
                     return true;
                 var deliveryOrder = order as IDeliveryOrderEntity;
                 return deliveryOrder != null && deliveryOrder.Delivery.Status == DeliveryStatus.Deleted;
@@ -203,7 +203,7 @@ namespace IxteMex.Api.V7
             // A deleted delivery order is still kept when its delivery status is Deleted as well,
             // matching the rule used in GetOrders.
             var orderFilter = new Func<IDeliveryOrderEntity, Boolean>(order => includeDeleted ||
-                order.Status != OrderStatus.Deleted || order.Delivery.Status == DeliveryStatus.Deleted);
+                order.Status != OrderStatus.DELETED || order.Delivery.Status == DeliveryStatus.Deleted);
             return Services.FrontEntities.GetAll(orderFilter);
         }
 

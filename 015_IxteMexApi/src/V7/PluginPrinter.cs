@@ -12,6 +12,8 @@ namespace IxteMex.Api.V7
 	using IReceiptPrinter = IxteMexApiV7::IxteMex.Api.Extensions.IReceiptPrinter;
 	internal sealed partial class PluginPrinter : DisconnectableMarshalByRefObject, IReceiptPrinter
 	{
+		private readonly ICashRegister cashRegister;
+
 		public PluginPrinter(ICashRegister cashRegister)
 		{
 			this.cashRegister = cashRegister;

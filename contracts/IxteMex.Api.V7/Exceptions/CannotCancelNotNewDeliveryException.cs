@@ -11,6 +11,14 @@ namespace IxteMex.Api.Exceptions
         {
         }
 
+        public CannotCancelNotNewDeliveryException(Guid orderId)
+            : base($"Delivery order {orderId} is not new and cannot be cancelled.")
+        {
+            OrderId = orderId;
+        }
+
+        public Guid OrderId { get; }
+
         protected CannotCancelNotNewDeliveryException(SerializationInfo info, StreamingContext context)
             : base(info, context)
         {

@@ -16,6 +16,14 @@ namespace IxteMex.Api.Exceptions
         {
         }
 
+        public OrderWithoutTypeException(Guid orderId, string message)
+            : base(message)
+        {
+            OrderId = orderId;
+        }
+
+        public Guid OrderId { get; }
+
         protected OrderWithoutTypeException(SerializationInfo info, StreamingContext context)
             : base(info, context)
         {

@@ -7,7 +7,6 @@ using IxteMexApiV7::IxteMex.Api.Data.Orders;
 using IxteMex.Api.V7.Data.Assortment;
 using IxteMex.Api.V7.Data.Orders;
 using IxteMex.Api.V7.Extensions;
-using IxteMex.Common.Extensions;
 using CashServices = Brarovo.CashServer.Services;
 
 namespace IxteMex.Api.V7.Data
@@ -67,7 +66,7 @@ namespace IxteMex.Api.V7.Data
 				: (TimeSpan?)null;
 			dest.Scale = CreateFrom(source.Scale);
 			dest.Template = CreateFrom(source.ModifierSchema);
-			dest.TaxPercent = Services.PriceList.GetTaxCategory(source)?.VatPercent;
+			dest.TaxPercent = Services.PriceList.GetTaxCategory(source, null, null, null)?.VatPercent;
 			// With no measuring unit the name is an empty string, never null.
 			dest.MeasuringUnitName = source.MeasuringUnit == null
 				? string.Empty
@@ -269,7 +268,7 @@ namespace IxteMex.Api.V7.Data
 			return new GroupModifier
 			{
 				ProductGroup = CreateFrom(source.ProductGroup),
-				Items = Services.Products.GetChildBindings(source, null, priceCategory, null).Select(item => CreateFrom(item)).ToList(),
+				Items = Services.Products.GetChildBindings(source, null, priceCategory, null, false).Select(item => CreateFrom(item)).ToList(),
 				MinimumAmount = source.MinimumAmount,
 				MaximumAmount = source.MaximumAmount,
 				FreeOfChargeAmount = source.FreeOfChargeAmount,

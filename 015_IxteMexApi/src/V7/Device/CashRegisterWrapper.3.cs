@@ -219,18 +219,22 @@ namespace IxteMex.Api.V7.Device
                 parameters.Font0Width,
                 parameters.Font1Width,
                 parameters.Font2Width,
+                // A V7 driver reports no page size, resolution, margins or image printing.
+                null, null, null, 0, 0, 0, 0,
                 parameters.CanPrintText,
-                parameters.ZeroCashOnClose,
                 parameters.CanPrintBarcode,
                 parameters.CanPrintLogo,
                 parameters.CanPrintQRCode,
+                false,
                 parameters.CanUseFontSizes,
+                parameters.ZeroCashOnClose,
                 parameters.IsCancellationSupported,
                 parameters.IsBillTaskSupported,
                 parameters.NeedToCheckBillNumber,
                 parameters.IsRegisterStatusSupported,
                 parameters.PrintNonFiscalPrepayCheque,
                 parameters.PrintDatailedChequeWithPrepay,
+                parameters.IsCustomDuplicateCheckSupported,
                 existingDriverParametersId);
         }
 

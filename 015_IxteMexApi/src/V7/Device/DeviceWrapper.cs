@@ -18,6 +18,7 @@ namespace IxteMex.Api.V7.Device
 {
     internal abstract partial class DeviceWrapper : IDeviceWrapper
     {
+        private readonly IxteMexApiV7::IxteMex.Api.Devices.IDevice device;
         protected readonly Guid DeviceId;
 
         public DeviceStateCode State { get; set; }
@@ -105,7 +106,7 @@ namespace IxteMex.Api.V7.Device
         /// <summary>
         /// Routes the void form through the generic form so both share one catch.
         /// </summary>
-        private static void WrapExpectedExceptions(Action action)
+        protected static void WrapExpectedExceptions(Action action)
         {
             WrapExpectedExceptions(() =>
             {
@@ -118,13 +119,13 @@ namespace IxteMex.Api.V7.Device
         /// Only DeviceNotStartedException is rewrapped into the host's exception type; every other
         /// exception passes through unchanged.
         /// </summary>
-        private static T WrapExpectedExceptions<T>(Func<T> func)
+        protected static T WrapExpectedExceptions<T>(Func<T> func)
         {
             try
             {
                 return func();
             }
-            catch (DeviceNotStartedException ex)
+            catch (IxteMexApiV7::IxteMex.Api.Exceptions.DeviceNotStartedException ex)
             {
                 throw new DeviceNotStartedWrapperException(ex);
             }

@@ -9,6 +9,8 @@ namespace IxteMex.Api.V7.Device
 {
     internal sealed partial class ScaleWrapper : DeviceWrapper, IScaleWrapper
     {
+        private readonly IxteMexApiV7::IxteMex.Api.Devices.IScale scale;
+
         /// <summary>
         /// The base constructor already rejects a null device; this check also guards the scale
         /// field.

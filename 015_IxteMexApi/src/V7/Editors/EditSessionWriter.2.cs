@@ -58,11 +58,11 @@ namespace IxteMex.Api.V7.Editors
 
             // Closed deliveries skip every status and time rule below, including the confirm and
             // actual time checks.
-            if (deliveryOrder.Delivery.Status == DeliveryStatus.CLOSED)
+            if (deliveryOrder.Delivery.Status == DeliveryStatus.Closed)
                 return;
 
             // Any status other than NEW counts as confirmed here, so it needs a confirm time.
-            if (deliveryOrder.Delivery.Status != DeliveryStatus.NEW)
+            if (deliveryOrder.Delivery.Status != DeliveryStatus.Unconfirmed)
             {
                 if (!deliveryOrder.Delivery.ConfirmTime.HasValue)
                 {
@@ -72,7 +72,7 @@ namespace IxteMex.Api.V7.Editors
 
             // Together with the previous block, this means a confirm time is present exactly when
             // the status is not NEW.
-            if (deliveryOrder.Delivery.Status == DeliveryStatus.NEW)
+            if (deliveryOrder.Delivery.Status == DeliveryStatus.Unconfirmed)
             {
                 if (deliveryOrder.Delivery.ConfirmTime.HasValue)
                 {
@@ -83,7 +83,7 @@ namespace IxteMex.Api.V7.Editors
             // This relies on the enum order of DeliveryStatus, where every value at or above
             // FINISHED counts as delivered. Reordering the enum changes which deliveries need an
             // actual time.
-            if (deliveryOrder.Delivery.Status >= DeliveryStatus.FINISHED)
+            if (deliveryOrder.Delivery.Status >= DeliveryStatus.Delivered)
             {
                 if (!deliveryOrder.Delivery.ActualTime.HasValue)
                 {
@@ -93,7 +93,7 @@ namespace IxteMex.Api.V7.Editors
 
             // This mirrors the previous block, so an actual time is present exactly when the
             // status is at or above FINISHED.
-            if (deliveryOrder.Delivery.Status < DeliveryStatus.FINISHED)
+            if (deliveryOrder.Delivery.Status < DeliveryStatus.Delivered)
             {
                 if (deliveryOrder.Delivery.ActualTime.HasValue)
                 {
@@ -123,7 +123,7 @@ namespace IxteMex.Api.V7.Editors
             }
 
             // Service types other than courier and self service face no address or courier rule.
-            if (orderType.OrderServiceType == OrderServiceTypes.DELIVERY_BY_COURIER)
+            if (orderType.OrderServiceType == OrderServiceTypes.DeliveryByCourier)
             {
                 if (deliveryOrder.Delivery.Address == null)
                 {
@@ -131,7 +131,7 @@ namespace IxteMex.Api.V7.Editors
                 }
             }
 
-            if (orderType.OrderServiceType == OrderServiceTypes.DELIVERY_SELF_SERVICE)
+            if (orderType.OrderServiceType == OrderServiceTypes.DeliveryPickup)
             {
                 if (deliveryOrder.Delivery.Address != null)
                 {

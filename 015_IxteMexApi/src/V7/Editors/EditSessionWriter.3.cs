@@ -357,7 +357,7 @@ namespace IxteMex.Api.V7.Editors {
 		/// than the server's.
 		/// </summary>
 		public static void CheckOrderStatusIsNew(OrderStatus orderStatus) {
-			if (orderStatus != OrderStatus.New) {
+			if (orderStatus != OrderStatus.NEW) {
 				throw new ConstraintViolationException(
 					"Cannot apply changes to order with “{0}” status. Operation supported only for order in status “{1}”.",
 					orderStatus.ToApiOrderStatus(),

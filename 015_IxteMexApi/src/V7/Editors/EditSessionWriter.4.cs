@@ -132,10 +132,10 @@ namespace IxteMex.Api.V7.Editors {
         /// rejected.
         /// </summary>
         public static void CheckOrderStatusIsOpen(OrderStatus orderStatus) {
-            if (orderStatus.NotIn(OrderStatus.New, OrderStatus.OnPayment)) {
+            if (orderStatus.NotIn(OrderStatus.NEW, OrderStatus.BILL)) {
                 throw new ConstraintViolationException(
                     "Cannot apply changes to order with “{0}” status. Operation supported only for order in status “{1}” or “{2}”.",
-                    orderStatus.ToApiOrderStatus(), OrderStatus.New.ToApiOrderStatus(), OrderStatus.OnPayment.ToApiOrderStatus());
+                    orderStatus.ToApiOrderStatus(), OrderStatus.NEW.ToApiOrderStatus(), OrderStatus.BILL.ToApiOrderStatus());
             }
         }
 
@@ -143,7 +143,7 @@ namespace IxteMex.Api.V7.Editors {
         /// Unlike the open-status check, this lets through every status except Deleted.
         /// </summary>
         public static void CheckOrderStatusIsNotDeleted(OrderStatus orderStatus) {
-            if (orderStatus == OrderStatus.Deleted) {
+            if (orderStatus == OrderStatus.DELETED) {
                 throw new ConstraintViolationException("Cannot apply changes to order with “{0}” status.",
                     orderStatus.ToApiOrderStatus());
             }

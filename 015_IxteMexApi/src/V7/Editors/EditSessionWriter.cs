@@ -285,7 +285,7 @@ namespace IxteMex.Api.V7.Editors
 		private void CheckOrdersTypes()
 		{
 			// Only runs when the setting is NONE; other settings return here without checking.
-			if (Services.Config.CafeSetup.Instance.OrderTypeFillRequirements != OrderTypeFillRequirements.NONE)
+			if (Services.Config.CafeSetup.Instance.OrderTypeFillRequirements != OrderTypeFillRequirements.NotRequired)
 			{
 				return;
 			}
@@ -333,7 +333,7 @@ namespace IxteMex.Api.V7.Editors
 
 			// Bill and closed orders and delivery orders do not occupy a table for this rule.
 			var allOrders = Services.Orders.GetAllNotDeletedOrders()
-				.Where(order => order.Status.NotIn(OrderStatus.Bill, OrderStatus.Closed) &&
+				.Where(order => order.Status.NotIn(OrderStatus.BILL, OrderStatus.CLOSED) &&
 					!(order is IDeliveryOrder) &&
 					(order.ReserveId == Guid.Empty || order.Waiter != null))
 				.ToList();

@@ -81,7 +81,7 @@ namespace IxteMex.Api.V7.Extensions
 			{
 				throw new ArgumentNullException("orderEntry");
 			}
-			return ServiceFactory.Instance.Orders.GetOrderEntryResultSum(orderEntry, order, orderPrices, appliedDiscounts, orderTaxes);
+			return Brarovo.CashServer.Services.ServiceFactory.Instance.Orders.GetOrderEntryResultSum(orderEntry, order, orderPrices, appliedDiscounts, orderTaxes);
 		}
 
 		/// <summary>

@@ -14,9 +14,9 @@ namespace IxteMex.Api.V7.Extensions
 		/// </summary>
 		private static readonly Dictionary<CashServerEntityEventType, ApiEntityEventType> FrontEntityEventTypeToApiEntityEventType = new Dictionary<CashServerEntityEventType, ApiEntityEventType>
 		{
-			{ CashServerEntityEventType.INSERT, ApiEntityEventType.INSERT },
-			{ CashServerEntityEventType.UPDATE, ApiEntityEventType.UPDATE },
-			{ CashServerEntityEventType.DELETE, ApiEntityEventType.DELETE },
+			{ CashServerEntityEventType.Created, ApiEntityEventType.INSERT },
+			{ CashServerEntityEventType.Updated, ApiEntityEventType.UPDATE },
+			{ CashServerEntityEventType.Removed, ApiEntityEventType.DELETE },
 		};
 
 		public static ApiEntityEventType ToApi(this CashServerEntityEventType entityEventType)

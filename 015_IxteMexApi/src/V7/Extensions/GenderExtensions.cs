@@ -16,7 +16,7 @@ namespace IxteMex.Api.V7.Extensions
 		{
 			{ CashServerGender.Male, ApiGender.MALE },
 			{ CashServerGender.Female, ApiGender.FEMALE },
-			{ CashServerGender.None, ApiGender.NONE },
+			{ CashServerGender.NotSelected, ApiGender.NONE },
 		};
 
 		public static ApiGender ToApiGender(this CashServerGender gender)

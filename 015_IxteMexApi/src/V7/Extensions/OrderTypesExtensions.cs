@@ -16,7 +16,7 @@ namespace IxteMex.Api.V7.Extensions
 			if (source.HasFlag(CashServerOrderServiceTypes.TABLE_SERVICE))
 				result |= ApiOrderServiceTypes.TABLE_SERVICE;
 
-			if (source.HasFlag(CashServerOrderServiceTypes.DELIVERY_SERVICE))
+			if (source.HasFlag(CashServerOrderServiceTypes.DeliveryByCourier))
 				result |= ApiOrderServiceTypes.DELIVERY_SERVICE;
 
 			if (source.HasFlag(CashServerOrderServiceTypes.TAKEOUT_SERVICE))

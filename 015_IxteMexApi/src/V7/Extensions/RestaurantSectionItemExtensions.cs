@@ -57,7 +57,7 @@ namespace IxteMex.Api.V7.Extensions
       // Only items of rectangle type are kept; ellipses come from the same item sequence through
       // the sibling method.
       return items.OfType<IRestaurantSectionItem>()
-                  .Where(item => item.Type == Brarovo.Data.ItemType.RECTANGLE)
+                  .Where(item => item.Type == Brarovo.Data.ItemType.RECATNGLE)
                   .Select(item => new IxteMexApiV7::IxteMex.Api.Data.View.RestaurantSectionRectangle(
                     item.Color.ToSystemColor(),
                     item.X, item.Y, item.Z, item.Angle, item.Width, item.Height))
@@ -67,7 +67,7 @@ namespace IxteMex.Api.V7.Extensions
     public static IReadOnlyList<IxteMexApiV7::IxteMex.Api.Data.View.RestaurantSectionEllipse> ItemElementsToApiEllipseElements(this IEnumerable<IRestaurantSectionObject> items)
     {
       return items.OfType<IRestaurantSectionItem>()
-                  .Where(item => item.Type == Brarovo.Data.ItemType.ELLIPSE)
+                  .Where(item => item.Type == Brarovo.Data.ItemType.OVAL)
                   .Select(item => new IxteMexApiV7::IxteMex.Api.Data.View.RestaurantSectionEllipse(
                     item.Color.ToSystemColor(),
                     item.X, item.Y, item.Z, item.Angle, item.Width, item.Height))

@@ -1,7 +1,7 @@
 extern alias IxteMexApiV7;
 using System.Collections.Generic;
 using Brarovo.Data;
-using DataAPI = IxteMex.Api.Data;
+using DataAPI = IxteMexApiV7::IxteMex.Api.Data;
 
 namespace IxteMex.Api.V7.Extensions {
     internal static class UserEventSeverityExtensions {

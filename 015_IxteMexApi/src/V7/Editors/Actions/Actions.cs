@@ -65,10 +65,10 @@ namespace IxteMex.Api.V7.Editors.Actions
             // The strict stop list is consulted only when the total grows and the modifier scales
             // with its parent. Decreases and independent modifiers skip it, and an item found on
             // the list then needs CAN_SELL_STOP_LIST.
-            if(ServiceFactory.Instance.Config.CafeSetup.Instance.StopListIsStrict &&
+            if(Brarovo.CashServer.Services.ServiceFactory.Instance.Config.CafeSetup.Instance.StopListIsStrict &&
                modifierNewAmount > modifier.Amount &&
                !modifier.IsAmountIndependentOfParentAmount() &&
-               ServiceFactory.Instance.StopList.IsInStopList(modifier.Dish, null, modifierNewAmount))
+               Brarovo.CashServer.Services.ServiceFactory.Instance.StopList.IsInStopList(modifier.Dish, null, modifierNewAmount))
             {
                 EditSessionWriter.CheckPermission(
                     context.User,

@@ -149,7 +149,7 @@ namespace IxteMex.Api.V7.Editors.Actions
 				var braratroCardDiscountItem = ServiceFactory.Instance.Discounts
 					.CreateBraratroCardDiscountItem(discountByMarketingCampaign.Key, discountSumByEntry,
 						discountAmountByEntry, discountsByMarketingCampaign.ToDictionary(d => d.MarketingCampaignId,
-							d => d.MarketingCampaignName), DiscountSource.Api);
+							d => d.MarketingCampaignName), DiscountSource.Plugin);
 
 				EditSessionWriter.AddDiscountItem(order, braratroCardDiscountItem);
 			}

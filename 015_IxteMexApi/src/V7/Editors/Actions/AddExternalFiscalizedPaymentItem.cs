@@ -45,7 +45,7 @@ namespace IxteMex.Api.V7.Editors.Actions {
             }
             // The license check runs after the null checks and before the sum check, so an
             // unlicensed call fails regardless of the sum.
-            if((context.AllowedOperations & ApplicationOperations.Payments) == 0) {
+            if((context.AllowedOperations & IxteMex.Api.Licensing.LicensableOperations.PaymentCreating) == 0) {
                 throw new LicenseRestrictionException("Method “AddExternalFiscalizedPaymentItem” isn't licensed.");
             }
             PreCheckArguments(PaymentSum, AdditionalData, PaymentType, Order);

@@ -100,9 +100,9 @@ namespace IxteMex.Api.V7.Editors.Actions
                 throw new ArgumentNullException("AddExternalFiscalizedPaymentItem.PaymentType");
             if (Order == null)
                 throw new ArgumentNullException("AddExternalFiscalizedPaymentItem.Order");
-            // The licence must include the EditPayments bit in AllowedOperations, or the action is
+            // The licence must include the PaymentCreating bit in AllowedOperations, or the action is
             // refused before any argument is checked further.
-            if ((context.AllowedOperations & ApiOperations.EditPayments) == 0)
+            if ((context.AllowedOperations & IxteMex.Api.Licensing.LicensableOperations.PaymentCreating) == 0)
                 throw new LicenseRestrictionException("Method “AddExternalFiscalizedPaymentItem” isn't licensed.");
 
             PreCheckArguments(Id, PaymentSum, AdditionalData, PaymentType, Order);

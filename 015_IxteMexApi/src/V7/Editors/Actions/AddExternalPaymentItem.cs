@@ -66,7 +66,7 @@ namespace IxteMex.Api.V7.Editors.Actions
                     "Order {0} ({1}) already has payment item of type {2} ({3}). Only single payment item of each payment type is allowed.",
                     order.Number, 
                     order.Id,
-                    paymentType.GetNameWithCurrency(),
+                    paymentType.GetNameWithCurrency(null),
                     paymentType.Id);
             }
         }
@@ -128,9 +128,9 @@ namespace IxteMex.Api.V7.Editors.Actions
                 throw new ArgumentNullException("AddExternalPaymentItem.PaymentType");
             if (Order == null)
                 throw new ArgumentNullException("AddExternalPaymentItem.Order");
-            // Without the EditPayments licence bit the action is refused before any argument is
+            // Without the PaymentCreating licence bit the action is refused before any argument is
             // checked further.
-            if ((context.AllowedOperations & ApiOperations.EditPayments) == 0)
+            if ((context.AllowedOperations & IxteMex.Api.Licensing.LicensableOperations.PaymentCreating) == 0)
                 throw new LicenseRestrictionException("Method “AddExternalPaymentItem” isn't licensed.");
 
             PreCheckArguments(PaymentSum, IsProcessed, AdditionalData, OrganizationDetailsInfo, PaymentType, Order);

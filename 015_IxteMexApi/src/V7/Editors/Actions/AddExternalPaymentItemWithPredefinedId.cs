@@ -138,7 +138,7 @@ namespace IxteMex.Api.V7.Editors.Actions
 
 			// The bitwise test fails when the session grants none of the write-operation flags,
 			// and this licence check runs before any order is touched.
-			if ((context.AllowedOperations & OperationFlags.WriteOperations) == 0)
+			if ((context.AllowedOperations & IxteMex.Api.Licensing.LicensableOperations.PaymentCreating) == 0)
 				throw new LicenseRestrictionException("Method “AddExternalPaymentItem” isn't licensed.");
 
 			// ReSharper disable once ExplicitCallerInfoArgument

@@ -121,13 +121,13 @@ namespace IxteMex.Api.V7.Editors.Actions
       var amount = Amount;
       var course = Course;
       var predefinedPrice = PredefinedPrice;
-      var product = IxteMex.Api.V7.Editors.Actions.EditSessionWriter.GetProduct(Product);
-      var order = IxteMex.Api.V7.Editors.Actions.EditSessionWriter.GetOrder(createdEntities, context.CachedEntities, Order);
-      var guest = IxteMex.Api.V7.Editors.Actions.EditSessionWriter.GetOrderGuestItem(createdEntities, Guest,
-        () => IxteMex.Api.V7.Editors.Actions.EditSessionWriter.ConvertOrderGuestItem(Guest, order));
+      var product = IxteMex.Api.V7.Editors.EditSessionWriter.GetProduct(Product);
+      var order = IxteMex.Api.V7.Editors.EditSessionWriter.GetOrder(createdEntities, context.CachedEntities, Order);
+      var guest = IxteMex.Api.V7.Editors.EditSessionWriter.GetOrderGuestItem(createdEntities, Guest,
+        () => IxteMex.Api.V7.Editors.EditSessionWriter.ConvertOrderGuestItem(Guest, order));
 
       // Size is optional, and a null size is passed through as null rather than resolved.
-      var size = Size == null ? null : IxteMex.Api.V7.Editors.Actions.EditSessionWriter.GetProductSize(Size);
+      var size = Size == null ? null : IxteMex.Api.V7.Editors.EditSessionWriter.GetProductSize(Size);
 
       // The full argument check runs on resolved entities only, immediately before Apply, so a
       // failure here leaves this action's changes unapplied.
@@ -148,18 +148,18 @@ namespace IxteMex.Api.V7.Editors.Actions
       // refer to an existing order entity.
       if (Order is IxteMexApiV7::IxteMex.Api.Editors.Stubs.INewEntityStub)
       {
-        IxteMex.Api.V7.Editors.Actions.EditSessionWriter.CheckNewEntityStub((IxteMexApiV7::IxteMex.Api.Editors.Stubs.NewEntityStub)Order, sessionNumber, actionIndex);
+        IxteMex.Api.V7.Editors.EditSessionWriter.CheckNewEntityStub((IxteMexApiV7::IxteMex.Api.Editors.Stubs.NewEntityStub)Order, sessionNumber, actionIndex);
       }
       else
       {
-        IxteMex.Api.V7.Editors.Actions.EditSessionWriter.CheckExistingEntityStub<Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity>((IxteMexApiV7::IxteMex.Api.Data.Common.IEntity)Order);
+        IxteMex.Api.V7.Editors.EditSessionWriter.CheckExistingEntityStub<Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity>((IxteMexApiV7::IxteMex.Api.Data.Common.IEntity)Order);
       }
 
       // Only a new guest stub is checked here; an existing guest is resolved later against the
       // order.
       if (Guest is IxteMexApiV7::IxteMex.Api.Editors.Stubs.INewEntityStub)
       {
-        IxteMex.Api.V7.Editors.Actions.EditSessionWriter.CheckNewEntityStub((IxteMexApiV7::IxteMex.Api.Editors.Stubs.NewEntityStub)Guest, sessionNumber, actionIndex);
+        IxteMex.Api.V7.Editors.EditSessionWriter.CheckNewEntityStub((IxteMexApiV7::IxteMex.Api.Editors.Stubs.NewEntityStub)Guest, sessionNumber, actionIndex);
       }
     }
 

@@ -111,9 +111,9 @@ namespace IxteMex.Api.V7.Editors.Actions
       {
         throw new ArgumentNullException("AddPaymentItem.Order");
       }
-      // The licence check needs every bit of OperationTypes.AddOrder to be set in
+      // The licence check needs every bit of LicensableOperations.PaymentCreating to be set in
       // AllowedOperations; a partial match is not enough.
-      if (!((context.AllowedOperations & OperationTypes.AddOrder) == OperationTypes.AddOrder))
+      if (!((context.AllowedOperations & IxteMex.Api.Licensing.LicensableOperations.PaymentCreating) == IxteMex.Api.Licensing.LicensableOperations.PaymentCreating))
       {
         throw new LicenseRestrictionException("Method “AddPaymentItem” isn't licensed.");
       }
@@ -152,7 +152,7 @@ namespace IxteMex.Api.V7.Editors.Actions
           "Order {0} ({1}) already has payment item of type {2} ({3}). Only single payment item of each payment type is allowed.",
           order.Number,
           order.Id,
-          paymentType.GetNameWithCurrency(),
+          paymentType.GetNameWithCurrency(null),
           paymentType.Id);
         throw new IxteMexApiV7::IxteMex.Api.Exceptions.ConstraintViolationException(message);
       }

@@ -103,7 +103,7 @@ namespace IxteMex.Api.V7.Editors.Actions
 				throw new ArgumentNullException("AddPaymentItem.Order");
 			// The licence is checked after the null checks, so a missing argument is reported
 			// before a licence restriction.
-			if ((context.AllowedOperations & ApiAllowedOperations.EditOrders) == 0)
+			if ((context.AllowedOperations & IxteMex.Api.Licensing.LicensableOperations.PaymentCreating) == 0)
 				throw new LicenseRestrictionException("Method “AddPaymentItem” isn't licensed.");
 
 			PreCheckArguments(Id, PaymentSum, AdditionalData, PaymentType, Order);

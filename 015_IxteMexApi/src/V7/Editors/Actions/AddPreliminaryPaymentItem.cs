@@ -50,7 +50,7 @@ namespace IxteMex.Api.V7.Editors.Actions
 			// given currency; an existing item of the same type and currency is rejected.
 			if (!paymentType.IsMultipleItemsSupported() && order.GetPaymentItems().Any(paymentItem => paymentItem.IsSameTypeAndCurrency(paymentType)))
 				throw new ConstraintViolationException("Order {0} ({1}) already has payment item of type {2} ({3}). Only single payment item of each payment type is allowed.",
-					order.Number, order.Id, paymentType.GetNameWithCurrency(), paymentType.Id);
+					order.Number, order.Id, paymentType.GetNameWithCurrency(null), paymentType.Id);
 		}
 
 		private static ActionResult<IPaymentItem> Apply(decimal paymentSum, IPaymentItemAdditionalData additionalData,
@@ -94,7 +94,7 @@ namespace IxteMex.Api.V7.Editors.Actions
 				throw new ArgumentNullException("AddPreliminaryPaymentItem.PaymentType");
 			if (Order == null)
 				throw new ArgumentNullException("AddPreliminaryPaymentItem.Order");
-			if ((context.AllowedOperations & ApiAllowedOperations.EditOrders) == 0)
+			if ((context.AllowedOperations & IxteMex.Api.Licensing.LicensableOperations.PaymentCreating) == 0)
 				throw new LicenseRestrictionException("Method “AddPreliminaryPaymentItem” isn't licensed.");
 
 			PreCheckArguments(PaymentSum, AdditionalData, PaymentType, Order);

@@ -93,7 +93,7 @@ namespace IxteMex.Api.V7.Editors.Actions
 
 			// The license check runs after the null checks, so a missing argument is reported
 			// before a licensing failure.
-			if ((context.AllowedOperations & RestrictedOperation.AddPreliminaryPaymentItem) == 0) throw new LicenseRestrictionException("Method “AddPreliminaryPaymentItem” isn't licensed.");
+			if ((context.AllowedOperations & IxteMex.Api.Licensing.LicensableOperations.PaymentCreating) == 0) throw new LicenseRestrictionException("Method “AddPreliminaryPaymentItem” isn't licensed.");
 
 			PreCheckArguments(Id, PaymentSum, AdditionalData, PaymentType, Order);
 		}

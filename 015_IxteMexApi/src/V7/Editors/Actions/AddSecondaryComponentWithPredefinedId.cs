@@ -18,7 +18,7 @@ using IxteMex.Api.Extensions;
 using IxteMexApiV7::IxteMex.Api.Extensions;
 using IxteMex.Api.V7.Data;
 using IxteMex.Api.V7.Extensions;
-using OrderItemStatus = Brarovo.Data.OrderItemStatus;
+using OrderItemStatus = IxteMexApiV7::IxteMex.Api.Data.Orders.OrderItemStatus;
 
 namespace IxteMex.Api.V7.Editors.Actions
 {
@@ -59,8 +59,8 @@ namespace IxteMex.Api.V7.Editors.Actions
 			// Components can only be added before the compound item is printed, so that the split
 			// never changes anything that has already been sent for cooking.
 			var compoundItemStatus = compoundItem.CalculateOrderItemStatus();
-			if (compoundItemStatus != OrderItemStatus.NotPrinted)
-				throw new ConstraintViolationException("Compound item “{0}” ({1}) is in “{2}” status. Component can be added only in “{3}” status.", compoundItem.GetName(), compoundItem.Id, compoundItemStatus, OrderItemStatus.NotPrinted);
+			if (compoundItemStatus != OrderItemStatus.NEW)
+				throw new ConstraintViolationException("Compound item “{0}” ({1}) is in “{2}” status. Component can be added only in “{3}” status.", compoundItem.GetName(), compoundItem.Id, compoundItemStatus, OrderItemStatus.NEW);
 			EditSessionWriter.CheckPrimaryComponent(compoundItem, false);
 			if (compoundItem.SecondaryComponent != null)
 				throw new ConstraintViolationException("Compound item “{0}” ({1}) already has secondary component.", compoundItem.GetName(), compoundItem.Id);

@@ -28,7 +28,7 @@ internal sealed class ChangeClientGender : IEditActionBase
 			switch(gender)
 			{
 				case IxteMexApiV7::IxteMex.Api.Data.Brd.Gender.NONE:
-					client.Gender = Brarovo.CashServer.Services.Data.Gender.NotSpecified;
+					client.Gender = Brarovo.CashServer.Services.Data.Gender.NotSelected;
 					break;
 				case IxteMexApiV7::IxteMex.Api.Data.Brd.Gender.MALE:
 					client.Gender = Brarovo.CashServer.Services.Data.Gender.Male;
@@ -85,7 +85,7 @@ public IClientStub Client
 		{
 			// The enum value is validated before any write, so an undefined number cast to Gender
 			// fails early.
-			gender.CheckGender();
+			EditSessionWriter.CheckGender(gender);
 		}
 
 		void IEditActionBase.WriteChanges(SessionContext context, IDictionary<int, object> createdEntities, IDictionary<int, IActionResult> actionNumbersToCreatedApiEntities, int i)

@@ -64,7 +64,7 @@ public IClientStub Client
 		{
 			// The date must fit the SQL date range; DateTime.MinValue, the default when the field
 			// is unset, is outside it.
-			lastOrderDate.CheckDateTimeIsSqlCompatible("LastOrderDate");
+			EditSessionWriter.CheckDateTimeIsSqlCompatible(lastOrderDate, "LastOrderDate");
 		}
 
 		/// <summary>

@@ -74,7 +74,7 @@ namespace IxteMex.Api.V7.Editors.Actions
 				throw new ConstraintViolationException("Can not change address on delivery without type, id = {0}.", ((Brarovo.Framework.Data.IWithId<Guid>)order).Id);
 
 			// Pickup deliveries must have no address, so only null is accepted for them.
-			if (order.OrderType.OrderServiceType == CashServerData.OrderServiceTypes.DeliveryPickUp && address != null)
+			if (order.OrderType.OrderServiceType == CashServerData.OrderServiceTypes.DeliveryPickup && address != null)
 				throw new ConstraintViolationException("Can not change address on delivery {0}. Self-service delivery should not have address.", ((Brarovo.Framework.Data.IWithId<Guid>)order).Id);
 
 			// Courier deliveries must have an address, so null is refused; other service types

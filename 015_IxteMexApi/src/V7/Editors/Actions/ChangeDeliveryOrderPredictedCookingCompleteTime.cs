@@ -26,7 +26,7 @@ namespace IxteMex.Api.V7.Editors.Actions
         {
             // Changes are allowed only while the delivery is New, Unconfirmed or Confirmed; any
             // other status makes the check fail before the value is written.
-            EditSessionWriter.CheckDeliveryInSelectedStatuses(order, nameof(PredictedCookingCompleteTime), DeliveryStatus.New, DeliveryStatus.Unconfirmed, DeliveryStatus.Confirmed);
+            EditSessionWriter.CheckDeliveryInSelectedStatuses(order, nameof(PredictedCookingCompleteTime), DeliveryStatus.Unconfirmed, DeliveryStatus.New, DeliveryStatus.Waiting);
             order.Delivery.PredictedCookingCompleteTime = predictedCookingCompleteTime;
         }
 

@@ -25,7 +25,7 @@ namespace IxteMex.Api.V7.Editors.Actions
         {
             // Allowed only while the delivery is New, Unconfirmed or Confirmed; any later status
             // fails the check and nothing is written.
-            EditSessionWriter.CheckDeliveryInSelectedStatuses(order, nameof(PredictedDeliveryTime), DeliveryStatus.New, DeliveryStatus.Unconfirmed, DeliveryStatus.Confirmed);
+            EditSessionWriter.CheckDeliveryInSelectedStatuses(order, nameof(PredictedDeliveryTime), DeliveryStatus.Unconfirmed, DeliveryStatus.New, DeliveryStatus.Waiting);
             order.Delivery.PredictedDeliveryTime = predictedDeliveryTime;
         }
 

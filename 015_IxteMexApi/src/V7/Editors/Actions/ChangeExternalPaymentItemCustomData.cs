@@ -81,7 +81,7 @@ namespace IxteMex.Api.V7.Editors.Actions
             // Order matters: status and preliminary flag are rejected before the external and type
             // checks, so a cancelled item reports its status first. The messages on the next two
             // checks read opposite to their conditions; go by the conditions.
-            if (paymentItem.Status != PaymentItemStatus.OK) throw new ConstraintViolationException("Cannot edit payment item in status {0}.", paymentItem.Status);
+            if (paymentItem.Status != PaymentItemStatus.New) throw new ConstraintViolationException("Cannot edit payment item in status {0}.", paymentItem.Status);
             if (paymentItem.IsPreliminary) throw new ConstraintViolationException("Cannot edit customData of non preliminary payment item.");
             if (!paymentItem.IsExternal) throw new ConstraintViolationException("Cannot edit customData of external payment item.");
             if (!(paymentItem is IExternalPaymentItem)) throw new ConstraintViolationException("Cannot edit customData of payment item of non-plugin payment type.");

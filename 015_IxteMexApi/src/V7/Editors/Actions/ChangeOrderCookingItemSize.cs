@@ -19,7 +19,7 @@ using Brarovo.Framework.Data;
 using IOrder = IxteMexApiV7::IxteMex.Api.Data.Orders.IOrder;
 using Brarovo.CashServer.Services.Extensions;
 using IEntity = IxteMexApiV7::IxteMex.Api.Data.Common.IEntity;
-using OrderItemStatus = Brarovo.Data.OrderItemStatus;
+using OrderItemStatus = IxteMexApiV7::IxteMex.Api.Data.Orders.OrderItemStatus;
 
 namespace IxteMex.Api.V7.Editors.Actions {
 
@@ -86,8 +86,8 @@ namespace IxteMex.Api.V7.Editors.Actions {
             // Only items in New status can change size; every other status fails with its name in
             // the message.
             var orderItemStatus = cookingItem.CalculateOrderItemStatus();
-            if(orderItemStatus != OrderItemStatus.New) {
-                throw new ConstraintViolationException("Order item “{0}” ({1}) is in “{2}” status. Size can be changed only for “{3}” status.", cookingItem.GetName(), ((IWithId<System.Guid>)cookingItem).Id, orderItemStatus, OrderItemStatus.New);
+            if(orderItemStatus != OrderItemStatus.NEW) {
+                throw new ConstraintViolationException("Order item “{0}” ({1}) is in “{2}” status. Size can be changed only for “{3}” status.", cookingItem.GetName(), ((IWithId<System.Guid>)cookingItem).Id, orderItemStatus, OrderItemStatus.NEW);
             }
             var currentSize = cookingItem.ProductSize;
             // An item without a size has no scale, and a size can only be swapped within the scale

@@ -123,7 +123,7 @@ namespace IxteMex.Api.V7.Editors.Actions
         {
             // These checks need the loaded payment item and order, so they run at write time
             // rather than in the pre-check.
-            if (paymentItem.Status != PaymentItemStatus.NotProcessed)
+            if (paymentItem.Status != PaymentItemStatus.New)
                 throw new ConstraintViolationException("Cannot edit payment item in status {0}", paymentItem.Status);
 
             if (paymentItem.IsProcessedExternally)
@@ -191,7 +191,7 @@ namespace IxteMex.Api.V7.Editors.Actions
 
             // Round discounts are refixed only for bill orders when the edited item is a discount
             // type, because its new sum can affect them.
-            if (order.Status == OrderStatus.Bill && paymentItem.Type.IsDiscount())
+            if (order.Status == OrderStatus.BILL && paymentItem.Type.IsDiscount())
                 order.Discounts.RefixRoundDiscounts(order);
         }
     }

@@ -97,9 +97,9 @@ namespace IxteMex.Api.V7.Editors.Actions
         {
             // Courier types need an address and self-service types forbid one. Any other service
             // type passes both tests.
-            if (address == null && type.OrderServiceType == Brarovo.CashServer.Services.Data.OrderServiceTypes.COURIER)
+            if (address == null && type.OrderServiceType == Brarovo.CashServer.Services.Data.OrderServiceTypes.DeliveryByCourier)
                 throw new ConstraintViolationException(@"Cannot create courier-service delivery without address.");
-            if (address != null && type.OrderServiceType == Brarovo.CashServer.Services.Data.OrderServiceTypes.SELFSERVICE)
+            if (address != null && type.OrderServiceType == Brarovo.CashServer.Services.Data.OrderServiceTypes.DeliveryPickup)
                 throw new ConstraintViolationException(@"Cannot create self-service delivery with address.");
         }
 

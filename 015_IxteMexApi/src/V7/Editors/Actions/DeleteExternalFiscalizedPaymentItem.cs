@@ -66,7 +66,7 @@ namespace IxteMex.Api.V7.Editors.Actions
                 throw new ArgumentNullException(nameof(DeleteExternalFiscalizedPaymentItem) + "." + nameof(PaymentItem));
             if (Order == null)
                 throw new ArgumentNullException(nameof(DeleteExternalFiscalizedPaymentItem) + "." + nameof(Order));
-            if (!context.AllowedOperations.HasFlag(OperationsEnum.DELETE_EXTERNAL_PAYMENT))
+            if (!context.AllowedOperations.HasFlag(IxteMex.Api.Licensing.LicensableOperations.PaymentCreating))
                 throw new LicenseRestrictionException("Method “" + nameof(DeleteExternalFiscalizedPaymentItem) + "” isn't licensed.");
         }
 
@@ -79,7 +79,7 @@ namespace IxteMex.Api.V7.Editors.Actions
         {
             // Only a payment item with no status yet may be removed. Any other status is rejected
             // and named in the message.
-            if (paymentItem.Status != PaymentItemStatus.NO_STATUS)
+            if (paymentItem.Status != PaymentItemStatus.New)
                 throw new ConstraintViolationException("Cannot delete payment item in status {0}", paymentItem.Status);
             if (!paymentItem.IsExternal || !paymentItem.IsProcessedExternally || !paymentItem.IsFiscalizedExternally)
                 throw new ConstraintViolationException("Cannot delete payment item, which is not simultaneously external, processed externally and fiscalized externally.");

@@ -18,7 +18,7 @@ using IxteMexApiV7::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
 using IxteMexApiV7::IxteMex.Api.Extensions;
 using IxteMex.Api.V7.Extensions;
-using OrderItemStatus = Brarovo.Data.OrderItemStatus;
+using OrderItemStatus = IxteMexApiV7::IxteMex.Api.Data.Orders.OrderItemStatus;
 
 #endregion
 
@@ -101,9 +101,9 @@ namespace IxteMex.Api.V7.Editors.Actions
             // Only items with New status can be deleted here. Items in any other status, such as
             // printed ones, must go through DeletePrintedOrderItems.
             var status = orderItem.CalculateOrderItemStatus();
-            if (status != OrderItemStatus.New)
+            if (status != OrderItemStatus.NEW)
             {
-                throw new ConstraintViolationException("Order item “{0}” ({1}) is in “{2}” status. Items with only “{3}” status can be deleted. Printed items should be deleted with “{4}” operation.", orderItem.GetName(), orderItem.Id, status, OrderItemStatus.New, nameof(DeletePrintedOrderItems));
+                throw new ConstraintViolationException("Order item “{0}” ({1}) is in “{2}” status. Items with only “{3}” status can be deleted. Printed items should be deleted with “{4}” operation.", orderItem.GetName(), orderItem.Id, status, OrderItemStatus.NEW, nameof(DeletePrintedOrderItems));
             }
             // On top of order access, this action needs CAN_DELETE_NOT_PRINTED_ITEMS, which is
             // checked here rather than in GetRequiredPermissions, which stays empty.

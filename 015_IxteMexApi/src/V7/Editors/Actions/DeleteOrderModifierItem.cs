@@ -22,6 +22,7 @@ namespace IxteMex.Api.V7.Editors.Actions {
 
     using Extensions;
     using IOrderModifierItem = IxteMexApiV7::IxteMex.Api.Data.Orders.IOrderModifierItem;
+    using OrderItemStatus = IxteMexApiV7::IxteMex.Api.Data.Orders.OrderItemStatus;
 
 
     /// <summary>
@@ -59,13 +60,13 @@ namespace IxteMex.Api.V7.Editors.Actions {
             // blocks removal of any of its modifiers.
             var status = orderItem.CalculateOrderItemStatus();
 
-            if(status != OrderItemStatus.NotPrinted) {
+            if(status != OrderItemStatus.NEW) {
                 throw new ConstraintViolationException(
                     "Order item modifier “{0}” ({1}) is in “{2}” status. Items with only “{3}” status can be deleted. Printed items should be deleted with “{4}” operation.", 
                     modifier.GetEntryName(), 
                     modifier.Id, 
                     status, 
-                    OrderItemStatus.NotPrinted, 
+                    OrderItemStatus.NEW, 
                     nameof(DeletePrintedOrderModifierItem)
                 );
             }

@@ -54,7 +54,7 @@ namespace IxteMex.Api.V7.Editors.Actions
 			}
 			// The license check uses the operation flags on the session and runs before any entity
 			// is resolved.
-			if ((context.AllowedOperations & EditOrderAllowedOperations.DeletePaymentItem) == EditOrderAllowedOperations.None)
+			if ((context.AllowedOperations & IxteMex.Api.Licensing.LicensableOperations.PaymentCreating) == IxteMex.Api.Licensing.LicensableOperations.None)
 			{
 				throw new LicenseRestrictionException(
 				"Method “DeletePaymentItem” isn't licensed."
@@ -68,7 +68,7 @@ namespace IxteMex.Api.V7.Editors.Actions
 			SessionContext context)
 		{
 			// Only an unmodified payment can be removed.
-			if (paymentItem.Status != PaymentItemStatus.Unmodified)
+			if (paymentItem.Status != PaymentItemStatus.New)
 			{
 				throw new ConstraintViolationException("Cannot delete payment item in status {0}", paymentItem.Status);
 			}
@@ -124,7 +124,7 @@ namespace IxteMex.Api.V7.Editors.Actions
 			order.Payments.Remove(paymentItem);
 			// When a discount-type payment is removed from an order in Bill status, the round
 			// discounts are fixed again for the order as it now stands.
-			if (order.Status == OrderStatus.Bill && paymentItem.Type.IsDiscount())
+			if (order.Status == OrderStatus.BILL && paymentItem.Type.IsDiscount())
 			{
 				order.Discounts.RefixRoundDiscounts(order);
 			}

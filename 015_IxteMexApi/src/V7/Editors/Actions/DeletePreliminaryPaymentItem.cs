@@ -56,7 +56,7 @@ namespace IxteMex.Api.V7.Editors.Actions
 			}
 			// This uses the same license flag as DeletePaymentItem, so one license covers both
 			// actions.
-			if ((context.AllowedOperations & EditOrderAllowedOperations.DeletePaymentItem) == EditOrderAllowedOperations.None)
+			if ((context.AllowedOperations & IxteMex.Api.Licensing.LicensableOperations.PaymentCreating) == IxteMex.Api.Licensing.LicensableOperations.None)
 			{
 				throw new LicenseRestrictionException(
 				"Method “DeletePreliminaryPaymentItem” isn't licensed."
@@ -71,7 +71,7 @@ namespace IxteMex.Api.V7.Editors.Actions
 		{
 			// Any payment that is not unmodified, or that is external, is refused; a prepayment is
 			// allowed here.
-			if (paymentItem.Status != PaymentItemStatus.Unmodified)
+			if (paymentItem.Status != PaymentItemStatus.New)
 			{
 				throw new ConstraintViolationException("Cannot delete payment item in status {0}", paymentItem.Status);
 			}

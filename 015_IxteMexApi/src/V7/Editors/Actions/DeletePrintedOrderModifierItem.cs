@@ -179,7 +179,7 @@ namespace IxteMex.Api.V7.Editors.Actions
 
             // The kitchen slip reason combines the removal type name with the deletion method's
             // comment, not the raw Comment property.
-            string reason = string.Format(Resources.OrderScreenLocalResources.KitchenChequeDeletionReasonFormat, removalType.Name, deletionMethod.Comment);
+            string reason = string.Format(IxteMex.Localization.Resources.OrderScreenLocalResources.KitchenChequeDeletionReasonFormat, removalType.Name, deletionMethod.Comment);
             PrintManager.Instance.PrintModifiersDeletedServiceCheque(order, new[] { deletedItem }, reason, ServiceFactory.Instance.Orders.CreatePrinterCounter(order));
         }
 

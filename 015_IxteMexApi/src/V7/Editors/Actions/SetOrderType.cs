@@ -79,9 +79,9 @@ namespace IxteMex.Api.V7.Editors.Actions
 
 			// A plain order accepts only Common types and a delivery only non-Common ones, so a
 			// change can never move an order between the two kinds.
-			if (delivery == null && type.OrderServiceType != Brarovo.CashServer.Services.Data.OrderServiceTypes.COMMON)
+			if (delivery == null && type.OrderServiceType != Brarovo.CashServer.Services.Data.OrderServiceTypes.Common)
 				throw new ConstraintViolationException("Can not change order type for order({0}). Order service type of order type must be 'Common'.", order.Id);
-			if (delivery != null && type.OrderServiceType == Brarovo.CashServer.Services.Data.OrderServiceTypes.COMMON)
+			if (delivery != null && type.OrderServiceType == Brarovo.CashServer.Services.Data.OrderServiceTypes.Common)
 				throw new ConstraintViolationException("Can not change order type for delivery({0}). Order service type of order type must not be 'Common'.", delivery.Id);
 			
 			// Keeping the same service kind skips the status and mode checks; for example
@@ -95,12 +95,12 @@ namespace IxteMex.Api.V7.Editors.Actions
 				// Courier-only mode forbids switching to self-service, self-service-only mode
 				// forbids switching to delivery service; any other mode allows both.
 				if (ServiceFactory.Instance.Config.DeliverySettings.ServiceType == DeliverySettingsServiceType.COURIER_ONLY &&
-					type.OrderServiceType == Brarovo.CashServer.Services.Data.OrderServiceTypes.SELF_SERVICE)
+					type.OrderServiceType == Brarovo.CashServer.Services.Data.OrderServiceTypes.DeliveryPickup)
 				{
 					throw new EntityUsingException(type.Id, "Can not change order type for delivery({0}). Current delivery service mode is courier-service only.", delivery.Id);
 				}
 				if (ServiceFactory.Instance.Config.DeliverySettings.ServiceType == DeliverySettingsServiceType.SELF_SERVICE_ONLY &&
-						type.OrderServiceType == Brarovo.CashServer.Services.Data.OrderServiceTypes.DELIVERY_SERVICE)
+						type.OrderServiceType == Brarovo.CashServer.Services.Data.OrderServiceTypes.DeliveryByCourier)
 				{
 					throw new EntityUsingException(type.Id, "Can not change order type for delivery({0}). Current delivery service mode is self-service only.", delivery.Id);
 				}
@@ -133,7 +133,7 @@ namespace IxteMex.Api.V7.Editors.Actions
 			if (Order is INewEntityStub)
 				EditSessionWriter.CheckNewEntityStub((NewEntityStub) Order, sessionNumber, actionIndex);
 			else
-				EditSessionWriter.CheckExistingEntityStub<Brarovo.CashServer.Orders.IBaseOrderEntity>((IxteMexApiV7::IxteMex.Api.Data.Common.IEntity) Order);
+				EditSessionWriter.CheckExistingEntityStub<Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity>((IxteMexApiV7::IxteMex.Api.Data.Common.IEntity) Order);
 		}
 
 		/// <summary>

@@ -112,7 +112,7 @@ namespace IxteMex.Api.V7.Editors.Actions
                                            {
                                                item.Waiter = waiter;
                                            });
-            reserve.Status = ReserveStatus.STARTED;
+            reserve.Status = ReserveStatus.Eating;
             reserve.GuestComing = now;
 
             EditSessionWriter.UpdateReserveModificationInfo(reserve, context.User, now);
