@@ -22,8 +22,8 @@ namespace IxteMex.Api.V7.Extensions
 			if (info != null)
 			{
 				// The fourth argument has no API counterpart and is passed as null, and the
-				// electronic-only flag is always false, so a round trip loses both.
-				return new ChequeAdditionalInfo(info.NeedReceipt, info.Phone, info.Email, null, info.SettlementPlace, isOfdElectronicChequeOnly: false);
+				// last flag is always false, so a round trip loses both.
+				return new ChequeAdditionalInfo(info.NeedReceipt, info.Phone, info.Email, null, info.SettlementPlace, false);
 			}
 			return null;
 		}

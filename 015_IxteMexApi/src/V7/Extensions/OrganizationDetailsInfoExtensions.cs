@@ -32,7 +32,9 @@ namespace IxteMex.Api.V7.Extensions
 				info.Name,
 				info.Address,
 				info.Code,
-				info.AccountingReasonCode);
+				info.AccountingReasonCode,
+				// The V7 API carries no full address parts.
+				null, null, null, null, null, null);
 		}
 	}
 }

@@ -77,12 +77,7 @@ namespace IxteMex.Api.V7.Editors.Actions
                 new ExternalCourierServiceData(
                     new ExternalCourierService(
                         oldService.Id,
-                        oldService.Name,
-                        apiPassword: null,
-                        contactInfo: null,
-                        create: true,
-                        logo: null,
-                        payloadType: null                    ),
+                        oldService.Name, null, null, true, null, null),
                     courier),
                 context.User);
         }

@@ -28,7 +28,7 @@ namespace IxteMex.Api.V7.Editors.Actions
     {
         private static void Apply( Brarovo.CashServer.Services.Data.IPaymentItem paymentItem, IBaseOrderBuilder order, SessionContext context)
         {
-            ServiceFactory.Instance.Orders.RemoveExternalPaymentItem(order, paymentItem, new PluginPermissionChecker(context.User, exceptionProvider: s => new ConstraintViolationException(s)));
+            ServiceFactory.Instance.Orders.RemoveExternalPaymentItem(order, paymentItem, new PluginPermissionChecker(context.User, exceptionFunc: s => new ConstraintViolationException(s)));
         }
 
         // ReSharper disable UnusedAutoPropertyAccessor.Global, MemberCanBePrivate.Global, AutoPropertyCanBeMadeGetOnly.Global
