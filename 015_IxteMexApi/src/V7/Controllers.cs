@@ -1,3 +1,4 @@
+extern alias IxteMexApiV7;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -5,13 +6,14 @@ using System.Reactive;
 using Brarovo.CashServer.Services.Api;
 using Brarovo.CashServer.Services.Data;
 using Brarovo.Data;
-using IxteMex.Api.Data.Cheques;
-using IxteMex.Api.Data.Security;
-using IxteMex.Api.Data.View;
-using IxteMex.Api.Exceptions;
+using IxteMexApiV7::IxteMex.Api.Data.Cheques;
+using IxteMexApiV7::IxteMex.Api.Data.Security;
+using IxteMexApiV7::IxteMex.Api.Data.View;
+using IxteMexApiV7::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
+using IxteMexApiV7::IxteMex.Api.Extensions;
 using IxteMex.Api.Ipc;
-using IxteMex.Api.UI;
+using IxteMexApiV7::IxteMex.Api.UI;
 using IxteMex.Api.V7.Data;
 using IxteMex.Api.V7.Extensions;
 using IxteMex.Common.Core;
@@ -19,15 +21,20 @@ using IxteMex.Common.MessageBox;
 using IxteMex.Controllers.Core;
 using Brarovo.Framework.Common;
 using ModelInterfaces = IxteMex.Common.MVCFramework.ModelInterfaces;
+using IUser = IxteMexApiV7::IxteMex.Api.Data.Security.IUser;
 
 namespace IxteMex.Api.V7
 {
+	using IxteMexApiV7::IxteMex.Api;
+	using IReceiptPrinter = IxteMexApiV7::IxteMex.Api.Extensions.IReceiptPrinter;
 	internal sealed partial class PluginPrinter : DisconnectableMarshalByRefObject, IReceiptPrinter
 	{
 		/// <summary>
 		/// The cash register may be null, and Print then sends the slip as a report instead of a
 		/// receipt cheque.
 		/// </summary>
+#if REPEAT_OF_PluginPrinter
+		// a repeat: the built copy stands in PluginPrinter.cs
 		public PluginPrinter(ICashRegister cashRegister)
 		{
 			this.cashRegister = cashRegister;
@@ -54,6 +61,7 @@ namespace IxteMex.Api.V7
 				Controller.PrintManager.PrintReceiptCheque(cashRegister, slip.Doc)
 					.ContinueWithStandardPrintContinuation();
 		}
+#endif
 	}
 
 	internal sealed partial class PluginViewManager : DisconnectableMarshalByRefObject, IViewManager
@@ -396,14 +404,14 @@ namespace IxteMex.Api.V7
 		/// All message-box calls go through here so that the disposed and background checks run
 		/// before dispatching to the UI thread.
 		/// </summary>
-		private TResult Show<TResult>(Func<Common.MVCFramework.IMessageBox, TResult> func)
+		private TResult Show<TResult>(Func<IxteMex.Common.Ui.MvcFramework.IMessageBox, TResult> func)
 		{
 			CheckNotDisposed();
 			CheckNotBackground();
 			return UiDispatcher.Execute(() => func(Controller.ViewManager.MessageBox));
 		}
 
-		private void Show(Action<Common.MVCFramework.IMessageBox> action)
+		private void Show(Action<IxteMex.Common.Ui.MvcFramework.IMessageBox> action)
 		{
 			// Unit.Default stands in for a return value so that void actions can reuse the generic
 			// path.

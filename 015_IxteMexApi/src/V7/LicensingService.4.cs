@@ -1,7 +1,9 @@
+extern alias IxteMexApiV7;
 using System;
 using Brarovo.CashServer.Services;
-using IxteMex.Api.Exceptions;
+using IxteMexApiV7::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
+using IxteMexApiV7::IxteMex.Api.Extensions;
 using IxteMex.Api.Ipc;
 
 namespace IxteMex.Api.V7 {
@@ -35,7 +37,7 @@ namespace IxteMex.Api.V7 {
 				plugin.AddResource(result);
 				Log.Debug("The slot has been acquired.");
 				return new RemotableDisposable(result);
-			} catch(CashServer.Services.Licensing.InsufficientLicenseException e) {
+			} catch(Brarovo.CashServer.Services.Licensing.InsufficientLicenseException e) {
 				Log.Debug(e.Message);
 				// Rethrown as the front API's own exception type, keeping the licensing reason for
 				// the add-on.

@@ -1,26 +1,29 @@
+extern alias IxteMexApiV7;
 using System;
 using System.Linq;
 using System.Reactive.Concurrency;
 using System.Reactive.Linq;
 using Brarovo.CashServer.Services.Data;
 using Brarovo.CashServer.Services.Data.ProductStocks;
-using IxteMex.Api.Data.Common;
-using IxteMex.Api.Exceptions;
+using IxteMexApiV7::IxteMex.Api.Data.Common;
+using IxteMexApiV7::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
+using IxteMexApiV7::IxteMex.Api.Extensions;
 using IxteMex.Api.V7.Extensions;
 using ServiceFactory = Brarovo.CashServer.Services.ServiceFactory;
-using IDeliveryCancelCause = IxteMex.Api.Data.Brd.IDeliveryCancelCause;
-using IClient = IxteMex.Api.Data.Brd.IClient;
-using ICity = IxteMex.Api.Data.Brd.ICity;
-using IDiscountCard = IxteMex.Api.Data.Orders.IDiscountCard;
-using IKitchenOrder = IxteMex.Api.Data.Kitchen.IKitchenOrder;
-using IPreliminaryOrder = IxteMex.Api.Data.PreliminaryOrders.IPreliminaryOrder;
-using IProductStocksList = IxteMex.Api.Data.ProductStocks.IProductStocksList;
-using IRegion = IxteMex.Api.Data.Brd.IRegion;
-using IReserve = IxteMex.Api.Data.Brd.IReserve;
-using IStreet = IxteMex.Api.Data.Brd.IStreet;
+using IDeliveryCancelCause = IxteMexApiV7::IxteMex.Api.Data.Brd.IDeliveryCancelCause;
+using IClient = IxteMexApiV7::IxteMex.Api.Data.Brd.IClient;
+using ICity = IxteMexApiV7::IxteMex.Api.Data.Brd.ICity;
+using IDiscountCard = IxteMexApiV7::IxteMex.Api.Data.Orders.IDiscountCard;
+using IKitchenOrder = IxteMexApiV7::IxteMex.Api.Data.Kitchen.IKitchenOrder;
+using IPreliminaryOrder = IxteMexApiV7::IxteMex.Api.Data.PreliminaryOrders.IPreliminaryOrder;
+using IProductStocksList = IxteMexApiV7::IxteMex.Api.Data.ProductStocks.IProductStocksList;
+using IRegion = IxteMexApiV7::IxteMex.Api.Data.Brd.IRegion;
+using IReserve = IxteMexApiV7::IxteMex.Api.Data.Brd.IReserve;
+using IStreet = IxteMexApiV7::IxteMex.Api.Data.Brd.IStreet;
 
 namespace IxteMex.Api.V7 {
+    using IxteMexApiV7::IxteMex.Api;
     internal sealed partial class NotificationService : MarshalByRefObject, INotificationService {
 
         #region Notifications
@@ -30,7 +33,7 @@ namespace IxteMex.Api.V7 {
                 // Each read of this property builds a new pipeline; nothing is shared between
                 // calls, so two reads give two independent streams and two subscriptions added to
                 // the plugin.
-                return ServiceFactory.Instance.ServerEntities.GetObserverableFor<CashServer.Services.Data.IDiscountCard>()
+                return ServiceFactory.Instance.ServerEntities.GetObserverableFor<Brarovo.CashServer.Services.Data.IDiscountCard>()
                     .ObserveOn(Scheduler.Default)
                     .Select(e => new EntityChangedEventArgs<IDiscountCard>(new Data.Projector().CreateFrom(e.Entity), e.EventType.ToApi()))
                     .CatchToLog<EntityChangedEventArgs<IDiscountCard>, UnexpectedInternalException>(plugin.Name, nameof(DiscountCardChanged), Log, CreateUnexpectedException)
@@ -58,7 +61,7 @@ namespace IxteMex.Api.V7 {
         /// </summary>
         public IObservable<EntityChangedEventArgs<IKitchenOrder>> KitchenOrderChanged {
             get {
-                return ServiceFactory.Instance.FrontEntities.GetObserverableFor<CashServer.Services.Data.Kitchen.IKitchenOrder>()
+                return ServiceFactory.Instance.FrontEntities.GetObserverableFor<Brarovo.CashServer.Services.Data.Kitchen.IKitchenOrder>()
                     .ObserveOn(Scheduler.Default)
                     .Select(e => new EntityChangedEventArgs<IKitchenOrder>(new Data.Projector().CreateFrom(e.Entity), e.EventType.ToApi()))
                     .CatchToLog<EntityChangedEventArgs<IKitchenOrder>, UnexpectedInternalException>(plugin.Name, nameof(KitchenOrderChanged), Log, CreateUnexpectedException)
@@ -80,7 +83,7 @@ namespace IxteMex.Api.V7 {
 
         public IObservable<EntityChangedEventArgs<IPreliminaryOrder>> PreliminaryOrderChanged {
             get {
-                return ServiceFactory.Instance.FrontEntities.GetObserverableFor<CashServer.Services.Data.PreliminaryOrders.IPreliminaryOrder>()
+                return ServiceFactory.Instance.FrontEntities.GetObserverableFor<Brarovo.CashServer.Services.Data.PreliminaryOrders.IPreliminaryOrder>()
                     .ObserveOn(Scheduler.Default)
                     .Select(e => new EntityChangedEventArgs<IPreliminaryOrder>(new Data.Projector().CreateFrom(e.Entity), e.EventType.ToApi()))
                     .CatchToLog<EntityChangedEventArgs<IPreliminaryOrder>, UnexpectedInternalException>(plugin.Name, nameof(PreliminaryOrderChanged), Log, CreateUnexpectedException)
@@ -119,7 +122,7 @@ namespace IxteMex.Api.V7 {
 
         public IObservable<EntityChangedEventArgs<IDeliveryCancelCause>> DeliveryCancelCauseChanged {
             get {
-                return ServiceFactory.Instance.ServerEntities.GetObserverableFor<CashServer.Services.Data.IDeliveryCancelCause>()
+                return ServiceFactory.Instance.ServerEntities.GetObserverableFor<Brarovo.CashServer.Services.Data.IDeliveryCancelCause>()
                     .ObserveOn(Scheduler.Default)
                     .Select(e => new EntityChangedEventArgs<IDeliveryCancelCause>(new Data.Projector().CreateFrom(e.Entity), e.EventType.ToApi()))
                     .CatchToLog<EntityChangedEventArgs<IDeliveryCancelCause>, UnexpectedInternalException>(plugin.Name, nameof(DeliveryCancelCauseChanged), Log, CreateUnexpectedException)
@@ -155,7 +158,7 @@ namespace IxteMex.Api.V7 {
 
         public IObservable<EntityChangedEventArgs<IRegion>> RegionChanged {
             get {
-                return ServiceFactory.Instance.ServerEntities.GetObserverableFor<CashServer.Services.Data.IRegion>()
+                return ServiceFactory.Instance.ServerEntities.GetObserverableFor<Brarovo.CashServer.Services.Data.IRegion>()
                     .ObserveOn(Scheduler.Default)
                     .Select(e => new EntityChangedEventArgs<IRegion>(new Data.Projector().CreateFrom(e.Entity), e.EventType.ToApi()))
                     .CatchToLog<EntityChangedEventArgs<IRegion>, UnexpectedInternalException>(plugin.Name, nameof(RegionChanged), Log, CreateUnexpectedException)
@@ -172,7 +175,7 @@ namespace IxteMex.Api.V7 {
 
         public IObservable<EntityChangedEventArgs<ICity>> CityChanged {
             get {
-                return ServiceFactory.Instance.ServerEntities.GetObserverableFor<CashServer.Services.Data.ICity>()
+                return ServiceFactory.Instance.ServerEntities.GetObserverableFor<Brarovo.CashServer.Services.Data.ICity>()
                     .ObserveOn(Scheduler.Default)
                     .Select(e => new EntityChangedEventArgs<ICity>(new Data.Projector().CreateFrom(e.Entity), e.EventType.ToApi()))
                     .CatchToLog<EntityChangedEventArgs<ICity>, UnexpectedInternalException>(plugin.Name, nameof(CityChanged), Log, CreateUnexpectedException)

@@ -1,3 +1,4 @@
+extern alias IxteMexApiV7;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -5,23 +6,25 @@ using System.Reactive.Concurrency;
 using System.Reactive.Disposables;
 using System.Reactive.Linq;
 using System.Reactive.Subjects;
-using IxteMex.Api.Data.Assortment;
-using IxteMex.Api.Data.Brd;
-using IxteMex.Api.Data.Common;
-using IxteMex.Api.Data.Device;
-using IxteMex.Api.Data.Orders;
-using IxteMex.Api.Data.Organization;
-using IxteMex.Api.Data.Payments;
-using IxteMex.Api.Data.Security;
-using IxteMex.Api.Data.Taxes;
-using IxteMex.Api.Data.Screens;
+using IxteMexApiV7::IxteMex.Api.Data.Assortment;
+using IxteMexApiV7::IxteMex.Api.Data.Brd;
+using IxteMexApiV7::IxteMex.Api.Data.Common;
+using IxteMexApiV7::IxteMex.Api.Data.Device;
+using IxteMexApiV7::IxteMex.Api.Data.Orders;
+using IxteMexApiV7::IxteMex.Api.Data.Organization;
+using IxteMexApiV7::IxteMex.Api.Data.Payments;
+using IxteMexApiV7::IxteMex.Api.Data.Security;
+using IxteMexApiV7::IxteMex.Api.Data.Taxes;
+using IxteMexApiV7::IxteMex.Api.Data.Screens;
 using IxteMex.Api.Extensions;
+using IxteMexApiV7::IxteMex.Api.Extensions;
 using IxteMex.Api.V7.Data;
 using IxteMex.Api.V7.Extensions;
-using UnexpectedInternalException = IxteMex.Api.Exceptions.UnexpectedInternalException;
+using UnexpectedInternalException = IxteMexApiV7::IxteMex.Api.Exceptions.UnexpectedInternalException;
 using Observable = IxteMex.Api.Extensions.ObservableExtensions;
 
 namespace IxteMex.Api.V7 {
+    using IxteMexApiV7::IxteMex.Api;
     internal sealed partial class NotificationService : MarshalByRefObject, INotificationService {
         /// <summary>
         /// Each read of this property builds a new pipeline, so every plugin subscription gets its
@@ -31,8 +34,8 @@ namespace IxteMex.Api.V7 {
         /// </summary>
         public IObservable<EntityChangedEventArgs<IMarketingSource>> MarketingSourceChanged {
             get {
-                return Observable.RemotableForever(CashServer.Services.ServiceFactory.Instance
-                    .ServerEntities.GetObserverableFor<CashServer.Services.Data.IMarketingSource>()
+                return Observable.RemotableForever(Brarovo.CashServer.Services.ServiceFactory.Instance
+                    .ServerEntities.GetObserverableFor<Brarovo.CashServer.Services.Data.IMarketingSource>()
                     .ObserveOn(Scheduler.Default)
                     .Select(e => new EntityChangedEventArgs<IMarketingSource>(new Projector().CreateFrom(e.Entity),
                         e.EventType.ToApi()))
@@ -60,8 +63,8 @@ namespace IxteMex.Api.V7 {
         /// </summary>
         public IObservable<EntityChangedEventArgs<IPaymentType>> PaymentTypeChanged {
             get {
-                return Observable.RemotableForever(CashServer.Services.ServiceFactory.Instance
-                    .ServerEntities.GetObserverableFor<CashServer.Services.Data.IPaymentType>()
+                return Observable.RemotableForever(Brarovo.CashServer.Services.ServiceFactory.Instance
+                    .ServerEntities.GetObserverableFor<Brarovo.CashServer.Services.Data.IPaymentType>()
                     .ObserveOn(Scheduler.Default)
                     .Select(e => new EntityChangedEventArgs<IPaymentType>(new Projector().CreateFrom(e.Entity),
                         e.EventType.ToApi()))
@@ -84,8 +87,8 @@ namespace IxteMex.Api.V7 {
         /// </summary>
         public IObservable<EntityChangedEventArgs<IDonationType>> DonationTypeChanged {
             get {
-                return Observable.RemotableForever(CashServer.Services.ServiceFactory.Instance
-                    .ServerEntities.GetObserverableFor<CashServer.Services.Data.IDonationType>()
+                return Observable.RemotableForever(Brarovo.CashServer.Services.ServiceFactory.Instance
+                    .ServerEntities.GetObserverableFor<Brarovo.CashServer.Services.Data.IDonationType>()
                     .ObserveOn(Scheduler.Default)
                     .Select(e => new EntityChangedEventArgs<IDonationType>(new Projector().CreateFrom(e.Entity),
                         e.EventType.ToApi()))
@@ -106,8 +109,8 @@ namespace IxteMex.Api.V7 {
         /// </summary>
         public IObservable<EntityChangedEventArgs<ITaxCategory>> TaxCategoryChanged {
             get {
-                return Observable.RemotableForever(CashServer.Services.ServiceFactory.Instance
-                    .ServerEntities.GetObserverableFor<CashServer.Services.Data.ITaxCategory>()
+                return Observable.RemotableForever(Brarovo.CashServer.Services.ServiceFactory.Instance
+                    .ServerEntities.GetObserverableFor<Brarovo.CashServer.Services.Data.ITaxCategory>()
                     .ObserveOn(Scheduler.Default)
                     .Select(e => new EntityChangedEventArgs<ITaxCategory>(new Projector().CreateFrom(e.Entity),
                         e.EventType.ToApi()))
@@ -128,8 +131,8 @@ namespace IxteMex.Api.V7 {
         /// </summary>
         public IObservable<EntityChangedEventArgs<ICafeSession>> CafeSessionChanged {
             get {
-                return Observable.RemotableForever(CashServer.Services.ServiceFactory.Instance
-                    .FrontEntities.GetObserverableFor<CashServer.Services.Data.ICafeSession>()
+                return Observable.RemotableForever(Brarovo.CashServer.Services.ServiceFactory.Instance
+                    .FrontEntities.GetObserverableFor<Brarovo.CashServer.Services.Data.ICafeSession>()
                     .ObserveOn(Scheduler.Default)
                     .Select(e => new EntityChangedEventArgs<ICafeSession>(new Projector().CreateFrom(e.Entity),
                         e.EventType.ToApi()))
@@ -265,7 +268,7 @@ namespace IxteMex.Api.V7 {
         /// </summary>
         public IObservable<VoidValue> QuickMenuUpdated {
             get {
-                return Observable.RemotableForever(Services.ServerEntities.GetObserverableFor<CashServer.Services.Data.IQuickLabels>()
+                return Observable.RemotableForever(Services.ServerEntities.GetObserverableFor<Brarovo.CashServer.Services.Data.IQuickLabels>()
                     .Select(_ => VoidValue.Default)
                     .ObserveOn(Scheduler.Default)
                     .CatchToLog<VoidValue, UnexpectedInternalException>(plugin.Name,

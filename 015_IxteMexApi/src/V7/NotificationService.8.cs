@@ -1,3 +1,4 @@
+extern alias IxteMexApiV7;
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -13,35 +14,39 @@ using Brarovo.CashServer.Services.Data.PreliminaryOrders;
 using Brarovo.CashServer.Services.Data.ProductStocks;
 using Brarovo.Framework.Common;
 using IxteMex.Api.V7.Extensions;
-using IxteMex.Common.Ui.Core.CustomerDisplayHelper;
 using IxteMex.Common.Ui.MvcFramework;
-using IxteMex.Api.OperationContexts;
-using IxteMex.Api.Exceptions;
+using IxteMexApiV7::IxteMex.Api.OperationContexts;
+using IxteMexApiV7::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
+using IxteMexApiV7::IxteMex.Api.Extensions;
 using IxteMex.Api.Ipc;
-using IxteMex.Api.RemotingHelpers;
-using IxteMex.Api.UI;
+using IxteMexApiV7::IxteMex.Api.RemotingHelpers;
+using IxteMexApiV7::IxteMex.Api.UI;
 using IxteMex.Api.V7.Data;
 using IxteMex.Model;
+using UnexpectedInternalException = IxteMexApiV7::IxteMex.Api.Exceptions.UnexpectedInternalException;
 
 namespace IxteMex.Api.V7
 {
-    using IxteMex.Api.Data.Brd;
-    using IxteMex.Api.Data.Cheques;
-    using IxteMex.Api.Data.Common;
-    using IxteMex.Api.Data.Device;
-    using IxteMex.Api.Data.Organization;
-    using IxteMex.Api.Data.Organization.Sections;
-    using IxteMex.Api.Data.Payments;
-    using IxteMex.Api.Data.ProductStocks;
-    using IxteMex.Api.Data.View;
-    using IxteMex.Api.Data.Assortment;
-    using IxteMex.Api.Data.Kitchen;
-    using IxteMex.Api.Data.Orders;
-    using IxteMex.Api.Data.PreliminaryOrders;
-    using IxteMex.Api.Data.Security;
-    using IxteMex.Api.Data.Taxes;
-    using V7Api = IxteMex.Api;
+    using IxteMexApiV7::IxteMex.Api;
+    using ExternalOperationChangedEventArgs = IxteMexApiV7::IxteMex.Api.Data.Common.ExternalOperationChangedEventArgs;
+    using IReceiptPrinter = IxteMexApiV7::IxteMex.Api.Extensions.IReceiptPrinter;
+    using IxteMexApiV7::IxteMex.Api.Data.Brd;
+    using IxteMexApiV7::IxteMex.Api.Data.Cheques;
+    using IxteMexApiV7::IxteMex.Api.Data.Common;
+    using IxteMexApiV7::IxteMex.Api.Data.Device;
+    using IxteMexApiV7::IxteMex.Api.Data.Organization;
+    using IxteMexApiV7::IxteMex.Api.Data.Organization.Sections;
+    using IxteMexApiV7::IxteMex.Api.Data.Payments;
+    using IxteMexApiV7::IxteMex.Api.Data.ProductStocks;
+    using IxteMexApiV7::IxteMex.Api.Data.View;
+    using IxteMexApiV7::IxteMex.Api.Data.Assortment;
+    using IxteMexApiV7::IxteMex.Api.Data.Kitchen;
+    using IxteMexApiV7::IxteMex.Api.Data.Orders;
+    using IxteMexApiV7::IxteMex.Api.Data.PreliminaryOrders;
+    using IxteMexApiV7::IxteMex.Api.Data.Security;
+    using IxteMexApiV7::IxteMex.Api.Data.Taxes;
+    using V7Api = IxteMexApiV7::IxteMex.Api;
 
     sealed partial class NotificationService : MarshalByRefObject, INotificationService
     {
@@ -49,10 +54,13 @@ namespace IxteMex.Api.V7
         /// This runs once, before the first use of the type, so Log is set before any stream can
         /// pass it to CatchToLog.
         /// </summary>
+#if REPEAT_OF_NotificationService
+        // a repeat: the built copy stands in NotificationService.6.cs
         static NotificationService()
         {
             Log = LogFactory.Instance.GetLogger(typeof(NotificationService));
         }
+#endif
 
         /// <summary>
         /// The singleton is read on every access rather than kept in a field, so each pipeline uses
@@ -62,6 +70,25 @@ namespace IxteMex.Api.V7
         {
             get { return Brarovo.CashServer.Services.ServiceFactory.Instance; }
         }
+
+        /// <summary>Set once by the static constructor.</summary>
+        private static readonly log4net.ILog Log;
+
+        /// <summary>The subscribing plug-in: its subscriptions, its name in the log.</summary>
+        private readonly IPluginHost plugin;
+
+        private readonly NotificationsProvider provider;
+
+        private SerializableNotification<Guid, BillCheque> billChequePrinting;
+        private SerializableNotification<Guid, CashCheque> cashChequePrinting;
+        private SerializableNotification<(V7Api.Data.Orders.IOrder order, Guid menuItemId, IxteMexApiV7::IxteMex.Api.Data.Security.IUser user)> orderStorned;
+        private SerializableNotification<(IReceiptPrinter printer, IViewManager view)> cafeSessionOpening;
+        private SerializableNotification<(IReceiptPrinter printer, IViewManager view)> cafeSessionClosing;
+        private SerializableNotification<(IxteMexApiV7::IxteMex.Api.Data.Orders.IOrder order, IPointOfSale restaurantSection, IOperationService operations, IViewManager viewManager, INavigatingToPaymentScreenOperationContext operationContext)> navigatingToPaymentScreen;
+        private SerializableNotification<(PaymentScreenUpdatedContext updatedContext, IViewManager viewManager)> paymentScreenUpdated;
+        private SerializableNotification<(V7Api.Data.Orders.IOrder order, IReadOnlyCollection<IOrderCookingItem> cookings, IViewManager viewManager)> beforeServiceCheque;
+        private SerializableNotification<(V7Api.Data.Orders.IOrder order, IOperationService operations, IViewManager view)> serviceChequePrinted;
+        private SerializableNotification<(V7Api.Data.Orders.IOrder order, IxteMexApiV7::IxteMex.Api.Data.Security.IUser user, IOperationService operations, IViewManager viewManager)> beforeOrderBill;
 
         /// <summary>
         /// Both dependencies are required. plugin supplies the name used in every CatchToLog call
@@ -92,11 +119,11 @@ namespace IxteMex.Api.V7
         /// always get a complete settings object. Entity events on IDeliverySettings emit the
         /// changed entity instead.
         /// </summary>
-        private static IObservable<CashServer.Services.Data.IDeliverySettings> DeliverySettingsChangedInternal
+        private static IObservable<Brarovo.CashServer.Services.Data.IDeliverySettings> DeliverySettingsChangedInternal
         {
             get
             {
-                return Services.ServerEntities.GetObserverableFor<CashServer.Services.Data.IDeliverySettings>().Select(e => e.Entity)
+                return Services.ServerEntities.GetObserverableFor<Brarovo.CashServer.Services.Data.IDeliverySettings>().Select(e => e.Entity)
                     .Merge(Services.ServerEntities.GetObserverableFor<IDeliverySmsSendingSettings>().Select(_ => Services.Config.DeliverySettings))
                     .Merge(Services.ServerEntities.GetObserverableFor<IDeliveryRestrictions>().Select(_ => Services.Config.DeliverySettings));
             }
@@ -114,7 +141,7 @@ namespace IxteMex.Api.V7
                 // product within one batch. For example, keys (A, cat1), (A, cat2) and (B, cat1)
                 // give A and B once each. Nothing removes repeats across batches or against entity
                 // events, so a product can appear more than once.
-                return Services.ServerEntities.GetObserverableFor<CashServer.Services.Data.IProduct>().Select(e => e.Entity)
+                return Services.ServerEntities.GetObserverableFor<Brarovo.CashServer.Services.Data.IProduct>().Select(e => e.Entity)
                     .Merge(Services.PriceList.Changes.SelectMany(keys =>
                         keys.Select(k => k.Product).Distinct()))
                     .Select(product => new Projector().CreateFrom(product));
@@ -130,7 +157,7 @@ namespace IxteMex.Api.V7
             get
             {
                 var userStoreChanged =
-                    Services.ServerEntities.GetObserverableFor<CashServer.Services.Data.IUser>().Select(e => new EntityChangedEventArgs<IUser>(new Projector().CreateFrom(e.Entity),
+                    Services.ServerEntities.GetObserverableFor<Brarovo.CashServer.Services.Data.IUser>().Select(e => new EntityChangedEventArgs<IUser>(new Projector().CreateFrom(e.Entity),
                             e.EventType.ToApi()));
 
                 // The opened, role-changed and closed sets are concatenated without Distinct. A
@@ -143,7 +170,7 @@ namespace IxteMex.Api.V7
                         .Concat(args.ClosedSessions))
                     .Select(user => new
                         EntityChangedEventArgs<IUser>(new Projector().CreateFrom(user),
-                            Api.Data.Common.EntityEventType.Updated));
+                            IxteMexApiV7::IxteMex.Api.Data.Common.EntityEventType.Updated));
 
                 // Merge interleaves the two sources in arrival order. There is no ordering
                 // guarantee between a store event and a session event for the same user.
@@ -210,15 +237,15 @@ namespace IxteMex.Api.V7
             get
             {
                 var sectionsChanged = Services.ServerEntities.GetObserverableFor<IRestaurantSectionSchema>()
-                    .SelectMany(schema => Services.ServerEntities.GetAll<CashServer.Services.Data.IRestaurantSection>(section => section.SectionSchema == schema.Entity))
+                    .SelectMany(schema => Services.ServerEntities.GetAll<Brarovo.CashServer.Services.Data.IRestaurantSection>(section => section.SectionSchema == schema.Entity))
                     .Select(
                         section =>
-                            new CashServer.Services.EntityChangedEventArgs<CashServer.Services.Data.IRestaurantSection>(section, CashServer.Services.EntityEventType.Updated));
+                            new Brarovo.CashServer.Services.EntityChangedEventArgs<Brarovo.CashServer.Services.Data.IRestaurantSection>(section, Brarovo.CashServer.Services.EntityEventType.Updated));
 
                 // Direct section events keep their own event type. The schema fan-out is merged in
                 // without any de-duplication, so one section can be reported twice when its own
                 // entity and its schema change together.
-                return Services.ServerEntities.GetObserverableFor<CashServer.Services.Data.IRestaurantSection>()
+                return Services.ServerEntities.GetObserverableFor<Brarovo.CashServer.Services.Data.IRestaurantSection>()
                     .Merge(sectionsChanged)
                     .Select(e => new EntityChangedEventArgs<IRestaurantSection>(new Projector().CreateFrom(e.Entity),
                         e.EventType.ToApi()));
@@ -249,10 +276,10 @@ namespace IxteMex.Api.V7
                 // Each subscription is handed to plugin.AddResource. RemotableForever is applied
                 // last, so it wraps the fully built sequence that the plugin receives.
                 return
-                    Services.ServerEntities.GetObserverableFor<CashServer.Services.Data.IRole>()
+                    Services.ServerEntities.GetObserverableFor<Brarovo.CashServer.Services.Data.IRole>()
                         .ObserveOn(Scheduler.Default)
-                        .Select(e => new EntityChangedEventArgs<Api.Data.Security.IRole>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi()))
-                        .CatchToLog<EntityChangedEventArgs<Api.Data.Security.IRole>, UnexpectedInternalException>(plugin.Name, "RoleChanged", Log, CreateUnexpectedException)
+                        .Select(e => new EntityChangedEventArgs<IxteMexApiV7::IxteMex.Api.Data.Security.IRole>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi()))
+                        .CatchToLog<EntityChangedEventArgs<IxteMexApiV7::IxteMex.Api.Data.Security.IRole>, UnexpectedInternalException>(plugin.Name, "RoleChanged", Log, CreateUnexpectedException)
                         .ForEachSubscription(plugin.AddResource)
                         .RemotableForever();
             }
@@ -263,10 +290,10 @@ namespace IxteMex.Api.V7
             get
             {
                 return
-                    Services.ServerEntities.GetObserverableFor<CashServer.Services.Data.ITable>()
+                    Services.ServerEntities.GetObserverableFor<Brarovo.CashServer.Services.Data.ITable>()
                         .ObserveOn(Scheduler.Default)
-                        .Select(e => new EntityChangedEventArgs<Api.Data.Organization.Sections.ITable>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi()))
-                        .CatchToLog<EntityChangedEventArgs<Api.Data.Organization.Sections.ITable>, UnexpectedInternalException>(plugin.Name, "TableChanged", Log, CreateUnexpectedException)
+                        .Select(e => new EntityChangedEventArgs<IxteMexApiV7::IxteMex.Api.Data.Organization.Sections.ITable>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi()))
+                        .CatchToLog<EntityChangedEventArgs<IxteMexApiV7::IxteMex.Api.Data.Organization.Sections.ITable>, UnexpectedInternalException>(plugin.Name, "TableChanged", Log, CreateUnexpectedException)
                         .ForEachSubscription(plugin.AddResource)
                         .RemotableForever();
             }
@@ -276,7 +303,7 @@ namespace IxteMex.Api.V7
         {
             get
             {
-                return Services.ServerEntities.GetObserverableFor<CashServer.Services.Data.ITerminal>()
+                return Services.ServerEntities.GetObserverableFor<Brarovo.CashServer.Services.Data.ITerminal>()
                         .ObserveOn(Scheduler.Default)
                         .Select(e => new EntityChangedEventArgs<V7Api.Data.Organization.ITerminal>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi()))
                         .CatchToLog<EntityChangedEventArgs<V7Api.Data.Organization.ITerminal>, UnexpectedInternalException>(plugin.Name, "TerminalChanged", Log, CreateUnexpectedException)
@@ -290,7 +317,7 @@ namespace IxteMex.Api.V7
             get
             {
                 return
-                    Services.ServerEntities.GetObserverableFor<CashServer.Services.Data.IOrderType>()
+                    Services.ServerEntities.GetObserverableFor<Brarovo.CashServer.Services.Data.IOrderType>()
                         .ObserveOn(Scheduler.Default)
                         .Select(e => new EntityChangedEventArgs<V7Api.Data.Organization.IOrderType>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi()))
                         .CatchToLog<EntityChangedEventArgs<V7Api.Data.Organization.IOrderType>, UnexpectedInternalException>(plugin.Name, "OrderTypeChanged", Log, CreateUnexpectedException)
@@ -304,7 +331,7 @@ namespace IxteMex.Api.V7
             get
             {
                 return
-                    Services.ServerEntities.GetObserverableFor<CashServer.Services.Data.IProductGroup>()
+                    Services.ServerEntities.GetObserverableFor<Brarovo.CashServer.Services.Data.IProductGroup>()
                         .ObserveOn(Scheduler.Default)
                         .Select(e => new EntityChangedEventArgs<V7Api.Data.Assortment.IProductGroup>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi()))
                         .CatchToLog<EntityChangedEventArgs<V7Api.Data.Assortment.IProductGroup>, UnexpectedInternalException>(plugin.Name, "ProductGroupChanged", Log, CreateUnexpectedException)
@@ -318,7 +345,7 @@ namespace IxteMex.Api.V7
             get
             {
                 return
-                    Services.ServerEntities.GetObserverableFor<CashServer.Services.Data.IProductCategory>()
+                    Services.ServerEntities.GetObserverableFor<Brarovo.CashServer.Services.Data.IProductCategory>()
                         .ObserveOn(Scheduler.Default)
                         .Select(e => new EntityChangedEventArgs<V7Api.Data.Assortment.IProductCategory>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi()))
                         .CatchToLog<EntityChangedEventArgs<V7Api.Data.Assortment.IProductCategory>, UnexpectedInternalException>(plugin.Name, "ProductCategoryChanged", Log, CreateUnexpectedException)
@@ -332,7 +359,7 @@ namespace IxteMex.Api.V7
             get
             {
                 return
-                    Services.ServerEntities.GetObserverableFor<CashServer.Services.Data.IProductScale>()
+                    Services.ServerEntities.GetObserverableFor<Brarovo.CashServer.Services.Data.IProductScale>()
                         .ObserveOn(Scheduler.Default)
                         .Select(e => new EntityChangedEventArgs<V7Api.Data.Assortment.IProductScale>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi()))
                         .CatchToLog<EntityChangedEventArgs<V7Api.Data.Assortment.IProductScale>, UnexpectedInternalException>(plugin.Name, "ProductScaleChanged", Log, CreateUnexpectedException)
@@ -346,7 +373,7 @@ namespace IxteMex.Api.V7
             get
             {
                 return
-                    Services.ServerEntities.GetObserverableFor<CashServer.Services.Data.IProductSize>()
+                    Services.ServerEntities.GetObserverableFor<Brarovo.CashServer.Services.Data.IProductSize>()
                         .ObserveOn(Scheduler.Default)
                         .Select(e => new EntityChangedEventArgs<V7Api.Data.Assortment.IProductSize>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi()))
                         .CatchToLog<EntityChangedEventArgs<V7Api.Data.Assortment.IProductSize>, UnexpectedInternalException>(plugin.Name, "ProductSizeChanged", Log, CreateUnexpectedException)
@@ -358,7 +385,7 @@ namespace IxteMex.Api.V7
         /// <summary>
         /// Compound item templates are projected from modifier schema entities.
         /// </summary>
-        public IObservable<EntityChangedEventArgs<Api.Data.Assortment.ICompoundItemTemplate>> CompoundItemTemplateChanged
+        public IObservable<EntityChangedEventArgs<IxteMexApiV7::IxteMex.Api.Data.Assortment.ICompoundItemTemplate>> CompoundItemTemplateChanged
         {
             get
             {
@@ -375,21 +402,21 @@ namespace IxteMex.Api.V7
             }
         }
 
-        public IObservable<EntityChangedEventArgs<Api.Data.Orders.IRemovalType>> RemovalTypeChanged
+        public IObservable<EntityChangedEventArgs<IxteMexApiV7::IxteMex.Api.Data.Orders.IRemovalType>> RemovalTypeChanged
         {
             get
             {
                 return
-                    Services.ServerEntities.GetObserverableFor<CashServer.Services.Data.IRemovalType>()
+                    Services.ServerEntities.GetObserverableFor<Brarovo.CashServer.Services.Data.IRemovalType>()
                         .ObserveOn(Scheduler.Default)
-                        .Select(e => new EntityChangedEventArgs<Api.Data.Orders.IRemovalType>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi()))
-                        .CatchToLog<EntityChangedEventArgs<Api.Data.Orders.IRemovalType>, UnexpectedInternalException>(plugin.Name, "RemovalTypeChanged", Log, CreateUnexpectedException)
+                        .Select(e => new EntityChangedEventArgs<IxteMexApiV7::IxteMex.Api.Data.Orders.IRemovalType>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi()))
+                        .CatchToLog<EntityChangedEventArgs<IxteMexApiV7::IxteMex.Api.Data.Orders.IRemovalType>, UnexpectedInternalException>(plugin.Name, "RemovalTypeChanged", Log, CreateUnexpectedException)
                         .ForEachSubscription(plugin.AddResource)
                         .RemotableForever();
             }
         }
 
-        public IObservable<EntityChangedEventArgs<Api.Data.Orders.IOrder>> OrderChanged
+        public IObservable<EntityChangedEventArgs<IxteMexApiV7::IxteMex.Api.Data.Orders.IOrder>> OrderChanged
         {
             get
             {
@@ -397,14 +424,14 @@ namespace IxteMex.Api.V7
                 return
                     Services.FrontEntities.GetObserverableFor<IBaseOrderEntity>()
                         .ObserveOn(Scheduler.Default)
-                        .Select(e => new EntityChangedEventArgs<Api.Data.Orders.IOrder>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi()))
-                        .CatchToLog<EntityChangedEventArgs<Api.Data.Orders.IOrder>, UnexpectedInternalException>(plugin.Name, "OrderChanged", Log, CreateUnexpectedException)
+                        .Select(e => new EntityChangedEventArgs<IxteMexApiV7::IxteMex.Api.Data.Orders.IOrder>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi()))
+                        .CatchToLog<EntityChangedEventArgs<IxteMexApiV7::IxteMex.Api.Data.Orders.IOrder>, UnexpectedInternalException>(plugin.Name, "OrderChanged", Log, CreateUnexpectedException)
                         .ForEachSubscription(plugin.AddResource)
                         .RemotableForever();
             }
         }
 
-        public IObservable<EntityChangedEventArgs<Api.Data.Orders.IDeliveryOrder>> DeliveryOrderChanged
+        public IObservable<EntityChangedEventArgs<IxteMexApiV7::IxteMex.Api.Data.Orders.IDeliveryOrder>> DeliveryOrderChanged
         {
             get
             {
@@ -413,50 +440,50 @@ namespace IxteMex.Api.V7
                 return
                     Services.FrontEntities.GetObserverableFor<IDeliveryOrderEntity>()
                         .ObserveOn(Scheduler.Default)
-                        .Select(e => new EntityChangedEventArgs<Api.Data.Orders.IDeliveryOrder>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi()))
-                        .CatchToLog<EntityChangedEventArgs<Api.Data.Orders.IDeliveryOrder>, UnexpectedInternalException>(plugin.Name, "DeliveryOrderChanged", Log, CreateUnexpectedException)
+                        .Select(e => new EntityChangedEventArgs<IxteMexApiV7::IxteMex.Api.Data.Orders.IDeliveryOrder>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi()))
+                        .CatchToLog<EntityChangedEventArgs<IxteMexApiV7::IxteMex.Api.Data.Orders.IDeliveryOrder>, UnexpectedInternalException>(plugin.Name, "DeliveryOrderChanged", Log, CreateUnexpectedException)
                         .ForEachSubscription(plugin.AddResource)
                         .RemotableForever();
             }
         }
 
-        public IObservable<EntityChangedEventArgs<Api.Data.Orders.IPriceCategory>> PriceCategoryChanged
+        public IObservable<EntityChangedEventArgs<IxteMexApiV7::IxteMex.Api.Data.Orders.IPriceCategory>> PriceCategoryChanged
         {
             get
             {
                 return
                     Services.ServerEntities.GetObserverableFor<IClientPriceCategory>()
                         .ObserveOn(Scheduler.Default)
-                        .Select(e => new EntityChangedEventArgs<Api.Data.Orders.IPriceCategory>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi()))
-                        .CatchToLog<EntityChangedEventArgs<Api.Data.Orders.IPriceCategory>, UnexpectedInternalException>(plugin.Name, "PriceCategoryChanged", Log, CreateUnexpectedException)
+                        .Select(e => new EntityChangedEventArgs<IxteMexApiV7::IxteMex.Api.Data.Orders.IPriceCategory>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi()))
+                        .CatchToLog<EntityChangedEventArgs<IxteMexApiV7::IxteMex.Api.Data.Orders.IPriceCategory>, UnexpectedInternalException>(plugin.Name, "PriceCategoryChanged", Log, CreateUnexpectedException)
                         .ForEachSubscription(plugin.AddResource)
                         .RemotableForever();
             }
         }
 
-        public IObservable<EntityChangedEventArgs<Api.Data.Orders.IDiscountType>> DiscountTypeChanged
+        public IObservable<EntityChangedEventArgs<IxteMexApiV7::IxteMex.Api.Data.Orders.IDiscountType>> DiscountTypeChanged
         {
             get
             {
                 return
                     Services.ServerEntities.GetObserverableFor<IBaseDiscountType>()
                         .ObserveOn(Scheduler.Default)
-                        .Select(e => new EntityChangedEventArgs<Api.Data.Orders.IDiscountType>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi()))
-                        .CatchToLog<EntityChangedEventArgs<Api.Data.Orders.IDiscountType>, UnexpectedInternalException>(plugin.Name, "DiscountTypeChanged", Log, CreateUnexpectedException)
+                        .Select(e => new EntityChangedEventArgs<IxteMexApiV7::IxteMex.Api.Data.Orders.IDiscountType>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi()))
+                        .CatchToLog<EntityChangedEventArgs<IxteMexApiV7::IxteMex.Api.Data.Orders.IDiscountType>, UnexpectedInternalException>(plugin.Name, "DiscountTypeChanged", Log, CreateUnexpectedException)
                         .ForEachSubscription(plugin.AddResource)
                         .RemotableForever();
             }
         }
 
-        public IObservable<EntityChangedEventArgs<Api.Data.Orders.IDiscountCard>> DiscountCardChanged
+        public IObservable<EntityChangedEventArgs<IxteMexApiV7::IxteMex.Api.Data.Orders.IDiscountCard>> DiscountCardChanged
         {
             get
             {
                 return
-                    Services.ServerEntities.GetObserverableFor<CashServer.Services.Data.IDiscountCard>()
+                    Services.ServerEntities.GetObserverableFor<Brarovo.CashServer.Services.Data.IDiscountCard>()
                         .ObserveOn(Scheduler.Default)
-                        .Select(e => new EntityChangedEventArgs<Api.Data.Orders.IDiscountCard>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi()))
-                        .CatchToLog<EntityChangedEventArgs<Api.Data.Orders.IDiscountCard>, UnexpectedInternalException>(plugin.Name, "DiscountCardChanged", Log, CreateUnexpectedException)
+                        .Select(e => new EntityChangedEventArgs<IxteMexApiV7::IxteMex.Api.Data.Orders.IDiscountCard>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi()))
+                        .CatchToLog<EntityChangedEventArgs<IxteMexApiV7::IxteMex.Api.Data.Orders.IDiscountCard>, UnexpectedInternalException>(plugin.Name, "DiscountCardChanged", Log, CreateUnexpectedException)
                         .ForEachSubscription(plugin.AddResource)
                         .RemotableForever();
             }
@@ -467,27 +494,27 @@ namespace IxteMex.Api.V7
             get
             {
                 return
-                    Services.FrontEntities.GetObserverableFor<CashServer.Services.Data.Kitchen.IKitchenOrder>()
+                    Services.FrontEntities.GetObserverableFor<Brarovo.CashServer.Services.Data.Kitchen.IKitchenOrder>()
                         .ObserveOn(Scheduler.Default)
                         .Select(
                             e =>
-                                new EntityChangedEventArgs<Api.Data.Kitchen.IKitchenOrder>(new Projector().CreateFrom(e.Entity),
+                                new EntityChangedEventArgs<IxteMexApiV7::IxteMex.Api.Data.Kitchen.IKitchenOrder>(new Projector().CreateFrom(e.Entity),
                                     e.EventType.ToApi()))
-                        .CatchToLog<EntityChangedEventArgs<Api.Data.Kitchen.IKitchenOrder>, UnexpectedInternalException>(plugin.Name, "KitchenOrderChanged", Log, CreateUnexpectedException)
+                        .CatchToLog<EntityChangedEventArgs<IxteMexApiV7::IxteMex.Api.Data.Kitchen.IKitchenOrder>, UnexpectedInternalException>(plugin.Name, "KitchenOrderChanged", Log, CreateUnexpectedException)
                         .ForEachSubscription(plugin.AddResource)
                         .RemotableForever();
             }
         }
 
-        public IObservable<EntityChangedEventArgs<Api.Data.PreliminaryOrders.IPreliminaryOrder>> PreliminaryOrderChanged
+        public IObservable<EntityChangedEventArgs<IxteMexApiV7::IxteMex.Api.Data.PreliminaryOrders.IPreliminaryOrder>> PreliminaryOrderChanged
         {
             get
             {
                 return
-                    Services.FrontEntities.GetObserverableFor<CashServer.Services.Data.PreliminaryOrders.IPreliminaryOrder>()
+                    Services.FrontEntities.GetObserverableFor<Brarovo.CashServer.Services.Data.PreliminaryOrders.IPreliminaryOrder>()
                         .ObserveOn(Scheduler.Default)
-                        .Select(e => new EntityChangedEventArgs<Api.Data.PreliminaryOrders.IPreliminaryOrder>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi()))
-                        .CatchToLog<EntityChangedEventArgs<Api.Data.PreliminaryOrders.IPreliminaryOrder>, UnexpectedInternalException>(plugin.Name, "PreliminaryOrderChanged", Log, CreateUnexpectedException)
+                        .Select(e => new EntityChangedEventArgs<IxteMexApiV7::IxteMex.Api.Data.PreliminaryOrders.IPreliminaryOrder>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi()))
+                        .CatchToLog<EntityChangedEventArgs<IxteMexApiV7::IxteMex.Api.Data.PreliminaryOrders.IPreliminaryOrder>, UnexpectedInternalException>(plugin.Name, "PreliminaryOrderChanged", Log, CreateUnexpectedException)
                         .ForEachSubscription(plugin.AddResource)
                         .RemotableForever();
             }
@@ -498,7 +525,7 @@ namespace IxteMex.Api.V7
             get
             {
                 return
-                    Services.FrontEntities.GetObserverableFor<CashServer.Services.Data.ProductStocks.IProductStocksContainer>()
+                    Services.FrontEntities.GetObserverableFor<Brarovo.CashServer.Services.Data.ProductStocks.IProductStocksContainer>()
                         .ObserveOn(Scheduler.Default)
                         .Select(e => new EntityChangedEventArgs<IProductStocksList>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi()))
                         .CatchToLog<EntityChangedEventArgs<IProductStocksList>, UnexpectedInternalException>(plugin.Name, "ProductStocksListChanged", Log, CreateUnexpectedException)
@@ -507,12 +534,12 @@ namespace IxteMex.Api.V7
             }
         }
 
-        public IObservable<EntityChangedEventArgs<Api.Data.Brd.IDeliveryCancelCause>> DeliveryCancelCauseChanged
+        public IObservable<EntityChangedEventArgs<IxteMexApiV7::IxteMex.Api.Data.Brd.IDeliveryCancelCause>> DeliveryCancelCauseChanged
         {
             get
             {
                 return
-                    Services.ServerEntities.GetObserverableFor<CashServer.Services.Data.IDeliveryCancelCause>()
+                    Services.ServerEntities.GetObserverableFor<Brarovo.CashServer.Services.Data.IDeliveryCancelCause>()
                         .ObserveOn(Scheduler.Default)
                         .Select(e => new EntityChangedEventArgs<V7Api.Data.Brd.IDeliveryCancelCause>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi()))
                         .CatchToLog<EntityChangedEventArgs<V7Api.Data.Brd.IDeliveryCancelCause>, UnexpectedInternalException>(plugin.Name, "DeliveryCancelCauseChanged", Log, CreateUnexpectedException)
@@ -525,19 +552,19 @@ namespace IxteMex.Api.V7
         /// This is the same pipeline as the other entity streams, written as an expression body. It
         /// is still built anew on every access.
         /// </summary>
-        public IObservable<EntityChangedEventArgs<Api.Data.Brd.IReserve>> ReserveChanged => Services.FrontEntities.GetObserverableFor<IReserveEntity>()
+        public IObservable<EntityChangedEventArgs<IxteMexApiV7::IxteMex.Api.Data.Brd.IReserve>> ReserveChanged => Services.FrontEntities.GetObserverableFor<IReserveEntity>()
                 .ObserveOn(Scheduler.Default)
                 .Select(e => new EntityChangedEventArgs<V7Api.Data.Brd.IReserve>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi()))
                 .CatchToLog<EntityChangedEventArgs<V7Api.Data.Brd.IReserve>, UnexpectedInternalException>(plugin.Name, "ReserveChanged", Log, CreateUnexpectedException)
                 .ForEachSubscription(plugin.AddResource)
                 .RemotableForever();
 
-        public IObservable<EntityChangedEventArgs<Api.Data.Brd.IRegion>> RegionChanged
+        public IObservable<EntityChangedEventArgs<IxteMexApiV7::IxteMex.Api.Data.Brd.IRegion>> RegionChanged
         {
             get
             {
                 return
-                    Services.ServerEntities.GetObserverableFor<CashServer.Services.Data.IRegion>()
+                    Services.ServerEntities.GetObserverableFor<Brarovo.CashServer.Services.Data.IRegion>()
                         .ObserveOn(Scheduler.Default)
                         .Select(e => new EntityChangedEventArgs<V7Api.Data.Brd.IRegion>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi()))
                         .CatchToLog<EntityChangedEventArgs<V7Api.Data.Brd.IRegion>, UnexpectedInternalException>(plugin.Name, "RegionChanged", Log, CreateUnexpectedException)
@@ -546,12 +573,12 @@ namespace IxteMex.Api.V7
             }
         }
 
-        public IObservable<EntityChangedEventArgs<Api.Data.Brd.ICity>> CityChanged
+        public IObservable<EntityChangedEventArgs<IxteMexApiV7::IxteMex.Api.Data.Brd.ICity>> CityChanged
         {
             get
             {
                 return
-                    Services.ServerEntities.GetObserverableFor<CashServer.Services.Data.ICity>()
+                    Services.ServerEntities.GetObserverableFor<Brarovo.CashServer.Services.Data.ICity>()
                         .ObserveOn(Scheduler.Default)
                         .Select(e => new EntityChangedEventArgs<V7Api.Data.Brd.ICity>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi()))
                         .CatchToLog<EntityChangedEventArgs<V7Api.Data.Brd.ICity>, UnexpectedInternalException>(plugin.Name, "CityChanged", Log, CreateUnexpectedException)
@@ -565,7 +592,7 @@ namespace IxteMex.Api.V7
         /// get one item per street and no event type, so this stream alone does not tell additions
         /// from deletions.
         /// </summary>
-        public IObservable<Api.Data.Brd.IStreet> StreetChanged
+        public IObservable<IxteMexApiV7::IxteMex.Api.Data.Brd.IStreet> StreetChanged
         {
             get
             {
@@ -584,7 +611,7 @@ namespace IxteMex.Api.V7
             }
         }
 
-        public IObservable<Api.Data.Brd.IClient> ClientChanged
+        public IObservable<IxteMexApiV7::IxteMex.Api.Data.Brd.IClient> ClientChanged
         {
             get
             {
@@ -604,12 +631,12 @@ namespace IxteMex.Api.V7
             }
         }
 
-        public IObservable<EntityChangedEventArgs<Api.Data.Brd.IMarketingSource>> MarketingSourceChanged
+        public IObservable<EntityChangedEventArgs<IxteMexApiV7::IxteMex.Api.Data.Brd.IMarketingSource>> MarketingSourceChanged
         {
             get
             {
                 return
-                    Services.ServerEntities.GetObserverableFor<CashServer.Services.Data.IMarketingSource>()
+                    Services.ServerEntities.GetObserverableFor<Brarovo.CashServer.Services.Data.IMarketingSource>()
                         .ObserveOn(Scheduler.Default)
                         .Select(e => new EntityChangedEventArgs<V7Api.Data.Brd.IMarketingSource>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi()))
                         .CatchToLog<EntityChangedEventArgs<V7Api.Data.Brd.IMarketingSource>, UnexpectedInternalException>(plugin.Name, "MarketingSourceChanged", Log, CreateUnexpectedException)
@@ -618,39 +645,39 @@ namespace IxteMex.Api.V7
             }
         }
 
-        public IObservable<EntityChangedEventArgs<Api.Data.Payments.IPaymentType>> PaymentTypeChanged
+        public IObservable<EntityChangedEventArgs<IxteMexApiV7::IxteMex.Api.Data.Payments.IPaymentType>> PaymentTypeChanged
         {
             get
             {
                 return
-                    Services.ServerEntities.GetObserverableFor<CashServer.Services.Data.IPaymentType>()
+                    Services.ServerEntities.GetObserverableFor<Brarovo.CashServer.Services.Data.IPaymentType>()
                         .ObserveOn(Scheduler.Default)
-                        .Select(e => new EntityChangedEventArgs<Api.Data.Payments.IPaymentType>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi()))
-                        .CatchToLog<EntityChangedEventArgs<Api.Data.Payments.IPaymentType>, UnexpectedInternalException>(plugin.Name, "PaymentTypeChanged", Log, CreateUnexpectedException)
+                        .Select(e => new EntityChangedEventArgs<IxteMexApiV7::IxteMex.Api.Data.Payments.IPaymentType>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi()))
+                        .CatchToLog<EntityChangedEventArgs<IxteMexApiV7::IxteMex.Api.Data.Payments.IPaymentType>, UnexpectedInternalException>(plugin.Name, "PaymentTypeChanged", Log, CreateUnexpectedException)
                         .ForEachSubscription(plugin.AddResource)
                         .RemotableForever();
             }
         }
 
-        public IObservable<EntityChangedEventArgs<Api.Data.Payments.IDonationType>> DonationTypeChanged
+        public IObservable<EntityChangedEventArgs<IxteMexApiV7::IxteMex.Api.Data.Payments.IDonationType>> DonationTypeChanged
         {
             get
             {
                 return
-                    Services.ServerEntities.GetObserverableFor<CashServer.Services.Data.IDonationType>()
+                    Services.ServerEntities.GetObserverableFor<Brarovo.CashServer.Services.Data.IDonationType>()
                         .ObserveOn(Scheduler.Default)
-                        .Select(e => new EntityChangedEventArgs<Api.Data.Payments.IDonationType>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi()))
-                        .CatchToLog<EntityChangedEventArgs<Api.Data.Payments.IDonationType>, UnexpectedInternalException>(plugin.Name, "DonationTypeChanged", Log, CreateUnexpectedException)
+                        .Select(e => new EntityChangedEventArgs<IxteMexApiV7::IxteMex.Api.Data.Payments.IDonationType>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi()))
+                        .CatchToLog<EntityChangedEventArgs<IxteMexApiV7::IxteMex.Api.Data.Payments.IDonationType>, UnexpectedInternalException>(plugin.Name, "DonationTypeChanged", Log, CreateUnexpectedException)
                         .ForEachSubscription(plugin.AddResource)
                         .RemotableForever();
             }
         }
 
-        public IObservable<EntityChangedEventArgs<Api.Data.Taxes.ITaxCategory>> TaxCategoryChanged
+        public IObservable<EntityChangedEventArgs<IxteMexApiV7::IxteMex.Api.Data.Taxes.ITaxCategory>> TaxCategoryChanged
         {
             get
             {
-                return Services.ServerEntities.GetObserverableFor<CashServer.Services.Data.ITaxCategory>()
+                return Services.ServerEntities.GetObserverableFor<Brarovo.CashServer.Services.Data.ITaxCategory>()
                         .ObserveOn(Scheduler.Default)
                         .Select(e => new EntityChangedEventArgs<V7Api.Data.Taxes.ITaxCategory>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi()))
                         .CatchToLog<EntityChangedEventArgs<V7Api.Data.Taxes.ITaxCategory>, UnexpectedInternalException>(plugin.Name, "TaxCategoryChanged", Log, CreateUnexpectedException)
@@ -659,14 +686,14 @@ namespace IxteMex.Api.V7
             }
         }
 
-        public IObservable<EntityChangedEventArgs<Api.Data.Device.ICafeSession>> CafeSessionChanged
+        public IObservable<EntityChangedEventArgs<IxteMexApiV7::IxteMex.Api.Data.Device.ICafeSession>> CafeSessionChanged
         {
             get
             {
-                return Services.FrontEntities.GetObserverableFor<CashServer.Services.Data.ICafeSession>()
+                return Services.FrontEntities.GetObserverableFor<Brarovo.CashServer.Services.Data.ICafeSession>()
                         .ObserveOn(Scheduler.Default)
-                        .Select(e => new EntityChangedEventArgs<Api.Data.Device.ICafeSession>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi()))
-                        .CatchToLog<EntityChangedEventArgs<Api.Data.Device.ICafeSession>, UnexpectedInternalException>(plugin.Name, "CafeSessionChanged", Log, CreateUnexpectedException)
+                        .Select(e => new EntityChangedEventArgs<IxteMexApiV7::IxteMex.Api.Data.Device.ICafeSession>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi()))
+                        .CatchToLog<EntityChangedEventArgs<IxteMexApiV7::IxteMex.Api.Data.Device.ICafeSession>, UnexpectedInternalException>(plugin.Name, "CafeSessionChanged", Log, CreateUnexpectedException)
                         .ForEachSubscription(plugin.AddResource)
                         .RemotableForever();
             }
@@ -689,27 +716,27 @@ namespace IxteMex.Api.V7
             }
         }
 
-        public IObservable<Api.Data.Screens.IScreen> ScreenChanged
+        public IObservable<IxteMexApiV7::IxteMex.Api.Data.Screens.IScreen> ScreenChanged
         {
             get
             {
                 // The provider already yields API screen objects, so no projection is done here.
                 return provider.ScreenChanged
                         .ObserveOn(Scheduler.Default)
-                        .CatchToLog<Api.Data.Screens.IScreen, UnexpectedInternalException>(plugin.Name, "ScreenChanged", Log, CreateUnexpectedException)
+                        .CatchToLog<IxteMexApiV7::IxteMex.Api.Data.Screens.IScreen, UnexpectedInternalException>(plugin.Name, "ScreenChanged", Log, CreateUnexpectedException)
                         .ForEachSubscription(plugin.AddResource)
                         .RemotableForever();
             }
         }
 
-        public IObservable<(Api.Data.Orders.IOrder order, Api.Data.Security.IUser user)> OrderBillCancelled
+        public IObservable<(IxteMexApiV7::IxteMex.Api.Data.Orders.IOrder order, IxteMexApiV7::IxteMex.Api.Data.Security.IUser user)> OrderBillCancelled
         {
             get
             {
                 // Items come from the provider already projected as an order and user pair.
                 return provider.OrderBillCancelled
                         .ObserveOn(Scheduler.Default)
-                        .CatchToLog<(V7Api.Data.Orders.IOrder, Api.Data.Security.IUser), UnexpectedInternalException>(plugin.Name, "OrderBillCancelled", Log, CreateUnexpectedException)
+                        .CatchToLog<(V7Api.Data.Orders.IOrder, IxteMexApiV7::IxteMex.Api.Data.Security.IUser), UnexpectedInternalException>(plugin.Name, "OrderBillCancelled", Log, CreateUnexpectedException)
                     .ForEachSubscription(plugin.AddResource)
                     .RemotableForever();
             }
@@ -737,7 +764,7 @@ namespace IxteMex.Api.V7
                 // ObserveOn, on the raising thread.
                 return DeliverySettingsChangedInternal.Select(e => new Projector().CreateFrom(e))
                     .ObserveOn(Scheduler.Default)
-                    .CatchToLog<Api.Data.Organization.IDeliverySettings, UnexpectedInternalException>(plugin.Name, "DeliverySettingsChanged", Log, CreateUnexpectedException)
+                    .CatchToLog<IxteMexApiV7::IxteMex.Api.Data.Organization.IDeliverySettings, UnexpectedInternalException>(plugin.Name, "DeliverySettingsChanged", Log, CreateUnexpectedException)
                     .ForEachSubscription(plugin.AddResource)
                     .RemotableForever();
             }
@@ -758,7 +785,7 @@ namespace IxteMex.Api.V7
             }
         }
 
-        public IObservable<Api.Data.Assortment.IProduct> ProductChanged
+        public IObservable<IxteMexApiV7::IxteMex.Api.Data.Assortment.IProduct> ProductChanged
         {
             get
             {
@@ -768,13 +795,13 @@ namespace IxteMex.Api.V7
                 return
                     ProductChangedInternal
                         .ObserveOn(Scheduler.Default)
-                        .CatchToLog<Api.Data.Assortment.IProduct, UnexpectedInternalException>(plugin.Name, "ProductChanged", Log, CreateUnexpectedException)
+                        .CatchToLog<IxteMexApiV7::IxteMex.Api.Data.Assortment.IProduct, UnexpectedInternalException>(plugin.Name, "ProductChanged", Log, CreateUnexpectedException)
                         .ForEachSubscription(plugin.AddResource)
                         .RemotableForever();
             }
         }
 
-        public IObservable<IReadOnlyList<Api.Data.Security.IUser>> UserSessionChanged
+        public IObservable<IReadOnlyList<IxteMexApiV7::IxteMex.Api.Data.Security.IUser>> UserSessionChanged
         {
             get
             {
@@ -783,13 +810,13 @@ namespace IxteMex.Api.V7
                 return
                     UserSessionChangedInternal
                         .ObserveOn(Scheduler.Default)
-                        .CatchToLog<IReadOnlyList<Api.Data.Security.IUser>, UnexpectedInternalException>(plugin.Name, "UserSessionChanged", Log, CreateUnexpectedException)
+                        .CatchToLog<IReadOnlyList<IxteMexApiV7::IxteMex.Api.Data.Security.IUser>, UnexpectedInternalException>(plugin.Name, "UserSessionChanged", Log, CreateUnexpectedException)
                         .ForEachSubscription(plugin.AddResource)
                         .RemotableForever();
             }
         }
 
-        public IObservable<Api.Data.Security.IUser> CurrentUserChanged
+        public IObservable<IxteMexApiV7::IxteMex.Api.Data.Security.IUser> CurrentUserChanged
         {
             get
             {
@@ -798,13 +825,13 @@ namespace IxteMex.Api.V7
                 return
                     CurrentUserChangedInternal
                         .ObserveOn(Scheduler.Default)
-                        .CatchToLog<Api.Data.Security.IUser, UnexpectedInternalException>(plugin.Name, "CurrentUserChanged", Log, CreateUnexpectedException)
+                        .CatchToLog<IxteMexApiV7::IxteMex.Api.Data.Security.IUser, UnexpectedInternalException>(plugin.Name, "CurrentUserChanged", Log, CreateUnexpectedException)
                         .ForEachSubscription(plugin.AddResource)
                         .RemotableForever();
             }
         }
 
-        public IObservable<EntityChangedEventArgs<Api.Data.Security.IUser>> UserChanged
+        public IObservable<EntityChangedEventArgs<IxteMexApiV7::IxteMex.Api.Data.Security.IUser>> UserChanged
         {
             get
             {
@@ -813,7 +840,7 @@ namespace IxteMex.Api.V7
                 return
                     UserChangedInternal
                         .ObserveOn(Scheduler.Default)
-                        .CatchToLog<EntityChangedEventArgs<Api.Data.Security.IUser>, UnexpectedInternalException>(plugin.Name, "UserChanged", Log, CreateUnexpectedException)
+                        .CatchToLog<EntityChangedEventArgs<IxteMexApiV7::IxteMex.Api.Data.Security.IUser>, UnexpectedInternalException>(plugin.Name, "UserChanged", Log, CreateUnexpectedException)
                         .ForEachSubscription(plugin.AddResource)
                         .RemotableForever();
             }
@@ -841,7 +868,7 @@ namespace IxteMex.Api.V7
                 return
                     RestaurantSectionChangedInternal
                         .ObserveOn(Scheduler.Default)
-                        .CatchToLog<EntityChangedEventArgs<Api.Data.Organization.Sections.IRestaurantSection>, UnexpectedInternalException>(plugin.Name, "RestaurantSectionChanged", Log, CreateUnexpectedException)
+                        .CatchToLog<EntityChangedEventArgs<IxteMexApiV7::IxteMex.Api.Data.Organization.Sections.IRestaurantSection>, UnexpectedInternalException>(plugin.Name, "RestaurantSectionChanged", Log, CreateUnexpectedException)
                         .ForEachSubscription(plugin.AddResource)
                         .RemotableForever();
             }
@@ -857,7 +884,7 @@ namespace IxteMex.Api.V7
                     Services.ServerEntities.GetObserverableFor<IGroup>()
                         .Select(e => new Projector().CreateFrom(e.Entity))
                         .ObserveOn(Scheduler.Default)
-                        .CatchToLog<Api.Data.Organization.ITerminalsGroup, UnexpectedInternalException>(plugin.Name, "TerminalsGroupChanged", Log, CreateUnexpectedException)
+                        .CatchToLog<IxteMexApiV7::IxteMex.Api.Data.Organization.ITerminalsGroup, UnexpectedInternalException>(plugin.Name, "TerminalsGroupChanged", Log, CreateUnexpectedException)
                         .ForEachSubscription(plugin.AddResource)
                         .RemotableForever();
             }
@@ -916,15 +943,15 @@ namespace IxteMex.Api.V7
             return provider.SubscribeOnCafeSessionClosing(handler, plugin);
         }
 
-        INotification<(Api.Data.Orders.IOrder order, IPointOfSale restaurantSection, IOperationService operations, IViewManager viewManager, INavigatingToPaymentScreenOperationContext operationContext)> INotificationService.NavigatingToPaymentScreen
+        INotification<(IxteMexApiV7::IxteMex.Api.Data.Orders.IOrder order, IPointOfSale restaurantSection, IOperationService operations, IViewManager viewManager, INavigatingToPaymentScreenOperationContext operationContext)> INotificationService.NavigatingToPaymentScreen
         {
-            get { return navigatingToPaymentScreen ?? (navigatingToPaymentScreen = new SerializableNotification<(Api.Data.Orders.IOrder order, IPointOfSale restaurantSection, IOperationService operations, IViewManager viewManager, INavigatingToPaymentScreenOperationContext operationContext)>(SubscribeOnNavigatingToPaymentScreen)); }
+            get { return navigatingToPaymentScreen ?? (navigatingToPaymentScreen = new SerializableNotification<(IxteMexApiV7::IxteMex.Api.Data.Orders.IOrder order, IPointOfSale restaurantSection, IOperationService operations, IViewManager viewManager, INavigatingToPaymentScreenOperationContext operationContext)>(SubscribeOnNavigatingToPaymentScreen)); }
         }
 
         /// <summary>
         /// Вызывается при переходе на экран оплаты
         /// </summary>
-        public IDisposable SubscribeOnNavigatingToPaymentScreen(RemotableAction<(Api.Data.Orders.IOrder order, IPointOfSale restaurantSection, IOperationService operations, IViewManager viewManager, INavigatingToPaymentScreenOperationContext operationContext)> handler)
+        public IDisposable SubscribeOnNavigatingToPaymentScreen(RemotableAction<(IxteMexApiV7::IxteMex.Api.Data.Orders.IOrder order, IPointOfSale restaurantSection, IOperationService operations, IViewManager viewManager, INavigatingToPaymentScreenOperationContext operationContext)> handler)
         {
             return provider.SubscribeOnNavigatingToPaymentScreen(handler, plugin);
         }
@@ -972,9 +999,9 @@ namespace IxteMex.Api.V7
             return provider.SubscribeOnServiceChequePrinted(handler, plugin);
         }
 
-        INotification<(V7Api.Data.Orders.IOrder order, Api.Data.Security.IUser user, IOperationService operations, IViewManager viewManager)> INotificationService.BeforeOrderBill
+        INotification<(V7Api.Data.Orders.IOrder order, IxteMexApiV7::IxteMex.Api.Data.Security.IUser user, IOperationService operations, IViewManager viewManager)> INotificationService.BeforeOrderBill
         {
-            get { return beforeOrderBill ?? (beforeOrderBill = new SerializableNotification<(V7Api.Data.Orders.IOrder order, Api.Data.Security.IUser user, IOperationService operations, IViewManager viewManager)>(SubscribeOnBeforeOrderBill)); }
+            get { return beforeOrderBill ?? (beforeOrderBill = new SerializableNotification<(V7Api.Data.Orders.IOrder order, IxteMexApiV7::IxteMex.Api.Data.Security.IUser user, IOperationService operations, IViewManager viewManager)>(SubscribeOnBeforeOrderBill)); }
         }
 
         /// <summary>
@@ -982,7 +1009,7 @@ namespace IxteMex.Api.V7
         /// </summary>
         public IDisposable
             SubscribeOnBeforeOrderBill(
-            RemotableAction<(V7Api.Data.Orders.IOrder order, Api.Data.Security.IUser user, IOperationService operations, IViewManager viewManager)> handler)
+            RemotableAction<(V7Api.Data.Orders.IOrder order, IxteMexApiV7::IxteMex.Api.Data.Security.IUser user, IOperationService operations, IViewManager viewManager)> handler)
         {
             return provider.SubscribeOnBeforeOrderBill(handler, plugin);
         }
@@ -1022,28 +1049,31 @@ namespace IxteMex.Api.V7
             return provider.SubscribeOnCashChequePrinting(handler, plugin);
         }
 
-        INotification<(V7Api.Data.Orders.IOrder order, Guid menuItemId, Api.Data.Security.IUser user)> INotificationService.OrderStorned
+        INotification<(V7Api.Data.Orders.IOrder order, Guid menuItemId, IxteMexApiV7::IxteMex.Api.Data.Security.IUser user)> INotificationService.OrderStorned
         {
-            get { return orderStorned ?? (orderStorned = new SerializableNotification<(V7Api.Data.Orders.IOrder order, Guid menuItemId, Api.Data.Security.IUser user)>(SubscribeOnOrderStorned)); }
+            get { return orderStorned ?? (orderStorned = new SerializableNotification<(V7Api.Data.Orders.IOrder order, Guid menuItemId, IxteMexApiV7::IxteMex.Api.Data.Security.IUser user)>(SubscribeOnOrderStorned)); }
         }
 
         /// <summary>
         ///     Вызывается при удалении стоимости блюда с помощью услуги "Сторно".
         /// </summary>
-        public IDisposable SubscribeOnOrderStorned(RemotableAction<(V7Api.Data.Orders.IOrder order, Guid menuItemId, Api.Data.Security.IUser user)> handler)
+        public IDisposable SubscribeOnOrderStorned(RemotableAction<(V7Api.Data.Orders.IOrder order, Guid menuItemId, IxteMexApiV7::IxteMex.Api.Data.Security.IUser user)> handler)
         {
             return provider.SubscribeOnOrderStorned(handler, plugin);
         }
 
-        INotification<(V7Api.Data.Orders.IOrder order, Guid[] cashRegistersBusinessIds, Api.Data.Security.IUser user)> INotificationService.OrderSplittedByCashRegisters
+#if REPEAT_OF_NotificationService
+        // a repeat: the built copy stands in NotificationService.6.cs
+        INotification<(V7Api.Data.Orders.IOrder order, Guid[] cashRegistersBusinessIds, IxteMexApiV7::IxteMex.Api.Data.Security.IUser user)> INotificationService.OrderSplittedByCashRegisters
         {
-            get { return orderSplittedByCashRegisters ?? (orderSplittedByCashRegisters = new SerializableNotification<(V7Api.Data.Orders.IOrder order, Guid[] cashRegistersBusinessIds, Api.Data.Security.IUser user)>(SubscribeOnOrderSplittedByCashRegisters)); }
+            get { return orderSplittedByCashRegisters ?? (orderSplittedByCashRegisters = new SerializableNotification<(V7Api.Data.Orders.IOrder order, Guid[] cashRegistersBusinessIds, IxteMexApiV7::IxteMex.Api.Data.Security.IUser user)>(SubscribeOnOrderSplittedByCashRegisters)); }
         }
+#endif
 
         /// <summary>
         ///     Вызывается при разделении заказа по кассам при разделении пр. чека.
         /// </summary>
-        public IDisposable SubscribeOnOrderSplittedByCashRegisters(RemotableAction<(V7Api.Data.Orders.IOrder order, Guid[] cashRegistersBusinessIds, Api.Data.Security.IUser user)> handler)
+        public IDisposable SubscribeOnOrderSplittedByCashRegisters(RemotableAction<(V7Api.Data.Orders.IOrder order, Guid[] cashRegistersBusinessIds, IxteMexApiV7::IxteMex.Api.Data.Security.IUser user)> handler)
         {
             return provider.SubscribeOnOrderSplittedByCashRegisters(handler, plugin);
         }
@@ -1051,15 +1081,18 @@ namespace IxteMex.Api.V7
         /// <summary>
         /// Unlike the non-printed variant, this tuple also carries the IDeletionMethod.
         /// </summary>
-        INotification<(V7Api.Data.Orders.IOrder order, IReadOnlyCollection<IOrderRootItem> deletedRootItems, IReadOnlyCollection<IOrderModifierItem> deletedModifierItems, IDeletionMethod deletionMethod, Api.Data.Security.IUser user, IViewManager viewManager)> INotificationService.BeforeDeletePrintedItems
+#if REPEAT_OF_NotificationService
+        // a repeat: the built copy stands in NotificationService.6.cs
+        INotification<(V7Api.Data.Orders.IOrder order, IReadOnlyCollection<IOrderRootItem> deletedRootItems, IReadOnlyCollection<IOrderModifierItem> deletedModifierItems, IDeletionMethod deletionMethod, IxteMexApiV7::IxteMex.Api.Data.Security.IUser user, IViewManager viewManager)> INotificationService.BeforeDeletePrintedItems
         {
-            get { return beforeDeletePrintedItems ?? (beforeDeletePrintedItems = new SerializableNotification<(V7Api.Data.Orders.IOrder order, IReadOnlyCollection<IOrderRootItem> deletedRootItems, IReadOnlyCollection<IOrderModifierItem> deletedModifierItems, IDeletionMethod deletionMethod, Api.Data.Security.IUser user, IViewManager viewManager)>(SubscribeOnBeforeDeletePrintedItems)); }
+            get { return beforeDeletePrintedItems ?? (beforeDeletePrintedItems = new SerializableNotification<(V7Api.Data.Orders.IOrder order, IReadOnlyCollection<IOrderRootItem> deletedRootItems, IReadOnlyCollection<IOrderModifierItem> deletedModifierItems, IDeletionMethod deletionMethod, IxteMexApiV7::IxteMex.Api.Data.Security.IUser user, IViewManager viewManager)>(SubscribeOnBeforeDeletePrintedItems)); }
         }
+#endif
 
         /// <summary>
         /// Вызывается перед удалением печатных позиций заказа
         /// </summary>
-        public IDisposable SubscribeOnBeforeDeletePrintedItems(RemotableAction<(V7Api.Data.Orders.IOrder order, IReadOnlyCollection<IOrderRootItem> deletedRootItems, IReadOnlyCollection<IOrderModifierItem> deletedModifierItems, IDeletionMethod deletionMethod, Api.Data.Security.IUser user, IViewManager viewManager)> handler)
+        public IDisposable SubscribeOnBeforeDeletePrintedItems(RemotableAction<(V7Api.Data.Orders.IOrder order, IReadOnlyCollection<IOrderRootItem> deletedRootItems, IReadOnlyCollection<IOrderModifierItem> deletedModifierItems, IDeletionMethod deletionMethod, IxteMexApiV7::IxteMex.Api.Data.Security.IUser user, IViewManager viewManager)> handler)
         {
             return provider.SubscribeOnBeforeDeletePrintedItems(handler, plugin);
         }
@@ -1067,32 +1100,38 @@ namespace IxteMex.Api.V7
         /// <summary>
         /// Unlike the printed variant, this tuple carries no IDeletionMethod.
         /// </summary>
-        INotification<(V7Api.Data.Orders.IOrder order, IReadOnlyCollection<IOrderRootItem> deletedRootItems, IReadOnlyCollection<IOrderModifierItem> deletedModifierItems, Api.Data.Security.IUser user, IViewManager viewManager)>
+#if REPEAT_OF_NotificationService
+        // a repeat: the built copy stands in NotificationService.6.cs
+        INotification<(V7Api.Data.Orders.IOrder order, IReadOnlyCollection<IOrderRootItem> deletedRootItems, IReadOnlyCollection<IOrderModifierItem> deletedModifierItems, IxteMexApiV7::IxteMex.Api.Data.Security.IUser user, IViewManager viewManager)>
             INotificationService.BeforeDeleteNonPrintedItems
         {
-            get { return beforeDeleteNonPrintedItems ?? (beforeDeleteNonPrintedItems = new SerializableNotification<(V7Api.Data.Orders.IOrder order, IReadOnlyCollection<IOrderRootItem> deletedRootItems, IReadOnlyCollection<IOrderModifierItem> deletedModifierItems, Api.Data.Security.IUser user, IViewManager viewManager)>(SubscribeOnBeforeDeleteNonPrintedItems)); }
+            get { return beforeDeleteNonPrintedItems ?? (beforeDeleteNonPrintedItems = new SerializableNotification<(V7Api.Data.Orders.IOrder order, IReadOnlyCollection<IOrderRootItem> deletedRootItems, IReadOnlyCollection<IOrderModifierItem> deletedModifierItems, IxteMexApiV7::IxteMex.Api.Data.Security.IUser user, IViewManager viewManager)>(SubscribeOnBeforeDeleteNonPrintedItems)); }
         }
+#endif
 
         /// <summary>
         /// Вызывается перед удалением непечатных позиций заказа
         /// </summary>
         public IDisposable SubscribeOnBeforeDeleteNonPrintedItems(
-            RemotableAction<(V7Api.Data.Orders.IOrder order, IReadOnlyCollection<IOrderRootItem> deletedRootItems, IReadOnlyCollection<IOrderModifierItem> deletedModifierItems, Api.Data.Security.IUser user, IViewManager viewManager)> handler)
+            RemotableAction<(V7Api.Data.Orders.IOrder order, IReadOnlyCollection<IOrderRootItem> deletedRootItems, IReadOnlyCollection<IOrderModifierItem> deletedModifierItems, IxteMexApiV7::IxteMex.Api.Data.Security.IUser user, IViewManager viewManager)> handler)
         {
             return provider.SubscribeOnBeforeDeleteNonPrintedItems(handler, plugin);
         }
 
-        INotification<(V7Api.Data.Orders.IOrder order, Api.Data.Security.IUser user, IViewManager viewManager)> INotificationService.BeforeDeleteOrder
+#if REPEAT_OF_NotificationService
+        // a repeat: the built copy stands in NotificationService.6.cs
+        INotification<(V7Api.Data.Orders.IOrder order, IxteMexApiV7::IxteMex.Api.Data.Security.IUser user, IViewManager viewManager)> INotificationService.BeforeDeleteOrder
         {
-            get { return beforeDeleteOrder ?? (beforeDeleteOrder = new SerializableNotification<(V7Api.Data.Orders.IOrder order, Api.Data.Security.IUser user, IViewManager viewManager)>(SubscribeOnBeforeDeleteOrder)); }
+            get { return beforeDeleteOrder ?? (beforeDeleteOrder = new SerializableNotification<(V7Api.Data.Orders.IOrder order, IxteMexApiV7::IxteMex.Api.Data.Security.IUser user, IViewManager viewManager)>(SubscribeOnBeforeDeleteOrder)); }
         }
+#endif
 
         /// <summary>
         /// The handler is forwarded with plugin to the provider, like the other SubscribeOn
         /// methods.
         /// </summary>
         public IDisposable SubscribeOnBeforeDeleteOrder(
-            RemotableAction<(V7Api.Data.Orders.IOrder order, Api.Data.Security.IUser user, IViewManager viewManager)> handler)
+            RemotableAction<(V7Api.Data.Orders.IOrder order, IxteMexApiV7::IxteMex.Api.Data.Security.IUser user, IViewManager viewManager)> handler)
         {
             return provider.SubscribeOnBeforeDeleteOrder(handler, plugin);
         }
@@ -1101,10 +1140,13 @@ namespace IxteMex.Api.V7
         /// This notification is function-based: the handler returns a bool to the provider for each
         /// scanned barcode.
         /// </summary>
+#if REPEAT_OF_NotificationService
+        // a repeat: the built copy stands in NotificationService.6.cs
         INotification<(string barcode, V7Api.Data.Orders.IOrder order, IOperationService operations, IViewManager viewManager), bool> INotificationService.OrderEditBarcodeScanned
         {
             get { return orderEditBarcodeScanned ?? (orderEditBarcodeScanned = new SerializableNotification<(string barcode, V7Api.Data.Orders.IOrder order, IOperationService operations, IViewManager viewManager), bool>(SubscribeOnOrderEditBarcodeScanned)); }
         }
+#endif
 
         /// <summary>
         /// Вызывается, когда в окне редактирования заказа считали штрихкод
@@ -1118,10 +1160,13 @@ namespace IxteMex.Api.V7
         /// The element named barcode is of type CardInputDialogResult here. The handler returns a
         /// bool.
         /// </summary>
+#if REPEAT_OF_NotificationService
+        // a repeat: the built copy stands in NotificationService.6.cs
         INotification<(CardInputDialogResult barcode, V7Api.Data.Orders.IOrder order, IOperationService operations, IViewManager viewManager), bool> INotificationService.OrderEditCardSlided
         {
             get { return orderEditCardSlided ?? (orderEditCardSlided = new SerializableNotification<(CardInputDialogResult barcode, V7Api.Data.Orders.IOrder order, IOperationService operations, IViewManager viewManager), bool>(SubscribeOnOrderEditCardSlided)); }
         }
+#endif
 
         /// <summary>
         /// Вызывается, когда в окне редактирования заказа считали карту
@@ -1135,10 +1180,13 @@ namespace IxteMex.Api.V7
         /// This notification is function-based: the handler gets the order and the isPreliminary
         /// flag and returns an IPointOfSale to the provider.
         /// </summary>
+#if REPEAT_OF_NotificationService
+        // a repeat: the built copy stands in NotificationService.6.cs
         INotification<(V7Api.Data.Orders.IOrder order, bool isPreliminary), IPointOfSale> INotificationService.BillChequePosResolving
         {
             get { return billChequePosResolving ?? (billChequePosResolving = new SerializableNotification<(V7Api.Data.Orders.IOrder order, bool isPreliminary), IPointOfSale>(SubscribeOnBillChequePosResolving)); }
         }
+#endif
 
         /// <summary>
         /// Вызывается во время определения Pos-а для печати чека оплаты.
@@ -1151,10 +1199,13 @@ namespace IxteMex.Api.V7
         /// <summary>
         /// This notification is action-based, so the handler returns nothing to the provider.
         /// </summary>
+#if REPEAT_OF_NotificationService
+        // a repeat: the built copy stands in NotificationService.6.cs
         INotification<(V7Api.Data.Orders.IOrder order, IOperationService operations, IViewManager viewManager)> INotificationService.BeforeDoCheque
         {
             get { return beforeDoCheque ?? (beforeDoCheque = new SerializableNotification<(V7Api.Data.Orders.IOrder order, IOperationService operations, IViewManager viewManager)>(SubscribeOnBeforeDoCheque)); }
         }
+#endif
 
         /// <summary>
         /// Вызывается перед печатью чека при оплате, до проведения оплаты.
@@ -1174,10 +1225,13 @@ namespace IxteMex.Api.V7
             return provider.SubscribeOnCurrentCultureChanged(handler, plugin);
         }
 
+#if REPEAT_OF_NotificationService
+        // a repeat: the built copy stands in NotificationService.6.cs
         INotification<(CultureInfo oldCulture, CultureInfo newCulture)> INotificationService.CurrentCultureChanged
         {
             // This is created once on first access and wraps SubscribeOnCurrentCultureChanged.
             get { return currentCultureChanged ?? (currentCultureChanged = new SerializableNotification<(CultureInfo oldCulture, CultureInfo newCulture)>(SubscribeOnCurrentCultureChanged)); }
         }
+#endif
     }
 }

@@ -1,3 +1,4 @@
+extern alias IxteMexApiV7;
 #region
 
 using System;
@@ -8,9 +9,10 @@ using System.Reactive.Linq;
 using Brarovo.CashServer.Services.Data;
 using Brarovo.CashServer.Services.Data.PriceList;
 using IxteMex.Api.Common;
-using IxteMex.Api.Data.Common;
-using IxteMex.Api.Exceptions;
+using IxteMexApiV7::IxteMex.Api.Data.Common;
+using IxteMexApiV7::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
+using IxteMexApiV7::IxteMex.Api.Extensions;
 using IxteMex.Api.Ipc;
 using IxteMex.Api.V7.Data;
 using IxteMex.Api.V7.Extensions;
@@ -21,19 +23,25 @@ using IxteMex.Common.MvcFramework;
 
 namespace IxteMex.Api.V7
 {
+	using IxteMexApiV7::IxteMex.Api;
 	internal sealed partial class NotificationService : MarshalByRefObject, INotificationService
 	{
 		#region Services
 
-		private static CashServer.Services.IServiceFactory Services
+#if REPEAT_OF_NotificationService
+		// a repeat: the built copy stands in NotificationService.8.cs
+		private static Brarovo.CashServer.Services.IServiceFactory Services
 		{
-			get { return CashServer.Services.ServiceFactory.Instance; }
+			get { return Brarovo.CashServer.Services.ServiceFactory.Instance; }
 		}
+#endif
 
 		#endregion
 
 		#region Construction
 
+#if REPEAT_OF_NotificationService
+		// a repeat: the built copy stands in NotificationService.8.cs
 		/// <summary>
 		/// Both arguments are required; each public stream reads the plugin's name and registers
 		/// its subscriptions with the plugin.
@@ -49,20 +57,26 @@ namespace IxteMex.Api.V7
 			this.plugin = plugin;
 			this.provider = provider;
 		}
+#endif
 
 		/// <summary>
 		/// Returning null gives the remoted object an unlimited lease, so an add-on's proxy is not
 		/// disconnected after the default lease time.
 		/// </summary>
+#if REPEAT_OF_NotificationService
+		// a repeat: the built copy stands in NotificationService.8.cs
 		public override object InitializeLifetimeService()
 		{
 			return null;
 		}
+#endif
 
 		#endregion
 
 		#region DeliverySettingsChanged
 
+#if REPEAT_OF_NotificationService
+		// a repeat: the built copy stands in NotificationService.8.cs
 		private static IObservable<IDeliverySettings> DeliverySettingsChangedInternal
 		{
 			get
@@ -79,12 +93,15 @@ namespace IxteMex.Api.V7
 						Services.Config.DeliverySettings ) );
 			}
 		}
+#endif
 
 		#endregion
 
 		#region ProductChanged
 
-		private static IObservable<IxteMex.Api.Data.Assortment.IProduct> ProductChangedInternal
+#if REPEAT_OF_NotificationService
+		// a repeat: the built copy stands in NotificationService.8.cs
+		private static IObservable<IxteMexApiV7::IxteMex.Api.Data.Assortment.IProduct> ProductChangedInternal
 		{
 			get
 			{
@@ -97,33 +114,39 @@ namespace IxteMex.Api.V7
 					.Select( product => new Projector().CreateFrom( product ) );
 			}
 		}
+#endif
 
 		#endregion
 
 		#region UserChanged
 
-		private static IObservable<EntityChangedEventArgs<IxteMex.Api.Data.Security.IUser>> UserChangedInternal
+#if REPEAT_OF_NotificationService
+		// a repeat: the built copy stands in NotificationService.8.cs
+		private static IObservable<EntityChangedEventArgs<IxteMexApiV7::IxteMex.Api.Data.Security.IUser>> UserChangedInternal
 		{
 			get
 			{
 				var userChanged = Services.ServerEntities.GetObserverableFor<IUser>()
-					.Select( e => new EntityChangedEventArgs<IxteMex.Api.Data.Security.IUser>( new Projector().CreateFrom( e.Entity ), e.EventType.ToApi() ) );
+					.Select( e => new EntityChangedEventArgs<IxteMexApiV7::IxteMex.Api.Data.Security.IUser>( new Projector().CreateFrom( e.Entity ), e.EventType.ToApi() ) );
 
 				// Opening, role-changing or closing a personal session is reported as an Updated
 				// event on that user, even though the user entity itself did not change.
 				var sessionChanged = Services.Users.PersonalSessionsChanged
 					.SelectMany( args => args.OpenedSessions.Keys.Concat( args.RoleChangedSessions.Keys ).Concat( args.ClosedSessions ) )
-					.Select( user => new EntityChangedEventArgs<IxteMex.Api.Data.Security.IUser>( new Projector().CreateFrom( user ), EntityEventType.Updated ) );
+					.Select( user => new EntityChangedEventArgs<IxteMexApiV7::IxteMex.Api.Data.Security.IUser>( new Projector().CreateFrom( user ), EntityEventType.Updated ) );
 
 				return userChanged.Merge( sessionChanged );
 			}
 		}
+#endif
 
 		#endregion
 
 		#region UserSessionChanged
 
-		private static IObservable<IReadOnlyList<IxteMex.Api.Data.Security.IUser>> UserSessionChangedInternal
+#if REPEAT_OF_NotificationService
+		// a repeat: the built copy stands in NotificationService.8.cs
+		private static IObservable<IReadOnlyList<IxteMexApiV7::IxteMex.Api.Data.Security.IUser>> UserSessionChangedInternal
 		{
 			get
 			{
@@ -147,36 +170,45 @@ namespace IxteMex.Api.V7
 					} );
 			}
 		}
+#endif
 
 		#endregion
 
 		#region CurrentUserChanged
 
-		private static IObservable<IxteMex.Api.Data.Security.IUser> CurrentUserChangedInternal
+#if REPEAT_OF_NotificationService
+		// a repeat: the built copy stands in NotificationService.8.cs
+		private static IObservable<IxteMexApiV7::IxteMex.Api.Data.Security.IUser> CurrentUserChangedInternal
 		{
 			// StartWith replays the current user on subscription, so a subscriber sees the active
 			// user at once instead of waiting for the next change.
 			get { return ModelFactoryForApi.Instance.ActiveSessionForApi.CurrentUserChanged.StartWith( ModelFactoryForApi.Instance.ActiveSessionForApi.CurrentUser ).Select( user => new Projector().CreateFrom( user ) ); }
 		}
+#endif
 
 		#endregion
 
 		#region ExternalOperations
 
-		private static IObservable<IxteMex.Api.Data.Common.ExternalOperationChangedEventArgs> ExternalOperationChangedInternal
+#if REPEAT_OF_NotificationService
+		// a repeat: the built copy stands in NotificationService.8.cs
+		private static IObservable<IxteMexApiV7::IxteMex.Api.Data.Common.ExternalOperationChangedEventArgs> ExternalOperationChangedInternal
 		{
 			get
 			{
 				return ServiceProviderFactory.ExternalOperations.Changes
-					.Select( e => new IxteMex.Api.Data.Common.ExternalOperationChangedEventArgs( e.PluginModuleId, e.ServiceName, e.OperationName, e.Registered ) );
+					.Select( e => new IxteMexApiV7::IxteMex.Api.Data.Common.ExternalOperationChangedEventArgs( e.PluginModuleId, e.ServiceName, e.OperationName, e.Registered ) );
 			}
 		}
+#endif
 
 		#endregion
 
 		#region RestaurantSectionChanged
 
-		private static IObservable<EntityChangedEventArgs<IxteMex.Api.Data.Organization.Sections.IRestaurantSection>> RestaurantSectionChangedInternal
+#if REPEAT_OF_NotificationService
+		// a repeat: the built copy stands in NotificationService.8.cs
+		private static IObservable<EntityChangedEventArgs<IxteMexApiV7::IxteMex.Api.Data.Organization.Sections.IRestaurantSection>> RestaurantSectionChangedInternal
 		{
 			get
 			{
@@ -186,22 +218,26 @@ namespace IxteMex.Api.V7
 				var sectionChangedByChangedSchema = Services.ServerEntities
 						.GetObserverableFor<IRestaurantSectionSchema>()
 						.SelectMany( schema => Services.ServerEntities.GetAll<IRestaurantSection>( section => section.SectionSchema == schema.Entity ) )
-						.Select( section => new CashServer.Services.EntityChangedEventArgs<IRestaurantSection>( section, CashServer.Services.EntityEventType.Insert ) );
+						.Select( section => new Brarovo.CashServer.Services.EntityChangedEventArgs<IRestaurantSection>( section, Brarovo.CashServer.Services.EntityEventType.Insert ) );
 
 				var sectionChangedBySelf = Services.ServerEntities.GetObserverableFor<IRestaurantSection>().Merge( sectionChangedByChangedSchema );
 
-				return sectionChangedBySelf.Select( e => new EntityChangedEventArgs<IxteMex.Api.Data.Organization.Sections.IRestaurantSection>( new Projector().CreateFrom( e.Entity ), e.EventType.ToApi() ) );
+				return sectionChangedBySelf.Select( e => new EntityChangedEventArgs<IxteMexApiV7::IxteMex.Api.Data.Organization.Sections.IRestaurantSection>( new Projector().CreateFrom( e.Entity ), e.EventType.ToApi() ) );
 			}
 		}
+#endif
 
 		#endregion
 
 		#region Utilities
 
+#if REPEAT_OF_NotificationService
+		// a repeat: the built copy stands in NotificationService.8.cs
 		private static UnexpectedInternalException CreateUnexpectedException( string message )
 		{
 			return new UnexpectedInternalException( message );
 		}
+#endif
 
 		#endregion
 
@@ -223,16 +259,18 @@ namespace IxteMex.Api.V7
 
 		#region RoleChanged
 
-		public IObservable<EntityChangedEventArgs<IxteMex.Api.Data.Security.IRole>> RoleChanged
+#if REPEAT_OF_NotificationService
+		// a repeat: the built copy stands in NotificationService.8.cs
+		public IObservable<EntityChangedEventArgs<IxteMexApiV7::IxteMex.Api.Data.Security.IRole>> RoleChanged
 		{
 			get
 			{
 				return
 					Services.ServerEntities.GetObserverableFor<IRole>().ObserveOn( Scheduler.Default ).Select(
 						e =>
-							new EntityChangedEventArgs<IxteMex.Api.Data.Security.IRole>(
+							new EntityChangedEventArgs<IxteMexApiV7::IxteMex.Api.Data.Security.IRole>(
 								new Projector().CreateFrom( e.Entity ),
-								e.EventType.ToApi() ) ).CatchToLog<EntityChangedEventArgs<IxteMex.Api.Data.Security.IRole>, UnexpectedInternalException>(
+								e.EventType.ToApi() ) ).CatchToLog<EntityChangedEventArgs<IxteMexApiV7::IxteMex.Api.Data.Security.IRole>, UnexpectedInternalException>(
 									this.plugin.Name,
 									"RoleChanged",
 									Log,
@@ -256,21 +294,24 @@ namespace IxteMex.Api.V7
 										} ).RemotableForever();
 			}
 		}
+#endif
 
 		#endregion
 
 		#region Table Changed notification
 
-		public IObservable<EntityChangedEventArgs<IxteMex.Api.Data.Organization.Sections.ITable>> TableChanged
+#if REPEAT_OF_NotificationService
+		// a repeat: the built copy stands in NotificationService.8.cs
+		public IObservable<EntityChangedEventArgs<IxteMexApiV7::IxteMex.Api.Data.Organization.Sections.ITable>> TableChanged
 		{
 			get
 			{
 				return
 					Services.ServerEntities.GetObserverableFor<ITable>().ObserveOn( Scheduler.Default ).Select(
 						e =>
-							new EntityChangedEventArgs<IxteMex.Api.Data.Organization.Sections.ITable>(
+							new EntityChangedEventArgs<IxteMexApiV7::IxteMex.Api.Data.Organization.Sections.ITable>(
 								new Projector().CreateFrom( e.Entity ),
-								e.EventType.ToApi() ) ).CatchToLog<EntityChangedEventArgs<IxteMex.Api.Data.Organization.Sections.ITable>, UnexpectedInternalException>(
+								e.EventType.ToApi() ) ).CatchToLog<EntityChangedEventArgs<IxteMexApiV7::IxteMex.Api.Data.Organization.Sections.ITable>, UnexpectedInternalException>(
 									this.plugin.Name,
 									"TableChanged",
 									Log,
@@ -292,21 +333,24 @@ namespace IxteMex.Api.V7
 										} ).RemotableForever();
 			}
 		}
+#endif
 
 		#endregion
 
 		#region Terminal Changed notification
 
-		public IObservable<EntityChangedEventArgs<IxteMex.Api.Data.Organization.ITerminal>> TerminalChanged
+#if REPEAT_OF_NotificationService
+		// a repeat: the built copy stands in NotificationService.8.cs
+		public IObservable<EntityChangedEventArgs<IxteMexApiV7::IxteMex.Api.Data.Organization.ITerminal>> TerminalChanged
 		{
 			get
 			{
 				return
 					Services.ServerEntities.GetObserverableFor<ITerminal>().ObserveOn( Scheduler.Default ).Select(
 						e =>
-							new EntityChangedEventArgs<IxteMex.Api.Data.Organization.ITerminal>(
+							new EntityChangedEventArgs<IxteMexApiV7::IxteMex.Api.Data.Organization.ITerminal>(
 								new Projector().CreateFrom( e.Entity ),
-								e.EventType.ToApi() ) ).CatchToLog<EntityChangedEventArgs<IxteMex.Api.Data.Organization.ITerminal>, UnexpectedInternalException>(
+								e.EventType.ToApi() ) ).CatchToLog<EntityChangedEventArgs<IxteMexApiV7::IxteMex.Api.Data.Organization.ITerminal>, UnexpectedInternalException>(
 									this.plugin.Name,
 									"TerminalChanged",
 									Log,
@@ -328,21 +372,24 @@ namespace IxteMex.Api.V7
 										} ).RemotableForever();
 			}
 		}
+#endif
 
 		#endregion
 
 		#region OrderType Changed notification
 
-		public IObservable<EntityChangedEventArgs<IxteMex.Api.Data.Organization.IOrderType>> OrderTypeChanged
+#if REPEAT_OF_NotificationService
+		// a repeat: the built copy stands in NotificationService.8.cs
+		public IObservable<EntityChangedEventArgs<IxteMexApiV7::IxteMex.Api.Data.Organization.IOrderType>> OrderTypeChanged
 		{
 			get
 			{
 				return
 					Services.ServerEntities.GetObserverableFor<IOrderType>().ObserveOn( Scheduler.Default ).Select(
 						e =>
-							new EntityChangedEventArgs<IxteMex.Api.Data.Organization.IOrderType>(
+							new EntityChangedEventArgs<IxteMexApiV7::IxteMex.Api.Data.Organization.IOrderType>(
 								new Projector().CreateFrom( e.Entity ),
-								e.EventType.ToApi() ) ).CatchToLog<EntityChangedEventArgs<IxteMex.Api.Data.Organization.IOrderType>, UnexpectedInternalException>(
+								e.EventType.ToApi() ) ).CatchToLog<EntityChangedEventArgs<IxteMexApiV7::IxteMex.Api.Data.Organization.IOrderType>, UnexpectedInternalException>(
 									this.plugin.Name,
 									"OrderTypeChanged",
 									Log,
@@ -364,6 +411,7 @@ namespace IxteMex.Api.V7
 										} ).RemotableForever();
 			}
 		}
+#endif
 
 		#endregion
 	}

@@ -1,3 +1,4 @@
+extern alias IxteMexApiV7;
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -20,31 +21,37 @@ using Brarovo.Data.Core;
 using Brarovo.Framework.Common;
 using Brarovo.Framework.Common.CardProcessor;
 using IxteMex.Api;
-using IxteMex.Api.Data.Cheques;
-using IxteMex.Api.Data.Common;
-using IxteMex.Api.Data.Orders;
-using IxteMex.Api.Data.Organization;
-using IxteMex.Api.Data.Payments;
-using IxteMex.Api.Data.Screens;
+using IxteMexApiV7::IxteMex.Api;
+using IxteMexApiV7::IxteMex.Api.Data.Cheques;
+using IxteMexApiV7::IxteMex.Api.Data.Common;
+using IxteMexApiV7::IxteMex.Api.Data.Orders;
+using IxteMexApiV7::IxteMex.Api.Data.Organization;
+using IxteMexApiV7::IxteMex.Api.Data.Payments;
+using IxteMexApiV7::IxteMex.Api.Data.Screens;
 using IxteMex.Api.Ipc;
-using IxteMex.Api.Data.Security;
-using IxteMex.Api.Data.View;
+using IxteMexApiV7::IxteMex.Api.Data.Security;
+using IxteMexApiV7::IxteMex.Api.Data.View;
 using IxteMex.Api.Extensions;
-using IxteMex.Api.OperationContexts;
-using IxteMex.Api.RemotingHelpers;
-using IxteMex.Api.UI;
+using IxteMexApiV7::IxteMex.Api.Extensions;
+using IxteMexApiV7::IxteMex.Api.OperationContexts;
+using IxteMexApiV7::IxteMex.Api.RemotingHelpers;
+using IxteMexApiV7::IxteMex.Api.UI;
 using IxteMex.Api.V7.Data;
 using IxteMex.Api.V7.Data.Screens;
 using IxteMex.Api.V7.Extensions;
 using IxteMex.Api.V7.OperationContexts;
 using log4net;
 using UnknownScreen = IxteMex.Api.V7.Data.Screens.UnknownScreen;
-using IUser = IxteMex.Api.Data.Security.IUser;
-using IPointOfSale = IxteMex.Api.Data.Organization.IPointOfSale;
-using PaymentScreenUpdatedContext = IxteMex.Api.OperationContexts.PaymentScreenUpdatedContext;
+using IUser = IxteMexApiV7::IxteMex.Api.Data.Security.IUser;
+using IPointOfSale = IxteMexApiV7::IxteMex.Api.Data.Organization.IPointOfSale;
+using PaymentScreenUpdatedContext = IxteMexApiV7::IxteMex.Api.OperationContexts.PaymentScreenUpdatedContext;
+using BillCheque = IxteMexApiV7::IxteMex.Api.Data.Cheques.BillCheque;
+using PaymentSplitMode = Brarovo.CashServer.Services.Data.PaymentSplitMode;
 
 namespace IxteMex.Api.V7
 {
+    using IxteMexApiV7::IxteMex.Api;
+    using IReceiptPrinter = IxteMexApiV7::IxteMex.Api.Extensions.IReceiptPrinter;
     /// <summary>
     ///     Предоставляет уведомления прикладным плагинам о действиях пользователя.
     /// </summary>
@@ -507,7 +514,7 @@ namespace IxteMex.Api.V7
             // gets the same viewManager and context wrapper, so a change one handler makes to the
             // context is visible to the next.
             return CallHandlers(navigatingToPaymentScreenSubscriptions, "NavigatingToPaymentScreen",
-                ExtensionPoints.MoveOrderBetweenSections, baseOrder.Id, pointOfSale, token, 
+                ExtensionPoints.NavigatingToPaymentScreen, baseOrder.Id, pointOfSale, token, 
                 (subscription, order, apiPointOfSale, operationService) =>
                 subscription.Handler.Invoke((order, apiPointOfSale, operationService, viewManager, contextWrapper)));
         }
@@ -537,7 +544,7 @@ namespace IxteMex.Api.V7
             // The e-invoice flag is taken from the first guest entry only in All split mode, and
             // First() throws if PaymentSplitGuestInfos is empty in that mode. In any other mode
             // the flag is false and the guest list is never read.
-            var apiContext = new IxteMex.Api.OperationContexts.PaymentScreenUpdatedContext(baseOrder.Id,
+            var apiContext = new IxteMexApiV7::IxteMex.Api.OperationContexts.PaymentScreenUpdatedContext(baseOrder.Id,
                 (context.PaymentSplitMode == PaymentSplitMode.All) && context.PaymentSplitGuestInfos.First().IsEInvoice,
                 context.PaymentSplitMode.ToApiPaymentSplitMode(),
                 context.Payments.Select(item => p.CreateFrom(item, baseOrder)).ToList());
@@ -598,7 +605,7 @@ namespace IxteMex.Api.V7
         {
             using var viewManager = GetViewManagerOrNull(changeProgressBarMessage);
             // Messages from OperateOrder are discarded; this event cannot cancel anything.
-            CallHandlers(serviceChequePrintedSubscriptions, "ServiceChequePrinted", ExtensionPoints.SendOrderToDeliveryGuests, baseOrder.Id, token,
+            CallHandlers(serviceChequePrintedSubscriptions, "ServiceChequePrinted", ExtensionPoints.ServiceChequePrinted, baseOrder.Id, token,
                 (subscription, order, operationService) => subscription.Handler.Invoke((order, operationService, viewManager)));
         }
 
@@ -634,7 +641,7 @@ namespace IxteMex.Api.V7
             {
                 // The Payment extension point is used. The projector passed here is ignored by
                 // this overload and is only used for the user.
-                return CallHandlers(beforeOrderBillSubscriptions, "BeforeOrderBill", ExtensionPoints.Payment,
+                return CallHandlers(beforeOrderBillSubscriptions, "BeforeOrderBill", ExtensionPoints.BeforeOrderBill,
                     baseOrder.Id, token, (subscription, order, operationService) => subscription.Handler.Invoke((order, apiUser, operationService, viewManager)), projector);
             }
         }
@@ -909,7 +916,7 @@ namespace IxteMex.Api.V7
             // Uses the CreditCardPayment extension point for barcode scanning too. Returns true
             // only when a handler reports the barcode as handled, and stops calling the remaining
             // handlers at that point.
-            return CallHandlersUntilHandled(orderEditBarcodeScannedSubscriptions, "OrderEditBarcodeScanned", baseOrder.Id, ExtensionPoints.CreditCardPayment,
+            return CallHandlersUntilHandled(orderEditBarcodeScannedSubscriptions, "OrderEditBarcodeScanned", baseOrder.Id, ExtensionPoints.OrderEditor,
                 token, changeProgressBarMessage, (s, order, os, vm) =>
                     s.Handler.Invoke((barcode, order, os, vm)));
         }
@@ -934,7 +941,7 @@ namespace IxteMex.Api.V7
         /// <returns>True, if the hanlders have completed successfully, otherwise false</returns>
         public bool OnOrderEditCardSlided(CardInputResult card, IBaseOrder baseOrder, ILockedObjectsToken token, Action<string> changeProgressBarMessage)
         {
-            return CallHandlersUntilHandled(orderEditCardSlidedSubscriptions, "OrderEditCardSlided", baseOrder.Id, ExtensionPoints.CreditCardPayment,
+            return CallHandlersUntilHandled(orderEditCardSlidedSubscriptions, "OrderEditCardSlided", baseOrder.Id, ExtensionPoints.OrderEditor,
                 token, changeProgressBarMessage, (s, order, os, vm) =>
                     s.Handler.Invoke((card.ToApi(), order, os, vm)));
         }
@@ -963,7 +970,7 @@ namespace IxteMex.Api.V7
                 // Returned messages come from OperateOrder. paymentItems is not passed to
                 // handlers.
                 return CallHandlers(beforeDoChequeSubscriptions, "BeforeDoCheque",
-                    ExtensionPoints.PrepareBillAndReconciliation, orderId, token, (s, order, operationService) =>
+                    ExtensionPoints.BeforeDoCheque, orderId, token, (s, order, operationService) =>
                         s.Handler.Invoke((order, operationService, viewManager)));
             }
         }
@@ -1016,7 +1023,7 @@ namespace IxteMex.Api.V7
         ///     Internal method for notifying subscribers
         /// </summary>
         /// <param name="culture">Culture information</param>
-        public void OnCurrentCultureChanged((CultureInfo Old, CultureInfo New) culture)
+        public void OnCurrentCultureChanged((CultureInfo currentCulture, CultureInfo currentUICulture) culture)
         {
             // Skips the call entirely when there are no handlers. The tuple's element names are
             // not passed to handlers, which receive old and new in that order.

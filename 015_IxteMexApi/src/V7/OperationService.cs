@@ -1,3 +1,4 @@
+extern alias IxteMexApiV7;
 #region Usings
 
 using System;
@@ -12,29 +13,37 @@ using Brarovo.CashServer.Services.Data.Orders;
 using Brarovo.CashServer.Services.Extensions;
 using Brarovo.Data;
 using Brarovo.Framework.Common;
-using IxteMex.Api.Data.Device;
-using IxteMex.Api.Data.Kitchen;
-using IxteMex.Api.Data.Orders;
-using IxteMex.Api.Data.Organization;
-using IxteMex.Api.Data.Payments;
-using IxteMex.Api.Data.Security;
-using IxteMex.Api.Exceptions;
+using IxteMexApiV7::IxteMex.Api.Data.Device;
+using IxteMexApiV7::IxteMex.Api.Data.Kitchen;
+using IxteMexApiV7::IxteMex.Api.Data.Orders;
+using IxteMexApiV7::IxteMex.Api.Data.Organization;
+using IxteMexApiV7::IxteMex.Api.Data.Payments;
+using IxteMexApiV7::IxteMex.Api.Data.Security;
+using IxteMexApiV7::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
+using IxteMexApiV7::IxteMex.Api.Extensions;
 using IxteMex.Api.Ipc;
 using IxteMex.Api.V7.Data;
 using IxteMex.Api.V7.Data.Organization;
-using IPointOfSale = IxteMex.Api.Data.Organization.IPointOfSale;
-using IPaymentType = IxteMex.Api.Data.Payments.IPaymentType;
-using IUser = IxteMex.Api.Data.Security.IUser;
-using IRole = IxteMex.Api.Data.Security.IRole;
-using IAllergenGroup = IxteMex.Api.Data.Orders.IAllergenGroup;
+using IPointOfSale = IxteMexApiV7::IxteMex.Api.Data.Organization.IPointOfSale;
+using IPaymentType = IxteMexApiV7::IxteMex.Api.Data.Payments.IPaymentType;
+using IUser = IxteMexApiV7::IxteMex.Api.Data.Security.IUser;
+using IRole = IxteMexApiV7::IxteMex.Api.Data.Security.IRole;
+using IAllergenGroup = IxteMexApiV7::IxteMex.Api.Data.Orders.IAllergenGroup;
+using ICafeSession = IxteMexApiV7::IxteMex.Api.Data.Device.ICafeSession;
+using IDeliverySettings = Brarovo.CashServer.Services.Data.IDeliverySettings;
+using IDonationType = Brarovo.CashServer.Services.Data.IDonationType;
 
 #endregion
 
 namespace IxteMex.Api.V7
 {
+    using IxteMexApiV7::IxteMex.Api;
+    using OrderStatus = Brarovo.CashServer.Services.Data.OrderStatus;
     internal sealed partial class OperationService : DisconnectableMarshalByRefObject, IOperationService
     {
+        private static readonly log4net.ILog Log = Brarovo.Framework.Common.LogFactory.Instance.GetLogger(typeof(OperationService));
+
         #region IOperationService members
 
         IReadOnlyList<IPointOfSale> IOperationService.GetTerminalsGroupPointsOfSale(ITerminalsGroup terminalsGroup)
@@ -263,6 +272,30 @@ namespace IxteMex.Api.V7
 
         #endregion
 
+        #region Fields
+
+        /// <summary>The plug-in this service serves; its name goes into traces and errors.</summary>
+        private readonly IPluginHost plugin;
+
+        private readonly ExtensionPoints extensionPoint;
+
+        /// <summary>The caller's locks.</summary>
+        private ILockedObjectsToken lockedObjectsToken;
+
+        /// <summary>Held for reading by the calls (PreventDisposing), for writing by Dispose.</summary>
+        private readonly ReaderWriterLockSlim disposingLock;
+
+        /// <summary>
+        /// The locks a continuous service keeps until it is disposed; null when the service is not
+        /// continuous.
+        /// </summary>
+        private volatile CompositeDisposable continuousLocks;
+
+        /// <summary>The number of the last edit session handed out.</summary>
+        private int editSessionCounter;
+
+        #endregion
+
         #region Ctor & Dispose
 
         /// <summary>
@@ -313,6 +346,21 @@ namespace IxteMex.Api.V7
 
         #endregion
 
+        /// <summary>
+        /// The read lock is taken before Disposed is checked, so disposal cannot finish between the
+        /// check and the caller's work. If the object is already disposed, the lock is released
+        /// before throwing.
+        /// </summary>
+        private ReaderWriterLockSlimExtensions.ReadLock PreventDisposing()
+        {
+            var readLock = disposingLock.GetReadLock();
+            if (!Disposed)
+                return readLock;
+
+            readLock.Dispose();
+            throw new ObjectDisposedException(string.Format("{0} ({1})", GetType().Name, extensionPoint));
+        }
+
         #region Private static properties
 
         private static IServiceFactory Services
@@ -328,14 +376,14 @@ namespace IxteMex.Api.V7
         {
             // A failed PIN check is turned into a SecurityException that carries the message from
             // the authentication layer.
-            return plugin.Authentication.AuthenticateByPin(pin,
-                message => new SecurityException("Failed authentication. Message: " + message));
+            return (ICredentials)plugin.Authentication.AuthenticateByPin(pin,
+                message => new System.Security.SecurityException("Failed authentication. Message: " + message));
         }
 
         private Brarovo.CashServer.Services.Data.IUser GetUser(ICredentials credentials)
         {
             return plugin.Authentication.GetUser(credentials.Id,
-                () => new SecurityException("User not found"));
+                () => new System.Security.SecurityException("User not found"));
         }
 
         private static IEnumerable<Brarovo.CashServer.Services.Data.IPointOfSale> GetCurrentTerminalPointsOfSale()

@@ -1,24 +1,28 @@
+extern alias IxteMexApiV7;
 using System;
 using System.Collections.Generic;
 using log4net;
 using Microsoft.Extensions.Logging;
 using Brarovo.CashServer.Services.Data.LockInfo;
 using Brarovo.Framework.Common;
-using IxteMex.Api.Data.Assortment;
-using IxteMex.Api.Data.Cheques;
-using IxteMex.Api.Data.Device;
-using IxteMex.Api.Data.Orders;
-using IxteMex.Api.Data.Print;
-using IxteMex.Api.Data.Security;
+using IxteMexApiV7::IxteMex.Api.Data.Assortment;
+using IxteMexApiV7::IxteMex.Api.Data.Cheques;
+using IxteMexApiV7::IxteMex.Api.Data.Device;
+using IxteMexApiV7::IxteMex.Api.Data.Orders;
+using IxteMexApiV7::IxteMex.Api.Data.Print;
+using IxteMexApiV7::IxteMex.Api.Data.Security;
 using IxteMex.Api.Extensions;
-using IxteMex.Api.RemotingHelpers;
-using IxteMex.Api.UI;
+using IxteMexApiV7::IxteMex.Api.Extensions;
+using IxteMexApiV7::IxteMex.Api.RemotingHelpers;
+using IxteMexApiV7::IxteMex.Api.UI;
 using IxteMex.Api.V7.Data;
 using IxteMex.Api.V7.Helpers;
 using Brarovo.Telemetry;
 
 namespace IxteMex.Api.V7
 {
+    using IxteMexApiV7::IxteMex.Api;
+    using IReceiptPrinter = IxteMexApiV7::IxteMex.Api.Extensions.IReceiptPrinter;
     internal sealed partial class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal
     {
         /// <summary>
@@ -36,7 +40,7 @@ namespace IxteMex.Api.V7
             // Only the default operation service may delete kitchen order items. A service handed
             // to a notification event handler has a non-Nothing extension point and is refused
             // before any metric is recorded.
-            if (extensionPoint != ExtensionPoints.Nothing)
+            if (extensionPoint != ExtensionPoints.None)
                 throw new InvalidOperationException($"Method “DeleteKitchenOrderItems” cannot be called using operation service of notification event handler, use default operation service.");
             
             // PreventDisposing wraps the metric and the inner call, so the service is held for the
@@ -129,7 +133,7 @@ namespace IxteMex.Api.V7
                 return CheckPermissions(user_V4, permissionCodes, checkMode, role_V4); }
         }
 
-        IDisposable IOperationServiceInternal.AddButtonToPluginsMenu(String caption, IRemotableAction<(IViewManager viewManager, IReceiptPrinter)> callback)
+        IDisposable IOperationServiceInternal.AddButtonToPluginsMenu(String caption, IRemotableAction<(IViewManager viewManager, IReceiptPrinter receiptPrinter)> callback)
         {
             if (caption == null)
                 throw new ArgumentNullException(nameof(caption));

@@ -1,3 +1,4 @@
+extern alias IxteMexApiV7;
 using System;
 using System.Linq;
 using System.Collections.Generic;
@@ -7,12 +8,9 @@ using System.Reactive.Threading.Tasks;
 using Brarovo.CashServer.Services;
 using Brarovo.CashServer.Services.Data;
 using Brarovo.CashServer.Services.Data.Kitchen;
-using Brarovo.CashServer.Services.Data.PaymentTransactions;
 using Brarovo.CashServer.Services.Extensions;
 using Brarovo.CashServer.Services.Helpers;
 using Brarovo.CashServer.Services.Kitchen;
-using Brarovo.CashServer.Services.Ordering;
-using Brarovo.CashServer.Services.PaymentTransactions;
 using Brarovo.Data.Orders;
 using Brarovo.Data.PaymentTransactions;
 using Brarovo.Framework.Common;
@@ -20,21 +18,19 @@ using Brarovo.Framework.Config;
 using Brarovo.Framework.Data;
 using Brarovo.Framework.Serialization.XmlRpc.Marshalling.Registration;
 using Brarovo.Framework.Services;
-using IxteMex.Api.Data.Common;
-using IxteMex.Api.Exceptions;
+using IxteMexApiV7::IxteMex.Api.Data.Common;
+using IxteMexApiV7::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
-using IxteMex.Api.UI;
-using Brarovo.CashServer.Services.Data.PaymentTransactions.Fiscal.FiscalPrinters;
+using IxteMexApiV7::IxteMex.Api.Extensions;
+using IxteMexApiV7::IxteMex.Api.UI;
 using Brarovo.Data;
-using IxteMex.Api.Data.Kitchen;
+using IxteMexApiV7::IxteMex.Api.Data.Kitchen;
 using IxteMex.Api.V7.Data;
 using IxteMex.Api.V7.Data.Orders;
-using IOrder = IxteMex.Api.Data.Orders.IOrder;
+using IOrder = IxteMexApiV7::IxteMex.Api.Data.Orders.IOrder;
 using IxteMex.Api.V7.Extensions;
 using Brarovo.Telemetry;
-using IWorkplace = Brarovo.CashServer.Services.Data.IWorkplace;
-using IWorkplaceIdentInfo = Brarovo.CashServer.Services.Data.IWorkplaceIdentInfo;
-using IDelivery = IxteMex.Api.Data.Orders.IDelivery;
+using IDelivery = IxteMexApiV7::IxteMex.Api.Data.Orders.IDelivery;
 using PastOrder = IxteMex.Api.V7.Data.Orders.PastOrder;
 using PastOrderItem = IxteMex.Api.V7.Data.Orders.PastOrderItem;
 using PastOrderPayment = IxteMex.Api.V7.Data.Orders.PastOrderPayment;
@@ -48,6 +44,9 @@ using Brarovo.Common.Extensions;
 using Brarovo.Data.Kitchen;
 
 namespace IxteMex.Api.V7 {
+    using IxteMexApiV7::IxteMex.Api;
+    using BrarovoServiceException = Brarovo.Data.BrarovoServiceException;
+    using EntityEventType = Brarovo.CashServer.Services.EntityEventType;
     internal sealed partial class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal {
         private static PastOrder GetPastOrder(Guid orderId, int orderNumber)
         {
@@ -85,8 +84,8 @@ namespace IxteMex.Api.V7 {
                                 Price = item.Price,
                                 SumWithDiscounts = item.SumWithDiscounts,
                                 SumWithoutDiscounts = item.SumWithoutDiscounts,
-                                Product = projector.CreateFrom(Services.ServerEntities.Get<CashServer.Services.Data.IProduct>(item.Product.Id)),
-                                ProductSize = item.ProductSize == null ? null : projector.CreateFrom(Services.ServerEntities.TryGet<CashServer.Services.Data.IProductSize>(item.ProductSize.Id))
+                                Product = projector.CreateFrom(Services.ServerEntities.Get<Brarovo.CashServer.Services.Data.IProduct>(item.Product.Id)),
+                                ProductSize = item.ProductSize == null ? null : projector.CreateFrom(Services.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IProductSize>(item.ProductSize.Id))
                             }).ToList(),
                     Payments = pastOrder.Payments
                         .Select(payment =>
@@ -112,7 +111,7 @@ namespace IxteMex.Api.V7 {
             }
         }
 
-        private static bool ChangeKitchenOrderItemsProcessingStatus(IKitchenOrder order, IReadOnlyList<Api.Data.Kitchen.IKitchenOrderCookingItem> cookingItems, IReadOnlyList<Api.Data.Kitchen.IKitchenOrderModifierItem> separateModifiers, KitchenOrderItemProcessingStatus newStatus)
+        private static bool ChangeKitchenOrderItemsProcessingStatus(IKitchenOrder order, IReadOnlyList<IxteMexApiV7::IxteMex.Api.Data.Kitchen.IKitchenOrderCookingItem> cookingItems, IReadOnlyList<IxteMexApiV7::IxteMex.Api.Data.Kitchen.IKitchenOrderModifierItem> separateModifiers, KitchenOrderItemProcessingStatus newStatus)
         {
             // Either list may be empty, but not both. Null elements are rejected next, before any
             // id is read.
@@ -139,7 +138,7 @@ namespace IxteMex.Api.V7 {
             var missingId = leftOuterJoin.Where(p => p.Second.IsEmpty).Select(p => (Guid?) p.First).FirstOrDefault();
             if (missingId.HasValue)
             {
-                throw new EntityNotFoundException(missingId.Value, cookingItems.Any(i => i.Id == missingId.Value) ? typeof(Api.Data.Kitchen.IKitchenOrderCookingItem) : typeof(Api.Data.Kitchen.IKitchenOrderModifierItem));
+                throw new EntityNotFoundException(missingId.Value, cookingItems.Any(i => i.Id == missingId.Value) ? typeof(IxteMexApiV7::IxteMex.Api.Data.Kitchen.IKitchenOrderCookingItem) : typeof(IxteMexApiV7::IxteMex.Api.Data.Kitchen.IKitchenOrderModifierItem));
             }
 
             // Safe to read Value here, because every pair is known to have a match after the check
@@ -222,7 +221,7 @@ namespace IxteMex.Api.V7 {
             }
         }
 
-        private static IReadOnlyList<KitchenStatusInfo> GetAvailableKitchenStatuses(CashServer.Services.Data.IRestaurantSection restaurantSection)
+        private static IReadOnlyList<KitchenStatusInfo> GetAvailableKitchenStatuses(Brarovo.CashServer.Services.Data.IRestaurantSection restaurantSection)
             => GetAvailableKitchenStatusesCore(restaurantSection.CookingScenario).Select(x => new KitchenStatusInfo(x.ToApi(), restaurantSection.CookingScenario.GetStatusName(x))).ToList();
     }
 }

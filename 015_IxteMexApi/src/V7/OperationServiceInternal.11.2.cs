@@ -1,28 +1,34 @@
+extern alias IxteMexApiV7;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using log4net;
 using Brarovo.CashServer.Services;
-using IxteMex.Api.Devices;
-using IxteMex.Api.Data.Assortment;
-using IxteMex.Api.Data.Common;
-using IxteMex.Api.Data.Orders;
-using IxteMex.Api.Data.Payments;
-using IxteMex.Api.Data.Security;
-using IxteMex.Api.Data.Brd;
-using IxteMex.Api.Exceptions;
+using IxteMexApiV7::IxteMex.Api.Devices;
+using IxteMexApiV7::IxteMex.Api.Data.Assortment;
+using IxteMexApiV7::IxteMex.Api.Data.Common;
+using IxteMexApiV7::IxteMex.Api.Data.Orders;
+using IxteMexApiV7::IxteMex.Api.Data.Payments;
+using IxteMexApiV7::IxteMex.Api.Data.Security;
+using IxteMexApiV7::IxteMex.Api.Data.Brd;
+using IxteMexApiV7::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
-using IxteMex.Api.RemotingHelpers;
+using IxteMexApiV7::IxteMex.Api.Extensions;
+using IxteMexApiV7::IxteMex.Api.RemotingHelpers;
 using IxteMex.Api.V7.Data;
 using Brarovo.Framework.Common;
+using Brarovo.Framework.Common.Log;
 using Brarovo.Telemetry;
-using IPreliminaryOrder = IxteMex.Api.Data.PreliminaryOrders.IPreliminaryOrder;
-using PreliminaryOrderItemProduct = IxteMex.Api.Data.DataTransferObjects.PreliminaryOrderItemProduct;
+using IPreliminaryOrder = IxteMexApiV7::IxteMex.Api.Data.PreliminaryOrders.IPreliminaryOrder;
+using PreliminaryOrderItemProduct = IxteMexApiV7::IxteMex.Api.Data.DataTransferObjects.PreliminaryOrderItemProduct;
 
 namespace IxteMex.Api.V7
 {
+	using IxteMexApiV7::IxteMex.Api;
     internal sealed partial class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal
     {
+#if REPEAT_OF_OperationServiceInternal
+        // a repeat: the built copy stands in OperationServiceInternal.7.2.cs
         IDisposable IOperationServiceInternal.RegisterPaymentSystem(IPaymentProcessor paymentProcessor, bool canProcessPaymentReturnWithoutOrder)
 	        
         {
@@ -132,6 +138,7 @@ namespace IxteMex.Api.V7
                 return result;
             }
         }
+#endif
 
         IDisposable IOperationServiceInternal.RegisterExternalCourierServicesProvider(string providerId, RemotableFunc<(Guid courierServiceId, string courierServiceName)[]> getServicesCallback)
 	        
@@ -192,6 +199,8 @@ namespace IxteMex.Api.V7
             }
         }
 
+#if REPEAT_OF_OperationServiceInternal
+        // a repeat: the built copy stands in OperationServiceInternal.7.2.cs
         void IOperationServiceInternal.DeleteOrder(ICredentials credentials, IOrder order)
 	        
         {
@@ -362,6 +371,7 @@ namespace IxteMex.Api.V7
                 return returnValue;
             }
         }
+#endif
 
         IReadOnlyList<IPreliminaryOrder> IOperationServiceInternal.GetPreliminaryOrders()
 	        
@@ -423,6 +433,8 @@ namespace IxteMex.Api.V7
             }
         }
 
+#if REPEAT_OF_OperationServiceInternal
+        // a repeat: the built copy stands in OperationServiceInternal.8.2.cs
         IPreliminaryOrder IOperationServiceInternal.CreatePreliminaryOrder(string number, string originName, IReadOnlyList<PreliminaryOrderItemProduct> products)
 	        
         {
@@ -449,6 +461,7 @@ namespace IxteMex.Api.V7
                 return returnValue;
             }
         }
+#endif
 
         void IOperationServiceInternal.DeletePreliminaryOrder(IPreliminaryOrder order)
 	        
@@ -474,6 +487,8 @@ namespace IxteMex.Api.V7
             }
         }
 
+#if REPEAT_OF_OperationServiceInternal
+        // a repeat: the built copy stands in OperationServiceInternal.8.2.cs
         void IOperationServiceInternal.ChangePreliminaryOrder(IPreliminaryOrder order, string newNumber, string newOriginName, IReadOnlyList<PreliminaryOrderItemProduct> newProducts)
 	        
         {
@@ -503,6 +518,7 @@ namespace IxteMex.Api.V7
                 Log.Trace(string.Format("End method ChangePreliminaryOrder from plugin “{0}” ({1})", plugin.Name, callId));
             }
         }
+#endif
 
     }
 }

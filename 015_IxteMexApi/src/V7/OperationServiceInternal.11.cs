@@ -1,3 +1,4 @@
+extern alias IxteMexApiV7;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -13,29 +14,34 @@ using Brarovo.CashServer.Services.Data.Deliveries;
 using Brarovo.CashServer.Services.Data.Orders;
 using Brarovo.CashServer.Services.Extensions;
 using Brarovo.Data.DataTransferObject;
-using IxteMex.Api.Data.Common;
-using IxteMex.Api.Data.DataTransferObjects;
-using IxteMex.Api.Data.Orders;
+using IxteMexApiV7::IxteMex.Api.Data.Common;
+using IxteMexApiV7::IxteMex.Api.Data.DataTransferObjects;
+using IxteMexApiV7::IxteMex.Api.Data.Orders;
 using IxteMex.Api.Extensions;
-using IxteMex.Api.UI;
+using IxteMexApiV7::IxteMex.Api.Extensions;
+using IxteMexApiV7::IxteMex.Api.UI;
 using IxteMex.Api.V7.Extensions;
-using ApiKitchenOrderDto = IxteMex.Api.Data.Kitchen.KitchenOrderDto;
-using ApiKitchenOrderCookingItemDto = IxteMex.Api.Data.Kitchen.IKitchenOrderCookingItemDto;
-using ApiKitchenOrderCompoundItemDto = IxteMex.Api.Data.Kitchen.KitchenOrderCompoundItemDto;
-using ApiKitchenOrderCompoundItemComponentDto = IxteMex.Api.Data.Kitchen.KitchenOrderCompoundItemComponentDto;
-using ApiKitchenOrderModifierItemDto = IxteMex.Api.Data.Kitchen.KitchenOrderModifierItemDto;
-using ApiKitchenOrderProductItemDto = IxteMex.Api.Data.Kitchen.KitchenOrderProductItemDto;
-using SmsSendingResultDto = IxteMex.Api.Data.DataTransferObjects.SmsSendingResultDto;
-using IxteMex.Api.Exceptions;
+using ApiKitchenOrderDto = IxteMexApiV7::IxteMex.Api.Data.Kitchen.KitchenOrderDto;
+using ApiKitchenOrderCookingItemDto = IxteMexApiV7::IxteMex.Api.Data.Kitchen.IKitchenOrderCookingItemDto;
+using ApiKitchenOrderCompoundItemDto = IxteMexApiV7::IxteMex.Api.Data.Kitchen.KitchenOrderCompoundItemDto;
+using ApiKitchenOrderCompoundItemComponentDto = IxteMexApiV7::IxteMex.Api.Data.Kitchen.KitchenOrderCompoundItemComponentDto;
+using ApiKitchenOrderModifierItemDto = IxteMexApiV7::IxteMex.Api.Data.Kitchen.KitchenOrderModifierItemDto;
+using ApiKitchenOrderProductItemDto = IxteMexApiV7::IxteMex.Api.Data.Kitchen.KitchenOrderProductItemDto;
+using SmsSendingResultDto = IxteMexApiV7::IxteMex.Api.Data.DataTransferObjects.SmsSendingResultDto;
+using IxteMexApiV7::IxteMex.Api.Exceptions;
 using NRConverter = IxteMex.Api.V7.Editors.EditSessionWriter;
 using Brarovo.Data.Survey;
 using Brarovo.CashServer.Services.Data.LockInfo;
-using Brarovo.CashServer.Services.Data.Balances;
-using Brarovo.CashServer.Services.Data.Shared;
 using Brarovo.Data.MoneyOperation;
+using KitchenProductCookingStatus = Brarovo.CashServer.Services.KitchenProductCookingStatus;
+using IAllergenGroup = Brarovo.CashServer.Services.Data.IAllergenGroup;
 
 namespace IxteMex.Api.V7
 {
+	using IxteMexApiV7::IxteMex.Api;
+	using IDeliveryOrder = Brarovo.CashServer.Services.Data.Deliveries.IDeliveryOrder;
+	using BrarovoServiceException = Brarovo.Data.BrarovoServiceException;
+	using IDelivery = Brarovo.CashServer.Services.Data.IDelivery;
 	internal sealed partial class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal
 	{
 		private static IEnumerable<KitchenProductCookingStatus> GetAvailableKitchenStatusesCore(IProductCookingScenario scenario)
@@ -297,7 +303,7 @@ namespace IxteMex.Api.V7
 				throw new ArgumentException("The restaurant uses roles (UsePersonalRoles is true), therefore the role must be specified", nameof(role));
 
 			if (!user.GetAvailableRoles(now).Contains(role))
-				throw new ArgumentException($"The role {role.Name} ({((Framework.Data.IWithId<Guid>) role).Id}) isn't available for the user {user.Name} ({((Framework.Data.IWithId<Guid>) user).Id}).", nameof(role));
+				throw new ArgumentException($"The role {role.Name} ({((Brarovo.Framework.Data.IWithId<Guid>) role).Id}) isn't available for the user {user.Name} ({((Brarovo.Framework.Data.IWithId<Guid>) user).Id}).", nameof(role));
 		}
 
 		private static void CheckPersonalSessionManagementPermission(IUser user, bool isOpeningSession, IUser authorizedUser)
@@ -387,7 +393,7 @@ namespace IxteMex.Api.V7
 
 		private void TryEditCurrentOrder(Action<(IOrder Order, IOperationService operationService, IViewManager viewManager)> callback)
 		{
-			Exception exceptionFromCallback = null;
+			System.Runtime.ExceptionServices.ExceptionDispatchInfo exceptionFromCallback = null;
 			// The callback is wrapped so that an exception from plugin code is stored rather than
 			// thrown. The screen handler still gets a screen to navigate to, and the exception is
 			// rethrown on this thread once the handler has finished.
@@ -400,7 +406,7 @@ namespace IxteMex.Api.V7
 				}
 				catch (Exception e)
 				{
-					exceptionFromCallback = e;
+					exceptionFromCallback = System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(e);
 				}
 
 				return lockedObjectsToken.GetResourceService().GetScreenToNavigate();

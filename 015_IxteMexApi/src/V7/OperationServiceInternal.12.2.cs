@@ -1,3 +1,4 @@
+extern alias IxteMexApiV7;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -6,22 +7,24 @@ using Brarovo.Framework.Common.Log;
 using Brarovo.Framework.Attributes.JetBrains;
 using Brarovo.Telemetry;
 
-using IxteMex.Api.Data.Orders;
-using IxteMex.Api.Data.Brd;
-using IxteMex.Api.Data.Security;
-using IxteMex.Api.Data.Organization;
-using IxteMex.Api.Data.Organization.Sections;
+using IxteMexApiV7::IxteMex.Api.Data.Orders;
+using IxteMexApiV7::IxteMex.Api.Data.Brd;
+using IxteMexApiV7::IxteMex.Api.Data.Security;
+using IxteMexApiV7::IxteMex.Api.Data.Organization;
+using IxteMexApiV7::IxteMex.Api.Data.Organization.Sections;
 using IxteMex.Api.Extensions;
-using IxteMex.Api.Data.Print;
-using PrinterService = global::Brarovo.CashServer.Services.PrinterService;
+using IxteMexApiV7::IxteMex.Api.Extensions;
+using IxteMexApiV7::IxteMex.Api.Data.Print;
+using PrinterService = IxteMex.Api.Print.PrinterService;
 using Document = global::IxteMex.Api.Data.Print.Document;
-using IxteMex.Api.Data.Device.Tasks;
-using IxteMex.Api.Data.Device;
+using IxteMexApiV7::IxteMex.Api.Data.Device.Tasks;
+using IxteMexApiV7::IxteMex.Api.Data.Device;
 
 #region Auto-generated
 namespace IxteMex.Api.V7
 #endregion
 {
+    using IxteMexApiV7::IxteMex.Api;
     internal sealed partial class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal
     {
         /// <summary>
@@ -29,6 +32,8 @@ namespace IxteMex.Api.V7
         /// operation service: a service created for a notification event handler has a non-None
         /// extension point and is rejected before anything is resolved or recorded.
         /// </summary>
+#if REPEAT_OF_OperationServiceInternal
+        // a repeat: the built copy stands in OperationServiceInternal.33.cs
         void IOperationServiceInternal.DeleteOrderAndHideItemsFromOlap(ICredentials credentials, IOrder order)
         {
             // A fresh id per call ties the start and end trace lines together when calls from
@@ -75,10 +80,13 @@ namespace IxteMex.Api.V7
                 Log.Trace($"End method DeleteOrderAndHideItemsFromOlap from plugin “{plugin.Name}” ({guid})");
             }
         }
+#endif
         /// <summary>
         /// Cancels a new delivery and hides its items from analytics. All three arguments are
         /// required, and, as with order deletion, notification event handlers may not call it.
         /// </summary>
+#if REPEAT_OF_OperationServiceInternal
+        // a repeat: the built copy stands in OperationServiceInternal.33.cs
         void IOperationServiceInternal.CancelNewDeliveryAndHideItemsFromOlap(ICredentials credentials, IDeliveryOrder delivery, IDeliveryCancelCause cancelCause)
         {
             var guid = Guid.NewGuid();
@@ -113,10 +121,13 @@ namespace IxteMex.Api.V7
                 Log.Trace($"End method CancelNewDeliveryAndHideItemsFromOlap from plugin “{plugin.Name}” ({guid})");
             }
         }
+#endif
         /// <summary>
         /// Opening a cash session requires the CafeSessions bit in the plugin's allowed operations.
         /// It is tested with a bitwise AND, so other licensed bits do not matter.
         /// </summary>
+#if REPEAT_OF_OperationServiceInternal
+        // a repeat: the built copy stands in OperationServiceInternal.33.cs
         void IOperationServiceInternal.OpenCafeSession(ICredentials credentials)
         {
             var guid = Guid.NewGuid();
@@ -126,7 +137,7 @@ namespace IxteMex.Api.V7
             // The license check comes after the null check and before the context check, so an
             // unlicensed handler gets the license error first.
             if ((plugin.AllowedOperations & PluginOperations.CafeSessions) == 0)
-                throw new Exceptions.LicenseRestrictionException($"Method “OpenCafeSession” isn't licensed.");
+                throw new IxteMexApiV7::IxteMex.Api.Exceptions.LicenseRestrictionException($"Method “OpenCafeSession” isn't licensed.");
             if (extensionPoint != ExtensionPoints.None)
                 throw new InvalidOperationException($"Method “OpenCafeSession” cannot be called using operation service of notification event handler, use default operation service.");
             using (PreventDisposing())
@@ -143,10 +154,13 @@ namespace IxteMex.Api.V7
                 Log.Trace($"End method OpenCafeSession from plugin “{plugin.Name}” ({guid})");
             }
         }
+#endif
         /// <summary>
         /// Closing is gated by the same CafeSessions license bit as opening; a plugin can have both
         /// operations or neither.
         /// </summary>
+#if REPEAT_OF_OperationServiceInternal
+        // a repeat: the built copy stands in OperationServiceInternal.33.cs
         void IOperationServiceInternal.CloseCafeSession(ICredentials credentials)
         {
             var guid = Guid.NewGuid();
@@ -154,7 +168,7 @@ namespace IxteMex.Api.V7
             if (credentials == null)
                 throw new ArgumentNullException(nameof(credentials));
             if ((plugin.AllowedOperations & PluginOperations.CafeSessions) == 0)
-                throw new Exceptions.LicenseRestrictionException($"Method “CloseCafeSession” isn't licensed.");
+                throw new IxteMexApiV7::IxteMex.Api.Exceptions.LicenseRestrictionException($"Method “CloseCafeSession” isn't licensed.");
             if (extensionPoint != ExtensionPoints.None)
                 throw new InvalidOperationException($"Method “CloseCafeSession” cannot be called using operation service of notification event handler, use default operation service.");
             using (PreventDisposing())
@@ -171,6 +185,7 @@ namespace IxteMex.Api.V7
                 Log.Trace($"End method CloseCafeSession from plugin “{plugin.Name}” ({guid})");
             }
         }
+#endif
         /// <summary>
         /// A null section is allowed and is passed to the printer service as the default, null. How
         /// null is read is up to that service. Projector converts the core printer into the
@@ -258,6 +273,8 @@ namespace IxteMex.Api.V7
                 return returnValue;
             }
         }
+#if REPEAT_OF_OperationServiceInternal
+        // a repeat: the built copy stands in OperationServiceInternal.33.cs
         IPrinterRef IOperationServiceInternal.TryGetReceiptChequePrinter(bool checkIsConfigured)
         {
             var guid = Guid.NewGuid();
@@ -275,10 +292,13 @@ namespace IxteMex.Api.V7
                 return returnValue;
             }
         }
+#endif
         /// <summary>
         /// Takes no arguments, so its only guard is the context check. Its name has no Try prefix,
         /// unlike the other printer lookups.
         /// </summary>
+#if REPEAT_OF_OperationServiceInternal
+        // a repeat: the built copy stands in OperationServiceInternal.33.cs
         IPrinterRef IOperationServiceInternal.GetReportPrinter()
         {
             var guid = Guid.NewGuid();
@@ -298,11 +318,14 @@ namespace IxteMex.Api.V7
                 return returnValue;
             }
         }
+#endif
         /// <summary>
         /// Unlike the lookups, printing has no extension-point check, so notification event
         /// handlers may call it. The document goes to the printer service as it is; only the
         /// printer reference is resolved.
         /// </summary>
+#if REPEAT_OF_OperationServiceInternal
+        // a repeat: the built copy stands in OperationServiceInternal.33.cs
         bool IOperationServiceInternal.Print(IPrinterRef printer, Document document, bool checkIsCompleted)
         {
             var guid = Guid.NewGuid();
@@ -332,10 +355,13 @@ namespace IxteMex.Api.V7
                 return returnValue;
             }
         }
+#endif
         /// <summary>
         /// All three arguments are required. The cash register is passed on without conversion to a
         /// source object, unlike GetReportMarkupById, which converts its register argument.
         /// </summary>
+#if REPEAT_OF_OperationServiceInternal
+        // a repeat: the built copy stands in OperationServiceInternal.33.cs
         Document IOperationServiceInternal.GetReceiptMarkup(ChequeTask chequeTask, CashRegisterChequeExtensions chequeExtensions, ICashRegisterInfo cashRegister)
         {
             var guid = Guid.NewGuid();
@@ -356,10 +382,13 @@ namespace IxteMex.Api.V7
                 return returnValue;
             }
         }
+#endif
         /// <summary>
         /// The device id is a plain Guid with no empty check, so Guid.Empty reaches the printer
         /// service as is.
         /// </summary>
+#if REPEAT_OF_OperationServiceInternal
+        // a repeat: the built copy stands in OperationServiceInternal.33.cs
         Document IOperationServiceInternal.FormatDocumentOnPrintingDevice(Guid printingDeviceId, Document documentMarkup)
         {
             var guid = Guid.NewGuid();
@@ -378,10 +407,13 @@ namespace IxteMex.Api.V7
                 return returnValue;
             }
         }
+#endif
         /// <summary>
         /// Only the report id is required. A null cash register becomes the default core register,
         /// which is null, and is still forwarded.
         /// </summary>
+#if REPEAT_OF_OperationServiceInternal
+        // a repeat: the built copy stands in OperationServiceInternal.33.cs
         Document IOperationServiceInternal.GetReportMarkupById(string reportId, ICashRegisterInfo cashRegister)
         {
             var guid = Guid.NewGuid();
@@ -405,10 +437,13 @@ namespace IxteMex.Api.V7
                 return returnValue;
             }
         }
+#endif
         /// <summary>
         /// Only the document is checked here. The register id is forwarded unvalidated, and nothing
         /// is returned to the caller.
         /// </summary>
+#if REPEAT_OF_OperationServiceInternal
+        // a repeat: the built copy stands in OperationServiceInternal.33.cs
         void IOperationServiceInternal.PrintReceiptCheque(Guid cashRegisterId, Document document)
         {
             var guid = Guid.NewGuid();
@@ -426,12 +461,15 @@ namespace IxteMex.Api.V7
                 Log.Trace($"End method PrintReceiptCheque from plugin “{plugin.Name}” ({guid})");
             }
         }
+#endif
+#if REPEAT_OF_OperationServiceInternal
+        // a repeat: the built copy stands in OperationServiceInternal.33.cs
         /// <summary>
         /// The callback from the plugin is wrapped in a local Func, so the core calls it through
         /// the remoting proxy. The registration is also added to the plugin's resources, so it is
         /// released along with the plugin even if the plugin never disposes the handle.
         /// </summary>
-        IDisposable IOperationServiceInternal.RegisterExternalOperation(string serviceName, string operationName, global::IxteMex.Api.RemotingHelpers.RemotableFunc<(Byte[] request, String terminalName, Int32 operatorId, Guid pluginModuleGuid), Byte[]> callback)
+        IDisposable IOperationServiceInternal.RegisterExternalOperation(string serviceName, string operationName, IxteMexApiV7::IxteMex.Api.RemotingHelpers.RemotableFunc<(Byte[] request, String terminalName, Int32 operatorId, Guid pluginModuleGuid), Byte[]> callback)
         {
             var guid = Guid.NewGuid();
             Log.Trace($"Start method RegisterExternalOperation from plugin “{plugin.Name}” with argument(s) serviceName=\"{serviceName}\" operationName=\"{operationName}\" callback=\"{callback}\" ({guid})");
@@ -459,10 +497,13 @@ namespace IxteMex.Api.V7
                 return result;
             }
         }
+#endif
         /// <summary>
         /// Calls an operation registered by another plugin module. The request must not be null,
         /// but the terminal may be, and is then forwarded as null.
         /// </summary>
+#if REPEAT_OF_OperationServiceInternal
+        // a repeat: the built copy stands in OperationServiceInternal.33.cs
         Byte[] IOperationServiceInternal.CallExternalOperation(Int32 pluginModuleId, String serviceName, String operationName, Byte[] request, ITerminal terminal)
         {
             var guid = Guid.NewGuid();
@@ -491,5 +532,6 @@ namespace IxteMex.Api.V7
                 return returnValue;
             }
         }
+#endif
     }
 }

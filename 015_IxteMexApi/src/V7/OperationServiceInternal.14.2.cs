@@ -1,30 +1,35 @@
+extern alias IxteMexApiV7;
 #region Usings
 
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using Brarovo.Data;
-using IxteMex.Api.Data.Common;
-using IxteMex.Api.Data.DataTransferObjects;
-using IxteMex.Api.Data.Kitchen;
-using IxteMex.Api.Data.Orders;
-using IxteMex.Api.Exceptions;
+using IxteMexApiV7::IxteMex.Api.Data.Common;
+using IxteMexApiV7::IxteMex.Api.Data.DataTransferObjects;
+using IxteMexApiV7::IxteMex.Api.Data.Kitchen;
+using IxteMexApiV7::IxteMex.Api.Data.Orders;
+using IxteMexApiV7::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
-using IxteMex.Api.RemotingHelpers;
-using IxteMex.Api.UI;
+using IxteMexApiV7::IxteMex.Api.Extensions;
+using IxteMexApiV7::IxteMex.Api.RemotingHelpers;
+using IxteMexApiV7::IxteMex.Api.UI;
 using IxteMex.Api.V7.Data;
-using IxteMex.Api.Data.Security;
+using IxteMexApiV7::IxteMex.Api.Data.Security;
 using IxteMex.Common;
-using IxteMex.Api.Data.Device;
+using IxteMexApiV7::IxteMex.Api.Data.Device;
 using Brarovo.Framework.Common;
 using Brarovo.Framework.Common.Log;
 using Brarovo.Telemetry;
 using IxteMex.Localization;
+using SmsSendingResultDto = IxteMexApiV7::IxteMex.Api.Data.DataTransferObjects.SmsSendingResultDto;
 
 #endregion
 
 namespace IxteMex.Api.V7
 {
+    using IxteMexApiV7::IxteMex.Api;
+    using IReceiptPrinter = IxteMexApiV7::IxteMex.Api.Extensions.IReceiptPrinter;
     internal sealed partial class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal
     {
         /// <summary>
@@ -194,6 +199,8 @@ namespace IxteMex.Api.V7
         /// Guid is a value type, so there is nothing to null-check. An empty Guid is passed through
         /// unchanged.
         /// </summary>
+#if REPEAT_OF_OperationServiceInternal
+        // a repeat: the built copy stands in OperationServiceInternal.10.2.cs
         void IOperationServiceInternal.DeleteKitchenOrderItems(Guid baseOrderId)
         {
             var operationCid = Guid.NewGuid();
@@ -214,11 +221,14 @@ namespace IxteMex.Api.V7
                 Log.Trace($"End method DeleteKitchenOrderItems from plugin “{plugin.Name}” ({operationCid})");
             }
         }
+#endif
 
         /// <summary>
         /// Unlike the order, kitchen and server calls, this has no extension-point check.
         /// Notification-handler instances may call it.
         /// </summary>
+#if REPEAT_OF_OperationServiceInternal
+        // a repeat: the built copy stands in OperationServiceInternal.10.2.cs
         IUser IOperationServiceInternal.GetCurrentUser()
         {
             var operationCid = Guid.NewGuid();
@@ -240,10 +250,13 @@ namespace IxteMex.Api.V7
                 return result;
             }
         }
+#endif
 
         /// <summary>
         /// Returns the user's role under strict schedule accordance, projected for the plugin.
         /// </summary>
+#if REPEAT_OF_OperationServiceInternal
+        // a repeat: the built copy stands in OperationServiceInternal.10.2.cs
         IRole IOperationServiceInternal.GetStrictAccordanceToScheduleUserRole(IUser user)
         {
             var operationCid = Guid.NewGuid();
@@ -268,10 +281,13 @@ namespace IxteMex.Api.V7
                 return result;
             }
         }
+#endif
 
         /// <summary>
         /// Checks a single permission code for the user. The role is optional.
         /// </summary>
+#if REPEAT_OF_OperationServiceInternal
+        // a repeat: the built copy stands in OperationServiceInternal.10.2.cs
         bool IOperationServiceInternal.CheckPermission(IUser user, string permissionCode, IRole role)
         {
             var operationCid = Guid.NewGuid();
@@ -298,11 +314,14 @@ namespace IxteMex.Api.V7
                 return result;
             }
         }
+#endif
 
         /// <summary>
         /// Multi-code variant. checkMode selects how the individual results combine, and that
         /// combining happens inside the inner call.
         /// </summary>
+#if REPEAT_OF_OperationServiceInternal
+        // a repeat: the built copy stands in OperationServiceInternal.10.2.cs
         bool IOperationServiceInternal.CheckPermissions(IUser user, string[] permissionCodes, PermissionsCheckMode checkMode, IRole role)
         {
             var operationCid = Guid.NewGuid();
@@ -330,6 +349,7 @@ namespace IxteMex.Api.V7
                 return result;
             }
         }
+#endif
 
         /// <summary>
         /// Adds a plugin-menu button and returns a handle that removes it.
@@ -485,6 +505,8 @@ namespace IxteMex.Api.V7
         /// AddButtonToPaymentScreen returned. Null nullable flags, and the caption and icon, are
         /// forwarded unchecked, so what null means is decided by the inner call.
         /// </summary>
+#if REPEAT_OF_OperationServiceInternal
+        // a repeat: the built copy stands in OperationServiceInternal.28.cs
         void IOperationServiceInternal.UpdatePaymentScreenButtonState(Guid buttonId, string caption, bool? isChecked, bool? isEnabled, string iconGeometry)
         {
             var operationCid = Guid.NewGuid();
@@ -505,11 +527,14 @@ namespace IxteMex.Api.V7
                 Log.Trace($"End method UpdatePaymentScreenButtonState from plugin “{plugin.Name}” ({operationCid})");
             }
         }
+#endif
 
         /// <summary>
         /// Adds a status-bar entry. rank is a byte, so it ranges from 0 to 255. widthRate is
         /// forwarded without a range check.
         /// </summary>
+#if REPEAT_OF_OperationServiceInternal
+        // a repeat: the built copy stands in OperationServiceInternal.28.cs
         IDisposable IOperationServiceInternal.AddStatusBarInfo(string text, bool isError, byte rank, double widthRate)
         {
             var operationCid = Guid.NewGuid();
@@ -536,5 +561,6 @@ namespace IxteMex.Api.V7
                 return result;
             }
         }
+#endif
     }
 }

@@ -1,21 +1,24 @@
+extern alias IxteMexApiV7;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using Brarovo.CashServer.Services;
-using IxteMex.Api.Data.Assortment;
-using IxteMex.Api.Data.Brd;
-using IxteMex.Api.Data.Device;
-using IxteMex.Api.Data.Kitchen;
-using IxteMex.Api.Data.Organization.Sections;
-using IxteMex.Api.Data.Orders;
-using IxteMex.Api.Data.Payments;
-using IxteMex.Api.Data.ProductStocks;
-using IxteMex.Api.Data.Taxes;
+using IxteMexApiV7::IxteMex.Api.Data.Assortment;
+using IxteMexApiV7::IxteMex.Api.Data.Brd;
+using IxteMexApiV7::IxteMex.Api.Data.Device;
+using IxteMexApiV7::IxteMex.Api.Data.Kitchen;
+using IxteMexApiV7::IxteMex.Api.Data.Organization.Sections;
+using IxteMexApiV7::IxteMex.Api.Data.Orders;
+using IxteMexApiV7::IxteMex.Api.Data.Payments;
+using IxteMexApiV7::IxteMex.Api.Data.ProductStocks;
+using IxteMexApiV7::IxteMex.Api.Data.Taxes;
 using IxteMex.Api.Extensions;
+using IxteMexApiV7::IxteMex.Api.Extensions;
 using IxteMex.Api.V7.Data;
 using Brarovo.Framework.Common.Log;
 
 namespace IxteMex.Api.V7 {
+    using IxteMexApiV7::IxteMex.Api;
     internal sealed partial class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal {
         /// <summary>
         /// Every getter below follows the same shape: check the trace level once, trace Start,
@@ -40,7 +43,7 @@ namespace IxteMex.Api.V7 {
             var projector = new Projector();
             // Server entities are read with GetAllNotDeleted, so soft-deleted discount types are
             // left out.
-            var result = ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<CashServer.Services.Data.IBaseDiscountType>()
+            var result = ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<Brarovo.CashServer.Services.Data.IBaseDiscountType>()
                 .Select(e => projector.CreateFrom(e))
                 .ToList();
 
@@ -59,7 +62,7 @@ namespace IxteMex.Api.V7 {
             }
 
             var projector = new Projector();
-            var result = ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<CashServer.Services.Data.IDiscountCard>()
+            var result = ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<Brarovo.CashServer.Services.Data.IDiscountCard>()
                 .Select(e => projector.CreateFrom(e))
                 .ToList();
 
@@ -120,7 +123,7 @@ namespace IxteMex.Api.V7 {
             }
 
             var projector = new Projector();
-            var result = ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<CashServer.Services.Data.IDeliveryCancelCause>()
+            var result = ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<Brarovo.CashServer.Services.Data.IDeliveryCancelCause>()
                 .Select(e => projector.CreateFrom(e))
                 .ToList();
 
@@ -139,7 +142,7 @@ namespace IxteMex.Api.V7 {
             }
 
             var projector = new Projector();
-            var result = ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<CashServer.Services.Data.IRegion>()
+            var result = ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<Brarovo.CashServer.Services.Data.IRegion>()
                 .Select(e => projector.CreateFrom(e))
                 .ToList();
 
@@ -158,7 +161,7 @@ namespace IxteMex.Api.V7 {
             }
 
             var projector = new Projector();
-            var result = ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<CashServer.Services.Data.ICity>()
+            var result = ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<Brarovo.CashServer.Services.Data.ICity>()
                 .Select(e => projector.CreateFrom(e))
                 .ToList();
 
@@ -177,7 +180,7 @@ namespace IxteMex.Api.V7 {
             }
 
             var projector = new Projector();
-            var result = ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<CashServer.Services.Data.IMarketingSource>()
+            var result = ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<Brarovo.CashServer.Services.Data.IMarketingSource>()
                 .Select(e => projector.CreateFrom(e))
                 .ToList();
 
@@ -196,7 +199,7 @@ namespace IxteMex.Api.V7 {
             }
 
             var projector = new Projector();
-            var result = ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<CashServer.Services.Data.Survey.ISurveyItem>()
+            var result = ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<Brarovo.CashServer.Services.Data.Survey.ISurveyItem>()
                 .Select(e => projector.CreateFrom(e))
                 .ToList();
 
@@ -215,7 +218,7 @@ namespace IxteMex.Api.V7 {
             }
 
             var projector = new Projector();
-            var result = ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<CashServer.Services.Data.IPaymentType>()
+            var result = ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<Brarovo.CashServer.Services.Data.IPaymentType>()
                 .Select(e => projector.CreateFrom(e))
                 .ToList();
 
@@ -234,7 +237,7 @@ namespace IxteMex.Api.V7 {
             }
 
             var projector = new Projector();
-            var result = ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<CashServer.Services.Data.ITaxCategory>()
+            var result = ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<Brarovo.CashServer.Services.Data.ITaxCategory>()
                 .Select(e => projector.CreateFrom(e))
                 .ToList();
 
@@ -255,7 +258,7 @@ namespace IxteMex.Api.V7 {
             var projector = new Projector();
             // Cash registers are projected into info objects. Registers marked deleted are
             // excluded by GetAllNotDeleted.
-            var result = ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<CashServer.Services.Data.ICashRegister>()
+            var result = ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<Brarovo.CashServer.Services.Data.ICashRegister>()
                 .Select(e => projector.CreateFrom(e))
                 .ToList();
 
@@ -276,7 +279,7 @@ namespace IxteMex.Api.V7 {
             var projector = new Projector();
             // Cafe sessions come from FrontEntities through GetAll, so every session the store
             // returns is included, whatever its state.
-            var result = ServiceFactory.Instance.FrontEntities.GetAll<CashServer.Services.Data.ICafeSession>()
+            var result = ServiceFactory.Instance.FrontEntities.GetAll<Brarovo.CashServer.Services.Data.ICafeSession>()
                 .Select(e => projector.CreateFrom(e))
                 .ToList();
 

@@ -1,17 +1,20 @@
+extern alias IxteMexApiV7;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using log4net.Core;
 using Brarovo.Framework.Common.Log;
-using IxteMex.Api.Data.Assortment;
-using IxteMex.Api.Data.Organization.Sections;
-using IxteMex.Api.Data.Security;
+using IxteMexApiV7::IxteMex.Api.Data.Assortment;
+using IxteMexApiV7::IxteMex.Api.Data.Organization.Sections;
+using IxteMexApiV7::IxteMex.Api.Data.Security;
 using IxteMex.Api.Extensions;
+using IxteMexApiV7::IxteMex.Api.Extensions;
 using IxteMex.Api.V7.Data;
 
 // ReSharper disable once CheckNamespace
 namespace IxteMex.Api.V7
 {
+	using IxteMexApiV7::IxteMex.Api;
 	internal sealed partial class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal
 	{
 		#region IOperationServiceInternal Members
@@ -40,7 +43,7 @@ namespace IxteMex.Api.V7
 
 			// The Try lookup may yield null; that case ends the call with a null result and a
 			// separate end trace.
-			CashServer.Services.Data.IProduct serverProduct = TryGetProductSource(product);
+			Brarovo.CashServer.Services.Data.IProduct serverProduct = TryGetProductSource(product);
 			if (serverProduct == null)
 			{
 				if (isTraceEnabled)
@@ -83,7 +86,7 @@ namespace IxteMex.Api.V7
 			// class.
 			if (product == null) throw new ArgumentNullException(nameof(product));
 
-			CashServer.Services.Data.IProduct serverProduct = GetProductSource(product);
+			Brarovo.CashServer.Services.Data.IProduct serverProduct = GetProductSource(product);
 
 			var projector = new Projector();
 			var result = new List<IProductSize>(serverProduct.GetDisabledSizes().Select(e => projector.CreateFrom(e)));
@@ -112,7 +115,7 @@ namespace IxteMex.Api.V7
 
 			if (product == null) throw new ArgumentNullException(nameof(product));
 
-			CashServer.Services.Data.IProduct serverProduct = TryGetProductSource(product);
+			Brarovo.CashServer.Services.Data.IProduct serverProduct = TryGetProductSource(product);
 			if (serverProduct == null)
 			{
 				if (isTraceEnabled)
@@ -150,7 +153,7 @@ namespace IxteMex.Api.V7
 
 			if (product == null) throw new ArgumentNullException(nameof(product));
 
-			CashServer.Services.Data.IProduct serverProduct = GetProductSource(product);
+			Brarovo.CashServer.Services.Data.IProduct serverProduct = GetProductSource(product);
 
 			var projector = new Projector();
 			var result = new List<ITemplatedModifierParams>(serverProduct.ModifierSchemaAdditions.Select(e => projector.CreateFrom(e)));
@@ -180,7 +183,7 @@ namespace IxteMex.Api.V7
 
 			if (product == null) throw new ArgumentNullException(nameof(product));
 
-			CashServer.Services.Data.IProduct serverProduct = TryGetProductSource(product);
+			Brarovo.CashServer.Services.Data.IProduct serverProduct = TryGetProductSource(product);
 			if (serverProduct == null)
 			{
 				if (isTraceEnabled)
@@ -218,7 +221,7 @@ namespace IxteMex.Api.V7
 
 			if (productGroup == null) throw new ArgumentNullException(nameof(productGroup));
 
-			CashServer.Services.Data.IProductGroup serverProductGroup = TryGetProductGroupSource(productGroup);
+			Brarovo.CashServer.Services.Data.IProductGroup serverProductGroup = TryGetProductGroupSource(productGroup);
 			if (serverProductGroup == null)
 			{
 				if (isTraceEnabled)
@@ -255,7 +258,7 @@ namespace IxteMex.Api.V7
 
 			if (productGroup == null) throw new ArgumentNullException(nameof(productGroup));
 
-			CashServer.Services.Data.IProductGroup serverProductGroup = GetProductGroupSource(productGroup);
+			Brarovo.CashServer.Services.Data.IProductGroup serverProductGroup = GetProductGroupSource(productGroup);
 
 			var projector = new Projector();
 			// The ordering here must stay the same as in TryGetChildProductsByProductGroup so both
@@ -288,7 +291,7 @@ namespace IxteMex.Api.V7
 
 			if (productGroup == null) throw new ArgumentNullException(nameof(productGroup));
 
-			CashServer.Services.Data.IProductGroup serverProductGroup = TryGetProductGroupSource(productGroup);
+			Brarovo.CashServer.Services.Data.IProductGroup serverProductGroup = TryGetProductGroupSource(productGroup);
 			if (serverProductGroup == null)
 			{
 				if (isTraceEnabled)
@@ -333,13 +336,13 @@ namespace IxteMex.Api.V7
 
 			if (productGroup == null) throw new ArgumentNullException(nameof(productGroup));
 
-			CashServer.Services.Data.IProductGroup serverProductGroup = GetProductGroupSource(productGroup);
+			Brarovo.CashServer.Services.Data.IProductGroup serverProductGroup = GetProductGroupSource(productGroup);
 
 			var projector = new Projector();
 			// The Position-then-Name ordering here must match the one in
 			// TryGetChildGroupsByProductGroup.
 			var result = new List<IProductGroup>(
-				Services.ServerEntities.GetAllNotDeleted<CashServer.Services.Data.IProductGroup>()
+				Services.ServerEntities.GetAllNotDeleted<Brarovo.CashServer.Services.Data.IProductGroup>()
 					.Where(subGroup => subGroup.Parent == serverProductGroup)
 					.OrderBy(subGroup => subGroup.Position)
 					.ThenBy(subGroup => subGroup.Name)
@@ -366,7 +369,7 @@ namespace IxteMex.Api.V7
 
 			if (productGroup == null) throw new ArgumentNullException(nameof(productGroup));
 
-			CashServer.Services.Data.IProductGroup serverProductGroup = TryGetProductGroupSource(productGroup);
+			Brarovo.CashServer.Services.Data.IProductGroup serverProductGroup = TryGetProductGroupSource(productGroup);
 			if (serverProductGroup == null)
 			{
 				if (isTraceEnabled)
@@ -378,7 +381,7 @@ namespace IxteMex.Api.V7
 
 			var projector = new Projector();
 			var result = new List<IProductGroup>(
-				Services.ServerEntities.GetAllNotDeleted<CashServer.Services.Data.IProductGroup>()
+				Services.ServerEntities.GetAllNotDeleted<Brarovo.CashServer.Services.Data.IProductGroup>()
 					.Where(subGroup => subGroup.Parent == serverProductGroup)
 					.OrderBy(subGroup => subGroup.Position)
 					.ThenBy(subGroup => subGroup.Name)

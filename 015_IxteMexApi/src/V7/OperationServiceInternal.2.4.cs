@@ -1,3 +1,4 @@
+extern alias IxteMexApiV7;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -11,18 +12,24 @@ using Brarovo.CashServer.Services.EntityBuilders.Orders;
 using Brarovo.CashServer.Services.Extensions;
 using Brarovo.CashServer.Services.Kitchen;
 using Brarovo.Framework.Common;
-using IxteMex.Api.Data.Kitchen;
-using IxteMex.Api.Exceptions;
+using IxteMexApiV7::IxteMex.Api.Data.Kitchen;
+using IxteMexApiV7::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
+using IxteMexApiV7::IxteMex.Api.Extensions;
 using IxteMex.Api.V7.Editors;
 using IxteMex.Api.V7.Extensions;
 using IxteMex.Common.MVCFramework.ModelInterfaces.CafeSession;
 using IxteMex.Common.MvcFramework.ModelInterfaces.CafeSession;
 using PaymentItemStatus = Brarovo.Data.PaymentItemStatus;
 using PredefinedGuids = Brarovo.Data.PredefinedGuids;
+using KitchenOrderProductItemDto = Brarovo.CashServer.Services.Kitchen.KitchenOrderProductItemDto;
+using KitchenOrderModifierItemDto = Brarovo.CashServer.Services.Kitchen.KitchenOrderModifierItemDto;
+using KitchenOrderCompoundItemDto = Brarovo.CashServer.Services.Kitchen.KitchenOrderCompoundItemDto;
 
 namespace IxteMex.Api.V7
 {
+	using IxteMexApiV7::IxteMex.Api;
+	using IOrderDeliveryCloseInfoModel = IxteMex.Common.Ui.MvcFramework.ModelInterfaces.CafeSession.IOrderDeliveryCloseInfoModel;
 	/// <summary>
 	/// Внутренний сервис для обработки внешних запросов.
 	/// </summary>
@@ -89,13 +96,13 @@ namespace IxteMex.Api.V7
 				return product.Name;
 			}
 
-			internal bool HasNoProductSize(KeyValuePair<IFrontBalancesKey, IStopListItem> kvp)
+			internal bool HasNoProductSize(KeyValuePair<FrontBalancesKey, StopListItem> kvp)
 			{
 				// Stop list entries without a product size apply to the product as a whole.
 				return kvp.Key.ProductSize == null;
 			}
 
-			internal decimal GetStopListAmount(KeyValuePair<IFrontBalancesKey, IStopListItem> x)
+			internal decimal GetStopListAmount(KeyValuePair<FrontBalancesKey, StopListItem> x)
 			{
 				return x.Value.Amount;
 			}
@@ -136,26 +143,26 @@ namespace IxteMex.Api.V7
 				return x.Course < 2 && x.Course > 20;
 			}
 
-			internal bool IsAmountOutOfRange(KeyValuePair<IxteMex.Api.Data.Assortment.IProduct, decimal> p)
+			internal bool IsAmountOutOfRange(KeyValuePair<IxteMexApiV7::IxteMex.Api.Data.Assortment.IProduct, decimal> p)
 			{
 				// Valid amounts run from 0.001 to 999.999 inclusive. For example, 0.0005 and 1000
 				// are rejected, while 0.001 and 999.999 pass.
 				return p.Value < 0.001m || p.Value > 999.999m;
 			}
 
-			internal bool HasOverdraft(ProductOverdraft<IxteMex.Api.Data.Assortment.IProduct, decimal?> p)
+			internal bool HasOverdraft(ProductOverdraft<IxteMexApiV7::IxteMex.Api.Data.Assortment.IProduct, decimal?> p)
 			{
 				// A null overdraft compares as false under lifted decimal comparison, so items
 				// without an overdraft value are dropped here.
 				return p.overdraft > 0m;
 			}
 
-			internal IxteMex.Api.Data.Assortment.IProduct GetOverdraftProduct(ProductOverdraft<IxteMex.Api.Data.Assortment.IProduct, decimal?> p)
+			internal IxteMexApiV7::IxteMex.Api.Data.Assortment.IProduct GetOverdraftProduct(ProductOverdraft<IxteMexApiV7::IxteMex.Api.Data.Assortment.IProduct, decimal?> p)
 			{
 				return p.product;
 			}
 
-			internal decimal GetOverdraftAmount(ProductOverdraft<IxteMex.Api.Data.Assortment.IProduct, decimal?> a)
+			internal decimal GetOverdraftAmount(ProductOverdraft<IxteMexApiV7::IxteMex.Api.Data.Assortment.IProduct, decimal?> a)
 			{
 				// Only safe after HasOverdraft has passed, since a null overdraft makes Value
 				// throw.
@@ -330,7 +337,7 @@ namespace IxteMex.Api.V7
 			/// </summary>
 			internal bool IsEditableOrder(ICommonOrderEntity o)
 			{
-				if (o.Status.In(OrderStatus.NotConfirmed, OrderStatus.Open))
+				if (o.Status.In(OrderStatus.NotConfirmed, OrderStatus.NEW))
 				{
 					// Terminal ownership is checked against the local terminal, so the same order
 					// can be editable on one terminal and not on another.
@@ -345,7 +352,7 @@ namespace IxteMex.Api.V7
 
 			internal bool IsOpenOrder(ICommonOrderEntity o)
 			{
-				return o.Status == OrderStatus.Open;
+				return o.Status == OrderStatus.NEW;
 			}
 
 			internal bool IsDeliveryCloseInfoFinal(IOrderDeliveryCloseInfoModel d)
@@ -378,7 +385,7 @@ namespace IxteMex.Api.V7
 				return modifierItem.Id;
 			}
 
-			internal IEnumerable<CashServer.Services.Data.Kitchen.IKitchenOrderItem> GetItemWithChildren(CashServer.Services.Data.Kitchen.IKitchenOrderCookingItem item)
+			internal IEnumerable<Brarovo.CashServer.Services.Data.Kitchen.IKitchenOrderItem> GetItemWithChildren(Brarovo.CashServer.Services.Data.Kitchen.IKitchenOrderCookingItem item)
 			{
 				return item.WithAllChildren();
 			}
@@ -388,44 +395,44 @@ namespace IxteMex.Api.V7
 				return id;
 			}
 
-			internal Guid GetKitchenItemId(CashServer.Services.Data.Kitchen.IKitchenOrderItem item)
+			internal Guid GetKitchenItemId(Brarovo.CashServer.Services.Data.Kitchen.IKitchenOrderItem item)
 			{
 				return item.Id;
 			}
 
-			internal bool IsMissingItem(Pair<Guid, Maybe<CashServer.Services.Data.Kitchen.IKitchenOrderItem>> p)
+			internal bool IsMissingItem(Pair<Guid, Maybe<Brarovo.CashServer.Services.Data.Kitchen.IKitchenOrderItem>> p)
 			{
 				return p.Second.IsEmpty;
 			}
 
-			internal Guid? GetMissingItemId(Pair<Guid, Maybe<CashServer.Services.Data.Kitchen.IKitchenOrderItem>> p)
+			internal Guid? GetMissingItemId(Pair<Guid, Maybe<Brarovo.CashServer.Services.Data.Kitchen.IKitchenOrderItem>> p)
 			{
 				return p.First;
 			}
 
-			internal CashServer.Services.Data.Kitchen.IKitchenOrderItem GetFoundItem(Pair<Guid, Maybe<CashServer.Services.Data.Kitchen.IKitchenOrderItem>> p)
+			internal Brarovo.CashServer.Services.Data.Kitchen.IKitchenOrderItem GetFoundItem(Pair<Guid, Maybe<Brarovo.CashServer.Services.Data.Kitchen.IKitchenOrderItem>> p)
 			{
 				// Reads Value of the Maybe, so this only applies to pairs that IsMissingItem
 				// rejected.
 				return p.Second.Value;
 			}
 
-			internal bool IsKitchenItemDeleted(CashServer.Services.Data.Kitchen.IKitchenOrderItem i)
+			internal bool IsKitchenItemDeleted(Brarovo.CashServer.Services.Data.Kitchen.IKitchenOrderItem i)
 			{
 				return i.Deleted;
 			}
 
-			internal bool IsNotSeparate(CashServer.Services.Data.Kitchen.IKitchenOrderItem i)
+			internal bool IsNotSeparate(Brarovo.CashServer.Services.Data.Kitchen.IKitchenOrderItem i)
 			{
 				return !i.IsSeparate;
 			}
 
-			internal string KitchenItemIdToString(CashServer.Services.Data.Kitchen.IKitchenOrderItem i)
+			internal string KitchenItemIdToString(Brarovo.CashServer.Services.Data.Kitchen.IKitchenOrderItem i)
 			{
 				return i.Id.ToString();
 			}
 
-			internal ItemIdAndRevision ToItemIdAndRevision(CashServer.Services.Data.Kitchen.IKitchenOrderItem item)
+			internal ItemIdAndRevision ToItemIdAndRevision(Brarovo.CashServer.Services.Data.Kitchen.IKitchenOrderItem item)
 			{
 				// The revision snapshot carries the base order item id together with the current
 				// amount and processing status, so a later comparison can see changes beyond the
@@ -433,29 +440,29 @@ namespace IxteMex.Api.V7
 				return new ItemIdAndRevision(item.BaseOrderItemId, item.Revision, (item.GetAmount(), item.ProcessingStatus));
 			}
 
-			internal bool IsUpdateEvent(EntityChangedEventArgs<CashServer.Services.Data.Kitchen.IKitchenOrder> e)
+			internal bool IsUpdateEvent(EntityChangedEventArgs<Brarovo.CashServer.Services.Data.Kitchen.IKitchenOrder> e)
 			{
 				return e.EventType == EntityEventType.Updated;
 			}
 
-			internal CashServer.Services.Data.Kitchen.IKitchenOrder GetChangedOrder(EntityChangedEventArgs<CashServer.Services.Data.Kitchen.IKitchenOrder> e)
+			internal Brarovo.CashServer.Services.Data.Kitchen.IKitchenOrder GetChangedOrder(EntityChangedEventArgs<Brarovo.CashServer.Services.Data.Kitchen.IKitchenOrder> e)
 			{
 				return e.Entity;
 			}
 
-			internal IEnumerable<CashServer.Services.Data.Kitchen.IKitchenOrderItem> GetAllOrderItems(CashServer.Services.Data.Kitchen.IKitchenOrder updatedOrder)
+			internal IEnumerable<Brarovo.CashServer.Services.Data.Kitchen.IKitchenOrderItem> GetAllOrderItems(Brarovo.CashServer.Services.Data.Kitchen.IKitchenOrder updatedOrder)
 			{
 				// Flattens every top-level item with all of its children, so modifiers and nested
 				// items are included.
 				return updatedOrder.Items.SelectMany(i => i.WithAllChildren());
 			}
 
-			internal IEnumerable<CashServer.Services.Data.Kitchen.IKitchenOrderItem> GetCookingItemWithChildren(CashServer.Services.Data.Kitchen.IKitchenOrderCookingItem i)
+			internal IEnumerable<Brarovo.CashServer.Services.Data.Kitchen.IKitchenOrderItem> GetCookingItemWithChildren(Brarovo.CashServer.Services.Data.Kitchen.IKitchenOrderCookingItem i)
 			{
 				return i.WithAllChildren();
 			}
 
-			internal Guid GetBaseOrderItemId(CashServer.Services.Data.Kitchen.IKitchenOrderItem item)
+			internal Guid GetBaseOrderItemId(Brarovo.CashServer.Services.Data.Kitchen.IKitchenOrderItem item)
 			{
 				return item.BaseOrderItemId;
 			}
@@ -465,7 +472,7 @@ namespace IxteMex.Api.V7
 				return r.ItemId;
 			}
 
-			internal bool HasExpectedRevision(CashServer.Services.Data.Kitchen.IKitchenOrderItem item, ItemIdAndRevision r)
+			internal bool HasExpectedRevision(Brarovo.CashServer.Services.Data.Kitchen.IKitchenOrderItem item, ItemIdAndRevision r)
 			{
 				// Any revision equal to or newer than the expected one counts as up to date. For
 				// example, expected 5 is satisfied by 5 or 7 but not by 4.
@@ -578,7 +585,7 @@ namespace IxteMex.Api.V7
 			{
 				// Fails with EntityNotFoundException for an unknown type id. The exception reports
 				// the API cooking place type interface rather than the server one.
-				return OperationServiceInternal.Services.ServerEntities.TryGet<ICookingPlaceType>(cookingPlaceTypeId) ?? throw new EntityNotFoundException(cookingPlaceTypeId, typeof(IxteMex.Api.Data.Orders.ICookingPlaceType));
+				return OperationServiceInternal.Services.ServerEntities.TryGet<ICookingPlaceType>(cookingPlaceTypeId) ?? throw new EntityNotFoundException(cookingPlaceTypeId, typeof(IxteMexApiV7::IxteMex.Api.Data.Orders.ICookingPlaceType));
 			}
 
 			internal bool HasProductSize(KitchenOrderProductItemDto i)

@@ -1,3 +1,4 @@
+extern alias IxteMexApiV7;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -11,20 +12,25 @@ using Brarovo.Data;
 using Brarovo.Framework.Attributes.JetBrains;
 using Brarovo.Framework.Common;
 using Brarovo.Framework.Data;
-using IxteMex.Api.Data.Assortment;
-using IxteMex.Api.Data.Brd;
-using IxteMex.Api.Data.Common;
-using IxteMex.Api.Data.DataTransferObjects;
+using IxteMexApiV7::IxteMex.Api.Data.Assortment;
+using IxteMexApiV7::IxteMex.Api.Data.Brd;
+using IxteMexApiV7::IxteMex.Api.Data.Common;
+using IxteMexApiV7::IxteMex.Api.Data.DataTransferObjects;
 using IxteMex.Api.Extensions;
+using IxteMexApiV7::IxteMex.Api.Extensions;
 using IxteMex.Api.V7.Data;
 using IxteMex.Api.V7.Data.Assortment;
 using IProduct = Brarovo.CashServer.Services.Data.IProduct;
 using IProductGroup = Brarovo.CashServer.Services.Data.IProductGroup;
-using FrontProduct = IxteMex.Api.Data.Assortment.IProduct;
+using FrontProduct = IxteMexApiV7::IxteMex.Api.Data.Assortment.IProduct;
+using IGroupChoiceBinding = Brarovo.CashServer.Services.Data.IGroupChoiceBinding;
+using ISimpleChoiceBinding = Brarovo.CashServer.Services.Data.ISimpleChoiceBinding;
+using IReserve = IxteMexApiV7::IxteMex.Api.Data.Brd.IReserve;
 
 namespace IxteMex.Api.V7
 {
-	internal sealed class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal
+	using IxteMexApiV7::IxteMex.Api;
+	internal sealed partial class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal
 	{
 		private static ChangedEntities<IReserve> GetChangedReserves(int revisionFrom)
 		{
@@ -283,7 +289,7 @@ namespace IxteMex.Api.V7
 			IRestaurantSection deliverySectionImpl = GetDeliverySectionImpl();
 			// The discount must be active, allowed in the default table's section, and allowed for
 			// at least one of the two delivery service types.
-			return discountType.IsActive() && discountType.CanApplyFor(deliverySectionImpl) && (discountType.CanApplyFor(OrderServiceTypes.Delivery) || discountType.CanApplyFor(OrderServiceTypes.DeliveryOrder));
+			return discountType.IsActive() && discountType.CanApplyFor(deliverySectionImpl) && (discountType.CanApplyFor(OrderServiceTypes.DeliveryByCourier) || discountType.CanApplyFor(OrderServiceTypes.DeliveryPickup));
 		}
 
 		private static IDeliveryTerminalWorkload CalculateDeliveryTerminalWorkload()

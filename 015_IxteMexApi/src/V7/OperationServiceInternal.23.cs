@@ -1,23 +1,26 @@
+extern alias IxteMexApiV7;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using log4net.Core;
 using Brarovo.Framework.Common.Log;
-using IxteMex.Api.Exceptions;
+using IxteMexApiV7::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
+using IxteMexApiV7::IxteMex.Api.Extensions;
 using Brarovo.Telemetry;
 
 namespace IxteMex.Api.V7
 {
+    using IxteMexApiV7::IxteMex.Api;
     /// <summary>
     /// Plugin-facing V7 operation service. Every entry point follows the same order: trace the
     /// start, validate arguments, check licence and calling context, resolve plugin objects, then
     /// do the work inside a PreventDisposing scope where metrics, debug log, the operation and the
     /// end trace happen.
     /// </summary>
-    internal sealed class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal
+    internal sealed partial class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal
     {
-        Api.Editors.IEditSession IOperationServiceInternal.CreateEditSession()
+        IxteMexApiV7::IxteMex.Api.Editors.IEditSession IOperationServiceInternal.CreateEditSession()
         {
             // The trace level is read once per call, so the start and end lines are both written
             // or both skipped even if the level changes mid-call.
@@ -144,7 +147,9 @@ namespace IxteMex.Api.V7
             }
         }
         
-        void IOperationServiceInternal.PrintOrderItems(Api.Data.Security.ICredentials credentials, Api.Data.Orders.IOrder order, IReadOnlyList<Api.Data.Orders.IOrderCookingItem> orderItems)
+#if REPEAT_OF_OperationServiceInternal
+        // a repeat: the built copy stands in OperationServiceInternal.6.2.cs
+        void IOperationServiceInternal.PrintOrderItems(IxteMexApiV7::IxteMex.Api.Data.Security.ICredentials credentials, IxteMexApiV7::IxteMex.Api.Data.Orders.IOrder order, IReadOnlyList<IxteMexApiV7::IxteMex.Api.Data.Orders.IOrderCookingItem> orderItems)
         {
             bool verboseLoggingEnabled = Log.Logger.IsEnabledFor(Level.Trace);
             string operationId = verboseLoggingEnabled ? Guid.NewGuid().ToString() : string.Empty;
@@ -185,8 +190,11 @@ namespace IxteMex.Api.V7
                 if (verboseLoggingEnabled) Log.Trace("End method PrintOrderItems from plugin “" + plugin.Name + "” (" + operationId + ")");
             }
         }
+#endif
         
-        void IOperationServiceInternal.PrintBillCheque(Api.Data.Security.ICredentials credentials, Api.Data.Orders.IOrder order, Api.Data.Print.PrinterSelectionMode printerSelectionMode)
+#if REPEAT_OF_OperationServiceInternal
+        // a repeat: the built copy stands in OperationServiceInternal.7.2.cs
+        void IOperationServiceInternal.PrintBillCheque(IxteMexApiV7::IxteMex.Api.Data.Security.ICredentials credentials, IxteMexApiV7::IxteMex.Api.Data.Orders.IOrder order, IxteMexApiV7::IxteMex.Api.Data.Print.PrinterSelectionMode printerSelectionMode)
         {
             bool verboseLoggingEnabled = Log.Logger.IsEnabledFor(Level.Trace);
             string operationId = verboseLoggingEnabled ? Guid.NewGuid().ToString() : string.Empty;
@@ -222,7 +230,7 @@ namespace IxteMex.Api.V7
             }
         }
         
-        string IOperationServiceInternal.BillOrder(Api.Data.Security.ICredentials credentials, Api.Data.Orders.IOrder order, int tapeWidth)
+        string IOperationServiceInternal.BillOrder(IxteMexApiV7::IxteMex.Api.Data.Security.ICredentials credentials, IxteMexApiV7::IxteMex.Api.Data.Orders.IOrder order, int tapeWidth)
         {
             bool verboseLoggingEnabled = Log.Logger.IsEnabledFor(Level.Trace);
             string operationId = verboseLoggingEnabled ? Guid.NewGuid().ToString() : string.Empty;
@@ -261,7 +269,7 @@ namespace IxteMex.Api.V7
             }
         }
         
-        void IOperationServiceInternal.CancelBill(Api.Data.Security.ICredentials credentials, Api.Data.Orders.IOrder order)
+        void IOperationServiceInternal.CancelBill(IxteMexApiV7::IxteMex.Api.Data.Security.ICredentials credentials, IxteMexApiV7::IxteMex.Api.Data.Orders.IOrder order)
         {
             bool verboseLoggingEnabled = Log.Logger.IsEnabledFor(Level.Trace);
             string operationId = verboseLoggingEnabled ? Guid.NewGuid().ToString() : string.Empty;
@@ -294,7 +302,7 @@ namespace IxteMex.Api.V7
             }
         }
         
-        void IOperationServiceInternal.StartCourseCooking(Api.Data.Security.ICredentials credentials, Api.Data.Orders.IOrder order, Api.Data.Orders.OrderItemCourse course)
+        void IOperationServiceInternal.StartCourseCooking(IxteMexApiV7::IxteMex.Api.Data.Security.ICredentials credentials, IxteMexApiV7::IxteMex.Api.Data.Orders.IOrder order, IxteMexApiV7::IxteMex.Api.Data.Orders.OrderItemCourse course)
         {
             bool verboseLoggingEnabled = Log.Logger.IsEnabledFor(Level.Trace);
             string operationId = verboseLoggingEnabled ? Guid.NewGuid().ToString() : string.Empty;
@@ -328,8 +336,11 @@ namespace IxteMex.Api.V7
                 if (verboseLoggingEnabled) Log.Trace("End method StartCourseCooking from plugin “" + plugin.Name + "” (" + operationId + ")");
             }
         }
+#endif
         
-        void IOperationServiceInternal.StartProductsCooking(Api.Data.Security.ICredentials credentials, Api.Data.Orders.IOrder order, IReadOnlyList<Api.Data.Orders.IOrderCookingItem> products)
+#if REPEAT_OF_OperationServiceInternal
+        // a repeat: the built copy stands in OperationServiceInternal.7.2.cs
+        void IOperationServiceInternal.StartProductsCooking(IxteMexApiV7::IxteMex.Api.Data.Security.ICredentials credentials, IxteMexApiV7::IxteMex.Api.Data.Orders.IOrder order, IReadOnlyList<IxteMexApiV7::IxteMex.Api.Data.Orders.IOrderCookingItem> products)
         {
             bool verboseLoggingEnabled = Log.Logger.IsEnabledFor(Level.Trace);
             string operationId = verboseLoggingEnabled ? Guid.NewGuid().ToString() : string.Empty;
@@ -364,8 +375,11 @@ namespace IxteMex.Api.V7
                 if (verboseLoggingEnabled) Log.Trace("End method StartProductsCooking from plugin “" + plugin.Name + "” (" + operationId + ")");
             }
         }
+#endif
         
-        void IOperationServiceInternal.PrintBanquet(Api.Data.Security.ICredentials credentials, Api.Data.Brd.IReserve banquet)
+#if REPEAT_OF_OperationServiceInternal
+        // a repeat: the built copy stands in OperationServiceInternal.7.2.cs
+        void IOperationServiceInternal.PrintBanquet(IxteMexApiV7::IxteMex.Api.Data.Security.ICredentials credentials, IxteMexApiV7::IxteMex.Api.Data.Brd.IReserve banquet)
         {
             bool verboseLoggingEnabled = Log.Logger.IsEnabledFor(Level.Trace);
             string operationId = verboseLoggingEnabled ? Guid.NewGuid().ToString() : string.Empty;
@@ -395,7 +409,7 @@ namespace IxteMex.Api.V7
             }
         }
         
-        void IOperationServiceInternal.PrintTableReservedCheque(Api.Data.Security.ICredentials credentials, Api.Data.Brd.IReserve reserve)
+        void IOperationServiceInternal.PrintTableReservedCheque(IxteMexApiV7::IxteMex.Api.Data.Security.ICredentials credentials, IxteMexApiV7::IxteMex.Api.Data.Brd.IReserve reserve)
         {
             bool verboseLoggingEnabled = Log.Logger.IsEnabledFor(Level.Trace);
             string operationId = verboseLoggingEnabled ? Guid.NewGuid().ToString() : string.Empty;
@@ -425,7 +439,7 @@ namespace IxteMex.Api.V7
             }
         }
         
-        void IOperationServiceInternal.PayOrderAndPayOutOnUser(Api.Data.Security.ICredentials credentials, Api.Data.Orders.IOrder order, Api.Data.Payments.IPaymentType paymentType, decimal sum, Api.Data.Payments.ChequeAdditionalInfo chequeAdditionalInfo)
+        void IOperationServiceInternal.PayOrderAndPayOutOnUser(IxteMexApiV7::IxteMex.Api.Data.Security.ICredentials credentials, IxteMexApiV7::IxteMex.Api.Data.Orders.IOrder order, IxteMexApiV7::IxteMex.Api.Data.Payments.IPaymentType paymentType, decimal sum, IxteMexApiV7::IxteMex.Api.Data.Payments.ChequeAdditionalInfo chequeAdditionalInfo)
         {
             bool verboseLoggingEnabled = Log.Logger.IsEnabledFor(Level.Trace);
             string operationId = verboseLoggingEnabled ? Guid.NewGuid().ToString() : string.Empty;
@@ -471,5 +485,6 @@ namespace IxteMex.Api.V7
                 if (verboseLoggingEnabled) Log.Trace("End method PayOrderAndPayOutOnUser from plugin “" + plugin.Name + "” (" + operationId + ")");
             }
         }
+#endif
     }
 }

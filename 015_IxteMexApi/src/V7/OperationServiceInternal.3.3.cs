@@ -1,3 +1,4 @@
+extern alias IxteMexApiV7;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -13,12 +14,13 @@ using Brarovo.CashServer.Services.Exceptions.PreliminaryOrders;
 using Brarovo.CashServer.Services.Extensions;
 using Brarovo.Data;
 using Brarovo.Framework.Common;
-using IxteMex.Api.Exceptions;
+using IxteMexApiV7::IxteMex.Api.Exceptions;
 using Brarovo.Framework.Attributes.JetBrains;
-using IxteMex.Api.Data.Brd;
-using IxteMex.Api.Data.DataTransferObjects;
-using IxteMex.Api.Data.Orders;
+using IxteMexApiV7::IxteMex.Api.Data.Brd;
+using IxteMexApiV7::IxteMex.Api.Data.DataTransferObjects;
+using IxteMexApiV7::IxteMex.Api.Data.Orders;
 using IxteMex.Api.Extensions;
+using IxteMexApiV7::IxteMex.Api.Extensions;
 using IxteMex.Api.V7.Data;
 using IxteMex.Api.V7.Editors;
 using IxteMex.Api.V7.Extensions;
@@ -30,6 +32,10 @@ using OrderPaymentInfo = Brarovo.CashServer.Services.OrderPaymentInfo;
 using IPreliminaryOrder = Brarovo.CashServer.Services.Data.PreliminaryOrders.IPreliminaryOrder;
 
 namespace IxteMex.Api.V7 {
+    using IxteMexApiV7::IxteMex.Api;
+    using ReserveStatus = Brarovo.CashServer.Services.Data.ReserveStatus;
+    using DeviceException = IxteMexApiV7::IxteMex.Api.Exceptions.DeviceException;
+    using ISurveyItem = Brarovo.CashServer.Services.Data.Survey.ISurveyItem;
     internal sealed partial class OperationServiceInternal :
         Api.Extensions.DisconnectableMarshalByRefObject,
         IOperationServiceInternal {
@@ -166,7 +172,7 @@ namespace IxteMex.Api.V7 {
         }
 
         [NotNull, ItemNotNull]
-        private static List<List<Api.Data.Orders.IOrderCookingItem>> GetOrderItemProductGroups([NotNull] IBaseOrderEntity order) {
+        private static List<List<IxteMexApiV7::IxteMex.Api.Data.Orders.IOrderCookingItem>> GetOrderItemProductGroups([NotNull] IBaseOrderEntity order) {
             var projector = new Projector();
             return
                 order.Items
@@ -301,7 +307,7 @@ namespace IxteMex.Api.V7 {
             var order = TryGetPreliminaryOrderById(id);
 
             if(order == null) {
-                throw new EntityNotFoundException(id, typeof(Api.Data.PreliminaryOrders.IPreliminaryOrder));
+                throw new EntityNotFoundException(id, typeof(IxteMexApiV7::IxteMex.Api.Data.PreliminaryOrders.IPreliminaryOrder));
             }
 
             return order;
@@ -343,7 +349,7 @@ namespace IxteMex.Api.V7 {
             var cashServerEntity = Services.FrontEntities.TryGet<IPreliminaryOrder>(orderId);
 
             if(cashServerEntity == null || cashServerEntity.Deleted) {
-                throw new EntityNotFoundException(orderId, typeof(Api.Data.PreliminaryOrders.IPreliminaryOrder));
+                throw new EntityNotFoundException(orderId, typeof(IxteMexApiV7::IxteMex.Api.Data.PreliminaryOrders.IPreliminaryOrder));
             }
 
             CheckPreliminaryOrderNumber(newNumber);
@@ -357,7 +363,7 @@ namespace IxteMex.Api.V7 {
             try {
                 Services.PreliminaryOrders.ChangeOrder(cashServerEntity, newNumber, newOriginName, productItems);
             } catch (OrderWasDeletedException) {
-                throw new EntityNotFoundException(cashServerEntity.Id, typeof(Api.Data.PreliminaryOrders.IPreliminaryOrder));
+                throw new EntityNotFoundException(cashServerEntity.Id, typeof(IxteMexApiV7::IxteMex.Api.Data.PreliminaryOrders.IPreliminaryOrder));
             } catch (ProductNotFoundException e) {
                 throw new PreliminaryOrderEditTemporaryUnavailableException(e.Message);
             } catch (RemoteCallException e) {
@@ -365,7 +371,7 @@ namespace IxteMex.Api.V7 {
             }
         }
 
-        private static Guid GetPreliminaryOrderSource(Api.Data.PreliminaryOrders.IPreliminaryOrder order) {
+        private static Guid GetPreliminaryOrderSource(IxteMexApiV7::IxteMex.Api.Data.PreliminaryOrders.IPreliminaryOrder order) {
             return order.Id;
         }
 

@@ -1,5 +1,7 @@
+extern alias IxteMexApiV7;
 namespace IxteMex.Api.V7
 {
+    using IxteMexApiV7::IxteMex.Api;
     using System;
     using System.Collections.Generic;
     using System.Linq;
@@ -21,13 +23,17 @@ namespace IxteMex.Api.V7
     using Brarovo.CashServer.Services.Helpers;
     using Brarovo.Data;
     using Brarovo.Framework.Common;
-    using IxteMex.Api.Data.Common;
-    using IxteMex.Api.Data.Print;
-    using IxteMex.Api.Exceptions;
+    using IxteMexApiV7::IxteMex.Api.Data.Common;
+    using IxteMexApiV7::IxteMex.Api.Data.Print;
+    using IxteMexApiV7::IxteMex.Api.Exceptions;
     using IxteMex.Api.Extensions;
+    using IxteMexApiV7::IxteMex.Api.Extensions;
     using IxteMex.Api.Print;
     using IxteMex.Api.V7.Editors;
     using IxteMex.Api.V7.Extensions;
+    using DeliveryStatus = Brarovo.CashServer.Services.Data.DeliveryStatus;
+    using OrderTypeFillRequirements = Brarovo.CashServer.Services.Data.OrderTypeFillRequirements;
+    using Brarovo.Common.Localization;
 
     internal sealed partial class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal
     {
@@ -50,7 +56,7 @@ namespace IxteMex.Api.V7
             // Only NEW or UNCONFIRMED deliveries may be cancelled. The status check comes before
             // the permission check, so a wrong status is reported even to users who lack the
             // permission.
-            if (order.Delivery.Status.NotIn(DeliveryStatus.NEW, DeliveryStatus.UNCONFIRMED))
+            if (order.Delivery.Status.NotIn(DeliveryStatus.New, DeliveryStatus.Unconfirmed))
             {
                 throw new CannotCancelNotNewDeliveryException(order.Id);
             }
@@ -101,7 +107,7 @@ namespace IxteMex.Api.V7
                         $"Order #{order.Number} ({order.Id}) type is pick up ({order.OrderType.Name}). Only courier orders can be prepared for sending.");
                 }
 
-                if (order.Delivery.Status != DeliveryStatus.NEW)
+                if (order.Delivery.Status != DeliveryStatus.New)
                 {
                     throw new InvalidOperationException(
                         $"Order #{order.Number} ({order.Id}) delivery status is {order.Delivery.Status}. Only new deliveries can be prepared for sending.");
@@ -165,7 +171,7 @@ namespace IxteMex.Api.V7
 
                 // The status becomes WAITING only after billing has succeeded. A billing failure
                 // leaves the order NEW, so preparation can be retried.
-                orderBuilder.Delivery.Status = DeliveryStatus.WAITING;
+                orderBuilder.Delivery.Status = DeliveryStatus.Waiting;
 
                 // A single save covers both the bill state and the new WAITING status, under the
                 // same locked objects.
@@ -188,7 +194,7 @@ namespace IxteMex.Api.V7
                         $"Order #{order.Number} ({order.Id}) type is pick up ({order.OrderType.Name}). Only courier orders can be sent.");
                 }
 
-                if (order.Delivery.Status != DeliveryStatus.WAITING)
+                if (order.Delivery.Status != DeliveryStatus.Waiting)
                 {
                     throw new InvalidOperationException(
                         $"Order #{order.Number} ({order.Id}) delivery status is {order.Delivery.Status}. Only waiting deliveries can be sent.");
@@ -215,7 +221,7 @@ namespace IxteMex.Api.V7
                 // The send time and the SENT status are set together, after any bill printing. A
                 // failed print therefore leaves the order WAITING with no send time.
                 orderBuilder.Delivery.LastSendTime = DateTime.Now;
-                orderBuilder.Delivery.Status = DeliveryStatus.SENT;
+                orderBuilder.Delivery.Status = DeliveryStatus.OnWay;
 
                 orderBuilder.ToBaseOrder().Save(lockHolder.LockedObjects);
             }
@@ -254,7 +260,7 @@ namespace IxteMex.Api.V7
         {
             // Bills can only be printed for deliveries that are still in progress. DELIVERED,
             // CLOSED and CANCELLED are refused.
-            if (order.Delivery.Status.In(DeliveryStatus.DELIVERED, DeliveryStatus.CLOSED, DeliveryStatus.CANCELLED))
+            if (order.Delivery.Status.In(DeliveryStatus.Delivered, DeliveryStatus.Closed, DeliveryStatus.Cancelled))
             {
                 throw new InvalidOperationException(
                     $"Cannot print delivery bill for order #{order.Number} ({order.Id}) which delivery status is {order.Delivery.Status}.");
@@ -407,7 +413,7 @@ namespace IxteMex.Api.V7
 
         #endregion
 
-        private void PrintOrderItems(IUser user, IBaseOrderEntity order, IEnumerable<Api.Data.Orders.IOrderCookingItem> orderItems)
+        private void PrintOrderItems(IUser user, IBaseOrderEntity order, IEnumerable<IxteMexApiV7::IxteMex.Api.Data.Orders.IOrderCookingItem> orderItems)
         {
             using (var lockHolder = GetLockSilent(order))
             {
@@ -433,7 +439,7 @@ namespace IxteMex.Api.V7
                 EditSessionWriter.CheckOrderStatusIsNew(orderBuilder.Status);
 
                 EditSessionWriter.CheckOrderAccessPermissions(orderBuilder, user);
-                EditSessionWriter.CheckOrderTypeFilledIfRequired(orderBuilder, OrderTypeFillRequirements.PRINT);
+                EditSessionWriter.CheckOrderTypeFilledIfRequired(orderBuilder, OrderTypeFillRequirements.FillOnServicePrint);
 
                 var pluginPermissionChecker = new PluginPermissionChecker(user, PluginError);
                 var checkAndPrintResult = Services.Orders.CheckAndPrint(
@@ -519,9 +525,9 @@ namespace IxteMex.Api.V7
                 if (orderBuilder.Status == OrderStatus.BILL && !user.Allowed(Permission.CAN_PRINT_BILL_AGAIN))
                 {
                     throw new PermissionDeniedException(
-                        $"Printing bill cheque for order in status {Api.Data.Orders.OrderStatus.BILL} requires permission {Permission.CAN_PRINT_BILL_AGAIN}",
+                        $"Printing bill cheque for order in status {IxteMexApiV7::IxteMex.Api.Data.Orders.OrderStatus.BILL} requires permission {Permission.CAN_PRINT_BILL_AGAIN}",
                         new[] { Permission.CAN_PRINT_BILL_AGAIN.Code },
-                        new[] { Permission.CAN_PRINT_BILL_AGAIN.LocalName });
+                        new[] { Permission.CAN_PRINT_BILL_AGAIN.GetLocalName() });
                 }
 
                 try

@@ -1,24 +1,26 @@
+extern alias IxteMexApiV7;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using log4net;
 
 using Brarovo.CashServer.Services.Extensions;
-using IxteMex.Api.Data.Brd;
-using IxteMex.Api.Data.Device;
-using IxteMex.Api.Data.Device.Tasks;
-using IxteMex.Api.Data.Kitchen;
-using IxteMex.Api.Data.Orders;
-using IxteMex.Api.Data.Organization;
-using IxteMex.Api.Data.Organization.Sections;
-using IxteMex.Api.Data.Payments;
-using IxteMex.Api.Data.Print;
-using IxteMex.Api.Data.Security;
+using IxteMexApiV7::IxteMex.Api.Data.Brd;
+using IxteMexApiV7::IxteMex.Api.Data.Device;
+using IxteMexApiV7::IxteMex.Api.Data.Device.Tasks;
+using IxteMexApiV7::IxteMex.Api.Data.Kitchen;
+using IxteMexApiV7::IxteMex.Api.Data.Orders;
+using IxteMexApiV7::IxteMex.Api.Data.Organization;
+using IxteMexApiV7::IxteMex.Api.Data.Organization.Sections;
+using IxteMexApiV7::IxteMex.Api.Data.Payments;
+using IxteMexApiV7::IxteMex.Api.Data.Print;
+using IxteMexApiV7::IxteMex.Api.Data.Security;
 using IxteMex.Api.Extensions;
-using IxteMex.Api.Exceptions;
+using IxteMexApiV7::IxteMex.Api.Extensions;
+using IxteMexApiV7::IxteMex.Api.Exceptions;
 using IxteMex.Api.Licensing;
 using IxteMex.Api.Print;
-using IxteMex.Api.RemotingHelpers;
+using IxteMexApiV7::IxteMex.Api.RemotingHelpers;
 using IxteMex.Api.V7.Data;
 using BaseOrder = Brarovo.CashServer.Services.Data.Orders.IBaseOrder;
 using BaseOrderEntity = Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity;
@@ -28,18 +30,16 @@ using PaymentType = Brarovo.CashServer.Services.Data.IPaymentType;
 using DonationType = Brarovo.CashServer.Services.Data.IDonationType;
 using DeliveryCancelCause = Brarovo.CashServer.Services.Data.IDeliveryCancelCause;
 using CashRegister = Brarovo.CashServer.Services.Data.ICashRegister;
-using Organization = Brarovo.CashServer.Services.Data.IOrganization;
-using Session = Brarovo.CashServer.Services.Data.ISession;
 using Terminal = Brarovo.CashServer.Services.Data.ITerminal;
-using TransportSettings = Brarovo.CashServer.Services.Data.Organization.ITransportSettings;
 using User = Brarovo.CashServer.Services.Data.IUser;
 using Role = Brarovo.CashServer.Services.Data.IRole;
 using KitchenOrder = Brarovo.CashServer.Services.Data.Kitchen.IKitchenOrder;
 
-using RestaurantSection = IxteMex.Api.Data.Organization.Sections.IRestaurantSection;
+using RestaurantSection = IxteMexApiV7::IxteMex.Api.Data.Organization.Sections.IRestaurantSection;
 
 namespace IxteMex.Api.V7
 {
+    using IxteMexApiV7::IxteMex.Api;
     internal sealed partial class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal
     {
         /// <summary>
@@ -256,6 +256,8 @@ namespace IxteMex.Api.V7
         /// Printer lookups take no credentials and have no licence check; a null section is allowed
         /// and is passed on as null rather than rejected.
         /// </summary>
+#if REPEAT_OF_OperationServiceInternal
+        // a repeat: the built copy stands in OperationServiceInternal.12.2.cs
         IPrinterRef IOperationServiceInternal.TryGetBillPrinter(RestaurantSection section, bool checkIsConfigured)
         {
             if (extensionPoint != ExtensionPoints.None)
@@ -271,7 +273,10 @@ namespace IxteMex.Api.V7
                 return new Projector().CreateFrom(PrinterService.TryGetBillPrinter(sectionSource, checkIsConfigured));
             }
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal
+        // a repeat: the built copy stands in OperationServiceInternal.12.2.cs
         IPrinterRef IOperationServiceInternal.TryGetDocumentPrinter(RestaurantSection section, bool checkIsConfigured)
         {
             if (extensionPoint != ExtensionPoints.None)
@@ -285,7 +290,10 @@ namespace IxteMex.Api.V7
                 return new Projector().CreateFrom(PrinterService.TryGetDocumentPrinter(sectionSource, checkIsConfigured));
             }
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal
+        // a repeat: the built copy stands in OperationServiceInternal.12.2.cs
         IPrinterRef IOperationServiceInternal.TryGetStickerPrinter(RestaurantSection section, bool checkIsConfigured)
         {
             if (extensionPoint != ExtensionPoints.None)
@@ -299,6 +307,7 @@ namespace IxteMex.Api.V7
                 return new Projector().CreateFrom(PrinterService.TryGetStickerPrinter(sectionSource, checkIsConfigured));
             }
         }
+#endif
 
         /// <summary>
         /// The receipt cheque printer lookup takes no section at all.

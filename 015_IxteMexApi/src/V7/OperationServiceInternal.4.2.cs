@@ -1,21 +1,24 @@
+extern alias IxteMexApiV7;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using log4net;
-using IxteMex.Api.Data.Assortment;
-using IxteMex.Api.Data.Brd;
-using IxteMex.Api.Data.Device;
-using IxteMex.Api.Data.Organization.Sections;
-using IxteMex.Api.Data.Orders;
-using IxteMex.Api.Data.Payments;
-using IxteMex.Api.Data.ProductStocks;
-using IxteMex.Api.Data.Security;
-using IxteMex.Api.Data.Taxes;
+using IxteMexApiV7::IxteMex.Api.Data.Assortment;
+using IxteMexApiV7::IxteMex.Api.Data.Brd;
+using IxteMexApiV7::IxteMex.Api.Data.Device;
+using IxteMexApiV7::IxteMex.Api.Data.Organization.Sections;
+using IxteMexApiV7::IxteMex.Api.Data.Orders;
+using IxteMexApiV7::IxteMex.Api.Data.Payments;
+using IxteMexApiV7::IxteMex.Api.Data.ProductStocks;
+using IxteMexApiV7::IxteMex.Api.Data.Security;
+using IxteMexApiV7::IxteMex.Api.Data.Taxes;
 using IxteMex.Api.Extensions;
+using IxteMexApiV7::IxteMex.Api.Extensions;
 using Brarovo.Telemetry;
 
 namespace IxteMex.Api.V7
 {
+	using IxteMexApiV7::IxteMex.Api;
 	/// <summary>
 	/// Внутренняя операционная служба.
 	/// </summary>
@@ -32,7 +35,7 @@ namespace IxteMex.Api.V7
 			// Stock lists and cafe sessions come from FrontEntities with GetAll, so no deleted
 			// filter is applied here, unlike the reference lists below that use GetAllNotDeleted
 			// on ServerEntities.
-			return CashServer.Services.ServiceFactory.Instance.FrontEntities.GetAll<CashServer.Services.Data.ProductStocks.IProductStocksContainer>()
+			return Brarovo.CashServer.Services.ServiceFactory.Instance.FrontEntities.GetAll<Brarovo.CashServer.Services.Data.ProductStocks.IProductStocksContainer>()
 				.Select(e => projector.CreateFrom(e)).ToList();
 		}
 
@@ -44,7 +47,7 @@ namespace IxteMex.Api.V7
 			var projector = new IxteMex.Api.V7.Data.Projector();
 			// Deleted entries are left out; each call builds a new list, so changes a plugin makes
 			// to it do not reach the source.
-			return CashServer.Services.ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<CashServer.Services.Data.IDeliveryCancelCause>()
+			return Brarovo.CashServer.Services.ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<Brarovo.CashServer.Services.Data.IDeliveryCancelCause>()
 				.Select(e => projector.CreateFrom(e)).ToList();
 		}
 
@@ -54,7 +57,7 @@ namespace IxteMex.Api.V7
 		IReadOnlyList<IRegion> IOperationServiceInternal.GetRegions()
 		{
 			var projector = new IxteMex.Api.V7.Data.Projector();
-			return CashServer.Services.ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<CashServer.Services.Data.IRegion>()
+			return Brarovo.CashServer.Services.ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<Brarovo.CashServer.Services.Data.IRegion>()
 				.Select(e => projector.CreateFrom(e)).ToList();
 		}
 
@@ -64,7 +67,7 @@ namespace IxteMex.Api.V7
 		IReadOnlyList<ICity> IOperationServiceInternal.GetCities()
 		{
 			var projector = new IxteMex.Api.V7.Data.Projector();
-			return CashServer.Services.ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<CashServer.Services.Data.ICity>()
+			return Brarovo.CashServer.Services.ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<Brarovo.CashServer.Services.Data.ICity>()
 				.Select(e => projector.CreateFrom(e)).ToList();
 		}
 
@@ -74,7 +77,7 @@ namespace IxteMex.Api.V7
 		IReadOnlyList<IMarketingSource> IOperationServiceInternal.GetMarketingSources()
 		{
 			var projector = new IxteMex.Api.V7.Data.Projector();
-			return CashServer.Services.ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<CashServer.Services.Data.IMarketingSource>()
+			return Brarovo.CashServer.Services.ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<Brarovo.CashServer.Services.Data.IMarketingSource>()
 				.Select(e => projector.CreateFrom(e)).ToList();
 		}
 
@@ -84,7 +87,7 @@ namespace IxteMex.Api.V7
 		IReadOnlyList<ISurveyItem> IOperationServiceInternal.GetSurveyItems()
 		{
 			var projector = new IxteMex.Api.V7.Data.Projector();
-			return CashServer.Services.ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<CashServer.Services.Data.Survey.ISurveyItem>()
+			return Brarovo.CashServer.Services.ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<Brarovo.CashServer.Services.Data.Survey.ISurveyItem>()
 				.Select(e => projector.CreateFrom(e)).ToList();
 		}
 
@@ -94,7 +97,7 @@ namespace IxteMex.Api.V7
 		IReadOnlyList<IPaymentType> IOperationServiceInternal.GetPaymentTypes()
 		{
 			var projector = new IxteMex.Api.V7.Data.Projector();
-			return CashServer.Services.ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<CashServer.Services.Data.IPaymentType>()
+			return Brarovo.CashServer.Services.ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<Brarovo.CashServer.Services.Data.IPaymentType>()
 				.Select(e => projector.CreateFrom(e)).ToList();
 		}
 
@@ -104,7 +107,7 @@ namespace IxteMex.Api.V7
 		IReadOnlyList<ITaxCategory> IOperationServiceInternal.GetTaxCategories()
 		{
 			var projector = new IxteMex.Api.V7.Data.Projector();
-			return CashServer.Services.ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<CashServer.Services.Data.ITaxCategory>()
+			return Brarovo.CashServer.Services.ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<Brarovo.CashServer.Services.Data.ITaxCategory>()
 				.Select(e => projector.CreateFrom(e)).ToList();
 		}
 
@@ -114,7 +117,7 @@ namespace IxteMex.Api.V7
 		IReadOnlyList<ICashRegisterInfo> IOperationServiceInternal.GetCashRegisterInfos()
 		{
 			var projector = new IxteMex.Api.V7.Data.Projector();
-			return CashServer.Services.ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<CashServer.Services.Data.ICashRegister>()
+			return Brarovo.CashServer.Services.ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<Brarovo.CashServer.Services.Data.ICashRegister>()
 				.Select(e => projector.CreateFrom(e)).ToList();
 		}
 
@@ -126,7 +129,7 @@ namespace IxteMex.Api.V7
 			var projector = new IxteMex.Api.V7.Data.Projector();
 			// Taken from FrontEntities with GetAll, so every session held there is returned,
 			// including closed ones.
-			return CashServer.Services.ServiceFactory.Instance.FrontEntities.GetAll<CashServer.Services.Data.ICafeSession>()
+			return Brarovo.CashServer.Services.ServiceFactory.Instance.FrontEntities.GetAll<Brarovo.CashServer.Services.Data.ICafeSession>()
 				.Select(e => projector.CreateFrom(e)).ToList();
 		}
 
@@ -364,7 +367,7 @@ namespace IxteMex.Api.V7
 			// are left out; the result is ordered by Position, then by Name, so groups with equal
 			// positions come back alphabetically.
 			var query =
-				from subGroup in Services.ServerEntities.GetAllNotDeleted<CashServer.Services.Data.IProductGroup>()
+				from subGroup in Services.ServerEntities.GetAllNotDeleted<Brarovo.CashServer.Services.Data.IProductGroup>()
 				where subGroup.Parent == source
 				orderby subGroup.Position, subGroup.Name
 				select projector.CreateFrom(subGroup);
@@ -385,7 +388,7 @@ namespace IxteMex.Api.V7
 
 			var projector = new Data.Projector();
 			var query =
-				from subGroup in Services.ServerEntities.GetAllNotDeleted<CashServer.Services.Data.IProductGroup>()
+				from subGroup in Services.ServerEntities.GetAllNotDeleted<Brarovo.CashServer.Services.Data.IProductGroup>()
 				where subGroup.Parent == source
 				orderby subGroup.Position, subGroup.Name
 				select projector.CreateFrom(subGroup);

@@ -1,3 +1,4 @@
+extern alias IxteMexApiV7;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -19,18 +20,23 @@ using Brarovo.Data.V3;
 using Brarovo.Framework.Data;
 using Brarovo.Framework.Exceptions;
 using IxteMex.Api.Common;
-using IxteMex.Api.Exceptions;
+using IxteMexApiV7::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
+using IxteMexApiV7::IxteMex.Api.Extensions;
 using IxteMex.Api.Print;
 using IxteMex.Api.V7.Device;
 using IxteMex.Api.V7.Editors;
 using IxteMex.Api.V7.Extensions;
-using ChequeAdditionalInfo = IxteMex.Api.Data.Payments.ChequeAdditionalInfo;
-using IOrderCookingItem = IxteMex.Api.Data.Orders.IOrderCookingItem;
-using ProductsSellingPossibility = IxteMex.Api.Data.Orders.ProductsSellingPossibility;
-using ProductsSellingRestrictions = IxteMex.Api.Data.Orders.ProductsSellingRestrictions;
+using ChequeAdditionalInfo = IxteMexApiV7::IxteMex.Api.Data.Payments.ChequeAdditionalInfo;
+using IOrderCookingItem = IxteMexApiV7::IxteMex.Api.Data.Orders.IOrderCookingItem;
+using ProductsSellingPossibility = IxteMexApiV7::IxteMex.Api.Data.Orders.ProductsSellingPossibility;
+using ProductsSellingRestrictions = IxteMexApiV7::IxteMex.Api.Data.Orders.ProductsSellingRestrictions;
 
 namespace IxteMex.Api.V7 {
+	using IxteMexApiV7::IxteMex.Api;
+	using OrderTypeFillRequirements = Brarovo.CashServer.Services.Data.OrderTypeFillRequirements;
+	using ReserveStatus = Brarovo.CashServer.Services.Data.ReserveStatus;
+	using Brarovo.Common.Localization;
 
 	internal sealed partial class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal {
 
@@ -49,8 +55,8 @@ namespace IxteMex.Api.V7 {
 			if (user != orderBuilder.Waiter && !WaiterTeamHelper.IsSameWaiterTeam(user, orderBuilder.Waiter)
 				&& !user.Allowed(Permission.CAN_PRINT_OTHERS_TABLES_BILL)) {
 				throw new PermissionDeniedException(
-					$"Access denied. User must have {Permission.CAN_PRINT_OTHERS_TABLES_BILL.LocalName} permission to bill others orders.",
-					new[] { Permission.CAN_PRINT_OTHERS_TABLES_BILL.Code }, new[] { Permission.CAN_PRINT_OTHERS_TABLES_BILL.LocalName });
+					$"Access denied. User must have {Permission.CAN_PRINT_OTHERS_TABLES_BILL.GetLocalName()} permission to bill others orders.",
+					new[] { Permission.CAN_PRINT_OTHERS_TABLES_BILL.Code }, new[] { Permission.CAN_PRINT_OTHERS_TABLES_BILL.GetLocalName() });
 			}
 
 			if (user == orderBuilder.Waiter) {
@@ -85,12 +91,14 @@ namespace IxteMex.Api.V7 {
 				throw new InvalidOperationException("Cannot print bill cheque for order without waiter.");
 			}
 
-			EditSessionWriter.CheckOrderTypeFilledIfRequired(orderBuilder, OrderTypeFillRequirements.BillCheques);
+			EditSessionWriter.CheckOrderTypeFilledIfRequired(orderBuilder, OrderTypeFillRequirements.FillOnPrecheque);
 			// Passing null prices, discounts and taxes lets the callee take them itself; the
 			// payment path passes precomputed values.
 			EditSessionWriter.CheckBillCancelledWithoutConfirmationAndResultSums(orderBuilder, user, null, null, null);
 		}
 
+#if REPEAT_OF_OperationServiceInternal
+		// a repeat: the built copy stands in OperationServiceInternal.2.3.cs
 		private void PrecheckCancelBillOperation(IUser user, IBaseOrder orderBuilder, bool unconfirmedBillCancellation) {
 			if (orderBuilder is IDeliveryOrderBuilder) {
 				throw new ConstraintViolationException("Cannot cancel bill for delivery order.");
@@ -124,7 +132,10 @@ namespace IxteMex.Api.V7 {
 				throw new InvalidOperationException("Cannot cancel bill for order without waiter.");
 			}
 		}
+#endif
 
+#if REPEAT_OF_OperationServiceInternal
+		// a repeat: the built copy stands in OperationServiceInternal.2.3.cs
 		private void StartProductsCooking(IUser user, IBaseOrderEntity order, IEnumerable<IOrderCookingItem> products) {
 			// All checks and the print run under the order lock so the cooking state cannot change
 			// between validation and start.
@@ -171,7 +182,10 @@ namespace IxteMex.Api.V7 {
 				Services.Orders.StartProductsCooking(orderBuilder, cookingOrderItems, true, lockHolder.LockedObjects);
 			}
 		}
+#endif
 
+#if REPEAT_OF_OperationServiceInternal
+		// a repeat: the built copy stands in OperationServiceInternal.2.3.cs
 		private void PrintBanquet(IUser user, IReserveEntity reserve) {
 			using (ILockHolder lockHolder = GetLockSilent(reserve)) {
 				CheckLock(lockHolder);
@@ -206,16 +220,19 @@ namespace IxteMex.Api.V7 {
 
 			PrintManager.Instance.PrintTablesReserveInfo(reserve);
 		}
+#endif
 
 		#endregion
 
 		#region Payment: (part of V6) methods to pay and refund an order
 
+#if REPEAT_OF_OperationServiceInternal
+		// a repeat: the built copy stands in OperationServiceInternal.2.3.cs
 		private void PayOrderAndPayOutOnUser(IUser user, IBaseOrderEntity order, IPaymentType paymentType, decimal sum, ChequeAdditionalInfo apiChequeAdditionalInfo) {
 			bool askCashier = Services.Config.Group.Current.AskCashierForMultiCashRegisterPayment;
 			bool isMainCash = ServiceFactory.Instance.MainCash.IsMainCash;
 
-			CashServer.Services.Data.ChequeAdditionalInfo info = apiChequeAdditionalInfo.ConvertFromApi();
+			Brarovo.CashServer.Services.Data.ChequeAdditionalInfo info = apiChequeAdditionalInfo.ConvertFromApi();
 
 			using (ILockHolder lockHolder = GetLockSilent(order)) {
 				CheckLock(lockHolder);
@@ -293,11 +310,14 @@ namespace IxteMex.Api.V7 {
 		private void PayOrder(IUser user, IBaseOrderEntity order, ChequeAdditionalInfo apiChequeAdditionalInfo) {
 			PayOrderAndPayOutOnUser(user, order, null, 0m, apiChequeAdditionalInfo);
 		}
+#endif
 
 		#endregion
 
 		#region Orders (part of V6): functions to calculate order and products restrictions
 
+#if REPEAT_OF_OperationServiceInternal
+		// a repeat: the built copy stands in OperationServiceInternal.2.3.cs
 		/// <summary>
 		/// Turns a permission failure into false; any other exception still propagates.
 		/// </summary>
@@ -311,10 +331,10 @@ namespace IxteMex.Api.V7 {
 			return true;
 		}
 
-		private ProductsSellingRestrictions CheckProductsSellingRestrictions(IUser user, Dictionary<IxteMex.Api.Data.Assortment.IProduct, decimal> productsAndAmount) {
+		private ProductsSellingRestrictions CheckProductsSellingRestrictions(IUser user, Dictionary<IxteMexApiV7::IxteMex.Api.Data.Assortment.IProduct, decimal> productsAndAmount) {
 			// Each amount must lie in [0.001; 999.999]; zero and negative amounts are rejected.
 			// Only the first invalid pair is reported in the exception.
-			List<KeyValuePair<IxteMex.Api.Data.Assortment.IProduct, decimal>> invalidProducts =
+			List<KeyValuePair<IxteMexApiV7::IxteMex.Api.Data.Assortment.IProduct, decimal>> invalidProducts =
 				productsAndAmount
 					.Where(p => p.Value < 0.001m || p.Value > 999.999m)
 					.ToList();
@@ -323,9 +343,9 @@ namespace IxteMex.Api.V7 {
 				throw new ConstraintViolationException("Invalid product '{0}' ({1}) amount '{2}'. Amount must be between {3} and {4}.", invalidProducts[0].Key.Name, invalidProducts[0].Key.Id, invalidProducts[0].Value, 0.001m, 999.999m);
 			}
 
-			Dictionary<IxteMex.Api.Data.Assortment.IProduct, decimal> restrictedDictionary =
+			Dictionary<IxteMexApiV7::IxteMex.Api.Data.Assortment.IProduct, decimal> restrictedDictionary =
 				productsAndAmount.Select(pair => {
-							IxteMex.Api.Data.Assortment.IProduct restrictedProduct = pair.Key;
+							IxteMexApiV7::IxteMex.Api.Data.Assortment.IProduct restrictedProduct = pair.Key;
 							decimal requestedAmount = pair.Value;
 							var availableAmount = Services.StopList.GetAmount(GetProductSource(pair.Key));
 							// Stop-list amount is nullable; when it is null the overdraft is null
@@ -341,11 +361,14 @@ namespace IxteMex.Api.V7 {
 			// the dictionary is empty.
 			return new ProductsSellingRestrictions(restrictedDictionary.Count > 0 ? user.Allowed(Permission.CAN_SELL_STOP_LIST) ? ProductsSellingPossibility.AllowedWithRoleCheck : ProductsSellingPossibility.Banned : ProductsSellingPossibility.Allowed, restrictedDictionary);
 		}
+#endif
 
 		#endregion
 
 		#region Integration: (part of V6) shared helper methods for V6 and V7 implementations
 
+#if REPEAT_OF_OperationServiceInternal
+		// a repeat: the built copy stands in OperationServiceInternal.2.3.cs
 		private IDisposable RegisterPaymentSystem(IPaymentProcessor paymentProcessor, bool canProcessPaymentReturnWithoutOrder) {
 			string key = paymentProcessor.PaymentSystemKey;
 			string name = paymentProcessor.PaymentSystemName;
@@ -375,7 +398,10 @@ namespace IxteMex.Api.V7 {
 			return ServiceProviderFactory.Integrations.RegisterPaymentProcessor(paymentProcessor.PaymentSystemKey, new Payment.PaymentProcessorWrapper(paymentProcessor, plugin, canProcessPaymentReturnWithoutOrder),
 				() => new PaymentSystemRegistrationException("Payment processor '{0}' is already registered.", key));
 		}
+#endif
 
+#if REPEAT_OF_OperationServiceInternal
+		// a repeat: the built copy stands in OperationServiceInternal.2.3.cs
 		private IDisposable RegisterExternalCourierServicesProvider(string providerId, Func<(Guid, string)[]> getServicesCallback) {
 			// Every service is reported with the flag false and null for the byte array and
 			// string; the offer chooser always returns Success with no data.
@@ -385,25 +411,29 @@ namespace IxteMex.Api.V7 {
 				() => new InvalidOperationException($"External courier services provider '{providerId}' is already registered.")
 			);
 		}
+#endif
 
 		#endregion
 
 		#region Devices: (part of V6) register device factories
 
-		private IDisposable RegisterCashRegisterFactory(Devices.ICashRegisterFactory cashRegisterFactory) {
+#if REPEAT_OF_OperationServiceInternal
+		// a repeat: the built copy stands in OperationServiceInternal.2.3.cs
+		private IDisposable RegisterCashRegisterFactory(IxteMexApiV7::IxteMex.Api.Devices.ICashRegisterFactory cashRegisterFactory) {
 			return RegisterDeviceFactory(cashRegisterFactory, new CashRegisterFactoryWrapper(cashRegisterFactory));
 		}
 
-		private IDisposable RegisterScaleFactory(Devices.IScaleFactory scaleFactory) {
+		private IDisposable RegisterScaleFactory(IxteMexApiV7::IxteMex.Api.Devices.IScaleFactory scaleFactory) {
 			return RegisterDeviceFactory(scaleFactory, new ScaleFactoryWrapper(scaleFactory));
 		}
 
 		private static IDisposable RegisterDeviceFactory<T>(T deviceFactory, Devices.IDeviceFactoryWrapper deviceFactoryWrapper)
-			where T : Devices.IDeviceFactory {
+			where T : IxteMexApiV7::IxteMex.Api.Devices.IDeviceFactory {
 
 			// The exception factory is used when the device type code name is not valid.
 			return ServiceProviderFactory.DevicesIntegrations.RegisterDeviceFactory(codeName: deviceFactory.CodeName, deviceFactory: deviceFactoryWrapper, exceptionFactory: deviceTypeCodeName => new ArgumentException($"Invalid device type code name '{deviceTypeCodeName}'"));
 		}
+#endif
 
 		#endregion
 

@@ -1,30 +1,34 @@
+extern alias IxteMexApiV7;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 
 using Brarovo.CashServer.Services.Data.Deliveries;
 using Brarovo.Framework.Common;
-using IxteMex.Api.Data.Assortment;
-using IxteMex.Api.Data.Brd;
-using IxteMex.Api.Data.Common;
-using IxteMex.Api.Data.Orders;
-using IxteMex.Api.Data.Organization;
-using IxteMex.Api.Data.Organization.Sections;
+using IxteMexApiV7::IxteMex.Api.Data.Assortment;
+using IxteMexApiV7::IxteMex.Api.Data.Brd;
+using IxteMexApiV7::IxteMex.Api.Data.Common;
+using IxteMexApiV7::IxteMex.Api.Data.Orders;
+using IxteMexApiV7::IxteMex.Api.Data.Organization;
+using IxteMexApiV7::IxteMex.Api.Data.Organization.Sections;
 using IxteMex.Api.Extensions;
+using IxteMexApiV7::IxteMex.Api.Extensions;
 using IxteMex.Api.V7.Data;
-using SecurityData = IxteMex.Api.Data.Security;
-using OrdersData = IxteMex.Api.Data.Orders;
-using PaymentsData = IxteMex.Api.Data.Payments;
+using SecurityData = IxteMexApiV7::IxteMex.Api.Data.Security;
+using OrdersData = IxteMexApiV7::IxteMex.Api.Data.Orders;
+using PaymentsData = IxteMexApiV7::IxteMex.Api.Data.Payments;
 using ServicesData = Brarovo.CashServer.Services.Data;
 using IBaseOrderEntity = Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity;
 
 using IReserveEntity = Brarovo.CashServer.Services.Data.IReserveEntity;
-using IReserveApi = IxteMex.Api.Data.Brd.IReserve;
+using IReserveApi = IxteMexApiV7::IxteMex.Api.Data.Brd.IReserve;
 using Brarovo.Telemetry;
 using IxteMex.Api.Attributes;
-using IxteMex.Api.Attributes.JetBrains;
+using IxteMexApiV7::IxteMex.Api.Attributes.JetBrains;
+using IDeliveryOrder = IxteMexApiV7::IxteMex.Api.Data.Orders.IDeliveryOrder;
 
 namespace IxteMex.Api.V7 {
+	using IxteMexApiV7::IxteMex.Api;
 	[PublicAPI]
 	internal sealed partial class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal {
 		/// <summary>
@@ -292,6 +296,8 @@ namespace IxteMex.Api.V7 {
 		/// <param name="credentials">Credentials of a user who does this action</param>
 		/// <param name="delivery">A delivery to prepare for sending</param>
 		/// <param name="throwOnChanges">A flag that allows to throw an exception on prices recalculation</param>
+#if REPEAT_OF_OperationServiceInternal
+		// a repeat: the built copy stands in OperationServiceInternal.8.3.cs
 		void IOperationServiceInternal.PrepareDeliveryForSending(SecurityData.ICredentials credentials, IDeliveryOrder delivery, bool throwOnChanges) {
 			// The credentials and the delivery are required. throwOnChanges is passed through
 			// unchanged to decide whether a price recalculation throws.
@@ -322,12 +328,15 @@ namespace IxteMex.Api.V7 {
 				PrepareDeliveryForSending(user, deliverySource, throwOnChanges);
 			}
 		}
+#endif
 
 		/// <summary>
 		/// Sends a delivery
 		/// </summary>
 		/// <param name="credentials">Credentials of a user who does this action</param>
 		/// <param name="delivery">A delivery to send</param>
+#if REPEAT_OF_OperationServiceInternal
+		// a repeat: the built copy stands in OperationServiceInternal.8.3.cs
 		void IOperationServiceInternal.SendDelivery(SecurityData.ICredentials credentials, IDeliveryOrder delivery) {
 			// Sending has the same order of steps as the other delivery operations: null checks,
 			// then the extension point rule, then resolving the source, then the guarded call.
@@ -356,10 +365,13 @@ namespace IxteMex.Api.V7 {
 				SendDelivery(user, deliverySource);
 			}
 		}
+#endif
 
 		/// <summary>
 		/// Prints a two-copied waiter bill of a delivery
 		/// </summary>
+#if REPEAT_OF_OperationServiceInternal
+		// a repeat: the built copy stands in OperationServiceInternal.8.3.cs
 		void IOperationServiceInternal.PrintDeliveryBill(SecurityData.ICredentials credentials, IDeliveryOrder delivery) {
 			// Printing the bill goes through the same checks as the other delivery operations,
 			// including the rule about the default operation service.
@@ -388,7 +400,10 @@ namespace IxteMex.Api.V7 {
 				PrintDeliveryBill(user, deliverySource);
 			}
 		}
+#endif
 		
+#if REPEAT_OF_OperationServiceInternal
+		// a repeat: the built copy stands in OperationServiceInternal.8.3.cs
 		/// <summary>
 		/// Gives a customer feedback for a delivery
 		/// </summary>
@@ -413,10 +428,13 @@ namespace IxteMex.Api.V7 {
 				ChangeDeliveryOpinion(DeliveryId, OpinionComment, Marks);
 			}
 		}
+#endif
 
 		/// <summary>
 		/// This returns the host agent id as is, with no projection.
 		/// </summary>
+#if REPEAT_OF_OperationServiceInternal
+		// a repeat: the built copy stands in OperationServiceInternal.8.3.cs
 		Guid IOperationServiceInternal.GetHostAgentId() {
 			using (PreventDisposing()) {
 				BrarovoMetrics.RecordWithTags(
@@ -611,10 +629,13 @@ namespace IxteMex.Api.V7 {
 				return new Projector().CreateFrom(GetHostRestaurant());
 			}
 		}
+#endif
 
 		/// <summary>
 		/// Gets host terminal delivery settings
 		/// </summary>
+#if REPEAT_OF_OperationServiceInternal
+		// a repeat: the built copy stands in OperationServiceInternal.8.3.cs
 		IDeliverySettings IOperationServiceInternal.GetHostDeliverySettings() {
 			using (PreventDisposing()) {
 				BrarovoMetrics.RecordWithTags(
@@ -629,10 +650,13 @@ namespace IxteMex.Api.V7 {
 				return new Projector().CreateFrom(GetHostDeliverySettings());
 			}
 		}
+#endif
 
 		/// <summary>
 		/// Gets front terminal delivery settings
 		/// </summary>
+#if REPEAT_OF_OperationServiceInternal
+		// a repeat: the built copy stands in OperationServiceInternal.8.3.cs
 		IFrontDeliverySettings IOperationServiceInternal.GetFrontDeliverySettings() {
 			using (PreventDisposing()) {
 				BrarovoMetrics.RecordWithTags(
@@ -670,10 +694,13 @@ namespace IxteMex.Api.V7 {
 				Services.DeliveryTerminals.SetDeliveryTerminalId(deliveryTerminalId);
 			}
 		}
+#endif
 
 		/// <summary>
 		/// Получает значение допданных для заказа по его ключу. Возвращает null, если данные с переданным ключом отсутствуют.
 		/// </summary>
+#if REPEAT_OF_OperationServiceInternal
+		// a repeat: the built copy stands in OperationServiceInternal.8.3.cs
 		string IOperationServiceInternal.TryGetOrderExternalDataByKey(IOrder order, string key) {
 			// A null key is rejected. A missing value for an existing key returns null instead of
 			// throwing, as the summary states.
@@ -697,6 +724,7 @@ namespace IxteMex.Api.V7 {
 				return TryGetOrderExternalDataByKey(orderSource, key);
 			}
 		}
+#endif
 
 		/// <summary>
 		/// Возвращает список доступных для добавления заказу причин удаления позиции.

@@ -1,3 +1,4 @@
+extern alias IxteMexApiV7;
 using System;
 using System.Collections.Generic;
 using System.Data;
@@ -5,7 +6,6 @@ using System.Diagnostics;
 using System.Linq;
 using log4net;
 using Brarovo.CashServer.Services;
-using Brarovo.CashServer.Services.Common;
 using Brarovo.CashServer.Services.Config;
 using Brarovo.CashServer.Services.Data;
 using Brarovo.CashServer.Services.Data.Deliveries;
@@ -24,25 +24,32 @@ using Brarovo.Framework.Common;
 using Brarovo.Framework.Common.Log;
 using Brarovo.Framework.Data;
 using IxteMex.Api.Common;
-using IxteMex.Api.Data.Common;
-using IxteMex.Api.Data.Payments;
-using IxteMex.Api.Data.Search;
-using IxteMex.Api.Editors;
-using IxteMex.Api.Exceptions;
+using IxteMexApiV7::IxteMex.Api.Data.Common;
+using IxteMexApiV7::IxteMex.Api.Data.Payments;
+using IxteMexApiV7::IxteMex.Api.Data.Search;
+using IxteMexApiV7::IxteMex.Api.Editors;
+using IxteMexApiV7::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
+using IxteMexApiV7::IxteMex.Api.Extensions;
 using IxteMex.Api.Print;
 using IxteMex.Api.V7.Editors;
 using IxteMex.Api.V7.Extensions;
 
 using NotNullAttribute = JetBrains.Annotations.NotNullAttribute;
 using CanBeNullAttribute = JetBrains.Annotations.CanBeNullAttribute;
+using IPaymentItem = IxteMexApiV7::IxteMex.Api.Data.Payments.IPaymentItem;
+using ChequeAdditionalInfo = IxteMexApiV7::IxteMex.Api.Data.Payments.ChequeAdditionalInfo;
+using OrganizationDetailsInfo = IxteMexApiV7::IxteMex.Api.Data.Payments.OrganizationDetailsInfo;
 
 namespace IxteMex.Api.V7
 {
+    using IxteMexApiV7::IxteMex.Api;
     internal sealed partial class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal
     {
         #region IOperationServiceInternal Members
 
+#if REPEAT_OF_OperationServiceInternal
+        // a repeat: the built copy stands in OperationServiceInternal.7.cs
         internal ISubmittedEntities SubmitChanges(IUser user, IEditSession editSession)
         {
             if (user == null)
@@ -108,9 +115,12 @@ namespace IxteMex.Api.V7
                 return submittedEntities;
             }
         }
+#endif
 
         #endregion
 
+#if REPEAT_OF_OperationServiceInternal
+        // a repeat: the built copy stands in OperationServiceInternal.7.cs
         /// <summary>
         /// A read lock is held while the caller works, so disposal, which needs the write lock,
         /// waits for it. When already disposed, the lock is released before throwing so it does not
@@ -153,11 +163,14 @@ namespace IxteMex.Api.V7
 
             return Services.Search.SearchStreets(query, cities, searchType.FromApi(), fields.FromApi(), Services.Config.CashServerConfig.MaxSearchResults);
         }
+#endif
 
         /// <summary>
         /// Orders whose items were printed and then deleted with a write-off cannot be removed
         /// permanently, since removal would drop the write-off from reports.
         /// </summary>
+#if REPEAT_OF_OperationServiceInternal
+        // a repeat: the built copy stands in OperationServiceInternal.7.cs
         private static void CheckOrderCanBePermanentRemove(IBaseOrder order)
         {
             if (order.Items.Any(i => i.PrintTime.HasValue && i.DeletionMethod != null && i.DeletionMethod.DeletionMethodType != DeletionMethodType.NotDeleted))
@@ -214,6 +227,7 @@ namespace IxteMex.Api.V7
                 }
             }
         }
+#endif
 
         private void ProcessPrepay([NotNull] IUser user, [NotNull] IBaseOrderEntity order, [NotNull] IPaymentItem apiPaymentItem, [CanBeNull] ChequeAdditionalInfo chequeAdditionalInfo, [CanBeNull] OrganizationDetailsInfo organizationDetailsInfo)
         {
@@ -231,7 +245,7 @@ namespace IxteMex.Api.V7
                 if (paymentItem == null)
                     throw new ArgumentException(
                         $"Order №{order.Number} ({order.Id}) doesn't contain payment item ({apiPaymentItem.Id}).");
-                if (paymentItem.Status != PaymentItemStatus.Ok)
+                if (paymentItem.Status != PaymentItemStatus.New)
                     throw new ConstraintViolationException($"Cannot process payment item in status {paymentItem.Status}.");
                 if (paymentItem.Prepay)
                     throw new ConstraintViolationException("Cannot process prepay.");

@@ -1,57 +1,59 @@
+extern alias IxteMexApiV7;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using Brarovo.Data;
 using Brarovo.Framework.Common;
 using IxteMex.Api.Attributes;
-using IxteMex.Api.Data.Brd;
-using IxteMex.Api.Data.DataTransferObjects;
-using IxteMex.Api.Data.Orders;
-using IxteMex.Api.Data.Organization;
-using IxteMex.Api.Data.Payments;
-using IxteMex.Api.Data.Search;
-using IxteMex.Api.Data.Security;
-using IxteMex.Api.Editors;
-using IxteMex.Api.Exceptions;
+using IxteMexApiV7::IxteMex.Api.Data.Brd;
+using IxteMexApiV7::IxteMex.Api.Data.DataTransferObjects;
+using IxteMexApiV7::IxteMex.Api.Data.Orders;
+using IxteMexApiV7::IxteMex.Api.Data.Organization;
+using IxteMexApiV7::IxteMex.Api.Data.Payments;
+using IxteMexApiV7::IxteMex.Api.Data.Search;
+using IxteMexApiV7::IxteMex.Api.Data.Security;
+using IxteMexApiV7::IxteMex.Api.Editors;
+using IxteMexApiV7::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
-using IxteMex.Api.UI;
+using IxteMexApiV7::IxteMex.Api.Extensions;
+using IxteMexApiV7::IxteMex.Api.UI;
 using IxteMex.Api.V7.Data.Brd;
 using IxteMex.Api.V7.Data.Orders;
 using IxteMex.Common;
 using IxteMex.Api.V7.Data;
 using Brarovo.Telemetry;
-using ClientEntity = Brarovo.CashServer.Services.Data.ClientEntity;
 using ICity = Brarovo.CashServer.Services.Data.ICity;
-using IGroup = IxteMex.Api.Data.Assortment.IGroup;
-using IGroupChoiceBinding = IxteMex.Api.Data.Assortment.IGroupChoiceBinding;
-using IGroupModifier = IxteMex.Api.Data.Assortment.IGroupModifier;
+using IGroup = IxteMexApiV7::IxteMex.Api.Data.Assortment.IGroup;
+using IGroupChoiceBinding = IxteMexApiV7::IxteMex.Api.Data.Assortment.IGroupChoiceBinding;
+using IGroupModifier = IxteMexApiV7::IxteMex.Api.Data.Assortment.IGroupModifier;
 using IModifierSchema = Brarovo.CashServer.Services.Data.IModifierSchema;
-using IProduct = IxteMex.Api.Data.Assortment.IProduct;
-using IProductCategory = IxteMex.Api.Data.Assortment.IProductCategory;
-using IProductSize = IxteMex.Api.Data.Assortment.IProductSize;
-using IQuickMenuPage = IxteMex.Api.Data.Assortment.IQuickMenuPage;
-using IRestaurantSection = IxteMex.Api.Data.Organization.Sections.IRestaurantSection;
-using ISimpleChoiceBinding = IxteMex.Api.Data.Assortment.ISimpleChoiceBinding;
-using ISimpleModifier = IxteMex.Api.Data.Assortment.ISimpleModifier;
+using IProduct = IxteMexApiV7::IxteMex.Api.Data.Assortment.IProduct;
+using IProductCategory = IxteMexApiV7::IxteMex.Api.Data.Assortment.IProductCategory;
+using IProductSize = IxteMexApiV7::IxteMex.Api.Data.Assortment.IProductSize;
+using IQuickMenuPage = IxteMexApiV7::IxteMex.Api.Data.Assortment.IQuickMenuPage;
+using IRestaurantSection = IxteMexApiV7::IxteMex.Api.Data.Organization.Sections.IRestaurantSection;
+using ISimpleChoiceBinding = IxteMexApiV7::IxteMex.Api.Data.Assortment.ISimpleChoiceBinding;
+using ISimpleModifier = IxteMexApiV7::IxteMex.Api.Data.Assortment.ISimpleModifier;
 using IStreetEntity = Brarovo.CashServer.Services.Data.IStreetEntity;
 using IUser = Brarovo.CashServer.Services.Data.IUser;
-using Services = Brarovo.CashServer.Services.Services;
 using Brarovo.CashServer.Services.Data;
-using IProductGroup = IxteMex.Api.Data.Assortment.IProductGroup;
-using ICompoundItemTemplate = IxteMex.Api.Data.Assortment.ICompoundItemTemplate;
-using IPriceCategory = IxteMex.Api.Data.Orders.IPriceCategory;
-using IProductScale = IxteMex.Api.Data.Assortment.IProductScale;
-using IDeliveryOrder = IxteMex.Api.Data.Orders.IDeliveryOrder;
-using DeliveryOrder = Brarovo.CashServer.Services.Data.Deliveries.DeliveryOrder;
+using IProductGroup = IxteMexApiV7::IxteMex.Api.Data.Assortment.IProductGroup;
+using ICompoundItemTemplate = IxteMexApiV7::IxteMex.Api.Data.Assortment.ICompoundItemTemplate;
+using IPriceCategory = IxteMexApiV7::IxteMex.Api.Data.Orders.IPriceCategory;
+using IProductScale = IxteMexApiV7::IxteMex.Api.Data.Assortment.IProductScale;
+using IDeliveryOrder = IxteMexApiV7::IxteMex.Api.Data.Orders.IDeliveryOrder;
 using IDeliveryOrderEntity = Brarovo.CashServer.Services.Data.Deliveries.IDeliveryOrderEntity;
 using Microsoft.Extensions.Logging;
 using System.Data.SqlTypes;
 using Brarovo.CrossPlatformUtils;
 using Brarovo.Telemetry;
 using Brarovo.Common.Abstability;
+using IStreet = IxteMexApiV7::IxteMex.Api.Data.Brd.IStreet;
+using SearchType = IxteMexApiV7::IxteMex.Api.Data.Search.SearchType;
 
 namespace IxteMex.Api.V7
 {
+	using IxteMexApiV7::IxteMex.Api;
 	internal sealed partial class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal
 	{
 		// ReSharper disable PossibleMultipleEnumeration
@@ -78,7 +80,7 @@ namespace IxteMex.Api.V7
 				// so rejected calls are never counted. It is recorded before the work itself, so a
 				// call that fails later is still counted once. The tags carry the API version and
 				// the plugin's name and version.
-				BrarovoMetrics.RecordWithTags(nameof(IOperationServiceInternal.GetSimpleModifiers), new() { ["ApiVersion"] = "V7", ["Plugin.name"] = plugin.Name, ["Plugin.version"] = plugin.Version });
+				BrarovoMetrics.RecordWithTags(nameof(IOperationServiceInternal.GetSimpleModifiers), new Dictionary<string, object> { ["ApiVersion"] = "V7", ["Plugin.name"] = plugin.Name, ["Plugin.version"] = plugin.Version });
 				// A new Projector is created for each call, so nothing projected is shared between
 				// calls.
 				var p = new Projector();
@@ -99,7 +101,7 @@ namespace IxteMex.Api.V7
 			using (PreventDisposing())
 			{
 				
-				BrarovoMetrics.RecordWithTags(nameof(IOperationServiceInternal.GetGroupModifiers), new() { ["ApiVersion"] = "V7", ["Plugin.name"] = plugin.Name, ["Plugin.version"] = plugin.Version });
+				BrarovoMetrics.RecordWithTags(nameof(IOperationServiceInternal.GetGroupModifiers), new Dictionary<string, object> { ["ApiVersion"] = "V7", ["Plugin.name"] = plugin.Name, ["Plugin.version"] = plugin.Version });
 				var p = new Projector();
 				// Group modifiers are projected with the resolved price category, unlike simple
 				// modifiers, whose projection takes only the entity. A null category reaches the
@@ -118,7 +120,7 @@ namespace IxteMex.Api.V7
 			using (PreventDisposing())
 			{
 				
-				BrarovoMetrics.RecordWithTags(nameof(IOperationServiceInternal.GetCommonSimpleModifiers), new() { ["ApiVersion"] = "V7", ["Plugin.name"] = plugin.Name, ["Plugin.version"] = plugin.Version });
+				BrarovoMetrics.RecordWithTags(nameof(IOperationServiceInternal.GetCommonSimpleModifiers), new Dictionary<string, object> { ["ApiVersion"] = "V7", ["Plugin.name"] = plugin.Name, ["Plugin.version"] = plugin.Version });
 				var p = new Projector();
 				return GetCommonSimpleModifiers(compoundItemTemplateSource, priceCategorySource).Select(e => p.CreateFrom(e)).ToList();
 			}
@@ -134,7 +136,7 @@ namespace IxteMex.Api.V7
 			using (PreventDisposing())
 			{
 				
-				BrarovoMetrics.RecordWithTags(nameof(IOperationServiceInternal.GetCommonGroupModifiers), new() { ["ApiVersion"] = "V7", ["Plugin.name"] = plugin.Name, ["Plugin.version"] = plugin.Version });
+				BrarovoMetrics.RecordWithTags(nameof(IOperationServiceInternal.GetCommonGroupModifiers), new Dictionary<string, object> { ["ApiVersion"] = "V7", ["Plugin.name"] = plugin.Name, ["Plugin.version"] = plugin.Version });
 				var p = new Projector();
 				return GetCommonGroupModifiers(compoundItemTemplateSource, priceCategoryFront).Select(e => p.CreateFrom(e, priceCategoryFront)).ToList();
 			}
@@ -150,7 +152,7 @@ namespace IxteMex.Api.V7
 			using (PreventDisposing())
 			{
 				
-				BrarovoMetrics.RecordWithTags(nameof(IOperationServiceInternal.GetSplittableSimpleModifiers), new() { ["ApiVersion"] = "V7", ["Plugin.name"] = plugin.Name, ["Plugin.version"] = plugin.Version });
+				BrarovoMetrics.RecordWithTags(nameof(IOperationServiceInternal.GetSplittableSimpleModifiers), new Dictionary<string, object> { ["ApiVersion"] = "V7", ["Plugin.name"] = plugin.Name, ["Plugin.version"] = plugin.Version });
 				var p = new Projector();
 				return GetSplittableSimpleModifiers(compoundItemTemplateSource, priceCategorySource).Select(e => p.CreateFrom(e)).ToList();
 			}
@@ -166,7 +168,7 @@ namespace IxteMex.Api.V7
 			using (PreventDisposing())
 			{
 				
-				BrarovoMetrics.RecordWithTags(nameof(IOperationServiceInternal.GetSplittableGroupModifiers), new() { ["ApiVersion"] = "V7", ["Plugin.name"] = plugin.Name, ["Plugin.version"] = plugin.Version });
+				BrarovoMetrics.RecordWithTags(nameof(IOperationServiceInternal.GetSplittableGroupModifiers), new Dictionary<string, object> { ["ApiVersion"] = "V7", ["Plugin.name"] = plugin.Name, ["Plugin.version"] = plugin.Version });
 				var p = new Projector();
 				return GetSplittableGroupModifiers(compoundItemTemplateSource, priceCategoryFront).Select(e => p.CreateFrom(e, priceCategoryFront)).ToList();
 			}
@@ -177,7 +179,7 @@ namespace IxteMex.Api.V7
 			using (PreventDisposing())
 			{
 				
-				BrarovoMetrics.RecordWithTags(nameof(IOperationServiceInternal.GetHierarchicalMenu), new() { ["ApiVersion"] = "V7", ["Plugin.name"] = plugin.Name, ["Plugin.version"] = plugin.Version });
+				BrarovoMetrics.RecordWithTags(nameof(IOperationServiceInternal.GetHierarchicalMenu), new Dictionary<string, object> { ["ApiVersion"] = "V7", ["Plugin.name"] = plugin.Name, ["Plugin.version"] = plugin.Version });
 				
 				// This takes no arguments, so there is nothing to validate before the lock; the
 				// menu is built entirely inside it.
@@ -194,7 +196,7 @@ namespace IxteMex.Api.V7
 			using (PreventDisposing())
 			{
 				
-				BrarovoMetrics.RecordWithTags(nameof(IOperationServiceInternal.GetQuickMenu), new() { ["ApiVersion"] = "V7", ["Plugin.name"] = plugin.Name, ["Plugin.version"] = plugin.Version });
+				BrarovoMetrics.RecordWithTags(nameof(IOperationServiceInternal.GetQuickMenu), new Dictionary<string, object> { ["ApiVersion"] = "V7", ["Plugin.name"] = plugin.Name, ["Plugin.version"] = plugin.Version });
 				
 				// The day of week is an enum and is passed through without a range check.
 				return GetQuickMenu(restaurantSectionSource, dayOfWeek);
@@ -210,7 +212,7 @@ namespace IxteMex.Api.V7
 			using (PreventDisposing())
 			{
 				
-				BrarovoMetrics.RecordWithTags(nameof(IOperationServiceInternal.TryGetProductMenuImage), new() { ["ApiVersion"] = "V7", ["Plugin.name"] = plugin.Name, ["Plugin.version"] = plugin.Version });
+				BrarovoMetrics.RecordWithTags(nameof(IOperationServiceInternal.TryGetProductMenuImage), new Dictionary<string, object> { ["ApiVersion"] = "V7", ["Plugin.name"] = plugin.Name, ["Plugin.version"] = plugin.Version });
 				
 				return GetProductMenuImage(productSource);
 			}
@@ -225,7 +227,7 @@ namespace IxteMex.Api.V7
 			using (PreventDisposing())
 			{
 				
-				BrarovoMetrics.RecordWithTags(nameof(IOperationServiceInternal.TryGetProductGroupMenuImage), new() { ["ApiVersion"] = "V7", ["Plugin.name"] = plugin.Name, ["Plugin.version"] = plugin.Version });
+				BrarovoMetrics.RecordWithTags(nameof(IOperationServiceInternal.TryGetProductGroupMenuImage), new Dictionary<string, object> { ["ApiVersion"] = "V7", ["Plugin.name"] = plugin.Name, ["Plugin.version"] = plugin.Version });
 				
 				// Product groups use the same GetProductMenuImage overload name as products. The
 				// result is returned as is, so a missing image is whatever that call yields.
@@ -237,7 +239,7 @@ namespace IxteMex.Api.V7
 		{
 			using (PreventDisposing())
 			{
-				BrarovoMetrics.RecordWithTags(nameof(IOperationServiceInternal.GetProductsRemainingAmounts), new() { ["ApiVersion"] = "V7", ["Plugin.name"] = plugin.Name, ["Plugin.version"] = plugin.Version });
+				BrarovoMetrics.RecordWithTags(nameof(IOperationServiceInternal.GetProductsRemainingAmounts), new Dictionary<string, object> { ["ApiVersion"] = "V7", ["Plugin.name"] = plugin.Name, ["Plugin.version"] = plugin.Version });
 				// The dictionary is returned directly from the internal call without projection.
 				return GetProductsRemainingAmounts();
 			}
@@ -251,7 +253,7 @@ namespace IxteMex.Api.V7
 			var productSource = GetProductSource(product);
 			using (PreventDisposing())
 			{
-				BrarovoMetrics.RecordWithTags(nameof(IOperationServiceInternal.IsProductSellingRestricted), new() { ["ApiVersion"] = "V7", ["Plugin.name"] = plugin.Name, ["Plugin.version"] = plugin.Version });
+				BrarovoMetrics.RecordWithTags(nameof(IOperationServiceInternal.IsProductSellingRestricted), new Dictionary<string, object> { ["ApiVersion"] = "V7", ["Plugin.name"] = plugin.Name, ["Plugin.version"] = plugin.Version });
 				return IsProductSellingRestricted(productSource);
 			}
 		}
@@ -265,7 +267,7 @@ namespace IxteMex.Api.V7
 			var priceCategorySource = priceCategory == null ? null : GetPriceCategorySource(priceCategory);
 			using (PreventDisposing())
 			{
-				BrarovoMetrics.RecordWithTags(nameof(IOperationServiceInternal.GetPrice), new() { ["ApiVersion"] = "V7", ["Plugin.name"] = plugin.Name, ["Plugin.version"] = plugin.Version });
+				BrarovoMetrics.RecordWithTags(nameof(IOperationServiceInternal.GetPrice), new Dictionary<string, object> { ["ApiVersion"] = "V7", ["Plugin.name"] = plugin.Name, ["Plugin.version"] = plugin.Version });
 				return GetPrice(productSource, productSizeSource, priceCategorySource, pricingTime);
 			}
 		}
@@ -274,7 +276,7 @@ namespace IxteMex.Api.V7
 		{
 			using (PreventDisposing())
 			{
-				BrarovoMetrics.RecordWithTags(nameof(IOperationServiceInternal.GetAllStreets), new() { ["ApiVersion"] = "V7", ["Plugin.name"] = plugin.Name, ["Plugin.version"] = plugin.Version });
+				BrarovoMetrics.RecordWithTags(nameof(IOperationServiceInternal.GetAllStreets), new Dictionary<string, object> { ["ApiVersion"] = "V7", ["Plugin.name"] = plugin.Name, ["Plugin.version"] = plugin.Version });
 				var p = new Projector();
 				// All streets come from the common entity service, while GetActiveStreets reads
 				// the not-deleted streets from the street service. Both are materialized inside
@@ -287,14 +289,14 @@ namespace IxteMex.Api.V7
 		{
 			using (PreventDisposing())
 			{
-				BrarovoMetrics.RecordWithTags(nameof(IOperationServiceInternal.GetActiveStreets), new() { ["ApiVersion"] = "V7", ["Plugin.name"] = plugin.Name, ["Plugin.version"] = plugin.Version });
+				BrarovoMetrics.RecordWithTags(nameof(IOperationServiceInternal.GetActiveStreets), new Dictionary<string, object> { ["ApiVersion"] = "V7", ["Plugin.name"] = plugin.Name, ["Plugin.version"] = plugin.Version });
 				var p = new Projector();
 				return Services.Streets.GetAllNotDeleted().Select(e => p.CreateFrom(e)).ToList();
 			}
 		}
 
 		IReadOnlyList<IStreet> IOperationServiceInternal.SearchStreets(string query, SearchType searchType, StreetFields fields,
-			IReadOnlyList<IxteMex.Api.Data.Brd.ICity> cities)
+			IReadOnlyList<IxteMexApiV7::IxteMex.Api.Data.Brd.ICity> cities)
 		{
 			// Only the query is required; searchType and fields are enum values and are passed
 			// through as given.
@@ -307,7 +309,7 @@ namespace IxteMex.Api.V7
 			var citiesFront = cities == null ? null : cities.Select(o => GetCitySource(o)).ToList();
 			using (PreventDisposing())
 			{
-				BrarovoMetrics.RecordWithTags(nameof(IOperationServiceInternal.SearchStreets), new() { ["ApiVersion"] = "V7", ["Plugin.name"] = plugin.Name, ["Plugin.version"] = plugin.Version });
+				BrarovoMetrics.RecordWithTags(nameof(IOperationServiceInternal.SearchStreets), new Dictionary<string, object> { ["ApiVersion"] = "V7", ["Plugin.name"] = plugin.Name, ["Plugin.version"] = plugin.Version });
 				var p = new Projector();
 				return SearchStreets(query, searchType, fields, citiesFront).Select(e => p.CreateFrom(e)).ToList();
 			}
@@ -323,7 +325,7 @@ namespace IxteMex.Api.V7
 
 			using (PreventDisposing())
 			{
-				BrarovoMetrics.RecordWithTags(nameof(IOperationServiceInternal.SearchClients), new() { ["ApiVersion"] = "V7", ["Plugin.name"] = plugin.Name, ["Plugin.version"] = plugin.Version });
+				BrarovoMetrics.RecordWithTags(nameof(IOperationServiceInternal.SearchClients), new Dictionary<string, object> { ["ApiVersion"] = "V7", ["Plugin.name"] = plugin.Name, ["Plugin.version"] = plugin.Version });
 				// Credentials are resolved to a user inside the lock, after the metric. A failed
 				// user lookup is therefore still counted as a SearchClients call.
 				var userSource = GetUser(credentials);
@@ -341,7 +343,7 @@ namespace IxteMex.Api.V7
 
 			using (PreventDisposing())
 			{
-				BrarovoMetrics.RecordWithTags(nameof(IOperationServiceInternal.GetProductScaleSizes), new() { ["ApiVersion"] = "V7", ["Plugin.name"] = plugin.Name, ["Plugin.version"] = plugin.Version });
+				BrarovoMetrics.RecordWithTags(nameof(IOperationServiceInternal.GetProductScaleSizes), new Dictionary<string, object> { ["ApiVersion"] = "V7", ["Plugin.name"] = plugin.Name, ["Plugin.version"] = plugin.Version });
 				var p = new Projector();
 				// The sizes are materialized inside the lock, as with every projected list here.
 				return GetProductScaleSizes(productScaleSource).Select(e => p.CreateFrom(e)).ToList();
@@ -356,7 +358,7 @@ namespace IxteMex.Api.V7
 
 			using (PreventDisposing())
 			{
-				BrarovoMetrics.RecordWithTags(nameof(IOperationServiceInternal.GetRelatedDeliveryOrders), new() { ["ApiVersion"] = "V7", ["Plugin.name"] = plugin.Name, ["Plugin.version"] = plugin.Version });
+				BrarovoMetrics.RecordWithTags(nameof(IOperationServiceInternal.GetRelatedDeliveryOrders), new Dictionary<string, object> { ["ApiVersion"] = "V7", ["Plugin.name"] = plugin.Name, ["Plugin.version"] = plugin.Version });
 				var p = new Projector();
 				// Related deliveries are projected with an empty Maybe customer, so no customer
 				// entity is attached to the returned orders.
@@ -371,7 +373,7 @@ namespace IxteMex.Api.V7
 
 			using (PreventDisposing())
 			{
-				BrarovoMetrics.RecordWithTags(nameof(IOperationServiceInternal.SubmitChanges), new() { ["ApiVersion"] = "V7", ["Plugin.name"] = plugin.Name, ["Plugin.version"] = plugin.Version });
+				BrarovoMetrics.RecordWithTags(nameof(IOperationServiceInternal.SubmitChanges), new Dictionary<string, object> { ["ApiVersion"] = "V7", ["Plugin.name"] = plugin.Name, ["Plugin.version"] = plugin.Version });
 				// The user is resolved inside the lock, so invalid credentials are reported after
 				// the metric has been recorded.
 				var userSource = GetUser(credentials);
@@ -379,6 +381,8 @@ namespace IxteMex.Api.V7
 			}
 		}
 
+#if REPEAT_OF_OperationServiceInternal
+		// a repeat: the built copy stands in OperationServiceInternal.23.cs
 		IEditSession IOperationServiceInternal.CreateEditSession()
 		{
 			// Edit sessions may only be opened from the constructor call or from a context whose
@@ -395,7 +399,7 @@ namespace IxteMex.Api.V7
 
 			using (PreventDisposing())
 			{
-				BrarovoMetrics.RecordWithTags(nameof(IOperationServiceInternal.CreateEditSession), new() { ["ApiVersion"] = "V7", ["Plugin.name"] = plugin.Name, ["Plugin.version"] = plugin.Version });
+				BrarovoMetrics.RecordWithTags(nameof(IOperationServiceInternal.CreateEditSession), new Dictionary<string, object> { ["ApiVersion"] = "V7", ["Plugin.name"] = plugin.Name, ["Plugin.version"] = plugin.Version });
 				
 				return CreateEditSession();
 			}
@@ -408,7 +412,7 @@ namespace IxteMex.Api.V7
 
 			using (PreventDisposing())
 			{
-				BrarovoMetrics.RecordWithTags(nameof(IOperationServiceInternal.AddErrorMessage), new() { ["ApiVersion"] = "V7", ["Plugin.name"] = plugin.Name, ["Plugin.version"] = plugin.Version });
+				BrarovoMetrics.RecordWithTags(nameof(IOperationServiceInternal.AddErrorMessage), new Dictionary<string, object> { ["ApiVersion"] = "V7", ["Plugin.name"] = plugin.Name, ["Plugin.version"] = plugin.Version });
 				Log.DebugFormat("Plugin “{0}” is calling AddErrorMessage operation", plugin.Name);
 				AddErrorMessageImpl(message, sender, timeout);
 			}
@@ -421,7 +425,7 @@ namespace IxteMex.Api.V7
 
 			using (PreventDisposing())
 			{
-				BrarovoMetrics.RecordWithTags(nameof(IOperationServiceInternal.AddWarningMessage), new() { ["ApiVersion"] = "V7", ["Plugin.name"] = plugin.Name, ["Plugin.version"] = plugin.Version });
+				BrarovoMetrics.RecordWithTags(nameof(IOperationServiceInternal.AddWarningMessage), new Dictionary<string, object> { ["ApiVersion"] = "V7", ["Plugin.name"] = plugin.Name, ["Plugin.version"] = plugin.Version });
 				Log.DebugFormat("Plugin “{0}” is calling AddWarningMessage operation", plugin.Name);
 				AddWarningMessageImpl(message, sender, timeout);
 			}
@@ -434,11 +438,12 @@ namespace IxteMex.Api.V7
 
 			using (PreventDisposing())
 			{
-				BrarovoMetrics.RecordWithTags(nameof(IOperationServiceInternal.AddNotificationMessage), new() { ["ApiVersion"] = "V7", ["Plugin.name"] = plugin.Name, ["Plugin.version"] = plugin.Version });
+				BrarovoMetrics.RecordWithTags(nameof(IOperationServiceInternal.AddNotificationMessage), new Dictionary<string, object> { ["ApiVersion"] = "V7", ["Plugin.name"] = plugin.Name, ["Plugin.version"] = plugin.Version });
 				Log.DebugFormat("Plugin “{0}” is calling AddNotificationMessage operation", plugin.Name);
 				AddNotificationMessageImpl(message, sender, timeout);
 			}
 		}
+#endif
 
 		void IOperationServiceInternal.PrintOrderItems(ICredentials credentials, IOrder order, IReadOnlyList<IOrderCookingItem> orderItems)
 		{
@@ -464,7 +469,7 @@ namespace IxteMex.Api.V7
 			
 			using (PreventDisposing())
 			{
-				BrarovoMetrics.RecordWithTags(nameof(IOperationServiceInternal.PrintOrderItems), new() { ["ApiVersion"] = "V7", ["Plugin.name"] = plugin.Name, ["Plugin.version"] = plugin.Version });
+				BrarovoMetrics.RecordWithTags(nameof(IOperationServiceInternal.PrintOrderItems), new Dictionary<string, object> { ["ApiVersion"] = "V7", ["Plugin.name"] = plugin.Name, ["Plugin.version"] = plugin.Version });
 				// The user is resolved after the metric and inside the lock, as in SubmitChanges.
 				var user = GetUser(credentials);
 				Log.DebugFormat("Plugin “{0}” is calling PrintOrderItems operation", plugin.Name);

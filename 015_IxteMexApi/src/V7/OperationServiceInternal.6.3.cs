@@ -1,3 +1,4 @@
+extern alias IxteMexApiV7;
 using System;
 using System.Linq;
 using log4net;
@@ -6,12 +7,6 @@ using Brarovo.CashServer.Services;
 using Brarovo.CashServer.Services.Core;
 using Brarovo.CashServer.Services.Data;
 using Brarovo.CashServer.Services.Data.Device;
-using Brarovo.CashServer.Services.Data.Device.Callbacks;
-using Brarovo.CashServer.Services.Data.Device.ExternalDevices.Handlers;
-using Brarovo.CashServer.Services.Data.Device.ExternalDevices.HardwareLinks;
-using Brarovo.CashServer.Services.Data.Device.ExternalDevices.PaymentSystems;
-using Brarovo.CashServer.Services.Data.Device.PaymentDevices;
-using Brarovo.CashServer.Services.Data.DishPackages;
 using Brarovo.CashServer.Services.Data.LockInfo;
 using Brarovo.CashServer.Services.Data.Orders;
 using Brarovo.CashServer.Services.Data.PriceList;
@@ -26,21 +21,25 @@ using IxteMex.Api.Common;
 using IxteMex.Common.MvcFramework;
 using IxteMex.Common.MvcFramework.ModelInterfaces.CafeSession;
 using Brarovo.Framework.Common;
-using IxteMex.Api.Editors;
-using IxteMex.Api.Exceptions;
+using IxteMexApiV7::IxteMex.Api.Editors;
+using IxteMexApiV7::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
+using IxteMexApiV7::IxteMex.Api.Extensions;
 using IxteMex.Api.V7.Editors;
 using IxteMex.Api.V7.Extensions;
 using Data = IxteMex.Api.Data;
-using Payments = IxteMex.Api.Data.Payments;
+using Payments = IxteMexApiV7::IxteMex.Api.Data.Payments;
 using Print = IxteMex.Api.Print;
 using Brarovo.Framework.Data;
+using ICafeSession = Brarovo.CashServer.Services.Data.ICafeSession;
 
 namespace IxteMex.Api.V7 {
+    using IxteMexApiV7::IxteMex.Api;
+    using ReportRequirements = Brarovo.CashServer.Services.Data.Reports.ReportRequirements;
     internal sealed partial class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal {
         private const int OfdLicenseModuleId = 21052601;
 
-        private void DeleteDonation(IUser user, IBaseOrderEntity orderFront, Payments.IPaymentItem apiPaymentItem) {
+        private void DeleteDonation(IUser user, IBaseOrderEntity orderFront, IxteMexApiV7::IxteMex.Api.Data.Payments.IPaymentItem apiPaymentItem) {
             if (orderFront == null) {
                 throw new ArgumentNullException("orderFront");
             }
@@ -55,7 +54,7 @@ namespace IxteMex.Api.V7 {
 
                 // Despite the name, these are the only statuses from which a donation may be
                 // removed; any other status is rejected and the message lists these three.
-                var invalidStatuses = new[] {OrderStatus.NEW, OrderStatus.NOT_PAID, OrderStatus.CLOSED};
+                var invalidStatuses = new[] {OrderStatus.NEW, OrderStatus.BILL, OrderStatus.CLOSED};
                 if (orderFront.Status.NotIn(invalidStatuses)) {
                     throw new ConstraintViolationException(
                         "Cannot delete donation from order with “{0}” status. Available order statuses: {1}.",
@@ -69,7 +68,7 @@ namespace IxteMex.Api.V7 {
                     throw new ArgumentException(string.Format("Order №{0} ({1}) doesn't contain donation ({2}).", orderFront.Number, orderFront.Id, apiPaymentItem.Id));
                 }
 
-                if (donation.Status != PaymentItemStatus.PROCESSED) {
+                if (donation.Status != PaymentItemStatus.Processed) {
                     throw new ConstraintViolationException("Cannot unprocess donation in status “{0}”.", donation.Status);
                 }
 
@@ -253,7 +252,7 @@ namespace IxteMex.Api.V7 {
                     // table-service orders, owned by this terminal, or the group runs in tab mode.
                     var orders = GetOrders(false, true).Cast<ICommonOrderEntity>()
                         .Where(o => 
-                            o.Status.In(OrderStatus.NEW, OrderStatus.NOT_PAID) && 
+                            o.Status.In(OrderStatus.NEW, OrderStatus.BILL) && 
                             (o.IsTableServiceOrder() || 
                              o.OwnerTerminalId == Services.LocalDevices.LocalTerminal.Id || 
                              Services.Config.Group.Current.IsTabMode) && o.ReserveId == Guid.Empty)
@@ -265,7 +264,7 @@ namespace IxteMex.Api.V7 {
                         }
                         // Billed orders need only the general unclosed-orders permission; when all
                         // are unbilled, both permissions are required together (ALL mode).
-                        if (orders.Any(o => o.Status == OrderStatus.NOT_PAID)) {
+                        if (orders.Any(o => o.Status == OrderStatus.BILL)) {
                             EditSessionWriter.CheckPermission(user, "transfer unclosed billed orders", Permission.CAN_CLOSE_SESSION_WITH_UNCLOSED_ORDERS);
                         } else {
                             EditSessionWriter.CheckPermission(user, Brarovo.CashServer.Services.PermissionsCheckMode.All, "transfer unclosed orders", Permission.CAN_CLOSE_SESSION_WITH_UNCLOSED_ORDERS, Permission.CAN_CLOSE_SESSION_WITH_UNCLOSED_UNBILLED_ORDERS);
@@ -340,7 +339,7 @@ namespace IxteMex.Api.V7 {
             }
         }
 
-        private IxteMex.Api.Data.Print.Document GetReceiptMarkup(IxteMex.Api.Data.Device.Tasks.ChequeTask chequeTask, IxteMex.Api.Data.Device.CashRegisterChequeExtensions apiChequeExtensions, IxteMex.Api.Data.Device.ICashRegisterInfo apiCashRegister) {
+        private IxteMexApiV7::IxteMex.Api.Data.Print.Document GetReceiptMarkup(IxteMexApiV7::IxteMex.Api.Data.Device.Tasks.ChequeTask chequeTask, IxteMexApiV7::IxteMex.Api.Data.Device.CashRegisterChequeExtensions apiChequeExtensions, IxteMexApiV7::IxteMex.Api.Data.Device.ICashRegisterInfo apiCashRegister) {
             if (chequeTask == null) {
                 throw new ArgumentNullException("chequeTask");
             }
@@ -362,7 +361,7 @@ namespace IxteMex.Api.V7 {
             // НЕ кассу с которой пришла задача, a кассу для которой пришла задача.
             var currentCashRegister = Services.ServerEntities.Get<ICashRegister>(apiCashRegister.Id);
 
-            var result = new IxteMex.Api.Data.Print.Document();
+            var result = new IxteMexApiV7::IxteMex.Api.Data.Print.Document();
             result.Markup = Services.CashCheques.GetReceiptMarkup(chequeTask.ConvertToBrarovo(apiCashRegister.Id), chequeExtensions,
                 currentCashRegister.FullCheque, currentCashRegister, fixedPriceInfo);
             return result;
@@ -370,7 +369,7 @@ namespace IxteMex.Api.V7 {
 
         /// <exception cref="ArgumentNullException"><paramref name="reportId"/> = <c>null</c>.</exception>
         /// <exception cref="ArgumentOutOfRangeException"><paramref name="reportId"/> содержит неизвестный отчет.</exception>
-        private IxteMex.Api.Data.Print.Document GetReportMarkupById(string reportId, ICashRegister cashRegister) {
+        private IxteMexApiV7::IxteMex.Api.Data.Print.Document GetReportMarkupById(string reportId, ICashRegister cashRegister) {
             if (reportId == null) {
                 throw new ArgumentNullException("reportId");
             }
@@ -417,7 +416,7 @@ namespace IxteMex.Api.V7 {
             }
 
             try {
-                var result = new IxteMex.Api.Data.Print.Document();
+                var result = new IxteMexApiV7::IxteMex.Api.Data.Print.Document();
                 result.Markup = report.GetMarkup();
                 return result;
             } catch (Exception ex) {
@@ -430,7 +429,7 @@ namespace IxteMex.Api.V7 {
         /// <exception cref="EntityNotFoundException"><paramref name="cashRegisterId"/> не указывает на существующую кассу.</exception>
         /// <exception cref="EntityRemovedException">Касса была удалена.</exception>
         /// <exception cref="RMSEntityRemovedException">Модель касса была удалена в RMS.</exception>
-        private void PrintReceiptCheque(Guid cashRegisterId, IxteMex.Api.Data.Print.Document document) {
+        private void PrintReceiptCheque(Guid cashRegisterId, IxteMexApiV7::IxteMex.Api.Data.Print.Document document) {
             if (document == null) {
                 throw new ArgumentNullException("document");
             }
@@ -461,7 +460,7 @@ namespace IxteMex.Api.V7 {
             return lockHolder;
         }
 
-        private static Print.PrinterInfo GetPrinterRefSource(IxteMex.Api.Data.Print.IPrinterRef printer) {
+        private static Print.PrinterInfo GetPrinterRefSource(IxteMexApiV7::IxteMex.Api.Data.Print.IPrinterRef printer) {
             return new Print.PrinterInfo(printer.Id, printer.CheckIsConfigured);
         }
 

@@ -1,30 +1,34 @@
+extern alias IxteMexApiV7;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using Brarovo.CashServer.Services.Data;
 using Brarovo.CashServer.Services.Data.Orders;
-using IxteMex.Api.Data.Assortment;
-using IxteMex.Api.Data.Brd;
-using IxteMex.Api.Data.DataTransferObjects;
-using IxteMex.Api.Data.Orders;
-using IxteMex.Api.Data.Payments;
-using IxteMex.Api.Data.Print;
-using IxteMex.Api.Data.Security;
-using IxteMex.Api.Devices;
-using IxteMex.Api.Exceptions;
+using IxteMexApiV7::IxteMex.Api.Data.Assortment;
+using IxteMexApiV7::IxteMex.Api.Data.Brd;
+using IxteMexApiV7::IxteMex.Api.Data.DataTransferObjects;
+using IxteMexApiV7::IxteMex.Api.Data.Orders;
+using IxteMexApiV7::IxteMex.Api.Data.Payments;
+using IxteMexApiV7::IxteMex.Api.Data.Print;
+using IxteMexApiV7::IxteMex.Api.Data.Security;
+using IxteMexApiV7::IxteMex.Api.Devices;
+using IxteMexApiV7::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
+using IxteMexApiV7::IxteMex.Api.Extensions;
 using Brarovo.Framework.Common;
 using IxteMex.Api.V7.Helpers;
 using Brarovo.Telemetry;
-using IBaseProduct = IxteMex.Api.Data.Assortment.IProduct;
-using IBaseOrder = Brarovo.CashServer.Services.Data.Orders.IOrder;
+using IBaseProduct = IxteMexApiV7::IxteMex.Api.Data.Assortment.IProduct;
 using IProduct = Brarovo.CashServer.Services.Data.IProduct;
 using IUser = Brarovo.CashServer.Services.Data.IUser;
-using IOrder = IxteMex.Api.Data.Orders.IOrder;
-using IPaymentType = IxteMex.Api.Data.Payments.IPaymentType;
+using IOrder = IxteMexApiV7::IxteMex.Api.Data.Orders.IOrder;
+using IPaymentType = IxteMexApiV7::IxteMex.Api.Data.Payments.IPaymentType;
+using IReserve = IxteMexApiV7::IxteMex.Api.Data.Brd.IReserve;
+using ChequeAdditionalInfo = IxteMexApiV7::IxteMex.Api.Data.Payments.ChequeAdditionalInfo;
 
 namespace IxteMex.Api.V7
 {
+    using IxteMexApiV7::IxteMex.Api;
     internal sealed partial class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal
     {
         #region IOperationServiceInternal Members
@@ -340,7 +344,7 @@ namespace IxteMex.Api.V7
 
             // The licence is checked before the calling context. An unlicensed plugin calling from
             // an event handler gets LicenseRestrictionException, not InvalidOperationException.
-            if ((plugin.AllowedOperations & LicenseOperation.OrderPayment) == LicenseOperation.None)
+            if ((plugin.AllowedOperations & IxteMex.Api.Licensing.LicensableOperations.PaymentExecuting) == IxteMex.Api.Licensing.LicensableOperations.None)
             {
                 throw new LicenseRestrictionException(string.Format("Method “{0}” isn't licensed.", "PayOrderAndPayOutOnUser"));
             }
@@ -390,9 +394,9 @@ namespace IxteMex.Api.V7
                 throw new ArgumentNullException(nameof(order));
             }
             
-            // The same licence flag, OrderPayment, gates both PayOrder and
+            // The same licence flag, PaymentExecuting, gates both PayOrder and
             // PayOrderAndPayOutOnUser. Revoking it blocks both.
-            if ((plugin.AllowedOperations & LicenseOperation.OrderPayment) == LicenseOperation.None)
+            if ((plugin.AllowedOperations & IxteMex.Api.Licensing.LicensableOperations.PaymentExecuting) == IxteMex.Api.Licensing.LicensableOperations.None)
             {
                 throw new LicenseRestrictionException($"Method “{nameof(PayOrder)}” isn't licensed.");
             }
@@ -559,6 +563,8 @@ namespace IxteMex.Api.V7
         }
 
         /// <exception cref="System.ArgumentNullException"><paramref name="credentials"/> is null.</exception>
+#if REPEAT_OF_OperationServiceInternal
+        // a repeat: the built copy stands in OperationServiceInternal.24.cs
         ProductsSellingRestrictions IOperationServiceInternal.CheckProductsSellingRestrictions(ICredentials credentials, Dictionary<IBaseProduct, decimal> productsAndAmount)
         {
             if (credentials == null)
@@ -583,6 +589,7 @@ namespace IxteMex.Api.V7
                 return CheckProductsSellingRestrictions(user, productsAndAmount);
             }
         }
+#endif
 
         /// <exception cref="System.ArgumentNullException"><paramref name="paymentProcessor"/> is null.</exception>
         /// <exception cref="LicenseRestrictionException">Method “RegisterPaymentSystem” isn't licensed.</exception>
@@ -594,8 +601,8 @@ namespace IxteMex.Api.V7
             }
 
             // Registering a payment system requires the PaymentProcessing licence flag, which is
-            // separate from OrderPayment.
-            if ((plugin.AllowedOperations & LicenseOperation.PaymentProcessing) == LicenseOperation.None)
+            // separate from PaymentExecuting.
+            if ((plugin.AllowedOperations & IxteMex.Api.Licensing.LicensableOperations.PaymentProcessing) == IxteMex.Api.Licensing.LicensableOperations.None)
             {
                 throw new LicenseRestrictionException(string.Format("Method “{0}” isn't licensed.", "RegisterPaymentSystem"));
             }
@@ -717,7 +724,7 @@ namespace IxteMex.Api.V7
 
         /// <exception cref="System.ArgumentNullException"><paramref name="providerId"/> is null.</exception>
         /// <exception cref="System.ArgumentNullException"><paramref name="getServicesCallback"/> is null.</exception>
-        IDisposable IOperationServiceInternal.RegisterExternalCourierServicesProvider(string providerId, Api.RemotingHelpers.IRemotableFunc<(Guid ExternalId, string Name)[]> getServicesCallback)
+        IDisposable IOperationServiceInternal.RegisterExternalCourierServicesProvider(string providerId, IxteMexApiV7::IxteMex.Api.RemotingHelpers.IRemotableFunc<(Guid ExternalId, string Name)[]> getServicesCallback)
         {
             // A null providerId is refused. An empty string passes and is handed to the registry
             // as is.
@@ -758,6 +765,8 @@ namespace IxteMex.Api.V7
 
         /// <exception cref="System.ArgumentNullException"><paramref name="product"/> is null.</exception>
         /// <exception cref="System.ArgumentNullException"><paramref name="paymentType"/> is null.</exception>
+#if REPEAT_OF_OperationServiceInternal
+        // a repeat: the built copy stands in OperationServiceInternal.11.2.cs
         bool IOperationServiceInternal.CanProductBePaidWithPaymentType(IBaseProduct product, IPaymentType paymentType)
         {
             if (product == null)
@@ -789,6 +798,7 @@ namespace IxteMex.Api.V7
                 return CanProductBePaidWithPaymentType(productSource, paymentTypeSource);
             }
         }
+#endif
 
         /// <exception cref="System.ArgumentNullException"><paramref name="credentials"/> is null.</exception>
         /// <exception cref="System.ArgumentNullException"><paramref name="order"/> is null.</exception>

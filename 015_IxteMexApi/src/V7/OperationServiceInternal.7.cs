@@ -1,3 +1,4 @@
+extern alias IxteMexApiV7;
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
@@ -14,10 +15,11 @@ using Brarovo.CashServer.Services.Extensions;
 using Brarovo.CashServer.Services.Search;
 using Brarovo.Data;
 using IxteMex.Api.Common;
-using IxteMex.Api.Data.Common;
-using IxteMex.Api.Data.Orders;
-using IxteMex.Api.Editors;
+using IxteMexApiV7::IxteMex.Api.Data.Common;
+using IxteMexApiV7::IxteMex.Api.Data.Orders;
+using IxteMexApiV7::IxteMex.Api.Editors;
 using IxteMex.Api.Extensions;
+using IxteMexApiV7::IxteMex.Api.Extensions;
 using IxteMex.Api.V7.Editors;
 using IxteMex.Api.V7.Extensions;
 using Brarovo.Framework.Common;
@@ -26,18 +28,22 @@ using Brarovo.Framework.Common.Extensions;
 using Brarovo.Framework.Common.Log;
 using Brarovo.Framework.Common.Phone;
 
-using ClientFields = IxteMex.Api.Data.Search.ClientFields;
+using ClientFields = IxteMexApiV7::IxteMex.Api.Data.Search.ClientFields;
 using SearchCustomersType = Brarovo.CashServer.Services.Search.SearchCustomersType;
-using SearchType = IxteMex.Api.Data.Search.SearchType;
-using StreetFields = IxteMex.Api.Data.Search.StreetFields;
+using SearchType = IxteMexApiV7::IxteMex.Api.Data.Search.SearchType;
+using StreetFields = IxteMexApiV7::IxteMex.Api.Data.Search.StreetFields;
 using IxteMex.Api.V7.Data;
 using IxteMex.Api.V7.Data.Orders;
 
 namespace IxteMex.Api.V7
 {
+    using IxteMexApiV7::IxteMex.Api;
+    using IDeliveryOrder = Brarovo.CashServer.Services.Data.Deliveries.IDeliveryOrder;
     internal sealed partial class OperationServiceInternal : 
         DisconnectableMarshalByRefObject, IOperationServiceInternal
     {
+#if REPEAT_OF_OperationServiceInternal
+        // a repeat: the built copy stands in OperationServiceInternal.4.3.cs
         private static ISelectiveDiscountItemSettings GetSelectiveDiscountItemSettings(IBaseOrderEntity order, [NotNull] IDiscountItem apiDiscountItem)
         {
             if (order == null) throw new ArgumentNullException(nameof(order));
@@ -96,12 +102,15 @@ namespace IxteMex.Api.V7
             // one customer.
             return Services.Search.SearchCustomersByPhone(normalizedPhone, maxQueries: 1).SingleOrDefault();
         }
+#endif
 
         private IDisposable RegisterExternalOperation(string serviceName, string operationName, Func<(byte[] request, string pluginName, int pluginModuleId, Guid localTerminalId), byte[]> operation)
         {
             return ServiceProviderFactory.ExternalOperations.Register(plugin.ModuleId, serviceName, operationName, operation, plugin.Name);
         }
 
+#if REPEAT_OF_OperationServiceInternal
+        // a repeat: the built copy stands in OperationServiceInternal.4.3.cs
         private byte[] CallExternalOperation(int pluginModuleId, string serviceName, string operationName, byte[] request, ITerminal terminal)
         {
             return ServiceProviderFactory.ExternalOperations.Call(
@@ -113,17 +122,21 @@ namespace IxteMex.Api.V7
         {
             return ServiceProviderFactory.ExternalOperations.GetOperationNames();
         }
+#endif
 
         /// <summary>
         /// Creates a new edit session.
         /// </summary>
         /// <returns>The created edit session.</returns>
+#if REPEAT_OF_OperationServiceInternal
+        // a repeat: the built copy stands in OperationServiceInternal.4.3.cs
         public IEditSession CreateEditSession()
         {
             // Interlocked gives each session a distinct number even when sessions are created from
             // several threads at once.
             return new EditSession(Interlocked.Increment(ref editSessionCounter));
         }
+#endif
 
         /// <summary>
         /// Submits changes within edit session.
@@ -166,7 +179,7 @@ namespace IxteMex.Api.V7
                 catch (System.Data.DataException exception)
                 {
                     Log.Debug($"Cancelled submitting edit session #{session.Number} for plugin “{plugin.Name}”: {exception}");
-                    throw new Exceptions.UnexpectedInternalException("An unexpected database exception occured.");
+                    throw new IxteMexApiV7::IxteMex.Api.Exceptions.UnexpectedInternalException("An unexpected database exception occured.");
                 }
                 catch (Exception exception)
                 {
@@ -244,14 +257,14 @@ namespace IxteMex.Api.V7
             // other than an operation error. Printed items with no deletion method do not block
             // removal here.
             if (order.Items.Any(i => i.PrintTime != null && i.DeletionMethod != null && i.DeletionMethod.DeletionMethodType != Brarovo.Data.DeletionMethodType.OPERATION_ERROR))
-                throw new IxteMex.Api.Exceptions.ConstraintViolationException("Cannot remove order with writeoff printed items.");
+                throw new IxteMexApiV7::IxteMex.Api.Exceptions.ConstraintViolationException("Cannot remove order with writeoff printed items.");
         }
 
         private void DeleteOrderAndHideItemsFromOlap(IUser user, IBaseOrderEntity order)
         {
             // Delivery orders have to go through the cancel path, which records a cancel cause.
             if (order is IDeliveryOrder)
-                throw new Exceptions.EntityUsingException(order.Id, "Delivery orders cannot be removed. Use “{0}” method to remove them.", nameof(CancelNewDeliveryAndHideItemsFromOlap));
+                throw new IxteMexApiV7::IxteMex.Api.Exceptions.EntityUsingException(order.Id, "Delivery orders cannot be removed. Use “{0}” method to remove them.", nameof(CancelNewDeliveryAndHideItemsFromOlap));
 
             using (var writeLock = GetLockSilent(order))
             {
@@ -268,7 +281,7 @@ namespace IxteMex.Api.V7
                 }
                 catch (Brarovo.CashServer.Services.Exceptions.DeleteOperationException exception)
                 {
-                    throw new Exceptions.EntityUsingException(order.Id, "Can't delete order. " + exception.Message);
+                    throw new IxteMexApiV7::IxteMex.Api.Exceptions.EntityUsingException(order.Id, "Can't delete order. " + exception.Message);
                 }
             }
         }
@@ -277,7 +290,7 @@ namespace IxteMex.Api.V7
         {
             // An inactive cancel cause is rejected before any lock is taken.
             if (cancelCause.Deleted)
-                throw new Exceptions.CannotUseInactiveEntityException(cancelCause.Id, "DeliveryCancelCause");
+                throw new IxteMexApiV7::IxteMex.Api.Exceptions.CannotUseInactiveEntityException(cancelCause.Id, "DeliveryCancelCause");
 
             using (var writeLock = GetLockSilent(order))
             {
@@ -297,7 +310,7 @@ namespace IxteMex.Api.V7
                 }
                 catch (Brarovo.CashServer.Services.Exceptions.DeleteOperationException exception)
                 {
-                    throw new Exceptions.EntityUsingException(order.Id, "Can't delete order. " + exception.Message);
+                    throw new IxteMexApiV7::IxteMex.Api.Exceptions.EntityUsingException(order.Id, "Can't delete order. " + exception.Message);
                 }
             }
         }

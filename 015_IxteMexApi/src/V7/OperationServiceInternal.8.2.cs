@@ -1,26 +1,30 @@
+extern alias IxteMexApiV7;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using IxteMex.Api.V7.Data;
-using IxteMex.Api.Data.Brd;
-using IxteMex.Api.Data.DataTransferObjects;
-using IxteMex.Api.Data.Organization.Sections;
-using IxteMex.Api.Data.Orders;
-using IxteMex.Api.Data.Payments;
-using IxteMex.Api.Data.PreliminaryOrders;
-using IxteMex.Api.Data.Print;
-using IxteMex.Api.Data.Security;
-using IxteMex.Api.Exceptions;
+using IxteMexApiV7::IxteMex.Api.Data.Brd;
+using IxteMexApiV7::IxteMex.Api.Data.DataTransferObjects;
+using IxteMexApiV7::IxteMex.Api.Data.Organization.Sections;
+using IxteMexApiV7::IxteMex.Api.Data.Orders;
+using IxteMexApiV7::IxteMex.Api.Data.Payments;
+using IxteMexApiV7::IxteMex.Api.Data.PreliminaryOrders;
+using IxteMexApiV7::IxteMex.Api.Data.Print;
+using IxteMexApiV7::IxteMex.Api.Data.Security;
+using IxteMexApiV7::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
+using IxteMexApiV7::IxteMex.Api.Extensions;
 using Brarovo.Framework.Common;
 using Brarovo.Telemetry;
-using IxteMex.Common.Data.Security;
 
 namespace IxteMex.Api.V7
 {
+	using IxteMexApiV7::IxteMex.Api;
     internal sealed partial class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal
     {
         #region PreliminaryOrders
+#if REPEAT_OF_OperationServiceInternal
+        // a repeat: the built copy stands in OperationServiceInternal.11.2.cs
         IReadOnlyList<IPreliminaryOrder> IOperationServiceInternal.GetPreliminaryOrders()
         {
             // Read operations record metrics but write no debug log. Only state-changing
@@ -59,7 +63,7 @@ namespace IxteMex.Api.V7
             }
         }
 
-        Api.Data.PreliminaryOrders.IPreliminaryOrder IOperationServiceInternal.TryGetPreliminaryOrderById(Guid id)
+        IxteMexApiV7::IxteMex.Api.Data.PreliminaryOrders.IPreliminaryOrder IOperationServiceInternal.TryGetPreliminaryOrderById(Guid id)
         {
             using (PreventDisposing())
             {
@@ -75,8 +79,9 @@ namespace IxteMex.Api.V7
                 return projector.CreateFrom(TryGetPreliminaryOrderById(id));
             }
         }
+#endif
 
-        Api.Data.PreliminaryOrders.IPreliminaryOrder IOperationServiceInternal.CreatePreliminaryOrder(string number, string originName, IReadOnlyList<Api.Data.DataTransferObjects.PreliminaryOrderItemProduct> products)
+        IxteMexApiV7::IxteMex.Api.Data.PreliminaryOrders.IPreliminaryOrder IOperationServiceInternal.CreatePreliminaryOrder(string number, string originName, IReadOnlyList<IxteMexApiV7::IxteMex.Api.Data.DataTransferObjects.PreliminaryOrderItemProduct> products)
         {
             // Only products is null-checked. Number and originName are passed through to the inner
             // call, even when null.
@@ -97,7 +102,9 @@ namespace IxteMex.Api.V7
             }
         }
 
-        void IOperationServiceInternal.DeletePreliminaryOrder(Api.Data.PreliminaryOrders.IPreliminaryOrder order)
+#if REPEAT_OF_OperationServiceInternal
+        // a repeat: the built copy stands in OperationServiceInternal.11.2.cs
+        void IOperationServiceInternal.DeletePreliminaryOrder(IxteMexApiV7::IxteMex.Api.Data.PreliminaryOrders.IPreliminaryOrder order)
         {
             if (order == null)
                 throw new ArgumentNullException(nameof(order));
@@ -117,8 +124,9 @@ namespace IxteMex.Api.V7
                 DeletePreliminaryOrder(orderSource);
             }
         }
+#endif
 
-        void IOperationServiceInternal.ChangePreliminaryOrder(Api.Data.PreliminaryOrders.IPreliminaryOrder order, string newNumber, string newOriginName, IReadOnlyList<Api.Data.DataTransferObjects.PreliminaryOrderItemProduct> newProducts)
+        void IOperationServiceInternal.ChangePreliminaryOrder(IxteMexApiV7::IxteMex.Api.Data.PreliminaryOrders.IPreliminaryOrder order, string newNumber, string newOriginName, IReadOnlyList<IxteMexApiV7::IxteMex.Api.Data.DataTransferObjects.PreliminaryOrderItemProduct> newProducts)
         {
             // Only order and newProducts are checked. newNumber and newOriginName may be null and
             // are passed through unchanged.
@@ -399,6 +407,8 @@ namespace IxteMex.Api.V7
         #endregion
 
         #region Payments
+#if REPEAT_OF_OperationServiceInternal
+        // a repeat: the built copy stands in OperationServiceInternal.33.cs
         /// <summary>
         /// chequeAdditionalInfo and organizationDetailsInfo are optional and are passed through
         /// without a null check.
@@ -518,9 +528,12 @@ namespace IxteMex.Api.V7
                 DeleteDonation(userSource, orderSource, paymentItem);
             }
         }
+#endif
         #endregion
 
         #region HideFromOlap
+#if REPEAT_OF_OperationServiceInternal
+        // a repeat: the built copy stands in OperationServiceInternal.33.cs
         void IOperationServiceInternal.DeleteOrderAndHideItemsFromOlap(ICredentials credentials, IOrder order)
         {
             if(credentials == null)
@@ -577,10 +590,13 @@ namespace IxteMex.Api.V7
                 CancelNewDeliveryAndHideItemsFromOlap(userSource, deliverySource, cancelCauseSource);
             }
         }
+#endif
 
         #endregion
         
         #region CafeSessionManagement
+#if REPEAT_OF_OperationServiceInternal
+        // a repeat: the built copy stands in OperationServiceInternal.33.cs
         void IOperationServiceInternal.OpenCafeSession(ICredentials credentials)
         {
             if(credentials == null)
@@ -630,10 +646,13 @@ namespace IxteMex.Api.V7
                 CloseCafeSession(userSource);
             }
         }
+#endif
         
         #endregion
         
         #region Printing
+#if REPEAT_OF_OperationServiceInternal
+        // a repeat: the built copy stands in OperationServiceInternal.12.2.cs
         IPrinterRef IOperationServiceInternal.TryGetBillPrinter(IRestaurantSection section, bool checkIsConfigured)
         {
             // Printer lookups are refused from event-handler services. This check runs before the
@@ -699,6 +718,7 @@ namespace IxteMex.Api.V7
                 return projector.CreateFrom(printerRef);
             }
         }
+#endif
         #endregion PrintingRegion
     }
 }

@@ -1,30 +1,35 @@
+extern alias IxteMexApiV7;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reactive.Linq;
 using Brarovo.CashServer.Services.Extensions;
 using Brarovo.Framework.Attributes.JetBrains;
-using IxteMex.Api.Data.Device;
-using IxteMex.Api.Data.Device.Tasks;
-using IxteMex.Api.Data.DataTransferObjects;
-using IxteMex.Api.Data.Kitchen;
-using IxteMex.Api.Data.Orders;
-using IxteMex.Api.Data.Organization;
-using IxteMex.Api.Data.Organization.Sections;
-using IxteMex.Api.Data.Payments;
-using IxteMex.Api.Data.Security;
+using IxteMexApiV7::IxteMex.Api.Data.Device;
+using IxteMexApiV7::IxteMex.Api.Data.Device.Tasks;
+using IxteMexApiV7::IxteMex.Api.Data.DataTransferObjects;
+using IxteMexApiV7::IxteMex.Api.Data.Kitchen;
+using IxteMexApiV7::IxteMex.Api.Data.Orders;
+using IxteMexApiV7::IxteMex.Api.Data.Organization;
+using IxteMexApiV7::IxteMex.Api.Data.Organization.Sections;
+using IxteMexApiV7::IxteMex.Api.Data.Payments;
+using IxteMexApiV7::IxteMex.Api.Data.Security;
 using IxteMex.Api.Extensions;
-using IxteMex.Api.RemotingHelpers;
-using IxteMex.Api.UI;
+using IxteMexApiV7::IxteMex.Api.Extensions;
+using IxteMexApiV7::IxteMex.Api.RemotingHelpers;
+using IxteMexApiV7::IxteMex.Api.UI;
 using IxteMex.Api.V7.Data;
 using IxteMex.Api.V7.Helpers;
 using Brarovo.Telemetry;
 
 namespace IxteMex.Api.V7
 {
+    using IxteMexApiV7::IxteMex.Api;
     internal sealed partial class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal
     {
-        IxteMex.Api.Data.Print.IPrinterRef IOperationServiceInternal.TryGetReceiptChequePrinter(bool checkIsConfigured)
+#if REPEAT_OF_OperationServiceInternal
+        // a repeat: the built copy stands in OperationServiceInternal.33.cs
+        IxteMexApiV7::IxteMex.Api.Data.Print.IPrinterRef IOperationServiceInternal.TryGetReceiptChequePrinter(bool checkIsConfigured)
         {
             // Only the default operation service may do this. Any extension point other than None,
             // notification handlers included, is refused before anything is recorded.
@@ -49,7 +54,7 @@ namespace IxteMex.Api.V7
             }
         }
 
-        IxteMex.Api.Data.Print.IPrinterRef IOperationServiceInternal.GetReportPrinter()
+        IxteMexApiV7::IxteMex.Api.Data.Print.IPrinterRef IOperationServiceInternal.GetReportPrinter()
         {
             if (extensionPoint != ExtensionPoints.None)
             {
@@ -70,7 +75,7 @@ namespace IxteMex.Api.V7
             }
         }
 
-        bool IOperationServiceInternal.Print(IxteMex.Api.Data.Print.IPrinterRef printer, IxteMex.Api.Data.Print.Document document, bool checkIsCompleted)
+        bool IOperationServiceInternal.Print(IxteMexApiV7::IxteMex.Api.Data.Print.IPrinterRef printer, IxteMexApiV7::IxteMex.Api.Data.Print.Document document, bool checkIsCompleted)
         {
             // The arguments are checked first, so a null argument fails fast with no metric and no
             // log line.
@@ -99,7 +104,7 @@ namespace IxteMex.Api.V7
             }
         }
 
-        IxteMex.Api.Data.Print.Document IOperationServiceInternal.GetReceiptMarkup(ChequeTask chequeTask,
+        IxteMexApiV7::IxteMex.Api.Data.Print.Document IOperationServiceInternal.GetReceiptMarkup(ChequeTask chequeTask,
             CashRegisterChequeExtensions chequeExtensions, ICashRegisterInfo cashRegister)
         {
             if (chequeTask == null)
@@ -121,12 +126,15 @@ namespace IxteMex.Api.V7
                 return GetReceiptMarkup(chequeTask, chequeExtensions, cashRegister);
             }
         }
+#endif
 
         /// <summary>
         /// printingDeviceId is a Guid value and is not checked. Only the markup must be non-null.
         /// </summary>
-        IxteMex.Api.Data.Print.Document IOperationServiceInternal.FormatDocumentOnPrintingDevice(Guid printingDeviceId,
-            IxteMex.Api.Data.Print.Document documentMarkup)
+#if REPEAT_OF_OperationServiceInternal
+        // a repeat: the built copy stands in OperationServiceInternal.33.cs
+        IxteMexApiV7::IxteMex.Api.Data.Print.Document IOperationServiceInternal.FormatDocumentOnPrintingDevice(Guid printingDeviceId,
+            IxteMexApiV7::IxteMex.Api.Data.Print.Document documentMarkup)
         {
             if (documentMarkup == null)
                 throw new ArgumentNullException("documentMarkup");
@@ -144,7 +152,7 @@ namespace IxteMex.Api.V7
             }
         }
 
-        IxteMex.Api.Data.Print.Document IOperationServiceInternal.GetReportMarkupById(string reportId, ICashRegisterInfo cashRegister)
+        IxteMexApiV7::IxteMex.Api.Data.Print.Document IOperationServiceInternal.GetReportMarkupById(string reportId, ICashRegisterInfo cashRegister)
         {
             if (reportId == null)
                 throw new ArgumentNullException("reportId");
@@ -167,11 +175,14 @@ namespace IxteMex.Api.V7
                 return GetReportMarkupById(reportId, cashRegisterInfo);
             }
         }
+#endif
 
         /// <summary>
         /// cashRegisterId is not validated here. The document must be non-null.
         /// </summary>
-        void IOperationServiceInternal.PrintReceiptCheque(Guid cashRegisterId, IxteMex.Api.Data.Print.Document document)
+#if REPEAT_OF_OperationServiceInternal
+        // a repeat: the built copy stands in OperationServiceInternal.33.cs
+        void IOperationServiceInternal.PrintReceiptCheque(Guid cashRegisterId, IxteMexApiV7::IxteMex.Api.Data.Print.Document document)
         {
             if (document == null)
                 throw new ArgumentNullException("document");
@@ -188,6 +199,7 @@ namespace IxteMex.Api.V7
                 PrintReceiptCheque(cashRegisterId, document);
             }
         }
+#endif
 
         /// <summary>
         /// The returned handle controls the registration, so callers must keep it rather than drop
@@ -222,6 +234,8 @@ namespace IxteMex.Api.V7
             }
         }
 
+#if REPEAT_OF_OperationServiceInternal
+        // a repeat: the built copy stands in OperationServiceInternal.33.cs
         [MustUseReturnValue]
         byte[] IOperationServiceInternal.CallExternalOperation(int pluginModuleId, string serviceName, string operationName, byte[] request, ITerminal terminal)
         {
@@ -285,6 +299,7 @@ namespace IxteMex.Api.V7
                 return new Projector().CreateFrom(Services.RmsConfig.GetTransportSettings());
             }
         }
+#endif
 
         void IOperationServiceInternal.ExecuteContinuousOperation(IRemotableAction<IOperationService> continuousOperation)
         {
@@ -316,6 +331,8 @@ namespace IxteMex.Api.V7
             }
         }
 
+#if REPEAT_OF_OperationServiceInternal
+        // a repeat: the built copy stands in OperationServiceInternal.33.cs
         ICafeSession IOperationServiceInternal.TryGetCafeSessionByCashRegister(ICashRegisterInfo cashRegister)
         {
             if (cashRegister == null)
@@ -337,10 +354,13 @@ namespace IxteMex.Api.V7
                 return new Projector().CreateFrom(GetCafeSessionByCashRegister(cashRegisterInfo));
             }
         }
+#endif
 
         /// <summary>
         /// The payment type is resolved to its host source before the metric is recorded.
         /// </summary>
+#if REPEAT_OF_OperationServiceInternal
+        // a repeat: the built copy stands in OperationServiceInternal.33.cs
         string IOperationServiceInternal.GetPaymentSystemKey(IPaymentType paymentType)
         {
             if (paymentType == null)
@@ -379,11 +399,14 @@ namespace IxteMex.Api.V7
                 SendHrsCardTransactionToServer(orderId, guestName, guestId, roomNumber);
             }
         }
+#endif
 
         /// <summary>
         /// No argument checks apply. Both identifiers are forwarded as given, and the host overload
         /// returns the IPastOrder directly.
         /// </summary>
+#if REPEAT_OF_OperationServiceInternal
+        // a repeat: the built copy stands in OperationServiceInternal.33.cs
         IPastOrder IOperationServiceInternal.GetPastOrder(Guid orderId, int orderNumber)
         {
             using (PreventDisposing())
@@ -475,7 +498,7 @@ namespace IxteMex.Api.V7
         }
 
         bool IOperationServiceInternal.ChangeKitchenOrderItemsProcessingStatus(IKitchenOrder order, IReadOnlyList<IKitchenOrderCookingItem> cookingItems, IReadOnlyList<IKitchenOrderModifierItem> separateModifiers,
-            IxteMex.Api.Data.Kitchen.KitchenOrderItemProcessingStatus newStatus)
+            IxteMexApiV7::IxteMex.Api.Data.Kitchen.KitchenOrderItemProcessingStatus newStatus)
         {
             if (order == null) throw new ArgumentNullException(nameof(order));
             if (cookingItems == null) throw new ArgumentNullException(nameof(cookingItems));
@@ -498,8 +521,11 @@ namespace IxteMex.Api.V7
                 return ChangeKitchenOrderItemsProcessingStatus(orderInfo, cookingItems, separateModifiers, newStatus);
             }
         }
+#endif
 
-        IReadOnlyList<IxteMex.Api.Data.Kitchen.KitchenStatusInfo> IOperationServiceInternal.GetAvailableKitchenStatuses(IRestaurantSection restaurantSection)
+#if REPEAT_OF_OperationServiceInternal
+        // a repeat: the built copy stands in OperationServiceInternal.33.cs
+        IReadOnlyList<IxteMexApiV7::IxteMex.Api.Data.Kitchen.KitchenStatusInfo> IOperationServiceInternal.GetAvailableKitchenStatuses(IRestaurantSection restaurantSection)
         {
             if (restaurantSection == null) throw new ArgumentNullException(nameof(restaurantSection));
 
@@ -518,7 +544,10 @@ namespace IxteMex.Api.V7
                 return GetAvailableKitchenStatuses(restaurantSectionInfo);
             }
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal
+        // a repeat: the built copy stands in OperationServiceInternal.33.cs
         bool IOperationServiceInternal.OpenPersonalSession(ICredentials credentials, IRole role, IUser user)
         {
             // Only the credentials are required. The role and the user may be null, and a null one
@@ -587,6 +616,7 @@ namespace IxteMex.Api.V7
                 return userInfo.GetActiveRoles().Select(e => projector.CreateFrom(e)).ToList();
             }
         }
+#endif
 
         IReadOnlyList<IAllergenGroup> IOperationServiceInternal.GetAllergenGroupsByOrderRootItem(
             IOrderRootItem orderRootItem)
@@ -610,6 +640,8 @@ namespace IxteMex.Api.V7
             }
         }
 
+#if REPEAT_OF_OperationServiceInternal
+        // a repeat: the built copy stands in OperationServiceInternal.14.2.cs
         IReadOnlyList<IAllergenGroup> IOperationServiceInternal.GetAllergenGroupsByProductIds(Guid[] productIds)
         {
             // A null array is rejected, but an empty one is allowed.
@@ -629,6 +661,7 @@ namespace IxteMex.Api.V7
                 return GetAllergenGroupsByProductIds(productIds).Select(e => projector.CreateFrom(e)).ToList();
             }
         }
+#endif
 
         void IOperationServiceInternal.TryEditCurrentOrder(IRemotableAction<(IOrder, IOperationService, IViewManager)> callback)
         {
@@ -656,6 +689,8 @@ namespace IxteMex.Api.V7
             }
         }
 
+#if REPEAT_OF_OperationServiceInternal
+        // a repeat: the built copy stands in OperationServiceInternal.14.2.cs
         string IOperationServiceInternal.GetServerUrl()
         {
             // The server address is given only to the default operation service.
@@ -730,5 +765,6 @@ namespace IxteMex.Api.V7
                 return CreateKitchenOrder(kitchenOrder);
             }
         }
+#endif
     }
 }

@@ -1,3 +1,4 @@
+extern alias IxteMexApiV7;
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -11,8 +12,6 @@ using Brarovo.CashServer.Services.Data.Deliveries;
 using Brarovo.CashServer.Services.Data.LockInfo;
 using Brarovo.CashServer.Services.Data.Orders;
 using Brarovo.CashServer.Services.Data.Orders.References;
-using Brarovo.CashServer.Services.Data.Reserve;
-using Brarovo.CashServer.Services.Data.Security.Permissions;
 using Brarovo.CashServer.Services.Extensions;
 using Brarovo.CashServer.Services.Operations;
 using Brarovo.Data;
@@ -20,32 +19,53 @@ using Brarovo.Framework.Common;
 using Brarovo.Framework.Common.DependencyInjection;
 using Brarovo.Framework.Data;
 using Brarovo.Framework.Localization;
-using IxteMex.Api.Data.Common;
-using IxteMex.Api.Data.Kitchen;
-using IxteMex.Api.Data.Orders;
-using IxteMex.Api.Data.Organization;
-using IxteMex.Api.Data.Security;
-using IxteMex.Api.Data.View;
-using IxteMex.Api.Exceptions;
+using IxteMexApiV7::IxteMex.Api.Data.Common;
+using IxteMexApiV7::IxteMex.Api.Data.Kitchen;
+using IxteMexApiV7::IxteMex.Api.Data.Orders;
+using IxteMexApiV7::IxteMex.Api.Data.Organization;
+using IxteMexApiV7::IxteMex.Api.Data.Security;
+using IxteMexApiV7::IxteMex.Api.Data.View;
+using IxteMexApiV7::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
+using IxteMexApiV7::IxteMex.Api.Extensions;
 using IxteMex.Api.Ipc;
-using IxteMex.Api.UI;
+using IxteMexApiV7::IxteMex.Api.UI;
 using IxteMex.Api.V7.Data;
 using IxteMex.Api.V7.Data.Organization;
 using IxteMex.Api.V7.Data.Security;
-using ISetting = Brarovo.CashServer.Services.Data.ISetting;
-using ModifierAction = Brarovo.CashServer.Services.Data.Orders.ModifierAction;
 using Projector = IxteMex.Api.V7.Data.Projector;
 using IMainThreadDispatcher = Brarovo.Framework.Common.IMainThreadDispatcher;
+using IUser = Brarovo.CashServer.Services.Data.IUser;
+using ITerminal = Brarovo.CashServer.Services.Data.ITerminal;
+using IPointOfSale = Brarovo.CashServer.Services.Data.IPointOfSale;
+using IDeliverySettings = Brarovo.CashServer.Services.Data.IDeliverySettings;
+using IDeliveryOrder = IxteMexApiV7::IxteMex.Api.Data.Orders.IDeliveryOrder;
 
 namespace IxteMex.Api.V7
 {
+    using IxteMexApiV7::IxteMex.Api;
+    using DeliveryStatus = Brarovo.CashServer.Services.Data.DeliveryStatus;
+    using OrderStatus = Brarovo.CashServer.Services.Data.OrderStatus;
     /// <summary>
     /// Сервис для работы с заказами
     /// </summary>
     internal sealed partial class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal
     {
         private static IMainThreadDispatcher MainThreadDispatcher => DiHelper.Container.Resolve<IMainThreadDispatcher>();
+
+        /// <summary>The plug-in this service serves; its name goes into traces and errors.</summary>
+        private readonly IPluginHost plugin;
+
+        private readonly ExtensionPoints extensionPoint;
+
+        /// <summary>The caller's locks; calls that lock more objects add theirs to it.</summary>
+        private ILockedObjectsToken lockedObjectsToken;
+
+        /// <summary>
+        /// The locks a continuous service keeps until it is disposed; null when the service is not
+        /// continuous.
+        /// </summary>
+        private volatile CompositeDisposable continuousLocks;
 
         public OperationServiceInternal(IPluginHost plugin, ExtensionPoints extensionPoint, ILockedObjectsToken lockedObjectsToken, Boolean isContinuous = false)
         {
@@ -163,10 +183,10 @@ namespace IxteMex.Api.V7
                 if (includeDeleted)
                     return !excludeDeliveryOrders || order is ICommonOrderEntity;
                 if (excludeDeliveryOrders)
-                    return order.Status != OrderStatus.Deleted && order is ICommonOrderEntity;
+                    return order.Status != OrderStatus.DELETED && order is ICommonOrderEntity;
                 // Without includeDeleted, a deleted order is still returned when it is a delivery
                 // order whose delivery is also marked deleted.
-                if (order.Status != OrderStatus.Deleted)
+                if (order.Status != OrderStatus.DELETED)
                     return true;
                 var deliveryOrder = order as IDeliveryOrderEntity;
                 return deliveryOrder != null && deliveryOrder.Delivery.Status == DeliveryStatus.Deleted;
@@ -183,7 +203,7 @@ namespace IxteMex.Api.V7
             // A deleted delivery order is still kept when its delivery status is Deleted as well,
             // matching the rule used in GetOrders.
             var orderFilter = new Func<IDeliveryOrderEntity, Boolean>(order => includeDeleted ||
-                order.Status != OrderStatus.Deleted || order.Delivery.Status == DeliveryStatus.Deleted);
+                order.Status != OrderStatus.DELETED || order.Delivery.Status == DeliveryStatus.Deleted);
             return Services.FrontEntities.GetAll(orderFilter);
         }
 

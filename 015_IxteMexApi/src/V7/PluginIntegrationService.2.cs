@@ -1,27 +1,31 @@
+extern alias IxteMexApiV7;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using Brarovo.CashServer.Services;
 using Brarovo.CashServer.Services.Extensions;
-using IxteMex.Api.Data.Device;
-using ApiButton = IxteMex.Api.UI.Button;
-using ApiButtonOnClosedOrderView = IxteMex.Api.UI.ButtonOnClosedOrderView;
-using ApiButtonOnPastOrderView = IxteMex.Api.UI.ButtonOnPastOrderView;
+using IxteMexApiV7::IxteMex.Api.Data.Device;
+using ApiButton = IxteMexApiV7::IxteMex.Api.UI.Button;
+using ApiButtonOnClosedOrderView = IxteMexApiV7::IxteMex.Api.UI.ButtonOnClosedOrderView;
+using ApiButtonOnPastOrderView = IxteMexApiV7::IxteMex.Api.UI.ButtonOnPastOrderView;
 using Brarovo.Data;
 using Brarovo.Framework.Common;
 using Brarovo.Common.Plugins;
 using Brarovo.Framework.Data;
-using IxteMex.Api.Data.Orders;
-using IxteMex.Api.Data.Settings;
-using IxteMex.Api.Exceptions;
+using IxteMexApiV7::IxteMex.Api.Data.Orders;
+using IxteMexApiV7::IxteMex.Api.Data.Settings;
+using IxteMexApiV7::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
+using IxteMexApiV7::IxteMex.Api.Extensions;
 using IxteMex.Api.V7.Data;
 using IxteMex.Api.V7.Extensions;
 using IxteMex.Api.Ipc;
 
 namespace IxteMex.Api.V7;
+using IxteMexApiV7::IxteMex.Api;
+using BrarovoServiceException = Brarovo.Data.BrarovoServiceException;
 
-sealed class PluginIntegrationService : MarshalByRefObject, IPluginIntegrationService
+sealed partial class PluginIntegrationService : MarshalByRefObject, IPluginIntegrationService
 {
     /// <summary>
     /// Returning null gives this remoting object an infinite lease, so the proxy held by the
@@ -202,6 +206,8 @@ sealed class PluginIntegrationService : MarshalByRefObject, IPluginIntegrationSe
         }
     }
 
+#if REPEAT_OF_PluginIntegrationService
+    // a repeat: the built copy stands in PluginIntegrationService.cs
     public Guid GetPaymentProcessorSettingsKey(IExternalPaymentProcessor processor)
     {
         if (processor == null) {
@@ -217,6 +223,7 @@ sealed class PluginIntegrationService : MarshalByRefObject, IPluginIntegrationSe
         
         return paymentSystem.Id;
     }
+#endif
 
     public IReadOnlyList<string> GetSupportedApiVersions(bool includePrerelease)
     {

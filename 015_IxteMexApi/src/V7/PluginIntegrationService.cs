@@ -1,3 +1,4 @@
+extern alias IxteMexApiV7;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -6,8 +7,8 @@ using Brarovo.CashServer.Services.Data;
 using Brarovo.CashServer.Services.Extensions;
 using Brarovo.Common.Plugins;
 using Brarovo.Data;
-using IxteMex.Api.Data.Settings;
-using IxteMex.Api.Exceptions;
+using IxteMexApiV7::IxteMex.Api.Data.Settings;
+using IxteMexApiV7::IxteMex.Api.Exceptions;
 using IxteMex.Api.V7.Extensions;
 using Brarovo.Framework.Data;
 using Brarovo.Data.V3;
@@ -17,14 +18,18 @@ using Brarovo.Framework.Common;
 
 namespace IxteMex.Api.V7
 {
+	using IxteMexApiV7::IxteMex.Api;
 	internal sealed partial class PluginIntegrationService : MarshalByRefObject, IPluginIntegrationService
 	{
+#if REPEAT_OF_PluginIntegrationService
+		// a repeat: the built copy stands in PluginIntegrationService.2.cs
 		public override object InitializeLifetimeService()
 		{
 			// Returning null gives this remoting object an unlimited lease, so add-ons in another
 			// app domain can keep calling it without it being collected.
 			return null;
 		}
+#endif
 
 		/// <summary>
 		/// Both folders are required; a null either way throws before any field is set.
@@ -37,6 +42,8 @@ namespace IxteMex.Api.V7
 			this.configsDirectory = configsDirectory;
 		}
 
+#if REPEAT_OF_PluginIntegrationService
+		// a repeat: the built copy stands in PluginIntegrationService.2.cs
 		public string GetDataStorageDirectoryPath()
 		{
 			return storageDirectory;
@@ -46,8 +53,11 @@ namespace IxteMex.Api.V7
 		{
 			return configsDirectory;
 		}
+#endif
 
-		public void UpdatePluginSettings(List<IxteMex.Api.Data.Settings.IPluginSettings> updatedSettings)
+#if REPEAT_OF_PluginIntegrationService
+		// a repeat: the built copy stands in PluginIntegrationService.2.cs
+		public void UpdatePluginSettings(List<IxteMexApiV7::IxteMex.Api.Data.Settings.IPluginSettings> updatedSettings)
 		{
 			if (updatedSettings == null) throw new ArgumentNullException("updatedSettings");
 			// An empty batch returns without contacting the server.
@@ -97,6 +107,7 @@ namespace IxteMex.Api.V7
 				throw new PaymentSystemRegistrationException(e.Message);
 			}
 		}
+#endif
 
 		public Guid GetPaymentProcessorSettingsKey(IPaymentProcessor processor)
 		{
@@ -115,8 +126,11 @@ namespace IxteMex.Api.V7
 			return paymentSystem.Id;
 		}
 
+#if REPEAT_OF_PluginIntegrationService
+		// a repeat: the built copy stands in PluginIntegrationService.2.cs
 		public IReadOnlyList<string> GetSupportedApiVersions(bool includePrerelease) => ApiVersionBase.GetSupportedApiVersions(includePrerelease).ToList();
 
 		public string GetApplicationVersion() => EnvironmentHelper.GetMainVersion();
+#endif
 	}
 }

@@ -1,14 +1,19 @@
+extern alias IxteMexApiV7;
 using Brarovo.CashServer.Services.Data;
-using IxteMex.Api.Data.Cheques;
+using IxteMexApiV7::IxteMex.Api.Data.Cheques;
 using IxteMex.Api.Extensions;
+using IxteMexApiV7::IxteMex.Api.Extensions;
 using IxteMex.Common.Core;
 using IxteMex.Api.Print;
 using System;
 
 namespace IxteMex.Api.V7
 {
+	using IReceiptPrinter = IxteMexApiV7::IxteMex.Api.Extensions.IReceiptPrinter;
 	internal sealed partial class PluginPrinter : DisconnectableMarshalByRefObject, IReceiptPrinter
 	{
+		private readonly ICashRegister cashRegister;
+
 		public PluginPrinter(ICashRegister cashRegister)
 		{
 			this.cashRegister = cashRegister;

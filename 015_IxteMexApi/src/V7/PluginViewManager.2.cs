@@ -1,3 +1,4 @@
+extern alias IxteMexApiV7;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -7,11 +8,12 @@ using Brarovo.Data;
 using Brarovo.Framework.Common;
 using Brarovo.Framework.Common.DependencyInjection;
 using IxteMex.Api.Extensions;
+using IxteMexApiV7::IxteMex.Api.Extensions;
 using IxteMex.Api.V7.Data;
 using IxteMex.Api.V7.Extensions;
-using IxteMex.Api.UI;
-using IxteMex.Api.Data.View;
-using IxteMex.Api.Data.Security;
+using IxteMexApiV7::IxteMex.Api.UI;
+using IxteMexApiV7::IxteMex.Api.Data.View;
+using IxteMexApiV7::IxteMex.Api.Data.Security;
 using IxteMex.Common;
 using IxteMex.Common.MessageBox;
 using IxteMex.Common.Ui.MvcFramework;
@@ -21,22 +23,28 @@ using IxteMex.Controllers.Core;
 
 namespace IxteMex.Api.V7
 {
+	using IxteMexApiV7::IxteMex.Api;
 	internal sealed partial class PluginViewManager : DisconnectableMarshalByRefObject, IViewManager
 	{
 		/// <summary>
 		/// A null callback marks the manager as serving a background operation. Every dialog method
 		/// then throws, and only ChangeProgressBarMessage may still be called.
 		/// </summary>
+#if REPEAT_OF_PluginViewManager
+		// a repeat: the built copy stands in Controllers.cs
 		public PluginViewManager(Action<string> changeProgressBarMessage)
 		{
 			this.changeProgressBarMessage = changeProgressBarMessage;
 			IsBackground = changeProgressBarMessage == null;
 		}
+#endif
 
 		/// <summary>
 		/// The dispatcher is resolved from the container on every access rather than cached in a
 		/// field.
 		/// </summary>
+#if REPEAT_OF_PluginViewManager
+		// a repeat: the built copy stands in Controllers.cs, PluginViewManager.cs
 		private static IMainThreadDispatcher MainThreadDispatcher => DiHelper.Container.Resolve<IMainThreadDispatcher>();
 
 		private bool IsBackground { get; }
@@ -158,7 +166,10 @@ namespace IxteMex.Api.V7
 			// duplicate strings the first index wins, e.g. {"a","b","a"} gives 0 for either "a".
 			return input.IndexOf(result);
 		}
+#endif
 
+#if REPEAT_OF_PluginViewManager
+		// a repeat: the built copy stands in Controllers.cs
 		IReadOnlyCollection<int> IViewManager.ShowQuantityChangerPopup(string title, string text, int minimalQuantity,
 			int maximalQuantity, IReadOnlyCollection<ValueTuple<string, int, int, int>> items)
 		{
@@ -221,7 +232,10 @@ namespace IxteMex.Api.V7
 
 			return MainThreadDispatcher.Execute(() => Controller.ViewManager.ShowPluginQuantityChangerPopup(title, text, minimalQuantity, maximalQuantity, items));
 		}
+#endif
 
+#if REPEAT_OF_PluginViewManager
+		// a repeat: the built copy stands in Controllers.cs
 		IInputDialogResult IViewManager.ShowExtendedInputDialog(string title, string hint, ExtendedInputDialogSettings settings)
 		{
 			CheckNotDisposed();
@@ -266,10 +280,13 @@ namespace IxteMex.Api.V7
 
 		public bool ShowRetryCancelPopup(string title, string message)
 			=> Show(mb => mb.Show(message, title, MessageBoxButtons.RetryCancel)) == DialogResult.Retry;
+#endif
 
 		/// <summary>
 		/// Yes maps to true, No to false, and Cancel or any other result to null.
 		/// </summary>
+#if REPEAT_OF_PluginViewManager
+		// a repeat: the built copy stands in Controllers.cs
 		public bool? ShowYesNoCancelPopup(string title, string message) =>
 			Show(mb => mb.Show(message, title, MessageBoxButtons.YesNoCancel)) switch
 			{
@@ -277,10 +294,13 @@ namespace IxteMex.Api.V7
 				DialogResult.No => false,
 				_ => null
 			};
+#endif
 
 		/// <summary>
 		/// Retry maps to true, Ignore to false, and anything else to null.
 		/// </summary>
+#if REPEAT_OF_PluginViewManager
+		// a repeat: the built copy stands in Controllers.cs
 		public bool? ShowRetryIgnoreCancelPopup(string title, string message) =>
 			Show(mb => mb.Show(message, title, MessageBoxButtons.RetryIgnoreCancel)) switch
 			{
@@ -315,11 +335,14 @@ namespace IxteMex.Api.V7
 
 		public DateTime? ShowDateTimePopup(DateTime selectedDate, string title, DateTime minDate, DateTime maxDate)
 			=> Show(mb => mb.ShowDateTimePopup(selectedDate, title, minDate, maxDate));
+#endif
 
 		/// <summary>
 		/// This method skips the background check because it is the one call meant for background
 		/// operations.
 		/// </summary>
+#if REPEAT_OF_PluginViewManager
+		// a repeat: the built copy stands in Controllers.cs
 		public void ChangeProgressBarMessage(string message)
 		{
 			// The null check comes before the disposed check, so a null message throws
@@ -332,11 +355,14 @@ namespace IxteMex.Api.V7
 			// supplied by construction, so the call reaches the progress bar.
 			changeProgressBarMessage?.Invoke(message);
 		}
+#endif
 
 		/// <summary>
 		/// All message box dialogs pass through here, so each one checks disposal and background
 		/// state and then runs on the main thread.
 		/// </summary>
+#if REPEAT_OF_PluginViewManager
+		// a repeat: the built copy stands in PluginViewManager.3.cs
 		private TResult Show<TResult>(Func<IMessageBox, TResult> func)
 		{
 			CheckNotDisposed();
@@ -354,5 +380,6 @@ namespace IxteMex.Api.V7
 				return Unit.Default;
 			});
 		}
+#endif
 	}
 }

@@ -1,35 +1,44 @@
+extern alias IxteMexApiV7;
 using System;
 using System.Collections.Generic;
 using System.Diagnostics.CodeAnalysis;
 using System.Linq;
-using Dia = IxteMex.Api.Data.View.InputDialogTypes;
+using Dia = IxteMexApiV7::IxteMex.Api.Data.View.InputDialogTypes;
 using IInputResult = Brarovo.CashServer.Services.Api.IInputResult;
-using InputDialogSettings = IxteMex.Api.UI.ExtendedInputDialogSettings;
+using InputDialogSettings = IxteMexApiV7::IxteMex.Api.UI.ExtendedInputDialogSettings;
 using System.Reactive;
 using Brarovo.Framework.Common;
-using IxteMex.Api.Data.Common;
+using IxteMexApiV7::IxteMex.Api.Data.Common;
 using IxteMex.Api.Extensions;
+using IxteMexApiV7::IxteMex.Api.Extensions;
 using IxteMex.Api.V7.Extensions;
 using IxteMex.Common.MessageBox;
 using IxteMex.Common.MvcFramework.ModelInterfaces;
 using IxteMex.Common.Ui.MvcFramework;
 using IxteMex.Common.MvcFramework;
+using Brarovo.Framework.Attributes.JetBrains;
 
 namespace IxteMex.Api.V7 {
+	using IxteMexApiV7::IxteMex.Api;
 	[SuppressMessage("ReSharper", "inconsistentnaming")]
 	[SuppressMessage("ReSharper", "FieldCanBeMadeReadOnly.Local")]
 	[SuppressMessage("ReSharper", "PossibleNullReferenceException")]
-	internal sealed partial class PluginViewManager : DisconnectableMarshalByRefObject, UI.IViewManager {
+	internal sealed partial class PluginViewManager : DisconnectableMarshalByRefObject, IxteMexApiV7::IxteMex.Api.UI.IViewManager {
 		[NotNull]
 		private static IMainThreadDispatcher MainThreadDispatcher => Brarovo.Framework.Common.DependencyInjection.DiHelper.Container.Resolve<IMainThreadDispatcher>();
 
 		// ReSharper disable once InconsistentNaming
+#if REPEAT_OF_PluginViewManager
+		// a repeat: the built copy stands in Controllers.cs
 		private bool IsBackground { get; }
+#endif
 
 		/// <summary>
 		/// A null progress callback marks this manager as serving a background operation. Every
 		/// dialog method then refuses to run, and ChangeProgressBarMessage becomes a no-op.
 		/// </summary>
+#if REPEAT_OF_PluginViewManager
+		// a repeat: the built copy stands in Controllers.cs
 		public PluginViewManager([CanBeNull] Action<string> changeProgressBarMessage) {
 			this.changeProgressBarMessage = changeProgressBarMessage;
 			IsBackground = changeProgressBarMessage == null;
@@ -40,18 +49,21 @@ namespace IxteMex.Api.V7 {
 				throw new ObjectDisposedException(nameof(PluginViewManager));
 			}
 		}
+#endif
 
 		/// <summary>
 		/// A manager created without a progress callback belongs to a background operation, where
 		/// showing dialogs is refused.
 		/// </summary>
+#if REPEAT_OF_PluginViewManager
+		// a repeat: the built copy stands in Controllers.cs
 		private void CheckNotBackground() {
 			if (IsBackground) throw new InvalidOperationException("It is background operation.");
 		}
 
 		[NotNull]
-		IxteMex.Api.Data.View.IInputDialogResult UI.IViewManager.ShowInputDialog(string title,
-			IxteMex.Api.Data.View.InputDialogTypes type,
+		IxteMexApiV7::IxteMex.Api.Data.View.IInputDialogResult IxteMexApiV7::IxteMex.Api.UI.IViewManager.ShowInputDialog(string title,
+			IxteMexApiV7::IxteMex.Api.Data.View.InputDialogTypes type,
 			int? initialValue) {
 			#region contracts
 
@@ -72,7 +84,7 @@ namespace IxteMex.Api.V7 {
 		}
 
 		[CanBeNull]
-		IxteMex.Api.Data.Security.IUser UI.IViewManager.ShowCheckPermissionPopup([NotNull] string permissionCode, bool showConfirmPopupAnyway) {
+		IxteMexApiV7::IxteMex.Api.Data.Security.IUser IxteMexApiV7::IxteMex.Api.UI.IViewManager.ShowCheckPermissionPopup([NotNull] string permissionCode, bool showConfirmPopupAnyway) {
 			#region contracts
 
 			CheckNotDisposed();
@@ -102,7 +114,7 @@ namespace IxteMex.Api.V7 {
 		}
 
 		[CanBeNull]
-		IxteMex.Api.Data.Security.IUser UI.IViewManager.ShowCheckPermissionsPopup(string[] permissionCodes, bool showConfirmPopupAnyway, PermissionsCheckMode checkMode) {
+		IxteMexApiV7::IxteMex.Api.Data.Security.IUser IxteMexApiV7::IxteMex.Api.UI.IViewManager.ShowCheckPermissionsPopup(string[] permissionCodes, bool showConfirmPopupAnyway, PermissionsCheckMode checkMode) {
 			#region contracts
 
 			CheckNotDisposed();
@@ -142,7 +154,7 @@ namespace IxteMex.Api.V7 {
 			});
 		}
 
-		int UI.IViewManager.ShowChooserPopup(string title, IList<string> input, int selectedItemindex, UI.ButtonWidth buttonWidth) {
+		int IxteMexApiV7::IxteMex.Api.UI.IViewManager.ShowChooserPopup(string title, IList<string> input, int selectedItemindex, IxteMexApiV7::IxteMex.Api.UI.ButtonWidth buttonWidth) {
 			#region contracts
 
 			CheckNotDisposed();
@@ -166,8 +178,11 @@ namespace IxteMex.Api.V7 {
 			// picked. A cancelled chooser gives -1.
 			return result == null ? -1 : input.IndexOf(result);
 		}
+#endif
 
-		IReadOnlyCollection<int> UI.IViewManager.ShowQuantityChangerPopup(string title,
+#if REPEAT_OF_PluginViewManager
+		// a repeat: the built copy stands in Controllers.cs
+		IReadOnlyCollection<int> IxteMexApiV7::IxteMex.Api.UI.IViewManager.ShowQuantityChangerPopup(string title,
 			string text,
 			int minimalQuantity,
 			int maximalQuantity,
@@ -233,8 +248,11 @@ namespace IxteMex.Api.V7 {
 				maximalQuantity,
 				items));
 		}
+#endif
 
-		IxteMex.Api.Data.View.IInputDialogResult UI.IViewManager.ShowExtendedInputDialog(string title, string hint, UI.ExtendedInputDialogSettings settings) {
+#if REPEAT_OF_PluginViewManager
+		// a repeat: the built copy stands in Controllers.cs
+		IxteMexApiV7::IxteMex.Api.Data.View.IInputDialogResult IxteMexApiV7::IxteMex.Api.UI.IViewManager.ShowExtendedInputDialog(string title, string hint, IxteMexApiV7::IxteMex.Api.UI.ExtendedInputDialogSettings settings) {
 			#region contracts
 			CheckNotDisposed();
 			CheckNotBackground();
@@ -258,7 +276,7 @@ namespace IxteMex.Api.V7 {
 			// checks. With nothing enabled at all, the call throws.
 			if (inputTypeHints.Count == 0) {
 				if (settings.EnableCardSlider) {
-					return ((UI.IViewManager)this).ShowInputDialog(title, Dia.Card, null);
+					return ((IxteMexApiV7::IxteMex.Api.UI.IViewManager)this).ShowInputDialog(title, Dia.Card, null);
 				}
 				throw new ArgumentOutOfRangeException(nameof(settings), settings, "Some input types must be selected.");
 			}
@@ -319,7 +337,7 @@ namespace IxteMex.Api.V7 {
 			return Show(mb => mb.ShowKeyboard(title, isMultiline, initialText, maxLength, capitalize, isPassword));
 		}
 
-		public IxteMex.Api.Data.View.IInputDialogResult ShowExtendedKeyboardDialog(string title, string initialText = "", bool isMultiline = true, int maxLength = int.MaxValue, bool capitalize = false, bool isPassword = false, bool enableCardSlider = false, bool enableBarcode = false) {
+		public IxteMexApiV7::IxteMex.Api.Data.View.IInputDialogResult ShowExtendedKeyboardDialog(string title, string initialText = "", bool isMultiline = true, int maxLength = int.MaxValue, bool capitalize = false, bool isPassword = false, bool enableCardSlider = false, bool enableBarcode = false) {
 			return ConvertToV7InputResult(Show(mb => mb.ShowExtendedKeyboardDialog(title, isMultiline, initialText, maxLength, capitalize, isPassword, enableCardSlider, enableBarcode)));
 		}
 
@@ -349,6 +367,7 @@ namespace IxteMex.Api.V7 {
 			// ReSharper disable once PossibleNullReferenceException
 			changeProgressBarMessage?.Invoke(message);
 		}
+#endif
 
 		/// <summary>
 		/// Every message-box style dialog goes through here. The disposed and background checks run

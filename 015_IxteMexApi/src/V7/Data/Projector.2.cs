@@ -1,12 +1,12 @@
+extern alias IxteMexApiV7;
 using System;
 using System.Linq;
 using Brarovo.CashServer.Services.Extensions;
-using IxteMex.Api.Data.Assortment;
-using IxteMex.Api.Data.Orders;
+using IxteMexApiV7::IxteMex.Api.Data.Assortment;
+using IxteMexApiV7::IxteMex.Api.Data.Orders;
 using IxteMex.Api.V7.Data.Assortment;
 using IxteMex.Api.V7.Data.Orders;
 using IxteMex.Api.V7.Extensions;
-using IxteMex.Common.Extensions;
 using CashServices = Brarovo.CashServer.Services;
 
 namespace IxteMex.Api.V7.Data
@@ -66,7 +66,7 @@ namespace IxteMex.Api.V7.Data
 				: (TimeSpan?)null;
 			dest.Scale = CreateFrom(source.Scale);
 			dest.Template = CreateFrom(source.ModifierSchema);
-			dest.TaxPercent = Services.PriceList.GetTaxCategory(source)?.VatPercent;
+			dest.TaxPercent = Services.PriceList.GetTaxCategory(source, null, null, null)?.VatPercent;
 			// With no measuring unit the name is an empty string, never null.
 			dest.MeasuringUnitName = source.MeasuringUnit == null
 				? string.Empty
@@ -268,7 +268,7 @@ namespace IxteMex.Api.V7.Data
 			return new GroupModifier
 			{
 				ProductGroup = CreateFrom(source.ProductGroup),
-				Items = Services.Products.GetChildBindings(source, null, priceCategory, null).Select(item => CreateFrom(item)).ToList(),
+				Items = Services.Products.GetChildBindings(source, null, priceCategory, null, false).Select(item => CreateFrom(item)).ToList(),
 				MinimumAmount = source.MinimumAmount,
 				MaximumAmount = source.MaximumAmount,
 				FreeOfChargeAmount = source.FreeOfChargeAmount,
@@ -364,7 +364,7 @@ namespace IxteMex.Api.V7.Data
 			return dest;
 		}
 
-		internal Api.Data.Orders.IOrderCombo CreateFrom(CashServices.Data.Orders.IOrderCombo source)
+		internal IxteMexApiV7::IxteMex.Api.Data.Orders.IOrderCombo CreateFrom(CashServices.Data.Orders.IOrderCombo source)
 		{
 			if(source == null)
 			{
@@ -373,7 +373,7 @@ namespace IxteMex.Api.V7.Data
 			Api.Data.Entity orderCombo;
 			if(cache.TryGetValue(source.Id, out orderCombo))
 			{
-				return (Api.Data.Orders.IOrderCombo)orderCombo;
+				return (IxteMexApiV7::IxteMex.Api.Data.Orders.IOrderCombo)orderCombo;
 			}
 			var dest = new OrderCombo(source.Id);
 			cache.Add(dest.Id, dest);

@@ -1,3 +1,4 @@
+extern alias IxteMexApiV7;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -8,7 +9,7 @@ using Brarovo.CashServer.Services.Extensions;
 using IxteMex.Api.Data;
 using IxteMex.Api.V7.Extensions;
 using IAppliedDiscountItem = Brarovo.CashServer.Services.Data.Discounts.IAppliedDiscountItem;
-using IOrder = IxteMex.Api.Data.Orders.IOrder;
+using IOrder = IxteMexApiV7::IxteMex.Api.Data.Orders.IOrder;
 using Order = IxteMex.Api.V7.Data.Orders.Order;
 using DeliveryOrder = IxteMex.Api.V7.Data.Orders.DeliveryOrder;
 
@@ -19,7 +20,7 @@ namespace IxteMex.Api.V7.Data {
 		/// the same id. A delivery order gets the delivery fields plus every field a dine-in order
 		/// gets; anything else is built as a plain order. Returns null for a null source.
 		/// </summary>
-		internal IOrder CreateFrom(CashServer.Services.Data.Orders.IBaseOrderEntity source, IOrderPrices orderPrices, IReadOnlyCollection<IAppliedDiscountItem> orderDiscounts, IOrderTaxes orderTaxes, ICustomerEntity customer) {
+		internal IOrder CreateFrom(Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity source, IOrderPrices orderPrices, IReadOnlyCollection<IAppliedDiscountItem> orderDiscounts, IOrderTaxes orderTaxes, ICustomerEntity customer) {
 			if (source == null) return null;
 			Entity cached;
 			// A cache hit returns the earlier object as it stands, so the prices, discounts, taxes

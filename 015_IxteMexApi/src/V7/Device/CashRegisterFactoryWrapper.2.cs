@@ -1,6 +1,8 @@
+extern alias IxteMexApiV7;
 using System;
-using IxteMex.Api.Data.Device.Settings;
+using IxteMexApiV7::IxteMex.Api.Data.Device.Settings;
 using IxteMex.Api.Devices;
+using IxteMexApiV7::IxteMex.Api.Devices;
 using SettingsWrapper = Brarovo.Data.ExternalDeviceSettings;
 using IxteMex.Api.V7.Extensions;
 
@@ -10,8 +12,10 @@ namespace IxteMex.Api.V7.Device
 	/// Wraps a factory from the older plugin interface so the host can create cash registers
 	/// through it.
 	/// </summary>
-	internal sealed class CashRegisterFactoryWrapper: DeviceFactoryWrapper, ICashRegisterFactoryWrapper
+	internal sealed partial class CashRegisterFactoryWrapper: DeviceFactoryWrapper, ICashRegisterFactoryWrapper
 	{
+#if REPEAT_OF_CashRegisterFactoryWrapper
+		// a repeat: the built copy stands in Device/CashRegisterFactoryWrapper.cs
 		private readonly ICashRegisterFactory cashRegisterFactory;
 
 		public CashRegisterFactoryWrapper( ICashRegisterFactory cashRegisterFactory )
@@ -19,6 +23,7 @@ namespace IxteMex.Api.V7.Device
 		{
 			this.cashRegisterFactory = cashRegisterFactory;
 		}
+#endif
 		
 		public IxteMex.Api.Devices.ICashRegisterWrapper Create(Guid deviceId, SettingsWrapper settings)
 		{

@@ -1,12 +1,14 @@
+extern alias IxteMexApiV7;
 using System;
 using Brarovo.Data;
-using IxteMex.Api.Data.Device.Settings;
+using IxteMexApiV7::IxteMex.Api.Data.Device.Settings;
 using IxteMex.Api.Devices;
+using IxteMexApiV7::IxteMex.Api.Devices;
 using IxteMex.Api.V7.Extensions;
 
 namespace IxteMex.Api.V7.Device
 {
-    internal sealed class CashRegisterFactoryWrapper : DeviceFactoryWrapper, ICashRegisterFactoryWrapper
+    internal sealed partial class CashRegisterFactoryWrapper : DeviceFactoryWrapper, ICashRegisterFactoryWrapper
     {
         private readonly ICashRegisterFactory cashRegisterFactory;
 

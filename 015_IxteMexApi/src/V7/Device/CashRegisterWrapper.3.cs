@@ -1,3 +1,4 @@
+extern alias IxteMexApiV7;
 using System;
 using System.Collections.Generic;
 using Brarovo.CashServer.Services;
@@ -7,9 +8,18 @@ using Brarovo.CashServer.Services.Data.Device;
 using Brarovo.CashServer.Services.Data.Payments;
 using Brarovo.Data;
 using IxteMex.Api.Devices;
-using IxteMex.Api.Exceptions;
+using IxteMexApiV7::IxteMex.Api.Devices;
+using IxteMexApiV7::IxteMex.Api.Exceptions;
 using IxteMex.Api.V7.Extensions;
 using Brarovo.Framework;
+using ZReportTask = Brarovo.CashServer.Services.Data.AgentTasks.ZReportTask;
+using XReportTask = Brarovo.CashServer.Services.Data.AgentTasks.XReportTask;
+using PrintTextTask = Brarovo.CashServer.Services.Data.AgentTasks.PrintTextTask;
+using PayInTask = Brarovo.CashServer.Services.Data.AgentTasks.PayInTask;
+using PayOutTask = Brarovo.CashServer.Services.Data.AgentTasks.PayOutTask;
+using CustomerDisplayTextTask = Brarovo.CashServer.Services.Data.AgentTasks.CustomerDisplayTextTask;
+using ICafeSession = Brarovo.CashServer.Services.Data.ICafeSession;
+using ICashRegister = IxteMexApiV7::IxteMex.Api.Devices.ICashRegister;
 
 namespace IxteMex.Api.V7.Device
 {
@@ -17,7 +27,7 @@ namespace IxteMex.Api.V7.Device
     /// Forwards every cash register call to the add-on driver one at a time, converting tasks to
     /// the add-on API and results back with this wrapper's DeviceId attached.
     /// </summary>
-    internal sealed class CashRegisterWrapper : DeviceWrapper, ICashRegisterWrapper
+    internal sealed partial class CashRegisterWrapper : DeviceWrapper, ICashRegisterWrapper
     {
         private readonly ICashRegister cashRegister;
         /// <summary>
@@ -209,18 +219,22 @@ namespace IxteMex.Api.V7.Device
                 parameters.Font0Width,
                 parameters.Font1Width,
                 parameters.Font2Width,
+                // A V7 driver reports no page size, resolution, margins or image printing.
+                null, null, null, 0, 0, 0, 0,
                 parameters.CanPrintText,
-                parameters.ZeroCashOnClose,
                 parameters.CanPrintBarcode,
                 parameters.CanPrintLogo,
                 parameters.CanPrintQRCode,
+                false,
                 parameters.CanUseFontSizes,
+                parameters.ZeroCashOnClose,
                 parameters.IsCancellationSupported,
                 parameters.IsBillTaskSupported,
                 parameters.NeedToCheckBillNumber,
                 parameters.IsRegisterStatusSupported,
                 parameters.PrintNonFiscalPrepayCheque,
                 parameters.PrintDatailedChequeWithPrepay,
+                parameters.IsCustomDuplicateCheckSupported,
                 existingDriverParametersId);
         }
 

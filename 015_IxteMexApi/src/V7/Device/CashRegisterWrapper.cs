@@ -1,3 +1,4 @@
+extern alias IxteMexApiV7;
 using System;
 using System.Diagnostics.CodeAnalysis;
 using Brarovo.Data;
@@ -9,24 +10,37 @@ using Brarovo.CashServer.Services.Data.LockInfo;
 using Brarovo.Data.AgentTasks;
 using Brarovo.Framework.Common;
 using Brarovo.Framework.Common.Print.VirtualTape.Drivers;
-using IxteMex.Api.Data.Common;
-using IxteMex.Api.Data.Device.Settings;
+using IxteMexApiV7::IxteMex.Api.Data.Common;
+using IxteMexApiV7::IxteMex.Api.Data.Device.Settings;
 using IxteMex.Api.Devices;
+using IxteMexApiV7::IxteMex.Api.Devices;
 using IxteMex.Api.V7.Data;
 using IxteMex.Api.V7.Extensions;
 using ChequeTask = Brarovo.Data.ChequeTask;
+using ZReportTask = Brarovo.CashServer.Services.Data.AgentTasks.ZReportTask;
+using XReportTask = Brarovo.CashServer.Services.Data.AgentTasks.XReportTask;
+using PrintTextTask = Brarovo.CashServer.Services.Data.AgentTasks.PrintTextTask;
+using PayInTask = Brarovo.CashServer.Services.Data.AgentTasks.PayInTask;
+using PayOutTask = Brarovo.CashServer.Services.Data.AgentTasks.PayOutTask;
+using CustomerDisplayTextTask = Brarovo.CashServer.Services.Data.AgentTasks.CustomerDisplayTextTask;
+using ICafeSession = Brarovo.CashServer.Services.Data.ICafeSession;
 
 namespace IxteMex.Api.V7.Device
 {
     [SuppressMessage("StyleCop.CSharp.DocumentationRules", "SA1600:Elements must be documented", Justification = "False positive")]
-    internal sealed class CashRegisterWrapper : DeviceWrapper, ICashRegisterWrapper
+    internal sealed partial class CashRegisterWrapper : DeviceWrapper, ICashRegisterWrapper
     {
+#if REPEAT_OF_CashRegisterWrapper
+        // a repeat: the built copy stands in Device/CashRegisterWrapper.3.cs
         private readonly ICashRegister cashRegister;
+#endif
 
         /// <summary>
         /// The base wrapper receives the same driver, and this typed reference is kept for the cash
         /// register calls.
         /// </summary>
+#if REPEAT_OF_CashRegisterWrapper
+        // a repeat: the built copy stands in Device/CashRegisterWrapper.3.cs
         public CashRegisterWrapper(ICashRegister cashRegister, Guid deviceId) : base(cashRegister, deviceId)
         {
             // Checked here so a missing driver fails at construction rather than at the first
@@ -36,6 +50,7 @@ namespace IxteMex.Api.V7.Device
 
             this.cashRegister = cashRegister;
         }
+#endif
 
         public CashRegisterResult DoCheque(ChequeTask chequeTask, ILockedObjectsToken token,
             Action<string> changeProgressBarMessage)
@@ -54,10 +69,13 @@ namespace IxteMex.Api.V7.Device
             }
         }
 
+#if REPEAT_OF_CashRegisterWrapper
+        // a repeat: the built copy stands in Device/CashRegisterWrapper.3.cs
         public CashRegisterResult GetCashRegisterData()
         {
             return SafeExecute(() => cashRegister.GetCashRegisterData().ConvertToBrarovo(DeviceId));
         }
+#endif
 
         public CashRegisterResult DoZReport(ICafeSession cafeSession, ZReportTask task, IUser cashier,
             Action<string> changeProgressBarMessage)
@@ -162,6 +180,8 @@ namespace IxteMex.Api.V7.Device
             }
         }
 
+#if REPEAT_OF_CashRegisterWrapper
+        // a repeat: the built copy stands in Device/CashRegisterWrapper.3.cs
         public CashDrawerResult IsDrawerOpened()
         {
             var result = SafeExecute(() => cashRegister.IsDrawerOpened());
@@ -200,6 +220,7 @@ namespace IxteMex.Api.V7.Device
                 return;
             });
         }
+#endif
 
         public CashRegisterResult DoBillCheque(BillTask billTask, Action<string> changeProgressBarMessage)
         {
@@ -214,10 +235,13 @@ namespace IxteMex.Api.V7.Device
             }
         }
 
+#if REPEAT_OF_CashRegisterWrapper
+        // a repeat: the built copy stands in Device/CashRegisterWrapper.3.cs
         public QueryInfoResult GetQueryInfo()
         {
             return SafeExecute(() => cashRegister.GetQueryInfo().ConvertToBrarovo(DeviceId));
         }
+#endif
 
         public void DoFfd10Correction(Ffd10CorrectionTask task, IUser cashier,
             Action<string> changeProgressBarMessage)
@@ -226,7 +250,7 @@ namespace IxteMex.Api.V7.Device
                 throw new ArgumentNullException(nameof(task));
 
             // ReSharper disable once RedundantNameQualifier
-            global::IxteMex.Api.Data.Device.Tasks.CorrectionTask apiTask = task.ConvertToApi();
+            IxteMexApiV7::IxteMex.Api.Data.Device.Tasks.CorrectionTask apiTask = task.ConvertToApi();
 
             using (var viewManager = new PluginViewManager(changeProgressBarMessage))
             {
@@ -267,6 +291,8 @@ namespace IxteMex.Api.V7.Device
             throw new NotSupportedException();
         }
 
+#if REPEAT_OF_CashRegisterWrapper
+        // a repeat: the built copy stands in Device/CashRegisterWrapper.3.cs
         public ICashRegisterDriverParameters GetCashRegisterDriverParameters(Guid? existingDriverParametersId)
         {
             // Page geometry always comes from the default page settings, not from the driver; only
@@ -303,5 +329,6 @@ namespace IxteMex.Api.V7.Device
                 false,
                 existingDriverParametersId, false, false);
         }
+#endif
     }
 }

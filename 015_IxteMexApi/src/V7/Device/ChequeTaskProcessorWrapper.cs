@@ -1,5 +1,6 @@
+extern alias IxteMexApiV7;
 using System;
-using IxteMex.Api.UI;
+using IxteMexApiV7::IxteMex.Api.UI;
 
 using IxteMex.Api.V7.Extensions;
 using CashRegister = Brarovo.CashServer.Services.Data.ICashRegister;
@@ -17,12 +18,12 @@ namespace IxteMex.Api.V7.Device
     /// Adapts a plugin's cheque task processor to the host's hook interface, turning host objects
     /// into plugin API objects before each call.
     /// </summary>
-    internal sealed class ChequeTaskProcessorWrapper : ChequeTaskProcessor.IChequeTaskProcessorWrapper
+    internal sealed class ChequeTaskProcessorWrapper : IxteMex.Api.Devices.ChequeTaskProcessor.IChequeTaskProcessorWrapper
     {
-        private readonly Api.Devices.IChequeTaskProcessor chequeTaskProcessor;
+        private readonly IxteMexApiV7::IxteMex.Api.Devices.IChequeTaskProcessor chequeTaskProcessor;
         private readonly log4net.ILog log;
 
-        public ChequeTaskProcessorWrapper(string pluginName, Api.Devices.IChequeTaskProcessor chequeTaskProcessor, log4net.ILog log)
+        public ChequeTaskProcessorWrapper(string pluginName, IxteMexApiV7::IxteMex.Api.Devices.IChequeTaskProcessor chequeTaskProcessor, log4net.ILog log)
         {
             // Both checks run before any field is set, so a failed construction never reads
             // IsPrimary from a null processor.
@@ -130,7 +131,7 @@ namespace IxteMex.Api.V7.Device
         }
 
         public void AfterDoCheckAction(Brarovo.Data.ChequeTask chequeTask, Brarovo.Data.AgentPostResult result,
-            CashRegister device, CashServer.Services.Data.LockInfo.ILockedObjectsToken token, Action<string> changeProgressBarMessage)
+            CashRegister device, Brarovo.CashServer.Services.Data.LockInfo.ILockedObjectsToken token, Action<string> changeProgressBarMessage)
         {
             using (var viewManager = new PluginViewManager(changeProgressBarMessage))
             {
@@ -189,7 +190,7 @@ namespace IxteMex.Api.V7.Device
         {
         }
 
-        public void AfterDoFfd11CorrectionAction(FfdTask correctionTask, Brarovo.Data.AgentPostResult result, CashRegister device, CashServer.Services.Data.LockInfo.ILockedObjectsToken token,
+        public void AfterDoFfd11CorrectionAction(FfdTask correctionTask, Brarovo.Data.AgentPostResult result, CashRegister device, Brarovo.CashServer.Services.Data.LockInfo.ILockedObjectsToken token,
            Action<string> changeProgressBarMessage)
         {
         }

@@ -1,9 +1,12 @@
+extern alias IxteMexApiV7;
 using System;
 using System.Reactive;
 using System.Reactive.Concurrency;
-using IxteMex.Api.Data.Device;
+using IxteMexApiV7::IxteMex.Api.Data.Device;
 using IxteMex.Api.Devices;
+using IxteMexApiV7::IxteMex.Api.Devices;
 using IxteMex.Api.Exceptions;
+using IxteMexApiV7::IxteMex.Api.Exceptions;
 using IxteMex.Api.V7.Extensions;
 using DeviceInfo = Brarovo.CashServer.Services.Data.Device.DeviceInfo;
 using DeviceSettings = Brarovo.Data.DeviceSettings;
@@ -15,6 +18,7 @@ namespace IxteMex.Api.V7.Device
 {
     internal abstract partial class DeviceWrapper : IDeviceWrapper
     {
+        private readonly IxteMexApiV7::IxteMex.Api.Devices.IDevice device;
         protected readonly Guid DeviceId;
 
         public DeviceStateCode State { get; set; }
@@ -25,7 +29,7 @@ namespace IxteMex.Api.V7.Device
         /// </summary>
         protected readonly object TransactionOperationLock = new object();
 
-        protected DeviceWrapper(Api.Devices.IDevice device, Guid deviceId)
+        protected DeviceWrapper(IxteMexApiV7::IxteMex.Api.Devices.IDevice device, Guid deviceId)
         {
             if (device == null)
                 throw new ArgumentNullException(nameof(device));
@@ -102,7 +106,7 @@ namespace IxteMex.Api.V7.Device
         /// <summary>
         /// Routes the void form through the generic form so both share one catch.
         /// </summary>
-        private static void WrapExpectedExceptions(Action action)
+        protected static void WrapExpectedExceptions(Action action)
         {
             WrapExpectedExceptions(() =>
             {
@@ -115,13 +119,13 @@ namespace IxteMex.Api.V7.Device
         /// Only DeviceNotStartedException is rewrapped into the host's exception type; every other
         /// exception passes through unchanged.
         /// </summary>
-        private static T WrapExpectedExceptions<T>(Func<T> func)
+        protected static T WrapExpectedExceptions<T>(Func<T> func)
         {
             try
             {
                 return func();
             }
-            catch (DeviceNotStartedException ex)
+            catch (IxteMexApiV7::IxteMex.Api.Exceptions.DeviceNotStartedException ex)
             {
                 throw new DeviceNotStartedWrapperException(ex);
             }

@@ -1,3 +1,4 @@
+extern alias IxteMexApiV7;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -6,10 +7,17 @@ using Brarovo.CashServer.Services.Data.LockInfo;
 using Brarovo.CashServer.Services.EntityBuilders.Orders;
 using Brarovo.Data;
 using Brarovo.Framework.Data;
-using IxteMex.Api.Data.Common;
-using IEntity = IxteMex.Api.Data.Common.IEntity;
+using IxteMexApiV7::IxteMex.Api.Data.Common;
+using IEntity = IxteMexApiV7::IxteMex.Api.Data.Common.IEntity;
 
 namespace IxteMex.Api.V7.Editors {
+    /// <summary>
+    /// What an edit action produced, built into its API entity once the session's changes are written.
+    /// </summary>
+    internal interface IActionResult {
+        IEntity GetResult(Data.Projector projector, IEnumerable<IFrontEntity> changedFrontEntities, IEnumerable<ICommonEntity> changedCommonEntities);
+    }
+
     /// <summary>
     /// Holds an entity changed by a plugin edit and defers building the plugin-visible result until
     /// the changed front and common entities are known after saving.

@@ -1,12 +1,13 @@
-using IxteMex.Api.Data.Assortment;
-using IxteMex.Api.Data.Brd;
-using IxteMex.Api.Data.Organization;
-using IxteMex.Api.Data.Organization.Sections;
-using IxteMex.Api.Data.Orders;
-using IxteMex.Api.Data.Payments;
-using IxteMex.Api.Data.Security;
-using IxteMex.Api.Editors;
-using IxteMex.Api.Editors.Stubs;
+extern alias IxteMexApiV7;
+using IxteMexApiV7::IxteMex.Api.Data.Assortment;
+using IxteMexApiV7::IxteMex.Api.Data.Brd;
+using IxteMexApiV7::IxteMex.Api.Data.Organization;
+using IxteMexApiV7::IxteMex.Api.Data.Organization.Sections;
+using IxteMexApiV7::IxteMex.Api.Data.Orders;
+using IxteMexApiV7::IxteMex.Api.Data.Payments;
+using IxteMexApiV7::IxteMex.Api.Data.Security;
+using IxteMexApiV7::IxteMex.Api.Editors;
+using IxteMexApiV7::IxteMex.Api.Editors.Stubs;
 using IxteMex.Api.V7.Editors.Actions;
 using System;
 using System.Collections.Generic;
@@ -24,6 +25,14 @@ namespace IxteMex.Api.V7.Editors
   [Serializable]
   public sealed partial class EditSession : IEditSession, IDisposable
   {
+    /// <summary>
+    /// The recorded actions in call order; the session's number goes into every stub it hands
+    /// out; once disposed, it records and shows nothing.
+    /// </summary>
+    private readonly List<IEditActionBase> editActions;
+    private readonly int number;
+    private bool disposed;
+
     /// <summary>
     /// <para>Ru: Есть ли в этой сессии редактирования не принятые изменения.</para>
     /// </summary>
@@ -1708,5 +1717,25 @@ namespace IxteMex.Api.V7.Editors
       changeTimeByWaiter.Order = order;
       this.editActions.Add((IEditActionBase) changeTimeByWaiter);
     }
+  }
+
+  /// <summary>
+  /// One edit of a session, as the session writer runs it: names itself, tells what it locks,
+  /// asks for its permissions, checks its stubs, then writes its changes (the explicit members
+  /// every V7 action class implements).
+  /// </summary>
+  internal interface IEditActionBase
+  {
+    string Description { get; }
+
+    IEnumerable<Guid> GetLockableEntitiesIds();
+
+    IEnumerable<Brarovo.Data.Permission> GetRequiredPermissions();
+
+    void PreCheckArguments(SessionContext context);
+
+    void CheckEntityStubs(int sessionNumber, int actionIndex);
+
+    void WriteChanges(SessionContext context, IDictionary<int, object> createdEntities, IDictionary<int, IActionResult> actionNumbersToCreatedApiEntities, int actionIndex);
   }
 }

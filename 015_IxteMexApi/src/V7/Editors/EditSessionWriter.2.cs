@@ -1,3 +1,4 @@
+extern alias IxteMexApiV7;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -9,9 +10,10 @@ using Brarovo.CashServer.Services.EntityBuilders.Orders;
 using Brarovo.CashServer.Services.Extensions;
 using Brarovo.Data;
 using Brarovo.Framework.Common;
-using IxteMex.Api.Exceptions;
+using IxteMexApiV7::IxteMex.Api.Exceptions;
 using Brarovo.Framework;
-using IxteMex.Api.Attributes.JetBrains;
+using IxteMexApiV7::IxteMex.Api.Attributes.JetBrains;
+using DeliveryStatus = Brarovo.CashServer.Services.Data.DeliveryStatus;
 
 namespace IxteMex.Api.V7.Editors
 {
@@ -56,11 +58,11 @@ namespace IxteMex.Api.V7.Editors
 
             // Closed deliveries skip every status and time rule below, including the confirm and
             // actual time checks.
-            if (deliveryOrder.Delivery.Status == DeliveryStatus.CLOSED)
+            if (deliveryOrder.Delivery.Status == DeliveryStatus.Closed)
                 return;
 
             // Any status other than NEW counts as confirmed here, so it needs a confirm time.
-            if (deliveryOrder.Delivery.Status != DeliveryStatus.NEW)
+            if (deliveryOrder.Delivery.Status != DeliveryStatus.Unconfirmed)
             {
                 if (!deliveryOrder.Delivery.ConfirmTime.HasValue)
                 {
@@ -70,7 +72,7 @@ namespace IxteMex.Api.V7.Editors
 
             // Together with the previous block, this means a confirm time is present exactly when
             // the status is not NEW.
-            if (deliveryOrder.Delivery.Status == DeliveryStatus.NEW)
+            if (deliveryOrder.Delivery.Status == DeliveryStatus.Unconfirmed)
             {
                 if (deliveryOrder.Delivery.ConfirmTime.HasValue)
                 {
@@ -81,7 +83,7 @@ namespace IxteMex.Api.V7.Editors
             // This relies on the enum order of DeliveryStatus, where every value at or above
             // FINISHED counts as delivered. Reordering the enum changes which deliveries need an
             // actual time.
-            if (deliveryOrder.Delivery.Status >= DeliveryStatus.FINISHED)
+            if (deliveryOrder.Delivery.Status >= DeliveryStatus.Delivered)
             {
                 if (!deliveryOrder.Delivery.ActualTime.HasValue)
                 {
@@ -91,7 +93,7 @@ namespace IxteMex.Api.V7.Editors
 
             // This mirrors the previous block, so an actual time is present exactly when the
             // status is at or above FINISHED.
-            if (deliveryOrder.Delivery.Status < DeliveryStatus.FINISHED)
+            if (deliveryOrder.Delivery.Status < DeliveryStatus.Delivered)
             {
                 if (deliveryOrder.Delivery.ActualTime.HasValue)
                 {
@@ -121,7 +123,7 @@ namespace IxteMex.Api.V7.Editors
             }
 
             // Service types other than courier and self service face no address or courier rule.
-            if (orderType.OrderServiceType == OrderServiceTypes.DELIVERY_BY_COURIER)
+            if (orderType.OrderServiceType == OrderServiceTypes.DeliveryByCourier)
             {
                 if (deliveryOrder.Delivery.Address == null)
                 {
@@ -129,7 +131,7 @@ namespace IxteMex.Api.V7.Editors
                 }
             }
 
-            if (orderType.OrderServiceType == OrderServiceTypes.DELIVERY_SELF_SERVICE)
+            if (orderType.OrderServiceType == OrderServiceTypes.DeliveryPickup)
             {
                 if (deliveryOrder.Delivery.Address != null)
                 {

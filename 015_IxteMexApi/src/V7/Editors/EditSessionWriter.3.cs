@@ -1,3 +1,4 @@
+extern alias IxteMexApiV7;
 namespace IxteMex.Api.V7.Editors {
 	using System;
 	using System.Collections.Generic;
@@ -15,14 +16,20 @@ namespace IxteMex.Api.V7.Editors {
     using Brarovo.CashServer.Services.EntityBuilders.Reserves;
     using Brarovo.Framework.Common;
     using Brarovo.Framework.Data;
-    using IxteMex.Api.Data.Brd;
-    using IxteMex.Api.Data.Common;
-    using IxteMex.Api.Data.Orders;
-    using IxteMex.Api.Editors.Stubs;
-    using IxteMex.Api.Exceptions;
+    using IxteMexApiV7::IxteMex.Api.Data.Brd;
+    using IxteMexApiV7::IxteMex.Api.Data.Common;
+    using IxteMexApiV7::IxteMex.Api.Data.Orders;
+    using IxteMexApiV7::IxteMex.Api.Editors.Stubs;
+    using IxteMexApiV7::IxteMex.Api.Exceptions;
     using IxteMex.Api.V7.Extensions;
 
     using OrderStatus = Brarovo.CashServer.Services.Data.OrderStatus;
+    using IReserve = Brarovo.CashServer.Services.Data.IReserve;
+    using IDeliveryOrder = Brarovo.CashServer.Services.Data.Deliveries.IDeliveryOrder;
+    using DeliveryStatus = Brarovo.CashServer.Services.Data.DeliveryStatus;
+    using Gender = IxteMexApiV7::IxteMex.Api.Data.Brd.Gender;
+    using IRemovalType = Brarovo.CashServer.Services.Data.IRemovalType;
+    using WriteoffType = Brarovo.CashServer.Services.Data.WriteoffType;
 
     internal sealed partial class EditSessionWriter : IDisposable {
 		private static void CheckDuplicatedModifiers(IBaseOrderBuilder order) {
@@ -147,7 +154,7 @@ namespace IxteMex.Api.V7.Editors {
 			}
 		}
 
-		internal static void CheckExistingEntityStub<TFrontEntity>([NotNull] IxteMex.Api.Data.Common.IEntity entity) where TFrontEntity : class, ISynchronizedFrontEntity {
+		internal static void CheckExistingEntityStub<TFrontEntity>([NotNull] IxteMexApiV7::IxteMex.Api.Data.Common.IEntity entity) where TFrontEntity : class, ISynchronizedFrontEntity {
 			var versionedEntity = entity as IVersionedEntity;
 			if (versionedEntity != null) {
 				TFrontEntity frontEntity = Services.FrontEntities.Get<TFrontEntity>(versionedEntity.Id);
@@ -350,11 +357,11 @@ namespace IxteMex.Api.V7.Editors {
 		/// than the server's.
 		/// </summary>
 		public static void CheckOrderStatusIsNew(OrderStatus orderStatus) {
-			if (orderStatus != OrderStatus.New) {
+			if (orderStatus != OrderStatus.NEW) {
 				throw new ConstraintViolationException(
 					"Cannot apply changes to order with “{0}” status. Operation supported only for order in status “{1}”.",
 					orderStatus.ToApiOrderStatus(),
-					IxteMex.Api.Data.Orders.OrderStatus.NEW
+					IxteMexApiV7::IxteMex.Api.Data.Orders.OrderStatus.NEW
 					);
 			}
 		}

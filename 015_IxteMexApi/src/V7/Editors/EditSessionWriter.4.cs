@@ -1,3 +1,4 @@
+extern alias IxteMexApiV7;
 using System;
 using System.Collections.Generic;
 using System.Data.SqlTypes;
@@ -8,22 +9,22 @@ using Brarovo.CashServer.Services.Data;
 using Brarovo.CashServer.Services.Data.Discounts;
 using Brarovo.CashServer.Services.Data.Orders;
 using Brarovo.CashServer.Services.Data.PriceList;
-using Brarovo.CashServer.Services.EntityBuilders.Billing;
-using Brarovo.CashServer.Services.EntityBuilders.Billing.Payments;
 using Brarovo.CashServer.Services.EntityBuilders.Deliveries;
 using Brarovo.CashServer.Services.EntityBuilders.Discounts;
 using Brarovo.CashServer.Services.EntityBuilders.Orders;
-using Brarovo.CashServer.Services.EntityBuilders.Orders.Modifiers;
 using Brarovo.CashServer.Services.Extensions;
 using Brarovo.Data;
 using IxteMex.Api.Attributes;
-using IxteMex.Api.Exceptions;
+using IxteMexApiV7::IxteMex.Api.Exceptions;
 using IxteMex.Api.V7.Extensions;
 using Brarovo.Framework;
 using Brarovo.Framework.Common;
+using ReserveStatus = Brarovo.CashServer.Services.Data.ReserveStatus;
 
 namespace IxteMex.Api.V7.Editors {
+    using IxteMexApiV7::IxteMex.Api;
     using PermissionsCheckMode = Brarovo.CashServer.Services.PermissionsCheckMode;
+    using Brarovo.Common.Localization;
     #region Utils
     internal sealed partial class EditSessionWriter : IDisposable {
         /// <summary>
@@ -131,10 +132,10 @@ namespace IxteMex.Api.V7.Editors {
         /// rejected.
         /// </summary>
         public static void CheckOrderStatusIsOpen(OrderStatus orderStatus) {
-            if (orderStatus.NotIn(OrderStatus.New, OrderStatus.OnPayment)) {
+            if (orderStatus.NotIn(OrderStatus.NEW, OrderStatus.BILL)) {
                 throw new ConstraintViolationException(
                     "Cannot apply changes to order with “{0}” status. Operation supported only for order in status “{1}” or “{2}”.",
-                    orderStatus.ToApiOrderStatus(), OrderStatus.New.ToApiOrderStatus(), OrderStatus.OnPayment.ToApiOrderStatus());
+                    orderStatus.ToApiOrderStatus(), OrderStatus.NEW.ToApiOrderStatus(), OrderStatus.BILL.ToApiOrderStatus());
             }
         }
 
@@ -142,7 +143,7 @@ namespace IxteMex.Api.V7.Editors {
         /// Unlike the open-status check, this lets through every status except Deleted.
         /// </summary>
         public static void CheckOrderStatusIsNotDeleted(OrderStatus orderStatus) {
-            if (orderStatus == OrderStatus.Deleted) {
+            if (orderStatus == OrderStatus.DELETED) {
                 throw new ConstraintViolationException("Cannot apply changes to order with “{0}” status.",
                     orderStatus.ToApiOrderStatus());
             }
@@ -247,8 +248,8 @@ namespace IxteMex.Api.V7.Editors {
             string actionPermissionsNeededFor, params Permission[] permissions) {
             if (!user.Allowed(checkMode, permissions)) {
                 throw new PermissionDeniedException(
-                    $"Access denied. User {user.Name} ({user.Id}) must have {(checkMode == PermissionsCheckMode.All ? "all" : "any")} of {string.Join(", ", permissions.Select(p => p.LocalName))} permissions to {actionPermissionsNeededFor}.",
-                    permissions.Select(p => p.Code).ToArray(), permissions.Select(p => p.LocalName).ToArray());
+                    $"Access denied. User {user.Name} ({user.Id}) must have {(checkMode == PermissionsCheckMode.All ? "all" : "any")} of {string.Join(", ", permissions.Select(p => p.GetLocalName()))} permissions to {actionPermissionsNeededFor}.",
+                    permissions.Select(p => p.Code).ToArray(), permissions.Select(p => p.GetLocalName()).ToArray());
             }
         }
 
@@ -263,7 +264,7 @@ namespace IxteMex.Api.V7.Editors {
         internal static void CheckPermission(IUser user, Permission permission, string actions) {
             if (!user.Allowed(permission)) {
                 throw new PermissionDeniedException(
-                    $"User {user.Name} ({user.Id}) require permission {permission.LocalName} to perform actions {actions}.",
+                    $"User {user.Name} ({user.Id}) require permission {permission.GetLocalName()} to perform actions {actions}.",
                     null, null);
             }
         }

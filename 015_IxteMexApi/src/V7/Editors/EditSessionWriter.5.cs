@@ -1,20 +1,20 @@
+extern alias IxteMexApiV7;
 namespace IxteMex.Api.V7.Editors
 {
     using System;
     using System.Collections.Generic;
     using System.Linq;
-    using CashServer.Services;
-    using CashServer.Services.Data;
-    using CashServer.Services.Data.LockInfo;
-    using CashServer.Services.Data.Orders;
-    using CashServer.Services.EntityBuilders;
-    using CashServer.Services.EntityBuilders.Orders;
-    using CashServer.Services.Extensions;
-    using Exceptions;
-    using Framework.Common;
+    using Brarovo.CashServer.Services;
+    using Brarovo.CashServer.Services.Data;
+    using Brarovo.CashServer.Services.Data.LockInfo;
+    using Brarovo.CashServer.Services.Data.Orders;
+    using Brarovo.CashServer.Services.EntityBuilders;
+    using Brarovo.CashServer.Services.EntityBuilders.Orders;
+    using Brarovo.CashServer.Services.Extensions;
+    using IxteMexApiV7::IxteMex.Api.Exceptions;
     using Licensing;
     using log4net;
-    using IxteMex.Api.Editors;
+    using IxteMexApiV7::IxteMex.Api.Editors;
     using V7.Data;
 
     internal sealed partial class EditSessionWriter : IDisposable
@@ -71,7 +71,7 @@ namespace IxteMex.Api.V7.Editors
             CheckPriceForCurrencySettings(predefinedPrice.Value, "predefinedPrice");
         }
 
-        public static void CheckCanAddBraratroCardDiscount(IBaseOrder order, IReadOnlyCollection<IxteMex.Api.Data.Orders.BraratroCardDiscount> discounts)
+        public static void CheckCanAddBraratroCardDiscount(IBaseOrder order, IReadOnlyCollection<IxteMexApiV7::IxteMex.Api.Data.Orders.BraratroCardDiscount> discounts)
         {
             // Every order item id referenced by any of the discounts must exist in the order,
             // including child items. Missing ids are listed in the message, duplicates included.
@@ -135,7 +135,7 @@ namespace IxteMex.Api.V7.Editors
             PrecheckStringPropertyConstraints(query, "query", false, 200);
         }
 
-        internal static void CheckChequeAdditionalInfo(ICashRegister cashRegister, IxteMex.Api.Data.Payments.ChequeAdditionalInfo info)
+        internal static void CheckChequeAdditionalInfo(ICashRegister cashRegister, IxteMexApiV7::IxteMex.Api.Data.Payments.ChequeAdditionalInfo info)
         {
             if (cashRegister == null)
             {
@@ -262,7 +262,7 @@ namespace IxteMex.Api.V7.Editors
             {
                 // When the blocking lock has no user, the exception carries a null user and only
                 // the terminal name.
-                IxteMex.Api.Data.Security.IUser lockedUser = holderForLock.LockedUser != null
+                IxteMexApiV7::IxteMex.Api.Data.Security.IUser lockedUser = holderForLock.LockedUser != null
                     ? new Projector().CreateFrom(holderForLock.LockedUser)
                     : null;
 
@@ -374,7 +374,7 @@ namespace IxteMex.Api.V7.Editors
             return new SubmittedEntities(createdEntities, this.session.Number, changedEntityRevisions);
         }
 
-        private static IServiceFactory Services => CashServer.Services.ServiceFactory.Instance;
+        private static IServiceFactory Services => Brarovo.CashServer.Services.ServiceFactory.Instance;
 
         private void PreCheckActionsPermissions()
         {

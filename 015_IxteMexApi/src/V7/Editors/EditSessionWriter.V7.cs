@@ -1,13 +1,14 @@
+extern alias IxteMexApiV7;
 using System;
 using System.Collections.Generic;
 using System.Runtime.Serialization;
-using IxteMex.Api.Data.Brd;
-using IxteMex.Api.Data.Common;
-using IxteMex.Api.Data.Orders;
-using IxteMex.Api.Data.Payments;
-using IxteMex.Api.Editors;
-using IxteMex.Api.Editors.Stubs;
-using IxteMex.Api.Exceptions;
+using IxteMexApiV7::IxteMex.Api.Data.Brd;
+using IxteMexApiV7::IxteMex.Api.Data.Common;
+using IxteMexApiV7::IxteMex.Api.Data.Orders;
+using IxteMexApiV7::IxteMex.Api.Data.Payments;
+using IxteMexApiV7::IxteMex.Api.Editors;
+using IxteMexApiV7::IxteMex.Api.Editors.Stubs;
+using IxteMexApiV7::IxteMex.Api.Exceptions;
 
 namespace IxteMex.Api.V7.Editors
 {
@@ -20,6 +21,17 @@ namespace IxteMex.Api.V7.Editors
 		[DataContract]
 		private sealed partial class SubmittedEntities : ISubmittedEntities
 		{
+			/// <summary>The entities the session created, by the number of the action that created each.</summary>
+			[DataMember]
+			private readonly IDictionary<int, IEntity> stubs;
+
+			[DataMember]
+			private readonly int sessionNumber;
+
+			/// <summary>The revisions of the changed entities, by id.</summary>
+			[DataMember]
+			private readonly IDictionary<Guid, int> updatedEntityRevisions;
+
 			/// <summary>
 			/// Keeps the given dictionaries as they are, without copying them, so every lookup sees
 			/// whatever they hold at the time of the call. stubs is keyed by the action number that

@@ -1,3 +1,4 @@
+extern alias IxteMexApiV7;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -14,19 +15,20 @@ using Brarovo.CashServer.Services.EntityBuilders.Deliveries;
 using Brarovo.CashServer.Services.EntityBuilders.Orders;
 using Brarovo.CashServer.Services.EntityBuilders.Reserves;
 using Brarovo.CashServer.Services.Exceptions;
-using Brarovo.CashServer.Services.MenuItems;
-using Brarovo.CashServer.Services.Modifiers;
-using Brarovo.CashServer.Services.Payments;
 using Brarovo.Data;
 using Brarovo.Framework.Common;
-using IxteMex.Api;
-using IxteMex.Api.Data.Brd;
-using IxteMex.Api.Data.Common;
-using IxteMex.Api.Data.Orders;
-using IxteMex.Api.Data.Payments;
-using IxteMex.Api.Exceptions;
-using PaymentType = Brarovo.CashServer.Services.Data.Payments.PaymentType;
-using GuestType = Brarovo.Data.GuestType;
+using IxteMexApiV7::IxteMex.Api;
+using IxteMexApiV7::IxteMex.Api.Data.Brd;
+using IxteMexApiV7::IxteMex.Api.Data.Common;
+using IxteMexApiV7::IxteMex.Api.Data.Orders;
+using IxteMexApiV7::IxteMex.Api.Data.Payments;
+using IxteMexApiV7::IxteMex.Api.Exceptions;
+using OrderTypeFillRequirements = Brarovo.CashServer.Services.Data.OrderTypeFillRequirements;
+using IDiscountItem = Brarovo.CashServer.Services.Data.Discounts.IDiscountItem;
+using IPaymentItem = Brarovo.CashServer.Services.Data.IPaymentItem;
+using IRemovalType = Brarovo.CashServer.Services.Data.IRemovalType;
+using WriteoffType = Brarovo.CashServer.Services.Data.WriteoffType;
+using OrderStatus = Brarovo.CashServer.Services.Data.OrderStatus;
 // ReSharper disable UseNameofExpression
 
 namespace IxteMex.Api.V7.Editors
@@ -34,9 +36,13 @@ namespace IxteMex.Api.V7.Editors
 	internal sealed partial class EditSessionWriter : IDisposable
 	{
 		#region Services
+#if REPEAT_OF_EditSessionWriter
+		// a repeat: the built copy stands in Editors/EditSessionWriter.5.cs
 		private static IServiceFactory Services { get { return ServiceFactory.Instance; } }
+#endif
 		#endregion
 
+		private readonly EditSession session;
 		private readonly SessionContext context;
 		private readonly Dictionary<int, IActionResult> actionNumbersToCreatedApiEntities;
 
@@ -221,7 +227,7 @@ namespace IxteMex.Api.V7.Editors
 			}
 		}
 
-		internal static void PrecheckAddress(IxteMex.Api.Data.Brd.AddressDto address)
+		internal static void PrecheckAddress(IxteMexApiV7::IxteMex.Api.Data.Brd.AddressDto address)
 		{
 			// A missing address is allowed and is not checked.
 			if (address == null)
@@ -279,7 +285,7 @@ namespace IxteMex.Api.V7.Editors
 		private void CheckOrdersTypes()
 		{
 			// Only runs when the setting is NONE; other settings return here without checking.
-			if (Services.Config.CafeSetup.Instance.OrderTypeFillRequirements != OrderTypeFillRequirements.NONE)
+			if (Services.Config.CafeSetup.Instance.OrderTypeFillRequirements != OrderTypeFillRequirements.NotRequired)
 			{
 				return;
 			}
@@ -327,7 +333,7 @@ namespace IxteMex.Api.V7.Editors
 
 			// Bill and closed orders and delivery orders do not occupy a table for this rule.
 			var allOrders = Services.Orders.GetAllNotDeletedOrders()
-				.Where(order => order.Status.NotIn(OrderStatus.Bill, OrderStatus.Closed) &&
+				.Where(order => order.Status.NotIn(OrderStatus.BILL, OrderStatus.CLOSED) &&
 					!(order is IDeliveryOrder) &&
 					(order.ReserveId == Guid.Empty || order.Waiter != null))
 				.ToList();

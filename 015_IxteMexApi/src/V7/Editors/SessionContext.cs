@@ -1,3 +1,4 @@
+extern alias IxteMexApiV7;
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
@@ -6,7 +7,6 @@ using Brarovo.CashServer.Services.Data;
 using Brarovo.CashServer.Services.Data.LockInfo;
 using Brarovo.CashServer.Services.EntityBuilders.Orders;
 using Brarovo.CashServer.Services.Extensions;
-using Brarovo.CashServer.Services.Interlayers;
 using Brarovo.CashServer.Services.Security;
 using Brarovo.Data;
 using IxteMex.Api.Licensing;

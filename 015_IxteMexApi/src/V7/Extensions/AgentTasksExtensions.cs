@@ -1,3 +1,4 @@
+extern alias IxteMexApiV7;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -5,13 +6,15 @@ using System.Xml.Linq;
 using Brarovo.CashServer.Services.Data;
 using Brarovo.CashServer.Services.Data.AgentTasks;
 using Brarovo.CashServer.Services.Data.FrontAgentMessages;
-using IxteMex.Api.Data.Device;
-using IxteMex.Api.Data.Device.Results;
-using IxteMex.Api.Data.Device.Settings;
-using IxteMex.Api.Data.Device.Tasks;
-using CashRegisterChequeExtensions = IxteMex.Api.Data.Device.CashRegisterChequeExtensions;
+using IxteMexApiV7::IxteMex.Api.Data.Device;
+using IxteMexApiV7::IxteMex.Api.Data.Device.Results;
+using IxteMexApiV7::IxteMex.Api.Data.Device.Settings;
+using IxteMexApiV7::IxteMex.Api.Data.Device.Tasks;
+using CashRegisterChequeExtensions = IxteMexApiV7::IxteMex.Api.Data.Device.CashRegisterChequeExtensions;
 using ChequeTransferType = Brarovo.Data.ChequeSale.ChequeTransferType;
-using ChequeTransferTypeApi = IxteMex.Api.Data.Device.Tasks.ChequeTransferType;
+using ChequeTransferTypeApi = IxteMexApiV7::IxteMex.Api.Data.Device.Tasks.ChequeTransferType;
+using CorrectionTask = IxteMexApiV7::IxteMex.Api.Data.Device.Tasks.CorrectionTask;
+using Ffd10CorrectionTask = Brarovo.CashServer.Services.Data.AgentTasks.Ffd10CorrectionTask;
 
 namespace IxteMex.Api.V7.Extensions
 {
@@ -31,7 +34,7 @@ namespace IxteMex.Api.V7.Extensions
             return statusFields.Select(statusField => ConvertToApi(statusField)).ToList();
         }
 
-        public static Api.Data.Device.Settings.DeviceSettings ConvertToApi(this Brarovo.Data.DeviceSettings settings, Guid deviceId)
+        public static IxteMexApiV7::IxteMex.Api.Data.Device.Settings.DeviceSettings ConvertToApi(this Brarovo.Data.DeviceSettings settings, Guid deviceId)
         {
             if (settings == null)
             {
@@ -43,7 +46,7 @@ namespace IxteMex.Api.V7.Extensions
             var cashRegisterSettings = settings as Brarovo.Data.ExternalCashRegisterSettings;
             if (cashRegisterSettings != null)
             {
-                var result = new Api.Data.Device.Settings.CashRegisterSettings();
+                var result = new IxteMexApiV7::IxteMex.Api.Data.Device.Settings.CashRegisterSettings();
                 FillApiExternalDeviceSettings(result, cashRegisterSettings, deviceId);
                 // The casts assume the nested conversion returns the matching setting type; a null
                 // source setting stays null, while a type that does not match makes the cast
@@ -64,12 +67,12 @@ namespace IxteMex.Api.V7.Extensions
                 return result;
             }
 
-            var ret = new Api.Data.Device.Settings.DeviceSettings();
+            var ret = new IxteMexApiV7::IxteMex.Api.Data.Device.Settings.DeviceSettings();
             FillApiExternalDeviceSettings(ret, settings, deviceId);
             return ret;
         }
 
-        private static void FillApiExternalDeviceSettings(Api.Data.Device.Settings.DeviceSettings apiSettings, Brarovo.Data.DeviceSettings settings, Guid deviceId)
+        private static void FillApiExternalDeviceSettings(IxteMexApiV7::IxteMex.Api.Data.Device.Settings.DeviceSettings apiSettings, Brarovo.Data.DeviceSettings settings, Guid deviceId)
         {
             if (apiSettings == null)
             {
@@ -289,7 +292,7 @@ namespace IxteMex.Api.V7.Extensions
         /// <param name="task">Задача по печати чека.</param>
         /// <param name="deviceId">Идентификатор устройства.</param>
         /// <returns>Задача для фронт агента.</returns>
-        public static Brarovo.CashServer.Services.Data.FrontAgentMessages.ChequeTask ConvertToBrarovo(this Api.Data.Device.Tasks.ChequeTask task, Guid deviceId)
+        public static Brarovo.CashServer.Services.Data.FrontAgentMessages.ChequeTask ConvertToBrarovo(this IxteMexApiV7::IxteMex.Api.Data.Device.Tasks.ChequeTask task, Guid deviceId)
         {
             if (task == null)
             {
@@ -558,12 +561,12 @@ namespace IxteMex.Api.V7.Extensions
         /// </summary>
         /// <param name="task">Задача по выводу текста на дисплей покупателя</param>
         /// <returns>Задача по выводу текста на дисплей покупателя для фронта</returns>
-        public static Api.Data.Device.Tasks.CustomerDisplayTextTask ConvertToApi( this Brarovo.CashServer.Services.Data.AgentTasks.CustomerDisplayTextTask task )
+        public static IxteMexApiV7::IxteMex.Api.Data.Device.Tasks.CustomerDisplayTextTask ConvertToApi( this Brarovo.CashServer.Services.Data.AgentTasks.CustomerDisplayTextTask task )
         {
             if(task == null)
                 throw new ArgumentNullException( nameof( task ) );
 
-            return new Api.Data.Device.Tasks.CustomerDisplayTextTask(task.MaxShowTimeMillis, task.TopLeft,task.TopRight, task.BottomLeft, task.BottomRight);
+            return new IxteMexApiV7::IxteMex.Api.Data.Device.Tasks.CustomerDisplayTextTask(task.MaxShowTimeMillis, task.TopLeft,task.TopRight, task.BottomLeft, task.BottomRight);
         }
         public static InternalCustomerDisplaySettings ConvertToApi( this Brarovo.Data.InternalCustomerDisplaySettings task )
         {

@@ -1,12 +1,15 @@
+extern alias IxteMexApiV7;
 using Brarovo.CashServer.Services.Data.Discounts;
 using Brarovo.CashServer.Services.Data.Orders;
 using Brarovo.CashServer.Services.Data.PriceList;
-using IxteMex.Api.Data.Orders;
+using IxteMexApiV7::IxteMex.Api.Data.Orders;
 using IxteMex.Api.Extensions;
+using IxteMexApiV7::IxteMex.Api.Extensions;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using Brarovo.CashServer.Services.Extensions;
+using IAppliedDiscountItem = Brarovo.CashServer.Services.Data.Discounts.IAppliedDiscountItem;
 
 namespace IxteMex.Api.V7.Extensions
 {
@@ -78,7 +81,7 @@ namespace IxteMex.Api.V7.Extensions
 			{
 				throw new ArgumentNullException("orderEntry");
 			}
-			return ServiceFactory.Instance.Orders.GetOrderEntryResultSum(orderEntry, order, orderPrices, appliedDiscounts, orderTaxes);
+			return Brarovo.CashServer.Services.ServiceFactory.Instance.Orders.GetOrderEntryResultSum(orderEntry, order, orderPrices, appliedDiscounts, orderTaxes);
 		}
 
 		/// <summary>

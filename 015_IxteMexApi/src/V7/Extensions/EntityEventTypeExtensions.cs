@@ -1,6 +1,7 @@
+extern alias IxteMexApiV7;
 using System.Collections.Generic;
 
-using ApiEntityEventType = IxteMex.Api.Data.Common.EntityEventType;
+using ApiEntityEventType = IxteMexApiV7::IxteMex.Api.Data.Common.EntityEventType;
 using CashServerEntityEventType = Brarovo.CashServer.Services.EntityEventType;
 
 namespace IxteMex.Api.V7.Extensions
@@ -13,9 +14,9 @@ namespace IxteMex.Api.V7.Extensions
 		/// </summary>
 		private static readonly Dictionary<CashServerEntityEventType, ApiEntityEventType> FrontEntityEventTypeToApiEntityEventType = new Dictionary<CashServerEntityEventType, ApiEntityEventType>
 		{
-			{ CashServerEntityEventType.INSERT, ApiEntityEventType.INSERT },
-			{ CashServerEntityEventType.UPDATE, ApiEntityEventType.UPDATE },
-			{ CashServerEntityEventType.DELETE, ApiEntityEventType.DELETE },
+			{ CashServerEntityEventType.Created, ApiEntityEventType.INSERT },
+			{ CashServerEntityEventType.Updated, ApiEntityEventType.UPDATE },
+			{ CashServerEntityEventType.Removed, ApiEntityEventType.DELETE },
 		};
 
 		public static ApiEntityEventType ToApi(this CashServerEntityEventType entityEventType)

@@ -1,6 +1,7 @@
+extern alias IxteMexApiV7;
 using System.Collections.Generic;
 
-using ApiGender = IxteMex.Api.Data.Brd.Gender;
+using ApiGender = IxteMexApiV7::IxteMex.Api.Data.Brd.Gender;
 using CashServerGender = Brarovo.CashServer.Services.Data.Gender;
 
 namespace IxteMex.Api.V7.Extensions
@@ -15,7 +16,7 @@ namespace IxteMex.Api.V7.Extensions
 		{
 			{ CashServerGender.Male, ApiGender.MALE },
 			{ CashServerGender.Female, ApiGender.FEMALE },
-			{ CashServerGender.None, ApiGender.NONE },
+			{ CashServerGender.NotSelected, ApiGender.NONE },
 		};
 
 		public static ApiGender ToApiGender(this CashServerGender gender)

@@ -1,4 +1,5 @@
-using ApiOrderServiceTypes = IxteMex.Api.Data.Organization.OrderServiceTypes;
+extern alias IxteMexApiV7;
+using ApiOrderServiceTypes = IxteMexApiV7::IxteMex.Api.Data.Organization.OrderServiceTypes;
 using CashServerOrderServiceTypes = Brarovo.CashServer.Services.Data.OrderServiceTypes;
 
 namespace IxteMex.Api.V7.Extensions
@@ -15,7 +16,7 @@ namespace IxteMex.Api.V7.Extensions
 			if (source.HasFlag(CashServerOrderServiceTypes.TABLE_SERVICE))
 				result |= ApiOrderServiceTypes.TABLE_SERVICE;
 
-			if (source.HasFlag(CashServerOrderServiceTypes.DELIVERY_SERVICE))
+			if (source.HasFlag(CashServerOrderServiceTypes.DeliveryByCourier))
 				result |= ApiOrderServiceTypes.DELIVERY_SERVICE;
 
 			if (source.HasFlag(CashServerOrderServiceTypes.TAKEOUT_SERVICE))

@@ -1,15 +1,16 @@
+extern alias IxteMexApiV7;
 using System;
 using System.Reactive.Disposables;
-using IxteMex.Api.RemotingHelpers;
+using IxteMexApiV7::IxteMex.Api.RemotingHelpers;
 
 namespace IxteMex.Api.V7.Extensions
 {
+    using IxteMexApiV7::IxteMex.Api;
     /// <summary>
     /// Serializable so the subscription wrapper itself is copied to the add-on's side; only the
     /// handler is wrapped as a remotable callback back across the boundary.
     /// </summary>
-    [Serializable]
-    internal sealed class SerializableNotification<T> : INotification<T>
+    internal sealed partial class SerializableNotification<T> : INotification<T>
     {
         private readonly Func<RemotableAction<T>, IDisposable> notification;
 
@@ -19,6 +20,8 @@ namespace IxteMex.Api.V7.Extensions
             this.notification = notification;
         }
 
+#if REPEAT_OF_SerializableNotification
+        // a repeat: the built copy stands in Extensions/SerializableNotification.cs
         public IDisposable Subscribe(Action<T> handler)
         {
             if (handler == null) throw new ArgumentNullException("handler");
@@ -30,10 +33,10 @@ namespace IxteMex.Api.V7.Extensions
             // wrapper, in the order CompositeDisposable holds them.
             return new CompositeDisposable(innerDisposable, remotableAction);
         }
+#endif
     }
 
-    [Serializable]
-    internal sealed class SerializableNotification<T, TResult> : INotification<T, TResult>
+    internal sealed partial class SerializableNotification<T, TResult> : INotification<T, TResult>
     {
         private readonly Func<RemotableFunc<T, TResult>, IDisposable> notification;
 
@@ -46,6 +49,8 @@ namespace IxteMex.Api.V7.Extensions
         /// <summary>
         /// Same as the action form, but the handler returns a result to the event source.
         /// </summary>
+#if REPEAT_OF_SerializableNotification
+        // a repeat: the built copy stands in Extensions/SerializableNotification.cs
         public IDisposable Subscribe(Func<T, TResult> handler)
         {
             if (handler == null) throw new ArgumentNullException("handler");
@@ -54,5 +59,6 @@ namespace IxteMex.Api.V7.Extensions
             var innerDisposable = notification(remotableAction);
             return new CompositeDisposable(innerDisposable, remotableAction);
         }
+#endif
     }
 }

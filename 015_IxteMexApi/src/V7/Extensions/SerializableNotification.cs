@@ -1,8 +1,10 @@
+extern alias IxteMexApiV7;
 namespace IxteMex.Api.V7.Extensions
 {
+	using IxteMexApiV7::IxteMex.Api;
     using System;
     using System.Runtime.Serialization;
-    using RemotingHelpers;
+    using IxteMexApiV7::IxteMex.Api.RemotingHelpers;
 
 	#region INotification<T>
 	[Serializable]

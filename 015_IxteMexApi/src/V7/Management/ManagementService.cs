@@ -1,3 +1,4 @@
+extern alias IxteMexApiV7;
 namespace IxteMex.Api.V7.Management
 {
 	using System;
@@ -5,11 +6,11 @@ namespace IxteMex.Api.V7.Management
 	using System.IO;
 	using System.Linq;
 
-	using CashServer.Services;
+	using Brarovo.CashServer.Services;
 	using Common;
-	using Front.Common.Core;
 	using Ipc;
-	using Api.Management;
+	using IxteMexApiV7::IxteMex.Api.Management;
+	using PluginInfo = IxteMexApiV7::IxteMex.Api.Management.PluginInfo;
 
 	/// <summary>
 	/// Plugin management service implementation.

@@ -1,8 +1,10 @@
+extern alias IxteMexApiV7;
 using System;
 using Brarovo.CashServer.Services.Api;
-using IxteMex.Api.Data.Payments;
+using IxteMexApiV7::IxteMex.Api.Data.Payments;
 using IxteMex.Api.Extensions;
-using IxteMex.Api.OperationContexts;
+using IxteMexApiV7::IxteMex.Api.Extensions;
+using IxteMexApiV7::IxteMex.Api.OperationContexts;
 using IxteMex.Api.V7.Editors;
 using IxteMex.Api.V7.Extensions;
 
@@ -12,17 +14,22 @@ namespace IxteMex.Api.V7.OperationContexts
     /// Remoting proxy that lets an add-on read and edit the receipt's additional info before the
     /// payment screen opens.
     /// </summary>
-    internal sealed class NavigatingToPaymentScreenOperationContext : DisconnectableMarshalByRefObject, INavigatingToPaymentScreenOperationContext
+    internal sealed partial class NavigatingToPaymentScreenOperationContext : DisconnectableMarshalByRefObject, INavigatingToPaymentScreenOperationContext
     {
         private readonly PaymentScreenContext context;
 
+#if REPEAT_OF_NavigatingToPaymentScreenOperationContext
+        // a repeat: the built copy stands in NavigatingToPaymentScreenOperationContext.cs
         public NavigatingToPaymentScreenOperationContext(PaymentScreenContext context)
         {
             if (context == null) throw new ArgumentNullException("context");
 
             this.context = context;
         }
+#endif
 
+#if REPEAT_OF_NavigatingToPaymentScreenOperationContext
+        // a repeat: the built copy stands in OperationContexts/NavigatingToPaymentScreenOperationContext.cs
         ChequeAdditionalInfo INavigatingToPaymentScreenOperationContext.ChequeAdditionalInfo
         {
             // Each read returns a fresh API conversion, so changing the returned object does not
@@ -36,5 +43,6 @@ namespace IxteMex.Api.V7.OperationContexts
                 context.ChequeAdditionalInfo = value.ConvertFromApi();
             }
         }
+#endif
     }
 }

@@ -1,3 +1,4 @@
+extern alias IxteMexApiV7;
 using System;
 using Brarovo.CashServer.Services;
 using Brarovo.CashServer.Services.Data;
@@ -5,6 +6,7 @@ using IxteMex.Api.V7.Extensions;
 using IxteMex.Api.V7.Payment;
 
 namespace IxteMex.Api.V7.Payment;
+using IxteMexApiV7::IxteMex.Api;
 
 sealed class PluginPaymentDataContext : MarshalByRefObject, IPaymentDataContext
 {

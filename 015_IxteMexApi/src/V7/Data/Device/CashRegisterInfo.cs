@@ -1,12 +1,13 @@
+extern alias IxteMexApiV7;
 #region using
 
 using System;
 using System.Runtime.Serialization;
 using System.Security.Permissions;
 
-using IxteMex.Api.Data.Device;
-using IxteMex.Api.Exceptions;
-using IxteMex.Api.UI;
+using IxteMexApiV7::IxteMex.Api.Data.Device;
+using IxteMexApiV7::IxteMex.Api.Exceptions;
+using IxteMexApiV7::IxteMex.Api.UI;
 using Brarovo.Framework.Attributes.JetBrains;
 
 #endregion
@@ -18,7 +19,7 @@ namespace IxteMex.Api.V7.Data.Device
     /// Информация о кассе
     /// </summary>
     [Serializable]
-    internal sealed class CashRegisterInfo : Api.Data.Entity, ICashRegisterInfo, ISerializable, Api.Data.Common.IEntity
+    internal sealed class CashRegisterInfo : Api.Data.Entity, ICashRegisterInfo, ISerializable, IxteMexApiV7::IxteMex.Api.Data.Common.IEntity
     {
         #region Constructor
 
@@ -220,7 +221,7 @@ namespace IxteMex.Api.V7.Data.Device
         /// The explicit implementation returns the base Id. Callers that see the object only as
         /// Api.Data.Common.IEntity get the same identifier that is serialized under "Id".
         /// </summary>
-        Guid Api.Data.Common.IEntity.Id
+        Guid IxteMexApiV7::IxteMex.Api.Data.Common.IEntity.Id
         {
             get { return Id; }
         }

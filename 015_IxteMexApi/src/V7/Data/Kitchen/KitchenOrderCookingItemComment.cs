@@ -1,3 +1,4 @@
+extern alias IxteMexApiV7;
 #pragma warning disable 1591
 
 using System;
@@ -11,7 +12,7 @@ namespace IxteMex.Api.V7.Data.Kitchen
     /// the process boundary.
     /// </summary>
     [Serializable]
-    internal sealed class KitchenOrderCookingItemComment : Api.Data.Kitchen.IKitchenOrderCookingItemComment, ISerializable
+    internal sealed class KitchenOrderCookingItemComment : IxteMexApiV7::IxteMex.Api.Data.Kitchen.IKitchenOrderCookingItemComment, ISerializable
     {
         public KitchenOrderCookingItemComment()
         {

@@ -1,11 +1,12 @@
+extern alias IxteMexApiV7;
 #region using
 
 using System;
 using System.Runtime.Serialization;
 using System.Security.Permissions;
 
-using IxteMex.Api.Exceptions;
-using IxteMex.Api.UI;
+using IxteMexApiV7::IxteMex.Api.Exceptions;
+using IxteMexApiV7::IxteMex.Api.UI;
 
 #endregion
 
@@ -16,7 +17,7 @@ namespace IxteMex.Api.V7.Data.Taxes
     /// Категория НДС
     /// </summary>
     [Serializable]
-    internal sealed class TaxCategory : Api.Data.Entity, Api.Data.Taxes.ITaxCategory, ISerializable, Api.Data.Common.IEntity
+    internal sealed class TaxCategory : Api.Data.Entity, IxteMexApiV7::IxteMex.Api.Data.Taxes.ITaxCategory, ISerializable, IxteMexApiV7::IxteMex.Api.Data.Common.IEntity
     {
         #region Constructor
 
@@ -83,7 +84,7 @@ namespace IxteMex.Api.V7.Data.Taxes
         /// <summary>
         /// Explicit IEntity.Id returns the same base Id that is serialized.
         /// </summary>
-        Guid Api.Data.Common.IEntity.Id
+        Guid IxteMexApiV7::IxteMex.Api.Data.Common.IEntity.Id
         {
             get { return Id; }
         }

@@ -1,3 +1,4 @@
+extern alias IxteMexApiV7;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -7,14 +8,16 @@ using Brarovo.CashServer.Services.Data.Orders;
 using Brarovo.CashServer.Services.EntityBuilders.Orders;
 using Brarovo.CashServer.Services.Extensions;
 using Brarovo.Data;
-using IxteMex.Api.Data.Common;
-using IxteMex.Api.Data.Payments;
-using IxteMex.Api.Editors.Stubs;
-using IxteMex.Api.Exceptions;
+using IxteMexApiV7::IxteMex.Api.Data.Common;
+using IxteMexApiV7::IxteMex.Api.Data.Payments;
+using IxteMexApiV7::IxteMex.Api.Editors.Stubs;
+using IxteMexApiV7::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
-using ApiPaymentType = IxteMex.Api.Data.Payments.IPaymentType;
+using IxteMexApiV7::IxteMex.Api.Extensions;
+using ApiPaymentType = IxteMexApiV7::IxteMex.Api.Data.Payments.IPaymentType;
 using IPaymentItem = Brarovo.CashServer.Services.Data.IPaymentItem;
 using IPaymentType = Brarovo.CashServer.Services.Data.IPaymentType;
+using OrganizationDetailsInfo = IxteMexApiV7::IxteMex.Api.Data.Payments.OrganizationDetailsInfo;
 
 namespace IxteMex.Api.V7.Editors.Actions
 {
@@ -63,7 +66,7 @@ namespace IxteMex.Api.V7.Editors.Actions
                     "Order {0} ({1}) already has payment item of type {2} ({3}). Only single payment item of each payment type is allowed.",
                     order.Number, 
                     order.Id,
-                    paymentType.GetNameWithCurrency(),
+                    paymentType.GetNameWithCurrency(null),
                     paymentType.Id);
             }
         }
@@ -125,9 +128,9 @@ namespace IxteMex.Api.V7.Editors.Actions
                 throw new ArgumentNullException("AddExternalPaymentItem.PaymentType");
             if (Order == null)
                 throw new ArgumentNullException("AddExternalPaymentItem.Order");
-            // Without the EditPayments licence bit the action is refused before any argument is
+            // Without the PaymentCreating licence bit the action is refused before any argument is
             // checked further.
-            if ((context.AllowedOperations & ApiOperations.EditPayments) == 0)
+            if ((context.AllowedOperations & IxteMex.Api.Licensing.LicensableOperations.PaymentCreating) == 0)
                 throw new LicenseRestrictionException("Method “AddExternalPaymentItem” isn't licensed.");
 
             PreCheckArguments(PaymentSum, IsProcessed, AdditionalData, OrganizationDetailsInfo, PaymentType, Order);

@@ -1,3 +1,4 @@
+extern alias IxteMexApiV7;
 using System;
 using System.Collections.Generic;
 using Brarovo.CashServer.Services;
@@ -6,11 +7,12 @@ using Brarovo.CashServer.Services.Data.Discounts;
 using Brarovo.CashServer.Services.EntityBuilders.Orders;
 using Brarovo.Data;
 using Brarovo.Framework.Data.Processing.Validation;
-using IxteMex.Api.Data.Common;
-using IxteMex.Api.Editors.Stubs;
-using IxteMex.Api.Exceptions;
+using IxteMexApiV7::IxteMex.Api.Data.Common;
+using IxteMexApiV7::IxteMex.Api.Editors.Stubs;
+using IxteMexApiV7::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
-using IDiscountType = IxteMex.Api.Data.Orders.IDiscountType;
+using IxteMexApiV7::IxteMex.Api.Extensions;
+using IDiscountType = IxteMexApiV7::IxteMex.Api.Data.Orders.IDiscountType;
 
 namespace IxteMex.Api.V7.Editors.Actions
 {
@@ -81,7 +83,7 @@ namespace IxteMex.Api.V7.Editors.Actions
 		{
 			// Only simple discount items can take an explicit sum, so any other kind of created
 			// item is rejected.
-			var discountItem = discountType.CreateDiscountItem(DiscountSource.Automatic, context.AuthData);
+			var discountItem = discountType.CreateDiscountItem(DiscountSource.Auto, context.AuthData);
 			var simpleDiscountItem = discountItem as ISimpleDiscountItem;
 			if (simpleDiscountItem == null)
 				throw new EntityUsingException(discountType.Id, "discountType (Id = {0}, Name = {1}) cannot be created.", discountType.Id, discountType.Name);
@@ -118,7 +120,7 @@ namespace IxteMex.Api.V7.Editors.Actions
 			if (Order is INewEntityStub)
 				EditSessionWriter.CheckNewEntityStub((NewEntityStub)Order, sessionNumber, actionIndex);
 			else
-				EditSessionWriter.CheckExistingEntityStub<CashServer.Services.Data.Orders.IBaseOrderEntity>(Order);
+				EditSessionWriter.CheckExistingEntityStub<Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity>(Order);
 		}
 
 		#region ToString

@@ -1,3 +1,4 @@
+extern alias IxteMexApiV7;
 namespace IxteMex.Api.V7.Editors.Actions
 {
     using System;
@@ -9,10 +10,11 @@ namespace IxteMex.Api.V7.Editors.Actions
     using Brarovo.CashServer.Services.Extensions;
     using Brarovo.Data;
     using Brarovo.Framework.Common;
-    using IxteMex.Api.Data.Common;
-    using IxteMex.Api.Editors.Stubs;
-    using IxteMex.Api.Exceptions;
+    using IxteMexApiV7::IxteMex.Api.Data.Common;
+    using IxteMexApiV7::IxteMex.Api.Editors.Stubs;
+    using IxteMexApiV7::IxteMex.Api.Exceptions;
     using IxteMex.Api.Extensions;
+    using IxteMexApiV7::IxteMex.Api.Extensions;
     using IxteMex.Api.V7.Extensions;
     using AuxDataContracts = Brarovo.CashServer.Services.Data;
     using DomainDataContracts = Brarovo.CashServer.Services.Data.Orders;
@@ -144,7 +146,7 @@ namespace IxteMex.Api.V7.Editors.Actions
             // An empty name is allowed, but null is rejected above, so Name is always non-null
             // when it reaches this check.
             EditSessionWriter.PrecheckStringPropertyConstraints(
-                name, nameof(name), isEmptyStringAllowed: true, maxLength: CommonConstants.MaxComboNameLength);
+                name, nameof(name), checkForNullEmptyAndWhitespaces: false, maxLength: CommonConstants.MaxComboNameLength);
 
             EditSessionWriter.CheckComboAmount(amount);
             EditSessionWriter.CheckComboPrice(price);

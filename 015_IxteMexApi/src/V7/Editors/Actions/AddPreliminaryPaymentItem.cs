@@ -1,3 +1,4 @@
+extern alias IxteMexApiV7;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -9,17 +10,18 @@ using Brarovo.CashServer.Services.EntityBuilders.Deliveries;
 using Brarovo.CashServer.Services.EntityBuilders.Orders;
 using Brarovo.CashServer.Services.Extensions;
 using Brarovo.Data;
-using IxteMex.Api.Data.Common;
-using IxteMex.Api.Data.Payments;
-using IxteMex.Api.Exceptions;
+using IxteMexApiV7::IxteMex.Api.Data.Common;
+using IxteMexApiV7::IxteMex.Api.Data.Payments;
+using IxteMexApiV7::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
-using IxteMex.Api.UI;
+using IxteMexApiV7::IxteMex.Api.Extensions;
+using IxteMexApiV7::IxteMex.Api.UI;
 using IxteMex.Api.V7.Extensions;
-using IxteMex.Api.Editors.Stubs;
+using IxteMexApiV7::IxteMex.Api.Editors.Stubs;
 
 using IPaymentItem = Brarovo.CashServer.Services.Data.IPaymentItem;
 using IPaymentType = Brarovo.CashServer.Services.Data.IPaymentType;
-using ApiPaymentType = IxteMex.Api.Data.Payments.IPaymentType;
+using ApiPaymentType = IxteMexApiV7::IxteMex.Api.Data.Payments.IPaymentType;
 
 namespace IxteMex.Api.V7.Editors.Actions
 {
@@ -48,7 +50,7 @@ namespace IxteMex.Api.V7.Editors.Actions
 			// given currency; an existing item of the same type and currency is rejected.
 			if (!paymentType.IsMultipleItemsSupported() && order.GetPaymentItems().Any(paymentItem => paymentItem.IsSameTypeAndCurrency(paymentType)))
 				throw new ConstraintViolationException("Order {0} ({1}) already has payment item of type {2} ({3}). Only single payment item of each payment type is allowed.",
-					order.Number, order.Id, paymentType.GetNameWithCurrency(), paymentType.Id);
+					order.Number, order.Id, paymentType.GetNameWithCurrency(null), paymentType.Id);
 		}
 
 		private static ActionResult<IPaymentItem> Apply(decimal paymentSum, IPaymentItemAdditionalData additionalData,
@@ -92,7 +94,7 @@ namespace IxteMex.Api.V7.Editors.Actions
 				throw new ArgumentNullException("AddPreliminaryPaymentItem.PaymentType");
 			if (Order == null)
 				throw new ArgumentNullException("AddPreliminaryPaymentItem.Order");
-			if ((context.AllowedOperations & ApiAllowedOperations.EditOrders) == 0)
+			if ((context.AllowedOperations & IxteMex.Api.Licensing.LicensableOperations.PaymentCreating) == 0)
 				throw new LicenseRestrictionException("Method “AddPreliminaryPaymentItem” isn't licensed.");
 
 			PreCheckArguments(PaymentSum, AdditionalData, PaymentType, Order);

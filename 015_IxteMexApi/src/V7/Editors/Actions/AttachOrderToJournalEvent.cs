@@ -1,3 +1,4 @@
+extern alias IxteMexApiV7;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -9,12 +10,13 @@ using Brarovo.CashServer.Services.EntityBuilders.Orders;
 using Brarovo.Data;
 using Brarovo.Framework;
 using Brarovo.Framework.Data;
-using IxteMex.Api.Data.Common;
-using IxteMex.Api.Data.Orders;
-using IxteMex.Api.Editors;
-using IxteMex.Api.Editors.Stubs;
-using IxteMex.Api.Exceptions;
+using IxteMexApiV7::IxteMex.Api.Data.Common;
+using IxteMexApiV7::IxteMex.Api.Data.Orders;
+using IxteMexApiV7::IxteMex.Api.Editors;
+using IxteMexApiV7::IxteMex.Api.Editors.Stubs;
+using IxteMexApiV7::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
+using IxteMexApiV7::IxteMex.Api.Extensions;
 using IxteMex.Api.V7.Data;
 using IxteMex.Api.V7.Extensions;
 
@@ -68,6 +70,16 @@ namespace IxteMex.Api.V7.Editors.Actions
 			var journalEvent = EditSessionWriter.GetJournalEvent(createdEntities, JournalEvent);
 			CheckArguments(order, journalEvent, context);
 			Apply(order, journalEvent, context);
+		}
+
+		void IEditActionBase.CheckEntityStubs(int sessionNumber, int actionIndex)
+		{
+			if (Order is INewEntityStub)
+				EditSessionWriter.CheckNewEntityStub((NewEntityStub)Order, sessionNumber, actionIndex);
+			else
+				EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>((IxteMexApiV7::IxteMex.Api.Data.Common.IEntity)Order);
+
+			EditSessionWriter.CheckNewEntityStub((NewEntityStub)JournalEvent, sessionNumber, actionIndex);
 		}
 
 		private static void Apply(IBaseOrderBuilder order, IUserEventBuilder journalEvent, SessionContext context)

@@ -1,13 +1,16 @@
+extern alias IxteMexApiV7;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
 using Brarovo.CashServer.Services.EntityBuilders.Common;
-using IxteMex.Api.Data.Brd;
-using IxteMex.Api.Data.Common;
-using IxteMex.Api.Editors.Stubs;
+using IxteMexApiV7::IxteMex.Api.Data.Brd;
+using IxteMexApiV7::IxteMex.Api.Data.Common;
+using IxteMexApiV7::IxteMex.Api.Editors.Stubs;
 using IxteMex.Api.Extensions;
+using IxteMexApiV7::IxteMex.Api.Extensions;
 using Brarovo.Data;
+using Gender = IxteMexApiV7::IxteMex.Api.Data.Brd.Gender;
 
 namespace IxteMex.Api.V7.Editors.Actions
 {
@@ -24,14 +27,14 @@ internal sealed class ChangeClientGender : IEditActionBase
 		{
 			switch(gender)
 			{
-				case IxteMex.Api.Data.Brd.Gender.NONE:
-					client.Gender = CashServer.Services.Data.Gender.NotSpecified;
+				case IxteMexApiV7::IxteMex.Api.Data.Brd.Gender.NONE:
+					client.Gender = Brarovo.CashServer.Services.Data.Gender.NotSelected;
 					break;
-				case IxteMex.Api.Data.Brd.Gender.MALE:
-					client.Gender = CashServer.Services.Data.Gender.Male;
+				case IxteMexApiV7::IxteMex.Api.Data.Brd.Gender.MALE:
+					client.Gender = Brarovo.CashServer.Services.Data.Gender.Male;
 					break;
-				case IxteMex.Api.Data.Brd.Gender.FEMALE:
-					client.Gender = CashServer.Services.Data.Gender.Female;
+				case IxteMexApiV7::IxteMex.Api.Data.Brd.Gender.FEMALE:
+					client.Gender = Brarovo.CashServer.Services.Data.Gender.Female;
 					break;
 				default:
 					// A value outside the three mapped members stops here even if the earlier
@@ -82,14 +85,14 @@ public IClientStub Client
 		{
 			// The enum value is validated before any write, so an undefined number cast to Gender
 			// fails early.
-			gender.CheckGender();
+			EditSessionWriter.CheckGender(gender);
 		}
 
 		void IEditActionBase.WriteChanges(SessionContext context, IDictionary<int, object> createdEntities, IDictionary<int, IActionResult> actionNumbersToCreatedApiEntities, int i)
 		{
 			var gender = Gender;
 
-			var client = createdEntities.GetClient(context.CachedEntities, Client);
+			var client = EditSessionWriter.GetClient(createdEntities, context.CachedEntities, Client);
 
 			Apply(gender, client, context);
 			context.CachedEntities.AddChangedClient(client);

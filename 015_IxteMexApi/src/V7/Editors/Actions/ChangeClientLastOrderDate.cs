@@ -1,10 +1,12 @@
+extern alias IxteMexApiV7;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using Brarovo.CashServer.Services.EntityBuilders.Common;
-using IxteMex.Api.Data.Common;
-using IxteMex.Api.Editors.Stubs;
+using IxteMexApiV7::IxteMex.Api.Data.Common;
+using IxteMexApiV7::IxteMex.Api.Editors.Stubs;
 using IxteMex.Api.Extensions;
+using IxteMexApiV7::IxteMex.Api.Extensions;
 using Brarovo.Data;
 
 namespace IxteMex.Api.V7.Editors.Actions
@@ -62,7 +64,7 @@ public IClientStub Client
 		{
 			// The date must fit the SQL date range; DateTime.MinValue, the default when the field
 			// is unset, is outside it.
-			lastOrderDate.CheckDateTimeIsSqlCompatible("LastOrderDate");
+			EditSessionWriter.CheckDateTimeIsSqlCompatible(lastOrderDate, "LastOrderDate");
 		}
 
 		/// <summary>
@@ -72,7 +74,7 @@ public IClientStub Client
 		{
 			var lastOrderDate = LastOrderDate;
 
-			var client = createdEntities.GetClient(context.CachedEntities, Client);
+			var client = EditSessionWriter.GetClient(createdEntities, context.CachedEntities, Client);
 
 			Apply(lastOrderDate, client, context);
 			context.CachedEntities.AddChangedClient(client);

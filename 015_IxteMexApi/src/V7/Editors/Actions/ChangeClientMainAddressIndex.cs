@@ -1,11 +1,13 @@
+extern alias IxteMexApiV7;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using Brarovo.CashServer.Services.Data;
 using Brarovo.CashServer.Services.EntityBuilders.Common;
-using IxteMex.Api.Data.Common;
-using IxteMex.Api.Editors.Stubs;
+using IxteMexApiV7::IxteMex.Api.Data.Common;
+using IxteMexApiV7::IxteMex.Api.Editors.Stubs;
 using IxteMex.Api.Extensions;
+using IxteMexApiV7::IxteMex.Api.Extensions;
 using Brarovo.Data;
 
 namespace IxteMex.Api.V7.Editors.Actions
@@ -72,7 +74,7 @@ public IClientStub Client
 		void IEditActionBase.WriteChanges(SessionContext context, IDictionary<int, object> createdEntities, IDictionary<int, IActionResult> actionNumbersToCreatedApiEntities, int i)
 		{
 			int mainAddressIndex = MainAddressIndex;
-			var client = createdEntities.GetClient(context.CachedEntities, Client);
+			var client = EditSessionWriter.GetClient(createdEntities, context.CachedEntities, Client);
 
 			// Index is checked against the address count before it is applied, so an out-of-range
 			// value leaves the client untouched.

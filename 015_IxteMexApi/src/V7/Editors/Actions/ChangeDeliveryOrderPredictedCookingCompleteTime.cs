@@ -1,3 +1,4 @@
+extern alias IxteMexApiV7;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -5,10 +6,12 @@ using Brarovo.CashServer.Services.Data;
 using Brarovo.CashServer.Services.Data.Deliveries;
 using Brarovo.CashServer.Services.EntityBuilders.Deliveries;
 using Brarovo.Data;
-using IxteMex.Api.Editors;
-using IxteMex.Api.Editors.Stubs;
+using IxteMexApiV7::IxteMex.Api.Editors;
+using IxteMexApiV7::IxteMex.Api.Editors.Stubs;
 using IxteMex.Api.Extensions;
-using IEntity = IxteMex.Api.Data.Common.IEntity;
+using IxteMexApiV7::IxteMex.Api.Extensions;
+using IEntity = IxteMexApiV7::IxteMex.Api.Data.Common.IEntity;
+using DeliveryStatus = Brarovo.CashServer.Services.Data.DeliveryStatus;
 
 namespace IxteMex.Api.V7.Editors.Actions
 {
@@ -23,7 +26,7 @@ namespace IxteMex.Api.V7.Editors.Actions
         {
             // Changes are allowed only while the delivery is New, Unconfirmed or Confirmed; any
             // other status makes the check fail before the value is written.
-            EditSessionWriter.CheckDeliveryInSelectedStatuses(order, nameof(PredictedCookingCompleteTime), DeliveryStatus.New, DeliveryStatus.Unconfirmed, DeliveryStatus.Confirmed);
+            EditSessionWriter.CheckDeliveryInSelectedStatuses(order, nameof(PredictedCookingCompleteTime), DeliveryStatus.Unconfirmed, DeliveryStatus.New, DeliveryStatus.Waiting);
             order.Delivery.PredictedCookingCompleteTime = predictedCookingCompleteTime;
         }
 

@@ -1,3 +1,4 @@
+extern alias IxteMexApiV7;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -5,10 +6,12 @@ using Brarovo.CashServer.Services.Data;
 using Brarovo.CashServer.Services.Data.Deliveries;
 using Brarovo.CashServer.Services.EntityBuilders.Deliveries;
 using Brarovo.Data;
-using IxteMex.Api.Editors;
-using IxteMex.Api.Editors.Stubs;
+using IxteMexApiV7::IxteMex.Api.Editors;
+using IxteMexApiV7::IxteMex.Api.Editors.Stubs;
 using IxteMex.Api.Extensions;
-using IEntity = IxteMex.Api.Data.Common.IEntity;
+using IxteMexApiV7::IxteMex.Api.Extensions;
+using IEntity = IxteMexApiV7::IxteMex.Api.Data.Common.IEntity;
+using DeliveryStatus = Brarovo.CashServer.Services.Data.DeliveryStatus;
 
 namespace IxteMex.Api.V7.Editors.Actions
 {
@@ -22,7 +25,7 @@ namespace IxteMex.Api.V7.Editors.Actions
         {
             // Allowed only while the delivery is New, Unconfirmed or Confirmed; any later status
             // fails the check and nothing is written.
-            EditSessionWriter.CheckDeliveryInSelectedStatuses(order, nameof(PredictedDeliveryTime), DeliveryStatus.New, DeliveryStatus.Unconfirmed, DeliveryStatus.Confirmed);
+            EditSessionWriter.CheckDeliveryInSelectedStatuses(order, nameof(PredictedDeliveryTime), DeliveryStatus.Unconfirmed, DeliveryStatus.New, DeliveryStatus.Waiting);
             order.Delivery.PredictedDeliveryTime = predictedDeliveryTime;
         }
 

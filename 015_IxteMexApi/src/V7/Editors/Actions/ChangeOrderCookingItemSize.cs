@@ -1,12 +1,14 @@
+extern alias IxteMexApiV7;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using IxteMex.Api.Data.Assortment;
-using IxteMex.Api.Data.Common;
-using IxteMex.Api.Data.Orders;
-using IxteMex.Api.Editors.Stubs;
-using IxteMex.Api.Exceptions;
+using IxteMexApiV7::IxteMex.Api.Data.Assortment;
+using IxteMexApiV7::IxteMex.Api.Data.Common;
+using IxteMexApiV7::IxteMex.Api.Data.Orders;
+using IxteMexApiV7::IxteMex.Api.Editors.Stubs;
+using IxteMexApiV7::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
+using IxteMexApiV7::IxteMex.Api.Extensions;
 using IxteMex.Api.V7.Extensions;
 using Brarovo.CashServer.Services;
 using Brarovo.CashServer.Services.Data;
@@ -14,8 +16,10 @@ using Brarovo.CashServer.Services.Data.Orders;
 using Brarovo.CashServer.Services.EntityBuilders.Orders;
 using Brarovo.Data;
 using Brarovo.Framework.Data;
-using IOrder = IxteMex.Api.Data.Orders.IOrder;
+using IOrder = IxteMexApiV7::IxteMex.Api.Data.Orders.IOrder;
 using Brarovo.CashServer.Services.Extensions;
+using IEntity = IxteMexApiV7::IxteMex.Api.Data.Common.IEntity;
+using OrderItemStatus = IxteMexApiV7::IxteMex.Api.Data.Orders.OrderItemStatus;
 
 namespace IxteMex.Api.V7.Editors.Actions {
 
@@ -31,7 +35,7 @@ namespace IxteMex.Api.V7.Editors.Actions {
             cookingItem.ProductSize = size;
         }
 
-        public IxteMex.Api.Data.Assortment.IProductSize Size { get; set; }
+        public IxteMexApiV7::IxteMex.Api.Data.Assortment.IProductSize Size { get; set; }
 
         public IOrderCookingItem CookingItem { get; set; }
 
@@ -82,8 +86,8 @@ namespace IxteMex.Api.V7.Editors.Actions {
             // Only items in New status can change size; every other status fails with its name in
             // the message.
             var orderItemStatus = cookingItem.CalculateOrderItemStatus();
-            if(orderItemStatus != OrderItemStatus.New) {
-                throw new ConstraintViolationException("Order item “{0}” ({1}) is in “{2}” status. Size can be changed only for “{3}” status.", cookingItem.GetName(), ((IWithId<System.Guid>)cookingItem).Id, orderItemStatus, OrderItemStatus.New);
+            if(orderItemStatus != OrderItemStatus.NEW) {
+                throw new ConstraintViolationException("Order item “{0}” ({1}) is in “{2}” status. Size can be changed only for “{3}” status.", cookingItem.GetName(), ((IWithId<System.Guid>)cookingItem).Id, orderItemStatus, OrderItemStatus.NEW);
             }
             var currentSize = cookingItem.ProductSize;
             // An item without a size has no scale, and a size can only be swapped within the scale

@@ -1,3 +1,4 @@
+extern alias IxteMexApiV7;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -11,24 +12,20 @@ using Brarovo.CashServer.Services.Extensions;
 using Brarovo.Data;
 using Brarovo.Data.Portions;
 using Brarovo.Data.Print;
-using Brarovo.Data.Table;
 using Brarovo.Data.Tips;
 using Brarovo.Data.UserSecurity;
-using IxteMex.Api.Data.Common;
-using IxteMex.Api.Data.Organization.Sections;
-using IxteMex.Api.Data.Orders;
-using IxteMex.Api.Data.Security;
-using IxteMex.Api.Editors.Stubs;
-using IxteMex.Api.Exceptions;
+using IxteMexApiV7::IxteMex.Api.Data.Common;
+using IxteMexApiV7::IxteMex.Api.Data.Organization.Sections;
+using IxteMexApiV7::IxteMex.Api.Data.Orders;
+using IxteMexApiV7::IxteMex.Api.Data.Security;
+using IxteMexApiV7::IxteMex.Api.Editors.Stubs;
+using IxteMexApiV7::IxteMex.Api.Exceptions;
 using Brarovo.Framework.Common;
 using Brarovo.Framework.Data;
 using IBaseOrder = Brarovo.CashServer.Services.Data.Orders.IBaseOrder;
-using IDeliveryOrder = IxteMex.Api.Data.Orders.IDeliveryOrder;
-using IOrganization = Brarovo.CashServer.Services.Data.IOrganization;
+using IDeliveryOrder = IxteMexApiV7::IxteMex.Api.Data.Orders.IDeliveryOrder;
 using IPaymentType = Brarovo.CashServer.Services.Data.IPaymentType;
-using IRestaurantBouquet = Brarovo.CashServer.Services.Data.Orders.IRestaurantBouquet;
-using MenuContext = Brarovo.CashServer.Services.MenuContext;
-using StopListItemStatus = Brarovo.Data.StopListItemStatus;
+using IEntity = IxteMexApiV7::IxteMex.Api.Data.Common.IEntity;
 
 namespace IxteMex.Api.V7.Editors.Actions
 {
@@ -73,7 +70,7 @@ namespace IxteMex.Api.V7.Editors.Actions
         /// Waiters are compared by Id, so a different instance of the same user still counts as no
         /// change.
         /// </summary>
-        private static void Apply(IBaseOrderBuilder order, CashServer.Services.Data.IUser waiter, SessionContext context)
+        private static void Apply(IBaseOrderBuilder order, Brarovo.CashServer.Services.Data.IUser waiter, SessionContext context)
         {
             if (order.Waiter.Id == waiter.Id)
             {
@@ -101,14 +98,14 @@ namespace IxteMex.Api.V7.Editors.Actions
 
         public IOrderStub Order { get; set; }
 
-        public IxteMex.Api.Data.Security.IUser Waiter { get; set; }
+        public IxteMexApiV7::IxteMex.Api.Data.Security.IUser Waiter { get; set; }
 
         void IEditActionBase.WriteChanges(SessionContext context, IDictionary<int, object> createdEntities, IDictionary<int, IActionResult> actionNumbersToCreatedApiEntities, int i)
         {
             // The order is resolved before the waiter. CheckArguments then receives both
             // server-side entities.
             IBaseOrderBuilder order = EditSessionWriter.GetOrder(createdEntities, context.CachedEntities, Order);
-            CashServer.Services.Data.IUser waiter = EditSessionWriter.GetUser(Waiter);
+            Brarovo.CashServer.Services.Data.IUser waiter = EditSessionWriter.GetUser(Waiter);
             CheckArguments(order, waiter, context);
             Apply(order, waiter, context);
             // The order is registered as changed even when Apply returned early because the waiter

@@ -1,17 +1,21 @@
+extern alias IxteMexApiV7;
 using System;
 using System.Collections.Generic;
 using Brarovo.Data;
 using Brarovo.CashServer.Services;
 using Brarovo.CashServer.Services.EntityBuilders.Common;
 using Brarovo.CashServer.Services.EntityBuilders.Deliveries;
-using IxteMex.Api.Data.Brd;
-using IxteMex.Api.Data.Common;
-using IxteMex.Api.Data.Organization;
-using IxteMex.Api.Data.Security;
-using IxteMex.Api.Editors.Stubs;
+using IxteMexApiV7::IxteMex.Api.Data.Brd;
+using IxteMexApiV7::IxteMex.Api.Data.Common;
+using IxteMexApiV7::IxteMex.Api.Data.Organization;
+using IxteMexApiV7::IxteMex.Api.Data.Security;
+using IxteMexApiV7::IxteMex.Api.Editors.Stubs;
 using IxteMex.Api.Extensions;
+using IxteMexApiV7::IxteMex.Api.Extensions;
 using IxteMex.Api.V7.Data;
-using IxteMex.Api.Exceptions;
+using IxteMexApiV7::IxteMex.Api.Exceptions;
+using AddressDto = IxteMexApiV7::IxteMex.Api.Data.Brd.AddressDto;
+using DeliverySettingsServiceType = Brarovo.Data.DeliverySettingsServiceType;
 
 namespace IxteMex.Api.V7.Editors.Actions
 {
@@ -93,9 +97,9 @@ namespace IxteMex.Api.V7.Editors.Actions
         {
             // Courier types need an address and self-service types forbid one. Any other service
             // type passes both tests.
-            if (address == null && type.OrderServiceType == Brarovo.CashServer.Services.Data.OrderServiceTypes.COURIER)
+            if (address == null && type.OrderServiceType == Brarovo.CashServer.Services.Data.OrderServiceTypes.DeliveryByCourier)
                 throw new ConstraintViolationException(@"Cannot create courier-service delivery without address.");
-            if (address != null && type.OrderServiceType == Brarovo.CashServer.Services.Data.OrderServiceTypes.SELFSERVICE)
+            if (address != null && type.OrderServiceType == Brarovo.CashServer.Services.Data.OrderServiceTypes.DeliveryPickup)
                 throw new ConstraintViolationException(@"Cannot create self-service delivery with address.");
         }
 

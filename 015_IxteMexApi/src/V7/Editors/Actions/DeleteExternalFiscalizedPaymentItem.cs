@@ -1,3 +1,4 @@
+extern alias IxteMexApiV7;
 using System;
 using System.Collections.Generic;
 using Brarovo.CashServer.Services;
@@ -6,13 +7,14 @@ using Brarovo.CashServer.Services.Data.Orders;
 using Brarovo.CashServer.Services.EntityBuilders.Orders;
 using Brarovo.CashServer.Services.Helpers;
 using Brarovo.Data;
-using IxteMex.Api.Data.Common;
-using IxteMex.Api.Data.Orders;
-using IxteMex.Api.Data.Payments;
-using IxteMex.Api.Editors.Stubs;
-using IxteMex.Api.Exceptions;
+using IxteMexApiV7::IxteMex.Api.Data.Common;
+using IxteMexApiV7::IxteMex.Api.Data.Orders;
+using IxteMexApiV7::IxteMex.Api.Data.Payments;
+using IxteMexApiV7::IxteMex.Api.Editors.Stubs;
+using IxteMexApiV7::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
-using IPaymentItem = IxteMex.Api.Data.Payments.IPaymentItem;
+using IxteMexApiV7::IxteMex.Api.Extensions;
+using IPaymentItem = IxteMexApiV7::IxteMex.Api.Data.Payments.IPaymentItem;
 // ReSharper disable CheckNamespace
 namespace IxteMex.Api.V7.Editors.Actions
 // ReSharper restore CheckNamespace
@@ -27,7 +29,7 @@ namespace IxteMex.Api.V7.Editors.Actions
     {
         private static void Apply(Brarovo.CashServer.Services.Data.IPaymentItem paymentItem, IBaseOrderBuilder order, SessionContext context)
         {
-            ServiceFactory.Instance.Orders.RemoveExternalPaymentItem(order, paymentItem, new PluginPermissionChecker(context.User, exceptionProvider: s => new ConstraintViolationException(s)));
+            ServiceFactory.Instance.Orders.RemoveExternalPaymentItem(order, paymentItem, new PluginPermissionChecker(context.User, exceptionFunc: s => new ConstraintViolationException(s)));
         }
 
         // ReSharper disable UnusedAutoPropertyAccessor.Global, MemberCanBePrivate.Global, AutoPropertyCanBeMadeGetOnly.Global
@@ -64,7 +66,7 @@ namespace IxteMex.Api.V7.Editors.Actions
                 throw new ArgumentNullException(nameof(DeleteExternalFiscalizedPaymentItem) + "." + nameof(PaymentItem));
             if (Order == null)
                 throw new ArgumentNullException(nameof(DeleteExternalFiscalizedPaymentItem) + "." + nameof(Order));
-            if (!context.AllowedOperations.HasFlag(OperationsEnum.DELETE_EXTERNAL_PAYMENT))
+            if (!context.AllowedOperations.HasFlag(IxteMex.Api.Licensing.LicensableOperations.PaymentCreating))
                 throw new LicenseRestrictionException("Method “" + nameof(DeleteExternalFiscalizedPaymentItem) + "” isn't licensed.");
         }
 
@@ -77,7 +79,7 @@ namespace IxteMex.Api.V7.Editors.Actions
         {
             // Only a payment item with no status yet may be removed. Any other status is rejected
             // and named in the message.
-            if (paymentItem.Status != PaymentItemStatus.NO_STATUS)
+            if (paymentItem.Status != PaymentItemStatus.New)
                 throw new ConstraintViolationException("Cannot delete payment item in status {0}", paymentItem.Status);
             if (!paymentItem.IsExternal || !paymentItem.IsProcessedExternally || !paymentItem.IsFiscalizedExternally)
                 throw new ConstraintViolationException("Cannot delete payment item, which is not simultaneously external, processed externally and fiscalized externally.");

@@ -1,3 +1,4 @@
+extern alias IxteMexApiV7;
 #region
 
 using System;
@@ -10,12 +11,14 @@ using Brarovo.Framework.Attributes.JetBrains;
 using Brarovo.CashServer.Services;
 using Brarovo.CashServer.Services.Data.Orders;
 using Brarovo.CashServer.Services.EntityBuilders.Orders;
-using IxteMex.Api.Data.Common;
-using IxteMex.Api.Data.Orders;
-using IxteMex.Api.Editors.Stubs;
-using IxteMex.Api.Exceptions;
+using IxteMexApiV7::IxteMex.Api.Data.Common;
+using IxteMexApiV7::IxteMex.Api.Data.Orders;
+using IxteMexApiV7::IxteMex.Api.Editors.Stubs;
+using IxteMexApiV7::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
+using IxteMexApiV7::IxteMex.Api.Extensions;
 using IxteMex.Api.V7.Extensions;
+using OrderItemStatus = IxteMexApiV7::IxteMex.Api.Data.Orders.OrderItemStatus;
 
 #endregion
 
@@ -52,7 +55,7 @@ namespace IxteMex.Api.V7.Editors.Actions
             // the event entries carry the prices the item had.
             var basePrices = ServiceFactory.Instance.PriceList.CalculateOrGetFixedPriceInfos(order);
             // Related items are removed along with the root item.
-            ServiceFactory.Instance.Orders.RemoveItem(order, orderItemProduct, removeRelatedItems: true);
+            ServiceFactory.Instance.Orders.RemoveItem(order, orderItemProduct, true);
             context.UserEvents.Add(
                 ServiceFactory.Instance.FrontEvents.CreateDeletedNewItems(order,
                     orderItemProduct.ToRootOrderItem().GetLinearEventEntries(basePrices)
@@ -98,9 +101,9 @@ namespace IxteMex.Api.V7.Editors.Actions
             // Only items with New status can be deleted here. Items in any other status, such as
             // printed ones, must go through DeletePrintedOrderItems.
             var status = orderItem.CalculateOrderItemStatus();
-            if (status != OrderItemStatus.New)
+            if (status != OrderItemStatus.NEW)
             {
-                throw new ConstraintViolationException("Order item “{0}” ({1}) is in “{2}” status. Items with only “{3}” status can be deleted. Printed items should be deleted with “{4}” operation.", orderItem.GetName(), orderItem.Id, status, OrderItemStatus.New, nameof(DeletePrintedOrderItems));
+                throw new ConstraintViolationException("Order item “{0}” ({1}) is in “{2}” status. Items with only “{3}” status can be deleted. Printed items should be deleted with “{4}” operation.", orderItem.GetName(), orderItem.Id, status, OrderItemStatus.NEW, nameof(DeletePrintedOrderItems));
             }
             // On top of order access, this action needs CAN_DELETE_NOT_PRINTED_ITEMS, which is
             // checked here rather than in GetRequiredPermissions, which stays empty.

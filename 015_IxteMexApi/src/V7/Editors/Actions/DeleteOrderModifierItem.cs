@@ -1,25 +1,28 @@
+extern alias IxteMexApiV7;
 namespace IxteMex.Api.V7.Editors.Actions {
     using System;
     using System.Collections.Generic;
     using System.Linq;
 
     using IxteMex.Api.Extensions;
+    using IxteMexApiV7::IxteMex.Api.Extensions;
 
     using Brarovo.CashServer.Services;
     using Brarovo.CashServer.Services.Data;
     using Brarovo.CashServer.Services.EntityBuilders.Orders;
     using Brarovo.CashServer.Services.Extensions;
-    using Brarovo.CashServer.Services.Operations.Orders.Items;
     using Brarovo.Data;
 
-    using IxteMex.Api.Editors.Stubs;
+    using IxteMexApiV7::IxteMex.Api.Editors.Stubs;
 
-    using IxteMex.Api.Data.Common;
+    using IxteMexApiV7::IxteMex.Api.Data.Common;
     using Data.Orders;
 
-    using Exceptions;
+    using IxteMexApiV7::IxteMex.Api.Exceptions;
 
     using Extensions;
+    using IOrderModifierItem = IxteMexApiV7::IxteMex.Api.Data.Orders.IOrderModifierItem;
+    using OrderItemStatus = IxteMexApiV7::IxteMex.Api.Data.Orders.OrderItemStatus;
 
 
     /// <summary>
@@ -57,13 +60,13 @@ namespace IxteMex.Api.V7.Editors.Actions {
             // blocks removal of any of its modifiers.
             var status = orderItem.CalculateOrderItemStatus();
 
-            if(status != OrderItemStatus.NotPrinted) {
+            if(status != OrderItemStatus.NEW) {
                 throw new ConstraintViolationException(
                     "Order item modifier “{0}” ({1}) is in “{2}” status. Items with only “{3}” status can be deleted. Printed items should be deleted with “{4}” operation.", 
                     modifier.GetEntryName(), 
                     modifier.Id, 
                     status, 
-                    OrderItemStatus.NotPrinted, 
+                    OrderItemStatus.NEW, 
                     nameof(DeletePrintedOrderModifierItem)
                 );
             }

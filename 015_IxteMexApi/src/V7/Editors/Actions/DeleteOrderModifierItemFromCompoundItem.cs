@@ -1,20 +1,23 @@
+extern alias IxteMexApiV7;
 namespace IxteMex.Api.V7.Editors.Actions {
     using System;
     using System.Collections.Generic;
     using System.Linq;
 
     using IxteMex.Api.Extensions;
+    using IxteMexApiV7::IxteMex.Api.Extensions;
 
     using Brarovo.CashServer.Services.Data;
     using Brarovo.CashServer.Services.EntityBuilders.Orders;
     using Brarovo.Data;
 
-    using IxteMex.Api.Editors.Stubs;
+    using IxteMexApiV7::IxteMex.Api.Editors.Stubs;
 
-    using IxteMex.Api.Data.Common;
+    using IxteMexApiV7::IxteMex.Api.Data.Common;
     using Data.Orders;
 
     using Extensions;
+    using IOrderModifierItem = IxteMexApiV7::IxteMex.Api.Data.Orders.IOrderModifierItem;
 
     /// <summary>
     /// Edit action that removes a common modifier from an unprinted compound dish; it reuses the

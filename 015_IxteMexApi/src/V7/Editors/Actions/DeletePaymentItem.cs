@@ -1,3 +1,4 @@
+extern alias IxteMexApiV7;
 using System;
 using System.Collections.Generic;
 using Brarovo.CashServer.Services;
@@ -5,11 +6,12 @@ using Brarovo.CashServer.Services.Data;
 using Brarovo.CashServer.Services.EntityBuilders.Orders;
 using Brarovo.CashServer.Services.Extensions;
 using Brarovo.Data;
-using IxteMex.Api.Data.Common;
-using IxteMex.Api.Data.Payments;
-using IxteMex.Api.Editors.Stubs;
-using IxteMex.Api.Exceptions;
+using IxteMexApiV7::IxteMex.Api.Data.Common;
+using IxteMexApiV7::IxteMex.Api.Data.Payments;
+using IxteMexApiV7::IxteMex.Api.Editors.Stubs;
+using IxteMexApiV7::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
+using IxteMexApiV7::IxteMex.Api.Extensions;
 
 namespace IxteMex.Api.V7.Editors.Actions
 {
@@ -20,7 +22,7 @@ namespace IxteMex.Api.V7.Editors.Actions
 	[Serializable]
 	sealed class DeletePaymentItem : IEditActionBase
 	{
-		public IxteMex.Api.Data.Payments.IPaymentItem PaymentItem { get; set; }
+		public IxteMexApiV7::IxteMex.Api.Data.Payments.IPaymentItem PaymentItem { get; set; }
 
 		public IOrderStub Order { get; set; }
 
@@ -52,7 +54,7 @@ namespace IxteMex.Api.V7.Editors.Actions
 			}
 			// The license check uses the operation flags on the session and runs before any entity
 			// is resolved.
-			if ((context.AllowedOperations & EditOrderAllowedOperations.DeletePaymentItem) == EditOrderAllowedOperations.None)
+			if ((context.AllowedOperations & IxteMex.Api.Licensing.LicensableOperations.PaymentCreating) == IxteMex.Api.Licensing.LicensableOperations.None)
 			{
 				throw new LicenseRestrictionException(
 				"Method “DeletePaymentItem” isn't licensed."
@@ -66,7 +68,7 @@ namespace IxteMex.Api.V7.Editors.Actions
 			SessionContext context)
 		{
 			// Only an unmodified payment can be removed.
-			if (paymentItem.Status != PaymentItemStatus.Unmodified)
+			if (paymentItem.Status != PaymentItemStatus.New)
 			{
 				throw new ConstraintViolationException("Cannot delete payment item in status {0}", paymentItem.Status);
 			}
@@ -122,7 +124,7 @@ namespace IxteMex.Api.V7.Editors.Actions
 			order.Payments.Remove(paymentItem);
 			// When a discount-type payment is removed from an order in Bill status, the round
 			// discounts are fixed again for the order as it now stands.
-			if (order.Status == OrderStatus.Bill && paymentItem.Type.IsDiscount())
+			if (order.Status == OrderStatus.BILL && paymentItem.Type.IsDiscount())
 			{
 				order.Discounts.RefixRoundDiscounts(order);
 			}

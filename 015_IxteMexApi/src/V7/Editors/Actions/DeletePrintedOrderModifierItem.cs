@@ -1,3 +1,4 @@
+extern alias IxteMexApiV7;
 namespace IxteMex.Api.V7.Editors.Actions
 {
     using System;
@@ -9,19 +10,20 @@ namespace IxteMex.Api.V7.Editors.Actions
     using Brarovo.CashServer.Services.Data.Cheques;
     using Brarovo.CashServer.Services.Data.Orders;
     using Brarovo.CashServer.Services.EntityBuilders.Orders;
-    using Brarovo.CashServer.Services.EntityBuilders.References;
     using Brarovo.CashServer.Services.Extensions;
     using Brarovo.Data;
     using Brarovo.Framework.Common;
-    using IxteMex.Api.Data.Common;
-    using IxteMex.Api.Data.Orders;
-    using IxteMex.Api.Editors.Stubs;
-    using IxteMex.Api.Exceptions;
+    using IxteMexApiV7::IxteMex.Api.Data.Common;
+    using IxteMexApiV7::IxteMex.Api.Data.Orders;
+    using IxteMexApiV7::IxteMex.Api.Editors.Stubs;
+    using IxteMexApiV7::IxteMex.Api.Exceptions;
     using IxteMex.Api.Extensions;
+    using IxteMexApiV7::IxteMex.Api.Extensions;
     using IxteMex.Api.Print;
     using IxteMex.Localization;
 
-    using WriteoffOptions = IxteMex.Api.Data.Orders.WriteoffOptions;
+    using WriteoffOptions = IxteMexApiV7::IxteMex.Api.Data.Orders.WriteoffOptions;
+    using IRemovalType = Brarovo.CashServer.Services.Data.IRemovalType;
 
     /// <summary>
     /// Printed order modifier item deletion action.
@@ -177,7 +179,7 @@ namespace IxteMex.Api.V7.Editors.Actions
 
             // The kitchen slip reason combines the removal type name with the deletion method's
             // comment, not the raw Comment property.
-            string reason = string.Format(Resources.OrderScreenLocalResources.KitchenChequeDeletionReasonFormat, removalType.Name, deletionMethod.Comment);
+            string reason = string.Format(IxteMex.Localization.Resources.OrderScreenLocalResources.KitchenChequeDeletionReasonFormat, removalType.Name, deletionMethod.Comment);
             PrintManager.Instance.PrintModifiersDeletedServiceCheque(order, new[] { deletedItem }, reason, ServiceFactory.Instance.Orders.CreatePrinterCounter(order));
         }
 

@@ -1,3 +1,4 @@
+extern alias IxteMexApiV7;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -6,10 +7,11 @@ using Brarovo.CashServer.Services.Data.Orders;
 using Brarovo.CashServer.Services.Extensions;
 using Brarovo.Data;
 using Brarovo.Framework.Diagnostics;
-using IxteMex.Api.Data.Common;
-using IxteMex.Api.Editors.Stubs;
-using IxteMex.Api.Exceptions;
+using IxteMexApiV7::IxteMex.Api.Data.Common;
+using IxteMexApiV7::IxteMex.Api.Editors.Stubs;
+using IxteMexApiV7::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
+using IxteMexApiV7::IxteMex.Api.Extensions;
 using ICookingOrderItemBuilder = Brarovo.CashServer.Services.EntityBuilders.Orders.ICookingOrderItemBuilder;
 using IBaseOrderBuilder = Brarovo.CashServer.Services.EntityBuilders.Orders.IBaseOrderBuilder;
 
@@ -77,12 +79,12 @@ namespace IxteMex.Api.V7.Editors.Actions
 
 			// The cooking-start and serve-time checks apply only to product items; other cooking
 			// items need only to be printed.
-			if (cookingItem is CashServer.Services.EntityBuilders.Orders.IProductOrderItemBuilder)
+			if (cookingItem is Brarovo.CashServer.Services.EntityBuilders.Orders.IProductOrderItemBuilder)
 			{
-				if (!((CashServer.Services.EntityBuilders.Orders.IProductOrderItemBuilder) cookingItem).CookingStartTime.HasValue)
+				if (!((Brarovo.CashServer.Services.EntityBuilders.Orders.IProductOrderItemBuilder) cookingItem).CookingStartTime.HasValue)
 					throw new ConstraintViolationException("Cooking of order item product “{0}” ({1}) isn't started, so it cannot be served.", cookingItem.GetName(), cookingItem.Id);
 
-				if (!((CashServer.Services.EntityBuilders.Orders.IProductOrderItemBuilder) cookingItem).ServeTime.HasValue)
+				if (!((Brarovo.CashServer.Services.EntityBuilders.Orders.IProductOrderItemBuilder) cookingItem).ServeTime.HasValue)
 					throw new ConstraintViolationException("Order item product “{0}” ({1}) isn't served.", cookingItem.GetName(), cookingItem.Id);
 			}
 
