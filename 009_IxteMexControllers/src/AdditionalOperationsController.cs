@@ -41,50 +41,73 @@ namespace IxteMex.Controllers
             SubscribeOnFrontEntityChange<ICafeSession>(UpdateCafeSessions);
             AddDisposable(Controllers.GetUserPersonalPage(model.PersonalInformation, null));
 
-            Events.GoBack += (s, e) => ViewManager.NavigateBack();
-            Events.NavigateToOrdersView += (s, e) => ViewManager.NavigateToOrdersLastView();
-            Events.ShowTabsByWaiter += (s, e) => ViewManager.NavigateToTabsByWaiter();
+            Events.GoBack += Events_GoBack;
+            Events.NavigateToOrdersView += Events_NavigateToOrdersView;
+            Events.ShowTabsByWaiter += Events_ShowTabsByWaiter;
             Events.ShowPlugins += Events_ShowPlugins;
             Events.ShowToolkit += Events_ShowToolkit;
             Events.ExitToWindows += Events_ExitToWindows;
-            Events.ShutdownFromAdditionalOperations += (s, e) => Controllers.GetSystemOperations().TryShutdownTerminal();
+            Events.ShutdownFromAdditionalOperations += Events_ShutdownFromAdditionalOperations;
 
-            Events.ShowPersonalPage += (s, e) => ViewManager.NavigateToUserPersonalPage(mustLogoutOnBack: false);
-            Events.ShowMessages += (s, e) => ViewManager.ShowMessagesPopup();
+            Events.ShowPersonalPage += Events_ShowPersonalPage;
+            Events.ShowMessages += Events_ShowMessages;
             Events.CreateNewDocument += Events_CreateNewDocument;
             Events.ShowProcessedDocuments += Events_ShowProcessedDocuments;
-            Events.OpenReserves += (s, e) => ViewManager.NavigateToReservesScreenView();
-            Events.OpenDelivery += (s, e) => ViewManager.NavigateToDeliveriesScreenView();
-            Events.ShowCustomers += (s, e) => ViewManager.ShowCustomerSearchEditPopup();
-            Events.ShowOrganizations += (s, e) => ViewManager.ShowOrganizationSearchEditPopup();
-            Events.EditAttendances += (s, e) => ViewManager.NavigateToAttendancesViewPage();
-            Events.SetSubstitutionCard += (s, e) => ViewManager.NavigateToSubstitutionCardWizard();
-            Events.OpenDebts += (s, e) => ViewManager.NavigateToWaitersDebts();
+            Events.OpenReserves += Events_OpenReserves;
+            Events.OpenDelivery += Events_OpenDelivery;
+            Events.ShowCustomers += Events_ShowCustomers;
+            Events.ShowOrganizations += Events_ShowOrganizations;
+            Events.EditAttendances += Events_EditAttendances;
+            Events.SetSubstitutionCard += Events_SetSubstitutionCard;
+            Events.OpenDebts += Events_OpenDebts;
             Events.ShowReports += Events_ShowReports;
-            Events.ShowStopList += (s, e) => ViewManager.NavigateToStopList();
-            Events.GoToBarcodeEditor += (s, e) => ViewManager.NavigateToBarcodeEditor();
-            Events.UnsealTare += (s, e) => ViewManager.ShowEgaisMarkUnsealModelPopup();
-            Events.ShowEgaisIncomingInvoices += (s, e) => ViewManager.NavigateToEgaisIncomingInvoices();
+            Events.ShowStopList += Events_ShowStopList;
+            Events.GoToBarcodeEditor += Events_GoToBarcodeEditor;
+            Events.UnsealTare += Events_UnsealTare;
+            Events.ShowEgaisIncomingInvoices += Events_ShowEgaisIncomingInvoices;
             Events.ShowKitchenProductsScreen += Events_ShowKitchenProductsScreen;
             Events.ShowProductStocksScreen += Events_ShowProductStocksScreen;
             Events.ShowCurrentCafeSessionOrdersScreen += Events_ShowCurrentCafeSessionOrdersScreen;
 
-            Events.ShowCashRegistersInfo += (s, e) => ViewManager.ShowCashRegistersInfo(model.MultipleCashRegisters);
+            Events.ShowCashRegistersInfo += Events_ShowCashRegistersInfo;
             Events.OpenCashSession += Events_OpenCashSession;
             Events.CloseCashSession += Events_CloseCashSession;
             Events.PayInMoney += Events_PayInMoney;
             Events.PayOutMoney += Events_PayOutMoney;
-            Events.ShowClosedOrders += (s, e) => ViewManager.NavigateToClosedOrders();
-            Events.ShowCurrentOrders += (s, e) => ViewManager.NavigateToCurrentOrdersScreen();
-            Events.ShowPreliminaryOrders += (s, e) => ViewManager.NavigateToPreliminaryOrders();
+            Events.ShowClosedOrders += Events_ShowClosedOrders;
+            Events.ShowCurrentOrders += Events_ShowCurrentOrders;
+            Events.ShowPreliminaryOrders += Events_ShowPreliminaryOrders;
             Events.PrintXReport += Events_PrintXReport;
             Events.OpenCashDrawer += Events_OpenCashDrawer;
             Events.PrintCafeSessionSummaryReport += Events_PrintCafeSessionSummaryReport;
-            Events.CashDrawersManagment += (s, e) => ViewManager.NavigateToManualLinkCashDrawers();
+            Events.CashDrawersManagment += Events_CashDrawersManagment;
             Events.CorrectionCheque += Events_CorrectionCheque;
             Events.ShowReturnProducts += Events_OnShowReturnProducts;
             Events.ShowExpenseCheque += Events_ShowExpenseCheque;
         }
+
+        // Instance methods, so that Events unsubscribes them with the controller.
+        private void Events_GoBack(object sender, RoutedEventArgs e) => ViewManager.NavigateBack();
+        private void Events_NavigateToOrdersView(object sender, RoutedEventArgs e) => ViewManager.NavigateToOrdersLastView();
+        private void Events_ShowTabsByWaiter(object sender, RoutedEventArgs e) => ViewManager.NavigateToTabsByWaiter();
+        private void Events_ShutdownFromAdditionalOperations(object sender, RoutedEventArgs e) => Controllers.GetSystemOperations().TryShutdownTerminal();
+        private void Events_ShowPersonalPage(object sender, RoutedEventArgs e) => ViewManager.NavigateToUserPersonalPage(mustLogoutOnBack: false);
+        private void Events_ShowMessages(object sender, RoutedEventArgs e) => ViewManager.ShowMessagesPopup();
+        private void Events_OpenReserves(object sender, RoutedEventArgs e) => ViewManager.NavigateToReservesScreenView();
+        private void Events_OpenDelivery(object sender, RoutedEventArgs e) => ViewManager.NavigateToDeliveriesScreenView();
+        private void Events_ShowCustomers(object sender, RoutedEventArgs e) => ViewManager.ShowCustomerSearchEditPopup();
+        private void Events_ShowOrganizations(object sender, RoutedEventArgs e) => ViewManager.ShowOrganizationSearchEditPopup();
+        private void Events_EditAttendances(object sender, RoutedEventArgs e) => ViewManager.NavigateToAttendancesViewPage();
+        private void Events_SetSubstitutionCard(object sender, RoutedEventArgs e) => ViewManager.NavigateToSubstitutionCardWizard();
+        private void Events_OpenDebts(object sender, RoutedEventArgs e) => ViewManager.NavigateToWaitersDebts();
+        private void Events_ShowStopList(object sender, RoutedEventArgs e) => ViewManager.NavigateToStopList();
+        private void Events_GoToBarcodeEditor(object sender, RoutedEventArgs e) => ViewManager.NavigateToBarcodeEditor();
+        private void Events_UnsealTare(object sender, RoutedEventArgs e) => ViewManager.ShowEgaisMarkUnsealModelPopup();
+        private void Events_ShowEgaisIncomingInvoices(object sender, RoutedEventArgs e) => ViewManager.NavigateToEgaisIncomingInvoices();
+        private void Events_ShowClosedOrders(object sender, RoutedEventArgs e) => ViewManager.NavigateToClosedOrders();
+        private void Events_ShowCurrentOrders(object sender, RoutedEventArgs e) => ViewManager.NavigateToCurrentOrdersScreen();
+        private void Events_ShowPreliminaryOrders(object sender, RoutedEventArgs e) => ViewManager.NavigateToPreliminaryOrders();
+        private void Events_CashDrawersManagment(object sender, RoutedEventArgs e) => ViewManager.NavigateToManualLinkCashDrawers();
 
         /// <summary>
         /// A local cash register whose cafe session is open (or, with false, closed); with several
@@ -194,6 +217,15 @@ namespace IxteMex.Controllers
             if (cashRegister != null)
             {
                 ViewManager.NavigateToReports(cashRegister);
+            }
+        }
+
+        private void Events_ShowCashRegistersInfo(object sender, RoutedEventArgs e)
+        {
+            // The model lists the registers only while several of them have an open session.
+            if (model.ShowMultipleCashRegistersInfo)
+            {
+                ViewManager.ShowCashRegistersInfo(model.MultipleCashRegisters);
             }
         }
 
