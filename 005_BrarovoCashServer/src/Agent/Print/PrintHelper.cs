@@ -15,6 +15,7 @@ using Brarovo.CashServer.Data;
 using Brarovo.CashServer.Services;
 using Brarovo.CashServer.Services.Data;
 using Brarovo.CashServer.Services.Extensions;
+using CashRegister = Brarovo.CashServer.Data.CashRegister;
 
 namespace Brarovo.CashServer.Agent.Print
 {
