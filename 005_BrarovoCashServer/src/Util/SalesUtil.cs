@@ -10,6 +10,7 @@ using Brarovo.Data;
 using Brarovo.Framework.Common;
 using Brarovo.Framework.Common.Currency;
 using ItemSaleEvent = Brarovo.CashServer.Data.ItemSaleEvent;
+using NonCashPaymentType = Brarovo.CashServer.PaymentSystem.NonCashPaymentType;
 
 namespace Brarovo.CashServer.Util
 {

@@ -6,6 +6,7 @@ using Brarovo.Common.Localization;
 using Brarovo.Data;
 using IxteMex.PrintTemplates.Reports.TemplateModels;
 using IxteMex.PrintTemplates.RmsEntityWrappers;
+using CurrencyInfo = Brarovo.CashServer.Reports.CashServerEntityRazorWrappers.CurrencyInfo;
 
 namespace Brarovo.CashServer.Reports.TransactionRazorWrappers
 {
