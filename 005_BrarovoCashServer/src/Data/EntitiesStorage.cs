@@ -1382,7 +1382,7 @@ namespace Brarovo.CashServer.Data {
             using (var db = GetEntitiesDataContext(AccessMode.ReadWrite)) {
                 // Max returns null when the table is empty. In that case no row is deleted by age
                 // from this table.
-                var maxRevision = db.DeletedFrontEntities.Max(x => x.LocalRevision);
+                var maxRevision = db.DeletedFrontEntities.Max(x => (int?)x.LocalRevision);
                 if (maxRevision != null) {
                     // Rows older than DaysToSaveDeleted days are removed, except those carrying
                     // the current maximum LocalRevision. This keeps
@@ -1405,7 +1405,7 @@ namespace Brarovo.CashServer.Data {
         /// </summary>
         public int? GetDeletedFrontEntitiesMaxRevision() {
             using (var db = GetEntitiesDataContext(AccessMode.ReadOnly)) {
-                return db.DeletedFrontEntities.Max(x => x.LocalRevision);
+                return db.DeletedFrontEntities.Max(x => (int?)x.LocalRevision);
             }
         }
 
@@ -2133,6 +2133,26 @@ namespace Brarovo.CashServer.Data {
                     var entitiesToCache = entities.Distinct(e => e.Id).Take(limit);
                     foreach (var entity in entitiesToCache) {
                         AddOrUpdate(entity);
+                    }
+                }
+            }
+
+            public void AddOrUpdate(T entity) {
+                if (entity == null) {
+                    throw new ArgumentNullException(nameof(entity));
+                }
+                lock (syncObj) {
+                    // A cached entity is replaced and moved to the front; a new one goes to the
+                    // front, and the least recently used one is dropped once limit is passed.
+                    if (commonEntityIdWithNode.TryGetValue(entity.Id, out var node)) {
+                        node.Value = entity;
+                        Update(node);
+                        return;
+                    }
+                    commonEntityIdWithNode[entity.Id] = commonEntities.AddFirst(entity);
+                    if (commonEntities.Count > limit) {
+                        commonEntityIdWithNode.Remove(commonEntities.Last.Value.Id);
+                        commonEntities.RemoveLast();
                     }
                 }
             }
