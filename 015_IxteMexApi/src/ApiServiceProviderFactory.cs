@@ -1,3 +1,6 @@
+extern alias IxteMexApiV4;
+extern alias IxteMexApiV5;
+extern alias IxteMexApiV6;
 using System;
 using System.Collections.Generic;
 
@@ -98,28 +101,28 @@ namespace IxteMex.Api
 
         internal static ExternalOperationsService ExternalOperations { get { return externalOperations.Value; } }
 
-        private static readonly LazyObject<V4.IInternalOperationService> InternalOperationServiceV4 =
+        private static readonly LazyObject<IxteMexApiV4::IxteMex.Api.V4.IInternalOperationService> InternalOperationServiceV4 =
             new LazyObject<V4.IInternalOperationService>(() => new V4.InternalOperationService());
 
-        private static readonly LazyObject<V4.ILicensingService> LicensingServiceV4 =
+        private static readonly LazyObject<IxteMexApiV4::IxteMex.Api.V4.ILicensingService> LicensingServiceV4 =
             new LazyObject<V4.ILicensingService>(() => new V4.LicensingService());
 
         private static readonly LazyObject<V5.NotificationsProvider> NotificationsProviderV5 =
             new LazyObject<V5.NotificationsProvider>(() => new V5.NotificationsProvider());
 
-        private static readonly LazyObject<V5.IInternalOperationService> InternalOperationServiceV5 =
+        private static readonly LazyObject<IxteMexApiV5::IxteMex.Api.V5.IInternalOperationService> InternalOperationServiceV5 =
             new LazyObject<V5.IInternalOperationService>(() => new V5.InternalOperationService());
 
-        private static readonly LazyObject<V5.ILicensingService> LicensingServiceV5 =
+        private static readonly LazyObject<IxteMexApiV5::IxteMex.Api.V5.ILicensingService> LicensingServiceV5 =
             new LazyObject<V5.ILicensingService>(() => new V5.LicensingService());
 
         private static readonly LazyObject<V6.NotificationsProvider> NotificationsProviderV6 =
             new LazyObject<V6.NotificationsProvider>(() => new V6.NotificationsProvider());
 
-        private static readonly LazyObject<V6.IInternalOperationService> InternalOperationServiceV6 =
+        private static readonly LazyObject<IxteMexApiV6::IxteMex.Api.V6.IInternalOperationService> InternalOperationServiceV6 =
             new LazyObject<V6.IInternalOperationService>(() => new V6.InternalOperationService());
         
-        private static readonly LazyObject<V6.ILicensingService> LicensingServiceV6 =
+        private static readonly LazyObject<IxteMexApiV6::IxteMex.Api.V6.ILicensingService> LicensingServiceV6 =
             new LazyObject<V6.ILicensingService>(() => new V6.LicensingService());
 
         /// <summary>

@@ -1,3 +1,4 @@
+extern alias IxteMexApiV5;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -7,7 +8,7 @@ using Brarovo.CashServer.Services.Data.LockInfo;
 using Brarovo.CashServer.Services.Data.Orders;
 using IxteMex.Api.V4;
 using CashRegisterChequeExtensions = Brarovo.CashServer.Services.Data.CashRegisterChequeExtensions;
-using V5Cheques = IxteMex.Api.V5.Data.Cheques;
+using V5Cheques = IxteMexApiV5::IxteMex.Api.V5.Data.Cheques;
 using V6Cheques = IxteMex.Api.V6.Data.Cheques;
 
 namespace IxteMex.Api

@@ -252,28 +252,28 @@ namespace IxteMex.Api.V4
         /// </summary>
         public bool HasNavigatingToPaymentScreenListeners { get { return navigatingToPaymentScreenSubscriptions.Count > 0; } }
 
-        private readonly ReadOptimizedConcurrentCollection<Subscription<RemotableFunc<Guid, Data.Cheques.BillCheque>>> billChequePrintingSubscriptions = new ReadOptimizedConcurrentCollection<Subscription<RemotableFunc<Guid, Data.Cheques.BillCheque>>>();
+        private readonly ReadOptimizedConcurrentCollection<Subscription<RemotableFunc<Guid, IxteMexApiV4::IxteMex.Api.V4.Data.Cheques.BillCheque>>> billChequePrintingSubscriptions = new ReadOptimizedConcurrentCollection<Subscription<RemotableFunc<Guid, Data.Cheques.BillCheque>>>();
 
-        public IDisposable SubscribeOnBillChequePrinting(RemotableFunc<Guid, Data.Cheques.BillCheque> callback, LicensableOperations allowedOperations, string pluginName)
+        public IDisposable SubscribeOnBillChequePrinting(RemotableFunc<Guid, IxteMexApiV4::IxteMex.Api.V4.Data.Cheques.BillCheque> callback, LicensableOperations allowedOperations, string pluginName)
         {
             return Subscribe(billChequePrintingSubscriptions, callback, allowedOperations, pluginName);
         }
 
-        public IReadOnlyCollection<Data.Cheques.BillCheque> OnBillChequePrinting(Guid orderId)
+        public IReadOnlyCollection<IxteMexApiV4::IxteMex.Api.V4.Data.Cheques.BillCheque> OnBillChequePrinting(Guid orderId)
         {
             // Plugins may return null to mean they have no bill cheque to add. Such results are
             // dropped, so the returned collection holds only real cheques.
             return CallListeners(billChequePrintingSubscriptions, "BillChequePrinting", s => s.Listener.Invoke(orderId), cheque => cheque != null);
         }
 
-        private readonly ReadOptimizedConcurrentCollection<Subscription<RemotableFunc<Guid, Data.Cheques.CashCheque>>> cashChequePrintingSubscriptions = new ReadOptimizedConcurrentCollection<Subscription<RemotableFunc<Guid, Data.Cheques.CashCheque>>>();
+        private readonly ReadOptimizedConcurrentCollection<Subscription<RemotableFunc<Guid, IxteMexApiV4::IxteMex.Api.V4.Data.Cheques.CashCheque>>> cashChequePrintingSubscriptions = new ReadOptimizedConcurrentCollection<Subscription<RemotableFunc<Guid, Data.Cheques.CashCheque>>>();
 
-        public IDisposable SubscribeOnCashChequePrinting(RemotableFunc<Guid, Data.Cheques.CashCheque> callback, LicensableOperations allowedOperations, string pluginName)
+        public IDisposable SubscribeOnCashChequePrinting(RemotableFunc<Guid, IxteMexApiV4::IxteMex.Api.V4.Data.Cheques.CashCheque> callback, LicensableOperations allowedOperations, string pluginName)
         {
             return Subscribe(cashChequePrintingSubscriptions, callback, allowedOperations, pluginName);
         }
 
-        public IReadOnlyCollection<Data.Cheques.CashCheque> OnCashChequePrinting(Guid orderId)
+        public IReadOnlyCollection<IxteMexApiV4::IxteMex.Api.V4.Data.Cheques.CashCheque> OnCashChequePrinting(Guid orderId)
         {
             // As with bill cheques, null results from plugins are left out of the returned
             // collection.
@@ -320,7 +320,7 @@ namespace IxteMex.Api.V4
         /// This overload is for handlers that need the current order and an operation service. Only
         /// the order id is kept, and the order itself is fetched inside each handler call.
         /// </summary>
-        private static void CallListeners<TListener>(ReadOptimizedConcurrentCollection<Subscription<TListener>> subscriptions, string eventName, ExtensionPoints extensionPoints, Guid orderId, ILockedObjectsToken token, Action<Subscription<TListener>, Data.Orders.IOrder, IOperationService> invoke)
+        private static void CallListeners<TListener>(ReadOptimizedConcurrentCollection<Subscription<TListener>> subscriptions, string eventName, ExtensionPoints extensionPoints, Guid orderId, ILockedObjectsToken token, Action<Subscription<TListener>, IxteMexApiV4::IxteMex.Api.V4.Data.Orders.IOrder, IOperationService> invoke)
             where TListener : class
         {
             CallListeners(subscriptions, eventName, subscription =>

@@ -27,7 +27,7 @@ namespace IxteMex.Api.V4
         /// that case. Both throw ArgumentNullException for a null argument, so a null input is
         /// never treated as "not found".
         /// </summary>
-        internal ICity GetCitySource([NotNull] V4.Data.Brd.ICity city)
+        internal ICity GetCitySource([NotNull] IxteMexApiV4::IxteMex.Api.V4.Data.Brd.ICity city)
         {
             if (city == null) throw new ArgumentNullException("city");
 
@@ -40,14 +40,14 @@ namespace IxteMex.Api.V4
         }
 
         [CanBeNull]
-        internal ICity TryGetCitySource([NotNull] V4.Data.Brd.ICity city)
+        internal ICity TryGetCitySource([NotNull] IxteMexApiV4::IxteMex.Api.V4.Data.Brd.ICity city)
         {
             if (city == null) throw new ArgumentNullException("city");
 
             return ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.ICity>(city.Id);
         }
 
-        internal IStreetEntity GetStreetSource([NotNull] V4.Data.Brd.IStreet street)
+        internal IStreetEntity GetStreetSource([NotNull] IxteMexApiV4::IxteMex.Api.V4.Data.Brd.IStreet street)
         {
             if (street == null) throw new ArgumentNullException("street");
 
@@ -58,14 +58,14 @@ namespace IxteMex.Api.V4
         }
 
         [CanBeNull]
-        internal IStreetEntity TryGetStreetSource([NotNull] V4.Data.Brd.IStreet street)
+        internal IStreetEntity TryGetStreetSource([NotNull] IxteMexApiV4::IxteMex.Api.V4.Data.Brd.IStreet street)
         {
             if (street == null) throw new ArgumentNullException("street");
 
             return ServiceFactory.Instance.CommonEntities.TryGet<IStreetEntity>(street.Id);
         }
 
-        internal ICustomerEntity GetClientSource([NotNull] V4.Data.Brd.IClient client)
+        internal ICustomerEntity GetClientSource([NotNull] IxteMexApiV4::IxteMex.Api.V4.Data.Brd.IClient client)
         {
             if (client == null) throw new ArgumentNullException("client");
 
@@ -76,14 +76,14 @@ namespace IxteMex.Api.V4
         }
 
         [CanBeNull]
-        internal ICustomerEntity TryGetClientSource([NotNull] V4.Data.Brd.IClient client)
+        internal ICustomerEntity TryGetClientSource([NotNull] IxteMexApiV4::IxteMex.Api.V4.Data.Brd.IClient client)
         {
             if (client == null) throw new ArgumentNullException("client");
 
             return ServiceFactory.Instance.CommonEntities.TryGet<ICustomerEntity>(client.Id);
         }
 
-        internal IMarketingSource GetMarketingSourceSource([NotNull] V4.Data.Brd.IMarketingSource marketingSource)
+        internal IMarketingSource GetMarketingSourceSource([NotNull] IxteMexApiV4::IxteMex.Api.V4.Data.Brd.IMarketingSource marketingSource)
         {
             if (marketingSource == null) throw new ArgumentNullException("marketingSource");
 
@@ -93,14 +93,14 @@ namespace IxteMex.Api.V4
         }
 
         [CanBeNull]
-        internal IMarketingSource TryGetMarketingSourceSource([NotNull] V4.Data.Brd.IMarketingSource marketingSource)
+        internal IMarketingSource TryGetMarketingSourceSource([NotNull] IxteMexApiV4::IxteMex.Api.V4.Data.Brd.IMarketingSource marketingSource)
         {
             if (marketingSource == null) throw new ArgumentNullException("marketingSource");
 
             return ServiceFactory.Instance.ServerEntities.TryGet<IMarketingSource>(marketingSource.Id);
         }
 
-        internal ISurveyItem GetSurveyItemSource([NotNull] V4.Data.Brd.ISurveyItem surveyItem)
+        internal ISurveyItem GetSurveyItemSource([NotNull] IxteMexApiV4::IxteMex.Api.V4.Data.Brd.ISurveyItem surveyItem)
         {
             if (surveyItem == null) throw new ArgumentNullException("surveyItem");
 
@@ -110,14 +110,14 @@ namespace IxteMex.Api.V4
         }
 
         [CanBeNull]
-        internal ISurveyItem TryGetSurveyItemSource([NotNull] V4.Data.Brd.ISurveyItem surveyItem)
+        internal ISurveyItem TryGetSurveyItemSource([NotNull] IxteMexApiV4::IxteMex.Api.V4.Data.Brd.ISurveyItem surveyItem)
         {
             if (surveyItem == null) throw new ArgumentNullException("surveyItem");
 
             return ServiceFactory.Instance.ServerEntities.TryGet<ISurveyItem>(surveyItem.Id);
         }
 
-        internal IPaymentType GetPaymentTypeSource([NotNull] V4.Data.Payments.IPaymentType paymentType)
+        internal IPaymentType GetPaymentTypeSource([NotNull] IxteMexApiV4::IxteMex.Api.V4.Data.Payments.IPaymentType paymentType)
         {
             if (paymentType == null) throw new ArgumentNullException("paymentType");
 
@@ -127,7 +127,7 @@ namespace IxteMex.Api.V4
         }
 
         [CanBeNull]
-        internal IPaymentType TryGetPaymentTypeSource([NotNull] V4.Data.Payments.IPaymentType paymentType)
+        internal IPaymentType TryGetPaymentTypeSource([NotNull] IxteMexApiV4::IxteMex.Api.V4.Data.Payments.IPaymentType paymentType)
         {
             if (paymentType == null) throw new ArgumentNullException("paymentType");
 
@@ -139,7 +139,7 @@ namespace IxteMex.Api.V4
         /// guest is searched only among that order's Guests. The result pairs the guest with its
         /// order so callers keep the root record.
         /// </summary>
-        internal EntitySource<IBaseOrderGuest, IBaseOrderEntity> GetOrderItemGuestSource([NotNull] V4.Data.Orders.IOrderItemGuest orderItemGuest)
+        internal EntitySource<IBaseOrderGuest, IBaseOrderEntity> GetOrderItemGuestSource([NotNull] IxteMexApiV4::IxteMex.Api.V4.Data.Orders.IOrderItemGuest orderItemGuest)
         {
             if (orderItemGuest == null) throw new ArgumentNullException("orderItemGuest");
 
@@ -154,7 +154,7 @@ namespace IxteMex.Api.V4
         }
 
         [ItemCanBeNull]
-        internal EntitySource<IBaseOrderGuest, IBaseOrderEntity>? TryGetOrderItemGuestSource([NotNull] V4.Data.Orders.IOrderItemGuest orderItemGuest)
+        internal EntitySource<IBaseOrderGuest, IBaseOrderEntity>? TryGetOrderItemGuestSource([NotNull] IxteMexApiV4::IxteMex.Api.V4.Data.Orders.IOrderItemGuest orderItemGuest)
         {
             if (orderItemGuest == null) throw new ArgumentNullException("orderItemGuest");
 
@@ -167,7 +167,7 @@ namespace IxteMex.Api.V4
             return new EntitySource<IBaseOrderGuest, IBaseOrderEntity>(source, parent);
         }
 
-        internal EntitySource<IRootOrderItem, IBaseOrderEntity> GetOrderItemProductSource([NotNull] V4.Data.Orders.IOrderItemProduct orderItemProduct)
+        internal EntitySource<IRootOrderItem, IBaseOrderEntity> GetOrderItemProductSource([NotNull] IxteMexApiV4::IxteMex.Api.V4.Data.Orders.IOrderItemProduct orderItemProduct)
         {
             if (orderItemProduct == null) throw new ArgumentNullException("orderItemProduct");
 
@@ -180,7 +180,7 @@ namespace IxteMex.Api.V4
         }
 
         [ItemCanBeNull]
-        internal EntitySource<IRootOrderItem, IBaseOrderEntity>? TryGetOrderItemProductSource([NotNull] V4.Data.Orders.IOrderItemProduct orderItemProduct)
+        internal EntitySource<IRootOrderItem, IBaseOrderEntity>? TryGetOrderItemProductSource([NotNull] IxteMexApiV4::IxteMex.Api.V4.Data.Orders.IOrderItemProduct orderItemProduct)
         {
             if (orderItemProduct == null) throw new ArgumentNullException("orderItemProduct");
 
@@ -195,7 +195,7 @@ namespace IxteMex.Api.V4
         /// Modifiers sit two levels deep: order, then product item, then choice binding entry. The
         /// product is resolved first and the entry is searched only within that item.
         /// </summary>
-        internal EntitySource<IChoiceBindingEntry, IBaseOrderEntity> GetOrderItemModifierSource([NotNull] V4.Data.Orders.IOrderItemModifier orderItemModifier)
+        internal EntitySource<IChoiceBindingEntry, IBaseOrderEntity> GetOrderItemModifierSource([NotNull] IxteMexApiV4::IxteMex.Api.V4.Data.Orders.IOrderItemModifier orderItemModifier)
         {
             if (orderItemModifier == null) throw new ArgumentNullException("orderItemModifier");
 
@@ -208,7 +208,7 @@ namespace IxteMex.Api.V4
         }
 
         [ItemCanBeNull]
-        internal EntitySource<IChoiceBindingEntry, IBaseOrderEntity>? TryGetOrderItemModifierSource([NotNull] V4.Data.Orders.IOrderItemModifier orderItemModifier)
+        internal EntitySource<IChoiceBindingEntry, IBaseOrderEntity>? TryGetOrderItemModifierSource([NotNull] IxteMexApiV4::IxteMex.Api.V4.Data.Orders.IOrderItemModifier orderItemModifier)
         {
             if (orderItemModifier == null) throw new ArgumentNullException("orderItemModifier");
 
@@ -224,7 +224,7 @@ namespace IxteMex.Api.V4
         /// <summary>
         /// Payment items are resolved within their order's Payments, the same way guests are.
         /// </summary>
-        internal EntitySource<IPaymentItem, IBaseOrderEntity> GetPaymentItemSource([NotNull] V4.Data.Payments.IPaymentItem paymentItem)
+        internal EntitySource<IPaymentItem, IBaseOrderEntity> GetPaymentItemSource([NotNull] IxteMexApiV4::IxteMex.Api.V4.Data.Payments.IPaymentItem paymentItem)
         {
             if (paymentItem == null) throw new ArgumentNullException("paymentItem");
 
@@ -236,7 +236,7 @@ namespace IxteMex.Api.V4
         }
 
         [ItemCanBeNull]
-        internal EntitySource<IPaymentItem, IBaseOrderEntity>? TryGetPaymentItemSource([NotNull] V4.Data.Payments.IPaymentItem paymentItem)
+        internal EntitySource<IPaymentItem, IBaseOrderEntity>? TryGetPaymentItemSource([NotNull] IxteMexApiV4::IxteMex.Api.V4.Data.Payments.IPaymentItem paymentItem)
         {
             if (paymentItem == null) throw new ArgumentNullException("paymentItem");
 
@@ -251,7 +251,7 @@ namespace IxteMex.Api.V4
         /// The cash-server lookup may yield null; the null check in GetUserById relies on
         /// Projector.CreateFrom handing back null for a missing record.
         /// </summary>
-        public V4.Data.Security.IUser TryGetUserById(Guid id)
+        public IxteMexApiV4::IxteMex.Api.V4.Data.Security.IUser TryGetUserById(Guid id)
         {
             return Projector.CreateFrom(ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IUser>(id));
         }
@@ -261,119 +261,119 @@ namespace IxteMex.Api.V4
         /// form and turns a null result into EntityNotFoundException tagged with the plugin-facing
         /// type.
         /// </summary>
-        public V4.Data.Security.IUser GetUserById(Guid id)
+        public IxteMexApiV4::IxteMex.Api.V4.Data.Security.IUser GetUserById(Guid id)
         {
             var result = TryGetUserById(id);
             if (result == null) throw new EntityNotFoundException(id, typeof(V4.Data.Security.IUser));
             return result;
         }
 
-        public V4.Data.Organization.Sections.ITable TryGetTableById(Guid id)
+        public IxteMexApiV4::IxteMex.Api.V4.Data.Organization.Sections.ITable TryGetTableById(Guid id)
         {
             return Projector.CreateFrom(ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.ITable>(id));
         }
 
-        public V4.Data.Organization.Sections.ITable GetTableById(Guid id)
+        public IxteMexApiV4::IxteMex.Api.V4.Data.Organization.Sections.ITable GetTableById(Guid id)
         {
             var result = TryGetTableById(id);
             if (result == null) throw new EntityNotFoundException(id, typeof(V4.Data.Organization.Sections.ITable));
             return result;
         }
 
-        public V4.Data.Organization.Sections.ISectionSchema TryGetSectionSchemaById(Guid id)
+        public IxteMexApiV4::IxteMex.Api.V4.Data.Organization.Sections.ISectionSchema TryGetSectionSchemaById(Guid id)
         {
             // Section schemas are stored as IRestaurantSectionSchema records and projected to
             // ISectionSchema.
             return Projector.CreateFrom(ServiceFactory.Instance.ServerEntities.TryGet<IRestaurantSectionSchema>(id));
         }
 
-        public V4.Data.Organization.Sections.ISectionSchema GetSectionSchemaById(Guid id)
+        public IxteMexApiV4::IxteMex.Api.V4.Data.Organization.Sections.ISectionSchema GetSectionSchemaById(Guid id)
         {
             var result = TryGetSectionSchemaById(id);
             if (result == null) throw new EntityNotFoundException(id, typeof(V4.Data.Organization.Sections.ISectionSchema));
             return result;
         }
 
-        public V4.Data.Organization.IConception TryGetConceptionById(Guid id)
+        public IxteMexApiV4::IxteMex.Api.V4.Data.Organization.IConception TryGetConceptionById(Guid id)
         {
             return Projector.CreateFrom(ServiceFactory.Instance.ServerEntities.TryGet<IConception>(id));
         }
 
-        public V4.Data.Organization.IConception GetConceptionById(Guid id)
+        public IxteMexApiV4::IxteMex.Api.V4.Data.Organization.IConception GetConceptionById(Guid id)
         {
             var result = TryGetConceptionById(id);
             if (result == null) throw new EntityNotFoundException(id, typeof(V4.Data.Organization.IConception));
             return result;
         }
 
-        public V4.Data.Organization.IOrderType TryGetOrderTypeById(Guid id)
+        public IxteMexApiV4::IxteMex.Api.V4.Data.Organization.IOrderType TryGetOrderTypeById(Guid id)
         {
             return Projector.CreateFrom(ServiceFactory.Instance.ServerEntities.TryGet<IOrderType>(id));
         }
 
-        public V4.Data.Organization.IOrderType GetOrderTypeById(Guid id)
+        public IxteMexApiV4::IxteMex.Api.V4.Data.Organization.IOrderType GetOrderTypeById(Guid id)
         {
             var result = TryGetOrderTypeById(id);
             if (result == null) throw new EntityNotFoundException(id, typeof(V4.Data.Organization.IOrderType));
             return result;
         }
 
-        public V4.Data.Assortment.IProduct TryGetProductById(Guid id)
+        public IxteMexApiV4::IxteMex.Api.V4.Data.Assortment.IProduct TryGetProductById(Guid id)
         {
             return Projector.CreateFrom(ServiceFactory.Instance.ServerEntities.TryGet<IProduct>(id));
         }
 
-        public V4.Data.Assortment.IProduct GetProductById(Guid id)
+        public IxteMexApiV4::IxteMex.Api.V4.Data.Assortment.IProduct GetProductById(Guid id)
         {
             var result = TryGetProductById(id);
             if (result == null) throw new EntityNotFoundException(id, typeof(V4.Data.Assortment.IProduct));
             return result;
         }
 
-        public V4.Data.Assortment.IProductGroup TryGetProductGroupById(Guid id)
+        public IxteMexApiV4::IxteMex.Api.V4.Data.Assortment.IProductGroup TryGetProductGroupById(Guid id)
         {
             return Projector.CreateFrom(ServiceFactory.Instance.ServerEntities.TryGet<IProductGroup>(id));
         }
 
-        public V4.Data.Assortment.IProductGroup GetProductGroupById(Guid id)
+        public IxteMexApiV4::IxteMex.Api.V4.Data.Assortment.IProductGroup GetProductGroupById(Guid id)
         {
             var result = TryGetProductGroupById(id);
             if (result == null) throw new EntityNotFoundException(id, typeof(V4.Data.Assortment.IProductGroup));
             return result;
         }
 
-        public V4.Data.Assortment.IProductCategory TryGetProductCategoryById(Guid id)
+        public IxteMexApiV4::IxteMex.Api.V4.Data.Assortment.IProductCategory TryGetProductCategoryById(Guid id)
         {
             return Projector.CreateFrom(ServiceFactory.Instance.ServerEntities.TryGet<IProductCategory>(id));
         }
 
-        public V4.Data.Assortment.IProductCategory GetProductCategoryById(Guid id)
+        public IxteMexApiV4::IxteMex.Api.V4.Data.Assortment.IProductCategory GetProductCategoryById(Guid id)
         {
             var result = TryGetProductCategoryById(id);
             if (result == null) throw new EntityNotFoundException(id, typeof(V4.Data.Assortment.IProductCategory));
             return result;
         }
 
-        public V4.Data.Orders.IRemovalType TryGetRemovalTypeById(Guid id)
+        public IxteMexApiV4::IxteMex.Api.V4.Data.Orders.IRemovalType TryGetRemovalTypeById(Guid id)
         {
             return Projector.CreateFrom(ServiceFactory.Instance.ServerEntities.TryGet<IRemovalType>(id));
         }
 
-        public V4.Data.Orders.IRemovalType GetRemovalTypeById(Guid id)
+        public IxteMexApiV4::IxteMex.Api.V4.Data.Orders.IRemovalType GetRemovalTypeById(Guid id)
         {
             var result = TryGetRemovalTypeById(id);
             if (result == null) throw new EntityNotFoundException(id, typeof(V4.Data.Orders.IRemovalType));
             return result;
         }
 
-        public V4.Data.Orders.IDeliveryOrder TryGetDeliveryOrderById(Guid id)
+        public IxteMexApiV4::IxteMex.Api.V4.Data.Orders.IDeliveryOrder TryGetDeliveryOrderById(Guid id)
         {
             // Delivery orders are the only By-Id lookup that reads FrontEntities; the other By-Id
             // lookups read ServerEntities.
             return Projector.CreateFrom(ServiceFactory.Instance.FrontEntities.TryGet<Brarovo.CashServer.Services.Data.Deliveries.IDeliveryOrderEntity>(id));
         }
 
-        public V4.Data.Orders.IDeliveryOrder GetDeliveryOrderById(Guid id)
+        public IxteMexApiV4::IxteMex.Api.V4.Data.Orders.IDeliveryOrder GetDeliveryOrderById(Guid id)
         {
             var result = TryGetDeliveryOrderById(id);
             if (result == null) throw new EntityNotFoundException(id, typeof(V4.Data.Orders.IDeliveryOrder));

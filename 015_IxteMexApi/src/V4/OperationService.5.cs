@@ -459,7 +459,7 @@ namespace IxteMex.Api.V4
         /// <summary>
         /// Only products from GetActiveProducts are listed, not the whole menu.
         /// </summary>
-        List<Data.Assortment.IProduct> IOperationService.GetProducts()
+        List<IxteMexApiV4::IxteMex.Api.V4.Data.Assortment.IProduct> IOperationService.GetProducts()
         {
             using (PreventDisposing())
             {

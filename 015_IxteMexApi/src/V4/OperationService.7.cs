@@ -81,11 +81,11 @@ using IDeliverySettings = Brarovo.CashServer.Services.Data.IDeliverySettings;
 using IDiscountItem = IxteMexApiV4::IxteMex.Api.V4.Data.Orders.IDiscountItem;
 using IDocument = Brarovo.CashServer.Services.Data.Documents.IDocument;
 using IGroup = Brarovo.CashServer.Services.Data.IGroup;
-using IMinimunClosingFormSettings = IxteMex.Api.V4.Data.Settings.IMinimunClosingFormSettings;
+using IMinimunClosingFormSettings = IxteMexApiV4::IxteMex.Api.V4.Data.Settings.IMinimunClosingFormSettings;
 using IPaymentType = IxteMexApiV4::IxteMex.Api.V4.Data.Payments.IPaymentType;
 using IPointOfSale = Brarovo.CashServer.Services.Data.IPointOfSale;
 using IPreliminaryOrder = IxteMexApiV4::IxteMex.Api.V4.Data.PreliminaryOrders.IPreliminaryOrder;
-using IPrintersSettings = IxteMex.Api.V4.Data.Settings.IPrintersSettings;
+using IPrintersSettings = IxteMexApiV4::IxteMex.Api.V4.Data.Settings.IPrintersSettings;
 using IProduct = Brarovo.CashServer.Services.Data.IProduct;
 using IProductGroup = Brarovo.CashServer.Services.Data.IProductGroup;
 using IRestaurantSection = Brarovo.CashServer.Services.Data.IRestaurantSection;
@@ -297,7 +297,7 @@ namespace IxteMex.Api.V4 {
 		/// Only credentials are null-checked. The product-to-amount dictionary goes to the inner
 		/// check as given.
 		/// </summary>
-		ProductsSellingRestrictions IOperationService.CheckProductsSellingRestrictions(ICredentials credentials, Dictionary<Data.Assortment.IProduct, decimal> productsAndAmount) {
+		ProductsSellingRestrictions IOperationService.CheckProductsSellingRestrictions(ICredentials credentials, Dictionary<IxteMexApiV4::IxteMex.Api.V4.Data.Assortment.IProduct, decimal> productsAndAmount) {
 			if (credentials == null)
 			{
 				throw new ArgumentNullException("credentials");
@@ -314,7 +314,7 @@ namespace IxteMex.Api.V4 {
 		/// No user is involved. Both arguments are mapped to their sources before the guard, so an
 		/// unknown product or payment type fails first.
 		/// </summary>
-		bool IOperationService.CanProductBePaidWithPaymentType(Data.Assortment.IProduct product, IPaymentType paymentType) {
+		bool IOperationService.CanProductBePaidWithPaymentType(IxteMexApiV4::IxteMex.Api.V4.Data.Assortment.IProduct product, IPaymentType paymentType) {
 			if (product == null) {
 				throw new ArgumentNullException("product");
 			}
@@ -576,7 +576,7 @@ namespace IxteMex.Api.V4 {
 			return delivery != null ? delivery.Delivery : null;
 		}
 
-		private static IDelivery GetDeliverySource(Data.Brd.IDelivery delivery)
+		private static IDelivery GetDeliverySource(IxteMexApiV4::IxteMex.Api.V4.Data.Brd.IDelivery delivery)
 		{
 			if (delivery == null)
 			{

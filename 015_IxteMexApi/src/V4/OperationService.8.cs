@@ -68,7 +68,7 @@ namespace IxteMex.Api.V4
             return new QuickMenuPage { Name = pageName, Items = items };
         }
 
-        private static Dictionary<Data.Assortment.IProduct, decimal> GetProductsRemainingAmounts()
+        private static Dictionary<IxteMexApiV4::IxteMex.Api.V4.Data.Assortment.IProduct, decimal> GetProductsRemainingAmounts()
         {
             // Keys are fresh projections of stop-list products, so lookups depend on how the
             // projected product type compares for equality.

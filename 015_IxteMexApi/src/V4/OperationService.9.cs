@@ -48,11 +48,11 @@ using IxteMexApiV4::IxteMex.Api.V4.Editors;
 using IxteMexApiV4::IxteMex.Api.V4.Exceptions;
 using IxteMex.Api.V4.Extensions;
 using IxteMex.Api.V4.Payment;
-using IxteMex.Api.V4.UI.MarkingMerch;
-using IxteMex.Api.V4.UI.Popup;
-using IxteMex.Api.V4.UI.TabletPresentInfo;
-using IxteMex.Api.V4.UI.TransitionalOperation;
-using IxteMex.Api.V4.UI.Windows;
+using IxteMexApiV4::IxteMex.Api.V4.UI.MarkingMerch;
+using IxteMexApiV4::IxteMex.Api.V4.UI.Popup;
+using IxteMexApiV4::IxteMex.Api.V4.UI.TabletPresentInfo;
+using IxteMexApiV4::IxteMex.Api.V4.UI.TransitionalOperation;
+using IxteMexApiV4::IxteMex.Api.V4.UI.Windows;
 using IxteMex.Controllers.Core.Interfaces;
 using IxteMex.Controllers.Internal.Data;
 using IxteMex.Controllers.Interfaces;
@@ -62,8 +62,8 @@ using BaseOrderExtensions = Brarovo.CashServer.Services.Extensions.BaseOrderExte
 using CityExtensions = Brarovo.CashServer.Services.Extensions.CityExtensions;
 using FrontEntityExtensions = Brarovo.CashServer.Services.Extensions.FrontEntityExtensions;
 using UserExtensions = Brarovo.CashServer.Services.Extensions.UserExtensions;
-using KitchenPrintingJobErrorType = IxteMex.Api.V4.UI.Popup.KitchenPrintingJobErrorType;
-using KitchenPrintingJobState = IxteMex.Api.V4.UI.Popup.KitchenPrintingJobState;
+using KitchenPrintingJobErrorType = IxteMexApiV4::IxteMex.Api.V4.UI.Popup.KitchenPrintingJobErrorType;
+using KitchenPrintingJobState = IxteMexApiV4::IxteMex.Api.V4.UI.Popup.KitchenPrintingJobState;
 using LegalEntityExtensions = Brarovo.CashServer.Services.Extensions.LegalEntityExtensions;
 using OperationParameters = IxteMex.Api.V4.Extensions.OperationParameters;
 using OrderedProductExtensions = Brarovo.CashServer.Services.Extensions.OrderedProductExtensions;
@@ -225,7 +225,7 @@ namespace IxteMex.Api.V4
     /// <param name="user">Пользователь</param>
     /// <param name="productsAndAmount">Список пар с идентификатором продукта и количеством на продажу</param>
     /// <returns>Возвращает ограничения на продажу продуктов</returns>
-    private ProductsSellingRestrictions CheckProductsSellingRestrictions(IUser user, Dictionary<Data.Assortment.IProduct, decimal> productsAndAmount)
+    private ProductsSellingRestrictions CheckProductsSellingRestrictions(IUser user, Dictionary<IxteMexApiV4::IxteMex.Api.V4.Data.Assortment.IProduct, decimal> productsAndAmount)
     {
       // Accepted amount range per product is 0.001 to 999.999: new decimal(1,0,0,false,3) is 1
       // scaled by 10^-3, and new decimal(999999,0,0,false,3) is 999999 scaled by 10^-3. Any amount

@@ -43,7 +43,7 @@ namespace IxteMex.Api.V4.Data
 		/// Null input returns null. Otherwise a new cache is created, so repeated calls never share
 		/// users.
 		/// </summary>
-		internal static Security.IUser CreateFrom(Brarovo.CashServer.Services.Data.IUser source)
+		internal static IxteMexApiV4::IxteMex.Api.V4.Data.Security.IUser CreateFrom(Brarovo.CashServer.Services.Data.IUser source)
 		{
 			if (source == null)
 			{
@@ -57,7 +57,7 @@ namespace IxteMex.Api.V4.Data
 		/// filling it that refers back to the same Id gets this instance instead of recursing. The
 		/// cast on a hit assumes no other entity type was cached under this Id.
 		/// </summary>
-		internal static Security.IUser CreateFrom(Brarovo.CashServer.Services.Data.IUser source, IDictionary<Guid, Entity> cache)
+		internal static IxteMexApiV4::IxteMex.Api.V4.Data.Security.IUser CreateFrom(Brarovo.CashServer.Services.Data.IUser source, IDictionary<Guid, Entity> cache)
 		{
 			if (source == null)
 			{
@@ -81,7 +81,7 @@ namespace IxteMex.Api.V4.Data
 			return user;
 		}
 
-		internal static Organization.Sections.ITable CreateFrom(Brarovo.CashServer.Services.Data.ITable source)
+		internal static IxteMexApiV4::IxteMex.Api.V4.Data.Organization.Sections.ITable CreateFrom(Brarovo.CashServer.Services.Data.ITable source)
 		{
 			if (source == null)
 			{
@@ -94,7 +94,7 @@ namespace IxteMex.Api.V4.Data
 		/// Table Ids share one cache with every other entity type. If another entity with the same
 		/// Id is cached first, the cast throws InvalidCastException.
 		/// </summary>
-		internal static Organization.Sections.ITable CreateFrom(Brarovo.CashServer.Services.Data.ITable source, IDictionary<Guid, Entity> cache)
+		internal static IxteMexApiV4::IxteMex.Api.V4.Data.Organization.Sections.ITable CreateFrom(Brarovo.CashServer.Services.Data.ITable source, IDictionary<Guid, Entity> cache)
 		{
 			if (source == null)
 			{
@@ -114,7 +114,7 @@ namespace IxteMex.Api.V4.Data
 			return table;
 		}
 
-		internal static Organization.Sections.IRestaurantSection CreateFrom(Brarovo.CashServer.Services.Data.IRestaurantSection source)
+		internal static IxteMexApiV4::IxteMex.Api.V4.Data.Organization.Sections.IRestaurantSection CreateFrom(Brarovo.CashServer.Services.Data.IRestaurantSection source)
 		{
 			if (source == null)
 			{
@@ -127,7 +127,7 @@ namespace IxteMex.Api.V4.Data
 		/// The section is cached before its tables are projected, so a table that leads back to
 		/// this section reuses it. Tables are added in the source's order.
 		/// </summary>
-		internal static Organization.Sections.IRestaurantSection CreateFrom(Brarovo.CashServer.Services.Data.IRestaurantSection source, IDictionary<Guid, Entity> cache)
+		internal static IxteMexApiV4::IxteMex.Api.V4.Data.Organization.Sections.IRestaurantSection CreateFrom(Brarovo.CashServer.Services.Data.IRestaurantSection source, IDictionary<Guid, Entity> cache)
 		{
 			if (source == null)
 			{
@@ -157,7 +157,7 @@ namespace IxteMex.Api.V4.Data
 			return section;
 		}
 
-		internal static Organization.Sections.ISectionSchema CreateFrom(Brarovo.CashServer.Services.Data.IRestaurantSectionSchema source)
+		internal static IxteMexApiV4::IxteMex.Api.V4.Data.Organization.Sections.ISectionSchema CreateFrom(Brarovo.CashServer.Services.Data.IRestaurantSectionSchema source)
 		{
 			if (source == null)
 			{
@@ -170,7 +170,7 @@ namespace IxteMex.Api.V4.Data
 		/// Schema elements are split by kind through extension methods over the same source object
 		/// collection. Each call makes its own pass over that collection.
 		/// </summary>
-		internal static Organization.Sections.ISectionSchema CreateFrom(Brarovo.CashServer.Services.Data.IRestaurantSectionSchema source, IDictionary<Guid, Entity> cache)
+		internal static IxteMexApiV4::IxteMex.Api.V4.Data.Organization.Sections.ISectionSchema CreateFrom(Brarovo.CashServer.Services.Data.IRestaurantSectionSchema source, IDictionary<Guid, Entity> cache)
 		{
 			if (source == null)
 			{
@@ -197,7 +197,7 @@ namespace IxteMex.Api.V4.Data
 			return sectionSchema;
 		}
 
-		internal static Organization.ITerminalsGroup CreateFrom(Brarovo.CashServer.Services.Data.IGroup source)
+		internal static IxteMexApiV4::IxteMex.Api.V4.Data.Organization.ITerminalsGroup CreateFrom(Brarovo.CashServer.Services.Data.IGroup source)
 		{
 			if (source == null)
 			{
@@ -210,7 +210,7 @@ namespace IxteMex.Api.V4.Data
 		/// The client price category is taken from the section of the group's default table. A null
 		/// default table or section is not handled here.
 		/// </summary>
-		internal static Organization.ITerminalsGroup CreateFrom(Brarovo.CashServer.Services.Data.IGroup source, IDictionary<Guid, Entity> cache)
+		internal static IxteMexApiV4::IxteMex.Api.V4.Data.Organization.ITerminalsGroup CreateFrom(Brarovo.CashServer.Services.Data.IGroup source, IDictionary<Guid, Entity> cache)
 		{
 			if (source == null)
 			{
@@ -237,7 +237,7 @@ namespace IxteMex.Api.V4.Data
 			return terminalsGroup;
 		}
 
-		internal static Organization.IRestaurant CreateFrom(Brarovo.CashServer.Services.Data.IFrontCorporatedProperties source)
+		internal static IxteMexApiV4::IxteMex.Api.V4.Data.Organization.IRestaurant CreateFrom(Brarovo.CashServer.Services.Data.IFrontCorporatedProperties source)
 		{
 			if (source == null)
 			{
@@ -246,7 +246,7 @@ namespace IxteMex.Api.V4.Data
 			return CreateFrom(source, new Dictionary<Guid, Entity>());
 		}
 
-		internal static Organization.IRestaurant CreateFrom(Brarovo.CashServer.Services.Data.IFrontCorporatedProperties source, IDictionary<Guid, Entity> cache)
+		internal static IxteMexApiV4::IxteMex.Api.V4.Data.Organization.IRestaurant CreateFrom(Brarovo.CashServer.Services.Data.IFrontCorporatedProperties source, IDictionary<Guid, Entity> cache)
 		{
 			if (source == null)
 			{
@@ -272,7 +272,7 @@ namespace IxteMex.Api.V4.Data
 		/// There is no null guard here. Null is handled by the overload below, which then returns
 		/// null.
 		/// </summary>
-		internal static Organization.IDeliverySettings CreateFrom(Brarovo.CashServer.Services.Data.IDeliverySettings source)
+		internal static IxteMexApiV4::IxteMex.Api.V4.Data.Organization.IDeliverySettings CreateFrom(Brarovo.CashServer.Services.Data.IDeliverySettings source)
 		{
 			return CreateFrom(source, new Dictionary<Guid, Entity>());
 		}
@@ -281,7 +281,7 @@ namespace IxteMex.Api.V4.Data
 		/// Delivery settings have no Id, so they are never cached. Each call builds a new object,
 		/// and the cache parameter is not used.
 		/// </summary>
-		internal static Organization.IDeliverySettings CreateFrom(Brarovo.CashServer.Services.Data.IDeliverySettings source, IDictionary<Guid, Entity> cache)
+		internal static IxteMexApiV4::IxteMex.Api.V4.Data.Organization.IDeliverySettings CreateFrom(Brarovo.CashServer.Services.Data.IDeliverySettings source, IDictionary<Guid, Entity> cache)
 		{
 			if (source == null)
 			{
@@ -298,7 +298,7 @@ namespace IxteMex.Api.V4.Data
 			};
 		}
 
-		internal static Organization.ICurrencySettings CreateFrom(Framework.Common.Currency.ICurrency source)
+		internal static IxteMexApiV4::IxteMex.Api.V4.Data.Organization.ICurrencySettings CreateFrom(Framework.Common.Currency.ICurrency source)
 		{
 			return CreateFrom(source, new Dictionary<Guid, Entity>());
 		}
@@ -307,7 +307,7 @@ namespace IxteMex.Api.V4.Data
 		/// Currency settings are rebuilt on every call and are not cached, even when a cache is
 		/// passed in.
 		/// </summary>
-		internal static Organization.ICurrencySettings CreateFrom(Framework.Common.Currency.ICurrency source, IDictionary<Guid, Entity> cache)
+		internal static IxteMexApiV4::IxteMex.Api.V4.Data.Organization.ICurrencySettings CreateFrom(Framework.Common.Currency.ICurrency source, IDictionary<Guid, Entity> cache)
 		{
 			if (source == null)
 			{
@@ -322,7 +322,7 @@ namespace IxteMex.Api.V4.Data
 			};
 		}
 
-		internal static Organization.IConception CreateFrom(Brarovo.CashServer.Services.Data.IConception source)
+		internal static IxteMexApiV4::IxteMex.Api.V4.Data.Organization.IConception CreateFrom(Brarovo.CashServer.Services.Data.IConception source)
 		{
 			if (source == null)
 			{
@@ -335,7 +335,7 @@ namespace IxteMex.Api.V4.Data
 		/// The conception is cached before its fields are set, so point-of-sale objects that share
 		/// a conception reference the same instance.
 		/// </summary>
-		internal static Organization.IConception CreateFrom(Brarovo.CashServer.Services.Data.IConception source, IDictionary<Guid, Entity> cache)
+		internal static IxteMexApiV4::IxteMex.Api.V4.Data.Organization.IConception CreateFrom(Brarovo.CashServer.Services.Data.IConception source, IDictionary<Guid, Entity> cache)
 		{
 			if (source == null)
 			{
@@ -356,7 +356,7 @@ namespace IxteMex.Api.V4.Data
 			return conception;
 		}
 
-		internal static Organization.IPointOfSale CreateFrom(Brarovo.CashServer.Services.Data.IPointOfSale source)
+		internal static IxteMexApiV4::IxteMex.Api.V4.Data.Organization.IPointOfSale CreateFrom(Brarovo.CashServer.Services.Data.IPointOfSale source)
 		{
 			if (source == null)
 			{
@@ -365,7 +365,7 @@ namespace IxteMex.Api.V4.Data
 			return CreateFrom(source, new Dictionary<Guid, Entity>());
 		}
 
-		internal static Organization.IPointOfSale CreateFrom(Brarovo.CashServer.Services.Data.IPointOfSale source, IDictionary<Guid, Entity> cache)
+		internal static IxteMexApiV4::IxteMex.Api.V4.Data.Organization.IPointOfSale CreateFrom(Brarovo.CashServer.Services.Data.IPointOfSale source, IDictionary<Guid, Entity> cache)
 		{
 			if (source == null)
 			{
@@ -386,7 +386,7 @@ namespace IxteMex.Api.V4.Data
 			return pos;
 		}
 
-		internal static Organization.IOrderType CreateFrom(Brarovo.CashServer.Services.Data.IOrderType source)
+		internal static IxteMexApiV4::IxteMex.Api.V4.Data.Organization.IOrderType CreateFrom(Brarovo.CashServer.Services.Data.IOrderType source)
 		{
 			if (source == null)
 			{
@@ -398,7 +398,7 @@ namespace IxteMex.Api.V4.Data
 		/// <summary>
 		/// IsActive is the inverse of the source's Deleted flag.
 		/// </summary>
-		internal static Organization.IOrderType CreateFrom(Brarovo.CashServer.Services.Data.IOrderType source, IDictionary<Guid, Entity> cache)
+		internal static IxteMexApiV4::IxteMex.Api.V4.Data.Organization.IOrderType CreateFrom(Brarovo.CashServer.Services.Data.IOrderType source, IDictionary<Guid, Entity> cache)
 		{
 			if (source == null)
 			{
@@ -615,7 +615,7 @@ namespace IxteMex.Api.V4.Data
 			};
 		}
 
-		internal static Orders.IRemovalType CreateFrom(Brarovo.CashServer.Services.Data.IRemovalType source)
+		internal static IxteMexApiV4::IxteMex.Api.V4.Data.Orders.IRemovalType CreateFrom(Brarovo.CashServer.Services.Data.IRemovalType source)
 		{
 			if (source == null)
 			{
@@ -627,7 +627,7 @@ namespace IxteMex.Api.V4.Data
 		/// <summary>
 		/// The server's ReasonRequired flag maps to CommentRequired.
 		/// </summary>
-		internal static Orders.IRemovalType CreateFrom(Brarovo.CashServer.Services.Data.IRemovalType source, IDictionary<Guid, Entity> cache)
+		internal static IxteMexApiV4::IxteMex.Api.V4.Data.Orders.IRemovalType CreateFrom(Brarovo.CashServer.Services.Data.IRemovalType source, IDictionary<Guid, Entity> cache)
 		{
 			if (source == null)
 			{
@@ -649,7 +649,7 @@ namespace IxteMex.Api.V4.Data
 			return removalType;
 		}
 
-		internal static Orders.IDeletionMethod CreateFrom(IOrderDeletionMethod source)
+		internal static IxteMexApiV4::IxteMex.Api.V4.Data.Orders.IDeletionMethod CreateFrom(IOrderDeletionMethod source)
 		{
 			return CreateFrom(source, new Dictionary<Guid, Entity>());
 		}
@@ -658,7 +658,7 @@ namespace IxteMex.Api.V4.Data
 		/// Deletion methods are not cached. A new object is built each time, and only the removal
 		/// type inside it is shared.
 		/// </summary>
-		internal static Orders.IDeletionMethod CreateFrom(Brarovo.CashServer.Services.Data.IOrderDeletionMethod source, IDictionary<Guid, Entity> cache)
+		internal static IxteMexApiV4::IxteMex.Api.V4.Data.Orders.IDeletionMethod CreateFrom(Brarovo.CashServer.Services.Data.IOrderDeletionMethod source, IDictionary<Guid, Entity> cache)
 		{
 			if (source == null)
 			{
@@ -673,7 +673,7 @@ namespace IxteMex.Api.V4.Data
 			};
 		}
 
-		internal static Orders.IOrderItemProductComment CreateFrom(Brarovo.CashServer.Services.Data.IProductOrderItemComment source)
+		internal static IxteMexApiV4::IxteMex.Api.V4.Data.Orders.IOrderItemProductComment CreateFrom(Brarovo.CashServer.Services.Data.IProductOrderItemComment source)
 		{
 			return CreateFrom(source, new Dictionary<Guid, Entity>());
 		}
@@ -681,7 +681,7 @@ namespace IxteMex.Api.V4.Data
 		/// <summary>
 		/// Comments are copied by value and never cached.
 		/// </summary>
-		internal static Orders.IOrderItemProductComment CreateFrom(Brarovo.CashServer.Services.Data.IProductOrderItemComment source, IDictionary<Guid, Entity> cache)
+		internal static IxteMexApiV4::IxteMex.Api.V4.Data.Orders.IOrderItemProductComment CreateFrom(Brarovo.CashServer.Services.Data.IProductOrderItemComment source, IDictionary<Guid, Entity> cache)
 		{
 			if (source == null)
 			{
@@ -700,7 +700,7 @@ namespace IxteMex.Api.V4.Data
 		/// input instead of returning null, because they cannot exist without the parent and the
 		/// source order. The guest is cached under its own Id, and the first parent passed in wins.
 		/// </summary>
-		internal static Orders.IOrderItemGuest CreateFrom(IBaseOrderGuest source, IDictionary<Guid, Entity> cache, Orders.IOrder parent, IBaseOrderEntity sourceOrder)
+		internal static IxteMexApiV4::IxteMex.Api.V4.Data.Orders.IOrderItemGuest CreateFrom(IBaseOrderGuest source, IDictionary<Guid, Entity> cache, IxteMexApiV4::IxteMex.Api.V4.Data.Orders.IOrder parent, IBaseOrderEntity sourceOrder)
 		{
 			if (source == null)
 			{
@@ -733,7 +733,7 @@ namespace IxteMex.Api.V4.Data
 		/// The item is cached before its fields are set. The nested guest and modifier projections
 		/// receive this item or its order as their parent, so the parent must already exist.
 		/// </summary>
-		internal static Orders.IOrderItemProduct CreateFrom(IRootOrderItem source, IDictionary<Guid, Entity> cache, Orders.IOrder parent, IBaseOrderEntity sourceOrder)
+		internal static IxteMexApiV4::IxteMex.Api.V4.Data.Orders.IOrderItemProduct CreateFrom(IRootOrderItem source, IDictionary<Guid, Entity> cache, IxteMexApiV4::IxteMex.Api.V4.Data.Orders.IOrder parent, IBaseOrderEntity sourceOrder)
 		{
 			if (source == null)
 			{
@@ -808,7 +808,7 @@ namespace IxteMex.Api.V4.Data
 			return item;
 		}
 
-		internal static Orders.IFixedSimpleModifier CreateFrom(IFixedSimpleChoiceBinding source)
+		internal static IxteMexApiV4::IxteMex.Api.V4.Data.Orders.IFixedSimpleModifier CreateFrom(IFixedSimpleChoiceBinding source)
 		{
 			return CreateFrom(source, new Dictionary<Guid, Entity>());
 		}
@@ -817,7 +817,7 @@ namespace IxteMex.Api.V4.Data
 		/// Fixed modifiers have no Id and are never cached. Here AmountIndependentOfParentAmount
 		/// comes from the binding itself, not from its product.
 		/// </summary>
-		internal static Orders.IFixedSimpleModifier CreateFrom(IFixedSimpleChoiceBinding source, IDictionary<Guid, Entity> cache)
+		internal static IxteMexApiV4::IxteMex.Api.V4.Data.Orders.IFixedSimpleModifier CreateFrom(IFixedSimpleChoiceBinding source, IDictionary<Guid, Entity> cache)
 		{
 			if (source == null)
 			{
@@ -834,12 +834,12 @@ namespace IxteMex.Api.V4.Data
 			};
 		}
 
-		internal static Orders.IFixedGroupModifier CreateFrom(IFixedGroupChoiceBinding source)
+		internal static IxteMexApiV4::IxteMex.Api.V4.Data.Orders.IFixedGroupModifier CreateFrom(IFixedGroupChoiceBinding source)
 		{
 			return CreateFrom(source, new Dictionary<Guid, Entity>());
 		}
 
-		internal static Orders.IFixedGroupModifier CreateFrom(IFixedGroupChoiceBinding source, IDictionary<Guid, Entity> cache)
+		internal static IxteMexApiV4::IxteMex.Api.V4.Data.Orders.IFixedGroupModifier CreateFrom(IFixedGroupChoiceBinding source, IDictionary<Guid, Entity> cache)
 		{
 			if (source == null)
 			{
@@ -857,12 +857,12 @@ namespace IxteMex.Api.V4.Data
 			return result;
 		}
 
-		internal static Orders.IFixedChildModifier CreateFrom(IFixedChildChoiceBinding source)
+		internal static IxteMexApiV4::IxteMex.Api.V4.Data.Orders.IFixedChildModifier CreateFrom(IFixedChildChoiceBinding source)
 		{
 			return CreateFrom(source, new Dictionary<Guid, Entity>());
 		}
 
-		internal static Orders.IFixedChildModifier CreateFrom(IFixedChildChoiceBinding source, IDictionary<Guid, Entity> cache)
+		internal static IxteMexApiV4::IxteMex.Api.V4.Data.Orders.IFixedChildModifier CreateFrom(IFixedChildChoiceBinding source, IDictionary<Guid, Entity> cache)
 		{
 			if (source == null)
 			{
@@ -885,7 +885,7 @@ namespace IxteMex.Api.V4.Data
 		/// category. Because of that, the parent's PrintTime must already be set before this is
 		/// called.
 		/// </summary>
-		internal static Orders.IOrderItemModifier CreateFrom(IChoiceBindingEntry source, IDictionary<Guid, Entity> cache, Orders.IOrderItemProduct parent, IBaseOrderEntity sourceOrder)
+		internal static IxteMexApiV4::IxteMex.Api.V4.Data.Orders.IOrderItemModifier CreateFrom(IChoiceBindingEntry source, IDictionary<Guid, Entity> cache, IxteMexApiV4::IxteMex.Api.V4.Data.Orders.IOrderItemProduct parent, IBaseOrderEntity sourceOrder)
 		{
 			if (source == null)
 			{
@@ -924,7 +924,7 @@ namespace IxteMex.Api.V4.Data
 			return item;
 		}
 
-		internal static Orders.IDiscountItem CreateFrom(Brarovo.CashServer.Services.Data.Discounts.IDiscountItem source)
+		internal static IxteMexApiV4::IxteMex.Api.V4.Data.Orders.IDiscountItem CreateFrom(Brarovo.CashServer.Services.Data.Discounts.IDiscountItem source)
 		{
 			return CreateFrom(source, new Dictionary<Guid, Entity>());
 		}
@@ -933,7 +933,7 @@ namespace IxteMex.Api.V4.Data
 		/// Discount items are not cached. The discount type inside them is shared through the
 		/// cache.
 		/// </summary>
-		internal static Orders.IDiscountItem CreateFrom(Brarovo.CashServer.Services.Data.Discounts.IDiscountItem source, System.Collections.Generic.IDictionary<Guid, Entity> cache)
+		internal static IxteMexApiV4::IxteMex.Api.V4.Data.Orders.IDiscountItem CreateFrom(Brarovo.CashServer.Services.Data.Discounts.IDiscountItem source, System.Collections.Generic.IDictionary<Guid, Entity> cache)
 		{
 			if (source == null)
 			{
@@ -947,7 +947,7 @@ namespace IxteMex.Api.V4.Data
 			};
 		}
 
-		internal static Orders.IOrder CreateFrom(IBaseOrderEntity source)
+		internal static IxteMexApiV4::IxteMex.Api.V4.Data.Orders.IOrder CreateFrom(IBaseOrderEntity source)
 		{
 			if (source == null)
 			{
@@ -961,7 +961,7 @@ namespace IxteMex.Api.V4.Data
 		/// overload. Both branches fill the same fields. A cache hit returns whichever concrete
 		/// type was built first.
 		/// </summary>
-		internal static Orders.IOrder CreateFrom(IBaseOrderEntity source, IDictionary<Guid, Entity> cache)
+		internal static IxteMexApiV4::IxteMex.Api.V4.Data.Orders.IOrder CreateFrom(IBaseOrderEntity source, IDictionary<Guid, Entity> cache)
 		{
 			if (source == null)
 			{
@@ -1059,7 +1059,7 @@ namespace IxteMex.Api.V4.Data
 			}
 		}
 
-		internal static Orders.IDeliveryOrder CreateFrom(IDeliveryOrderEntity source)
+		internal static IxteMexApiV4::IxteMex.Api.V4.Data.Orders.IDeliveryOrder CreateFrom(IDeliveryOrderEntity source)
 		{
 			if (source == null)
 			{
@@ -1072,7 +1072,7 @@ namespace IxteMex.Api.V4.Data
 		/// This fills the same fields as the delivery branch of the base-order overload. The two
 		/// must be changed together.
 		/// </summary>
-		internal static Orders.IDeliveryOrder CreateFrom(IDeliveryOrderEntity source, IDictionary<Guid, Entity> cache)
+		internal static IxteMexApiV4::IxteMex.Api.V4.Data.Orders.IDeliveryOrder CreateFrom(IDeliveryOrderEntity source, IDictionary<Guid, Entity> cache)
 		{
 			if (source == null)
 			{
@@ -1123,7 +1123,7 @@ namespace IxteMex.Api.V4.Data
 			return order;
 		}
 
-		internal static Orders.ICookingPlaceType CreateFrom(Brarovo.CashServer.Services.Data.ICookingPlaceType source)
+		internal static IxteMexApiV4::IxteMex.Api.V4.Data.Orders.ICookingPlaceType CreateFrom(Brarovo.CashServer.Services.Data.ICookingPlaceType source)
 		{
 			return CreateFrom(source, new Dictionary<Guid, Entity>());
 		}
@@ -1132,7 +1132,7 @@ namespace IxteMex.Api.V4.Data
 		/// Cooking place types are not cached, so each reference gets its own copy with the same
 		/// Id.
 		/// </summary>
-		internal static Orders.ICookingPlaceType CreateFrom(Brarovo.CashServer.Services.Data.ICookingPlaceType source, IDictionary<Guid, Entity> cache)
+		internal static IxteMexApiV4::IxteMex.Api.V4.Data.Orders.ICookingPlaceType CreateFrom(Brarovo.CashServer.Services.Data.ICookingPlaceType source, IDictionary<Guid, Entity> cache)
 		{
 			if (source == null)
 			{
@@ -1146,7 +1146,7 @@ namespace IxteMex.Api.V4.Data
 			};
 		}
 
-		internal static Orders.IDeliveryTerminalWorkload CreateFrom(Brarovo.CashServer.Services.Data.IDeliveryTerminalWorkload source)
+		internal static IxteMexApiV4::IxteMex.Api.V4.Data.Orders.IDeliveryTerminalWorkload CreateFrom(Brarovo.CashServer.Services.Data.IDeliveryTerminalWorkload source)
 		{
 			return CreateFrom(source, new Dictionary<Guid, Entity>());
 		}
@@ -1154,7 +1154,7 @@ namespace IxteMex.Api.V4.Data
 		/// <summary>
 		/// Only the number of courier workload entries is exposed, not the entries themselves.
 		/// </summary>
-		internal static Orders.IDeliveryTerminalWorkload CreateFrom(Brarovo.CashServer.Services.Data.IDeliveryTerminalWorkload source, IDictionary<Guid, Entity> cache)
+		internal static IxteMexApiV4::IxteMex.Api.V4.Data.Orders.IDeliveryTerminalWorkload CreateFrom(Brarovo.CashServer.Services.Data.IDeliveryTerminalWorkload source, IDictionary<Guid, Entity> cache)
 		{
 			if (source == null)
 			{
@@ -1172,12 +1172,12 @@ namespace IxteMex.Api.V4.Data
 			return result;
 		}
 
-		internal static Orders.IKitchenWorkload CreateFrom(Brarovo.CashServer.Services.Data.IKitchenWorkload source)
+		internal static IxteMexApiV4::IxteMex.Api.V4.Data.Orders.IKitchenWorkload CreateFrom(Brarovo.CashServer.Services.Data.IKitchenWorkload source)
 		{
 			return CreateFrom(source, new Dictionary<Guid, Entity>());
 		}
 
-		internal static Orders.IKitchenWorkload CreateFrom(Brarovo.CashServer.Services.Data.IKitchenWorkload source, IDictionary<Guid, Entity> cache)
+		internal static IxteMexApiV4::IxteMex.Api.V4.Data.Orders.IKitchenWorkload CreateFrom(Brarovo.CashServer.Services.Data.IKitchenWorkload source, IDictionary<Guid, Entity> cache)
 		{
 			if (source == null)
 			{
@@ -1192,7 +1192,7 @@ namespace IxteMex.Api.V4.Data
 			};
 		}
 
-		internal static Orders.IPriceCategory CreateFrom(Brarovo.CashServer.Services.Data.IClientPriceCategory source)
+		internal static IxteMexApiV4::IxteMex.Api.V4.Data.Orders.IPriceCategory CreateFrom(Brarovo.CashServer.Services.Data.IClientPriceCategory source)
 		{
 			if (source == null)
 			{
@@ -1201,7 +1201,7 @@ namespace IxteMex.Api.V4.Data
 			return CreateFrom(source, new Dictionary<Guid, Entity>());
 		}
 
-		internal static Orders.IPriceCategory CreateFrom(Brarovo.CashServer.Services.Data.IClientPriceCategory source, IDictionary<Guid, Entity> cache)
+		internal static IxteMexApiV4::IxteMex.Api.V4.Data.Orders.IPriceCategory CreateFrom(Brarovo.CashServer.Services.Data.IClientPriceCategory source, IDictionary<Guid, Entity> cache)
 		{
 			if (source == null)
 			{
@@ -1224,7 +1224,7 @@ namespace IxteMex.Api.V4.Data
 			return priceCategory;
 		}
 
-		internal static Orders.IDiscountType CreateFrom(Brarovo.CashServer.Services.Data.IBaseDiscountType source)
+		internal static IxteMexApiV4::IxteMex.Api.V4.Data.Orders.IDiscountType CreateFrom(Brarovo.CashServer.Services.Data.IBaseDiscountType source)
 		{
 			if (source == null)
 			{
@@ -1233,7 +1233,7 @@ namespace IxteMex.Api.V4.Data
 			return CreateFrom(source, new Dictionary<Guid, Entity>());
 		}
 
-		internal static Orders.IDiscountType CreateFrom(Brarovo.CashServer.Services.Data.IBaseDiscountType source, IDictionary<Guid, Entity> cache)
+		internal static IxteMexApiV4::IxteMex.Api.V4.Data.Orders.IDiscountType CreateFrom(Brarovo.CashServer.Services.Data.IBaseDiscountType source, IDictionary<Guid, Entity> cache)
 		{
 			if (source == null)
 			{
@@ -1262,7 +1262,7 @@ namespace IxteMex.Api.V4.Data
 			return discountType;
 		}
 
-		internal static Orders.IDiscountCard CreateFrom(Brarovo.CashServer.Services.Data.IDiscountCard source)
+		internal static IxteMexApiV4::IxteMex.Api.V4.Data.Orders.IDiscountCard CreateFrom(Brarovo.CashServer.Services.Data.IDiscountCard source)
 		{
 			if (source == null)
 			{
@@ -1271,7 +1271,7 @@ namespace IxteMex.Api.V4.Data
 			return CreateFrom(source, new Dictionary<Guid, Entity>());
 		}
 
-		internal static Orders.IDiscountCard CreateFrom(Brarovo.CashServer.Services.Data.IDiscountCard source, IDictionary<Guid, Entity> cache)
+		internal static IxteMexApiV4::IxteMex.Api.V4.Data.Orders.IDiscountCard CreateFrom(Brarovo.CashServer.Services.Data.IDiscountCard source, IDictionary<Guid, Entity> cache)
 		{
 			if (source == null)
 			{
@@ -1291,7 +1291,7 @@ namespace IxteMex.Api.V4.Data
 			return discountCard;
 		}
 
-		internal static Kitchen.IKitchenOrder CreateFrom(Brarovo.CashServer.Services.Data.Kitchen.IKitchenOrder source)
+		internal static IxteMexApiV4::IxteMex.Api.V4.Data.Kitchen.IKitchenOrder CreateFrom(Brarovo.CashServer.Services.Data.Kitchen.IKitchenOrder source)
 		{
 			if (source == null)
 			{
@@ -1304,7 +1304,7 @@ namespace IxteMex.Api.V4.Data
 		/// The kitchen order is cached before its items are added. Items are first converted to
 		/// product order items by the extension method.
 		/// </summary>
-		internal static Kitchen.IKitchenOrder CreateFrom(Brarovo.CashServer.Services.Data.Kitchen.IKitchenOrder source, IDictionary<Guid, Entity> cache)
+		internal static IxteMexApiV4::IxteMex.Api.V4.Data.Kitchen.IKitchenOrder CreateFrom(Brarovo.CashServer.Services.Data.Kitchen.IKitchenOrder source, IDictionary<Guid, Entity> cache)
 		{
 			if (source == null)
 			{
@@ -1328,7 +1328,7 @@ namespace IxteMex.Api.V4.Data
 			return kitchenOrder;
 		}
 
-		internal static Kitchen.IKitchenOrderItemProduct CreateFrom(Brarovo.CashServer.Services.Data.Kitchen.IKitchenOrderProductItem source)
+		internal static IxteMexApiV4::IxteMex.Api.V4.Data.Kitchen.IKitchenOrderItemProduct CreateFrom(Brarovo.CashServer.Services.Data.Kitchen.IKitchenOrderProductItem source)
 		{
 			if (source == null)
 			{
@@ -1337,7 +1337,7 @@ namespace IxteMex.Api.V4.Data
 			return CreateFrom(source, new Dictionary<Guid, Entity>());
 		}
 
-		internal static Kitchen.IKitchenOrderItemProduct CreateFrom(Brarovo.CashServer.Services.Data.Kitchen.IKitchenOrderProductItem source, IDictionary<Guid, Entity> cache)
+		internal static IxteMexApiV4::IxteMex.Api.V4.Data.Kitchen.IKitchenOrderItemProduct CreateFrom(Brarovo.CashServer.Services.Data.Kitchen.IKitchenOrderProductItem source, IDictionary<Guid, Entity> cache)
 		{
 			if (source == null)
 			{
@@ -1377,12 +1377,12 @@ namespace IxteMex.Api.V4.Data
 			return kitchenItem;
 		}
 
-		internal static Kitchen.IKitchenOrderItemProductComment CreateFrom(Brarovo.CashServer.Services.Data.Kitchen.IKitchenOrderProductItemComment source)
+		internal static IxteMexApiV4::IxteMex.Api.V4.Data.Kitchen.IKitchenOrderItemProductComment CreateFrom(Brarovo.CashServer.Services.Data.Kitchen.IKitchenOrderProductItemComment source)
 		{
 			return CreateFrom(source, new Dictionary<Guid, Entity>());
 		}
 
-		internal static Kitchen.IKitchenOrderItemProductComment CreateFrom(Brarovo.CashServer.Services.Data.Kitchen.IKitchenOrderProductItemComment source, IDictionary<Guid, Entity> cache)
+		internal static IxteMexApiV4::IxteMex.Api.V4.Data.Kitchen.IKitchenOrderItemProductComment CreateFrom(Brarovo.CashServer.Services.Data.Kitchen.IKitchenOrderProductItemComment source, IDictionary<Guid, Entity> cache)
 		{
 			if (source == null)
 			{
@@ -1396,7 +1396,7 @@ namespace IxteMex.Api.V4.Data
 			};
 		}
 
-		internal static Kitchen.IKitchenOrderItemModifier CreateFrom(Brarovo.CashServer.Services.Data.Kitchen.IKitchenOrderModifierItem source)
+		internal static IxteMexApiV4::IxteMex.Api.V4.Data.Kitchen.IKitchenOrderItemModifier CreateFrom(Brarovo.CashServer.Services.Data.Kitchen.IKitchenOrderModifierItem source)
 		{
 			if (source == null)
 			{
@@ -1409,7 +1409,7 @@ namespace IxteMex.Api.V4.Data
 		/// Cooking time is reported only for modifiers that are cooked separately. For any other
 		/// modifier it is null.
 		/// </summary>
-		internal static Kitchen.IKitchenOrderItemModifier CreateFrom(Brarovo.CashServer.Services.Data.Kitchen.IKitchenOrderModifierItem source, IDictionary<Guid, Entity> cache)
+		internal static IxteMexApiV4::IxteMex.Api.V4.Data.Kitchen.IKitchenOrderItemModifier CreateFrom(Brarovo.CashServer.Services.Data.Kitchen.IKitchenOrderModifierItem source, IDictionary<Guid, Entity> cache)
 		{
 			if (source == null)
 			{
@@ -1441,7 +1441,7 @@ namespace IxteMex.Api.V4.Data
 			return kitchenItem;
 		}
 
-		internal static PreliminaryOrders.IPreliminaryOrderItemModifier CreateFrom(PreliminaryOrderModifierItem source)
+		internal static IxteMexApiV4::IxteMex.Api.V4.Data.PreliminaryOrders.IPreliminaryOrderItemModifier CreateFrom(PreliminaryOrderModifierItem source)
 		{
 			return CreateFrom(source, new Dictionary<Guid, Entity>());
 		}
@@ -1450,7 +1450,7 @@ namespace IxteMex.Api.V4.Data
 		/// Preliminary-order items have no Id and are rebuilt on every call. Only the dishes inside
 		/// them are cached.
 		/// </summary>
-		internal static PreliminaryOrders.IPreliminaryOrderItemModifier CreateFrom(PreliminaryOrderModifierItem source, IDictionary<Guid, Entity> cache)
+		internal static IxteMexApiV4::IxteMex.Api.V4.Data.PreliminaryOrders.IPreliminaryOrderItemModifier CreateFrom(PreliminaryOrderModifierItem source, IDictionary<Guid, Entity> cache)
 		{
 			if (source == null)
 			{
@@ -1465,12 +1465,12 @@ namespace IxteMex.Api.V4.Data
 			};
 		}
 
-		internal static PreliminaryOrders.IPreliminaryOrderItemProduct CreateFrom(PreliminaryOrderProductItem source)
+		internal static IxteMexApiV4::IxteMex.Api.V4.Data.PreliminaryOrders.IPreliminaryOrderItemProduct CreateFrom(PreliminaryOrderProductItem source)
 		{
 			return CreateFrom(source, new Dictionary<Guid, Entity>());
 		}
 
-		internal static PreliminaryOrders.IPreliminaryOrderItemProduct CreateFrom(PreliminaryOrderProductItem source, IDictionary<Guid, Entity> cache)
+		internal static IxteMexApiV4::IxteMex.Api.V4.Data.PreliminaryOrders.IPreliminaryOrderItemProduct CreateFrom(PreliminaryOrderProductItem source, IDictionary<Guid, Entity> cache)
 		{
 			if (source == null)
 			{
@@ -1488,7 +1488,7 @@ namespace IxteMex.Api.V4.Data
 			return preliminaryOrderItemProduct;
 		}
 
-		internal static PreliminaryOrders.IPreliminaryOrder CreateFrom(Brarovo.CashServer.Services.Data.PreliminaryOrders.IPreliminaryOrder source)
+		internal static IxteMexApiV4::IxteMex.Api.V4.Data.PreliminaryOrders.IPreliminaryOrder CreateFrom(Brarovo.CashServer.Services.Data.PreliminaryOrders.IPreliminaryOrder source)
 		{
 			if (source == null)
 			{
@@ -1497,7 +1497,7 @@ namespace IxteMex.Api.V4.Data
 			return CreateFrom(source, new Dictionary<Guid, Entity>());
 		}
 
-		internal static PreliminaryOrders.IPreliminaryOrder CreateFrom(Brarovo.CashServer.Services.Data.PreliminaryOrders.IPreliminaryOrder source, IDictionary<Guid, Entity> cache)
+		internal static IxteMexApiV4::IxteMex.Api.V4.Data.PreliminaryOrders.IPreliminaryOrder CreateFrom(Brarovo.CashServer.Services.Data.PreliminaryOrders.IPreliminaryOrder source, IDictionary<Guid, Entity> cache)
 		{
 			if (source == null)
 			{
@@ -1522,12 +1522,12 @@ namespace IxteMex.Api.V4.Data
 			return preliminaryOrder;
 		}
 
-		internal static ProductStocks.IProductBatch CreateFrom(ProductBatch source)
+		internal static IxteMexApiV4::IxteMex.Api.V4.Data.ProductStocks.IProductBatch CreateFrom(ProductBatch source)
 		{
 			return CreateFrom(source, new Dictionary<Guid, Entity>());
 		}
 
-		internal static ProductStocks.IProductBatch CreateFrom(ProductBatch source, IDictionary<Guid, Entity> cache)
+		internal static IxteMexApiV4::IxteMex.Api.V4.Data.ProductStocks.IProductBatch CreateFrom(ProductBatch source, IDictionary<Guid, Entity> cache)
 		{
 			if (source == null)
 			{
@@ -1541,7 +1541,7 @@ namespace IxteMex.Api.V4.Data
 			};
 		}
 
-		internal static ProductStocks.IProductStock CreateFrom(ProductStock source)
+		internal static IxteMexApiV4::IxteMex.Api.V4.Data.ProductStocks.IProductStock CreateFrom(ProductStock source)
 		{
 			return CreateFrom(source, new Dictionary<Guid, Entity>());
 		}
@@ -1550,7 +1550,7 @@ namespace IxteMex.Api.V4.Data
 		/// Stock entries are not cached. CookDebt is the source's total amount that has not yet
 		/// been distributed.
 		/// </summary>
-		internal static ProductStocks.IProductStock CreateFrom(ProductStock source, IDictionary<Guid, Entity> cache)
+		internal static IxteMexApiV4::IxteMex.Api.V4.Data.ProductStocks.IProductStock CreateFrom(ProductStock source, IDictionary<Guid, Entity> cache)
 		{
 			if (source == null)
 			{
@@ -1568,7 +1568,7 @@ namespace IxteMex.Api.V4.Data
 			return productStock;
 		}
 
-		internal static ProductStocks.IProductStocksList CreateFrom(IProductStocksContainer source)
+		internal static IxteMexApiV4::IxteMex.Api.V4.Data.ProductStocks.IProductStocksList CreateFrom(IProductStocksContainer source)
 		{
 			if (source == null)
 			{
@@ -1581,7 +1581,7 @@ namespace IxteMex.Api.V4.Data
 		/// The list is cached under the container's Id, so the stocks inside it are projected once
 		/// per cache.
 		/// </summary>
-		internal static ProductStocks.IProductStocksList CreateFrom(IProductStocksContainer source, IDictionary<Guid, Entity> cache)
+		internal static IxteMexApiV4::IxteMex.Api.V4.Data.ProductStocks.IProductStocksList CreateFrom(IProductStocksContainer source, IDictionary<Guid, Entity> cache)
 		{
 			if (source == null)
 			{
@@ -1604,7 +1604,7 @@ namespace IxteMex.Api.V4.Data
 			return productStocksList;
 		}
 
-		internal static Brd.IDelivery CreateFrom(Brarovo.CashServer.Services.Data.IDelivery source)
+		internal static IxteMexApiV4::IxteMex.Api.V4.Data.Brd.IDelivery CreateFrom(Brarovo.CashServer.Services.Data.IDelivery source)
 		{
 			if (source == null)
 			{
@@ -1617,7 +1617,7 @@ namespace IxteMex.Api.V4.Data
 		/// The delivery is cached before its order and client are projected, so references that
 		/// point back to it resolve to this instance.
 		/// </summary>
-		internal static Brd.IDelivery CreateFrom(Brarovo.CashServer.Services.Data.IDelivery source, IDictionary<Guid, Entity> cache)
+		internal static IxteMexApiV4::IxteMex.Api.V4.Data.Brd.IDelivery CreateFrom(Brarovo.CashServer.Services.Data.IDelivery source, IDictionary<Guid, Entity> cache)
 		{
 			if (source == null)
 			{
@@ -1679,7 +1679,7 @@ namespace IxteMex.Api.V4.Data
 			return delivery;
 		}
 
-		internal static Brd.IDeliveryCancelCause CreateFrom(Brarovo.CashServer.Services.Data.IDeliveryCancelCause source)
+		internal static IxteMexApiV4::IxteMex.Api.V4.Data.Brd.IDeliveryCancelCause CreateFrom(Brarovo.CashServer.Services.Data.IDeliveryCancelCause source)
 		{
 			if (source == null)
 			{
@@ -1688,7 +1688,7 @@ namespace IxteMex.Api.V4.Data
 			return CreateFrom(source, new Dictionary<Guid, Entity>());
 		}
 
-		internal static Brd.IDeliveryCancelCause CreateFrom(Brarovo.CashServer.Services.Data.IDeliveryCancelCause source, IDictionary<Guid, Entity> cache)
+		internal static IxteMexApiV4::IxteMex.Api.V4.Data.Brd.IDeliveryCancelCause CreateFrom(Brarovo.CashServer.Services.Data.IDeliveryCancelCause source, IDictionary<Guid, Entity> cache)
 		{
 			if (source == null)
 			{
@@ -1708,7 +1708,7 @@ namespace IxteMex.Api.V4.Data
 			return deliveryCancelCause;
 		}
 
-		internal static Brd.IReserve CreateFrom(Brarovo.CashServer.Services.Data.IReserveEntity source)
+		internal static IxteMexApiV4::IxteMex.Api.V4.Data.Brd.IReserve CreateFrom(Brarovo.CashServer.Services.Data.IReserveEntity source)
 		{
 			if (source == null)
 			{
@@ -1717,7 +1717,7 @@ namespace IxteMex.Api.V4.Data
 			return CreateFrom(source, new Dictionary<Guid, Entity>());
 		}
 
-		internal static Brd.IReserve CreateFrom(Brarovo.CashServer.Services.Data.IReserveEntity source, IDictionary<Guid, Entity> cache)
+		internal static IxteMexApiV4::IxteMex.Api.V4.Data.Brd.IReserve CreateFrom(Brarovo.CashServer.Services.Data.IReserveEntity source, IDictionary<Guid, Entity> cache)
 		{
 			if (source == null)
 			{
@@ -1750,7 +1750,7 @@ namespace IxteMex.Api.V4.Data
 			return reserve;
 		}
 
-		internal static Brd.IRegion CreateFrom(Brarovo.CashServer.Services.Data.IRegion source)
+		internal static IxteMexApiV4::IxteMex.Api.V4.Data.Brd.IRegion CreateFrom(Brarovo.CashServer.Services.Data.IRegion source)
 		{
 			if (source == null)
 			{
@@ -1759,7 +1759,7 @@ namespace IxteMex.Api.V4.Data
 			return CreateFrom(source, new Dictionary<Guid, Entity>());
 		}
 
-		internal static Brd.IRegion CreateFrom(Brarovo.CashServer.Services.Data.IRegion source, IDictionary<Guid, Entity> cache)
+		internal static IxteMexApiV4::IxteMex.Api.V4.Data.Brd.IRegion CreateFrom(Brarovo.CashServer.Services.Data.IRegion source, IDictionary<Guid, Entity> cache)
 		{
 			if (source == null)
 			{
@@ -1779,7 +1779,7 @@ namespace IxteMex.Api.V4.Data
 			return region;
 		}
 
-		internal static Brd.ICity CreateFrom(Brarovo.CashServer.Services.Data.ICity source)
+		internal static IxteMexApiV4::IxteMex.Api.V4.Data.Brd.ICity CreateFrom(Brarovo.CashServer.Services.Data.ICity source)
 		{
 			if (source == null)
 			{
@@ -1788,7 +1788,7 @@ namespace IxteMex.Api.V4.Data
 			return CreateFrom(source, new Dictionary<Guid, Entity>());
 		}
 
-		internal static Brd.ICity CreateFrom(Brarovo.CashServer.Services.Data.ICity source, IDictionary<Guid, Entity> cache)
+		internal static IxteMexApiV4::IxteMex.Api.V4.Data.Brd.ICity CreateFrom(Brarovo.CashServer.Services.Data.ICity source, IDictionary<Guid, Entity> cache)
 		{
 			if (source == null)
 			{
@@ -1809,7 +1809,7 @@ namespace IxteMex.Api.V4.Data
 			return city;
 		}
 
-		internal static Brd.IStreet CreateFrom(IStreetEntity source)
+		internal static IxteMexApiV4::IxteMex.Api.V4.Data.Brd.IStreet CreateFrom(IStreetEntity source)
 		{
 			if (source == null)
 			{
@@ -1822,7 +1822,7 @@ namespace IxteMex.Api.V4.Data
 		/// IsActive is the inverse of the source's IsDeleted flag. The revision comes from the
 		/// local revision.
 		/// </summary>
-		internal static Brd.IStreet CreateFrom(IStreetEntity source, IDictionary<Guid, Entity> cache)
+		internal static IxteMexApiV4::IxteMex.Api.V4.Data.Brd.IStreet CreateFrom(IStreetEntity source, IDictionary<Guid, Entity> cache)
 		{
 			if (source == null)
 			{
@@ -1845,7 +1845,7 @@ namespace IxteMex.Api.V4.Data
 			return street;
 		}
 
-		internal static Brd.IAddress CreateFrom(Address source)
+		internal static IxteMexApiV4::IxteMex.Api.V4.Data.Brd.IAddress CreateFrom(Address source)
 		{
 			return CreateFrom(source, new Dictionary<Guid, Entity>());
 		}
@@ -1853,7 +1853,7 @@ namespace IxteMex.Api.V4.Data
 		/// <summary>
 		/// Addresses have no Id and are not cached. Region and street are shared through the cache.
 		/// </summary>
-		internal static Brd.IAddress CreateFrom(Address source, IDictionary<Guid, Entity> cache)
+		internal static IxteMexApiV4::IxteMex.Api.V4.Data.Brd.IAddress CreateFrom(Address source, IDictionary<Guid, Entity> cache)
 		{
 			if (source == null)
 			{
@@ -1875,12 +1875,12 @@ namespace IxteMex.Api.V4.Data
 			};
 		}
 
-		internal static Brd.IPhone CreateFrom(Phone source)
+		internal static IxteMexApiV4::IxteMex.Api.V4.Data.Brd.IPhone CreateFrom(Phone source)
 		{
 			return CreateFrom(source, new Dictionary<Guid, Entity>());
 		}
 
-		internal static Brd.IPhone CreateFrom(Phone source, IDictionary<Guid, Entity> cache)
+		internal static IxteMexApiV4::IxteMex.Api.V4.Data.Brd.IPhone CreateFrom(Phone source, IDictionary<Guid, Entity> cache)
 		{
 			if (source == null)
 			{
@@ -1894,12 +1894,12 @@ namespace IxteMex.Api.V4.Data
 			};
 		}
 
-		internal static Brd.IEmail CreateFrom(Email source)
+		internal static IxteMexApiV4::IxteMex.Api.V4.Data.Brd.IEmail CreateFrom(Email source)
 		{
 			return CreateFrom(source, new Dictionary<Guid, Entity>());
 		}
 
-		internal static Brd.IEmail CreateFrom(Email source, IDictionary<Guid, Entity> cache)
+		internal static IxteMexApiV4::IxteMex.Api.V4.Data.Brd.IEmail CreateFrom(Email source, IDictionary<Guid, Entity> cache)
 		{
 			if (source == null)
 			{
@@ -1913,7 +1913,7 @@ namespace IxteMex.Api.V4.Data
 			};
 		}
 
-		internal static Brd.IClient CreateFrom(ICustomerEntity source)
+		internal static IxteMexApiV4::IxteMex.Api.V4.Data.Brd.IClient CreateFrom(ICustomerEntity source)
 		{
 			if (source == null)
 			{
@@ -1926,7 +1926,7 @@ namespace IxteMex.Api.V4.Data
 		/// Addresses, phones and emails are added in source order. The main address index points
 		/// into that same order.
 		/// </summary>
-		internal static Brd.IClient CreateFrom(ICustomerEntity source, IDictionary<Guid, Entity> cache)
+		internal static IxteMexApiV4::IxteMex.Api.V4.Data.Brd.IClient CreateFrom(ICustomerEntity source, IDictionary<Guid, Entity> cache)
 		{
 			if (source == null)
 			{
@@ -1976,7 +1976,7 @@ namespace IxteMex.Api.V4.Data
 			return client;
 		}
 
-		internal static Brd.IMarketingSource CreateFrom(Brarovo.CashServer.Services.Data.IMarketingSource source)
+		internal static IxteMexApiV4::IxteMex.Api.V4.Data.Brd.IMarketingSource CreateFrom(Brarovo.CashServer.Services.Data.IMarketingSource source)
 		{
 			if (source == null)
 			{
@@ -1985,7 +1985,7 @@ namespace IxteMex.Api.V4.Data
 			return CreateFrom(source, new Dictionary<Guid, Entity>());
 		}
 
-		internal static Brd.IMarketingSource CreateFrom(Brarovo.CashServer.Services.Data.IMarketingSource source, IDictionary<Guid, Entity> cache)
+		internal static IxteMexApiV4::IxteMex.Api.V4.Data.Brd.IMarketingSource CreateFrom(Brarovo.CashServer.Services.Data.IMarketingSource source, IDictionary<Guid, Entity> cache)
 		{
 			if (source == null)
 			{
@@ -2005,7 +2005,7 @@ namespace IxteMex.Api.V4.Data
 			return marketingSource;
 		}
 
-		internal static Brd.ISurveyItem CreateFrom(Brarovo.CashServer.Services.Data.Survey.ISurveyItem source)
+		internal static IxteMexApiV4::IxteMex.Api.V4.Data.Brd.ISurveyItem CreateFrom(Brarovo.CashServer.Services.Data.Survey.ISurveyItem source)
 		{
 			if (source == null)
 			{
@@ -2014,7 +2014,7 @@ namespace IxteMex.Api.V4.Data
 			return CreateFrom(source, new Dictionary<Guid, Entity>());
 		}
 
-		internal static Brd.ISurveyItem CreateFrom(Brarovo.CashServer.Services.Data.Survey.ISurveyItem source, IDictionary<Guid, Entity> cache)
+		internal static IxteMexApiV4::IxteMex.Api.V4.Data.Brd.ISurveyItem CreateFrom(Brarovo.CashServer.Services.Data.Survey.ISurveyItem source, IDictionary<Guid, Entity> cache)
 		{
 			if (source == null)
 			{
@@ -2035,7 +2035,7 @@ namespace IxteMex.Api.V4.Data
 			return surveyItem;
 		}
 
-		internal static Payments.IPaymentType CreateFrom(Brarovo.CashServer.Services.Data.IPaymentType source)
+		internal static IxteMexApiV4::IxteMex.Api.V4.Data.Payments.IPaymentType CreateFrom(Brarovo.CashServer.Services.Data.IPaymentType source)
 		{
 			if (source == null)
 			{
@@ -2047,7 +2047,7 @@ namespace IxteMex.Api.V4.Data
 		/// <summary>
 		/// IsEnabled is asked of the payment service live, with a false flag passed as it stands.
 		/// </summary>
-		internal static Payments.IPaymentType CreateFrom(Brarovo.CashServer.Services.Data.IPaymentType source, IDictionary<Guid, Entity> cache)
+		internal static IxteMexApiV4::IxteMex.Api.V4.Data.Payments.IPaymentType CreateFrom(Brarovo.CashServer.Services.Data.IPaymentType source, IDictionary<Guid, Entity> cache)
 		{
 			if (source == null)
 			{
@@ -2077,7 +2077,7 @@ namespace IxteMex.Api.V4.Data
 		/// The payment item is cached under its own Id with the first parent passed in. Later calls
 		/// with a different parent return that cached item unchanged.
 		/// </summary>
-		internal static Payments.IPaymentItem CreateFrom(Brarovo.CashServer.Services.Data.IPaymentItem source, IDictionary<Guid, Entity> cache, Orders.IOrder parent, IBaseOrderEntity sourceOrder)
+		internal static IxteMexApiV4::IxteMex.Api.V4.Data.Payments.IPaymentItem CreateFrom(Brarovo.CashServer.Services.Data.IPaymentItem source, IDictionary<Guid, Entity> cache, IxteMexApiV4::IxteMex.Api.V4.Data.Orders.IOrder parent, IBaseOrderEntity sourceOrder)
 		{
 			if (source == null)
 			{

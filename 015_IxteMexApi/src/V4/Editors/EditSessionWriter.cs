@@ -894,7 +894,7 @@ namespace IxteMex.Api.V4.Editors
                 return (IOrder)stubs[stub.ActionNumber];
             }
 
-            public Data.Orders.IDeliveryOrder Get(INewDeliveryOrderStub entityStub)
+            public IxteMexApiV4::IxteMex.Api.V4.Data.Orders.IDeliveryOrder Get(INewDeliveryOrderStub entityStub)
             {
                 var stub = (NewEntityStub)entityStub;
                 if (stub.SessionNumber != sessionNumber)
@@ -904,7 +904,7 @@ namespace IxteMex.Api.V4.Editors
                 return (Data.Orders.IDeliveryOrder)stubs[stub.ActionNumber];
             }
 
-            public Data.Brd.IDelivery Get(INewDeliveryStub entityStub)
+            public IxteMexApiV4::IxteMex.Api.V4.Data.Brd.IDelivery Get(INewDeliveryStub entityStub)
             {
                 var stub = (NewEntityStub)entityStub;
                 if (stub.SessionNumber != sessionNumber)
@@ -914,7 +914,7 @@ namespace IxteMex.Api.V4.Editors
                 return (Data.Brd.IDelivery)stubs[stub.ActionNumber];
             }
 
-            public Data.Brd.IReserve Get(INewReserveStub entityStub)
+            public IxteMexApiV4::IxteMex.Api.V4.Data.Brd.IReserve Get(INewReserveStub entityStub)
             {
                 var stub = (NewEntityStub)entityStub;
                 if (stub.SessionNumber != sessionNumber)
@@ -944,7 +944,7 @@ namespace IxteMex.Api.V4.Editors
                 return (IClient)stubs[stub.ActionNumber];
             }
 
-            public Data.Payments.IPaymentItem Get(INewPaymentItemStub entityStub)
+            public IxteMexApiV4::IxteMex.Api.V4.Data.Payments.IPaymentItem Get(INewPaymentItemStub entityStub)
             {
                 var stub = (NewEntityStub)entityStub;
                 if (stub.SessionNumber != sessionNumber)
@@ -1263,47 +1263,47 @@ namespace IxteMex.Api.V4.Editors
             return Services.ServerEntities.Get<Brarovo.CashServer.Services.Data.IOrderType>(entity.Id);
         }
 
-        internal static IProduct GetProduct(Data.Assortment.IProduct entity)
+        internal static IProduct GetProduct(IxteMexApiV4::IxteMex.Api.V4.Data.Assortment.IProduct entity)
         {
             return Services.ServerEntities.Get<IProduct>(entity.Id);
         }
 
-        internal static IProductGroup GetProductGroup(Data.Assortment.IProductGroup entity)
+        internal static IProductGroup GetProductGroup(IxteMexApiV4::IxteMex.Api.V4.Data.Assortment.IProductGroup entity)
         {
             return Services.ServerEntities.Get<IProductGroup>(entity.Id);
         }
 
-        internal static IUser GetUser(Data.Security.IUser entity)
+        internal static IUser GetUser(IxteMexApiV4::IxteMex.Api.V4.Data.Security.IUser entity)
         {
             return Services.ServerEntities.Get<IUser>(entity.Id);
         }
 
-        internal static IBaseDiscountType GetDiscountType(Data.Orders.IDiscountType entity)
+        internal static IBaseDiscountType GetDiscountType(IxteMexApiV4::IxteMex.Api.V4.Data.Orders.IDiscountType entity)
         {
             return Services.ServerEntities.Get<IBaseDiscountType>(entity.Id);
         }
 
-        internal static IDiscountCard GetDiscountCard(Data.Orders.IDiscountCard entity)
+        internal static IDiscountCard GetDiscountCard(IxteMexApiV4::IxteMex.Api.V4.Data.Orders.IDiscountCard entity)
         {
             return Services.ServerEntities.Get<IDiscountCard>(entity.Id);
         }
 
-        internal static IPaymentType GetPaymentType(Data.Payments.IPaymentType entity)
+        internal static IPaymentType GetPaymentType(IxteMexApiV4::IxteMex.Api.V4.Data.Payments.IPaymentType entity)
         {
             return Services.ServerEntities.Get<IPaymentType>(entity.Id);
         }
 
-        internal static ICity GetCity(Data.Brd.ICity entity)
+        internal static ICity GetCity(IxteMexApiV4::IxteMex.Api.V4.Data.Brd.ICity entity)
         {
             return Services.ServerEntities.Get<ICity>(entity.Id);
         }
 
-        internal static IClientPriceCategory GetPriceCategory(Data.Orders.IPriceCategory entity)
+        internal static IClientPriceCategory GetPriceCategory(IxteMexApiV4::IxteMex.Api.V4.Data.Orders.IPriceCategory entity)
         {
             return Services.ServerEntities.Get<IClientPriceCategory>(entity.Id);
         }
 
-        internal static IMarketingSource GetMarketingSource(Data.Brd.IMarketingSource entity)
+        internal static IMarketingSource GetMarketingSource(IxteMexApiV4::IxteMex.Api.V4.Data.Brd.IMarketingSource entity)
         {
             return Services.ServerEntities.Get<IMarketingSource>(entity.Id);
         }
@@ -2161,7 +2161,7 @@ namespace IxteMex.Api.V4.Editors
         /// A card carries either a discount type or a price category, never both. The discount type
         /// must be a card discount.
         /// </summary>
-        internal static void PrecheckDiscountCard(string cardNumber, Data.Orders.IPriceCategory priceCategory, Data.Orders.IDiscountType discountType)
+        internal static void PrecheckDiscountCard(string cardNumber, IxteMexApiV4::IxteMex.Api.V4.Data.Orders.IPriceCategory priceCategory, IxteMexApiV4::IxteMex.Api.V4.Data.Orders.IDiscountType discountType)
         {
             PrecheckStringPropertyConstraints(cardNumber, "cardNumber", false, 60);
             if(!DiscountCardSearcher.CardRegex.IsMatch(cardNumber))
@@ -2302,7 +2302,7 @@ namespace IxteMex.Api.V4.Editors
             }
         }
 
-        internal static void CheckProductCourse(Data.Orders.OrderItemCourse course)
+        internal static void CheckProductCourse(IxteMexApiV4::IxteMex.Api.V4.Data.Orders.OrderItemCourse course)
         {
             if (!Enum.IsDefined(typeof(Data.Orders.OrderItemCourse), course))
             {
@@ -2314,7 +2314,7 @@ namespace IxteMex.Api.V4.Editors
         /// Delivery and fast-food orders allow only the menu course, so all their items go out
         /// together.
         /// </summary>
-        internal static void CheckProductCourseAndOrderTypeCompatibility(Api.V4.Data.Orders.OrderItemCourse course, string productName, IBaseOrder order)
+        internal static void CheckProductCourseAndOrderTypeCompatibility(IxteMexApiV4::IxteMex.Api.V4.Data.Orders.OrderItemCourse course, string productName, IBaseOrder order)
         {
             if (order is IDeliveryOrder && course != Api.V4.Data.Orders.OrderItemCourse.AsAppearInMenu)
             {

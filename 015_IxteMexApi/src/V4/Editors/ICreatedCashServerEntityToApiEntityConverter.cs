@@ -19,7 +19,7 @@ namespace IxteMex.Api.V4.Editors
     /// <summary>
     /// The cache maps ids to API entities; the result is built from changedEntities.
     /// </summary>
-    V4Data.Common.IEntity ConvertIfExists(
+    IxteMexApiV4::IxteMex.Api.V4.Data.Common.IEntity ConvertIfExists(
       IDictionary<Guid, IxteMex.Api.Data.Entity> cache, IEnumerable<IEntity> changedEntities);
   }
 }

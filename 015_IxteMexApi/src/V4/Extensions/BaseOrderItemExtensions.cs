@@ -20,7 +20,7 @@ namespace IxteMex.Api.V4.Extensions
         /// <summary>
         /// Maps the order item's timeline to a status; see CalculateOrderItemStatus.
         /// </summary>
-        public static Data.Orders.OrderItemStatus CalculateOrderItemProductStatus(this IRootOrderItem orderItem)
+        public static IxteMexApiV4::IxteMex.Api.V4.Data.Orders.OrderItemStatus CalculateOrderItemProductStatus(this IRootOrderItem orderItem)
         {
             if (orderItem == null) throw new ArgumentNullException("orderItem");
 
@@ -33,7 +33,7 @@ namespace IxteMex.Api.V4.Extensions
         /// is absent. For example, a printed item with a finish time but no start time counts as
         /// Printed.
         /// </summary>
-        private static Data.Orders.OrderItemStatus CalculateOrderItemStatus(DateTime? printTime, DateTime? cookingStartTime, DateTime? cookingFinishTime, DateTime? deliverTime)
+        private static IxteMexApiV4::IxteMex.Api.V4.Data.Orders.OrderItemStatus CalculateOrderItemStatus(DateTime? printTime, DateTime? cookingStartTime, DateTime? cookingFinishTime, DateTime? deliverTime)
         {
             if (printTime == null)
                 return Data.Orders.OrderItemStatus.Waiting;

@@ -14,7 +14,7 @@ namespace IxteMex.Api.V4.Extensions
         /// <summary>
         /// Throws unless exactly one delivery order refers to the delivery.
         /// </summary>
-        public static Guid GetOrderId(this Editors.Stubs.ExistingDeliveryStub delivery)
+        public static Guid GetOrderId(this IxteMexApiV4::IxteMex.Api.V4.Editors.Stubs.ExistingDeliveryStub delivery)
         {
             return
                 ServiceFactory.Instance.FrontEntities.GetAll<IDeliveryOrderEntity>(
@@ -25,7 +25,7 @@ namespace IxteMex.Api.V4.Extensions
         /// Returns the cached builder when one exists; otherwise it loads the single matching
         /// order, caches its builder and returns it.
         /// </summary>
-        public static IDeliveryOrderBuilder GetOrder(this Editors.Stubs.IDeliveryStub stub, IDelivery delivery,
+        public static IDeliveryOrderBuilder GetOrder(this IxteMexApiV4::IxteMex.Api.V4.Editors.Stubs.IDeliveryStub stub, IDelivery delivery,
             Editors.CachedEntities cachedEntities)
         {
             // SingleOrDefault throws if the cache already holds two orders for the same delivery.

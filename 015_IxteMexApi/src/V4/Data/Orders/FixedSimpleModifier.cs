@@ -7,7 +7,7 @@ namespace IxteMex.Api.V4.Data.Orders
     using System.Runtime.Serialization;
     using System.Security.Permissions;
 
-    using V4.Data.Assortment;
+    using IxteMexApiV4::IxteMex.Api.V4.Data.Assortment;
 
     /// <summary>
     ///     Фиксированный простой модификатор.

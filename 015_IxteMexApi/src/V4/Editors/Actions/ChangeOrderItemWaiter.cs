@@ -30,7 +30,7 @@ namespace IxteMex.Api.V4.Editors.Actions
 			orderItem.Waiter = waiter;
 		}
 
-		public V4.Data.Security.IUser Waiter { get; set; }
+		public IxteMexApiV4::IxteMex.Api.V4.Data.Security.IUser Waiter { get; set; }
 
 		public IOrderStub Order { get; set; }
 

@@ -9,7 +9,7 @@ namespace IxteMex.Api.V4.Data.Organization.Sections
     using System.Runtime.Serialization;
     using System.Security.Permissions;
 
-    using V4.Data.View;
+    using IxteMexApiV4::IxteMex.Api.V4.Data.View;
 
     /// <summary>
     ///     Модель представления зала по умолчанию.
