@@ -130,7 +130,7 @@ namespace IxteMex.Api
         /// use.
         /// </summary>
         internal static readonly LazyObject<PrinterService> PrinterService =
-            new LazyObject<PrinterService>(() => new PrinterService());
+            Common.ServiceProviderFactory.PrinterService;
 
         /// <summary>
         /// Создает сервис Extensions.IHostingService, реализующий внутренние (для volare.core) интерфейсы.
@@ -267,13 +267,13 @@ namespace IxteMex.Api
             = new LazyObject<IExtensionsServiceProvider>(CreateExtensionsServiceProvider);
 
         private static readonly LazyObject<ApiExtensionsService> ApiExtensionsService =
-            new LazyObject<ApiExtensionsService>(() => new ApiExtensionsService());
+            new LazyObject<ApiExtensionsService>(() => (ApiExtensionsService)Common.ServiceProviderFactory.Integrations);
 
         private static readonly LazyObject<DevicesService> DevicesService =
-            new LazyObject<DevicesService>(() => new DevicesService());
+            new LazyObject<DevicesService>(() => (DevicesService)Common.ServiceProviderFactory.DevicesIntegrations);
 
         private static readonly LazyObject<ExternalOperationsService> externalOperations =
-            new LazyObject<ExternalOperationsService>(() => new ExternalOperationsService());
+            new LazyObject<ExternalOperationsService>(() => Common.ServiceProviderFactory.ExternalOperations);
 
 #if REPEAT_OF_SERIALIZABLESERVICEPROVIDER // built copy: 015_IxteMexApi/src/SerializableServiceProvider.cs
         [Serializable]
@@ -308,6 +308,9 @@ namespace IxteMex.Api
         {
             public string Name { get; private set; }
             public LicensableOperations AllowedOperations { get; private set; }
+            public string Version { get { return null; } }
+            public int ModuleId { get { return 0; } }
+            public Common.IAuthenticationService Authentication { get; private set; }
 
             public InnerPluginHost(string name, LicensableOperations allowedOperations)
             {
@@ -315,6 +318,7 @@ namespace IxteMex.Api
 
                 Name = name;
                 AllowedOperations = allowedOperations;
+                Authentication = new Common.AuthenticationService(name);
             }
 
             public void AddResource(IDisposable resource)

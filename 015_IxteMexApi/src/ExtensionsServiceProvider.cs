@@ -1,4 +1,5 @@
 extern alias IxteMexApiV5;
+extern alias IxteMexApiV6;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -9,7 +10,7 @@ using Brarovo.CashServer.Services.Data.Orders;
 using IxteMex.Api.V4;
 using CashRegisterChequeExtensions = Brarovo.CashServer.Services.Data.CashRegisterChequeExtensions;
 using V5Cheques = IxteMexApiV5::IxteMex.Api.V5.Data.Cheques;
-using V6Cheques = IxteMex.Api.V6.Data.Cheques;
+using V6Cheques = IxteMexApiV6::IxteMex.Api.Data.Cheques;
 
 namespace IxteMex.Api
 {

@@ -135,7 +135,7 @@ namespace IxteMex.Api.V5
         /// B). The same product can still arrive from both sources, or from several batches, and be
         /// projected more than once.
         /// </summary>
-        private static IObservable<Data.Assortment.IProduct> ProductChangedInternal
+        private static IObservable<IxteMexApiV5::IxteMex.Api.V5.Data.Assortment.IProduct> ProductChangedInternal
         {
             get
             {
@@ -158,7 +158,7 @@ namespace IxteMex.Api.V5
         /// followed by users in ClosedSessions. A user present in both lists of one change is
         /// emitted twice.
         /// </summary>
-        private static IObservable<Data.Security.IUser> UserChangedInternal
+        private static IObservable<IxteMexApiV5::IxteMex.Api.V5.Data.Security.IUser> UserChangedInternal
         {
             get
             {
@@ -203,7 +203,7 @@ namespace IxteMex.Api.V5
             }
         }
 
-        public IObservable<Data.Organization.IConception> ConceptionChanged
+        public IObservable<IxteMexApiV5::IxteMex.Api.V5.Data.Organization.IConception> ConceptionChanged
         {
             get
             {
@@ -215,7 +215,7 @@ namespace IxteMex.Api.V5
             }
         }
 
-        public IObservable<Data.Assortment.IProductGroup> ProductGroupChanged
+        public IObservable<IxteMexApiV5::IxteMex.Api.V5.Data.Assortment.IProductGroup> ProductGroupChanged
         {
             get
             {
@@ -227,7 +227,7 @@ namespace IxteMex.Api.V5
             }
         }
 
-        public IObservable<Data.Assortment.IProductCategory> ProductCategoryChanged
+        public IObservable<IxteMexApiV5::IxteMex.Api.V5.Data.Assortment.IProductCategory> ProductCategoryChanged
         {
             get
             {
@@ -239,7 +239,7 @@ namespace IxteMex.Api.V5
             }
         }
 
-        public IObservable<Data.Assortment.IProductScale> ProductScaleChanged
+        public IObservable<IxteMexApiV5::IxteMex.Api.V5.Data.Assortment.IProductScale> ProductScaleChanged
         {
             get
             {
@@ -251,7 +251,7 @@ namespace IxteMex.Api.V5
             }
         }
 
-        public IObservable<Data.Assortment.IProductSize> ProductSizeChanged
+        public IObservable<IxteMexApiV5::IxteMex.Api.V5.Data.Assortment.IProductSize> ProductSizeChanged
         {
             get
             {
@@ -263,7 +263,7 @@ namespace IxteMex.Api.V5
             }
         }
 
-        public IObservable<Data.Assortment.ICompoundItemTemplate> CompoundItemTemplateChanged
+        public IObservable<IxteMexApiV5::IxteMex.Api.V5.Data.Assortment.ICompoundItemTemplate> CompoundItemTemplateChanged
         {
             get
             {
@@ -277,7 +277,7 @@ namespace IxteMex.Api.V5
             }
         }
 
-        public IObservable<Data.Orders.IRemovalType> RemovalTypeChanged
+        public IObservable<IxteMexApiV5::IxteMex.Api.V5.Data.Orders.IRemovalType> RemovalTypeChanged
         {
             get
             {
@@ -289,7 +289,7 @@ namespace IxteMex.Api.V5
             }
         }
 
-        public IObservable<Data.Orders.IDeliveryOrder> DeliveryOrderChanged
+        public IObservable<IxteMexApiV5::IxteMex.Api.V5.Data.Orders.IDeliveryOrder> DeliveryOrderChanged
         {
             get
             {
@@ -301,7 +301,7 @@ namespace IxteMex.Api.V5
             }
         }
 
-        public IObservable<Data.Orders.IPriceCategory> PriceCategoryChanged
+        public IObservable<IxteMexApiV5::IxteMex.Api.V5.Data.Orders.IPriceCategory> PriceCategoryChanged
         {
             get
             {
@@ -315,7 +315,7 @@ namespace IxteMex.Api.V5
             }
         }
 
-        public IObservable<Data.Orders.IDiscountType> DiscountTypeChanged
+        public IObservable<IxteMexApiV5::IxteMex.Api.V5.Data.Orders.IDiscountType> DiscountTypeChanged
         {
             get
             {
@@ -328,7 +328,7 @@ namespace IxteMex.Api.V5
             }
         }
 
-        public IObservable<Data.Orders.IDiscountCard> DiscountCardChanged
+        public IObservable<IxteMexApiV5::IxteMex.Api.V5.Data.Orders.IDiscountCard> DiscountCardChanged
         {
             get
             {
@@ -340,7 +340,7 @@ namespace IxteMex.Api.V5
             }
         }
 
-        public IObservable<Data.Kitchen.IKitchenOrder> KitchenOrderChanged
+        public IObservable<IxteMexApiV5::IxteMex.Api.V5.Data.Kitchen.IKitchenOrder> KitchenOrderChanged
         {
             get
             {
@@ -352,7 +352,7 @@ namespace IxteMex.Api.V5
             }
         }
 
-        public IObservable<Data.PreliminaryOrders.IPreliminaryOrder> PreliminaryOrderChanged
+        public IObservable<IxteMexApiV5::IxteMex.Api.V5.Data.PreliminaryOrders.IPreliminaryOrder> PreliminaryOrderChanged
         {
             get
             {
@@ -364,7 +364,7 @@ namespace IxteMex.Api.V5
             }
         }
 
-        public IObservable<Data.ProductStocks.IProductStocksList> ProductStocksListChanged
+        public IObservable<IxteMexApiV5::IxteMex.Api.V5.Data.ProductStocks.IProductStocksList> ProductStocksListChanged
         {
             get
             {
@@ -378,7 +378,7 @@ namespace IxteMex.Api.V5
             }
         }
 
-        public IObservable<Data.Brd.IDeliveryCancelCause> DeliveryCancelCauseChanged
+        public IObservable<IxteMexApiV5::IxteMex.Api.V5.Data.Brd.IDeliveryCancelCause> DeliveryCancelCauseChanged
         {
             get
             {
@@ -390,7 +390,7 @@ namespace IxteMex.Api.V5
             }
         }
 
-        public IObservable<Data.Brd.IReserve> ReserveChanged
+        public IObservable<IxteMexApiV5::IxteMex.Api.V5.Data.Brd.IReserve> ReserveChanged
         {
             get
             {
@@ -402,7 +402,7 @@ namespace IxteMex.Api.V5
             }
         }
 
-        public IObservable<Data.Brd.IRegion> RegionChanged
+        public IObservable<IxteMexApiV5::IxteMex.Api.V5.Data.Brd.IRegion> RegionChanged
         {
             get
             {
@@ -414,7 +414,7 @@ namespace IxteMex.Api.V5
             }
         }
 
-        public IObservable<Data.Brd.ICity> CityChanged
+        public IObservable<IxteMexApiV5::IxteMex.Api.V5.Data.Brd.ICity> CityChanged
         {
             get
             {
@@ -426,7 +426,7 @@ namespace IxteMex.Api.V5
             }
         }
 
-        public IObservable<Data.Brd.IStreet> StreetChanged
+        public IObservable<IxteMexApiV5::IxteMex.Api.V5.Data.Brd.IStreet> StreetChanged
         {
             get
             {
@@ -440,7 +440,7 @@ namespace IxteMex.Api.V5
             }
         }
 
-        public IObservable<Data.Brd.IClient> ClientChanged
+        public IObservable<IxteMexApiV5::IxteMex.Api.V5.Data.Brd.IClient> ClientChanged
         {
             get
             {
@@ -454,7 +454,7 @@ namespace IxteMex.Api.V5
             }
         }
 
-        public IObservable<Data.Brd.IMarketingSource> MarketingSourceChanged
+        public IObservable<IxteMexApiV5::IxteMex.Api.V5.Data.Brd.IMarketingSource> MarketingSourceChanged
         {
             get
             {
@@ -466,7 +466,7 @@ namespace IxteMex.Api.V5
             }
         }
 
-        public IObservable<Data.Payments.IPaymentType> PaymentTypeChanged
+        public IObservable<IxteMexApiV5::IxteMex.Api.V5.Data.Payments.IPaymentType> PaymentTypeChanged
         {
             get
             {
@@ -497,7 +497,7 @@ namespace IxteMex.Api.V5
             }
         }
 
-        public IObservable<Data.Screens.IScreen> ScreenChanged
+        public IObservable<IxteMexApiV5::IxteMex.Api.V5.Data.Screens.IScreen> ScreenChanged
         {
             get
             {
@@ -550,7 +550,7 @@ namespace IxteMex.Api.V5
             }
         }
 
-        public IObservable<Data.Organization.IDeliverySettings> DeliverySettingsChanged
+        public IObservable<IxteMexApiV5::IxteMex.Api.V5.Data.Organization.IDeliverySettings> DeliverySettingsChanged
         {
             get
             {
@@ -581,7 +581,7 @@ namespace IxteMex.Api.V5
             }
         }
 
-        public IObservable<Data.Organization.IRestaurant> RestaurantChanged
+        public IObservable<IxteMexApiV5::IxteMex.Api.V5.Data.Organization.IRestaurant> RestaurantChanged
         {
             get
             {
@@ -608,7 +608,7 @@ namespace IxteMex.Api.V5
             }
         }
 
-        public IObservable<Data.Assortment.IProduct> ProductChanged
+        public IObservable<IxteMexApiV5::IxteMex.Api.V5.Data.Assortment.IProduct> ProductChanged
         {
             get
             {
@@ -621,7 +621,7 @@ namespace IxteMex.Api.V5
             }
         }
 
-        public IObservable<Data.Security.IUser> UserChanged
+        public IObservable<IxteMexApiV5::IxteMex.Api.V5.Data.Security.IUser> UserChanged
         {
             get
             {

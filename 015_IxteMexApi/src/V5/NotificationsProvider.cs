@@ -47,7 +47,7 @@ namespace IxteMex.Api.V5
 				screenChanged.OnNext(new OrderPayScreen { Order = new Projector().CreateFrom(baseOrder) });
 		}
 
-		public IObservable<Data.Orders.IOrder> OrderBillCancelled => orderBillCancelled;
+		public IObservable<IxteMexApiV5::IxteMex.Api.V5.Data.Orders.IOrder> OrderBillCancelled => orderBillCancelled;
 
 		public void NotifyOrderBillCancelled(IBaseOrderEntity baseOrder)
 		{
@@ -495,7 +495,7 @@ namespace IxteMex.Api.V5
 		}
 
 		private readonly Subject<IScreen> screenChanged = new Subject<IScreen>();
-		private readonly ISubject<Data.Orders.IOrder> orderBillCancelled = new Subject<Data.Orders.IOrder>();
+		private readonly ISubject<IxteMexApiV5::IxteMex.Api.V5.Data.Orders.IOrder> orderBillCancelled = new Subject<Data.Orders.IOrder>();
 
 		private readonly
 			ReadOptimizedConcurrentCollection<Subscription<RemotableAction<IReceiptPrinter, IProgressBar>>>

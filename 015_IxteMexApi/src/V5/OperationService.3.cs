@@ -16,8 +16,8 @@ namespace IxteMex.Api.V5 {
 		/// objects. The template must resolve to a host source; the Try variant below returns null
 		/// when it does not.
 		/// </summary>
-		public IReadOnlyList<V5.Data.Assortment.IGroupModifier> GetSplittableGroupModifiersByCompoundItemTemplate(
-				V5.Data.Assortment.ICompoundItemTemplate compoundItemTemplate) {
+		public IReadOnlyList<IxteMexApiV5::IxteMex.Api.V5.Data.Assortment.IGroupModifier> GetSplittableGroupModifiersByCompoundItemTemplate(
+				IxteMexApiV5::IxteMex.Api.V5.Data.Assortment.ICompoundItemTemplate compoundItemTemplate) {
 			if (compoundItemTemplate == null) throw new ArgumentNullException("compoundItemTemplate");
 			var template = GetCompoundItemTemplateSource(compoundItemTemplate);
 			// One projector is shared by all elements of this result.
@@ -31,8 +31,8 @@ namespace IxteMex.Api.V5 {
 		/// Same filter as above, but a template that cannot be resolved gives null instead of an
 		/// exception; an empty list means the template was found but has no splittable modifiers.
 		/// </summary>
-		public IReadOnlyList<V5.Data.Assortment.IGroupModifier> TryGetSplittableGroupModifiersByCompoundItemTemplate(
-			V5.Data.Assortment.ICompoundItemTemplate compoundItemTemplate)
+		public IReadOnlyList<IxteMexApiV5::IxteMex.Api.V5.Data.Assortment.IGroupModifier> TryGetSplittableGroupModifiersByCompoundItemTemplate(
+			IxteMexApiV5::IxteMex.Api.V5.Data.Assortment.ICompoundItemTemplate compoundItemTemplate)
 		{
 			if (compoundItemTemplate == null) throw new ArgumentNullException("compoundItemTemplate");
 			var template = TryGetCompoundItemTemplateSource(compoundItemTemplate);
@@ -45,7 +45,7 @@ namespace IxteMex.Api.V5 {
 		#endregion
 
 		#region IOperationService implementation
-		V5.Data.Security.ICredentials IOperationService.AuthenticateByPin(string pin) {
+		IxteMexApiV5::IxteMex.Api.V5.Data.Security.ICredentials IOperationService.AuthenticateByPin(string pin) {
 			if (pin == null) throw new ArgumentNullException("pin");
 			using (PreventDisposing()) {
 				Log.DebugFormat("Plugin “{0}” is calling AuthenticateByPin operation", pluginName);
@@ -53,7 +53,7 @@ namespace IxteMex.Api.V5 {
 			}
 		}
 
-		V5.Data.Security.IUser IOperationService.GetUser(V5.Data.Security.ICredentials credentials) {
+		IxteMexApiV5::IxteMex.Api.V5.Data.Security.IUser IOperationService.GetUser(IxteMexApiV5::IxteMex.Api.V5.Data.Security.ICredentials credentials) {
 			if (credentials == null) throw new ArgumentNullException("credentials");
 			using (PreventDisposing()) {
 				var user = authentication.Value.GetUser(credentials);
@@ -61,7 +61,7 @@ namespace IxteMex.Api.V5 {
 			}
 		}
 
-		IReadOnlyList<V5.Data.Orders.IDeliveryOrder> IOperationService.GetUpdatedDeliveryOrders(int revisionFrom) {
+		IReadOnlyList<IxteMexApiV5::IxteMex.Api.V5.Data.Orders.IDeliveryOrder> IOperationService.GetUpdatedDeliveryOrders(int revisionFrom) {
 			using (PreventDisposing()) {
 				var projector = new Projector();
 				// The list is materialized while the guard is held; a lazy sequence would run
@@ -70,7 +70,7 @@ namespace IxteMex.Api.V5 {
 			}
 		}
 
-		bool IOperationService.IsActiveForDeliveries(V5.Data.Orders.IDiscountType discountType) {
+		bool IOperationService.IsActiveForDeliveries(IxteMexApiV5::IxteMex.Api.V5.Data.Orders.IDiscountType discountType) {
 			if (discountType == null) throw new ArgumentNullException("discountType");
 			// The discount source is resolved outside the guard, as in the other lookups; only the
 			// activity check runs inside it.
@@ -79,13 +79,13 @@ namespace IxteMex.Api.V5 {
 				return IsActiveForDeliveriesImpl(discount);
 		}
 
-		V5.Data.Orders.IDeliveryTerminalWorkload IOperationService.CalculateDeliveryTerminalWorkload() {
+		IxteMexApiV5::IxteMex.Api.V5.Data.Orders.IDeliveryTerminalWorkload IOperationService.CalculateDeliveryTerminalWorkload() {
 			using (PreventDisposing()) {
 				return new Projector().CreateFrom(CalculateDeliveryTerminalWorkload());
 			}
 		}
 
-		V5.Data.Organization.Sections.IRestaurantSection IOperationService.GetDeliverySection() {
+		IxteMexApiV5::IxteMex.Api.V5.Data.Organization.Sections.IRestaurantSection IOperationService.GetDeliverySection() {
 			using (PreventDisposing()) {
 				return new Projector().CreateFrom(GetDeliverySectionImpl());
 			}
@@ -103,8 +103,8 @@ namespace IxteMex.Api.V5 {
 			}
 		}
 
-		void IOperationService.CancelNewDelivery(V5.Data.Security.ICredentials credentials,
-			V5.Data.Orders.IDeliveryOrder delivery, V5.Data.Brd.IDeliveryCancelCause cancelCause) {
+		void IOperationService.CancelNewDelivery(IxteMexApiV5::IxteMex.Api.V5.Data.Security.ICredentials credentials,
+			IxteMexApiV5::IxteMex.Api.V5.Data.Orders.IDeliveryOrder delivery, IxteMexApiV5::IxteMex.Api.V5.Data.Brd.IDeliveryCancelCause cancelCause) {
 			if (credentials == null) throw new ArgumentNullException("credentials");
 			if (delivery == null) throw new ArgumentNullException("delivery");
 			if (cancelCause == null) throw new ArgumentNullException("cancelCause");
@@ -141,19 +141,19 @@ namespace IxteMex.Api.V5 {
 			}
 		}
 
-		V5.Data.Organization.ITerminalsGroup IOperationService.GetHostTerminalsGroup() {
+		IxteMexApiV5::IxteMex.Api.V5.Data.Organization.ITerminalsGroup IOperationService.GetHostTerminalsGroup() {
 			using (PreventDisposing()) {
 				return new Projector().CreateFrom(GetCurrentGroup());
 			}
 		}
 
-		V5.Data.Organization.IHostTerminal IOperationService.GetHostTerminal() {
+		IxteMexApiV5::IxteMex.Api.V5.Data.Organization.IHostTerminal IOperationService.GetHostTerminal() {
 			using (PreventDisposing()) {
 				return GetHostTerminal();
 			}
 		}
 
-		IReadOnlyList<V5.Data.Organization.IPointOfSale> IOperationService.GetHostTerminalPointsOfSale() {
+		IReadOnlyList<IxteMexApiV5::IxteMex.Api.V5.Data.Organization.IPointOfSale> IOperationService.GetHostTerminalPointsOfSale() {
 			using (PreventDisposing()) {
 				var projector = new Projector();
 				return GetCurrentTerminalPointsOfSale().Select(e => projector.CreateFrom(e)).ToList();
@@ -166,32 +166,32 @@ namespace IxteMex.Api.V5 {
 			}
 		}
 
-		V5.Data.Organization.IRestaurant IOperationService.GetHostRestaurant() {
+		IxteMexApiV5::IxteMex.Api.V5.Data.Organization.IRestaurant IOperationService.GetHostRestaurant() {
 			using (PreventDisposing()) {
 				return new Projector().CreateFrom(GetCurrentRestaurant());
 			}
 		}
 
-		V5.Data.Organization.IDeliverySettings IOperationService.GetHostDeliverySettings() {
+		IxteMexApiV5::IxteMex.Api.V5.Data.Organization.IDeliverySettings IOperationService.GetHostDeliverySettings() {
 			using (PreventDisposing()) {
 				return new Projector().CreateFrom(GetDeliverySettings());
 			}
 		}
 
-		IReadOnlyList<V5.Data.Orders.IOrder> IOperationService.GetOrders() {
+		IReadOnlyList<IxteMexApiV5::IxteMex.Api.V5.Data.Orders.IOrder> IOperationService.GetOrders() {
 			using (PreventDisposing()) {
 				var projector = new Projector();
 				return GetOrders().Select(e => projector.CreateFrom(e)).ToList();
 			}
 		}
 
-		V5.Data.Orders.IOrder IOperationService.GetOrderById(Guid id) {
+		IxteMexApiV5::IxteMex.Api.V5.Data.Orders.IOrder IOperationService.GetOrderById(Guid id) {
 			using (PreventDisposing()) {
 				return new Projector().CreateFrom(GetOrderById(id));
 			}
 		}
 
-		V5.Data.Orders.IOrder IOperationService.TryGetOrderById(Guid id) {
+		IxteMexApiV5::IxteMex.Api.V5.Data.Orders.IOrder IOperationService.TryGetOrderById(Guid id) {
 			using (PreventDisposing()) {
 				// Whatever TryGetOrderById returns, including a miss, is passed straight to the
 				// projector.
@@ -205,7 +205,7 @@ namespace IxteMex.Api.V5 {
 			}
 		}
 
-		IReadOnlyList<V5.Data.Orders.IRemovalType> IOperationService.GetActiveRemovalTypes() {
+		IReadOnlyList<IxteMexApiV5::IxteMex.Api.V5.Data.Orders.IRemovalType> IOperationService.GetActiveRemovalTypes() {
 			using (PreventDisposing()) {
 				var projector = new Projector();
 				// Only removal types that are not deleted and are marked available for manual use
@@ -218,42 +218,42 @@ namespace IxteMex.Api.V5 {
 		/// <summary>
 		/// Returns the same set as GetActiveProducts; both delegate to the active-products query.
 		/// </summary>
-		IReadOnlyList<V5.Data.Assortment.IProduct> IOperationService.GetProducts() {
+		IReadOnlyList<IxteMexApiV5::IxteMex.Api.V5.Data.Assortment.IProduct> IOperationService.GetProducts() {
 			using (PreventDisposing()) {
 				var projector = new Projector();
 				return GetActiveProducts().Select(e => projector.CreateFrom(e)).ToList();
 			}
 		}
 
-		IReadOnlyList<V5.Data.Assortment.IProduct> IOperationService.GetActiveProducts() {
+		IReadOnlyList<IxteMexApiV5::IxteMex.Api.V5.Data.Assortment.IProduct> IOperationService.GetActiveProducts() {
 			using (PreventDisposing()) {
 				var projector = new Projector();
 				return GetActiveProducts().Select(e => projector.CreateFrom(e)).ToList();
 			}
 		}
 
-		IReadOnlyList<V5.Data.Assortment.IProduct> IOperationService.GetInactiveProducts() {
+		IReadOnlyList<IxteMexApiV5::IxteMex.Api.V5.Data.Assortment.IProduct> IOperationService.GetInactiveProducts() {
 			using (PreventDisposing()) {
 				var projector = new Projector();
 				return GetInactiveProducts().Select(e => projector.CreateFrom(e)).ToList();
 			}
 		}
 
-		IReadOnlyList<V5.Data.Assortment.IProduct> IOperationService.GetAllProducts() {
+		IReadOnlyList<IxteMexApiV5::IxteMex.Api.V5.Data.Assortment.IProduct> IOperationService.GetAllProducts() {
 			using (PreventDisposing()) {
 				var projector = new Projector();
 				return GetAllProducts().Select(e => projector.CreateFrom(e)).ToList();
 			}
 		}
 
-		V5.Data.DataTransferObjects.HierarchicalMenu IOperationService.GetHierarchicalMenu() {
+		IxteMexApiV5::IxteMex.Api.V5.Data.DataTransferObjects.HierarchicalMenu IOperationService.GetHierarchicalMenu() {
 			using (PreventDisposing()) {
 				return GetHierarchicalMenu();
 			}
 		}
 
-		IReadOnlyList<V5.Data.Assortment.IQuickMenuPage> IOperationService.GetQuickMenu(
-			V5.Data.Organization.Sections.IRestaurantSection restaurantSection, DayOfWeek dayOfWeek) {
+		IReadOnlyList<IxteMexApiV5::IxteMex.Api.V5.Data.Assortment.IQuickMenuPage> IOperationService.GetQuickMenu(
+			IxteMexApiV5::IxteMex.Api.V5.Data.Organization.Sections.IRestaurantSection restaurantSection, DayOfWeek dayOfWeek) {
 			if (restaurantSection == null) throw new ArgumentNullException("restaurantSection");
 			var restaurantSectionSource = GetRestaurantSectionSource(restaurantSection);
 			using (PreventDisposing()) {
@@ -261,13 +261,13 @@ namespace IxteMex.Api.V5 {
 			}
 		}
 
-		Dictionary<V5.Data.Assortment.IProduct, decimal> IOperationService.GetProductsRemainingAmounts() {
+		Dictionary<IxteMexApiV5::IxteMex.Api.V5.Data.Assortment.IProduct, decimal> IOperationService.GetProductsRemainingAmounts() {
 			using (PreventDisposing()) {
 				return GetProductsRemainingAmounts();
 			}
 		}
 
-		bool IOperationService.IsProductSellingRestricted(V5.Data.Assortment.IProduct product) {
+		bool IOperationService.IsProductSellingRestricted(IxteMexApiV5::IxteMex.Api.V5.Data.Assortment.IProduct product) {
 			if (product == null) throw new ArgumentNullException("product");
 			var sourceProduct = GetProductSource(product);
 			using (PreventDisposing()) {
@@ -275,8 +275,8 @@ namespace IxteMex.Api.V5 {
 			}
 		}
 
-		decimal IOperationService.GetPrice(V5.Data.Assortment.IProduct product, V5.Data.Assortment.IProductSize productSize,
-			V5.Data.Orders.IPriceCategory priceCategory, DateTime pricingTime) {
+		decimal IOperationService.GetPrice(IxteMexApiV5::IxteMex.Api.V5.Data.Assortment.IProduct product, IxteMexApiV5::IxteMex.Api.V5.Data.Assortment.IProductSize productSize,
+			IxteMexApiV5::IxteMex.Api.V5.Data.Orders.IPriceCategory priceCategory, DateTime pricingTime) {
 			// Unlike the other lookups, product has no explicit null check here, so a null product
 			// reaches GetProductSource as is. Size and price category are optional: null is passed
 			// through as null rather than looked up.
@@ -292,22 +292,22 @@ namespace IxteMex.Api.V5 {
 		/// Streets here come from the common entity list with no deleted filter, whereas
 		/// GetActiveStreets below keeps only those not deleted.
 		/// </summary>
-		IReadOnlyList<V5.Data.Brd.IStreet> IOperationService.GetAllStreets() {
+		IReadOnlyList<IxteMexApiV5::IxteMex.Api.V5.Data.Brd.IStreet> IOperationService.GetAllStreets() {
 			using (PreventDisposing()) {
 				var projector = new Projector();
 				return Services.CommonEntities.GetAllStreets().Select(e => projector.CreateFrom(e)).ToList();
 			}
 		}
 
-		IReadOnlyList<V5.Data.Brd.IStreet> IOperationService.GetActiveStreets() {
+		IReadOnlyList<IxteMexApiV5::IxteMex.Api.V5.Data.Brd.IStreet> IOperationService.GetActiveStreets() {
 			using (PreventDisposing()) {
 				var projector = new Projector();
 				return Services.Streets.GetAllNotDeleted().Select(e => projector.CreateFrom(e)).ToList();
 			}
 		}
 
-		IReadOnlyList<V5.Data.Brd.IClient> IOperationService.SearchClients(string query, V5.Data.Search.SearchType searchType,
-			V5.Data.Search.ClientFields fields) {
+		IReadOnlyList<IxteMexApiV5::IxteMex.Api.V5.Data.Brd.IClient> IOperationService.SearchClients(string query, IxteMexApiV5::IxteMex.Api.V5.Data.Search.SearchType searchType,
+			IxteMexApiV5::IxteMex.Api.V5.Data.Search.ClientFields fields) {
 			if (query == null) throw new ArgumentNullException("query");
 			using (PreventDisposing()) {
 				Log.DebugFormat("Plugin “{0}” is calling SearchClients operation", pluginName);
@@ -316,8 +316,8 @@ namespace IxteMex.Api.V5 {
 			}
 		}
 
-		IReadOnlyList<V5.Data.Assortment.IProductSize> IOperationService.GetProductScaleSizes(
-			V5.Data.Assortment.IProductScale productScale) {
+		IReadOnlyList<IxteMexApiV5::IxteMex.Api.V5.Data.Assortment.IProductSize> IOperationService.GetProductScaleSizes(
+			IxteMexApiV5::IxteMex.Api.V5.Data.Assortment.IProductScale productScale) {
 			if (productScale == null) throw new ArgumentNullException("productScale");
 			var sourceProductScale = GetProductScaleSource(productScale);
 			using (PreventDisposing()) {
@@ -326,8 +326,8 @@ namespace IxteMex.Api.V5 {
 			}
 		}
 
-		IReadOnlyList<V5.Data.Orders.IDeliveryOrder> IOperationService.GetRelatedDeliveryOrders(
-				V5.Data.Orders.IDeliveryOrder delivery) {
+		IReadOnlyList<IxteMexApiV5::IxteMex.Api.V5.Data.Orders.IDeliveryOrder> IOperationService.GetRelatedDeliveryOrders(
+				IxteMexApiV5::IxteMex.Api.V5.Data.Orders.IDeliveryOrder delivery) {
 			if (delivery == null) throw new ArgumentNullException("delivery");
 			var order = GetDeliveryOrderSource(delivery);
 			using (PreventDisposing()) {
@@ -336,7 +336,7 @@ namespace IxteMex.Api.V5 {
 			}
 		}
 
-		IReadOnlyList<V5.Data.Organization.Sections.IRestaurantSection> IOperationService.GetRestaurantSections() {
+		IReadOnlyList<IxteMexApiV5::IxteMex.Api.V5.Data.Organization.Sections.IRestaurantSection> IOperationService.GetRestaurantSections() {
 			using (PreventDisposing()) {
 				var projector = new Projector();
 				return GetCurrentGroupSections().Select(e => projector.CreateFrom(e)).ToList();
@@ -347,7 +347,7 @@ namespace IxteMex.Api.V5 {
 		/// The credentials are resolved to a host user before the edit session is submitted, so the
 		/// changes are made as that user.
 		/// </summary>
-		ISubmittedEntities IOperationService.SubmitChanges(V5.Data.Security.ICredentials credentials,
+		ISubmittedEntities IOperationService.SubmitChanges(IxteMexApiV5::IxteMex.Api.V5.Data.Security.ICredentials credentials,
 			IEditSession editSession) {
 			if (credentials == null) throw new ArgumentNullException("credentials");
 			if (editSession == null) throw new ArgumentNullException("editSession");

@@ -429,7 +429,7 @@ namespace IxteMex.Api.V5
         /// <summary>
         /// Only products is null-checked. number and originName go to the implementation as given.
         /// </summary>
-        IPreliminaryOrder IOperationService.CreatePreliminaryOrder(string number, string originName, IReadOnlyList<Data.DataTransferObjects.PreliminaryOrderItemProduct> products)
+        IPreliminaryOrder IOperationService.CreatePreliminaryOrder(string number, string originName, IReadOnlyList<IxteMexApiV5::IxteMex.Api.V5.Data.DataTransferObjects.PreliminaryOrderItemProduct> products)
         {
             if (products == null) throw new ArgumentNullException("products");
 
@@ -457,7 +457,7 @@ namespace IxteMex.Api.V5
         /// order and newProducts are required. newNumber and newOriginName are passed through
         /// unchecked.
         /// </summary>
-        void IOperationService.ChangePreliminaryOrder(IPreliminaryOrder order, string newNumber, string newOriginName, IReadOnlyList<Data.DataTransferObjects.PreliminaryOrderItemProduct> newProducts)
+        void IOperationService.ChangePreliminaryOrder(IPreliminaryOrder order, string newNumber, string newOriginName, IReadOnlyList<IxteMexApiV5::IxteMex.Api.V5.Data.DataTransferObjects.PreliminaryOrderItemProduct> newProducts)
         {
             if (order == null) throw new ArgumentNullException("order");
             if (newProducts == null) throw new ArgumentNullException("newProducts");

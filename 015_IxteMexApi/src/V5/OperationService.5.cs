@@ -292,7 +292,7 @@ namespace IxteMex.Api.V5
 			};
 		}
 
-		private static Dictionary<Data.Assortment.IProduct, decimal> GetProductsRemainingAmounts()
+		private static Dictionary<IxteMexApiV5::IxteMex.Api.V5.Data.Assortment.IProduct, decimal> GetProductsRemainingAmounts()
 		{
 			Projector projector = new Projector();
 			// Only products in the stop list appear, each mapped to its remaining amount.

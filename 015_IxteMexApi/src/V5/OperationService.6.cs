@@ -312,9 +312,9 @@ namespace IxteMex.Api.V5 {
             return true;
         }
 
-        private Data.Orders.ProductsSellingRestrictions CheckProductsSellingRestrictions(
+        private IxteMexApiV5::IxteMex.Api.V5.Data.Orders.ProductsSellingRestrictions CheckProductsSellingRestrictions(
             IUser user,
-            Dictionary<Data.Assortment.IProduct, decimal> productsAndAmount) {
+            Dictionary<IxteMexApiV5::IxteMex.Api.V5.Data.Assortment.IProduct, decimal> productsAndAmount) {
             // Allowed amount range is 0.001 to 999.999 inclusive; only the first invalid entry is
             // reported.
             var invalidItems =

@@ -60,7 +60,7 @@ namespace IxteMex.Api.V5
         /// failure. Only the Id of the plugin's object is read; its other properties play no part
         /// in the match.
         /// </summary>
-        internal IUser GetUserSource(Api.V5.Data.Security.IUser user)
+        internal IUser GetUserSource(IxteMexApiV5::IxteMex.Api.V5.Data.Security.IUser user)
         {
             if (user == null)
             {
@@ -84,7 +84,7 @@ namespace IxteMex.Api.V5
         /// <summary>
         /// Returns null when no user has this Id. Callers must check for null before use.
         /// </summary>
-        internal IUser TryGetUserSource(Api.V5.Data.Security.IUser user)
+        internal IUser TryGetUserSource(IxteMexApiV5::IxteMex.Api.V5.Data.Security.IUser user)
         {
             if (user == null)
             {
@@ -97,7 +97,7 @@ namespace IxteMex.Api.V5
         /// <summary>
         /// Throws EntityNotFoundException naming ITable when no table has this Id.
         /// </summary>
-        internal ITable GetTableSource(Api.V5.Data.Organization.Sections.ITable table)
+        internal ITable GetTableSource(IxteMexApiV5::IxteMex.Api.V5.Data.Organization.Sections.ITable table)
         {
             if (table == null)
             {
@@ -116,7 +116,7 @@ namespace IxteMex.Api.V5
         /// <summary>
         /// Returns null when no table has this Id.
         /// </summary>
-        internal ITable TryGetTableSource(Api.V5.Data.Organization.Sections.ITable table)
+        internal ITable TryGetTableSource(IxteMexApiV5::IxteMex.Api.V5.Data.Organization.Sections.ITable table)
         {
             if (table == null)
             {
@@ -129,7 +129,7 @@ namespace IxteMex.Api.V5
         /// <summary>
         /// Throws EntityNotFoundException naming IRestaurantSection when the hall is not found.
         /// </summary>
-        internal IRestaurantSection GetRestaurantSectionSource(Api.V5.Data.Organization.Sections.IRestaurantSection restaurantSection)
+        internal IRestaurantSection GetRestaurantSectionSource(IxteMexApiV5::IxteMex.Api.V5.Data.Organization.Sections.IRestaurantSection restaurantSection)
         {
             if (restaurantSection == null)
             {
@@ -148,7 +148,7 @@ namespace IxteMex.Api.V5
         /// <summary>
         /// Returns null when no hall has this Id.
         /// </summary>
-        internal IRestaurantSection TryGetRestaurantSectionSource(Api.V5.Data.Organization.Sections.IRestaurantSection restaurantSection)
+        internal IRestaurantSection TryGetRestaurantSectionSource(IxteMexApiV5::IxteMex.Api.V5.Data.Organization.Sections.IRestaurantSection restaurantSection)
         {
             if (restaurantSection == null)
             {
@@ -162,7 +162,7 @@ namespace IxteMex.Api.V5
         /// A section schema is resolved to IRestaurantSectionSchema. The error names
         /// ISectionSchema.
         /// </summary>
-        internal IRestaurantSectionSchema GetSectionSchemaSource(Api.V5.Data.Organization.Sections.ISectionSchema sectionSchema)
+        internal IRestaurantSectionSchema GetSectionSchemaSource(IxteMexApiV5::IxteMex.Api.V5.Data.Organization.Sections.ISectionSchema sectionSchema)
         {
             if (sectionSchema == null)
             {
@@ -181,7 +181,7 @@ namespace IxteMex.Api.V5
         /// <summary>
         /// Returns null when no section schema has this Id.
         /// </summary>
-        internal IRestaurantSectionSchema TryGetSectionSchemaSource(Api.V5.Data.Organization.Sections.ISectionSchema sectionSchema)
+        internal IRestaurantSectionSchema TryGetSectionSchemaSource(IxteMexApiV5::IxteMex.Api.V5.Data.Organization.Sections.ISectionSchema sectionSchema)
         {
             if (sectionSchema == null)
             {
@@ -195,7 +195,7 @@ namespace IxteMex.Api.V5
         /// A terminals group is resolved to the internal IGroup type. The error still names
         /// ITerminalsGroup.
         /// </summary>
-        internal IGroup GetTerminalsGroupSource(Api.V5.Data.Organization.ITerminalsGroup terminalsGroup)
+        internal IGroup GetTerminalsGroupSource(IxteMexApiV5::IxteMex.Api.V5.Data.Organization.ITerminalsGroup terminalsGroup)
         {
             if (terminalsGroup == null)
             {
@@ -214,7 +214,7 @@ namespace IxteMex.Api.V5
         /// <summary>
         /// Returns null when no terminals group has this Id.
         /// </summary>
-        internal IGroup TryGetTerminalsGroupSource(Api.V5.Data.Organization.ITerminalsGroup terminalsGroup)
+        internal IGroup TryGetTerminalsGroupSource(IxteMexApiV5::IxteMex.Api.V5.Data.Organization.ITerminalsGroup terminalsGroup)
         {
             if (terminalsGroup == null)
             {
@@ -229,7 +229,7 @@ namespace IxteMex.Api.V5
         /// ServerEntities. Moving this lookup to ServerEntities would change where the record is
         /// searched for.
         /// </summary>
-        internal IFrontCorporatedProperties GetRestaurantSource(Api.V5.Data.Organization.IRestaurant restaurant)
+        internal IFrontCorporatedProperties GetRestaurantSource(IxteMexApiV5::IxteMex.Api.V5.Data.Organization.IRestaurant restaurant)
         {
             if (restaurant == null)
             {
@@ -248,7 +248,7 @@ namespace IxteMex.Api.V5
         /// <summary>
         /// Returns null when no restaurant record has this Id in FrontEntities.
         /// </summary>
-        internal IFrontCorporatedProperties TryGetRestaurantSource(Api.V5.Data.Organization.IRestaurant restaurant)
+        internal IFrontCorporatedProperties TryGetRestaurantSource(IxteMexApiV5::IxteMex.Api.V5.Data.Organization.IRestaurant restaurant)
         {
             if (restaurant == null)
             {
@@ -261,7 +261,7 @@ namespace IxteMex.Api.V5
         /// <summary>
         /// Throws EntityNotFoundException naming IConception when not found.
         /// </summary>
-        internal IConception GetConceptionSource(Api.V5.Data.Organization.IConception conception)
+        internal IConception GetConceptionSource(IxteMexApiV5::IxteMex.Api.V5.Data.Organization.IConception conception)
         {
             if (conception == null)
             {
@@ -280,7 +280,7 @@ namespace IxteMex.Api.V5
         /// <summary>
         /// Returns null when no conception has this Id.
         /// </summary>
-        internal IConception TryGetConceptionSource(Api.V5.Data.Organization.IConception conception)
+        internal IConception TryGetConceptionSource(IxteMexApiV5::IxteMex.Api.V5.Data.Organization.IConception conception)
         {
             if (conception == null)
             {
@@ -293,7 +293,7 @@ namespace IxteMex.Api.V5
         /// <summary>
         /// Throws EntityNotFoundException naming IPointOfSale when not found.
         /// </summary>
-        internal IPointOfSale GetPointOfSaleSource(Api.V5.Data.Organization.IPointOfSale pointOfSale)
+        internal IPointOfSale GetPointOfSaleSource(IxteMexApiV5::IxteMex.Api.V5.Data.Organization.IPointOfSale pointOfSale)
         {
             if (pointOfSale == null)
             {
@@ -312,7 +312,7 @@ namespace IxteMex.Api.V5
         /// <summary>
         /// Returns null when no point of sale has this Id.
         /// </summary>
-        internal IPointOfSale TryGetPointOfSaleSource(Api.V5.Data.Organization.IPointOfSale pointOfSale)
+        internal IPointOfSale TryGetPointOfSaleSource(IxteMexApiV5::IxteMex.Api.V5.Data.Organization.IPointOfSale pointOfSale)
         {
             if (pointOfSale == null)
             {
@@ -325,7 +325,7 @@ namespace IxteMex.Api.V5
         /// <summary>
         /// Throws EntityNotFoundException naming IOrderType when not found.
         /// </summary>
-        internal IOrderType GetOrderTypeSource(Api.V5.Data.Organization.IOrderType orderType)
+        internal IOrderType GetOrderTypeSource(IxteMexApiV5::IxteMex.Api.V5.Data.Organization.IOrderType orderType)
         {
             if (orderType == null)
             {
@@ -344,7 +344,7 @@ namespace IxteMex.Api.V5
         /// <summary>
         /// Returns null when no order type has this Id.
         /// </summary>
-        internal IOrderType TryGetOrderTypeSource(Api.V5.Data.Organization.IOrderType orderType)
+        internal IOrderType TryGetOrderTypeSource(IxteMexApiV5::IxteMex.Api.V5.Data.Organization.IOrderType orderType)
         {
             if (orderType == null)
             {
@@ -357,7 +357,7 @@ namespace IxteMex.Api.V5
         /// <summary>
         /// Throws EntityNotFoundException naming IProduct when no product has this Id.
         /// </summary>
-        internal IProduct GetProductSource(Api.V5.Data.Assortment.IProduct product)
+        internal IProduct GetProductSource(IxteMexApiV5::IxteMex.Api.V5.Data.Assortment.IProduct product)
         {
             if (product == null)
             {
@@ -376,7 +376,7 @@ namespace IxteMex.Api.V5
         /// <summary>
         /// Returns null when no product has this Id.
         /// </summary>
-        internal IProduct TryGetProductSource(Api.V5.Data.Assortment.IProduct product)
+        internal IProduct TryGetProductSource(IxteMexApiV5::IxteMex.Api.V5.Data.Assortment.IProduct product)
         {
             if (product == null)
             {
@@ -389,7 +389,7 @@ namespace IxteMex.Api.V5
         /// <summary>
         /// Throws EntityNotFoundException naming IProductGroup when not found.
         /// </summary>
-        internal IProductGroup GetProductGroupSource(Api.V5.Data.Assortment.IProductGroup productGroup)
+        internal IProductGroup GetProductGroupSource(IxteMexApiV5::IxteMex.Api.V5.Data.Assortment.IProductGroup productGroup)
         {
             if (productGroup == null)
             {
@@ -408,7 +408,7 @@ namespace IxteMex.Api.V5
         /// <summary>
         /// Returns null when no product group has this Id.
         /// </summary>
-        internal IProductGroup TryGetProductGroupSource(Api.V5.Data.Assortment.IProductGroup productGroup)
+        internal IProductGroup TryGetProductGroupSource(IxteMexApiV5::IxteMex.Api.V5.Data.Assortment.IProductGroup productGroup)
         {
             if (productGroup == null)
             {
@@ -421,7 +421,7 @@ namespace IxteMex.Api.V5
         /// <summary>
         /// Throws EntityNotFoundException naming IProductCategory when not found.
         /// </summary>
-        internal IProductCategory GetProductCategorySource(Api.V5.Data.Assortment.IProductCategory productCategory)
+        internal IProductCategory GetProductCategorySource(IxteMexApiV5::IxteMex.Api.V5.Data.Assortment.IProductCategory productCategory)
         {
             if (productCategory == null)
             {
@@ -440,7 +440,7 @@ namespace IxteMex.Api.V5
         /// <summary>
         /// Returns null when no product category has this Id.
         /// </summary>
-        internal IProductCategory TryGetProductCategorySource(Api.V5.Data.Assortment.IProductCategory productCategory)
+        internal IProductCategory TryGetProductCategorySource(IxteMexApiV5::IxteMex.Api.V5.Data.Assortment.IProductCategory productCategory)
         {
             if (productCategory == null)
             {
@@ -453,7 +453,7 @@ namespace IxteMex.Api.V5
         /// <summary>
         /// Throws EntityNotFoundException naming IProductScale when not found.
         /// </summary>
-        internal IProductScale GetProductScaleSource(Api.V5.Data.Assortment.IProductScale productScale)
+        internal IProductScale GetProductScaleSource(IxteMexApiV5::IxteMex.Api.V5.Data.Assortment.IProductScale productScale)
         {
             if (productScale == null)
             {
@@ -472,7 +472,7 @@ namespace IxteMex.Api.V5
         /// <summary>
         /// Returns null when no product scale has this Id.
         /// </summary>
-        internal IProductScale TryGetProductScaleSource(Api.V5.Data.Assortment.IProductScale productScale)
+        internal IProductScale TryGetProductScaleSource(IxteMexApiV5::IxteMex.Api.V5.Data.Assortment.IProductScale productScale)
         {
             if (productScale == null)
             {
@@ -485,7 +485,7 @@ namespace IxteMex.Api.V5
         /// <summary>
         /// Throws EntityNotFoundException naming IProductSize when not found.
         /// </summary>
-        internal IProductSize GetProductSizeSource(Api.V5.Data.Assortment.IProductSize productSize)
+        internal IProductSize GetProductSizeSource(IxteMexApiV5::IxteMex.Api.V5.Data.Assortment.IProductSize productSize)
         {
             if (productSize == null)
             {
@@ -504,7 +504,7 @@ namespace IxteMex.Api.V5
         /// <summary>
         /// Returns null when no product size has this Id.
         /// </summary>
-        internal IProductSize TryGetProductSizeSource(Api.V5.Data.Assortment.IProductSize productSize)
+        internal IProductSize TryGetProductSizeSource(IxteMexApiV5::IxteMex.Api.V5.Data.Assortment.IProductSize productSize)
         {
             if (productSize == null)
             {
@@ -519,7 +519,7 @@ namespace IxteMex.Api.V5
         /// internal type have different names here. The error still reports ICompoundItemTemplate,
         /// so the plugin sees the type it passed in.
         /// </summary>
-        internal IModifierSchema GetCompoundItemTemplateSource(Api.V5.Data.Assortment.ICompoundItemTemplate compoundItemTemplate)
+        internal IModifierSchema GetCompoundItemTemplateSource(IxteMexApiV5::IxteMex.Api.V5.Data.Assortment.ICompoundItemTemplate compoundItemTemplate)
         {
             if (compoundItemTemplate == null)
             {
@@ -538,7 +538,7 @@ namespace IxteMex.Api.V5
         /// <summary>
         /// Returns null when no modifier schema has this Id.
         /// </summary>
-        internal IModifierSchema TryGetCompoundItemTemplateSource(Api.V5.Data.Assortment.ICompoundItemTemplate compoundItemTemplate)
+        internal IModifierSchema TryGetCompoundItemTemplateSource(IxteMexApiV5::IxteMex.Api.V5.Data.Assortment.ICompoundItemTemplate compoundItemTemplate)
         {
             if (compoundItemTemplate == null)
             {
@@ -551,7 +551,7 @@ namespace IxteMex.Api.V5
         /// <summary>
         /// Throws EntityNotFoundException naming IRemovalType when not found.
         /// </summary>
-        internal IRemovalType GetRemovalTypeSource(Api.V5.Data.Orders.IRemovalType removalType)
+        internal IRemovalType GetRemovalTypeSource(IxteMexApiV5::IxteMex.Api.V5.Data.Orders.IRemovalType removalType)
         {
             if (removalType == null)
             {
@@ -570,7 +570,7 @@ namespace IxteMex.Api.V5
         /// <summary>
         /// Returns null when no removal type has this Id.
         /// </summary>
-        internal IRemovalType TryGetRemovalTypeSource(Api.V5.Data.Orders.IRemovalType removalType)
+        internal IRemovalType TryGetRemovalTypeSource(IxteMexApiV5::IxteMex.Api.V5.Data.Orders.IRemovalType removalType)
         {
             if (removalType == null)
             {
@@ -585,7 +585,7 @@ namespace IxteMex.Api.V5
         /// orders, stock lists and restaurants come from FrontEntities. All other kinds come from
         /// ServerEntities, and the two stores must not be swapped.
         /// </summary>
-        internal IBaseOrderEntity GetOrderSource(Api.V5.Data.Orders.IOrder order)
+        internal IBaseOrderEntity GetOrderSource(IxteMexApiV5::IxteMex.Api.V5.Data.Orders.IOrder order)
         {
             if (order == null)
             {
@@ -604,7 +604,7 @@ namespace IxteMex.Api.V5
         /// <summary>
         /// Returns null when no order has this Id in FrontEntities.
         /// </summary>
-        internal IBaseOrderEntity TryGetOrderSource(Api.V5.Data.Orders.IOrder order)
+        internal IBaseOrderEntity TryGetOrderSource(IxteMexApiV5::IxteMex.Api.V5.Data.Orders.IOrder order)
         {
             if (order == null)
             {
@@ -618,7 +618,7 @@ namespace IxteMex.Api.V5
         /// A delivery order is looked up by Id as IDeliveryOrderEntity. The failure is reported as
         /// IDeliveryOrder rather than the more general IOrder.
         /// </summary>
-        internal IDeliveryOrderEntity GetDeliveryOrderSource(Api.V5.Data.Orders.IDeliveryOrder deliveryOrder)
+        internal IDeliveryOrderEntity GetDeliveryOrderSource(IxteMexApiV5::IxteMex.Api.V5.Data.Orders.IDeliveryOrder deliveryOrder)
         {
             if (deliveryOrder == null)
             {
@@ -636,7 +636,7 @@ namespace IxteMex.Api.V5
         /// <summary>
         /// Returns null when no delivery order has this Id in FrontEntities.
         /// </summary>
-        internal IDeliveryOrderEntity TryGetDeliveryOrderSource(Api.V5.Data.Orders.IDeliveryOrder deliveryOrder)
+        internal IDeliveryOrderEntity TryGetDeliveryOrderSource(IxteMexApiV5::IxteMex.Api.V5.Data.Orders.IDeliveryOrder deliveryOrder)
         {
             if (deliveryOrder == null)
             {
@@ -649,7 +649,7 @@ namespace IxteMex.Api.V5
         /// <summary>
         /// A price category is resolved to IClientPriceCategory. The error names IPriceCategory.
         /// </summary>
-        internal IClientPriceCategory GetPriceCategorySource(Api.V5.Data.Orders.IPriceCategory priceCategory)
+        internal IClientPriceCategory GetPriceCategorySource(IxteMexApiV5::IxteMex.Api.V5.Data.Orders.IPriceCategory priceCategory)
         {
             if (priceCategory == null)
             {
@@ -668,7 +668,7 @@ namespace IxteMex.Api.V5
         /// <summary>
         /// Returns null when no price category has this Id.
         /// </summary>
-        internal IClientPriceCategory TryGetPriceCategorySource(Api.V5.Data.Orders.IPriceCategory priceCategory)
+        internal IClientPriceCategory TryGetPriceCategorySource(IxteMexApiV5::IxteMex.Api.V5.Data.Orders.IPriceCategory priceCategory)
         {
             if (priceCategory == null)
             {
@@ -682,7 +682,7 @@ namespace IxteMex.Api.V5
         /// A discount type is resolved to the base type IBaseDiscountType. This lets one lookup
         /// serve every discount type record with the given Id.
         /// </summary>
-        internal IBaseDiscountType GetDiscountTypeSource(Api.V5.Data.Orders.IDiscountType discountType)
+        internal IBaseDiscountType GetDiscountTypeSource(IxteMexApiV5::IxteMex.Api.V5.Data.Orders.IDiscountType discountType)
         {
             if (discountType == null)
             {
@@ -701,7 +701,7 @@ namespace IxteMex.Api.V5
         /// <summary>
         /// Returns null when no discount type has this Id.
         /// </summary>
-        internal IBaseDiscountType TryGetDiscountTypeSource(Api.V5.Data.Orders.IDiscountType discountType)
+        internal IBaseDiscountType TryGetDiscountTypeSource(IxteMexApiV5::IxteMex.Api.V5.Data.Orders.IDiscountType discountType)
         {
             if (discountType == null)
             {
@@ -714,7 +714,7 @@ namespace IxteMex.Api.V5
         /// <summary>
         /// Throws EntityNotFoundException naming IDiscountCard when not found.
         /// </summary>
-        internal IDiscountCard GetDiscountCardSource(Api.V5.Data.Orders.IDiscountCard discountCard)
+        internal IDiscountCard GetDiscountCardSource(IxteMexApiV5::IxteMex.Api.V5.Data.Orders.IDiscountCard discountCard)
         {
             if (discountCard == null)
             {
@@ -733,7 +733,7 @@ namespace IxteMex.Api.V5
         /// <summary>
         /// Returns null when no discount card has this Id.
         /// </summary>
-        internal IDiscountCard TryGetDiscountCardSource(Api.V5.Data.Orders.IDiscountCard discountCard)
+        internal IDiscountCard TryGetDiscountCardSource(IxteMexApiV5::IxteMex.Api.V5.Data.Orders.IDiscountCard discountCard)
         {
             if (discountCard == null)
             {
@@ -747,7 +747,7 @@ namespace IxteMex.Api.V5
         /// Kitchen orders are resolved from FrontEntities. A missing one throws
         /// EntityNotFoundException naming IKitchenOrder.
         /// </summary>
-        internal IKitchenOrder GetKitchenOrderSource(Api.V5.Data.Kitchen.IKitchenOrder kitchenOrder)
+        internal IKitchenOrder GetKitchenOrderSource(IxteMexApiV5::IxteMex.Api.V5.Data.Kitchen.IKitchenOrder kitchenOrder)
         {
             if (kitchenOrder == null)
             {
@@ -766,7 +766,7 @@ namespace IxteMex.Api.V5
         /// <summary>
         /// Returns null when no kitchen order has this Id in FrontEntities.
         /// </summary>
-        internal IKitchenOrder TryGetKitchenOrderSource(Api.V5.Data.Kitchen.IKitchenOrder kitchenOrder)
+        internal IKitchenOrder TryGetKitchenOrderSource(IxteMexApiV5::IxteMex.Api.V5.Data.Kitchen.IKitchenOrder kitchenOrder)
         {
             if (kitchenOrder == null)
             {
@@ -780,7 +780,7 @@ namespace IxteMex.Api.V5
         /// A stock list is resolved from FrontEntities as IProductStocksContainer. The error names
         /// IProductStocksList.
         /// </summary>
-        internal IProductStocksContainer GetProductStocksListSource(Api.V5.Data.ProductStocks.IProductStocksList productStocksList)
+        internal IProductStocksContainer GetProductStocksListSource(IxteMexApiV5::IxteMex.Api.V5.Data.ProductStocks.IProductStocksList productStocksList)
         {
             if (productStocksList == null)
             {
@@ -799,7 +799,7 @@ namespace IxteMex.Api.V5
         /// <summary>
         /// Returns null when no stock list has this Id in FrontEntities.
         /// </summary>
-        internal IProductStocksContainer TryGetProductStocksListSource(Api.V5.Data.ProductStocks.IProductStocksList productStocksList)
+        internal IProductStocksContainer TryGetProductStocksListSource(IxteMexApiV5::IxteMex.Api.V5.Data.ProductStocks.IProductStocksList productStocksList)
         {
             if (productStocksList == null)
             {

@@ -105,7 +105,7 @@ namespace IxteMex.Api.V5.Data
         /// Convenience entry point that supplies the cached prices and discounts for the order. A
         /// null order yields null without touching either cache.
         /// </summary>
-        internal Data.Orders.IOrder CreateFrom(IBaseOrderEntity order)
+        internal IxteMexApiV5::IxteMex.Api.V5.Data.Orders.IOrder CreateFrom(IBaseOrderEntity order)
         {
             if (order == null)
                 return null;
@@ -116,7 +116,7 @@ namespace IxteMex.Api.V5.Data
         /// <summary>
         /// Same as the overload above, typed for delivery orders.
         /// </summary>
-        internal Data.Orders.IDeliveryOrder CreateFrom(IDeliveryOrderEntity order)
+        internal IxteMexApiV5::IxteMex.Api.V5.Data.Orders.IDeliveryOrder CreateFrom(IDeliveryOrderEntity order)
         {
             if (order == null)
                 return null;
@@ -1098,7 +1098,7 @@ namespace IxteMex.Api.V5.Data
         /// every other order becomes a plain Order. The caller supplies prices and discounts, and
         /// these must have been computed for this same order object.
         /// </summary>
-        internal Data.Orders.IOrder CreateFrom(IBaseOrderEntity source, IOrderPrices orderPrices, Brarovo.CashServer.Services.Data.Discounts.IAppliedDiscountItem[] orderDiscounts)
+        internal IxteMexApiV5::IxteMex.Api.V5.Data.Orders.IOrder CreateFrom(IBaseOrderEntity source, IOrderPrices orderPrices, Brarovo.CashServer.Services.Data.Discounts.IAppliedDiscountItem[] orderDiscounts)
         {
             if (source == null)
                 return null;
@@ -1781,7 +1781,7 @@ namespace IxteMex.Api.V5.Data
             return projectedEntity;
         }
 
-        internal Data.Brd.IReserve CreateFrom(IReserveEntity source)
+        internal IxteMexApiV5::IxteMex.Api.V5.Data.Brd.IReserve CreateFrom(IReserveEntity source)
         {
             if (source == null)
                 return null;

@@ -102,7 +102,7 @@ namespace IxteMex.Api.V5.Editors {
         /// a lookup. A revision mismatch means someone else changed the entity since the client
         /// read it.
         /// </summary>
-        internal static void CheckExistingEntityStub<TFrontEntity>(Data.Common.IEntity entity) 
+        internal static void CheckExistingEntityStub<TFrontEntity>(IxteMexApiV5::IxteMex.Api.V5.Data.Common.IEntity entity) 
             where TFrontEntity : class, ISynchronizedFrontEntity {
             if(entity is Data.Common.IVersionedEntity stub) {
                 TFrontEntity realEntity = Services.FrontEntities.Get<TFrontEntity>(entity.Id);

@@ -39,7 +39,7 @@ namespace IxteMex.Api.V6.Device
 		/// A fresh wrapper is built on every call; the settings go straight to the inner factory
 		/// without checks here.
 		/// </summary>
-		public ICashRegisterWrapper Create(Guid deviceId, v6dd.Settings.CashRegisterSettings settings)
+		public ICashRegisterWrapper Create(Guid deviceId, IxteMexApiV6::IxteMex.Api.V6.Data.Device.Settings.CashRegisterSettings settings)
 		{
 			return new CashRegisterWrapper(cashRegisterFactory.Create(deviceId, settings), allowedOperations);
 		}
@@ -185,7 +185,7 @@ namespace IxteMex.Api.V6.Device
             return cashRegister.DirectIo(execute);
         }
 
-		public v6dd.Settings.CashRegisterDriverParameters GetCashRegisterDriverParameters()
+		public IxteMexApiV6::IxteMex.Api.V6.Data.Device.Settings.CashRegisterDriverParameters GetCashRegisterDriverParameters()
 		{
 			return cashRegister.GetCashRegisterDriverParameters();
 		}

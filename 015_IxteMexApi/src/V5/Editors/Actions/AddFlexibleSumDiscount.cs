@@ -22,7 +22,7 @@ namespace IxteMex.Api.V5.Editors.Actions
 	{
 		public decimal Sum { get; set; }
 
-		public Data.Orders.IDiscountType Discount { get; set; }
+		public IxteMexApiV5::IxteMex.Api.V5.Data.Orders.IDiscountType Discount { get; set; }
 
 		public IOrderStub Order { get; set; }
 

@@ -26,7 +26,7 @@ namespace IxteMex.Api.V5.Editors.Actions
 
         public IDeliveryOrderStub Order { get; set; }
 
-        public Data.Brd.IMarketingSource MarketingSource { get; set; }
+        public IxteMexApiV5::IxteMex.Api.V5.Data.Brd.IMarketingSource MarketingSource { get; set; }
 
         IEnumerable<Guid> IEditActionBase.GetLockableEntitiesIds()
         {

@@ -27,7 +27,7 @@ namespace IxteMex.Api.V5.Editors.Actions
 
         public IDeliveryOrderStub Order { get; set; }
 
-        public Data.Security.IUser DeliveryOperator { get; set; }
+        public IxteMexApiV5::IxteMex.Api.V5.Data.Security.IUser DeliveryOperator { get; set; }
 
         IEnumerable<Guid> IEditActionBase.GetLockableEntitiesIds()
         {

@@ -19,7 +19,7 @@ namespace IxteMex.Api.V5.Editors.Actions
     [Serializable]
     internal sealed class ChangeOrderItemWaiter : IEditActionBase
     {
-        public V5.Data.Security.IUser Waiter { get; set; }        
+        public IxteMexApiV5::IxteMex.Api.V5.Data.Security.IUser Waiter { get; set; }        
         public IOrderStub Order { get; set; }
         public IOrderRootItemStub OrderItem { get; set; }
         
