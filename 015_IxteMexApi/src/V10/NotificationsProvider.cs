@@ -147,15 +147,11 @@ namespace IxteMex.Api.V10
             return CallHandlers(
                 subscriptions,
                 eventName,
-                s => CheckExtensionPointsAccessAndInvoke(
-                    s,
-                    () => throw new InvalidOperationException($"Invoke for subscription \"{s.Handler}\" is not set"),
-                    () => extensionPoints,
-                    handle => s.OperationService.RemoteCall(
-                        (so, _) => invoke(s, orderId, so),
-                        token,
-                        eventName,
-                        false).GetResult(handle)),
+                s =>
+                {
+                    using (var operationService = new OperationService(new OperationServiceInternal(s.Plugin, extensionPoints, token)))
+                        return InvokeCancellable(s, eventName, () => invoke(s, orderId, operationService));
+                },
                 cancellationMessage => !string.IsNullOrEmpty(cancellationMessage));
         }
 
@@ -1259,7 +1255,7 @@ namespace IxteMex.Api.V10
                 eventName,
                 subscription =>
                 {
-                    using (var operationService = new OperationServiceInternal(subscription.Plugin, extensionPoints, token))
+                    using (var operationService = new OperationService(new OperationServiceInternal(subscription.Plugin, extensionPoints, token)))
                     {
                         var apiOrder = (projector ?? new Projector()).CreateFrom(GetOrder(orderId));
                         return InvokeCancellable(subscription, eventName, () => invoke(subscription, apiOrder, operationService));
@@ -1289,7 +1285,7 @@ namespace IxteMex.Api.V10
                     eventName,
                     subscription =>
                     {
-                        using (var operationService = new OperationServiceInternal(subscription.Plugin, extensionPoints, token))
+                        using (var operationService = new OperationService(new OperationServiceInternal(subscription.Plugin, extensionPoints, token)))
                         {
                             var projector = new Projector();
                             var apiOrder = projector.CreateFrom(GetOrder(orderId));
@@ -1320,7 +1316,7 @@ namespace IxteMex.Api.V10
                 eventName,
                 subscription =>
                 {
-                    using (var operationService = new OperationServiceInternal(subscription.Plugin, extensionPoints, token))
+                    using (var operationService = new OperationService(new OperationServiceInternal(subscription.Plugin, extensionPoints, token)))
                     {
                         var apiProjector = projector ?? new Projector();
                         var apiParentOrder = apiProjector.CreateFrom(GetOrder(parentOrderId));
@@ -1352,7 +1348,7 @@ namespace IxteMex.Api.V10
                     subscription =>
                     {
                         using (var viewManager = GetViewManagerOrNull(changeProgressBarMessage))
-                        using (var operationService = new OperationServiceInternal(subscription.Plugin, extensionPoints, token))
+                        using (var operationService = new OperationService(new OperationServiceInternal(subscription.Plugin, extensionPoints, token)))
                         {
                             var apiOrder = new Projector().CreateFrom(GetOrder(orderId));
                             return invoke(subscription, apiOrder, operationService, viewManager);

@@ -143,7 +143,7 @@ namespace IxteMex.Api.V10 {
                     var proj = new Projector();
                     // The operation service wraps the host's service and is disposed as soon as
                     // the callback returns.
-                    using (var opService = new OperationService(x.Item2))
+                    using (var opService = new OperationService(new OperationServiceInternal(plugin, extensionPoint, x.Item2)))
                     using (var manager = new PluginViewManager(changeMessage, true)) {
                         callback((proj.CreateFrom(x.Item1), opService, manager));
                         var screenToNavigate = manager.ScreenToNavigateAfterOperation;
@@ -185,7 +185,7 @@ namespace IxteMex.Api.V10 {
                 isEnabled,
                 (x, sArgs, changeMessage) => {
                     var proj = new Projector();
-                    using (var opService = new OperationService(x.Item2))
+                    using (var opService = new OperationService(new OperationServiceInternal(plugin, extensionPoint, x.Item2)))
                     using (var manager = new PluginViewManager(changeMessage, true)) {
                         callback((proj.CreateFrom(x.Item1), opService, manager, sArgs));
                         // The requested screen is only logged. This handler always returns
@@ -248,7 +248,7 @@ namespace IxteMex.Api.V10 {
             return ServiceProviderFactory.Integrations.DeliveryOrderEditScreenButtons.Add(plugin.Name, caption, isChecked, isEnabled,
                 (x, sArgs, changeMessage) => {
                     var proj = new Projector();
-                    using (var opService = new OperationService(x.Item2))
+                    using (var opService = new OperationService(new OperationServiceInternal(plugin, extensionPoint, x.Item2)))
                     using (var manager = new PluginViewManager(changeMessage, true)) {
                         callback((proj.CreateFrom(x.Item1), opService, manager, sArgs));
                         var screenToNavigate = manager.ScreenToNavigateAfterOperation;

@@ -590,9 +590,9 @@ namespace IxteMex.Api.V10
                 throw new ArgumentNullException("paymentType");
 
             // The licence check runs before the extension-point check. A plugin without
-            // ReceivingPayments therefore gets LicenseRestrictionException, not
+            // PaymentExecuting therefore gets LicenseRestrictionException, not
             // InvalidOperationException, whatever context it calls from.
-            if((plugin.AllowedOperations & RestrictableAction.ReceivingPayments) == 0)
+            if((plugin.AllowedOperations & IxteMex.Api.Licensing.LicensableOperations.PaymentExecuting) == 0)
                 throw new IxteMex.Api.Exceptions.LicenseRestrictionException(@"Method “PayOrderAndPayOutOnUser” isn't licensed.");
             
             // Payment calls are stricter than the print, bill and cooking calls. They accept only
@@ -664,7 +664,7 @@ namespace IxteMex.Api.V10
                 throw new ArgumentNullException("order");
 
             // PayOrder needs the same ReceivingPayments right as the other payment calls.
-            if((plugin.AllowedOperations & RestrictableAction.ReceivingPayments) == 0)
+            if((plugin.AllowedOperations & IxteMex.Api.Licensing.LicensableOperations.PaymentExecuting) == 0)
                 throw new IxteMex.Api.Exceptions.LicenseRestrictionException(@"Method “PayOrder” isn't licensed.");
             
             // Only the Default operation service may take payment. Notification handlers must use
@@ -733,7 +733,7 @@ namespace IxteMex.Api.V10
 
             // Printing a fiscal cheque before payment counts as receiving payments for licensing.
             // Plugins without that right are refused.
-            if((plugin.AllowedOperations & RestrictableAction.ReceivingPayments) == 0)
+            if((plugin.AllowedOperations & IxteMex.Api.Licensing.LicensableOperations.PaymentExecuting) == 0)
                 throw new IxteMex.Api.Exceptions.LicenseRestrictionException(@"Method “PrintFiscalChequeBeforePaymentOrder” isn't licensed.");
             
             // This call follows the payment context rule: the Default extension point only.

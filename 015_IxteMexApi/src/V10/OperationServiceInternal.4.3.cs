@@ -82,7 +82,7 @@ namespace IxteMex.Api.V10 {
 			// positive prepay sum.
 			orderBuilder.Payments.RemoveAll(i => !i.Prepay);
 			try {
-				var permissionChecker = new PluginPermissionChecker(user, ServiceException);
+				var permissionChecker = new PluginPermissionChecker(user, message => new PermissionDeniedException(message));
 				Services.Orders.DeleteOrder(orderBuilder, cancellationParams, token, user, permissionChecker, ServiceBackgroundRunner.Silent, null, PluginCallerDeterminator.Instance);
 			} catch (DeleteOperationException e) {
 				throw new EntityUsingException(orderBuilder.Id, "Can't delete order. " + e.Message);

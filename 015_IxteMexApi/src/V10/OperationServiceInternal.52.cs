@@ -21,6 +21,10 @@ namespace IxteMex.Api.V10 {
     sealed partial class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal {
         private static readonly ILog Log = LogFactory.Instance.GetLogger<OperationServiceInternal>();
         private static readonly Brarovo.Data.Permission KitchenOrderPermission = Brarovo.Data.Permission.CAN_CREATE_KITCHEN_ORDERS;
+        // The kitchen operations' names in the access-denied message, as the other permission checks name theirs.
+        private const string CreateKitchenOrderOperation = "create kitchen order";
+        private const string SetKitchenOrderProcessingStatusOperation = "set kitchen order processing status";
+        private const string ChangeKitchenOrderItemsProcessingStatusOperation = "change kitchen order items processing status";
 
         #region ПОСТАВЩИКИ УПАКОВОК ЕГАИС
 

@@ -370,7 +370,7 @@ namespace IxteMex.Api.V10
                 EditSessionWriter.CheckOrderAccessPermissions(orderBuilder, user);
                 EditSessionWriter.CheckOrderTypeFilledIfRequired(orderBuilder, OrderTypeFillRequirements.Products);
 
-                var printingPermissionChecker = new PluginPermissionChecker(user, s => new AccessDeniedException(s));
+                var printingPermissionChecker = new PluginPermissionChecker(user, s => new PermissionDeniedException(s));
                 var printResult = Services.Orders.CheckAndPrint(orderBuilder, convertedItems, printingPermissionChecker,
                     lockHolder.LockedObjects, false);
                 if (printResult.ResultType != ServicePrintResultType.Success)

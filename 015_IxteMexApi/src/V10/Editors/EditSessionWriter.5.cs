@@ -139,8 +139,8 @@ namespace IxteMex.Api.V10.Editors
                     && order.Delivery.ExternalCourierServiceData?.Courier == null)
             {
                 throw new InvalidOperationException(
-                    $"Order #{order.Number} ({order.Id}) has no assigned courier. Assign a courier using {nameof(EditCommands.ChangeDeliveryCourier)}"
-                        + $" or {nameof(EditCommands.ChangeRideExternalCourier)} before sending delivery on the way.");
+                    $"Order #{order.Number} ({order.Id}) has no assigned courier. Assign a courier using {nameof(IxteMex.Api.Editors.IEditSession.ChangeDeliveryCourier)}"
+                        + $" or {nameof(IOperationService.ChangeRideExternalCourier)} before sending delivery on the way.");
             }
         }
 
@@ -323,7 +323,7 @@ namespace IxteMex.Api.V10.Editors
             // A code that is absent or already flagged as requiring verification is let through
             // here; only a found code without that flag is checked further against its handler for
             // the given source key.
-            if (code == null || (code.Flags & OrderItemCodeFlags.RequiresVerification) != 0)
+            if (code == null || (code.Flags & Brarovo.CashServer.Services.Data.Orders.IdentifierCodeFlags.VerificationRequired) != 0)
             {
                 // код не найден либо требует верификации - итоговая проверка будет выполнена на более поздней стадии
                 return;
@@ -332,7 +332,7 @@ namespace IxteMex.Api.V10.Editors
             // The code passes only when a handler whose source key equals sourceKey carries the
             // RequiresVerification flag; a missing handler list, no matching handler or a handler
             // without the flag all throw.
-            if (handler == null || (handler.Flags & OrderItemCodeFlags.RequiresVerification) == 0)
+            if (handler == null || (handler.Flags & Brarovo.CashServer.Services.Data.Orders.IdentifierCodeHandlerFlags.RequiresVerification) == 0)
             {
                 // для переданного источника кода обработка верификации не требуется
                 throw new ConstraintViolationException("Identifier code does not support verification");
