@@ -307,7 +307,7 @@ namespace IxteMex.Api.V10 {
                         // Plugin exceptions are logged and turned into Maybe<decimal>.Empty rather
                         // than propagated, so a failing handler does not break the order
                         // operation.
-                        return (Maybe<decimal>)handler(order);
+                        return Maybe<decimal>.Return(handler(order));
                     } catch (Exception exception) {
                         Log.Warn($"Custom rounding handler provided by plugin “{plugin.Name}” thrown an exception for order #{entity.Number} ({entity.Id}): {exception}");
                         return Maybe<decimal>.Empty;
@@ -333,11 +333,9 @@ namespace IxteMex.Api.V10 {
             return ServiceProviderFactory.DevicesIntegrations.RegisterBeforeFormatDocumentHandler(
                 (deviceId, formatedDocument) => {
                     try {
-                        // The plugin gets a Document loaded from the formatted XML, and its result
-                        // is serialized back. A null string is replaced by an empty one before
-                        // conversion.
-                        string xml_out = handler((deviceId, formatedDocument.LoadFrom())).DoXmlWithoutRedefineXmns();
-                        return (xml_out ?? "").DoXml_ByString2XElement();
+                        // The plugin gets the formatted markup as a Document, and its result's
+                        // markup goes back; a null result leaves the document as it was formatted.
+                        return handler((deviceId, formatedDocument));
                     } catch (Exception exception) {
                         Log.Warn($"Handler provided by plugin “{plugin.Name}” BeforeFormatDocumentHandler thrown an exception " +
                                     $"for document '{formatedDocument.ToString()}' : {exception}");
@@ -360,8 +358,7 @@ namespace IxteMex.Api.V10 {
                     try {
                         // Same handling as the before-format handler. Any exception is logged and
                         // the unchanged formatted document is returned.
-                        string xml_out = handler((deviceId, formatedDocument.LoadFrom())).DoXmlWithoutRedefineXmns();
-                        return (xml_out ?? "").DoXml_ByString2XElement();
+                        return handler((deviceId, formatedDocument));
                     } catch (Exception exception) {
                         Log.Warn($"Handler provided by plugin “{plugin.Name}” AfterFormatDocumentHandler thrown an exception " +
                                     $"for document '{formatedDocument.ToString()}' : {exception}");
@@ -432,9 +429,9 @@ namespace IxteMex.Api.V10 {
             // Returns the first product with an equal barcode, or null when none matches.
             // includeDeleted chooses whether deleted products are searched.
             if (includeDeleted)
-                return Services.ServerEntities.GetAll<IProduct>(_p => _p.Barcode == barcode).FirstOrDefault();
+                return Services.ServerEntities.GetAll<IProduct>(_p => _p.Barcodes.Any(b => b.First == barcode)).FirstOrDefault();
             else
-                return Services.ServerEntities.GetAllNotDeleted<IProduct>(_p => _p.Barcode == barcode).FirstOrDefault();
+                return Services.ServerEntities.GetAllNotDeleted<IProduct>(_p => _p.Barcodes.Any(b => b.First == barcode)).FirstOrDefault();
         }
         
         private void ChangeRideExternalCourier(IUser authUser, Guid rideId, string courierName, string courierPhone, string courierComment) {

@@ -83,7 +83,7 @@ namespace IxteMex.Api.V10 {
 			orderBuilder.Payments.RemoveAll(i => !i.Prepay);
 			try {
 				var permissionChecker = new PluginPermissionChecker(user, message => new PermissionDeniedException(message));
-				Services.Orders.DeleteOrder(orderBuilder, cancellationParams, token, user, permissionChecker, ServiceBackgroundRunner.Silent, null, PluginCallerDeterminator.Instance);
+				Services.Orders.DeleteOrder(orderBuilder, cancellationParams, token, user, permissionChecker, ServiceBackgroundRunner.Silent, null, PluginCallerDeterminator.Instance, true);
 			} catch (DeleteOperationException e) {
 				throw new EntityUsingException(orderBuilder.Id, "Can't delete order. " + e.Message);
 			}
@@ -221,8 +221,8 @@ namespace IxteMex.Api.V10 {
 				}
 				// The split orders arrive with their own lock tokens; they are released here,
 				// while the lock on the source order is released when the using block ends.
-				paymentInfos.ForEach(i => i.LockedObjectsToken.Dispose());
-				return paymentInfos.Select(o => o.Order);
+				paymentInfos.ForEach(i => i.Dispose());
+				return paymentInfos.Select(o => o.OrderBuilder.ToBaseOrder());
 			}
 		}
 		
