@@ -291,6 +291,33 @@ namespace IxteMex.Api.V10
             }
         }
 
+        /// <summary>
+        /// As V6's: the callback runs on a continuous service of this plugin, extension point and
+        /// locked-objects token, whose locks outlive each single call until that service is disposed.
+        /// </summary>
+        private void ExecuteContinuousOperation(Action<IOperationService> continuousOperation)
+        {
+            // This instance is already inside a continuous operation: nesting would mix two lock lifetimes.
+            if (continuousLocks != null)
+                throw new InvalidOperationException(
+                    "Cannot execute nested continuous operation inside current continuous operation. Use PluginContext.Operations to execute unrelated continuous operations.");
+
+            try
+            {
+                using (var serviceContext = new OperationService(new OperationServiceInternal(plugin, extensionPoint, lockedObjectsToken, true)))
+                {
+                    Log.Debug($"Begin calling “{plugin.Name}” plugin's continuousOperation callback");
+                    continuousOperation(serviceContext);
+                    Log.Debug($"End calling “{plugin.Name}” plugin's continuousOperation callback");
+                }
+            }
+            catch (Exception ex)
+            {
+                Log.Error($"Exception on executing continuous operation for plugin {plugin.Name}", ex);
+                throw;
+            }
+        }
+
         void IOperationServiceInternal.ExecuteContinuousOperation(IRemotableAction<IOperationService> continuousOperation)
         {
             var operationId = Guid.NewGuid();
