@@ -78,6 +78,10 @@ namespace IxteMex.Api.V7.Device.ChequeTaskProcessor
 {
 }
 
+namespace IxteMex.Api.V8.ServicesProxy
+{
+}
+
 // Imported (for no type) by cash server (005) files.
 
 namespace IxteMex.Api.Attributes.JetBrains

@@ -40,8 +40,8 @@ namespace IxteMex.Api
                                                                                                 IOperationService,
                                                                                                 IViewManager,
                                                                                                 (Guid, String, Boolean, String))> callback, String iconGeometry);
-        ValueTuple<Guid, IDisposable> AddButtonToPaymentScreen(string caption, bool isChecked, bool isEnabled, RemotableAction<(IOrder order, IOperationService opService, IViewManager viewManager, (Guid buttonId, string buttonCaption, bool isButtonChecked, string buttonCommand) buttonCommandData)> callback, string iconGeometry);
-        IDisposable AddButtonToPluginsMenu(string caption, IRemotableAction<(IxteMex.Api.UI.IViewManager uiPath, IReceiptPrinter receiptPrinter)> callback);
+        (Guid buttonId, IDisposable resource) AddButtonToPaymentScreen(string caption, bool isChecked, bool isEnabled, RemotableAction<(IOrder order, IOperationService opService, IViewManager viewManager, (Guid buttonId, string buttonCaption, bool isButtonChecked, string buttonCommand) buttonCommandData)> callback, string iconGeometry);
+        IDisposable AddButtonToPluginsMenu(string caption, IRemotableAction<(IxteMex.Api.UI.IViewManager ViewManager, IReceiptPrinter ReceiptPrinter)> callback);
         IDisposable AddButtonToPluginsMenu(String caption, RemotableAction<ValueTuple<IViewManager, IReceiptPrinter>> callback);
         IDisposable AddButtonToProductsReturnScreen(string caption, IRemotableAction<(IViewManager ViewManager, Guid SelectedOrderId, ICashRegisterInfo CashRegisterInfo)> callback);
         IDisposable AddButtonToProductsReturnScreen(string caption, RemotableAction<(IViewManager ViewManager, Guid OrderId, ICashRegisterInfo CashRegisterInfo)> callback);

@@ -1,4 +1,5 @@
 extern alias IxteMexApiV8;
+using UnexpectedInternalException = IxteMexApiV8::IxteMex.Api.Exceptions.UnexpectedInternalException;
 using System;
 using System.Linq;
 using System.Reactive.Concurrency;

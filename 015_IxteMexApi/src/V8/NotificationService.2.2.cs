@@ -25,6 +25,7 @@ using IxteMexApiV8::IxteMex.Api.Data.Common;
 namespace IxteMex.Api.V8
 {
     using IxteMexApiV8::IxteMex.Api;
+    using VoidValue = IxteMexApiV8::IxteMex.Api.Data.Common.VoidValue;
     internal sealed partial class NotificationService : MarshalByRefObject, INotificationService
     {
         /// <summary>

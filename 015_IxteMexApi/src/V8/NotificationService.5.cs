@@ -18,12 +18,13 @@ using IxteMex.Api.Extensions;
 using IxteMexApiV8::IxteMex.Api.Extensions;
 using IxteMex.Api.V8.Data;
 using IxteMex.Api.V8.Extensions;
-using Screens = IxteMex.Api.Data.Screens;
+using Screens = IxteMexApiV8::IxteMex.Api.Data.Screens;
 using ServiceFactory = Brarovo.CashServer.Services.ServiceFactory;
 
 namespace IxteMex.Api.V8
 {
     using IxteMexApiV8::IxteMex.Api;
+    using ExternalOperationChangedEventArgs = IxteMexApiV8::IxteMex.Api.Data.Common.ExternalOperationChangedEventArgs;
   internal sealed partial class NotificationService : MarshalByRefObject, INotificationService
   {
 #if REPEAT_OF_NotificationService_TaxCategoryChanged // a repeat: NotificationService.TaxCategoryChanged is built in NotificationService.2.2.cs

@@ -28,6 +28,8 @@ namespace IxteMex.Api.V8
     using IxteMexApiV8::IxteMex.Api;
     internal sealed partial class NotificationService : MarshalByRefObject, INotificationService
     {
+        private static readonly log4net.ILog Log;
+
         /// <summary>
         /// Runs once per closed type before the first instance or static member is used, so every
         /// instance shares one logger.

@@ -41,6 +41,12 @@ namespace IxteMex.Api.V8
             get { return ServiceFactory.Instance; }
         }
 
+        /// <summary>The plug-in that subscribes; its name goes into the subscription logs.</summary>
+        private readonly IPluginHost plugin;
+
+        /// <summary>The host's provider whose subscriptions the plug-in's handlers join.</summary>
+        private readonly NotificationsProvider provider;
+
         /// <summary>
         /// Both dependencies are required; a null plugin or provider fails here rather than later,
         /// when a notification is built or logged.
@@ -56,14 +62,12 @@ namespace IxteMex.Api.V8
             this.provider = provider;
         }
 
-#if REPEAT_OF_NotificationService_InitializeLifetimeService // a repeat: NotificationService.InitializeLifetimeService is built in NotificationService.9.cs
         public override object InitializeLifetimeService()
         {
             // A null lease means the remoting proxy handed to the add-on never expires, so live
             // subscriptions across the boundary are not cut off by a lifetime timeout.
             return null; // прокси
         }
-#endif
 
         /// <summary>
         /// SMS-sending and restriction changes carry no settings of their own, so each of them
@@ -172,9 +176,9 @@ namespace IxteMex.Api.V8
             }
         }
 
-        private static Brarovo.Framework.Common.UnexpectedInternalException CreateUnexpectedException(string message)
+        private static IxteMexApiV8::IxteMex.Api.Exceptions.UnexpectedInternalException CreateUnexpectedException(string message)
         {
-            return new UnexpectedInternalException(message);
+            return new IxteMexApiV8::IxteMex.Api.Exceptions.UnexpectedInternalException(message);
         }
 
         private static IObservable<EntityChangedEventArgs<ApiRide>> DeliveryRideChangedInternal

@@ -114,7 +114,7 @@ namespace IxteMex.Api.V8
         public bool HasPartialOrderItemsRemovalTypeSelectedHandlers => false;
 
         public IReadOnlyCollection<string> OnPartialOrderItemsRemovalTypeSelected(
-            Guid orderId, IReadOnlyCollection<(Guid OrderItemId, decimal Amount)> returnOrderItemIdsWithAmounts,
+            Guid orderId, IReadOnlyCollection<(Guid orderItemId, decimal returnAmount)> returnOrderItemIdsWithAmounts,
             Guid removalTypeId)
         {
             return Array.Empty<string>();
@@ -998,7 +998,7 @@ namespace IxteMex.Api.V8
             currentCultureChangedSubscriptions =
                 new ReadOptimizedConcurrentCollection<Subscription<IRemotableAction<(CultureInfo, CultureInfo)>>>();
 
-        public void OnCurrentCultureChanged((CultureInfo PreviousCulture, CultureInfo CurrentCulture) culture)
+        public void OnCurrentCultureChanged((CultureInfo currentCulture, CultureInfo currentUICulture) culture)
         {
             if (!HasCurrentCultureChangedHandlers)
                 return;

@@ -50,9 +50,9 @@ namespace IxteMex.Api.V8
             }
 
             // This is a bitwise flag test. The call is allowed only when the plugin's
-            // AllowedOperations includes CanProcessCashOperations; any other combination of flags
+            // AllowedOperations includes PaymentExecuting; any other combination of flags
             // without it is refused.
-            if ((plugin.AllowedOperations & PluginOperations.CanProcessCashOperations) == 0)
+            if ((plugin.AllowedOperations & IxteMex.Api.Licensing.LicensableOperations.PaymentExecuting) == 0)
             {
                 throw new LicenseRestrictionException($"Method “CloseCafeSession” isn't licensed.");
             }
@@ -104,7 +104,7 @@ namespace IxteMex.Api.V8
                 throw new ArgumentNullException("cafeSession");
             }
 
-            if ((plugin.AllowedOperations & PluginOperations.CanProcessCashOperations) == 0)
+            if ((plugin.AllowedOperations & IxteMex.Api.Licensing.LicensableOperations.PaymentExecuting) == 0)
             {
                 throw new LicenseRestrictionException("Method “GetHostTerminalCafeSessionCashSum” isn't licensed.");
             }
@@ -1015,7 +1015,7 @@ namespace IxteMex.Api.V8
 
             // Storno needs the cash-operations license. It is checked after the argument checks
             // but before any entity is resolved.
-            if ((plugin.AllowedOperations & PluginOperations.CanProcessCashOperations) == 0)
+            if ((plugin.AllowedOperations & IxteMex.Api.Licensing.LicensableOperations.PaymentExecuting) == 0)
             {
                 throw new LicenseRestrictionException($"Method “{nameof(StornoPastOrder)}” isn't licensed.");
             }
@@ -1094,7 +1094,7 @@ namespace IxteMex.Api.V8
 
             // Storno of individual items needs the same cash-operations license as storno of a
             // whole order.
-            if ((plugin.AllowedOperations & PluginOperations.CanProcessCashOperations) == 0)
+            if ((plugin.AllowedOperations & IxteMex.Api.Licensing.LicensableOperations.PaymentExecuting) == 0)
             {
                 throw new LicenseRestrictionException($"Method “{nameof(StornoPastOrderItems)}” isn't licensed.");
             }

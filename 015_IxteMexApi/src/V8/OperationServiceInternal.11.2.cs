@@ -21,6 +21,7 @@ using CashServerUser = Brarovo.CashServer.Services.Data.IUser;
 namespace IxteMex.Api.V8
 {
     using IxteMexApiV8::IxteMex.Api;
+    using IReceiptPrinter = IxteMexApiV8::IxteMex.Api.Extensions.IReceiptPrinter;
     internal sealed partial class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal
     {
         /// <summary>

@@ -12,6 +12,7 @@ using IDiscountCard = IxteMexApiV8::IxteMex.Api.Data.Orders.IDiscountCard;
 using IPriceCategory = IxteMexApiV8::IxteMex.Api.Data.Orders.IPriceCategory;
 using IDiscountType = IxteMexApiV8::IxteMex.Api.Data.Orders.IDiscountType;
 using Brarovo.Framework.Common;
+using Brarovo.Framework.Common.Log;
 using Brarovo.Framework.Common.Extensions;
 using IxteMexApiV8::IxteMex.Api.Data.Brd;
 using IxteMexApiV8::IxteMex.Api.Data.DataTransferObjects;

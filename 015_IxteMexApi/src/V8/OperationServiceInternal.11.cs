@@ -17,6 +17,7 @@ using Brarovo.CashServer.Services.EntityBuilders.Orders;
 using Brarovo.CashServer.Services.Extensions;
 using Brarovo.Data.V3;
 using Brarovo.Framework.Common;
+using IxteMex.Api.Common;
 using Brarovo.Framework.Data;
 using IxteMexApiV8::IxteMex.Api.Data.Brd;
 using IxteMexApiV8::IxteMex.Api.Data.Cheques;

@@ -3,6 +3,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Brarovo.Framework.Common;
+using Brarovo.Framework.Common.Log;
 using IxteMexApiV8::IxteMex.Api.Attributes.JetBrains;
 using IxteMex.Api.V8.Data;
 using IxteMexApiV8::IxteMex.Api.Data.Common;
@@ -25,6 +26,7 @@ using Brarovo.Telemetry;
 namespace IxteMex.Api.V8
 {
     using IxteMexApiV8::IxteMex.Api;
+    using IReceiptPrinter = IxteMexApiV8::IxteMex.Api.Extensions.IReceiptPrinter;
     internal sealed partial class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal
     {
 #if REPEAT_OF_OperationServiceInternal_ClosePersonalSession // a repeat: OperationServiceInternal.ClosePersonalSession is built in OperationServiceInternal.11.2.cs

@@ -36,7 +36,7 @@ using IModifierSchema = Brarovo.CashServer.Services.Data.IModifierSchema;
 namespace IxteMex.Api.V8
 {
 	using IxteMexApiV8::IxteMex.Api;
-	internal sealed partial class OperationServiceInternal : Extensions.DisconnectableMarshalByRefObject, IOperationServiceInternal
+	internal sealed partial class OperationServiceInternal : IxteMex.Api.Extensions.DisconnectableMarshalByRefObject, IOperationServiceInternal
 	{
 		public IProductTag TryGetProductTagById(Guid id)
 		{

@@ -29,7 +29,7 @@ namespace IxteMex.Api.V8
 			// written.
 			var traceId = isTraceEnabled ? Guid.NewGuid().ToString() : string.Empty;
 			if (isTraceEnabled)
-				Brarovo.Framework.Common.Log.ILogExtensions.Trace(Log, "Start method GetProductTagGroups from plugin “" + PluginContext.Name + "” (" + traceId + ")");
+				Brarovo.Framework.Common.Log.ILogExtensions.Trace(Log, "Start method GetProductTagGroups from plugin “" + plugin.Name + "” (" + traceId + ")");
 			// One projector is created per call and shared by every item in this result. No
 			// projector state carries over between calls or between the different list methods.
 			var projector = new Data.Projector();
@@ -45,7 +45,7 @@ namespace IxteMex.Api.V8
 			// throws, the log holds a start line with no matching end for this trace id. An empty
 			// source still reaches here and logs 0 items.
 			if (isTraceEnabled)
-				Brarovo.Framework.Common.Log.ILogExtensions.Trace(Log, $"End method GetProductTagGroups from plugin “{PluginContext.Name}” with {result.Count} items ({traceId})");
+				Brarovo.Framework.Common.Log.ILogExtensions.Trace(Log, $"End method GetProductTagGroups from plugin “{plugin.Name}” with {result.Count} items ({traceId})");
 			// The list is never null; with no matching records it is empty.
 			return result;
 		}
@@ -59,7 +59,7 @@ namespace IxteMex.Api.V8
 			bool isTraceEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
 			var traceId = isTraceEnabled ? Guid.NewGuid().ToString() : string.Empty;
 			if (isTraceEnabled)
-				Brarovo.Framework.Common.Log.ILogExtensions.Trace(Log, "Start method GetCompoundItemTemplates from plugin “" + PluginContext.Name + "” (" + traceId + ")");
+				Brarovo.Framework.Common.Log.ILogExtensions.Trace(Log, "Start method GetCompoundItemTemplates from plugin “" + plugin.Name + "” (" + traceId + ")");
 			var projector = new Data.Projector();
 			// Only records that are not marked deleted become templates.
 			var result = ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<Brarovo.CashServer.Services.Data.IModifierSchema>()
@@ -67,7 +67,7 @@ namespace IxteMex.Api.V8
 					projector.CreateFrom(e))
 				.ToList();
 			if (isTraceEnabled)
-				Brarovo.Framework.Common.Log.ILogExtensions.Trace(Log, $"End method GetCompoundItemTemplates from plugin “{PluginContext.Name}” with {result.Count} items ({traceId})");
+				Brarovo.Framework.Common.Log.ILogExtensions.Trace(Log, $"End method GetCompoundItemTemplates from plugin “{plugin.Name}” with {result.Count} items ({traceId})");
 			return result;
 		}
 
@@ -79,14 +79,14 @@ namespace IxteMex.Api.V8
 			bool isTraceEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
 			var traceId = isTraceEnabled ? Guid.NewGuid().ToString() : string.Empty;
 			if (isTraceEnabled)
-				Brarovo.Framework.Common.Log.ILogExtensions.Trace(Log, "Start method GetCookingPlaceTypes from plugin “" + PluginContext.Name + "” (" + traceId + ")");
+				Brarovo.Framework.Common.Log.ILogExtensions.Trace(Log, "Start method GetCookingPlaceTypes from plugin “" + plugin.Name + "” (" + traceId + ")");
 			var projector = new Data.Projector();
 			var result = ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<Brarovo.CashServer.Services.Data.ICookingPlaceType>()
 				.Select(e =>
 					projector.CreateFrom(e))
 				.ToList();
 			if (isTraceEnabled)
-				Brarovo.Framework.Common.Log.ILogExtensions.Trace(Log, $"End method GetCookingPlaceTypes from plugin “{PluginContext.Name}” with {result.Count} items ({traceId})");
+				Brarovo.Framework.Common.Log.ILogExtensions.Trace(Log, $"End method GetCookingPlaceTypes from plugin “{plugin.Name}” with {result.Count} items ({traceId})");
 			return result;
 		}
 
@@ -98,14 +98,14 @@ namespace IxteMex.Api.V8
 			bool isTraceEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
 			var traceId = isTraceEnabled ? Guid.NewGuid().ToString() : string.Empty;
 			if (isTraceEnabled)
-				Brarovo.Framework.Common.Log.ILogExtensions.Trace(Log, "Start method GetPriceCategories from plugin “" + PluginContext.Name + "” (" + traceId + ")");
+				Brarovo.Framework.Common.Log.ILogExtensions.Trace(Log, "Start method GetPriceCategories from plugin “" + plugin.Name + "” (" + traceId + ")");
 			var projector = new Data.Projector();
 			var result = ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<Brarovo.CashServer.Services.Data.IClientPriceCategory>()
 				.Select(e =>
 					projector.CreateFrom(e))
 				.ToList();
 			if (isTraceEnabled)
-				Brarovo.Framework.Common.Log.ILogExtensions.Trace(Log, $"End method GetPriceCategories from plugin “{PluginContext.Name}” with {result.Count} items ({traceId})");
+				Brarovo.Framework.Common.Log.ILogExtensions.Trace(Log, $"End method GetPriceCategories from plugin “{plugin.Name}” with {result.Count} items ({traceId})");
 			return result;
 		}
 
@@ -118,14 +118,14 @@ namespace IxteMex.Api.V8
 			bool isTraceEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
 			var traceId = isTraceEnabled ? Guid.NewGuid().ToString() : string.Empty;
 			if (isTraceEnabled)
-				Brarovo.Framework.Common.Log.ILogExtensions.Trace(Log, "Start method GetDiscountTypes from plugin “" + PluginContext.Name + "” (" + traceId + ")");
+				Brarovo.Framework.Common.Log.ILogExtensions.Trace(Log, "Start method GetDiscountTypes from plugin “" + plugin.Name + "” (" + traceId + ")");
 			var projector = new Data.Projector();
 			var result = ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<Brarovo.CashServer.Services.Data.IBaseDiscountType>()
 				.Select(e =>
 					projector.CreateFrom(e))
 				.ToList();
 			if (isTraceEnabled)
-				Brarovo.Framework.Common.Log.ILogExtensions.Trace(Log, $"End method GetDiscountTypes from plugin “{PluginContext.Name}” with {result.Count} items ({traceId})");
+				Brarovo.Framework.Common.Log.ILogExtensions.Trace(Log, $"End method GetDiscountTypes from plugin “{plugin.Name}” with {result.Count} items ({traceId})");
 			return result;
 		}
 
@@ -137,14 +137,14 @@ namespace IxteMex.Api.V8
 			bool isTraceEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
 			var traceId = isTraceEnabled ? Guid.NewGuid().ToString() : string.Empty;
 			if (isTraceEnabled)
-				Brarovo.Framework.Common.Log.ILogExtensions.Trace(Log, "Start method GetDiscountCards from plugin “" + PluginContext.Name + "” (" + traceId + ")");
+				Brarovo.Framework.Common.Log.ILogExtensions.Trace(Log, "Start method GetDiscountCards from plugin “" + plugin.Name + "” (" + traceId + ")");
 			var projector = new Data.Projector();
 			var result = ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<Brarovo.CashServer.Services.Data.IDiscountCard>()
 				.Select(e =>
 					projector.CreateFrom(e))
 				.ToList();
 			if (isTraceEnabled)
-				Brarovo.Framework.Common.Log.ILogExtensions.Trace(Log, $"End method GetDiscountCards from plugin “{PluginContext.Name}” with {result.Count} items ({traceId})");
+				Brarovo.Framework.Common.Log.ILogExtensions.Trace(Log, $"End method GetDiscountCards from plugin “{plugin.Name}” with {result.Count} items ({traceId})");
 			return result;
 		}
 
@@ -153,7 +153,7 @@ namespace IxteMex.Api.V8
 			bool isTraceEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
 			var traceId = isTraceEnabled ? Guid.NewGuid().ToString() : string.Empty;
 			if (isTraceEnabled)
-				Brarovo.Framework.Common.Log.ILogExtensions.Trace(Log, "Start method GetKitchenOrders from plugin “" + PluginContext.Name + "” (" + traceId + ")");
+				Brarovo.Framework.Common.Log.ILogExtensions.Trace(Log, "Start method GetKitchenOrders from plugin “" + plugin.Name + "” (" + traceId + ")");
 			var projector = new Data.Projector();
 			// Unlike the server lists, kitchen orders come from FrontEntities through GetAll
 			// rather than GetAllNotDeleted, so this call applies no not-deleted filter; whatever
@@ -163,7 +163,7 @@ namespace IxteMex.Api.V8
 					projector.CreateFrom(e))
 				.ToList();
 			if (isTraceEnabled)
-				Brarovo.Framework.Common.Log.ILogExtensions.Trace(Log, $"End method GetKitchenOrders from plugin “{PluginContext.Name}” with {result.Count} items ({traceId})");
+				Brarovo.Framework.Common.Log.ILogExtensions.Trace(Log, $"End method GetKitchenOrders from plugin “{plugin.Name}” with {result.Count} items ({traceId})");
 			return result;
 		}
 
@@ -172,7 +172,7 @@ namespace IxteMex.Api.V8
 			bool isTraceEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
 			var traceId = isTraceEnabled ? Guid.NewGuid().ToString() : string.Empty;
 			if (isTraceEnabled)
-				Brarovo.Framework.Common.Log.ILogExtensions.Trace(Log, "Start method GetProductStocksLists from plugin “" + PluginContext.Name + "” (" + traceId + ")");
+				Brarovo.Framework.Common.Log.ILogExtensions.Trace(Log, "Start method GetProductStocksLists from plugin “" + plugin.Name + "” (" + traceId + ")");
 			var projector = new Data.Projector();
 			// Stock lists also come from FrontEntities.GetAll with no not-deleted filter. Each
 			// IProductStocksContainer is projected into an IProductStocksList, so the source and
@@ -182,7 +182,7 @@ namespace IxteMex.Api.V8
 					projector.CreateFrom(e))
 				.ToList();
 			if (isTraceEnabled)
-				Brarovo.Framework.Common.Log.ILogExtensions.Trace(Log, $"End method GetProductStocksLists from plugin “{PluginContext.Name}” with {result.Count} items ({traceId})");
+				Brarovo.Framework.Common.Log.ILogExtensions.Trace(Log, $"End method GetProductStocksLists from plugin “{plugin.Name}” with {result.Count} items ({traceId})");
 			return result;
 		}
 
@@ -195,14 +195,14 @@ namespace IxteMex.Api.V8
 			bool isTraceEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
 			var traceId = isTraceEnabled ? Guid.NewGuid().ToString() : string.Empty;
 			if (isTraceEnabled)
-				Brarovo.Framework.Common.Log.ILogExtensions.Trace(Log, "Start method GetDeliveryCancelCauses from plugin “" + PluginContext.Name + "” (" + traceId + ")");
+				Brarovo.Framework.Common.Log.ILogExtensions.Trace(Log, "Start method GetDeliveryCancelCauses from plugin “" + plugin.Name + "” (" + traceId + ")");
 			var projector = new Data.Projector();
 			var result = ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<Brarovo.CashServer.Services.Data.IDeliveryCancelCause>()
 				.Select(e =>
 					projector.CreateFrom(e))
 				.ToList();
 			if (isTraceEnabled)
-				Brarovo.Framework.Common.Log.ILogExtensions.Trace(Log, $"End method GetDeliveryCancelCauses from plugin “{PluginContext.Name}” with {result.Count} items ({traceId})");
+				Brarovo.Framework.Common.Log.ILogExtensions.Trace(Log, $"End method GetDeliveryCancelCauses from plugin “{plugin.Name}” with {result.Count} items ({traceId})");
 			return result;
 		}
 
@@ -211,14 +211,14 @@ namespace IxteMex.Api.V8
 			bool isTraceEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
 			var traceId = isTraceEnabled ? Guid.NewGuid().ToString() : string.Empty;
 			if (isTraceEnabled)
-				Brarovo.Framework.Common.Log.ILogExtensions.Trace(Log, "Start method GetRegions from plugin “" + PluginContext.Name + "” (" + traceId + ")");
+				Brarovo.Framework.Common.Log.ILogExtensions.Trace(Log, "Start method GetRegions from plugin “" + plugin.Name + "” (" + traceId + ")");
 			var projector = new Data.Projector();
 			var result = ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<Brarovo.CashServer.Services.Data.IRegion>()
 				.Select(e =>
 					projector.CreateFrom(e))
 				.ToList();
 			if (isTraceEnabled)
-				Brarovo.Framework.Common.Log.ILogExtensions.Trace(Log, $"End method GetRegions from plugin “{PluginContext.Name}” with {result.Count} items ({traceId})");
+				Brarovo.Framework.Common.Log.ILogExtensions.Trace(Log, $"End method GetRegions from plugin “{plugin.Name}” with {result.Count} items ({traceId})");
 			return result;
 		}
 
@@ -227,14 +227,14 @@ namespace IxteMex.Api.V8
 			bool isTraceEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
 			var traceId = isTraceEnabled ? Guid.NewGuid().ToString() : string.Empty;
 			if (isTraceEnabled)
-				Brarovo.Framework.Common.Log.ILogExtensions.Trace(Log, "Start method GetCities from plugin “" + PluginContext.Name + "” (" + traceId + ")");
+				Brarovo.Framework.Common.Log.ILogExtensions.Trace(Log, "Start method GetCities from plugin “" + plugin.Name + "” (" + traceId + ")");
 			var projector = new Data.Projector();
 			var result = ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<Brarovo.CashServer.Services.Data.ICity>()
 				.Select(e =>
 					projector.CreateFrom(e))
 				.ToList();
 			if (isTraceEnabled)
-				Brarovo.Framework.Common.Log.ILogExtensions.Trace(Log, $"End method GetCities from plugin “{PluginContext.Name}” with {result.Count} items ({traceId})");
+				Brarovo.Framework.Common.Log.ILogExtensions.Trace(Log, $"End method GetCities from plugin “{plugin.Name}” with {result.Count} items ({traceId})");
 			return result;
 		}
 
@@ -243,14 +243,14 @@ namespace IxteMex.Api.V8
 			bool isTraceEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
 			var traceId = isTraceEnabled ? Guid.NewGuid().ToString() : string.Empty;
 			if (isTraceEnabled)
-				Brarovo.Framework.Common.Log.ILogExtensions.Trace(Log, "Start method GetMarketingSources from plugin “" + PluginContext.Name + "” (" + traceId + ")");
+				Brarovo.Framework.Common.Log.ILogExtensions.Trace(Log, "Start method GetMarketingSources from plugin “" + plugin.Name + "” (" + traceId + ")");
 			var projector = new Data.Projector();
 			var result = ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<Brarovo.CashServer.Services.Data.IMarketingSource>()
 				.Select(e =>
 					projector.CreateFrom(e))
 				.ToList();
 			if (isTraceEnabled)
-				Brarovo.Framework.Common.Log.ILogExtensions.Trace(Log, $"End method GetMarketingSources from plugin “{PluginContext.Name}” with {result.Count} items ({traceId})");
+				Brarovo.Framework.Common.Log.ILogExtensions.Trace(Log, $"End method GetMarketingSources from plugin “{plugin.Name}” with {result.Count} items ({traceId})");
 			return result;
 		}
 
@@ -263,14 +263,14 @@ namespace IxteMex.Api.V8
 			bool isTraceEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
 			var traceId = isTraceEnabled ? Guid.NewGuid().ToString() : string.Empty;
 			if (isTraceEnabled)
-				Brarovo.Framework.Common.Log.ILogExtensions.Trace(Log, "Start method GetSurveyItems from plugin “" + PluginContext.Name + "” (" + traceId + ")");
+				Brarovo.Framework.Common.Log.ILogExtensions.Trace(Log, "Start method GetSurveyItems from plugin “" + plugin.Name + "” (" + traceId + ")");
 			var projector = new Data.Projector();
 			var result = ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<Brarovo.CashServer.Services.Data.Survey.ISurveyItem>()
 				.Select(e =>
 					projector.CreateFrom(e))
 				.ToList();
 			if (isTraceEnabled)
-				Brarovo.Framework.Common.Log.ILogExtensions.Trace(Log, $"End method GetSurveyItems from plugin “{PluginContext.Name}” with {result.Count} items ({traceId})");
+				Brarovo.Framework.Common.Log.ILogExtensions.Trace(Log, $"End method GetSurveyItems from plugin “{plugin.Name}” with {result.Count} items ({traceId})");
 			return result;
 		}
 
@@ -282,14 +282,14 @@ namespace IxteMex.Api.V8
 			bool isTraceEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
 			var traceId = isTraceEnabled ? Guid.NewGuid().ToString() : string.Empty;
 			if (isTraceEnabled)
-				Brarovo.Framework.Common.Log.ILogExtensions.Trace(Log, "Start method GetPaymentTypes from plugin “" + PluginContext.Name + "” (" + traceId + ")");
+				Brarovo.Framework.Common.Log.ILogExtensions.Trace(Log, "Start method GetPaymentTypes from plugin “" + plugin.Name + "” (" + traceId + ")");
 			var projector = new Data.Projector();
 			var result = ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<Brarovo.CashServer.Services.Data.IPaymentType>()
 				.Select(e =>
 					projector.CreateFrom(e))
 				.ToList();
 			if (isTraceEnabled)
-				Brarovo.Framework.Common.Log.ILogExtensions.Trace(Log, $"End method GetPaymentTypes from plugin “{PluginContext.Name}” with {result.Count} items ({traceId})");
+				Brarovo.Framework.Common.Log.ILogExtensions.Trace(Log, $"End method GetPaymentTypes from plugin “{plugin.Name}” with {result.Count} items ({traceId})");
 			return result;
 		}
 
@@ -301,14 +301,14 @@ namespace IxteMex.Api.V8
 			bool isTraceEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
 			var traceId = isTraceEnabled ? Guid.NewGuid().ToString() : string.Empty;
 			if (isTraceEnabled)
-				Brarovo.Framework.Common.Log.ILogExtensions.Trace(Log, "Start method GetTaxCategories from plugin “" + PluginContext.Name + "” (" + traceId + ")");
+				Brarovo.Framework.Common.Log.ILogExtensions.Trace(Log, "Start method GetTaxCategories from plugin “" + plugin.Name + "” (" + traceId + ")");
 			var projector = new Data.Projector();
 			var result = ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<Brarovo.CashServer.Services.Data.ITaxCategory>()
 				.Select(e =>
 					projector.CreateFrom(e))
 				.ToList();
 			if (isTraceEnabled)
-				Brarovo.Framework.Common.Log.ILogExtensions.Trace(Log, $"End method GetTaxCategories from plugin “{PluginContext.Name}” with {result.Count} items ({traceId})");
+				Brarovo.Framework.Common.Log.ILogExtensions.Trace(Log, $"End method GetTaxCategories from plugin “{plugin.Name}” with {result.Count} items ({traceId})");
 			return result;
 		}
 
@@ -321,14 +321,14 @@ namespace IxteMex.Api.V8
 			bool isTraceEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
 			var traceId = isTraceEnabled ? Guid.NewGuid().ToString() : string.Empty;
 			if (isTraceEnabled)
-				Brarovo.Framework.Common.Log.ILogExtensions.Trace(Log, "Start method GetCashRegisterInfos from plugin “" + PluginContext.Name + "” (" + traceId + ")");
+				Brarovo.Framework.Common.Log.ILogExtensions.Trace(Log, "Start method GetCashRegisterInfos from plugin “" + plugin.Name + "” (" + traceId + ")");
 			var projector = new Data.Projector();
 			var result = ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<Brarovo.CashServer.Services.Data.ICashRegister>()
 				.Select(e =>
 					projector.CreateFrom(e))
 				.ToList();
 			if (isTraceEnabled)
-				Brarovo.Framework.Common.Log.ILogExtensions.Trace(Log, $"End method GetCashRegisterInfos from plugin “{PluginContext.Name}” with {result.Count} items ({traceId})");
+				Brarovo.Framework.Common.Log.ILogExtensions.Trace(Log, $"End method GetCashRegisterInfos from plugin “{plugin.Name}” with {result.Count} items ({traceId})");
 			return result;
 		}
 
@@ -340,14 +340,14 @@ namespace IxteMex.Api.V8
 			bool isTraceEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
 			var traceId = isTraceEnabled ? Guid.NewGuid().ToString() : string.Empty;
 			if (isTraceEnabled)
-				Brarovo.Framework.Common.Log.ILogExtensions.Trace(Log, "Start method GetPrintingDeviceInfos from plugin “" + PluginContext.Name + "” (" + traceId + ")");
+				Brarovo.Framework.Common.Log.ILogExtensions.Trace(Log, "Start method GetPrintingDeviceInfos from plugin “" + plugin.Name + "” (" + traceId + ")");
 			var projector = new Data.Projector();
 			var result = ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<Brarovo.CashServer.Services.Data.IPrintingDevice>()
 				.Select(e =>
 					projector.CreateFrom(e))
 				.ToList();
 			if (isTraceEnabled)
-				Brarovo.Framework.Common.Log.ILogExtensions.Trace(Log, $"End method GetPrintingDeviceInfos from plugin “{PluginContext.Name}” with {result.Count} items ({traceId})");
+				Brarovo.Framework.Common.Log.ILogExtensions.Trace(Log, $"End method GetPrintingDeviceInfos from plugin “{plugin.Name}” with {result.Count} items ({traceId})");
 			return result;
 		}
 

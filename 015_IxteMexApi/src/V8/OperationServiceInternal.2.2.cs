@@ -1,6 +1,7 @@
 extern alias IxteMexApiV8;
 namespace IxteMex.Api.V8
 {
+    using IDeliveryOrder = IxteMexApiV8::IxteMex.Api.Data.Orders.IDeliveryOrder;
     using IxteMexApiV8::IxteMex.Api;
     using System;
     using IxteMexApiV8::IxteMex.Api.Data.Device;

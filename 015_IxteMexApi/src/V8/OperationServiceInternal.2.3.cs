@@ -52,6 +52,9 @@ using IxteMex.Common;
 
 namespace IxteMex.Api.V8
 {
+    using IDeliveryOrder = Brarovo.CashServer.Services.Data.Deliveries.IDeliveryOrder;
+    using BrarovoServiceException = Brarovo.Data.BrarovoServiceException;
+    using ReserveStatus = Brarovo.CashServer.Services.Data.ReserveStatus;
     using IxteMexApiV8::IxteMex.Api;
     /// <summary>
     /// Provides methods for plugin's operations.

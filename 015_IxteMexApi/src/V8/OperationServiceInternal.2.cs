@@ -80,10 +80,39 @@ namespace IxteMex.Api.V8
 			}
 		}
 
+		/// <summary>
+		/// Any partial lock failure aborts the whole operation before the order is read or changed.
+		/// </summary>
+		private static void CheckLock(ILockHolder lockHolder)
+		{
+			if (!lockHolder.IsSuccessLock)
+				throw new EntityAlreadyInUseException("One or more objects used in edit session are already in use.");
+		}
+
 		static void CheckCashregisterOperationPermission(IUser user)
 		{
 			EditSessionWriter.CheckPermission(user, "perform cash register operation", Permission.CAN_EXECUTE_FISCAL_REGISTER_COMMANDS);
 		}
+		/// <summary>The plug-in this service serves; its name goes into traces and errors.</summary>
+		private readonly IPluginHost plugin;
+
+		private readonly ExtensionPoints extensionPoint;
+
+		/// <summary>The caller's locks; calls that lock more objects (storno, bill) add theirs to it.</summary>
+		private ILockedObjectsToken lockedObjectsToken;
+
+		/// <summary>Held for reading by the calls, for writing by Dispose.</summary>
+		private readonly ReaderWriterLockSlim disposingLock;
+
+		/// <summary>
+		/// The locks a continuous service keeps until it is disposed; null when the service is not
+		/// continuous.
+		/// </summary>
+		private volatile System.Reactive.Disposables.CompositeDisposable continuousLocks;
+
+		/// <summary>The number of the last edit session handed out.</summary>
+		private int editSessionCounter;
+
 		#region Constructor and dispose
 
 		/// <summary>
@@ -259,7 +288,7 @@ namespace IxteMex.Api.V8
 				: excludeDeliveryOrders
 					? (order.Status != OrderStatus.DELETED && order is ICommonOrderEntity)
 					: (order.Status != OrderStatus.DELETED ||
-						((order as IDeliveryOrderEntity)?.Delivery.Status == DeliveryStatus.CLOSED));
+						((order as IDeliveryOrderEntity)?.Delivery.Status == DeliveryStatus.Closed));
 
 			return Services.FrontEntities.GetAll(orderFilter);
 		}
@@ -269,7 +298,7 @@ namespace IxteMex.Api.V8
 			// A deleted delivery order stays visible while its delivery status is CLOSED.
 			Func<IDeliveryOrderEntity, bool> orderFilter = order => includeDeleted
 				? true
-				: order.Status != OrderStatus.DELETED || (order.Delivery.Status == DeliveryStatus.CLOSED);
+				: order.Status != OrderStatus.DELETED || (order.Delivery.Status == DeliveryStatus.Closed);
 
 			return Services.FrontEntities.GetAll(orderFilter);
 		}

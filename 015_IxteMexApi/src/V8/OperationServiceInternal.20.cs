@@ -51,7 +51,7 @@ namespace IxteMex.Api.V8
 				// counted. The tags tie each count to this V8 API and to the calling plugin's name
 				// and version.
 				BrarovoMetrics.RecordWithTags(
-					op: "brarovo.api.get_changed_kitchen_orders",
+					name: "brarovo.api.get_changed_kitchen_orders",
 					tags: new Dictionary<string, object>
 					{
 						{ "brarovo.api_version", "V8" },
@@ -80,7 +80,7 @@ namespace IxteMex.Api.V8
 			using (PreventDisposing())
 			{
 				BrarovoMetrics.RecordWithTags(
-					op: "brarovo.api.get_changed_reserves",
+					name: "brarovo.api.get_changed_reserves",
 					tags: new Dictionary<string, object>
 					{
 						{ "brarovo.api_version", "V8" },
@@ -116,7 +116,7 @@ namespace IxteMex.Api.V8
 			using (PreventDisposing())
 			{
 				BrarovoMetrics.RecordWithTags(
-					op: "brarovo.api.is_active_for_deliveries",
+					name: "brarovo.api.is_active_for_deliveries",
 					tags: new Dictionary<string, object>
 					{
 						{ "brarovo.api_version", "V8" },
@@ -143,7 +143,7 @@ namespace IxteMex.Api.V8
 			using (PreventDisposing())
 			{
 				BrarovoMetrics.RecordWithTags(
-					op: "brarovo.api.calculate_delivery_terminal_workload",
+					name: "brarovo.api.calculate_delivery_terminal_workload",
 					tags: new Dictionary<string, object>
 					{
 						{ "brarovo.api_version", "V8" },
@@ -172,7 +172,7 @@ namespace IxteMex.Api.V8
 			using (PreventDisposing())
 			{
 				BrarovoMetrics.RecordWithTags(
-					op: "brarovo.api.get_delivery_section",
+					name: "brarovo.api.get_delivery_section",
 					tags: new Dictionary<string, object>
 					{
 						{ "brarovo.api_version", "V8" },
@@ -199,7 +199,7 @@ namespace IxteMex.Api.V8
 			using (PreventDisposing())
 			{
 				BrarovoMetrics.RecordWithTags(
-					op: "brarovo.api.is_delivery_active",
+					name: "brarovo.api.is_delivery_active",
 					tags: new Dictionary<string, object>
 					{
 						{ "brarovo.api_version", "V8" },
@@ -226,7 +226,7 @@ namespace IxteMex.Api.V8
 			using (PreventDisposing())
 			{
 				BrarovoMetrics.RecordWithTags(
-					op: "brarovo.api.is_order_has_vat_invoice",
+					name: "brarovo.api.is_order_has_vat_invoice",
 					tags: new Dictionary<string, object>
 					{
 						{ "brarovo.api_version", "V8" },
@@ -253,7 +253,7 @@ namespace IxteMex.Api.V8
 			using (PreventDisposing())
 			{
 				BrarovoMetrics.RecordWithTags(
-					op: "brarovo.api.is_delivery_confirmation_active",
+					name: "brarovo.api.is_delivery_confirmation_active",
 					tags: new Dictionary<string, object>
 					{
 						{ "brarovo.api_version", "V8" },
@@ -310,7 +310,7 @@ namespace IxteMex.Api.V8
 			using (PreventDisposing())
 			{
 				BrarovoMetrics.RecordWithTags(
-					op: "brarovo.api.cancel_new_delivery",
+					name: "brarovo.api.cancel_new_delivery",
 					tags: new Dictionary<string, object>
 					{
 						{ "brarovo.api_version", "V8" },
@@ -357,7 +357,7 @@ namespace IxteMex.Api.V8
 			using (PreventDisposing())
 			{
 				BrarovoMetrics.RecordWithTags(
-					op: "brarovo.api.prepare_delivery_for_sending",
+					name: "brarovo.api.prepare_delivery_for_sending",
 					tags: new Dictionary<string, object>
 					{
 						{ "brarovo.api_version", "V8" },
@@ -400,7 +400,7 @@ namespace IxteMex.Api.V8
 			using (PreventDisposing())
 			{
 				BrarovoMetrics.RecordWithTags(
-					op: "brarovo.api.send_delivery",
+					name: "brarovo.api.send_delivery",
 					tags: new Dictionary<string, object>
 					{
 						{ "brarovo.api_version", "V8" },
@@ -441,7 +441,7 @@ namespace IxteMex.Api.V8
 			using (PreventDisposing())
 			{
 				BrarovoMetrics.RecordWithTags(
-					op: "brarovo.api.print_delivery_bill",
+					name: "brarovo.api.print_delivery_bill",
 					tags: new Dictionary<string, object>
 					{
 						{ "brarovo.api_version", "V8" },
@@ -472,7 +472,7 @@ namespace IxteMex.Api.V8
 			using (PreventDisposing())
 			{
 				BrarovoMetrics.RecordWithTags(
-					op: "brarovo.api.change_delivery_opinion",
+					name: "brarovo.api.change_delivery_opinion",
 					tags: new Dictionary<string, object>
 					{
 						{ "brarovo.api_version", "V8" },
@@ -499,7 +499,7 @@ namespace IxteMex.Api.V8
 			using (PreventDisposing())
 			{
 				BrarovoMetrics.RecordWithTags(
-					op: "brarovo.api.get_host_agent_id",
+					name: "brarovo.api.get_host_agent_id",
 					tags: new Dictionary<string, object>
 					{
 						{ "brarovo.api_version", "V8" },
@@ -526,7 +526,7 @@ namespace IxteMex.Api.V8
 			using (PreventDisposing())
 			{
 				BrarovoMetrics.RecordWithTags(
-					op: "brarovo.api.get_host_terminal",
+					name: "brarovo.api.get_host_terminal",
 					tags: new Dictionary<string, object>
 					{
 						{ "brarovo.api_version", "V8" },
@@ -555,7 +555,7 @@ namespace IxteMex.Api.V8
 			using (PreventDisposing())
 			{
 				BrarovoMetrics.RecordWithTags(
-					op: "brarovo.api.get_terminals",
+					name: "brarovo.api.get_terminals",
 					tags: new Dictionary<string, object>
 					{
 						{ "brarovo.api_version", "V8" },
@@ -588,7 +588,7 @@ namespace IxteMex.Api.V8
 			using (PreventDisposing())
 			{
 				BrarovoMetrics.RecordWithTags(
-					op: "brarovo.api.get_host_terminal_settings",
+					name: "brarovo.api.get_host_terminal_settings",
 					tags: new Dictionary<string, object>
 					{
 						{ "brarovo.api_version", "V8" },

@@ -6,20 +6,20 @@ using Brarovo.CashServer.Services.Data;
 using Brarovo.CashServer.Services.Data.Orders;
 using Brarovo.Framework.Common;
 using Brarovo.Framework.Common.Log;
-using AssortmentDataTypes = IxteMex.Api.Data.Assortment;
-using OrdersDataTypes = IxteMex.Api.Data.Orders;
-using PaymentsDataTypes = IxteMex.Api.Data.Payments;
-using SecurityDataTypes = IxteMex.Api.Data.Security;
-using SystemDataTypes = IxteMex.Api.Data.System;
-using DataTransferObjectsTypes = IxteMex.Api.Data.DataTransferObjects;
-using RemotingHelpers = IxteMex.Api.RemotingHelpers;
+using AssortmentDataTypes = IxteMexApiV8::IxteMex.Api.Data.Assortment;
+using OrdersDataTypes = IxteMexApiV8::IxteMex.Api.Data.Orders;
+using PaymentsDataTypes = IxteMexApiV8::IxteMex.Api.Data.Payments;
+using SecurityDataTypes = IxteMexApiV8::IxteMex.Api.Data.Security;
+using LicensableOperations = IxteMex.Api.Licensing.LicensableOperations;
+using DataTransferObjectsTypes = IxteMexApiV8::IxteMex.Api.Data.DataTransferObjects;
+using RemotingHelpers = IxteMexApiV8::IxteMex.Api.RemotingHelpers;
 using IxteMexApiV8::IxteMex.Api.Data.Brd;
 using Telemetry = Brarovo.Telemetry;
 
 namespace IxteMex.Api.V8
 {
     using IxteMexApiV8::IxteMex.Api;
-    internal sealed partial class OperationServiceInternal : Extensions.DisconnectableMarshalByRefObject, IOperationServiceInternal
+    internal sealed partial class OperationServiceInternal : IxteMex.Api.Extensions.DisconnectableMarshalByRefObject, IOperationServiceInternal
     {
         void IOperationServiceInternal.PrintTableReservedCheque(IxteMexApiV8::IxteMex.Api.Data.Brd.IReserve reserve, SecurityDataTypes.ICredentials credentials)
         {
@@ -60,9 +60,9 @@ namespace IxteMex.Api.V8
             if (credentials == null) throw new ArgumentNullException(nameof(credentials));
             if (order == null) throw new ArgumentNullException(nameof(order));
             if (paymentType == null) throw new ArgumentNullException(nameof(paymentType));
-            // Paying out to a user needs the ManipulatingWithCash licence flag. Any other set of
+            // Paying out to a user needs the PaymentExecuting licence flag. Any other set of
             // allowed operations is rejected here, before any order or payment type is resolved.
-            if ((plugin.AllowedOperations & SystemDataTypes.PluginOperations.ManipulatingWithCash) == 0)
+            if ((plugin.AllowedOperations & LicensableOperations.PaymentExecuting) == 0)
             {
                 throw new Exceptions.LicenseRestrictionException("Method "+"“"+"PayOrderAndPayOutOnUser"+"”"+" isn't licensed.");
             }
@@ -95,8 +95,8 @@ namespace IxteMex.Api.V8
             if (doTraceLogging) Log.Trace($"Start method PayOrder from plugin “{plugin.Name}” with argument(s) order=\"{(order is null ? default(System.Guid?) : order.Id)}\" isPaymentLocal=\"{isPaymentLocal}\" chequeAdditionalInfo=\"{chequeAdditionalInfo}\" ({parentUid})");
             if (credentials == null) throw new ArgumentNullException(nameof(credentials));
             if (order == null) throw new ArgumentNullException(nameof(order));
-            // Paying an order is allowed only for plugins licensed for ManipulatingWithCash.
-            if ((plugin.AllowedOperations & SystemDataTypes.PluginOperations.ManipulatingWithCash) == 0)
+            // Paying an order is allowed only for plugins licensed for PaymentExecuting.
+            if ((plugin.AllowedOperations & LicensableOperations.PaymentExecuting) == 0)
             {
                 throw new Exceptions.LicenseRestrictionException("Method "+"“"+"PayOrder"+"”"+" isn't licensed.");
             }
@@ -123,7 +123,7 @@ namespace IxteMex.Api.V8
             if (credentials == null) throw new ArgumentNullException(nameof(credentials));
             if (order == null) throw new ArgumentNullException(nameof(order));
             // Cancelling an order is licence-checked the same way as paying one.
-            if ((plugin.AllowedOperations & SystemDataTypes.PluginOperations.ManipulatingWithCash) == 0)
+            if ((plugin.AllowedOperations & LicensableOperations.PaymentExecuting) == 0)
             {
                 throw new Exceptions.LicenseRestrictionException("Method "+"“"+"StornoOrder"+"”"+" isn't licensed.");
             }
@@ -274,9 +274,9 @@ namespace IxteMex.Api.V8
             string parentUid = doTraceLogging ? Guid.NewGuid().ToString() : String.Empty;
             if (doTraceLogging) Log.Trace($"Start method RegisterPaymentSystem from plugin “{plugin.Name}” with argument(s) paymentProcessor=\"{paymentProcessor}\" canProcessPaymentReturnWithoutOrder=\"{canProcessPaymentReturnWithoutOrder}\" fiscalPaymentTypeGroup=\"{fiscalPaymentTypeGroup}\" ({parentUid})");
             // Registering a payment processor needs the PaymentProcessing licence flag, not
-            // ManipulatingWithCash.
+            // PaymentExecuting.
             if (paymentProcessor == null) throw new ArgumentNullException(nameof(paymentProcessor));
-            if ((plugin.AllowedOperations & SystemDataTypes.PluginOperations.PaymentProcessing) == 0)
+            if ((plugin.AllowedOperations & LicensableOperations.PaymentProcessing) == 0)
             {
                 throw new Exceptions.LicenseRestrictionException("Method "+"“"+"RegisterPaymentSystem"+"”"+" isn't licensed.");
             }

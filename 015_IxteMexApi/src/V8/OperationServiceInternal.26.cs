@@ -186,7 +186,6 @@ namespace IxteMex.Api.V8
         }
 #endif
 
-#if REPEAT_OF_OperationServiceInternal_RegisterExternalCompanyInfoSearchProvider // a repeat: OperationServiceInternal.RegisterExternalCompanyInfoSearchProvider is built in OperationServiceInternal.10.3.cs
         /// <summary>
         /// Registers a company info search provider; the callback maps a string to an
         /// ExternalCompanyInfo.
@@ -232,7 +231,6 @@ namespace IxteMex.Api.V8
                 return communicationResource;
             }
         }
-#endif
 
 #if REPEAT_OF_OperationServiceInternal_CanProductBePaidWithPaymentType // a repeat: OperationServiceInternal.CanProductBePaidWithPaymentType is built in OperationServiceInternal.10.3.cs
         /// <summary>

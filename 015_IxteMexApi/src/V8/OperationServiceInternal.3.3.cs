@@ -1,4 +1,5 @@
 extern alias IxteMexApiV8;
+using UnexpectedInternalException = IxteMexApiV8::IxteMex.Api.Exceptions.UnexpectedInternalException;
 namespace IxteMex.Api.V8
 {
     using IxteMexApiV8::IxteMex.Api;

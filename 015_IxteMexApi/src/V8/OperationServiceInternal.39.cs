@@ -1,4 +1,5 @@
 extern alias IxteMexApiV8;
+using ReserveStatus = Brarovo.CashServer.Services.Data.ReserveStatus;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel.Composition;
@@ -34,6 +35,8 @@ using IxteMex.Api.Print;
 
 namespace IxteMex.Api.V8
 {
+	using IDeliveryOrder = Brarovo.CashServer.Services.Data.Deliveries.IDeliveryOrder;
+	using DeliveryStatus = Brarovo.CashServer.Services.Data.DeliveryStatus;
 	using IxteMexApiV8::IxteMex.Api;
 	internal sealed partial class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal
 	{

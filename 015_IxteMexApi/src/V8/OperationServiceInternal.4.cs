@@ -37,7 +37,7 @@ namespace IxteMex.Api.V8
 	using PaymentItemStatus = Brarovo.Data.PaymentItemStatus;
 	using TransactionType = Brarovo.Data.TransactionType;
 	using BrarovoServiceException = Brarovo.Data.BrarovoServiceException;
-	using ServiceClientFactory = Brarovo.Data.V3.ServiceClientFactory;
+	using ServiceClientFactory = Brarovo.Data.ServiceClientFactory;
 	using ApiPaymentActionFailedException = IxteMexApiV8::IxteMex.Api.Exceptions.PaymentActionFailedException;
 
 	internal sealed partial class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal

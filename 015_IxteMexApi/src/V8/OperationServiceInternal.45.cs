@@ -12,8 +12,8 @@ using Brarovo.CashServer.Services.Data;
 using Brarovo.CashServer.Services.Extensions;
 
 using IData = Brarovo.CashServer.Services.Data;
-using EntitiesOrders = IxteMex.Api.Data.Orders;
-using AssortmentData = IxteMex.Api.Data.Assortment;
+using EntitiesOrders = IxteMexApiV8::IxteMex.Api.Data.Orders;
+using AssortmentData = IxteMexApiV8::IxteMex.Api.Data.Assortment;
 using ApiException = IxteMex.Api.Exceptions;
 using ApiExtension = IxteMex.Api.Extensions;
 
@@ -22,6 +22,7 @@ namespace IxteMex.Api.V8
     using IxteMexApiV8::IxteMex.Api;
     internal sealed partial class OperationServiceInternal : ApiExtension.DisconnectableMarshalByRefObject, IOperationServiceInternal
     {
+#if REPEAT_OF_OperationServiceInternal_ConvertPastOrderItems // a repeat: OperationServiceInternal.ConvertPastOrderItems is built in OperationServiceInternal.8.cs
         /// <summary>
         /// Convert list of pas order items to list of return products.
         /// </summary>
@@ -66,7 +67,9 @@ namespace IxteMex.Api.V8
                     parent.Children.Add(converted);
             }
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_ConvertPastOrderItem // a repeat: OperationServiceInternal.ConvertPastOrderItem is built in OperationServiceInternal.8.cs
         /// <summary>
         /// Convert past order item to return product.
         /// </summary>
@@ -187,6 +190,7 @@ namespace IxteMex.Api.V8
 
             return result;
         }
+#endif
 
         /// <summary>
         /// Get removal types to storno past order items.

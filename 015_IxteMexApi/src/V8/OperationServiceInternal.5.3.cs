@@ -44,6 +44,7 @@ using Brarovo.Framework.Attributes.JetBrains;
 
 namespace IxteMex.Api.V8
 {
+    using BrarovoServiceException = Brarovo.Data.BrarovoServiceException;
     using IxteMexApiV8::IxteMex.Api;
     internal sealed partial class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal
     {

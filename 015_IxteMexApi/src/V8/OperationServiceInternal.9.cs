@@ -24,6 +24,7 @@ using IxteMexApiV8::IxteMex.Api.Exceptions;
 using IxteMex.Api.V8.Extensions;
 using Brarovo.Framework.Common;
 using Brarovo.Framework.Extensions.MarshalByRefLoggers;
+using KitchenProductCookingStatus = Brarovo.CashServer.Services.KitchenProductCookingStatus;
 
 namespace IxteMex.Api.V8 {
     using IxteMexApiV8::IxteMex.Api;

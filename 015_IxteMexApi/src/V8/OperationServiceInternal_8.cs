@@ -12,7 +12,7 @@ using IxteMexApiV8::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
 using IxteMexApiV8::IxteMex.Api.Extensions;
 using IxteMex.Api.V8.Editors;
-using DataTransferObjects = IxteMex.Api.Data.DataTransferObjects;
+using DataTransferObjects = IxteMexApiV8::IxteMex.Api.Data.DataTransferObjects;
 using ProductType = IxteMexApiV8::IxteMex.Api.Data.Assortment.ProductType;
 using IProduct = Brarovo.CashServer.Services.Data.IProduct;
 using LockInfo = Brarovo.CashServer.Services.Data.LockInfo;

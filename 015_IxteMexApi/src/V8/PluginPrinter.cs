@@ -21,7 +21,7 @@ namespace IxteMex.Api.V8 {
 	/// <summary>
 	/// <para>Печать чеков и отчетов</para>
 	/// </summary>
-    internal sealed partial class PluginPrinter : DisconnectableMarshalByRefObject, IReceiptPrinter
+    internal sealed partial class PluginPrinter : DisconnectableMarshalByRefObject, IxteMexApiV8::IxteMex.Api.Extensions.IReceiptPrinter
     {
         private static readonly ILog Log = LogFactory.Instance.GetLogger<PluginPrinter>();
         

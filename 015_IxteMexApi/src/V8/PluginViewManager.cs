@@ -8,12 +8,14 @@ using IxteMex.Common;
 using IxteMex.Common.MessageBox;
 using IxteMex.Common.MVCFramework;
 using IxteMex.Common.MVCFramework.ModelInterfaces;
+using IMessageBox = IxteMex.Common.Ui.MvcFramework.IMessageBox;
 using IxteMex.Controllers.Core;
 using System;
 using System.Linq;
 
 namespace IxteMex.Api.V8
 {
+    using PermissionsCheckMode = IxteMexApiV8::IxteMex.Api.PermissionsCheckMode;
     internal sealed partial class PluginViewManager : DisconnectableMarshalByRefObject, IViewManager
     {
         private bool IsBackground { get; }

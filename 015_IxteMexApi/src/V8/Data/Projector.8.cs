@@ -1,4 +1,5 @@
 extern alias IxteMexApiV8;
+using Entity = IxteMex.Api.Data.Entity;
 using System.Linq;
 using Brarovo.CashServer.Services;
 using Brarovo.CashServer.Services.Data;

@@ -210,9 +210,9 @@ namespace IxteMex.Api.V8.Data
         /// Uses a fresh Projector, so the container is built without the caller's cache and shares
         /// no objects with it.
         /// </summary>
-        internal static BarcodeContainer CreateFrom(Pair<string, IContainer> source)
+        internal static Assortment.BarcodeContainer CreateFrom(Pair<string, IContainer> source)
         {
-            return new BarcodeContainer
+            return new Assortment.BarcodeContainer
             {
                 Barcode = source.First,
                 Container = new Projector().CreateFrom(source.Second)

@@ -18,6 +18,9 @@ namespace IxteMex.Api.V8.Device
 	using DirectIoResult = Brarovo.CashServer.Services.Data.AgentTasks.DirectIoResult;
 	using CashRegisterStatus = Brarovo.CashServer.Services.Data.Device.CashRegisterStatus;
 	using ICashRegisterDriverParameters = Brarovo.CashServer.Services.Data.Device.ICashRegisterDriverParameters;
+	using CashRegisterResult = Brarovo.Data.CashRegisterResult;
+	using CashDrawerResult = Brarovo.Data.CashDrawerResult;
+	using QueryInfoResult = Brarovo.Data.QueryInfoResult;
 
 	internal sealed partial class CashRegisterWrapper : DeviceWrapper, Devices.ICashRegisterWrapper
 	{
@@ -26,7 +29,7 @@ namespace IxteMex.Api.V8.Device
 		/// converts the front task to the add-on API form, runs it through SafeExecute and converts
 		/// the result back, tagged with this DeviceId.
 		/// </summary>
-		public CashRegisterWrapper(RemotingHelpers.RemotableCashRegister cashRegister, Guid deviceId, string factoryCode)
+		public CashRegisterWrapper(IxteMexApiV8::IxteMex.Api.RemotingHelpers.RemotableCashRegister cashRegister, Guid deviceId, string factoryCode)
 			: base(cashRegister, deviceId, factoryCode)
 		{
 			// Created before the null check, so the field is set whenever construction gets that

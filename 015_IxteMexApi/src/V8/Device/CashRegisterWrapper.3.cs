@@ -7,9 +7,9 @@ using Brarovo.Data;
 
 using BrarovoResults = Brarovo.Data;
 using BrarovoTasks = Brarovo.CashServer.Services.Data.AgentTasks;
-using ApiResults = IxteMex.Api.Data.Device.Results;
-using ApiTasks = IxteMex.Api.Data.Device.Tasks;
-using ApiSettings = IxteMex.Api.Data.Device.Settings;
+using ApiResults = IxteMexApiV8::IxteMex.Api.Data.Device.Results;
+using ApiTasks = IxteMexApiV8::IxteMex.Api.Data.Device.Tasks;
+using ApiSettings = IxteMexApiV8::IxteMex.Api.Data.Device.Settings;
 using ServicesExceptions = Brarovo.CashServer.Services.Exceptions;
 using BrarovoLib = Brarovo.Framework;
 

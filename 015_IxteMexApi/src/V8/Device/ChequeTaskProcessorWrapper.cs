@@ -18,6 +18,7 @@ namespace IxteMex.Api.V8.Device
 {
     internal sealed partial class ChequeTaskProcessorWrapper : IChequeTaskProcessorWrapper
     {
+        private readonly IRemotableChequeTaskProcessor chequeTaskProcessor;
         private readonly ILog log;
 
         /// <summary>

@@ -16,11 +16,12 @@ namespace IxteMex.Api.V8.Device
     {
         protected readonly Guid DeviceId;
         protected readonly string FactoryCode;
+        private readonly IxteMexApiV8::IxteMex.Api.Devices.IDevice device;
 
         /// <summary>
         /// factoryCode is stored without a check and may be null.
         /// </summary>
-        protected DeviceWrapper(IDevice device, Guid deviceId, string factoryCode)
+        protected DeviceWrapper(IxteMexApiV8::IxteMex.Api.Devices.IDevice device, Guid deviceId, string factoryCode)
         {
             if (device == null) throw new ArgumentNullException(nameof(device));
             this.device = device;

@@ -35,7 +35,7 @@ namespace IxteMex.Api.V8.Device
 
     internal sealed partial class ScaleWrapper : DeviceWrapper, IScaleWrapper
     {
-        public ScaleWrapper(IScale scale, Guid deviceId, string factoryCode) : base(scale, deviceId, factoryCode)
+        public ScaleWrapper(IxteMexApiV8::IxteMex.Api.Devices.IScale scale, Guid deviceId, string factoryCode) : base(scale, deviceId, factoryCode)
         {
             if (scale == null) throw new ArgumentNullException(nameof(scale));
             this.scale = scale;

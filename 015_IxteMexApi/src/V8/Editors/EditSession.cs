@@ -30,6 +30,14 @@ namespace IxteMex.Api.V8.Editors
     [DataContract, Serializable]
     public sealed partial class EditSession : IEditSession, IDisposable
     {
+        /// <summary>
+        /// The recorded actions in call order; the session's number goes into every stub it hands
+        /// out; once disposed, it records and shows nothing.
+        /// </summary>
+        private readonly List<IEditActionBase> editActions;
+        private readonly int number;
+        private bool disposed;
+
         #region Properties
 
         /// <summary>

@@ -1,4 +1,5 @@
 extern alias IxteMexApiV8;
+using DeliveryStatus = Brarovo.CashServer.Services.Data.DeliveryStatus;
 using System;
 using System.Collections.Generic;
 using System.Diagnostics.CodeAnalysis;
@@ -101,24 +102,24 @@ namespace IxteMex.Api.V8.Editors {
                 throw new ArgumentNullException(nameof(deliveryOrder));
             }
             // Closed deliveries skip all time checks, whatever times they hold.
-            if(deliveryOrder.Delivery.Status == DeliveryStatus.CLOSED) {
+            if(deliveryOrder.Delivery.Status == DeliveryStatus.Closed) {
                 return;
             }
             // Every status other than NOT_CONFIRMED requires a confirm time, and NOT_CONFIRMED
             // forbids it, so the two checks together make ConfirmTime present exactly when the
             // delivery is confirmed.
-            if(deliveryOrder.Delivery.Status != DeliveryStatus.NOT_CONFIRMED && !deliveryOrder.Delivery.ConfirmTime.HasValue) {
+            if(deliveryOrder.Delivery.Status != DeliveryStatus.Unconfirmed && !deliveryOrder.Delivery.ConfirmTime.HasValue) {
                 throw new ConstraintViolationException("Confirm time should be specified for confirmed delivery {0}.", deliveryOrder.Id);
             }
-            if(deliveryOrder.Delivery.Status == DeliveryStatus.NOT_CONFIRMED && deliveryOrder.Delivery.ConfirmTime.HasValue) {
+            if(deliveryOrder.Delivery.Status == DeliveryStatus.Unconfirmed && deliveryOrder.Delivery.ConfirmTime.HasValue) {
                 throw new ConstraintViolationException("Confirm time should not be specified for unconfirmed delivery {0}.", deliveryOrder.Id);
             }
             // Relies on the ordering of DeliveryStatus values: DELIVERED and every later status
             // require an actual time, every earlier status forbids it.
-            if(deliveryOrder.Delivery.Status >= DeliveryStatus.DELIVERED && !deliveryOrder.Delivery.ActualTime.HasValue) {
+            if(deliveryOrder.Delivery.Status >= DeliveryStatus.Delivered && !deliveryOrder.Delivery.ActualTime.HasValue) {
                 throw new ConstraintViolationException("Actual deliver time should be specified for delivered delivery {0}.", deliveryOrder.Id);
             }
-            if(deliveryOrder.Delivery.Status < DeliveryStatus.DELIVERED && deliveryOrder.Delivery.ActualTime.HasValue) {
+            if(deliveryOrder.Delivery.Status < DeliveryStatus.Delivered && deliveryOrder.Delivery.ActualTime.HasValue) {
                 throw new ConstraintViolationException("Actual deliver time should not be specified for not delivered delivery {0}.", deliveryOrder.Id);
             }
         }

@@ -38,6 +38,7 @@ using Gender = IxteMexApiV8::IxteMex.Api.Data.Brd.Gender;
 
 namespace IxteMex.Api.V8.Editors
 {
+    using WriteoffType = Brarovo.CashServer.Services.Data.WriteoffType;
     using PermissionsCheckMode = Brarovo.CashServer.Services.PermissionsCheckMode;
     // ReSharper disable EntityNameCapturedOnly.Local
     internal sealed partial class EditSessionWriter

@@ -12,7 +12,7 @@ using IxteMexApiV8::IxteMex.Api.Editors.Stubs;
 using IxteMexApiV8::IxteMex.Api.Exceptions;
 using BaseOrderBuilder = Brarovo.CashServer.Services.EntityBuilders.Orders.IBaseOrderBuilder;
 using Order = Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity;
-using API = IxteMex.Api.Data;
+using API = IxteMexApiV8::IxteMex.Api.Data;
 
 namespace IxteMex.Api.V8.Editors
 {

@@ -21,6 +21,17 @@ namespace IxteMex.Api.V8.Editors
 		[DataContract]
 		private sealed partial class SubmittedEntities : ISubmittedEntities
 		{
+			/// <summary>The entities the session created, by the number of the action that created each.</summary>
+			[DataMember]
+			private readonly IDictionary<int, IEntity> stubs;
+
+			[DataMember]
+			private readonly int sessionNumber;
+
+			/// <summary>The revisions of the changed entities, by id.</summary>
+			[DataMember]
+			private readonly IDictionary<Guid, int> updatedEntityRevisions;
+
 			/// <summary>
 			/// Keeps the given dictionaries as they are, without copying them, so every lookup sees
 			/// whatever they hold at the time of the call. stubs is keyed by the action number that

@@ -1,4 +1,6 @@
 extern alias IxteMexApiV8;
+using IDeliveryOrder = Brarovo.CashServer.Services.Data.Deliveries.IDeliveryOrder;
+using WriteoffType = Brarovo.CashServer.Services.Data.WriteoffType;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -35,6 +37,8 @@ using Brarovo.LicenseUsageLogger;
 namespace IxteMex.Api.V8.Editors {
     internal sealed partial class EditSessionWriter : IDisposable {
         private readonly SessionContext context;
+        /// <summary>The session whose recorded actions this writer applies.</summary>
+        private readonly EditSession session;
         private readonly Dictionary<int, IActionResult> actionNumbersToCreatedApiEntities;
         /// <summary>
         /// The two service exceptions are turned into API EntityUsingException with the discount

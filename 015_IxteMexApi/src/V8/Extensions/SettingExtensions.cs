@@ -2,7 +2,7 @@ extern alias IxteMexApiV8;
 using System;
 using Brarovo.Common.Plugins;
 using ISetting = IxteMexApiV8::IxteMex.Api.Data.Settings.ISetting;
-using ApiSettings = IxteMex.Api.Data.Settings;
+using ApiSettings = IxteMexApiV8::IxteMex.Api.Data.Settings;
 
 namespace IxteMex.Api.V8.Extensions
 {

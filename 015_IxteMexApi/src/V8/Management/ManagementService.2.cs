@@ -9,6 +9,7 @@ using IxteMexApiV8::IxteMex.Api.Management;
 using IxteMex.Common.Core;
 using IServiceFactory = Brarovo.CashServer.Services.IServiceFactory;
 using ServiceFactory = Brarovo.CashServer.Services.ServiceFactory;
+using PluginInfo = IxteMexApiV8::IxteMex.Api.Management.PluginInfo;
 
 namespace IxteMex.Api.V8.Management {
 	internal sealed class ManagementService : MarshalByRefObject, IManagementService {

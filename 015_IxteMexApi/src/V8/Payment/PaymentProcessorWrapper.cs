@@ -15,7 +15,7 @@ using Projector = IxteMex.Api.V8.Data.Projector;
 
 namespace IxteMex.Api.V8.Payment
 {
-	internal sealed partial class PaymentProcessorWrapper : IPaymentProcessorWrapper
+	internal sealed partial class PaymentProcessorWrapper : IxteMex.Api.Payment.IPaymentProcessorWrapper
 	{
 		/// <summary>
 		/// Wraps a plugin payment processor. Each call builds printer, screen, order and
@@ -262,6 +262,7 @@ namespace IxteMex.Api.V8.Payment
 			});
 		}
 
+		private readonly IRemotablePaymentProcessor paymentProcessor;
 		private readonly IPluginHost plugin;
 	}
 }

@@ -71,7 +71,7 @@ namespace IxteMex.Api.V8.Editors.Actions
 		        throw new ArgumentNullException("AddExternalFiscalizedPaymentItem.Order");
 
 			// A zero AddPayment bit means the licence does not cover adding payments at all.
-			if ((context.AllowedOperations & AllowedOperations.AddPayment) == 0)
+			if ((context.AllowedOperations & IxteMex.Api.Licensing.LicensableOperations.PaymentCreating) == 0)
 				throw new LicenseRestrictionException("Method “AddExternalFiscalizedPaymentItem” isn't licensed.");
 			PreCheckArguments(PaymentSum, AdditionalData, PaymentType, Order, Guest);
 		}

@@ -61,7 +61,7 @@ namespace IxteMex.Api.V8.Editors.Actions
 		    if (Order == null)
 		        throw new ArgumentNullException("AddExternalFiscalizedPaymentItem.Order");
 
-			if ((context.AllowedOperations & AllowedOperations.AddPayment) == 0)
+			if ((context.AllowedOperations & IxteMex.Api.Licensing.LicensableOperations.PaymentCreating) == 0)
 				throw new LicenseRestrictionException("Method “AddExternalFiscalizedPaymentItem” isn't licensed.");
 			PreCheckArguments(Id, PaymentSum, AdditionalData, PaymentType, Order, Guest);
 		}

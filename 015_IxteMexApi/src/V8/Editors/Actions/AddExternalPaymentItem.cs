@@ -1,4 +1,5 @@
 extern alias IxteMexApiV8;
+using IEntity = IxteMexApiV8::IxteMex.Api.Data.Common.IEntity;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -1,4 +1,5 @@
 extern alias IxteMexApiV8;
+using IEntity = IxteMexApiV8::IxteMex.Api.Data.Common.IEntity;
 using Brarovo.CashServer.Services;
 using Brarovo.CashServer.Services.Data;
 using Brarovo.CashServer.Services.Data.Orders;

@@ -56,7 +56,7 @@ namespace IxteMex.Api.V8.Editors.Actions
 
             // Runs before the sum check, so an unlicensed call fails on the licence whatever the
             // arguments are.
-            if ((context.AllowedOperations & AllowedOperations.AddPaymentItem) == 0)
+            if ((context.AllowedOperations & IxteMex.Api.Licensing.LicensableOperations.PaymentCreating) == 0)
                 throw new LicenseRestrictionException("Method “AddPaymentItem” isn't licensed.");
 
             PreCheckArguments(PaymentSum, AdditionalData, PaymentType, Order, Guest);

@@ -30,8 +30,8 @@ namespace IxteMex.Api.V8.Editors.Actions
     
       order.Delivery.Status
         = confirmTime.HasValue
-            ? global::Brarovo.CashServer.Services.Data.DeliveryStatus.Confirmed
-            : global::Brarovo.CashServer.Services.Data.DeliveryStatus.New;
+            ? global::Brarovo.CashServer.Services.Data.DeliveryStatus.New
+            : global::Brarovo.CashServer.Services.Data.DeliveryStatus.Unconfirmed;
     }
     #endregion
 
@@ -115,7 +115,7 @@ namespace IxteMex.Api.V8.Editors.Actions
       EditSessionWriter.CheckDeliveryInSelectedStatuses(
         order, 
         "ConfirmTime",
-        new[] { global::Brarovo.CashServer.Services.Data.DeliveryStatus.New, global::Brarovo.CashServer.Services.Data.DeliveryStatus.Confirmed }
+        new[] { global::Brarovo.CashServer.Services.Data.DeliveryStatus.Unconfirmed, global::Brarovo.CashServer.Services.Data.DeliveryStatus.New }
       );
     }
 

@@ -1,4 +1,5 @@
 extern alias IxteMexApiV8;
+using DeliveryStatus = Brarovo.CashServer.Services.Data.DeliveryStatus;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -73,6 +74,8 @@ namespace IxteMex.Api.V8.Editors.Actions
 		public string CourierComment { get; set; }
 
 		public IDeliveryOrderStub Order { get; set; }
+
+		string IEditActionBase.Description => GetType().Name;
 
 		IEnumerable<Guid> IEditActionBase.GetLockableEntitiesIds()
 		{

@@ -1,4 +1,5 @@
 extern alias IxteMexApiV8;
+using DeliveryStatus = Brarovo.CashServer.Services.Data.DeliveryStatus;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -1,4 +1,5 @@
 extern alias IxteMexApiV8;
+using IEntity = IxteMexApiV8::IxteMex.Api.Data.Common.IEntity;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -141,8 +142,8 @@ namespace IxteMex.Api.V8.Editors.Actions
                     if (ServiceFactory.Instance.StopList.IsInStopList(productItem.Dish, cookingItem.ProductSize, amount))
                         EditSessionWriter.CheckPermission(context.User, Permission.CAN_SELL_STOP_LIST,
                                                           "Add product from stop list." + Environment.NewLine + 
-                                                          "Product “{0}” ({1})".Format(productItem.GetEntryName(), productItem.Dish.Id) +
-                                                          ((cookingItem.ProductSize != null) ? " with size “{0}” ({1})".Format(cookingItem.ProductSize.Name, cookingItem.ProductSize.Id) : String.Empty));
+                                                          "Product “{0}” ({1})".FormatWith(productItem.GetEntryName(), productItem.Dish.Id) +
+                                                          ((cookingItem.ProductSize != null) ? " with size “{0}” ({1})".FormatWith(cookingItem.ProductSize.Name, cookingItem.ProductSize.Id) : String.Empty));
 
                     // Deleted modifiers and modifiers whose amount does not follow the parent are
                     // left out, since the parent's new amount does not change how much of them is
@@ -157,7 +158,7 @@ namespace IxteMex.Api.V8.Editors.Actions
                         if (ServiceFactory.Instance.StopList.IsInStopList(modifier.Dish, null, amount * relativeAmount))
                             EditSessionWriter.CheckPermission(context.User, Permission.CAN_SELL_STOP_LIST,
                                                               "Add product from stop list." + Environment.NewLine + 
-                                                              "Product “{0}” ({1})".Format(modifier.GetEntryName(), modifier.Dish.Id));
+                                                              "Product “{0}” ({1})".FormatWith(modifier.GetEntryName(), modifier.Dish.Id));
                     }
                 }
             }
@@ -198,16 +199,16 @@ namespace IxteMex.Api.V8.Editors.Actions
                     if (ServiceFactory.Instance.StopList.IsInStopList(compoundItem.PrimaryComponent.Dish, cookingItem.ProductSize, modifyingComponentAmount))
                         EditSessionWriter.CheckPermission(context.User, Permission.CAN_SELL_STOP_LIST,
                                                           "Add product from stop list." + Environment.NewLine +
-                                                          "Product “{0}” ({1})".Format(compoundItem.PrimaryComponent.GetEntryName(), compoundItem.PrimaryComponent.Dish.Id) +
-                                                          ((cookingItem.ProductSize != null) ? " with size “{0}” ({1})".Format(cookingItem.ProductSize.Name , cookingItem.ProductSize.Id) : String.Empty));
+                                                          "Product “{0}” ({1})".FormatWith(compoundItem.PrimaryComponent.GetEntryName(), compoundItem.PrimaryComponent.Dish.Id) +
+                                                          ((cookingItem.ProductSize != null) ? " with size “{0}” ({1})".FormatWith(cookingItem.ProductSize.Name , cookingItem.ProductSize.Id) : String.Empty));
 
                     if (compoundItem.SecondaryComponent != null)
                     {
                         if (ServiceFactory.Instance.StopList.IsInStopList(compoundItem.SecondaryComponent.Dish, cookingItem.ProductSize, modifyingComponentAmount))
                             EditSessionWriter.CheckPermission(context.User, Permission.CAN_SELL_STOP_LIST,
                                                               "Add product from stop list." + Environment.NewLine +
-                                                              "Product “{0}” ({1})".Format(compoundItem.SecondaryComponent.GetEntryName(), compoundItem.SecondaryComponent.Dish.Id) +
-                                                              ((cookingItem.ProductSize != null) ? " with size “{0}” ({1})".Format(cookingItem.ProductSize.Name, cookingItem.ProductSize.Id) : String.Empty));
+                                                              "Product “{0}” ({1})".FormatWith(compoundItem.SecondaryComponent.GetEntryName(), compoundItem.SecondaryComponent.Dish.Id) +
+                                                              ((cookingItem.ProductSize != null) ? " with size “{0}” ({1})".FormatWith(cookingItem.ProductSize.Name, cookingItem.ProductSize.Id) : String.Empty));
 
                         foreach (var modifier in compoundItem.SecondaryComponent.Modifiers.Where(m => !m.IsDeleted() && !m.IsAmountIndependentOfParentAmount()))
                         {
@@ -215,7 +216,7 @@ namespace IxteMex.Api.V8.Editors.Actions
                             if (ServiceFactory.Instance.StopList.IsInStopList(modifier.Dish, null, amount * relativeAmount))
                                 EditSessionWriter.CheckPermission(context.User, Permission.CAN_SELL_STOP_LIST,
                                                                   "Add product from stop list." + Environment.NewLine +
-                                                                  "Product “{0}” ({1})".Format(modifier.GetEntryName(), modifier.Dish.Id));
+                                                                  "Product “{0}” ({1})".FormatWith(modifier.GetEntryName(), modifier.Dish.Id));
                         }
                     }
 
@@ -225,7 +226,7 @@ namespace IxteMex.Api.V8.Editors.Actions
                         if (ServiceFactory.Instance.StopList.IsInStopList(modifier.Dish, null, amount * relativeAmount))
                             EditSessionWriter.CheckPermission(context.User, Permission.CAN_SELL_STOP_LIST,
                                                               "Add product from stop list." + Environment.NewLine +
-                                                              "Product “{0}” ({1})".Format(modifier.GetEntryName(), modifier.Dish.Id));
+                                                              "Product “{0}” ({1})".FormatWith(modifier.GetEntryName(), modifier.Dish.Id));
                     }
 
                     foreach (var modifier in compoundItem.CommonModifiers.Where(m => !m.IsDeleted() && !m.IsAmountIndependentOfParentAmount()))
@@ -236,7 +237,7 @@ namespace IxteMex.Api.V8.Editors.Actions
                         if (ServiceFactory.Instance.StopList.IsInStopList(modifier.Dish, null, amount * relativeAmount))
                             EditSessionWriter.CheckPermission(context.User, Permission.CAN_SELL_STOP_LIST,
                                                               "Add product from stop list." + Environment.NewLine +
-                                                              "Product “{0}” ({1})".Format(modifier.GetEntryName(), modifier.Dish.Id));
+                                                              "Product “{0}” ({1})".FormatWith(modifier.GetEntryName(), modifier.Dish.Id));
                     }
                 }
             }
@@ -280,7 +281,7 @@ namespace IxteMex.Api.V8.Editors.Actions
         public override String ToString()
         {
             return "{0}: Amount=\"{1}\", CookingItem=\"{2}\", Order=\"{3}\""
-                        .Format(GetType().Name,
+                        .FormatWith(GetType().Name,
                                 Amount,
                                 (CookingItem as IEntity) != null ? ((IEntity)CookingItem).Id.ToString() : CookingItem != null ? CookingItem.ToString() : "null",
                                 (Order as IEntity) != null ? ((IEntity)Order).Id.ToString() : Order != null ? Order.ToString() : "null");

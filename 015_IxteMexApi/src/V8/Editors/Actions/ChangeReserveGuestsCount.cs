@@ -1,4 +1,5 @@
 extern alias IxteMexApiV8;
+using ReserveStatus = Brarovo.CashServer.Services.Data.ReserveStatus;
 using System;
 using System.Collections.Generic;
 using System.Diagnostics.CodeAnalysis;

@@ -22,9 +22,9 @@ namespace IxteMex.Api.V8.Editors.Actions
 	using Brarovo.Framework.Common;
 	using Brarovo.Framework.Data;
 
-	using Common = IxteMex.Api.Data.Common;
-	using Organization = IxteMex.Api.Data.Organization;
-	using Security = IxteMex.Api.Data.Security;
+	using Common = IxteMexApiV8::IxteMex.Api.Data.Common;
+	using Organization = IxteMexApiV8::IxteMex.Api.Data.Organization;
+	using Security = IxteMexApiV8::IxteMex.Api.Data.Security;
 
 	/// <summary>
 	/// CreateDeliveryOrder &lt;Guid&gt; id, Guid deliveryId, int number, DateTime creationTime, string phone, AddressDto address, TimeSpan duration, DateTime expectedDeliverTime, bool hasFixedBraratroCardDiscounts, IOrderType type, IClientStub client, IUser deliveryOperator

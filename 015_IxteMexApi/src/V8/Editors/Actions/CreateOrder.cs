@@ -20,8 +20,8 @@ namespace IxteMex.Api.V8.Editors.Actions
 	using Brarovo.Framework.Common;
 	using Brarovo.Framework.Extensions;
 
-	using Organization = IxteMex.Api.Data.Organization;
-	using Security = IxteMex.Api.Data.Security;
+	using Organization = IxteMexApiV8::IxteMex.Api.Data.Organization;
+	using Security = IxteMexApiV8::IxteMex.Api.Data.Security;
 
 	/// <summary>
 	/// CreateOrder &lt;Nullable%lt;Boolean&gt;&gt; isFastFoodOrder, Boolean hasFixedBraratroCardDiscounts, IReadOnlyList%lt;ITable&gt; tables, IUser waiter

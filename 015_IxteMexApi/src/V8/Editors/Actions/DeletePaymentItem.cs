@@ -51,7 +51,7 @@ namespace IxteMex.Api.V8.Editors.Actions
 
             // Deleting a payment counts as creating data for licensing, so sessions without
             // CreateData are refused.
-            if ((context.AllowedOperations & Data.AllowedOperations.CreateData) == 0) throw new LicenseRestrictionException("Method “DeletePaymentItem” isn't licensed.");
+            if ((context.AllowedOperations & IxteMex.Api.Licensing.LicensableOperations.PaymentCreating) == 0) throw new LicenseRestrictionException("Method “DeletePaymentItem” isn't licensed.");
         }
 
         private static void Apply(Brarovo.CashServer.Services.Data.IPaymentItem paymentItem, IBaseOrderBuilder order, SessionContext context)

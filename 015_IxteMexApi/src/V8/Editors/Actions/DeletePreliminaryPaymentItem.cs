@@ -53,7 +53,7 @@ namespace IxteMex.Api.V8.Editors.Actions
 
             // The licence check matches DeletePaymentItem: without CreateData the action is
             // refused.
-            if ((context.AllowedOperations & Data.AllowedOperations.CreateData) == 0) throw new LicenseRestrictionException("Method “DeletePreliminaryPaymentItem” isn't licensed.");
+            if ((context.AllowedOperations & IxteMex.Api.Licensing.LicensableOperations.PaymentCreating) == 0) throw new LicenseRestrictionException("Method “DeletePreliminaryPaymentItem” isn't licensed.");
         }
 
         private static void Apply(Brarovo.CashServer.Services.Data.IPaymentItem paymentItem, IDeliveryOrderBuilder order, SessionContext context)

@@ -296,6 +296,16 @@ namespace IxteMex.Api.V8.Editors.Actions
 
         string IEditActionBase.Description => GetType().Name;
 
+        void IEditActionBase.CheckEntityStubs(int sessionNumber, int actionIndex)
+        {
+            if (Order is INewEntityStub)
+                EditSessionWriter.CheckNewEntityStub((NewEntityStub)Order, sessionNumber, actionIndex);
+            else
+                EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>((IEntity)Order);
+
+            EditSessionWriter.CheckNewEntityStub((NewEntityStub)JournalEvent, sessionNumber, actionIndex);
+        }
+
         /// <summary>
         /// This action locks nothing, not even the order it reads.
         /// </summary>

@@ -1,4 +1,5 @@
 extern alias IxteMexApiV8;
+using DeliveryStatus = Brarovo.CashServer.Services.Data.DeliveryStatus;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -77,7 +78,7 @@ namespace IxteMex.Api.V8.Editors.Actions
 			EditSessionWriter.CheckPermission(context.User, "edit delivery orders", Permission.CAN_APPROVE_DELIVERY);
 			if (order.IsSelfService())
 				throw new EntityUsingException(order.Id, "Cannot mark self-service delivery as undelivered.");
-			if (order.Delivery.Status != DeliveryStatus.DELIVERED)
+			if (order.Delivery.Status != DeliveryStatus.Delivered)
 				throw new EntityUsingException(order.Id, "Can mark delivery as undelivered only if delivery was already delivered.");
 		}
 		

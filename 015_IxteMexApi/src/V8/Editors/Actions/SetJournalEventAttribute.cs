@@ -69,6 +69,11 @@ namespace IxteMex.Api.V8.Editors.Actions
 			Apply(attributeName, value, journalEvent, context);
 		}
 
+		void IEditActionBase.CheckEntityStubs(int sessionNumber, int actionIndex)
+		{
+			EditSessionWriter.CheckNewEntityStub((NewEntityStub)JournalEvent, sessionNumber, actionIndex);
+		}
+
 		static void Apply(string attributeName, string value, IUserEventBuilder journalEvent, SessionContext context)
 		{
 			journalEvent.SetAttribute(attributeName, value);

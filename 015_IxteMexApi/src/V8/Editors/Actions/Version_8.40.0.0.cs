@@ -1,5 +1,7 @@
 extern alias IxteMexApiV8;
 namespace IxteMex.Api.V8.Editors.Actions {
+    using ReserveStatus = Brarovo.CashServer.Services.Data.ReserveStatus;
+    using IEntity = IxteMexApiV8::IxteMex.Api.Data.Common.IEntity;
     using System;
     using System.CodeDom.Compiler;
     using System.Collections;
