@@ -844,7 +844,7 @@ namespace IxteMex.Api.V8
             string barcode, IBaseOrder baseOrder, ILockedObjectsToken token, Action<string> changeProgressBarMessage)
         {
             return CallHandlersUntilHandled(orderEditBarcodeScannedSubscriptions, "OrderEditBarcodeScanned",
-                baseOrder.Id, ExtensionPoints.OrderEdit, token, changeProgressBarMessage,
+                baseOrder.Id, ExtensionPoints.OrderEditor, token, changeProgressBarMessage,
                 (s, order, os, vm) => s.Handler.Invoke((barcode, order, os, vm)));
         }
 
@@ -871,7 +871,7 @@ namespace IxteMex.Api.V8
             Action<string> changeProgressBarMessage)
         {
             return CallHandlersUntilHandled(orderEditCardSlidedSubscriptions, "OrderEditCardSlided",
-                baseOrder.Id, ExtensionPoints.OrderEdit, token, changeProgressBarMessage,
+                baseOrder.Id, ExtensionPoints.OrderEditor, token, changeProgressBarMessage,
                 (s, order, os, vm) => s.Handler.Invoke((card.ToApi(), order, os, vm)));
         }
 

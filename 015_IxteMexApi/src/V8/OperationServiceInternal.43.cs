@@ -350,7 +350,7 @@ namespace IxteMex.Api.V8 {
 					// terminals unless tab mode is on.
 					var allOrders =
 					(from ICommonOrderEntity o in GetOrders(false, true)
-					 where o.Status.In(OrderStatus.New, OrderStatus.Bill)
+					 where o.Status.In(OrderStatus.NEW, OrderStatus.BILL)
 						 && !o.IsTableServiceOrder()
 						 && ((o.OwnerTerminalId == Services.LocalDevices.LocalTerminal.Id) || Services.Config.Group.Current.IsTabMode)
 						 && o.ReserveId == Guid.Empty
@@ -363,7 +363,7 @@ namespace IxteMex.Api.V8 {
 					if (allOrders.Any()) {
 						if (Services.Config.CafeSetup.Instance.CafeSessionSettings.OpenOrdersSetup == CafeSessionCloseOpenOrdersSetup.CLOSE_ALL) {
 							throw new CafeSessionException("Cannot close cafe session because there are open orders in New or Bill status.");
-						} else if (allOrders.Any(o => o.Status == OrderStatus.Bill)) {
+						} else if (allOrders.Any(o => o.Status == OrderStatus.BILL)) {
 							EditSessionWriter.CheckPermission(user, "transfer unclosed billed orders", Permission.CAN_CLOSE_SESSION_WITH_UNCLOSED_ORDERS);
 						} else {
 							EditSessionWriter.CheckPermission(user, Brarovo.CashServer.Services.PermissionsCheckMode.Any, "transfer unclosed orders",

@@ -61,11 +61,11 @@ namespace IxteMex.Api.V8
 
                 // Only new, bill and pre-cheque orders accept donation removal; the message lists
                 // the same three statuses, so keep the two lists in step.
-                if (orderFront.Status.NotIn(OrderStatus.New, OrderStatus.Bill, OrderStatus.PrintPreCheque))
+                if (orderFront.Status.NotIn(OrderStatus.NEW, OrderStatus.BILL, OrderStatus.PrintPreCheque))
                     throw new ConstraintViolationException(
                         "Cannot delete donation from order with “{0}” status. Available order statuses: {1}.",
                         orderFront.Status.ToApiOrderStatus(),
-                        new[] { OrderStatus.New, OrderStatus.Bill, OrderStatus.PrintPreCheque }.Join(", ", s => s.ToApiOrderStatus().ToString()));
+                        new[] { OrderStatus.NEW, OrderStatus.BILL, OrderStatus.PrintPreCheque }.Join(", ", s => s.ToApiOrderStatus().ToString()));
 
                 // SingleOrDefault throws if two donations share the Id, and a missing one gives
                 // the ArgumentException below.

@@ -260,9 +260,9 @@ namespace IxteMex.Api.V8.Editors
 
         public static void CheckOrderStatusIsClosed(OrderStatus orderStatus)
         {
-            if (orderStatus != OrderStatus.Closed)
+            if (orderStatus != OrderStatus.CLOSED)
                 throw new ConstraintViolationException("Cannot apply changes to order with “{0}” status. Operation supported only for order in status “{1}”.",
-                    orderStatus.ToApiOrderStatus(), OrderStatus.Closed);
+                    orderStatus.ToApiOrderStatus(), OrderStatus.CLOSED);
         }
 
         /// <summary>
@@ -360,14 +360,14 @@ namespace IxteMex.Api.V8.Editors
 
         public static void CheckOrderStatusIsOpenOrClosed(OrderStatus orderStatus)
         {
-            if (orderStatus.NotIn(OrderStatus.NotPrinted, OrderStatus.Opened, OrderStatus.Closed))
+            if (orderStatus.NotIn(OrderStatus.NotPrinted, OrderStatus.Opened, OrderStatus.CLOSED))
                 throw new ConstraintViolationException("Cannot apply changes to order with “{0}” status. Operation supported only for order in status “{1}”, “{2}”or “{3}”.",
-                    orderStatus.ToApiOrderStatus(), OrderStatus.NotPrinted, OrderStatus.Opened, OrderStatus.Closed);
+                    orderStatus.ToApiOrderStatus(), OrderStatus.NotPrinted, OrderStatus.Opened, OrderStatus.CLOSED);
         }
 
         public static void CheckOrderStatusIsNotDeleted(OrderStatus orderStatus)
         {
-            if (orderStatus == OrderStatus.Deleted)
+            if (orderStatus == OrderStatus.DELETED)
                 throw new ConstraintViolationException("Cannot apply changes to order with “{0}” status.", orderStatus.ToApiOrderStatus());
         }
 

@@ -126,7 +126,7 @@ namespace IxteMex.Api.V8.Editors.Actions
 			order.Payments.Add(paymentItem);
 			// When a bill is already printed, adding a discount-type payment changes the totals.
 			// The round discounts are then fixed again so they match the new payments.
-			if (order.Status == OrderStatus.Bill && paymentItem.Type.IsDiscount())
+			if (order.Status == OrderStatus.BILL && paymentItem.Type.IsDiscount())
 			{
 				order.Discounts.RefixRoundDiscounts(order);
 			}

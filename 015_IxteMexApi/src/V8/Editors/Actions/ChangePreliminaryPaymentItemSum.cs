@@ -155,7 +155,7 @@ namespace IxteMex.Api.V8.Editors.Actions
             // When the order is already in Bill status and the item is a discount type, round
             // discounts are refixed so the order totals follow the new sum.
             paymentItem.Sum = paymentSum;
-            if (order.Status == OrderStatus.Bill && paymentItem.Type.IsDiscount())
+            if (order.Status == OrderStatus.BILL && paymentItem.Type.IsDiscount())
                 order.Discounts.RefixRoundDiscounts(order);
         }
         #endregion

@@ -60,7 +60,7 @@ namespace IxteMex.Api.V8.Editors.Actions
 
             // Removing a discount-type payment from a closed order recalculates the rounding
             // discounts so the totals stay consistent.
-            if (order.Status == OrderStatus.Closed && paymentItem.Type.IsDiscount())
+            if (order.Status == OrderStatus.CLOSED && paymentItem.Type.IsDiscount())
                 order.Discounts.RefixRoundDiscounts(order);
         }
 
