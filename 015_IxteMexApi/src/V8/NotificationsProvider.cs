@@ -114,7 +114,7 @@ namespace IxteMex.Api.V8
         public bool HasPartialOrderItemsRemovalTypeSelectedHandlers => false;
 
         public IReadOnlyCollection<string> OnPartialOrderItemsRemovalTypeSelected(
-            Guid orderId, IReadOnlyCollection<(Guid OrderItemId, decimal Amount)> returnOrderItemIdsWithAmounts,
+            Guid orderId, IReadOnlyCollection<(Guid orderItemId, decimal returnAmount)> returnOrderItemIdsWithAmounts,
             Guid removalTypeId)
         {
             return Array.Empty<string>();
@@ -844,7 +844,7 @@ namespace IxteMex.Api.V8
             string barcode, IBaseOrder baseOrder, ILockedObjectsToken token, Action<string> changeProgressBarMessage)
         {
             return CallHandlersUntilHandled(orderEditBarcodeScannedSubscriptions, "OrderEditBarcodeScanned",
-                baseOrder.Id, ExtensionPoints.OrderEdit, token, changeProgressBarMessage,
+                baseOrder.Id, ExtensionPoints.OrderEditor, token, changeProgressBarMessage,
                 (s, order, os, vm) => s.Handler.Invoke((barcode, order, os, vm)));
         }
 
@@ -871,7 +871,7 @@ namespace IxteMex.Api.V8
             Action<string> changeProgressBarMessage)
         {
             return CallHandlersUntilHandled(orderEditCardSlidedSubscriptions, "OrderEditCardSlided",
-                baseOrder.Id, ExtensionPoints.OrderEdit, token, changeProgressBarMessage,
+                baseOrder.Id, ExtensionPoints.OrderEditor, token, changeProgressBarMessage,
                 (s, order, os, vm) => s.Handler.Invoke((card.ToApi(), order, os, vm)));
         }
 
@@ -998,7 +998,7 @@ namespace IxteMex.Api.V8
             currentCultureChangedSubscriptions =
                 new ReadOptimizedConcurrentCollection<Subscription<IRemotableAction<(CultureInfo, CultureInfo)>>>();
 
-        public void OnCurrentCultureChanged((CultureInfo PreviousCulture, CultureInfo CurrentCulture) culture)
+        public void OnCurrentCultureChanged((CultureInfo currentCulture, CultureInfo currentUICulture) culture)
         {
             if (!HasCurrentCultureChangedHandlers)
                 return;
