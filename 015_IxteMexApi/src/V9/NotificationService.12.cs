@@ -3,7 +3,6 @@ using System;
 using System.Collections.Generic;
 
 using IxteMexApiV9::IxteMex.Api.Data.Brd;
-using IxteMex.Api.Data.Cheques;
 using IxteMexApiV9::IxteMex.Api.Data.Documents;
 using IxteMexApiV9::IxteMex.Api.Data.Orders;
 using IxteMexApiV9::IxteMex.Api.Data.Organization;

@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.Reactive.Linq;
 using Brarovo.CashServer.Services.Data;
 using IxteMexApiV9::IxteMex.Api.Data.Brd;
+using IxteMex.Api.V9.Data;
 
 namespace IxteMex.Api.V9
 {

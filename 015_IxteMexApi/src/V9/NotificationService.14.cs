@@ -18,7 +18,7 @@ namespace IxteMex.Api.V9
         /// and its own subscription to the order source; cache the returned observable if one
         /// shared subscription is wanted.
         /// </summary>
-        public IObservable<Api.Data.Common.EntityChangedEventArgs<Api.Data.Orders.IOrder>> OrderChanged
+        public IObservable<IxteMexApiV9::IxteMex.Api.Data.Common.EntityChangedEventArgs<IxteMexApiV9::IxteMex.Api.Data.Orders.IOrder>> OrderChanged
         {
             get
             {
@@ -30,7 +30,7 @@ namespace IxteMex.Api.V9
                     .FrontEntities
                     .GetObserverableFor<Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity>()
                     .ObserveOn(Scheduler.Default)
-                    .Select(e => new Api.Data.Common.EntityChangedEventArgs<Api.Data.Orders.IOrder>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi()))
+                    .Select(e => new IxteMexApiV9::IxteMex.Api.Data.Common.EntityChangedEventArgs<IxteMexApiV9::IxteMex.Api.Data.Orders.IOrder>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi()))
                     .CatchToLog(plugin.Name, nameof(OrderChanged), Log, CreateUnexpectedException)
                     .ForEachSubscription(plugin.AddResource)
                     .RemotableForever();
@@ -42,7 +42,7 @@ namespace IxteMex.Api.V9
         /// preliminary orders, stock lists and reserves; the other notifications read server
         /// entities.
         /// </summary>
-        public IObservable<Api.Data.Common.EntityChangedEventArgs<Api.Data.Orders.IDeliveryOrder>> DeliveryOrderChanged
+        public IObservable<IxteMexApiV9::IxteMex.Api.Data.Common.EntityChangedEventArgs<IxteMexApiV9::IxteMex.Api.Data.Orders.IDeliveryOrder>> DeliveryOrderChanged
         {
             get
             {
@@ -51,14 +51,14 @@ namespace IxteMex.Api.V9
                     .FrontEntities
                     .GetObserverableFor<Brarovo.CashServer.Services.Data.Deliveries.IDeliveryOrderEntity>()
                     .ObserveOn(Scheduler.Default)
-                    .Select(e => new Api.Data.Common.EntityChangedEventArgs<Api.Data.Orders.IDeliveryOrder>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi()))
+                    .Select(e => new IxteMexApiV9::IxteMex.Api.Data.Common.EntityChangedEventArgs<IxteMexApiV9::IxteMex.Api.Data.Orders.IDeliveryOrder>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi()))
                     .CatchToLog(plugin.Name, nameof(DeliveryOrderChanged), Log, CreateUnexpectedException)
                     .ForEachSubscription(plugin.AddResource)
                     .RemotableForever();
             }
         }
 
-        public IObservable<Api.Data.Common.EntityChangedEventArgs<Api.Data.Orders.IPriceCategory>> PriceCategoryChanged
+        public IObservable<IxteMexApiV9::IxteMex.Api.Data.Common.EntityChangedEventArgs<IxteMexApiV9::IxteMex.Api.Data.Orders.IPriceCategory>> PriceCategoryChanged
         {
             get
             {
@@ -69,14 +69,14 @@ namespace IxteMex.Api.V9
                     .ServerEntities
                     .GetObserverableFor<Brarovo.CashServer.Services.Data.IClientPriceCategory>()
                     .ObserveOn(Scheduler.Default)
-                    .Select(e => new Api.Data.Common.EntityChangedEventArgs<Api.Data.Orders.IPriceCategory>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi()))
+                    .Select(e => new IxteMexApiV9::IxteMex.Api.Data.Common.EntityChangedEventArgs<IxteMexApiV9::IxteMex.Api.Data.Orders.IPriceCategory>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi()))
                     .CatchToLog(plugin.Name, nameof(PriceCategoryChanged), Log, CreateUnexpectedException)
                     .ForEachSubscription(plugin.AddResource)
                     .RemotableForever();
             }
         }
 
-        public IObservable<Api.Data.Common.EntityChangedEventArgs<Api.Data.Orders.IDiscountType>> DiscountTypeChanged
+        public IObservable<IxteMexApiV9::IxteMex.Api.Data.Common.EntityChangedEventArgs<IxteMexApiV9::IxteMex.Api.Data.Orders.IDiscountType>> DiscountTypeChanged
         {
             get
             {
@@ -85,14 +85,14 @@ namespace IxteMex.Api.V9
                     .ServerEntities
                     .GetObserverableFor<Brarovo.CashServer.Services.Data.IBaseDiscountType>()
                     .ObserveOn(Scheduler.Default)
-                    .Select(e => new Api.Data.Common.EntityChangedEventArgs<Api.Data.Orders.IDiscountType>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi()))
+                    .Select(e => new IxteMexApiV9::IxteMex.Api.Data.Common.EntityChangedEventArgs<IxteMexApiV9::IxteMex.Api.Data.Orders.IDiscountType>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi()))
                     .CatchToLog(plugin.Name, nameof(DiscountTypeChanged), Log, CreateUnexpectedException)
                     .ForEachSubscription(plugin.AddResource)
                     .RemotableForever();
             }
         }
 
-        public IObservable<Api.Data.Common.EntityChangedEventArgs<Api.Data.Orders.IDiscountCard>> DiscountCardChanged
+        public IObservable<IxteMexApiV9::IxteMex.Api.Data.Common.EntityChangedEventArgs<IxteMexApiV9::IxteMex.Api.Data.Orders.IDiscountCard>> DiscountCardChanged
         {
             get
             {
@@ -101,14 +101,14 @@ namespace IxteMex.Api.V9
                     .ServerEntities
                     .GetObserverableFor<Brarovo.CashServer.Services.Data.IDiscountCard>()
                     .ObserveOn(Scheduler.Default)
-                    .Select(e => new Api.Data.Common.EntityChangedEventArgs<Api.Data.Orders.IDiscountCard>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi()))
+                    .Select(e => new IxteMexApiV9::IxteMex.Api.Data.Common.EntityChangedEventArgs<IxteMexApiV9::IxteMex.Api.Data.Orders.IDiscountCard>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi()))
                     .CatchToLog(plugin.Name, nameof(DiscountCardChanged), Log, CreateUnexpectedException)
                     .ForEachSubscription(plugin.AddResource)
                     .RemotableForever();
             }
         }
 
-        public IObservable<Api.Data.Common.EntityChangedEventArgs<Api.Data.Kitchen.IKitchenOrder>> KitchenOrderChanged
+        public IObservable<IxteMexApiV9::IxteMex.Api.Data.Common.EntityChangedEventArgs<IxteMexApiV9::IxteMex.Api.Data.Kitchen.IKitchenOrder>> KitchenOrderChanged
         {
             get
             {
@@ -117,14 +117,14 @@ namespace IxteMex.Api.V9
                     .FrontEntities
                     .GetObserverableFor<Brarovo.CashServer.Services.Data.Kitchen.IKitchenOrder>()
                     .ObserveOn(Scheduler.Default)
-                    .Select(e => new Api.Data.Common.EntityChangedEventArgs<Api.Data.Kitchen.IKitchenOrder>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi()))
+                    .Select(e => new IxteMexApiV9::IxteMex.Api.Data.Common.EntityChangedEventArgs<IxteMexApiV9::IxteMex.Api.Data.Kitchen.IKitchenOrder>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi()))
                     .CatchToLog(plugin.Name, nameof(KitchenOrderChanged), Log, CreateUnexpectedException)
                     .ForEachSubscription(plugin.AddResource)
                     .RemotableForever();
             }
         }
 
-        public IObservable<Api.Data.Common.EntityChangedEventArgs<Api.Data.PreliminaryOrders.IPreliminaryOrder>> PreliminaryOrderChanged
+        public IObservable<IxteMexApiV9::IxteMex.Api.Data.Common.EntityChangedEventArgs<IxteMexApiV9::IxteMex.Api.Data.PreliminaryOrders.IPreliminaryOrder>> PreliminaryOrderChanged
         {
             get
             {
@@ -133,7 +133,7 @@ namespace IxteMex.Api.V9
                     .FrontEntities
                     .GetObserverableFor<Brarovo.CashServer.Services.Data.PreliminaryOrders.IPreliminaryOrder>()
                     .ObserveOn(Scheduler.Default)
-                    .Select(e => new Api.Data.Common.EntityChangedEventArgs<Api.Data.PreliminaryOrders.IPreliminaryOrder>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi()))
+                    .Select(e => new IxteMexApiV9::IxteMex.Api.Data.Common.EntityChangedEventArgs<IxteMexApiV9::IxteMex.Api.Data.PreliminaryOrders.IPreliminaryOrder>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi()))
                     .CatchToLog(plugin.Name, nameof(PreliminaryOrderChanged), Log, CreateUnexpectedException)
                     .ForEachSubscription(plugin.AddResource)
                     .RemotableForever();
@@ -144,7 +144,7 @@ namespace IxteMex.Api.V9
         /// The source type is a stocks container, yet the event carries it as a stocks list after
         /// projection.
         /// </summary>
-        public IObservable<Api.Data.Common.EntityChangedEventArgs<Api.Data.ProductStocks.IProductStocksList>> ProductStocksListChanged
+        public IObservable<IxteMexApiV9::IxteMex.Api.Data.Common.EntityChangedEventArgs<IxteMexApiV9::IxteMex.Api.Data.ProductStocks.IProductStocksList>> ProductStocksListChanged
         {
             get
             {
@@ -153,14 +153,14 @@ namespace IxteMex.Api.V9
                     .FrontEntities
                     .GetObserverableFor<Brarovo.CashServer.Services.Data.ProductStocks.IProductStocksContainer>()
                     .ObserveOn(Scheduler.Default)
-                    .Select(e => new Api.Data.Common.EntityChangedEventArgs<Api.Data.ProductStocks.IProductStocksList>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi()))
+                    .Select(e => new IxteMexApiV9::IxteMex.Api.Data.Common.EntityChangedEventArgs<IxteMexApiV9::IxteMex.Api.Data.ProductStocks.IProductStocksList>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi()))
                     .CatchToLog(plugin.Name, nameof(ProductStocksListChanged), Log, CreateUnexpectedException)
                     .ForEachSubscription(plugin.AddResource)
                     .RemotableForever();
             }
         }
 
-        public IObservable<Api.Data.Common.EntityChangedEventArgs<Api.Data.Brd.IDeliveryCancelCause>> DeliveryCancelCauseChanged
+        public IObservable<IxteMexApiV9::IxteMex.Api.Data.Common.EntityChangedEventArgs<IxteMexApiV9::IxteMex.Api.Data.Brd.IDeliveryCancelCause>> DeliveryCancelCauseChanged
         {
             get
             {
@@ -169,7 +169,7 @@ namespace IxteMex.Api.V9
                     .ServerEntities
                     .GetObserverableFor<Brarovo.CashServer.Services.Data.IDeliveryCancelCause>()
                     .ObserveOn(Scheduler.Default)
-                    .Select(e => new Api.Data.Common.EntityChangedEventArgs<Api.Data.Brd.IDeliveryCancelCause>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi()))
+                    .Select(e => new IxteMexApiV9::IxteMex.Api.Data.Common.EntityChangedEventArgs<IxteMexApiV9::IxteMex.Api.Data.Brd.IDeliveryCancelCause>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi()))
                     .CatchToLog(plugin.Name, nameof(DeliveryCancelCauseChanged), Log, CreateUnexpectedException)
                     .ForEachSubscription(plugin.AddResource)
                     .RemotableForever();
@@ -180,7 +180,7 @@ namespace IxteMex.Api.V9
         /// The entity is converted from a reserve entity to the public IReserve, with the event
         /// type mapped through ToApi.
         /// </summary>
-        public IObservable<Api.Data.Common.EntityChangedEventArgs<Api.Data.Brd.IReserve>> ReserveChanged
+        public IObservable<IxteMexApiV9::IxteMex.Api.Data.Common.EntityChangedEventArgs<IxteMexApiV9::IxteMex.Api.Data.Brd.IReserve>> ReserveChanged
         {
             get
             {
@@ -189,14 +189,14 @@ namespace IxteMex.Api.V9
                     .FrontEntities
                     .GetObserverableFor<Brarovo.CashServer.Services.Data.IReserveEntity>()
                     .ObserveOn(Scheduler.Default)
-                    .Select(e => new Api.Data.Common.EntityChangedEventArgs<Api.Data.Brd.IReserve>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi()))
+                    .Select(e => new IxteMexApiV9::IxteMex.Api.Data.Common.EntityChangedEventArgs<IxteMexApiV9::IxteMex.Api.Data.Brd.IReserve>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi()))
                     .CatchToLog(plugin.Name, nameof(ReserveChanged), Log, CreateUnexpectedException)
                     .ForEachSubscription(plugin.AddResource)
                     .RemotableForever();
             }
         }
 
-        public IObservable<Api.Data.Common.EntityChangedEventArgs<Api.Data.Brd.IRegion>> RegionChanged
+        public IObservable<IxteMexApiV9::IxteMex.Api.Data.Common.EntityChangedEventArgs<IxteMexApiV9::IxteMex.Api.Data.Brd.IRegion>> RegionChanged
         {
             get
             {
@@ -205,7 +205,7 @@ namespace IxteMex.Api.V9
                     .ServerEntities
                     .GetObserverableFor<Brarovo.CashServer.Services.Data.IRegion>()
                     .ObserveOn(Scheduler.Default)
-                    .Select(e => new Api.Data.Common.EntityChangedEventArgs<Api.Data.Brd.IRegion>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi()))
+                    .Select(e => new IxteMexApiV9::IxteMex.Api.Data.Common.EntityChangedEventArgs<IxteMexApiV9::IxteMex.Api.Data.Brd.IRegion>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi()))
                     .CatchToLog(plugin.Name, nameof(RegionChanged), Log, CreateUnexpectedException)
                     .ForEachSubscription(plugin.AddResource)
                     .RemotableForever();
@@ -217,7 +217,7 @@ namespace IxteMex.Api.V9
         /// set of steps should be made in all of them so the notifications keep the same threading
         /// and error behaviour.
         /// </summary>
-        public IObservable<Api.Data.Common.EntityChangedEventArgs<Api.Data.Brd.ICity>> CityChanged
+        public IObservable<IxteMexApiV9::IxteMex.Api.Data.Common.EntityChangedEventArgs<IxteMexApiV9::IxteMex.Api.Data.Brd.ICity>> CityChanged
         {
             get
             {
@@ -226,7 +226,7 @@ namespace IxteMex.Api.V9
                     .ServerEntities
                     .GetObserverableFor<Brarovo.CashServer.Services.Data.ICity>()
                     .ObserveOn(Scheduler.Default)
-                    .Select(e => new Api.Data.Common.EntityChangedEventArgs<Api.Data.Brd.ICity>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi()))
+                    .Select(e => new IxteMexApiV9::IxteMex.Api.Data.Common.EntityChangedEventArgs<IxteMexApiV9::IxteMex.Api.Data.Brd.ICity>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi()))
                     .CatchToLog(plugin.Name, nameof(CityChanged), Log, CreateUnexpectedException)
                     .ForEachSubscription(plugin.AddResource)
                     .RemotableForever();

@@ -26,12 +26,12 @@ namespace IxteMex.Api.V9
         /// The module this service acts for; every subscription below passes it to the provider. It
         /// must be set before any subscription is made.
         /// </summary>
-        private Plugin plugin;
+        private IxteMex.Api.Ipc.IPluginHost plugin;
 
         /// <summary>
         /// One logger is shared by all instances of this service.
         /// </summary>
-        private static readonly ILogger Log = Brarovo.Framework.Common.LogFactory.Instance.GetLogger(typeof(NotificationService));
+        private static readonly log4net.ILog Log = Brarovo.Framework.Common.LogFactory.Instance.GetLogger(typeof(NotificationService));
 
         /// <summary>
         /// Created on first read and then cached in its field, so later reads return the same

@@ -102,14 +102,14 @@ namespace IxteMex.Api.V9
             }
         }
 
-        public IObservable<EntityChangedEventArgs<Api.Data.Payments.IDonationType>> DonationTypeChanged
+        public IObservable<EntityChangedEventArgs<IxteMexApiV9::IxteMex.Api.Data.Payments.IDonationType>> DonationTypeChanged
         {
             get
             {
                 return ServiceFactory.Instance.ServerEntities.GetObserverableFor<Brarovo.CashServer.Services.Data.IDonationType>()
                     .ObserveOn(Scheduler.Default)
-                    .Select(e => new EntityChangedEventArgs<Api.Data.Payments.IDonationType>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi()))
-                    .CatchToLog<EntityChangedEventArgs<Api.Data.Payments.IDonationType>, UnexpectedInternalException>(plugin.Name, "DonationTypeChanged", Log, CreateUnexpectedException)
+                    .Select(e => new EntityChangedEventArgs<IxteMexApiV9::IxteMex.Api.Data.Payments.IDonationType>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi()))
+                    .CatchToLog<EntityChangedEventArgs<IxteMexApiV9::IxteMex.Api.Data.Payments.IDonationType>, UnexpectedInternalException>(plugin.Name, "DonationTypeChanged", Log, CreateUnexpectedException)
                     .ForEachSubscription(plugin.AddResource)
                     .RemotableForever();
             }

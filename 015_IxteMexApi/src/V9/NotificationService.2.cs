@@ -102,7 +102,7 @@ namespace IxteMex.Api.V9
         /// Projects each changed delivery-settings entity and drops the event type, so subscribers
         /// see only the new state and cannot tell what kind of change produced it.
         /// </summary>
-        public IObservable<Api.Data.Orders.IFrontDeliverySettings> FrontDeliverySettingsChangedInternal
+        public IObservable<IxteMexApiV9::IxteMex.Api.Data.Orders.IFrontDeliverySettings> FrontDeliverySettingsChangedInternal
         {
             get
             {

@@ -17,6 +17,7 @@ using Entities = Brarovo.CashServer.Services;
 namespace IxteMex.Api.V9
 {
 	using IxteMexApiV9::IxteMex.Api;
+	using IxteMexApiV9::IxteMex.Api.Data.Common;
     internal sealed partial class NotificationService : MarshalByRefObject, INotificationService
     {
         /// <summary>

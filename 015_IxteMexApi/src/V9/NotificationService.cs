@@ -81,7 +81,7 @@ namespace IxteMex.Api.V9
             }
         }
 
-        private static IObservable<Api.Data.Assortment.IProduct> ProductChangedInternal
+        private static IObservable<IxteMexApiV9::IxteMex.Api.Data.Assortment.IProduct> ProductChangedInternal
         {
             get
             {
@@ -94,37 +94,37 @@ namespace IxteMex.Api.V9
             }
         }
 
-        private static IObservable<EntityChangedEventArgs<Api.Data.Security.IUser>> UserChangedInternal
+        private static IObservable<EntityChangedEventArgs<IxteMexApiV9::IxteMex.Api.Data.Security.IUser>> UserChangedInternal
         {
             get
             {
                 // A change to a user entity keeps its own event type. Session changes below are
                 // always reported as Updated.
-                IObservable<EntityChangedEventArgs<Api.Data.Security.IUser>> usersChanged =
+                IObservable<EntityChangedEventArgs<IxteMexApiV9::IxteMex.Api.Data.Security.IUser>> usersChanged =
                     Services.ServerEntities.GetObserverableFor<Brarovo.CashServer.Services.Data.IUser>()
-                       .Select(e => new EntityChangedEventArgs<Api.Data.Security.IUser>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi()));
-                IObservable<EntityChangedEventArgs<Api.Data.Security.IUser>> sessionUsersChanged =
+                       .Select(e => new EntityChangedEventArgs<IxteMexApiV9::IxteMex.Api.Data.Security.IUser>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi()));
+                IObservable<EntityChangedEventArgs<IxteMexApiV9::IxteMex.Api.Data.Security.IUser>> sessionUsersChanged =
                     Services.Users.PersonalSessionsChanged.SelectMany(args => Enumerable.Concat(Enumerable.Concat(args.OpenedSessions.Keys, args.RoleChangedSessions.Keys), args.ClosedSessions))
-                       .Select(user => new EntityChangedEventArgs<Api.Data.Security.IUser>(new Projector().CreateFrom(user), Api.Data.Common.EntityEventType.Updated));
+                       .Select(user => new EntityChangedEventArgs<IxteMexApiV9::IxteMex.Api.Data.Security.IUser>(new Projector().CreateFrom(user), IxteMexApiV9::IxteMex.Api.Data.Common.EntityEventType.Updated));
                 return usersChanged.Merge(sessionUsersChanged);
             }
         }
 
-        private static IObservable<IReadOnlyList<Api.Data.Security.IUser>> UserSessionChangedInternal
+        private static IObservable<IReadOnlyList<IxteMexApiV9::IxteMex.Api.Data.Security.IUser>> UserSessionChangedInternal
         {
             get
             {
                 // Change sets that are all empty are dropped, so every published list holds at
                 // least one user.
-                IObservable<IReadOnlyList<Api.Data.Security.IUser>> sessionChanged =
+                IObservable<IReadOnlyList<IxteMexApiV9::IxteMex.Api.Data.Security.IUser>> sessionChanged =
                     Services.Users.PersonalSessionsChanged
                        .Where(args => args.OpenedSessions.Any() || args.RoleChangedSessions.Any() || args.ClosedSessions.Any())
-                       .Select(args => Enumerable.Concat(Enumerable.Concat(args.OpenedSessions.Keys, args.RoleChangedSessions.Keys), args.ClosedSessions).Select(user => (Api.Data.Security.IUser) new Projector().CreateFrom(user)).ToList());
+                       .Select(args => Enumerable.Concat(Enumerable.Concat(args.OpenedSessions.Keys, args.RoleChangedSessions.Keys), args.ClosedSessions).Select(user => (IxteMexApiV9::IxteMex.Api.Data.Security.IUser) new Projector().CreateFrom(user)).ToList());
                 return sessionChanged;
             }
         }
 
-        private static IObservable<Api.Data.Security.IUser> CurrentUserChangedInternal
+        private static IObservable<IxteMexApiV9::IxteMex.Api.Data.Security.IUser> CurrentUserChangedInternal
         {
             get
             {
@@ -136,15 +136,15 @@ namespace IxteMex.Api.V9
             }
         }
 
-        private static IObservable<Api.Data.Common.ExternalOperationChangedEventArgs> ExternalOperationChangedInternal 
+        private static IObservable<IxteMexApiV9::IxteMex.Api.Data.Common.ExternalOperationChangedEventArgs> ExternalOperationChangedInternal 
         { 
             get
             {
-                return ServiceProviderFactory.ExternalOperations.Changes.Select(e => new Api.Data.Common.ExternalOperationChangedEventArgs(e.PluginModuleId, e.ServiceName, e.OperationName, e.Registered));
+                return ServiceProviderFactory.ExternalOperations.Changes.Select(e => new IxteMexApiV9::IxteMex.Api.Data.Common.ExternalOperationChangedEventArgs(e.PluginModuleId, e.ServiceName, e.OperationName, e.Registered));
             } 
         }
 
-        private static IObservable<EntityChangedEventArgs<Api.Data.Organization.Sections.IRestaurantSection>> RestaurantSectionChangedInternal
+        private static IObservable<EntityChangedEventArgs<IxteMexApiV9::IxteMex.Api.Data.Organization.Sections.IRestaurantSection>> RestaurantSectionChangedInternal
         {
             get
             {
@@ -156,7 +156,7 @@ namespace IxteMex.Api.V9
                     .Select(section => new Brarovo.CashServer.Services.EntityChangedEventArgs<Brarovo.CashServer.Services.Data.IRestaurantSection>(section, Brarovo.CashServer.Services.EntityEventType.Updated));
                 return Services.ServerEntities.GetObserverableFor<Brarovo.CashServer.Services.Data.IRestaurantSection>()
                     .Merge(clearOnSchemaChangedEvent)
-                    .Select(e => new EntityChangedEventArgs<Api.Data.Organization.Sections.IRestaurantSection>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi()));
+                    .Select(e => new EntityChangedEventArgs<IxteMexApiV9::IxteMex.Api.Data.Organization.Sections.IRestaurantSection>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi()));
             }
         }
 
@@ -165,7 +165,7 @@ namespace IxteMex.Api.V9
             return new UnexpectedInternalException(message);
         }
 
-        private static IObservable<Api.Data.Common.EntityChangedEventArgs<Api.Data.Brd.Ride>> DeliveryRideChangedInternal
+        private static IObservable<IxteMexApiV9::IxteMex.Api.Data.Common.EntityChangedEventArgs<IxteMexApiV9::IxteMex.Api.Data.Brd.Ride>> DeliveryRideChangedInternal
         {
             get
             {
@@ -209,9 +209,9 @@ namespace IxteMex.Api.V9
                                             x.Item2 == null ? Brarovo.CashServer.Services.EntityEventType.Deleted :
                                                                 Brarovo.CashServer.Services.EntityEventType.Updated))
                             .Select(
-                                x => new Api.Data.Common.EntityChangedEventArgs<Api.Data.Brd.Ride>
+                                x => new IxteMexApiV9::IxteMex.Api.Data.Common.EntityChangedEventArgs<IxteMexApiV9::IxteMex.Api.Data.Brd.Ride>
                                 (
-                                    new Api.Data.Brd.Ride(x.Item2.Id)
+                                    new IxteMexApiV9::IxteMex.Api.Data.Brd.Ride(x.Item2.Id)
                                     {
                                         OrderId = x.Item1,
                                         EcsId = x.Item2.ExternalCourierServiceId,
@@ -226,7 +226,7 @@ namespace IxteMex.Api.V9
             }
         }
 
-        private IObservable<Api.Data.Common.CustomDataChangedEventArgs> CustomDataChangedInternal
+        private IObservable<IxteMexApiV9::IxteMex.Api.Data.Common.CustomDataChangedEventArgs> CustomDataChangedInternal
         {
             get
             {
@@ -235,7 +235,7 @@ namespace IxteMex.Api.V9
                 return Services.CustomData
                     .CustomDataChanged
                     .Where(x => x.PluginModuleId == this.plugin.ModuleId)
-                    .Select(x => new Api.Data.Common.CustomDataChangedEventArgs(x.Key, x.Value, x.EventType.ToApi()));
+                    .Select(x => new IxteMexApiV9::IxteMex.Api.Data.Common.CustomDataChangedEventArgs(x.Key, x.Value, x.EventType.ToApi()));
             }
         }
 
@@ -251,7 +251,7 @@ namespace IxteMex.Api.V9
                     .WhereLoyaltyChanged()
                     .Select(result => Services.FrontEntities.TryGet<Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity>(result.First))
                     .Where(order => order != null)
-                    .Select(order => new EntityChangedEventArgs<IOrder>(new Projector().CreateFrom(order), Api.Data.Common.EntityEventType.Updated));
+                    .Select(order => new EntityChangedEventArgs<IOrder>(new Projector().CreateFrom(order), IxteMexApiV9::IxteMex.Api.Data.Common.EntityEventType.Updated));
                 return entityChanges.Merge(discountResultsChanges);
             }
         }

@@ -35,7 +35,7 @@ using PaymentItemStatus = Brarovo.Data.PaymentItemStatus;
 using ServerFingerPrintsInfo = Brarovo.Data.ServerFingerPrintsInfo;
 using BrarovoServiceException = Brarovo.Data.BrarovoServiceException;
 using HrsCardTransaction = Brarovo.Data.HrsCardTransaction;
-using ServiceClientFactory = Brarovo.Data.V3.ServiceClientFactory;
+using ServiceClientFactory = Brarovo.Data.ServiceClientFactory;
 using IxteMexApiV9::IxteMex.Api.V9;
 
 namespace IxteMex.Api.V9 {

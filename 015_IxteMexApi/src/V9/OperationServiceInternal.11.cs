@@ -44,7 +44,7 @@ namespace IxteMex.Api.V9
 			IRestaurantSection restaurantSection,
 			IOrderType orderType,
 			Brarovo.CashServer.Services.Data.ChequeAdditionalInfo chequeAdditionalInfo,
-			Data.Device.Tasks.TaxationSystem? apiTaxationSystem,
+			IxteMexApiV9::IxteMex.Api.Data.Device.Tasks.TaxationSystem? apiTaxationSystem,
 			IxteMexApiV9::IxteMex.Api.Data.Payments.OrganizationDetailsInfo apiOrganizationDetailsInfo)
 		{
 			// With pastOrder null this is a return without an order, and the order-level checks
@@ -446,7 +446,7 @@ namespace IxteMex.Api.V9
 			return Services.ServerEntities.GetAllNotDeleted<IPaymentType>().Where(p => p.CanProcessReturnWithoutOrder());
 		}
 		
-		private static IReadOnlyList<Data.Device.Tasks.TaxationSystem> GetTaxationSystemsToStornoPastOrderItems()
+		private static IReadOnlyList<IxteMexApiV9::IxteMex.Api.Data.Device.Tasks.TaxationSystem> GetTaxationSystemsToStornoPastOrderItems()
 		{
 			// The config's taxation systems are converted to API values.
 			return

@@ -21,7 +21,7 @@ using IxteMex.Api.Extensions;
 using Brarovo.Framework.Common;
 using Brarovo.Framework.Common.Log;
 
-using ExtensionPoints = IxteMex.Api.Plugins.ExtensionPoints;
+using ExtensionPoints = IxteMex.Api.ExtensionPoints;
 using IDiscountCard = IxteMexApiV9::IxteMex.Api.Data.Orders.IDiscountCard;
 using IDiscountType = IxteMexApiV9::IxteMex.Api.Data.Orders.IDiscountType;
 using IPaymentType = IxteMexApiV9::IxteMex.Api.Data.Payments.IPaymentType;

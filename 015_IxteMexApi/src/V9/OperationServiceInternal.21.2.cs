@@ -472,7 +472,6 @@ namespace IxteMex.Api.V9
             }
         }
 
-#if REPEAT_OF_OperationServiceInternal_TryGetKitchevaldeNexternalDataByKey // a repeat: OperationServiceInternal.TryGetKitchevaldeNexternalDataByKey is built from its other piece
         /// <summary>
         /// This id-based overload shares its metric name with the order-based one and skips the
         /// order mapping.
@@ -498,7 +497,6 @@ namespace IxteMex.Api.V9
                 return result;
             }
         }
-#endif
 
 #if REPEAT_OF_OperationServiceInternal_AddOrUpdateKitchenOrderItemExternalData // a repeat: OperationServiceInternal.AddOrUpdateKitchenOrderItemExternalData is built in OperationServiceInternal.5.4.cs
         /// <summary>

@@ -10,7 +10,7 @@ using IDiscountCard = IxteMexApiV9::IxteMex.Api.Data.Orders.IDiscountCard;
 using IxteMexApiV9::IxteMex.Api.V9;
 
 namespace IxteMex.Api.V9 {
-    internal sealed partial class OperationServiceInternal : Extensions.DisconnectableMarshalByRefObject,
+    internal sealed partial class OperationServiceInternal : IxteMex.Api.Extensions.DisconnectableMarshalByRefObject,
         IOperationServiceInternal {
 #if REPEAT_OF_OperationServiceInternal_GetMeasuringUnitSource // a repeat: OperationServiceInternal.GetMeasuringUnitSource is built in OperationServiceInternal.20.cs
         /// <summary>

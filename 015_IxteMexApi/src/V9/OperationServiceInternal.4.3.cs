@@ -5,6 +5,7 @@ using System.Linq;
 using Brarovo.Data;
 using IxteMex.Api.Common;
 using IxteMexApiV9::IxteMex.Api.Data.DataTransferObjects;
+using IxteMex.Api.Devices;
 using IxteMexApiV9::IxteMex.Api.Devices;
 using IxteMexApiV9::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;

@@ -25,7 +25,7 @@ namespace IxteMex.Api.V9
 	using Brarovo.CashServer.Services.Extensions;
 	using Brarovo.Data;
 
-	using DataTransferObjects = Data.DataTransferObjects;
+	using DataTransferObjects = IxteMexApiV9::IxteMex.Api.Data.DataTransferObjects;
 
 	using IxteMex.Api.V9.Editors;
 

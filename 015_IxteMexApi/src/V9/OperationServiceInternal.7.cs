@@ -164,6 +164,7 @@ namespace IxteMex.Api.V9 {
 		}
 #endif
 
+#if REPEAT_OF_OperationServiceInternal_CreatePreliminaryOrder // a repeat: OperationServiceInternal.CreatePreliminaryOrder is built in OperationServiceInternal.5.3.cs
 		/// <summary>
 		/// The number and origin name are validated before the items are converted. Any invalid
 		/// input throws before anything is created.
@@ -174,6 +175,7 @@ namespace IxteMex.Api.V9 {
 			var items = ConvertPreliminaryOrderItems(products);
 			return Services.PreliminaryOrders.CreateOrder(number, originName, items);
 		}
+#endif
 
 #if REPEAT_OF_OperationServiceInternal_DeletePreliminaryOrder // a repeat: OperationServiceInternal.DeletePreliminaryOrder is built in OperationServiceInternal.16.2.cs
 		private static void DeletePreliminaryOrder(Guid orderId) {
@@ -185,6 +187,7 @@ namespace IxteMex.Api.V9 {
 		}
 #endif
 
+#if REPEAT_OF_OperationServiceInternal_ChangePreliminaryOrder // a repeat: OperationServiceInternal.ChangePreliminaryOrder is built in OperationServiceInternal.5.3.cs
 		private void ChangePreliminaryOrder(Guid orderId, string newNumber, string newOriginName, IReadOnlyList<PreliminaryOrderItemProduct> newProducts) {
 			var preliminaryOrder = Services.FrontEntities.TryGet<global::Brarovo.CashServer.Services.Data.PreliminaryOrders.IPreliminaryOrder>(orderId);
 			// Unlike deletion, changing a missing or deleted order throws.
@@ -205,6 +208,7 @@ namespace IxteMex.Api.V9 {
 				throw new PreliminaryOrderEditTemporaryUnavailableException(e.Message);
 			}
 		}
+#endif
 
 #if REPEAT_OF_OperationServiceInternal_GetPreliminaryOrderSource // a repeat: OperationServiceInternal.GetPreliminaryOrderSource is built in OperationServiceInternal.16.2.cs
 		private static Guid GetPreliminaryOrderSource(IxteMexApiV9::IxteMex.Api.Data.PreliminaryOrders.IPreliminaryOrder order) {
@@ -236,6 +240,7 @@ namespace IxteMex.Api.V9 {
 		}
 #endif
 
+#if REPEAT_OF_OperationServiceInternal_ConvertPreliminaryOrderItems // a repeat: OperationServiceInternal.ConvertPreliminaryOrderItems (with ConvertPreliminaryOrderProductItem and ConvertPreliminaryOrderModifierItem) is built in OperationServiceInternal.5.3.cs
 		/// <summary>
 		/// The output keeps the input order and length. The first invalid item throws, and no
 		/// partial result is returned.
@@ -306,6 +311,7 @@ namespace IxteMex.Api.V9 {
 			var product = GetProductSource(modifierItem.Dish);
 			return new PreliminaryOrderModifierItem(product, modifierItem.Amount, modifierItem.IsChildModifier);
 		}
+#endif
 
 #if REPEAT_OF_OperationServiceInternal_EnablePreliminaryOrdersScreen // a repeat: OperationServiceInternal.EnablePreliminaryOrdersScreen is built in OperationServiceInternal.16.2.cs
 		private static void EnablePreliminaryOrdersScreen() {

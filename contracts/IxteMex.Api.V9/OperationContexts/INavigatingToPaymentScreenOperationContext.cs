@@ -4,6 +4,6 @@ namespace IxteMex.Api.OperationContexts
 {
     public interface INavigatingToPaymentScreenOperationContext
     {
-        ChequeAdditionalInfo ChequeAdditionalInfo { get; }
+        ChequeAdditionalInfo ChequeAdditionalInfo { get; set; }
     }
 }

@@ -4,6 +4,7 @@ extern alias IxteMexApiV9;
 using System;
 using JetBrains.Annotations;
 using Brarovo.Data;
+using IxteMex.Api.Devices;
 using IxteMexApiV9::IxteMex.Api.Devices;
 using IxteMex.Api.Ipc;
 using IxteMex.Api.V9.Extensions;

@@ -7,6 +7,7 @@ namespace IxteMex.Api.V9.Device
 
     using Brarovo.Data;
     using IxteMexApiV9::IxteMex.Api.Data.Device.Settings;
+    using IxteMex.Api.Devices;
     using IxteMexApiV9::IxteMex.Api.Devices;
     using IxteMex.Api.Ipc;
     using IxteMexApiV9::IxteMex.Api.RemotingHelpers;

@@ -12,6 +12,7 @@ namespace IxteMex.Api.V9.Device
     using Brarovo.CashServer.Services.Data.Device;
     using Brarovo.CashServer.Services.Data.LockInfo;
     using Brarovo.Data;
+    using IxteMex.Api.Devices;
     using IxteMexApiV9::IxteMex.Api.Devices;
     using IxteMex.Api.Ipc;
     using IxteMexApiV9::IxteMex.Api.RemotingHelpers;

@@ -406,5 +406,22 @@ namespace IxteMex.Api.V9.Device
                 chequeTaskProcessor.AfterOpenSession(projector.CreateFrom(device), result.ConvertToApi(), viewManager);
             }
         }
+
+        /// <summary>
+        /// V9's cheque task processor has no hook after the cheque is printed, so the printed cheque
+        /// is not passed to the plugin (as V10 does).
+        /// </summary>
+        public void AfterDoCheckAction(Brarovo.Data.ChequeTask chequeTask, Brarovo.Data.AgentPostResult result, Brarovo.CashServer.Services.Data.ICashRegister device, Brarovo.CashServer.Services.Data.LockInfo.ILockedObjectsToken token, Action<string> changeProgressBarMessage)
+        {
+            // ignore
+        }
+
+        /// <summary>
+        /// FFD 1.1 corrections are not passed to the plugin after printing either.
+        /// </summary>
+        public void AfterDoFfd11CorrectionAction(Brarovo.CashServer.Services.Data.AgentTasks.Ffd11CorrectionTask correctionTask, Brarovo.Data.AgentPostResult result, Brarovo.CashServer.Services.Data.ICashRegister device, Brarovo.CashServer.Services.Data.LockInfo.ILockedObjectsToken token, Action<string> changeProgressBarMessage)
+        {
+            // ignore
+        }
     }
 }

@@ -1,3 +1,4 @@
+extern alias IxteMexApiV9;
 using Brarovo.CashServer.Services;
 using System;
 
@@ -9,13 +10,13 @@ namespace IxteMex.Api.V9.Extensions
         /// Maps the common security check mode onto the cash-server mode of the same name; any
         /// value outside the two known members throws rather than silently picking a mode.
         /// </summary>
-        public static PermissionsCheckMode ToBrarovoType(this Common.Security.PermissionsCheckMode checkMode)
+        public static PermissionsCheckMode ToBrarovoType(this IxteMexApiV9::IxteMex.Api.Common.Security.PermissionsCheckMode checkMode)
         {
             switch (checkMode)
             {
-                case Common.Security.PermissionsCheckMode.AtLeastOneMode:
+                case IxteMexApiV9::IxteMex.Api.Common.Security.PermissionsCheckMode.AtLeastOneMode:
                     return PermissionsCheckMode.AtLeastOneMode;
-                case Common.Security.PermissionsCheckMode.AllPermissionsMode:
+                case IxteMexApiV9::IxteMex.Api.Common.Security.PermissionsCheckMode.AllPermissionsMode:
                     return PermissionsCheckMode.AllPermissionsMode;
                 default:
                     throw new ArgumentOutOfRangeException(nameof(checkMode), checkMode, null);

@@ -20,6 +20,7 @@ namespace IxteMex.Api.V9.OperationContexts
         }
 #endif
 
+#if REPEAT_OF_NavigatingToPaymentScreenOperationContext_ChequeAdditionalInfo // a repeat: NavigatingToPaymentScreenOperationContext.ChequeAdditionalInfo is built in NavigatingToPaymentScreenOperationContext.2.cs
         IxteMexApiV9::IxteMex.Api.Data.Payments.ChequeAdditionalInfo IxteMexApiV9::IxteMex.Api.OperationContexts.INavigatingToPaymentScreenOperationContext.ChequeAdditionalInfo
         {
             // Each read converts afresh, so changes made to the returned object do not reach the
@@ -33,5 +34,6 @@ namespace IxteMex.Api.V9.OperationContexts
                 context.ChequeAdditionalInfo = value.ConvertFromApi();
             }
         }
+#endif
     }
 }

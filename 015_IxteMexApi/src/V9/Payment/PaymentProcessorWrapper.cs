@@ -27,7 +27,7 @@ namespace IxteMex.Api.V9.Payment
     /// printer, view and payment-context wrappers, projects host entities, and routes plugin errors
     /// through WrapExpectedExceptions.
     /// </summary>
-    internal sealed class PaymentProcessorWrapper : IPaymentProcessorWrapper
+    internal sealed class PaymentProcessorWrapper : IxteMex.Api.Payment.IPaymentProcessorWrapper
     {
         private readonly IRemotablePaymentProcessor paymentProcessor;
         private readonly IPluginHost plugin;

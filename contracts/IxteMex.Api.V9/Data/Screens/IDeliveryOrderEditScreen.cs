@@ -2,7 +2,7 @@ using IxteMex.Api.Data.Orders;
 
 namespace IxteMex.Api.Data.Screens
 {
-    public interface IDeliveryOrderEditScreen
+    public interface IDeliveryOrderEditScreen : IScreenWithOrder
     {
         IDeliveryOrder Order { get; }
     }

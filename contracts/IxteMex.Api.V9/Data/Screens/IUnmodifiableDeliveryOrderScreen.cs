@@ -2,7 +2,7 @@ using IxteMex.Api.Data.Orders;
 
 namespace IxteMex.Api.Data.Screens
 {
-    public interface IUnmodifiableDeliveryOrderScreen
+    public interface IUnmodifiableDeliveryOrderScreen : IScreenWithOrder
     {
         IDeliveryOrder Order { get; }
     }

@@ -33,7 +33,7 @@ namespace IxteMex.Api.V9.Data.Device
         public ICashRegisterInfo CashRegister { get; set; }
 
         /// <inheritdoc />
-        public Api.Data.Security.IUser ResponsibleManager { get; set; }
+        public IxteMexApiV9::IxteMex.Api.Data.Security.IUser ResponsibleManager { get; set; }
 
         #endregion
 
@@ -51,7 +51,7 @@ namespace IxteMex.Api.V9.Data.Device
             // the reading side.
             OpenTime = (DateTime)info.GetValue("OpenTime", typeof(DateTime));
             CashRegister = (ICashRegisterInfo)info.GetValue("CashRegister", typeof(ICashRegisterInfo));
-            ResponsibleManager = (Api.Data.Security.IUser)info.GetValue("ResponsibleManager", typeof(Api.Data.Security.IUser));
+            ResponsibleManager = (IxteMexApiV9::IxteMex.Api.Data.Security.IUser)info.GetValue("ResponsibleManager", typeof(IxteMexApiV9::IxteMex.Api.Data.Security.IUser));
         }
 
         /// <summary>

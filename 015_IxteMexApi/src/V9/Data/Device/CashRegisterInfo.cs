@@ -16,7 +16,7 @@ namespace IxteMex.Api.V9.Data.Device
     /// constructor under the same key.
     /// </summary>
     [Serializable]
-    internal sealed class CashRegisterInfo : Entity, Api.Data.Device.ICashRegisterInfo, ISerializable, IEntity
+    internal sealed class CashRegisterInfo : Entity, IxteMexApiV9::IxteMex.Api.Data.Device.ICashRegisterInfo, ISerializable, IEntity
     {
         /// <inheritdoc />
         public CashRegisterInfo(Guid id) : base(id)

@@ -14,7 +14,7 @@ namespace IxteMex.Api.V9.Data.Device
     /// constructor must stay identical.
     /// </summary>
     [Serializable]
-    internal sealed class PrintingDeviceInfo : Entity, Api.Data.Device.IPrintingDeviceInfo, ISerializable, IEntity
+    internal sealed class PrintingDeviceInfo : Entity, IxteMexApiV9::IxteMex.Api.Data.Device.IPrintingDeviceInfo, ISerializable, IEntity
     {
         /// <inheritdoc />
         public PrintingDeviceInfo(Guid id) : base(id)

@@ -13,7 +13,7 @@ namespace IxteMex.Api.V9.Data.Organization
 	/// whole objects.
 	/// </summary>
 	[Serializable]
-	sealed class HostTerminalSettings : IxteMex.Api.Data.Entity, IHostTerminalSettings, ISerializable
+	sealed class HostTerminalSettings : IxteMex.Api.Data.Entity, IHostTerminalSettings, ISerializable, IEntity
 	{
 		public HostTerminalSettings(Guid id) : base(id)
 		{

@@ -15,7 +15,7 @@ namespace IxteMex.Api.V9.Data.Payments
     /// process boundary by key name.
     /// </summary>
     [Serializable]
-    internal sealed class PaymentItem : Entity, Api.Data.Payments.IPaymentItem, ISerializable, IEntity, IPaymentItemStub
+    internal sealed class PaymentItem : Entity, IxteMexApiV9::IxteMex.Api.Data.Payments.IPaymentItem, ISerializable, IEntity, IPaymentItemStub
     {
         /// <inheritdoc />
         public PaymentItem(Guid id) : base(id)
@@ -40,13 +40,13 @@ namespace IxteMex.Api.V9.Data.Payments
         public object AdditionalData { get; set; }
 
         /// <inheritdoc />
-        public Api.Data.Payments.CurrencyInfo CurrencyInfo { get; set; }
+        public IxteMexApiV9::IxteMex.Api.Data.Payments.CurrencyInfo CurrencyInfo { get; set; }
 
         /// <inheritdoc />
-        public Api.Data.Payments.IPaymentType Type { get; set; }
+        public IxteMexApiV9::IxteMex.Api.Data.Payments.IPaymentType Type { get; set; }
 
         /// <inheritdoc />
-        public Api.Data.Payments.IDonationType DonationType { get; set; }
+        public IxteMexApiV9::IxteMex.Api.Data.Payments.IDonationType DonationType { get; set; }
         
         /// <inheritdoc />
         public bool IsPreliminary { get; set; }
@@ -73,10 +73,10 @@ namespace IxteMex.Api.V9.Data.Payments
         public bool IsPrepay { get; set; }
 
         /// <inheritdoc />
-        public Api.Data.Organization.IPointOfSale PointOfSale { get; set; }
+        public IxteMexApiV9::IxteMex.Api.Data.Organization.IPointOfSale PointOfSale { get; set; }
 
         /// <inheritdoc />
-        public Api.Data.Payments.OrganizationDetailsInfo OrganizationDetailsInfo { get; set; }
+        public IxteMexApiV9::IxteMex.Api.Data.Payments.OrganizationDetailsInfo OrganizationDetailsInfo { get; set; }
 
         /// <inheritdoc />
         public Guid? GuestId { get; set; }
@@ -103,9 +103,9 @@ namespace IxteMex.Api.V9.Data.Payments
             AdditionalData = info.GetValue("AdditionalData", typeof(object));
             // CurrencyInfo and OrganizationDetailsInfo are cast directly to their types; null
             // values remain null.
-            CurrencyInfo = (Api.Data.Payments.CurrencyInfo)info.GetValue("CurrencyInfo", typeof(Api.Data.Payments.CurrencyInfo));
-            Type = (Api.Data.Payments.IPaymentType)info.GetValue("Type", typeof(Api.Data.Payments.IPaymentType));
-            DonationType = (Api.Data.Payments.IDonationType)info.GetValue("DonationType", typeof(Api.Data.Payments.IDonationType));
+            CurrencyInfo = (IxteMexApiV9::IxteMex.Api.Data.Payments.CurrencyInfo)info.GetValue("CurrencyInfo", typeof(IxteMexApiV9::IxteMex.Api.Data.Payments.CurrencyInfo));
+            Type = (IxteMexApiV9::IxteMex.Api.Data.Payments.IPaymentType)info.GetValue("Type", typeof(IxteMexApiV9::IxteMex.Api.Data.Payments.IPaymentType));
+            DonationType = (IxteMexApiV9::IxteMex.Api.Data.Payments.IDonationType)info.GetValue("DonationType", typeof(IxteMexApiV9::IxteMex.Api.Data.Payments.IDonationType));
             IsPreliminary = (bool)info.GetValue("IsPreliminary", typeof(bool));
             IsExternal = (bool)info.GetValue("IsExternal", typeof(bool));
             IsFiscalizedExternally = (bool)info.GetValue("IsFiscalizedExternally", typeof(bool));
@@ -114,8 +114,8 @@ namespace IxteMex.Api.V9.Data.Payments
             IsProcessedAsDiscount = (bool)info.GetValue("IsProcessedAsDiscount", typeof(bool));
             IsFiscalizedAsDiscount = (bool)info.GetValue("IsFiscalizedAsDiscount", typeof(bool));
             IsPrepay = (bool)info.GetValue("IsPrepay", typeof(bool));
-            PointOfSale = (Api.Data.Organization.IPointOfSale)info.GetValue("PointOfSale", typeof(Api.Data.Organization.IPointOfSale));
-            OrganizationDetailsInfo = (Api.Data.Payments.OrganizationDetailsInfo)info.GetValue("OrganizationDetailsInfo", typeof(Api.Data.Payments.OrganizationDetailsInfo));
+            PointOfSale = (IxteMexApiV9::IxteMex.Api.Data.Organization.IPointOfSale)info.GetValue("PointOfSale", typeof(IxteMexApiV9::IxteMex.Api.Data.Organization.IPointOfSale));
+            OrganizationDetailsInfo = (IxteMexApiV9::IxteMex.Api.Data.Payments.OrganizationDetailsInfo)info.GetValue("OrganizationDetailsInfo", typeof(IxteMexApiV9::IxteMex.Api.Data.Payments.OrganizationDetailsInfo));
             // A payment not tied to a guest keeps a null GuestId.
             GuestId = (Guid?)info.GetValue("GuestId", typeof(Guid?));
         }

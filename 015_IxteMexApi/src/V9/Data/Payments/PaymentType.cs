@@ -16,7 +16,7 @@ namespace IxteMex.Api.V9.Data.Payments
     /// with it, so they must be serializable as well.
     /// </summary>
     [Serializable]
-    internal sealed class PaymentType : Entity, Api.Data.Payments.IPaymentType, ISerializable, IEntity
+    internal sealed class PaymentType : Entity, IxteMexApiV9::IxteMex.Api.Data.Payments.IPaymentType, ISerializable, IEntity
     {
         /// <inheritdoc />
         public PaymentType(Guid id) : base(id)
@@ -41,7 +41,7 @@ namespace IxteMex.Api.V9.Data.Payments
         public bool FiscalizeAsDiscount { get; set; }
 
         /// <inheritdoc />
-        public Api.Data.Payments.PaymentTypeKind Kind { get; set; }
+        public IxteMexApiV9::IxteMex.Api.Data.Payments.PaymentTypeKind Kind { get; set; }
 
         /// <inheritdoc />
         public bool IsEnabled { get; set; }
@@ -82,7 +82,7 @@ namespace IxteMex.Api.V9.Data.Payments
             FiscalizeAsDiscount = (bool)info.GetValue("FiscalizeAsDiscount", typeof(bool));
             // The kind is an enum stored as its boxed value, so renumbering enum members changes
             // the meaning of stored data.
-            Kind = (Api.Data.Payments.PaymentTypeKind)info.GetValue("Kind", typeof(Api.Data.Payments.PaymentTypeKind));
+            Kind = (IxteMexApiV9::IxteMex.Api.Data.Payments.PaymentTypeKind)info.GetValue("Kind", typeof(IxteMexApiV9::IxteMex.Api.Data.Payments.PaymentTypeKind));
             IsEnabled = (bool)info.GetValue("IsEnabled", typeof(bool));
             IsHidden = (bool)info.GetValue("IsHidden", typeof(bool));
             CanDisplayChange = (bool)info.GetValue("CanDisplayChange", typeof(bool));

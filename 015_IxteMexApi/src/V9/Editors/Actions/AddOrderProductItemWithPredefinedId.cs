@@ -1,7 +1,7 @@
 extern alias IxteMexApiV9;
 using System;
 using IxteMexApiV9::IxteMex.Api.Data.Orders;
-using Brarovo.CashServer.Services.ServiceFactory;
+using ServiceFactory = Brarovo.CashServer.Services.ServiceFactory;
 using System.Collections.Generic;
 using Brarovo.CashServer.Services.Data;
 using Brarovo.CashServer.Services.Data.Orders;

@@ -71,6 +71,15 @@ namespace IxteMex.Api.V9.Editors.Actions {
             SessionContext context) {
         }
 
+        void IEditActionBase.CheckEntityStubs(int sessionNumber, int actionIndex) {
+            if (Order is INewEntityStub)
+                EditSessionWriter.CheckNewEntityStub((NewEntityStub)Order, sessionNumber, actionIndex);
+            else
+                EditSessionWriter.CheckExistingEntityStub<Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity>((IEntity)Order);
+
+            EditSessionWriter.CheckNewEntityStub((NewEntityStub)JournalEvent, sessionNumber, actionIndex);
+        }
+
         /// <summary>
         /// The order may be new or existing, and the journal event is resolved from the entities
         /// created earlier in the session.

@@ -72,6 +72,11 @@ namespace IxteMex.Api.V9.Editors.Actions
             return;
         }
         
+        void IEditActionBase.CheckEntityStubs(int sessionNumber, int actionIndex)
+        {
+            EditSessionWriter.CheckNewEntityStub((IxteMexApiV9::IxteMex.Api.Editors.Stubs.NewEntityStub)JournalEvent, sessionNumber, actionIndex);
+        }
+        
         void IEditActionBase.WriteChanges(SessionContext context, System.Collections.Generic.IDictionary<int, object> createdEntities, System.Collections.Generic.IDictionary<int, IActionResult> actionNumbersToCreatedApiEntities, int i)
         {
             string eAttributeName = this.AttributeName;

@@ -1,4 +1,4 @@
-namespace IxteMex.Api.Data.Settings
+namespace IxteMex.Api
 {
     public interface IPaymentProcessor
     {
