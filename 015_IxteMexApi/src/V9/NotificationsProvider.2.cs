@@ -7,8 +7,8 @@ using System.Reactive.Subjects;
 using Brarovo.CashServer.Services;
 using Brarovo.CashServer.Services.Api;
 using Brarovo.Framework.Common;
+using IxteMex.Api.V9.Extensions;
 using IxteMexApiV9::IxteMex.Api.Data.Brd;
-using IxteMex.Api.Data.Cheques;
 using IxteMexApiV9::IxteMex.Api.Data.DataTransferObjects;
 using IxteMexApiV9::IxteMex.Api.Data.Documents;
 using IxteMexApiV9::IxteMex.Api.Data.Orders;
@@ -317,5 +317,170 @@ namespace IxteMex.Api.V9
         /// Shared by all instances of the partial class for logging.
         /// </summary>
         private static readonly log4net.ILog Log = LogFactory.Instance.GetLogger<NotificationsProvider>();
+
+        private bool isOnDeliveryClientEditScreen;
+
+        private readonly Subject<IScreen> screenChanged;
+
+        public IObservable<IScreen> ScreenChanged => screenChanged;
+
+        /// <summary>
+        /// Every real screen change clears the delivery-client flag. Plugins then never see a stale
+        /// suppression after leaving the client editor. OnNext is skipped when nobody is listening.
+        /// </summary>
+        private void NotifyScreenChanged(IScreen screen)
+        {
+            isOnDeliveryClientEditScreen = false;
+            if (!screenChanged.HasObservers)
+                return;
+            screenChanged.OnNext(screen);
+        }
+
+        public void NotifyOnUnknownScreenChanged()
+        {
+            NotifyScreenChanged(new Data.Screens.UnknownScreen());
+        }
+
+        public void NotifyOnAdditionalOperationsScreenChanged()
+        {
+            NotifyScreenChanged(new Data.Screens.AdditionalOperationsScreen());
+        }
+
+        public void NotifyOnOrderEditScreenChanged(Brarovo.CashServer.Services.Data.Orders.ICommonOrderEntity order)
+        {
+            NotifyScreenChanged(new Data.Screens.OrderEditScreen
+            {
+                Order = new Data.Projector().CreateFrom((Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity)order)
+            });
+        }
+
+        public void NotifyOnClosedOrderScreenChanged(Brarovo.CashServer.Services.Data.Orders.ICommonOrderEntity order)
+        {
+            NotifyScreenChanged(new Data.Screens.ClosedOrderScreen
+            {
+                Order = new Data.Projector().CreateFrom((Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity)order)
+            });
+        }
+
+        /// <summary>
+        /// Returning from the delivery client editor to the delivery order editor is not reported
+        /// as a screen change: the flag set by NotifyOnDeliveryClientEditScreenChanged swallows
+        /// exactly one such notification.
+        /// </summary>
+        public void NotifyOnDeliveryOrderEditScreenChanged(Brarovo.CashServer.Services.Data.Deliveries.IDeliveryOrderEntity order, Brarovo.CashServer.Services.Data.ICustomerEntity customer)
+        {
+            if (isOnDeliveryClientEditScreen)
+            {
+                isOnDeliveryClientEditScreen = false;
+                return;
+            }
+            NotifyScreenChanged(new Data.Screens.DeliveryOrderEditScreen
+            {
+                Order = new Data.Projector().CreateFrom(order, new Maybe<Brarovo.CashServer.Services.Data.ICustomerEntity>(customer))
+            });
+        }
+
+        public void NotifyOnDeliveryClientEditScreenChanged(Brarovo.CashServer.Services.Data.Deliveries.IDeliveryOrderEntity order, Brarovo.CashServer.Services.Data.ICustomerEntity customer)
+        {
+            isOnDeliveryClientEditScreen = true;
+        }
+
+        public void NotifyOnUnmodifiableDeliveryOrderScreenChanged(Brarovo.CashServer.Services.Data.Deliveries.IDeliveryOrderEntity order, Brarovo.CashServer.Services.Data.ICustomerEntity customer)
+        {
+            NotifyScreenChanged(new Data.Screens.UnmodifiableDeliveryOrderScreen
+            {
+                Order = new Data.Projector().CreateFrom(order, new Maybe<Brarovo.CashServer.Services.Data.ICustomerEntity>(customer))
+            });
+        }
+
+        public void NotifyOnReserveEditScreenChanged(Brarovo.CashServer.Services.Data.IReserveEntity reserve, Brarovo.CashServer.Services.Data.ICustomerEntity customer)
+        {
+            NotifyScreenChanged(new Data.Screens.ReserveEditScreen
+            {
+                Reserve = new Data.Projector().CreateFrom(reserve, customer)
+            });
+        }
+
+        public void NotifyOnOrderPayScreenChanged(Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity order, Brarovo.CashServer.Services.Data.PaymentSplitMode paymentSplitMode)
+        {
+            NotifyScreenChanged(new Data.Screens.OrderPayScreen
+            {
+                Order = new Data.Projector().CreateFrom(order),
+                PaymentSplitMode = paymentSplitMode.ToApiPaymentSplitMode()
+            });
+        }
+
+        public void NotifyOnOpenCafeSessionScreenChanged(Brarovo.CashServer.Services.Data.ICashRegister cashRegister)
+        {
+            NotifyScreenChanged(new Data.Screens.OpenCafeSessionScreen
+            {
+                CashRegister = new Data.Projector().CreateFrom(cashRegister)
+            });
+        }
+
+        public void NotifyOnCloseCafeSessionScreenChanged(Brarovo.CashServer.Services.Data.ICashRegister cashRegister)
+        {
+            NotifyScreenChanged(new Data.Screens.CloseCafeSessionScreen
+            {
+                CashRegister = new Data.Projector().CreateFrom(cashRegister)
+            });
+        }
+
+        public void NotifyOnLockScreenChanged() => NotifyScreenChanged(new Data.Screens.LockScreen());
+
+        public void NotifyOnOpenOrdersScreenChanged() => NotifyScreenChanged(new Data.Screens.OpenOrdersScreen());
+
+        public void NotifyOnClosedOrdersScreenChanged() => NotifyScreenChanged(new Data.Screens.ClosedOrdersScreen());
+
+        public void NotifyOnPreliminaryOrdersScreenChanged() => NotifyScreenChanged(new Data.Screens.PreliminaryOrdersScreen());
+
+        public void NotifyOnDocumentsScreenChanged() => NotifyScreenChanged(new Data.Screens.DocumentsScreen());
+
+        public void NotifyOnSectionSchemaScreenChanged() => NotifyScreenChanged(new Data.Screens.SectionSchemaScreen());
+
+        public void NotifyOnOrdersByTablesScreenChanged() => NotifyScreenChanged(new Data.Screens.OrdersByTablesScreen());
+
+        public void NotifyOnOrdersByWaiterScreenChanged() => NotifyScreenChanged(new Data.Screens.OrdersByWaiterScreen());
+
+        public void NotifyOnTabsByWaiterScreenChanged() => NotifyScreenChanged(new Data.Screens.TabsByWaiterScreen());
+
+        public void NotifyOnDeliveriesScreenChanged() => NotifyScreenChanged(new Data.Screens.DeliveriesScreen());
+
+        public void NotifyOnReservesScreenChanged() => NotifyScreenChanged(new Data.Screens.ReservesScreen());
+
+        /// <summary>
+        /// Unlike the plugin handler collections, these subjects are plain Rx subjects: an exception
+        /// thrown by an observer goes back to the caller of the Notify method.
+        /// </summary>
+        private readonly Subject<(IOrder order, IUser user)> orderBillCancelled;
+
+        public IObservable<(IOrder order, IUser user)> OrderBillCancelled => orderBillCancelled;
+
+        public void NotifyOrderBillCancelled(Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity baseOrder, Brarovo.CashServer.Services.Data.IUser user)
+        {
+            if (baseOrder == null) throw new ArgumentNullException(nameof(baseOrder));
+            if (user == null) throw new ArgumentNullException(nameof(user));
+
+            var projector = new Data.Projector();
+            orderBillCancelled.OnNext((projector.CreateFrom(baseOrder), projector.CreateFrom(user)));
+        }
+
+        private readonly Subject<bool> connectionToMainTerminalChanged;
+
+        public IObservable<bool> ConnectionToMainTerminalChanged => connectionToMainTerminalChanged;
+
+        public void NotifyConnectionToMainTerminalChanged(bool isConnected)
+        {
+            connectionToMainTerminalChanged.OnNext(isConnected);
+        }
+
+        private readonly Subject<StornedPastOrderInfo> pastOrderStorned;
+
+        public IObservable<StornedPastOrderInfo> PastOrderStorned => pastOrderStorned;
+
+        public void NotifyPastOrderStorned(Brarovo.CashServer.Services.Data.Orders.StornedPastOrderInfo order)
+        {
+            pastOrderStorned.OnNext(order.ToApiStornedPastOrderInfo());
+        }
     }
 }

@@ -8,7 +8,6 @@ using Brarovo.CashServer.Services.Data.Deliveries;
 using Brarovo.CashServer.Services.Data.LockInfo;
 using Brarovo.CashServer.Services.Data.Orders;
 using Brarovo.Data;
-using IxteMex.Api.Data.Cheques;
 using IxteMexApiV9::IxteMex.Api.Data.Orders;
 using IxteMex.Api.Extensions;
 using IxteMexApiV9::IxteMex.Api.OperationContexts;
