@@ -27,6 +27,7 @@ using IMarketingSource = IxteMexApiV9::IxteMex.Api.Data.Brd.IMarketingSource;
 namespace IxteMex.Api.V9
 {
 	using IxteMexApiV9::IxteMex.Api;
+	using IxteMexApiV9::IxteMex.Api.Data.Common;
     internal sealed partial class NotificationService : MarshalByRefObject, INotificationService
     {
         /// <summary>

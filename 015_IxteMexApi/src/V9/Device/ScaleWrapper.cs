@@ -53,5 +53,20 @@ namespace IxteMex.Api.V9.Device
             // Always throws, for the same reason as ClearPlu.
             throw new NotSupportedException();
         }
+
+        /// <summary>
+        /// A plug-in scale has no settings search in this API (only the cash register is an
+        /// autosearch device), so both settings operations are refused as the cash register's are
+        /// when its plug-in lacks the interface.
+        /// </summary>
+        public override Brarovo.Data.AgentPostResult SearchSettings(Brarovo.Data.AgentTask task)
+        {
+            throw new NotSupportedException("Interface IAutosearchDevice not supported");
+        }
+
+        public override Brarovo.Data.AgentPostResult ConfigureSettings(Brarovo.Data.AgentTask task)
+        {
+            throw new NotSupportedException("Interface IAutosearchDevice not supported");
+        }
     }
 }
