@@ -26,6 +26,7 @@ using IxteMex.Api.Extensions;
 
 namespace IxteMex.Api.V9 {
 	using IxteMexApiV9::IxteMex.Api;
+	using IxteMexApiV9::IxteMex.Api.Data.Common;
   sealed partial class NotificationService : MarshalByRefObject, INotificationService {
 #if REPEAT_OF_NotificationService_ProductChanged // a repeat: NotificationService.ProductChanged is built in NotificationService.2.3.cs
     /// <inheritdoc cref="INotificationService.ProductChanged"/>
@@ -270,7 +271,7 @@ namespace IxteMex.Api.V9 {
     /// converts.
     /// </summary>
     IxteMexApiV9::IxteMex.Api.RemotingHelpers.INotification<(IxteMexApiV9::IxteMex.Api.Data.Orders.IOrder order, IxteMexApiV9::IxteMex.Api.Data.Organization.IPointOfSale pointOfSale, IxteMexApiV9::IxteMex.Api.IOperationService operationService, IxteMexApiV9::IxteMex.Api.UI.IViewManager viewManager, IxteMexApiV9::IxteMex.Api.OperationContexts.INavigatingToPaymentScreenOperationContext context)> INotificationService.NavigatingToPaymentScreen => navigatingToPaymentScreen ??= new SerializableNotification<(IOrder order, IPointOfSale pointOfSale, IOperationService operationService, IViewManager viewManager, INavigatingToPaymentScreenOperationContext context)>(new RemotableFunc<IRemotableAction<(IOrder, IPointOfSale, IOperationService, IViewManager, INavigatingToPaymentScreenOperationContext)>, IDisposable>(SubscribeOnNavigatingToPaymentScreen));
-    public IDisposable SubscribeOnNavigatingToPaymentScreen(IRemotableAction<(IOrder order, Brarovo.CashServer.Services.Data.IPointOfSale pointOfSale, IOperationService operationService, IViewManager viewManager, INavigatingToPaymentScreenOperationContext context)> handler) => provider.SubscribeOnNavigatingToPaymentScreen(handler, plugin);
+    public IDisposable SubscribeOnNavigatingToPaymentScreen(IRemotableAction<(IOrder order, IxteMexApiV9::IxteMex.Api.Data.Organization.IPointOfSale pointOfSale, IOperationService operationService, IViewManager viewManager, INavigatingToPaymentScreenOperationContext context)> handler) => provider.SubscribeOnNavigatingToPaymentScreen(handler, plugin);
     /// <summary>
     /// Payment screen updates are cached in their own field, so they don't share a wrapper with the
     /// step that leads to the payment screen.
