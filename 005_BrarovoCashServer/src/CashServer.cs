@@ -46,6 +46,7 @@ using Brarovo.CashServer.UpdateManager;
 using Brarovo.CashServer.UpgradeTool.Core.UpgradeEngine;
 using Brarovo.CashServer.UpgradeTool.Core.VersionInfo;
 using Brarovo.CashServer.Util;
+using Brarovo.Common.Services.DeliveryServices.Restrictions;
 using Brarovo.CrossPlatformUtils;
 using Brarovo.Data;
 using IxteMex.Api;
@@ -79,6 +80,14 @@ using System.Xml.Linq;
 using IDiagnosticsService = Brarovo.CashServer.Services.IDiagnosticsService;
 using ServerState = Brarovo.CashServer.Services.Core.ServerState;
 using IAgentWrapper = Brarovo.CashServer.Services.IAgentWrapper;
+using DBVersion = Brarovo.CashServer.Data.DBVersion;
+using FrontCorporatedProperties = Brarovo.CashServer.Data.FrontCorporatedProperties;
+using IDeliveryService = Brarovo.CashServer.Services.IDeliveryService;
+using IDocumentService = Brarovo.CashServer.Services.Data.IDocumentService;
+using IFrontUpdateService = Brarovo.CashServer.Services.FrontUpdate.IFrontUpdateService;
+using ILicensingService = Brarovo.CashServer.Services.Licensing.ILicensingService;
+using IStopListService = Brarovo.CashServer.Services.IStopListService;
+using ReportType = Brarovo.CashServer.Services.Data.Reports.ReportType;
 
 #endregion
 
@@ -734,7 +743,7 @@ namespace Brarovo.CashServer.Core
                 {
                     CashServerSetupStatus setupStatus = diagnosticsService.GetSetupStatus();
                     Log.Debug("CashServer status: " + setupStatus);
-                    if (setupStatus == CashServerSetupStatus.Ok)
+                    if (setupStatus == CashServerSetupStatus.Normal)
                         break;
                     // For these connection failures the connection error text is more useful to
                     // show than the generic setup status.
@@ -766,10 +775,11 @@ namespace Brarovo.CashServer.Core
             var now = DateTime.Now;
             // A clock set before the build time means the system date is wrong. Start-up stops,
             // because stored dates would otherwise be inconsistent.
-            if (now > VersionInfo.BuildTime)
+            var buildTime = DateTimeOffset.FromUnixTimeMilliseconds(VersionInfo.BUILD_DATE_MILLIS).LocalDateTime;
+            if (now > buildTime)
                 return true;
 
-            Log.Error($"Current date '{now}' should exceed application build time {VersionInfo.BuildTime}.");
+            Log.Error($"Current date '{now}' should exceed application build time {buildTime}.");
 
             var message = configService.RunInServiceMode
                 ? string.Format(
@@ -889,7 +899,7 @@ namespace Brarovo.CashServer.Core
                 servicesProvider.GetRequiredService<IMessageService>().Init();
 
                 FireStateChanged(CommonLocalResources.CashServerStartup_PluginsLoading, 500);
-                var pluginEnvironment = configService.RunInServiceMode ? PluginEnvironment.CashServer : PluginEnvironment.CashServerWithInterface;
+                var pluginEnvironment = configService.RunInServiceMode ? PluginEnvironment.CashServerExists : PluginEnvironment.CashServerExists | PluginEnvironment.MainControllerExists;
                 var pluginsManager = (PluginsManager)servicesProvider.GetRequiredService<IPluginsService>();
                 var pluginsToLoad = pluginsManager.Search();
                 // Only non-API plugins load here. API plugins are set after the order services are
