@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using Brarovo.Framework.Audit;
 using Brarovo.Framework.Common;
 using Brarovo.Framework.Common.Attributes;
@@ -221,6 +222,22 @@ namespace Brarovo.Data
 		{
 			get { return haveNearPaperEnd; }
 			set { haveNearPaperEnd = value; }
+		}
+	
+		private bool haveChequeVatTotalizers;
+		public bool HaveChequeVatTotalizers
+		{
+			get { return haveChequeVatTotalizers; }
+			set { haveChequeVatTotalizers = value; }
+		}
+	
+		/// <summary>
+		/// The cheque's VAT totalizers; read only when HaveChequeVatTotalizers is true.
+		/// </summary>
+		private readonly List<CashRegisterVatData> chequeVatTotalizers = new List<CashRegisterVatData>();
+		public List<CashRegisterVatData> ChequeVatTotalizers
+		{
+			get { return chequeVatTotalizers; }
 		}
 	}
 }

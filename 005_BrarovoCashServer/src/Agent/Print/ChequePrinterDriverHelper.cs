@@ -251,12 +251,12 @@ namespace Brarovo.CashServer.Agent.Print
 
         public static void CustomerDisplayIdle(this ICashRegister device, int timeToIdleMillis)
         {
-            GetChequePrinterBridge(device).CustomerDisplayIdle(device, new CustomerDisplayIdleTask(device.Id, timeToIdleMillis));
+            GetChequePrinterBridge(device).CustomerDisplayIdle(device, new Services.Data.AgentTasks.CustomerDisplayIdleTask(device.Id, timeToIdleMillis).ConvertToDTO<CustomerDisplayIdleTask>());
         }
 
         public static void CustomerDisplayText(this ICashRegister device, int maxShowTimeMillis, string topLeft, string topRight, string bottomLeft, string bottomRight)
         {
-            GetChequePrinterBridge(device).CustomerDisplayText(device, new CustomerDisplayTextTask(device.Id, maxShowTimeMillis, topLeft, topRight, bottomLeft, bottomRight));
+            GetChequePrinterBridge(device).CustomerDisplayText(device, new Services.Data.AgentTasks.CustomerDisplayTextTask(device.Id, maxShowTimeMillis, topLeft, topRight, bottomLeft, bottomRight).ConvertToDTO<CustomerDisplayTextTask>());
         }
 
         public static bool IsDrawerOpened(ICashRegister device, ICashDrawer cashDrawer)
@@ -316,7 +316,7 @@ namespace Brarovo.CashServer.Agent.Print
 
         public static AgentPostResult GetCashRegisterStatus(this ICashRegister device, IUser cashier, IReadOnlyCollection<CashRegisterStatusField> statusFields, bool skipAutorun = true)
         {
-            var task = new GetCashRegisterStatusTask(device.Id, cashier, statusFields);
+            var task = new Services.Data.AgentTasks.GetCashRegisterStatusTask(device.Id, cashier, statusFields).ConvertToDTO<GetCashRegisterStatusTask>();
             return GetChequePrinterBridge(device).GetCashRegisterStatus(device, task, skipAutorun);
         }
 
@@ -331,20 +331,20 @@ namespace Brarovo.CashServer.Agent.Print
         }
 
         /// <summary>
-        /// Returns true without setting BillNumber when the cafe session changed. It sets
-        /// BillNumber only on plain success with a value, and returns false in every other case,
-        /// including success with no number.
+        /// Returns true without setting BillNumber when no bill number is needed. It sets
+        /// BillNumber only on success with a bill number that has a value, and returns false in every
+        /// other case.
         /// </summary>
         public static bool SetBillNumber(ICashRegister device, ChequeTask chequeTask, Action<string> changeProgressBarMessage)
         {
-            var result = ServiceFactory.Instance.CashRegister.GetBillNumber(device, chequeTask, changeProgressBarMessage);
+            var result = ServiceFactory.Instance.CashRegister.GetBillNumber(device, chequeTask.ConvertFromDTO<Brarovo.Data.ChequeTask>(), changeProgressBarMessage);
 
-            if (result.First == GetBillNumberResult.SuccessWithCafeSessionChange) // cafe session changed
+            if (result.First == GetBillNumberResult.SuccessWithoutBillNumber)
             {
                 return true;
             }
 
-            if (result.First == GetBillNumberResult.Success) // no cafe session change
+            if (result.First == GetBillNumberResult.SuccessWithBillNumber)
             {
                 if (result.Second != null)
                 {
@@ -398,7 +398,7 @@ namespace Brarovo.CashServer.Agent.Print
             // for an unsplit order, and a split order that has one throws.
             if (orderVatInvoiceInfo is null == false)
             {
-                if (order.PaymentSplitMode != PaymentSplitMode.NoSplit)
+                if (order.PaymentSplitMode != PaymentSplitMode.WholeOrder)
                 {
                     throw new Exception($"Order.{nameof(order.VatInvoiceInfo)} must be null with split mode {order.PaymentSplitMode}");
                 }
@@ -412,7 +412,7 @@ namespace Brarovo.CashServer.Agent.Print
             // accepted; its number is returned as the result.
             if (detailedVatInvoiceInfo?.Count > 0)
             {
-                if (order.PaymentSplitMode == PaymentSplitMode.NoSplit)
+                if (order.PaymentSplitMode == PaymentSplitMode.WholeOrder)
                 {
                     throw new Exception($"{nameof(order.DetailedVatInvoiceInfo)} can not contain elements without split payment.");
                 }
@@ -430,14 +430,14 @@ namespace Brarovo.CashServer.Agent.Print
             // so a stored number always takes priority over a pending request.
             parameters = order.VatInvoiceParameters;
 
-            if (parameters != null && order.PaymentSplitMode != PaymentSplitMode.NoSplit)
+            if (parameters != null && order.PaymentSplitMode != PaymentSplitMode.WholeOrder)
             {
                 throw new Exception($"{nameof(order.VatInvoiceInfo)} must be null with split mode {order.PaymentSplitMode}");
             }
 
             if (order.DetailedVatInvoiceParameters?.Count > 0)
             {
-                if (order.PaymentSplitMode == PaymentSplitMode.NoSplit)
+                if (order.PaymentSplitMode == PaymentSplitMode.WholeOrder)
                 {
                     throw new Exception($"{nameof(order.DetailedVatInvoiceParameters)} can not contain elements without split payment.");
                 }
@@ -533,7 +533,7 @@ namespace Brarovo.CashServer.Agent.Print
             var orderBuilder = ServiceFactory.Instance.FrontEntities.Get<IBaseOrderEntity>(order.Id).CreateBuilder();
 
             parameters.InitializeDocumentTime(documentTime);
-            if (orderBuilder.PaymentSplitMode == PaymentSplitMode.NoSplit)
+            if (orderBuilder.PaymentSplitMode == PaymentSplitMode.WholeOrder)
             {
                 orderBuilder.VatInvoiceParameters = parameters;
             }
