@@ -51,6 +51,9 @@ namespace Brarovo.Common
             return new DateTime(ticks, dateTime.Kind);
         }
 
+        /// <summary>Whole seconds from 1970-01-01 UTC to the moment (a local time is taken to UTC first).</summary>
+        public static long ToUnixTime(this DateTime dateTime) => new DateTimeOffset(dateTime.ToUniversalTime()).ToUnixTimeSeconds();
+
         /// <summary><see cref="RoundToMinutes(DateTime, int, bool)"/> of a time that may be missing.</summary>
         public static DateTime? RoundToMinutes(this DateTime? dateTime, int minutes = 1, bool roundUp = false) =>
             dateTime?.RoundToMinutes(minutes, roundUp);

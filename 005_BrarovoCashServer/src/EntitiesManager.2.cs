@@ -21,6 +21,10 @@ using Brarovo.CashServer.Services.Data.FiscalDocument;
 using Brarovo.CashServer.Services.Dto;
 using Brarovo.Data;
 using LockInfo = Brarovo.CashServer.Services.Data.LockInfo;
+using ICafeSession = Brarovo.CashServer.Services.Data.ICafeSession;
+using FrontCorporatedProperties = Brarovo.CashServer.Data.FrontCorporatedProperties;
+using FrontCommonSettings = Brarovo.CashServer.Data.Entities.FrontCommonSettings;
+using FrontGroupSettings = Brarovo.CashServer.Data.Entities.FrontGroupSettings;
 using Brarovo.CashServer.Services.FrontSettings;
 using Brarovo.CashServer.Services.LongRunningOperations;
 
@@ -318,7 +322,7 @@ namespace Brarovo.CashServer
                     // see the values the entities had at the moment of deletion. Notification is
                     // queued while the write lock is held, which keeps event order consistent with
                     // deletion order.
-                    EntityEventsObserver.OnNext(() => entitiesBySyncRevision.ForEach(tuple => DoNextCommand<T>.Invoke(tuple.entity, EntityDataEventType.Delete, tuple.syncRevision)));
+                    EntityEventsObserver.OnNext(() => entitiesBySyncRevision.ForEach(tuple => CallEntityEvent<T>(tuple)));
                 }
             }
 

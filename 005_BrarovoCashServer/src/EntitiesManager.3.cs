@@ -267,7 +267,7 @@ namespace Brarovo.CashServer {
 						(var oldEntity, var newEntity) = ((ISynchronizedFrontEntity) e.Key, (ISynchronizedFrontEntity) e.Value);
 						// The new instance replaces the one stored under the same id. The old key
 						// instance is not used.
-						Entities.ReplaceEntity((IEntity) newEntity);
+						Entities.ReplaceEntity((FrontEntity) newEntity);
 					});
 
 					// Storage is written before deletions run, all under one write lock, so a
@@ -285,9 +285,9 @@ namespace Brarovo.CashServer {
 					var deletedEntitiesWithSyncRevision = deletedEntities.Select(entity => Tuples.Pair(entity, entity.SyncRevision));
 					// Event order is fixed: all Created events, then Updated, then Removed.
 					EntityEventsObserver.OnNext(() => {
-						createdEntitiesWithSyncRevision.ForEach(p => CallEntityEvent(p.First, EntityEventType.Created, p.Second));
+						createdEntitiesWithSyncRevision.ForEach(p => CallEntityEvent((FrontEntity) p.First, EntityEventType.Created, p.Second));
 						updatedEntitiesWithSyncRevision.ForEach(p => CallEntityEvent(p.First, EntityEventType.Updated, p.Second));
-						deletedEntitiesWithSyncRevision.ForEach(p => CallEntityEvent(p.First, EntityEventType.Removed, p.Second));
+						deletedEntitiesWithSyncRevision.ForEach(p => CallEntityEvent((FrontEntity) p.First, EntityEventType.Removed, p.Second));
 					});
 				}
 			}

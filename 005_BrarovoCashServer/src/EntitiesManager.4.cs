@@ -358,7 +358,7 @@ namespace Brarovo.CashServer
 				// Sync revisions are captured now, at load time, so the queued CREATE events
 				// report the revision each entity had when it was loaded; non-synchronized
 				// entities get null.
-				var entitiesBySyncRevision = entities.Select(entity => entity.ToPair(entity is ISynchronizedFrontEntity ? (int?)((ISynchronizedFrontEntity)entity).SyncRevision : null)).ToList();
+				var entitiesBySyncRevision = entities.Select(entity => Tuples.Pair(entity, entity is ISynchronizedFrontEntity ? (int?)((ISynchronizedFrontEntity)entity).SyncRevision : null)).ToList();
 
 				EntityEventsObserver.OnNext(() =>
 				                            {
@@ -403,7 +403,7 @@ namespace Brarovo.CashServer
 				}
 			}
 
-			protected void CallEntityEvent(TRootEntityBaseType entity, EntityEventType eventType, Int32? syncRevision)
+			protected void CallEntityEvent(TRootEntityBaseType entity, EntityEventType eventType, Int32? syncRevision = null)
 			{
 				// Listeners are copied under the read lock and invoked after it is released, so a
 				// listener can add or remove listeners, which needs the write lock, without

@@ -14,6 +14,29 @@ using Brarovo.CashServer.Services.Upgrade;
 using Brarovo.Data;
 using Brarovo.Framework.Common;
 using Brarovo.Framework.Data;
+using DBVersion = Brarovo.CashServer.Data.DBVersion;
+using Account = Brarovo.CashServer.Data.Account;
+using PayInOutType = Brarovo.CashServer.Data.PayInOutType;
+using PenaltyOrBonusType = Brarovo.CashServer.Data.PenaltyOrBonusType;
+using CashFlowCategory = Brarovo.CashServer.Data.CashFlowCategory;
+using ServiceFeeDiscountType = Brarovo.CashServer.Data.ServiceFeeDiscountType;
+using ProductScale = Brarovo.CashServer.Data.ProductScale;
+using ModifierSchema = Brarovo.CashServer.Data.ModifierSchema;
+using CashRegister = Brarovo.CashServer.Data.CashRegister;
+using PowerDevice = Brarovo.CashServer.Data.PowerDevice;
+using FrontSessionsProperties = Brarovo.CashServer.Data.FrontSessionsProperties;
+using Table = Brarovo.CashServer.Data.Table;
+using CafeSetup = Brarovo.CashServer.Data.CafeSetup;
+using ScaleDevice = Brarovo.CashServer.Data.ScaleDevice;
+using AgentDevice = Brarovo.CashServer.Data.AgentDevice;
+using PaymentType = Brarovo.CashServer.PaymentSystem.PaymentType;
+using AggregatorCommissionType = Brarovo.CashServer.PaymentSystem.AggregatorCommissionType;
+using ConfigurablePaymentType = Brarovo.CashServer.PaymentSystem.ConfigurablePaymentType;
+using WriteoffPaymentType = Brarovo.CashServer.PaymentSystem.WriteoffPaymentType;
+using CreditPaymentType = Brarovo.CashServer.PaymentSystem.CreditPaymentType;
+using BraratroCard51PaymentType = Brarovo.CashServer.PaymentSystem.BraratroCard51.BraratroCard51PaymentType;
+using BraratroCard51Settings = Brarovo.CashServer.PaymentSystem.BraratroCard51.BraratroCard51Settings;
+using PluginSettings = Brarovo.CashServer.PaymentSystem.PluginSettings;
 
 namespace Brarovo.CashServer
 {
@@ -97,7 +120,7 @@ namespace Brarovo.CashServer
                 // Here the contract name and the entity class name differ, so IPrintingDevice
                 // resolves to Printer.
                 MapEntityInterfaceTypeToEntityType<IPrintingDevice, Printer>();
-                MapEntityInterfaceTypeToEntityType<IAgent, Agent>();
+                MapEntityInterfaceTypeToEntityType<IAgent, Brarovo.CashServer.Data.Agent>();
                 MapEntityInterfaceTypeToEntityType<IPowerDevice, PowerDevice>();
                 MapEntityInterfaceTypeToEntityType<IFrontSessionsProperties, FrontSessionsProperties>();
                 MapEntityInterfaceTypeToEntityType<ITable, Table>();

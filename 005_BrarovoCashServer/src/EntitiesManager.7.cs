@@ -16,6 +16,7 @@ using Brarovo.Framework.Common.Log;
 using Brarovo.Framework.Common.XmlSerialization;
 using Brarovo.Framework.Common.XmlSerialization.DeserializationContexts;
 using Brarovo.Framework.Data;
+using Brarovo.CashServer.Data.EntityManager;
 
 namespace Brarovo.CashServer
 {

@@ -80,10 +80,10 @@ namespace Brarovo.CashServer
 						// logged rather than failing the load.
 						foreach (var entity in context.UninitializedEntities)
 						{
-							entity.Deleted = true;
+							((ServerEntity)entity).Deleted = true;
 							Log.Warn("Entity was missed in update: " + entity.Id + " " + entity.GetType());
 						}
-						return version.Pair(entities);
+						return Tuples.Pair(version, entities);
 					}
 					catch (Exception e)
 					{

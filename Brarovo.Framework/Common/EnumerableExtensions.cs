@@ -23,6 +23,21 @@ namespace Brarovo.Framework.Common
         /// <summary>The strings joined with ", ".</summary>
         public static string JoinWithComma(this IEnumerable<string> items) => string.Join(", ", items);
 
+        /// <summary>The first <paramref name="maxCount"/> items, then <paramref name="tail"/> when there were more.</summary>
+        public static IEnumerable<T> Trim<T>(this IEnumerable<T> items, int maxCount, T tail)
+        {
+            var count = 0;
+            foreach (var item in items)
+            {
+                if (count++ == maxCount)
+                {
+                    yield return tail;
+                    yield break;
+                }
+                yield return item;
+            }
+        }
+
         /// <summary>The position of the first item equal to <paramref name="item"/>, or -1.</summary>
         public static int IndexOf<T>(this IEnumerable<T> items, T item)
         {

@@ -14,7 +14,7 @@ namespace Brarovo.Framework.Common.XmlSerialization.DeserializationContexts
     {
         private readonly IEntitiesProvider entitiesProvider;
         private readonly bool checkNestedEntitiesUniqueness;
-        private readonly bool doNotCreateEntities;
+        private bool doNotCreateEntities;
         private readonly bool allowNullEntities;
         private readonly bool readOnly;
         private readonly bool cache;
@@ -54,6 +54,12 @@ namespace Brarovo.Framework.Common.XmlSerialization.DeserializationContexts
             this.allowNullEntities = allowNullEntities;
             this.readOnly = readOnly;
             this.cache = cache;
+        }
+
+        /// <summary>From now on a reference to an unknown entity is not made as an uninitialized instance.</summary>
+        public void DisableEntitiesImplicitCreation()
+        {
+            doNotCreateEntities = true;
         }
 
         /// <summary>The entities referenced but not read yet.</summary>

@@ -9,7 +9,7 @@ namespace Brarovo.CashServer.Data.Entities.CashServerEntities
 	/// Класс алкоголя.
 	/// </summary>
 	[ServerRootEntity]
-	public sealed class AlcoholClass : ServerEntity, IRmsAssignable<Brarovo.Data.AlcoholClass>, IRmsCompatible<Brarovo.Data.AlcoholClass>
+	public sealed class AlcoholClass : ServerEntity, IRmsAssignable<Brarovo.Data.AlcoholClass>, IRmsCompatible<Brarovo.Data.AlcoholClass>, IAlcoholClass
 	{
 		private LocalizableString name;
 		/// <summary>
