@@ -45,12 +45,12 @@ namespace IxteMex.Localization.Resources
                 return Localizer.GetStringFromResources("Stopped");
             }
         }
-        public static string TryGetResource
+        /// <summary>
+        /// The text of the resource of the given name; null when there is none.
+        /// </summary>
+        public static string TryGetResource(string name)
         {
-            get
-            {
-                return Localizer.GetStringFromResources("TryGetResource");
-            }
+            return Localizer.GetStringFromResources(name);
         }
     }
 }

@@ -23,6 +23,10 @@ using AgentDriverHelper = Brarovo.Data.AgentDriverHelper;
 using CashServerDriverSettings = Brarovo.Data.CashServerDriverSettings;
 using DeviceType = Brarovo.Data.DeviceType;
 using UriHostNameType = System.UriHostNameType;
+using PayInTask = Brarovo.CashServer.Services.Data.AgentTasks.PayInTask;
+using PayOutTask = Brarovo.CashServer.Services.Data.AgentTasks.PayOutTask;
+using PrintTextTask = Brarovo.CashServer.Services.Data.AgentTasks.PrintTextTask;
+using XReportTask = Brarovo.CashServer.Services.Data.AgentTasks.XReportTask;
 
 namespace Brarovo.CashServer.Agent
 {
@@ -147,9 +151,9 @@ namespace Brarovo.CashServer.Agent
 
                 try
                 {
-                    // FirstOrDefaultAsync completes on the first Established state. ToTask and
+                    // FirstOrDefaultAsync completes on the first Connected state. ToTask and
                     // Wait both honour the token, so shutdown does not wait for the link.
-                    rmsConnectionService.CurrentState.FirstOrDefaultAsync(x => x.Item1 == ConnectionStatus.Established).ToTask(cancellationToken).Wait(cancellationToken);
+                    rmsConnectionService.CurrentState.FirstOrDefaultAsync(x => x.Item1 == ConnectionStatus.Connected).ToTask(cancellationToken).Wait(cancellationToken);
                     InternalProcessAgentTask(cancellationToken);
                 }
                 catch (OperationCanceledException)
@@ -214,7 +218,7 @@ namespace Brarovo.CashServer.Agent
             
             try
             {
-                var task = Task.Run(() => serviceClientFactory.AgentService.ProcessRequest(request), token);
+                var task = Task.Run(() => serviceClientFactory.AgentService.ProcessRequest(request).CallSync(), token);
                 task.Wait(token);
 
                 return task.Result;
@@ -332,15 +336,15 @@ namespace Brarovo.CashServer.Agent
         }
 
         /// <summary>
-        /// Local external devices are only configured here (onlyConfigure: true), not fully
-        /// started.
+        /// Local external devices are started and stopped by the device service; the commands for
+        /// other devices go on to the agent.
         /// </summary>
         private AgentPostResult ProcessDeviceConfigurationStartTask(AgentEmulatorContext context, AgentMessage msg)
         {
             if(!IsExternalLocalDevice(msg.DeviceId.Value))
                 return ProcessDeviceConfigurationTask(context, msg);
 
-            return devicesService.Start(msg.DeviceId.Value, onlyConfigure: true);
+            return devicesService.Start(msg.DeviceId.Value);
         }
 
         private AgentPostResult ProcessDeviceConfigurationStopTask(AgentEmulatorContext context, AgentMessage msg)
@@ -348,7 +352,7 @@ namespace Brarovo.CashServer.Agent
             if(!IsExternalLocalDevice(msg.DeviceId.Value))
                 return ProcessDeviceConfigurationTask(context, msg);
 
-            return devicesService.Stop(msg.DeviceId.Value, onlyConfigure: true);
+            return devicesService.Stop(msg.DeviceId.Value);
         }
 
         /// <summary>
@@ -393,7 +397,7 @@ namespace Brarovo.CashServer.Agent
             var task = (ChequeTask) msg;
             serverEntitiesManager.TryGet<IUser>(task.CashierId);
 
-            return !IsExternalLocalDevice(msg.DeviceId.Value) ? NativeExecStub(context, msg) : devicesService.DoCheque(msg.DeviceId.Value, task, LockedObjectsTokenExtensions.Empty);
+            return !IsExternalLocalDevice(msg.DeviceId.Value) ? NativeExecStub(context, msg) : devicesService.DoCheque(msg.DeviceId.Value, task, LockedObjectsTokenExtensions.Empty, null);
         }
 
         private AgentPostResult ProcessXReportTask(AgentEmulatorContext context, AgentMessage msg)
@@ -403,7 +407,7 @@ namespace Brarovo.CashServer.Agent
 
             // The task is rebuilt with the cashier that was looked up. A cashier id that is not
             // found gives a null cashier.
-            return !IsExternalLocalDevice(msg.DeviceId.Value) ? NativeExecStub(context, msg) : devicesService.DoXReport(msg.DeviceId.Value, new XReportTask(task.Id, task.DeviceId, cashier), cashier);
+            return !IsExternalLocalDevice(msg.DeviceId.Value) ? NativeExecStub(context, msg) : devicesService.DoXReport(msg.DeviceId.Value, new XReportTask(task.Id, task.DeviceId, cashier), cashier, null);
         }
 
         private AgentPostResult ProcessPrintTextTask(AgentEmulatorContext context, AgentMessage msg)
@@ -415,7 +419,7 @@ namespace Brarovo.CashServer.Agent
             var cashier = serverEntitiesManager.TryGet<IUser>(task.CashierId);
 
             // Result blocks this worker thread until printing finishes.
-            return devicesService.PrintText(msg.DeviceId.Value, new PrintTextTask(task.Id, task.DeviceId, cashier, task.Document), cashier).Result;
+            return devicesService.PrintText(msg.DeviceId.Value, new PrintTextTask(task.Id, task.DeviceId, cashier, task.Document), cashier, null).Result;
         }
 
         private AgentPostResult ProcessDirectIoTask(AgentEmulatorContext context, AgentMessage msg)
@@ -426,7 +430,7 @@ namespace Brarovo.CashServer.Agent
             var task = (DirectIoTask) msg;
             var cashier = serverEntitiesManager.TryGet<IUser>(task.CashierId);
 
-            return devicesService.DirectIo(msg.DeviceId.Value, task, cashier);
+            return devicesService.DirectIo(msg.DeviceId.Value, task, cashier, null);
         }
 
         private AgentPostResult ProcessCheckFfd12MarkingTask(AgentEmulatorContext context, AgentMessage msg)
@@ -491,7 +495,7 @@ namespace Brarovo.CashServer.Agent
             var task = (Ffd11CorrectionTask)msg;
             var cashier = serverEntitiesManager.TryGet<IUser>(task.CashierId);
 
-            return devicesService.DoFfd11Correction(msg.DeviceId.Value, task, cashier);
+            return devicesService.DoFfd11Correction(msg.DeviceId.Value, task, cashier, null);
         }
 
         private AgentPostResult ProcessFfd10CorrectionTask(AgentEmulatorContext context, AgentMessage msg)
@@ -502,7 +506,7 @@ namespace Brarovo.CashServer.Agent
             var task = (Ffd10CorrectionTask)msg;
             var cashier = serverEntitiesManager.TryGet<IUser>(task.CashierId);
 
-            return devicesService.DoFfd10Correction(msg.DeviceId.Value, task, cashier);
+            return devicesService.DoFfd10Correction(msg.DeviceId.Value, task, cashier, null);
         }
 
         private AgentPostResult ProcessPayInTask(AgentEmulatorContext context, AgentMessage msg)
@@ -513,7 +517,7 @@ namespace Brarovo.CashServer.Agent
             var task = (PayInTask)msg;
             var cashier = serverEntitiesManager.TryGet<IUser>(task.CashierId);
 
-            return devicesService.DoPayIn(msg.DeviceId.Value, task, cashier);
+            return devicesService.DoPayIn(msg.DeviceId.Value, task, cashier, null);
         }
 
         private AgentPostResult ProcessPayOutTask(AgentEmulatorContext context, AgentMessage msg)
@@ -524,7 +528,7 @@ namespace Brarovo.CashServer.Agent
             var task = (PayOutTask)msg;
             var cashier = serverEntitiesManager.TryGet<IUser>(task.CashierId);
 
-            return devicesService.DoPayOut(msg.DeviceId.Value, task, cashier);
+            return devicesService.DoPayOut(msg.DeviceId.Value, task, cashier, null);
         }
 
         private AgentPostResult ProcessBuildCashResultTask(AgentEmulatorContext context, AgentMessage msg)

@@ -31,6 +31,9 @@ using GetDeviceListTask = Brarovo.Data.GetDeviceListTask;
 using SetDeviceListTask = Brarovo.CashServer.Services.Data.AgentTasks.SetDeviceListTask;
 using XReportTask = Brarovo.CashServer.Services.Data.AgentTasks.XReportTask;
 using AgentDevice = Brarovo.CashServer.Data.AgentDevice;
+using GetWeightTask = Brarovo.CashServer.Services.Data.FrontAgentMessages.GetWeightTask;
+using PortWriterDriverTask = Brarovo.Data.PortWriterDriverTask;
+using PrintTextTask = Brarovo.Data.PrintTextTask;
 
 namespace Brarovo.CashServer.Agent
 {

@@ -9,5 +9,9 @@ namespace Brarovo.CashServer.Services.Data.FrontAgentMessages
         private GetDeviceListTask()
         {
         }
+
+        public GetDeviceListTask(bool success, System.Guid? id, System.Guid? deviceId) : base(success, id, deviceId)
+        {
+        }
     }
 }
