@@ -34,6 +34,7 @@ using ServerState = Brarovo.CashServer.Services.Core.ServerState;
 using XReportTask = Brarovo.CashServer.Services.Data.FrontAgentMessages.XReportTask;
 using CashRegister = Brarovo.CashServer.Data.CashRegister;
 using RestaurantSection = Brarovo.CashServer.Data.RestaurantSection;
+using CashServerEntities = Brarovo.CashServer.Data.Entities.CashServerEntities;
 
 namespace Brarovo.CashServer.Services
 {
@@ -252,11 +253,11 @@ namespace Brarovo.CashServer.Services
         private void CheckGroup()
         {
             if (Services.CashServer.ServerState == ServerState.Started &&
-                Services.Diagnostics.GetSetupStatus() != CashServerSetupStatus.None)
+                Services.Diagnostics.GetSetupStatus() != CashServerSetupStatus.Normal)
             {
                 mainThreadDispatcher.Execute(() =>
                 {
-                    Events.OnLockUI(null);
+                    IxteMex.Common.Ui.MvcFramework.Events.OnLockUI(null);
                 });
             }
         }
