@@ -85,6 +85,7 @@ namespace Brarovo.CashServer.Services
 				case RemotePaymentState.BeforeDoChequeOperationFailed:
 				case RemotePaymentState.ChequeTaskProcessorFailed:
 				case RemotePaymentState.CashRegisterOperationFailed:
+				case RemotePaymentState.CashRegistersAmbiguity:
 					return CashServerLocalResources.OrderPaymentError;
 				case RemotePaymentState.PayOutOnUserFailed:
 					return CashServerLocalResources.WaiterPayOutError;

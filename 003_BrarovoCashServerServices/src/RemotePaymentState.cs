@@ -241,6 +241,9 @@ namespace Brarovo.CashServer.Services
         /// Искомый заказ на доставку находится в статусе "Отменен".
         /// </summary>
         DeliveryOrderStatusIsCanceled,
-        NotConfigured
+        NotConfigured,
+        // More than one cash register fits the order and none was to be taken by default (the
+        // order service's payment); appended, its number after the existing ones.
+        CashRegistersAmbiguity
     }
 }

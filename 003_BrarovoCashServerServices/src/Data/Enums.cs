@@ -48,7 +48,10 @@ namespace Brarovo.CashServer.Services.Data
 		SplitByDish,
 		ByGuests,
 		Invoice,
-		Voucher
+		Voucher,
+		// The combo split that the order service's order split checks; appended, its number after
+		// the existing ones.
+		Combo
 	}
 
 	#endregion
@@ -168,7 +171,10 @@ namespace Brarovo.CashServer.Services.Data
 		/// <summary>
 		/// A payment of the order failed in a state that needs a person to resolve it.
 		/// </summary>
-		Problem
+		Problem,
+		// An order waiting for the cash register's authorization response, as the order service's
+		// close checks it; appended, its number after the existing ones.
+		WaitForCashRegisterAuthResponse
 	}
 
 	#endregion

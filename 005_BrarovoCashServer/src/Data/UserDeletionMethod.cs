@@ -7,6 +7,7 @@ using Brarovo.Framework.Common.DependencyInjection;
 using RUser = Brarovo.Data.User;
 using RGroup = Brarovo.Data.Group;
 using RPenaltyOrBonusTransaction = Brarovo.Data.PenaltyOrBonusTransaction;
+using PenaltyOrBonusTransaction = Brarovo.CashServer.Data.Entities.PenaltyOrBonusTransaction;
 
 namespace Brarovo.CashServer.Data
 {

@@ -978,15 +978,15 @@ namespace Brarovo.CashServer.Services
         /// </summary>
         public IReadOnlyList<IBaseOrderEntity> ListOfOrdersInProcessingStatusBeforeSessionClose()
         {
-            var ordersInProcessing = dax.FrontEntities.GetAll<IBaseOrderEntity>(e => e.Status.In(OrderStatus.Processed, OrderStatus.Unconfirmed));
+            var ordersInProcessing = dax.FrontEntities.GetAll<IBaseOrderEntity>(e => e.Status.In(OrderStatus.CLOSING, OrderStatus.STORNING));
             if (ordersInProcessing.IsEmpty())
             {
                 return null;
             }
 
             var hangingOrders = ordersInProcessing
-                .Where(order => dbm.TryGet(item => item.OrderId == order.Id && item.OperationType.In(OperationType.OrderPrintPreCheck, OperationType.OrderPrintCheck) &&
-                                                    item.Status == OperationStatus.Wait && item.CashRegisterId == Guid.Empty) != null).ToList();
+                .Where(order => dbm.TryGet(item => item.OrderId == order.Id && item.OperationType.In(OperationType.PerItemPayment, OperationType.FullPayment) &&
+                                                    item.Status == OperationStatus.New && item.CashRegisterId == Guid.Empty) != null).ToList();
 
             if (hangingOrders.IsEmpty())
             {

@@ -49,7 +49,7 @@ namespace Brarovo.CashServer.Services
             // The fiscal cheque printed before payment is the source of the return cheque; without
             // its completed operation the order cannot be closed, so this throws instead of
             // skipping.
-            var fullPaymentLongRunningOperation = Services.LongRunningOperationsHelper.TryGetCompleted(orderBuilder.Id, OperationType.FiscalizationAndPayment);
+            var fullPaymentLongRunningOperation = Services.LongRunningOperationsHelper.TryGetCompleted(orderBuilder.Id, OperationType.FiscalizedBeforePaymentFull);
             if (!(fullPaymentLongRunningOperation?.Request?.Task is ChequeTask chequeTask))
             {
                 Log.Error($"Skipped the printing of the return cheque on cash register for fiscalized order {orderBuilder.ToLogString()}: no data on the fiscal payment cheque.");
@@ -82,7 +82,7 @@ namespace Brarovo.CashServer.Services
                 orderPrices,
                 orderTaxes,
                 determinator,
-                OperationType.ReturnFiscalization,
+                OperationType.FiscalizedBeforePaymentFullRefundOnDelete,
                 changeProgressBarMessage);
 
             // A failed return leaves the signature in place, so the order stays fiscalized.
@@ -170,7 +170,7 @@ namespace Brarovo.CashServer.Services
                     token,
                     determinator,
                     suggestRepeatOnError,
-                    OperationType.FiscalizeAndPayment,
+                    OperationType.FullPayment,
                     changeProgressBarMessage,
                     isPaymentTypeFastReplacement) as CashRegisterResult;
             }
@@ -179,7 +179,7 @@ namespace Brarovo.CashServer.Services
                 // An order fiscalized before payment prints no new cheque. It needs the original
                 // operation to be on this register, and the close uses either a correction cheque
                 // or the original result.
-                var fiscalizationOperation = Services.LongRunningOperationsHelper.TryGetCompleted(orderBuilder.Id, OperationType.FiscalizationAndPayment);
+                var fiscalizationOperation = Services.LongRunningOperationsHelper.TryGetCompleted(orderBuilder.Id, OperationType.FiscalizedBeforePaymentFull);
                 if (fiscalizationOperation?.Request?.Task == null)
                     throw new BrarovoException(CashServerLocalResources.CannotCloseFiscalizedOrderNotFoundChequeBeforePayment);
 
@@ -303,7 +303,7 @@ namespace Brarovo.CashServer.Services
 
                     // The delayed receipt is printed only for an ordinary fiscalize-and-pay close
                     // that received a main-cash-desk number.
-                    if (additionalOrderNumber.HasValue && operationType == OperationType.FiscalizeAndPayment)
+                    if (additionalOrderNumber.HasValue && operationType == OperationType.FullPayment)
                     {
                         Services.CashRegister.PrintDelayedReceiptChequeIfRequired(session.CashRegister, baseOrder, chequeTask, chequeExtensions, closeParameters);
                     }

@@ -80,7 +80,7 @@ namespace Brarovo.CashServer.Services
                 : task.CashPayment;
             var previousFullPaymentLongRunningOperation = _blockingOperationHelper.TryGet(item => 
                 item.CashRegisterId == cashRegister.Id && item.OrderId == orderBuilder.Id
-                && (item.OperationType == OperationType.SecondFullPayment || item.OperationType == OperationType.FirstFullPayment));
+                && (item.OperationType == OperationType.FiscalizedBeforePaymentFullRefundOnDelete || item.OperationType == OperationType.FiscalizedBeforePaymentCorrectionRefundFfd11));
 
             // Printing is skipped only when the bill was not cancelled, every payment kind on the
             // earlier cheque equals the kind recomputed from the current payments, and this
@@ -132,11 +132,11 @@ namespace Brarovo.CashServer.Services
                     closedOrder = orderBuilder.ToBaseOrder();
                 }
 
-                var correctionTask = Services.CashRegister.CreateFfd11CorrectionTask(task, closeParameters.Cashier, FfdDocumentType.ReturnCheque, dateTimeString, orderBuilder.FiscalDocumentSign, cashRegister.IsOfdVersion12OrHigher, session);
+                var correctionTask = Services.CashRegister.CreateFfd11CorrectionTask(task, closeParameters.Cashier, FfdDocumentType.SaleRefund, dateTimeString, orderBuilder.FiscalDocumentSign, cashRegister.IsOfdVersion12OrHigher, session);
                 // OperationKind tags the correction as the first full payment. The cash-sum checks
                 // in CorrectCashRegisterSumIfRequired look up that operation kind.
-                correctionTask.OperationKind = (int) OperationType.FirstFullPayment;
-                var agentPostResult = Services.CashRegister.DoFfd11Correction(cashRegister, correctionTask, closeParameters.Cashier, OperationType.FirstFullPayment, token, changeProgressBarMessage);
+                correctionTask.OperationKind = (int) OperationType.FiscalizedBeforePaymentCorrectionRefundFfd11;
+                var agentPostResult = Services.CashRegister.DoFfd11Correction(cashRegister, correctionTask, closeParameters.Cashier, OperationType.FiscalizedBeforePaymentCorrectionRefundFfd11, token, changeProgressBarMessage);
                 if (!agentPostResult.Success)
                     throw new CashRegisterOperationException(IxteMex.Localization.Resources.CashServerLocalResources.CashRegisterError + ": " + agentPostResult.Message);
 
@@ -155,12 +155,12 @@ namespace Brarovo.CashServer.Services
                         Services.Orders.GetOrderPaymentCloseParameters(orderBuilder.GetNonFiscalizedExternallyPaymentItems(), cashRegister, true), false, null, closeParameters.Cashier, closeParameters.OrderPrices,
                         closeParameters.OrderTaxes, closeParameters.DiscountsForPaymentsProcessedAsDiscount.Concat(closeParameters.DiscountsForPaymentsFiscalizedAsDiscount).ToList(), closeParameters.ChequeAdditionalInfo,
                         closeParameters.OrganizationDetails, isPaymentTypeFastReplacement, closeParameters.IsNeedPrintEInvoiceCheque);
-                    var fullPaymentCorrectionTask = Services.CashRegister.CreateFfd11CorrectionTask(fullChequeTask, closeParameters.Cashier, FfdDocumentType.Cheque, dateTimeString, orderBuilder.FiscalDocumentSign,
+                    var fullPaymentCorrectionTask = Services.CashRegister.CreateFfd11CorrectionTask(fullChequeTask, closeParameters.Cashier, FfdDocumentType.Sale, dateTimeString, orderBuilder.FiscalDocumentSign,
                         cashRegister.IsOfdVersion12OrHigher, session);
                     // Tagged as an e-invoice full payment, which CorrectCashRegisterSumIfRequired
                     // checks separately.
-                    fullPaymentCorrectionTask.OperationKind = (int) OperationType.EinvoiceFullPayment;
-                    cashRegisterResult = Services.CashRegister.DoFfd11Correction(cashRegister, fullPaymentCorrectionTask, closeParameters.Cashier, OperationType.EinvoiceFullPayment, token, changeProgressBarMessage);
+                    fullPaymentCorrectionTask.OperationKind = (int) OperationType.FiscalizedBeforePaymentCorrectionFfd11;
+                    cashRegisterResult = Services.CashRegister.DoFfd11Correction(cashRegister, fullPaymentCorrectionTask, closeParameters.Cashier, OperationType.FiscalizedBeforePaymentCorrectionFfd11, token, changeProgressBarMessage);
                     if (cashRegisterResult.Success)
                     {
                         var paymentEvent = closeParameters.BuildPaymentEvent(orderBuilder);
@@ -191,7 +191,7 @@ namespace Brarovo.CashServer.Services
 
             PrintReturnChequeForFiscalizedBeforePaymentOrder(orderBuilder, cashRegister, task, closeParameters.Cashier,
                 Services.ApiExtensions.Notifications.OnCashChequePrinting(orderBuilder.Id), token, closeParameters.OrderPrices, closeParameters.OrderTaxes,
-                determinator, OperationType.SecondFullPayment, changeProgressBarMessage);
+                determinator, OperationType.FiscalizedBeforePaymentFullRefundOnDelete, changeProgressBarMessage);
             return FiscalizeOrder(orderBuilder, session, closeParameters, token, determinator, suggestRepeatOnError, OperationType.FullPayment, changeProgressBarMessage, isPaymentTypeFastReplacement, isOnlyFullPayment: true);
         }
 
@@ -202,7 +202,7 @@ namespace Brarovo.CashServer.Services
         /// </summary>
         private void CorrectCashRegisterSumIfRequired(Guid orderId, Guid sessionId, [NotNull] ICashRegister cashRegister, [NotNull] ChequeTask chequeTask, [CanBeNull] IUser cashier, decimal payInOutSum, [CanBeNull] Action<String> changeProgressBarMessage)
         {
-            var firstFullPaymentOperation = _blockingOperationHelper.TryGetCompleted(chequeTask.OrderId, OperationType.FirstFullPayment);
+            var firstFullPaymentOperation = _blockingOperationHelper.TryGetCompleted(chequeTask.OrderId, OperationType.FiscalizedBeforePaymentCorrectionRefundFfd11);
             var cashSumBeforeFfd1161 = _blockingOperationHelper.GetCashSumBefore(firstFullPaymentOperation);
             var cashSumAfterFfd1161 = _blockingOperationHelper.GetCashSumAfter(firstFullPaymentOperation);
             if (!cashSumBeforeFfd1161.HasValue || !cashSumAfterFfd1161.HasValue || cashSumBeforeFfd1161.Value != cashSumAfterFfd1161.Value)
@@ -214,7 +214,7 @@ namespace Brarovo.CashServer.Services
             // cash is paid in.
             var isPayIn = payInOutSum < 0;
 
-            var einvoiceFullPaymentOperation = _blockingOperationHelper.TryGetCompleted(chequeTask.OrderId, OperationType.EinvoiceFullPayment);
+            var einvoiceFullPaymentOperation = _blockingOperationHelper.TryGetCompleted(chequeTask.OrderId, OperationType.FiscalizedBeforePaymentCorrectionFfd11);
             // Without a completed e-invoice full payment, the first operation's check alone
             // decides.
             if (einvoiceFullPaymentOperation == null)
@@ -225,7 +225,7 @@ namespace Brarovo.CashServer.Services
                     return;
                 }
 
-                var operationKind = isPayIn ? OperationType.PayInSecondFullPayment : OperationType.PayOutSecondFullPayment;
+                var operationKind = isPayIn ? OperationType.PayInCorrectionFfd11 : OperationType.PayOutCorrectionFfd11;
                 CashRegisterTask cashRegisterTask = isPayIn
                     ? (CashRegisterTask) new PayInTask(cashRegister.Id, Math.Abs(payInOutSum), cashier)
                     {
@@ -253,7 +253,7 @@ namespace Brarovo.CashServer.Services
                     return;
                 }
 
-                var operationKind = isPayIn ? OperationType.PayInSecondFullPayment : OperationType.PayOutSecondFullPayment;
+                var operationKind = isPayIn ? OperationType.PayInCorrectionFfd11 : OperationType.PayOutCorrectionFfd11;
                 CashRegisterTask cashRegisterTask = isPayIn
                     ? (CashRegisterTask) new PayInTask(cashRegister.Id, Math.Abs(payInOutSum), cashier)
                     {
@@ -263,7 +263,7 @@ namespace Brarovo.CashServer.Services
                     {
                         OperationKind = (int) operationKind
                     };
-                var builder = _blockingOperationHelper.GetOrCreateBuilder(isPayIn ? OperationType.PayInSecondFullPayment : OperationType.PayOutSecondFullPayment, sessionId, orderId, cashRegister.Id, cashRegister.AgentId, cashRegisterTask);
+                var builder = _blockingOperationHelper.GetOrCreateBuilder(isPayIn ? OperationType.PayInCorrectionFfd11 : OperationType.PayOutCorrectionFfd11, sessionId, orderId, cashRegister.Id, cashRegister.AgentId, cashRegisterTask);
                 CorrectionPayInOutFfd11(cashRegister, cashier, builder, payInOutSum, isPayIn, changeProgressBarMessage);
             }
         }
@@ -384,7 +384,7 @@ namespace Brarovo.CashServer.Services
         {
             // Only orders waiting for a lock or still new can be closed. Any other status throws,
             // with the status included in the message.
-            if (status.NotIn(OrderStatus.LockWaiting, OrderStatus.NEW))
+            if (status.NotIn(OrderStatus.CLOSING, OrderStatus.NEW))
                 throw new BrarovoException(IxteMex.Localization.Resources.CashServerLocalResources.CannotCloseOrderWrongOrderStatus + ": " + status.ToString());
         }
 
@@ -446,7 +446,7 @@ namespace Brarovo.CashServer.Services
             // still leaves the operation marked.
             if (orderClosingOperation != null)
             {
-                orderClosingOperation.Status = OperationStatus.Error;
+                orderClosingOperation.Status = OperationStatus.Failed;
                 orderClosingOperation.Save();
             }
 

@@ -278,13 +278,13 @@ namespace Brarovo.CashServer.Services
                 ServiceBase.Services.ServerEntities.GetAllNotDeleted<IOrderType>()
                     .Where(
                         orderType =>
-                            orderType.OrderServiceType == OrderServiceTypes.DineIn)
+                            orderType.OrderServiceType == OrderServiceTypes.Common)
                     .FirstOrDefault(orderType => orderType.DefaultForServiceType);
         }
 
         public IOrderType GetDefaultDeliveryOrderType(bool isSelfService)
         {
-            var neededServiceType = isSelfService ? OrderServiceTypes.SelfService : OrderServiceTypes.Delivery;
+            var neededServiceType = isSelfService ? OrderServiceTypes.DeliveryPickup : OrderServiceTypes.DeliveryByCourier;
             var result = ServiceBase.Services.ServerEntities
                     .GetAllNotDeleted<IOrderType>()
                     .Where(orderType => orderType.OrderServiceType == neededServiceType)

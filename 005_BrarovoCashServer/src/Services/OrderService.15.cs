@@ -393,7 +393,7 @@ namespace Brarovo.CashServer.Services
 
 
             // Only closed payments can be cancelled.
-            if (paymentItem.Status != PaymentItemStatus.Closed)
+            if (paymentItem.Status != PaymentItemStatus.Processed)
                 throw new InvalidOperationException();
 
             var responsible = permissionChecker.User;

@@ -388,11 +388,11 @@ namespace Brarovo.CashServer.Services {
             else {
                 // Fast-food orders take the one-to-one path whatever routine is configured. Only
                 // the configured routine decides for the rest.
-                switch (order.IsFastFoodOrder() ? CashServerRoutine.ONE_TO_ONE : ServiceBase.Services.Config.Routine)
+                switch (order.IsFastFoodOrder() ? CashServerRoutine.FastFood : ServiceBase.Services.Config.Routine)
                 {
-                    case CashServerRoutine.ONE_TO_ONE:
+                    case CashServerRoutine.FastFood:
                         return GetPayBillFailedOrderStatusByFiscalizationErrorSetting(order);
-                    case CashServerRoutine.RESTAURANT:
+                    case CashServerRoutine.TableService:
                         return OrderStatus.BILL;
                     default:
                         // This reports the configured routine, not the fast-food override. It is

@@ -189,13 +189,13 @@ namespace Brarovo.CashServer.Services
 			// A fiscal print that ended in Error always counts as a fiscalization error, whatever
 			// its response.
 			var operationSets = _blockingOperationHelper.GetAll(operation =>
-				operation.ObjectId == order.Id && operation.OperationType == OperationType.PrintFiscal);
+				operation.ObjectId == order.Id && operation.OperationType == OperationType.FiscalizedBeforePaymentFull);
 
 			foreach (var operationSet in operationSets)
 			{
 				var operation = operationSet.Operation;
 
-				if (operation.Status == OperationStatus.Error)
+				if (operation.Status == OperationStatus.Failed)
 					return true;
 
 				// For an order not fiscalized before payment, a completed fiscal print that
@@ -247,7 +247,7 @@ namespace Brarovo.CashServer.Services
 			if (!order.IsFiscalizedBeforePayment())
 				return true;
 
-			var operation = Services.LongRunningOperationsHelper.TryGetCompleted(order.Id, OperationType.PrintFiscal);
+			var operation = Services.LongRunningOperationsHelper.TryGetCompleted(order.Id, OperationType.FiscalizedBeforePaymentFull);
 
 			// Without a completed fiscal print the order cannot be closed yet.
 			if (operation == null)

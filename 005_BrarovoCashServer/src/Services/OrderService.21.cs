@@ -264,19 +264,19 @@ namespace Brarovo.CashServer.Services
 			// flagged closed but absent from the not-closed list counts as closed.
 			var prepayStatus =
 				cafeSession == null || cafeSession.IsClosed
-				? PrepayStatus.CafeSessionNotFound
+				? PrepayStatus.PrepaidInClosedCafeSession
 				: cafeSessionService.GetNotClosedSessions().Contains(cafeSession)
-				  ? PrepayStatus.CafeSessionOpen
-				  : PrepayStatus.CafeSessionClosed;
+				  ? PrepayStatus.PrepaidInActiveCafeSessionOnLocalTerminal
+				  : PrepayStatus.PrepaidInActiveCafeSessionOnAnotherTerminal;
 
 			var localDevices = _serviceProvider.GetService<ILocalDevicesService>();
 			switch (prepayStatus)
 			{
-				case PrepayStatus.CafeSessionOpen:
+				case PrepayStatus.PrepaidInActiveCafeSessionOnLocalTerminal:
 					return (prepayStatus, cafeSession);
 
-				case PrepayStatus.CafeSessionClosed:
-				case PrepayStatus.CafeSessionNotFound:
+				case PrepayStatus.PrepaidInActiveCafeSessionOnAnotherTerminal:
+				case PrepayStatus.PrepaidInClosedCafeSession:
 
 					// Search order: the prepay's own register if it is local, then the default
 					// register, then the other local registers. Each register appears once, so the

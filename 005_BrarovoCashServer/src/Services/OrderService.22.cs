@@ -192,7 +192,7 @@ namespace Brarovo.CashServer.Services
 				}
 				List<IAppliedDiscountItem> list2 = this._serviceProvider.GetService<IDiscountService>().ApplyOrGetFixedDiscounts(orderBuilder, orderPrices).ToList<IAppliedDiscountItem>();
 				IOrderTaxes orderTaxesInfo = ServiceBase.Services.PriceList.CalculateOrGetFixedTaxInfos(orderBuilder, orderPrices, list2);
-				AgentPostResult cashRegisterResult = cashRegisterService.PrintPrepayReturn(cashRegister, orderBuilder, prepayTransaction, paymentItem.Id, Enumerable.ToList<IPaymentItem>(Enumerable.Where<IPaymentItem>((IEnumerable<IPaymentItem>) list, (Func<IPaymentItem, bool>) (i => i.IsDiscount()))), currentAdmin, changeProgressBarMessage, chequeAdditionalInfo, fiscalTags, paymentItem.TaxationSystem, paymentItem.GuestId, orderBuilder.PaymentSplitMode == PaymentSplitMode.ByPrepayMethod, (IReadOnlyCollection<IAppliedDiscountItem>) list2, orderPrices, orderTaxesInfo, previousPrepaymentChequeNumber, token, determinator, suggestRepeatOnError);
+				AgentPostResult cashRegisterResult = cashRegisterService.PrintPrepayReturn(cashRegister, orderBuilder, prepayTransaction, paymentItem.Id, Enumerable.ToList<IPaymentItem>(Enumerable.Where<IPaymentItem>((IEnumerable<IPaymentItem>) list, (Func<IPaymentItem, bool>) (i => i.IsDiscount()))), currentAdmin, changeProgressBarMessage, chequeAdditionalInfo, fiscalTags, paymentItem.TaxationSystem, paymentItem.GuestId, orderBuilder.PaymentSplitMode == PaymentSplitMode.ByGuests, (IReadOnlyCollection<IAppliedDiscountItem>) list2, orderPrices, orderTaxesInfo, previousPrepaymentChequeNumber, token, determinator, suggestRepeatOnError);
 				// On a failed receipt the items remain in the order with
 				// FailedToRemovePrepayOnStorno set, so a repeated call skips the storno.
 				if (!cashRegisterResult.Success)
@@ -319,9 +319,9 @@ namespace Brarovo.CashServer.Services
 			// again; this makes a repeated DeletePrepay skip it.
 			if (item.FailedToRemovePrepayOnStorno && item.Status.In(new PaymentItemStatus[]
 			{
-				PaymentItemStatus.Voiced,
+				PaymentItemStatus.Storno,
 				PaymentItemStatus.Paid,
-				PaymentItemStatus.Present
+				PaymentItemStatus.Processed
 			}))
 			{
 				Log.Debug(string.Format("Prepay item {0} is already storned.", item));

@@ -56,8 +56,8 @@ namespace Brarovo.CashServer.Services {
 			}
 			// A donation that is already deleted or reversed is left as is, and no event or
 			// transaction is created again.
-			if (item.Status.In(PaymentItemStatus.DELETED_WITHOUT_PRINTING,
-				PaymentItemStatus.DELETED_WITH_PRINTING, PaymentItemStatus.STORNO_WITH_PRINTING)) {
+			if (item.Status.In(PaymentItemStatus.RemovedWithoutPrinting,
+				PaymentItemStatus.Removed, PaymentItemStatus.Storno)) {
 				Log.DebugFormat("Donation item {0} is already storned.", item);
 				return;
 			}
@@ -168,7 +168,7 @@ namespace Brarovo.CashServer.Services {
 			var cashier = _serviceProvider.GetService<ICashRegisterService>().TryGetCashier(cafeSession) ?? currentUser;
 			// Payments already in STORNO_WITH_PRINTING are skipped, so a repeated call does not
 			// reverse them a second time.
-			var payments = orderBuilder.GetPaymentItems().Where(item => item.Status != PaymentItemStatus.STORNO_WITH_PRINTING).ToList();
+			var payments = orderBuilder.GetPaymentItems().Where(item => item.Status != PaymentItemStatus.Storno).ToList();
 			foreach (var payment in payments) {
 				// A returned error string and a thrown exception are handled the same way. The
 				// order is rolled back before the exception leaves, so it never stays in STORNING.
@@ -265,7 +265,7 @@ namespace Brarovo.CashServer.Services {
 			Log.Debug(
 				string.Format("Storned order #{0} ({1}), new order #{2} ({3}) was created.", orderBuilder.Number, orderBuilder.Id,
 					clonedOrderBuilder.Number, clonedOrderBuilder.Id));
-			longRunningOperation.Status = OperationStatus.SUCCESSFUL;
+			longRunningOperation.Status = OperationStatus.Completed;
 			longRunningOperation.Save();
 
 			Services.ApiExtensions.Notifications.OnOrderStorned(order, clonedOrderBuilder.Id, cashier);

@@ -197,7 +197,7 @@ namespace Brarovo.CashServer.Services
             // Prepays already in STORNO status are skipped, so a repeated call does not reverse
             // them twice.
             var prepays = orderBuilder.GetPrepayItems()
-                .Where(prepayment => prepayment.Status != PaymentItemStatus.STORNO)
+                .Where(prepayment => prepayment.Status != PaymentItemStatus.Storno)
                 .ToList();
             foreach (var orderPrepayment in prepays)
             {
@@ -208,7 +208,7 @@ namespace Brarovo.CashServer.Services
                     // A prepay that prints a cheque can be removed only when its status is
                     // SKIP_WITHDRAW. Any other status, or no session, is treated as a per-prepay
                     // failure.
-                    if (cafeSession == null || needPrintCheque && prepayStatus != PrepayStatus.SKIP_WITHDRAW)
+                    if (cafeSession == null || needPrintCheque && prepayStatus != PrepayStatus.PrepaidInActiveCafeSessionOnLocalTerminal)
                     {
                         throw new BrarovoException("Prepayment added in cafe session, which is nonactive on local terminal.");
                     }
@@ -225,8 +225,8 @@ namespace Brarovo.CashServer.Services
                                 $"Cannot delete prepay after storno because cafe session {cafeSession.Number} is closing or closed on the cash register “{cafeSession.CashRegister.FriendlyName}”.");
                         }
 
-                        bool successStorno = needPrintCheque && prepayStatus == PrepayStatus.SKIP_WITHDRAW;
-                        bool isProcessedAsDiscount = prepayStatus == PrepayStatus.PROCESSED_AS_DISCOUNT;
+                        bool successStorno = needPrintCheque && prepayStatus == PrepayStatus.PrepaidInActiveCafeSessionOnLocalTerminal;
+                        bool isProcessedAsDiscount = prepayStatus == PrepayStatus.PrepaidInClosedCafeSession;
 
                         DeletePrepay(
                             orderBuilder,

@@ -119,7 +119,7 @@ namespace Brarovo.CashServer.Services
             clonedOrderBuilder.CloseInfo = null;
             // With the bill cancelled the clone is reopened for editing. Otherwise it stays
             // Completed with its fixed bill.
-            clonedOrderBuilder.Status = needCancelBill ? OrderStatus.NotCompleted : OrderStatus.Completed;
+            clonedOrderBuilder.Status = needCancelBill ? OrderStatus.NEW : OrderStatus.BILL;
             clonedOrderBuilder.StornoEvent = null;
             clonedOrderBuilder.BillInProgress = false;
             clonedOrderBuilder.IsShutdownOnClosing = false;

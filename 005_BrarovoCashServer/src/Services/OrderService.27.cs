@@ -165,7 +165,7 @@ namespace Brarovo.CashServer.Services
 			var serviceOrderItem = orderItem as Data.Orders.IServiceOrderItem;
 			// Time-pay service items produce sales only once they are paid. Every other item kind
 			// always produces them.
-			return serviceOrderItem == null || serviceOrderItem.Status == Data.ServiceOrderItemState.Paid;
+			return serviceOrderItem == null || serviceOrderItem.Status == Data.ServiceOrderItemState.Processed;
 		}
 
 		/// <summary>

@@ -42,13 +42,13 @@ namespace Brarovo.CashServer.Services
 			// Table orders allow only TABLE; for delivery the settings allow courier, takeout, or
 			// both.
 			if (!isDeliveryOrder)
-				orderServiceTypes = new[] {OrderServiceTypes.TABLE};
+				orderServiceTypes = new[] {OrderServiceTypes.Common};
 			else if (configservice.DeliverySettings.ServiceType == DeliverySettingsServiceType.COURIER_ONLY)
-				orderServiceTypes = new[] {OrderServiceTypes.DELIVERY_BY_COURIER};
+				orderServiceTypes = new[] {OrderServiceTypes.DeliveryByCourier};
 			else if (configservice.DeliverySettings.ServiceType == DeliverySettingsServiceType.SELF_SERVICE_ONLY)
-				orderServiceTypes = new[] {OrderServiceTypes.TAKEOUT};
+				orderServiceTypes = new[] {OrderServiceTypes.DeliveryPickup};
 			else
-				orderServiceTypes = new[] {OrderServiceTypes.DELIVERY_BY_COURIER, OrderServiceTypes.TAKEOUT};
+				orderServiceTypes = new[] {OrderServiceTypes.DeliveryByCourier, OrderServiceTypes.DeliveryPickup};
 
 			// Order types excluded for the current group are dropped; the rest are sorted by
 			// service type with OrderServiceTypeComparer, then by name ignoring case in the

@@ -64,7 +64,7 @@ namespace Brarovo.CashServer.Services
                     // still checked below.
                     if (printResult.ShowError && !permissionChecker.IsSilent)
                         Services.UserInteraction.SendErrorMessage(printResult.ErrorMessage);
-                    if (printResult.ResultType != ServicePrintResultType.OK)
+                    if (printResult.ResultType != ServicePrintResultType.Success)
                         return false;
                 }
                 catch (CookingPlaceTypeNotConfiguredException ex)
@@ -115,7 +115,7 @@ namespace Brarovo.CashServer.Services
                     permissionChecker, orderBuilder)) return false;
             var notificationResult = NotifyBeforeServiceChequeSubscribers(orderBuilder, itemsToPrint,
                 backgroundRunner, token);
-            if (notificationResult.ResultType != ServicePrintResultType.OK)
+            if (notificationResult.ResultType != ServicePrintResultType.Success)
             {
                 if (notificationResult.ShowError && !permissionChecker.IsSilent)
                 {
@@ -330,13 +330,13 @@ namespace Brarovo.CashServer.Services
 
             // A delivery order may be handled by only one terminal, and that must be this one.
             if (!Services.Orders.CheckCanCloseDeliveryOrderOnCurrentTerminal(order))
-                throw CreatePaymentException(RemotePaymentState.DeliveryProcessedOnAnotherTerminal,
+                throw CreatePaymentException(RemotePaymentState.DeliveryOrderPrepayAndCloseOnDifferentTerminalNotSupported,
                     "Print fiscal cheque before payment for delivery order " + order.ToLogString() +
                     " isn't possible on current terminal.", null);
 
             var orderBuilder = order.CreateBuilder();
             // Round discounts are re-fixed only for an order already in PRINTED status.
-            if (orderBuilder.Status == OrderStatus.PRINTED)
+            if (orderBuilder.Status == OrderStatus.BILL)
                 orderBuilder.Discounts.RefixRoundDiscounts(orderBuilder);
             // An explicit info replaces the one stored on the order. Otherwise the stored one is
             // used for the checks and printing below.
@@ -351,7 +351,7 @@ namespace Brarovo.CashServer.Services
             // No cash register means nothing can be printed, so this is reported as a payment
             // error.
             if (cashRegister == null)
-                throw CreatePaymentException(RemotePaymentState.CantGetCashRegister, cantPrintFiscalChequeBeforePaymentOrder, null);
+                throw CreatePaymentException(RemotePaymentState.CashRegisterNotFound, cantPrintFiscalChequeBeforePaymentOrder, null);
 
             // This order matters: prices feed discounts, discounts feed round discounts, and all
             // three feed the taxes and the final sum.
@@ -372,7 +372,7 @@ namespace Brarovo.CashServer.Services
             // The order must have positive Russian fiscal payments; otherwise this mode is not
             // available.
             if (!CheckAvailablePrintFiscalChequeBeforePaymentOrder(order, cashRegister, itemPrices, actionDiscounts, orderTaxes))
-                throw CreatePaymentException(RemotePaymentState.FailedToPrintChequeViaCashregisterApi,
+                throw CreatePaymentException(RemotePaymentState.PrintFiscalChequeBeforePaymentOrderFailed,
                     "Print fiscal cheque before payment for order " + order.ToLogString() + " is not available. The order must have positive russian fiscal payments.", null);
 
             // The cafe session is held only inside this block and released when the block exits,
@@ -380,12 +380,12 @@ namespace Brarovo.CashServer.Services
             using (var cafeSessionDisposable = Services.CafeSessions.TryUseCafeSession(cashRegister))
             {
                 if (cafeSessionDisposable == null)
-                    throw CreatePaymentException(RemotePaymentState.CantUseCafeSessionForPayment, cantPrintFiscalChequeBeforePaymentOrder, null);
+                    throw CreatePaymentException(RemotePaymentState.CafeSessionNotFound, cantPrintFiscalChequeBeforePaymentOrder, null);
 
                 // Even when this register's session can be used, any closed cafe session blocks
                 // printing.
                 if (!Services.CafeSessions.IsAllCafeSessionsOpen)
-                    throw CreatePaymentException(RemotePaymentState.CafeSessionWasClosed, cantPrintFiscalChequeBeforePaymentOrder, null);
+                    throw CreatePaymentException(RemotePaymentState.SomeOfCafeSessionsIsClosed, cantPrintFiscalChequeBeforePaymentOrder, null);
 
                 // The session is checked against the cheque sum before anything is printed or
                 // billed.
@@ -410,19 +410,19 @@ namespace Brarovo.CashServer.Services
                         orderJustPaid: false, paymentTime: null,
                         printAutoServiceCheque: orderBuilder.RestaurantSection.AutoServicePrintOnPay != AutoServicePrintTimeOption.AFTER_PAY && orderBuilder.RestaurantSection.AutoServicePrintOnPay != AutoServicePrintTimeOption.NEVER);
                     if (!isFiscalized)
-                        throw CreatePaymentException(RemotePaymentState.FailedToPrintChequeViaCashregisterApi, cantPrintFiscalChequeBeforePaymentOrder, null);
+                        throw CreatePaymentException(RemotePaymentState.PrintFiscalChequeBeforePaymentOrderFailed, cantPrintFiscalChequeBeforePaymentOrder, null);
                 }
                 catch (BillOperationException ex)
                 {
-                    throw CreatePaymentException(RemotePaymentState.FailedDuringBillProcess, cantPrintFiscalChequeBeforePaymentOrder, ex);
+                    throw CreatePaymentException(RemotePaymentState.OrderBillOperationFailed, cantPrintFiscalChequeBeforePaymentOrder, ex);
                 }
                 catch (BeforeDoChequeOperationException ex)
                 {
-                    throw CreatePaymentException(RemotePaymentState.FailedBeforePerformChequeProcess, cantPrintFiscalChequeBeforePaymentOrder, ex);
+                    throw CreatePaymentException(RemotePaymentState.BeforeDoChequeOperationFailed, cantPrintFiscalChequeBeforePaymentOrder, ex);
                 }
                 catch (ChequeTaskProcessorException ex)
                 {
-                    throw CreatePaymentException(RemotePaymentState.ChequeTaskAddingFailed, cantPrintFiscalChequeBeforePaymentOrder, ex);
+                    throw CreatePaymentException(RemotePaymentState.ChequeTaskProcessorFailed, cantPrintFiscalChequeBeforePaymentOrder, ex);
                 }
                 catch (CashRegisterOperationException ex)
                 {
@@ -430,7 +430,7 @@ namespace Brarovo.CashServer.Services
                 }
                 catch (BrarovoException ex)
                 {
-                    throw CreatePaymentException(RemotePaymentState.FailedToPrintChequeViaCashregisterApi, cantPrintFiscalChequeBeforePaymentOrder, ex);
+                    throw CreatePaymentException(RemotePaymentState.PrintFiscalChequeBeforePaymentOrderFailed, cantPrintFiscalChequeBeforePaymentOrder, ex);
                 }
 
                 Log.Info("Print fiscal cheque before payment for order " + order.ToLogString() + " completed.");

@@ -123,7 +123,7 @@ namespace Brarovo.CashServer.Services
 
             if (!Services.Orders.CheckCanCloseDeliveryOrderOnCurrentTerminal(order))
             {
-                throw CreatePaymentException(RemotePaymentState.TerminalMismatch,
+                throw CreatePaymentException(RemotePaymentState.DeliveryOrderPrepayAndCloseOnDifferentTerminalNotSupported,
                     $"Payment of delivery order {order.ToLogString()} isn't possible on current terminal.");
             }
 
@@ -154,7 +154,7 @@ namespace Brarovo.CashServer.Services
             var cashRegister = TryGetCashRegister(orderBuilder, defaultCashRegisterIfAmbiguity, logExceptionMessage);
             if (cashRegister == null)
             {
-                throw CreatePaymentException(RemotePaymentState.FiscalGroupIsNotDefined, logExceptionMessage);
+                throw CreatePaymentException(RemotePaymentState.CashRegisterNotFound, logExceptionMessage);
             }
 
             Guid? closeTerminalGuid;
@@ -162,7 +162,7 @@ namespace Brarovo.CashServer.Services
             if (!CheckAvailableCloseFiscalizedOrderBeforePayment(order, out closeTerminalGuid))
             {
                 var message = CreateUseTerminalErrorMessage(closeTerminalGuid, CashServerLocalResources.CannotCloseFiscalizedOrderNotFoundChequeBeforePayment);
-                throw CreatePaymentException(RemotePaymentState.WindowsOperationError, message);
+                throw CreatePaymentException(RemotePaymentState.PayOrderFailed, message);
             }
 
             // Order matters: prices feed discounts, discounts feed the rebuilt rounds, and all of
@@ -181,7 +181,7 @@ namespace Brarovo.CashServer.Services
 
             var paymentState = CheckPaymentPossibility(orderBuilder, user, paymentType, paySum, resultSum, cashRegister, chequeAdditionalInfo,
                 checkDebt: needToPayOutOnWaiter, checkPreorderPossibility: false);
-            if (paymentState != RemotePaymentState.Success)
+            if (paymentState != RemotePaymentState.Ok)
             {
                 throw CreatePaymentException(paymentState, logExceptionMessage);
             }
@@ -192,12 +192,12 @@ namespace Brarovo.CashServer.Services
             {
                 if (cafeSessionUsingStatus == null)
                 {
-                    throw CreatePaymentException(RemotePaymentState.CafeSessionIsNotOpened, logExceptionMessage);
+                    throw CreatePaymentException(RemotePaymentState.CafeSessionNotFound, logExceptionMessage);
                 }
 
                 if (!Services.CafeSessions.IsAllCafeSessionsOpen)
                 {
-                    throw CreatePaymentException(RemotePaymentState.ShopIsClosed, logExceptionMessage);
+                    throw CreatePaymentException(RemotePaymentState.SomeOfCafeSessionsIsClosed, logExceptionMessage);
                 }
 
                 var cafeSession = GetAndCheckCafeSession(cashRegister, resultSum, logExceptionMessage);
@@ -222,7 +222,7 @@ namespace Brarovo.CashServer.Services
                     // below rolls back the payments.
                     if (!closed)
                     {
-                        throw CreatePaymentException(RemotePaymentState.WindowsOperationError, logExceptionMessage);
+                        throw CreatePaymentException(RemotePaymentState.PayOrderFailed, logExceptionMessage);
                     }
                 }
                 catch (BrarovoException ex)
@@ -234,13 +234,13 @@ namespace Brarovo.CashServer.Services
                     // The first matching exception type decides the state, so if one of these
                     // types derives from another, the more specific one must stay above it; any
                     // unlisted BrarovoException maps to WindowsOperationError.
-                    var state = ex is BillOperationException ? RemotePaymentState.CheckPrintingError :
-                                ex is PaymentProcessorActionCanceledException ? RemotePaymentState.PaymentProcessorActionCanceled :
-                                ex is PaymentProcessorActionFailedException ? RemotePaymentState.PaymentProcessorActionFailed :
-                                ex is BeforeDoChequeOperationException ? RemotePaymentState.BeforeDoChequeOperationError :
-                                ex is ChequeTaskProcessorException ? RemotePaymentState.PaymentProcessingError :
-                                ex is CashRegisterOperationException ? RemotePaymentState.FiscalRegisterWriteError :
-                                RemotePaymentState.WindowsOperationError;
+                    var state = ex is BillOperationException ? RemotePaymentState.OrderBillOperationFailed :
+                                ex is PaymentProcessorActionCanceledException ? RemotePaymentState.PaymentsProcessingCanceled :
+                                ex is PaymentProcessorActionFailedException ? RemotePaymentState.PaymentsProcessingFailed :
+                                ex is BeforeDoChequeOperationException ? RemotePaymentState.BeforeDoChequeOperationFailed :
+                                ex is ChequeTaskProcessorException ? RemotePaymentState.ChequeTaskProcessorFailed :
+                                ex is CashRegisterOperationException ? RemotePaymentState.CashRegisterOperationFailed :
+                                RemotePaymentState.PayOrderFailed;
 
                     throw CreatePaymentException(state, logExceptionMessage, ex);
                 }
@@ -256,13 +256,13 @@ namespace Brarovo.CashServer.Services
                     {
                         try
                         {
-                            Services.Reserves.Delete(reserveEntity, ReserveCancelCause.Unknown, token);
+                            Services.Reserves.Delete(reserveEntity, ReserveCancelCause.None, token);
                             Log.InfoFormat("Reserve {0} closed after order {1} payment", reserveEntity.Id, order.Id);
                         }
                         catch (Exception ex)
                         {
                             Log.Error($"Failed to close reserve {reserveEntity.Id} for order {order.ToLogString()}", ex);
-                            throw CreatePaymentException(RemotePaymentState.WindowsOperationError, ex.Message, ex);
+                            throw CreatePaymentException(RemotePaymentState.PayOrderFailed, ex.Message, ex);
                         }
                     }
                 }
@@ -412,14 +412,14 @@ namespace Brarovo.CashServer.Services
 
             if (!Services.PayInOut.PayInOutOnWaiter(sumToPayOut, user, operationType, comment, cafeSession, order.Id, externalCashDrawer, determinator))
             {
-                throw CreatePaymentException(RemotePaymentState.PayInOutError, "Pay in/out was not successful.");
+                throw CreatePaymentException(RemotePaymentState.PayOutOnUserFailed, "Pay in/out was not successful.");
             }
 
             // The debt changes only after the pay in/out has succeeded. If this step fails, the
             // cash operation above has already been done.
             if (!Services.PayInOut.ChangeWaitersDebt(user, cafeSession.CashRegister, sumToPayOut))
             {
-                throw CreatePaymentException(RemotePaymentState.PayInOutError, "Change waiters debt was not successful.");
+                throw CreatePaymentException(RemotePaymentState.PayOutOnUserFailed, "Change waiters debt was not successful.");
             }
         }
 
@@ -450,11 +450,11 @@ namespace Brarovo.CashServer.Services
             {
                 // Query failures are reported as DatabaseQueryError rather than the general
                 // failure.
-                throw CreatePaymentException(RemotePaymentState.DatabaseQueryError, failureMessage, ex);
+                throw CreatePaymentException(RemotePaymentState.PayOrderFailed, failureMessage, ex);
             }
             if (notSilentPaymentItem != null)
             {
-                throw CreatePaymentException(RemotePaymentState.ExceptionDuringPayment,
+                throw CreatePaymentException(RemotePaymentState.PayOrderFailed,
                     $"{failureMessage} Cannot process not “silent” payment item {notSilentPaymentItem.Id} of payment type {notSilentPaymentItem.Type.Id}.");
             }
             return notProcessedSilentPaymentsSum;

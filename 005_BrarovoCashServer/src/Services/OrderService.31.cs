@@ -145,52 +145,52 @@ namespace Brarovo.CashServer.Services {
             if (needToPayOutOnWaiter) {
                 // проверить, доступен ли DebtService
                 var debtState = Services.PayInOut.IsDebtServiceConfigured(true);
-                if (debtState != RemotePaymentState.OK) {
+                if (debtState != RemotePaymentState.Ok) {
                     return debtState;
                 }
             }
 			// Заказ должен быть открытым.
             if (!order.Status.IsOpenStatus()) {
-                return RemotePaymentState.WrongOrderStatus;
+                return RemotePaymentState.OrderStatusIsNotOpened;
             }
 			// Нельзя оплачивать по доставке, если она не подтверждена, или она содержит блюда для покупки.
             var deliveryOrder = order as IDeliveryOrder;
             if (deliveryOrder != null) {
                 if (deliveryOrder.Delivery.Status == DeliveryStatus.Unconfirmed) {
-                    return RemotePaymentState.DeliveryIsNotConfirmed;
+                    return RemotePaymentState.DeliveryOrderStatusIsUnconfirmed;
                 }
                 if (order.Items.WithIncludedChildren().Any(entry => entry.Dish.IsForPurchase)) {
-                    return RemotePaymentState.DeliveryHasDishesForPurchase;
+                    return RemotePaymentState.DeliveryOrderHasPurchases;
                 }
             }
 			// Если у используемых кассира и сессии-кассы нет персональной сессии, то эта проверка не должна проходить.
             if (!user.OnlyForPlugins && !Services.Users.HasPersonalSession(user)) {
-				return RemotePaymentState.NoPersonalSession;
+				return RemotePaymentState.UserPersonalSessionNotOpened;
 			}
 			// Если заказ принадлежит другому официанту, то нужно проверить, что можно открывать чужие заказы.
 			if (!user.Equals(order.Waiter) && !order.RestaurantSection.WaiterCanOpenOthersOrders && 
 				!WaiterTeamHelper.IsSameWaiterTeam(user, order.Waiter) && !user.Allowed(Permission.CAN_ACCESS_OTHERS_TABLES)) {
-					return RemotePaymentState.CurrentWaiterCannotOpenOthersOrders;
+					return RemotePaymentState.NoUserPermissionsToPayOthersOrder;
 			}
 			// Проверить нужные разрешения.
             if (!printFiscalChequeBeforePayment) {
-                if (!needToPayOutOnWaiter && !user.Allowed(PermissionsCheckMode.OR, Permission.CAN_AUTH_PAYMENT, Permission.CAN_PAY_AS_WAITER)) {
-                    return RemotePaymentState.HaveNoPermissionsToPayOrders;
+                if (!needToPayOutOnWaiter && !user.Allowed(PermissionsCheckMode.Any, Permission.CAN_AUTH_PAYMENT, Permission.CAN_PAY_AS_WAITER)) {
+                    return RemotePaymentState.NoUserPermissionsToAcceptingPayments;
                 }
 			    // Paying out on a waiter needs both auth-payment and pay-in/out, or pay-as-waiter
 			    // alone.
-			    if (needToPayOutOnWaiter && !user.Allowed(PermissionsCheckMode.AND, Permission.CAN_AUTH_PAYMENT, Permission.CAN_AUTH_PAY_IN_OUT) && !user.Allowed(Permission.CAN_PAY_AS_WAITER)) {
-                    return RemotePaymentState.HaveNoPermissionsToPayOutOnWaiter;
+			    if (needToPayOutOnWaiter && !user.Allowed(PermissionsCheckMode.All, Permission.CAN_AUTH_PAYMENT, Permission.CAN_AUTH_PAY_IN_OUT) && !user.Allowed(Permission.CAN_PAY_AS_WAITER)) {
+                    return RemotePaymentState.NoUserPermissionsToPayAsWaiter;
 			    }
             } else {
                 if (!user.Allowed(Permission.CAN_FISCALIZE_ORDER_BEFORE_PAYMENT)) {
-                    return RemotePaymentState.HaveNoPermissionsToFiscalizeOrderBeforePayment;
+                    return RemotePaymentState.NoUserPermissionsToPrintFiscalChequeBeforePayment;
                 }
             }
             // Upper bound on a single payment amount; anything above it is refused as
             // NotEnoughMoneyToPay before any sums are combined.
             if (sumToPay > 9999999999.999999999m) {
-                return RemotePaymentState.NotEnoughMoneyToPay;
+                return RemotePaymentState.PaymentSumNotEnough;
             }
 			if (paymentType == null && sumToPay > 0) {
                 return RemotePaymentState.PaymentTypeNotSpecified;
@@ -214,7 +214,7 @@ namespace Brarovo.CashServer.Services {
             decimal processedSum = order.ProcessedPaymentsSum();
             decimal allSumRegisteredWithMoney = processedSum + silentChangeableSum + nonChangeableSum;
             if (resultSum > allSumRegisteredWithMoney) {
-                return RemotePaymentState.DidNotPaidEnough;
+                return RemotePaymentState.PaymentSumNotEnough;
             }
             // Change is checked only when the result is zero or positive and more money than
             // resultSum is registered. Exactly one payment that can display change (processed or
@@ -224,78 +224,78 @@ namespace Brarovo.CashServer.Services {
                 //Нужно проверять сдачу только при переводе к положительному результату, при переводе к отрицательному результату у нас всегда есть сдача.
                 int paymentItemsWithCanDisplayChange = order.Payments.Count(p => (p.IsProcessedPayment() || p.CanPaySilently(order)) && p.Type.CanDisplayChange) + Convert.ToInt32(canDisplayChangeForPaymentSum);
                 if (paymentItemsWithCanDisplayChange == 0) {
-                    return RemotePaymentState.NotEnoughMoneyToPay;
+                    return RemotePaymentState.PaymentSumNotEnough;
                 }
                 if (paymentItemsWithCanDisplayChange > 1) {
 					//Это можно обработать, но маловероятный случай обрабатывается как ошибка.
-                    return RemotePaymentState.NotSupported;
+                    return RemotePaymentState.MoreThanOnePaymentsWithChange;
                 }
             }
             //Гостю требуется сдача
             if (silentChangeableSum < allSumRegisteredWithMoney - resultSum && (paymentType != null || sumToPay != 0)) {
-                return RemotePaymentState.NotEnoughChange;
+                return RemotePaymentState.ChangeSumGreaterThanPaymentsWithChangeSum;
             }
             // If non-changeable and processed payments already equal resultSum exactly, any
             // changeable amount would be returned in full as change, so it is refused.
             if (resultSum == (nonChangeableSum + processedSum) && silentChangeableSum > 0) {
-                return RemotePaymentState.ChangeablePaymentIsRedundant;
+                return RemotePaymentState.ChangeSumEqualToPaymentsWithChangeSum;
             }
             // A negative result is a payout, so no money may be registered against it.
             if (resultSum < 0 && allSumRegisteredWithMoney > 0) {
-                return RemotePaymentState.NotEnoughMoneyToPay;
+                return RemotePaymentState.PaymentSumNotEnough;
             }
 			// Платить без предчека можно только если это разрешено
             if (!order.RestaurantSection.PayWithoutPrechequeAllowed && order.Status != OrderStatus.BILL) {
-				return RemotePaymentState.PayingWithoutPrechequeIsNotAllowed;
+				return RemotePaymentState.BillOrderBeforePayment;
 			}
 			// есть ли оплаченные отрезки
 			if (Services.Orders.GetIncludedItems(order).OfType<ITimePayServiceOrderItem>().Any(oi => oi.IsStarted())) {
-			    return RemotePaymentState.PaidProductsInOrder;
+			    return RemotePaymentState.TimePayProductsInOrder;
 			}
             //Не сможем перетащить выручку по чеку на другие склады - не позволяем завершить заказ.
 			if (!Services.Payment.CheckStores(order).First) {
-			    return RemotePaymentState.WrongStoreTransfer;
+			    return RemotePaymentState.CookingPlacesWithEmptyStores;
 			}
 			if (!Services.Payment.CheckBonuses(order, user)) {
-                return RemotePaymentState.NoTariffForAssignedCards;
+                return RemotePaymentState.NoUserPermissionsToApprovePointsAccural;
 			}
             // The checks below depend on the new payment type, so a call with nothing to pay or no
             // type ends here with OK.
             if (sumToPay == 0 || paymentType == null) {
-				return RemotePaymentState.OK; // остальные проверки отностятся только к случаю, когда оплата проходит с текущим типом платежа.
+				return RemotePaymentState.Ok; // остальные проверки отностятся только к случаю, когда оплата проходит с текущим типом платежа.
 			}
             // The types of existing prepayments plus the new type must be combinable together.
             if (!Services.Payment.CheckNonCombinablePaymentTypes(order.GetPrepayItems().Select(item => item.Type).ContinueWith(paymentType).ToList()).First) {
-				return RemotePaymentState.NonCombinablePaymentType;
+				return RemotePaymentState.UncombinablePaymentTypes;
 			}
 			// With a rounding-down service fee the result must be whole.
 			if (Services.Discounts.TryGetRoundingDownServiceFee() != null && !resultSum.IsIntegral()) {
-                return RemotePaymentState.FractionalPaymentOrderWithRountingServiceFee;
+                return RemotePaymentState.PaymentSumNotIntegral;
 			}
 		    // These fiscal compatibility rules with prepayments apply only to cash registers for
 		    // which IsOfdVersionHigher10 is true.
 		    if (cashRegister.IsOfdVersionHigher10) {
 		        if (!order.Payments.IsFiscallyCombinableWithPrepay(paymentType)) {
-		            return RemotePaymentState.NonCombinablePaymentTypeWithPrepay;
+		            return RemotePaymentState.UncombinablePaymentTypesFiscalNonFiscal;
 		        }
 		        if (!order.Payments.IsFiscallyCombinablePayments()) {
-		            return RemotePaymentState.NonCombinablePaymentTypeWithPrepay;
+		            return RemotePaymentState.UncombinablePaymentTypesFiscalNonFiscal;
 		        }
 		    }
             // Each receipt delivery option requested in chequeAdditionalInfo must be supported by
             // the register; empty fields are not checked.
             if (chequeAdditionalInfo != null) {
 			    if (!chequeAdditionalInfo.Phone.IsNullOrEmpty() && !cashRegister.IsSmsSendingSupported()) {
-			        return RemotePaymentState.CashRegisterNotSupportsSmsSending;
+			        return RemotePaymentState.ChequeSmsSendingNotSupported;
                 }
                 if (!chequeAdditionalInfo.Email.IsNullOrEmpty() && !cashRegister.IsEmailSendingSupported()) {
-			        return RemotePaymentState.CashRegisterNotSupportsEmailSending;
+			        return RemotePaymentState.ChequeEmailSendingNotSupported;
 			    }
                 if (!chequeAdditionalInfo.SettlementPlace.IsNullOrEmpty() && !cashRegister.IsSettlementPlaceSupported()) {
-			        return RemotePaymentState.CashRegisterNotSupportsSettlementPlace;
+			        return RemotePaymentState.ChequeSettlementPlaceNotSupported;
 			    }
 			}
-			return RemotePaymentState.OK;
+			return RemotePaymentState.Ok;
 		}
 
 		/// <summary>
@@ -314,7 +314,7 @@ namespace Brarovo.CashServer.Services {
             catch (ExternalPaymentTypeConfigurationException e) {
                 // The configuration failure is wrapped so the client gets
                 // BadIntegrationTypeConfiguration and the cause is logged.
-                throw CreatePaymentException(RemotePaymentState.BadIntegrationTypeConfiguration, string.Format("Payment of order {0} failed. Cannot create payment item of payment type {1}.", order.ToLogString(), paymentType.Id), e);
+                throw CreatePaymentException(RemotePaymentState.PaymentTypeNotConfigured, string.Format("Payment of order {0} failed. Cannot create payment item of payment type {1}.", order.ToLogString(), paymentType.Id), e);
             }
 			decimal change = resultSum - order.ProcessedPaymentsSum() - order.GetPaymentItems().Where(i => i.IsAutomatic).Sum(i => i.Sum) - notProcessedSilentPymentsSum;
 		    // Types that can give change take the full amount handed over; other types take only
@@ -366,7 +366,7 @@ namespace Brarovo.CashServer.Services {
 			if (drawerHolder != null) {
 				return drawerHolder.CashDrawer;
 			}
-			throw CreatePaymentException(RemotePaymentState.CannotFindCashDrawer, failureMessage);
+			throw CreatePaymentException(RemotePaymentState.UserCashDrawerNotFound, failureMessage);
 
 		}
 
@@ -382,10 +382,10 @@ namespace Brarovo.CashServer.Services {
 		    }
 		    if (resultSum < 0) {
 				if (cafeSession.GetCash() < -resultSum) {
-					throw CreatePaymentException(RemotePaymentState.NoCash, failureMessage);
+					throw CreatePaymentException(RemotePaymentState.CashNotEnough, failureMessage);
 				}
 				if (!cafeSession.CashRegister.IsVirtual()) {
-					throw CreatePaymentException(RemotePaymentState.ServerIsReadOnly, failureMessage);
+					throw CreatePaymentException(RemotePaymentState.OnlyVirtualCashRegisterForPurchasesSupported, failureMessage);
 				}
 			}
 			return cafeSession;
@@ -399,7 +399,7 @@ namespace Brarovo.CashServer.Services {
 				orderBuilder.ToBaseOrder().Save(token);
 			}
 			if (saved == false) {
-				throw CreatePaymentException(RemotePaymentState.UnableToAddAutomaticPayments, failureMessage);
+				throw CreatePaymentException(RemotePaymentState.AutomaticPaymentTypeNotFound, failureMessage);
 			}
 			// Automatic payments are recorded as waiter debt, like cash.
 			orderBuilder.GetPaymentItems().Where(item => item.IsAutomatic).ForEach(item => item.IsWaiterDebt = true);
@@ -417,7 +417,7 @@ namespace Brarovo.CashServer.Services {
 		    var autoServicePrintOnPay = orderBuilder.RestaurantSection.AutoServicePrintOnPay;
 			var orderOperations = DiHelper.Container.Resolve<IControllerFactory>().GetOrderOperations();
 		    if (!orderOperations.PrintOrderOnPayIfNeeded(orderBuilder, autoServicePrintOnPay, token, permissionChecker, ServiceBackgroundRunner.Silent)) {
-				throw CreatePaymentException(RemotePaymentState.UnableToPrintKitchenCheques, failureMessage);
+				throw CreatePaymentException(RemotePaymentState.CannotPrintOrder, failureMessage);
 			}
 
 			var discounts = Services.Discounts.ApplyOrGetFixedDiscounts(orderBuilder, orderPrices).ToArray();
@@ -426,7 +426,7 @@ namespace Brarovo.CashServer.Services {
             // after payment.
             var billSuccess = Services.Orders.CheckStopListAndBillOrder(orderBuilder, user, permissionChecker, ServiceBackgroundRunner.Silent, cashRegister, discounts, orderPrices, orderTaxes, autoServicePrintOnPay != AutoServicePrintTimeOption.AFTER_PAY, token);
 			if (!billSuccess) {
-				throw CreatePaymentException(RemotePaymentState.UnableToBillOrder, failureMessage);
+				throw CreatePaymentException(RemotePaymentState.OrderBillOperationFailed, failureMessage);
 			}
 		}
 		#endregion
@@ -442,8 +442,8 @@ namespace Brarovo.CashServer.Services {
             var orderIds = Services.FrontEntities.GetAll<IBaseOrderEntity>().ToList(); //Awful. cloning list for using in internal lambda
             foreach (var order in orderIds) {                
                 if (!IsOrderClosed(order)) {
-                    var longRunningOperation = _blockingOperationHelper.TryGet(item => item.OrderId == order.Id && item.OperationType.In(OperationType.PAY_COMPLETE, OperationType.PAY) &&
-                                                                                           item.Status == OperationStatus.Started && item.CashRegisterId == Guid.Empty);
+                    var longRunningOperation = _blockingOperationHelper.TryGet(item => item.OrderId == order.Id && item.OperationType.In(OperationType.FullPayment, OperationType.PerItemPayment) &&
+                                                                                           item.Status == OperationStatus.InProgress && item.CashRegisterId == Guid.Empty);
                     if (longRunningOperation?.Operation != null) {
                         RollbackUnclosedOrder(order, longRunningOperation.Operation);
                     }
@@ -476,7 +476,7 @@ namespace Brarovo.CashServer.Services {
 	                return;
 	            }
 	            orderBuilder = order.CreateBuilder();
-	            if (orderBuilder.Status == OrderStatus.MAIN_CASH) {
+	            if (orderBuilder.Status == OrderStatus.CLOSING) {
 	                RollbackUnclosedOrder(orderBuilder, lockHolder.LockedObjects);
 	            }
 	            if (orderBuilder.Status == OrderStatus.STORNING) {
@@ -489,7 +489,7 @@ namespace Brarovo.CashServer.Services {
 	                longRunningOperation.Status = OperationStatus.Canceled;
 	                longRunningOperation.Save();
 	            }
-	            if (orderBuilder.GetPaymentItems().Any(pi => pi.Status == PaymentItemStatus.CANCELLING)) {
+	            if (orderBuilder.GetPaymentItems().Any(pi => pi.Status == PaymentItemStatus.Cancelling)) {
 	                Log.Error("Wrong payment item status for order " + orderBuilder.ToLogString() + ", PaymentItemStatus = CANCELLING.");
 	            }
 	            if (NeedToRollbackPayments(order)) {
@@ -503,7 +503,7 @@ namespace Brarovo.CashServer.Services {
         /// is stuck in CANCELLING, PROCESSING or STORNING.
         /// </summary>
         private bool IsOrderClosed(IBaseOrderEntity order) {
-            return order.Status.NotIn(OrderStatus.MAIN_CASH, OrderStatus.STORNING) && !NeedToRollbackPayments(order);
+            return order.Status.NotIn(OrderStatus.CLOSING, OrderStatus.STORNING) && !NeedToRollbackPayments(order);
         }
 
         /// <summary>
@@ -511,15 +511,15 @@ namespace Brarovo.CashServer.Services {
         /// rollback; the first match is logged.
         /// </summary>
         private bool NeedToRollbackPayments(IBaseOrder order) {
-            if (order.GetPaymentItems().Any(pi => pi.Status == PaymentItemStatus.CANCELLING)) {
+            if (order.GetPaymentItems().Any(pi => pi.Status == PaymentItemStatus.Cancelling)) {
                 Log.Error($"Wrong payment item status for order " + order.ToLogString() + ", PaymentItemStatus = CANCELLING.");
                 return true;
             }
-            if (order.GetPaymentItems().Any(pi => pi.Status == PaymentItemStatus.PROCESSING)) {
+            if (order.GetPaymentItems().Any(pi => pi.Status == PaymentItemStatus.Processing)) {
                 Log.Error($"Wrong payment item status for order " + order.ToLogString() + ", PaymentItemStatus = PROCESSING.");
                 return true;
             }
-            if (order.GetPaymentItems().Any(pi => pi.Status == PaymentItemStatus.STORNING)) {
+            if (order.GetPaymentItems().Any(pi => pi.Status == PaymentItemStatus.StornoStarted)) {
                 Log.Error($"Wrong payment item status for order " + order.ToLogString() + ", PaymentItemStatus = STORNING.");
                 return true;
             }
@@ -537,7 +537,7 @@ namespace Brarovo.CashServer.Services {
                 orderBuilder.ToBaseOrder().Save(token);
                 Log.Warn("Order " + orderBuilder.ToLogString() + " was deleted, copy of storned order was created. New order Id = " + copyOfStorned.Id + ".");
             } else {
-                orderBuilder.Status = OrderStatus.ACTIVE;
+                orderBuilder.Status = OrderStatus.NEW;
                 orderBuilder.IsShutdownOnClosing = true;
                 orderBuilder.ToBaseOrder().Save(token);
             }

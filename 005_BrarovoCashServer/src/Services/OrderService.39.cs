@@ -97,7 +97,7 @@ namespace Brarovo.CashServer.Services
         {
             switch (orderBuilder.PaymentSplitMode)
             {
-                case PaymentSplitMode.None:
+                case PaymentSplitMode.WholeOrder:
                     {
                         IBaseOrderEntity baseOrderEntity = orderBuilder.ToBaseOrder();
                         // The invoiced sum counts only payments that print a cheque and are not
@@ -126,16 +126,16 @@ namespace Brarovo.CashServer.Services
                             Log);
                     }
                     break;
-                case PaymentSplitMode.ByGuest:
-                case PaymentSplitMode.BySession:
+                case PaymentSplitMode.SplitByDish:
+                case PaymentSplitMode.SplitByPrice:
                     {
                         // A split order is invoiced per guest only when the config switch for its
                         // split mode is on: ByGuest uses the split-by-dish switch, BySession the
                         // split-by-price switch. With the switch off this case issues no invoice
                         // at all.
-                        if ((orderBuilder.PaymentSplitMode == PaymentSplitMode.ByGuest
+                        if ((orderBuilder.PaymentSplitMode == PaymentSplitMode.SplitByDish
                                 && ServiceFactory.Instance.Config.CashServerConfig.EnableSplitOrderForSplitByDishPayment)
-                            || (orderBuilder.PaymentSplitMode == PaymentSplitMode.BySession
+                            || (orderBuilder.PaymentSplitMode == PaymentSplitMode.SplitByPrice
                                 && ServiceFactory.Instance.Config.CashServerConfig.EnableSplitOrderForSplitByPricePayment))
                         {
                             if (orderBuilder.DetailedVatInvoiceParameters == null)
@@ -385,8 +385,8 @@ namespace Brarovo.CashServer.Services
             }
 
             if (!orderBuilder.PaymentSplitMode.In(
-                PaymentSplitMode.ByGuest,
-                PaymentSplitMode.BySession))
+                PaymentSplitMode.SplitByDish,
+                PaymentSplitMode.SplitByPrice))
             {
                 throw new InvalidOperationException($"Order {orderBuilder.ToLogString()}" +
                                                     $" has invalid {nameof(orderBuilder.PaymentSplitMode)}" +

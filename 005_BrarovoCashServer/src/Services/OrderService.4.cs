@@ -129,7 +129,7 @@ namespace Brarovo.CashServer.Services
             // Only items whose tax is included in this order's mode contribute. An item without a
             // fixed VAT sum counts as zero.
             return order.Items.WithIncludedChildren().
-                Where(entry => entry.IsTaxIncluded(order, OrderTaxTypeIncluded.EXCLUDE_NDS)).
+                Where(entry => entry.IsTaxIncluded(order, OrderTaxTypeIncluded.Vat)).
                 Sum(entry => entry.FixedVatSum.GetValueOrDefault());
         }
 

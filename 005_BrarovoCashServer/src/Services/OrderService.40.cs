@@ -56,13 +56,13 @@ namespace Brarovo.CashServer.Services
         {
             switch (orderBuilder.PaymentSplitMode)
             {
-                case PaymentSplitMode.None:
+                case PaymentSplitMode.WholeOrder:
                     {
                         PrintConsolidatedVatInvoiceReport(orderBuilder, orderBuilder.VatInvoiceParameters, cafeSession, isNeedPrintMemoCheque, isNeedPrintEInvoiceCheque);
                         break;
                     }
-                case PaymentSplitMode.Guests:
-                case PaymentSplitMode.Entities:
+                case PaymentSplitMode.SplitByPrice:
+                case PaymentSplitMode.SplitByDish:
                     {
                         if (!ServiceFactory.Instance.License.IsSplitBillBetweenGuestsActive())
                         {
@@ -86,9 +86,9 @@ namespace Brarovo.CashServer.Services
                         // EnableSplitOrderForSplitByPricePayment. Otherwise nothing is printed for
                         // a split order.
                         if (isNeedPrintEInvoiceCheque
-                            && (orderBuilder.PaymentSplitMode == PaymentSplitMode.Entities
+                            && (orderBuilder.PaymentSplitMode == PaymentSplitMode.SplitByDish
                                 && ServiceFactory.Instance.Config.CashServerConfig.EnableSplitOrderForSplitByDishPayment
-                                || orderBuilder.PaymentSplitMode == PaymentSplitMode.Guests
+                                || orderBuilder.PaymentSplitMode == PaymentSplitMode.SplitByPrice
                                 && ServiceFactory.Instance.Config.CashServerConfig.EnableSplitOrderForSplitByPricePayment))
                         {
                             if (orderBuilder.DetailedVatInvoiceInfo == null)
@@ -350,13 +350,13 @@ namespace Brarovo.CashServer.Services
                     return 0;
                 }
                 // Едим в зале.
-                if (x == OrderServiceTypes.DineIn)
+                if (x == OrderServiceTypes.Common)
                 {
                     // DineIn sorts after every other type, so it is printed last.
                     return 1;
                 }
                 // Едим навынос.
-                if (x == OrderServiceTypes.TakeOut)
+                if (x == OrderServiceTypes.DeliveryPickup)
                 {
                     // TakeOut sorts before every type except another TakeOut, so it is printed
                     // first.
@@ -366,7 +366,7 @@ namespace Brarovo.CashServer.Services
                 // Neither side is DineIn or TakeOut here, so any other types compare by which one
                 // is DineIn; two distinct non-dine-in, non-take-out types both return 1, which
                 // makes the ordering non-antisymmetric among them.
-                return y == OrderServiceTypes.DineIn ? -1 : 1;
+                return y == OrderServiceTypes.Common ? -1 : 1;
             }
         }
         #endregion

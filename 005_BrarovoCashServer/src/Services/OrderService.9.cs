@@ -175,7 +175,7 @@ namespace Brarovo.CashServer.Services
 
                     // The operation is marked Executed only after printing and the encashment
                     // check, so any failure before that leaves it unexecuted.
-                    operationEntity.Status = OperationStatus.Executed;
+                    operationEntity.Status = OperationStatus.Completed;
                     operationEntity.Save();
                     return true;
                 }
@@ -236,7 +236,7 @@ namespace Brarovo.CashServer.Services
             var prepaySum = orderBuilder.GetPrepaySum();
 
             var notDeletedPaymenItemsSum = orderBuilder.GetPaymentItems()
-                                                  .Where(pi => pi.Status.NotIn(PaymentItemStatus.Removed, PaymentItemStatus.WRONG))
+                                                  .Where(pi => pi.Status.NotIn(PaymentItemStatus.Removed, PaymentItemStatus.Problem))
                                                   .Sum(pi => pi.Sum);
 
             // Change handed back is subtracted so that overpayment in cash does not count toward
@@ -252,7 +252,7 @@ namespace Brarovo.CashServer.Services
             {
                 resultSum -= ServiceFactory.Instance.Orders.GetSplitVatSumForWholeOrder(orderBuilder, closeParameters.OrderPrices, closeParameters.OrderTaxes);
             }
-            else if (orderBuilder.PaymentSplitMode == PaymentSplitMode.BySplitVatAndFreeSellOffBetweenAll)
+            else if (orderBuilder.PaymentSplitMode == PaymentSplitMode.ByGuests)
             {
                 // Only guests whose detailed VAT parameters are marked as split contribute; a
                 // missing parameter map counts as 0.
@@ -330,7 +330,7 @@ namespace Brarovo.CashServer.Services
 
                     if (!orderBuilder.WasPrepaid && !orderBuilder.IsFiscalizedBeforePayment())
                     {
-                        if (single.IsDeleted() || single.Status == ServiceOrderItemState.CANCEL)
+                        if (single.IsDeleted() || single.Status == ServiceOrderItemState.Cancelling)
                         {
                             DeleteOrder(orderBuilder, null, token, cashier, permissionChecker, backgroundRunner, changeProgressBarMessage, determinator, suggestRepeatOnError, false, null, true, null);
                         }
@@ -437,7 +437,7 @@ namespace Brarovo.CashServer.Services
 			// The register is recorded before fiscalizing so that a failed payment can be traced
 			// to it.
 			orderBuilder.CashRegisterIdPaymentFailed = session.CashRegister.Id;
-			var result = FiscalizeOrder(orderBuilder, session, closeParameters, token, determinator, suggestRepeatOnError, OperationType.PrintFiscalCheckBeforePayment, changeProgressBarMessage, isPaymentTypeFastReplacement);
+			var result = FiscalizeOrder(orderBuilder, session, closeParameters, token, determinator, suggestRepeatOnError, OperationType.FiscalizedBeforePaymentFull, changeProgressBarMessage, isPaymentTypeFastReplacement);
 			if (result != null && result.Success)
 			{
 				orderBuilder.BillInProgress = false;

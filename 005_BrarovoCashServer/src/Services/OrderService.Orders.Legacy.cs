@@ -263,7 +263,7 @@ namespace Brarovo.CashServer.Services
 		{
 			//Если полная оплата была проведена на локальном терминале
 			LongRunningOperationSet localFullPaymentLongRunningOperation =
-				Services.LongRunningOperationsHelper.TryGetCompleted(orderId, OperationType.Fiscalize);
+				Services.LongRunningOperationsHelper.TryGetCompleted(orderId, OperationType.FullPayment);
 
 			if (localFullPaymentLongRunningOperation == null
 				|| !Services.LongRunningOperationsHelper.IsLocalCashRegisterOperation(localFullPaymentLongRunningOperation))

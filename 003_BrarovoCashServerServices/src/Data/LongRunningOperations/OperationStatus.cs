@@ -7,6 +7,10 @@ namespace Brarovo.CashServer.Services.Data.LongRunningOperations
 	{
 		New,
 		InProgress,
-		Completed
+		Completed,
+		// The ends of an operation that the order service's close and storno steps record and
+		// no member above stands for; appended, numbers after the existing ones.
+		Failed,
+		Canceled
 	}
 }

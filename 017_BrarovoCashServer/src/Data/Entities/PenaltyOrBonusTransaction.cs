@@ -51,6 +51,20 @@ namespace Brarovo.CashServer.Data.Entities
         {
             EventCode = Code;
         }
+
+        /// <summary>
+        /// Posts the sum from the employee's current liabilities (the user as counteragent) to the
+        /// salary expense; a penalty is a negative sum. No field of the transaction takes the group.
+        /// </summary>
+        public PenaltyOrBonusTransaction(DateTime date, IUser user, IGroup group, decimal sum,
+            IPenaltyOrBonusType penaltyOrBonusType, IUser cashier, IAuthData auth, Services.Data.ICafeSession session)
+            : base(date, user, ServiceFactory.Instance.Config.CafeSetup.Instance.ChartOfAccounts.EmployeeCurrentLiabilities,
+                ServiceFactory.Instance.Config.CafeSetup.Instance.ChartOfAccounts.SalaryExpense, sum,
+                GetTransactionType(penaltyOrBonusType, sum), session?.Id, session?.Number, cashier, auth, null, null)
+        {
+            PenaltyOrBonusType = penaltyOrBonusType;
+            EventCode = Code;
+        }
         
         /// <summary>
         /// A given type decides the transaction type; otherwise a negative sum is a PENALTY, while
