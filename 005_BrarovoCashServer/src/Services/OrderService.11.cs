@@ -368,7 +368,7 @@ namespace Brarovo.CashServer.Services
             {
                 var splitVatSumByGuest = order.DetailedVatInvoiceParameters?
                     .Where(p => p.Value.IsSplitVat)
-                    .Sum(p => GetSplitVatSumForGuest(order, vipGuestId: p.Key));
+                    .Sum(p => GetSplitVatSumForGuest(order, guestId: p.Key));
                 resultSum = resultSum - (splitVatSumByGuest ?? 0);
             }
             var nondiscountRoundingSum = Services.Discounts.GetNondiscountRoundingSum(order.Payments, resultSum);

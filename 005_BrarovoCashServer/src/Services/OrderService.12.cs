@@ -105,7 +105,7 @@ namespace Brarovo.CashServer.Services
                               Tables = tables,
                               OrderType = orderType,
                               OwnerTerminalId = Services.LocalDevices.LocalTerminal.Id,
-                              Discounts = CashServerEntities.Discounts.DiscountsContainer.CreateInstance(),
+                              Discounts = Brarovo.CashServer.Data.Entities.CashServerEntities.Discounts.DiscountsContainer.CreateInstance(),
                               ParentOrderId = parentOrderId
                           };
             return builder;
@@ -126,7 +126,7 @@ namespace Brarovo.CashServer.Services
                               RestaurantSection = tables.First.GetSection(),
                               Tables = tables,
                               OrderType = orderType,
-                              Discounts = CashServerEntities.Discounts.DiscountsContainer.CreateInstance(),
+                              Discounts = Brarovo.CashServer.Data.Entities.CashServerEntities.Discounts.DiscountsContainer.CreateInstance(),
                               PositionInWaiterOrders = positionInWaiterOrders,
                               LastChangeTimeByWaiter = DateTime.Now,
                               ParentOrderId = parentOrderId
@@ -305,7 +305,7 @@ namespace Brarovo.CashServer.Services
             var defaultTable = TryGetDefaultTable();
             if (defaultTable == null)
             {
-                throw new BrarovoException(Resources.CommonLocalResources.DefaultTableNotDefined);
+                throw new BrarovoException(IxteMex.Localization.Resources.CommonLocalResources.DefaultTableNotDefined);
             }
             return defaultTable;
         }

@@ -161,8 +161,8 @@ namespace Brarovo.CashServer.Services {
                     // before the event fires and the order is saved.
                     orderBuilder.PrechequeTime = DateTime.Now;
                     orderBuilder.RepeatBillNumber++;
-                    OrderEventHelper.FireOrderPrechequed(isLocal: true,
-                        resultSum: GetResultSum(orderBuilder),
+                    OrderEventHelper.FireOrderPrechequed(repeated: true,
+                        prechequeSum: GetResultSum(orderBuilder),
                         order: orderBuilder);
                     orderBuilder.ToBaseOrder().Save(token);
                 }, CommonUILocalResources.PleaseWait);
@@ -199,11 +199,11 @@ namespace Brarovo.CashServer.Services {
                 // Запускаем работу в фоновом потоке
                 backgroundRunner.Run((changeMessage, isBackground) => {
                                      var orderEntity = orderBuilder.ToBaseOrder();
-                                     // The event is raised with isLocal false and the status is
+                                     // The event is raised with repeated false and the status is
                                      // not changed, so the order stays New and keeps its unfixed
                                      // prices.
-                                     OrderEventHelper.FireOrderPrechequed(isLocal: false,
-                                                                          resultSum: GetResultSum(orderBuilder),
+                                     OrderEventHelper.FireOrderPrechequed(repeated: false,
+                                                                          prechequeSum: GetResultSum(orderBuilder),
                                                                           order: orderBuilder);
                                      orderEntity.Save(token);
                                  },
@@ -333,8 +333,8 @@ namespace Brarovo.CashServer.Services {
             // The entity is taken after the status change so the prechequed event and the save
             // both carry the Bill state.
             Data.Orders.IBaseOrderEntity orderEntityToPrint = orderBuilder.ToBaseOrder();
-            OrderEventHelper.FireOrderPrechequed(isLocal: false,
-                resultSum: GetResultSum(orderBuilder),
+            OrderEventHelper.FireOrderPrechequed(repeated: false,
+                prechequeSum: GetResultSum(orderBuilder),
                 order: orderBuilder);
 
             orderEntityToPrint.Save(token);
@@ -429,9 +429,9 @@ namespace Brarovo.CashServer.Services {
 
             Services.ApiExtensions.Notifications.NotifyOrderBillCancelled(orderBuilderAfter, authUser);
 
-            OrderEventHelper.FireOrderCancelPrecheque(resultSum: GetResultSum(orderBuilderAfter),
+            OrderEventHelper.FireOrderCancelPrecheque(prechequeSum: GetResultSum(orderBuilderAfter),
                 order: orderBuilderAfter,
-                user: authUser);
+                authUser: authUser);
         }
 
         /// <summary>

@@ -60,7 +60,7 @@ namespace Brarovo.CashServer.Services
                 // One record is made per entry, covering the root item and every included child.
                 foreach (var orderEntry in orderItem.WithIncludedChildren())
                 {
-                    var bindingEntry = orderEntry as IChoiceBindingEntry;
+                    var bindingEntry = orderEntry as Data.Orders.IChoiceBindingEntry;
                     // Entries that are not choice bindings (the root item itself) take the cooking
                     // place from the root item; modifiers take their own.
                     var cookingPlace = bindingEntry == null ? orderItem.CookingPlace : bindingEntry.GetCookingPlace();

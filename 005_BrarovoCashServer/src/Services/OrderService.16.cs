@@ -71,7 +71,7 @@ namespace Brarovo.CashServer.Services
             // At least 0.001 must remain on the original line after the split, so an amount equal
             // to the whole line is refused.
             if (amount + 0.001m > dishItem.GetAmount()) return false;
-            if (dishItem.CalculateItemState(order.Status) >= OrderItemState.DONE) return false;
+            if (dishItem.CalculateItemState(order.Status) >= OrderProductState.CookingCompleted) return false;
 
             var productItem = dishItem as IProductOrderItem;
             if (productItem != null)

@@ -68,7 +68,7 @@ namespace Brarovo.CashServer.Services
             var removedItems = GetIncludedItems(orderBuilder).ToList();
             // The item ids are passed to the API extensions before RemoveItems, so handlers still
             // see the items as part of the order.
-            Services.ApiExtensions.ActionOnBeforeDeleteNonPrintedItem(orderBuilder, removedItems.ToArray(i => i.Id), cashier);
+            Services.ApiExtensions.ActionOnBeforeDeleteNonPrintedItem(orderBuilder, removedItems.Select(i => i.Id).ToArray(), cashier);
 
             RemoveItems(orderBuilder, removedItems, true);
 

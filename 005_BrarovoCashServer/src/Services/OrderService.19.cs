@@ -263,7 +263,7 @@ namespace Brarovo.CashServer.Services {
 
             if (!order.HasVatInvoiceParameters()) {
                 throw new InvalidOperationException(
-                    $"Cannot create EInvoice order items for order {order.ToLogString()} because order has none of {nameof(API.Orders.IOrder.VatInvoiceParameters)} and {nameof(API.Orders.IOrder.DetailedVatInvoiceParameters)}.");
+                    $"Cannot create EInvoice order items for order {order.ToLogString()} because order has none of {nameof(IxteMex.Api.Data.Orders.IOrder.VatInvoiceParameters)} and {nameof(IxteMex.Api.Data.Orders.IOrder.DetailedVatInvoiceParameters)}.");
             }
 
             // With detailed parameters, every payment must belong to a guest, because the guest id

@@ -189,7 +189,7 @@ namespace Brarovo.CashServer.Services
 			// A fiscal print that ended in Error always counts as a fiscalization error, whatever
 			// its response.
 			var operationSets = _blockingOperationHelper.GetAll(operation =>
-				operation.ObjectId == order.Id && operation.OperationType == OperationType.FiscalizedBeforePaymentFull);
+				operation.OrderId == order.Id && operation.OperationType == OperationType.FiscalizedBeforePaymentFull);
 
 			foreach (var operationSet in operationSets)
 			{
@@ -294,7 +294,7 @@ namespace Brarovo.CashServer.Services
 			var sourcePrinterCounter = CreatePrinterCounter(orderFrom);
 			var destinationPrinterCounter = CreatePrinterCounter(orderTo);
 			PrintManager.PrintProductsMoveCheque(orderFrom: orderFrom,
-				orderTo: orderTo, sourcePrinterCounter: sourcePrinterCounter, destinationPrinterCounter: destinationPrinterCounter);
+				orderTo: orderTo, printerCounterFrom: sourcePrinterCounter, printerCounterTo: destinationPrinterCounter);
 		}
 	}
 }

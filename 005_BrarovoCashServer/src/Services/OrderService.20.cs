@@ -381,13 +381,13 @@ namespace Brarovo.CashServer.Services
                 if (orderBuilder.Discounts.FixedAppliedDiscounts.Any())
                 {
                     discounts.UnfixAppliedDiscounts();
-                    discounts.FixAppliedDiscounts(Enumerable.Empty<IAppliedDiscountItem>());
+                    discounts.FixAppliedDiscounts(Enumerable.Empty<Data.Discounts.IAppliedDiscountItem>());
                 }
             }
             else
             {
                 // блюда удалялись с кухни или из предчека - фиксируем скидки, так как чек пробит
-                discounts.FixAppliedDiscounts(Enumerable.Empty<IAppliedDiscountItem>());
+                discounts.FixAppliedDiscounts(Enumerable.Empty<Data.Discounts.IAppliedDiscountItem>());
             }
 
             // VAT is fixed against the chosen register whether or not a session exists, so a

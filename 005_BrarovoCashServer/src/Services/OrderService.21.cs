@@ -121,7 +121,7 @@ namespace Brarovo.CashServer.Services
 
 			if (Services.ApiExtensions.Notifications.HasBeforeDoChequeHandlers)
 			{
-				Log.Debug($"{nameof(AddPrepays)} call {nameof(INotificationsService.OnBeforeDoCheque)} " +
+				Log.Debug($"{nameof(AddPrepays)} call {nameof(Api.INotificationsProvider.OnBeforeDoCheque)} " +
 						  $"for order #{orderBuilder.Number} ({orderBuilder.Id}).");
 
 				var messages = Services.ApiExtensions.Notifications.OnBeforeDoCheque(orderBuilder.Id, items, token, changeProgressBarMessage);

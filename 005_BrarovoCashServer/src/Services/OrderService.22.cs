@@ -239,7 +239,7 @@ namespace Brarovo.CashServer.Services
 			// External payments that were already processed count together with prepays against
 			// the total.
 			decimal num = order.GetPrepayAndProcessedExternallyPaymentsSum();
-			return num > 0m && num > OrderService.GetResultSum(order, orderPrices, appliedDiscounts, orderTaxes);
+			return num > 0m && num > GetResultSum(order, orderPrices, appliedDiscounts, orderTaxes);
 		}
 
 		public void CheckAndProcessPrepay(IBaseOrderBuilder orderBuilder, IPaymentItem item, ICafeSession cafeSession, IUser cashier, ILockedObjectsToken token, Action<string> changeProgressBarMessage)

@@ -77,7 +77,7 @@ namespace Brarovo.CashServer.Services
 			var closedOrderData = new OrderSalesData(paymentEvent.ConvertTo());
 			var orderPaymentTransactions = PastOrderPaymentsToOrderPaymentTransactions(pastOrder, paymentEvent);
 			// The flag tells the item events they belong to a void on a closed shift.
-			var items = pastOrder.Items.Select(i => new ItemSaleEvent(i, pastOrder, paymentEvent, isStornoOnCloseSession: true)).ToArray();
+			var items = pastOrder.Items.Select(i => new ItemSaleEvent(i, pastOrder, paymentEvent, storno: true)).ToArray();
 			// The last argument says whether any item is part of a combo.
 			var discountData = new OrderDiscountsData(closedOrderData.PaymentEvent, paymentEvent.DiscountData, items.Any(i => i.ComboId != Guid.Empty));
 			foreach (var item in items)
@@ -177,7 +177,7 @@ namespace Brarovo.CashServer.Services
 
 			var newOrderData = new OrderSalesData(paymentEvent.ConvertTo());
 			var orderPaymentTransactions = PastOrderPaymentsToOrderPaymentTransactions(pastOrder, paymentEvent);
-			var items = pastOrder.Items.Select(i => new ItemSaleEvent(i, pastOrder, paymentEvent, isStornoOnCloseSession: false)).ToList();
+			var items = pastOrder.Items.Select(i => new ItemSaleEvent(i, pastOrder, paymentEvent, storno: false)).ToList();
 			var discountData = new OrderDiscountsData(newOrderData.PaymentEvent, paymentEvent.DiscountData, items.Any(i => i.ComboId != Guid.Empty));
 			foreach (var item in items)
 			{

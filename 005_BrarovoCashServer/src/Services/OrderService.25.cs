@@ -206,7 +206,7 @@ namespace Brarovo.CashServer.Services
                     bool needPrintCheque = orderPrepayment.Type.PrintCheque;
                     var (prepayStatus, cafeSession) = _serviceProvider.GetService<IOrderService>().CheckPrepayStatusAndGetCafeSessionForDeleting(orderPrepayment.SessionId, orderPrepayment.CashRegister);
                     // A prepay that prints a cheque can be removed only when its status is
-                    // SKIP_WITHDRAW. Any other status, or no session, is treated as a per-prepay
+                    // PrepaidInActiveCafeSessionOnLocalTerminal. Any other status, or no session, is treated as a per-prepay
                     // failure.
                     if (cafeSession == null || needPrintCheque && prepayStatus != PrepayStatus.PrepaidInActiveCafeSessionOnLocalTerminal)
                     {

@@ -62,7 +62,7 @@ namespace Brarovo.CashServer.Services
 		{
 			// Payment removal is allowed only when every payment is still New; otherwise the
 			// builder is left unchanged.
-			if (builder.GetPaymentItems().Any(p => p.Status != PaymentStatus.New))
+			if (builder.GetPaymentItems().Any(p => p.Status != PaymentItemStatus.New))
 				throw new BrarovoException("Not all payments have new status");
 			// Prepayments are kept; only non-prepay payments are removed.
 			builder.Payments.RemoveAll(i => !i.Prepay);

@@ -228,8 +228,7 @@ namespace Brarovo.CashServer.Services
                         {
                             if (comboItemIds.Contains(kvp.Value))
                             {
-                                ComboGroup comboGroup;
-                                if (comboGroups.TryGetValue(kvp.Key.GroupId, out comboGroup))
+                                if (comboGroups.TryGetValue(kvp.Key.GroupId, out var comboGroup))
                                 {
                                     // Combo slot ids are matched to the items passed in to find
                                     // the entry for this slot.
@@ -363,8 +362,8 @@ namespace Brarovo.CashServer.Services
 
             // This only checks that payment is possible. Nothing is paid (cashPaid is zero), and
             // setPaymentInfo is false so no payment info is stored.
-            var paymentState = CheckPaymentPossibility(orderBuilder, user, null, totalSum: chequeSum, cashRegister: cashRegister,
-                cashPaid: new Decimal(), additionalInfo: chequeAdditionalInfo, setPaymentInfo: false, fiscalBeforePayment: true);
+            var paymentState = CheckPaymentPossibility(orderBuilder, user, null, resultSum: chequeSum, cashRegister: cashRegister,
+                sumToPay: new Decimal(), chequeAdditionalInfo: chequeAdditionalInfo, needToPayOutOnWaiter: false, printFiscalChequeBeforePayment: true);
 
             if (paymentState != RemotePaymentState.Ok)
                 throw CreatePaymentException(paymentState, cantPrintFiscalChequeBeforePaymentOrder, null);

@@ -180,7 +180,7 @@ namespace Brarovo.CashServer.Services
             var needToPayOutOnWaiter = NeedToPayOutOnWaiter(paySum, resultSum, paymentType);
 
             var paymentState = CheckPaymentPossibility(orderBuilder, user, paymentType, paySum, resultSum, cashRegister, chequeAdditionalInfo,
-                checkDebt: needToPayOutOnWaiter, checkPreorderPossibility: false);
+                needToPayOutOnWaiter: needToPayOutOnWaiter, printFiscalChequeBeforePayment: false);
             if (paymentState != RemotePaymentState.Ok)
             {
                 throw CreatePaymentException(paymentState, logExceptionMessage);

@@ -188,7 +188,7 @@ namespace Brarovo.CashServer.Services {
                 }
             }
             // Upper bound on a single payment amount; anything above it is refused as
-            // NotEnoughMoneyToPay before any sums are combined.
+            // PaymentSumNotEnough before any sums are combined.
             if (sumToPay > 9999999999.999999999m) {
                 return RemotePaymentState.PaymentSumNotEnough;
             }
@@ -309,7 +309,7 @@ namespace Brarovo.CashServer.Services {
 
 			IPaymentItem paymentItem;
             try {
-                paymentItem = Services.Orders.CreatePaymentItem(paymentType);
+                paymentItem = Services.Orders.CreatePaymentItem(paymentType, null);
             }
             catch (ExternalPaymentTypeConfigurationException e) {
                 // The configuration failure is wrapped so the client gets
@@ -499,7 +499,7 @@ namespace Brarovo.CashServer.Services {
 	    }
 
         /// <summary>
-        /// An order is closed when it is neither in MAIN_CASH nor STORNING and none of its payments
+        /// An order is closed when it is neither in CLOSING nor STORNING and none of its payments
         /// is stuck in CANCELLING, PROCESSING or STORNING.
         /// </summary>
         private bool IsOrderClosed(IBaseOrderEntity order) {
@@ -528,7 +528,7 @@ namespace Brarovo.CashServer.Services {
 
         /// <summary>
         /// If a storned copy exists, storning finished and the order is marked STORNED. Otherwise
-        /// it goes back to ACTIVE and is flagged to shut down on closing.
+        /// it goes back to NEW and is flagged to shut down on closing.
         /// </summary>
         private void RollbackUnstornedOrder(IBaseOrderBuilder orderBuilder, IBaseOrder copyOfStorned, ILockedObjectsToken token) {
             Log.Warn("Rolled back wrong order status for order " + orderBuilder.ToLogString() + ", OrderStatus = " + orderBuilder.Status + ".");

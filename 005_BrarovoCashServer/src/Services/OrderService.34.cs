@@ -4,7 +4,6 @@ namespace Brarovo.CashServer.Services
 
 	using System;
 	using System.Reactive.Subjects;
-	using FrontEvents = Brarovo.CashServer.Data.FrontEvents;
 	using CrossplatformLog = CrossPlatformUtils.CrossplatformLog;
 	using System.Collections.Concurrent;
 	using System.Collections.Generic;
@@ -121,13 +120,13 @@ namespace Brarovo.CashServer.Services
 			// transaction list do not disturb this loop.
 			foreach (CreditOrderTransaction paymentTransaction in paymentTransactions.OfType<CreditOrderTransaction>().ToList())
 			{
-				FrontEvents.OrderEventHelper.FireOrderPaidCredit(order, paymentTransaction, (OrderPaymentEvent)orderPaymentEvent);
+				Brarovo.CashServer.Data.FrontEvents.OrderEventHelper.FireOrderPaidCredit(order, paymentTransaction, (OrderPaymentEvent)orderPaymentEvent);
 			}
 			// A nonzero write-off ratio means part of the payment was written off rather than paid
 			// in cash, so a separate no-cash paid event is raised.
 			if (orderPaymentEvent.WriteoffRatio != 0)
 			{
-				FrontEvents.OrderEventHelper.FireOrderPaidNoCash(order, (OrderPaymentEvent)orderPaymentEvent);
+				Brarovo.CashServer.Data.FrontEvents.OrderEventHelper.FireOrderPaidNoCash(order, (OrderPaymentEvent)orderPaymentEvent);
 			}
 			OnOrderClosed(orderBuilder, lockHolder.LockedObjects);
 			Log.Info($"Order {order.ToLogString()} was closed on validation" +
@@ -192,9 +191,9 @@ namespace Brarovo.CashServer.Services
 						 $"in session Number = {currentCafeSession.Number}, Id = {currentCafeSession.Id}. " +
 						 $"New order Number = {clonedOrder.Target.Number}, Id = {clonedOrder.Target.Id} created.");
 
-				var storningReason = string.Format(Resources.CashServerLocalResources.StornoCommentForEvent,
+				var storningReason = string.Format(CashServerLocalResources.StornoCommentForEvent,
 												   clonedOrder.Target.Number);
-				FrontEvents.OrderEventHelper.FireOrderReturned(orderBuilder, currentCafeSession, null, storningReason);
+				Brarovo.CashServer.Data.FrontEvents.OrderEventHelper.FireOrderReturned(orderBuilder, currentCafeSession, null, storningReason);
 			}
 
 			// The original order is set to Closed and saved only after the clone has succeeded, so

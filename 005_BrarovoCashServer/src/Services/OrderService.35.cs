@@ -109,7 +109,7 @@ namespace Brarovo.CashServer.Services
 						token,
 						cashier,
 						determinator: determinator,
-						defaultCashRegister: cashRegisterForReturnCheque);
+						receiptCashRegister: cashRegisterForReturnCheque);
 				}
 				catch
 				{

@@ -230,7 +230,7 @@ namespace Brarovo.CashServer.Services
 		/// </summary>
 		private static IEnumerable<Pair<DateInterval, IProduct>> GetIntervalsWithRateFor(ITimePayServiceOrderItem item, DateInterval interval)
 		{
-			return EnumUtils.GetValues<DayOfWeek>().Repeat()
+			return Enum.GetValues(typeof(DayOfWeek)).Cast<DayOfWeek>().Repeat()
 				.SkipWhile(dayOfWeek => dayOfWeek != interval.Begin.DayOfWeek)
 				.SelectMany((_, i) => GetIntervalsWithRateFor(item, interval.Begin.Date.AddDays(i)))
 				.Select(intervalWithRate => Tuples.Pair<DateInterval?, IProduct>(intervalWithRate.First.Intersection(interval), intervalWithRate.Second))

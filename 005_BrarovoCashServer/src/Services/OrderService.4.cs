@@ -171,7 +171,7 @@ namespace Brarovo.CashServer.Services
             // Without a default cash register the order is split across registers, and each part
             // is then handled with its own register and lock token.
             var orderInfos = GetOrdersList(
-                orderBuilder, cashier, defaultCashRegister, needSplit: defaultCashRegister == null, token: token);
+                orderBuilder, cashier, defaultCashRegister, canSplit: defaultCashRegister == null, token: token);
 
             // Disposing the composite releases every part's resources, including when billing or
             // printing throws midway.
@@ -264,7 +264,7 @@ namespace Brarovo.CashServer.Services
 
             Log.Debug(string.Format("Closing order fast. Order {0} in status {1}.", orderBuilder.ToLogString(), orderBuilder.Status));
             var orderInfos = GetOrdersList(
-                orderBuilder, cashier, defaultCashRegister, needSplit: defaultCashRegister == null, token: token);
+                orderBuilder, cashier, defaultCashRegister, canSplit: defaultCashRegister == null, token: token);
 
             using (new CompositeDisposable(orderInfos))
             {
@@ -309,6 +309,24 @@ namespace Brarovo.CashServer.Services
             }
         }
 
+        /// <summary>
+        /// The sum the order's payments leave unpaid goes on the employee expense credit type, in
+        /// the name of the user of the active session; the user who authorized it closes the order.
+        /// </summary>
+        public void CloseAtWaiterExpense(IBaseOrderBuilder orderBuilder, ICafeSession session, IAuthData authData, ILockedObjectsToken token,
+            Action<string> changeProgressBarMessage, IPermissionChecker permissionChecker, IBackgroundRunner backgroundRunner,
+            CallerDeterminator determinator, bool suggestRepeatOnError)
+        {
+            var sumLeft = GetResultSum(orderBuilder) - orderBuilder.GetPrepaySum()
+                          - orderBuilder.GetPaymentItems().Where(pi => pi.Status.NotIn(PaymentItemStatus.Removed, PaymentItemStatus.Problem)).Sum(pi => pi.Sum);
+            if (sumLeft > 0)
+                orderBuilder.Payments.Add(CreateCreditPaymentItem(sumLeft, GetEmployeeExpensePaymentType(orderBuilder)));
+
+            if (FastOrderClose(orderBuilder, authData.User, permissionChecker, backgroundRunner, null, token, null, session.CashRegister,
+                    determinator, suggestRepeatOnError, changeProgressBarMessage))
+                Services.FrontEvents.FireOrderClosedAtWaiterExpense(orderBuilder.ToBaseOrder(), session);
+        }
+
         #endregion
 
         #region Private methods
@@ -324,7 +342,7 @@ namespace Brarovo.CashServer.Services
             var employeeExpense = ServiceFactory.Instance
                 .ServerEntities
                 .GetAllNotDeleted<ICreditPaymentType>()
-                .FirstOrDefault(cpt => (cpt.UserType & CreditPaymentUserType.Employee) == CreditPaymentUserType.Employee);
+                .FirstOrDefault(cpt => (cpt.UserType & UserType.EMPLOYEE) == UserType.EMPLOYEE);
             if (employeeExpense == null)
             {
                 throw new BrarovoException(String.Format(CashServerLocalResources.CreditPaymentTypeNotExistsError, order.Number));
@@ -337,7 +355,7 @@ namespace Brarovo.CashServer.Services
         /// </summary>
         private IPaymentItem CreateCreditPaymentItem(Decimal sumLeft, IPaymentType creditPaymentType)
         {
-            var paymentItem = this.CreatePaymentItem(creditPaymentType);
+            var paymentItem = this.CreatePaymentItem(creditPaymentType, null);
             // The credit goes to the user of the current active session, not to the cashier passed
             // through other calls.
             paymentItem.CreditCounteragentId = Services.CurrentUser.ActiveSession.User.Id;
@@ -395,6 +413,7 @@ namespace Brarovo.CashServer.Services
                     token,
                     determinator,
                     suggestRepeatOnError,
+                    null,
                     isPaymentTypeFastReplacement: isPaymentTypeFastReplacement);
             }
             return true;

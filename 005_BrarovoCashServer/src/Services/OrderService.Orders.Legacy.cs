@@ -172,7 +172,7 @@ namespace Brarovo.CashServer.Services
 			// SingleOrDefault throws if more than one started, non-deleted time-pay item is in a
 			// state other than New or Delivered.
 			return order.Items.WhereNotDeleted().OfType<ITimePayServiceOrderItemBuilder>().SingleOrDefault(
-				p => p.IsStarted() && p.CalculateItemState(order.Status).NotIn(OrderProductState.Added, OrderProductState.Delivered));
+				p => p.IsStarted() && p.CalculateItemState(order.Status).NotIn(OrderProductState.Added, OrderProductState.Served));
 		}
 
 		/// <summary>

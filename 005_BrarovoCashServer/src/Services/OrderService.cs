@@ -64,7 +64,7 @@ namespace Brarovo.CashServer.Services
 
 		// Unlike the discount-aware variant, this one tests the requested tax type directly, even
 		// when the local tax percent is zero.
-		if (item.IsTaxIncluded(order, includedTaxType: withAllTaxes ? OrderTaxTypeIncluded.Any : OrderTaxTypeIncluded.Vat))
+		if (item.IsTaxIncluded(order, checkTaxes: withAllTaxes ? OrderTaxTypeIncluded.Any : OrderTaxTypeIncluded.Vat))
 			return 0m;
 
 		var orderEntryVatForOrder = orderTaxes[item].VatPercent;
