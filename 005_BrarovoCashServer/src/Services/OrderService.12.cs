@@ -105,7 +105,7 @@ namespace Brarovo.CashServer.Services
                               Tables = tables,
                               OrderType = orderType,
                               OwnerTerminalId = Services.LocalDevices.LocalTerminal.Id,
-                              Discounts = CashServerEntities.Discounts.DiscountsContainer.CreateInstance(),
+                              Discounts = Brarovo.CashServer.Data.Entities.CashServerEntities.Discounts.DiscountsContainer.CreateInstance(),
                               ParentOrderId = parentOrderId
                           };
             return builder;
@@ -126,7 +126,7 @@ namespace Brarovo.CashServer.Services
                               RestaurantSection = tables.First.GetSection(),
                               Tables = tables,
                               OrderType = orderType,
-                              Discounts = CashServerEntities.Discounts.DiscountsContainer.CreateInstance(),
+                              Discounts = Brarovo.CashServer.Data.Entities.CashServerEntities.Discounts.DiscountsContainer.CreateInstance(),
                               PositionInWaiterOrders = positionInWaiterOrders,
                               LastChangeTimeByWaiter = DateTime.Now,
                               ParentOrderId = parentOrderId
@@ -278,13 +278,13 @@ namespace Brarovo.CashServer.Services
                 ServiceBase.Services.ServerEntities.GetAllNotDeleted<IOrderType>()
                     .Where(
                         orderType =>
-                            orderType.OrderServiceType == OrderServiceTypes.DineIn)
+                            orderType.OrderServiceType == OrderServiceTypes.Common)
                     .FirstOrDefault(orderType => orderType.DefaultForServiceType);
         }
 
         public IOrderType GetDefaultDeliveryOrderType(bool isSelfService)
         {
-            var neededServiceType = isSelfService ? OrderServiceTypes.SelfService : OrderServiceTypes.Delivery;
+            var neededServiceType = isSelfService ? OrderServiceTypes.DeliveryPickup : OrderServiceTypes.DeliveryByCourier;
             var result = ServiceBase.Services.ServerEntities
                     .GetAllNotDeleted<IOrderType>()
                     .Where(orderType => orderType.OrderServiceType == neededServiceType)
@@ -305,7 +305,7 @@ namespace Brarovo.CashServer.Services
             var defaultTable = TryGetDefaultTable();
             if (defaultTable == null)
             {
-                throw new BrarovoException(Resources.CommonLocalResources.DefaultTableNotDefined);
+                throw new BrarovoException(IxteMex.Localization.Resources.CommonLocalResources.DefaultTableNotDefined);
             }
             return defaultTable;
         }

@@ -121,7 +121,7 @@ namespace Brarovo.CashServer.Services
 
 			if (Services.ApiExtensions.Notifications.HasBeforeDoChequeHandlers)
 			{
-				Log.Debug($"{nameof(AddPrepays)} call {nameof(INotificationsService.OnBeforeDoCheque)} " +
+				Log.Debug($"{nameof(AddPrepays)} call {nameof(Api.INotificationsProvider.OnBeforeDoCheque)} " +
 						  $"for order #{orderBuilder.Number} ({orderBuilder.Id}).");
 
 				var messages = Services.ApiExtensions.Notifications.OnBeforeDoCheque(orderBuilder.Id, items, token, changeProgressBarMessage);
@@ -264,19 +264,19 @@ namespace Brarovo.CashServer.Services
 			// flagged closed but absent from the not-closed list counts as closed.
 			var prepayStatus =
 				cafeSession == null || cafeSession.IsClosed
-				? PrepayStatus.CafeSessionNotFound
+				? PrepayStatus.PrepaidInClosedCafeSession
 				: cafeSessionService.GetNotClosedSessions().Contains(cafeSession)
-				  ? PrepayStatus.CafeSessionOpen
-				  : PrepayStatus.CafeSessionClosed;
+				  ? PrepayStatus.PrepaidInActiveCafeSessionOnLocalTerminal
+				  : PrepayStatus.PrepaidInActiveCafeSessionOnAnotherTerminal;
 
 			var localDevices = _serviceProvider.GetService<ILocalDevicesService>();
 			switch (prepayStatus)
 			{
-				case PrepayStatus.CafeSessionOpen:
+				case PrepayStatus.PrepaidInActiveCafeSessionOnLocalTerminal:
 					return (prepayStatus, cafeSession);
 
-				case PrepayStatus.CafeSessionClosed:
-				case PrepayStatus.CafeSessionNotFound:
+				case PrepayStatus.PrepaidInActiveCafeSessionOnAnotherTerminal:
+				case PrepayStatus.PrepaidInClosedCafeSession:
 
 					// Search order: the prepay's own register if it is local, then the default
 					// register, then the other local registers. Each register appears once, so the
