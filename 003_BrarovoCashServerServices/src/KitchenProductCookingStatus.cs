@@ -20,6 +20,21 @@ namespace Brarovo.CashServer.Services
         /// <summary>
         /// Cancelled has the highest value, so it cannot be treated as a step after Served.
         /// </summary>
-        Cancelled  = 8
+        Cancelled  = 8,
+        // Members the V10 plug-in API maps (015 V10); numbered after the existing ones.
+        FREE,
+        PRINTED,
+        COOKING,
+        PACKED,
+        BATCHED,
+        BATCH,
+        COOKED,
+        Registered,
+        InProcessing,
+        Cooking,
+        Ready,
+        Paused,
+        NotAvailable,
+        Completed
     }
 }

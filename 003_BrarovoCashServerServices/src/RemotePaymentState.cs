@@ -241,6 +241,13 @@ namespace Brarovo.CashServer.Services
         /// Искомый заказ на доставку находится в статусе "Отменен".
         /// </summary>
         DeliveryOrderStatusIsCanceled,
-        NotConfigured
+        NotConfigured,
+        // States the V10 plug-in API's storno reports (015 V10) that no member above means; numbered after the existing ones.
+        DeliveryIsClosed,
+        SubsidiaryOrderOnDistributedHall,
+        SubsidiaryDeliveryOnDistributedHall,
+        PaymentTypeNotFound,
+        UnsupportedPaymentProcessor,
+        NextOrderNumberNotReceived
     }
 }

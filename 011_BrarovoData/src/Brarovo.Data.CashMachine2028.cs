@@ -239,5 +239,21 @@ namespace Brarovo.Data
 		{
 			get { return chequeVatTotalizers; }
 		}
+
+		private bool haveDailyVatTotalizers;
+		public bool HaveDailyVatTotalizers
+		{
+			get { return haveDailyVatTotalizers; }
+			set { haveDailyVatTotalizers = value; }
+		}
+
+		/// <summary>
+		/// The day's VAT totalizers; read only when HaveDailyVatTotalizers is true.
+		/// </summary>
+		private readonly List<CashRegisterVatData> dailyVatTotalizers = new List<CashRegisterVatData>();
+		public List<CashRegisterVatData> DailyVatTotalizers
+		{
+			get { return dailyVatTotalizers; }
+		}
 	}
 }

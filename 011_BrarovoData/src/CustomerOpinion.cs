@@ -29,6 +29,17 @@ namespace Brarovo.Data
             this.comment = comment;
         }
         /// <summary>
+        /// A new opinion on a delivery with its marks (survey item id to mark), as the plug-in API
+        /// versions give it; the marks are copied in.
+        /// </summary>
+        public CustomerOpinion(Guid deliveryId, string comment, IDictionary<Guid, int> marks)
+            : this(Guid.NewGuid(), deliveryId, comment)
+        {
+            foreach (var mark in marks)
+                this.marks.Add(mark.Key, mark.Value);
+        }
+
+        /// <summary>
         /// This overload leaves deliveryId and comment null.
         /// </summary>
         public CustomerOpinion(Guid id)

@@ -28,7 +28,9 @@ namespace Brarovo.CashServer.Services.Core
     {
         Disconnected,
         Connected,
-        Error
+        Error,
+        // Members the V10 plug-in API maps (015 V10); numbered after the existing ones (bits and numbers a choice).
+        LocalModeOn
     }
 
     /// <summary>
@@ -46,7 +48,12 @@ namespace Brarovo.CashServer.Services.Core
         /// <summary>The kitchen works from printed tickets.</summary>
         KitchenPrinter = 0x10,
         /// <summary>A delivery point.</summary>
-        Delivery = 0x20
+        Delivery = 0x20,
+        // Members the V10 plug-in API maps (015 V10); numbered after the existing ones (bits and numbers a choice).
+        MainServer = 0x400,
+        TerminalsGroupServer = 0x800,
+        POSTerminal = 0x1000,
+        FrontPOS = 0x2000
     }
 
     public enum CashServerSetupStatus

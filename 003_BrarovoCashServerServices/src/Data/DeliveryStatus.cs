@@ -11,6 +11,12 @@ namespace Brarovo.CashServer.Services.Data
 		OnWay,
 		Delivered,
 		Closed,
-		Cancelled
+		Cancelled,
+		// Members the V10 plug-in API maps (015 V10); numbered after the existing ones.
+		ASSIGNED,
+		IncorrectAddress,
+		VIRTUAL,
+		ACCOUNTING,
+		COURIER_DELIVERED
 	}
 }

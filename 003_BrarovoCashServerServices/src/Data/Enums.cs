@@ -48,7 +48,9 @@ namespace Brarovo.CashServer.Services.Data
 		SplitByDish,
 		ByGuests,
 		Invoice,
-		Voucher
+		Voucher,
+		// Members the V10 plug-in API maps (015 V10); numbered after the existing ones.
+		CuisineType
 	}
 
 	#endregion
@@ -125,7 +127,10 @@ namespace Brarovo.CashServer.Services.Data
 		DeliveryPickup = 4,
 
 		/// <summary>No type: as a filter, every order passes.</summary>
-		Undefined = 0
+		Undefined = 0,
+		// Members the V10 plug-in API maps (015 V10); numbered after the existing ones.
+		DeliveryOrder = 8,
+		PreOrder = 16
 	}
 
 	#endregion
@@ -168,7 +173,11 @@ namespace Brarovo.CashServer.Services.Data
 		/// <summary>
 		/// A payment of the order failed in a state that needs a person to resolve it.
 		/// </summary>
-		Problem
+		Problem,
+		// Members the V10 plug-in API maps (015 V10); numbered after the existing ones.
+		None,
+		Processed,
+		Prebill
 	}
 
 	#endregion
@@ -216,7 +225,9 @@ namespace Brarovo.CashServer.Services.Data
 		/// <summary>
 		/// An item of a closed order.
 		/// </summary>
-		Archived = 9
+		Archived = 9,
+		// Members the V10 plug-in API maps (015 V10); numbered after the existing ones.
+		JUST_ADDED
 	}
 
 	#endregion
@@ -340,7 +351,9 @@ namespace Brarovo.CashServer.Services.Data
 		/// <summary>
 		/// Любой из открытых статусов - занятый, новый, но не закрытый
 		/// </summary>
-		OpenedStatuses = New | Eating
+		OpenedStatuses = New | Eating,
+		// Members the V10 plug-in API maps (015 V10); numbered after the existing ones.
+		Pay = 0x0008
 	}
 
 	/// <summary>
@@ -551,7 +564,16 @@ namespace Brarovo.CashServer.Services.Data
 		NotRequired = FillOnPrecheque + FillOnServicePrint,
 		FillOnOrderCreate = 0,
 		FillOnServicePrint,
-		FillOnPrecheque
+		FillOnPrecheque,
+		// Members the V10 plug-in API maps (015 V10); numbered after the existing ones.
+		NoRequirementAndAssignedAutomatically = 10,
+		FillTableNumber,
+		Deliveries,
+		Hall,
+		Outside,
+		TakeOut,
+		Bill,
+		Products
 	}
 	#endregion OrderTypeFillRequirements
 }

@@ -22,5 +22,10 @@ namespace Brarovo.CashServer.Services.Egais {
 		///Deleted
 		/// </summary>
 		Deleted,
+		// Members the V10 plug-in API maps (015 V10); numbered after the existing ones.
+		ReceivedAlreadyRegistered,
+		Received,
+		Consumed,
+		SendingToCheque
 	}
 }

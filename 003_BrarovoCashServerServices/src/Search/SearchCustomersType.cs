@@ -7,6 +7,8 @@ namespace Brarovo.CashServer.Services.Search
     {
         All,
         Customers,
-        Counteragents
+        Counteragents,
+        // Members the V10 plug-in API maps (015 V10); numbered after the existing ones.
+        WithoutEvents
     }
 }

@@ -305,23 +305,23 @@ namespace IxteMex.Api.Common
 
 		private static Unit RegisterV10Preview1ServiceFactories()
 		{
-			var notificationsProvider = new Front.Api.V10Preview1.NotificationsProvider();
+			var notificationsProvider = new V10Preview1.NotificationsProvider();
 			RegisterNotificationsProvider(notificationsProvider);
 
 			// Registered with apiPluginsOnly false, so the notification service is also given to
 			// inner add-ons. It captures this version's provider, the same instance added to
 			// notificationsProviders.
-			RegisterServiceFactory<Front.Api.V10Preview1.NotificationService, INotificationService>((ApiServiceFactoryParams p) => new Front.Api.V10Preview1.NotificationService(p.Plugin, notificationsProvider), false, false);
+			RegisterServiceFactory<V10Preview1.NotificationService, INotificationService>((ApiServiceFactoryParams p) => new V10Preview1.NotificationService(p.Plugin, notificationsProvider), false, false);
 
 			RegisterServiceFactory((p, serviceProvider) => {}, false, false);
 
-			RegisterServiceFactory<Front.Api.V10Preview1.PluginIntegrationService, IPluginIntegrationService>((ApiServiceFactoryParams p) => new Front.Api.V10Preview1.PluginIntegrationService(p.ConfigsPath, p.StoragePath), true, false);
+			RegisterServiceFactory<V10Preview1.PluginIntegrationService, IPluginIntegrationService>((ApiServiceFactoryParams p) => new V10Preview1.PluginIntegrationService(p.ConfigsPath, p.StoragePath), true, false);
 
-			RegisterServiceFactory<Front.Api.V10Preview1.LicensingService, ILicensingService>((ApiServiceFactoryParams p) => new Front.Api.V10Preview1.LicensingService(p.Plugin), true, false);
+			RegisterServiceFactory<V10Preview1.LicensingService, ILicensingService>((ApiServiceFactoryParams p) => new V10Preview1.LicensingService(p.Plugin), true, false);
 
 			// This is the only internal registration in this version: management is reachable only
 			// by special API add-ons.
-			RegisterServiceFactory<Front.Api.V10Preview1.Management.ManagementService, Management.IManagementService>((ApiServiceFactoryParams p) => new Front.Api.V10Preview1.Management.ManagementService(p.Plugin), true, true);
+			RegisterServiceFactory<V10Preview1.Management.ManagementService, Management.IManagementService>((ApiServiceFactoryParams p) => new V10Preview1.Management.ManagementService(p.Plugin), true, true);
 
 			// Every version's registration assigns this same delegate, so the result does not
 			// depend on which one runs last.
@@ -336,18 +336,18 @@ namespace IxteMex.Api.Common
 
 		private static Unit RegisterV10Preview2ServiceFactories()
 		{
-			var notificationsProvider = new Front.Api.V10Preview2.NotificationsProvider();
+			var notificationsProvider = new V10Preview2.NotificationsProvider();
 			RegisterNotificationsProvider(notificationsProvider);
 
-			RegisterServiceFactory<Front.Api.V10Preview2.NotificationService, INotificationService>((ApiServiceFactoryParams p) => new Front.Api.V10Preview2.NotificationService(p.Plugin, notificationsProvider), false, false);
+			RegisterServiceFactory<V10Preview2.NotificationService, INotificationService>((ApiServiceFactoryParams p) => new V10Preview2.NotificationService(p.Plugin, notificationsProvider), false, false);
 
 			RegisterServiceFactory((p, serviceProvider) => {}, false, false);
 
-			RegisterServiceFactory<Front.Api.V10Preview2.PluginIntegrationService, IPluginIntegrationService>((ApiServiceFactoryParams p) => new Front.Api.V10Preview2.PluginIntegrationService(p.ConfigsPath, p.StoragePath), true, false);
+			RegisterServiceFactory<V10Preview2.PluginIntegrationService, IPluginIntegrationService>((ApiServiceFactoryParams p) => new V10Preview2.PluginIntegrationService(p.ConfigsPath, p.StoragePath), true, false);
 
-			RegisterServiceFactory<Front.Api.V10Preview2.LicensingService, ILicensingService>((ApiServiceFactoryParams p) => new Front.Api.V10Preview2.LicensingService(p.Plugin), true, false);
+			RegisterServiceFactory<V10Preview2.LicensingService, ILicensingService>((ApiServiceFactoryParams p) => new V10Preview2.LicensingService(p.Plugin), true, false);
 
-			RegisterServiceFactory<Front.Api.V10Preview2.Management.ManagementService, Management.IManagementService>((ApiServiceFactoryParams p) => new Front.Api.V10Preview2.Management.ManagementService(p.Plugin), true, true);
+			RegisterServiceFactory<V10Preview2.Management.ManagementService, Management.IManagementService>((ApiServiceFactoryParams p) => new V10Preview2.Management.ManagementService(p.Plugin), true, true);
 
 			DisconnectableMarshalByRefObject.Disconnect = RemotingServices.Disconnect;
 
@@ -385,18 +385,18 @@ namespace IxteMex.Api.Common
 
 		private static Unit RegisterV7ServiceFactories()
 		{
-			var notificationsProvider = new Front.Api.V7.NotificationsProvider();
+			var notificationsProvider = new V7.NotificationsProvider();
 			RegisterNotificationsProvider(notificationsProvider);
 
-			RegisterServiceFactory<Front.Api.V7.NotificationService, INotificationService>((ApiServiceFactoryParams p) => new Front.Api.V7.NotificationService(p.Plugin, notificationsProvider), false, false);
+			RegisterServiceFactory<V7.NotificationService, INotificationService>((ApiServiceFactoryParams p) => new V7.NotificationService(p.Plugin, notificationsProvider), false, false);
 
 			RegisterServiceFactory((p, serviceProvider) => {}, false, false);
 
-			RegisterServiceFactory<Front.Api.V7.PluginIntegrationService, IPluginIntegrationService>((ApiServiceFactoryParams p) => new Front.Api.V7.PluginIntegrationService(p.ConfigsPath, p.StoragePath), true, false);
+			RegisterServiceFactory<V7.PluginIntegrationService, IPluginIntegrationService>((ApiServiceFactoryParams p) => new V7.PluginIntegrationService(p.ConfigsPath, p.StoragePath), true, false);
 
-			RegisterServiceFactory<Front.Api.V7.LicensingService, ILicensingService>((ApiServiceFactoryParams p) => new Front.Api.V7.LicensingService(p.Plugin), true, false);
+			RegisterServiceFactory<V7.LicensingService, ILicensingService>((ApiServiceFactoryParams p) => new V7.LicensingService(p.Plugin), true, false);
 
-			RegisterServiceFactory<Front.Api.V7.Management.ManagementService, Management.IManagementService>((ApiServiceFactoryParams p) => new Front.Api.V7.Management.ManagementService(p.Plugin), true, true);
+			RegisterServiceFactory<V7.Management.ManagementService, Management.IManagementService>((ApiServiceFactoryParams p) => new V7.Management.ManagementService(p.Plugin), true, true);
 
 			DisconnectableMarshalByRefObject.Disconnect = RemotingServices.Disconnect;
 
@@ -409,18 +409,18 @@ namespace IxteMex.Api.Common
 
 		private static Unit RegisterV8ServiceFactories()
 		{
-			var notificationsProvider = new Front.Api.V8.NotificationsProvider();
+			var notificationsProvider = new V8.NotificationsProvider();
 			RegisterNotificationsProvider(notificationsProvider);
 
-			RegisterServiceFactory<Front.Api.V8.NotificationService, INotificationService>((ApiServiceFactoryParams p) => new Front.Api.V8.NotificationService(p.Plugin, notificationsProvider), false, false);
+			RegisterServiceFactory<V8.NotificationService, INotificationService>((ApiServiceFactoryParams p) => new V8.NotificationService(p.Plugin, notificationsProvider), false, false);
 
 			RegisterServiceFactory((p, serviceProvider) => {}, false, false);
 
-			RegisterServiceFactory<Front.Api.V8.PluginIntegrationService, IPluginIntegrationService>((ApiServiceFactoryParams p) => new Front.Api.V8.PluginIntegrationService(p.ConfigsPath, p.StoragePath), true, false);
+			RegisterServiceFactory<V8.PluginIntegrationService, IPluginIntegrationService>((ApiServiceFactoryParams p) => new V8.PluginIntegrationService(p.ConfigsPath, p.StoragePath), true, false);
 
-			RegisterServiceFactory<Front.Api.V8.LicensingService, ILicensingService>((ApiServiceFactoryParams p) => new Front.Api.V8.LicensingService(p.Plugin), true, false);
+			RegisterServiceFactory<V8.LicensingService, ILicensingService>((ApiServiceFactoryParams p) => new V8.LicensingService(p.Plugin), true, false);
 
-			RegisterServiceFactory<Front.Api.V8.Management.ManagementService, Management.IManagementService>((ApiServiceFactoryParams p) => new Front.Api.V8.Management.ManagementService(p.Plugin), true, true);
+			RegisterServiceFactory<V8.Management.ManagementService, Management.IManagementService>((ApiServiceFactoryParams p) => new V8.Management.ManagementService(p.Plugin), true, true);
 
 			DisconnectableMarshalByRefObject.Disconnect = RemotingServices.Disconnect;
 
@@ -433,18 +433,18 @@ namespace IxteMex.Api.Common
 
 		private static Unit RegisterV9ServiceFactories()
 		{
-			var notificationsProvider = new Front.Api.V9.NotificationsProvider();
+			var notificationsProvider = new V9.NotificationsProvider();
 			RegisterNotificationsProvider(notificationsProvider);
 
-			RegisterServiceFactory<Front.Api.V9.NotificationService, INotificationService>((ApiServiceFactoryParams p) => new Front.Api.V9.NotificationService(p.Plugin, notificationsProvider), false, false);
+			RegisterServiceFactory<V9.NotificationService, INotificationService>((ApiServiceFactoryParams p) => new V9.NotificationService(p.Plugin, notificationsProvider), false, false);
 
 			RegisterServiceFactory((p, serviceProvider) => {}, false, false);
 
-			RegisterServiceFactory<Front.Api.V9.PluginIntegrationService, IPluginIntegrationService>((ApiServiceFactoryParams p) => new Front.Api.V9.PluginIntegrationService(p.ConfigsPath, p.StoragePath), true, false);
+			RegisterServiceFactory<V9.PluginIntegrationService, IPluginIntegrationService>((ApiServiceFactoryParams p) => new V9.PluginIntegrationService(p.ConfigsPath, p.StoragePath), true, false);
 
-			RegisterServiceFactory<Front.Api.V9.LicensingService, ILicensingService>((ApiServiceFactoryParams p) => new Front.Api.V9.LicensingService(p.Plugin), true, false);
+			RegisterServiceFactory<V9.LicensingService, ILicensingService>((ApiServiceFactoryParams p) => new V9.LicensingService(p.Plugin), true, false);
 
-			RegisterServiceFactory<Front.Api.V9.Management.ManagementService, Management.IManagementService>((ApiServiceFactoryParams p) => new Front.Api.V9.Management.ManagementService(p.Plugin), true, true);
+			RegisterServiceFactory<V9.Management.ManagementService, Management.IManagementService>((ApiServiceFactoryParams p) => new V9.Management.ManagementService(p.Plugin), true, true);
 
 			DisconnectableMarshalByRefObject.Disconnect = RemotingServices.Disconnect;
 

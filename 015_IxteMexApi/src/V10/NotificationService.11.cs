@@ -198,7 +198,7 @@ namespace IxteMex.Api.V10
             // PreviousRide would equal CurrentRide.
             return deliveryOrders
                 .Select(deliveryOrder => (
-                    deliveryOrder.Id,
+                    OrderId: deliveryOrder.Id,
                     deliveryOrder.Delivery.CurrentRide,
                     deliveryOrderIdToRideMapping.GetOrDefault(deliveryOrder.Id),
                     deliveryOrder.LocalRevision))

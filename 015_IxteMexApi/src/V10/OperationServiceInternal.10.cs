@@ -332,7 +332,7 @@ namespace IxteMex.Api.V10
 		{
 			// An order can't be removed permanently if any of its items was printed and has a
 			// write-off deletion method other than None.
-			var hasOrderWriteoffPrintItems = order.Items.Any(i => i.PrintTime.HasValue && i.DeletionMethod != null && i.DeletionMethod.DeletionMethodType != WriteoffMethod.None);
+			var hasOrderWriteoffPrintItems = order.Items.Any(i => i.PrintTime.HasValue && i.DeletionMethod != null && i.DeletionMethod.DeletionMethodType != DeletionMethodType.NonWriteoff);
 			if (hasOrderWriteoffPrintItems)
 				throw new ConstraintViolationException("Cannot remove order with writeoff printed items.");
 		}

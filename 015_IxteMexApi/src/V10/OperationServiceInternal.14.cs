@@ -371,17 +371,12 @@ namespace IxteMex.Api.V10
                 (order, lockObjectsToken, changeMessage) =>
                 {
                     using (var viewManager = new PluginViewManager(changeMessage))
-                    using (var operationService = new RoutingOperationService(
-                               new NotImplementedOperationService(),
-                               Context,
-                               lockObjectsToken,
-                               plugin,
-                               viewManager))
+                    using (var operationService = new OperationService(new OperationServiceInternal(plugin, extensionPoint, lockObjectsToken)))
                     {
                         try
                         {
                             Log.Debug($"Begin calling “{plugin.Name}” plugin's callback for TryEditCurrentOrder operation");
-                            callback((Authorize(order.GetViewObject()), operationService, viewManager));
+                            callback((new Data.Projector().CreateFrom(order), operationService, viewManager));
                             Log.Debug($"End calling “{plugin.Name}” plugin's callback for TryEditCurrentOrder operation");
                             return viewManager.ScreenToNavigateAfterOperation;
                         }
@@ -445,19 +440,19 @@ namespace IxteMex.Api.V10
                     var castedContext = (CashServicesEntities.Api.PaymentScreenUpdatedContext)context;
 
                     using (var viewManager = new PluginViewManager(changeMessage))
-                    using (var operationService = new RoutingOperationService(
-                               new NotImplementedOperationService(),
-                               Context,
-                               token,
-                               plugin,
-                               viewManager))
+                    using (var operationService = new OperationService(new OperationServiceInternal(plugin, extensionPoint, token)))
                     {
                         try
                         {
                             Log.Debug($"Begin calling “{plugin.Name}” plugin's callback for TryEditCurrentPaymentScreen operation");
+                            var projector = new Data.Projector();
                             var result = callback((
-                                Authorize(order.GetViewObject()),
-                                castedContext.GetViewObject(),
+                                projector.CreateFrom(order),
+                                new IxteMex.Api.OperationContexts.PaymentScreenUpdatedContext(order.Id,
+                                    castedContext.Payments.Select(item => projector.CreateFrom(item, order)).ToList(),
+                                    castedContext.PaymentSplitMode.ToApiPaymentSplitMode(),
+                                    castedContext.PaymentSplitGuestInfos.ToApiPaymentScreenGuestInfo(),
+                                    castedContext.PaymentSplitSelectedGuestId),
                                 operationService,
                                 viewManager));
                             Log.Debug($"End calling “{plugin.Name}” plugin's callback for TryEditCurrentPaymentScreen operation");

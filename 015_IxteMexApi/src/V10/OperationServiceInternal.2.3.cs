@@ -48,7 +48,7 @@ internal sealed partial class OperationServiceInternal : DisconnectableMarshalBy
 			{
 				try
 				{
-					Services.Orders.Bill(baseOrderBuilder, user, ServiceBackgroundRunner.Silent, lockHolder.LockedObjects, null, null, null, true);
+					Services.Orders.Bill(baseOrderBuilder, user, ServiceBackgroundRunner.Silent, lockHolder.LockedObjects, null, null, null, needPrintProducts: true);
 				}
 				catch (BillOperationException ex)
 				{
@@ -91,7 +91,7 @@ internal sealed partial class OperationServiceInternal : DisconnectableMarshalBy
 			}
 			try
 			{
-				Services.Orders.Bill(baseOrderBuilder, user, ServiceBackgroundRunner.Silent, lockHolder.LockedObjects, null, null, null, true);
+				Services.Orders.Bill(baseOrderBuilder, user, ServiceBackgroundRunner.Silent, lockHolder.LockedObjects, null, null, null, needPrintProducts: true);
 			}
 			catch (BillOperationException ex)
 			{

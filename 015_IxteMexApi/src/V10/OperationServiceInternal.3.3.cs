@@ -166,7 +166,7 @@ namespace IxteMex.Api.V10
 
                 if (!order.Status.IsClosedStatus())
                 {
-                    throw CreateStornoException(order, RemotePaymentState.NotClosedOrder);
+                    throw CreateStornoException(order, RemotePaymentState.OrderStatusIsNotClosed);
                 }
 
                 if (order is IDeliveryOrderEntity deliveryOrder && deliveryOrder.Delivery.Status == DeliveryStatus.Closed)
@@ -198,7 +198,7 @@ namespace IxteMex.Api.V10
                     if (saleEvents != null && saleEvents.Any())
                     {
                         Log.Warn($"Item already returned - id: '{item.Id}', itemSaleEventId: '{item.ItemSaleEventId}', dishName: '{item.Dish.Name}', countReturnEvents: '{saleEvents.Length}'");
-                        throw CreateStornoException(order, RemotePaymentState.ItemAlreadyReturned);
+                        throw CreateStornoException(order, RemotePaymentState.SomeOrderItemsAlreadyReturned);
                     }
                 }
                 IPaymentItem silentPaymentItem;
@@ -238,7 +238,7 @@ namespace IxteMex.Api.V10
                     // order.
                     if (!Services.CafeSessions.IsAllCafeSessionsOpen)
                     {
-                        throw CreateStornoException(order, RemotePaymentState.CloseCafeSession);
+                        throw CreateStornoException(order, RemotePaymentState.SomeOfCafeSessionsIsClosed);
                     }
 
                     var additionalChequeInfo = apiChequeAdditionalInfo.ConvertFromApi();
@@ -248,17 +248,17 @@ namespace IxteMex.Api.V10
                     {
                         if (!additionalChequeInfo.Phone.IsNullOrEmpty() && !cafeSession.CashRegister.IsSmsSendingSupported())
                         {
-                            throw CreateStornoException(order, RemotePaymentState.SendCustomerPhoneNotSupported);
+                            throw CreateStornoException(order, RemotePaymentState.ChequeSmsSendingNotSupported);
                         }
 
                         if (!additionalChequeInfo.Email.IsNullOrEmpty() && !cafeSession.CashRegister.IsEmailSendingSupported())
                         {
-                            throw CreateStornoException(order, RemotePaymentState.SendCustomerEmailNotSupported);
+                            throw CreateStornoException(order, RemotePaymentState.ChequeEmailSendingNotSupported);
                         }
 
                         if (!additionalChequeInfo.SettlementPlace.IsNullOrEmpty() && !cafeSession.CashRegister.IsSettlementPlaceSupported())
                         {
-                            throw CreateStornoException(order, RemotePaymentState.SendSettlementPlaceNotSupported);
+                            throw CreateStornoException(order, RemotePaymentState.ChequeSettlementPlaceNotSupported);
                         }
                     }
 
@@ -271,7 +271,7 @@ namespace IxteMex.Api.V10
                         var cashDrawerHolder = Services.CashDrawers.GetFirstCashDrawer(cafeSession.CashRegister, user);
                         if (cashDrawerHolder == null)
                         {
-                            throw CreateStornoException(order, RemotePaymentState.CashDrawerNotFound);
+                            throw CreateStornoException(order, RemotePaymentState.UserCashDrawerNotFound);
                         }
                         cashDrawer = cashDrawerHolder.CashDrawer;
                     }
@@ -296,7 +296,7 @@ namespace IxteMex.Api.V10
                         if (message != null)
                         {
                             Log.Warn(message);
-                            throw CreateStornoException(order, RemotePaymentState.CashDrawerLimited);
+                            throw CreateStornoException(order, RemotePaymentState.CashNotEnough);
                         }
                     }
 
@@ -337,16 +337,16 @@ namespace IxteMex.Api.V10
                             // Maps known failure types to a payment state, checked in this order;
                             // any other BrarovoException becomes an internal storno failure.
                             var operationException = e is PaymentProcessorActionCanceledException
-                                ? RemotePaymentState.FrontUserCancellation
+                                ? RemotePaymentState.PaymentsProcessingCanceled
                                 : (e is PaymentProcessorActionFailedException
-                                       ? RemotePaymentState.PaymentProcessorDeclinedOperation
+                                       ? RemotePaymentState.PaymentsProcessingFailed
                                        : (e is BeforeDoChequeOperationException
-                                              ? RemotePaymentState.ExternalActionDeclinedOperation
+                                              ? RemotePaymentState.BeforeDoChequeOperationFailed
                                               : (e is ChequeTaskProcessorException
-                                                     ? RemotePaymentState.ChequeTaskProcessorDeclinedOperation
+                                                     ? RemotePaymentState.ChequeTaskProcessorFailed
                                                      : (e is CashRegisterOperationException
-                                                            ? RemotePaymentState.DeclinedByCashRegister
-                                                            : RemotePaymentState.InternalStornoException))));
+                                                            ? RemotePaymentState.CashRegisterOperationFailed
+                                                            : RemotePaymentState.StornoOrderFailed))));
                             throw CreateStornoException(order, operationException, null, e);
                         }
                     }

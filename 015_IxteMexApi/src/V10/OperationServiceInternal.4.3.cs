@@ -45,6 +45,13 @@ namespace IxteMex.Api.V10 {
 		private static IDisposable RegisterDeviceFactory<T>(T deviceFactory, IxteMex.Api.Devices.IDeviceFactoryWrapper deviceFactoryWrapper) where T : IRemotableDeviceFactory {
 			return ServiceProviderFactory.DevicesIntegrations.RegisterDeviceFactory(deviceFactory.FactoryCode, deviceFactory.Description, deviceFactoryWrapper, ExceptionFactory);
 		}
+
+		/// <summary>
+		/// The exception a plug-in gets when the factory code it registers is taken already.
+		/// </summary>
+		private static Exception ExceptionFactory(string factoryCode) {
+			return new DeviceException(string.Format("Device factory {0} already registered", factoryCode));
+		}
 		
 		private IDisposable RegisterChequeTaskProcessor(IRemotableChequeTaskProcessor chequeTaskProcessor) {
 			if (chequeTaskProcessor == null)

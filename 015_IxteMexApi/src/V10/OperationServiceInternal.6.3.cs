@@ -300,7 +300,7 @@ namespace IxteMex.Api.V10 {
             {
                 switch (status)
                 {
-                    case PrepayStatus.WAS_MADE_IN_OTHER_CLOSED_CAFE_SESSION:
+                    case PrepayStatus.PrepaidInClosedCafeSession:
                         if (isEachTerminalIsHost)
                         {
                             throw new CafeSessionException("Prepay was made in closed cafe session. Unable to return prepay.");
@@ -316,7 +316,7 @@ namespace IxteMex.Api.V10 {
                             throw new CafeSessionException($"Prepay was made in closed cafe session. Unable to return fiscal prepay as unfiscal when {nameof(isReturnUnfiscalWhenCannotReturnFiscal)} is {false}.");
                         }
                         break;
-                    case PrepayStatus.WAS_MADE_IN_OTHER_OPEN_CAFE_SESSION:
+                    case PrepayStatus.PrepaidInActiveCafeSessionOnAnotherTerminal:
                         if (isEachTerminalIsHost)
                         {
                             throw new CafeSessionException("Prepay was made in active cafe session on another terminal. Unable to return prepay. " +
@@ -336,7 +336,7 @@ namespace IxteMex.Api.V10 {
                         }
                         break;
                     // A prepay from the current session is always returned fiscally.
-                    case PrepayStatus.WAS_MADE_IN_THIS_CAFE_SESSION:
+                    case PrepayStatus.PrepaidInActiveCafeSessionOnLocalTerminal:
                         isReturnPrepayFiscalByNewSettings = true;
                         break;
                     default:
@@ -392,7 +392,7 @@ namespace IxteMex.Api.V10 {
                     chequeAdditionalInfo.ConvertFromApi(),
                     addNonFiscalPrintForReturnPrepay: shouldAddNonFiscalPrint,
                     isPrepayReturnFiscal: isPrepayReturnFiscal,
-                    isReturnFiscalPrepayForClosedCafeSession: status == PrepayStatus.WAS_MADE_IN_OTHER_CLOSED_CAFE_SESSION,
+                    isReturnFiscalPrepayForClosedCafeSession: status == PrepayStatus.PrepaidInClosedCafeSession,
                     knownFixedPrices: fixedPrices,
                     pluginCaller: PluginCallerDeterminator.Instance);
 

@@ -63,12 +63,12 @@ namespace IxteMex.Api.V10
                 CheckLock(lockHolder);
                 // A donation can only be removed while the order is new or has had its bill
                 // requested or printed.
-                if (orderFront.Status.NotIn(OrderStatus.NEW, OrderStatus.BILL_REQUESTED, OrderStatus.BILL_PRINTED))
+                if (orderFront.Status.NotIn(OrderStatus.NEW, OrderStatus.BILL))
                 {
                     const string template = "Cannot delete donation from order with “{0}” status. Available order statuses: {1}.";
                     throw new ConstraintViolationException(template,
                         orderFront.Status.ToApiOrderStatus(),
-                        new[] { OrderStatus.NEW, OrderStatus.BILL_REQUESTED, OrderStatus.BILL_PRINTED }
+                        new[] { OrderStatus.NEW, OrderStatus.BILL }
                             .Join(", ", status => status.ToApiOrderStatus().ToString()));
                 }
 
@@ -139,10 +139,11 @@ namespace IxteMex.Api.V10
             if (apiCashRegister == null)
                 throw new ArgumentNullException("apiCashRegister");
 
-            var baseOrderEntity = Services.FrontEntities.TryGet<IBaseOrderEntity>(chequeTask.OrderId);
+            var baseOrderEntity = Services.FrontEntities.TryGet<IBaseOrderEntity>(chequeTask.OrderId.GetValueOrDefault());
             // Prices are computed only for orders that have close info. An unknown order id or an
             // unclosed order passes null prices.
             var orderPrices = baseOrderEntity?.CloseInfo != null ? Services.PriceList.CalculateOrGetFixedPriceInfos(baseOrderEntity) : null;
+            var orderTaxes = orderPrices != null ? Services.PriceList.CalculateOrGetFixedTaxInfos(baseOrderEntity, orderPrices, Services.Discounts.ApplyOrGetFixedDiscounts(baseOrderEntity, orderPrices).ToList()) : null;
             // If no extensions are given, an empty set of extensions is used.
             var chequeExtensions = apiChequeExtensions != null ? apiChequeExtensions.ConvertToBrarovo() : new Brarovo.CashServer.Services.Data.CashRegisterChequeExtensions();
             var cashRegister = Services.ServerEntities.Get<ICashRegister>(apiCashRegister.Id);
@@ -150,7 +151,7 @@ namespace IxteMex.Api.V10
             return new PrintDocument
             {
                 Markup = Services.CashCheques.GetReceiptMarkup(chequeTask.ConvertToBrarovo(apiCashRegister.Id), chequeExtensions, cashRegister.FullCheque,
-                    cashRegister, orderPrices)
+                    cashRegister, orderPrices, orderTaxes)
             };
         }
 
@@ -189,7 +190,7 @@ namespace IxteMex.Api.V10
                     throw new ArgumentOutOfRangeException("reportId", reportId, "Report with Id “" + reportId + "” was mark deleted.");
 
                 // Reports with no requirements are refused unless the connection is in local mode.
-                if ((report.Requirements == ReportRequirements.NONE) && Services.RmsConnection.ConnectionStatus != ConnectionStatus.LocalModeOn)
+                if ((report.Requirements == ReportRequirements.None) && Services.RmsConnection.ConnectionStatus != ConnectionStatus.LocalModeOn)
                     throw new ServerConnectionException("Server is not connected. Report “" + reportId + "” requires server connection.");
 
                 // This binds the report to the register before calculation. The register may be

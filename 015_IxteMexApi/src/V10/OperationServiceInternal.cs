@@ -252,7 +252,7 @@ namespace IxteMex.Api.V10
                     // The delivery query runs through the main thread dispatcher. Paid, prepaid or
                     // outdated deliveries block closing.
                     if (MainThreadDispatcher.Execute(() => ModelFactoryForApi.Instance.GetDeliveriesForCloseCafeSessionForApi(cafeSession.Id).Any(d =>
-                        d.Status.In(OrderDeliveryCloseInfoStatus.ExistsPaid, OrderDeliveryCloseInfoStatus.ExistsPrepaid, OrderDeliveryCloseInfoStatus.ExistsOutdated))))
+                        d.Status.In(OrderDeliveryCloseInfoStatus.Paid, OrderDeliveryCloseInfoStatus.Prepaid, OrderDeliveryCloseInfoStatus.Outdated))))
                     {
                         throw new CafeSessionException("Cannot close cafe session because there are paid or prepaid, or outdated deliveries.");
                     }

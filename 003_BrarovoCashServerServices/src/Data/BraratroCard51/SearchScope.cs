@@ -26,6 +26,12 @@ namespace Brarovo.CashServer.Services.Data.BraratroCard51
 		GuestCardNumber = 1 << 9,
 		Code = 1 << 10,
 		Login = 1 << 11,
-		Name = 1 << 12
+		Name = 1 << 12,
+		// Members the V10 plug-in API maps (015 V10); numbered after the existing ones (bits and numbers a choice).
+		Personnel = 1 << 18,
+		Discount = 1 << 19,
+		StoredValue = 1 << 20,
+		Weldelix = 1 << 21,
+		ExternalIntegration = 1 << 22
 	};
 }

@@ -16,6 +16,8 @@ namespace Brarovo.CashServer.Services.Data.Deliveries
 	{
 		Ok,
 		Cancel,
-		NotChosen
+		NotChosen,
+		// Members the V10 plug-in API maps (015 V10); numbered after the existing ones.
+		Closed
 	}
 }

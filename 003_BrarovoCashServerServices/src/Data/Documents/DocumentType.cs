@@ -17,6 +17,15 @@ namespace Brarovo.CashServer.Services.Data.Documents
 		IncomingReturnedInvoice,
 		Inventory,
 		/// <summary>A pre-cheque (bill) printed for an order; reprinted without the reprint-bill permission.</summary>
-		PreCheque
+		PreCheque,
+		// Members the V10 plug-in API maps (015 V10); numbered after the existing ones.
+		ORDER_ADDITION,
+		ORDER_WRITEOFF,
+		MANUAL_WRITEOFF,
+		MONEY_INTAKE,
+		CAFE_SETUP_PUTTING,
+		CAFE_SETUP_REMOVAL,
+		MONEY_OUTCOME,
+		INCOMING_INVOICE
 	}
 }

@@ -7,6 +7,10 @@ namespace Brarovo.CashServer.Services.Data.Kitchen
 	{
 		ShortClickWithPopup,
 		LongClickWithPopup,
-		ShortClickNoPopup
+		ShortClickNoPopup,
+		// Members the V10 plug-in API maps (015 V10); numbered after the existing ones.
+		Default,
+		Group,
+		Personal
 	}
 }

@@ -24,6 +24,13 @@ namespace Brarovo.CashServer.Services.Data.Kitchen
 		/// <summary>The stage after Cooking4 (the filter editor lists it before ReadyForServing).</summary>
 		Completed = 1 << 9,
 		/// <summary>A recall stage, always offered in the filter editor.</summary>
-		ReadyToCourse = 1 << 10
+		ReadyToCourse = 1 << 10,
+		// Members the V10 plug-in API maps (015 V10); numbered after the existing ones.
+		Registered = 1 << 11,
+		InProcessing = 1 << 12,
+		Cooking = 1 << 13,
+		Ready = 1 << 14,
+		Paused = 1 << 15,
+		NotAvailable = 1 << 16
 	}
 }

@@ -22,6 +22,23 @@ namespace Brarovo.CashServer.Services.Data.Kitchen
 		[EnumMember]
 		Processed,
 		[EnumMember]
-		Served
+		Served,
+		// Members the V10 plug-in API maps (015 V10); numbered after the existing ones.
+		[EnumMember]
+		Waiting,
+		[EnumMember]
+		WaitingForCook,
+		[EnumMember]
+		Available,
+		[EnumMember]
+		Received,
+		[EnumMember]
+		Cooking,
+		[EnumMember]
+		Ready,
+		[EnumMember]
+		Packed,
+		[EnumMember]
+		WaitingPickup
 	}
 }

@@ -21,6 +21,21 @@ namespace Brarovo.CashServer.Services.Data.Kitchen
 		[EnumMember]
 		Processed,
 		[EnumMember]
-		Served
+		Served,
+		// Members the V10 plug-in API maps (015 V10); numbered after the existing ones.
+		[EnumMember]
+		Waiting,
+		[EnumMember]
+		New,
+		[EnumMember]
+		ForProcessing,
+		[EnumMember]
+		Packing,
+		[EnumMember]
+		Packed,
+		[EnumMember]
+		DeliveryWait,
+		[EnumMember]
+		Delivered
 	}
 }

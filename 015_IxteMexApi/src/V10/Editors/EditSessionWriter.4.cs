@@ -417,13 +417,13 @@ namespace IxteMex.Api.V10.Editors
 				// With no write-off chosen, a removal type whose write-off type is MANUAL still
 				// needs a user with an open personal session.
 				case IxteMex.Api.Data.Orders.WriteoffOptions.Type.Default:
-					if (removalType.WriteoffType == WriteoffType.MANUAL)
+					if (removalType.WriteoffType == WriteoffType.Waiter)
 					{
 						if (user == null)
 						{
 							throw new ConstraintViolationException(
 								"Removal type “{0}” has only available write-off type “{1}”, which has no required user.",
-								removalType.Name, WriteoffType.MANUAL);
+								removalType.Name, WriteoffType.Waiter);
 						}
 
 						if (!ServiceFactory.Instance.Users.HasPersonalSession(user))
@@ -444,21 +444,21 @@ namespace IxteMex.Api.V10.Editors
 				case IxteMex.Api.Data.Orders.WriteoffOptions.Type.AsEmployee:
 					// The write-off type is tested as flags, so a removal type may allow several
 					// kinds at once.
-					if (!removalType.WriteoffType.HasFlag(WriteoffType.MODIFICATION))
+					if (!removalType.WriteoffType.HasFlag(WriteoffType.Cafe))
 					{
 						throw new ConstraintViolationException("Removal type “{0}” doesn't allow such write-off type “{1}”.",
 							removalType.Name, writeoffOptions.WriteoffType);
 					}
 					break;
 				case IxteMex.Api.Data.Orders.WriteoffOptions.Type.AsExternalPerson:
-					if (!removalType.WriteoffType.HasFlag(WriteoffType.BONUS))
+					if (!removalType.WriteoffType.HasFlag(WriteoffType.User))
 					{
 						throw new ConstraintViolationException("Removal type “{0}” doesn't allow such write-off type “{1}”.",
 							removalType.Name, writeoffOptions.WriteoffType);
 					}
 					break;
 				case IxteMex.Api.Data.Orders.WriteoffOptions.Type.SelectedEmployee:
-					if (!removalType.WriteoffType.HasFlag(WriteoffType.MANUAL))
+					if (!removalType.WriteoffType.HasFlag(WriteoffType.Waiter))
 					{
 						throw new ConstraintViolationException("Removal type “{0}” doesn't allow such write-off type “{1}”.",
 							removalType.Name, writeoffOptions.WriteoffType);

@@ -240,7 +240,7 @@ namespace IxteMex.Api.V10.Editors {
                     isMain: false,
                     title: address.Title,
                     subtitle: address.Subtitle,
-                    distance: address.Distance);
+                    distance: (int?)address.Distance);
 
             LogAddress(result);
 

@@ -66,7 +66,7 @@ namespace IxteMex.Api.V10.Extensions
 
 			switch (minState)
 			{
-				case OrderProductState.NEW: return DeliveryStatus.New;
+				case OrderProductState.Added: return DeliveryStatus.New;
 
 				case OrderProductState.PrintedNotCooking:
 				case OrderProductState.CookingStarted:

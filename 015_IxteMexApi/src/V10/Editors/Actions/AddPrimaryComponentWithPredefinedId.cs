@@ -159,7 +159,7 @@ namespace IxteMex.Api.V10.Editors.Actions
 			}
 			if (product.Type == ProductType.SERVICE && product.IsTimePayProduct)
 			{
-				throw new ConstraintViolationException("Product “{0}” ({1}) is time pay service and cannot be cooked and served. Use {2} method to add time pay services", product.Name, product.Id, nameof(IOrderEditor.AddOrderServiceItem));
+				throw new ConstraintViolationException("Product “{0}” ({1}) is time pay service and cannot be cooked and served. Use {2} method to add time pay services", product.Name, product.Id, nameof(AddOrderServiceItem));
 			}
 			if (product.Id == PredefinedGuids.PRODUCT_ROUNDING_DOWN_GUID.Id || product.Id == PredefinedGuids.PRODUCT_ROUNDING_PRICE_PER_UNIT_GUID.Id)
 			{

@@ -239,7 +239,7 @@ namespace IxteMex.Api.V10.Editors.Actions
 			{
 				throw new ConstraintViolationException(
 					"Product “{0}” ({1}) is time pay service and cannot be cooked and served. Use {2} method to add time pay services",
-					product.Name, product.Id, nameof(ActionFactory.AddOrderServiceItem));
+					product.Name, product.Id, nameof(AddOrderServiceItem));
 			}
 			// These rounding products are reserved for internal use and are rejected even when
 			// they otherwise qualify.
