@@ -481,7 +481,7 @@ namespace IxteMex.Api.V10
             return ServiceProviderFactory.Integrations.RegisterExternalCourierServicesProvider(
                 providerId,
                 () => getServicesCallback().ToList() as IReadOnlyList<(Guid, string, bool, byte[], string)>,
-                (deliveryPoint, courierServiceId, setCourierServiceError) => getOfferCallback((deliveryPoint, courierServiceId, null)).ConvertFromApi(),
+                (deliveryPoint, courierServiceId, setCourierServiceError) => getOfferCallback((deliveryPoint.ConvertToApi(), courierServiceId, null)).ConvertToCahServer(),
                 () => new PluginRegistrationException("The courier service provider '{0}' has already been registered.", providerId));
         }
 

@@ -174,7 +174,7 @@ namespace IxteMex.Api.V10 {
                 // Fixed prices are computed once and reused for the receipt sum, the discounts and
                 // AddPrepays, so all three see the same prices.
                 var fixedPrices = Services.PriceList.CalculateOrGetFixedPriceInfos(orderBuilder);
-                var receiptSum = Services.Orders.GetResultSum(order, null, fixedPrices);
+                var receiptSum = Services.Orders.GetResultSum(order, fixedPrices);
                 var paymentSum = order
                     .GetPaymentItems()
                     .Where(pi =>

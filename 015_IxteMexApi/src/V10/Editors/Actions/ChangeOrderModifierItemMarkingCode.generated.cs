@@ -1,4 +1,5 @@
 #pragma warning disable 1591
+using Brarovo.CashServer.Services.Extensions;
 
 namespace IxteMex.Api.V10.Editors.Actions
 {
@@ -79,7 +80,7 @@ EditSessionWriter.CheckProductCanSetMark(modifierItem.Dish);
 		{
 			// An empty or null code clears the mark by passing null; anything else is parsed as a
 			// barcode, and a parse failure escapes here after the checks have already passed.
-			modifierItem.SetMark(!string.IsNullOrEmpty(markingCode) ? new Brarovo.CashServer.Services.Data.CommodityMarkInfo(Brarovo.Framework.Common.Barcodes.BarcodeHelper.Parse(markingCode)) : null);
+			modifierItem.SetMark(!string.IsNullOrEmpty(markingCode) ? new Brarovo.CashServer.Services.Data.CommodityMarkInfo(Brarovo.Framework.Common.Barcodes.BarcodeHelper.Parse(markingCode), null, null) : null);
             // Skipped-scanning is reset on both set and clear.
             modifierItem.IsCommodityMarkScanningSkipped = false;
 		}
