@@ -21,8 +21,8 @@ namespace Brarovo.CashServer.Services
         /// Cancelled has the highest value, so it cannot be treated as a step after Served.
         /// </summary>
         Cancelled  = 8,
-        // Members the V10 plug-in API maps (015 V10); numbered after the existing ones.
-        FREE,
+        // Members the V10 plug-in API maps (015 V10); numbered after the existing ones (from 20, a choice).
+        FREE = 20,
         PRINTED,
         COOKING,
         PACKED,

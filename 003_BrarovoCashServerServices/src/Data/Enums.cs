@@ -129,8 +129,8 @@ namespace Brarovo.CashServer.Services.Data
 		/// <summary>No type: as a filter, every order passes.</summary>
 		Undefined = 0,
 		// Members the V10 plug-in API maps (015 V10); numbered after the existing ones.
-		DeliveryOrder = 8,
-		PreOrder = 16
+		DeliveryOrder = 32,
+		PreOrder = 64
 	}
 
 	#endregion

@@ -357,12 +357,12 @@ namespace IxteMex.Api.V10
                 var orderBuilder = order.CreateBuilder();
                 // Items are matched to this order's builder before validation, so emptiness and
                 // deletion are checked on the converted list.
-                var convertedItems = EditSessionWriter.ConvertOrderCookingItems(orderItems, orderBuilder).ToList();
+                var convertedItems = EditSessionWriter.ConvertOrderCookingItems(orderItems, orderBuilder).ToList<IRootOrderItemBuilder>();
                 if (convertedItems.IsEmpty())
                 {
                     throw new ArgumentException("Products list is empty.", nameof(orderItems));
                 }
-                if (convertedItems.Any(i => i.Deleted))
+                if (convertedItems.Any(i => i.IsDeleted()))
                 {
                     throw new ConstraintViolationException("Cannot print deleted items.");
                 }
