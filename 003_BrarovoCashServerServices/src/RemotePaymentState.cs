@@ -244,6 +244,13 @@ namespace Brarovo.CashServer.Services
         NotConfigured,
         // More than one cash register fits the order and none was to be taken by default (the
         // order service's payment); appended, its number after the existing ones.
-        CashRegistersAmbiguity
+        CashRegistersAmbiguity,
+        // States the V10 plug-in API's storno reports (015 V10) that no member above means; numbered after the existing ones.
+        DeliveryIsClosed,
+        SubsidiaryOrderOnDistributedHall,
+        SubsidiaryDeliveryOnDistributedHall,
+        PaymentTypeNotFound,
+        UnsupportedPaymentProcessor,
+        NextOrderNumberNotReceived
     }
 }

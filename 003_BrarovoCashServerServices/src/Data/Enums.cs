@@ -51,7 +51,9 @@ namespace Brarovo.CashServer.Services.Data
 		Voucher,
 		// The combo split that the order service's order split checks; appended, its number after
 		// the existing ones.
-		Combo
+		Combo,
+		// Members the V10 plug-in API maps (015 V10); numbered after the existing ones.
+		CuisineType
 	}
 
 	#endregion
@@ -128,7 +130,10 @@ namespace Brarovo.CashServer.Services.Data
 		DeliveryPickup = 4,
 
 		/// <summary>No type: as a filter, every order passes.</summary>
-		Undefined = 0
+		Undefined = 0,
+		// Members the V10 plug-in API maps (015 V10); numbered after the existing ones.
+		DeliveryOrder = 32,
+		PreOrder = 64
 	}
 
 	#endregion
@@ -174,7 +179,11 @@ namespace Brarovo.CashServer.Services.Data
 		Problem,
 		// An order waiting for the cash register's authorization response, as the order service's
 		// close checks it; appended, its number after the existing ones.
-		WaitForCashRegisterAuthResponse
+		WaitForCashRegisterAuthResponse,
+		// Members the V10 plug-in API maps (015 V10); numbered after the existing ones.
+		None,
+		Processed,
+		Prebill
 	}
 
 	#endregion
@@ -222,7 +231,9 @@ namespace Brarovo.CashServer.Services.Data
 		/// <summary>
 		/// An item of a closed order.
 		/// </summary>
-		Archived = 9
+		Archived = 9,
+		// Members the V10 plug-in API maps (015 V10); numbered after the existing ones.
+		JUST_ADDED
 	}
 
 	#endregion
@@ -346,7 +357,9 @@ namespace Brarovo.CashServer.Services.Data
 		/// <summary>
 		/// Любой из открытых статусов - занятый, новый, но не закрытый
 		/// </summary>
-		OpenedStatuses = New | Eating
+		OpenedStatuses = New | Eating,
+		// Members the V10 plug-in API maps (015 V10); numbered after the existing ones.
+		Pay = 0x0008
 	}
 
 	/// <summary>
@@ -557,7 +570,16 @@ namespace Brarovo.CashServer.Services.Data
 		NotRequired = FillOnPrecheque + FillOnServicePrint,
 		FillOnOrderCreate = 0,
 		FillOnServicePrint,
-		FillOnPrecheque
+		FillOnPrecheque,
+		// Members the V10 plug-in API maps (015 V10); numbered after the existing ones.
+		NoRequirementAndAssignedAutomatically = 10,
+		FillTableNumber,
+		Deliveries,
+		Hall,
+		Outside,
+		TakeOut,
+		Bill,
+		Products
 	}
 	#endregion OrderTypeFillRequirements
 }
