@@ -19,5 +19,29 @@ namespace Brarovo.Framework.Common
                 },
                 observer.OnError,
                 observer.OnCompleted));
+
+        /// <summary>
+        /// The first item, then nothing until the interval has passed since the last item passed on
+        /// (the items in between are dropped).
+        /// </summary>
+        public static IObservable<T> ThrottleFirst<T>(this IObservable<T> source, TimeSpan interval) =>
+            Observable.Create<T>(observer =>
+            {
+                var gate = new object();
+                System.Diagnostics.Stopwatch sinceLast = null;
+                return source.Subscribe(
+                    item =>
+                    {
+                        lock (gate)
+                        {
+                            if (sinceLast != null && sinceLast.Elapsed < interval)
+                                return;
+                            sinceLast = System.Diagnostics.Stopwatch.StartNew();
+                            observer.OnNext(item);
+                        }
+                    },
+                    observer.OnError,
+                    observer.OnCompleted);
+            });
     }
 }

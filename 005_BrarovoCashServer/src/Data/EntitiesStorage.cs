@@ -1195,6 +1195,24 @@ namespace Brarovo.CashServer.Data {
         }
 
         /// <summary>
+        /// The queue's index range [head, tail): the lowest stored index and one past the highest;
+        /// (0, 0) for an empty queue.
+        /// </summary>
+        internal (int head, int tail) LoadUploadQueueBounds() {
+            using (Sync.GetReadLock()) {
+                using (var connection = GetConnection()) {
+                    using (var command = connection.CreateCommand()) {
+                        command.CommandText = $"SELECT MIN([Index]), MAX([Index]) FROM [{UploadQueueItemHelpers.TableName}]";
+                        using (var reader = command.ExecuteReader()) {
+                            reader.Read();
+                            return reader.IsDBNull(0) ? (0, 0) : (reader.GetInt32(0), reader.GetInt32(1) + 1);
+                        }
+                    }
+                }
+            }
+        }
+
+        /// <summary>
         /// This is static and opens its own connection to the given file, outside this storage's
         /// locks and connection pool.
         /// </summary>
@@ -1645,6 +1663,351 @@ namespace Brarovo.CashServer.Data {
                 }
             }
             return new CommonEntitiesSet(addedOrUpdatedCustomers, addedOrUpdatedStreets);
+        }
+
+        /// <summary>
+        /// Ids go to SQL in chunks of this many parameters, within SQLite's limit per statement.
+        /// </summary>
+        private const int MaxIdsPerQuery = 500;
+
+        /// <summary>
+        /// Customers with their addresses, phones, e-mails and counteragent; ids that are not
+        /// stored are absent from the result. With readStreets, each address gets its street, from
+        /// the cache or else from the database (then cached too).
+        /// </summary>
+        internal IReadOnlyList<ICustomerEntity> GetCustomersByIds(
+            IReadOnlyCollection<Guid> ids,
+            IDeserializationContext deserializationContext,
+            LinkedListCache<IStreetEntity> streetCache,
+            bool readStreets = true
+        ) {
+            if (ids == null) {
+                throw new ArgumentNullException(nameof(ids));
+            }
+            if (deserializationContext == null) {
+                throw new ArgumentNullException(nameof(deserializationContext));
+            }
+            if (streetCache == null) {
+                throw new ArgumentNullException(nameof(streetCache));
+            }
+            using (Sync.GetReadLock())
+            {
+                using (var connection = GetConnection()) {
+                    var dbConnection = connection.GetDbConnection();
+                    var customers = ReadByIds(ids, (condition, addParameters) =>
+                        ReadCustomers(dbConnection, condition, addParameters, deserializationContext));
+                    if (readStreets) {
+                        SetAddressesStreets(dbConnection, customers, streetCache, deserializationContext);
+                    }
+                    return customers;
+                }
+            }
+        }
+
+        internal IReadOnlyList<IStreetEntity> GetStreetsByIds(IReadOnlyCollection<Guid> ids, IDeserializationContext deserializationContext) {
+            if (ids == null) {
+                throw new ArgumentNullException(nameof(ids));
+            }
+            if (deserializationContext == null) {
+                throw new ArgumentNullException(nameof(deserializationContext));
+            }
+            using (Sync.GetReadLock())
+            {
+                using (var connection = GetConnection()) {
+                    return ReadStreetsByIds(connection.GetDbConnection(), ids, deserializationContext);
+                }
+            }
+        }
+
+        /// <summary>
+        /// Customers whose local revision is above fromRevisionExclusive and at most
+        /// toRevisionInclusive.
+        /// </summary>
+        internal IReadOnlyList<ICustomerEntity> GetCustomersByLocalRevisionRange(int fromRevisionExclusive, int toRevisionInclusive, IDeserializationContext deserializationContext) {
+            if (deserializationContext == null) {
+                throw new ArgumentNullException(nameof(deserializationContext));
+            }
+            using (Sync.GetReadLock())
+            {
+                using (var connection = GetConnection()) {
+                    return ReadCustomers(connection.GetDbConnection(), LocalRevisionRangeCondition,
+                        command => AddLocalRevisionRange(command, fromRevisionExclusive, toRevisionInclusive), deserializationContext);
+                }
+            }
+        }
+
+        internal IReadOnlyList<IStreetEntity> GetStreetsByLocalRevisionRange(int fromRevisionExclusive, int toRevisionInclusive, IDeserializationContext deserializationContext) {
+            if (deserializationContext == null) {
+                throw new ArgumentNullException(nameof(deserializationContext));
+            }
+            using (Sync.GetReadLock())
+            {
+                using (var connection = GetConnection()) {
+                    return ReadStreets(connection.GetDbConnection(), LocalRevisionRangeCondition,
+                        command => AddLocalRevisionRange(command, fromRevisionExclusive, toRevisionInclusive), deserializationContext);
+                }
+            }
+        }
+
+        /// <summary>
+        /// Ids of the given customers that are not stored, or are stored with an older revision.
+        /// </summary>
+        internal IReadOnlyCollection<Guid> GetNewCustomers(IEnumerable<Pair<Guid, CommonEntityRevision>> revisions) {
+            return GetNewOrNewer(CustomerHelpers.TableName, revisions);
+        }
+
+        /// <summary>
+        /// Ids of the given streets that are not stored, or are stored with an older revision.
+        /// </summary>
+        internal IReadOnlyCollection<Guid> GetNewStreets(IEnumerable<Pair<Guid, CommonEntityRevision>> revisions) {
+            return GetNewOrNewer(StreetHelpers.TableName, revisions);
+        }
+
+        /// <summary>
+        /// The given street ids that are not stored.
+        /// </summary>
+        internal IReadOnlyCollection<Guid> GetNewStreets(IReadOnlyCollection<Guid> ids) {
+            if (ids == null) {
+                throw new ArgumentNullException(nameof(ids));
+            }
+            using (Sync.GetReadLock())
+            {
+                using (var connection = GetConnection()) {
+                    var stored = ReadRevisions(connection.GetDbConnection(), null, StreetHelpers.TableName, ids);
+                    return ids.Where(id => !stored.ContainsKey(id)).Distinct(GuidComparer.Default).ToList();
+                }
+            }
+        }
+
+        private IReadOnlyCollection<Guid> GetNewOrNewer(string tableName, IEnumerable<Pair<Guid, CommonEntityRevision>> revisions) {
+            if (revisions == null) {
+                throw new ArgumentNullException(nameof(revisions));
+            }
+            var remote = revisions.ToList();
+            using (Sync.GetReadLock())
+            {
+                using (var connection = GetConnection()) {
+                    var stored = ReadRevisions(connection.GetDbConnection(), null, tableName, remote.Select(x => x.First).ToList());
+                    return remote
+                        .Where(x => !stored.TryGetValue(x.First, out var local) || new CommonEntityRevision(local.Timestamp, local.TimestampId).CompareTo(x.Second) < 0)
+                        .Select(x => x.First)
+                        .Distinct(GuidComparer.Default)
+                        .ToList();
+                }
+            }
+        }
+
+        /// <summary>
+        /// A customer not stored yet is inserted with the next local revision; a stored one is
+        /// overwritten only by a newer revision (CustomerHelpers.TryUpdate), and then its
+        /// addresses, phones, e-mails and counteragent are written anew. Returns the customers
+        /// written.
+        /// </summary>
+        private static IReadOnlyList<Customer> UpdateOrInsertCustomers(IReadOnlyList<Customer> customers, IDbTransaction transaction, ref int localRevision) {
+            var stored = ReadRevisions(transaction.Connection, transaction, CustomerHelpers.TableName, customers.Select(c => c.Id).ToList());
+            var written = new List<Customer>();
+            using (var command = transaction.Connection.CreateCommand()) {
+                command.Transaction = transaction;
+                foreach (var customer in customers) {
+                    if (stored.TryGetValue(customer.Id, out var revision)) {
+                        if (!CustomerHelpers.TryUpdate(customer, command, revision.Timestamp, revision.TimestampId, ref localRevision)) {
+                            continue;
+                        }
+                        foreach (var table in new[] { CustomerAddressHelpers.TableName, CustomerPhoneHelpers.TableName, CustomerEmailHelpers.TableName, CustomerCounteragentHelpers.TableName }) {
+                            command.CommandText = $"DELETE FROM [{table}] WHERE [CustomerId] = @CustomerId";
+                            command.Parameters.Clear();
+                            command.AddParameter("CustomerId", customer.Id);
+                            command.ExecuteNonQueryChecked();
+                        }
+                    }
+                    else {
+                        customer.UpdateLocalRevision(++localRevision);
+                        CustomerHelpers.Insert(customer, command);
+                    }
+                    // Null entries (see SaveInternal) are not written.
+                    foreach (var address in customer.Addresses.Where(a => a != null)) {
+                        CustomerAddressHelpers.Insert(address, customer.Id, command);
+                    }
+                    foreach (var phone in customer.Phones.Where(p => p != null)) {
+                        CustomerPhoneHelpers.Insert(phone, customer.Id, command);
+                    }
+                    foreach (var email in customer.Emails.Where(e => e != null)) {
+                        CustomerEmailHelpers.Insert(email, customer.Id, command);
+                    }
+                    if (customer.Counteragent != null) {
+                        CustomerCounteragentHelpers.Insert(customer.Counteragent, customer.Id, command);
+                    }
+                    stored[customer.Id] = (customer.Timestamp, customer.TimestampId);
+                    written.Add(customer);
+                }
+            }
+            return written;
+        }
+
+        /// <summary>
+        /// As UpdateOrInsertCustomers, for streets.
+        /// </summary>
+        private static IReadOnlyList<Street> UpdateOrInsertStreets(IReadOnlyCollection<Street> streets, IDbTransaction transaction, ref int localRevision) {
+            var stored = ReadRevisions(transaction.Connection, transaction, StreetHelpers.TableName, streets.Select(s => s.Id).ToList());
+            var written = new List<Street>();
+            using (var command = transaction.Connection.CreateCommand()) {
+                command.Transaction = transaction;
+                foreach (var street in streets) {
+                    if (stored.TryGetValue(street.Id, out var revision)) {
+                        if (!StreetHelpers.TryUpdate(street, command, revision.Timestamp, revision.TimestampId, ref localRevision)) {
+                            continue;
+                        }
+                    }
+                    else {
+                        street.UpdateLocalRevision(++localRevision);
+                        StreetHelpers.Insert(street, command);
+                    }
+                    stored[street.Id] = (street.Timestamp, street.TimestampId);
+                    written.Add(street);
+                }
+            }
+            return written;
+        }
+
+        private const string LocalRevisionRangeCondition = "c.[LocalRevision] > @FromRevision AND c.[LocalRevision] <= @ToRevision";
+
+        private static void AddLocalRevisionRange(IDbCommand command, int fromRevisionExclusive, int toRevisionInclusive) {
+            command.AddParameter("FromRevision", fromRevisionExclusive);
+            command.AddParameter("ToRevision", toRevisionInclusive);
+        }
+
+        /// <summary>
+        /// Runs read once per chunk of the distinct ids, with the condition "c.[Id] IN (...)" and
+        /// its parameters.
+        /// </summary>
+        private static List<T> ReadByIds<T>(IReadOnlyCollection<Guid> ids, Func<string, Action<IDbCommand>, IReadOnlyList<T>> read) {
+            var result = new List<T>(ids.Count);
+            foreach (var chunk in ids.Distinct(GuidComparer.Default).Buffer(MaxIdsPerQuery)) {
+                var condition = "c.[Id] IN (" + string.Join(", ", chunk.Select((_, i) => "@Id" + i)) + ")";
+                result.AddRange(read(condition, command => {
+                    for (var i = 0; i < chunk.Count; ++i) {
+                        command.AddParameter("Id" + i, chunk[i]);
+                    }
+                }));
+            }
+            return result;
+        }
+
+        /// <summary>
+        /// Stored revisions (Timestamp, TimestampId) of the given ids in [Customers] or [Streets].
+        /// </summary>
+        private static Dictionary<Guid, (long Timestamp, Guid TimestampId)> ReadRevisions(IDbConnection connection, IDbTransaction transaction, string tableName, IReadOnlyCollection<Guid> ids) {
+            var rows = ReadByIds(ids, (condition, addParameters) => {
+                using (var command = connection.CreateCommand()) {
+                    command.Transaction = transaction;
+                    command.CommandText = $"SELECT c.[Id], c.[Timestamp], c.[TimestampId] FROM [{tableName}] c WHERE {condition}";
+                    addParameters(command);
+                    var list = new List<Pair<Guid, (long Timestamp, Guid TimestampId)>>();
+                    using (var reader = command.ExecuteReader()) {
+                        while (reader.Read()) {
+                            list.Add(Tuples.Pair(reader.GetGuid(0), (reader.GetInt64(1), reader.GetGuid(2))));
+                        }
+                    }
+                    return list;
+                }
+            });
+            return rows.ToDictionary(x => x.First, x => x.Second, GuidComparer.Default);
+        }
+
+        private static IReadOnlyList<IStreetEntity> ReadStreetsByIds(IDbConnection connection, IReadOnlyCollection<Guid> ids, IDeserializationContext deserializationContext) {
+            return ReadByIds(ids, (condition, addParameters) => ReadStreets(connection, condition, addParameters, deserializationContext));
+        }
+
+        private static IReadOnlyList<IStreetEntity> ReadStreets(IDbConnection connection, string condition, Action<IDbCommand> addParameters, IDeserializationContext deserializationContext) {
+            using (var command = connection.CreateCommand()) {
+                command.CommandText = "SELECT * FROM [Streets] c WHERE " + condition;
+                addParameters(command);
+                var streets = new List<IStreetEntity>();
+                using (var reader = command.ExecuteReader()) {
+                    StreetHelpers.EnsureColumnIndices(reader);
+                    while (reader.Read()) {
+                        streets.Add(StreetHelpers.Read(reader, deserializationContext));
+                    }
+                }
+                return streets;
+            }
+        }
+
+        /// <summary>
+        /// Customers that match the condition on [Customers] c, each with its rows of [Addresses],
+        /// [Phones], [Emails] and [Counteragents].
+        /// </summary>
+        private static IReadOnlyList<ICustomerEntity> ReadCustomers(IDbConnection connection, string condition, Action<IDbCommand> addParameters, IDeserializationContext deserializationContext) {
+            var builders = new List<CustomerBuilder>();
+            using (var command = connection.CreateCommand()) {
+                command.CommandText = "SELECT * FROM [Customers] c WHERE " + condition;
+                addParameters(command);
+                using (var reader = command.ExecuteReader()) {
+                    CustomerHelpers.EnsureColumnIndices(reader);
+                    while (reader.Read()) {
+                        builders.Add(CustomerHelpers.Read(reader, deserializationContext));
+                    }
+                }
+            }
+            if (builders.Count == 0) {
+                return Array.Empty<ICustomerEntity>();
+            }
+            var addresses = ReadCustomersRows(connection, CustomerAddressHelpers.TableName, condition, addParameters, CustomerAddressHelpers.EnsureColumnIndices,
+                record => Tuples.Pair(record.GetGuid(CustomerAddressHelpers.ColumnIndices.CustomerId), CustomerAddressHelpers.Read(record, deserializationContext)));
+            var phones = ReadCustomersRows(connection, CustomerPhoneHelpers.TableName, condition, addParameters, CustomerPhoneHelpers.EnsureColumnIndices,
+                record => Tuples.Pair(record.GetGuid(CustomerPhoneHelpers.ColumnIndices.CustomerId), CustomerPhoneHelpers.Read(record)));
+            var emails = ReadCustomersRows(connection, CustomerEmailHelpers.TableName, condition, addParameters, CustomerEmailHelpers.EnsureColumnIndices,
+                record => Tuples.Pair(record.GetGuid(CustomerEmailHelpers.ColumnIndices.CustomerId), CustomerEmailHelpers.Read(record)));
+            var counteragents = ReadCustomersRows(connection, CustomerCounteragentHelpers.TableName, condition, addParameters, CustomerCounteragentHelpers.EnsureColumnIndices,
+                record => Tuples.Pair(record.GetGuid(CustomerCounteragentHelpers.ColumnIndices.CustomerId), CustomerCounteragentHelpers.Read(record)));
+            foreach (var builder in builders) {
+                builder.SetAddresses(addresses[builder.Id]);
+                builder.SetPhones(phones[builder.Id]);
+                builder.SetEmails(emails[builder.Id]);
+                builder.Counteragent = counteragents[builder.Id].FirstOrDefault();
+            }
+            return builders.Select(builder => builder.ToCustomer()).ToList();
+        }
+
+        private static ILookup<Guid, T> ReadCustomersRows<T>(
+            IDbConnection connection,
+            string tableName,
+            string condition,
+            Action<IDbCommand> addParameters,
+            Action<IDataRecord> ensureColumnIndices,
+            Func<IDataRecord, Pair<Guid, T>> read
+        ) {
+            var rows = new List<Pair<Guid, T>>();
+            using (var command = connection.CreateCommand()) {
+                command.CommandText = $"SELECT t.* FROM [{tableName}] t INNER JOIN [Customers] c ON c.[Id] = t.[CustomerId] WHERE {condition}";
+                addParameters(command);
+                using (var reader = command.ExecuteReader()) {
+                    ensureColumnIndices(reader);
+                    while (reader.Read()) {
+                        rows.Add(read(reader));
+                    }
+                }
+            }
+            return rows.ToLookup(x => x.First, x => x.Second, GuidComparer.Default);
+        }
+
+        private static void SetAddressesStreets(IDbConnection connection, IReadOnlyList<ICustomerEntity> customers, LinkedListCache<IStreetEntity> streetCache, IDeserializationContext deserializationContext) {
+            var addresses = customers.SelectMany(customer => customer.Addresses).ToList();
+            if (addresses.Count == 0) {
+                return;
+            }
+            var streets = streetCache.TryGet(addresses.Select(address => address.StreetId).Distinct(GuidComparer.Default).ToList(), out var notCachedIds);
+            if (notCachedIds.Count > 0) {
+                var readStreets = ReadStreetsByIds(connection, notCachedIds, deserializationContext);
+                streetCache.AddOrUpdate(readStreets);
+                streets.AddRange(readStreets);
+            }
+            var streetsById = streets.ToDictionary(street => street.Id, GuidComparer.Default);
+            foreach (var address in addresses) {
+                if (streetsById.TryGetValue(address.StreetId, out var street)) {
+                    address.SetStreet(street);
+                }
+            }
         }
 
         internal void TryUpdateLocalRevision(

@@ -54,7 +54,7 @@ namespace Brarovo.CashServer.Services
             egaisSettings = Services.Config.RestarauntDepartment.EgaisSettings;
             // Any department change raises this, not only EGAIS ones; ShouldDeleteEgaisMarksInfo
             // decides whether to react.
-            subscription = ServerEntityChanged<IDepartment>.Observable
+            subscription = Brarovo.CashServer.Services.Data.ServerEntityChanged<IDepartment>.Observable
               .Select(e => e.Entity.EgaisSettings)
               .Subscribe(OnEgaisSettingsChanged);
 
@@ -72,7 +72,7 @@ namespace Brarovo.CashServer.Services
                 else
                 {
                     EgaisProductsInfoRevision = -1;
-                    EgaisProductsInfoDateTo = DateTimeServerConstants.MinDate;
+                    EgaisProductsInfoDateTo = DateTimeServerConstants.MIN_DATE.DateTime;
                     EgaisMarksInfoRevision = -1;
                 }
             }
@@ -229,7 +229,7 @@ namespace Brarovo.CashServer.Services
                 var products = egaisProducts
                     .Where(egaisProduct => egaisProduct.ProductInfoV2 != null)
                     .Select(egaisProduct
-                        => new EgaisProductInfo(egaisProduct.AlcCode, egaisProduct.FullName, egaisProduct.ProductInfoV2.Capacity))
+                        => new EgaisProductInfo(egaisProduct.AlcCode, egaisProduct.FullName, egaisProduct.ProductInfoV2.Capacity, egaisProduct.ProductInfoV2.Packed))
                     .ToList().AsReadOnly();
 
                 // Flattens product to alcCode lists into one row per pair, e.g. {P1: [A, B]} gives
@@ -267,13 +267,7 @@ namespace Brarovo.CashServer.Services
             {
                 var markInfos = egaisMarkStates
                     .Select(egaisMarkState 
-                        => new EgaisMarkInfo(
-                            egaisMarkState.Key.EgaisMark.Mark,
-                            egaisMarkState.AlcCode,
-                            egaisMarkState.Key.SourceRarId,
-                            egaisMarkState.Key.BRegId,
-                            egaisMarkState.DateTo,
-                            egaisMarkState.MarkCount))
+                        => new EgaisMarkInfo(egaisMarkState))
                     .ToList().AsReadOnly();
 
                 Storage.InsertOrUpdateEgaisMarksInfo(markInfos, revision);
@@ -306,6 +300,6 @@ namespace Brarovo.CashServer.Services
             Log.InfoFormat("Egais marks revision updated. Current revision: {0} ", revision);
         }
 
-        private static EntitiesStorage Storage => Services.EntitiesManager.Storage;
+        private static EntitiesStorage Storage => ((EntitiesManager)Services.EntitiesManager).Storage;
     }
 }

@@ -329,7 +329,7 @@ namespace Brarovo.CashServer.Services
                         0)
                     {
                         ModifiedInfo = operationInfo.NullSafeConvertTo<Brarovo.Data.OperationInfo>()
-                    }));
+                    }, default(StopListSetterByItemMode)));
                 StopListChangedSubject.OnNext(Unit.Default);
             }
         }
@@ -387,7 +387,7 @@ namespace Brarovo.CashServer.Services
                             0)
                         {
                             ModifiedInfo = operationInfo.NullSafeConvertTo<Brarovo.Data.OperationInfo>()
-                        }));
+                        }, default(StopListSetterByItemMode)));
                 }
 
                 // Nothing is queued or signalled when every item already had its requested amount.
@@ -490,7 +490,7 @@ namespace Brarovo.CashServer.Services
                         f.ProductSize?.Id, stopListCommonService.GetGroup()?.Id, f.Amount, 0)
                     {
                         ModifiedInfo = (f.OperationInfo as OperationInfo)?.NullSafeConvertTo<Brarovo.Data.OperationInfo>()
-                    });
+                    }, default(StopListSetterByItemMode));
                 }));
                 StopListChangedSubject.OnNext(Unit.Default);
             }

@@ -83,7 +83,8 @@ internal static class ProductsBarcodesTableItemHelpers
         {
             ProductId = record.GetGuid(ColumnIndices.ProductId), 
             ContainerNumber = record.GetInt32(ColumnIndices.ContainerNumber), 
-            Barcode = record.GetString(ColumnIndices.Barcode)
+            Barcode = record.GetString(ColumnIndices.Barcode),
+            Kind = record.GetInt32(ColumnIndices.Kind)
         };
     }
 
@@ -214,6 +215,7 @@ internal static class ProductsBarcodesTableItemHelpers
         public readonly int ProductId;
         public readonly int ContainerNumber;
         public readonly int Barcode;
+        public readonly int Kind;
 
         // --- Constructor ---
 
@@ -224,6 +226,7 @@ internal static class ProductsBarcodesTableItemHelpers
             ProductId = record.GetOrdinal("ProductId");
             ContainerNumber = record.GetOrdinal("ContainerNumber");
             Barcode = record.GetOrdinal("Barcode");
+            Kind = record.GetOrdinal("Kind");
         }
     }
 }

@@ -328,7 +328,7 @@ namespace Brarovo.CashServer.Services.CommonEntities {
             } catch (OperationFaultException<DatabaseIdMismatch> exception) {
                 Log.WarnFormat(
                     "[CLIENT] Synchronization with “{0}” ({1}) blocked by database id mismatch. Database id on server {2}, on client {3}",
-                    agent.Name, agent.Id, exception.Detail.ActualDatabaseId, exception.Detail.WrongDatabaseId);
+                    agent.Name, agent.Id, exception.Detail.ActualDatabaseId, exception.Detail.ClientExpectedDatabaseId);
 
                 // The local sync state for this agent is reset to the server's database id at
                 // revision 0, so the next metadata request starts again from the beginning against
@@ -492,8 +492,7 @@ namespace Brarovo.CashServer.Services.CommonEntities {
             this.CommonEntitiesManager.SaveInternal(
                 customers: entitiesResponse.Customers.Select(this.FromServiceContract).ToList(),
                 streets: entitiesResponse.Streets.Select(this.FromServiceContract).ToList(),
-                syncState: syncState,
-                outAcceptedChanges: null);
+                remoteSyncState: syncState);
         }
 
         private EntitiesRequest CollectEntitiesRequest(MetadataResponse metadataResponse, Guid databaseId) {
@@ -693,6 +692,60 @@ namespace Brarovo.CashServer.Services.CommonEntities {
                         }
                     }
                 }, this.cancellationToken);
+            }
+
+            /// <summary>
+            /// One long-polling metadata request to the peer. An answer is queued for the download
+            /// thread, which asks for the next metadata once it has stored that batch; a failure
+            /// schedules another attempt after RemoteServiceBase.RepeatCallDelay.
+            /// </summary>
+            private async Task CallRemoteService() {
+                // Enough answers wait in the queue already; the download thread asks again.
+                if (this.MetadataResponses.Count >= MaxMetadataResponsesCount) {
+                    return;
+                }
+
+                var serverAddress = this.networkingService.GetAgentAddress(this.Agent);
+                if (serverAddress == null) {
+                    this.log.InfoFormat("[CLIENT] Cannot get metadata from {0} ({1}): server has no address", this.Agent.Name, this.Agent.Id);
+                    this.ScheduleRemoteServiceCallAttempt();
+                    return;
+                }
+
+                var request = this.CollectMetadataRequest();
+                MetadataResponse response;
+                try {
+                    response = await this.serviceCaller.CallRemoteService<IRemoteCommonEntitiesSynchronizationService, MetadataResponse>(
+                        serverAddress,
+                        service => service.GetMetadata(request, this.commonEntitiesSynchronizationClient.CollectRequestProperties(this.Agent.Id)),
+                        this.cancellationToken).ConfigureAwait(false);
+                } catch (TimeoutException) {
+                    // The server held the request without news: ask again at once.
+                    this.RequestNextMetadataImmediate();
+                    return;
+                } catch (OperationFaultException<DatabaseIdMismatch> exception) {
+                    this.Log(this.log.Warn, exception, "[CLIENT] Synchronization with “{0}” ({1}) blocked by database id mismatch. Database id on server {2}, on client {3}",
+                        this.Agent.Name, this.Agent.Id, exception.Detail.ActualDatabaseId, exception.Detail.ClientExpectedDatabaseId);
+                    // Starts again from the beginning against the server's database.
+                    this.entitiesStorage.ResetSyncState(this.Agent.Id, exception.Detail.ActualDatabaseId, StartRevision);
+                    this.ScheduleRemoteServiceCallAttempt();
+                    return;
+                } catch (OperationFaultException exception) {
+                    this.Log(this.log.Info, exception, "[CLIENT] Cannot get metadata from {0} ({1}): {2}", this.Agent.Name, this.Agent.Id, exception.Reason);
+                    this.ScheduleRemoteServiceCallAttempt();
+                    return;
+                } catch (BrarovoCommunicationException exception) {
+                    this.Log(this.log.Debug, exception, "[CLIENT] Communication exception on {0} ({1}) metadata call: {2}", this.Agent.Name, this.Agent.Id, exception.Message);
+                    this.networkingService.InvalidateAgentAddress(this.Agent, serverAddress);
+                    this.ScheduleRemoteServiceCallAttempt();
+                    return;
+                } catch (ProtoException exception) {
+                    this.Log(this.log.Debug, exception, "[CLIENT] Exception on deserializing proto stream received from {0} ({1}): {2}", this.Agent.Name, this.Agent.Id, exception.Message);
+                    this.ScheduleRemoteServiceCallAttempt();
+                    return;
+                }
+
+                this.HandleCompletedCall(response, request.DatabaseId);
             }
 
             public void Dispose() {

@@ -164,7 +164,7 @@ namespace Brarovo.CashServer.Services.CommonEntities
                 throw FaultException<DatabaseIdMismatch>(new DatabaseIdMismatch
                 {
                     ActualDatabaseId = databaseId,
-                    WrongDatabaseId = request.DatabaseId
+                    ClientExpectedDatabaseId = request.DatabaseId
                 });
             }
 
@@ -282,7 +282,7 @@ namespace Brarovo.CashServer.Services.CommonEntities
                 throw FaultException<DatabaseIdMismatch>(new DatabaseIdMismatch
                 {
                     ActualDatabaseId = databaseId,
-                    WrongDatabaseId = request.DatabaseId
+                    ClientExpectedDatabaseId = request.DatabaseId
                 });
             }
 
@@ -421,7 +421,7 @@ namespace Brarovo.CashServer.Services.CommonEntities
                     nameof(fromRevisionExclusive));
             }
 
-            var result = ((CommonEntitiesManager)entitiesManager.CommonEntities)
+            var result = ((EntitiesManager.CommonEntitiesManager)entitiesManager.CommonEntities)
                 .LoadMetadata(fromRevisionExclusive, MetadataResponseOptimalCount);
             // The loaded data may be newer than the last notification; advancing here keeps the
             // later change notice from resending the same rows.

@@ -24,7 +24,7 @@ namespace Brarovo.CashServer.Services.Upgrade {
 
     private static IServiceFactory Services => ServiceFactory.Instance;
 
-    private static EntitiesStorage Storage => ServiceFactory.Instance.EntitiesManager.Storage;
+    private static EntitiesStorage Storage => ((EntitiesManager)ServiceFactory.Instance.EntitiesManager).Storage;
 
     private readonly ITerminal terminal;
 

@@ -68,6 +68,12 @@ namespace Brarovo.CashServer.LinqToDB.DataAccessors.ServerEntities {
         /// </summary>
         [Column(DbType = "nvarchar(4000)", CanBeNull = false)]
         public string Barcode { get; set; }
+
+        /// <summary>
+        /// The barcode's BarcodeKind, stored as its integer value.
+        /// </summary>
+        [Column(CanBeNull = false)]
+        public int Kind { get; set; }
     }
 
     /// <summary>
