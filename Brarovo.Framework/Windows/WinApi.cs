@@ -148,10 +148,30 @@ namespace Brarovo.Framework.Windows
 
         /// <summary>
         /// The FileAccess, FileShare and FileMode values used here equal their Win32 counterparts
-        /// (FILE_READ_DATA, FILE_SHARE_*, OPEN_EXISTING...).
+        /// (FILE_READ_DATA, FILE_SHARE_*, OPEN_EXISTING...). Off Windows (Mono), where kernel32 is
+        /// not there, the file is opened through FileStream with the same access, sharing and mode
+        /// (the flags are Windows-only); a file that can't be opened gives an invalid handle.
         /// </summary>
+        public static SafeFileHandle CreateFile(string fileName, FileAccess access, FileShare share, IntPtr securityAttributes,
+            FileMode creationDisposition, uint flagsAndAttributes, IntPtr templateFile)
+        {
+            if (Environment.OSVersion.Platform == PlatformID.Win32NT)
+                return CreateFileW(fileName, access, share, securityAttributes, creationDisposition, flagsAndAttributes, templateFile);
+            try
+            {
+                var stream = new FileStream(fileName, creationDisposition, access, share);
+                // The handle outlives the stream object: its finalizer must not close it.
+                GC.SuppressFinalize(stream);
+                return stream.SafeFileHandle;
+            }
+            catch (IOException)
+            {
+                return new SafeFileHandle(new IntPtr(-1), true);
+            }
+        }
+
         [DllImport("kernel32.dll", CharSet = CharSet.Unicode, SetLastError = true)]
-        public static extern SafeFileHandle CreateFile(string fileName,
+        private static extern SafeFileHandle CreateFileW(string fileName,
             [MarshalAs(UnmanagedType.U4)] FileAccess access,
             [MarshalAs(UnmanagedType.U4)] FileShare share,
             IntPtr securityAttributes,

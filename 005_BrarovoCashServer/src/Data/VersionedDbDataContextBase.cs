@@ -28,7 +28,7 @@ namespace Brarovo.CashServer.Data
         private readonly DbConnectionPool<SQLiteConnection, SQLiteTransaction, SQLiteCommand>.PooledDbConnection pooledDbConnection;
 
         protected internal VersionedDbDataContextBase(DbConnection connection, DbTransaction transaction, ReaderWriterLockSlim syncObject, AccessMode mode, TextWriter logStream) :
-            base(DatabaseManager.GetDataProvider(connection), transaction)
+            base(DatabaseManager.GetDataProvider(connection), transaction, CashServerMappingSchema.Instance)
         {
             this.mode = mode;
             this.syncObject = syncObject;
@@ -42,7 +42,7 @@ namespace Brarovo.CashServer.Data
         }
 
         protected internal VersionedDbDataContextBase(DbConnection connection, ReaderWriterLockSlim syncObject, AccessMode mode, TextWriter logStream) :
-            base(DatabaseManager.GetDataProvider(connection), connection)
+            base(DatabaseManager.GetDataProvider(connection), connection, CashServerMappingSchema.Instance)
         {
             this.mode = mode;
             this.syncObject = syncObject;

@@ -59,11 +59,12 @@ namespace Brarovo.CashServer.LinqToDB
 				SQLiteTools.CreateDatabase(databaseFilePath, false, System.IO.Path.GetExtension(databaseFilePath));
 			}
 
-			// CreateTable is called by reflection for each ITable<T> property; Type.Missing fills
-			// its optional parameters with their defaults.
+			// CreateTable (the overload with the table name, schema, ... parameters) is called by
+			// reflection for each ITable<T> property; Type.Missing fills its optional parameters
+			// with their defaults.
 			foreach (var type in context.GetType().GetAllITableTypes())
 			{
-				typeof(global::LinqToDB.DataExtensions).GetMethod("CreateTable")
+				typeof(global::LinqToDB.DataExtensions).GetMethods().Single(m => m.Name == "CreateTable" && m.GetParameters().Length == 9)
 				.MakeGenericMethod(type).Invoke(null,
 					new object[] { context,
 									Type.Missing, Type.Missing, Type.Missing, Type.Missing, Type.Missing,

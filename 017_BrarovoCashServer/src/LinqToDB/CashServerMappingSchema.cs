@@ -304,6 +304,7 @@ namespace Brarovo.CashServer.LinqToDB
 			where T : IServerEntity
 		{
 			knownXmlSavedServerEntityTypes.Add(typeof(T));
+			SetDataType(typeof(T), global::LinqToDB.DataType.Guid); // stored as the entity's id
 		}
 
 		private void AddServerEntityInterfaceToTypeMapping<TInterface, TType>()
@@ -311,6 +312,7 @@ namespace Brarovo.CashServer.LinqToDB
 			where TType : ServerEntity, TInterface
 		{
 			serverEntityInterfaceTypeToEntityType.Add(typeof(TInterface), typeof(TType));
+			SetDataType(typeof(TInterface), global::LinqToDB.DataType.Guid); // stored as the entity's id
 		}
 
 		private void AddFrontEntityInterfaceToTypeMapping<TInterface, TType>()
@@ -318,6 +320,7 @@ namespace Brarovo.CashServer.LinqToDB
 			where TType : FrontEntity, TInterface
 		{
 			frontEntityInterfaceTypeToEntityType.Add(typeof(TInterface), typeof(TType));
+			SetDataType(typeof(TInterface), global::LinqToDB.DataType.Guid); // stored as the entity's id
 		}
 
 		/// <summary>
