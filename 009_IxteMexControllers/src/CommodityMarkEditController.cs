@@ -32,6 +32,7 @@ using IxteMex.Localization.Resources;
 using Brarovo.Framework.Exceptions;
 using CommodityMarkCheckResultFlags = IxteMex.Common.Ui.MvcFramework.ModelInterfaces.CommodityMarkCheckResultFlags;
 using DialogResult = IxteMex.Common.MessageBox.DialogResult;
+using CheckFfd12MarkingTask = Brarovo.CashServer.Services.Data.FrontAgentMessages.CheckFfd12MarkingTask;
 
 namespace IxteMex.Controllers
 {
@@ -85,7 +86,7 @@ namespace IxteMex.Controllers
             Controller.MessageBox.ShowWarning(
                 message,
                 false,
-                buttonName: CommodityMarkLocalResources.ReadAgain);
+                okBtnText: CommodityMarkLocalResources.ReadAgain);
         }
 
         private void Events_MarkPackagingAmountPlus(object sender, RoutedEventArgs e)
@@ -455,9 +456,9 @@ namespace IxteMex.Controllers
                 return;
             }
 
-            // Only weight and decimal units take the item amount from the DataMatrix weight.
-            bool lowerThanScalesPrecision = builder.Dish.MeasuringUnit?.Kind == MeasuringUnitKind.Weight ||
-                                            builder.Dish.MeasuringUnit?.Kind == MeasuringUnitKind.Decimal;
+            // Only kilogram and litre units take the item amount from the DataMatrix weight.
+            bool lowerThanScalesPrecision = builder.Dish.MeasuringUnit?.Kind == MeasuringUnitKind.Kilogram ||
+                                            builder.Dish.MeasuringUnit?.Kind == MeasuringUnitKind.Litre;
 
             var barcodeWithWeight = barcode as BarcodeDataMatrix;
             // The weight is in grams. For example, "1250" gives an amount of 1.25.
@@ -610,7 +611,7 @@ namespace IxteMex.Controllers
                         var message = string.Format(
                             CommodityMarkLocalResources.WarningBarcodeIsNotMarking,
                             barcode.BarcodeString);
-                        MessageBox.ShowWarning(message, false, buttonName: CommodityMarkLocalResources.ReadAgain);
+                        MessageBox.ShowWarning(message, false, okBtnText: CommodityMarkLocalResources.ReadAgain);
                         UpdateCanSaveStatusOnError();
                         model.CanScanAgain = false;
                         model.IsMarkProcessing = false;
@@ -1322,7 +1323,7 @@ namespace IxteMex.Controllers
                         {
                             if (correctionChequeItem.Codes.Any(codes =>
                                 codes.Any(c =>
-                                    ((c.Flags & CodeFlags.Mark) is not 0) && c.Code.Value == barcode))
+                                    ((c.Flags & IdentifierCodeFlags.MarkingCode) is not 0) && c.Code.Value == barcode))
                             )
                             {
                                 return true;
@@ -1351,7 +1352,7 @@ namespace IxteMex.Controllers
                 return false;
             
             return currentCodes.Any(codes =>
-                codes.Any(c => ((c.Flags & CodeFlags.Mark) is not 0) && c.Code.Value == barcode)
+                codes.Any(c => ((c.Flags & IdentifierCodeFlags.MarkingCode) is not 0) && c.Code.Value == barcode)
             );
         }
 

@@ -31,6 +31,7 @@ using IxteMex.Controllers.Core;
 using IxteMex.Controllers.Interfaces;
 using IxteMex.Localization.Resources;
 using ReserveStatus = Brarovo.CashServer.Services.Data.ReserveStatus;
+using ValueConverters = IxteMex.Common.Ui.ValueConverters;
 
 #endregion
 
@@ -523,7 +524,7 @@ namespace IxteMex.Controllers
 
             Controller.Controllers.GetOrderOperations()
                 .CheckAndPrint(entityBuilder, itemBuilders.ToList(), LockedObjectsToken, Controller.ViewManager.PermissionChecker,
-                    Controller.ViewManager.BackgroundRunner, isReprint: true);
+                    Controller.ViewManager.BackgroundRunner);
         }
 
         /// <summary>
@@ -612,7 +613,7 @@ namespace IxteMex.Controllers
                         if (order.Waiter != Controller.ModelFactory.NullWaiter)
                         {
                             if (!order.Section.RestaurantSection.WaiterCanOpenOthersOrders &&
-                                !authUser.IsSameWaiterTeam(order.Waiter.User))
+                                !WaiterTeamHelper.IsSameWaiterTeam(authUser, order.Waiter.User))
                             {
                                 requiredPermissions.Add(Permission.CAN_ACCESS_OTHERS_TABLES);
                             }
@@ -675,7 +676,7 @@ namespace IxteMex.Controllers
 
                     Log.Trace(
                         $"Navigating to opened order #{order.Number} ({order.Id}) for reserve #{Reserve.Number} ({Reserve.Id}).");
-                    Controller.ViewManager.NavigateToOrderEdit(order.Id, lockedObjects: lockHolder.LockedObjects);
+                    Controller.ViewManager.NavigateToOrderEdit(order.Id, false, lockHolder.LockedObjects);
                 }
             }
         }
@@ -889,7 +890,7 @@ namespace IxteMex.Controllers
                         {
                             Log.Trace(
                                 $"Navigating to opened order #{order.Number} ({order.Id}) for reserve #{Reserve.Number} ({Reserve.Id}) (guest came).");
-                            Controller.ViewManager.NavigateToOrderEdit(order.Id, lockedObjects: lockHolder.LockedObjects);
+                            Controller.ViewManager.NavigateToOrderEdit(order.Id, false, lockHolder.LockedObjects);
                         }
                         else
                         {
@@ -972,7 +973,7 @@ namespace IxteMex.Controllers
                         return;
                     }
 
-                    Controller.ViewManager.NavigateToOrderEdit(order.Target.Id, lockedObjects: token);
+                    Controller.ViewManager.NavigateToOrderEdit(order.Target.Id, false, token);
                 }
             }
         }

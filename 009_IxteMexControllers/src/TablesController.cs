@@ -4,6 +4,7 @@ using System.Diagnostics.CodeAnalysis;
 using System.Linq;
 using System.Reactive.Subjects;
 using System.Windows;
+using Brarovo.CashServer.Services;
 using Brarovo.CashServer.Services.Data;
 using Brarovo.CashServer.Services.Data.Discounts;
 using Brarovo.CashServer.Services.Data.LockInfo;
@@ -631,7 +632,7 @@ namespace IxteMex.Controllers
                 using (var messages = new Subject<string>())
                 {
                     var success = ViewManager.ExecuteWithProgressBar(
-                        () => Services.Orders.SafeDeleteOrder(order.Builder, currentUser, 0, false, false, null, null), TableViewsLocalResources.ConfirmMergeOrderTitle, messages);
+                        () => Services.Orders.DeleteOrder(order.Builder, null, token, currentUser, ViewManager.PermissionChecker, ViewManager.BackgroundRunner, messages.OnNext, ViewManager.CallerDeterminator, false), TableViewsLocalResources.ConfirmMergeOrderTitle, messages);
 
                     // The stored source lock is released whatever the deletion outcome, before the
                     // failure check.

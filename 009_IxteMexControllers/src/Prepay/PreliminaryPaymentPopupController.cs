@@ -201,7 +201,7 @@ namespace IxteMex.Controllers.Prepay
                              pi.CashRegister == null &&
                              !pi.IsProcessedExternally &&
                              pi.TypeAndCurrency.PaymentType.IsPrepayAllowed() &&
-                             pi.Status == PaymentItemStatus.Active)
+                             pi.Status == PaymentItemStatus.New)
                 .ToList();
             // Returning here also skips removal of the change-only item, so the order stays
             // unchanged when nothing else is left to process.
@@ -483,8 +483,8 @@ namespace IxteMex.Controllers.Prepay
                 order = Services.FrontEntities.Get<IBaseOrderEntity>(Model.Order.Id);
                 Controller.ViewManager.ExecuteWithProgressBar(progressBarCallback =>
                 {
-                    externalPaymentItem.Type.External.OnPaymentAdded(cashRegister, externalPaymentItem, order,
-                        activeSession, out var orderEdited);
+                    Services.ApiExtensions.OnPaymentAdded(order, LockedObjectsToken, externalPaymentItem,
+                        externalPaymentItem.PaymentSystem.Name, cashRegister, activeSession.User, progressBarCallback);
                 }, PrepayLocalResources.ExternalApiPaymentItemCollectingDataProgressBarMessage, false);
             }
             catch (SilentBrarovoException)
@@ -540,10 +540,8 @@ namespace IxteMex.Controllers.Prepay
                 order = Services.FrontEntities.Get<IBaseOrderEntity>(Model.Order.Id);
                 Controller.ViewManager.ExecuteWithProgressBar(progressBarCallback =>
                 {
-                    externalPaymentItem.Type.External.OnPaymentChanged(cashRegister, externalPaymentItem, order,
-                        activeSession, out var orderEdited, out var needNumpadUpdate);
-
-                    enableNumpad = needNumpadUpdate;
+                    enableNumpad = Services.ApiExtensions.OnPreliminaryPaymentEditing(order, LockedObjectsToken, externalPaymentItem,
+                        externalPaymentItem.PaymentSystem.Name, cashRegister, activeSession.User, progressBarCallback);
                 }, PrepayLocalResources.ExternalApiPaymentItemCollectingDataProgressBarMessage, false);
             }
             catch (SilentBrarovoException)

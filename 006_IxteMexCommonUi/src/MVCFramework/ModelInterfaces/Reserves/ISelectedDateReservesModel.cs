@@ -109,7 +109,12 @@ namespace IxteMex.Common.Ui.MvcFramework.ModelInterfaces.Reserves
 		/// <summary>
 		/// Время вышло, новое время, на которое необходимо сдвинуть бронь ещё не назначено
 		/// </summary>
-		Overtime
+		Overtime,
+		/// <summary>
+		/// The reserve is set for an exact time (the reserve editor takes its time as the earliest
+		/// it offers); added after the existing members, the number is a choice
+		/// </summary>
+		Exact = 4
 	}
 
 	/// <summary>
