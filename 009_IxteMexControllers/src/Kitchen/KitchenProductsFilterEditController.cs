@@ -69,7 +69,7 @@ namespace IxteMex.Controllers.Kitchen
         {
             // The entered value is capped at 999; cancelling returns no value and leaves the
             // duration unchanged.
-            var newDuration = ViewManager.ShowIntegerPopup(KitchenDisplayLocalResources.KitchenColumnAutoCloseTitle, 999);
+            var newDuration = ViewManager.ShowIntegerPopup(KitchenDisplayLocalResources.KitchenColumnAutoCloseTitle, 999, null);
             if (newDuration.HasValue)
             {
                 e.Model.Duration = newDuration.Value;
@@ -79,14 +79,14 @@ namespace IxteMex.Controllers.Kitchen
         private void Events_FocusSelectedRecallStatus(object sender, ModelEventArgs<IKitchenStatusFilterModel> e)
         {
             // Clicking a recall status that is already selected deselects it: statuses that are
-            // always in recall go back to All, others to RegularSelected.
-            if (e.Model.StatusMode == KitchenStatusFilterMode.RecallSelected)
+            // always in recall go back to None, others to Regular.
+            if (e.Model.StatusMode == KitchenStatusFilterMode.Recall)
             {
-                e.Model.StatusMode = e.Model.AlwaysInRecall ? KitchenStatusFilterMode.All : KitchenStatusFilterMode.RegularSelected;
+                e.Model.StatusMode = e.Model.AlwaysInRecall ? KitchenStatusFilterMode.None : KitchenStatusFilterMode.Regular;
             }
             else
             {
-                e.Model.StatusMode = KitchenStatusFilterMode.RecallSelected;
+                e.Model.StatusMode = KitchenStatusFilterMode.Recall;
             }
 
             filterEditModel.SelectedRecallStatus = e.Model;
@@ -97,7 +97,7 @@ namespace IxteMex.Controllers.Kitchen
             // Statuses that are always in recall cannot be toggled in the regular list.
             if (e.Model.AlwaysInRecall) return;
 
-            e.Model.StatusMode = e.Model.StatusMode == KitchenStatusFilterMode.All ? KitchenStatusFilterMode.RegularSelected : KitchenStatusFilterMode.All;
+            e.Model.StatusMode = e.Model.StatusMode == KitchenStatusFilterMode.None ? KitchenStatusFilterMode.Regular : KitchenStatusFilterMode.None;
             filterEditModel.SelectedRegularStatus = e.Model;
         }
 
@@ -194,7 +194,7 @@ namespace IxteMex.Controllers.Kitchen
             var allRegularSelected = regularFilter == KitchenProductStatusFilter.AllStates;
             var allRecallSelected = recallFilter == KitchenProductStatusFilter.AllStates;
             var allSectionSelected = sectionsFilter.Count == 0;
-            var allServiceTypesSelected = serviceTypeFilter == KitchenServiceTypeFilter.AllServiceTypes;
+            var allServiceTypesSelected = serviceTypeFilter == KitchenServiceTypeFilter.All;
 
             // When at least one filter is narrowed, filters left at "all" keep their currently
             // stored value instead of being saved as "all". The recall filter has no such fallback
@@ -223,8 +223,8 @@ namespace IxteMex.Controllers.Kitchen
             }
             
             var newCookingTimeDisplayMode = filterEditModel.DisplayRemainingCookingTime
-                ? CookingTimeDisplayMode.RemainingCookingTime
-                : CookingTimeDisplayMode.ElapsedCookingTime;
+                ? CookingTimeDisplayMode.RemainingTime
+                : CookingTimeDisplayMode.ElapsedTime;
             Services.Config.KitchenSettings.SetCookingTimeDisplayMode(newCookingTimeDisplayMode);
 
             // The Lateness flag is passed as the value that disables lateness indication.

@@ -20,6 +20,8 @@ using IxteMex.Controllers.Core.Interfaces;
 using IxteMex.Controllers.Interfaces.VoIP;
 using IxteMex.Localization.Resources;
 using Brarovo.Softphone.Shared;
+using ConnectionException = Brarovo.Softphone.Shared.ConnectionException;
+using DeviceType = Brarovo.Softphone.Shared.DeviceType;
 
 namespace IxteMex.Controllers.VoIP
 {
@@ -313,7 +315,7 @@ namespace IxteMex.Controllers.VoIP
             callSubscriptions.Clear();
             call.Dispose();
             call = null;
-            model.Terminate(sipLibraryResetNeeded: false);
+            model.Terminate(resetIsInitialized: false);
         }
 
         public void CallTo(string number, string displayText)
@@ -337,7 +339,7 @@ namespace IxteMex.Controllers.VoIP
                     MessagesResources.Pbx);
                 // An error that cannot be recovered from also resets the SIP library; a normal
                 // call end never does.
-                model.Terminate(sipLibraryResetNeeded: !ex.IsRecoverable);
+                model.Terminate(resetIsInitialized: !ex.IsRecoverable);
                 return;
             }
 
@@ -447,8 +449,7 @@ namespace IxteMex.Controllers.VoIP
             // being raised only while an incoming call is current.
             var incomingCall = (IIncomingPhoneCall)call;
             var requiredPermissions = Controllers.TelephonyCallsHandlerController.GetPermissionsRequiredForCallAccept();
-            var authData = MessageBox.ShowCheckPermissions(requiredPermissions, showPasswordInsteadOfRememberMeForSameUser: false,
-                mode: PermissionsCheckMode.CurrentUser);
+            var authData = MessageBox.ShowCheckPermissions(requiredPermissions);
 
             if (authData == null)
             {
@@ -479,8 +480,7 @@ namespace IxteMex.Controllers.VoIP
             {
                 var hangUpCall = call;
                 var requiredPermissions = Controllers.TelephonyCallsHandlerController.GetPermissionsRequiredForCallAccept();
-                var authData = MessageBox.ShowCheckPermissions(requiredPermissions, showPasswordInsteadOfRememberMeForSameUser: false,
-                    mode: PermissionsCheckMode.CurrentUser);
+                var authData = MessageBox.ShowCheckPermissions(requiredPermissions);
 
                 if (authData == null)
                 {

@@ -24,6 +24,8 @@ namespace Brarovo.CashServer.Services.Data.Kitchen
 		/// <summary>The stage after Cooking4 (the filter editor lists it before ReadyForServing).</summary>
 		Completed = 1 << 9,
 		/// <summary>A recall stage, always offered in the filter editor.</summary>
-		ReadyToCourse = 1 << 10
+		ReadyToCourse = 1 << 10,
+		/// <summary>Every stage the filter editor lists (the editor's "all selected"); a combination of our choosing.</summary>
+		AllStates = ReadyForCooking | CookingStarted | Completed | ReadyForServing | ReadyToCourse | Served
 	}
 }
