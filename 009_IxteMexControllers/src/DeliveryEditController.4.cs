@@ -23,6 +23,7 @@ using Brarovo.Framework.Common.Phone;
 using IxteMex.Common.Api.V6.Ui.ModelInterfaces;
 using IxteMex.Common.Ui.MvcFramework;
 using IxteMex.Common.Ui.MvcFramework.ModelInterfaces.Deliveries;
+using IxteMex.Common.Ui.MvcFramework.ModelInterfaces;
 using IxteMex.Common.Ui.MvcFramework.ModelInterfaces.Extensions;
 using IxteMex.Common.Ui.MvcFramework.ModelInterfaces.GraphView;
 using IxteMex.Common.Ui.MvcFramework.ModelInterfaces.Orders;
@@ -188,7 +189,7 @@ namespace IxteMex.Controllers
                     .Run(
                         (messages, isBackground) =>
                             Controller.Services.ApiExtensions.Notifications
-                                .OnBeforeDeletePrintedItems(order.ToBaseOrder(), printedItems.ToArray(i => i.Id),
+                                .OnBeforeDeletePrintedItems(order.ToBaseOrder(), printedItems.Select(i => i.Id).ToArray(),
                                     deleteOrderItemInfo.DeletionMethod, authData.User,
                                     isBackground
                                         ? ServiceBackgroundRunner.NullAction
@@ -260,7 +261,7 @@ namespace IxteMex.Controllers
             // Items still in the ADDED state have not reached the kitchen, so only items past that
             // state count as printed and need recreating.
             var printedItems = order.NotDeletedProductsWithCompounds.Cast<IOrderItemCookingModel>()
-                .Where(x => x.GetState() != OrderItemState.ADDED).ToList();
+                .Where(x => x.GetState() != OrderProductState.Added).ToList();
             if (printedItems.IsEmpty()) return false;
 
             var visibleResultQuestion = Controller.MessageBox.ShowVariant1Variant2Cancel(

@@ -317,7 +317,7 @@ namespace IxteMex.Controllers {
 		}
 
 		private void Events_DeliverySwitchToAdditionalOperations(object sender, RoutedEventArgs e) {
-			CancelChangesAndNavigateAfter(ViewManager.NavigateToAdditionalOperations);
+			CancelChangesAndNavigateAfter(() => ViewManager.NavigateToAdditionalOperations());
 		}
 
 		private void Events_DeliveryApplyChanges(object sender, RoutedEventArgs routedEventArgs) {

@@ -28,6 +28,7 @@ using IxteMex.Common;
 using IxteMex.Common.Ui;
 using IxteMex.Common.Ui.MvcFramework;
 using IxteMex.Common.Ui.MvcFramework.ModelInterfaces;
+using IxteMex.Common.Ui.MvcFramework.ModelInterfaces.Extensions;
 using IxteMex.Common.Ui.MvcFramework.ModelInterfaces.CompoundOrderItems;
 using IxteMex.Controllers.Core;
 using IxteMex.Controllers.Interfaces;
@@ -86,7 +87,7 @@ namespace IxteMex.Controllers
                 }
 
                 if (product.GroupModifiers.Any(modifierGroup =>
-                    ServiceFactory.Instance.Products
+                    Brarovo.CashServer.Services.ServiceFactory.Instance.Products
                         .GetChildProducts(modifierGroup.ProductGroup)
                         .Where(modifier => !modifier.Deleted && !modifier.CookWithMainDish)
                             .Any(modifier => !OrderOperationsController.CheckProductCookingPlace(modifier,

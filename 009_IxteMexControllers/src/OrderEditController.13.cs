@@ -280,7 +280,7 @@ namespace IxteMex.Controllers
                     Order.Builder.PricingTime ?? product.PrintTime);
                 if (allowedSizes != null) sizes = sizes.Intersect(allowedSizes).ToList();
 
-                if (!ModelFactory.ActiveSession.CurrentUserPermissions.Contains(Permission.CAN_SELL_STOP_LIST) && Services.FrontEntities.GetSingleton<FrontGroupSettings>().HideOutOfStockItemsFromPos)
+                if (!ModelFactory.ActiveSession.CurrentUserPermissions.Contains(Permission.CAN_SELL_STOP_LIST) && Services.FrontEntities.GetSingleton<IFrontGroupSettings>().HideOutOfStockItemsFromPos)
                 {
                     sizes = sizes.Where((size) => !ServiceFactory.Instance.StopList.IsInStopList(product.Product, size, decimal.One)).ToList();
                 }

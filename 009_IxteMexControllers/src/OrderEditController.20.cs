@@ -340,7 +340,7 @@ namespace IxteMex.Controllers
 							out var restAmount))
 					{
 						Services.Messages.AddWarningMessage(
-							string.Format(Resources.OrderScreenLocalResources.TheMarkedProductLimitIsOverReached,
+							string.Format(Localization.Resources.OrderScreenLocalResources.TheMarkedProductLimitIsOverReached,
 								restAmount.ToString("##.##"), productOrderItem.CommodityMark.Container.Amount.ToString("##.##")),
 							"velvoBex", CommonConstants.RemoveWarningMessagesInterval);
 						return;

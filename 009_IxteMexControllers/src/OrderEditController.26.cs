@@ -322,7 +322,7 @@ namespace IxteMex.Controllers
                 // Sizes on the stop list are hidden only when the group setting asks for it and
                 // the user lacks CAN_SELL_STOP_LIST.
                 if (!ModelFactory.ActiveSession.CurrentUserPermissions.Contains(Permission.CAN_SELL_STOP_LIST) &&
-                    Services.FrontEntities.GetSingleton<FrontGroupSettings>().HideOutOfStockItemsFromPos)
+                    Services.FrontEntities.GetSingleton<IFrontGroupSettings>().HideOutOfStockItemsFromPos)
                 {
                     availableSizes = availableSizes.Where(size => !ServiceFactory.Instance.StopList.IsInStopList(product.Product, size)).ToList();
                 }
@@ -358,7 +358,7 @@ namespace IxteMex.Controllers
                 IProductSize newProductSize;
                 // Delayed printing and external order edits are suspended while the user chooses,
                 // and stay suspended until the split decision is made.
-                using (SuspendDelayedPrinting(product.ProductOrderItem))
+                using (Controller.SuspendDelayedPrinting(product.ProductOrderItem))
                 using (Controller.SuspendExternalOrderEdit())
                 {
                     newProductSize = ViewManager.ShowProductSizeWithStopListChooser(

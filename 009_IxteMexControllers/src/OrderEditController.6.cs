@@ -103,7 +103,7 @@ namespace IxteMex.Controllers
                 if (result == null)
                 {
                     Log.Error($"Can't check mark: result checkFfd12Marking is null ");
-                    Services.Messages.AddWarningMessage(String.Format(CommodityMarkLocalResources.ErrorCheckMarkFormat, CommodityMarkLocalResources.UnknownError));
+                    Services.Messages.AddWarningMessage(String.Format(CommodityMarkLocalResources.ErrorCheckMarkFormat, CommodityMarkLocalResources.UnknownError), "velvoBex");
                     return true;
                 }
 

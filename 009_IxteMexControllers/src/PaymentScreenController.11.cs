@@ -94,7 +94,7 @@ namespace IxteMex.Controllers
                 try
                 {
                     PaymentScreenUpdatedContext context = GetPaymentScreenUpdatedContext();
-                    var guestSums = Controller.ViewManager.ExecuteWithProgressBar(() => callback(model.Order, context, LockedObjectsToken, messages.OnNext), AdditionalOperationsLocalResources.PerformPluginAction, messages);
+                    var guestSums = Controller.ViewManager.ExecuteWithProgressBar(() => callback(GetOrder(), context, LockedObjectsToken, messages.OnNext), AdditionalOperationsLocalResources.PerformPluginAction, messages);
                     // The callback may have changed the order, so prices are recalculated and the
                     // model reloaded before guest sums are applied.
                     AfterExternalEditModelUpdate();
@@ -152,7 +152,7 @@ namespace IxteMex.Controllers
                         try
                         {
                             PaymentScreenUpdatedContext context = GetPaymentScreenUpdatedContext();
-                            var guestSums = Controller.ViewManager.ExecuteWithProgressBar(() => callback(model.Order, context, LockedObjectsToken, messages.OnNext), AdditionalOperationsLocalResources.PerformPluginAction, messages);
+                            var guestSums = Controller.ViewManager.ExecuteWithProgressBar(() => callback(GetOrder(), context, LockedObjectsToken, messages.OnNext), AdditionalOperationsLocalResources.PerformPluginAction, messages);
                             AfterExternalEditModelUpdate();
 
                             if (guestSums != null)

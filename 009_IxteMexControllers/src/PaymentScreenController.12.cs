@@ -303,7 +303,7 @@ namespace IxteMex.Controllers
 				{
 					return false;
 				}
-				if (!Services.Orders.CheckAvailableCloseFiscalizedOrderBeforePayment(model.Order, ref terminalId))
+				if (!Services.Orders.CheckAvailableCloseFiscalizedOrderBeforePayment(model.Order, out terminalId))
 				{
 					MessageBox.ShowError(Services.Orders.CreateUseTerminalErrorMessage(terminalId, CashServerLocalResources.CannotCloseFiscalizedOrderNotFoundChequeBeforePayment), null);
 					BrarovoActivity.SetFailureReason(CashServerLocalResources.CannotCloseFiscalizedOrderNotFoundChequeBeforePayment);

@@ -14,6 +14,7 @@ namespace IxteMex.Controllers
   using Brarovo.CashServer.Services.Data.Orders;
   using Brarovo.CashServer.Services.Exceptions;
   using Brarovo.CashServer.Services.EntityBuilders.Orders;
+  using Brarovo.CashServer.Services.Extensions;
   using Brarovo.Common;
   using Brarovo.Data;
   using Brarovo.Framework.Common;
@@ -28,6 +29,7 @@ namespace IxteMex.Controllers
   using IxteMex.Common.Ui.MvcFramework.ModelInterfaces.Orders;
   using IxteMex.Common.Ui.MvcFramework.ModelInterfaces.Payment;
   using Brarovo.CashServer.Services;
+  using ActionAfterPaymentType = Brarovo.CashServer.Services.Core.ActionAfterPaymentType;
 
 
   using IxteMex.Common.Ui.MvcFramework.ModelInterfaces.Deliveries;

@@ -17,6 +17,12 @@ namespace Brarovo.Framework.Common
 
         public TSecond Second { get; }
 
+        public void Deconstruct(out TFirst first, out TSecond second)
+        {
+            first = First;
+            second = Second;
+        }
+
         public bool Equals(Pair<TFirst, TSecond> other)
         {
             return EqualityComparer<TFirst>.Default.Equals(First, other.First)
