@@ -36,6 +36,10 @@ namespace Brarovo.Framework.Common
                 ifRight(right);
         }
 
+        /// <summary>Maps the held side by its function, keeping the side.</summary>
+        public Either<TLeftResult, TRightResult> Select<TLeftResult, TRightResult>(Func<TLeft, TLeftResult> ifLeft, Func<TRight, TRightResult> ifRight) =>
+            IsLeft ? Either<TLeftResult, TRightResult>.CreateLeft(ifLeft(left)) : Either<TLeftResult, TRightResult>.CreateRight(ifRight(right));
+
         public override string ToString() => IsLeft ? "Left(" + left + ")" : "Right(" + right + ")";
     }
 }

@@ -93,5 +93,11 @@ namespace Brarovo.Framework.Common
             }
             return result;
         }
+
+        /// <summary>
+        /// As <see cref="DistributeUniformly(IReadOnlyList{decimal}, decimal, int)"/>, to thousandths: an item amount's
+        /// precision (its smallest part is 0.001), which is what its callers split.
+        /// </summary>
+        public static decimal[] DistributeUniformly(this IReadOnlyList<decimal> proportions, decimal sum) => DistributeUniformly(proportions, sum, 3);
     }
 }

@@ -47,7 +47,7 @@ namespace Brarovo.CashServer.Services
             // abort the order close.
             try
             {
-                Events.OnOrderClosed(null, new ModelEventArgs<IBaseOrderBuilder, ILockedObjectsToken>(orderBuilder, token));
+                IxteMex.Common.Ui.MvcFramework.Events.OnOrderClosed(null, new ModelEventArgs<IBaseOrderBuilder, ILockedObjectsToken>(orderBuilder, token));
             }
             catch (Exception exception)
             {
@@ -343,7 +343,7 @@ namespace Brarovo.CashServer.Services
 
             // A stop-list conflict returns false before billing starts, and this check itself
             // throws nothing.
-            if (!CheckStopList(productsToChangeAmounts, permissionChecker, throwExceptionIfNeeded: false)) return false;
+            if (!CheckStopList(productsToChangeAmounts, permissionChecker)) return false;
 
             Bill(orderBuilder, currentUser, backgroundRunner, token, cashRegister, orderPrices, orderTaxes, appliedDiscounts, needPrintAndChangeProductsAmount);
 

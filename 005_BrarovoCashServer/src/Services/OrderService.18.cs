@@ -421,7 +421,7 @@ namespace Brarovo.CashServer.Services {
             // treated as a group of its own. Single throws if the item falls into more than one
             // group. The group's lowest course is the course number.
             return items.Where(i => i.GuestId == item.GuestId)
-                        .GetMixGroups().Where(mixGroup => mixGroup.Contains(item)).DefaultIfEmpty(item.AsSequence()).Single()
+                        .GetMixGroups<ICookingOrderItemBuilder, ICookingOrderItemBuilder>().Where(mixGroup => mixGroup.Contains(item)).DefaultIfEmpty(item.AsSequence()).Single()
                         .Min(orderItem => orderItem.Course);
         }
 

@@ -284,7 +284,7 @@ namespace Brarovo.CashServer.Services {
                 .Where(d => d.IsProcessedAsDiscount())
                 .ToList();
 
-            var orderItems = order.GetVatInvoiceOrderItems(
+            var orderItems = VatInvoiceParameters.GetVatInvoiceOrderItems(order,
                 orderPrices,
                 orderTaxes,
                 discounts,

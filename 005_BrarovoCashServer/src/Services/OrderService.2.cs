@@ -170,6 +170,15 @@ namespace Brarovo.CashServer.Services
 					o.CashRegisterIdPrepayFailed != Guid.Empty && registersId.Contains(o.CashRegisterIdPrepayFailed));
 		}
 
+		private IBaseOrderEntity GetFirstOpenedProblemOrder(IEnumerable<Guid> cashRegistersId, IReadOnlyCollection<IBaseOrderEntity> preferredOrders,
+		                                                    Func<ICollection<Guid>, IBaseOrderEntity, bool> isProblemOrder)
+		{
+			var registersId = cashRegistersId.ToList();
+			// The preferred orders are looked at first, then all the others.
+			return preferredOrders.Concat(Services.FrontEntities.GetAll<IBaseOrderEntity>())
+				.FirstOrDefault(o => o.Status.IsOpenStatus() && isProblemOrder(registersId, o));
+		}
+
 		public bool CanEditOrderWithFiscalizationError(IBaseOrder order)
 		{
 #pragma warning disable 612

@@ -102,7 +102,7 @@ namespace Brarovo.CashServer.Services
 					transaction.CurrencyInfo.Sum = -transaction.CurrencyInfo.Sum;
 				}
 				transaction.Date = DateTime.Now;
-				transaction.Comment = string.Format(CashServerLocalResources.StornoTransactionInCloseCessionCommentFormat, pastOrder.Number, DateTimeUtils.FormatDateTime(pastOrder.CloseTime), cashier.Name, auth.User.Name, DateTimeUtils.FormatDateTime(DateTime.Now));
+				transaction.Comment = string.Format(CashServerLocalResources.StornoTransactionInCloseCessionCommentFormat, pastOrder.Number, pastOrder.CloseTime.FormatDateTime(), cashier.Name, auth.User.Name, DateTime.Now.FormatDateTime());
 				transaction.Auth = auth;
 
 				// Prepayment transactions are turned into prepayment returns instead of being only

@@ -337,7 +337,7 @@ namespace Brarovo.CashServer.Services
 					paymentType,
 					-sum, session, cashier, fakeOrderId,
 					accountFrom, cashRegistersAccount, Brarovo.Data.TransactionType.REVENUE_RETURN,
-					null, sum < decimal.Zero, false
+					null, sum < decimal.Zero, false, currencyInfo: null
 				);
 			}
 			if (paymentType.TransactionType == Brarovo.Data.TransactionType.CREDIT)

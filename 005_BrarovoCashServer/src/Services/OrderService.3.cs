@@ -176,12 +176,12 @@ namespace Brarovo.CashServer.Services
                 .Select((guestItems, guestIndex) => new { Items = guestItems, guestId = newGuests[guestIndex].Id })
                 .ForEach(o => o.Items.ForEach(x => x.Case(combo =>
                                                                {
-                                                                   combo.Builder.SetGuestId(o.guestId);
-                                                                   combo.Items.ForEach(comboItem => comboItem.SetGuestId(o.guestId));
+                                                                   combo.Builder.GuestId = o.guestId;
+                                                                   combo.Items.ForEach(comboItem => comboItem.GuestId = o.guestId);
                                                                },
                                                                item  =>
                                                                {
-                                                                   item.SetGuestId(o.guestId);
+                                                                   item.GuestId = o.guestId;
                                                                })));
 
 

@@ -292,7 +292,7 @@ namespace Brarovo.CashServer.Services {
 				throw new ArgumentNullException("token");
 			}
 
-			var itemsReadyToPrint = orderBuilder.Items.GetDelayedItemsToPrint().ToList();
+			var itemsReadyToPrint = orderBuilder.Items.GetDelayedItemsToPrint().ToList<IRootOrderItemBuilder>();
 			// The controller is resolved only when there are items to print.
 			return itemsReadyToPrint.Any() && DiHelper.Container.Resolve<IxteMex.Controllers.Interfaces.IControllerFactory>()
 			                                          .GetOrderOperations()

@@ -220,8 +220,8 @@ namespace Brarovo.CashServer.Services
                 orderBuilder,
                 closeParameters.OrderPrices,
                 closeParameters.OrderTaxes,
-                fixedAppliedDiscounts: orderBuilder.Discounts.FixedAppliedDiscounts,
-                discountsForPaymentsProcessedAsDiscount: closeParameters.DiscountsForPaymentsProcessedAsDiscount);
+                discounts: orderBuilder.Discounts.FixedAppliedDiscounts,
+                paymentDiscounts: closeParameters.DiscountsForPaymentsProcessedAsDiscount);
 
             string fiscalChequeNumber = orderBuilder.FiscalChequeNumbers.Any()
                 ? orderBuilder.FiscalChequeNumbers.Last().ToString()

@@ -96,7 +96,7 @@ namespace Brarovo.CashServer.Services
                     // the combo's group order.
                     var comboItems = comboItems1.OrderBy(comboItem => comboItem.OrderRank).ToList();
 
-                    yield return (Either<Pair<IOrderComboBuilder, IReadOnlyCollection<IRootOrderItemBuilder>>, IRootOrderItemBuilder>)Tuples.Pair(combo, (IReadOnlyCollection<IRootOrderItemBuilder>)comboItems);
+                    yield return Either<Pair<IOrderComboBuilder, IReadOnlyCollection<IRootOrderItemBuilder>>, IRootOrderItemBuilder>.CreateLeft(Tuples.Pair(combo, (IReadOnlyCollection<IRootOrderItemBuilder>)comboItems));
                 }
             }
             // What is left are moving items that belong to no moving combo. They are returned

@@ -83,7 +83,7 @@ namespace Brarovo.CashServer.Services
 				{
 					string errorsAsString = itemErrors.Join(Environment.NewLine);
 
-					Log.Error($"Error occured on {nameof(DeletePrintedModifiers)} operation, {nameof(Notifications.OnPartialOrderItemsRemovalTypeSelected)} for order #{orderBuilder.Number} ({orderBuilder.Id}): “{errorsAsString}”.");
+					Log.Error($"Error occured on {nameof(DeletePrintedModifiers)} operation, {nameof(ServiceBase.Services.ApiExtensions.Notifications.OnPartialOrderItemsRemovalTypeSelected)} for order #{orderBuilder.Number} ({orderBuilder.Id}): “{errorsAsString}”.");
 
 					// On a veto the requested modifiers are still handed back as they are, so the
 					// caller cannot tell a veto from a success by the returned collection alone;
@@ -107,7 +107,7 @@ namespace Brarovo.CashServer.Services
 			// is appended to the cause text.
 			deletionMethod.Delete(sum: deletedModifiers.Sum(m => orderPrices[m].Cost),
 			                      cashier: cashier,
-			                      authData: authData,
+			                      auth: authData,
 			                      cause: cause + deletionMethod.Name);
 
 			Log.Debug("Deleting printed modifiers successfully completed");
@@ -128,7 +128,7 @@ namespace Brarovo.CashServer.Services
 				}
 
 				// Every modifier is returned against the root item's print time, not its own.
-				ServiceBase.Services.ProductStocks.ReturnProducts(deletedModifiers.Select(m => Tuples.Pair(m, parent.PrintTime.Value)));
+				ServiceBase.Services.ProductStocks.ReturnProducts(deletedModifiers.Select(m => Tuples.Pair((IDishOrderEntry)m, parent.PrintTime.Value)));
 			}
 
 			return deletedModifiers;
@@ -396,7 +396,7 @@ namespace Brarovo.CashServer.Services
 				IReadOnlyCollection<IAppliedDiscountItem> appliedDiscounts = order.Discounts.FixedAppliedDiscounts;
 				IOrderTaxes orderTaxes = ServiceBase.Services.PriceList.GetFixedOrderTaxes(order, orderPrices, appliedDiscounts);
 
-				IOrderCloseParameters closeParameters = GetCloseParameters(cashier, order, session, null, needHideOnCashRegister,
+				IOrderCloseParameters closeParameters = GetCloseParameters(cashier, order, session, null, needHideOnCashRegister, deliveryCancellation: null, needOpenDrawer: true,
 				                                                           chequeAdditionalInfo: chequeAdditionalInfo, taxationSystem: taxationSystem,
 				                                                           orderPrices: orderPrices, orderTaxes: orderTaxes, closeTime: closeTime);
 

@@ -169,7 +169,7 @@ namespace Brarovo.CashServer.Services
                     // the copies configured on the payment types, since no memo cheque is
                     // requested here.
                     PrintCashMemo(order, cafeSession, cashier, isNeedPrintMemoCheque: false);
-                    PrintVatInvoiceReport(order, cafeSession, isManualPrinting: false, isNeedPrintEInvoiceCheque: isNeedPrintEInvoiceCheque);
+                    PrintVatInvoiceReport(order, cafeSession, isNeedPrintMemoCheque: false, isNeedPrintEInvoiceCheque: isNeedPrintEInvoiceCheque);
 
                     ServiceBase.Services.PaymentActions.CheckEncashmentSumReachedAfterPayment(determinator);
 
