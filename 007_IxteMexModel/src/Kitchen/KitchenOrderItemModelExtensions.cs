@@ -301,6 +301,24 @@ namespace IxteMex.Model.Kitchen
             items.Any(item => item.Course != 1);
 
         /// <summary>
+        /// The combo an item is served in (null outside combos), as the chunks tell combos apart.
+        /// </summary>
+        internal static Guid? GetComboId(this IKitchenOrderItemModel item) => item.ComboInfo?.Combo?.Id;
+
+        /// <summary>
+        /// Whether the modifier is the item's own (its Owner), so it goes right after the item; the
+        /// chunks then split off a modifier whose section differs (GetModifiers).
+        /// </summary>
+        internal static bool AllowToChain(this IKitchenOrderItemModel item, IKitchenOrderItemModifierModel modifier) =>
+            modifier.Owner == item;
+
+        /// <summary>
+        /// The course: a block starts a course header where the course changes, so a course's items
+        /// are kept together ahead of the fast-code sort.
+        /// </summary>
+        internal static int GetCompareKey(this IKitchenOrderItemModel item) => item.Course;
+
+        /// <summary>
         /// Возвращает если в наборе items есть переходящие элементы
         /// </summary>
         internal static bool HasAdjacentItems(this IEnumerable<IKitchenOrderItemModel> items) =>

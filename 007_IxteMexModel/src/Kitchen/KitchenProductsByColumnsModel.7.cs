@@ -78,7 +78,7 @@ namespace IxteMex.Model.Kitchen
 
                 if (!AllKitchenProducts.IsRecallMode && ProductSortMode == KitchenProductSortMode.FastCode)
                 {
-                    orderedItems = orderedItems.ThenBy(i => i.Code, KitchenModelHelper.FastCodeComparer); // We need stable sort
+                    orderedItems = orderedItems.ThenBy(i => i.FastCode, KitchenModelHelper.FastCodeComparer); // We need stable sort
                 }
 
                 // The final comparer breaks remaining ties so equal keys still give a
@@ -171,17 +171,12 @@ namespace IxteMex.Model.Kitchen
                         currentCourse = result.Cooking.Course;
                         currentCombo = result.Cooking.ComboInfo;
                         isFromAdjacentSection = result.Cooking.IsFromAdjacentSection;
-
-                        // Block item models are disposed here after their pinned copies were taken
-                        // above; first is disposed separately.
-                        blockItems.DisposeItems();
-                        first.Dispose();
                     }
 
                     // Blocks may exceed the height limit only when they contain a wrapped comment;
                     // any other overflow means the chunking broke the height rule.
                     if (currentBlockHeight > screenSettings.MaxItemsHeight - subheaderConventionHeight
-                        && !currentBlockItems.OfType<KitchenBlockProductCommentModel>().Any(x => x.IsWrapped))
+                        && !currentBlockItems.OfType<KitchenBlockProductCommentModel>().Any(x => x.IsShowFull))
                     {
                         throw new InvalidOperationException(
                             $"currentBlockHeight must be less or equal to screenSettings.MaxItemsHeight. Current block height: {currentBlockHeight}; MaxItemsHeight: {screenSettings.MaxItemsHeight}");
@@ -192,14 +187,6 @@ namespace IxteMex.Model.Kitchen
                     // The next block shows a header only if the last chunk fitted whole; after a
                     // forced cut the continuation block starts without one.
                     needShowHeader = notEmpty;
-                    currentBlockItems.OfType<IKitchenBlockOrderItemModel>().ForEach(x => newBlock.Items!.Add(x.MvPin<IKitchenBlockOrderItemModel>()));
-                    currentBlockItems.OfType<IKitchenBlockProductCommentModel>().ForEach(x => newBlock.CommentList!.Add(x.MvPin<IKitchenBlockProductCommentModel>()));
-                    currentBlockItems.OfType<IKitchenBlockCourseItemModel>().ForEach(x => newBlock.CourseList!.Add(x.MvPin<IKitchenBlockCourseItemModel>()));
-                    currentBlockItems.OfType<IKitchenBlockComboInfoItemModel>().ForEach(x => newBlock.ComboInfoList!.Add(x.MvPin<IKitchenBlockComboInfoItemModel>()));
-                    currentBlockItems.OfType<IKitchenBlockCompoundComponentModel>().ForEach(x => newBlock.CompoundComponentList!.Add(x.MvPin<IKitchenBlockCompoundComponentModel>()));
-                    currentBlockItems.OfType<IKitchenBlockProductModel>().ForEach(x => newBlock.ProductList!.Add(x.MvPin<IKitchenBlockProductModel>()));
-                    currentBlockItems.OfType<IKitchenBlockIndependentModifierModel>().ForEach(x => newBlock.IndependentModifierList!.Add(x.MvPin<IKitchenBlockIndependentModifierModel>()));
-                    currentBlockItems.OfType<IKitchenBlockDependentModifierModel>().ForEach(x => newBlock.DependentModifierList!.Add(x.MvPin<IKitchenBlockDependentModifierModel>()));
                     blocks.Add(newBlock);
                 }
                 RecalculateStatus();

@@ -7,6 +7,7 @@ using IxteMex.Common.Ui.CustomControls;
 using IxteMex.Common.Ui.DependencyTracking;
 using IxteMex.Common.Ui.MvcFramework.ModelInterfaces.Kitchen;
 using System;
+using System.Reactive.Linq;
 using System.Reactive.Subjects;
 using Brarovo.Framework;
 using Brarovo.Framework.Common;
@@ -59,6 +60,31 @@ namespace IxteMex.Model.Kitchen
 		private readonly bool isServeModel;
 		private readonly BehaviorSubject<IComparer<IKitchenOrderItemModel>> orderItemComparer;
 
+
+		/// <summary>
+		/// Groups the filtered kitchen dishes by key (an order, or an order's serve group when
+		/// isServeModel) into blocks, laid out in columns; items are ordered by the comparer the
+		/// kitchen settings give.
+		/// </summary>
+		protected KitchenProductsByColumnsModel(IAllKitchenProductsModel allKitchenProducts, bool isServeModel)
+			: base(allKitchenProducts)
+		{
+			this.isServeModel = isServeModel;
+			groupModels = new Dictionary<TKitchenItemsGroupKey, KitchenItemsGroupModel>();
+			columnsInternal = new ObservableCollectionEx<IKitchenBlocksColumn>();
+			columns = new ReadOnlyCollection<IKitchenBlocksColumn>(columnsInternal);
+			viewColumns = AddDisposable(ScrollProxyList<IKitchenBlocksColumn>.Create(columnsInternal, true));
+			orderItemComparer = AddDisposable(new BehaviorSubject<IComparer<IKitchenOrderItemModel>>(
+				KitchenOrderItemCompareSettings.GetOrderItemComparer(
+					KitchenOrderItemCompareSettings.GetCompareSettings(Services.Config.CafeSetup.Instance))));
+			AddDisposable(orderItemComparer.Skip(1).Subscribe(OnOrderItemsComparerChanged));
+			// The current state first, then the changes, as the other kitchen screens take them.
+			AddDisposable(allKitchenProducts.GetCurrentStateOfFilteredProductsObservable()
+				.Concat(allKitchenProducts.FilteredProductsSetChanged)
+				.Subscribe(OnKitchenProductsUpdated));
+			StartTracking(Tracker);
+			FirstVisibleColumnIndex = 0;
+		}
 
 		private static readonly System.Windows.DependencyPropertyKey SelectionModePropertyKey;
 
