@@ -52,18 +52,18 @@ namespace IxteMex.Model.MoveDishesToAnotherGuest
         {
             var leftSelection = ObjectPath.Create((MoveDishesToAnotherGuestModel m) => m.LeftGuest).Combine(GuestItem.SelectedItemsProperty);
             var rightSelection = ObjectPath.Create((MoveDishesToAnotherGuestModel m) => m.RightGuest).Combine(GuestItem.SelectedItemsProperty);
-            var sides = new ObjectPath.Path[] { LeftGuestProperty, RightGuestProperty, RevisionProperty, leftSelection, rightSelection };
+            var otherSidePaths = new ObjectPath.Path[] { RightGuestProperty, RevisionProperty, leftSelection, rightSelection };
             Tracker = new DependenciesTracker<MoveDishesToAnotherGuestModel>()
                 .AddDependency(CanMoveToRightGuestPropertyKey, m => m.LeftGuest.SelectedItems.Any(), leftSelection, LeftGuestProperty)
                 .AddDependency(CanMoveToLeftGuestPropertyKey, m => m.RightGuest.SelectedItems.Any(), rightSelection, RightGuestProperty)
                 .AddDependency(CanMoveAllToLeftPropertyKey, m => HasItemsToMoveAll(m.RightGuest), RightGuestProperty, RevisionProperty)
                 .AddDependency(CanMoveAllToRightPropertyKey, m => HasItemsToMoveAll(m.LeftGuest), LeftGuestProperty, RevisionProperty)
-                .AddDependency(CanMoveByOnePropertyKey, m => m.SelectionSide() != null, leftSelection, sides)
-                .AddDependency(CanMoveMultiplePropertyKey, m => m.SelectionSide() != null, leftSelection, sides)
+                .AddDependency(CanMoveByOnePropertyKey, m => m.SelectionSide() != null, LeftGuestProperty, otherSidePaths)
+                .AddDependency(CanMoveMultiplePropertyKey, m => m.SelectionSide() != null, LeftGuestProperty, otherSidePaths)
                 .AddDependency(CanSplitPropertyKey, m => m.SelectionSide()?.SelectedItems.Count == 1 && m.SelectionSide().SelectedItems.Single().CanSplit,
-                               leftSelection, sides)
+                               LeftGuestProperty, otherSidePaths)
                 .AddDependency(CanSplitIntoEqualPartsPropertyKey,
-                               m => m.LeftGuest.AvaliableItems.Any() || m.RightGuest.AvaliableItems.Any(), leftSelection, sides)
+                               m => m.LeftGuest.AvaliableItems.Any() || m.RightGuest.AvaliableItems.Any(), LeftGuestProperty, otherSidePaths)
                 .AddDependency(CanAddGuestPropertyKey, m => m.CanChangeGuestsCount, CanChangeGuestsCountProperty)
                 .AddDependency(CanRemoveGuestPropertyKey, m => m.CanChangeGuestsCount && m.AvaliableGuests.Count > MinGuestsCountOnScreen,
                                CanChangeGuestsCountProperty, RevisionProperty)
