@@ -1,3 +1,7 @@
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
 using Brarovo.Framework.Data;
 
 namespace Brarovo.Data
@@ -82,5 +86,12 @@ namespace Brarovo.Data
             get { return customerDisplaySettings; }
             set { customerDisplaySettings = value; }
         }
+
+        /// <summary>
+        /// Model names by protocol type (the index the editor stores in ProtocolType). No file names
+        /// the types, so each up to the stored one is named by its number (a choice).
+        /// </summary>
+        public List<string> ArtSoftModelNames =>
+            Enumerable.Range(0, Math.Max(protocolType, 0) + 1).Select(type => type.ToString(CultureInfo.InvariantCulture)).ToList();
 	}
 }

@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+using System.Globalization;
 using Brarovo.Framework.Data;
 
 namespace Brarovo.Data
@@ -125,5 +127,34 @@ namespace Brarovo.Data
             get { return cutNonFiscal; }
             set { cutNonFiscal = value; }
         }
+
+        /// <summary>
+        /// The models the register editor offers. No file lists Atol's models, so only the stored
+        /// one (UModel) is offered, named by its number (a choice).
+        /// </summary>
+        public IReadOnlyList<AtolModel> AtolModels => new[] { GetModelOrDefault() };
+
+        /// <summary>
+        /// The stored model; it counts as supporting OFD when the settings carry an OFD protocol
+        /// version (the only sign of it the data give).
+        /// </summary>
+        public AtolModel GetModelOrDefault() =>
+            new AtolModel(uModel.ToString(CultureInfo.InvariantCulture), uModel, !string.IsNullOrEmpty(ofdProtocolVersion));
+	}
+
+	public sealed class AtolModel
+	{
+		public AtolModel(string name, int modelId, bool supportsOfd)
+		{
+			Name = name;
+			ModelId = modelId;
+			SupportsOfd = supportsOfd;
+		}
+
+		public string Name { get; }
+
+		public int ModelId { get; }
+
+		public bool SupportsOfd { get; }
 	}
 }

@@ -123,6 +123,23 @@ namespace Brarovo.Data
 			set { ofdProtocolVersion = value; }
 		}
 
+		/// <summary>
+		/// OFD protocol 1.05 or later (as the cash server's register tells it).
+		/// </summary>
+		public bool IsOfdVersionHigher10 => ofdProtocolVersion == "1.05" || ofdProtocolVersion == "1.1" || ofdProtocolVersion == "1.2";
+
+		/// <summary>
+		/// The entities' local id (localId in their stored form), -1 while the register has none.
+		/// </summary>
+		[HasDefaultValue]
+		private int localId = -1;
+
+		public int LocalId
+		{
+			get { return localId; }
+			set { localId = value; }
+		}
+
 		[HasDefaultValue]
 		private bool printNds;
 

@@ -1,7 +1,9 @@
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
+using System.Globalization;
 using System.Linq;
+using System.Text;
 using System.Text.RegularExpressions;
 using System.Windows;
 
@@ -112,6 +114,442 @@ namespace IxteMex.Model.Hardware.CashRegisters
             // computed from the loaded values rather than from defaults.
             StartTracking(Tracker);
         }
+
+        private void ReadSettings() {
+			Name = Device.NameLocal;
+
+			Autorun = Device.Settings.Autorun;
+
+			PrintFullCheque = Device.FullCheque;
+			PrintVat = Device.PrintNds;
+			CashDrawers = new ObservableCollection<CashDrawerHolder>(Device.CashDrawers);
+			CashDrawerDenyIfOpen = Device.CheckCashDrawer;
+			CashNumber = Device.Number;
+			PrintOrderNumber = Device.PrintOrderNumber;
+			// When the device has no stored character count (-1), an internal driver supplies its
+			// own width through ICharCount. External drivers skip this and get their width in
+			// ReadCustomSettingsIfRequired.
+			ChequeTextChars = Device.CharCount == UndefinedValue && !Device.IsExternal()
+				? ((ICharCount)Device.Driver).CharCount
+				: Device.CharCount;
+            CloseEncashmentSetup = Device.CloseEncashmentSetup.ConvertTo();
+
+            OfdVersionVisible = false;
+			PrintFullChequeVisible = true;
+			PrintOrderNumberVisible = true;
+		    // This is a hard cast, so Device.Driver must derive from ChequePrinterDriver. Some
+		    // settings cases below set the flag to true regardless of the driver.
+		    ChequeTextCharsVisible = ((ChequePrinterDriver)Device.Driver).CanPrint;
+
+            // One case per driver settings type. Each case loads only the fields that driver
+            // stores and sets which controls are visible or enabled. Controls that are not set
+            // keep the defaults from registration: hidden, and enabled.
+            switch (Device.Settings) {
+				case PrimFRDriverSettings prim: {
+					PortType = CashRegisterPortType.Com;
+					// After setting PortType, the case also calls PortTypePropertyChanged directly
+					// so that the port, baud, host and port-number fields match the connection
+					// type. The change callback does not fire when the value equals the current
+					// one.
+					PortTypePropertyChanged();
+					PortNumber = prim.PortNumber;
+					BaudRate = prim.BaudRate;
+					PortTypeTcpipEnabled = false;
+					PortTypeVisible = true;
+					PrintVatVisible = true;
+					break;
+				}
+				case AzimuthPrimDriverSettings azimuthPrim: {
+					PortType = CashRegisterPortType.Com;
+					PortTypePropertyChanged();
+					PortNumber = azimuthPrim.PortNumber;
+					BaudRate = azimuthPrim.BaudRate;
+					PortTypeTcpipEnabled = false;
+					PortTypeVisible = true;
+					PrintVatVisible = true;
+					break;
+				}
+				case AzimuthFnPrimDriverSettings azimuthFnPrim: {
+					PortType = CashRegisterPortType.Com;
+					PortTypePropertyChanged();
+					PortNumber = azimuthFnPrim.PortNumber;
+					BaudRate = azimuthFnPrim.BaudRate;
+					OfdAvailableVersions = OfdVersion.Version105OrLessOfd.ToList();
+					// This looks up the stored protocol version among the versions this driver
+					// accepts. A missing or unknown value falls back to the given default.
+					OfdVersion = OfdVersion.Version105OrLessOfd.GetOrDefault(azimuthFnPrim.OfdProtocolVersion,
+					                                                         OfdVersion.OfdVersionInfo105);
+					ChequeTextChars = azimuthFnPrim.Font0Width;
+					TaxationSystem = azimuthFnPrim.TaxationSystem.ConvertToFront();
+					PrintFullChequeEnabled = false;
+					OfdVersionVisible = true;
+					PrintVatVisible = true;
+					break;
+				}
+				case PilotFP410KDriverSettings pilotFp410K: {
+					PortType = CashRegisterPortType.Com;
+					PortTypePropertyChanged();
+					PortNumber = pilotFp410K.PortNumber;
+					// This driver stores no baud rate. -1 marks the value as unused, and the baud
+					// field is hidden.
+					BaudRate = UndefinedValue;
+					PortTypeVisible = true;
+					PortTypeTcpipEnabled = false;
+					BaudRateVisible = false;
+					PrintVatVisible = true;
+					break;
+				}
+				case Maria301DriverSettings maria: {
+					PortType = CashRegisterPortType.Com;
+					PortTypePropertyChanged();
+					PortNumber = maria.PortNumber;
+					BaudRate = maria.BaudRate;
+					Password = maria.AccessKey;
+					PortTypeVisible = true;
+					PasswordVisible = true;
+					PrintVatVisible = true;
+					break;
+				}
+				case ArtSoftFiscalRegisterDriverSettings artSoft: {
+					PortType = artSoft.ConnectionInterface.ToPortType();
+					PortTypePropertyChanged();
+					PortNumber = artSoft.PortNumber;
+					BaudRate = artSoft.BaudRate;
+					HostAddress = artSoft.HostAddress;
+					HostPort = artSoft.HostPort;
+					// The model index is the position in ArtSoftModelNames, so ProtocolType is
+					// used as a list index. A stored value outside the list throws here.
+					Models = artSoft.ArtSoftModelNames
+						.Select((name, index) => new CashRegisterModelInfo(name, index, false))
+						.ToList();
+					// Setting ModelInfo triggers ModelPropertyChanged, which resets OfdVersion and
+					// its enabled state.
+					ModelInfo = Models[artSoft.ProtocolType];
+					LoadCustomerDisplaySettings(artSoft.CustomerDisplaySettings);
+					PortTypeVisible = true;
+					PrintVatVisible = true;
+					CustomerDisplayVisible = true;
+					ModelNameVisible = true;
+					break;
+				}
+				case ShtrihDriverSettings shtrik: {
+					PortType = shtrik.ConnectionInterface.ToPortType();
+					PortTypePropertyChanged();
+					PortNumber = shtrik.PortNumber;
+					BaudRate = shtrik.BaudRate;
+					HostAddress = shtrik.HostAddress;
+					HostPort = shtrik.HostPort;
+					// The numeric password is edited as text. SaveSettings parses it back and uses
+					// 30 when the text is not a number.
+					Password = shtrik.Password.ToString(CultureInfo.InvariantCulture);
+					ChequeTextPrintChange = Device.PrintChange;
+					PrintOrderNumber = Device.PrintOrderNumber;
+					SlipDocument = shtrik.UseSlipDoc != 0;
+					// The choices come from Version120OrLess, but the stored value is looked up in
+					// Version105OrLess. A stored version found only in the wider list loads as
+					// OfdVersionInfoNone.
+					OfdAvailableVersions = OfdVersion.Version120OrLess.ToList();
+					OfdVersion = OfdVersion.Version105OrLess.GetOrDefault(shtrik.OfdProtocolVersion,
+																		  OfdVersion.OfdVersionInfoNone);
+					ChequeTextChars = shtrik.Font0Width;
+					CashDrawerOptionsMap = new List<CashDrawerOptions>
+					{
+						new CashDrawerOptions(HardwareSetupLocalResources.CashDrawerOptionsShtrih,  0),
+						new CashDrawerOptions(HardwareSetupLocalResources.CashDrawerOptionsIBM,     1)
+					};
+					// The stored drawer option is matched by Index. An unknown value falls back to
+					// the first entry.
+					CashDrawerOptions = CashDrawerOptionsMap.Any(o => o.Index == shtrik.DrawerOptions)
+					                        ? CashDrawerOptionsMap.Single(o => o.Index == shtrik.DrawerOptions)
+					                        : CashDrawerOptionsMap[0];
+					PortTypeVisible = true;
+					PasswordVisible = true;
+					PrintVatVisible = true;
+					// This overrides the value read from Device.PrintChange a few lines above, so
+					// the Shtrih dialog always opens with the option checked.
+					ChequeTextPrintChange = true;
+					CashDrawerOptionsVisible = true;
+					SlipDocumentVisible = true;
+					OfdVersionVisible = true;
+					ChequeTextPrintChangeVisible = true;
+					ChequeTextCharsVisible = true;
+					break;
+				}
+				case SparkDriverSettings spark: {
+					PortType = CashRegisterPortType.Com;
+					PortTypePropertyChanged();
+					CashNumber = spark.CashNumber;
+					ChequeTextChars = spark.Font0Width;
+					PortNumber = spark.PortNumber;
+					BaudRate = spark.BaudRate;
+					Password = spark.AccessKey;
+					RestaurantPrintOption = spark.RestaurantPrintOption.ConvertTo();
+					// An empty stored id becomes "3". A null id is kept as it is.
+					PrepayRegisterId = spark.PrepayRegisterId == String.Empty ? "3" : spark.PrepayRegisterId;
+					PortTypeVisible = true;
+					PortTypeTcpipEnabled = false;
+					PasswordVisible = true;
+					RestaurantPrintOptionVisible = true;
+					PrintVatVisible = true;
+					PrepayRegisterIdVisible = true;
+					break;
+				}
+				case SparkFnDriverSettings sparkFn: {
+					CashNumber = sparkFn.CashNumber;
+					ChequeTextChars = sparkFn.Font0Width;
+					Password = sparkFn.AccessKey;
+					OfdAvailableVersions = OfdVersion.Version105OrLessOfd.ToList();
+					OfdVersion = OfdVersion.Version105OrLessOfd.GetOrDefault(sparkFn.OfdProtocolVersion,
+					                                                         OfdVersion.OfdVersionInfo105);
+					PortTypeVisible = false;
+					PasswordVisible = true;
+					PrintVatVisible = true;
+					ChequeTextCharsVisible = true;
+					OfdVersionVisible = true;
+					break;
+				}
+				case MercuryDriverSettings mercury: {
+					PortType = CashRegisterPortType.Com;
+					PortTypePropertyChanged();
+					PortNumber = mercury.PortNumber;
+					BaudRate = mercury.BaudRate;
+					CashNumber = mercury.CashNumber;
+					Password = mercury.AccessKey;
+					// The Index values are the raw DrawerOptions codes stored in the Mercury
+					// settings. SaveSettings writes the selected Index back unchanged.
+					CashDrawerOptionsMap = new List<CashDrawerOptions>
+					{
+						new CashDrawerOptions(HardwareSetupLocalResources.CashDrawerOptionsMercury,     20066818),
+						new CashDrawerOptions(HardwareSetupLocalResources.CashDrawerOptionsShtrih,      16843009)
+					};
+					CashDrawerOptions = CashDrawerOptionsMap.Any(o => o.Index == mercury.DrawerOptions)
+					                        ? CashDrawerOptionsMap.Single(o => o.Index == mercury.DrawerOptions)
+					                        : CashDrawerOptionsMap[0];
+					PortTypeVisible = true;
+					CashNumberVisible = true;
+					PasswordVisible = true;
+					PrintVatVisible = true;
+					PortTypeTcpipEnabled = false;
+					CashDrawerOptionsVisible = true;
+					break;
+				}
+				case Mercury130DriverSettings mercury130: {
+					PortType = CashRegisterPortType.Com;
+					PortNumber = mercury130.PortNumber;
+					BaudRate = mercury130.BaudRate;
+					// FullCheque depends on whether the device has a LocalId other than -1, not on
+					// the stored flag.
+					Device.FullCheque = Device.LocalId != UndefinedValue;
+					// A stored CR port of 0 means Cr1, and any other value means Cr2. On save,
+					// Cr1 is written as 0 and Cr2 as 1.
+					CashDrawerCrPort = mercury130.CashDrawerCRPort == 0 ? CashDrawerCrPort.Cr1 : CashDrawerCrPort.Cr2;
+					CashDrawerComPort = mercury130.CashDrawerCOMPort;
+					CashNumber = mercury130.CashNumber;
+					PortTypeVisible = true;
+					PortTypeTcpipEnabled = false;
+					PortNumberVisible = true;
+					BaudRateVisible = true;
+					CashDrawerCrPortVisible = true;
+					CashDrawerComPortVisible = true;
+					CashNumberVisible = true;
+					break;
+				}
+				case DatecsDriverSettings datecs: {
+					PortType = CashRegisterPortType.Com;
+					PortTypePropertyChanged();
+					PortNumber = datecs.PortNumber;
+					BaudRate = datecs.BaudRate;
+					ChequeTextChars = Device.CharCount == UndefinedValue
+							? ((ICharCount) Device.Driver).CharCount
+							: Device.CharCount;
+					PortTypeVisible = true;
+					PortTypeTcpipEnabled = false;
+					BaudRateVisible = true;
+					PrintVatVisible = true;
+					break;
+				}
+				case AtolDriverSettings atol: {
+					PortType = atol.ConnectionInterface.ToPortType();
+					PortTypePropertyChanged();
+					PortNumber = atol.PortNumber;
+					BaudRate = atol.BaudRate;
+					HostAddress = atol.HostAddress;
+					HostPort = atol.HostPort;
+					Password = atol.AccessKey;
+					Models = atol.AtolModels.Select((atolModel, index) => new CashRegisterModelInfo(atolModel.Name,
+						atolModel.ModelId, atolModel.SupportsOfd)).ToList();
+					// Single throws when the stored UModel matches no model, or matches more than
+					// one.
+					ModelInfo = Models.Single(m => m.Index == atol.UModel);
+					// OFD support is taken from the model stored in the settings, not from the
+					// ModelInfo just selected.
+					var isOfdSupported = atol.GetModelOrDefault().SupportsOfd;
+					OfdAvailableVersions = isOfdSupported
+					                           ? OfdVersion.Version105OrLessOfd
+					                           : OfdVersion.Version105OrLess;
+					OfdVersion = OfdVersion.Version105OrLessOfd.GetOrDefault(atol.OfdProtocolVersion,
+					                                                         OfdVersion.OfdVersionInfoNone);
+					PrintVatVisible = true;
+					ModelNameVisible = true;
+					PasswordVisible = true;
+					OfdVersionVisible = true;
+					OfdVersionEnabled = isOfdSupported;
+					PortTypeVisible = true;
+					break;
+				}
+				case IcsDriverSettings ics: {
+					PortType = CashRegisterPortType.Com;
+					PortTypePropertyChanged();
+					PortNumber = ics.PortNumber;
+					BaudRate = ics.BaudRate;
+					PortTypeVisible = true;
+					PortTypeTcpipEnabled = false;
+					PrintVatVisible = true;
+					break;
+				}
+				case IksSpsDriverSettings iksSps: {
+					PortType = CashRegisterPortType.Com;
+					PortTypePropertyChanged();
+					// The cashier PIN is edited as text. On save, text that is not a number
+					// becomes 0.
+					Password = iksSps.CashierPin.ToString(CultureInfo.InvariantCulture);
+					PrintVat = true;
+					LoadCustomerDisplaySettings(iksSps.CustomerDisplaySettings);
+					PortTypeVisible = true;
+					PasswordVisible = true;
+					PrintVatVisible = true;
+					PrintVatEnabled = false;
+					CustomerDisplayVisible = true;
+					break;
+				}
+				case PosnetDriverSettings posnet: {
+					PortType = posnet.ConnectionInterface.ToPortType();
+					PortTypePropertyChanged();
+					PortNumber = posnet.PortNumber;
+					BaudRate = posnet.BaudRate;
+					HostAddress = posnet.HostAddress;
+					HostPort = posnet.HostPort;
+					// An empty stored code page defaults to the system's ANSI code page, written
+					// as a number.
+					CodePage = string.IsNullOrEmpty(posnet.CodePage)
+							   ? Encoding.Default.CodePage.ToString(CultureInfo.InvariantCulture)
+							   : posnet.CodePage;
+					PrintVat = true;
+					LoadCustomerDisplaySettings(posnet.CustomerDisplaySettings);
+					PortTypeVisible = true;
+					CodePageVisible = true;
+					PrintVatVisible = true;
+					PrintVatEnabled = false;
+					CustomerDisplayVisible = true;
+					break;
+				}
+				case PosnetThermalDriverSettings posnetThermal: {
+					PortType = CashRegisterPortType.Com;
+					PortTypePropertyChanged();
+					PrintVat = true;
+					PortNumber = posnetThermal.PortNumber;
+					BaudRate = posnetThermal.BaudRate;
+					PortTypeVisible = true;
+					PrintVatVisible = true;
+					PrintVatEnabled = false;
+					break;
+				}
+				case PiritDriverSettings pirity: {
+					PortType = CashRegisterPortType.Com;
+					PortTypePropertyChanged();
+					PortNumber = pirity.PortNumber;
+					BaudRate = pirity.BaudRate;
+					PortTypeVisible = true;
+					PortTypeTcpipEnabled = false;
+					PrintVatVisible = true;
+					break;
+				}
+				case PiritFnDriverSettings piritFn: {
+					PortType = piritFn.ConnectionInterface.ToPortType();
+					PortTypePropertyChanged();
+					PortNumber = piritFn.PortNumber;
+					BaudRate = piritFn.BaudRate;
+					HostAddress = piritFn.HostAddress;
+					HostPort = piritFn.HostPort;
+					PrintVat = true;
+					ChequeTextChars = piritFn.Font0Width;
+					ChequeTextAttributes = piritFn.Font0Attribute;
+					OfdAvailableVersions = OfdVersion.Version105OrLessOfd.ToList();
+					OfdVersion = OfdVersion.Version105OrLessOfd.GetOrDefault(piritFn.OfdProtocolVersion, OfdVersion.OfdVersionInfo100);
+				    CodePage = string.IsNullOrEmpty(piritFn.CodePage)
+				                   ? Encoding.Default.CodePage.ToString(CultureInfo.InvariantCulture)
+				                   : piritFn.CodePage;
+					TaxationSystem = piritFn.TaxationSystem.ConvertToFront();
+					PortTypeVisible = true;
+					PrintVatVisible = true;
+					ChequeTextAttributesVisible = true;
+					OfdVersionVisible = true;
+					CodePageVisible = true;
+					TaxationSystemVisible = true;
+					break;
+				}
+				case BrioFisFm32DriverSettings brioFisFm32: {
+				    ChequeTextAttributes = brioFisFm32.Font0Attribute;
+					LoadCustomerDisplaySettings(brioFisFm32.CustomerDisplaySettings);
+					PortTypeVisible = false;
+					PrintVatVisible = true;
+					ChequeTextAttributesVisible = true;
+					CustomerDisplayVisible = true;
+					break;
+				}
+				case AlposAf01DriverSettings alposAf01: {
+					PrintVat = true;
+					ChequeTextChars = alposAf01.Font0Width;
+					LoadCustomerDisplaySettings(alposAf01.CustomerDisplaySettings);
+					// The upload scheme is read from the driver object, not from the settings, and
+					// SaveSettings writes it back to the driver. Device.Driver must be an
+					// AlposAf01Driver.
+					UploadScheme = ((AlposAf01Driver)Device.Driver).UploadExternalDataInMainCash
+						               ? UploadScheme.MainCash
+						               : UploadScheme.FirstTerminal;
+					PrintVatEnabled = false;
+					PrintVatVisible = true;
+					PasswordVisible = false;
+					ChequeTextCharsVisible = true;
+					PortTypeVisible = false;
+					CustomerDisplayVisible = true;
+					UploadSchemeVisible = true;
+					break;
+				}
+				case OPOSRegisterDriverSettings opos: {
+					OposName = opos.RegisterName;
+					PrintVat = true;
+					PortTypeVisible = false;
+					OposNameVisible = true;
+					PasswordVisible = false;
+					PrintVatVisible = true;
+					PrintVatEnabled = false;
+					ChequeTextCharsVisible = true;
+					break;
+				}
+				case EmpirijaDriverSettings empiria: {
+					PortType = CashRegisterPortType.Com;
+					PortTypePropertyChanged();
+					PortNumber = empiria.PortNumber;
+					BaudRate = empiria.BaudRate;
+					PortTypeVisible = true;
+					PortTypeTcpipEnabled = false;
+					PrintVatVisible = true;
+					break;
+				}
+				case UnisystemDriverSettings unisystem: {
+					PortType = CashRegisterPortType.Com;
+					PortTypePropertyChanged();
+					PortNumber = unisystem.PortNumber;
+					Password = unisystem.AccessKey;
+					PortTypeVisible = true;
+					PortTypeTcpipEnabled = false;
+					BaudRateVisible = false;
+					PrintVatVisible = true;
+					break;
+				}
+			}
+		}
 
         private void ReadCustomSettingsIfRequired()
         {
@@ -1169,7 +1607,7 @@ namespace IxteMex.Model.Hardware.CashRegisters
                     settings.BaudRate = BaudRate;
                     settings.CashNumber = CashNumber;
                     // Any non-zero CashDrawerCrPort value is saved as 1; only zero maps to 0.
-                    settings.CashDrawerCRPort = (uint)CashDrawerCrPort == 0 ? 0u : 1u;
+                    settings.CashDrawerCRPort = (uint)CashDrawerCrPort == 0 ? 0 : 1;
                     settings.CashDrawerCOMPort = CashDrawerComPort;
                     break;
                 }
@@ -1275,7 +1713,7 @@ namespace IxteMex.Model.Hardware.CashRegisters
                     settings.Font0Width = ChequeTextChars;
                     settings.CustomerDisplaySettings = SaveCustomerDisplaySettings();
                     cashRegister.UseCustomerDisplay = CustomerDisplay;
-                    ((AlposAf01Driver)Device.Driver).UploadExternalDataInMainCash = UploadScheme == UploadScheme.ExternalDataInMainCash;
+                    ((AlposAf01Driver)Device.Driver).UploadExternalDataInMainCash = UploadScheme == UploadScheme.MainCash;
                     break;
                 }
                 case OPOSRegisterDriverSettings _:
