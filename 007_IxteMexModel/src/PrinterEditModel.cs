@@ -8,7 +8,6 @@ using System.Windows;
 using Brarovo.CashServer.Services.Data.Hardware;
 using Brarovo.Common.Extensions;
 using Brarovo.Data;
-using Brarovo.Framework;
 using Brarovo.Framework.Common;
 using Brarovo.Framework.Common.Print.VirtualTape.Drivers;
 using Brarovo.Framework.Common.Print.VirtualTape.Drivers.RawCommands;
@@ -54,7 +53,9 @@ namespace IxteMex.Model
                 isPortWriter = true;
                 // The Windows printer is reached by its name only (DeviceHierarchy), so it keeps its type.
                 ToggleTypeEnabled = !(driver is WindowsPrinterDriver);
-                PortType = (PrinterType)Math.Max(0, Array.IndexOf(PortTypeNames, s.PortType));
+                // A type not among the four reads as COM, the type new settings carry.
+                var portType = Array.IndexOf(PortTypeNames, s.PortType);
+                PortType = portType < 0 ? PrinterType.Com : (PrinterType)portType;
                 LegacyPortNumber = NetworkPortNumber = s.PortNumber;
                 LegacyBaudRate = s.BaudRate;
                 LegacyFlowControl = s.FlowControl;
