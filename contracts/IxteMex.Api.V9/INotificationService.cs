@@ -56,27 +56,6 @@ namespace IxteMex.Api
         INotification<(Guid orderGuid, Guid removalTypeGuid)> RemovalTypeSelected { get; }
         INotification<(IOrder order, IViewManager viewManager, IOperationService operationService)> BeforeProceedOrderPayment { get; }
         INotification<(Guid orderGuid, IViewManager viewManager), GetEInvoiceNumberResult> GetEInvoiceNumber { get; }
-        IDisposable SubscribeOnPreliminaryOrdersChange(Action<EntityChangedEventArgs<IPreliminaryOrder>> subscriber);
-        IDisposable SubscribeOnProductStocksChange(Action<EntityChangedEventArgs<IProductStocksList>> subscriber);
-        IDisposable SubscribeOnDeliveryCancelCausesChange(Action<EntityChangedEventArgs<IDeliveryCancelCause>> subscriber);
-        IDisposable SubscribeOnReservesChange(Action<EntityChangedEventArgs<IReserve>> subscriber);
-        IDisposable SubscribeOnRegionsChange(Action<EntityChangedEventArgs<IRegion>> subscriber);
-        IDisposable SubscribeOnCitiesChange(Action<EntityChangedEventArgs<ICity>> subscriber);
-        IDisposable SubscribeOnStreetsChange(Action<IEnumerable<IStreet>> subscriber);
-        IDisposable SubscribeOnClientsChange(Action<IEnumerable<IClient>> subscriber);
-        IDisposable SubscribeOnMarketingCampaignTypesChange(Action<EntityChangedEventArgs<IMarketingSource>> subscriber);
-        IDisposable SubscribeOnPaymentTypesChange(Action<EntityChangedEventArgs<IPaymentType>> subscriber);
-        IDisposable SubscribeOnDonationTypesChange(Action<EntityChangedEventArgs<IDonationType>> subscriber);
-        IDisposable SubscribeOnTaxCategoriesChange(Action<EntityChangedEventArgs<ITaxCategory>> subscriber);
-        IDisposable SubscribeOnCafeSessionChange(Action<EntityChangedEventArgs<ICafeSession>> subscriber);
-        IDisposable SubscribeOnWaiterTeamChange(Action<EntityChangedEventArgs<IWaiterTeam>> subscriber);
-        IDisposable SubscribeOnStopListsChange(Action<VoidValue> subscriber);
-        IDisposable SubscribeOnDeliverySettingsChange(Action<IDeliverySettings> subscriber);
-        IDisposable SubscribeOnAutoAdditionSettingsChange(Action<IAutoAdditionSettings> subscribe);
-        IDisposable SubscribeOnQuickLabelsChange(Action<VoidValue> subscriber);
-        IDisposable SubscribeOnTerminalGroupsChange(Action<ITerminalsGroup> subscriber);
-        IDisposable SubscribeOnRestaurantChange(Action<IRestaurant> subscriber);
-        IDisposable SubscribeOnUsersChange(Action<IUser> subscriber);
         IObservable<EntityChangedEventArgs<IDeliveryOrder>> DeliveryOrderChanged { get; }
         IObservable<EntityChangedEventArgs<IPriceCategory>> PriceCategoryChanged { get; }
         IObservable<EntityChangedEventArgs<IDiscountType>> DiscountTypeChanged { get; }

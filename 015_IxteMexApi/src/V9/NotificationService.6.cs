@@ -27,6 +27,7 @@ using IxteMex.Api.Extensions;
 namespace IxteMex.Api.V9 {
 	using IxteMexApiV9::IxteMex.Api;
 	using IxteMexApiV9::IxteMex.Api.Data.Common;
+	using IxteMexApiV9::IxteMex.Api.UI;
   sealed partial class NotificationService : MarshalByRefObject, INotificationService {
 #if REPEAT_OF_NotificationService_ProductChanged // a repeat: NotificationService.ProductChanged is built in NotificationService.2.3.cs
     /// <inheritdoc cref="INotificationService.ProductChanged"/>

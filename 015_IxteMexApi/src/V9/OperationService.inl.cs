@@ -402,3 +402,171 @@ namespace IxteMex.Api.V9 {
         #endregion
     }
 }
+
+namespace IxteMex.Api.V9
+{
+    using System;
+    using System.Collections.Generic;
+    using IxteMexApiV9::IxteMex.Api.Data.Brd;
+    using IxteMexApiV9::IxteMex.Api.Data.Common;
+    using IxteMexApiV9::IxteMex.Api.Data.DataTransferObjects;
+    using IxteMexApiV9::IxteMex.Api.Data.Device;
+    using IxteMexApiV9::IxteMex.Api.Data.Device.Results;
+    using IxteMexApiV9::IxteMex.Api.Data.Device.Settings;
+    using IxteMexApiV9::IxteMex.Api.Data.Device.Tasks;
+    using IxteMexApiV9::IxteMex.Api.Data.Kitchen;
+    using IxteMexApiV9::IxteMex.Api.Data.Orders;
+    using IxteMexApiV9::IxteMex.Api.Data.Organization;
+    using IxteMexApiV9::IxteMex.Api.Data.Organization.Sections;
+    using IxteMexApiV9::IxteMex.Api.Data.Payments;
+    using IxteMexApiV9::IxteMex.Api.Data.Print;
+    using IxteMexApiV9::IxteMex.Api.Data.Security;
+    using IxteMexApiV9::IxteMex.Api.Data.Users;
+    using IxteMex.Api.Extensions;
+    using IOperationService = IxteMexApiV9::IxteMex.Api.IOperationService;
+    using IxteMexApiV9::IxteMex.Api.V9;
+
+    /// <summary>
+    /// The operation service a plug-in's handler gets (as V10's): it wraps the host's internal operation service
+    /// and forwards each contract member to the member of the same name there; disposing it disposes the wrapped service.
+    /// </summary>
+    internal sealed class OperationService : DisconnectableMarshalByRefObject, IOperationService
+    {
+        private readonly IOperationServiceInternal service;
+
+        public OperationService(IOperationServiceInternal service)
+        {
+            this.service = service ?? throw new ArgumentNullException(nameof(service));
+        }
+
+        public override void Dispose()
+        {
+            (service as IDisposable)?.Dispose();
+            base.Dispose();
+        }
+
+        void IOperationService.AddEgaisMarkEventForCocktailsVolume(IReadOnlyCollection<(string code, int? volume)> egaisUnsealProductData, string fsRarId, DateTime chequeDate, IUser user, IRestaurantSection section) => service.AddEgaisMarkEventForCocktailsVolume(egaisUnsealProductData, fsRarId, chequeDate, user, section);
+
+        void IOperationService.AddEventToProcessProductDatasIntoClosed(IReadOnlyList<(Guid productId, int? barcode, string excise, string productGroupMarking, decimal volume)> productDatas, string fsRarId, DateTime date, IUser user, string cashRegisterNumber, string shift, string chequeNumber) => service.AddEventToProcessProductDatasIntoClosed(productDatas, fsRarId, date, user, cashRegisterNumber, shift, chequeNumber);
+
+        void IOperationService.AddOrUpdateCustomData(string key, string value) => service.AddOrUpdateCustomData(key, value);
+
+        ICredentials IOperationService.AuthenticateByPin(string pin) => service.AuthenticateByPin(pin);
+
+        ICredentials IOperationService.AuthenticateByUser(IUser user, Guid clientId) => service.AuthenticateByUser(user, clientId);
+
+        AutosearchDeviceSettingsResult IOperationService.AutosearchSettings(ICashRegisterInfo cashRegister, ICredentials credentials) => service.AutosearchSettings(cashRegister, credentials);
+
+        IDeliveryTerminalWorkload IOperationService.CalculateDeliveryTerminalWorkload() => service.CalculateDeliveryTerminalWorkload();
+
+        void IOperationService.CancelNewDeliveryAndHideItemsFromOlap(IDeliveryOrder delivery, IDeliveryCancelCause cancelCause, ICredentials credentials) => service.CancelNewDeliveryAndHideItemsFromOlap(delivery, cancelCause, credentials);
+
+        void IOperationService.CancelReserve(IReserve reserve, ReserveCancelReason reason, ICredentials credentials) => service.CancelReserve(reserve, reason, credentials);
+
+        DirectIoResult IOperationService.CashRegisterDirectIO(ICashRegisterInfo cashRegister, DirectIoTask task, ICredentials credentials) => service.CashRegisterDirectIO(cashRegister, task, credentials);
+
+        bool IOperationService.CashRegisterDrawerIsOpened(ICashRegisterInfo cashRegister, ICredentials credentials) => service.CashRegisterDrawerIsOpened(cashRegister, credentials);
+
+        void IOperationService.CashRegisterOpenDrawer(ICashRegisterInfo cashRegister, bool ignoreSuspending, ICredentials credentials) => service.CashRegisterOpenDrawer(cashRegister, ignoreSuspending, credentials);
+
+        void IOperationService.CashRegisterStart(ICashRegisterInfo cashRegister, ICredentials credentials) => service.CashRegisterStart(cashRegister, credentials);
+
+        void IOperationService.CashRegisterStop(ICashRegisterInfo cashRegister, ICredentials credentials) => service.CashRegisterStop(cashRegister, credentials);
+
+        void IOperationService.ChangeGroupMainTerminal(ITerminal newTerminal, ICredentials credentials) => service.ChangeGroupMainTerminal(newTerminal, credentials);
+
+        CheckFfd12MarkingResult IOperationService.CheckFfd12Marking(ICashRegisterInfo cashRegister, ChequeSale chequeSale, ICredentials credentials) => service.CheckFfd12Marking(cashRegister, chequeSale, credentials);
+
+        void IOperationService.ClearCustomData() => service.ClearCustomData();
+
+        void IOperationService.ComplexAddOrUpdateKitchenOrderAndItemsExternalData(IKitchenOrder order, IDictionary<string, ExternalDataItem> orderExternalData, IDictionary<IKitchenOrderCookingItem, IDictionary<string, ExternalDataItem>> itemsExternalData) => service.ComplexAddOrUpdateKitchenOrderAndItemsExternalData(order, orderExternalData, itemsExternalData);
+
+        void IOperationService.ComplexDeleteKitchenOrderAndItemsExternalData(IKitchenOrder order, HashSet<string> orderExternalDataKeys, IDictionary<IKitchenOrderCookingItem, HashSet<string>> itemsExternalDataKeys) => service.ComplexDeleteKitchenOrderAndItemsExternalData(order, orderExternalDataKeys, itemsExternalDataKeys);
+
+        ConfigureDeviceSettingsResult IOperationService.ConfigureSettings(ICashRegisterInfo cashRegister, List<DeviceSetting> settings, ICredentials credentials) => service.ConfigureSettings(cashRegister, settings, credentials);
+
+        PostResult IOperationService.DoZReport(ICashRegisterInfo cashRegister, bool printCashRegisterTape, ICredentials credentials) => service.DoZReport(cashRegister, printCashRegisterTape, credentials);
+
+        IReadOnlyList<IStreet> IOperationService.GetActiveStreets() => service.GetActiveStreets();
+
+        IReadOnlyCollection<AlcoholMarkingProduct> IOperationService.GetAlcoholMarkingPluginNomenclature() => service.GetAlcoholMarkingPluginNomenclature();
+
+        IDictionary<string, string> IOperationService.GetAllCustomData() => service.GetAllCustomData();
+
+        IReadOnlyList<IStreet> IOperationService.GetAllStreets() => service.GetAllStreets();
+
+        IReadOnlyList<IAllergenGroup> IOperationService.GetAllergenGroupsByOrderRootItem(IOrderRootItem orderRootItem) => service.GetAllergenGroupsByOrderRootItem(orderRootItem);
+
+        IReadOnlyList<KitchenStatusInfo> IOperationService.GetAvailableKitchenStatuses(IRestaurantSection restaurantSection) => service.GetAvailableKitchenStatuses(restaurantSection);
+
+        Document IOperationService.GetCashMemoMarkup(PastOrder pastOrder, IPrintingDeviceInfo printingDeviceInfo) => service.GetCashMemoMarkup(pastOrder, printingDeviceInfo);
+
+        PostResult IOperationService.GetCashRegisterData(ICashRegisterInfo cashRegister, ICredentials credentials) => service.GetCashRegisterData(cashRegister, credentials);
+
+        CashRegisterStatus IOperationService.GetCashRegisterStatus(ICashRegisterInfo cashRegister, IReadOnlyList<CashRegisterStatusField> statusFields, ICredentials credentials) => service.GetCashRegisterStatus(cashRegister, statusFields, credentials);
+
+        ChangedEntities<IDeliveryOrder> IOperationService.GetChangedDeliveryOrders(int revisionFrom) => service.GetChangedDeliveryOrders(revisionFrom);
+
+        ChangedEntities<IKitchenOrder> IOperationService.GetChangedKitchenOrders(int revisionFrom) => service.GetChangedKitchenOrders(revisionFrom);
+
+        ChangedEntities<IOrder> IOperationService.GetChangedOrders(int revisionFrom, bool excludeDeliveryOrders) => service.GetChangedOrders(revisionFrom, excludeDeliveryOrders);
+
+        ChangedEntities<IReserve> IOperationService.GetChangedReserves(int revisionFrom) => service.GetChangedReserves(revisionFrom);
+
+        ChangedStopListItemsDto IOperationService.GetChangedStopListItems(int revisionFrom) => service.GetChangedStopListItems(revisionFrom);
+
+        Dictionary<IAdditionalCurrency, decimal> IOperationService.GetCurrencyRates(DateTime? date) => service.GetCurrencyRates(date);
+
+        Dictionary<IAdditionalCurrency, decimal> IOperationService.GetCurrencyRatesForOrder(IOrder order) => service.GetCurrencyRatesForOrder(order);
+
+        ICredentials IOperationService.GetDefaultCredentials() => service.GetDefaultCredentials();
+
+        IReadOnlyList<IDeliveryOrder> IOperationService.GetDeliveryOrders(bool includeDeleted) => service.GetDeliveryOrders(includeDeleted);
+
+        IRestaurantSection IOperationService.GetDeliverySection() => service.GetDeliverySection();
+
+        FiscalTagsResult IOperationService.GetDocumentFiscalTags(ICashRegisterInfo cashRegister, GetFiscalTagsTask task, ICredentials credentials) => service.GetDocumentFiscalTags(cashRegister, task, credentials);
+
+        IReadOnlyList<IRestaurantSection> IOperationService.GetHostTerminalRestaurantSections() => service.GetHostTerminalRestaurantSections();
+
+        IReadOnlyList<IOrder> IOperationService.GetOrders(bool includeDeleted, bool excludeDeliveryOrders) => service.GetOrders(includeDeleted, excludeDeliveryOrders);
+
+        OrganizationDetailsInfo IOperationService.GetOrganizationDetailsById(Guid eInvoiceOrganizationId) => service.GetOrganizationDetailsById(eInvoiceOrganizationId);
+
+        PrinterDriverParameters IOperationService.GetPrinterDriverParameters(IPrintingDeviceInfo printer) => service.GetPrinterDriverParameters(printer);
+
+        QueryInfoResult IOperationService.GetQueryInfo(ICashRegisterInfo cashRegister, ICredentials credentials) => service.GetQueryInfo(cashRegister, credentials);
+
+        IReadOnlyList<IReserve> IOperationService.GetReserves() => service.GetReserves();
+
+        IReadOnlyList<TaxationSystem> IOperationService.GetTaxationSystemsToStornoPastOrderItems() => service.GetTaxationSystemsToStornoPastOrderItems();
+
+        IUser IOperationService.GetUser(ICredentials credentials) => service.GetUser(credentials);
+
+        UserFullName IOperationService.GetUserFullName(IUser user) => service.GetUserFullName(user);
+
+        IReadOnlyList<IUser> IOperationService.GetUsers(bool fromAllDepartments) => service.GetUsers(fromAllDepartments);
+
+        bool IOperationService.IsActiveForDeliveries(IDiscountType discountType) => service.IsActiveForDeliveries(discountType);
+
+        bool IOperationService.IsConnectedToMainTerminal() => service.IsConnectedToMainTerminal();
+
+        bool IOperationService.IsDeliveryActive() => service.IsDeliveryActive();
+
+        bool IOperationService.IsDeliveryConfirmationActive() => service.IsDeliveryConfirmationActive();
+
+        bool IOperationService.IsOrderHasVatInvoice(Guid orderId) => service.IsOrderHasVatInvoice(orderId);
+
+        PostResult IOperationService.OpenCashRegisterSession(ICashRegisterInfo cashRegister, ICredentials credentials) => service.OpenCashRegisterSession(cashRegister, credentials);
+
+        void IOperationService.PrintCashMemoCheque(PastOrder pastOrder, IPrintingDeviceInfo printer, ICredentials credentials) => service.PrintCashMemoCheque(pastOrder, printer, credentials);
+
+        void IOperationService.ResetOrderCounter() => service.ResetOrderCounter();
+
+        string IOperationService.TryGetCustomData(string key) => service.TryGetCustomData(key);
+
+        IPointOfSale IOperationService.TryGetPointOfSaleByCookingPlaceType(ICookingPlaceType cookingPlaceType) => service.TryGetPointOfSaleByCookingPlaceType(cookingPlaceType);
+
+        bool IOperationService.TryRemoveCustomData(string key) => service.TryRemoveCustomData(key);
+    }
+}

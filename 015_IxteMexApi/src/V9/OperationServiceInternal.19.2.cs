@@ -17,7 +17,6 @@ namespace IxteMex.Api.V9
     using Extensions;
     using OperationContexts;
     using RemotingHelpers;
-    using ServerProxy;
     using Brarovo.CashServer.Services;
     using UI;
     using Brarovo.Framework.Common.Log;

@@ -565,10 +565,12 @@ namespace IxteMex.Api.V9
 		return RegisterDeviceFactory(cashRegisterFactory, new CashRegisterFactoryWrapper(cashRegisterFactory, plugin));
 	}
 
+#if REPEAT_OF_OperationServiceInternal_RegisterScaleFactory // a repeat: RegisterScaleFactory(IRemotableScaleFactory), the form the explicit member calls, is built in OperationServiceInternal.6.cs
 	private IDisposable RegisterScaleFactory(RemotableScaleFactory scaleFactory)
 	{
 		return RegisterDeviceFactory(scaleFactory, new ScaleFactoryWrapper(scaleFactory));
 	}
+#endif
 
 		#endregion
 	}

@@ -42,6 +42,7 @@ namespace IxteMex.Api.V9
         }
 
 
+#if REPEAT_OF_OperationServiceInternal_AddEgaisMarkEventForCocktailsVolume // another version: IOperationServiceInternal.AddEgaisMarkEventForCocktailsVolume (the contract's form, the alc codes with their fortress) is built in OperationServiceInternal.24.2.cs
 		void IOperationServiceInternal.AddEgaisMarkEventForCocktailsVolume((string ean ,string cookTechMapTheoreticalProductId, DateTime dateProcessed) egaisUnsealProductData, int? volume, IUser user, IRestaurantSection section)
 		{
             if (user == null)
@@ -64,6 +65,7 @@ namespace IxteMex.Api.V9
                 AddEgaisMarkEventForCocktailsVolume(egaisUnsealProductData, volume, userSource, sectionSource);
             }
         }
+#endif
 
 #if REPEAT_OF_OperationServiceInternal_GetAlcoholMarkingPluginNomenclature // a repeat: OperationServiceInternal.GetAlcoholMarkingPluginNomenclature is built in OperationServiceInternal.24.2.cs
 		IReadOnlyCollection<AlcoholMarkingProduct> IOperationServiceInternal.GetAlcoholMarkingPluginNomenclature()

@@ -39,13 +39,11 @@ using IxteMex.Api.V9.Extensions;
 using IxteMex.Api.V9.Payment;
 using Brarovo.CashServer.Services.EntityBuilders.Reserves;
 using IxteMex.Api.V8;
-using WebInterfaces = IxteMex.Api.V8.UI.WebInterfaces; using Brarovo.Data.Cat;
 using Brarovo.Data.LiveItem;
 using Brarovo.Data.LoyaltyBehavior;
 using Brarovo.Data.TepOrders;
 using Brarovo.Data.Logos;
 using Brarovo.Data.Location;
-using Brarovo.Data.Card.Payment.Filters;
 using IxteMex.Api.V8.Data.Orders;
 using RF_API = IxteMex.Api;
 using Brarovo.Data.Rounding;
@@ -54,13 +52,13 @@ using Brarovo.Data.Global.TrueApi;
 using Brarovo.Data.Accounting;
 using IxteMex.Api.Devices.ChequeTaskProcessor;
 using System.Diagnostics.CodeAnalysis;
+using Brarovo.Framework.Attributes.JetBrains;
 using IxteMexApiV9::IxteMex.Api.Data.Brd.WebDeliveryRestrictions;
 using Brarovo.Data.Licensing;
 using Brarovo.Data.Licensing.Complexes;
 using IxteMex.Api.Ipc;
 using Brarovo.Payment.Types;
 using Brarovo.Payment.Types.Fiscal;
-using WebDataTypes = IxteMex.Api.V8.UI.WebDataTypes; using Brarovo.Data.Staff;
 using Brarovo.BrarovoProfiler;
 using ReserveId = System.Guid;
 
@@ -68,7 +66,8 @@ using CheckConditionResult = Brarovo.Data.CheckConditionResult; using Brarovo.Ta
 using Brarovo.Telemetry;
 using Brarovo.Localization;
 using Brarovo.CashServer.Services.Licensing;
-using BaseOrderEntity = Brarovo.CashServer.Services.Data.Orders.BaseOrderEntity; using Brarovo.Data.GlobalFiscalSettings;
+using IBaseOrder = Brarovo.CashServer.Services.Data.Orders.IBaseOrder;
+using IBaseOrderEntity = Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity;
 using IxteMexApiV9::IxteMex.Api.V9;
 
 namespace IxteMex.Api.V9 {
@@ -193,6 +192,7 @@ namespace IxteMex.Api.V9 {
 		}
 #endif
 
+#if REPEAT_OF_OperationServiceInternal_DeleteOrder // a repeat: OperationServiceInternal.DeleteOrder is built in OperationServiceInternal.4.3.cs
 		private void DeleteOrder(IUser user, IBaseOrderEntity order)
 		{
 			// Delivery orders are cancelled through CancelNewDelivery and are never deleted here.
@@ -216,6 +216,7 @@ namespace IxteMex.Api.V9 {
 				DeleteOrderImpl(user, order.CreateBuilder(), lockHolder.LockedObjects);
 			}
 		}
+#endif
 		
 #if REPEAT_OF_OperationServiceInternal_DeleteOrderImpl // a repeat: OperationServiceInternal.DeleteOrderImpl is built in OperationService.inl.cs
 		private static void DeleteOrderImpl(
@@ -314,6 +315,7 @@ namespace IxteMex.Api.V9 {
 		}
 #endif
 
+#if REPEAT_OF_OperationServiceInternal_CheckOrderCanBeDeleted // a repeat: OperationServiceInternal.CheckOrderCanBeDeleted is built in OperationServiceInternal.4.3.cs
 		private static void CheckOrderCanBeDeleted(IBaseOrder order, IUser user, bool checkSession = true)
 		{
 			if(order.Status == Brarovo.CashServer.Services.Data.OrderStatus.Deleted) {
@@ -346,7 +348,9 @@ namespace IxteMex.Api.V9 {
 				throw new ConstraintViolationException("Cannot delete order with prepay.");
 			}
 		}
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_NeedToCheckSession // a repeat: OperationServiceInternal.NeedToCheckSession is built in OperationServiceInternal.4.3.cs
 		private static bool NeedToCheckSession(IBaseOrder order, bool checkSession)
 		{
 			if (!checkSession)
@@ -358,6 +362,7 @@ namespace IxteMex.Api.V9 {
 			return (order.Items.Count > 0 || order.RemovedOrderItems.Count > 0)
 				&& !Services.Orders.CanDeleteOutOfSession(order);
 		}
+#endif
 
 #if REPEAT_OF_OperationServiceInternal_GetPaymentTypesToPayOutOnUser // a repeat: OperationServiceInternal.GetPaymentTypesToPayOutOnUser is built in OperationServiceInternal.14.2.cs
 		private static IEnumerable<IPaymentType> GetPaymentTypesToPayOutOnUser()
@@ -385,6 +390,7 @@ namespace IxteMex.Api.V9 {
 		}
 #endif
 
+#if REPEAT_OF_OperationServiceInternal_GetOrderItemProductGroups // a repeat: OperationServiceInternal.GetOrderItemProductGroups is built in OperationServiceInternal.4.3.cs
 		private static List<List<IOrderCookingItem>> GetOrderItemProductGroups(IBaseOrderEntity order) {
 			var projector = new RF_API.V9.Data.Projector();
 			// Items are grouped by guest first, so a mix group never spans two guests.
@@ -396,7 +402,9 @@ namespace IxteMex.Api.V9 {
 				).ToList())
 				.ToList();
 		}
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_SplitOrderBetweenCashRegisters // a repeat: OperationServiceInternal.SplitOrderBetweenCashRegisters is built in OperationServiceInternal.4.3.cs
 		private IEnumerable<IBaseOrderEntity> SplitOrderBetweenCashRegisters(IUser user, IBaseOrderEntity order)
 		{
 			using(var lockHolder = GetLockSilent(new ILockable[] { order })) {
@@ -456,5 +464,6 @@ namespace IxteMex.Api.V9 {
 				return opsList.Select(o => o.OrderBuilder.ToBaseOrder());
 			}
 		}
+#endif
 	}
 }

@@ -1,4 +1,5 @@
 using System;
+using IxteMex.Api.Data.Common;
 using IxteMex.Api.Data.Payments;
 using IxteMex.Api.Editors.Stubs;
 
@@ -6,7 +7,7 @@ namespace IxteMex.Api.Editors
 {
     public interface ISubmittedEntities
     {
-        int GetRevision<T>(Guid id);
+        int GetRevision<T>(Guid id) where T : IEntity;
         IPaymentItem Get(INewPaymentItemStub entityStub);
     }
 }

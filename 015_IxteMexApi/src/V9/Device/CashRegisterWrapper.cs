@@ -26,6 +26,7 @@ namespace IxteMex.Api.V9.Device
     /// </summary>
     internal sealed partial class CashRegisterWrapper : DeviceWrapper, ICashRegisterWrapper
     {
+#if REPEAT_OF_CashRegisterWrapper_ctor // a repeat: the CashRegisterWrapper constructor is built in CashRegisterWrapper.2.cs
         public CashRegisterWrapper(IRemotableCashRegister cashRegister, Guid deviceId, string factoryCode, IPluginHost plugin)
             : base(cashRegister, deviceId, factoryCode)
         {
@@ -42,6 +43,7 @@ namespace IxteMex.Api.V9.Device
             this.cashRegister = cashRegister;
             this.plugin = plugin;
         }
+#endif
 
         #region ICashRegisterWrapper
 

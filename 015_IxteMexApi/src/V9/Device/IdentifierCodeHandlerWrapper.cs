@@ -8,6 +8,7 @@ namespace IxteMex.Api.V9.Device
     /// </summary>
     internal sealed partial class IdentifierCodeHandlerWrapper : IxteMex.Api.Common.Devices.IIdentifierCodeHandlerWrapper
     {
+        private readonly IxteMexApiV9::IxteMex.Api.RemotingHelpers.IRemotableIdentifierCodeHandler identifierCodeHandler;
         private readonly log4net.ILog log;
         private readonly global::IxteMex.Api.Ipc.IPluginHost plugin;
 
@@ -90,6 +91,35 @@ namespace IxteMex.Api.V9.Device
                 isDeleteMark);
 
             return result.ConvertFromApi();
+        }
+
+        /// <summary>
+        /// The stored code goes to the plugin as the API's code; its verdict comes back as the server's result.
+        /// </summary>
+        public Brarovo.CashServer.Services.Data.Orders.CodeVerificationResult VerifyIdentifierCode(
+            Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity order,
+            Brarovo.CashServer.Services.Data.Orders.IProductOrderItem orderItem,
+            Brarovo.CashServer.Services.Data.Orders.OrderItemIdentifierCode code)
+        {
+            var projector = new Data.Projector();
+            return this.identifierCodeHandler.VerifyIdentifierCode(
+                projector.CreateFrom(order),
+                projector.CreateFrom(orderItem, order, projector.OrdersPrices[order], projector.OrdersDiscounts[order], projector.OrdersTaxes[order]),
+                code.ConvertToApi())
+                .ConvertToBrarovo();
+        }
+
+        /// <summary>
+        /// As <see cref="CheckIdentifierCodeSupport(Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity, Brarovo.CashServer.Services.Data.Orders.IChoiceBindingEntry, Brarovo.CashServer.Services.Data.Orders.IProductOrderItem, string, bool)"/>,
+        /// the modifier's code is verified against its parent product item.
+        /// </summary>
+        public Brarovo.CashServer.Services.Data.Orders.CodeVerificationResult VerifyIdentifierCode(
+            Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity order,
+            Brarovo.CashServer.Services.Data.Orders.IChoiceBindingEntry modifierItem,
+            Brarovo.CashServer.Services.Data.Orders.IProductOrderItem parentOrderItem,
+            Brarovo.CashServer.Services.Data.Orders.OrderItemIdentifierCode code)
+        {
+            return VerifyIdentifierCode(order, parentOrderItem, code);
         }
     }
 }
