@@ -28,6 +28,9 @@ namespace IxteMex.Api.V9
         /// </summary>
         private IxteMex.Api.Ipc.IPluginHost plugin;
 
+        /// <summary>The host's provider the subscriptions go to (set by the constructor, as V8's).</summary>
+        private readonly NotificationsProvider provider;
+
         /// <summary>
         /// One logger is shared by all instances of this service.
         /// </summary>

@@ -304,24 +304,24 @@ namespace IxteMex.Api.V9
 					item.Product.Type,
 					product.Name,
 					product.Id,
-					Data.Assortment.ProductType.Dish,
-					Data.Assortment.ProductType.Modifier,
-					Data.Assortment.ProductType.Bundle,
-					Data.Assortment.ProductType.Service,
-					Data.Assortment.ProductType.Good);
+					IxteMexApiV9::IxteMex.Api.Data.Assortment.ProductType.Dish,
+					IxteMexApiV9::IxteMex.Api.Data.Assortment.ProductType.Modifier,
+					IxteMexApiV9::IxteMex.Api.Data.Assortment.ProductType.Bundle,
+					IxteMexApiV9::IxteMex.Api.Data.Assortment.ProductType.Service,
+					IxteMexApiV9::IxteMex.Api.Data.Assortment.ProductType.Good);
 			}
 			// Services with a positive sum can only be returned against a known order.
 			if (product.Type == ProductType.SERVICE && item.SumWithDiscounts > 0)
 			{
 				if (pastOrder == null)
 				{
-					throw new ConstraintViolationException(@"Cannot storno product ""{0}"" of type {1} without order.", product.Name, Data.Assortment.ProductType.Service);
+					throw new ConstraintViolationException(@"Cannot storno product ""{0}"" of type {1} without order.", product.Name, IxteMexApiV9::IxteMex.Api.Data.Assortment.ProductType.Service);
 				}
 				// TimeSpan.Days counts whole days only, so an order closed 10 days and 23 hours
 				// ago still passes.
 				if ((DateTime.Now - pastOrder.CloseTime).Days > 10)
 				{
-					throw new ConstraintViolationException(@"Cannot storno product ""{0}"" of type {1}: the order {2} was closed more than 10 days ago.", product.Name, Data.Assortment.ProductType.Service, pastOrder.OrderId);
+					throw new ConstraintViolationException(@"Cannot storno product ""{0}"" of type {1}: the order {2} was closed more than 10 days ago.", product.Name, IxteMexApiV9::IxteMex.Api.Data.Assortment.ProductType.Service, pastOrder.OrderId);
 				}
 			}
 			// Products that can carry a mark are never returned here.
@@ -347,23 +347,23 @@ namespace IxteMex.Api.V9
 			// Valid amounts range from 0.001 to 999.999.
 			if (item.Amount < (decimal)0.001)
 			{
-				throw new ArgumentOutOfRangeException(nameof(Data.Orders.PastOrderItem.Amount), item.Amount, $"Past order item amount {item.Amount} is too small, it cannot be less than {(decimal)0.001}.");
+				throw new ArgumentOutOfRangeException(nameof(IxteMexApiV9::IxteMex.Api.Data.Orders.PastOrderItem.Amount), item.Amount, $"Past order item amount {item.Amount} is too small, it cannot be less than {(decimal)0.001}.");
 			}
 			if (item.Amount > (decimal)999.999)
 			{
-				throw new ArgumentOutOfRangeException(nameof(Data.Orders.PastOrderItem.Amount), item.Amount, $"Past order item amount {item.Amount} is to large, it cannot be greater than {(decimal)999.999}.");
+				throw new ArgumentOutOfRangeException(nameof(IxteMexApiV9::IxteMex.Api.Data.Orders.PastOrderItem.Amount), item.Amount, $"Past order item amount {item.Amount} is to large, it cannot be greater than {(decimal)999.999}.");
 			}
 			// Rejects amounts with more than three decimal places: 1.2341 rounds to 1.234, the
 			// difference 0.0001 is not zero, so the item is refused.
 			if (item.Amount - Math.Round(item.Amount, 3) != 0)
 			{
-				throw new ArgumentOutOfRangeException(nameof(Data.Orders.PastOrderItem.Amount), item.Amount, $"Past order item amount {item.Amount} has more than 3 decimal places.");
+				throw new ArgumentOutOfRangeException(nameof(IxteMexApiV9::IxteMex.Api.Data.Orders.PastOrderItem.Amount), item.Amount, $"Past order item amount {item.Amount} has more than 3 decimal places.");
 			}
 			// The sum must already be rounded to the currency's precision, so a rounded sum must
 			// equal the raw one.
 			if (item.SumWithDiscounts - CurrencyHelper.CurrencySpecificMoneyRound(item.SumWithDiscounts) != 0)
 			{
-				throw new ArgumentOutOfRangeException(nameof(Data.Orders.PastOrderItem.SumWithDiscounts), item.SumWithDiscounts, $@"Sum of the past order item ""{product.Name}"" ({product.Id}) doesn't fit for the currency settings.");
+				throw new ArgumentOutOfRangeException(nameof(IxteMexApiV9::IxteMex.Api.Data.Orders.PastOrderItem.SumWithDiscounts), item.SumWithDiscounts, $@"Sum of the past order item ""{product.Name}"" ({product.Id}) doesn't fit for the currency settings.");
 			}
 
 			// Sale items must have sums in [0, MaxMoneyValue], and purchase items in
@@ -372,22 +372,22 @@ namespace IxteMex.Api.V9
 			{
 				if (item.SumWithDiscounts < 0)
 				{
-					throw new ArgumentOutOfRangeException(nameof(Data.Orders.PastOrderItem.SumWithDiscounts), item.SumWithDiscounts, $@"Sum of the past order item ""{product.Name}"" ({product.Id}) must be greater than or equal to zero.");
+					throw new ArgumentOutOfRangeException(nameof(IxteMexApiV9::IxteMex.Api.Data.Orders.PastOrderItem.SumWithDiscounts), item.SumWithDiscounts, $@"Sum of the past order item ""{product.Name}"" ({product.Id}) must be greater than or equal to zero.");
 				}
 				if (item.SumWithDiscounts > MaxMoneyValue)
 				{
-					throw new ArgumentOutOfRangeException(nameof(Data.Orders.PastOrderItem.SumWithDiscounts), item.SumWithDiscounts, $@"Sum of the past order item ""{product.Name}"" ({product.Id}) cannot be greater than {MaxMoneyValue}.");
+					throw new ArgumentOutOfRangeException(nameof(IxteMexApiV9::IxteMex.Api.Data.Orders.PastOrderItem.SumWithDiscounts), item.SumWithDiscounts, $@"Sum of the past order item ""{product.Name}"" ({product.Id}) cannot be greater than {MaxMoneyValue}.");
 				}
 			}
 			else
 			{
 				if (item.SumWithDiscounts > 0)
 				{
-					throw new ArgumentOutOfRangeException(nameof(Data.Orders.PastOrderItem.SumWithDiscounts), item.SumWithDiscounts, $@"Past order item ""{product.Name}"" ({product.Id}) is for purchase therefore sum must be less than or equal to zero.");
+					throw new ArgumentOutOfRangeException(nameof(IxteMexApiV9::IxteMex.Api.Data.Orders.PastOrderItem.SumWithDiscounts), item.SumWithDiscounts, $@"Past order item ""{product.Name}"" ({product.Id}) is for purchase therefore sum must be less than or equal to zero.");
 				}
 				if (item.SumWithDiscounts < -MaxMoneyValue)
 				{
-					throw new ArgumentOutOfRangeException(nameof(Data.Orders.PastOrderItem.SumWithDiscounts), item.SumWithDiscounts, $@"Past order item ""{product.Name}"" ({product.Id}) is for purchase therefore sum cannot be less than {-MaxMoneyValue}.");
+					throw new ArgumentOutOfRangeException(nameof(IxteMexApiV9::IxteMex.Api.Data.Orders.PastOrderItem.SumWithDiscounts), item.SumWithDiscounts, $@"Past order item ""{product.Name}"" ({product.Id}) is for purchase therefore sum cannot be less than {-MaxMoneyValue}.");
 				}
 			}
 

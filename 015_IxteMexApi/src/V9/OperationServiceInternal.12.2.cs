@@ -9,6 +9,7 @@ using IxteMexApiV9::IxteMex.Api.Data.Organization.Sections;
 using IxteMexApiV9::IxteMex.Api.Data.Payments;
 using IxteMex.Api.Extensions;
 using IxteMex.Api.V9.Data;
+using Brarovo.Framework.Common.Log;
 using Brarovo.Telemetry;
 using IxteMexApiV9::IxteMex.Api.V9;
 

@@ -19,6 +19,7 @@ using Brarovo.Framework.Common;
 using IxteMex.Api.V9.Data;
 using IEditSession = IxteMexApiV9::IxteMex.Api.Editors.IEditSession;
 using IxteMex.Api.V9.Extensions;
+using Brarovo.Framework.Common.Log;
 using Brarovo.Telemetry;
 using IxteMexApiV9::IxteMex.Api.V9;
 

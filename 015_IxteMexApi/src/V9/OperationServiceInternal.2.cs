@@ -180,6 +180,24 @@ namespace IxteMex.Api.V9 {
         }
 #endif
 
+        // The fields the constructor and the pieces use (as V8's and V10's OperationServiceInternal declare them).
+        /// <summary>The plug-in this service serves; its name goes into traces and errors.</summary>
+        private readonly IPluginHost plugin;
+
+        private readonly ExtensionPoints extensionPoint;
+
+        /// <summary>The caller's locks; calls that lock more objects (storno, bill) add theirs to it.</summary>
+        private ILockedObjectsToken lockedObjectsToken;
+
+        /// <summary>Held for reading by the calls, for writing by Dispose; recursion is allowed, as in V8's.</summary>
+        private readonly System.Threading.ReaderWriterLockSlim disposingLock = new System.Threading.ReaderWriterLockSlim(System.Threading.LockRecursionPolicy.SupportsRecursion);
+
+        /// <summary>The locks a continuous service keeps until it is disposed; null when the service is not continuous.</summary>
+        private volatile CompositeDisposable continuousLocks;
+
+        /// <summary>The number of the last edit session handed out; from int.MinValue, as in V8's, the full range before it wraps.</summary>
+        private int editSessionCounter = int.MinValue;
+
         public OperationServiceInternal(
             IPluginHost plugin,
             ExtensionPoints extensionPoint,

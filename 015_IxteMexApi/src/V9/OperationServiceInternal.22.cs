@@ -53,7 +53,7 @@ namespace IxteMex.Api.V9
             // stale or partly filled plugin object still resolves to the current terminal record.
             // The throw expression turns a null from TryGet into EntityNotFoundException, which
             // carries the Id and the plugin-side type.
-            var result = ServiceFactory.Instance.ServerEntities.TryGet<IMarketingSource>(marketingSource.Id) ?? throw new EntityNotFoundException(marketingSource.Id, typeof(Data.Brd.IMarketingSource));
+            var result = ServiceFactory.Instance.ServerEntities.TryGet<IMarketingSource>(marketingSource.Id) ?? throw new EntityNotFoundException(marketingSource.Id, typeof(IxteMexApiV9::IxteMex.Api.Data.Brd.IMarketingSource));
             // This End line is reached only when the lookup succeeded. In this method a miss has
             // already thrown, so the logged result is never null here.
             if (isTrace) {
@@ -121,7 +121,7 @@ namespace IxteMex.Api.V9
             }
             // A missing survey item raises EntityNotFoundException with the plugin-side
             // ISurveyItem type. The End trace below is then skipped.
-            var result = ServiceFactory.Instance.ServerEntities.TryGet<ISurveyItem>(surveyItem.Id) ?? throw new EntityNotFoundException(surveyItem.Id, typeof(Data.Brd.ISurveyItem));
+            var result = ServiceFactory.Instance.ServerEntities.TryGet<ISurveyItem>(surveyItem.Id) ?? throw new EntityNotFoundException(surveyItem.Id, typeof(IxteMexApiV9::IxteMex.Api.Data.Brd.ISurveyItem));
             if (isTrace) {
                 Log.Trace(
                     string.Format(
@@ -183,7 +183,7 @@ namespace IxteMex.Api.V9
             }
             // A payment type that no longer exists in ServerEntities raises
             // EntityNotFoundException, reported under the plugin-side IPaymentType.
-            var result = ServiceFactory.Instance.ServerEntities.TryGet<IPaymentType>(paymentType.Id) ?? throw new EntityNotFoundException(paymentType.Id, typeof(Data.Payments.IPaymentType));
+            var result = ServiceFactory.Instance.ServerEntities.TryGet<IPaymentType>(paymentType.Id) ?? throw new EntityNotFoundException(paymentType.Id, typeof(IxteMexApiV9::IxteMex.Api.Data.Payments.IPaymentType));
             if (isTrace) {
                 Log.Trace(
                     string.Format(
@@ -246,7 +246,7 @@ namespace IxteMex.Api.V9
             }
             // A missing donation type raises EntityNotFoundException with the plugin-side
             // IDonationType.
-            var result = ServiceFactory.Instance.ServerEntities.TryGet<IDonationType>(donationType.Id) ?? throw new EntityNotFoundException(donationType.Id, typeof(Data.Payments.IDonationType));
+            var result = ServiceFactory.Instance.ServerEntities.TryGet<IDonationType>(donationType.Id) ?? throw new EntityNotFoundException(donationType.Id, typeof(IxteMexApiV9::IxteMex.Api.Data.Payments.IDonationType));
             if (isTrace) {
                 Log.Trace(
                     string.Format(
@@ -308,7 +308,7 @@ namespace IxteMex.Api.V9
             }
             // A missing additional currency raises EntityNotFoundException with the plugin-side
             // IAdditionalCurrency.
-            var result = ServiceFactory.Instance.ServerEntities.TryGet<IAdditionalCurrency>(additionalCurrency.Id) ?? throw new EntityNotFoundException(additionalCurrency.Id, typeof(Data.Payments.IAdditionalCurrency));
+            var result = ServiceFactory.Instance.ServerEntities.TryGet<IAdditionalCurrency>(additionalCurrency.Id) ?? throw new EntityNotFoundException(additionalCurrency.Id, typeof(IxteMexApiV9::IxteMex.Api.Data.Payments.IAdditionalCurrency));
             if (isTrace) {
                 Log.Trace(
                     string.Format(
@@ -370,7 +370,7 @@ namespace IxteMex.Api.V9
             }
             // A missing tax category raises EntityNotFoundException with the plugin-side
             // ITaxCategory.
-            var result = ServiceFactory.Instance.ServerEntities.TryGet<ITaxCategory>(taxCategory.Id) ?? throw new EntityNotFoundException(taxCategory.Id, typeof(Data.Taxes.ITaxCategory));
+            var result = ServiceFactory.Instance.ServerEntities.TryGet<ITaxCategory>(taxCategory.Id) ?? throw new EntityNotFoundException(taxCategory.Id, typeof(IxteMexApiV9::IxteMex.Api.Data.Taxes.ITaxCategory));
             if (isTrace) {
                 Log.Trace(
                     string.Format(
@@ -433,7 +433,7 @@ namespace IxteMex.Api.V9
             // The lookup asks for the terminal's ICashRegister, but a miss is reported with the
             // plugin-facing ICashRegisterInfo type. A plugin author therefore sees the type they
             // passed in, not the internal one.
-            var result = ServiceFactory.Instance.ServerEntities.TryGet<ICashRegister>(cashRegisterInfo.Id) ?? throw new EntityNotFoundException(cashRegisterInfo.Id, typeof(Data.Device.ICashRegisterInfo));
+            var result = ServiceFactory.Instance.ServerEntities.TryGet<ICashRegister>(cashRegisterInfo.Id) ?? throw new EntityNotFoundException(cashRegisterInfo.Id, typeof(IxteMexApiV9::IxteMex.Api.Data.Device.ICashRegisterInfo));
             if (isTrace) {
                 Log.Trace(
                     string.Format(
@@ -496,7 +496,7 @@ namespace IxteMex.Api.V9
             }
             // As with cash registers, the entity is fetched as IPrintingDevice, while a miss is
             // reported under the plugin-facing IPrintingDeviceInfo type.
-            var result = ServiceFactory.Instance.ServerEntities.TryGet<IPrintingDevice>(printingDeviceInfo.Id) ?? throw new EntityNotFoundException(printingDeviceInfo.Id, typeof(Data.Device.IPrintingDeviceInfo));
+            var result = ServiceFactory.Instance.ServerEntities.TryGet<IPrintingDevice>(printingDeviceInfo.Id) ?? throw new EntityNotFoundException(printingDeviceInfo.Id, typeof(IxteMexApiV9::IxteMex.Api.Data.Device.IPrintingDeviceInfo));
             if (isTrace) {
                 Log.Trace(
                     string.Format(
@@ -565,7 +565,7 @@ namespace IxteMex.Api.V9
             // rather than ServerEntities, so a cafe session is looked up among the terminal's own
             // entities, not the server's. Keep that source if this method is copied or merged with
             // the others.
-            var result = ServiceFactory.Instance.FrontEntities.TryGet<ICafeSession>(cafeSession.Id) ?? throw new EntityNotFoundException(cafeSession.Id, typeof(Data.Device.ICafeSession));
+            var result = ServiceFactory.Instance.FrontEntities.TryGet<ICafeSession>(cafeSession.Id) ?? throw new EntityNotFoundException(cafeSession.Id, typeof(IxteMexApiV9::IxteMex.Api.Data.Device.ICafeSession));
             // This End line is written only for a session that was found. A miss has already
             // thrown above.
             if (isTrace) {

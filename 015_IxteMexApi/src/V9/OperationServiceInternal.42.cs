@@ -277,7 +277,7 @@ namespace IxteMex.Api.V9
             using (PreventDisposing())
             {
             	Log.DebugFormat("Plugin “{0}” is calling AddButtonToDeliveryOrderEditScreen operation", plugin.Name);
-                var result = AddButtonToDeliveryOrderEditScreen(caption, isChecked, isEnabled, IxteMex.Api.V9.Helpers.RemotableCallbackHelper.InvokeRemotable<ValueTuple<IxteMexApiV9::IxteMex.Api.Data.Orders.IDeliveryOrder, IxteMex.Api.V9.IOperationService, IxteMexApiV9::IxteMex.Api.UI.IViewManager, ValueTuple<Guid, String, Boolean, String>>>(callback), iconGeometry);
+                var result = AddButtonToDeliveryOrderEditScreen(caption, isChecked, isEnabled, IxteMex.Api.V9.Helpers.RemotableCallbackHelper.InvokeRemotable<ValueTuple<IxteMexApiV9::IxteMex.Api.Data.Orders.IDeliveryOrder, IxteMexApiV9::IxteMex.Api.IOperationService, IxteMexApiV9::IxteMex.Api.UI.IViewManager, ValueTuple<Guid, String, Boolean, String>>>(callback), iconGeometry);
                 plugin.AddResource(result.Item2);
                 var remotableResult = new ValueTuple<Guid, IDisposable>(result.Item1, new global::IxteMex.Api.Extensions.RemotableDisposable(result.Item2));
                 if (traceEnabled)

@@ -47,7 +47,7 @@ namespace IxteMex.Api.V9
 
 			if (result == null)
 			{
-				throw new EntityNotFoundException(id, typeof(Data.PreliminaryOrders.IPreliminaryOrder));
+				throw new EntityNotFoundException(id, typeof(IxteMexApiV9::IxteMex.Api.Data.PreliminaryOrders.IPreliminaryOrder));
 			}
 
 			return result;
@@ -103,7 +103,7 @@ namespace IxteMex.Api.V9
 
 			if (order == null || order.Deleted)
 			{
-				throw new EntityNotFoundException(orderId, typeof(Data.PreliminaryOrders.IPreliminaryOrder));
+				throw new EntityNotFoundException(orderId, typeof(IxteMexApiV9::IxteMex.Api.Data.PreliminaryOrders.IPreliminaryOrder));
 			}
 
 			CheckPreliminaryOrderNumber(newNumber);
@@ -121,7 +121,7 @@ namespace IxteMex.Api.V9
 			}
 			catch (OrderWasDeletedException)
 			{
-				throw new EntityNotFoundException(order.Id, typeof(Data.PreliminaryOrders.IPreliminaryOrder));
+				throw new EntityNotFoundException(order.Id, typeof(IxteMexApiV9::IxteMex.Api.Data.PreliminaryOrders.IPreliminaryOrder));
 			}
 			catch (ProductNotFoundException ex)
 			{
@@ -223,11 +223,11 @@ namespace IxteMex.Api.V9
 					"Product item amount {0} has more than 3 decimal places.", productItem.Amount);
 			}
 
-			if (productItem.Dish.Type.NotIn(Data.Assortment.ProductType.Dish, Data.Assortment.ProductType.Modifier, Data.Assortment.ProductType.Goods))
+			if (productItem.Dish.Type.NotIn(IxteMexApiV9::IxteMex.Api.Data.Assortment.ProductType.Dish, IxteMexApiV9::IxteMex.Api.Data.Assortment.ProductType.Modifier, IxteMexApiV9::IxteMex.Api.Data.Assortment.ProductType.Goods))
 			{
 				throw new ConstraintViolationException(
 					"Unsupported product type '{0}' of product item's dish. Only '{1}', '{2}' and '{3}' product types allowed.",
-					productItem.Dish.Type, Data.Assortment.ProductType.Dish, Data.Assortment.ProductType.Modifier, Data.Assortment.ProductType.Goods);
+					productItem.Dish.Type, IxteMexApiV9::IxteMex.Api.Data.Assortment.ProductType.Dish, IxteMexApiV9::IxteMex.Api.Data.Assortment.ProductType.Modifier, IxteMexApiV9::IxteMex.Api.Data.Assortment.ProductType.Goods);
 			}
 
 			IProduct dish = GetProductSource(productItem.Dish);
@@ -331,20 +331,20 @@ namespace IxteMex.Api.V9
 			// goods.
 			if (modifierItem.IsChildModifier)
 			{
-				if (modifierItem.Dish.Type != Data.Assortment.ProductType.Modifier)
+				if (modifierItem.Dish.Type != IxteMexApiV9::IxteMex.Api.Data.Assortment.ProductType.Modifier)
 				{
 					throw new ConstraintViolationException(
 						"Unsupported product type '{0}' of child modifier item's dish. Only '{1}' product type allowed.",
-						modifierItem.Dish.Type, Data.Assortment.ProductType.Modifier);
+						modifierItem.Dish.Type, IxteMexApiV9::IxteMex.Api.Data.Assortment.ProductType.Modifier);
 				}
 			}
 			else
 			{
-				if (modifierItem.Dish.Type.NotIn(Data.Assortment.ProductType.Dish, Data.Assortment.ProductType.Modifier, Data.Assortment.ProductType.Goods))
+				if (modifierItem.Dish.Type.NotIn(IxteMexApiV9::IxteMex.Api.Data.Assortment.ProductType.Dish, IxteMexApiV9::IxteMex.Api.Data.Assortment.ProductType.Modifier, IxteMexApiV9::IxteMex.Api.Data.Assortment.ProductType.Goods))
 				{
 					throw new ConstraintViolationException(
 						"Unsupported product type '{0}' of simple modifier item's dish. Only '{1}', '{2}' and '{3}' product types allowed.",
-						modifierItem.Dish.Type, Data.Assortment.ProductType.Dish, Data.Assortment.ProductType.Modifier, Data.Assortment.ProductType.Goods);
+						modifierItem.Dish.Type, IxteMexApiV9::IxteMex.Api.Data.Assortment.ProductType.Dish, IxteMexApiV9::IxteMex.Api.Data.Assortment.ProductType.Modifier, IxteMexApiV9::IxteMex.Api.Data.Assortment.ProductType.Goods);
 				}
 			}
 

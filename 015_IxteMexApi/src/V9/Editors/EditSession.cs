@@ -24,6 +24,14 @@ namespace IxteMex.Api.V9.Editors
     [DataContract]
     public sealed partial class EditSession : IEditSession, IDisposable
     {
+        /// <summary>
+        /// The recorded actions in call order; the session's number goes into every stub it hands
+        /// out; once disposed, it records and shows nothing (the fields V8's and V10's session declare).
+        /// </summary>
+        private readonly List<IEditActionBase> editActions;
+        private readonly int number;
+        private bool disposed;
+
         #region IEditSession Members
         /// <summary>
         /// True once at least one action has been queued, whatever its kind; it never looks at what

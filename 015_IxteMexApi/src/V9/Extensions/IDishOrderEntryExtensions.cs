@@ -11,7 +11,7 @@ namespace IxteMex.Api.V9.Extensions
 		{
 			// A null Codes yields null, but a null inner group becomes an empty list, so callers
 			// see every group present.
-			return orderEntry.Codes?.Select(i => i?.Select(j => j.ConvertToApi()).ToList().AsReadOnly() ?? new List<Data.Orders.OrderItemIdentifierCode>().AsReadOnly()).ToList().AsReadOnly();
+			return orderEntry.Codes?.Select(i => i?.Select(j => j.ConvertToApi()).ToList().AsReadOnly() ?? new List<IxteMexApiV9::IxteMex.Api.Data.Orders.OrderItemIdentifierCode>().AsReadOnly()).ToList().AsReadOnly();
 		}
 	}
 }

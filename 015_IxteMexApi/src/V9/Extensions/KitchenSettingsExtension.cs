@@ -11,16 +11,16 @@ namespace IxteMex.Api.V9.Extensions
 	{
 		private static readonly Dictionary<CourseDishesCookingMode, IxteMexApiV9::IxteMex.Api.Data.Kitchen.CourseDishesCookingMode> ServerCookingModeToApiCookingMode = new Dictionary<CourseDishesCookingMode, IxteMexApiV9::IxteMex.Api.Data.Kitchen.CourseDishesCookingMode>
 			{
-				{ CourseDishesCookingMode.Simultaneously     , Data.Kitchen.CourseDishesCookingMode.Simultaneously },
-				{ CourseDishesCookingMode.ByCourses          , Data.Kitchen.CourseDishesCookingMode.ByCourses },
-				{ CourseDishesCookingMode.InSpecifiedSequence, Data.Kitchen.CourseDishesCookingMode.InSpecifiedSequence },
+				{ CourseDishesCookingMode.Simultaneously     , IxteMexApiV9::IxteMex.Api.Data.Kitchen.CourseDishesCookingMode.Simultaneously },
+				{ CourseDishesCookingMode.ByCourses          , IxteMexApiV9::IxteMex.Api.Data.Kitchen.CourseDishesCookingMode.ByCourses },
+				{ CourseDishesCookingMode.InSpecifiedSequence, IxteMexApiV9::IxteMex.Api.Data.Kitchen.CourseDishesCookingMode.InSpecifiedSequence },
 			};
 
 		private static readonly Dictionary<DishesSelectionMode, IxteMexApiV9::IxteMex.Api.Data.Kitchen.DishesSelectionMode> ServerSelectionModeToApiSelectionMode = new Dictionary<DishesSelectionMode, IxteMexApiV9::IxteMex.Api.Data.Kitchen.DishesSelectionMode>
 			{
-				{ DishesSelectionMode.All  , Data.Kitchen.DishesSelectionMode.All },
-				{ DishesSelectionMode.Hot  , Data.Kitchen.DishesSelectionMode.Hot },
-				{ DishesSelectionMode.Daily, Data.Kitchen.DishesSelectionMode.Daily },
+				{ DishesSelectionMode.All  , IxteMexApiV9::IxteMex.Api.Data.Kitchen.DishesSelectionMode.All },
+				{ DishesSelectionMode.Hot  , IxteMexApiV9::IxteMex.Api.Data.Kitchen.DishesSelectionMode.Hot },
+				{ DishesSelectionMode.Daily, IxteMexApiV9::IxteMex.Api.Data.Kitchen.DishesSelectionMode.Daily },
 			};
 
 		public static IxteMexApiV9::IxteMex.Api.Data.Kitchen.CourseDishesCookingMode ToApiCourseDishesCookingMode(this CourseDishesCookingMode mode)

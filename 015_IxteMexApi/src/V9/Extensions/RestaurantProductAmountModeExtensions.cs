@@ -14,11 +14,11 @@ namespace IxteMex.Api.V9.Extensions
         /// </summary>
         static RestaurantProductAmountModeExtensions()
         {
-            ServerToApiFractionalProductAmountMode = new Dictionary<FractionalProductAmountMode, Data.Assortment.FractionalProductAmountMode>
+            ServerToApiFractionalProductAmountMode = new Dictionary<FractionalProductAmountMode, IxteMexApiV9::IxteMex.Api.Data.Assortment.FractionalProductAmountMode>
             {
-                {FractionalProductAmountMode.ALLOWED, Data.Assortment.FractionalProductAmountMode.ALLOWED},
-                {FractionalProductAmountMode.DENIED, Data.Assortment.FractionalProductAmountMode.DENIED},
-                {FractionalProductAmountMode.WEIGHT_ONLY, Data.Assortment.FractionalProductAmountMode.WEIGHT_ONLY}
+                {FractionalProductAmountMode.ALLOWED, IxteMexApiV9::IxteMex.Api.Data.Assortment.FractionalProductAmountMode.ALLOWED},
+                {FractionalProductAmountMode.DENIED, IxteMexApiV9::IxteMex.Api.Data.Assortment.FractionalProductAmountMode.DENIED},
+                {FractionalProductAmountMode.WEIGHT_ONLY, IxteMexApiV9::IxteMex.Api.Data.Assortment.FractionalProductAmountMode.WEIGHT_ONLY}
             };
         }
         /// <summary>

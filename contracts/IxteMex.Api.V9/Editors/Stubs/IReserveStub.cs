@@ -1,6 +1,8 @@
+using IxteMex.Api.Data.Common;
+
 namespace IxteMex.Api.Editors.Stubs
 {
-    public interface IReserveStub
+    public interface IReserveStub : IEntity
     {
     }
 }

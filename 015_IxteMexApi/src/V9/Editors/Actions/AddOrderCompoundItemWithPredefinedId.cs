@@ -3,6 +3,7 @@ namespace IxteMex.Api.V9.Editors.Actions {
 	using Brarovo.CashServer.Services;
 	using Brarovo.CashServer.Services.EntityBuilders.Orders;
 	using Brarovo.Data;
+	using IEntity = IxteMexApiV9::IxteMex.Api.Data.Common.IEntity;
 	using Brarovo.Framework.Data;
 	using IxteMexApiV9::IxteMex.Api.Data.Assortment;
 	using IxteMexApiV9::IxteMex.Api.Data.Common;

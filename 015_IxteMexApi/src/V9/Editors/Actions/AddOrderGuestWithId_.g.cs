@@ -13,6 +13,7 @@ using IxteMexApiV9::IxteMex.Api.Data.Common;
 using IxteMexApiV9::IxteMex.Api.Editors;
 using IxteMexApiV9::IxteMex.Api.Editors.Stubs;
 using Brarovo.Framework.Common;
+using IEntity = IxteMexApiV9::IxteMex.Api.Data.Common.IEntity;
 using Brarovo.Framework.Data;
 using NewEntityStub = IxteMexApiV9::IxteMex.Api.Editors.Stubs.NewEntityStub;
 

@@ -14,6 +14,7 @@ using IxteMexApiV9::IxteMex.Api.Data.Common;
 using IxteMexApiV9::IxteMex.Api.Editors;
 using IxteMexApiV9::IxteMex.Api.Editors.Stubs;
 using Brarovo.Framework.Common;
+using IEntity = IxteMexApiV9::IxteMex.Api.Data.Common.IEntity;
 using Brarovo.Framework.Data;
 
 namespace IxteMex.Api.V9.Editors.Actions

@@ -9,6 +9,7 @@ using IxteMexApiV9::IxteMex.Api.Data.Orders;
 using IxteMexApiV9::IxteMex.Api.Editors.Stubs;
 using IxteMexApiV9::IxteMex.Api.Exceptions;
 using IxteMex.Api.V9;
+using IEntity = IxteMexApiV9::IxteMex.Api.Data.Common.IEntity;
 using Brarovo.Framework.Data;
 using IxteMexApiV9::IxteMex.Api;
 using IxteMexApiV9::IxteMex.Api.Data.Assortment;

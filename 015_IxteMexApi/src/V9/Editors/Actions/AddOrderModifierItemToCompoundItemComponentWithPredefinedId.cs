@@ -65,7 +65,7 @@ namespace IxteMex.Api.V9.Editors.Actions
 		IEnumerable<Guid> IEditActionBase.GetLockableEntitiesIds()
 		{
 			// Only an existing order is locked; a new order stub has no id to lock yet.
-			var entity = Order as Data.Common.IEntity;
+			var entity = Order as IxteMexApiV9::IxteMex.Api.Data.Common.IEntity;
 			if (entity != null)
 				yield return entity.Id;
 		}
@@ -169,7 +169,7 @@ namespace IxteMex.Api.V9.Editors.Actions
 				}
 				else
 				{
-					EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>((Data.Common.IEntity) Order);
+					EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>((IxteMexApiV9::IxteMex.Api.Data.Common.IEntity) Order);
 				}
 			}
 			{
@@ -186,7 +186,7 @@ namespace IxteMex.Api.V9.Editors.Actions
 		{
 			return string.Format(
 			    "{0}: Id=\"{1}\", Amount=\"{2}\", PayableAmount=\"{3}\", PredefinedPrice=\"{4}\", Modifier=\"{5}\", ParentGroup=\"{6}\", Order=\"{7}\", Component=\"{8}\"",
-			    GetType().Name, Id, Amount, PayableAmount, PredefinedPrice, Modifier?.Id.ToString() ?? Modifier?.ToString() ?? "null", ParentGroup?.Id.ToString() ?? ParentGroup?.ToString() ?? "null", (Order as Data.Common.IEntity)?.Id.ToString() ?? Order?.ToString() ?? "null", (Component as Data.Common.IEntity)?.Id.ToString() ?? Component?.ToString() ?? "null");
+			    GetType().Name, Id, Amount, PayableAmount, PredefinedPrice, Modifier?.Id.ToString() ?? Modifier?.ToString() ?? "null", ParentGroup?.Id.ToString() ?? ParentGroup?.ToString() ?? "null", (Order as IxteMexApiV9::IxteMex.Api.Data.Common.IEntity)?.Id.ToString() ?? Order?.ToString() ?? "null", (Component as IxteMexApiV9::IxteMex.Api.Data.Common.IEntity)?.Id.ToString() ?? Component?.ToString() ?? "null");
 		}
 	}
 }

@@ -64,7 +64,7 @@ namespace IxteMex.Api.V9.Editors.Actions
 		{
 			// Only an order that already exists has an id to lock; a new order stub yields nothing
 			// here.
-			var entity = Order as Data.Common.IEntity;
+			var entity = Order as IxteMexApiV9::IxteMex.Api.Data.Common.IEntity;
 			if (entity != null)
 				yield return entity.Id;
 		}
@@ -167,7 +167,7 @@ namespace IxteMex.Api.V9.Editors.Actions
 				}
 				else
 				{
-					EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>((Data.Common.IEntity) Order);
+					EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>((IxteMexApiV9::IxteMex.Api.Data.Common.IEntity) Order);
 				}
 			}
 			{
@@ -184,7 +184,7 @@ namespace IxteMex.Api.V9.Editors.Actions
 		{
 			return string.Format(
 			    "{0}: Id=\"{1}\", Amount=\"{2}\", PayableAmount=\"{3}\", PredefinedPrice=\"{4}\", Modifier=\"{5}\", ParentGroup=\"{6}\", Order=\"{7}\", CompoundItem=\"{8}\"",
-			    GetType().Name, Id, Amount, PayableAmount, PredefinedPrice, Modifier?.Id.ToString() ?? Modifier?.ToString() ?? "null", ParentGroup?.Id.ToString() ?? ParentGroup?.ToString() ?? "null", (Order as Data.Common.IEntity)?.Id.ToString() ?? Order?.ToString() ?? "null", (CompoundItem as Data.Common.IEntity)?.Id.ToString() ?? CompoundItem?.ToString() ?? "null");
+			    GetType().Name, Id, Amount, PayableAmount, PredefinedPrice, Modifier?.Id.ToString() ?? Modifier?.ToString() ?? "null", ParentGroup?.Id.ToString() ?? ParentGroup?.ToString() ?? "null", (Order as IxteMexApiV9::IxteMex.Api.Data.Common.IEntity)?.Id.ToString() ?? Order?.ToString() ?? "null", (CompoundItem as IxteMexApiV9::IxteMex.Api.Data.Common.IEntity)?.Id.ToString() ?? CompoundItem?.ToString() ?? "null");
 		}
 	}
 }

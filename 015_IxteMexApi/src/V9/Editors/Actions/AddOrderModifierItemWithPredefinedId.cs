@@ -12,6 +12,7 @@ using IxteMexApiV9::IxteMex.Api.Data.Orders;
 using IxteMexApiV9::IxteMex.Api.Editors.Stubs;
 using IxteMexApiV9::IxteMex.Api.Exceptions;
 using Brarovo.Framework.Auxiliaries;
+using IEntity = IxteMexApiV9::IxteMex.Api.Data.Common.IEntity;
 using Brarovo.Framework.Data;
 using Brarovo.Targeting;
 using IxteMexApiV9::IxteMex.Api;

@@ -10,6 +10,7 @@ using Brarovo.CashServer.Services.EntityBuilders.Orders;
 using Brarovo.CashServer.Services.Extensions;
 using Brarovo.Data;
 using Brarovo.Framework.Common;
+using IEntity = IxteMexApiV9::IxteMex.Api.Data.Common.IEntity;
 using Brarovo.Framework.Data;
 using IxteMexApiV9::IxteMex.Api.Data;
 using IxteMexApiV9::IxteMex.Api.Data.Common;

@@ -40,7 +40,7 @@ namespace IxteMex.Api.V9.Editors.Actions
 		{
 			// Only an order that already exists as an entity yields an id to lock; an order
 			// created in the same session yields nothing.
-			if (Order is Data.Common.IEntity orderEntity)
+			if (Order is IxteMexApiV9::IxteMex.Api.Data.Common.IEntity orderEntity)
 			{
 				yield return orderEntity.Id;
 			}
@@ -127,7 +127,7 @@ namespace IxteMex.Api.V9.Editors.Actions
 			}
 			else
 			{
-				EditSessionWriter.CheckExistingEntityStub<Brarovo.CashServer.Services.Data.Deliveries.IDeliveryOrderEntity>((Data.Common.IEntity)Order);
+				EditSessionWriter.CheckExistingEntityStub<Brarovo.CashServer.Services.Data.Deliveries.IDeliveryOrderEntity>((IxteMexApiV9::IxteMex.Api.Data.Common.IEntity)Order);
 			}
 		}
 
@@ -138,7 +138,7 @@ namespace IxteMex.Api.V9.Editors.Actions
 			return string.Format("{0}: Address=\"{1}\", Order=\"{2}\"",
 				GetType().Name,
 				Address,
-				(Order as Data.Common.IEntity)?.Id.ToString() ?? Order?.ToString() ?? "null");
+				(Order as IxteMexApiV9::IxteMex.Api.Data.Common.IEntity)?.Id.ToString() ?? Order?.ToString() ?? "null");
 		}
 	}
 }

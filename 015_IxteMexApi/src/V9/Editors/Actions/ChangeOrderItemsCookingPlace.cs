@@ -8,6 +8,7 @@ using Brarovo.CashServer.Services.Data.Orders;
 using Brarovo.CashServer.Services.EntityBuilders.Orders;
 using Brarovo.CashServer.Services.Extensions;
 using Brarovo.Data;
+using IEntity = IxteMexApiV9::IxteMex.Api.Data.Common.IEntity;
 using Brarovo.Framework.Data;
 using IxteMexApiV9::IxteMex.Api.Data.Common;
 using IxteMexApiV9::IxteMex.Api.Editors.Stubs;

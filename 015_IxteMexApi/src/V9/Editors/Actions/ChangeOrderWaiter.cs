@@ -13,6 +13,7 @@ using IxteMexApiV9::IxteMex.Api.Data.Common;
 using IxteMexApiV9::IxteMex.Api.Editors.Stubs;
 using IxteMexApiV9::IxteMex.Api.Data.Security;
 using Service = Brarovo.CashServer.Services.Data.IUser;
+using IEntity = IxteMexApiV9::IxteMex.Api.Data.Common.IEntity;
 using Brarovo.Framework.Data;
 
 namespace IxteMex.Api.V9.Editors.Actions

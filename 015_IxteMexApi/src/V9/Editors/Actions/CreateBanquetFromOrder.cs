@@ -15,6 +15,7 @@ using IxteMexApiV9::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
 using IxteMex.Api.V9.Data;
 using Brarovo.Framework.Common;
+using IEntity = IxteMexApiV9::IxteMex.Api.Data.Common.IEntity;
 using Brarovo.Framework.Data;
 
 namespace IxteMex.Api.V9.Editors.Actions

@@ -192,7 +192,7 @@ namespace IxteMex.Api.V9.Editors.Actions {
 		           $"EstimatedStartTime=\"{EstimatedStartTime}\", " +
 		           $"ExternalId=\"{ExternalId}\", " +
 		           $"ActivityType=\"{ActivityType}\", " +
-		           $"Client=\"{(Client as Data.Common.IEntity)?.Id.ToString() ?? Client?.ToString() ?? "null"}\", " +
+		           $"Client=\"{(Client as IxteMexApiV9::IxteMex.Api.Data.Common.IEntity)?.Id.ToString() ?? Client?.ToString() ?? "null"}\", " +
 		           $"Tables within {(Tables == null ? "null" : Tables.Count.ToString())} items";
 		}
 	}

@@ -8,6 +8,7 @@ namespace IxteMex.Api.V9.Editors.Actions
     using System.Collections.Generic;
 
     using Brarovo.Framework.Reflection;
+    using IEntity = IxteMexApiV9::IxteMex.Api.Data.Common.IEntity;
     using Brarovo.Framework.Data;
     using Brarovo.Framework.Common;
 

@@ -12,6 +12,7 @@ using IxteMex.Api.Print;
 using IxteMex.Localization.Resources;
 using Brarovo.Framework.Common;
 using Brarovo.Framework;
+using IEntity = IxteMexApiV9::IxteMex.Api.Data.Common.IEntity;
 using Brarovo.Framework.Data;
 using Brarovo.CashServer.Services;
 using Brarovo.CashServer.Services.Data;

@@ -14,6 +14,7 @@ using IxteMexApiV9::IxteMex.Api.Data.Orders;
 using IxteMexApiV9::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
 using Brarovo.Framework.Common;
+using IEntity = IxteMexApiV9::IxteMex.Api.Data.Common.IEntity;
 using Brarovo.Framework.Data;
 using IxteMexApiV9::IxteMex.Api.Editors.Stubs;
 using IxteMex.Localization.Resources;

@@ -22,6 +22,7 @@ using Brarovo.Data;
 using Brarovo.Data.Audit;
 using Brarovo.Data.Loyalty;
 using Brarovo.Framework.Common;
+using IEntity = IxteMexApiV9::IxteMex.Api.Data.Common.IEntity;
 using Brarovo.Framework.Data;
 using Brarovo.Framework.ServerInfrastructure.ErrorReporting;
 using IxteMexApiV9::IxteMex.Api.Data.Common;

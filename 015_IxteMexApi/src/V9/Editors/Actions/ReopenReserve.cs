@@ -13,6 +13,7 @@ namespace IxteMex.Api.V9.Editors.Actions
     using Brarovo.CashServer.Services.Localization;
     using Brarovo.Data;
     using Brarovo.Framework.Common;
+    using IEntity = IxteMexApiV9::IxteMex.Api.Data.Common.IEntity;
     using Brarovo.Framework.Data;
     using IxteMexApiV9::IxteMex.Api.Data.Common;
     using IxteMexApiV9::IxteMex.Api.Editors.Stubs;

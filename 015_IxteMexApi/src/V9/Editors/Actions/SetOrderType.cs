@@ -15,6 +15,7 @@ using Brarovo.CashServer.Services.Extensions;
 using Brarovo.Data;
 using IxteMexApiV9::IxteMex.Api.Editors.Stubs;
 using Brarovo.Framework.Configuration;
+using IEntity = IxteMexApiV9::IxteMex.Api.Data.Common.IEntity;
 using Brarovo.Framework.Data;
 
 using IxteMexApiV9::IxteMex.Api.Data.Common;
