@@ -20,6 +20,7 @@ using Brarovo.CashServer.Services.Localization;
 using Brarovo.CashServer.Services.MainCash;
 using Brarovo.Common.AsyncPrinting;
 using Brarovo.Common.Localization;
+using ReserveStatus = Brarovo.CashServer.Services.Data.ReserveStatus;
 using Brarovo.Data;
 using Brarovo.Data.Orders;
 using Brarovo.Framework.Exceptions;

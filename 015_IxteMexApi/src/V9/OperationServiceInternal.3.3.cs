@@ -16,6 +16,7 @@ using Brarovo.CashServer.Services.EntityBuilders.Deliveries;
 using Brarovo.CashServer.Services.Exceptions;
 using Brarovo.CashServer.Services.Extensions;
 using Brarovo.CashServer.Services.MainCash;
+using DeliveryStatus = Brarovo.CashServer.Services.Data.DeliveryStatus;
 using Brarovo.Data;
 using Brarovo.Data.V3;
 using Brarovo.Framework.Common;

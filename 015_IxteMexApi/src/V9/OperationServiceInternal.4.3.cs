@@ -2,6 +2,7 @@ extern alias IxteMexApiV9;
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using ReserveStatus = Brarovo.CashServer.Services.Data.ReserveStatus;
 using Brarovo.Data;
 using IxteMex.Api.Common;
 using IxteMexApiV9::IxteMex.Api.Data.DataTransferObjects;

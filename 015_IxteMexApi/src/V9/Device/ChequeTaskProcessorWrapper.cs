@@ -13,6 +13,7 @@ namespace IxteMex.Api.V9.Device
     {
         private readonly log4net.ILog log;
         private readonly global::IxteMex.Api.Ipc.IPluginHost plugin;
+        private readonly IxteMexApiV9::IxteMex.Api.RemotingHelpers.IRemotableChequeTaskProcessor chequeTaskProcessor;
 
         /// <summary>
         /// Wraps a plugin's cheque task processor: every hook converts internal data to the plugin

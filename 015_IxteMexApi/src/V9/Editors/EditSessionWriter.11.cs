@@ -24,6 +24,17 @@ namespace IxteMex.Api.V9.Editors
 #pragma warning disable 618
         private sealed partial class SubmittedEntities : ISubmittedEntities
         {
+            // The fields V8's SubmittedEntities holds: the entities the session created, by the number of the
+            // action that created each, the session's number and the revisions of the changed entities, by id.
+            [DataMember]
+            private readonly IDictionary<int, IEntity> stubs;
+
+            [DataMember]
+            private readonly int sessionNumber;
+
+            [DataMember]
+            private readonly IDictionary<Guid, int> updatedEntityRevisions;
+
             /// <summary>
             /// The dictionaries are kept by reference, not copied, so later changes to them show
             /// through this object.

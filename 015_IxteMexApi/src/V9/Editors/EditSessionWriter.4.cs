@@ -9,6 +9,7 @@ using Brarovo.CashServer.Services.Data.Deliveries;
 using Brarovo.CashServer.Services.Data.Orders;
 using Brarovo.CashServer.Services.EntityBuilders.Orders;
 using Brarovo.CashServer.Services.Extensions;
+using DeliveryStatus = Brarovo.CashServer.Services.Data.DeliveryStatus;
 using Brarovo.Data;
 using Brarovo.Framework.Common;
 using IxteMexApiV9::IxteMex.Api.Data.Orders;

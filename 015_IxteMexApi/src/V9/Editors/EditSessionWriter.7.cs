@@ -1,3 +1,4 @@
+extern alias IxteMexApiV9;
 namespace IxteMex.Api.V9.Editors
 {
 	using System;
@@ -14,11 +15,11 @@ namespace IxteMex.Api.V9.Editors
 	using global::Brarovo.Framework.Data;
 	using global::Brarovo.Framework.Modules;
 	using Brarovo.Framework.Common;
-	using Api.Data.Brd;
-	using Api.Data.Common;
-	using Api.Data.Orders;
-	using Api.Editors;
-	using Api.Editors.Stubs;
+	using IxteMexApiV9::IxteMex.Api.Data.Brd;
+	using IxteMexApiV9::IxteMex.Api.Data.Common;
+	using IxteMexApiV9::IxteMex.Api.Data.Orders;
+	using IxteMexApiV9::IxteMex.Api.Editors;
+	using IxteMexApiV9::IxteMex.Api.Editors.Stubs;
 	using Api.V9.Data;
 
 

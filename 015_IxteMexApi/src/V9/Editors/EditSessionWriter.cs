@@ -39,6 +39,9 @@ namespace IxteMex.Api.V9.Editors
 
         private readonly SessionContext context;
 
+        /// <summary>The session whose actions this writer checks and writes (as V10's writer holds it).</summary>
+        private readonly EditSession session;
+
         /// <summary>
         /// Словарь для сопоставления порядковых номеров измененных сущностей с сохраняемыми объектами сессии Front API.
         /// </summary>

@@ -6,6 +6,7 @@ using Brarovo.CashServer.Services.Data.Settings;
 using Brarovo.CashServer.Services.EntityBuilders;
 using Brarovo.CashServer.Services.EntityBuilders.Orders;
 using Brarovo.CashServer.Services.Extensions;
+using OrderItemStatus = IxteMexApiV9::IxteMex.Api.Data.Orders.OrderItemStatus;
 using Brarovo.Data;
 using IxteMexApiV9::IxteMex.Api.Data.Common;
 using IxteMexApiV9::IxteMex.Api.Data.Orders;

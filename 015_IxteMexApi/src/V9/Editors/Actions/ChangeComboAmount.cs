@@ -5,6 +5,7 @@ using System.Linq;
 using Brarovo.CashServer.Services;
 using Brarovo.CashServer.Services.EntityBuilders.Orders;
 using Brarovo.CashServer.Services.Extensions;
+using OrderItemStatus = IxteMexApiV9::IxteMex.Api.Data.Orders.OrderItemStatus;
 using Brarovo.Data;
 using IxteMexApiV9::IxteMex.Api.Data.Common;
 using IxteMexApiV9::IxteMex.Api.Data.Orders;

@@ -9,6 +9,7 @@ using IxteMexApiV9::IxteMex.Api.Editors.Stubs;
 using IxteMexApiV9::IxteMex.Api.Exceptions;
 using Brarovo.CashServer.Services.Data.Deliveries;
 using Brarovo.CashServer.Services.EntityBuilders.Deliveries;
+using DeliveryStatus = Brarovo.CashServer.Services.Data.DeliveryStatus;
 using Brarovo.Data;
 using IxteMex.Api.Extensions;
 

@@ -3,6 +3,7 @@ using System;
 using IxteMexApiV9::IxteMex.Api.Editors.Stubs;
 using Brarovo.CashServer.Services.EntityBuilders.Deliveries;
 using Brarovo.CashServer.Services.Data;
+using DeliveryStatus = Brarovo.CashServer.Services.Data.DeliveryStatus;
 using Brarovo.Data;
 using IxteMex.Api.Extensions;
 

@@ -2,6 +2,7 @@ extern alias IxteMexApiV9;
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using OrderItemStatus = IxteMexApiV9::IxteMex.Api.Data.Orders.OrderItemStatus;
 using Brarovo.Data;
 using IxteMexApiV9::IxteMex.Api.Data.Assortment;
 using IxteMexApiV9::IxteMex.Api.Data.Common;

@@ -11,6 +11,7 @@ namespace IxteMex.Api.V9.Editors.Actions
     using Brarovo.CashServer.Services.EntityBuilders.Payments;
     using Brarovo.CashServer.Services.EntityBuilders.Reserves;
     using Brarovo.CashServer.Services.Localization;
+    using ReserveStatus = Brarovo.CashServer.Services.Data.ReserveStatus;
     using Brarovo.Data;
     using Brarovo.Framework.Common;
     using IEntity = IxteMexApiV9::IxteMex.Api.Data.Common.IEntity;
