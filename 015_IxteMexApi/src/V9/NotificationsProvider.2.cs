@@ -67,7 +67,7 @@ namespace IxteMex.Api.V9
         internal IDisposable SubscribeOnReserveRestored(
             IRemotableAction<(IReserve reserve, Guid orderId)> handler, IPluginHost plugin)
         {
-            return Subscribe(reserveRestoredSubscriptions, handler, plugin, nameof(ReserveRestored));
+            return Subscribe(reserveRestoredSubscriptions, handler, plugin, nameof(INotificationService.ReserveRestored));
         }
         /// <summary>
         /// True while at least one subscription is held for this event. Callers can check this to
@@ -80,7 +80,7 @@ namespace IxteMex.Api.V9
             IRemotableAction<(IOrder mainOrder, Guid[] ordersIds, IUser user)> handler, IPluginHost plugin)
         {
             return Subscribe(orderSplittedByCashRegistersSubscriptions, handler, plugin,
-                nameof(OrderSplittedByCashRegisters));
+                nameof(INotificationService.OrderSplittedByCashRegisters));
         }
         public bool HasOrderSplittedByCashRegistersHandlers => orderSplittedByCashRegistersSubscriptions.Count > 0;
 
@@ -88,7 +88,7 @@ namespace IxteMex.Api.V9
             IRemotableAction<(IOrder order, IReadOnlyCollection<IOrderRootItem> rootItems, IReadOnlyCollection<IOrderCompoundItemComponent> components, IReadOnlyCollection<IOrderModifierItem> modifiers, IUser user, IViewManager viewManager)> handler,
             IPluginHost plugin)
         {
-            return Subscribe(beforeAddOrderItemsSubscriptions, handler, plugin, nameof(BeforeAddOrderItems));
+            return Subscribe(beforeAddOrderItemsSubscriptions, handler, plugin, nameof(INotificationService.BeforeAddOrderItems));
         }
         public bool HasBeforeAddOrderItemsHandlers => beforeAddOrderItemsSubscriptions.Count > 0;
 
@@ -96,7 +96,7 @@ namespace IxteMex.Api.V9
             IRemotableAction<(IOrder order, IReadOnlyCollection<IOrderRootItem> rootItems, IReadOnlyCollection<IOrderModifierItem> modifiers, IDeletionMethod deletionMethod, IUser user, IViewManager viewManager)> handler,
             IPluginHost plugin)
         {
-            return Subscribe(beforeDeletePrintedItemsSubscriptions, handler, plugin, nameof(BeforeDeletePrintedItems));
+            return Subscribe(beforeDeletePrintedItemsSubscriptions, handler, plugin, nameof(INotificationService.BeforeDeletePrintedItems));
         }
         public bool HasBeforeDeletePrintedItemsHandlers => beforeDeletePrintedItemsSubscriptions.Count > 0;
 
@@ -104,7 +104,7 @@ namespace IxteMex.Api.V9
             IRemotableAction<(IOrder order, IReadOnlyCollection<IOrderRootItem> rootItems, IReadOnlyCollection<IOrderModifierItem> modifiers, IUser user, IViewManager viewManager)> handler,
             IPluginHost plugin)
         {
-            return Subscribe(beforeDeleteNonPrintedItemsSubscriptions, handler, plugin, nameof(BeforeDeleteNonPrintedItems));
+            return Subscribe(beforeDeleteNonPrintedItemsSubscriptions, handler, plugin, nameof(INotificationService.BeforeDeleteNonPrintedItems));
         }
         public bool HasBeforeDeleteNonPrintedItemsHandlers => beforeDeleteNonPrintedItemsSubscriptions.Count > 0;
 
@@ -112,7 +112,7 @@ namespace IxteMex.Api.V9
             IRemotableAction<(IOrder order, IUser user, IViewManager viewManager)> handler,
             IPluginHost plugin)
         {
-            return Subscribe(beforeDeleteOrderSubscriptions, handler, plugin, nameof(BeforeDeleteOrder));
+            return Subscribe(beforeDeleteOrderSubscriptions, handler, plugin, nameof(INotificationService.BeforeDeleteOrder));
         }
         public bool HasBeforeDeleteOrderHandlers => beforeDeleteOrderSubscriptions.Count > 0;
 
@@ -124,7 +124,7 @@ namespace IxteMex.Api.V9
             IRemotableFunc<(string barcode, IOrder order, IOperationService operationService, IViewManager viewManager), bool>
                 handler, IPluginHost plugin)
         {
-            return Subscribe(orderEditBarcodeScannedSubscriptions, handler, plugin, nameof(OrderEditBarcodeScanned));
+            return Subscribe(orderEditBarcodeScannedSubscriptions, handler, plugin, nameof(INotificationService.OrderEditBarcodeScanned));
         }
         public bool HasOrderEditBarcodeScannedHandlers => orderEditBarcodeScannedSubscriptions.Count > 0;
 
@@ -132,7 +132,7 @@ namespace IxteMex.Api.V9
             IRemotableFunc<(CardInputDialogResult dialogResult, IOrder order, IOperationService operationService, IViewManager viewManager), bool> handler,
             IPluginHost plugin)
         {
-            return Subscribe(orderEditCardSlidedSubscriptions, handler, plugin, nameof(OrderEditCardSlided));
+            return Subscribe(orderEditCardSlidedSubscriptions, handler, plugin, nameof(INotificationService.OrderEditCardSlided));
         }
         public bool HasOrderEditCardSlidedHandlers => orderEditCardSlidedSubscriptions.Count > 0;
 
@@ -143,7 +143,7 @@ namespace IxteMex.Api.V9
         internal IDisposable SubscribeOnBillChequePosResolving(
             IRemotableFunc<(IOrder order, bool needChequeNumber), IPointOfSale> handler, IPluginHost plugin)
         {
-            return Subscribe(billChequePosResolvingSubscriptions, handler, plugin, nameof(BillChequePosResolving));
+            return Subscribe(billChequePosResolvingSubscriptions, handler, plugin, nameof(INotificationService.BillChequePosResolving));
         }
         public bool HasBillChequePosResolvingHandlers => billChequePosResolvingSubscriptions.Count > 0;
 
@@ -151,7 +151,7 @@ namespace IxteMex.Api.V9
             IRemotableAction<(IOrder order, IReadOnlyCollection<IPaymentItem> paymentItems, IOperationService operationService, IViewManager viewManager)> handler,
             IPluginHost plugin)
         {
-            return Subscribe(beforeDoChequeSubscriptions, handler, plugin, nameof(BeforeDoCheque));
+            return Subscribe(beforeDoChequeSubscriptions, handler, plugin, nameof(INotificationService.BeforeDoCheque));
         }
         public bool HasBeforeDoChequeHandlers => beforeDoChequeSubscriptions.Count > 0;
 
@@ -159,7 +159,7 @@ namespace IxteMex.Api.V9
             IRemotableAction<(IOrder order, IViewManager viewManager)> handler, IPluginHost plugin)
         {
             return Subscribe(beforeOrganizationDetailsEditedSubscriptions, handler, plugin,
-                nameof(BeforeOrganizationDetailsEdited));
+                nameof(INotificationService.BeforeOrganizationDetailsEdited));
         }
         public bool HasBeforeOrganizationDetailsEditedHandlers =>
             beforeOrganizationDetailsEditedSubscriptions.Count > 0;
@@ -167,14 +167,14 @@ namespace IxteMex.Api.V9
         internal IDisposable SubscribeOnCurrentCultureChanged(
             IRemotableAction<(CultureInfo oldCulture, CultureInfo newCulture)> handler, IPluginHost plugin)
         {
-            return Subscribe(currentCultureChangedSubscriptions, handler, plugin, nameof(CurrentCultureChanged));
+            return Subscribe(currentCultureChangedSubscriptions, handler, plugin, nameof(INotificationService.CurrentCultureChanged));
         }
         public bool HasCurrentCultureChangedHandlers => currentCultureChangedSubscriptions.Count > 0;
 
         internal IDisposable SubscribeOnBeforePaymentAdded(
             IRemotableAction<(IPaymentItem paymentItem, IOrder order, IViewManager viewManager)> handler, IPluginHost plugin)
         {
-            return Subscribe(beforePaymentAddedSubscriptions, handler, plugin, nameof(BeforePaymentAdded));
+            return Subscribe(beforePaymentAddedSubscriptions, handler, plugin, nameof(INotificationService.BeforePaymentAdded));
         }
         public bool HasBeforePaymentAddedHandlers => beforePaymentAddedSubscriptions.Count > 0;
 
@@ -182,7 +182,7 @@ namespace IxteMex.Api.V9
             IRemotableAction<(IOrder parentOrder, IOrder childOrder, IOperationService operationService, IViewManager viewManager)> handler,
             IPluginHost plugin)
         {
-            return Subscribe(childOrderCreatedSubscriptions, handler, plugin, nameof(ChildOrderCreated));
+            return Subscribe(childOrderCreatedSubscriptions, handler, plugin, nameof(INotificationService.ChildOrderCreated));
         }
         public bool HasChildOrderCreatedHandlers => childOrderCreatedSubscriptions.Count > 0;
 
@@ -197,7 +197,7 @@ namespace IxteMex.Api.V9
             // The subscription is kept in a local variable rather than returned at once, because
             // the custom data service must be notified before the caller receives it.
             var disposable = Subscribe(beforeCustomDataClearSubscriptions, handler, plugin,
-                nameof(BeforeCustomDataClear));
+                nameof(INotificationService.BeforeCustomDataClear));
             // Uses plugin.ModuleId, so a null plugin fails here with a NullReferenceException if
             // Subscribe has not already rejected it.
             ServiceFactory.Instance.CustomData.OnBeforeCustomDataClearSubscriberRegistered(plugin.ModuleId);
@@ -210,7 +210,7 @@ namespace IxteMex.Api.V9
             IPluginHost plugin)
         {
             return Subscribe(beforeProceedOrderPaymentSubscriptions, handler, plugin,
-                nameof(BeforeProceedOrderPayment));
+                nameof(INotificationService.BeforeProceedOrderPayment));
         }
         public bool HasBeforeProceedOrderPaymentHandlers => beforeProceedOrderPaymentSubscriptions.Count > 0;
 
@@ -222,7 +222,7 @@ namespace IxteMex.Api.V9
             IRemotableFunc<(Guid orderId, IViewManager viewManager), GetEInvoiceNumberResult> handler,
             IPluginHost plugin)
         {
-            return Subscribe(getEInvoiceNumberSubscriptions, handler, plugin, nameof(GetEInvoiceNumber));
+            return Subscribe(getEInvoiceNumberSubscriptions, handler, plugin, nameof(INotificationService.GetEInvoiceNumber));
         }
         public bool HasGetEInvoiceNumberHandlers => getEInvoiceNumberSubscriptions.Count > 0;
 
@@ -234,7 +234,7 @@ namespace IxteMex.Api.V9
             IRemotableFunc<(Guid orderId, bool invoiceNumberIsProcessed), bool> handler, IPluginHost plugin)
         {
             return Subscribe(confirmEInvoiceNumberProcessedSubscriptions, handler, plugin,
-                nameof(ConfirmEInvoiceNumberProcessed));
+                nameof(INotificationService.ConfirmEInvoiceNumberProcessed));
         }
         public bool HasConfirmEInvoiceNumberProcessedHandlers => confirmEInvoiceNumberProcessedSubscriptions.Count > 0;
 
@@ -247,14 +247,14 @@ namespace IxteMex.Api.V9
                 handler, IPluginHost plugin)
         {
             return Subscribe(partialOrderItemsRemovalTypeSelectedSubscriptions, handler, plugin,
-                nameof(PartialOrderItemsRemovalTypeSelected));
+                nameof(INotificationService.PartialOrderItemsRemovalTypeSelected));
         }
         public bool HasPartialOrderItemsRemovalTypeSelectedHandlers => partialOrderItemsRemovalTypeSelectedSubscriptions.Count > 0;
 
         internal IDisposable SubscribeOnRemovalTypeSelected(
             IRemotableAction<(Guid orderId, Guid selectedReason)> handler, IPluginHost plugin)
         {
-            return Subscribe(removalTypeSelectedSubscriptions, handler, plugin, nameof(RemovalTypeSelected));
+            return Subscribe(removalTypeSelectedSubscriptions, handler, plugin, nameof(INotificationService.RemovalTypeSelected));
         }
         public bool HasRemovalTypeSelectedHandlers => removalTypeSelectedSubscriptions.Count > 0;
 
