@@ -27,6 +27,10 @@ namespace IxteMex.Api.V9
 	/// <inheritdoc cref="IPluginIntegrationService"/>
 	internal sealed partial class PluginIntegrationService : MarshalByRefObject, IPluginIntegrationService
 	{
+		// The two directories the constructor keeps (as V10's service declares them).
+		private readonly string configsDirectory;
+		private readonly string storageDirectory;
+
 		/// <summary>
 		/// Returning null gives the remote object an infinite lease, so remoting never disconnects
 		/// it while the process lives.
