@@ -16,6 +16,7 @@ using Brarovo.CashServer.Services.EntityBuilders.Deliveries;
 using Brarovo.CashServer.Services.Exceptions;
 using Brarovo.CashServer.Services.Extensions;
 using Brarovo.CashServer.Services.MainCash;
+using DeliveryStatus = Brarovo.CashServer.Services.Data.DeliveryStatus;
 using Brarovo.Data;
 using Brarovo.Data.V3;
 using Brarovo.Framework.Common;
@@ -565,10 +566,12 @@ namespace IxteMex.Api.V9
 		return RegisterDeviceFactory(cashRegisterFactory, new CashRegisterFactoryWrapper(cashRegisterFactory, plugin));
 	}
 
+#if REPEAT_OF_OperationServiceInternal_RegisterScaleFactory // a repeat: RegisterScaleFactory(IRemotableScaleFactory), the form the explicit member calls, is built in OperationServiceInternal.6.cs
 	private IDisposable RegisterScaleFactory(RemotableScaleFactory scaleFactory)
 	{
 		return RegisterDeviceFactory(scaleFactory, new ScaleFactoryWrapper(scaleFactory));
 	}
+#endif
 
 		#endregion
 	}

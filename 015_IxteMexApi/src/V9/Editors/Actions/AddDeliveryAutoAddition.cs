@@ -7,12 +7,14 @@ using Brarovo.CashServer.Services.Context;
 using Brarovo.CashServer.Services.Data;
 using Brarovo.CashServer.Services.Data.Deliveries;
 using Brarovo.CashServer.Services.EntityBuilders.Deliveries;
+using DeliveryStatus = Brarovo.CashServer.Services.Data.DeliveryStatus;
 using Brarovo.Data;
 using IxteMexApiV9::IxteMex.Api.Data.Common;
 using IxteMexApiV9::IxteMex.Api.Editors.Stubs;
 using IxteMexApiV9::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
 using Brarovo.Framework.Common;
+using IEntity = IxteMexApiV9::IxteMex.Api.Data.Common.IEntity;
 using Brarovo.Framework.Data;
 
 namespace IxteMex.Api.V9.Editors.Actions
