@@ -43,6 +43,21 @@ namespace Brarovo.Data
             Commissioner,
 
             Agent,
+
+            // The subjects of a line that API V7 plug-ins name (its IxteMex.Api.Data.Device.Tasks.ChequeTransferType).
+            Product,
+
+            Work,
+
+            Service,
+
+            Rate,
+
+            PaymentForResultOfIntellectualActivities,
+
+            PropertyRight,
+
+            ProvidingPropertyRightForUse,
         }
     }
 }

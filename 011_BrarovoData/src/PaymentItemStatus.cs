@@ -64,5 +64,9 @@ namespace Brarovo.Data
         Prepay,
         PaidEInvoicing,
         Payment,
+        // The states that API V7's payment status converter names and no member above stands for.
+        Paused,
+        Holding,
+        ProcessedOffline,
     }
 }

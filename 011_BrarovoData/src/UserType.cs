@@ -19,6 +19,8 @@ namespace Brarovo.Data {
         // The front roles that API V10 plug-ins read (IxteMex.Api.Data.Security.UserType).
         CASH = 128,
         WAITER = 256,
-        COURIER = 512
+        COURIER = 512,
+        // The front role that API V7 plug-ins read besides cashier and waiter (its UserType.MANAGER).
+        MANAGER = 1024
     }
 }

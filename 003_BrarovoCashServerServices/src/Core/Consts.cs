@@ -46,7 +46,12 @@ namespace Brarovo.CashServer.Services.Core
         /// <summary>The kitchen works from printed tickets.</summary>
         KitchenPrinter = 0x10,
         /// <summary>A delivery point.</summary>
-        Delivery = 0x20
+        Delivery = 0x20,
+        // The terminals group service modes that API V7 names and no member above stands for; bits a choice.
+        Cashier = 0x40,
+        Quick = 0x80,
+        ProxyMode = 0x100,
+        Main = 0x200
     }
 
     public enum CashServerSetupStatus

@@ -11,6 +11,8 @@ namespace Brarovo.CashServer.Services.Data
 		OnWay,
 		Delivered,
 		Closed,
-		Cancelled
+		Cancelled,
+		// The state that API V7's delivery status converter names and no member above stands for.
+		Cooking
 	}
 }

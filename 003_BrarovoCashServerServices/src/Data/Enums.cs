@@ -168,7 +168,9 @@ namespace Brarovo.CashServer.Services.Data
 		/// <summary>
 		/// A payment of the order failed in a state that needs a person to resolve it.
 		/// </summary>
-		Problem
+		Problem,
+		// The state that API V7's order status converter names and no member above stands for.
+		Cancelled
 	}
 
 	#endregion
@@ -367,7 +369,11 @@ namespace Brarovo.CashServer.Services.Data
 		/// <summary>
 		/// No cancel cause: the reserve was fulfilled (closed by its order), not cancelled.
 		/// </summary>
-		None
+		None,
+		// The causes that API V7's reserve converter names and no member above stands for.
+		CanceledByCms,
+		Rejected,
+		Canceled
 	}
 
 	#endregion
@@ -506,7 +512,15 @@ namespace Brarovo.CashServer.Services.Data
 		None = 0,
 		Cafe = 1,
 		Waiter = 2,
-		User = 4
+		User = 4,
+		// The flags that API V7's removal checks and write-off converter name and no member above
+		// stands for.
+		Demand = 8,
+		ForCurrentOperDay = 16,
+		ForOpenShift = 32,
+		WASTE = 64,
+		EXPIRE = 128,
+		MARKED = 256
 	}
 
 	#endregion
@@ -551,7 +565,11 @@ namespace Brarovo.CashServer.Services.Data
 		NotRequired = FillOnPrecheque + FillOnServicePrint,
 		FillOnOrderCreate = 0,
 		FillOnServicePrint,
-		FillOnPrecheque
+		FillOnPrecheque,
+		// The requirements that API V7's settings converter names and no member above stands for.
+		X_OR_Z = 4,
+		X_AND_Z,
+		Z_ONLY
 	}
 	#endregion OrderTypeFillRequirements
 }

@@ -26,6 +26,12 @@ namespace Brarovo.CashServer.Services.Data.BraratroCard51
 		GuestCardNumber = 1 << 9,
 		Code = 1 << 10,
 		Login = 1 << 11,
-		Name = 1 << 12
+		Name = 1 << 12,
+		// The scopes API V7's BraratroCard51SearchScope maps to (015 V7 PaymentTypeExtensions); bits a choice, above Name.
+		Customer = 1 << 13,
+		Organization = 1 << 14,
+		Branch = 1 << 15,
+		Chain = 1 << 16,
+		Network = 1 << 17
 	};
 }

@@ -10,6 +10,8 @@ namespace Brarovo.CashServer.Services.Data.Discounts
 		/// </summary>
 		User = 0,
 		Auto = 1,
-		Plugin = 2
+		Plugin = 2,
+		// The source API V7 names for a discount applied by a discount card's number.
+		Card = 3
 	}
 }

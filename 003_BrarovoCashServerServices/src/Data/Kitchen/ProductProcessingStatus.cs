@@ -21,6 +21,13 @@ namespace Brarovo.CashServer.Services.Data.Kitchen
 		[EnumMember]
 		Processed,
 		[EnumMember]
-		Served
+		Served,
+		// The states that API V7's kitchen item converter names and no member above stands for.
+		[EnumMember]
+		Unconfirmed,
+		[EnumMember]
+		Paused,
+		[EnumMember]
+		Passed
 	}
 }

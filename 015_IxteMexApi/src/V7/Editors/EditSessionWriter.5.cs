@@ -11,6 +11,7 @@ namespace IxteMex.Api.V7.Editors
     using Brarovo.CashServer.Services.EntityBuilders;
     using Brarovo.CashServer.Services.EntityBuilders.Orders;
     using Brarovo.CashServer.Services.Extensions;
+    using Brarovo.Framework.Common;
     using IxteMexApiV7::IxteMex.Api.Exceptions;
     using Licensing;
     using log4net;

@@ -107,17 +107,17 @@ namespace IxteMex.Api.V7.Editors
 		internal static IOrderDeletionMethod CreateDeletionMethod(string comment, WriteoffOptions writeoffOptions, IRemovalType removalType,
 			IUser selectedUser, IUser defaultUser)
 		{
-			// Default lets the removal type decide: no account means no write-off, the FRONT flag
-			// wins over BACK, BACK writes off against the default user, and any other case writes
+			// Default lets the removal type decide: no account means no write-off, the Cafe flag
+			// wins over User, User writes off against the default user, and any other case writes
 			// off against the selected user.
 			switch (writeoffOptions.WriteoffType)
 			{
 				case WriteoffOptions.Type.Default:
 					if (removalType.Account == null)
 						return ServiceFactory.Instance.Orders.CreateNowriteoffDeletionMethod(removalType, comment);
-					if (removalType.WriteoffType.HasFlag(WriteoffType.FRONT))
+					if (removalType.WriteoffType.HasFlag(WriteoffType.Cafe))
 						return ServiceFactory.Instance.Orders.CreateCafeDeletionMethod(removalType, comment);
-					if (removalType.WriteoffType.HasFlag(WriteoffType.BACK))
+					if (removalType.WriteoffType.HasFlag(WriteoffType.User))
 						return ServiceFactory.Instance.Orders.CreateUserDeletionMethod(removalType, comment, ServiceFactory.Instance.Config.Group.Current, defaultUser);
 					return ServiceFactory.Instance.Orders.CreateUserDeletionMethod(removalType, comment, ServiceFactory.Instance.Config.Group.Current, selectedUser);
 				case WriteoffOptions.Type.NoWriteoff:
@@ -291,7 +291,7 @@ namespace IxteMex.Api.V7.Editors
 			}
 			// With no order type of the delivery service type, orders are not required to have an
 			// order type.
-			if (Services.ServerEntities.GetAllNotDeleted<IOrderType>(orderType => orderType.OrderServiceType == OrderServiceTypes.Delivery_Order).IsEmpty())
+			if (Services.ServerEntities.GetAllNotDeleted<IOrderType>(orderType => orderType.OrderServiceType == OrderServiceTypes.DeliveryByCourier).IsEmpty())
 			{
 				return;
 			}
@@ -312,7 +312,7 @@ namespace IxteMex.Api.V7.Editors
 			// Skips the check when the configured requirement is stricter than the one given, or
 			// when no non-deleted order type has the delivery service type.
 			if (Services.Config.CafeSetup.Instance.OrderTypeFillRequirements > requirements ||
-				Services.ServerEntities.GetAllNotDeleted<IOrderType>().All(orderType => orderType.OrderServiceType != OrderServiceTypes.Delivery_Order))
+				Services.ServerEntities.GetAllNotDeleted<IOrderType>().All(orderType => orderType.OrderServiceType != OrderServiceTypes.DeliveryByCourier))
 			{
 				return;
 			}

@@ -182,9 +182,9 @@ namespace IxteMex.Api.V7.Extensions
         {
             switch (type)
             {
-                case FfdDocumentType.INCOME:
+                case FfdDocumentType.Sale:
                     return CorrectionDocumentType.INCOME;
-                case FfdDocumentType.EXPENSE:
+                case FfdDocumentType.Buy:
                     return CorrectionDocumentType.EXPENSE;
             }
 
@@ -199,9 +199,9 @@ namespace IxteMex.Api.V7.Extensions
         {
             switch (type)
             {
-                case CorrectionReason.SELF_MADE:
+                case CorrectionReason.OwnInitiative:
                     return CorrectionReasonEnum.SELF_MADE;
-                case CorrectionReason.TAX_AUTHORITY_INSTRUCTION:
+                case CorrectionReason.Warrant:
                     return CorrectionReasonEnum.TAX_AUTHORITY_INSTRUCTION;
             }
 
@@ -390,9 +390,9 @@ namespace IxteMex.Api.V7.Extensions
             chequeTask.OfdEmail = task.OfdEmail;
             chequeTask.TaxationSystem = task.TaxationSystem.ConvertToBrarovo();
 
-            // The document type is set only from the refund flag: a refund gives REFUND_INCOME and
-            // everything else, cancellations included, gives INCOME.
-            chequeTask.DocumentType = task.IsRefund ? FfdDocumentType.REFUND_INCOME : FfdDocumentType.INCOME;
+            // The document type is set only from the refund flag: a refund gives SaleRefund and
+            // everything else, cancellations included, gives Sale.
+            chequeTask.DocumentType = task.IsRefund ? FfdDocumentType.SaleRefund : FfdDocumentType.Sale;
 
             // The collected sales and payments are appended to the lists the new task already
             // holds rather than replacing them, so those lists must exist once the constructor has

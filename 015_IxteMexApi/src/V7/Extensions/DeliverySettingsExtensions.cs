@@ -9,7 +9,7 @@ namespace IxteMex.Api.V7.Extensions
 	{
 		/// <summary>
 		/// Fills one template per SMS event; the unconfirmed-status template comes from the
-		/// STATUS_CHANGE_TO_INVALID event.
+		/// ON_DELIVERY_STATUS_SET_UNCONFIRMED event.
 		/// </summary>
 		public static IxteMexApiV7::IxteMex.Api.Data.Brd.DeliverySmsNotificationTemplates GetNotificationTemplates(this IDeliverySettings deliverySettings)
 		{
@@ -18,16 +18,16 @@ namespace IxteMex.Api.V7.Extensions
 				throw new ArgumentNullException("deliverySettings");
 			}
 			IxteMexApiV7::IxteMex.Api.Data.Brd.DeliverySmsNotificationTemplates deliverySmsNotificationTemplates = new IxteMexApiV7::IxteMex.Api.Data.Brd.DeliverySmsNotificationTemplates();
-			deliverySmsNotificationTemplates.SumChange = deliverySettings.GetSmsTemplateForEvent(DeliverySmsSendingEventType.SUM_CHANGE);
-			deliverySmsNotificationTemplates.ChangeToUnconfirmedStatus = deliverySettings.GetSmsTemplateForEvent(DeliverySmsSendingEventType.STATUS_CHANGE_TO_INVALID);
-			deliverySmsNotificationTemplates.ChangeToNewStatus = deliverySettings.GetSmsTemplateForEvent(DeliverySmsSendingEventType.STATUS_CHANGE_TO_NEW);
-			deliverySmsNotificationTemplates.ChangeToCookingStartedStatus = deliverySettings.GetSmsTemplateForEvent(DeliverySmsSendingEventType.STATUS_CHANGE_TO_COOKING_STARTED);
-			deliverySmsNotificationTemplates.ChangeToCookingCompletedStatus = deliverySettings.GetSmsTemplateForEvent(DeliverySmsSendingEventType.STATUS_CHANGE_TO_COOKING_COMPLETED);
-			deliverySmsNotificationTemplates.ChangeToWaitingStatus = deliverySettings.GetSmsTemplateForEvent(DeliverySmsSendingEventType.STATUS_CHANGE_TO_WAITING);
-			deliverySmsNotificationTemplates.ChangeToOnWayStatus = deliverySettings.GetSmsTemplateForEvent(DeliverySmsSendingEventType.STATUS_CHANGE_TO_ON_WAY);
-			deliverySmsNotificationTemplates.ChangeToDeliveredStatus = deliverySettings.GetSmsTemplateForEvent(DeliverySmsSendingEventType.STATUS_CHANGE_TO_DELIVERED);
-			deliverySmsNotificationTemplates.ChangeToCancelledStatus = deliverySettings.GetSmsTemplateForEvent(DeliverySmsSendingEventType.STATUS_CHANGE_TO_CANCELLED);
-			deliverySmsNotificationTemplates.ChangeToClosedStatus = deliverySettings.GetSmsTemplateForEvent(DeliverySmsSendingEventType.STATUS_CHANGE_TO_CLOSED);
+			deliverySmsNotificationTemplates.SumChange = deliverySettings.GetSmsTemplateForEvent(DeliverySmsSendingEventType.ON_DELIVERY_SUM_CHANGED);
+			deliverySmsNotificationTemplates.ChangeToUnconfirmedStatus = deliverySettings.GetSmsTemplateForEvent(DeliverySmsSendingEventType.ON_DELIVERY_STATUS_SET_UNCONFIRMED);
+			deliverySmsNotificationTemplates.ChangeToNewStatus = deliverySettings.GetSmsTemplateForEvent(DeliverySmsSendingEventType.ON_DELIVERY_STATUS_SET_NEW);
+			deliverySmsNotificationTemplates.ChangeToCookingStartedStatus = deliverySettings.GetSmsTemplateForEvent(DeliverySmsSendingEventType.ON_DELIVERY_ITEMS_COOKING_STARTED);
+			deliverySmsNotificationTemplates.ChangeToCookingCompletedStatus = deliverySettings.GetSmsTemplateForEvent(DeliverySmsSendingEventType.ON_DELIVERY_ITEMS_COOKING_COMPLETED);
+			deliverySmsNotificationTemplates.ChangeToWaitingStatus = deliverySettings.GetSmsTemplateForEvent(DeliverySmsSendingEventType.ON_DELIVERY_STATUS_SET_WAITING);
+			deliverySmsNotificationTemplates.ChangeToOnWayStatus = deliverySettings.GetSmsTemplateForEvent(DeliverySmsSendingEventType.ON_DELIVERY_STATUS_SET_ON_WAY);
+			deliverySmsNotificationTemplates.ChangeToDeliveredStatus = deliverySettings.GetSmsTemplateForEvent(DeliverySmsSendingEventType.ON_DELIVERY_STATUS_SET_DELIVERED);
+			deliverySmsNotificationTemplates.ChangeToCancelledStatus = deliverySettings.GetSmsTemplateForEvent(DeliverySmsSendingEventType.ON_DELIVERY_STATUS_SET_CANCELLED);
+			deliverySmsNotificationTemplates.ChangeToClosedStatus = deliverySettings.GetSmsTemplateForEvent(DeliverySmsSendingEventType.ON_DELIVERY_STATUS_SET_CLOSED);
 			return deliverySmsNotificationTemplates;
 		}
 

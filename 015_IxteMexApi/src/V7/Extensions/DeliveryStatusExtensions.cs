@@ -13,31 +13,31 @@ namespace IxteMex.Api.V7.Extensions
 		private static readonly Dictionary<CashServerDeliverStatus, BrdDeliveryStatus> CashServerDeliveryStatusToApiDeliveryStatus = new Dictionary<CashServerDeliverStatus, BrdDeliveryStatus>
 		{
 			{
-				CashServerDeliverStatus.NEW,
+				CashServerDeliverStatus.New,
 				BrdDeliveryStatus.NEW
 			},
 			{
-				CashServerDeliverStatus.COOKING,
+				CashServerDeliverStatus.Cooking,
 				BrdDeliveryStatus.COOKING
 			},
 			{
-				CashServerDeliverStatus.WAITING,
+				CashServerDeliverStatus.Waiting,
 				BrdDeliveryStatus.WAITING
 			},
 			{
-				CashServerDeliverStatus.ON_WAY,
+				CashServerDeliverStatus.OnWay,
 				BrdDeliveryStatus.ON_WAY
 			},
 			{
-				CashServerDeliverStatus.DELIVERED,
+				CashServerDeliverStatus.Delivered,
 				BrdDeliveryStatus.DELIVERED
 			},
 			{
-				CashServerDeliverStatus.CLOSED,
+				CashServerDeliverStatus.Closed,
 				BrdDeliveryStatus.CLOSED
 			},
 			{
-				CashServerDeliverStatus.CANCELLED,
+				CashServerDeliverStatus.Cancelled,
 				BrdDeliveryStatus.CANCELLED
 			}
 		};

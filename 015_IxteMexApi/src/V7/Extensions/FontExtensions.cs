@@ -9,7 +9,7 @@ namespace IxteMex.Api.V7.Extensions
 		public static Font ToApiFont(this XmlFont font)
 		{
 			// Family, size and style are carried over as they are, with no unit conversion.
-			return new Font(font.FontFamily, font.Size, font.Style);
+			return new Font(font.FontFamily, font.Size, (FontStyle)font.Style);
 		}
 	}
 }

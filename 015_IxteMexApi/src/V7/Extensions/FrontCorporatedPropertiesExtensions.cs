@@ -21,7 +21,7 @@ namespace IxteMex.Api.V7.Extensions
 			= new Dictionary<CashServerOrderTypeFillRequirements, ApiOrderTypeFillRequirements>
 			{
 				{
-					CashServerOrderTypeFillRequirements.NONE,
+					CashServerOrderTypeFillRequirements.NotRequired,
 					ApiOrderTypeFillRequirements.NONE
 				},
 				{

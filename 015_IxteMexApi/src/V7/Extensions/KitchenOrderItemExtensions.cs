@@ -10,30 +10,30 @@ namespace IxteMex.Api.V7.Extensions
 	{
 		public static ApiProcessingStatus ToApi(this CashServerProcessingStatus status)
 		{
-			// Each status maps to the API value of the same name; an unknown value throws instead
+			// Each status maps to the API value of the same meaning; an unknown value throws instead
 			// of falling back to a default.
 			switch (status)
 			{
-				case CashServerProcessingStatus.UNCONFIRMED:
+				case CashServerProcessingStatus.Unconfirmed:
 					return ApiProcessingStatus.UNCONFIRMED;
 
-				case CashServerProcessingStatus.COOKING_NOT_STARTED:
+				case CashServerProcessingStatus.Idle:
 					return ApiProcessingStatus.COOKING_NOT_STARTED;
 
-				case CashServerProcessingStatus.COOKING_IN_PROGRESS:
+				case CashServerProcessingStatus.Processing1:
 					return ApiProcessingStatus.COOKING_IN_PROGRESS;
 
-				case CashServerProcessingStatus.PAUSED:
+				case CashServerProcessingStatus.Paused:
 					return ApiProcessingStatus.PAUSED;
 
 				// ReSharper disable once DeprecatedAttribute
-				case CashServerProcessingStatus.COOKING_COMPLETED:
+				case CashServerProcessingStatus.Processed:
 					return ApiProcessingStatus.COOKING_COMPLETED;
 
-				case CashServerProcessingStatus.PASSED:
+				case CashServerProcessingStatus.Passed:
 					return ApiProcessingStatus.PASSED;
 
-				case CashServerProcessingStatus.PRODUCT_SERVED:
+				case CashServerProcessingStatus.Served:
 					return ApiProcessingStatus.PRODUCT_SERVED;
 
 				default:
@@ -47,26 +47,26 @@ namespace IxteMex.Api.V7.Extensions
 			switch (status)
 			{
 				case ApiProcessingStatus.UNCONFIRMED:
-					return CashServerProcessingStatus.UNCONFIRMED;
+					return CashServerProcessingStatus.Unconfirmed;
 
 				case ApiProcessingStatus.COOKING_NOT_STARTED:
-					return CashServerProcessingStatus.COOKING_NOT_STARTED;
+					return CashServerProcessingStatus.Idle;
 
 				case ApiProcessingStatus.COOKING_IN_PROGRESS:
-					return CashServerProcessingStatus.COOKING_IN_PROGRESS;
+					return CashServerProcessingStatus.Processing1;
 
 				case ApiProcessingStatus.PAUSED:
-					return CashServerProcessingStatus.PAUSED;
+					return CashServerProcessingStatus.Paused;
 
 				// ReSharper disable once DeprecatedAttribute
 				case ApiProcessingStatus.COOKING_COMPLETED:
-					return CashServerProcessingStatus.COOKING_COMPLETED;
+					return CashServerProcessingStatus.Processed;
 
 				case ApiProcessingStatus.PASSED:
-					return CashServerProcessingStatus.PASSED;
+					return CashServerProcessingStatus.Passed;
 
 				case ApiProcessingStatus.PRODUCT_SERVED:
-					return CashServerProcessingStatus.PRODUCT_SERVED;
+					return CashServerProcessingStatus.Served;
 
 				default:
 					throw new ArgumentOutOfRangeException(nameof(status), status, null);

@@ -9,18 +9,18 @@ namespace IxteMex.Api.V7.Extensions
 	internal static class OrderStatusExtensions
 	{
 		/// <summary>
-		/// The mapping is many-to-one: CALC_1 and CALC_2 both become PAYMENT_1, and CANCELLED
+		/// The mapping is many-to-one: BILL and CLOSING both become PAYMENT_1, and Cancelled
 		/// becomes CLOSED, so API status cannot be converted back.
 		/// </summary>
 		private static readonly Dictionary<CashServerOrderStatus, ApiOrderStatus> ServerOrderStatusToApiOrderStatus =
 			new Dictionary<CashServerOrderStatus, ApiOrderStatus>
 			{
 				{ CashServerOrderStatus.NEW, ApiOrderStatus.NEW },
-				{ CashServerOrderStatus.CALC_1, ApiOrderStatus.PAYMENT_1 },
+				{ CashServerOrderStatus.BILL, ApiOrderStatus.PAYMENT_1 },
 				{ CashServerOrderStatus.CLOSED, ApiOrderStatus.CLOSED },
 				{ CashServerOrderStatus.DELETED, ApiOrderStatus.DELETED },
-				{ CashServerOrderStatus.CANCELLED, ApiOrderStatus.CLOSED },
-				{ CashServerOrderStatus.CALC_2, ApiOrderStatus.PAYMENT_1 }
+				{ CashServerOrderStatus.Cancelled, ApiOrderStatus.CLOSED },
+				{ CashServerOrderStatus.CLOSING, ApiOrderStatus.PAYMENT_1 }
 			};
 
 		public static ApiOrderStatus ToApiOrderStatus(this CashServerOrderStatus status)

@@ -9,17 +9,17 @@ namespace IxteMex.Api.V7.Extensions
 		public static ApiOrderServiceTypes ToApiOrderServiceTypes(this CashServerOrderServiceTypes source)
 		{
 			// Each flag is checked on its own, so combined services keep all their bits; example:
-			// TABLE_SERVICE | TAKEOUT_SERVICE gives the same two API flags. Any other server bits
+			// Common | DeliveryPickup gives the same two API flags. Any other server bits
 			// are dropped.
 			var result = ApiOrderServiceTypes.NONE;
 
-			if (source.HasFlag(CashServerOrderServiceTypes.TABLE_SERVICE))
+			if (source.HasFlag(CashServerOrderServiceTypes.Common))
 				result |= ApiOrderServiceTypes.TABLE_SERVICE;
 
 			if (source.HasFlag(CashServerOrderServiceTypes.DeliveryByCourier))
 				result |= ApiOrderServiceTypes.DELIVERY_SERVICE;
 
-			if (source.HasFlag(CashServerOrderServiceTypes.TAKEOUT_SERVICE))
+			if (source.HasFlag(CashServerOrderServiceTypes.DeliveryPickup))
 				result |= ApiOrderServiceTypes.TAKEOUT_SERVICE;
 
 			return result;

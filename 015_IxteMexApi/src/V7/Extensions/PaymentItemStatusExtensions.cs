@@ -23,30 +23,30 @@ namespace IxteMex.Api.V7.Extensions
 			switch (status)
 			{
 				// Оплата не начата
-				case BrarovoPaymentItemStatus.NOT_PROCESSED:
+				case BrarovoPaymentItemStatus.New:
 				// Оплата в процессе
-				case BrarovoPaymentItemStatus.PROCESSING:
+				case BrarovoPaymentItemStatus.Processing:
 				// Оплата на паузе
-				case BrarovoPaymentItemStatus.PAUSED:
+				case BrarovoPaymentItemStatus.Paused:
 				// Запрошена зависшая оплата
-				case BrarovoPaymentItemStatus.HOLDING:
+				case BrarovoPaymentItemStatus.Holding:
 					return PaymentStatus.NOT_PROCESSED;
 
 				// Оплата прошла
-				case BrarovoPaymentItemStatus.PROCESSED:
+				case BrarovoPaymentItemStatus.Processed:
 				// Оплата прошла офлайн
-				case BrarovoPaymentItemStatus.PROCESSED_OFFLINE:
+				case BrarovoPaymentItemStatus.ProcessedOffline:
 					return PaymentStatus.PROCESSED;
 
 				// Возврат
-				case BrarovoPaymentItemStatus.REFUND_PROCESSED:
+				case BrarovoPaymentItemStatus.Refunded:
 				// Возврат в процессе
-				case BrarovoPaymentItemStatus.REFUND_PROCESSING:
+				case BrarovoPaymentItemStatus.Refunding:
 					// A refund still in progress is already reported as REFUNDED.
 					return PaymentStatus.REFUNDED;
 
 				// Платеж исключен из заказа
-				case BrarovoPaymentItemStatus.DELETED:
+				case BrarovoPaymentItemStatus.Deleted:
 					return PaymentStatus.DELETED;
 
 				default:

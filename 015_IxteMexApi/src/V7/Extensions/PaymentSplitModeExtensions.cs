@@ -14,9 +14,9 @@ namespace IxteMex.Api.V7.Extensions
 		private static readonly Dictionary<CashServerSplitMode, ApiSplitMode> ServerPaymentSplitModeToApiPaymentSplitMode =
 			new Dictionary<CashServerSplitMode, ApiSplitMode>
 			{
-				{ CashServerSplitMode.NONE, ApiSplitMode.NONE },
-				{ CashServerSplitMode.PER_PAYMENT, ApiSplitMode.PER_PAYMENT },
-				{ CashServerSplitMode.BY_ITEMS, ApiSplitMode.BY_ITEMS }
+				{ CashServerSplitMode.WholeOrder, ApiSplitMode.NONE },
+				{ CashServerSplitMode.SplitByPrice, ApiSplitMode.PER_PAYMENT },
+				{ CashServerSplitMode.SplitByDish, ApiSplitMode.BY_ITEMS }
 			};
 
 		public static ApiSplitMode ToApiPaymentSplitMode(this CashServerSplitMode paymentSplitMode)

@@ -17,8 +17,8 @@ namespace IxteMex.Api.V7.Extensions
     private static readonly Dictionary<ReserveStatus, IxteMexApiV7::IxteMex.Api.Data.Brd.ReserveStatus> ServerOrderStatusToApiOrderStatus = new Dictionary<ReserveStatus, IxteMexApiV7::IxteMex.Api.Data.Brd.ReserveStatus>
     {
       {ReserveStatus.New, IxteMexApiV7::IxteMex.Api.Data.Brd.ReserveStatus.New},
-      {ReserveStatus.Processed, IxteMexApiV7::IxteMex.Api.Data.Brd.ReserveStatus.Processed},
-      {ReserveStatus.Cancelled, IxteMexApiV7::IxteMex.Api.Data.Brd.ReserveStatus.Cancelled},
+      {ReserveStatus.Eating, IxteMexApiV7::IxteMex.Api.Data.Brd.ReserveStatus.Processed},
+      {ReserveStatus.Closed, IxteMexApiV7::IxteMex.Api.Data.Brd.ReserveStatus.Cancelled},
     };
 
     /// <summary>
@@ -36,7 +36,7 @@ namespace IxteMex.Api.V7.Extensions
       switch (reason)
       {
         case ReserveCancelReason.CanceledByGuest:
-          return ReserveCancelCause.CanceledByGuest;
+          return ReserveCancelCause.Refused;
         case ReserveCancelReason.CanceledByCms:
           return ReserveCancelCause.CanceledByCms;
         case ReserveCancelReason.Rejected:
@@ -54,7 +54,7 @@ namespace IxteMex.Api.V7.Extensions
     {
       switch (reason)
       {
-        case ReserveCancelCause.CanceledByGuest:
+        case ReserveCancelCause.Refused:
           return ReserveCancelReason.CanceledByGuest;
         case ReserveCancelCause.CanceledByCms:
           return ReserveCancelReason.CanceledByCms;

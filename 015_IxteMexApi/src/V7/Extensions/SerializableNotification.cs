@@ -14,15 +14,15 @@ namespace IxteMex.Api.V7.Extensions
 		{
 			if (notification == null)
 				throw new ArgumentNullException("notification");
-			this.notification = notification;
+			this.notification = notification.Invoke;
 		}
 
 		// Implement ISerializable
 		public SerializableNotification(SerializationInfo info, StreamingContext context)
 		{
-			// Read back as the interface type, which lets the field hold a proxy after crossing a
-			// domain instead of the concrete class.
-			notification = (IRemotableFunc<IRemotableAction<T>, IDisposable>)info.GetValue("notification", typeof(IRemotableFunc<IRemotableAction<T>, IDisposable>));
+			// Read back as the delegate GetObjectData stored; its target, the remote subscribe
+			// function, arrives as a proxy after crossing a domain instead of the concrete class.
+			notification = (Func<RemotableAction<T>, IDisposable>)info.GetValue("notification", typeof(Func<RemotableAction<T>, IDisposable>));
 		}
 
 		public void GetObjectData(SerializationInfo info, StreamingContext context)
@@ -55,15 +55,15 @@ namespace IxteMex.Api.V7.Extensions
 		{
 			if (notification == null)
 				throw new ArgumentNullException("notification");
-			this.notification = notification;
+			this.notification = notification.Invoke;
 		}
 
 		// Implement ISerializable
 		public SerializableNotification(SerializationInfo info, StreamingContext context)
 		{
-			// Same interface-typed read as the single-argument version, so a deserialized proxy
+			// Same delegate read as the single-argument version, so a deserialized proxy
 			// can be assigned.
-			notification = (IRemotableFunc<IRemotableFunc<T, TResult>, IDisposable>)info.GetValue("notification", typeof(IRemotableFunc<IRemotableFunc<T, TResult>, IDisposable>));
+			notification = (Func<RemotableFunc<T, TResult>, IDisposable>)info.GetValue("notification", typeof(Func<RemotableFunc<T, TResult>, IDisposable>));
 		}
 
 		public void GetObjectData(SerializationInfo info, StreamingContext context)

@@ -27,7 +27,7 @@ namespace IxteMex.Api.V7.Extensions
     };
 
     /// <summary>
-    /// Each API device state maps to the server state code of the same name; values outside the
+    /// Each API device state maps to the server state code of the same meaning; values outside the
     /// listed states throw.
     /// </summary>
     public static DeviceStateCode ConvertToBrarovo(this DeviceState state)
@@ -36,10 +36,10 @@ namespace IxteMex.Api.V7.Extensions
       switch(state)
       {
         case DeviceState.NoDevice:
-          code = DeviceStateCode.NoDevice;
+          code = DeviceStateCode.NotInstalled;
           break;
         case DeviceState.Added:
-          code = DeviceStateCode.Added;
+          code = DeviceStateCode.New;
           break;
         case DeviceState.Stopped:
           code = DeviceStateCode.Stopped;
@@ -60,7 +60,7 @@ namespace IxteMex.Api.V7.Extensions
           code = DeviceStateCode.Shutdown;
           break;
         case DeviceState.Setup:
-          code = DeviceStateCode.Setup;
+          code = DeviceStateCode.RuntimeSetup;
           break;
         default:
           throw new ArgumentOutOfRangeException(nameof(state));

@@ -1,6 +1,6 @@
 extern alias IxteMexApiV7;
 using Brarovo.Data;
-using DataAPI = IxteMex.Api.Data;
+using DataAPI = IxteMexApiV7::IxteMex.Api.Data;
 
 namespace IxteMex.Api.V7.Extensions {
     /// <summary>
@@ -14,17 +14,17 @@ namespace IxteMex.Api.V7.Extensions {
         public static DataAPI.Security.UserType ToApiUserType(this UserType userType) {
             var apiUserType = DataAPI.Security.UserType.NULL;
 
-            if (userType.HasFlag(UserType.USER_TYPE_CASHIER)) {
+            if (userType.HasFlag(UserType.CASH)) {
                 apiUserType |= DataAPI.Security.UserType.CASHIER;
             }
 
-            if (userType.HasFlag(UserType.USER_TYPE_WAITER)) {
+            if (userType.HasFlag(UserType.WAITER)) {
                 apiUserType |= DataAPI.Security.UserType.WAITER;
             }
 
             // Front flags other than cashier, waiter and manager have no API counterpart and are
             // dropped.
-            if (userType.HasFlag(UserType.USER_TYPE_MANAGER)) {
+            if (userType.HasFlag(UserType.MANAGER)) {
                 apiUserType |= DataAPI.Security.UserType.MANAGER;
             }
 

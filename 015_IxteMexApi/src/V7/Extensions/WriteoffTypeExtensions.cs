@@ -1,6 +1,6 @@
 extern alias IxteMexApiV7;
 using Brarovo.CashServer.Services.Data;
-using DataAPI = IxteMex.Api.Data;
+using DataAPI = IxteMexApiV7::IxteMex.Api.Data;
 
 namespace IxteMex.Api.V7.Extensions {
     /// <summary>

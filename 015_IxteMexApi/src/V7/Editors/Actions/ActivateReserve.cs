@@ -32,9 +32,9 @@ namespace IxteMex.Api.V7.Editors.Actions
             // One timestamp is shared by the guest-arrival time and the modification info so both
             // match exactly.
             var serverTime = DateTime.Now;
-            reserve.Status = ReserveStatus.Active;
+            reserve.Status = ReserveStatus.Eating;
             // Clears any earlier cancel cause so an active reserve never carries one.
-            reserve.CancelCause = ReserveCancelCause.Unknown;
+            reserve.CancelCause = ReserveCancelCause.None;
             reserve.GuestComing = serverTime;
             EditSessionWriter.UpdateReserveModificationInfo(reserve, context.User, serverTime);
 

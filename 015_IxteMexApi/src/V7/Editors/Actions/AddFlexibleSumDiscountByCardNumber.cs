@@ -47,7 +47,7 @@ namespace IxteMex.Api.V7.Editors.Actions
 			// card has no holders.
 			var customer = customers.FirstOrDefault(c => !c.IsDeleted && !c.InBlackList);
 #pragma warning restore 0618
-			var discountItem = discountCard.CreateDiscountItem(DiscountSource.CardNumber, context.AuthData, customer?.Id);
+			var discountItem = discountCard.CreateDiscountItem(DiscountSource.Card, context.AuthData, customer?.Id);
 			// Only simple discount items accept a user-chosen sum, so any other item kind is
 			// refused before the order is touched.
 			var simpleDiscountItem = discountItem as ISimpleDiscountItem;

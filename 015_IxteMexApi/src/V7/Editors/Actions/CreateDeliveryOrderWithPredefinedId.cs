@@ -309,9 +309,9 @@ namespace IxteMex.Api.V7.Editors.Actions
 				deliveryId);
 			if (!lockHolder.IsSuccessLock)
 				throw new CannotCreateEntityException();
-			// Only the DeliveryByClient service type counts as delivery when the default duration
+			// Only the DeliveryByCourier service type counts as delivery when the default duration
 			// is chosen.
-			var isDelivery = type.OrderServiceType == OrderServiceTypes.DeliveryByClient;
+			var isDelivery = type.OrderServiceType == OrderServiceTypes.DeliveryByCourier;
 			var target = lockHolder.Target.CreateBuilder();
 			target.Delivery.CustomerId = client?.Id;
 

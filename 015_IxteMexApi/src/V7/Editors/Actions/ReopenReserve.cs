@@ -105,7 +105,7 @@ namespace IxteMex.Api.V7.Editors.Actions
         /// </summary>
         private static void Apply(IReserveBuilder reserve, SessionContext context)
         {
-            reserve.Status = ReserveStatus.Confirmed;
+            reserve.Status = ReserveStatus.New;
             EditSessionWriter.UpdateReserveModificationInfo(reserve, context.User, null);
         }
 

@@ -91,9 +91,9 @@ namespace IxteMex.Api.V7.Editors.Actions
             }
 
             var state = cookingItem.CalculateItemState(order.Status);
-            // States are compared by order. Anything at IN_TRANSIT or beyond has left the kitchen
+            // States are compared by order. Anything at Packed or beyond has left the kitchen
             // queue and cannot be split.
-            if (state >= OrderProductState.IN_TRANSIT)
+            if (state >= OrderProductState.Packed)
             {
                 throw new EntityUsingException(cookingItem.Id, string.Format("Can`t split item in status {0}", state));
             }
