@@ -20,6 +20,9 @@ namespace Brarovo.CashServer.Services
         /// <summary>
         /// Cancelled has the highest value, so it cannot be treated as a step after Served.
         /// </summary>
-        Cancelled  = 8
+        Cancelled  = 8,
+        // The states that API V8's cooking scenario converter names and no member above stands for.
+        AwaitingGuestConfirmation = 9,
+        OnTheWay = 10
     }
 }

@@ -68,5 +68,14 @@ namespace Brarovo.Data
         Paused,
         Holding,
         ProcessedOffline,
+        // The states that API V8's payment status converter names and no member above stands for.
+        Initial,
+        Commiting,
+        DoubtfulCommitWaiting,
+        Committed,
+        CommitingStage1,
+        Voiding,
+        Voided,
+        VoidingWaitingCardOperation,
     }
 }

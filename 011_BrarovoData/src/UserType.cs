@@ -21,6 +21,9 @@ namespace Brarovo.Data {
         WAITER = 256,
         COURIER = 512,
         // The front role that API V7 plug-ins read besides cashier and waiter (its UserType.MANAGER).
-        MANAGER = 1024
+        MANAGER = 1024,
+        // The kinds that API V8 plug-ins read (its UserType System, ScheduledEmployee); bits a choice.
+        SYSTEM = 2048,
+        EMPLOYEE_SCHEDULED = 4096
     }
 }

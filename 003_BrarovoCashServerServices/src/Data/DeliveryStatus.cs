@@ -12,7 +12,8 @@ namespace Brarovo.CashServer.Services.Data
 		Delivered,
 		Closed,
 		Cancelled,
-		// The state that API V7's delivery status converter names and no member above stands for.
-		Cooking
+		// The states that API V7's and V8's delivery status converters name and no member above stands for.
+		CookingStarted,
+		CookingCompleted
 	}
 }

@@ -48,7 +48,9 @@ namespace Brarovo.CashServer.Services.Data
 		SplitByDish,
 		ByGuests,
 		Invoice,
-		Voucher
+		Voucher,
+		// The mode that API V8's split mode converter names and no member above stands for.
+		PositionCountBased
 	}
 
 	#endregion
@@ -125,7 +127,11 @@ namespace Brarovo.CashServer.Services.Data
 		DeliveryPickup = 4,
 
 		/// <summary>No type: as a filter, every order passes.</summary>
-		Undefined = 0
+		Undefined = 0,
+
+		// The services that API V8's order type converter names; bits a choice.
+		DistributedService = 8,
+		ShowInTables = 16
 	}
 
 	#endregion
@@ -370,10 +376,11 @@ namespace Brarovo.CashServer.Services.Data
 		/// No cancel cause: the reserve was fulfilled (closed by its order), not cancelled.
 		/// </summary>
 		None,
-		// The causes that API V7's reserve converter names and no member above stands for.
+		// The causes that API V7's and V8's reserve converters name and no member above stands for.
 		CanceledByCms,
 		Rejected,
-		Canceled
+		Canceled,
+		CAPACITY_EXCEEDED
 	}
 
 	#endregion
@@ -520,7 +527,11 @@ namespace Brarovo.CashServer.Services.Data
 		ForOpenShift = 32,
 		WASTE = 64,
 		EXPIRE = 128,
-		MARKED = 256
+		MARKED = 256,
+		// The flags that API V8's write-off converter names; bits a choice.
+		AS_SUBSTITUTION = 512,
+		OVERCOOK = 1024,
+		OUT_OF_ADDITIONAL_INGREDIENTS = 2048
 	}
 
 	#endregion
@@ -569,7 +580,11 @@ namespace Brarovo.CashServer.Services.Data
 		// The requirements that API V7's settings converter names and no member above stands for.
 		X_OR_Z = 4,
 		X_AND_Z,
-		Z_ONLY
+		Z_ONLY,
+		// The requirements that API V8's settings converter names.
+		Room,
+		Table,
+		Both
 	}
 	#endregion OrderTypeFillRequirements
 }

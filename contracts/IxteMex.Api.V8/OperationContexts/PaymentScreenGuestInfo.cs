@@ -8,7 +8,7 @@ namespace IxteMex.Api.OperationContexts
     [Serializable]
     public class PaymentScreenGuestInfo
     {
-        public PaymentScreenGuestInfo(Guid guestId, decimal resultSum, bool isEInvoice, bool isProcessed)
+        public PaymentScreenGuestInfo(Guid? guestId, decimal resultSum, bool isEInvoice, bool isProcessed)
         {
             GuestId = guestId;
             ResultSum = resultSum;
@@ -16,7 +16,7 @@ namespace IxteMex.Api.OperationContexts
             IsProcessed = isProcessed;
         }
 
-        public Guid GuestId { get; set; }
+        public Guid? GuestId { get; set; }
 
         public decimal ResultSum { get; set; }
 

@@ -32,6 +32,12 @@ namespace Brarovo.CashServer.Services.Data.BraratroCard51
 		Organization = 1 << 14,
 		Branch = 1 << 15,
 		Chain = 1 << 16,
-		Network = 1 << 17
+		Network = 1 << 17,
+		// The scopes API V8's BraratroCard51SearchScope maps to (015 V8 PaymentTypeExtensions); bits a choice.
+		DiscountCard = 1 << 18,
+		BonusCard = 1 << 19,
+		PrepayCard = 1 << 20,
+		CorporateCard = 1 << 21,
+		Coupon = 1 << 22
 	};
 }

@@ -28,6 +28,13 @@ namespace Brarovo.CashServer.Services.Data.Kitchen
 		[EnumMember]
 		Paused,
 		[EnumMember]
-		Passed
+		Passed,
+		// The states that API V8's kitchen item converter names and no member above stands for.
+		[EnumMember]
+		Deleted,
+		[EnumMember]
+		Ready,
+		[EnumMember]
+		Closed
 	}
 }

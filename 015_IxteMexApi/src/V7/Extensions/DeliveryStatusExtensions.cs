@@ -17,7 +17,7 @@ namespace IxteMex.Api.V7.Extensions
 				BrdDeliveryStatus.NEW
 			},
 			{
-				CashServerDeliverStatus.Cooking,
+				CashServerDeliverStatus.CookingStarted,
 				BrdDeliveryStatus.COOKING
 			},
 			{

@@ -30,11 +30,11 @@ namespace IxteMex.Api.V8.Extensions
             {
                 case KitchenProductCookingStatus.AwaitingGuestConfirmation:
                     return IxteMexApiV8::IxteMex.Api.Data.Kitchen.KitchenOrderItemProcessingStatus.AWAITING_GUEST_CONFIRMATION;
-                case KitchenProductCookingStatus.New:
+                case KitchenProductCookingStatus.Queued:
                     return IxteMexApiV8::IxteMex.Api.Data.Kitchen.KitchenOrderItemProcessingStatus.NEW;
-                case KitchenProductCookingStatus.Cooking:
+                case KitchenProductCookingStatus.Cooking1:
                     return IxteMexApiV8::IxteMex.Api.Data.Kitchen.KitchenOrderItemProcessingStatus.PROCESSED;
-                case KitchenProductCookingStatus.ReadyForServing:
+                case KitchenProductCookingStatus.CookingCompleted:
                     return IxteMexApiV8::IxteMex.Api.Data.Kitchen.KitchenOrderItemProcessingStatus.Ready;
                 case KitchenProductCookingStatus.OnTheWay:
                     return IxteMexApiV8::IxteMex.Api.Data.Kitchen.KitchenOrderItemProcessingStatus.ON_THE_WAY;

@@ -13,9 +13,9 @@ namespace IxteMex.Api.V8.Extensions
         private static readonly IDictionary<FrontEntityEventType, ApiEntityEventType> FrontEntityEventTypeToApiEntityEventType =
             new Dictionary<FrontEntityEventType, ApiEntityEventType>
             {
-                {FrontEntityEventType.CREATED, ApiEntityEventType.CREATED},
-                {FrontEntityEventType.UPDATED, ApiEntityEventType.UPDATED},
-                {FrontEntityEventType.DELETED, ApiEntityEventType.DELETED},
+                {FrontEntityEventType.Created, ApiEntityEventType.CREATED},
+                {FrontEntityEventType.Updated, ApiEntityEventType.UPDATED},
+                {FrontEntityEventType.Removed, ApiEntityEventType.DELETED},
             };
 
         public static ApiEntityEventType ToApi(this FrontEntityEventType entityEventType)

@@ -9,7 +9,7 @@ namespace IxteMex.Api.V8.Extensions
 		public static Font ToApiFont(this XmlFont font)
 		{
 			// Only family, size and style carry over to the API font.
-			return new Font(font.FontFamily, font.Size, font.Style);
+			return new Font(font.FontFamily, font.Size, (FontStyle)font.Style);
 		}
 	}
 }

@@ -18,7 +18,7 @@ namespace IxteMex.Api.V8.Extensions
 		/// </summary>
 		private static readonly Dictionary<OrderTypeFillRequirements, IxteMexApiV8::IxteMex.Api.Data.Organization.OrderTypeFillRequirements> CashServerOrderTypeFillRequirementsToApiOrderTypeFillRequirements = new Dictionary<OrderTypeFillRequirements, IxteMexApiV8::IxteMex.Api.Data.Organization.OrderTypeFillRequirements>
 		{
-			{OrderTypeFillRequirements.None, IxteMexApiV8::IxteMex.Api.Data.Organization.OrderTypeFillRequirements.None},
+			{OrderTypeFillRequirements.NotRequired, IxteMexApiV8::IxteMex.Api.Data.Organization.OrderTypeFillRequirements.None},
 			{OrderTypeFillRequirements.Room, IxteMexApiV8::IxteMex.Api.Data.Organization.OrderTypeFillRequirements.Room},
 			{OrderTypeFillRequirements.Table, IxteMexApiV8::IxteMex.Api.Data.Organization.OrderTypeFillRequirements.Table},
 			{OrderTypeFillRequirements.Both, IxteMexApiV8::IxteMex.Api.Data.Organization.OrderTypeFillRequirements.Both}

@@ -14,7 +14,7 @@ namespace IxteMex.Api.V8.Extensions
 		{
 			{ServerGender.Female, ApiGender.Female},
 			{ServerGender.Male, ApiGender.Male},
-			{ServerGender.Undefined, ApiGender.Undefined}
+			{ServerGender.NotSelected, ApiGender.Undefined}
 		};
 
 		public static ApiGender ToApiGender(this ServerGender gender)

@@ -13,13 +13,13 @@ namespace IxteMex.Api.V8.Extensions
 			// enums do not matter.
 			switch(status)
 			{
-				case ServerStatus.AwaitingCooking:
+				case ServerStatus.Idle:
 					return ApiStatus.AwaitingCooking;
-				case ServerStatus.Cooking:
+				case ServerStatus.Processing1:
 					return ApiStatus.Cooking;
 				case ServerStatus.Deleted:
 					return ApiStatus.Deleted;
-				case ServerStatus.FinallyCooked:
+				case ServerStatus.Processed:
 					return ApiStatus.FinallyCooked;
 				case ServerStatus.Ready:
 					return ApiStatus.Ready;
@@ -42,13 +42,13 @@ namespace IxteMex.Api.V8.Extensions
 			switch(status)
 			{
 				case ApiStatus.AwaitingCooking:
-					return ServerStatus.AwaitingCooking;
+					return ServerStatus.Idle;
 				case ApiStatus.Cooking:
-					return ServerStatus.Cooking;
+					return ServerStatus.Processing1;
 				case ApiStatus.Deleted:
 					return ServerStatus.Deleted;
 				case ApiStatus.FinallyCooked:
-					return ServerStatus.FinallyCooked;
+					return ServerStatus.Processed;
 				case ApiStatus.Ready:
 					return ServerStatus.Ready;
 				case ApiStatus.Served:

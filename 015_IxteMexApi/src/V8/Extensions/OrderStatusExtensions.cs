@@ -8,17 +8,17 @@ namespace IxteMex.Api.V8.Extensions
 	internal static class OrderStatusExtensions
 	{
 		/// <summary>
-		/// Several server states fold into one API state: Paid and VerificationRequired both read
-		/// as Closed, and Payment reads as Bill, so this mapping cannot be reversed.
+		/// Several server states fold into one API state: CLOSED and Problem both read
+		/// as Closed, and CLOSING reads as Bill, so this mapping cannot be reversed.
 		/// </summary>
 		private static readonly Dictionary<ServerOrderStatus, ApiOrderStatus> ServerOrderStatusToApiOrderStatus = new Dictionary<ServerOrderStatus, ApiOrderStatus>
 		{
-			{ServerOrderStatus.New, ApiOrderStatus.New},
-			{ServerOrderStatus.Bill, ApiOrderStatus.Bill},
-			{ServerOrderStatus.Paid, ApiOrderStatus.Closed},
-			{ServerOrderStatus.Deleted, ApiOrderStatus.Deleted},
-			{ServerOrderStatus.VerificationRequired, ApiOrderStatus.Closed},
-			{ServerOrderStatus.Payment, ApiOrderStatus.Bill}
+			{ServerOrderStatus.NEW, ApiOrderStatus.New},
+			{ServerOrderStatus.BILL, ApiOrderStatus.Bill},
+			{ServerOrderStatus.CLOSED, ApiOrderStatus.Closed},
+			{ServerOrderStatus.DELETED, ApiOrderStatus.Deleted},
+			{ServerOrderStatus.Problem, ApiOrderStatus.Closed},
+			{ServerOrderStatus.CLOSING, ApiOrderStatus.Bill}
 		};
 
 		/// <summary>

@@ -15,11 +15,11 @@ namespace IxteMex.Api.V8.Extensions
 		/// <param name="source">Исходные типы обслуживания</param>
 		public static OrderServiceTypes ToApiOrderServiceTypes(this Brarovo.CashServer.Services.Data.OrderServiceTypes source)
 		{
-			// Flags are copied one by one, so only DeliveryService, DistributedService and
+			// Flags are copied one by one, so only DeliveryByCourier, DistributedService and
 			// ShowInTables survive; any other server flag is dropped.
 			var apiOrderServiceTypes = OrderServiceTypes.None;
 			// HasFlag checks that all bits of the tested flag are set in the source.
-			if (source.HasFlag(Brarovo.CashServer.Services.Data.OrderServiceTypes.DeliveryService))
+			if (source.HasFlag(Brarovo.CashServer.Services.Data.OrderServiceTypes.DeliveryByCourier))
 				apiOrderServiceTypes |= OrderServiceTypes.DeliveryService;
 			if (source.HasFlag(Brarovo.CashServer.Services.Data.OrderServiceTypes.DistributedService))
 				apiOrderServiceTypes |= OrderServiceTypes.DistributedService;

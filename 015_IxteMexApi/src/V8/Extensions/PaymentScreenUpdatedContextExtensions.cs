@@ -19,8 +19,8 @@ namespace IxteMex.Api.V8.Extensions
         private static readonly Dictionary<PaymentSplitMode, IxteMexApiV8::IxteMex.Api.Data.Payments.PaymentSplitMode> ServerPaymentSplitModeToApiPaymentSplitMode =
             new Dictionary<PaymentSplitMode, IxteMexApiV8::IxteMex.Api.Data.Payments.PaymentSplitMode>
             {
-                { PaymentSplitMode.None, IxteMexApiV8::IxteMex.Api.Data.Payments.PaymentSplitMode.None },
-                { PaymentSplitMode.Itemized, IxteMexApiV8::IxteMex.Api.Data.Payments.PaymentSplitMode.Itemized },
+                { PaymentSplitMode.WholeOrder, IxteMexApiV8::IxteMex.Api.Data.Payments.PaymentSplitMode.None },
+                { PaymentSplitMode.SplitByDish, IxteMexApiV8::IxteMex.Api.Data.Payments.PaymentSplitMode.Itemized },
                 { PaymentSplitMode.PositionCountBased, IxteMexApiV8::IxteMex.Api.Data.Payments.PaymentSplitMode.PositionCountBased }
             };
 

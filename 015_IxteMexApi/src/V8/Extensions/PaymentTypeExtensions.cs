@@ -3,7 +3,7 @@ using System;
 using System.Collections.Generic;
 using Brarovo.CashServer.Services.Data.Payment;
 using Brarovo.CashServer.Services.Extensions;
-using ApiData = IxteMex.Api.Data;
+using ApiData = IxteMexApiV8::IxteMex.Api.Data;
 
 namespace IxteMex.Api.V8.Extensions
 {

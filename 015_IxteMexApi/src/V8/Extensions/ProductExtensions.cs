@@ -1,8 +1,9 @@
+extern alias IxteMexApiV8;
 using System.Collections.Generic;
 
 namespace IxteMex.Api.V8.Extensions
 {
-    using Api = IxteMex.Api.Data;
+    using Api = IxteMexApiV8::IxteMex.Api.Data;
     using Data = Brarovo.Data;
 
     /// <summary>

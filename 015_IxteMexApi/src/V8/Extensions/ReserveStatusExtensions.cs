@@ -18,9 +18,9 @@ namespace IxteMex.Api.V8.Extensions
 		/// </summary>
 		private static readonly Dictionary<Brarovo.CashServer.Services.Data.ReserveStatus, IxteMexApiV8::IxteMex.Api.Data.Brd.ReserveStatus> ServerOrderStatusToApiOrderStatus = new Dictionary<Brarovo.CashServer.Services.Data.ReserveStatus, IxteMexApiV8::IxteMex.Api.Data.Brd.ReserveStatus>
 		{
-			{ Brarovo.CashServer.Services.Data.ReserveStatus.NEW, IxteMexApiV8::IxteMex.Api.Data.Brd.ReserveStatus.New },
-			{ Brarovo.CashServer.Services.Data.ReserveStatus.STARTED, IxteMexApiV8::IxteMex.Api.Data.Brd.ReserveStatus.Started },
-			{ Brarovo.CashServer.Services.Data.ReserveStatus.CLOSED, IxteMexApiV8::IxteMex.Api.Data.Brd.ReserveStatus.Closed },
+			{ Brarovo.CashServer.Services.Data.ReserveStatus.New, IxteMexApiV8::IxteMex.Api.Data.Brd.ReserveStatus.New },
+			{ Brarovo.CashServer.Services.Data.ReserveStatus.Eating, IxteMexApiV8::IxteMex.Api.Data.Brd.ReserveStatus.Started },
+			{ Brarovo.CashServer.Services.Data.ReserveStatus.Closed, IxteMexApiV8::IxteMex.Api.Data.Brd.ReserveStatus.Closed },
 		};
 
 		/// <summary>
@@ -37,7 +37,7 @@ namespace IxteMex.Api.V8.Extensions
 
 		/// <summary>
 		/// Converts an API cancel reason to the server cause. NOT_APPROVED becomes
-		/// NOT_APPROVED_BY_RESTAURANT; every other mapped value keeps its name.
+		/// Rejected; every other mapped value keeps its name.
 		/// </summary>
 		internal static Brarovo.CashServer.Services.Data.ReserveCancelCause ConvertCancelCause(this ReserveCancelReason reason)
 		{
@@ -46,9 +46,9 @@ namespace IxteMex.Api.V8.Extensions
 				case ReserveCancelReason.CAPACITY_EXCEEDED:
 					return Brarovo.CashServer.Services.Data.ReserveCancelCause.CAPACITY_EXCEEDED;
 				case ReserveCancelReason.NOT_APPROVED:
-					return Brarovo.CashServer.Services.Data.ReserveCancelCause.NOT_APPROVED_BY_RESTAURANT;
+					return Brarovo.CashServer.Services.Data.ReserveCancelCause.Rejected;
 				case ReserveCancelReason.OTHER:
-					return Brarovo.CashServer.Services.Data.ReserveCancelCause.OTHER;
+					return Brarovo.CashServer.Services.Data.ReserveCancelCause.Other;
 				default:
 					// A value outside the three known reasons, for example an integer cast to the
 					// enum, throws instead of being passed through.
@@ -57,7 +57,7 @@ namespace IxteMex.Api.V8.Extensions
 		}
 
 		/// <summary>
-		/// The reverse direction returns a nullable reason because the server has an UNSPECIFIED
+		/// The reverse direction returns a nullable reason because the server has a None
 		/// cause that the API has no value for.
 		/// </summary>
 		internal static ReserveCancelReason? ConvertCancelCause(this Brarovo.CashServer.Services.Data.ReserveCancelCause reason)
@@ -66,12 +66,12 @@ namespace IxteMex.Api.V8.Extensions
 			{
 				case Brarovo.CashServer.Services.Data.ReserveCancelCause.CAPACITY_EXCEEDED:
 					return ReserveCancelReason.CAPACITY_EXCEEDED;
-				case Brarovo.CashServer.Services.Data.ReserveCancelCause.NOT_APPROVED_BY_RESTAURANT:
+				case Brarovo.CashServer.Services.Data.ReserveCancelCause.Rejected:
 					return ReserveCancelReason.NOT_APPROVED;
-				case Brarovo.CashServer.Services.Data.ReserveCancelCause.OTHER:
+				case Brarovo.CashServer.Services.Data.ReserveCancelCause.Other:
 					return ReserveCancelReason.OTHER;
-				case Brarovo.CashServer.Services.Data.ReserveCancelCause.UNSPECIFIED:
-					// UNSPECIFIED becomes null, meaning no reason was given, rather than being
+				case Brarovo.CashServer.Services.Data.ReserveCancelCause.None:
+					// None becomes null, meaning no reason was given, rather than being
 					// mapped to OTHER.
 					return null;
 				default:

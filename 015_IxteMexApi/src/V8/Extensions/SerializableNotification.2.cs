@@ -4,11 +4,13 @@ namespace IxteMex.Api.V8.Extensions
 	using IxteMexApiV8::IxteMex.Api;
 	using System;
     using System.Reactive.Disposables;
-    using RemotingHelpers;
+    using IxteMexApiV8::IxteMex.Api.RemotingHelpers;
 
     [Serializable]
     internal sealed partial class SerializableNotification<T> : INotification<T>
     {
+        private readonly Func<RemotableAction<T>, IDisposable> notification;
+
         /// <summary>
         /// Holds the subscribe function of a notification source so the notification can cross
         /// process boundaries. The function gets a remotable wrapper of the handler and returns the
@@ -43,6 +45,8 @@ namespace IxteMex.Api.V8.Extensions
     [Serializable]
     internal sealed partial class SerializableNotification<T, TResult> : INotification<T, TResult>
     {
+        private readonly Func<RemotableFunc<T, TResult>, IDisposable> notification;
+
         /// <summary>
         /// Same as the one-argument form, but the source receives a result from the handler.
         /// </summary>

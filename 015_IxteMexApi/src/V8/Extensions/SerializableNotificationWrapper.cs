@@ -16,18 +16,18 @@ namespace IxteMex.Api.V8.Extensions
 				throw new ArgumentNullException(nameof(notification));
 			}
 
-			this.notification = notification;
+			this.notification = notification.Invoke;
 		}
 
 		/// <summary>
-		/// The deserialization constructor skips the null check, so the value under "notification"
-		/// is cast as it was stored.
+		/// The deserialization constructor skips the null check, so the delegate under "notification"
+		/// (its target the remote subscribe function) is cast as it was stored.
 		/// </summary>
 		public SerializableNotification(SerializationInfo info, StreamingContext context)
 		{
 			notification =
-				(IRemotableFunc<IRemotableAction<T>, IDisposable>)
-					info.GetValue("notification", typeof(IRemotableFunc<IRemotableAction<T>, IDisposable>));
+				(Func<RemotableAction<T>, IDisposable>)
+					info.GetValue("notification", typeof(Func<RemotableAction<T>, IDisposable>));
 		}
 
 		public void GetObjectData(SerializationInfo info, StreamingContext context)
@@ -70,15 +70,15 @@ namespace IxteMex.Api.V8.Extensions
 				throw new ArgumentNullException(nameof(notification));
 			}
 
-			this.notification = notification;
+			this.notification = notification.Invoke;
 		}
 
 		public SerializableNotification(SerializationInfo info, StreamingContext context)
 		{
 			notification =
-				(IRemotableFunc<IRemotableFunc<T, TResult>, IDisposable>)
+				(Func<RemotableFunc<T, TResult>, IDisposable>)
 					info.GetValue("notification",
-						typeof(IRemotableFunc<IRemotableFunc<T, TResult>, IDisposable>));
+						typeof(Func<RemotableFunc<T, TResult>, IDisposable>));
 		}
 
 		public void GetObjectData(SerializationInfo info, StreamingContext context)

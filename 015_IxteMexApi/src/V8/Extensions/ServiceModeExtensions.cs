@@ -11,9 +11,9 @@ namespace IxteMex.Api.V8.Extensions {
         /// </summary>
         internal static ServiceMode ToApiServiceMode( this CashServerRoutine source ) {
             switch( source ) {
-                case CashServerRoutine.Local:
+                case CashServerRoutine.Main:
                     return ServiceMode.Local;
-                case CashServerRoutine.Remote:
+                case CashServerRoutine.ProxyMode:
                     return ServiceMode.Remote;
                 default:
                     // An unknown routine value throws rather than being guessed, so a new routine

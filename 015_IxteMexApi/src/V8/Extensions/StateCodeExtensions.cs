@@ -25,9 +25,9 @@ namespace IxteMex.Api.V8.Extensions
             switch (state)
             {
                 case State.NoDevice:
-                    return DeviceStateCode.NoDevice;
+                    return DeviceStateCode.NotInstalled;
                 case State.Added:
-                    return DeviceStateCode.Added;
+                    return DeviceStateCode.New;
                 case State.Stopped:
                     return DeviceStateCode.Stopped;
                 case State.Starting:
@@ -41,7 +41,7 @@ namespace IxteMex.Api.V8.Extensions
                 case State.Shutdown:
                     return DeviceStateCode.Shutdown;
                 case State.Setup:
-                    return DeviceStateCode.Setup;
+                    return DeviceStateCode.RuntimeSetup;
                 default:
                     // When a member is added to State, add a case here and an entry in StateCodes.
                     // The two are independent and each fails separately.
