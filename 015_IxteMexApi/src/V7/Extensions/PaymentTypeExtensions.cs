@@ -90,6 +90,21 @@ namespace IxteMex.Api.V7.Extensions
 			return ApiPaymentTypeKind.NONE;
 		}
 
+		/// <summary>
+		/// Reads an item's additional data back for plug-ins: only an external non-cash payment system (the base type's)
+		/// keeps data of its own; any other type gives null. (V7Preview3's GetAdditionalData reads the non-cash case the same way.)
+		/// </summary>
+		public static IPaymentItemAdditionalData GetAdditionalData(this IPaymentType paymentType, Brarovo.CashServer.Services.Data.IPaymentItem paymentItem)
+		{
+			if (paymentType == null)
+				throw new ArgumentNullException(nameof(paymentType));
+			if (paymentItem == null)
+				throw new ArgumentNullException(nameof(paymentItem));
+
+			var externalPaymentType = (paymentType.BaseType as INonCashPaymentType)?.TryGetExternalPaymentType();
+			return ConvertToApi(externalPaymentType?.GetAdditionalData(paymentItem));
+		}
+
 		private static IExternalPaymentItemAdditionalData ConvertFromApi(IPaymentItemAdditionalData additionalData)
 		{
 			if (additionalData == null)

@@ -1,6 +1,10 @@
+using System;
+
 namespace IxteMex.Api.Data.Brd
 {
     public interface IPhone
     {
+        Boolean IsMain { get; }
+        String Value { get; }
     }
 }

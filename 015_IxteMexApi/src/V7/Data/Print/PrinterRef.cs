@@ -18,7 +18,7 @@ namespace IxteMex.Api.V7.Data.Print
     /// Ссылка на принтер
     /// </summary>
     [Serializable]
-    internal sealed class PrinterRef : Api.Data.Entity, ISerializable, IxteMexApiV7::IxteMex.Api.Data.Common.IEntity
+    internal sealed class PrinterRef : Api.Data.Entity, ISerializable, IxteMexApiV7::IxteMex.Api.Data.Print.IPrinterRef
     {
         #region Constructor
 
