@@ -35,6 +35,9 @@ namespace Brarovo.CashServer.Services
         Ready,
         Paused,
         NotAvailable,
-        Completed
+        Completed,
+        // The states that API V8's cooking scenario converter names and no member above stands for.
+        AwaitingGuestConfirmation = 9,
+        OnTheWay = 10
     }
 }

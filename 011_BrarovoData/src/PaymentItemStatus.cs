@@ -64,5 +64,18 @@ namespace Brarovo.Data
         Prepay,
         PaidEInvoicing,
         Payment,
+        // The states that API V7's payment status converter names and no member above stands for.
+        Paused,
+        Holding,
+        ProcessedOffline,
+        // The states that API V8's payment status converter names and no member above stands for.
+        Initial,
+        Commiting,
+        DoubtfulCommitWaiting,
+        Committed,
+        CommitingStage1,
+        Voiding,
+        Voided,
+        VoidingWaitingCardOperation,
     }
 }
