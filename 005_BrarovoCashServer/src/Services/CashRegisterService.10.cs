@@ -99,10 +99,10 @@ namespace Brarovo.CashServer.Services
                                                 organizationDetails);
 
                     bill.DocumentType = documentType;
-                    // Buy and BuyStorno are purchases; SellStorno and BuyStorno are reversals.
+                    // Buy and BuyRefund are purchases; SaleRefund and BuyRefund are reversals.
                     // Storno also marks the cheque as a product refund.
-                    bill.IsBuy = documentType == FfdDocumentType.Buy || documentType == FfdDocumentType.BuyStorno;
-                    bill.Storno = documentType == FfdDocumentType.SellStorno || documentType == FfdDocumentType.BuyStorno;
+                    bill.IsBuy = documentType == FfdDocumentType.Buy || documentType == FfdDocumentType.BuyRefund;
+                    bill.Storno = documentType == FfdDocumentType.SaleRefund || documentType == FfdDocumentType.BuyRefund;
                     bill.IsProductRefund = bill.Storno;
 
                     if (chequeAdditionalInfo != null)
@@ -178,9 +178,10 @@ namespace Brarovo.CashServer.Services
 
                     var dataForLog = this.longRunningOperationsHelper.CreateBuilder(
                         documentType == FfdDocumentType.Buy ? Data.LongRunningOperations.OperationType.ProductsBuy : Data.LongRunningOperations.OperationType.ProductsBuyRefund,
+                        sessionId: null,
                         cashRegisterId: cashRegister.Id,
                         agentId: cashRegister.AgentId,
-                        cashRegisterTask: bill);
+                        task: bill);
 
                     try
                     {
@@ -437,9 +438,10 @@ namespace Brarovo.CashServer.Services
             {
                 var dataForLog = this.longRunningOperationsHelper.CreateBuilder(
                     Data.LongRunningOperations.OperationType.Close,
+                    sessionId: null,
                     cashRegisterId: cashRegister.Id,
                     agentId: cashRegister.AgentId,
-                    cashRegisterTask: task);
+                    task: task);
                 // Unlike buy cheques, prepay printing runs before, main and after steps, and
                 // passes the order lock token through the print and after steps.
                 return

@@ -85,7 +85,7 @@ namespace Brarovo.CashServer.Services
             task.IsPrepay = true;
             task.PrepaymentIds.AddRange(fiscalPrepayIds);
             task.GuestId = guestId;
-            task.DocumentType = storno ? Data.AgentTasks.FfdDocumentType.SaleReturnReceipt : Data.AgentTasks.FfdDocumentType.SaleReceipt;
+            task.DocumentType = storno ? Data.AgentTasks.FfdDocumentType.SaleRefund : Data.AgentTasks.FfdDocumentType.Sale;
             FormatTableAndOrderNumber(task, order, cashRegister);
             // A missing info leaves the OFD fields at the task defaults; the settlement place and
             // internet flag are copied only when a settlement place is given.

@@ -99,7 +99,7 @@ namespace Brarovo.CashServer.Services
                     var simpleResult = cashRegisterAction(cashRegister, task);
 
                     lroBuilder
-                        .SetStatus(OperationStatus.Finished)
+                        .SetStatus(OperationStatus.Completed)
                         .SetResponseData(simpleResult)
                         .Save();
 

@@ -54,6 +54,7 @@ using ICafeSession = Brarovo.CashServer.Services.Data.ICafeSession;
 using ChequeTask = Brarovo.Data.ChequeTask;
 using CashRegisterTask = Brarovo.Data.CashRegisterTask;
 using CafeSetup = Brarovo.CashServer.Data.CafeSetup;
+using OpenSessionTask = Brarovo.CashServer.Services.Data.AgentTasks.OpenSessionTask;
 
 namespace Brarovo.CashServer.Services
 {
@@ -284,7 +285,7 @@ namespace Brarovo.CashServer.Services
             ChequeTask chequeTask,
             Action<string> changeProgressBarMessage)
         {
-            var defaultResult = new Pair<GetBillNumberResult, int?>(GetBillNumberResult.NONE, null);
+            var defaultResult = new Pair<GetBillNumberResult, int?>(GetBillNumberResult.SuccessWithoutBillNumber, null);
             // True means no bill number is needed at all; the name reads the other way, so keep
             // the negations as they are.
             bool isBillNoNeeded = !device.GetBillTaskSupported()
@@ -296,7 +297,7 @@ namespace Brarovo.CashServer.Services
                 return defaultResult;
             }
 
-            var notFound = new Pair<GetBillNumberResult, int?>(GetBillNumberResult.NOT_FOUND, null);
+            var notFound = new Pair<GetBillNumberResult, int?>(GetBillNumberResult.Fail, null);
             var session = this.cafeSessionService[device];
             if (session == null)
             {
@@ -308,7 +309,7 @@ namespace Brarovo.CashServer.Services
             var customSalesNumberFromPos = this.TryGetCashRegisterResultData(session.Id, new[] { chequeTask.OrderId });
             if (customSalesNumberFromPos.HasValue)
             {
-                return new Pair<GetBillNumberResult, int?>(GetBillNumberResult.OK, customSalesNumberFromPos);
+                return new Pair<GetBillNumberResult, int?>(GetBillNumberResult.SuccessWithBillNumber, customSalesNumberFromPos);
             }
 
             if (chequeTask.Storno)
@@ -348,12 +349,12 @@ namespace Brarovo.CashServer.Services
                 return notFound;
             }
 
-            // Prints synchronously, then reads storage again; NOT_FOUND here means printing failed
+            // Prints synchronously, then reads storage again; Fail here means printing failed
             // or returned no bill number.
             this.PrintBillOnCashRegisterSync(order, operationCashier, changeProgressBarMessage);
             customSalesNumberFromPos = this.TryGetCashRegisterResultData(session.Id, new[] { chequeTask.OrderId });
             return customSalesNumberFromPos.HasValue
-                ? new Pair<GetBillNumberResult, int?>(GetBillNumberResult.OK, customSalesNumberFromPos)
+                ? new Pair<GetBillNumberResult, int?>(GetBillNumberResult.SuccessWithBillNumber, customSalesNumberFromPos)
                 : notFound;
         }
 
@@ -632,6 +633,7 @@ namespace Brarovo.CashServer.Services
 
             var builder = this.longRunningOperationsHelper.CreateBuilder(
                 OperationType.OpenSession,
+                sessionId: null,
                 cashRegisterId: device.Id,
                 agentId: device.AgentId,
                 task: task);

@@ -303,7 +303,7 @@ namespace Brarovo.CashServer.Services
                 task.OperationId = null;
             }
 
-            var result = this.longRunningOperationsHelper.CreateBuilder(OperationType.PrintPerItemRefundCheque, orderId: chequeTasks.OrderId, deviceId: device.Id, agentId: device.AgentId, requestData: null);
+            var result = this.longRunningOperationsHelper.CreateBuilder(OperationType.PrintPerItemRefundCheque, sessionId: null, orderId: chequeTasks.OrderId, cashRegisterId: device.Id, agentId: device.AgentId, task: null);
             task.OperationId = result.Operation.Id;
 
             return result;

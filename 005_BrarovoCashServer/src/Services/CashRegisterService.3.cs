@@ -70,8 +70,8 @@ namespace Brarovo.CashServer.Services
             {
                 OpenTime = order?.OpenTime ?? DateTime.Now,
                 DocumentType = storno
-                    ? FfdDocumentType.SellReturn
-                    : FfdDocumentType.Sell
+                    ? FfdDocumentType.SaleRefund
+                    : FfdDocumentType.Sale
             };
 
             // Requisites are filled only when organization details are given and the cafe is set
@@ -104,7 +104,7 @@ namespace Brarovo.CashServer.Services
 
             var delivery = order as IDeliveryOrder;
             // Orders that are not courier deliveries use the register's common settlement place.
-            if (delivery == null || delivery.OrderType.OrderServiceType != OrderServiceTypes.DELIVERY_BY_COURIER)
+            if (delivery == null || delivery.OrderType.OrderServiceType != OrderServiceTypes.DeliveryByCourier)
                 return cashRegister.CommonSettlementPlace?.Place;
 
             // For courier delivery, no place is printed unless the register has a courier
@@ -130,7 +130,7 @@ namespace Brarovo.CashServer.Services
 
             var delivery = order as IDeliveryOrder;
             // Same rule as the settlement place: non-courier orders use the common address.
-            if (delivery == null || delivery.OrderType.OrderServiceType != OrderServiceTypes.DELIVERY_BY_COURIER)
+            if (delivery == null || delivery.OrderType.OrderServiceType != OrderServiceTypes.DeliveryByCourier)
                 return cashRegister.CommonSettlementPlace?.Address;
 
             if (cashRegister.DeliveryByCourierSettlementPlace?.Address == null)
@@ -149,15 +149,15 @@ namespace Brarovo.CashServer.Services
         /// <param name="cashRegister">Точка обслуживания на которой печатается чек</param>
         private void FormatTableAndOrderNumber(BillTask task, IBaseOrder order, ICashRegister cashRegister)
         {
-            // Fast food orders are always formatted as Basic, whatever routine is configured.
-            var routine = order.IsFastFoodOrder() ? CashServerRoutine.Basic : configService.Routine;
+            // Fast food orders are always formatted as FastFood, whatever routine is configured.
+            var routine = order.IsFastFoodOrder() ? CashServerRoutine.FastFood : configService.Routine;
             switch (routine)
             {
-                case CashServerRoutine.Basic:
+                case CashServerRoutine.FastFood:
                     task.TableNumber = string.Empty;
                     task.TableNum = 0;
                     break;
-                case CashServerRoutine.Restaurant:
+                case CashServerRoutine.TableService:
                     // Only the first table of the order is printed.
                     task.TableNumber = string.Format(ChequeLocalResources.BillHeaderTablePattern,
                         order.Tables.First.Num);

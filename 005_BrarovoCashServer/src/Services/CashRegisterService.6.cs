@@ -43,6 +43,7 @@ using IxteMex.Api.Ffd12.IdentifiersCollecting;
 using PaymentType = Brarovo.Data.PaymentType;
 using ChequeTask = Brarovo.Data.ChequeTask;
 using CafeSetup = Brarovo.CashServer.Data.CafeSetup;
+using PrintManager = Brarovo.CashServer.Agent.Print.PrintManager;
 
 namespace Brarovo.CashServer.Services
 {
@@ -183,12 +184,12 @@ namespace Brarovo.CashServer.Services
         {
             if (!isBuy)
             {
-                // The result is Sell or Buy by isBuy, and In or Out by storno. For example,
-                // storno=true with isBuy=false gives SellOut.
-                return !storno ? FfdDocumentType.SellIn : FfdDocumentType.SellOut;
+                // The result is Sale or Buy by isBuy, and a refund by storno. For example,
+                // storno=true with isBuy=false gives SaleRefund.
+                return !storno ? FfdDocumentType.Sale : FfdDocumentType.SaleRefund;
             }
 
-            return !storno ? FfdDocumentType.BuyIn : FfdDocumentType.BuyOut;
+            return !storno ? FfdDocumentType.Buy : FfdDocumentType.BuyRefund;
         }
 
         #region .. ctor() ..

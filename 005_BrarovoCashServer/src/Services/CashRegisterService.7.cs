@@ -61,7 +61,7 @@ namespace Brarovo.CashServer.Services
             // The task is turned into a storno sell-return before any device check, so even when
             // printing is skipped below the caller's task object is left changed.
             chequeTask.Storno = true;
-            chequeTask.DocumentType = FfdDocumentType.SellReturning;
+            chequeTask.DocumentType = FfdDocumentType.SaleRefund;
             chequeTask.OperationKind = (int)operationType;
 
             // Only sales that already carry an FFD 1.2 marking status are touched; a sale with no
@@ -96,7 +96,7 @@ namespace Brarovo.CashServer.Services
                 operationType,
                 orderId: order.Id,
                 cashRegisterId: cashRegister.Id,
-                devicePlugin: cashRegister.AgentId,
+                agentId: cashRegister.AgentId,
                 task: chequeTask);
 
             // A split task whose stored operation is completed with a successful response is not
@@ -295,8 +295,9 @@ namespace Brarovo.CashServer.Services
             // replayed the way a split return cheque is.
             var lroBuilder = this.longRunningOperationsHelper.CreateBuilder(
                 OperationType.ZReport,
+                sessionId: null,
                 cashRegisterId: cashRegister.Id,
-                devicePlugin: cashRegister.AgentId,
+                agentId: cashRegister.AgentId,
                 task: zReportTask
             );
 
@@ -383,8 +384,9 @@ namespace Brarovo.CashServer.Services
             var operationBuilder =
                 this.longRunningOperationsHelper.CreateBuilder(
                     OperationType.Other,
+                    sessionId: null,
                     cashRegisterId: cashRegister.Id,
-                    devicePlugin: cashRegister.AgentId,
+                    agentId: cashRegister.AgentId,
                     task: task);
 
             // Direct I/O has no before step and skips the Z-board check, but the device serial
@@ -420,8 +422,9 @@ namespace Brarovo.CashServer.Services
             var operationBuilder =
                 this.longRunningOperationsHelper.CreateBuilder(
                     OperationType.Other,
+                    sessionId: null,
                     cashRegisterId: cashRegister.Id,
-                    devicePlugin: cashRegister.AgentId,
+                    agentId: cashRegister.AgentId,
                     task: task);
 
             // Autosearch skips the serial number check as well as the Z-board check.

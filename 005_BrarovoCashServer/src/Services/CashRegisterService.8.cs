@@ -38,6 +38,7 @@ using ServiceBase = Brarovo.CashServer.Services.ServiceBase;
 using Task = Brarovo.CashServer.Services.Data.FrontAgentMessages.CashRegisterTask;
 using FrontCorporatedProperties = Brarovo.CashServer.Data.FrontCorporatedProperties;
 using PaymentTypeToRegisterIdMapping = Brarovo.CashServer.Data.PaymentTypeToRegisterIdMapping;
+using PrintManager = Brarovo.CashServer.Agent.Print.PrintManager;
 
 namespace Brarovo.CashServer.Services {
     internal sealed partial class CashRegisterService : ServiceBase, ICashRegisterService, IDisposable {
@@ -96,8 +97,8 @@ namespace Brarovo.CashServer.Services {
                 // Splitting is decided on the final task, after fiscal tags and user data are
                 // added, because those can change the task's size.
                 var needToSplitChequeTask = NeedToSplitChequeTask(cashRegister, task);
-                var operationBuilder = this.longRunningOperationsHelper.CreateBuilder(needToSplitChequeTask ? OperationType.DoSplittedCheque : OperationType.DoCheque, cashRegisterId: cashRegister.Id,
-                    cashRegisterAgentId: cashRegister.AgentId, task: task);
+                var operationBuilder = this.longRunningOperationsHelper.CreateBuilder(needToSplitChequeTask ? OperationType.DoSplittedCheque : OperationType.DoCheque, sessionId: null, cashRegisterId: cashRegister.Id,
+                    agentId: cashRegister.AgentId, task: task);
                 // Retries the fiscal operation until it succeeds; the before/after callbacks run
                 // around each attempt, and suggestRepeatOnError controls whether the cashier is
                 // offered a repeat when it fails.

@@ -349,7 +349,8 @@ namespace Brarovo.CashServer.Services
                 }
 
                 var longRunningOperationBuilder = this.longRunningOperationsHelper.CreateBuilder(needSplitChequeTask ? OperationType.StornoCheques : OperationType.StornoCheque,
-                    deviceId: cashRegister.Id, agentId: cashRegister.AgentId, task: chequeTask);
+                    sessionId: null,
+                    cashRegisterId: cashRegister.Id, agentId: cashRegister.AgentId, task: chequeTask);
 
                 try
                 {

@@ -172,7 +172,7 @@ namespace Brarovo.CashServer.Services
                 cashier,
                 decimal.Zero,
                 chequeTask.OrderId,
-                documentType == FfdDocumentType.ChequeIncomeReturn || documentType == FfdDocumentType.ChequeOutcomeReturn,
+                documentType == FfdDocumentType.SaleRefund || documentType == FfdDocumentType.BuyRefund,
                 false) {
                     DocumentType = documentType,
                     CorrectionReason = CorrectionReason.RegularCheque,
@@ -315,10 +315,11 @@ namespace Brarovo.CashServer.Services
             operationBuilder = operationBuilder
                 ?? longRunningOperationsHelper.CreateBuilder(
                     operationType,
+                    sessionId: null,
                     cashRegisterId: cashRegister.Id,
                     orderId: ffd11CorrectionTask.OrderId,
                     agentId: cashRegister.AgentId,
-                    agentTask: ffd11CorrectionTask);
+                    task: ffd11CorrectionTask);
 
             return ExecuteSerialOperationWithExternalProcessors(
                 cashRegister: cashRegister,
@@ -398,9 +399,10 @@ namespace Brarovo.CashServer.Services
             // new CashChequeIgnorePrint operation without an order id.
             ILongRunningOperationBuilder operationBuilder = longRunningOperationsHelper.CreateBuilder(
                 OperationType.CashChequeIgnorePrint,
+                sessionId: null,
                 cashRegisterId: cashRegister.Id,
                 agentId: cashRegister.AgentId,
-                agentTask: ffd10CorrectionTask);
+                task: ffd10CorrectionTask);
 
             // There is no before-action or after-action here; the action ignores its arguments and
             // uses the captured register and task directly.

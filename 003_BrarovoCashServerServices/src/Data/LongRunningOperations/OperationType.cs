@@ -69,6 +69,17 @@ namespace Brarovo.CashServer.Services.Data.LongRunningOperations
 		EINVOICE_TYPE,
 		GET_DEVICE_INFO,
 		PRINT_DOCUMENT_COPY,
-		REPRINT_DOCUMENT
+		REPRINT_DOCUMENT,
+		// The operations the cash server's CashRegisterService (005) records and no member above
+		// stands for; appended so that no stored value shifts.
+		Close,
+		PrintCheque,
+		PrintPerItemRefundCheque,
+		Fiscalized,
+		DoCheque,
+		DoSplittedCheque,
+		StornoCheque,
+		StornoCheques,
+		CashChequeIgnorePrint
 	}
 }
