@@ -46,7 +46,9 @@ namespace Brarovo.CashServer.Services.Core
         /// <summary>The kitchen works from printed tickets.</summary>
         KitchenPrinter = 0x10,
         /// <summary>A delivery point.</summary>
-        Delivery = 0x20
+        Delivery = 0x20,
+        /// <summary>The server terminal (005's order gap and orders summary reports show only there); the number is a choice.</summary>
+        Server = 0x40
     }
 
     public enum CashServerSetupStatus

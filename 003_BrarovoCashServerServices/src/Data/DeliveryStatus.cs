@@ -11,6 +11,8 @@ namespace Brarovo.CashServer.Services.Data
 		OnWay,
 		Delivered,
 		Closed,
-		Cancelled
+		Cancelled,
+		// Named by the report templates' converter (005 Reports EnumConverters).
+		Cooking
 	}
 }

@@ -168,7 +168,10 @@ namespace Brarovo.CashServer.Services.Data
 		/// <summary>
 		/// A payment of the order failed in a state that needs a person to resolve it.
 		/// </summary>
-		Problem
+		Problem,
+		// Named by the report templates' converter (005 Reports EnumConverters).
+		Temporary,
+		Deferred
 	}
 
 	#endregion
@@ -340,7 +343,9 @@ namespace Brarovo.CashServer.Services.Data
 		/// <summary>
 		/// Любой из открытых статусов - занятый, новый, но не закрытый
 		/// </summary>
-		OpenedStatuses = New | Eating
+		OpenedStatuses = New | Eating,
+		// Named by the report templates' converter (005 Reports EnumConverters).
+		Confirmed = 0x0008
 	}
 
 	/// <summary>
@@ -367,7 +372,12 @@ namespace Brarovo.CashServer.Services.Data
 		/// <summary>
 		/// No cancel cause: the reserve was fulfilled (closed by its order), not cancelled.
 		/// </summary>
-		None
+		None,
+		// Causes the report templates' converter (005 Reports EnumConverters) names.
+		NoSeatingAvailable,
+		ReservationDeleted,
+		NoReservationData,
+		ReservationExpired
 	}
 
 	#endregion

@@ -122,7 +122,7 @@ namespace Brarovo.CashServer.Reports
                 report.CashRegister = CashRegister;
                 report.LoadSettings();
                 var templateReport = report.AsIReportWithTemplate();
-                var model = parentModel.WithSettingsOf( report, includeOwnSettings: true );
+                var model = parentModel.WithSettingsOf( report, onlyBodyMarkupRequired: true );
                 templateReport.Calculate( model );
             }
         }

@@ -107,7 +107,7 @@ namespace Brarovo.CashServer.Reports
         {
             // Reports with no requirements need the server connection; while offline they are
             // recorded as unavailable instead of being calculated.
-            bool isOnline = Services.RmsConnection.ConnectionStatus == ConnectionStatus.Online;
+            bool isOnline = Services.RmsConnection.ConnectionStatus == ConnectionStatus.Connected;
             // Both lists are rebuilt from scratch each time, so failures recorded by an earlier
             // run are dropped.
             currentReports.Clear();

@@ -10,6 +10,10 @@ namespace Brarovo.CashServer.Services.Data.Discounts
 		/// </summary>
 		User = 0,
 		Auto = 1,
-		Plugin = 2
+		Plugin = 2,
+		// Sources the report templates' converter (005 Reports EnumConverters) names.
+		Webpages = 3,
+		BonusCard = 4,
+		AccumulativeCard = 5
 	}
 }

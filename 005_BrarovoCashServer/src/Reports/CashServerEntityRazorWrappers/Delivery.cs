@@ -37,7 +37,7 @@ namespace Brarovo.CashServer.Reports.CashServerEntityRazorWrappers
 
 	    public DateTime? ActualTime => order.Delivery.ActualTime;
 
-        public IOrder Order => cashServerEntitiesWrapContext.WrapOrGetWrapped(order);
+        public IOrder Order => cashServerEntitiesWrapContext.WrapOrGetWrapped((Services.Data.Orders.IBaseOrderEntity)order);
 
 	    /// <summary>
 	    /// Null when no cancel cause is set.

@@ -42,11 +42,11 @@ namespace Brarovo.CashServer.Reports.CashServerEntityRazorWrappers
         {
             switch (deletionMethodType)
             {
-                case DeletionMethodType.Deleted:
+                case DeletionMethodType.NonWriteoff:
                     return WrapperModels.OrderEntryDeletionType.Deleted;
-                case DeletionMethodType.Collected:
+                case DeletionMethodType.WriteoffToEmployee:
                     return WrapperModels.OrderEntryDeletionType.Collected;
-                case DeletionMethodType.WrittenOff:
+                case DeletionMethodType.WriteoffToCafe:
                     return WrapperModels.OrderEntryDeletionType.WrittenOff;
             }
             throw new ArgumentOutOfRangeException(nameof(deletionMethodType), deletionMethodType, @"Invalid deletion method type");
@@ -60,13 +60,13 @@ namespace Brarovo.CashServer.Reports.CashServerEntityRazorWrappers
         {
             switch (orderStatus)
             {
-                case OrderStatus.New:
+                case OrderStatus.NEW:
                     return WrapperModels.OrderStatus.New;
-                case OrderStatus.Bill:
+                case OrderStatus.BILL:
                     return WrapperModels.OrderStatus.Bill;
-                case OrderStatus.Closed:
+                case OrderStatus.CLOSED:
                     return WrapperModels.OrderStatus.Closed;
-                case OrderStatus.Deleted:
+                case OrderStatus.DELETED:
                     return WrapperModels.OrderStatus.Deleted;
                 case OrderStatus.Temporary:
                     return WrapperModels.OrderStatus.Temporary;

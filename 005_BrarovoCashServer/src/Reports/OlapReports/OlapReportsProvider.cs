@@ -52,7 +52,7 @@ namespace Brarovo.CashServer.Reports.OlapReports
 
 			// The call blocks until the report service answers; filters are converted first so an
 			// unsupported criteria type fails before any remote call is made.
-			Report report = ServiceClientFactory.OlapReportService.BuildReport(reportType, true, reportSettings.GroupByRowFields, reportSettings.GroupByColumnFields,
+			Brarovo.Data.Report report = ServiceClientFactory.OlapReportService.BuildReport(reportType, true, reportSettings.GroupByRowFields, reportSettings.GroupByColumnFields,
 					reportSettings.AggregateFields, filtersCriterias).CallSync();
 
 			return new OlapReport(report, wrapContext);
@@ -116,9 +116,9 @@ namespace Brarovo.CashServer.Reports.OlapReports
 			var dateRangeCriteria = criteria as OlapReportFilterDateRangeCriteria;
 			if (dateRangeCriteria != null)
 			{
-				// The third argument is passed as null; the inclusive flags are copied separately
-				// so open and closed bounds survive conversion.
-				return new FilterDateRangeCriteria(dateRangeCriteria.From, dateRangeCriteria.To, null)
+				// The third argument, the period type, is left unset; the inclusive flags are copied
+				// separately so open and closed bounds survive conversion.
+				return new FilterDateRangeCriteria(dateRangeCriteria.From, dateRangeCriteria.To, default(DatePeriod))
 				{
 					IncludeLow = dateRangeCriteria.FromInclusive,
 					IncludeHigh = dateRangeCriteria.ToInclusive
@@ -158,7 +158,7 @@ namespace Brarovo.CashServer.Reports.OlapReports
 
 		private sealed class OlapReport : IOlapReport
 		{
-			internal OlapReport(Report report, WrapContext wrapContext)
+			internal OlapReport(Brarovo.Data.Report report, WrapContext wrapContext)
 			{
 				if (report == null)
 					throw new ArgumentNullException("report");
@@ -260,16 +260,16 @@ namespace Brarovo.CashServer.Reports.OlapReports
 				{
 					switch (value)
 					{
-						case "CASH": return OrderPaymentTransactionType.CASH;
-						case "CARD": return OrderPaymentTransactionType.CARD;
-						case "CREDIT": return OrderPaymentTransactionType.CREDIT;
-						case "ON_THE_HOUSE": return OrderPaymentTransactionType.ON_THE_HOUSE;
-						case "PREPAY_CLOSED": return OrderPaymentTransactionType.PREPAY_CLOSED;
-						case "PREPAY": return OrderPaymentTransactionType.PREPAY;
-						case "PREPAY_RETURN": return OrderPaymentTransactionType.PREPAY_RETURN;
-						case "PREPAY_CLOSED_RETURN": return OrderPaymentTransactionType.PREPAY_CLOSED_RETURN;
-						case "REVENUE_RETURN": return OrderPaymentTransactionType.REVENUE_RETURN;
-						case "TIPS": return OrderPaymentTransactionType.TIPS;
+						case "CASH": return OrderPaymentTransactionType.Cash;
+						case "CARD": return OrderPaymentTransactionType.Card;
+						case "CREDIT": return OrderPaymentTransactionType.Credit;
+						case "ON_THE_HOUSE": return OrderPaymentTransactionType.OnTheHouse;
+						case "PREPAY_CLOSED": return OrderPaymentTransactionType.PrepayClosed;
+						case "PREPAY": return OrderPaymentTransactionType.Prepay;
+						case "PREPAY_RETURN": return OrderPaymentTransactionType.PrepayReturn;
+						case "PREPAY_CLOSED_RETURN": return OrderPaymentTransactionType.PrepayClosedReturn;
+						case "REVENUE_RETURN": return OrderPaymentTransactionType.RevenueReturn;
+						case "TIPS": return OrderPaymentTransactionType.Tips;
 					}
 
 					throw new ArgumentOutOfRangeException("value", value, "Cannot parse transaction type");

@@ -5,6 +5,7 @@ using IxteMex.PrintTemplates.Reports.TemplateModels;
 using IxteMex.PrintTemplates.RmsEntityWrappers;
 using Brarovo.CashServer.Services.RmsEntityRazorWrappers;
 using Brarovo.Framework.Common;
+using PayInOutTransaction = Brarovo.CashServer.Data.Entities.PayInOutTransaction;
 
 namespace Brarovo.CashServer.Reports.TransactionRazorWrappers {
 	/// <summary>

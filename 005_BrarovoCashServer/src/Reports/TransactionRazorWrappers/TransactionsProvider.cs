@@ -9,6 +9,8 @@ using Brarovo.Framework.Common.DependencyInjection;
 using IxteMex.PrintTemplates.Reports.TemplateModels;
 using Brarovo.CashServer.Reports.CashServerEntityRazorWrappers;
 using ICafeSession = IxteMex.PrintTemplates.Reports.TemplateModels.ICafeSession;
+using CafeSession = Brarovo.CashServer.Reports.CashServerEntityRazorWrappers.CafeSession;
+using PayInOutTransaction = Brarovo.CashServer.Data.Entities.PayInOutTransaction;
 
 namespace Brarovo.CashServer.Reports.TransactionRazorWrappers {
 	/// <summary>

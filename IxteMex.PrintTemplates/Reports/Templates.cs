@@ -1,0 +1,28 @@
+using System.IO;
+
+namespace IxteMex.PrintTemplates.Reports
+{
+    /// <summary>
+    /// The built-in Razor templates of the cash server's reports, embedded beside this class
+    /// (Reports/Templates/*.cshtml); each renders a report's ITemplateModel to document markup.
+    /// </summary>
+    public static class Templates
+    {
+        public static string CafeSessionClosingSummaryReport => Read(nameof(CafeSessionClosingSummaryReport));
+        public static string CafeSessionSummaryReport => Read(nameof(CafeSessionSummaryReport));
+        public static string DonationsReport => Read(nameof(DonationsReport));
+        public static string OrdersSummaryReport => Read(nameof(OrdersSummaryReport));
+        public static string PayInOutReport => Read(nameof(PayInOutReport));
+        public static string SalesByPaymentTypeSessionReport => Read(nameof(SalesByPaymentTypeSessionReport));
+        public static string SessionSalesExtendedRegisterReport => Read(nameof(SessionSalesExtendedRegisterReport));
+        public static string SessionSalesRegisterReport => Read(nameof(SessionSalesRegisterReport));
+        public static string XReport => Read(nameof(XReport));
+
+        private static string Read(string name)
+        {
+            using (var stream = typeof(Templates).Assembly.GetManifestResourceStream(typeof(Templates).FullName + "." + name + ".cshtml"))
+            using (var reader = new StreamReader(stream))
+                return reader.ReadToEnd();
+        }
+    }
+}
