@@ -7,6 +7,8 @@ namespace Brarovo.CashServer.Services.Data.Documents
 	{
 		NotApplicable,
 		FromList,
-		FromCookingPlaceType
+		FromCookingPlaceType,
+		// Named by 005's Invoice (a store picked from a department drop list).
+		DropListDepartment
 	}
 }
