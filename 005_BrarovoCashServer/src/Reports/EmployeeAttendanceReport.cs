@@ -18,6 +18,7 @@ using IxteMex.Controllers.Core;
 using IxteMex.Localization.Resources;
 using ReportRequirements = Brarovo.CashServer.Services.Data.Reports.ReportRequirements;
 using ReportSource = Brarovo.Data.ReportSource;
+using Table = Brarovo.Framework.Common.Print.Tags.Xml.Table;
 
 namespace Brarovo.CashServer.Reports
 {
@@ -216,6 +217,16 @@ namespace Brarovo.CashServer.Reports
                 new Cell(new ColSpanAttr(0), new Np()),
                 new TextCell(ReportLocalResources.AttendanceAccountedTotal),
                 new TextCell(SpanToString(attendances.Select(a => a.AccountedTime).Sum())));
+        }
+
+        /// <summary>
+        /// One row per attendance: its confirmed begin and end (marked where they lie outside the
+        /// period) and its accounted time.
+        /// </summary>
+        private IEnumerable<XElement> GetAttendanceCells(IAttendanceModel attendance)
+        {
+            yield return new TextCell(BeginTimeToString(attendance.Confirmed.Begin) + " - " + EndTimeToString(attendance.Confirmed.End));
+            yield return new TextCell(SpanToString(attendance.AccountedTime));
         }
 
         private bool AttendanceFilterPredicate(IAttendanceModel attendance)

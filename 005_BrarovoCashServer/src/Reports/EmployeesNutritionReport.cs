@@ -23,6 +23,8 @@ using ReportRequirements = Brarovo.CashServer.Services.Data.Reports.ReportRequir
 using ICafeSession = Brarovo.CashServer.Services.Data.ICafeSession;
 using ReportSource = Brarovo.Data.ReportSource;
 using WriteoffPaymentType = Brarovo.CashServer.PaymentSystem.WriteoffPaymentType;
+using WriteoffPaymentItem = Brarovo.CashServer.PaymentSystem.WriteoffPaymentItem;
+using Table = Brarovo.Framework.Common.Print.Tags.Xml.Table;
 
 namespace Brarovo.CashServer.Reports
 {
@@ -178,11 +180,9 @@ namespace Brarovo.CashServer.Reports
 
 		private object GetBodyMarkupImpl()
 		{
-			Cells cells = new Cells
-			{
+			Cells cells = new Cells(
 				new TextCell(ReportLocalResources.EmployeeName),
-				new TextCell(ReportLocalResources.SessionInHoursAndMinutes)
-			};
+				new TextCell(ReportLocalResources.SessionInHoursAndMinutes));
 
 			cells.Add(new TextCell(ReportLocalResources.Dishes), new TextCell(ReportLocalResources.AmountXPrice));
 			cells.Add(PrintTemplates.PrintUtils.NewLineRow());
