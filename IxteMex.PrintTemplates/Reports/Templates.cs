@@ -11,6 +11,7 @@ namespace IxteMex.PrintTemplates.Reports
         public static string CafeSessionClosingSummaryReport => Read(nameof(CafeSessionClosingSummaryReport));
         public static string CafeSessionSummaryReport => Read(nameof(CafeSessionSummaryReport));
         public static string DonationsReport => Read(nameof(DonationsReport));
+        public static string OrderGapReport => Read(nameof(OrderGapReport));
         public static string OrdersSummaryReport => Read(nameof(OrdersSummaryReport));
         public static string PayInOutReport => Read(nameof(PayInOutReport));
         public static string SalesByPaymentTypeSessionReport => Read(nameof(SalesByPaymentTypeSessionReport));

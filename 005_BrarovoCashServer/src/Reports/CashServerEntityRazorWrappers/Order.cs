@@ -20,6 +20,8 @@ namespace Brarovo.CashServer.Reports.CashServerEntityRazorWrappers
 
 		internal Guid Id => Entity.Id;
 
+		public int Number => Entity.Number;
+
 		/// <summary>
 		/// The closing data of an order, which leads back to the order.
 		/// </summary>
