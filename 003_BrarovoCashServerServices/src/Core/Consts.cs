@@ -28,7 +28,9 @@ namespace Brarovo.CashServer.Services.Core
     {
         Disconnected,
         Connected,
-        Error
+        Error,
+        // Members the V10 plug-in API maps (015 V10); numbered after the existing ones (bits and numbers a choice).
+        LocalModeOn
     }
 
     /// <summary>
@@ -47,8 +49,11 @@ namespace Brarovo.CashServer.Services.Core
         KitchenPrinter = 0x10,
         /// <summary>A delivery point.</summary>
         Delivery = 0x20,
-        /// <summary>The server terminal (005's order gap and orders summary reports show only there); the number is a choice.</summary>
-        Server = 0x40
+        // Members the V10 plug-in API maps (015 V10); numbered after the existing ones (bits and numbers a choice).
+        MainServer = 0x400,
+        TerminalsGroupServer = 0x800,
+        POSTerminal = 0x1000,
+        FrontPOS = 0x2000
     }
 
     public enum CashServerSetupStatus

@@ -12,6 +12,12 @@ namespace Brarovo.CashServer.Services.Data
 		Delivered,
 		Closed,
 		Cancelled,
+		// Members the V10 plug-in API maps (015 V10); numbered after the existing ones.
+		ASSIGNED,
+		IncorrectAddress,
+		VIRTUAL,
+		ACCOUNTING,
+		COURIER_DELIVERED,
 		// Named by the report templates' converter (005 Reports EnumConverters).
 		Cooking
 	}

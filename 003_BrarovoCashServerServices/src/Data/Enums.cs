@@ -48,7 +48,12 @@ namespace Brarovo.CashServer.Services.Data
 		SplitByDish,
 		ByGuests,
 		Invoice,
-		Voucher
+		Voucher,
+		// The combo split that the order service's order split checks; appended, its number after
+		// the existing ones.
+		Combo,
+		// Members the V10 plug-in API maps (015 V10); numbered after the existing ones.
+		CuisineType
 	}
 
 	#endregion
@@ -125,7 +130,10 @@ namespace Brarovo.CashServer.Services.Data
 		DeliveryPickup = 4,
 
 		/// <summary>No type: as a filter, every order passes.</summary>
-		Undefined = 0
+		Undefined = 0,
+		// Members the V10 plug-in API maps (015 V10); numbered after the existing ones.
+		DeliveryOrder = 32,
+		PreOrder = 64
 	}
 
 	#endregion
@@ -169,6 +177,13 @@ namespace Brarovo.CashServer.Services.Data
 		/// A payment of the order failed in a state that needs a person to resolve it.
 		/// </summary>
 		Problem,
+		// An order waiting for the cash register's authorization response, as the order service's
+		// close checks it; appended, its number after the existing ones.
+		WaitForCashRegisterAuthResponse,
+		// Members the V10 plug-in API maps (015 V10); numbered after the existing ones.
+		None,
+		Processed,
+		Prebill,
 		// Named by the report templates' converter (005 Reports EnumConverters).
 		Temporary,
 		Deferred
@@ -219,7 +234,9 @@ namespace Brarovo.CashServer.Services.Data
 		/// <summary>
 		/// An item of a closed order.
 		/// </summary>
-		Archived = 9
+		Archived = 9,
+		// Members the V10 plug-in API maps (015 V10); numbered after the existing ones.
+		JUST_ADDED
 	}
 
 	#endregion
@@ -344,8 +361,10 @@ namespace Brarovo.CashServer.Services.Data
 		/// Любой из открытых статусов - занятый, новый, но не закрытый
 		/// </summary>
 		OpenedStatuses = New | Eating,
+		// Members the V10 plug-in API maps (015 V10); numbered after the existing ones.
+		Pay = 0x0008,
 		// Named by the report templates' converter (005 Reports EnumConverters).
-		Confirmed = 0x0008
+		Confirmed = 0x0010
 	}
 
 	/// <summary>
@@ -561,7 +580,16 @@ namespace Brarovo.CashServer.Services.Data
 		NotRequired = FillOnPrecheque + FillOnServicePrint,
 		FillOnOrderCreate = 0,
 		FillOnServicePrint,
-		FillOnPrecheque
+		FillOnPrecheque,
+		// Members the V10 plug-in API maps (015 V10); numbered after the existing ones.
+		NoRequirementAndAssignedAutomatically = 10,
+		FillTableNumber,
+		Deliveries,
+		Hall,
+		Outside,
+		TakeOut,
+		Bill,
+		Products
 	}
 	#endregion OrderTypeFillRequirements
 }

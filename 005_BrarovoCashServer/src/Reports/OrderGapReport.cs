@@ -21,7 +21,7 @@ namespace Brarovo.CashServer.Reports
 		public override string Name => ReportLocalResources.OrderGapReportName;
 		public override string Category => ReportCategories.Special;
 		public override ReportRequirements Requirements => ReportRequirements.RequiresCafeSession;
-		public override bool IsReportVisible => Report.Services.Config.Routine == CashServerRoutine.Server;
+		public override bool IsReportVisible => Report.Services.Config.Routine == CashServerRoutine.MainServer;
 		protected override string Template => Templates.OrderGapReport;
 	}
 }

@@ -18,7 +18,7 @@ namespace Brarovo.CashServer.Reports
 		public override string Name => ReportLocalResources.OrdersSummaryReportTitle;
 		public override string Category => ReportCategories.Revenue;
 		public override ReportRequirements Requirements => ReportRequirements.RequiresCashRegister;
-		public override bool IsReportVisible => Report.Services.Config.Routine == CashServerRoutine.Server;
+		public override bool IsReportVisible => Report.Services.Config.Routine == CashServerRoutine.MainServer;
 		protected override string Template => Templates.OrdersSummaryReport;
 	}
 }

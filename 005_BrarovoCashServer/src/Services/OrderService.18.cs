@@ -388,11 +388,11 @@ namespace Brarovo.CashServer.Services {
             else {
                 // Fast-food orders take the one-to-one path whatever routine is configured. Only
                 // the configured routine decides for the rest.
-                switch (order.IsFastFoodOrder() ? CashServerRoutine.ONE_TO_ONE : ServiceBase.Services.Config.Routine)
+                switch (order.IsFastFoodOrder() ? CashServerRoutine.FastFood : ServiceBase.Services.Config.Routine)
                 {
-                    case CashServerRoutine.ONE_TO_ONE:
+                    case CashServerRoutine.FastFood:
                         return GetPayBillFailedOrderStatusByFiscalizationErrorSetting(order);
-                    case CashServerRoutine.RESTAURANT:
+                    case CashServerRoutine.TableService:
                         return OrderStatus.BILL;
                     default:
                         // This reports the configured routine, not the fast-food override. It is
@@ -421,7 +421,7 @@ namespace Brarovo.CashServer.Services {
             // treated as a group of its own. Single throws if the item falls into more than one
             // group. The group's lowest course is the course number.
             return items.Where(i => i.GuestId == item.GuestId)
-                        .GetMixGroups().Where(mixGroup => mixGroup.Contains(item)).DefaultIfEmpty(item.AsSequence()).Single()
+                        .GetMixGroups<ICookingOrderItemBuilder, ICookingOrderItemBuilder>().Where(mixGroup => mixGroup.Contains(item)).DefaultIfEmpty(item.AsSequence()).Single()
                         .Min(orderItem => orderItem.Course);
         }
 

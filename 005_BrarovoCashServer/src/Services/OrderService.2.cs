@@ -170,6 +170,15 @@ namespace Brarovo.CashServer.Services
 					o.CashRegisterIdPrepayFailed != Guid.Empty && registersId.Contains(o.CashRegisterIdPrepayFailed));
 		}
 
+		private IBaseOrderEntity GetFirstOpenedProblemOrder(IEnumerable<Guid> cashRegistersId, IReadOnlyCollection<IBaseOrderEntity> preferredOrders,
+		                                                    Func<ICollection<Guid>, IBaseOrderEntity, bool> isProblemOrder)
+		{
+			var registersId = cashRegistersId.ToList();
+			// The preferred orders are looked at first, then all the others.
+			return preferredOrders.Concat(Services.FrontEntities.GetAll<IBaseOrderEntity>())
+				.FirstOrDefault(o => o.Status.IsOpenStatus() && isProblemOrder(registersId, o));
+		}
+
 		public bool CanEditOrderWithFiscalizationError(IBaseOrder order)
 		{
 #pragma warning disable 612
@@ -189,13 +198,13 @@ namespace Brarovo.CashServer.Services
 			// A fiscal print that ended in Error always counts as a fiscalization error, whatever
 			// its response.
 			var operationSets = _blockingOperationHelper.GetAll(operation =>
-				operation.ObjectId == order.Id && operation.OperationType == OperationType.PrintFiscal);
+				operation.OrderId == order.Id && operation.OperationType == OperationType.FiscalizedBeforePaymentFull);
 
 			foreach (var operationSet in operationSets)
 			{
 				var operation = operationSet.Operation;
 
-				if (operation.Status == OperationStatus.Error)
+				if (operation.Status == OperationStatus.Failed)
 					return true;
 
 				// For an order not fiscalized before payment, a completed fiscal print that
@@ -247,7 +256,7 @@ namespace Brarovo.CashServer.Services
 			if (!order.IsFiscalizedBeforePayment())
 				return true;
 
-			var operation = Services.LongRunningOperationsHelper.TryGetCompleted(order.Id, OperationType.PrintFiscal);
+			var operation = Services.LongRunningOperationsHelper.TryGetCompleted(order.Id, OperationType.FiscalizedBeforePaymentFull);
 
 			// Without a completed fiscal print the order cannot be closed yet.
 			if (operation == null)
@@ -294,7 +303,7 @@ namespace Brarovo.CashServer.Services
 			var sourcePrinterCounter = CreatePrinterCounter(orderFrom);
 			var destinationPrinterCounter = CreatePrinterCounter(orderTo);
 			PrintManager.PrintProductsMoveCheque(orderFrom: orderFrom,
-				orderTo: orderTo, sourcePrinterCounter: sourcePrinterCounter, destinationPrinterCounter: destinationPrinterCounter);
+				orderTo: orderTo, printerCounterFrom: sourcePrinterCounter, printerCounterTo: destinationPrinterCounter);
 		}
 	}
 }

@@ -172,7 +172,7 @@ namespace Brarovo.CashServer.Services
 			// SingleOrDefault throws if more than one started, non-deleted time-pay item is in a
 			// state other than New or Delivered.
 			return order.Items.WhereNotDeleted().OfType<ITimePayServiceOrderItemBuilder>().SingleOrDefault(
-				p => p.IsStarted() && p.CalculateItemState(order.Status).NotIn(OrderProductState.Added, OrderProductState.Delivered));
+				p => p.IsStarted() && p.CalculateItemState(order.Status).NotIn(OrderProductState.Added, OrderProductState.Served));
 		}
 
 		/// <summary>
@@ -263,7 +263,7 @@ namespace Brarovo.CashServer.Services
 		{
 			//Если полная оплата была проведена на локальном терминале
 			LongRunningOperationSet localFullPaymentLongRunningOperation =
-				Services.LongRunningOperationsHelper.TryGetCompleted(orderId, OperationType.Fiscalize);
+				Services.LongRunningOperationsHelper.TryGetCompleted(orderId, OperationType.FullPayment);
 
 			if (localFullPaymentLongRunningOperation == null
 				|| !Services.LongRunningOperationsHelper.IsLocalCashRegisterOperation(localFullPaymentLongRunningOperation))
