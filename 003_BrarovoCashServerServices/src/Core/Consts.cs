@@ -53,7 +53,12 @@ namespace Brarovo.CashServer.Services.Core
         MainServer = 0x400,
         TerminalsGroupServer = 0x800,
         POSTerminal = 0x1000,
-        FrontPOS = 0x2000
+        FrontPOS = 0x2000,
+        // The terminals group service modes that API V7 names and no member above stands for; bits a choice.
+        Cashier = 0x40,
+        Quick = 0x80,
+        ProxyMode = 0x100,
+        Main = 0x200
     }
 
     public enum CashServerSetupStatus

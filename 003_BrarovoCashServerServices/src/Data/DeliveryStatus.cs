@@ -18,6 +18,9 @@ namespace Brarovo.CashServer.Services.Data
 		VIRTUAL,
 		ACCOUNTING,
 		COURIER_DELIVERED,
+		// The states that API V7's and V8's delivery status converters name and no member above stands for.
+		CookingStarted,
+		CookingCompleted,
 		// Named by the report templates' converter (005 Reports EnumConverters).
 		Cooking
 	}

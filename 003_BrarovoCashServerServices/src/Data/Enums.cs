@@ -53,7 +53,9 @@ namespace Brarovo.CashServer.Services.Data
 		// the existing ones.
 		Combo,
 		// Members the V10 plug-in API maps (015 V10); numbered after the existing ones.
-		CuisineType
+		CuisineType,
+		// The mode that API V8's split mode converter names and no member above stands for.
+		PositionCountBased
 	}
 
 	#endregion
@@ -133,7 +135,11 @@ namespace Brarovo.CashServer.Services.Data
 		Undefined = 0,
 		// Members the V10 plug-in API maps (015 V10); numbered after the existing ones.
 		DeliveryOrder = 32,
-		PreOrder = 64
+		PreOrder = 64,
+
+		// The services that API V8's order type converter names; bits a choice.
+		DistributedService = 8,
+		ShowInTables = 16
 	}
 
 	#endregion
@@ -184,6 +190,8 @@ namespace Brarovo.CashServer.Services.Data
 		None,
 		Processed,
 		Prebill,
+		// The state that API V7's order status converter names and no member above stands for.
+		Cancelled,
 		// Named by the report templates' converter (005 Reports EnumConverters).
 		Temporary,
 		Deferred
@@ -392,6 +400,11 @@ namespace Brarovo.CashServer.Services.Data
 		/// No cancel cause: the reserve was fulfilled (closed by its order), not cancelled.
 		/// </summary>
 		None,
+		// The causes that API V7's and V8's reserve converters name and no member above stands for.
+		CanceledByCms,
+		Rejected,
+		Canceled,
+		CAPACITY_EXCEEDED,
 		// Causes the report templates' converter (005 Reports EnumConverters) names.
 		NoSeatingAvailable,
 		ReservationDeleted,
@@ -535,7 +548,19 @@ namespace Brarovo.CashServer.Services.Data
 		None = 0,
 		Cafe = 1,
 		Waiter = 2,
-		User = 4
+		User = 4,
+		// The flags that API V7's removal checks and write-off converter name and no member above
+		// stands for.
+		Demand = 8,
+		ForCurrentOperDay = 16,
+		ForOpenShift = 32,
+		WASTE = 64,
+		EXPIRE = 128,
+		MARKED = 256,
+		// The flags that API V8's write-off converter names; bits a choice.
+		AS_SUBSTITUTION = 512,
+		OVERCOOK = 1024,
+		OUT_OF_ADDITIONAL_INGREDIENTS = 2048
 	}
 
 	#endregion
@@ -589,7 +614,15 @@ namespace Brarovo.CashServer.Services.Data
 		Outside,
 		TakeOut,
 		Bill,
-		Products
+		Products,
+		// The requirements that API V7's settings converter names and no member above stands for.
+		X_OR_Z = 4,
+		X_AND_Z,
+		Z_ONLY,
+		// The requirements that API V8's settings converter names.
+		Room,
+		Table,
+		Both
 	}
 	#endregion OrderTypeFillRequirements
 }

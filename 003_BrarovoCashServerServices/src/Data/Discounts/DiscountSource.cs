@@ -11,9 +11,11 @@ namespace Brarovo.CashServer.Services.Data.Discounts
 		User = 0,
 		Auto = 1,
 		Plugin = 2,
+		// The source API V7 names for a discount applied by a discount card's number.
+		Card = 3,
 		// Sources the report templates' converter (005 Reports EnumConverters) names.
-		Webpages = 3,
-		BonusCard = 4,
-		AccumulativeCard = 5
+		Webpages = 4,
+		BonusCard = 5,
+		AccumulativeCard = 6
 	}
 }

@@ -36,6 +36,20 @@ namespace Brarovo.CashServer.Services.Data.Kitchen
 		[EnumMember]
 		DeliveryWait,
 		[EnumMember]
-		Delivered
+		Delivered,
+		// The states that API V7's kitchen item converter names and no member above stands for.
+		[EnumMember]
+		Unconfirmed,
+		[EnumMember]
+		Paused,
+		[EnumMember]
+		Passed,
+		// The states that API V8's kitchen item converter names and no member above stands for.
+		[EnumMember]
+		Deleted,
+		[EnumMember]
+		Ready,
+		[EnumMember]
+		Closed
 	}
 }
