@@ -20,6 +20,8 @@ namespace Brarovo.CashServer.Services.Data
 		COURIER_DELIVERED,
 		// The states that API V7's and V8's delivery status converters name and no member above stands for.
 		CookingStarted,
-		CookingCompleted
+		CookingCompleted,
+		// Named by the report templates' converter (005 Reports EnumConverters).
+		Cooking
 	}
 }

@@ -191,7 +191,10 @@ namespace Brarovo.CashServer.Services.Data
 		Processed,
 		Prebill,
 		// The state that API V7's order status converter names and no member above stands for.
-		Cancelled
+		Cancelled,
+		// Named by the report templates' converter (005 Reports EnumConverters).
+		Temporary,
+		Deferred
 	}
 
 	#endregion
@@ -367,7 +370,9 @@ namespace Brarovo.CashServer.Services.Data
 		/// </summary>
 		OpenedStatuses = New | Eating,
 		// Members the V10 plug-in API maps (015 V10); numbered after the existing ones.
-		Pay = 0x0008
+		Pay = 0x0008,
+		// Named by the report templates' converter (005 Reports EnumConverters).
+		Confirmed = 0x0010
 	}
 
 	/// <summary>
@@ -399,7 +404,12 @@ namespace Brarovo.CashServer.Services.Data
 		CanceledByCms,
 		Rejected,
 		Canceled,
-		CAPACITY_EXCEEDED
+		CAPACITY_EXCEEDED,
+		// Causes the report templates' converter (005 Reports EnumConverters) names.
+		NoSeatingAvailable,
+		ReservationDeleted,
+		NoReservationData,
+		ReservationExpired
 	}
 
 	#endregion

@@ -12,6 +12,10 @@ namespace Brarovo.CashServer.Services.Data.Discounts
 		Auto = 1,
 		Plugin = 2,
 		// The source API V7 names for a discount applied by a discount card's number.
-		Card = 3
+		Card = 3,
+		// Sources the report templates' converter (005 Reports EnumConverters) names.
+		Webpages = 4,
+		BonusCard = 5,
+		AccumulativeCard = 6
 	}
 }
