@@ -88,6 +88,7 @@ using IFrontUpdateService = Brarovo.CashServer.Services.FrontUpdate.IFrontUpdate
 using ILicensingService = Brarovo.CashServer.Services.Licensing.ILicensingService;
 using IStopListService = Brarovo.CashServer.Services.IStopListService;
 using ReportType = Brarovo.CashServer.Services.Data.Reports.ReportType;
+using PrintManager = Brarovo.CashServer.Agent.Print.PrintManager;
 
 #endregion
 

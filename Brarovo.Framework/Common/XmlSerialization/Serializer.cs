@@ -1,4 +1,5 @@
 using System;
+using System.Reflection;
 using System.Xml;
 using Brarovo.Framework.Common.XmlSerialization.DeserializationContexts;
 using Brarovo.Framework.Common.XmlSerialization.SerializationContexts;
@@ -12,6 +13,15 @@ namespace Brarovo.Framework.Common.XmlSerialization
     /// </summary>
     public static class Serializer
     {
+        /// <summary>
+        /// Leaves <paramref name="member"/> out when a <paramref name="type"/> (that class itself,
+        /// not its subclasses) is written; register before the type is first serialized.
+        /// </summary>
+        public static void RegisterIgnoredMemberForType(Type type, MemberInfo member)
+        {
+            XmlValueSerializer.IgnoreMember(type, member);
+        }
+
         public static string GetXmlText(object value)
         {
             return GetXmlText(value, SerializationFormatSettings.Default);

@@ -39,6 +39,9 @@ namespace Brarovo.Framework.Common.XmlSerialization
         private static readonly ConcurrentDictionary<Type, DataField[]> fieldsCache =
             new ConcurrentDictionary<Type, DataField[]>();
 
+        private static readonly ConcurrentDictionary<Type, ConcurrentBag<MemberInfo>> ignoredMembers =
+            new ConcurrentDictionary<Type, ConcurrentBag<MemberInfo>>();
+
         private static readonly MethodInfo getRootEntityMethod =
             typeof(IDeserializationContext).GetMethod(nameof(IDeserializationContext.GetRootEntity));
 
@@ -556,6 +559,12 @@ namespace Brarovo.Framework.Common.XmlSerialization
             return (arguments[0], arguments[1]);
         }
 
+        internal static void IgnoreMember(Type type, MemberInfo member)
+        {
+            ignoredMembers.GetOrAdd(type, _ => new ConcurrentBag<MemberInfo>()).Add(member);
+            fieldsCache.TryRemove(type, out _);
+        }
+
         /// <summary>Sets every serialized field of <paramref name="to"/> to the value it has in <paramref name="from"/>.</summary>
         internal static void CopyFields(object from, object to)
         {
@@ -595,13 +604,19 @@ namespace Brarovo.Framework.Common.XmlSerialization
                             name = name.Substring(1, name.IndexOf('>') - 1);
                             member = (MemberInfo)declaring.GetProperty(name, flags) ?? field;
                         }
-                        if (member.IsDefined(typeof(TransientAttribute), false) || !names.Add(name))
+                        if (member.IsDefined(typeof(TransientAttribute), false) || IsIgnored(t, field) || !names.Add(name))
                             continue;
                         fields.Add(new DataField(field, name, member));
                     }
                 }
                 return fields.ToArray();
             });
+        }
+
+        private static bool IsIgnored(Type type, FieldInfo field)
+        {
+            return ignoredMembers.TryGetValue(type, out var members) &&
+                members.Any(m => m != null && m.DeclaringType == field.DeclaringType && m.Name == field.Name);
         }
 
         private sealed class DataField

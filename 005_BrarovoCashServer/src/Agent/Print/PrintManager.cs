@@ -1,7 +1,9 @@
 using System;
+using System.Collections.Concurrent;
 using System.Threading.Tasks;
 using System.Xml.Linq;
 using Brarovo.CashServer.Data.Entities.CashServerEntities;
+using Brarovo.CashServer.Services;
 using Brarovo.CashServer.Services.Data;
 using Brarovo.Data;
 
@@ -15,6 +17,19 @@ namespace Brarovo.CashServer.Agent.Print
     public static class PrintManager
     {
         private static readonly FilePrintQueue FileQueue = new FilePrintQueue();
+
+        private static readonly ConcurrentDictionary<Guid, PrintQueue> Queues = new ConcurrentDictionary<Guid, PrintQueue>();
+
+        /// <summary>
+        /// A device keeps its print queue while its entity stays as it is: a changed or deleted
+        /// device gets a new queue, on its new driver and settings, for its next document.
+        /// Disposing the result ends the watch.
+        /// </summary>
+        public static IDisposable SubscribeForObjectChangedEvents()
+        {
+            return ServiceFactory.Instance.ServerEntities.GetObserverableFor<IAgentDevice>()
+                .Subscribe(e => Queues.TryRemove(e.Entity.Id, out _));
+        }
 
         /// <summary>
         /// Waits for the device to print; the result is the device's answer.
@@ -60,7 +75,7 @@ namespace Brarovo.CashServer.Agent.Print
                 return FileQueue.PrintInvalidPrintTask(warning + Environment.NewLine, document);
             }
 
-            return new PrintQueue(device).AddDocument(document, waitForCompletion);
+            return Queues.GetOrAdd(device.Id, _ => new PrintQueue(device)).AddDocument(document, waitForCompletion);
         }
     }
 }

@@ -11,6 +11,21 @@ namespace Brarovo.Common.Services.DeliveryServices.Restrictions
     public static class CommonDeliveryRestrictionService
     {
         /// <summary>
+        /// Tells whether head office can be reached now; the checks that ask head office read it
+        /// at each call. Set by <see cref="InitializeCustom"/>.
+        /// </summary>
+        internal static Func<bool> IsServerAvailable { get; private set; }
+
+        /// <summary>
+        /// Gives the service the host's own test of head office's reachability (the cash server
+        /// reads its connection status each time).
+        /// </summary>
+        public static void InitializeCustom(Func<bool> isServerAvailable)
+        {
+            IsServerAvailable = isServerAvailable;
+        }
+
+        /// <summary>
         /// Whether a house of a street falls in a zone binding's range of houses. SPECIFIC_NUMBERS
         /// lists the houses as written (case and outer spaces aside); the other types take the
         /// number the house starts with ("12A" and "12/1" are house 12) from startingNumber up to
