@@ -17,6 +17,9 @@ namespace Brarovo.CashServer.Services.Data
 		IncorrectAddress,
 		VIRTUAL,
 		ACCOUNTING,
-		COURIER_DELIVERED
+		COURIER_DELIVERED,
+		// The states that API V7's and V8's delivery status converters name and no member above stands for.
+		CookingStarted,
+		CookingCompleted
 	}
 }

@@ -32,6 +32,18 @@ namespace Brarovo.CashServer.Services.Data.BraratroCard51
 		Discount = 1 << 19,
 		StoredValue = 1 << 20,
 		Weldelix = 1 << 21,
-		ExternalIntegration = 1 << 22
+		ExternalIntegration = 1 << 22,
+		// The scopes API V7's BraratroCard51SearchScope maps to (015 V7 PaymentTypeExtensions); bits a choice, above Name.
+		Customer = 1 << 13,
+		Organization = 1 << 14,
+		Branch = 1 << 15,
+		Chain = 1 << 16,
+		Network = 1 << 17,
+		// The scopes API V8's BraratroCard51SearchScope maps to (015 V8 PaymentTypeExtensions); bits a choice, above the V10 ones.
+		DiscountCard = 1 << 23,
+		BonusCard = 1 << 24,
+		PrepayCard = 1 << 25,
+		CorporateCard = 1 << 26,
+		Coupon = 1 << 27
 	};
 }

@@ -31,6 +31,8 @@ namespace Brarovo.CashServer.Services.Data.Kitchen
 		Cooking = 1 << 13,
 		Ready = 1 << 14,
 		Paused = 1 << 15,
-		NotAvailable = 1 << 16
+		NotAvailable = 1 << 16,
+		/// <summary>Every stage the filter editor lists (the editor's "all selected"); a combination of our choosing.</summary>
+		AllStates = ReadyForCooking | CookingStarted | Completed | ReadyForServing | ReadyToCourse | Served
 	}
 }
