@@ -1,3 +1,5 @@
+extern alias IxteMexApiV10;
+extern alias IxteMexApiV10Preview2;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -22,16 +24,16 @@ using Brarovo.CashServer.Services.Egais;
 using Brarovo.CashServer.Services.Customers.PhoneMasking;
 using Brarovo.CrossPlatformUtils.Concurrent;
 using Brarovo.CrossPlatformUtils.SendEmailAsync;
-using IxteMex.Api.Data;
-using IxteMex.Api.Data.Assortment;
-using IxteMex.Api.Data.Common;
+using IxteMexApiV10::IxteMex.Api.Data;
+using IxteMexApiV10::IxteMex.Api.Data.Assortment;
+using IxteMexApiV10::IxteMex.Api.Data.Common;
 using IxteMex.Api.Data.Delivery;
-using IxteMex.Api.Data.Egais;
-using IxteMex.Api.Editors;
+using IxteMexApiV10::IxteMex.Api.Data.Egais;
+using IxteMexApiV10::IxteMex.Api.Editors;
 using IxteMex.Api.Extensions;
 using IxteMex.Api.Ipc;
 using IxteMex.Api.V10Preview2.Editors;
-using IxteMex.Api.Exceptions;
+using IxteMexApiV10::IxteMex.Api.Exceptions;
 using Brarovo.Framework.Config;
 using Brarovo.Framework.Common;
 using Brarovo.Framework.Common.Barcodes;
@@ -50,6 +52,9 @@ using Brarovo.Framework.Common.XmlSerialization.DeserializationContexts;
 using Brarovo.CrossPlatformUtils.Exceptions;
 
 namespace IxteMex.Api.V10Preview2 {
+    using IxteMexApiV10::IxteMex.Api;
+	using IxteMexApiV10Preview2::IxteMex.Api.V10Preview2;
+
 	/// <summary>
 	/// Сервис предоставление доступа к операциям.
 	/// </summary>
@@ -253,7 +258,7 @@ namespace IxteMex.Api.V10Preview2 {
 		/// <param name="data">Информация об алкогольной продукции.</param>
 		/// <exception cref="PermissionDeniedException">На вызывающий модуль (плагин) нет разрешения.</exception>
 		/// <exception cref="ArgumentException">При невалидных параметрах.</exception>
-		private void AddEgaisMarkStatusIntoQueue(IReadOnlyList<(string exciseStamp, string fsRarId, IxteMex.Api.Data.Egais.ExciseStatus exciseStatus, DateTime dateTime)> data) {
+		private void AddEgaisMarkStatusIntoQueue(IReadOnlyList<(string exciseStamp, string fsRarId, IxteMexApiV10::IxteMex.Api.Data.Egais.ExciseStatus exciseStatus, DateTime dateTime)> data) {
 			if (plugin.ModuleId != 21059501) {
 				throw new PermissionDeniedException("Current call is forbidden and not available to use!");
 			}

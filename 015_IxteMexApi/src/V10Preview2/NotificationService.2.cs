@@ -1,15 +1,17 @@
+extern alias IxteMexApiV10;
+extern alias IxteMexApiV10Preview2;
 using System;
 using System.Linq;
 using System.Reactive.Concurrency;
 using System.Reactive.Linq;
-using IxteMex.Api.Data.Assortment;
-using IxteMex.Api.Data.Common;
-using IxteMex.Api.Data.Kitchen;
-using IxteMex.Api.Data.Orders;
-using IxteMex.Api.Data.Organization;
-using IxteMex.Api.Data.Organization.Sections;
-using IxteMex.Api.Data.Security;
-using IxteMex.Api.Exceptions;
+using IxteMexApiV10::IxteMex.Api.Data.Assortment;
+using IxteMexApiV10::IxteMex.Api.Data.Common;
+using IxteMexApiV10::IxteMex.Api.Data.Kitchen;
+using IxteMexApiV10::IxteMex.Api.Data.Orders;
+using IxteMexApiV10::IxteMex.Api.Data.Organization;
+using IxteMexApiV10::IxteMex.Api.Data.Organization.Sections;
+using IxteMexApiV10::IxteMex.Api.Data.Security;
+using IxteMexApiV10::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
 using IxteMex.Api.V10Preview2.Data;
 using IxteMex.Api.V10Preview2.Extensions;
@@ -19,6 +21,10 @@ using ServiceFactory = Brarovo.CashServer.Services.ServiceFactory;
 
 namespace IxteMex.Api.V10Preview2
 {
+    using IxteMexApiV10::IxteMex.Api;
+    using INotificationService = IxteMexApiV10Preview2::IxteMex.Api.V10Preview2.INotificationService;
+    using IxteMexApiV10Preview2::IxteMex.Api.V10Preview2;
+
 	internal sealed partial class NotificationService : MarshalByRefObject, INotificationService
     {
         /// <summary>
@@ -54,7 +60,7 @@ namespace IxteMex.Api.V10Preview2
                     ? eventPattern.Select(e =>
                     {
                         var kitchenOrder = new Data.Projector().CreateFrom(e.Entity) as Data.Kitchen.KitchenOrder;
-                        kitchenOrder.ExternalData = e.Entity.ExternalData.ToDictionary(k => k.Key, k => new Api.Data.Common.ExternalDataItem(k.Value.Data, k.Value.IsPublic));
+                        kitchenOrder.ExternalData = e.Entity.ExternalData.ToDictionary(k => k.Key, k => new IxteMexApiV10::IxteMex.Api.Data.Common.ExternalDataItem(k.Value.Data, k.Value.IsPublic));
                         return new EntityChangedEventArgs<IKitchenOrder>(
                             kitchenOrder,
                             e.EventType.ToApi());

@@ -1,5 +1,11 @@
+extern alias IxteMexApiV10;
+extern alias IxteMexApiV10Preview2;
 namespace IxteMex.Api.V10Preview2
 {
+    using IxteMexApiV10::IxteMex.Api;
+    using INotificationService = IxteMexApiV10Preview2::IxteMex.Api.V10Preview2.INotificationService;
+    using IxteMexApiV10Preview2::IxteMex.Api.V10Preview2;
+
   using System;
   using System.Linq;
   using System.Reactive.Concurrency;
@@ -8,8 +14,8 @@ namespace IxteMex.Api.V10Preview2
   using log4net;
 
   using Brarovo.CashServer.Services.Data.Deliveries;
-  using IxteMex.Api.Data.Common;
-  using IxteMex.Api.Exceptions;
+  using IxteMexApiV10::IxteMex.Api.Data.Common;
+  using IxteMexApiV10::IxteMex.Api.Exceptions;
   using IxteMex.Api.Extensions;
   using Brarovo.Framework.Common;
   using IxteMex.Api.V10Preview2.Data;
@@ -17,8 +23,8 @@ namespace IxteMex.Api.V10Preview2
 
   using ServiceFactory = Brarovo.CashServer.Services.ServiceFactory;
   using CashData = Brarovo.CashServer.Services.Data;
-  using Assortment = IxteMex.Api.Data.Assortment;
-  using Orders = IxteMex.Api.Data.Orders;
+  using Assortment = IxteMexApiV10::IxteMex.Api.Data.Assortment;
+  using Orders = IxteMexApiV10::IxteMex.Api.Data.Orders;
 
   internal sealed partial class NotificationService : MarshalByRefObject, INotificationService
   {

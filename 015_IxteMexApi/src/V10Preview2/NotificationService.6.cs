@@ -1,3 +1,5 @@
+extern alias IxteMexApiV10;
+extern alias IxteMexApiV10Preview2;
 using System;
 using System.Collections.Generic;
 using System.Reactive;
@@ -7,27 +9,31 @@ using System.Reactive.Linq;
 using log4net;
 
 using Brarovo.CashServer.Services.Data;
-using IxteMex.Api.Data.Assortment;
-using IxteMex.Api.Data.Brd;
-using IxteMex.Api.Data.Common;
-using IxteMex.Api.Data.Orders;
-using IxteMex.Api.Data.Security;
-using IxteMex.Api.Exceptions;
+using IxteMexApiV10::IxteMex.Api.Data.Assortment;
+using IxteMexApiV10::IxteMex.Api.Data.Brd;
+using IxteMexApiV10::IxteMex.Api.Data.Common;
+using IxteMexApiV10::IxteMex.Api.Data.Orders;
+using IxteMexApiV10::IxteMex.Api.Data.Security;
+using IxteMexApiV10::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
-using IxteMex.Api.RemotingHelpers;
-using IxteMex.Api.UI;
+using IxteMexApiV10::IxteMex.Api.RemotingHelpers;
+using IxteMexApiV10::IxteMex.Api.UI;
 using IxteMex.Api.V10Preview2.Data;
 using IxteMex.Api.V10Preview2.Extensions;
-using IxteMex.Api.Data.Organization;
-using IxteMex.Api.Data.Organization.Sections;
-using IFrontDeliverySettings = IxteMex.Api.Data.Orders.IFrontDeliverySettings;
-using Ride = IxteMex.Api.Data.Brd.Ride;
-using IUser = IxteMex.Api.Data.Security.IUser;
-using IRestaurantSection = IxteMex.Api.Data.Organization.Sections.IRestaurantSection;
-using IProduct = IxteMex.Api.Data.Assortment.IProduct;
+using IxteMexApiV10::IxteMex.Api.Data.Organization;
+using IxteMexApiV10::IxteMex.Api.Data.Organization.Sections;
+using IFrontDeliverySettings = IxteMexApiV10::IxteMex.Api.Data.Orders.IFrontDeliverySettings;
+using Ride = IxteMexApiV10::IxteMex.Api.Data.Brd.Ride;
+using IUser = IxteMexApiV10::IxteMex.Api.Data.Security.IUser;
+using IRestaurantSection = IxteMexApiV10::IxteMex.Api.Data.Organization.Sections.IRestaurantSection;
+using IProduct = IxteMexApiV10::IxteMex.Api.Data.Assortment.IProduct;
 
 namespace IxteMex.Api.V10Preview2
 {
+    using IxteMexApiV10::IxteMex.Api;
+    using INotificationService = IxteMexApiV10Preview2::IxteMex.Api.V10Preview2.INotificationService;
+    using IxteMexApiV10Preview2::IxteMex.Api.V10Preview2;
+
     internal sealed partial class NotificationService : MarshalByRefObject, INotificationService
     {
         /// <summary>

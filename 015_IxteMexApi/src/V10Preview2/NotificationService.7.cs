@@ -1,10 +1,16 @@
+extern alias IxteMexApiV10;
+extern alias IxteMexApiV10Preview2;
 using System;
 using System.Collections.Generic;
-using IxteMex.Api.RemotingHelpers;
-using UI = IxteMex.Api.UI;
+using IxteMexApiV10::IxteMex.Api.RemotingHelpers;
+using UI = IxteMexApiV10::IxteMex.Api.UI;
 
 namespace IxteMex.Api.V10Preview2
 {
+    using IxteMexApiV10::IxteMex.Api;
+    using INotificationService = IxteMexApiV10Preview2::IxteMex.Api.V10Preview2.INotificationService;
+    using IxteMexApiV10Preview2::IxteMex.Api.V10Preview2;
+
     internal sealed partial class NotificationService : MarshalByRefObject, INotificationService
     {
         /// <summary>
@@ -13,14 +19,14 @@ namespace IxteMex.Api.V10Preview2
         /// so two threads reading at once can each build a wrapper and one is dropped; both forward
         /// to the same Subscribe method.
         /// </summary>
-        INotification<ValueTuple<IxteMex.Api.Data.Orders.IOrder, IxteMex.Api.Data.Organization.IPointOfSale, IOperationService, UI::IViewManager, IxteMex.Api.OperationContexts.INavigatingToPaymentScreenOperationContext>> INotificationService.NavigatingToPaymentScreen
+        INotification<ValueTuple<IxteMexApiV10::IxteMex.Api.Data.Orders.IOrder, IxteMexApiV10::IxteMex.Api.Data.Organization.IPointOfSale, IOperationService, UI::IViewManager, IxteMexApiV10::IxteMex.Api.OperationContexts.INavigatingToPaymentScreenOperationContext>> INotificationService.NavigatingToPaymentScreen
         {
             get
             {
                 // The RemotableFunc wraps a bound method of this MarshalByRefObject, so a
                 // subscription made from a plugin's process calls back into this host instance,
                 // which then registers with the provider.
-                return this.navigatingToPaymentScreen ?? (this.navigatingToPaymentScreen = new Extensions.SerializableNotification<ValueTuple<IxteMex.Api.Data.Orders.IOrder, IxteMex.Api.Data.Organization.IPointOfSale, IOperationService, UI::IViewManager, IxteMex.Api.OperationContexts.INavigatingToPaymentScreenOperationContext>>(new RemotableFunc<IRemotableAction<ValueTuple<IxteMex.Api.Data.Orders.IOrder, IxteMex.Api.Data.Organization.IPointOfSale, IOperationService, UI::IViewManager, IxteMex.Api.OperationContexts.INavigatingToPaymentScreenOperationContext>>, IDisposable>(SubscribeOnNavigatingToPaymentScreen)));
+                return this.navigatingToPaymentScreen ?? (this.navigatingToPaymentScreen = new Extensions.SerializableNotification<ValueTuple<IxteMexApiV10::IxteMex.Api.Data.Orders.IOrder, IxteMexApiV10::IxteMex.Api.Data.Organization.IPointOfSale, IOperationService, UI::IViewManager, IxteMexApiV10::IxteMex.Api.OperationContexts.INavigatingToPaymentScreenOperationContext>>(new RemotableFunc<IRemotableAction<ValueTuple<IxteMexApiV10::IxteMex.Api.Data.Orders.IOrder, IxteMexApiV10::IxteMex.Api.Data.Organization.IPointOfSale, IOperationService, UI::IViewManager, IxteMexApiV10::IxteMex.Api.OperationContexts.INavigatingToPaymentScreenOperationContext>>, IDisposable>(SubscribeOnNavigatingToPaymentScreen)));
             }
         }
 
@@ -30,59 +36,59 @@ namespace IxteMex.Api.V10Preview2
         /// IDisposable returned by the provider is handed straight back, and disposing it is how
         /// the plugin unsubscribes.
         /// </summary>
-        public IDisposable SubscribeOnNavigatingToPaymentScreen(IRemotableAction<ValueTuple<IxteMex.Api.Data.Orders.IOrder, IxteMex.Api.Data.Organization.IPointOfSale, IOperationService, UI::IViewManager, IxteMex.Api.OperationContexts.INavigatingToPaymentScreenOperationContext>> handler)
+        public IDisposable SubscribeOnNavigatingToPaymentScreen(IRemotableAction<ValueTuple<IxteMexApiV10::IxteMex.Api.Data.Orders.IOrder, IxteMexApiV10::IxteMex.Api.Data.Organization.IPointOfSale, IOperationService, UI::IViewManager, IxteMexApiV10::IxteMex.Api.OperationContexts.INavigatingToPaymentScreenOperationContext>> handler)
         {
             return this.provider.SubscribeOnNavigatingToPaymentScreen(handler, this.plugin);
         }
 
-        INotification<ValueTuple<IxteMex.Api.OperationContexts.IPaymentScreenUpdatedContext, UI::IViewManager>> INotificationService.PaymentScreenUpdated
+        INotification<ValueTuple<IxteMexApiV10::IxteMex.Api.OperationContexts.IPaymentScreenUpdatedContext, UI::IViewManager>> INotificationService.PaymentScreenUpdated
         {
             get
             {
-                return this.paymentScreenUpdated ?? (this.paymentScreenUpdated = new Extensions.SerializableNotification<ValueTuple<IxteMex.Api.OperationContexts.IPaymentScreenUpdatedContext, UI::IViewManager>>(new RemotableFunc<IRemotableAction<ValueTuple<IxteMex.Api.OperationContexts.IPaymentScreenUpdatedContext, UI::IViewManager>>, IDisposable>(SubscribeOnPaymentScreenUpdated)));
+                return this.paymentScreenUpdated ?? (this.paymentScreenUpdated = new Extensions.SerializableNotification<ValueTuple<IxteMexApiV10::IxteMex.Api.OperationContexts.IPaymentScreenUpdatedContext, UI::IViewManager>>(new RemotableFunc<IRemotableAction<ValueTuple<IxteMexApiV10::IxteMex.Api.OperationContexts.IPaymentScreenUpdatedContext, UI::IViewManager>>, IDisposable>(SubscribeOnPaymentScreenUpdated)));
             }
         }
 
-        public IDisposable SubscribeOnPaymentScreenUpdated(IRemotableAction<ValueTuple<IxteMex.Api.OperationContexts.IPaymentScreenUpdatedContext, UI::IViewManager>> handler)
+        public IDisposable SubscribeOnPaymentScreenUpdated(IRemotableAction<ValueTuple<IxteMexApiV10::IxteMex.Api.OperationContexts.IPaymentScreenUpdatedContext, UI::IViewManager>> handler)
         {
             return this.provider.SubscribeOnPaymentScreenUpdated(handler, this.plugin);
         }
 
-        INotification<ValueTuple<IxteMex.Api.Data.Orders.IOrder, IReadOnlyCollection<IxteMex.Api.Data.Orders.IOrderCookingItem>, IOperationService, UI::IViewManager>> INotificationService.BeforeServiceCheque
+        INotification<ValueTuple<IxteMexApiV10::IxteMex.Api.Data.Orders.IOrder, IReadOnlyCollection<IxteMexApiV10::IxteMex.Api.Data.Orders.IOrderCookingItem>, IOperationService, UI::IViewManager>> INotificationService.BeforeServiceCheque
         {
             get
             {
-                return this.beforeServiceCheque ?? (this.beforeServiceCheque = new Extensions.SerializableNotification<ValueTuple<IxteMex.Api.Data.Orders.IOrder, IReadOnlyCollection<IxteMex.Api.Data.Orders.IOrderCookingItem>, IOperationService, UI::IViewManager>>(new RemotableFunc<IRemotableAction<ValueTuple<IxteMex.Api.Data.Orders.IOrder, IReadOnlyCollection<IxteMex.Api.Data.Orders.IOrderCookingItem>, IOperationService, UI::IViewManager>>, IDisposable>(SubscribeOnBeforeServiceCheque)));
+                return this.beforeServiceCheque ?? (this.beforeServiceCheque = new Extensions.SerializableNotification<ValueTuple<IxteMexApiV10::IxteMex.Api.Data.Orders.IOrder, IReadOnlyCollection<IxteMexApiV10::IxteMex.Api.Data.Orders.IOrderCookingItem>, IOperationService, UI::IViewManager>>(new RemotableFunc<IRemotableAction<ValueTuple<IxteMexApiV10::IxteMex.Api.Data.Orders.IOrder, IReadOnlyCollection<IxteMexApiV10::IxteMex.Api.Data.Orders.IOrderCookingItem>, IOperationService, UI::IViewManager>>, IDisposable>(SubscribeOnBeforeServiceCheque)));
             }
         }
 
-        public IDisposable SubscribeOnBeforeServiceCheque(IRemotableAction<ValueTuple<IxteMex.Api.Data.Orders.IOrder, IReadOnlyCollection<IxteMex.Api.Data.Orders.IOrderCookingItem>, IOperationService, UI::IViewManager>> handler)
+        public IDisposable SubscribeOnBeforeServiceCheque(IRemotableAction<ValueTuple<IxteMexApiV10::IxteMex.Api.Data.Orders.IOrder, IReadOnlyCollection<IxteMexApiV10::IxteMex.Api.Data.Orders.IOrderCookingItem>, IOperationService, UI::IViewManager>> handler)
         {
             return this.provider.SubscribeOnBeforeServiceCheque(handler, this.plugin);
         }
 
-        INotification<ValueTuple<IxteMex.Api.Data.Orders.IOrder, IOperationService, UI::IViewManager>> INotificationService.ServiceChequePrinted
+        INotification<ValueTuple<IxteMexApiV10::IxteMex.Api.Data.Orders.IOrder, IOperationService, UI::IViewManager>> INotificationService.ServiceChequePrinted
         {
             get
             {
-                return this.serviceChequePrinted ?? (this.serviceChequePrinted = new Extensions.SerializableNotification<ValueTuple<IxteMex.Api.Data.Orders.IOrder, IOperationService, UI::IViewManager>>(new RemotableFunc<IRemotableAction<ValueTuple<IxteMex.Api.Data.Orders.IOrder, IOperationService, UI::IViewManager>>, IDisposable>(SubscribeOnServiceChequePrinted)));
+                return this.serviceChequePrinted ?? (this.serviceChequePrinted = new Extensions.SerializableNotification<ValueTuple<IxteMexApiV10::IxteMex.Api.Data.Orders.IOrder, IOperationService, UI::IViewManager>>(new RemotableFunc<IRemotableAction<ValueTuple<IxteMexApiV10::IxteMex.Api.Data.Orders.IOrder, IOperationService, UI::IViewManager>>, IDisposable>(SubscribeOnServiceChequePrinted)));
             }
         }
 
-        public IDisposable SubscribeOnServiceChequePrinted(IRemotableAction<ValueTuple<IxteMex.Api.Data.Orders.IOrder, IOperationService, UI::IViewManager>> handler)
+        public IDisposable SubscribeOnServiceChequePrinted(IRemotableAction<ValueTuple<IxteMexApiV10::IxteMex.Api.Data.Orders.IOrder, IOperationService, UI::IViewManager>> handler)
         {
             return this.provider.SubscribeOnServiceChequePrinted(handler, this.plugin);
         }
 
-        INotification<ValueTuple<IxteMex.Api.Data.Orders.IOrder, IxteMex.Api.Data.Security.IUser, IOperationService, UI::IViewManager >> INotificationService.BeforeOrderBill
+        INotification<ValueTuple<IxteMexApiV10::IxteMex.Api.Data.Orders.IOrder, IxteMexApiV10::IxteMex.Api.Data.Security.IUser, IOperationService, UI::IViewManager >> INotificationService.BeforeOrderBill
         {
             get
             {
-                return this.beforeOrderBill ?? (this.beforeOrderBill = new Extensions.SerializableNotification<ValueTuple<IxteMex.Api.Data.Orders.IOrder, IxteMex.Api.Data.Security.IUser, IOperationService, UI::IViewManager>>(new RemotableFunc<IRemotableAction<ValueTuple<IxteMex.Api.Data.Orders.IOrder, IxteMex.Api.Data.Security.IUser, IOperationService, UI::IViewManager>>, IDisposable>(SubscribeOnBeforeOrderBill)));
+                return this.beforeOrderBill ?? (this.beforeOrderBill = new Extensions.SerializableNotification<ValueTuple<IxteMexApiV10::IxteMex.Api.Data.Orders.IOrder, IxteMexApiV10::IxteMex.Api.Data.Security.IUser, IOperationService, UI::IViewManager>>(new RemotableFunc<IRemotableAction<ValueTuple<IxteMexApiV10::IxteMex.Api.Data.Orders.IOrder, IxteMexApiV10::IxteMex.Api.Data.Security.IUser, IOperationService, UI::IViewManager>>, IDisposable>(SubscribeOnBeforeOrderBill)));
             }
         }
 
-        public IDisposable SubscribeOnBeforeOrderBill(IRemotableAction<ValueTuple<IxteMex.Api.Data.Orders.IOrder, IxteMex.Api.Data.Security.IUser, IOperationService, UI::IViewManager>> handler)
+        public IDisposable SubscribeOnBeforeOrderBill(IRemotableAction<ValueTuple<IxteMexApiV10::IxteMex.Api.Data.Orders.IOrder, IxteMexApiV10::IxteMex.Api.Data.Security.IUser, IOperationService, UI::IViewManager>> handler)
         {
             return this.provider.SubscribeOnBeforeOrderBill(handler, this.plugin);
         }
@@ -92,15 +98,15 @@ namespace IxteMex.Api.V10Preview2
         /// place of the IOrder object, so the two keep separate wrappers and separate provider
         /// subscriptions.
         /// </summary>
-        INotification<ValueTuple<Guid, IxteMex.Api.Data.Security.IUser, IOperationService, UI::IViewManager>> INotificationService.BeforeOrderBillWithOrderId
+        INotification<ValueTuple<Guid, IxteMexApiV10::IxteMex.Api.Data.Security.IUser, IOperationService, UI::IViewManager>> INotificationService.BeforeOrderBillWithOrderId
         {
             get
             {
-                return this.beforeOrderBillWithOrderId ?? (this.beforeOrderBillWithOrderId = new Extensions.SerializableNotification<ValueTuple<Guid, IxteMex.Api.Data.Security.IUser, IOperationService, UI::IViewManager>>(new RemotableFunc<IRemotableAction<ValueTuple<Guid, IxteMex.Api.Data.Security.IUser, IOperationService, UI::IViewManager>>, IDisposable>(SubscribeOnBeforeOrderBillWithOrderId)));
+                return this.beforeOrderBillWithOrderId ?? (this.beforeOrderBillWithOrderId = new Extensions.SerializableNotification<ValueTuple<Guid, IxteMexApiV10::IxteMex.Api.Data.Security.IUser, IOperationService, UI::IViewManager>>(new RemotableFunc<IRemotableAction<ValueTuple<Guid, IxteMexApiV10::IxteMex.Api.Data.Security.IUser, IOperationService, UI::IViewManager>>, IDisposable>(SubscribeOnBeforeOrderBillWithOrderId)));
             }
         }
 
-        public IDisposable SubscribeOnBeforeOrderBillWithOrderId(IRemotableAction<ValueTuple<Guid, IxteMex.Api.Data.Security.IUser, IOperationService, UI::IViewManager>> handler)
+        public IDisposable SubscribeOnBeforeOrderBillWithOrderId(IRemotableAction<ValueTuple<Guid, IxteMexApiV10::IxteMex.Api.Data.Security.IUser, IOperationService, UI::IViewManager>> handler)
         {
             return this.provider.SubscribeOnBeforeOrderBillWithOrderId(handler, this.plugin);
         }
@@ -110,11 +116,11 @@ namespace IxteMex.Api.V10Preview2
         /// returns a value. Here the handler maps a Guid to ChequeExtensions rather than only
         /// observing the event.
         /// </summary>
-        INotification<Guid, IxteMex.Api.Data.Cheques.ChequeExtensions> INotificationService.BillChequePrinting
+        INotification<Guid, IxteMexApiV10::IxteMex.Api.Data.Cheques.ChequeExtensions> INotificationService.BillChequePrinting
         {
             get
             {
-                return this.billChequePrinting ?? (this.billChequePrinting = new Extensions.SerializableNotification<Guid, IxteMex.Api.Data.Cheques.ChequeExtensions>(new RemotableFunc<IRemotableFunc<Guid, IxteMex.Api.Data.Cheques.ChequeExtensions>, IDisposable>(SubscribeOnBillChequePrinting)));
+                return this.billChequePrinting ?? (this.billChequePrinting = new Extensions.SerializableNotification<Guid, IxteMexApiV10::IxteMex.Api.Data.Cheques.ChequeExtensions>(new RemotableFunc<IRemotableFunc<Guid, IxteMexApiV10::IxteMex.Api.Data.Cheques.ChequeExtensions>, IDisposable>(SubscribeOnBillChequePrinting)));
             }
         }
 
@@ -122,7 +128,7 @@ namespace IxteMex.Api.V10Preview2
         /// The handler is an IRemotableFunc, so the provider gets a result from each subscriber and
         /// does not just notify it.
         /// </summary>
-        public IDisposable SubscribeOnBillChequePrinting(IRemotableFunc<Guid, IxteMex.Api.Data.Cheques.ChequeExtensions> handler)
+        public IDisposable SubscribeOnBillChequePrinting(IRemotableFunc<Guid, IxteMexApiV10::IxteMex.Api.Data.Cheques.ChequeExtensions> handler)
         {
             return this.provider.SubscribeOnBillChequePrinting(handler, this.plugin);
         }
@@ -131,15 +137,15 @@ namespace IxteMex.Api.V10Preview2
         /// This follows the BillChequePrinting pattern, but the handler returns
         /// ShortenedChequeExtensions instead of ChequeExtensions.
         /// </summary>
-        INotification<Guid, IxteMex.Api.Data.Cheques.ShortenedChequeExtensions> INotificationService.CashChequePrinting
+        INotification<Guid, IxteMexApiV10::IxteMex.Api.Data.Cheques.ShortenedChequeExtensions> INotificationService.CashChequePrinting
         {
             get
             {
-                return this.cashChequePrinting ?? (this.cashChequePrinting = new Extensions.SerializableNotification<Guid, IxteMex.Api.Data.Cheques.ShortenedChequeExtensions>(new RemotableFunc<IRemotableFunc<Guid, IxteMex.Api.Data.Cheques.ShortenedChequeExtensions>, IDisposable>(SubscribeOnCashChequePrinting)));
+                return this.cashChequePrinting ?? (this.cashChequePrinting = new Extensions.SerializableNotification<Guid, IxteMexApiV10::IxteMex.Api.Data.Cheques.ShortenedChequeExtensions>(new RemotableFunc<IRemotableFunc<Guid, IxteMexApiV10::IxteMex.Api.Data.Cheques.ShortenedChequeExtensions>, IDisposable>(SubscribeOnCashChequePrinting)));
             }
         }
 
-        public IDisposable SubscribeOnCashChequePrinting(IRemotableFunc<Guid, IxteMex.Api.Data.Cheques.ShortenedChequeExtensions> handler)
+        public IDisposable SubscribeOnCashChequePrinting(IRemotableFunc<Guid, IxteMexApiV10::IxteMex.Api.Data.Cheques.ShortenedChequeExtensions> handler)
         {
             return this.provider.SubscribeOnCashChequePrinting(handler, this.plugin);
         }
@@ -148,41 +154,41 @@ namespace IxteMex.Api.V10Preview2
         /// The handler gets the IDocument itself, not a Guid, and returns ChequeExtensions, so it
         /// follows the same returning pattern as BillChequePrinting.
         /// </summary>
-        INotification<IxteMex.Api.Data.Documents.IDocument, IxteMex.Api.Data.Cheques.ChequeExtensions> INotificationService.DocumentInvoicePrinting
+        INotification<IxteMexApiV10::IxteMex.Api.Data.Documents.IDocument, IxteMexApiV10::IxteMex.Api.Data.Cheques.ChequeExtensions> INotificationService.DocumentInvoicePrinting
         {
             get
             {
-                return this.documentInvoicePrinting ?? (this.documentInvoicePrinting = new Extensions.SerializableNotification<IxteMex.Api.Data.Documents.IDocument, IxteMex.Api.Data.Cheques.ChequeExtensions>(new RemotableFunc<IRemotableFunc<IxteMex.Api.Data.Documents.IDocument, IxteMex.Api.Data.Cheques.ChequeExtensions>, IDisposable>(SubscribeOnDocumentInvoicePrinting)));
+                return this.documentInvoicePrinting ?? (this.documentInvoicePrinting = new Extensions.SerializableNotification<IxteMexApiV10::IxteMex.Api.Data.Documents.IDocument, IxteMexApiV10::IxteMex.Api.Data.Cheques.ChequeExtensions>(new RemotableFunc<IRemotableFunc<IxteMexApiV10::IxteMex.Api.Data.Documents.IDocument, IxteMexApiV10::IxteMex.Api.Data.Cheques.ChequeExtensions>, IDisposable>(SubscribeOnDocumentInvoicePrinting)));
             }
         }
 
-        public IDisposable SubscribeOnDocumentInvoicePrinting(IRemotableFunc<IxteMex.Api.Data.Documents.IDocument, IxteMex.Api.Data.Cheques.ChequeExtensions> handler)
+        public IDisposable SubscribeOnDocumentInvoicePrinting(IRemotableFunc<IxteMexApiV10::IxteMex.Api.Data.Documents.IDocument, IxteMexApiV10::IxteMex.Api.Data.Cheques.ChequeExtensions> handler)
         {
             return this.provider.SubscribeOnDocumentInvoicePrinting(handler, this.plugin);
         }
 
-        INotification<ValueTuple<IxteMex.Api.Data.Orders.IOrder, Guid, IxteMex.Api.Data.Security.IUser>> INotificationService.OrderStorned
+        INotification<ValueTuple<IxteMexApiV10::IxteMex.Api.Data.Orders.IOrder, Guid, IxteMexApiV10::IxteMex.Api.Data.Security.IUser>> INotificationService.OrderStorned
         {
             get
             {
-                return this.orderStorned ?? (this.orderStorned = new Extensions.SerializableNotification<ValueTuple<IxteMex.Api.Data.Orders.IOrder, Guid, IxteMex.Api.Data.Security.IUser>>(new RemotableFunc<IRemotableAction<ValueTuple<IxteMex.Api.Data.Orders.IOrder, Guid, IxteMex.Api.Data.Security.IUser>>, IDisposable>(SubscribeOnOrderStorned)));
+                return this.orderStorned ?? (this.orderStorned = new Extensions.SerializableNotification<ValueTuple<IxteMexApiV10::IxteMex.Api.Data.Orders.IOrder, Guid, IxteMexApiV10::IxteMex.Api.Data.Security.IUser>>(new RemotableFunc<IRemotableAction<ValueTuple<IxteMexApiV10::IxteMex.Api.Data.Orders.IOrder, Guid, IxteMexApiV10::IxteMex.Api.Data.Security.IUser>>, IDisposable>(SubscribeOnOrderStorned)));
             }
         }
 
-        public IDisposable SubscribeOnOrderStorned(IRemotableAction<ValueTuple<IxteMex.Api.Data.Orders.IOrder, Guid, IxteMex.Api.Data.Security.IUser>> handler)
+        public IDisposable SubscribeOnOrderStorned(IRemotableAction<ValueTuple<IxteMexApiV10::IxteMex.Api.Data.Orders.IOrder, Guid, IxteMexApiV10::IxteMex.Api.Data.Security.IUser>> handler)
         {
             return this.provider.SubscribeOnOrderStorned(handler, this.plugin);
         }
 
-        INotification<ValueTuple<IxteMex.Api.Data.Brd.IReserve, Guid>> INotificationService.ReserveRestored
+        INotification<ValueTuple<IxteMexApiV10::IxteMex.Api.Data.Brd.IReserve, Guid>> INotificationService.ReserveRestored
         {
             get
             {
-                return this.reserveRestored ?? (this.reserveRestored = new Extensions.SerializableNotification<ValueTuple<IxteMex.Api.Data.Brd.IReserve, Guid>>(new RemotableFunc<IRemotableAction<ValueTuple<IxteMex.Api.Data.Brd.IReserve, Guid>>, IDisposable>(SubscribeOnReserveRestored)));
+                return this.reserveRestored ?? (this.reserveRestored = new Extensions.SerializableNotification<ValueTuple<IxteMexApiV10::IxteMex.Api.Data.Brd.IReserve, Guid>>(new RemotableFunc<IRemotableAction<ValueTuple<IxteMexApiV10::IxteMex.Api.Data.Brd.IReserve, Guid>>, IDisposable>(SubscribeOnReserveRestored)));
             }
         }
 
-        public IDisposable SubscribeOnReserveRestored(IRemotableAction<ValueTuple<IxteMex.Api.Data.Brd.IReserve, Guid>> handler)
+        public IDisposable SubscribeOnReserveRestored(IRemotableAction<ValueTuple<IxteMexApiV10::IxteMex.Api.Data.Brd.IReserve, Guid>> handler)
         {
             return this.provider.SubscribeOnReserveRestored(handler, this.plugin);
         }
@@ -191,15 +197,15 @@ namespace IxteMex.Api.V10Preview2
         /// The Guid array in the tuple is passed through unchanged. This class does not check it
         /// for null or empty contents.
         /// </summary>
-        INotification<ValueTuple<IxteMex.Api.Data.Orders.IOrder, Guid[], IxteMex.Api.Data.Security.IUser>> INotificationService.OrderSplittedByCashRegisters
+        INotification<ValueTuple<IxteMexApiV10::IxteMex.Api.Data.Orders.IOrder, Guid[], IxteMexApiV10::IxteMex.Api.Data.Security.IUser>> INotificationService.OrderSplittedByCashRegisters
         {
             get
             {
-                return this.orderSplittedByCashRegisters ?? (this.orderSplittedByCashRegisters = new Extensions.SerializableNotification<ValueTuple<IxteMex.Api.Data.Orders.IOrder, Guid[], IxteMex.Api.Data.Security.IUser>>(new RemotableFunc<IRemotableAction<ValueTuple<IxteMex.Api.Data.Orders.IOrder, Guid[], IxteMex.Api.Data.Security.IUser>>, IDisposable>(SubscribeOnOrderSplittedByCashRegisters)));
+                return this.orderSplittedByCashRegisters ?? (this.orderSplittedByCashRegisters = new Extensions.SerializableNotification<ValueTuple<IxteMexApiV10::IxteMex.Api.Data.Orders.IOrder, Guid[], IxteMexApiV10::IxteMex.Api.Data.Security.IUser>>(new RemotableFunc<IRemotableAction<ValueTuple<IxteMexApiV10::IxteMex.Api.Data.Orders.IOrder, Guid[], IxteMexApiV10::IxteMex.Api.Data.Security.IUser>>, IDisposable>(SubscribeOnOrderSplittedByCashRegisters)));
             }
         }
 
-        public IDisposable SubscribeOnOrderSplittedByCashRegisters(IRemotableAction<ValueTuple<IxteMex.Api.Data.Orders.IOrder, Guid[], IxteMex.Api.Data.Security.IUser>> handler)
+        public IDisposable SubscribeOnOrderSplittedByCashRegisters(IRemotableAction<ValueTuple<IxteMexApiV10::IxteMex.Api.Data.Orders.IOrder, Guid[], IxteMexApiV10::IxteMex.Api.Data.Security.IUser>> handler)
         {
             return this.provider.SubscribeOnOrderSplittedByCashRegisters(handler, this.plugin);
         }
@@ -208,17 +214,17 @@ namespace IxteMex.Api.V10Preview2
         /// Root items, compound item components and modifier items arrive as three separate
         /// read-only collections in one tuple, so a subscriber sees all three for a single add.
         /// </summary>
-        INotification<ValueTuple<IxteMex.Api.Data.Orders.IOrder, IReadOnlyCollection<IxteMex.Api.Data.Orders.IOrderRootItem>, IReadOnlyCollection<IxteMex.Api.Data.Orders.IOrderCompoundItemComponent>, IReadOnlyCollection<IxteMex.Api.Data.Orders.IOrderModifierItem>, IxteMex.Api.Data.Security.IUser, UI::IViewManager>> INotificationService.BeforeAddOrderItems
+        INotification<ValueTuple<IxteMexApiV10::IxteMex.Api.Data.Orders.IOrder, IReadOnlyCollection<IxteMexApiV10::IxteMex.Api.Data.Orders.IOrderRootItem>, IReadOnlyCollection<IxteMexApiV10::IxteMex.Api.Data.Orders.IOrderCompoundItemComponent>, IReadOnlyCollection<IxteMexApiV10::IxteMex.Api.Data.Orders.IOrderModifierItem>, IxteMexApiV10::IxteMex.Api.Data.Security.IUser, UI::IViewManager>> INotificationService.BeforeAddOrderItems
         {
             get
             {
                 // The tuple has six elements, which still fits ValueTuple's limit of seven before
                 // nesting. Adding an eighth would make the element type nest a TRest tuple.
-                return this.beforeAddOrderItems ?? (this.beforeAddOrderItems = new Extensions.SerializableNotification<ValueTuple<IxteMex.Api.Data.Orders.IOrder, IReadOnlyCollection<IxteMex.Api.Data.Orders.IOrderRootItem>, IReadOnlyCollection<IxteMex.Api.Data.Orders.IOrderCompoundItemComponent>, IReadOnlyCollection<IxteMex.Api.Data.Orders.IOrderModifierItem>, IxteMex.Api.Data.Security.IUser, UI::IViewManager>>(new RemotableFunc<IRemotableAction<ValueTuple<IxteMex.Api.Data.Orders.IOrder, IReadOnlyCollection<IxteMex.Api.Data.Orders.IOrderRootItem>, IReadOnlyCollection<IxteMex.Api.Data.Orders.IOrderCompoundItemComponent>, IReadOnlyCollection<IxteMex.Api.Data.Orders.IOrderModifierItem>, IxteMex.Api.Data.Security.IUser, UI::IViewManager>>, IDisposable>(SubscribeOnBeforeAddOrderItems)));
+                return this.beforeAddOrderItems ?? (this.beforeAddOrderItems = new Extensions.SerializableNotification<ValueTuple<IxteMexApiV10::IxteMex.Api.Data.Orders.IOrder, IReadOnlyCollection<IxteMexApiV10::IxteMex.Api.Data.Orders.IOrderRootItem>, IReadOnlyCollection<IxteMexApiV10::IxteMex.Api.Data.Orders.IOrderCompoundItemComponent>, IReadOnlyCollection<IxteMexApiV10::IxteMex.Api.Data.Orders.IOrderModifierItem>, IxteMexApiV10::IxteMex.Api.Data.Security.IUser, UI::IViewManager>>(new RemotableFunc<IRemotableAction<ValueTuple<IxteMexApiV10::IxteMex.Api.Data.Orders.IOrder, IReadOnlyCollection<IxteMexApiV10::IxteMex.Api.Data.Orders.IOrderRootItem>, IReadOnlyCollection<IxteMexApiV10::IxteMex.Api.Data.Orders.IOrderCompoundItemComponent>, IReadOnlyCollection<IxteMexApiV10::IxteMex.Api.Data.Orders.IOrderModifierItem>, IxteMexApiV10::IxteMex.Api.Data.Security.IUser, UI::IViewManager>>, IDisposable>(SubscribeOnBeforeAddOrderItems)));
             }
         }
 
-        public IDisposable SubscribeOnBeforeAddOrderItems(IRemotableAction<ValueTuple<IxteMex.Api.Data.Orders.IOrder, IReadOnlyCollection<IxteMex.Api.Data.Orders.IOrderRootItem>, IReadOnlyCollection<IxteMex.Api.Data.Orders.IOrderCompoundItemComponent>, IReadOnlyCollection<IxteMex.Api.Data.Orders.IOrderModifierItem>, IxteMex.Api.Data.Security.IUser, UI::IViewManager>> handler)
+        public IDisposable SubscribeOnBeforeAddOrderItems(IRemotableAction<ValueTuple<IxteMexApiV10::IxteMex.Api.Data.Orders.IOrder, IReadOnlyCollection<IxteMexApiV10::IxteMex.Api.Data.Orders.IOrderRootItem>, IReadOnlyCollection<IxteMexApiV10::IxteMex.Api.Data.Orders.IOrderCompoundItemComponent>, IReadOnlyCollection<IxteMexApiV10::IxteMex.Api.Data.Orders.IOrderModifierItem>, IxteMexApiV10::IxteMex.Api.Data.Security.IUser, UI::IViewManager>> handler)
         {
             return this.provider.SubscribeOnBeforeAddOrderItems(handler, this.plugin);
         }

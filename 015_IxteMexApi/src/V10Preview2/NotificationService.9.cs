@@ -1,3 +1,5 @@
+extern alias IxteMexApiV10;
+extern alias IxteMexApiV10Preview2;
 using System;
 using Brarovo.Data;
 using Brarovo.Framework.Common;
@@ -7,42 +9,46 @@ using Brarovo.CashServer.Services;
 using IxteMex.Api.V10Preview2.Extensions;
 using IxteMex.Localization;
 using IxteMex.Api.Utils;
-using IxteMex.Api.RemotingHelpers;
+using IxteMexApiV10::IxteMex.Api.RemotingHelpers;
 using IxteMex.Api.ApiModuleFacade;
 using IxteMex.Api.ApiModuleFacade.DataProxy;
-using IxteMex.Api.Data.Common;
-using IxteMex.Api.Data.Orders;
-using IxteMex.Api.Data.Organization;
+using IxteMexApiV10::IxteMex.Api.Data.Common;
+using IxteMexApiV10::IxteMex.Api.Data.Orders;
+using IxteMexApiV10::IxteMex.Api.Data.Organization;
 using IxteMex.Api.Events.Aggregates.Orders;
-using IxteMex.Api.UI;
+using IxteMexApiV10::IxteMex.Api.UI;
 using Address = Brarovo.Data.Address;
 using Brarovo.Data.CRM;
 using Prebills = Brarovo.Framework.Data.Prebills;
 
 namespace IxteMex.Api.V10Preview2
 {
+    using IxteMexApiV10::IxteMex.Api;
+    using INotificationService = IxteMexApiV10Preview2::IxteMex.Api.V10Preview2.INotificationService;
+	using IxteMexApiV10Preview2::IxteMex.Api.V10Preview2;
+
     internal sealed partial class NotificationService : MarshalByRefObject, INotificationService
 	{
         /// <summary>
         /// Cached notification wrappers, one per event, are created lazily on first read of the
         /// matching interface property and kept for the life of this instance.
         /// </summary>
-        private INotification<System.ValueTuple<IxteMex.Api.Data.Orders.IOrder, IxteMex.Api.Data.Orders.IOrder, IOperationService, IxteMex.Api.UI.IViewManager>> childOrderCreated;
+        private INotification<System.ValueTuple<IxteMexApiV10::IxteMex.Api.Data.Orders.IOrder, IxteMexApiV10::IxteMex.Api.Data.Orders.IOrder, IOperationService, IxteMexApiV10::IxteMex.Api.UI.IViewManager>> childOrderCreated;
 
         /// <summary>
         /// Explicit interface implementation, so a module reaches this only through
         /// INotificationService. The ?? assignment builds the wrapper once, and every later read
         /// returns that same object.
         /// </summary>
-        INotification<System.ValueTuple<IxteMex.Api.Data.Orders.IOrder, IxteMex.Api.Data.Orders.IOrder, IOperationService, IxteMex.Api.UI.IViewManager>> INotificationService.ChildOrderCreated
+        INotification<System.ValueTuple<IxteMexApiV10::IxteMex.Api.Data.Orders.IOrder, IxteMexApiV10::IxteMex.Api.Data.Orders.IOrder, IOperationService, IxteMexApiV10::IxteMex.Api.UI.IViewManager>> INotificationService.ChildOrderCreated
         {
             get
             {
                 // The wrapper does not subscribe by itself. It holds a remotable delegate to
                 // SubscribeOnChildOrderCreated, which runs each time a module subscribes through
                 // it.
-                return this.childOrderCreated ?? (this.childOrderCreated = new SerializableNotification<System.ValueTuple<IxteMex.Api.Data.Orders.IOrder, IxteMex.Api.Data.Orders.IOrder, IOperationService, IxteMex.Api.UI.IViewManager>>(
-                    new RemotableFunc<IRemotableAction<System.ValueTuple<IxteMex.Api.Data.Orders.IOrder, IxteMex.Api.Data.Orders.IOrder, IOperationService, IxteMex.Api.UI.IViewManager>>, IDisposable>(SubscribeOnChildOrderCreated)));
+                return this.childOrderCreated ?? (this.childOrderCreated = new SerializableNotification<System.ValueTuple<IxteMexApiV10::IxteMex.Api.Data.Orders.IOrder, IxteMexApiV10::IxteMex.Api.Data.Orders.IOrder, IOperationService, IxteMexApiV10::IxteMex.Api.UI.IViewManager>>(
+                    new RemotableFunc<IRemotableAction<System.ValueTuple<IxteMexApiV10::IxteMex.Api.Data.Orders.IOrder, IxteMexApiV10::IxteMex.Api.Data.Orders.IOrder, IOperationService, IxteMexApiV10::IxteMex.Api.UI.IViewManager>>, IDisposable>(SubscribeOnChildOrderCreated)));
             }
         }
 
@@ -50,7 +56,7 @@ namespace IxteMex.Api.V10Preview2
         /// Passes this.plugin along so the provider can tie the subscription to the calling module.
         /// The returned IDisposable ends that one subscription.
         /// </summary>
-        public IDisposable SubscribeOnChildOrderCreated(IRemotableAction<System.ValueTuple<IxteMex.Api.Data.Orders.IOrder, IxteMex.Api.Data.Orders.IOrder, IOperationService, IxteMex.Api.UI.IViewManager>> handler)
+        public IDisposable SubscribeOnChildOrderCreated(IRemotableAction<System.ValueTuple<IxteMexApiV10::IxteMex.Api.Data.Orders.IOrder, IxteMexApiV10::IxteMex.Api.Data.Orders.IOrder, IOperationService, IxteMexApiV10::IxteMex.Api.UI.IViewManager>> handler)
         {
             return this.provider.SubscribeOnChildOrderCreated(handler, this.plugin);
         }
@@ -92,23 +98,23 @@ namespace IxteMex.Api.V10Preview2
         /// Handler receives the order, a view manager and an operation service together as one
         /// value tuple.
         /// </summary>
-        private INotification<System.ValueTuple<IxteMex.Api.Data.Orders.IOrder, IxteMex.Api.UI.IViewManager, IOperationService>> beforeProceedOrderPayment;
+        private INotification<System.ValueTuple<IxteMexApiV10::IxteMex.Api.Data.Orders.IOrder, IxteMexApiV10::IxteMex.Api.UI.IViewManager, IOperationService>> beforeProceedOrderPayment;
 
-        INotification<System.ValueTuple<IxteMex.Api.Data.Orders.IOrder, IxteMex.Api.UI.IViewManager, IOperationService>> INotificationService.BeforeProceedOrderPayment
+        INotification<System.ValueTuple<IxteMexApiV10::IxteMex.Api.Data.Orders.IOrder, IxteMexApiV10::IxteMex.Api.UI.IViewManager, IOperationService>> INotificationService.BeforeProceedOrderPayment
         {
             get
             {
                 // Same lazy, create-once pattern as the other notifications. A second read never
                 // builds a second wrapper.
-                return this.beforeProceedOrderPayment ?? (this.beforeProceedOrderPayment = new SerializableNotification<System.ValueTuple<IxteMex.Api.Data.Orders.IOrder, IxteMex.Api.UI.IViewManager, IOperationService>>(
-                    new RemotableFunc<IRemotableAction<System.ValueTuple<IxteMex.Api.Data.Orders.IOrder, IxteMex.Api.UI.IViewManager, IOperationService>>, IDisposable>(SubscribeOnBeforeProceedOrderPayment)));
+                return this.beforeProceedOrderPayment ?? (this.beforeProceedOrderPayment = new SerializableNotification<System.ValueTuple<IxteMexApiV10::IxteMex.Api.Data.Orders.IOrder, IxteMexApiV10::IxteMex.Api.UI.IViewManager, IOperationService>>(
+                    new RemotableFunc<IRemotableAction<System.ValueTuple<IxteMexApiV10::IxteMex.Api.Data.Orders.IOrder, IxteMexApiV10::IxteMex.Api.UI.IViewManager, IOperationService>>, IDisposable>(SubscribeOnBeforeProceedOrderPayment)));
             }
         }
 
         /// <summary>
         /// Subscription is scoped to this.plugin, like every other Subscribe method in this class.
         /// </summary>
-        public IDisposable SubscribeOnBeforeProceedOrderPayment(IRemotableAction<System.ValueTuple<IxteMex.Api.Data.Orders.IOrder, IxteMex.Api.UI.IViewManager, IOperationService>> handler)
+        public IDisposable SubscribeOnBeforeProceedOrderPayment(IRemotableAction<System.ValueTuple<IxteMexApiV10::IxteMex.Api.Data.Orders.IOrder, IxteMexApiV10::IxteMex.Api.UI.IViewManager, IOperationService>> handler)
         {
             return this.provider.SubscribeOnBeforeProceedOrderPayment(handler, this.plugin);
         }
@@ -118,16 +124,16 @@ namespace IxteMex.Api.V10Preview2
         /// Request/response notification: the handler gets a Guid and a view manager and must
         /// return a GetEInvoiceNumberResult.
         /// </summary>
-        private INotification<System.ValueTuple<System.Guid, IViewManager>, IxteMex.Api.Data.DataTransferObjects.GetEInvoiceNumberResult> getEInvoiceNumber;
+        private INotification<System.ValueTuple<System.Guid, IViewManager>, IxteMexApiV10::IxteMex.Api.Data.DataTransferObjects.GetEInvoiceNumberResult> getEInvoiceNumber;
 
-        INotification<System.ValueTuple<System.Guid, IxteMex.Api.UI.IViewManager>, IxteMex.Api.Data.DataTransferObjects.GetEInvoiceNumberResult> INotificationService.GetEInvoiceNumber
+        INotification<System.ValueTuple<System.Guid, IxteMexApiV10::IxteMex.Api.UI.IViewManager>, IxteMexApiV10::IxteMex.Api.Data.DataTransferObjects.GetEInvoiceNumberResult> INotificationService.GetEInvoiceNumber
         {
             get
             {
                 // Function-typed wrapper, so whatever the handler returns is carried back to the
                 // caller.
-                return this.getEInvoiceNumber ?? (this.getEInvoiceNumber = new SerializableNotification<System.ValueTuple<System.Guid, IxteMex.Api.UI.IViewManager>, IxteMex.Api.Data.DataTransferObjects.GetEInvoiceNumberResult>(
-                    new RemotableFunc<IRemotableFunc<System.ValueTuple<System.Guid, IxteMex.Api.UI.IViewManager>, IxteMex.Api.Data.DataTransferObjects.GetEInvoiceNumberResult>, IDisposable>(SubscribeOnGetEInvoiceNumber)));
+                return this.getEInvoiceNumber ?? (this.getEInvoiceNumber = new SerializableNotification<System.ValueTuple<System.Guid, IxteMexApiV10::IxteMex.Api.UI.IViewManager>, IxteMexApiV10::IxteMex.Api.Data.DataTransferObjects.GetEInvoiceNumberResult>(
+                    new RemotableFunc<IRemotableFunc<System.ValueTuple<System.Guid, IxteMexApiV10::IxteMex.Api.UI.IViewManager>, IxteMexApiV10::IxteMex.Api.Data.DataTransferObjects.GetEInvoiceNumberResult>, IDisposable>(SubscribeOnGetEInvoiceNumber)));
             }
         }
 
@@ -135,7 +141,7 @@ namespace IxteMex.Api.V10Preview2
         /// Forwards to the provider with this.plugin so the subscription is tracked for this
         /// module.
         /// </summary>
-        public IDisposable SubscribeOnGetEInvoiceNumber(IRemotableFunc<System.ValueTuple<System.Guid, IxteMex.Api.UI.IViewManager>, IxteMex.Api.Data.DataTransferObjects.GetEInvoiceNumberResult> handler)
+        public IDisposable SubscribeOnGetEInvoiceNumber(IRemotableFunc<System.ValueTuple<System.Guid, IxteMexApiV10::IxteMex.Api.UI.IViewManager>, IxteMexApiV10::IxteMex.Api.Data.DataTransferObjects.GetEInvoiceNumberResult> handler)
         {
             return this.provider.SubscribeOnGetEInvoiceNumber(handler, this.plugin);
         }

@@ -1,3 +1,5 @@
+extern alias IxteMexApiV10;
+extern alias IxteMexApiV10Preview2;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -6,9 +8,9 @@ using System.Reactive.Linq;
 using Brarovo.CashServer.Services;
 using Brarovo.CashServer.Services.Data;
 using IxteMex.Api.Common;
-using IxteMex.Api.Data.Common;
-using IxteMex.Api.Data.Orders;
-using IxteMex.Api.Exceptions;
+using IxteMexApiV10::IxteMex.Api.Data.Common;
+using IxteMexApiV10::IxteMex.Api.Data.Orders;
+using IxteMexApiV10::IxteMex.Api.Exceptions;
 using IxteMex.Api.Ipc;
 using IxteMex.Api.V10Preview2.Data;
 using IxteMex.Api.V10Preview2.Extensions;
@@ -18,10 +20,14 @@ using Brarovo.Framework.Common;
 using Brarovo.Framework.Data;
 using Deliveries = Brarovo.CashServer.Services.Data.Deliveries;
 using IOrderEntity = Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity;
-using UnexpectedInternalException = IxteMex.Api.Exceptions.UnexpectedInternalException;
+using UnexpectedInternalException = IxteMexApiV10::IxteMex.Api.Exceptions.UnexpectedInternalException;
 
 namespace IxteMex.Api.V10Preview2
 {
+    using IxteMexApiV10::IxteMex.Api;
+    using INotificationService = IxteMexApiV10Preview2::IxteMex.Api.V10Preview2.INotificationService;
+    using IxteMexApiV10Preview2::IxteMex.Api.V10Preview2;
+
     internal sealed partial class NotificationService : MarshalByRefObject, INotificationService
     {
         /// <summary>
@@ -80,7 +86,7 @@ namespace IxteMex.Api.V10Preview2
             }
         }
 
-        private static IObservable<IxteMex.Api.Data.Assortment.IProduct> ProductChangedInternal
+        private static IObservable<IxteMexApiV10::IxteMex.Api.Data.Assortment.IProduct> ProductChangedInternal
         {
             get
             {
@@ -98,23 +104,23 @@ namespace IxteMex.Api.V10Preview2
             }
         }
         
-        private static IObservable<Api.Data.Common.EntityChangedEventArgs<Api.Data.Security.IUser>> UserChangedInternal
+        private static IObservable<IxteMexApiV10::IxteMex.Api.Data.Common.EntityChangedEventArgs<IxteMexApiV10::IxteMex.Api.Data.Security.IUser>> UserChangedInternal
         {
             get
             {
                 var changesByEntities =
                     Services.ServerEntities.GetObserverableFor<IUser>()
-                        .Select(e => new Api.Data.Common.EntityChangedEventArgs<Api.Data.Security.IUser>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi()));
+                        .Select(e => new IxteMexApiV10::IxteMex.Api.Data.Common.EntityChangedEventArgs<IxteMexApiV10::IxteMex.Api.Data.Security.IUser>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi()));
                 // Opening, closing or changing the role of a personal session is reported as an
                 // Update of the user, even when the user entity itself did not change.
                 var changesByPersonalSessions = Services.Users.PersonalSessionsChanged
                     .SelectMany(args => args.OpenedSessions.Keys.Concat(args.RoleChangedSessions.Keys).Concat(args.ClosedSessions))
-                    .Select(user => new Api.Data.Common.EntityChangedEventArgs<Api.Data.Security.IUser>(new Projector().CreateFrom(user), Api.Data.Common.EntityEventType.Updated));
+                    .Select(user => new IxteMexApiV10::IxteMex.Api.Data.Common.EntityChangedEventArgs<IxteMexApiV10::IxteMex.Api.Data.Security.IUser>(new Projector().CreateFrom(user), IxteMexApiV10::IxteMex.Api.Data.Common.EntityEventType.Updated));
                 return changesByEntities.Merge(changesByPersonalSessions);
             }
         }
 
-        private static IObservable<IReadOnlyList<Api.Data.Security.IUser>> UserSessionChangedInternal
+        private static IObservable<IReadOnlyList<IxteMexApiV10::IxteMex.Api.Data.Security.IUser>> UserSessionChangedInternal
         {
             get
             {
@@ -134,7 +140,7 @@ namespace IxteMex.Api.V10Preview2
             }
         }
         
-        private static IObservable<Api.Data.Security.IUser> CurrentUserChangedInternal
+        private static IObservable<IxteMexApiV10::IxteMex.Api.Data.Security.IUser> CurrentUserChangedInternal
         {
             get
             {
@@ -159,7 +165,7 @@ namespace IxteMex.Api.V10Preview2
             }
         }
 
-        private static IObservable<Api.Data.Common.EntityChangedEventArgs<Api.Data.Organization.Sections.IRestaurantSection>>
+        private static IObservable<IxteMexApiV10::IxteMex.Api.Data.Common.EntityChangedEventArgs<IxteMexApiV10::IxteMex.Api.Data.Organization.Sections.IRestaurantSection>>
             RestaurantSectionChangedInternal
         {
             get
@@ -172,7 +178,7 @@ namespace IxteMex.Api.V10Preview2
                         .SelectMany(schema => Services.ServerEntities.GetAll<IRestaurantSection>(section => section.SectionSchema == schema.Entity))
                         .Select(section => new Brarovo.CashServer.Services.EntityChangedEventArgs<IRestaurantSection>(section, Brarovo.CashServer.Services.EntityEventType.Updated));
                 return Services.ServerEntities.GetObserverableFor<IRestaurantSection>().Merge(sectionsChanges)
-                    .Select(e => new Api.Data.Common.EntityChangedEventArgs<Api.Data.Organization.Sections.IRestaurantSection>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi()));
+                    .Select(e => new IxteMexApiV10::IxteMex.Api.Data.Common.EntityChangedEventArgs<IxteMexApiV10::IxteMex.Api.Data.Organization.Sections.IRestaurantSection>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi()));
             }
         }
         
@@ -181,7 +187,7 @@ namespace IxteMex.Api.V10Preview2
             return new UnexpectedInternalException(message);
         }
         
-        private static IObservable<Api.Data.Common.EntityChangedEventArgs<Api.Data.Brd.Ride>> DeliveryRideChangedInternal
+        private static IObservable<IxteMexApiV10::IxteMex.Api.Data.Common.EntityChangedEventArgs<IxteMexApiV10::IxteMex.Api.Data.Brd.Ride>> DeliveryRideChangedInternal
         {
             get
             {
@@ -226,7 +232,7 @@ namespace IxteMex.Api.V10Preview2
                     .Select(x => {
                         // Ride cannot be null here, because the filter above rejected any case
                         // where both the old and the new ride are null.
-                        var ride = new Api.Data.Brd.Ride(x.Ride.Id) {
+                        var ride = new IxteMexApiV10::IxteMex.Api.Data.Brd.Ride(x.Ride.Id) {
                             OrderId = x.OrderId,
                             EcsId = x.Ride.ExternalCourierServiceId,
                             DeliveryOfferId = x.Ride.DeliveryOfferId,
@@ -235,39 +241,39 @@ namespace IxteMex.Api.V10Preview2
                             StatusDetails = x.Ride.StatusDetails,
                             Revision = x.Revision
                         };
-                        return new Api.Data.Common.EntityChangedEventArgs<Api.Data.Brd.Ride>(ride, x.EventType.ToApi());
+                        return new IxteMexApiV10::IxteMex.Api.Data.Common.EntityChangedEventArgs<IxteMexApiV10::IxteMex.Api.Data.Brd.Ride>(ride, x.EventType.ToApi());
                     });
             }
         }
 
-        private IObservable<Api.Data.Common.CustomDataChangedEventArgs> CustomDataChangedInternal
+        private IObservable<IxteMexApiV10::IxteMex.Api.Data.Common.CustomDataChangedEventArgs> CustomDataChangedInternal
         {
             get
             {
                 // Each plugin sees only the custom data that belongs to its own module id.
                 return Services.CustomData.CustomDataChanged
                     .Where(x => x.PluginModuleId == plugin.ModuleId)
-                    .Select(x => new Api.Data.Common.CustomDataChangedEventArgs(
+                    .Select(x => new IxteMexApiV10::IxteMex.Api.Data.Common.CustomDataChangedEventArgs(
                         x.Key,
                         x.Value,
                         x.EventType.ToApi()));
             }
         }
 
-        private static IObservable<Api.Data.Common.EntityChangedEventArgs<IOrder>> OrderChangedInternal
+        private static IObservable<IxteMexApiV10::IxteMex.Api.Data.Common.EntityChangedEventArgs<IOrder>> OrderChangedInternal
         {
             get
             {
-                IObservable<Api.Data.Common.EntityChangedEventArgs<IOrder>> orderChanged = Services.FrontEntities.GetObserverableFor<IOrderEntity>()
-                    .Select(e => new Api.Data.Common.EntityChangedEventArgs<IOrder>(
+                IObservable<IxteMexApiV10::IxteMex.Api.Data.Common.EntityChangedEventArgs<IOrder>> orderChanged = Services.FrontEntities.GetObserverableFor<IOrderEntity>()
+                    .Select(e => new IxteMexApiV10::IxteMex.Api.Data.Common.EntityChangedEventArgs<IOrder>(
                         new Projector().CreateFrom(e.Entity), e.EventType.ToApi()));
                 // A loyalty discount change is turned into an Update of the affected order. Orders
                 // that cannot be found, where TryGet returns null, are skipped.
-                IObservable<Api.Data.Common.EntityChangedEventArgs<IOrder>> braratroCard51DiscountChanged = Services.BraratroCard51DiscountsCaching.LoyaltyChanges
+                IObservable<IxteMexApiV10::IxteMex.Api.Data.Common.EntityChangedEventArgs<IOrder>> braratroCard51DiscountChanged = Services.BraratroCard51DiscountsCaching.LoyaltyChanges
                     .WhereLoyaltyChanged()
                     .Select(result => Services.FrontEntities.TryGet<IOrderEntity>(result.First))
                     .Where(order => order != null)
-                    .Select(order => new Api.Data.Common.EntityChangedEventArgs<IOrder>(new Projector().CreateFrom(order), Api.Data.Common.EntityEventType.Updated));
+                    .Select(order => new IxteMexApiV10::IxteMex.Api.Data.Common.EntityChangedEventArgs<IOrder>(new Projector().CreateFrom(order), IxteMexApiV10::IxteMex.Api.Data.Common.EntityEventType.Updated));
                 return orderChanged.Merge(braratroCard51DiscountChanged);
             }
         }

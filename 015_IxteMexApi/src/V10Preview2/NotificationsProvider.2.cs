@@ -1,7 +1,9 @@
+extern alias IxteMexApiV10;
 using System.Linq;
 using Brarovo.CashServer.Services.Extensions;
 
 namespace IxteMex.Api.V10Preview2 {
+    using IxteMexApiV10::IxteMex.Api;
 internal sealed partial class NotificationsProvider : Brarovo.CashServer.Services.Api.INotificationsProvider
 {
     /// <summary>
@@ -25,7 +27,7 @@ internal sealed partial class NotificationsProvider : Brarovo.CashServer.Service
         }
         // A new projector per call keeps projection caches from outliving one notification.
         IxteMex.Api.V10Preview2.Data.Projector apiProjector = new IxteMex.Api.V10Preview2.Data.Projector();
-        IxteMex.Api.Data.Security.IUser apiUser = apiProjector.CreateFrom(user);
+        IxteMexApiV10::IxteMex.Api.Data.Security.IUser apiUser = apiProjector.CreateFrom(user);
         // The view manager, which may be null, is shared by every handler in this call and
         // disposed once all of them have returned. Handlers must not keep it after Invoke.
         using (PluginViewManager viewManager = this.GetViewManagerOrNull(changeProgressBarMessage))
@@ -33,7 +35,7 @@ internal sealed partial class NotificationsProvider : Brarovo.CashServer.Service
             // The order is projected once for each subscriber inside CallHandlers, using the
             // shared projector passed as the last argument. The user, by contrast, is projected
             // once up front and shared by all subscribers.
-            return CallHandlers<IxteMex.Api.RemotingHelpers.IRemotableAction<(IxteMex.Api.Data.Orders.IOrder order, IxteMex.Api.Data.Security.IUser user, IOperationService operationService, IxteMex.Api.UI.IViewManager viewManager)>>(this.beforeOrderBillSubscriptions, "BeforeOrderBill", ExtensionPoints.BeforeOrderBill, baseOrder.Id, token, delegate (IxteMex.Api.V10Preview2.NotificationsProvider.Subscription<IxteMex.Api.RemotingHelpers.IRemotableAction<(IxteMex.Api.Data.Orders.IOrder order, IxteMex.Api.Data.Security.IUser user, IOperationService operationService, IxteMex.Api.UI.IViewManager viewManager)>> s, IxteMex.Api.Data.Orders.IOrder apiOrder, IOperationService operationService)
+            return CallHandlers<IxteMexApiV10::IxteMex.Api.RemotingHelpers.IRemotableAction<(IxteMexApiV10::IxteMex.Api.Data.Orders.IOrder order, IxteMexApiV10::IxteMex.Api.Data.Security.IUser user, IOperationService operationService, IxteMexApiV10::IxteMex.Api.UI.IViewManager viewManager)>>(this.beforeOrderBillSubscriptions, "BeforeOrderBill", ExtensionPoints.BeforeOrderBill, baseOrder.Id, token, delegate (IxteMex.Api.V10Preview2.NotificationsProvider.Subscription<IxteMexApiV10::IxteMex.Api.RemotingHelpers.IRemotableAction<(IxteMexApiV10::IxteMex.Api.Data.Orders.IOrder order, IxteMexApiV10::IxteMex.Api.Data.Security.IUser user, IOperationService operationService, IxteMexApiV10::IxteMex.Api.UI.IViewManager viewManager)>> s, IxteMexApiV10::IxteMex.Api.Data.Orders.IOrder apiOrder, IOperationService operationService)
             {
                 s.Handler.Invoke((apiOrder, apiUser, operationService, viewManager));
             }, apiProjector);
@@ -54,10 +56,10 @@ internal sealed partial class NotificationsProvider : Brarovo.CashServer.Service
             throw new System.ArgumentNullException("token");
         }
         IxteMex.Api.V10Preview2.Data.Projector apiProjector = new IxteMex.Api.V10Preview2.Data.Projector();
-        IxteMex.Api.Data.Security.IUser apiUser = apiProjector.CreateFrom(user);
+        IxteMexApiV10::IxteMex.Api.Data.Security.IUser apiUser = apiProjector.CreateFrom(user);
         using (PluginViewManager viewManager = this.GetViewManagerOrNull(changeProgressBarMessage))
         {
-            return CallHandlersWithoutConvert<IxteMex.Api.RemotingHelpers.IRemotableAction<(System.Guid orderId, IxteMex.Api.Data.Security.IUser user, IOperationService operationService, IxteMex.Api.UI.IViewManager viewManager)>>(this.beforeOrderBillWithOrderIdSubscriptions, "BeforeOrderBillWithOrderId", ExtensionPoints.BeforeOrderBillWithOrderId, orderId, token, delegate (IxteMex.Api.V10Preview2.NotificationsProvider.Subscription<IxteMex.Api.RemotingHelpers.IRemotableAction<(System.Guid orderId, IxteMex.Api.Data.Security.IUser user, IOperationService operationService, IxteMex.Api.UI.IViewManager viewManager)>> s, System.Guid orderIdInternal, IOperationService operationService)
+            return CallHandlersWithoutConvert<IxteMexApiV10::IxteMex.Api.RemotingHelpers.IRemotableAction<(System.Guid orderId, IxteMexApiV10::IxteMex.Api.Data.Security.IUser user, IOperationService operationService, IxteMexApiV10::IxteMex.Api.UI.IViewManager viewManager)>>(this.beforeOrderBillWithOrderIdSubscriptions, "BeforeOrderBillWithOrderId", ExtensionPoints.BeforeOrderBillWithOrderId, orderId, token, delegate (IxteMex.Api.V10Preview2.NotificationsProvider.Subscription<IxteMexApiV10::IxteMex.Api.RemotingHelpers.IRemotableAction<(System.Guid orderId, IxteMexApiV10::IxteMex.Api.Data.Security.IUser user, IOperationService operationService, IxteMexApiV10::IxteMex.Api.UI.IViewManager viewManager)>> s, System.Guid orderIdInternal, IOperationService operationService)
             {
                 s.Handler.Invoke((orderIdInternal, apiUser, operationService, viewManager));
             });
@@ -82,7 +84,7 @@ internal sealed partial class NotificationsProvider : Brarovo.CashServer.Service
         // Null results from a plugin are filtered out before the conversion, so a plugin that adds
         // nothing to the cheque returns null instead of an empty object. The conversion runs
         // immediately through ToList, so the core never sees a lazily evaluated sequence.
-        return (from x in CallHandlers<IxteMex.Api.RemotingHelpers.IRemotableFunc<System.Guid, IxteMex.Api.Data.Cheques.ChequeExtensions>, IxteMex.Api.Data.Cheques.ChequeExtensions>(this.billChequePrintingSubscriptions, "BillChequePrinting", (IxteMex.Api.V10Preview2.NotificationsProvider.Subscription<IxteMex.Api.RemotingHelpers.IRemotableFunc<System.Guid, IxteMex.Api.Data.Cheques.ChequeExtensions>> s) => s.Handler.Invoke(orderId), (IxteMex.Api.Data.Cheques.ChequeExtensions cheque) => cheque != null, null)
+        return (from x in CallHandlers<IxteMexApiV10::IxteMex.Api.RemotingHelpers.IRemotableFunc<System.Guid, IxteMexApiV10::IxteMex.Api.Data.Cheques.ChequeExtensions>, IxteMexApiV10::IxteMex.Api.Data.Cheques.ChequeExtensions>(this.billChequePrintingSubscriptions, "BillChequePrinting", (IxteMex.Api.V10Preview2.NotificationsProvider.Subscription<IxteMexApiV10::IxteMex.Api.RemotingHelpers.IRemotableFunc<System.Guid, IxteMexApiV10::IxteMex.Api.Data.Cheques.ChequeExtensions>> s) => s.Handler.Invoke(orderId), (IxteMexApiV10::IxteMex.Api.Data.Cheques.ChequeExtensions cheque) => cheque != null, null)
         select new Brarovo.CashServer.Services.Data.ChequeExtensions(x.BeforeHeader, x.AfterHeader, x.BeforeFooter, x.AfterFooter)).ToList<Brarovo.CashServer.Services.Data.ChequeExtensions>();
     }
     public System.Collections.Generic.IReadOnlyCollection<Brarovo.CashServer.Services.Data.ChequeExtensions> OnDocumentInvoicePrinting(Brarovo.CashServer.Services.Data.Documents.IDocument document)
@@ -94,15 +96,15 @@ internal sealed partial class NotificationsProvider : Brarovo.CashServer.Service
         IxteMex.Api.V10Preview2.Data.Projector apiProjector = new IxteMex.Api.V10Preview2.Data.Projector();
         // The cast assumes every IDocument passed in is also an IDocumentEntity. Any other
         // implementation fails here with an InvalidCastException.
-        IxteMex.Api.Data.Documents.IDocument doc = apiProjector.CreateFrom((Brarovo.CashServer.Services.Data.Documents.IDocumentEntity)document);
+        IxteMexApiV10::IxteMex.Api.Data.Documents.IDocument doc = apiProjector.CreateFrom((Brarovo.CashServer.Services.Data.Documents.IDocumentEntity)document);
         // The same filtering applies here: a null return means "no additions" and is dropped
         // before the four text blocks are copied into the core type.
-        return (from x in CallHandlers<IxteMex.Api.RemotingHelpers.IRemotableFunc<IxteMex.Api.Data.Documents.IDocument, IxteMex.Api.Data.Cheques.ChequeExtensions>, IxteMex.Api.Data.Cheques.ChequeExtensions>(this.documentInvoicePrintingSubscriptions, "DocumentInvoicePrinting", (IxteMex.Api.V10Preview2.NotificationsProvider.Subscription<IxteMex.Api.RemotingHelpers.IRemotableFunc<IxteMex.Api.Data.Documents.IDocument, IxteMex.Api.Data.Cheques.ChequeExtensions>> s) => s.Handler.Invoke(doc), (IxteMex.Api.Data.Cheques.ChequeExtensions textDocumentExtensions) => textDocumentExtensions != null, null)
+        return (from x in CallHandlers<IxteMexApiV10::IxteMex.Api.RemotingHelpers.IRemotableFunc<IxteMexApiV10::IxteMex.Api.Data.Documents.IDocument, IxteMexApiV10::IxteMex.Api.Data.Cheques.ChequeExtensions>, IxteMexApiV10::IxteMex.Api.Data.Cheques.ChequeExtensions>(this.documentInvoicePrintingSubscriptions, "DocumentInvoicePrinting", (IxteMex.Api.V10Preview2.NotificationsProvider.Subscription<IxteMexApiV10::IxteMex.Api.RemotingHelpers.IRemotableFunc<IxteMexApiV10::IxteMex.Api.Data.Documents.IDocument, IxteMexApiV10::IxteMex.Api.Data.Cheques.ChequeExtensions>> s) => s.Handler.Invoke(doc), (IxteMexApiV10::IxteMex.Api.Data.Cheques.ChequeExtensions textDocumentExtensions) => textDocumentExtensions != null, null)
         select new Brarovo.CashServer.Services.Data.ChequeExtensions(x.BeforeHeader, x.AfterHeader, x.BeforeFooter, x.AfterFooter)).ToList<Brarovo.CashServer.Services.Data.ChequeExtensions>();
     }
     public Brarovo.CashServer.Services.Data.CashRegisterChequeExtensions OnCashChequePrinting(System.Guid orderId)
     {
-        System.Collections.Generic.IReadOnlyCollection<IxteMex.Api.Data.Cheques.ShortenedChequeExtensions> result = CallHandlers<IxteMex.Api.RemotingHelpers.IRemotableFunc<System.Guid, IxteMex.Api.Data.Cheques.ShortenedChequeExtensions>, IxteMex.Api.Data.Cheques.ShortenedChequeExtensions>(this.cashChequePrintingSubscriptions, "CashChequePrinting", (IxteMex.Api.V10Preview2.NotificationsProvider.Subscription<IxteMex.Api.RemotingHelpers.IRemotableFunc<System.Guid, IxteMex.Api.Data.Cheques.ShortenedChequeExtensions>> s) => s.Handler.Invoke(orderId), (IxteMex.Api.Data.Cheques.ShortenedChequeExtensions cheque) => cheque != null, null);
+        System.Collections.Generic.IReadOnlyCollection<IxteMexApiV10::IxteMex.Api.Data.Cheques.ShortenedChequeExtensions> result = CallHandlers<IxteMexApiV10::IxteMex.Api.RemotingHelpers.IRemotableFunc<System.Guid, IxteMexApiV10::IxteMex.Api.Data.Cheques.ShortenedChequeExtensions>, IxteMexApiV10::IxteMex.Api.Data.Cheques.ShortenedChequeExtensions>(this.cashChequePrintingSubscriptions, "CashChequePrinting", (IxteMex.Api.V10Preview2.NotificationsProvider.Subscription<IxteMexApiV10::IxteMex.Api.RemotingHelpers.IRemotableFunc<System.Guid, IxteMexApiV10::IxteMex.Api.Data.Cheques.ShortenedChequeExtensions>> s) => s.Handler.Invoke(orderId), (IxteMexApiV10::IxteMex.Api.Data.Cheques.ShortenedChequeExtensions cheque) => cheque != null, null);
         // Both sequences are taken from the same filtered result, so the entries before and after
         // the cheque keep their order by plugin. They stay the same length because null returns
         // were already dropped.
@@ -127,9 +129,9 @@ internal sealed partial class NotificationsProvider : Brarovo.CashServer.Service
             return;
         }
         IxteMex.Api.V10Preview2.Data.Projector apiProjector = new IxteMex.Api.V10Preview2.Data.Projector();
-        IxteMex.Api.Data.Orders.IOrder order = apiProjector.CreateFrom(baseOrder);
-        IxteMex.Api.Data.Security.IUser apiUser = apiProjector.CreateFrom(user);
-        CallHandlers<IxteMex.Api.RemotingHelpers.IRemotableAction<(IxteMex.Api.Data.Orders.IOrder order, System.Guid newOrderId, IxteMex.Api.Data.Security.IUser user)>>(this.orderStornedSubscriptions, "OrderStorned", delegate (IxteMex.Api.V10Preview2.NotificationsProvider.Subscription<IxteMex.Api.RemotingHelpers.IRemotableAction<(IxteMex.Api.Data.Orders.IOrder order, System.Guid newOrderId, IxteMex.Api.Data.Security.IUser user)>> s)
+        IxteMexApiV10::IxteMex.Api.Data.Orders.IOrder order = apiProjector.CreateFrom(baseOrder);
+        IxteMexApiV10::IxteMex.Api.Data.Security.IUser apiUser = apiProjector.CreateFrom(user);
+        CallHandlers<IxteMexApiV10::IxteMex.Api.RemotingHelpers.IRemotableAction<(IxteMexApiV10::IxteMex.Api.Data.Orders.IOrder order, System.Guid newOrderId, IxteMexApiV10::IxteMex.Api.Data.Security.IUser user)>>(this.orderStornedSubscriptions, "OrderStorned", delegate (IxteMex.Api.V10Preview2.NotificationsProvider.Subscription<IxteMexApiV10::IxteMex.Api.RemotingHelpers.IRemotableAction<(IxteMexApiV10::IxteMex.Api.Data.Orders.IOrder order, System.Guid newOrderId, IxteMexApiV10::IxteMex.Api.Data.Security.IUser user)>> s)
         {
             s.Handler.Invoke((order, newOrderId, apiUser));
         });
@@ -147,8 +149,8 @@ internal sealed partial class NotificationsProvider : Brarovo.CashServer.Service
             return;
         }
         IxteMex.Api.V10Preview2.Data.Projector apiProjector = new IxteMex.Api.V10Preview2.Data.Projector();
-        IxteMex.Api.Data.Brd.IReserve reserveProjector = apiProjector.CreateFrom(reserve);
-        CallHandlers<IxteMex.Api.RemotingHelpers.IRemotableAction<(IxteMex.Api.Data.Brd.IReserve reserve, System.Guid previousOrderId)>>(this.reserveRestoredSubscriptions, "ReserveRestored", delegate (IxteMex.Api.V10Preview2.NotificationsProvider.Subscription<IxteMex.Api.RemotingHelpers.IRemotableAction<(IxteMex.Api.Data.Brd.IReserve reserve, System.Guid previousOrderId)>> s)
+        IxteMexApiV10::IxteMex.Api.Data.Brd.IReserve reserveProjector = apiProjector.CreateFrom(reserve);
+        CallHandlers<IxteMexApiV10::IxteMex.Api.RemotingHelpers.IRemotableAction<(IxteMexApiV10::IxteMex.Api.Data.Brd.IReserve reserve, System.Guid previousOrderId)>>(this.reserveRestoredSubscriptions, "ReserveRestored", delegate (IxteMex.Api.V10Preview2.NotificationsProvider.Subscription<IxteMexApiV10::IxteMex.Api.RemotingHelpers.IRemotableAction<(IxteMexApiV10::IxteMex.Api.Data.Brd.IReserve reserve, System.Guid previousOrderId)>> s)
         {
             s.Handler.Invoke((reserveProjector, previousOrderId));
         });
@@ -172,9 +174,9 @@ internal sealed partial class NotificationsProvider : Brarovo.CashServer.Service
             return;
         }
         IxteMex.Api.V10Preview2.Data.Projector apiProjector = new IxteMex.Api.V10Preview2.Data.Projector();
-        IxteMex.Api.Data.Orders.IOrder order = apiProjector.CreateFrom(baseOrder);
-        IxteMex.Api.Data.Security.IUser apiUser = apiProjector.CreateFrom(user);
-        CallHandlers<IxteMex.Api.RemotingHelpers.IRemotableAction<(IxteMex.Api.Data.Orders.IOrder order, System.Guid[] newOrderIds, IxteMex.Api.Data.Security.IUser user)>>(this.orderSplittedByCashRegistersSubscriptions, "OrderSplittedByCashRegisters", delegate (IxteMex.Api.V10Preview2.NotificationsProvider.Subscription<IxteMex.Api.RemotingHelpers.IRemotableAction<(IxteMex.Api.Data.Orders.IOrder order, System.Guid[] newOrderIds, IxteMex.Api.Data.Security.IUser user)>> s)
+        IxteMexApiV10::IxteMex.Api.Data.Orders.IOrder order = apiProjector.CreateFrom(baseOrder);
+        IxteMexApiV10::IxteMex.Api.Data.Security.IUser apiUser = apiProjector.CreateFrom(user);
+        CallHandlers<IxteMexApiV10::IxteMex.Api.RemotingHelpers.IRemotableAction<(IxteMexApiV10::IxteMex.Api.Data.Orders.IOrder order, System.Guid[] newOrderIds, IxteMexApiV10::IxteMex.Api.Data.Security.IUser user)>>(this.orderSplittedByCashRegistersSubscriptions, "OrderSplittedByCashRegisters", delegate (IxteMex.Api.V10Preview2.NotificationsProvider.Subscription<IxteMexApiV10::IxteMex.Api.RemotingHelpers.IRemotableAction<(IxteMexApiV10::IxteMex.Api.Data.Orders.IOrder order, System.Guid[] newOrderIds, IxteMexApiV10::IxteMex.Api.Data.Security.IUser user)>> s)
         {
             s.Handler.Invoke((order, newOrderIds, apiUser));
         });
@@ -207,23 +209,23 @@ internal sealed partial class NotificationsProvider : Brarovo.CashServer.Service
         // Only root items whose Id is in orderItemsId are projected. An id that matches no root
         // item is skipped silently, and an empty id list yields an empty array rather than an
         // error.
-        IxteMex.Api.Data.Orders.IOrderRootItem[] addingRootItems = baseOrder.Items.Where((Brarovo.CashServer.Services.Data.Orders.IRootOrderItem i) => orderItemsId.Contains(i.Id)).Select((Brarovo.CashServer.Services.Data.Orders.IRootOrderItem i) => projector.CreateFrom(i, baseOrder, projector.OrdersPrices[baseOrder], projector.OrdersDiscounts[baseOrder], projector.OrdersTaxes[baseOrder])).ToArray<IxteMex.Api.Data.Orders.IOrderRootItem>();
+        IxteMexApiV10::IxteMex.Api.Data.Orders.IOrderRootItem[] addingRootItems = baseOrder.Items.Where((Brarovo.CashServer.Services.Data.Orders.IRootOrderItem i) => orderItemsId.Contains(i.Id)).Select((Brarovo.CashServer.Services.Data.Orders.IRootOrderItem i) => projector.CreateFrom(i, baseOrder, projector.OrdersPrices[baseOrder], projector.OrdersDiscounts[baseOrder], projector.OrdersTaxes[baseOrder])).ToArray<IxteMexApiV10::IxteMex.Api.Data.Orders.IOrderRootItem>();
         // Components are searched under every root item, including items that are not being added.
         // This means a new component placed under an existing root item still reaches plugins.
         // Each one is projected with the size of its own root item.
-        IxteMex.Api.Data.Orders.IOrderCompoundItemComponent[] addingComponentItems = baseOrder.Items.SelectMany((Brarovo.CashServer.Services.Data.Orders.IRootOrderItem item) => from i in item.WithIncludedChildren().OfType<Brarovo.CashServer.Services.Data.Orders.ICompoundItemComponent>()
+        IxteMexApiV10::IxteMex.Api.Data.Orders.IOrderCompoundItemComponent[] addingComponentItems = baseOrder.Items.SelectMany((Brarovo.CashServer.Services.Data.Orders.IRootOrderItem item) => from i in item.WithIncludedChildren().OfType<Brarovo.CashServer.Services.Data.Orders.ICompoundItemComponent>()
         where orderItemsId.Contains(i.Id)
-        select projector.CreateFrom(i, item.TryGetOrderItemSize(), baseOrder, projector.OrdersPrices[baseOrder], projector.OrdersDiscounts[baseOrder], projector.OrdersTaxes[baseOrder])).ToArray<IxteMex.Api.Data.Orders.IOrderCompoundItemComponent>();
+        select projector.CreateFrom(i, item.TryGetOrderItemSize(), baseOrder, projector.OrdersPrices[baseOrder], projector.OrdersDiscounts[baseOrder], projector.OrdersTaxes[baseOrder])).ToArray<IxteMexApiV10::IxteMex.Api.Data.Orders.IOrderCompoundItemComponent>();
         // Modifiers are collected the same way as components, by walking all root items and
         // filtering by id. One id can therefore show up in more than one of the three arrays only
         // if the core entity implements more than one of these interfaces.
-        IxteMex.Api.Data.Orders.IOrderModifierItem[] addingModifierItems = baseOrder.Items.SelectMany((Brarovo.CashServer.Services.Data.Orders.IRootOrderItem item) => from i in item.WithIncludedChildren().OfType<Brarovo.CashServer.Services.Data.Orders.IChoiceBindingEntry>()
+        IxteMexApiV10::IxteMex.Api.Data.Orders.IOrderModifierItem[] addingModifierItems = baseOrder.Items.SelectMany((Brarovo.CashServer.Services.Data.Orders.IRootOrderItem item) => from i in item.WithIncludedChildren().OfType<Brarovo.CashServer.Services.Data.Orders.IChoiceBindingEntry>()
         where orderItemsId.Contains(i.Id)
-        select projector.CreateFrom(i, item.TryGetOrderItemSize(), baseOrder, projector.OrdersPrices[baseOrder], projector.OrdersDiscounts[baseOrder], projector.OrdersTaxes[baseOrder])).ToArray<IxteMex.Api.Data.Orders.IOrderModifierItem>();
-        IxteMex.Api.Data.Security.IUser apiUser = projector.CreateFrom(user);
+        select projector.CreateFrom(i, item.TryGetOrderItemSize(), baseOrder, projector.OrdersPrices[baseOrder], projector.OrdersDiscounts[baseOrder], projector.OrdersTaxes[baseOrder])).ToArray<IxteMexApiV10::IxteMex.Api.Data.Orders.IOrderModifierItem>();
+        IxteMexApiV10::IxteMex.Api.Data.Security.IUser apiUser = projector.CreateFrom(user);
         using (PluginViewManager viewManager = this.GetViewManagerOrNull(changeProgressBarMessage))
         {
-            return CallHandlers<IxteMex.Api.RemotingHelpers.IRemotableAction<(IxteMex.Api.Data.Orders.IOrder order, System.Collections.Generic.IReadOnlyCollection<IxteMex.Api.Data.Orders.IOrderRootItem> rootItems, System.Collections.Generic.IReadOnlyCollection<IxteMex.Api.Data.Orders.IOrderCompoundItemComponent> componentItems, System.Collections.Generic.IReadOnlyCollection<IxteMex.Api.Data.Orders.IOrderModifierItem> modifierItems, IxteMex.Api.Data.Security.IUser user, IxteMex.Api.UI.IViewManager viewManager)>>(this.beforeAddOrderItemsSubscriptions, "BeforeAddOrderItems", baseOrder, delegate (IxteMex.Api.V10Preview2.NotificationsProvider.Subscription<IxteMex.Api.RemotingHelpers.IRemotableAction<(IxteMex.Api.Data.Orders.IOrder order, System.Collections.Generic.IReadOnlyCollection<IxteMex.Api.Data.Orders.IOrderRootItem> rootItems, System.Collections.Generic.IReadOnlyCollection<IxteMex.Api.Data.Orders.IOrderCompoundItemComponent> componentItems, System.Collections.Generic.IReadOnlyCollection<IxteMex.Api.Data.Orders.IOrderModifierItem> modifierItems, IxteMex.Api.Data.Security.IUser user, IxteMex.Api.UI.IViewManager viewManager)>> subscription, IxteMex.Api.Data.Orders.IOrder order)
+            return CallHandlers<IxteMexApiV10::IxteMex.Api.RemotingHelpers.IRemotableAction<(IxteMexApiV10::IxteMex.Api.Data.Orders.IOrder order, System.Collections.Generic.IReadOnlyCollection<IxteMexApiV10::IxteMex.Api.Data.Orders.IOrderRootItem> rootItems, System.Collections.Generic.IReadOnlyCollection<IxteMexApiV10::IxteMex.Api.Data.Orders.IOrderCompoundItemComponent> componentItems, System.Collections.Generic.IReadOnlyCollection<IxteMexApiV10::IxteMex.Api.Data.Orders.IOrderModifierItem> modifierItems, IxteMexApiV10::IxteMex.Api.Data.Security.IUser user, IxteMexApiV10::IxteMex.Api.UI.IViewManager viewManager)>>(this.beforeAddOrderItemsSubscriptions, "BeforeAddOrderItems", baseOrder, delegate (IxteMex.Api.V10Preview2.NotificationsProvider.Subscription<IxteMexApiV10::IxteMex.Api.RemotingHelpers.IRemotableAction<(IxteMexApiV10::IxteMex.Api.Data.Orders.IOrder order, System.Collections.Generic.IReadOnlyCollection<IxteMexApiV10::IxteMex.Api.Data.Orders.IOrderRootItem> rootItems, System.Collections.Generic.IReadOnlyCollection<IxteMexApiV10::IxteMex.Api.Data.Orders.IOrderCompoundItemComponent> componentItems, System.Collections.Generic.IReadOnlyCollection<IxteMexApiV10::IxteMex.Api.Data.Orders.IOrderModifierItem> modifierItems, IxteMexApiV10::IxteMex.Api.Data.Security.IUser user, IxteMexApiV10::IxteMex.Api.UI.IViewManager viewManager)>> subscription, IxteMexApiV10::IxteMex.Api.Data.Orders.IOrder order)
             {
                 subscription.Handler.Invoke((order, addingRootItems, addingComponentItems, addingModifierItems, apiUser, viewManager));
             }, projector);

@@ -1,3 +1,4 @@
+extern alias IxteMexApiV10;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -8,14 +9,15 @@ using Brarovo.CashServer.Services.Data;
 using Brarovo.CashServer.Services.Data.LockInfo;
 using Brarovo.CashServer.Services.Data.Orders;
 using Brarovo.CashServer.Services.Extensions;
-using IxteMex.Api.Data.Orders;
-using IxteMex.Api.RemotingHelpers;
-using IxteMex.Api.UI;
+using IxteMexApiV10::IxteMex.Api.Data.Orders;
+using IxteMexApiV10::IxteMex.Api.RemotingHelpers;
+using IxteMexApiV10::IxteMex.Api.UI;
 using IxteMex.Api.V10Preview2.Data;
 using IxteMex.Api.V10Preview2.Extensions;
 
 namespace IxteMex.Api.V10Preview2
 {
+    using IxteMexApiV10::IxteMex.Api;
 	/// <summary>
 	/// Провайдер событий
 	/// </summary>
@@ -65,7 +67,7 @@ namespace IxteMex.Api.V10Preview2
 
 			// The user is projected once before any handler runs, so all handlers receive the same
 			// instance.
-			Api.Data.Security.IUser apiUser = projector.CreateFrom(user);
+			IxteMexApiV10::IxteMex.Api.Data.Security.IUser apiUser = projector.CreateFrom(user);
 
 			// The view manager is disposed when the using block ends, so handlers must not keep it
 			// for use after they return.
@@ -78,7 +80,7 @@ namespace IxteMex.Api.V10Preview2
 					beforeDeletePrintedItemsSubscriptions,
 					"BeforeDeletePrintedItems",
 					baseOrder,
-					(s, order) => s.Handler(new ValueTuple<IOrder, IReadOnlyCollection<IOrderRootItem>, IReadOnlyCollection<IOrderModifierItem>, IDeletionMethod, Api.Data.Security.IUser, IViewManager>(order, deletingRootItems, deletingModifierItems, apiDeletionMethod, apiUser, viewManager)),
+					(s, order) => s.Handler(new ValueTuple<IOrder, IReadOnlyCollection<IOrderRootItem>, IReadOnlyCollection<IOrderModifierItem>, IDeletionMethod, IxteMexApiV10::IxteMex.Api.Data.Security.IUser, IViewManager>(order, deletingRootItems, deletingModifierItems, apiDeletionMethod, apiUser, viewManager)),
 					projector);
 
 				return handled;
@@ -119,7 +121,7 @@ namespace IxteMex.Api.V10Preview2
 						.Select(i => projector.CreateFrom(i, item.TryGetOrderItemSize(), baseOrder, projector.OrdersPrices[baseOrder], projector.OrdersDiscounts[baseOrder], projector.OrdersTaxes[baseOrder])))
 				.ToArray();
 
-			Api.Data.Security.IUser apiUser = projector.CreateFrom(user);
+			IxteMexApiV10::IxteMex.Api.Data.Security.IUser apiUser = projector.CreateFrom(user);
 
 			using (PluginViewManager viewManager = GetViewManagerOrNull(changeProgressBarMessage))
 			{
@@ -147,7 +149,7 @@ namespace IxteMex.Api.V10Preview2
 			// here, so the projector and view manager are always created.
 			Projector projector = new Projector();
 
-			Api.Data.Security.IUser apiUser = projector.CreateFrom(user);
+			IxteMexApiV10::IxteMex.Api.Data.Security.IUser apiUser = projector.CreateFrom(user);
 
 			// The view manager is created directly with false as its second argument instead of
 			// through GetViewManagerOrNull as the other events do.
@@ -206,7 +208,7 @@ namespace IxteMex.Api.V10Preview2
 
 			// A null card string is passed to add-ons as an empty string, so handlers never
 			// receive null data.
-			var args = new Api.Data.Device.CardScannedEventArgs(data ?? string.Empty, deviceType.ToApi());
+			var args = new IxteMexApiV10::IxteMex.Api.Data.Device.CardScannedEventArgs(data ?? string.Empty, deviceType.ToApi());
 			// The card counts as handled if at least one handler returns true; with no handlers or
 			// all false the method returns false.
 			return CallHandlers(
@@ -309,7 +311,7 @@ namespace IxteMex.Api.V10Preview2
 
 			// Payments are projected in the context of the loaded order. A null paymentItems
 			// throws before any handler runs.
-			List<Api.Data.Payments.IPaymentItem> apiPaymentItems =
+			List<IxteMexApiV10::IxteMex.Api.Data.Payments.IPaymentItem> apiPaymentItems =
 				paymentItems.Select(p => projector.CreateFrom(p, order)).ToList();
 
 			using (PluginViewManager viewManager = GetViewManagerOrNull(changeProgressBarMessage))

@@ -1,3 +1,4 @@
+extern alias IxteMexApiV10;
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
@@ -12,21 +13,22 @@ using Brarovo.CashServer.Services.Data.Deliveries;
 using Brarovo.CashServer.Services.Data.Orders;
 using Brarovo.CashServer.Services.EntityBuilders.Orders;
 using Brarovo.CashServer.Services.Plugins;
-using IxteMex.Api.Data.Orders;
-using IxteMex.Api.Exceptions;
+using IxteMexApiV10::IxteMex.Api.Data.Orders;
+using IxteMexApiV10::IxteMex.Api.Exceptions;
 using IxteMex.Api.Infrastructure.Properties;
-using IxteMex.Api.RemotingHelpers;
-using IxteMex.Api.UI;
+using IxteMexApiV10::IxteMex.Api.RemotingHelpers;
+using IxteMexApiV10::IxteMex.Api.UI;
 using IxteMex.Api.V10Preview2.Data;
 using Brarovo.Framework;
 using Brarovo.Framework.Common;
 using log4net;
 using Brarovo.CashServer.Services.Data.LockInfo;
-using Orders = IxteMex.Api.Data.Orders;
-using Organization = IxteMex.Api.Data.Organization;
+using Orders = IxteMexApiV10::IxteMex.Api.Data.Orders;
+using Organization = IxteMexApiV10::IxteMex.Api.Data.Organization;
 
 namespace IxteMex.Api.V10Preview2
 {
+    using IxteMexApiV10::IxteMex.Api;
     internal sealed partial class NotificationsProvider : INotificationsProvider
     {
         /// <summary>

@@ -1,3 +1,4 @@
+extern alias IxteMexApiV10;
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -8,24 +9,25 @@ using log4net;
 using Brarovo.CashServer.Services;
 using Brarovo.CashServer.Services.Api;
 using Brarovo.CashServer.Services.Data.LockInfo;
-using IxteMex.Api.Data.Brd;
-using IxteMex.Api.Data.Cheques;
-using IxteMex.Api.Data.Device;
-using IxteMex.Api.Data.DataTransferObjects;
-using IxteMex.Api.Data.Documents;
-using IxteMex.Api.Data.Organization;
-using IxteMex.Api.Data.Orders;
-using IxteMex.Api.Data.Payments;
-using IxteMex.Api.Data.Security;
-using IxteMex.Api.Data.View;
+using IxteMexApiV10::IxteMex.Api.Data.Brd;
+using IxteMexApiV10::IxteMex.Api.Data.Cheques;
+using IxteMexApiV10::IxteMex.Api.Data.Device;
+using IxteMexApiV10::IxteMex.Api.Data.DataTransferObjects;
+using IxteMexApiV10::IxteMex.Api.Data.Documents;
+using IxteMexApiV10::IxteMex.Api.Data.Organization;
+using IxteMexApiV10::IxteMex.Api.Data.Orders;
+using IxteMexApiV10::IxteMex.Api.Data.Payments;
+using IxteMexApiV10::IxteMex.Api.Data.Security;
+using IxteMexApiV10::IxteMex.Api.Data.View;
 using IxteMex.Api.Extensions;
 using IxteMex.Api.Ipc;
-using IxteMex.Api.OperationContexts;
-using IxteMex.Api.RemotingHelpers;
-using IxteMex.Api.UI;
+using IxteMexApiV10::IxteMex.Api.OperationContexts;
+using IxteMexApiV10::IxteMex.Api.RemotingHelpers;
+using IxteMexApiV10::IxteMex.Api.UI;
 using INotificationsProviderV10Preview1 = IxteMex.Api.V10Preview1.NotificationsProvider;
 
 namespace IxteMex.Api.V10Preview2 {
+    using IxteMexApiV10::IxteMex.Api;
 	/// <summary>
 	/// Поставщик уведомлений, вызывающий плагины.
 	/// </summary>
@@ -40,7 +42,7 @@ namespace IxteMex.Api.V10Preview2 {
 		/// </summary>
 		private static bool CallHandlersUntilHandled<THandler>(
 			ReadOptimizedConcurrentCollection<Subscription<THandler>> subscriptions, string eventName, Guid orderId, ExtensionPoints extensionPoints, ILockedObjectsToken token, Action<string> changeProgressBarMessage,
-			Func<Subscription<THandler>, IxteMex.Api.Data.Orders.IOrder, IOperationService, IViewManager, bool> invoke)
+			Func<Subscription<THandler>, IxteMexApiV10::IxteMex.Api.Data.Orders.IOrder, IOperationService, IViewManager, bool> invoke)
 			where THandler : class
 			=>
 				CallHandlers(subscriptions, eventName,
@@ -61,7 +63,7 @@ namespace IxteMex.Api.V10Preview2 {
 		/// </summary>
 		private static bool CallHandlersUntilHandled<THandler>(
 			ReadOptimizedConcurrentCollection<Subscription<THandler>> subscriptions, string eventName, Guid firstOrderId, Guid secondOrderId, ExtensionPoints extensionPoints, ILockedObjectsToken token, Action<string> changeProgressBarMessage,
-			Func<Subscription<THandler>, IxteMex.Api.Data.Orders.IOrder, IxteMex.Api.Data.Orders.IOrder, IOperationService, IViewManager, bool> invoke)
+			Func<Subscription<THandler>, IxteMexApiV10::IxteMex.Api.Data.Orders.IOrder, IxteMexApiV10::IxteMex.Api.Data.Orders.IOrder, IOperationService, IViewManager, bool> invoke)
 			where THandler : class
 			=>
 				CallHandlers(subscriptions, eventName,
@@ -130,7 +132,7 @@ namespace IxteMex.Api.V10Preview2 {
 			=> Subscribe(cafeSessionClosingSubscriptions, handler, plugin, "CafeSessionClosing");
 		public bool HasCafeSessionClosingHandlers => cafeSessionClosingSubscriptions.Count > 0;
 
-		internal IDisposable SubscribeOnNavigatingToPaymentScreen(IRemotableAction<(IxteMex.Api.Data.Orders.IOrder, IPointOfSale, IOperationService, IViewManager, INavigatingToPaymentScreenOperationContext)> handler, IPluginHost plugin)
+		internal IDisposable SubscribeOnNavigatingToPaymentScreen(IRemotableAction<(IxteMexApiV10::IxteMex.Api.Data.Orders.IOrder, IPointOfSale, IOperationService, IViewManager, INavigatingToPaymentScreenOperationContext)> handler, IPluginHost plugin)
 			=> Subscribe(navigatingToPaymentScreenSubscriptions, handler, plugin, "NavigatingToPaymentScreen");
 		public bool HasNavigatingToPaymentScreenHandlers => navigatingToPaymentScreenSubscriptions.Count > 0;
 
@@ -138,15 +140,15 @@ namespace IxteMex.Api.V10Preview2 {
 			=> Subscribe(paymentScreenUpdatedSubscriptions, handler, plugin, "PaymentScreenUpdated");
 		public bool HasPaymentScreenUpdatedHandlers => paymentScreenUpdatedSubscriptions.Count > 0;
 
-		internal IDisposable SubscribeOnBeforeServiceCheque(IRemotableAction<(IxteMex.Api.Data.Orders.IOrder, IReadOnlyCollection<IOrderCookingItem>, IOperationService, IViewManager)> handler, IPluginHost plugin)
+		internal IDisposable SubscribeOnBeforeServiceCheque(IRemotableAction<(IxteMexApiV10::IxteMex.Api.Data.Orders.IOrder, IReadOnlyCollection<IOrderCookingItem>, IOperationService, IViewManager)> handler, IPluginHost plugin)
 			=> Subscribe(beforeServiceChequeSubscriptions, handler, plugin, "BeforeServiceCheque");
 		public bool HasBeforeServiceChequeHandlers => beforeServiceChequeSubscriptions.Count > 0;
 
-		internal IDisposable SubscribeOnServiceChequePrinted(IRemotableAction<(IxteMex.Api.Data.Orders.IOrder, IOperationService, IViewManager)> handler, IPluginHost plugin)
+		internal IDisposable SubscribeOnServiceChequePrinted(IRemotableAction<(IxteMexApiV10::IxteMex.Api.Data.Orders.IOrder, IOperationService, IViewManager)> handler, IPluginHost plugin)
 			=> Subscribe(serviceChequePrintedSubscriptions, handler, plugin, "ServiceChequePrinted");
 		public bool HasServiceChequePrintedHandlers => serviceChequePrintedSubscriptions.Count > 0;
 
-		internal IDisposable SubscribeOnBeforeOrderBill(IRemotableAction<(IxteMex.Api.Data.Orders.IOrder, IUser, IOperationService, IViewManager)> handler, IPluginHost plugin)
+		internal IDisposable SubscribeOnBeforeOrderBill(IRemotableAction<(IxteMexApiV10::IxteMex.Api.Data.Orders.IOrder, IUser, IOperationService, IViewManager)> handler, IPluginHost plugin)
 			=> Subscribe(beforeOrderBillSubscriptions, handler, plugin, "BeforeOrderBill");
 		public bool HasBeforeOrderBillHandlers => beforeOrderBillSubscriptions.Count > 0;
 
@@ -170,7 +172,7 @@ namespace IxteMex.Api.V10Preview2 {
 			=> Subscribe(documentInvoicePrintingSubscriptions, handler, plugin, "DocumentInvoicePrinting");
 		public bool HasDocumentInvoicePrintingHandlers => documentInvoicePrintingSubscriptions.Count > 0;
 
-		internal IDisposable SubscribeOnOrderStorned(IRemotableAction<(IxteMex.Api.Data.Orders.IOrder, Guid, IUser)> handler, IPluginHost plugin)
+		internal IDisposable SubscribeOnOrderStorned(IRemotableAction<(IxteMexApiV10::IxteMex.Api.Data.Orders.IOrder, Guid, IUser)> handler, IPluginHost plugin)
 			=> Subscribe(orderStornedSubscriptions, handler, plugin, "OrderStorned");
 		public bool HasOrderStornedHandlers => orderStornedSubscriptions.Count > 0;
 
@@ -178,23 +180,23 @@ namespace IxteMex.Api.V10Preview2 {
 			=> Subscribe(reserveRestoredSubscriptions, handler, plugin, "ReserveRestored");
 		public bool HasReserveRestoredHandlers => reserveRestoredSubscriptions.Count > 0;
 
-		internal IDisposable SubscribeOnOrderSplittedByCashRegisters(IRemotableAction<(IxteMex.Api.Data.Orders.IOrder, Guid[], IUser)> handler, IPluginHost plugin)
+		internal IDisposable SubscribeOnOrderSplittedByCashRegisters(IRemotableAction<(IxteMexApiV10::IxteMex.Api.Data.Orders.IOrder, Guid[], IUser)> handler, IPluginHost plugin)
 			=> Subscribe(orderSplittedByCashRegistersSubscriptions, handler, plugin, "OrderSplittedByCashRegisters");
 		public bool HasOrderSplittedByCashRegistersHandlers => orderSplittedByCashRegistersSubscriptions.Count > 0;
 
-		internal IDisposable SubscribeOnBeforeAddOrderItems(IRemotableAction<(IxteMex.Api.Data.Orders.IOrder, IReadOnlyCollection<IOrderRootItem>, IReadOnlyCollection<IOrderCompoundItemComponent>, IReadOnlyCollection<IOrderModifierItem>, IUser, IViewManager)> handler, IPluginHost plugin)
+		internal IDisposable SubscribeOnBeforeAddOrderItems(IRemotableAction<(IxteMexApiV10::IxteMex.Api.Data.Orders.IOrder, IReadOnlyCollection<IOrderRootItem>, IReadOnlyCollection<IOrderCompoundItemComponent>, IReadOnlyCollection<IOrderModifierItem>, IUser, IViewManager)> handler, IPluginHost plugin)
 			=> Subscribe(beforeAddOrderItemsSubscriptions, handler, plugin, "BeforeAddOrderItems");
 		public bool HasBeforeAddOrderItemsHandlers => beforeAddOrderItemsSubscriptions.Count > 0;
 
-		internal IDisposable SubscribeOnBeforeDeletePrintedItems(IRemotableAction<(IxteMex.Api.Data.Orders.IOrder, IReadOnlyCollection<IOrderRootItem>, IReadOnlyCollection<IOrderModifierItem>, IDeletionMethod, IUser, IViewManager)> handler, IPluginHost plugin)
+		internal IDisposable SubscribeOnBeforeDeletePrintedItems(IRemotableAction<(IxteMexApiV10::IxteMex.Api.Data.Orders.IOrder, IReadOnlyCollection<IOrderRootItem>, IReadOnlyCollection<IOrderModifierItem>, IDeletionMethod, IUser, IViewManager)> handler, IPluginHost plugin)
 			=> Subscribe(beforeDeletePrintedItemsSubscriptions, handler, plugin, "BeforeDeletePrintedItems");
 		public bool HasBeforeDeletePrintedItemsHandlers => beforeDeletePrintedItemsSubscriptions.Count > 0;
 
-		internal IDisposable SubscribeOnBeforeDeleteNonPrintedItems(IRemotableAction<(IxteMex.Api.Data.Orders.IOrder, IReadOnlyCollection<IOrderRootItem>, IReadOnlyCollection<IOrderModifierItem>, IUser, IViewManager)> handler, IPluginHost plugin)
+		internal IDisposable SubscribeOnBeforeDeleteNonPrintedItems(IRemotableAction<(IxteMexApiV10::IxteMex.Api.Data.Orders.IOrder, IReadOnlyCollection<IOrderRootItem>, IReadOnlyCollection<IOrderModifierItem>, IUser, IViewManager)> handler, IPluginHost plugin)
 			=> Subscribe(beforeDeleteNonPrintedItemsSubscriptions, handler, plugin, "BeforeDeleteNonPrintedItems");
 		public bool HasBeforeDeleteNonPrintedItemsHandlers => beforeDeleteNonPrintedItemsSubscriptions.Count > 0;
 
-		internal IDisposable SubscribeOnBeforeDeleteOrder(IRemotableAction<(IxteMex.Api.Data.Orders.IOrder, IUser, IViewManager)> handler, IPluginHost plugin)
+		internal IDisposable SubscribeOnBeforeDeleteOrder(IRemotableAction<(IxteMexApiV10::IxteMex.Api.Data.Orders.IOrder, IUser, IViewManager)> handler, IPluginHost plugin)
 			=> Subscribe(beforeDeleteOrderSubscriptions, handler, plugin, "BeforeDeleteOrder");
 		public bool HasBeforeDeleteOrderHandlers => beforeDeleteOrderSubscriptions.Count > 0;
 
@@ -214,23 +216,23 @@ namespace IxteMex.Api.V10Preview2 {
 			=> Subscribe(cardScannedSubscriptions, handler, plugin, "CardScanned");
 		public bool HasCardScannedHandlers => cardScannedSubscriptions.Count > 0;
 
-		internal IDisposable SubscribeOnOrderEditBarcodeScanned(IRemotableFunc<(string, IxteMex.Api.Data.Orders.IOrder, IOperationService, IViewManager), bool> handler, IPluginHost plugin)
+		internal IDisposable SubscribeOnOrderEditBarcodeScanned(IRemotableFunc<(string, IxteMexApiV10::IxteMex.Api.Data.Orders.IOrder, IOperationService, IViewManager), bool> handler, IPluginHost plugin)
 			=> Subscribe(orderEditBarcodeScannedSubscriptions, handler, plugin, "OrderEditBarcodeScanned");
 		public bool HasOrderEditBarcodeScannedHandlers => orderEditBarcodeScannedSubscriptions.Count > 0;
 
-		internal IDisposable SubscribeOnOrderEditCardSlided(IRemotableFunc<(CardInputDialogResult, IxteMex.Api.Data.Orders.IOrder, IOperationService, IViewManager), bool> handler, IPluginHost plugin)
+		internal IDisposable SubscribeOnOrderEditCardSlided(IRemotableFunc<(CardInputDialogResult, IxteMexApiV10::IxteMex.Api.Data.Orders.IOrder, IOperationService, IViewManager), bool> handler, IPluginHost plugin)
 			=> Subscribe(orderEditCardSlidedSubscriptions, handler, plugin, "OrderEditCardSlided");
 		public bool HasOrderEditCardSlidedHandlers => orderEditCardSlidedSubscriptions.Count > 0;
 
-		internal IDisposable SubscribeOnBillChequePosResolving(IRemotableFunc<(IxteMex.Api.Data.Orders.IOrder, bool), IPointOfSale> handler, IPluginHost plugin)
+		internal IDisposable SubscribeOnBillChequePosResolving(IRemotableFunc<(IxteMexApiV10::IxteMex.Api.Data.Orders.IOrder, bool), IPointOfSale> handler, IPluginHost plugin)
 			=> Subscribe(billChequePosResolvingSubscriptions, handler, plugin, "BillChequePosResolving");
 		public bool HasBillChequePosResolvingHandlers => billChequePosResolvingSubscriptions.Count > 0;
 
-		internal IDisposable SubscribeOnBeforeDoCheque(IRemotableAction<(IxteMex.Api.Data.Orders.IOrder, IReadOnlyCollection<IPaymentItem>, IOperationService, IViewManager)> handler, IPluginHost plugin)
+		internal IDisposable SubscribeOnBeforeDoCheque(IRemotableAction<(IxteMexApiV10::IxteMex.Api.Data.Orders.IOrder, IReadOnlyCollection<IPaymentItem>, IOperationService, IViewManager)> handler, IPluginHost plugin)
 			=> Subscribe(beforeDoChequeSubscriptions, handler, plugin, "BeforeDoCheque");
 		public bool HasBeforeDoChequeHandlers => beforeDoChequeSubscriptions.Count > 0;
 
-		internal IDisposable SubscribeOnBeforeOrganizationDetailsEdited(IRemotableAction<(IxteMex.Api.Data.Orders.IOrder, IViewManager)> handler, IPluginHost plugin)
+		internal IDisposable SubscribeOnBeforeOrganizationDetailsEdited(IRemotableAction<(IxteMexApiV10::IxteMex.Api.Data.Orders.IOrder, IViewManager)> handler, IPluginHost plugin)
 			=> Subscribe(beforeOrganizationDetailsEditedSubscriptions, handler, plugin, "BeforeOrganizationDetailsEdited");
 		public bool HasBeforeOrganizationDetailsEditedHandlers => beforeOrganizationDetailsEditedSubscriptions.Count > 0;
 
@@ -238,11 +240,11 @@ namespace IxteMex.Api.V10Preview2 {
 			=> Subscribe(currentCultureChangedSubscriptions, handler, plugin, "CurrentCultureChanged");
 		public bool HasCurrentCultureChangedHandlers => currentCultureChangedSubscriptions.Count > 0;
 
-		internal IDisposable SubscribeOnBeforePaymentAdded(IRemotableAction<(IPaymentItem, IxteMex.Api.Data.Orders.IOrder, IViewManager)> handler, IPluginHost plugin)
+		internal IDisposable SubscribeOnBeforePaymentAdded(IRemotableAction<(IPaymentItem, IxteMexApiV10::IxteMex.Api.Data.Orders.IOrder, IViewManager)> handler, IPluginHost plugin)
 			=> Subscribe(beforePaymentAddedSubscriptions, handler, plugin, "BeforePaymentAdded");
 		public bool HasBeforePaymentAddedHandlers => beforePaymentAddedSubscriptions.Count > 0;
 
-		internal IDisposable SubscribeOnChildOrderCreated(IRemotableAction<(IxteMex.Api.Data.Orders.IOrder, IxteMex.Api.Data.Orders.IOrder, IOperationService, IViewManager)> handler, IPluginHost plugin)
+		internal IDisposable SubscribeOnChildOrderCreated(IRemotableAction<(IxteMexApiV10::IxteMex.Api.Data.Orders.IOrder, IxteMexApiV10::IxteMex.Api.Data.Orders.IOrder, IOperationService, IViewManager)> handler, IPluginHost plugin)
 			=> Subscribe(childOrderCreatedSubscriptions, handler, plugin, "ChildOrderCreated");
 		public bool HasChildOrderCreatedHandlers => childOrderCreatedSubscriptions.Count > 0;
 
@@ -261,7 +263,7 @@ namespace IxteMex.Api.V10Preview2 {
 		/// The tuple element names are only labels on the handler's argument; the collection and
 		/// the notification name follow the same pattern as the other subscriptions.
 		/// </summary>
-		internal IDisposable SubscribeOnBeforeProceedOrderPayment(IRemotableAction<(IxteMex.Api.Data.Orders.IOrder orderV10, IViewManager, IOperationService operationServiceV10Preview1)> handler, IPluginHost plugin) => Subscribe(beforeProceedOrderPaymentSubscriptions, handler, plugin, "BeforeProceedOrderPayment");
+		internal IDisposable SubscribeOnBeforeProceedOrderPayment(IRemotableAction<(IxteMexApiV10::IxteMex.Api.Data.Orders.IOrder orderV10, IViewManager, IOperationService operationServiceV10Preview1)> handler, IPluginHost plugin) => Subscribe(beforeProceedOrderPaymentSubscriptions, handler, plugin, "BeforeProceedOrderPayment");
 		public bool HasBeforeProceedOrderPaymentHandlers => beforeProceedOrderPaymentSubscriptions.Count > 0;
 
 		/// <summary>

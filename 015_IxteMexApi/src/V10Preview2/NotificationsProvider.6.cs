@@ -1,32 +1,34 @@
+extern alias IxteMexApiV10;
 using IxteMex.Api.Ipc;
 using System;
 using Brarovo.Framework.Common;
 using System.Reactive.Linq;
 using Brarovo.Data;
-using IxteMex.Api.Data.Brd;
-using IxteMex.Api.UI;
+using IxteMexApiV10::IxteMex.Api.Data.Brd;
+using IxteMexApiV10::IxteMex.Api.UI;
 using System.Collections.Generic;
 using System.Globalization;
 using Microsoft.Extensions.Logging.Abstractions;
-using ChequeExtensions = IxteMex.Api.Data.Cheques.ChequeExtensions;
-using Orders = IxteMex.Api.Data.Orders;
+using ChequeExtensions = IxteMexApiV10::IxteMex.Api.Data.Cheques.ChequeExtensions;
+using Orders = IxteMexApiV10::IxteMex.Api.Data.Orders;
 using Projector = IxteMex.Api.V10Preview2.Data.Projector;
-using ShortenedChequeExtensions = IxteMex.Api.Data.Cheques.ShortenedChequeExtensions;
-using IPaymentItem = IxteMex.Api.Data.Payments.IPaymentItem;
-using IxteMex.Api.Data.Organization;
+using ShortenedChequeExtensions = IxteMexApiV10::IxteMex.Api.Data.Cheques.ShortenedChequeExtensions;
+using IPaymentItem = IxteMexApiV10::IxteMex.Api.Data.Payments.IPaymentItem;
+using IxteMexApiV10::IxteMex.Api.Data.Organization;
 using System.Reactive.Disposables;
 using System.Reactive.Subjects;
-using IxteMex.Api.Data.DataTransferObjects;
-using IxteMex.Api.Data.Orders;
-using IxteMex.Api.Data.Screens;
-using IxteMex.Api.Data.Security;
+using IxteMexApiV10::IxteMex.Api.Data.DataTransferObjects;
+using IxteMexApiV10::IxteMex.Api.Data.Orders;
+using IxteMexApiV10::IxteMex.Api.Data.Screens;
+using IxteMexApiV10::IxteMex.Api.Data.Security;
 using IxteMex.Api.Common;
-using IxteMex.Api.OperationContexts;
-using IxteMex.Api.RemotingHelpers;
-using PaymentTransactionType = IxteMex.Api.Data.Payments.PaymentTransactionType;
-using ReceiptType = IxteMex.Api.Data.Cheques.ReceiptType;
+using IxteMexApiV10::IxteMex.Api.OperationContexts;
+using IxteMexApiV10::IxteMex.Api.RemotingHelpers;
+using PaymentTransactionType = IxteMexApiV10::IxteMex.Api.Data.Payments.PaymentTransactionType;
+using ReceiptType = IxteMexApiV10::IxteMex.Api.Data.Cheques.ReceiptType;
 
 namespace IxteMex.Api.V10Preview2 {
+    using IxteMexApiV10::IxteMex.Api;
 	internal sealed partial class NotificationsProvider : Brarovo.CashServer.Services.Api.INotificationsProvider {
 		/// <summary>
 		/// Pairs a plugin's handler with the plugin that registered it, so a notification can be
@@ -113,7 +115,7 @@ namespace IxteMex.Api.V10Preview2 {
 		/// The handler also receives the view manager, so a plugin can show its own UI before the
 		/// delivery order is sent.
 		/// </summary>
-		internal IDisposable SubscribeOnBeforeDeliverySend(IRemotableAction<(IDeliveryOrder, IxteMex.Api.UI.IViewManager)> handler, IPluginHost plugin) {
+		internal IDisposable SubscribeOnBeforeDeliverySend(IRemotableAction<(IDeliveryOrder, IxteMexApiV10::IxteMex.Api.UI.IViewManager)> handler, IPluginHost plugin) {
 			return Subscribe(beforeDeliverySendSubscriptions, handler, plugin, nameof(BeforeDeliverySend));
 		}
 
@@ -152,7 +154,7 @@ namespace IxteMex.Api.V10Preview2 {
 				new ReadOptimizedConcurrentCollection<Subscription<IRemotableAction<(IPaymentScreenUpdatedContext Context, IViewManager ViewManager)>>>();
 
 			beforeServiceChequeSubscriptions =
-				new ReadOptimizedConcurrentCollection<Subscription<IRemotableAction<(Orders.IOrder, IReadOnlyCollection<IxteMex.Api.Data.Orders.IOrderCookingItem>, IOperationService, IViewManager)>>>();
+				new ReadOptimizedConcurrentCollection<Subscription<IRemotableAction<(Orders.IOrder, IReadOnlyCollection<IxteMexApiV10::IxteMex.Api.Data.Orders.IOrderCookingItem>, IOperationService, IViewManager)>>>();
 			serviceChequePrintedSubscriptions =
 				new ReadOptimizedConcurrentCollection<Subscription<IRemotableAction<(Orders.IOrder, IOperationService, IViewManager)>>>();
 			beforeOrderBillSubscriptions =
@@ -167,7 +169,7 @@ namespace IxteMex.Api.V10Preview2 {
 			cashChequePrintingSubscriptions =
 				new ReadOptimizedConcurrentCollection<Subscription<IRemotableFunc<Guid, ShortenedChequeExtensions>>>();
 			documentInvoicePrintingSubscriptions =
-				new ReadOptimizedConcurrentCollection<Subscription<IRemotableFunc<Api.Data.Documents.IDocument, ChequeExtensions>>>();
+				new ReadOptimizedConcurrentCollection<Subscription<IRemotableFunc<IxteMexApiV10::IxteMex.Api.Data.Documents.IDocument, ChequeExtensions>>>();
 			orderStornedSubscriptions =
 				new ReadOptimizedConcurrentCollection<Subscription<IRemotableAction<(Orders.IOrder, Guid, IUser)>>>();
 			reserveRestoredSubscriptions =
@@ -199,11 +201,11 @@ namespace IxteMex.Api.V10Preview2 {
 				new ReadOptimizedConcurrentCollection<Subscription<IRemotableAction<VoidValue>>>();
 			// The handler returns a bool, so a subscriber can report whether it took care of the
 			// scanned card.
-			cardScannedSubscriptions = new ReadOptimizedConcurrentCollection<Subscription<IRemotableFunc<IxteMex.Api.Data.Device.CardScannedEventArgs, bool>>>();
+			cardScannedSubscriptions = new ReadOptimizedConcurrentCollection<Subscription<IRemotableFunc<IxteMexApiV10::IxteMex.Api.Data.Device.CardScannedEventArgs, bool>>>();
 
 			orderEditBarcodeScannedSubscriptions = new ReadOptimizedConcurrentCollection<Subscription<IRemotableFunc<(string, Orders.IOrder, IOperationService, IViewManager), bool>>>();
 			orderEditCardSlidedSubscriptions =
-				new ReadOptimizedConcurrentCollection<Subscription<IRemotableFunc<(IxteMex.Api.Data.View.CardInputDialogResult, Orders.IOrder, IOperationService, IViewManager), bool>>>
+				new ReadOptimizedConcurrentCollection<Subscription<IRemotableFunc<(IxteMexApiV10::IxteMex.Api.Data.View.CardInputDialogResult, Orders.IOrder, IOperationService, IViewManager), bool>>>
 					();
 
 			billChequePosResolvingSubscriptions = new ReadOptimizedConcurrentCollection<Subscription<IRemotableFunc<(Orders.IOrder, bool), IPointOfSale>>>();
@@ -213,7 +215,7 @@ namespace IxteMex.Api.V10Preview2 {
 			beforeOrganizationDetailsEditedSubscriptions = new ReadOptimizedConcurrentCollection<Subscription<IRemotableAction<(Orders.IOrder, IViewManager)>>>();
 			currentCultureChangedSubscriptions = new ReadOptimizedConcurrentCollection<Subscription<IRemotableAction<(CultureInfo, CultureInfo)>>>();
 
-			beforePaymentAddedSubscriptions = new ReadOptimizedConcurrentCollection<Subscription<IRemotableAction<(IxteMex.Api.Data.Payments.IPaymentItem, Orders.IOrder, IViewManager)>>>();
+			beforePaymentAddedSubscriptions = new ReadOptimizedConcurrentCollection<Subscription<IRemotableAction<(IxteMexApiV10::IxteMex.Api.Data.Payments.IPaymentItem, Orders.IOrder, IViewManager)>>>();
 			childOrderCreatedSubscriptions = new ReadOptimizedConcurrentCollection<Subscription<IRemotableAction<(Orders.IOrder, Orders.IOrder, IOperationService, IViewManager)>>>();
 
 			// The handler gets the custom data dictionary and returns a collection of strings,
@@ -232,7 +234,7 @@ namespace IxteMex.Api.V10Preview2 {
 				new ReadOptimizedConcurrentCollection<Subscription<IRemotableAction<(Guid OrderId, Guid RemovalTypeId)>>>();
 
 			beforeDeliverySendSubscriptions =
-				new ReadOptimizedConcurrentCollection<Subscription<IRemotableAction<(IDeliveryOrder, IxteMex.Api.UI.IViewManager)>>>();
+				new ReadOptimizedConcurrentCollection<Subscription<IRemotableAction<(IDeliveryOrder, IxteMexApiV10::IxteMex.Api.UI.IViewManager)>>>();
 		}
 	}
 }

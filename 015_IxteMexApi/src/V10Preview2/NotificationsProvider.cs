@@ -1,3 +1,4 @@
+extern alias IxteMexApiV10;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -18,12 +19,13 @@ using Brarovo.CashServer.Services.Data.Orders;
 
 using Brarovo.Framework.Common;
 
-using IxteMex.Api.Data.Screens;
-using IxteMex.Api.UI;
+using IxteMexApiV10::IxteMex.Api.Data.Screens;
+using IxteMexApiV10::IxteMex.Api.UI;
 
-using ApiOrder = IxteMex.Api.Data.Orders.IOrder;
+using ApiOrder = IxteMexApiV10::IxteMex.Api.Data.Orders.IOrder;
 
 namespace IxteMex.Api.V10Preview2 {
+    using IxteMexApiV10::IxteMex.Api;
 	internal sealed partial class NotificationsProvider : INotificationsProvider {
 		public IObservable<IScreen> ScreenChanged => screenChanged;
 		/// <summary>
@@ -186,7 +188,7 @@ namespace IxteMex.Api.V10Preview2 {
 			}
 			screenChanged.OnNext(new V10Preview2.Data.Screens.ReservesScreen());
 		}
-		public IObservable<(ApiOrder order, IxteMex.Api.Data.Security.IUser user)> OrderBillCancelled => orderBillCancelled;
+		public IObservable<(ApiOrder order, IxteMexApiV10::IxteMex.Api.Data.Security.IUser user)> OrderBillCancelled => orderBillCancelled;
 		/// <summary>
 		/// Unlike the screen notifications, this always projects the order and user even when
 		/// nobody listens. A null argument throws before anything is published.
@@ -209,7 +211,7 @@ namespace IxteMex.Api.V10Preview2 {
 			connectionToMainTerminalChanged.OnNext(isConnected);
 		}
 
-		public IObservable<IxteMex.Api.Data.Orders.StornedPastOrderInfo> PastOrderStorned => pastOrderStorned;
+		public IObservable<IxteMexApiV10::IxteMex.Api.Data.Orders.StornedPastOrderInfo> PastOrderStorned => pastOrderStorned;
 		public void NotifyPastOrderStorned(Brarovo.CashServer.Services.Data.Orders.StornedPastOrderInfo order)
 		{
 			pastOrderStorned.OnNext(order.ToApiStornedPastOrderInfo());
@@ -264,7 +266,7 @@ namespace IxteMex.Api.V10Preview2 {
 			var p = new Data.Projector();
 			// Payments are projected against baseOrder, so each payment item is built in the
 			// context of this order.
-			var apiContext = new IxteMex.Api.OperationContexts.PaymentScreenUpdatedContext(baseOrder.Id,
+			var apiContext = new IxteMexApiV10::IxteMex.Api.OperationContexts.PaymentScreenUpdatedContext(baseOrder.Id,
 				context.Payments.Select(item => p.CreateFrom(item, baseOrder)).ToList(),
 				context.PaymentSplitMode.ToApiPaymentSplitMode(),
 				context.PaymentSplitGuestInfos.ToApiPaymentScreenGuestInfo(),
@@ -290,7 +292,7 @@ namespace IxteMex.Api.V10Preview2 {
 			var rootItems = baseOrder.Items
 				.Where(i => orderItemsId.Contains(i.Id))
 				.Select(i => projector.CreateFrom((IRootOrderItem)i, baseOrder, projector.OrdersPrices[baseOrder], projector.OrdersDiscounts[baseOrder], projector.OrdersTaxes[baseOrder]))
-				.OfType<IxteMex.Api.Data.Orders.IOrderCookingItem>()
+				.OfType<IxteMexApiV10::IxteMex.Api.Data.Orders.IOrderCookingItem>()
 				.ToArray();
 			using (var viewManager = GetViewManagerOrNull(changeProgressBarMessage))
 			{

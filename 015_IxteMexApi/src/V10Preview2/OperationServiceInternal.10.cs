@@ -1,3 +1,5 @@
+extern alias IxteMexApiV10;
+extern alias IxteMexApiV10Preview2;
 #region
 
 using System;
@@ -16,16 +18,16 @@ using Brarovo.CashServer.Services.Extensions;
 using Brarovo.CashServer.Services.Helpers;
 using Brarovo.Data;
 using IxteMex.Api.Common;
-using IxteMex.Api.Data.Payments;
-using IxteMex.Api.Exceptions;
+using IxteMexApiV10::IxteMex.Api.Data.Payments;
+using IxteMexApiV10::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
 using IxteMex.Api.V10Preview2.Editors;
 using IxteMex.Api.V10Preview2.Extensions;
 using Brarovo.Framework.Common;
 using Brarovo.Framework.Data;
 using IPaymentItem = Brarovo.CashServer.Services.Data.IPaymentItem;
-using ChequeAdditionalInfo = IxteMex.Api.Data.Payments.ChequeAdditionalInfo;
-using OrganizationDetailsInfo = IxteMex.Api.Data.Payments.OrganizationDetailsInfo;
+using ChequeAdditionalInfo = IxteMexApiV10::IxteMex.Api.Data.Payments.ChequeAdditionalInfo;
+using OrganizationDetailsInfo = IxteMexApiV10::IxteMex.Api.Data.Payments.OrganizationDetailsInfo;
 using PaymentItemStatus = Brarovo.Data.PaymentItemStatus;
 
 #endregion
@@ -35,9 +37,12 @@ using PaymentItemStatus = Brarovo.Data.PaymentItemStatus;
 // ReSharper disable once CheckNamespace
 namespace IxteMex.Api.V10Preview2
 {
+    using IxteMexApiV10::IxteMex.Api;
+    using IxteMexApiV10Preview2::IxteMex.Api.V10Preview2;
+
     internal sealed partial class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal
     {
-        private void ProcessPrepay(IUser user, IBaseOrderEntity order, IxteMex.Api.Data.Payments.IPaymentItem apiPaymentItem, ChequeAdditionalInfo chequeAdditionalInfo, OrganizationDetailsInfo organizationDetailsInfo)
+        private void ProcessPrepay(IUser user, IBaseOrderEntity order, IxteMexApiV10::IxteMex.Api.Data.Payments.IPaymentItem apiPaymentItem, ChequeAdditionalInfo chequeAdditionalInfo, OrganizationDetailsInfo organizationDetailsInfo)
         {
             if (order == null) throw new ArgumentNullException("order");
             if (apiPaymentItem == null) throw new ArgumentNullException("apiPaymentItem");
@@ -406,7 +411,7 @@ private bool IsPrepayReturnFiscal([NotNull] IPaymentItem paymentItem,
             }
         }
 
-        private void UnprocessPayment(IUser user, IBaseOrderEntity order, IxteMex.Api.Data.Payments.IPaymentItem apiPaymentItem, ChequeAdditionalInfo chequeAdditionalInfo, bool isReturnUnfiscalWhenCannotReturnFiscal)
+        private void UnprocessPayment(IUser user, IBaseOrderEntity order, IxteMexApiV10::IxteMex.Api.Data.Payments.IPaymentItem apiPaymentItem, ChequeAdditionalInfo chequeAdditionalInfo, bool isReturnUnfiscalWhenCannotReturnFiscal)
         {
             try
             {

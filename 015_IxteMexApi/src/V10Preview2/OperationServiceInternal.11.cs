@@ -1,3 +1,5 @@
+extern alias IxteMexApiV10;
+extern alias IxteMexApiV10Preview2;
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -19,23 +21,26 @@ using Brarovo.Data.V3;
 using Brarovo.Framework.Common;
 
 using IxteMex.Api.Common;
-using IxteMex.Api.Exceptions;
+using IxteMexApiV10::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
 using IxteMex.Api.Print;
 using IxteMex.Api.V10Preview2.Editors;
 using IxteMex.Api.V10Preview2.Extensions;
 
-using Orders = IxteMex.Api.Data.Orders;
-using IOrderServiceItem = IxteMex.Api.Data.Orders.IOrderServiceItem;
-using IPaymentItem = IxteMex.Api.Data.Payments.IPaymentItem;
-using ChequeAdditionalInfo = IxteMex.Api.Data.Payments.ChequeAdditionalInfo;
-using OrganizationDetailsInfo = IxteMex.Api.Data.Payments.OrganizationDetailsInfo;
-using ChequeTask = IxteMex.Api.Data.Device.Tasks.ChequeTask;
-using TaxationSystem = IxteMex.Api.Data.Device.Tasks.TaxationSystem;
-using Document = IxteMex.Api.Data.Print.Document;
-using IPrinterQueueRef = IxteMex.Api.Data.Print.IPrinterQueueRef;
+using Orders = IxteMexApiV10::IxteMex.Api.Data.Orders;
+using IOrderServiceItem = IxteMexApiV10::IxteMex.Api.Data.Orders.IOrderServiceItem;
+using IPaymentItem = IxteMexApiV10::IxteMex.Api.Data.Payments.IPaymentItem;
+using ChequeAdditionalInfo = IxteMexApiV10::IxteMex.Api.Data.Payments.ChequeAdditionalInfo;
+using OrganizationDetailsInfo = IxteMexApiV10::IxteMex.Api.Data.Payments.OrganizationDetailsInfo;
+using ChequeTask = IxteMexApiV10::IxteMex.Api.Data.Device.Tasks.ChequeTask;
+using TaxationSystem = IxteMexApiV10::IxteMex.Api.Data.Device.Tasks.TaxationSystem;
+using Document = IxteMexApiV10::IxteMex.Api.Data.Print.Document;
+using IPrinterQueueRef = IxteMexApiV10::IxteMex.Api.Data.Print.IPrinterQueueRef;
 
 namespace IxteMex.Api.V10Preview2 {
+    using IxteMexApiV10::IxteMex.Api;
+    using IxteMexApiV10Preview2::IxteMex.Api.V10Preview2;
+
     internal sealed partial class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal {
 
         private void DeleteDonation(IUser user, IBaseOrderEntity orderFront, IPaymentItem apiPaymentItem) {
@@ -108,7 +113,7 @@ namespace IxteMex.Api.V10Preview2 {
             }
         }
 
-        private Document GetReceiptMarkup(ChequeTask chequeTask, IxteMex.Api.Data.Device.CashRegisterChequeExtensions apiChequeExtensions, IxteMex.Api.Data.Device.ICashRegisterInfo apiCashRegister) {
+        private Document GetReceiptMarkup(ChequeTask chequeTask, IxteMexApiV10::IxteMex.Api.Data.Device.CashRegisterChequeExtensions apiChequeExtensions, IxteMexApiV10::IxteMex.Api.Data.Device.ICashRegisterInfo apiCashRegister) {
             if (chequeTask == null) {
                 throw new ArgumentNullException("chequeTask");
             }

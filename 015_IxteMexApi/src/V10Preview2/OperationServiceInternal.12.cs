@@ -1,3 +1,5 @@
+extern alias IxteMexApiV10;
+extern alias IxteMexApiV10Preview2;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -6,18 +8,18 @@ using Brarovo.CashServer.Services.Data.Documents;
 using Brarovo.CashServer.Services.Data.Kitchen;
 using Brarovo.CashServer.Services.Data.Orders;
 using Brarovo.CashServer.Services.Extensions;
-using IxteMex.Api.Exceptions;
+using IxteMexApiV10::IxteMex.Api.Exceptions;
 using IxteMex.Api.V10Preview2.Editors;
 using IxteMex.Api.V10Preview2.Extensions;
 using Brarovo.Framework.Common;
 using Brarovo.Framework.Common.Currency;
-using ApiProductType = IxteMex.Api.Data.Assortment.ProductType;
-using ApiTaxationSystem = IxteMex.Api.Data.Device.Tasks.TaxationSystem;
-using ChequeAdditionalInfo = IxteMex.Api.Data.Payments.ChequeAdditionalInfo;
-using OrganizationDetailsInfo = IxteMex.Api.Data.Payments.OrganizationDetailsInfo;
-using KitchenOrderProcessingStatus = IxteMex.Api.Data.Kitchen.KitchenOrderProcessingStatus;
-using PastOrder = IxteMex.Api.Data.Orders.PastOrder;
-using PastOrderItem = IxteMex.Api.Data.Orders.PastOrderItem;
+using ApiProductType = IxteMexApiV10::IxteMex.Api.Data.Assortment.ProductType;
+using ApiTaxationSystem = IxteMexApiV10::IxteMex.Api.Data.Device.Tasks.TaxationSystem;
+using ChequeAdditionalInfo = IxteMexApiV10::IxteMex.Api.Data.Payments.ChequeAdditionalInfo;
+using OrganizationDetailsInfo = IxteMexApiV10::IxteMex.Api.Data.Payments.OrganizationDetailsInfo;
+using KitchenOrderProcessingStatus = IxteMexApiV10::IxteMex.Api.Data.Kitchen.KitchenOrderProcessingStatus;
+using PastOrder = IxteMexApiV10::IxteMex.Api.Data.Orders.PastOrder;
+using PastOrderItem = IxteMexApiV10::IxteMex.Api.Data.Orders.PastOrderItem;
 using Permission = Brarovo.Data.Permission;
 using ProductType = Brarovo.Data.ProductType;
 using TaxationSystem = Brarovo.Data.TaxationSystem;
@@ -27,6 +29,9 @@ using DisconnectableMarshalByRefObject = IxteMex.Api.Extensions.DisconnectableMa
 
 namespace IxteMex.Api.V10Preview2
 {
+    using IxteMexApiV10::IxteMex.Api;
+	using IxteMexApiV10Preview2::IxteMex.Api.V10Preview2;
+
 	internal sealed partial class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal
 	{
 		// Откат акта закрытия с товарами.

@@ -1,3 +1,5 @@
+extern alias IxteMexApiV10;
+extern alias IxteMexApiV10Preview2;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -10,24 +12,27 @@ using Brarovo.CashServer.Services.Data;
 using Brarovo.CashServer.Services.Extensions;
 using Brarovo.CashServer.Services.Helpers;
 using Brarovo.CashServer.Services.Kitchen;
-using IxteMex.Api.Data.Kitchen;
-using IxteMex.Api.Exceptions;
+using IxteMexApiV10::IxteMex.Api.Data.Kitchen;
+using IxteMexApiV10::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
 using IxteMex.Api.V10Preview2.Editors;
 using IxteMex.Api.V10Preview2.Extensions;
 using Brarovo.Framework.Common;
 
 using EntityEventType = Brarovo.CashServer.Services.EntityEventType;
-using KitchenOrderItemProcessingStatus = IxteMex.Api.Data.Kitchen.KitchenOrderItemProcessingStatus;
-using KitchenOrderProcessingStatus = IxteMex.Api.Data.Kitchen.KitchenOrderProcessingStatus;
+using KitchenOrderItemProcessingStatus = IxteMexApiV10::IxteMex.Api.Data.Kitchen.KitchenOrderItemProcessingStatus;
+using KitchenOrderProcessingStatus = IxteMexApiV10::IxteMex.Api.Data.Kitchen.KitchenOrderProcessingStatus;
 using KitchenProductCookingScenarioExtensions = Brarovo.CashServer.Services.Extensions.KitchenProductCookingScenarioExtensions;
 using KitchenProductCookingStatus = Brarovo.CashServer.Services.KitchenProductCookingStatus;
 using KitchenProductStatusFilter = Brarovo.CashServer.Services.Data.Kitchen.KitchenProductStatusFilter;
-using KitchenStatusInfo = IxteMex.Api.Data.Kitchen.KitchenStatusInfo;
+using KitchenStatusInfo = IxteMexApiV10::IxteMex.Api.Data.Kitchen.KitchenStatusInfo;
 using IProductCookingScenario = Brarovo.CashServer.Services.Data.Kitchen.IProductCookingScenario;
 using IKitchenOrderInternal = Brarovo.CashServer.Services.Data.Kitchen.IKitchenOrder;
 
 namespace IxteMex.Api.V10Preview2 {
+    using IxteMexApiV10::IxteMex.Api;
+	using IxteMexApiV10Preview2::IxteMex.Api.V10Preview2;
+
 	internal sealed partial class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal {
 		/// <summary>
 		/// Looks up the order by id and passes a null third argument.

@@ -1,3 +1,5 @@
+extern alias IxteMexApiV10;
+extern alias IxteMexApiV10Preview2;
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -11,17 +13,20 @@ using Brarovo.Data;
 using Brarovo.Data.V3;
 using Brarovo.Framework.Common;
 using Brarovo.Framework.Exceptions;
-using IxteMex.Api.Data.Kitchen;
-using IxteMex.Api.Exceptions;
+using IxteMexApiV10::IxteMex.Api.Data.Kitchen;
+using IxteMexApiV10::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
-using IxteMex.Api.UI;
+using IxteMexApiV10::IxteMex.Api.UI;
 using IxteMex.Api.V10Preview2.Editors;
-using IOrder = IxteMex.Api.Data.Orders.IOrder;
-using IPaymentScreenUpdatedContext = IxteMex.Api.OperationContexts.IPaymentScreenUpdatedContext;
+using IOrder = IxteMexApiV10::IxteMex.Api.Data.Orders.IOrder;
+using IPaymentScreenUpdatedContext = IxteMexApiV10::IxteMex.Api.OperationContexts.IPaymentScreenUpdatedContext;
 using ServerKitchen = Brarovo.CashServer.Services.Kitchen;
-using SmsSendingResultDto = IxteMex.Api.Data.DataTransferObjects.SmsSendingResultDto;
+using SmsSendingResultDto = IxteMexApiV10::IxteMex.Api.Data.DataTransferObjects.SmsSendingResultDto;
 
 namespace IxteMex.Api.V10Preview2 {
+    using IxteMexApiV10::IxteMex.Api;
+    using IxteMexApiV10Preview2::IxteMex.Api.V10Preview2;
+
     internal sealed partial class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal {
         #region API V9
         private Guid CreateKitchenOrder(IUser user, KitchenOrderDto apiKitchenOrder) {
@@ -255,9 +260,9 @@ namespace IxteMex.Api.V10Preview2 {
         #endregion
 
         #region AA
-        private static IEnumerable<IAllergenGroup> GetAllergenGroupsByOrderRootItem(IxteMex.Api.Data.Orders.IOrderRootItem orderRootItem) {
+        private static IEnumerable<IAllergenGroup> GetAllergenGroupsByOrderRootItem(IxteMexApiV10::IxteMex.Api.Data.Orders.IOrderRootItem orderRootItem) {
             if(orderRootItem == null) throw new ArgumentNullException(nameof(orderRootItem));
-            if(orderRootItem is IxteMex.Api.Data.Orders.IOrderProductItem productItem) {
+            if(orderRootItem is IxteMexApiV10::IxteMex.Api.Data.Orders.IOrderProductItem productItem) {
                 // The product itself is placed first and its modifiers after it; Distinct removes
                 // a modifier that repeats the product or another modifier, so each product id is
                 // queried once.
@@ -268,7 +273,7 @@ namespace IxteMex.Api.V10Preview2 {
                     .ToArray();
                 return Services.AllergenGroup.GetAllergenGroupsForProducts(products);
             }
-            if(orderRootItem is IxteMex.Api.Data.Orders.IOrderCompoundItem compoundItem) {
+            if(orderRootItem is IxteMexApiV10::IxteMex.Api.Data.Orders.IOrderCompoundItem compoundItem) {
                 // Ids are collected in the order primary, its modifiers, secondary and its
                 // modifiers if present, then common modifiers; Distinct removes repeats across
                 // them.

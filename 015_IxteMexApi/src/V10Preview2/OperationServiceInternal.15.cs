@@ -1,3 +1,5 @@
+extern alias IxteMexApiV10;
+extern alias IxteMexApiV10Preview2;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -23,21 +25,21 @@ using Brarovo.Framework.Common;
 using IxteMex.Api.Common;
 using IxteMex.Api.Common.Devices;
 using IxteMex.Api.Common.Operations;
-using IxteMex.Api.Data.Brd;
+using IxteMexApiV10::IxteMex.Api.Data.Brd;
 using IxteMex.Api.Data.Delivery;
 using IxteMex.Api.Data.Deliveries;
-using IxteMex.Api.Data.Device;
-using IxteMex.Api.Data.Documents;
+using IxteMexApiV10::IxteMex.Api.Data.Device;
+using IxteMexApiV10::IxteMex.Api.Data.Documents;
 using IxteMex.Api.Data.Labels;
-using IxteMex.Api.Data.Orders;
-using IxteMex.Api.Data.Payments;
-using IxteMex.Api.Data.Print;
+using IxteMexApiV10::IxteMex.Api.Data.Orders;
+using IxteMexApiV10::IxteMex.Api.Data.Payments;
+using IxteMexApiV10::IxteMex.Api.Data.Print;
 using IxteMex.Api.Data.Web;
 using IxteMex.Api.Data.Web.DeliveryClient;
-using IxteMex.Api.Exceptions;
+using IxteMexApiV10::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
-using IxteMex.Api.RemotingHelpers;
-using IxteMex.Api.UI;
+using IxteMexApiV10::IxteMex.Api.RemotingHelpers;
+using IxteMexApiV10::IxteMex.Api.UI;
 using IxteMex.Api.V10Preview2.Data;
 using IxteMex.Api.V10Preview2.Device;
 using IxteMex.Api.V10Preview2.Editors;
@@ -46,11 +48,14 @@ using IxteMex.Api.V8;
 using IxteMex.Api.V8.UI;
 using IxteMex.Api.V9;
 using IxteMex.Localization;
-using IDocument = IxteMex.Api.Data.Documents.IDocument;
+using IDocument = IxteMexApiV10::IxteMex.Api.Data.Documents.IDocument;
 using IAppliedDiscountItem = Brarovo.CashServer.Services.Data.Discounts.IAppliedDiscountItem;
 
 namespace IxteMex.Api.V10Preview2
 {
+    using IxteMexApiV10::IxteMex.Api;
+    using IxteMexApiV10Preview2::IxteMex.Api.V10Preview2;
+
   internal sealed partial class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal
   {
     /// <summary>
@@ -127,7 +132,7 @@ namespace IxteMex.Api.V10Preview2
 
     private IDisposable AddButtonToPastOrderScreen(
       string caption,
-      Action<(IViewManager, IxteMex.Api.Data.Orders.PastOrder, IxteMex.Api.Data.Payments.OrganizationDetailsInfo)> callback,
+      Action<(IViewManager, IxteMexApiV10::IxteMex.Api.Data.Orders.PastOrder, IxteMexApiV10::IxteMex.Api.Data.Payments.OrganizationDetailsInfo)> callback,
       string iconGeometry)
     {
       return ServiceProviderFactory.Integrations.PastOrderScreenButtons.AddLegacy(this.plugin.Name, caption, (Func<(Brarovo.Data.PastOrder, Brarovo.CashServer.Services.Data.OrganizationDetailsInfo), Action<string>, IScreenToNavigate>) ((x, changeMessage) =>
@@ -307,7 +312,7 @@ namespace IxteMex.Api.V10Preview2
       string caption,
       bool isChecked,
       bool isEnabled,
-      Action<(IxteMex.Api.Data.Orders.IDeliveryOrder, IOperationService, IViewManager, (Guid, string, bool, string))> callback,
+      Action<(IxteMexApiV10::IxteMex.Api.Data.Orders.IDeliveryOrder, IOperationService, IViewManager, (Guid, string, bool, string))> callback,
       string iconGeometry)
     {
       return ServiceProviderFactory.Integrations.DeliveryOrderEditScreenButtons.Add(this.plugin.Name, caption, isChecked, isEnabled, (Func<(IDeliveryOrderEntity, ILockedObjectsToken), (Guid, string, bool, string), Action<string>, Unit>) ((x, state, changeMessage) =>
@@ -462,7 +467,7 @@ namespace IxteMex.Api.V10Preview2
     /// plugin return null to the caller.
     /// </summary>
     private IDisposable RegisterBuildEInvoiceOrderItemsHandler(
-      Func<(IOrder, Guid?, IxteMex.Api.Data.Payments.PaymentSplitMode, IReadOnlyCollection<(Guid?, Decimal, bool)>, IReadOnlyCollection<IxteMex.Api.UI.VatInvoiceOrderItem>), IReadOnlyCollection<IxteMex.Api.UI.VatInvoiceOrderItem>> handler)
+      Func<(IOrder, Guid?, IxteMexApiV10::IxteMex.Api.Data.Payments.PaymentSplitMode, IReadOnlyCollection<(Guid?, Decimal, bool)>, IReadOnlyCollection<IxteMexApiV10::IxteMex.Api.UI.VatInvoiceOrderItem>), IReadOnlyCollection<IxteMexApiV10::IxteMex.Api.UI.VatInvoiceOrderItem>> handler)
     {
       IDisposable registration = ServiceProviderFactory.Integrations.TryRegisterBuildEInvoiceOrderItemsHandler((Func<(IBaseOrderEntity, Guid?, Brarovo.CashServer.Services.Data.PaymentSplitMode, IReadOnlyCollection<(Guid?, Decimal, bool)>, IReadOnlyCollection<Brarovo.CashServer.Services.Data.VatInvoiceOrderItem>), IReadOnlyCollection<Brarovo.CashServer.Services.Data.VatInvoiceOrderItem>>) (x =>
       {
@@ -473,8 +478,8 @@ namespace IxteMex.Api.V10Preview2
         HashSet<Guid> orderGuests = x.Item1.Guests.Select<IBaseOrderGuest, Guid>((Func<IBaseOrderGuest, Guid>) (g => g.Id)).ToHashSetImplicit<Guid>(GuidComparer.Default);
         try
         {
-          IReadOnlyCollection<IxteMex.Api.UI.VatInvoiceOrderItem> orderItems = handler((order, x.Item2, x.Item3.ToApiPaymentSplitMode(), x.Item4, (IReadOnlyCollection<IxteMex.Api.UI.VatInvoiceOrderItem>) x.Item5.Select<Brarovo.CashServer.Services.Data.VatInvoiceOrderItem, IxteMex.Api.UI.VatInvoiceOrderItem>((Func<Brarovo.CashServer.Services.Data.VatInvoiceOrderItem, IxteMex.Api.UI.VatInvoiceOrderItem>) (y => y.ConvertToApi())).ToList<IxteMex.Api.UI.VatInvoiceOrderItem>()));
-          return orderItems == null ? (IReadOnlyCollection<Brarovo.CashServer.Services.Data.VatInvoiceOrderItem>) null : (IReadOnlyCollection<Brarovo.CashServer.Services.Data.VatInvoiceOrderItem>) orderItems.Select<IxteMex.Api.UI.VatInvoiceOrderItem, Brarovo.CashServer.Services.Data.VatInvoiceOrderItem>((Func<IxteMex.Api.UI.VatInvoiceOrderItem, Brarovo.CashServer.Services.Data.VatInvoiceOrderItem>) (i => i.ConvertFromApi(new Func<Guid, bool>(((ISet<Guid>) orderGuests).Contains)))).ToList<Brarovo.CashServer.Services.Data.VatInvoiceOrderItem>();
+          IReadOnlyCollection<IxteMexApiV10::IxteMex.Api.UI.VatInvoiceOrderItem> orderItems = handler((order, x.Item2, x.Item3.ToApiPaymentSplitMode(), x.Item4, (IReadOnlyCollection<IxteMexApiV10::IxteMex.Api.UI.VatInvoiceOrderItem>) x.Item5.Select<Brarovo.CashServer.Services.Data.VatInvoiceOrderItem, IxteMexApiV10::IxteMex.Api.UI.VatInvoiceOrderItem>((Func<Brarovo.CashServer.Services.Data.VatInvoiceOrderItem, IxteMexApiV10::IxteMex.Api.UI.VatInvoiceOrderItem>) (y => y.ConvertToApi())).ToList<IxteMexApiV10::IxteMex.Api.UI.VatInvoiceOrderItem>()));
+          return orderItems == null ? (IReadOnlyCollection<Brarovo.CashServer.Services.Data.VatInvoiceOrderItem>) null : (IReadOnlyCollection<Brarovo.CashServer.Services.Data.VatInvoiceOrderItem>) orderItems.Select<IxteMexApiV10::IxteMex.Api.UI.VatInvoiceOrderItem, Brarovo.CashServer.Services.Data.VatInvoiceOrderItem>((Func<IxteMexApiV10::IxteMex.Api.UI.VatInvoiceOrderItem, Brarovo.CashServer.Services.Data.VatInvoiceOrderItem>) (i => i.ConvertFromApi(new Func<Guid, bool>(((ISet<Guid>) orderGuests).Contains)))).ToList<Brarovo.CashServer.Services.Data.VatInvoiceOrderItem>();
         }
         catch (Exception ex)
         {
@@ -520,7 +525,7 @@ namespace IxteMex.Api.V10Preview2
     {
       IDeliveryOrderEntity deliveryByRideId = Services.Deliveries.TryGetDeliveryByRideId(rideId);
       if (deliveryByRideId == null)
-        throw new EntityNotFoundException(rideId, typeof (IxteMex.Api.Data.Brd.Ride));
+        throw new EntityNotFoundException(rideId, typeof (IxteMexApiV10::IxteMex.Api.Data.Brd.Ride));
       // Length limits are 180 characters for the name, 40 for the phone and 1000 for the comment.
       // They are checked before the lock is taken, so a bad argument never blocks the order.
       EditSessionWriter.PrecheckStringPropertyConstraints(courierName, nameof (courierName), false, 180);
@@ -546,12 +551,12 @@ namespace IxteMex.Api.V10Preview2
     private void ChangeRideStatus(
       IUser authUser,
       Guid rideId,
-      IxteMex.Api.Data.Brd.RideStatus newStatus,
+      IxteMexApiV10::IxteMex.Api.Data.Brd.RideStatus newStatus,
       string newStatusDetails)
     {
       IDeliveryOrderEntity deliveryByRideId = Services.Deliveries.TryGetDeliveryByRideId(rideId);
       if (deliveryByRideId == null)
-        throw new EntityNotFoundException(rideId, typeof (IxteMex.Api.Data.Brd.Ride));
+        throw new EntityNotFoundException(rideId, typeof (IxteMexApiV10::IxteMex.Api.Data.Brd.Ride));
       Brarovo.CashServer.Services.Data.Ride currentRide = deliveryByRideId.Delivery.CurrentRide;
       Brarovo.CashServer.Services.Data.Deliveries.RideStatus toCashServerRideStatus = newStatus.ToCashServerRideStatus();
       // This early return runs before the length check on newStatusDetails, so a call that changes
@@ -568,14 +573,14 @@ namespace IxteMex.Api.V10Preview2
         ServiceFactory.Instance.Deliveries.SetRideStatusAndMarkDeliveryIfProblem(entityBuilder, toCashServerRideStatus, newStatusDetails);
         // Entering CourierHasLeft or TaxiHasLeft clears the external courier data, so stale
         // courier details do not stay on a ride taken by another courier.
-        if (newStatus == IxteMex.Api.Data.Brd.RideStatus.TaxiHasLeft || newStatus == IxteMex.Api.Data.Brd.RideStatus.CourierHasLeft)
+        if (newStatus == IxteMexApiV10::IxteMex.Api.Data.Brd.RideStatus.TaxiHasLeft || newStatus == IxteMexApiV10::IxteMex.Api.Data.Brd.RideStatus.CourierHasLeft)
           this.SetExternalCourierServiceData(entityBuilder, (ExternalCourier) null, authUser);
         // A completed ride first marks the delivery as delivered, then fires the ride-finished
         // event, and both happen before the save. Firing the event later would let listeners see a
         // delivery that was not yet marked.
-        if (newStatus == IxteMex.Api.Data.Brd.RideStatus.DeliveryFinished)
+        if (newStatus == IxteMexApiV10::IxteMex.Api.Data.Brd.RideStatus.DeliveryFinished)
           Services.Deliveries.TrySetDeliveryDelivered(entityBuilder);
-        if (newStatus == IxteMex.Api.Data.Brd.RideStatus.DeliveryFinished)
+        if (newStatus == IxteMexApiV10::IxteMex.Api.Data.Brd.RideStatus.DeliveryFinished)
           ServiceFactory.Instance.FrontEvents.FireDeliveryRideFinished((Brarovo.CashServer.Services.Data.Deliveries.IDeliveryOrder) entityBuilder, authUser, (ICustomer) entityBuilder.Delivery.GetCustomer());
         // The save reuses the locked objects held by this call's lock. The lock is released only
         // after the save and the log line.

@@ -1,3 +1,5 @@
+extern alias IxteMexApiV10;
+extern alias IxteMexApiV10Preview2;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -9,7 +11,7 @@ using Brarovo.CashServer.Services.EntityBuilders.Deliveries;
 using Brarovo.CashServer.Services.Extensions;
 using Brarovo.Framework.Attributes.JetBrains;
 using Brarovo.Framework.Common;
-using IxteMex.Api.Exceptions;
+using IxteMexApiV10::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
 using IxteMex.Api.V10Preview2.Editors;
 using IxteMex.Api.V10Preview2.Extensions;
@@ -17,6 +19,9 @@ using DeliveryOrderEntity = Brarovo.CashServer.Services.Data.Deliveries.IDeliver
 
 namespace IxteMex.Api.V10Preview2
 {
+    using IxteMexApiV10::IxteMex.Api;
+    using IxteMexApiV10Preview2::IxteMex.Api.V10Preview2;
+
     internal sealed partial class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal
     {
         #region Deliveries
@@ -114,8 +119,8 @@ namespace IxteMex.Api.V10Preview2
         /// Replaces source and destination visit info on the current ride of the delivery owning
         /// rideId, then logs the old and new values. Both infos are required.
         /// </summary>
-        private void ChangeRideRoutePointVisitInfo(Guid rideId, Api.Data.Brd.RoutePointVisitInfo sourceInfo,
-            Api.Data.Brd.RoutePointVisitInfo destinationInfo)
+        private void ChangeRideRoutePointVisitInfo(Guid rideId, IxteMexApiV10::IxteMex.Api.Data.Brd.RoutePointVisitInfo sourceInfo,
+            IxteMexApiV10::IxteMex.Api.Data.Brd.RoutePointVisitInfo destinationInfo)
         {
             if (sourceInfo == null)
                 throw new ArgumentNullException(nameof(sourceInfo));
@@ -125,7 +130,7 @@ namespace IxteMex.Api.V10Preview2
 
             var deliveryOrderEntity = Services.Deliveries.TryGetDeliveryByRideId(rideId);
             if (deliveryOrderEntity == null)
-                throw new EntityNotFoundException(rideId, typeof(Api.Data.Brd.Ride));
+                throw new EntityNotFoundException(rideId, typeof(IxteMexApiV10::IxteMex.Api.Data.Brd.Ride));
 
             // Unlike ChangeRideExternalId, the builder and the old values are read before the lock
             // is taken, so the logged old values may predate the locked state.
@@ -153,7 +158,7 @@ namespace IxteMex.Api.V10Preview2
         /// Returns null both when the order is missing and when it has no current ride. Revision is
         /// the order's local revision, not one kept per ride.
         /// </summary>
-        private static Api.Data.Brd.Ride TryGetRideByDeliveryOrderId(Guid orderId)
+        private static IxteMexApiV10::IxteMex.Api.Data.Brd.Ride TryGetRideByDeliveryOrderId(Guid orderId)
         {
             var deliveryOrder = Services.FrontEntities.TryGet<DeliveryOrderEntity>(orderId);
             if (deliveryOrder == null)
@@ -163,7 +168,7 @@ namespace IxteMex.Api.V10Preview2
             if (ride == null)
                 return null;
 
-            return new Api.Data.Brd.Ride(ride.Id)
+            return new IxteMexApiV10::IxteMex.Api.Data.Brd.Ride(ride.Id)
             {
                 EcsId = ride.ExternalCourierServiceId,
                 DeliveryOfferId = ride.DeliveryOfferId,
@@ -185,7 +190,7 @@ namespace IxteMex.Api.V10Preview2
         /// most 256 characters. Any service failure becomes ExternalOperationFailedException with
         /// the original message.
         /// </summary>
-        private static void AddOrUpdateKitchevaldeNexternalData(IKitchenOrder order, string key, Api.Data.Common.ExternalDataItem externalDataItem)
+        private static void AddOrUpdateKitchevaldeNexternalData(IKitchenOrder order, string key, IxteMexApiV10::IxteMex.Api.Data.Common.ExternalDataItem externalDataItem)
         {
             if (order == null)
                 throw new ArgumentNullException(nameof(order));
@@ -211,7 +216,7 @@ namespace IxteMex.Api.V10Preview2
         /// reaches the null check as a missing id.
         /// </summary>
         private static void AddOrUpdateKitchevaldeNexternalData(Guid kitchenOrderId, string key,
-            Api.Data.Common.ExternalDataItem externalDataItem)
+            IxteMexApiV10::IxteMex.Api.Data.Common.ExternalDataItem externalDataItem)
         {
             var kitchenOrder = Services.FrontEntities.Get<IKitchenOrder>(kitchenOrderId);
             AddOrUpdateKitchevaldeNexternalData(kitchenOrder, key, externalDataItem);
@@ -268,7 +273,7 @@ namespace IxteMex.Api.V10Preview2
         /// The item is searched among top-level items and all their children by BaseOrderItemId.
         /// SingleOrDefault throws if more than one item matches.
         /// </summary>
-        private static void AddOrUpdateKitchenOrderItemExternalData(IKitchenOrder order, Guid baseOrderItemId, string key, Api.Data.Common.ExternalDataItem externalDataItem)
+        private static void AddOrUpdateKitchenOrderItemExternalData(IKitchenOrder order, Guid baseOrderItemId, string key, IxteMexApiV10::IxteMex.Api.Data.Common.ExternalDataItem externalDataItem)
         {
             if (order == null)
                 throw new ArgumentNullException(nameof(order));

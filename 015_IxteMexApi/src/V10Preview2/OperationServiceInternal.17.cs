@@ -1,3 +1,5 @@
+extern alias IxteMexApiV10;
+extern alias IxteMexApiV10Preview2;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -7,21 +9,24 @@ using log4net;
 
 using Brarovo.CashServer.Services;
 using Brarovo.CashServer.Services.Data;
-using IxteMex.Api.Data.Kitchen;
-using IxteMex.Api.Exceptions;
+using IxteMexApiV10::IxteMex.Api.Data.Kitchen;
+using IxteMexApiV10::IxteMex.Api.Exceptions;
 using IxteMex.Api.Print;
 using IxteMex.Api.V10Preview2.Editors;
 using IxteMex.Api.V10Preview2.Extensions;
 using Brarovo.Framework.Attributes.JetBrains;
 using Brarovo.Framework.Common;
 
-using ExternalDataItem = IxteMex.Api.Data.Common.ExternalDataItem;
-using IAdditionalCurrency = IxteMex.Api.Data.Payments.IAdditionalCurrency;
+using ExternalDataItem = IxteMexApiV10::IxteMex.Api.Data.Common.ExternalDataItem;
+using IAdditionalCurrency = IxteMexApiV10::IxteMex.Api.Data.Payments.IAdditionalCurrency;
 using IKitchenOrder = Brarovo.CashServer.Services.Data.Kitchen.IKitchenOrder;
-using PastOrder = IxteMex.Api.Data.Orders.PastOrder;
-using UserFullName = IxteMex.Api.Data.Users.UserFullName;
+using PastOrder = IxteMexApiV10::IxteMex.Api.Data.Orders.PastOrder;
+using UserFullName = IxteMexApiV10::IxteMex.Api.Data.Users.UserFullName;
 
 namespace IxteMex.Api.V10Preview2 {
+    using IxteMexApiV10::IxteMex.Api;
+    using IxteMexApiV10Preview2::IxteMex.Api.V10Preview2;
+
     [UsedImplicitly]
     internal sealed partial class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal {
         #region Статические методы

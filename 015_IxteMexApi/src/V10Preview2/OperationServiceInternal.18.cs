@@ -1,12 +1,14 @@
+extern alias IxteMexApiV10;
+extern alias IxteMexApiV10Preview2;
 using Brarovo.CashServer.Services;
 using Brarovo.CashServer.Services.Data;
 using Brarovo.CashServer.Services.Extensions;
 using Brarovo.Data;
 using IxteMex.Api.Common;
-using IxteMex.Api.Data.DataTransferObjects;
-using IxteMex.Api.Data.Kitchen;
-using IxteMex.Api.Data.Orders;
-using IxteMex.Api.Exceptions;
+using IxteMexApiV10::IxteMex.Api.Data.DataTransferObjects;
+using IxteMexApiV10::IxteMex.Api.Data.Kitchen;
+using IxteMexApiV10::IxteMex.Api.Data.Orders;
+using IxteMexApiV10::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
 using IxteMex.Api.V10Preview2.Data;
 using IxteMex.Api.V10Preview2.Editors;
@@ -16,6 +18,9 @@ using System.Linq;
 
 namespace IxteMex.Api.V10Preview2
 {
+    using IxteMexApiV10::IxteMex.Api;
+    using IxteMexApiV10Preview2::IxteMex.Api.V10Preview2;
+
     internal sealed partial class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal
     {
         #region CardLoyaltyDiscounts
@@ -62,12 +67,12 @@ namespace IxteMex.Api.V10Preview2
                     var kitchenOrder = projector.CreateFrom(k);
                     (kitchenOrder as V10Preview2.Data.Kitchen.KitchenOrder).ExternalData =
                         k.ExternalData.ToDictionary(kvp => kvp.Key,
-                            kvp => new Api.Data.Common.ExternalDataItem(kvp.Value.Data, kvp.Value.IsPublic));
+                            kvp => new IxteMexApiV10::IxteMex.Api.Data.Common.ExternalDataItem(kvp.Value.Data, kvp.Value.IsPublic));
                     return kitchenOrder;
                 }).ToList();
         }
 
-        private static Brarovo.CashServer.Services.Data.Kitchen.IKitchenOrder TryGetKitchenOrderByOrder(Api.Data.Orders.IOrder order)
+        private static Brarovo.CashServer.Services.Data.Kitchen.IKitchenOrder TryGetKitchenOrderByOrder(IxteMexApiV10::IxteMex.Api.Data.Orders.IOrder order)
         {
             if (order == null)
                 return null;

@@ -1,3 +1,5 @@
+extern alias IxteMexApiV10;
+extern alias IxteMexApiV10Preview2;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -5,7 +7,7 @@ using log4net;
 using Brarovo.CashServer.Services.Data;
 using Brarovo.Data;
 using IxteMex.Api.Extensions;
-using IxteMex.Api.RemotingHelpers;
+using IxteMexApiV10::IxteMex.Api.RemotingHelpers;
 using Brarovo.Framework.Common;
 using Brarovo.Framework.Common.Log;
 using IxteMex.Api.V10Preview2.Helpers;
@@ -13,6 +15,9 @@ using Brarovo.Telemetry;
 
 namespace IxteMex.Api.V10Preview2
 {
+    using IxteMexApiV10::IxteMex.Api;
+	using IxteMexApiV10Preview2::IxteMex.Api.V10Preview2;
+
 	// Internal implementation of operation service.
 	internal sealed partial class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal
 	{
@@ -23,7 +28,7 @@ namespace IxteMex.Api.V10Preview2
 		/// reference is resolved, so a null printer fails with ArgumentNullException and never
 		/// reaches the resolver.
 		/// </summary>
-		void IOperationServiceInternal.OpenCashDrawer(global::IxteMex.Api.Data.Print.IPrinterQueueRef printer)
+		void IOperationServiceInternal.OpenCashDrawer(IxteMexApiV10::IxteMex.Api.Data.Print.IPrinterQueueRef printer)
 		{
 			// One id per call, written into both the start and end trace lines, so the two lines
 			// can be paired in the log when calls from several plugins interleave.
@@ -58,7 +63,7 @@ namespace IxteMex.Api.V10Preview2
 		/// All three arguments are required; each null is rejected separately so the exception
 		/// names the exact parameter.
 		/// </summary>
-		global::IxteMex.Api.Data.Print.Document IOperationServiceInternal.GetReceiptMarkup(global::IxteMex.Api.Data.Device.Tasks.ChequeTask chequeTask, global::IxteMex.Api.Data.Device.CashRegisterChequeExtensions chequeExtensions, global::IxteMex.Api.Data.Device.ICashRegisterInfo cashRegister)
+		IxteMexApiV10::IxteMex.Api.Data.Print.Document IOperationServiceInternal.GetReceiptMarkup(IxteMexApiV10::IxteMex.Api.Data.Device.Tasks.ChequeTask chequeTask, IxteMexApiV10::IxteMex.Api.Data.Device.CashRegisterChequeExtensions chequeExtensions, IxteMexApiV10::IxteMex.Api.Data.Device.ICashRegisterInfo cashRegister)
 		{
 			var mainActivityId = Guid.NewGuid();
 			BrarovoMetrics.RecordWithTags(nameof(GetReceiptMarkup), new Dictionary<string, object> { ["ApiVersion"] = "V10Preview2", ["Plugin.name"] = plugin.Name, ["Plugin.version"] = plugin.Version });
@@ -86,7 +91,7 @@ namespace IxteMex.Api.V10Preview2
 		/// The device is optional. When it is null, null is passed on rather than resolved, while
 		/// the document markup is still required.
 		/// </summary>
-		global::IxteMex.Api.Data.Print.Document IOperationServiceInternal.FormatDocumentOnPrintingDevice(global::IxteMex.Api.Data.Device.IPrintingDeviceInfo printingDeviceInfo, global::IxteMex.Api.Data.Print.Document documentMarkup)
+		IxteMexApiV10::IxteMex.Api.Data.Print.Document IOperationServiceInternal.FormatDocumentOnPrintingDevice(IxteMexApiV10::IxteMex.Api.Data.Device.IPrintingDeviceInfo printingDeviceInfo, IxteMexApiV10::IxteMex.Api.Data.Print.Document documentMarkup)
 		{
 			var mainActivityId = Guid.NewGuid();
 			BrarovoMetrics.RecordWithTags(nameof(FormatDocumentOnPrintingDevice), new Dictionary<string, object> { ["ApiVersion"] = "V10Preview2", ["Plugin.name"] = plugin.Name, ["Plugin.version"] = plugin.Version });
@@ -111,7 +116,7 @@ namespace IxteMex.Api.V10Preview2
 		/// The report id must not be null, but the cash register may be. An empty string is still
 		/// passed on unchanged.
 		/// </summary>
-		global::IxteMex.Api.Data.Print.Document IOperationServiceInternal.GetReportMarkupById(string reportId, global::IxteMex.Api.Data.Device.ICashRegisterInfo cashRegister)
+		IxteMexApiV10::IxteMex.Api.Data.Print.Document IOperationServiceInternal.GetReportMarkupById(string reportId, IxteMexApiV10::IxteMex.Api.Data.Device.ICashRegisterInfo cashRegister)
 		{
 			var mainActivityId = Guid.NewGuid();
 			BrarovoMetrics.RecordWithTags(nameof(GetReportMarkupById), new Dictionary<string, object> { ["ApiVersion"] = "V10Preview2", ["Plugin.name"] = plugin.Name, ["Plugin.version"] = plugin.Version });
@@ -137,7 +142,7 @@ namespace IxteMex.Api.V10Preview2
 		/// The cash register id is a value type and is not checked here, so Guid.Empty goes through
 		/// to the private overload.
 		/// </summary>
-		void IOperationServiceInternal.PrintReceiptCheque(Guid cashRegisterId, global::IxteMex.Api.Data.Print.Document document)
+		void IOperationServiceInternal.PrintReceiptCheque(Guid cashRegisterId, IxteMexApiV10::IxteMex.Api.Data.Print.Document document)
 		{
 			var mainActivityId = Guid.NewGuid();
 			BrarovoMetrics.RecordWithTags(nameof(PrintReceiptCheque), new Dictionary<string, object> { ["ApiVersion"] = "V10Preview2", ["Plugin.name"] = plugin.Name, ["Plugin.version"] = plugin.Version });
@@ -194,7 +199,7 @@ namespace IxteMex.Api.V10Preview2
 		/// The module id is not range-checked here. The terminal is optional, while the service
 		/// name, operation name and request are required.
 		/// </summary>
-		byte[] IOperationServiceInternal.CallExternalOperation(int pluginModuleId, string serviceName, string operationName, byte[] request, global::IxteMex.Api.Data.Organization.ITerminal terminal)
+		byte[] IOperationServiceInternal.CallExternalOperation(int pluginModuleId, string serviceName, string operationName, byte[] request, IxteMexApiV10::IxteMex.Api.Data.Organization.ITerminal terminal)
 		{
 			var mainActivityId = Guid.NewGuid();
 			BrarovoMetrics.RecordWithTags(nameof(CallExternalOperation), new Dictionary<string, object> { ["ApiVersion"] = "V10Preview2", ["Plugin.name"] = plugin.Name, ["Plugin.version"] = plugin.Version });
@@ -245,7 +250,7 @@ namespace IxteMex.Api.V10Preview2
 		/// The projection is built inside the guard from the current transport configuration. No
 		/// debug line is written for this operation.
 		/// </summary>
-		global::IxteMex.Api.Data.Organization.ITransportSettings IOperationServiceInternal.GetTransportSettings()
+		IxteMexApiV10::IxteMex.Api.Data.Organization.ITransportSettings IOperationServiceInternal.GetTransportSettings()
 		{
 			var mainActivityId = Guid.NewGuid();
 			BrarovoMetrics.RecordWithTags(nameof(GetTransportSettings), new Dictionary<string, object> { ["ApiVersion"] = "V10Preview2", ["Plugin.name"] = plugin.Name, ["Plugin.version"] = plugin.Version });
@@ -262,7 +267,7 @@ namespace IxteMex.Api.V10Preview2
 			}
 		}
 
-		global::IxteMex.Api.Data.Kitchen.IRestaurantKitchenSettings IOperationServiceInternal.GetRestaurantKitchenSettings()
+		IxteMexApiV10::IxteMex.Api.Data.Kitchen.IRestaurantKitchenSettings IOperationServiceInternal.GetRestaurantKitchenSettings()
 		{
 			var mainActivityId = Guid.NewGuid();
 			BrarovoMetrics.RecordWithTags(nameof(GetRestaurantKitchenSettings), new Dictionary<string, object> { ["ApiVersion"] = "V10Preview2", ["Plugin.name"] = plugin.Name, ["Plugin.version"] = plugin.Version });
@@ -310,7 +315,7 @@ namespace IxteMex.Api.V10Preview2
 		/// The cash register is required. The Try prefix refers to the result, which the projector
 		/// produces from what the lookup returns.
 		/// </summary>
-		global::IxteMex.Api.Data.Device.ICafeSession IOperationServiceInternal.TryGetCafeSessionByCashRegister(global::IxteMex.Api.Data.Device.ICashRegisterInfo cashRegister)
+		IxteMexApiV10::IxteMex.Api.Data.Device.ICafeSession IOperationServiceInternal.TryGetCafeSessionByCashRegister(IxteMexApiV10::IxteMex.Api.Data.Device.ICashRegisterInfo cashRegister)
 		{
 			var mainActivityId = Guid.NewGuid();
 			BrarovoMetrics.RecordWithTags(nameof(TryGetCafeSessionByCashRegister), new Dictionary<string, object> { ["ApiVersion"] = "V10Preview2", ["Plugin.name"] = plugin.Name, ["Plugin.version"] = plugin.Version });
@@ -334,7 +339,7 @@ namespace IxteMex.Api.V10Preview2
 		/// Resolves the payment type first, then asks for its key. A null payment type is rejected
 		/// before any resolution.
 		/// </summary>
-		string IOperationServiceInternal.GetPaymentSystemKey(global::IxteMex.Api.Data.Payments.IPaymentType paymentType)
+		string IOperationServiceInternal.GetPaymentSystemKey(IxteMexApiV10::IxteMex.Api.Data.Payments.IPaymentType paymentType)
 		{
 			var mainActivityId = Guid.NewGuid();
 			BrarovoMetrics.RecordWithTags(nameof(GetPaymentSystemKey), new Dictionary<string, object> { ["ApiVersion"] = "V10Preview2", ["Plugin.name"] = plugin.Name, ["Plugin.version"] = plugin.Version });
@@ -382,7 +387,7 @@ namespace IxteMex.Api.V10Preview2
 		/// <summary>
 		/// No validation is done and no debug line is written; the lookup result is returned as is.
 		/// </summary>
-		global::IxteMex.Api.Data.Orders.PastOrder IOperationServiceInternal.GetPastOrder(Guid orderId)
+		IxteMexApiV10::IxteMex.Api.Data.Orders.PastOrder IOperationServiceInternal.GetPastOrder(Guid orderId)
 		{
 			var mainActivityId = Guid.NewGuid();
 			BrarovoMetrics.RecordWithTags(nameof(GetPastOrder), new Dictionary<string, object> { ["ApiVersion"] = "V10Preview2", ["Plugin.name"] = plugin.Name, ["Plugin.version"] = plugin.Version });
@@ -401,7 +406,7 @@ namespace IxteMex.Api.V10Preview2
 		/// Every filter is optional. The flag is passed through unchanged to the lookup that
 		/// combines the order number with the close-time interval.
 		/// </summary>
-		IReadOnlyCollection<global::IxteMex.Api.Data.Orders.PastOrder> IOperationServiceInternal.GetPastOrders(int? orderNumber, DateTime? minCloseTime, DateTime? maxCloseTime, bool isEndOfOrderNumber)
+		IReadOnlyCollection<IxteMexApiV10::IxteMex.Api.Data.Orders.PastOrder> IOperationServiceInternal.GetPastOrders(int? orderNumber, DateTime? minCloseTime, DateTime? maxCloseTime, bool isEndOfOrderNumber)
 		{
 			var mainActivityId = Guid.NewGuid();
 			BrarovoMetrics.RecordWithTags(nameof(GetPastOrders), new Dictionary<string, object> { ["ApiVersion"] = "V10Preview2", ["Plugin.name"] = plugin.Name, ["Plugin.version"] = plugin.Version });
@@ -422,7 +427,7 @@ namespace IxteMex.Api.V10Preview2
 		/// The sums are not checked against each other here, so a minimum above the maximum reaches
 		/// the lookup unchanged.
 		/// </summary>
-		IReadOnlyCollection<global::IxteMex.Api.Data.Orders.PastOrder> IOperationServiceInternal.GetPastOrdersBySum(decimal minPaymentSum, decimal maxPaymentSum, DateTime? minCloseTime, DateTime? maxCloseTime)
+		IReadOnlyCollection<IxteMexApiV10::IxteMex.Api.Data.Orders.PastOrder> IOperationServiceInternal.GetPastOrdersBySum(decimal minPaymentSum, decimal maxPaymentSum, DateTime? minCloseTime, DateTime? maxCloseTime)
 		{
 			var mainActivityId = Guid.NewGuid();
 			BrarovoMetrics.RecordWithTags(nameof(GetPastOrdersBySum), new Dictionary<string, object> { ["ApiVersion"] = "V10Preview2", ["Plugin.name"] = plugin.Name, ["Plugin.version"] = plugin.Version });
@@ -441,7 +446,7 @@ namespace IxteMex.Api.V10Preview2
 		/// The external number is not null-checked, unlike the other string arguments in this
 		/// service. The flag is passed through to the lookup unchanged.
 		/// </summary>
-		IReadOnlyCollection<global::IxteMex.Api.Data.Orders.PastOrder> IOperationServiceInternal.GetPastOrdersByExternalNumber(string externalNumber, DateTime? minCloseTime, DateTime? maxCloseTime, bool isPartOfExternalNumber)
+		IReadOnlyCollection<IxteMexApiV10::IxteMex.Api.Data.Orders.PastOrder> IOperationServiceInternal.GetPastOrdersByExternalNumber(string externalNumber, DateTime? minCloseTime, DateTime? maxCloseTime, bool isPartOfExternalNumber)
 		{
 			var mainActivityId = Guid.NewGuid();
 			BrarovoMetrics.RecordWithTags(nameof(GetPastOrdersByExternalNumber), new Dictionary<string, object> { ["ApiVersion"] = "V10Preview2", ["Plugin.name"] = plugin.Name, ["Plugin.version"] = plugin.Version });

@@ -1,18 +1,20 @@
+extern alias IxteMexApiV10;
+extern alias IxteMexApiV10Preview2;
 using log4net.Core;
 using Brarovo.CashServer.Services;
 using Brarovo.CashServer.Services.Data;
 using Brarovo.CashServer.Services.Extensions;
-using IxteMex.Api.Data.Organization.Sections;
+using IxteMexApiV10::IxteMex.Api.Data.Organization.Sections;
 using Brarovo.Framework.Common;
 using Brarovo.Framework.Common.Log;
 using Brarovo.Framework.OperationServices;
-using IxteMex.Api.Data.Assortment;
-using IxteMex.Api.Data.Common;
-using IxteMex.Api.Data.Orders;
-using IxteMex.Api.Data.Payments;
-using IxteMex.Api.Data.Security;
-using IxteMex.Api.Data.View;
-using IxteMex.Api.Exceptions;
+using IxteMexApiV10::IxteMex.Api.Data.Assortment;
+using IxteMexApiV10::IxteMex.Api.Data.Common;
+using IxteMexApiV10::IxteMex.Api.Data.Orders;
+using IxteMexApiV10::IxteMex.Api.Data.Payments;
+using IxteMexApiV10::IxteMex.Api.Data.Security;
+using IxteMexApiV10::IxteMex.Api.Data.View;
+using IxteMexApiV10::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
 using IxteMex.Api.V10Preview2.Data;
 using IxteMex.Api.V10Preview2.Editors;
@@ -30,16 +32,19 @@ using Controller = Brarovo.CashServer.Services.Controller;
 using IRole = Brarovo.CashServer.Services.Data.IRole;
 using IUser = Brarovo.CashServer.Services.Data.IUser;
 using Product = Brarovo.CashServer.Services.Orders.Product;
-using IProduct = IxteMex.Api.Data.Assortment.IProduct;
-using IProductSize = IxteMex.Api.Data.Assortment.IProductSize;
+using IProduct = IxteMexApiV10::IxteMex.Api.Data.Assortment.IProduct;
+using IProductSize = IxteMexApiV10::IxteMex.Api.Data.Assortment.IProductSize;
 using ITable = Brarovo.CashServer.Services.Data.ITable;
 using IRestaurantSection = Brarovo.CashServer.Services.Data.IRestaurantSection;
-using ChangedStopListItem = IxteMex.Api.Data.Common.ChangedStopListItem;
+using ChangedStopListItem = IxteMexApiV10::IxteMex.Api.Data.Common.ChangedStopListItem;
 
 // Suppression warnings
 #pragma warning disable 1591
 
 namespace IxteMex.Api.V10Preview2 {
+    using IxteMexApiV10::IxteMex.Api;
+    using IxteMexApiV10Preview2::IxteMex.Api.V10Preview2;
+
     internal sealed partial class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal
     {
         /// <summary>
@@ -217,7 +222,7 @@ namespace IxteMex.Api.V10Preview2 {
         /// Maps a plugin user to the server user by id. It throws when the argument is null or no
         /// user with that id exists, while the Try variants return null in the second case.
         /// </summary>
-        internal IUser GetUserSource(IxteMex.Api.Data.Security.IUser user) {
+        internal IUser GetUserSource(IxteMexApiV10::IxteMex.Api.Data.Security.IUser user) {
             // The correlation id is generated only when tracing is on, so the disabled path does
             // no extra work. It pairs each start trace entry with its end entry.
             bool isTraceEnabled = Log.Logger.IsEnabledFor(Level.Trace);
@@ -227,7 +232,7 @@ namespace IxteMex.Api.V10Preview2 {
                 Log.Trace($"Start method GetUserSource from plugin “{plugin.Name}” with user=\"{user?.Id}\" ({guid})");
             if(user == null)
                 throw new ArgumentNullException(nameof(user));
-            IUser returnValue = ServiceFactory.Instance.ServerEntities.TryGet<IUser>(user.Id) ?? throw new EntityNotFoundException(user.Id, typeof(IxteMex.Api.Data.Security.IUser));
+            IUser returnValue = ServiceFactory.Instance.ServerEntities.TryGet<IUser>(user.Id) ?? throw new EntityNotFoundException(user.Id, typeof(IxteMexApiV10::IxteMex.Api.Data.Security.IUser));
             if (isTraceEnabled)
                 Log.Trace($"End method GetUserSource from plugin “{plugin.Name}” with {returnValue} ({guid})");
             return returnValue;
@@ -235,7 +240,7 @@ namespace IxteMex.Api.V10Preview2 {
         /// <summary>
         /// Like GetUserSource, but returns null for an unknown id. A null argument still throws.
         /// </summary>
-        internal IUser TryGetUserSource(IxteMex.Api.Data.Security.IUser user) {
+        internal IUser TryGetUserSource(IxteMexApiV10::IxteMex.Api.Data.Security.IUser user) {
             bool isTraceEnabled = Log.Logger.IsEnabledFor(Level.Trace);
             string guid = isTraceEnabled ? Guid.NewGuid().ToString() : string.Empty;
             if (isTraceEnabled)
@@ -250,19 +255,19 @@ namespace IxteMex.Api.V10Preview2 {
         /// <summary>
         /// Throws when the argument is null or no role has this id.
         /// </summary>
-        internal IRole GetRoleSource(IxteMex.Api.Data.Security.IRole role) {
+        internal IRole GetRoleSource(IxteMexApiV10::IxteMex.Api.Data.Security.IRole role) {
             bool isTraceEnabled = Log.Logger.IsEnabledFor(Level.Trace);
             string guid = isTraceEnabled ? Guid.NewGuid().ToString() : string.Empty;
             if (isTraceEnabled)
                 Log.Trace($"Start method GetRoleSource from plugin “{plugin.Name}” with role=\"{role?.Id}\" ({guid})");
             if(role == null)
                 throw new ArgumentNullException(nameof(role));
-            IRole returnValue = ServiceFactory.Instance.ServerEntities.TryGet<IRole>(role.Id) ?? throw new EntityNotFoundException(role.Id, typeof(IxteMex.Api.Data.Security.IRole));
+            IRole returnValue = ServiceFactory.Instance.ServerEntities.TryGet<IRole>(role.Id) ?? throw new EntityNotFoundException(role.Id, typeof(IxteMexApiV10::IxteMex.Api.Data.Security.IRole));
             if (isTraceEnabled)
                 Log.Trace($"End method GetRoleSource from plugin “{plugin.Name}” with {returnValue} ({guid})");
             return returnValue;
         }
-        internal IRole TryGetRoleSource(IxteMex.Api.Data.Security.IRole role) {
+        internal IRole TryGetRoleSource(IxteMexApiV10::IxteMex.Api.Data.Security.IRole role) {
             bool isTraceEnabled = Log.Logger.IsEnabledFor(Level.Trace);
             string guid = isTraceEnabled ? Guid.NewGuid().ToString() : string.Empty;
             if (isTraceEnabled)
@@ -277,19 +282,19 @@ namespace IxteMex.Api.V10Preview2 {
         /// <summary>
         /// Throws when the argument is null or no table has this id.
         /// </summary>
-        internal ITable GetTableSource(IxteMex.Api.Data.Organization.Sections.ITable table) {
+        internal ITable GetTableSource(IxteMexApiV10::IxteMex.Api.Data.Organization.Sections.ITable table) {
             bool isTraceEnabled = Log.Logger.IsEnabledFor(Level.Trace);
             string guid = isTraceEnabled ? Guid.NewGuid().ToString() : string.Empty;
             if (isTraceEnabled)
                 Log.Trace($"Start method GetTableSource from plugin “{plugin.Name}” with table=\"{table?.Id}\" ({guid})");
             if(table == null)
                 throw new ArgumentNullException(nameof(table));
-            ITable returnValue = ServiceFactory.Instance.ServerEntities.TryGet<ITable>(table.Id) ?? throw new EntityNotFoundException(table.Id, typeof(IxteMex.Api.Data.Organization.Sections.ITable));
+            ITable returnValue = ServiceFactory.Instance.ServerEntities.TryGet<ITable>(table.Id) ?? throw new EntityNotFoundException(table.Id, typeof(IxteMexApiV10::IxteMex.Api.Data.Organization.Sections.ITable));
             if (isTraceEnabled)
                 Log.Trace($"End method GetTableSource from plugin “{plugin.Name}” with {returnValue} ({guid})");
             return returnValue;
         }
-        internal ITable TryGetTableSource(IxteMex.Api.Data.Organization.Sections.ITable table) {
+        internal ITable TryGetTableSource(IxteMexApiV10::IxteMex.Api.Data.Organization.Sections.ITable table) {
             bool isTraceEnabled = Log.Logger.IsEnabledFor(Level.Trace);
             string guid = isTraceEnabled ? Guid.NewGuid().ToString() : string.Empty;
             if (isTraceEnabled)
@@ -304,19 +309,19 @@ namespace IxteMex.Api.V10Preview2 {
         /// <summary>
         /// Throws when the argument is null or no section has this id.
         /// </summary>
-        internal IRestaurantSection GetRestaurantSectionSource(IxteMex.Api.Data.Organization.Sections.IRestaurantSection restaurantSection) {
+        internal IRestaurantSection GetRestaurantSectionSource(IxteMexApiV10::IxteMex.Api.Data.Organization.Sections.IRestaurantSection restaurantSection) {
             bool isTraceEnabled = Log.Logger.IsEnabledFor(Level.Trace);
             string guid = isTraceEnabled ? Guid.NewGuid().ToString() : string.Empty;
             if (isTraceEnabled)
                 Log.Trace($"Start method GetRestaurantSectionSource from plugin “{plugin.Name}” with restaurantSection=\"{restaurantSection?.Id}\" ({guid})");
             if(restaurantSection == null)
                 throw new ArgumentNullException(nameof(restaurantSection));
-            IRestaurantSection returnValue = ServiceFactory.Instance.ServerEntities.TryGet<IRestaurantSection>(restaurantSection.Id) ?? throw new EntityNotFoundException(restaurantSection.Id, typeof(IxteMex.Api.Data.Organization.Sections.IRestaurantSection));
+            IRestaurantSection returnValue = ServiceFactory.Instance.ServerEntities.TryGet<IRestaurantSection>(restaurantSection.Id) ?? throw new EntityNotFoundException(restaurantSection.Id, typeof(IxteMexApiV10::IxteMex.Api.Data.Organization.Sections.IRestaurantSection));
             if (isTraceEnabled)
                 Log.Trace($"End method GetRestaurantSectionSource from plugin “{plugin.Name}” with {returnValue} ({guid})");
             return returnValue;
         }
-        internal IRestaurantSection TryGetRestaurantSectionSource(IxteMex.Api.Data.Organization.Sections.IRestaurantSection restaurantSection) {
+        internal IRestaurantSection TryGetRestaurantSectionSource(IxteMexApiV10::IxteMex.Api.Data.Organization.Sections.IRestaurantSection restaurantSection) {
             bool isTraceEnabled = Log.Logger.IsEnabledFor(Level.Trace);
             string guid = isTraceEnabled ? Guid.NewGuid().ToString() : string.Empty;
             if (isTraceEnabled)
@@ -332,14 +337,14 @@ namespace IxteMex.Api.V10Preview2 {
         /// A plugin terminal group maps to a server IGroup with the same id. Throws when the
         /// argument is null or no group has that id.
         /// </summary>
-        internal IGroup GetTerminalsGroupSource(IxteMex.Api.Data.Organization.ITerminalsGroup terminalsGroup) {
+        internal IGroup GetTerminalsGroupSource(IxteMexApiV10::IxteMex.Api.Data.Organization.ITerminalsGroup terminalsGroup) {
             bool isTraceEnabled = Log.Logger.IsEnabledFor(Level.Trace);
             string guid = isTraceEnabled ? Guid.NewGuid().ToString() : string.Empty;
             if (isTraceEnabled)
                 Log.Trace($"Start method GetTerminalsGroupSource from plugin “{plugin.Name}” with terminalsGroup=\"{terminalsGroup?.Id}\" ({guid})");
             if(terminalsGroup == null)
                 throw new ArgumentNullException(nameof(terminalsGroup));
-            IGroup returnValue = ServiceFactory.Instance.ServerEntities.TryGet<IGroup>(terminalsGroup.Id) ?? throw new EntityNotFoundException(terminalsGroup.Id, typeof(IxteMex.Api.Data.Organization.ITerminalsGroup));
+            IGroup returnValue = ServiceFactory.Instance.ServerEntities.TryGet<IGroup>(terminalsGroup.Id) ?? throw new EntityNotFoundException(terminalsGroup.Id, typeof(IxteMexApiV10::IxteMex.Api.Data.Organization.ITerminalsGroup));
             if (isTraceEnabled)
                 Log.Trace($"End method GetTerminalsGroupSource from plugin “{plugin.Name}” with {returnValue} ({guid})");
             return returnValue;

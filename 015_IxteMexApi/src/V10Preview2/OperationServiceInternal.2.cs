@@ -1,5 +1,10 @@
+extern alias IxteMexApiV10;
+extern alias IxteMexApiV10Preview2;
 namespace IxteMex.Api.V10Preview2
 {
+    using IxteMexApiV10::IxteMex.Api;
+	using IxteMexApiV10Preview2::IxteMex.Api.V10Preview2;
+
 	using System;
 	using System.Linq;
 	using System.Collections.Generic;
@@ -21,10 +26,10 @@ namespace IxteMex.Api.V10Preview2
 	using Common.Extensions;
 
 	using Data;
-	using IxteMex.Api.Data.Common;
-	using IxteMex.Api.Data.Device.Results;
-	using IxteMex.Api.Data.Device.Settings;
-	using IxteMex.Api.Data.Device.Tasks;
+	using IxteMexApiV10::IxteMex.Api.Data.Common;
+	using IxteMexApiV10::IxteMex.Api.Data.Device.Results;
+	using IxteMexApiV10::IxteMex.Api.Data.Device.Settings;
+	using IxteMexApiV10::IxteMex.Api.Data.Device.Tasks;
 	using Data.Security;
 	using Data.Orders;
 	using Data.Orders.Views;
@@ -76,21 +81,21 @@ namespace IxteMex.Api.V10Preview2
 	using IxteMex.Api.V10Preview2.Data.Organization;
 	using Brarovo.Framework;
 	using Brarovo.Localization;
-	using ChequeSale = IxteMex.Api.Data.Device.Tasks.ChequeSale;
+	using ChequeSale = IxteMexApiV10::IxteMex.Api.Data.Device.Tasks.ChequeSale;
 	using AutosearchDeviceSettingsTask = Brarovo.CashServer.Services.Data.AgentTasks.AutosearchDeviceSettingsTask;
 	using ConfigureDeviceSettingsTask = Brarovo.CashServer.Services.Data.AgentTasks.ConfigureDeviceSettingsTask;
 	using CheckFfd12MarkingTask = Brarovo.CashServer.Services.Data.AgentTasks.CheckFfd12MarkingTask;
-	using QueryInfoResult = IxteMex.Api.Data.Device.Results.QueryInfoResult;
-	using CashRegisterStatus = IxteMex.Api.Data.Device.Results.CashRegisterStatus;
-	using DirectIoResult = IxteMex.Api.Data.Device.Results.DirectIoResult;
-	using FiscalTagsResult = IxteMex.Api.Data.Device.Results.FiscalTagsResult;
-	using AutosearchDeviceSettingsResult = IxteMex.Api.Data.Device.Results.AutosearchDeviceSettingsResult;
-	using ConfigureDeviceSettingsResult = IxteMex.Api.Data.Device.Results.ConfigureDeviceSettingsResult;
-	using CheckFfd12MarkingResult = IxteMex.Api.Data.Device.Results.CheckFfd12MarkingResult;
+	using QueryInfoResult = IxteMexApiV10::IxteMex.Api.Data.Device.Results.QueryInfoResult;
+	using CashRegisterStatus = IxteMexApiV10::IxteMex.Api.Data.Device.Results.CashRegisterStatus;
+	using DirectIoResult = IxteMexApiV10::IxteMex.Api.Data.Device.Results.DirectIoResult;
+	using FiscalTagsResult = IxteMexApiV10::IxteMex.Api.Data.Device.Results.FiscalTagsResult;
+	using AutosearchDeviceSettingsResult = IxteMexApiV10::IxteMex.Api.Data.Device.Results.AutosearchDeviceSettingsResult;
+	using ConfigureDeviceSettingsResult = IxteMexApiV10::IxteMex.Api.Data.Device.Results.ConfigureDeviceSettingsResult;
+	using CheckFfd12MarkingResult = IxteMexApiV10::IxteMex.Api.Data.Device.Results.CheckFfd12MarkingResult;
 
 	internal sealed partial class OperationServiceInternal : IxteMex.Api.Extensions.DisconnectableMarshalByRefObject, IOperationServiceInternal
 	{
-		private static CashRegisterStatus GetCashRegisterStatus(IUser user, ICashRegister cashRegister, IReadOnlyList<IxteMex.Api.Data.Device.Tasks.CashRegisterStatusField> statusFields)
+		private static CashRegisterStatus GetCashRegisterStatus(IUser user, ICashRegister cashRegister, IReadOnlyList<IxteMexApiV10::IxteMex.Api.Data.Device.Tasks.CashRegisterStatusField> statusFields)
 		{
 			CheckCashregisterOperationPermission(user);
 
@@ -127,7 +132,7 @@ namespace IxteMex.Api.V10Preview2
 			throw GetExternalOperationFailedException(result, $"Cannot get queryInfoResult for cash register with id {cashRegister.Id}");
 		}
 
-		private static DirectIoResult CashRegisterDirectIO(IUser user, ICashRegister cashRegister, IxteMex.Api.Data.Device.Tasks.DirectIoTask task)
+		private static DirectIoResult CashRegisterDirectIO(IUser user, ICashRegister cashRegister, IxteMexApiV10::IxteMex.Api.Data.Device.Tasks.DirectIoTask task)
 		{
 			CheckCashregisterOperationPermission(user);
 
@@ -170,7 +175,7 @@ namespace IxteMex.Api.V10Preview2
 			throw new ExternalOperationFailedException($"Couldnt get AutosearchDeviceSettingsResult for cash register with id {cashRegister.Id}.");
 		}
 
-		private static ConfigureDeviceSettingsResult ConfigureSettings(IUser user, ICashRegister cashRegister, List<IxteMex.Api.Data.Device.Settings.DeviceSetting> settings)
+		private static ConfigureDeviceSettingsResult ConfigureSettings(IUser user, ICashRegister cashRegister, List<IxteMexApiV10::IxteMex.Api.Data.Device.Settings.DeviceSetting> settings)
 		{
 			CheckCashregisterOperationPermission(user);
 
@@ -234,7 +239,7 @@ namespace IxteMex.Api.V10Preview2
 			}
 		}
 
-		private static IxteMex.Api.Data.Device.Settings.PrinterDriverParameters GetPrinterDriverParameters(IPrintingDevice printer)
+		private static IxteMexApiV10::IxteMex.Api.Data.Device.Settings.PrinterDriverParameters GetPrinterDriverParameters(IPrintingDevice printer)
 		{
 			// A null printer is looked up under an empty id, and the same empty id appears in the
 			// error message.
@@ -303,16 +308,16 @@ namespace IxteMex.Api.V10Preview2
 		/// Authentication failures surface as the internal access-denied exception instead of the
 		/// plugin-facing one.
 		/// </summary>
-		private IxteMex.Api.Data.Security.ICredentials GetDefaultCredentials() => (IxteMex.Api.Data.Security.ICredentials)plugin.Authentication.GetDefaultCredentials(AccessDeniedExceptionForInternalOperationService);
+		private IxteMexApiV10::IxteMex.Api.Data.Security.ICredentials GetDefaultCredentials() => (IxteMexApiV10::IxteMex.Api.Data.Security.ICredentials)plugin.Authentication.GetDefaultCredentials(AccessDeniedExceptionForInternalOperationService);
 
-		private IxteMex.Api.Data.Security.ICredentials AuthenticateByPin(string pin) => (IxteMex.Api.Data.Security.ICredentials)plugin.Authentication.AuthenticateByPin(pin, AccessDeniedExceptionForInternalOperationService);
+		private IxteMexApiV10::IxteMex.Api.Data.Security.ICredentials AuthenticateByPin(string pin) => (IxteMexApiV10::IxteMex.Api.Data.Security.ICredentials)plugin.Authentication.AuthenticateByPin(pin, AccessDeniedExceptionForInternalOperationService);
 
-		private IxteMex.Api.Data.Security.ICredentials AuthenticateByUser(IUser user, Guid clientId) => (IxteMex.Api.Data.Security.ICredentials)plugin.Authentication.AuthenticateByUser(user, clientId, AccessDeniedExceptionForInternalOperationService);
+		private IxteMexApiV10::IxteMex.Api.Data.Security.ICredentials AuthenticateByUser(IUser user, Guid clientId) => (IxteMexApiV10::IxteMex.Api.Data.Security.ICredentials)plugin.Authentication.AuthenticateByUser(user, clientId, AccessDeniedExceptionForInternalOperationService);
 
 		/// <summary>
 		/// An unknown credentials id surfaces as the internal object-not-found exception.
 		/// </summary>
-		private IUser GetUser(IxteMex.Api.Data.Security.ICredentials credentials) => plugin.Authentication.GetUser(credentials.Id, ObjectNotFoundExceptionForInternalOperationService);
+		private IUser GetUser(IxteMexApiV10::IxteMex.Api.Data.Security.ICredentials credentials) => plugin.Authentication.GetUser(credentials.Id, ObjectNotFoundExceptionForInternalOperationService);
 
 		private static Guid GetHostAgentId() => Services.Config.CashServerConfig.AgentId;
 
@@ -320,7 +325,7 @@ namespace IxteMex.Api.V10Preview2
 
 		private static ITerminal GetHostTerminal() => Services.LocalDevices.LocalTerminal;
 
-		private static IxteMex.Api.Data.Organization.IHostTerminalSettings GetHostTerminalSettings()
+		private static IxteMexApiV10::IxteMex.Api.Data.Organization.IHostTerminalSettings GetHostTerminalSettings()
 		{
 			// Culture and UI culture both come from the same localizer culture.
 			return new Data.Organization.HostTerminalSettings(Services.LocalDevices.LocalTerminal.Id)
@@ -420,14 +425,14 @@ namespace IxteMex.Api.V10Preview2
 		/// Returns null, not an exception, when no customer with that id exists. The address and
 		/// code fields are null when the customer has no counteragent.
 		/// </summary>
-		private static IxteMex.Api.Data.Payments.OrganizationDetailsInfo GetOrganizationDetailsById(Guid eInvoiceOrganizationId)
+		private static IxteMexApiV10::IxteMex.Api.Data.Payments.OrganizationDetailsInfo GetOrganizationDetailsById(Guid eInvoiceOrganizationId)
 		{
 			var organization = ServiceFactory.Instance.CommonEntities.TryGet<ICustomerEntity>(eInvoiceOrganizationId);
 			if (organization == null)
 			{
 				return null;
 			}
-			return new IxteMex.Api.Data.Payments.OrganizationDetailsInfo(organization.Id, organization.Name, organization.Counteragent?.Address,
+			return new IxteMexApiV10::IxteMex.Api.Data.Payments.OrganizationDetailsInfo(organization.Id, organization.Name, organization.Counteragent?.Address,
 				organization.Counteragent?.Code, organization.Counteragent?.AccountingReasonCode, organization.Counteragent?.FullAddressPostCode,
 				organization.Counteragent?.FullAddressCountry, organization.Counteragent?.FullAddressRegion, organization.Counteragent?.FullAddressCity,
 				organization.Counteragent?.FullAddressStreet, organization.Counteragent?.FullAddressHouse);

@@ -1,22 +1,27 @@
+extern alias IxteMexApiV10;
+extern alias IxteMexApiV10Preview2;
 using System;
 using Brarovo.CashServer.Services;
 using Brarovo.CashServer.Services.Data;
 using IxteMex.Api.Attributes;
-using IxteMex.Api.Data.Common;
-using IxteMex.Api.Exceptions;
+using IxteMexApiV10::IxteMex.Api.Data.Common;
+using IxteMexApiV10::IxteMex.Api.Exceptions;
 using Brarovo.Framework.Common;
 using Brarovo.Framework.Common.Log;
 using IxteMex.Api.Extensions;
 
 namespace IxteMex.Api.V10Preview2
 {
+    using IxteMexApiV10::IxteMex.Api;
+	using IxteMexApiV10Preview2::IxteMex.Api.V10Preview2;
+
 	internal sealed partial class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal
 	{
 		/// <summary>
 		/// Maps a plugin-side terminal group to the server's group record by id. Throws
 		/// ArgumentNullException on a null argument and returns null when the id is unknown.
 		/// </summary>
-		internal IGroup TryGetTerminalsGroupSource(IxteMex.Api.Data.Organization.ITerminalsGroup terminalsGroup)
+		internal IGroup TryGetTerminalsGroupSource(IxteMexApiV10::IxteMex.Api.Data.Organization.ITerminalsGroup terminalsGroup)
 		{
 			// Checked once per call so the trace flag cannot change between the Start and End
 			// lines; when tracing is off, no GUID is made and no message string is formatted.
@@ -46,7 +51,7 @@ namespace IxteMex.Api.V10Preview2
 		/// Get form: maps a plugin terminal to the server terminal by id. It never returns null; an
 		/// unknown id raises EntityNotFoundException.
 		/// </summary>
-		internal ITerminal GetTerminalSource(IxteMex.Api.Data.Organization.ITerminal terminal)
+		internal ITerminal GetTerminalSource(IxteMexApiV10::IxteMex.Api.Data.Organization.ITerminal terminal)
 		{
 			bool   activeLogTrace = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
 			string guid           = activeLogTrace ? Guid.NewGuid().ToString() : String.Empty;
@@ -60,7 +65,7 @@ namespace IxteMex.Api.V10Preview2
 			// The exception reports the plugin-facing interface type, not the server type, so the
 			// plugin sees the id in its own terms. It is thrown before the End trace, so a failed
 			// lookup logs only a Start line.
-			ITerminal terminalSource = ServiceFactory.Instance.ServerEntities.TryGet<ITerminal>(terminal.Id) ?? throw new EntityNotFoundException(terminal.Id, typeof(IxteMex.Api.Data.Organization.ITerminal));
+			ITerminal terminalSource = ServiceFactory.Instance.ServerEntities.TryGet<ITerminal>(terminal.Id) ?? throw new EntityNotFoundException(terminal.Id, typeof(IxteMexApiV10::IxteMex.Api.Data.Organization.ITerminal));
 
 			if (activeLogTrace)
 				Log.Trace(String.Format("End method GetTerminalSource from plugin “{0}” with {1} ({2})", plugin.Name, terminalSource, guid));
@@ -72,7 +77,7 @@ namespace IxteMex.Api.V10Preview2
 		/// Try form of GetTerminalSource: same id lookup, but an unknown id yields null instead of
 		/// an exception. A null argument still throws.
 		/// </summary>
-		internal ITerminal TryGetTerminalSource(IxteMex.Api.Data.Organization.ITerminal terminal)
+		internal ITerminal TryGetTerminalSource(IxteMexApiV10::IxteMex.Api.Data.Organization.ITerminal terminal)
 		{
 			bool   activeLogTrace = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
 			string guid           = activeLogTrace ? Guid.NewGuid().ToString() : String.Empty;
@@ -95,7 +100,7 @@ namespace IxteMex.Api.V10Preview2
 		/// Maps a plugin conception to the server record by id. Throws EntityNotFoundException when
 		/// the id is unknown, so callers need not check for null.
 		/// </summary>
-		internal IConception GetConceptionSource(IxteMex.Api.Data.Organization.IConception conception)
+		internal IConception GetConceptionSource(IxteMexApiV10::IxteMex.Api.Data.Organization.IConception conception)
 		{
 			bool   activeLogTrace = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
 			string guid           = activeLogTrace ? Guid.NewGuid().ToString() : String.Empty;
@@ -108,7 +113,7 @@ namespace IxteMex.Api.V10Preview2
 
 			// As in every Get method here, the error names the plugin-side type, and no End trace
 			// is written when it is thrown.
-			IConception conceptionSource = ServiceFactory.Instance.ServerEntities.TryGet<IConception>(conception.Id) ?? throw new EntityNotFoundException(conception.Id, typeof(IxteMex.Api.Data.Organization.IConception));
+			IConception conceptionSource = ServiceFactory.Instance.ServerEntities.TryGet<IConception>(conception.Id) ?? throw new EntityNotFoundException(conception.Id, typeof(IxteMexApiV10::IxteMex.Api.Data.Organization.IConception));
 
 			if (activeLogTrace)
 				Log.Trace(String.Format("End method GetConceptionSource from plugin “{0}” with {1} ({2})", plugin.Name, conceptionSource, guid));
@@ -119,7 +124,7 @@ namespace IxteMex.Api.V10Preview2
 		/// <summary>
 		/// Returns null for an unknown conception id; only a null argument throws.
 		/// </summary>
-		internal IConception TryGetConceptionSource(IxteMex.Api.Data.Organization.IConception conception)
+		internal IConception TryGetConceptionSource(IxteMexApiV10::IxteMex.Api.Data.Organization.IConception conception)
 		{
 			bool   activeLogTrace = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
 			string guid           = activeLogTrace ? Guid.NewGuid().ToString() : String.Empty;
@@ -142,7 +147,7 @@ namespace IxteMex.Api.V10Preview2
 		/// Maps a plugin point of sale to the server record. It never returns null: an unknown id
 		/// throws EntityNotFoundException.
 		/// </summary>
-		internal IPointOfSale GetPointOfSaleSource(IxteMex.Api.Data.Organization.IPointOfSale pointOfSale)
+		internal IPointOfSale GetPointOfSaleSource(IxteMexApiV10::IxteMex.Api.Data.Organization.IPointOfSale pointOfSale)
 		{
 			bool   activeLogTrace = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
 			string guid           = activeLogTrace ? Guid.NewGuid().ToString() : String.Empty;
@@ -153,7 +158,7 @@ namespace IxteMex.Api.V10Preview2
 			if (pointOfSale == null)
 				throw new ArgumentNullException("pointOfSale");
 
-			IPointOfSale pointOfSaleSource = ServiceFactory.Instance.ServerEntities.TryGet<IPointOfSale>(pointOfSale.Id) ?? throw new EntityNotFoundException(pointOfSale.Id, typeof(IxteMex.Api.Data.Organization.IPointOfSale));
+			IPointOfSale pointOfSaleSource = ServiceFactory.Instance.ServerEntities.TryGet<IPointOfSale>(pointOfSale.Id) ?? throw new EntityNotFoundException(pointOfSale.Id, typeof(IxteMexApiV10::IxteMex.Api.Data.Organization.IPointOfSale));
 
 			if (activeLogTrace)
 				Log.Trace(String.Format("End method GetPointOfSaleSource from plugin “{0}” with {1} ({2})", plugin.Name, pointOfSaleSource, guid));
@@ -165,7 +170,7 @@ namespace IxteMex.Api.V10Preview2
 		/// Try form for points of sale: an unknown id gives null, while a null argument still
 		/// throws ArgumentNullException.
 		/// </summary>
-		internal IPointOfSale TryGetPointOfSaleSource(IxteMex.Api.Data.Organization.IPointOfSale pointOfSale)
+		internal IPointOfSale TryGetPointOfSaleSource(IxteMexApiV10::IxteMex.Api.Data.Organization.IPointOfSale pointOfSale)
 		{
 			bool   activeLogTrace = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
 			string guid           = activeLogTrace ? Guid.NewGuid().ToString() : String.Empty;
@@ -188,7 +193,7 @@ namespace IxteMex.Api.V10Preview2
 		/// Maps a plugin order type to the server record by id. Throws EntityNotFoundException when
 		/// the server has no such order type.
 		/// </summary>
-		internal IOrderType GetOrderTypeSource(IxteMex.Api.Data.Organization.IOrderType orderType)
+		internal IOrderType GetOrderTypeSource(IxteMexApiV10::IxteMex.Api.Data.Organization.IOrderType orderType)
 		{
 			bool   activeLogTrace = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
 			string guid           = activeLogTrace ? Guid.NewGuid().ToString() : String.Empty;
@@ -199,7 +204,7 @@ namespace IxteMex.Api.V10Preview2
 			if (orderType == null)
 				throw new ArgumentNullException("orderType");
 
-			IOrderType orderTypeSource = ServiceFactory.Instance.ServerEntities.TryGet<IOrderType>(orderType.Id) ?? throw new EntityNotFoundException(orderType.Id, typeof(IxteMex.Api.Data.Organization.IOrderType));
+			IOrderType orderTypeSource = ServiceFactory.Instance.ServerEntities.TryGet<IOrderType>(orderType.Id) ?? throw new EntityNotFoundException(orderType.Id, typeof(IxteMexApiV10::IxteMex.Api.Data.Organization.IOrderType));
 
 			if (activeLogTrace)
 				Log.Trace(String.Format("End method GetOrderTypeSource from plugin “{0}” with {1} ({2})", plugin.Name, orderTypeSource, guid));
@@ -210,7 +215,7 @@ namespace IxteMex.Api.V10Preview2
 		/// <summary>
 		/// Returns null when the order type id is unknown to the server.
 		/// </summary>
-		internal IOrderType TryGetOrderTypeSource(IxteMex.Api.Data.Organization.IOrderType orderType)
+		internal IOrderType TryGetOrderTypeSource(IxteMexApiV10::IxteMex.Api.Data.Organization.IOrderType orderType)
 		{
 			bool   activeLogTrace = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
 			string guid           = activeLogTrace ? Guid.NewGuid().ToString() : String.Empty;
@@ -233,7 +238,7 @@ namespace IxteMex.Api.V10Preview2
 		/// Maps a plugin product to the server product by id. A missing product raises
 		/// EntityNotFoundException tagged with the plugin product type.
 		/// </summary>
-		internal IProduct GetProductSource(IxteMex.Api.Data.Assortment.IProduct product)
+		internal IProduct GetProductSource(IxteMexApiV10::IxteMex.Api.Data.Assortment.IProduct product)
 		{
 			bool   activeLogTrace = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
 			string guid           = activeLogTrace ? Guid.NewGuid().ToString() : String.Empty;
@@ -244,7 +249,7 @@ namespace IxteMex.Api.V10Preview2
 			if (product == null)
 				throw new ArgumentNullException("product");
 
-			IProduct productSource = ServiceFactory.Instance.ServerEntities.TryGet<IProduct>(product.Id) ?? throw new EntityNotFoundException(product.Id, typeof(IxteMex.Api.Data.Assortment.IProduct));
+			IProduct productSource = ServiceFactory.Instance.ServerEntities.TryGet<IProduct>(product.Id) ?? throw new EntityNotFoundException(product.Id, typeof(IxteMexApiV10::IxteMex.Api.Data.Assortment.IProduct));
 
 			if (activeLogTrace)
 				Log.Trace(String.Format("End method GetProductSource from plugin “{0}” with {1} ({2})", plugin.Name, productSource, guid));
@@ -255,7 +260,7 @@ namespace IxteMex.Api.V10Preview2
 		/// <summary>
 		/// Try form for products: an unknown id gives null; callers must check for it.
 		/// </summary>
-		internal IProduct TryGetProductSource(IxteMex.Api.Data.Assortment.IProduct product)
+		internal IProduct TryGetProductSource(IxteMexApiV10::IxteMex.Api.Data.Assortment.IProduct product)
 		{
 			bool   activeLogTrace = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
 			string guid           = activeLogTrace ? Guid.NewGuid().ToString() : String.Empty;
@@ -278,7 +283,7 @@ namespace IxteMex.Api.V10Preview2
 		/// Maps a plugin product group to the server record. Throws when the id is unknown, so the
 		/// result is never null.
 		/// </summary>
-		internal IProductGroup GetProductGroupSource(IxteMex.Api.Data.Assortment.IProductGroup productGroup)
+		internal IProductGroup GetProductGroupSource(IxteMexApiV10::IxteMex.Api.Data.Assortment.IProductGroup productGroup)
 		{
 			bool   activeLogTrace = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
 			string guid           = activeLogTrace ? Guid.NewGuid().ToString() : String.Empty;
@@ -289,7 +294,7 @@ namespace IxteMex.Api.V10Preview2
 			if (productGroup == null)
 				throw new ArgumentNullException("productGroup");
 
-			IProductGroup productGroupSource = ServiceFactory.Instance.ServerEntities.TryGet<IProductGroup>(productGroup.Id) ?? throw new EntityNotFoundException(productGroup.Id, typeof(IxteMex.Api.Data.Assortment.IProductGroup));
+			IProductGroup productGroupSource = ServiceFactory.Instance.ServerEntities.TryGet<IProductGroup>(productGroup.Id) ?? throw new EntityNotFoundException(productGroup.Id, typeof(IxteMexApiV10::IxteMex.Api.Data.Assortment.IProductGroup));
 
 			if (activeLogTrace)
 				Log.Trace(String.Format("End method GetProductGroupSource from plugin “{0}” with {1} ({2})", plugin.Name, productGroupSource, guid));
@@ -300,7 +305,7 @@ namespace IxteMex.Api.V10Preview2
 		/// <summary>
 		/// Returns null for an unknown product group id instead of throwing.
 		/// </summary>
-		internal IProductGroup TryGetProductGroupSource(IxteMex.Api.Data.Assortment.IProductGroup productGroup)
+		internal IProductGroup TryGetProductGroupSource(IxteMexApiV10::IxteMex.Api.Data.Assortment.IProductGroup productGroup)
 		{
 			bool   activeLogTrace = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
 			string guid           = activeLogTrace ? Guid.NewGuid().ToString() : String.Empty;
@@ -323,7 +328,7 @@ namespace IxteMex.Api.V10Preview2
 		/// Maps a plugin product category to the server record by id. An unknown id throws
 		/// EntityNotFoundException.
 		/// </summary>
-		internal IProductCategory GetProductCategorySource(IxteMex.Api.Data.Assortment.IProductCategory productCategory)
+		internal IProductCategory GetProductCategorySource(IxteMexApiV10::IxteMex.Api.Data.Assortment.IProductCategory productCategory)
 		{
 			bool   activeLogTrace = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
 			string guid           = activeLogTrace ? Guid.NewGuid().ToString() : String.Empty;
@@ -334,7 +339,7 @@ namespace IxteMex.Api.V10Preview2
 			if (productCategory == null)
 				throw new ArgumentNullException("productCategory");
 
-			IProductCategory productCategorySource = ServiceFactory.Instance.ServerEntities.TryGet<IProductCategory>(productCategory.Id) ?? throw new EntityNotFoundException(productCategory.Id, typeof(IxteMex.Api.Data.Assortment.IProductCategory));
+			IProductCategory productCategorySource = ServiceFactory.Instance.ServerEntities.TryGet<IProductCategory>(productCategory.Id) ?? throw new EntityNotFoundException(productCategory.Id, typeof(IxteMexApiV10::IxteMex.Api.Data.Assortment.IProductCategory));
 
 			if (activeLogTrace)
 				Log.Trace(String.Format("End method GetProductCategorySource from plugin “{0}” with {1} ({2})", plugin.Name, productCategorySource, guid));
@@ -345,7 +350,7 @@ namespace IxteMex.Api.V10Preview2
 		/// <summary>
 		/// Try form for product categories: null when the server lacks the id.
 		/// </summary>
-		internal IProductCategory TryGetProductCategorySource(IxteMex.Api.Data.Assortment.IProductCategory productCategory)
+		internal IProductCategory TryGetProductCategorySource(IxteMexApiV10::IxteMex.Api.Data.Assortment.IProductCategory productCategory)
 		{
 			bool   activeLogTrace = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
 			string guid           = activeLogTrace ? Guid.NewGuid().ToString() : String.Empty;
@@ -368,7 +373,7 @@ namespace IxteMex.Api.V10Preview2
 		/// Maps a plugin product item category to the server record. Throws EntityNotFoundException
 		/// on an unknown id.
 		/// </summary>
-		internal IProductItemCategory GetProductItemCategorySource(IxteMex.Api.Data.Assortment.IProductItemCategory productItemCategory)
+		internal IProductItemCategory GetProductItemCategorySource(IxteMexApiV10::IxteMex.Api.Data.Assortment.IProductItemCategory productItemCategory)
 		{
 			bool   activeLogTrace = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
 			string guid           = activeLogTrace ? Guid.NewGuid().ToString() : String.Empty;
@@ -379,7 +384,7 @@ namespace IxteMex.Api.V10Preview2
 			if (productItemCategory == null)
 				throw new ArgumentNullException("productItemCategory");
 
-			IProductItemCategory productItemCategorySource = ServiceFactory.Instance.ServerEntities.TryGet<IProductItemCategory>(productItemCategory.Id) ?? throw new EntityNotFoundException(productItemCategory.Id, typeof(IxteMex.Api.Data.Assortment.IProductItemCategory));
+			IProductItemCategory productItemCategorySource = ServiceFactory.Instance.ServerEntities.TryGet<IProductItemCategory>(productItemCategory.Id) ?? throw new EntityNotFoundException(productItemCategory.Id, typeof(IxteMexApiV10::IxteMex.Api.Data.Assortment.IProductItemCategory));
 
 			if (activeLogTrace)
 				Log.Trace(String.Format("End method GetProductItemCategorySource from plugin “{0}” with {1} ({2})", plugin.Name, productItemCategorySource, guid));
@@ -390,7 +395,7 @@ namespace IxteMex.Api.V10Preview2
 		/// <summary>
 		/// Returns null when the product item category id is unknown; only a null argument throws.
 		/// </summary>
-		internal IProductItemCategory TryGetProductItemCategorySource(IxteMex.Api.Data.Assortment.IProductItemCategory productItemCategory)
+		internal IProductItemCategory TryGetProductItemCategorySource(IxteMexApiV10::IxteMex.Api.Data.Assortment.IProductItemCategory productItemCategory)
 		{
 			bool   activeLogTrace = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
 			string guid           = activeLogTrace ? Guid.NewGuid().ToString() : String.Empty;
@@ -413,7 +418,7 @@ namespace IxteMex.Api.V10Preview2
 		/// Maps a plugin product scale to the server record by id. Scales have only this throwing
 		/// form, so a missing scale always ends in EntityNotFoundException.
 		/// </summary>
-		internal IProductScale GetProductScaleSource(IxteMex.Api.Data.Assortment.IProductScale productScale)
+		internal IProductScale GetProductScaleSource(IxteMexApiV10::IxteMex.Api.Data.Assortment.IProductScale productScale)
 		{
 			bool   activeLogTrace = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
 			string guid           = activeLogTrace ? Guid.NewGuid().ToString() : String.Empty;
@@ -426,7 +431,7 @@ namespace IxteMex.Api.V10Preview2
 
 			// The lookup is done by id alone; no other field of the plugin object is read or
 			// compared with the server record.
-			IProductScale productScaleSource = ServiceFactory.Instance.ServerEntities.TryGet<IProductScale>(productScale.Id) ?? throw new EntityNotFoundException(productScale.Id, typeof(IxteMex.Api.Data.Assortment.IProductScale));
+			IProductScale productScaleSource = ServiceFactory.Instance.ServerEntities.TryGet<IProductScale>(productScale.Id) ?? throw new EntityNotFoundException(productScale.Id, typeof(IxteMexApiV10::IxteMex.Api.Data.Assortment.IProductScale));
 
 			if (activeLogTrace)
 				Log.Trace(String.Format("End method GetProductScaleSource from plugin “{0}” with {1} ({2})", plugin.Name, productScaleSource, guid));

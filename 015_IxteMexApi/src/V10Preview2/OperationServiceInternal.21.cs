@@ -1,3 +1,5 @@
+extern alias IxteMexApiV10;
+extern alias IxteMexApiV10Preview2;
 using System;
 
 using Brarovo.CashServer.Services;
@@ -5,7 +7,7 @@ using Brarovo.CashServer.Services.Data;
 using Brarovo.CashServer.Services.Data.Deliveries;
 using Brarovo.CashServer.Services.Data.Orders;
 using Brarovo.Framework.Common.Log;
-using IxteMex.Api.Exceptions;
+using IxteMexApiV10::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
 
 using PublicApiV10 = IxteMex.Api;
@@ -13,6 +15,9 @@ using PublicApiV10Preview2 = IxteMex.Api;
 
 namespace IxteMex.Api.V10Preview2
 {
+    using IxteMexApiV10::IxteMex.Api;
+	using IxteMexApiV10Preview2::IxteMex.Api.V10Preview2;
+
 	internal sealed partial class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal
 	{
 		/// <summary>

@@ -1,16 +1,21 @@
+extern alias IxteMexApiV10;
+extern alias IxteMexApiV10Preview2;
 using System;
 using System.Diagnostics.CodeAnalysis;
 using Brarovo.CashServer.Services;
 using Brarovo.CashServer.Services.Data;
 using Brarovo.CashServer.Services.Data.Kitchen;
 using Brarovo.CashServer.Services.Data.ProductStocks;
-using IxteMex.Api.Data.Common;
-using IxteMex.Api.Exceptions;
+using IxteMexApiV10::IxteMex.Api.Data.Common;
+using IxteMexApiV10::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
 using Brarovo.Framework.Common.Log;
 
 namespace IxteMex.Api.V10Preview2
 {
+    using IxteMexApiV10::IxteMex.Api;
+    using IxteMexApiV10Preview2::IxteMex.Api.V10Preview2;
+
     /// <summary>
     /// Внутренний сервис для работы с заказами
     /// </summary>
@@ -27,7 +32,7 @@ namespace IxteMex.Api.V10Preview2
         /// </returns>
         /// <exception cref="ArgumentNullException"><paramref name="cookingPlaceType" /> равен <see langword="null" />.</exception>
         /// <exception cref="EntityNotFoundException">Не найдена сущность по id данному объекту передачи данных <paramref name="cookingPlaceType"/>.</exception>
-        internal ICookingPlaceType GetCookingPlaceTypeSource(Api.Data.Orders.ICookingPlaceType cookingPlaceType)
+        internal ICookingPlaceType GetCookingPlaceTypeSource(IxteMexApiV10::IxteMex.Api.Data.Orders.ICookingPlaceType cookingPlaceType)
         {
             // The trace level is read once per call, so the Start and End lines agree even if the
             // log level changes while the lookup runs.
@@ -49,7 +54,7 @@ namespace IxteMex.Api.V10Preview2
             // Cooking place types are looked up in ServerEntities. A miss throws
             // EntityNotFoundException naming the plugin-facing interface type, not the internal
             // one, so the plugin sees the type it passed in.
-            var frontEntitySource = ServiceFactory.Instance.ServerEntities.TryGet<ICookingPlaceType>(cookingPlaceType.Id) ?? throw new EntityNotFoundException(cookingPlaceType.Id, typeof(Api.Data.Orders.ICookingPlaceType));
+            var frontEntitySource = ServiceFactory.Instance.ServerEntities.TryGet<ICookingPlaceType>(cookingPlaceType.Id) ?? throw new EntityNotFoundException(cookingPlaceType.Id, typeof(IxteMexApiV10::IxteMex.Api.Data.Orders.ICookingPlaceType));
             // Null is never logged here, because a missing entity has already thrown.
             if (enableTrace) Log.Trace($"End method GetCookingPlaceTypeSource from plugin “{plugin.Name}” with {frontEntitySource} ({traceIdMarker})");
             return frontEntitySource;
@@ -65,7 +70,7 @@ namespace IxteMex.Api.V10Preview2
         /// Сущность с id объекта <paramref name="cookingPlaceType"/>.
         /// </returns>
         /// <exception cref="ArgumentNullException"><paramref name="cookingPlaceType" /> равен <see langword="null" />.</exception>
-        internal ICookingPlaceType TryGetCookingPlaceTypeSource(Api.Data.Orders.ICookingPlaceType cookingPlaceType)
+        internal ICookingPlaceType TryGetCookingPlaceTypeSource(IxteMexApiV10::IxteMex.Api.Data.Orders.ICookingPlaceType cookingPlaceType)
         {
             // Same trace pairing as the throwing variant. Keep both methods' log formats in step.
             var enableTrace = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
@@ -96,7 +101,7 @@ namespace IxteMex.Api.V10Preview2
         /// </returns>
         /// <exception cref="ArgumentNullException"><paramref name="priceCategory" /> равен <see langword="null" />.</exception>
         /// <exception cref="EntityNotFoundException">Не найдена сущность по id данному объекту передачи данных <paramref name="priceCategory"/>.</exception>
-        internal IClientPriceCategory GetPriceCategorySource(Api.Data.Orders.IPriceCategory priceCategory)
+        internal IClientPriceCategory GetPriceCategorySource(IxteMexApiV10::IxteMex.Api.Data.Orders.IPriceCategory priceCategory)
         {
             var enableTrace = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             var traceIdMarker = enableTrace ? Guid.NewGuid().ToString() : string.Empty;
@@ -107,7 +112,7 @@ namespace IxteMex.Api.V10Preview2
             }
             // Price categories resolve to IClientPriceCategory from ServerEntities. The exception
             // is reported against IPriceCategory.
-            var frontEntitySource = ServiceFactory.Instance.ServerEntities.TryGet<IClientPriceCategory>(priceCategory.Id) ?? throw new EntityNotFoundException(priceCategory.Id, typeof(Api.Data.Orders.IPriceCategory));
+            var frontEntitySource = ServiceFactory.Instance.ServerEntities.TryGet<IClientPriceCategory>(priceCategory.Id) ?? throw new EntityNotFoundException(priceCategory.Id, typeof(IxteMexApiV10::IxteMex.Api.Data.Orders.IPriceCategory));
             if (enableTrace) Log.Trace($"End method GetPriceCategorySource from plugin “{plugin.Name}” with {frontEntitySource} ({traceIdMarker})");
             return frontEntitySource;
         }
@@ -122,7 +127,7 @@ namespace IxteMex.Api.V10Preview2
         /// Сущность с id объекта <paramref name="priceCategory"/>.
         /// </returns>
         /// <exception cref="ArgumentNullException"><paramref name="priceCategory" /> равен <see langword="null" />.</exception>
-        internal IClientPriceCategory TryGetPriceCategorySource(Api.Data.Orders.IPriceCategory priceCategory)
+        internal IClientPriceCategory TryGetPriceCategorySource(IxteMexApiV10::IxteMex.Api.Data.Orders.IPriceCategory priceCategory)
         {
             var enableTrace = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             var traceIdMarker = enableTrace ? Guid.NewGuid().ToString() : string.Empty;
@@ -148,7 +153,7 @@ namespace IxteMex.Api.V10Preview2
         /// </returns>
         /// <exception cref="ArgumentNullException"><paramref name="discountType" /> равен <see langword="null" />.</exception>
         /// <exception cref="EntityNotFoundException">Не найдена сущность по id данному объекту передачи данных <paramref name="discountType"/>.</exception>
-        internal IBaseDiscountType GetDiscountTypeSource(Api.Data.Orders.IDiscountType discountType)
+        internal IBaseDiscountType GetDiscountTypeSource(IxteMexApiV10::IxteMex.Api.Data.Orders.IDiscountType discountType)
         {
             var enableTrace = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             var traceIdMarker = enableTrace ? Guid.NewGuid().ToString() : string.Empty;
@@ -159,7 +164,7 @@ namespace IxteMex.Api.V10Preview2
             }
             // Discount types resolve to the base type IBaseDiscountType, so callers that need a
             // specific discount kind must cast the result themselves.
-            var frontEntitySource = ServiceFactory.Instance.ServerEntities.TryGet<IBaseDiscountType>(discountType.Id) ?? throw new EntityNotFoundException(discountType.Id, typeof(Api.Data.Orders.IDiscountType));
+            var frontEntitySource = ServiceFactory.Instance.ServerEntities.TryGet<IBaseDiscountType>(discountType.Id) ?? throw new EntityNotFoundException(discountType.Id, typeof(IxteMexApiV10::IxteMex.Api.Data.Orders.IDiscountType));
             if (enableTrace) Log.Trace($"End method GetDiscountTypeSource from plugin “{plugin.Name}” with {frontEntitySource} ({traceIdMarker})");
             return frontEntitySource;
         }
@@ -174,7 +179,7 @@ namespace IxteMex.Api.V10Preview2
         /// Сущность с id объекта <paramref name="discountType"/>.
         /// </returns>
         /// <exception cref="ArgumentNullException"><paramref name="discountType" /> равен <see langword="null" />.</exception>
-        internal IBaseDiscountType TryGetDiscountTypeSource(Api.Data.Orders.IDiscountType discountType)
+        internal IBaseDiscountType TryGetDiscountTypeSource(IxteMexApiV10::IxteMex.Api.Data.Orders.IDiscountType discountType)
         {
             var enableTrace = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             var traceIdMarker = enableTrace ? Guid.NewGuid().ToString() : string.Empty;
@@ -200,7 +205,7 @@ namespace IxteMex.Api.V10Preview2
         /// </returns>
         /// <exception cref="ArgumentNullException"><paramref name="discountCard" /> равен <see langword="null" />.</exception>
         /// <exception cref="EntityNotFoundException">Не найдена сущность по id данному объекту передачи данных <paramref name="discountCard"/>.</exception>
-        internal IDiscountCard GetDiscountCardSource(Api.Data.Orders.IDiscountCard discountCard)
+        internal IDiscountCard GetDiscountCardSource(IxteMexApiV10::IxteMex.Api.Data.Orders.IDiscountCard discountCard)
         {
             var enableTrace = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             var traceIdMarker = enableTrace ? Guid.NewGuid().ToString() : string.Empty;
@@ -211,7 +216,7 @@ namespace IxteMex.Api.V10Preview2
             }
             // Discount cards come from ServerEntities. A miss is reported against the plugin's
             // IDiscountCard type.
-            var frontEntitySource = ServiceFactory.Instance.ServerEntities.TryGet<IDiscountCard>(discountCard.Id) ?? throw new EntityNotFoundException(discountCard.Id, typeof(Api.Data.Orders.IDiscountCard));
+            var frontEntitySource = ServiceFactory.Instance.ServerEntities.TryGet<IDiscountCard>(discountCard.Id) ?? throw new EntityNotFoundException(discountCard.Id, typeof(IxteMexApiV10::IxteMex.Api.Data.Orders.IDiscountCard));
             if (enableTrace) Log.Trace($"End method GetDiscountCardSource from plugin “{plugin.Name}” with {frontEntitySource} ({traceIdMarker})");
             return frontEntitySource;
         }
@@ -226,7 +231,7 @@ namespace IxteMex.Api.V10Preview2
         /// Сущность с id объекта <paramref name="discountCard"/>.
         /// </returns>
         /// <exception cref="ArgumentNullException"><paramref name="discountCard" /> равен <see langword="null" />.</exception>
-        internal IDiscountCard TryGetDiscountCardSource(Api.Data.Orders.IDiscountCard discountCard)
+        internal IDiscountCard TryGetDiscountCardSource(IxteMexApiV10::IxteMex.Api.Data.Orders.IDiscountCard discountCard)
         {
             var enableTrace = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             var traceIdMarker = enableTrace ? Guid.NewGuid().ToString() : string.Empty;
@@ -252,7 +257,7 @@ namespace IxteMex.Api.V10Preview2
         /// </returns>
         /// <exception cref="ArgumentNullException"><paramref name="kitchenOrder" /> равен <see langword="null" />.</exception>
         /// <exception cref="EntityNotFoundException">Не найдена сущность по id данному объекту передачи данных <paramref name="kitchenOrder"/>.</exception>
-        internal IKitchenOrder GetKitchenOrderSource(Api.Data.Kitchen.IKitchenOrder kitchenOrder)
+        internal IKitchenOrder GetKitchenOrderSource(IxteMexApiV10::IxteMex.Api.Data.Kitchen.IKitchenOrder kitchenOrder)
         {
             var enableTrace = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             var traceIdMarker = enableTrace ? Guid.NewGuid().ToString() : string.Empty;
@@ -263,7 +268,7 @@ namespace IxteMex.Api.V10Preview2
             }
             // Kitchen orders are read from FrontEntities, not ServerEntities. Looking in the other
             // store would not find them by this id.
-            var frontEntitySource = ServiceFactory.Instance.FrontEntities.TryGet<IKitchenOrder>(kitchenOrder.Id) ?? throw new EntityNotFoundException(kitchenOrder.Id, typeof(Api.Data.Kitchen.IKitchenOrder));
+            var frontEntitySource = ServiceFactory.Instance.FrontEntities.TryGet<IKitchenOrder>(kitchenOrder.Id) ?? throw new EntityNotFoundException(kitchenOrder.Id, typeof(IxteMexApiV10::IxteMex.Api.Data.Kitchen.IKitchenOrder));
             if (enableTrace) Log.Trace($"End method GetKitchenOrderSource from plugin “{plugin.Name}” with {frontEntitySource} ({traceIdMarker})");
             return frontEntitySource;
         }
@@ -278,7 +283,7 @@ namespace IxteMex.Api.V10Preview2
         /// Сущность с id объекта <paramref name="kitchenOrder"/>.
         /// </returns>
         /// <exception cref="ArgumentNullException"><paramref name="kitchenOrder" /> равен <see langword="null" />.</exception>
-        internal IKitchenOrder TryGetKitchenOrderSource(Api.Data.Kitchen.IKitchenOrder kitchenOrder)
+        internal IKitchenOrder TryGetKitchenOrderSource(IxteMexApiV10::IxteMex.Api.Data.Kitchen.IKitchenOrder kitchenOrder)
         {
             var enableTrace = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             var traceIdMarker = enableTrace ? Guid.NewGuid().ToString() : string.Empty;
@@ -305,7 +310,7 @@ namespace IxteMex.Api.V10Preview2
         /// </returns>
         /// <exception cref="ArgumentNullException"><paramref name="productStocksList" /> равен <see langword="null" />.</exception>
         /// <exception cref="EntityNotFoundException">Не найдена сущность по id данному объекту передачи данных <paramref name="productStocksList"/>.</exception>
-        internal IProductStocksContainer GetProductStocksListSource(Api.Data.ProductStocks.IProductStocksList productStocksList)
+        internal IProductStocksContainer GetProductStocksListSource(IxteMexApiV10::IxteMex.Api.Data.ProductStocks.IProductStocksList productStocksList)
         {
             var enableTrace = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             var traceIdMarker = enableTrace ? Guid.NewGuid().ToString() : string.Empty;
@@ -316,7 +321,7 @@ namespace IxteMex.Api.V10Preview2
             }
             // A stock list is stored as IProductStocksContainer in FrontEntities. The returned
             // type differs from the plugin-facing IProductStocksList named in the exception.
-            var frontEntitySource = ServiceFactory.Instance.FrontEntities.TryGet<IProductStocksContainer>(productStocksList.Id) ?? throw new EntityNotFoundException(productStocksList.Id, typeof(Api.Data.ProductStocks.IProductStocksList));
+            var frontEntitySource = ServiceFactory.Instance.FrontEntities.TryGet<IProductStocksContainer>(productStocksList.Id) ?? throw new EntityNotFoundException(productStocksList.Id, typeof(IxteMexApiV10::IxteMex.Api.Data.ProductStocks.IProductStocksList));
             if (enableTrace) Log.Trace($"End method GetProductStocksListSource from plugin “{plugin.Name}” with {frontEntitySource} ({traceIdMarker})");
             return frontEntitySource;
         }
@@ -331,7 +336,7 @@ namespace IxteMex.Api.V10Preview2
         /// Сущность с id объекта <paramref name="productStocksList"/>.
         /// </returns>
         /// <exception cref="ArgumentNullException"><paramref name="productStocksList" /> равен <see langword="null" />.</exception>
-        internal IProductStocksContainer TryGetProductStocksListSource(Api.Data.ProductStocks.IProductStocksList productStocksList)
+        internal IProductStocksContainer TryGetProductStocksListSource(IxteMexApiV10::IxteMex.Api.Data.ProductStocks.IProductStocksList productStocksList)
         {
             var enableTrace = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             var traceIdMarker = enableTrace ? Guid.NewGuid().ToString() : string.Empty;
@@ -357,7 +362,7 @@ namespace IxteMex.Api.V10Preview2
         /// </returns>
         /// <exception cref="ArgumentNullException"><paramref name="deliveryCancelCause" /> равен <see langword="null" />.</exception>
         /// <exception cref="EntityNotFoundException">Не найдена сущность по id данному объекту передачи данных <paramref name="deliveryCancelCause"/>.</exception>
-        internal IDeliveryCancelCause GetDeliveryCancelCauseSource(Api.Data.Brd.IDeliveryCancelCause deliveryCancelCause)
+        internal IDeliveryCancelCause GetDeliveryCancelCauseSource(IxteMexApiV10::IxteMex.Api.Data.Brd.IDeliveryCancelCause deliveryCancelCause)
         {
             var enableTrace = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             var traceIdMarker = enableTrace ? Guid.NewGuid().ToString() : string.Empty;
@@ -367,7 +372,7 @@ namespace IxteMex.Api.V10Preview2
                 throw new ArgumentNullException(nameof(deliveryCancelCause));
             }
             // Delivery cancel causes come from ServerEntities.
-            var frontEntitySource = ServiceFactory.Instance.ServerEntities.TryGet<IDeliveryCancelCause>(deliveryCancelCause.Id) ?? throw new EntityNotFoundException(deliveryCancelCause.Id, typeof(Api.Data.Brd.IDeliveryCancelCause));
+            var frontEntitySource = ServiceFactory.Instance.ServerEntities.TryGet<IDeliveryCancelCause>(deliveryCancelCause.Id) ?? throw new EntityNotFoundException(deliveryCancelCause.Id, typeof(IxteMexApiV10::IxteMex.Api.Data.Brd.IDeliveryCancelCause));
             if (enableTrace) Log.Trace($"End method GetDeliveryCancelCauseSource from plugin “{plugin.Name}” with {frontEntitySource} ({traceIdMarker})");
             return frontEntitySource;
         }
@@ -382,7 +387,7 @@ namespace IxteMex.Api.V10Preview2
         /// Сущность с id объекта <paramref name="deliveryCancelCause"/>.
         /// </returns>
         /// <exception cref="ArgumentNullException"><paramref name="deliveryCancelCause" /> равен <see langword="null" />.</exception>
-        internal IDeliveryCancelCause TryGetDeliveryCancelCauseSource(Api.Data.Brd.IDeliveryCancelCause deliveryCancelCause)
+        internal IDeliveryCancelCause TryGetDeliveryCancelCauseSource(IxteMexApiV10::IxteMex.Api.Data.Brd.IDeliveryCancelCause deliveryCancelCause)
         {
             var enableTrace = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             var traceIdMarker = enableTrace ? Guid.NewGuid().ToString() : string.Empty;
@@ -408,7 +413,7 @@ namespace IxteMex.Api.V10Preview2
         /// </returns>
         /// <exception cref="ArgumentNullException"><paramref name="reserve" /> равен <see langword="null" />.</exception>
         /// <exception cref="EntityNotFoundException">Не найдена сущность по id данному объекту передачи данных <paramref name="reserve"/>.</exception>
-        internal IReserveEntity GetReserveSource(Api.Data.Brd.IReserve reserve)
+        internal IReserveEntity GetReserveSource(IxteMexApiV10::IxteMex.Api.Data.Brd.IReserve reserve)
         {
             var enableTrace = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             var traceIdMarker = enableTrace ? Guid.NewGuid().ToString() : string.Empty;
@@ -419,7 +424,7 @@ namespace IxteMex.Api.V10Preview2
             }
             // Reserves are read from FrontEntities as IReserveEntity. A miss is reported against
             // IReserve.
-            var frontEntitySource = ServiceFactory.Instance.FrontEntities.TryGet<IReserveEntity>(reserve.Id) ?? throw new EntityNotFoundException(reserve.Id, typeof(Api.Data.Brd.IReserve));
+            var frontEntitySource = ServiceFactory.Instance.FrontEntities.TryGet<IReserveEntity>(reserve.Id) ?? throw new EntityNotFoundException(reserve.Id, typeof(IxteMexApiV10::IxteMex.Api.Data.Brd.IReserve));
             if (enableTrace) Log.Trace($"End method GetReserveSource from plugin “{plugin.Name}” with {frontEntitySource} ({traceIdMarker})");
             return frontEntitySource;
         }
@@ -434,7 +439,7 @@ namespace IxteMex.Api.V10Preview2
         /// Сущность с id объекта <paramref name="reserve"/>.
         /// </returns>
         /// <exception cref="ArgumentNullException"><paramref name="reserve" /> равен <see langword="null" />.</exception>
-        internal IReserveEntity TryGetReserveSource(Api.Data.Brd.IReserve reserve)
+        internal IReserveEntity TryGetReserveSource(IxteMexApiV10::IxteMex.Api.Data.Brd.IReserve reserve)
         {
             var enableTrace = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             var traceIdMarker = enableTrace ? Guid.NewGuid().ToString() : string.Empty;
@@ -460,7 +465,7 @@ namespace IxteMex.Api.V10Preview2
         /// </returns>
         /// <exception cref="ArgumentNullException"><paramref name="region" /> равен <see langword="null" />.</exception>
         /// <exception cref="EntityNotFoundException">Не найдена сущность по id данному объекту передачи данных <paramref name="region"/>.</exception>
-        internal IRegion GetRegionSource(Api.Data.Brd.IRegion region)
+        internal IRegion GetRegionSource(IxteMexApiV10::IxteMex.Api.Data.Brd.IRegion region)
         {
             var enableTrace = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             var traceIdMarker = enableTrace ? Guid.NewGuid().ToString() : string.Empty;
@@ -471,7 +476,7 @@ namespace IxteMex.Api.V10Preview2
             }
             // Regions come from ServerEntities. A miss throws, so the End line below only ever
             // logs a found region.
-            var frontEntitySource = ServiceFactory.Instance.ServerEntities.TryGet<IRegion>(region.Id) ?? throw new EntityNotFoundException(region.Id, typeof(Api.Data.Brd.IRegion));
+            var frontEntitySource = ServiceFactory.Instance.ServerEntities.TryGet<IRegion>(region.Id) ?? throw new EntityNotFoundException(region.Id, typeof(IxteMexApiV10::IxteMex.Api.Data.Brd.IRegion));
             if (enableTrace) Log.Trace($"End method GetRegionSource from plugin “{plugin.Name}” with {frontEntitySource} ({traceIdMarker})");
             return frontEntitySource;
         }

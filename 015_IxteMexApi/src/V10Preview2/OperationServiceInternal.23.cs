@@ -1,3 +1,5 @@
+extern alias IxteMexApiV10;
+extern alias IxteMexApiV10Preview2;
 using System;
 using System.Linq;
 using System.Runtime.Remoting;
@@ -9,21 +11,24 @@ using Brarovo.CrossPlatformUtils.Extensions;
 using Brarovo.Data.CommonEntityCache.SharedCache;
 using Brarovo.Framework.Attributes.JetBrains;
 using Brarovo.Framework.Common.Log;
-using IxteMex.Api.Data.Common;
-using IxteMex.Api.Data.Security;
-using IxteMex.Api.Exceptions;
+using IxteMexApiV10::IxteMex.Api.Data.Common;
+using IxteMexApiV10::IxteMex.Api.Data.Security;
+using IxteMexApiV10::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
 using IxteMex.Api.V9;
 
 #pragma warning disable 612,618
 namespace IxteMex.Api.V10Preview2 {
+    using IxteMexApiV10::IxteMex.Api;
+	using IxteMexApiV10Preview2::IxteMex.Api.V10Preview2;
+
 	internal sealed partial class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal {
 		/// <summary>
 		/// Resolves a plugin-facing region to the server's region record by Id; returns null when
 		/// the server has no region with that Id. Unlike the other kinds, regions have only this
 		/// TryGet form here.
 		/// </summary>
-		internal IRegion TryGetRegionSource( IxteMex.Api.Data.Brd.IRegion region ) {
+		internal IRegion TryGetRegionSource( IxteMexApiV10::IxteMex.Api.Data.Brd.IRegion region ) {
 			// The trace level is read once per call so the start and end messages are both written
 			// or both skipped, even if logging is reconfigured mid-call.
 			bool isTraceEnabled = Log.Logger.IsEnabledFor( log4net.Core.Level.Trace );
@@ -57,7 +62,7 @@ namespace IxteMex.Api.V10Preview2 {
 		/// Resolves a plugin-facing city to the server's city record; throws
 		/// EntityNotFoundException when no city with that Id exists, so callers never receive null.
 		/// </summary>
-		internal ICity GetCitySource( IxteMex.Api.Data.Brd.ICity city ) {
+		internal ICity GetCitySource( IxteMexApiV10::IxteMex.Api.Data.Brd.ICity city ) {
 			bool isTraceEnabled = Log.Logger.IsEnabledFor( log4net.Core.Level.Trace );
 			string traceId = isTraceEnabled ? Guid.NewGuid().ToString() : String.Empty;
 			if ( isTraceEnabled ) {
@@ -68,7 +73,7 @@ namespace IxteMex.Api.V10Preview2 {
 			}
 			// The exception names the plugin-facing interface type, not the server type, so the
 			// error the plugin sees refers to the type it passed in.
-			ICity result = ServiceFactory.Instance.ServerEntities.TryGet<ICity>( city.Id ) ?? throw new EntityNotFoundException( city.Id, typeof( IxteMex.Api.Data.Brd.ICity ) );
+			ICity result = ServiceFactory.Instance.ServerEntities.TryGet<ICity>( city.Id ) ?? throw new EntityNotFoundException( city.Id, typeof( IxteMexApiV10::IxteMex.Api.Data.Brd.ICity ) );
 			if ( isTraceEnabled ) {
 				Log.Trace( $"End method {nameof(GetCitySource) } from plugin “{plugin.Name }” with {result } ({traceId })" );
 			}
@@ -79,7 +84,7 @@ namespace IxteMex.Api.V10Preview2 {
 		/// Same lookup as GetCitySource but returns null instead of throwing when the city is
 		/// missing.
 		/// </summary>
-		internal ICity TryGetCitySource( IxteMex.Api.Data.Brd.ICity city ) {
+		internal ICity TryGetCitySource( IxteMexApiV10::IxteMex.Api.Data.Brd.ICity city ) {
 			bool isTraceEnabled = Log.Logger.IsEnabledFor( log4net.Core.Level.Trace );
 			string traceId = isTraceEnabled ? Guid.NewGuid().ToString() : String.Empty;
 			if ( isTraceEnabled ) {
@@ -99,7 +104,7 @@ namespace IxteMex.Api.V10Preview2 {
 		/// Resolves a plugin street to the server street entity held in CommonEntities; throws
 		/// EntityNotFoundException when it is missing.
 		/// </summary>
-		internal IStreetEntity GetStreetSource( IxteMex.Api.Data.Brd.IStreet street ) {
+		internal IStreetEntity GetStreetSource( IxteMexApiV10::IxteMex.Api.Data.Brd.IStreet street ) {
 			bool isTraceEnabled = Log.Logger.IsEnabledFor( log4net.Core.Level.Trace );
 			string traceId = isTraceEnabled ? Guid.NewGuid().ToString() : String.Empty;
 			if ( isTraceEnabled ) {
@@ -110,7 +115,7 @@ namespace IxteMex.Api.V10Preview2 {
 			}
 			// When the lookup throws, the end trace line is not written, so a start line without a
 			// matching end line under the same trace Id marks a failed call.
-			IStreetEntity result = ServiceFactory.Instance.CommonEntities.TryGet<IStreetEntity>( street.Id ) ?? throw new EntityNotFoundException( street.Id, typeof( IxteMex.Api.Data.Brd.IStreet ) );
+			IStreetEntity result = ServiceFactory.Instance.CommonEntities.TryGet<IStreetEntity>( street.Id ) ?? throw new EntityNotFoundException( street.Id, typeof( IxteMexApiV10::IxteMex.Api.Data.Brd.IStreet ) );
 			if ( isTraceEnabled ) {
 				Log.Trace( $"End method {nameof(GetStreetSource) } from plugin “{plugin.Name }” with {result } ({traceId })" );
 			}
@@ -120,7 +125,7 @@ namespace IxteMex.Api.V10Preview2 {
 		/// <summary>
 		/// Returns null when no street with the given Id is in CommonEntities.
 		/// </summary>
-		internal IStreetEntity TryGetStreetSource( IxteMex.Api.Data.Brd.IStreet street ) {
+		internal IStreetEntity TryGetStreetSource( IxteMexApiV10::IxteMex.Api.Data.Brd.IStreet street ) {
 			bool isTraceEnabled = Log.Logger.IsEnabledFor( log4net.Core.Level.Trace );
 			string traceId = isTraceEnabled ? Guid.NewGuid().ToString() : String.Empty;
 			if ( isTraceEnabled ) {
@@ -140,7 +145,7 @@ namespace IxteMex.Api.V10Preview2 {
 		/// The plugin calls these records clients, the server calls them customers; the mapping is
 		/// by Id only, and the lookup goes to CommonEntities. Throws when the customer is missing.
 		/// </summary>
-		internal ICustomerEntity GetClientSource( IxteMex.Api.Data.Brd.IClient client ) {
+		internal ICustomerEntity GetClientSource( IxteMexApiV10::IxteMex.Api.Data.Brd.IClient client ) {
 			bool isTraceEnabled = Log.Logger.IsEnabledFor( log4net.Core.Level.Trace );
 			string traceId = isTraceEnabled ? Guid.NewGuid().ToString() : String.Empty;
 			if ( isTraceEnabled ) {
@@ -151,7 +156,7 @@ namespace IxteMex.Api.V10Preview2 {
 			}
 			// The exception reports IClient as the missing type, matching the plugin's name for
 			// the record.
-			ICustomerEntity result = ServiceFactory.Instance.CommonEntities.TryGet<ICustomerEntity>( client.Id ) ?? throw new EntityNotFoundException( client.Id, typeof( IxteMex.Api.Data.Brd.IClient ) );
+			ICustomerEntity result = ServiceFactory.Instance.CommonEntities.TryGet<ICustomerEntity>( client.Id ) ?? throw new EntityNotFoundException( client.Id, typeof( IxteMexApiV10::IxteMex.Api.Data.Brd.IClient ) );
 			if ( isTraceEnabled ) {
 				Log.Trace( $"End method {nameof(GetClientSource) } from plugin “{plugin.Name }” with {result } ({traceId })" );
 			}
@@ -161,7 +166,7 @@ namespace IxteMex.Api.V10Preview2 {
 		/// <summary>
 		/// Returns null instead of throwing when no customer with the client's Id exists.
 		/// </summary>
-		internal ICustomerEntity TryGetClientSource( IxteMex.Api.Data.Brd.IClient client ) {
+		internal ICustomerEntity TryGetClientSource( IxteMexApiV10::IxteMex.Api.Data.Brd.IClient client ) {
 			bool isTraceEnabled = Log.Logger.IsEnabledFor( log4net.Core.Level.Trace );
 			string traceId = isTraceEnabled ? Guid.NewGuid().ToString() : String.Empty;
 			if ( isTraceEnabled ) {
@@ -181,7 +186,7 @@ namespace IxteMex.Api.V10Preview2 {
 		/// Resolves a plugin marketing source to the server record; throws EntityNotFoundException
 		/// when it is missing.
 		/// </summary>
-		internal IMarketingSource GetMarketingSourceSource( IxteMex.Api.Data.Brd.IMarketingSource marketingSource ) {
+		internal IMarketingSource GetMarketingSourceSource( IxteMexApiV10::IxteMex.Api.Data.Brd.IMarketingSource marketingSource ) {
 			bool isTraceEnabled = Log.Logger.IsEnabledFor( log4net.Core.Level.Trace );
 			string traceId = isTraceEnabled ? Guid.NewGuid().ToString() : String.Empty;
 			if ( isTraceEnabled ) {
@@ -190,7 +195,7 @@ namespace IxteMex.Api.V10Preview2 {
 			if ( marketingSource == null ) {
 				throw new ArgumentNullException( nameof(marketingSource) );
 			}
-			IMarketingSource result = ServiceFactory.Instance.ServerEntities.TryGet<IMarketingSource>( marketingSource.Id ) ?? throw new EntityNotFoundException( marketingSource.Id, typeof( IxteMex.Api.Data.Brd.IMarketingSource ) );
+			IMarketingSource result = ServiceFactory.Instance.ServerEntities.TryGet<IMarketingSource>( marketingSource.Id ) ?? throw new EntityNotFoundException( marketingSource.Id, typeof( IxteMexApiV10::IxteMex.Api.Data.Brd.IMarketingSource ) );
 			if ( isTraceEnabled ) {
 				Log.Trace( $"End method {nameof(GetMarketingSourceSource) } from plugin “{plugin.Name }” with {result } ({traceId })" );
 			}
@@ -200,7 +205,7 @@ namespace IxteMex.Api.V10Preview2 {
 		/// <summary>
 		/// Returns null when no marketing source with the given Id exists on the server.
 		/// </summary>
-		internal IMarketingSource TryGetMarketingSourceSource( IxteMex.Api.Data.Brd.IMarketingSource marketingSource ) {
+		internal IMarketingSource TryGetMarketingSourceSource( IxteMexApiV10::IxteMex.Api.Data.Brd.IMarketingSource marketingSource ) {
 			bool isTraceEnabled = Log.Logger.IsEnabledFor( log4net.Core.Level.Trace );
 			string traceId = isTraceEnabled ? Guid.NewGuid().ToString() : String.Empty;
 			if ( isTraceEnabled ) {
@@ -219,7 +224,7 @@ namespace IxteMex.Api.V10Preview2 {
 		/// <summary>
 		/// Resolves a plugin survey item to the server survey item; throws when it is missing.
 		/// </summary>
-		internal ISurveyItem GetSurveyItemSource( IxteMex.Api.Data.Brd.ISurveyItem surveyItem ) {
+		internal ISurveyItem GetSurveyItemSource( IxteMexApiV10::IxteMex.Api.Data.Brd.ISurveyItem surveyItem ) {
 			bool isTraceEnabled = Log.Logger.IsEnabledFor( log4net.Core.Level.Trace );
 			string traceId = isTraceEnabled ? Guid.NewGuid().ToString() : String.Empty;
 			if ( isTraceEnabled ) {
@@ -228,7 +233,7 @@ namespace IxteMex.Api.V10Preview2 {
 			if ( surveyItem == null ) {
 				throw new ArgumentNullException( nameof(surveyItem) );
 			}
-			ISurveyItem result = ServiceFactory.Instance.ServerEntities.TryGet<ISurveyItem>( surveyItem.Id ) ?? throw new EntityNotFoundException( surveyItem.Id, typeof( IxteMex.Api.Data.Brd.ISurveyItem ) );
+			ISurveyItem result = ServiceFactory.Instance.ServerEntities.TryGet<ISurveyItem>( surveyItem.Id ) ?? throw new EntityNotFoundException( surveyItem.Id, typeof( IxteMexApiV10::IxteMex.Api.Data.Brd.ISurveyItem ) );
 			if ( isTraceEnabled ) {
 				Log.Trace( $"End method {nameof(GetSurveyItemSource) } from plugin “{plugin.Name }” with {result } ({traceId })" );
 			}
@@ -238,7 +243,7 @@ namespace IxteMex.Api.V10Preview2 {
 		/// <summary>
 		/// Returns null when no survey item with the given Id exists on the server.
 		/// </summary>
-		internal ISurveyItem TryGetSurveyItemSource( IxteMex.Api.Data.Brd.ISurveyItem surveyItem ) {
+		internal ISurveyItem TryGetSurveyItemSource( IxteMexApiV10::IxteMex.Api.Data.Brd.ISurveyItem surveyItem ) {
 			bool isTraceEnabled = Log.Logger.IsEnabledFor( log4net.Core.Level.Trace );
 			string traceId = isTraceEnabled ? Guid.NewGuid().ToString() : String.Empty;
 			if ( isTraceEnabled ) {
@@ -258,7 +263,7 @@ namespace IxteMex.Api.V10Preview2 {
 		/// Resolves a plugin payment type to the server payment type by Id; throws
 		/// EntityNotFoundException when it is missing.
 		/// </summary>
-		internal IPaymentType GetPaymentTypeSource( IxteMex.Api.Data.Payments.IPaymentType paymentType ) {
+		internal IPaymentType GetPaymentTypeSource( IxteMexApiV10::IxteMex.Api.Data.Payments.IPaymentType paymentType ) {
 			bool isTraceEnabled = Log.Logger.IsEnabledFor( log4net.Core.Level.Trace );
 			string traceId = isTraceEnabled ? Guid.NewGuid().ToString() : String.Empty;
 			if ( isTraceEnabled ) {
@@ -267,7 +272,7 @@ namespace IxteMex.Api.V10Preview2 {
 			if ( paymentType == null ) {
 				throw new ArgumentNullException( nameof(paymentType) );
 			}
-			IPaymentType result = ServiceFactory.Instance.ServerEntities.TryGet<IPaymentType>( paymentType.Id ) ?? throw new EntityNotFoundException( paymentType.Id, typeof( IxteMex.Api.Data.Payments.IPaymentType ) );
+			IPaymentType result = ServiceFactory.Instance.ServerEntities.TryGet<IPaymentType>( paymentType.Id ) ?? throw new EntityNotFoundException( paymentType.Id, typeof( IxteMexApiV10::IxteMex.Api.Data.Payments.IPaymentType ) );
 			if ( isTraceEnabled ) {
 				Log.Trace( $"End method {nameof(GetPaymentTypeSource) } from plugin “{plugin.Name }” with {result } ({traceId })" );
 			}
@@ -277,7 +282,7 @@ namespace IxteMex.Api.V10Preview2 {
 		/// <summary>
 		/// Returns null when the payment type Id is unknown to the server.
 		/// </summary>
-		internal IPaymentType TryGetPaymentTypeSource( IxteMex.Api.Data.Payments.IPaymentType paymentType ) {
+		internal IPaymentType TryGetPaymentTypeSource( IxteMexApiV10::IxteMex.Api.Data.Payments.IPaymentType paymentType ) {
 			bool isTraceEnabled = Log.Logger.IsEnabledFor( log4net.Core.Level.Trace );
 			string traceId = isTraceEnabled ? Guid.NewGuid().ToString() : String.Empty;
 			if ( isTraceEnabled ) {
@@ -296,7 +301,7 @@ namespace IxteMex.Api.V10Preview2 {
 		/// <summary>
 		/// Resolves a plugin donation type to the server record; throws when it is missing.
 		/// </summary>
-		internal IDonationType GetDonationTypeSource( IxteMex.Api.Data.Payments.IDonationType donationType ) {
+		internal IDonationType GetDonationTypeSource( IxteMexApiV10::IxteMex.Api.Data.Payments.IDonationType donationType ) {
 			bool isTraceEnabled = Log.Logger.IsEnabledFor( log4net.Core.Level.Trace );
 			string traceId = isTraceEnabled ? Guid.NewGuid().ToString() : String.Empty;
 			if ( isTraceEnabled ) {
@@ -305,7 +310,7 @@ namespace IxteMex.Api.V10Preview2 {
 			if ( donationType == null ) {
 				throw new ArgumentNullException( nameof(donationType) );
 			}
-			IDonationType result = ServiceFactory.Instance.ServerEntities.TryGet<IDonationType>( donationType.Id ) ?? throw new EntityNotFoundException( donationType.Id, typeof( IxteMex.Api.Data.Payments.IDonationType ) );
+			IDonationType result = ServiceFactory.Instance.ServerEntities.TryGet<IDonationType>( donationType.Id ) ?? throw new EntityNotFoundException( donationType.Id, typeof( IxteMexApiV10::IxteMex.Api.Data.Payments.IDonationType ) );
 			if ( isTraceEnabled ) {
 				Log.Trace( $"End method {nameof(GetDonationTypeSource) } from plugin “{plugin.Name }” with {result } ({traceId })" );
 			}
@@ -315,7 +320,7 @@ namespace IxteMex.Api.V10Preview2 {
 		/// <summary>
 		/// Returns null when no donation type with the given Id exists on the server.
 		/// </summary>
-		internal IDonationType TryGetDonationTypeSource( IxteMex.Api.Data.Payments.IDonationType donationType ) {
+		internal IDonationType TryGetDonationTypeSource( IxteMexApiV10::IxteMex.Api.Data.Payments.IDonationType donationType ) {
 			bool isTraceEnabled = Log.Logger.IsEnabledFor( log4net.Core.Level.Trace );
 			string traceId = isTraceEnabled ? Guid.NewGuid().ToString() : String.Empty;
 			if ( isTraceEnabled ) {
@@ -335,7 +340,7 @@ namespace IxteMex.Api.V10Preview2 {
 		/// Resolves a plugin extra currency to the server record; throws EntityNotFoundException
 		/// when it is missing.
 		/// </summary>
-		internal IAdditionalCurrency GetAdditionalCurrencySource( IxteMex.Api.Data.Payments.IAdditionalCurrency additionalCurrency ) {
+		internal IAdditionalCurrency GetAdditionalCurrencySource( IxteMexApiV10::IxteMex.Api.Data.Payments.IAdditionalCurrency additionalCurrency ) {
 			bool isTraceEnabled = Log.Logger.IsEnabledFor( log4net.Core.Level.Trace );
 			string traceId = isTraceEnabled ? Guid.NewGuid().ToString() : String.Empty;
 			if ( isTraceEnabled ) {
@@ -344,7 +349,7 @@ namespace IxteMex.Api.V10Preview2 {
 			if ( additionalCurrency == null ) {
 				throw new ArgumentNullException( nameof(additionalCurrency) );
 			}
-			IAdditionalCurrency result = ServiceFactory.Instance.ServerEntities.TryGet<IAdditionalCurrency>( additionalCurrency.Id ) ?? throw new EntityNotFoundException( additionalCurrency.Id, typeof( IxteMex.Api.Data.Payments.IAdditionalCurrency ) );
+			IAdditionalCurrency result = ServiceFactory.Instance.ServerEntities.TryGet<IAdditionalCurrency>( additionalCurrency.Id ) ?? throw new EntityNotFoundException( additionalCurrency.Id, typeof( IxteMexApiV10::IxteMex.Api.Data.Payments.IAdditionalCurrency ) );
 			if ( isTraceEnabled ) {
 				Log.Trace( $"End method {nameof(GetAdditionalCurrencySource) } from plugin “{plugin.Name }” with {result } ({traceId })" );
 			}
@@ -354,7 +359,7 @@ namespace IxteMex.Api.V10Preview2 {
 		/// <summary>
 		/// Returns null when the server has no extra currency with the given Id.
 		/// </summary>
-		internal IAdditionalCurrency TryGetAdditionalCurrencySource( IxteMex.Api.Data.Payments.IAdditionalCurrency additionalCurrency ) {
+		internal IAdditionalCurrency TryGetAdditionalCurrencySource( IxteMexApiV10::IxteMex.Api.Data.Payments.IAdditionalCurrency additionalCurrency ) {
 			bool isTraceEnabled = Log.Logger.IsEnabledFor( log4net.Core.Level.Trace );
 			string traceId = isTraceEnabled ? Guid.NewGuid().ToString() : String.Empty;
 			if ( isTraceEnabled ) {
@@ -374,7 +379,7 @@ namespace IxteMex.Api.V10Preview2 {
 		/// Resolves a plugin tax category to the server record; throws EntityNotFoundException when
 		/// it is missing. Only the throwing form exists for tax categories here.
 		/// </summary>
-		internal ITaxCategory GetTaxCategorySource( IxteMex.Api.Data.Taxes.ITaxCategory taxCategory ) {
+		internal ITaxCategory GetTaxCategorySource( IxteMexApiV10::IxteMex.Api.Data.Taxes.ITaxCategory taxCategory ) {
 			bool isTraceEnabled = Log.Logger.IsEnabledFor( log4net.Core.Level.Trace );
 			string traceId = isTraceEnabled ? Guid.NewGuid().ToString() : String.Empty;
 			if ( isTraceEnabled ) {
@@ -383,7 +388,7 @@ namespace IxteMex.Api.V10Preview2 {
 			if ( taxCategory == null ) {
 				throw new ArgumentNullException( nameof(taxCategory) );
 			}
-			ITaxCategory result = ServiceFactory.Instance.ServerEntities.TryGet<ITaxCategory>( taxCategory.Id ) ?? throw new EntityNotFoundException( taxCategory.Id, typeof( IxteMex.Api.Data.Taxes.ITaxCategory ) );
+			ITaxCategory result = ServiceFactory.Instance.ServerEntities.TryGet<ITaxCategory>( taxCategory.Id ) ?? throw new EntityNotFoundException( taxCategory.Id, typeof( IxteMexApiV10::IxteMex.Api.Data.Taxes.ITaxCategory ) );
 			if ( isTraceEnabled ) {
 				Log.Trace( $"End method {nameof(GetTaxCategorySource) } from plugin “{plugin.Name }” with {result } ({traceId })" );
 			}

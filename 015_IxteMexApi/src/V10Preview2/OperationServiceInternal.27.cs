@@ -1,3 +1,5 @@
+extern alias IxteMexApiV10;
+extern alias IxteMexApiV10Preview2;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -8,13 +10,16 @@ using IxteMex.Api.V10Preview2.Data;
 
 namespace IxteMex.Api.V10Preview2
 {
+    using IxteMexApiV10::IxteMex.Api;
+    using IxteMexApiV10Preview2::IxteMex.Api.V10Preview2;
+
     internal sealed partial class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal
     {
         /// <summary>
         /// Returns the non-deleted order types as public API objects. If none exist, it returns an
         /// empty list and the end trace reports 0 items.
         /// </summary>
-        System.Collections.Generic.IReadOnlyList<IxteMex.Api.Data.Organization.IOrderType> IOperationServiceInternal.GetOrderTypes()
+        System.Collections.Generic.IReadOnlyList<IxteMexApiV10::IxteMex.Api.Data.Organization.IOrderType> IOperationServiceInternal.GetOrderTypes()
         {
             // The level is read once so the start and end messages agree, even if the logger
             // configuration changes during the call.
@@ -54,7 +59,7 @@ namespace IxteMex.Api.V10Preview2
         /// Returns only order types marked Deleted, for example so an add-on can resolve an order
         /// type referenced by old orders.
         /// </summary>
-        System.Collections.Generic.IReadOnlyList<IxteMex.Api.Data.Organization.IOrderType> IOperationServiceInternal.GetDeletedOrderTypes()
+        System.Collections.Generic.IReadOnlyList<IxteMexApiV10::IxteMex.Api.Data.Organization.IOrderType> IOperationServiceInternal.GetDeletedOrderTypes()
         {
             var isTraceEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             var traceGuid = isTraceEnabled ? Guid.NewGuid().ToString() : string.Empty;
@@ -81,7 +86,7 @@ namespace IxteMex.Api.V10Preview2
         /// Returns non-deleted product groups, following the same trace and projection pattern as
         /// GetOrderTypes.
         /// </summary>
-        System.Collections.Generic.IReadOnlyList<IxteMex.Api.Data.Assortment.IProductGroup> IOperationServiceInternal.GetProductGroups()
+        System.Collections.Generic.IReadOnlyList<IxteMexApiV10::IxteMex.Api.Data.Assortment.IProductGroup> IOperationServiceInternal.GetProductGroups()
         {
             var isTraceEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             var traceGuid = isTraceEnabled ? Guid.NewGuid().ToString() : string.Empty;
@@ -104,7 +109,7 @@ namespace IxteMex.Api.V10Preview2
         /// <summary>
         /// Returns non-deleted product categories.
         /// </summary>
-        System.Collections.Generic.IReadOnlyList<IxteMex.Api.Data.Assortment.IProductCategory> IOperationServiceInternal.GetProductCategories()
+        System.Collections.Generic.IReadOnlyList<IxteMexApiV10::IxteMex.Api.Data.Assortment.IProductCategory> IOperationServiceInternal.GetProductCategories()
         {
             var isTraceEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             var traceGuid = isTraceEnabled ? Guid.NewGuid().ToString() : string.Empty;
@@ -127,7 +132,7 @@ namespace IxteMex.Api.V10Preview2
         /// <summary>
         /// Returns non-deleted product item categories.
         /// </summary>
-        System.Collections.Generic.IReadOnlyList<IxteMex.Api.Data.Assortment.IProductItemCategory> IOperationServiceInternal.GetProductItemCategories()
+        System.Collections.Generic.IReadOnlyList<IxteMexApiV10::IxteMex.Api.Data.Assortment.IProductItemCategory> IOperationServiceInternal.GetProductItemCategories()
         {
             var isTraceEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             var traceGuid = isTraceEnabled ? Guid.NewGuid().ToString() : string.Empty;
@@ -150,7 +155,7 @@ namespace IxteMex.Api.V10Preview2
         /// <summary>
         /// Returns non-deleted product scales.
         /// </summary>
-        System.Collections.Generic.IReadOnlyList<IxteMex.Api.Data.Assortment.IProductScale> IOperationServiceInternal.GetProductScales()
+        System.Collections.Generic.IReadOnlyList<IxteMexApiV10::IxteMex.Api.Data.Assortment.IProductScale> IOperationServiceInternal.GetProductScales()
         {
             var isTraceEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             var traceGuid = isTraceEnabled ? Guid.NewGuid().ToString() : string.Empty;
@@ -173,7 +178,7 @@ namespace IxteMex.Api.V10Preview2
         /// <summary>
         /// Returns non-deleted measuring units.
         /// </summary>
-        System.Collections.Generic.IReadOnlyList<IxteMex.Api.Data.Assortment.IMeasuringUnit> IOperationServiceInternal.GetMeasuringUnits()
+        System.Collections.Generic.IReadOnlyList<IxteMexApiV10::IxteMex.Api.Data.Assortment.IMeasuringUnit> IOperationServiceInternal.GetMeasuringUnits()
         {
             var isTraceEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             var traceGuid = isTraceEnabled ? Guid.NewGuid().ToString() : string.Empty;
@@ -196,7 +201,7 @@ namespace IxteMex.Api.V10Preview2
         /// <summary>
         /// Returns non-deleted product sizes.
         /// </summary>
-        System.Collections.Generic.IReadOnlyList<IxteMex.Api.Data.Assortment.IProductSize> IOperationServiceInternal.GetProductSizes()
+        System.Collections.Generic.IReadOnlyList<IxteMexApiV10::IxteMex.Api.Data.Assortment.IProductSize> IOperationServiceInternal.GetProductSizes()
         {
             var isTraceEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             var traceGuid = isTraceEnabled ? Guid.NewGuid().ToString() : string.Empty;
@@ -219,7 +224,7 @@ namespace IxteMex.Api.V10Preview2
         /// <summary>
         /// Returns non-deleted product tags.
         /// </summary>
-        System.Collections.Generic.IReadOnlyList<IxteMex.Api.Data.Assortment.IProductTag> IOperationServiceInternal.GetProductTags()
+        System.Collections.Generic.IReadOnlyList<IxteMexApiV10::IxteMex.Api.Data.Assortment.IProductTag> IOperationServiceInternal.GetProductTags()
         {
             var isTraceEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             var traceGuid = isTraceEnabled ? Guid.NewGuid().ToString() : string.Empty;
@@ -242,7 +247,7 @@ namespace IxteMex.Api.V10Preview2
         /// <summary>
         /// Returns non-deleted product tag groups.
         /// </summary>
-        System.Collections.Generic.IReadOnlyList<IxteMex.Api.Data.Assortment.IProductTagGroup> IOperationServiceInternal.GetProductTagGroups()
+        System.Collections.Generic.IReadOnlyList<IxteMexApiV10::IxteMex.Api.Data.Assortment.IProductTagGroup> IOperationServiceInternal.GetProductTagGroups()
         {
             var isTraceEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             var traceGuid = isTraceEnabled ? Guid.NewGuid().ToString() : string.Empty;
@@ -266,7 +271,7 @@ namespace IxteMex.Api.V10Preview2
         /// Returns non-deleted compound item templates. The name used in the trace messages differs
         /// from the entity type that is read.
         /// </summary>
-        System.Collections.Generic.IReadOnlyList<IxteMex.Api.Data.Assortment.ICompoundItemTemplate> IOperationServiceInternal.GetCompoundItemTemplates()
+        System.Collections.Generic.IReadOnlyList<IxteMexApiV10::IxteMex.Api.Data.Assortment.ICompoundItemTemplate> IOperationServiceInternal.GetCompoundItemTemplates()
         {
             var isTraceEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             var traceGuid = isTraceEnabled ? Guid.NewGuid().ToString() : string.Empty;
@@ -291,7 +296,7 @@ namespace IxteMex.Api.V10Preview2
         /// <summary>
         /// Returns non-deleted cooking place types.
         /// </summary>
-        System.Collections.Generic.IReadOnlyList<IxteMex.Api.Data.Orders.ICookingPlaceType> IOperationServiceInternal.GetCookingPlaceTypes()
+        System.Collections.Generic.IReadOnlyList<IxteMexApiV10::IxteMex.Api.Data.Orders.ICookingPlaceType> IOperationServiceInternal.GetCookingPlaceTypes()
         {
             var isTraceEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             var traceGuid = isTraceEnabled ? Guid.NewGuid().ToString() : string.Empty;
@@ -314,7 +319,7 @@ namespace IxteMex.Api.V10Preview2
         /// <summary>
         /// Returns non-deleted price categories.
         /// </summary>
-        System.Collections.Generic.IReadOnlyList<IxteMex.Api.Data.Orders.IPriceCategory> IOperationServiceInternal.GetPriceCategories()
+        System.Collections.Generic.IReadOnlyList<IxteMexApiV10::IxteMex.Api.Data.Orders.IPriceCategory> IOperationServiceInternal.GetPriceCategories()
         {
             var isTraceEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             var traceGuid = isTraceEnabled ? Guid.NewGuid().ToString() : string.Empty;
@@ -339,7 +344,7 @@ namespace IxteMex.Api.V10Preview2
         /// <summary>
         /// Returns non-deleted discount types.
         /// </summary>
-        System.Collections.Generic.IReadOnlyList<IxteMex.Api.Data.Orders.IDiscountType> IOperationServiceInternal.GetDiscountTypes()
+        System.Collections.Generic.IReadOnlyList<IxteMexApiV10::IxteMex.Api.Data.Orders.IDiscountType> IOperationServiceInternal.GetDiscountTypes()
         {
             var isTraceEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             var traceGuid = isTraceEnabled ? Guid.NewGuid().ToString() : string.Empty;
@@ -364,7 +369,7 @@ namespace IxteMex.Api.V10Preview2
         /// <summary>
         /// Returns non-deleted discount cards.
         /// </summary>
-        System.Collections.Generic.IReadOnlyList<IxteMex.Api.Data.Orders.IDiscountCard> IOperationServiceInternal.GetDiscountCards()
+        System.Collections.Generic.IReadOnlyList<IxteMexApiV10::IxteMex.Api.Data.Orders.IDiscountCard> IOperationServiceInternal.GetDiscountCards()
         {
             var isTraceEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             var traceGuid = isTraceEnabled ? Guid.NewGuid().ToString() : string.Empty;
@@ -388,7 +393,7 @@ namespace IxteMex.Api.V10Preview2
         /// Returns the product stock lists. The source and filtering differ from the other methods,
         /// as noted at the query.
         /// </summary>
-        System.Collections.Generic.IReadOnlyList<IxteMex.Api.Data.ProductStocks.IProductStocksList> IOperationServiceInternal.GetProductStocksLists()
+        System.Collections.Generic.IReadOnlyList<IxteMexApiV10::IxteMex.Api.Data.ProductStocks.IProductStocksList> IOperationServiceInternal.GetProductStocksLists()
         {
             var isTraceEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             var traceGuid = isTraceEnabled ? Guid.NewGuid().ToString() : string.Empty;
@@ -414,7 +419,7 @@ namespace IxteMex.Api.V10Preview2
         /// <summary>
         /// Returns non-deleted delivery cancel causes.
         /// </summary>
-        System.Collections.Generic.IReadOnlyList<IxteMex.Api.Data.Brd.IDeliveryCancelCause> IOperationServiceInternal.GetDeliveryCancelCauses()
+        System.Collections.Generic.IReadOnlyList<IxteMexApiV10::IxteMex.Api.Data.Brd.IDeliveryCancelCause> IOperationServiceInternal.GetDeliveryCancelCauses()
         {
             var isTraceEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             var traceGuid = isTraceEnabled ? Guid.NewGuid().ToString() : string.Empty;

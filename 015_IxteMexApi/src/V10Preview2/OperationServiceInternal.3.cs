@@ -1,5 +1,10 @@
+extern alias IxteMexApiV10;
+extern alias IxteMexApiV10Preview2;
 namespace IxteMex.Api.V10Preview2
 {
+    using IxteMexApiV10::IxteMex.Api;
+    using IxteMexApiV10Preview2::IxteMex.Api.V10Preview2;
+
     using System;
     using System.Collections.Generic;
     using System.Linq;
@@ -18,15 +23,15 @@ namespace IxteMex.Api.V10Preview2
     using Brarovo.Framework.Common;
     using Brarovo.Framework.Data;
     using IxteMex.Api;
-    using IxteMex.Api.Data.Brd;
-    using IxteMex.Api.Data.Common;
-    using IxteMex.Api.Data.Kitchen;
-    using IxteMex.Api.Data.Orders;
+    using IxteMexApiV10::IxteMex.Api.Data.Brd;
+    using IxteMexApiV10::IxteMex.Api.Data.Common;
+    using IxteMexApiV10::IxteMex.Api.Data.Kitchen;
+    using IxteMexApiV10::IxteMex.Api.Data.Orders;
     using IxteMex.Api.Extensions;
     using IxteMex.Api.V10Preview2;
     using IxteMex.Api.V10Preview2.Data;
-    using IDeliveryOrder = IxteMex.Api.Data.Orders.IDeliveryOrder;
-    using IReserve = IxteMex.Api.Data.Brd.IReserve;
+    using IDeliveryOrder = IxteMexApiV10::IxteMex.Api.Data.Orders.IDeliveryOrder;
+    using IReserve = IxteMexApiV10::IxteMex.Api.Data.Brd.IReserve;
 
     internal sealed class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal
     {

@@ -1,28 +1,33 @@
+extern alias IxteMexApiV10;
+extern alias IxteMexApiV10Preview2;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using Brarovo.CashServer.Services;
 using Brarovo.CashServer.Services.Data;
 using Brarovo.CashServer.Services.Data.Orders;
-using IxteMex.Api.Data.Common;
-using IxteMex.Api.Data.Kitchen;
-using IxteMex.Api.Data.Orders;
-using IxteMex.Api.Data.Security;
+using IxteMexApiV10::IxteMex.Api.Data.Common;
+using IxteMexApiV10::IxteMex.Api.Data.Kitchen;
+using IxteMexApiV10::IxteMex.Api.Data.Orders;
+using IxteMexApiV10::IxteMex.Api.Data.Security;
 using IxteMex.Api.V10Preview2.Data;
-using IxteMex.Api.Data.Brd;
+using IxteMexApiV10::IxteMex.Api.Data.Brd;
 using IxteMex.Api.Extensions;
-using IxteMex.Api.Data.Users;
+using IxteMexApiV10::IxteMex.Api.Data.Users;
 using Brarovo.Telemetry;
 using Brarovo.Framework.Common.Log;
 using Brarovo.Data;
-using IxteMex.Api.Data.Payments;
-using IxteMex.Api.Data.Organization.Sections;
-using OrganizationDetailsInfo = IxteMex.Api.Data.Payments.OrganizationDetailsInfo;
-using IReserve = IxteMex.Api.Data.Brd.IReserve;
-using IRestaurantSection = IxteMex.Api.Data.Organization.Sections.IRestaurantSection;
+using IxteMexApiV10::IxteMex.Api.Data.Payments;
+using IxteMexApiV10::IxteMex.Api.Data.Organization.Sections;
+using OrganizationDetailsInfo = IxteMexApiV10::IxteMex.Api.Data.Payments.OrganizationDetailsInfo;
+using IReserve = IxteMexApiV10::IxteMex.Api.Data.Brd.IReserve;
+using IRestaurantSection = IxteMexApiV10::IxteMex.Api.Data.Organization.Sections.IRestaurantSection;
 
 namespace IxteMex.Api.V10Preview2
 {
+    using IxteMexApiV10::IxteMex.Api;
+    using IxteMexApiV10Preview2::IxteMex.Api.V10Preview2;
+
     internal sealed partial class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal
     {
         /// <summary>
@@ -31,7 +36,7 @@ namespace IxteMex.Api.V10Preview2
         /// start trace, then the guarded work. The metric is recorded before anything can throw, so
         /// failed calls are counted too.
         /// </summary>
-        IReadOnlyList<IxteMex.Api.Data.Security.IUser> IOperationServiceInternal.GetUsers(bool fromAllDepartments)
+        IReadOnlyList<IxteMexApiV10::IxteMex.Api.Data.Security.IUser> IOperationServiceInternal.GetUsers(bool fromAllDepartments)
         {
             // The trace level is read once per call so that the start and end lines either both
             // appear or both don't, even if the log configuration changes during the call.
@@ -77,7 +82,7 @@ namespace IxteMex.Api.V10Preview2
         /// Returns the projector-free result of the inner GetUserFullName for the user resolved
         /// from the plugin-facing IUser.
         /// </summary>
-        UserFullName IOperationServiceInternal.GetUserFullName(IxteMex.Api.Data.Security.IUser user)
+        UserFullName IOperationServiceInternal.GetUserFullName(IxteMexApiV10::IxteMex.Api.Data.Security.IUser user)
         {
             var traceLog = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             string logId = traceLog ? Guid.NewGuid().ToString() : string.Empty;
@@ -447,7 +452,7 @@ namespace IxteMex.Api.V10Preview2
         /// Computes the delivery terminal workload and projects it to the plugin-facing
         /// IDeliveryTerminalWorkload.
         /// </summary>
-        IxteMex.Api.Data.Orders.IDeliveryTerminalWorkload IOperationServiceInternal.CalculateDeliveryTerminalWorkload()
+        IxteMexApiV10::IxteMex.Api.Data.Orders.IDeliveryTerminalWorkload IOperationServiceInternal.CalculateDeliveryTerminalWorkload()
         {
             var traceLog = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             string logId = traceLog ? Guid.NewGuid().ToString() : string.Empty;

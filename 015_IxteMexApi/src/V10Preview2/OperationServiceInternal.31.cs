@@ -1,3 +1,5 @@
+extern alias IxteMexApiV10;
+extern alias IxteMexApiV10Preview2;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -20,10 +22,13 @@ using Brarovo.Telemetry;
 
 namespace IxteMex.Api.V10Preview2
 {
+    using IxteMexApiV10::IxteMex.Api;
+	using IxteMexApiV10Preview2::IxteMex.Api.V10Preview2;
+
 	internal sealed partial class OperationServiceInternal : IxteMex.Api.Extensions.DisconnectableMarshalByRefObject
 		, IOperationServiceInternal
 	{
-		void IOperationServiceInternal.CancelNewDelivery(IxteMex.Api.Data.Orders.IDeliveryOrder delivery, IxteMex.Api.Data.Brd.IDeliveryCancelCause cancelCause, string cancelComment, IxteMex.Api.Data.Security.ICredentials credentials)
+		void IOperationServiceInternal.CancelNewDelivery(IxteMexApiV10::IxteMex.Api.Data.Orders.IDeliveryOrder delivery, IxteMexApiV10::IxteMex.Api.Data.Brd.IDeliveryCancelCause cancelCause, string cancelComment, IxteMexApiV10::IxteMex.Api.Data.Security.ICredentials credentials)
 		{
 			var isTracingEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
 			// The correlation GUID is generated only when Trace is enabled, because only the Start
@@ -87,7 +92,7 @@ namespace IxteMex.Api.V10Preview2
 		/// Same pipeline as CancelNewDelivery. throwOnChanges is passed through unchanged and is
 		/// also shown in the Start trace.
 		/// </summary>
-		void IOperationServiceInternal.PrepareDeliveryForSending(IxteMex.Api.Data.Orders.IDeliveryOrder delivery, IxteMex.Api.Data.Security.ICredentials credentials, bool throwOnChanges)
+		void IOperationServiceInternal.PrepareDeliveryForSending(IxteMexApiV10::IxteMex.Api.Data.Orders.IDeliveryOrder delivery, IxteMexApiV10::IxteMex.Api.Data.Security.ICredentials credentials, bool throwOnChanges)
 		{
 			var isTracingEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
 			var helpString = isTracingEnabled ? Guid.NewGuid().ToString() : String.Empty;
@@ -124,7 +129,7 @@ namespace IxteMex.Api.V10Preview2
 		/// Same checks and order as the other delivery operations: credentials, then delivery, then
 		/// the extension point.
 		/// </summary>
-		void IOperationServiceInternal.SendDelivery(IxteMex.Api.Data.Orders.IDeliveryOrder delivery, IxteMex.Api.Data.Security.ICredentials credentials)
+		void IOperationServiceInternal.SendDelivery(IxteMexApiV10::IxteMex.Api.Data.Orders.IDeliveryOrder delivery, IxteMexApiV10::IxteMex.Api.Data.Security.ICredentials credentials)
 		{
 			var isTracingEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
 			var helpString = isTracingEnabled ? Guid.NewGuid().ToString() : String.Empty;
@@ -161,7 +166,7 @@ namespace IxteMex.Api.V10Preview2
 		/// Like SendDelivery, this rejects calls made through a notification handler's operation
 		/// service.
 		/// </summary>
-		void IOperationServiceInternal.CancelSend(IxteMex.Api.Data.Orders.IDeliveryOrder delivery, IxteMex.Api.Data.Security.ICredentials credentials)
+		void IOperationServiceInternal.CancelSend(IxteMexApiV10::IxteMex.Api.Data.Orders.IDeliveryOrder delivery, IxteMexApiV10::IxteMex.Api.Data.Security.ICredentials credentials)
 		{
 			var isTracingEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
 			var helpString = isTracingEnabled ? Guid.NewGuid().ToString() : String.Empty;
@@ -198,7 +203,7 @@ namespace IxteMex.Api.V10Preview2
 		/// Printing follows the same rules as the other delivery operations, including the
 		/// extension point restriction.
 		/// </summary>
-		void IOperationServiceInternal.PrintDeliveryBill(IxteMex.Api.Data.Orders.IDeliveryOrder delivery, IxteMex.Api.Data.Security.ICredentials credentials)
+		void IOperationServiceInternal.PrintDeliveryBill(IxteMexApiV10::IxteMex.Api.Data.Orders.IDeliveryOrder delivery, IxteMexApiV10::IxteMex.Api.Data.Security.ICredentials credentials)
 		{
 			var isTracingEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
 			var helpString = isTracingEnabled ? Guid.NewGuid().ToString() : String.Empty;
@@ -327,7 +332,7 @@ namespace IxteMex.Api.V10Preview2
 		/// The host terminal is projected into the plugin-facing ITerminal before it is returned
 		/// and traced.
 		/// </summary>
-		global::IxteMex.Api.Data.Organization.ITerminal IOperationServiceInternal.GetHostTerminal()
+		IxteMexApiV10::IxteMex.Api.Data.Organization.ITerminal IOperationServiceInternal.GetHostTerminal()
 		{
 			var isTracingEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
 			var helpString = isTracingEnabled ? Guid.NewGuid().ToString() : String.Empty;
@@ -358,7 +363,7 @@ namespace IxteMex.Api.V10Preview2
 		/// <summary>
 		/// One projector instance is shared by all items of this call.
 		/// </summary>
-		global::System.Collections.Generic.IReadOnlyList<global::IxteMex.Api.Data.Organization.ITerminal> IOperationServiceInternal.GetTerminals()
+		global::System.Collections.Generic.IReadOnlyList<IxteMexApiV10::IxteMex.Api.Data.Organization.ITerminal> IOperationServiceInternal.GetTerminals()
 		{
 			var isTracingEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
 			var helpString = isTracingEnabled ? Guid.NewGuid().ToString() : String.Empty;
@@ -392,7 +397,7 @@ namespace IxteMex.Api.V10Preview2
 		/// Unlike the terminal and group queries, the settings object is returned without passing
 		/// through the projector.
 		/// </summary>
-		global::IxteMex.Api.Data.Organization.IHostTerminalSettings IOperationServiceInternal.GetHostTerminalSettings()
+		IxteMexApiV10::IxteMex.Api.Data.Organization.IHostTerminalSettings IOperationServiceInternal.GetHostTerminalSettings()
 		{
 			var isTracingEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
 			var helpString = isTracingEnabled ? Guid.NewGuid().ToString() : String.Empty;
@@ -422,7 +427,7 @@ namespace IxteMex.Api.V10Preview2
 		/// The points of sale are read straight from the local devices service, not through a
 		/// helper method like the other queries.
 		/// </summary>
-		global::System.Collections.Generic.IReadOnlyList<global::IxteMex.Api.Data.Organization.IPointOfSale> IOperationServiceInternal.GetHostTerminalPointsOfSale()
+		global::System.Collections.Generic.IReadOnlyList<IxteMexApiV10::IxteMex.Api.Data.Organization.IPointOfSale> IOperationServiceInternal.GetHostTerminalPointsOfSale()
 		{
 			var isTracingEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
 			var helpString = isTracingEnabled ? Guid.NewGuid().ToString() : String.Empty;
@@ -454,7 +459,7 @@ namespace IxteMex.Api.V10Preview2
 		/// <summary>
 		/// The terminals group is projected the same way as the host terminal.
 		/// </summary>
-		global::IxteMex.Api.Data.Organization.ITerminalsGroup IOperationServiceInternal.GetHostTerminalsGroup()
+		IxteMexApiV10::IxteMex.Api.Data.Organization.ITerminalsGroup IOperationServiceInternal.GetHostTerminalsGroup()
 		{
 			var isTracingEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
 			var helpString = isTracingEnabled ? Guid.NewGuid().ToString() : String.Empty;
@@ -484,7 +489,7 @@ namespace IxteMex.Api.V10Preview2
 		/// This query checks only its own argument. It has no extension point restriction, so it is
 		/// usable from notification handlers.
 		/// </summary>
-		global::System.Collections.Generic.IReadOnlyList<global::IxteMex.Api.Data.Organization.IPointOfSale> IOperationServiceInternal.GetTerminalsGroupPointsOfSale(global::IxteMex.Api.Data.Organization.ITerminalsGroup terminalsGroup)
+		global::System.Collections.Generic.IReadOnlyList<IxteMexApiV10::IxteMex.Api.Data.Organization.IPointOfSale> IOperationServiceInternal.GetTerminalsGroupPointsOfSale(IxteMexApiV10::IxteMex.Api.Data.Organization.ITerminalsGroup terminalsGroup)
 		{
 			var isTracingEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
 			var helpString = isTracingEnabled ? Guid.NewGuid().ToString() : String.Empty;

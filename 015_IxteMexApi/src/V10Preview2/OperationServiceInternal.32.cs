@@ -1,14 +1,19 @@
+extern alias IxteMexApiV10;
+extern alias IxteMexApiV10Preview2;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using Brarovo.CashServer.Services;
-using IxteMex.Api.Data.Orders;
-using IxteMex.Api.Data.Organization;
+using IxteMexApiV10::IxteMex.Api.Data.Orders;
+using IxteMexApiV10::IxteMex.Api.Data.Organization;
 using Brarovo.Framework.Common.Log;
 using Telemetry = Brarovo.Telemetry;
 
 namespace IxteMex.Api.V10Preview2
 {
+    using IxteMexApiV10::IxteMex.Api;
+    using IxteMexApiV10Preview2::IxteMex.Api.V10Preview2;
+
     internal sealed partial class OperationServiceInternal : IxteMex.Api.Extensions.DisconnectableMarshalByRefObject, IOperationServiceInternal
     {
         /// <summary>
@@ -17,8 +22,8 @@ namespace IxteMex.Api.V10Preview2
         /// host source, then runs the host call inside PreventDisposing and projects the result
         /// into API data objects.
         /// </summary>
-        IReadOnlyList<Api.Data.Organization.Sections.IRestaurantSection> IOperationServiceInternal.GetTerminalsGroupRestaurantSections(
-            Api.Data.Organization.ITerminalsGroup terminalsGroup)
+        IReadOnlyList<IxteMexApiV10::IxteMex.Api.Data.Organization.Sections.IRestaurantSection> IOperationServiceInternal.GetTerminalsGroupRestaurantSections(
+            IxteMexApiV10::IxteMex.Api.Data.Organization.ITerminalsGroup terminalsGroup)
         {
             // The trace level is read once per call so the start and end messages agree, and the
             // GUID is only generated when it will be written; otherwise the trace id stays empty
@@ -78,8 +83,8 @@ namespace IxteMex.Api.V10Preview2
         /// Same sequence as GetTerminalsGroupRestaurantSections, returning the terminals of the
         /// group instead of its sections.
         /// </summary>
-        IReadOnlyList<Api.Data.Organization.ITerminal> IOperationServiceInternal.GetTerminalsGroupTerminals(
-            Api.Data.Organization.ITerminalsGroup terminalsGroup)
+        IReadOnlyList<IxteMexApiV10::IxteMex.Api.Data.Organization.ITerminal> IOperationServiceInternal.GetTerminalsGroupTerminals(
+            IxteMexApiV10::IxteMex.Api.Data.Organization.ITerminalsGroup terminalsGroup)
         {
             var traceEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             var traceId = traceEnabled ? Guid.NewGuid().ToString() : string.Empty;
@@ -125,7 +130,7 @@ namespace IxteMex.Api.V10Preview2
         /// May return null, which is passed to the plugin unchanged; the end trace concatenates the
         /// result, so a null address is logged as an empty value rather than throwing.
         /// </summary>
-        string IOperationServiceInternal.TryGetTerminalAddress(Api.Data.Organization.ITerminal terminal)
+        string IOperationServiceInternal.TryGetTerminalAddress(IxteMexApiV10::IxteMex.Api.Data.Organization.ITerminal terminal)
         {
             var traceEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             var traceId = traceEnabled ? Guid.NewGuid().ToString() : string.Empty;
@@ -170,7 +175,7 @@ namespace IxteMex.Api.V10Preview2
         /// Takes no arguments, so there is no validation step between the start trace and
         /// PreventDisposing.
         /// </summary>
-        Api.Data.Organization.IRestaurant IOperationServiceInternal.GetHostRestaurant()
+        IxteMexApiV10::IxteMex.Api.Data.Organization.IRestaurant IOperationServiceInternal.GetHostRestaurant()
         {
             var traceEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             var traceId = traceEnabled ? Guid.NewGuid().ToString() : string.Empty;
@@ -202,7 +207,7 @@ namespace IxteMex.Api.V10Preview2
             }
         }
 
-        Api.Data.Organization.IDeliverySettings IOperationServiceInternal.GetHostDeliverySettings()
+        IxteMexApiV10::IxteMex.Api.Data.Organization.IDeliverySettings IOperationServiceInternal.GetHostDeliverySettings()
         {
             var traceEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             var traceId = traceEnabled ? Guid.NewGuid().ToString() : string.Empty;
@@ -233,7 +238,7 @@ namespace IxteMex.Api.V10Preview2
             }
         }
 
-        Api.Data.Orders.IFrontDeliverySettings IOperationServiceInternal.GetFrontDeliverySettings()
+        IxteMexApiV10::IxteMex.Api.Data.Orders.IFrontDeliverySettings IOperationServiceInternal.GetFrontDeliverySettings()
         {
             var traceEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             var traceId = traceEnabled ? Guid.NewGuid().ToString() : string.Empty;
@@ -270,7 +275,7 @@ namespace IxteMex.Api.V10Preview2
         /// The Try prefix means the host lookup may yield no settings; whatever it returns, null
         /// included, is passed through the projector.
         /// </summary>
-        Api.Data.Organization.IAutoAdditionSettings IOperationServiceInternal.TryGetAutoAdditionSettings()
+        IxteMexApiV10::IxteMex.Api.Data.Organization.IAutoAdditionSettings IOperationServiceInternal.TryGetAutoAdditionSettings()
         {
             var traceEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             var traceId = traceEnabled ? Guid.NewGuid().ToString() : string.Empty;
@@ -451,7 +456,7 @@ namespace IxteMex.Api.V10Preview2
         /// "Active" here means not deleted and flagged IsAvailableForManualInFront; deleted types
         /// are excluded even when the flag is set.
         /// </summary>
-        IReadOnlyList<Api.Data.Orders.IRemovalType> IOperationServiceInternal.GetActiveRemovalTypes()
+        IReadOnlyList<IxteMexApiV10::IxteMex.Api.Data.Orders.IRemovalType> IOperationServiceInternal.GetActiveRemovalTypes()
         {
             var traceEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             var traceId = traceEnabled ? Guid.NewGuid().ToString() : string.Empty;
@@ -496,7 +501,7 @@ namespace IxteMex.Api.V10Preview2
         /// The order is resolved to its host entity first, and compatibility is decided by the host
         /// helper; an empty list is a valid result.
         /// </summary>
-        IReadOnlyList<Api.Data.Payments.IDonationType> IOperationServiceInternal.GetDonationTypesCompatibleWith(IOrder order)
+        IReadOnlyList<IxteMexApiV10::IxteMex.Api.Data.Payments.IDonationType> IOperationServiceInternal.GetDonationTypesCompatibleWith(IOrder order)
         {
             var traceEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             var traceId = traceEnabled ? Guid.NewGuid().ToString() : string.Empty;
@@ -542,7 +547,7 @@ namespace IxteMex.Api.V10Preview2
         /// Unlike the other members, this one and GetAllProducts write no debug log line for the
         /// operation.
         /// </summary>
-        IReadOnlyList<Api.Data.Assortment.IProduct> IOperationServiceInternal.GetActiveProducts()
+        IReadOnlyList<IxteMexApiV10::IxteMex.Api.Data.Assortment.IProduct> IOperationServiceInternal.GetActiveProducts()
         {
             var traceEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             var traceId = traceEnabled ? Guid.NewGuid().ToString() : string.Empty;
@@ -579,7 +584,7 @@ namespace IxteMex.Api.V10Preview2
         /// Same sequence as GetActiveProducts, but it projects every product from the host helper
         /// rather than only the active ones.
         /// </summary>
-        IReadOnlyList<Api.Data.Assortment.IProduct> IOperationServiceInternal.GetAllProducts()
+        IReadOnlyList<IxteMexApiV10::IxteMex.Api.Data.Assortment.IProduct> IOperationServiceInternal.GetAllProducts()
         {
             var traceEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             var traceId = traceEnabled ? Guid.NewGuid().ToString() : string.Empty;

@@ -1,3 +1,5 @@
+extern alias IxteMexApiV10;
+extern alias IxteMexApiV10Preview2;
 #region
 
 using System;
@@ -6,20 +8,23 @@ using System.Linq;
 using Brarovo.CashServer.Services.Data;
 using Brarovo.Framework.Common;
 using Brarovo.Framework.Common.Log;
-using IxteMex.Api.Data.Assortment;
-using IxteMex.Api.Data.DataTransferObjects;
-using IxteMex.Api.Data.Orders;
-using IxteMex.Api.Data.Organization.Sections;
+using IxteMexApiV10::IxteMex.Api.Data.Assortment;
+using IxteMexApiV10::IxteMex.Api.Data.DataTransferObjects;
+using IxteMexApiV10::IxteMex.Api.Data.Orders;
+using IxteMexApiV10::IxteMex.Api.Data.Organization.Sections;
 using IxteMex.Api.Extensions;
 using IxteMex.Api.V10Preview2.Data;
 using Brarovo.Telemetry;
-using IProductGroup = IxteMex.Api.Data.Assortment.IProductGroup;
-using IRestaurantSection = IxteMex.Api.Data.Organization.Sections.IRestaurantSection;
-using IProduct = IxteMex.Api.Data.Assortment.IProduct;
+using IProductGroup = IxteMexApiV10::IxteMex.Api.Data.Assortment.IProductGroup;
+using IRestaurantSection = IxteMexApiV10::IxteMex.Api.Data.Organization.Sections.IRestaurantSection;
+using IProduct = IxteMexApiV10::IxteMex.Api.Data.Assortment.IProduct;
 
 #endregion
 
 namespace IxteMex.Api.V10Preview2 {
+    using IxteMexApiV10::IxteMex.Api;
+    using IxteMexApiV10Preview2::IxteMex.Api.V10Preview2;
+
     internal sealed partial class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal {
         IReadOnlyList<ISimpleModifier> IOperationServiceInternal.GetSimpleModifiers(IProduct product, IPriceCategory priceCategory) {
             var isTraceEnabled = Log.IsTraceEnabled();

@@ -1,17 +1,22 @@
+extern alias IxteMexApiV10;
+extern alias IxteMexApiV10Preview2;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using log4net;
 using Brarovo.CashServer.Services.Data;
-using IxteMex.Api.Data.Assortment;
-using IxteMex.Api.Data.Orders;
-using IxteMex.Api.Data.Organization.Sections;
-using IxteMex.Api.Data.Security;
+using IxteMexApiV10::IxteMex.Api.Data.Assortment;
+using IxteMexApiV10::IxteMex.Api.Data.Orders;
+using IxteMexApiV10::IxteMex.Api.Data.Organization.Sections;
+using IxteMexApiV10::IxteMex.Api.Data.Security;
 using Brarovo.Framework.Common;
 using Brarovo.Telemetry;
 
 namespace IxteMex.Api.V10Preview2
 {
+    using IxteMexApiV10::IxteMex.Api;
+	using IxteMexApiV10Preview2::IxteMex.Api.V10Preview2;
+
 	internal sealed partial class OperationServiceInternal : IxteMex.Api.Extensions.DisconnectableMarshalByRefObject, IOperationServiceInternal
 	{
 		/// <summary>
@@ -21,7 +26,7 @@ namespace IxteMex.Api.V10Preview2
 		/// of this partial class, then trace the result. This one needs no credentials and has no
 		/// arguments, so nothing is checked before the lock is taken.
 		/// </summary>
-		System.Collections.Generic.Dictionary<IxteMex.Api.Data.Assortment.ProductAndSize, (decimal, System.DateTime?)> IxteMex.Api.V10Preview2.IOperationServiceInternal.GetStopListProductsRemainingAmounts()
+		System.Collections.Generic.Dictionary<IxteMexApiV10::IxteMex.Api.Data.Assortment.ProductAndSize, (decimal, System.DateTime?)> IxteMexApiV10Preview2::IxteMex.Api.V10Preview2.IOperationServiceInternal.GetStopListProductsRemainingAmounts()
 		{
 			// Read the trace level once, so the start and end messages of one call are either both
 			// written or both skipped, even if the log level changes during the call.
@@ -58,7 +63,7 @@ namespace IxteMex.Api.V10Preview2
 			{
 				// Each value pairs a remaining amount with an optional DateTime. The delegated
 				// member decides what a null time means.
-				System.Collections.Generic.Dictionary<IxteMex.Api.Data.Assortment.ProductAndSize, (decimal, System.DateTime?)> dictionary = GetStopListProductsRemainingAmounts();
+				System.Collections.Generic.Dictionary<IxteMexApiV10::IxteMex.Api.Data.Assortment.ProductAndSize, (decimal, System.DateTime?)> dictionary = GetStopListProductsRemainingAmounts();
 				if (flag)
 				{
 					// The end trace is written only after the call succeeds. When the call throws,
@@ -77,7 +82,7 @@ namespace IxteMex.Api.V10Preview2
 		/// Clears the whole stop list on behalf of the user resolved from credentials. There is no
 		/// per-item argument.
 		/// </summary>
-		void IxteMex.Api.V10Preview2.IOperationServiceInternal.ClearStopList(IxteMex.Api.Data.Security.ICredentials credentials)
+		void IxteMexApiV10Preview2::IxteMex.Api.V10Preview2.IOperationServiceInternal.ClearStopList(IxteMexApiV10::IxteMex.Api.Data.Security.ICredentials credentials)
 		{
 			bool flag = IxteMex.Api.V10Preview2.OperationServiceInternal.Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
 			string text = flag ? System.Guid.NewGuid().ToString() : string.Empty;
@@ -128,7 +133,7 @@ namespace IxteMex.Api.V10Preview2
 		/// Removes one product, optionally limited to one size, from the stop list. Only
 		/// credentials and product are required.
 		/// </summary>
-		void IxteMex.Api.V10Preview2.IOperationServiceInternal.RemoveProductFromStopList(IxteMex.Api.Data.Assortment.IProduct product, IxteMex.Api.Data.Assortment.IProductSize productSize, IxteMex.Api.Data.Security.ICredentials credentials)
+		void IxteMexApiV10Preview2::IxteMex.Api.V10Preview2.IOperationServiceInternal.RemoveProductFromStopList(IxteMexApiV10::IxteMex.Api.Data.Assortment.IProduct product, IxteMexApiV10::IxteMex.Api.Data.Assortment.IProductSize productSize, IxteMexApiV10::IxteMex.Api.Data.Security.ICredentials credentials)
 		{
 			bool flag = IxteMex.Api.V10Preview2.OperationServiceInternal.Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
 			string text = flag ? System.Guid.NewGuid().ToString() : string.Empty;
@@ -187,7 +192,7 @@ namespace IxteMex.Api.V10Preview2
 		/// Batch form of RemoveProductFromStopList. Each tuple is a product with an optional size,
 		/// and the list is passed through without being mapped here.
 		/// </summary>
-		void IxteMex.Api.V10Preview2.IOperationServiceInternal.RemoveProductsFromStopList(System.Collections.Generic.IReadOnlyList<(IxteMex.Api.Data.Assortment.IProduct, IxteMex.Api.Data.Assortment.IProductSize)> productsWithSizes, IxteMex.Api.Data.Security.ICredentials credentials)
+		void IxteMexApiV10Preview2::IxteMex.Api.V10Preview2.IOperationServiceInternal.RemoveProductsFromStopList(System.Collections.Generic.IReadOnlyList<(IxteMexApiV10::IxteMex.Api.Data.Assortment.IProduct, IxteMexApiV10::IxteMex.Api.Data.Assortment.IProductSize)> productsWithSizes, IxteMexApiV10::IxteMex.Api.Data.Security.ICredentials credentials)
 		{
 			bool flag = IxteMex.Api.V10Preview2.OperationServiceInternal.Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
 			string text = flag ? System.Guid.NewGuid().ToString() : string.Empty;
@@ -242,7 +247,7 @@ namespace IxteMex.Api.V10Preview2
 		/// without any range check here, so zero or negative values reach the delegated member as
 		/// given.
 		/// </summary>
-		void IxteMex.Api.V10Preview2.IOperationServiceInternal.SetStopListProductRemainingAmount(IxteMex.Api.Data.Assortment.IProduct product, IxteMex.Api.Data.Assortment.IProductSize productSize, decimal amount, IxteMex.Api.Data.Security.ICredentials credentials)
+		void IxteMexApiV10Preview2::IxteMex.Api.V10Preview2.IOperationServiceInternal.SetStopListProductRemainingAmount(IxteMexApiV10::IxteMex.Api.Data.Assortment.IProduct product, IxteMexApiV10::IxteMex.Api.Data.Assortment.IProductSize productSize, decimal amount, IxteMexApiV10::IxteMex.Api.Data.Security.ICredentials credentials)
 		{
 			bool flag = IxteMex.Api.V10Preview2.OperationServiceInternal.Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
 			string text = flag ? System.Guid.NewGuid().ToString() : string.Empty;
@@ -297,7 +302,7 @@ namespace IxteMex.Api.V10Preview2
 		/// Batch form of SetStopListProductRemainingAmount. Each tuple is (product, optional size,
 		/// amount), and no element is validated at this level.
 		/// </summary>
-		void IxteMex.Api.V10Preview2.IOperationServiceInternal.SetStopListProductsRemainingAmounts(System.Collections.Generic.IReadOnlyList<(IxteMex.Api.Data.Assortment.IProduct, IxteMex.Api.Data.Assortment.IProductSize, decimal)> stopListItems, IxteMex.Api.Data.Security.ICredentials credentials)
+		void IxteMexApiV10Preview2::IxteMex.Api.V10Preview2.IOperationServiceInternal.SetStopListProductsRemainingAmounts(System.Collections.Generic.IReadOnlyList<(IxteMexApiV10::IxteMex.Api.Data.Assortment.IProduct, IxteMexApiV10::IxteMex.Api.Data.Assortment.IProductSize, decimal)> stopListItems, IxteMexApiV10::IxteMex.Api.Data.Security.ICredentials credentials)
 		{
 			bool flag = IxteMex.Api.V10Preview2.OperationServiceInternal.Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
 			string text = flag ? System.Guid.NewGuid().ToString() : string.Empty;
@@ -347,7 +352,7 @@ namespace IxteMex.Api.V10Preview2
 		/// Adds one product, optionally limited to one size, to the stop list. The checks and their
 		/// order match RemoveProductFromStopList.
 		/// </summary>
-		void IxteMex.Api.V10Preview2.IOperationServiceInternal.AddProductToStopList(IxteMex.Api.Data.Assortment.IProduct product, IxteMex.Api.Data.Assortment.IProductSize productSize, IxteMex.Api.Data.Security.ICredentials credentials)
+		void IxteMexApiV10Preview2::IxteMex.Api.V10Preview2.IOperationServiceInternal.AddProductToStopList(IxteMexApiV10::IxteMex.Api.Data.Assortment.IProduct product, IxteMexApiV10::IxteMex.Api.Data.Assortment.IProductSize productSize, IxteMexApiV10::IxteMex.Api.Data.Security.ICredentials credentials)
 		{
 			bool flag = IxteMex.Api.V10Preview2.OperationServiceInternal.Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
 			string text = flag ? System.Guid.NewGuid().ToString() : string.Empty;
@@ -400,7 +405,7 @@ namespace IxteMex.Api.V10Preview2
 		/// Batch form of AddProductToStopList. Only the list reference and credentials are checked
 		/// here.
 		/// </summary>
-		void IxteMex.Api.V10Preview2.IOperationServiceInternal.AddProductsToStopList(System.Collections.Generic.IReadOnlyList<(IxteMex.Api.Data.Assortment.IProduct, IxteMex.Api.Data.Assortment.IProductSize)> stopListItems, IxteMex.Api.Data.Security.ICredentials credentials)
+		void IxteMexApiV10Preview2::IxteMex.Api.V10Preview2.IOperationServiceInternal.AddProductsToStopList(System.Collections.Generic.IReadOnlyList<(IxteMexApiV10::IxteMex.Api.Data.Assortment.IProduct, IxteMexApiV10::IxteMex.Api.Data.Assortment.IProductSize)> stopListItems, IxteMexApiV10::IxteMex.Api.Data.Security.ICredentials credentials)
 		{
 			bool flag = IxteMex.Api.V10Preview2.OperationServiceInternal.Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
 			string text = flag ? System.Guid.NewGuid().ToString() : string.Empty;
@@ -450,7 +455,7 @@ namespace IxteMex.Api.V10Preview2
 		/// Read-only query that takes no credentials, so no user is resolved. Only product is
 		/// required, and a null size is passed on as a null source.
 		/// </summary>
-		bool IxteMex.Api.V10Preview2.IOperationServiceInternal.IsStopListProductSellingRestricted(IxteMex.Api.Data.Assortment.IProduct product, IxteMex.Api.Data.Assortment.IProductSize productSize)
+		bool IxteMexApiV10Preview2::IxteMex.Api.V10Preview2.IOperationServiceInternal.IsStopListProductSellingRestricted(IxteMexApiV10::IxteMex.Api.Data.Assortment.IProduct product, IxteMexApiV10::IxteMex.Api.Data.Assortment.IProductSize productSize)
 		{
 			bool flag = IxteMex.Api.V10Preview2.OperationServiceInternal.Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
 			string text = flag ? System.Guid.NewGuid().ToString() : string.Empty;
@@ -501,7 +506,7 @@ namespace IxteMex.Api.V10Preview2
 		/// Read-only query without credentials. A null size or a null price category is passed on
 		/// as a null source.
 		/// </summary>
-		decimal IxteMex.Api.V10Preview2.IOperationServiceInternal.GetPrice(IxteMex.Api.Data.Assortment.IProduct product, IxteMex.Api.Data.Assortment.IProductSize productSize, IxteMex.Api.Data.Orders.IPriceCategory priceCategory, System.DateTime pricingTime)
+		decimal IxteMexApiV10Preview2::IxteMex.Api.V10Preview2.IOperationServiceInternal.GetPrice(IxteMexApiV10::IxteMex.Api.Data.Assortment.IProduct product, IxteMexApiV10::IxteMex.Api.Data.Assortment.IProductSize productSize, IxteMexApiV10::IxteMex.Api.Data.Orders.IPriceCategory priceCategory, System.DateTime pricingTime)
 		{
 			bool flag = IxteMex.Api.V10Preview2.OperationServiceInternal.Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
 			string text = flag ? System.Guid.NewGuid().ToString() : string.Empty;
@@ -548,7 +553,7 @@ namespace IxteMex.Api.V10Preview2
 		/// Read-only query without credentials. The restaurant section is required, while size and
 		/// price category may be null and become null sources.
 		/// </summary>
-		bool IxteMex.Api.V10Preview2.IOperationServiceInternal.GetIncludedInMenu(IxteMex.Api.Data.Assortment.IProduct product, IxteMex.Api.Data.Assortment.IProductSize productSize, IxteMex.Api.Data.Organization.Sections.IRestaurantSection restaurantSection, IxteMex.Api.Data.Orders.IPriceCategory priceCategory, System.DateTime pricingTime)
+		bool IxteMexApiV10Preview2::IxteMex.Api.V10Preview2.IOperationServiceInternal.GetIncludedInMenu(IxteMexApiV10::IxteMex.Api.Data.Assortment.IProduct product, IxteMexApiV10::IxteMex.Api.Data.Assortment.IProductSize productSize, IxteMexApiV10::IxteMex.Api.Data.Organization.Sections.IRestaurantSection restaurantSection, IxteMexApiV10::IxteMex.Api.Data.Orders.IPriceCategory priceCategory, System.DateTime pricingTime)
 		{
 			bool flag = IxteMex.Api.V10Preview2.OperationServiceInternal.Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
 			string text = flag ? System.Guid.NewGuid().ToString() : string.Empty;

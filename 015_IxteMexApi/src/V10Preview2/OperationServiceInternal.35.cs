@@ -1,3 +1,5 @@
+extern alias IxteMexApiV10;
+extern alias IxteMexApiV10Preview2;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel.Composition;
@@ -14,31 +16,34 @@ using Brarovo.Data;
 using Brarovo.Framework.Attributes.JetBrains;
 using Brarovo.Framework.Common;
 using Brarovo.Framework.Common.Log;
-using IxteMex.Api.Data.Brd;
-using IxteMex.Api.Data.Assortment;
+using IxteMexApiV10::IxteMex.Api.Data.Brd;
+using IxteMexApiV10::IxteMex.Api.Data.Assortment;
 using IxteMex.Api.Data.Cooking;
 using IxteMex.Api.Data.Delivery;
-using IxteMex.Api.Data.Device;
-using IxteMex.Api.Data.Kitchen;
+using IxteMexApiV10::IxteMex.Api.Data.Device;
+using IxteMexApiV10::IxteMex.Api.Data.Kitchen;
 using IxteMex.Api.Data.License;
-using IxteMex.Api.Data.Orders;
+using IxteMexApiV10::IxteMex.Api.Data.Orders;
 using IxteMex.Api.Data.Reserve;
-using IxteMex.Api.Data.Print;
-using IxteMex.Api.Data.Security;
-using IxteMex.Api.Data.Search;
-using IxteMex.Api.Data.View;
+using IxteMexApiV10::IxteMex.Api.Data.Print;
+using IxteMexApiV10::IxteMex.Api.Data.Security;
+using IxteMexApiV10::IxteMex.Api.Data.Search;
+using IxteMexApiV10::IxteMex.Api.Data.View;
 using IxteMex.Api.Data.Warehouse;
 using IxteMex.Api.Extensions;
 using IxteMex.Api.Extensions.MarkingEditors;
-using IxteMex.Api.Editors;
+using IxteMexApiV10::IxteMex.Api.Editors;
 using IxteMex.Api.V10Preview2.Data;
 using IxteMex.Api.V10Preview2.Editors;
 using IxteMex.Api.V10Preview2.Exceptions;
 using Brarovo.Telemetry;
-using SearchType = IxteMex.Api.Data.Search.SearchType;
+using SearchType = IxteMexApiV10::IxteMex.Api.Data.Search.SearchType;
 
 namespace IxteMex.Api.V10Preview2
 {
+    using IxteMexApiV10::IxteMex.Api;
+	using IxteMexApiV10Preview2::IxteMex.Api.V10Preview2;
+
 	[PartCreationPolicy(CreationPolicy.NonShared)]
 	[Export(typeof(IOperationServiceInternal))]
 	[GlobalCommandHandler]

@@ -1,17 +1,22 @@
+extern alias IxteMexApiV10;
+extern alias IxteMexApiV10Preview2;
 namespace IxteMex.Api.V10Preview2 {
+    using IxteMexApiV10::IxteMex.Api;
+    using IxteMexApiV10Preview2::IxteMex.Api.V10Preview2;
+
     using System;
     using System.Collections.Generic;
     using System.Linq;
     using log4net;
     using Brarovo.CashServer.Services;
     using Brarovo.Framework.Common.Log;
-    using IxteMex.Api.Data.Brd;
-    using IxteMex.Api.Data.Common;
-    using IxteMex.Api.Data.Orders;
-    using IxteMex.Api.Data.Payments;
-    using IxteMex.Api.Data.Print;
-    using IxteMex.Api.Data.Security;
-    using IxteMex.Api.Exceptions;
+    using IxteMexApiV10::IxteMex.Api.Data.Brd;
+    using IxteMexApiV10::IxteMex.Api.Data.Common;
+    using IxteMexApiV10::IxteMex.Api.Data.Orders;
+    using IxteMexApiV10::IxteMex.Api.Data.Payments;
+    using IxteMexApiV10::IxteMex.Api.Data.Print;
+    using IxteMexApiV10::IxteMex.Api.Data.Security;
+    using IxteMexApiV10::IxteMex.Api.Exceptions;
     using IxteMex.Api.Extensions;
     using Telemetry = Brarovo.Telemetry;
 

@@ -1,3 +1,5 @@
+extern alias IxteMexApiV10;
+extern alias IxteMexApiV10Preview2;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -6,20 +8,23 @@ using Brarovo.CashServer.Services.Data;
 using Brarovo.CashServer.Services.Data.Brd.Objects;
 using Brarovo.CashServer.Services.Data.Orders;
 using Brarovo.CashServer.Services.Data.PreliminaryOrders;
-using IxteMex.Api.Data.Brd;
-using IxteMex.Api.Data.Orders;
+using IxteMexApiV10::IxteMex.Api.Data.Brd;
+using IxteMexApiV10::IxteMex.Api.Data.Orders;
 using IxteMex.Api.Extensions;
-using IxteMex.Api.RemotingHelpers;
-using IxteMex.Api.UI;
+using IxteMexApiV10::IxteMex.Api.RemotingHelpers;
+using IxteMexApiV10::IxteMex.Api.UI;
 using IxteMex.Api.V10Preview2.Data;
 using IxteMex.Api.V10Preview2.Helpers;
 using Brarovo.Framework.Common;
 using Brarovo.Framework.Common.Log;
 using Telemetry = Brarovo.Telemetry;
-using ExternalCompanyInfo = IxteMex.Api.Data.Brd.ExternalCompanyInfo;
+using ExternalCompanyInfo = IxteMexApiV10::IxteMex.Api.Data.Brd.ExternalCompanyInfo;
 
 namespace IxteMex.Api.V10Preview2
 {
+    using IxteMexApiV10::IxteMex.Api;
+	using IxteMexApiV10Preview2::IxteMex.Api.V10Preview2;
+
 	internal sealed partial class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal
 	{
 		/// <summary>
@@ -121,7 +126,7 @@ namespace IxteMex.Api.V10Preview2
 		/// Registers a delivery restrictions provider that checks an IDeliveryOrder and returns a
 		/// condition result.
 		/// </summary>
-		IDisposable IOperationServiceInternal.RegisterWebDeliveryRestrictionsProvider(IRemotableFunc<IDeliveryOrder, IxteMex.Api.Data.Brd.WebDeliveryRestrictions.CheckConditionResult> handler)
+		IDisposable IOperationServiceInternal.RegisterWebDeliveryRestrictionsProvider(IRemotableFunc<IDeliveryOrder, IxteMexApiV10::IxteMex.Api.Data.Brd.WebDeliveryRestrictions.CheckConditionResult> handler)
 		{
 			Boolean isTraceEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
 			String operationId = isTraceEnabled ? Guid.NewGuid().ToString() : String.Empty;
@@ -171,7 +176,7 @@ namespace IxteMex.Api.V10Preview2
 		/// Asks whether a product can be paid with a payment type. Both arguments must be non-null
 		/// and are turned into their core sources before the core is called.
 		/// </summary>
-		Boolean IOperationServiceInternal.CanProductBePaidWithPaymentType(IxteMex.Api.Data.Assortment.IProduct product, IxteMex.Api.Data.Payments.IPaymentType paymentType)
+		Boolean IOperationServiceInternal.CanProductBePaidWithPaymentType(IxteMexApiV10::IxteMex.Api.Data.Assortment.IProduct product, IxteMexApiV10::IxteMex.Api.Data.Payments.IPaymentType paymentType)
 		{
 			Boolean isTraceEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
 			String operationId = isTraceEnabled ? Guid.NewGuid().ToString() : String.Empty;
@@ -200,7 +205,7 @@ namespace IxteMex.Api.V10Preview2
 		/// Deletes an order on behalf of the user the credentials resolve to. Credentials are
 		/// checked for null before the order, so with both null the exception names credentials.
 		/// </summary>
-		void IOperationServiceInternal.DeleteOrder(IxteMex.Api.Data.Orders.IOrder order, IxteMex.Api.Data.Security.ICredentials credentials)
+		void IOperationServiceInternal.DeleteOrder(IxteMexApiV10::IxteMex.Api.Data.Orders.IOrder order, IxteMexApiV10::IxteMex.Api.Data.Security.ICredentials credentials)
 		{
 			Boolean isTraceEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
 			String operationId = isTraceEnabled ? Guid.NewGuid().ToString() : String.Empty;
@@ -232,7 +237,7 @@ namespace IxteMex.Api.V10Preview2
 		/// Cancels a reservation with the given reason, as the user the credentials resolve to. It
 		/// has the same null-check order and extension point rule as DeleteOrder.
 		/// </summary>
-		void IOperationServiceInternal.CancelReserve(IxteMex.Api.Data.Brd.IReserve reserve, IxteMex.Api.Data.Brd.ReserveCancelReason reason, IxteMex.Api.Data.Security.ICredentials credentials)
+		void IOperationServiceInternal.CancelReserve(IxteMexApiV10::IxteMex.Api.Data.Brd.IReserve reserve, IxteMexApiV10::IxteMex.Api.Data.Brd.ReserveCancelReason reason, IxteMexApiV10::IxteMex.Api.Data.Security.ICredentials credentials)
 		{
 			Boolean isTraceEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
 			String operationId = isTraceEnabled ? Guid.NewGuid().ToString() : String.Empty;
@@ -260,7 +265,7 @@ namespace IxteMex.Api.V10Preview2
 		/// Looks up a reservation by external id and projects it into the API type. It is limited
 		/// to the default operation service.
 		/// </summary>
-		IxteMex.Api.Data.Brd.IReserve IOperationServiceInternal.TryGetReserveByExternalId(Guid externalId)
+		IxteMexApiV10::IxteMex.Api.Data.Brd.IReserve IOperationServiceInternal.TryGetReserveByExternalId(Guid externalId)
 		{
 			Boolean isTraceEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
 			String operationId = isTraceEnabled ? Guid.NewGuid().ToString() : String.Empty;
@@ -346,7 +351,7 @@ namespace IxteMex.Api.V10Preview2
 		/// Returns the order's cooking items grouped by product. The nested List result is returned
 		/// as IReadOnlyList without a copy.
 		/// </summary>
-		IReadOnlyList<IReadOnlyList<IxteMex.Api.Data.Orders.IOrderCookingItem>> IOperationServiceInternal.GetOrderItemProductGroups(IxteMex.Api.Data.Orders.IOrder order)
+		IReadOnlyList<IReadOnlyList<IxteMexApiV10::IxteMex.Api.Data.Orders.IOrderCookingItem>> IOperationServiceInternal.GetOrderItemProductGroups(IxteMexApiV10::IxteMex.Api.Data.Orders.IOrder order)
 		{
 			Boolean isTraceEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
 			String operationId = isTraceEnabled ? Guid.NewGuid().ToString() : String.Empty;
@@ -360,7 +365,7 @@ namespace IxteMex.Api.V10Preview2
 			using (PreventDisposing())
 			{
 				Log.DebugFormat("Plugin “{0}” is calling GetOrderItemProductGroups operation", plugin.Name);
-				List<List<IxteMex.Api.Data.Orders.IOrderCookingItem>> result = GetOrderItemProductGroups(@orderSource);
+				List<List<IxteMexApiV10::IxteMex.Api.Data.Orders.IOrderCookingItem>> result = GetOrderItemProductGroups(@orderSource);
 				if (isTraceEnabled)
 					Log.Trace($"End method {nameof(IOperationServiceInternal.GetOrderItemProductGroups)} from plugin “{plugin.Name}” with {result} ({operationId})");
 				return result;
@@ -372,7 +377,7 @@ namespace IxteMex.Api.V10Preview2
 		/// ToList inside the PreventDisposing scope, so it has already run by the time the scope is
 		/// left.
 		/// </summary>
-		IReadOnlyList<IxteMex.Api.Data.PreliminaryOrders.IPreliminaryOrder> IOperationServiceInternal.GetPreliminaryOrders()
+		IReadOnlyList<IxteMexApiV10::IxteMex.Api.Data.PreliminaryOrders.IPreliminaryOrder> IOperationServiceInternal.GetPreliminaryOrders()
 		{
 			Boolean isTraceEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
 			String operationId = isTraceEnabled ? Guid.NewGuid().ToString() : String.Empty;
@@ -382,7 +387,7 @@ namespace IxteMex.Api.V10Preview2
 			using (PreventDisposing())
 			{
 				var projector = new IxteMex.Api.V10Preview2.Data.Projector();
-				List<IxteMex.Api.Data.PreliminaryOrders.IPreliminaryOrder> result = GetPreliminaryOrders().Select(e => projector.CreateFrom(e)).ToList();
+				List<IxteMexApiV10::IxteMex.Api.Data.PreliminaryOrders.IPreliminaryOrder> result = GetPreliminaryOrders().Select(e => projector.CreateFrom(e)).ToList();
 				if (isTraceEnabled)
 					Log.Trace($"End method {nameof(IOperationServiceInternal.GetPreliminaryOrders)} from plugin “{plugin.Name}” with {result.Count} items ({operationId})");
 				return result;

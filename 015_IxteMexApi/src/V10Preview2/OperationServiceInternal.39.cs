@@ -1,20 +1,25 @@
+extern alias IxteMexApiV10;
+extern alias IxteMexApiV10Preview2;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using IxteMex.Api.Attributes;
-using IxteMex.Api.Data.Brd;
-using IxteMex.Api.Data.Common;
-using IxteMex.Api.Data.DataTransferObjects;
-using IxteMex.Api.Data.Orders;
-using IxteMex.Api.Data.Payments;
-using IxteMex.Api.Data.PreliminaryOrders;
-using IxteMex.Api.Data.Security;
+using IxteMexApiV10::IxteMex.Api.Data.Brd;
+using IxteMexApiV10::IxteMex.Api.Data.Common;
+using IxteMexApiV10::IxteMex.Api.Data.DataTransferObjects;
+using IxteMexApiV10::IxteMex.Api.Data.Orders;
+using IxteMexApiV10::IxteMex.Api.Data.Payments;
+using IxteMexApiV10::IxteMex.Api.Data.PreliminaryOrders;
+using IxteMexApiV10::IxteMex.Api.Data.Security;
 using IxteMex.Api.Extensions;
 using Brarovo.Framework.Common;
 using Brarovo.Framework.Common.Log;
 using Brarovo.Telemetry;
 
 namespace IxteMex.Api.V10Preview2 {
+    using IxteMexApiV10::IxteMex.Api;
+    using IxteMexApiV10Preview2::IxteMex.Api.V10Preview2;
+
     /// <summary>
     /// Plugin-facing wrapper over the front-office operations. Every method follows the same order:
     /// record a usage metric tagged with API version and plugin, trace the start, validate

@@ -1,9 +1,11 @@
+extern alias IxteMexApiV10;
+extern alias IxteMexApiV10Preview2;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using Brarovo.Data;
-using IxteMex.Api.Data.DataTransferObjects;
-using IxteMex.Api.Exceptions;
+using IxteMexApiV10::IxteMex.Api.Data.DataTransferObjects;
+using IxteMexApiV10::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
 using IxteMex.Api.V10Preview2.Data;
 using IxteMex.Api.V10Preview2.Data.Assortment;
@@ -16,10 +18,13 @@ using Brarovo.CashServer.Services.Data.Orders;
 using Brarovo.CashServer.Services.Exceptions;
 using Brarovo.CashServer.Services.Extensions;
 using Brarovo.CashServer.Services.Helpers;
-using IQuickMenuItem = IxteMex.Api.Data.Assortment.IQuickMenuItem;
-using IQuickMenuPage = IxteMex.Api.Data.Assortment.IQuickMenuPage;
+using IQuickMenuItem = IxteMexApiV10::IxteMex.Api.Data.Assortment.IQuickMenuItem;
+using IQuickMenuPage = IxteMexApiV10::IxteMex.Api.Data.Assortment.IQuickMenuPage;
 
 namespace IxteMex.Api.V10Preview2 {
+    using IxteMexApiV10::IxteMex.Api;
+    using IxteMexApiV10Preview2::IxteMex.Api.V10Preview2;
+
     // ReSharper disable SuspiciousTypeConversion.Global
 
     internal sealed partial class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal {

@@ -1,3 +1,5 @@
+extern alias IxteMexApiV10;
+extern alias IxteMexApiV10Preview2;
 using System;
 using System.Collections.Generic;
 using log4net.Core;
@@ -10,7 +12,7 @@ using Brarovo.CashServer.Services.Data.Payments;
 using Brarovo.CashServer.Services.Data.Security;
 using Brarovo.Framework.Common.Log;
 using Brarovo.Framework.Common;
-using IxteMex.Api.Exceptions;
+using IxteMexApiV10::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
 using IxteMex.Api.V10Preview2.Data;
 using IxteMex.Api.V10Preview2.Extensions;
@@ -18,6 +20,9 @@ using Brarovo.Telemetry;
 
 namespace IxteMex.Api.V10Preview2
 {
+    using IxteMexApiV10::IxteMex.Api;
+    using IxteMexApiV10Preview2::IxteMex.Api.V10Preview2;
+
     sealed partial class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal
     {
         #region Implementation of IOperationServiceInternal
@@ -26,8 +31,8 @@ namespace IxteMex.Api.V10Preview2
         /// Returns the discount item settings for the given order. This method has no licence or
         /// extension point check, only the null checks.
         /// </summary>
-        IxteMex.Api.Data.Orders.ISelectiveDiscountItemSettings IOperationServiceInternal.TryGetSelectiveDiscountItemSettings(IxteMex.Api.Data.Orders.IOrder Order,
-            IxteMex.Api.Data.Orders.IDiscountItem DiscountItem)
+        IxteMexApiV10::IxteMex.Api.Data.Orders.ISelectiveDiscountItemSettings IOperationServiceInternal.TryGetSelectiveDiscountItemSettings(IxteMexApiV10::IxteMex.Api.Data.Orders.IOrder Order,
+            IxteMexApiV10::IxteMex.Api.Data.Orders.IDiscountItem DiscountItem)
         {
             // Whether tracing is on is read once per call. The call id is then generated only when
             // tracing is on, so calls that aren't traced don't pay for a Guid, and the Start and
@@ -83,7 +88,7 @@ namespace IxteMex.Api.V10Preview2
         /// Looks up a client by phone and projects the result into the API client type. No licence
         /// or extension point check is applied.
         /// </summary>
-        IxteMex.Api.Data.Brd.IClient IOperationServiceInternal.TryGetClientByPhone(string phone, IxteMex.Api.Data.Security.ICredentials credentials)
+        IxteMexApiV10::IxteMex.Api.Data.Brd.IClient IOperationServiceInternal.TryGetClientByPhone(string phone, IxteMexApiV10::IxteMex.Api.Data.Security.ICredentials credentials)
         {
             var isTracingEnabled = Log.Logger.IsEnabledFor(Level.Trace);
             var callId = isTracingEnabled ? Guid.NewGuid().ToString() : String.Empty;
@@ -132,7 +137,7 @@ namespace IxteMex.Api.V10Preview2
         /// Same as TryGetClientByPhone, but the lookup is by card number; only a null card number
         /// is rejected.
         /// </summary>
-        IxteMex.Api.Data.Brd.IClient IOperationServiceInternal.TryGetClientByCardNumber(string cardNumber, IxteMex.Api.Data.Security.ICredentials credentials)
+        IxteMexApiV10::IxteMex.Api.Data.Brd.IClient IOperationServiceInternal.TryGetClientByCardNumber(string cardNumber, IxteMexApiV10::IxteMex.Api.Data.Security.ICredentials credentials)
         {
             var isTracingEnabled = Log.Logger.IsEnabledFor(Level.Trace);
             var callId = isTracingEnabled ? Guid.NewGuid().ToString() : String.Empty;
@@ -178,7 +183,7 @@ namespace IxteMex.Api.V10Preview2
         /// The cheque and organization details are optional and are passed through without a null
         /// check.
         /// </summary>
-        void IOperationServiceInternal.ProcessPrepay(IxteMex.Api.Data.Orders.IOrder order, IxteMex.Api.Data.Payments.IPaymentItem paymentItem, IxteMex.Api.Data.Security.ICredentials credentials, IxteMex.Api.Data.Payments.ChequeAdditionalInfo chequeAdditionalInfo, IxteMex.Api.Data.Payments.OrganizationDetailsInfo organizationDetailsInfo)
+        void IOperationServiceInternal.ProcessPrepay(IxteMexApiV10::IxteMex.Api.Data.Orders.IOrder order, IxteMexApiV10::IxteMex.Api.Data.Payments.IPaymentItem paymentItem, IxteMexApiV10::IxteMex.Api.Data.Security.ICredentials credentials, IxteMexApiV10::IxteMex.Api.Data.Payments.ChequeAdditionalInfo chequeAdditionalInfo, IxteMexApiV10::IxteMex.Api.Data.Payments.OrganizationDetailsInfo organizationDetailsInfo)
         {
             var isTracingEnabled = Log.Logger.IsEnabledFor(Level.Trace);
             var callId = isTracingEnabled ? Guid.NewGuid().ToString() : String.Empty;
@@ -244,7 +249,7 @@ namespace IxteMex.Api.V10Preview2
         /// Reverses a processed payment. isReturnUnfiscalWhenCannotReturnFiscal is passed through
         /// unchanged to the internal UnprocessPayment.
         /// </summary>
-        void IOperationServiceInternal.UnprocessPayment(IxteMex.Api.Data.Orders.IOrder order, IxteMex.Api.Data.Payments.IPaymentItem paymentItem, IxteMex.Api.Data.Security.ICredentials credentials, IxteMex.Api.Data.Payments.ChequeAdditionalInfo chequeAdditionalInfo, bool isReturnUnfiscalWhenCannotReturnFiscal)
+        void IOperationServiceInternal.UnprocessPayment(IxteMexApiV10::IxteMex.Api.Data.Orders.IOrder order, IxteMexApiV10::IxteMex.Api.Data.Payments.IPaymentItem paymentItem, IxteMexApiV10::IxteMex.Api.Data.Security.ICredentials credentials, IxteMexApiV10::IxteMex.Api.Data.Payments.ChequeAdditionalInfo chequeAdditionalInfo, bool isReturnUnfiscalWhenCannotReturnFiscal)
         {
             var isTracingEnabled = Log.Logger.IsEnabledFor(Level.Trace);
             var callId = isTracingEnabled ? Guid.NewGuid().ToString() : String.Empty;
@@ -306,7 +311,7 @@ namespace IxteMex.Api.V10Preview2
         /// additionalData and guest may be null; donationSum is passed on without any range check
         /// here.
         /// </summary>
-        IxteMex.Api.Data.Payments.IPaymentItem IOperationServiceInternal.AddDonation(IxteMex.Api.Data.Orders.IOrder order, IxteMex.Api.Data.Payments.IDonationType donationType, IxteMex.Api.Data.Payments.IPaymentType paymentType, IxteMex.Api.Data.Payments.IPaymentItemAdditionalData additionalData, bool isProcessed, decimal donationSum, IxteMex.Api.Data.Security.ICredentials credentials, IxteMex.Api.Data.Orders.IOrderGuestItem guest)
+        IxteMexApiV10::IxteMex.Api.Data.Payments.IPaymentItem IOperationServiceInternal.AddDonation(IxteMexApiV10::IxteMex.Api.Data.Orders.IOrder order, IxteMexApiV10::IxteMex.Api.Data.Payments.IDonationType donationType, IxteMexApiV10::IxteMex.Api.Data.Payments.IPaymentType paymentType, IxteMexApiV10::IxteMex.Api.Data.Payments.IPaymentItemAdditionalData additionalData, bool isProcessed, decimal donationSum, IxteMexApiV10::IxteMex.Api.Data.Security.ICredentials credentials, IxteMexApiV10::IxteMex.Api.Data.Orders.IOrderGuestItem guest)
         {
             var isTracingEnabled = Log.Logger.IsEnabledFor(Level.Trace);
             var callId = isTracingEnabled ? Guid.NewGuid().ToString() : String.Empty;
@@ -380,7 +385,7 @@ namespace IxteMex.Api.V10Preview2
         /// Removes a donation payment item from the order. It needs the Remote licence and the
         /// default operation service.
         /// </summary>
-        void IOperationServiceInternal.DeleteDonation(IxteMex.Api.Data.Orders.IOrder order, IxteMex.Api.Data.Payments.IPaymentItem paymentItem, IxteMex.Api.Data.Security.ICredentials credentials)
+        void IOperationServiceInternal.DeleteDonation(IxteMexApiV10::IxteMex.Api.Data.Orders.IOrder order, IxteMexApiV10::IxteMex.Api.Data.Payments.IPaymentItem paymentItem, IxteMexApiV10::IxteMex.Api.Data.Security.ICredentials credentials)
         {
             var isTracingEnabled = Log.Logger.IsEnabledFor(Level.Trace);
             var callId = isTracingEnabled ? Guid.NewGuid().ToString() : String.Empty;
@@ -439,7 +444,7 @@ namespace IxteMex.Api.V10Preview2
         /// <summary>
         /// Deletes the order and hides its items from OLAP reports.
         /// </summary>
-        void IOperationServiceInternal.DeleteOrderAndHideItemsFromOlap(IxteMex.Api.Data.Orders.IOrder order, IxteMex.Api.Data.Security.ICredentials credentials)
+        void IOperationServiceInternal.DeleteOrderAndHideItemsFromOlap(IxteMexApiV10::IxteMex.Api.Data.Orders.IOrder order, IxteMexApiV10::IxteMex.Api.Data.Security.ICredentials credentials)
         {
             var isTracingEnabled = Log.Logger.IsEnabledFor(Level.Trace);
             var callId = isTracingEnabled ? Guid.NewGuid().ToString() : String.Empty;
@@ -491,7 +496,7 @@ namespace IxteMex.Api.V10Preview2
         /// Cancels a new delivery with the given cancel cause and hides its items from OLAP. The
         /// delivery is resolved as a delivery order rather than a plain order.
         /// </summary>
-        void IOperationServiceInternal.CancelNewDeliveryAndHideItemsFromOlap(IxteMex.Api.Data.Orders.IDeliveryOrder delivery, IxteMex.Api.Data.Brd.IDeliveryCancelCause cancelCause, IxteMex.Api.Data.Security.ICredentials credentials)
+        void IOperationServiceInternal.CancelNewDeliveryAndHideItemsFromOlap(IxteMexApiV10::IxteMex.Api.Data.Orders.IDeliveryOrder delivery, IxteMexApiV10::IxteMex.Api.Data.Brd.IDeliveryCancelCause cancelCause, IxteMexApiV10::IxteMex.Api.Data.Security.ICredentials credentials)
         {
             var isTracingEnabled = Log.Logger.IsEnabledFor(Level.Trace);
             var callId = isTracingEnabled ? Guid.NewGuid().ToString() : String.Empty;
@@ -547,7 +552,7 @@ namespace IxteMex.Api.V10Preview2
         /// Opens a shift as the user given by the credentials. The only argument is the
         /// credentials, so the trace line carries no arguments.
         /// </summary>
-        void IOperationServiceInternal.OpenCafeSession(IxteMex.Api.Data.Security.ICredentials credentials)
+        void IOperationServiceInternal.OpenCafeSession(IxteMexApiV10::IxteMex.Api.Data.Security.ICredentials credentials)
         {
             var isTracingEnabled = Log.Logger.IsEnabledFor(Level.Trace);
             var callId = isTracingEnabled ? Guid.NewGuid().ToString() : String.Empty;

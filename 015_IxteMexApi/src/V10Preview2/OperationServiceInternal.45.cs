@@ -1,16 +1,18 @@
+extern alias IxteMexApiV10;
+extern alias IxteMexApiV10Preview2;
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.Linq;
 using System.Runtime.InteropServices;
 using log4net.Core;
-using IxteMex.Api.Data.Common;
-using IxteMex.Api.Data.Kitchen;
-using IxteMex.Api.Data.Orders;
-using IxteMex.Api.Data.Security;
-using IxteMex.Api.Exceptions;
+using IxteMexApiV10::IxteMex.Api.Data.Common;
+using IxteMexApiV10::IxteMex.Api.Data.Kitchen;
+using IxteMexApiV10::IxteMex.Api.Data.Orders;
+using IxteMexApiV10::IxteMex.Api.Data.Security;
+using IxteMexApiV10::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
-using IxteMex.Api.RemotingHelpers;
+using IxteMexApiV10::IxteMex.Api.RemotingHelpers;
 using IxteMex.Api.V10Preview2.Data;
 using IxteMex.Api.V10Preview2.Extensions;
 using IxteMex.Api.V10Preview2.Helpers;
@@ -22,6 +24,9 @@ using OperationContextFactory = IxteMex.Api.V10Preview2.OperationContexts.Operat
 
 namespace IxteMex.Api.V10Preview2
 {
+    using IxteMexApiV10::IxteMex.Api;
+    using IxteMexApiV10Preview2::IxteMex.Api.V10Preview2;
+
     internal sealed partial class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal
     {
         #region Implementation of IOperationServiceInternal
@@ -167,7 +172,7 @@ namespace IxteMex.Api.V10Preview2
         }
 
         /// <inheritdoc />
-        void IOperationServiceInternal.TryEditCurrentPaymentScreen(IRemotableFunc<(IOrder, IxteMex.Api.OperationContexts.IPaymentScreenUpdatedContext, IOperationService, UI.IViewManager), IReadOnlyCollection<(Guid orderSplitKey, decimal paymentAmount)>> callback)
+        void IOperationServiceInternal.TryEditCurrentPaymentScreen(IRemotableFunc<(IOrder, IxteMexApiV10::IxteMex.Api.OperationContexts.IPaymentScreenUpdatedContext, IOperationService, UI.IViewManager), IReadOnlyCollection<(Guid orderSplitKey, decimal paymentAmount)>> callback)
         {
             bool isTraceEnabled = Log.Logger.IsEnabledFor(Level.Trace);
             var callId = isTraceEnabled ? Guid.NewGuid().ToString() : String.Empty;
@@ -283,7 +288,7 @@ namespace IxteMex.Api.V10Preview2
         }
 
         /// <inheritdoc />
-        IxteMex.Api.Data.DataTransferObjects.SmsSendingResultDto IOperationServiceInternal.SendDeliverySms(string phone, string message, int orderNumber, IDeliveryOrder deliveryOrder)
+        IxteMexApiV10::IxteMex.Api.Data.DataTransferObjects.SmsSendingResultDto IOperationServiceInternal.SendDeliverySms(string phone, string message, int orderNumber, IDeliveryOrder deliveryOrder)
         {
             bool isTraceEnabled = Log.Logger.IsEnabledFor(Level.Trace);
             var callId = isTraceEnabled ? Guid.NewGuid().ToString() : String.Empty;

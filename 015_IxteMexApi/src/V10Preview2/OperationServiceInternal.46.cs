@@ -1,12 +1,14 @@
+extern alias IxteMexApiV10;
+extern alias IxteMexApiV10Preview2;
 using System;
 using System.Collections.Generic;
 using IxteMex.Api.Extensions;
-using IxteMex.Api.Data.Device;
-using IxteMex.Api.Data.Documents;
-using IxteMex.Api.Data.Orders;
-using IxteMex.Api.Data.Payments;
-using IxteMex.Api.RemotingHelpers;
-using IxteMex.Api.UI;
+using IxteMexApiV10::IxteMex.Api.Data.Device;
+using IxteMexApiV10::IxteMex.Api.Data.Documents;
+using IxteMexApiV10::IxteMex.Api.Data.Orders;
+using IxteMexApiV10::IxteMex.Api.Data.Payments;
+using IxteMexApiV10::IxteMex.Api.RemotingHelpers;
+using IxteMexApiV10::IxteMex.Api.UI;
 using IxteMex.Api.V10Preview2.Helpers;
 using Brarovo.Framework.Common;
 using Brarovo.Framework.Common.Log;
@@ -14,6 +16,9 @@ using Brarovo.Telemetry;
 
 namespace IxteMex.Api.V10Preview2
 {
+    using IxteMexApiV10::IxteMex.Api;
+	using IxteMexApiV10Preview2::IxteMex.Api.V10Preview2;
+
 	internal sealed partial class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal
 	{
 		/// <summary>

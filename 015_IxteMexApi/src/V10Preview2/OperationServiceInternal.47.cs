@@ -1,9 +1,14 @@
+extern alias IxteMexApiV10;
+extern alias IxteMexApiV10Preview2;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using BrarovoLogExtensions = Brarovo.Framework.Common.Log.ILogExtensions;
 namespace IxteMex.Api.V10Preview2
 {
+    using IxteMexApiV10::IxteMex.Api;
+	using IxteMexApiV10Preview2::IxteMex.Api.V10Preview2;
+
 	internal sealed partial class OperationServiceInternal : IxteMex.Api.Extensions.DisconnectableMarshalByRefObject, IOperationServiceInternal
 	{
 		#region Diagnostics
@@ -44,7 +49,7 @@ namespace IxteMex.Api.V10Preview2
 		/// argument checks, shutdown guard, host call, end trace, guard release. The argument
 		/// checks run before PreventDisposing, so a rejected call never takes the read lock.
 		/// </summary>
-		void IOperationServiceInternal.ChangeRideExternalCourier(global::System.Guid rideId, global::System.String courierName, global::System.String courierPhone, global::System.String courierComment, global::IxteMex.Api.Data.Security.ICredentials credentials)
+		void IOperationServiceInternal.ChangeRideExternalCourier(global::System.Guid rideId, global::System.String courierName, global::System.String courierPhone, global::System.String courierComment, IxteMexApiV10::IxteMex.Api.Data.Security.ICredentials credentials)
 		{
 			global::System.Boolean isTraceEnabled = IsTraceEnabled();
 			// The trace id exists only to pair the start and end entries of one call in the log.
@@ -89,7 +94,7 @@ namespace IxteMex.Api.V10Preview2
 
 		#region ChangeRideStatus
 
-		void IOperationServiceInternal.ChangeRideStatus(global::System.Guid rideId, global::IxteMex.Api.Data.Brd.RideStatus newStatus, global::System.String statusDetails, global::IxteMex.Api.Data.Security.ICredentials credentials)
+		void IOperationServiceInternal.ChangeRideStatus(global::System.Guid rideId, IxteMexApiV10::IxteMex.Api.Data.Brd.RideStatus newStatus, global::System.String statusDetails, IxteMexApiV10::IxteMex.Api.Data.Security.ICredentials credentials)
 		{
 			global::System.Boolean isTraceEnabled = IsTraceEnabled();
 			global::System.String traceId = isTraceEnabled ? global::System.Guid.NewGuid().ToString() : global::System.String.Empty;
@@ -200,7 +205,7 @@ namespace IxteMex.Api.V10Preview2
 
 		#region RegisterCustomRoundingHandler
 
-		global::System.IDisposable IOperationServiceInternal.RegisterCustomRoundingHandler(global::IxteMex.Api.RemotingHelpers.IRemotableFunc<global::IxteMex.Api.Data.Orders.IOrder, global::System.Decimal> callback)
+		global::System.IDisposable IOperationServiceInternal.RegisterCustomRoundingHandler(IxteMexApiV10::IxteMex.Api.RemotingHelpers.IRemotableFunc<IxteMexApiV10::IxteMex.Api.Data.Orders.IOrder, global::System.Decimal> callback)
 		{
 			global::System.Boolean isTraceEnabled = IsTraceEnabled();
 			global::System.String traceId = isTraceEnabled ? global::System.Guid.NewGuid().ToString() : global::System.String.Empty;
@@ -221,7 +226,7 @@ namespace IxteMex.Api.V10Preview2
 				// RemotableCallbackHelper.InvokeRemotable before the host sees it, so the host
 				// registers the adapter, not the plugin's object. The callback is checked for null
 				// earlier, outside the guard.
-				global::System.IDisposable returnValue = RegisterCustomRoundingHandler(IxteMex.Api.V10Preview2.Helpers.RemotableCallbackHelper.InvokeRemotable<global::IxteMex.Api.Data.Orders.IOrder, global::System.Decimal>(callback));
+				global::System.IDisposable returnValue = RegisterCustomRoundingHandler(IxteMex.Api.V10Preview2.Helpers.RemotableCallbackHelper.InvokeRemotable<IxteMexApiV10::IxteMex.Api.Data.Orders.IOrder, global::System.Decimal>(callback));
 				// Same order as in AddStatusBarInfo: register the unwrapped handle with the
 				// plugin, then wrap it for the caller.
 				plugin.AddResource(returnValue);
@@ -242,7 +247,7 @@ namespace IxteMex.Api.V10Preview2
 
 		#region RegisterBeforeFormatDocumentHandler
 
-		global::System.IDisposable IOperationServiceInternal.RegisterBeforeFormatDocumentHandler(global::IxteMex.Api.RemotingHelpers.IRemotableFunc<global::System.ValueTuple<global::System.Guid, global::IxteMex.Api.Data.Print.Document>, global::IxteMex.Api.Data.Print.Document> callback)
+		global::System.IDisposable IOperationServiceInternal.RegisterBeforeFormatDocumentHandler(IxteMexApiV10::IxteMex.Api.RemotingHelpers.IRemotableFunc<global::System.ValueTuple<global::System.Guid, IxteMexApiV10::IxteMex.Api.Data.Print.Document>, IxteMexApiV10::IxteMex.Api.Data.Print.Document> callback)
 		{
 			global::System.Boolean isTraceEnabled = IsTraceEnabled();
 			global::System.String traceId = isTraceEnabled ? global::System.Guid.NewGuid().ToString() : global::System.String.Empty;
@@ -262,7 +267,7 @@ namespace IxteMex.Api.V10Preview2
 				// Before- and after-format handlers share the same callback shape, a Guid paired
 				// with a Document that maps to a Document, and differ only in which host
 				// registration they reach.
-				global::System.IDisposable returnValue = RegisterBeforeFormatDocumentHandler(IxteMex.Api.V10Preview2.Helpers.RemotableCallbackHelper.InvokeRemotable<global::System.ValueTuple<global::System.Guid, global::IxteMex.Api.Data.Print.Document>, global::IxteMex.Api.Data.Print.Document>(callback));
+				global::System.IDisposable returnValue = RegisterBeforeFormatDocumentHandler(IxteMex.Api.V10Preview2.Helpers.RemotableCallbackHelper.InvokeRemotable<global::System.ValueTuple<global::System.Guid, IxteMexApiV10::IxteMex.Api.Data.Print.Document>, IxteMexApiV10::IxteMex.Api.Data.Print.Document>(callback));
 				plugin.AddResource(returnValue);
 				global::IxteMex.Api.Extensions.RemotableDisposable remotableReturnValue = new global::IxteMex.Api.Extensions.RemotableDisposable(returnValue);
 				if (isTraceEnabled)
@@ -281,7 +286,7 @@ namespace IxteMex.Api.V10Preview2
 
 		#region RegisterAfterFormatDocumentHandler
 
-		global::System.IDisposable IOperationServiceInternal.RegisterAfterFormatDocumentHandler(global::IxteMex.Api.RemotingHelpers.IRemotableFunc<global::System.ValueTuple<global::System.Guid, global::IxteMex.Api.Data.Print.Document>, global::IxteMex.Api.Data.Print.Document> callback)
+		global::System.IDisposable IOperationServiceInternal.RegisterAfterFormatDocumentHandler(IxteMexApiV10::IxteMex.Api.RemotingHelpers.IRemotableFunc<global::System.ValueTuple<global::System.Guid, IxteMexApiV10::IxteMex.Api.Data.Print.Document>, IxteMexApiV10::IxteMex.Api.Data.Print.Document> callback)
 		{
 			global::System.Boolean isTraceEnabled = IsTraceEnabled();
 			global::System.String traceId = isTraceEnabled ? global::System.Guid.NewGuid().ToString() : global::System.String.Empty;
@@ -298,7 +303,7 @@ namespace IxteMex.Api.V10Preview2
 			try
 			{
 				Log.DebugFormat("Plugin “{0}” is calling RegisterAfterFormatDocumentHandler operation", plugin.Name);
-				global::System.IDisposable returnValue = RegisterAfterFormatDocumentHandler(IxteMex.Api.V10Preview2.Helpers.RemotableCallbackHelper.InvokeRemotable<global::System.ValueTuple<global::System.Guid, global::IxteMex.Api.Data.Print.Document>, global::IxteMex.Api.Data.Print.Document>(callback));
+				global::System.IDisposable returnValue = RegisterAfterFormatDocumentHandler(IxteMex.Api.V10Preview2.Helpers.RemotableCallbackHelper.InvokeRemotable<global::System.ValueTuple<global::System.Guid, IxteMexApiV10::IxteMex.Api.Data.Print.Document>, IxteMexApiV10::IxteMex.Api.Data.Print.Document>(callback));
 				plugin.AddResource(returnValue);
 				global::IxteMex.Api.Extensions.RemotableDisposable remotableReturnValue = new global::IxteMex.Api.Extensions.RemotableDisposable(returnValue);
 				if (isTraceEnabled)
@@ -317,7 +322,7 @@ namespace IxteMex.Api.V10Preview2
 
 		#region GetProductByBarcode
 
-		global::IxteMex.Api.Data.Assortment.IProduct IOperationServiceInternal.GetProductByBarcode(global::System.String barcode, global::System.Boolean includeDeleted)
+		IxteMexApiV10::IxteMex.Api.Data.Assortment.IProduct IOperationServiceInternal.GetProductByBarcode(global::System.String barcode, global::System.Boolean includeDeleted)
 		{
 			global::System.Boolean isTraceEnabled = IsTraceEnabled();
 			global::System.String traceId = isTraceEnabled ? global::System.Guid.NewGuid().ToString() : global::System.String.Empty;
@@ -337,7 +342,7 @@ namespace IxteMex.Api.V10Preview2
 				// The host product is projected into the V10Preview2 data shape by a fresh
 				// Projector on each call. The end trace logs the projected value, not the host
 				// object.
-				global::IxteMex.Api.Data.Assortment.IProduct returnValue = new IxteMex.Api.V10Preview2.Data.Projector().CreateFrom(GetProductByBarcode(barcode, includeDeleted));
+				IxteMexApiV10::IxteMex.Api.Data.Assortment.IProduct returnValue = new IxteMex.Api.V10Preview2.Data.Projector().CreateFrom(GetProductByBarcode(barcode, includeDeleted));
 				if (isTraceEnabled)
 				{
 					BrarovoLogExtensions.Trace(Log, string.Format("End method GetProductByBarcode from plugin “{0}” with {1} ({2})", plugin.Name, returnValue, traceId));
@@ -354,7 +359,7 @@ namespace IxteMex.Api.V10Preview2
 		
 		#region TryGetRideByDeliveryOrderId
 
-		global::IxteMex.Api.Data.Brd.Ride IOperationServiceInternal.TryGetRideByDeliveryOrderId(global::System.Guid orderId)
+		IxteMexApiV10::IxteMex.Api.Data.Brd.Ride IOperationServiceInternal.TryGetRideByDeliveryOrderId(global::System.Guid orderId)
 		{
 			global::System.Boolean isTraceEnabled = IsTraceEnabled();
 			global::System.String traceId = isTraceEnabled ? global::System.Guid.NewGuid().ToString() : global::System.String.Empty;
@@ -369,7 +374,7 @@ namespace IxteMex.Api.V10Preview2
 				Log.DebugFormat("Plugin “{0}” is calling TryGetRideByDeliveryOrderId operation", plugin.Name);
 				// The result is returned as the host produced it, with no projection. The end
 				// trace logs it as is.
-				global::IxteMex.Api.Data.Brd.Ride returnValue = TryGetRideByDeliveryOrderId(orderId);
+				IxteMexApiV10::IxteMex.Api.Data.Brd.Ride returnValue = TryGetRideByDeliveryOrderId(orderId);
 				if (isTraceEnabled)
 				{
 					BrarovoLogExtensions.Trace(Log, string.Format("End method TryGetRideByDeliveryOrderId from plugin “{0}” with {1} ({2})", plugin.Name, returnValue, traceId));
@@ -386,7 +391,7 @@ namespace IxteMex.Api.V10Preview2
 
 		#region TryGetWaiterTeamForUser
 
-		global::IxteMex.Api.Data.Device.IWaiterTeam IOperationServiceInternal.TryGetWaiterTeamForUser(global::IxteMex.Api.Data.Security.IUser user)
+		IxteMexApiV10::IxteMex.Api.Data.Device.IWaiterTeam IOperationServiceInternal.TryGetWaiterTeamForUser(IxteMexApiV10::IxteMex.Api.Data.Security.IUser user)
 		{
 			global::System.Boolean isTraceEnabled = IsTraceEnabled();
 			global::System.String traceId = isTraceEnabled ? global::System.Guid.NewGuid().ToString() : global::System.String.Empty;
@@ -412,7 +417,7 @@ namespace IxteMex.Api.V10Preview2
 				Log.DebugFormat("Plugin “{0}” is calling TryGetWaiterTeamForUser operation", plugin.Name);
 				// The host result is projected into the V10Preview2 shape before it is returned or
 				// traced.
-				global::IxteMex.Api.Data.Device.IWaiterTeam returnValue = new IxteMex.Api.V10Preview2.Data.Projector().CreateFrom(TryGetWaiterTeamForUser(userSource));
+				IxteMexApiV10::IxteMex.Api.Data.Device.IWaiterTeam returnValue = new IxteMex.Api.V10Preview2.Data.Projector().CreateFrom(TryGetWaiterTeamForUser(userSource));
 				if (isTraceEnabled)
 				{
 					BrarovoLogExtensions.Trace(Log, string.Format("End method TryGetWaiterTeamForUser from plugin “{0}” with {1} ({2})", plugin.Name, returnValue, traceId));
@@ -429,7 +434,7 @@ namespace IxteMex.Api.V10Preview2
 
 		#region RegisterBuildEInvoiceOrderItemsHandler
 
-		global::System.IDisposable IOperationServiceInternal.RegisterBuildEInvoiceOrderItemsHandler(global::IxteMex.Api.RemotingHelpers.IRemotableFunc<global::System.ValueTuple<global::IxteMex.Api.Data.Orders.IOrder, global::System.Guid?, global::IxteMex.Api.Data.Payments.PaymentSplitMode, global::System.Collections.Generic.IReadOnlyCollection<global::System.ValueTuple<global::System.Guid?, global::System.Decimal, global::System.Boolean>>, global::System.Collections.Generic.IReadOnlyCollection<global::IxteMex.Api.UI.VatInvoiceOrderItem>>, global::System.Collections.Generic.IReadOnlyCollection<global::IxteMex.Api.UI.VatInvoiceOrderItem>> callback)
+		global::System.IDisposable IOperationServiceInternal.RegisterBuildEInvoiceOrderItemsHandler(IxteMexApiV10::IxteMex.Api.RemotingHelpers.IRemotableFunc<global::System.ValueTuple<IxteMexApiV10::IxteMex.Api.Data.Orders.IOrder, global::System.Guid?, IxteMexApiV10::IxteMex.Api.Data.Payments.PaymentSplitMode, global::System.Collections.Generic.IReadOnlyCollection<global::System.ValueTuple<global::System.Guid?, global::System.Decimal, global::System.Boolean>>, global::System.Collections.Generic.IReadOnlyCollection<IxteMexApiV10::IxteMex.Api.UI.VatInvoiceOrderItem>>, global::System.Collections.Generic.IReadOnlyCollection<IxteMexApiV10::IxteMex.Api.UI.VatInvoiceOrderItem>> callback)
 		{
 			global::System.Boolean isTraceEnabled = IsTraceEnabled();
 			global::System.String traceId = isTraceEnabled ? global::System.Guid.NewGuid().ToString() : global::System.String.Empty;
@@ -449,7 +454,7 @@ namespace IxteMex.Api.V10Preview2
 				// The callback type is spelled out in full on both the parameter and the
 				// InvokeRemotable call. Changing one without the other breaks the generic type
 				// match.
-				global::System.IDisposable returnValue = RegisterBuildEInvoiceOrderItemsHandler(IxteMex.Api.V10Preview2.Helpers.RemotableCallbackHelper.InvokeRemotable<global::System.ValueTuple<global::IxteMex.Api.Data.Orders.IOrder, global::System.Guid?, global::IxteMex.Api.Data.Payments.PaymentSplitMode, global::System.Collections.Generic.IReadOnlyCollection<global::System.ValueTuple<global::System.Guid?, global::System.Decimal, global::System.Boolean>>, global::System.Collections.Generic.IReadOnlyCollection<global::IxteMex.Api.UI.VatInvoiceOrderItem>>, global::System.Collections.Generic.IReadOnlyCollection<global::IxteMex.Api.UI.VatInvoiceOrderItem>>(callback));
+				global::System.IDisposable returnValue = RegisterBuildEInvoiceOrderItemsHandler(IxteMex.Api.V10Preview2.Helpers.RemotableCallbackHelper.InvokeRemotable<global::System.ValueTuple<IxteMexApiV10::IxteMex.Api.Data.Orders.IOrder, global::System.Guid?, IxteMexApiV10::IxteMex.Api.Data.Payments.PaymentSplitMode, global::System.Collections.Generic.IReadOnlyCollection<global::System.ValueTuple<global::System.Guid?, global::System.Decimal, global::System.Boolean>>, global::System.Collections.Generic.IReadOnlyCollection<IxteMexApiV10::IxteMex.Api.UI.VatInvoiceOrderItem>>, global::System.Collections.Generic.IReadOnlyCollection<IxteMexApiV10::IxteMex.Api.UI.VatInvoiceOrderItem>>(callback));
 				plugin.AddResource(returnValue);
 				global::IxteMex.Api.Extensions.RemotableDisposable remotableReturnValue = new global::IxteMex.Api.Extensions.RemotableDisposable(returnValue);
 				if (isTraceEnabled)
@@ -468,7 +473,7 @@ namespace IxteMex.Api.V10Preview2
 
 		#region AddOrUpdateKitchevaldeNexternalData
 
-		void IOperationServiceInternal.AddOrUpdateKitchevaldeNexternalData(global::IxteMex.Api.Data.Kitchen.IKitchenOrder order, global::System.String key, global::IxteMex.Api.Data.Common.ExternalDataItem externalDataItem)
+		void IOperationServiceInternal.AddOrUpdateKitchevaldeNexternalData(IxteMexApiV10::IxteMex.Api.Data.Kitchen.IKitchenOrder order, global::System.String key, IxteMexApiV10::IxteMex.Api.Data.Common.ExternalDataItem externalDataItem)
 		{
 			global::System.Boolean isTraceEnabled = IsTraceEnabled();
 			global::System.String traceId = isTraceEnabled ? global::System.Guid.NewGuid().ToString() : global::System.String.Empty;
@@ -516,7 +521,7 @@ namespace IxteMex.Api.V10Preview2
 		/// This overload takes the kitchen order by id, so it has no order object to check or
 		/// resolve before the guard. Only key and externalDataItem are checked.
 		/// </summary>
-		void IOperationServiceInternal.AddOrUpdateKitchevaldeNexternalData(global::System.Guid kitchenOrderId, global::System.String key, global::IxteMex.Api.Data.Common.ExternalDataItem externalDataItem)
+		void IOperationServiceInternal.AddOrUpdateKitchevaldeNexternalData(global::System.Guid kitchenOrderId, global::System.String key, IxteMexApiV10::IxteMex.Api.Data.Common.ExternalDataItem externalDataItem)
 		{
 			global::System.Boolean isTraceEnabled = IsTraceEnabled();
 			global::System.String traceId = isTraceEnabled ? global::System.Guid.NewGuid().ToString() : global::System.String.Empty;
@@ -586,7 +591,7 @@ namespace IxteMex.Api.V10Preview2
 
 		#region ChangeRideRoutePointVisitInfo
 
-		void IOperationServiceInternal.ChangeRideRoutePointVisitInfo(global::System.Guid rideId, global::IxteMex.Api.Data.Brd.RoutePointVisitInfo sourceInfo, global::IxteMex.Api.Data.Brd.RoutePointVisitInfo destinationInfo)
+		void IOperationServiceInternal.ChangeRideRoutePointVisitInfo(global::System.Guid rideId, IxteMexApiV10::IxteMex.Api.Data.Brd.RoutePointVisitInfo sourceInfo, IxteMexApiV10::IxteMex.Api.Data.Brd.RoutePointVisitInfo destinationInfo)
 		{
 			global::System.Boolean isTraceEnabled = IsTraceEnabled();
 			global::System.String traceId = isTraceEnabled ? global::System.Guid.NewGuid().ToString() : global::System.String.Empty;

@@ -1,13 +1,18 @@
+extern alias IxteMexApiV10;
+extern alias IxteMexApiV10Preview2;
 using System;
 using log4net;
 using Brarovo.Framework.Common.Log;
-using IxteMex.Api.Data.Organization;
+using IxteMexApiV10::IxteMex.Api.Data.Organization;
 using Telemetry = Brarovo.Telemetry;
 using CashData = Brarovo.CashServer.Services.Data;
 using CashDataStore = Brarovo.CashServer.Services.DataStore;
 
 namespace IxteMex.Api.V10Preview2
 {
+    using IxteMexApiV10::IxteMex.Api;
+    using IxteMexApiV10Preview2::IxteMex.Api.V10Preview2;
+
     internal sealed partial class OperationServiceInternal : IxteMex.Api.Extensions.DisconnectableMarshalByRefObject, IOperationServiceInternal
     {
         /// <summary>
@@ -16,7 +21,7 @@ namespace IxteMex.Api.V10Preview2
         /// inner overload inside PreventDisposing. Keep that order when adding a method, so that
         /// metrics and traces stay comparable across operations.
         /// </summary>
-        void IOperationServiceInternal.DeleteKitchevaldeNexternalData(IxteMex.Api.Data.Kitchen.IKitchenOrder order, string key)
+        void IOperationServiceInternal.DeleteKitchevaldeNexternalData(IxteMexApiV10::IxteMex.Api.Data.Kitchen.IKitchenOrder order, string key)
         {
             // The trace level is read once per call. The start and end lines therefore agree even
             // if the level changes during the call, and the Guid and message strings are never
@@ -61,7 +66,7 @@ namespace IxteMex.Api.V10Preview2
         /// This returns whatever the inner overload yields for an absent key. No default is
         /// substituted here.
         /// </summary>
-        string IOperationServiceInternal.TryGetKitchevaldeNexternalDataByKey(IxteMex.Api.Data.Kitchen.IKitchenOrder order, string key)
+        string IOperationServiceInternal.TryGetKitchevaldeNexternalDataByKey(IxteMexApiV10::IxteMex.Api.Data.Kitchen.IKitchenOrder order, string key)
         {
             var hasTraceLogging = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             var callId = hasTraceLogging ? Guid.NewGuid().ToString() : string.Empty;
@@ -118,7 +123,7 @@ namespace IxteMex.Api.V10Preview2
         /// The base order item id is a value type and is not validated here. Only the order, the
         /// key and the data item are checked for null.
         /// </summary>
-        void IOperationServiceInternal.AddOrUpdateKitchenOrderItemExternalData(IxteMex.Api.Data.Kitchen.IKitchenOrder order, Guid baseOrderItemId, string key, IxteMex.Api.Data.Common.ExternalDataItem externalDataItem)
+        void IOperationServiceInternal.AddOrUpdateKitchenOrderItemExternalData(IxteMexApiV10::IxteMex.Api.Data.Kitchen.IKitchenOrder order, Guid baseOrderItemId, string key, IxteMexApiV10::IxteMex.Api.Data.Common.ExternalDataItem externalDataItem)
         {
             var hasTraceLogging = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             var callId = hasTraceLogging ? Guid.NewGuid().ToString() : string.Empty;
@@ -146,7 +151,7 @@ namespace IxteMex.Api.V10Preview2
             }
         }
 
-        void IOperationServiceInternal.DeleteKitchenOrderItemExternalData(IxteMex.Api.Data.Kitchen.IKitchenOrder order, Guid baseOrderItemId, string key)
+        void IOperationServiceInternal.DeleteKitchenOrderItemExternalData(IxteMexApiV10::IxteMex.Api.Data.Kitchen.IKitchenOrder order, Guid baseOrderItemId, string key)
         {
             var hasTraceLogging = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             var callId = hasTraceLogging ? Guid.NewGuid().ToString() : string.Empty;
@@ -170,7 +175,7 @@ namespace IxteMex.Api.V10Preview2
             }
         }
 
-        string IOperationServiceInternal.TryGetKitchenOrderItemExternalDataByKey(IxteMex.Api.Data.Kitchen.IKitchenOrder order, Guid baseOrderItemId, string key)
+        string IOperationServiceInternal.TryGetKitchenOrderItemExternalDataByKey(IxteMexApiV10::IxteMex.Api.Data.Kitchen.IKitchenOrder order, Guid baseOrderItemId, string key)
         {
             var hasTraceLogging = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             var callId = hasTraceLogging ? Guid.NewGuid().ToString() : string.Empty;
@@ -199,7 +204,7 @@ namespace IxteMex.Api.V10Preview2
         /// The publicDataOnly flag is passed through unchanged. Filtering is left entirely to the
         /// inner overload.
         /// </summary>
-        System.Collections.Generic.IReadOnlyDictionary<string, string> IOperationServiceInternal.GetKitchenOrderItemAllExternalData(IxteMex.Api.Data.Kitchen.IKitchenOrder order, Guid baseOrderItemId, bool publicDataOnly)
+        System.Collections.Generic.IReadOnlyDictionary<string, string> IOperationServiceInternal.GetKitchenOrderItemAllExternalData(IxteMexApiV10::IxteMex.Api.Data.Kitchen.IKitchenOrder order, Guid baseOrderItemId, bool publicDataOnly)
         {
             var hasTraceLogging = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             var callId = hasTraceLogging ? Guid.NewGuid().ToString() : string.Empty;
@@ -222,7 +227,7 @@ namespace IxteMex.Api.V10Preview2
             }
         }
 
-        System.Collections.Generic.IReadOnlyDictionary<string, string> IOperationServiceInternal.GetKitchenOrderAllExternalData(IxteMex.Api.Data.Kitchen.IKitchenOrder order, bool publicDataOnly)
+        System.Collections.Generic.IReadOnlyDictionary<string, string> IOperationServiceInternal.GetKitchenOrderAllExternalData(IxteMexApiV10::IxteMex.Api.Data.Kitchen.IKitchenOrder order, bool publicDataOnly)
         {
             var hasTraceLogging = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             var callId = hasTraceLogging ? Guid.NewGuid().ToString() : string.Empty;
@@ -245,7 +250,7 @@ namespace IxteMex.Api.V10Preview2
             }
         }
 
-        void IOperationServiceInternal.AddOrUpdateExternalKitchenOrderTab(IxteMex.Api.Data.Kitchen.IKitchenOrder order, string tabName)
+        void IOperationServiceInternal.AddOrUpdateExternalKitchenOrderTab(IxteMexApiV10::IxteMex.Api.Data.Kitchen.IKitchenOrder order, string tabName)
         {
             var hasTraceLogging = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             var callId = hasTraceLogging ? Guid.NewGuid().ToString() : string.Empty;
@@ -271,7 +276,7 @@ namespace IxteMex.Api.V10Preview2
             }
         }
 
-        void IOperationServiceInternal.DeleteExternalKitchenOrderTab(IxteMex.Api.Data.Kitchen.IKitchenOrder order)
+        void IOperationServiceInternal.DeleteExternalKitchenOrderTab(IxteMexApiV10::IxteMex.Api.Data.Kitchen.IKitchenOrder order)
         {
             var hasTraceLogging = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             var callId = hasTraceLogging ? Guid.NewGuid().ToString() : string.Empty;
@@ -298,7 +303,7 @@ namespace IxteMex.Api.V10Preview2
         /// Credentials are checked before the terminal, so a call with both null reports
         /// credentials. Callers that inspect ParamName depend on this order.
         /// </summary>
-        void IOperationServiceInternal.ChangeGroupMainTerminal(ITerminal newTerminal, IxteMex.Api.Data.Security.ICredentials credentials)
+        void IOperationServiceInternal.ChangeGroupMainTerminal(ITerminal newTerminal, IxteMexApiV10::IxteMex.Api.Data.Security.ICredentials credentials)
         {
             var hasTraceLogging = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             var callId = hasTraceLogging ? Guid.NewGuid().ToString() : string.Empty;

@@ -1,3 +1,5 @@
+extern alias IxteMexApiV10;
+extern alias IxteMexApiV10Preview2;
 #nullable enable annotations
 
 using System;
@@ -6,14 +8,17 @@ using System.Linq;
 using JetBrains.Annotations;
 using log4net;
 using Brarovo.Framework.Common.Log;
-using IxteMex.Api.Data.Common;
-using IxteMex.Api.Data.Device.Results;
-using IxteMex.Api.Data.Device.Tasks;
-using IxteMex.Api.Exceptions;
+using IxteMexApiV10::IxteMex.Api.Data.Common;
+using IxteMexApiV10::IxteMex.Api.Data.Device.Results;
+using IxteMexApiV10::IxteMex.Api.Data.Device.Tasks;
+using IxteMexApiV10::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
 
 namespace IxteMex.Api.V10Preview2
 {
+    using IxteMexApiV10::IxteMex.Api;
+    using IxteMexApiV10Preview2::IxteMex.Api.V10Preview2;
+
     internal sealed partial class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal
     {
         #region Implementation of IOperationServiceInternal
@@ -114,7 +119,7 @@ namespace IxteMex.Api.V10Preview2
         /// This method has no extension point check, so the service given to notification handlers
         /// may call it too.
         /// </summary>
-        IReadOnlyList<IxteMex.Api.Data.Organization.Sections.IRestaurantSection> IOperationServiceInternal.GetHostTerminalRestaurantSections()
+        IReadOnlyList<IxteMexApiV10::IxteMex.Api.Data.Organization.Sections.IRestaurantSection> IOperationServiceInternal.GetHostTerminalRestaurantSections()
         {
             var isTraceLog = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             var eventId = isTraceLog ? Guid.NewGuid().ToString() : string.Empty;
@@ -144,7 +149,7 @@ namespace IxteMex.Api.V10Preview2
         /// <summary>
         /// This method has no extension point check. The section must be non-null.
         /// </summary>
-        IReadOnlyList<IxteMex.Api.Data.Organization.Sections.ITable> IOperationServiceInternal.GetRestaurantSectionTables(IxteMex.Api.Data.Organization.Sections.IRestaurantSection section)
+        IReadOnlyList<IxteMexApiV10::IxteMex.Api.Data.Organization.Sections.ITable> IOperationServiceInternal.GetRestaurantSectionTables(IxteMexApiV10::IxteMex.Api.Data.Organization.Sections.IRestaurantSection section)
         {
             var isTraceLog = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             var eventId = isTraceLog ? Guid.NewGuid().ToString() : string.Empty;
@@ -180,7 +185,7 @@ namespace IxteMex.Api.V10Preview2
         /// This method has no extension point check, so notification handlers may call it too. A
         /// null date is passed through unchanged.
         /// </summary>
-        Dictionary<IxteMex.Api.Data.Payments.IAdditionalCurrency, decimal> IOperationServiceInternal.GetCurrencyRates(DateTime? date)
+        Dictionary<IxteMexApiV10::IxteMex.Api.Data.Payments.IAdditionalCurrency, decimal> IOperationServiceInternal.GetCurrencyRates(DateTime? date)
         {
             var isTraceLog = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             var eventId = isTraceLog ? Guid.NewGuid().ToString() : string.Empty;
@@ -201,7 +206,7 @@ namespace IxteMex.Api.V10Preview2
             return result;
         }
 
-        Dictionary<IxteMex.Api.Data.Payments.IAdditionalCurrency, decimal> IOperationServiceInternal.GetCurrencyRatesForOrder(IxteMex.Api.Data.Orders.IOrder order)
+        Dictionary<IxteMexApiV10::IxteMex.Api.Data.Payments.IAdditionalCurrency, decimal> IOperationServiceInternal.GetCurrencyRatesForOrder(IxteMexApiV10::IxteMex.Api.Data.Orders.IOrder order)
         {
             var isTraceLog = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             var eventId = isTraceLog ? Guid.NewGuid().ToString() : string.Empty;
@@ -232,7 +237,7 @@ namespace IxteMex.Api.V10Preview2
         /// null per its annotation.
         /// </summary>
         [CanBeNull, Obsolete]
-        PostResult IOperationServiceInternal.OpenCashRegisterSession([NotNull] IxteMex.Api.Data.Device.ICashRegisterInfo cashRegister, [NotNull] IxteMex.Api.Data.Security.ICredentials credentials)
+        PostResult IOperationServiceInternal.OpenCashRegisterSession([NotNull] IxteMexApiV10::IxteMex.Api.Data.Device.ICashRegisterInfo cashRegister, [NotNull] IxteMexApiV10::IxteMex.Api.Data.Security.ICredentials credentials)
         {
             var isTraceLog = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             var eventId = isTraceLog ? Guid.NewGuid().ToString() : string.Empty;
@@ -267,7 +272,7 @@ namespace IxteMex.Api.V10Preview2
         /// The tape flag is only logged and passed on. Credentials are required and only the
         /// default operation service may call this.
         /// </summary>
-        PostResult IOperationServiceInternal.DoZReport([NotNull] IxteMex.Api.Data.Device.ICashRegisterInfo cashRegister, bool printCashRegisterTape, [NotNull] IxteMex.Api.Data.Security.ICredentials credentials)
+        PostResult IOperationServiceInternal.DoZReport([NotNull] IxteMexApiV10::IxteMex.Api.Data.Device.ICashRegisterInfo cashRegister, bool printCashRegisterTape, [NotNull] IxteMexApiV10::IxteMex.Api.Data.Security.ICredentials credentials)
         {
             var isTraceLog = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             var eventId = isTraceLog ? Guid.NewGuid().ToString() : string.Empty;
@@ -300,7 +305,7 @@ namespace IxteMex.Api.V10Preview2
         /// cashRegister is annotated CanBeNull and is not null-checked here. A null value goes
         /// straight to GetCashRegisterInfoSource.
         /// </summary>
-        void IOperationServiceInternal.CashRegisterOpenDrawer([CanBeNull] IxteMex.Api.Data.Device.ICashRegisterInfo cashRegister, bool ignoreSuspending, [NotNull] IxteMex.Api.Data.Security.ICredentials credentials)
+        void IOperationServiceInternal.CashRegisterOpenDrawer([CanBeNull] IxteMexApiV10::IxteMex.Api.Data.Device.ICashRegisterInfo cashRegister, bool ignoreSuspending, [NotNull] IxteMexApiV10::IxteMex.Api.Data.Security.ICredentials credentials)
         {
             var isTraceLog = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             var eventId = isTraceLog ? Guid.NewGuid().ToString() : string.Empty;
@@ -328,7 +333,7 @@ namespace IxteMex.Api.V10Preview2
             if (isTraceLog) Log.Trace($"End method CashRegisterOpenDrawer from plugin “{plugin.Name}” ({eventId})");
         }
 
-        bool IOperationServiceInternal.CashRegisterDrawerIsOpened([NotNull] IxteMex.Api.Data.Device.ICashRegisterInfo cashRegister, [NotNull] IxteMex.Api.Data.Security.ICredentials credentials)
+        bool IOperationServiceInternal.CashRegisterDrawerIsOpened([NotNull] IxteMexApiV10::IxteMex.Api.Data.Device.ICashRegisterInfo cashRegister, [NotNull] IxteMexApiV10::IxteMex.Api.Data.Security.ICredentials credentials)
         {
             var isTraceLog = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             var eventId = isTraceLog ? Guid.NewGuid().ToString() : string.Empty;
@@ -361,7 +366,7 @@ namespace IxteMex.Api.V10Preview2
         /// as DoZReport.
         /// </summary>
         [CanBeNull, Obsolete]
-        PostResult IOperationServiceInternal.GetCashRegisterData([NotNull] IxteMex.Api.Data.Device.ICashRegisterInfo cashRegister, [NotNull] IxteMex.Api.Data.Security.ICredentials credentials)
+        PostResult IOperationServiceInternal.GetCashRegisterData([NotNull] IxteMexApiV10::IxteMex.Api.Data.Device.ICashRegisterInfo cashRegister, [NotNull] IxteMexApiV10::IxteMex.Api.Data.Security.ICredentials credentials)
         {
             var isTraceLog = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             var eventId = isTraceLog ? Guid.NewGuid().ToString() : string.Empty;
@@ -388,7 +393,7 @@ namespace IxteMex.Api.V10Preview2
             return result;
         }
 
-        CashRegisterStatus IOperationServiceInternal.GetCashRegisterStatus([NotNull] IxteMex.Api.Data.Device.ICashRegisterInfo cashRegister, [NotNull] IReadOnlyList<CashRegisterStatusField> statusFields, [NotNull] IxteMex.Api.Data.Security.ICredentials credentials)
+        CashRegisterStatus IOperationServiceInternal.GetCashRegisterStatus([NotNull] IxteMexApiV10::IxteMex.Api.Data.Device.ICashRegisterInfo cashRegister, [NotNull] IReadOnlyList<CashRegisterStatusField> statusFields, [NotNull] IxteMexApiV10::IxteMex.Api.Data.Security.ICredentials credentials)
         {
             var isTraceLog = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             var eventId = isTraceLog ? Guid.NewGuid().ToString() : string.Empty;

@@ -1,3 +1,5 @@
+extern alias IxteMexApiV10;
+extern alias IxteMexApiV10Preview2;
 #region using
 
 using System;
@@ -5,20 +7,23 @@ using System;
 using log4net;
 
 using Brarovo.CashServer.Services;
-using IxteMex.Api.Data.Assortment;
-using IxteMex.Api.Data.Common;
-using IxteMex.Api.Data.Device;
-using IxteMex.Api.Data.Documents;
-using IxteMex.Api.Data.Organization;
-using IxteMex.Api.Data.Security;
-using IxteMex.Api.Data.Organization.Sections;
-using IxteMex.Api.Exceptions;
+using IxteMexApiV10::IxteMex.Api.Data.Assortment;
+using IxteMexApiV10::IxteMex.Api.Data.Common;
+using IxteMexApiV10::IxteMex.Api.Data.Device;
+using IxteMexApiV10::IxteMex.Api.Data.Documents;
+using IxteMexApiV10::IxteMex.Api.Data.Organization;
+using IxteMexApiV10::IxteMex.Api.Data.Security;
+using IxteMexApiV10::IxteMex.Api.Data.Organization.Sections;
+using IxteMexApiV10::IxteMex.Api.Exceptions;
 using Brarovo.Framework.Common.Log;
 
 #endregion
 
 namespace IxteMex.Api.V10Preview2
 {
+    using IxteMexApiV10::IxteMex.Api;
+    using IxteMexApiV10Preview2::IxteMex.Api.V10Preview2;
+
     /// <summary>
     /// Реализация внутренного API для работы с Front-сервером.
     /// </summary>
@@ -29,7 +34,7 @@ namespace IxteMex.Api.V10Preview2
         /// from the server entity store. Returns null when no record matches; only a null argument
         /// throws.
         /// </summary>
-        internal Brarovo.CashServer.Services.Data.IPrintingDevice TryGetPrintingDeviceInfoSource(IxteMex.Api.Data.Device.IPrintingDeviceInfo printingDeviceInfo)
+        internal Brarovo.CashServer.Services.Data.IPrintingDevice TryGetPrintingDeviceInfoSource(IxteMexApiV10::IxteMex.Api.Data.Device.IPrintingDeviceInfo printingDeviceInfo)
         {
             // The start entry uses ?. so it is still written before a null argument is rejected;
             // the id is then logged as empty.
@@ -52,7 +57,7 @@ namespace IxteMex.Api.V10Preview2
         /// Strict counterpart of TryGetCafeSessionSource. It uses the same FrontEntities store, but
         /// a missing session raises EntityNotFoundException instead of returning null.
         /// </summary>
-        internal Brarovo.CashServer.Services.Data.ICafeSession GetCafeSessionSource(IxteMex.Api.Data.Device.ICafeSession cafeSession)
+        internal Brarovo.CashServer.Services.Data.ICafeSession GetCafeSessionSource(IxteMexApiV10::IxteMex.Api.Data.Device.ICafeSession cafeSession)
         {
             Log.Trace("Start method GetCafeSession with " + cafeSession?.Id);
 
@@ -64,7 +69,7 @@ namespace IxteMex.Api.V10Preview2
             // The exception names the public ICafeSession type, not the internal one, so callers
             // see the entity in API terms.
             var res = ServiceFactory.Instance.FrontEntities.TryGet<Brarovo.CashServer.Services.Data.ICafeSession>(cafeSession.Id)
-                ?? throw new EntityNotFoundException(cafeSession.Id, typeof(IxteMex.Api.Data.Device.ICafeSession));
+                ?? throw new EntityNotFoundException(cafeSession.Id, typeof(IxteMexApiV10::IxteMex.Api.Data.Device.ICafeSession));
             Log.Trace("End method GetCafeSession with " + res);
 
             return res;
@@ -74,7 +79,7 @@ namespace IxteMex.Api.V10Preview2
         /// Returns null for an unknown session id. A null argument still throws, so null here
         /// always means the id was not found.
         /// </summary>
-        internal Brarovo.CashServer.Services.Data.ICafeSession TryGetCafeSessionSource(IxteMex.Api.Data.Device.ICafeSession cafeSession)
+        internal Brarovo.CashServer.Services.Data.ICafeSession TryGetCafeSessionSource(IxteMexApiV10::IxteMex.Api.Data.Device.ICafeSession cafeSession)
         {
             Log.Trace("Start method TryGetCafeSession with " + cafeSession?.Id);
 
@@ -94,7 +99,7 @@ namespace IxteMex.Api.V10Preview2
         /// TryGetOuterEconomicActivityNomenclatureCodeSource so the pair keeps agreeing.
         /// </summary>
         internal Brarovo.CashServer.Services.Data.IOuterEconomicActivityNomenclatureCode GetOuterEconomicActivityNomenclatureCodeSource(
-            IxteMex.Api.Data.Device.IOuterEconomicActivityNomenclatureCode outerEconomicActivityNomenclatureCode)
+            IxteMexApiV10::IxteMex.Api.Data.Device.IOuterEconomicActivityNomenclatureCode outerEconomicActivityNomenclatureCode)
         {
             Log.Trace("Start method GetOuterEconomicActivityNomenclatureCode with " + outerEconomicActivityNomenclatureCode?.Id);
 
@@ -106,13 +111,13 @@ namespace IxteMex.Api.V10Preview2
             // Throws with the public interface type, so the message matches what the plug-in
             // passed in.
             var res = ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IOuterEconomicActivityNomenclatureCode>(outerEconomicActivityNomenclatureCode.Id)
-                ?? throw new EntityNotFoundException(outerEconomicActivityNomenclatureCode.Id, typeof(IxteMex.Api.Data.Device.IOuterEconomicActivityNomenclatureCode));
+                ?? throw new EntityNotFoundException(outerEconomicActivityNomenclatureCode.Id, typeof(IxteMexApiV10::IxteMex.Api.Data.Device.IOuterEconomicActivityNomenclatureCode));
             Log.Trace("End method GetOuterEconomicActivityNomenclatureCode with " + res);
 
             return res;
         }
 
-        internal Brarovo.CashServer.Services.Data.IOuterEconomicActivityNomenclatureCode TryGetOuterEconomicActivityNomenclatureCodeSource(IxteMex.Api.Data.Device.IOuterEconomicActivityNomenclatureCode outerEconomicActivityNomenclatureCode)
+        internal Brarovo.CashServer.Services.Data.IOuterEconomicActivityNomenclatureCode TryGetOuterEconomicActivityNomenclatureCodeSource(IxteMexApiV10::IxteMex.Api.Data.Device.IOuterEconomicActivityNomenclatureCode outerEconomicActivityNomenclatureCode)
         {
             Log.Trace("Start method TryGetOuterEconomicActivityNomenclatureCode with " + outerEconomicActivityNomenclatureCode?.Id);
 
@@ -131,7 +136,7 @@ namespace IxteMex.Api.V10Preview2
         /// Strict form of TryGetWaiterTeamSource. A missing team throws EntityNotFoundException
         /// with the public IWaiterTeam type.
         /// </summary>
-        internal Brarovo.CashServer.Services.Data.IWaiterTeam GetWaiterTeamSource(IxteMex.Api.Data.Device.IWaiterTeam waiterTeam)
+        internal Brarovo.CashServer.Services.Data.IWaiterTeam GetWaiterTeamSource(IxteMexApiV10::IxteMex.Api.Data.Device.IWaiterTeam waiterTeam)
         {
             Log.Trace("Start method GetWaiterTeam with " + waiterTeam?.Id);
 
@@ -140,13 +145,13 @@ namespace IxteMex.Api.V10Preview2
                 throw new ArgumentNullException(nameof(waiterTeam));
             }
 
-            var res = ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IWaiterTeam>(waiterTeam.Id) ?? throw new EntityNotFoundException(waiterTeam.Id, typeof(IxteMex.Api.Data.Device.IWaiterTeam));
+            var res = ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IWaiterTeam>(waiterTeam.Id) ?? throw new EntityNotFoundException(waiterTeam.Id, typeof(IxteMexApiV10::IxteMex.Api.Data.Device.IWaiterTeam));
             Log.Trace("End method GetWaiterTeam with " + res);
 
             return res;
         }
 
-        internal Brarovo.CashServer.Services.Data.IWaiterTeam TryGetWaiterTeamSource(IxteMex.Api.Data.Device.IWaiterTeam waiterTeam)
+        internal Brarovo.CashServer.Services.Data.IWaiterTeam TryGetWaiterTeamSource(IxteMexApiV10::IxteMex.Api.Data.Device.IWaiterTeam waiterTeam)
         {
             Log.Trace("Start method TryGetWaiterTeam with " + waiterTeam?.Id);
 
@@ -174,7 +179,7 @@ namespace IxteMex.Api.V10Preview2
                 throw new ArgumentNullException(nameof(document));
             }
 
-            var res = ServiceFactory.Instance.FrontEntities.TryGet<Brarovo.CashServer.Services.Data.Documents.IDocumentEntity>(document.Id) ?? throw new EntityNotFoundException(document.Id, typeof(IxteMex.Api.Data.Documents.IDocument));
+            var res = ServiceFactory.Instance.FrontEntities.TryGet<Brarovo.CashServer.Services.Data.Documents.IDocumentEntity>(document.Id) ?? throw new EntityNotFoundException(document.Id, typeof(IxteMexApiV10::IxteMex.Api.Data.Documents.IDocument));
             Log.Trace("End method GetDocument with " + res);
 
             return res;
@@ -200,7 +205,7 @@ namespace IxteMex.Api.V10Preview2
         }
 
         /// <inheritdoc />
-        public IxteMex.Api.Data.Security.IUser TryGetUserById(Guid id)
+        public IxteMexApiV10::IxteMex.Api.Data.Security.IUser TryGetUserById(Guid id)
         {
             // Unlike the *Source methods, the by-id lookups take a bare Guid, so there is no
             // argument check. Any id goes straight to the store, including Guid.Empty.
@@ -210,7 +215,7 @@ namespace IxteMex.Api.V10Preview2
             var sourceResult = ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IUser>(id);
             // The projector turns the internal record into the public API object. A new projector
             // is made on every call, so no state is shared between lookups.
-            IxteMex.Api.Data.Security.IUser res = new Data.Projector().CreateFrom(sourceResult);
+            IxteMexApiV10::IxteMex.Api.Data.Security.IUser res = new Data.Projector().CreateFrom(sourceResult);
             // A null result concatenates as an empty string, so the end entry then reads "with "
             // followed by nothing.
             Log.Trace("End method TryGetUserById with " + res);
@@ -219,35 +224,35 @@ namespace IxteMex.Api.V10Preview2
         }
 
         /// <inheritdoc />
-        public IxteMex.Api.Data.Security.IUser GetUserById(Guid id)
+        public IxteMexApiV10::IxteMex.Api.Data.Security.IUser GetUserById(Guid id)
         {
             // Throws only when the Try method yields null. The not-found case therefore relies on
             // the projector passing a missing record through as null.
             return TryGetUserById(id)
                 ?? throw new EntityNotFoundException(
                     id,
-                    typeof(IxteMex.Api.Data.Security.IUser));
+                    typeof(IxteMexApiV10::IxteMex.Api.Data.Security.IUser));
         }
 
         /// <inheritdoc />
-        public IxteMex.Api.Data.Security.IRole TryGetRoleById(Guid id)
+        public IxteMexApiV10::IxteMex.Api.Data.Security.IRole TryGetRoleById(Guid id)
         {
             Log.Trace("Start method TryGetRoleById with " + id);
             var sourceResult = ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IRole>(id);
-            IxteMex.Api.Data.Security.IRole res = new Data.Projector().CreateFrom(sourceResult);
+            IxteMexApiV10::IxteMex.Api.Data.Security.IRole res = new Data.Projector().CreateFrom(sourceResult);
             Log.Trace("End method TryGetRoleById with " + res);
 
             return res;
         }
 
         /// <inheritdoc />
-        public IxteMex.Api.Data.Security.IRole GetRoleById(Guid id)
+        public IxteMexApiV10::IxteMex.Api.Data.Security.IRole GetRoleById(Guid id)
         {
             // Same rule as GetUserById. The exception carries the id and the public IRole type.
             return TryGetRoleById(id)
                 ?? throw new EntityNotFoundException(
                     id,
-                    typeof(IxteMex.Api.Data.Security.IRole));
+                    typeof(IxteMexApiV10::IxteMex.Api.Data.Security.IRole));
         }
 
         /// <inheritdoc />

@@ -1,45 +1,50 @@
+extern alias IxteMexApiV10;
+extern alias IxteMexApiV10Preview2;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using Brarovo.Framework.Common;
 using Brarovo.Framework.Common.Log;
-using IxteMex.Api.Attributes.JetBrains;
-using IxteMex.Api.Data.Device;
-using IxteMex.Api.Data.Device.Results;
-using IxteMex.Api.Data.Device.Settings;
-using IxteMex.Api.Data.Device.Tasks;
-using RequestCompletionData = IxteMex.Api.Data.Device.Results.RequestCompletionData;
-using IxteMex.Api.Data.Kitchen;
-using IxteMex.Api.Data.Organization;
-using IxteMex.Api.Data.Orders;
-using IxteMex.Api.Exceptions;
+using IxteMexApiV10::IxteMex.Api.Attributes.JetBrains;
+using IxteMexApiV10::IxteMex.Api.Data.Device;
+using IxteMexApiV10::IxteMex.Api.Data.Device.Results;
+using IxteMexApiV10::IxteMex.Api.Data.Device.Settings;
+using IxteMexApiV10::IxteMex.Api.Data.Device.Tasks;
+using RequestCompletionData = IxteMexApiV10::IxteMex.Api.Data.Device.Results.RequestCompletionData;
+using IxteMexApiV10::IxteMex.Api.Data.Kitchen;
+using IxteMexApiV10::IxteMex.Api.Data.Organization;
+using IxteMexApiV10::IxteMex.Api.Data.Orders;
+using IxteMexApiV10::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
 using IxteMex.Api.V10;
 using IxteMex.Api.V9;
 using Brarovo.Telemetry;
-using ICollectBonusState = IxteMex.Api.Data.Loyalty.ICollectBonusState;
-using ICollectBonusStateOperationResult = IxteMex.Api.Data.Loyalty.ICollectBonusStateOperationResult;
-using IxteMex.Api.Data.Common;
-using IxteMex.Api.Data.Security;
+using ICollectBonusState = IxteMexApiV10::IxteMex.Api.Data.Loyalty.ICollectBonusState;
+using ICollectBonusStateOperationResult = IxteMexApiV10::IxteMex.Api.Data.Loyalty.ICollectBonusStateOperationResult;
+using IxteMexApiV10::IxteMex.Api.Data.Common;
+using IxteMexApiV10::IxteMex.Api.Data.Security;
 using ICashRegister = Brarovo.CashServer.Services.Data.ICashRegister;
-using ICollectBonusRequest = IxteMex.Api.Data.Loyalty.ICollectBonusRequest;
-using ICollectBonusRequestCreationOrUpdate = IxteMex.Api.Data.Loyalty.ICollectBonusRequestCreationOrUpdate;
-using ICollectBonusRequestOperationResult = IxteMex.Api.Data.Loyalty.ICollectBonusRequestOperationResult;
-using ILoyaltyInfoRequest = IxteMex.Api.Data.Loyalty.ILoyaltyInfoRequest;
-using ILoyaltyInfoResult = IxteMex.Api.Data.Loyalty.ILoyaltyInfoResult;
-using ILoyaltyOperationRequest = IxteMex.Api.Data.Loyalty.ILoyaltyOperationRequest;
-using ILoyaltyOperationResult = IxteMex.Api.Data.Loyalty.ILoyaltyOperationResult;
-using ILoyaltyRefundRequest = IxteMex.Api.Data.Loyalty.ILoyaltyRefundRequest;
-using ILoyaltyTransactionStatus = IxteMex.Api.Data.Loyalty.ILoyaltyTransactionStatus;
-using IPrintingDeviceInfo = IxteMex.Api.Data.Device.IPrintingDeviceInfo;
+using ICollectBonusRequest = IxteMexApiV10::IxteMex.Api.Data.Loyalty.ICollectBonusRequest;
+using ICollectBonusRequestCreationOrUpdate = IxteMexApiV10::IxteMex.Api.Data.Loyalty.ICollectBonusRequestCreationOrUpdate;
+using ICollectBonusRequestOperationResult = IxteMexApiV10::IxteMex.Api.Data.Loyalty.ICollectBonusRequestOperationResult;
+using ILoyaltyInfoRequest = IxteMexApiV10::IxteMex.Api.Data.Loyalty.ILoyaltyInfoRequest;
+using ILoyaltyInfoResult = IxteMexApiV10::IxteMex.Api.Data.Loyalty.ILoyaltyInfoResult;
+using ILoyaltyOperationRequest = IxteMexApiV10::IxteMex.Api.Data.Loyalty.ILoyaltyOperationRequest;
+using ILoyaltyOperationResult = IxteMexApiV10::IxteMex.Api.Data.Loyalty.ILoyaltyOperationResult;
+using ILoyaltyRefundRequest = IxteMexApiV10::IxteMex.Api.Data.Loyalty.ILoyaltyRefundRequest;
+using ILoyaltyTransactionStatus = IxteMexApiV10::IxteMex.Api.Data.Loyalty.ILoyaltyTransactionStatus;
+using IPrintingDeviceInfo = IxteMexApiV10::IxteMex.Api.Data.Device.IPrintingDeviceInfo;
 using IPrintingDevice = Brarovo.CashServer.Services.Data.IPrintingDevice;
-using IxteMex.Api.Data.Payments;
-using IxteMex.Api.Data.View;
-using ICookingPlaceType = IxteMex.Api.Data.Orders.ICookingPlaceType;
+using IxteMexApiV10::IxteMex.Api.Data.Payments;
+using IxteMexApiV10::IxteMex.Api.Data.View;
+using ICookingPlaceType = IxteMexApiV10::IxteMex.Api.Data.Orders.ICookingPlaceType;
 using ITableArea = Brarovo.CashServer.Services.Data.ITableArea;
 
 namespace IxteMex.Api.V10Preview2
 {
+    using IxteMexApiV10::IxteMex.Api;
+    using IxteMexApiV10Preview2::IxteMex.Api.V10Preview2;
+
     /// <summary>
     /// Реализация внутреннего сервиса внешней операции.
     /// </summary>

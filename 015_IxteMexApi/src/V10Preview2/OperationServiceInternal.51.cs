@@ -1,29 +1,34 @@
+extern alias IxteMexApiV10;
+extern alias IxteMexApiV10Preview2;
 using System;
 using System.Collections.Generic;
 using log4net;
 using Brarovo.Framework.Common;
 using Brarovo.Framework.Common.License;
 using Brarovo.Framework.Common.Log;
-using IxteMex.Api.Data.Common;
-using IxteMex.Api.Data.Device;
-using IxteMex.Api.Data.Kitchen;
-using IxteMex.Api.Data.Orders;
-using IxteMex.Api.Data.Print;
-using IxteMex.Api.Data.Security;
+using IxteMexApiV10::IxteMex.Api.Data.Common;
+using IxteMexApiV10::IxteMex.Api.Data.Device;
+using IxteMexApiV10::IxteMex.Api.Data.Kitchen;
+using IxteMexApiV10::IxteMex.Api.Data.Orders;
+using IxteMexApiV10::IxteMex.Api.Data.Print;
+using IxteMexApiV10::IxteMex.Api.Data.Security;
 using IxteMex.Api.Extensions;
 using Brarovo.Telemetry;
 using CashServerData = Brarovo.CashServer.Services.Data;
 using Data = IxteMex.Api.V10Preview2.Data;
 using Core = Brarovo.CashServer.Services.Data.Core;
 using log4net.Core;
-using IxteMex.Api.Data.Organization.Sections;
-using IxteMex.Api.Data.DataTransferObjects;
+using IxteMexApiV10::IxteMex.Api.Data.Organization.Sections;
+using IxteMexApiV10::IxteMex.Api.Data.DataTransferObjects;
 
 // ReSharper disable CheckNamespace
 
 namespace IxteMex.Api.V10Preview2
 // ReSharper restore CheckNamespace
 {
+    using IxteMexApiV10::IxteMex.Api;
+    using IxteMexApiV10Preview2::IxteMex.Api.V10Preview2;
+
     /// <summary>
     /// Represents service, which provides data and operation brarovo cashier system.
     /// </summary>

@@ -1,3 +1,5 @@
+extern alias IxteMexApiV10;
+extern alias IxteMexApiV10Preview2;
 using System.Collections.Generic;
 using System.Linq;
 
@@ -9,7 +11,7 @@ using Brarovo.CashServer.Services.Extensions;
 using Brarovo.Data;
 using Brarovo.Data.Assortment;
 using Brarovo.Data.Settings;
-using IxteMex.Api.Exceptions;
+using IxteMexApiV10::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
 using IxteMex.Api.V10Preview2.Data;
 using Brarovo.Framework.Attributes.JetBrains;
@@ -21,28 +23,31 @@ using System;
 using System.Diagnostics.CodeAnalysis;
 using System.Xml.Linq;
 using Brarovo.Data.Attributes;
-using IxteMex.Api.Data.Assortment;
+using IxteMexApiV10::IxteMex.Api.Data.Assortment;
 using IxteMex.Common.MvcFramework.ModelInterfaces.CafeSession;
-using IxteMex.Api.Data.Common;
-using IxteMex.Api.Data.Organization.Sections;
-using IxteMex.Api.Data.View;
+using IxteMexApiV10::IxteMex.Api.Data.Common;
+using IxteMexApiV10::IxteMex.Api.Data.Organization.Sections;
+using IxteMexApiV10::IxteMex.Api.Data.View;
 using IxteMex.Common.MvcFramework.ModelInterfaces.Android;
 using IxteMex.Common.MvcFramework.ModelInterfaces.Common;
-using IxteMex.Api.Data.Orders;
+using IxteMexApiV10::IxteMex.Api.Data.Orders;
 using Brarovo.CashServer.Services.Api;
-using IxteMex.Api.Data.Combo;
-using IxteMex.Api.Data.Egais;
-using IxteMex.Api.Data.Assortment;
-using IxteMex.Api.Data.Device.Tasks;
-using IxteMex.Api.Data.Device.Settings;
+using IxteMexApiV10::IxteMex.Api.Data.Combo;
+using IxteMexApiV10::IxteMex.Api.Data.Egais;
+using IxteMexApiV10::IxteMex.Api.Data.Assortment;
+using IxteMexApiV10::IxteMex.Api.Data.Device.Tasks;
+using IxteMexApiV10::IxteMex.Api.Data.Device.Settings;
 using IxteMex.Api.Data.Licensing;
-using IxteMex.Api.Data.Menu;
-using IxteMex.Api.Data.Users;
+using IxteMexApiV10::IxteMex.Api.Data.Menu;
+using IxteMexApiV10::IxteMex.Api.Data.Users;
 using IxteMex.Common.MvcFramework.ModelInterfaces.Common.Pocket;
 using IxteMex.Common.MvcFramework.ModelInterfaces.Common.CafeSession;
 using IxteMex.Common.Stop_list;
 
 namespace IxteMex.Api.V10Preview2 {
+    using IxteMexApiV10::IxteMex.Api;
+    using IxteMexApiV10Preview2::IxteMex.Api.V10Preview2;
+
     #nullable enable
     
     [SuppressMessage("ReSharper", "InconsistentNaming")]

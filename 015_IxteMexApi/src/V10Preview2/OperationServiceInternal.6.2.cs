@@ -1,18 +1,23 @@
+extern alias IxteMexApiV10;
+extern alias IxteMexApiV10Preview2;
 using System;
 
 using Brarovo.CashServer.Services;
 using Brarovo.Framework.Common.Log;
-using IxteMex.Api.Data.Assortment;
-using IxteMex.Api.Data.Orders;
-using IxteMex.Api.Data.Brd;
-using IxteMex.Api.Data.Kitchen;
-using IxteMex.Api.Data.ProductStocks;
-using IxteMex.Api.Exceptions;
+using IxteMexApiV10::IxteMex.Api.Data.Assortment;
+using IxteMexApiV10::IxteMex.Api.Data.Orders;
+using IxteMexApiV10::IxteMex.Api.Data.Brd;
+using IxteMexApiV10::IxteMex.Api.Data.Kitchen;
+using IxteMexApiV10::IxteMex.Api.Data.ProductStocks;
+using IxteMexApiV10::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
 
 
 namespace IxteMex.Api.V10Preview2
 {
+    using IxteMexApiV10::IxteMex.Api;
+    using IxteMexApiV10Preview2::IxteMex.Api.V10Preview2;
+
     /// <summary>
     /// Each pair of lookups follows one rule: the TryGet… method returns the projected object or
     /// null, and the matching Get… method turns a null into EntityNotFoundException carrying the id

@@ -1,3 +1,5 @@
+extern alias IxteMexApiV10;
+extern alias IxteMexApiV10Preview2;
 using System;
 using System.Linq;
 using Brarovo.CashServer.Services;
@@ -22,18 +24,18 @@ using Brarovo.Data;
 using Brarovo.Data.V3;
 using Brarovo.Data.V6;
 using Brarovo.Data.V7;
-using IxteMex.Api.Data.Brd;
-using IxteMex.Api.Data.Common;
+using IxteMexApiV10::IxteMex.Api.Data.Brd;
+using IxteMexApiV10::IxteMex.Api.Data.Common;
 using IxteMex.Api.Data.Discounts;
-using IxteMex.Api.Data.Organization;
-using IxteMex.Api.Data.Orders;
-using IxteMex.Api.Data.Payments;
+using IxteMexApiV10::IxteMex.Api.Data.Organization;
+using IxteMexApiV10::IxteMex.Api.Data.Orders;
+using IxteMexApiV10::IxteMex.Api.Data.Payments;
 using IxteMex.Api.Data.Printing;
-using IxteMex.Api.Exceptions;
+using IxteMexApiV10::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
 using IxteMex.Api.Payment;
-using IxteMex.Api.RemotingHelpers;
-using IxteMex.Api.UI;
+using IxteMexApiV10::IxteMex.Api.RemotingHelpers;
+using IxteMexApiV10::IxteMex.Api.UI;
 using IxteMex.Api.Utils;
 using IxteMex.Api.V10;
 using IxteMex.Api.V10Preview2.Converters;
@@ -60,6 +62,9 @@ using IPaymentType = Brarovo.CashServer.Services.Data.IPaymentType;
 
 namespace IxteMex.Api.V10Preview2
 {
+    using IxteMexApiV10::IxteMex.Api;
+	using IxteMexApiV10Preview2::IxteMex.Api.V10Preview2;
+
 	// ReSharper disable once UnusedType.Global
 	internal sealed partial class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal
 	{
@@ -68,7 +73,7 @@ namespace IxteMex.Api.V10Preview2
 		/// (cash register support, main cash connection, permission) to order-specific ones under
 		/// the order lock, so most refusals happen before anything is locked or numbered.
 		/// </summary>
-		private IBaseOrderEntity StornoOrder(IUser user, IBaseOrderEntity order, IxteMex.Api.Data.Payments.ChequeAdditionalInfo apiChequeAdditionalInfo)
+		private IBaseOrderEntity StornoOrder(IUser user, IBaseOrderEntity order, IxteMexApiV10::IxteMex.Api.Data.Payments.ChequeAdditionalInfo apiChequeAdditionalInfo)
 		{
 			Log.Info($"Storno of order {order.ToLogString()} started.");
 
@@ -429,7 +434,7 @@ namespace IxteMex.Api.V10Preview2
 		}
 
 		private IDisposable RegisterExternalCourierServicesProvider(string providerId, Func<(Guid Id, string Name, bool isRegistrationByCouriersSupported, byte[] imageData, string imageMimeType)[]> getServicesCallback,
-			Func<(IxteMex.Api.Data.Brd.DeliveryPoint DeliveryPoint, Guid OrderId, IViewManager ViewManager), IxteMex.Api.Data.Brd.DeliveryOfferChooserDialogResult> getOfferCallback)
+			Func<(IxteMexApiV10::IxteMex.Api.Data.Brd.DeliveryPoint DeliveryPoint, Guid OrderId, IViewManager ViewManager), IxteMexApiV10::IxteMex.Api.Data.Brd.DeliveryOfferChooserDialogResult> getOfferCallback)
 		{
 			var deactivationCallback = ServiceProviderFactory.Integrations.RegisterExternalCourierServicesProvider(
 				providerId,
@@ -449,7 +454,7 @@ namespace IxteMex.Api.V10Preview2
 			return deactivationCallback;
 		}
 
-		private IDisposable RegisterExternalCompanyInfoSearchProvider(Func<string, IxteMex.Api.Data.Brd.ExternalCompanyInfo> getCompanyInfoCallback)
+		private IDisposable RegisterExternalCompanyInfoSearchProvider(Func<string, IxteMexApiV10::IxteMex.Api.Data.Brd.ExternalCompanyInfo> getCompanyInfoCallback)
 		{
 			var deactivationCallback = ServiceProviderFactory.Integrations.RegisterExternalCompanyInfoSearchProvider(
 				inn =>
@@ -466,7 +471,7 @@ namespace IxteMex.Api.V10Preview2
 			return deactivationCallback;
 		}
 
-		private IDisposable RegisterWebDeliveryRestrictionsProvider(Func<IxteMex.Api.Data.Orders.IDeliveryOrder, IxteMex.Api.Data.Brd.WebDeliveryRestrictions.CheckConditionResult> handler)
+		private IDisposable RegisterWebDeliveryRestrictionsProvider(Func<IxteMexApiV10::IxteMex.Api.Data.Orders.IDeliveryOrder, IxteMexApiV10::IxteMex.Api.Data.Brd.WebDeliveryRestrictions.CheckConditionResult> handler)
 		{
 			var providerDisposable = ServiceProviderFactory.Integrations.RegisterWebDeliveryRestrictionsProvider(deliveryOrder =>
 			{

@@ -1,22 +1,27 @@
+extern alias IxteMexApiV10;
+extern alias IxteMexApiV10Preview2;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using Brarovo.Framework.Common.Log;
 using IxteMex.Api.Attributes;
 using IxteMex.Api.Extensions;
-using IxteMex.Api.Data.Security;
-using IxteMex.Api.Data.Organization;
-using IxteMex.Api.Data.Organization.Sections;
-using IxteMex.Api.Data.Device;
-using IxteMex.Api.Data.Payments;
+using IxteMexApiV10::IxteMex.Api.Data.Security;
+using IxteMexApiV10::IxteMex.Api.Data.Organization;
+using IxteMexApiV10::IxteMex.Api.Data.Organization.Sections;
+using IxteMexApiV10::IxteMex.Api.Data.Device;
+using IxteMexApiV10::IxteMex.Api.Data.Payments;
 
-using IxteMex.Api.Exceptions;
-using IxteMex.Api.Data.Documents;
-using IxteMex.Api.Data.Assortment;
-using IxteMex.Api.Data.Taxes;
-using IxteMex.Api.UI;
+using IxteMexApiV10::IxteMex.Api.Exceptions;
+using IxteMexApiV10::IxteMex.Api.Data.Documents;
+using IxteMexApiV10::IxteMex.Api.Data.Assortment;
+using IxteMexApiV10::IxteMex.Api.Data.Taxes;
+using IxteMexApiV10::IxteMex.Api.UI;
 
 namespace IxteMex.Api.V10Preview2 {
+    using IxteMexApiV10::IxteMex.Api;
+	using IxteMexApiV10Preview2::IxteMex.Api.V10Preview2;
+
 	/// <summary>
 	/// Each lookup pair follows one rule. The TryGet method returns whatever the projector makes of
 	/// the stored entity. The Get method turns a null result into an EntityNotFoundException that

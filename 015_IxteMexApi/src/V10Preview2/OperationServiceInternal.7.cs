@@ -1,3 +1,5 @@
+extern alias IxteMexApiV10;
+extern alias IxteMexApiV10Preview2;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -12,20 +14,23 @@ using Brarovo.CashServer.Services.Extensions;
 using Brarovo.Data;
 using Brarovo.Framework.Common;
 using IxteMex.Api.Common;
-using IxteMex.Api.Exceptions;
+using IxteMexApiV10::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
 using IxteMex.Api.V10Preview2.Data;
 using IxteMex.Api.V10Preview2.Editors;
 using IxteMex.Api.V10Preview2.Extensions;
 using IxteMex.Common.MvcFramework;
-using CheckSplitRequiredResult = IxteMex.Api.Data.Orders.CheckSplitRequiredResult;
-using CheckSplitResultDto = IxteMex.Api.Data.DataTransferObjects.CheckSplitResultDto;
-using IOrderCookingItem = IxteMex.Api.Data.Orders.IOrderCookingItem;
-using PreliminaryOrderItemProduct = IxteMex.Api.Data.DataTransferObjects.PreliminaryOrderItemProduct;
-using ReserveCancelReason = IxteMex.Api.Data.Brd.ReserveCancelReason;
+using CheckSplitRequiredResult = IxteMexApiV10::IxteMex.Api.Data.Orders.CheckSplitRequiredResult;
+using CheckSplitResultDto = IxteMexApiV10::IxteMex.Api.Data.DataTransferObjects.CheckSplitResultDto;
+using IOrderCookingItem = IxteMexApiV10::IxteMex.Api.Data.Orders.IOrderCookingItem;
+using PreliminaryOrderItemProduct = IxteMexApiV10::IxteMex.Api.Data.DataTransferObjects.PreliminaryOrderItemProduct;
+using ReserveCancelReason = IxteMexApiV10::IxteMex.Api.Data.Brd.ReserveCancelReason;
 
 namespace IxteMex.Api.V10Preview2
 {
+    using IxteMexApiV10::IxteMex.Api;
+    using IxteMexApiV10Preview2::IxteMex.Api.V10Preview2;
+
     internal sealed partial class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal
     {
         private void CancelReserve(IUser user, IReserveEntity reserve, ReserveCancelReason reason)
@@ -387,7 +392,7 @@ namespace IxteMex.Api.V10Preview2
             Services.CashServer.UpdateTasksQueueManager.AddEntityToUpdateQueue(customerOpinion);
         }
 
-        private static Api.Data.Organization.IPointOfSale TryGetPointOfSaleByCookingPlaceType(
+        private static IxteMexApiV10::IxteMex.Api.Data.Organization.IPointOfSale TryGetPointOfSaleByCookingPlaceType(
             ICookingPlaceType cookingPlaceType)
         {
             if (cookingPlaceType == null)
@@ -416,7 +421,7 @@ namespace IxteMex.Api.V10Preview2
             var order = TryGetPreliminaryOrderById(id);
             if (order == null)
             {
-                throw new EntityNotFoundException(id, typeof(Api.Data.PreliminaryOrders.IPreliminaryOrder));
+                throw new EntityNotFoundException(id, typeof(IxteMexApiV10::IxteMex.Api.Data.PreliminaryOrders.IPreliminaryOrder));
             }
             return order;
         }

@@ -1,3 +1,5 @@
+extern alias IxteMexApiV10;
+extern alias IxteMexApiV10Preview2;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -11,16 +13,19 @@ using Brarovo.CashServer.Services.Exceptions.PreliminaryOrders;
 using Brarovo.CashServer.Services.Extensions;
 using Brarovo.Framework.Common;
 using Brarovo.Framework.Data;
-using IxteMex.Api.Data.DataTransferObjects;
-using IxteMex.Api.Exceptions;
+using IxteMexApiV10::IxteMex.Api.Data.DataTransferObjects;
+using IxteMexApiV10::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
 using IxteMex.Api.V10Preview2.Editors;
 using ByValueSaveOrUpdateEntity = Brarovo.Data.ByValueSaveOrUpdateEntity;
 using ObjectType = Brarovo.Data.ObjectType;
-using ProductType = IxteMex.Api.Data.Assortment.ProductType;
+using ProductType = IxteMexApiV10::IxteMex.Api.Data.Assortment.ProductType;
 
 namespace IxteMex.Api.V10Preview2
 {
+    using IxteMexApiV10::IxteMex.Api;
+    using IxteMexApiV10Preview2::IxteMex.Api.V10Preview2;
+
     internal sealed partial class OperationServiceInternal: DisconnectableMarshalByRefObject, IOperationServiceInternal
     {
         #region PreliminaryOrders
@@ -31,7 +36,7 @@ namespace IxteMex.Api.V10Preview2
             // single not-found error for both.
             var order = Services.FrontEntities.TryGet<IPreliminaryOrder>(orderId);
             if (order == null || order.Deleted)
-                throw new EntityNotFoundException(orderId, typeof(IxteMex.Api.Data.PreliminaryOrders.IPreliminaryOrder));
+                throw new EntityNotFoundException(orderId, typeof(IxteMexApiV10::IxteMex.Api.Data.PreliminaryOrders.IPreliminaryOrder));
 
             // All input is validated and converted before the service call, so a bad number,
             // origin name or item rejects the whole change and leaves the order untouched.
@@ -47,7 +52,7 @@ namespace IxteMex.Api.V10Preview2
             {
                 // The order can be deleted between the check above and the change itself; that
                 // race is surfaced as the same not-found error.
-                throw new EntityNotFoundException(order.Id, typeof(IxteMex.Api.Data.PreliminaryOrders.IPreliminaryOrder));
+                throw new EntityNotFoundException(order.Id, typeof(IxteMexApiV10::IxteMex.Api.Data.PreliminaryOrders.IPreliminaryOrder));
             }
             catch (ProductNotFoundException e)
             {
@@ -61,7 +66,7 @@ namespace IxteMex.Api.V10Preview2
             }
         }
 
-        private static Guid GetPreliminaryOrderSource(IxteMex.Api.Data.PreliminaryOrders.IPreliminaryOrder order)
+        private static Guid GetPreliminaryOrderSource(IxteMexApiV10::IxteMex.Api.Data.PreliminaryOrders.IPreliminaryOrder order)
         {
             return order.Id;
         }

@@ -1,3 +1,5 @@
+extern alias IxteMexApiV10;
+extern alias IxteMexApiV10Preview2;
 using System;
 using System.Collections.Generic;
 using System.Data;
@@ -14,22 +16,25 @@ using Brarovo.Data;
 using Brarovo.Framework.Common;
 using Brarovo.Framework.Data;
 using IxteMex.Api.Common;
-using IxteMex.Api.Data.Orders;
-using IxteMex.Api.Data.Search;
-using IxteMex.Api.Exceptions;
+using IxteMexApiV10::IxteMex.Api.Data.Orders;
+using IxteMexApiV10::IxteMex.Api.Data.Search;
+using IxteMexApiV10::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
 using IxteMex.Api.V10Preview2.Data;
 using IxteMex.Api.V10Preview2.Data.Orders;
 using IxteMex.Api.V10Preview2.Editors;
 using IxteMex.Api.V10Preview2.Extensions;
-using SearchType = IxteMex.Api.Data.Search.SearchType;
-using UnexpectedInternalException = IxteMex.Api.Exceptions.UnexpectedInternalException;
+using SearchType = IxteMexApiV10::IxteMex.Api.Data.Search.SearchType;
+using UnexpectedInternalException = IxteMexApiV10::IxteMex.Api.Exceptions.UnexpectedInternalException;
 
 #pragma warning disable 618
 
 namespace IxteMex.Api.V10Preview2
 {
-    using IEditSession = IxteMex.Api.Editors.IEditSession;
+    using IxteMexApiV10::IxteMex.Api;
+    using IxteMexApiV10Preview2::IxteMex.Api.V10Preview2;
+
+    using IEditSession = IxteMexApiV10::IxteMex.Api.Editors.IEditSession;
     using Services = Brarovo.CashServer.Services.Services;
     using IDeliveryOrder = Brarovo.CashServer.Services.Data.Deliveries.IDeliveryOrder;
 
@@ -40,7 +45,7 @@ namespace IxteMex.Api.V10Preview2
     {
         #region private statics
 
-        private static IxteMex.Api.Data.Orders.ISelectiveDiscountItemSettings? GetSelectiveDiscountItemSettings(IBaseOrderEntity order, IxteMex.Api.Data.Orders.IDiscountItem apiDiscountItem)
+        private static IxteMexApiV10::IxteMex.Api.Data.Orders.ISelectiveDiscountItemSettings? GetSelectiveDiscountItemSettings(IBaseOrderEntity order, IxteMexApiV10::IxteMex.Api.Data.Orders.IDiscountItem apiDiscountItem)
         {
             if (order == null) throw new ArgumentNullException(nameof(order));
             if (apiDiscountItem == null) throw new ArgumentNullException(nameof(apiDiscountItem));
@@ -152,7 +157,7 @@ namespace IxteMex.Api.V10Preview2
             return new EditSession(Interlocked.Increment(ref editSessionCounter));
         }
 
-        internal IxteMex.Api.Editors.ISubmittedEntities? SubmitChanges(IUser user, IxteMex.Api.Editors.IEditSession editSession)
+        internal IxteMexApiV10::IxteMex.Api.Editors.ISubmittedEntities? SubmitChanges(IUser user, IxteMexApiV10::IxteMex.Api.Editors.IEditSession editSession)
         {
             if (user == null) throw new ArgumentNullException(nameof(user));
             if (editSession == null) throw new ArgumentNullException(nameof(editSession));

@@ -1,3 +1,4 @@
+extern alias IxteMexApiV10;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -16,25 +17,26 @@ using Brarovo.CashServer.Services.Exceptions;
 using Brarovo.CashServer.Services.Extensions;
 using Brarovo.CashServer.Services.Helpers;
 using Brarovo.Data;
-using IxteMex.Api.Attributes.JetBrains;
-using IxteMex.Api.Data.Device;
-using IxteMex.Api.Data.Orders;
-using IxteMex.Api.Data.Print;
-using IxteMex.Api.Exceptions;
+using IxteMexApiV10::IxteMex.Api.Attributes.JetBrains;
+using IxteMexApiV10::IxteMex.Api.Data.Device;
+using IxteMexApiV10::IxteMex.Api.Data.Orders;
+using IxteMexApiV10::IxteMex.Api.Data.Print;
+using IxteMexApiV10::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
 using IxteMex.Api.Print;
 using IxteMex.Api.V10Preview2.Extensions;
 using Brarovo.Framework.Common.Async;
 
-using ApiExceptions = IxteMex.Api.Exceptions;
-using ApiPrintData = IxteMex.Api.Data.Print;
+using ApiExceptions = IxteMexApiV10::IxteMex.Api.Exceptions;
+using ApiPrintData = IxteMexApiV10::IxteMex.Api.Data.Print;
 using EntryBuilders = Brarovo.CashServer.Services.EntityBuilders.Orders.Entry;
-using ApiOrders = IxteMex.Api.Data.Orders;
+using ApiOrders = IxteMexApiV10::IxteMex.Api.Data.Orders;
 using BuildersCommon = Brarovo.CashServer.Services.EntityBuilders.Common;
 using OrderStatus = Brarovo.CashServer.Services.Data.OrderStatus;
 
 namespace IxteMex.Api.V10Preview2
 {
+    using IxteMexApiV10::IxteMex.Api;
     internal sealed partial class OperationServiceInternal
     {
         private void PrintDeliveryBill(IUser user, IDeliveryOrderEntity order)
@@ -44,7 +46,7 @@ namespace IxteMex.Api.V10Preview2
             var option = Services.Config.DeliverySettings.DeliveryBillPrintTimeOption;
             if (option != DeliveryBillPrintTimeOption.MANUALLY)
             {
-                throw new InvalidOperationException($"Cannot print delivery bill manually, because delivery bill print time option is set to {option.ToApi()}. Use {nameof(IxteMex.Api.Data.Organization.IDeliverySettings.DeliveryBillPrintTimeOption)} to check how should delivery bill be printed — manually or automatically.");
+                throw new InvalidOperationException($"Cannot print delivery bill manually, because delivery bill print time option is set to {option.ToApi()}. Use {nameof(IxteMexApiV10::IxteMex.Api.Data.Organization.IDeliverySettings.DeliveryBillPrintTimeOption)} to check how should delivery bill be printed — manually or automatically.");
             }
 
             using (ILockHolder lockHolder = GetLockSilent(order))
@@ -143,7 +145,7 @@ namespace IxteMex.Api.V10Preview2
             Services.Messages.AddNotificationMessage(message, sender, expireTime, MessagesHelper.ShouldRemember(expireTime));
         }
 
-        private void PrintOrderItems(IUser user, IBaseOrderEntity order, IReadOnlyCollection<IxteMex.Api.Data.Orders.IOrderCookingItem> orderItems)
+        private void PrintOrderItems(IUser user, IBaseOrderEntity order, IReadOnlyCollection<IxteMexApiV10::IxteMex.Api.Data.Orders.IOrderCookingItem> orderItems)
         {
             using (ILockHolder lockHolder = GetLockSilent(order))
             {
@@ -253,7 +255,7 @@ namespace IxteMex.Api.V10Preview2
                 // repeat needs the reprint permission here.
                 if (orderBuilder.Status == OrderStatus.BILL && !user.Allowed(Permission.CAN_PRINT_BILL_AGAIN))
                 {
-                    throw new PermissionDeniedException($"Printing bill cheque for order in status {Api.Data.Orders.OrderStatus.Bill} requires permission {Permission.CAN_PRINT_BILL_AGAIN}", new[] { Permission.CAN_PRINT_BILL_AGAIN.Code }, new[] { Permission.CAN_PRINT_BILL_AGAIN.LocalName });
+                    throw new PermissionDeniedException($"Printing bill cheque for order in status {IxteMexApiV10::IxteMex.Api.Data.Orders.OrderStatus.Bill} requires permission {Permission.CAN_PRINT_BILL_AGAIN}", new[] { Permission.CAN_PRINT_BILL_AGAIN.Code }, new[] { Permission.CAN_PRINT_BILL_AGAIN.LocalName });
                 }
 
                 try
@@ -399,7 +401,7 @@ namespace IxteMex.Api.V10Preview2
             }
         }
 
-        private void StartProductsCooking(IUser user, IBaseOrderEntity order, IEnumerable<Api.Data.Orders.IOrderCookingItem> products)
+        private void StartProductsCooking(IUser user, IBaseOrderEntity order, IEnumerable<IxteMexApiV10::IxteMex.Api.Data.Orders.IOrderCookingItem> products)
         {
             using (var lockHolder = GetLockSilent(order))
             {

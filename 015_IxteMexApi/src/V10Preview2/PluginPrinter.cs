@@ -1,3 +1,4 @@
+extern alias IxteMexApiV10;
 using System.Linq;
 using Brarovo.Framework.Common;
 using log4net;
@@ -6,12 +7,13 @@ using Brarovo.CashServer.Agent.Print;
 using Brarovo.CashServer.Services.Data;
 using Brarovo.Common;
 using Brarovo.CashServer.Services.Helper.Menu;
-using IxteMex.Api.Data.Cheques;
+using IxteMexApiV10::IxteMex.Api.Data.Cheques;
 using IxteMex.Api.Print;
 using IxteMex.Common.Core;
 using Brarovo.CashServer.Services;
 
 namespace IxteMex.Api.V10Preview2 {
+    using IxteMexApiV10::IxteMex.Api;
     /// <summary>
     /// Печатающий объект плагина.
     /// </summary>

@@ -1,15 +1,16 @@
+extern alias IxteMexApiV10;
 using Brarovo.CashServer.Services;
 using Brarovo.CashServer.Services.Api;
 using Brarovo.Data;
 using Brarovo.Framework.Common;
 using Brarovo.Framework.Common.DependencyInjection;
-using IxteMex.Api.Data.Common;
-using IxteMex.Api.Data.Orders;
-using IxteMex.Api.Data.Security;
-using IxteMex.Api.Data.View;
-using IxteMex.Api.Exceptions;
+using IxteMexApiV10::IxteMex.Api.Data.Common;
+using IxteMexApiV10::IxteMex.Api.Data.Orders;
+using IxteMexApiV10::IxteMex.Api.Data.Security;
+using IxteMexApiV10::IxteMex.Api.Data.View;
+using IxteMexApiV10::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
-using IxteMex.Api.UI;
+using IxteMexApiV10::IxteMex.Api.UI;
 using IxteMex.Api.V10Preview2.Data;
 using IxteMex.Api.V10Preview2.Editors;
 using IxteMex.Api.V10Preview2.Extensions;
@@ -24,6 +25,7 @@ using System.Reactive;
 
 namespace IxteMex.Api.V10Preview2
 {
+    using IxteMexApiV10::IxteMex.Api;
     /// <summary>
     /// Управление диалоговыми окнами: сообщения, запросы подтверждения, ввод данных.
     /// </summary>

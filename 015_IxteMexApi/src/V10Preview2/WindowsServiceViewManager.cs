@@ -1,5 +1,7 @@
+extern alias IxteMexApiV10;
 namespace IxteMex.Api.V10Preview2
 {
+    using IxteMexApiV10::IxteMex.Api;
     using System;
     using System.Collections.Generic;
     using System.ComponentModel;
@@ -7,9 +9,9 @@ namespace IxteMex.Api.V10Preview2
     using System.Linq;
     using Common;
     using Common.Processing;
-    using IxteMex.Api.Data.Orders;
-    using IxteMex.Api.Data.Security;
-    using IxteMex.Api.Data.View;
+    using IxteMexApiV10::IxteMex.Api.Data.Orders;
+    using IxteMexApiV10::IxteMex.Api.Data.Security;
+    using IxteMexApiV10::IxteMex.Api.Data.View;
     using Extensions;
     using Processing;
     using IxteMex.Common;
@@ -232,7 +234,7 @@ namespace IxteMex.Api.V10Preview2
 namespace IxteMex.Api.V10Preview2
 {
     using System;
-    using IxteMex.Api.Data.View;
+    using IxteMexApiV10::IxteMex.Api.Data.View;
     using UI;
 
     /// <summary>

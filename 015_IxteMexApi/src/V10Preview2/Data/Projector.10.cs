@@ -1,20 +1,21 @@
+extern alias IxteMexApiV10;
 using System.Linq;
 using Brarovo.CashServer.Services.Extensions;
-using IxteMex.Api.Data.Brd;
-using IxteMex.Api.Data.Kitchen;
-using IxteMex.Api.Data.Organization;
-using IxteMex.Api.Data.Organization.Sections;
+using IxteMexApiV10::IxteMex.Api.Data.Brd;
+using IxteMexApiV10::IxteMex.Api.Data.Kitchen;
+using IxteMexApiV10::IxteMex.Api.Data.Organization;
+using IxteMexApiV10::IxteMex.Api.Data.Organization.Sections;
 using IxteMex.Api.V10Preview2.Data.Brd;
 using IxteMex.Api.V10Preview2.Data.Kitchen;
 using IxteMex.Api.V10Preview2.Data.Organization.Sections;
 using IxteMex.Api.V10Preview2.Extensions;
 
-using Entity = IxteMex.Api.Data.Entity;
+using Entity = IxteMexApiV10::IxteMex.Api.Data.Entity;
 using IDishSize = Brarovo.CashServer.Services.Data.IProductSize;
-using IPreliminaryOrder = IxteMex.Api.Data.PreliminaryOrders.IPreliminaryOrder;
-using IPreliminaryOrderModifierItem = IxteMex.Api.Data.PreliminaryOrders.IPreliminaryOrderModifierItem;
-using IPreliminaryOrderProductItem = IxteMex.Api.Data.PreliminaryOrders.IPreliminaryOrderProductItem;
-using IRegion = IxteMex.Api.Data.Brd.IRegion;
+using IPreliminaryOrder = IxteMexApiV10::IxteMex.Api.Data.PreliminaryOrders.IPreliminaryOrder;
+using IPreliminaryOrderModifierItem = IxteMexApiV10::IxteMex.Api.Data.PreliminaryOrders.IPreliminaryOrderModifierItem;
+using IPreliminaryOrderProductItem = IxteMexApiV10::IxteMex.Api.Data.PreliminaryOrders.IPreliminaryOrderProductItem;
+using IRegion = IxteMexApiV10::IxteMex.Api.Data.Brd.IRegion;
 using ProductStocksList = IxteMex.Api.V10Preview2.Data.ProductStocks.ProductStocksList;
 using TimePeakInterval = IxteMex.Api.V10Preview2.Data.Kitchen.TimePeakInterval;
 using PreliminaryOrder = IxteMex.Api.V10Preview2.Data.PreliminaryOrders.PreliminaryOrder;
@@ -26,6 +27,7 @@ using Region = IxteMex.Api.V10Preview2.Data.Brd.Region;
 
 namespace IxteMex.Api.V10Preview2.Data
 {
+    using IxteMexApiV10::IxteMex.Api;
     internal sealed partial class Projector
     {
         internal IKitchenOrderCompoundItemComponent CreateFrom(Brarovo.CashServer.Services.Data.Kitchen.IKitchenCompoundItemComponent source, IDishSize size)
@@ -217,7 +219,7 @@ namespace IxteMex.Api.V10Preview2.Data
             return result;
         }
 
-        internal IxteMex.Api.Data.ProductStocks.IProductBatch CreateFrom(Brarovo.CashServer.Services.Data.ProductStocks.ProductBatch source)
+        internal IxteMexApiV10::IxteMex.Api.Data.ProductStocks.IProductBatch CreateFrom(Brarovo.CashServer.Services.Data.ProductStocks.ProductBatch source)
         {
             return source == null
                 ? null
@@ -228,7 +230,7 @@ namespace IxteMex.Api.V10Preview2.Data
                 };
         }
 
-        internal IxteMex.Api.Data.ProductStocks.IProductStock CreateFrom(Brarovo.CashServer.Services.Data.ProductStocks.ProductStock source)
+        internal IxteMexApiV10::IxteMex.Api.Data.ProductStocks.IProductStock CreateFrom(Brarovo.CashServer.Services.Data.ProductStocks.ProductStock source)
         {
             return source == null
                 ? null
@@ -240,7 +242,7 @@ namespace IxteMex.Api.V10Preview2.Data
                 };
         }
 
-        internal IxteMex.Api.Data.ProductStocks.IProductStocksList CreateFrom(
+        internal IxteMexApiV10::IxteMex.Api.Data.ProductStocks.IProductStocksList CreateFrom(
             Brarovo.CashServer.Services.Data.ProductStocks.IProductStocksContainer source)
         {
             if (source == null)
@@ -248,7 +250,7 @@ namespace IxteMex.Api.V10Preview2.Data
 
             Entity entity;
             if (cache.TryGetValue(source.Id, out entity))
-                return (IxteMex.Api.Data.ProductStocks.IProductStocksList)entity;
+                return (IxteMexApiV10::IxteMex.Api.Data.ProductStocks.IProductStocksList)entity;
 
             var original = source;
             var result = new ProductStocksList(original.Id);

@@ -1,8 +1,10 @@
+extern alias IxteMexApiV10;
 using Brarovo.CashServer.Services.Extensions;
 using IxteMex.Api.Extensions;
 
 namespace IxteMex.Api.V10Preview2.Data
 {
+    using IxteMexApiV10::IxteMex.Api;
     using System;
     using System.Diagnostics.CodeAnalysis;
     using System.Linq;
@@ -20,7 +22,7 @@ namespace IxteMex.Api.V10Preview2.Data
     internal sealed partial class Projector
     {
         [SuppressMessage("Microsoft.Maintainability", "CA1502:AvoidExcessiveComplexity", Justification = "Упрощение метода приведет к ухудшению наглядности.")]
-        internal Api.Data.Brd.IClient CreateFrom(ICustomerEntity source)
+        internal IxteMexApiV10::IxteMex.Api.Data.Brd.IClient CreateFrom(ICustomerEntity source)
         {
             // Each projection maps null to null and returns the cached instance for a known Id, so
             // the same source record always yields the same API object within this projector.
@@ -31,7 +33,7 @@ namespace IxteMex.Api.V10Preview2.Data
             // InvalidCastException.
             if (this.cache.TryGetValue(source.Id, out result))
             {
-                return (Api.Data.Brd.IClient)result;
+                return (IxteMexApiV10::IxteMex.Api.Data.Brd.IClient)result;
             }
             var internalClient = source;
             var client = new Brd.Client(internalClient.Id);
@@ -77,13 +79,13 @@ namespace IxteMex.Api.V10Preview2.Data
             return client;
         }
 
-        internal Api.Data.Brd.IMarketingSource CreateFrom(IMarketingSource source)
+        internal IxteMexApiV10::IxteMex.Api.Data.Brd.IMarketingSource CreateFrom(IMarketingSource source)
         {
             if (source == null) { return null; }
             Entity result;
             if (this.cache.TryGetValue(source.Id, out result))
             {
-                return (Api.Data.Brd.IMarketingSource)result;
+                return (IxteMexApiV10::IxteMex.Api.Data.Brd.IMarketingSource)result;
             }
             var internalMarketingSource = source;
             var marketingSource = new Brd.MarketingSource(internalMarketingSource.Id);
@@ -92,13 +94,13 @@ namespace IxteMex.Api.V10Preview2.Data
             return marketingSource;
         }
 
-        internal Api.Data.Brd.ISurveyItem CreateFrom(ISurveyItem source)
+        internal IxteMexApiV10::IxteMex.Api.Data.Brd.ISurveyItem CreateFrom(ISurveyItem source)
         {
             if (source == null) { return null; }
             Entity result;
             if (this.cache.TryGetValue(source.Id, out result))
             {
-                return (Api.Data.Brd.ISurveyItem)result;
+                return (IxteMexApiV10::IxteMex.Api.Data.Brd.ISurveyItem)result;
             }
             var internalSurveyItem = source;
             var surveyItem = new Brd.SurveyItem(internalSurveyItem.Id);
@@ -109,13 +111,13 @@ namespace IxteMex.Api.V10Preview2.Data
         }
 
         [SuppressMessage("Microsoft.Maintainability", "CA1502:AvoidExcessiveComplexity", Justification = "Упрощение метода приведет к ухудшению наглядности.")]
-        internal Api.Data.Payments.IPaymentType CreateFrom(IPaymentType source)
+        internal IxteMexApiV10::IxteMex.Api.Data.Payments.IPaymentType CreateFrom(IPaymentType source)
         {
             if (source == null) { return null; }
             Entity result;
             if (this.cache.TryGetValue(source.Id, out result))
             {
-                return (Api.Data.Payments.IPaymentType)result;
+                return (IxteMexApiV10::IxteMex.Api.Data.Payments.IPaymentType)result;
             }
             var internalPaymentType = source;
             var paymentType = new Payments.PaymentType(internalPaymentType.Id);
@@ -144,7 +146,7 @@ namespace IxteMex.Api.V10Preview2.Data
 
         [SuppressMessage("Microsoft.Readability", "CA1500:VariableNamesShouldNotMatchFieldNames", Justification = "This is for readability")]
         [SuppressMessage("ReSharper", "PossibleNullReferenceException")]
-        internal Api.Data.Payments.IPaymentItem CreateFrom(IPaymentItem source, IBaseOrder sourceOrder)
+        internal IxteMexApiV10::IxteMex.Api.Data.Payments.IPaymentItem CreateFrom(IPaymentItem source, IBaseOrder sourceOrder)
         {
             // Once a payment item is cached, later calls return it unchanged even when a different
             // sourceOrder is passed, so PointOfSale reflects the order given on the first call
@@ -153,7 +155,7 @@ namespace IxteMex.Api.V10Preview2.Data
             Entity result;
             if (this.cache.TryGetValue(source.Id, out result))
             {
-                return (Api.Data.Payments.IPaymentItem)result;
+                return (IxteMexApiV10::IxteMex.Api.Data.Payments.IPaymentItem)result;
             }
             var internalPaymentItem = source;
             var paymentItem = new Payments.PaymentItem(internalPaymentItem.Id);
@@ -189,13 +191,13 @@ namespace IxteMex.Api.V10Preview2.Data
             return paymentItem;
         }
 
-        internal Api.Data.Payments.IDonationType CreateFrom(IDonationType source)
+        internal IxteMexApiV10::IxteMex.Api.Data.Payments.IDonationType CreateFrom(IDonationType source)
         {
             if (source == null) { return null; }
             Entity result;
             if (this.cache.TryGetValue(source.Id, out result))
             {
-                return (Api.Data.Payments.IDonationType)result;
+                return (IxteMexApiV10::IxteMex.Api.Data.Payments.IDonationType)result;
             }
             var internalDonationType = source;
             var donationType = new Payments.DonationType(internalDonationType.Id);
@@ -210,13 +212,13 @@ namespace IxteMex.Api.V10Preview2.Data
             return donationType;
         }
 
-        internal Api.Data.Payments.IAdditionalCurrency CreateFrom(IAdditionalCurrency source)
+        internal IxteMexApiV10::IxteMex.Api.Data.Payments.IAdditionalCurrency CreateFrom(IAdditionalCurrency source)
         {
             if (source == null) { return null; }
             Entity result;
             if (this.cache.TryGetValue(source.Id, out result))
             {
-                return (Api.Data.Payments.IAdditionalCurrency)result;
+                return (IxteMexApiV10::IxteMex.Api.Data.Payments.IAdditionalCurrency)result;
             }
             var internalAdditionalCurrency = source;
             var additionalCurrency = new Payments.AdditionalCurrency(internalAdditionalCurrency.Id);
@@ -229,13 +231,13 @@ namespace IxteMex.Api.V10Preview2.Data
         }
 
         [SuppressMessage("Microsoft.Maintainability", "CA1502:AvoidExcessiveComplexity", Justification = "Упрощение метода приведет к ухудшению наглядности.")]
-        internal Api.Data.Taxes.ITaxCategory CreateFrom(ITaxCategory source)
+        internal IxteMexApiV10::IxteMex.Api.Data.Taxes.ITaxCategory CreateFrom(ITaxCategory source)
         {
             if (source == null) { return null; }
             Entity result;
             if (this.cache.TryGetValue(source.Id, out result))
             {
-                return (Api.Data.Taxes.ITaxCategory)result;
+                return (IxteMexApiV10::IxteMex.Api.Data.Taxes.ITaxCategory)result;
             }
             var internalTaxCategory = source;
             var taxCategory = new Taxes.TaxCategory(internalTaxCategory.Id);
@@ -250,7 +252,7 @@ namespace IxteMex.Api.V10Preview2.Data
             Justification = "Упрощение метода приведет к ухудшению наглядности.")]
         [SuppressMessage("StyleCheck", "StyleCheck.MaintainabilityRules.DuplicateCodeAnalyzer",
             Justification = "Повторения от аналогичного класса Projector из api версии 8")]
-        internal Api.Data.Print.IPrinterQueueRef CreateFrom(IxteMex.Api.Print.PrinterInfo source)
+        internal IxteMexApiV10::IxteMex.Api.Data.Print.IPrinterQueueRef CreateFrom(IxteMex.Api.Print.PrinterInfo source)
         {
             if (source == null) { return null; }
             Entity result;
@@ -258,7 +260,7 @@ namespace IxteMex.Api.V10Preview2.Data
             // collide with ids of other records.
             if (cache.TryGetValue(source.Id, out result))
             {
-                return (Api.Data.Print.IPrinterQueueRef) result;
+                return (IxteMexApiV10::IxteMex.Api.Data.Print.IPrinterQueueRef) result;
             }
 
             var internalPrinterQueueRef = source;
@@ -269,13 +271,13 @@ namespace IxteMex.Api.V10Preview2.Data
         }
 
         [SuppressMessage("Microsoft.Maintainability", "CA1502:AvoidExcessiveComplexity", Justification = "Упрощение метода приведет к ухудшению наглядности.")]
-        internal Api.Data.Device.ICashRegisterInfo CreateFrom(ICashRegister source)
+        internal IxteMexApiV10::IxteMex.Api.Data.Device.ICashRegisterInfo CreateFrom(ICashRegister source)
         {
             if (source == null) { return null; }
             Entity result;
             if (this.cache.TryGetValue(source.Id, out result))
             {
-                return (Api.Data.Device.ICashRegisterInfo)result;
+                return (IxteMexApiV10::IxteMex.Api.Data.Device.ICashRegisterInfo)result;
             }
             var internalCashRegister = source;
             var cashRegisterInfo = new Device.CashRegisterInfo(internalCashRegister.Id);
@@ -309,13 +311,13 @@ namespace IxteMex.Api.V10Preview2.Data
             return cashRegisterInfo;
         }
 
-        internal Api.Data.Device.IPrintingDeviceInfo CreateFrom(IPrintingDevice source)
+        internal IxteMexApiV10::IxteMex.Api.Data.Device.IPrintingDeviceInfo CreateFrom(IPrintingDevice source)
         {
             if (source == null) { return null; }
             Entity result;
             if (this.cache.TryGetValue(source.Id, out result))
             {
-                return (Api.Data.Device.IPrintingDeviceInfo)result;
+                return (IxteMexApiV10::IxteMex.Api.Data.Device.IPrintingDeviceInfo)result;
             }
             var internalPrinterQueue = source;
             var printerQueueRef = new Device.PrintingDeviceInfo(internalPrinterQueue.Id);
@@ -333,7 +335,7 @@ namespace IxteMex.Api.V10Preview2.Data
         /// Not cached: every call builds a fresh object. The nested payment type still goes through
         /// the cache.
         /// </summary>
-        internal Api.Data.Device.IPaymentTypeToFiscalRegisterPaymentTypeId CreateFrom(IPaymentTypeToRegisterIdMapping source)
+        internal IxteMexApiV10::IxteMex.Api.Data.Device.IPaymentTypeToFiscalRegisterPaymentTypeId CreateFrom(IPaymentTypeToRegisterIdMapping source)
         {
             if (source == null) { return null; }
 
@@ -349,7 +351,7 @@ namespace IxteMex.Api.V10Preview2.Data
         /// Not cached, and the TaxItem of the source is dereferenced without a null check, so a
         /// mapping with no tax item throws here.
         /// </summary>
-        internal Api.Data.Device.ITaxCategoryToFiscalRegisterTaxItem CreateFrom(ITaxCategoryToTaxItemMapping source)
+        internal IxteMexApiV10::IxteMex.Api.Data.Device.ITaxCategoryToFiscalRegisterTaxItem CreateFrom(ITaxCategoryToTaxItemMapping source)
         {
             if (source == null) { return null; }
 
@@ -361,13 +363,13 @@ namespace IxteMex.Api.V10Preview2.Data
             };
         }
 
-        internal Api.Data.Device.ICafeSession CreateFrom(ICafeSession source)
+        internal IxteMexApiV10::IxteMex.Api.Data.Device.ICafeSession CreateFrom(ICafeSession source)
         {
             if (source == null) { return null; }
             Entity result;
             if (this.cache.TryGetValue(source.Id, out result))
             {
-                return (Api.Data.Device.ICafeSession)result;
+                return (IxteMexApiV10::IxteMex.Api.Data.Device.ICafeSession)result;
             }
             var internalCafeSession = source;
             var cafeSession = new Device.CafeSession(internalCafeSession.Id);
@@ -381,14 +383,14 @@ namespace IxteMex.Api.V10Preview2.Data
             return cafeSession;
         }
 
-        internal Api.Data.Device.IOuterEconomicActivityNomenclatureCode CreateFrom(
+        internal IxteMexApiV10::IxteMex.Api.Data.Device.IOuterEconomicActivityNomenclatureCode CreateFrom(
             IOuterEconomicActivityNomenclatureCode source)
         {
             if (source == null) { return null; }
             Entity result;
             if (this.cache.TryGetValue(source.Id, out result))
             {
-                return (Api.Data.Device.IOuterEconomicActivityNomenclatureCode) result;
+                return (IxteMexApiV10::IxteMex.Api.Data.Device.IOuterEconomicActivityNomenclatureCode) result;
             }
             var internalOuterEconomicActivityNomenclatureCodeCode = source;
             var outerEconomicActivityNomenclatureCode =
@@ -402,13 +404,13 @@ namespace IxteMex.Api.V10Preview2.Data
             return outerEconomicActivityNomenclatureCode;
         }
 
-        internal Api.Data.Device.IWaiterTeam CreateFrom(IWaiterTeam source)
+        internal IxteMexApiV10::IxteMex.Api.Data.Device.IWaiterTeam CreateFrom(IWaiterTeam source)
         {
             if (source == null) { return null; }
             Entity result;
             if (this.cache.TryGetValue(source.Id, out result))
             {
-                return (Api.Data.Device.IWaiterTeam)result;
+                return (IxteMexApiV10::IxteMex.Api.Data.Device.IWaiterTeam)result;
             }
             var internalWaiterTeam = source;
             var waiterTeam = new Device.WaiterTeam(internalWaiterTeam.Id);
@@ -417,13 +419,13 @@ namespace IxteMex.Api.V10Preview2.Data
             return waiterTeam;
         }
 
-        internal Api.Data.Combo.IComboDefinitionCategory CreateFrom(IComboDefinitionCategory source)
+        internal IxteMexApiV10::IxteMex.Api.Data.Combo.IComboDefinitionCategory CreateFrom(IComboDefinitionCategory source)
         {
             if (source == null) { return null; }
             Entity result;
             if (this.cache.TryGetValue(source.Id, out result))
             {
-                return (Api.Data.Combo.IComboDefinitionCategory)result;
+                return (IxteMexApiV10::IxteMex.Api.Data.Combo.IComboDefinitionCategory)result;
             }
             var internalComboDefinitionCategory = source;
             var comboDefinitionCategory = new Combo.ComboDefinitionCategory(internalComboDefinitionCategory.Id);

@@ -1,5 +1,7 @@
+extern alias IxteMexApiV10;
 namespace IxteMex.Api.V10Preview2.Data
 {
+    using IxteMexApiV10::IxteMex.Api;
     using IxteMex.Api.V10Preview2.Extensions;
     using System.Collections.Generic;
     using System.Linq;
@@ -14,12 +16,12 @@ namespace IxteMex.Api.V10Preview2.Data
         /// returns the first object built, so references are shared. A collision between kinds with
         /// equal ids would fail at the cast.
         /// </summary>
-        private readonly Dictionary<System.Guid, Api.Data.Entity> cache = new Dictionary<System.Guid, Api.Data.Entity>();
+        private readonly Dictionary<System.Guid, IxteMexApiV10::IxteMex.Api.Data.Entity> cache = new Dictionary<System.Guid, IxteMexApiV10::IxteMex.Api.Data.Entity>();
 
         /// <summary>
         /// Not cached: each call builds a new item, even for the same source.
         /// </summary>
-        internal Api.Data.Combo.IComboStepItem CreateFrom(Brarovo.CashServer.Services.Data.IComboStepItem source)
+        internal IxteMexApiV10::IxteMex.Api.Data.Combo.IComboStepItem CreateFrom(Brarovo.CashServer.Services.Data.IComboStepItem source)
         {
             if (source == null) return null;
             return new Api.V10Preview2.Data.Combo.ComboStepItem
@@ -27,16 +29,16 @@ namespace IxteMex.Api.V10Preview2.Data
                 Position = source.Position,
                 Product = CreateFrom(source.Product),
                 ForbiddenModifiers = source.ForbiddenModifiers?.Select(CreateFrom).ToList(),
-                Sizes = source.Sizes?.ToDictionary(kvp => CreateFrom(kvp.Key), kvp => kvp.Value.Select(CreateFrom).ToList() as IReadOnlyList<Api.Data.Assortment.IProductSize>),
+                Sizes = source.Sizes?.ToDictionary(kvp => CreateFrom(kvp.Key), kvp => kvp.Value.Select(CreateFrom).ToList() as IReadOnlyList<IxteMexApiV10::IxteMex.Api.Data.Assortment.IProductSize>),
                 SizesForUnscaledCombo = source.SizesForUnscaledCombo?.Select(CreateFrom).ToList()
             };
         }
 
-        internal Api.Data.Combo.IComboStep CreateFrom(Brarovo.CashServer.Services.Data.IComboStep source)
+        internal IxteMexApiV10::IxteMex.Api.Data.Combo.IComboStep CreateFrom(Brarovo.CashServer.Services.Data.IComboStep source)
         {
             if (source == null) return null;
             if (cache.TryGetValue(source.Id, out var cashedEntity))
-                return (Api.Data.Combo.IComboStep)cashedEntity;
+                return (IxteMexApiV10::IxteMex.Api.Data.Combo.IComboStep)cashedEntity;
 
             var sourceComboStep = source;
             var entity = new Api.V10Preview2.Data.Combo.ComboStep(sourceComboStep.Id);
@@ -56,11 +58,11 @@ namespace IxteMex.Api.V10Preview2.Data
             return entity;
         }
 
-        internal Api.Data.Combo.IComboDefinition CreateFrom(Brarovo.CashServer.Services.Data.IComboDefinition source)
+        internal IxteMexApiV10::IxteMex.Api.Data.Combo.IComboDefinition CreateFrom(Brarovo.CashServer.Services.Data.IComboDefinition source)
         {
             if (source == null) return null;
             if (cache.TryGetValue(source.Id, out var cashedEntity))
-                return (Api.Data.Combo.IComboDefinition)cashedEntity;
+                return (IxteMexApiV10::IxteMex.Api.Data.Combo.IComboDefinition)cashedEntity;
 
             var sourceComboDefinition = source;
             var entity = new Api.V10Preview2.Data.Combo.ComboDefinition(sourceComboDefinition.Id);
@@ -82,11 +84,11 @@ namespace IxteMex.Api.V10Preview2.Data
             return entity;
         }
 
-        internal Api.Data.Documents.IDocument CreateFrom(Brarovo.CashServer.Services.Data.Documents.IDocumentEntity source)
+        internal IxteMexApiV10::IxteMex.Api.Data.Documents.IDocument CreateFrom(Brarovo.CashServer.Services.Data.Documents.IDocumentEntity source)
         {
             if (source == null) return null;
             if (cache.TryGetValue(source.Id, out var cashedEntity))
-                return (Api.Data.Documents.IDocument)cashedEntity;
+                return (IxteMexApiV10::IxteMex.Api.Data.Documents.IDocument)cashedEntity;
 
             var sourceDocument = source;
             var entity = new Api.V10Preview2.Data.Documents.Document(sourceDocument.Id);

@@ -1,27 +1,29 @@
+extern alias IxteMexApiV10;
 using Brarovo.CashServer.Services.Extensions;
 
 namespace IxteMex.Api.V10Preview2.Data {
+    using IxteMexApiV10::IxteMex.Api;
     internal sealed partial class Projector {
         private sealed partial class elu {
             /// <summary>
             /// Each projection passes the same source to aatm.CreateFrom, so every item projected
             /// through one elu instance is tied to the same order.
             /// </summary>
-            internal IxteMex.Api.Data.Orders.IDiscountItem ProjectDiscount(Brarovo.CashServer.Services.Data.Discounts.IDiscountItem item) { return aatm.CreateFrom(item, source); }
+            internal IxteMexApiV10::IxteMex.Api.Data.Orders.IDiscountItem ProjectDiscount(Brarovo.CashServer.Services.Data.Discounts.IDiscountItem item) { return aatm.CreateFrom(item, source); }
 
-            internal IxteMex.Api.Data.Orders.IAppliedDiscountItem ProjectAppliedDiscount(Brarovo.CashServer.Services.Data.Discounts.IAppliedDiscountItem item) { return aatm.CreateFrom(item, source); }
+            internal IxteMexApiV10::IxteMex.Api.Data.Orders.IAppliedDiscountItem ProjectAppliedDiscount(Brarovo.CashServer.Services.Data.Discounts.IAppliedDiscountItem item) { return aatm.CreateFrom(item, source); }
 
-            internal IxteMex.Api.Data.Orders.IAppliedDiscountItem ProjectOtherAppliedDiscount(Brarovo.CashServer.Services.Data.Discounts.IAppliedDiscountItem item) { return aatm.CreateFrom(item, source); }
+            internal IxteMexApiV10::IxteMex.Api.Data.Orders.IAppliedDiscountItem ProjectOtherAppliedDiscount(Brarovo.CashServer.Services.Data.Discounts.IAppliedDiscountItem item) { return aatm.CreateFrom(item, source); }
 
             /// <summary>
             /// Root items are the only projection here that also gets the order's prices, discounts
             /// and taxes, because an item's values depend on totals of the whole order.
             /// </summary>
-            internal IxteMex.Api.Data.Orders.IOrderRootItem ProjectRootItem(Brarovo.CashServer.Services.Data.Orders.IRootOrderItem item) { return aatm.CreateFrom(item, source, orderPrices, orderDiscounts, orderTaxes); }
+            internal IxteMexApiV10::IxteMex.Api.Data.Orders.IOrderRootItem ProjectRootItem(Brarovo.CashServer.Services.Data.Orders.IRootOrderItem item) { return aatm.CreateFrom(item, source, orderPrices, orderDiscounts, orderTaxes); }
 
-            internal IxteMex.Api.Data.Payments.IPaymentItem ProjectPayment(Brarovo.CashServer.Services.Data.IPaymentItem item) { return aatm.CreateFrom(item, source); }
+            internal IxteMexApiV10::IxteMex.Api.Data.Payments.IPaymentItem ProjectPayment(Brarovo.CashServer.Services.Data.IPaymentItem item) { return aatm.CreateFrom(item, source); }
 
-            internal IxteMex.Api.Data.Payments.IPaymentItem ProjectOtherPayment(Brarovo.CashServer.Services.Data.IPaymentItem item) { return aatm.CreateFrom(item, source); }
+            internal IxteMexApiV10::IxteMex.Api.Data.Payments.IPaymentItem ProjectOtherPayment(Brarovo.CashServer.Services.Data.IPaymentItem item) { return aatm.CreateFrom(item, source); }
         }
 
         /// <summary>
@@ -39,9 +41,9 @@ namespace IxteMex.Api.V10Preview2.Data {
             /// The portion size is read from the cooking item again on every call, so each modifier
             /// of that item is projected with the item's current size.
             /// </summary>
-            internal IxteMex.Api.Data.Kitchen.IKitchenOrderModifierItem ProjectModifier(Brarovo.CashServer.Services.Data.Kitchen.IKitchenOrderModifierItem item) { return projector.CreateFrom(item, source.TryGetOrderItemSize()); }
+            internal IxteMexApiV10::IxteMex.Api.Data.Kitchen.IKitchenOrderModifierItem ProjectModifier(Brarovo.CashServer.Services.Data.Kitchen.IKitchenOrderModifierItem item) { return projector.CreateFrom(item, source.TryGetOrderItemSize()); }
 
-            internal IxteMex.Api.Data.Kitchen.IKitchenOrderModifierItem ProjectOtherModifier(Brarovo.CashServer.Services.Data.Kitchen.IKitchenOrderModifierItem item) { return projector.CreateFrom(item, source.TryGetOrderItemSize()); }
+            internal IxteMexApiV10::IxteMex.Api.Data.Kitchen.IKitchenOrderModifierItem ProjectOtherModifier(Brarovo.CashServer.Services.Data.Kitchen.IKitchenOrderModifierItem item) { return projector.CreateFrom(item, source.TryGetOrderItemSize()); }
         }
 
         private sealed class ProductItemModifierProjection {
@@ -50,7 +52,7 @@ namespace IxteMex.Api.V10Preview2.Data {
             public ProductItemModifierProjection() {
             }
 
-            internal IxteMex.Api.Data.Kitchen.IKitchenOrderModifierItem ProjectModifier(Brarovo.CashServer.Services.Data.Kitchen.IKitchenOrderModifierItem item) { return projector.CreateFrom(item, source.TryGetOrderItemSize()); }
+            internal IxteMexApiV10::IxteMex.Api.Data.Kitchen.IKitchenOrderModifierItem ProjectModifier(Brarovo.CashServer.Services.Data.Kitchen.IKitchenOrderModifierItem item) { return projector.CreateFrom(item, source.TryGetOrderItemSize()); }
         }
 
         private sealed class CompoundItemModifierProjection {
@@ -59,7 +61,7 @@ namespace IxteMex.Api.V10Preview2.Data {
             public CompoundItemModifierProjection() {
             }
 
-            internal IxteMex.Api.Data.Kitchen.IKitchenOrderModifierItem ProjectModifier(Brarovo.CashServer.Services.Data.Kitchen.IKitchenOrderModifierItem item) { return projector.CreateFrom(item, source.TryGetOrderItemSize()); }
+            internal IxteMexApiV10::IxteMex.Api.Data.Kitchen.IKitchenOrderModifierItem ProjectModifier(Brarovo.CashServer.Services.Data.Kitchen.IKitchenOrderModifierItem item) { return projector.CreateFrom(item, source.TryGetOrderItemSize()); }
         }
 
         /// <summary>
@@ -72,7 +74,7 @@ namespace IxteMex.Api.V10Preview2.Data {
             public SizedModifierProjection() {
             }
 
-            internal IxteMex.Api.Data.Kitchen.IKitchenOrderModifierItem ProjectModifier(Brarovo.CashServer.Services.Data.Kitchen.IKitchenOrderModifierItem item) { return projector.CreateFrom(item, size); }
+            internal IxteMexApiV10::IxteMex.Api.Data.Kitchen.IKitchenOrderModifierItem ProjectModifier(Brarovo.CashServer.Services.Data.Kitchen.IKitchenOrderModifierItem item) { return projector.CreateFrom(item, size); }
         }
     }
 }

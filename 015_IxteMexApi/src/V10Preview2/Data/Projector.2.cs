@@ -1,3 +1,4 @@
+extern alias IxteMexApiV10;
 using System;
 using System.Linq;
 
@@ -7,18 +8,18 @@ using Brarovo.CashServer.Services.Data;
 using Brarovo.CashServer.Services.Data.Orders;
 using Brarovo.CashServer.Services.PriceList;
 using Brarovo.Framework.Common;
-using IxteMex.Api.Data.Orders;
+using IxteMexApiV10::IxteMex.Api.Data.Orders;
 using Brarovo.Framework.Data;
 using IxteMex.Api.V10Preview2.Data.Assortment;
 using IxteMex.Api.V10Preview2.Data.Orders;
 using IxteMex.Api.V10Preview2.Data.Organization;
 using IxteMex.Api.V10Preview2.Extensions;
-using AccountingMotion = IxteMex.Api.Data.Assortment.AccountingMotion;
-using Color = IxteMex.Api.Data.View.Color;
-using Document = IxteMex.Api.Data.Accounts.Document;
+using AccountingMotion = IxteMexApiV10::IxteMex.Api.Data.Assortment.AccountingMotion;
+using Color = IxteMexApiV10::IxteMex.Api.Data.View.Color;
+using Document = IxteMexApiV10::IxteMex.Api.Data.Accounts.Document;
 using Money = Brarovo.Framework.Common.Money;
-using OrderAdjustmentCause = IxteMex.Api.Data.Orders.OrderAdjustmentCause;
-using OrderItemCourse = IxteMex.Api.Data.Orders.OrderItemCourse;
+using OrderAdjustmentCause = IxteMexApiV10::IxteMex.Api.Data.Orders.OrderAdjustmentCause;
+using OrderItemCourse = IxteMexApiV10::IxteMex.Api.Data.Orders.OrderItemCourse;
 using OrderTypesExtensions = IxteMex.Api.V10Preview2.Extensions.OrderTypesExtensions;
 using ProductExtensions = IxteMex.Api.V10Preview2.Extensions.ProductExtensions;
 using RgbColor = Brarovo.CashServer.Services.Data.RgbColor;
@@ -27,14 +28,15 @@ using RgbColor = Brarovo.CashServer.Services.Data.RgbColor;
 
 namespace IxteMex.Api.V10Preview2.Data
 {
+    using IxteMexApiV10::IxteMex.Api;
     internal sealed partial class Projector
     {
-        internal IxteMex.Api.Data.Organization.IOrderType CreateFrom(Brarovo.CashServer.Services.Data.IOrderType source)
+        internal IxteMexApiV10::IxteMex.Api.Data.Organization.IOrderType CreateFrom(Brarovo.CashServer.Services.Data.IOrderType source)
         {
             if (source == null)
                 return null;
 
-            IxteMex.Api.Data.Entity apiRes;
+            IxteMexApiV10::IxteMex.Api.Data.Entity apiRes;
             // One cache holds every kind of converted record, keyed only by id. If a record of
             // another type was cached under the same id, the cast below throws
             // InvalidCastException instead of returning null.
@@ -59,7 +61,7 @@ namespace IxteMex.Api.V10Preview2.Data
             return apiOrderType;
         }
 
-        internal IxteMex.Api.Data.Organization.ITransportSettings CreateFrom(Brarovo.CashServer.Services.Data.ITransportSettings source)
+        internal IxteMexApiV10::IxteMex.Api.Data.Organization.ITransportSettings CreateFrom(Brarovo.CashServer.Services.Data.ITransportSettings source)
         {
             if (source == null)
                 return null;
@@ -75,12 +77,12 @@ namespace IxteMex.Api.V10Preview2.Data
             return result;
         }
 
-        internal IxteMex.Api.Data.Assortment.IProduct CreateFrom(Brarovo.CashServer.Services.Data.IProduct source)
+        internal IxteMexApiV10::IxteMex.Api.Data.Assortment.IProduct CreateFrom(Brarovo.CashServer.Services.Data.IProduct source)
         {
             if (source == null)
                 return null;
 
-            IxteMex.Api.Data.Entity apiRes;
+            IxteMexApiV10::IxteMex.Api.Data.Entity apiRes;
             // A cache hit returns the earlier instance unchanged. Later changes to the source
             // product are not reflected until the cache is cleared.
             if (cache.TryGetValue(source.Id, out apiRes))
@@ -152,7 +154,7 @@ namespace IxteMex.Api.V10Preview2.Data
         /// Barcode containers are not cached, so each call builds a new object. The nested
         /// container is also new each time.
         /// </summary>
-        internal IxteMex.Api.Data.Assortment.IBarcodeContainer CreateFrom(Brarovo.CashServer.Services.Data.BarcodeContainer source)
+        internal IxteMexApiV10::IxteMex.Api.Data.Assortment.IBarcodeContainer CreateFrom(Brarovo.CashServer.Services.Data.BarcodeContainer source)
         {
             if (source == null)
                 return null;
@@ -171,7 +173,7 @@ namespace IxteMex.Api.V10Preview2.Data
         /// Containers have no cache lookup, so equal containers reached from different products are
         /// separate instances.
         /// </summary>
-        internal IxteMex.Api.Data.Assortment.IContainer CreateFrom(Brarovo.CashServer.Services.Data.IContainer source)
+        internal IxteMexApiV10::IxteMex.Api.Data.Assortment.IContainer CreateFrom(Brarovo.CashServer.Services.Data.IContainer source)
         {
             if (source == null)
                 return null;
@@ -186,12 +188,12 @@ namespace IxteMex.Api.V10Preview2.Data
             return result;
         }
 
-        internal IxteMex.Api.Data.Assortment.IProductGroup CreateFrom(Brarovo.CashServer.Services.Data.IProductGroup source)
+        internal IxteMexApiV10::IxteMex.Api.Data.Assortment.IProductGroup CreateFrom(Brarovo.CashServer.Services.Data.IProductGroup source)
         {
             if (source == null)
                 return null;
 
-            IxteMex.Api.Data.Entity apiRes;
+            IxteMexApiV10::IxteMex.Api.Data.Entity apiRes;
             if (cache.TryGetValue(source.Id, out apiRes))
                 return (IxteMex.Api.V10Preview2.Data.Assortment.ProductGroup) apiRes;
 
@@ -210,12 +212,12 @@ namespace IxteMex.Api.V10Preview2.Data
             return apiGroup;
         }
 
-        internal IxteMex.Api.Data.Assortment.IProductCategory CreateFrom(Brarovo.CashServer.Services.Data.IProductCategory source)
+        internal IxteMexApiV10::IxteMex.Api.Data.Assortment.IProductCategory CreateFrom(Brarovo.CashServer.Services.Data.IProductCategory source)
         {
             if (source == null)
                 return null;
 
-            IxteMex.Api.Data.Entity apiRes;
+            IxteMexApiV10::IxteMex.Api.Data.Entity apiRes;
             if (cache.TryGetValue(source.Id, out apiRes))
                 return (IxteMex.Api.V10Preview2.Data.Assortment.ProductCategory) apiRes;
 
@@ -228,12 +230,12 @@ namespace IxteMex.Api.V10Preview2.Data
             return apiCategory;
         }
 
-        internal IxteMex.Api.Data.Assortment.IProductItemCategory CreateFrom(Brarovo.CashServer.Services.Data.IProductItemCategory source)
+        internal IxteMexApiV10::IxteMex.Api.Data.Assortment.IProductItemCategory CreateFrom(Brarovo.CashServer.Services.Data.IProductItemCategory source)
         {
             if (source == null)
                 return null;
 
-            IxteMex.Api.Data.Entity apiRes;
+            IxteMexApiV10::IxteMex.Api.Data.Entity apiRes;
             if (cache.TryGetValue(source.Id, out apiRes))
                 return (IxteMex.Api.V10Preview2.Data.Assortment.ProductItemCategory) apiRes;
 
@@ -246,12 +248,12 @@ namespace IxteMex.Api.V10Preview2.Data
             return apiItemCat;
         }
 
-        internal IxteMex.Api.Data.Assortment.IProductScale CreateFrom(Brarovo.CashServer.Services.Data.IProductScale source)
+        internal IxteMexApiV10::IxteMex.Api.Data.Assortment.IProductScale CreateFrom(Brarovo.CashServer.Services.Data.IProductScale source)
         {
             if (source == null)
                 return null;
 
-            IxteMex.Api.Data.Entity apiRes;
+            IxteMexApiV10::IxteMex.Api.Data.Entity apiRes;
             if (cache.TryGetValue(source.Id, out apiRes))
                 return (IxteMex.Api.V10Preview2.Data.Assortment.ProductScale) apiRes;
 
@@ -268,12 +270,12 @@ namespace IxteMex.Api.V10Preview2.Data
             return apiProductScale;
         }
 
-        internal IxteMex.Api.Data.Assortment.IMeasuringUnit CreateFrom(Brarovo.CashServer.Services.Data.IMeasuringUnit source)
+        internal IxteMexApiV10::IxteMex.Api.Data.Assortment.IMeasuringUnit CreateFrom(Brarovo.CashServer.Services.Data.IMeasuringUnit source)
         {
             if (source == null)
                 return null;
 
-            IxteMex.Api.Data.Entity apiRes;
+            IxteMexApiV10::IxteMex.Api.Data.Entity apiRes;
             if (cache.TryGetValue(source.Id, out apiRes))
                 return (IxteMex.Api.V10Preview2.Data.Assortment.MeasuringUnit) apiRes;
 
@@ -288,12 +290,12 @@ namespace IxteMex.Api.V10Preview2.Data
             return apiMeasUnit;
         }
 
-        internal IxteMex.Api.Data.Assortment.IProductSize CreateFrom(Brarovo.CashServer.Services.Data.IProductSize source)
+        internal IxteMexApiV10::IxteMex.Api.Data.Assortment.IProductSize CreateFrom(Brarovo.CashServer.Services.Data.IProductSize source)
         {
             if (source == null)
                 return null;
 
-            IxteMex.Api.Data.Entity apiRes;
+            IxteMexApiV10::IxteMex.Api.Data.Entity apiRes;
             if (cache.TryGetValue(source.Id, out apiRes))
                 return (IxteMex.Api.V10Preview2.Data.Assortment.ProductSize) apiRes;
 
@@ -308,12 +310,12 @@ namespace IxteMex.Api.V10Preview2.Data
             return apiProductSize;
         }
 
-        internal IxteMex.Api.Data.Assortment.IProductTag CreateFrom(Brarovo.CashServer.Services.Data.IProductTag source)
+        internal IxteMexApiV10::IxteMex.Api.Data.Assortment.IProductTag CreateFrom(Brarovo.CashServer.Services.Data.IProductTag source)
         {
             if (source == null)
                 return null;
 
-            IxteMex.Api.Data.Entity apiRes;
+            IxteMexApiV10::IxteMex.Api.Data.Entity apiRes;
             if (cache.TryGetValue(source.Id, out apiRes))
                 return (IxteMex.Api.V10Preview2.Data.Assortment.ProductTag) apiRes;
 
@@ -329,12 +331,12 @@ namespace IxteMex.Api.V10Preview2.Data
             return apiProductTag;
         }
 
-        internal IxteMex.Api.Data.Assortment.IProductTagGroup CreateFrom(Brarovo.CashServer.Services.Data.IProductTagGroup source)
+        internal IxteMexApiV10::IxteMex.Api.Data.Assortment.IProductTagGroup CreateFrom(Brarovo.CashServer.Services.Data.IProductTagGroup source)
         {
             if (source == null)
                 return null;
 
-            IxteMex.Api.Data.Entity apiRes;
+            IxteMexApiV10::IxteMex.Api.Data.Entity apiRes;
             if (cache.TryGetValue(source.Id, out apiRes))
                 return (IxteMex.Api.V10Preview2.Data.Assortment.ProductTagGroup) apiRes;
 
@@ -347,12 +349,12 @@ namespace IxteMex.Api.V10Preview2.Data
             return apiProductTagGroup;
         }
 
-        internal IxteMex.Api.Data.Assortment.ICompoundItemTemplate CreateFrom(Brarovo.CashServer.Services.Data.IModifierSchema source)
+        internal IxteMexApiV10::IxteMex.Api.Data.Assortment.ICompoundItemTemplate CreateFrom(Brarovo.CashServer.Services.Data.IModifierSchema source)
         {
             if (source == null)
                 return null;
 
-            IxteMex.Api.Data.Entity apiRes;
+            IxteMexApiV10::IxteMex.Api.Data.Entity apiRes;
             if (cache.TryGetValue(source.Id, out apiRes))
                 return (IxteMex.Api.V10Preview2.Data.Assortment.CompoundItemTemplate) apiRes;
 
@@ -373,7 +375,7 @@ namespace IxteMex.Api.V10Preview2.Data
         /// Template additions are not cached and each call creates a new object. The product and
         /// product group inside go through the cache.
         /// </summary>
-        internal IxteMex.Api.Data.Assortment.ITemplatedModifierParams CreateFrom(Brarovo.CashServer.Services.Data.IModifierSchemaAddition source)
+        internal IxteMexApiV10::IxteMex.Api.Data.Assortment.ITemplatedModifierParams CreateFrom(Brarovo.CashServer.Services.Data.IModifierSchemaAddition source)
         {
             if (source == null)
                 return null;
@@ -397,7 +399,7 @@ namespace IxteMex.Api.V10Preview2.Data
         /// Simple modifiers are rebuilt on every call. Only the product inside is shared through
         /// the cache.
         /// </summary>
-        internal IxteMex.Api.Data.Assortment.ISimpleModifier CreateFrom(Brarovo.CashServer.Services.Data.ISimpleChoiceBinding source)
+        internal IxteMexApiV10::IxteMex.Api.Data.Assortment.ISimpleModifier CreateFrom(Brarovo.CashServer.Services.Data.ISimpleChoiceBinding source)
         {
             if (source == null)
                 return null;
@@ -419,7 +421,7 @@ namespace IxteMex.Api.V10Preview2.Data
             return apiBinding;
         }
 
-        internal IxteMex.Api.Data.Assortment.IGroupModifier CreateFrom(Brarovo.CashServer.Services.Data.IGroupChoiceBinding source, IClientPriceCategory priceCategory)
+        internal IxteMexApiV10::IxteMex.Api.Data.Assortment.IGroupModifier CreateFrom(Brarovo.CashServer.Services.Data.IGroupChoiceBinding source, IClientPriceCategory priceCategory)
         {
             if (source == null)
                 return null;
@@ -444,7 +446,7 @@ namespace IxteMex.Api.V10Preview2.Data
         /// Child modifiers are not cached. Each entry of a group modifier's Items list is a new
         /// instance.
         /// </summary>
-        internal IxteMex.Api.Data.Assortment.IChildModifier CreateFrom(Brarovo.CashServer.Services.Data.IChildChoiceBinding source)
+        internal IxteMexApiV10::IxteMex.Api.Data.Assortment.IChildModifier CreateFrom(Brarovo.CashServer.Services.Data.IChildChoiceBinding source)
         {
             if (source == null)
                 return null;
@@ -465,12 +467,12 @@ namespace IxteMex.Api.V10Preview2.Data
             return apiBinding;
         }
 
-        internal IxteMex.Api.Data.Assortment.IAssemblyChart CreateFrom(Brarovo.Data.AssemblyChart source)
+        internal IxteMexApiV10::IxteMex.Api.Data.Assortment.IAssemblyChart CreateFrom(Brarovo.Data.AssemblyChart source)
         {
             if (source == null)
                 return null;
 
-            IxteMex.Api.Data.Entity apiRes;
+            IxteMexApiV10::IxteMex.Api.Data.Entity apiRes;
             if (cache.TryGetValue(source.Id, out apiRes))
                 return (IxteMex.Api.V10Preview2.Data.Assortment.AssemblyChart) apiRes;
 
@@ -501,12 +503,12 @@ namespace IxteMex.Api.V10Preview2.Data
             return apiAssemblyChart;
         }
 
-        internal IxteMex.Api.Data.Assortment.IAssemblyChartItem CreateFrom(Brarovo.Data.AssemblyChartItem source)
+        internal IxteMexApiV10::IxteMex.Api.Data.Assortment.IAssemblyChartItem CreateFrom(Brarovo.Data.AssemblyChartItem source)
         {
             if (source == null)
                 return null;
 
-            IxteMex.Api.Data.Entity apiRes;
+            IxteMexApiV10::IxteMex.Api.Data.Entity apiRes;
             if (cache.TryGetValue(source.Id, out apiRes))
                 return (IxteMex.Api.V10Preview2.Data.Assortment.AssemblyChartItem) apiRes;
 
@@ -531,12 +533,12 @@ namespace IxteMex.Api.V10Preview2.Data
             return apiAssemblyChartItem;
         }
 
-        internal IxteMex.Api.Data.Orders.IRemovalType CreateFrom(Brarovo.CashServer.Services.Data.IRemovalType source)
+        internal IxteMexApiV10::IxteMex.Api.Data.Orders.IRemovalType CreateFrom(Brarovo.CashServer.Services.Data.IRemovalType source)
         {
             if (source == null)
                 return null;
 
-            IxteMex.Api.Data.Entity apiRes;
+            IxteMexApiV10::IxteMex.Api.Data.Entity apiRes;
             if (cache.TryGetValue(source.Id, out apiRes))
                 return (IxteMex.Api.V10Preview2.Data.Orders.RemovalType) apiRes;
 
@@ -555,7 +557,7 @@ namespace IxteMex.Api.V10Preview2.Data
         /// <summary>
         /// Deletion methods are not cached. The removal type inside is shared through the cache.
         /// </summary>
-        internal IxteMex.Api.Data.Orders.IDeletionMethod CreateFrom(Brarovo.CashServer.Services.Data.IOrderDeletionMethod source)
+        internal IxteMexApiV10::IxteMex.Api.Data.Orders.IDeletionMethod CreateFrom(Brarovo.CashServer.Services.Data.IOrderDeletionMethod source)
         {
             if (source == null)
                 return null;
@@ -575,7 +577,7 @@ namespace IxteMex.Api.V10Preview2.Data
         /// Comments are copied each call. Deleted comments are kept and flagged rather than
         /// filtered out.
         /// </summary>
-        internal IxteMex.Api.Data.Orders.IOrderCookingItemComment CreateFrom(Brarovo.CashServer.Services.Data.IProductOrderItemComment source)
+        internal IxteMexApiV10::IxteMex.Api.Data.Orders.IOrderCookingItemComment CreateFrom(Brarovo.CashServer.Services.Data.IProductOrderItemComment source)
         {
             if (source == null)
                 return null;
@@ -590,12 +592,12 @@ namespace IxteMex.Api.V10Preview2.Data
             return result;
         }
 
-        internal IxteMex.Api.Data.Orders.IOrderGuestItem CreateFrom(Brarovo.CashServer.Services.Data.IBaseOrderGuest source)
+        internal IxteMexApiV10::IxteMex.Api.Data.Orders.IOrderGuestItem CreateFrom(Brarovo.CashServer.Services.Data.IBaseOrderGuest source)
         {
             if (source == null)
                 return null;
 
-            IxteMex.Api.Data.Entity apiRes;
+            IxteMexApiV10::IxteMex.Api.Data.Entity apiRes;
             if (cache.TryGetValue(source.Id, out apiRes))
                 return (IxteMex.Api.V10Preview2.Data.Orders.OrderGuestItem) apiRes;
 

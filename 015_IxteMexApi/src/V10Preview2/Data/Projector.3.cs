@@ -1,7 +1,8 @@
+extern alias IxteMexApiV10;
 using System.Collections.Generic;
 using System.Linq;
-using IxteMex.Api.Data;
-using IxteMex.Api.Data.Orders;
+using IxteMexApiV10::IxteMex.Api.Data;
+using IxteMexApiV10::IxteMex.Api.Data.Orders;
 using IxteMex.Api.V10Preview2.Data.Orders;
 using IxteMex.Api.V10Preview2.Extensions;
 using Brarovo.CashServer.Services.Data.Discounts;
@@ -13,20 +14,21 @@ using IAppliedDiscountItem = Brarovo.CashServer.Services.Data.Discounts.IApplied
 
 namespace IxteMex.Api.V10Preview2.Data
 {
+    using IxteMexApiV10::IxteMex.Api;
 	internal sealed partial class Projector
 	{
 		/// <summary>
 		/// Projects a combo and caches it by id. A null source returns null, and a cached id
 		/// returns the instance built earlier.
 		/// </summary>
-		internal Api.Data.Orders.IOrderCombo CreateFrom(Brarovo.CashServer.Services.Data.Orders.IOrderCombo source)
+		internal IxteMexApiV10::IxteMex.Api.Data.Orders.IOrderCombo CreateFrom(Brarovo.CashServer.Services.Data.Orders.IOrderCombo source)
 		{
 			if (source == null)
 				return null;
 
 			Entity cached;
 			if (cache.TryGetValue(source.Id, out cached))
-				return (Api.Data.Orders.IOrderCombo)cached;
+				return (IxteMexApiV10::IxteMex.Api.Data.Orders.IOrderCombo)cached;
 
 			var result = new Orders.OrderCombo(source.Id);
 			// The combo is cached before its fields are filled, so a nested projection that
@@ -41,7 +43,7 @@ namespace IxteMex.Api.V10Preview2.Data
 			result.GuestId = source.GuestId;
 			// ToDictionary throws if two source keys map to the same GroupId and GroupName pair.
 			// It also throws if OrderRootItemsByGroups is null.
-			result.OrderRootItemsByGroups = source.OrderRootItemsByGroups.ToDictionary(k => new Api.Data.Orders.ComboGroupIdAndName(k.Key.GroupId, k.Key.GroupName), v => v.Value);
+			result.OrderRootItemsByGroups = source.OrderRootItemsByGroups.ToDictionary(k => new IxteMexApiV10::IxteMex.Api.Data.Orders.ComboGroupIdAndName(k.Key.GroupId, k.Key.GroupName), v => v.Value);
 			result.Size = CreateFrom(source.Size);
 
 			return result;
@@ -85,14 +87,14 @@ namespace IxteMex.Api.V10Preview2.Data
 		/// Projects one order line and caches it by id. The type test runs in this order: dish,
 		/// then compound dish, then time-billed service. Null input returns null.
 		/// </summary>
-		internal Api.Data.Orders.IOrderRootItem CreateFrom(IRootOrderItem source, IBaseOrderEntity sourceOrder, IOrderPrices orderPrices, IReadOnlyCollection<IAppliedDiscountItem> orderDiscounts, IOrderTaxes orderTaxes)
+		internal IxteMexApiV10::IxteMex.Api.Data.Orders.IOrderRootItem CreateFrom(IRootOrderItem source, IBaseOrderEntity sourceOrder, IOrderPrices orderPrices, IReadOnlyCollection<IAppliedDiscountItem> orderDiscounts, IOrderTaxes orderTaxes)
 		{
 			if (source == null)
 				return null;
 
 			Entity cached;
 			if (cache.TryGetValue(source.Id, out cached))
-				return (Api.Data.Orders.IOrderRootItem)cached;
+				return (IxteMexApiV10::IxteMex.Api.Data.Orders.IOrderRootItem)cached;
 
 			var orderProductItem = source as IProductOrderItem;
 

@@ -1,8 +1,10 @@
+extern alias IxteMexApiV10;
 using System;
 using System.Collections.Generic;
 
 namespace IxteMex.Api.V10Preview2.Data
 {
+    using IxteMexApiV10::IxteMex.Api;
 	using System.Linq;
 
 	using Brarovo.CashServer.Services.Data;
@@ -18,7 +20,7 @@ namespace IxteMex.Api.V10Preview2.Data
 		/// Converts a cooking order line into its public form, dispatching on whether it is a
 		/// single dish or a two-part compound dish. Returns null for a null source.
 		/// </summary>
-		internal Api.Data.Orders.IOrderCookingItem CreateFrom(
+		internal IxteMexApiV10::IxteMex.Api.Data.Orders.IOrderCookingItem CreateFrom(
 			ICookingOrderItem source,
 			IBaseOrderEntity sourceOrder,
 			IOrderPrices orderPrices,
@@ -32,9 +34,9 @@ namespace IxteMex.Api.V10Preview2.Data
 
 			// A cache hit is returned as is, so the order's prices, discounts and taxes passed on
 			// this call are not applied again to an already converted line.
-			if (this.cache.TryGetValue(source.Id, out Api.Data.Entity presentation))
+			if (this.cache.TryGetValue(source.Id, out IxteMexApiV10::IxteMex.Api.Data.Entity presentation))
 			{
-				return (Api.Data.Orders.IOrderCookingItem)presentation;
+				return (IxteMexApiV10::IxteMex.Api.Data.Orders.IOrderCookingItem)presentation;
 			}
 
 			var orderProductItem = source as IProductOrderItem;
@@ -80,7 +82,7 @@ namespace IxteMex.Api.V10Preview2.Data
 				converted.Comment = this.CreateFrom(orderProductItem.Comment);
 				// The course is cast by numeric value, so both course enumerations must keep the
 				// same underlying values.
-				converted.Course = (Api.Data.Orders.OrderItemCourse)orderProductItem.Course;
+				converted.Course = (IxteMexApiV10::IxteMex.Api.Data.Orders.OrderItemCourse)orderProductItem.Course;
 				converted.Size = this.CreateFrom(orderProductItem.ProductSize);
 				converted.Kitchen = this.CreateFrom(orderProductItem.CookingPlace);
 				// Single throws when the order has no guest with this id or more than one, so
@@ -120,7 +122,7 @@ namespace IxteMex.Api.V10Preview2.Data
 				converted.CookingTime = orderCompoundItem.CookingRequiredTime;
 				converted.ServeTime = orderCompoundItem.ServeTime;
 				converted.Comment = this.CreateFrom(orderCompoundItem.Comment);
-				converted.Course = (Api.Data.Orders.OrderItemCourse)orderCompoundItem.Course;
+				converted.Course = (IxteMexApiV10::IxteMex.Api.Data.Orders.OrderItemCourse)orderCompoundItem.Course;
 				converted.Size = this.CreateFrom(orderCompoundItem.ProductSize);
 				converted.Kitchen = this.CreateFrom(orderCompoundItem.CookingPlace);
 				converted.Guest = this.CreateFrom(sourceOrder.Guests.Single(guest => guest.Id == orderCompoundItem.GuestId));
@@ -139,7 +141,7 @@ namespace IxteMex.Api.V10Preview2.Data
 		/// branch of the cooking item overload and shares the same cache, so either path returns
 		/// one instance per id.
 		/// </summary>
-		internal Api.Data.Orders.IOrderProductItem CreateFrom(
+		internal IxteMexApiV10::IxteMex.Api.Data.Orders.IOrderProductItem CreateFrom(
 			IProductOrderItem source,
 			IBaseOrderEntity sourceOrder,
 			IOrderPrices orderPrices,
@@ -151,9 +153,9 @@ namespace IxteMex.Api.V10Preview2.Data
 				return null;
 			}
 
-			if (this.cache.TryGetValue(source.Id, out Api.Data.Entity presentation))
+			if (this.cache.TryGetValue(source.Id, out IxteMexApiV10::IxteMex.Api.Data.Entity presentation))
 			{
-				return (Api.Data.Orders.IOrderProductItem)presentation;
+				return (IxteMexApiV10::IxteMex.Api.Data.Orders.IOrderProductItem)presentation;
 			}
 
 			{
@@ -185,7 +187,7 @@ namespace IxteMex.Api.V10Preview2.Data
 				converted.CookingTime = orderProductItem.CookingRequiredTime;
 				converted.ServeTime = orderProductItem.ServeTime;
 				converted.Comment = this.CreateFrom(orderProductItem.Comment);
-				converted.Course = (Api.Data.Orders.OrderItemCourse)orderProductItem.Course;
+				converted.Course = (IxteMexApiV10::IxteMex.Api.Data.Orders.OrderItemCourse)orderProductItem.Course;
 				converted.Size = this.CreateFrom(orderProductItem.ProductSize);
 				converted.Kitchen = this.CreateFrom(orderProductItem.CookingPlace);
 				// Throws unless exactly one guest of the order has this line's guest id.

@@ -1,3 +1,4 @@
+extern alias IxteMexApiV10;
 #pragma warning disable 612
 #pragma warning disable 618
 using System;
@@ -8,14 +9,15 @@ using Brarovo.CashServer.Services.Data.Discounts;
 using Brarovo.CashServer.Services.Data.Orders;
 using Brarovo.CashServer.Services.Data.PriceList;
 using Brarovo.CashServer.Services.Extensions;
-using IxteMex.Api.Data.Orders;
+using IxteMexApiV10::IxteMex.Api.Data.Orders;
 using IxteMex.Api.V10Preview2.Data.Orders;
 using IxteMex.Api.V10Preview2.Extensions;
-using Entity = IxteMex.Api.Data.Entity;
+using Entity = IxteMexApiV10::IxteMex.Api.Data.Entity;
 using IAppliedDiscountItem = Brarovo.CashServer.Services.Data.Discounts.IAppliedDiscountItem;
 
 namespace IxteMex.Api.V10Preview2.Data
 {
+    using IxteMexApiV10::IxteMex.Api;
 	internal sealed partial class Projector
     {
         internal IOrderServiceItem CreateFrom(ITimePayServiceOrderItem source,IBaseOrderEntity sourceOrder,IOrderPrices orderPrices,
@@ -290,7 +292,7 @@ namespace IxteMex.Api.V10Preview2.Data
         /// Removed items are not cached. Every call returns a new object whose Id is
         /// RemovedOrderItemId rather than an entity id.
         /// </summary>
-        internal IxteMex.Api.Data.Orders.IRemovedOrderItem CreateFrom(Brarovo.CashServer.Services.Data.Orders.IRemovedOrderItem source)
+        internal IxteMexApiV10::IxteMex.Api.Data.Orders.IRemovedOrderItem CreateFrom(Brarovo.CashServer.Services.Data.Orders.IRemovedOrderItem source)
         {
             if (source == null)
             {

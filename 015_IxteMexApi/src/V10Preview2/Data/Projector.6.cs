@@ -1,3 +1,4 @@
+extern alias IxteMexApiV10;
 using System;
 using System.Linq;
 
@@ -19,6 +20,7 @@ using IxteMex.Api.V10Preview2.Extensions;
 using DiscountItemAppliedNew = Brarovo.CashServer.Services.Data.Discounts.AppliedDiscountItem;
 
 namespace IxteMex.Api.V10Preview2.Data {
+    using IxteMexApiV10::IxteMex.Api;
     /// <summary>
     /// Internal class that provides method for Api entities creation from services entities
     /// </summary>
@@ -29,7 +31,7 @@ namespace IxteMex.Api.V10Preview2.Data {
         /// Converts a cash-server local tax into the plugin-facing read-only view. A null source
         /// yields null rather than an empty object, so callers must null-check.
         /// </summary>
-        internal Api.Data.Orders.ILocalTaxInfo CreateFrom(Brarovo.CashServer.Services.Data.ILocalTaxInfo source) {
+        internal IxteMexApiV10::IxteMex.Api.Data.Orders.ILocalTaxInfo CreateFrom(Brarovo.CashServer.Services.Data.ILocalTaxInfo source) {
             if (source == null)
                 return null;
             // Sum falls back to zero when the source has no sum, but VatSum stays null. Callers
@@ -49,7 +51,7 @@ namespace IxteMex.Api.V10Preview2.Data {
         /// The order is passed through so the discount's payment item, if any, can be projected
         /// against the same order.
         /// </summary>
-        internal Api.Data.Orders.IDiscountItem CreateFrom(Brarovo.CashServer.Services.Data.Discounts.IDiscountItem source, Brarovo.CashServer.Services.Data.Orders.IBaseOrder order) {
+        internal IxteMexApiV10::IxteMex.Api.Data.Orders.IDiscountItem CreateFrom(Brarovo.CashServer.Services.Data.Discounts.IDiscountItem source, Brarovo.CashServer.Services.Data.Orders.IBaseOrder order) {
             if (source == null)
                 return null;
             return new DiscountItem {
@@ -63,7 +65,7 @@ namespace IxteMex.Api.V10Preview2.Data {
         /// Projects one applied discount for an order. IsRounding marks discounts that come from
         /// rounding the total.
         /// </summary>
-        internal Api.Data.Orders.IAppliedDiscountItem CreateFrom(
+        internal IxteMexApiV10::IxteMex.Api.Data.Orders.IAppliedDiscountItem CreateFrom(
             Brarovo.CashServer.Services.Data.Discounts.IAppliedDiscountItem source,
             Brarovo.CashServer.Services.Data.Orders.IBaseOrder order) {
             if (source == null)

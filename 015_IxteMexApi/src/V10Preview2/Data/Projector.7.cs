@@ -1,3 +1,4 @@
+extern alias IxteMexApiV10;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -33,7 +34,7 @@ using IDiscountReason = Brarovo.Data.IDiscountReason;
 using IDiscountType = Brarovo.Data.IDiscountType;
 using IDiscountTypeEx = Brarovo.Data.IDiscountTypeEx;
 using IDocumentNumber = Brarovo.Data.IDocumentNumber;
-using IEmployee = IxteMex.Api.Data.Employees.IEmployee;
+using IEmployee = IxteMexApiV10::IxteMex.Api.Data.Employees.IEmployee;
 using IEntity = Brarovo.CashServer.Services.Data.IEntity;
 using IExternalDataItem = Brarovo.Data.IExternalDataItem;
 using IFiscalDocument = Brarovo.Data.IFiscalDocument;
@@ -106,6 +107,7 @@ using OuterPriceList = Brarovo.Data.OuterPriceList;
 
 namespace IxteMex.Api.V10Preview2.Data
 {
+    using IxteMexApiV10::IxteMex.Api;
     /// <summary>
     /// Used to convert Brarovo.CashServer.Services.Data to Data
     /// </summary>
@@ -117,7 +119,7 @@ namespace IxteMex.Api.V10Preview2.Data
         /// projection of an id decides its content, so later calls with other prices, discounts,
         /// taxes or customer get the cached object unchanged.
         /// </summary>
-        internal IxteMex.Api.Data.Orders.IOrder CreateFrom(IBaseOrderEntity source, IOrderPrices orderPrices, IReadOnlyCollection<IAppliedDiscountItem> orderDiscounts, IOrderTaxes orderTaxes, 
+        internal IxteMexApiV10::IxteMex.Api.Data.Orders.IOrder CreateFrom(IBaseOrderEntity source, IOrderPrices orderPrices, IReadOnlyCollection<IAppliedDiscountItem> orderDiscounts, IOrderTaxes orderTaxes, 
             IReadOnlyCollection<IAppliedDiscountItem> orderPaymentDiscounts, ICustomerEntity customer)
         {
             // A null source gives null rather than throwing, so callers can pass optional orders
@@ -132,7 +134,7 @@ namespace IxteMex.Api.V10Preview2.Data
             // cast throw.
             if (cache.TryGetValue(source.Id, out var data))
             {
-                return (IxteMex.Api.Data.Orders.IOrder) data;
+                return (IxteMexApiV10::IxteMex.Api.Data.Orders.IOrder) data;
             }
 
             // Delivery orders take a separate branch because they carry the extra delivery fields.

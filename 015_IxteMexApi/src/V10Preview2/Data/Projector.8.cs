@@ -1,3 +1,4 @@
+extern alias IxteMexApiV10;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -13,6 +14,7 @@ using IxteMex.Api.V10Preview2.Extensions;
 
 namespace IxteMex.Api.V10Preview2.Data
 {
+    using IxteMexApiV10::IxteMex.Api;
     internal sealed partial class Projector
     {
         #region Creators
@@ -21,7 +23,7 @@ namespace IxteMex.Api.V10Preview2.Data
         /// Returns null for a null source. Otherwise each order id is projected once per cache, and
         /// the id is added to the cache before the fields are filled.
         /// </summary>
-        internal Api.Data.Orders.IDeliveryOrder CreateFrom(IDeliveryOrderEntity source, IOrderPrices orderPrices, IReadOnlyCollection<IAppliedDiscountItem> orderDiscounts, IOrderTaxes orderTaxes, IReadOnlyCollection<IAppliedDiscountItem> orderPaymentDiscounts, ICustomerEntity customer)
+        internal IxteMexApiV10::IxteMex.Api.Data.Orders.IDeliveryOrder CreateFrom(IDeliveryOrderEntity source, IOrderPrices orderPrices, IReadOnlyCollection<IAppliedDiscountItem> orderDiscounts, IOrderTaxes orderTaxes, IReadOnlyCollection<IAppliedDiscountItem> orderPaymentDiscounts, ICustomerEntity customer)
         {
             if (source == null)
             {
@@ -29,11 +31,11 @@ namespace IxteMex.Api.V10Preview2.Data
             }
 
             {
-                Api.Data.Entity result;
+                IxteMexApiV10::IxteMex.Api.Data.Entity result;
                 // The cache is keyed by id alone and shared across entity kinds, so an id already
                 // cached as another kind fails this cast with InvalidCastException.
                 if (this.cache.TryGetValue(source.Id, out result))
-                    return (Api.Data.Orders.IDeliveryOrder)result;
+                    return (IxteMexApiV10::IxteMex.Api.Data.Orders.IDeliveryOrder)result;
             }
 
             // The cached object is not refreshed, so a second call with the same id returns the
@@ -114,25 +116,25 @@ namespace IxteMex.Api.V10Preview2.Data
             // arguments must not be null.
             deliveryOrder.Discounts =
                 entity.Discounts.Items.Select(item => this.CreateFrom(item, source))
-                .ToList<Api.Data.Orders.IDiscountItem>();
+                .ToList<IxteMexApiV10::IxteMex.Api.Data.Orders.IDiscountItem>();
             deliveryOrder.AppliedDiscounts =
                 orderDiscounts.Select(item => this.CreateFrom(item, source))
-                .ToList<Api.Data.Orders.IAppliedDiscountItem>();
+                .ToList<IxteMexApiV10::IxteMex.Api.Data.Orders.IAppliedDiscountItem>();
             deliveryOrder.PaymentDiscounts =
                 orderPaymentDiscounts.Select(item => this.CreateFrom(item, source))
-                .ToList<Api.Data.Orders.IAppliedDiscountItem>();
+                .ToList<IxteMexApiV10::IxteMex.Api.Data.Orders.IAppliedDiscountItem>();
             deliveryOrder.CustomerIds = entity.CustomerIds;
-            deliveryOrder.Guests = entity.Guests.Select<IBaseOrderGuest, Api.Data.Orders.IOrderGuestItem>(this.CreateFrom).ToList<Api.Data.Orders.IOrderGuestItem>();
+            deliveryOrder.Guests = entity.Guests.Select<IBaseOrderGuest, IxteMexApiV10::IxteMex.Api.Data.Orders.IOrderGuestItem>(this.CreateFrom).ToList<IxteMexApiV10::IxteMex.Api.Data.Orders.IOrderGuestItem>();
             // Each root item gets the same prices, discounts and taxes as the order, so item sums
             // and order sums agree.
             deliveryOrder.Items = entity.Items.Select(item => this.CreateFrom(item, entity, orderPrices, orderDiscounts, orderTaxes)).
-                ToList<Api.Data.Orders.IOrderRootItem>();
-            deliveryOrder.RemovedItems = entity.RemovedOrderItems.Select<IRemovedOrderItem, Api.Data.Orders.IRemovedOrderItem>(this.CreateFrom).
-                ToList<Api.Data.Orders.IRemovedOrderItem>();
+                ToList<IxteMexApiV10::IxteMex.Api.Data.Orders.IOrderRootItem>();
+            deliveryOrder.RemovedItems = entity.RemovedOrderItems.Select<IRemovedOrderItem, IxteMexApiV10::IxteMex.Api.Data.Orders.IRemovedOrderItem>(this.CreateFrom).
+                ToList<IxteMexApiV10::IxteMex.Api.Data.Orders.IRemovedOrderItem>();
             deliveryOrder.Payments = entity.Payments.Select(item => this.CreateFrom(item, source)).
-                ToList<Api.Data.Payments.IPaymentItem>();
+                ToList<IxteMexApiV10::IxteMex.Api.Data.Payments.IPaymentItem>();
             deliveryOrder.Donations = entity.Donations.Select(item => this.CreateFrom(item, source)).
-                ToList<Api.Data.Payments.IPaymentItem>();
+                ToList<IxteMexApiV10::IxteMex.Api.Data.Payments.IPaymentItem>();
             deliveryOrder.Status = entity.Status.ToApiOrderStatus();
             deliveryOrder.OpenTime = entity.OpenTime;
             deliveryOrder.BillTime = entity.PrechequeTime;
@@ -143,7 +145,7 @@ namespace IxteMex.Api.V10Preview2.Data
             // sign being present.
             deliveryOrder.IsFiscalizedBeforePayment = entity.FiscalDocumentSign != null;
             deliveryOrder.Number = entity.Number;
-            deliveryOrder.Tables = entity.Tables.Select<Brarovo.CashServer.Services.Data.ITable, Api.Data.Organization.Sections.ITable>(this.CreateFrom).ToList<Api.Data.Organization.Sections.ITable>();
+            deliveryOrder.Tables = entity.Tables.Select<Brarovo.CashServer.Services.Data.ITable, IxteMexApiV10::IxteMex.Api.Data.Organization.Sections.ITable>(this.CreateFrom).ToList<IxteMexApiV10::IxteMex.Api.Data.Organization.Sections.ITable>();
             deliveryOrder.Waiter = this.CreateFrom(entity.Waiter);
             // Without close info there is no cashier, and CreateFrom gets null.
             deliveryOrder.Cashier = this.CreateFrom(entity.CloseInfo == null ? null : entity.CloseInfo.Cashier);
@@ -158,7 +160,7 @@ namespace IxteMex.Api.V10Preview2.Data
             deliveryOrder.OrderType = this.CreateFrom(entity.OrderType);
             deliveryOrder.OriginName = entity.OriginName;
             deliveryOrder.PricingTime = entity.PricingTime;
-            deliveryOrder.Combos = entity.Combos.Select<IOrderCombo, Api.Data.Orders.IOrderCombo>(this.CreateFrom).ToList<Api.Data.Orders.IOrderCombo>();
+            deliveryOrder.Combos = entity.Combos.Select<IOrderCombo, IxteMexApiV10::IxteMex.Api.Data.Orders.IOrderCombo>(this.CreateFrom).ToList<IxteMexApiV10::IxteMex.Api.Data.Orders.IOrderCombo>();
             deliveryOrder.BraratroCard51Info = this.CreateFrom(entity.BraratroCard51Info);
             deliveryOrder.WasPrepaid = entity.WasPrepaid;
             deliveryOrder.IsTopCookingPriority = entity.IsTopCookingPriority;
@@ -184,7 +186,7 @@ namespace IxteMex.Api.V10Preview2.Data
         /// Returns null for a null source. Otherwise each cooking place type id is cached and built
         /// once, with zero cooking times shown as null.
         /// </summary>
-        internal Api.Data.Orders.ICookingPlaceType CreateFrom(Brarovo.CashServer.Services.Data.ICookingPlaceType source)
+        internal IxteMexApiV10::IxteMex.Api.Data.Orders.ICookingPlaceType CreateFrom(Brarovo.CashServer.Services.Data.ICookingPlaceType source)
         {
             if (source == null)
             {
@@ -192,9 +194,9 @@ namespace IxteMex.Api.V10Preview2.Data
             }
 
             {
-                Api.Data.Entity result;
+                IxteMexApiV10::IxteMex.Api.Data.Entity result;
                 if (this.cache.TryGetValue(source.Id, out result))
-                    return (Api.Data.Orders.ICookingPlaceType)result;
+                    return (IxteMexApiV10::IxteMex.Api.Data.Orders.ICookingPlaceType)result;
             }
 
             var entity = source;
@@ -212,7 +214,7 @@ namespace IxteMex.Api.V10Preview2.Data
         /// Returns null for a null source. Otherwise the settings are cached by id, so every caller
         /// gets the same instance.
         /// </summary>
-        internal Api.Data.Orders.IFrontDeliverySettings CreateFrom(Brarovo.CashServer.Services.Data.IFrontDeliverySettings source)
+        internal IxteMexApiV10::IxteMex.Api.Data.Orders.IFrontDeliverySettings CreateFrom(Brarovo.CashServer.Services.Data.IFrontDeliverySettings source)
         {
             if (source == null)
             {
@@ -220,9 +222,9 @@ namespace IxteMex.Api.V10Preview2.Data
             }
 
             {
-                Api.Data.Entity result;
+                IxteMexApiV10::IxteMex.Api.Data.Entity result;
                 if (this.cache.TryGetValue(source.Id, out result))
-                    return (Api.Data.Orders.IFrontDeliverySettings)result;
+                    return (IxteMexApiV10::IxteMex.Api.Data.Orders.IFrontDeliverySettings)result;
             }
 
             var entity = source;
@@ -237,7 +239,7 @@ namespace IxteMex.Api.V10Preview2.Data
         /// Workload has no id and is not cached, so each call builds a new object. Nested cooking
         /// place types and couriers still go through their own caches.
         /// </summary>
-        internal Api.Data.Orders.IDeliveryTerminalWorkload CreateFrom(Brarovo.CashServer.Services.Data.IDeliveryTerminalWorkload source)
+        internal IxteMexApiV10::IxteMex.Api.Data.Orders.IDeliveryTerminalWorkload CreateFrom(Brarovo.CashServer.Services.Data.IDeliveryTerminalWorkload source)
         {
             if (source == null)
             {
@@ -248,13 +250,13 @@ namespace IxteMex.Api.V10Preview2.Data
             // become null entries in the result.
             return new Data.Orders.DeliveryTerminalWorkload
             {
-                KitchenWorkload = source.KitchenWorkload.Select<Brarovo.CashServer.Services.Data.IKitchenWorkload, Api.Data.Orders.IKitchenWorkload>(this.CreateFrom).ToList(),
+                KitchenWorkload = source.KitchenWorkload.Select<Brarovo.CashServer.Services.Data.IKitchenWorkload, IxteMexApiV10::IxteMex.Api.Data.Orders.IKitchenWorkload>(this.CreateFrom).ToList(),
                 CourierWorkload = source.CourierWorkload.Select(value => CreateFrom(value)).ToList(),
                 IsTimePeak = source.IsTimePeak
             };
         }
 
-        internal Api.Data.Orders.IKitchenWorkload CreateFrom(Brarovo.CashServer.Services.Data.IKitchenWorkload source)
+        internal IxteMexApiV10::IxteMex.Api.Data.Orders.IKitchenWorkload CreateFrom(Brarovo.CashServer.Services.Data.IKitchenWorkload source)
         {
             if (source == null)
             {
@@ -269,7 +271,7 @@ namespace IxteMex.Api.V10Preview2.Data
             };
         }
 
-        internal Api.Data.Orders.ICourierWorkload CreateFrom(Brarovo.CashServer.Services.Data.ICourierWorkload source)
+        internal IxteMexApiV10::IxteMex.Api.Data.Orders.ICourierWorkload CreateFrom(Brarovo.CashServer.Services.Data.ICourierWorkload source)
         {
             if (source == null)
             {
@@ -287,7 +289,7 @@ namespace IxteMex.Api.V10Preview2.Data
         /// Maps a client price category to a cached API price category. AssignableManually becomes
         /// CanApplyManually.
         /// </summary>
-        internal Api.Data.Orders.IPriceCategory CreateFrom(Brarovo.CashServer.Services.Data.IClientPriceCategory source)
+        internal IxteMexApiV10::IxteMex.Api.Data.Orders.IPriceCategory CreateFrom(Brarovo.CashServer.Services.Data.IClientPriceCategory source)
         {
             if (source == null)
             {
@@ -295,9 +297,9 @@ namespace IxteMex.Api.V10Preview2.Data
             }
 
             {
-                Api.Data.Entity result;
+                IxteMexApiV10::IxteMex.Api.Data.Entity result;
                 if (this.cache.TryGetValue(source.Id, out result))
-                    return (Api.Data.Orders.IPriceCategory)result;
+                    return (IxteMexApiV10::IxteMex.Api.Data.Orders.IPriceCategory)result;
             }
 
             var entity = source;

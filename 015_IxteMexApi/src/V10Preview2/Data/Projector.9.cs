@@ -1,17 +1,19 @@
+extern alias IxteMexApiV10;
 using System.Linq;
-using IxteMex.Api.Data;
-using IxteMex.Api.Data.Orders;
+using IxteMexApiV10::IxteMex.Api.Data;
+using IxteMexApiV10::IxteMex.Api.Data.Orders;
 using Brarovo.CashServer.Services.Data.Kitchen;
 using Brarovo.CashServer.Services.Extensions;
 using IxteMex.Api.V10Preview2.Extensions;
-using apiV13 = IxteMex.Api.Data;
+using apiV13 = IxteMexApiV10::IxteMex.Api.Data;
 
 namespace IxteMex.Api.V10Preview2.Data {
+    using IxteMexApiV10::IxteMex.Api;
 	/// <summary>Converts Front services entities to API objects</summary>
 	internal sealed partial class Projector {
 		#region Orders
 
-		internal IxteMex.Api.Data.Orders.IDiscountType CreateFrom(Brarovo.CashServer.Services.Data.IBaseDiscountType source) {
+		internal IxteMexApiV10::IxteMex.Api.Data.Orders.IDiscountType CreateFrom(Brarovo.CashServer.Services.Data.IBaseDiscountType source) {
 			if (source == null) {
 				return null;
 			}
@@ -22,7 +24,7 @@ namespace IxteMex.Api.V10Preview2.Data {
 			// straight to the requested interface. An Id reused by a record of another kind would
 			// make this cast throw InvalidCastException.
 			if (cache.TryGetValue(source.Id, out apiObject)) {
-				return (IxteMex.Api.Data.Orders.IDiscountType)apiObject;
+				return (IxteMexApiV10::IxteMex.Api.Data.Orders.IDiscountType)apiObject;
 			}
 			var data = source as Brarovo.CashServer.Services.Data.IBaseDiscountType;
 			var personalData = new IxteMex.Api.V10Preview2.Data.Orders.DiscountType(data.Id);
@@ -48,7 +50,7 @@ namespace IxteMex.Api.V10Preview2.Data {
 			return personalData;
 		}        
         
-		internal IxteMex.Api.Data.Orders.IDiscountCard CreateFrom(Brarovo.CashServer.Services.Data.IDiscountCard source) {
+		internal IxteMexApiV10::IxteMex.Api.Data.Orders.IDiscountCard CreateFrom(Brarovo.CashServer.Services.Data.IDiscountCard source) {
 			if (source == null) {
 				return null;
 			}
@@ -56,7 +58,7 @@ namespace IxteMex.Api.V10Preview2.Data {
 			Entity apiObject;
 
 			if (cache.TryGetValue(source.Id, out apiObject)) {
-				return (IxteMex.Api.Data.Orders.IDiscountCard)apiObject;
+				return (IxteMexApiV10::IxteMex.Api.Data.Orders.IDiscountCard)apiObject;
 			}
 			var data = source as Brarovo.CashServer.Services.Data.IDiscountCard;
 			var personalData = new IxteMex.Api.V10Preview2.Data.Orders.DiscountCard(data.Id);
@@ -78,7 +80,7 @@ namespace IxteMex.Api.V10Preview2.Data {
 		/// Allergen groups have no Id here and are not cached. Each call returns a new object, so
 		/// two conversions of one group are never reference-equal.
 		/// </summary>
-		internal IxteMex.Api.Data.Orders.IAllergenGroup CreateFrom(Brarovo.CashServer.Services.Data.IAllergenGroup source)
+		internal IxteMexApiV10::IxteMex.Api.Data.Orders.IAllergenGroup CreateFrom(Brarovo.CashServer.Services.Data.IAllergenGroup source)
 		{
 			if(source == null)
 				return null;

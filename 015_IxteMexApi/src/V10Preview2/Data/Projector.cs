@@ -1,3 +1,4 @@
+extern alias IxteMexApiV10;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -9,14 +10,14 @@ using Brarovo.CashServer.Services.Data.Orders;
 using Brarovo.CashServer.Services.Data.PriceList;
 using Brarovo.CashServer.Services.EntityBuilders.Orders;
 using Brarovo.CashServer.Services.Extensions;
-using IxteMex.Api.Data;
-using IxteMex.Api.Data.Brd;
-using IxteMex.Api.Data.Common;
-using IxteMex.Api.Data.Orders;
-using IxteMex.Api.Data.Organization;
-using IxteMex.Api.Data.Organization.Sections;
-using IxteMex.Api.Data.Security;
-using IxteMex.Api.Data.View;
+using IxteMexApiV10::IxteMex.Api.Data;
+using IxteMexApiV10::IxteMex.Api.Data.Brd;
+using IxteMexApiV10::IxteMex.Api.Data.Common;
+using IxteMexApiV10::IxteMex.Api.Data.Orders;
+using IxteMexApiV10::IxteMex.Api.Data.Organization;
+using IxteMexApiV10::IxteMex.Api.Data.Organization.Sections;
+using IxteMexApiV10::IxteMex.Api.Data.Security;
+using IxteMexApiV10::IxteMex.Api.Data.View;
 using IxteMex.Api.Extensions;
 using IxteMex.Api.V10Preview2.Data.Assortment;
 using IxteMex.Api.V10Preview2.Data.Organization;
@@ -24,21 +25,22 @@ using IxteMex.Api.V10Preview2.Data.Organization.Sections;
 using IxteMex.Api.V10Preview2.Data.Security;
 using IxteMex.Api.V10Preview2.Extensions;
 using Brarovo.Framework.Common;
-using IUser = IxteMex.Api.Data.Security.IUser;
-using IRole = IxteMex.Api.Data.Security.IRole;
-using ITable = IxteMex.Api.Data.Organization.Sections.ITable;
-using IRestaurantSection = IxteMex.Api.Data.Organization.Sections.IRestaurantSection;
-using ITerminal = IxteMex.Api.Data.Organization.ITerminal;
-using IDeliverySettings = IxteMex.Api.Data.Organization.IDeliverySettings;
-using IAutoAdditionSettings = IxteMex.Api.Data.Organization.IAutoAdditionSettings;
-using IConception = IxteMex.Api.Data.Organization.IConception;
-using IPointOfSale = IxteMex.Api.Data.Organization.IPointOfSale;
-using IReserve = IxteMex.Api.Data.Brd.IReserve;
-using IDeliveryOrder = IxteMex.Api.Data.Orders.IDeliveryOrder;
+using IUser = IxteMexApiV10::IxteMex.Api.Data.Security.IUser;
+using IRole = IxteMexApiV10::IxteMex.Api.Data.Security.IRole;
+using ITable = IxteMexApiV10::IxteMex.Api.Data.Organization.Sections.ITable;
+using IRestaurantSection = IxteMexApiV10::IxteMex.Api.Data.Organization.Sections.IRestaurantSection;
+using ITerminal = IxteMexApiV10::IxteMex.Api.Data.Organization.ITerminal;
+using IDeliverySettings = IxteMexApiV10::IxteMex.Api.Data.Organization.IDeliverySettings;
+using IAutoAdditionSettings = IxteMexApiV10::IxteMex.Api.Data.Organization.IAutoAdditionSettings;
+using IConception = IxteMexApiV10::IxteMex.Api.Data.Organization.IConception;
+using IPointOfSale = IxteMexApiV10::IxteMex.Api.Data.Organization.IPointOfSale;
+using IReserve = IxteMexApiV10::IxteMex.Api.Data.Brd.IReserve;
+using IDeliveryOrder = IxteMexApiV10::IxteMex.Api.Data.Orders.IDeliveryOrder;
 using IAppliedDiscountItem = Brarovo.CashServer.Services.Data.Discounts.IAppliedDiscountItem;
 
 namespace IxteMex.Api.V10Preview2.Data
 {
+    using IxteMexApiV10::IxteMex.Api;
     internal sealed partial class Projector
     {
         #region Properties

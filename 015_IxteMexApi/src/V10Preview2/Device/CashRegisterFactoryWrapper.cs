@@ -1,13 +1,15 @@
+extern alias IxteMexApiV10;
 using System;
 using Brarovo.CashServer.Services.Data.Device;
 using Brarovo.Data;
-using IxteMex.Api.Data.Device.Settings;
-using IxteMex.Api.Devices;
-using IxteMex.Api.RemotingHelpers;
+using IxteMexApiV10::IxteMex.Api.Data.Device.Settings;
+using IxteMexApiV10::IxteMex.Api.Devices;
+using IxteMexApiV10::IxteMex.Api.RemotingHelpers;
 using IxteMex.Api.V10Preview2.Extensions;
 
 namespace IxteMex.Api.V10Preview2.Device
 {
+    using IxteMexApiV10::IxteMex.Api;
 	internal sealed partial class CashRegisterFactoryWrapper : DeviceFactoryWrapper, ICashRegisterFactoryWrapper
 	{
 		/// <summary>

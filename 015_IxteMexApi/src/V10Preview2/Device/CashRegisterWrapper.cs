@@ -1,12 +1,13 @@
+extern alias IxteMexApiV10;
 using System;
 using Brarovo.CashServer.Services;
 using Brarovo.CashServer.Services.Data;
 using Brarovo.CashServer.Services.Data.AgentTasks;
 using Brarovo.CashServer.Services.Data.LockInfo;
 using Brarovo.Data;
-using IxteMex.Api.Data.Device.Settings;
-using IxteMex.Api.Devices;
-using IxteMex.Api.RemotingHelpers;
+using IxteMexApiV10::IxteMex.Api.Data.Device.Settings;
+using IxteMexApiV10::IxteMex.Api.Devices;
+using IxteMexApiV10::IxteMex.Api.RemotingHelpers;
 using IxteMex.Api.V10Preview2.Data;
 using IxteMex.Api.V10Preview2.Extensions;
 using DeviceData = Brarovo.CashServer.Services.Data.Device;
@@ -15,6 +16,7 @@ using ConfigureDeviceSettingsTask = Brarovo.CashServer.Services.Data.AgentTasks.
 
 namespace IxteMex.Api.V10Preview2.Device
 {
+    using IxteMexApiV10::IxteMex.Api;
 	internal sealed partial class CashRegisterWrapper : DeviceWrapper, ICashRegisterWrapper
 	{
 		/// <summary>

@@ -1,5 +1,7 @@
+extern alias IxteMexApiV10;
 namespace IxteMex.Api.V10Preview2.Device
 {
+    using IxteMexApiV10::IxteMex.Api;
     using System;
     using System.Diagnostics.CodeAnalysis;
     using System.Linq;
@@ -10,14 +12,14 @@ namespace IxteMex.Api.V10Preview2.Device
     using Brarovo.CashServer.Services.Data.AgentTasks;
     using Brarovo.CashServer.Services.Extensions;
     using Brarovo.Data;
-    using IxteMex.Api.Data.Device;
-    using IxteMex.Api.Data.Device.Tasks;
-    using IxteMex.Api.Devices;
+    using IxteMexApiV10::IxteMex.Api.Data.Device;
+    using IxteMexApiV10::IxteMex.Api.Data.Device.Tasks;
+    using IxteMexApiV10::IxteMex.Api.Devices;
     using IxteMex.Api.Devices.ChequeTaskProcessor;
-    using IxteMex.Api.Exceptions;
+    using IxteMexApiV10::IxteMex.Api.Exceptions;
     using IxteMex.Api.Ipc;
-    using IxteMex.Api.RemotingHelpers;
-    using IxteMex.Api.UI;
+    using IxteMexApiV10::IxteMex.Api.RemotingHelpers;
+    using IxteMexApiV10::IxteMex.Api.UI;
     using IxteMex.Api.V10Preview2.Data;
     using IxteMex.Api.V10Preview2.Extensions;
     using IxteMex.Localization;

@@ -1,13 +1,15 @@
+extern alias IxteMexApiV10;
 namespace IxteMex.Api.V10Preview2.Device
 {
+    using IxteMexApiV10::IxteMex.Api;
     using System;
     using System.Reactive;
 
     using Brarovo.CashServer.Services.Data;
     using Brarovo.CashServer.Services.Data.Device;
     using Brarovo.Data;
-    using IxteMex.Api.Devices;
-    using IxteMex.Api.Exceptions;
+    using IxteMexApiV10::IxteMex.Api.Devices;
+    using IxteMexApiV10::IxteMex.Api.Exceptions;
     using IxteMex.Api.V10Preview2.Extensions;
 
     /// <summary>
@@ -36,7 +38,7 @@ namespace IxteMex.Api.V10Preview2.Device
         /// <param name="device">Устройство.</param>
         /// <param name="deviceId">Идентификатор устройства.</param>
         /// <param name="factoryCode">Код фабрики.</param>
-        protected DeviceWrapper(Api.Devices.IDevice device, Guid deviceId, string factoryCode)
+        protected DeviceWrapper(IxteMexApiV10::IxteMex.Api.Devices.IDevice device, Guid deviceId, string factoryCode)
         {
             // The lock object is created before the null check so the field is always set, even
             // though an exception leaves the object unused.

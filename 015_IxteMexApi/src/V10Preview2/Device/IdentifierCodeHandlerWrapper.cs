@@ -1,11 +1,13 @@
+extern alias IxteMexApiV10;
 namespace IxteMex.Api.V10Preview2.Device
 {
+    using IxteMexApiV10::IxteMex.Api;
     using log4net;
 
     using Brarovo.CashServer.Services.Data.Orders;
     using IxteMex.Api.Common.Devices;
     using IxteMex.Api.Ipc;
-    using IxteMex.Api.RemotingHelpers;
+    using IxteMexApiV10::IxteMex.Api.RemotingHelpers;
     using IxteMex.Api.V10Preview2.Data;
     using IxteMex.Api.V10Preview2.Extensions;
 

@@ -1,9 +1,11 @@
+extern alias IxteMexApiV10;
 namespace IxteMex.Api.V10Preview2.Device
 {
+    using IxteMexApiV10::IxteMex.Api;
     using System;
 
     using Brarovo.Data;
-    using IxteMex.Api.Devices;
+    using IxteMexApiV10::IxteMex.Api.Devices;
     using IxteMex.Api.V10Preview2.Extensions;
 
     /// <summary>

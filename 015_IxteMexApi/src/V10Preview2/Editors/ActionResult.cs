@@ -1,17 +1,30 @@
+extern alias IxteMexApiV10;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using Brarovo.CashServer.Services.Data;
 using Brarovo.CashServer.Services.Data.LockInfo;
 using Brarovo.CashServer.Services.EntityBuilders.Orders;
-using IxteMex.Api.Data.Common;
+using IxteMexApiV10::IxteMex.Api.Data.Common;
 using Brarovo.Framework.Data;
-using IEntity = IxteMex.Api.Data.Common.IEntity;
+using IEntity = IxteMexApiV10::IxteMex.Api.Data.Common.IEntity;
 
 namespace IxteMex.Api.V10Preview2.Editors
 {
+    using IxteMexApiV10::IxteMex.Api;
+	/// <summary>
+	/// What an edit action produced, built into its API entity once the session's changes are
+	/// written (from the changed front and common entities).
+	/// </summary>
+	internal interface IActionResult
+	{
+		IEntity GetResult(Data.Projector projector, IEnumerable<IFrontEntity> changedFrontEntities, IEnumerable<ICommonEntity> changedCommonEntities);
+	}
+
 	partial class ActionResult<TEntity> : IActionResult where TEntity : class
 	{
+		private readonly Func<Data.Projector, IEnumerable<IFrontEntity>, IEnumerable<ICommonEntity>, IEntity> getResult;
+
 		/// <summary>
 		/// Wraps an edited entity with a deferred projection. getResult runs only when GetResult is
 		/// called with the entities changed by the edit.

@@ -1,26 +1,28 @@
+extern alias IxteMexApiV10;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Runtime.Serialization;
 using JetBrains.Annotations;
-using IxteMex.Api.Data.Assortment;
-using IxteMex.Api.Data.Brd;
-using IxteMex.Api.Data.Common;
-using IxteMex.Api.Data.Organization;
-using IxteMex.Api.Data.Organization.Sections;
-using IxteMex.Api.Data.Orders;
-using IxteMex.Api.Data.Payments;
-using IxteMex.Api.Data.Security;
+using IxteMexApiV10::IxteMex.Api.Data.Assortment;
+using IxteMexApiV10::IxteMex.Api.Data.Brd;
+using IxteMexApiV10::IxteMex.Api.Data.Common;
+using IxteMexApiV10::IxteMex.Api.Data.Organization;
+using IxteMexApiV10::IxteMex.Api.Data.Organization.Sections;
+using IxteMexApiV10::IxteMex.Api.Data.Orders;
+using IxteMexApiV10::IxteMex.Api.Data.Payments;
+using IxteMexApiV10::IxteMex.Api.Data.Security;
 using IxteMex.Api.V10Preview2.Editors.Actions;
 
 namespace IxteMex.Api.V10Preview2.Editors
 {
+    using IxteMexApiV10::IxteMex.Api;
     /// <summary>
     /// Объект для набора изменений в системе
     /// </summary>
     [DataContract]
     [Serializable]
-    public sealed partial class EditSession : Api.Editors.IEditSession
+    public sealed partial class EditSession : IxteMexApiV10::IxteMex.Api.Editors.IEditSession
     {
         /// <summary>
         /// Reads through Actions, so once the session is disposed this throws
@@ -29,7 +31,7 @@ namespace IxteMex.Api.V10Preview2.Editors
         /// </summary>
         public bool HasChanges => Actions.Any();
 
-        public void SetJournalEventAttribute(string attributeName, string value, Api.Editors.Stubs.INewJournalEventStub journalEvent)
+        public void SetJournalEventAttribute(string attributeName, string value, IxteMexApiV10::IxteMex.Api.Editors.Stubs.INewJournalEventStub journalEvent)
         {
             // Every edit method checks the disposed flag before it builds anything, so a disposed
             // session never gains a new action and the caller learns at once.
@@ -53,7 +55,7 @@ namespace IxteMex.Api.V10Preview2.Editors
         /// This queues the order-to-event link as its own action. The event stub may also be the
         /// target of SetJournalEventAttribute calls in the same session.
         /// </summary>
-        public void AttachToJournalEvent(Api.Editors.Stubs.IOrderStub order, Api.Editors.Stubs.INewJournalEventStub journalEvent)
+        public void AttachToJournalEvent(IxteMexApiV10::IxteMex.Api.Editors.Stubs.IOrderStub order, IxteMexApiV10::IxteMex.Api.Editors.Stubs.INewJournalEventStub journalEvent)
         {
             if (disposed)
                 throw new ObjectDisposedException("Edit session");
@@ -111,7 +113,7 @@ namespace IxteMex.Api.V10Preview2.Editors
         /// Добавление автодоставки к заказу на доставку.
         /// </summary>
         /// <param name="order">Заказ на доставку.</param>
-        public void AddDeliveryAutoAddition([NotNull] Api.Editors.Stubs.IDeliveryOrderStub order)
+        public void AddDeliveryAutoAddition([NotNull] IxteMexApiV10::IxteMex.Api.Editors.Stubs.IDeliveryOrderStub order)
         {
             // A null order is not rejected here despite the NotNull annotation. The stub is queued
             // as is and is only used when the host applies the session.
@@ -135,7 +137,7 @@ namespace IxteMex.Api.V10Preview2.Editors
         /// <param name="lastVerifiedDeliveryRestrictionsHash">Новый хэш выборки ресторанов</param>
         /// <param name="order">Заказ на доставку.</param>
         public void ChangeDeliveryLastVerifiedRestrictionsHash(string lastVerifiedDeliveryRestrictionsHash,
-            [NotNull] Api.Editors.Stubs.IDeliveryOrderStub order)
+            [NotNull] IxteMexApiV10::IxteMex.Api.Editors.Stubs.IDeliveryOrderStub order)
         {
             if (disposed)
                 throw new ObjectDisposedException("Edit session");
@@ -156,7 +158,7 @@ namespace IxteMex.Api.V10Preview2.Editors
         /// </summary>
         /// <param name="expectedDeliveryDuration">Новая дата и время.</param>
         /// <param name="order">Заказ на доставку.</param>
-        public void ChangeDeliveryExpectedDuration(TimeSpan? expectedDeliveryDuration, [NotNull] Api.Editors.Stubs.IDeliveryOrderStub order)
+        public void ChangeDeliveryExpectedDuration(TimeSpan? expectedDeliveryDuration, [NotNull] IxteMexApiV10::IxteMex.Api.Editors.Stubs.IDeliveryOrderStub order)
         {
             if (disposed)
                 throw new ObjectDisposedException("Edit session");
@@ -177,7 +179,7 @@ namespace IxteMex.Api.V10Preview2.Editors
         /// </summary>
         /// <param name="zone">Новая зона. Соответствует значению <see cref="CatalogPoint.Name"/></param>
         /// <param name="order">Заказ на доставку.</param>
-        public void ChangeDeliveryZone(string zone, [NotNull] Api.Editors.Stubs.IDeliveryOrderStub order)
+        public void ChangeDeliveryZone(string zone, [NotNull] IxteMexApiV10::IxteMex.Api.Editors.Stubs.IDeliveryOrderStub order)
         {
             if (disposed)
                 throw new ObjectDisposedException("Edit session");
@@ -197,7 +199,7 @@ namespace IxteMex.Api.V10Preview2.Editors
         /// </summary>
         /// <param name="fixedRestrictions">Новое значение зафиксирован ли выбранный ресторан.</param>
         /// <param name="order">Заказ на доставку.</param>
-        public void ChangeDeliveryFixedRestrictions(bool fixedRestrictions, [NotNull] Api.Editors.Stubs.IDeliveryOrderStub order)
+        public void ChangeDeliveryFixedRestrictions(bool fixedRestrictions, [NotNull] IxteMexApiV10::IxteMex.Api.Editors.Stubs.IDeliveryOrderStub order)
         {
             if (disposed)
                 throw new ObjectDisposedException("Edit session");
@@ -216,7 +218,7 @@ namespace IxteMex.Api.V10Preview2.Editors
         /// Перевести заказ с тип "Самовывоз" в "Обслуживание за столом".
         /// </summary>
         /// <param name="order">Заказ для перевода.</param>
-        public void ConvertToTableServiceOrder([NotNull] Api.Editors.Stubs.IOrderStub order)
+        public void ConvertToTableServiceOrder([NotNull] IxteMexApiV10::IxteMex.Api.Editors.Stubs.IOrderStub order)
         {
             if (disposed)
                 throw new ObjectDisposedException("Edit session");
@@ -236,7 +238,7 @@ namespace IxteMex.Api.V10Preview2.Editors
         /// </summary>
         /// <param name="type">Новый тип заказа.</param>
         /// <param name="order">Заказ для изменения.</param>
-        public void SetOrderType(IOrderType type, [NotNull] Api.Editors.Stubs.IOrderStub order)
+        public void SetOrderType(IOrderType type, [NotNull] IxteMexApiV10::IxteMex.Api.Editors.Stubs.IOrderStub order)
         {
             if (disposed)
                 throw new ObjectDisposedException("Edit session");
@@ -256,7 +258,7 @@ namespace IxteMex.Api.V10Preview2.Editors
         /// </summary>
         /// <param name="pricingTime">Новое время заказа.</param>
         /// <param name="order">Заказ для изменения.</param>
-        public void ChangeOrderPricingTime(DateTime? pricingTime, [NotNull] Api.Editors.Stubs.IOrderStub order)
+        public void ChangeOrderPricingTime(DateTime? pricingTime, [NotNull] IxteMexApiV10::IxteMex.Api.Editors.Stubs.IOrderStub order)
         {
             if (disposed)
                 throw new ObjectDisposedException("Edit session");
@@ -277,7 +279,7 @@ namespace IxteMex.Api.V10Preview2.Editors
         /// </summary>
         /// <param name="braratroCard5Coupons">Список купонов braratroCard 5</param>
         /// <param name="order">Заказ</param>
-        public void ChangeOrderBraratroCard5Coupons([NotNull] List<string> braratroCard5Coupons, [NotNull] Api.Editors.Stubs.IOrderStub order)
+        public void ChangeOrderBraratroCard5Coupons([NotNull] List<string> braratroCard5Coupons, [NotNull] IxteMexApiV10::IxteMex.Api.Editors.Stubs.IOrderStub order)
         {
             if (disposed)
                 throw new ObjectDisposedException("Edit session");
@@ -298,7 +300,7 @@ namespace IxteMex.Api.V10Preview2.Editors
         /// </summary>
         /// <param name="estimatedGuestsCount">Новое значение ожидаемого количества гостей.</param>
         /// <param name="order">Заказ для изменения.</param>
-        public void ChangeEstimatedOrderGuestsCount(int estimatedGuestsCount, [NotNull] Api.Editors.Stubs.IOrderStub order)
+        public void ChangeEstimatedOrderGuestsCount(int estimatedGuestsCount, [NotNull] IxteMexApiV10::IxteMex.Api.Editors.Stubs.IOrderStub order)
         {
             if (disposed)
                 throw new ObjectDisposedException("Edit session");
@@ -320,7 +322,7 @@ namespace IxteMex.Api.V10Preview2.Editors
         /// <param name="key">Новый ключ для ExternalData.</param>
         /// <param name="externalDataItem">Новое значение для ExternalData.</param>
         /// <param name="order">Заказ для изменения.</param>
-        public void AddOrderExternalData([NotNull] string key, [NotNull] ExternalDataItem externalDataItem, [NotNull] Api.Editors.Stubs.IOrderStub order)
+        public void AddOrderExternalData([NotNull] string key, [NotNull] ExternalDataItem externalDataItem, [NotNull] IxteMexApiV10::IxteMex.Api.Editors.Stubs.IOrderStub order)
         {
             if (disposed)
                 throw new ObjectDisposedException("Edit session");
@@ -342,7 +344,7 @@ namespace IxteMex.Api.V10Preview2.Editors
         /// </summary>
         /// <param name="key">Ключ для удаления.</param>
         /// <param name="order">Заказ для изменения.</param>
-        public void DeleteOrderExternalData([NotNull] string key, [NotNull] Api.Editors.Stubs.IOrderStub order)
+        public void DeleteOrderExternalData([NotNull] string key, [NotNull] IxteMexApiV10::IxteMex.Api.Editors.Stubs.IOrderStub order)
         {
             if (disposed)
                 throw new ObjectDisposedException("Edit session");
@@ -364,7 +366,7 @@ namespace IxteMex.Api.V10Preview2.Editors
         /// <param name="amount">Новое количество для кухонной позиции.</param>
         /// <param name="cookingItem">Кухонная позиция для изменения.</param>
         /// <param name="order">Заказ для изменения.</param>
-        public void ChangeOrderCookingItemAmount(decimal amount, [NotNull] Api.Editors.Stubs.IOrderCookingItemStub cookingItem, [NotNull] Api.Editors.Stubs.IOrderStub order)
+        public void ChangeOrderCookingItemAmount(decimal amount, [NotNull] IxteMexApiV10::IxteMex.Api.Editors.Stubs.IOrderCookingItemStub cookingItem, [NotNull] IxteMexApiV10::IxteMex.Api.Editors.Stubs.IOrderStub order)
         {
             if (disposed)
                 throw new ObjectDisposedException("Edit session");
@@ -386,7 +388,7 @@ namespace IxteMex.Api.V10Preview2.Editors
         /// <param name="course">Курс для кухонной позиции.</param>
         /// <param name="cookingItem">Кухонная позиция для изменения.</param>
         /// <param name="order">Заказ для изменения.</param>
-        public void ChangeOrderCookingItemCourse(OrderItemCourse course, [NotNull] IOrderCookingItem cookingItem, [NotNull] Api.Editors.Stubs.IOrderStub order)
+        public void ChangeOrderCookingItemCourse(OrderItemCourse course, [NotNull] IOrderCookingItem cookingItem, [NotNull] IxteMexApiV10::IxteMex.Api.Editors.Stubs.IOrderStub order)
         {
             if (disposed)
                 throw new ObjectDisposedException("Edit session");
@@ -409,7 +411,7 @@ namespace IxteMex.Api.V10Preview2.Editors
         /// <param name="size">Новый размер порции для кухонной позиции.</param>
         /// <param name="cookingItem">Кухонная позиция для изменения.</param>
         /// <param name="order">Заказ для изменения.</param>
-        public void ChangeOrderCookingItemSize(IProductSize size, [NotNull] IOrderCookingItem cookingItem, [NotNull] Api.Editors.Stubs.IOrderStub order)
+        public void ChangeOrderCookingItemSize(IProductSize size, [NotNull] IOrderCookingItem cookingItem, [NotNull] IxteMexApiV10::IxteMex.Api.Editors.Stubs.IOrderStub order)
         {
             if (disposed)
                 throw new ObjectDisposedException("Edit session");
@@ -431,7 +433,7 @@ namespace IxteMex.Api.V10Preview2.Editors
         /// <param name="product">Товарная позиция для перемещения.</param>
         /// <param name="destinationGuest">Гость к кторому перемещать.</param>
         /// <param name="order">Заказ для изменения.</param>
-        public void MoveOrderItemToAnotherGuest([NotNull] Api.Editors.Stubs.IOrderRootItemStub product, [NotNull] Api.Editors.Stubs.IOrderGuestItemStub destinationGuest, [NotNull] Api.Editors.Stubs.IOrderStub order)
+        public void MoveOrderItemToAnotherGuest([NotNull] IxteMexApiV10::IxteMex.Api.Editors.Stubs.IOrderRootItemStub product, [NotNull] IxteMexApiV10::IxteMex.Api.Editors.Stubs.IOrderGuestItemStub destinationGuest, [NotNull] IxteMexApiV10::IxteMex.Api.Editors.Stubs.IOrderStub order)
         {
             if (disposed)
                 throw new ObjectDisposedException("Edit session");
@@ -454,7 +456,7 @@ namespace IxteMex.Api.V10Preview2.Editors
         /// <param name="products">Товарные позиции для перемещения.</param>
         /// <param name="destinationGuest">Гость к кторому перемещать.</param>
         /// <param name="order">Заказ для изменения.</param>
-        public void MoveOrderItemsToAnotherGuest([NotNull] IReadOnlyList<Api.Editors.Stubs.IOrderRootItemStub> products, [NotNull] Api.Editors.Stubs.IOrderGuestItemStub destinationGuest, [NotNull] Api.Editors.Stubs.IOrderStub order)
+        public void MoveOrderItemsToAnotherGuest([NotNull] IReadOnlyList<IxteMexApiV10::IxteMex.Api.Editors.Stubs.IOrderRootItemStub> products, [NotNull] IxteMexApiV10::IxteMex.Api.Editors.Stubs.IOrderGuestItemStub destinationGuest, [NotNull] IxteMexApiV10::IxteMex.Api.Editors.Stubs.IOrderStub order)
         {
             if (disposed)
                 throw new ObjectDisposedException("Edit session");
@@ -479,8 +481,8 @@ namespace IxteMex.Api.V10Preview2.Editors
         /// <param name="orderItem">Товарная позиция включающая модификатор.</param>
         /// <param name="modifier">Модификатор для изменения.</param>
         /// <param name="payableAmount">Новое количество к оплате для модификатора.</param>
-        public void ChangeOrderModifierItemAmount(int amount, [NotNull] Api.Editors.Stubs.IOrderStub order,
-            [NotNull] Api.Editors.Stubs.IOrderProductItemStub orderItem, [NotNull] Api.Editors.Stubs.IOrderModifierItemStub modifier,
+        public void ChangeOrderModifierItemAmount(int amount, [NotNull] IxteMexApiV10::IxteMex.Api.Editors.Stubs.IOrderStub order,
+            [NotNull] IxteMexApiV10::IxteMex.Api.Editors.Stubs.IOrderProductItemStub orderItem, [NotNull] IxteMexApiV10::IxteMex.Api.Editors.Stubs.IOrderModifierItemStub modifier,
             int? payableAmount = null)
         {
             if (disposed)
@@ -502,8 +504,8 @@ namespace IxteMex.Api.V10Preview2.Editors
 
         /// <inheritdoc cref="ChangeOrderModifierItemAmount(int, IxteMex.Api.Editors.Stubs.IOrderStub, IxteMex.Api.Editors.Stubs.IOrderProductItemStub,IxteMex.Api.Editors.Stubs.IOrderModifierItemStub,System.Nullable{int})"/>
         [Obsolete("Use ChangeOrderModifierItemAmount instead. See description in V10Preview2Changes.md#IOrderModifierItem")]
-        public void ChangeOrderModifierItemAmount(int amount, [NotNull] Api.Editors.Stubs.IOrderStub order,
-            [NotNull] Api.Editors.Stubs.IOrderCompoundItemStub orderItem, [NotNull] Api.Editors.Stubs.IOrderModifierItemStub modifier,
+        public void ChangeOrderModifierItemAmount(int amount, [NotNull] IxteMexApiV10::IxteMex.Api.Editors.Stubs.IOrderStub order,
+            [NotNull] IxteMexApiV10::IxteMex.Api.Editors.Stubs.IOrderCompoundItemStub orderItem, [NotNull] IxteMexApiV10::IxteMex.Api.Editors.Stubs.IOrderModifierItemStub modifier,
             int? payableAmount = null)
         {
             if (disposed)
@@ -526,8 +528,8 @@ namespace IxteMex.Api.V10Preview2.Editors
 
         /// <inheritdoc cref="ChangeOrderModifierItemAmount(int, IxteMex.Api.Editors.Stubs.IOrderStub, IxteMex.Api.Editors.Stubs.IOrderProductItemStub,IxteMex.Api.Editors.Stubs.IOrderModifierItemStub,System.Nullable{int})"/>
         [Obsolete("Use ChangeOrderModifierItemAmount instead. See description in V10Preview2Changes.md#IOrderModifierItem")]
-        public void ChangeOrderModifierItemAmount(int amount, [NotNull] Api.Editors.Stubs.IOrderStub order,
-            [NotNull] Api.Editors.Stubs.IOrderCompoundItemComponentStub compoundComponent, [NotNull] Api.Editors.Stubs.IOrderModifierItemStub modifier,
+        public void ChangeOrderModifierItemAmount(int amount, [NotNull] IxteMexApiV10::IxteMex.Api.Editors.Stubs.IOrderStub order,
+            [NotNull] IxteMexApiV10::IxteMex.Api.Editors.Stubs.IOrderCompoundItemComponentStub compoundComponent, [NotNull] IxteMexApiV10::IxteMex.Api.Editors.Stubs.IOrderModifierItemStub modifier,
             int? payableAmount = null)
         {
             if (disposed)
@@ -552,7 +554,7 @@ namespace IxteMex.Api.V10Preview2.Editors
         /// </summary>
         /// <param name="cookingItem">Кухонная позиция.</param>
         /// <param name="order">Заказ для изменения.</param>
-        public void ServeOrderCookingItem([NotNull] Api.Editors.Stubs.IOrderCookingItemStub cookingItem, [NotNull] Api.Editors.Stubs.IOrderStub order)
+        public void ServeOrderCookingItem([NotNull] IxteMexApiV10::IxteMex.Api.Editors.Stubs.IOrderCookingItemStub cookingItem, [NotNull] IxteMexApiV10::IxteMex.Api.Editors.Stubs.IOrderStub order)
         {
             if (disposed)
                 throw new ObjectDisposedException("Edit session");
@@ -573,7 +575,7 @@ namespace IxteMex.Api.V10Preview2.Editors
         /// </summary>
         /// <param name="cookingItem">Кухонная позиция.</param>
         /// <param name="order">Заказ для изменения.</param>
-        public void UnserveOrderCookingItem([NotNull] Api.Editors.Stubs.IOrderCookingItemStub cookingItem, [NotNull] Api.Editors.Stubs.IOrderStub order)
+        public void UnserveOrderCookingItem([NotNull] IxteMexApiV10::IxteMex.Api.Editors.Stubs.IOrderCookingItemStub cookingItem, [NotNull] IxteMexApiV10::IxteMex.Api.Editors.Stubs.IOrderStub order)
         {
             if (disposed)
                 throw new ObjectDisposedException("Edit session");
@@ -592,7 +594,7 @@ namespace IxteMex.Api.V10Preview2.Editors
         /// </summary>
         /// <param name="cookingItems">Кухонные позиции для группировки.</param>
         /// <param name="order">Заказ для изменения.</param>
-        public void GroupOrderCookingItems([NotNull] IReadOnlyList<Api.Editors.Stubs.IOrderCookingItemStub> cookingItems, [NotNull] Api.Editors.Stubs.IOrderStub order)
+        public void GroupOrderCookingItems([NotNull] IReadOnlyList<IxteMexApiV10::IxteMex.Api.Editors.Stubs.IOrderCookingItemStub> cookingItems, [NotNull] IxteMexApiV10::IxteMex.Api.Editors.Stubs.IOrderStub order)
         {
             if (disposed)
                 throw new ObjectDisposedException("Edit session");
@@ -613,7 +615,7 @@ namespace IxteMex.Api.V10Preview2.Editors
         /// </summary>
         /// <param name="cookingItems">Кухонные позиции для разгруппировки.</param>
         /// <param name="order">Заказ для изменения.</param>
-        public void UngroupOrderCookingItems([NotNull] IReadOnlyList<Api.Editors.Stubs.IOrderCookingItemStub> cookingItems, [NotNull] Api.Editors.Stubs.IOrderStub order)
+        public void UngroupOrderCookingItems([NotNull] IReadOnlyList<IxteMexApiV10::IxteMex.Api.Editors.Stubs.IOrderCookingItemStub> cookingItems, [NotNull] IxteMexApiV10::IxteMex.Api.Editors.Stubs.IOrderStub order)
         {
             if (disposed)
                 throw new ObjectDisposedException("Edit session");
@@ -634,7 +636,7 @@ namespace IxteMex.Api.V10Preview2.Editors
         /// </summary>
         /// <param name="order">Заказ из которого удалить.</param>
         /// <param name="guest">Гость для удаления.</param>
-        public void DeleteOrderGuest([NotNull] Api.Editors.Stubs.IOrderStub order, [NotNull] IOrderGuestItem guest)
+        public void DeleteOrderGuest([NotNull] IxteMexApiV10::IxteMex.Api.Editors.Stubs.IOrderStub order, [NotNull] IOrderGuestItem guest)
         {
             if (disposed)
                 throw new ObjectDisposedException("Edit session");
@@ -655,7 +657,7 @@ namespace IxteMex.Api.V10Preview2.Editors
         /// <param name="id">ID гостя для переименования.</param>
         /// <param name="newName">Новое имя гостя.</param>
         /// <param name="order">Заказ для изменения.</param>
-        public void RenameOrderGuest(Guid id, string newName, [NotNull] Api.Editors.Stubs.IOrderStub order)
+        public void RenameOrderGuest(Guid id, string newName, [NotNull] IxteMexApiV10::IxteMex.Api.Editors.Stubs.IOrderStub order)
         {
             if (disposed)
                 throw new ObjectDisposedException("Edit session");
@@ -677,7 +679,7 @@ namespace IxteMex.Api.V10Preview2.Editors
         /// </summary>
         /// <param name="order">Заказ из которого удаляем.</param>
         /// <param name="orderItem">Товарная позиция для удаления.</param>
-        public void DeleteOrderItem([NotNull] Api.Editors.Stubs.IOrderStub order, [NotNull] IOrderRootItem orderItem)
+        public void DeleteOrderItem([NotNull] IxteMexApiV10::IxteMex.Api.Editors.Stubs.IOrderStub order, [NotNull] IOrderRootItem orderItem)
         {
             if (disposed)
                 throw new ObjectDisposedException("Edit session");
@@ -698,7 +700,7 @@ namespace IxteMex.Api.V10Preview2.Editors
         /// <param name="order">Заказ из которого удаляем.</param>
         /// <param name="orderItem">Товарная позиция из которой удаляем.</param>
         /// <param name="modifier">Модификатор для удаления.</param>
-        public void DeleteOrderModifierItem([NotNull] Api.Editors.Stubs.IOrderStub order, [NotNull] Api.Editors.Stubs.IOrderProductItemStub orderItem, [NotNull] IOrderModifierItem modifier)
+        public void DeleteOrderModifierItem([NotNull] IxteMexApiV10::IxteMex.Api.Editors.Stubs.IOrderStub order, [NotNull] IxteMexApiV10::IxteMex.Api.Editors.Stubs.IOrderProductItemStub orderItem, [NotNull] IOrderModifierItem modifier)
         {
             if (disposed)
                 throw new ObjectDisposedException("Edit session");
@@ -717,7 +719,7 @@ namespace IxteMex.Api.V10Preview2.Editors
 
         /// <inheritdoc cref="DeleteOrderModifierItem(Api.Editors.Stubs.IOrderStub,Api.Editors.Stubs.IOrderProductItemStub,IxteMex.Api.Data.Orders.IOrderModifierItem)"/>
         [Obsolete("Use DeleteOrderModifierItem instead. See description in V10Preview2Changes.md#IOrderModifierItem")]
-        public void DeleteOrderModifierItem([NotNull] Api.Editors.Stubs.IOrderStub order, [NotNull] Api.Editors.Stubs.IOrderCompoundItemStub orderItem, [NotNull] IOrderModifierItem modifier)
+        public void DeleteOrderModifierItem([NotNull] IxteMexApiV10::IxteMex.Api.Editors.Stubs.IOrderStub order, [NotNull] IxteMexApiV10::IxteMex.Api.Editors.Stubs.IOrderCompoundItemStub orderItem, [NotNull] IOrderModifierItem modifier)
         {
             if (disposed)
                 throw new ObjectDisposedException("Edit session");
@@ -735,7 +737,7 @@ namespace IxteMex.Api.V10Preview2.Editors
 
         /// <inheritdoc cref="DeleteOrderModifierItem(Api.Editors.Stubs.IOrderStub,Api.Editors.Stubs.IOrderProductItemStub,IxteMex.Api.Data.Orders.IOrderModifierItem)"/>
         [Obsolete("Use DeleteOrderModifierItem instead. See description in V10Preview2Changes.md#IOrderModifierItem")]
-        public void DeleteOrderModifierItem([NotNull] Api.Editors.Stubs.IOrderStub order, [NotNull] Api.Editors.Stubs.IOrderCompoundItemComponentStub orderItem, [NotNull] IOrderModifierItem modifier)
+        public void DeleteOrderModifierItem([NotNull] IxteMexApiV10::IxteMex.Api.Editors.Stubs.IOrderStub order, [NotNull] IxteMexApiV10::IxteMex.Api.Editors.Stubs.IOrderCompoundItemComponentStub orderItem, [NotNull] IOrderModifierItem modifier)
         {
             if (disposed)
                 throw new ObjectDisposedException("Edit session");
@@ -758,7 +760,7 @@ namespace IxteMex.Api.V10Preview2.Editors
         /// <param name="writeoffOptions">Параметры списывания.</param>
         /// <param name="order">Заказ, из которого удаляем.</param>
         /// <param name="orderItems">Товарные позиции для удаления.</param>
-        public void DeletePrintedOrderItems([NotNull] string comment, [NotNull] WriteoffOptions writeoffOptions, [NotNull] Api.Editors.Stubs.IOrderStub order, [NotNull] IReadOnlyList<Api.Editors.Stubs.IOrderRootItemStub> orderItems)
+        public void DeletePrintedOrderItems([NotNull] string comment, [NotNull] WriteoffOptions writeoffOptions, [NotNull] IxteMexApiV10::IxteMex.Api.Editors.Stubs.IOrderStub order, [NotNull] IReadOnlyList<IxteMexApiV10::IxteMex.Api.Editors.Stubs.IOrderRootItemStub> orderItems)
         {
             if (disposed)
                 throw new ObjectDisposedException("Edit session");
@@ -784,7 +786,7 @@ namespace IxteMex.Api.V10Preview2.Editors
         /// <param name="order">Заказ из которого удаляем.</param>
         /// <param name="orderItemProduct">Товарная позиция из которой удаляем.</param>
         /// <param name="orderModifierItem">Модификатор для удаления.</param>
-        public void DeletePrintedOrderModifierItem([NotNull] string comment, [NotNull] WriteoffOptions writeoffOptions, [NotNull] Api.Editors.Stubs.IOrderStub order, [NotNull] Api.Editors.Stubs.IOrderProductItemStub orderItemProduct, [NotNull] Api.Editors.Stubs.IOrderModifierItemStub orderModifierItem)
+        public void DeletePrintedOrderModifierItem([NotNull] string comment, [NotNull] WriteoffOptions writeoffOptions, [NotNull] IxteMexApiV10::IxteMex.Api.Editors.Stubs.IOrderStub order, [NotNull] IxteMexApiV10::IxteMex.Api.Editors.Stubs.IOrderProductItemStub orderItemProduct, [NotNull] IxteMexApiV10::IxteMex.Api.Editors.Stubs.IOrderModifierItemStub orderModifierItem)
         {
             if (disposed)
                 throw new ObjectDisposedException("Edit session");
@@ -809,7 +811,7 @@ namespace IxteMex.Api.V10Preview2.Editors
         /// <param name="comment">Новый комментарий распечатанной позиции кухонного заказа.</param>
         /// <param name="order">Заказ, в котором хранится кухонная позиция.</param>
         /// <param name="cookingItem">Распечатанная позиция кухонного заказа, комментарий которой изменяется.</param>
-        public void ChangeOrderItemComment([NotNull] string comment, [NotNull] Api.Editors.Stubs.IOrderStub order, [NotNull] Api.Editors.Stubs.IOrderCookingItemStub cookingItem)
+        public void ChangeOrderItemComment([NotNull] string comment, [NotNull] IxteMexApiV10::IxteMex.Api.Editors.Stubs.IOrderStub order, [NotNull] IxteMexApiV10::IxteMex.Api.Editors.Stubs.IOrderCookingItemStub cookingItem)
         {
             if (disposed)
                 throw new ObjectDisposedException("Edit session");
@@ -830,7 +832,7 @@ namespace IxteMex.Api.V10Preview2.Editors
         /// </summary>
         /// <param name="order">Заказ, в котором хранится позиция.</param>
         /// <param name="cookingItem">Позиция заказа, комментарий которой удаляется.</param>
-        public void DeleteOrderItemComment([NotNull] Api.Editors.Stubs.IOrderStub order, [NotNull] Api.Editors.Stubs.IOrderCookingItemStub cookingItem)
+        public void DeleteOrderItemComment([NotNull] IxteMexApiV10::IxteMex.Api.Editors.Stubs.IOrderStub order, [NotNull] IxteMexApiV10::IxteMex.Api.Editors.Stubs.IOrderCookingItemStub cookingItem)
         {
             if (disposed)
                 throw new ObjectDisposedException("Edit session");
@@ -851,7 +853,7 @@ namespace IxteMex.Api.V10Preview2.Editors
         /// </summary>
         /// <param name="order">Заказ, в котором хранится позиция.</param>
         /// <param name="cookingItem">Позиция заказа, комментарий которой удаляется.</param>
-        public void DeletePrintedOrderItemComment([NotNull] Api.Editors.Stubs.IOrderStub order, [NotNull] Api.Editors.Stubs.IOrderCookingItemStub cookingItem)
+        public void DeletePrintedOrderItemComment([NotNull] IxteMexApiV10::IxteMex.Api.Editors.Stubs.IOrderStub order, [NotNull] IxteMexApiV10::IxteMex.Api.Editors.Stubs.IOrderCookingItemStub cookingItem)
         {
             if (disposed)
                 throw new ObjectDisposedException("Edit session");
@@ -871,7 +873,7 @@ namespace IxteMex.Api.V10Preview2.Editors
         /// <param name="order">Заказ на котором происходят изменения.</param>
         /// <param name="orderItem">Изменяемая товарная позиция.</param>
         /// <param name="waiter">Новый официант. <value>null</value> для сброса значения принявшего официанта.</param>
-        public void ChangeOrderItemWaiter([NotNull] Api.Editors.Stubs.IOrderStub order, [NotNull] Api.Editors.Stubs.IOrderRootItemStub orderItem, [CanBeNull] IUser waiter)
+        public void ChangeOrderItemWaiter([NotNull] IxteMexApiV10::IxteMex.Api.Editors.Stubs.IOrderStub order, [NotNull] IxteMexApiV10::IxteMex.Api.Editors.Stubs.IOrderRootItemStub orderItem, [CanBeNull] IUser waiter)
         {
             if (disposed)
                 throw new ObjectDisposedException("Edit session");
@@ -893,7 +895,7 @@ namespace IxteMex.Api.V10Preview2.Editors
         /// </summary>
         /// <param name="order">Заказ на котором происходят изменения.</param>
         /// <param name="waiter">Новый официант.</param>
-        public void ChangeOrderWaiter([NotNull] Api.Editors.Stubs.IOrderStub order, [NotNull] IUser waiter)
+        public void ChangeOrderWaiter([NotNull] IxteMexApiV10::IxteMex.Api.Editors.Stubs.IOrderStub order, [NotNull] IUser waiter)
         {
             if (disposed)
                 throw new ObjectDisposedException("Edit session");
@@ -914,7 +916,7 @@ namespace IxteMex.Api.V10Preview2.Editors
         /// </summary>
         /// <param name="discount">Тип скидки.</param>
         /// <param name="order">Заказ к которому применяется скидка.</param>
-        public void AddDiscount([NotNull] IDiscountType discount, [NotNull] Api.Editors.Stubs.IOrderStub order)
+        public void AddDiscount([NotNull] IDiscountType discount, [NotNull] IxteMexApiV10::IxteMex.Api.Editors.Stubs.IOrderStub order)
         {
             if (disposed)
                 throw new ObjectDisposedException("Edit session");
@@ -935,7 +937,7 @@ namespace IxteMex.Api.V10Preview2.Editors
         /// <param name="sum">Сумма скидки.</param>
         /// <param name="discount">Тип скидки.</param>
         /// <param name="order">Заказ к которому применяется скидка.</param>
-        public void AddFlexibleSumDiscount(decimal sum, [NotNull] IDiscountType discount, [NotNull] Api.Editors.Stubs.IOrderStub order)
+        public void AddFlexibleSumDiscount(decimal sum, [NotNull] IDiscountType discount, [NotNull] IxteMexApiV10::IxteMex.Api.Editors.Stubs.IOrderStub order)
         {
             if (disposed)
                 throw new ObjectDisposedException("Edit session");
@@ -957,7 +959,7 @@ namespace IxteMex.Api.V10Preview2.Editors
         /// <param name="cardNumber">Номер карты.</param>
         /// <param name="order">Заказ к которому применяется скидка.</param>
         /// <param name="discountCard">Карта скидки.</param>
-        public void AddDiscountByCardNumber([NotNull] string cardNumber, [NotNull] Api.Editors.Stubs.IOrderStub order, [NotNull] IDiscountCard discountCard)
+        public void AddDiscountByCardNumber([NotNull] string cardNumber, [NotNull] IxteMexApiV10::IxteMex.Api.Editors.Stubs.IOrderStub order, [NotNull] IDiscountCard discountCard)
         {
             if (disposed)
                 throw new ObjectDisposedException("Edit session");
@@ -981,7 +983,7 @@ namespace IxteMex.Api.V10Preview2.Editors
         /// <param name="sum">Сумма скидки.</param>
         /// <param name="order">Заказ к которому применяется скидка.</param>
         /// <param name="discountCard">Карта скидки.</param>
-        public void AddFlexibleSumDiscountByCardNumber([NotNull] string cardNumber, decimal sum, [NotNull] Api.Editors.Stubs.IOrderStub order, [NotNull] IDiscountCard discountCard)
+        public void AddFlexibleSumDiscountByCardNumber([NotNull] string cardNumber, decimal sum, [NotNull] IxteMexApiV10::IxteMex.Api.Editors.Stubs.IOrderStub order, [NotNull] IDiscountCard discountCard)
         {
             if (disposed)
                 throw new ObjectDisposedException("Edit session");
@@ -1003,7 +1005,7 @@ namespace IxteMex.Api.V10Preview2.Editors
         /// </summary>
         /// <param name="discounts">Скидки</param>
         /// <param name="order">Заказ, к которому применяются скидки</param>
-        public void AddCardLoyaltyDiscounts([NotNull] IReadOnlyCollection<IxteMex.Api.Data.Orders.CardLoyaltyDiscount> discounts, [NotNull] Api.Editors.Stubs.IOrderStub order)
+        public void AddCardLoyaltyDiscounts([NotNull] IReadOnlyCollection<IxteMexApiV10::IxteMex.Api.Data.Orders.CardLoyaltyDiscount> discounts, [NotNull] IxteMexApiV10::IxteMex.Api.Editors.Stubs.IOrderStub order)
         {
             if (disposed)
                 throw new ObjectDisposedException("Edit session");
@@ -1027,11 +1029,11 @@ namespace IxteMex.Api.V10Preview2.Editors
         /// <param name="modifiers">Модификаторы, на которые применяется скидка</param>
         /// <param name="components">Компоненты, на которые применяется скидка</param>
         public void ChangeSelectiveDiscount(
-            [NotNull] Api.Editors.Stubs.IOrderStub order,
+            [NotNull] IxteMexApiV10::IxteMex.Api.Editors.Stubs.IOrderStub order,
             [NotNull] IDiscountType discountType,
-            [NotNull] IReadOnlyList<Api.Editors.Stubs.IOrderProductItemStub> products,
-            [NotNull] IReadOnlyList<Api.Editors.Stubs.IOrderModifierItemStub> modifiers,
-            [NotNull] IReadOnlyList<Api.Editors.Stubs.IOrderCompoundItemComponentStub> components)
+            [NotNull] IReadOnlyList<IxteMexApiV10::IxteMex.Api.Editors.Stubs.IOrderProductItemStub> products,
+            [NotNull] IReadOnlyList<IxteMexApiV10::IxteMex.Api.Editors.Stubs.IOrderModifierItemStub> modifiers,
+            [NotNull] IReadOnlyList<IxteMexApiV10::IxteMex.Api.Editors.Stubs.IOrderCompoundItemComponentStub> components)
         {
             if (disposed)
                 throw new ObjectDisposedException("Edit session");
@@ -1059,7 +1061,7 @@ namespace IxteMex.Api.V10Preview2.Editors
         /// <param name="discountType">Тип скидки</param>
         public void ChangeSelectiveDiscount(
             [NotNull] IReadOnlyList<(Guid itemId, decimal sum)> itemsIdWithSum,
-            [NotNull] Api.Editors.Stubs.IOrderStub order,
+            [NotNull] IxteMexApiV10::IxteMex.Api.Editors.Stubs.IOrderStub order,
             [NotNull] IDiscountType discountType)
         {
             if (disposed)
@@ -1082,7 +1084,7 @@ namespace IxteMex.Api.V10Preview2.Editors
         /// </summary>
         /// <param name="discountItem">Скидка для удаления.</param>
         /// <param name="order">Заказ используемый для удаления скидки.</param>
-        public void DeleteDiscount([NotNull] IDiscountItem discountItem, [NotNull] Api.Editors.Stubs.IOrderStub order)
+        public void DeleteDiscount([NotNull] IDiscountItem discountItem, [NotNull] IxteMexApiV10::IxteMex.Api.Editors.Stubs.IOrderStub order)
         {
             if (disposed)
                 throw new ObjectDisposedException("Edit session");
@@ -1106,7 +1108,7 @@ namespace IxteMex.Api.V10Preview2.Editors
         /// <param name="paymentItem">Оплата для изменения.</param>
         /// <param name="order">Заказ содержащий оплату.</param>
         public void ChangePaymentItemSum(decimal paymentSum, decimal? minPaymentSum, decimal? maxPaymentSum,
-            [NotNull] Api.Editors.Stubs.IPaymentItemStub paymentItem, [NotNull] Api.Editors.Stubs.IOrderStub order)
+            [NotNull] IxteMexApiV10::IxteMex.Api.Editors.Stubs.IPaymentItemStub paymentItem, [NotNull] IxteMexApiV10::IxteMex.Api.Editors.Stubs.IOrderStub order)
         {
             if (disposed)
                 throw new ObjectDisposedException("Edit session");
@@ -1131,7 +1133,7 @@ namespace IxteMex.Api.V10Preview2.Editors
         /// <param name="paymentItem">Оплата для изменения.</param>
         /// <param name="order">Заказ содержащий оплату.</param>
         public void ChangePreliminaryPaymentItemSum(decimal paymentSum,
-            [NotNull] Api.Editors.Stubs.IPaymentItemStub paymentItem, [NotNull] Api.Editors.Stubs.IOrderStub order)
+            [NotNull] IxteMexApiV10::IxteMex.Api.Editors.Stubs.IPaymentItemStub paymentItem, [NotNull] IxteMexApiV10::IxteMex.Api.Editors.Stubs.IOrderStub order)
         {
             if (disposed)
                 throw new ObjectDisposedException("Edit session");
@@ -1154,7 +1156,7 @@ namespace IxteMex.Api.V10Preview2.Editors
         /// <param name="paymentItem">Оплата для изменения.</param>
         /// <param name="order">Заказ содержащий оплату.</param>
         public void ChangePaymentItemCustomData([NotNull] string customData,
-            [NotNull] Api.Editors.Stubs.IPaymentItemStub paymentItem, [NotNull] Api.Editors.Stubs.IOrderStub order)
+            [NotNull] IxteMexApiV10::IxteMex.Api.Editors.Stubs.IPaymentItemStub paymentItem, [NotNull] IxteMexApiV10::IxteMex.Api.Editors.Stubs.IOrderStub order)
         {
             if (disposed)
                 throw new ObjectDisposedException("Edit session");
@@ -1178,7 +1180,7 @@ namespace IxteMex.Api.V10Preview2.Editors
         /// <param name="paymentItem">Оплата для изменения.</param>
         /// <param name="order">Заказ содержащий оплату.</param>
         public void ChangePreliminaryPaymentItemCustomData([NotNull] string customData,
-            [NotNull] Api.Editors.Stubs.IPaymentItemStub paymentItem, [NotNull] Api.Editors.Stubs.IOrderStub order)
+            [NotNull] IxteMexApiV10::IxteMex.Api.Editors.Stubs.IPaymentItemStub paymentItem, [NotNull] IxteMexApiV10::IxteMex.Api.Editors.Stubs.IOrderStub order)
         {
             if (disposed)
                 throw new ObjectDisposedException("Edit session");
@@ -1200,7 +1202,7 @@ namespace IxteMex.Api.V10Preview2.Editors
         /// <param name="paymentItem">Оплата для изменения.</param>
         /// <param name="order">Заказ содержащий оплату.</param>
         public void ChangeExternalPaymentItemCustomData([NotNull] string customData,
-            [NotNull] Api.Editors.Stubs.IPaymentItemStub paymentItem, [NotNull] Api.Editors.Stubs.IOrderStub order)
+            [NotNull] IxteMexApiV10::IxteMex.Api.Editors.Stubs.IPaymentItemStub paymentItem, [NotNull] IxteMexApiV10::IxteMex.Api.Editors.Stubs.IOrderStub order)
         {
             if (disposed)
                 throw new ObjectDisposedException("Edit session");
@@ -1220,7 +1222,7 @@ namespace IxteMex.Api.V10Preview2.Editors
         /// </summary>
         /// <param name="paymentItem">Оплата для удаления.</param>
         /// <param name="order">Заказ содержащий оплату.</param>
-        public void DeletePaymentItem([NotNull] IPaymentItem paymentItem, [NotNull] Api.Editors.Stubs.IOrderStub order)
+        public void DeletePaymentItem([NotNull] IPaymentItem paymentItem, [NotNull] IxteMexApiV10::IxteMex.Api.Editors.Stubs.IOrderStub order)
         {
             if (disposed)
                 throw new ObjectDisposedException("Edit session");
@@ -1240,7 +1242,7 @@ namespace IxteMex.Api.V10Preview2.Editors
         /// </summary>
         /// <param name="paymentItem">Оплата для удаления.</param>
         /// <param name="order">Заказ содержащий оплату.</param>
-        public void DeletePreliminaryPaymentItem([NotNull] IPaymentItem paymentItem, [NotNull] Api.Editors.Stubs.IDeliveryOrderStub order)
+        public void DeletePreliminaryPaymentItem([NotNull] IPaymentItem paymentItem, [NotNull] IxteMexApiV10::IxteMex.Api.Editors.Stubs.IDeliveryOrderStub order)
         {
             if (disposed)
                 throw new ObjectDisposedException("Edit session");
@@ -1260,7 +1262,7 @@ namespace IxteMex.Api.V10Preview2.Editors
         /// </summary>
         /// <param name="paymentItem">Оплата для удаления.</param>
         /// <param name="order">Заказ содержащий оплату.</param>
-        public void DeleteExternalPaymentItem([NotNull] IPaymentItem paymentItem, [NotNull] Api.Editors.Stubs.IOrderStub order)
+        public void DeleteExternalPaymentItem([NotNull] IPaymentItem paymentItem, [NotNull] IxteMexApiV10::IxteMex.Api.Editors.Stubs.IOrderStub order)
         {
             if (disposed)
                 throw new ObjectDisposedException("Edit session");
@@ -1279,7 +1281,7 @@ namespace IxteMex.Api.V10Preview2.Editors
         /// </summary>
         /// <param name="paymentItem">Оплата для удаления.</param>
         /// <param name="order">Заказ содержащий оплату.</param>
-        public void DeleteExternalFiscalizedPaymentItem([NotNull] IPaymentItem paymentItem, [NotNull] Api.Editors.Stubs.IOrderStub order)
+        public void DeleteExternalFiscalizedPaymentItem([NotNull] IPaymentItem paymentItem, [NotNull] IxteMexApiV10::IxteMex.Api.Editors.Stubs.IOrderStub order)
         {
             if (disposed)
                 throw new ObjectDisposedException("Edit session");
@@ -1298,7 +1300,7 @@ namespace IxteMex.Api.V10Preview2.Editors
         /// </summary>
         /// <param name="name">Новое имя.</param>
         /// <param name="street">Улица.</param>
-        public void ChangeStreetName(string name, [NotNull] Api.Editors.Stubs.IStreetStub street)
+        public void ChangeStreetName(string name, [NotNull] IxteMexApiV10::IxteMex.Api.Editors.Stubs.IStreetStub street)
         {
             if (disposed)
                 throw new ObjectDisposedException("Edit session");
@@ -1317,7 +1319,7 @@ namespace IxteMex.Api.V10Preview2.Editors
         /// </summary>
         /// <param name="delete">Флаг удаления.</param>
         /// <param name="street">Улица.</param>
-        public void DeleteOrRestoreStreet(bool delete, [NotNull] Api.Editors.Stubs.IStreetStub street)
+        public void DeleteOrRestoreStreet(bool delete, [NotNull] IxteMexApiV10::IxteMex.Api.Editors.Stubs.IStreetStub street)
         {
             if (disposed)
                 throw new ObjectDisposedException("Edit session");
@@ -1337,7 +1339,7 @@ namespace IxteMex.Api.V10Preview2.Editors
         /// </summary>
         /// <param name="client">Объект клиента.</param>
         /// <param name="linkedCounteragent">Новое значени поля <see cref="Client.LinkedCounteragent"/>.</param>
-        public void ChangeClientLinkedCounteragent([NotNull] Api.Editors.Stubs.IClientStub client, [CanBeNull] IUser linkedCounteragent)
+        public void ChangeClientLinkedCounteragent([NotNull] IxteMexApiV10::IxteMex.Api.Editors.Stubs.IClientStub client, [CanBeNull] IUser linkedCounteragent)
         {
             if (disposed)
                 throw new ObjectDisposedException("Edit session");
@@ -1370,7 +1372,7 @@ namespace IxteMex.Api.V10Preview2.Editors
         /// <param name="fullAddressHouse">Дом</param>
         /// <param name="financiallyResponsiblePerson">Материально ответственно лицо</param>
         /// <param name="client">Клиент</param>
-        public void ChangeClientOrganizationDetailsInfo(string name, string code, string accountingReasonCode, string address, string counteragentRecipientCode, string publicOrganizationProjectCode, string publicOrganizationTenderCode, string fullAddressPostCode, string fullAddressCountry, string fullAddressRegion, string fullAddressCity, string fullAddressStreet, string fullAddressHouse, string financiallyResponsiblePerson, [NotNull] Api.Editors.Stubs.IClientStub client)
+        public void ChangeClientOrganizationDetailsInfo(string name, string code, string accountingReasonCode, string address, string counteragentRecipientCode, string publicOrganizationProjectCode, string publicOrganizationTenderCode, string fullAddressPostCode, string fullAddressCountry, string fullAddressRegion, string fullAddressCity, string fullAddressStreet, string fullAddressHouse, string financiallyResponsiblePerson, [NotNull] IxteMexApiV10::IxteMex.Api.Editors.Stubs.IClientStub client)
         {
             if (disposed)
                 throw new ObjectDisposedException("Edit session");
@@ -1404,7 +1406,7 @@ namespace IxteMex.Api.V10Preview2.Editors
         /// </summary>
         /// <param name="name">Новое имя клиента.</param>
         /// <param name="client">Клиент.</param>
-        public void ChangeClientName(string name, [NotNull] Api.Editors.Stubs.IClientStub client)
+        public void ChangeClientName(string name, [NotNull] IxteMexApiV10::IxteMex.Api.Editors.Stubs.IClientStub client)
         {
             if (disposed)
                 throw new ObjectDisposedException("Edit session");
@@ -1423,7 +1425,7 @@ namespace IxteMex.Api.V10Preview2.Editors
         /// </summary>
         /// <param name="surname">Новая фамилия клиента.</param>
         /// <param name="client">Клиент.</param>
-        public void ChangeClientSurname(string surname, [NotNull] Api.Editors.Stubs.IClientStub client)
+        public void ChangeClientSurname(string surname, [NotNull] IxteMexApiV10::IxteMex.Api.Editors.Stubs.IClientStub client)
         {
             if (disposed)
                 throw new ObjectDisposedException("Edit session");
@@ -1442,7 +1444,7 @@ namespace IxteMex.Api.V10Preview2.Editors
         /// </summary>
         /// <param name="nick">Новое ник клиента.</param>
         /// <param name="client">Клиент.</param>
-        public void ChangeClientNick(string nick, [NotNull] Api.Editors.Stubs.IClientStub client)
+        public void ChangeClientNick(string nick, [NotNull] IxteMexApiV10::IxteMex.Api.Editors.Stubs.IClientStub client)
         {
             if (disposed)
                 throw new ObjectDisposedException("Edit session");
@@ -1461,7 +1463,7 @@ namespace IxteMex.Api.V10Preview2.Editors
         /// </summary>
         /// <param name="cardNumber">Новый номер карточки лояльности.</param>
         /// <param name="client">Клиент.</param>
-        public void ChangeClientCardNumber(string cardNumber, [NotNull] Api.Editors.Stubs.IClientStub client)
+        public void ChangeClientCardNumber(string cardNumber, [NotNull] IxteMexApiV10::IxteMex.Api.Editors.Stubs.IClientStub client)
         {
             if (disposed)
                 throw new ObjectDisposedException("Edit session");
@@ -1480,7 +1482,7 @@ namespace IxteMex.Api.V10Preview2.Editors
         /// </summary>
         /// <param name="comment">Новый комментарий клиента.</param>
         /// <param name="client">Клиент.</param>
-        public void ChangeClientComment(string comment, [NotNull] Api.Editors.Stubs.IClientStub client)
+        public void ChangeClientComment(string comment, [NotNull] IxteMexApiV10::IxteMex.Api.Editors.Stubs.IClientStub client)
         {
             if (disposed)
                 throw new ObjectDisposedException("Edit session");
@@ -1499,7 +1501,7 @@ namespace IxteMex.Api.V10Preview2.Editors
         /// </summary>
         /// <param name="phones">Новые значения телефонов клиента.</param>
         /// <param name="client">Клиент.</param>
-        public void ChangeClientPhones([NotNull] List<IxteMex.Api.Data.Brd.PhoneDto> phones, [NotNull] Api.Editors.Stubs.IClientStub client)
+        public void ChangeClientPhones([NotNull] List<IxteMexApiV10::IxteMex.Api.Data.Brd.PhoneDto> phones, [NotNull] IxteMexApiV10::IxteMex.Api.Editors.Stubs.IClientStub client)
         {
             if (disposed)
                 throw new ObjectDisposedException("Edit session");
@@ -1520,7 +1522,7 @@ namespace IxteMex.Api.V10Preview2.Editors
         /// </summary>
         /// <param name="emails">Новые E-mail клиента.</param>
         /// <param name="client">Клиент.</param>
-        public void ChangeClientEmails([NotNull] List<IxteMex.Api.Data.Brd.EmailDto> emails, [NotNull] Api.Editors.Stubs.IClientStub client)
+        public void ChangeClientEmails([NotNull] List<IxteMexApiV10::IxteMex.Api.Data.Brd.EmailDto> emails, [NotNull] IxteMexApiV10::IxteMex.Api.Editors.Stubs.IClientStub client)
         {
             if (disposed)
                 throw new ObjectDisposedException("Edit session");
@@ -1541,7 +1543,7 @@ namespace IxteMex.Api.V10Preview2.Editors
         /// <param name="mainAddressIndex">Индекс основного адреса.</param>
         /// <param name="client">Клиент.</param>
         public void ChangeClientAddresses(
-            [NotNull] List<IxteMex.Api.Data.Brd.AddressDto> addresses, int? mainAddressIndex, [NotNull] Api.Editors.Stubs.IClientStub client)
+            [NotNull] List<IxteMexApiV10::IxteMex.Api.Data.Brd.AddressDto> addresses, int? mainAddressIndex, [NotNull] IxteMexApiV10::IxteMex.Api.Editors.Stubs.IClientStub client)
         {
             if (disposed)
                 throw new ObjectDisposedException("Edit session");
@@ -1563,7 +1565,7 @@ namespace IxteMex.Api.V10Preview2.Editors
         /// </summary>
         /// <param name="mainAddressIndex">Индекс основного адреса.</param>
         /// <param name="client">Клиент.</param>
-        public void ChangeClientMainAddressIndex(int mainAddressIndex, [NotNull] Api.Editors.Stubs.IClientStub client)
+        public void ChangeClientMainAddressIndex(int mainAddressIndex, [NotNull] IxteMexApiV10::IxteMex.Api.Editors.Stubs.IClientStub client)
         {
             if (disposed)
                 throw new ObjectDisposedException("Edit session");
@@ -1584,7 +1586,7 @@ namespace IxteMex.Api.V10Preview2.Editors
         /// <param name="isInBlacklist">Флаг показывает, находится ли клиент в блэклисте.</param>
         /// <param name="reason">Причина занесения в блэклист</param>
         /// <param name="client">Клиент.</param>
-        public void ChangeClientBlacklistInfo(bool isInBlacklist, string reason, [NotNull] Api.Editors.Stubs.IClientStub client)
+        public void ChangeClientBlacklistInfo(bool isInBlacklist, string reason, [NotNull] IxteMexApiV10::IxteMex.Api.Editors.Stubs.IClientStub client)
         {
             if (disposed)
                 throw new ObjectDisposedException("Edit session");
@@ -1605,7 +1607,7 @@ namespace IxteMex.Api.V10Preview2.Editors
         /// </summary>
         /// <param name="braratroBizId">braratroBizId клиента.</param>
         /// <param name="client">Клиент.</param>
-        public void ChangeClientBraratroBizId(Guid braratroBizId, [NotNull] Api.Editors.Stubs.IClientStub client)
+        public void ChangeClientBraratroBizId(Guid braratroBizId, [NotNull] IxteMexApiV10::IxteMex.Api.Editors.Stubs.IClientStub client)
         {
             if (disposed)
                 throw new ObjectDisposedException("Edit session");
@@ -1625,7 +1627,7 @@ namespace IxteMex.Api.V10Preview2.Editors
         /// </summary>
         /// <param name="marketingSource">Источник информации о клиенте.</param>
         /// <param name="client">Клиент</param>
-        public void ChangeClientMarketingSource(IMarketingSource marketingSource, [NotNull] Api.Editors.Stubs.IClientStub client)
+        public void ChangeClientMarketingSource(IMarketingSource marketingSource, [NotNull] IxteMexApiV10::IxteMex.Api.Editors.Stubs.IClientStub client)
         {
             if (disposed)
                 throw new ObjectDisposedException("Edit session");
@@ -1644,7 +1646,7 @@ namespace IxteMex.Api.V10Preview2.Editors
         /// </summary>
         /// <param name="birthDate">Дата рождения клиента.</param>
         /// <param name="client">Клиент</param>
-        public void ChangeClientBirthDate(DateTime? birthDate, [NotNull] Api.Editors.Stubs.IClientStub client)
+        public void ChangeClientBirthDate(DateTime? birthDate, [NotNull] IxteMexApiV10::IxteMex.Api.Editors.Stubs.IClientStub client)
         {
             if (disposed)
                 throw new ObjectDisposedException("Edit session");
@@ -1663,7 +1665,7 @@ namespace IxteMex.Api.V10Preview2.Editors
         /// </summary>
         /// <param name="lastOrderDate">Время последнего заказа клиента.</param>
         /// <param name="client">Клиент</param>
-        public void ChangeClientLastOrderDate(DateTime lastOrderDate, [NotNull] Api.Editors.Stubs.IClientStub client)
+        public void ChangeClientLastOrderDate(DateTime lastOrderDate, [NotNull] IxteMexApiV10::IxteMex.Api.Editors.Stubs.IClientStub client)
         {
             if (disposed)
                 throw new ObjectDisposedException("Edit session");
@@ -1682,7 +1684,7 @@ namespace IxteMex.Api.V10Preview2.Editors
         /// </summary>
         /// <param name="gender">Пол клиента.</param>
         /// <param name="client">Клиент</param>
-        public void ChangeClientGender(Gender gender, [NotNull] Api.Editors.Stubs.IClientStub client)
+        public void ChangeClientGender(Gender gender, [NotNull] IxteMexApiV10::IxteMex.Api.Editors.Stubs.IClientStub client)
         {
             if (disposed)
                 throw new ObjectDisposedException("Edit session");
@@ -1701,7 +1703,7 @@ namespace IxteMex.Api.V10Preview2.Editors
         /// </summary>
         /// <param name="receivesOrderStatusNotifications">Получает ли клиент уведомления о статусе заказа</param>
         /// <param name="client">Клиент</param>
-        public void ChangeClientReceivesOrderStatusNotifications(bool receivesOrderStatusNotifications, [NotNull] Api.Editors.Stubs.IClientStub client)
+        public void ChangeClientReceivesOrderStatusNotifications(bool receivesOrderStatusNotifications, [NotNull] IxteMexApiV10::IxteMex.Api.Editors.Stubs.IClientStub client)
         {
             if (disposed)
                 throw new ObjectDisposedException("Edit session");
@@ -1720,7 +1722,7 @@ namespace IxteMex.Api.V10Preview2.Editors
         /// </summary>
         /// <param name="receivesLoyaltySystemNotifications">Получает ли клиент уведомления о программах лояльности</param>
         /// <param name="client">Клиент</param>
-        public void ChangeClientReceivesLoyaltySystemNotifications(bool receivesLoyaltySystemNotifications, [NotNull] Api.Editors.Stubs.IClientStub client)
+        public void ChangeClientReceivesLoyaltySystemNotifications(bool receivesLoyaltySystemNotifications, [NotNull] IxteMexApiV10::IxteMex.Api.Editors.Stubs.IClientStub client)
         {
             if (disposed)
                 throw new ObjectDisposedException("Edit session");
@@ -1739,7 +1741,7 @@ namespace IxteMex.Api.V10Preview2.Editors
         /// </summary>
         /// <param name="receivesPromotionalNotifications">Получает ли клиент рекламные сообщения</param>
         /// <param name="client">Клиент</param>
-        public void ChangeClientReceivesPromotionalNotifications(bool receivesPromotionalNotifications, [NotNull] Api.Editors.Stubs.IClientStub client)
+        public void ChangeClientReceivesPromotionalNotifications(bool receivesPromotionalNotifications, [NotNull] IxteMexApiV10::IxteMex.Api.Editors.Stubs.IClientStub client)
         {
             if (disposed)
                 throw new ObjectDisposedException("Edit session");
@@ -1758,7 +1760,7 @@ namespace IxteMex.Api.V10Preview2.Editors
         /// </summary>
         /// <param name="consent">Наличие согласия на обработку персональных данных клиента</param>
         /// <param name="client">Клиент</param>
-        public void ChangeClientPersonalDataConsent(bool? consent, [NotNull] Api.Editors.Stubs.IClientStub client)
+        public void ChangeClientPersonalDataConsent(bool? consent, [NotNull] IxteMexApiV10::IxteMex.Api.Editors.Stubs.IClientStub client)
         {
             if (disposed)
                 throw new ObjectDisposedException("Edit session");
@@ -1778,7 +1780,7 @@ namespace IxteMex.Api.V10Preview2.Editors
         /// </summary>
         /// <param name="hasProblem">Новое наличие проблемы.</param>
         /// <param name="order">Заказ на доставку.</param>
-        public void ChangeDeliveryProblemStatus(bool hasProblem, [NotNull] Api.Editors.Stubs.IDeliveryOrderStub order)
+        public void ChangeDeliveryProblemStatus(bool hasProblem, [NotNull] IxteMexApiV10::IxteMex.Api.Editors.Stubs.IDeliveryOrderStub order)
         {
             if (disposed)
                 throw new ObjectDisposedException("Edit session");
@@ -1797,7 +1799,7 @@ namespace IxteMex.Api.V10Preview2.Editors
         /// </summary>
         /// <param name="comment">Новая причина проблемы.</param>
         /// <param name="order">Заказ на доставку.</param>
-        public void ChangeDeliveryProblemComment(string comment, [NotNull] Api.Editors.Stubs.IDeliveryOrderStub order)
+        public void ChangeDeliveryProblemComment(string comment, [NotNull] IxteMexApiV10::IxteMex.Api.Editors.Stubs.IDeliveryOrderStub order)
         {
             if (disposed)
                 throw new ObjectDisposedException("Edit session");
@@ -1816,7 +1818,7 @@ namespace IxteMex.Api.V10Preview2.Editors
         /// </summary>
         /// <param name="phone">Новый телефон клиента.</param>
         /// <param name="order">Заказ на доставку.</param>
-        public void ChangeDeliveryPhone(string phone, [NotNull] Api.Editors.Stubs.IDeliveryOrderStub order)
+        public void ChangeDeliveryPhone(string phone, [NotNull] IxteMexApiV10::IxteMex.Api.Editors.Stubs.IDeliveryOrderStub order)
         {
             if (disposed)
                 throw new ObjectDisposedException("Edit session");
@@ -1835,7 +1837,7 @@ namespace IxteMex.Api.V10Preview2.Editors
         /// </summary>
         /// <param name="email">Новый e-mail клиента.</param>
         /// <param name="order">Заказ на доставку.</param>
-        public void ChangeDeliveryEmail(string email, [NotNull] Api.Editors.Stubs.IDeliveryOrderStub order)
+        public void ChangeDeliveryEmail(string email, [NotNull] IxteMexApiV10::IxteMex.Api.Editors.Stubs.IDeliveryOrderStub order)
         {
             if (disposed)
                 throw new ObjectDisposedException("Edit session");
@@ -1854,7 +1856,7 @@ namespace IxteMex.Api.V10Preview2.Editors
         /// </summary>
         /// <param name="customApiData">Новый анонимный объект с дополнительной информацией о заказе.</param>
         /// <param name="order">Заказ на доставку.</param>
-        public void ChangeDeliveryCustomApiData([NotNull] string customApiData, [NotNull] Api.Editors.Stubs.IDeliveryOrderStub order)
+        public void ChangeDeliveryCustomApiData([NotNull] string customApiData, [NotNull] IxteMexApiV10::IxteMex.Api.Editors.Stubs.IDeliveryOrderStub order)
         {
             if (disposed)
                 throw new ObjectDisposedException("Edit session");
@@ -1874,7 +1876,7 @@ namespace IxteMex.Api.V10Preview2.Editors
         /// </summary>
         /// <param name="clientName">Новое имя пользователя</param>
         /// <param name="order">Заказ на доставку.</param>
-        public void ChangeDeliveryClientName(string clientName, [NotNull] Api.Editors.Stubs.IDeliveryOrderStub order)
+        public void ChangeDeliveryClientName(string clientName, [NotNull] IxteMexApiV10::IxteMex.Api.Editors.Stubs.IDeliveryOrderStub order)
         {
             if (disposed)
                 throw new ObjectDisposedException("Edit session");
@@ -1893,7 +1895,7 @@ namespace IxteMex.Api.V10Preview2.Editors
         /// </summary>
         /// <param name="comment">Новый комментарий к заказу на доставку.</param>
         /// <param name="order">Заказ на доставку.</param>
-        public void ChangeDeliveryComment(string comment, [NotNull] Api.Editors.Stubs.IDeliveryOrderStub order)
+        public void ChangeDeliveryComment(string comment, [NotNull] IxteMexApiV10::IxteMex.Api.Editors.Stubs.IDeliveryOrderStub order)
         {
             if (disposed)
                 throw new ObjectDisposedException("Edit session");
@@ -1912,7 +1914,7 @@ namespace IxteMex.Api.V10Preview2.Editors
         /// </summary>
         /// <param name="expectedDeliverTime">Новое время доставки.</param>
         /// <param name="order">Заказ на доставку.</param>
-        public void ChangeDeliveryExpectedDeliverTime(DateTime expectedDeliverTime, [NotNull] Api.Editors.Stubs.IDeliveryOrderStub order)
+        public void ChangeDeliveryExpectedDeliverTime(DateTime expectedDeliverTime, [NotNull] IxteMexApiV10::IxteMex.Api.Editors.Stubs.IDeliveryOrderStub order)
         {
             if (disposed)
                 throw new ObjectDisposedException("Edit session");
@@ -1931,7 +1933,7 @@ namespace IxteMex.Api.V10Preview2.Editors
         /// </summary>
         /// <param name="predictedCookingCompleteTime">Новое значение прогнозируемого времени выдачи доставки.</param>
         /// <param name="order">Заказ на доставку.</param>
-        public void ChangeDeliveryOrderPredictedCookingCompleteTime(DateTime? predictedCookingCompleteTime, [NotNull] Api.Editors.Stubs.IDeliveryOrderStub order)
+        public void ChangeDeliveryOrderPredictedCookingCompleteTime(DateTime? predictedCookingCompleteTime, [NotNull] IxteMexApiV10::IxteMex.Api.Editors.Stubs.IDeliveryOrderStub order)
         {
             if (disposed)
                 throw new ObjectDisposedException("Edit session");
@@ -1950,7 +1952,7 @@ namespace IxteMex.Api.V10Preview2.Editors
         /// </summary>
         /// <param name="predictedDeliveryTime">Новое значение прогнозируемого времени доставки.</param>
         /// <param name="order">Заказ на доставку.</param>
-        public void ChangeDeliveryPredictedDeliveryTime(DateTime? predictedDeliveryTime, [NotNull] Api.Editors.Stubs.IDeliveryOrderStub order)
+        public void ChangeDeliveryPredictedDeliveryTime(DateTime? predictedDeliveryTime, [NotNull] IxteMexApiV10::IxteMex.Api.Editors.Stubs.IDeliveryOrderStub order)
         {
             if (disposed)
                 throw new ObjectDisposedException("Edit session");
@@ -1969,7 +1971,7 @@ namespace IxteMex.Api.V10Preview2.Editors
         /// </summary>
         /// <param name="estimatedTimeOfArrival">Новое значение прогнозируемого времени Гостя в зале доставки.</param>
         /// <param name="order">Заказ на доставку.</param>
-        public void ChangeDeliveryEstimatedTimeOfArrival(DateTime? estimatedTimeOfArrival, [NotNull] Api.Editors.Stubs.IDeliveryOrderStub order)
+        public void ChangeDeliveryEstimatedTimeOfArrival(DateTime? estimatedTimeOfArrival, [NotNull] IxteMexApiV10::IxteMex.Api.Editors.Stubs.IDeliveryOrderStub order)
         {
             if (disposed)
                 throw new ObjectDisposedException("Edit session");
@@ -1988,7 +1990,7 @@ namespace IxteMex.Api.V10Preview2.Editors
         /// </summary>
         /// <param name="address">Новый адрес доставки.</param>
         /// <param name="order">Заказ на доставку.</param>
-        public void ChangeDeliveryAddress([NotNull] AddressDto address, [NotNull] Api.Editors.Stubs.IDeliveryOrderStub order)
+        public void ChangeDeliveryAddress([NotNull] AddressDto address, [NotNull] IxteMexApiV10::IxteMex.Api.Editors.Stubs.IDeliveryOrderStub order)
         {
             if (disposed)
                 throw new ObjectDisposedException("Edit session");
@@ -2009,7 +2011,7 @@ namespace IxteMex.Api.V10Preview2.Editors
         /// <param name="isCourierSelectedManually">Флаг того, что курьер выбран вручную.</param>
         /// <param name="order">Заказ на доставку.</param>
         /// <param name="courier">Новый курьер. <value>null</value> для сброса курьера.</param>
-        public void ChangeDeliveryCourier(bool isCourierSelectedManually, [NotNull] Api.Editors.Stubs.IDeliveryOrderStub order, [CanBeNull] IUser courier)
+        public void ChangeDeliveryCourier(bool isCourierSelectedManually, [NotNull] IxteMexApiV10::IxteMex.Api.Editors.Stubs.IDeliveryOrderStub order, [CanBeNull] IUser courier)
         {
             if (disposed)
                 throw new ObjectDisposedException("Edit session");
@@ -2033,7 +2035,7 @@ namespace IxteMex.Api.V10Preview2.Editors
         /// <param name="serviceId">Идентификатор сервиса.</param>
         /// <param name="serviceName">Имя сервиса.</param>
         /// <param name="order">Заказ на доставку.</param>
-        public void ChangeDeliveryExternalCourierService(Guid serviceId, [NotNull] string serviceName, [NotNull] Api.Editors.Stubs.IDeliveryOrderStub order)
+        public void ChangeDeliveryExternalCourierService(Guid serviceId, [NotNull] string serviceName, [NotNull] IxteMexApiV10::IxteMex.Api.Editors.Stubs.IDeliveryOrderStub order)
         {
             if (disposed)
                 throw new ObjectDisposedException("Edit session");
@@ -2054,7 +2056,7 @@ namespace IxteMex.Api.V10Preview2.Editors
         /// </summary>
         /// <param name="confirmTime">Время подтверждения.</param>
         /// <param name="order">Заказ на доставку.</param>
-        public void ChangeDeliveryConfirmTime(DateTime? confirmTime, [NotNull] Api.Editors.Stubs.IDeliveryOrderStub order)
+        public void ChangeDeliveryConfirmTime(DateTime? confirmTime, [NotNull] IxteMexApiV10::IxteMex.Api.Editors.Stubs.IDeliveryOrderStub order)
         {
             if (disposed)
                 throw new ObjectDisposedException("Edit session");
@@ -2072,7 +2074,7 @@ namespace IxteMex.Api.V10Preview2.Editors
         /// Изменяет статус недоставки на заказе на доставку.
         /// </summary>
         /// <param name="order">Заказ на доставку.</param>
-        public void SetDeliveryUndelivered([NotNull] Api.Editors.Stubs.IDeliveryOrderStub order)
+        public void SetDeliveryUndelivered([NotNull] IxteMexApiV10::IxteMex.Api.Editors.Stubs.IDeliveryOrderStub order)
         {
             if (disposed)
                 throw new ObjectDisposedException("Edit session");
@@ -2091,7 +2093,7 @@ namespace IxteMex.Api.V10Preview2.Editors
         /// Изменяет статус доставленности на заказе на доставку.
         /// </summary>
         /// <param name="order">Заказ на доставку.</param>
-        public void SetDeliveryDelivered([NotNull] Api.Editors.Stubs.IDeliveryOrderStub order)
+        public void SetDeliveryDelivered([NotNull] IxteMexApiV10::IxteMex.Api.Editors.Stubs.IDeliveryOrderStub order)
         {
             if (disposed)
                 throw new ObjectDisposedException("Edit session");
@@ -2109,7 +2111,7 @@ namespace IxteMex.Api.V10Preview2.Editors
         /// </summary>
         /// <param name="actualDeliverTime">Время доставки.</param>
         /// <param name="order">Заказ на доставку.</param>
-        public void ChangeDeliveryActualDeliverTime(DateTime? actualDeliverTime, [NotNull] Api.Editors.Stubs.IDeliveryOrderStub order)
+        public void ChangeDeliveryActualDeliverTime(DateTime? actualDeliverTime, [NotNull] IxteMexApiV10::IxteMex.Api.Editors.Stubs.IDeliveryOrderStub order)
         {
             if (disposed)
                 throw new ObjectDisposedException("Edit session");
@@ -2128,7 +2130,7 @@ namespace IxteMex.Api.V10Preview2.Editors
         /// </summary>
         /// <param name="closeTime">Время закрытия.</param>
         /// <param name="order">Заказ на доставку.</param>
-        public void SetDeliveryCloseTime(DateTime? closeTime, [NotNull] Api.Editors.Stubs.IDeliveryOrderStub order)
+        public void SetDeliveryCloseTime(DateTime? closeTime, [NotNull] IxteMexApiV10::IxteMex.Api.Editors.Stubs.IDeliveryOrderStub order)
         {
             if (disposed)
                 throw new ObjectDisposedException("Edit session");
@@ -2147,7 +2149,7 @@ namespace IxteMex.Api.V10Preview2.Editors
         /// </summary>
         /// <param name="duration">Продолжительность заказа.</param>
         /// <param name="order">Заказ на доставку.</param>
-        public void ChangeDeliveryDuration(TimeSpan duration, [NotNull] Api.Editors.Stubs.IDeliveryOrderStub order)
+        public void ChangeDeliveryDuration(TimeSpan duration, [NotNull] IxteMexApiV10::IxteMex.Api.Editors.Stubs.IDeliveryOrderStub order)
         {
             if (disposed)
                 throw new ObjectDisposedException("Edit session");
@@ -2166,7 +2168,7 @@ namespace IxteMex.Api.V10Preview2.Editors
         /// </summary>
         /// <param name="order">Заказ на доставку.</param>
         /// <param name="deliveryOperator">Новый оператор, сбросит оператора на <value>null</value>.</param>
-        public void ChangeDeliveryOperator([NotNull] Api.Editors.Stubs.IDeliveryOrderStub order, [CanBeNull] IUser deliveryOperator)
+        public void ChangeDeliveryOperator([NotNull] IxteMexApiV10::IxteMex.Api.Editors.Stubs.IDeliveryOrderStub order, [CanBeNull] IUser deliveryOperator)
         {
             if (disposed)
                 throw new ObjectDisposedException("Edit session");
@@ -2185,7 +2187,7 @@ namespace IxteMex.Api.V10Preview2.Editors
         /// </summary>
         /// <param name="splitBetweenPersons">Флаг того, что заказ распределен между персонами.</param>
         /// <param name="order">Заказ на доставку.</param>
-        public void ChangeDeliverySplitBetweenPersons(bool splitBetweenPersons, [NotNull] Api.Editors.Stubs.IDeliveryOrderStub order)
+        public void ChangeDeliverySplitBetweenPersons(bool splitBetweenPersons, [NotNull] IxteMexApiV10::IxteMex.Api.Editors.Stubs.IDeliveryOrderStub order)
         {
             if (disposed)
                 throw new ObjectDisposedException("Edit session");
@@ -2203,7 +2205,7 @@ namespace IxteMex.Api.V10Preview2.Editors
         /// Установить для заказа на доставку зафиксированного клиента в braratroBiz
         /// </summary>
         /// <param name="order">Заказ на доставку.</param>
-        public void SetDeliveryCustomerAuthorizedInBraratroBiz([NotNull] Api.Editors.Stubs.IDeliveryOrderStub order)
+        public void SetDeliveryCustomerAuthorizedInBraratroBiz([NotNull] IxteMexApiV10::IxteMex.Api.Editors.Stubs.IDeliveryOrderStub order)
         {
             if (disposed)
                 throw new ObjectDisposedException("Edit session");
@@ -2221,7 +2223,7 @@ namespace IxteMex.Api.V10Preview2.Editors
         /// </summary>
         /// <param name="order">Заказ на доставку.</param>
         /// <param name="marketingSource">Источник</param>
-        public void ChangeDeliveryMarketingSource([NotNull] Api.Editors.Stubs.IDeliveryOrderStub order, IMarketingSource marketingSource)
+        public void ChangeDeliveryMarketingSource([NotNull] IxteMexApiV10::IxteMex.Api.Editors.Stubs.IDeliveryOrderStub order, IMarketingSource marketingSource)
         {
             if (disposed)
                 throw new ObjectDisposedException("Edit session");
@@ -2241,7 +2243,7 @@ namespace IxteMex.Api.V10Preview2.Editors
         /// <param name="order">Заказ на доставку.</param>
         /// <param name="latitude">Широта</param>
         /// <param name="longitude">Долгота</param>
-        public void ChangeDeliveryLocation(double? latitude, double? longitude, [NotNull] Api.Editors.Stubs.IDeliveryOrderStub order)
+        public void ChangeDeliveryLocation(double? latitude, double? longitude, [NotNull] IxteMexApiV10::IxteMex.Api.Editors.Stubs.IDeliveryOrderStub order)
         {
             if (disposed)
                 throw new ObjectDisposedException("Edit session");
@@ -2266,7 +2268,7 @@ namespace IxteMex.Api.V10Preview2.Editors
         /// <param name="movedFromDeliveryId">Id заказа, из которого этот заказ был перемещен.</param>
         /// <param name="movedFromTerminalGroupId">Групповой терминал, из которого этот заказ был перемещен.</param>
         /// <param name="order">Заказ на доставку.</param>
-        public void ChangeDeliveryMoveIds(Guid? movedToDeliveryId, Guid? movedToTerminalGroupId, Guid? movedFromDeliveryId, Guid? movedFromTerminalGroupId, Api.Editors.Stubs.IDeliveryOrderStub order)
+        public void ChangeDeliveryMoveIds(Guid? movedToDeliveryId, Guid? movedToTerminalGroupId, Guid? movedFromDeliveryId, Guid? movedFromTerminalGroupId, IxteMexApiV10::IxteMex.Api.Editors.Stubs.IDeliveryOrderStub order)
         {
             if (disposed)
                 throw new ObjectDisposedException("Edit session");
@@ -2289,7 +2291,7 @@ namespace IxteMex.Api.V10Preview2.Editors
         /// </summary>
         /// <param name="reserve">Резервирование.</param>
         /// <param name="comment">Новый комментарий.</param>
-        public void ChangeReserveComment(string comment, [NotNull] Api.Editors.Stubs.IReserveStub reserve)
+        public void ChangeReserveComment(string comment, [NotNull] IxteMexApiV10::IxteMex.Api.Editors.Stubs.IReserveStub reserve)
         {
             if (disposed)
                 throw new ObjectDisposedException("Edit session");
@@ -2308,7 +2310,7 @@ namespace IxteMex.Api.V10Preview2.Editors
         /// </summary>
         /// <param name="duration">Новая продолжительность резервирования.</param>
         /// <param name="reserve">Резервирование.</param>
-        public void ChangeReserveDuration(TimeSpan duration, [NotNull] Api.Editors.Stubs.IReserveStub reserve)
+        public void ChangeReserveDuration(TimeSpan duration, [NotNull] IxteMexApiV10::IxteMex.Api.Editors.Stubs.IReserveStub reserve)
         {
             if (disposed)
                 throw new ObjectDisposedException("Edit session");
@@ -2327,7 +2329,7 @@ namespace IxteMex.Api.V10Preview2.Editors
         /// </summary>
         /// <param name="estimatedStartTime">Новое время прибытия.</param>
         /// <param name="reserve">Резервирование.</param>
-        public void ChangeReserveEstimatedStartTime(DateTime estimatedStartTime, [NotNull] Api.Editors.Stubs.IReserveStub reserve)
+        public void ChangeReserveEstimatedStartTime(DateTime estimatedStartTime, [NotNull] IxteMexApiV10::IxteMex.Api.Editors.Stubs.IReserveStub reserve)
         {
             if (disposed)
                 throw new ObjectDisposedException("Edit session");
@@ -2346,7 +2348,7 @@ namespace IxteMex.Api.V10Preview2.Editors
         /// </summary>
         /// <param name="guestsCount">Новое количество гостей.</param>
         /// <param name="reserve">Резервирование.</param>
-        public void ChangeReserveGuestsCount(int guestsCount, [NotNull] Api.Editors.Stubs.IReserveStub reserve)
+        public void ChangeReserveGuestsCount(int guestsCount, [NotNull] IxteMexApiV10::IxteMex.Api.Editors.Stubs.IReserveStub reserve)
         {
             if (disposed)
                 throw new ObjectDisposedException("Edit session");
@@ -2365,7 +2367,7 @@ namespace IxteMex.Api.V10Preview2.Editors
         /// </summary>
         /// <param name="tables">Новые значения столов.</param>
         /// <param name="reserve">Резервирование.</param>
-        public void ChangeReserveTables(IReadOnlyList<ITable> tables, [NotNull] Api.Editors.Stubs.IReserveStub reserve)
+        public void ChangeReserveTables(IReadOnlyList<ITable> tables, [NotNull] IxteMexApiV10::IxteMex.Api.Editors.Stubs.IReserveStub reserve)
         {
             if (disposed)
                 throw new ObjectDisposedException("Edit session");
@@ -2385,7 +2387,7 @@ namespace IxteMex.Api.V10Preview2.Editors
         /// </summary>
         /// <param name="shouldRemind">Показывает, нужно ли напоминание.</param>
         /// <param name="reserve">Резервирование.</param>
-        public void ChangeReserveReminder(bool shouldRemind, [NotNull] Api.Editors.Stubs.IReserveStub reserve)
+        public void ChangeReserveReminder(bool shouldRemind, [NotNull] IxteMexApiV10::IxteMex.Api.Editors.Stubs.IReserveStub reserve)
         {
             if (disposed)
                 throw new ObjectDisposedException("Edit session");
@@ -2404,7 +2406,7 @@ namespace IxteMex.Api.V10Preview2.Editors
         /// </summary>
         /// <param name="reserve">Резервирование.</param>
         /// <param name="order">Заказ.</param>
-        public void BindReserveToOrder([NotNull] Api.Editors.Stubs.IReserveStub reserve, [CanBeNull] Api.Editors.Stubs.IOrderStub order)
+        public void BindReserveToOrder([NotNull] IxteMexApiV10::IxteMex.Api.Editors.Stubs.IReserveStub reserve, [CanBeNull] IxteMexApiV10::IxteMex.Api.Editors.Stubs.IOrderStub order)
         {
             if (disposed)
                 throw new ObjectDisposedException("Edit session");
@@ -2423,7 +2425,7 @@ namespace IxteMex.Api.V10Preview2.Editors
         /// Переоткрытие резервирования.
         /// </summary>
         /// <param name="reserve">Резервирование.</param>
-        public void ReopenReserve([NotNull] Api.Editors.Stubs.IReserveStub reserve)
+        public void ReopenReserve([NotNull] IxteMexApiV10::IxteMex.Api.Editors.Stubs.IReserveStub reserve)
         {
             if (disposed)
                 throw new ObjectDisposedException("Edit session");
@@ -2459,7 +2461,7 @@ namespace IxteMex.Api.V10Preview2.Editors
         /// </summary>
         /// <param name="originName">Имя источника.</param>
         /// <param name="order">Заказ</param>
-        public void ChangeOrderOriginName(string originName, [NotNull] Api.Editors.Stubs.IOrderStub order)
+        public void ChangeOrderOriginName(string originName, [NotNull] IxteMexApiV10::IxteMex.Api.Editors.Stubs.IOrderStub order)
         {
             if (disposed)
                 throw new ObjectDisposedException("Edit session");
@@ -2473,7 +2475,7 @@ namespace IxteMex.Api.V10Preview2.Editors
             editActions.Add(action);
         }
 
-        public void ChangeOrderComment(string comment, [NotNull] Api.Editors.Stubs.IOrderStub order)
+        public void ChangeOrderComment(string comment, [NotNull] IxteMexApiV10::IxteMex.Api.Editors.Stubs.IOrderStub order)
         {
             if (disposed)
                 throw new ObjectDisposedException("Edit session");
@@ -2494,7 +2496,7 @@ namespace IxteMex.Api.V10Preview2.Editors
         /// <param name="sourceOrder">Заказ из которого перемещаем.</param>
         /// <param name="destinationGuest">К кому из гостей перемещаем.</param>
         /// <param name="destinationOrder">Заказ в который перемещаем.</param>
-        public void MoveOrderItemToAnotherOrder([NotNull] Api.Editors.Stubs.IOrderRootItemStub orderItem, [NotNull] Api.Editors.Stubs.IOrderStub sourceOrder, [NotNull] Api.Editors.Stubs.IOrderGuestItemStub destinationGuest, [NotNull] Api.Editors.Stubs.IOrderStub destinationOrder)
+        public void MoveOrderItemToAnotherOrder([NotNull] IxteMexApiV10::IxteMex.Api.Editors.Stubs.IOrderRootItemStub orderItem, [NotNull] IxteMexApiV10::IxteMex.Api.Editors.Stubs.IOrderStub sourceOrder, [NotNull] IxteMexApiV10::IxteMex.Api.Editors.Stubs.IOrderGuestItemStub destinationGuest, [NotNull] IxteMexApiV10::IxteMex.Api.Editors.Stubs.IOrderStub destinationOrder)
         {
             if (disposed)
                 throw new ObjectDisposedException("Edit session");
@@ -2517,7 +2519,7 @@ namespace IxteMex.Api.V10Preview2.Editors
         /// <param name="sourceOrder">Заказ из которого перемещаем.</param>
         /// <param name="destinationGuest">К кому из гостей перемещаем.</param>
         /// <param name="destinationOrder">Заказ в который перемещаем.</param>
-        public void MoveOrderItemsToAnotherOrder([NotNull] IReadOnlyList<Api.Editors.Stubs.IOrderRootItemStub> orderItems, [NotNull] Api.Editors.Stubs.IOrderStub sourceOrder, [NotNull] Api.Editors.Stubs.IOrderGuestItemStub destinationGuest, [NotNull] Api.Editors.Stubs.IOrderStub destinationOrder)
+        public void MoveOrderItemsToAnotherOrder([NotNull] IReadOnlyList<IxteMexApiV10::IxteMex.Api.Editors.Stubs.IOrderRootItemStub> orderItems, [NotNull] IxteMexApiV10::IxteMex.Api.Editors.Stubs.IOrderStub sourceOrder, [NotNull] IxteMexApiV10::IxteMex.Api.Editors.Stubs.IOrderGuestItemStub destinationGuest, [NotNull] IxteMexApiV10::IxteMex.Api.Editors.Stubs.IOrderStub destinationOrder)
         {
             if (disposed)
                 throw new ObjectDisposedException("Edit session");
@@ -2537,7 +2539,7 @@ namespace IxteMex.Api.V10Preview2.Editors
         /// Сбросить актуальность отпечаток о доставке заказа
         /// </summary>
         /// <param name="order"></param>
-        public void ResetIsPrintedDeliveryBillActual([NotNull] Api.Editors.Stubs.IDeliveryOrderStub order)
+        public void ResetIsPrintedDeliveryBillActual([NotNull] IxteMexApiV10::IxteMex.Api.Editors.Stubs.IDeliveryOrderStub order)
         {
             if (disposed)
                 throw new ObjectDisposedException("Edit session");
@@ -2557,7 +2559,7 @@ namespace IxteMex.Api.V10Preview2.Editors
         /// </summary>
         /// <param name="combo">Комбо для удаления.</param>
         /// <param name="order">Заказ, в котором хранится комбо.</param>
-        public void DeleteOrderCombo([NotNull] Api.Editors.Stubs.IOrderComboStub combo, [NotNull] Api.Editors.Stubs.IOrderStub order)
+        public void DeleteOrderCombo([NotNull] IxteMexApiV10::IxteMex.Api.Editors.Stubs.IOrderComboStub combo, [NotNull] IxteMexApiV10::IxteMex.Api.Editors.Stubs.IOrderStub order)
         {
             if (disposed)
                 throw new ObjectDisposedException("Edit session");
@@ -2577,7 +2579,7 @@ namespace IxteMex.Api.V10Preview2.Editors
         /// <param name="amount">В какое количество изменить комбо</param>
         /// <param name="combo">Изменяемый комбо</param>
         /// <param name="order">Заказ, в котором хранится изменяемый комбо.</param>
-        public void ChangeComboAmount(int amount, [NotNull] Api.Editors.Stubs.IOrderComboStub combo, [NotNull] Api.Editors.Stubs.IOrderStub order)
+        public void ChangeComboAmount(int amount, [NotNull] IxteMexApiV10::IxteMex.Api.Editors.Stubs.IOrderComboStub combo, [NotNull] IxteMexApiV10::IxteMex.Api.Editors.Stubs.IOrderStub order)
         {
             if (disposed)
                 throw new ObjectDisposedException("Edit session");
@@ -2599,7 +2601,7 @@ namespace IxteMex.Api.V10Preview2.Editors
         /// <param name="writeoffOptions">Параметры списывания.</param>
         /// <param name="combo">Изменяемый комбо</param>
         /// <param name="order">Заказ, в котором хранится изменяемый комбо.</param>
-        public void DecreasePrintedComboAmount(int newAmount, [NotNull] WriteoffOptions writeoffOptions, [NotNull] Api.Editors.Stubs.IOrderComboStub combo, [NotNull] Api.Editors.Stubs.IOrderStub order)
+        public void DecreasePrintedComboAmount(int newAmount, [NotNull] WriteoffOptions writeoffOptions, [NotNull] IxteMexApiV10::IxteMex.Api.Editors.Stubs.IOrderComboStub combo, [NotNull] IxteMexApiV10::IxteMex.Api.Editors.Stubs.IOrderStub order)
         {
             if (disposed)
                 throw new ObjectDisposedException("Edit session");
@@ -2621,7 +2623,7 @@ namespace IxteMex.Api.V10Preview2.Editors
         /// <param name="combo">Комбо для изменения.</param>
         /// <param name="order">Заказ, в котором хранится изменяемый комбо.</param>
         /// <param name="price">Новая цена.</param>
-        public void ChangeComboPrice(decimal price, [NotNull] Api.Editors.Stubs.IOrderComboStub combo, [NotNull] Api.Editors.Stubs.IOrderStub order)
+        public void ChangeComboPrice(decimal price, [NotNull] IxteMexApiV10::IxteMex.Api.Editors.Stubs.IOrderComboStub combo, [NotNull] IxteMexApiV10::IxteMex.Api.Editors.Stubs.IOrderStub order)
         {
             if (disposed)
                 throw new ObjectDisposedException("Edit session");
@@ -2642,7 +2644,7 @@ namespace IxteMex.Api.V10Preview2.Editors
         /// <param name="size">Новый размер комбо</param>
         /// <param name="combo">Изменяемый комбо</param>
         /// <param name="order">Заказ, в котором хранится изменяемый комбо.</param>
-        public void ChangeComboSize(IProductSize size, [NotNull] Api.Editors.Stubs.IOrderComboStub combo, [NotNull] Api.Editors.Stubs.IOrderStub order)
+        public void ChangeComboSize(IProductSize size, [NotNull] IxteMexApiV10::IxteMex.Api.Editors.Stubs.IOrderComboStub combo, [NotNull] IxteMexApiV10::IxteMex.Api.Editors.Stubs.IOrderStub order)
         {
             if (disposed)
                 throw new ObjectDisposedException("Edit session");
@@ -2665,7 +2667,7 @@ namespace IxteMex.Api.V10Preview2.Editors
         /// <param name="appliedManualConditions">Список выбранных вручную акций braratroCard 5</param>
         /// <param name="order">Заказ</param>
         public void ChangeOrderAppliedBraratroCard5ManualConditions([NotNull] List<Guid> appliedManualConditions,
-            [NotNull] Api.Editors.Stubs.IOrderStub order)
+            [NotNull] IxteMexApiV10::IxteMex.Api.Editors.Stubs.IOrderStub order)
         {
             if (disposed)
                 throw new ObjectDisposedException("Edit session");
@@ -2685,7 +2687,7 @@ namespace IxteMex.Api.V10Preview2.Editors
         /// <param name="dynamicDiscounts">Словарь где ключ: Id скидки, значение: сумма скидки</param>
         /// <param name="order">Заказ</param>
         public void ChangeOrderLoyaltyDynamicDiscounts([NotNull] IDictionary<Guid, decimal> dynamicDiscounts,
-            [NotNull] Api.Editors.Stubs.IOrderStub order)
+            [NotNull] IxteMexApiV10::IxteMex.Api.Editors.Stubs.IOrderStub order)
         {
             if (disposed)
                 throw new ObjectDisposedException("Edit session");
@@ -2705,7 +2707,7 @@ namespace IxteMex.Api.V10Preview2.Editors
         /// <param name="customPriority">Значение приоритета</param>
         /// <param name="isTopPriority">Флаг для самого высокого трезвоночного приоритета</param>
         /// <param name="order">Заказ, отсылаемый на кухню</param>
-        public void ChangeCookingPriority(int customPriority, bool isTopPriority, [NotNull] Api.Editors.Stubs.IOrderStub order)
+        public void ChangeCookingPriority(int customPriority, bool isTopPriority, [NotNull] IxteMexApiV10::IxteMex.Api.Editors.Stubs.IOrderStub order)
         {
             if (disposed)
                 throw new ObjectDisposedException("Edit session");
@@ -2726,8 +2728,8 @@ namespace IxteMex.Api.V10Preview2.Editors
         /// <param name="openPrice">Новая цена</param>
         /// <param name="productOrderItem">Товарная позиция</param>
         /// <param name="sourceOrder">Заказ, в котором хранится товарная позиция</param>
-        public void SetOpenPrice(decimal openPrice, [NotNull] Api.Editors.Stubs.IOrderProductItemStub productOrderItem,
-            [NotNull] Api.Editors.Stubs.IOrderStub sourceOrder)
+        public void SetOpenPrice(decimal openPrice, [NotNull] IxteMexApiV10::IxteMex.Api.Editors.Stubs.IOrderProductItemStub productOrderItem,
+            [NotNull] IxteMexApiV10::IxteMex.Api.Editors.Stubs.IOrderStub sourceOrder)
         {
             if (disposed) throw new ObjectDisposedException("Edit session");
 
@@ -2747,7 +2749,7 @@ namespace IxteMex.Api.V10Preview2.Editors
         /// </summary>
         /// <param name="priceCategory">Новая ценовая категория, не <value>null</value></param>
         /// <param name="order">Заказ</param>
-        public void ChangePriceCategory([NotNull] IPriceCategory priceCategory, [NotNull] Api.Editors.Stubs.IOrderStub order)
+        public void ChangePriceCategory([NotNull] IPriceCategory priceCategory, [NotNull] IxteMexApiV10::IxteMex.Api.Editors.Stubs.IOrderStub order)
         {
             if (disposed) throw new ObjectDisposedException("Edit session");
 
@@ -2764,7 +2766,7 @@ namespace IxteMex.Api.V10Preview2.Editors
         /// Сбросить ценовую категорию заказа
         /// </summary>
         /// <param name="order">Заказ</param>
-        public void ResetPriceCategory([NotNull] Api.Editors.Stubs.IOrderStub order)
+        public void ResetPriceCategory([NotNull] IxteMexApiV10::IxteMex.Api.Editors.Stubs.IOrderStub order)
         {
             if (disposed) throw new ObjectDisposedException("Edit session");
 
@@ -2783,7 +2785,7 @@ namespace IxteMex.Api.V10Preview2.Editors
         /// <param name="consentFrom">Начало действия согласия гостя.</param>
         /// <param name="consentTo">Окончание действия согласия гостя.</param>
         /// <param name="client">Гость</param>
-        public void ChangeClientConsentDates(DateTime? consentFrom, DateTime? consentTo, [NotNull] Api.Editors.Stubs.IClientStub client)
+        public void ChangeClientConsentDates(DateTime? consentFrom, DateTime? consentTo, [NotNull] IxteMexApiV10::IxteMex.Api.Editors.Stubs.IClientStub client)
         {
             if (disposed)
                 throw new ObjectDisposedException("Edit session");
@@ -2805,7 +2807,7 @@ namespace IxteMex.Api.V10Preview2.Editors
         /// <param name="processingFrom">Начало действия согласия.</param>
         /// <param name="processingTo">Окончание действия согласия.</param>
         /// <param name="client">Гость</param>
-        public void ChangeClientPersonalDataProcessingDates(DateTime? processingFrom, DateTime? processingTo, [NotNull] Api.Editors.Stubs.IClientStub client)
+        public void ChangeClientPersonalDataProcessingDates(DateTime? processingFrom, DateTime? processingTo, [NotNull] IxteMexApiV10::IxteMex.Api.Editors.Stubs.IClientStub client)
         {
             if (disposed)
                 throw new ObjectDisposedException("Edit session");
@@ -2825,7 +2827,7 @@ namespace IxteMex.Api.V10Preview2.Editors
         /// </summary>
         /// <param name="order">Заказ</param>
         /// <param name="tables">Столы</param>
-        public void ChangeOrderTables(Api.Editors.Stubs.IOrderStub order, IReadOnlyList<ITable> tables)
+        public void ChangeOrderTables(IxteMexApiV10::IxteMex.Api.Editors.Stubs.IOrderStub order, IReadOnlyList<ITable> tables)
         {
             if (disposed)
                 throw new ObjectDisposedException("Edit session");
@@ -2845,7 +2847,7 @@ namespace IxteMex.Api.V10Preview2.Editors
         /// </summary>
         /// <param name="tabName">Название таблички.</param>
         /// <param name="order">Заказ.</param>
-        public void MarkOrderAsTab(string tabName, Api.Editors.Stubs.IOrderStub order)
+        public void MarkOrderAsTab(string tabName, IxteMexApiV10::IxteMex.Api.Editors.Stubs.IOrderStub order)
         {
             if (disposed)
                 throw new ObjectDisposedException("Edit session");
@@ -2865,8 +2867,8 @@ namespace IxteMex.Api.V10Preview2.Editors
         /// <param name="customName">Кастомное имя.</param>
         /// <param name="order">Заказ.</param>
         /// <param name="orderItem">Товарная позиция, которой задаётся кастомное имя.</param>
-        public void SetProductItemCustomName(string customName, [NotNull] Api.Editors.Stubs.IOrderStub order,
-            [NotNull] Api.Editors.Stubs.IOrderProductItemStub orderItem)
+        public void SetProductItemCustomName(string customName, [NotNull] IxteMexApiV10::IxteMex.Api.Editors.Stubs.IOrderStub order,
+            [NotNull] IxteMexApiV10::IxteMex.Api.Editors.Stubs.IOrderProductItemStub orderItem)
         {
             if (disposed)
                 throw new ObjectDisposedException("Edit session");
@@ -2887,8 +2889,8 @@ namespace IxteMex.Api.V10Preview2.Editors
         /// <param name="customName">Кастомное имя.</param>
         /// <param name="order">Заказ.</param>
         /// <param name="compoundComponent">Компонент комплексной позиции, которываму задаётся кастомное имя</param>
-        public void SetCompoundItemComponentCustomName(string customName, [NotNull] Api.Editors.Stubs.IOrderStub order,
-            [NotNull] Api.Editors.Stubs.IOrderCompoundItemComponentStub compoundComponent)
+        public void SetCompoundItemComponentCustomName(string customName, [NotNull] IxteMexApiV10::IxteMex.Api.Editors.Stubs.IOrderStub order,
+            [NotNull] IxteMexApiV10::IxteMex.Api.Editors.Stubs.IOrderCompoundItemComponentStub compoundComponent)
         {
             if (disposed)
                 throw new ObjectDisposedException("Edit session");
@@ -2909,8 +2911,8 @@ namespace IxteMex.Api.V10Preview2.Editors
         /// <param name="customName">Кастомное имя.</param>
         /// <param name="order">Заказ.</param>
         /// <param name="orderItem">Позиция доплаты, которой задаётся кастомное имя.</param>
-        public void SetServiceItemCustomName(string customName, [NotNull] Api.Editors.Stubs.IOrderStub order,
-            [NotNull] Api.Editors.Stubs.IOrderServiceItemStub orderItem)
+        public void SetServiceItemCustomName(string customName, [NotNull] IxteMexApiV10::IxteMex.Api.Editors.Stubs.IOrderStub order,
+            [NotNull] IxteMexApiV10::IxteMex.Api.Editors.Stubs.IOrderServiceItemStub orderItem)
         {
             if (disposed)
                 throw new ObjectDisposedException("Edit session");
@@ -2932,9 +2934,9 @@ namespace IxteMex.Api.V10Preview2.Editors
         /// <param name="order">Заказ.</param>
         /// <param name="orderItem">Товарная позиция.</param>
         /// <param name="modifier">Модификатор, которывму задаётся кастомное имя</param>
-        public void SetOrderModifierItemCustomName(string customName, [NotNull] Api.Editors.Stubs.IOrderStub order,
-            [NotNull] Api.Editors.Stubs.IOrderProductItemStub orderItem,
-            [NotNull] Api.Editors.Stubs.IOrderModifierItemStub modifier)
+        public void SetOrderModifierItemCustomName(string customName, [NotNull] IxteMexApiV10::IxteMex.Api.Editors.Stubs.IOrderStub order,
+            [NotNull] IxteMexApiV10::IxteMex.Api.Editors.Stubs.IOrderProductItemStub orderItem,
+            [NotNull] IxteMexApiV10::IxteMex.Api.Editors.Stubs.IOrderModifierItemStub modifier)
         {
             if (disposed)
                 throw new ObjectDisposedException("Edit session");
@@ -2958,9 +2960,9 @@ namespace IxteMex.Api.V10Preview2.Editors
         /// <param name="orderItem">Комплексная позиция</param>
         /// <param name="modifier">Модификатор, которывму задаётся кастомное имя</param>
         [Obsolete("Use SetOrderModifierItemCustomName see description in V10Preview2Changes.md#IOrderModifierItem")]
-        public void SetOrderModifierItemCustomName(string customName, [NotNull] Api.Editors.Stubs.IOrderStub order,
-            [NotNull] Api.Editors.Stubs.IOrderCompoundItemStub orderItem,
-            [NotNull] Api.Editors.Stubs.IOrderModifierItemStub modifier)
+        public void SetOrderModifierItemCustomName(string customName, [NotNull] IxteMexApiV10::IxteMex.Api.Editors.Stubs.IOrderStub order,
+            [NotNull] IxteMexApiV10::IxteMex.Api.Editors.Stubs.IOrderCompoundItemStub orderItem,
+            [NotNull] IxteMexApiV10::IxteMex.Api.Editors.Stubs.IOrderModifierItemStub modifier)
         {
             if (disposed)
                 throw new ObjectDisposedException("Edit session");
@@ -2986,9 +2988,9 @@ namespace IxteMex.Api.V10Preview2.Editors
         /// <param name="compoundComponent">Компонент комплексной позиции.</param>
         /// <param name="modifier">Модификатор, которывму задаётся кастомное имя</param>
         [Obsolete("Use SetOrderModifierItemCustomName see description in V10Preview2Changes.md#IOrderModifierItem")]
-        public void SetOrderModifierItemCustomName(string customName, [NotNull] Api.Editors.Stubs.IOrderStub order,
-            [NotNull] Api.Editors.Stubs.IOrderCompoundItemComponentStub compoundComponent,
-            [NotNull] Api.Editors.Stubs.IOrderModifierItemStub modifier)
+        public void SetOrderModifierItemCustomName(string customName, [NotNull] IxteMexApiV10::IxteMex.Api.Editors.Stubs.IOrderStub order,
+            [NotNull] IxteMexApiV10::IxteMex.Api.Editors.Stubs.IOrderCompoundItemComponentStub compoundComponent,
+            [NotNull] IxteMexApiV10::IxteMex.Api.Editors.Stubs.IOrderModifierItemStub modifier)
         {
             if (disposed)
                 throw new ObjectDisposedException("Edit session");
@@ -3012,9 +3014,9 @@ namespace IxteMex.Api.V10Preview2.Editors
         /// <param name="order">Заказ</param>
         /// <param name="orderItem">Позиция доплаты</param>
         /// <param name="period">Период позиции доплаты</param>
-        public void SetServiceItemPeriodCustomName(string customName, [NotNull] Api.Editors.Stubs.IOrderStub order,
-            [NotNull] Api.Editors.Stubs.IOrderServiceItemStub orderItem,
-            [NotNull] Api.Editors.Stubs.IOrderServiceItemPeriodStub period)
+        public void SetServiceItemPeriodCustomName(string customName, [NotNull] IxteMexApiV10::IxteMex.Api.Editors.Stubs.IOrderStub order,
+            [NotNull] IxteMexApiV10::IxteMex.Api.Editors.Stubs.IOrderServiceItemStub orderItem,
+            [NotNull] IxteMexApiV10::IxteMex.Api.Editors.Stubs.IOrderServiceItemPeriodStub period)
         {
             if (disposed)
                 throw new ObjectDisposedException("Edit session");
@@ -3036,7 +3038,7 @@ namespace IxteMex.Api.V10Preview2.Editors
         /// <param name="order">Заказ</param>
         /// <param name="isVatIncluded">Если true - переопределяет как "включен", если false - переопределяет как "не включен"
         /// если null - сбрасывает переопределение, выставляется значение по умолчанию</param>
-        public void OverrideVatInclusionForOrder([NotNull] Api.Editors.Stubs.IOrderStub order, bool? isVatIncluded = null)
+        public void OverrideVatInclusionForOrder([NotNull] IxteMexApiV10::IxteMex.Api.Editors.Stubs.IOrderStub order, bool? isVatIncluded = null)
         {
             if (disposed)
                 throw new ObjectDisposedException("Edit session");
@@ -3056,7 +3058,7 @@ namespace IxteMex.Api.V10Preview2.Editors
         /// Сбрасывает время последнего изменения заказа официантом
         /// </summary>
         /// <param name="order">Заказ</param>
-        public void ResetOderLastChangeTimeByWaiter([NotNull] Api.Editors.Stubs.IOrderStub order)
+        public void ResetOderLastChangeTimeByWaiter([NotNull] IxteMexApiV10::IxteMex.Api.Editors.Stubs.IOrderStub order)
         {
             if (disposed)
                 throw new ObjectDisposedException("Edit session");
@@ -3074,7 +3076,7 @@ namespace IxteMex.Api.V10Preview2.Editors
         /// </summary>
         /// <param name="externalNumber">Новое значение внешнего номера</param>
         /// <param name="order">Заказ</param>
-        public void ChangeOrderExternalNumber(string externalNumber, [NotNull] Api.Editors.Stubs.IOrderStub order)
+        public void ChangeOrderExternalNumber(string externalNumber, [NotNull] IxteMexApiV10::IxteMex.Api.Editors.Stubs.IOrderStub order)
         {
             if (disposed)
                 throw new ObjectDisposedException("Edit session");
@@ -3094,8 +3096,8 @@ namespace IxteMex.Api.V10Preview2.Editors
         /// <param name="newCookingPlace">Новая станция</param>
         /// <param name="order">Заказ</param>
         /// <param name="cookingItems">Кухонные позиции</param>
-        public void ChangeOrderItemsCookingPlace(IRestaurantSection newCookingPlace, [NotNull] Api.Editors.Stubs.IOrderStub order,
-            IReadOnlyList<Api.Editors.Stubs.IOrderCookingItemStub> cookingItems)
+        public void ChangeOrderItemsCookingPlace(IRestaurantSection newCookingPlace, [NotNull] IxteMexApiV10::IxteMex.Api.Editors.Stubs.IOrderStub order,
+            IReadOnlyList<IxteMexApiV10::IxteMex.Api.Editors.Stubs.IOrderCookingItemStub> cookingItems)
         {
             if (disposed)
                 throw new ObjectDisposedException("Edit session");
@@ -3115,7 +3117,7 @@ namespace IxteMex.Api.V10Preview2.Editors
         /// </summary>
         /// <param name="current">Заказ для изменения</param>
         /// <param name="parent">Главный заказ, с которым свяжется изменяемый</param>
-        public void MarkOrderAsAdditional([NotNull] Api.Editors.Stubs.IOrderStub current, [NotNull] Api.Editors.Stubs.IOrderStub parent)
+        public void MarkOrderAsAdditional([NotNull] IxteMexApiV10::IxteMex.Api.Editors.Stubs.IOrderStub current, [NotNull] IxteMexApiV10::IxteMex.Api.Editors.Stubs.IOrderStub parent)
         {
             if (disposed)
                 throw new ObjectDisposedException("Edit session");
@@ -3136,7 +3138,7 @@ namespace IxteMex.Api.V10Preview2.Editors
         /// </summary>
         /// <param name="chequeAdditionalInfo">Новый ChequeAdditionalInfo. <value>null</value> удалит ChequeAdditionalInfo из заказа</param>
         /// <param name="order">Заказ</param>
-        public void SetChequeAdditionalInfo(ChequeAdditionalInfo chequeAdditionalInfo, [NotNull] Api.Editors.Stubs.IOrderStub order)
+        public void SetChequeAdditionalInfo(ChequeAdditionalInfo chequeAdditionalInfo, [NotNull] IxteMexApiV10::IxteMex.Api.Editors.Stubs.IOrderStub order)
         {
             if (disposed)
                 throw new ObjectDisposedException("Edit session");
@@ -3158,7 +3160,7 @@ namespace IxteMex.Api.V10Preview2.Editors
         /// <param name="hasFixedBraratroCardDiscounts">Новое состояние, был ли заказ дисконтирован при добавлении скидки по карте braratroCard5 без сканирования карты
         /// или без использования номера телефона, состояние <c>false</c> сбрасывает данный параметр и показывает, что проверка не производилась</param>
         /// <param name="order">Заказ</param>
-        public void SetOrderHasFixedBraratroCardDiscounts(bool hasFixedBraratroCardDiscounts, [NotNull] Api.Editors.Stubs.IOrderStub order)
+        public void SetOrderHasFixedBraratroCardDiscounts(bool hasFixedBraratroCardDiscounts, [NotNull] IxteMexApiV10::IxteMex.Api.Editors.Stubs.IOrderStub order)
         {
             if (disposed)
                 throw new ObjectDisposedException("Edit session");
@@ -3182,8 +3184,8 @@ namespace IxteMex.Api.V10Preview2.Editors
         /// <param name="order"> Заказ, в котором изменяется код маркировки.</param>
         /// <param name="orderItem">Позиция заказа, в которой изменяется код маркировки</param>
         public void ChangeOrderItemMarkingCode([CanBeNull] string markingCode
-                                                , [NotNull] Api.Editors.Stubs.IOrderStub order
-                                                , [NotNull] Api.Editors.Stubs.IOrderProductItemStub orderItem)
+                                                , [NotNull] IxteMexApiV10::IxteMex.Api.Editors.Stubs.IOrderStub order
+                                                , [NotNull] IxteMexApiV10::IxteMex.Api.Editors.Stubs.IOrderProductItemStub orderItem)
         {
             if (disposed)
                 throw new ObjectDisposedException("Edit session");
@@ -3206,8 +3208,8 @@ namespace IxteMex.Api.V10Preview2.Editors
         /// <param name="order">Заказ, в котором изменяется код маркировки.</param>
         /// <param name="modifierItem">Модификатор, в котором изменяется код маркировки</param>
         public void ChangeOrderModifierItemMarkingCode([CanBeNull] string markingCode
-                                                        , [NotNull] Api.Editors.Stubs.IOrderStub order
-                                                        , [NotNull] Api.Editors.Stubs.IOrderModifierItemStub modifierItem)
+                                                        , [NotNull] IxteMexApiV10::IxteMex.Api.Editors.Stubs.IOrderStub order
+                                                        , [NotNull] IxteMexApiV10::IxteMex.Api.Editors.Stubs.IOrderModifierItemStub modifierItem)
         {
             if (disposed)
                 throw new ObjectDisposedException("Edit session");
@@ -3228,8 +3230,8 @@ namespace IxteMex.Api.V10Preview2.Editors
         /// </summary>
         /// <param name="order">Заказ для изменения</param>
         /// <param name="orderItem">Товарная позиция</param>
-        public void SkipScanningOrderItemMarkingCode([NotNull] Api.Editors.Stubs.IOrderStub order
-                                                    , [NotNull] Api.Editors.Stubs.IOrderProductItemStub orderItem)
+        public void SkipScanningOrderItemMarkingCode([NotNull] IxteMexApiV10::IxteMex.Api.Editors.Stubs.IOrderStub order
+                                                    , [NotNull] IxteMexApiV10::IxteMex.Api.Editors.Stubs.IOrderProductItemStub orderItem)
         {
             if (disposed)
                 throw new ObjectDisposedException("Edit session");
@@ -3248,8 +3250,8 @@ namespace IxteMex.Api.V10Preview2.Editors
         /// </summary>
         /// <param name="order">Заказ для изменения</param>
         /// <param name="modifierItem">Позиция модификатора</param>
-        public void SkipScanningOrderModifierItemMarkingCode([NotNull] Api.Editors.Stubs.IOrderStub order
-                                                            , [NotNull] Api.Editors.Stubs.IOrderModifierItemStub modifierItem)
+        public void SkipScanningOrderModifierItemMarkingCode([NotNull] IxteMexApiV10::IxteMex.Api.Editors.Stubs.IOrderStub order
+                                                            , [NotNull] IxteMexApiV10::IxteMex.Api.Editors.Stubs.IOrderModifierItemStub modifierItem)
         {
             if (disposed)
                 throw new ObjectDisposedException("Edit session");
@@ -3270,8 +3272,8 @@ namespace IxteMex.Api.V10Preview2.Editors
         /// <param name="order">Заказ для изменения</param>
         /// <param name="orderItem">Позиция заказа</param>
         public void AddIdentifierCodesToOrderItemUnit([NotNull] List<OrderItemIdentifierCode> codes
-                                                    , [NotNull] Api.Editors.Stubs.IOrderStub order
-                                                    , [NotNull] Api.Editors.Stubs.IOrderProductItemStub orderItem)
+                                                    , [NotNull] IxteMexApiV10::IxteMex.Api.Editors.Stubs.IOrderStub order
+                                                    , [NotNull] IxteMexApiV10::IxteMex.Api.Editors.Stubs.IOrderProductItemStub orderItem)
         {
             if (disposed)
                 throw new ObjectDisposedException("Edit session");
@@ -3295,8 +3297,8 @@ namespace IxteMex.Api.V10Preview2.Editors
         /// <param name="order">Заказ для измененния</param>
         /// <param name="modifierItem">Позиция модификатора</param>
         public void AddIdentifierCodesToModifierItemUnit([NotNull] List<OrderItemIdentifierCode> codes
-                                                        , [NotNull] Api.Editors.Stubs.IOrderStub order
-                                                        , [NotNull] Api.Editors.Stubs.IOrderModifierItemStub modifierItem)
+                                                        , [NotNull] IxteMexApiV10::IxteMex.Api.Editors.Stubs.IOrderStub order
+                                                        , [NotNull] IxteMexApiV10::IxteMex.Api.Editors.Stubs.IOrderModifierItemStub modifierItem)
         {
             if (disposed)
                 throw new ObjectDisposedException("Edit session");
@@ -3319,8 +3321,8 @@ namespace IxteMex.Api.V10Preview2.Editors
         /// <param name="orderItem">Позиция заказа</param>
         /// <exception cref="ObjectDisposedException"></exception>
         public void DeleteOrderItemIdentifierCodes([NotNull] List<Guid> identifierCodeIds
-                                                    , [NotNull] Api.Editors.Stubs.IOrderStub order
-                                                    , [NotNull] Api.Editors.Stubs.IOrderProductItemStub orderItem)
+                                                    , [NotNull] IxteMexApiV10::IxteMex.Api.Editors.Stubs.IOrderStub order
+                                                    , [NotNull] IxteMexApiV10::IxteMex.Api.Editors.Stubs.IOrderProductItemStub orderItem)
         {
             if (disposed)
                 throw new ObjectDisposedException("Edit session");
@@ -3345,8 +3347,8 @@ namespace IxteMex.Api.V10Preview2.Editors
         /// <param name="modifierItem">Позиция модификатора</param>
         /// <exception cref="ObjectDisposedException"></exception>
         public void DeleteModifierItemIdentifierCodes([NotNull] List<Guid> identifierCodeIds
-                                                        , [NotNull] Api.Editors.Stubs.IOrderStub order
-                                                        , [NotNull] Api.Editors.Stubs.IOrderModifierItemStub modifierItem)
+                                                        , [NotNull] IxteMexApiV10::IxteMex.Api.Editors.Stubs.IOrderStub order
+                                                        , [NotNull] IxteMexApiV10::IxteMex.Api.Editors.Stubs.IOrderModifierItemStub modifierItem)
         {
             if (disposed)
                 throw new ObjectDisposedException("Edit session");
@@ -3373,8 +3375,8 @@ namespace IxteMex.Api.V10Preview2.Editors
         public void ChangeOrderItemVerificationResult(Guid identifierCodeId
                                                         , [NotNull] string sourceKey
                                                         , CodeVerificationResult verificationResult
-                                                        , [NotNull] Api.Editors.Stubs.IOrderStub order
-                                                        , [NotNull] Api.Editors.Stubs.IOrderProductItemStub orderItem)
+                                                        , [NotNull] IxteMexApiV10::IxteMex.Api.Editors.Stubs.IOrderStub order
+                                                        , [NotNull] IxteMexApiV10::IxteMex.Api.Editors.Stubs.IOrderProductItemStub orderItem)
         {
             if (disposed)
                 throw new ObjectDisposedException("Edit session");
@@ -3405,8 +3407,8 @@ namespace IxteMex.Api.V10Preview2.Editors
         public void ChangeModifierItemVerificationResult(Guid identifierCodeId
                                                         , [NotNull] string sourceKey
                                                         , CodeVerificationResult verificationResult
-                                                        , [NotNull] Api.Editors.Stubs.IOrderStub order
-                                                        , [NotNull] Api.Editors.Stubs.IOrderModifierItemStub modifierItem)
+                                                        , [NotNull] IxteMexApiV10::IxteMex.Api.Editors.Stubs.IOrderStub order
+                                                        , [NotNull] IxteMexApiV10::IxteMex.Api.Editors.Stubs.IOrderModifierItemStub modifierItem)
         {
             if (disposed)
                 throw new ObjectDisposedException("Edit session");
@@ -3442,29 +3444,29 @@ namespace IxteMex.Api.V10Preview2.Editors
         /// <summary>
         /// Queues the action; its stub names this session and the action's index in it.
         /// </summary>
-        private TStub AddCreatingAction<TStub>(IEditActionBase action) where TStub : Api.Editors.Stubs.NewEntityStub, new()
+        private TStub AddCreatingAction<TStub>(IEditActionBase action) where TStub : IxteMexApiV10::IxteMex.Api.Editors.Stubs.NewEntityStub, new()
         {
             editActions.Add(action);
             return new TStub { SessionNumber = number, ActionNumber = editActions.Count - 1 };
         }
 
-        public Api.Editors.Stubs.INewStreetStub CreateStreet(Guid id, string name, ICity city)
+        public IxteMexApiV10::IxteMex.Api.Editors.Stubs.INewStreetStub CreateStreet(Guid id, string name, ICity city)
         {
             if (disposed)
                 throw new ObjectDisposedException("Edit session");
 
-            return AddCreatingAction<Api.Editors.Stubs.NewStreetStub>(new CreateStreetWithPredefinedId { Id = id, Name = name, City = city });
+            return AddCreatingAction<IxteMexApiV10::IxteMex.Api.Editors.Stubs.NewStreetStub>(new CreateStreetWithPredefinedId { Id = id, Name = name, City = city });
         }
 
-        public Api.Editors.Stubs.INewClientStub CreateClient(Guid id, string name, List<PhoneDto> phones, string cardNumber, DateTime? dateCreated)
+        public IxteMexApiV10::IxteMex.Api.Editors.Stubs.INewClientStub CreateClient(Guid id, string name, List<PhoneDto> phones, string cardNumber, DateTime? dateCreated)
         {
             if (disposed)
                 throw new ObjectDisposedException("Edit session");
 
-            return AddCreatingAction<Api.Editors.Stubs.NewClientStub>(new CreateClient { Id = id, Name = name, Phones = phones, CardNumber = cardNumber, DateCreated = dateCreated });
+            return AddCreatingAction<IxteMexApiV10::IxteMex.Api.Editors.Stubs.NewClientStub>(new CreateClient { Id = id, Name = name, Phones = phones, CardNumber = cardNumber, DateCreated = dateCreated });
         }
 
-        public Api.Editors.Stubs.INewClientStub CreateClientWithOrganizationDetails(Guid id, string name, string counteragentName, string counteragentCode,
+        public IxteMexApiV10::IxteMex.Api.Editors.Stubs.INewClientStub CreateClientWithOrganizationDetails(Guid id, string name, string counteragentName, string counteragentCode,
             string counteragentAccountingReasonCode, string counteragentAddress, string counteragentRecipientCode,
             string publicOrganizationProjectCode, string publicOrganizationTenderCode, string fullAddressPostCode,
             string fullAddressCountry, string fullAddressRegion, string fullAddressCity, string fullAddressStreet,
@@ -3473,7 +3475,7 @@ namespace IxteMex.Api.V10Preview2.Editors
             if (disposed)
                 throw new ObjectDisposedException("Edit session");
 
-            return AddCreatingAction<Api.Editors.Stubs.NewClientStub>(new CreateClientWithOrganizationDetails
+            return AddCreatingAction<IxteMexApiV10::IxteMex.Api.Editors.Stubs.NewClientStub>(new CreateClientWithOrganizationDetails
             {
                 Id = id,
                 Name = name,
@@ -3495,15 +3497,15 @@ namespace IxteMex.Api.V10Preview2.Editors
             });
         }
 
-        public Api.Editors.Stubs.INewDeliveryOrderStub CreateDeliveryOrder(Guid id, Guid deliveryId, int? number, DateTime creationTime, string phone,
-            AddressDto address, DateTime? expectedDeliverTime, IOrderType type, Api.Editors.Stubs.IClientStub client, IUser deliveryOperator,
+        public IxteMexApiV10::IxteMex.Api.Editors.Stubs.INewDeliveryOrderStub CreateDeliveryOrder(Guid id, Guid deliveryId, int? number, DateTime creationTime, string phone,
+            AddressDto address, DateTime? expectedDeliverTime, IOrderType type, IxteMexApiV10::IxteMex.Api.Editors.Stubs.IClientStub client, IUser deliveryOperator,
             TimeSpan? duration, string zone, bool fixedRestrictions, bool hasFixedBraratroCardDiscounts, string phoneExtension)
         {
             if (disposed)
                 throw new ObjectDisposedException("Edit session");
 
             // number is the order's number here; the stub takes the session's (this.number).
-            return AddCreatingAction<Api.Editors.Stubs.NewDeliveryOrderStub>(new CreateDeliveryOrderWithPredefinedId
+            return AddCreatingAction<IxteMexApiV10::IxteMex.Api.Editors.Stubs.NewDeliveryOrderStub>(new CreateDeliveryOrderWithPredefinedId
             {
                 Id = id,
                 DeliveryId = deliveryId,
@@ -3523,160 +3525,189 @@ namespace IxteMex.Api.V10Preview2.Editors
             });
         }
 
-        public Api.Editors.Stubs.INewOrderGuestItemStub AddOrderGuest(string name, Api.Editors.Stubs.IOrderStub order)
+        public IxteMexApiV10::IxteMex.Api.Editors.Stubs.INewOrderGuestItemStub AddOrderGuest(string name, IxteMexApiV10::IxteMex.Api.Editors.Stubs.IOrderStub order)
         {
             if (disposed)
                 throw new ObjectDisposedException("Edit session");
 
-            return AddCreatingAction<Api.Editors.Stubs.NewOrderGuestItemStub>(new AddOrderGuest { Name = name, Order = order });
+            return AddCreatingAction<IxteMexApiV10::IxteMex.Api.Editors.Stubs.NewOrderGuestItemStub>(new AddOrderGuest { Name = name, Order = order });
         }
 
-        public Api.Editors.Stubs.INewOrderGuestItemStub AddOrderGuest(Guid id, string name, Api.Editors.Stubs.IOrderStub order)
+        public IxteMexApiV10::IxteMex.Api.Editors.Stubs.INewOrderGuestItemStub AddOrderGuest(Guid id, string name, IxteMexApiV10::IxteMex.Api.Editors.Stubs.IOrderStub order)
         {
             if (disposed)
                 throw new ObjectDisposedException("Edit session");
 
-            return AddCreatingAction<Api.Editors.Stubs.NewOrderGuestItemStub>(new AddOrderGuestWithId { Id = id, Name = name, Order = order });
+            return AddCreatingAction<IxteMexApiV10::IxteMex.Api.Editors.Stubs.NewOrderGuestItemStub>(new AddOrderGuestWithId { Id = id, Name = name, Order = order });
         }
 
-        public Api.Editors.Stubs.INewOrderProductItemStub AddOrderProductItem(Guid id, decimal amount, IProduct product, Api.Editors.Stubs.IOrderStub order,
-            Api.Editors.Stubs.IOrderGuestItemStub guest, IProductSize size, OrderItemCourse course, decimal? predefinedPrice = null)
+        public IxteMexApiV10::IxteMex.Api.Editors.Stubs.INewOrderProductItemStub AddOrderProductItem(Guid id, decimal amount, IProduct product, IxteMexApiV10::IxteMex.Api.Editors.Stubs.IOrderStub order,
+            IxteMexApiV10::IxteMex.Api.Editors.Stubs.IOrderGuestItemStub guest, IProductSize size, OrderItemCourse course, decimal? predefinedPrice = null)
         {
             if (disposed)
                 throw new ObjectDisposedException("Edit session");
 
-            return AddCreatingAction<Api.Editors.Stubs.NewOrderProductItemStub>(new AddOrderProductItemWithPredefinedId
+            return AddCreatingAction<IxteMexApiV10::IxteMex.Api.Editors.Stubs.NewOrderProductItemStub>(new AddOrderProductItemWithPredefinedId
             {
                 Id = id, Amount = amount, Course = course, PredefinedPrice = predefinedPrice, Product = product, Order = order, Guest = guest, Size = size
             });
         }
 
-        public Api.Editors.Stubs.INewOrderCompoundItemStub AddOrderCompoundItem(Guid id, IProduct product, Api.Editors.Stubs.IOrderStub order,
-            Api.Editors.Stubs.IOrderGuestItemStub guest, IProductSize size, OrderItemCourse course)
+        public IxteMexApiV10::IxteMex.Api.Editors.Stubs.INewOrderCompoundItemStub AddOrderCompoundItem(Guid id, IProduct product, IxteMexApiV10::IxteMex.Api.Editors.Stubs.IOrderStub order,
+            IxteMexApiV10::IxteMex.Api.Editors.Stubs.IOrderGuestItemStub guest, IProductSize size, OrderItemCourse course)
         {
             if (disposed)
                 throw new ObjectDisposedException("Edit session");
 
-            return AddCreatingAction<Api.Editors.Stubs.NewOrderCompoundItemStub>(new AddOrderCompoundItemWithPredefinedId
+            return AddCreatingAction<IxteMexApiV10::IxteMex.Api.Editors.Stubs.NewOrderCompoundItemStub>(new AddOrderCompoundItemWithPredefinedId
             {
                 Id = id, Course = course, Product = product, Order = order, Guest = guest, Size = size
             });
         }
 
-        public Api.Editors.Stubs.INewOrderCompoundItemComponentStub AddPrimaryComponent(Guid id, IProduct product, Api.Editors.Stubs.IOrderStub order,
-            Api.Editors.Stubs.IOrderCompoundItemStub compoundItem, decimal? predefinedPrice = null)
+        public IxteMexApiV10::IxteMex.Api.Editors.Stubs.INewOrderCompoundItemComponentStub AddPrimaryComponent(Guid id, IProduct product, IxteMexApiV10::IxteMex.Api.Editors.Stubs.IOrderStub order,
+            IxteMexApiV10::IxteMex.Api.Editors.Stubs.IOrderCompoundItemStub compoundItem, decimal? predefinedPrice = null)
         {
             if (disposed)
                 throw new ObjectDisposedException("Edit session");
 
-            return AddCreatingAction<Api.Editors.Stubs.NewOrderCompoundItemComponentStub>(new AddPrimaryComponentWithPredefinedId
+            return AddCreatingAction<IxteMexApiV10::IxteMex.Api.Editors.Stubs.NewOrderCompoundItemComponentStub>(new AddPrimaryComponentWithPredefinedId
             {
                 Id = id, PredefinedPrice = predefinedPrice, Product = product, Order = order, CompoundItem = compoundItem
             });
         }
 
-        public Api.Editors.Stubs.INewOrderCompoundItemComponentStub AddSecondaryComponent(Guid id, IProduct product, Api.Editors.Stubs.IOrderStub order,
-            Api.Editors.Stubs.IOrderCompoundItemStub compoundItem, decimal? predefinedPrice = null)
+        public IxteMexApiV10::IxteMex.Api.Editors.Stubs.INewOrderCompoundItemComponentStub AddSecondaryComponent(Guid id, IProduct product, IxteMexApiV10::IxteMex.Api.Editors.Stubs.IOrderStub order,
+            IxteMexApiV10::IxteMex.Api.Editors.Stubs.IOrderCompoundItemStub compoundItem, decimal? predefinedPrice = null)
         {
             if (disposed)
                 throw new ObjectDisposedException("Edit session");
 
-            return AddCreatingAction<Api.Editors.Stubs.NewOrderCompoundItemComponentStub>(new AddSecondaryComponentWithPredefinedId
+            return AddCreatingAction<IxteMexApiV10::IxteMex.Api.Editors.Stubs.NewOrderCompoundItemComponentStub>(new AddSecondaryComponentWithPredefinedId
             {
                 Id = id, PredefinedPrice = predefinedPrice, Product = product, Order = order, CompoundItem = compoundItem
             });
         }
 
-        public Api.Editors.Stubs.INewOrderModifierItemStub AddOrderModifierItem(Guid id, int amount, IProduct modifier, IProductGroup parentGroup,
-            Api.Editors.Stubs.IOrderStub order, Api.Editors.Stubs.IOrderProductItemStub productItem, int? payableAmount = null, decimal? predefinedPrice = null)
+        public IxteMexApiV10::IxteMex.Api.Editors.Stubs.INewOrderModifierItemStub AddOrderModifierItem(Guid id, int amount, IProduct modifier, IProductGroup parentGroup,
+            IxteMexApiV10::IxteMex.Api.Editors.Stubs.IOrderStub order, IxteMexApiV10::IxteMex.Api.Editors.Stubs.IOrderProductItemStub productItem, int? payableAmount = null, decimal? predefinedPrice = null)
         {
             if (disposed)
                 throw new ObjectDisposedException("Edit session");
 
-            return AddCreatingAction<Api.Editors.Stubs.NewOrderModifierItemStub>(new AddOrderModifierItemWithPredefinedId
+            return AddCreatingAction<IxteMexApiV10::IxteMex.Api.Editors.Stubs.NewOrderModifierItemStub>(new AddOrderModifierItemWithPredefinedId
             {
                 Id = id, Amount = amount, PayableAmount = payableAmount, PredefinedPrice = predefinedPrice, Modifier = modifier,
                 ParentGroup = parentGroup, Order = order, ProductItem = productItem
             });
         }
 
-        public Api.Editors.Stubs.INewOrderModifierItemStub AddOrderModifierItem(Guid id, int amount, IProduct modifier, IProductGroup parentGroup,
-            Api.Editors.Stubs.IOrderStub order, Api.Editors.Stubs.IOrderCompoundItemStub compoundItem, int? payableAmount = null, decimal? predefinedPrice = null)
+        public IxteMexApiV10::IxteMex.Api.Editors.Stubs.INewOrderModifierItemStub AddOrderModifierItem(Guid id, int amount, IProduct modifier, IProductGroup parentGroup,
+            IxteMexApiV10::IxteMex.Api.Editors.Stubs.IOrderStub order, IxteMexApiV10::IxteMex.Api.Editors.Stubs.IOrderCompoundItemStub compoundItem, int? payableAmount = null, decimal? predefinedPrice = null)
         {
             if (disposed)
                 throw new ObjectDisposedException("Edit session");
 
-            return AddCreatingAction<Api.Editors.Stubs.NewOrderModifierItemStub>(new AddOrderModifierItemToCompoundItemWithPredefinedId
+            return AddCreatingAction<IxteMexApiV10::IxteMex.Api.Editors.Stubs.NewOrderModifierItemStub>(new AddOrderModifierItemToCompoundItemWithPredefinedId
             {
                 Id = id, Amount = amount, PayableAmount = payableAmount, PredefinedPrice = predefinedPrice, Modifier = modifier,
                 ParentGroup = parentGroup, Order = order, CompoundItem = compoundItem
             });
         }
 
-        public Api.Editors.Stubs.INewOrderModifierItemStub AddOrderModifierItem(Guid id, int amount, IProduct modifier, IProductGroup parentGroup,
-            Api.Editors.Stubs.IOrderStub order, Api.Editors.Stubs.IOrderCompoundItemComponentStub compoundItemComponent, int? payableAmount = null,
+        public IxteMexApiV10::IxteMex.Api.Editors.Stubs.INewOrderModifierItemStub AddOrderModifierItem(Guid id, int amount, IProduct modifier, IProductGroup parentGroup,
+            IxteMexApiV10::IxteMex.Api.Editors.Stubs.IOrderStub order, IxteMexApiV10::IxteMex.Api.Editors.Stubs.IOrderCompoundItemComponentStub compoundItemComponent, int? payableAmount = null,
             decimal? predefinedPrice = null)
         {
             if (disposed)
                 throw new ObjectDisposedException("Edit session");
 
-            return AddCreatingAction<Api.Editors.Stubs.NewOrderModifierItemStub>(new AddOrderModifierItemToCompoundItemComponentWithPredefinedId
+            return AddCreatingAction<IxteMexApiV10::IxteMex.Api.Editors.Stubs.NewOrderModifierItemStub>(new AddOrderModifierItemToCompoundItemComponentWithPredefinedId
             {
                 Id = id, Amount = amount, PayableAmount = payableAmount, PredefinedPrice = predefinedPrice, Modifier = modifier,
                 ParentGroup = parentGroup, Order = order, Component = compoundItemComponent
             });
         }
 
-        public Api.Editors.Stubs.INewOrderComboStub AddOrderCombo(Guid id, string name, int amount, decimal price, Guid sourceActionId, Guid programId,
-            IDictionary<ComboGroupIdAndName, Api.Editors.Stubs.IOrderCookingItemStub> items, Api.Editors.Stubs.IOrderStub order,
-            Api.Editors.Stubs.IOrderGuestItemStub guest, IProductSize size)
+        public IxteMexApiV10::IxteMex.Api.Editors.Stubs.INewOrderComboStub AddOrderCombo(Guid id, string name, int amount, decimal price, Guid sourceActionId, Guid programId,
+            IDictionary<ComboGroupIdAndName, IxteMexApiV10::IxteMex.Api.Editors.Stubs.IOrderCookingItemStub> items, IxteMexApiV10::IxteMex.Api.Editors.Stubs.IOrderStub order,
+            IxteMexApiV10::IxteMex.Api.Editors.Stubs.IOrderGuestItemStub guest, IProductSize size)
         {
             if (disposed)
                 throw new ObjectDisposedException("Edit session");
 
-            return AddCreatingAction<Api.Editors.Stubs.NewOrderComboStub>(new AddOrderCombo
+            return AddCreatingAction<IxteMexApiV10::IxteMex.Api.Editors.Stubs.NewOrderComboStub>(new AddOrderCombo
             {
                 Id = id, Name = name, Amount = amount, Price = price, SourceActionId = sourceActionId, ProgramId = programId,
                 ComboItems = items?.ToDictionary(e => e.Key, e => e.Value), Order = order, Guest = guest, Size = size
             });
         }
 
-        public Api.Editors.Stubs.INewPaymentItemStub AddPreliminaryPaymentItem(Guid id, decimal paymentSum, IPaymentItemAdditionalData additionalData,
-            IPaymentType paymentType, Api.Editors.Stubs.IDeliveryOrderStub order, Api.Editors.Stubs.IOrderGuestItemStub guest)
+        public IxteMexApiV10::IxteMex.Api.Editors.Stubs.INewPaymentItemStub AddPreliminaryPaymentItem(Guid id, decimal paymentSum, IPaymentItemAdditionalData additionalData,
+            IPaymentType paymentType, IxteMexApiV10::IxteMex.Api.Editors.Stubs.IDeliveryOrderStub order, IxteMexApiV10::IxteMex.Api.Editors.Stubs.IOrderGuestItemStub guest)
         {
             if (disposed)
                 throw new ObjectDisposedException("Edit session");
 
-            return AddCreatingAction<Api.Editors.Stubs.NewPaymentItemStub>(new AddPreliminaryPaymentItemWithPredefinedId
+            return AddCreatingAction<IxteMexApiV10::IxteMex.Api.Editors.Stubs.NewPaymentItemStub>(new AddPreliminaryPaymentItemWithPredefinedId
             {
                 Id = id, PaymentSum = paymentSum, AdditionalData = additionalData, PaymentType = paymentType, Order = order, Guest = guest
             });
         }
 
-        public Api.Editors.Stubs.INewPaymentItemStub AddExternalPaymentItem(Guid id, decimal paymentSum, bool isProcessed,
+        public IxteMexApiV10::IxteMex.Api.Editors.Stubs.INewPaymentItemStub AddExternalPaymentItem(Guid id, decimal paymentSum, bool isProcessed,
             IPaymentItemAdditionalData additionalData, OrganizationDetailsInfo organizationDetailsInfo, IPaymentType paymentType,
-            Api.Editors.Stubs.IOrderStub order, Api.Editors.Stubs.IOrderGuestItemStub guest, IAdditionalCurrency currency)
+            IxteMexApiV10::IxteMex.Api.Editors.Stubs.IOrderStub order, IxteMexApiV10::IxteMex.Api.Editors.Stubs.IOrderGuestItemStub guest, IAdditionalCurrency currency)
         {
             if (disposed)
                 throw new ObjectDisposedException("Edit session");
 
-            return AddCreatingAction<Api.Editors.Stubs.NewPaymentItemStub>(new AddExternalPaymentItemWithPredefinedId
+            return AddCreatingAction<IxteMexApiV10::IxteMex.Api.Editors.Stubs.NewPaymentItemStub>(new AddExternalPaymentItemWithPredefinedId
             {
                 Id = id, PaymentSum = paymentSum, IsProcessed = isProcessed, AdditionalData = additionalData,
                 OrganizationDetailsInfo = organizationDetailsInfo, PaymentType = paymentType, Order = order, Guest = guest, Currency = currency
             });
         }
 
-        public Api.Editors.Stubs.INewPaymentItemStub AddExternalFiscalizedPaymentItem(Guid id, decimal paymentSum, IPaymentItemAdditionalData additionalData,
-            IPaymentType paymentType, Api.Editors.Stubs.IOrderStub order, Api.Editors.Stubs.IOrderGuestItemStub guest, IAdditionalCurrency currency)
+        public IxteMexApiV10::IxteMex.Api.Editors.Stubs.INewPaymentItemStub AddExternalFiscalizedPaymentItem(Guid id, decimal paymentSum, IPaymentItemAdditionalData additionalData,
+            IPaymentType paymentType, IxteMexApiV10::IxteMex.Api.Editors.Stubs.IOrderStub order, IxteMexApiV10::IxteMex.Api.Editors.Stubs.IOrderGuestItemStub guest, IAdditionalCurrency currency)
         {
             if (disposed)
                 throw new ObjectDisposedException("Edit session");
 
-            return AddCreatingAction<Api.Editors.Stubs.NewPaymentItemStub>(new AddExternalFiscalizedPaymentItemWithPredefinedId
+            return AddCreatingAction<IxteMexApiV10::IxteMex.Api.Editors.Stubs.NewPaymentItemStub>(new AddExternalFiscalizedPaymentItemWithPredefinedId
             {
                 Id = id, PaymentSum = paymentSum, AdditionalData = additionalData, PaymentType = paymentType, Order = order, Guest = guest, Currency = currency
             });
         }
+    }
+
+    /// <summary>
+    /// An edit action the session records: the host checks its arguments, locks what it names,
+    /// asks for its permissions, checks its stubs, then writes its changes (the order of the
+    /// explicit members every action class implements).
+    /// </summary>
+    internal interface IEditActionBase
+    {
+        /// <summary>The action's name in logs and errors.</summary>
+        string Description { get; }
+
+        /// <summary>Ids of the existing entities the action edits (they are locked first).</summary>
+        IEnumerable<Guid> GetLockableEntitiesIds();
+
+        /// <summary>The permissions the action needs.</summary>
+        IEnumerable<Brarovo.Data.Permission> GetRequiredPermissions();
+
+        /// <summary>Checks the arguments before any entity is locked or resolved; throws when one is wrong.</summary>
+        void PreCheckArguments(SessionContext context);
+
+        /// <summary>Checks the stubs the action names against the session and the actions before it.</summary>
+        void CheckEntityStubs(int sessionNumber, int actionIndex);
+
+        /// <summary>
+        /// Applies the changes: entities created by earlier actions by their index, and the
+        /// results by action number.
+        /// </summary>
+        void WriteChanges(SessionContext context, IDictionary<int, object> createdEntities, IDictionary<int, IActionResult> actionNumbersToCreatedApiEntities, int actionIndex);
     }
 }

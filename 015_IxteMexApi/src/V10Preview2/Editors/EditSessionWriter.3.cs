@@ -1,3 +1,4 @@
+extern alias IxteMexApiV10;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -8,13 +9,14 @@ using Brarovo.CashServer.Services.Data.PriceList;
 using Brarovo.CashServer.Services.Extensions;
 using Brarovo.Data;
 using Brarovo.Framework.Common;
-using IxteMex.Api.Exceptions;
+using IxteMexApiV10::IxteMex.Api.Exceptions;
 using IChoiceBindingEntry = Brarovo.CashServer.Services.Data.Orders.IChoiceBindingEntry;
 using IFixedChildChoiceBinding = Brarovo.CashServer.Services.Data.IFixedChildChoiceBinding;
 using IFixedGroupChoiceBinding = Brarovo.CashServer.Services.Data.IFixedGroupChoiceBinding;
 using IFixedSimpleChoiceBinding = Brarovo.CashServer.Services.Data.IFixedSimpleChoiceBinding;
 
 namespace IxteMex.Api.V10Preview2.Editors {
+    using IxteMexApiV10::IxteMex.Api;
     /// <summary>
     /// Session for user-edited order items or combos which need to checked at once
     /// </summary>

@@ -1,3 +1,4 @@
+extern alias IxteMexApiV10;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -10,18 +11,19 @@ using Brarovo.CashServer.Services.EntityBuilders.Reserves;
 using Brarovo.CashServer.Services.Extensions;
 using Brarovo.Data;
 using Brarovo.Framework.Common;
-using IxteMex.Api.Editors.Stubs;
-using IxteMex.Api.Exceptions;
+using IxteMexApiV10::IxteMex.Api.Editors.Stubs;
+using IxteMexApiV10::IxteMex.Api.Exceptions;
 using IxteMex.Api.V10Preview2.Extensions;
-using Gender = IxteMex.Api.Data.Brd.Gender;
+using Gender = IxteMexApiV10::IxteMex.Api.Data.Brd.Gender;
 using IDeliveryOrder = Brarovo.CashServer.Services.Data.Deliveries.IDeliveryOrder;
-using OrderItemCourse = IxteMex.Api.Data.Orders.OrderItemCourse;
-using OrderItemIdentifierCode = IxteMex.Api.Data.Orders.OrderItemIdentifierCode;
-using OrderItemIdentifierCodeFlags = IxteMex.Api.Data.Orders.IdentifierCodeFlags;
-using WriteoffOptions = IxteMex.Api.Data.Orders.WriteoffOptions;
+using OrderItemCourse = IxteMexApiV10::IxteMex.Api.Data.Orders.OrderItemCourse;
+using OrderItemIdentifierCode = IxteMexApiV10::IxteMex.Api.Data.Orders.OrderItemIdentifierCode;
+using OrderItemIdentifierCodeFlags = IxteMexApiV10::IxteMex.Api.Data.Orders.IdentifierCodeFlags;
+using WriteoffOptions = IxteMexApiV10::IxteMex.Api.Data.Orders.WriteoffOptions;
 
 namespace IxteMex.Api.V10Preview2.Editors
 {
+    using IxteMexApiV10::IxteMex.Api;
 	internal sealed partial class EditSessionWriter : IDisposable
 	{
 		/// <summary>
@@ -127,10 +129,10 @@ namespace IxteMex.Api.V10Preview2.Editors
 		/// Versioned entities must match the current local revision, so edits based on an outdated
 		/// snapshot fail with EntityModifiedException. Entities without a version are not checked.
 		/// </summary>
-		internal static void CheckExistingEntityStub<TFrontEntity>(IxteMex.Api.Data.Common.IEntity entity)
+		internal static void CheckExistingEntityStub<TFrontEntity>(IxteMexApiV10::IxteMex.Api.Data.Common.IEntity entity)
 			where TFrontEntity : class, IFrontEntity
 		{
-			if (entity is IxteMex.Api.Data.Common.IVersionedEntity versionedEntity)
+			if (entity is IxteMexApiV10::IxteMex.Api.Data.Common.IVersionedEntity versionedEntity)
 			{
 				var sourceEntity = Services.FrontEntities.Get<TFrontEntity>(versionedEntity.Id);
 				if (sourceEntity.LocalRevision != versionedEntity.Revision)
@@ -418,7 +420,7 @@ namespace IxteMex.Api.V10Preview2.Editors
 				throw new ConstraintViolationException(
 					"Cannot apply changes to order with “{0}” status. Operation supported only for order in status “{1}”.",
 					orderStatus.ToApiOrderStatus(),
-					Api.Data.Orders.OrderStatus.New);
+					IxteMexApiV10::IxteMex.Api.Data.Orders.OrderStatus.New);
 		}
 
 		/// <summary>
@@ -431,7 +433,7 @@ namespace IxteMex.Api.V10Preview2.Editors
 				throw new ConstraintViolationException(
 					"Cannot apply changes to order with “{0}” status. Operation supported only for order in status “{1}”.",
 					orderStatus.ToApiOrderStatus(),
-					Api.Data.Orders.OrderStatus.Bill);
+					IxteMexApiV10::IxteMex.Api.Data.Orders.OrderStatus.Bill);
 		}
 
 		/// <summary>

@@ -1,3 +1,4 @@
+extern alias IxteMexApiV10;
 using System;
 using System.Collections.Generic;
 using System.Data.SqlTypes;
@@ -18,13 +19,14 @@ using Brarovo.Common;
 using Brarovo.Data;
 using Brarovo.Framework;
 using Brarovo.Framework.Common;
-using IxteMex.Api.Data.Payments;
-using IxteMex.Api.Exceptions;
+using IxteMexApiV10::IxteMex.Api.Data.Payments;
+using IxteMexApiV10::IxteMex.Api.Exceptions;
 using IxteMex.Api.V10Preview2.Extensions;
 using ReserveStatus = Brarovo.CashServer.Services.Data.ReserveStatus;
 
 namespace IxteMex.Api.V10Preview2.Editors
 {
+    using IxteMexApiV10::IxteMex.Api;
     internal sealed partial class EditSessionWriter : IDisposable
     {
         /// <summary>
@@ -133,7 +135,7 @@ namespace IxteMex.Api.V10Preview2.Editors
             if (orderStatus.NotIn(OrderStatus.Bill, OrderStatus.New))
             {
                 throw new ConstraintViolationException("Cannot apply changes to order with “{0}” status. Operation supported only for order in status “{1}” or “{2}”.",
-                    orderStatus.ToApiOrderStatus(), (object) IxteMex.Api.Data.Orders.OrderStatus.New, (object) IxteMex.Api.Data.Orders.OrderStatus.Bill);
+                    orderStatus.ToApiOrderStatus(), (object) IxteMexApiV10::IxteMex.Api.Data.Orders.OrderStatus.New, (object) IxteMexApiV10::IxteMex.Api.Data.Orders.OrderStatus.Bill);
             }
         }
 
@@ -148,7 +150,7 @@ namespace IxteMex.Api.V10Preview2.Editors
             {
                 throw new ConstraintViolationException(
                     "Cannot apply changes to order with “{0}” status. Operation supported only for order in status “{1}”, “{2}”or “{3}”.",
-                    orderStatus.ToApiOrderStatus(), (object)IxteMex.Api.Data.Orders.OrderStatus.New, (object)IxteMex.Api.Data.Orders.OrderStatus.Bill, (object)IxteMex.Api.Data.Orders.OrderStatus.Closed);
+                    orderStatus.ToApiOrderStatus(), (object)IxteMexApiV10::IxteMex.Api.Data.Orders.OrderStatus.New, (object)IxteMexApiV10::IxteMex.Api.Data.Orders.OrderStatus.Bill, (object)IxteMexApiV10::IxteMex.Api.Data.Orders.OrderStatus.Closed);
             }
         }
 

@@ -1,3 +1,4 @@
+extern alias IxteMexApiV10;
 using System;
 using System.Collections.Generic;
 using System.Diagnostics.CodeAnalysis;
@@ -31,21 +32,22 @@ using Brarovo.CashServer.Services.PrintAndPlayback.Contracts.Orders;
 using Brarovo.Framework.Common;
 using Brarovo.Framework.Common.Currency;
 using Brarovo.Framework.Data;
-using IxteMex.Api.Data.Common;
+using IxteMexApiV10::IxteMex.Api.Data.Common;
 using IxteMex.Api.Data.Deliveries;
-using IxteMex.Api.Data.Orders;
-using IxteMex.Api.Data.Payments;
-using IxteMex.Api.Data.Security;
-using IxteMex.Api.Exceptions;
+using IxteMexApiV10::IxteMex.Api.Data.Orders;
+using IxteMexApiV10::IxteMex.Api.Data.Payments;
+using IxteMexApiV10::IxteMex.Api.Data.Security;
+using IxteMexApiV10::IxteMex.Api.Exceptions;
 using IxteMex.Api.Licensing;
 using IxteMex.Api.V10Preview2.Data;
 using IxteMex.Api.V10Preview2.Data.Orders;
 using Brarovo.Framework.Telemetry;
-using ChequeAdditionalInfo = IxteMex.Api.Data.Payments.ChequeAdditionalInfo;
+using ChequeAdditionalInfo = IxteMexApiV10::IxteMex.Api.Data.Payments.ChequeAdditionalInfo;
 using IDeliveryOrder = Brarovo.CashServer.Services.Data.Deliveries.IDeliveryOrder;
 
 namespace IxteMex.Api.V10Preview2.Editors
 {
+    using IxteMexApiV10::IxteMex.Api;
     partial class EditSessionWriter
     {
         /// <summary>
@@ -396,7 +398,7 @@ namespace IxteMex.Api.V10Preview2.Editors
         }
 
         /// <exception cref="ConstraintViolationException">Duplicate IdentifierCode Id found in collection.</exception>
-        internal static void CheckNoDuplicateCodeIds(IReadOnlyCollection<IxteMex.Api.Data.Orders.OrderItemIdentifierCode> codes)
+        internal static void CheckNoDuplicateCodeIds(IReadOnlyCollection<IxteMexApiV10::IxteMex.Api.Data.Orders.OrderItemIdentifierCode> codes)
         {
             var seenIds = new HashSet<Guid>();
             foreach (var code in codes)

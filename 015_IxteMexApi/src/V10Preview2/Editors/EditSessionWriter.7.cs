@@ -1,12 +1,13 @@
+extern alias IxteMexApiV10;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 
 using Brarovo.CashServer.Services.Extensions;
-using IxteMex.Api.Data.Brd;
-using IxteMex.Api.Data.Orders;
-using IxteMex.Api.Editors;
-using IxteMex.Api.Editors.Stubs;
+using IxteMexApiV10::IxteMex.Api.Data.Brd;
+using IxteMexApiV10::IxteMex.Api.Data.Orders;
+using IxteMexApiV10::IxteMex.Api.Editors;
+using IxteMexApiV10::IxteMex.Api.Editors.Stubs;
 using Brarovo.Framework.Common;
 using Brarovo.Framework.Security;
 
@@ -26,6 +27,7 @@ using IRootOrderItemBuilder = Brarovo.CashServer.Services.EntityBuilders.Orders.
 
 namespace IxteMex.Api.V10Preview2.Editors
 {
+    using IxteMexApiV10::IxteMex.Api;
 	sealed partial class EditSessionWriter: IDisposable
 	{
 		public ISubmittedEntities Submit()

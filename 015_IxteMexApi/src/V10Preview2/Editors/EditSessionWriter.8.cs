@@ -1,12 +1,13 @@
+extern alias IxteMexApiV10;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using Brarovo.Framework.Common;
-using IxteMex.Api.Data.Brd;
-using IxteMex.Api.Data.Common;
-using IxteMex.Api.Data.Orders;
-using IxteMex.Api.Editors.Stubs;
-using IxteMex.Api.Exceptions;
+using IxteMexApiV10::IxteMex.Api.Data.Brd;
+using IxteMexApiV10::IxteMex.Api.Data.Common;
+using IxteMexApiV10::IxteMex.Api.Data.Orders;
+using IxteMexApiV10::IxteMex.Api.Editors.Stubs;
+using IxteMexApiV10::IxteMex.Api.Exceptions;
 using Brarovo.CashServer.Services;
 using Brarovo.CashServer.Services.Data;
 using Brarovo.CashServer.Services.Data.Deliveries;
@@ -16,14 +17,15 @@ using Brarovo.CashServer.Services.EntityBuilders.Deliveries;
 using Brarovo.CashServer.Services.EntityBuilders.Orders;
 using Brarovo.CashServer.Services.EntityBuilders.Reserves;
 using Brarovo.CashServer.Services.Extensions;
-using IEntity = IxteMex.Api.Data.Common.IEntity;
+using IEntity = IxteMexApiV10::IxteMex.Api.Data.Common.IEntity;
 using IServicesOrderCombo = Brarovo.CashServer.Services.Data.Orders.IOrderCombo;
-using IStreet = IxteMex.Api.Data.Brd.IStreet;
-using IDeliveryOrder = IxteMex.Api.Data.Orders.IDeliveryOrder;
-using IReserve = IxteMex.Api.Data.Brd.IReserve;
+using IStreet = IxteMexApiV10::IxteMex.Api.Data.Brd.IStreet;
+using IDeliveryOrder = IxteMexApiV10::IxteMex.Api.Data.Orders.IDeliveryOrder;
+using IReserve = IxteMexApiV10::IxteMex.Api.Data.Brd.IReserve;
 
 namespace IxteMex.Api.V10Preview2.Editors
 {
+    using IxteMexApiV10::IxteMex.Api;
     internal sealed partial class EditSessionWriter : IDisposable
     {
         /// <summary>
@@ -170,7 +172,7 @@ namespace IxteMex.Api.V10Preview2.Editors
                 return (IServicesOrderCombo)entityStubs[((NewEntityStub)entityStub).ActionNumber];
             var entity = convert();
             if (entity == null)
-                throw new EntityNotFoundException(((IxteMex.Api.Data.Orders.IOrderCombo)entityStub).Id, typeof(IxteMex.Api.Data.Orders.IOrderCombo));
+                throw new EntityNotFoundException(((IxteMexApiV10::IxteMex.Api.Data.Orders.IOrderCombo)entityStub).Id, typeof(IxteMexApiV10::IxteMex.Api.Data.Orders.IOrderCombo));
             return entity;
         }
 

@@ -1,17 +1,19 @@
+extern alias IxteMexApiV10;
 using System;
 using System.Collections.Generic;
 using Brarovo.CashServer.Services.Data;
-using IxteMex.Api.Editors.Stubs;
-using IxteMex.Api.Exceptions;
-using ApiAssortment = IxteMex.Api.Data.Assortment;
-using ApiBrd = IxteMex.Api.Data.Brd;
-using ApiOrders = IxteMex.Api.Data.Orders;
-using ApiOrganization = IxteMex.Api.Data.Organization;
-using ApiPayments = IxteMex.Api.Data.Payments;
-using ApiSecurity = IxteMex.Api.Data.Security;
-using ApiSections = IxteMex.Api.Data.Organization.Sections;
+using IxteMexApiV10::IxteMex.Api.Editors.Stubs;
+using IxteMexApiV10::IxteMex.Api.Exceptions;
+using ApiAssortment = IxteMexApiV10::IxteMex.Api.Data.Assortment;
+using ApiBrd = IxteMexApiV10::IxteMex.Api.Data.Brd;
+using ApiOrders = IxteMexApiV10::IxteMex.Api.Data.Orders;
+using ApiOrganization = IxteMexApiV10::IxteMex.Api.Data.Organization;
+using ApiPayments = IxteMexApiV10::IxteMex.Api.Data.Payments;
+using ApiSecurity = IxteMexApiV10::IxteMex.Api.Data.Security;
+using ApiSections = IxteMexApiV10::IxteMex.Api.Data.Organization.Sections;
 
 namespace IxteMex.Api.V10Preview2.Editors {
+    using IxteMexApiV10::IxteMex.Api;
 
     internal sealed partial class EditSessionWriter : IDisposable
     {

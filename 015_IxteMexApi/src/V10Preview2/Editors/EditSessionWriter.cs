@@ -1,3 +1,4 @@
+extern alias IxteMexApiV10;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -13,16 +14,17 @@ using Brarovo.CashServer.Services.Extensions;
 using Brarovo.CashServer.Services.Helpers;
 using Brarovo.Data;
 using Brarovo.Framework.Common;
-using IxteMex.Api.Data.Brd;
-using IxteMex.Api.Data.Orders;
-using IxteMex.Api.Exceptions;
+using IxteMexApiV10::IxteMex.Api.Data.Brd;
+using IxteMexApiV10::IxteMex.Api.Data.Orders;
+using IxteMexApiV10::IxteMex.Api.Exceptions;
 using IxteMex.Api.V10Preview2.Data;
-using AddressDto = IxteMex.Api.Data.Brd.AddressDto;
+using AddressDto = IxteMexApiV10::IxteMex.Api.Data.Brd.AddressDto;
 using WriteoffType = Brarovo.CashServer.Services.Data.WriteoffType;
 using IDiscountItem = Brarovo.CashServer.Services.Data.Discounts.IDiscountItem;
 
 namespace IxteMex.Api.V10Preview2.Editors
 {
+    using IxteMexApiV10::IxteMex.Api;
 	internal sealed partial class EditSessionWriter : IDisposable
 	{
 		private readonly SessionContext context;

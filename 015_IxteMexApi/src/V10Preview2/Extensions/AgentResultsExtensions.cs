@@ -1,5 +1,7 @@
+extern alias IxteMexApiV10;
 namespace IxteMex.Api.V10Preview2.Extensions
 {
+    using IxteMexApiV10::IxteMex.Api;
 	using System;
 	using System.Collections.Generic;
 	using System.Linq;
@@ -9,7 +11,7 @@ namespace IxteMex.Api.V10Preview2.Extensions
 	using Brarovo.CashServer.Services.Data.Device;
 	using Brarovo.CashServer.Services.Data.FrontAgentMessages;
 
-	using IxteMex.Api.Data.Device.Settings;
+	using IxteMexApiV10::IxteMex.Api.Data.Device.Settings;
 
 	/// <summary>
 	/// Extension methods that map device plugin API results and tasks to cash server protocol types
@@ -21,7 +23,7 @@ namespace IxteMex.Api.V10Preview2.Extensions
 		/// <summary>
 		/// Сконвертировать ответ API в ответ ОУ ККМ
 		/// </summary>
-		public static DeviceInfo ConvertToBrarovo(this IxteMex.Api.Data.Device.Results.DeviceInfo result)
+		public static DeviceInfo ConvertToBrarovo(this IxteMexApiV10::IxteMex.Api.Data.Device.Results.DeviceInfo result)
 		{
 			if (result == null)
 			{
@@ -45,7 +47,7 @@ namespace IxteMex.Api.V10Preview2.Extensions
 		/// <summary>
 		/// Сконвертировать настройки ОУ ККМ в внутренние настройки
 		/// </summary>
-		public static Brarovo.Data.ExternalDeviceSettings ConvertToBrarovo(this IxteMex.Api.Data.Device.Settings.DeviceSettings settings)
+		public static Brarovo.Data.ExternalDeviceSettings ConvertToBrarovo(this IxteMexApiV10::IxteMex.Api.Data.Device.Settings.DeviceSettings settings)
 		{
 			if (settings == null)
 			{
@@ -57,8 +59,8 @@ namespace IxteMex.Api.V10Preview2.Extensions
 			// not here. Null entries are dropped, and a null Settings list gives an empty
 			// sequence.
 			var apiExternalDeviceSettings =
-				(settings.Settings ?? Enumerable.Empty<IxteMex.Api.Data.Device.Settings.DeviceSetting>()).Where(setting => setting != null)
-			  .Select((IxteMex.Api.Data.Device.Settings.DeviceSetting setting) =>
+				(settings.Settings ?? Enumerable.Empty<IxteMexApiV10::IxteMex.Api.Data.Device.Settings.DeviceSetting>()).Where(setting => setting != null)
+			  .Select((IxteMexApiV10::IxteMex.Api.Data.Device.Settings.DeviceSetting setting) =>
 				  {
 					  return ConvertToBrarovo(setting);
 				  });
@@ -68,11 +70,11 @@ namespace IxteMex.Api.V10Preview2.Extensions
 			// the common fields.
 			if (settings is CashRegisterSettings cashRegisterSettings)
 			{
-				var brarovoPaymentTypesInfo = (cashRegisterSettings.FiscalRegisterPaymentTypes ?? Enumerable.Empty<IxteMex.Api.Data.Device.Settings.FiscalRegisterPaymentType>())
-				    .Select((IxteMex.Api.Data.Device.Settings.FiscalRegisterPaymentType item) =>
+				var brarovoPaymentTypesInfo = (cashRegisterSettings.FiscalRegisterPaymentTypes ?? Enumerable.Empty<IxteMexApiV10::IxteMex.Api.Data.Device.Settings.FiscalRegisterPaymentType>())
+				    .Select((IxteMexApiV10::IxteMex.Api.Data.Device.Settings.FiscalRegisterPaymentType item) =>
 					    new Brarovo.Data.FiscalRegisterPaymentItem { PaymentId = item.Id, PaymentName = item.Name });
 
-				var brarovoTaxItems = (cashRegisterSettings.FiscalRegisterTaxItems ?? Enumerable.Empty<IxteMex.Api.Data.Device.Results.FiscalRegisterTaxItem>()).Select(item =>
+				var brarovoTaxItems = (cashRegisterSettings.FiscalRegisterTaxItems ?? Enumerable.Empty<IxteMexApiV10::IxteMex.Api.Data.Device.Results.FiscalRegisterTaxItem>()).Select(item =>
 					new Brarovo.Data.FiscalRegisterTaxItem
 					{
 						TaxId = item.TaxId,
@@ -130,7 +132,7 @@ namespace IxteMex.Api.V10Preview2.Extensions
 		/// <summary>
 		/// Сконвертировать ответ ОУ ККМ в ответ API
 		/// </summary>
-		public static IxteMex.Api.Data.Device.Results.PostResult ConvertToApi(this Brarovo.Data.AgentPostResult result)
+		public static IxteMexApiV10::IxteMex.Api.Data.Device.Results.PostResult ConvertToApi(this Brarovo.Data.AgentPostResult result)
 		{
 			if (result == null)
 			{
@@ -143,7 +145,7 @@ namespace IxteMex.Api.V10Preview2.Extensions
 			switch (result)
 			{
 				case Brarovo.Data.AgentErrorResult errorResult:
-					return new IxteMex.Api.Data.Device.Results.ErrorResult(errorResult.Details)
+					return new IxteMexApiV10::IxteMex.Api.Data.Device.Results.ErrorResult(errorResult.Details)
 					{
 						Success = errorResult.Success,
 						Message = errorResult.Message
@@ -153,7 +155,7 @@ namespace IxteMex.Api.V10Preview2.Extensions
 					return cashRegisterResult.ConvertToApi();
 
 				case Brarovo.Data.AgentOkResult agentOkResult:
-					return new IxteMex.Api.Data.Device.Results.OkResult(agentOkResult.Warnings)
+					return new IxteMexApiV10::IxteMex.Api.Data.Device.Results.OkResult(agentOkResult.Warnings)
 					{
 						Success = agentOkResult.Success,
 						Message = agentOkResult.Message
@@ -169,14 +171,14 @@ namespace IxteMex.Api.V10Preview2.Extensions
 		/// <summary>
 		/// Сконвертировать ответ от ОУ ККМ в формат API
 		/// </summary>
-		private static IxteMex.Api.Data.Device.Results.CashRegisterResult ConvertToApi(this Brarovo.Data.CashRegisterResult result)
+		private static IxteMexApiV10::IxteMex.Api.Data.Device.Results.CashRegisterResult ConvertToApi(this Brarovo.Data.CashRegisterResult result)
 		{
 			if (result == null)
 			{
 				throw new ArgumentNullException(nameof(result));
 			}
 
-			return new IxteMex.Api.Data.Device.Results.CashRegisterResult(
+			return new IxteMexApiV10::IxteMex.Api.Data.Device.Results.CashRegisterResult(
 				result.CashSum,
 				result.TotalIncomeSum,
 				result.Session,
@@ -197,7 +199,7 @@ namespace IxteMex.Api.V10Preview2.Extensions
 		/// <summary>
 		/// Сконвертировать ответ от API в формат ОУ ККМ
 		/// </summary>
-		public static Brarovo.Data.CashRegisterResult ConvertToBrarovo(this IxteMex.Api.Data.Device.Results.CashRegisterResult result, Guid deviceId)
+		public static Brarovo.Data.CashRegisterResult ConvertToBrarovo(this IxteMexApiV10::IxteMex.Api.Data.Device.Results.CashRegisterResult result, Guid deviceId)
 		{
 			if (result == null)
 			{
@@ -266,7 +268,7 @@ namespace IxteMex.Api.V10Preview2.Extensions
 		/// <summary>
 		/// Данные итога по ставке
 		/// </summary>
-		private static Brarovo.Data.CashRegisterVatData ConvertToBrarovo(this IxteMex.Api.Data.Device.Results.CashRegisterVatData result)
+		private static Brarovo.Data.CashRegisterVatData ConvertToBrarovo(this IxteMexApiV10::IxteMex.Api.Data.Device.Results.CashRegisterVatData result)
 		{
 			if (result == null)
 			{
@@ -294,14 +296,14 @@ namespace IxteMex.Api.V10Preview2.Extensions
 		/// <summary>
 		/// Сконвертировать статус автомата в статус API
 		/// </summary>
-		public static IxteMex.Api.Data.Device.Results.CashRegisterStatus ConvertToApi(this CashRegisterStatus result)
+		public static IxteMexApiV10::IxteMex.Api.Data.Device.Results.CashRegisterStatus ConvertToApi(this CashRegisterStatus result)
 		{
 			if (result == null)
 			{
 				throw new ArgumentNullException(nameof(result));
 			}
 
-			return new IxteMex.Api.Data.Device.Results.CashRegisterStatus
+			return new IxteMexApiV10::IxteMex.Api.Data.Device.Results.CashRegisterStatus
 			{
 				ErrorCode = result.HaveErrorCode ? (int?)result.ErrorCode : null,
 				HaveRegisterDateTime = result.HaveRegisterDateTime,
@@ -351,7 +353,7 @@ namespace IxteMex.Api.V10Preview2.Extensions
 		/// <summary>
 		/// Сконвертировать статус API в статус ОУ ККМ
 		/// </summary>
-		public static CashRegisterStatus ConvertToBrarovo(this IxteMex.Api.Data.Device.Results.CashRegisterStatus result,
+		public static CashRegisterStatus ConvertToBrarovo(this IxteMexApiV10::IxteMex.Api.Data.Device.Results.CashRegisterStatus result,
 			Guid deviceId)
 		{
 			if (result == null)
@@ -458,7 +460,7 @@ namespace IxteMex.Api.V10Preview2.Extensions
 		/// <summary>
 		/// Сконвертировать результат выполнения команды DirectIO API во внутренний результат
 		/// </summary>
-		public static DirectIoResult ConvertToBrarovo(this IxteMex.Api.Data.Device.Results.DirectIoResult result, Guid deviceId)
+		public static DirectIoResult ConvertToBrarovo(this IxteMexApiV10::IxteMex.Api.Data.Device.Results.DirectIoResult result, Guid deviceId)
 		{
 			if (result == null)
 			{
@@ -477,7 +479,7 @@ namespace IxteMex.Api.V10Preview2.Extensions
 		/// <summary>
 		/// Сконвертировать результат автопоиска ОУ ККМ в результат внутреннего протокола
 		/// </summary>
-		public static AutosearchDeviceSettingsResult ConvertToBrarovo(this IxteMex.Api.Data.Device.Results.AutosearchDeviceSettingsResult result, Guid deviceId)
+		public static AutosearchDeviceSettingsResult ConvertToBrarovo(this IxteMexApiV10::IxteMex.Api.Data.Device.Results.AutosearchDeviceSettingsResult result, Guid deviceId)
 		{
 			if (result == null)
 			{
@@ -500,7 +502,7 @@ namespace IxteMex.Api.V10Preview2.Extensions
 		/// <param name="result">Результат конфигурирования настроек.</param>
 		/// <param name="deviceId">Идентификатор ОУ.</param>
 		/// <returns>Результат конфигурирования настроек ОУ.</returns>
-		public static ConfigureDeviceSettingsResult ConvertToBrarovo(this IxteMex.Api.Data.Device.Results.ConfigureDeviceSettingsResult result, Guid deviceId)
+		public static ConfigureDeviceSettingsResult ConvertToBrarovo(this IxteMexApiV10::IxteMex.Api.Data.Device.Results.ConfigureDeviceSettingsResult result, Guid deviceId)
 		{
 			if (result == null)
 			{
@@ -515,7 +517,7 @@ namespace IxteMex.Api.V10Preview2.Extensions
 		/// <summary>
 		/// Сконвертировать результат проверки контролируемого товара в результат внутреннего протокола
 		/// </summary>
-		public static CheckFfd12MarkingResult ConvertToBrarovo(this IxteMex.Api.Data.Device.Results.CheckFfd12MarkingResult result, Guid deviceId)
+		public static CheckFfd12MarkingResult ConvertToBrarovo(this IxteMexApiV10::IxteMex.Api.Data.Device.Results.CheckFfd12MarkingResult result, Guid deviceId)
 		{
 			if (result == null)
 			{
@@ -549,14 +551,14 @@ namespace IxteMex.Api.V10Preview2.Extensions
 		/// <summary>
 		/// Сконвертировать результат опроса возможностей устройства в результат API
 		/// </summary>
-		public static IxteMex.Api.Data.Device.Results.QueryInfoResult ConvertToApi(this Brarovo.Data.QueryInfoResult result)
+		public static IxteMexApiV10::IxteMex.Api.Data.Device.Results.QueryInfoResult ConvertToApi(this Brarovo.Data.QueryInfoResult result)
 		{
 			if (result == null)
 			{
 				throw new ArgumentNullException(nameof(result));
 			}
 
-			return new IxteMex.Api.Data.Device.Results.QueryInfoResult
+			return new IxteMexApiV10::IxteMex.Api.Data.Device.Results.QueryInfoResult
 			{
 				CapQueryElectronicJournalByLastSession = result.CapQueryElectronicJournalByLastSession,
 				SupportedCommands = result.SupportedCommands.ConvertToApi()
@@ -566,7 +568,7 @@ namespace IxteMex.Api.V10Preview2.Extensions
 		/// <summary>
 		/// Сконвертировать результат опроса возможностей устройства в результат внутреннего протокола
 		/// </summary>
-		public static Brarovo.Data.QueryInfoResult ConvertToBrarovo(this IxteMex.Api.Data.Device.Results.QueryInfoResult result, Guid deviceId)
+		public static Brarovo.Data.QueryInfoResult ConvertToBrarovo(this IxteMexApiV10::IxteMex.Api.Data.Device.Results.QueryInfoResult result, Guid deviceId)
 		{
 			if (result == null)
 			{
@@ -596,7 +598,7 @@ namespace IxteMex.Api.V10Preview2.Extensions
 		/// <summary>
 		/// Сконвертировать список поддерживаемых команд API в список поддерживаемых команд внутреннего протокола
 		/// </summary>
-		private static List<Brarovo.Data.SupportedCommand> ConvertToBrarovo(this IReadOnlyCollection<Api.Data.Device.Tasks.SupportedCommand> supportedCommands)
+		private static List<Brarovo.Data.SupportedCommand> ConvertToBrarovo(this IReadOnlyCollection<IxteMexApiV10::IxteMex.Api.Data.Device.Tasks.SupportedCommand> supportedCommands)
 		{
 			if (supportedCommands == null)
 			{
@@ -612,7 +614,7 @@ namespace IxteMex.Api.V10Preview2.Extensions
 		/// <summary>
 		/// Сконвертировать список поддерживаемых команд внутреннего протокола в список поддерживаемых команд API
 		/// </summary>
-		private static List<Api.Data.Device.Tasks.SupportedCommand> ConvertToApi(this IReadOnlyCollection<Brarovo.Data.SupportedCommand> supportedCommands)
+		private static List<IxteMexApiV10::IxteMex.Api.Data.Device.Tasks.SupportedCommand> ConvertToApi(this IReadOnlyCollection<Brarovo.Data.SupportedCommand> supportedCommands)
 		{
 			if (supportedCommands == null)
 			{
@@ -620,7 +622,7 @@ namespace IxteMex.Api.V10Preview2.Extensions
 			}
 
 			// Required parameters are dropped because the API command has no place for them.
-			return supportedCommands.Select(supportedCommand => new Api.Data.Device.Tasks.SupportedCommand(supportedCommand.Code, supportedCommand.DisplayName)).ToList();
+			return supportedCommands.Select(supportedCommand => new IxteMexApiV10::IxteMex.Api.Data.Device.Tasks.SupportedCommand(supportedCommand.Code, supportedCommand.DisplayName)).ToList();
 		}
 
 		#endregion QueryInfoResult
@@ -628,7 +630,7 @@ namespace IxteMex.Api.V10Preview2.Extensions
 		/// <summary>
 		/// Сконвертировать результат ОУ ККМ в внутренний результат
 		/// </summary>
-		public static Brarovo.Data.ScaleWeightResult ConvertToBrarovo(this IxteMex.Api.Data.Device.Results.ScaleWeightResult result, Guid deviceId)
+		public static Brarovo.Data.ScaleWeightResult ConvertToBrarovo(this IxteMexApiV10::IxteMex.Api.Data.Device.Results.ScaleWeightResult result, Guid deviceId)
 		{
 			if (result == null)
 			{
@@ -643,7 +645,7 @@ namespace IxteMex.Api.V10Preview2.Extensions
 		/// <summary>
 		/// Сконвертировать результат выполнения команды DirectIO в результат API
 		/// </summary>
-		public static IxteMex.Api.Data.Device.Results.DirectIoResult ConvertToApi(this DirectIoResult task)
+		public static IxteMexApiV10::IxteMex.Api.Data.Device.Results.DirectIoResult ConvertToApi(this DirectIoResult task)
 		{
 			if (task == null)
 			{
@@ -655,13 +657,13 @@ namespace IxteMex.Api.V10Preview2.Extensions
 			// dictionary.
 			var resultData = task.ResultData?.ToDictionary(item => item.Name, item => item.Value);
 
-			return new IxteMex.Api.Data.Device.Results.DirectIoResult(task.Document, resultData);
+			return new IxteMexApiV10::IxteMex.Api.Data.Device.Results.DirectIoResult(task.Document, resultData);
 		}
 
 		/// <summary>
 		/// Сконвертировать результат автопоиска в ОУ ККМ в результат API
 		/// </summary>
-		public static IxteMex.Api.Data.Device.Results.AutosearchDeviceSettingsResult ConvertToApi(this AutosearchDeviceSettingsResult result)
+		public static IxteMexApiV10::IxteMex.Api.Data.Device.Results.AutosearchDeviceSettingsResult ConvertToApi(this AutosearchDeviceSettingsResult result)
 		{
 			if (result == null)
 			{
@@ -669,7 +671,7 @@ namespace IxteMex.Api.V10Preview2.Extensions
 			}
 
 			// Settings must not be null, or Select throws.
-			return new IxteMex.Api.Data.Device.Results.AutosearchDeviceSettingsResult(
+			return new IxteMexApiV10::IxteMex.Api.Data.Device.Results.AutosearchDeviceSettingsResult(
 				result.Settings.Select(a => a.ConvertToApi()).ToList());
 		}
 
@@ -678,27 +680,27 @@ namespace IxteMex.Api.V10Preview2.Extensions
 		/// </summary>
 		/// <param name="result">Результат конфигурирования настроек.</param>
 		/// <returns>Результат выставления настроек в ОУ ККМ в формате API.</returns>
-		public static IxteMex.Api.Data.Device.Results.ConfigureDeviceSettingsResult ConvertToApi(this ConfigureDeviceSettingsResult result)
+		public static IxteMexApiV10::IxteMex.Api.Data.Device.Results.ConfigureDeviceSettingsResult ConvertToApi(this ConfigureDeviceSettingsResult result)
 		{
 			if (result == null)
 			{
 				throw new ArgumentNullException(nameof(result));
 			}
 
-			return new IxteMex.Api.Data.Device.Results.ConfigureDeviceSettingsResult(result.IsSettingsConfigured);
+			return new IxteMexApiV10::IxteMex.Api.Data.Device.Results.ConfigureDeviceSettingsResult(result.IsSettingsConfigured);
 		}
 
 		/// <summary>
 		/// Сконвертировать результат проверки контролируемого товара в результат API
 		/// </summary>
-		public static IxteMex.Api.Data.Device.Results.CheckFfd12MarkingResult ConvertToApi(this CheckFfd12MarkingResult task)
+		public static IxteMexApiV10::IxteMex.Api.Data.Device.Results.CheckFfd12MarkingResult ConvertToApi(this CheckFfd12MarkingResult task)
 		{
 			if (task == null)
 			{
 				throw new ArgumentNullException(nameof(task));
 			}
 
-			return new IxteMex.Api.Data.Device.Results.CheckFfd12MarkingResult(task.IsOnlineValidationError,
+			return new IxteMexApiV10::IxteMex.Api.Data.Device.Results.CheckFfd12MarkingResult(task.IsOnlineValidationError,
 				task.OnlineValidationErrorDescription, task.ItemProcessCode, task.MarkingCodeType,
 				task.MarkingParseResult, task.LocalValidateResult, task.OnlineValidateResult, task.ItemStatusCode);
 		}
@@ -708,7 +710,7 @@ namespace IxteMex.Api.V10Preview2.Extensions
 		/// <summary>
 		/// Сконвертировать задачу на получение фискальных тегов в задачу внутреннего протокола
 		/// </summary>
-		public static GetFiscalTagsTask ConvertToBrarovo(this Api.Data.Device.Tasks.GetFiscalTagsTask task,
+		public static GetFiscalTagsTask ConvertToBrarovo(this IxteMexApiV10::IxteMex.Api.Data.Device.Tasks.GetFiscalTagsTask task,
 			Guid deviceId, Brarovo.CashServer.Services.Data.IUser cashier)
 		{
 			if (task == null)
@@ -722,7 +724,7 @@ namespace IxteMex.Api.V10Preview2.Extensions
 		/// <summary>
 		/// Сконвертировать результат получения фискальных тегов в результат внутреннего протокола
 		/// </summary>
-		public static FiscalTagsResult ConvertToBrarovo(this IxteMex.Api.Data.Device.Results.FiscalTagsResult result,
+		public static FiscalTagsResult ConvertToBrarovo(this IxteMexApiV10::IxteMex.Api.Data.Device.Results.FiscalTagsResult result,
 			Guid deviceId)
 		{
 			if (result == null)
@@ -748,7 +750,7 @@ namespace IxteMex.Api.V10Preview2.Extensions
 		/// <summary>
 		/// Сконвертировать результат получения фискальных тегов из внутреннего протокола в результат API
 		/// </summary>
-		public static IxteMex.Api.Data.Device.Results.FiscalTagsResult ConvertToApi(this FiscalTagsResult result)
+		public static IxteMexApiV10::IxteMex.Api.Data.Device.Results.FiscalTagsResult ConvertToApi(this FiscalTagsResult result)
 		{
 			if (result == null)
 			{
@@ -756,7 +758,7 @@ namespace IxteMex.Api.V10Preview2.Extensions
 			}
 
 			// Tags must not be null, or Select throws.
-			return new IxteMex.Api.Data.Device.Results.FiscalTagsResult(
+			return new IxteMexApiV10::IxteMex.Api.Data.Device.Results.FiscalTagsResult(
 				result.DocumentType,
 				result.Tags.Select(fiscalTag => fiscalTag.ConvertToApi()).ToList());
 		}
@@ -768,7 +770,7 @@ namespace IxteMex.Api.V10Preview2.Extensions
 		/// <summary>
 		/// Сконвертировать ошибки ФН в ошибки API
 		/// </summary>
-		public static List<IxteMex.Api.Data.Device.Results.FiscalModuleErrorInfo> ConvertToApi(this List<FiscalModuleErrorInfo> result)
+		public static List<IxteMexApiV10::IxteMex.Api.Data.Device.Results.FiscalModuleErrorInfo> ConvertToApi(this List<FiscalModuleErrorInfo> result)
 		{
 			if (result == null)
 			{
@@ -776,7 +778,7 @@ namespace IxteMex.Api.V10Preview2.Extensions
 			}
 
 			// Only Code and Message are mapped; Code goes through its own enum conversion.
-			return result.Select(x => new IxteMex.Api.Data.Device.Results.FiscalModuleErrorInfo
+			return result.Select(x => new IxteMexApiV10::IxteMex.Api.Data.Device.Results.FiscalModuleErrorInfo
 			{
 				Code = x.Code.ConvertToApi(),
 				Message = x.Message
@@ -786,7 +788,7 @@ namespace IxteMex.Api.V10Preview2.Extensions
 		/// <summary>
 		/// Сконвертировать ошибки API в ошибки ФН
 		/// </summary>
-		public static List<FiscalModuleErrorInfo> ConvertToBrarovo(this List<IxteMex.Api.Data.Device.Results.FiscalModuleErrorInfo> result)
+		public static List<FiscalModuleErrorInfo> ConvertToBrarovo(this List<IxteMexApiV10::IxteMex.Api.Data.Device.Results.FiscalModuleErrorInfo> result)
 		{
 			if (result == null)
 			{
@@ -808,14 +810,14 @@ namespace IxteMex.Api.V10Preview2.Extensions
 		/// <summary>
 		/// Сконвертировать предупреждения ФН в предупреждения API
 		/// </summary>
-		public static List<IxteMex.Api.Data.Device.Results.FiscalModuleWarningInfo> ConvertToApi(this List<FiscalModuleWarningInfo> result)
+		public static List<IxteMexApiV10::IxteMex.Api.Data.Device.Results.FiscalModuleWarningInfo> ConvertToApi(this List<FiscalModuleWarningInfo> result)
 		{
 			if (result == null)
 			{
 				throw new ArgumentNullException(nameof(result));
 			}
 
-			return result.Select(x => new IxteMex.Api.Data.Device.Results.FiscalModuleWarningInfo
+			return result.Select(x => new IxteMexApiV10::IxteMex.Api.Data.Device.Results.FiscalModuleWarningInfo
 			{
 				Code = x.Code.ConvertToApi(),
 				Message = x.Message
@@ -825,7 +827,7 @@ namespace IxteMex.Api.V10Preview2.Extensions
 		/// <summary>
 		/// Сконвертировать предупреждения API в предупреждения ФН
 		/// </summary>
-		public static List<FiscalModuleWarningInfo> ConvertToBrarovo(this List<IxteMex.Api.Data.Device.Results.FiscalModuleWarningInfo> result)
+		public static List<FiscalModuleWarningInfo> ConvertToBrarovo(this List<IxteMexApiV10::IxteMex.Api.Data.Device.Results.FiscalModuleWarningInfo> result)
 		{
 			if (result == null)
 			{
@@ -844,7 +846,7 @@ namespace IxteMex.Api.V10Preview2.Extensions
 		/// <summary>
 		/// Сконвертировать результат выполнения элемента задачи пересылки файла с ПЛУ из API в внутренний протокол
 		/// </summary>
-		public static Brarovo.Data.SendPluItemResult ConvertToBrarovo(this Api.Data.Device.Results.SendPluItemResult result)
+		public static Brarovo.Data.SendPluItemResult ConvertToBrarovo(this IxteMexApiV10::IxteMex.Api.Data.Device.Results.SendPluItemResult result)
 		{
 			if (result == null)
 			{
@@ -858,7 +860,7 @@ namespace IxteMex.Api.V10Preview2.Extensions
 		/// <summary>
 		/// Сконвертировать результат выполнения задачи пересылки файла с ПЛУ из API в внутренний протокол
 		/// </summary>
-		public static Brarovo.Data.SendPluResult ConvertToBrarovo(this Api.Data.Device.Results.SendPluResult result, Guid deviceId)
+		public static Brarovo.Data.SendPluResult ConvertToBrarovo(this IxteMexApiV10::IxteMex.Api.Data.Device.Results.SendPluResult result, Guid deviceId)
 		{
 			if (result == null)
 			{
@@ -880,7 +882,7 @@ namespace IxteMex.Api.V10Preview2.Extensions
 		/// <summary>
 		/// Сконвертировать результаты выполнения задач пересылки файла с ПЛУ из API в внутренний протокол
 		/// </summary>
-		private static List<Brarovo.Data.SendPluItemResult> ConvertToBrarovo(this List<Api.Data.Device.Results.SendPluItemResult> results)
+		private static List<Brarovo.Data.SendPluItemResult> ConvertToBrarovo(this List<IxteMexApiV10::IxteMex.Api.Data.Device.Results.SendPluItemResult> results)
 		{
 			if (results == null)
 			{

@@ -1,19 +1,21 @@
+extern alias IxteMexApiV10;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Xml.Linq;
-using IxteMex.Api.Data.Device;
-using IxteMex.Api.Data.Device.Results;
-using IxteMex.Api.Data.Device.Settings;
-using IxteMex.Api.Data.Device.Tasks;
-using IxteMex.Api.Data.Orders;
-using ApiDocument = IxteMex.Api.Data.Print.Document;
-using DeviceSettings = IxteMex.Api.Data.Device.Settings.DeviceSettings;
-using DeviceSetting = IxteMex.Api.Data.Device.Settings.DeviceSetting;
+using IxteMexApiV10::IxteMex.Api.Data.Device;
+using IxteMexApiV10::IxteMex.Api.Data.Device.Results;
+using IxteMexApiV10::IxteMex.Api.Data.Device.Settings;
+using IxteMexApiV10::IxteMex.Api.Data.Device.Tasks;
+using IxteMexApiV10::IxteMex.Api.Data.Orders;
+using ApiDocument = IxteMexApiV10::IxteMex.Api.Data.Print.Document;
+using DeviceSettings = IxteMexApiV10::IxteMex.Api.Data.Device.Settings.DeviceSettings;
+using DeviceSetting = IxteMexApiV10::IxteMex.Api.Data.Device.Settings.DeviceSetting;
 using CashServerExtensionsData = Brarovo.CashServer.Services.Data.CashRegisterChequeExtensions;
 
 namespace IxteMex.Api.V10Preview2.Extensions
 {
+    using IxteMexApiV10::IxteMex.Api;
   /// <summary>
   /// Extension methods converting between the server model and the plugin model. Methods named
   /// ConvertToApi go from server to plugin, and ConvertToBrarovo goes back. Null inputs throw
@@ -34,7 +36,7 @@ namespace IxteMex.Api.V10Preview2.Extensions
       return statusFields.Select<Brarovo.Data.CashRegisterStatusField, CashRegisterStatusField>(ConvertToApi).ToList();
     }
 
-    public static IxteMex.Api.Data.Device.Settings.DeviceSettings ConvertToApi(
+    public static IxteMexApiV10::IxteMex.Api.Data.Device.Settings.DeviceSettings ConvertToApi(
       this Brarovo.Data.DeviceSettings settings,
       Guid deviceId)
     {
@@ -146,62 +148,62 @@ namespace IxteMex.Api.V10Preview2.Extensions
       };
     }
 
-    internal static IxteMex.Api.Data.Device.Tasks.Contractor ConvertToApi(
+    internal static IxteMexApiV10::IxteMex.Api.Data.Device.Tasks.Contractor ConvertToApi(
       this Brarovo.Common.Contractor task)
     {
       if (task == null)
         throw new ArgumentNullException(nameof (task));
       // An agent type that cannot be mapped falls back to COMMISSIONER, so the plugin contractor
       // always carries an agent type.
-      return new IxteMex.Api.Data.Device.Tasks.Contractor(task.Name, task.TaxpayerId, task.PhoneNumber, task.FfdAgentType.ConvertToApi() ?? FfdAgentType.COMMISSIONER);
+      return new IxteMexApiV10::IxteMex.Api.Data.Device.Tasks.Contractor(task.Name, task.TaxpayerId, task.PhoneNumber, task.FfdAgentType.ConvertToApi() ?? FfdAgentType.COMMISSIONER);
     }
 
-    internal static IxteMex.Api.Data.Device.Tasks.Ffd12ChequeSaleData ConvertToApi(
+    internal static IxteMexApiV10::IxteMex.Api.Data.Device.Tasks.Ffd12ChequeSaleData ConvertToApi(
       this Brarovo.Data.Ffd12ChequeSaleData task)
     {
       if (task == null)
         throw new ArgumentNullException(nameof (task));
-      return new IxteMex.Api.Data.Device.Tasks.Ffd12ChequeSaleData(task.MarkingCode, task.Status, task.IsFractionalAmount, task.AmountNumerator, task.AmountDenominator, task.Unit);
+      return new IxteMexApiV10::IxteMex.Api.Data.Device.Tasks.Ffd12ChequeSaleData(task.MarkingCode, task.Status, task.IsFractionalAmount, task.AmountNumerator, task.AmountDenominator, task.Unit);
     }
 
-    internal static IxteMex.Api.Data.Device.Tasks.KzChequeSaleData ConvertToApi(
+    internal static IxteMexApiV10::IxteMex.Api.Data.Device.Tasks.KzChequeSaleData ConvertToApi(
       this Brarovo.Data.KzChequeSaleData source)
     {
       if (source == null)
         throw new ArgumentNullException(nameof (source));
-      return new IxteMex.Api.Data.Device.Tasks.KzChequeSaleData(source.Unit);
+      return new IxteMexApiV10::IxteMex.Api.Data.Device.Tasks.KzChequeSaleData(source.Unit);
     }
 
-    internal static IxteMex.Api.Data.Device.Tasks.UkraineChequeSaleData ConvertToApi(
+    internal static IxteMexApiV10::IxteMex.Api.Data.Device.Tasks.UkraineChequeSaleData ConvertToApi(
       this Brarovo.Data.UkraineChequeSaleData source)
     {
       if (source == null)
         throw new ArgumentNullException(nameof (source));
       // MarkingCodes is copied into a new list, and a null list becomes an empty one, so the
       // plugin object never shares or lacks the list.
-      return new IxteMex.Api.Data.Device.Tasks.UkraineChequeSaleData((source.MarkingCodes ?? new List<string>()).ToList<string>(), source.ContainerBarcode);
+      return new IxteMexApiV10::IxteMex.Api.Data.Device.Tasks.UkraineChequeSaleData((source.MarkingCodes ?? new List<string>()).ToList<string>(), source.ContainerBarcode);
     }
 
-    internal static IxteMex.Api.Data.Device.Tasks.UzChequeSaleData ConvertToApi(
+    internal static IxteMexApiV10::IxteMex.Api.Data.Device.Tasks.UzChequeSaleData ConvertToApi(
       this Brarovo.Common.UzChequeSaleData source)
     {
       if (source == null)
         throw new ArgumentNullException(nameof (source));
-      return new IxteMex.Api.Data.Device.Tasks.UzChequeSaleData(source.FiscalCode);
+      return new IxteMexApiV10::IxteMex.Api.Data.Device.Tasks.UzChequeSaleData(source.FiscalCode);
     }
 
     /// <summary>
     /// The XML elements are passed as-is to the plugin object, which is built from raw markup here
     /// and exposed as documents on the way back.
     /// </summary>
-    public static IxteMex.Api.Data.Device.CashRegisterChequeExtensions ConvertToApi(
+    public static IxteMexApiV10::IxteMex.Api.Data.Device.CashRegisterChequeExtensions ConvertToApi(
       this CashServerExtensionsData extensions)
     {
-      return extensions != null ? new IxteMex.Api.Data.Device.CashRegisterChequeExtensions((IEnumerable<XElement>)extensions.BeforeCheque, (IEnumerable<XElement>)extensions.AfterCheque, extensions.PastOrderId, extensions.PastOrderNumber) : throw new ArgumentNullException(nameof(extensions));
+      return extensions != null ? new IxteMexApiV10::IxteMex.Api.Data.Device.CashRegisterChequeExtensions((IEnumerable<XElement>)extensions.BeforeCheque, (IEnumerable<XElement>)extensions.AfterCheque, extensions.PastOrderId, extensions.PastOrderNumber) : throw new ArgumentNullException(nameof(extensions));
     }
 
     public static Brarovo.CashServer.Services.Data.CashRegisterChequeExtensions ConvertToBrarovo(
-      this IxteMex.Api.Data.Device.CashRegisterChequeExtensions chequeExtensions)
+      this IxteMexApiV10::IxteMex.Api.Data.Device.CashRegisterChequeExtensions chequeExtensions)
     {
       // Only the markup of each document is carried over. The document lists themselves must not
       // be null.
@@ -458,7 +460,7 @@ namespace IxteMex.Api.V10Preview2.Extensions
       return fiscalTags == null ? (List<Brarovo.Data.FiscalTag>) null : (fiscalTags.Select<FiscalTag, Brarovo.Data.FiscalTag>(new Func<FiscalTag, Brarovo.Data.FiscalTag>(AgentTasksExtensions.ConvertToBrarovo))).ToList<Brarovo.Data.FiscalTag>();
     }
 
-    public static Brarovo.CashServer.Services.Data.FrontAgentMessages.ChequeTask ConvertToBrarovo(this IxteMex.Api.Data.Device.Tasks.ChequeTask task, Guid deviceId)
+    public static Brarovo.CashServer.Services.Data.FrontAgentMessages.ChequeTask ConvertToBrarovo(this IxteMexApiV10::IxteMex.Api.Data.Device.Tasks.ChequeTask task, Guid deviceId)
     {
       if (task == null)
         throw new ArgumentNullException(nameof (task));
@@ -530,7 +532,7 @@ namespace IxteMex.Api.V10Preview2.Extensions
     }
 
     private static Brarovo.Common.Contractor ConvertToBrarovo(
-      this IxteMex.Api.Data.Device.Tasks.Contractor task)
+      this IxteMexApiV10::IxteMex.Api.Data.Device.Tasks.Contractor task)
     {
       if (task == null)
         throw new ArgumentNullException(nameof (task));
@@ -540,7 +542,7 @@ namespace IxteMex.Api.V10Preview2.Extensions
     }
 
     internal static Brarovo.Data.Ffd12ChequeSaleData ConvertToBrarovo(
-      this IxteMex.Api.Data.Device.Tasks.Ffd12ChequeSaleData ffd12)
+      this IxteMexApiV10::IxteMex.Api.Data.Device.Tasks.Ffd12ChequeSaleData ffd12)
     {
       if (ffd12 == null)
         throw new ArgumentNullException(nameof (ffd12));
@@ -548,7 +550,7 @@ namespace IxteMex.Api.V10Preview2.Extensions
     }
 
     internal static Brarovo.Data.KzChequeSaleData ConvertToBrarovo(
-      this IxteMex.Api.Data.Device.Tasks.KzChequeSaleData source)
+      this IxteMexApiV10::IxteMex.Api.Data.Device.Tasks.KzChequeSaleData source)
     {
       if (source == null)
         throw new ArgumentNullException(nameof (source));
@@ -556,7 +558,7 @@ namespace IxteMex.Api.V10Preview2.Extensions
     }
 
     internal static Brarovo.Data.UkraineChequeSaleData ConvertToBrarovo(
-      this IxteMex.Api.Data.Device.Tasks.UkraineChequeSaleData source)
+      this IxteMexApiV10::IxteMex.Api.Data.Device.Tasks.UkraineChequeSaleData source)
     {
       if (source == null)
         throw new ArgumentNullException(nameof (source));
@@ -566,7 +568,7 @@ namespace IxteMex.Api.V10Preview2.Extensions
     }
 
     internal static Brarovo.Common.UzChequeSaleData ConvertToBrarovo(
-      this IxteMex.Api.Data.Device.Tasks.UzChequeSaleData source)
+      this IxteMexApiV10::IxteMex.Api.Data.Device.Tasks.UzChequeSaleData source)
     {
       if (source == null)
         throw new ArgumentNullException(nameof (source));
@@ -630,7 +632,7 @@ namespace IxteMex.Api.V10Preview2.Extensions
     }
 
     public static Brarovo.CashServer.Services.Data.FrontAgentMessages.CheckFfd12MarkingTask ConvertToBrarovo(
-      this IxteMex.Api.Data.Device.Tasks.CheckFfd12MarkingTask task,
+      this IxteMexApiV10::IxteMex.Api.Data.Device.Tasks.CheckFfd12MarkingTask task,
       Guid deviceId)
     {
       if (task == null)
@@ -933,12 +935,12 @@ namespace IxteMex.Api.V10Preview2.Extensions
       return new AutosearchDeviceSettingsTask(task.Id, task.CashierName, task.CashierId, task.CashierTaxpayerId);
     }
 
-    public static IxteMex.Api.Data.Device.Tasks.CheckFfd12MarkingTask ConvertToApi(
+    public static IxteMexApiV10::IxteMex.Api.Data.Device.Tasks.CheckFfd12MarkingTask ConvertToApi(
       this Brarovo.CashServer.Services.Data.AgentTasks.CheckFfd12MarkingTask task)
     {
       if (task == null)
         throw new ArgumentNullException(nameof (task));
-      return new IxteMex.Api.Data.Device.Tasks.CheckFfd12MarkingTask(task.Id, task.CashierName, task.CashierId, task.CashierTaxpayerId)
+      return new IxteMexApiV10::IxteMex.Api.Data.Device.Tasks.CheckFfd12MarkingTask(task.Id, task.CashierName, task.CashierId, task.CashierTaxpayerId)
       {
         ChequeSale = task.ChequeSale.ConvertToApi()
       };

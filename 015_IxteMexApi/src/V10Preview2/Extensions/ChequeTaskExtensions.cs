@@ -1,3 +1,4 @@
+extern alias IxteMexApiV10;
 using System;
 using System.CodeDom.Compiler;
 using System.Collections.Generic;
@@ -8,18 +9,19 @@ using Brarovo.CashServer.Services.Data.LongRunningOperations;
 using Brarovo.Common;
 using Brarovo.CrossPlatformUtils;
 using Brarovo.Data;
-using IxteMex.Api.Data.Device.Tasks;
-using IxteMex.Api.Data.Print;
-using ChequePayment = IxteMex.Api.Data.Device.Tasks.ChequePayment;
+using IxteMexApiV10::IxteMex.Api.Data.Device.Tasks;
+using IxteMexApiV10::IxteMex.Api.Data.Print;
+using ChequePayment = IxteMexApiV10::IxteMex.Api.Data.Device.Tasks.ChequePayment;
 
 namespace IxteMex.Api.V10Preview2.Extensions
 {
+    using IxteMexApiV10::IxteMex.Api;
   public static class ChequeTaskExtensions
   {
     /// <summary>
     /// Null payment lists become empty lists, so plugins always see a list.
     /// </summary>
-    public static IxteMex.Api.Data.Device.Tasks.ChequeTask ConvertToApi(this Brarovo.Data.ChequeTask task)
+    public static IxteMexApiV10::IxteMex.Api.Data.Device.Tasks.ChequeTask ConvertToApi(this Brarovo.Data.ChequeTask task)
     {
       if (task == null)
         throw new ArgumentNullException(nameof (task));
@@ -36,7 +38,7 @@ namespace IxteMex.Api.V10Preview2.Extensions
         {
           FiscalTags = AgentTasksExtensions.ConvertToApi(p.FiscalTags)
         })).ToList();
-      return new IxteMex.Api.Data.Device.Tasks.ChequeTask(task.CashPayment, task.SettlementAddress, task.SettlementPlace, OrganizationDetailsInfoExtensions.ConvertToApi(task.CustomerDetailsInfo), task.Storno, task.IsCancellation, AgentTasksExtensions.ConvertToApi(task.Sales), task.CancellingSaleNumber, task.Discount, task.Increase, task.ResultSum, task.DiscountSum, task.IncreaseSum, task.PrepaymentSum, task.TableNumber, task.OrderId, task.OrderNum, task.TableNum, task.PrintNds, task.PrintArticle, task.TextAfterCheque, task.TextBeforeCheque, task.IsBuy, task.Id, task.CashierName, task.CashierId, task.CashierTaxpayerId)
+      return new IxteMexApiV10::IxteMex.Api.Data.Device.Tasks.ChequeTask(task.CashPayment, task.SettlementAddress, task.SettlementPlace, OrganizationDetailsInfoExtensions.ConvertToApi(task.CustomerDetailsInfo), task.Storno, task.IsCancellation, AgentTasksExtensions.ConvertToApi(task.Sales), task.CancellingSaleNumber, task.Discount, task.Increase, task.ResultSum, task.DiscountSum, task.IncreaseSum, task.PrepaymentSum, task.TableNumber, task.OrderId, task.OrderNum, task.TableNum, task.PrintNds, task.PrintArticle, task.TextAfterCheque, task.TextBeforeCheque, task.IsBuy, task.Id, task.CashierName, task.CashierId, task.CashierTaxpayerId)
       {
         CreditSum = task.CreditSum,
         ConsiderationSum = task.ConsiderationSum,

@@ -1,12 +1,14 @@
+extern alias IxteMexApiV10;
 using System.Collections.Generic;
 using Brarovo.CashServer.Services.Data.Deliveries;
 
 namespace IxteMex.Api.V10Preview2.Extensions
 {
+    using IxteMexApiV10::IxteMex.Api;
   internal static partial class ChooserDialogResultExtensions
   {
     public static ChooserDialogResult ConvertToCashServer(
-      this IxteMex.Api.Data.Brd.ChooserDialogResult chooserDialogResultApi)
+      this IxteMexApiV10::IxteMex.Api.Data.Brd.ChooserDialogResult chooserDialogResultApi)
     {
       // An indexer lookup: a value missing from the table throws KeyNotFoundException instead of
       // picking a default.
@@ -15,11 +17,11 @@ namespace IxteMex.Api.V10Preview2.Extensions
 
     static ChooserDialogResultExtensions()
     {
-      ChooserDialogResultApiToCashServer = new Dictionary<IxteMex.Api.Data.Brd.ChooserDialogResult, ChooserDialogResult>()
+      ChooserDialogResultApiToCashServer = new Dictionary<IxteMexApiV10::IxteMex.Api.Data.Brd.ChooserDialogResult, ChooserDialogResult>()
       {
-        { IxteMex.Api.Data.Brd.ChooserDialogResult.Cancel, ChooserDialogResult.Cancel },
-        { IxteMex.Api.Data.Brd.ChooserDialogResult.Ok, ChooserDialogResult.Ok },
-        { IxteMex.Api.Data.Brd.ChooserDialogResult.Skip, ChooserDialogResult.NotChosen }
+        { IxteMexApiV10::IxteMex.Api.Data.Brd.ChooserDialogResult.Cancel, ChooserDialogResult.Cancel },
+        { IxteMexApiV10::IxteMex.Api.Data.Brd.ChooserDialogResult.Ok, ChooserDialogResult.Ok },
+        { IxteMexApiV10::IxteMex.Api.Data.Brd.ChooserDialogResult.Skip, ChooserDialogResult.NotChosen }
       };
     }
   }

@@ -1,12 +1,14 @@
+extern alias IxteMexApiV10;
 using System;
 using Brarovo.CashServer.Services;
 using Brarovo.CashServer.Services.Data.Kitchen;
 using Brarovo.CashServer.Services.Extensions;
-using IxteMex.Api.Data.Kitchen;
-using KitchenOrderItemProcessingStatus = IxteMex.Api.Data.Kitchen.KitchenOrderItemProcessingStatus;
+using IxteMexApiV10::IxteMex.Api.Data.Kitchen;
+using KitchenOrderItemProcessingStatus = IxteMexApiV10::IxteMex.Api.Data.Kitchen.KitchenOrderItemProcessingStatus;
 
 namespace IxteMex.Api.V10Preview2.Extensions
 {
+    using IxteMexApiV10::IxteMex.Api;
   internal static class CookingScenarioExtensions
   {
     /// <summary>

@@ -1,12 +1,14 @@
+extern alias IxteMexApiV10;
 using System;
 using Brarovo.CashServer.Services.Data;
 using Brarovo.Data;
-using DeliveryBillPrintTimeOptionDto = IxteMex.Api.Data.Brd.DeliveryBillPrintTimeOption;
-using DeliveryPaymentTimeOptionDto = IxteMex.Api.Data.Brd.DeliveryPaymentTimeOption;
-using DeliverySmsNotificationTemplatesDto = IxteMex.Api.Data.Brd.DeliverySmsNotificationTemplates;
+using DeliveryBillPrintTimeOptionDto = IxteMexApiV10::IxteMex.Api.Data.Brd.DeliveryBillPrintTimeOption;
+using DeliveryPaymentTimeOptionDto = IxteMexApiV10::IxteMex.Api.Data.Brd.DeliveryPaymentTimeOption;
+using DeliverySmsNotificationTemplatesDto = IxteMexApiV10::IxteMex.Api.Data.Brd.DeliverySmsNotificationTemplates;
 
 namespace IxteMex.Api.V10Preview2.Extensions
 {
+    using IxteMexApiV10::IxteMex.Api;
 	/// <summary>
 	/// Builds plugin-API views of delivery settings: SMS templates and the payment and bill-print
 	/// timing options.

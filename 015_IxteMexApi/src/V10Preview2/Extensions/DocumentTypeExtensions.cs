@@ -1,9 +1,11 @@
+extern alias IxteMexApiV10;
 using System.Collections.Generic;
 using Brarovo.CashServer.Services.Data.Documents;
-using DocumentTypeDto = IxteMex.Api.Data.Documents.DocumentType;
+using DocumentTypeDto = IxteMexApiV10::IxteMex.Api.Data.Documents.DocumentType;
 
 namespace IxteMex.Api.V10Preview2.Extensions
 {
+    using IxteMexApiV10::IxteMex.Api;
 	internal static class DocumentTypeExtensions
 	{
 		/// <summary>

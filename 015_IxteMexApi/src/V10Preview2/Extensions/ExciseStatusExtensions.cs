@@ -1,10 +1,12 @@
+extern alias IxteMexApiV10;
 using System;
 using System.Collections.Generic;
 using Brarovo.CashServer.Services.Egais;
-using ExciseStatusDto = IxteMex.Api.Data.Egais.ExciseStatus;
+using ExciseStatusDto = IxteMexApiV10::IxteMex.Api.Data.Egais.ExciseStatus;
 
 namespace IxteMex.Api.V10Preview2.Extensions
 {
+    using IxteMexApiV10::IxteMex.Api;
 	internal static class ExciseStatusExtensions
 	{
 		/// <summary>

@@ -1,9 +1,11 @@
+extern alias IxteMexApiV10;
 using System;
 using Brarovo.CashServer.Services.Data.Payment;
-using IxteMex.Api.Data.Payments;
+using IxteMexApiV10::IxteMex.Api.Data.Payments;
 
 namespace IxteMex.Api.V10Preview2.Extensions
 {
+    using IxteMexApiV10::IxteMex.Api;
 	internal static class ExternalFiscalPaymentTypeExtensions
 	{
 		/// <exception cref="ArgumentOutOfRangeException">Value is not defined in <see cref="FiscalPaymentTypeGroup"/> enum.</exception>

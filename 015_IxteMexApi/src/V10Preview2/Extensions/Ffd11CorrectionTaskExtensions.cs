@@ -1,15 +1,17 @@
+extern alias IxteMexApiV10;
 using System;
 using System.Collections.Generic;
 using Brarovo.CashServer.Services.Data.AgentTasks;
 using Brarovo.CashServer.Services.Data.LongRunningOperations;
 using Brarovo.Data;
-using IxteMex.Api.Data.Device.Tasks;
-using IxteMex.Api.Data.Organization;
+using IxteMexApiV10::IxteMex.Api.Data.Device.Tasks;
+using IxteMexApiV10::IxteMex.Api.Data.Organization;
 using CashServerFfd11CorrectionTask = Brarovo.CashServer.Services.Data.AgentTasks.Ffd11CorrectionTask;
-using Ffd11CorrectionTask = IxteMex.Api.Data.Device.Tasks.Ffd11CorrectionTask;
+using Ffd11CorrectionTask = IxteMexApiV10::IxteMex.Api.Data.Device.Tasks.Ffd11CorrectionTask;
 
 namespace IxteMex.Api.V10Preview2.Extensions
 {
+    using IxteMexApiV10::IxteMex.Api;
 	public static class Ffd11CorrectionTaskExtensions
 	{
 		/// <exception cref="ArgumentNullException"><paramref name="task"/> is <see langword="null" />.</exception>

@@ -1,13 +1,15 @@
+extern alias IxteMexApiV10;
 using System.Collections.Generic;
 using Brarovo.CashServer.Services;
 using Brarovo.CashServer.Services.Data;
 using Brarovo.Data;
-using CanDeleteOrdersOutOfCafeSession = IxteMex.Api.Data.DataTransferObjects.CanDeleteOrdersOutOfCafeSession;
-using LegalAddressDetailed = IxteMex.Api.Data.Organization.LegalAddress;
-using OrderTypeFillRequirementsDto = IxteMex.Api.Data.Organization.OrderTypeFillRequirements;
+using CanDeleteOrdersOutOfCafeSession = IxteMexApiV10::IxteMex.Api.Data.DataTransferObjects.CanDeleteOrdersOutOfCafeSession;
+using LegalAddressDetailed = IxteMexApiV10::IxteMex.Api.Data.Organization.LegalAddress;
+using OrderTypeFillRequirementsDto = IxteMexApiV10::IxteMex.Api.Data.Organization.OrderTypeFillRequirements;
 
 namespace IxteMex.Api.V10Preview2.Extensions
 {
+    using IxteMexApiV10::IxteMex.Api;
 	internal static class FrontCorporatedPropertiesExtensions
 	{
 		/// <summary>

@@ -1,9 +1,11 @@
+extern alias IxteMexApiV10;
 using System.Collections.Generic;
 using Brarovo.CashServer.Services.Data;
-using GenderDto = IxteMex.Api.Data.Brd.Gender;
+using GenderDto = IxteMexApiV10::IxteMex.Api.Data.Brd.Gender;
 
 namespace IxteMex.Api.V10Preview2.Extensions
 {
+    using IxteMexApiV10::IxteMex.Api;
 	internal static class GenderExtensions
 	{
 		/// <summary>

@@ -1,11 +1,13 @@
+extern alias IxteMexApiV10;
 using System.Collections.Generic;
 using System.Linq;
-using IxteMex.Api.Data.Orders;
+using IxteMexApiV10::IxteMex.Api.Data.Orders;
 using CommonOrderItemIdentifierCode = Brarovo.CashServer.Services.Data.Orders.OrderItemIdentifierCode;
 using IDishOrderEntry = Brarovo.CashServer.Services.Data.Orders.IDishOrderEntry;
 
 namespace IxteMex.Api.V10Preview2.Extensions
 {
+    using IxteMexApiV10::IxteMex.Api;
     /// <summary>
     /// Содержит методы расширения класса "IDishOrderEntry" для версии API 10 preview 2.
     /// </summary>

@@ -1,9 +1,11 @@
+extern alias IxteMexApiV10;
 using System;
 using ProductProcessingStatus = Brarovo.CashServer.Services.Data.Kitchen.ProductProcessingStatus;
-using KitchenOrderItemProcessingStatus = IxteMex.Api.Data.Kitchen.KitchenOrderItemProcessingStatus;
+using KitchenOrderItemProcessingStatus = IxteMexApiV10::IxteMex.Api.Data.Kitchen.KitchenOrderItemProcessingStatus;
 
 namespace IxteMex.Api.V10Preview2.Extensions
 {
+    using IxteMexApiV10::IxteMex.Api;
     /// <summary>
     /// A one-to-one mapping by matching names; every item status round-trips unchanged, unlike the
     /// order-level mapping.

@@ -1,11 +1,13 @@
+extern alias IxteMexApiV10;
 using System;
 using Brarovo.CashServer.Services;
-using KitchenOrderProcessingStatus = IxteMex.Api.Data.Kitchen.KitchenOrderProcessingStatus;
+using KitchenOrderProcessingStatus = IxteMexApiV10::IxteMex.Api.Data.Kitchen.KitchenOrderProcessingStatus;
 using IKitchenOrder = Brarovo.CashServer.Services.Data.Kitchen.IKitchenOrder;
 using ServerKitchenOrderProcessingStatus = Brarovo.CashServer.Services.Data.Kitchen.OrderProcessingStatus;
 
 namespace IxteMex.Api.V10Preview2.Extensions
 {
+    using IxteMexApiV10::IxteMex.Api;
     /// <summary>
     /// Внутренний класс, содержащий методы расширения класса "IKitchenOrder" для версии API 10 preview 2.
     /// </summary>

@@ -1,17 +1,19 @@
+extern alias IxteMexApiV10;
 using System;
 using System.Linq;
-using IxteMex.Api.Data.Orders;
-using CodeVerificationResult = IxteMex.Api.Data.Orders.CodeVerificationResult;
+using IxteMexApiV10::IxteMex.Api.Data.Orders;
+using CodeVerificationResult = IxteMexApiV10::IxteMex.Api.Data.Orders.CodeVerificationResult;
 using CommonCodeVerificationResult = Brarovo.CashServer.Services.Data.Orders.CodeVerificationResult;
 using CommonIdentifierCode = Brarovo.CashServer.Services.Data.Orders.IdentifierCode;
 using CommonIdentifierCodeFlags = Brarovo.CashServer.Services.Data.Orders.IdentifierCodeFlags;
 using CommonOrderItemCodeHandler = Brarovo.CashServer.Services.Data.Orders.OrderItemCodeHandler;
 using CommonOrderItemIdentifierCode = Brarovo.CashServer.Services.Data.Orders.OrderItemIdentifierCode;
-using Ffd12FiscalVerificationResult = IxteMex.Api.Data.Orders.Ffd12FiscalVerificationResult;
+using Ffd12FiscalVerificationResult = IxteMexApiV10::IxteMex.Api.Data.Orders.Ffd12FiscalVerificationResult;
 using CommonFfd12FiscalVerificationResult = Brarovo.CashServer.Services.Data.Orders.Ffd12FiscalVerificationResult;
 
 namespace IxteMex.Api.V10Preview2.Extensions
 {
+    using IxteMexApiV10::IxteMex.Api;
     internal static class OrderItemIdentifierCodeExtensions
     {
         /// <summary>

@@ -1,8 +1,10 @@
+extern alias IxteMexApiV10;
 using System.Collections.Generic;
-using OrderStatus = IxteMex.Api.Data.Orders.OrderStatus;
+using OrderStatus = IxteMexApiV10::IxteMex.Api.Data.Orders.OrderStatus;
 
 namespace IxteMex.Api.V10Preview2.Extensions
 {
+    using IxteMexApiV10::IxteMex.Api;
     using Data=Brarovo.CashServer.Services.Data;
 
     internal static class OrderStatusExtensions

@@ -1,8 +1,10 @@
+extern alias IxteMexApiV10;
 using ServerOrderServiceTypes = Brarovo.CashServer.Services.Data.OrderServiceTypes;
-using OrderServiceTypes = IxteMex.Api.Data.Organization.OrderServiceTypes;
+using OrderServiceTypes = IxteMexApiV10::IxteMex.Api.Data.Organization.OrderServiceTypes;
 
 namespace IxteMex.Api.V10Preview2.Extensions
 {
+    using IxteMexApiV10::IxteMex.Api;
     internal static class OrderTypesExtensions
     {
         public static OrderServiceTypes ToApiOrderServiceTypes(this ServerOrderServiceTypes source)

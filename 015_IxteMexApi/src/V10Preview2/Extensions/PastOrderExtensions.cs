@@ -1,9 +1,10 @@
+extern alias IxteMexApiV10;
 using System.Linq;
 using Brarovo.CashServer.Services;
 using Brarovo.CashServer.Services.Data;
 using Brarovo.CashServer.Services.Data.PastOrders;
 using Brarovo.Common.Extensions;
-using IxteMex.Api.Data.Orders;
+using IxteMexApiV10::IxteMex.Api.Data.Orders;
 using IxteMex.Api.Data.Products;
 using IxteMex.Api.V10Preview2.Data;
 using IxteMex.Api.V10Preview2.Editors;
@@ -11,6 +12,7 @@ using Brarovo.Framework.Data;
 
 namespace IxteMex.Api.V10Preview2.Extensions
 {
+    using IxteMexApiV10::IxteMex.Api;
 	internal static class PastOrderExtensions
 	{
 		/// <summary>

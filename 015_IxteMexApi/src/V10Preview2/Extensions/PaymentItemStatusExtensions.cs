@@ -1,11 +1,13 @@
+extern alias IxteMexApiV10;
 using System;
 using Brarovo.Common.Extensions;
 using Brarovo.CashServer.Services.Data;
 using Brarovo.Data;
-using IxteMex.Api.Data.Orders;
+using IxteMexApiV10::IxteMex.Api.Data.Orders;
 
 namespace IxteMex.Api.V10Preview2.Extensions
 {
+    using IxteMexApiV10::IxteMex.Api;
 	internal static class PaymentItemStatusExtensions
 	{
 		/// <summary>

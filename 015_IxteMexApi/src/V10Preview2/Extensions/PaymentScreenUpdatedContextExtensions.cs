@@ -1,11 +1,13 @@
+extern alias IxteMexApiV10;
 using System.Collections.Generic;
 using System.Linq;
-using IxteMex.Api.Data;
-using IxteMex.Api.Data.Payments;
-using IxteMex.Api.OperationContexts;
+using IxteMexApiV10::IxteMex.Api.Data;
+using IxteMexApiV10::IxteMex.Api.Data.Payments;
+using IxteMexApiV10::IxteMex.Api.OperationContexts;
 
 namespace IxteMex.Api.V10Preview2.Extensions
 {
+    using IxteMexApiV10::IxteMex.Api;
 	internal static class PaymentScreenUpdatedContextExtensions
 	{
 		/// <summary>

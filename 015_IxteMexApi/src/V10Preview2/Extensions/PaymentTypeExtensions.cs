@@ -1,3 +1,4 @@
+extern alias IxteMexApiV10;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -7,8 +8,8 @@ using Brarovo.CashServer.Services.Data.BraratroCard51;
 using Brarovo.CashServer.Services.Data.Payment;
 using Brarovo.CashServer.Services.Extensions;
 using Brarovo.Data;
-using IxteMex.Api.Data.Payments;
-using IxteMex.Api.Exceptions;
+using IxteMexApiV10::IxteMex.Api.Data.Payments;
+using IxteMexApiV10::IxteMex.Api.Exceptions;
 using IxteMex.Api.V10Preview2.Editors;
 using IExternalPaymentItemAdditionalData = Brarovo.CashServer.Services.Data.Payment.IExternalPaymentItemAdditionalData;
 using IPaymentItem = Brarovo.CashServer.Services.Data.IPaymentItem;
@@ -17,6 +18,7 @@ using IBraratroCard51PaymentType = Brarovo.CashServer.Services.Data.IBraratroCar
 
 namespace IxteMex.Api.V10Preview2.Extensions
 {
+    using IxteMexApiV10::IxteMex.Api;
 	/// <summary>
 	/// Maps back-office payment, card-reader and product types into the plugin API's forms and
 	/// builds payment items of each kind.
@@ -265,7 +267,7 @@ namespace IxteMex.Api.V10Preview2.Extensions
 			if (additionalData == null)
 				return null;
 
-			var weldelixAdditionalData = additionalData as IxteMex.Api.Data.Payments.WeldelixPaymentItemAdditionalData;
+			var weldelixAdditionalData = additionalData as IxteMexApiV10::IxteMex.Api.Data.Payments.WeldelixPaymentItemAdditionalData;
 			if (weldelixAdditionalData != null)
 				return new Brarovo.CashServer.Services.Data.Payment.WeldelixPaymentItemAdditionalData { CardNumber = weldelixAdditionalData.WeldelixCardNumber };
 
@@ -286,7 +288,7 @@ namespace IxteMex.Api.V10Preview2.Extensions
 
 			var weldelixAdditionalData = additionalData as Brarovo.CashServer.Services.Data.Payment.WeldelixPaymentItemAdditionalData;
 			if (weldelixAdditionalData != null)
-				return new IxteMex.Api.Data.Payments.WeldelixPaymentItemAdditionalData { WeldelixCardNumber = weldelixAdditionalData.CardNumber };
+				return new IxteMexApiV10::IxteMex.Api.Data.Payments.WeldelixPaymentItemAdditionalData { WeldelixCardNumber = weldelixAdditionalData.CardNumber };
 
 
 			throw new NotImplementedException(

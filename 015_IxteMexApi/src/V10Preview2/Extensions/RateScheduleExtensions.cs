@@ -1,12 +1,14 @@
+extern alias IxteMexApiV10;
 using System;
 using System.Linq;
 using Brarovo.CashServer.Services.Data;
-using IxteMex.Api.Data.Orders;
+using IxteMexApiV10::IxteMex.Api.Data.Orders;
 using IxteMex.Api.V10Preview2.Data;
-using RateSchedule = IxteMex.Api.Data.Orders.RateSchedule;
+using RateSchedule = IxteMexApiV10::IxteMex.Api.Data.Orders.RateSchedule;
 
 namespace IxteMex.Api.V10Preview2.Extensions
 {
+    using IxteMexApiV10::IxteMex.Api;
 	internal static class RateScheduleExtensions
 	{
 		#region Methods

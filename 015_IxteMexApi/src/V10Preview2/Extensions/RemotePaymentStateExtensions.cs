@@ -1,10 +1,12 @@
+extern alias IxteMexApiV10;
 using System.Collections.Generic;
 
 using Brarovo.CashServer.Services;
-using IxteMex.Api.Exceptions;
+using IxteMexApiV10::IxteMex.Api.Exceptions;
 
 namespace IxteMex.Api.V10Preview2.Extensions
 {
+    using IxteMexApiV10::IxteMex.Api;
 	/// <summary>
 	/// Расширения для конвертации состояний безналичной оплаты.
 	/// </summary>

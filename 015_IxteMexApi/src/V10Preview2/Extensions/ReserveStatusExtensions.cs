@@ -1,14 +1,16 @@
+extern alias IxteMexApiV10;
 using System.Collections.Generic;
 using System.ComponentModel;
 
 using Brarovo.CashServer.Services.Data;
-using IxteMex.Api.Data.Brd;
+using IxteMexApiV10::IxteMex.Api.Data.Brd;
 
 using ServerReserveStatus = Brarovo.CashServer.Services.Data.ReserveStatus;
-using ApiReserveStatus = IxteMex.Api.Data.Brd.ReserveStatus;
+using ApiReserveStatus = IxteMexApiV10::IxteMex.Api.Data.Brd.ReserveStatus;
 
 namespace IxteMex.Api.V10Preview2.Extensions
 {
+    using IxteMexApiV10::IxteMex.Api;
 	/// <summary>
 	/// Расширения для конвертации состояний резервов.
 	/// </summary>

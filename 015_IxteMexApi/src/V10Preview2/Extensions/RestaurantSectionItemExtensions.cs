@@ -1,3 +1,4 @@
+extern alias IxteMexApiV10;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -5,10 +6,11 @@ using System.Linq;
 using Brarovo.CashServer.Services;
 
 using CashServerData = Brarovo.CashServer.Services.Data;
-using ApiData = IxteMex.Api.Data;
+using ApiData = IxteMexApiV10::IxteMex.Api.Data;
 
 namespace IxteMex.Api.V10Preview2.Extensions
 {
+    using IxteMexApiV10::IxteMex.Api;
     /// <summary>
     /// Every method here takes the whole mixed list of section objects and keeps only the kind it
     /// converts, so one list can be passed to all of them; the order of the input is kept in each

@@ -1,11 +1,13 @@
+extern alias IxteMexApiV10;
 using System.Collections.Generic;
 using System.Linq;
 
 using CashServerData = Brarovo.CashServer.Services.Data;
-using ApiData = IxteMex.Api.Data.Brd;
+using ApiData = IxteMexApiV10::IxteMex.Api.Data.Brd;
 
 namespace IxteMex.Api.V10Preview2.Extensions
 {
+    using IxteMexApiV10::IxteMex.Api;
     static partial class RideStatusExtensions
     {
         /// <summary>

@@ -1,8 +1,10 @@
+extern alias IxteMexApiV10;
 using Brarovo.CashServer.Services.Search;
-using IxteMex.Api.Data.Search;
+using IxteMexApiV10::IxteMex.Api.Data.Search;
 
 namespace IxteMex.Api.V10Preview2.Extensions
 {
+    using IxteMexApiV10::IxteMex.Api;
     /// <summary>
     /// Extension methods for API->Data SearchType conversion
     /// </summary>

@@ -1,10 +1,12 @@
+extern alias IxteMexApiV10;
 using System.ComponentModel;
 
 using Brarovo.CashServer.Services.Core;
-using IxteMex.Api.Data.Organization;
+using IxteMexApiV10::IxteMex.Api.Data.Organization;
 
 namespace IxteMex.Api.V10Preview2.Extensions
 {
+    using IxteMexApiV10::IxteMex.Api;
     static class ServiceModeExtensions
     {
         /// <summary>

@@ -1,11 +1,13 @@
+extern alias IxteMexApiV10;
 using System;
 using System.Collections.Generic;
 using Brarovo.CashServer.Services.Data;
-using IxteMex.Api.Data.Device;
+using IxteMexApiV10::IxteMex.Api.Data.Device;
 using IxteMex.Localization.Resources;
 
 namespace IxteMex.Api.V10Preview2.Extensions
 {
+    using IxteMexApiV10::IxteMex.Api;
 	static class StateCodeExtensions
 	{
 		/// <summary>

@@ -1,7 +1,9 @@
-using IxteMex.Api.Data.Security;
+extern alias IxteMexApiV10;
+using IxteMexApiV10::IxteMex.Api.Data.Security;
 
 namespace IxteMex.Api.V10Preview2.Extensions
 {
+    using IxteMexApiV10::IxteMex.Api;
 	static class UserTypeExtensions
 	{
 		/// <summary>

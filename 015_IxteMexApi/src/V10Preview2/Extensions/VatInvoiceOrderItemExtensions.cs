@@ -1,24 +1,26 @@
+extern alias IxteMexApiV10;
 using System;
 using Brarovo.CashServer.Services;
 using Brarovo.CashServer.Services.Data;
-using IxteMex.Api.Data.Orders;
+using IxteMexApiV10::IxteMex.Api.Data.Orders;
 
 namespace IxteMex.Api.V10Preview2.Extensions
 {
+    using IxteMexApiV10::IxteMex.Api;
     static class VatInvoiceOrderItemExtensions
     {
         /// <summary>
         /// Copies every field. The tax category is reduced to its id, which is null when the item
         /// has none.
         /// </summary>
-        public static IxteMex.Api.UI.VatInvoiceOrderItem ConvertToApi(this Brarovo.CashServer.Services.Data.VatInvoiceOrderItem source)
+        public static IxteMexApiV10::IxteMex.Api.UI.VatInvoiceOrderItem ConvertToApi(this Brarovo.CashServer.Services.Data.VatInvoiceOrderItem source)
         {
             if (source == null)
             {
                 throw new ArgumentNullException(nameof(source));
             }
 
-            var apiItem = new IxteMex.Api.UI.VatInvoiceOrderItem();
+            var apiItem = new IxteMexApiV10::IxteMex.Api.UI.VatInvoiceOrderItem();
 
             apiItem.GuestId = source.GuestId;
             apiItem.Amount = source.Amount;
@@ -41,7 +43,7 @@ namespace IxteMex.Api.V10Preview2.Extensions
         /// getGuestInOrder reports whether a guest id belongs to the target order. Validation runs
         /// before construction, so an invalid item never becomes a host object.
         /// </summary>
-        public static Brarovo.CashServer.Services.Data.VatInvoiceOrderItem ConvertFromApi(this IxteMex.Api.UI.VatInvoiceOrderItem source, Func<Guid, bool> getGuestInOrder)
+        public static Brarovo.CashServer.Services.Data.VatInvoiceOrderItem ConvertFromApi(this IxteMexApiV10::IxteMex.Api.UI.VatInvoiceOrderItem source, Func<Guid, bool> getGuestInOrder)
         {
             if (source == null)
             {
@@ -79,7 +81,7 @@ namespace IxteMex.Api.V10Preview2.Extensions
         /// Checks run in this order, and the first failure throws: guest membership, number,
         /// amount, unit name, then the price and sum fields.
         /// </summary>
-        private static void ValidateAndGetTaxCategory(this IxteMex.Api.UI.VatInvoiceOrderItem source, Func<Guid, bool> getGuestInOrder, out ITaxCategory taxCategory)
+        private static void ValidateAndGetTaxCategory(this IxteMexApiV10::IxteMex.Api.UI.VatInvoiceOrderItem source, Func<Guid, bool> getGuestInOrder, out ITaxCategory taxCategory)
         {
             if (source == null)
             {

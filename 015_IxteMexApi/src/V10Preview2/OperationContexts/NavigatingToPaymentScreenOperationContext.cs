@@ -1,11 +1,13 @@
+extern alias IxteMexApiV10;
 #pragma warning disable 612
 
 namespace IxteMex.Api.V10Preview2.OperationContexts
 {
+    using IxteMexApiV10::IxteMex.Api;
     using System;
     using Extensions;
 
-    internal sealed partial class NavigatingToPaymentScreenOperationContext : DisconnectableMarshalByRefObject, IxteMex.Api.OperationContexts.INavigatingToPaymentScreenOperationContext
+    internal sealed partial class NavigatingToPaymentScreenOperationContext : DisconnectableMarshalByRefObject, IxteMexApiV10::IxteMex.Api.OperationContexts.INavigatingToPaymentScreenOperationContext
     {
         #region Constructors
 
@@ -25,7 +27,7 @@ namespace IxteMex.Api.V10Preview2.OperationContexts
 
         #region IOperationContext members
 
-        IxteMex.Api.Data.Payments.ChequeAdditionalInfo IxteMex.Api.OperationContexts.INavigatingToPaymentScreenOperationContext.ChequeAdditionalInfo
+        IxteMexApiV10::IxteMex.Api.Data.Payments.ChequeAdditionalInfo IxteMexApiV10::IxteMex.Api.OperationContexts.INavigatingToPaymentScreenOperationContext.ChequeAdditionalInfo
         {
             get => context.ChequeAdditionalInfo.ConvertToApi();
             set

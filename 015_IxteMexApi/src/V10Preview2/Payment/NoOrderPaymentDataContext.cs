@@ -1,9 +1,11 @@
+extern alias IxteMexApiV10;
 #pragma warning disable 612
 
 namespace IxteMex.Api.V10Preview2.Payment
 {
+    using IxteMexApiV10::IxteMex.Api;
     using System;
-    using IxteMex.Api.Data.Payments;
+    using IxteMexApiV10::IxteMex.Api.Data.Payments;
 
     internal sealed partial class NoOrderPaymentDataContext : MarshalByRefObject, IPaymentDataContext
     {

@@ -1,14 +1,15 @@
+extern alias IxteMexApiV10;
 using System;
 using System.Reactive;
-using IxteMex.Api.RemotingHelpers;
-using IxteMex.Api.UI;
+using IxteMexApiV10::IxteMex.Api.RemotingHelpers;
+using IxteMexApiV10::IxteMex.Api.UI;
 using Brarovo.CashServer.Services.Data;
 using Brarovo.CashServer.Services.Data.Orders;
 using CPayment = Brarovo.CashServer.Services.Data.Payment;
 using Brarovo.CashServer.Services.Data.LockInfo;
 using Brarovo.CashServer.Services.Exceptions;
-using IxteMex.Api.Data.Common;
-using IxteMex.Api.Data.Orders;
+using IxteMexApiV10::IxteMex.Api.Data.Common;
+using IxteMexApiV10::IxteMex.Api.Data.Orders;
 using IxteMex.Api.Extensions;
 using IxteMex.Api.V10Preview2.Extensions;
 using IxteMex.Api.Ipc;
@@ -18,6 +19,7 @@ using IReceiptPrinter = IxteMex.Api.V10Preview2.Data.Printing.IReceiptPrinter;
 
 namespace IxteMex.Api.V10Preview2.Payment
 {
+    using IxteMexApiV10::IxteMex.Api;
     sealed partial class PaymentProcessorWrapper : IPaymentProcessorWrapper
     {
         private readonly IPluginHost plugin;
@@ -263,11 +265,11 @@ namespace IxteMex.Api.V10Preview2.Payment
             {
                 return func();
             }
-            catch (IxteMex.Api.Exceptions.PaymentActionCancelledException exc)
+            catch (IxteMexApiV10::IxteMex.Api.Exceptions.PaymentActionCancelledException exc)
             {
                 throw new PaymentProcessorActionCanceledException(exc, exc.KeepInOrder);
             }
-            catch (IxteMex.Api.Exceptions.PaymentActionFailedException exc)
+            catch (IxteMexApiV10::IxteMex.Api.Exceptions.PaymentActionFailedException exc)
             {
                 throw new PaymentProcessorActionFailedException(exc, exc.KeepInOrder);
             }

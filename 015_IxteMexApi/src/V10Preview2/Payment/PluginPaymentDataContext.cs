@@ -1,11 +1,13 @@
+extern alias IxteMexApiV10;
 #pragma warning disable 612
 
 namespace IxteMex.Api.V10Preview2.Payment
 {
+    using IxteMexApiV10::IxteMex.Api;
     using System;
     using Brarovo.CashServer.Services.Data;
     using Extensions;
-    using IxteMex.Api.Data.Payments;
+    using IxteMexApiV10::IxteMex.Api.Data.Payments;
 
     internal sealed partial class PluginPaymentDataContext : MarshalByRefObject, IPaymentDataContext
     {

@@ -1,3 +1,4 @@
+extern alias IxteMexApiV10;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -8,16 +9,17 @@ using Brarovo.CashServer.Services.Data.Orders;
 using Brarovo.CashServer.Services.EntityBuilders.Orders;
 using Brarovo.CashServer.Services.Extensions;
 using Brarovo.Data;
-using IxteMex.Api.Data.Common;
-using IxteMex.Api.Editors.Stubs;
-using IxteMex.Api.Exceptions;
+using IxteMexApiV10::IxteMex.Api.Data.Common;
+using IxteMexApiV10::IxteMex.Api.Editors.Stubs;
+using IxteMexApiV10::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
 using IxteMex.Api.V10Preview2.Extensions;
-using ApiDiscountCard = IxteMex.Api.Data.Orders.IDiscountCard;
-using ApiOrderItemIdentifierCode = IxteMex.Api.Data.Orders.OrderItemIdentifierCode;
+using ApiDiscountCard = IxteMexApiV10::IxteMex.Api.Data.Orders.IDiscountCard;
+using ApiOrderItemIdentifierCode = IxteMexApiV10::IxteMex.Api.Data.Orders.OrderItemIdentifierCode;
 
 namespace IxteMex.Api.V10Preview2.Editors.Actions
 {
+    using IxteMexApiV10::IxteMex.Api;
     [Serializable]
     internal sealed class AddFlexibleSumDiscountByCardNumber : IEditActionBase
     {

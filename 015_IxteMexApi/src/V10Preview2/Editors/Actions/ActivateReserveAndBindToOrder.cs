@@ -1,5 +1,7 @@
+extern alias IxteMexApiV10;
 namespace IxteMex.Api.V10Preview2.Editors.Actions
 {
+    using IxteMexApiV10::IxteMex.Api;
     using System;
     using System.Collections.Generic;
 
@@ -11,10 +13,10 @@ namespace IxteMex.Api.V10Preview2.Editors.Actions
     using Brarovo.CashServer.Services.Extensions;
     using Brarovo.CashServer.Services.ObjectModel;
     using Brarovo.Data;
-    using IxteMex.Api.Data.Common;
-    using IxteMex.Api.Data.Orders;
-    using IxteMex.Api.Editors.Stubs;
-    using IxteMex.Api.Exceptions;
+    using IxteMexApiV10::IxteMex.Api.Data.Common;
+    using IxteMexApiV10::IxteMex.Api.Data.Orders;
+    using IxteMexApiV10::IxteMex.Api.Editors.Stubs;
+    using IxteMexApiV10::IxteMex.Api.Exceptions;
     using IxteMex.Api.Extensions;
     using Brarovo.Framework.Common;
 

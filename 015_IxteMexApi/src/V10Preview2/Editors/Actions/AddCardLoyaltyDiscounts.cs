@@ -1,3 +1,4 @@
+extern alias IxteMexApiV10;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -10,11 +11,11 @@ using Brarovo.CashServer.Services.EntityBuilders.Discounts;
 using Brarovo.CashServer.Services.EntityBuilders.Orders;
 using Brarovo.CashServer.Services.Extensions;
 using Brarovo.Data;
-using IxteMex.Api.Data.Common;
-using IxteMex.Api.Data.Orders;
-using IxteMex.Api.Editors;
-using IxteMex.Api.Editors.Stubs;
-using IxteMex.Api.Exceptions;
+using IxteMexApiV10::IxteMex.Api.Data.Common;
+using IxteMexApiV10::IxteMex.Api.Data.Orders;
+using IxteMexApiV10::IxteMex.Api.Editors;
+using IxteMexApiV10::IxteMex.Api.Editors.Stubs;
+using IxteMexApiV10::IxteMex.Api.Exceptions;
 using Brarovo.Framework.Common;
 using Brarovo.Framework.Common.BL;
 using Brarovo.Framework.Common.WCF;
@@ -23,10 +24,11 @@ using Brarovo.Framework.Data;
 using Brarovo.Framework.Threading.Operations.ModelOperations;
 using IxteMex.Api.Extensions;
 using Brarovo.Framework.Common.Currency;
-using IEntity = IxteMex.Api.Data.Common.IEntity;
+using IEntity = IxteMexApiV10::IxteMex.Api.Data.Common.IEntity;
 
 namespace IxteMex.Api.V10Preview2.Editors.Actions
 {
+    using IxteMexApiV10::IxteMex.Api;
     /// <summary>
     /// Applies the card loyalty discounts
     /// </summary>

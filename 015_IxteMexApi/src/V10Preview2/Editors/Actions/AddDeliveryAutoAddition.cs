@@ -1,3 +1,4 @@
+extern alias IxteMexApiV10;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -8,17 +9,18 @@ using Brarovo.CashServer.Services.Data.Delivery;
 using Brarovo.CashServer.Services.EntityBuilders.Deliveries;
 using Brarovo.CashServer.Services.Extensions;
 using Brarovo.Data;
-using IxteMex.Api.Data.Common;
-using IxteMex.Api.Editors;
-using IxteMex.Api.Editors.Stubs;
-using IxteMex.Api.Exceptions;
+using IxteMexApiV10::IxteMex.Api.Data.Common;
+using IxteMexApiV10::IxteMex.Api.Editors;
+using IxteMexApiV10::IxteMex.Api.Editors.Stubs;
+using IxteMexApiV10::IxteMex.Api.Exceptions;
 using Brarovo.Framework.Common;
 using Brarovo.Framework.Data;
 using IxteMex.Api.Extensions;
-using IEntity = IxteMex.Api.Data.Common.IEntity;
+using IEntity = IxteMexApiV10::IxteMex.Api.Data.Common.IEntity;
 
 namespace IxteMex.Api.V10Preview2.Editors.Actions
 {
+    using IxteMexApiV10::IxteMex.Api;
     /// <summary>
     /// Applies the order auto-addition order item.
     /// </summary>

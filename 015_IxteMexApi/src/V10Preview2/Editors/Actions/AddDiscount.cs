@@ -1,3 +1,4 @@
+extern alias IxteMexApiV10;
 using System;
 using System.Collections.Generic;
 using Brarovo.CashServer.Services;
@@ -6,12 +7,13 @@ using Brarovo.CashServer.Services.Data.Discounts;
 using Brarovo.CashServer.Services.Data.Orders;
 using Brarovo.CashServer.Services.EntityBuilders.Orders;
 using Brarovo.Data;
-using IxteMex.Api.Data.Common;
-using IxteMex.Api.Editors.Stubs;
+using IxteMexApiV10::IxteMex.Api.Data.Common;
+using IxteMexApiV10::IxteMex.Api.Editors.Stubs;
 using IxteMex.Api.Extensions;
 
 namespace IxteMex.Api.V10Preview2.Editors.Actions
 {
+    using IxteMexApiV10::IxteMex.Api;
     /// <summary>
     /// Edit action that adds a chosen discount type to an order; it locks the order and needs the
     /// discount permission.
@@ -33,7 +35,7 @@ namespace IxteMex.Api.V10Preview2.Editors.Actions
                 ServiceFactory.Instance.Orders.RecalculateConfirmedResultSums(order);
         }
 
-        public IxteMex.Api.Data.Orders.IDiscountType Discount { get; set; }
+        public IxteMexApiV10::IxteMex.Api.Data.Orders.IDiscountType Discount { get; set; }
 
         public IOrderStub Order { get; set; }
 

@@ -1,3 +1,4 @@
+extern alias IxteMexApiV10;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -6,12 +7,12 @@ using Brarovo.CashServer.Services.Data.Orders;
 using Brarovo.CashServer.Services.EntityBuilders.Orders;
 using Brarovo.CashServer.Services.Exceptions;
 using Brarovo.Data;
-using IxteMex.Api.Attributes.JetBrains;
-using IxteMex.Api.Data.Payments;
-using IxteMex.Api.Editors.Stubs;
-using IxteMex.Api.Exceptions;
+using IxteMexApiV10::IxteMex.Api.Attributes.JetBrains;
+using IxteMexApiV10::IxteMex.Api.Data.Payments;
+using IxteMexApiV10::IxteMex.Api.Editors.Stubs;
+using IxteMexApiV10::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
-using IxteMex.Api.Data.Common;
+using IxteMexApiV10::IxteMex.Api.Data.Common;
 using Brarovo.Framework.Common.Currency;
 using static IxteMex.Api.V10Preview2.Editors.EditSessionWriter;
 using PaymentTypeExtensions = IxteMex.Api.V10Preview2.Extensions.PaymentTypeExtensions;
@@ -19,6 +20,7 @@ using OrganizationDetailsInfoExtensions = IxteMex.Api.V10Preview2.Extensions.Org
 
 namespace IxteMex.Api.V10Preview2.Editors.Actions
 {
+    using IxteMexApiV10::IxteMex.Api;
     /// <summary>
     /// Edit action that adds an externally processed payment whose item id is supplied by the
     /// caller rather than generated.

@@ -1,3 +1,4 @@
+extern alias IxteMexApiV10;
 using System;
 using System.Collections.Generic;
 using Brarovo.CashServer.Services;
@@ -7,20 +8,21 @@ using Brarovo.CashServer.Services.EntityBuilders.Orders;
 using Brarovo.CashServer.Services.Extensions;
 using Brarovo.Data;
 using Brarovo.Framework.Data;
-using IxteMex.Api.Data.Assortment;
-using IxteMex.Api.Data.Common;
-using IxteMex.Api.Data.Orders;
-using IxteMex.Api.Editors.Stubs;
-using IxteMex.Api.Exceptions;
+using IxteMexApiV10::IxteMex.Api.Data.Assortment;
+using IxteMexApiV10::IxteMex.Api.Data.Common;
+using IxteMexApiV10::IxteMex.Api.Data.Orders;
+using IxteMexApiV10::IxteMex.Api.Editors.Stubs;
+using IxteMexApiV10::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
 using IxteMex.Api.V10Preview2.Data;
 using IBaseOrderGuest = Brarovo.CashServer.Services.Data.IBaseOrderGuest;
-using IProduct = IxteMex.Api.Data.Assortment.IProduct;
-using IProductSize = IxteMex.Api.Data.Assortment.IProductSize;
-using IEntity = IxteMex.Api.Data.Common.IEntity;
+using IProduct = IxteMexApiV10::IxteMex.Api.Data.Assortment.IProduct;
+using IProductSize = IxteMexApiV10::IxteMex.Api.Data.Assortment.IProductSize;
+using IEntity = IxteMexApiV10::IxteMex.Api.Data.Common.IEntity;
 
 namespace IxteMex.Api.V10Preview2.Editors.Actions
 {
+    using IxteMexApiV10::IxteMex.Api;
 	/// <summary>
 	/// Edit action that adds a template-based compound item with a freshly generated id; all checks
 	/// and creation are delegated to AddOrderCompoundItemWithPredefinedId so both variants enforce

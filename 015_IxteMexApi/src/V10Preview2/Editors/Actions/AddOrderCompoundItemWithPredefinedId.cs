@@ -1,3 +1,4 @@
+extern alias IxteMexApiV10;
 using System;
 using System.Collections.Generic;
 using Brarovo.CashServer.Services;
@@ -7,21 +8,22 @@ using Brarovo.CashServer.Services.EntityBuilders.Orders;
 using Brarovo.CashServer.Services.Extensions;
 using Brarovo.Data;
 using Brarovo.Framework.Data;
-using IxteMex.Api.Data.Assortment;
-using IxteMex.Api.Data.Common;
-using IxteMex.Api.Data.Orders;
-using IxteMex.Api.Editors.Stubs;
-using IxteMex.Api.Exceptions;
+using IxteMexApiV10::IxteMex.Api.Data.Assortment;
+using IxteMexApiV10::IxteMex.Api.Data.Common;
+using IxteMexApiV10::IxteMex.Api.Data.Orders;
+using IxteMexApiV10::IxteMex.Api.Editors.Stubs;
+using IxteMexApiV10::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
 using IxteMex.Api.V10Preview2.Data;
 using IBaseOrderGuest = Brarovo.CashServer.Services.Data.IBaseOrderGuest;
-using IProduct = IxteMex.Api.Data.Assortment.IProduct;
-using IProductSize = IxteMex.Api.Data.Assortment.IProductSize;
-using IEntity = IxteMex.Api.Data.Common.IEntity;
+using IProduct = IxteMexApiV10::IxteMex.Api.Data.Assortment.IProduct;
+using IProductSize = IxteMexApiV10::IxteMex.Api.Data.Assortment.IProductSize;
+using IEntity = IxteMexApiV10::IxteMex.Api.Data.Common.IEntity;
 using ProductType = Brarovo.Data.ProductType;
 
 namespace IxteMex.Api.V10Preview2.Editors.Actions
 {
+    using IxteMexApiV10::IxteMex.Api;
 	/// <summary>
 	/// Same as AddOrderCompoundItem, but the caller supplies the item id, which must be non-empty.
 	/// </summary>

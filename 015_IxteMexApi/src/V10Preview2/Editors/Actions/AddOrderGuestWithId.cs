@@ -1,3 +1,4 @@
+extern alias IxteMexApiV10;
 using System;
 using System.Collections.Generic;
 using System.Diagnostics.CodeAnalysis;
@@ -6,12 +7,13 @@ using Brarovo.CashServer.Services.Data;
 using Brarovo.CashServer.Services.Data.Orders;
 using Brarovo.CashServer.Services.EntityBuilders.Orders;
 using Brarovo.Data;
-using IxteMex.Api.Data.Common;
-using IxteMex.Api.Editors.Stubs;
+using IxteMexApiV10::IxteMex.Api.Data.Common;
+using IxteMexApiV10::IxteMex.Api.Editors.Stubs;
 using IxteMex.Api.Extensions;
 
 namespace IxteMex.Api.V10Preview2.Editors.Actions
 {
+    using IxteMexApiV10::IxteMex.Api;
     /// <summary>
     /// Добавляет в заказ гостя.
     /// </summary>

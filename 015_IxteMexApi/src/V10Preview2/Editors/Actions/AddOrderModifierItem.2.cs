@@ -1,13 +1,15 @@
+extern alias IxteMexApiV10;
 using System;
 using Brarovo.CashServer.Services.Data;
 using Brarovo.CashServer.Services.EntityBuilders.Orders;
 using Brarovo.CashServer.Services.Extensions;
-using IxteMex.Api.Exceptions;
+using IxteMexApiV10::IxteMex.Api.Exceptions;
 using IxteMex.Api.V10Preview2.Extensions;
-using OrderItemStatus = IxteMex.Api.Data.Orders.OrderItemStatus;
+using OrderItemStatus = IxteMexApiV10::IxteMex.Api.Data.Orders.OrderItemStatus;
 
 namespace IxteMex.Api.V10Preview2.Editors.Actions
 {
+    using IxteMexApiV10::IxteMex.Api;
   partial class AddOrderModifierItemToCompoundItemComponent
   {
     /// <summary>
@@ -39,7 +41,7 @@ namespace IxteMex.Api.V10Preview2.Editors.Actions
     /// apiModifier is used only to build the inactive-product error.
     /// </summary>
     internal static void CheckArguments(int amount, IBaseOrderBuilder order, IProduct modifier, ICookingOrderItemBuilder cookingItem,
-      SessionContext context, IxteMex.Api.Data.Assortment.IProduct apiModifier)
+      SessionContext context, IxteMexApiV10::IxteMex.Api.Data.Assortment.IProduct apiModifier)
     {
       // A deleted product is rejected before the order checks, so this error takes precedence.
       if (modifier.Deleted) throw new CannotAddInactiveProductException(apiModifier);

@@ -1,22 +1,24 @@
+extern alias IxteMexApiV10;
 using System;
 using System.Collections.Generic;
 
-using IxteMex.Api.Data.Common;
+using IxteMexApiV10::IxteMex.Api.Data.Common;
 using IxteMex.Api.Extensions;
-using IxteMex.Api.Data.Assortment;
-using IxteMex.Api.UI;
+using IxteMexApiV10::IxteMex.Api.Data.Assortment;
+using IxteMexApiV10::IxteMex.Api.UI;
 using Brarovo.Data;
-using IxteMex.Api.Exceptions;
-using IxteMex.Api.Data.Orders;
-using IxteMex.Api.Editors.Stubs;
+using IxteMexApiV10::IxteMex.Api.Exceptions;
+using IxteMexApiV10::IxteMex.Api.Data.Orders;
+using IxteMexApiV10::IxteMex.Api.Editors.Stubs;
 
-using SessionClosers = IxteMex.Api.Editors.SessionClosers;
+using SessionClosers = IxteMexApiV10::IxteMex.Api.Editors.SessionClosers;
 using EntityBuilders = Brarovo.CashServer.Services.EntityBuilders;
 using DataEntities = Brarovo.CashServer.Services.Data;
 using Permission = Brarovo.Data.Permission;
 
 namespace IxteMex.Api.V10Preview2.Editors.Actions
 {
+    using IxteMexApiV10::IxteMex.Api;
     /// <summary>
     /// Edit action that adds a modifier to a dish in an order. It is marked serializable, and its
     /// settable properties carry the whole request.

@@ -1,19 +1,21 @@
+extern alias IxteMexApiV10;
 using System;
 using System.Collections.Generic;
 using JetBrains.Annotations;
 using Brarovo.CashServer.Services.Data;
 using Brarovo.CashServer.Services.EntityBuilders.Orders;
 using Brarovo.Data;
-using IxteMex.Api.Editors.Stubs;
-using IxteMex.Api.Exceptions;
+using IxteMexApiV10::IxteMex.Api.Editors.Stubs;
+using IxteMexApiV10::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
-using IxteMex.Api.Data.Assortment;
-using IxteMex.Api.Data.Common;
-using IProduct = IxteMex.Api.Data.Assortment.IProduct;
-using IProductGroup = IxteMex.Api.Data.Assortment.IProductGroup;
+using IxteMexApiV10::IxteMex.Api.Data.Assortment;
+using IxteMexApiV10::IxteMex.Api.Data.Common;
+using IProduct = IxteMexApiV10::IxteMex.Api.Data.Assortment.IProduct;
+using IProductGroup = IxteMexApiV10::IxteMex.Api.Data.Assortment.IProductGroup;
 
 namespace IxteMex.Api.V10Preview2.Editors.Actions
 {
+    using IxteMexApiV10::IxteMex.Api;
   /// <summary>
   /// Действие добавления модификатора в компонент составного блюда
   /// </summary>

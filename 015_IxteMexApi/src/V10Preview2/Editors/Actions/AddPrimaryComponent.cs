@@ -1,16 +1,18 @@
+extern alias IxteMexApiV10;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 
 using Brarovo.Data;
-using IxteMex.Api.Data.Assortment;
-using IxteMex.Api.Data.Common;
-using IxteMex.Api.Editors.Stubs;
+using IxteMexApiV10::IxteMex.Api.Data.Assortment;
+using IxteMexApiV10::IxteMex.Api.Data.Common;
+using IxteMexApiV10::IxteMex.Api.Editors.Stubs;
 using IxteMex.Api.Extensions;
 using Brarovo.CashServer.Services.EntityBuilders.Orders;
 
 namespace IxteMex.Api.V10Preview2.Editors.Actions
 {
+    using IxteMexApiV10::IxteMex.Api;
 	/// <summary>
 	/// Добавить основной состав к блюду
 	/// </summary>

@@ -1,8 +1,9 @@
+extern alias IxteMexApiV10;
 using JetBrains.Annotations;
 using Brarovo.CashServer.Services.EntityBuilders.Orders;
 using Brarovo.CashServer.Services.EntityBuilders.Reserves;
 using Brarovo.Data;
-using IxteMex.Api.Exceptions;
+using IxteMexApiV10::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
 using System;
 using System.Collections.Generic;
@@ -10,6 +11,7 @@ using Brarovo.CashServer.Services;
 
 namespace IxteMex.Api.V10Preview2.Editors.Actions
 {
+    using IxteMexApiV10::IxteMex.Api;
     /// <summary>
     /// Binds a reservation to an order as a banquet; both entities are changed, and both ids are
     /// offered for locking when they are existing entities.
@@ -17,21 +19,21 @@ namespace IxteMex.Api.V10Preview2.Editors.Actions
     [Serializable]
     internal sealed class BindReserveToOrder : IEditActionBase
     {
-        public IxteMex.Api.Editors.Stubs.IReserveStub Reserve { get; set; }
+        public IxteMexApiV10::IxteMex.Api.Editors.Stubs.IReserveStub Reserve { get; set; }
 
-        public IxteMex.Api.Editors.Stubs.IOrderStub Order { get; set; }
+        public IxteMexApiV10::IxteMex.Api.Editors.Stubs.IOrderStub Order { get; set; }
 
         string IEditActionBase.Description => GetType().Name;
 
         IEnumerable<Guid> IEditActionBase.GetLockableEntitiesIds()
         {
             // Only existing entities carry an id to lock; a new-entity stub yields nothing here.
-            if (Reserve is IxteMex.Api.Data.Common.IEntity reserveEntity)
+            if (Reserve is IxteMexApiV10::IxteMex.Api.Data.Common.IEntity reserveEntity)
             {
                 yield return reserveEntity.Id;
             }
 
-            if (Order is IxteMex.Api.Data.Common.IEntity orderEntity)
+            if (Order is IxteMexApiV10::IxteMex.Api.Data.Common.IEntity orderEntity)
             {
                 yield return orderEntity.Id;
             }
@@ -103,14 +105,14 @@ namespace IxteMex.Api.V10Preview2.Editors.Actions
 
         void IEditActionBase.CheckEntityStubs(int sessionNumber, int actionIndex)
         {
-            if (Reserve is IxteMex.Api.Editors.Stubs.INewEntityStub newReserveStub)
+            if (Reserve is IxteMexApiV10::IxteMex.Api.Editors.Stubs.INewEntityStub newReserveStub)
             {
-                EditSessionWriter.CheckNewEntityStub((IxteMex.Api.Editors.Stubs.NewEntityStub)newReserveStub, sessionNumber, actionIndex);
+                EditSessionWriter.CheckNewEntityStub((IxteMexApiV10::IxteMex.Api.Editors.Stubs.NewEntityStub)newReserveStub, sessionNumber, actionIndex);
             }
 
-            if (Order is IxteMex.Api.Editors.Stubs.INewEntityStub newOrderStub)
+            if (Order is IxteMexApiV10::IxteMex.Api.Editors.Stubs.INewEntityStub newOrderStub)
             {
-                EditSessionWriter.CheckNewEntityStub((IxteMex.Api.Editors.Stubs.NewEntityStub)newOrderStub, sessionNumber, actionIndex);
+                EditSessionWriter.CheckNewEntityStub((IxteMexApiV10::IxteMex.Api.Editors.Stubs.NewEntityStub)newOrderStub, sessionNumber, actionIndex);
                 // A new order stub is validated only as a new stub; the existing-entity check
                 // below applies only when Order is not new.
                 return;
@@ -118,12 +120,12 @@ namespace IxteMex.Api.V10Preview2.Editors.Actions
 
             // A non-new Order is cast to an entity here, so an order stub that is neither new nor
             // an entity throws an InvalidCastException.
-            EditSessionWriter.CheckExistingEntityStub<Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity>((IxteMex.Api.Data.Common.IEntity)Order);
+            EditSessionWriter.CheckExistingEntityStub<Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity>((IxteMexApiV10::IxteMex.Api.Data.Common.IEntity)Order);
         }
 
         public override string ToString()
         {
-            return $"{GetType().Name}: Reserve=\"{(Reserve as IxteMex.Api.Data.Common.IEntity)?.Id.ToString() ?? Reserve?.ToString() ?? "null"}\", Order=\"{(Order as IxteMex.Api.Data.Common.IEntity)?.Id.ToString() ?? Order?.ToString() ?? "null"}\"";
+            return $"{GetType().Name}: Reserve=\"{(Reserve as IxteMexApiV10::IxteMex.Api.Data.Common.IEntity)?.Id.ToString() ?? Reserve?.ToString() ?? "null"}\", Order=\"{(Order as IxteMexApiV10::IxteMex.Api.Data.Common.IEntity)?.Id.ToString() ?? Order?.ToString() ?? "null"}\"";
         }
     }
 }

@@ -1,3 +1,4 @@
+extern alias IxteMexApiV10;
 using System;
 using System.Collections.Generic;
 using Brarovo.CashServer.Services;
@@ -7,6 +8,7 @@ using Brarovo.Data;
 
 namespace IxteMex.Api.V10Preview2.Editors.Actions
 {
+    using IxteMexApiV10::IxteMex.Api;
     /// <summary>
     /// Sets a client's consent period and records a user event that carries the previous dates.
     /// </summary>
@@ -17,7 +19,7 @@ namespace IxteMex.Api.V10Preview2.Editors.Actions
 
         public DateTime? ConsentTo { get; set; }
 
-        public IxteMex.Api.Editors.Stubs.IClientStub Client { get; set; }
+        public IxteMexApiV10::IxteMex.Api.Editors.Stubs.IClientStub Client { get; set; }
 
         string IEditActionBase.Description => GetType().Name;
 
@@ -66,15 +68,15 @@ namespace IxteMex.Api.V10Preview2.Editors.Actions
 
         void IEditActionBase.CheckEntityStubs(int sessionNumber, int actionIndex)
         {
-            if (Client is IxteMex.Api.Editors.Stubs.INewEntityStub newClientStub)
+            if (Client is IxteMexApiV10::IxteMex.Api.Editors.Stubs.INewEntityStub newClientStub)
             {
-                EditSessionWriter.CheckNewEntityStub((IxteMex.Api.Editors.Stubs.NewEntityStub)newClientStub, sessionNumber, actionIndex);
+                EditSessionWriter.CheckNewEntityStub((IxteMexApiV10::IxteMex.Api.Editors.Stubs.NewEntityStub)newClientStub, sessionNumber, actionIndex);
             }
         }
 
         public override string ToString()
         {
-            return $"{GetType().Name}: {nameof(ConsentFrom)}=\"{ConsentFrom}\", {nameof(ConsentTo)}=\"{ConsentTo}\", {nameof(Client)}=\"{(Client as IxteMex.Api.Data.Common.IEntity)?.Id.ToString() ?? Client?.ToString() ?? "null"}\"";
+            return $"{GetType().Name}: {nameof(ConsentFrom)}=\"{ConsentFrom}\", {nameof(ConsentTo)}=\"{ConsentTo}\", {nameof(Client)}=\"{(Client as IxteMexApiV10::IxteMex.Api.Data.Common.IEntity)?.Id.ToString() ?? Client?.ToString() ?? "null"}\"";
         }
     }
 }

@@ -1,3 +1,4 @@
+extern alias IxteMexApiV10;
 namespace IxteMex.Api.V10Preview2.Editors.Actions;
 
 using System;
@@ -6,11 +7,11 @@ using System.ComponentModel;
 using Brarovo.CashServer.Services.EntityBuilders;
 using Brarovo.CashServer.Services.EntityBuilders.Common;
 using Brarovo.Data;
-using IxteMex.Api.Data.Brd;
-using IxteMex.Api.Data.Common;
-using IxteMex.Api.Editors.Stubs;
+using IxteMexApiV10::IxteMex.Api.Data.Brd;
+using IxteMexApiV10::IxteMex.Api.Data.Common;
+using IxteMexApiV10::IxteMex.Api.Editors.Stubs;
 using IxteMex.Api.Extensions;
-using Gender = IxteMex.Api.Data.Brd.Gender;
+using Gender = IxteMexApiV10::IxteMex.Api.Data.Brd.Gender;
 
 /// <summary>
 /// Edit action that sets a customer's gender, mapping the API enum onto the server enum.

@@ -1,3 +1,4 @@
+extern alias IxteMexApiV10;
 namespace IxteMex.Api.V10Preview2.Editors.Actions;
 
 using System;
@@ -5,8 +6,8 @@ using System.Collections.Generic;
 using Brarovo.CashServer.Services.Data;
 using Brarovo.CashServer.Services.EntityBuilders.Common;
 using Brarovo.Data;
-using IxteMex.Api.Data.Common;
-using IxteMex.Api.Editors.Stubs;
+using IxteMexApiV10::IxteMex.Api.Data.Common;
+using IxteMexApiV10::IxteMex.Api.Editors.Stubs;
 using IxteMex.Api.Extensions;
 
 /// <summary>
@@ -17,7 +18,7 @@ internal sealed class ChangeClientLinkedCounteragent : IEditActionBase
 {
     public IClientStub Client { get; set; }
 
-    public IxteMex.Api.Data.Security.IUser LinkedCounteragent { get; set; }
+    public IxteMexApiV10::IxteMex.Api.Data.Security.IUser LinkedCounteragent { get; set; }
 
     string IEditActionBase.Description
     {

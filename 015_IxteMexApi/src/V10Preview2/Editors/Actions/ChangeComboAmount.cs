@@ -1,3 +1,4 @@
+extern alias IxteMexApiV10;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -13,17 +14,18 @@ using Brarovo.CashServer.Services.Orders;
 using Brarovo.Data;
 using Brarovo.Framework.Common;
 using Brarovo.Framework.Data;
-using IxteMex.Api.Data.Orders;
-using IxteMex.Api.Editors.Stubs;
-using IxteMex.Api.Exceptions;
+using IxteMexApiV10::IxteMex.Api.Data.Orders;
+using IxteMexApiV10::IxteMex.Api.Editors.Stubs;
+using IxteMexApiV10::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
 using IxteMex.Api.V10Preview2.Extensions;
-using OrderItemStatus = IxteMex.Api.Data.Orders.OrderItemStatus;
-using IEntity = IxteMex.Api.Data.Common.IEntity;
+using OrderItemStatus = IxteMexApiV10::IxteMex.Api.Data.Orders.OrderItemStatus;
+using IEntity = IxteMexApiV10::IxteMex.Api.Data.Common.IEntity;
 using IOrderCombo = Brarovo.CashServer.Services.Data.Orders.IOrderCombo;
 
 namespace IxteMex.Api.V10Preview2.Editors.Actions
 {
+    using IxteMexApiV10::IxteMex.Api;
 	/// <summary>
 	/// Edit action that sets a combo's amount, propagates it to the combo's root dishes and, under
 	/// a strict stop list, requires a permission for any affected item on the stop list.

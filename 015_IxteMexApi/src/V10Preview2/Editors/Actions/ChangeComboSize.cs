@@ -1,3 +1,4 @@
+extern alias IxteMexApiV10;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -10,22 +11,23 @@ using Brarovo.CashServer.Services.EntityBuilders.Orders;
 using Brarovo.CashServer.Services.Extensions;
 using Brarovo.CashServer.Services.Operational;
 using Brarovo.Data;
-using IxteMex.Api.Data.Common;
-using IxteMex.Api.Data.Orders;
-using IxteMex.Api.Editors.Stubs;
-using IxteMex.Api.Exceptions;
+using IxteMexApiV10::IxteMex.Api.Data.Common;
+using IxteMexApiV10::IxteMex.Api.Data.Orders;
+using IxteMexApiV10::IxteMex.Api.Editors.Stubs;
+using IxteMexApiV10::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
 using IOrderCombo = Brarovo.CashServer.Services.Data.Orders.IOrderCombo;
 
 namespace IxteMex.Api.V10Preview2.Editors.Actions
 {
+    using IxteMexApiV10::IxteMex.Api;
 	/// <summary>
 	/// Edit action that sets or clears the size of a combo in an order; a null Size clears it.
 	/// </summary>
 	[Serializable]
 	sealed class ChangeComboSize : IEditActionBase
 	{
-		public IxteMex.Api.Data.Assortment.IProductSize Size { get; set; }
+		public IxteMexApiV10::IxteMex.Api.Data.Assortment.IProductSize Size { get; set; }
 		public IOrderComboStub Combo { get; set; }
 		public IOrderStub Order { get; set; }
 

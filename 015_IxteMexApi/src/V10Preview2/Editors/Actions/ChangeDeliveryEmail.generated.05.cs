@@ -1,8 +1,10 @@
+extern alias IxteMexApiV10;
 using Brarovo.CashServer.Services.EntityBuilders.Deliveries;
 using Brarovo.Framework.Common.Data.Blanks;
 
 namespace IxteMex.Api.V10Preview2.Editors.Actions
 {
+    using IxteMexApiV10::IxteMex.Api;
 	// Partial-класс, сгенерированный кодогенератором для операции "Задание EMail-а доставки"
 	internal sealed partial class ChangeDeliveryEmail
 	{

@@ -1,11 +1,13 @@
+extern alias IxteMexApiV10;
 using Brarovo.CashServer.Services.Deliveries;
 using Brarovo.Data;
-using IxteMex.Api.Data.Common;
-using IxteMex.Api.Editors.Stubs;
+using IxteMexApiV10::IxteMex.Api.Data.Common;
+using IxteMexApiV10::IxteMex.Api.Editors.Stubs;
 using System;
 using System.Collections.Generic;
 
 namespace IxteMex.Api.V10Preview2.Editors.Actions {
+    using IxteMexApiV10::IxteMex.Api;
 /// <summary>
 /// Edit action that sets whether a delivery order is split between persons. It asks for no
 /// permission of its own.

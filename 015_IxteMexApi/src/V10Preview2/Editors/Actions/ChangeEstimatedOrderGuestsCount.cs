@@ -1,10 +1,12 @@
+extern alias IxteMexApiV10;
 using Brarovo.Data;
-using IxteMex.Api.Data.Common;
-using IxteMex.Api.Editors.Stubs;
+using IxteMexApiV10::IxteMex.Api.Data.Common;
+using IxteMexApiV10::IxteMex.Api.Editors.Stubs;
 using System;
 using System.Collections.Generic;
 
 namespace IxteMex.Api.V10Preview2.Editors.Actions {
+    using IxteMexApiV10::IxteMex.Api;
 /// <summary>
 /// Edit action that sets the estimated guest count of any kind of order, stored as
 /// InitialGuestsAmount.

@@ -1,14 +1,16 @@
+extern alias IxteMexApiV10;
 using Brarovo.CashServer.Services;
 using Brarovo.CashServer.Services.Data;
 using Brarovo.CashServer.Services.Orders;
 using Brarovo.Data;
-using IxteMex.Api.Data.Common;
-using IxteMex.Api.Editors.Stubs;
-using IxteMex.Api.Exceptions;
+using IxteMexApiV10::IxteMex.Api.Data.Common;
+using IxteMexApiV10::IxteMex.Api.Editors.Stubs;
+using IxteMexApiV10::IxteMex.Api.Exceptions;
 using System;
 using System.Collections.Generic;
 
 namespace IxteMex.Api.V10Preview2.Editors.Actions {
+    using IxteMexApiV10::IxteMex.Api;
 /// <summary>
 /// Edit action that replaces the custom data of a plugin payment item on an order.
 /// </summary>
@@ -79,14 +81,14 @@ internal sealed class ChangeExternalPaymentItemCustomData : IEditActionBase {
 		// type. After that the order must be open and have no fiscalization error. Any failure
 		// throws before the write.
 		if( paymentItem.Status != PaymentItemStatus.Normal )
-			throw new IxteMex.Api.Exceptions.ConstraintViolationException("Cannot edit payment item in status {0}.", new object[] { paymentItem.Status });
+			throw new IxteMexApiV10::IxteMex.Api.Exceptions.ConstraintViolationException("Cannot edit payment item in status {0}.", new object[] { paymentItem.Status });
 		if( paymentItem.IsPreliminary )
-			throw new IxteMex.Api.Exceptions.ConstraintViolationException("Cannot edit customData of non preliminary payment item.");
+			throw new IxteMexApiV10::IxteMex.Api.Exceptions.ConstraintViolationException("Cannot edit customData of non preliminary payment item.");
 		if( !paymentItem.IsExternal )
-			throw new IxteMex.Api.Exceptions.ConstraintViolationException("Cannot edit customData of external payment item.");
+			throw new IxteMexApiV10::IxteMex.Api.Exceptions.ConstraintViolationException("Cannot edit customData of external payment item.");
 		// The cast in Apply depends on this check passing.
 		if( !(paymentItem is Brarovo.CashServer.Services.Data.IExternalPaymentItem) )
-			throw new IxteMex.Api.Exceptions.ConstraintViolationException("Cannot edit customData of payment item of non-plugin payment type.");
+			throw new IxteMexApiV10::IxteMex.Api.Exceptions.ConstraintViolationException("Cannot edit customData of payment item of non-plugin payment type.");
 		EditSessionWriter.CheckOrderStatusIsOpen(order.Status);
 		EditSessionWriter.CheckOrderHasNoFiscalizationError(order);
 	}

@@ -1,3 +1,4 @@
+extern alias IxteMexApiV10;
 using System;
 using System.Collections.Generic;
 
@@ -7,14 +8,15 @@ using Brarovo.CashServer.Services.EntityBuilders.Orders;
 using Brarovo.CashServer.Services.Extensions;
 using Brarovo.Data;
 using Brarovo.Framework.Common;
-using IxteMex.Api.Data.Orders;
-using IxteMex.Api.Editors;
-using IxteMex.Api.Editors.Stubs;
+using IxteMexApiV10::IxteMex.Api.Data.Orders;
+using IxteMexApiV10::IxteMex.Api.Editors;
+using IxteMexApiV10::IxteMex.Api.Editors.Stubs;
 using IxteMex.Api.Extensions;
 using IxteMex.Api.V10Preview2.Extensions;
 
 namespace IxteMex.Api.V10Preview2.Editors.Actions
 {
+    using IxteMexApiV10::IxteMex.Api;
 	/// <summary>
 	/// Edit action that records a verification result for one identifier code on an order's
 	/// modifier item; runs only through the edit session, which validates, locks the order and then
@@ -44,7 +46,7 @@ namespace IxteMex.Api.V10Preview2.Editors.Actions
 		/// </summary>
 		IEnumerable<Guid> IEditActionBase.GetLockableEntitiesIds()
 		{
-			if (Order is IxteMex.Api.Data.Common.IEntity orderEntity)
+			if (Order is IxteMexApiV10::IxteMex.Api.Data.Common.IEntity orderEntity)
 				yield return orderEntity.Id;
 		}
 
@@ -115,13 +117,13 @@ namespace IxteMex.Api.V10Preview2.Editors.Actions
 			if (Order is INewEntityStub)
 				EditSessionWriter.CheckNewEntityStub((NewEntityStub)Order, sessionNumber, actionIndex);
 			else
-				EditSessionWriter.CheckExistingEntityStub<Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity>((IxteMex.Api.Data.Common.IEntity)Order);
+				EditSessionWriter.CheckExistingEntityStub<Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity>((IxteMexApiV10::IxteMex.Api.Data.Common.IEntity)Order);
 
 			if (ModifierItem is INewEntityStub)
 				EditSessionWriter.CheckNewEntityStub((NewEntityStub)ModifierItem, sessionNumber, actionIndex);
 		}
 
 		public override string ToString() =>
-			$"{this.GetType().Name}: {nameof(IdentifierCodeId)}=\"{IdentifierCodeId}\", {nameof(SourceKey)}=\"{SourceKey}\", {nameof(VerificationResult)}=\"{VerificationResult}\", {nameof(Order)}=\"{(Order as IxteMex.Api.Data.Common.IEntity)?.Id.ToString() ?? Order?.ToString() ?? "null"}\", {nameof(ModifierItem)}=\"{(ModifierItem as IxteMex.Api.Data.Common.IEntity)?.Id.ToString() ?? ModifierItem?.ToString() ?? "null"}\"";
+			$"{this.GetType().Name}: {nameof(IdentifierCodeId)}=\"{IdentifierCodeId}\", {nameof(SourceKey)}=\"{SourceKey}\", {nameof(VerificationResult)}=\"{VerificationResult}\", {nameof(Order)}=\"{(Order as IxteMexApiV10::IxteMex.Api.Data.Common.IEntity)?.Id.ToString() ?? Order?.ToString() ?? "null"}\", {nameof(ModifierItem)}=\"{(ModifierItem as IxteMexApiV10::IxteMex.Api.Data.Common.IEntity)?.Id.ToString() ?? ModifierItem?.ToString() ?? "null"}\"";
 	}
 }

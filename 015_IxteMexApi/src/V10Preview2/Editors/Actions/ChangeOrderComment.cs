@@ -1,3 +1,4 @@
+extern alias IxteMexApiV10;
 using System;
 using System.Collections.Generic;
 
@@ -7,12 +8,13 @@ using Brarovo.CashServer.Services.EntityBuilders.Orders;
 using Brarovo.Data;
 
 #region New stubs API
-using IxteMex.Api.Editors.Stubs;
+using IxteMexApiV10::IxteMex.Api.Editors.Stubs;
 using IxteMex.Api.Extensions;
 #endregion
 
 namespace IxteMex.Api.V10Preview2.Editors.Actions
 {
+    using IxteMexApiV10::IxteMex.Api;
 	/// <summary>
 	/// Edit action that overwrites the order comment; null is passed through unchanged.
 	/// </summary>
@@ -30,7 +32,7 @@ namespace IxteMex.Api.V10Preview2.Editors.Actions
 		string IEditActionBase.Description { get => this.GetType().Name; }
 		IEnumerable<Guid> IEditActionBase.GetLockableEntitiesIds()
 		{
-			if (Order is IxteMex.Api.Data.Common.IEntity orderEntity)
+			if (Order is IxteMexApiV10::IxteMex.Api.Data.Common.IEntity orderEntity)
 				yield return orderEntity.Id;
 		}
 
@@ -84,10 +86,10 @@ namespace IxteMex.Api.V10Preview2.Editors.Actions
 			if (Order is INewEntityStub)
 				EditSessionWriter.CheckNewEntityStub((NewEntityStub)Order, sessionNumber, actionIndex);
 			else
-				EditSessionWriter.CheckExistingEntityStub<Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity>((IxteMex.Api.Data.Common.IEntity)Order);
+				EditSessionWriter.CheckExistingEntityStub<Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity>((IxteMexApiV10::IxteMex.Api.Data.Common.IEntity)Order);
 		}
 
 		public override string ToString() =>
-			$"{this.GetType().Name}: {nameof(Comment)}=\"{Comment}\", {nameof(Order)}=\"{(Order as IxteMex.Api.Data.Common.IEntity)?.Id.ToString() ?? Order?.ToString() ?? "null"}\"";
+			$"{this.GetType().Name}: {nameof(Comment)}=\"{Comment}\", {nameof(Order)}=\"{(Order as IxteMexApiV10::IxteMex.Api.Data.Common.IEntity)?.Id.ToString() ?? Order?.ToString() ?? "null"}\"";
 	}
 }

@@ -1,3 +1,4 @@
+extern alias IxteMexApiV10;
 using System;
 using System.Collections.Generic;
 using Brarovo.CashServer.Services;
@@ -8,14 +9,15 @@ using Brarovo.CashServer.Services.Extensions;
 using Brarovo.CashServer.Services.SessionContext;
 using Brarovo.Data;
 using Brarovo.Framework.Common;
-using IxteMex.Api.Data.Common;
-using IxteMex.Api.Data.Orders;
-using IxteMex.Api.Editors.Stubs;
-using IxteMex.Api.Exceptions;
+using IxteMexApiV10::IxteMex.Api.Data.Common;
+using IxteMexApiV10::IxteMex.Api.Data.Orders;
+using IxteMexApiV10::IxteMex.Api.Editors.Stubs;
+using IxteMexApiV10::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
 
 namespace IxteMex.Api.V10Preview2.Editors.Actions
 {
+    using IxteMexApiV10::IxteMex.Api;
     [Serializable]
     internal sealed class ChangeOrderCookingItemCourse : IEditActionBase
     {

@@ -1,3 +1,4 @@
+extern alias IxteMexApiV10;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -7,13 +8,14 @@ using Brarovo.CashServer.Services.Data.Orders;
 using Brarovo.CashServer.Services.EntityBuilders.Orders;
 using Brarovo.CashServer.Services.Extensions;
 using Brarovo.Data;
-using IxteMex.Api.Data.Common;
-using IxteMex.Api.Editors.Stubs;
+using IxteMexApiV10::IxteMex.Api.Data.Common;
+using IxteMexApiV10::IxteMex.Api.Editors.Stubs;
 using IxteMex.Api.Extensions;
 using IxteMex.Api.V10Preview2.Helpers;
 
 namespace IxteMex.Api.V10Preview2.Editors.Actions
 {
+    using IxteMexApiV10::IxteMex.Api;
     /// <summary>
     /// Edit action that replaces the order's external number; a null number is accepted and is
     /// written through to the order as is.
@@ -39,7 +41,7 @@ namespace IxteMex.Api.V10Preview2.Editors.Actions
         /// </summary>
         IEnumerable<Guid> IEditActionBase.GetLockableEntitiesIds()
         {
-        	var orderId = (this.Order as IxteMex.Api.Data.Common.IEntity)?.Id;
+        	var orderId = (this.Order as IxteMexApiV10::IxteMex.Api.Data.Common.IEntity)?.Id;
         	if (orderId != null) yield return orderId.Value;
         }
 

@@ -1,3 +1,4 @@
+extern alias IxteMexApiV10;
 using System;
 using System.Collections.Generic;
 
@@ -7,12 +8,13 @@ using Brarovo.CashServer.Services.EntityBuilders.Orders;
 using Brarovo.CashServer.Services.Extensions;
 using Brarovo.Data;
 using Brarovo.Framework.Common.Barcodes;
-using IxteMex.Api.Data.Common;
-using IxteMex.Api.Editors.Stubs;
+using IxteMexApiV10::IxteMex.Api.Data.Common;
+using IxteMexApiV10::IxteMex.Api.Editors.Stubs;
 using IxteMex.Api.Extensions;
 
 namespace IxteMex.Api.V10Preview2.Editors.Actions
 {
+    using IxteMexApiV10::IxteMex.Api;
     /// <summary>
     /// Edit action that sets or clears the marking code of a product item; the code itself is not
     /// checked before WriteChanges.
@@ -30,7 +32,7 @@ namespace IxteMex.Api.V10Preview2.Editors.Actions
 
         IEnumerable<Guid> IEditActionBase.GetLockableEntitiesIds()
         {
-        	var orderId = (this.Order as IxteMex.Api.Data.Common.IEntity)?.Id;
+        	var orderId = (this.Order as IxteMexApiV10::IxteMex.Api.Data.Common.IEntity)?.Id;
         	if (orderId != null) yield return orderId.Value;
         }
 

@@ -1,3 +1,4 @@
+extern alias IxteMexApiV10;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -6,12 +7,13 @@ using Brarovo.CashServer.Services.Data.Orders;
 using Brarovo.CashServer.Services.EntityBuilders.Orders;
 using Brarovo.Data;
 using Brarovo.Framework.Common;
-using IxteMex.Api.Data.Common;
-using IxteMex.Api.Editors.Stubs;
-using IxteMex.Api.Exceptions;
+using IxteMexApiV10::IxteMex.Api.Data.Common;
+using IxteMexApiV10::IxteMex.Api.Editors.Stubs;
+using IxteMexApiV10::IxteMex.Api.Exceptions;
 
 namespace IxteMex.Api.V10Preview2.Editors.Actions
 {
+    using IxteMexApiV10::IxteMex.Api;
 	[Serializable]
 	internal sealed class ChangeOrderItemWaiter : IEditActionBase
 	{
@@ -160,7 +162,7 @@ namespace IxteMex.Api.V10Preview2.Editors.Actions
 			get; set;
 		}
 
-		public IxteMex.Api.Data.Security.IUser Waiter
+		public IxteMexApiV10::IxteMex.Api.Data.Security.IUser Waiter
 		{
 			get; set;
 		}

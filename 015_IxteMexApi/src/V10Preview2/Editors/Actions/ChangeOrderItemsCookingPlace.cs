@@ -1,3 +1,4 @@
+extern alias IxteMexApiV10;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -6,13 +7,14 @@ using Brarovo.CashServer.Services.Data.Orders;
 using Brarovo.CashServer.Services.EntityBuilders.Orders;
 using Brarovo.CashServer.Services.Extensions;
 using Brarovo.Data;
-using IxteMex.Api.Editors;
-using IxteMex.Api.Editors.Stubs;
-using IxteMex.Api.Exceptions;
+using IxteMexApiV10::IxteMex.Api.Editors;
+using IxteMexApiV10::IxteMex.Api.Editors.Stubs;
+using IxteMexApiV10::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
 
 namespace IxteMex.Api.V10Preview2.Editors.Actions
 {
+    using IxteMexApiV10::IxteMex.Api;
 	/// <summary>
 	/// Queued edit that moves order cooking items to another restaurant section; stubs are resolved
 	/// to builders only when the session writes changes.
@@ -45,7 +47,7 @@ namespace IxteMex.Api.V10Preview2.Editors.Actions
 			cookingItems.ForEach(i => i.CookingPlace = newCookingPlace);
 		}
 
-		public IxteMex.Api.Data.Organization.Sections.IRestaurantSection NewCookingPlace { get; set; }
+		public IxteMexApiV10::IxteMex.Api.Data.Organization.Sections.IRestaurantSection NewCookingPlace { get; set; }
 
 		public IOrderStub Order { get; set; }
 
@@ -57,7 +59,7 @@ namespace IxteMex.Api.V10Preview2.Editors.Actions
 		{
 			// Only an existing order is locked; an order stub created earlier in the session
 			// yields no id.
-			if (Order is IxteMex.Api.Data.Common.IEntity orderEntity)
+			if (Order is IxteMexApiV10::IxteMex.Api.Data.Common.IEntity orderEntity)
 				yield return orderEntity.Id;
 		}
 
@@ -101,7 +103,7 @@ namespace IxteMex.Api.V10Preview2.Editors.Actions
 			if (Order is INewEntityStub)
 				EditSessionWriter.CheckNewEntityStub((NewEntityStub)Order, sessionNumber, actionIndex);
 			else
-				EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>((IxteMex.Api.Data.Common.IEntity)Order);
+				EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>((IxteMexApiV10::IxteMex.Api.Data.Common.IEntity)Order);
 
 			// Only new item stubs are checked here; existing items are not verified against the
 			// order.
@@ -118,7 +120,7 @@ namespace IxteMex.Api.V10Preview2.Editors.Actions
 				"{0}: NewCookingPlace=\"{1}\", Order=\"{2}\", CookingItems within {3} items",
 				GetType().Name,
 				NewCookingPlace?.Id.ToString() ?? "null",
-				(Order as IxteMex.Api.Data.Common.IEntity)?.Id.ToString() ?? Order?.ToString() ?? "null",
+				(Order as IxteMexApiV10::IxteMex.Api.Data.Common.IEntity)?.Id.ToString() ?? Order?.ToString() ?? "null",
 				CookingItems == null ? "null" : (object)CookingItems.Count);
 		}
 	}

@@ -1,15 +1,17 @@
+extern alias IxteMexApiV10;
 using System;
 using System.Collections.Generic;
 using Brarovo.CashServer.Services;
 using Brarovo.CashServer.Services.Data;
 using Brarovo.CashServer.Services.EntityBuilders.Orders;
 using Brarovo.Data;
-using IxteMex.Api.Data.Common;
-using IxteMex.Api.Editors.Stubs;
+using IxteMexApiV10::IxteMex.Api.Data.Common;
+using IxteMexApiV10::IxteMex.Api.Editors.Stubs;
 using IxteMex.Api.V10Preview2.Editors.Actions;
 
 namespace IxteMex.Api.V10Preview2.Editors.Actions
 {
+    using IxteMexApiV10::IxteMex.Api;
     /// <summary>
     /// Изменяющий официанта заказа
     /// </summary>
@@ -29,7 +31,7 @@ namespace IxteMex.Api.V10Preview2.Editors.Actions
 
         public IOrderStub Order { get; set; }
 
-        public IxteMex.Api.Data.Security.IUser Waiter { get; set; }
+        public IxteMexApiV10::IxteMex.Api.Data.Security.IUser Waiter { get; set; }
 
         string IEditActionBase.Description => GetType().Name;
 

@@ -1,17 +1,19 @@
+extern alias IxteMexApiV10;
 using Brarovo.CashServer.Services;
 using Brarovo.CashServer.Services.Data;
 using Brarovo.CashServer.Services.Data.Orders;
 using Brarovo.CashServer.Services.EntityBuilders.Orders;
 using Brarovo.CashServer.Services.Extensions;
 using Brarovo.Data;
-using IxteMex.Api.Editors.Stubs;
-using IxteMex.Api.Exceptions;
+using IxteMexApiV10::IxteMex.Api.Editors.Stubs;
+using IxteMexApiV10::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
 using System;
 using System.Collections.Generic;
 
 namespace IxteMex.Api.V10Preview2.Editors.Actions
 {
+    using IxteMexApiV10::IxteMex.Api;
     /// <summary>
     /// Change the custom data of a preliminary payment item.
     /// </summary>
@@ -30,7 +32,7 @@ namespace IxteMex.Api.V10Preview2.Editors.Actions
         {
             // Only an order that is an existing entity has an Id to lock; a new-entity stub yields
             // nothing, so a brand-new order is never locked here.
-            var orderId = (Order as Api.Data.Common.IEntity)?.Id;
+            var orderId = (Order as IxteMexApiV10::IxteMex.Api.Data.Common.IEntity)?.Id;
             if (orderId.HasValue)
             {
                 yield return orderId.Value;
@@ -136,13 +138,13 @@ namespace IxteMex.Api.V10Preview2.Editors.Actions
             }
             else
             {
-                EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>((Api.Data.Common.IEntity)Order);
+                EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>((IxteMexApiV10::IxteMex.Api.Data.Common.IEntity)Order);
             }
         }
 
         public override string ToString()
         {
-            return $"{GetType().Name}: CustomData=\"{CustomData}\", PaymentItem=\"{(PaymentItem as Api.Data.Common.IEntity)?.Id.ToString() ?? PaymentItem?.ToString() ?? "null"}\", Order=\"{(Order as Api.Data.Common.IEntity)?.Id.ToString() ?? Order?.ToString() ?? "null"}\"";
+            return $"{GetType().Name}: CustomData=\"{CustomData}\", PaymentItem=\"{(PaymentItem as IxteMexApiV10::IxteMex.Api.Data.Common.IEntity)?.Id.ToString() ?? PaymentItem?.ToString() ?? "null"}\", Order=\"{(Order as IxteMexApiV10::IxteMex.Api.Data.Common.IEntity)?.Id.ToString() ?? Order?.ToString() ?? "null"}\"";
         }
     }
 }

@@ -1,17 +1,19 @@
+extern alias IxteMexApiV10;
 using Brarovo.CashServer.Services;
 using Brarovo.CashServer.Services.Data;
 using Brarovo.CashServer.Services.Data.Orders;
 using Brarovo.CashServer.Services.EntityBuilders.Orders;
 using Brarovo.CashServer.Services.Extensions;
 using Brarovo.Data;
-using IxteMex.Api.Editors.Stubs;
-using IxteMex.Api.Exceptions;
+using IxteMexApiV10::IxteMex.Api.Editors.Stubs;
+using IxteMexApiV10::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
 using System;
 using System.Collections.Generic;
 
 namespace IxteMex.Api.V10Preview2.Editors.Actions
 {
+    using IxteMexApiV10::IxteMex.Api;
     /// <summary>Change the sum of preliminary payment item.</summary>
     [Serializable]
     internal sealed class ChangePreliminaryPaymentItemSum : IEditActionBase
@@ -26,7 +28,7 @@ namespace IxteMex.Api.V10Preview2.Editors.Actions
 
         IEnumerable<Guid> IEditActionBase.GetLockableEntitiesIds()
         {
-            var orderId = (Order as Api.Data.Common.IEntity)?.Id;
+            var orderId = (Order as IxteMexApiV10::IxteMex.Api.Data.Common.IEntity)?.Id;
             if (orderId.HasValue)
             {
                 yield return orderId.Value;
@@ -129,13 +131,13 @@ namespace IxteMex.Api.V10Preview2.Editors.Actions
             }
             else
             {
-                EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>((Api.Data.Common.IEntity)Order);
+                EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>((IxteMexApiV10::IxteMex.Api.Data.Common.IEntity)Order);
             }
         }
 
         public override string ToString()
         {
-            return $"{GetType().Name}: PaymentSum=\"{PaymentSum}\", PaymentItem=\"{(PaymentItem as Api.Data.Common.IEntity)?.Id.ToString() ?? PaymentItem?.ToString() ?? "null"}\", Order=\"{(Order as Api.Data.Common.IEntity)?.Id.ToString() ?? Order?.ToString() ?? "null"}\"";
+            return $"{GetType().Name}: PaymentSum=\"{PaymentSum}\", PaymentItem=\"{(PaymentItem as IxteMexApiV10::IxteMex.Api.Data.Common.IEntity)?.Id.ToString() ?? PaymentItem?.ToString() ?? "null"}\", Order=\"{(Order as IxteMexApiV10::IxteMex.Api.Data.Common.IEntity)?.Id.ToString() ?? Order?.ToString() ?? "null"}\"";
         }
     }
 }

@@ -1,18 +1,20 @@
+extern alias IxteMexApiV10;
 using Brarovo.CashServer.Services;
 using Brarovo.CashServer.Services.Data;
 using Brarovo.CashServer.Services.Data.Orders;
 using Brarovo.CashServer.Services.EntityBuilders.Orders;
 using Brarovo.Data;
-using IxteMex.Api.Data.Common;
-using IxteMex.Api.Data.Orders;
-using IxteMex.Api.Editors.Stubs;
-using IxteMex.Api.Exceptions;
+using IxteMexApiV10::IxteMex.Api.Data.Common;
+using IxteMexApiV10::IxteMex.Api.Data.Orders;
+using IxteMexApiV10::IxteMex.Api.Editors.Stubs;
+using IxteMexApiV10::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
 using System;
 using System.Collections.Generic;
 
 namespace IxteMex.Api.V10Preview2.Editors.Actions
 {
+    using IxteMexApiV10::IxteMex.Api;
     /// <summary>
     /// Change the order price category
     /// </summary>
@@ -28,7 +30,7 @@ namespace IxteMex.Api.V10Preview2.Editors.Actions
         IEnumerable<Guid> IEditActionBase.GetLockableEntitiesIds()
         {
             // Only an existing order has an Id to lock; a new-entity stub is not locked.
-            var orderId = (Order as Api.Data.Common.IEntity)?.Id;
+            var orderId = (Order as IxteMexApiV10::IxteMex.Api.Data.Common.IEntity)?.Id;
             if (orderId.HasValue)
             {
                 yield return orderId.Value;
@@ -108,10 +110,10 @@ namespace IxteMex.Api.V10Preview2.Editors.Actions
             }
             else
             {
-                EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>((Api.Data.Common.IEntity)Order);
+                EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>((IxteMexApiV10::IxteMex.Api.Data.Common.IEntity)Order);
             }
         }
 
-        public override string ToString() => $"{GetType().Name}: PriceCategory=\"{(PriceCategory as IEntity)?.Id.ToString() ?? PriceCategory?.ToString() ?? "null"}\", Order=\"{(Order as Api.Data.Common.IEntity)?.Id.ToString() ?? Order?.ToString() ?? "null"}\"";
+        public override string ToString() => $"{GetType().Name}: PriceCategory=\"{(PriceCategory as IEntity)?.Id.ToString() ?? PriceCategory?.ToString() ?? "null"}\", Order=\"{(Order as IxteMexApiV10::IxteMex.Api.Data.Common.IEntity)?.Id.ToString() ?? Order?.ToString() ?? "null"}\"";
     }
 }

@@ -1,13 +1,15 @@
+extern alias IxteMexApiV10;
 namespace IxteMex.Api.V10Preview2.Editors.Actions
 {
+    using IxteMexApiV10::IxteMex.Api;
     using System;
     using System.Collections.Generic;
 
     using Brarovo.CashServer.Services.Data;
     using Brarovo.CashServer.Services.EntityBuilders.Reserves;
     using Brarovo.Data;
-    using IxteMex.Api.Data.Common;
-    using IxteMex.Api.Editors.Stubs;
+    using IxteMexApiV10::IxteMex.Api.Data.Common;
+    using IxteMexApiV10::IxteMex.Api.Editors.Stubs;
     using IxteMex.Api.Extensions;
 
     /// <summary>

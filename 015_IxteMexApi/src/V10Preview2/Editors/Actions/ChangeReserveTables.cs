@@ -1,3 +1,4 @@
+extern alias IxteMexApiV10;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -5,17 +6,18 @@ using Brarovo.CashServer.Services.Data;
 using Brarovo.CashServer.Services.EntityBuilders.Reserves;
 using Brarovo.CashServer.Services.Extensions;
 using Brarovo.Data;
-using IxteMex.Api.Data.Common;
-using IxteMex.Api.Data.Organization.Sections;
-using IxteMex.Api.Data.Security;
-using IxteMex.Api.Editors.Stubs;
-using IxteMex.Api.Exceptions;
+using IxteMexApiV10::IxteMex.Api.Data.Common;
+using IxteMexApiV10::IxteMex.Api.Data.Organization.Sections;
+using IxteMexApiV10::IxteMex.Api.Data.Security;
+using IxteMexApiV10::IxteMex.Api.Editors.Stubs;
+using IxteMexApiV10::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
 using Brarovo.Framework.Common;
-using ITable = IxteMex.Api.Data.Organization.Sections.ITable;
+using ITable = IxteMexApiV10::IxteMex.Api.Data.Organization.Sections.ITable;
 using CashTable = Brarovo.CashServer.Services.Data.ITable;
 
 namespace IxteMex.Api.V10Preview2.Editors.Actions {
+    using IxteMexApiV10::IxteMex.Api;
     /// <summary>
     /// Edit action that replaces every table a booking holds with the given list; the tables must
     /// all be in one hall section.

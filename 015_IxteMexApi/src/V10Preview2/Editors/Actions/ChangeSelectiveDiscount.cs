@@ -1,13 +1,14 @@
+extern alias IxteMexApiV10;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 
 using Brarovo.CashServer.Services;
 using Brarovo.Data;
-using IxteMex.Api.Data.Common;
-using IxteMex.Api.Data.Orders;
-using IxteMex.Api.Editors.Stubs;
-using IxteMex.Api.Exceptions;
+using IxteMexApiV10::IxteMex.Api.Data.Common;
+using IxteMexApiV10::IxteMex.Api.Data.Orders;
+using IxteMexApiV10::IxteMex.Api.Editors.Stubs;
+using IxteMexApiV10::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
 using Brarovo.Framework.Attributes.JetBrains;
 using Brarovo.Framework.Serialization;
@@ -16,6 +17,7 @@ using Dto = Brarovo.CashServer.Services.Data;
 using DtoForCreate = Brarovo.CashServer.Services.EntityBuilders;
 
 namespace IxteMex.Api.V10Preview2.Editors.Actions {
+    using IxteMexApiV10::IxteMex.Api;
     [Serializable]
     [CodeQualityAnalysis(Access = AccessFlags.PublicProperties | AccessFlags.InstanceMembers, PrincipalAccess = AccessFlags.None)]
     [SmartSerializable(FieldsOnly = true)]

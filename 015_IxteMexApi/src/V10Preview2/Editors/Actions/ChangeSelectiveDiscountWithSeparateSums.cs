@@ -1,3 +1,4 @@
+extern alias IxteMexApiV10;
 using JetBrains.Annotations;
 using Brarovo.CashServer.Services;
 using Brarovo.CashServer.Services.Data;
@@ -6,11 +7,11 @@ using Brarovo.CashServer.Services.Data.Orders;
 using Brarovo.CashServer.Services.EntityBuilders.Orders;
 using Brarovo.CashServer.Services.Extensions;
 using Brarovo.Data;
-using IxteMex.Api.Data.Common;
-using IxteMex.Api.Data.Orders;
-using IxteMex.Api.Editors.Stubs;
+using IxteMexApiV10::IxteMex.Api.Data.Common;
+using IxteMexApiV10::IxteMex.Api.Data.Orders;
+using IxteMexApiV10::IxteMex.Api.Editors.Stubs;
 using IxteMex.Api.Extensions;
-using IxteMex.Api.UI;
+using IxteMexApiV10::IxteMex.Api.UI;
 using Brarovo.Framework.Common;
 using System;
 using System.Collections.Generic;
@@ -19,6 +20,7 @@ using System.Linq;
 using System.Runtime.CompilerServices;
 
 namespace IxteMex.Api.V10Preview2.Editors.Actions {
+    using IxteMexApiV10::IxteMex.Api;
 
     /// <summary>
     /// Edit action that sets, for one card discount already on the order, which order items it
@@ -150,8 +152,8 @@ namespace IxteMex.Api.V10Preview2.Editors.Actions {
             // given.
             ServiceFactory.Instance.Discounts.UpdateApplicableEntries(order, discountItem, itemsWithSum);
         }
-        [SuppressMessage("Microsoft.Usage", "CA1806:DoNotIgnoreMethodResults", MessageId = "IxteMex.Api.EditableSource.EditSessionWriter.GetOrder(System.Collections.Generic.IDictionary`2<System.Int32,System.Object>,IxteMex.Api.Editors.CachedEntities,IxteMex.Api.Editors.Stubs.IOrderStub)")]
-        [SuppressMessage("Microsoft.Usage", "CA1806:DoNotIgnoreMethodResults", MessageId = "IxteMex.Api.EditableSource.EditSessionWriter.GetDiscountType(IxteMex.Api.Data.Orders.IDiscountType)")]
+        [SuppressMessage("Microsoft.Usage", "CA1806:DoNotIgnoreMethodResults", MessageId = "IxteMex.Api.EditableSource.EditSessionWriter.GetOrder(System.Collections.Generic.IDictionary`2<System.Int32,System.Object>,IxteMexApiV10::IxteMex.Api.Editors.CachedEntities,IxteMexApiV10::IxteMex.Api.Editors.Stubs.IOrderStub)")]
+        [SuppressMessage("Microsoft.Usage", "CA1806:DoNotIgnoreMethodResults", MessageId = "IxteMex.Api.EditableSource.EditSessionWriter.GetDiscountType(IxteMexApiV10::IxteMex.Api.Data.Orders.IDiscountType)")]
         void IEditActionBase.WriteChanges(SessionContext context, IDictionary<Int32,Object> createdEntities, IDictionary<Int32, IActionResult> actionNumbersToCreatedApiEntities, Int32 i) {
             //ReSharper disable HeuristicUnreachableCode ConditionIsAlwaysTrueOrFalse
             #pragma warning disable 162

@@ -1,3 +1,4 @@
+extern alias IxteMexApiV10;
 using System;
 using System.Collections.Generic;
 using System.Diagnostics.CodeAnalysis;
@@ -6,19 +7,20 @@ using Brarovo.CashServer.Services;
 using Brarovo.CashServer.Services.EntityBuilders;
 using Brarovo.CashServer.Services.EntityBuilders.Common;
 using Brarovo.Data;
-using IxteMex.Api.Data.Common;
-using IxteMex.Api.Exceptions;
+using IxteMexApiV10::IxteMex.Api.Data.Common;
+using IxteMexApiV10::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
-using IxteMex.Api.UI;
+using IxteMexApiV10::IxteMex.Api.UI;
 using Brarovo.Framework.Data;
 using Brarovo.Framework.Common;
-using IxteMex.Api.Editors.Stubs;
+using IxteMexApiV10::IxteMex.Api.Editors.Stubs;
 using Brarovo.CashServer.Services.Data;
 using Brarovo.CashServer.Services.Core;
 using Brarovo.Data.Distribution;
-using IEntity = IxteMex.Api.Data.Common.IEntity;
+using IEntity = IxteMexApiV10::IxteMex.Api.Data.Common.IEntity;
 
 namespace IxteMex.Api.V10Preview2.Editors.Actions {
+    using IxteMexApiV10::IxteMex.Api;
 
     /// <summary>
     /// Edit action that renames a street, either an existing one or one created earlier in the same
@@ -75,7 +77,7 @@ namespace IxteMex.Api.V10Preview2.Editors.Actions {
             street.Name = name;
         }
 
-        [SuppressMessage("Microsoft.Usage", "CA1806:DoNotIgnoreMethodResults", MessageId = "IxteMex.Api.EditableSource.EditSessionWriter.GetStreet(System.Collections.Generic.IDictionary`2<System.Int32,System.Object>,IxteMex.Api.Editors.CachedEntities,IxteMex.Api.Editors.Stubs.IStreetStub)")]
+        [SuppressMessage("Microsoft.Usage", "CA1806:DoNotIgnoreMethodResults", MessageId = "IxteMex.Api.EditableSource.EditSessionWriter.GetStreet(System.Collections.Generic.IDictionary`2<System.Int32,System.Object>,IxteMexApiV10::IxteMex.Api.Editors.CachedEntities,IxteMexApiV10::IxteMex.Api.Editors.Stubs.IStreetStub)")]
         void IEditActionBase.WriteChanges(SessionContext context, IDictionary<Int32,Object> createdEntities, IDictionary<Int32, IActionResult> actionNumbersToCreatedApiEntities, Int32 i) {
             //ReSharper disable HeuristicUnreachableCode ConditionIsAlwaysTrueOrFalse
             #pragma warning disable 162

@@ -1,3 +1,4 @@
+extern alias IxteMexApiV10;
 using JetBrains.Annotations;
 using Brarovo.CashServer.Services;
 using Brarovo.CashServer.Services.Core;
@@ -6,11 +7,11 @@ using Brarovo.CashServer.Services.EntityBuilders.Orders;
 using Brarovo.CashServer.Services.Extensions;
 using Brarovo.CashServer.Services.Orders;
 using Brarovo.Data;
-using IxteMex.Api.Data.Common;
-using IxteMex.Api.Editors.Stubs;
-using IxteMex.Api.Exceptions;
+using IxteMexApiV10::IxteMex.Api.Data.Common;
+using IxteMexApiV10::IxteMex.Api.Editors.Stubs;
+using IxteMexApiV10::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
-using IxteMex.Api.UI;
+using IxteMexApiV10::IxteMex.Api.UI;
 using Brarovo.Framework.Common;
 using System;
 using System.Collections.Generic;
@@ -19,6 +20,7 @@ using System.Runtime.CompilerServices;
 using IBaseOrderEntity = Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity;
 
 namespace IxteMex.Api.V10Preview2.Editors.Actions {
+    using IxteMexApiV10::IxteMex.Api;
     /// <summary>
     /// Edit action that turns a non-delivery order into a table-service order.
     /// </summary>
@@ -90,7 +92,7 @@ namespace IxteMex.Api.V10Preview2.Editors.Actions {
             ServiceFactory.Instance.Orders.ConvertToTableServiceOrderIfNeed(orderBuilder);
         }
 
-        [SuppressMessage("Microsoft.Usage", "CA1806:DoNotIgnoreMethodResults", MessageId = "IxteMex.Api.EditableSource.EditSessionWriter.GetOrder(System.Collections.Generic.IDictionary`2<System.Int32,System.Object>,IxteMex.Api.Editors.CachedEntities,IxteMex.Api.Editors.Stubs.IOrderStub)")]
+        [SuppressMessage("Microsoft.Usage", "CA1806:DoNotIgnoreMethodResults", MessageId = "IxteMex.Api.EditableSource.EditSessionWriter.GetOrder(System.Collections.Generic.IDictionary`2<System.Int32,System.Object>,IxteMexApiV10::IxteMex.Api.Editors.CachedEntities,IxteMexApiV10::IxteMex.Api.Editors.Stubs.IOrderStub)")]
         void IEditActionBase.WriteChanges(SessionContext context, IDictionary<Int32,Object> createdEntities, IDictionary<Int32, IActionResult> actionNumbersToCreatedApiEntities, Int32 i) {
             //ReSharper disable HeuristicUnreachableCode ConditionIsAlwaysTrueOrFalse
             #pragma warning disable 162

@@ -1,19 +1,21 @@
+extern alias IxteMexApiV10;
 using System;
 using System.Collections.Generic;
 using Brarovo.CashServer.Services;
 using Brarovo.Data;
 using Brarovo.Framework;
-using IxteMex.Api.Data.Common;
-using IxteMex.Api.UI;
-using IxteMex.Api.Editors.Stubs;
+using IxteMexApiV10::IxteMex.Api.Data.Common;
+using IxteMexApiV10::IxteMex.Api.UI;
+using IxteMexApiV10::IxteMex.Api.Editors.Stubs;
 using IxteMex.Api.V10Preview2.Data;
 using Brarovo.CashServer.Services.EntityBuilders.Common;
 using Brarovo.CashServer.Services.Extensions;
-using IxteMex.Api.Exceptions;
+using IxteMexApiV10::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
 
 namespace IxteMex.Api.V10Preview2.Editors.Actions
 {
+    using IxteMexApiV10::IxteMex.Api;
     using Counteragent = Brarovo.CashServer.Services.Data.Counteragent;
     using Phone = Brarovo.CashServer.Services.Data.Phone;
     //Метод подразумевает пре- и пост-проверки аргументов

@@ -1,13 +1,15 @@
+extern alias IxteMexApiV10;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using Brarovo.Data;
-using IxteMex.Api.Data.JournalEvents;
+using IxteMexApiV10::IxteMex.Api.Data.JournalEvents;
 using IxteMex.Api.Extensions;
 using IxteMex.Api.V10Preview2.Extensions;
 using CashServices = Brarovo.CashServer.Services;
 
 namespace IxteMex.Api.V10Preview2.Editors.Actions {
+    using IxteMexApiV10::IxteMex.Api;
     [Serializable]
     internal sealed class CreateJournalEvent : IEditActionBase {
         public string Sender { get; set; }

@@ -1,3 +1,4 @@
+extern alias IxteMexApiV10;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -10,15 +11,16 @@ using Brarovo.CashServer.Services.Extensions;
 using Brarovo.Data;
 using Brarovo.Framework.Common;
 using Brarovo.Framework.Data;
-using IxteMex.Api.Data.Common;
-using IxteMex.Api.Editors.Stubs;
-using IxteMex.Api.Exceptions;
+using IxteMexApiV10::IxteMex.Api.Data.Common;
+using IxteMexApiV10::IxteMex.Api.Editors.Stubs;
+using IxteMexApiV10::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
 using IxteMex.Api.V10Preview2.Data;
-using ApiTable = IxteMex.Api.Data.Organization.Sections.ITable;
-using IEntity = IxteMex.Api.Data.Common.IEntity;
+using ApiTable = IxteMexApiV10::IxteMex.Api.Data.Organization.Sections.ITable;
+using IEntity = IxteMexApiV10::IxteMex.Api.Data.Common.IEntity;
 namespace IxteMex.Api.V10Preview2.Editors.Actions
 {
+    using IxteMexApiV10::IxteMex.Api;
 	[Serializable]
 	internal sealed class CreateReserve : IEditActionBase
 	{

@@ -1,3 +1,4 @@
+extern alias IxteMexApiV10;
 using System;
 using System.Collections.Generic;
 using Brarovo.CashServer.Services;
@@ -5,11 +6,12 @@ using Brarovo.CashServer.Services.EntityBuilders.Common;
 using Brarovo.CashServer.Services.Extensions;
 using Brarovo.Data;
 using Brarovo.Framework.Data;
-using IxteMex.Api.Data.Common;
+using IxteMexApiV10::IxteMex.Api.Data.Common;
 using IxteMex.Api.Extensions;
 using IxteMex.Api.V10Preview2.Data;
 namespace IxteMex.Api.V10Preview2.Editors.Actions
 {
+    using IxteMexApiV10::IxteMex.Api;
 	[Serializable]
 	internal sealed class CreateStreet : IEditActionBase
 	{

@@ -9,30 +9,31 @@ using Brarovo.CashServer.Services.ServerData;
 using Brarovo.Data;
 using Brarovo.Framework.Common;
 using Brarovo.Framework.Data;
-using IxteMex.Api.Data.Brd;
-using IxteMex.Api.Data.Common;
-using IxteMex.Api.Editors.Stubs;
-using IxteMex.Api.Exceptions;
+using IxteMexApiV10::IxteMex.Api.Data.Brd;
+using IxteMexApiV10::IxteMex.Api.Data.Common;
+using IxteMexApiV10::IxteMex.Api.Editors.Stubs;
+using IxteMexApiV10::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
-using IxteMex.Api.UI;
+using IxteMexApiV10::IxteMex.Api.UI;
 using IxteMex.Api.V10Preview2.Data;
-using IxteMex.Api.Data.Menu;
+using IxteMexApiV10::IxteMex.Api.Data.Menu;
 using IxteMex.Api.V10Preview2.Extensions;
 using CS = Brarovo.CashServer.Services;
 using ED = Brarovo.Data;
 using F = IxteMex;
 using Front = IxteMex;
-using OrdersC = IxteMex.Api.Data.Orders;
+using OrdersC = IxteMexApiV10::IxteMex.Api.Data.Orders;
 using OrdersExt = Brarovo.CashServer.Services.Extensions.OrderExtensions;
 using RI = IxteMexApiV10.IxteMex.Api;
 using SC = IxteMex.Api.Script;
-using StubsI = IxteMex.Api.Editors.Stubs;
+using StubsI = IxteMexApiV10::IxteMex.Api.Editors.Stubs;
 using V9DataC = IxteMexApiV10.IxteMex.Api.Data;
 using V9DataO = IxteMexApiV10.IxteMex.Api.Data.Orders;
 using V10Preview2Inner = IxteMexApiV10Preview2.IxteMex.Api.V10Preview2;
 
 namespace IxteMex.Api.V10Preview2.Editors.Actions
 {
+    using IxteMexApiV10::IxteMex.Api;
     /// <summary>
     /// Edit action that creates a delivery street whose id is chosen by the caller rather than
     /// generated, inside an existing city.

@@ -17,16 +17,16 @@ using Brarovo.Data;
 using Brarovo.Framework.Common;
 using Brarovo.Framework.Common.MaybeError;
 using Brarovo.Framework.Data;
-using IxteMex.Api.Data.Brd;
-using IxteMex.Api.Data.Common;
-using IxteMex.Api.Data.Orders;
-using IxteMex.Api.Editors.Stubs;
-using IxteMex.Api.Exceptions;
+using IxteMexApiV10::IxteMex.Api.Data.Brd;
+using IxteMexApiV10::IxteMex.Api.Data.Common;
+using IxteMexApiV10::IxteMex.Api.Data.Orders;
+using IxteMexApiV10::IxteMex.Api.Editors.Stubs;
+using IxteMexApiV10::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
 using IxteMex.Api.Print;
-using IxteMex.Api.UI;
+using IxteMexApiV10::IxteMex.Api.UI;
 using IxteMex.Api.V10Preview2.Data;
-using IxteMex.Api.Data.Menu;
+using IxteMexApiV10::IxteMex.Api.Data.Menu;
 using IxteMex.Api.V10Preview2.Data.Orders;
 using IxteMex.Api.V10Preview2.Extensions;
 using IxteMex.Localization.Resources;
@@ -34,7 +34,7 @@ using CS = Brarovo.CashServer.Services;
 using ED = Brarovo.Data;
 using F = IxteMex;
 using Front = IxteMex;
-using OrdersC = IxteMex.Api.Data.Orders;
+using OrdersC = IxteMexApiV10::IxteMex.Api.Data.Orders;
 using OrdersExt = Brarovo.CashServer.Services.Extensions.OrderExtensions;
 using OrdersI = Brarovo.CashServer.Services.Data.Orders;
 using PaymentsI = Brarovo.CashServer.Services.Data.Orders.Payments;
@@ -42,16 +42,17 @@ using RI = IxteMexApiV10.IxteMex.Api;
 using RoundingI = Brarovo.CashServer.Services.Data.Orders.Rounding;
 using SC = IxteMex.Api.Script;
 using ServerEntity = Brarovo.CashServer.Services.Data.IEntity;
-using StubsI = IxteMex.Api.Editors.Stubs;
+using StubsI = IxteMexApiV10::IxteMex.Api.Editors.Stubs;
 using V9DataC = IxteMexApiV10.IxteMex.Api.Data;
 using V9DataM = IxteMexApiV10.IxteMex.Api.Data.Menu;
 using V9DataO = IxteMexApiV10.IxteMex.Api.Data.Orders;
 using V9FiscalizationI = IxteMex.Api.V8.Fiscalization;
 using V10Preview2Inner = IxteMexApiV10Preview2.IxteMex.Api.V10Preview2;
-using WriteoffOptions = IxteMex.Api.Data.Orders.WriteoffOptions;
+using WriteoffOptions = IxteMexApiV10::IxteMex.Api.Data.Orders.WriteoffOptions;
 
 namespace IxteMex.Api.V10Preview2.Editors.Actions
 {
+    using IxteMexApiV10::IxteMex.Api;
     /// <summary>
     /// Edit action that lowers the amount of a combo that has already been printed. The surplus
     /// root items are split off, written off with a removal reason, and reported on a kitchen

@@ -1,3 +1,4 @@
+extern alias IxteMexApiV10;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -7,15 +8,16 @@ using Brarovo.CashServer.Services.Data.Orders;
 using Brarovo.CashServer.Services.Discounts;
 using Brarovo.CashServer.Services.EntityBuilders.Orders;
 using Brarovo.Data;
-using IxteMex.Api.Data.Orders;
-using IxteMex.Api.Editors.Stubs;
+using IxteMexApiV10::IxteMex.Api.Data.Orders;
+using IxteMexApiV10::IxteMex.Api.Editors.Stubs;
 using IxteMex.Api.Extensions;
 using Brarovo.Framework.Core.Common.CollectionExtensions;
-using IDiscountItem = IxteMex.Api.Data.Orders.IDiscountItem;
-using IEntity = IxteMex.Api.Data.Common.IEntity;
+using IDiscountItem = IxteMexApiV10::IxteMex.Api.Data.Orders.IDiscountItem;
+using IEntity = IxteMexApiV10::IxteMex.Api.Data.Common.IEntity;
 
 namespace IxteMex.Api.V10Preview2.Editors.Actions
 {
+    using IxteMexApiV10::IxteMex.Api;
     /// <summary>
     /// Edit action that removes one discount item from an order whose status is new; the discount
     /// is matched by its discount type, not by item identity.

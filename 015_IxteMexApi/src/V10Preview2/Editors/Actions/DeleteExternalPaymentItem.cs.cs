@@ -1,3 +1,4 @@
+extern alias IxteMexApiV10;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -8,15 +9,16 @@ using Brarovo.CashServer.Services.Data.Orders;
 using Brarovo.CashServer.Services.Data.Settings;
 using Brarovo.CashServer.Services.EntityBuilders.Orders;
 using Brarovo.Data;
-using IxteMex.Api.Data.Payments;
-using IxteMex.Api.Editors.Stubs;
-using IxteMex.Api.Exceptions;
+using IxteMexApiV10::IxteMex.Api.Data.Payments;
+using IxteMexApiV10::IxteMex.Api.Editors.Stubs;
+using IxteMexApiV10::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
 using Brarovo.Framework.Core.Common.CollectionExtensions;
-using IEntity = IxteMex.Api.Data.Common.IEntity;
+using IEntity = IxteMexApiV10::IxteMex.Api.Data.Common.IEntity;
 
 namespace IxteMex.Api.V10Preview2.Editors.Actions
 {
+    using IxteMexApiV10::IxteMex.Api;
     /// <summary>
     /// Edit action that removes a paid external payment item from an open order, whether or not it
     /// was processed externally.
@@ -35,7 +37,7 @@ namespace IxteMex.Api.V10Preview2.Editors.Actions
         /// Тип удаляемой системой оплаты.
         /// </summary>
         [NotNull]
-        public IxteMex.Api.Data.Payments.IPaymentItem PaymentItem { get; set; }
+        public IxteMexApiV10::IxteMex.Api.Data.Payments.IPaymentItem PaymentItem { get; set; }
         /// <summary>
         /// Заказ, в котором будет удалена указанная система оплаты.
         /// </summary>

@@ -1,10 +1,12 @@
+extern alias IxteMexApiV10;
 namespace IxteMex.Api.V10Preview2.Editors.Actions
 {
+    using IxteMexApiV10::IxteMex.Api;
   using System.Collections.Generic;
   using Brarovo.CashServer.Services.EntityBuilders.Common;
   using Brarovo.Data;
-  using IxteMex.Api.Editors.Stubs;
-  using IxteMex.Api.UI;
+  using IxteMexApiV10::IxteMex.Api.Editors.Stubs;
+  using IxteMexApiV10::IxteMex.Api.UI;
 
   /// <summary>
   /// Sets or clears the deleted mark on a street; the same action both deletes and restores,
@@ -62,7 +64,7 @@ namespace IxteMex.Api.V10Preview2.Editors.Actions
 
     public override string ToString()
     {
-      return $"{GetType().Name}: Delete=\"{Delete}\", Street=\"{(Street as IxteMex.Api.Data.Common.IEntity)?.Id.ToString() ?? Street?.ToString() ?? "null"}\"";
+      return $"{GetType().Name}: Delete=\"{Delete}\", Street=\"{(Street as IxteMexApiV10::IxteMex.Api.Data.Common.IEntity)?.Id.ToString() ?? Street?.ToString() ?? "null"}\"";
     }
   }
 }

@@ -1,5 +1,7 @@
+extern alias IxteMexApiV10;
 namespace IxteMex.Api.V10Preview2.Editors.Actions
 {
+    using IxteMexApiV10::IxteMex.Api;
     using System;
     using System.Collections.Generic;
     using System.Linq;
@@ -10,10 +12,10 @@ namespace IxteMex.Api.V10Preview2.Editors.Actions
     using Brarovo.CashServer.Services.EntityBuilders.Orders;
     using Brarovo.CashServer.Services.Exceptions;
     using Brarovo.CashServer.Services.Extensions;
-    using IxteMex.Api.Data.Orders;
-    using IxteMex.Api.Editors.Stubs;
+    using IxteMexApiV10::IxteMex.Api.Data.Orders;
+    using IxteMexApiV10::IxteMex.Api.Editors.Stubs;
     using Extensions;
-    using IEntity = Api.Data.Common.IEntity;
+    using IEntity = IxteMexApiV10::IxteMex.Api.Data.Common.IEntity;
     using Permission = Brarovo.Data.Permission;
 
     /// <summary>

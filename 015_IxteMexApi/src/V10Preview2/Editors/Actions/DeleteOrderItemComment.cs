@@ -1,5 +1,7 @@
+extern alias IxteMexApiV10;
 namespace IxteMex.Api.V10Preview2.Editors.Actions
 {
+    using IxteMexApiV10::IxteMex.Api;
     using System;
     using System.Collections.Generic;
     using Api.Exceptions;
@@ -8,8 +10,8 @@ namespace IxteMex.Api.V10Preview2.Editors.Actions
     using Brarovo.CashServer.Services.Data.Orders;
     using Brarovo.CashServer.Services.EntityBuilders.Orders;
     using Brarovo.CashServer.Services.Extensions;
-    using IxteMex.Api.Editors.Stubs;
-    using IEntity = Api.Data.Common.IEntity;
+    using IxteMexApiV10::IxteMex.Api.Editors.Stubs;
+    using IEntity = IxteMexApiV10::IxteMex.Api.Data.Common.IEntity;
     using Permission = Brarovo.Data.Permission;
 
     /// <summary>

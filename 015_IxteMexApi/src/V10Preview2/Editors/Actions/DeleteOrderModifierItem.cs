@@ -1,3 +1,4 @@
+extern alias IxteMexApiV10;
 using System;
 using System.Collections.Generic;
 using Brarovo.CashServer.Services;
@@ -5,19 +6,20 @@ using Brarovo.CashServer.Services.EntityBuilders.Orders;
 using Brarovo.CashServer.Services.Extensions;
 using Brarovo.CashServer.Services.Links;
 using Brarovo.Data;
-using IxteMex.Api.Data.Common;
-using IxteMex.Api.Data.Orders;
+using IxteMexApiV10::IxteMex.Api.Data.Common;
+using IxteMexApiV10::IxteMex.Api.Data.Orders;
 using IxteMex.Api.Extensions;
 using IxteMex.Api.V10Preview2.Extensions;
-using IxteMex.Api.Editors.Stubs;
-using IxteMex.Api.Exceptions;
+using IxteMexApiV10::IxteMex.Api.Editors.Stubs;
+using IxteMexApiV10::IxteMex.Api.Exceptions;
 using Brarovo.Framework.Data;
-using IEntity = IxteMex.Api.Data.Common.IEntity;
-using OrderItemStatus = IxteMex.Api.Data.Orders.OrderItemStatus;
+using IEntity = IxteMexApiV10::IxteMex.Api.Data.Common.IEntity;
+using OrderItemStatus = IxteMexApiV10::IxteMex.Api.Data.Orders.OrderItemStatus;
 
 
 namespace IxteMex.Api.V10Preview2.Editors.Actions
 {
+    using IxteMexApiV10::IxteMex.Api;
   /// <summary>
   /// Edit action that removes a modifier from an order line while the line is still unprinted.
   /// </summary>

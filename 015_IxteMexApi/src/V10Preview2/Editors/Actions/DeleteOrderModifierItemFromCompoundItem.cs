@@ -1,12 +1,14 @@
+extern alias IxteMexApiV10;
 namespace IxteMex.Api.V10Preview2.Editors.Actions
 {
+    using IxteMexApiV10::IxteMex.Api;
   using System.Collections.Generic;
   using System.Runtime.CompilerServices;
   using Brarovo.CashServer.Services.EntityBuilders.Orders;
   using Brarovo.Data;
-  using IxteMex.Api.Data.Orders;
-  using IxteMex.Api.Editors.Stubs;
-  using IxteMex.Api.UI;
+  using IxteMexApiV10::IxteMex.Api.Data.Orders;
+  using IxteMexApiV10::IxteMex.Api.Editors.Stubs;
+  using IxteMexApiV10::IxteMex.Api.UI;
 
   /// <summary>
   /// Edit action that removes one modifier from the common modifiers of a compound order item; the
@@ -21,12 +23,12 @@ namespace IxteMex.Api.V10Preview2.Editors.Actions
 
     public IOrderModifierItem Modifier { get; set; }
 
-    string IEditActionBase.Description => GetType().Name + $" (Mofifier: '{(Modifier as IxteMex.Api.Data.Common.IEntity)?.Id}', Order Item: {(OrderItem as IxteMex.Api.Data.Common.IEntity)?.Id}, Order: '{(Order as IxteMex.Api.Data.Common.IEntity)?.Id}')";
+    string IEditActionBase.Description => GetType().Name + $" (Mofifier: '{(Modifier as IxteMexApiV10::IxteMex.Api.Data.Common.IEntity)?.Id}', Order Item: {(OrderItem as IxteMexApiV10::IxteMex.Api.Data.Common.IEntity)?.Id}, Order: '{(Order as IxteMexApiV10::IxteMex.Api.Data.Common.IEntity)?.Id}')";
 
     IEnumerable<System.Guid> IEditActionBase.GetLockableEntitiesIds()
     {
       // Only an existing order exposes an Id to lock; a new order stub yields nothing.
-      if (Order is IxteMex.Api.Data.Common.IEntity entity)
+      if (Order is IxteMexApiV10::IxteMex.Api.Data.Common.IEntity entity)
         yield return entity.Id;
     }
 
@@ -80,7 +82,7 @@ namespace IxteMex.Api.V10Preview2.Editors.Actions
       if (Order is INewEntityStub)
         EditSessionWriter.CheckNewEntityStub((NewEntityStub)Order, sessionNumber, actionIndex);
       else
-        EditSessionWriter.CheckExistingEntityStub<Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity>((IxteMex.Api.Data.Common.IEntity)Order);
+        EditSessionWriter.CheckExistingEntityStub<Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity>((IxteMexApiV10::IxteMex.Api.Data.Common.IEntity)Order);
 
       // Only a new item stub is checked here; an existing item is resolved through the order in
       // WriteChanges.
@@ -95,7 +97,7 @@ namespace IxteMex.Api.V10Preview2.Editors.Actions
 
     public override string ToString()
     {
-      return $"{GetType().Name}: Order=\"{(Order as IxteMex.Api.Data.Common.IEntity)?.Id.ToString() ?? Order?.ToString() ?? "null"}\", OrderItem=\"{(OrderItem as IxteMex.Api.Data.Common.IEntity)?.Id.ToString() ?? OrderItem?.ToString() ?? "null"}\", Modifier=\"{Modifier?.Id.ToString() ?? Modifier?.ToString() ?? "null"}\"";
+      return $"{GetType().Name}: Order=\"{(Order as IxteMexApiV10::IxteMex.Api.Data.Common.IEntity)?.Id.ToString() ?? Order?.ToString() ?? "null"}\", OrderItem=\"{(OrderItem as IxteMexApiV10::IxteMex.Api.Data.Common.IEntity)?.Id.ToString() ?? OrderItem?.ToString() ?? "null"}\", Modifier=\"{Modifier?.Id.ToString() ?? Modifier?.ToString() ?? "null"}\"";
     }
   }
 }

@@ -1,12 +1,14 @@
+extern alias IxteMexApiV10;
 namespace IxteMex.Api.V10Preview2.Editors.Actions
 {
+    using IxteMexApiV10::IxteMex.Api;
   using System.Collections.Generic;
   using System.Runtime.CompilerServices;
   using Brarovo.CashServer.Services.EntityBuilders.Orders;
   using Brarovo.Data;
-  using IxteMex.Api.Data.Orders;
-  using IxteMex.Api.Editors.Stubs;
-  using IxteMex.Api.UI;
+  using IxteMexApiV10::IxteMex.Api.Data.Orders;
+  using IxteMexApiV10::IxteMex.Api.Editors.Stubs;
+  using IxteMexApiV10::IxteMex.Api.UI;
 
   /// <summary>
   /// Same as the compound-item action, but the modifier is removed from one component of a compound
@@ -21,11 +23,11 @@ namespace IxteMex.Api.V10Preview2.Editors.Actions
 
     public IOrderModifierItem Modifier { get; set; }
 
-    string IEditActionBase.Description => GetType().Name + $" (Mofifier: '{(Modifier as IxteMex.Api.Data.Common.IEntity)?.Id}', Order Item: {(OrderItem as IxteMex.Api.Data.Common.IEntity)?.Id}, Order: '{(Order as IxteMex.Api.Data.Common.IEntity)?.Id}')";
+    string IEditActionBase.Description => GetType().Name + $" (Mofifier: '{(Modifier as IxteMexApiV10::IxteMex.Api.Data.Common.IEntity)?.Id}', Order Item: {(OrderItem as IxteMexApiV10::IxteMex.Api.Data.Common.IEntity)?.Id}, Order: '{(Order as IxteMexApiV10::IxteMex.Api.Data.Common.IEntity)?.Id}')";
 
     IEnumerable<System.Guid> IEditActionBase.GetLockableEntitiesIds()
     {
-      if (Order is IxteMex.Api.Data.Common.IEntity entity)
+      if (Order is IxteMexApiV10::IxteMex.Api.Data.Common.IEntity entity)
         yield return entity.Id;
     }
 
@@ -81,7 +83,7 @@ namespace IxteMex.Api.V10Preview2.Editors.Actions
       if (Order is INewEntityStub)
         EditSessionWriter.CheckNewEntityStub((NewEntityStub)Order, sessionNumber, actionIndex);
       else
-        EditSessionWriter.CheckExistingEntityStub<Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity>((IxteMex.Api.Data.Common.IEntity)Order);
+        EditSessionWriter.CheckExistingEntityStub<Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity>((IxteMexApiV10::IxteMex.Api.Data.Common.IEntity)Order);
 
       if (OrderItem is INewEntityStub)
         EditSessionWriter.CheckNewEntityStub((NewEntityStub)OrderItem, sessionNumber, actionIndex);
@@ -96,7 +98,7 @@ namespace IxteMex.Api.V10Preview2.Editors.Actions
 
     public override string ToString()
     {
-      return $"{GetType().Name}: Order=\"{(Order as IxteMex.Api.Data.Common.IEntity)?.Id.ToString() ?? Order?.ToString() ?? "null"}\", OrderItem=\"{(OrderItem as IxteMex.Api.Data.Common.IEntity)?.Id.ToString() ?? OrderItem?.ToString() ?? "null"}\", Modifier=\"{Modifier?.Id.ToString() ?? Modifier?.ToString() ?? "null"}\"";
+      return $"{GetType().Name}: Order=\"{(Order as IxteMexApiV10::IxteMex.Api.Data.Common.IEntity)?.Id.ToString() ?? Order?.ToString() ?? "null"}\", OrderItem=\"{(OrderItem as IxteMexApiV10::IxteMex.Api.Data.Common.IEntity)?.Id.ToString() ?? OrderItem?.ToString() ?? "null"}\", Modifier=\"{Modifier?.Id.ToString() ?? Modifier?.ToString() ?? "null"}\"";
     }
   }
 }

@@ -1,14 +1,16 @@
+extern alias IxteMexApiV10;
 namespace IxteMex.Api.V10Preview2.Editors.Actions
 {
+    using IxteMexApiV10::IxteMex.Api;
   using System.Collections.Generic;
   using System.Runtime.CompilerServices;
   using Brarovo.CashServer.Services.Data;
   using Brarovo.CashServer.Services.EntityBuilders.Orders;
   using Brarovo.CashServer.Services.Extensions;
   using Brarovo.Data;
-  using IxteMex.Api.Editors.Stubs;
-  using IxteMex.Api.Exceptions;
-  using IxteMex.Api.UI;
+  using IxteMexApiV10::IxteMex.Api.Editors.Stubs;
+  using IxteMexApiV10::IxteMex.Api.Exceptions;
+  using IxteMexApiV10::IxteMex.Api.UI;
 
   /// <summary>
   /// Removes a processed payment from an open order, subject to licensing and the constraints in
@@ -17,7 +19,7 @@ namespace IxteMex.Api.V10Preview2.Editors.Actions
   [System.Serializable]
   internal sealed class DeletePaymentItem : IEditActionBase
   {
-    public IxteMex.Api.Data.Payments.IPaymentItem PaymentItem { get; set; }
+    public IxteMexApiV10::IxteMex.Api.Data.Payments.IPaymentItem PaymentItem { get; set; }
 
     public IOrderStub Order { get; set; }
 
@@ -25,7 +27,7 @@ namespace IxteMex.Api.V10Preview2.Editors.Actions
 
     IEnumerable<System.Guid> IEditActionBase.GetLockableEntitiesIds()
     {
-      if (Order is IxteMex.Api.Data.Common.IEntity entity)
+      if (Order is IxteMexApiV10::IxteMex.Api.Data.Common.IEntity entity)
         yield return entity.Id;
     }
 
@@ -49,13 +51,13 @@ namespace IxteMex.Api.V10Preview2.Editors.Actions
       // Only PROCESSED payments can be removed; any other status is rejected with the status in
       // the message.
       if (paymentItem.Status != PaymentItemStatus.PROCESSED)
-        throw new IxteMex.Api.Exceptions.ConstraintViolationException("Cannot delete payment item in status {0}", paymentItem.Status);
+        throw new IxteMexApiV10::IxteMex.Api.Exceptions.ConstraintViolationException("Cannot delete payment item in status {0}", paymentItem.Status);
 
       if (paymentItem.IsExternal)
-        throw new IxteMex.Api.Exceptions.ConstraintViolationException("Cannot delete external payment item");
+        throw new IxteMexApiV10::IxteMex.Api.Exceptions.ConstraintViolationException("Cannot delete external payment item");
 
       if (paymentItem.Prepay)
-        throw new IxteMex.Api.Exceptions.ConstraintViolationException("Cannot delete prepayment item");
+        throw new IxteMexApiV10::IxteMex.Api.Exceptions.ConstraintViolationException("Cannot delete prepayment item");
 
       // The order must be open and free of fiscalization errors before a payment may leave it.
       EditSessionWriter.CheckOrderStatusIsOpen(order.Status);
@@ -82,7 +84,7 @@ namespace IxteMex.Api.V10Preview2.Editors.Actions
       if (Order is INewEntityStub)
         EditSessionWriter.CheckNewEntityStub((NewEntityStub)Order, sessionNumber, actionIndex);
       else
-        EditSessionWriter.CheckExistingEntityStub<Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity>((IxteMex.Api.Data.Common.IEntity)Order);
+        EditSessionWriter.CheckExistingEntityStub<Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity>((IxteMexApiV10::IxteMex.Api.Data.Common.IEntity)Order);
     }
 
     private static void Apply(Brarovo.CashServer.Services.Data.IPaymentItem paymentItem, IBaseOrderBuilder order, SessionContext context)
@@ -96,7 +98,7 @@ namespace IxteMex.Api.V10Preview2.Editors.Actions
 
     public override string ToString()
     {
-      return $"{GetType().Name}: PaymentItem=\"{PaymentItem?.Id.ToString() ?? PaymentItem?.ToString() ?? "null"}\", Order=\"{(Order as IxteMex.Api.Data.Common.IEntity)?.Id.ToString() ?? Order?.ToString() ?? "null"}\"";
+      return $"{GetType().Name}: PaymentItem=\"{PaymentItem?.Id.ToString() ?? PaymentItem?.ToString() ?? "null"}\", Order=\"{(Order as IxteMexApiV10::IxteMex.Api.Data.Common.IEntity)?.Id.ToString() ?? Order?.ToString() ?? "null"}\"";
     }
   }
 }

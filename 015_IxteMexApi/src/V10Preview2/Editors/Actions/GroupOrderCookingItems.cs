@@ -1,5 +1,7 @@
+extern alias IxteMexApiV10;
 namespace IxteMex.Api.V10Preview2.Editors.Actions
 {
+    using IxteMexApiV10::IxteMex.Api;
     using System;
     using System.Collections.Generic;
     using System.Linq;
@@ -13,8 +15,8 @@ namespace IxteMex.Api.V10Preview2.Editors.Actions
     using Brarovo.Data;
     using Brarovo.Framework.Common;
     using IxteMex.Api.Extensions;
-    using IEntity = IxteMex.Api.Data.Common.IEntity;
-    using Stubs = IxteMex.Api.Editors.Stubs;
+    using IEntity = IxteMexApiV10::IxteMex.Api.Data.Common.IEntity;
+    using Stubs = IxteMexApiV10::IxteMex.Api.Editors.Stubs;
 
     [Serializable]
     internal sealed class GroupOrderCookingItems : IEditActionBase

@@ -1,13 +1,15 @@
+extern alias IxteMexApiV10;
 namespace IxteMex.Api.V10Preview2.Editors.Actions {
+    using IxteMexApiV10::IxteMex.Api;
     using System;
     using System.Collections.Generic;
     using System.Linq;
 
     using Brarovo.CashServer.Services;
     using Brarovo.Data;
-    using IxteMex.Api.Data.Common;
-    using IxteMex.Api.Editors.Stubs;
-    using IxteMex.Api.Exceptions;
+    using IxteMexApiV10::IxteMex.Api.Data.Common;
+    using IxteMexApiV10::IxteMex.Api.Editors.Stubs;
+    using IxteMexApiV10::IxteMex.Api.Exceptions;
     using IxteMex.Api.Extensions;
 
     /// <summary>
@@ -105,13 +107,13 @@ namespace IxteMex.Api.V10Preview2.Editors.Actions {
         /// </summary>
         void IEditActionBase.CheckEntityStubs(int sessionNumber, int actionIndex) {
             if (Current is INewEntityStub)
-                EditSessionWriter.CheckNewEntityStub((IxteMex.Api.Editors.Stubs.NewEntityStub)Current, sessionNumber, actionIndex);
+                EditSessionWriter.CheckNewEntityStub((IxteMexApiV10::IxteMex.Api.Editors.Stubs.NewEntityStub)Current, sessionNumber, actionIndex);
             else
                 EditSessionWriter.CheckExistingEntityStub<Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity>(Current);
 
             if (Parent != null) {
                 if (Parent is INewEntityStub)
-                    EditSessionWriter.CheckNewEntityStub((IxteMex.Api.Editors.Stubs.NewEntityStub) Parent, sessionNumber, actionIndex);
+                    EditSessionWriter.CheckNewEntityStub((IxteMexApiV10::IxteMex.Api.Editors.Stubs.NewEntityStub) Parent, sessionNumber, actionIndex);
                 else
                     EditSessionWriter.CheckExistingEntityStub<Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity>(Parent);
             }

@@ -1,4 +1,6 @@
+extern alias IxteMexApiV10;
 namespace IxteMex.Api.V10Preview2.Editors.Actions {
+    using IxteMexApiV10::IxteMex.Api;
     using System;
     using System.Collections.Generic;
     using System.Linq;
@@ -6,9 +8,9 @@ namespace IxteMex.Api.V10Preview2.Editors.Actions {
     using Brarovo.CashServer.Services;
     using Brarovo.CashServer.Services.EntityBuilders.Orders;
     using Brarovo.Data;
-    using IxteMex.Api.Data.Common;
-    using IxteMex.Api.Editors.Stubs;
-    using IxteMex.Api.Exceptions;
+    using IxteMexApiV10::IxteMex.Api.Data.Common;
+    using IxteMexApiV10::IxteMex.Api.Editors.Stubs;
+    using IxteMexApiV10::IxteMex.Api.Exceptions;
     using IxteMex.Api.Extensions;
     using Brarovo.Framework.Common;
     using IxteMex.Localization.Resources;
@@ -89,7 +91,7 @@ namespace IxteMex.Api.V10Preview2.Editors.Actions {
 
         void IEditActionBase.CheckEntityStubs(int sessionNumber, int actionIndex) {
             if (Order is INewEntityStub)
-                EditSessionWriter.CheckNewEntityStub((IxteMex.Api.Editors.Stubs.NewEntityStub) Order, sessionNumber, actionIndex);
+                EditSessionWriter.CheckNewEntityStub((IxteMexApiV10::IxteMex.Api.Editors.Stubs.NewEntityStub) Order, sessionNumber, actionIndex);
             else
                 EditSessionWriter.CheckExistingEntityStub<Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity>(Order);
         }

@@ -1,3 +1,4 @@
+extern alias IxteMexApiV10;
 using System;
 using System.Collections.Generic;
 using Brarovo.CashServer.Services.Data;
@@ -5,12 +6,13 @@ using Brarovo.CashServer.Services.Data.Orders;
 using Brarovo.CashServer.Services.EntityBuilders.Orders;
 using Brarovo.CashServer.Services.Extensions;
 using Brarovo.Data;
-using IxteMex.Api.Editors.Stubs;
+using IxteMexApiV10::IxteMex.Api.Editors.Stubs;
 using IxteMex.Api.Extensions;
 using Brarovo.Framework.Common;
 
 namespace IxteMex.Api.V10Preview2.Editors.Actions
 {
+    using IxteMexApiV10::IxteMex.Api;
 	/// <summary>
 	/// Edit action that reassigns one root order item to another guest of the same order; combo
 	/// items are refused and must go through the multi-item action.
@@ -36,7 +38,7 @@ namespace IxteMex.Api.V10Preview2.Editors.Actions
 		/// </summary>
 		IEnumerable<Guid> IEditActionBase.GetLockableEntitiesIds()
 		{
-			if (Order is IxteMex.Api.Data.Common.IEntity orderEntity)
+			if (Order is IxteMexApiV10::IxteMex.Api.Data.Common.IEntity orderEntity)
 				yield return orderEntity.Id;
 		}
 
@@ -113,14 +115,14 @@ namespace IxteMex.Api.V10Preview2.Editors.Actions
 			if (Order is INewEntityStub)
 				EditSessionWriter.CheckNewEntityStub((NewEntityStub)Order, sessionNumber, actionIndex);
 			else
-				EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>((IxteMex.Api.Data.Common.IEntity)Order);
+				EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>((IxteMexApiV10::IxteMex.Api.Data.Common.IEntity)Order);
 		}
 
 		#endregion
 
 		public override string ToString()
 		{
-			return $"{GetType().Name}: Product=\"{(Product is IxteMex.Api.Data.Common.IEntity e1 ? e1.Id.ToString() : Product?.ToString() ?? "null")}\", DestinationGuest=\"{(DestinationGuest is IxteMex.Api.Data.Common.IEntity e2 ? e2.Id.ToString() : DestinationGuest?.ToString() ?? "null")}\", Order=\"{(Order is IxteMex.Api.Data.Common.IEntity e3 ? e3.Id.ToString() : Order?.ToString() ?? "null")}\"";
+			return $"{GetType().Name}: Product=\"{(Product is IxteMexApiV10::IxteMex.Api.Data.Common.IEntity e1 ? e1.Id.ToString() : Product?.ToString() ?? "null")}\", DestinationGuest=\"{(DestinationGuest is IxteMexApiV10::IxteMex.Api.Data.Common.IEntity e2 ? e2.Id.ToString() : DestinationGuest?.ToString() ?? "null")}\", Order=\"{(Order is IxteMexApiV10::IxteMex.Api.Data.Common.IEntity e3 ? e3.Id.ToString() : Order?.ToString() ?? "null")}\"";
 		}
 	}
 }

@@ -1,3 +1,4 @@
+extern alias IxteMexApiV10;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -7,12 +8,13 @@ using Brarovo.CashServer.Services.EntityBuilders.Orders;
 using Brarovo.CashServer.Services.Exceptions;
 using Brarovo.CashServer.Services.Extensions;
 using Brarovo.Data;
-using IxteMex.Api.Editors.Stubs;
+using IxteMexApiV10::IxteMex.Api.Editors.Stubs;
 using IxteMex.Api.Extensions;
 using Brarovo.Framework.Common;
 
 namespace IxteMex.Api.V10Preview2.Editors.Actions
 {
+    using IxteMexApiV10::IxteMex.Api;
 	/// <summary>
 	/// Edit action that moves one root order item into a guest of a different order; combo items
 	/// are refused and must go through the multi-item action.
@@ -89,9 +91,9 @@ namespace IxteMex.Api.V10Preview2.Editors.Actions
 		/// </summary>
 		IEnumerable<Guid> IEditActionBase.GetLockableEntitiesIds()
 		{
-			if (SourceOrder is IxteMex.Api.Data.Common.IEntity sourceOrderEntity)
+			if (SourceOrder is IxteMexApiV10::IxteMex.Api.Data.Common.IEntity sourceOrderEntity)
 				yield return sourceOrderEntity.Id;
-			if (DestinationOrder is IxteMex.Api.Data.Common.IEntity destinationOrderEntity)
+			if (DestinationOrder is IxteMexApiV10::IxteMex.Api.Data.Common.IEntity destinationOrderEntity)
 				yield return destinationOrderEntity.Id;
 		}
 
@@ -195,20 +197,20 @@ namespace IxteMex.Api.V10Preview2.Editors.Actions
 			if (SourceOrder is INewEntityStub)
 				EditSessionWriter.CheckNewEntityStub((NewEntityStub)SourceOrder, sessionNumber, actionIndex);
 			else
-				EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>((IxteMex.Api.Data.Common.IEntity)SourceOrder);
+				EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>((IxteMexApiV10::IxteMex.Api.Data.Common.IEntity)SourceOrder);
 			if (DestinationGuest is INewEntityStub)
 				EditSessionWriter.CheckNewEntityStub((NewEntityStub)DestinationGuest, sessionNumber, actionIndex);
 			if (DestinationOrder is INewEntityStub)
 				EditSessionWriter.CheckNewEntityStub((NewEntityStub)DestinationOrder, sessionNumber, actionIndex);
 			else
-				EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>((IxteMex.Api.Data.Common.IEntity)DestinationOrder);
+				EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>((IxteMexApiV10::IxteMex.Api.Data.Common.IEntity)DestinationOrder);
 		}
 
 		#endregion
 
 		public override string ToString()
 		{
-			return $"{GetType().Name}: OrderItem=\"{(OrderItem is IxteMex.Api.Data.Common.IEntity e1 ? e1.Id.ToString() : OrderItem?.ToString() ?? "null")}\", SourceOrder=\"{(SourceOrder is IxteMex.Api.Data.Common.IEntity e2 ? e2.Id.ToString() : SourceOrder?.ToString() ?? "null")}\", DestinationGuest=\"{(DestinationGuest is IxteMex.Api.Data.Common.IEntity e3 ? e3.Id.ToString() : DestinationGuest?.ToString() ?? "null")}\", DestinationOrder=\"{(DestinationOrder is IxteMex.Api.Data.Common.IEntity e4 ? e4.Id.ToString() : DestinationOrder?.ToString() ?? "null")}\"";
+			return $"{GetType().Name}: OrderItem=\"{(OrderItem is IxteMexApiV10::IxteMex.Api.Data.Common.IEntity e1 ? e1.Id.ToString() : OrderItem?.ToString() ?? "null")}\", SourceOrder=\"{(SourceOrder is IxteMexApiV10::IxteMex.Api.Data.Common.IEntity e2 ? e2.Id.ToString() : SourceOrder?.ToString() ?? "null")}\", DestinationGuest=\"{(DestinationGuest is IxteMexApiV10::IxteMex.Api.Data.Common.IEntity e3 ? e3.Id.ToString() : DestinationGuest?.ToString() ?? "null")}\", DestinationOrder=\"{(DestinationOrder is IxteMexApiV10::IxteMex.Api.Data.Common.IEntity e4 ? e4.Id.ToString() : DestinationOrder?.ToString() ?? "null")}\"";
 		}
 	}
 }

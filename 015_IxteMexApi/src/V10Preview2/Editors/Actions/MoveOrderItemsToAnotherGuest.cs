@@ -1,4 +1,6 @@
+extern alias IxteMexApiV10;
 namespace IxteMex.Api.V10Preview2.Editors.Actions {
+    using IxteMexApiV10::IxteMex.Api;
     using System;
     using System.Collections.Generic;
     using System.Linq;
@@ -7,9 +9,9 @@ namespace IxteMex.Api.V10Preview2.Editors.Actions {
     using Brarovo.CashServer.Services.Data;
     using Brarovo.CashServer.Services.EntityBuilders.Orders;
     using Brarovo.Data;
-    using IxteMex.Api.Data.Common;
-    using IxteMex.Api.Editors.Stubs;
-    using IxteMex.Api.Exceptions;
+    using IxteMexApiV10::IxteMex.Api.Data.Common;
+    using IxteMexApiV10::IxteMex.Api.Editors.Stubs;
+    using IxteMexApiV10::IxteMex.Api.Exceptions;
     using IxteMex.Api.Extensions;
 
     /// <summary>
@@ -93,16 +95,16 @@ namespace IxteMex.Api.V10Preview2.Editors.Actions {
         /// CheckArguments tests guest membership.
         /// </summary>
         void IEditActionBase.CheckEntityStubs(int sessionNumber, int actionIndex) {
-            foreach (IxteMex.Api.Editors.Stubs.IOrderRootItemStub s in Products) {
+            foreach (IxteMexApiV10::IxteMex.Api.Editors.Stubs.IOrderRootItemStub s in Products) {
                 if (s is INewEntityStub)
-                    EditSessionWriter.CheckNewEntityStub((IxteMex.Api.Editors.Stubs.NewEntityStub) s, sessionNumber, actionIndex);
+                    EditSessionWriter.CheckNewEntityStub((IxteMexApiV10::IxteMex.Api.Editors.Stubs.NewEntityStub) s, sessionNumber, actionIndex);
             }
 
             if (DestinationGuest is INewEntityStub)
-                EditSessionWriter.CheckNewEntityStub((IxteMex.Api.Editors.Stubs.NewEntityStub) DestinationGuest, sessionNumber, actionIndex);
+                EditSessionWriter.CheckNewEntityStub((IxteMexApiV10::IxteMex.Api.Editors.Stubs.NewEntityStub) DestinationGuest, sessionNumber, actionIndex);
 
             if (Order is INewEntityStub)
-                EditSessionWriter.CheckNewEntityStub((IxteMex.Api.Editors.Stubs.NewEntityStub) Order, sessionNumber, actionIndex);
+                EditSessionWriter.CheckNewEntityStub((IxteMexApiV10::IxteMex.Api.Editors.Stubs.NewEntityStub) Order, sessionNumber, actionIndex);
             else 
                 EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>(Order);
         }

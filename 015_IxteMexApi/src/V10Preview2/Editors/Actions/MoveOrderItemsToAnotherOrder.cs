@@ -1,3 +1,4 @@
+extern alias IxteMexApiV10;
 using System;
 using System.Collections.Generic;
 using System.Diagnostics.CodeAnalysis;
@@ -10,13 +11,14 @@ using Brarovo.CashServer.Services.Exceptions;
 using Brarovo.CashServer.Services.Extensions;
 using Brarovo.Data;
 using Brarovo.Framework.Common;
-using IxteMex.Api.Data.Orders;
-using IxteMex.Api.Exceptions;
+using IxteMexApiV10::IxteMex.Api.Data.Orders;
+using IxteMexApiV10::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
-using Stubs = IxteMex.Api.Editors.Stubs;
+using Stubs = IxteMexApiV10::IxteMex.Api.Editors.Stubs;
 
 namespace IxteMex.Api.V10Preview2.Editors.Actions
 {
+    using IxteMexApiV10::IxteMex.Api;
 	[Serializable]
 	internal sealed class MoveOrderItemsToAnotherOrder : IEditActionBase
 	{
@@ -47,8 +49,8 @@ namespace IxteMex.Api.V10Preview2.Editors.Actions
 		/// </summary>
 		IEnumerable<Guid> IEditActionBase.GetLockableEntitiesIds()
 		{
-			if (SourceOrder is IxteMex.Api.Data.Common.IEntity order) yield return order.Id;
-			if (DestinationOrder is IxteMex.Api.Data.Common.IEntity o) yield return o.Id;
+			if (SourceOrder is IxteMexApiV10::IxteMex.Api.Data.Common.IEntity order) yield return order.Id;
+			if (DestinationOrder is IxteMexApiV10::IxteMex.Api.Data.Common.IEntity o) yield return o.Id;
 		}
 
 		/// <summary>
@@ -207,7 +209,7 @@ namespace IxteMex.Api.V10Preview2.Editors.Actions
 				.ForEach(elementId => context.OrderElementToOrder[elementId] = newOrder);
 		}
 
-		public override string ToString() => $"{GetType().Name}: OrderItems within {OrderItems?.Count.ToString() ?? "null"} items, SourceOrder=\"{(SourceOrder as IxteMex.Api.Data.Common.IEntity)?.Id.ToString() ?? SourceOrder?.ToString() ?? "null"}\", DestinationGuest=\"{(DestinationGuest as IxteMex.Api.Data.Common.IEntity)?.Id.ToString() ?? DestinationGuest?.ToString() ?? "null"}\", DestinationOrder=\"{(DestinationOrder as IxteMex.Api.Data.Common.IEntity)?.Id.ToString() ?? DestinationOrder?.ToString() ?? "null"}\"";
+		public override string ToString() => $"{GetType().Name}: OrderItems within {OrderItems?.Count.ToString() ?? "null"} items, SourceOrder=\"{(SourceOrder as IxteMexApiV10::IxteMex.Api.Data.Common.IEntity)?.Id.ToString() ?? SourceOrder?.ToString() ?? "null"}\", DestinationGuest=\"{(DestinationGuest as IxteMexApiV10::IxteMex.Api.Data.Common.IEntity)?.Id.ToString() ?? DestinationGuest?.ToString() ?? "null"}\", DestinationOrder=\"{(DestinationOrder as IxteMexApiV10::IxteMex.Api.Data.Common.IEntity)?.Id.ToString() ?? DestinationOrder?.ToString() ?? "null"}\"";
 
 		void IEditActionBase.CheckEntityStubs(int sessionNumber, int actionIndex)
 		{
@@ -221,14 +223,14 @@ namespace IxteMex.Api.V10Preview2.Editors.Actions
 			if (SourceOrder is Stubs.INewEntityStub)
 				EditSessionWriter.CheckNewEntityStub((Stubs.NewEntityStub) SourceOrder, sessionNumber, actionIndex);
 			else
-				EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>((IxteMex.Api.Data.Common.IEntity) SourceOrder);
+				EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>((IxteMexApiV10::IxteMex.Api.Data.Common.IEntity) SourceOrder);
 			if (DestinationGuest is Stubs.INewEntityStub)
 				EditSessionWriter.CheckNewEntityStub((Stubs.NewEntityStub) DestinationGuest, sessionNumber, actionIndex);
 
 			if (DestinationOrder is Stubs.INewEntityStub)
 				EditSessionWriter.CheckNewEntityStub((Stubs.NewEntityStub) DestinationOrder, sessionNumber, actionIndex);
 			else
-				EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>((IxteMex.Api.Data.Common.IEntity) DestinationOrder);
+				EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>((IxteMexApiV10::IxteMex.Api.Data.Common.IEntity) DestinationOrder);
 		}
 	}
 }

@@ -1,3 +1,4 @@
+extern alias IxteMexApiV10;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -6,14 +7,15 @@ using Brarovo.CashServer.Services.EntityBuilders.Orders;
 using Brarovo.CashServer.Services.EntityBuilders.Reserves;
 using Brarovo.Data;
 using Brarovo.Framework.Common;
-using IxteMex.Api.Data.Common;
-using IxteMex.Api.Data.Orders;
-using IxteMex.Api.Editors.Stubs;
-using IxteMex.Api.Exceptions;
+using IxteMexApiV10::IxteMex.Api.Data.Common;
+using IxteMexApiV10::IxteMex.Api.Data.Orders;
+using IxteMexApiV10::IxteMex.Api.Editors.Stubs;
+using IxteMexApiV10::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
 
 namespace IxteMex.Api.V10Preview2.Editors.Actions
 {
+    using IxteMexApiV10::IxteMex.Api;
     /// <summary>
     /// Edit action that recovers corrupted banquet in case:
     ///   - banquet itself is not null;

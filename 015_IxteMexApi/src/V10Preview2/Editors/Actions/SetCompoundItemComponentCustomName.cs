@@ -1,14 +1,16 @@
+extern alias IxteMexApiV10;
 using System;
 using System.Collections.Generic;
 using Permission = Brarovo.Data.Permission;
-using IxteMex.Api.Data.Common;
-using IxteMex.Api.Editors.Stubs;
+using IxteMexApiV10::IxteMex.Api.Data.Common;
+using IxteMexApiV10::IxteMex.Api.Editors.Stubs;
 using IxteMex.Api.Extensions;
 using Brarovo.CashServer.Services.Data.Orders;
 using Brarovo.CashServer.Services.EntityBuilders.Orders;
 
 namespace IxteMex.Api.V10Preview2.Editors.Actions
 {
+    using IxteMexApiV10::IxteMex.Api;
     /// <summary>
     /// Edit action that sets a custom name on one component of a compound dish. It reuses the
     /// product-item name rules.

@@ -1,3 +1,4 @@
+extern alias IxteMexApiV10;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -9,14 +10,15 @@ using Brarovo.CashServer.Services.Data.Orders;
 using Brarovo.CashServer.Services.EntityBuilders.Deliveries;
 using Brarovo.CashServer.Services.EntityBuilders.Orders;
 using Brarovo.CashServer.Services.Extensions;
-using IxteMex.Api.Data.Common;
-using IxteMex.Api.Editors.Stubs;
-using IxteMex.Api.Exceptions;
+using IxteMexApiV10::IxteMex.Api.Data.Common;
+using IxteMexApiV10::IxteMex.Api.Editors.Stubs;
+using IxteMexApiV10::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
 #pragma warning disable 1591
 
 namespace IxteMex.Api.V10Preview2.Editors.Actions
 {
+    using IxteMexApiV10::IxteMex.Api;
 	[System.Diagnostics.CodeAnalysis.SuppressMessage("Microsoft.Usage", "CA2240:ImplementISerializableCorrectly")]
 	[Serializable]
 	internal sealed class SetDeliveryCloseTime : IEditActionBase
@@ -41,7 +43,7 @@ namespace IxteMex.Api.V10Preview2.Editors.Actions
 		/// </summary>
 		IEnumerable<Guid> IEditActionBase.GetLockableEntitiesIds()
 		{
-			var orderEntity = Order as IxteMex.Api.Data.Common.IEntity;
+			var orderEntity = Order as IxteMexApiV10::IxteMex.Api.Data.Common.IEntity;
 			if (orderEntity != null) yield return orderEntity.Id;
 			yield break;
 		}
@@ -153,7 +155,7 @@ namespace IxteMex.Api.V10Preview2.Editors.Actions
 		{
 			if (Order is INewEntityStub)
 			{
-				EditSessionWriter.CheckNewEntityStub((IxteMex.Api.Editors.Stubs.NewEntityStub)Order, sessionNumber, actionIndex);
+				EditSessionWriter.CheckNewEntityStub((IxteMexApiV10::IxteMex.Api.Editors.Stubs.NewEntityStub)Order, sessionNumber, actionIndex);
 			}
 			else
 			{

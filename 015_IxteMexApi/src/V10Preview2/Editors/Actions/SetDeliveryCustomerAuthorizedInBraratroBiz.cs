@@ -1,3 +1,4 @@
+extern alias IxteMexApiV10;
 using System;
 using System.Collections.Generic;
 using Brarovo.Data;
@@ -7,14 +8,15 @@ using Brarovo.CashServer.Services.Data.Orders;
 using Brarovo.CashServer.Services.EntityBuilders.Deliveries;
 using Brarovo.CashServer.Services.EntityBuilders.Orders;
 using Brarovo.CashServer.Services.Extensions;
-using IxteMex.Api.Data.Common;
-using IxteMex.Api.Editors.Stubs;
-using IxteMex.Api.Exceptions;
+using IxteMexApiV10::IxteMex.Api.Data.Common;
+using IxteMexApiV10::IxteMex.Api.Editors.Stubs;
+using IxteMexApiV10::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
 #pragma warning disable 1591
 
 namespace IxteMex.Api.V10Preview2.Editors.Actions
 {
+    using IxteMexApiV10::IxteMex.Api;
 	[System.Diagnostics.CodeAnalysis.SuppressMessage("Microsoft.Usage", "CA2240:ImplementISerializableCorrectly")]
 	[Serializable]
 	internal sealed class SetDeliveryCustomerAuthorizedInBraratroBiz : IEditActionBase
@@ -35,7 +37,7 @@ namespace IxteMex.Api.V10Preview2.Editors.Actions
 
 		IEnumerable<Guid> IEditActionBase.GetLockableEntitiesIds()
 		{
-			var orderEntity = Order as IxteMex.Api.Data.Common.IEntity;
+			var orderEntity = Order as IxteMexApiV10::IxteMex.Api.Data.Common.IEntity;
 			if (orderEntity != null) yield return orderEntity.Id;
 			yield break;
 		}
@@ -84,7 +86,7 @@ namespace IxteMex.Api.V10Preview2.Editors.Actions
 			// else is treated as an existing delivery order entity.
 			if (Order is INewEntityStub)
 			{
-				EditSessionWriter.CheckNewEntityStub((IxteMex.Api.Editors.Stubs.NewEntityStub)Order, sessionNumber, actionIndex);
+				EditSessionWriter.CheckNewEntityStub((IxteMexApiV10::IxteMex.Api.Editors.Stubs.NewEntityStub)Order, sessionNumber, actionIndex);
 			}
 			else
 			{

@@ -1,7 +1,8 @@
+extern alias IxteMexApiV10;
 using System;
 using System.Collections.Generic;
-using IxteMex.Api.Data.Common;
-using IxteMex.Api.Editors.Stubs;
+using IxteMexApiV10::IxteMex.Api.Data.Common;
+using IxteMexApiV10::IxteMex.Api.Editors.Stubs;
 using IxteMex.Api.Extensions;
 using Brarovo.CashServer.Services.EntityBuilders.Orders;
 using Brarovo.Data;
@@ -9,6 +10,7 @@ using System.Linq;
 
 namespace IxteMex.Api.V10Preview2.Editors.Actions
 {
+    using IxteMexApiV10::IxteMex.Api;
     /// <summary>
     /// Edit action that sets a dish's custom name on a product order item. Its pre-check and check
     /// cores are shared by the compound-component and service-item actions.

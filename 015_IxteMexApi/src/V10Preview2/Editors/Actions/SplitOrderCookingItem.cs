@@ -1,5 +1,7 @@
+extern alias IxteMexApiV10;
 namespace IxteMex.Api.V10Preview2.Editors.Actions
 {
+    using IxteMexApiV10::IxteMex.Api;
     #region
 
     using System;
@@ -10,13 +12,13 @@ namespace IxteMex.Api.V10Preview2.Editors.Actions
     using Brarovo.CashServer.Services.EntityBuilders.Orders;
     using Brarovo.CashServer.Services.Extensions;
     using Brarovo.Data;
-    using IxteMex.Api.Data.Common;
-    using IxteMex.Api.Data.Orders;
-    using IxteMex.Api.Editors.Stubs;
-    using IxteMex.Api.Exceptions;
+    using IxteMexApiV10::IxteMex.Api.Data.Common;
+    using IxteMexApiV10::IxteMex.Api.Data.Orders;
+    using IxteMexApiV10::IxteMex.Api.Editors.Stubs;
+    using IxteMexApiV10::IxteMex.Api.Exceptions;
     using IxteMex.Api.Extensions;
     using Brarovo.Framework.Data;
-    using IEntity = IxteMex.Api.Data.Common.IEntity;
+    using IEntity = IxteMexApiV10::IxteMex.Api.Data.Common.IEntity;
 
     #endregion
 

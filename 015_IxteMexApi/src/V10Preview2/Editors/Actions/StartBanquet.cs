@@ -1,5 +1,7 @@
+extern alias IxteMexApiV10;
 namespace IxteMex.Api.V10Preview2.Editors.Actions
 {
+    using IxteMexApiV10::IxteMex.Api;
     #region
 
     using System;
@@ -12,15 +14,15 @@ namespace IxteMex.Api.V10Preview2.Editors.Actions
     using Brarovo.CashServer.Services.Extensions;
     using Brarovo.Common.Localization;
     using Brarovo.Data;
-    using IxteMex.Api.Data.Brd;
-    using IxteMex.Api.Data.Common;
-    using IxteMex.Api.Data.Orders;
-    using IxteMex.Api.Data.Security;
-    using IxteMex.Api.Exceptions;
+    using IxteMexApiV10::IxteMex.Api.Data.Brd;
+    using IxteMexApiV10::IxteMex.Api.Data.Common;
+    using IxteMexApiV10::IxteMex.Api.Data.Orders;
+    using IxteMexApiV10::IxteMex.Api.Data.Security;
+    using IxteMexApiV10::IxteMex.Api.Exceptions;
     using IxteMex.Api.Extensions;
     using Brarovo.Framework.Data;
-    using IEntity = IxteMex.Api.Data.Common.IEntity;
-    using IReserveStub = IxteMex.Api.Editors.Stubs.IReserveStub;
+    using IEntity = IxteMexApiV10::IxteMex.Api.Data.Common.IEntity;
+    using IReserveStub = IxteMexApiV10::IxteMex.Api.Editors.Stubs.IReserveStub;
 
     #endregion
 

@@ -1,3 +1,4 @@
+extern alias IxteMexApiV10;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -7,21 +8,22 @@ using Brarovo.CashServer.Services.Data.Orders;
 using Brarovo.CashServer.Services.Extensions;
 using Brarovo.CashServer.Services.EntityBuilders.Orders;
 using Brarovo.Data;
-using IxteMex.Api.Data.Common;
-using IxteMex.Api.Data.Orders;
-using IxteMex.Api.Editors.Stubs;
-using IxteMex.Api.Exceptions;
+using IxteMexApiV10::IxteMex.Api.Data.Common;
+using IxteMexApiV10::IxteMex.Api.Data.Orders;
+using IxteMexApiV10::IxteMex.Api.Editors.Stubs;
+using IxteMexApiV10::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
 using IxteMex.Api.V10Preview2.Extensions;
 using Brarovo.Framework.Common;
 using Brarovo.Framework.Data;
 
-using ComboGroupIdAndName = IxteMex.Api.Data.Orders.ComboGroupIdAndName;
+using ComboGroupIdAndName = IxteMexApiV10::IxteMex.Api.Data.Orders.ComboGroupIdAndName;
 using ServicesComboGroupIdAndName = Brarovo.CashServer.Services.Data.Orders.ComboGroupIdAndName;
-using IEntity = IxteMex.Api.Data.Common.IEntity;
+using IEntity = IxteMexApiV10::IxteMex.Api.Data.Common.IEntity;
 
 namespace IxteMex.Api.V10Preview2.Editors.Actions
 {
+    using IxteMexApiV10::IxteMex.Api;
     [Serializable]
     internal sealed class UpdateOrderComboItems : IEditActionBase
     {
