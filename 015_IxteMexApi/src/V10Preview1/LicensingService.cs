@@ -1,17 +1,24 @@
+extern alias IxteMexApiV10Preview1;
 using System;
 using AdvancedRpcLib;
 using Brarovo.CashServer.Services;
 using Brarovo.CashServer.Services.Licensing;
 using Brarovo.Framework.Common;
 using IxteMex.Api.Ipc;
-using IxteMex.Api.Exceptions;
+using IxteMexApiV10Preview1::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
-using InsufficientLicenseException = IxteMex.Api.Exceptions.InsufficientLicenseException;
+using InsufficientLicenseException = IxteMexApiV10Preview1::IxteMex.Api.Exceptions.InsufficientLicenseException;
 
 namespace IxteMex.Api.V10Preview1
 {
+	using IxteMexApiV10Preview1::IxteMex.Api;
   internal sealed partial class LicensingService : MarshalByRefObject, ILicensingService
   {
+    private static readonly log4net.ILog Log;
+
+    /// <summary>The plug-in asking for licence slots; its name goes into the log.</summary>
+    private readonly IPluginHost plugin;
+
     /// <summary>
     /// The logger is created once per type, before the first instance.
     /// </summary>

@@ -1,26 +1,28 @@
+extern alias IxteMexApiV10Preview1;
 using System;
 using System.Linq;
 using System.Reactive.Linq;
-using IxteMex.Api.Data.Assortment;
-using IxteMex.Api.Data.Common;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Assortment;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Common;
 using IxteMex.Api.Data.Delivery;
-using IxteMex.Api.Data.Kitchen;
-using IxteMex.Api.Data.Orders;
-using IxteMex.Api.Data.Organization;
-using IxteMex.Api.Data.Organization.Sections;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Kitchen;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Orders;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Organization;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Organization.Sections;
 using IxteMex.Api.V10Preview1.Data;
 using IxteMex.Api.V10Preview1.Extensions;
 using IxteMex.Common;
 using IxteMex.Common.Helpers;
 using Services = Brarovo.CashServer.Services;
 using ServerEntityEventType = Brarovo.CashServer.Services.EntityEventType;
-using IDonationType = IxteMex.Api.Data.Payments.IDonationType;
-using ITaxCategory = IxteMex.Api.Data.Taxes.ITaxCategory;
-using ICafeSession = IxteMex.Api.Data.Device.ICafeSession;
-using IWaiterTeam = IxteMex.Api.Data.Device.IWaiterTeam;
+using IDonationType = IxteMexApiV10Preview1::IxteMex.Api.Data.Payments.IDonationType;
+using ITaxCategory = IxteMexApiV10Preview1::IxteMex.Api.Data.Taxes.ITaxCategory;
+using ICafeSession = IxteMexApiV10Preview1::IxteMex.Api.Data.Device.ICafeSession;
+using IWaiterTeam = IxteMexApiV10Preview1::IxteMex.Api.Data.Device.IWaiterTeam;
 
 namespace IxteMex.Api.V10Preview1
 {
+	using IxteMexApiV10Preview1::IxteMex.Api;
   sealed partial class NotificationService: MarshalByRefObject, INotificationService
   {
     /// <inheritdoc/>
@@ -333,14 +335,14 @@ namespace IxteMex.Api.V10Preview1
   	}
 
     /// <inheritdoc/>
-    public IObservable<EntityChangedEventArgs<IxteMex.Api.Data.Security.IUser>> UserSessionChanged
+    public IObservable<EntityChangedEventArgs<IxteMexApiV10Preview1::IxteMex.Api.Data.Security.IUser>> UserSessionChanged
     {
   		get
   		{
   			// Sessions of the user service are projected one event at a time, keeping the
   			// service's event type.
   			return Services.UserService.UserSessionObservable
-      			.Select( e => new EntityChangedEventArgs<IxteMex.Api.Data.Security.IUser>( new Projector().CreateFrom( e.Entity ), e.EventType.ToApi() ) )
+      			.Select( e => new EntityChangedEventArgs<IxteMexApiV10Preview1::IxteMex.Api.Data.Security.IUser>( new Projector().CreateFrom( e.Entity ), e.EventType.ToApi() ) )
         		.Finally( () => Log.Debug( $"Plugin “{plugin.Name}” unsubscribed from notification “UserSessionChanged”" ) )
       			.Publish(
       				subscription => {
@@ -353,16 +355,16 @@ namespace IxteMex.Api.V10Preview1
   	}
 
     /// <inheritdoc/>
-    public IObservable<EntityChangedEventArgs<IxteMex.Api.Data.Security.IUser>> PersonalSessionChanged
+    public IObservable<EntityChangedEventArgs<IxteMexApiV10Preview1::IxteMex.Api.Data.Security.IUser>> PersonalSessionChanged
       => Services.UserService.PersonalSessionsChangedObservable
         .Where( args => args.OpenedSessions.Any() ||
                 args.RoleChangedSessions.Any() ||
                 args.ClosedSessions.Any() )
         .SelectMany( args => args.OpenedSessions.Keys.Concat( args.RoleChangedSessions.Keys ).Concat( args.ClosedSessions ) )
-        .Select( user => new EntityChangedEventArgs<IxteMex.Api.Data.Security.IUser>( new Projector().CreateFrom( user ), EntityEventType.Updated ) );
+        .Select( user => new EntityChangedEventArgs<IxteMexApiV10Preview1::IxteMex.Api.Data.Security.IUser>( new Projector().CreateFrom( user ), EntityEventType.Updated ) );
 
 		/// <inheritdoc/>
-		public IObservable<EntityChangedEventArgs<IxteMex.Api.Data.Security.IUser>> CurrentUserChanged
+		public IObservable<EntityChangedEventArgs<IxteMexApiV10Preview1::IxteMex.Api.Data.Security.IUser>> CurrentUserChanged
 		{
 			get
 			{
@@ -381,12 +383,12 @@ namespace IxteMex.Api.V10Preview1
 		}
 
     /// <inheritdoc/>
-    public IObservable<EntityChangedEventArgs<IxteMex.Api.Data.Security.IUser>> UserChanged
+    public IObservable<EntityChangedEventArgs<IxteMexApiV10Preview1::IxteMex.Api.Data.Security.IUser>> UserChanged
     {
   		get
   		{
   			return Services.UserService.UserChangedObservable
-          .Select( e => new EntityChangedEventArgs<IxteMex.Api.Data.Security.IUser>( new Projector().CreateFrom( e.Entity ), e.EventType.ToApi() ) )
+          .Select( e => new EntityChangedEventArgs<IxteMexApiV10Preview1::IxteMex.Api.Data.Security.IUser>( new Projector().CreateFrom( e.Entity ), e.EventType.ToApi() ) )
         		.Finally( () => Log.Debug( $"Plugin “{plugin.Name}” unsubscribed from notification “UserChanged”" ) )
       			.Publish(
       				subscription => {
@@ -488,7 +490,7 @@ namespace IxteMex.Api.V10Preview1
   	}
 
     /// <inheritdoc/>
-    public IObservable<EntityChangedEventArgs<IxteMex.Api.Data.Brd.Ride>> DeliveryRideChanged
+    public IObservable<EntityChangedEventArgs<IxteMexApiV10Preview1::IxteMex.Api.Data.Brd.Ride>> DeliveryRideChanged
     {
         get
         {
@@ -515,8 +517,8 @@ namespace IxteMex.Api.V10Preview1
                             ? ServerEntityEventType.Deleted
                             : ServerEntityEventType.Changed ) )
                 .Finally( () => Log.Debug( $"Plugin “{plugin.Name}” unsubscribed from notification “DeliveryRideChanged”" ) )
-                .Select( x => new EntityChangedEventArgs<IxteMex.Api.Data.Brd.Ride>(
-                    new IxteMex.Api.Data.Brd.Ride( x.Item2.Id )
+                .Select( x => new EntityChangedEventArgs<IxteMexApiV10Preview1::IxteMex.Api.Data.Brd.Ride>(
+                    new IxteMexApiV10Preview1::IxteMex.Api.Data.Brd.Ride( x.Item2.Id )
                     {
                         OrderId = x.Item1, EcsId = x.Item2.ExternalCourierServiceId, DeliveryOfferId = x.Item2.DeliveryOfferId,
                         ExternalId = x.Item2.ExternalId,

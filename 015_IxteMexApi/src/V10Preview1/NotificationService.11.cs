@@ -1,16 +1,18 @@
+extern alias IxteMexApiV10Preview1;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using Brarovo.Framework.Common;
-using IxteMex.Api.Data.Brd;
-using IxteMex.Api.Data.Common;
-using IxteMex.Api.Data.Organization;
-using IxteMex.Api.Data.Orders;
-using IxteMex.Api.Data.Security;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Brd;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Common;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Organization;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Orders;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Security;
 using IxteMex.Api.V10Preview1.Data;
 using IxteMex.Api.V10Preview1.Extensions;
 
 namespace IxteMex.Api.V10Preview1 {
+	using IxteMexApiV10Preview1::IxteMex.Api;
 	/// <summary>
 	/// Internal implementation of public notification service
 	/// </summary>
@@ -34,77 +36,77 @@ namespace IxteMex.Api.V10Preview1 {
 			/// Projector, and the internal event type is mapped with ToApi, keeping the same kind
 			/// of change.
 			/// </summary>
-			internal EntityChangedEventArgs<IxteMex.Api.Data.Security.IRole> ProjectRoleChange(Brarovo.CashServer.Services.EntityChangedEventArgs<Brarovo.CashServer.Services.Data.IRole> e) {
-				return new EntityChangedEventArgs<IxteMex.Api.Data.Security.IRole>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi());
+			internal EntityChangedEventArgs<IxteMexApiV10Preview1::IxteMex.Api.Data.Security.IRole> ProjectRoleChange(Brarovo.CashServer.Services.EntityChangedEventArgs<Brarovo.CashServer.Services.Data.IRole> e) {
+				return new EntityChangedEventArgs<IxteMexApiV10Preview1::IxteMex.Api.Data.Security.IRole>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi());
 			}
-			internal EntityChangedEventArgs<IxteMex.Api.Data.Organization.Sections.ITable> ProjectTableChange(Brarovo.CashServer.Services.EntityChangedEventArgs<Brarovo.CashServer.Services.Data.ITable> e) {
-				return new EntityChangedEventArgs<IxteMex.Api.Data.Organization.Sections.ITable>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi());
+			internal EntityChangedEventArgs<IxteMexApiV10Preview1::IxteMex.Api.Data.Organization.Sections.ITable> ProjectTableChange(Brarovo.CashServer.Services.EntityChangedEventArgs<Brarovo.CashServer.Services.Data.ITable> e) {
+				return new EntityChangedEventArgs<IxteMexApiV10Preview1::IxteMex.Api.Data.Organization.Sections.ITable>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi());
 			}
-			internal EntityChangedEventArgs<IxteMex.Api.Data.Organization.ITerminal> ProjectTerminalChange(Brarovo.CashServer.Services.EntityChangedEventArgs<Brarovo.CashServer.Services.Data.ITerminal> e) {
-				return new EntityChangedEventArgs<IxteMex.Api.Data.Organization.ITerminal>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi());
+			internal EntityChangedEventArgs<IxteMexApiV10Preview1::IxteMex.Api.Data.Organization.ITerminal> ProjectTerminalChange(Brarovo.CashServer.Services.EntityChangedEventArgs<Brarovo.CashServer.Services.Data.ITerminal> e) {
+				return new EntityChangedEventArgs<IxteMexApiV10Preview1::IxteMex.Api.Data.Organization.ITerminal>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi());
 			}
-			internal EntityChangedEventArgs<IxteMex.Api.Data.Organization.IOrderType> ProjectOrderTypeChange(Brarovo.CashServer.Services.EntityChangedEventArgs<Brarovo.CashServer.Services.Data.IOrderType> e) {
-				return new EntityChangedEventArgs<IxteMex.Api.Data.Organization.IOrderType>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi());
+			internal EntityChangedEventArgs<IxteMexApiV10Preview1::IxteMex.Api.Data.Organization.IOrderType> ProjectOrderTypeChange(Brarovo.CashServer.Services.EntityChangedEventArgs<Brarovo.CashServer.Services.Data.IOrderType> e) {
+				return new EntityChangedEventArgs<IxteMexApiV10Preview1::IxteMex.Api.Data.Organization.IOrderType>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi());
 			}
-			internal EntityChangedEventArgs<IxteMex.Api.Data.Assortment.IProductGroup> ProjectProductGroupChange(Brarovo.CashServer.Services.EntityChangedEventArgs<Brarovo.CashServer.Services.Data.IProductGroup> e) {
-				return new EntityChangedEventArgs<IxteMex.Api.Data.Assortment.IProductGroup>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi());
+			internal EntityChangedEventArgs<IxteMexApiV10Preview1::IxteMex.Api.Data.Assortment.IProductGroup> ProjectProductGroupChange(Brarovo.CashServer.Services.EntityChangedEventArgs<Brarovo.CashServer.Services.Data.IProductGroup> e) {
+				return new EntityChangedEventArgs<IxteMexApiV10Preview1::IxteMex.Api.Data.Assortment.IProductGroup>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi());
 			}
-			internal EntityChangedEventArgs<IxteMex.Api.Data.Assortment.IProductCategory> ProjectProductCategoryChange(Brarovo.CashServer.Services.EntityChangedEventArgs<Brarovo.CashServer.Services.Data.IProductCategory> e) {
-				return new EntityChangedEventArgs<IxteMex.Api.Data.Assortment.IProductCategory>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi());
+			internal EntityChangedEventArgs<IxteMexApiV10Preview1::IxteMex.Api.Data.Assortment.IProductCategory> ProjectProductCategoryChange(Brarovo.CashServer.Services.EntityChangedEventArgs<Brarovo.CashServer.Services.Data.IProductCategory> e) {
+				return new EntityChangedEventArgs<IxteMexApiV10Preview1::IxteMex.Api.Data.Assortment.IProductCategory>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi());
 			}
-			internal EntityChangedEventArgs<IxteMex.Api.Data.Assortment.IProductItemCategory> ProjectProductItemCategoryChange(Brarovo.CashServer.Services.EntityChangedEventArgs<Brarovo.CashServer.Services.Data.IProductItemCategory> e) {
-				return new EntityChangedEventArgs<IxteMex.Api.Data.Assortment.IProductItemCategory>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi());
+			internal EntityChangedEventArgs<IxteMexApiV10Preview1::IxteMex.Api.Data.Assortment.IProductItemCategory> ProjectProductItemCategoryChange(Brarovo.CashServer.Services.EntityChangedEventArgs<Brarovo.CashServer.Services.Data.IProductItemCategory> e) {
+				return new EntityChangedEventArgs<IxteMexApiV10Preview1::IxteMex.Api.Data.Assortment.IProductItemCategory>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi());
 			}
-			internal EntityChangedEventArgs<IxteMex.Api.Data.Assortment.IProductScale> ProjectProductScaleChange(Brarovo.CashServer.Services.EntityChangedEventArgs<Brarovo.CashServer.Services.Data.IProductScale> e) {
-				return new EntityChangedEventArgs<IxteMex.Api.Data.Assortment.IProductScale>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi());
+			internal EntityChangedEventArgs<IxteMexApiV10Preview1::IxteMex.Api.Data.Assortment.IProductScale> ProjectProductScaleChange(Brarovo.CashServer.Services.EntityChangedEventArgs<Brarovo.CashServer.Services.Data.IProductScale> e) {
+				return new EntityChangedEventArgs<IxteMexApiV10Preview1::IxteMex.Api.Data.Assortment.IProductScale>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi());
 			}
-			internal EntityChangedEventArgs<IxteMex.Api.Data.Assortment.IMeasuringUnit> ProjectMeasuringUnitChange(Brarovo.CashServer.Services.EntityChangedEventArgs<Brarovo.CashServer.Services.Data.IMeasuringUnit> e) {
-				return new EntityChangedEventArgs<IxteMex.Api.Data.Assortment.IMeasuringUnit>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi());
+			internal EntityChangedEventArgs<IxteMexApiV10Preview1::IxteMex.Api.Data.Assortment.IMeasuringUnit> ProjectMeasuringUnitChange(Brarovo.CashServer.Services.EntityChangedEventArgs<Brarovo.CashServer.Services.Data.IMeasuringUnit> e) {
+				return new EntityChangedEventArgs<IxteMexApiV10Preview1::IxteMex.Api.Data.Assortment.IMeasuringUnit>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi());
 			}
-			internal EntityChangedEventArgs<IxteMex.Api.Data.Assortment.IProductSize> ProjectProductSizeChange(Brarovo.CashServer.Services.EntityChangedEventArgs<Brarovo.CashServer.Services.Data.IProductSize> e) {
-				return new EntityChangedEventArgs<IxteMex.Api.Data.Assortment.IProductSize>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi());
+			internal EntityChangedEventArgs<IxteMexApiV10Preview1::IxteMex.Api.Data.Assortment.IProductSize> ProjectProductSizeChange(Brarovo.CashServer.Services.EntityChangedEventArgs<Brarovo.CashServer.Services.Data.IProductSize> e) {
+				return new EntityChangedEventArgs<IxteMexApiV10Preview1::IxteMex.Api.Data.Assortment.IProductSize>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi());
 			}
-			internal EntityChangedEventArgs<IxteMex.Api.Data.Assortment.IProductTag> ProjectProductTagChange(Brarovo.CashServer.Services.EntityChangedEventArgs<Brarovo.CashServer.Services.Data.IProductTag> e) {
-				return new EntityChangedEventArgs<IxteMex.Api.Data.Assortment.IProductTag>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi());
+			internal EntityChangedEventArgs<IxteMexApiV10Preview1::IxteMex.Api.Data.Assortment.IProductTag> ProjectProductTagChange(Brarovo.CashServer.Services.EntityChangedEventArgs<Brarovo.CashServer.Services.Data.IProductTag> e) {
+				return new EntityChangedEventArgs<IxteMexApiV10Preview1::IxteMex.Api.Data.Assortment.IProductTag>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi());
 			}
-			internal EntityChangedEventArgs<IxteMex.Api.Data.Assortment.IProductTagGroup> ProjectProductTagGroupChange(Brarovo.CashServer.Services.EntityChangedEventArgs<Brarovo.CashServer.Services.Data.IProductTagGroup> e) {
-				return new EntityChangedEventArgs<IxteMex.Api.Data.Assortment.IProductTagGroup>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi());
+			internal EntityChangedEventArgs<IxteMexApiV10Preview1::IxteMex.Api.Data.Assortment.IProductTagGroup> ProjectProductTagGroupChange(Brarovo.CashServer.Services.EntityChangedEventArgs<Brarovo.CashServer.Services.Data.IProductTagGroup> e) {
+				return new EntityChangedEventArgs<IxteMexApiV10Preview1::IxteMex.Api.Data.Assortment.IProductTagGroup>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi());
 			}
 			/// <summary>
 			/// The internal modifier schema is published to plugins as a compound item template, so
 			/// the two names refer to the same entity.
 			/// </summary>
-			internal EntityChangedEventArgs<IxteMex.Api.Data.Assortment.ICompoundItemTemplate> ProjectCompoundItemTemplateChange(Brarovo.CashServer.Services.EntityChangedEventArgs<Brarovo.CashServer.Services.Data.IModifierSchema> e) {
-				return new EntityChangedEventArgs<IxteMex.Api.Data.Assortment.ICompoundItemTemplate>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi());
+			internal EntityChangedEventArgs<IxteMexApiV10Preview1::IxteMex.Api.Data.Assortment.ICompoundItemTemplate> ProjectCompoundItemTemplateChange(Brarovo.CashServer.Services.EntityChangedEventArgs<Brarovo.CashServer.Services.Data.IModifierSchema> e) {
+				return new EntityChangedEventArgs<IxteMexApiV10Preview1::IxteMex.Api.Data.Assortment.ICompoundItemTemplate>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi());
 			}
-			internal EntityChangedEventArgs<IxteMex.Api.Data.Orders.IRemovalType> ProjectRemovalTypeChange(Brarovo.CashServer.Services.EntityChangedEventArgs<Brarovo.CashServer.Services.Data.IRemovalType> e) {
-				return new EntityChangedEventArgs<IxteMex.Api.Data.Orders.IRemovalType>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi());
+			internal EntityChangedEventArgs<IxteMexApiV10Preview1::IxteMex.Api.Data.Orders.IRemovalType> ProjectRemovalTypeChange(Brarovo.CashServer.Services.EntityChangedEventArgs<Brarovo.CashServer.Services.Data.IRemovalType> e) {
+				return new EntityChangedEventArgs<IxteMexApiV10Preview1::IxteMex.Api.Data.Orders.IRemovalType>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi());
 			}
-			internal EntityChangedEventArgs<IxteMex.Api.Data.Orders.IDeliveryOrder> ProjectDeliveryOrderChange(Brarovo.CashServer.Services.EntityChangedEventArgs<Brarovo.CashServer.Services.Data.Deliveries.IDeliveryOrderEntity> e) {
+			internal EntityChangedEventArgs<IxteMexApiV10Preview1::IxteMex.Api.Data.Orders.IDeliveryOrder> ProjectDeliveryOrderChange(Brarovo.CashServer.Services.EntityChangedEventArgs<Brarovo.CashServer.Services.Data.Deliveries.IDeliveryOrderEntity> e) {
 				// The delivery order is projected with an empty customer (the default Maybe), so
 				// the customer is not resolved or attached at this point.
-				return new EntityChangedEventArgs<IxteMex.Api.Data.Orders.IDeliveryOrder>(new Projector().CreateFrom(e.Entity, default(Maybe<Brarovo.CashServer.Services.Data.ICustomerEntity>)), e.EventType.ToApi());
+				return new EntityChangedEventArgs<IxteMexApiV10Preview1::IxteMex.Api.Data.Orders.IDeliveryOrder>(new Projector().CreateFrom(e.Entity, default(Maybe<Brarovo.CashServer.Services.Data.ICustomerEntity>)), e.EventType.ToApi());
 			}
-			internal EntityChangedEventArgs<IxteMex.Api.Data.Orders.IPriceCategory> ProjectPriceCategoryChange(Brarovo.CashServer.Services.EntityChangedEventArgs<Brarovo.CashServer.Services.Data.IClientPriceCategory> e) {
-				return new EntityChangedEventArgs<IxteMex.Api.Data.Orders.IPriceCategory>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi());
+			internal EntityChangedEventArgs<IxteMexApiV10Preview1::IxteMex.Api.Data.Orders.IPriceCategory> ProjectPriceCategoryChange(Brarovo.CashServer.Services.EntityChangedEventArgs<Brarovo.CashServer.Services.Data.IClientPriceCategory> e) {
+				return new EntityChangedEventArgs<IxteMexApiV10Preview1::IxteMex.Api.Data.Orders.IPriceCategory>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi());
 			}
-			internal EntityChangedEventArgs<IxteMex.Api.Data.Orders.IDiscountType> ProjectDiscountTypeChange(Brarovo.CashServer.Services.EntityChangedEventArgs<Brarovo.CashServer.Services.Data.IBaseDiscountType> e) {
-				return new EntityChangedEventArgs<IxteMex.Api.Data.Orders.IDiscountType>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi());
+			internal EntityChangedEventArgs<IxteMexApiV10Preview1::IxteMex.Api.Data.Orders.IDiscountType> ProjectDiscountTypeChange(Brarovo.CashServer.Services.EntityChangedEventArgs<Brarovo.CashServer.Services.Data.IBaseDiscountType> e) {
+				return new EntityChangedEventArgs<IxteMexApiV10Preview1::IxteMex.Api.Data.Orders.IDiscountType>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi());
 			}
-			internal EntityChangedEventArgs<IxteMex.Api.Data.Orders.IDiscountCard> ProjectDiscountCardChange(Brarovo.CashServer.Services.EntityChangedEventArgs<Brarovo.CashServer.Services.Data.IDiscountCard> e) {
-				return new EntityChangedEventArgs<IxteMex.Api.Data.Orders.IDiscountCard>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi());
+			internal EntityChangedEventArgs<IxteMexApiV10Preview1::IxteMex.Api.Data.Orders.IDiscountCard> ProjectDiscountCardChange(Brarovo.CashServer.Services.EntityChangedEventArgs<Brarovo.CashServer.Services.Data.IDiscountCard> e) {
+				return new EntityChangedEventArgs<IxteMexApiV10Preview1::IxteMex.Api.Data.Orders.IDiscountCard>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi());
 			}
-			internal EntityChangedEventArgs<IxteMex.Api.Data.PreliminaryOrders.IPreliminaryOrder> ProjectPreliminaryOrderChange(Brarovo.CashServer.Services.EntityChangedEventArgs<Brarovo.CashServer.Services.Data.PreliminaryOrders.IPreliminaryOrder> e) {
-				return new EntityChangedEventArgs<IxteMex.Api.Data.PreliminaryOrders.IPreliminaryOrder>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi());
+			internal EntityChangedEventArgs<IxteMexApiV10Preview1::IxteMex.Api.Data.PreliminaryOrders.IPreliminaryOrder> ProjectPreliminaryOrderChange(Brarovo.CashServer.Services.EntityChangedEventArgs<Brarovo.CashServer.Services.Data.PreliminaryOrders.IPreliminaryOrder> e) {
+				return new EntityChangedEventArgs<IxteMexApiV10Preview1::IxteMex.Api.Data.PreliminaryOrders.IPreliminaryOrder>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi());
 			}
-			internal EntityChangedEventArgs<IxteMex.Api.Data.ProductStocks.IProductStocksList> ProjectProductStocksChange(Brarovo.CashServer.Services.EntityChangedEventArgs<Brarovo.CashServer.Services.Data.ProductStocks.IProductStocksContainer> e) {
-				return new EntityChangedEventArgs<IxteMex.Api.Data.ProductStocks.IProductStocksList>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi());
+			internal EntityChangedEventArgs<IxteMexApiV10Preview1::IxteMex.Api.Data.ProductStocks.IProductStocksList> ProjectProductStocksChange(Brarovo.CashServer.Services.EntityChangedEventArgs<Brarovo.CashServer.Services.Data.ProductStocks.IProductStocksContainer> e) {
+				return new EntityChangedEventArgs<IxteMexApiV10Preview1::IxteMex.Api.Data.ProductStocks.IProductStocksList>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi());
 			}
-			internal EntityChangedEventArgs<IxteMex.Api.Data.Brd.IDeliveryCancelCause> ProjectDeliveryCancelCauseChange(Brarovo.CashServer.Services.EntityChangedEventArgs<Brarovo.CashServer.Services.Data.IDeliveryCancelCause> e) {
-				return new EntityChangedEventArgs<IxteMex.Api.Data.Brd.IDeliveryCancelCause>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi());
+			internal EntityChangedEventArgs<IxteMexApiV10Preview1::IxteMex.Api.Data.Brd.IDeliveryCancelCause> ProjectDeliveryCancelCauseChange(Brarovo.CashServer.Services.EntityChangedEventArgs<Brarovo.CashServer.Services.Data.IDeliveryCancelCause> e) {
+				return new EntityChangedEventArgs<IxteMexApiV10Preview1::IxteMex.Api.Data.Brd.IDeliveryCancelCause>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi());
 			}
-			internal EntityChangedEventArgs<IxteMex.Api.Data.Brd.IReserve> ProjectReserveChange(Brarovo.CashServer.Services.EntityChangedEventArgs<Brarovo.CashServer.Services.Data.IReserveEntity> e) {
-				return new EntityChangedEventArgs<IxteMex.Api.Data.Brd.IReserve>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi());
+			internal EntityChangedEventArgs<IxteMexApiV10Preview1::IxteMex.Api.Data.Brd.IReserve> ProjectReserveChange(Brarovo.CashServer.Services.EntityChangedEventArgs<Brarovo.CashServer.Services.Data.IReserveEntity> e) {
+				return new EntityChangedEventArgs<IxteMexApiV10Preview1::IxteMex.Api.Data.Brd.IReserve>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi());
 			}
 			internal EntityChangedEventArgs<IRegion> ProjectRegionChange(Brarovo.CashServer.Services.EntityChangedEventArgs<Brarovo.CashServer.Services.Data.IRegion> e) {
 				return new EntityChangedEventArgs<IRegion>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi());
@@ -132,20 +134,20 @@ namespace IxteMex.Api.V10Preview1 {
 			internal EntityChangedEventArgs<IMarketingSource> ProjectMarketingSourceChange(Brarovo.CashServer.Services.EntityChangedEventArgs<Brarovo.CashServer.Services.Data.IMarketingSource> e) {
 				return new EntityChangedEventArgs<IMarketingSource>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi());
 			}
-			internal EntityChangedEventArgs<IxteMex.Api.Data.Payments.IPaymentType> ProjectPaymentTypeChange(Brarovo.CashServer.Services.EntityChangedEventArgs<Brarovo.CashServer.Services.Data.IPaymentType> e) {
-				return new EntityChangedEventArgs<IxteMex.Api.Data.Payments.IPaymentType>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi());
+			internal EntityChangedEventArgs<IxteMexApiV10Preview1::IxteMex.Api.Data.Payments.IPaymentType> ProjectPaymentTypeChange(Brarovo.CashServer.Services.EntityChangedEventArgs<Brarovo.CashServer.Services.Data.IPaymentType> e) {
+				return new EntityChangedEventArgs<IxteMexApiV10Preview1::IxteMex.Api.Data.Payments.IPaymentType>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi());
 			}
-			internal EntityChangedEventArgs<IxteMex.Api.Data.Payments.IDonationType> ProjectDonationTypeChange(Brarovo.CashServer.Services.EntityChangedEventArgs<Brarovo.CashServer.Services.Data.IDonationType> e) {
-				return new EntityChangedEventArgs<IxteMex.Api.Data.Payments.IDonationType>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi());
+			internal EntityChangedEventArgs<IxteMexApiV10Preview1::IxteMex.Api.Data.Payments.IDonationType> ProjectDonationTypeChange(Brarovo.CashServer.Services.EntityChangedEventArgs<Brarovo.CashServer.Services.Data.IDonationType> e) {
+				return new EntityChangedEventArgs<IxteMexApiV10Preview1::IxteMex.Api.Data.Payments.IDonationType>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi());
 			}
-			internal EntityChangedEventArgs<IxteMex.Api.Data.Taxes.ITaxCategory> ProjectTaxCategoryChange(Brarovo.CashServer.Services.EntityChangedEventArgs<Brarovo.CashServer.Services.Data.ITaxCategory> e) {
-				return new EntityChangedEventArgs<IxteMex.Api.Data.Taxes.ITaxCategory>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi());
+			internal EntityChangedEventArgs<IxteMexApiV10Preview1::IxteMex.Api.Data.Taxes.ITaxCategory> ProjectTaxCategoryChange(Brarovo.CashServer.Services.EntityChangedEventArgs<Brarovo.CashServer.Services.Data.ITaxCategory> e) {
+				return new EntityChangedEventArgs<IxteMexApiV10Preview1::IxteMex.Api.Data.Taxes.ITaxCategory>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi());
 			}
-			internal EntityChangedEventArgs<IxteMex.Api.Data.Device.ICafeSession> ProjectCafeSessionChange(Brarovo.CashServer.Services.EntityChangedEventArgs<Brarovo.CashServer.Services.Data.ICafeSession> e) {
-				return new EntityChangedEventArgs<IxteMex.Api.Data.Device.ICafeSession>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi());
+			internal EntityChangedEventArgs<IxteMexApiV10Preview1::IxteMex.Api.Data.Device.ICafeSession> ProjectCafeSessionChange(Brarovo.CashServer.Services.EntityChangedEventArgs<Brarovo.CashServer.Services.Data.ICafeSession> e) {
+				return new EntityChangedEventArgs<IxteMexApiV10Preview1::IxteMex.Api.Data.Device.ICafeSession>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi());
 			}
-			internal EntityChangedEventArgs<IxteMex.Api.Data.Device.IWaiterTeam> ProjectWaiterTeamChange(Brarovo.CashServer.Services.EntityChangedEventArgs<Brarovo.CashServer.Services.Data.IWaiterTeam> e) {
-				return new EntityChangedEventArgs<IxteMex.Api.Data.Device.IWaiterTeam>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi());
+			internal EntityChangedEventArgs<IxteMexApiV10Preview1::IxteMex.Api.Data.Device.IWaiterTeam> ProjectWaiterTeamChange(Brarovo.CashServer.Services.EntityChangedEventArgs<Brarovo.CashServer.Services.Data.IWaiterTeam> e) {
+				return new EntityChangedEventArgs<IxteMexApiV10Preview1::IxteMex.Api.Data.Device.IWaiterTeam>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi());
 			}
 			/// <summary>
 			/// The stop-list payload is discarded on purpose. Only the fact that a change happened

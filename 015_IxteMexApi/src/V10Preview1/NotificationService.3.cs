@@ -1,39 +1,41 @@
+extern alias IxteMexApiV10Preview1;
 using System;
 using System.Reactive.Concurrency;
 using System.Reactive.Linq;
 
 using Brarovo.CashServer.Services;
 using Brarovo.Framework.Common;
-using IxteMex.Api.Data.Assortment;
-using IxteMex.Api.Data.Common;
-using IxteMex.Api.Data.Orders;
-using IxteMex.Api.Exceptions;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Assortment;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Common;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Orders;
+using IxteMexApiV10Preview1::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
 using IxteMex.Api.V10Preview1.Data;
 using IxteMex.Api.V10Preview1.Extensions;
 
-using ProductScaleChangedArgs = IxteMex.Api.Data.Common.EntityChangedEventArgs<IxteMex.Api.Data.Assortment.IProductScale>;
+using ProductScaleChangedArgs = IxteMexApiV10Preview1::IxteMex.Api.Data.Common.EntityChangedEventArgs<IxteMexApiV10Preview1::IxteMex.Api.Data.Assortment.IProductScale>;
 using InternalProductScale = Brarovo.CashServer.Services.Data.IProductScale;
 using InternalMeasuringUnit = Brarovo.CashServer.Services.Data.IMeasuringUnit;
-using MeasuringUnitChangedArgs = IxteMex.Api.Data.Common.EntityChangedEventArgs<IxteMex.Api.Data.Assortment.IMeasuringUnit>;
-using ProductSizeChangedArgs = IxteMex.Api.Data.Common.EntityChangedEventArgs<IxteMex.Api.Data.Assortment.IProductSize>;
+using MeasuringUnitChangedArgs = IxteMexApiV10Preview1::IxteMex.Api.Data.Common.EntityChangedEventArgs<IxteMexApiV10Preview1::IxteMex.Api.Data.Assortment.IMeasuringUnit>;
+using ProductSizeChangedArgs = IxteMexApiV10Preview1::IxteMex.Api.Data.Common.EntityChangedEventArgs<IxteMexApiV10Preview1::IxteMex.Api.Data.Assortment.IProductSize>;
 using InternalProductSize = Brarovo.CashServer.Services.Data.IProductSize;
-using ProductTagChangedArgs = IxteMex.Api.Data.Common.EntityChangedEventArgs<IxteMex.Api.Data.Assortment.IProductTag>;
+using ProductTagChangedArgs = IxteMexApiV10Preview1::IxteMex.Api.Data.Common.EntityChangedEventArgs<IxteMexApiV10Preview1::IxteMex.Api.Data.Assortment.IProductTag>;
 using InternalProductTag = Brarovo.CashServer.Services.Data.IProductTag;
-using ProductTagGroupChangedArgs = IxteMex.Api.Data.Common.EntityChangedEventArgs<IxteMex.Api.Data.Assortment.IProductTagGroup>;
+using ProductTagGroupChangedArgs = IxteMexApiV10Preview1::IxteMex.Api.Data.Common.EntityChangedEventArgs<IxteMexApiV10Preview1::IxteMex.Api.Data.Assortment.IProductTagGroup>;
 using InternalProductTagGroup = Brarovo.CashServer.Services.Data.IProductTagGroup;
-using CompoundItemTemplateChangedArgs = IxteMex.Api.Data.Common.EntityChangedEventArgs<IxteMex.Api.Data.Assortment.ICompoundItemTemplate>;
+using CompoundItemTemplateChangedArgs = IxteMexApiV10Preview1::IxteMex.Api.Data.Common.EntityChangedEventArgs<IxteMexApiV10Preview1::IxteMex.Api.Data.Assortment.ICompoundItemTemplate>;
 using InternalModifierSchema = Brarovo.CashServer.Services.Data.IModifierSchema;
-using RemovalTypeChangedArgs = IxteMex.Api.Data.Common.EntityChangedEventArgs<IxteMex.Api.Data.Orders.IRemovalType>;
+using RemovalTypeChangedArgs = IxteMexApiV10Preview1::IxteMex.Api.Data.Common.EntityChangedEventArgs<IxteMexApiV10Preview1::IxteMex.Api.Data.Orders.IRemovalType>;
 using InternalRemovalType = Brarovo.CashServer.Services.Data.IRemovalType;
-using DeliveryOrderChangedArgs = IxteMex.Api.Data.Common.EntityChangedEventArgs<IxteMex.Api.Data.Orders.IDeliveryOrder>;
+using DeliveryOrderChangedArgs = IxteMexApiV10Preview1::IxteMex.Api.Data.Common.EntityChangedEventArgs<IxteMexApiV10Preview1::IxteMex.Api.Data.Orders.IDeliveryOrder>;
 using InternalDeliveryOrderEntity = Brarovo.CashServer.Services.Data.Deliveries.IDeliveryOrderEntity;
 using InternalCustomerEntity = Brarovo.CashServer.Services.Data.ICustomerEntity;
-using PriceCategoryChangedArgs = IxteMex.Api.Data.Common.EntityChangedEventArgs<IxteMex.Api.Data.Orders.IPriceCategory>;
+using PriceCategoryChangedArgs = IxteMexApiV10Preview1::IxteMex.Api.Data.Common.EntityChangedEventArgs<IxteMexApiV10Preview1::IxteMex.Api.Data.Orders.IPriceCategory>;
 using InternalClientPriceCategory = Brarovo.CashServer.Services.Data.IClientPriceCategory;
-using UnexpectedInternalException = IxteMex.Api.Exceptions.UnexpectedInternalException;
+using UnexpectedInternalException = IxteMexApiV10Preview1::IxteMex.Api.Exceptions.UnexpectedInternalException;
 
 namespace IxteMex.Api.V10Preview1 {
+	using IxteMexApiV10Preview1::IxteMex.Api;
   sealed partial class NotificationService : MarshalByRefObject, INotificationService {
 
     public IObservable<ProductScaleChangedArgs> ProductScaleChanged {

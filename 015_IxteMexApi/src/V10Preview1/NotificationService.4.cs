@@ -1,5 +1,7 @@
+extern alias IxteMexApiV10Preview1;
 namespace IxteMex.Api.V10Preview1
 {
+	using IxteMexApiV10Preview1::IxteMex.Api;
   using System;
   using System.Linq;
   using System.Reactive.Concurrency;
@@ -7,8 +9,8 @@ namespace IxteMex.Api.V10Preview1
 
   using log4net;
 
-  using IxteMex.Api.Data.Common;
-  using IxteMex.Api.Exceptions;
+  using IxteMexApiV10Preview1::IxteMex.Api.Data.Common;
+  using IxteMexApiV10Preview1::IxteMex.Api.Exceptions;
   using IxteMex.Api.Extensions;
   using IxteMex.Api.V10Preview1.Extensions;
 
@@ -21,13 +23,13 @@ namespace IxteMex.Api.V10Preview1
     /// the thread that raised the change. Errors of the target exception type are logged with the
     /// plugin and notification names rather than passed on raw.
     /// </summary>
-    public IObservable<EntityChangedEventArgs<IxteMex.Api.Data.Orders.IDiscountType>> DiscountTypeChanged =>
+    public IObservable<EntityChangedEventArgs<IxteMexApiV10Preview1::IxteMex.Api.Data.Orders.IDiscountType>> DiscountTypeChanged =>
       Brarovo.CashServer.Services.ServiceFactory.Instance.ServerEntities.GetObserverableFor<Brarovo.CashServer.Services.Data.IBaseDiscountType>()
         .ObserveOn(Scheduler.Default)
-        .Select(e => new EntityChangedEventArgs<IxteMex.Api.Data.Orders.IDiscountType>(
+        .Select(e => new EntityChangedEventArgs<IxteMexApiV10Preview1::IxteMex.Api.Data.Orders.IDiscountType>(
           new Data.Projector().CreateFrom(e.Entity),
           e.EventType.ToApi()))
-        .CatchToLog<EntityChangedEventArgs<IxteMex.Api.Data.Orders.IDiscountType>, UnexpectedInternalException>(
+        .CatchToLog<EntityChangedEventArgs<IxteMexApiV10Preview1::IxteMex.Api.Data.Orders.IDiscountType>, UnexpectedInternalException>(
           plugin.Name,
           nameof(this.DiscountTypeChanged),
           Log,
@@ -47,13 +49,13 @@ namespace IxteMex.Api.V10Preview1
     /// This follows the same pipeline as DiscountTypeChanged. Only the source entity type and the
     /// public type differ.
     /// </summary>
-    public IObservable<EntityChangedEventArgs<IxteMex.Api.Data.Orders.IDiscountCard>> DiscountCardChanged =>
+    public IObservable<EntityChangedEventArgs<IxteMexApiV10Preview1::IxteMex.Api.Data.Orders.IDiscountCard>> DiscountCardChanged =>
       Brarovo.CashServer.Services.ServiceFactory.Instance.ServerEntities.GetObserverableFor<Brarovo.CashServer.Services.Data.IDiscountCard>()
         .ObserveOn(Scheduler.Default)
-        .Select(e => new EntityChangedEventArgs<IxteMex.Api.Data.Orders.IDiscountCard>(
+        .Select(e => new EntityChangedEventArgs<IxteMexApiV10Preview1::IxteMex.Api.Data.Orders.IDiscountCard>(
           new Data.Projector().CreateFrom(e.Entity),
           e.EventType.ToApi()))
-        .CatchToLog<EntityChangedEventArgs<IxteMex.Api.Data.Orders.IDiscountCard>, UnexpectedInternalException>(
+        .CatchToLog<EntityChangedEventArgs<IxteMexApiV10Preview1::IxteMex.Api.Data.Orders.IDiscountCard>, UnexpectedInternalException>(
           plugin.Name,
           nameof(this.DiscountCardChanged),
           Log,
@@ -70,13 +72,13 @@ namespace IxteMex.Api.V10Preview1
     /// This stream reads from FrontEntities and not ServerEntities. Keep the source as it is when
     /// copying this pattern.
     /// </summary>
-    public IObservable<EntityChangedEventArgs<IxteMex.Api.Data.PreliminaryOrders.IPreliminaryOrder>> PreliminaryOrderChanged =>
+    public IObservable<EntityChangedEventArgs<IxteMexApiV10Preview1::IxteMex.Api.Data.PreliminaryOrders.IPreliminaryOrder>> PreliminaryOrderChanged =>
       Brarovo.CashServer.Services.ServiceFactory.Instance.FrontEntities.GetObserverableFor<Brarovo.CashServer.Services.Data.PreliminaryOrders.IPreliminaryOrder>()
         .ObserveOn(Scheduler.Default)
-        .Select(e => new EntityChangedEventArgs<IxteMex.Api.Data.PreliminaryOrders.IPreliminaryOrder>(
+        .Select(e => new EntityChangedEventArgs<IxteMexApiV10Preview1::IxteMex.Api.Data.PreliminaryOrders.IPreliminaryOrder>(
           new Data.Projector().CreateFrom(e.Entity),
           e.EventType.ToApi()))
-        .CatchToLog<EntityChangedEventArgs<IxteMex.Api.Data.PreliminaryOrders.IPreliminaryOrder>, UnexpectedInternalException>(
+        .CatchToLog<EntityChangedEventArgs<IxteMexApiV10Preview1::IxteMex.Api.Data.PreliminaryOrders.IPreliminaryOrder>, UnexpectedInternalException>(
           plugin.Name,
           nameof(this.PreliminaryOrderChanged),
           Log,
@@ -95,13 +97,13 @@ namespace IxteMex.Api.V10Preview1
     /// The source container type is projected to a public list type. The public name does not match
     /// the source type name.
     /// </summary>
-    public IObservable<EntityChangedEventArgs<IxteMex.Api.Data.ProductStocks.IProductStocksList>> ProductStocksListChanged =>
+    public IObservable<EntityChangedEventArgs<IxteMexApiV10Preview1::IxteMex.Api.Data.ProductStocks.IProductStocksList>> ProductStocksListChanged =>
       Brarovo.CashServer.Services.ServiceFactory.Instance.FrontEntities.GetObserverableFor<Brarovo.CashServer.Services.Data.ProductStocks.IProductStocksContainer>()
         .ObserveOn(Scheduler.Default)
-        .Select(e => new EntityChangedEventArgs<IxteMex.Api.Data.ProductStocks.IProductStocksList>(
+        .Select(e => new EntityChangedEventArgs<IxteMexApiV10Preview1::IxteMex.Api.Data.ProductStocks.IProductStocksList>(
           new Data.Projector().CreateFrom(e.Entity),
           e.EventType.ToApi()))
-        .CatchToLog<EntityChangedEventArgs<IxteMex.Api.Data.ProductStocks.IProductStocksList>, UnexpectedInternalException>(
+        .CatchToLog<EntityChangedEventArgs<IxteMexApiV10Preview1::IxteMex.Api.Data.ProductStocks.IProductStocksList>, UnexpectedInternalException>(
           plugin.Name,
           nameof(this.ProductStocksListChanged),
           Log,
@@ -117,13 +119,13 @@ namespace IxteMex.Api.V10Preview1
     /// <summary>
     /// This stream reads from ServerEntities, like the discount and region streams.
     /// </summary>
-    public IObservable<EntityChangedEventArgs<IxteMex.Api.Data.Brd.IDeliveryCancelCause>> DeliveryCancelCauseChanged =>
+    public IObservable<EntityChangedEventArgs<IxteMexApiV10Preview1::IxteMex.Api.Data.Brd.IDeliveryCancelCause>> DeliveryCancelCauseChanged =>
       Brarovo.CashServer.Services.ServiceFactory.Instance.ServerEntities.GetObserverableFor<Brarovo.CashServer.Services.Data.IDeliveryCancelCause>()
         .ObserveOn(Scheduler.Default)
-        .Select(e => new EntityChangedEventArgs<IxteMex.Api.Data.Brd.IDeliveryCancelCause>(
+        .Select(e => new EntityChangedEventArgs<IxteMexApiV10Preview1::IxteMex.Api.Data.Brd.IDeliveryCancelCause>(
           new Data.Projector().CreateFrom(e.Entity),
           e.EventType.ToApi()))
-        .CatchToLog<EntityChangedEventArgs<IxteMex.Api.Data.Brd.IDeliveryCancelCause>, UnexpectedInternalException>(
+        .CatchToLog<EntityChangedEventArgs<IxteMexApiV10Preview1::IxteMex.Api.Data.Brd.IDeliveryCancelCause>, UnexpectedInternalException>(
           plugin.Name,
           nameof(this.DeliveryCancelCauseChanged),
           Log,
@@ -140,13 +142,13 @@ namespace IxteMex.Api.V10Preview1
     /// This stream reads from FrontEntities, like PreliminaryOrderChanged and
     /// ProductStocksListChanged.
     /// </summary>
-    public IObservable<EntityChangedEventArgs<IxteMex.Api.Data.Brd.IReserve>> ReserveChanged =>
+    public IObservable<EntityChangedEventArgs<IxteMexApiV10Preview1::IxteMex.Api.Data.Brd.IReserve>> ReserveChanged =>
       Brarovo.CashServer.Services.ServiceFactory.Instance.FrontEntities.GetObserverableFor<Brarovo.CashServer.Services.Data.IReserveEntity>()
         .ObserveOn(Scheduler.Default)
-        .Select(e => new EntityChangedEventArgs<IxteMex.Api.Data.Brd.IReserve>(
+        .Select(e => new EntityChangedEventArgs<IxteMexApiV10Preview1::IxteMex.Api.Data.Brd.IReserve>(
           new Data.Projector().CreateFrom(e.Entity),
           e.EventType.ToApi()))
-        .CatchToLog<EntityChangedEventArgs<IxteMex.Api.Data.Brd.IReserve>, UnexpectedInternalException>(
+        .CatchToLog<EntityChangedEventArgs<IxteMexApiV10Preview1::IxteMex.Api.Data.Brd.IReserve>, UnexpectedInternalException>(
           plugin.Name,
           nameof(this.ReserveChanged),
           Log,
@@ -163,13 +165,13 @@ namespace IxteMex.Api.V10Preview1
     /// This follows the same projection and logging pipeline as the streams above it, applied to
     /// regions.
     /// </summary>
-    public IObservable<EntityChangedEventArgs<IxteMex.Api.Data.Brd.IRegion>> RegionChanged =>
+    public IObservable<EntityChangedEventArgs<IxteMexApiV10Preview1::IxteMex.Api.Data.Brd.IRegion>> RegionChanged =>
       Brarovo.CashServer.Services.ServiceFactory.Instance.ServerEntities.GetObserverableFor<Brarovo.CashServer.Services.Data.IRegion>()
         .ObserveOn(Scheduler.Default)
-        .Select(e => new EntityChangedEventArgs<IxteMex.Api.Data.Brd.IRegion>(
+        .Select(e => new EntityChangedEventArgs<IxteMexApiV10Preview1::IxteMex.Api.Data.Brd.IRegion>(
           new Data.Projector().CreateFrom(e.Entity),
           e.EventType.ToApi()))
-        .CatchToLog<EntityChangedEventArgs<IxteMex.Api.Data.Brd.IRegion>, UnexpectedInternalException>(
+        .CatchToLog<EntityChangedEventArgs<IxteMexApiV10Preview1::IxteMex.Api.Data.Brd.IRegion>, UnexpectedInternalException>(
           plugin.Name,
           nameof(this.RegionChanged),
           Log,
@@ -186,13 +188,13 @@ namespace IxteMex.Api.V10Preview1
     /// This follows the same projection and logging pipeline as the streams above it, applied to
     /// cities.
     /// </summary>
-    public IObservable<EntityChangedEventArgs<IxteMex.Api.Data.Brd.ICity>> CityChanged =>
+    public IObservable<EntityChangedEventArgs<IxteMexApiV10Preview1::IxteMex.Api.Data.Brd.ICity>> CityChanged =>
       Brarovo.CashServer.Services.ServiceFactory.Instance.ServerEntities.GetObserverableFor<Brarovo.CashServer.Services.Data.ICity>()
         .ObserveOn(Scheduler.Default)
-        .Select(e => new EntityChangedEventArgs<IxteMex.Api.Data.Brd.ICity>(
+        .Select(e => new EntityChangedEventArgs<IxteMexApiV10Preview1::IxteMex.Api.Data.Brd.ICity>(
           new Data.Projector().CreateFrom(e.Entity),
           e.EventType.ToApi()))
-        .CatchToLog<EntityChangedEventArgs<IxteMex.Api.Data.Brd.ICity>, UnexpectedInternalException>(
+        .CatchToLog<EntityChangedEventArgs<IxteMexApiV10Preview1::IxteMex.Api.Data.Brd.ICity>, UnexpectedInternalException>(
           plugin.Name,
           nameof(this.CityChanged),
           Log,
@@ -210,7 +212,7 @@ namespace IxteMex.Api.V10Preview1
     /// notification carries a batch, and the batch is flattened into one item per street. A batch
     /// of 3 streets yields 3 separate OnNext calls, and an empty batch yields none.
     /// </summary>
-    public IObservable<IxteMex.Api.Data.Brd.IStreet> StreetChanged =>
+    public IObservable<IxteMexApiV10Preview1::IxteMex.Api.Data.Brd.IStreet> StreetChanged =>
       Brarovo.CashServer.Services.ServiceFactory.Instance.CommonEntities.StreetChanges
         .ObserveOn(Scheduler.Default)
         .SelectMany(entities =>
@@ -220,7 +222,7 @@ namespace IxteMex.Api.V10Preview1
           var projector = new Data.Projector();
           return entities.Select(e => projector.CreateFrom(e));
         })
-        .CatchToLog<IxteMex.Api.Data.Brd.IStreet, UnexpectedInternalException>(
+        .CatchToLog<IxteMexApiV10Preview1::IxteMex.Api.Data.Brd.IStreet, UnexpectedInternalException>(
           plugin.Name,
           nameof(this.StreetChanged),
           Log,
@@ -238,7 +240,7 @@ namespace IxteMex.Api.V10Preview1
     /// This is flattened from a batch in the same way as StreetChanged. It reads CustomerChanges
     /// but exposes the public client type.
     /// </summary>
-    public IObservable<IxteMex.Api.Data.Brd.IClient> ClientChanged =>
+    public IObservable<IxteMexApiV10Preview1::IxteMex.Api.Data.Brd.IClient> ClientChanged =>
       Brarovo.CashServer.Services.ServiceFactory.Instance.CommonEntities.CustomerChanges
         .ObserveOn(Scheduler.Default)
         .SelectMany(entities =>
@@ -247,7 +249,7 @@ namespace IxteMex.Api.V10Preview1
           var projector = new Data.Projector();
           return entities.Select(e => projector.CreateFrom(e));
         })
-        .CatchToLog<IxteMex.Api.Data.Brd.IClient, UnexpectedInternalException>(
+        .CatchToLog<IxteMexApiV10Preview1::IxteMex.Api.Data.Brd.IClient, UnexpectedInternalException>(
           plugin.Name,
           nameof(this.ClientChanged),
           Log,

@@ -1,15 +1,16 @@
+extern alias IxteMexApiV10Preview1;
 using System;
 using System.Reactive.Concurrency;
 using System.Reactive.Linq;
-using IxteMex.Api.Data.Brd;
-using IxteMex.Api.Data.Common;
-using IxteMex.Api.Data.Device;
-using IxteMex.Api.Data.Orders;
-using IxteMex.Api.Data.Organization;
-using IxteMex.Api.Data.Payments;
-using IxteMex.Api.Data.Screens;
-using IxteMex.Api.Data.Security;
-using IxteMex.Api.Data.Taxes;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Brd;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Common;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Device;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Orders;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Organization;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Payments;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Screens;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Security;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Taxes;
 using IxteMex.Api.Extensions;
 using IxteMex.Api.V10Preview1.Extensions;
 using ServiceFactory = Brarovo.CashServer.Services.ServiceFactory;
@@ -18,6 +19,7 @@ using ServiceFactory = Brarovo.CashServer.Services.ServiceFactory;
 namespace IxteMex.Api.V10Preview1
 // ReSharper restore CheckNamespace
 {
+	using IxteMexApiV10Preview1::IxteMex.Api;
     internal sealed partial class NotificationService : MarshalByRefObject, INotificationService
 	{
 	    /// <summary>

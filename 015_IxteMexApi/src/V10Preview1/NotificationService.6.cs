@@ -1,22 +1,23 @@
+extern alias IxteMexApiV10Preview1;
 using System;
 using System.Collections.Generic;
 using System.Reactive.Concurrency;
 using System.Reactive.Linq;
 using Brarovo.CashServer.Services.Data;
 using IxteMex.Api.Attributes;
-using IxteMex.Api.Data.Assortment;
-using IxteMex.Api.Exceptions;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Assortment;
+using IxteMexApiV10Preview1::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
-using IxteMex.Api.RemotingHelpers;
-using IxteMex.Api.UI;
+using IxteMexApiV10Preview1::IxteMex.Api.RemotingHelpers;
+using IxteMexApiV10Preview1::IxteMex.Api.UI;
 using IxteMex.Api.V10Preview1.Data;
 using IxteMex.Api.V10Preview1.Extensions;
 using IxteMex.Api.V10Preview2;
-using IPresoApplication = IxteMex.Api.V10.IPresoApplication;
-using IProduct = IxteMex.Api.Data.Assortment.IProduct;
+using IProduct = IxteMexApiV10Preview1::IxteMex.Api.Data.Assortment.IProduct;
 
 namespace IxteMex.Api.V10Preview1
 {
+	using IxteMexApiV10Preview1::IxteMex.Api;
     [NotificationProvider]
     internal sealed partial class NotificationService : MarshalByRefObject, INotificationService
     {
@@ -33,15 +34,15 @@ namespace IxteMex.Api.V10Preview1
         [EventNotification("Appearance of the new delivery settings in Front", EventNotificationType.Warning)]
         [Obsolete("IConfigurationManager service extension is deprecated. Use GlobalContext.OrderingSettings instead of " +
                   "GlobalContext.ConfigurationManager.DeliverySettings")]
-        public IObservable<Api.Data.Orders.IFrontDeliverySettings> FrontDeliverySettingsChanged => FrontDeliverySettingsChangedInternal
+        public IObservable<IxteMexApiV10Preview1::IxteMex.Api.Data.Orders.IFrontDeliverySettings> FrontDeliverySettingsChanged => FrontDeliverySettingsChangedInternal
                                                                                     .ObserveOn(Scheduler.Default)
-                                                                                    .CatchToLog<Api.Data.Orders.IFrontDeliverySettings, UnexpectedInternalException>(
+                                                                                    .CatchToLog<IxteMexApiV10Preview1::IxteMex.Api.Data.Orders.IFrontDeliverySettings, UnexpectedInternalException>(
                                                                                         plugin.Name,
                                                                                         nameof(FrontDeliverySettingsChanged),
                                                                                         Log,
                                                                                         CreateUnexpectedException)
                                                                                     .Finally(() => Log.Debug($"Plugin “{plugin.Name}” unsubscribed from notification “{nameof(FrontDeliverySettingsChanged)}”"))
-                                                                                    .ForEachSubscription<Api.Data.Orders.IFrontDeliverySettings>(
+                                                                                    .ForEachSubscription<IxteMexApiV10Preview1::IxteMex.Api.Data.Orders.IFrontDeliverySettings>(
                                                                                         subscription =>
                                                                                         {
                                                                                             // Registering the subscription with the plugin ties
@@ -105,9 +106,9 @@ namespace IxteMex.Api.V10Preview1
         /// Each event carries the whole list of users in the changed session, not a single user.
         /// </summary>
         [EventNotification("Session of front registry user changed", EventNotificationType.None)]
-        public IObservable<IReadOnlyList<Api.Data.Security.IUser>> UserSessionChanged => UserSessionChangedInternal
+        public IObservable<IReadOnlyList<IxteMexApiV10Preview1::IxteMex.Api.Data.Security.IUser>> UserSessionChanged => UserSessionChangedInternal
             .ObserveOn(Scheduler.Default)
-            .CatchToLog<IReadOnlyList<Api.Data.Security.IUser>, UnexpectedInternalException>(
+            .CatchToLog<IReadOnlyList<IxteMexApiV10Preview1::IxteMex.Api.Data.Security.IUser>, UnexpectedInternalException>(
                 plugin.Name,
                 nameof(UserSessionChanged),
                 Log,
@@ -124,9 +125,9 @@ namespace IxteMex.Api.V10Preview1
             .RemotableForever();
 
         [EventNotification("Current user changed", EventNotificationType.None)]
-        public IObservable<Api.Data.Security.IUser> CurrentUserChanged => CurrentUserChangedInternal
+        public IObservable<IxteMexApiV10Preview1::IxteMex.Api.Data.Security.IUser> CurrentUserChanged => CurrentUserChangedInternal
             .ObserveOn(Scheduler.Default)
-            .CatchToLog<Api.Data.Security.IUser, UnexpectedInternalException>(
+            .CatchToLog<IxteMexApiV10Preview1::IxteMex.Api.Data.Security.IUser, UnexpectedInternalException>(
                 plugin.Name,
                 nameof(CurrentUserChanged),
                 Log,
@@ -141,9 +142,9 @@ namespace IxteMex.Api.V10Preview1
             .RemotableForever();
 
         [EventNotification("User changed", EventNotificationType.None)]
-        public IObservable<Api.Data.Common.EntityChangedEventArgs<Api.Data.Security.IUser>> UserChanged => UserChangedInternal
+        public IObservable<IxteMexApiV10Preview1::IxteMex.Api.Data.Common.EntityChangedEventArgs<IxteMexApiV10Preview1::IxteMex.Api.Data.Security.IUser>> UserChanged => UserChangedInternal
             .ObserveOn(Scheduler.Default)
-            .CatchToLog<Api.Data.Common.EntityChangedEventArgs<Api.Data.Security.IUser>, UnexpectedInternalException>(
+            .CatchToLog<IxteMexApiV10Preview1::IxteMex.Api.Data.Common.EntityChangedEventArgs<IxteMexApiV10Preview1::IxteMex.Api.Data.Security.IUser>, UnexpectedInternalException>(
                 plugin.Name,
                 nameof(UserChanged),
                 Log,
@@ -158,9 +159,9 @@ namespace IxteMex.Api.V10Preview1
             .RemotableForever();
 
         [EventNotification("External operation changed", EventNotificationType.None)]
-        public IObservable<Api.ExternalOperationChangedEventArgs> ExternalOperationChanged => ExternalOperationChangedInternal
+        public IObservable<IxteMexApiV10Preview1::IxteMex.Api.ExternalOperationChangedEventArgs> ExternalOperationChanged => ExternalOperationChangedInternal
             .ObserveOn(Scheduler.Default)
-            .CatchToLog<Api.ExternalOperationChangedEventArgs, UnexpectedInternalException>(
+            .CatchToLog<IxteMexApiV10Preview1::IxteMex.Api.ExternalOperationChangedEventArgs, UnexpectedInternalException>(
                 plugin.Name,
                 nameof(ExternalOperationChanged),
                 Log,
@@ -175,9 +176,9 @@ namespace IxteMex.Api.V10Preview1
             .RemotableForever();
 
         [EventNotification("Restaurant section changed", EventNotificationType.None)]
-        public IObservable<Api.Data.Common.EntityChangedEventArgs<Api.Data.Organization.Sections.IRestaurantSection>> RestaurantSectionChanged => RestaurantSectionChangedInternal
+        public IObservable<IxteMexApiV10Preview1::IxteMex.Api.Data.Common.EntityChangedEventArgs<IxteMexApiV10Preview1::IxteMex.Api.Data.Organization.Sections.IRestaurantSection>> RestaurantSectionChanged => RestaurantSectionChangedInternal
             .ObserveOn(Scheduler.Default)
-            .CatchToLog<Api.Data.Common.EntityChangedEventArgs<Api.Data.Organization.Sections.IRestaurantSection>, UnexpectedInternalException>(
+            .CatchToLog<IxteMexApiV10Preview1::IxteMex.Api.Data.Common.EntityChangedEventArgs<IxteMexApiV10Preview1::IxteMex.Api.Data.Organization.Sections.IRestaurantSection>, UnexpectedInternalException>(
                 plugin.Name,
                 nameof(RestaurantSectionChanged),
                 Log,
@@ -198,11 +199,11 @@ namespace IxteMex.Api.V10Preview1
         /// raised the change, and an exception from it is still caught and logged by CatchToLog.
         /// </summary>
         [EventNotification("Terminals group changed", EventNotificationType.None)]
-        public IObservable<Api.Data.Organization.ITerminalsGroup> TerminalsGroupChanged => Services.ServerEntities
+        public IObservable<IxteMexApiV10Preview1::IxteMex.Api.Data.Organization.ITerminalsGroup> TerminalsGroupChanged => Services.ServerEntities
             .GetObserverableFor<IGroup>()
             .Select(e => new Projector().CreateFrom(e.Entity))
             .ObserveOn(Scheduler.Default)
-            .CatchToLog<Api.Data.Organization.ITerminalsGroup, UnexpectedInternalException>(
+            .CatchToLog<IxteMexApiV10Preview1::IxteMex.Api.Data.Organization.ITerminalsGroup, UnexpectedInternalException>(
                 plugin.Name,
                 nameof(TerminalsGroupChanged),
                 Log,
@@ -223,11 +224,11 @@ namespace IxteMex.Api.V10Preview1
         /// IFrontCorporatedProperties change is projected to IRestaurant before being handed over.
         /// </summary>
         [EventNotification("Restaurant changed", EventNotificationType.None)]
-        public IObservable<Api.Data.Organization.IRestaurant> RestaurantChanged => Services.FrontEntities
+        public IObservable<IxteMexApiV10Preview1::IxteMex.Api.Data.Organization.IRestaurant> RestaurantChanged => Services.FrontEntities
             .GetObserverableFor<Brarovo.CashServer.Services.Data.IFrontCorporatedProperties>()
             .Select(e => new Projector().CreateFrom(e.Entity))
             .ObserveOn(Scheduler.Default)
-            .CatchToLog<Api.Data.Organization.IRestaurant, UnexpectedInternalException>(
+            .CatchToLog<IxteMexApiV10Preview1::IxteMex.Api.Data.Organization.IRestaurant, UnexpectedInternalException>(
                 plugin.Name,
                 nameof(RestaurantChanged),
                 Log,
@@ -242,9 +243,9 @@ namespace IxteMex.Api.V10Preview1
             .RemotableForever();
 
         [EventNotification("Delivery ride changed", EventNotificationType.None)]
-        public IObservable<Api.Data.Common.EntityChangedEventArgs<Api.Data.Brd.Ride>> DeliveryRideChanged => DeliveryRideChangedInternal
+        public IObservable<IxteMexApiV10Preview1::IxteMex.Api.Data.Common.EntityChangedEventArgs<IxteMexApiV10Preview1::IxteMex.Api.Data.Brd.Ride>> DeliveryRideChanged => DeliveryRideChangedInternal
             .ObserveOn(Scheduler.Default)
-            .CatchToLog<Api.Data.Common.EntityChangedEventArgs<Api.Data.Brd.Ride>, UnexpectedInternalException>(
+            .CatchToLog<IxteMexApiV10Preview1::IxteMex.Api.Data.Common.EntityChangedEventArgs<IxteMexApiV10Preview1::IxteMex.Api.Data.Brd.Ride>, UnexpectedInternalException>(
                 plugin.Name,
                 nameof(DeliveryRideChanged),
                 Log,
@@ -263,9 +264,9 @@ namespace IxteMex.Api.V10Preview1
         /// per-plugin wrapping is added here.
         /// </summary>
         [EventNotification("Past order was stornoed", EventNotificationType.None)]
-        public IObservable<Api.Data.Orders.StornedPastOrderInfo> PastOrderStorned => provider.PastOrderStorned
+        public IObservable<IxteMexApiV10Preview1::IxteMex.Api.Data.Orders.StornedPastOrderInfo> PastOrderStorned => provider.PastOrderStorned
             .ObserveOn(Scheduler.Default)
-            .CatchToLog<Api.Data.Orders.StornedPastOrderInfo, UnexpectedInternalException>(
+            .CatchToLog<IxteMexApiV10Preview1::IxteMex.Api.Data.Orders.StornedPastOrderInfo, UnexpectedInternalException>(
                 plugin.Name,
                 nameof(PastOrderStorned),
                 Log,
@@ -280,9 +281,9 @@ namespace IxteMex.Api.V10Preview1
             .RemotableForever();
 
         [EventNotification("Custom data map changed", EventNotificationType.None)]
-        public IObservable<Api.Data.Common.CustomDataChangedEventArgs> CustomDataChanged => CustomDataChangedInternal
+        public IObservable<IxteMexApiV10Preview1::IxteMex.Api.Data.Common.CustomDataChangedEventArgs> CustomDataChanged => CustomDataChangedInternal
             .ObserveOn(Scheduler.Default)
-            .CatchToLog<Api.Data.Common.CustomDataChangedEventArgs, UnexpectedInternalException>(
+            .CatchToLog<IxteMexApiV10Preview1::IxteMex.Api.Data.Common.CustomDataChangedEventArgs, UnexpectedInternalException>(
                 plugin.Name,
                 nameof(CustomDataChanged),
                 Log,
@@ -301,9 +302,9 @@ namespace IxteMex.Api.V10Preview1
         /// open on this terminal.
         /// </summary>
         [EventNotification("Notification about the change of any order (including the currently opened order) after server processing", EventNotificationType.None)]
-        public IObservable<Api.Data.Common.EntityChangedEventArgs<Api.Data.Orders.IOrder>> OrderChanged => OrderChangedInternal
+        public IObservable<IxteMexApiV10Preview1::IxteMex.Api.Data.Common.EntityChangedEventArgs<IxteMexApiV10Preview1::IxteMex.Api.Data.Orders.IOrder>> OrderChanged => OrderChangedInternal
             .ObserveOn(Scheduler.Default)
-            .CatchToLog<Api.Data.Common.EntityChangedEventArgs<Api.Data.Orders.IOrder>, UnexpectedInternalException>(
+            .CatchToLog<IxteMexApiV10Preview1::IxteMex.Api.Data.Common.EntityChangedEventArgs<IxteMexApiV10Preview1::IxteMex.Api.Data.Orders.IOrder>, UnexpectedInternalException>(
                 plugin.Name,
                 nameof(OrderChanged),
                 Log,

@@ -1,21 +1,23 @@
+extern alias IxteMexApiV10Preview1;
 namespace IxteMex.Api.V10Preview1
 {
+	using IxteMexApiV10Preview1::IxteMex.Api;
  #pragma warning disable 618
 
     using System;
     using System.Collections.Generic;
     using System.Reactive.Subjects;
-    using IxteMex.Api.Data.Brd;
-    using IxteMex.Api.Data.Cheques;
-    using IxteMex.Api.Data.Documents;
-    using IxteMex.Api.Data.Orders;
-    using IxteMex.Api.Data.Organization;
-    using IxteMex.Api.Data.Security;
+    using IxteMexApiV10Preview1::IxteMex.Api.Data.Brd;
+    using IxteMexApiV10Preview1::IxteMex.Api.Data.Cheques;
+    using IxteMexApiV10Preview1::IxteMex.Api.Data.Documents;
+    using IxteMexApiV10Preview1::IxteMex.Api.Data.Orders;
+    using IxteMexApiV10Preview1::IxteMex.Api.Data.Organization;
+    using IxteMexApiV10Preview1::IxteMex.Api.Data.Security;
     using JetBrains.Annotations;
-    using IxteMex.Api.OperationContexts;
+    using IxteMexApiV10Preview1::IxteMex.Api.OperationContexts;
     using IxteMex.Api.V10Preview1.Extensions;
-    using IxteMex.Api.RemotingHelpers;
-    using IxteMex.Api.UI;
+    using IxteMexApiV10Preview1::IxteMex.Api.RemotingHelpers;
+    using IxteMexApiV10Preview1::IxteMex.Api.UI;
 
     [UsedImplicitly(ImplicitUseTargetFlags.WithMembers)]
     // ReSharper disable ImplicitlyCapturedClosure

@@ -1,11 +1,12 @@
-using IxteMex.Api.Data.Device;
-using IxteMex.Api.Data.Organization;
-using IxteMex.Api.Data.Orders;
-using IxteMex.Api.Data.Payments;
-using IxteMex.Api.Data.Security;
-using IxteMex.Api.Data.View;
-using IxteMex.Api.RemotingHelpers;
-using IxteMex.Api.UI;
+extern alias IxteMexApiV10Preview1;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Device;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Organization;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Orders;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Payments;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Security;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.View;
+using IxteMexApiV10Preview1::IxteMex.Api.RemotingHelpers;
+using IxteMexApiV10Preview1::IxteMex.Api.UI;
 using IxteMex.Api.V10Preview1.Extensions;
 using System;
 using System.Collections.Generic;
@@ -13,6 +14,7 @@ using System.Globalization;
 
 namespace IxteMex.Api.V10Preview1
 {
+	using IxteMexApiV10Preview1::IxteMex.Api;
     internal sealed partial class NotificationService : MarshalByRefObject, INotificationService
     {
         /// <summary>

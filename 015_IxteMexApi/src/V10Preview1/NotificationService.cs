@@ -1,3 +1,4 @@
+extern alias IxteMexApiV10Preview1;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -11,17 +12,18 @@ using Brarovo.CashServer.Services.Data.PriceList;
 using Brarovo.Framework;
 using Brarovo.Framework.Common; 
 using IxteMex.Api.Common;
-using IxteMex.Api.Exceptions; 
+using IxteMexApiV10Preview1::IxteMex.Api.Exceptions; 
 using IxteMex.Api.Ipc;
 using IxteMex.Api.V10Preview1.Data; 
 using IxteMex.Api.V10Preview1.Extensions; 
 using IxteMex.Common.MvcFramework;
-using UnexpectedInternalException = IxteMex.Api.Exceptions.UnexpectedInternalException;
+using UnexpectedInternalException = IxteMexApiV10Preview1::IxteMex.Api.Exceptions.UnexpectedInternalException;
 
 
 namespace IxteMex.Api.V10Preview1
 {
-    using IxteMex.Api.Data.Common;
+	using IxteMexApiV10Preview1::IxteMex.Api;
+    using IxteMexApiV10Preview1::IxteMex.Api.Data.Common;
 
     sealed partial class NotificationService : MarshalByRefObject, INotificationService
     {
@@ -81,7 +83,7 @@ namespace IxteMex.Api.V10Preview1
         /// A price list change reports item keys; each product in one batch is emitted once thanks
         /// to Distinct, but the same product may also arrive from the product stream itself.
         /// </summary>
-        private static IObservable<Api.Data.Assortment.IProduct> ProductChangedInternal =>
+        private static IObservable<IxteMexApiV10Preview1::IxteMex.Api.Data.Assortment.IProduct> ProductChangedInternal =>
             Services.ServerEntities.GetObserverableFor<IProduct>()
                 .Select(e => e.Entity)
                 .Merge(Services.PriceList.Changes.SelectMany((IReadOnlyCollection<PriceListItemKey> keys)
@@ -92,12 +94,12 @@ namespace IxteMex.Api.V10Preview1
 
         #region UserChanged
         
-        private static IObservable<EntityChangedEventArgs<Api.Data.Security.IUser>> UserChangedInternal
+        private static IObservable<EntityChangedEventArgs<IxteMexApiV10Preview1::IxteMex.Api.Data.Security.IUser>> UserChangedInternal
         {
             get
             {
                 var userChanged = Services.ServerEntities.GetObserverableFor<IUser>()
-                    .Select(e => new EntityChangedEventArgs<Api.Data.Security.IUser>(
+                    .Select(e => new EntityChangedEventArgs<IxteMexApiV10Preview1::IxteMex.Api.Data.Security.IUser>(
                         new Data.Projector().CreateFrom(e.Entity),
                         e.EventType.ToApi()));
  
@@ -107,7 +109,7 @@ namespace IxteMex.Api.V10Preview1
                     .SelectMany(args => args.OpenedSessions.Keys
                         .Concat(args.RoleChangedSessions.Keys)
                         .Concat(args.ClosedSessions))
-                        .Select(user => new EntityChangedEventArgs<Api.Data.Security.IUser>(
+                        .Select(user => new EntityChangedEventArgs<IxteMexApiV10Preview1::IxteMex.Api.Data.Security.IUser>(
                             new Data.Projector().CreateFrom(user),
                             EntityEventType.Updated));
 
@@ -119,7 +121,7 @@ namespace IxteMex.Api.V10Preview1
         /// Batches with no opened, role-changed or closed sessions are skipped, so subscribers
         /// never receive an empty list.
         /// </summary>
-        private static IObservable<IReadOnlyList<Api.Data.Security.IUser>> UserSessionChangedInternal
+        private static IObservable<IReadOnlyList<IxteMexApiV10Preview1::IxteMex.Api.Data.Security.IUser>> UserSessionChangedInternal
             => Services.Users.PersonalSessionsChanged
                 .Where(args => args.OpenedSessions.Any() || args.RoleChangedSessions.Any() || args.ClosedSessions.Any())
                 .Select(args =>
@@ -141,7 +143,7 @@ namespace IxteMex.Api.V10Preview1
         /// The current user is emitted first on subscribe, so a subscriber gets a value without
         /// waiting for the next change.
         /// </summary>
-        private static IObservable<Api.Data.Security.IUser> CurrentUserChangedInternal =>
+        private static IObservable<IxteMexApiV10Preview1::IxteMex.Api.Data.Security.IUser> CurrentUserChangedInternal =>
             ModelFactoryForApi.Instance.ActiveSessionForApi.CurrentUserChanged
                 .StartWith(ModelFactoryForApi.Instance.ActiveSessionForApi.CurrentUser)
                 .Select(user => new Data.Projector().CreateFrom(user));
@@ -162,7 +164,7 @@ namespace IxteMex.Api.V10Preview1
         /// <summary>
         /// Отслеживает изменения секции, в том числе изменения схемы секции в логическом изменении секции
         /// </summary>
-        private static IObservable<EntityChangedEventArgs<Api.Data.Organization.Sections.IRestaurantSection>> RestaurantSectionChangedInternal
+        private static IObservable<EntityChangedEventArgs<IxteMexApiV10Preview1::IxteMex.Api.Data.Organization.Sections.IRestaurantSection>> RestaurantSectionChangedInternal
         {
             get
             {
@@ -177,7 +179,7 @@ namespace IxteMex.Api.V10Preview1
                 return Services.ServerEntities
                     .GetObserverableFor<IRestaurantSection>()
                     .Merge(changesOfSectionFromSchemaChange)
-                    .Select(e => new EntityChangedEventArgs<Api.Data.Organization.Sections.IRestaurantSection>(
+                    .Select(e => new EntityChangedEventArgs<IxteMexApiV10Preview1::IxteMex.Api.Data.Organization.Sections.IRestaurantSection>(
                             new Data.Projector().CreateFrom(e.Entity), e.EventType.ToApi()));
             }
         }
@@ -189,7 +191,7 @@ namespace IxteMex.Api.V10Preview1
 
         #region DeliveryRideChanged
 
-        private static IObservable<EntityChangedEventArgs<Api.Data.Brd.Ride>> DeliveryRideChangedInternal
+        private static IObservable<EntityChangedEventArgs<IxteMexApiV10Preview1::IxteMex.Api.Data.Brd.Ride>> DeliveryRideChangedInternal
         {
             get
             {
@@ -217,7 +219,7 @@ namespace IxteMex.Api.V10Preview1
                     .Select(x => (Id: x.Id, Ride: x.Ride ?? x.OldRide
                         //при добавлении OldRide = null, при изменении Ride != null, при удалении Ride = null
                         , x.Revision, Event : x.OldRide == null ? Brarovo.CashServer.Services.EntityEventType.Created : x.Ride == null ? Brarovo.CashServer.Services.EntityEventType.Removed : Brarovo.CashServer.Services.EntityEventType.Updated))
-                    .Select(x => new EntityChangedEventArgs<Api.Data.Brd.Ride>(new Api.Data.Brd.Ride(x.Ride.Id) { OrderId = x.Id, EcsId = x.Ride.ExternalCourierServiceId
+                    .Select(x => new EntityChangedEventArgs<IxteMexApiV10Preview1::IxteMex.Api.Data.Brd.Ride>(new IxteMexApiV10Preview1::IxteMex.Api.Data.Brd.Ride(x.Ride.Id) { OrderId = x.Id, EcsId = x.Ride.ExternalCourierServiceId
                         ,DeliveryOfferId = x.Ride.DeliveryOfferId, ExternalId = x.Ride.ExternalId, Status = x.Ride.Status.ToApiRideStatus()
                         ,StatusDetails = x.Ride.StatusDetails, Revision = x.Revision}, x.Event.ToApi()));
             }
@@ -246,12 +248,12 @@ namespace IxteMex.Api.V10Preview1
 
         #region OrderChanged
 
-        private static IObservable<EntityChangedEventArgs<Api.Data.Orders.IOrder>> OrderChangedInternal
+        private static IObservable<EntityChangedEventArgs<IxteMexApiV10Preview1::IxteMex.Api.Data.Orders.IOrder>> OrderChangedInternal
         {
             get
             {
                 var regularOrders = Services.FrontEntities.GetObserverableFor<IBaseOrderEntity>()
-                    .Select(e => new EntityChangedEventArgs<Api.Data.Orders.IOrder>(new Data.Projector().CreateFrom(e.Entity),
+                    .Select(e => new EntityChangedEventArgs<IxteMexApiV10Preview1::IxteMex.Api.Data.Orders.IOrder>(new Data.Projector().CreateFrom(e.Entity),
                         e.EventType.ToApi()));
        
                 // A loyalty change affects an order's public view without changing the order
@@ -261,7 +263,7 @@ namespace IxteMex.Api.V10Preview1
                     .WhereLoyaltyChanged()
                     .Select(result => Services.FrontEntities.TryGet<IBaseOrderEntity>(result.First))
                     .Where(order => order != null)
-                    .Select(order => new EntityChangedEventArgs<Api.Data.Orders.IOrder>(new Data.Projector().CreateFrom(order), EntityEventType.Updated));
+                    .Select(order => new EntityChangedEventArgs<IxteMexApiV10Preview1::IxteMex.Api.Data.Orders.IOrder>(new Data.Projector().CreateFrom(order), EntityEventType.Updated));
 
                 return regularOrders.Merge(loyaltyChangedOrders);
             }

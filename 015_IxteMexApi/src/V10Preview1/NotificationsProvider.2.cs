@@ -1,38 +1,36 @@
+extern alias IxteMexApiV10Preview1;
 #nullable disable
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using IxteMex.Api.Attributes;
-using IxteMex.Api.Data.Brd;
-using IxteMex.Api.Data.Cheques;
-using IxteMex.Api.Data.Common;
-using IxteMex.Api.Data.Documents;
-using IxteMex.Api.Data.Orders;
-using IxteMex.Api.Data.Security;
-using IxteMex.Api.Data.Payments;
-using IxteMex.Api.Exceptions;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Brd;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Cheques;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Common;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Documents;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Orders;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Security;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Payments;
+using IxteMexApiV10Preview1::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
-using IxteMex.Api.RemotingHelpers;
-using IxteMex.Api.UI;
+using IxteMexApiV10Preview1::IxteMex.Api.RemotingHelpers;
+using IxteMexApiV10Preview1::IxteMex.Api.UI;
 using IxteMex.Api.V10Preview1.Data;
 using Brarovo.CashServer.Services.Api;
 using Brarovo.CashServer.Services.Data;
 using Brarovo.CashServer.Services.Data.CashRegisters;
 using Brarovo.CashServer.Services.Data.LockInfo;
 using Brarovo.CashServer.Services.Data.Orders;
-using Brarovo.CashServer.Services.Data.Preorders;
 using Brarovo.CashServer.Services.Extensions;
 
 using IUser = Brarovo.CashServer.Services.Data.IUser;
 using ChequeExtensions = Brarovo.CashServer.Services.Data.ChequeExtensions;
 using IDocument = Brarovo.CashServer.Services.Data.Documents.IDocument;
 using IDocumentEntity = Brarovo.CashServer.Services.Data.Documents.IDocumentEntity;
-using Order = IxteMex.Api.V10Preview1.Orders.Order;
-using UpdateEvent = IxteMex.Api.Data.Integration.UpdateEvent;
-using OrderItemSize = Brarovo.CashServer.Services.Data.OrderItemSize;
 
 namespace IxteMex.Api.V10Preview1
 {
+	using IxteMexApiV10Preview1::IxteMex.Api;
     internal sealed partial class NotificationsProvider : INotificationsProvider
     {
         /// <summary>

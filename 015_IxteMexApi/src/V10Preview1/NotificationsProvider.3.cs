@@ -1,5 +1,7 @@
+extern alias IxteMexApiV10Preview1;
 namespace IxteMex.Api.V10Preview1
 {
+	using IxteMexApiV10Preview1::IxteMex.Api;
 	using System;
 	using System.Collections.Generic;
 	using System.Linq;
@@ -11,15 +13,15 @@ namespace IxteMex.Api.V10Preview1
 	using Brarovo.CashServer.Services.Data.Operations;
 	using Brarovo.CashServer.Services.Data.Orders;
 	using Brarovo.CashServer.Services.Extensions;
-	using IxteMex.Api.RemotingHelpers;
+	using IxteMexApiV10Preview1::IxteMex.Api.RemotingHelpers;
 	using IxteMex.Api.V10Preview1.Data;
 	using IxteMex.Api.V10Preview1.Extensions;
 
-	using IDeletionMethod = IxteMex.Api.Data.Orders.IDeletionMethod;
-	using IOrder = IxteMex.Api.Data.Orders.IOrder;
-	using IOrderModifierItem = IxteMex.Api.Data.Orders.IOrderModifierItem;
-	using IOrderRootItem = IxteMex.Api.Data.Orders.IOrderRootItem;
-	using IUser = IxteMex.Api.Data.Security.IUser;
+	using IDeletionMethod = IxteMexApiV10Preview1::IxteMex.Api.Data.Orders.IDeletionMethod;
+	using IOrder = IxteMexApiV10Preview1::IxteMex.Api.Data.Orders.IOrder;
+	using IOrderModifierItem = IxteMexApiV10Preview1::IxteMex.Api.Data.Orders.IOrderModifierItem;
+	using IOrderRootItem = IxteMexApiV10Preview1::IxteMex.Api.Data.Orders.IOrderRootItem;
+	using IUser = IxteMexApiV10Preview1::IxteMex.Api.Data.Security.IUser;
 
 	internal sealed partial class NotificationsProvider : INotificationsProvider
 	{
@@ -67,7 +69,7 @@ namespace IxteMex.Api.V10Preview1
 			{
 				return CallHandlers(beforeDeleteNonPrintedItemsSubscriptions, "BeforeDeleteNonPrintedItems", baseOrder,
 					(s, order) => s.Handler.Invoke(((IOrder, IReadOnlyCollection<IOrderRootItem>, IReadOnlyCollection<IOrderModifierItem>,
-						IUser, IxteMex.Api.UI.IViewManager))(order, deletingRootItems, deletingModifierItems, apiUser,
+						IUser, IxteMexApiV10Preview1::IxteMex.Api.UI.IViewManager))(order, deletingRootItems, deletingModifierItems, apiUser,
 						viewManager)), projector);
 			}
 		}
@@ -110,7 +112,7 @@ namespace IxteMex.Api.V10Preview1
 			{
 				return CallHandlers(beforeDeletePrintedItemsSubscriptions, "BeforeDeletePrintedItems", baseOrder,
 					(s, order) => s.Handler.Invoke(((IOrder, IReadOnlyCollection<IOrderRootItem>, IReadOnlyCollection<IOrderModifierItem>,
-						IDeletionMethod, IUser, IxteMex.Api.UI.IViewManager))(order, deletingRootItems, deletingModifierItems,
+						IDeletionMethod, IUser, IxteMexApiV10Preview1::IxteMex.Api.UI.IViewManager))(order, deletingRootItems, deletingModifierItems,
 						apiDeletionMethod, apiUser, viewManager)), projector);
 			}
 		}
@@ -134,7 +136,7 @@ namespace IxteMex.Api.V10Preview1
 			using (var viewManager = new PluginViewManager(changeProgressBarMessage, false))
 			{
 				return CallHandlers(beforeDeleteOrderSubscriptions, "BeforeDeleteOrder", baseOrder,
-					(s, order) => s.Handler.Invoke(((IOrder, IUser, IxteMex.Api.UI.IViewManager))(order, apiUser, viewManager)),
+					(s, order) => s.Handler.Invoke(((IOrder, IUser, IxteMexApiV10Preview1::IxteMex.Api.UI.IViewManager))(order, apiUser, viewManager)),
 					projector);
 			}
 		}
@@ -163,7 +165,7 @@ namespace IxteMex.Api.V10Preview1
 				return false;
 
 			// A null card payload reaches plugins as an empty string, never as null.
-			var args = new IxteMex.Api.Data.Device.CardScannedEventArgs(data ?? string.Empty, deviceType.ToApi());
+			var args = new IxteMexApiV10Preview1::IxteMex.Api.Data.Device.CardScannedEventArgs(data ?? string.Empty, deviceType.ToApi());
 			// Only handlers that return true are kept, so the result is true when at least one
 			// plugin handled the scan and false when none did or none are subscribed.
 			return CallHandlers(cardScannedSubscriptions, "CardScanned", s => s.Handler.Invoke(args), handled => handled,
@@ -207,7 +209,7 @@ namespace IxteMex.Api.V10Preview1
 			// view through CallHandlers for orderId and token.
 			var order = ServiceFactory.Instance.FrontEntities.Get<IBaseOrderEntity>(orderId);
 			var apiPaymentItems =
-				paymentItems.Select(p => projector.CreateFrom(p, order)).ToList<IxteMex.Api.Data.Payments.IPaymentItem>();
+				paymentItems.Select(p => projector.CreateFrom(p, order)).ToList<IxteMexApiV10Preview1::IxteMex.Api.Data.Payments.IPaymentItem>();
 
 			using (var viewManager = GetViewManagerOrNull(changeProgressBarMessage))
 			{
@@ -238,12 +240,12 @@ namespace IxteMex.Api.V10Preview1
 				}, pos => pos != null, null);
 		}
 
-		public void OnCurrentCultureChanged((System.Globalization.CultureInfo oldCulture, System.Globalization.CultureInfo newCulture) culture)
+		public void OnCurrentCultureChanged((System.Globalization.CultureInfo currentCulture, System.Globalization.CultureInfo currentUICulture) culture)
 		{
 			if (!HasCurrentCultureChangedHandlers)
 				return;
 
-			// Plugins receive the old and new culture together as one tuple.
+			// Plugins receive the culture and the UI culture together as one tuple.
 			CallHandlers(currentCultureChangedSubscriptions, "CurrentCultureChanged", s => s.Handler.Invoke(culture));
 		}
 	}

@@ -1,3 +1,4 @@
+extern alias IxteMexApiV10Preview1;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -11,7 +12,7 @@ using Brarovo.CashServer.Services.Data.Orders;
 using Brarovo.CashServer.Services.EntityBuilders.Orders;
 using Brarovo.Framework.Common;
 using IxteMex.Api.Extensions;
-using IxteMex.Api.RemotingHelpers;
+using IxteMexApiV10Preview1::IxteMex.Api.RemotingHelpers;
 using Action = System.Action;
 using IPointOfSale = Brarovo.CashServer.Services.Data.IPointOfSale;
 using System.Reactive;
@@ -21,6 +22,7 @@ using System.Reactive;
 
 namespace IxteMex.Api.V10Preview1
 {
+	using IxteMexApiV10Preview1::IxteMex.Api;
     internal sealed partial class NotificationsProvider : INotificationsProvider
     {
         public bool OnBeforeOrganizationDetailsEditedHasErrors(IBaseOrderEntity baseOrder, Action<string> changeProgressBarMessage)
@@ -340,7 +342,7 @@ namespace IxteMex.Api.V10Preview1
             Guid orderId,
             IPointOfSale pointOfSale,
             ILockedObjectsToken token,
-            Action<Subscription<THandler>, Api.Data.Orders.IOrder, Api.Data.Organization.IPointOfSale, IOperationService> invoke)
+            Action<Subscription<THandler>, IxteMexApiV10Preview1::IxteMex.Api.Data.Orders.IOrder, IxteMexApiV10Preview1::IxteMex.Api.Data.Organization.IPointOfSale, IOperationService> invoke)
             where THandler : class
         {
             // With no subscriptions this returns true, meaning that no handler failed.
@@ -397,7 +399,7 @@ namespace IxteMex.Api.V10Preview1
             ExtensionPoints extensionPoints,
             Guid orderId,
             ILockedObjectsToken token,
-            Action<Subscription<THandler>, Api.Data.Orders.IOrder, IOperationService> invoke,
+            Action<Subscription<THandler>, IxteMexApiV10Preview1::IxteMex.Api.Data.Orders.IOrder, IOperationService> invoke,
             Data.Projector projector = null)
             where THandler : class
         {
@@ -448,7 +450,7 @@ namespace IxteMex.Api.V10Preview1
             ExtensionPoints extensionPoints,
             Guid parentOrderId, Guid childOrderId,
             ILockedObjectsToken token,
-            Action<Subscription<THandler>, Api.Data.Orders.IOrder, Api.Data.Orders.IOrder, IOperationService> invoke,
+            Action<Subscription<THandler>, IxteMexApiV10Preview1::IxteMex.Api.Data.Orders.IOrder, IxteMexApiV10Preview1::IxteMex.Api.Data.Orders.IOrder, IOperationService> invoke,
             Data.Projector projector = null)
             where THandler : class
         {
@@ -519,7 +521,7 @@ namespace IxteMex.Api.V10Preview1
             ReadOptimizedConcurrentCollection<Subscription<THandler>> subscriptions,
             string eventName,
             IBaseOrderEntity baseOrder,
-            Action<Subscription<THandler>, Api.Data.Orders.IOrder> invoke,
+            Action<Subscription<THandler>, IxteMexApiV10Preview1::IxteMex.Api.Data.Orders.IOrder> invoke,
             Data.Projector projector = null)
             where THandler : class
         {

@@ -1,3 +1,4 @@
+extern alias IxteMexApiV10Preview1;
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -5,21 +6,22 @@ using System.Linq;
 using System.Reactive.Disposables;
 using Brarovo.CashServer.Services;
 using Brarovo.CashServer.Services.Api;
-using IxteMex.Api.Data.Cheques;
-using IxteMex.Api.Data.Documents;
-using IxteMex.Api.Data.Orders;
-using IxteMex.Api.Data.Organization;
-using IxteMex.Api.Data.Payments;
-using IxteMex.Api.Data.Security;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Cheques;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Documents;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Orders;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Organization;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Payments;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Security;
 using IxteMex.Api.Extensions;
 using IxteMex.Api.Ipc;
-using IxteMex.Api.OperationContexts;
-using IxteMex.Api.RemotingHelpers;
-using IViewManager = IxteMex.Api.UI.IViewManager;
+using IxteMexApiV10Preview1::IxteMex.Api.OperationContexts;
+using IxteMexApiV10Preview1::IxteMex.Api.RemotingHelpers;
+using IViewManager = IxteMexApiV10Preview1::IxteMex.Api.UI.IViewManager;
 using ILockedObjectsToken = Brarovo.CashServer.Services.Data.LockInfo.ILockedObjectsToken;
 
 namespace IxteMex.Api.V10Preview1
 {
+	using IxteMexApiV10Preview1::IxteMex.Api;
 	internal sealed partial class NotificationsProvider : INotificationsProvider
 	{
 		/// <summary>
@@ -241,7 +243,7 @@ namespace IxteMex.Api.V10Preview1
 		/// The reserve type is named with its namespace Data.Brd because no using directive covers
 		/// that namespace.
 		/// </summary>
-		internal IDisposable SubscribeOnReserveRestored(IRemotableAction<(IxteMex.Api.Data.Brd.IReserve reserve, Guid backupConfigurationId)> handler, IPluginHost plugin) =>
+		internal IDisposable SubscribeOnReserveRestored(IRemotableAction<(IxteMexApiV10Preview1::IxteMex.Api.Data.Brd.IReserve reserve, Guid backupConfigurationId)> handler, IPluginHost plugin) =>
 			Subscribe(reserveRestoredSubscriptions, handler, plugin, "ReserveRestored");
 
 
@@ -332,7 +334,7 @@ namespace IxteMex.Api.V10Preview1
 		/// Handlers return bool. A true result can mark the scanned card as handled, in the same
 		/// way CallHandlersUntilHandled treats true.
 		/// </summary>
-		internal IDisposable SubscribeOnCardScanned(IRemotableFunc<IxteMex.Api.Data.Device.CardScannedEventArgs, bool> handler, IPluginHost plugin) =>
+		internal IDisposable SubscribeOnCardScanned(IRemotableFunc<IxteMexApiV10Preview1::IxteMex.Api.Data.Device.CardScannedEventArgs, bool> handler, IPluginHost plugin) =>
 			Subscribe(cardScannedSubscriptions, handler, plugin, "CardScanned");
 
 		public bool HasCardScannedHandlers => (cardScannedSubscriptions.Count > 0);
@@ -355,7 +357,7 @@ namespace IxteMex.Api.V10Preview1
 
 		#region OrderEditCardSlidedNotification
 
-		internal IDisposable SubscribeOnOrderEditCardSlided(IRemotableFunc<(IxteMex.Api.Data.View.CardInputDialogResult result,
+		internal IDisposable SubscribeOnOrderEditCardSlided(IRemotableFunc<(IxteMexApiV10Preview1::IxteMex.Api.Data.View.CardInputDialogResult result,
 			IOrder order, IOperationService os, IViewManager viewManager), bool> handler,
 			IPluginHost plugin) =>
 			Subscribe(orderEditCardSlidedSubscriptions, handler, plugin, "OrderEditCardSlided");
@@ -371,7 +373,7 @@ namespace IxteMex.Api.V10Preview1
 		/// preliminary cheque apart from the final one.
 		/// </summary>
 		internal IDisposable SubscribeOnBillChequePosResolving(
-			IRemotableFunc<(IxteMex.Api.Data.Orders.IOrder order, bool isPreliminaryCheque), IxteMex.Api.Data.Organization.IPointOfSale> handler, IPluginHost plugin) =>
+			IRemotableFunc<(IxteMexApiV10Preview1::IxteMex.Api.Data.Orders.IOrder order, bool isPreliminaryCheque), IxteMexApiV10Preview1::IxteMex.Api.Data.Organization.IPointOfSale> handler, IPluginHost plugin) =>
 			Subscribe(billChequePosResolvingSubscriptions, handler, plugin, "BillChequePosResolving");
 
 		public bool HasBillChequePosResolvingHandlers => (billChequePosResolvingSubscriptions.Count > 0);
@@ -460,7 +462,7 @@ namespace IxteMex.Api.V10Preview1
 		/// This region exposes no HasGetEInvoiceNumberHandlers property, unlike the others in this
 		/// file.
 		/// </summary>
-		internal IDisposable SubscribeOnGetEInvoiceNumber(IRemotableFunc<(Guid orderId, IViewManager viewManager), IxteMex.Api.Data.DataTransferObjects.GetEInvoiceNumberResult> handler,
+		internal IDisposable SubscribeOnGetEInvoiceNumber(IRemotableFunc<(Guid orderId, IViewManager viewManager), IxteMexApiV10Preview1::IxteMex.Api.Data.DataTransferObjects.GetEInvoiceNumberResult> handler,
 			IPluginHost plugin) =>
 			Subscribe(getEInvoiceNumberSubscriptions, handler, plugin, "GetEInvoiceNumber");
 		#endregion

@@ -1,3 +1,4 @@
+extern alias IxteMexApiV10Preview1;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -6,14 +7,15 @@ using Brarovo.CashServer.Services.Api;
 using Brarovo.CashServer.Services.Data;
 using Brarovo.CashServer.Services.Data.Orders;
 using Brarovo.CashServer.Services.Extensions;
-using IxteMex.Api.RemotingHelpers;
+using IxteMexApiV10Preview1::IxteMex.Api.RemotingHelpers;
 using IxteMex.Api.V10Preview1.Extensions;
-using ChequeExtensions = IxteMex.Api.Data.Cheques.ChequeExtensions;
-using IOrder = IxteMex.Api.Data.Orders.IOrder;
-using ShortenedChequeExtensions = IxteMex.Api.Data.Cheques.ShortenedChequeExtensions;
+using ChequeExtensions = IxteMexApiV10Preview1::IxteMex.Api.Data.Cheques.ChequeExtensions;
+using IOrder = IxteMexApiV10Preview1::IxteMex.Api.Data.Orders.IOrder;
+using ShortenedChequeExtensions = IxteMexApiV10Preview1::IxteMex.Api.Data.Cheques.ShortenedChequeExtensions;
 
 namespace IxteMex.Api.V10Preview1
 {
+	using IxteMexApiV10Preview1::IxteMex.Api;
     internal sealed partial class NotificationsProvider : INotificationsProvider
     {
         public void OrderAddingCancel(IOrder apiOrder, IOperationService operationService)
@@ -34,7 +36,7 @@ namespace IxteMex.Api.V10Preview1
             return ForEachOrderCalculatePricesSubscription(s => s.Handler.Invoke(orderId));
         }
 
-        public ChequeExtensions OnOrderCreatePayments(Api.Data.Documents.IDocument doc)
+        public ChequeExtensions OnOrderCreatePayments(IxteMexApiV10Preview1::IxteMex.Api.Data.Documents.IDocument doc)
         {
             return ForEachOrderCreatePaymentsSubscription(s => s.Handler.Invoke(doc));
         }
@@ -51,12 +53,15 @@ namespace IxteMex.Api.V10Preview1
             ForEachOrderSplittedSubscription(s => s.Handler.Invoke((order, newOrderId, apiUser)));
         }
 
+        // An older OnReserveChanged; the built copy is OnReserveRestored (NotificationsProvider.2.cs), the member INotificationsProvider declares.
+#if REPEAT_OF_NOTIFICATIONS_PROVIDER_2
         public void OnReserveChanged(BaseOrder brdOrder, Brarovo.CashServer.Services.Data.Brd.IReserve reserve, Guid previousOrderId)
         {
             // Subscribers receive reserveProjector and the previous order id. brdOrder and reserve
             // are not passed on.
             ForEachReserveChangedSubscription(s => s.Handler.Invoke((reserveProjector, previousOrderId)));
         }
+#endif
 
         public void OnOrderItemsAdded(Guid[] newOrderIds, IOrder order)
         {
@@ -136,7 +141,7 @@ namespace IxteMex.Api.V10Preview1
             Data.Projector projector,
             IBaseOrderEntity baseOrder,
             IOrder order,
-            Api.Data.Orders.IDeletionMethod apiDeletionMethod)
+            IxteMexApiV10Preview1::IxteMex.Api.Data.Orders.IDeletionMethod apiDeletionMethod)
         {
             // Same selection as in the other deletion overload. This one also forwards how the
             // items were deleted.
@@ -176,7 +181,7 @@ namespace IxteMex.Api.V10Preview1
             ForEachOrderCardSubscription(s => s.Handler.Invoke((order, apiUser, viewManager)));
         }
 
-        public bool OnCardScanned(Api.Data.Device.CardScannedEventArgs args)
+        public bool OnCardScanned(IxteMexApiV10Preview1::IxteMex.Api.Data.Device.CardScannedEventArgs args)
         {
             return ForEachCardScannedSubscription(s => s.Handler.Invoke(args));
         }
@@ -185,12 +190,12 @@ namespace IxteMex.Api.V10Preview1
         /// Despite its name, this overload raises the custom barcode scan notification. The boolean
         /// comes from the subscription loop.
         /// </summary>
-        public bool OnCardScanned(string barcode, IOrder order, IOperationService operationService, Api.UI.IViewManager vm)
+        public bool OnCardScanned(string barcode, IOrder order, IOperationService operationService, IxteMexApiV10Preview1::IxteMex.Api.UI.IViewManager vm)
         {
             return ForEachCustomBarcodeScanSubscription(s => s.Handler.Invoke((barcode, order, operationService, vm)));
         }
 
-        public bool OnCardScanned(CardInputResult card, IOrder order, IOperationService operationService, Api.UI.IViewManager vm)
+        public bool OnCardScanned(CardInputResult card, IOrder order, IOperationService operationService, IxteMexApiV10Preview1::IxteMex.Api.UI.IViewManager vm)
         {
             // The card result is converted with ToApi, so subscribers never see CardInputResult
             // itself.

@@ -1,3 +1,4 @@
+extern alias IxteMexApiV10Preview1;
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
@@ -12,22 +13,23 @@ using Brarovo.CashServer.Services.Data.Deliveries;
 using Brarovo.CashServer.Services.Data.Orders;
 using Brarovo.Framework.Common;
 using Brarovo.Framework.Data;
-using IxteMex.Api.Data.Orders;
-using IxteMex.Api.Data.Security;
-using IxteMex.Api.Data.Screens;
-using IxteMex.Api.RemotingHelpers;
-using IxteMex.Api.UI;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Orders;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Security;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Screens;
+using IxteMexApiV10Preview1::IxteMex.Api.RemotingHelpers;
+using IxteMexApiV10Preview1::IxteMex.Api.UI;
 using IxteMex.Api.V10Preview1.Data;
 using IxteMex.Api.V10Preview1.Data.Screens;
 using IxteMex.Api.V10Preview1.Extensions;
 using IxteMex.Api.V10Preview1.OperationContexts;
 using ICashRegister = Brarovo.CashServer.Services.Data.ICashRegister;
-using IOrder = IxteMex.Api.Data.Orders.IOrder;
-using IOrderCookingItem = IxteMex.Api.Data.Orders.IOrderCookingItem;
-using IUser = IxteMex.Api.Data.Security.IUser;
+using IOrder = IxteMexApiV10Preview1::IxteMex.Api.Data.Orders.IOrder;
+using IOrderCookingItem = IxteMexApiV10Preview1::IxteMex.Api.Data.Orders.IOrderCookingItem;
+using IUser = IxteMexApiV10Preview1::IxteMex.Api.Data.Security.IUser;
 
 namespace IxteMex.Api.V10Preview1
 {
+	using IxteMexApiV10Preview1::IxteMex.Api;
     internal sealed partial class NotificationsProvider : Brarovo.CashServer.Services.Api.INotificationsProvider
     {
         private readonly ISubject<bool> connectionToMainTerminalChanged;
@@ -258,7 +260,7 @@ namespace IxteMex.Api.V10Preview1
 
         #region feature "past_order_storned"
 
-        public IObservable<IxteMex.Api.Data.Orders.StornedPastOrderInfo> PastOrderStorned => pastOrderStorned;
+        public IObservable<IxteMexApiV10Preview1::IxteMex.Api.Data.Orders.StornedPastOrderInfo> PastOrderStorned => pastOrderStorned;
 
         public void NotifyPastOrderStorned(Brarovo.CashServer.Services.Data.Orders.StornedPastOrderInfo order)
         {
@@ -321,7 +323,7 @@ namespace IxteMex.Api.V10Preview1
             // The context is projected once and the same instance goes to every handler, so one
             // handler's view of it is the same object the next handler sees.
             var p = new Projector();
-            var apiContext = new IxteMex.Api.OperationContexts.PaymentScreenUpdatedContext(
+            var apiContext = new IxteMexApiV10Preview1::IxteMex.Api.OperationContexts.PaymentScreenUpdatedContext(
                                  baseOrder.Id,
                                  context.Payments.Select(item => p.CreateFrom(item, baseOrder)).ToList(),  
                                  context.PaymentSplitMode.ToApiPaymentSplitMode(),

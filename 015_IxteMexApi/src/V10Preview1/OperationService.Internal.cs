@@ -1,3 +1,4 @@
+extern alias IxteMexApiV10Preview1;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -7,20 +8,21 @@ using Brarovo.Data;
 using Brarovo.Framework.Common;
 using Brarovo.Framework.Data;
 using IxteMex.Api.Common;
-using IxteMex.Api.Data.Orders;
-using IxteMex.Api.Data.Common;
-using IxteMex.Api.Exceptions;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Orders;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Common;
+using IxteMexApiV10Preview1::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
-using IxteMex.Api.OperationContexts;
-using IxteMex.Api.UI;
+using IxteMexApiV10Preview1::IxteMex.Api.OperationContexts;
+using IxteMexApiV10Preview1::IxteMex.Api.UI;
 using IxteMex.Api.V10Preview1.Editors;
 using IxteMex.Api.V10Preview1.Extensions;
-using Brarovo.CashServer.Services.Common;
 using Brarovo.CashServer.Services.Extensions;
 using Brarovo.CashServer.Services.Kitchen;
 
 namespace IxteMex.Api.V10Preview1
 {
+	using IxteMexApiV10Preview1::IxteMex.Api;
+	using IxteMexApiV10Preview1::IxteMex.Api.V10Preview1;
     internal sealed partial class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal
     {
         /// <summary>
@@ -29,10 +31,10 @@ namespace IxteMex.Api.V10Preview1
         /// first and then all compound items, so the input order is not kept when the two kinds are
         /// mixed.
         /// </summary>
-        private static List<IKitchenOrderCookingItemDto> GetKitchenOrderItems(IReadOnlyCollection<IxteMex.Api.Data.Kitchen.IKitchenOrderCookingItemDto> apiItems)
+        private static List<IKitchenOrderCookingItemDto> GetKitchenOrderItems(IReadOnlyCollection<IxteMexApiV10Preview1::IxteMex.Api.Data.Kitchen.IKitchenOrderCookingItemDto> apiItems)
         {
-            var apiProductItems = apiItems.OfType<IxteMex.Api.Data.Kitchen.KitchenOrderProductItemDto>().ToList();
-            var apiCompoundItems = apiItems.OfType<IxteMex.Api.Data.Kitchen.KitchenOrderCompoundItemDto>().ToList();
+            var apiProductItems = apiItems.OfType<IxteMexApiV10Preview1::IxteMex.Api.Data.Kitchen.KitchenOrderProductItemDto>().ToList();
+            var apiCompoundItems = apiItems.OfType<IxteMexApiV10Preview1::IxteMex.Api.Data.Kitchen.KitchenOrderCompoundItemDto>().ToList();
 
             var serverProductItems = apiProductItems.Select(pi => new KitchenOrderProductItemDto(pi.BaseOrderItemId, pi.CookingPlace.Id, pi.CookingPlaceType.Id, pi.CookingTime, pi.PrintTime,
                 pi.ServeGroupNumber, pi.OrderRank, pi.GuestName,
@@ -368,7 +370,7 @@ namespace IxteMex.Api.V10Preview1
         /// number is sent as both the full and the short number, formatted with the invariant
         /// culture so it has no group separators.
         /// </summary>
-        private IxteMex.Api.Data.DataTransferObjects.SmsSendingResultDto SendDeliverySms(string phone, string message, int orderNumber, Brarovo.CashServer.Services.Data.Deliveries.IDeliveryOrder deliveryOrder)
+        private IxteMexApiV10Preview1::IxteMex.Api.Data.DataTransferObjects.SmsSendingResultDto SendDeliverySms(string phone, string message, int orderNumber, Brarovo.CashServer.Services.Data.Deliveries.IDeliveryOrder deliveryOrder)
         {
             if (phone == null)
                 throw new ArgumentNullException(nameof(phone));
@@ -396,7 +398,7 @@ namespace IxteMex.Api.V10Preview1
                         restaurantName: ((Brarovo.CashServer.Services.Data.Orders.IBaseOrder)deliveryOrder).OriginName,
                         checkWithLastSent: false))
                     .CallSync();
-                return new IxteMex.Api.Data.DataTransferObjects.SmsSendingResultDto { IsError = result.IsError, ErrorText = result.ErrorText };
+                return new IxteMexApiV10Preview1::IxteMex.Api.Data.DataTransferObjects.SmsSendingResultDto { IsError = result.IsError, ErrorText = result.ErrorText };
             }
             catch (BrarovoServiceConnectionException e)
             {
@@ -404,7 +406,7 @@ namespace IxteMex.Api.V10Preview1
             }
             catch (BrarovoServiceException e)
             {
-                return new IxteMex.Api.Data.DataTransferObjects.SmsSendingResultDto { IsError = true, ErrorText = e.Message };
+                return new IxteMexApiV10Preview1::IxteMex.Api.Data.DataTransferObjects.SmsSendingResultDto { IsError = true, ErrorText = e.Message };
             }
         }
 

@@ -1,31 +1,34 @@
+extern alias IxteMexApiV10Preview1;
 using Brarovo.CashServer.Services.Data;
 using System;
 using System.Collections.Generic;
 using System.Reactive.Linq;
 using Brarovo.Framework.Common.Log;
-using IxteMex.Api.Data.Assortment;
-using IxteMex.Api.Data.Brd;
-using IxteMex.Api.Data.Device;
-using IxteMex.Api.Data.Orders;
-using IxteMex.Api.Data.Payments;
-using IxteMex.Api.Data.Print;
-using IxteMex.Api.Data.Security;
-using IxteMex.Api.Data.View;
-using IxteMex.Api.Data.Common;
-using IxteMex.Api.Exceptions;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Assortment;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Brd;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Device;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Orders;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Payments;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Print;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Security;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.View;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Common;
+using IxteMexApiV10Preview1::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
-using IxteMex.Api.RemotingHelpers;
-using IxteMex.Api.UI;
+using IxteMexApiV10Preview1::IxteMex.Api.RemotingHelpers;
+using IxteMexApiV10Preview1::IxteMex.Api.UI;
 using IxteMex.Api.V10Preview1.Data;
 using IxteMex.Api.V10Preview1.Helpers;
-using IWaiterTeam = IxteMex.Api.Data.Device.IWaiterTeam;
-using PaymentSplitMode = IxteMex.Api.Data.Payments.PaymentSplitMode;
-using Ride = IxteMex.Api.Data.Brd.Ride;
-using VatInvoiceOrderItem = IxteMex.Api.UI.VatInvoiceOrderItem;
-using IProduct = IxteMex.Api.Data.Assortment.IProduct;
+using IWaiterTeam = IxteMexApiV10Preview1::IxteMex.Api.Data.Device.IWaiterTeam;
+using PaymentSplitMode = IxteMexApiV10Preview1::IxteMex.Api.Data.Payments.PaymentSplitMode;
+using Ride = IxteMexApiV10Preview1::IxteMex.Api.Data.Brd.Ride;
+using VatInvoiceOrderItem = IxteMexApiV10Preview1::IxteMex.Api.UI.VatInvoiceOrderItem;
+using IProduct = IxteMexApiV10Preview1::IxteMex.Api.Data.Assortment.IProduct;
 
 namespace IxteMex.Api.V10Preview1
 {
+	using IxteMexApiV10Preview1::IxteMex.Api;
+	using IxteMexApiV10Preview1::IxteMex.Api.V10Preview1;
 	sealed partial class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal
 	{
 		// These members are built from OperationServiceInternal.21.2.cs (TryGetWaiterTeamForUser from .22.2.cs), whose tuple names are the interface's: this copy stays out of the build.
@@ -226,7 +229,7 @@ namespace IxteMex.Api.V10Preview1
 			}
 		}
 
-		void IOperationServiceInternal.ChangeRideExternalCourier(Guid rideId, string courierName, string courierPhone, string courierComment, IxteMex.Api.Data.Security.ICredentials credentials)
+		void IOperationServiceInternal.ChangeRideExternalCourier(Guid rideId, string courierName, string courierPhone, string courierComment, IxteMexApiV10Preview1::IxteMex.Api.Data.Security.ICredentials credentials)
 		{
 			var debugSessionId = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace) ? Guid.NewGuid().ToString() : string.Empty;
 			Brarovo.Telemetry.BrarovoMetrics.RecordWithTags("brarovo.api.change_ride_external_courier",
@@ -252,7 +255,7 @@ namespace IxteMex.Api.V10Preview1
 			}
 		}
 
-		void IOperationServiceInternal.ChangeRideStatus(Guid rideId, RideStatus newStatus, string statusDetails, IxteMex.Api.Data.Security.ICredentials credentials)
+		void IOperationServiceInternal.ChangeRideStatus(Guid rideId, RideStatus newStatus, string statusDetails, IxteMexApiV10Preview1::IxteMex.Api.Data.Security.ICredentials credentials)
 		{
 			var debugSessionId = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace) ? Guid.NewGuid().ToString() : string.Empty;
 			Brarovo.Telemetry.BrarovoMetrics.RecordWithTags("brarovo.api.change_ride_status",
@@ -332,7 +335,7 @@ namespace IxteMex.Api.V10Preview1
       }
     }
 
-    IWaiterTeam IOperationServiceInternal.TryGetWaiterTeamForUser(IxteMex.Api.Data.Security.IUser user)
+    IWaiterTeam IOperationServiceInternal.TryGetWaiterTeamForUser(IxteMexApiV10Preview1::IxteMex.Api.Data.Security.IUser user)
     {
       var debugSessionId = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace) ? Guid.NewGuid().ToString() : string.Empty;
       Brarovo.Telemetry.BrarovoMetrics.RecordWithTags("brarovo.api.try_get_waiter_team_for_user",

@@ -1,3 +1,4 @@
+extern alias IxteMexApiV10Preview1;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -6,10 +7,12 @@ using Brarovo.Telemetry;
 
 namespace IxteMex.Api.V10Preview1
 {
-    using Payments = IxteMex.Api.Data.Payments;
-    using Orders = IxteMex.Api.Data.Orders;
-    using Assortment = IxteMex.Api.Data.Assortment;
-    using Organization = IxteMex.Api.Data.Organization;
+	using IxteMexApiV10Preview1::IxteMex.Api;
+	using IxteMexApiV10Preview1::IxteMex.Api.V10Preview1;
+    using Payments = IxteMexApiV10Preview1::IxteMex.Api.Data.Payments;
+    using Orders = IxteMexApiV10Preview1::IxteMex.Api.Data.Orders;
+    using Assortment = IxteMexApiV10Preview1::IxteMex.Api.Data.Assortment;
+    using Organization = IxteMexApiV10Preview1::IxteMex.Api.Data.Organization;
 
     internal sealed partial class OperationServiceInternal : IxteMex.Api.Extensions.DisconnectableMarshalByRefObject, IOperationServiceInternal
     {
@@ -226,7 +229,7 @@ namespace IxteMex.Api.V10Preview1
         /// The menu object is returned as built, without going through a projector. The end trace
         /// formats the whole object through its ToString.
         /// </summary>
-        IxteMex.Api.Data.DataTransferObjects.HierarchicalMenu IOperationServiceInternal.GetHierarchicalMenu()
+        IxteMexApiV10Preview1::IxteMex.Api.Data.DataTransferObjects.HierarchicalMenu IOperationServiceInternal.GetHierarchicalMenu()
         {
             var idTrace = Guid.NewGuid();
             BrarovoMetrics.RecordWithTags("GetHierarchicalMenu", new Dictionary<string, object> { { "ApiVersion", "V10Preview1" }, { "Plugin.name", plugin.Name }, { "Plugin.version", plugin.Version } });

@@ -1,3 +1,4 @@
+extern alias IxteMexApiV10Preview1;
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -10,13 +11,10 @@ using Brarovo.CashServer.Services.Core;
 using Brarovo.CashServer.Services.Data;
 using Brarovo.CashServer.Services.Data.Cards;
 using Brarovo.CashServer.Services.Data.LockInfo;
-using Brarovo.CashServer.Services.Data.OperatorEvents;
-using Brarovo.CashServer.Services.Data.OperatorEvents.Descriptors;
 using Brarovo.CashServer.Services.Data.Orders;
 using Brarovo.CashServer.Services.Data.Payments;
 using Brarovo.CashServer.Services.Data.PriceList;
 using Brarovo.CashServer.Services.Data.Reports;
-using Brarovo.CashServer.Services.Data.Transactions;
 using Brarovo.CashServer.Services.EntityBuilders.Orders;
 using Brarovo.CashServer.Services.Extensions;
 using Brarovo.CashServer.Services.Helpers;
@@ -25,44 +23,44 @@ using Brarovo.Data.Settings;
 using Brarovo.Framework.Common;
 using Brarovo.Framework.Data;
 using IxteMex.Api.Common;
-using IxteMex.Api.Data.Common;
-using IxteMex.Api.Data.Device;
-using IxteMex.Api.Data.Device.Tasks;
-using IxteMex.Api.Data.Orders;
-using IxteMex.Api.Data.Payments;
-using IxteMex.Api.Data.Search;
-using IxteMex.Api.Data.Security;
-using IxteMex.Api.Data.Print;
-using IxteMex.Api.Exceptions;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Common;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Device;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Device.Tasks;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Orders;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Payments;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Search;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Security;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Print;
+using IxteMexApiV10Preview1::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
 using IxteMex.Api.Print;
 using IxteMex.Api.V10.Extensions;
 using IxteMex.Api.V10Preview1.Editors;
 using IxteMex.Api.V10Preview1.Extensions;
-using IOrganizationService = Brarovo.CashServer.Services.Data.Organizations.IOrganizationService;
-using Brarovo.CashServer.Services.Data.Security;
 using Brarovo.Data;
 using Brarovo.Telemetry;
 using Brarovo.Data.V3;
 using Brarovo.CashServer.Services.Data.Delivery;
-using ChequeAdditionalInfo = IxteMex.Api.Data.Payments.ChequeAdditionalInfo;
+using ChequeAdditionalInfo = IxteMexApiV10Preview1::IxteMex.Api.Data.Payments.ChequeAdditionalInfo;
 using OrderStatus = Brarovo.CashServer.Services.Data.OrderStatus;
-using OrganizationDetailsInfo = IxteMex.Api.Data.Payments.OrganizationDetailsInfo;
-using TaxationSystem = IxteMex.Api.Data.Device.Tasks.TaxationSystem;
+using OrganizationDetailsInfo = IxteMexApiV10Preview1::IxteMex.Api.Data.Payments.OrganizationDetailsInfo;
+using TaxationSystem = IxteMexApiV10Preview1::IxteMex.Api.Data.Device.Tasks.TaxationSystem;
 using IUser = Brarovo.CashServer.Services.Data.IUser;
 using IRemovalType = Brarovo.CashServer.Services.Data.IRemovalType;
-using PastOrderItem = IxteMex.Api.Data.Orders.PastOrderItem;
-using ChequeTask = IxteMex.Api.Data.Device.Tasks.ChequeTask;
+using PastOrderItem = IxteMexApiV10Preview1::IxteMex.Api.Data.Orders.PastOrderItem;
+using ChequeTask = IxteMexApiV10Preview1::IxteMex.Api.Data.Device.Tasks.ChequeTask;
 using IPaymentType = Brarovo.CashServer.Services.Data.IPaymentType;
 
 namespace IxteMex.Api.V10Preview1
 {
+	using IxteMexApiV10Preview1::IxteMex.Api;
+	using IxteMexApiV10Preview1::IxteMex.Api.V10Preview1;
 	/// <summary>
 	/// Operations Service
 	/// </summary>
 	internal sealed partial class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal
 	{
-		private void DeleteDonation(IUser user, IBaseOrderEntity orderFront, Api.Data.Payments.IPaymentItem apiPaymentItem)
+		private void DeleteDonation(IUser user, IBaseOrderEntity orderFront, IxteMexApiV10Preview1::IxteMex.Api.Data.Payments.IPaymentItem apiPaymentItem)
 		{
 			if (orderFront == null)
 				throw new ArgumentNullException("orderFront");
@@ -151,7 +149,7 @@ namespace IxteMex.Api.V10Preview1
 			}
 		}
 
-		private Document GetReceiptMarkup(ChequeTask chequeTask, Api.Data.Device.CashRegisterChequeExtensions apiChequeExtensions, ICashRegisterInfo apiCashRegister)
+		private Document GetReceiptMarkup(ChequeTask chequeTask, IxteMexApiV10Preview1::IxteMex.Api.Data.Device.CashRegisterChequeExtensions apiChequeExtensions, ICashRegisterInfo apiCashRegister)
 		{
 			if (chequeTask == null)
 				throw new ArgumentNullException("chequeTask");
@@ -408,7 +406,7 @@ namespace IxteMex.Api.V10Preview1
 			Services.CashServer.UpdateTasksQueueManager.AddEntityToUpdateQueue(cardTransaction);
 		}
 
-		private static Api.Data.Orders.PastOrder GetPastOrder(Guid orderId)
+		private static IxteMexApiV10Preview1::IxteMex.Api.Data.Orders.PastOrder GetPastOrder(Guid orderId)
 		{
 			try
 			{
@@ -430,7 +428,7 @@ namespace IxteMex.Api.V10Preview1
 			}
 		}
 
-		private static IReadOnlyCollection<Api.Data.Orders.PastOrder> GetPastOrderByCloseTimeIntervalAndNumber(int? orderNumber, DateTime? minCloseTime, DateTime? maxCloseTime, bool isEndOfOrderNumber)
+		private static IReadOnlyCollection<IxteMexApiV10Preview1::IxteMex.Api.Data.Orders.PastOrder> GetPastOrderByCloseTimeIntervalAndNumber(int? orderNumber, DateTime? minCloseTime, DateTime? maxCloseTime, bool isEndOfOrderNumber)
 		{
 			try
 			{
@@ -451,7 +449,7 @@ namespace IxteMex.Api.V10Preview1
 			}
 		}
 
-		private static IReadOnlyCollection<Api.Data.Orders.PastOrder> GetPastOrdersByPaymentSum(decimal minSum, decimal maxSum, DateTime? minCloseTime, DateTime? maxCloseTime)
+		private static IReadOnlyCollection<IxteMexApiV10Preview1::IxteMex.Api.Data.Orders.PastOrder> GetPastOrdersByPaymentSum(decimal minSum, decimal maxSum, DateTime? minCloseTime, DateTime? maxCloseTime)
 		{
 			try
 			{
@@ -471,7 +469,7 @@ namespace IxteMex.Api.V10Preview1
 			}
         }
 
-        private static IReadOnlyCollection<Api.Data.Orders.PastOrder> GetPastOrderByCloseTimeIntervalAndExternalNumber(string externalNumber, DateTime? minCloseTime, DateTime? maxCloseTime, bool isPartOfExternalNumber)
+        private static IReadOnlyCollection<IxteMexApiV10Preview1::IxteMex.Api.Data.Orders.PastOrder> GetPastOrderByCloseTimeIntervalAndExternalNumber(string externalNumber, DateTime? minCloseTime, DateTime? maxCloseTime, bool isPartOfExternalNumber)
         {
             try
             {
@@ -493,7 +491,7 @@ namespace IxteMex.Api.V10Preview1
 		/// <summary>
 		/// Reverses every item of the past order through the shared implementation.
 		/// </summary>
-		private void StornoPastOrder(IUser user, Api.Data.Orders.PastOrder pastOrder, IPaymentType paymentType, IRemovalType removalType, IRestaurantSection restaurantSection, IOrderType orderType, ChequeAdditionalInfo chequeAdditionalInfo, TaxationSystem? apiTaxationSystem, OrganizationDetailsInfo apiOrganizationDetailsInfo)
+		private void StornoPastOrder(IUser user, IxteMexApiV10Preview1::IxteMex.Api.Data.Orders.PastOrder pastOrder, IPaymentType paymentType, IRemovalType removalType, IRestaurantSection restaurantSection, IOrderType orderType, ChequeAdditionalInfo chequeAdditionalInfo, TaxationSystem? apiTaxationSystem, OrganizationDetailsInfo apiOrganizationDetailsInfo)
 		{
 			StornoPastOrderItemsImpl(user, pastOrder, pastOrder.Items.ToList(), paymentType, removalType, restaurantSection, orderType, chequeAdditionalInfo, apiTaxationSystem, apiOrganizationDetailsInfo);
 		}

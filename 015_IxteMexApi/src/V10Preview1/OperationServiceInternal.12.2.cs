@@ -1,3 +1,4 @@
+extern alias IxteMexApiV10Preview1;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -14,13 +15,15 @@ using IProduct = Brarovo.CashServer.Services.Data.IProduct;
 
 namespace IxteMex.Api.V10Preview1
 {
+	using IxteMexApiV10Preview1::IxteMex.Api;
+	using IxteMexApiV10Preview1::IxteMex.Api.V10Preview1;
     internal sealed partial class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal
     {
         /// <summary>
         /// Returns the menu image of a product group, resolved from the plugin's group view to its
         /// backing source before the read.
         /// </summary>
-        byte[] IOperationServiceInternal.TryGetProductGroupMenuImage(IxteMex.Api.Data.Assortment.IProductGroup productGroup)
+        byte[] IOperationServiceInternal.TryGetProductGroupMenuImage(IxteMexApiV10Preview1::IxteMex.Api.Data.Assortment.IProductGroup productGroup)
         {
             var requestId = Guid.NewGuid();
             // Telemetry is recorded before any argument check, so calls that later throw for a
@@ -57,7 +60,7 @@ namespace IxteMex.Api.V10Preview1
         /// <summary>
         /// Maps each stopped product and size to its remaining amount and an optional time.
         /// </summary>
-        Dictionary<IxteMex.Api.Data.Assortment.ProductAndSize, ValueTuple<decimal, DateTime?>> IOperationServiceInternal.GetStopListProductsRemainingAmounts()
+        Dictionary<IxteMexApiV10Preview1::IxteMex.Api.Data.Assortment.ProductAndSize, ValueTuple<decimal, DateTime?>> IOperationServiceInternal.GetStopListProductsRemainingAmounts()
         {
             // The requestId pairs the start and end trace lines of one call, since several plugins
             // can interleave their calls in the same log.
@@ -82,7 +85,7 @@ namespace IxteMex.Api.V10Preview1
         /// <summary>
         /// Empties the whole stop list on behalf of the user resolved from the credentials.
         /// </summary>
-        void IOperationServiceInternal.ClearStopList(IxteMex.Api.Data.Security.ICredentials credentials)
+        void IOperationServiceInternal.ClearStopList(IxteMexApiV10Preview1::IxteMex.Api.Data.Security.ICredentials credentials)
         {
             var requestId = Guid.NewGuid();
             BrarovoMetrics.RecordWithTags(nameof(IOperationServiceInternal.ClearStopList),
@@ -112,8 +115,8 @@ namespace IxteMex.Api.V10Preview1
         /// A null size is allowed and is passed on as a null size source; a non-null product is
         /// required.
         /// </summary>
-        void IOperationServiceInternal.RemoveProductFromStopList(IxteMex.Api.Data.Assortment.IProduct @product, IxteMex.Api.Data.Assortment.IProductSize productSize,
-                                                                 IxteMex.Api.Data.Security.ICredentials credentials)
+        void IOperationServiceInternal.RemoveProductFromStopList(IxteMexApiV10Preview1::IxteMex.Api.Data.Assortment.IProduct @product, IxteMexApiV10Preview1::IxteMex.Api.Data.Assortment.IProductSize productSize,
+                                                                 IxteMexApiV10Preview1::IxteMex.Api.Data.Security.ICredentials credentials)
         {
             var requestId = Guid.NewGuid();
             BrarovoMetrics.RecordWithTags(nameof(IOperationServiceInternal.RemoveProductFromStopList),
@@ -147,8 +150,8 @@ namespace IxteMex.Api.V10Preview1
         /// Batch removal of product and size pairs. Individual items are not checked here; the
         /// whole list goes to the inner method as given.
         /// </summary>
-        void IOperationServiceInternal.RemoveProductsFromStopList(IReadOnlyList<ValueTuple<IxteMex.Api.Data.Assortment.IProduct, IxteMex.Api.Data.Assortment.IProductSize>> productsWithSizes,
-                                                                  IxteMex.Api.Data.Security.ICredentials credentials)
+        void IOperationServiceInternal.RemoveProductsFromStopList(IReadOnlyList<ValueTuple<IxteMexApiV10Preview1::IxteMex.Api.Data.Assortment.IProduct, IxteMexApiV10Preview1::IxteMex.Api.Data.Assortment.IProductSize>> productsWithSizes,
+                                                                  IxteMexApiV10Preview1::IxteMex.Api.Data.Security.ICredentials credentials)
         {
             var requestId = Guid.NewGuid();
             BrarovoMetrics.RecordWithTags(nameof(IOperationServiceInternal.RemoveProductsFromStopList),
@@ -179,8 +182,8 @@ namespace IxteMex.Api.V10Preview1
         /// Sets how much of a product, or of one of its sizes when productSize is given, may still
         /// be sold. The amount is passed on as given, with no range check here.
         /// </summary>
-        void IOperationServiceInternal.SetStopListProductRemainingAmount(IxteMex.Api.Data.Assortment.IProduct @product, IxteMex.Api.Data.Assortment.IProductSize productSize,
-                                                                        decimal amount, IxteMex.Api.Data.Security.ICredentials credentials)
+        void IOperationServiceInternal.SetStopListProductRemainingAmount(IxteMexApiV10Preview1::IxteMex.Api.Data.Assortment.IProduct @product, IxteMexApiV10Preview1::IxteMex.Api.Data.Assortment.IProductSize productSize,
+                                                                        decimal amount, IxteMexApiV10Preview1::IxteMex.Api.Data.Security.ICredentials credentials)
         {
             var requestId = Guid.NewGuid();
             BrarovoMetrics.RecordWithTags(nameof(IOperationServiceInternal.SetStopListProductRemainingAmount),
@@ -213,8 +216,8 @@ namespace IxteMex.Api.V10Preview1
         /// Each tuple is product, size and amount; the size in a tuple is passed on without a null
         /// check here.
         /// </summary>
-        void IOperationServiceInternal.SetStopListProductsRemainingAmounts(IReadOnlyList<ValueTuple<IxteMex.Api.Data.Assortment.IProduct, IxteMex.Api.Data.Assortment.IProductSize, decimal>> stopListItems,
-                                                                          IxteMex.Api.Data.Security.ICredentials credentials)
+        void IOperationServiceInternal.SetStopListProductsRemainingAmounts(IReadOnlyList<ValueTuple<IxteMexApiV10Preview1::IxteMex.Api.Data.Assortment.IProduct, IxteMexApiV10Preview1::IxteMex.Api.Data.Assortment.IProductSize, decimal>> stopListItems,
+                                                                          IxteMexApiV10Preview1::IxteMex.Api.Data.Security.ICredentials credentials)
         {
             var requestId = Guid.NewGuid();
             BrarovoMetrics.RecordWithTags(nameof(IOperationServiceInternal.SetStopListProductsRemainingAmounts),
@@ -242,8 +245,8 @@ namespace IxteMex.Api.V10Preview1
         /// <summary>
         /// Puts a product, or only one of its sizes when productSize is non-null, on the stop list.
         /// </summary>
-        void IOperationServiceInternal.AddProductToStopList(IxteMex.Api.Data.Assortment.IProduct @product, IxteMex.Api.Data.Assortment.IProductSize productSize,
-                                                            IxteMex.Api.Data.Security.ICredentials credentials)
+        void IOperationServiceInternal.AddProductToStopList(IxteMexApiV10Preview1::IxteMex.Api.Data.Assortment.IProduct @product, IxteMexApiV10Preview1::IxteMex.Api.Data.Assortment.IProductSize productSize,
+                                                            IxteMexApiV10Preview1::IxteMex.Api.Data.Security.ICredentials credentials)
         {
             var requestId = Guid.NewGuid();
             BrarovoMetrics.RecordWithTags(nameof(IOperationServiceInternal.AddProductToStopList),
@@ -274,8 +277,8 @@ namespace IxteMex.Api.V10Preview1
         /// Batch form of AddProductToStopList. The pairs are handed over unresolved and no debug
         /// line is written.
         /// </summary>
-        void IOperationServiceInternal.AddProductsToStopList(IReadOnlyList<ValueTuple<IxteMex.Api.Data.Assortment.IProduct, IxteMex.Api.Data.Assortment.IProductSize>> stopListItems,
-                                                            IxteMex.Api.Data.Security.ICredentials credentials)
+        void IOperationServiceInternal.AddProductsToStopList(IReadOnlyList<ValueTuple<IxteMexApiV10Preview1::IxteMex.Api.Data.Assortment.IProduct, IxteMexApiV10Preview1::IxteMex.Api.Data.Assortment.IProductSize>> stopListItems,
+                                                            IxteMexApiV10Preview1::IxteMex.Api.Data.Security.ICredentials credentials)
         {
             var requestId = Guid.NewGuid();
             BrarovoMetrics.RecordWithTags(nameof(IOperationServiceInternal.AddProductsToStopList),
@@ -301,7 +304,7 @@ namespace IxteMex.Api.V10Preview1
         /// <summary>
         /// Read-only query, so no credentials are needed, unlike the stop list changes.
         /// </summary>
-        bool IOperationServiceInternal.IsStopListProductSellingRestricted(IxteMex.Api.Data.Assortment.IProduct product, IxteMex.Api.Data.Assortment.IProductSize productSize)
+        bool IOperationServiceInternal.IsStopListProductSellingRestricted(IxteMexApiV10Preview1::IxteMex.Api.Data.Assortment.IProduct product, IxteMexApiV10Preview1::IxteMex.Api.Data.Assortment.IProductSize productSize)
         {
             var requestId = Guid.NewGuid();
             BrarovoMetrics.RecordWithTags(nameof(IOperationServiceInternal.IsStopListProductSellingRestricted),
@@ -331,9 +334,9 @@ namespace IxteMex.Api.V10Preview1
         /// Price of a product at the given time. Size and price category are optional and become
         /// null sources when absent.
         /// </summary>
-        decimal IOperationServiceInternal.GetPrice(IxteMex.Api.Data.Assortment.IProduct @product,
-                                                   IxteMex.Api.Data.Assortment.IProductSize productSize,
-                                                   IxteMex.Api.Data.Orders.IPriceCategory priceCategory,
+        decimal IOperationServiceInternal.GetPrice(IxteMexApiV10Preview1::IxteMex.Api.Data.Assortment.IProduct @product,
+                                                   IxteMexApiV10Preview1::IxteMex.Api.Data.Assortment.IProductSize productSize,
+                                                   IxteMexApiV10Preview1::IxteMex.Api.Data.Orders.IPriceCategory priceCategory,
                                                    DateTime pricingTime)
         {
             var requestId = Guid.NewGuid();
@@ -366,10 +369,10 @@ namespace IxteMex.Api.V10Preview1
         /// Tells whether the product is in the menu of a section for the given price category and
         /// time.
         /// </summary>
-        bool IOperationServiceInternal.GetIncludedInMenu(IxteMex.Api.Data.Assortment.IProduct @product,
-                                                         IxteMex.Api.Data.Assortment.IProductSize productSize,
-                                                         IxteMex.Api.Data.Organization.Sections.IRestaurantSection restaurantSection,
-                                                         IxteMex.Api.Data.Orders.IPriceCategory priceCategory,
+        bool IOperationServiceInternal.GetIncludedInMenu(IxteMexApiV10Preview1::IxteMex.Api.Data.Assortment.IProduct @product,
+                                                         IxteMexApiV10Preview1::IxteMex.Api.Data.Assortment.IProductSize productSize,
+                                                         IxteMexApiV10Preview1::IxteMex.Api.Data.Organization.Sections.IRestaurantSection restaurantSection,
+                                                         IxteMexApiV10Preview1::IxteMex.Api.Data.Orders.IPriceCategory priceCategory,
                                                          DateTime pricingTime)
         {
             var requestId = Guid.NewGuid();
@@ -406,7 +409,7 @@ namespace IxteMex.Api.V10Preview1
         /// Lists every street from the common entities service, each projected into the
         /// plugin-facing street type.
         /// </summary>
-        IReadOnlyList<IxteMex.Api.Data.Brd.IStreet> IOperationServiceInternal.GetAllStreets()
+        IReadOnlyList<IxteMexApiV10Preview1::IxteMex.Api.Data.Brd.IStreet> IOperationServiceInternal.GetAllStreets()
         {
             var requestId = Guid.NewGuid();
             BrarovoMetrics.RecordWithTags(nameof(IOperationServiceInternal.GetAllStreets),
@@ -435,7 +438,7 @@ namespace IxteMex.Api.V10Preview1
         /// <summary>
         /// Same as GetAllStreets, but the source is limited to streets not marked deleted.
         /// </summary>
-        IReadOnlyList<IxteMex.Api.Data.Brd.IStreet> IOperationServiceInternal.GetActiveStreets()
+        IReadOnlyList<IxteMexApiV10Preview1::IxteMex.Api.Data.Brd.IStreet> IOperationServiceInternal.GetActiveStreets()
         {
             var requestId = Guid.NewGuid();
             BrarovoMetrics.RecordWithTags(nameof(IOperationServiceInternal.GetActiveStreets),

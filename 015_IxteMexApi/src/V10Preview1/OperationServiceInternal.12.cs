@@ -1,3 +1,5 @@
+extern alias IxteMexApiV10Preview1;
+using JetBrains.Annotations;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -5,20 +7,19 @@ using System.Reactive;
 using System.Reactive.Subjects;
 using Brarovo.CashServer.Services;
 using Brarovo.CashServer.Services.Data;
-using Brarovo.CashServer.Services.Data.CashOperations;
 using Brarovo.CashServer.Services.Data.Documents;
 using Brarovo.CashServer.Services.Data.Kitchen;
 using Brarovo.CashServer.Services.Data.Orders;
 using Brarovo.CashServer.Services.Extensions;
 using Brarovo.Data;
 using IxteMex.Api.Common;
-using IxteMex.Api.Data.Assortment;
-using IxteMex.Api.Data.Common;
-using IxteMex.Api.Data.Device.Tasks;
-using IxteMex.Api.Data.Kitchen;
-using IxteMex.Api.Data.Payments;
-using IxteMex.Api.Editors;
-using IxteMex.Api.Exceptions;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Assortment;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Common;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Device.Tasks;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Kitchen;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Payments;
+using IxteMexApiV10Preview1::IxteMex.Api.Editors;
+using IxteMexApiV10Preview1::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
 using IxteMex.Api.V10Preview1.Editors;
 using IxteMex.Api.V10Preview1.Extensions;
@@ -26,23 +27,25 @@ using IxteMex.Localization.Resources;
 using Brarovo.Framework.Common;
 using Brarovo.Framework.Common.Currency;
 using Brarovo.Framework.Data;
-using CafeSessionException = IxteMex.Api.Exceptions.CafeSessionException;
+using CafeSessionException = IxteMexApiV10Preview1::IxteMex.Api.Exceptions.CafeSessionException;
 using ReturnProductData = Brarovo.CashServer.Services.Data.ReturnProductData;
-using TaxationSystem = IxteMex.Api.Data.Device.Tasks.TaxationSystem;
+using TaxationSystem = IxteMexApiV10Preview1::IxteMex.Api.Data.Device.Tasks.TaxationSystem;
 using ProductType = Brarovo.Data.ProductType;
-using PastOrder = IxteMex.Api.Data.Orders.PastOrder;
-using PastOrderItem = IxteMex.Api.Data.Orders.PastOrderItem;
+using PastOrder = IxteMexApiV10Preview1::IxteMex.Api.Data.Orders.PastOrder;
+using PastOrderItem = IxteMexApiV10Preview1::IxteMex.Api.Data.Orders.PastOrderItem;
 using IPaymentType = Brarovo.CashServer.Services.Data.IPaymentType;
 using IKitchenOrder = Brarovo.CashServer.Services.Data.Kitchen.IKitchenOrder;
-using ChequeAdditionalInfo = IxteMex.Api.Data.Payments.ChequeAdditionalInfo;
-using IKitchenOrderCookingItem = IxteMex.Api.Data.Kitchen.IKitchenOrderCookingItem;
-using IKitchenOrderModifierItem = IxteMex.Api.Data.Kitchen.IKitchenOrderModifierItem;
+using ChequeAdditionalInfo = IxteMexApiV10Preview1::IxteMex.Api.Data.Payments.ChequeAdditionalInfo;
+using IKitchenOrderCookingItem = IxteMexApiV10Preview1::IxteMex.Api.Data.Kitchen.IKitchenOrderCookingItem;
+using IKitchenOrderModifierItem = IxteMexApiV10Preview1::IxteMex.Api.Data.Kitchen.IKitchenOrderModifierItem;
 
 namespace IxteMex.Api.V10Preview1 {
+	using IxteMexApiV10Preview1::IxteMex.Api;
+	using IxteMexApiV10Preview1::IxteMex.Api.V10Preview1;
     internal sealed partial class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal {
         private void StornoPastOrderItemsImpl([NotNull] IUser user, [CanBeNull] PastOrder pastOrder, [NotNull] IReadOnlyCollection<PastOrderItem> items, [NotNull] IPaymentType paymentType,
             [NotNull] IRemovalType removalType, [NotNull] IRestaurantSection restaurantSection, [CanBeNull] IOrderType orderType, [CanBeNull] ChequeAdditionalInfo chequeAdditionalInfo,
-            TaxationSystem? apiTaxationSystem, [CanBeNull] IxteMex.Api.Data.Payments.OrganizationDetailsInfo apiOrganizationDetailsInfo) {
+            TaxationSystem? apiTaxationSystem, [CanBeNull] IxteMexApiV10Preview1::IxteMex.Api.Data.Payments.OrganizationDetailsInfo apiOrganizationDetailsInfo) {
             // A past order cannot be returned twice. This covers an order flagged as storned and
             // also one that another order in its group already names as its source order.
             if (pastOrder != null && (pastOrder.Storned || pastOrder.GroupPastOrders.Any(o => o.SourceOrderInfo?.OrderId == pastOrder.OrderId))) {
@@ -249,20 +252,20 @@ namespace IxteMex.Api.V10Preview1 {
             // check accepts.
             if (product.Type.NotIn(ProductType.DISH, ProductType.MODIFIER, ProductType.GOODS, ProductType.SERVICE)) {
                 throw new ConstraintViolationException("Unsupported product type \"{0}\" of past order item \"{1}\" ({2}). Only \"{3}\", \"{4}\", \"{5}\", \"{6}\", and \"{7}\" product types allowed.",
-                    item.Product.Type, product.Name, product.Id, IxteMex.Api.Data.Assortment.ProductType.Dish, IxteMex.Api.Data.Assortment.ProductType.Modifier, IxteMex.Api.Data.Assortment.ProductType.Goods, IxteMex.Api.Data.Assortment.ProductType.Service, IxteMex.Api.Data.Assortment.ProductType.Rate);
+                    item.Product.Type, product.Name, product.Id, IxteMexApiV10Preview1::IxteMex.Api.Data.Assortment.ProductType.Dish, IxteMexApiV10Preview1::IxteMex.Api.Data.Assortment.ProductType.Modifier, IxteMexApiV10Preview1::IxteMex.Api.Data.Assortment.ProductType.Goods, IxteMexApiV10Preview1::IxteMex.Api.Data.Assortment.ProductType.Service, IxteMexApiV10Preview1::IxteMex.Api.Data.Assortment.ProductType.Rate);
             }
             // Services with a positive sum can be returned only against a known order that was
             // closed no more than 10 whole days ago.
             if (product.Type == ProductType.SERVICE && item.SumWithDiscounts > 0) {
                 if (pastOrder == null) {
                     throw new ConstraintViolationException("Cannot storno product \"{0}\" of type {1} without order.",
-                        product.Name, IxteMex.Api.Data.Assortment.ProductType.Service);
+                        product.Name, IxteMexApiV10Preview1::IxteMex.Api.Data.Assortment.ProductType.Service);
                 }
                 // TimeSpan.Days counts whole days only, so an order closed 10 days and 23 hours
                 // ago still passes; the block starts at 11 full days.
                 if ((DateTime.Now - pastOrder.CloseTime).Days > 10) {
                     throw new ConstraintViolationException("Cannot storno product \"{0}\" of type {1}: the order {2} was closed more than 10 days ago.",
-                        product.Name, IxteMex.Api.Data.Assortment.ProductType.Service, pastOrder.OrderId);
+                        product.Name, IxteMexApiV10Preview1::IxteMex.Api.Data.Assortment.ProductType.Service, pastOrder.OrderId);
                 }
             }
 

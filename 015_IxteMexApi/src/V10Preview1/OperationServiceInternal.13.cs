@@ -1,3 +1,4 @@
+extern alias IxteMexApiV10Preview1;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -9,9 +10,9 @@ using Brarovo.CashServer.Services.Data.Kitchen;
 using Brarovo.CashServer.Services.Extensions;
 using Brarovo.CashServer.Services.Helpers;
 using Brarovo.Data;
-using IxteMex.Api.Data.Common;
-using IxteMex.Api.Data.Kitchen;
-using IxteMex.Api.Exceptions;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Common;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Kitchen;
+using IxteMexApiV10Preview1::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
 using IxteMex.Api.V10Preview1.Editors;
 using IxteMex.Api.V10Preview1.Extensions;
@@ -20,13 +21,15 @@ using Brarovo.Framework.Exceptions;
 using IUser = Brarovo.CashServer.Services.Data.IUser;
 using IRestaurantSection = Brarovo.CashServer.Services.Data.IRestaurantSection;
 using IKitchenOrder = Brarovo.CashServer.Services.Data.Kitchen.IKitchenOrder;
-using IKitchenOrderCookingItem = IxteMex.Api.Data.Kitchen.IKitchenOrderCookingItem;
-using IKitchenOrderModifierItem = IxteMex.Api.Data.Kitchen.IKitchenOrderModifierItem;
+using IKitchenOrderCookingItem = IxteMexApiV10Preview1::IxteMex.Api.Data.Kitchen.IKitchenOrderCookingItem;
+using IKitchenOrderModifierItem = IxteMexApiV10Preview1::IxteMex.Api.Data.Kitchen.IKitchenOrderModifierItem;
 using ItemIdAndRevision = Brarovo.CashServer.Services.Kitchen.ItemIdAndRevision;
 using EntityEventType = Brarovo.CashServer.Services.EntityEventType;
 
 
 namespace IxteMex.Api.V10Preview1 {
+	using IxteMexApiV10Preview1::IxteMex.Api;
+	using IxteMexApiV10Preview1::IxteMex.Api.V10Preview1;
     internal sealed partial class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal {
         private static bool ChangeKitchenOrderItemsProcessingStatus(IKitchenOrder order,
             IReadOnlyList<IKitchenOrderCookingItem> cookingItems, IReadOnlyList<IKitchenOrderModifierItem> separateModifiers,

@@ -1,3 +1,4 @@
+extern alias IxteMexApiV10Preview1;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -18,20 +19,22 @@ using Brarovo.Framework.Common;
 using Brarovo.Framework.Data;
 using IxteMex.Api.Common;
 using IxteMex.Api.Common.Devices;
-using IxteMex.Api.Data.Print;
-using IxteMex.Api.Exceptions;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Print;
+using IxteMexApiV10Preview1::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
 using IxteMex.Api.Plugins;
-using IxteMex.Api.RemotingHelpers;
+using IxteMexApiV10Preview1::IxteMex.Api.RemotingHelpers;
 using IxteMex.Api.V10Preview1.Data;
 using IxteMex.Api.V10Preview1.Editors;
 using IxteMex.Api.V10Preview1.Extensions;
-using Document = IxteMex.Api.Data.Print.Document;
-using Device = IxteMex.Api.Data.Device;
+using Document = IxteMexApiV10Preview1::IxteMex.Api.Data.Print.Document;
+using Device = IxteMexApiV10Preview1::IxteMex.Api.Data.Device;
 using PaymentScreenButtonState = System.ValueTuple<System.Guid, string, bool, string>;
 
 namespace IxteMex.Api.V10Preview1
 {
+	using IxteMexApiV10Preview1::IxteMex.Api;
+	using IxteMexApiV10Preview1::IxteMex.Api.V10Preview1;
     /// <summary>
     /// Реализация интерфейса доступа к сервисным функциям основных и внутренних операций
     /// </summary>
@@ -42,8 +45,8 @@ namespace IxteMex.Api.V10Preview1
         private IDisposable AddButtonToClosedOrderScreen(string caption,
             Action<(
                 UI.IViewManager vm,
-                IxteMex.Api.Data.Orders.IOrder order,
-                IxteMex.Api.Data.Device.ICashRegisterInfo cashRegisterInfo)> callback,
+                IxteMexApiV10Preview1::IxteMex.Api.Data.Orders.IOrder order,
+                IxteMexApiV10Preview1::IxteMex.Api.Data.Device.ICashRegisterInfo cashRegisterInfo)> callback,
             string iconGeometry)
         {
             return ServiceProviderFactory.Integrations.ClosedOrderScreenButtons.AddLegacy(plugin.Name, caption,
@@ -68,8 +71,8 @@ namespace IxteMex.Api.V10Preview1
         private IDisposable AddButtonToPastOrderScreen(string caption,
             Action<(
                 UI.IViewManager vm,
-                IxteMex.Api.Data.Orders.PastOrder order,
-                IxteMex.Api.Data.Payments.OrganizationDetailsInfo organizationDetailsInfo)> callback,
+                IxteMexApiV10Preview1::IxteMex.Api.Data.Orders.PastOrder order,
+                IxteMexApiV10Preview1::IxteMex.Api.Data.Payments.OrganizationDetailsInfo organizationDetailsInfo)> callback,
             string iconGeometry)
         {
             return ServiceProviderFactory.Integrations.PastOrderScreenButtons.AddLegacy(plugin.Name, caption,
@@ -93,7 +96,7 @@ namespace IxteMex.Api.V10Preview1
             string caption,
             Action<(UI.IViewManager vm,
                 Guid cashierId,
-                IxteMex.Api.Data.Device.ICashRegisterInfo cashRegisterInfo)> callback)
+                IxteMexApiV10Preview1::IxteMex.Api.Data.Device.ICashRegisterInfo cashRegisterInfo)> callback)
         {
             return ServiceProviderFactory.Integrations.ProductsReturnScreenButtons.AddLegacy(plugin.Name, caption,
                 (item, changeMessage) =>
@@ -111,7 +114,7 @@ namespace IxteMex.Api.V10Preview1
 
         private IDisposable AddButtonToOrderEditScreen(string caption,
             Action<(
-                IxteMex.Api.Data.Orders.IOrder order,
+                IxteMexApiV10Preview1::IxteMex.Api.Data.Orders.IOrder order,
                 IOperationService operationService,
                 UI.IViewManager vm)> callback,
             string iconGeometry)
@@ -141,7 +144,7 @@ namespace IxteMex.Api.V10Preview1
         }
 
         private IDisposable AddButtonToDocumentsScreen(string caption,
-            Action<(IxteMex.Api.Data.Documents.IDocument document, UI.IViewManager vm)> callback,
+            Action<(IxteMexApiV10Preview1::IxteMex.Api.Data.Documents.IDocument document, UI.IViewManager vm)> callback,
             string iconGeometry)
         {
             return ServiceProviderFactory.Integrations.DocumentsScreenButtons.AddLegacy(plugin.Name, caption,
@@ -161,7 +164,7 @@ namespace IxteMex.Api.V10Preview1
             bool isChecked,
             bool isEnabled,
             Action<(
-                IxteMex.Api.Data.Orders.IOrder order,
+                IxteMexApiV10Preview1::IxteMex.Api.Data.Orders.IOrder order,
                 IOperationService operationService,
                 UI.IViewManager vm,
                 PaymentScreenButtonState buttonState)> callback,
@@ -237,7 +240,7 @@ namespace IxteMex.Api.V10Preview1
         private (Guid, IDisposable) AddButtonToDeliveryOrderEditScreen(string caption,
             bool isChecked,
             bool isEnabled,
-            Action<(IxteMex.Api.Data.Orders.IDeliveryOrder order,
+            Action<(IxteMexApiV10Preview1::IxteMex.Api.Data.Orders.IDeliveryOrder order,
                 IOperationService operationService,
                 UI.IViewManager vm,
                 PaymentScreenButtonState buttonState)> callback,
@@ -289,7 +292,7 @@ namespace IxteMex.Api.V10Preview1
             return statusBarItem;
         }
 
-        private IDisposable RegisterCustomRoundingHandler(Func<IxteMex.Api.Data.Orders.IOrder, decimal> handler)
+        private IDisposable RegisterCustomRoundingHandler(Func<IxteMexApiV10Preview1::IxteMex.Api.Data.Orders.IOrder, decimal> handler)
         {
             // We need to work with data of a special format, not Api. First convert to CashServer,
             // then to Projector for applying the plugin handler
@@ -359,7 +362,7 @@ namespace IxteMex.Api.V10Preview1
         }
 
         private IDisposable RegisterBuildEInvoiceOrderItemsHandler(
-            Func<(IxteMex.Api.Data.Orders.IOrder order, Guid? payingGuestId, IxteMex.Api.Data.Payments.PaymentSplitMode splitMode, IReadOnlyCollection<(Guid?, decimal, bool)> qualifiedOrderItems, IReadOnlyCollection<UI.VatInvoiceOrderItem> vatInvoiceItems), IReadOnlyCollection<UI.VatInvoiceOrderItem>> handler)
+            Func<(IxteMexApiV10Preview1::IxteMex.Api.Data.Orders.IOrder order, Guid? payingGuestId, IxteMexApiV10Preview1::IxteMex.Api.Data.Payments.PaymentSplitMode splitMode, IReadOnlyCollection<(Guid?, decimal, bool)> qualifiedOrderItems, IReadOnlyCollection<UI.VatInvoiceOrderItem> vatInvoiceItems), IReadOnlyCollection<UI.VatInvoiceOrderItem>> handler)
         {
             var result = ServiceProviderFactory.Integrations.TryRegisterBuildEInvoiceOrderItemsHandler(orderItems =>
                 {
@@ -430,7 +433,7 @@ namespace IxteMex.Api.V10Preview1
         {
             var delivery = Services.Deliveries.TryGetDeliveryByRideId(rideId);
             if (delivery == null)
-               throw new EntityNotFoundException(rideId, typeof(IxteMex.Api.Data.Brd.Ride));
+               throw new EntityNotFoundException(rideId, typeof(IxteMexApiV10Preview1::IxteMex.Api.Data.Brd.Ride));
 
             // precheck constraints on strings
             EditSessionWriter.PrecheckStringPropertyConstraints(courierName, nameof(courierName), isRequired: false, maxLength: 180);
@@ -450,11 +453,11 @@ namespace IxteMex.Api.V10Preview1
             }
         }
 
-        private void ChangeRideStatus(IUser authUser, Guid rideId, IxteMex.Api.Data.Brd.RideStatus newStatus, string newStatusDetails)
+        private void ChangeRideStatus(IUser authUser, Guid rideId, IxteMexApiV10Preview1::IxteMex.Api.Data.Brd.RideStatus newStatus, string newStatusDetails)
         {
             var delivery = Services.Deliveries.TryGetDeliveryByRideId(rideId);
             if (delivery == null)
-                throw new EntityNotFoundException(rideId, typeof(IxteMex.Api.Data.Brd.Ride));
+                throw new EntityNotFoundException(rideId, typeof(IxteMexApiV10Preview1::IxteMex.Api.Data.Brd.Ride));
 
             var currentRide = delivery.Delivery.CurrentRide;
 
@@ -478,13 +481,13 @@ namespace IxteMex.Api.V10Preview1
 
                 // A CourierHasLeft or TaxiHasLeft ride clears the external courier data by
                 // passing null.
-                if (newStatus == IxteMex.Api.Data.Brd.RideStatus.CourierHasLeft || newStatus == IxteMex.Api.Data.Brd.RideStatus.TaxiHasLeft)
+                if (newStatus == IxteMexApiV10Preview1::IxteMex.Api.Data.Brd.RideStatus.CourierHasLeft || newStatus == IxteMexApiV10Preview1::IxteMex.Api.Data.Brd.RideStatus.TaxiHasLeft)
                     SetExternalCourierServiceData(builder, null, authUser);
                 // A DeliveryFinished ride also marks the delivery as delivered and fires the ride-finished
                 // front event. Both happen on the builder before the single save below.
-                if (newStatus == IxteMex.Api.Data.Brd.RideStatus.DeliveryFinished)
+                if (newStatus == IxteMexApiV10Preview1::IxteMex.Api.Data.Brd.RideStatus.DeliveryFinished)
                     Services.Deliveries.TrySetDeliveryDelivered(builder);
-                if (newStatus == IxteMex.Api.Data.Brd.RideStatus.DeliveryFinished)
+                if (newStatus == IxteMexApiV10Preview1::IxteMex.Api.Data.Brd.RideStatus.DeliveryFinished)
                     ServiceFactory.Instance.FrontEvents.FireDeliveryRideFinished(builder, authUser, builder.Delivery.GetCustomer());
 
                 builder.ToBaseOrder().Save(lockHolder.LockedObjects);

@@ -1,25 +1,27 @@
+extern alias IxteMexApiV10Preview1;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using Brarovo.CashServer.Services.Data.Deliveries;
 using Brarovo.CashServer.Services.Data.Kitchen;
-using Brarovo.CashServer.Services.Data.Extensions;
 using Brarovo.CashServer.Services.Extensions;
 using IxteMex.Api.V10Preview1.Editors;
 using IxteMex.Api.V10Preview1.Extensions;
 using DictionaryHelper = Brarovo.Framework.Common.DictionaryHelper;
-using IxteMex.Api.Exceptions;
+using IxteMexApiV10Preview1::IxteMex.Api.Exceptions;
 using Brarovo.CashServer.Services.Data;
 using Brarovo.CashServer.Services.EntityBuilders.Deliveries;
 using Brarovo.CashServer.Services.Data.LockInfo;
 using IxteMex.Api.Extensions;
 using Brarovo.Framework.Common;
 using Brarovo.CashServer.Services;
-using ExternalDataItem = IxteMex.Api.Data.Common.ExternalDataItem;
-using RoutePointVisitInfo = IxteMex.Api.Data.Brd.RoutePointVisitInfo;
+using ExternalDataItem = IxteMexApiV10Preview1::IxteMex.Api.Data.Common.ExternalDataItem;
+using RoutePointVisitInfo = IxteMexApiV10Preview1::IxteMex.Api.Data.Brd.RoutePointVisitInfo;
 
 namespace IxteMex.Api.V10Preview1
 {
+	using IxteMexApiV10Preview1::IxteMex.Api;
+	using IxteMexApiV10Preview1::IxteMex.Api.V10Preview1;
     internal sealed partial class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal
     {
         /// <summary>
@@ -110,7 +112,7 @@ namespace IxteMex.Api.V10Preview1
 
             var delivery = Services.Deliveries.TryGetDeliveryByRideId(rideId);
             if (delivery == null)
-                throw new EntityNotFoundException(rideId, typeof(Api.Data.Brd.Ride));
+                throw new EntityNotFoundException(rideId, typeof(IxteMexApiV10Preview1::IxteMex.Api.Data.Brd.Ride));
 
             // Here the builder is created before the lock, so the old values logged below are read
             // from state taken before locking.
@@ -146,7 +148,7 @@ namespace IxteMex.Api.V10Preview1
         /// Returns null both when the order is missing and when it has no current ride; callers
         /// cannot tell these apart.
         /// </summary>
-        private static Api.Data.Brd.Ride TryGetRideByDeliveryOrderId(Guid orderId)
+        private static IxteMexApiV10Preview1::IxteMex.Api.Data.Brd.Ride TryGetRideByDeliveryOrderId(Guid orderId)
         {
             var delivery = Services.FrontEntities.TryGet<IDeliveryOrderEntity>(orderId);
             if (delivery == null)
@@ -156,7 +158,7 @@ namespace IxteMex.Api.V10Preview1
             if (ride == null)
                 return null;
 
-            var domainRide = new Api.Data.Brd.Ride(ride.Id)
+            var domainRide = new IxteMexApiV10Preview1::IxteMex.Api.Data.Brd.Ride(ride.Id)
             {
                 EcsId = ride.ExternalCourierServiceId,
                 DeliveryOfferId = ride.DeliveryOfferId,

@@ -1,3 +1,4 @@
+extern alias IxteMexApiV10Preview1;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -7,21 +8,23 @@ using Brarovo.CashServer.Services.Data;
 using Brarovo.CashServer.Services.Data.Kitchen;
 using Brarovo.CashServer.Services.Data.Orders;
 using Brarovo.Framework.Common;
-using IxteMex.Api.Exceptions;
+using IxteMexApiV10Preview1::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
 using IxteMex.Api.Print;
 using IxteMex.Api.V10Preview1.Editors;
 using IxteMex.Api.V10Preview1.Extensions;
-using ExternalDataItem = IxteMex.Api.Data.Common.ExternalDataItem;
-using IAdditionalCurrency = IxteMex.Api.Data.Payments.IAdditionalCurrency;
-using IKitchenOrderCookingItem = IxteMex.Api.Data.Kitchen.IKitchenOrderCookingItem;
+using ExternalDataItem = IxteMexApiV10Preview1::IxteMex.Api.Data.Common.ExternalDataItem;
+using IAdditionalCurrency = IxteMexApiV10Preview1::IxteMex.Api.Data.Payments.IAdditionalCurrency;
+using IKitchenOrderCookingItem = IxteMexApiV10Preview1::IxteMex.Api.Data.Kitchen.IKitchenOrderCookingItem;
 using IPrintingDevice = Brarovo.CashServer.Services.Data.IPrintingDevice;
-using PastOrder = IxteMex.Api.Data.Orders.PastOrder;
-using UserFullName = IxteMex.Api.Data.Users.UserFullName;
+using PastOrder = IxteMexApiV10Preview1::IxteMex.Api.Data.Orders.PastOrder;
+using UserFullName = IxteMexApiV10Preview1::IxteMex.Api.Data.Users.UserFullName;
 using IUser = Brarovo.CashServer.Services.Data.IUser;
 
 namespace IxteMex.Api.V10Preview1
 {
+	using IxteMexApiV10Preview1::IxteMex.Api;
+	using IxteMexApiV10Preview1::IxteMex.Api.V10Preview1;
 	internal sealed partial class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal
 	{
 		/// <summary>

@@ -1,3 +1,4 @@
+extern alias IxteMexApiV10Preview1;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -6,22 +7,24 @@ using log4net;
 using Brarovo.CashServer.Services;
 using Brarovo.Data;
 using Brarovo.Framework.Common.Log;
-using IxteMex.Api.Data.Common;
-using IxteMex.Api.Data.Device;
-using IxteMex.Api.Data.Device.Tasks;
-using IxteMex.Api.Data.Organization;
-using IxteMex.Api.Data.Organization.Sections;
-using IxteMex.Api.Data.Print;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Common;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Device;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Device.Tasks;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Organization;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Organization.Sections;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Print;
 using IxteMex.Api.Extensions;
 using IxteMex.Api.Ipc;
 using IxteMex.Api.Print;
-using IxteMex.Api.RemotingHelpers;
+using IxteMexApiV10Preview1::IxteMex.Api.RemotingHelpers;
 using IxteMex.Api.V10Preview1.Data;
 using IxteMex.Api.V10Preview1.Helpers;
 using Brarovo.Telemetry;
-using ChequeTask = IxteMex.Api.Data.Device.Tasks.ChequeTask;
+using ChequeTask = IxteMexApiV10Preview1::IxteMex.Api.Data.Device.Tasks.ChequeTask;
 
 namespace IxteMex.Api.V10Preview1 {
+	using IxteMexApiV10Preview1::IxteMex.Api;
+	using IxteMexApiV10Preview1::IxteMex.Api.V10Preview1;
 	sealed internal partial class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal {
 #region IOperationServiceInternal Members
 
@@ -328,7 +331,7 @@ namespace IxteMex.Api.V10Preview1 {
 			}
 		}
 		
-		IDisposable IOperationServiceInternal.RegisterExternalOperation(string serviceName, string operationName, IxteMex.Api.RemotingHelpers.IRemotableFunc<ValueTuple<byte[], string, int, Guid>, byte[]> callback) {
+		IDisposable IOperationServiceInternal.RegisterExternalOperation(string serviceName, string operationName, IxteMexApiV10Preview1::IxteMex.Api.RemotingHelpers.IRemotableFunc<ValueTuple<byte[], string, int, Guid>, byte[]> callback) {
 			var callId = Guid.NewGuid();
 			BrarovoMetrics.RecordWithTags("RegisterExternalOperation", new Dictionary<string, object>
 			{

@@ -1,3 +1,4 @@
+extern alias IxteMexApiV10Preview1;
 #region Using Directives
 
 using System;
@@ -8,20 +9,22 @@ using Brarovo.CashServer.Services.Data;
 using Brarovo.CashServer.Services.Extensions;
 using Brarovo.Data;
 using IxteMex.Api.Common;
-using IxteMex.Api.Exceptions;
+using IxteMexApiV10Preview1::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
-using AlcoholMarkingProduct = IxteMex.Api.Data.DataTransferObjects.AlcoholMarkingProduct;
-using CardLoyaltyDiscount = IxteMex.Api.Data.Orders.CardLoyaltyDiscount;
-using DiscountForOrderItem = IxteMex.Api.Data.Orders.DiscountForOrderItem;
-using ExternalDataItem = IxteMex.Api.Data.Common.ExternalDataItem;
-using IKitchenOrder = IxteMex.Api.Data.Kitchen.IKitchenOrder;
-using IOrder = IxteMex.Api.Data.Orders.IOrder;
+using AlcoholMarkingProduct = IxteMexApiV10Preview1::IxteMex.Api.Data.DataTransferObjects.AlcoholMarkingProduct;
+using CardLoyaltyDiscount = IxteMexApiV10Preview1::IxteMex.Api.Data.Orders.CardLoyaltyDiscount;
+using DiscountForOrderItem = IxteMexApiV10Preview1::IxteMex.Api.Data.Orders.DiscountForOrderItem;
+using ExternalDataItem = IxteMexApiV10Preview1::IxteMex.Api.Data.Common.ExternalDataItem;
+using IKitchenOrder = IxteMexApiV10Preview1::IxteMex.Api.Data.Kitchen.IKitchenOrder;
+using IOrder = IxteMexApiV10Preview1::IxteMex.Api.Data.Orders.IOrder;
 using Projector = IxteMex.Api.V10Preview1.Data.Projector;
 
 #endregion
 
 namespace IxteMex.Api.V10Preview1
 {
+	using IxteMexApiV10Preview1::IxteMex.Api;
+	using IxteMexApiV10Preview1::IxteMex.Api.V10Preview1;
     internal sealed partial class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal
     {
         #region IOperationServiceInternal  Members

@@ -1,9 +1,8 @@
-using Brarovo.CashServer.Main;
+extern alias IxteMexApiV10Preview1;
 using Brarovo.CashServer.Services;
-using Brarovo.CashServer.Services.BizLogic;
 using Brarovo.CashServer.Services.Data;
 using Brarovo.Data;
-using IxteMex.Api.Exceptions;
+using IxteMexApiV10Preview1::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
 using IxteMex.Api.V10Preview1.Editors;
 using IxteMex.Api.V10Preview1.Data;
@@ -16,13 +15,15 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text;
 using Brarovo.Framework.Attributes.Data;
-using ExciseStatus = IxteMex.Api.Data.Egais.ExciseStatus;
-using ProductAndSize = IxteMex.Api.Data.Assortment.ProductAndSize;
-using ApiProduct = IxteMex.Api.Data.Assortment.IProduct;
-using ApiProductSize = IxteMex.Api.Data.Assortment.IProductSize;
+using ExciseStatus = IxteMexApiV10Preview1::IxteMex.Api.Data.Egais.ExciseStatus;
+using ProductAndSize = IxteMexApiV10Preview1::IxteMex.Api.Data.Assortment.ProductAndSize;
+using ApiProduct = IxteMexApiV10Preview1::IxteMex.Api.Data.Assortment.IProduct;
+using ApiProductSize = IxteMexApiV10Preview1::IxteMex.Api.Data.Assortment.IProductSize;
 
 namespace IxteMex.Api.V10Preview1
 {
+	using IxteMexApiV10Preview1::IxteMex.Api;
+	using IxteMexApiV10Preview1::IxteMex.Api.V10Preview1;
     internal sealed partial class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal
     {
         #region Egais

@@ -1,13 +1,15 @@
+extern alias IxteMexApiV10Preview1;
 namespace IxteMex.Api.V10Preview1
 {
+	using IxteMexApiV10Preview1::IxteMex.Api;
     using System.Collections.Generic;
     using System.Linq;
     using Brarovo.CashServer.Services;
     using Brarovo.CashServer.Services.Extensions;
     using Brarovo.Data;
-    using IxteMex.Api.Data.Assortment;
-    using IxteMex.Api.Data.Common;
-    using IxteMex.Api.Data.Orders;
+    using IxteMexApiV10Preview1::IxteMex.Api.Data.Assortment;
+    using IxteMexApiV10Preview1::IxteMex.Api.Data.Common;
+    using IxteMexApiV10Preview1::IxteMex.Api.Data.Orders;
     using IxteMex.Api.V10Preview1.Data;
 
     internal sealed partial class OperationServiceInternal
@@ -100,9 +102,9 @@ namespace IxteMex.Api.V10Preview1
             var projector = new Projector();
             return new ChangedStopListItemsDto(
                 currentStopListItems: changedStopListItems.CurrentStopListItems.ToDictionary(o => new ProductAndSize(projector.CreateFrom(o.Key.Product), projector.CreateFrom(o.Key.ProductSize)),
-                    o => new IxteMex.Api.Data.Common.ChangedStopListItem(o.Value.Amount, o.Value.OperationInfo?.Date, o.Value.Revision)),
+                    o => new IxteMexApiV10Preview1::IxteMex.Api.Data.Common.ChangedStopListItem(o.Value.Amount, o.Value.OperationInfo?.Date, o.Value.Revision)),
                 deletedStopListItems: changedStopListItems.DeletedStopListItems.ToDictionary(o => new ProductAndSize(projector.CreateFrom(o.Key.Product), projector.CreateFrom(o.Key.ProductSize)),
-                    o => new IxteMex.Api.Data.Common.ChangedStopListItem(o.Value.Amount, o.Value.OperationInfo?.Date, o.Value.Revision)),
+                    o => new IxteMexApiV10Preview1::IxteMex.Api.Data.Common.ChangedStopListItem(o.Value.Amount, o.Value.OperationInfo?.Date, o.Value.Revision)),
                 revisionTo: changedStopListItems.RevisionTo);
         }
     }

@@ -1,4 +1,7 @@
+extern alias IxteMexApiV10Preview1;
 namespace IxteMex.Api.V10Preview1 {
+	using IxteMexApiV10Preview1::IxteMex.Api;
+	using IxteMexApiV10Preview1::IxteMex.Api.V10Preview1;
     using System;
     using System.Security.Permissions;
 
@@ -6,8 +9,8 @@ namespace IxteMex.Api.V10Preview1 {
     using Brarovo.CashServer.Services.Data;
     using Brarovo.Data;
     using Brarovo.Framework.Common.Log;
-    using IxteMex.Api.Data.Common;
-    using IxteMex.Api.Data.View;
+    using IxteMexApiV10Preview1::IxteMex.Api.Data.Common;
+    using IxteMexApiV10Preview1::IxteMex.Api.Data.View;
     using IxteMex.Api.Extensions;
 
     internal sealed partial class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal {
@@ -19,7 +22,7 @@ namespace IxteMex.Api.V10Preview1 {
         /// ArgumentNullException and an unknown Id throws EntityNotFoundException, so the result is
         /// never null.
         /// </summary>
-        internal IUser GetUserSource(Api.Data.Security.IUser user) {
+        internal IUser GetUserSource(IxteMexApiV10Preview1::IxteMex.Api.Data.Security.IUser user) {
             // The trace level is read once so that the GUID and the log strings are built only
             // when tracing is on. The GUID ties the start and end entries of one call together.
             bool isLogLevelTrace = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
@@ -31,7 +34,7 @@ namespace IxteMex.Api.V10Preview1 {
                 throw new ArgumentNullException(nameof(user));
 
             IUser result = ServiceFactory.Instance.ServerEntities.TryGet<IUser>(user.Id)
-                ?? throw new Exceptions.EntityNotFoundException(user.Id, typeof(Api.Data.Security.IUser));
+                ?? throw new Exceptions.EntityNotFoundException(user.Id, typeof(IxteMexApiV10Preview1::IxteMex.Api.Data.Security.IUser));
 
             if (isLogLevelTrace)
                 Log.Trace($"End method GetUserSource from plugin “{plugin.Name}” with {result} ({logGuid})");
@@ -42,7 +45,7 @@ namespace IxteMex.Api.V10Preview1 {
         /// Same as GetUserSource, but an unknown Id yields null instead of an exception. A null
         /// argument still throws.
         /// </summary>
-        internal IUser TryGetUserSource(Api.Data.Security.IUser user)
+        internal IUser TryGetUserSource(IxteMexApiV10Preview1::IxteMex.Api.Data.Security.IUser user)
         {
             bool isLogLevelTrace = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             string logGuid = isLogLevelTrace ? Guid.NewGuid().ToString() : string.Empty;
@@ -63,7 +66,7 @@ namespace IxteMex.Api.V10Preview1 {
         /// Resolves a plugin role to the server role. It throws on a null argument or an unknown
         /// Id, so the result is never null.
         /// </summary>
-        internal IRole GetRoleSource(Api.Data.Security.IRole role) {
+        internal IRole GetRoleSource(IxteMexApiV10Preview1::IxteMex.Api.Data.Security.IRole role) {
             bool isLogLevelTrace = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             string logGuid = isLogLevelTrace ? Guid.NewGuid().ToString() : string.Empty;
             if (isLogLevelTrace)
@@ -73,7 +76,7 @@ namespace IxteMex.Api.V10Preview1 {
                 throw new ArgumentNullException(nameof(role));
 
             IRole result = ServiceFactory.Instance.ServerEntities.TryGet<IRole>(role.Id)
-                ?? throw new Exceptions.EntityNotFoundException(role.Id, typeof(Api.Data.Security.IRole));
+                ?? throw new Exceptions.EntityNotFoundException(role.Id, typeof(IxteMexApiV10Preview1::IxteMex.Api.Data.Security.IRole));
 
             if (isLogLevelTrace)
                 Log.Trace($"End method GetRoleSource from plugin “{plugin.Name}” with {result} ({logGuid})");
@@ -83,7 +86,7 @@ namespace IxteMex.Api.V10Preview1 {
         /// <summary>
         /// Same as GetRoleSource, but returns null when no server role has the Id.
         /// </summary>
-        internal IRole TryGetRoleSource(Api.Data.Security.IRole role)
+        internal IRole TryGetRoleSource(IxteMexApiV10Preview1::IxteMex.Api.Data.Security.IRole role)
         {
             bool isLogLevelTrace = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             string logGuid = isLogLevelTrace ? Guid.NewGuid().ToString() : string.Empty;
@@ -104,7 +107,7 @@ namespace IxteMex.Api.V10Preview1 {
         /// Resolves a plugin table to the server table. It throws on a null argument or an unknown
         /// Id.
         /// </summary>
-        internal ITable GetTableSource(Api.Data.Organization.Sections.ITable table) {
+        internal ITable GetTableSource(IxteMexApiV10Preview1::IxteMex.Api.Data.Organization.Sections.ITable table) {
             bool isLogLevelTrace = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             string logGuid = isLogLevelTrace ? Guid.NewGuid().ToString() : string.Empty;
             if (isLogLevelTrace)
@@ -114,7 +117,7 @@ namespace IxteMex.Api.V10Preview1 {
                 throw new ArgumentNullException(nameof(table));
 
             ITable result = ServiceFactory.Instance.ServerEntities.TryGet<ITable>(table.Id)
-                ?? throw new Exceptions.EntityNotFoundException(table.Id, typeof(Api.Data.Organization.Sections.ITable));
+                ?? throw new Exceptions.EntityNotFoundException(table.Id, typeof(IxteMexApiV10Preview1::IxteMex.Api.Data.Organization.Sections.ITable));
 
             if (isLogLevelTrace)
                 Log.Trace($"End method GetTableSource from plugin “{plugin.Name}” with {result} ({logGuid})");
@@ -124,7 +127,7 @@ namespace IxteMex.Api.V10Preview1 {
         /// <summary>
         /// Same as GetTableSource, but returns null when no server table has the Id.
         /// </summary>
-        internal ITable TryGetTableSource(Api.Data.Organization.Sections.ITable table)
+        internal ITable TryGetTableSource(IxteMexApiV10Preview1::IxteMex.Api.Data.Organization.Sections.ITable table)
         {
             bool isLogLevelTrace = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             string logGuid = isLogLevelTrace ? Guid.NewGuid().ToString() : string.Empty;
@@ -145,7 +148,7 @@ namespace IxteMex.Api.V10Preview1 {
         /// Resolves a plugin hall section to the server section. It throws on a null argument or an
         /// unknown Id.
         /// </summary>
-        internal IRestaurantSection GetRestaurantSectionSource(Api.Data.Organization.Sections.IRestaurantSection restaurantSection) {
+        internal IRestaurantSection GetRestaurantSectionSource(IxteMexApiV10Preview1::IxteMex.Api.Data.Organization.Sections.IRestaurantSection restaurantSection) {
             bool isLogLevelTrace = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             string logGuid = isLogLevelTrace ? Guid.NewGuid().ToString() : string.Empty;
             if (isLogLevelTrace)
@@ -155,7 +158,7 @@ namespace IxteMex.Api.V10Preview1 {
                 throw new ArgumentNullException(nameof(restaurantSection));
 
             IRestaurantSection result = ServiceFactory.Instance.ServerEntities.TryGet<IRestaurantSection>(restaurantSection.Id)
-                ?? throw new Exceptions.EntityNotFoundException(restaurantSection.Id, typeof(Api.Data.Organization.Sections.IRestaurantSection));
+                ?? throw new Exceptions.EntityNotFoundException(restaurantSection.Id, typeof(IxteMexApiV10Preview1::IxteMex.Api.Data.Organization.Sections.IRestaurantSection));
 
             if (isLogLevelTrace)
                 Log.Trace($"End method GetRestaurantSectionSource from plugin “{plugin.Name}” with {result} ({logGuid})");
@@ -165,7 +168,7 @@ namespace IxteMex.Api.V10Preview1 {
         /// <summary>
         /// Same as GetRestaurantSectionSource, but returns null when no server section has the Id.
         /// </summary>
-        internal IRestaurantSection TryGetRestaurantSectionSource(Api.Data.Organization.Sections.IRestaurantSection restaurantSection)
+        internal IRestaurantSection TryGetRestaurantSectionSource(IxteMexApiV10Preview1::IxteMex.Api.Data.Organization.Sections.IRestaurantSection restaurantSection)
         {
             bool isLogLevelTrace = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             string logGuid = isLogLevelTrace ? Guid.NewGuid().ToString() : string.Empty;
@@ -185,7 +188,7 @@ namespace IxteMex.Api.V10Preview1 {
         /// Maps a plugin terminal group to a server IGroup. The not-found exception names the
         /// plugin interface type, not IGroup.
         /// </summary>
-        internal IGroup GetTerminalsGroupSource(Api.Data.Organization.ITerminalsGroup terminalsGroup) {
+        internal IGroup GetTerminalsGroupSource(IxteMexApiV10Preview1::IxteMex.Api.Data.Organization.ITerminalsGroup terminalsGroup) {
             bool isLogLevelTrace = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             string logGuid = isLogLevelTrace ? Guid.NewGuid().ToString() : string.Empty;
             if (isLogLevelTrace)
@@ -195,7 +198,7 @@ namespace IxteMex.Api.V10Preview1 {
                 throw new ArgumentNullException(nameof(terminalsGroup));
 
             IGroup result = ServiceFactory.Instance.ServerEntities.TryGet<IGroup>(terminalsGroup.Id)
-                ?? throw new Exceptions.EntityNotFoundException(terminalsGroup.Id, typeof(Api.Data.Organization.ITerminalsGroup));
+                ?? throw new Exceptions.EntityNotFoundException(terminalsGroup.Id, typeof(IxteMexApiV10Preview1::IxteMex.Api.Data.Organization.ITerminalsGroup));
 
             if (isLogLevelTrace)
                 Log.Trace($"End method GetTerminalsGroupSource from plugin “{plugin.Name}” with {result} ({logGuid})");
@@ -205,7 +208,7 @@ namespace IxteMex.Api.V10Preview1 {
         /// <summary>
         /// Same as GetTerminalsGroupSource, but returns null when no server group has the Id.
         /// </summary>
-        internal IGroup TryGetTerminalsGroupSource(Api.Data.Organization.ITerminalsGroup terminalsGroup)
+        internal IGroup TryGetTerminalsGroupSource(IxteMexApiV10Preview1::IxteMex.Api.Data.Organization.ITerminalsGroup terminalsGroup)
         {
             bool isLogLevelTrace = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             string logGuid = isLogLevelTrace ? Guid.NewGuid().ToString() : string.Empty;
@@ -226,7 +229,7 @@ namespace IxteMex.Api.V10Preview1 {
         /// Resolves a plugin terminal to the server terminal. It throws on a null argument or an
         /// unknown Id, and there is no Try variant here.
         /// </summary>
-        internal ITerminal GetTerminalSource(IxteMex.Api.Data.Organization.ITerminal terminal) {
+        internal ITerminal GetTerminalSource(IxteMexApiV10Preview1::IxteMex.Api.Data.Organization.ITerminal terminal) {
             bool isLogLevelTrace = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             string logGuid = isLogLevelTrace ? Guid.NewGuid().ToString() : string.Empty;
             if (isLogLevelTrace)
@@ -238,7 +241,7 @@ namespace IxteMex.Api.V10Preview1 {
             // The exception reports the plugin-side terminal type, so the message matches what the
             // plugin passed in.
             ITerminal result = ServiceFactory.Instance.ServerEntities.TryGet<ITerminal>(terminal.Id)
-                ?? throw new Exceptions.EntityNotFoundException(terminal.Id, typeof(IxteMex.Api.Data.Organization.ITerminal));
+                ?? throw new Exceptions.EntityNotFoundException(terminal.Id, typeof(IxteMexApiV10Preview1::IxteMex.Api.Data.Organization.ITerminal));
             if (isLogLevelTrace) {
                 Log.Trace($"End method GetTerminalSource from plugin “{plugin.Name}” with {result} ({logGuid})");
             }

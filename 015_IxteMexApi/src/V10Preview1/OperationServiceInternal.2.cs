@@ -1,3 +1,4 @@
+extern alias IxteMexApiV10Preview1;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -13,26 +14,28 @@ using Brarovo.CashServer.Services.Data.Orders;
 using Brarovo.CashServer.Services.Extensions;
 using Brarovo.Data;
 using Brarovo.Framework.Common;
-using IxteMex.Api.Data.Common;
-using IxteMex.Api.Data.Device.Settings;
-using IxteMex.Api.Data.Organization;
-using IxteMex.Api.Data.Payments;
-using IxteMex.Api.Exceptions;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Common;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Device.Settings;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Organization;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Payments;
+using IxteMexApiV10Preview1::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
 using IxteMex.Api.V10Preview1.Data;
 using IxteMex.Api.V10Preview1.Editors;
 using IxteMex.Api.V10Preview1.Extensions;
 using DeliveryStatus = Brarovo.CashServer.Services.Data.DeliveryStatus;
-using IOrder = IxteMex.Api.Data.Orders.IOrder;
+using IOrder = IxteMexApiV10Preview1::IxteMex.Api.Data.Orders.IOrder;
 using OrderStatus = Brarovo.CashServer.Services.Data.OrderStatus;
-using PrinterDriverParameters = IxteMex.Api.Data.Device.Settings.PrinterDriverParameters;
+using PrinterDriverParameters = IxteMexApiV10Preview1::IxteMex.Api.Data.Device.Settings.PrinterDriverParameters;
 using IDeliverySettings = Brarovo.CashServer.Services.Data.IDeliverySettings;
-using OrganizationDetailsInfo = IxteMex.Api.Data.Payments.OrganizationDetailsInfo;
+using OrganizationDetailsInfo = IxteMexApiV10Preview1::IxteMex.Api.Data.Payments.OrganizationDetailsInfo;
 using ITerminal = Brarovo.CashServer.Services.Data.ITerminal;
 using IPointOfSale = Brarovo.CashServer.Services.Data.IPointOfSale;
 
 namespace IxteMex.Api.V10Preview1
 {
+	using IxteMexApiV10Preview1::IxteMex.Api;
+	using IxteMexApiV10Preview1::IxteMex.Api.V10Preview1;
 	internal sealed partial class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal
 	{
 		private readonly Api.Ipc.IPluginHost plugin;
@@ -52,8 +55,8 @@ namespace IxteMex.Api.V10Preview1
 		/// </summary>
 		private int editSessionCounter = int.MinValue;
 
-		private static Api.Data.Device.Results.DirectIoResult CashRegisterDirectIO(IUser user, ICashRegister cashRegister,
-			Api.Data.Device.Tasks.DirectIoTask task)
+		private static IxteMexApiV10Preview1::IxteMex.Api.Data.Device.Results.DirectIoResult CashRegisterDirectIO(IUser user, ICashRegister cashRegister,
+			IxteMexApiV10Preview1::IxteMex.Api.Data.Device.Tasks.DirectIoTask task)
 		{
 			CheckCashregisterOperationPermission(user);
 			// The task is bound to this register's id so the result belongs to the register named
@@ -67,8 +70,8 @@ namespace IxteMex.Api.V10Preview1
 			throw GetExternalOperationFailedException(res, "Cannot get directIO for cash register with id " + cashRegister.Id);
 		}
 
-		private static Api.Data.Device.Results.FiscalTagsResult GetDocumentFiscalTags(IUser user, ICashRegister cashRegister,
-			Api.Data.Device.Tasks.GetFiscalTagsTask task)
+		private static IxteMexApiV10Preview1::IxteMex.Api.Data.Device.Results.FiscalTagsResult GetDocumentFiscalTags(IUser user, ICashRegister cashRegister,
+			IxteMexApiV10Preview1::IxteMex.Api.Data.Device.Tasks.GetFiscalTagsTask task)
 		{
 			CheckCashregisterOperationPermission(user);
 			var res = Services.CashRegister.GetDocumentFiscalTags(cashRegister, task.ConvertToBrarovo(cashRegister.Id, user), user);
@@ -77,7 +80,7 @@ namespace IxteMex.Api.V10Preview1
 			throw GetExternalOperationFailedException(res, "Cannot get FiscalTagsResult for cash register with id " + cashRegister.Id);
 		}
 
-		private static Api.Data.Device.Results.AutosearchDeviceSettingsResult AutosearchSettings(IUser user, ICashRegister cashRegister)
+		private static IxteMexApiV10Preview1::IxteMex.Api.Data.Device.Results.AutosearchDeviceSettingsResult AutosearchSettings(IUser user, ICashRegister cashRegister)
 		{
 			CheckCashregisterOperationPermission(user);
 			var deviceSettingsTask = new AutosearchDeviceSettingsTask(cashRegister.Id, user);
@@ -89,7 +92,7 @@ namespace IxteMex.Api.V10Preview1
 			throw new ExternalOperationFailedException(string.Format("Couldnt get AutosearchDeviceSettingsResult for cash register with id {0}.", cashRegister.Id));
 		}
 
-		private static Api.Data.Device.Results.ConfigureDeviceSettingsResult ConfigureSettings(IUser user, ICashRegister cashRegister, List<DeviceSetting> settings)
+		private static IxteMexApiV10Preview1::IxteMex.Api.Data.Device.Results.ConfigureDeviceSettingsResult ConfigureSettings(IUser user, ICashRegister cashRegister, List<DeviceSetting> settings)
 		{
 			CheckCashregisterOperationPermission(user);
 			var convertedSettings = settings.Select(a => a.ConvertToBrarovo()).ToList();
@@ -121,8 +124,8 @@ namespace IxteMex.Api.V10Preview1
 				throw new ExternalOperationFailedException(string.Format("Cannot stop cash register with id {0}. Error = {1}", cashRegister.Id, errorText));
 		}
 
-		private static Api.Data.Device.Results.CheckFfd12MarkingResult CheckFfd12Marking(IUser user, ICashRegister cashRegister,
-			Api.Data.Device.Tasks.ChequeSale chequeSale)
+		private static IxteMexApiV10Preview1::IxteMex.Api.Data.Device.Results.CheckFfd12MarkingResult CheckFfd12Marking(IUser user, ICashRegister cashRegister,
+			IxteMexApiV10Preview1::IxteMex.Api.Data.Device.Tasks.ChequeSale chequeSale)
 		{
 			CheckCashregisterOperationPermission(user);
 
@@ -214,22 +217,22 @@ namespace IxteMex.Api.V10Preview1
 			get { return ServiceFactory.Instance; }
 		}
 
-		private Api.Data.Security.ICredentials GetDefaultCredentials()
+		private IxteMexApiV10Preview1::IxteMex.Api.Data.Security.ICredentials GetDefaultCredentials()
 		{
-			return (Api.Data.Security.ICredentials) plugin.Authentication.GetDefaultCredentials(ThrowApiAccessDenied);
+			return (IxteMexApiV10Preview1::IxteMex.Api.Data.Security.ICredentials) plugin.Authentication.GetDefaultCredentials(ThrowApiAccessDenied);
 		}
 
-		private Api.Data.Security.ICredentials AuthenticateByPin(string pin)
+		private IxteMexApiV10Preview1::IxteMex.Api.Data.Security.ICredentials AuthenticateByPin(string pin)
 		{
-			return (Api.Data.Security.ICredentials)plugin.Authentication.AuthenticateByPin(pin, ThrowApiAccessDenied);
+			return (IxteMexApiV10Preview1::IxteMex.Api.Data.Security.ICredentials)plugin.Authentication.AuthenticateByPin(pin, ThrowApiAccessDenied);
 		}
 
-		private Api.Data.Security.ICredentials AuthenticateByUser(IUser user, Guid clientId)
+		private IxteMexApiV10Preview1::IxteMex.Api.Data.Security.ICredentials AuthenticateByUser(IUser user, Guid clientId)
 		{
-			return (Api.Data.Security.ICredentials) plugin.Authentication.AuthenticateByUser(user, clientId, ThrowApiAccessDenied);
+			return (IxteMexApiV10Preview1::IxteMex.Api.Data.Security.ICredentials) plugin.Authentication.AuthenticateByUser(user, clientId, ThrowApiAccessDenied);
 		}
 
-		private IUser GetUser(Api.Data.Security.ICredentials credentials)
+		private IUser GetUser(IxteMexApiV10Preview1::IxteMex.Api.Data.Security.ICredentials credentials)
 		{
 			// Failures in the user lookup are reported as a server fault, while the sign-in
 			// methods above report access denied.

@@ -1,11 +1,14 @@
+extern alias IxteMexApiV10Preview1;
 using System;
 using Brarovo.Framework.Common.Log;
 
 namespace IxteMex.Api.V10Preview1 {
+	using IxteMexApiV10Preview1::IxteMex.Api;
+	using IxteMexApiV10Preview1::IxteMex.Api.V10Preview1;
     internal sealed partial class OperationServiceInternal :
         IxteMex.Api.Extensions.DisconnectableMarshalByRefObject, IOperationServiceInternal
     {
-        internal Brarovo.CashServer.Services.Data.ITerminal TryGetTerminalSource(IxteMex.Api.Data.Organization.ITerminal terminal)
+        internal Brarovo.CashServer.Services.Data.ITerminal TryGetTerminalSource(IxteMexApiV10Preview1::IxteMex.Api.Data.Organization.ITerminal terminal)
         {
             // The trace flag is read once per call, so the start and end lines are both written or
             // both skipped, even if the log level changes during the lookup.
@@ -40,7 +43,7 @@ namespace IxteMex.Api.V10Preview1 {
         /// Unlike the TryGet variant, this never returns null. A missing record becomes
         /// EntityNotFoundException.
         /// </summary>
-        internal Brarovo.CashServer.Services.Data.IConception GetConceptionSource(IxteMex.Api.Data.Organization.IConception conception)
+        internal Brarovo.CashServer.Services.Data.IConception GetConceptionSource(IxteMexApiV10Preview1::IxteMex.Api.Data.Organization.IConception conception)
         {
             var trace = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             var id = trace ? Guid.NewGuid().ToString() : string.Empty;
@@ -55,7 +58,7 @@ namespace IxteMex.Api.V10Preview1 {
             // plugin sees the type it passed in. On throw, no end line is traced and the start
             // line stays unpaired.
             var result = Brarovo.CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IConception>(conception.Id)
-                         ?? throw new Exceptions.EntityNotFoundException(conception.Id, typeof(IxteMex.Api.Data.Organization.IConception));
+                         ?? throw new Exceptions.EntityNotFoundException(conception.Id, typeof(IxteMexApiV10Preview1::IxteMex.Api.Data.Organization.IConception));
 
             // This is reached only with a non-null result.
             if (trace)
@@ -68,7 +71,7 @@ namespace IxteMex.Api.V10Preview1 {
         /// Same lookup as GetConceptionSource, but a missing record gives null instead of an
         /// exception. A null argument still throws.
         /// </summary>
-        internal Brarovo.CashServer.Services.Data.IConception TryGetConceptionSource(IxteMex.Api.Data.Organization.IConception conception)
+        internal Brarovo.CashServer.Services.Data.IConception TryGetConceptionSource(IxteMexApiV10Preview1::IxteMex.Api.Data.Organization.IConception conception)
         {
             var trace = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             var id = trace ? Guid.NewGuid().ToString() : string.Empty;
@@ -92,7 +95,7 @@ namespace IxteMex.Api.V10Preview1 {
         /// This always returns a record or throws. It throws ArgumentNullException for a null
         /// argument and EntityNotFoundException when no server record matches the Id.
         /// </summary>
-        internal Brarovo.CashServer.Services.Data.IPointOfSale GetPointOfSaleSource(IxteMex.Api.Data.Organization.IPointOfSale pointOfSale)
+        internal Brarovo.CashServer.Services.Data.IPointOfSale GetPointOfSaleSource(IxteMexApiV10Preview1::IxteMex.Api.Data.Organization.IPointOfSale pointOfSale)
         {
             var trace = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             var id = trace ? Guid.NewGuid().ToString() : string.Empty;
@@ -106,7 +109,7 @@ namespace IxteMex.Api.V10Preview1 {
             // The not-found exception carries the plugin-side IPointOfSale type and the Id that
             // was searched for.
             var result = Brarovo.CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IPointOfSale>(pointOfSale.Id)
-                         ?? throw new Exceptions.EntityNotFoundException(pointOfSale.Id, typeof(IxteMex.Api.Data.Organization.IPointOfSale));
+                         ?? throw new Exceptions.EntityNotFoundException(pointOfSale.Id, typeof(IxteMexApiV10Preview1::IxteMex.Api.Data.Organization.IPointOfSale));
 
             if (trace)
                 Log.Trace($"End method GetPointOfSaleSource from plugin “{plugin.Name}” with {result} ({id})");
@@ -117,7 +120,7 @@ namespace IxteMex.Api.V10Preview1 {
         /// <summary>
         /// This returns null when no server record matches. Callers must check the result.
         /// </summary>
-        internal Brarovo.CashServer.Services.Data.IPointOfSale TryGetPointOfSaleSource(IxteMex.Api.Data.Organization.IPointOfSale pointOfSale)
+        internal Brarovo.CashServer.Services.Data.IPointOfSale TryGetPointOfSaleSource(IxteMexApiV10Preview1::IxteMex.Api.Data.Organization.IPointOfSale pointOfSale)
         {
             var trace = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             var id = trace ? Guid.NewGuid().ToString() : string.Empty;
@@ -140,7 +143,7 @@ namespace IxteMex.Api.V10Preview1 {
         /// This always returns a record or throws. A missing order type raises
         /// EntityNotFoundException.
         /// </summary>
-        internal Brarovo.CashServer.Services.Data.IOrderType GetOrderTypeSource(IxteMex.Api.Data.Organization.IOrderType orderType)
+        internal Brarovo.CashServer.Services.Data.IOrderType GetOrderTypeSource(IxteMexApiV10Preview1::IxteMex.Api.Data.Organization.IOrderType orderType)
         {
             var trace = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             var id = trace ? Guid.NewGuid().ToString() : string.Empty;
@@ -154,7 +157,7 @@ namespace IxteMex.Api.V10Preview1 {
             // The exception carries the plugin-side IOrderType type and the Id that was searched
             // for.
             var result = Brarovo.CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IOrderType>(orderType.Id)
-                         ?? throw new Exceptions.EntityNotFoundException(orderType.Id, typeof(IxteMex.Api.Data.Organization.IOrderType));
+                         ?? throw new Exceptions.EntityNotFoundException(orderType.Id, typeof(IxteMexApiV10Preview1::IxteMex.Api.Data.Organization.IOrderType));
 
             if (trace)
                 Log.Trace($"End method GetOrderTypeSource from plugin “{plugin.Name}” with {result} ({id})");
@@ -165,7 +168,7 @@ namespace IxteMex.Api.V10Preview1 {
         /// <summary>
         /// This returns null for an unknown order type. Only a null argument throws.
         /// </summary>
-        internal Brarovo.CashServer.Services.Data.IOrderType TryGetOrderTypeSource(IxteMex.Api.Data.Organization.IOrderType orderType)
+        internal Brarovo.CashServer.Services.Data.IOrderType TryGetOrderTypeSource(IxteMexApiV10Preview1::IxteMex.Api.Data.Organization.IOrderType orderType)
         {
             var trace = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             var id = trace ? Guid.NewGuid().ToString() : string.Empty;
@@ -188,7 +191,7 @@ namespace IxteMex.Api.V10Preview1 {
         /// This always returns a record or throws. A missing product raises EntityNotFoundException
         /// typed as Data.Assortment.IProduct.
         /// </summary>
-        internal Brarovo.CashServer.Services.Data.IProduct GetProductSource(IxteMex.Api.Data.Assortment.IProduct product)
+        internal Brarovo.CashServer.Services.Data.IProduct GetProductSource(IxteMexApiV10Preview1::IxteMex.Api.Data.Assortment.IProduct product)
         {
             var trace = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             var id = trace ? Guid.NewGuid().ToString() : string.Empty;
@@ -200,7 +203,7 @@ namespace IxteMex.Api.V10Preview1 {
                 throw new ArgumentNullException(nameof(product));
 
             var result = Brarovo.CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IProduct>(product.Id)
-                         ?? throw new Exceptions.EntityNotFoundException(product.Id, typeof(IxteMex.Api.Data.Assortment.IProduct));
+                         ?? throw new Exceptions.EntityNotFoundException(product.Id, typeof(IxteMexApiV10Preview1::IxteMex.Api.Data.Assortment.IProduct));
 
             if (trace)
                 Log.Trace($"End method GetProductSource from plugin “{plugin.Name}” with {result} ({id})");
@@ -211,7 +214,7 @@ namespace IxteMex.Api.V10Preview1 {
         /// <summary>
         /// This returns null for an unknown product. Only a null argument throws.
         /// </summary>
-        internal Brarovo.CashServer.Services.Data.IProduct TryGetProductSource(IxteMex.Api.Data.Assortment.IProduct product)
+        internal Brarovo.CashServer.Services.Data.IProduct TryGetProductSource(IxteMexApiV10Preview1::IxteMex.Api.Data.Assortment.IProduct product)
         {
             var trace = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             var id = trace ? Guid.NewGuid().ToString() : string.Empty;
@@ -234,7 +237,7 @@ namespace IxteMex.Api.V10Preview1 {
         /// This always returns a record or throws. A missing group raises EntityNotFoundException
         /// typed as the plugin-side IProductGroup.
         /// </summary>
-        internal Brarovo.CashServer.Services.Data.IProductGroup GetProductGroupSource(IxteMex.Api.Data.Assortment.IProductGroup productGroup)
+        internal Brarovo.CashServer.Services.Data.IProductGroup GetProductGroupSource(IxteMexApiV10Preview1::IxteMex.Api.Data.Assortment.IProductGroup productGroup)
         {
             var trace = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             var id = trace ? Guid.NewGuid().ToString() : string.Empty;
@@ -246,7 +249,7 @@ namespace IxteMex.Api.V10Preview1 {
                 throw new ArgumentNullException(nameof(productGroup));
 
             var result = Brarovo.CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IProductGroup>(productGroup.Id)
-                         ?? throw new Exceptions.EntityNotFoundException(productGroup.Id, typeof(IxteMex.Api.Data.Assortment.IProductGroup));
+                         ?? throw new Exceptions.EntityNotFoundException(productGroup.Id, typeof(IxteMexApiV10Preview1::IxteMex.Api.Data.Assortment.IProductGroup));
 
             if (trace)
                 Log.Trace($"End method GetProductGroupSource from plugin “{plugin.Name}” with {result} ({id})");
@@ -257,7 +260,7 @@ namespace IxteMex.Api.V10Preview1 {
         /// <summary>
         /// This returns null for an unknown product group. Only a null argument throws.
         /// </summary>
-        internal Brarovo.CashServer.Services.Data.IProductGroup TryGetProductGroupSource(IxteMex.Api.Data.Assortment.IProductGroup productGroup)
+        internal Brarovo.CashServer.Services.Data.IProductGroup TryGetProductGroupSource(IxteMexApiV10Preview1::IxteMex.Api.Data.Assortment.IProductGroup productGroup)
         {
             var trace = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             var id = trace ? Guid.NewGuid().ToString() : string.Empty;
@@ -280,7 +283,7 @@ namespace IxteMex.Api.V10Preview1 {
         /// This always returns a record or throws. A missing category raises
         /// EntityNotFoundException typed as the plugin-side IProductCategory.
         /// </summary>
-        internal Brarovo.CashServer.Services.Data.IProductCategory GetProductCategorySource(IxteMex.Api.Data.Assortment.IProductCategory productCategory)
+        internal Brarovo.CashServer.Services.Data.IProductCategory GetProductCategorySource(IxteMexApiV10Preview1::IxteMex.Api.Data.Assortment.IProductCategory productCategory)
         {
             var trace = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             var id = trace ? Guid.NewGuid().ToString() : string.Empty;
@@ -292,7 +295,7 @@ namespace IxteMex.Api.V10Preview1 {
                 throw new ArgumentNullException(nameof(productCategory));
 
             var result = Brarovo.CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IProductCategory>(productCategory.Id)
-                         ?? throw new Exceptions.EntityNotFoundException(productCategory.Id, typeof(IxteMex.Api.Data.Assortment.IProductCategory));
+                         ?? throw new Exceptions.EntityNotFoundException(productCategory.Id, typeof(IxteMexApiV10Preview1::IxteMex.Api.Data.Assortment.IProductCategory));
 
             if (trace)
                 Log.Trace($"End method GetProductCategorySource from plugin “{plugin.Name}” with {result} ({id})");
@@ -303,7 +306,7 @@ namespace IxteMex.Api.V10Preview1 {
         /// <summary>
         /// This returns null for an unknown product category. Only a null argument throws.
         /// </summary>
-        internal Brarovo.CashServer.Services.Data.IProductCategory TryGetProductCategorySource(IxteMex.Api.Data.Assortment.IProductCategory productCategory)
+        internal Brarovo.CashServer.Services.Data.IProductCategory TryGetProductCategorySource(IxteMexApiV10Preview1::IxteMex.Api.Data.Assortment.IProductCategory productCategory)
         {
             var trace = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             var id = trace ? Guid.NewGuid().ToString() : string.Empty;
@@ -326,7 +329,7 @@ namespace IxteMex.Api.V10Preview1 {
         /// This always returns a record or throws. A missing item category raises
         /// EntityNotFoundException typed as the plugin-side IProductItemCategory.
         /// </summary>
-        internal Brarovo.CashServer.Services.Data.IProductItemCategory GetProductItemCategorySource(IxteMex.Api.Data.Assortment.IProductItemCategory productItemCategory)
+        internal Brarovo.CashServer.Services.Data.IProductItemCategory GetProductItemCategorySource(IxteMexApiV10Preview1::IxteMex.Api.Data.Assortment.IProductItemCategory productItemCategory)
         {
             var trace = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             var id = trace ? Guid.NewGuid().ToString() : string.Empty;
@@ -338,7 +341,7 @@ namespace IxteMex.Api.V10Preview1 {
                 throw new ArgumentNullException(nameof(productItemCategory));
 
             var result = Brarovo.CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IProductItemCategory>(productItemCategory.Id)
-                         ?? throw new Exceptions.EntityNotFoundException(productItemCategory.Id, typeof(IxteMex.Api.Data.Assortment.IProductItemCategory));
+                         ?? throw new Exceptions.EntityNotFoundException(productItemCategory.Id, typeof(IxteMexApiV10Preview1::IxteMex.Api.Data.Assortment.IProductItemCategory));
 
             if (trace)
                 Log.Trace($"End method GetProductItemCategorySource from plugin “{plugin.Name}” with {result} ({id})");
@@ -349,7 +352,7 @@ namespace IxteMex.Api.V10Preview1 {
         /// <summary>
         /// This returns null for an unknown product item category. Only a null argument throws.
         /// </summary>
-        internal Brarovo.CashServer.Services.Data.IProductItemCategory TryGetProductItemCategorySource(IxteMex.Api.Data.Assortment.IProductItemCategory productItemCategory)
+        internal Brarovo.CashServer.Services.Data.IProductItemCategory TryGetProductItemCategorySource(IxteMexApiV10Preview1::IxteMex.Api.Data.Assortment.IProductItemCategory productItemCategory)
         {
             var trace = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             var id = trace ? Guid.NewGuid().ToString() : string.Empty;
@@ -372,7 +375,7 @@ namespace IxteMex.Api.V10Preview1 {
         /// This always returns a record or throws. A missing scale raises EntityNotFoundException
         /// typed as the plugin-side IProductScale.
         /// </summary>
-        internal Brarovo.CashServer.Services.Data.IProductScale GetProductScaleSource(IxteMex.Api.Data.Assortment.IProductScale productScale)
+        internal Brarovo.CashServer.Services.Data.IProductScale GetProductScaleSource(IxteMexApiV10Preview1::IxteMex.Api.Data.Assortment.IProductScale productScale)
         {
             var trace = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             var id = trace ? Guid.NewGuid().ToString() : string.Empty;
@@ -384,7 +387,7 @@ namespace IxteMex.Api.V10Preview1 {
                 throw new ArgumentNullException(nameof(productScale));
 
             var result = Brarovo.CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IProductScale>(productScale.Id)
-                         ?? throw new Exceptions.EntityNotFoundException(productScale.Id, typeof(IxteMex.Api.Data.Assortment.IProductScale));
+                         ?? throw new Exceptions.EntityNotFoundException(productScale.Id, typeof(IxteMexApiV10Preview1::IxteMex.Api.Data.Assortment.IProductScale));
 
             if (trace)
                 Log.Trace($"End method GetProductScaleSource from plugin “{plugin.Name}” with {result} ({id})");
@@ -395,7 +398,7 @@ namespace IxteMex.Api.V10Preview1 {
         /// <summary>
         /// This returns null for an unknown product scale. Only a null argument throws.
         /// </summary>
-        internal Brarovo.CashServer.Services.Data.IProductScale TryGetProductScaleSource(IxteMex.Api.Data.Assortment.IProductScale productScale)
+        internal Brarovo.CashServer.Services.Data.IProductScale TryGetProductScaleSource(IxteMexApiV10Preview1::IxteMex.Api.Data.Assortment.IProductScale productScale)
         {
             var trace = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             var id = trace ? Guid.NewGuid().ToString() : string.Empty;
@@ -419,7 +422,7 @@ namespace IxteMex.Api.V10Preview1 {
         /// typed as the plugin-side IMeasuringUnit. This file has no TryGet variant for measuring
         /// units.
         /// </summary>
-        internal Brarovo.CashServer.Services.Data.IMeasuringUnit GetMeasuringUnitSource(IxteMex.Api.Data.Assortment.IMeasuringUnit measuringUnit)
+        internal Brarovo.CashServer.Services.Data.IMeasuringUnit GetMeasuringUnitSource(IxteMexApiV10Preview1::IxteMex.Api.Data.Assortment.IMeasuringUnit measuringUnit)
         {
             var trace = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             var id = trace ? Guid.NewGuid().ToString() : string.Empty;
@@ -433,7 +436,7 @@ namespace IxteMex.Api.V10Preview1 {
             // On throw, the end line is not traced, so the start line with this call's id stays
             // unpaired in the log.
             var result = Brarovo.CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IMeasuringUnit>(measuringUnit.Id)
-                         ?? throw new Exceptions.EntityNotFoundException(measuringUnit.Id, typeof(IxteMex.Api.Data.Assortment.IMeasuringUnit));
+                         ?? throw new Exceptions.EntityNotFoundException(measuringUnit.Id, typeof(IxteMexApiV10Preview1::IxteMex.Api.Data.Assortment.IMeasuringUnit));
 
             if (trace)
                 Log.Trace($"End method GetMeasuringUnitSource from plugin “{plugin.Name}” with {result} ({id})");

@@ -1,25 +1,28 @@
+extern alias IxteMexApiV10Preview1;
 using System;
 using System.Collections.Generic;
 using Brarovo.CashServer.Services.Data;
 using Brarovo.Framework.Common;
 using Brarovo.Framework.Common.Log;
 using static Brarovo.Framework.Common.ReaderWriterLockSlimExtensions;
-using IxteMex.Api.Data.Assortment;
-using IxteMex.Api.Data.Brd;
-using IxteMex.Api.Data.Orders;
-using IxteMex.Api.Data.Print;
-using IxteMex.Api.Data.Security;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Assortment;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Brd;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Orders;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Print;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Security;
 using IxteMex.Api.Extensions;
-using IxteMex.Api.RemotingHelpers;
-using IxteMex.Api.UI;
+using IxteMexApiV10Preview1::IxteMex.Api.RemotingHelpers;
+using IxteMexApiV10Preview1::IxteMex.Api.UI;
 using IxteMex.Api.V10Preview1.Data;
 using IxteMex.Api.V10Preview1.Helpers;
 using Brarovo.Telemetry;
-using Ride = IxteMex.Api.Data.Brd.Ride;
-using IProduct = IxteMex.Api.Data.Assortment.IProduct;
+using Ride = IxteMexApiV10Preview1::IxteMex.Api.Data.Brd.Ride;
+using IProduct = IxteMexApiV10Preview1::IxteMex.Api.Data.Assortment.IProduct;
 
 namespace IxteMex.Api.V10Preview1
 {
+	using IxteMexApiV10Preview1::IxteMex.Api;
+	using IxteMexApiV10Preview1::IxteMex.Api.V10Preview1;
     internal sealed partial class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal
     {
         #region IOperationService

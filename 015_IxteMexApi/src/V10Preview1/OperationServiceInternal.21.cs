@@ -1,3 +1,4 @@
+extern alias IxteMexApiV10Preview1;
 using System;
 using System.Diagnostics;
 using System.Linq;
@@ -6,38 +7,33 @@ using log4net;
 using log4net.Core;
 using Brarovo.CashServer.Services;
 using Brarovo.CashServer.Services.Data;
-using Brarovo.CashServer.Services.Data.Bookings;
 using Brarovo.CashServer.Services.Data.Cooking;
 using Brarovo.CashServer.Services.Data.Deliveries;
-using Brarovo.CashServer.Services.Data.Nomenclature.Assortment;
-using Brarovo.CashServer.Services.Data.Nomenclature.Assortment.Attributes;
 using Brarovo.CashServer.Services.Data.Orders;
-using Brarovo.CashServer.Services.Data.Partners;
-using Brarovo.CashServer.Services.Math;
 using Brarovo.Data;
 using IxteMex.Api.Data;
-using IxteMex.Api.Data.Assortment;
-using IxteMex.Api.Data.Common;
-using IxteMex.Api.Data.Organization;
-using IxteMex.Api.Data.Orders;
-using IxteMex.Api.Exceptions;
+using IxteMexApiV10Preview1::IxteMex.Api.Data;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Assortment;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Common;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Organization;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Orders;
+using IxteMexApiV10Preview1::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
 using IxteMex.Api.V10Preview1.Helpers;
 using Brarovo.Framework.Common;
 using Brarovo.Framework.Common.Data;
 using Brarovo.Framework.Common.Log;
 using Brarovo.Framework.Messaging.Consumers;
-using Brarovo.InternalPaymentSystems.ValidationTypes.Exceptions;
 using Brarovo.Telemetry;
-using PrintedReceipt=Brarovo.CashServer.Services.Data.PrintedReceipt;
-using PrintedReceiptItem=Brarovo.CashServer.Services.Data.PrintedReceiptItem;
-using IDeliveryOrder = IxteMex.Api.Data.Orders.IDeliveryOrder;
+using IDeliveryOrder = IxteMexApiV10Preview1::IxteMex.Api.Data.Orders.IDeliveryOrder;
 
 namespace IxteMex.Api.V10Preview1
 {
+	using IxteMexApiV10Preview1::IxteMex.Api;
+	using IxteMexApiV10Preview1::IxteMex.Api.V10Preview1;
     internal sealed partial class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal
     {
-        internal Brarovo.CashServer.Services.Data.IMeasuringUnit TryGetMeasuringUnitSource(IxteMex.Api.Data.Assortment.IMeasuringUnit measuringUnit)
+        internal Brarovo.CashServer.Services.Data.IMeasuringUnit TryGetMeasuringUnitSource(IxteMexApiV10Preview1::IxteMex.Api.Data.Assortment.IMeasuringUnit measuringUnit)
         {
             // The trace level is read once per call so the Start and End lines are either both
             // written or both skipped, even if the level changes mid-call.
@@ -67,7 +63,7 @@ namespace IxteMex.Api.V10Preview1
             }
             return result;
         }
-        internal Brarovo.CashServer.Services.Data.IProductSize GetProductSizeSource(IxteMex.Api.Data.Assortment.IProductSize productSize)
+        internal Brarovo.CashServer.Services.Data.IProductSize GetProductSizeSource(IxteMexApiV10Preview1::IxteMex.Api.Data.Assortment.IProductSize productSize)
         {
             var isTraceEnabled = Log.Logger.IsEnabledFor(Level.Trace);
             var operationId = isTraceEnabled ? Guid.NewGuid().ToString() : string.Empty;
@@ -81,14 +77,14 @@ namespace IxteMex.Api.V10Preview1
             // Required variant: an unknown id is reported as EntityNotFoundException carrying the
             // plugin-facing interface type, so the caller sees the type it passed in, not the
             // internal one.
-            var result = ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IProductSize>(productSize.Id) ?? throw new EntityNotFoundException(productSize.Id, typeof(IxteMex.Api.Data.Assortment.IProductSize));
+            var result = ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IProductSize>(productSize.Id) ?? throw new EntityNotFoundException(productSize.Id, typeof(IxteMexApiV10Preview1::IxteMex.Api.Data.Assortment.IProductSize));
             if (isTraceEnabled)
             {
                 Log.Trace($"End method GetProductSizeSource from plugin “{plugin.Name}” with {result} ({operationId})");
             }
             return result;
         }
-        internal Brarovo.CashServer.Services.Data.IProductSize TryGetProductSizeSource(IxteMex.Api.Data.Assortment.IProductSize productSize)
+        internal Brarovo.CashServer.Services.Data.IProductSize TryGetProductSizeSource(IxteMexApiV10Preview1::IxteMex.Api.Data.Assortment.IProductSize productSize)
         {
             var isTraceEnabled = Log.Logger.IsEnabledFor(Level.Trace);
             var operationId = isTraceEnabled ? Guid.NewGuid().ToString() : string.Empty;
@@ -108,7 +104,7 @@ namespace IxteMex.Api.V10Preview1
             }
             return result;
         }
-        internal Brarovo.CashServer.Services.Data.IProductTag GetProductTagSource(IxteMex.Api.Data.Assortment.IProductTag productTag)
+        internal Brarovo.CashServer.Services.Data.IProductTag GetProductTagSource(IxteMexApiV10Preview1::IxteMex.Api.Data.Assortment.IProductTag productTag)
         {
             var isTraceEnabled = Log.Logger.IsEnabledFor(Level.Trace);
             var operationId = isTraceEnabled ? Guid.NewGuid().ToString() : string.Empty;
@@ -120,14 +116,14 @@ namespace IxteMex.Api.V10Preview1
                 throw new ArgumentNullException(nameof(productTag));
             }
             // A missing tag is reported under the plugin's IProductTag type.
-            var result = ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IProductTag>(productTag.Id) ?? throw new EntityNotFoundException(productTag.Id, typeof(IxteMex.Api.Data.Assortment.IProductTag));
+            var result = ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IProductTag>(productTag.Id) ?? throw new EntityNotFoundException(productTag.Id, typeof(IxteMexApiV10Preview1::IxteMex.Api.Data.Assortment.IProductTag));
             if (isTraceEnabled)
             {
                 Log.Trace($"End method GetProductTagSource from plugin “{plugin.Name}” with {result} ({operationId})");
             }
             return result;
         }
-        internal Brarovo.CashServer.Services.Data.IProductTag TryGetProductTagSource(IxteMex.Api.Data.Assortment.IProductTag productTag)
+        internal Brarovo.CashServer.Services.Data.IProductTag TryGetProductTagSource(IxteMexApiV10Preview1::IxteMex.Api.Data.Assortment.IProductTag productTag)
         {
             var isTraceEnabled = Log.Logger.IsEnabledFor(Level.Trace);
             var operationId = isTraceEnabled ? Guid.NewGuid().ToString() : string.Empty;
@@ -147,7 +143,7 @@ namespace IxteMex.Api.V10Preview1
             }
             return result;
         }
-        internal Brarovo.CashServer.Services.Data.IProductTagGroup GetProductTagGroupSource(IxteMex.Api.Data.Assortment.IProductTagGroup productTagGroup)
+        internal Brarovo.CashServer.Services.Data.IProductTagGroup GetProductTagGroupSource(IxteMexApiV10Preview1::IxteMex.Api.Data.Assortment.IProductTagGroup productTagGroup)
         {
             var isTraceEnabled = Log.Logger.IsEnabledFor(Level.Trace);
             var operationId = isTraceEnabled ? Guid.NewGuid().ToString() : string.Empty;
@@ -159,14 +155,14 @@ namespace IxteMex.Api.V10Preview1
                 throw new ArgumentNullException(nameof(productTagGroup));
             }
             // A missing tag group is reported under the plugin's IProductTagGroup type.
-            var result = ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IProductTagGroup>(productTagGroup.Id) ?? throw new EntityNotFoundException(productTagGroup.Id, typeof(IxteMex.Api.Data.Assortment.IProductTagGroup));
+            var result = ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IProductTagGroup>(productTagGroup.Id) ?? throw new EntityNotFoundException(productTagGroup.Id, typeof(IxteMexApiV10Preview1::IxteMex.Api.Data.Assortment.IProductTagGroup));
             if (isTraceEnabled)
             {
                 Log.Trace($"End method GetProductTagGroupSource from plugin “{plugin.Name}” with {result} ({operationId})");
             }
             return result;
         }
-        internal Brarovo.CashServer.Services.Data.IProductTagGroup TryGetProductTagGroupSource(IxteMex.Api.Data.Assortment.IProductTagGroup productTagGroup)
+        internal Brarovo.CashServer.Services.Data.IProductTagGroup TryGetProductTagGroupSource(IxteMexApiV10Preview1::IxteMex.Api.Data.Assortment.IProductTagGroup productTagGroup)
         {
             var isTraceEnabled = Log.Logger.IsEnabledFor(Level.Trace);
             var operationId = isTraceEnabled ? Guid.NewGuid().ToString() : string.Empty;
@@ -226,7 +222,7 @@ namespace IxteMex.Api.V10Preview1
             }
             return result;
         }
-        internal Brarovo.CashServer.Services.Data.IRemovalType GetRemovalTypeSource(IxteMex.Api.Data.Orders.IRemovalType removalType)
+        internal Brarovo.CashServer.Services.Data.IRemovalType GetRemovalTypeSource(IxteMexApiV10Preview1::IxteMex.Api.Data.Orders.IRemovalType removalType)
         {
             var isTraceEnabled = Log.Logger.IsEnabledFor(Level.Trace);
             var operationId = isTraceEnabled ? Guid.NewGuid().ToString() : string.Empty;
@@ -238,14 +234,14 @@ namespace IxteMex.Api.V10Preview1
                 throw new ArgumentNullException(nameof(removalType));
             }
             // A missing removal type is reported under the plugin's Orders.IRemovalType.
-            var result = ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IRemovalType>(removalType.Id) ?? throw new EntityNotFoundException(removalType.Id, typeof(IxteMex.Api.Data.Orders.IRemovalType));
+            var result = ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IRemovalType>(removalType.Id) ?? throw new EntityNotFoundException(removalType.Id, typeof(IxteMexApiV10Preview1::IxteMex.Api.Data.Orders.IRemovalType));
             if (isTraceEnabled)
             {
                 Log.Trace($"End method GetRemovalTypeSource from plugin “{plugin.Name}” with {result} ({operationId})");
             }
             return result;
         }
-        internal Brarovo.CashServer.Services.Data.IRemovalType TryGetRemovalTypeSource(IxteMex.Api.Data.Orders.IRemovalType removalType)
+        internal Brarovo.CashServer.Services.Data.IRemovalType TryGetRemovalTypeSource(IxteMexApiV10Preview1::IxteMex.Api.Data.Orders.IRemovalType removalType)
         {
             var isTraceEnabled = Log.Logger.IsEnabledFor(Level.Trace);
             var operationId = isTraceEnabled ? Guid.NewGuid().ToString() : string.Empty;
@@ -347,7 +343,7 @@ namespace IxteMex.Api.V10Preview1
             }
             return result;
         }
-        internal Brarovo.CashServer.Services.Data.ICookingPlaceType GetCookingPlaceTypeSource(IxteMex.Api.Data.Orders.ICookingPlaceType cookingPlaceType)
+        internal Brarovo.CashServer.Services.Data.ICookingPlaceType GetCookingPlaceTypeSource(IxteMexApiV10Preview1::IxteMex.Api.Data.Orders.ICookingPlaceType cookingPlaceType)
         {
             var isTraceEnabled = Log.Logger.IsEnabledFor(Level.Trace);
             var operationId = isTraceEnabled ? Guid.NewGuid().ToString() : string.Empty;
@@ -359,14 +355,14 @@ namespace IxteMex.Api.V10Preview1
                 throw new ArgumentNullException(nameof(cookingPlaceType));
             }
             // A missing cooking place type is reported under the plugin's ICookingPlaceType.
-            var result = ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.ICookingPlaceType>(cookingPlaceType.Id) ?? throw new EntityNotFoundException(cookingPlaceType.Id, typeof(IxteMex.Api.Data.Orders.ICookingPlaceType));
+            var result = ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.ICookingPlaceType>(cookingPlaceType.Id) ?? throw new EntityNotFoundException(cookingPlaceType.Id, typeof(IxteMexApiV10Preview1::IxteMex.Api.Data.Orders.ICookingPlaceType));
             if (isTraceEnabled)
             {
                 Log.Trace($"End method GetCookingPlaceTypeSource from plugin “{plugin.Name}” with {result} ({operationId})");
             }
             return result;
         }
-        internal Brarovo.CashServer.Services.Data.ICookingPlaceType TryGetCookingPlaceTypeSource(IxteMex.Api.Data.Orders.ICookingPlaceType cookingPlaceType)
+        internal Brarovo.CashServer.Services.Data.ICookingPlaceType TryGetCookingPlaceTypeSource(IxteMexApiV10Preview1::IxteMex.Api.Data.Orders.ICookingPlaceType cookingPlaceType)
         {
             var isTraceEnabled = Log.Logger.IsEnabledFor(Level.Trace);
             var operationId = isTraceEnabled ? Guid.NewGuid().ToString() : string.Empty;

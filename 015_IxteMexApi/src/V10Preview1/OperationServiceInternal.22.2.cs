@@ -1,29 +1,32 @@
+extern alias IxteMexApiV10Preview1;
 using System;
 using System.Collections.Generic;
 using Brarovo.Framework.Common;
 using Brarovo.Framework.Common.Log;
-using IxteMex.Api.Data.Common;
-using IxteMex.Api.Data.Device;
-using IxteMex.Api.Data.Kitchen;
-using IxteMex.Api.Data.Orders;
-using IxteMex.Api.Data.Organization;
-using IxteMex.Api.Data.Payments;
-using IxteMex.Api.Data.Security;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Common;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Device;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Kitchen;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Orders;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Organization;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Payments;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Security;
 using IxteMex.Api.Extensions;
-using IxteMex.Api.RemotingHelpers;
-using IxteMex.Api.UI;
+using IxteMexApiV10Preview1::IxteMex.Api.RemotingHelpers;
+using IxteMexApiV10Preview1::IxteMex.Api.UI;
 using IxteMex.Api.V10Preview1.Data;
 using IxteMex.Api.V10Preview1.Helpers;
 #pragma warning disable 618, 612
 
 namespace IxteMex.Api.V10Preview1 {
-    internal sealed partial class OperationServiceInternal : global::IxteMex.Api.Extensions.DisconnectableMarshalByRefObject, global::IxteMex.Api.V10Preview1.IOperationServiceInternal {
+	using IxteMexApiV10Preview1::IxteMex.Api;
+	using IxteMexApiV10Preview1::IxteMex.Api.V10Preview1;
+    internal sealed partial class OperationServiceInternal : global::IxteMex.Api.Extensions.DisconnectableMarshalByRefObject, IxteMexApiV10Preview1::IxteMex.Api.V10Preview1.IOperationServiceInternal {
         /// <summary>
         /// Resolves the add-on's user to its source object before entering PreventDisposing, so an
         /// unknown user fails before the guarded section. The result comes back through a
         /// projector, which turns the source team into the API shape the add-on receives.
         /// </summary>
-        global::IxteMex.Api.Data.Device.IWaiterTeam global::IxteMex.Api.V10Preview1.IOperationServiceInternal.TryGetWaiterTeamForUser(global::IxteMex.Api.Data.Security.IUser user) {
+        IxteMexApiV10Preview1::IxteMex.Api.Data.Device.IWaiterTeam IxteMexApiV10Preview1::IxteMex.Api.V10Preview1.IOperationServiceInternal.TryGetWaiterTeamForUser(IxteMexApiV10Preview1::IxteMex.Api.Data.Security.IUser user) {
             var callId = Guid.NewGuid();
             // Metrics and the start trace come first, before any argument check, so calls that are
             // rejected for null arguments are still counted and logged. The same tags, API version
@@ -56,7 +59,7 @@ namespace IxteMex.Api.V10Preview1 {
         /// mode, per-item dynamic quantities and the default items, and returns the items to use
         /// for the e-invoice.
         /// </summary>
-        IDisposable global::IxteMex.Api.V10Preview1.IOperationServiceInternal.RegisterBuildEInvoiceOrderItemsHandler(global::IxteMex.Api.RemotingHelpers.IRemotableFunc<(global::IxteMex.Api.Data.Orders.IOrder order, Guid? deliveryServicesClient, global::IxteMex.Api.Data.Payments.PaymentSplitMode paySplitMode, IReadOnlyCollection<(Guid? Id, decimal Quantity, bool CanFreeze)> orderItemsDynamicQuantity, IReadOnlyCollection<global::IxteMex.Api.UI.VatInvoiceOrderItem> defaultOrderItems), IReadOnlyCollection<global::IxteMex.Api.UI.VatInvoiceOrderItem>> callback) {
+        IDisposable IxteMexApiV10Preview1::IxteMex.Api.V10Preview1.IOperationServiceInternal.RegisterBuildEInvoiceOrderItemsHandler(IxteMexApiV10Preview1::IxteMex.Api.RemotingHelpers.IRemotableFunc<(IxteMexApiV10Preview1::IxteMex.Api.Data.Orders.IOrder order, Guid? deliveryServicesClient, IxteMexApiV10Preview1::IxteMex.Api.Data.Payments.PaymentSplitMode paySplitMode, IReadOnlyCollection<(Guid? Id, decimal Quantity, bool CanFreeze)> orderItemsDynamicQuantity, IReadOnlyCollection<IxteMexApiV10Preview1::IxteMex.Api.UI.VatInvoiceOrderItem> defaultOrderItems), IReadOnlyCollection<IxteMexApiV10Preview1::IxteMex.Api.UI.VatInvoiceOrderItem>> callback) {
             var callId = Guid.NewGuid();
             global::Brarovo.Telemetry.BrarovoMetrics.RecordWithTags("RegisterBuildEInvoiceOrderItemsHandler", new Dictionary<string, object>{ { "ApiVersion", "V10Preview1" }, { "Plugin.name", plugin.Name }, { "Plugin.version", plugin.Version } });
             Log.Trace(string.Format("Start method RegisterBuildEInvoiceOrderItemsHandler from plugin “{0}” with argument(s) callback=\"{1}\" ({2})", plugin.Name, callback, callId));

@@ -1,13 +1,16 @@
+extern alias IxteMexApiV10Preview1;
 using System;
 using Brarovo.CashServer.Services;
 using Brarovo.CashServer.Services.Data.Kitchen;
 using Brarovo.Framework.Common.Log;
-using IxteMex.Api.Data.Orders;
-using IxteMex.Api.Exceptions;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Orders;
+using IxteMexApiV10Preview1::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
 
 namespace IxteMex.Api.V10Preview1
 {
+	using IxteMexApiV10Preview1::IxteMex.Api;
+	using IxteMexApiV10Preview1::IxteMex.Api.V10Preview1;
 	internal sealed partial class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal
 	{
 		internal Brarovo.CashServer.Services.Data.IClientPriceCategory GetPriceCategorySource(IPriceCategory priceCategory)
@@ -150,7 +153,7 @@ namespace IxteMex.Api.V10Preview1
 		/// FrontEntities, not ServerEntities. Moving this lookup to the other store would change
 		/// which records can be found.
 		/// </summary>
-		internal IKitchenOrder GetKitchenOrderSource(IxteMex.Api.Data.Kitchen.IKitchenOrder kitchenOrder)
+		internal IKitchenOrder GetKitchenOrderSource(IxteMexApiV10Preview1::IxteMex.Api.Data.Kitchen.IKitchenOrder kitchenOrder)
 		{
 			var needTraceLog = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
 			var id = needTraceLog
@@ -164,7 +167,7 @@ namespace IxteMex.Api.V10Preview1
 			// IKitchenOrder here is the cash-server type imported through Services.Data.Kitchen.
 			// The plugin-facing type must be fully qualified to keep the two apart.
 			var result = ServiceFactory.Instance.FrontEntities.TryGet<IKitchenOrder>(kitchenOrder.Id)
-				?? throw new EntityNotFoundException(kitchenOrder.Id, typeof(IxteMex.Api.Data.Kitchen.IKitchenOrder));
+				?? throw new EntityNotFoundException(kitchenOrder.Id, typeof(IxteMexApiV10Preview1::IxteMex.Api.Data.Kitchen.IKitchenOrder));
 			if (needTraceLog)
 				Log.Trace($"End method {nameof(GetKitchenOrderSource)} from plugin “{plugin.Name}” with {result} ({id})");
 			return result;
@@ -173,7 +176,7 @@ namespace IxteMex.Api.V10Preview1
 		/// <summary>
 		/// Like GetKitchenOrderSource, reading FrontEntities, but returns null for an unknown id.
 		/// </summary>
-		internal IKitchenOrder TryGetKitchenOrderSource(IxteMex.Api.Data.Kitchen.IKitchenOrder kitchenOrder)
+		internal IKitchenOrder TryGetKitchenOrderSource(IxteMexApiV10Preview1::IxteMex.Api.Data.Kitchen.IKitchenOrder kitchenOrder)
 		{
 			var needTraceLog = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
 			var id = needTraceLog
@@ -194,7 +197,7 @@ namespace IxteMex.Api.V10Preview1
 		/// Stock lists are also looked up in FrontEntities. The plugin's IProductStocksList maps to
 		/// the internal IProductStocksContainer by the same id.
 		/// </summary>
-		internal Brarovo.CashServer.Services.Data.ProductStocks.IProductStocksContainer GetProductStocksListSource(IxteMex.Api.Data.ProductStocks.IProductStocksList productStocksList)
+		internal Brarovo.CashServer.Services.Data.ProductStocks.IProductStocksContainer GetProductStocksListSource(IxteMexApiV10Preview1::IxteMex.Api.Data.ProductStocks.IProductStocksList productStocksList)
 		{
 			var needTraceLog = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
 			var id = needTraceLog
@@ -206,7 +209,7 @@ namespace IxteMex.Api.V10Preview1
 				throw new ArgumentNullException(nameof(productStocksList));
 
 			var result = ServiceFactory.Instance.FrontEntities.TryGet<Brarovo.CashServer.Services.Data.ProductStocks.IProductStocksContainer>(productStocksList.Id)
-				?? throw new EntityNotFoundException(productStocksList.Id, typeof(IxteMex.Api.Data.ProductStocks.IProductStocksList));
+				?? throw new EntityNotFoundException(productStocksList.Id, typeof(IxteMexApiV10Preview1::IxteMex.Api.Data.ProductStocks.IProductStocksList));
 			if (needTraceLog)
 				Log.Trace($"End method {nameof(GetProductStocksListSource)} from plugin “{plugin.Name}” with {result} ({id})");
 			return result;
@@ -215,7 +218,7 @@ namespace IxteMex.Api.V10Preview1
 		/// <summary>
 		/// Like GetProductStocksListSource, but returns null when no container matches the id.
 		/// </summary>
-		internal Brarovo.CashServer.Services.Data.ProductStocks.IProductStocksContainer TryGetProductStocksListSource(IxteMex.Api.Data.ProductStocks.IProductStocksList productStocksList)
+		internal Brarovo.CashServer.Services.Data.ProductStocks.IProductStocksContainer TryGetProductStocksListSource(IxteMexApiV10Preview1::IxteMex.Api.Data.ProductStocks.IProductStocksList productStocksList)
 		{
 			var needTraceLog = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
 			var id = needTraceLog
@@ -236,7 +239,7 @@ namespace IxteMex.Api.V10Preview1
 		/// Delivery cancel causes come from ServerEntities. The error reports the plugin-side Brd
 		/// type.
 		/// </summary>
-		internal Brarovo.CashServer.Services.Data.IDeliveryCancelCause GetDeliveryCancelCauseSource(IxteMex.Api.Data.Brd.IDeliveryCancelCause deliveryCancelCause)
+		internal Brarovo.CashServer.Services.Data.IDeliveryCancelCause GetDeliveryCancelCauseSource(IxteMexApiV10Preview1::IxteMex.Api.Data.Brd.IDeliveryCancelCause deliveryCancelCause)
 		{
 			var needTraceLog = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
 			var id = needTraceLog
@@ -248,7 +251,7 @@ namespace IxteMex.Api.V10Preview1
 				throw new ArgumentNullException(nameof(deliveryCancelCause));
 
 			var result = ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IDeliveryCancelCause>(deliveryCancelCause.Id)
-				?? throw new EntityNotFoundException(deliveryCancelCause.Id, typeof(IxteMex.Api.Data.Brd.IDeliveryCancelCause));
+				?? throw new EntityNotFoundException(deliveryCancelCause.Id, typeof(IxteMexApiV10Preview1::IxteMex.Api.Data.Brd.IDeliveryCancelCause));
 			if (needTraceLog)
 				Log.Trace($"End method {nameof(GetDeliveryCancelCauseSource)} from plugin “{plugin.Name}” with {result} ({id})");
 			return result;
@@ -257,7 +260,7 @@ namespace IxteMex.Api.V10Preview1
 		/// <summary>
 		/// Like GetDeliveryCancelCauseSource, but returns null for an unknown id.
 		/// </summary>
-		internal Brarovo.CashServer.Services.Data.IDeliveryCancelCause TryGetDeliveryCancelCauseSource(IxteMex.Api.Data.Brd.IDeliveryCancelCause deliveryCancelCause)
+		internal Brarovo.CashServer.Services.Data.IDeliveryCancelCause TryGetDeliveryCancelCauseSource(IxteMexApiV10Preview1::IxteMex.Api.Data.Brd.IDeliveryCancelCause deliveryCancelCause)
 		{
 			var needTraceLog = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
 			var id = needTraceLog
@@ -278,7 +281,7 @@ namespace IxteMex.Api.V10Preview1
 		/// Reservations are read from FrontEntities, like kitchen orders and stock lists, and map
 		/// to the internal IReserveEntity.
 		/// </summary>
-		internal Brarovo.CashServer.Services.Data.IReserveEntity GetReserveSource(IxteMex.Api.Data.Brd.IReserve reserve)
+		internal Brarovo.CashServer.Services.Data.IReserveEntity GetReserveSource(IxteMexApiV10Preview1::IxteMex.Api.Data.Brd.IReserve reserve)
 		{
 			var needTraceLog = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
 			var id = needTraceLog
@@ -290,7 +293,7 @@ namespace IxteMex.Api.V10Preview1
 				throw new ArgumentNullException(nameof(reserve));
 
 			var result = ServiceFactory.Instance.FrontEntities.TryGet<Brarovo.CashServer.Services.Data.IReserveEntity>(reserve.Id)
-				?? throw new EntityNotFoundException(reserve.Id, typeof(IxteMex.Api.Data.Brd.IReserve));
+				?? throw new EntityNotFoundException(reserve.Id, typeof(IxteMexApiV10Preview1::IxteMex.Api.Data.Brd.IReserve));
 			if (needTraceLog)
 				Log.Trace($"End method {nameof(GetReserveSource)} from plugin “{plugin.Name}” with {result} ({id})");
 			return result;
@@ -299,7 +302,7 @@ namespace IxteMex.Api.V10Preview1
 		/// <summary>
 		/// Like GetReserveSource, but returns null when the reservation id is not found.
 		/// </summary>
-		internal Brarovo.CashServer.Services.Data.IReserveEntity TryGetReserveSource(IxteMex.Api.Data.Brd.IReserve reserve)
+		internal Brarovo.CashServer.Services.Data.IReserveEntity TryGetReserveSource(IxteMexApiV10Preview1::IxteMex.Api.Data.Brd.IReserve reserve)
 		{
 			var needTraceLog = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
 			var id = needTraceLog
@@ -319,7 +322,7 @@ namespace IxteMex.Api.V10Preview1
 		/// <summary>
 		/// Regions come from ServerEntities. Throws on a null argument or an unknown id.
 		/// </summary>
-		internal Brarovo.CashServer.Services.Data.IRegion GetRegionSource(IxteMex.Api.Data.Brd.IRegion region)
+		internal Brarovo.CashServer.Services.Data.IRegion GetRegionSource(IxteMexApiV10Preview1::IxteMex.Api.Data.Brd.IRegion region)
 		{
 			var needTraceLog = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
 			var id = needTraceLog
@@ -331,7 +334,7 @@ namespace IxteMex.Api.V10Preview1
 				throw new ArgumentNullException(nameof(region));
 
 			var result = ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IRegion>(region.Id)
-				?? throw new EntityNotFoundException(region.Id, typeof(IxteMex.Api.Data.Brd.IRegion));
+				?? throw new EntityNotFoundException(region.Id, typeof(IxteMexApiV10Preview1::IxteMex.Api.Data.Brd.IRegion));
 			if (needTraceLog)
 				Log.Trace($"End method {nameof(GetRegionSource)} from plugin “{plugin.Name}” with {result} ({id})");
 			return result;
@@ -340,7 +343,7 @@ namespace IxteMex.Api.V10Preview1
 		/// <summary>
 		/// Like GetRegionSource, but returns null for an unknown id.
 		/// </summary>
-		internal Brarovo.CashServer.Services.Data.IRegion TryGetRegionSource(IxteMex.Api.Data.Brd.IRegion region)
+		internal Brarovo.CashServer.Services.Data.IRegion TryGetRegionSource(IxteMexApiV10Preview1::IxteMex.Api.Data.Brd.IRegion region)
 		{
 			var needTraceLog = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
 			var id = needTraceLog
@@ -361,7 +364,7 @@ namespace IxteMex.Api.V10Preview1
 		/// Cities come from ServerEntities. Throws on a null argument or an unknown id. This method
 		/// has no Try counterpart.
 		/// </summary>
-		internal Brarovo.CashServer.Services.Data.ICity GetCitySource(IxteMex.Api.Data.Brd.ICity city)
+		internal Brarovo.CashServer.Services.Data.ICity GetCitySource(IxteMexApiV10Preview1::IxteMex.Api.Data.Brd.ICity city)
 		{
 			var needTraceLog = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
 			var id = needTraceLog
@@ -373,7 +376,7 @@ namespace IxteMex.Api.V10Preview1
 				throw new ArgumentNullException(nameof(city));
 
 			var result = ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.ICity>(city.Id)
-				?? throw new EntityNotFoundException(city.Id, typeof(IxteMex.Api.Data.Brd.ICity));
+				?? throw new EntityNotFoundException(city.Id, typeof(IxteMexApiV10Preview1::IxteMex.Api.Data.Brd.ICity));
 			if (needTraceLog)
 				Log.Trace($"End method {nameof(GetCitySource)} from plugin “{plugin.Name}” with {result} ({id})");
 			return result;

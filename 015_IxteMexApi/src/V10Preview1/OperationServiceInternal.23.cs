@@ -1,19 +1,22 @@
+extern alias IxteMexApiV10Preview1;
 using System;
 using System.Diagnostics.CodeAnalysis;
 using Brarovo.CashServer.Services.Data;
 using Brarovo.CashServer.Services.Data.Survey;
-using IxteMex.Api.Data.Brd;
-using IxteMex.Api.Data.Common;
-using IxteMex.Api.Data.Device;
-using IxteMex.Api.Data.Payments;
-using IxteMex.Api.Data.Taxes;
-using IxteMex.Api.Exceptions;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Brd;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Common;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Device;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Payments;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Taxes;
+using IxteMexApiV10Preview1::IxteMex.Api.Exceptions;
 using Brarovo.Framework.Common.Log;
 using IxteMex.Api.Extensions;
 
 // ReSharper disable once CheckNamespace
 namespace IxteMex.Api.V10Preview1
 {
+	using IxteMexApiV10Preview1::IxteMex.Api;
+	using IxteMexApiV10Preview1::IxteMex.Api.V10Preview1;
     /// <summary>Расширяет <see cref="IOperationServiceInternal" /> вспомогательными методами.</summary>
     [SuppressMessage("ReSharper", "RedundantNameQualifier", Justification = "Наличие явных спецификаторов пространств имён позволяет полноценно полагаться на автодополнение в IDE.")]
     [SuppressMessage("ReSharper", "UnusedTypeParameter", Justification = "Кодогенерация.")]
@@ -26,7 +29,7 @@ namespace IxteMex.Api.V10Preview1
         /// Maps a plugin city to the cash server's city record, or null if the server has none with
         /// that id. A null argument throws ArgumentNullException after the start trace line.
         /// </summary>
-        internal Brarovo.CashServer.Services.Data.ICity TryGetCitySource(IxteMex.Api.Data.Brd.ICity city)
+        internal Brarovo.CashServer.Services.Data.ICity TryGetCitySource(IxteMexApiV10Preview1::IxteMex.Api.Data.Brd.ICity city)
         {
             // The trace flag is read once per call, so the start and end lines are both written or
             // both skipped, even if the log level changes while the lookup runs.
@@ -39,12 +42,12 @@ namespace IxteMex.Api.V10Preview1
             // lets it log an empty id for a null argument, so a failed call still leaves a start
             // entry. Moving the check above this line would drop that entry.
             if (trace)
-                Log.Trace($"Start method TryGetCitySource from plugin “{plugin.Name}” with city=\"{((IxteMex.Api.Data.Common.IEntity)city)?.Id}\" ({traceId})");
+                Log.Trace($"Start method TryGetCitySource from plugin “{plugin.Name}” with city=\"{((IxteMexApiV10Preview1::IxteMex.Api.Data.Common.IEntity)city)?.Id}\" ({traceId})");
             if (city == null)
                 throw new ArgumentNullException(nameof(city));
             // The id is read through IEntity and looked up in ServerEntities. TryGet hands back
             // its result as is, so a missing city comes back to the caller as null.
-            var result = Brarovo.CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.ICity>(((IxteMex.Api.Data.Common.IEntity)city).Id);
+            var result = Brarovo.CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.ICity>(((IxteMexApiV10Preview1::IxteMex.Api.Data.Common.IEntity)city).Id);
             if (trace)
                 Log.Trace($"End method TryGetCitySource from plugin “{plugin.Name}” with {result} ({traceId})");
             return result;
@@ -54,22 +57,22 @@ namespace IxteMex.Api.V10Preview1
         /// Strict form: it never returns null. It throws ArgumentNullException for a null street
         /// and EntityNotFoundException when the id is unknown.
         /// </summary>
-        internal Brarovo.CashServer.Services.Data.IStreetEntity GetStreetSource(IxteMex.Api.Data.Brd.IStreet street)
+        internal Brarovo.CashServer.Services.Data.IStreetEntity GetStreetSource(IxteMexApiV10Preview1::IxteMex.Api.Data.Brd.IStreet street)
         {
             var trace = Log.Logger.IsTraceEnabled();
             var traceId = trace ? Guid.NewGuid().ToString() : string.Empty;
             if (trace)
-                Log.Trace($"Start method GetStreetSource from plugin “{plugin.Name}” with street=\"{((IxteMex.Api.Data.Common.IEntity)street)?.Id}\" ({traceId})");
+                Log.Trace($"Start method GetStreetSource from plugin “{plugin.Name}” with street=\"{((IxteMexApiV10Preview1::IxteMex.Api.Data.Common.IEntity)street)?.Id}\" ({traceId})");
             if (street == null)
                 throw new ArgumentNullException(nameof(street));
             // Streets are looked up in CommonEntities, not ServerEntities. Clients use the same
             // store; every other entity in this class uses ServerEntities.
-            var result = Brarovo.CashServer.Services.ServiceFactory.Instance.CommonEntities.TryGet<Brarovo.CashServer.Services.Data.IStreetEntity>(((IxteMex.Api.Data.Common.IEntity)street).Id);
+            var result = Brarovo.CashServer.Services.ServiceFactory.Instance.CommonEntities.TryGet<Brarovo.CashServer.Services.Data.IStreetEntity>(((IxteMexApiV10Preview1::IxteMex.Api.Data.Common.IEntity)street).Id);
             // A missing street throws EntityNotFoundException naming the plugin-side IStreet type,
             // not the server type. No end trace line is written on this path, so in the log a
             // start line with no matching end line marks a failed lookup.
             if (result == null)
-                throw new EntityNotFoundException(((IxteMex.Api.Data.Common.IEntity)street).Id, typeof(IxteMex.Api.Data.Brd.IStreet));
+                throw new EntityNotFoundException(((IxteMexApiV10Preview1::IxteMex.Api.Data.Common.IEntity)street).Id, typeof(IxteMexApiV10Preview1::IxteMex.Api.Data.Brd.IStreet));
             if (trace)
                 Log.Trace($"End method GetStreetSource from plugin “{plugin.Name}” with {result} ({traceId})");
             return result;
@@ -79,15 +82,15 @@ namespace IxteMex.Api.V10Preview1
         /// Lenient form of GetStreetSource: the same store and null check, but an unknown id gives
         /// null instead of an exception.
         /// </summary>
-        internal Brarovo.CashServer.Services.Data.IStreetEntity TryGetStreetSource(IxteMex.Api.Data.Brd.IStreet street)
+        internal Brarovo.CashServer.Services.Data.IStreetEntity TryGetStreetSource(IxteMexApiV10Preview1::IxteMex.Api.Data.Brd.IStreet street)
         {
             var trace = Log.Logger.IsTraceEnabled();
             var traceId = trace ? Guid.NewGuid().ToString() : string.Empty;
             if (trace)
-                Log.Trace($"Start method TryGetStreetSource from plugin “{plugin.Name}” with street=\"{((IxteMex.Api.Data.Common.IEntity)street)?.Id}\" ({traceId})");
+                Log.Trace($"Start method TryGetStreetSource from plugin “{plugin.Name}” with street=\"{((IxteMexApiV10Preview1::IxteMex.Api.Data.Common.IEntity)street)?.Id}\" ({traceId})");
             if (street == null)
                 throw new ArgumentNullException(nameof(street));
-            var result = Brarovo.CashServer.Services.ServiceFactory.Instance.CommonEntities.TryGet<Brarovo.CashServer.Services.Data.IStreetEntity>(((IxteMex.Api.Data.Common.IEntity)street).Id);
+            var result = Brarovo.CashServer.Services.ServiceFactory.Instance.CommonEntities.TryGet<Brarovo.CashServer.Services.Data.IStreetEntity>(((IxteMexApiV10Preview1::IxteMex.Api.Data.Common.IEntity)street).Id);
             // The result is interpolated as is, so a missing record logs an empty value after
             // "with".
             if (trace)
@@ -99,20 +102,20 @@ namespace IxteMex.Api.V10Preview1
         /// Strict lookup of the server customer record for a plugin client. It throws on a null
         /// argument or an unknown id.
         /// </summary>
-        internal Brarovo.CashServer.Services.Data.ICustomerEntity GetClientSource(IxteMex.Api.Data.Brd.IClient client)
+        internal Brarovo.CashServer.Services.Data.ICustomerEntity GetClientSource(IxteMexApiV10Preview1::IxteMex.Api.Data.Brd.IClient client)
         {
             var trace = Log.Logger.IsTraceEnabled();
             var traceId = trace ? Guid.NewGuid().ToString() : string.Empty;
             if (trace)
-                Log.Trace($"Start method GetClientSource from plugin “{plugin.Name}” with client=\"{((IxteMex.Api.Data.Common.IEntity)client)?.Id}\" ({traceId})");
+                Log.Trace($"Start method GetClientSource from plugin “{plugin.Name}” with client=\"{((IxteMexApiV10Preview1::IxteMex.Api.Data.Common.IEntity)client)?.Id}\" ({traceId})");
             if (client == null)
                 throw new ArgumentNullException(nameof(client));
             // Customers come from CommonEntities, the same store used for streets.
-            var result = Brarovo.CashServer.Services.ServiceFactory.Instance.CommonEntities.TryGet<Brarovo.CashServer.Services.Data.ICustomerEntity>(((IxteMex.Api.Data.Common.IEntity)client).Id);
+            var result = Brarovo.CashServer.Services.ServiceFactory.Instance.CommonEntities.TryGet<Brarovo.CashServer.Services.Data.ICustomerEntity>(((IxteMexApiV10Preview1::IxteMex.Api.Data.Common.IEntity)client).Id);
             // The exception carries the plugin's id and the IClient type, so the caller sees the
             // type it passed in.
             if (result == null)
-                throw new EntityNotFoundException(((IxteMex.Api.Data.Common.IEntity)client).Id, typeof(IxteMex.Api.Data.Brd.IClient));
+                throw new EntityNotFoundException(((IxteMexApiV10Preview1::IxteMex.Api.Data.Common.IEntity)client).Id, typeof(IxteMexApiV10Preview1::IxteMex.Api.Data.Brd.IClient));
             if (trace)
                 Log.Trace($"End method GetClientSource from plugin “{plugin.Name}” with {result} ({traceId})");
             return result;
@@ -122,15 +125,15 @@ namespace IxteMex.Api.V10Preview1
         /// Lenient client lookup. It returns null when the id is unknown but still throws on a null
         /// argument.
         /// </summary>
-        internal Brarovo.CashServer.Services.Data.ICustomerEntity TryGetClientSource(IxteMex.Api.Data.Brd.IClient client)
+        internal Brarovo.CashServer.Services.Data.ICustomerEntity TryGetClientSource(IxteMexApiV10Preview1::IxteMex.Api.Data.Brd.IClient client)
         {
             var trace = Log.Logger.IsTraceEnabled();
             var traceId = trace ? Guid.NewGuid().ToString() : string.Empty;
             if (trace)
-                Log.Trace($"Start method TryGetClientSource from plugin “{plugin.Name}” with client=\"{((IxteMex.Api.Data.Common.IEntity)client)?.Id}\" ({traceId})");
+                Log.Trace($"Start method TryGetClientSource from plugin “{plugin.Name}” with client=\"{((IxteMexApiV10Preview1::IxteMex.Api.Data.Common.IEntity)client)?.Id}\" ({traceId})");
             if (client == null)
                 throw new ArgumentNullException(nameof(client));
-            var result = Brarovo.CashServer.Services.ServiceFactory.Instance.CommonEntities.TryGet<Brarovo.CashServer.Services.Data.ICustomerEntity>(((IxteMex.Api.Data.Common.IEntity)client).Id);
+            var result = Brarovo.CashServer.Services.ServiceFactory.Instance.CommonEntities.TryGet<Brarovo.CashServer.Services.Data.ICustomerEntity>(((IxteMexApiV10Preview1::IxteMex.Api.Data.Common.IEntity)client).Id);
             if (trace)
                 Log.Trace($"End method TryGetClientSource from plugin “{plugin.Name}” with {result} ({traceId})");
             return result;
@@ -140,17 +143,17 @@ namespace IxteMex.Api.V10Preview1
         /// Strict lookup of a marketing source in ServerEntities. The plugin and server interfaces
         /// share the name IMarketingSource but come from different namespaces.
         /// </summary>
-        internal Brarovo.CashServer.Services.Data.IMarketingSource GetMarketingSourceSource(IxteMex.Api.Data.Brd.IMarketingSource marketingSource)
+        internal Brarovo.CashServer.Services.Data.IMarketingSource GetMarketingSourceSource(IxteMexApiV10Preview1::IxteMex.Api.Data.Brd.IMarketingSource marketingSource)
         {
             var trace = Log.Logger.IsTraceEnabled();
             var traceId = trace ? Guid.NewGuid().ToString() : string.Empty;
             if (trace)
-                Log.Trace($"Start method GetMarketingSourceSource from plugin “{plugin.Name}” with marketingSource=\"{((IxteMex.Api.Data.Common.IEntity)marketingSource)?.Id}\" ({traceId})");
+                Log.Trace($"Start method GetMarketingSourceSource from plugin “{plugin.Name}” with marketingSource=\"{((IxteMexApiV10Preview1::IxteMex.Api.Data.Common.IEntity)marketingSource)?.Id}\" ({traceId})");
             if (marketingSource == null)
                 throw new ArgumentNullException(nameof(marketingSource));
-            var result = Brarovo.CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IMarketingSource>(((IxteMex.Api.Data.Common.IEntity)marketingSource).Id);
+            var result = Brarovo.CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IMarketingSource>(((IxteMexApiV10Preview1::IxteMex.Api.Data.Common.IEntity)marketingSource).Id);
             if (result == null)
-                throw new EntityNotFoundException(((IxteMex.Api.Data.Common.IEntity)marketingSource).Id, typeof(IxteMex.Api.Data.Brd.IMarketingSource));
+                throw new EntityNotFoundException(((IxteMexApiV10Preview1::IxteMex.Api.Data.Common.IEntity)marketingSource).Id, typeof(IxteMexApiV10Preview1::IxteMex.Api.Data.Brd.IMarketingSource));
             if (trace)
                 Log.Trace($"End method GetMarketingSourceSource from plugin “{plugin.Name}” with {result} ({traceId})");
             return result;
@@ -159,15 +162,15 @@ namespace IxteMex.Api.V10Preview1
         /// <summary>
         /// Lenient marketing source lookup. An unknown id gives null.
         /// </summary>
-        internal Brarovo.CashServer.Services.Data.IMarketingSource TryGetMarketingSourceSource(IxteMex.Api.Data.Brd.IMarketingSource marketingSource)
+        internal Brarovo.CashServer.Services.Data.IMarketingSource TryGetMarketingSourceSource(IxteMexApiV10Preview1::IxteMex.Api.Data.Brd.IMarketingSource marketingSource)
         {
             var trace = Log.Logger.IsTraceEnabled();
             var traceId = trace ? Guid.NewGuid().ToString() : string.Empty;
             if (trace)
-                Log.Trace($"Start method TryGetMarketingSourceSource from plugin “{plugin.Name}” with marketingSource=\"{((IxteMex.Api.Data.Common.IEntity)marketingSource)?.Id}\" ({traceId})");
+                Log.Trace($"Start method TryGetMarketingSourceSource from plugin “{plugin.Name}” with marketingSource=\"{((IxteMexApiV10Preview1::IxteMex.Api.Data.Common.IEntity)marketingSource)?.Id}\" ({traceId})");
             if (marketingSource == null)
                 throw new ArgumentNullException(nameof(marketingSource));
-            var result = Brarovo.CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IMarketingSource>(((IxteMex.Api.Data.Common.IEntity)marketingSource).Id);
+            var result = Brarovo.CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IMarketingSource>(((IxteMexApiV10Preview1::IxteMex.Api.Data.Common.IEntity)marketingSource).Id);
             if (trace)
                 Log.Trace($"End method TryGetMarketingSourceSource from plugin “{plugin.Name}” with {result} ({traceId})");
             return result;
@@ -176,17 +179,17 @@ namespace IxteMex.Api.V10Preview1
         /// <summary>
         /// Strict survey item lookup. The server type lives in the Survey sub-namespace.
         /// </summary>
-        internal Brarovo.CashServer.Services.Data.Survey.ISurveyItem GetSurveyItemSource(IxteMex.Api.Data.Brd.ISurveyItem surveyItem)
+        internal Brarovo.CashServer.Services.Data.Survey.ISurveyItem GetSurveyItemSource(IxteMexApiV10Preview1::IxteMex.Api.Data.Brd.ISurveyItem surveyItem)
         {
             var trace = Log.Logger.IsTraceEnabled();
             var traceId = trace ? Guid.NewGuid().ToString() : string.Empty;
             if (trace)
-                Log.Trace($"Start method GetSurveyItemSource from plugin “{plugin.Name}” with surveyItem=\"{((IxteMex.Api.Data.Common.IEntity)surveyItem)?.Id}\" ({traceId})");
+                Log.Trace($"Start method GetSurveyItemSource from plugin “{plugin.Name}” with surveyItem=\"{((IxteMexApiV10Preview1::IxteMex.Api.Data.Common.IEntity)surveyItem)?.Id}\" ({traceId})");
             if (surveyItem == null)
                 throw new ArgumentNullException(nameof(surveyItem));
-            var result = Brarovo.CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.Survey.ISurveyItem>(((IxteMex.Api.Data.Common.IEntity)surveyItem).Id);
+            var result = Brarovo.CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.Survey.ISurveyItem>(((IxteMexApiV10Preview1::IxteMex.Api.Data.Common.IEntity)surveyItem).Id);
             if (result == null)
-                throw new EntityNotFoundException(((IxteMex.Api.Data.Common.IEntity)surveyItem).Id, typeof(IxteMex.Api.Data.Brd.ISurveyItem));
+                throw new EntityNotFoundException(((IxteMexApiV10Preview1::IxteMex.Api.Data.Common.IEntity)surveyItem).Id, typeof(IxteMexApiV10Preview1::IxteMex.Api.Data.Brd.ISurveyItem));
             if (trace)
                 Log.Trace($"End method GetSurveyItemSource from plugin “{plugin.Name}” with {result} ({traceId})");
             return result;
@@ -195,15 +198,15 @@ namespace IxteMex.Api.V10Preview1
         /// <summary>
         /// Lenient survey item lookup. An unknown id gives null.
         /// </summary>
-        internal Brarovo.CashServer.Services.Data.Survey.ISurveyItem TryGetSurveyItemSource(IxteMex.Api.Data.Brd.ISurveyItem surveyItem)
+        internal Brarovo.CashServer.Services.Data.Survey.ISurveyItem TryGetSurveyItemSource(IxteMexApiV10Preview1::IxteMex.Api.Data.Brd.ISurveyItem surveyItem)
         {
             var trace = Log.Logger.IsTraceEnabled();
             var traceId = trace ? Guid.NewGuid().ToString() : string.Empty;
             if (trace)
-                Log.Trace($"Start method TryGetSurveyItemSource from plugin “{plugin.Name}” with surveyItem=\"{((IxteMex.Api.Data.Common.IEntity)surveyItem)?.Id}\" ({traceId})");
+                Log.Trace($"Start method TryGetSurveyItemSource from plugin “{plugin.Name}” with surveyItem=\"{((IxteMexApiV10Preview1::IxteMex.Api.Data.Common.IEntity)surveyItem)?.Id}\" ({traceId})");
             if (surveyItem == null)
                 throw new ArgumentNullException(nameof(surveyItem));
-            var result = Brarovo.CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.Survey.ISurveyItem>(((IxteMex.Api.Data.Common.IEntity)surveyItem).Id);
+            var result = Brarovo.CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.Survey.ISurveyItem>(((IxteMexApiV10Preview1::IxteMex.Api.Data.Common.IEntity)surveyItem).Id);
             if (trace)
                 Log.Trace($"End method TryGetSurveyItemSource from plugin “{plugin.Name}” with {result} ({traceId})");
             return result;
@@ -213,17 +216,17 @@ namespace IxteMex.Api.V10Preview1
         /// Strict payment type lookup. It throws EntityNotFoundException with the plugin
         /// IPaymentType type when the server has no such record.
         /// </summary>
-        internal Brarovo.CashServer.Services.Data.IPaymentType GetPaymentTypeSource(IxteMex.Api.Data.Payments.IPaymentType paymentType)
+        internal Brarovo.CashServer.Services.Data.IPaymentType GetPaymentTypeSource(IxteMexApiV10Preview1::IxteMex.Api.Data.Payments.IPaymentType paymentType)
         {
             var trace = Log.Logger.IsTraceEnabled();
             var traceId = trace ? Guid.NewGuid().ToString() : string.Empty;
             if (trace)
-                Log.Trace($"Start method GetPaymentTypeSource from plugin “{plugin.Name}” with paymentType=\"{((IxteMex.Api.Data.Common.IEntity)paymentType)?.Id}\" ({traceId})");
+                Log.Trace($"Start method GetPaymentTypeSource from plugin “{plugin.Name}” with paymentType=\"{((IxteMexApiV10Preview1::IxteMex.Api.Data.Common.IEntity)paymentType)?.Id}\" ({traceId})");
             if (paymentType == null)
                 throw new ArgumentNullException(nameof(paymentType));
-            var result = Brarovo.CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IPaymentType>(((IxteMex.Api.Data.Common.IEntity)paymentType).Id);
+            var result = Brarovo.CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IPaymentType>(((IxteMexApiV10Preview1::IxteMex.Api.Data.Common.IEntity)paymentType).Id);
             if (result == null)
-                throw new EntityNotFoundException(((IxteMex.Api.Data.Common.IEntity)paymentType).Id, typeof(IxteMex.Api.Data.Payments.IPaymentType));
+                throw new EntityNotFoundException(((IxteMexApiV10Preview1::IxteMex.Api.Data.Common.IEntity)paymentType).Id, typeof(IxteMexApiV10Preview1::IxteMex.Api.Data.Payments.IPaymentType));
             if (trace)
                 Log.Trace($"End method GetPaymentTypeSource from plugin “{plugin.Name}” with {result} ({traceId})");
             return result;
@@ -232,15 +235,15 @@ namespace IxteMex.Api.V10Preview1
         /// <summary>
         /// Lenient payment type lookup. An unknown id gives null.
         /// </summary>
-        internal Brarovo.CashServer.Services.Data.IPaymentType TryGetPaymentTypeSource(IxteMex.Api.Data.Payments.IPaymentType paymentType)
+        internal Brarovo.CashServer.Services.Data.IPaymentType TryGetPaymentTypeSource(IxteMexApiV10Preview1::IxteMex.Api.Data.Payments.IPaymentType paymentType)
         {
             var trace = Log.Logger.IsTraceEnabled();
             var traceId = trace ? Guid.NewGuid().ToString() : string.Empty;
             if (trace)
-                Log.Trace($"Start method TryGetPaymentTypeSource from plugin “{plugin.Name}” with paymentType=\"{((IxteMex.Api.Data.Common.IEntity)paymentType)?.Id}\" ({traceId})");
+                Log.Trace($"Start method TryGetPaymentTypeSource from plugin “{plugin.Name}” with paymentType=\"{((IxteMexApiV10Preview1::IxteMex.Api.Data.Common.IEntity)paymentType)?.Id}\" ({traceId})");
             if (paymentType == null)
                 throw new ArgumentNullException(nameof(paymentType));
-            var result = Brarovo.CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IPaymentType>(((IxteMex.Api.Data.Common.IEntity)paymentType).Id);
+            var result = Brarovo.CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IPaymentType>(((IxteMexApiV10Preview1::IxteMex.Api.Data.Common.IEntity)paymentType).Id);
             if (trace)
                 Log.Trace($"End method TryGetPaymentTypeSource from plugin “{plugin.Name}” with {result} ({traceId})");
             return result;
@@ -249,17 +252,17 @@ namespace IxteMex.Api.V10Preview1
         /// <summary>
         /// Strict donation type lookup in ServerEntities.
         /// </summary>
-        internal Brarovo.CashServer.Services.Data.IDonationType GetDonationTypeSource(IxteMex.Api.Data.Payments.IDonationType donationType)
+        internal Brarovo.CashServer.Services.Data.IDonationType GetDonationTypeSource(IxteMexApiV10Preview1::IxteMex.Api.Data.Payments.IDonationType donationType)
         {
             var trace = Log.Logger.IsTraceEnabled();
             var traceId = trace ? Guid.NewGuid().ToString() : string.Empty;
             if (trace)
-                Log.Trace($"Start method GetDonationTypeSource from plugin “{plugin.Name}” with donationType=\"{((IxteMex.Api.Data.Common.IEntity)donationType)?.Id}\" ({traceId})");
+                Log.Trace($"Start method GetDonationTypeSource from plugin “{plugin.Name}” with donationType=\"{((IxteMexApiV10Preview1::IxteMex.Api.Data.Common.IEntity)donationType)?.Id}\" ({traceId})");
             if (donationType == null)
                 throw new ArgumentNullException(nameof(donationType));
-            var result = Brarovo.CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IDonationType>(((IxteMex.Api.Data.Common.IEntity)donationType).Id);
+            var result = Brarovo.CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IDonationType>(((IxteMexApiV10Preview1::IxteMex.Api.Data.Common.IEntity)donationType).Id);
             if (result == null)
-                throw new EntityNotFoundException(((IxteMex.Api.Data.Common.IEntity)donationType).Id, typeof(IxteMex.Api.Data.Payments.IDonationType));
+                throw new EntityNotFoundException(((IxteMexApiV10Preview1::IxteMex.Api.Data.Common.IEntity)donationType).Id, typeof(IxteMexApiV10Preview1::IxteMex.Api.Data.Payments.IDonationType));
             if (trace)
                 Log.Trace($"End method GetDonationTypeSource from plugin “{plugin.Name}” with {result} ({traceId})");
             return result;
@@ -268,15 +271,15 @@ namespace IxteMex.Api.V10Preview1
         /// <summary>
         /// Lenient donation type lookup. An unknown id gives null.
         /// </summary>
-        internal Brarovo.CashServer.Services.Data.IDonationType TryGetDonationTypeSource(IxteMex.Api.Data.Payments.IDonationType donationType)
+        internal Brarovo.CashServer.Services.Data.IDonationType TryGetDonationTypeSource(IxteMexApiV10Preview1::IxteMex.Api.Data.Payments.IDonationType donationType)
         {
             var trace = Log.Logger.IsTraceEnabled();
             var traceId = trace ? Guid.NewGuid().ToString() : string.Empty;
             if (trace)
-                Log.Trace($"Start method TryGetDonationTypeSource from plugin “{plugin.Name}” with donationType=\"{((IxteMex.Api.Data.Common.IEntity)donationType)?.Id}\" ({traceId})");
+                Log.Trace($"Start method TryGetDonationTypeSource from plugin “{plugin.Name}” with donationType=\"{((IxteMexApiV10Preview1::IxteMex.Api.Data.Common.IEntity)donationType)?.Id}\" ({traceId})");
             if (donationType == null)
                 throw new ArgumentNullException(nameof(donationType));
-            var result = Brarovo.CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IDonationType>(((IxteMex.Api.Data.Common.IEntity)donationType).Id);
+            var result = Brarovo.CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IDonationType>(((IxteMexApiV10Preview1::IxteMex.Api.Data.Common.IEntity)donationType).Id);
             if (trace)
                 Log.Trace($"End method TryGetDonationTypeSource from plugin “{plugin.Name}” with {result} ({traceId})");
             return result;
@@ -285,17 +288,17 @@ namespace IxteMex.Api.V10Preview1
         /// <summary>
         /// Strict lookup of an additional currency in ServerEntities.
         /// </summary>
-        internal Brarovo.CashServer.Services.Data.IAdditionalCurrency GetAdditionalCurrencySource(IxteMex.Api.Data.Payments.IAdditionalCurrency additionalCurrency)
+        internal Brarovo.CashServer.Services.Data.IAdditionalCurrency GetAdditionalCurrencySource(IxteMexApiV10Preview1::IxteMex.Api.Data.Payments.IAdditionalCurrency additionalCurrency)
         {
             var trace = Log.Logger.IsTraceEnabled();
             var traceId = trace ? Guid.NewGuid().ToString() : string.Empty;
             if (trace)
-                Log.Trace($"Start method GetAdditionalCurrencySource from plugin “{plugin.Name}” with additionalCurrency=\"{((IxteMex.Api.Data.Common.IEntity)additionalCurrency)?.Id}\" ({traceId})");
+                Log.Trace($"Start method GetAdditionalCurrencySource from plugin “{plugin.Name}” with additionalCurrency=\"{((IxteMexApiV10Preview1::IxteMex.Api.Data.Common.IEntity)additionalCurrency)?.Id}\" ({traceId})");
             if (additionalCurrency == null)
                 throw new ArgumentNullException(nameof(additionalCurrency));
-            var result = Brarovo.CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IAdditionalCurrency>(((IxteMex.Api.Data.Common.IEntity)additionalCurrency).Id);
+            var result = Brarovo.CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IAdditionalCurrency>(((IxteMexApiV10Preview1::IxteMex.Api.Data.Common.IEntity)additionalCurrency).Id);
             if (result == null)
-                throw new EntityNotFoundException(((IxteMex.Api.Data.Common.IEntity)additionalCurrency).Id, typeof(IxteMex.Api.Data.Payments.IAdditionalCurrency));
+                throw new EntityNotFoundException(((IxteMexApiV10Preview1::IxteMex.Api.Data.Common.IEntity)additionalCurrency).Id, typeof(IxteMexApiV10Preview1::IxteMex.Api.Data.Payments.IAdditionalCurrency));
             if (trace)
                 Log.Trace($"End method GetAdditionalCurrencySource from plugin “{plugin.Name}” with {result} ({traceId})");
             return result;
@@ -304,15 +307,15 @@ namespace IxteMex.Api.V10Preview1
         /// <summary>
         /// Lenient additional currency lookup. An unknown id gives null.
         /// </summary>
-        internal Brarovo.CashServer.Services.Data.IAdditionalCurrency TryGetAdditionalCurrencySource(IxteMex.Api.Data.Payments.IAdditionalCurrency additionalCurrency)
+        internal Brarovo.CashServer.Services.Data.IAdditionalCurrency TryGetAdditionalCurrencySource(IxteMexApiV10Preview1::IxteMex.Api.Data.Payments.IAdditionalCurrency additionalCurrency)
         {
             var trace = Log.Logger.IsTraceEnabled();
             var traceId = trace ? Guid.NewGuid().ToString() : string.Empty;
             if (trace)
-                Log.Trace($"Start method TryGetAdditionalCurrencySource from plugin “{plugin.Name}” with additionalCurrency=\"{((IxteMex.Api.Data.Common.IEntity)additionalCurrency)?.Id}\" ({traceId})");
+                Log.Trace($"Start method TryGetAdditionalCurrencySource from plugin “{plugin.Name}” with additionalCurrency=\"{((IxteMexApiV10Preview1::IxteMex.Api.Data.Common.IEntity)additionalCurrency)?.Id}\" ({traceId})");
             if (additionalCurrency == null)
                 throw new ArgumentNullException(nameof(additionalCurrency));
-            var result = Brarovo.CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IAdditionalCurrency>(((IxteMex.Api.Data.Common.IEntity)additionalCurrency).Id);
+            var result = Brarovo.CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IAdditionalCurrency>(((IxteMexApiV10Preview1::IxteMex.Api.Data.Common.IEntity)additionalCurrency).Id);
             if (trace)
                 Log.Trace($"End method TryGetAdditionalCurrencySource from plugin “{plugin.Name}” with {result} ({traceId})");
             return result;
@@ -321,17 +324,17 @@ namespace IxteMex.Api.V10Preview1
         /// <summary>
         /// Strict tax category lookup in ServerEntities.
         /// </summary>
-        internal Brarovo.CashServer.Services.Data.ITaxCategory GetTaxCategorySource(IxteMex.Api.Data.Taxes.ITaxCategory taxCategory)
+        internal Brarovo.CashServer.Services.Data.ITaxCategory GetTaxCategorySource(IxteMexApiV10Preview1::IxteMex.Api.Data.Taxes.ITaxCategory taxCategory)
         {
             var trace = Log.Logger.IsTraceEnabled();
             var traceId = trace ? Guid.NewGuid().ToString() : string.Empty;
             if (trace)
-                Log.Trace($"Start method GetTaxCategorySource from plugin “{plugin.Name}” with taxCategory=\"{((IxteMex.Api.Data.Common.IEntity)taxCategory)?.Id}\" ({traceId})");
+                Log.Trace($"Start method GetTaxCategorySource from plugin “{plugin.Name}” with taxCategory=\"{((IxteMexApiV10Preview1::IxteMex.Api.Data.Common.IEntity)taxCategory)?.Id}\" ({traceId})");
             if (taxCategory == null)
                 throw new ArgumentNullException(nameof(taxCategory));
-            var result = Brarovo.CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.ITaxCategory>(((IxteMex.Api.Data.Common.IEntity)taxCategory).Id);
+            var result = Brarovo.CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.ITaxCategory>(((IxteMexApiV10Preview1::IxteMex.Api.Data.Common.IEntity)taxCategory).Id);
             if (result == null)
-                throw new EntityNotFoundException(((IxteMex.Api.Data.Common.IEntity)taxCategory).Id, typeof(IxteMex.Api.Data.Taxes.ITaxCategory));
+                throw new EntityNotFoundException(((IxteMexApiV10Preview1::IxteMex.Api.Data.Common.IEntity)taxCategory).Id, typeof(IxteMexApiV10Preview1::IxteMex.Api.Data.Taxes.ITaxCategory));
             if (trace)
                 Log.Trace($"End method GetTaxCategorySource from plugin “{plugin.Name}” with {result} ({traceId})");
             return result;
@@ -340,15 +343,15 @@ namespace IxteMex.Api.V10Preview1
         /// <summary>
         /// Lenient tax category lookup. An unknown id gives null.
         /// </summary>
-        internal Brarovo.CashServer.Services.Data.ITaxCategory TryGetTaxCategorySource(IxteMex.Api.Data.Taxes.ITaxCategory taxCategory)
+        internal Brarovo.CashServer.Services.Data.ITaxCategory TryGetTaxCategorySource(IxteMexApiV10Preview1::IxteMex.Api.Data.Taxes.ITaxCategory taxCategory)
         {
             var trace = Log.Logger.IsTraceEnabled();
             var traceId = trace ? Guid.NewGuid().ToString() : string.Empty;
             if (trace)
-                Log.Trace($"Start method TryGetTaxCategorySource from plugin “{plugin.Name}” with taxCategory=\"{((IxteMex.Api.Data.Common.IEntity)taxCategory)?.Id}\" ({traceId})");
+                Log.Trace($"Start method TryGetTaxCategorySource from plugin “{plugin.Name}” with taxCategory=\"{((IxteMexApiV10Preview1::IxteMex.Api.Data.Common.IEntity)taxCategory)?.Id}\" ({traceId})");
             if (taxCategory == null)
                 throw new ArgumentNullException(nameof(taxCategory));
-            var result = Brarovo.CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.ITaxCategory>(((IxteMex.Api.Data.Common.IEntity)taxCategory).Id);
+            var result = Brarovo.CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.ITaxCategory>(((IxteMexApiV10Preview1::IxteMex.Api.Data.Common.IEntity)taxCategory).Id);
             if (trace)
                 Log.Trace($"End method TryGetTaxCategorySource from plugin “{plugin.Name}” with {result} ({traceId})");
             return result;
@@ -358,19 +361,19 @@ namespace IxteMex.Api.V10Preview1
         /// The plugin's ICashRegisterInfo maps to the server's ICashRegister; the names differ,
         /// unlike the other pairs in this class. It is strict: an unknown id throws.
         /// </summary>
-        internal Brarovo.CashServer.Services.Data.ICashRegister GetCashRegisterInfoSource(IxteMex.Api.Data.Device.ICashRegisterInfo cashRegisterInfo)
+        internal Brarovo.CashServer.Services.Data.ICashRegister GetCashRegisterInfoSource(IxteMexApiV10Preview1::IxteMex.Api.Data.Device.ICashRegisterInfo cashRegisterInfo)
         {
             var trace = Log.Logger.IsTraceEnabled();
             var traceId = trace ? Guid.NewGuid().ToString() : string.Empty;
             if (trace)
-                Log.Trace($"Start method GetCashRegisterInfoSource from plugin “{plugin.Name}” with cashRegisterInfo=\"{((IxteMex.Api.Data.Common.IEntity)cashRegisterInfo)?.Id}\" ({traceId})");
+                Log.Trace($"Start method GetCashRegisterInfoSource from plugin “{plugin.Name}” with cashRegisterInfo=\"{((IxteMexApiV10Preview1::IxteMex.Api.Data.Common.IEntity)cashRegisterInfo)?.Id}\" ({traceId})");
             if (cashRegisterInfo == null)
                 throw new ArgumentNullException(nameof(cashRegisterInfo));
-            var result = Brarovo.CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.ICashRegister>(((IxteMex.Api.Data.Common.IEntity)cashRegisterInfo).Id);
+            var result = Brarovo.CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.ICashRegister>(((IxteMexApiV10Preview1::IxteMex.Api.Data.Common.IEntity)cashRegisterInfo).Id);
             // The exception reports ICashRegisterInfo, the type the plugin knows, rather than the
             // server's ICashRegister.
             if (result == null)
-                throw new EntityNotFoundException(((IxteMex.Api.Data.Common.IEntity)cashRegisterInfo).Id, typeof(IxteMex.Api.Data.Device.ICashRegisterInfo));
+                throw new EntityNotFoundException(((IxteMexApiV10Preview1::IxteMex.Api.Data.Common.IEntity)cashRegisterInfo).Id, typeof(IxteMexApiV10Preview1::IxteMex.Api.Data.Device.ICashRegisterInfo));
             if (trace)
                 Log.Trace($"End method GetCashRegisterInfoSource from plugin “{plugin.Name}” with {result} ({traceId})");
             return result;

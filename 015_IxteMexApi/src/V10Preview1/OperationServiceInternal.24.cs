@@ -1,21 +1,24 @@
+extern alias IxteMexApiV10Preview1;
 using System;
 using Brarovo.CashServer.Services;
 using Brarovo.Framework.Common.Log;
-using IxteMex.Api.Exceptions;
+using IxteMexApiV10Preview1::IxteMex.Api.Exceptions;
 using Brarovo.CashServer.Services.Data;
 using Brarovo.CashServer.Services.Data.Documents;
 using IxteMex.Api.V10Preview1.Data;
-using IUser = IxteMex.Api.Data.Security.IUser;
-using IRole = IxteMex.Api.Data.Security.IRole;
-using ITable = IxteMex.Api.Data.Organization.Sections.ITable;
-using ITerminal = IxteMex.Api.Data.Organization.ITerminal;
-using IConception = IxteMex.Api.Data.Organization.IConception;
+using IUser = IxteMexApiV10Preview1::IxteMex.Api.Data.Security.IUser;
+using IRole = IxteMexApiV10Preview1::IxteMex.Api.Data.Security.IRole;
+using ITable = IxteMexApiV10Preview1::IxteMex.Api.Data.Organization.Sections.ITable;
+using ITerminal = IxteMexApiV10Preview1::IxteMex.Api.Data.Organization.ITerminal;
+using IConception = IxteMexApiV10Preview1::IxteMex.Api.Data.Organization.IConception;
 
 namespace IxteMex.Api.V10Preview1
 {
+	using IxteMexApiV10Preview1::IxteMex.Api;
+	using IxteMexApiV10Preview1::IxteMex.Api.V10Preview1;
     internal sealed partial class OperationServiceInternal : IxteMex.Api.Extensions.DisconnectableMarshalByRefObject, IOperationServiceInternal
     {
-        internal ICashRegister TryGetCashRegisterInfoSource(IxteMex.Api.Data.Device.ICashRegisterInfo cashRegisterInfo)
+        internal ICashRegister TryGetCashRegisterInfoSource(IxteMexApiV10Preview1::IxteMex.Api.Data.Device.ICashRegisterInfo cashRegisterInfo)
         {
             // The trace level is read once per call so that the Start and End lines are either
             // both written or both skipped. Without this, a level change mid-call could leave an
@@ -43,7 +46,7 @@ namespace IxteMex.Api.V10Preview1
             return result;
         }
 
-        internal IPrintingDevice GetPrintingDeviceInfoSource(IxteMex.Api.Data.Device.IPrintingDeviceInfo printingDeviceInfo)
+        internal IPrintingDevice GetPrintingDeviceInfoSource(IxteMexApiV10Preview1::IxteMex.Api.Data.Device.IPrintingDeviceInfo printingDeviceInfo)
         {
             bool tracing = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             string traceGuid = tracing ? Guid.NewGuid().ToString() : String.Empty;
@@ -56,14 +59,14 @@ namespace IxteMex.Api.V10Preview1
             // the plugin-facing IPrintingDeviceInfo type, so the plugin sees the type it passed in
             // rather than the internal IPrintingDevice.
             var result = ServiceFactory.Instance.ServerEntities.TryGet<IPrintingDevice>(printingDeviceInfo.Id)
-                ?? throw new EntityNotFoundException(printingDeviceInfo.Id, typeof(IxteMex.Api.Data.Device.IPrintingDeviceInfo));
+                ?? throw new EntityNotFoundException(printingDeviceInfo.Id, typeof(IxteMexApiV10Preview1::IxteMex.Api.Data.Device.IPrintingDeviceInfo));
 
             if (tracing)
                 Log.Trace(String.Format("End method GetPrintingDeviceInfoSource from plugin “{0}” with {1} ({2})", plugin.Name, result, traceGuid));
             return result;
         }
 
-        internal IPrintingDevice TryGetPrintingDeviceInfoSource(IxteMex.Api.Data.Device.IPrintingDeviceInfo printingDeviceInfo)
+        internal IPrintingDevice TryGetPrintingDeviceInfoSource(IxteMexApiV10Preview1::IxteMex.Api.Data.Device.IPrintingDeviceInfo printingDeviceInfo)
         {
             bool tracing = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             string traceGuid = tracing ? Guid.NewGuid().ToString() : String.Empty;
@@ -81,7 +84,7 @@ namespace IxteMex.Api.V10Preview1
             return result;
         }
 
-        internal ICafeSession GetCafeSessionSource(IxteMex.Api.Data.Device.ICafeSession cafeSession)
+        internal ICafeSession GetCafeSessionSource(IxteMexApiV10Preview1::IxteMex.Api.Data.Device.ICafeSession cafeSession)
         {
             bool tracing = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             string traceGuid = tracing ? Guid.NewGuid().ToString() : String.Empty;
@@ -94,14 +97,14 @@ namespace IxteMex.Api.V10Preview1
             // teams and codes. A caller that moves this lookup must keep the same store, or every
             // session will come back as not found.
             var result = ServiceFactory.Instance.FrontEntities.TryGet<ICafeSession>(cafeSession.Id)
-                ?? throw new EntityNotFoundException(cafeSession.Id, typeof(IxteMex.Api.Data.Device.ICafeSession));
+                ?? throw new EntityNotFoundException(cafeSession.Id, typeof(IxteMexApiV10Preview1::IxteMex.Api.Data.Device.ICafeSession));
 
             if (tracing)
                 Log.Trace(String.Format("End method GetCafeSessionSource from plugin “{0}” with {1} ({2})", plugin.Name, result, traceGuid));
             return result;
         }
 
-        internal ICafeSession TryGetCafeSessionSource(IxteMex.Api.Data.Device.ICafeSession cafeSession)
+        internal ICafeSession TryGetCafeSessionSource(IxteMexApiV10Preview1::IxteMex.Api.Data.Device.ICafeSession cafeSession)
         {
             bool tracing = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             string traceGuid = tracing ? Guid.NewGuid().ToString() : String.Empty;
@@ -119,7 +122,7 @@ namespace IxteMex.Api.V10Preview1
             return result;
         }
 
-        internal IOuterEconomicActivityNomenclatureCode GetOuterEconomicActivityNomenclatureCodeSource(IxteMex.Api.Data.Device.IOuterEconomicActivityNomenclatureCode outerEconomicActivityNomenclatureCode)
+        internal IOuterEconomicActivityNomenclatureCode GetOuterEconomicActivityNomenclatureCodeSource(IxteMexApiV10Preview1::IxteMex.Api.Data.Device.IOuterEconomicActivityNomenclatureCode outerEconomicActivityNomenclatureCode)
         {
             bool tracing = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             string traceGuid = tracing ? Guid.NewGuid().ToString() : String.Empty;
@@ -131,14 +134,14 @@ namespace IxteMex.Api.V10Preview1
             // Nomenclature codes are resolved from ServerEntities. A miss throws with the
             // plugin-facing type.
             var result = ServiceFactory.Instance.ServerEntities.TryGet<IOuterEconomicActivityNomenclatureCode>(outerEconomicActivityNomenclatureCode.Id)
-                ?? throw new EntityNotFoundException(outerEconomicActivityNomenclatureCode.Id, typeof(IxteMex.Api.Data.Device.IOuterEconomicActivityNomenclatureCode));
+                ?? throw new EntityNotFoundException(outerEconomicActivityNomenclatureCode.Id, typeof(IxteMexApiV10Preview1::IxteMex.Api.Data.Device.IOuterEconomicActivityNomenclatureCode));
 
             if (tracing)
                 Log.Trace(String.Format("End method GetOuterEconomicActivityNomenclatureCodeSource from plugin “{0}” with {1} ({2})", plugin.Name, result, traceGuid));
             return result;
         }
 
-        internal IOuterEconomicActivityNomenclatureCode TryGetOuterEconomicActivityNomenclatureCodeSource(IxteMex.Api.Data.Device.IOuterEconomicActivityNomenclatureCode outerEconomicActivityNomenclatureCode)
+        internal IOuterEconomicActivityNomenclatureCode TryGetOuterEconomicActivityNomenclatureCodeSource(IxteMexApiV10Preview1::IxteMex.Api.Data.Device.IOuterEconomicActivityNomenclatureCode outerEconomicActivityNomenclatureCode)
         {
             bool tracing = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             string traceGuid = tracing ? Guid.NewGuid().ToString() : String.Empty;
@@ -154,7 +157,7 @@ namespace IxteMex.Api.V10Preview1
             return result;
         }
 
-        internal IWaiterTeam GetWaiterTeamSource(IxteMex.Api.Data.Device.IWaiterTeam waiterTeam)
+        internal IWaiterTeam GetWaiterTeamSource(IxteMexApiV10Preview1::IxteMex.Api.Data.Device.IWaiterTeam waiterTeam)
         {
             bool tracing = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             string traceGuid = tracing ? Guid.NewGuid().ToString() : String.Empty;
@@ -166,14 +169,14 @@ namespace IxteMex.Api.V10Preview1
             // Waiter teams are resolved from ServerEntities. A miss throws with the plugin-facing
             // IWaiterTeam type.
             var result = ServiceFactory.Instance.ServerEntities.TryGet<IWaiterTeam>(waiterTeam.Id)
-                ?? throw new EntityNotFoundException(waiterTeam.Id, typeof(IxteMex.Api.Data.Device.IWaiterTeam));
+                ?? throw new EntityNotFoundException(waiterTeam.Id, typeof(IxteMexApiV10Preview1::IxteMex.Api.Data.Device.IWaiterTeam));
 
             if (tracing)
                 Log.Trace(String.Format("End method GetWaiterTeamSource from plugin “{0}” with {1} ({2})", plugin.Name, result, traceGuid));
             return result;
         }
 
-        internal IWaiterTeam TryGetWaiterTeamSource(IxteMex.Api.Data.Device.IWaiterTeam waiterTeam)
+        internal IWaiterTeam TryGetWaiterTeamSource(IxteMexApiV10Preview1::IxteMex.Api.Data.Device.IWaiterTeam waiterTeam)
         {
             bool tracing = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             string traceGuid = tracing ? Guid.NewGuid().ToString() : String.Empty;
@@ -189,7 +192,7 @@ namespace IxteMex.Api.V10Preview1
             return result;
         }
 
-        internal IDocumentEntity GetDocumentSource(IxteMex.Api.Data.Documents.IDocument document)
+        internal IDocumentEntity GetDocumentSource(IxteMexApiV10Preview1::IxteMex.Api.Data.Documents.IDocument document)
         {
             bool tracing = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             string traceGuid = tracing ? Guid.NewGuid().ToString() : String.Empty;
@@ -201,14 +204,14 @@ namespace IxteMex.Api.V10Preview1
             // Documents also come from FrontEntities. The result is the internal IDocumentEntity,
             // and the plugin's IDocument is used only for its Id.
             var result = ServiceFactory.Instance.FrontEntities.TryGet<IDocumentEntity>(document.Id)
-                ?? throw new EntityNotFoundException(document.Id, typeof(IxteMex.Api.Data.Documents.IDocument));
+                ?? throw new EntityNotFoundException(document.Id, typeof(IxteMexApiV10Preview1::IxteMex.Api.Data.Documents.IDocument));
 
             if (tracing)
                 Log.Trace(String.Format("End method GetDocumentSource from plugin “{0}” with {1} ({2})", plugin.Name, result, traceGuid));
             return result;
         }
 
-        internal IDocumentEntity TryGetDocumentSource(IxteMex.Api.Data.Documents.IDocument document)
+        internal IDocumentEntity TryGetDocumentSource(IxteMexApiV10Preview1::IxteMex.Api.Data.Documents.IDocument document)
         {
             bool tracing = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             string traceGuid = tracing ? Guid.NewGuid().ToString() : String.Empty;
@@ -300,7 +303,7 @@ namespace IxteMex.Api.V10Preview1
             return TryGetTableById(id) ?? throw new EntityNotFoundException(id, typeof(ITable));
         }
 
-        public IxteMex.Api.Data.Organization.Sections.IRestaurantSection TryGetRestaurantSectionById(Guid id)
+        public IxteMexApiV10Preview1::IxteMex.Api.Data.Organization.Sections.IRestaurantSection TryGetRestaurantSectionById(Guid id)
         {
             bool tracing = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             string traceGuid = tracing ? Guid.NewGuid().ToString() : String.Empty;
@@ -310,19 +313,19 @@ namespace IxteMex.Api.V10Preview1
             // The internal and plugin section types share the same short name, so both are fully
             // qualified here.
             var restaurantSectionInternal = ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IRestaurantSection>(id);
-            IxteMex.Api.Data.Organization.Sections.IRestaurantSection result = new Projector().CreateFrom(restaurantSectionInternal);
+            IxteMexApiV10Preview1::IxteMex.Api.Data.Organization.Sections.IRestaurantSection result = new Projector().CreateFrom(restaurantSectionInternal);
 
             if (tracing)
                 Log.Trace(String.Format("End method TryGetRestaurantSectionById from plugin “{0}” with {1} ({2})", plugin.Name, result, traceGuid));
             return result;
         }
 
-        public IxteMex.Api.Data.Organization.Sections.IRestaurantSection GetRestaurantSectionById(Guid id)
+        public IxteMexApiV10Preview1::IxteMex.Api.Data.Organization.Sections.IRestaurantSection GetRestaurantSectionById(Guid id)
         {
-            return TryGetRestaurantSectionById(id) ?? throw new EntityNotFoundException(id, typeof(IxteMex.Api.Data.Organization.Sections.IRestaurantSection));
+            return TryGetRestaurantSectionById(id) ?? throw new EntityNotFoundException(id, typeof(IxteMexApiV10Preview1::IxteMex.Api.Data.Organization.Sections.IRestaurantSection));
         }
 
-        public IxteMex.Api.Data.Organization.ITerminalsGroup TryGetTerminalsGroupById(Guid id)
+        public IxteMexApiV10Preview1::IxteMex.Api.Data.Organization.ITerminalsGroup TryGetTerminalsGroupById(Guid id)
         {
             bool tracing = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             string traceGuid = tracing ? Guid.NewGuid().ToString() : String.Empty;
@@ -334,18 +337,18 @@ namespace IxteMex.Api.V10Preview1
             var terminalsGroupInternal = ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IGroup>(id);
 
             // The trace's End line reports the projected group, not the internal entity.
-            IxteMex.Api.Data.Organization.ITerminalsGroup result = new Projector().CreateFrom(terminalsGroupInternal);
+            IxteMexApiV10Preview1::IxteMex.Api.Data.Organization.ITerminalsGroup result = new Projector().CreateFrom(terminalsGroupInternal);
 
             if (tracing)
                 Log.Trace(String.Format("End method TryGetTerminalsGroupById from plugin “{0}” with {1} ({2})", plugin.Name, result, traceGuid));
             return result;
         }
 
-        public IxteMex.Api.Data.Organization.ITerminalsGroup GetTerminalsGroupById(Guid id)
+        public IxteMexApiV10Preview1::IxteMex.Api.Data.Organization.ITerminalsGroup GetTerminalsGroupById(Guid id)
         {
             // This throws only after TryGetTerminalsGroupById has finished and written its End
             // trace line.
-            return TryGetTerminalsGroupById(id) ?? throw new EntityNotFoundException(id, typeof(IxteMex.Api.Data.Organization.ITerminalsGroup));
+            return TryGetTerminalsGroupById(id) ?? throw new EntityNotFoundException(id, typeof(IxteMexApiV10Preview1::IxteMex.Api.Data.Organization.ITerminalsGroup));
         }
 
         public ITerminal TryGetTerminalById(Guid id)

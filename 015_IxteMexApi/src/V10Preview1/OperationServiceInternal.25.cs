@@ -1,15 +1,18 @@
+extern alias IxteMexApiV10Preview1;
 using System;
 using Brarovo.Framework.Common.Log;
 
 namespace IxteMex.Api.V10Preview1
 {
+	using IxteMexApiV10Preview1::IxteMex.Api;
+	using IxteMexApiV10Preview1::IxteMex.Api.V10Preview1;
     /// <summary>
     /// Внутренние операции API с сервером.
     /// </summary>
     internal sealed partial class OperationServiceInternal : IxteMex.Api.Extensions.DisconnectableMarshalByRefObject, IOperationServiceInternal
     {
         /// <inheritdoc/>
-        public IxteMex.Api.Data.Organization.IPointOfSale TryGetPointOfSaleById(Guid id)
+        public IxteMexApiV10Preview1::IxteMex.Api.Data.Organization.IPointOfSale TryGetPointOfSaleById(Guid id)
         {
             // The trace level is checked once and kept in a local, so the start and end entries
             // are written as a pair or not at all, even if the logger level changes during the
@@ -48,17 +51,17 @@ namespace IxteMex.Api.V10Preview1
         }
 
         /// <inheritdoc/>
-        public IxteMex.Api.Data.Organization.IPointOfSale GetPointOfSaleById(Guid id)
+        public IxteMexApiV10Preview1::IxteMex.Api.Data.Organization.IPointOfSale GetPointOfSaleById(Guid id)
         {
             // This is the strict form of the lookup. It throws only when the Try method returns
             // null, and the exception carries both the requested id and the plugin-facing
             // interface type. Every Get method below follows the same rule and does no lookup of
             // its own, so tracing happens once, inside the Try call.
-            return TryGetPointOfSaleById(id) ?? throw new Exceptions.EntityNotFoundException(id, typeof(IxteMex.Api.Data.Organization.IPointOfSale));
+            return TryGetPointOfSaleById(id) ?? throw new Exceptions.EntityNotFoundException(id, typeof(IxteMexApiV10Preview1::IxteMex.Api.Data.Organization.IPointOfSale));
         }
 
         /// <inheritdoc/>
-        public IxteMex.Api.Data.Organization.IOrderType TryGetOrderTypeById(Guid id)
+        public IxteMexApiV10Preview1::IxteMex.Api.Data.Organization.IOrderType TryGetOrderTypeById(Guid id)
         {
             bool isTraceEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             string operationId = isTraceEnabled ? Guid.NewGuid().ToString() : string.Empty;
@@ -80,15 +83,15 @@ namespace IxteMex.Api.V10Preview1
         }
 
         /// <inheritdoc/>
-        public IxteMex.Api.Data.Organization.IOrderType GetOrderTypeById(Guid id)
+        public IxteMexApiV10Preview1::IxteMex.Api.Data.Organization.IOrderType GetOrderTypeById(Guid id)
         {
             // Throws only when the Try lookup yields null, reporting the id together with the
             // order type interface.
-            return TryGetOrderTypeById(id) ?? throw new Exceptions.EntityNotFoundException(id, typeof(IxteMex.Api.Data.Organization.IOrderType));
+            return TryGetOrderTypeById(id) ?? throw new Exceptions.EntityNotFoundException(id, typeof(IxteMexApiV10Preview1::IxteMex.Api.Data.Organization.IOrderType));
         }
 
         /// <inheritdoc/>
-        public IxteMex.Api.Data.Assortment.IProduct TryGetProductById(Guid id)
+        public IxteMexApiV10Preview1::IxteMex.Api.Data.Assortment.IProduct TryGetProductById(Guid id)
         {
             bool isTraceEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             string operationId = isTraceEnabled ? Guid.NewGuid().ToString() : string.Empty;
@@ -110,13 +113,13 @@ namespace IxteMex.Api.V10Preview1
         }
 
         /// <inheritdoc/>
-        public IxteMex.Api.Data.Assortment.IProduct GetProductById(Guid id)
+        public IxteMexApiV10Preview1::IxteMex.Api.Data.Assortment.IProduct GetProductById(Guid id)
         {
-            return TryGetProductById(id) ?? throw new Exceptions.EntityNotFoundException(id, typeof(IxteMex.Api.Data.Assortment.IProduct));
+            return TryGetProductById(id) ?? throw new Exceptions.EntityNotFoundException(id, typeof(IxteMexApiV10Preview1::IxteMex.Api.Data.Assortment.IProduct));
         }
 
         /// <inheritdoc/>
-        public IxteMex.Api.Data.Assortment.IProductGroup TryGetProductGroupById(Guid id)
+        public IxteMexApiV10Preview1::IxteMex.Api.Data.Assortment.IProductGroup TryGetProductGroupById(Guid id)
         {
             bool isTraceEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             string operationId = isTraceEnabled ? Guid.NewGuid().ToString() : string.Empty;
@@ -138,13 +141,13 @@ namespace IxteMex.Api.V10Preview1
         }
 
         /// <inheritdoc/>
-        public IxteMex.Api.Data.Assortment.IProductGroup GetProductGroupById(Guid id)
+        public IxteMexApiV10Preview1::IxteMex.Api.Data.Assortment.IProductGroup GetProductGroupById(Guid id)
         {
-            return TryGetProductGroupById(id) ?? throw new Exceptions.EntityNotFoundException(id, typeof(IxteMex.Api.Data.Assortment.IProductGroup));
+            return TryGetProductGroupById(id) ?? throw new Exceptions.EntityNotFoundException(id, typeof(IxteMexApiV10Preview1::IxteMex.Api.Data.Assortment.IProductGroup));
         }
 
         /// <inheritdoc/>
-        public IxteMex.Api.Data.Assortment.IProductCategory TryGetProductCategoryById(Guid id)
+        public IxteMexApiV10Preview1::IxteMex.Api.Data.Assortment.IProductCategory TryGetProductCategoryById(Guid id)
         {
             bool isTraceEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             string operationId = isTraceEnabled ? Guid.NewGuid().ToString() : string.Empty;
@@ -166,13 +169,13 @@ namespace IxteMex.Api.V10Preview1
         }
 
         /// <inheritdoc/>
-        public IxteMex.Api.Data.Assortment.IProductCategory GetProductCategoryById(Guid id)
+        public IxteMexApiV10Preview1::IxteMex.Api.Data.Assortment.IProductCategory GetProductCategoryById(Guid id)
         {
-            return TryGetProductCategoryById(id) ?? throw new Exceptions.EntityNotFoundException(id, typeof(IxteMex.Api.Data.Assortment.IProductCategory));
+            return TryGetProductCategoryById(id) ?? throw new Exceptions.EntityNotFoundException(id, typeof(IxteMexApiV10Preview1::IxteMex.Api.Data.Assortment.IProductCategory));
         }
 
         /// <inheritdoc/>
-        public IxteMex.Api.Data.Assortment.IProductItemCategory TryGetProductItemCategoryById(Guid id)
+        public IxteMexApiV10Preview1::IxteMex.Api.Data.Assortment.IProductItemCategory TryGetProductItemCategoryById(Guid id)
         {
             bool isTraceEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             string operationId = isTraceEnabled ? Guid.NewGuid().ToString() : string.Empty;
@@ -194,13 +197,13 @@ namespace IxteMex.Api.V10Preview1
         }
 
         /// <inheritdoc/>
-        public IxteMex.Api.Data.Assortment.IProductItemCategory GetProductItemCategoryById(Guid id)
+        public IxteMexApiV10Preview1::IxteMex.Api.Data.Assortment.IProductItemCategory GetProductItemCategoryById(Guid id)
         {
-            return TryGetProductItemCategoryById(id) ?? throw new Exceptions.EntityNotFoundException(id, typeof(IxteMex.Api.Data.Assortment.IProductItemCategory));
+            return TryGetProductItemCategoryById(id) ?? throw new Exceptions.EntityNotFoundException(id, typeof(IxteMexApiV10Preview1::IxteMex.Api.Data.Assortment.IProductItemCategory));
         }
 
         /// <inheritdoc/>
-        public IxteMex.Api.Data.Assortment.IProductScale TryGetProductScaleById(Guid id)
+        public IxteMexApiV10Preview1::IxteMex.Api.Data.Assortment.IProductScale TryGetProductScaleById(Guid id)
         {
             bool isTraceEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             string operationId = isTraceEnabled ? Guid.NewGuid().ToString() : string.Empty;
@@ -222,13 +225,13 @@ namespace IxteMex.Api.V10Preview1
         }
 
         /// <inheritdoc/>
-        public IxteMex.Api.Data.Assortment.IProductScale GetProductScaleById(Guid id)
+        public IxteMexApiV10Preview1::IxteMex.Api.Data.Assortment.IProductScale GetProductScaleById(Guid id)
         {
-            return TryGetProductScaleById(id) ?? throw new Exceptions.EntityNotFoundException(id, typeof(IxteMex.Api.Data.Assortment.IProductScale));
+            return TryGetProductScaleById(id) ?? throw new Exceptions.EntityNotFoundException(id, typeof(IxteMexApiV10Preview1::IxteMex.Api.Data.Assortment.IProductScale));
         }
 
         /// <inheritdoc/>
-        public IxteMex.Api.Data.Assortment.IMeasuringUnit TryGetMeasuringUnitById(Guid id)
+        public IxteMexApiV10Preview1::IxteMex.Api.Data.Assortment.IMeasuringUnit TryGetMeasuringUnitById(Guid id)
         {
             bool isTraceEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             string operationId = isTraceEnabled ? Guid.NewGuid().ToString() : string.Empty;
@@ -250,13 +253,13 @@ namespace IxteMex.Api.V10Preview1
         }
 
         /// <inheritdoc/>
-        public IxteMex.Api.Data.Assortment.IMeasuringUnit GetMeasuringUnitById(Guid id)
+        public IxteMexApiV10Preview1::IxteMex.Api.Data.Assortment.IMeasuringUnit GetMeasuringUnitById(Guid id)
         {
-            return TryGetMeasuringUnitById(id) ?? throw new Exceptions.EntityNotFoundException(id, typeof(IxteMex.Api.Data.Assortment.IMeasuringUnit));
+            return TryGetMeasuringUnitById(id) ?? throw new Exceptions.EntityNotFoundException(id, typeof(IxteMexApiV10Preview1::IxteMex.Api.Data.Assortment.IMeasuringUnit));
         }
 
         /// <inheritdoc/>
-        public IxteMex.Api.Data.Assortment.IProductSize TryGetProductSizeById(Guid id)
+        public IxteMexApiV10Preview1::IxteMex.Api.Data.Assortment.IProductSize TryGetProductSizeById(Guid id)
         {
             bool isTraceEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             string operationId = isTraceEnabled ? Guid.NewGuid().ToString() : string.Empty;
@@ -279,17 +282,17 @@ namespace IxteMex.Api.V10Preview1
         }
 
         /// <inheritdoc/>
-        public IxteMex.Api.Data.Assortment.IProductSize GetProductSizeById(Guid id)
+        public IxteMexApiV10Preview1::IxteMex.Api.Data.Assortment.IProductSize GetProductSizeById(Guid id)
         {
             // Throws only when the size lookup yields null.
-            return TryGetProductSizeById(id) ?? throw new Exceptions.EntityNotFoundException(id, typeof(IxteMex.Api.Data.Assortment.IProductSize));
+            return TryGetProductSizeById(id) ?? throw new Exceptions.EntityNotFoundException(id, typeof(IxteMexApiV10Preview1::IxteMex.Api.Data.Assortment.IProductSize));
         }
 
         /// <summary>
         /// Same lookup-project-trace sequence as the documented methods, for product tags read from
         /// ServerEntities.
         /// </summary>
-        public IxteMex.Api.Data.Assortment.IProductTag TryGetProductTagById(Guid id)
+        public IxteMexApiV10Preview1::IxteMex.Api.Data.Assortment.IProductTag TryGetProductTagById(Guid id)
         {
             bool isTraceEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             string operationId = isTraceEnabled ? Guid.NewGuid().ToString() : string.Empty;
@@ -313,15 +316,15 @@ namespace IxteMex.Api.V10Preview1
         /// <summary>
         /// Throws only when the tag lookup yields null.
         /// </summary>
-        public IxteMex.Api.Data.Assortment.IProductTag GetProductTagById(Guid id)
+        public IxteMexApiV10Preview1::IxteMex.Api.Data.Assortment.IProductTag GetProductTagById(Guid id)
         {
-            return TryGetProductTagById(id) ?? throw new Exceptions.EntityNotFoundException(id, typeof(IxteMex.Api.Data.Assortment.IProductTag));
+            return TryGetProductTagById(id) ?? throw new Exceptions.EntityNotFoundException(id, typeof(IxteMexApiV10Preview1::IxteMex.Api.Data.Assortment.IProductTag));
         }
 
         /// <summary>
         /// Same sequence for product tag groups read from ServerEntities.
         /// </summary>
-        public IxteMex.Api.Data.Assortment.IProductTagGroup TryGetProductTagGroupById(Guid id)
+        public IxteMexApiV10Preview1::IxteMex.Api.Data.Assortment.IProductTagGroup TryGetProductTagGroupById(Guid id)
         {
             bool isTraceEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             string operationId = isTraceEnabled ? Guid.NewGuid().ToString() : string.Empty;
@@ -345,12 +348,12 @@ namespace IxteMex.Api.V10Preview1
         /// <summary>
         /// Throws only when the tag group lookup yields null.
         /// </summary>
-        public IxteMex.Api.Data.Assortment.IProductTagGroup GetProductTagGroupById(Guid id)
+        public IxteMexApiV10Preview1::IxteMex.Api.Data.Assortment.IProductTagGroup GetProductTagGroupById(Guid id)
         {
-            return TryGetProductTagGroupById(id) ?? throw new Exceptions.EntityNotFoundException(id, typeof(IxteMex.Api.Data.Assortment.IProductTagGroup));
+            return TryGetProductTagGroupById(id) ?? throw new Exceptions.EntityNotFoundException(id, typeof(IxteMexApiV10Preview1::IxteMex.Api.Data.Assortment.IProductTagGroup));
         }
 
-        public IxteMex.Api.Data.Assortment.ICompoundItemTemplate TryGetCompoundItemTemplateById(Guid id)
+        public IxteMexApiV10Preview1::IxteMex.Api.Data.Assortment.ICompoundItemTemplate TryGetCompoundItemTemplateById(Guid id)
         {
             bool isTraceEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             string operationId = isTraceEnabled ? Guid.NewGuid().ToString() : string.Empty;
@@ -379,13 +382,13 @@ namespace IxteMex.Api.V10Preview1
         /// Throws only when the lookup yields null. The exception names the compound item template
         /// interface, not the modifier schema type that was actually searched for.
         /// </summary>
-        public IxteMex.Api.Data.Assortment.ICompoundItemTemplate GetCompoundItemTemplateById(Guid id)
+        public IxteMexApiV10Preview1::IxteMex.Api.Data.Assortment.ICompoundItemTemplate GetCompoundItemTemplateById(Guid id)
         {
-            return TryGetCompoundItemTemplateById(id) ?? throw new Exceptions.EntityNotFoundException(id, typeof(IxteMex.Api.Data.Assortment.ICompoundItemTemplate));
+            return TryGetCompoundItemTemplateById(id) ?? throw new Exceptions.EntityNotFoundException(id, typeof(IxteMexApiV10Preview1::IxteMex.Api.Data.Assortment.ICompoundItemTemplate));
         }
 
         /// <inheritdoc/>
-        public IxteMex.Api.Data.Orders.IRemovalType TryGetRemovalTypeById(Guid id)
+        public IxteMexApiV10Preview1::IxteMex.Api.Data.Orders.IRemovalType TryGetRemovalTypeById(Guid id)
         {
             bool isTraceEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             string operationId = isTraceEnabled ? Guid.NewGuid().ToString() : string.Empty;
@@ -407,13 +410,13 @@ namespace IxteMex.Api.V10Preview1
         }
 
         /// <inheritdoc/>
-        public IxteMex.Api.Data.Orders.IRemovalType GetRemovalTypeById(Guid id)
+        public IxteMexApiV10Preview1::IxteMex.Api.Data.Orders.IRemovalType GetRemovalTypeById(Guid id)
         {
-            return TryGetRemovalTypeById(id) ?? throw new Exceptions.EntityNotFoundException(id, typeof(IxteMex.Api.Data.Orders.IRemovalType));
+            return TryGetRemovalTypeById(id) ?? throw new Exceptions.EntityNotFoundException(id, typeof(IxteMexApiV10Preview1::IxteMex.Api.Data.Orders.IRemovalType));
         }
 
         /// <inheritdoc />
-        public IxteMex.Api.Data.Orders.IOrder TryGetOrderById(Guid id)
+        public IxteMexApiV10Preview1::IxteMex.Api.Data.Orders.IOrder TryGetOrderById(Guid id)
         {
             bool isTraceEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             string operationId = isTraceEnabled ? Guid.NewGuid().ToString() : string.Empty;
@@ -438,15 +441,15 @@ namespace IxteMex.Api.V10Preview1
         }
 
         /// <inheritdoc />
-        public IxteMex.Api.Data.Orders.IOrder GetOrderById(Guid id)
+        public IxteMexApiV10Preview1::IxteMex.Api.Data.Orders.IOrder GetOrderById(Guid id)
         {
             // The exception reports the plugin-facing order interface, whichever concrete order
             // entity the id belonged to.
-            return TryGetOrderById(id) ?? throw new Exceptions.EntityNotFoundException(id, typeof(IxteMex.Api.Data.Orders.IOrder));
+            return TryGetOrderById(id) ?? throw new Exceptions.EntityNotFoundException(id, typeof(IxteMexApiV10Preview1::IxteMex.Api.Data.Orders.IOrder));
         }
 
         /// <inheritdoc />
-        public IxteMex.Api.Data.Orders.IDeliveryOrder TryGetDeliveryOrderById(Guid id)
+        public IxteMexApiV10Preview1::IxteMex.Api.Data.Orders.IDeliveryOrder TryGetDeliveryOrderById(Guid id)
         {
             bool isTraceEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             string operationId = isTraceEnabled ? Guid.NewGuid().ToString() : string.Empty;
@@ -473,14 +476,14 @@ namespace IxteMex.Api.V10Preview1
         }
 
         /// <inheritdoc />
-        public IxteMex.Api.Data.Orders.IDeliveryOrder GetDeliveryOrderById(Guid id)
+        public IxteMexApiV10Preview1::IxteMex.Api.Data.Orders.IDeliveryOrder GetDeliveryOrderById(Guid id)
         {
             // Throws only when the delivery lookup yields null.
-            return TryGetDeliveryOrderById(id) ?? throw new Exceptions.EntityNotFoundException(id, typeof(IxteMex.Api.Data.Orders.IDeliveryOrder));
+            return TryGetDeliveryOrderById(id) ?? throw new Exceptions.EntityNotFoundException(id, typeof(IxteMexApiV10Preview1::IxteMex.Api.Data.Orders.IDeliveryOrder));
         }
 
         /// <inheritdoc/>
-        public IxteMex.Api.Data.Orders.ICookingPlaceType TryGetCookingPlaceTypeById(Guid id)
+        public IxteMexApiV10Preview1::IxteMex.Api.Data.Orders.ICookingPlaceType TryGetCookingPlaceTypeById(Guid id)
         {
             bool isTraceEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             string operationId = isTraceEnabled ? Guid.NewGuid().ToString() : string.Empty;
@@ -502,13 +505,13 @@ namespace IxteMex.Api.V10Preview1
         }
 
         /// <inheritdoc/>
-        public IxteMex.Api.Data.Orders.ICookingPlaceType GetCookingPlaceTypeById(Guid id)
+        public IxteMexApiV10Preview1::IxteMex.Api.Data.Orders.ICookingPlaceType GetCookingPlaceTypeById(Guid id)
         {
-            return TryGetCookingPlaceTypeById(id) ?? throw new Exceptions.EntityNotFoundException(id, typeof(IxteMex.Api.Data.Orders.ICookingPlaceType));
+            return TryGetCookingPlaceTypeById(id) ?? throw new Exceptions.EntityNotFoundException(id, typeof(IxteMexApiV10Preview1::IxteMex.Api.Data.Orders.ICookingPlaceType));
         }
 
         /// <inheritdoc/>
-        public IxteMex.Api.Data.Orders.IPriceCategory TryGetPriceCategoryById(Guid id)
+        public IxteMexApiV10Preview1::IxteMex.Api.Data.Orders.IPriceCategory TryGetPriceCategoryById(Guid id)
         {
             bool isTraceEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             string operationId = isTraceEnabled ? Guid.NewGuid().ToString() : string.Empty;
@@ -532,13 +535,13 @@ namespace IxteMex.Api.V10Preview1
         }
 
         /// <inheritdoc/>
-        public IxteMex.Api.Data.Orders.IPriceCategory GetPriceCategoryById(Guid id)
+        public IxteMexApiV10Preview1::IxteMex.Api.Data.Orders.IPriceCategory GetPriceCategoryById(Guid id)
         {
-            return TryGetPriceCategoryById(id) ?? throw new Exceptions.EntityNotFoundException(id, typeof(IxteMex.Api.Data.Orders.IPriceCategory));
+            return TryGetPriceCategoryById(id) ?? throw new Exceptions.EntityNotFoundException(id, typeof(IxteMexApiV10Preview1::IxteMex.Api.Data.Orders.IPriceCategory));
         }
 
         /// <inheritdoc/>
-        public IxteMex.Api.Data.Orders.IDiscountType TryGetDiscountTypeById(Guid id)
+        public IxteMexApiV10Preview1::IxteMex.Api.Data.Orders.IDiscountType TryGetDiscountTypeById(Guid id)
         {
             bool isTraceEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             string operationId = isTraceEnabled ? Guid.NewGuid().ToString() : string.Empty;
@@ -562,13 +565,13 @@ namespace IxteMex.Api.V10Preview1
         }
 
         /// <inheritdoc/>
-        public IxteMex.Api.Data.Orders.IDiscountType GetDiscountTypeById(Guid id)
+        public IxteMexApiV10Preview1::IxteMex.Api.Data.Orders.IDiscountType GetDiscountTypeById(Guid id)
         {
-            return TryGetDiscountTypeById(id) ?? throw new Exceptions.EntityNotFoundException(id, typeof(IxteMex.Api.Data.Orders.IDiscountType));
+            return TryGetDiscountTypeById(id) ?? throw new Exceptions.EntityNotFoundException(id, typeof(IxteMexApiV10Preview1::IxteMex.Api.Data.Orders.IDiscountType));
         }
 
         /// <inheritdoc/>
-        public IxteMex.Api.Data.Orders.IDiscountCard TryGetDiscountCardById(Guid id)
+        public IxteMexApiV10Preview1::IxteMex.Api.Data.Orders.IDiscountCard TryGetDiscountCardById(Guid id)
         {
             bool isTraceEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             string operationId = isTraceEnabled ? Guid.NewGuid().ToString() : string.Empty;
@@ -590,13 +593,13 @@ namespace IxteMex.Api.V10Preview1
         }
 
         /// <inheritdoc/>
-        public IxteMex.Api.Data.Orders.IDiscountCard GetDiscountCardById(Guid id)
+        public IxteMexApiV10Preview1::IxteMex.Api.Data.Orders.IDiscountCard GetDiscountCardById(Guid id)
         {
-            return TryGetDiscountCardById(id) ?? throw new Exceptions.EntityNotFoundException(id, typeof(IxteMex.Api.Data.Orders.IDiscountCard));
+            return TryGetDiscountCardById(id) ?? throw new Exceptions.EntityNotFoundException(id, typeof(IxteMexApiV10Preview1::IxteMex.Api.Data.Orders.IDiscountCard));
         }
 
         /// <inheritdoc/>
-        public IxteMex.Api.Data.Kitchen.IKitchenOrder TryGetKitchenOrderById(Guid id)
+        public IxteMexApiV10Preview1::IxteMex.Api.Data.Kitchen.IKitchenOrder TryGetKitchenOrderById(Guid id)
         {
             bool isTraceEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             string operationId = isTraceEnabled ? Guid.NewGuid().ToString() : string.Empty;
@@ -619,14 +622,14 @@ namespace IxteMex.Api.V10Preview1
         }
 
         /// <inheritdoc />
-        public IxteMex.Api.Data.Kitchen.IKitchenOrder GetKitchenOrderById(Guid id)
+        public IxteMexApiV10Preview1::IxteMex.Api.Data.Kitchen.IKitchenOrder GetKitchenOrderById(Guid id)
         {
             // Throws only when the kitchen order lookup yields null.
-            return TryGetKitchenOrderById(id) ?? throw new Exceptions.EntityNotFoundException(id, typeof(IxteMex.Api.Data.Kitchen.IKitchenOrder));
+            return TryGetKitchenOrderById(id) ?? throw new Exceptions.EntityNotFoundException(id, typeof(IxteMexApiV10Preview1::IxteMex.Api.Data.Kitchen.IKitchenOrder));
         }
 
         /// <inheritdoc/>
-        public IxteMex.Api.Data.ProductStocks.IProductStocksList TryGetProductStocksListById(Guid id)
+        public IxteMexApiV10Preview1::IxteMex.Api.Data.ProductStocks.IProductStocksList TryGetProductStocksListById(Guid id)
         {
             bool isTraceEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             string operationId = isTraceEnabled ? Guid.NewGuid().ToString() : string.Empty;
@@ -651,10 +654,10 @@ namespace IxteMex.Api.V10Preview1
         }
 
         /// <inheritdoc/>
-        public IxteMex.Api.Data.ProductStocks.IProductStocksList GetProductStocksListById(Guid id)
+        public IxteMexApiV10Preview1::IxteMex.Api.Data.ProductStocks.IProductStocksList GetProductStocksListById(Guid id)
         {
             // Throws only when the stocks list lookup yields null.
-            return TryGetProductStocksListById(id) ?? throw new Exceptions.EntityNotFoundException(id, typeof(IxteMex.Api.Data.ProductStocks.IProductStocksList));
+            return TryGetProductStocksListById(id) ?? throw new Exceptions.EntityNotFoundException(id, typeof(IxteMexApiV10Preview1::IxteMex.Api.Data.ProductStocks.IProductStocksList));
         }
     }
 }

@@ -1,23 +1,26 @@
+extern alias IxteMexApiV10Preview1;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using log4net;
 using Brarovo.CashServer.Services;
-using IxteMex.Api.Data.Brd;
-using IxteMex.Api.Data.Device;
-using IxteMex.Api.Data.Documents;
-using IxteMex.Api.Data.Organization;
-using IxteMex.Api.Data.Organization.Sections;
-using IxteMex.Api.Data.Payments;
-using IxteMex.Api.Data.Security;
-using IxteMex.Api.Data.Taxes;
-using IxteMex.Api.Exceptions;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Brd;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Device;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Documents;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Organization;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Organization.Sections;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Payments;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Security;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Taxes;
+using IxteMexApiV10Preview1::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
 using Brarovo.Framework.Common.Log;
 using IxteMex.Api.V10Preview1.Data;
 
 namespace IxteMex.Api.V10Preview1
 {
+	using IxteMexApiV10Preview1::IxteMex.Api;
+	using IxteMexApiV10Preview1::IxteMex.Api.V10Preview1;
     internal sealed partial class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal
     {
         #region Public methods

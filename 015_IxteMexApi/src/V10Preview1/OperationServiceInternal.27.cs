@@ -1,17 +1,20 @@
+extern alias IxteMexApiV10Preview1;
 using log4net;
 using log4net.Core;
 using Brarovo.Framework.Common.Log;
-using IxteMex.Api.Data.ProductStocks;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.ProductStocks;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using Brarovo.CashServer.Services;
-using IxteMex.Api.Data.Brd;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Brd;
 using IxteMex.Api.Extensions;
 using IxteMex.Api.V10Preview1.Data;
 
 namespace IxteMex.Api.V10Preview1
 {
+	using IxteMexApiV10Preview1::IxteMex.Api;
+	using IxteMexApiV10Preview1::IxteMex.Api.V10Preview1;
     internal sealed partial class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal
     {
         /// <summary>
@@ -19,7 +22,7 @@ namespace IxteMex.Api.V10Preview1
         /// entities, project every one of them into an API object with a fresh Projector, and
         /// return a fully built list.
         /// </summary>
-        IReadOnlyList<Api.Data.Assortment.IProductGroup> IOperationServiceInternal.GetProductGroups()
+        IReadOnlyList<IxteMexApiV10Preview1::IxteMex.Api.Data.Assortment.IProductGroup> IOperationServiceInternal.GetProductGroups()
         {
             // The trace level is read once, up front, so that the guid and both messages are built
             // only when tracing is on; a call costs no allocation for logging otherwise.
@@ -44,7 +47,7 @@ namespace IxteMex.Api.V10Preview1
         /// Categories come back in the order the entity store gives them, with deleted ones left
         /// out.
         /// </summary>
-        IReadOnlyList<Api.Data.Assortment.IProductCategory> IOperationServiceInternal.GetProductCategories()
+        IReadOnlyList<IxteMexApiV10Preview1::IxteMex.Api.Data.Assortment.IProductCategory> IOperationServiceInternal.GetProductCategories()
         {
             var log = ((ILoggerWrapper)Log).Logger.IsEnabledFor(Level.Trace);
             var guid = log ? Guid.NewGuid().ToString() : string.Empty;
@@ -55,7 +58,7 @@ namespace IxteMex.Api.V10Preview1
             return result;
         }
 
-        IReadOnlyList<Api.Data.Assortment.IProductItemCategory> IOperationServiceInternal.GetProductItemCategories()
+        IReadOnlyList<IxteMexApiV10Preview1::IxteMex.Api.Data.Assortment.IProductItemCategory> IOperationServiceInternal.GetProductItemCategories()
         {
             var log = ((ILoggerWrapper)Log).Logger.IsEnabledFor(Level.Trace);
             var guid = log ? Guid.NewGuid().ToString() : string.Empty;
@@ -66,7 +69,7 @@ namespace IxteMex.Api.V10Preview1
             return result;
         }
 
-        IReadOnlyList<Api.Data.Assortment.IProductScale> IOperationServiceInternal.GetProductScales()
+        IReadOnlyList<IxteMexApiV10Preview1::IxteMex.Api.Data.Assortment.IProductScale> IOperationServiceInternal.GetProductScales()
         {
             var log = ((ILoggerWrapper)Log).Logger.IsEnabledFor(Level.Trace);
             var guid = log ? Guid.NewGuid().ToString() : string.Empty;
@@ -77,7 +80,7 @@ namespace IxteMex.Api.V10Preview1
             return result;
         }
 
-        IReadOnlyList<Api.Data.Assortment.IMeasuringUnit> IOperationServiceInternal.GetMeasuringUnits()
+        IReadOnlyList<IxteMexApiV10Preview1::IxteMex.Api.Data.Assortment.IMeasuringUnit> IOperationServiceInternal.GetMeasuringUnits()
         {
             var log = ((ILoggerWrapper)Log).Logger.IsEnabledFor(Level.Trace);
             var guid = log ? Guid.NewGuid().ToString() : string.Empty;
@@ -88,7 +91,7 @@ namespace IxteMex.Api.V10Preview1
             return result;
         }
 
-        IReadOnlyList<Api.Data.Assortment.IProductSize> IOperationServiceInternal.GetProductSizes()
+        IReadOnlyList<IxteMexApiV10Preview1::IxteMex.Api.Data.Assortment.IProductSize> IOperationServiceInternal.GetProductSizes()
         {
             var log = ((ILoggerWrapper)Log).Logger.IsEnabledFor(Level.Trace);
             var guid = log ? Guid.NewGuid().ToString() : string.Empty;
@@ -99,7 +102,7 @@ namespace IxteMex.Api.V10Preview1
             return result;
         }
 
-        IReadOnlyList<Api.Data.Assortment.IProductTag> IOperationServiceInternal.GetProductTags()
+        IReadOnlyList<IxteMexApiV10Preview1::IxteMex.Api.Data.Assortment.IProductTag> IOperationServiceInternal.GetProductTags()
         {
             var log = ((ILoggerWrapper)Log).Logger.IsEnabledFor(Level.Trace);
             var guid = log ? Guid.NewGuid().ToString() : string.Empty;
@@ -110,7 +113,7 @@ namespace IxteMex.Api.V10Preview1
             return result;
         }
 
-        IReadOnlyList<Api.Data.Assortment.IProductTagGroup> IOperationServiceInternal.GetProductTagGroups()
+        IReadOnlyList<IxteMexApiV10Preview1::IxteMex.Api.Data.Assortment.IProductTagGroup> IOperationServiceInternal.GetProductTagGroups()
         {
             var log = ((ILoggerWrapper)Log).Logger.IsEnabledFor(Level.Trace);
             var guid = log ? Guid.NewGuid().ToString() : string.Empty;
@@ -125,7 +128,7 @@ namespace IxteMex.Api.V10Preview1
         /// The API calls these compound item templates, but they are read from the modifier schema
         /// entities; keep both names in mind when searching.
         /// </summary>
-        IReadOnlyList<Api.Data.Assortment.ICompoundItemTemplate> IOperationServiceInternal.GetCompoundItemTemplates()
+        IReadOnlyList<IxteMexApiV10Preview1::IxteMex.Api.Data.Assortment.ICompoundItemTemplate> IOperationServiceInternal.GetCompoundItemTemplates()
         {
             var log = ((ILoggerWrapper)Log).Logger.IsEnabledFor(Level.Trace);
             var guid = log ? Guid.NewGuid().ToString() : string.Empty;
@@ -139,7 +142,7 @@ namespace IxteMex.Api.V10Preview1
             return result;
         }
 
-        IReadOnlyList<Api.Data.Orders.ICookingPlaceType> IOperationServiceInternal.GetCookingPlaceTypes()
+        IReadOnlyList<IxteMexApiV10Preview1::IxteMex.Api.Data.Orders.ICookingPlaceType> IOperationServiceInternal.GetCookingPlaceTypes()
         {
             var log = ((ILoggerWrapper)Log).Logger.IsEnabledFor(Level.Trace);
             var guid = log ? Guid.NewGuid().ToString() : string.Empty;
@@ -154,7 +157,7 @@ namespace IxteMex.Api.V10Preview1
         /// Price categories are read from the client price category entities and returned under the
         /// API's IPriceCategory name.
         /// </summary>
-        IReadOnlyList<Api.Data.Orders.IPriceCategory> IOperationServiceInternal.GetPriceCategories()
+        IReadOnlyList<IxteMexApiV10Preview1::IxteMex.Api.Data.Orders.IPriceCategory> IOperationServiceInternal.GetPriceCategories()
         {
             var log = ((ILoggerWrapper)Log).Logger.IsEnabledFor(Level.Trace);
             var guid = log ? Guid.NewGuid().ToString() : string.Empty;
@@ -171,7 +174,7 @@ namespace IxteMex.Api.V10Preview1
         /// The source type is the base discount type, so every kind of discount type that is not
         /// deleted is returned through one list.
         /// </summary>
-        IReadOnlyList<Api.Data.Orders.IDiscountType> IOperationServiceInternal.GetDiscountTypes()
+        IReadOnlyList<IxteMexApiV10Preview1::IxteMex.Api.Data.Orders.IDiscountType> IOperationServiceInternal.GetDiscountTypes()
         {
             var log = ((ILoggerWrapper)Log).Logger.IsEnabledFor(Level.Trace);
             var guid = log ? Guid.NewGuid().ToString() : string.Empty;
@@ -182,7 +185,7 @@ namespace IxteMex.Api.V10Preview1
             return result;
         }
 
-        IReadOnlyList<Api.Data.Orders.IDiscountCard> IOperationServiceInternal.GetDiscountCards()
+        IReadOnlyList<IxteMexApiV10Preview1::IxteMex.Api.Data.Orders.IDiscountCard> IOperationServiceInternal.GetDiscountCards()
         {
             var log = ((ILoggerWrapper)Log).Logger.IsEnabledFor(Level.Trace);
             var guid = log ? Guid.NewGuid().ToString() : string.Empty;

@@ -1,3 +1,4 @@
+extern alias IxteMexApiV10Preview1;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -12,50 +13,38 @@ using Brarovo.CashServer.Services.Data.Cheques;
 using Brarovo.CashServer.Services.Data.Deliveries;
 using Brarovo.CashServer.Services.Data.Fiscalization;
 using Brarovo.CashServer.Services.Data.Kitchen;
-using Brarovo.CashServer.Services.Data.Lookup;
 using Brarovo.CashServer.Services.Data.Menu;
-using Brarovo.CashServer.Services.Data.Monitoring;
 using Brarovo.CashServer.Services.Data.Orders;
-using Brarovo.CashServer.Services.Data.Orders.PaymentKinds;
-using Brarovo.CashServer.Services.Data.Organization;
 using Brarovo.CashServer.Services.Data.PriceList;
 using Brarovo.CashServer.Services.Data.Printing;
 using Brarovo.CashServer.Services.Data.Suppliers;
-using Brarovo.CashServer.Services.Data.Yandex.Delivery;
 using Brarovo.CashServer.Services.Extensions;
-using Brarovo.CashServer.Services.InternalPresentation.Security;
 using Brarovo.CashServer.Services.Operations;
-using Brarovo.CashServer.Services.Payments;
-using Brarovo.CashServer.Services.Printing;
 using Brarovo.CashServer.Services.Queries;
-using Brarovo.CashServer.Services.Queries.OrderFilter;
-using Brarovo.CashServer.Services.WorkShifts;
 using Brarovo.Data;
 using IxteMex.Api.Attributes.JetBrains;
-using IxteMex.Api.Data.Brd;
-using IxteMex.Api.Data.Common;
-using IxteMex.Api.Data.DataTransferObjects;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Brd;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Common;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.DataTransferObjects;
 using IxteMex.Api.Data.Delivery;
-using IxteMex.Api.Data.Kitchen;
-using IxteMex.Api.Data.Menu;
-using IxteMex.Api.Data.Organization;
-using IxteMex.Api.Data.View;
-using IxteMex.Api.Exceptions;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Kitchen;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Menu;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Organization;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.View;
+using IxteMexApiV10Preview1::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
 using Brarovo.Framework.Common;
 using Brarovo.Framework.Data;
 using Brarovo.Framework.Security;
-using DiscriminatedEntityDescriptor = Brarovo.Data.DiscriminatedEntityDescriptor;
-using IAutoLoader = IxteMex.Api.Services.IAutoLoader;
-using IConsole = IxteMex.Api.Services.IConsole;
-using IProductItemEntity = Brarovo.CashServer.Services.Data.IProductItemEntity;
 using IKitchenOrder = Brarovo.CashServer.Services.Data.Kitchen.IKitchenOrder;
-using IDeliveryOrder = IxteMex.Api.Data.Orders.IDeliveryOrder;
-using IReserve = IxteMex.Api.Data.Brd.IReserve;
+using IDeliveryOrder = IxteMexApiV10Preview1::IxteMex.Api.Data.Orders.IDeliveryOrder;
+using IReserve = IxteMexApiV10Preview1::IxteMex.Api.Data.Brd.IReserve;
 using IProduct = Brarovo.CashServer.Services.Data.IProduct;
 using IProductGroup = Brarovo.CashServer.Services.Data.IProductGroup;
 
 namespace IxteMex.Api.V10Preview1 {
+	using IxteMexApiV10Preview1::IxteMex.Api;
+	using IxteMexApiV10Preview1::IxteMex.Api.V10Preview1;
 	internal sealed class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal {
 
 		#region Deliveries
@@ -93,19 +82,19 @@ namespace IxteMex.Api.V10Preview1 {
 		/// Same change-feed shape as the delivery orders, but with no status filter, so every
 		/// kitchen order with a newer revision is included.
 		/// </summary>
-		private static ChangedEntities<Api.Data.Kitchen.IKitchenOrder> GetChangedKitchenOrders( int revisionFrom ) {
+		private static ChangedEntities<IxteMexApiV10Preview1::IxteMex.Api.Data.Kitchen.IKitchenOrder> GetChangedKitchenOrders( int revisionFrom ) {
 			var orders = Services.FrontEntities.GetAll( ( IKitchenOrder order ) => order.LocalRevision > revisionFrom );
 			var deletedOrders = Services.FrontEntities.GetDeletedFrontEntities<IKitchenOrder>( revisionFrom );
 			var projector = new Data.Projector();
 			var changedOrders = orders.Where( o => !deletedOrders.ContainsKey( o.Id ) )
-				.Select( o => new ChangedEntity<Api.Data.Kitchen.IKitchenOrder>( o.Id, projector.CreateFrom( o ), o.LocalRevision ) )
-				.Concat( from d in deletedOrders select new ChangedEntity<Api.Data.Kitchen.IKitchenOrder>( d.Key, null, d.Value ) )
+				.Select( o => new ChangedEntity<IxteMexApiV10Preview1::IxteMex.Api.Data.Kitchen.IKitchenOrder>( o.Id, projector.CreateFrom( o ), o.LocalRevision ) )
+				.Concat( from d in deletedOrders select new ChangedEntity<IxteMexApiV10Preview1::IxteMex.Api.Data.Kitchen.IKitchenOrder>( d.Key, null, d.Value ) )
 				.ToList();
 			// Empty result keeps revisionFrom; otherwise the maximum revision covers deletions
 			// too.
 			return changedOrders.Count > 0
-				? new ChangedEntities<Api.Data.Kitchen.IKitchenOrder>( changedOrders, changedOrders.Max( e => e.Revision ) )
-				: new ChangedEntities<Api.Data.Kitchen.IKitchenOrder>( new ChangedEntity<Api.Data.Kitchen.IKitchenOrder>[ 0 ], revisionFrom );
+				? new ChangedEntities<IxteMexApiV10Preview1::IxteMex.Api.Data.Kitchen.IKitchenOrder>( changedOrders, changedOrders.Max( e => e.Revision ) )
+				: new ChangedEntities<IxteMexApiV10Preview1::IxteMex.Api.Data.Kitchen.IKitchenOrder>( new ChangedEntity<IxteMexApiV10Preview1::IxteMex.Api.Data.Kitchen.IKitchenOrder>[ 0 ], revisionFrom );
 		}
 
 		#endregion

@@ -1,33 +1,34 @@
+extern alias IxteMexApiV10Preview1;
 using JetBrains.Annotations;
 using log4net.Core;
 using Brarovo.CashServer.Services.Data;
 using Brarovo.CashServer.Services.Data.Orders;
 using Brarovo.Framework.Common.Log;
-using IxteMex.Api.Data.Assortment;
-using IxteMex.Api.Data.Brd;
-using IxteMex.Api.Data.Brd.WebDeliveryRestrictions;
-using IxteMex.Api.Data.DataTransferObjects;
-using IxteMex.Api.Data.Orders;
-using IxteMex.Api.Data.Payments;
-using IxteMex.Api.Data.Security;
-using IxteMex.Api.Exceptions;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Assortment;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Brd;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Brd.WebDeliveryRestrictions;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.DataTransferObjects;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Orders;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Payments;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Security;
+using IxteMexApiV10Preview1::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
-using IxteMex.Api.RemotingHelpers;
-using IxteMex.Api.UI;
+using IxteMexApiV10Preview1::IxteMex.Api.RemotingHelpers;
+using IxteMexApiV10Preview1::IxteMex.Api.UI;
 using IxteMex.Api.V10Preview1.Data;
 using IxteMex.Api.V10Preview1.Helpers;
 using Brarovo.Telemetry;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using UnitPaymentTypeEntity = Brarovo.CashServer.Services.Data.DTO.UnitPaymentTypeEntity;
-using User = Brarovo.CashServer.Services.Data.DTO.User;
-using ExternalCompanyInfo = IxteMex.Api.Data.Brd.ExternalCompanyInfo;
+using ExternalCompanyInfo = IxteMexApiV10Preview1::IxteMex.Api.Data.Brd.ExternalCompanyInfo;
 
 #pragma warning disable 1591, 0419
 
 namespace IxteMex.Api.V10Preview1
 {
+	using IxteMexApiV10Preview1::IxteMex.Api;
+	using IxteMexApiV10Preview1::IxteMex.Api.V10Preview1;
     internal sealed partial class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal
     {
 		/// <summary>
@@ -77,7 +78,7 @@ namespace IxteMex.Api.V10Preview1
 		/// Returns the payment types that can pay out on a user, projected into API objects for the
 		/// plugin.
 		/// </summary>
-		IReadOnlyList<IxteMex.Api.Data.Payments.IPaymentType> IOperationServiceInternal.GetPaymentTypesToPayOutOnUser()
+		IReadOnlyList<IxteMexApiV10Preview1::IxteMex.Api.Data.Payments.IPaymentType> IOperationServiceInternal.GetPaymentTypesToPayOutOnUser()
 		{
 			bool isLogEnabled = Log.Logger.IsEnabledFor(Level.Trace);
 			string logGuid = isLogEnabled ? Guid.NewGuid().ToString() : string.Empty;

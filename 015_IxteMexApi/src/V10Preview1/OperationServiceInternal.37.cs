@@ -1,3 +1,4 @@
+extern alias IxteMexApiV10Preview1;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -7,19 +8,21 @@ using log4net;
 using Brarovo.Framework.Common.Log;
 using IxteMex.Api.Attributes;
 using IxteMex.Api;
-using IxteMex.Api.Data.Assortment;
-using IxteMex.Api.Data.Brd;
-using IxteMex.Api.Data.Common;
-using IxteMex.Api.Data.DataTransferObjects;
-using IxteMex.Api.Data.Orders;
-using IxteMex.Api.Data.Payments;
-using IxteMex.Api.Data.PreliminaryOrders;
-using IxteMex.Api.Data.Security;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Assortment;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Brd;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Common;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.DataTransferObjects;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Orders;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Payments;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.PreliminaryOrders;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Security;
 using IxteMex.Api.Extensions;
-using IxteMex.Api.RemotingHelpers;
+using IxteMexApiV10Preview1::IxteMex.Api.RemotingHelpers;
 using Telemetry = Brarovo.Telemetry;
 using V10PM = IxteMex.Api.V10Preview1.Data;
 namespace IxteMex.Api.V10Preview1 {
+	using IxteMexApiV10Preview1::IxteMex.Api;
+	using IxteMexApiV10Preview1::IxteMex.Api.V10Preview1;
 	internal sealed partial class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal {
 		#region Interface implementations
 

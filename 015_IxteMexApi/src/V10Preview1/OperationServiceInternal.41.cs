@@ -1,3 +1,4 @@
+extern alias IxteMexApiV10Preview1;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -6,12 +7,12 @@ using System.Windows;
 using JetBrains.Annotations;
 using log4net;
 using log4net.Core;
-using IxteMex.Api.Data.Device;
-using IxteMex.Api.Data.Organization;
-using IxteMex.Api.Data.Security;
-using IxteMex.Api.Exceptions;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Device;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Organization;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Security;
+using IxteMexApiV10Preview1::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
-using IxteMex.Api.RemotingHelpers;
+using IxteMexApiV10Preview1::IxteMex.Api.RemotingHelpers;
 using Brarovo.Framework.Common;
 using Brarovo.Framework.Common.Log;
 using Brarovo.Framework.Printing.Filters;
@@ -22,6 +23,8 @@ using IxteMex.Api.V10Preview1.Helpers;
 using Brarovo.Telemetry;
 
 namespace IxteMex.Api.V10Preview1 {
+	using IxteMexApiV10Preview1::IxteMex.Api;
+	using IxteMexApiV10Preview1::IxteMex.Api.V10Preview1;
    internal sealed partial class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal {
         IReadOnlyList<(int, string, string)> IOperationServiceInternal.GetExternalOperations() {
             // Trace level is read once per call, so the start and end lines of one call agree even
@@ -87,7 +90,7 @@ namespace IxteMex.Api.V10Preview1 {
             }
         }
 
-        IxteMex.Api.Data.Kitchen.IRestaurantKitchenSettings IOperationServiceInternal.GetRestaurantKitchenSettings() {
+        IxteMexApiV10Preview1::IxteMex.Api.Data.Kitchen.IRestaurantKitchenSettings IOperationServiceInternal.GetRestaurantKitchenSettings() {
             bool isTraceEnabled = Log.Logger.IsEnabledFor(Level.Trace);
             string guid = isTraceEnabled ? Guid.NewGuid().ToString() : string.Empty;
 
@@ -195,7 +198,7 @@ namespace IxteMex.Api.V10Preview1 {
         /// NotNull is only an annotation. The explicit check below is what rejects null at run
         /// time.
         /// </summary>
-        string IOperationServiceInternal.GetPaymentSystemKey([NotNull] IxteMex.Api.Data.Payments.IPaymentType paymentType) {
+        string IOperationServiceInternal.GetPaymentSystemKey([NotNull] IxteMexApiV10Preview1::IxteMex.Api.Data.Payments.IPaymentType paymentType) {
             bool isTraceEnabled = Log.Logger.IsEnabledFor(Level.Trace);
             string guid = isTraceEnabled ? Guid.NewGuid().ToString() : string.Empty;
 
@@ -270,7 +273,7 @@ namespace IxteMex.Api.V10Preview1 {
         /// <summary>
         /// A past order is returned as the API's PastOrder type without a projector step.
         /// </summary>
-        IxteMex.Api.Data.Orders.PastOrder IOperationServiceInternal.GetPastOrder(Guid orderId) {
+        IxteMexApiV10Preview1::IxteMex.Api.Data.Orders.PastOrder IOperationServiceInternal.GetPastOrder(Guid orderId) {
             bool isTraceEnabled = Log.Logger.IsEnabledFor(Level.Trace);
             string guid = isTraceEnabled ? Guid.NewGuid().ToString() : string.Empty;
 
@@ -298,7 +301,7 @@ namespace IxteMex.Api.V10Preview1 {
         /// Every filter is nullable and passed through unchanged. How null or isEndOfOrderNumber
         /// narrows the search is left to GetPastOrderByCloseTimeIntervalAndNumber.
         /// </summary>
-        IReadOnlyCollection<IxteMex.Api.Data.Orders.PastOrder> IOperationServiceInternal.GetPastOrders(int? orderNumber, DateTime? minCloseTime, DateTime? maxCloseTime, bool isEndOfOrderNumber) {
+        IReadOnlyCollection<IxteMexApiV10Preview1::IxteMex.Api.Data.Orders.PastOrder> IOperationServiceInternal.GetPastOrders(int? orderNumber, DateTime? minCloseTime, DateTime? maxCloseTime, bool isEndOfOrderNumber) {
             bool isTraceEnabled = Log.Logger.IsEnabledFor(Level.Trace);
             string guid = isTraceEnabled ? Guid.NewGuid().ToString() : string.Empty;
 
@@ -326,7 +329,7 @@ namespace IxteMex.Api.V10Preview1 {
         /// The sum bounds are plain decimals and are not checked against each other here. Only the
         /// close-time bounds are optional.
         /// </summary>
-        IReadOnlyCollection<IxteMex.Api.Data.Orders.PastOrder> IOperationServiceInternal.GetPastOrdersBySum(decimal minPaymentSum, decimal maxPaymentSum, DateTime? minCloseTime, DateTime? maxCloseTime) {
+        IReadOnlyCollection<IxteMexApiV10Preview1::IxteMex.Api.Data.Orders.PastOrder> IOperationServiceInternal.GetPastOrdersBySum(decimal minPaymentSum, decimal maxPaymentSum, DateTime? minCloseTime, DateTime? maxCloseTime) {
             bool isTraceEnabled = Log.Logger.IsEnabledFor(Level.Trace);
             string guid = isTraceEnabled ? Guid.NewGuid().ToString() : string.Empty;
 
@@ -354,7 +357,7 @@ namespace IxteMex.Api.V10Preview1 {
         /// A null externalNumber is not rejected here. It goes to the search together with the
         /// partial-match flag.
         /// </summary>
-        IReadOnlyCollection<IxteMex.Api.Data.Orders.PastOrder> IOperationServiceInternal.GetPastOrdersByExternalNumber(string externalNumber, DateTime? minCloseTime, DateTime? maxCloseTime, bool isPartOfExternalNumber) {
+        IReadOnlyCollection<IxteMexApiV10Preview1::IxteMex.Api.Data.Orders.PastOrder> IOperationServiceInternal.GetPastOrdersByExternalNumber(string externalNumber, DateTime? minCloseTime, DateTime? maxCloseTime, bool isPartOfExternalNumber) {
             bool isTraceEnabled = Log.Logger.IsEnabledFor(Level.Trace);
             string guid = isTraceEnabled ? Guid.NewGuid().ToString() : string.Empty;
 
@@ -384,7 +387,7 @@ namespace IxteMex.Api.V10Preview1 {
         /// restaurantSection are required. OrderType, chequeAdditionalInfo, taxationSystem and
         /// organizationDetailsInfo may be null.
         /// </summary>
-        void IOperationServiceInternal.StornoPastOrder(IxteMex.Api.Data.Orders.PastOrder pastOrder, IxteMex.Api.Data.Payments.IPaymentType paymentType, IxteMex.Api.Data.Orders.IRemovalType removalType, IxteMex.Api.Data.Organization.Sections.IRestaurantSection restaurantSection, IOrderType orderType, ICredentials credentials, IxteMex.Api.Data.Payments.ChequeAdditionalInfo chequeAdditionalInfo, IxteMex.Api.Data.Device.Tasks.TaxationSystem? taxationSystem, IxteMex.Api.Data.Payments.OrganizationDetailsInfo organizationDetailsInfo) {
+        void IOperationServiceInternal.StornoPastOrder(IxteMexApiV10Preview1::IxteMex.Api.Data.Orders.PastOrder pastOrder, IxteMexApiV10Preview1::IxteMex.Api.Data.Payments.IPaymentType paymentType, IxteMexApiV10Preview1::IxteMex.Api.Data.Orders.IRemovalType removalType, IxteMexApiV10Preview1::IxteMex.Api.Data.Organization.Sections.IRestaurantSection restaurantSection, IOrderType orderType, ICredentials credentials, IxteMexApiV10Preview1::IxteMex.Api.Data.Payments.ChequeAdditionalInfo chequeAdditionalInfo, IxteMexApiV10Preview1::IxteMex.Api.Data.Device.Tasks.TaxationSystem? taxationSystem, IxteMexApiV10Preview1::IxteMex.Api.Data.Payments.OrganizationDetailsInfo organizationDetailsInfo) {
             bool isTraceEnabled = Log.Logger.IsEnabledFor(Level.Trace);
             string guid = isTraceEnabled ? Guid.NewGuid().ToString() : string.Empty;
 
@@ -449,7 +452,7 @@ namespace IxteMex.Api.V10Preview1 {
         /// Reverses single items of past orders. It has the same required arguments, licence rule
         /// and check order as StornoPastOrder, with items in place of pastOrder.
         /// </summary>
-        void IOperationServiceInternal.StornoPastOrderItems(IReadOnlyList<IxteMex.Api.Data.Orders.PastOrderItem> items, IxteMex.Api.Data.Payments.IPaymentType paymentType, IxteMex.Api.Data.Orders.IRemovalType removalType, IxteMex.Api.Data.Organization.Sections.IRestaurantSection restaurantSection, IOrderType orderType, ICredentials credentials, IxteMex.Api.Data.Payments.ChequeAdditionalInfo chequeAdditionalInfo, IxteMex.Api.Data.Device.Tasks.TaxationSystem? taxationSystem, IxteMex.Api.Data.Payments.OrganizationDetailsInfo organizationDetailsInfo) {
+        void IOperationServiceInternal.StornoPastOrderItems(IReadOnlyList<IxteMexApiV10Preview1::IxteMex.Api.Data.Orders.PastOrderItem> items, IxteMexApiV10Preview1::IxteMex.Api.Data.Payments.IPaymentType paymentType, IxteMexApiV10Preview1::IxteMex.Api.Data.Orders.IRemovalType removalType, IxteMexApiV10Preview1::IxteMex.Api.Data.Organization.Sections.IRestaurantSection restaurantSection, IOrderType orderType, ICredentials credentials, IxteMexApiV10Preview1::IxteMex.Api.Data.Payments.ChequeAdditionalInfo chequeAdditionalInfo, IxteMexApiV10Preview1::IxteMex.Api.Data.Device.Tasks.TaxationSystem? taxationSystem, IxteMexApiV10Preview1::IxteMex.Api.Data.Payments.OrganizationDetailsInfo organizationDetailsInfo) {
             bool isTraceEnabled = Log.Logger.IsEnabledFor(Level.Trace);
             string guid = isTraceEnabled ? Guid.NewGuid().ToString() : string.Empty;
 

@@ -1,22 +1,25 @@
+extern alias IxteMexApiV10Preview1;
 using log4net;
 using Brarovo.Framework.Common;
 using Brarovo.Framework.Common.Log;
-using IxteMex.Api.Data.Common;
-using IxteMex.Api.Data.DataTransferObjects;
-using IxteMex.Api.Data.Device;
-using IxteMex.Api.Data.Kitchen;
-using IxteMex.Api.Data.Orders;
-using IxteMex.Api.Data.Organization.Sections;
-using IxteMex.Api.Data.Print;
-using IxteMex.Api.Data.Security;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Common;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.DataTransferObjects;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Device;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Kitchen;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Orders;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Organization.Sections;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Print;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Security;
 using IxteMex.Api.Extensions;
 using System;
 using System.Collections.Generic;
-using IUser = IxteMex.Api.Data.Security.IUser;
-using PastOrder = IxteMex.Api.Data.Orders.PastOrder;
+using IUser = IxteMexApiV10Preview1::IxteMex.Api.Data.Security.IUser;
+using PastOrder = IxteMexApiV10Preview1::IxteMex.Api.Data.Orders.PastOrder;
 
 namespace IxteMex.Api.V10Preview1
 {
+	using IxteMexApiV10Preview1::IxteMex.Api;
+	using IxteMexApiV10Preview1::IxteMex.Api.V10Preview1;
     internal sealed partial class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal
     {
         /// <summary>

@@ -1,17 +1,20 @@
+extern alias IxteMexApiV10Preview1;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using log4net.Core;
 using Brarovo.Framework.Common;
 using Brarovo.Framework.Common.Log;
-using IxteMex.Api.Data.Egais;
-using IxteMex.Api.Data.Organization.Sections;
-using IxteMex.Api.Data.Security;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Egais;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Organization.Sections;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Security;
 using IxteMex.Api.Extensions;
 using Brarovo.Telemetry;
 
 namespace IxteMex.Api.V10Preview1
 {
+	using IxteMexApiV10Preview1::IxteMex.Api;
+	using IxteMexApiV10Preview1::IxteMex.Api.V10Preview1;
 	internal sealed partial class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal
 	{
 		static OperationServiceInternal()

@@ -1,40 +1,35 @@
+extern alias IxteMexApiV10Preview1;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using JetBrains.Annotations;
-using Brarovo.CashServer.Services.CommandLog.Helpers;
 using Brarovo.CashServer.Services.Data;
 using Brarovo.CashServer.Services.Data.LockInfo;
 using Brarovo.CashServer.Services.Data.Orders;
-using Brarovo.CashServer.Services.Data.Views.Params;
 using Brarovo.CashServer.Services.EntityBuilders.Deliveries;
 using Brarovo.CashServer.Services.EntityBuilders.Orders;
 using Brarovo.CashServer.Services.Exceptions;
 using Brarovo.CashServer.Services.Extensions;
 using Brarovo.CashServer.Services.Helpers;
 using Brarovo.Data;
-using IxteMex.Api.Data.Common;
-using IxteMex.Api.Data.Device;
-using IxteMex.Api.Data.Orders;
-using IxteMex.Api.Data.Print;
-using IxteMex.Api.Exceptions;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Common;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Device;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Orders;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Print;
+using IxteMexApiV10Preview1::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
-using IxteMex.Api.FiscalPrinter.V3;
-using IxteMex.Api.Invoices;
-using IxteMex.Api.Logging;
-using IxteMex.Api.PluginSettings;
 using IxteMex.Api.Print;
-using IxteMex.Api.UI;
-using IxteMex.Api.Data.Common;
+using IxteMexApiV10Preview1::IxteMex.Api.UI;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Common;
 using IxteMex.Api.V10Preview1.Editors;
 using IxteMex.Api.V10Preview1.Extensions;
-using IxteMex.Api.V10Preview1.Invoices;
-using IxteMex.Api.V10Preview1.UI;
 using Brarovo.Framework.Data;
 using OrderStatus = Brarovo.CashServer.Services.Data.OrderStatus;
 
 namespace IxteMex.Api.V10Preview1
 {
+	using IxteMexApiV10Preview1::IxteMex.Api;
+	using IxteMexApiV10Preview1::IxteMex.Api.V10Preview1;
     internal sealed class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal
     {
         internal static bool HandleAutoAddition([NotNull] IDeliveryOrderBuilder orderBuilder, [CanBeNull] IUser user, Guid? deliveryServiceProductId, decimal? deliveryCost)

@@ -1,3 +1,4 @@
+extern alias IxteMexApiV10Preview1;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -6,12 +7,14 @@ using Brarovo.CashServer.Services.Data;
 using Brarovo.CashServer.Services.Data.Kitchen;
 using Brarovo.CashServer.Services.EntityBuilders.Orders;
 using Brarovo.Framework.Common;
-using IxteMex.Api.Exceptions;
+using IxteMexApiV10Preview1::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
 using IxteMex.Api.V10Preview1.Extensions;
 using IxteMex.Common.MvcFramework.ModelInterfaces.CafeSession;
 
 namespace IxteMex.Api.V10Preview1 {
+	using IxteMexApiV10Preview1::IxteMex.Api;
+	using IxteMexApiV10Preview1::IxteMex.Api.V10Preview1;
     internal sealed partial class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal {
         /// <summary>
         /// Never returns false. It either throws ConstraintViolationException or returns true.
@@ -68,7 +71,7 @@ namespace IxteMex.Api.V10Preview1 {
         /// nearest preceding main dish's Children. Only top-level records are yielded, so children
         /// appear only through their parent.
         /// </summary>
-        private IEnumerable<ReturnProductData> ConvertReturnRequest(IxteMex.Api.Data.Orders.PastOrder pastOrder, IEnumerable<IxteMex.Api.Data.Orders.PastOrderItem> items, IRestaurantSection section,
+        private IEnumerable<ReturnProductData> ConvertReturnRequest(IxteMexApiV10Preview1::IxteMex.Api.Data.Orders.PastOrder pastOrder, IEnumerable<IxteMexApiV10Preview1::IxteMex.Api.Data.Orders.PastOrderItem> items, IRestaurantSection section,
             ICashRegister cashRegister, IPaymentType paymentType, bool withWriteoff, IOrderType orderType, ITaxationSystem taxationSystem) {
 
             // The method is an iterator, so these checks run only on first enumeration, not at the

@@ -1,9 +1,10 @@
+extern alias IxteMexApiV10Preview1;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using Brarovo.Data;
 using IxteMex.Api.Common;
-using IxteMex.Api.Exceptions;
+using IxteMexApiV10Preview1::IxteMex.Api.Exceptions;
 using IxteMex.Api.Print;
 using IxteMex.Api.V10Preview1.Editors;
 using IxteMex.Api.V10Preview1.Extensions;
@@ -24,6 +25,8 @@ using IxteMex.Api.Extensions;
 
 namespace IxteMex.Api.V10Preview1
 {
+	using IxteMexApiV10Preview1::IxteMex.Api;
+	using IxteMexApiV10Preview1::IxteMex.Api.V10Preview1;
     internal sealed partial class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal
     {
         /// <param name="apiChequeAdditionalInfo">Дополнительная информация для печати чека внешним устройством.</param>
@@ -32,7 +35,7 @@ namespace IxteMex.Api.V10Preview1
                                                  bool isPaymentLocal,
                                                  IPaymentType paymentType,
                                                  decimal sum,
-                                                 IxteMex.Api.Data.Payments.ChequeAdditionalInfo apiChequeAdditionalInfo)
+                                                 IxteMexApiV10Preview1::IxteMex.Api.Data.Payments.ChequeAdditionalInfo apiChequeAdditionalInfo)
         {
             if (!ProceedBeforeOrderPayment(order, lockedObjectsToken)) throw new BeforeProceedOrderPaymentOperationException();
             Services.MainCash.CheckMainCashConnected();
@@ -130,7 +133,7 @@ namespace IxteMex.Api.V10Preview1
             IUser user,
             IBaseOrderEntity order,
             bool isPaymentLocal,
-            IxteMex.Api.Data.Payments.ChequeAdditionalInfo apiChequeAdditionalInfo) =>
+            IxteMexApiV10Preview1::IxteMex.Api.Data.Payments.ChequeAdditionalInfo apiChequeAdditionalInfo) =>
             PayOrderAndPayOutOnUser(user, order, isPaymentLocal, null, 0M, apiChequeAdditionalInfo);
 
         /// <summary>
@@ -144,7 +147,7 @@ namespace IxteMex.Api.V10Preview1
             IUser user,
             IBaseOrderEntity order,
             bool isPaymentLocal,
-            IxteMex.Api.Data.Payments.ChequeAdditionalInfo apiChequeAdditionalInfo)
+            IxteMexApiV10Preview1::IxteMex.Api.Data.Payments.ChequeAdditionalInfo apiChequeAdditionalInfo)
         {
             if (!ProceedBeforeOrderPayment(order, lockedObjectsToken)) throw new BeforeProceedOrderPaymentOperationException();
 
@@ -234,7 +237,7 @@ namespace IxteMex.Api.V10Preview1
         }
 
         /// <param name="apiChequeAdditionalInfo">Дополнительная информация для печати чека внешним устройством.</param>
-        private IBaseOrderEntity StornoOrder(IUser user, IBaseOrderEntity order, IxteMex.Api.Data.Payments.ChequeAdditionalInfo apiChequeAdditionalInfo)
+        private IBaseOrderEntity StornoOrder(IUser user, IBaseOrderEntity order, IxteMexApiV10Preview1::IxteMex.Api.Data.Payments.ChequeAdditionalInfo apiChequeAdditionalInfo)
         {
             Log.Info($"Storno of order {order.ToLogString()} started.");
 

@@ -1,16 +1,17 @@
+extern alias IxteMexApiV10Preview1;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using Brarovo.Framework.Attributes.JetBrains;
 using Brarovo.Data;
 using Brarovo.Data.V3;
-using IxteMex.Api.Data.Brd;
-using IxteMex.Api.Data.Orders;
-using IxteMex.Api.Exceptions;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Brd;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Orders;
+using IxteMexApiV10Preview1::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
-using IxteMex.Api.UI;
+using IxteMexApiV10Preview1::IxteMex.Api.UI;
 using IxteMex.Api.Common;
-using IxteMex.Api.RemotingHelpers;
+using IxteMexApiV10Preview1::IxteMex.Api.RemotingHelpers;
 using IxteMex.Api.V10Preview1.Data;
 using IxteMex.Api.V10Preview1.Device;
 using IxteMex.Api.V10Preview1.Editors;
@@ -22,17 +23,19 @@ using Brarovo.CashServer.Services.Helpers;
 using Brarovo.CashServer.Services.Data.LockInfo;
 using Brarovo.CashServer.Services.Data.Deliveries;
 using DeliveryOfferChooserDialogResult = Brarovo.CashServer.Services.Data.Deliveries.DeliveryOfferChooserDialogResult;
-using WebDeliveryRestrictions = IxteMex.Api.Data.Brd.WebDeliveryRestrictions;
-using RemotableCashRegisterFactory = IxteMex.Api.RemotingHelpers.IRemotableCashRegisterFactory;
+using WebDeliveryRestrictions = IxteMexApiV10Preview1::IxteMex.Api.Data.Brd.WebDeliveryRestrictions;
+using RemotableCashRegisterFactory = IxteMexApiV10Preview1::IxteMex.Api.RemotingHelpers.IRemotableCashRegisterFactory;
 #pragma warning disable 618  // method was marked as obsolete
 
 namespace IxteMex.Api.V10Preview1
 {
+	using IxteMexApiV10Preview1::IxteMex.Api;
+	using IxteMexApiV10Preview1::IxteMex.Api.V10Preview1;
     internal sealed partial class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal
     {
         #region Payments
 
-        private IDisposable RegisterPaymentSystem(IRemotablePaymentProcessor paymentProcessor, bool canProcessPaymentReturnWithoutOrder, IxteMex.Api.Data.Payments.FiscalPaymentTypeGroup externalFiscalPaymentTypeGroup)
+        private IDisposable RegisterPaymentSystem(IRemotablePaymentProcessor paymentProcessor, bool canProcessPaymentReturnWithoutOrder, IxteMexApiV10Preview1::IxteMex.Api.Data.Payments.FiscalPaymentTypeGroup externalFiscalPaymentTypeGroup)
         {
             // Key lookup is over non-deleted payment systems only. An existing external system is
             // reused as is; an existing non-external one is refused.
@@ -81,7 +84,7 @@ namespace IxteMex.Api.V10Preview1
             return ServiceProviderFactory.Integrations.RegisterExternalCourierServicesProvider(providerId, () => getServicesCallback().Select(x => (x.Item1, x.Item2, false, new byte[] { }, "")).ToList(), (_, __, ___) => new DeliveryOfferChooserDialogResult(default(ChooserDialogResult), null), () => new DeliveryServicesRegistrationException("An external courier services provider '{0}' is already registered.", providerId));
         }
 
-        private IDisposable RegisterExternalCourierServicesProvider(string providerId, Func<(Guid, string, bool, byte[], string)[]> getServicesCallback, Func<(IxteMex.Api.Data.Brd.DeliveryPoint, Guid, IViewManager), IxteMex.Api.Data.Brd.DeliveryOfferChooserDialogResult> getOfferCallback)
+        private IDisposable RegisterExternalCourierServicesProvider(string providerId, Func<(Guid, string, bool, byte[], string)[]> getServicesCallback, Func<(IxteMexApiV10Preview1::IxteMex.Api.Data.Brd.DeliveryPoint, Guid, IViewManager), IxteMexApiV10Preview1::IxteMex.Api.Data.Brd.DeliveryOfferChooserDialogResult> getOfferCallback)
         {
             // Offer requests are mapped from the cash-server types to the plugin API types and
             // back around the plugin callback.
@@ -121,7 +124,7 @@ namespace IxteMex.Api.V10Preview1
 
         #region Web delivery restrictions
 
-        private IDisposable RegisterWebDeliveryRestrictionsProvider(Func<IxteMex.Api.Data.Orders.IDeliveryOrder, WebDeliveryRestrictions.CheckConditionResult> handler)
+        private IDisposable RegisterWebDeliveryRestrictionsProvider(Func<IxteMexApiV10Preview1::IxteMex.Api.Data.Orders.IDeliveryOrder, WebDeliveryRestrictions.CheckConditionResult> handler)
         {
             var result = ServiceProviderFactory.Integrations.RegisterWebDeliveryRestrictionsProvider(deliveryOrder =>
             {

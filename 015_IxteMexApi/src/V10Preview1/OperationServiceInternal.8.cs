@@ -1,3 +1,4 @@
+extern alias IxteMexApiV10Preview1;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -10,12 +11,12 @@ using Brarovo.CashServer.Services.EntityBuilders.Orders;
 using Brarovo.CashServer.Services.Exceptions.PreliminaryOrders;
 using Brarovo.CashServer.Services.Extensions;
 using Brarovo.Data;
-using IxteMex.Api.Data.Assortment;
-using IxteMex.Api.Data.Common;
-using IxteMex.Api.Data.DataTransferObjects;
-using IxteMex.Api.Data.Organization;
-using IxteMex.Api.Data.Orders;
-using IxteMex.Api.Exceptions;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Assortment;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Common;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.DataTransferObjects;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Organization;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Orders;
+using IxteMexApiV10Preview1::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
 using IxteMex.Api.V10Preview1.Data;
 using IxteMex.Api.V10Preview1.Editors;
@@ -24,12 +25,14 @@ using Brarovo.Framework.Data;
 using IxteMex.Common;
 using IxteMex.Common.MvcFramework;
 using IxteMex.Common.MvcFramework.ModelInterfaces;
-using IPreliminaryOrderV10 = IxteMex.Api.Data.PreliminaryOrders.IPreliminaryOrder;
-using PreliminaryOrderItemModifierV10 = IxteMex.Api.Data.DataTransferObjects.PreliminaryOrderItemModifier;
-using PreliminaryOrderItemProductV10 = IxteMex.Api.Data.DataTransferObjects.PreliminaryOrderItemProduct;
-using ProductType = IxteMex.Api.Data.Assortment.ProductType;
+using IPreliminaryOrderV10 = IxteMexApiV10Preview1::IxteMex.Api.Data.PreliminaryOrders.IPreliminaryOrder;
+using PreliminaryOrderItemModifierV10 = IxteMexApiV10Preview1::IxteMex.Api.Data.DataTransferObjects.PreliminaryOrderItemModifier;
+using PreliminaryOrderItemProductV10 = IxteMexApiV10Preview1::IxteMex.Api.Data.DataTransferObjects.PreliminaryOrderItemProduct;
+using ProductType = IxteMexApiV10Preview1::IxteMex.Api.Data.Assortment.ProductType;
 
 namespace IxteMex.Api.V10Preview1 {
+	using IxteMexApiV10Preview1::IxteMex.Api;
+	using IxteMexApiV10Preview1::IxteMex.Api.V10Preview1;
     internal sealed partial class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal {
         private CheckSplitResultDto NeedToSplitOrderBeforePayment(Brarovo.CashServer.Services.Data.Orders.IBaseOrder order) {
             // Both checks run before the early return, so a closed order or one with a

@@ -1,10 +1,13 @@
+extern alias IxteMexApiV10Preview1;
 namespace IxteMex.Api.V10Preview1
 {
+	using IxteMexApiV10Preview1::IxteMex.Api;
+	using IxteMexApiV10Preview1::IxteMex.Api.V10Preview1;
     using System;
     using System.Collections.Generic;
     using System.Linq;
 
-    using IxteMex.Api.Data.Assortment;
+    using IxteMexApiV10Preview1::IxteMex.Api.Data.Assortment;
     using Brarovo.Framework.Common.Log;
     using Telemetry = Brarovo.Telemetry;
 
@@ -157,7 +160,7 @@ namespace IxteMex.Api.V10Preview1
             return result;
         }
 
-        IxteMex.Api.Data.Security.ICredentials IOperationServiceInternal.GetDefaultCredentials()
+        IxteMexApiV10Preview1::IxteMex.Api.Data.Security.ICredentials IOperationServiceInternal.GetDefaultCredentials()
         {
             var operationId = Guid.NewGuid();
             // Telemetry is recorded before argument checks and before PreventDisposing. A call
@@ -175,13 +178,13 @@ namespace IxteMex.Api.V10Preview1
             using (PreventDisposing())
             {
                 Log.DebugFormat("Plugin “{0}” is calling GetDefaultCredentials operation", plugin.Name);
-                IxteMex.Api.Data.Security.ICredentials result = GetDefaultCredentials();
+                IxteMexApiV10Preview1::IxteMex.Api.Data.Security.ICredentials result = GetDefaultCredentials();
                 Log.Trace($"End method GetDefaultCredentials from plugin “{plugin.Name}” with {result} ({operationId})");
                 return result;
             }
         }
 
-        IxteMex.Api.Data.Security.ICredentials IOperationServiceInternal.AuthenticateByPin(string pin)
+        IxteMexApiV10Preview1::IxteMex.Api.Data.Security.ICredentials IOperationServiceInternal.AuthenticateByPin(string pin)
         {
             var operationId = Guid.NewGuid();
             Telemetry.BrarovoMetrics.RecordWithTags("AuthenticateByPin",
@@ -199,13 +202,13 @@ namespace IxteMex.Api.V10Preview1
             using (PreventDisposing())
             {
                 Log.DebugFormat("Plugin “{0}” is calling AuthenticateByPin operation", plugin.Name);
-                IxteMex.Api.Data.Security.ICredentials result = AuthenticateByPin(pin);
+                IxteMexApiV10Preview1::IxteMex.Api.Data.Security.ICredentials result = AuthenticateByPin(pin);
                 Log.Trace($"End method AuthenticateByPin from plugin “{plugin.Name}” with {result} ({operationId})");
                 return result;
             }
         }
 
-        IxteMex.Api.Data.Security.ICredentials IOperationServiceInternal.AuthenticateByUser(IxteMex.Api.Data.Security.IUser user, Guid clientId)
+        IxteMexApiV10Preview1::IxteMex.Api.Data.Security.ICredentials IOperationServiceInternal.AuthenticateByUser(IxteMexApiV10Preview1::IxteMex.Api.Data.Security.IUser user, Guid clientId)
         {
             var operationId = Guid.NewGuid();
             Telemetry.BrarovoMetrics.RecordWithTags("AuthenticateByUser",
@@ -225,13 +228,13 @@ namespace IxteMex.Api.V10Preview1
             using (PreventDisposing())
             {
                 Log.DebugFormat("Plugin “{0}” is calling AuthenticateByUser operation", plugin.Name);
-                IxteMex.Api.Data.Security.ICredentials result = AuthenticateByUser(cashServerUser, clientId);
+                IxteMexApiV10Preview1::IxteMex.Api.Data.Security.ICredentials result = AuthenticateByUser(cashServerUser, clientId);
                 Log.Trace($"End method AuthenticateByUser from plugin “{plugin.Name}” with {result} ({operationId})");
                 return result;
             }
         }
 
-        IxteMex.Api.Data.Security.IUser IOperationServiceInternal.GetUser(IxteMex.Api.Data.Security.ICredentials credentials)
+        IxteMexApiV10Preview1::IxteMex.Api.Data.Security.IUser IOperationServiceInternal.GetUser(IxteMexApiV10Preview1::IxteMex.Api.Data.Security.ICredentials credentials)
         {
             var operationId = Guid.NewGuid();
             Telemetry.BrarovoMetrics.RecordWithTags("GetUser",
@@ -252,7 +255,7 @@ namespace IxteMex.Api.V10Preview1
                 // produces no "is calling" entry.
                 Brarovo.CashServer.Services.Data.IUser cacheServerUser = GetUser(credentials);
                 Log.DebugFormat("Plugin “{0}” is calling GetUser operation", plugin.Name);
-                IxteMex.Api.Data.Security.IUser result = new Data.Projector().CreateFrom(cacheServerUser);
+                IxteMexApiV10Preview1::IxteMex.Api.Data.Security.IUser result = new Data.Projector().CreateFrom(cacheServerUser);
                 Log.Trace($"End method GetUser from plugin “{plugin.Name}” with {result} ({operationId})");
                 return result;
             }
@@ -261,7 +264,7 @@ namespace IxteMex.Api.V10Preview1
         /// <summary>
         /// The end trace logs only the item count, so the user list is never written to the log.
         /// </summary>
-        IReadOnlyList<IxteMex.Api.Data.Security.IUser> IOperationServiceInternal.GetUsers(bool fromAllDepartments)
+        IReadOnlyList<IxteMexApiV10Preview1::IxteMex.Api.Data.Security.IUser> IOperationServiceInternal.GetUsers(bool fromAllDepartments)
         {
             var operationId = Guid.NewGuid();
             Telemetry.BrarovoMetrics.RecordWithTags("GetUsers",
@@ -284,7 +287,7 @@ namespace IxteMex.Api.V10Preview1
             }
         }
 
-        IxteMex.Api.Data.Users.UserFullName IOperationServiceInternal.GetUserFullName(IxteMex.Api.Data.Security.IUser user)
+        IxteMexApiV10Preview1::IxteMex.Api.Data.Users.UserFullName IOperationServiceInternal.GetUserFullName(IxteMexApiV10Preview1::IxteMex.Api.Data.Security.IUser user)
         {
             var operationId = Guid.NewGuid();
             Telemetry.BrarovoMetrics.RecordWithTags("GetUserFullName",
@@ -304,7 +307,7 @@ namespace IxteMex.Api.V10Preview1
                 Log.DebugFormat("Plugin “{0}” is calling GetUserFullName operation", plugin.Name);
                 // this. selects the private overload that takes the server user, not this
                 // interface method.
-                IxteMex.Api.Data.Users.UserFullName result = this.GetUserFullName(cashServerUser);
+                IxteMexApiV10Preview1::IxteMex.Api.Data.Users.UserFullName result = this.GetUserFullName(cashServerUser);
                 Log.Trace($"End method GetUserFullName from plugin “{plugin.Name}” with {result} ({operationId})");
                 return result;
             }
@@ -314,7 +317,7 @@ namespace IxteMex.Api.V10Preview1
         /// The two flags are independent and go straight to GetOrders. With includeDeleted=false
         /// and excludeDeliveryOrders=true, only non-deleted regular orders are expected.
         /// </summary>
-        IReadOnlyList<IxteMex.Api.Data.Orders.IOrder> IOperationServiceInternal.GetOrders(bool includeDeleted, bool excludeDeliveryOrders)
+        IReadOnlyList<IxteMexApiV10Preview1::IxteMex.Api.Data.Orders.IOrder> IOperationServiceInternal.GetOrders(bool includeDeleted, bool excludeDeliveryOrders)
         {
             var operationId = Guid.NewGuid();
             Telemetry.BrarovoMetrics.RecordWithTags("GetOrders",
@@ -336,7 +339,7 @@ namespace IxteMex.Api.V10Preview1
             }
         }
 
-        IReadOnlyList<IxteMex.Api.Data.Orders.IDeliveryOrder> IOperationServiceInternal.GetDeliveryOrders(bool includeDeleted)
+        IReadOnlyList<IxteMexApiV10Preview1::IxteMex.Api.Data.Orders.IDeliveryOrder> IOperationServiceInternal.GetDeliveryOrders(bool includeDeleted)
         {
             var operationId = Guid.NewGuid();
             Telemetry.BrarovoMetrics.RecordWithTags("GetDeliveryOrders",
@@ -353,7 +356,7 @@ namespace IxteMex.Api.V10Preview1
                 // The projector returns the general order type, so the result is cast to
                 // IDeliveryOrder. The cast throws InvalidCastException if the projector ever
                 // returns a different order type.
-                var result = GetDeliveryOrders(includeDeleted).Select(e => (IxteMex.Api.Data.Orders.IDeliveryOrder)projector.CreateFrom(e)).ToList();
+                var result = GetDeliveryOrders(includeDeleted).Select(e => (IxteMexApiV10Preview1::IxteMex.Api.Data.Orders.IDeliveryOrder)projector.CreateFrom(e)).ToList();
                 Log.Trace($"End method GetDeliveryOrders from plugin “{plugin.Name}” with {result.Count} items ({operationId})");
                 return result;
             }

@@ -1,3 +1,5 @@
+extern alias IxteMexApiV10Preview1;
+using JetBrains.Annotations;
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
@@ -9,47 +11,39 @@ using Brarovo.CashServer.Services.Data;
 using Brarovo.CashServer.Services.Data.Discounts;
 using Brarovo.CashServer.Services.Data.LockInfo;
 using Brarovo.CashServer.Services.Data.Orders;
-using Brarovo.CashServer.Services.Data.SectionHallReservations;
 using Brarovo.CashServer.Services.EntityBuilders.Orders;
 using Brarovo.Data;
 using IxteMex.Api.Data;
-using IxteMex.Api.Data.Common;
-using IxteMex.Api.Data.Orders;
-using IxteMex.Api.Data.Payments;
-using IxteMex.Api.Data.Search;
-using IxteMex.Api.Editors;
-using IxteMex.Api.Exceptions;
+using IxteMexApiV10Preview1::IxteMex.Api.Data;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Common;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Orders;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Payments;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Search;
+using IxteMexApiV10Preview1::IxteMex.Api.Editors;
+using IxteMexApiV10Preview1::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
-using IxteMex.Api.UI;
+using IxteMexApiV10Preview1::IxteMex.Api.UI;
 using Brarovo.Framework.Common;
 using Brarovo.Framework.Common.Json;
 using Brarovo.Framework.Common.JsonSerialization;
 using Brarovo.Framework.Common.Log;
 using Brarovo.Framework.Mobile.Configuration;
-using static IxteMex.Api.Common.ArgumentUtil;
-using Brarovo.CashServer.Services.Data.Orders.ExternalPaymentDevice;
-using Brarovo.CashServer.Services.Data.PaymentProcessing;
 using Brarovo.CashServer.Services.Extensions;
-using Services = IxteMex.Api.V10Preview1.Services;
 using IxteMex.Api.V10Preview1.Data.Orders;
-using Brarovo.CashServer.Services.Data.DeferredSales;
-using Brarovo.CashServer.Services.Data.Media;
-using mediaServices = IxteMex.Api.V10Preview1.Media.Services;
 using IxteMex.Api.V10Preview1.Editors;
 using IxteMex.Api.V10Preview1.Extensions;
 using Brarovo.CashServer.Services.Logic;
-using Brarovo.CashServer.Services.Compatibility.Confirmation;
 using Brarovo.Data.Show;
 using Brarovo.Framework.Common.IO;
 using IxteMex.Api.V10Preview1.Data;
-using Brarovo.CashServer.Services.Integration.CRM;
-using Brarovo.CashServer.Services.Integration.CRM.SocialProjects;
-using SearchType = IxteMex.Api.Data.Search.SearchType;
-using UnexpectedInternalException = IxteMex.Api.Exceptions.UnexpectedInternalException;
+using SearchType = IxteMexApiV10Preview1::IxteMex.Api.Data.Search.SearchType;
+using UnexpectedInternalException = IxteMexApiV10Preview1::IxteMex.Api.Exceptions.UnexpectedInternalException;
 using IPaymentType = Brarovo.CashServer.Services.Data.IPaymentType;
 
 namespace IxteMex.Api.V10Preview1
 {
+	using IxteMexApiV10Preview1::IxteMex.Api;
+	using IxteMexApiV10Preview1::IxteMex.Api.V10Preview1;
 	internal sealed partial class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal
 	{
 		#region Client operations
@@ -179,7 +173,7 @@ namespace IxteMex.Api.V10Preview1
 
 		#region Selective discount
 
-		private static ISelectiveDiscountItemSettings GetSelectiveDiscountItemSettings([NotNull] IBaseOrderEntity order, [NotNull] IxteMex.Api.Data.Orders.IDiscountItem apiDiscountItem)
+		private static ISelectiveDiscountItemSettings GetSelectiveDiscountItemSettings([NotNull] IBaseOrderEntity order, [NotNull] IxteMexApiV10Preview1::IxteMex.Api.Data.Orders.IDiscountItem apiDiscountItem)
 		{
 			if (order == null) throw new ArgumentNullException(nameof(order));
 			if (apiDiscountItem == null) throw new ArgumentNullException(nameof(apiDiscountItem));

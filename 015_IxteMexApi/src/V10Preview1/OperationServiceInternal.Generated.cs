@@ -1,3 +1,4 @@
+extern alias IxteMexApiV10Preview1;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -6,17 +7,19 @@ using Telemetry = Brarovo.Telemetry;
 
 namespace IxteMex.Api.V10Preview1
 {
+	using IxteMexApiV10Preview1::IxteMex.Api;
+	using IxteMexApiV10Preview1::IxteMex.Api.V10Preview1;
 /// <summary>
 /// Операции с данными системы (заказы, интеграционные счета, задолженности, журнал операций и т. д.).
 /// </summary>
 internal sealed partial class OperationServiceInternal : IxteMex.Api.Extensions.DisconnectableMarshalByRefObject , IOperationServiceInternal
 {
-	#region Implementation of IxteMex.Api.V10Preview1.IOperationServiceInternal
+	#region Implementation of IxteMexApiV10Preview1::IxteMex.Api.V10Preview1.IOperationServiceInternal
 
 	/// <summary>
 	///  Возвращает список бронирований.
 	/// </summary>
-	System.Collections.Generic.IReadOnlyList<IxteMex.Api.Data.Brd.IReserve> IOperationServiceInternal.GetReserves()
+	System.Collections.Generic.IReadOnlyList<IxteMexApiV10Preview1::IxteMex.Api.Data.Brd.IReserve> IOperationServiceInternal.GetReserves()
 	{
 		// Each call is counted once per invocation, tagged with the API version and the calling
 		// plugin, before any argument validation, so rejected calls are counted too.
@@ -51,7 +54,7 @@ internal sealed partial class OperationServiceInternal : IxteMex.Api.Extensions.
 	///  Получить информацию об организации по eInvoiceOrganizationId.
 	/// </summary>
 	/// <param name="eInvoiceOrganizationId">Идентификатор организации в системе электронного документооборота.</param>
-	IxteMex.Api.Data.Payments.OrganizationDetailsInfo IOperationServiceInternal.GetOrganizationDetailsById(System.Guid eInvoiceOrganizationId)
+	IxteMexApiV10Preview1::IxteMex.Api.Data.Payments.OrganizationDetailsInfo IOperationServiceInternal.GetOrganizationDetailsById(System.Guid eInvoiceOrganizationId)
 	{
 		Telemetry.BrarovoMetrics.RecordWithTags("GetOrganizationDetailsById", new Dictionary<string, object>
 		{
@@ -76,7 +79,7 @@ internal sealed partial class OperationServiceInternal : IxteMex.Api.Extensions.
 	/// </summary>
 	/// <param name="revisionFrom">Номер версии изменений, с которой необходимо получить изменения.</param>
 	/// <param name="excludeDeliveryOrders">исключать выездные заказы.</param>
-	IxteMex.Api.Data.Common.ChangedEntities<IxteMex.Api.Data.Orders.IOrder> IOperationServiceInternal.GetChangedOrders(System.Int32 revisionFrom, System.Boolean excludeDeliveryOrders)
+	IxteMexApiV10Preview1::IxteMex.Api.Data.Common.ChangedEntities<IxteMexApiV10Preview1::IxteMex.Api.Data.Orders.IOrder> IOperationServiceInternal.GetChangedOrders(System.Int32 revisionFrom, System.Boolean excludeDeliveryOrders)
 	{
 		Telemetry.BrarovoMetrics.RecordWithTags("GetChangedOrders", new Dictionary<string, object>
 		{
@@ -99,7 +102,7 @@ internal sealed partial class OperationServiceInternal : IxteMex.Api.Extensions.
 	///  Возвращает измененные выездные заказы.
 	/// </summary>
 	/// <param name="revisionFrom">Номер версии изменений, с которой необходимо получить изменения.</param>
-	IxteMex.Api.Data.Common.ChangedEntities<IxteMex.Api.Data.Orders.IDeliveryOrder> IOperationServiceInternal.GetChangedDeliveryOrders(System.Int32 revisionFrom)
+	IxteMexApiV10Preview1::IxteMex.Api.Data.Common.ChangedEntities<IxteMexApiV10Preview1::IxteMex.Api.Data.Orders.IDeliveryOrder> IOperationServiceInternal.GetChangedDeliveryOrders(System.Int32 revisionFrom)
 	{
 		Telemetry.BrarovoMetrics.RecordWithTags("GetChangedDeliveryOrders", new Dictionary<string, object>
 		{
@@ -123,7 +126,7 @@ internal sealed partial class OperationServiceInternal : IxteMex.Api.Extensions.
 	/// <param name="revisionFrom">   Номер версии изменений, с которой необходимо получить изменения audit id.
 	/// Use with caution as there are audit id's in the db that are not connected the the kitchen orders audit id generator.
 	/// </param>
-	IxteMex.Api.Data.Common.ChangedEntities<IxteMex.Api.Data.Kitchen.IKitchenOrder> IOperationServiceInternal.GetChangedKitchenOrders(System.Int32 revisionFrom)
+	IxteMexApiV10Preview1::IxteMex.Api.Data.Common.ChangedEntities<IxteMexApiV10Preview1::IxteMex.Api.Data.Kitchen.IKitchenOrder> IOperationServiceInternal.GetChangedKitchenOrders(System.Int32 revisionFrom)
 	{
 		Telemetry.BrarovoMetrics.RecordWithTags("GetChangedKitchenOrders", new Dictionary<string, object>
 		{
@@ -147,7 +150,7 @@ internal sealed partial class OperationServiceInternal : IxteMex.Api.Extensions.
 	///  Возвращает измененные бронирования.
 	/// </summary>
 	/// <param name="revisionFrom">Номер версии изменений, с которой необходимо получить изменения.</param>
-	IxteMex.Api.Data.Common.ChangedEntities<IxteMex.Api.Data.Brd.IReserve> IOperationServiceInternal.GetChangedReserves(System.Int32 revisionFrom)
+	IxteMexApiV10Preview1::IxteMex.Api.Data.Common.ChangedEntities<IxteMexApiV10Preview1::IxteMex.Api.Data.Brd.IReserve> IOperationServiceInternal.GetChangedReserves(System.Int32 revisionFrom)
 	{
 		Telemetry.BrarovoMetrics.RecordWithTags("GetChangedReserves", new Dictionary<string, object>
 		{
@@ -169,7 +172,7 @@ internal sealed partial class OperationServiceInternal : IxteMex.Api.Extensions.
 	///  Возвращает измененные стоплист позиции.
 	/// </summary>
 	/// <param name="revisionFrom">Номер версии изменений, с которой необходимо получить изменения.</param>
-	IxteMex.Api.Data.Common.ChangedStopListItemsDto IOperationServiceInternal.GetChangedStopListItems(System.Int32 revisionFrom)
+	IxteMexApiV10Preview1::IxteMex.Api.Data.Common.ChangedStopListItemsDto IOperationServiceInternal.GetChangedStopListItems(System.Int32 revisionFrom)
 	{
 		Telemetry.BrarovoMetrics.RecordWithTags("GetChangedStopListItems", new Dictionary<string, object>
 		{
@@ -191,7 +194,7 @@ internal sealed partial class OperationServiceInternal : IxteMex.Api.Extensions.
 	///  Возвращает true, если скидка (бонус) действует для выездных заказов или нет.
 	/// </summary>
 	/// <param name="discountType">Скидка (бонус).</param>
-	bool IOperationServiceInternal.IsActiveForDeliveries(IxteMex.Api.Data.Orders.IDiscountType discountType)
+	bool IOperationServiceInternal.IsActiveForDeliveries(IxteMexApiV10Preview1::IxteMex.Api.Data.Orders.IDiscountType discountType)
 	{
 		Telemetry.BrarovoMetrics.RecordWithTags("IsActiveForDeliveries", new Dictionary<string, object>
 		{
@@ -223,7 +226,7 @@ internal sealed partial class OperationServiceInternal : IxteMex.Api.Extensions.
 	/// <summary>
 	///  Рассчитывает рабочую нагрузку для выездного терминала.
 	/// </summary>
-	IxteMex.Api.Data.Orders.IDeliveryTerminalWorkload IOperationServiceInternal.CalculateDeliveryTerminalWorkload()
+	IxteMexApiV10Preview1::IxteMex.Api.Data.Orders.IDeliveryTerminalWorkload IOperationServiceInternal.CalculateDeliveryTerminalWorkload()
 	{
 		Telemetry.BrarovoMetrics.RecordWithTags("CalculateDeliveryTerminalWorkload", new Dictionary<string, object>
 		{
@@ -247,7 +250,7 @@ internal sealed partial class OperationServiceInternal : IxteMex.Api.Extensions.
 	/// <summary>
 	///  Возвращает секцию выездных заказов.
 	/// </summary>
-	IxteMex.Api.Data.Organization.Sections.IRestaurantSection IOperationServiceInternal.GetDeliverySection()
+	IxteMexApiV10Preview1::IxteMex.Api.Data.Organization.Sections.IRestaurantSection IOperationServiceInternal.GetDeliverySection()
 	{
 		Telemetry.BrarovoMetrics.RecordWithTags("GetDeliverySection", new Dictionary<string, object>
 		{
@@ -341,7 +344,7 @@ internal sealed partial class OperationServiceInternal : IxteMex.Api.Extensions.
 	/// <param name="cancelCause">Причина отказа.</param>
 	/// <param name="cancelComment">Комментарий к отказу.</param>
 	/// <param name="credentials">Данные допуска для выполнения операции.</param>
-	void IOperationServiceInternal.CancelNewDelivery(IxteMex.Api.Data.Orders.IDeliveryOrder delivery, IxteMex.Api.Data.Brd.IDeliveryCancelCause cancelCause, System.String cancelComment, IxteMex.Api.Data.Security.ICredentials credentials)
+	void IOperationServiceInternal.CancelNewDelivery(IxteMexApiV10Preview1::IxteMex.Api.Data.Orders.IDeliveryOrder delivery, IxteMexApiV10Preview1::IxteMex.Api.Data.Brd.IDeliveryCancelCause cancelCause, System.String cancelComment, IxteMexApiV10Preview1::IxteMex.Api.Data.Security.ICredentials credentials)
 	{
 		Telemetry.BrarovoMetrics.RecordWithTags("CancelNewDelivery", new Dictionary<string, object>
 		{
@@ -396,7 +399,7 @@ internal sealed partial class OperationServiceInternal : IxteMex.Api.Extensions.
 	/// <param name="delivery">Выездной заказ.</param>
 	/// <param name="credentials">Данные допуска для выполнения операции.</param>
 	/// <param name="throwOnChanges">Отправлять исключения при изменении заказа в процессе его подготовки к отправке.</param>
-	void IOperationServiceInternal.PrepareDeliveryForSending(IxteMex.Api.Data.Orders.IDeliveryOrder delivery, IxteMex.Api.Data.Security.ICredentials credentials, System.Boolean throwOnChanges)
+	void IOperationServiceInternal.PrepareDeliveryForSending(IxteMexApiV10Preview1::IxteMex.Api.Data.Orders.IDeliveryOrder delivery, IxteMexApiV10Preview1::IxteMex.Api.Data.Security.ICredentials credentials, System.Boolean throwOnChanges)
 	{
 		Telemetry.BrarovoMetrics.RecordWithTags("PrepareDeliveryForSending", new Dictionary<string, object>
 		{
@@ -436,7 +439,7 @@ internal sealed partial class OperationServiceInternal : IxteMex.Api.Extensions.
 	/// </summary>
 	/// <param name="delivery">Выездной заказ.</param>
 	/// <param name="credentials">Данные допуска для выполнения операции.</param>
-	void IOperationServiceInternal.SendDelivery(IxteMex.Api.Data.Orders.IDeliveryOrder delivery, IxteMex.Api.Data.Security.ICredentials credentials)
+	void IOperationServiceInternal.SendDelivery(IxteMexApiV10Preview1::IxteMex.Api.Data.Orders.IDeliveryOrder delivery, IxteMexApiV10Preview1::IxteMex.Api.Data.Security.ICredentials credentials)
 	{
 		Telemetry.BrarovoMetrics.RecordWithTags("SendDelivery", new Dictionary<string, object>
 		{
@@ -475,7 +478,7 @@ internal sealed partial class OperationServiceInternal : IxteMex.Api.Extensions.
 	/// </summary>
 	/// <param name="delivery">Выездной заказ.</param>
 	/// <param name="credentials">Данные допуска для выполнения операции.</param>
-	void IOperationServiceInternal.CancelSend(IxteMex.Api.Data.Orders.IDeliveryOrder delivery, IxteMex.Api.Data.Security.ICredentials credentials)
+	void IOperationServiceInternal.CancelSend(IxteMexApiV10Preview1::IxteMex.Api.Data.Orders.IDeliveryOrder delivery, IxteMexApiV10Preview1::IxteMex.Api.Data.Security.ICredentials credentials)
 	{
 		Telemetry.BrarovoMetrics.RecordWithTags("CancelSend", new Dictionary<string, object>
 		{
@@ -513,7 +516,7 @@ internal sealed partial class OperationServiceInternal : IxteMex.Api.Extensions.
 	/// </summary>
 	/// <param name="delivery">Выездной заказ.</param>
 	/// <param name="credentials">Данные допуска для выполнения операции.</param>
-	void IOperationServiceInternal.PrintDeliveryBill(IxteMex.Api.Data.Orders.IDeliveryOrder delivery, IxteMex.Api.Data.Security.ICredentials credentials)
+	void IOperationServiceInternal.PrintDeliveryBill(IxteMexApiV10Preview1::IxteMex.Api.Data.Orders.IDeliveryOrder delivery, IxteMexApiV10Preview1::IxteMex.Api.Data.Security.ICredentials credentials)
 	{
 		Telemetry.BrarovoMetrics.RecordWithTags("PrintDeliveryBill", new Dictionary<string, object>
 		{

@@ -1,10 +1,10 @@
+extern alias IxteMexApiV10Preview1;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Runtime.Remoting;
 using Brarovo.CashServer.Services;
 using Brarovo.CashServer.Services.Data;
-using Brarovo.CashServer.Services.Data.DeliveryExt;
 using Brarovo.CashServer.Services.Data.FrontAgentMessages;
 using Brarovo.CashServer.Services.Data.LockInfo;
 using Brarovo.CashServer.Services.Data.Orders;
@@ -16,14 +16,14 @@ using Brarovo.Framework.Common.DependencyInjection;
 using Brarovo.Framework.Common.Log;
 using Brarovo.Framework.Common.Threading;
 using Brarovo.Framework.Data;
-using IxteMex.Api.Data.Device.Results;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Device.Results;
 using IxteMex.Common.MvcFramework;
 using IxteMex.Common.MvcFramework.ModelInterfaces.CafeSession;
-using IxteMex.Api.UI;
+using IxteMexApiV10Preview1::IxteMex.Api.UI;
 using IxteMex.Api.Common;
-using IxteMex.Api.Data.Common;
-using IxteMex.Api.Data.Orders;
-using IxteMex.Api.Exceptions;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Common;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Orders;
+using IxteMexApiV10Preview1::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
 using IxteMex.Api.V10Preview1.Editors;
 using IxteMex.Api.V10Preview1.Extensions;
@@ -32,6 +32,8 @@ using OrderStatus = Brarovo.CashServer.Services.Data.OrderStatus;
 
 namespace IxteMex.Api.V10Preview1
 {
+	using IxteMexApiV10Preview1::IxteMex.Api;
+	using IxteMexApiV10Preview1::IxteMex.Api.V10Preview1;
     sealed partial class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal
     {
         private static IMainThreadDispatcher MainThreadDispatcher =>
@@ -534,15 +536,15 @@ namespace IxteMex.Api.V10Preview1
                 $"Cannot get data for cash register with id {cashRegister.Id}");
         }
 
-        private static IxteMex.Api.Data.Device.Results.CashRegisterStatus GetCashRegisterStatus(IUser user, ICashRegister cashRegister,
-            IReadOnlyList<IxteMex.Api.Data.Device.Tasks.CashRegisterStatusField> statusFields)
+        private static IxteMexApiV10Preview1::IxteMex.Api.Data.Device.Results.CashRegisterStatus GetCashRegisterStatus(IUser user, ICashRegister cashRegister,
+            IReadOnlyList<IxteMexApiV10Preview1::IxteMex.Api.Data.Device.Tasks.CashRegisterStatusField> statusFields)
         {
             CheckCashregisterOperationPermission(user);
 
             // An empty field list returns an empty status without contacting the register.
             if (statusFields.IsEmpty())
             {
-                return new IxteMex.Api.Data.Device.Results.CashRegisterStatus();
+                return new IxteMexApiV10Preview1::IxteMex.Api.Data.Device.Results.CashRegisterStatus();
             }
 
             var result = Services.CashRegister.GetCashRegisterStatus(cashRegister, user,
@@ -557,7 +559,7 @@ namespace IxteMex.Api.V10Preview1
                 $"Cannot get CashRegisterStatus for cash register with id {cashRegister.Id}");
         }
 
-        private static IxteMex.Api.Data.Device.Results.QueryInfoResult GetQueryInfo(IUser user, ICashRegister cashRegister)
+        private static IxteMexApiV10Preview1::IxteMex.Api.Data.Device.Results.QueryInfoResult GetQueryInfo(IUser user, ICashRegister cashRegister)
         {
             CheckCashregisterOperationPermission(user);
 

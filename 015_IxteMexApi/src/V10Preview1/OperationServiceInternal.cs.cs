@@ -1,19 +1,20 @@
+extern alias IxteMexApiV10Preview1;
 using System;
 using log4net;
 using System.Collections.Generic;
 using System.Linq;
 using Brarovo.Framework.Common.Log;
 using Brarovo.Framework.Common.Reflection;
-using IxteMex.Api.Data.Brd;
-using IxteMex.Api.Data.Common;
-using IxteMex.Api.Data.Device;
-using IxteMex.Api.Data.Orders;
-using IxteMex.Api.Data.Organization;
-using IxteMex.Api.Data.Security;
-using IxteMex.Api.Data.Organization.Sections;
-using IxteMex.Api.Data.Payments;
-using IxteMex.Api.Data.Print;
-using IxteMex.Api.Exceptions;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Brd;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Common;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Device;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Orders;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Organization;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Security;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Organization.Sections;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Payments;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Print;
+using IxteMexApiV10Preview1::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
 using Brarovo.CashServer.Services.Data;
 using Brarovo.CashServer.Services.Data.Notifications;
@@ -22,16 +23,18 @@ using IxteMex.Api.V10Preview1.Data;
 using Brarovo.Framework.Common;
 using Brarovo.Framework.Common.Runtime;
 using Brarovo.Telemetry;
-using ChequeAdditionalInfo = IxteMex.Api.Data.Payments.ChequeAdditionalInfo;
-using IDeliveryCancelCause = IxteMex.Api.Data.Brd.IDeliveryCancelCause;
-using OrganizationDetailsInfo = IxteMex.Api.Data.Payments.OrganizationDetailsInfo;
-using IPaymentItem = IxteMex.Api.Data.Payments.IPaymentItem;
-using IDonationType = IxteMex.Api.Data.Payments.IDonationType;
-using IPaymentType = IxteMex.Api.Data.Payments.IPaymentType;
-using ICafeSession = IxteMex.Api.Data.Device.ICafeSession;
-using IRestaurantSection = IxteMex.Api.Data.Organization.Sections.IRestaurantSection;
+using ChequeAdditionalInfo = IxteMexApiV10Preview1::IxteMex.Api.Data.Payments.ChequeAdditionalInfo;
+using IDeliveryCancelCause = IxteMexApiV10Preview1::IxteMex.Api.Data.Brd.IDeliveryCancelCause;
+using OrganizationDetailsInfo = IxteMexApiV10Preview1::IxteMex.Api.Data.Payments.OrganizationDetailsInfo;
+using IPaymentItem = IxteMexApiV10Preview1::IxteMex.Api.Data.Payments.IPaymentItem;
+using IDonationType = IxteMexApiV10Preview1::IxteMex.Api.Data.Payments.IDonationType;
+using IPaymentType = IxteMexApiV10Preview1::IxteMex.Api.Data.Payments.IPaymentType;
+using ICafeSession = IxteMexApiV10Preview1::IxteMex.Api.Data.Device.ICafeSession;
+using IRestaurantSection = IxteMexApiV10Preview1::IxteMex.Api.Data.Organization.Sections.IRestaurantSection;
 
 namespace IxteMex.Api.V10Preview1 {
+	using IxteMexApiV10Preview1::IxteMex.Api;
+	using IxteMexApiV10Preview1::IxteMex.Api.V10Preview1;
 	internal sealed partial class OperationServiceInternal: DisconnectableMarshalByRefObject, IOperationServiceInternal {
 		#region Implementation of V10Preview1.OperationService
 

@@ -1,3 +1,4 @@
+extern alias IxteMexApiV10Preview1;
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
@@ -9,7 +10,7 @@ using Brarovo.Data;
 using Brarovo.Data.V3;
 using IxteMex.Api.Common;
 using IxteMex.Api.V10Preview1.Extensions;
-using IxteMex.Api.Exceptions;
+using IxteMexApiV10Preview1::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
 using Brarovo.CashServer.Services;
 using Brarovo.CashServer.Services.Extensions;
@@ -19,6 +20,7 @@ using Brarovo.Framework.Data;
 
 namespace IxteMex.Api.V10Preview1
 {
+	using IxteMexApiV10Preview1::IxteMex.Api;
 	internal sealed class PluginIntegrationService : MarshalByRefObject, IPluginIntegrationService
 	{
 		/// <summary>
@@ -54,7 +56,7 @@ namespace IxteMex.Api.V10Preview1
 			return configsDirectory;
 		}
 
-		public void UpdatePluginSettings(List<Api.Data.Settings.IPluginSettings> updatedSettings)
+		public void UpdatePluginSettings(List<IxteMexApiV10Preview1::IxteMex.Api.Data.Settings.IPluginSettings> updatedSettings)
 		{
 			if (updatedSettings == null)
 			{
@@ -66,7 +68,7 @@ namespace IxteMex.Api.V10Preview1
 			}
 			// A single call may carry settings for only one plugin; items with different keys are
 			// rejected before any lookup.
-			List<Guid> list = updatedSettings.Select((Api.Data.Settings.IPluginSettings s) => s.PluginKey).Distinct().ToList();
+			List<Guid> list = updatedSettings.Select((IxteMexApiV10Preview1::IxteMex.Api.Data.Settings.IPluginSettings s) => s.PluginKey).Distinct().ToList();
 			if (list.Count > 1)
 			{
 				throw new PluginSettingsException("Multiple plugin keys found in updatedSettings: {0}.", new object[]
@@ -77,17 +79,17 @@ namespace IxteMex.Api.V10Preview1
 			}
 			// BoundEntityId must be unique within the batch, since every item shares one plugin
 			// key; a null BoundEntityId counts as one value, so two unbound items collide.
-			HashSet<Guid?> hashSet = updatedSettings.ToHashSet((Api.Data.Settings.IPluginSettings s) => s.BoundEntityId);
+			HashSet<Guid?> hashSet = updatedSettings.ToHashSet((IxteMexApiV10Preview1::IxteMex.Api.Data.Settings.IPluginSettings s) => s.BoundEntityId);
 			if (updatedSettings.Count != hashSet.Count)
 			{
 				throw new PluginSettingsException("Duplicate keys found in updatedSettings.", Array.Empty<object>());
 			}
 			List<PluginSettings> settings = new List<PluginSettings>();
-			using (List<Api.Data.Settings.IPluginSettings>.Enumerator enumerator = updatedSettings.GetEnumerator())
+			using (List<IxteMexApiV10Preview1::IxteMex.Api.Data.Settings.IPluginSettings>.Enumerator enumerator = updatedSettings.GetEnumerator())
 			{
 				while (enumerator.MoveNext())
 				{
-					Api.Data.Settings.IPluginSettings pluginSettings = enumerator.Current;
+					IxteMexApiV10Preview1::IxteMex.Api.Data.Settings.IPluginSettings pluginSettings = enumerator.Current;
 					// Deleted records are ignored, so settings whose stored record was deleted are
 					// saved under a fresh Id.
 					Brarovo.CashServer.Services.Data.IPluginSettings settings2 = ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<Brarovo.CashServer.Services.Data.IPluginSettings>().FirstOrDefault((Brarovo.CashServer.Services.Data.IPluginSettings ps) => ps.PluginKey == pluginSettings.PluginKey && ps.BoundEntityId == pluginSettings.BoundEntityId);

@@ -1,10 +1,12 @@
+extern alias IxteMexApiV10Preview1;
 using System;
 using Brarovo.CashServer.Services.Data.LongRunningOperations;
 using Brarovo.CashServer.Services.Extensions;
-using IxteMex.Api.Devices;
+using IxteMexApiV10Preview1::IxteMex.Api.Devices;
 using IxteMex.Api.Extensions;
 
 namespace IxteMex.Api.V10Preview1 {
+	using IxteMexApiV10Preview1::IxteMex.Api;
     internal sealed class PluginOperationDataContext : DisconnectableMarshalByRefObject, IOperationDataContext {
         /// <summary>
         /// The helper is resolved from the container on every access rather than cached.

@@ -1,9 +1,10 @@
+extern alias IxteMexApiV10Preview1;
 using System;
 using System.Linq;
 using System.Xml.Linq;
 using Brarovo.CashServer.Services.Data;
 using Brarovo.CashServer.Services.Extensions;
-using IxteMex.Api.Data.Cheques;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Cheques;
 using IxteMex.Api.Extensions;
 using IxteMex.Api.Print;
 using IxteMex.Common.Core;
@@ -11,6 +12,7 @@ using Brarovo.Framework.Common;
 using Brarovo.Framework.Common.DependencyInjection;
 
 namespace IxteMex.Api.V10Preview1 {
+	using IxteMexApiV10Preview1::IxteMex.Api;
     sealed partial class PluginPrinter : DisconnectableMarshalByRefObject, IReceiptPrinter {
         static readonly Brarovo.CashServer.Services.ILogger Log = Brarovo.Framework.Common.ILoggingFactoryExtensions.GetLogger<PluginPrinter>(LogFactory.Instance);
 

@@ -1,7 +1,8 @@
-using IxteMex.Api.Data.View;
-using IxteMex.Api.Data.Security;
+extern alias IxteMexApiV10Preview1;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.View;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Security;
 using IxteMex.Api.Extensions;
-using IxteMex.Api.UI;
+using IxteMexApiV10Preview1::IxteMex.Api.UI;
 using IxteMex.Common.MessageBox;
 using IxteMex.Common.MvcFramework.ModelInterfaces;
 using IxteMex.Common.MvcFramework;
@@ -11,7 +12,7 @@ using System.Linq;
 using Brarovo.Data;
 using Brarovo.Framework.Common;
 using Brarovo.Framework.Common.DependencyInjection;
-using IxteMex.Api.Exceptions;
+using IxteMexApiV10Preview1::IxteMex.Api.Exceptions;
 using System.Collections.Generic;
 using IxteMex.Api.V10Preview1.Data;
 using IxteMex.Api.V10Preview1.Editors;
@@ -21,6 +22,7 @@ using Brarovo.CashServer.Services.Api;
 
 namespace IxteMex.Api.V10Preview1
 {
+	using IxteMexApiV10Preview1::IxteMex.Api;
     /// <summary>
     /// Реализация интерфейса работы с окнами заказа.
     /// </summary>
@@ -529,7 +531,7 @@ namespace IxteMex.Api.V10Preview1
         }
 
         /// <inheritdoc />
-        public void NavigateToOrderAfterOperation(Api.Data.Orders.IOrder apiOrder)
+        public void NavigateToOrderAfterOperation(IxteMexApiV10Preview1::IxteMex.Api.Data.Orders.IOrder apiOrder)
         {
             if (apiOrder == null)
             {
@@ -556,7 +558,7 @@ namespace IxteMex.Api.V10Preview1
             var order = ServiceFactory.Instance.FrontEntities.TryGet<Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity>(apiOrder.Id);
             if (order == null)
             {
-                throw new EntityNotFoundException(apiOrder.Id, typeof(Api.Data.Orders.IOrder));
+                throw new EntityNotFoundException(apiOrder.Id, typeof(IxteMexApiV10Preview1::IxteMex.Api.Data.Orders.IOrder));
             }
 
             // Delivery orders are found by the same lookup but cannot be opened this way.

@@ -1,13 +1,15 @@
+extern alias IxteMexApiV10Preview1;
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.ComponentModel.DataAnnotations;
 using System.Linq;
 using Brarovo.CashServer.Services.Api;
-using IxteMex.Api.Exceptions;
+using IxteMexApiV10Preview1::IxteMex.Api.Exceptions;
 
 namespace IxteMex.Api.V10Preview1
 {
+	using IxteMexApiV10Preview1::IxteMex.Api;
     internal class UsedPredefinedIds
     {
         private Dictionary<Guid, int> GuidByUsedCount { get; } = new Dictionary<Guid, int>(Brarovo.Framework.Common.GuidComparer.Default);

@@ -1,17 +1,19 @@
+extern alias IxteMexApiV10Preview1;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using Brarovo.CashServer.Services.Api;
 using Brarovo.CashServer.Services.Core;
-using IxteMex.Api.Data.View;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.View;
 using IxteMex.Api.Extensions;
-using IxteMex.Api.UI;
+using IxteMexApiV10Preview1::IxteMex.Api.UI;
 using IxteMex.Common;
 using Brarovo.Framework.Common.DependencyInjection;
 
 namespace IxteMex.Api.V10Preview1
 {
-	internal sealed partial class WindowsServiceViewManager : DisconnectableMarshalByRefObject, IxteMex.Api.UI.IViewManager
+	using IxteMexApiV10Preview1::IxteMex.Api;
+	internal sealed partial class WindowsServiceViewManager : DisconnectableMarshalByRefObject, IxteMexApiV10Preview1::IxteMex.Api.UI.IViewManager
 	{
 		/// <summary>
 		/// Created once per instance; the callback service is looked up on first use, not at
@@ -40,19 +42,19 @@ namespace IxteMex.Api.V10Preview1
 			get { return lazy.Value; }
 		}
 
-		public IxteMex.Api.Data.Security.IUser ShowCheckPermissionPopup(string permissionCode,
+		public IxteMexApiV10Preview1::IxteMex.Api.Data.Security.IUser ShowCheckPermissionPopup(string permissionCode,
 			bool showConfirmPopupAnyway, string cancelBtnText = null)
 		{
 			throw new NotSupportedException("Check permission popup is not supported in braratro Agent");
 		}
 
-		public IxteMex.Api.Data.Security.IUser ShowCheckPermissionsPopup(string[] permissionCodes,
+		public IxteMexApiV10Preview1::IxteMex.Api.Data.Security.IUser ShowCheckPermissionsPopup(string[] permissionCodes,
 			bool showConfirmPopupAnyway, PermissionsCheckMode checkMode, string cancelBtnText = null)
 		{
 			throw new NotSupportedException("Check permission popup is not supported in braratro Agent");
 		}
 
-		public int ShowChooserPopup(string title, IList<string> input, int selectedItemIndex = -1, IxteMex.Api.UI.ButtonWidth buttonWidth = IxteMex.Api.UI.ButtonWidth.OneThird, string closeBtnText = null)
+		public int ShowChooserPopup(string title, IList<string> input, int selectedItemIndex = -1, IxteMexApiV10Preview1::IxteMex.Api.UI.ButtonWidth buttonWidth = IxteMexApiV10Preview1::IxteMex.Api.UI.ButtonWidth.OneThird, string closeBtnText = null)
 		{
 			if (input == null) throw new ArgumentNullException("input");
 			// An empty list returns -1 without a round trip to the callback channel, the same
@@ -106,7 +108,7 @@ namespace IxteMex.Api.V10Preview1
 				items.Select(i => (i.name, i.minimalQuantity, i.maximalQuantity, i.quantity)).ToList(), okBtnText, cancelBtnText);
 		}
 
-		public IxteMex.Api.Data.View.IInputDialogResult ShowExtendedInputDialog(string title, string hint, IxteMex.Api.UI.ExtendedInputDialogSettings settings, string okBtnText = null, string cancelBtnText = null)
+		public IxteMexApiV10Preview1::IxteMex.Api.Data.View.IInputDialogResult ShowExtendedInputDialog(string title, string hint, IxteMexApiV10Preview1::IxteMex.Api.UI.ExtendedInputDialogSettings settings, string okBtnText = null, string cancelBtnText = null)
 		{
 			// The hint and settings are not passed on; only the title and button texts reach the
 			// dialog.
@@ -199,7 +201,7 @@ namespace IxteMex.Api.V10Preview1
 			throw new NotSupportedException("Change progress bar message is not supported.");
 		}
 
-		public void NavigateToOrderAfterOperation(IxteMex.Api.Data.Orders.IOrder order)
+		public void NavigateToOrderAfterOperation(IxteMexApiV10Preview1::IxteMex.Api.Data.Orders.IOrder order)
 		{
 			throw new NotSupportedException("Navigate to order after operation is not supported.");
 		}

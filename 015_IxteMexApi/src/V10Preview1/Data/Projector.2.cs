@@ -1,24 +1,22 @@
+extern alias IxteMexApiV10Preview1;
 namespace IxteMex.Api.V10Preview1.Data {
+	using IxteMexApiV10Preview1::IxteMex.Api;
 	using System;
   using System.Linq;
 	using Extensions;
-	using Guards;
 
 	using Brarovo.CashServer.Services;
   using Brarovo.CashServer.Services.Data;
-  using Brarovo.CashServer.Services.Data.Assortment;
   using Brarovo.CashServer.Services.Data.Orders;
   using BrarovoModifierSchema = Brarovo.CashServer.Services.Data.IModifierSchema;
   using PreBrarovoModifierSchemaAddition = Brarovo.CashServer.Services.Data.IModifierSchemaAddition;
 
-	using Common.Data;
-	using Orders.DiffLogs;
 
 	using Brarovo.Framework.Common;
-	using OrderItemCourse = IxteMex.Api.Data.Orders.OrderItemCourse;
+	using OrderItemCourse = IxteMexApiV10Preview1::IxteMex.Api.Data.Orders.OrderItemCourse;
 
 	internal sealed partial class Projector {
-    internal IxteMex.Api.Data.Organization.ITransportSettings CreateFrom(Brarovo.CashServer.Services.Data.ITransportSettings source) {
+    internal IxteMexApiV10Preview1::IxteMex.Api.Data.Organization.ITransportSettings CreateFrom(Brarovo.CashServer.Services.Data.ITransportSettings source) {
       // A null source maps to null, the same as in every overload here.
       if (source == null) return null;
       return new Organization.TransportSettings {
@@ -26,7 +24,7 @@ namespace IxteMex.Api.V10Preview1.Data {
       };
     }
 
-		internal IxteMex.Api.Data.Assortment.IProduct CreateFrom(Brarovo.CashServer.Services.Data.IProduct source) {
+		internal IxteMexApiV10Preview1::IxteMex.Api.Data.Assortment.IProduct CreateFrom(Brarovo.CashServer.Services.Data.IProduct source) {
 			if (source == null) return null;
 
 			Entity cachedEntity;
@@ -36,7 +34,7 @@ namespace IxteMex.Api.V10Preview1.Data {
 				// The cache is keyed by id alone across all entity kinds, so the cast assumes an
 				// id is never shared by entities of different kinds. If it were, this cast would
 				// throw InvalidCastException.
-				return (IxteMex.Api.Data.Assortment.IProduct)cachedEntity;
+				return (IxteMexApiV10Preview1::IxteMex.Api.Data.Assortment.IProduct)cachedEntity;
 			}
 
 			var s = source;
@@ -102,7 +100,7 @@ namespace IxteMex.Api.V10Preview1.Data {
 			return dto;
 		}
 
-		internal IxteMex.Api.Data.Assortment.IBarcodeContainer CreateFrom(BarcodeContainer source) {
+		internal IxteMexApiV10Preview1::IxteMex.Api.Data.Assortment.IBarcodeContainer CreateFrom(BarcodeContainer source) {
 			if (source == null) return null;
 			return new Assortment.BarcodeContainer {
 				Barcode = source.Barcode,
@@ -110,7 +108,7 @@ namespace IxteMex.Api.V10Preview1.Data {
 			};
 		}
 
-		internal IxteMex.Api.Data.Assortment.IContainer CreateFrom(Brarovo.CashServer.Services.Data.IContainer source) {
+		internal IxteMexApiV10Preview1::IxteMex.Api.Data.Assortment.IContainer CreateFrom(Brarovo.CashServer.Services.Data.IContainer source) {
 			if (source == null) return null;
 			return new Assortment.Container {
 				Name = source.Name,
@@ -118,12 +116,12 @@ namespace IxteMex.Api.V10Preview1.Data {
 			};
 		}
 
-		internal IxteMex.Api.Data.Assortment.IProductGroup CreateFrom(Brarovo.CashServer.Services.Data.IProductGroup source) {
+		internal IxteMexApiV10Preview1::IxteMex.Api.Data.Assortment.IProductGroup CreateFrom(Brarovo.CashServer.Services.Data.IProductGroup source) {
 			if (source == null) return null;
 
 			Entity cachedEntity;
 			if (cache.TryGetValue(source.Id, out cachedEntity)) {
-				return (IxteMex.Api.Data.Assortment.IProductGroup)cachedEntity;
+				return (IxteMexApiV10Preview1::IxteMex.Api.Data.Assortment.IProductGroup)cachedEntity;
 			}
 
 			var s = source;
@@ -145,12 +143,12 @@ namespace IxteMex.Api.V10Preview1.Data {
 			return dto;
 		}
 
-		internal IxteMex.Api.Data.Assortment.IProductCategory CreateFrom(Brarovo.CashServer.Services.Data.IProductCategory source) {
+		internal IxteMexApiV10Preview1::IxteMex.Api.Data.Assortment.IProductCategory CreateFrom(Brarovo.CashServer.Services.Data.IProductCategory source) {
 			if (source == null) return null;
 
 			Entity cachedEntity;
 			if (cache.TryGetValue(source.Id, out cachedEntity)) {
-				return (IxteMex.Api.Data.Assortment.IProductCategory)cachedEntity;
+				return (IxteMexApiV10Preview1::IxteMex.Api.Data.Assortment.IProductCategory)cachedEntity;
 			}
 
 			var s = source;
@@ -163,12 +161,12 @@ namespace IxteMex.Api.V10Preview1.Data {
 			return dto;
 		}
 
-		internal IxteMex.Api.Data.Assortment.IProductItemCategory CreateFrom(Brarovo.CashServer.Services.Data.IProductItemCategory source) {
+		internal IxteMexApiV10Preview1::IxteMex.Api.Data.Assortment.IProductItemCategory CreateFrom(Brarovo.CashServer.Services.Data.IProductItemCategory source) {
 			if (source == null) return null;
 
 			Entity cachedEntity;
 			if (cache.TryGetValue(source.Id, out cachedEntity)) {
-				return (IxteMex.Api.Data.Assortment.IProductItemCategory)cachedEntity;
+				return (IxteMexApiV10Preview1::IxteMex.Api.Data.Assortment.IProductItemCategory)cachedEntity;
 			}
 
 			var s = source;
@@ -181,12 +179,12 @@ namespace IxteMex.Api.V10Preview1.Data {
 			return dto;
 		}
 
-		internal IxteMex.Api.Data.Assortment.IProductScale CreateFrom(Brarovo.CashServer.Services.Data.IProductScale source) {
+		internal IxteMexApiV10Preview1::IxteMex.Api.Data.Assortment.IProductScale CreateFrom(Brarovo.CashServer.Services.Data.IProductScale source) {
 			if (source == null) return null;
 
 			Entity cachedEntity;
 			if (cache.TryGetValue(source.Id, out cachedEntity)) {
-				return (IxteMex.Api.Data.Assortment.IProductScale)cachedEntity;
+				return (IxteMexApiV10Preview1::IxteMex.Api.Data.Assortment.IProductScale)cachedEntity;
 			}
 
 			var s = source;
@@ -202,12 +200,12 @@ namespace IxteMex.Api.V10Preview1.Data {
 			return dto;
 		}
 
-		internal IxteMex.Api.Data.Assortment.IMeasuringUnit CreateFrom(Brarovo.CashServer.Services.Data.IMeasuringUnit source) {
+		internal IxteMexApiV10Preview1::IxteMex.Api.Data.Assortment.IMeasuringUnit CreateFrom(Brarovo.CashServer.Services.Data.IMeasuringUnit source) {
 			if (source == null) return null;
 
 			Entity cachedEntity;
 			if (cache.TryGetValue(source.Id, out cachedEntity)) {
-				return (IxteMex.Api.Data.Assortment.IMeasuringUnit)cachedEntity;
+				return (IxteMexApiV10Preview1::IxteMex.Api.Data.Assortment.IMeasuringUnit)cachedEntity;
 			}
 
 			var s = source;
@@ -222,12 +220,12 @@ namespace IxteMex.Api.V10Preview1.Data {
 			return dto;
 		}
 
-		internal IxteMex.Api.Data.Assortment.IProductSize CreateFrom(Brarovo.CashServer.Services.Data.IProductSize source) {
+		internal IxteMexApiV10Preview1::IxteMex.Api.Data.Assortment.IProductSize CreateFrom(Brarovo.CashServer.Services.Data.IProductSize source) {
 			if (source == null) return null;
 
 			Entity cachedEntity;
 			if (cache.TryGetValue(source.Id, out cachedEntity)) {
-				return (IxteMex.Api.Data.Assortment.IProductSize)cachedEntity;
+				return (IxteMexApiV10Preview1::IxteMex.Api.Data.Assortment.IProductSize)cachedEntity;
 			}
 
 			var s = source;
@@ -242,12 +240,12 @@ namespace IxteMex.Api.V10Preview1.Data {
 			return dto;
 		}
 
-		internal IxteMex.Api.Data.Assortment.IProductTag CreateFrom(Brarovo.CashServer.Services.Data.IProductTag source) {
+		internal IxteMexApiV10Preview1::IxteMex.Api.Data.Assortment.IProductTag CreateFrom(Brarovo.CashServer.Services.Data.IProductTag source) {
 			if (source == null) return null;
 
 			Entity cachedEntity;
 			if (cache.TryGetValue(source.Id, out cachedEntity)) {
-				return (IxteMex.Api.Data.Assortment.IProductTag)cachedEntity;
+				return (IxteMexApiV10Preview1::IxteMex.Api.Data.Assortment.IProductTag)cachedEntity;
 			}
 
 			var s = source;
@@ -264,12 +262,12 @@ namespace IxteMex.Api.V10Preview1.Data {
 			return dto;
 		}
 
-		internal IxteMex.Api.Data.Assortment.IProductTagGroup CreateFrom(Brarovo.CashServer.Services.Data.IProductTagGroup source) {
+		internal IxteMexApiV10Preview1::IxteMex.Api.Data.Assortment.IProductTagGroup CreateFrom(Brarovo.CashServer.Services.Data.IProductTagGroup source) {
 			if (source == null) return null;
 
 			Entity cachedEntity;
 			if (cache.TryGetValue(source.Id, out cachedEntity)) {
-				return (IxteMex.Api.Data.Assortment.IProductTagGroup)cachedEntity;
+				return (IxteMexApiV10Preview1::IxteMex.Api.Data.Assortment.IProductTagGroup)cachedEntity;
 			}
 
 			var s = source;
@@ -282,12 +280,12 @@ namespace IxteMex.Api.V10Preview1.Data {
 			return dto;
 		}
 
-		internal IxteMex.Api.Data.Assortment.ICompoundItemTemplate CreateFrom(BrarovoModifierSchema source) {
+		internal IxteMexApiV10Preview1::IxteMex.Api.Data.Assortment.ICompoundItemTemplate CreateFrom(BrarovoModifierSchema source) {
 			if (source == null) return null;
 
 			Entity cachedEntity;
 			if (cache.TryGetValue(source.Id, out cachedEntity)) {
-				return (IxteMex.Api.Data.Assortment.ICompoundItemTemplate)cachedEntity;
+				return (IxteMexApiV10Preview1::IxteMex.Api.Data.Assortment.ICompoundItemTemplate)cachedEntity;
 			}
 
 			var s = source;
@@ -308,7 +306,7 @@ namespace IxteMex.Api.V10Preview1.Data {
 		/// This result is not cached and carries no id, so each call builds a new object. Its
 		/// product and group still come from the cache.
 		/// </summary>
-		internal IxteMex.Api.Data.Assortment.ITemplatedModifierParams CreateFrom(PreBrarovoModifierSchemaAddition source) {
+		internal IxteMexApiV10Preview1::IxteMex.Api.Data.Assortment.ITemplatedModifierParams CreateFrom(PreBrarovoModifierSchemaAddition source) {
 			if (source == null) return null;
 			return new Assortment.TemplatedModifierParams {
 				Product = CreateFrom(source.Product),
@@ -320,7 +318,7 @@ namespace IxteMex.Api.V10Preview1.Data {
 			};
 		}
 
-		internal IxteMex.Api.Data.Assortment.ISimpleModifier CreateFrom(ISimpleChoiceBinding source) {
+		internal IxteMexApiV10Preview1::IxteMex.Api.Data.Assortment.ISimpleModifier CreateFrom(ISimpleChoiceBinding source) {
 			if (source == null) return null;
 			// Product is dereferenced here before CreateFrom(source.Product) runs its own null
 			// check, so a binding without a product throws NullReferenceException instead of
@@ -336,7 +334,7 @@ namespace IxteMex.Api.V10Preview1.Data {
 			};
 		}
 
-		internal IxteMex.Api.Data.Assortment.IGroupModifier CreateFrom(IGroupChoiceBinding source, IClientPriceCategory priceCategory) {
+		internal IxteMexApiV10Preview1::IxteMex.Api.Data.Assortment.IGroupModifier CreateFrom(IGroupChoiceBinding source, IClientPriceCategory priceCategory) {
 			if (source == null) return null;
 			return new Assortment.GroupModifier {
 				ProductGroup = CreateFrom(source.ProductGroup),
@@ -348,7 +346,7 @@ namespace IxteMex.Api.V10Preview1.Data {
 			};
 		}
 
-		internal IxteMex.Api.Data.Assortment.IChildModifier CreateFrom(IChildChoiceBinding source) {
+		internal IxteMexApiV10Preview1::IxteMex.Api.Data.Assortment.IChildModifier CreateFrom(IChildChoiceBinding source) {
 			if (source == null) return null;
 			// As with simple modifiers, Product must be non-null, because its flag is read
 			// directly.
@@ -363,12 +361,12 @@ namespace IxteMex.Api.V10Preview1.Data {
 			};
 		}
 
-		internal IxteMex.Api.Data.Orders.IRemovalType CreateFrom(IRemovalType source) {
+		internal IxteMexApiV10Preview1::IxteMex.Api.Data.Orders.IRemovalType CreateFrom(IRemovalType source) {
 			if (source == null) return null;
 
 			Entity cachedEntity;
 			if (cache.TryGetValue(source.Id, out cachedEntity)) {
-				return (IxteMex.Api.Data.Orders.IRemovalType)cachedEntity;
+				return (IxteMexApiV10Preview1::IxteMex.Api.Data.Orders.IRemovalType)cachedEntity;
 			}
 
 			var s = source;
@@ -385,7 +383,7 @@ namespace IxteMex.Api.V10Preview1.Data {
 			return dto;
 		}
 
-		internal IxteMex.Api.Data.Orders.IDeletionMethod CreateFrom(IOrderDeletionMethod source) {
+		internal IxteMexApiV10Preview1::IxteMex.Api.Data.Orders.IDeletionMethod CreateFrom(IOrderDeletionMethod source) {
 			if (source == null) return null;
 			// The deletion method keeps its id but is not cached, so every call yields a new
 			// object. Only its removal type is shared.
@@ -396,7 +394,7 @@ namespace IxteMex.Api.V10Preview1.Data {
 			};
 		}
 
-		internal IxteMex.Api.Data.Orders.IOrderCookingItemComment CreateFrom(IProductOrderItemComment source) {
+		internal IxteMexApiV10Preview1::IxteMex.Api.Data.Orders.IOrderCookingItemComment CreateFrom(IProductOrderItemComment source) {
 			if (source == null) return null;
 			return new Orders.OrderCookingItemComment {
 				Comment = source.Comment,
@@ -404,12 +402,12 @@ namespace IxteMex.Api.V10Preview1.Data {
 			};
 		}
 
-		internal IxteMex.Api.Data.Orders.IOrderGuestItem CreateFrom(IBaseOrderGuest source) {
+		internal IxteMexApiV10Preview1::IxteMex.Api.Data.Orders.IOrderGuestItem CreateFrom(IBaseOrderGuest source) {
 			if (source == null) return null;
 
 			Entity cachedEntity;
 			if (cache.TryGetValue(source.Id, out cachedEntity)) {
-				return (IxteMex.Api.Data.Orders.IOrderGuestItem)cachedEntity;
+				return (IxteMexApiV10Preview1::IxteMex.Api.Data.Orders.IOrderGuestItem)cachedEntity;
 			}
 
 			var s = source;
@@ -424,14 +422,14 @@ namespace IxteMex.Api.V10Preview1.Data {
 			return dto;
 		}
 
-		internal IxteMex.Api.Data.Orders.IOrderCombo CreateFrom(Brarovo.CashServer.Services.Data.Orders.IOrderCombo source) {
+		internal IxteMexApiV10Preview1::IxteMex.Api.Data.Orders.IOrderCombo CreateFrom(Brarovo.CashServer.Services.Data.Orders.IOrderCombo source) {
 			if(source == null) {
 				return null;
 			}
 
 			Entity cachedEntity;
 			if(cache.TryGetValue(source.Id, out cachedEntity)) {
-				return (IxteMex.Api.Data.Orders.IOrderCombo) cachedEntity;
+				return (IxteMexApiV10Preview1::IxteMex.Api.Data.Orders.IOrderCombo) cachedEntity;
 			}
 
 			var s = source;
@@ -450,7 +448,7 @@ namespace IxteMex.Api.V10Preview1.Data {
 			// Each group key is copied into an API key holding only its id and name. The values
 			// are passed through as they are. Two source keys with the same id and name would make
 			// ToDictionary throw ArgumentException.
-			dto.OrderRootItemsByGroups = s.OrderRootItemsByGroups.ToDictionary(k => new IxteMex.Api.Data.Orders.ComboGroupIdAndName(k.Key.GroupId, k.Key.GroupName), v => v.Value);
+			dto.OrderRootItemsByGroups = s.OrderRootItemsByGroups.ToDictionary(k => new IxteMexApiV10Preview1::IxteMex.Api.Data.Orders.ComboGroupIdAndName(k.Key.GroupId, k.Key.GroupName), v => v.Value);
 
 			// The size goes through the shared cache, so a combo and a product scale that point at
 			// the same size share one object.
@@ -459,7 +457,7 @@ namespace IxteMex.Api.V10Preview1.Data {
 			return dto;
 		}
 
-		internal IxteMex.Api.Data.Orders.IBraratroCard51CouponInfo CreateFrom(Brarovo.CashServer.Services.Data.Orders.ICard51CouponInfo source) {
+		internal IxteMexApiV10Preview1::IxteMex.Api.Data.Orders.IBraratroCard51CouponInfo CreateFrom(Brarovo.CashServer.Services.Data.Orders.ICard51CouponInfo source) {
 			if(source == null) {
 				return null;
 			}
@@ -471,7 +469,7 @@ namespace IxteMex.Api.V10Preview1.Data {
 			};
 		}
 
-		internal IxteMex.Api.Data.Orders.IBraratroCard51OrderInfo CreateFrom(Brarovo.CashServer.Services.Data.Orders.ICard51OrderInfo source) {
+		internal IxteMexApiV10Preview1::IxteMex.Api.Data.Orders.IBraratroCard51OrderInfo CreateFrom(Brarovo.CashServer.Services.Data.Orders.ICard51OrderInfo source) {
 			if(source == null) {
 				return null;
 			}

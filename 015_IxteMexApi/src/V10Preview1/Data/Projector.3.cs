@@ -1,3 +1,4 @@
+extern alias IxteMexApiV10Preview1;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -10,8 +11,8 @@ using Brarovo.CashServer.Services.EntityBuilders;
 using Brarovo.CashServer.Services.EntityBuilders.Products;
 using Brarovo.CashServer.Services.Extensions;
 using Brarovo.Data;
-using IxteMex.Api.Data.Orders;
-using IxteMex.Api.Data.Payments;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Orders;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Payments;
 using IxteMex.Api.V10Preview1.Extensions;
 using Brarovo.Framework.Common;
 using Brarovo.Framework.Data;
@@ -20,6 +21,7 @@ using IAppliedDiscountItem = Brarovo.CashServer.Services.Data.Discounts.IApplied
 // ReSharper disable TooManyArguments
 namespace IxteMex.Api.V10Preview1.Data
 {
+	using IxteMexApiV10Preview1::IxteMex.Api;
 	internal sealed partial class Projector
 	{
 		/// <summary>

@@ -1,5 +1,7 @@
+extern alias IxteMexApiV10Preview1;
 namespace IxteMex.Api.V10Preview1.Data
 {
+	using IxteMexApiV10Preview1::IxteMex.Api;
     using System;
     using System.Collections.Generic;
     using System.Linq;
@@ -8,10 +10,8 @@ namespace IxteMex.Api.V10Preview1.Data
     using Brarovo.CashServer.Services.Data;
     using Brarovo.CashServer.Services.Data.Discounts;
     using Brarovo.CashServer.Services.Data.PriceList;
-    using Brarovo.CashServer.Services.Data.Product;
     using Brarovo.CashServer.Services.EntityBuilders;
     using Brarovo.CashServer.Services.EntityBuilders.Orders;
-    using Brarovo.CashServer.Services.EntityResolvers;
     using Brarovo.CashServer.Services.Extensions;
     using Brarovo.Framework.Common;
     using Brarovo.Framework.Data;
@@ -20,7 +20,6 @@ namespace IxteMex.Api.V10Preview1.Data
     using Extensions = Brarovo.CashServer.Services.Extensions;
     using IxteMex.Api.V10Preview1.Extensions;
     using Events = Brarovo.CashServer.Services.Events;
-    using EntityResolvers = Brarovo.CashServer.Services.EntityResolvers;
     using EntityBuilders = Brarovo.CashServer.Services.EntityBuilders;
 
     using V7 = IxteMex.Api.V7.Data;
@@ -31,7 +30,7 @@ namespace IxteMex.Api.V10Preview1.Data
         /// Creates a projected version of the
         /// <paramref name="source"/>.
         /// </summary>
-        internal IxteMex.Api.Data.Orders.IOrderCookingItem CreateFrom(
+        internal IxteMexApiV10Preview1::IxteMex.Api.Data.Orders.IOrderCookingItem CreateFrom(
             Data.Orders.ICookingOrderItem source,
             Data.Orders.IBaseOrderEntity sourceOrder,
             Data.PriceList.IOrderPrices orderPrices,
@@ -44,7 +43,7 @@ namespace IxteMex.Api.V10Preview1.Data
             // returned as the same instance; the cast assumes the cached entry for this id is a
             // cooking item.
             if (this.cache.TryGetValue(source.Id, out entity))
-                return (IxteMex.Api.Data.Orders.IOrderCookingItem) entity;
+                return (IxteMexApiV10Preview1::IxteMex.Api.Data.Orders.IOrderCookingItem) entity;
 
             var orderProductItem = source as Data.Orders.IProductOrderItem;
             if (orderProductItem != null)
@@ -88,7 +87,7 @@ namespace IxteMex.Api.V10Preview1.Data
                 projectedOrder.Comment = this.CreateFrom(orderProductItem.Comment);
                 // Direct numeric cast between the two course enums, so their member values must
                 // stay aligned.
-                projectedOrder.Course = (IxteMex.Api.Data.Orders.OrderItemCourse)orderProductItem.Course;
+                projectedOrder.Course = (IxteMexApiV10Preview1::IxteMex.Api.Data.Orders.OrderItemCourse)orderProductItem.Course;
                 projectedOrder.Size = this.CreateFrom(orderProductItem.ProductSize);
                 projectedOrder.Kitchen = this.CreateFrom(orderProductItem.CookingPlace);
                 // Single throws when the order has no guest with this id, or more than one, so
@@ -130,7 +129,7 @@ namespace IxteMex.Api.V10Preview1.Data
             projectedOrderCompoundItem.ServeTime = orderCompoundItem.ServeTime;
             projectedOrderCompoundItem.Comment = this.CreateFrom(orderCompoundItem.Comment);
             // Numeric enum cast; both course enums must keep the same values.
-            projectedOrderCompoundItem.Course = (IxteMex.Api.Data.Orders.OrderItemCourse)orderCompoundItem.Course;
+            projectedOrderCompoundItem.Course = (IxteMexApiV10Preview1::IxteMex.Api.Data.Orders.OrderItemCourse)orderCompoundItem.Course;
             projectedOrderCompoundItem.Size = this.CreateFrom(orderCompoundItem.ProductSize);
             projectedOrderCompoundItem.Kitchen = this.CreateFrom(orderCompoundItem.CookingPlace);
             // Same rule as for product lines: exactly one guest in sourceOrder must match,
@@ -149,7 +148,7 @@ namespace IxteMex.Api.V10Preview1.Data
         /// Creates a projected version of the
         /// <paramref name="source"/>.
         /// </summary>
-        internal IxteMex.Api.Data.Orders.IOrderProductItem CreateFrom(
+        internal IxteMexApiV10Preview1::IxteMex.Api.Data.Orders.IOrderProductItem CreateFrom(
             Data.Orders.IProductOrderItem source,
             Data.Orders.IBaseOrderEntity sourceOrder,
             Data.PriceList.IOrderPrices orderPrices,
@@ -160,7 +159,7 @@ namespace IxteMex.Api.V10Preview1.Data
             IxteMex.Api.Data.Entity entity;
             // Returns the cached instance; the cast assumes this id was cached as a product line.
             if (this.cache.TryGetValue(source.Id, out entity))
-                return (IxteMex.Api.Data.Orders.IOrderProductItem) entity;
+                return (IxteMexApiV10Preview1::IxteMex.Api.Data.Orders.IOrderProductItem) entity;
 
             var orderProductItem = source;
             var projectedOrder = new IxteMex.Api.V10Preview1.Data.Orders.OrderProductItem(orderProductItem.Id);
@@ -191,7 +190,7 @@ namespace IxteMex.Api.V10Preview1.Data
             projectedOrder.CookingTime = orderProductItem.CookingRequiredTime;
             projectedOrder.ServeTime = orderProductItem.ServeTime;
             projectedOrder.Comment = this.CreateFrom(orderProductItem.Comment);
-            projectedOrder.Course = (IxteMex.Api.Data.Orders.OrderItemCourse)orderProductItem.Course;
+            projectedOrder.Course = (IxteMexApiV10Preview1::IxteMex.Api.Data.Orders.OrderItemCourse)orderProductItem.Course;
             projectedOrder.Size = this.CreateFrom(orderProductItem.ProductSize);
             projectedOrder.Kitchen = this.CreateFrom(orderProductItem.CookingPlace);
             // Single throws unless exactly one guest of sourceOrder carries this line's guest id.

@@ -1,9 +1,9 @@
+extern alias IxteMexApiV10Preview1;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using Brarovo.CashServer.Services;
 using Brarovo.CashServer.Services.Data;
-using Brarovo.CashServer.Services.Data.CrossPlatform;
 using Brarovo.CashServer.Services.Data.Discounts;
 using Brarovo.CashServer.Services.Data.Orders;
 using Brarovo.CashServer.Services.Data.Payments;
@@ -11,34 +11,35 @@ using Brarovo.CashServer.Services.Data.PriceList;
 using Brarovo.CashServer.Services.Discounts;
 using Brarovo.CashServer.Services.EntityBuilders.CrossPlatform;
 using Brarovo.CashServer.Services.EntityBuilders.Orders;
-using Brarovo.CashServer.Services.EntityBuilders.Tax;
 using Brarovo.CashServer.Services.Extensions;
 using Brarovo.CashServer.Services.History;
 using Brarovo.Data.Orders;
 using IxteMex.Api.Data;
-using IxteMex.Api.Data.Common;
-using IxteMex.Api.Data.Kitchen;
+using IxteMexApiV10Preview1::IxteMex.Api.Data;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Common;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Kitchen;
 using IxteMex.Api.Data.Options;
-using IxteMex.Api.Data.Security;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Security;
 using IxteMex.Api.Data.Terminals;
-using IxteMex.Api.Data.Screens;
-using IxteMex.Api.Data.View;
-using IxteMex.Api.Data.Payments;
-using IxteMex.Api.Data.Orders;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Screens;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.View;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Payments;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Orders;
 using IxteMex.Api.V9;
 using IxteMex.Api.V10Preview1.Extensions;
 using Brarovo.Framework.Common;
 using Brarovo.Framework.Data;
 using OrderModifierItem = IxteMex.Api.V10Preview1.Data.Orders.OrderModifierItem;
 using Brarovo.Data;
-using ILocalTaxInfo = IxteMex.Api.Data.Orders.ILocalTaxInfo;
+using ILocalTaxInfo = IxteMexApiV10Preview1::IxteMex.Api.Data.Orders.ILocalTaxInfo;
 using LocalTaxInfo = IxteMex.Api.V10Preview1.Data.Orders.LocalTaxInfo;
-using ApiOrders = IxteMex.Api.Data.Orders;
+using ApiOrders = IxteMexApiV10Preview1::IxteMex.Api.Data.Orders;
 using ServiceOrders = Brarovo.CashServer.Services.Data.Orders;
 using IAppliedDiscountItem = Brarovo.CashServer.Services.Data.Discounts.IAppliedDiscountItem;
 
 namespace IxteMex.Api.V10Preview1.Data
 {
+	using IxteMexApiV10Preview1::IxteMex.Api;
     internal sealed partial class Projector
     {
         internal ApiOrders.IOrderServiceItem CreateFrom(ITimePayServiceOrderItem source, IBaseOrderEntity sourceOrder, IOrderPrices orderPrices, IReadOnlyCollection<IAppliedDiscountItem> orderDiscounts, IOrderTaxes orderTaxes)

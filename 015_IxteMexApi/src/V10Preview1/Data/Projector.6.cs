@@ -1,3 +1,4 @@
+extern alias IxteMexApiV10Preview1;
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
@@ -9,20 +10,21 @@ using Brarovo.CashServer.Services.Data.Discounts;
 using Brarovo.CashServer.Services.Data.Orders;
 using Brarovo.CashServer.Services.Data.PriceList;
 using Brarovo.CashServer.Services.Extensions;
-using IDiscountItem = IxteMex.Api.Data.Orders.IDiscountItem;
+using IDiscountItem = IxteMexApiV10Preview1::IxteMex.Api.Data.Orders.IDiscountItem;
 using IDiscountable = Brarovo.CashServer.Services.Data.Discounts.IDiscountItem;
-using IRemovedOrderItem = IxteMex.Api.Data.Orders.IRemovedOrderItem;
+using IRemovedOrderItem = IxteMexApiV10Preview1::IxteMex.Api.Data.Orders.IRemovedOrderItem;
 using ITable = Brarovo.CashServer.Services.Data.ITable;
 using IxteMex.Api.Data;
-using IxteMex.Api.Data.Orders;
-using IxteMex.Api.Data.Organization.Sections;
-using IxteMex.Api.Data.Payments;
+using IxteMexApiV10Preview1::IxteMex.Api.Data;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Orders;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Organization.Sections;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Payments;
 using IxteMex.Api.V10Preview1.Data.Orders;
 using IxteMex.Api.V10Preview1.Extensions;
-using GuestsCategory = IxteMex.Api.V10Preview1.Data.Presentation.Attributes.GuestsCategory;
 using IAppliedDiscountItem = Brarovo.CashServer.Services.Data.Discounts.IAppliedDiscountItem;
 
 namespace IxteMex.Api.V10Preview1.Data {
+	using IxteMexApiV10Preview1::IxteMex.Api;
 
     /// <summary>
     /// Содержит методы преобразования данных между типами Api и внутренними для вызовов AdvancedRpc.

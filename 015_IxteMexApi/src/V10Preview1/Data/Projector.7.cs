@@ -1,3 +1,4 @@
+extern alias IxteMexApiV10Preview1;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -12,9 +13,10 @@ using Brarovo.CashServer.Services.Extensions;
 
 namespace IxteMex.Api.V10Preview1.Data
 {
+	using IxteMexApiV10Preview1::IxteMex.Api;
 	internal sealed partial class Projector
 	{
-		internal IxteMex.Api.Data.Orders.IDeliveryOrder CreateFrom(IDeliveryOrderEntity source, IOrderPrices orderPrices,
+		internal IxteMexApiV10Preview1::IxteMex.Api.Data.Orders.IDeliveryOrder CreateFrom(IDeliveryOrderEntity source, IOrderPrices orderPrices,
 			IReadOnlyCollection<IAppliedDiscountItem> orderDiscounts, IOrderTaxes orderTaxes,
 			IReadOnlyCollection<IAppliedDiscountItem> orderPaymentDiscounts, ICustomerEntity customer)
 		{
@@ -31,7 +33,7 @@ namespace IxteMex.Api.V10Preview1.Data
 			{
 				// The cast assumes every object cached under this id is a delivery order; a
 				// different type stored under the same id would throw InvalidCastException here.
-				return (IxteMex.Api.Data.Orders.IDeliveryOrder)result;
+				return (IxteMexApiV10Preview1::IxteMex.Api.Data.Orders.IDeliveryOrder)result;
 			}
 
 			var entity = source;
@@ -176,7 +178,7 @@ namespace IxteMex.Api.V10Preview1.Data
 			return target;
 		}
 
-		internal IxteMex.Api.Data.Orders.ICookingPlaceType CreateFrom(Brarovo.CashServer.Services.Data.ICookingPlaceType source)
+		internal IxteMexApiV10Preview1::IxteMex.Api.Data.Orders.ICookingPlaceType CreateFrom(Brarovo.CashServer.Services.Data.ICookingPlaceType source)
 		{
 			if (source == null)
 			{
@@ -185,7 +187,7 @@ namespace IxteMex.Api.V10Preview1.Data
 
 			if (cache.TryGetValue(source.Id, out var result))
 			{
-				return (IxteMex.Api.Data.Orders.ICookingPlaceType)result;
+				return (IxteMexApiV10Preview1::IxteMex.Api.Data.Orders.ICookingPlaceType)result;
 			}
 
 			var entity = source;
@@ -196,7 +198,7 @@ namespace IxteMex.Api.V10Preview1.Data
 			return target;
 		}
 
-		internal IxteMex.Api.Data.Orders.IFrontDeliverySettings CreateFrom(Brarovo.CashServer.Services.Data.IFrontDeliverySettings source)
+		internal IxteMexApiV10Preview1::IxteMex.Api.Data.Orders.IFrontDeliverySettings CreateFrom(Brarovo.CashServer.Services.Data.IFrontDeliverySettings source)
 		{
 			if (source == null)
 			{
@@ -205,7 +207,7 @@ namespace IxteMex.Api.V10Preview1.Data
 
 			if (cache.TryGetValue(source.Id, out var result))
 			{
-				return (IxteMex.Api.Data.Orders.IFrontDeliverySettings)result;
+				return (IxteMexApiV10Preview1::IxteMex.Api.Data.Orders.IFrontDeliverySettings)result;
 			}
 
 			var entity = source;
@@ -217,7 +219,7 @@ namespace IxteMex.Api.V10Preview1.Data
 			return target;
 		}
 
-		internal IxteMex.Api.Data.Orders.IDeliveryTerminalWorkload CreateFrom(Brarovo.CashServer.Services.Data.IDeliveryTerminalWorkload source)
+		internal IxteMexApiV10Preview1::IxteMex.Api.Data.Orders.IDeliveryTerminalWorkload CreateFrom(Brarovo.CashServer.Services.Data.IDeliveryTerminalWorkload source)
 		{
 			if (source == null)
 			{
@@ -239,7 +241,7 @@ namespace IxteMex.Api.V10Preview1.Data
 			};
 		}
 
-		internal IxteMex.Api.Data.Orders.IKitchenWorkload CreateFrom(Brarovo.CashServer.Services.Data.IKitchenWorkload source)
+		internal IxteMexApiV10Preview1::IxteMex.Api.Data.Orders.IKitchenWorkload CreateFrom(Brarovo.CashServer.Services.Data.IKitchenWorkload source)
 		{
 			if (source == null)
 			{
@@ -254,7 +256,7 @@ namespace IxteMex.Api.V10Preview1.Data
 			};
 		}
 
-		internal IxteMex.Api.Data.Orders.ICourierWorkload CreateFrom(Brarovo.CashServer.Services.Data.ICourierWorkload source)
+		internal IxteMexApiV10Preview1::IxteMex.Api.Data.Orders.ICourierWorkload CreateFrom(Brarovo.CashServer.Services.Data.ICourierWorkload source)
 		{
 			if (source == null)
 			{
@@ -268,7 +270,7 @@ namespace IxteMex.Api.V10Preview1.Data
 			};
 		}
 
-		internal IxteMex.Api.Data.Orders.IPriceCategory CreateFrom(Brarovo.CashServer.Services.Data.IClientPriceCategory source)
+		internal IxteMexApiV10Preview1::IxteMex.Api.Data.Orders.IPriceCategory CreateFrom(Brarovo.CashServer.Services.Data.IClientPriceCategory source)
 		{
 			if (source == null)
 			{
@@ -277,7 +279,7 @@ namespace IxteMex.Api.V10Preview1.Data
 
 			if (cache.TryGetValue(source.Id, out var result))
 			{
-				return (IxteMex.Api.Data.Orders.IPriceCategory)result;
+				return (IxteMexApiV10Preview1::IxteMex.Api.Data.Orders.IPriceCategory)result;
 			}
 
 			var entity = source;

@@ -1,5 +1,8 @@
+extern alias IxteMexApiV10Preview1;
+using JetBrains.Annotations;
 namespace IxteMex.Api.V10Preview1.Data
 {
+	using IxteMexApiV10Preview1::IxteMex.Api;
     using System;
     using System.Linq;
 
@@ -18,7 +21,7 @@ namespace IxteMex.Api.V10Preview1.Data
         /// projection that meets the same id.
         /// </summary>
         [CanBeNull]
-        internal Api.Data.Kitchen.IKitchenOrderCompoundItemComponent CreateFrom([CanBeNull] Brarovo.CashServer.Services.Data.Kitchen.IKitchenCompoundItemComponent source, Brarovo.CashServer.Services.Data.IProductSize size)
+        internal IxteMexApiV10Preview1::IxteMex.Api.Data.Kitchen.IKitchenOrderCompoundItemComponent CreateFrom([CanBeNull] Brarovo.CashServer.Services.Data.Kitchen.IKitchenCompoundItemComponent source, Brarovo.CashServer.Services.Data.IProductSize size)
         {
             if (source == null) return null;
 
@@ -27,7 +30,7 @@ namespace IxteMex.Api.V10Preview1.Data
             // later call with a changed source for the same id still yields the values captured on
             // the first call. The cast assumes no other entity type was cached under this id; a
             // different type under the same id would throw InvalidCastException.
-            if (cache.TryGetValue(source.Id, out cacheValue)) return (Api.Data.Kitchen.IKitchenOrderCompoundItemComponent)cacheValue;
+            if (cache.TryGetValue(source.Id, out cacheValue)) return (IxteMexApiV10Preview1::IxteMex.Api.Data.Kitchen.IKitchenOrderCompoundItemComponent)cacheValue;
 
             var s = source;
             var result = new KitchenData.KitchenOrderCompoundItemComponent(s.Id);
@@ -57,7 +60,7 @@ namespace IxteMex.Api.V10Preview1.Data
         /// two distinct instances.
         /// </summary>
         [CanBeNull]
-        internal Api.Data.Kitchen.IKitchenOrderCookingItemComment CreateFrom([CanBeNull] Brarovo.CashServer.Services.Data.Kitchen.IKitchenOrderProductItemComment source)
+        internal IxteMexApiV10Preview1::IxteMex.Api.Data.Kitchen.IKitchenOrderCookingItemComment CreateFrom([CanBeNull] Brarovo.CashServer.Services.Data.Kitchen.IKitchenOrderProductItemComment source)
         {
             if (source == null) return null;
 
@@ -75,12 +78,12 @@ namespace IxteMex.Api.V10Preview1.Data
         /// is, the size passed on a later call has no effect on its food value.
         /// </summary>
         [CanBeNull]
-        internal Api.Data.Kitchen.IKitchenOrderModifierItem CreateFrom([CanBeNull] Brarovo.CashServer.Services.Data.Kitchen.IKitchenOrderModifierItem source, Brarovo.CashServer.Services.Data.IProductSize size)
+        internal IxteMexApiV10Preview1::IxteMex.Api.Data.Kitchen.IKitchenOrderModifierItem CreateFrom([CanBeNull] Brarovo.CashServer.Services.Data.Kitchen.IKitchenOrderModifierItem source, Brarovo.CashServer.Services.Data.IProductSize size)
         {
             if (source == null) return null;
 
             Api.Data.Entity cacheValue;
-            if (cache.TryGetValue(source.Id, out cacheValue)) return (Api.Data.Kitchen.IKitchenOrderModifierItem)cacheValue;
+            if (cache.TryGetValue(source.Id, out cacheValue)) return (IxteMexApiV10Preview1::IxteMex.Api.Data.Kitchen.IKitchenOrderModifierItem)cacheValue;
 
             var s = source;
             var result = new KitchenData.KitchenOrderModifierItem(s.Id);
@@ -119,7 +122,7 @@ namespace IxteMex.Api.V10Preview1.Data
         /// through the cached product projection.
         /// </summary>
         [CanBeNull]
-        internal Api.Data.Kitchen.IKitchenOrderZeroAmountModifierData CreateFrom(Brarovo.CashServer.Services.Data.Kitchen.IZeroAmountModifierData source)
+        internal IxteMexApiV10Preview1::IxteMex.Api.Data.Kitchen.IKitchenOrderZeroAmountModifierData CreateFrom(Brarovo.CashServer.Services.Data.Kitchen.IZeroAmountModifierData source)
         {
             if (source == null) return null;
 
@@ -132,7 +135,7 @@ namespace IxteMex.Api.V10Preview1.Data
         }
 
         [CanBeNull]
-        internal Api.Data.Kitchen.ITimePeakInterval CreateFrom([CanBeNull] Brarovo.CashServer.Services.ITimePeakInterval source)
+        internal IxteMexApiV10Preview1::IxteMex.Api.Data.Kitchen.ITimePeakInterval CreateFrom([CanBeNull] Brarovo.CashServer.Services.ITimePeakInterval source)
         {
             if (source == null) return null;
 
@@ -151,7 +154,7 @@ namespace IxteMex.Api.V10Preview1.Data
         /// result.
         /// </summary>
         [CanBeNull]
-        internal Api.Data.Kitchen.IRestaurantKitchenSettings CreateFrom([CanBeNull] Brarovo.CashServer.Services.Data.IRestaurantKitchenSettings source)
+        internal IxteMexApiV10Preview1::IxteMex.Api.Data.Kitchen.IRestaurantKitchenSettings CreateFrom([CanBeNull] Brarovo.CashServer.Services.Data.IRestaurantKitchenSettings source)
         {
             if (source == null) return null;
 
@@ -183,7 +186,7 @@ namespace IxteMex.Api.V10Preview1.Data
         #region Orders
 
         [CanBeNull]
-        internal Api.Data.PreliminaryOrders.IPreliminaryOrderModifierItem CreateFrom([CanBeNull] Brarovo.CashServer.Services.Data.PreliminaryOrders.PreliminaryOrderModifierItem source)
+        internal IxteMexApiV10Preview1::IxteMex.Api.Data.PreliminaryOrders.IPreliminaryOrderModifierItem CreateFrom([CanBeNull] Brarovo.CashServer.Services.Data.PreliminaryOrders.PreliminaryOrderModifierItem source)
         {
             if (source == null) return null;
 
@@ -197,7 +200,7 @@ namespace IxteMex.Api.V10Preview1.Data
         }
 
         [CanBeNull]
-        internal Api.Data.PreliminaryOrders.IPreliminaryOrderProductItem CreateFrom([CanBeNull] Brarovo.CashServer.Services.Data.PreliminaryOrders.PreliminaryOrderProductItem source)
+        internal IxteMexApiV10Preview1::IxteMex.Api.Data.PreliminaryOrders.IPreliminaryOrderProductItem CreateFrom([CanBeNull] Brarovo.CashServer.Services.Data.PreliminaryOrders.PreliminaryOrderProductItem source)
         {
             if (source == null) return null;
 
@@ -216,12 +219,12 @@ namespace IxteMex.Api.V10Preview1.Data
         /// are rebuilt only when the order itself is first projected.
         /// </summary>
         [CanBeNull]
-        internal Api.Data.PreliminaryOrders.IPreliminaryOrder CreateFrom([CanBeNull] Brarovo.CashServer.Services.Data.PreliminaryOrders.IPreliminaryOrder source)
+        internal IxteMexApiV10Preview1::IxteMex.Api.Data.PreliminaryOrders.IPreliminaryOrder CreateFrom([CanBeNull] Brarovo.CashServer.Services.Data.PreliminaryOrders.IPreliminaryOrder source)
         {
             if (source == null) return null;
 
             Api.Data.Entity cacheValue;
-            if (cache.TryGetValue(source.Id, out cacheValue)) return (Api.Data.PreliminaryOrders.IPreliminaryOrder)cacheValue;
+            if (cache.TryGetValue(source.Id, out cacheValue)) return (IxteMexApiV10Preview1::IxteMex.Api.Data.PreliminaryOrders.IPreliminaryOrder)cacheValue;
 
             var s = source;
             var result = new PreliminaryOrders.PreliminaryOrder(s.Id);
@@ -240,7 +243,7 @@ namespace IxteMex.Api.V10Preview1.Data
         #region Product stocks
 
         [CanBeNull]
-        internal Api.Data.ProductStocks.IProductBatch CreateFrom([CanBeNull] Brarovo.CashServer.Services.Data.ProductStocks.ProductBatch source)
+        internal IxteMexApiV10Preview1::IxteMex.Api.Data.ProductStocks.IProductBatch CreateFrom([CanBeNull] Brarovo.CashServer.Services.Data.ProductStocks.ProductBatch source)
         {
             if (source == null) return null;
 
@@ -253,7 +256,7 @@ namespace IxteMex.Api.V10Preview1.Data
         }
 
         [CanBeNull]
-        internal Api.Data.ProductStocks.IProductStock CreateFrom([CanBeNull] Brarovo.CashServer.Services.Data.ProductStocks.ProductStock source)
+        internal IxteMexApiV10Preview1::IxteMex.Api.Data.ProductStocks.IProductStock CreateFrom([CanBeNull] Brarovo.CashServer.Services.Data.ProductStocks.ProductStock source)
         {
             if (source == null) return null;
 
@@ -269,12 +272,12 @@ namespace IxteMex.Api.V10Preview1.Data
         }
 
         [CanBeNull]
-        internal Api.Data.ProductStocks.IProductStocksList CreateFrom([CanBeNull] Brarovo.CashServer.Services.Data.ProductStocks.IProductStocksContainer source)
+        internal IxteMexApiV10Preview1::IxteMex.Api.Data.ProductStocks.IProductStocksList CreateFrom([CanBeNull] Brarovo.CashServer.Services.Data.ProductStocks.IProductStocksContainer source)
         {
             if (source == null) return null;
 
             Api.Data.Entity cacheValue;
-            if (cache.TryGetValue(source.Id, out cacheValue)) return (Api.Data.ProductStocks.IProductStocksList)cacheValue;
+            if (cache.TryGetValue(source.Id, out cacheValue)) return (IxteMexApiV10Preview1::IxteMex.Api.Data.ProductStocks.IProductStocksList)cacheValue;
 
             var s = source;
             var result = new ProductStocks.ProductStocksList(s.Id);
@@ -292,12 +295,12 @@ namespace IxteMex.Api.V10Preview1.Data
         #region Brd
 
         [CanBeNull]
-        internal Api.Data.Brd.IDeliveryCancelCause CreateFrom([CanBeNull] Brarovo.CashServer.Services.Data.IDeliveryCancelCause source)
+        internal IxteMexApiV10Preview1::IxteMex.Api.Data.Brd.IDeliveryCancelCause CreateFrom([CanBeNull] Brarovo.CashServer.Services.Data.IDeliveryCancelCause source)
         {
             if (source == null) return null;
 
             Api.Data.Entity cacheValue;
-            if (cache.TryGetValue(source.Id, out cacheValue)) return (Api.Data.Brd.IDeliveryCancelCause)cacheValue;
+            if (cache.TryGetValue(source.Id, out cacheValue)) return (IxteMexApiV10Preview1::IxteMex.Api.Data.Brd.IDeliveryCancelCause)cacheValue;
 
             var s = source;
             var result = new Brd.DeliveryCancelCause(s.Id);
@@ -314,12 +317,12 @@ namespace IxteMex.Api.V10Preview1.Data
         /// the client set then.
         /// </summary>
         [CanBeNull]
-        internal Api.Data.Brd.IReserve CreateFrom([CanBeNull] Brarovo.CashServer.Services.Data.IReserveEntity source, [CanBeNull] Brarovo.CashServer.Services.Data.ICustomerEntity customer)
+        internal IxteMexApiV10Preview1::IxteMex.Api.Data.Brd.IReserve CreateFrom([CanBeNull] Brarovo.CashServer.Services.Data.IReserveEntity source, [CanBeNull] Brarovo.CashServer.Services.Data.ICustomerEntity customer)
         {
             if (source == null) return null;
 
             Api.Data.Entity cacheValue;
-            if (cache.TryGetValue(source.Id, out cacheValue)) return (Api.Data.Brd.IReserve)cacheValue;
+            if (cache.TryGetValue(source.Id, out cacheValue)) return (IxteMexApiV10Preview1::IxteMex.Api.Data.Brd.IReserve)cacheValue;
 
             var s = source;
             var result = new Brd.Reserve(s.Id);
@@ -348,12 +351,12 @@ namespace IxteMex.Api.V10Preview1.Data
         }
         
         [CanBeNull]
-        internal Api.Data.Brd.IRegion CreateFrom([CanBeNull] Brarovo.CashServer.Services.Data.IRegion source)
+        internal IxteMexApiV10Preview1::IxteMex.Api.Data.Brd.IRegion CreateFrom([CanBeNull] Brarovo.CashServer.Services.Data.IRegion source)
         {
             if (source == null) return null;
 
             Api.Data.Entity cacheValue;
-            if (cache.TryGetValue(source.Id, out cacheValue)) return (Api.Data.Brd.IRegion)cacheValue;
+            if (cache.TryGetValue(source.Id, out cacheValue)) return (IxteMexApiV10Preview1::IxteMex.Api.Data.Brd.IRegion)cacheValue;
 
             var s = source;
             var result = new Brd.Region(s.Id);
@@ -365,12 +368,12 @@ namespace IxteMex.Api.V10Preview1.Data
         }
 
         [CanBeNull]
-        internal Api.Data.Brd.ICity CreateFrom([CanBeNull] Brarovo.CashServer.Services.Data.ICity source)
+        internal IxteMexApiV10Preview1::IxteMex.Api.Data.Brd.ICity CreateFrom([CanBeNull] Brarovo.CashServer.Services.Data.ICity source)
         {
             if (source == null) return null;
 
             Api.Data.Entity cacheValue;
-            if (cache.TryGetValue(source.Id, out cacheValue)) return (Api.Data.Brd.ICity)cacheValue;
+            if (cache.TryGetValue(source.Id, out cacheValue)) return (IxteMexApiV10Preview1::IxteMex.Api.Data.Brd.ICity)cacheValue;
 
             var s = source;
             var result = new Brd.City(s.Id);
@@ -385,12 +388,12 @@ namespace IxteMex.Api.V10Preview1.Data
         }
 
         [CanBeNull]
-        internal Api.Data.Brd.IStreet CreateFrom([CanBeNull] Brarovo.CashServer.Services.Data.IStreetEntity source)
+        internal IxteMexApiV10Preview1::IxteMex.Api.Data.Brd.IStreet CreateFrom([CanBeNull] Brarovo.CashServer.Services.Data.IStreetEntity source)
         {
             if (source == null) return null;
 
             Api.Data.Entity cacheValue;
-            if (cache.TryGetValue(source.Id, out cacheValue)) return (Api.Data.Brd.IStreet)cacheValue;
+            if (cache.TryGetValue(source.Id, out cacheValue)) return (IxteMexApiV10Preview1::IxteMex.Api.Data.Brd.IStreet)cacheValue;
 
             var s = source;
             var result = new Brd.Street(s.Id);
@@ -411,7 +414,7 @@ namespace IxteMex.Api.V10Preview1.Data
         /// through the cached projections and so are shared between addresses.
         /// </summary>
         [CanBeNull]
-        internal Api.Data.Brd.IAddress CreateFrom([CanBeNull] Brarovo.CashServer.Services.Data.Address source)
+        internal IxteMexApiV10Preview1::IxteMex.Api.Data.Brd.IAddress CreateFrom([CanBeNull] Brarovo.CashServer.Services.Data.Address source)
         {
             if (source == null)
             {
@@ -441,7 +444,7 @@ namespace IxteMex.Api.V10Preview1.Data
         }
 
         [CanBeNull]
-        internal Api.Data.Brd.IExternalCourierService CreateFrom([CanBeNull] Brarovo.CashServer.Services.Data.IExternalCourierService source)
+        internal IxteMexApiV10Preview1::IxteMex.Api.Data.Brd.IExternalCourierService CreateFrom([CanBeNull] Brarovo.CashServer.Services.Data.IExternalCourierService source)
         {
             if (source == null) return null;
 
@@ -461,7 +464,7 @@ namespace IxteMex.Api.V10Preview1.Data
         }
 
         [CanBeNull]
-        internal Api.Data.Brd.IExternalCourier CreateFrom([CanBeNull] Brarovo.CashServer.Services.Data.Deliveries.ExternalCourier source)
+        internal IxteMexApiV10Preview1::IxteMex.Api.Data.Brd.IExternalCourier CreateFrom([CanBeNull] Brarovo.CashServer.Services.Data.Deliveries.ExternalCourier source)
         {
             if (source == null) return null;
 
@@ -475,7 +478,7 @@ namespace IxteMex.Api.V10Preview1.Data
         }
 
         [CanBeNull]
-        internal Api.Data.Brd.IExternalCourierServiceData CreateFrom([CanBeNull] Brarovo.CashServer.Services.Data.IExternalCourierServiceData source)
+        internal IxteMexApiV10Preview1::IxteMex.Api.Data.Brd.IExternalCourierServiceData CreateFrom([CanBeNull] Brarovo.CashServer.Services.Data.IExternalCourierServiceData source)
         {
             if (source == null) return null;
 
@@ -488,7 +491,7 @@ namespace IxteMex.Api.V10Preview1.Data
         }
 
         [CanBeNull]
-        internal Api.Data.Brd.IPhone CreateFrom([CanBeNull] Brarovo.CashServer.Services.Data.Phone source)
+        internal IxteMexApiV10Preview1::IxteMex.Api.Data.Brd.IPhone CreateFrom([CanBeNull] Brarovo.CashServer.Services.Data.Phone source)
         {
             if (source == null) return null;
 
@@ -502,7 +505,7 @@ namespace IxteMex.Api.V10Preview1.Data
         }
 
         [CanBeNull]
-        internal Api.Data.Brd.IEmail CreateFrom([CanBeNull] Brarovo.CashServer.Services.Data.Email source)
+        internal IxteMexApiV10Preview1::IxteMex.Api.Data.Brd.IEmail CreateFrom([CanBeNull] Brarovo.CashServer.Services.Data.Email source)
         {
             if (source == null) return null;
 
@@ -516,7 +519,7 @@ namespace IxteMex.Api.V10Preview1.Data
         }
 
         [CanBeNull]
-        internal Api.Data.Brd.ICounteragent CreateFrom([CanBeNull] Brarovo.CashServer.Services.Data.Counteragent source)
+        internal IxteMexApiV10Preview1::IxteMex.Api.Data.Brd.ICounteragent CreateFrom([CanBeNull] Brarovo.CashServer.Services.Data.Counteragent source)
         {
             if (source == null) return null;
 

@@ -1,3 +1,4 @@
+extern alias IxteMexApiV10Preview1;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -10,12 +11,13 @@ using Brarovo.CashServer.Services.Extensions;
 using Brarovo.Framework.Common;
 using Brarovo.Framework.Data;
 using IxteMex.Api.Data;
-using IxteMex.Api.Data.Brd;
-using IxteMex.Api.Data.Device;
-using IxteMex.Api.Data.Documents;
-using IxteMex.Api.Data.Payments;
-using IxteMex.Api.Data.Print;
-using IxteMex.Api.Data.Taxes;
+using IxteMexApiV10Preview1::IxteMex.Api.Data;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Brd;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Device;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Documents;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Payments;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Print;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Taxes;
 using IxteMex.Api.Print;
 using IxteMex.Api.V10Preview1.Data.Brd;
 using IxteMex.Api.V10Preview1.Data.Device;
@@ -30,6 +32,7 @@ using Document = IxteMex.Api.V10Preview1.Data.Documents.Document;
 
 namespace IxteMex.Api.V10Preview1.Data
 {
+	using IxteMexApiV10Preview1::IxteMex.Api;
     internal sealed partial class Projector
     {
         /// <summary>
@@ -99,11 +102,11 @@ namespace IxteMex.Api.V10Preview1.Data
 		#endregion
 		
         #region IMarketingSource
-		internal IxteMex.Api.Data.Brd.IMarketingSource CreateFrom(Brarovo.CashServer.Services.Data.IMarketingSource source)
+		internal IxteMexApiV10Preview1::IxteMex.Api.Data.Brd.IMarketingSource CreateFrom(Brarovo.CashServer.Services.Data.IMarketingSource source)
 		{
 			if (source == null) return null;
 			Entity entity;
-			if (cache.TryGetValue(source.Id, out entity)) return (IxteMex.Api.Data.Brd.IMarketingSource) entity;
+			if (cache.TryGetValue(source.Id, out entity)) return (IxteMexApiV10Preview1::IxteMex.Api.Data.Brd.IMarketingSource) entity;
 
 		    return new MarketingSource(source.Id)
 		        .AddTo(cache)
@@ -115,11 +118,11 @@ namespace IxteMex.Api.V10Preview1.Data
 		#endregion
 
 		#region ISurveyItem
-		internal IxteMex.Api.Data.Brd.ISurveyItem CreateFrom(Brarovo.CashServer.Services.Data.Survey.ISurveyItem source)
+		internal IxteMexApiV10Preview1::IxteMex.Api.Data.Brd.ISurveyItem CreateFrom(Brarovo.CashServer.Services.Data.Survey.ISurveyItem source)
 		{
 			if (source == null) return null;
 			Entity entity;
-			if (cache.TryGetValue(source.Id, out entity)) return (IxteMex.Api.Data.Brd.ISurveyItem) entity;
+			if (cache.TryGetValue(source.Id, out entity)) return (IxteMexApiV10Preview1::IxteMex.Api.Data.Brd.ISurveyItem) entity;
 
 		    return new SurveyItem(source.Id)
 		        .AddTo(cache)
@@ -136,11 +139,11 @@ namespace IxteMex.Api.V10Preview1.Data
 		/// A payment type can be reached from a payment item, a donation type or a register
 		/// mapping. The cache makes all of those paths yield the same instance.
 		/// </summary>
-		internal IxteMex.Api.Data.Payments.IPaymentType CreateFrom(Brarovo.CashServer.Services.Data.IPaymentType source)
+		internal IxteMexApiV10Preview1::IxteMex.Api.Data.Payments.IPaymentType CreateFrom(Brarovo.CashServer.Services.Data.IPaymentType source)
 		{
 			if (source == null) return null;
 			Entity entity;
-			if (cache.TryGetValue(source.Id, out entity)) return (IxteMex.Api.Data.Payments.IPaymentType) entity;
+			if (cache.TryGetValue(source.Id, out entity)) return (IxteMexApiV10Preview1::IxteMex.Api.Data.Payments.IPaymentType) entity;
 
 		    return new PaymentType(source.Id)
 		        .AddTo(cache)
@@ -174,11 +177,11 @@ namespace IxteMex.Api.V10Preview1.Data
 		/// ignored, including the point of sale derived from it below. The first order passed for a
 		/// given item therefore wins.
 		/// </summary>
-		internal IxteMex.Api.Data.Payments.IPaymentItem CreateFrom(Brarovo.CashServer.Services.Data.IPaymentItem source, Brarovo.CashServer.Services.Data.Orders.IBaseOrder sourceOrder)
+		internal IxteMexApiV10Preview1::IxteMex.Api.Data.Payments.IPaymentItem CreateFrom(Brarovo.CashServer.Services.Data.IPaymentItem source, Brarovo.CashServer.Services.Data.Orders.IBaseOrder sourceOrder)
 		{
 			if (source == null) return null;
 			Entity entity;
-			if (cache.TryGetValue(source.Id, out entity)) return (IxteMex.Api.Data.Payments.IPaymentItem) entity;
+			if (cache.TryGetValue(source.Id, out entity)) return (IxteMexApiV10Preview1::IxteMex.Api.Data.Payments.IPaymentItem) entity;
 
 		    return new PaymentItem(source.Id)
 		        .AddTo(cache)
@@ -212,11 +215,11 @@ namespace IxteMex.Api.V10Preview1.Data
 		#endregion
 
         #region IDonationType
-		internal IxteMex.Api.Data.Payments.IDonationType CreateFrom(Brarovo.CashServer.Services.Data.IDonationType source)
+		internal IxteMexApiV10Preview1::IxteMex.Api.Data.Payments.IDonationType CreateFrom(Brarovo.CashServer.Services.Data.IDonationType source)
 		{
 			if (source == null) return null;
 			Entity entity;
-			if (cache.TryGetValue(source.Id, out entity)) return (IxteMex.Api.Data.Payments.IDonationType)entity;
+			if (cache.TryGetValue(source.Id, out entity)) return (IxteMexApiV10Preview1::IxteMex.Api.Data.Payments.IDonationType)entity;
 
 		    return new DonationType(source.Id)
 		        .AddTo(cache)
@@ -235,11 +238,11 @@ namespace IxteMex.Api.V10Preview1.Data
 		#endregion
 
 		#region IAdditionalCurrency
-		internal IxteMex.Api.Data.Payments.IAdditionalCurrency CreateFrom(Brarovo.CashServer.Services.Data.IAdditionalCurrency source)
+		internal IxteMexApiV10Preview1::IxteMex.Api.Data.Payments.IAdditionalCurrency CreateFrom(Brarovo.CashServer.Services.Data.IAdditionalCurrency source)
 		{
 			if (source == null) return null;
 			Entity entity;
-			if (cache.TryGetValue(source.Id, out entity)) return (IxteMex.Api.Data.Payments.IAdditionalCurrency) entity;
+			if (cache.TryGetValue(source.Id, out entity)) return (IxteMexApiV10Preview1::IxteMex.Api.Data.Payments.IAdditionalCurrency) entity;
 
 		    return new AdditionalCurrency(source.Id)
 		        .AddTo(cache)
@@ -254,11 +257,11 @@ namespace IxteMex.Api.V10Preview1.Data
 		#endregion
 
 		#region ITaxCategory
-		internal IxteMex.Api.Data.Taxes.ITaxCategory CreateFrom(Brarovo.CashServer.Services.Data.ITaxCategory source)
+		internal IxteMexApiV10Preview1::IxteMex.Api.Data.Taxes.ITaxCategory CreateFrom(Brarovo.CashServer.Services.Data.ITaxCategory source)
 		{
 			if (source == null) return null;
 			Entity entity;
-			if (cache.TryGetValue(source.Id, out entity)) return (IxteMex.Api.Data.Taxes.ITaxCategory) entity;
+			if (cache.TryGetValue(source.Id, out entity)) return (IxteMexApiV10Preview1::IxteMex.Api.Data.Taxes.ITaxCategory) entity;
 
 		    return new TaxCategory(source.Id)
 		        .AddTo(cache)
@@ -393,11 +396,11 @@ namespace IxteMex.Api.V10Preview1.Data
 		/// The nested register and manager objects are resolved through the cache, so a session
 		/// shares its CashRegister instance with every other session on the same register.
 		/// </summary>
-		internal IxteMex.Api.Data.Device.ICafeSession CreateFrom(Brarovo.CashServer.Services.Data.ICafeSession source)
+		internal IxteMexApiV10Preview1::IxteMex.Api.Data.Device.ICafeSession CreateFrom(Brarovo.CashServer.Services.Data.ICafeSession source)
 		{
 			if (source == null) return null;
 			Entity entity;
-			if (cache.TryGetValue(source.Id, out entity)) return (IxteMex.Api.Data.Device.ICafeSession) entity;
+			if (cache.TryGetValue(source.Id, out entity)) return (IxteMexApiV10Preview1::IxteMex.Api.Data.Device.ICafeSession) entity;
 
 		    return new CafeSession(source.Id)
 		        .AddTo(cache)
@@ -412,11 +415,11 @@ namespace IxteMex.Api.V10Preview1.Data
 		#endregion
 
 		#region IOuterEconomicActivityNomenclatureCode
-		internal IxteMex.Api.Data.Device.IOuterEconomicActivityNomenclatureCode CreateFrom(Brarovo.CashServer.Services.Data.IOuterEconomicActivityNomenclatureCode source)
+		internal IxteMexApiV10Preview1::IxteMex.Api.Data.Device.IOuterEconomicActivityNomenclatureCode CreateFrom(Brarovo.CashServer.Services.Data.IOuterEconomicActivityNomenclatureCode source)
 		{
 			if (source == null) return null;
 			Entity entity;
-			if (cache.TryGetValue(source.Id, out entity)) return (IxteMex.Api.Data.Device.IOuterEconomicActivityNomenclatureCode) entity;
+			if (cache.TryGetValue(source.Id, out entity)) return (IxteMexApiV10Preview1::IxteMex.Api.Data.Device.IOuterEconomicActivityNomenclatureCode) entity;
 
 		    return new OuterEconomicActivityNomenclatureCode(source.Id)
 		        .AddTo(cache)
@@ -432,11 +435,11 @@ namespace IxteMex.Api.V10Preview1.Data
 		#endregion
 
         #region IWaiterTeam
-		internal IxteMex.Api.Data.Device.IWaiterTeam CreateFrom(Brarovo.CashServer.Services.Data.IWaiterTeam source)
+		internal IxteMexApiV10Preview1::IxteMex.Api.Data.Device.IWaiterTeam CreateFrom(Brarovo.CashServer.Services.Data.IWaiterTeam source)
 		{
 			if (source == null) return null;
 			Entity entity;
-			if (cache.TryGetValue(source.Id, out entity)) return (IxteMex.Api.Data.Device.IWaiterTeam) entity;
+			if (cache.TryGetValue(source.Id, out entity)) return (IxteMexApiV10Preview1::IxteMex.Api.Data.Device.IWaiterTeam) entity;
 
 		    return new WaiterTeam(source.Id)
 		        .AddTo(cache)
@@ -448,11 +451,11 @@ namespace IxteMex.Api.V10Preview1.Data
 		#endregion
 
         #region IDocument
-		internal IxteMex.Api.Data.Documents.IDocument CreateFrom(IDocumentEntity source)
+		internal IxteMexApiV10Preview1::IxteMex.Api.Data.Documents.IDocument CreateFrom(IDocumentEntity source)
 		{
 			if (source == null) return null;
 			Entity entity;
-			if (cache.TryGetValue(source.Id, out entity)) return (IxteMex.Api.Data.Documents.IDocument) entity;
+			if (cache.TryGetValue(source.Id, out entity)) return (IxteMexApiV10Preview1::IxteMex.Api.Data.Documents.IDocument) entity;
 
 		    return new Document(source.Id)
 		        .AddTo(cache)

@@ -1,5 +1,7 @@
+extern alias IxteMexApiV10Preview1;
 namespace IxteMex.Api.V10Preview1.Data
 {
+	using IxteMexApiV10Preview1::IxteMex.Api;
     using System;
 
     using CashServiceDiscounts = Brarovo.CashServer.Services.Data.Discounts;
@@ -7,7 +9,7 @@ namespace IxteMex.Api.V10Preview1.Data
     using Brarovo.CashServer.Services.Data.Orders;
     using Brarovo.CashServer.Services.Extensions;
     using IxteMex.Api.V10Preview1.Extensions;
-    using V10Orders = IxteMex.Api.Data.Orders;
+    using V10Orders = IxteMexApiV10Preview1::IxteMex.Api.Data.Orders;
     internal sealed partial class Projector
     {
         /// <summary>

@@ -1,3 +1,4 @@
+extern alias IxteMexApiV10Preview1;
 /* ------------------------------------------------------------
  * This file was automatically generated.
  * Warning: do not edit by hand, use tool for modifications.
@@ -8,28 +9,25 @@ using System;
 using System.Linq;
 using Brarovo.Framework.Common;
 using IxteMex.Api.Data;
-using IxteMex.Api.Data.Orders;
-using IxteMex.Api.Data.Payments;
+using IxteMexApiV10Preview1::IxteMex.Api.Data;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Orders;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Payments;
 
 using Brarovo.CashServer.Services;
-using Brarovo.CashServer.Services.EntityBuilders.Schedules;
-using Brarovo.CashServer.Services.Data.Schedule;
-using Brarovo.CashServer.Services.Extensions.Schedules;
 using Brarovo.CashServer.Services.Data.Reports;
-using Brarovo.CashServer.Services.Util;
 using Brarovo.CashServer.Services.EntityBuilders.Orders;
 using Brarovo.CashServer.Services.Extensions;
 using Brarovo.CashServer.Services.Data.Orders;
-using ApiOrg = IxteMex.Api.Data.Organization;
-using IxteMex.Api.Data.Kitchen;
-using Brarovo.CashServer.Services.Extensions.Kitchen;
+using ApiOrg = IxteMexApiV10Preview1::IxteMex.Api.Data.Organization;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Kitchen;
 using IxteMex.Api.V10Preview1.Extensions;
 
 
 
 namespace IxteMex.Api.V10Preview1.Data
 {
-	using V101 = IxteMex.Api.V10Preview1;
+	using IxteMexApiV10Preview1::IxteMex.Api;
+	using V101 = IxteMexApiV10Preview1::IxteMex.Api.V10Preview1;
 
 
 	internal sealed partial class Projector
@@ -165,7 +163,7 @@ namespace IxteMex.Api.V10Preview1.Data
 							 dest.Modifiers = obj.Modifiers.Select(_=> CreateFrom(_, source.TryGetOrderItemSize())).ToList(); 
 							 dest.ZeroAmountModifiersData = obj.ZeroAmountModifiersData.Select(CreateFrom).ToList(); 
 							 dest.FoodValue = obj.Dish.TryGetFoodValue(source.TryGetOrderItemSize(), false).ToApiFoodValue(); 
-							 dest.Course = (IxteMex.Api.Data.Orders.OrderItemCourse)obj.Course; 
+							 dest.Course = (IxteMexApiV10Preview1::IxteMex.Api.Data.Orders.OrderItemCourse)obj.Course; 
 							 dest.IsCookingStarted = obj.IsCookingStarted; 
 							 dest.PrintTime = obj.PrintTime; 
 							 dest.EstimatedCookingBeginTime = obj.EstimatedCookingBeginTime; 
@@ -197,7 +195,7 @@ namespace IxteMex.Api.V10Preview1.Data
 						 dest.SecondaryComponent = CreateFrom(obj.SecondaryComponent, source.TryGetOrderItemSize()); 
 						 dest.CommonModifiers = obj.CommonModifiers.Select(_=> CreateFrom(_, source.TryGetOrderItemSize())).ToList(); 
 						 dest.ZeroAmountCommonModifiersData = obj.ZeroAmountModifiersData.Select(CreateFrom).ToList(); 
-						 dest.Course = (IxteMex.Api.Data.Orders.OrderItemCourse)obj.Course; 
+						 dest.Course = (IxteMexApiV10Preview1::IxteMex.Api.Data.Orders.OrderItemCourse)obj.Course; 
 						 dest.IsCookingStarted = obj.IsCookingStarted; 
 						 dest.PrintTime = obj.PrintTime; 
 						 dest.EstimatedCookingBeginTime = obj.EstimatedCookingBeginTime; 
@@ -243,7 +241,7 @@ namespace IxteMex.Api.V10Preview1.Data
 				 dest.Modifiers = obj.Modifiers.Select(_=> CreateFrom(_, source.TryGetOrderItemSize())).ToList(); 
 				 dest.ZeroAmountModifiersData = obj.ZeroAmountModifiersData.Select(CreateFrom).ToList(); 
 				 dest.FoodValue = obj.Dish.TryGetFoodValue(source.TryGetOrderItemSize(), false).ToApiFoodValue(); 
-				 dest.Course = (IxteMex.Api.Data.Orders.OrderItemCourse)obj.Course; 
+				 dest.Course = (IxteMexApiV10Preview1::IxteMex.Api.Data.Orders.OrderItemCourse)obj.Course; 
 				 dest.IsCookingStarted = obj.IsCookingStarted; 
 				 dest.PrintTime = obj.PrintTime; 
 				 dest.EstimatedCookingBeginTime = obj.EstimatedCookingBeginTime; 
@@ -287,7 +285,7 @@ namespace IxteMex.Api.V10Preview1.Data
 				 dest.SecondaryComponent = CreateFrom(obj.SecondaryComponent, source.TryGetOrderItemSize()); 
 				 dest.CommonModifiers = obj.CommonModifiers.Select(_=> CreateFrom(_, source.TryGetOrderItemSize())).ToList(); 
 				 dest.ZeroAmountCommonModifiersData = obj.ZeroAmountModifiersData.Select(CreateFrom).ToList(); 
-				 dest.Course = (IxteMex.Api.Data.Orders.OrderItemCourse)obj.Course; 
+				 dest.Course = (IxteMexApiV10Preview1::IxteMex.Api.Data.Orders.OrderItemCourse)obj.Course; 
 				 dest.IsCookingStarted = obj.IsCookingStarted; 
 				 dest.PrintTime = obj.PrintTime; 
 				 dest.EstimatedCookingBeginTime = obj.EstimatedCookingBeginTime; 

@@ -1,12 +1,13 @@
+extern alias IxteMexApiV10Preview1;
 using System;
 using Brarovo.CashServer.Services.Data.LockInfo;
 using Brarovo.Data;
-using IxteMex.Api.Data.Device;
-using IxteMex.Api.Data.Device.Settings;
-using IxteMex.Api.Devices;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Device;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Device.Settings;
+using IxteMexApiV10Preview1::IxteMex.Api.Devices;
 using IxteMex.Api.Ipc;
-using IxteMex.Api.RemotingHelpers;
-using IxteMex.Api.UI;
+using IxteMexApiV10Preview1::IxteMex.Api.RemotingHelpers;
+using IxteMexApiV10Preview1::IxteMex.Api.UI;
 using IxteMex.Api.V10Preview1.Data;
 using IxteMex.Api.V10Preview1.Extensions;
 using AgentTask = Brarovo.Data.AgentTask;
@@ -16,13 +17,14 @@ using DirectIoTask = Brarovo.CashServer.Services.Data.AgentTasks.DirectIoTask;
 using IUser = Brarovo.CashServer.Services.Data.IUser;
 using ICafeSession = Brarovo.CashServer.Services.Data.ICafeSession;
 using QueryInfoResult = Brarovo.Data.QueryInfoResult;
-using ApiTasks = IxteMex.Api.Data.Device.Tasks;
+using ApiTasks = IxteMexApiV10Preview1::IxteMex.Api.Data.Device.Tasks;
 using BrarovoTasks = Brarovo.CashServer.Services.Data.AgentTasks;
 using ServiceFactory = Brarovo.CashServer.Services.ServiceFactory;
 using CheckFfd12MarkingResult = Brarovo.CashServer.Services.Data.AgentTasks.CheckFfd12MarkingResult;
 
 namespace IxteMex.Api.V10Preview1.Device
 {
+	using IxteMexApiV10Preview1::IxteMex.Api;
 	/// <summary>
 	/// Обертка для фабрики кассовых драйверов предыдущих API
 	/// </summary>

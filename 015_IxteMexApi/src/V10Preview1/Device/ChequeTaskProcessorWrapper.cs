@@ -1,22 +1,22 @@
+extern alias IxteMexApiV10Preview1;
 using System;
 using System.Linq;
 using log4net;
 using Brarovo.CashServer.Services.Data;
 using Brarovo.Data;
-using IxteMex.Api.Data.Print;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Print;
 using IxteMex.Api.Devices.ChequeTaskProcessor;
 using IxteMex.Api.Ipc;
-using IxteMex.Api.RemotingHelpers;
-using IxteMex.Api.UI;
+using IxteMexApiV10Preview1::IxteMex.Api.RemotingHelpers;
+using IxteMexApiV10Preview1::IxteMex.Api.UI;
 using IxteMex.Api.V10Preview1.Data;
 using IxteMex.Api.V10Preview1.Extensions;
 using AgentTasksExtensions = IxteMex.Api.V10Preview1.Extensions.AgentTasksExtensions;
 using CashRegisterExtensions = Brarovo.CashServer.Services.Extensions.CashRegisterExtensions;
-using DeviceCashRegister = IxteMex.Api.V8.Data.Device.CashRegister;
 using OrganizationDetailsInfoExtensions = Brarovo.CashServer.Services.Extensions.OrganizationDetailsInfoExtensions;
-using UserExtensions = IxteMex.Api.V7.Extensions.UserExtensions;
 
 namespace IxteMex.Api.V10Preview1.Device {
+	using IxteMexApiV10Preview1::IxteMex.Api;
 	internal sealed partial class ChequeTaskProcessorWrapper : IChequeTaskProcessorWrapper
 	{
 		private readonly ILog log;

@@ -1,10 +1,12 @@
+extern alias IxteMexApiV10Preview1;
 using Brarovo.CashServer.Services.Data.Device;
 using Brarovo.Data;
-using IxteMex.Api.Devices;
-using IxteMex.Api.RemotingHelpers;
+using IxteMexApiV10Preview1::IxteMex.Api.Devices;
+using IxteMexApiV10Preview1::IxteMex.Api.RemotingHelpers;
 using IxteMex.Api.V10Preview1.Extensions;
 
 namespace IxteMex.Api.V10Preview1.Device {
+	using IxteMexApiV10Preview1::IxteMex.Api;
 	internal abstract partial class DeviceFactoryWrapper : IDeviceFactoryWrapper
 	{
 		protected DeviceFactoryWrapper(IRemotableDeviceFactory deviceFactory)

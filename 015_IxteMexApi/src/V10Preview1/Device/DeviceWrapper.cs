@@ -1,14 +1,16 @@
+extern alias IxteMexApiV10Preview1;
 using System;
 using System.Reactive;
 using Brarovo.CashServer.Services.Data;
 using Brarovo.CashServer.Services.Data.Device;
 using Brarovo.Data;
-using IxteMex.Api.Devices;
-using IxteMex.Api.Exceptions;
+using IxteMexApiV10Preview1::IxteMex.Api.Devices;
+using IxteMexApiV10Preview1::IxteMex.Api.Exceptions;
 using IxteMex.Api.V10Preview1.Extensions;
 using AgentTasksExtensions = IxteMex.Api.V10Preview1.Extensions.AgentTasksExtensions;
 
 namespace IxteMex.Api.V10Preview1.Device {
+	using IxteMexApiV10Preview1::IxteMex.Api;
 	internal abstract partial class DeviceWrapper : IDeviceWrapper
 	{
 		protected readonly Guid DeviceId;

@@ -1,12 +1,14 @@
+extern alias IxteMexApiV10Preview1;
 using log4net;
 using Brarovo.CashServer.Services.Data.Orders;
 using IxteMex.Api.Common.Devices;
 using IxteMex.Api.Ipc;
-using IxteMex.Api.RemotingHelpers;
+using IxteMexApiV10Preview1::IxteMex.Api.RemotingHelpers;
 using IxteMex.Api.V10Preview1.Data;
 using IxteMex.Api.V10Preview1.Extensions;
 
 namespace IxteMex.Api.V10Preview1.Device {
+	using IxteMexApiV10Preview1::IxteMex.Api;
 	internal sealed partial class IdentifierCodeHandlerWrapper : IIdentifierCodeHandlerWrapper
 	{
 		private readonly ILog log;

@@ -1,10 +1,12 @@
+extern alias IxteMexApiV10Preview1;
 using System;
 using Brarovo.Data;
-using IxteMex.Api.Devices;
-using IxteMex.Api.RemotingHelpers;
+using IxteMexApiV10Preview1::IxteMex.Api.Devices;
+using IxteMexApiV10Preview1::IxteMex.Api.RemotingHelpers;
 using IxteMex.Api.V10Preview1.Extensions;
 
 namespace IxteMex.Api.V10Preview1.Device {
+	using IxteMexApiV10Preview1::IxteMex.Api;
 	internal sealed partial class ScaleFactoryWrapper : DeviceFactoryWrapper, IScaleFactoryWrapper
 	{
 		public ScaleFactoryWrapper(IRemotableScaleFactory scaleFactory) : base(scaleFactory)

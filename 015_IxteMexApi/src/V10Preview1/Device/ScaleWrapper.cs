@@ -1,12 +1,14 @@
+extern alias IxteMexApiV10Preview1;
 using System;
 using Brarovo.Data;
-using IxteMex.Api.Devices;
+using IxteMexApiV10Preview1::IxteMex.Api.Devices;
 using IxteMex.Api.Ipc;
 using IxteMex.Api.V10Preview1.Extensions;
 using Brarovo.CashServer.Services.Data.Device;
 using AgentTasksExtensions = IxteMex.Api.V10Preview1.Extensions.AgentTasksExtensions;
 
 namespace IxteMex.Api.V10Preview1.Device {
+	using IxteMexApiV10Preview1::IxteMex.Api;
 	internal sealed partial class ScaleWrapper : DeviceWrapper, IScaleWrapper
 	{
 		public ScaleWrapper(IScale scale, Guid deviceId, string factoryCode) : base(scale, deviceId, factoryCode)

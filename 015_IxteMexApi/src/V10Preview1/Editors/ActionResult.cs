@@ -1,3 +1,4 @@
+extern alias IxteMexApiV10Preview1;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -10,7 +11,17 @@ using Brarovo.Framework.Data;
 
 namespace IxteMex.Api.V10Preview1.Editors
 {
-    using Api = IxteMex.Api.Data.Common;
+	using IxteMexApiV10Preview1::IxteMex.Api;
+    using Api = IxteMexApiV10Preview1::IxteMex.Api.Data.Common;
+
+    /// <summary>
+    /// What an edit action produced, built into its API entity once the session's changes are
+    /// written (from the changed front and common entities).
+    /// </summary>
+    internal interface IActionResult
+    {
+        Api.IEntity GetResult(Projector projector, IEnumerable<IFrontEntity> changedFrontEntities, IEnumerable<ICommonEntity> changedCommonEntities);
+    }
 
     /// <summary>
     /// Wraps an edited entity with a deferred projector, so the API entity is built only after the

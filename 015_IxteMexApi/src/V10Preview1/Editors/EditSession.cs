@@ -1,21 +1,23 @@
+extern alias IxteMexApiV10Preview1;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Runtime.Serialization;
-using IxteMex.Api.Data.Assortment;
-using IxteMex.Api.Data.Brd;
-using IxteMex.Api.Data.Common;
-using IxteMex.Api.Data.Organization;
-using IxteMex.Api.Data.Organization.Sections;
-using IxteMex.Api.Data.Orders;
-using IxteMex.Api.Data.Payments;
-using IxteMex.Api.Data.Security;
-using IxteMex.Api.Editors;
-using IxteMex.Api.Editors.Stubs;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Assortment;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Brd;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Common;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Organization;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Organization.Sections;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Orders;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Payments;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Security;
+using IxteMexApiV10Preview1::IxteMex.Api.Editors;
+using IxteMexApiV10Preview1::IxteMex.Api.Editors.Stubs;
 using IxteMex.Api.V10Preview1.Editors.Actions;
 
 namespace IxteMex.Api.V10Preview1.Editors
 {
+	using IxteMexApiV10Preview1::IxteMex.Api;
     /// <summary>
     /// Сессия внесения изменений в документы системы.
     /// </summary>
@@ -2355,5 +2357,34 @@ namespace IxteMex.Api.V10Preview1.Editors
                 Guest = guest, Currency = currency
             });
         }
+    }
+
+    /// <summary>
+    /// An edit action the session records: the host checks its arguments, locks what it names,
+    /// asks for its permissions, checks its stubs, then writes its changes (the order of the
+    /// explicit members every action class implements).
+    /// </summary>
+    internal interface IEditActionBase
+    {
+        /// <summary>The action's name in logs and errors.</summary>
+        string Description { get; }
+
+        /// <summary>Ids of the existing entities the action edits (they are locked first).</summary>
+        IEnumerable<Guid> GetLockableEntitiesIds();
+
+        /// <summary>The permissions the action needs.</summary>
+        IEnumerable<Brarovo.Data.Permission> GetRequiredPermissions();
+
+        /// <summary>Checks the arguments before any entity is locked or resolved; throws when one is wrong.</summary>
+        void PreCheckArguments(SessionContext context);
+
+        /// <summary>Checks the stubs the action names against the session and the actions before it.</summary>
+        void CheckEntityStubs(int sessionNumber, int actionIndex);
+
+        /// <summary>
+        /// Applies the changes: entities created by earlier actions by their index, and the
+        /// results by action number.
+        /// </summary>
+        void WriteChanges(SessionContext context, IDictionary<int, object> createdEntities, IDictionary<int, IActionResult> actionNumbersToCreatedApiEntities, int actionIndex);
     }
 }

@@ -1,13 +1,15 @@
+extern alias IxteMexApiV10Preview1;
 using System;
 using System.Collections.Generic;
 
 namespace IxteMex.Api.V10Preview1.Editors
 {
+	using IxteMexApiV10Preview1::IxteMex.Api;
 	internal sealed partial class EditSessionWriter : IDisposable
 	{
 		[Serializable]
 		[System.Runtime.Serialization.DataContract]
-		private sealed partial class SubmittedEntities : IxteMex.Api.Editors.ISubmittedEntities
+		private sealed partial class SubmittedEntities : IxteMexApiV10Preview1::IxteMex.Api.Editors.ISubmittedEntities
 		{
 			/// <summary>
 			/// Holds the results of one submitted edit session. Stubs are keyed by the action
@@ -15,7 +17,7 @@ namespace IxteMex.Api.V10Preview1.Editors
 			/// answered. The dictionaries are kept as given, so changes the caller makes to them
 			/// later show through here.
 			/// </summary>
-			internal SubmittedEntities(IDictionary<int, IxteMex.Api.Data.Common.IEntity> stubs, int sessionNumber, IDictionary<Guid, int> updatedEntityRevisions)
+			internal SubmittedEntities(IDictionary<int, IxteMexApiV10Preview1::IxteMex.Api.Data.Common.IEntity> stubs, int sessionNumber, IDictionary<Guid, int> updatedEntityRevisions)
 			{
 				this.stubs = stubs;
 				this.sessionNumber = sessionNumber;
@@ -28,19 +30,19 @@ namespace IxteMex.Api.V10Preview1.Editors
 			/// for any T. An id not changed in this session throws EntityNotFoundException rather
 			/// than returning a default such as zero.
 			/// </summary>
-			public int GetRevision<T>(Guid id) where T : IxteMex.Api.Data.Common.IEntity
+			public int GetRevision<T>(Guid id) where T : IxteMexApiV10Preview1::IxteMex.Api.Data.Common.IEntity
 			{
 				if (updatedEntityRevisions.TryGetValue(id, out var revision))
 					return revision;
-				throw new IxteMex.Api.Exceptions.EntityNotFoundException(id, typeof(T));
+				throw new IxteMexApiV10Preview1::IxteMex.Api.Exceptions.EntityNotFoundException(id, typeof(T));
 			}
 
-			public IxteMex.Api.Data.Orders.IOrderGuestItem Get(IxteMex.Api.Editors.Stubs.INewOrderGuestItemStub entityStub)
+			public IxteMexApiV10Preview1::IxteMex.Api.Data.Orders.IOrderGuestItem Get(IxteMexApiV10Preview1::IxteMex.Api.Editors.Stubs.INewOrderGuestItemStub entityStub)
 			{
 				// The direct cast means any implementation of the stub interface that does not
 				// derive from NewEntityStub fails here with InvalidCastException. A null stub
 				// fails on the session check below with NullReferenceException.
-				IxteMex.Api.Editors.Stubs.NewEntityStub stub = (IxteMex.Api.Editors.Stubs.NewEntityStub) entityStub;
+				IxteMexApiV10Preview1::IxteMex.Api.Editors.Stubs.NewEntityStub stub = (IxteMexApiV10Preview1::IxteMex.Api.Editors.Stubs.NewEntityStub) entityStub;
 				// A stub from another session can carry an action number that exists here too, so
 				// without this check the lookup would return an unrelated entity.
 				if (stub.SessionNumber != sessionNumber)
@@ -48,79 +50,79 @@ namespace IxteMex.Api.V10Preview1.Editors
 				// An action number with no entry throws KeyNotFoundException. An entry of a
 				// different entity type throws InvalidCastException. Every overload below follows
 				// the same rule.
-				return (IxteMex.Api.Data.Orders.IOrderGuestItem)stubs[stub.ActionNumber];
+				return (IxteMexApiV10Preview1::IxteMex.Api.Data.Orders.IOrderGuestItem)stubs[stub.ActionNumber];
 			}
 
-			public IxteMex.Api.Data.Orders.IOrderCombo Get(IxteMex.Api.Editors.Stubs.INewOrderComboStub entityStub)
+			public IxteMexApiV10Preview1::IxteMex.Api.Data.Orders.IOrderCombo Get(IxteMexApiV10Preview1::IxteMex.Api.Editors.Stubs.INewOrderComboStub entityStub)
 			{
-				IxteMex.Api.Editors.Stubs.NewEntityStub stub = (IxteMex.Api.Editors.Stubs.NewEntityStub) entityStub;
+				IxteMexApiV10Preview1::IxteMex.Api.Editors.Stubs.NewEntityStub stub = (IxteMexApiV10Preview1::IxteMex.Api.Editors.Stubs.NewEntityStub) entityStub;
 				if (stub.SessionNumber != sessionNumber)
 					throw new ArgumentOutOfRangeException("entityStub", "Entity was created in another edit session.");
-				return (IxteMex.Api.Data.Orders.IOrderCombo)stubs[stub.ActionNumber];
+				return (IxteMexApiV10Preview1::IxteMex.Api.Data.Orders.IOrderCombo)stubs[stub.ActionNumber];
 			}
 
-			public IxteMex.Api.Data.Orders.IOrderRootItem Get(IxteMex.Api.Editors.Stubs.INewOrderRootItemStub entityStub)
+			public IxteMexApiV10Preview1::IxteMex.Api.Data.Orders.IOrderRootItem Get(IxteMexApiV10Preview1::IxteMex.Api.Editors.Stubs.INewOrderRootItemStub entityStub)
 			{
-				IxteMex.Api.Editors.Stubs.NewEntityStub stub = (IxteMex.Api.Editors.Stubs.NewEntityStub) entityStub;
+				IxteMexApiV10Preview1::IxteMex.Api.Editors.Stubs.NewEntityStub stub = (IxteMexApiV10Preview1::IxteMex.Api.Editors.Stubs.NewEntityStub) entityStub;
 				if (stub.SessionNumber != sessionNumber)
 					throw new ArgumentOutOfRangeException("entityStub", "Entity was created in another edit session.");
-				return (IxteMex.Api.Data.Orders.IOrderRootItem)stubs[stub.ActionNumber];
+				return (IxteMexApiV10Preview1::IxteMex.Api.Data.Orders.IOrderRootItem)stubs[stub.ActionNumber];
 			}
 
-			public IxteMex.Api.Data.Orders.IOrderCookingItem Get(IxteMex.Api.Editors.Stubs.INewOrderCookingItemStub entityStub)
+			public IxteMexApiV10Preview1::IxteMex.Api.Data.Orders.IOrderCookingItem Get(IxteMexApiV10Preview1::IxteMex.Api.Editors.Stubs.INewOrderCookingItemStub entityStub)
 			{
-				IxteMex.Api.Editors.Stubs.NewEntityStub stub = (IxteMex.Api.Editors.Stubs.NewEntityStub) entityStub;
+				IxteMexApiV10Preview1::IxteMex.Api.Editors.Stubs.NewEntityStub stub = (IxteMexApiV10Preview1::IxteMex.Api.Editors.Stubs.NewEntityStub) entityStub;
 				if (stub.SessionNumber != sessionNumber)
 					throw new ArgumentOutOfRangeException("entityStub", "Entity was created in another edit session.");
-				return (IxteMex.Api.Data.Orders.IOrderCookingItem)stubs[stub.ActionNumber];
+				return (IxteMexApiV10Preview1::IxteMex.Api.Data.Orders.IOrderCookingItem)stubs[stub.ActionNumber];
 			}
 
-			public IxteMex.Api.Data.Orders.IOrderProductItem Get(IxteMex.Api.Editors.Stubs.INewOrderProductItemStub entityStub)
+			public IxteMexApiV10Preview1::IxteMex.Api.Data.Orders.IOrderProductItem Get(IxteMexApiV10Preview1::IxteMex.Api.Editors.Stubs.INewOrderProductItemStub entityStub)
 			{
-				IxteMex.Api.Editors.Stubs.NewEntityStub stub = (IxteMex.Api.Editors.Stubs.NewEntityStub) entityStub;
+				IxteMexApiV10Preview1::IxteMex.Api.Editors.Stubs.NewEntityStub stub = (IxteMexApiV10Preview1::IxteMex.Api.Editors.Stubs.NewEntityStub) entityStub;
 				if (stub.SessionNumber != sessionNumber)
 					throw new ArgumentOutOfRangeException("entityStub", "Entity was created in another edit session.");
-				return (IxteMex.Api.Data.Orders.IOrderProductItem)stubs[stub.ActionNumber];
+				return (IxteMexApiV10Preview1::IxteMex.Api.Data.Orders.IOrderProductItem)stubs[stub.ActionNumber];
 			}
 
-			public IxteMex.Api.Data.Orders.IOrderServiceItem Get(IxteMex.Api.Editors.Stubs.INewOrderServiceItemStub entityStub)
+			public IxteMexApiV10Preview1::IxteMex.Api.Data.Orders.IOrderServiceItem Get(IxteMexApiV10Preview1::IxteMex.Api.Editors.Stubs.INewOrderServiceItemStub entityStub)
 			{
-				IxteMex.Api.Editors.Stubs.NewEntityStub stub = (IxteMex.Api.Editors.Stubs.NewEntityStub) entityStub;
+				IxteMexApiV10Preview1::IxteMex.Api.Editors.Stubs.NewEntityStub stub = (IxteMexApiV10Preview1::IxteMex.Api.Editors.Stubs.NewEntityStub) entityStub;
 				if (stub.SessionNumber != sessionNumber)
 					throw new ArgumentOutOfRangeException("entityStub", "Entity was created in another edit session.");
-				return (IxteMex.Api.Data.Orders.IOrderServiceItem)stubs[stub.ActionNumber];
+				return (IxteMexApiV10Preview1::IxteMex.Api.Data.Orders.IOrderServiceItem)stubs[stub.ActionNumber];
 			}
 
-			public IxteMex.Api.Data.Orders.IOrderServiceItemPeriod Get(IxteMex.Api.Editors.Stubs.INewOrderServiceItemPeriodStub entityStub)
+			public IxteMexApiV10Preview1::IxteMex.Api.Data.Orders.IOrderServiceItemPeriod Get(IxteMexApiV10Preview1::IxteMex.Api.Editors.Stubs.INewOrderServiceItemPeriodStub entityStub)
 			{
-				IxteMex.Api.Editors.Stubs.NewEntityStub stub = (IxteMex.Api.Editors.Stubs.NewEntityStub) entityStub;
+				IxteMexApiV10Preview1::IxteMex.Api.Editors.Stubs.NewEntityStub stub = (IxteMexApiV10Preview1::IxteMex.Api.Editors.Stubs.NewEntityStub) entityStub;
 				if (stub.SessionNumber != sessionNumber)
 					throw new ArgumentOutOfRangeException("entityStub", "Entity was created in another edit session.");
-				return (IxteMex.Api.Data.Orders.IOrderServiceItemPeriod)stubs[stub.ActionNumber];
+				return (IxteMexApiV10Preview1::IxteMex.Api.Data.Orders.IOrderServiceItemPeriod)stubs[stub.ActionNumber];
 			}
 
-			public IxteMex.Api.Data.Orders.IOrderCompoundItem Get(IxteMex.Api.Editors.Stubs.INewOrderCompoundItemStub entityStub)
+			public IxteMexApiV10Preview1::IxteMex.Api.Data.Orders.IOrderCompoundItem Get(IxteMexApiV10Preview1::IxteMex.Api.Editors.Stubs.INewOrderCompoundItemStub entityStub)
 			{
-				IxteMex.Api.Editors.Stubs.NewEntityStub stub = (IxteMex.Api.Editors.Stubs.NewEntityStub) entityStub;
+				IxteMexApiV10Preview1::IxteMex.Api.Editors.Stubs.NewEntityStub stub = (IxteMexApiV10Preview1::IxteMex.Api.Editors.Stubs.NewEntityStub) entityStub;
 				if (stub.SessionNumber != sessionNumber)
 					throw new ArgumentOutOfRangeException("entityStub", "Entity was created in another edit session.");
-				return (IxteMex.Api.Data.Orders.IOrderCompoundItem)stubs[stub.ActionNumber];
+				return (IxteMexApiV10Preview1::IxteMex.Api.Data.Orders.IOrderCompoundItem)stubs[stub.ActionNumber];
 			}
 
-			public IxteMex.Api.Data.Orders.IOrderCompoundItemComponent Get(IxteMex.Api.Editors.Stubs.INewOrderCompoundItemComponentStub entityStub)
+			public IxteMexApiV10Preview1::IxteMex.Api.Data.Orders.IOrderCompoundItemComponent Get(IxteMexApiV10Preview1::IxteMex.Api.Editors.Stubs.INewOrderCompoundItemComponentStub entityStub)
 			{
-				IxteMex.Api.Editors.Stubs.NewEntityStub stub = (IxteMex.Api.Editors.Stubs.NewEntityStub) entityStub;
+				IxteMexApiV10Preview1::IxteMex.Api.Editors.Stubs.NewEntityStub stub = (IxteMexApiV10Preview1::IxteMex.Api.Editors.Stubs.NewEntityStub) entityStub;
 				if (stub.SessionNumber != sessionNumber)
 					throw new ArgumentOutOfRangeException("entityStub", "Entity was created in another edit session.");
-				return (IxteMex.Api.Data.Orders.IOrderCompoundItemComponent)stubs[stub.ActionNumber];
+				return (IxteMexApiV10Preview1::IxteMex.Api.Data.Orders.IOrderCompoundItemComponent)stubs[stub.ActionNumber];
 			}
 
-			public IxteMex.Api.Data.Orders.IOrderModifierItem Get(IxteMex.Api.Editors.Stubs.INewOrderModifierItemStub entityStub)
+			public IxteMexApiV10Preview1::IxteMex.Api.Data.Orders.IOrderModifierItem Get(IxteMexApiV10Preview1::IxteMex.Api.Editors.Stubs.INewOrderModifierItemStub entityStub)
 			{
-				IxteMex.Api.Editors.Stubs.NewEntityStub stub = (IxteMex.Api.Editors.Stubs.NewEntityStub) entityStub;
+				IxteMexApiV10Preview1::IxteMex.Api.Editors.Stubs.NewEntityStub stub = (IxteMexApiV10Preview1::IxteMex.Api.Editors.Stubs.NewEntityStub) entityStub;
 				if (stub.SessionNumber != sessionNumber)
 					throw new ArgumentOutOfRangeException("entityStub", "Entity was created in another edit session.");
-				return (IxteMex.Api.Data.Orders.IOrderModifierItem)stubs[stub.ActionNumber];
+				return (IxteMexApiV10Preview1::IxteMex.Api.Data.Orders.IOrderModifierItem)stubs[stub.ActionNumber];
 			}
 
 			/// <summary>
@@ -128,20 +130,20 @@ namespace IxteMex.Api.V10Preview1.Editors
 			/// the lookup by action number, then the cast to the requested type. The session check
 			/// must stay ahead of the lookup.
 			/// </summary>
-			public IxteMex.Api.Data.Orders.IOrder Get(IxteMex.Api.Editors.Stubs.INewOrderStub entityStub)
+			public IxteMexApiV10Preview1::IxteMex.Api.Data.Orders.IOrder Get(IxteMexApiV10Preview1::IxteMex.Api.Editors.Stubs.INewOrderStub entityStub)
 			{
-				IxteMex.Api.Editors.Stubs.NewEntityStub stub = (IxteMex.Api.Editors.Stubs.NewEntityStub) entityStub;
+				IxteMexApiV10Preview1::IxteMex.Api.Editors.Stubs.NewEntityStub stub = (IxteMexApiV10Preview1::IxteMex.Api.Editors.Stubs.NewEntityStub) entityStub;
 				if (stub.SessionNumber != sessionNumber)
 					throw new ArgumentOutOfRangeException("entityStub", "Entity was created in another edit session.");
-				return (IxteMex.Api.Data.Orders.IOrder)stubs[stub.ActionNumber];
+				return (IxteMexApiV10Preview1::IxteMex.Api.Data.Orders.IOrder)stubs[stub.ActionNumber];
 			}
 
-			public IxteMex.Api.Data.Orders.IDeliveryOrder Get(IxteMex.Api.Editors.Stubs.INewDeliveryOrderStub entityStub)
+			public IxteMexApiV10Preview1::IxteMex.Api.Data.Orders.IDeliveryOrder Get(IxteMexApiV10Preview1::IxteMex.Api.Editors.Stubs.INewDeliveryOrderStub entityStub)
 			{
-				IxteMex.Api.Editors.Stubs.NewEntityStub stub = (IxteMex.Api.Editors.Stubs.NewEntityStub) entityStub;
+				IxteMexApiV10Preview1::IxteMex.Api.Editors.Stubs.NewEntityStub stub = (IxteMexApiV10Preview1::IxteMex.Api.Editors.Stubs.NewEntityStub) entityStub;
 				if (stub.SessionNumber != sessionNumber)
 					throw new ArgumentOutOfRangeException("entityStub", "Entity was created in another edit session.");
-				return (IxteMex.Api.Data.Orders.IDeliveryOrder)stubs[stub.ActionNumber];
+				return (IxteMexApiV10Preview1::IxteMex.Api.Data.Orders.IDeliveryOrder)stubs[stub.ActionNumber];
 			}
 
 			/// <summary>
@@ -149,40 +151,40 @@ namespace IxteMex.Api.V10Preview1.Editors
 			/// entities. Action numbers are therefore shared across all entity kinds in a session,
 			/// not counted per kind.
 			/// </summary>
-			public IxteMex.Api.Data.Brd.IReserve Get(IxteMex.Api.Editors.Stubs.INewReserveStub entityStub)
+			public IxteMexApiV10Preview1::IxteMex.Api.Data.Brd.IReserve Get(IxteMexApiV10Preview1::IxteMex.Api.Editors.Stubs.INewReserveStub entityStub)
 			{
-				IxteMex.Api.Editors.Stubs.NewEntityStub stub = (IxteMex.Api.Editors.Stubs.NewEntityStub) entityStub;
+				IxteMexApiV10Preview1::IxteMex.Api.Editors.Stubs.NewEntityStub stub = (IxteMexApiV10Preview1::IxteMex.Api.Editors.Stubs.NewEntityStub) entityStub;
 				if (stub.SessionNumber != sessionNumber)
 					throw new ArgumentOutOfRangeException("entityStub", "Entity was created in another edit session.");
-				return (IxteMex.Api.Data.Brd.IReserve)stubs[stub.ActionNumber];
+				return (IxteMexApiV10Preview1::IxteMex.Api.Data.Brd.IReserve)stubs[stub.ActionNumber];
 			}
 
-			public IxteMex.Api.Data.Brd.IStreet Get(IxteMex.Api.Editors.Stubs.INewStreetStub entityStub)
+			public IxteMexApiV10Preview1::IxteMex.Api.Data.Brd.IStreet Get(IxteMexApiV10Preview1::IxteMex.Api.Editors.Stubs.INewStreetStub entityStub)
 			{
-				IxteMex.Api.Editors.Stubs.NewEntityStub stub = (IxteMex.Api.Editors.Stubs.NewEntityStub) entityStub;
+				IxteMexApiV10Preview1::IxteMex.Api.Editors.Stubs.NewEntityStub stub = (IxteMexApiV10Preview1::IxteMex.Api.Editors.Stubs.NewEntityStub) entityStub;
 				if (stub.SessionNumber != sessionNumber)
 					throw new ArgumentOutOfRangeException("entityStub", "Entity was created in another edit session.");
-				return (IxteMex.Api.Data.Brd.IStreet)stubs[stub.ActionNumber];
+				return (IxteMexApiV10Preview1::IxteMex.Api.Data.Brd.IStreet)stubs[stub.ActionNumber];
 			}
 
-			public IxteMex.Api.Data.Brd.IClient Get(IxteMex.Api.Editors.Stubs.INewClientStub entityStub)
+			public IxteMexApiV10Preview1::IxteMex.Api.Data.Brd.IClient Get(IxteMexApiV10Preview1::IxteMex.Api.Editors.Stubs.INewClientStub entityStub)
 			{
-				IxteMex.Api.Editors.Stubs.NewEntityStub stub = (IxteMex.Api.Editors.Stubs.NewEntityStub) entityStub;
+				IxteMexApiV10Preview1::IxteMex.Api.Editors.Stubs.NewEntityStub stub = (IxteMexApiV10Preview1::IxteMex.Api.Editors.Stubs.NewEntityStub) entityStub;
 				if (stub.SessionNumber != sessionNumber)
 					throw new ArgumentOutOfRangeException("entityStub", "Entity was created in another edit session.");
-				return (IxteMex.Api.Data.Brd.IClient)stubs[stub.ActionNumber];
+				return (IxteMexApiV10Preview1::IxteMex.Api.Data.Brd.IClient)stubs[stub.ActionNumber];
 			}
 
 			/// <summary>
 			/// A payment item is resolved the same way. A stub issued for an order passed here
 			/// fails only at the final cast, not at the session check.
 			/// </summary>
-			public IxteMex.Api.Data.Payments.IPaymentItem Get(IxteMex.Api.Editors.Stubs.INewPaymentItemStub entityStub)
+			public IxteMexApiV10Preview1::IxteMex.Api.Data.Payments.IPaymentItem Get(IxteMexApiV10Preview1::IxteMex.Api.Editors.Stubs.INewPaymentItemStub entityStub)
 			{
-				IxteMex.Api.Editors.Stubs.NewEntityStub stub = (IxteMex.Api.Editors.Stubs.NewEntityStub) entityStub;
+				IxteMexApiV10Preview1::IxteMex.Api.Editors.Stubs.NewEntityStub stub = (IxteMexApiV10Preview1::IxteMex.Api.Editors.Stubs.NewEntityStub) entityStub;
 				if (stub.SessionNumber != sessionNumber)
 					throw new ArgumentOutOfRangeException("entityStub", "Entity was created in another edit session.");
-				return (IxteMex.Api.Data.Payments.IPaymentItem)stubs[stub.ActionNumber];
+				return (IxteMexApiV10Preview1::IxteMex.Api.Data.Payments.IPaymentItem)stubs[stub.ActionNumber];
 			}
 		}
 	}

@@ -1,3 +1,4 @@
+extern alias IxteMexApiV10Preview1;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -10,10 +11,11 @@ using Brarovo.CashServer.Services.Extensions;
 using Brarovo.CashServer.Services.EntityBuilders.Orders;
 using Brarovo.Data;
 using Brarovo.Framework.Common;
-using IxteMex.Api.Exceptions;
+using IxteMexApiV10Preview1::IxteMex.Api.Exceptions;
 
 namespace IxteMex.Api.V10Preview1.Editors
 {
+	using IxteMexApiV10Preview1::IxteMex.Api;
     internal sealed partial class EditSessionWriter : IDisposable
     {
         /// <summary>

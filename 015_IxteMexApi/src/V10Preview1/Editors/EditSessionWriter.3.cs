@@ -1,31 +1,27 @@
+extern alias IxteMexApiV10Preview1;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using Brarovo.CashServer.Services;
 using Brarovo.CashServer.Services.Data;
-using Brarovo.CashServer.Services.Data.Guest;
 using Brarovo.CashServer.Services.Data.Orders;
 using Brarovo.CashServer.Services.Data.PriceList;
 using Brarovo.CashServer.Services.Data.Taxes;
 using Brarovo.CashServer.Services.Extensions;
 using Brarovo.CashServer.Services.Localization;
-using Brarovo.CashServer.Services.Processing;
 using Brarovo.Data;
 using Brarovo.Framework;
 using Brarovo.Framework.Common;
 using Brarovo.Framework.Data;
-using IxteMex.Api.Data.Common;
-using IxteMex.Api.Exceptions;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Common;
+using IxteMexApiV10Preview1::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
 using IxteMex.Api.V10.Data.Orders;
 using IxteMex.Api.V10Preview1.Data.Orders;
-using ComboGroupDetail = IxteMex.Api.V10Preview1.Data.Orders.ComboGroupDetail;
-using ComboItemDetail = IxteMex.Api.V10Preview1.Data.Orders.ComboItemDetail;
-using FastOrderDetails = IxteMex.Api.V10Preview1.Data.Orders.FastOrderDetails;
 using IChoiceBindingEntry = Brarovo.CashServer.Services.Data.Orders.IChoiceBindingEntry;
-using IModifierChoiceBindingEntry = IxteMex.Api.V10Preview1.Data.Orders.IModifierChoiceBindingEntry;
 
 namespace IxteMex.Api.V10Preview1.Editors {
+	using IxteMexApiV10Preview1::IxteMex.Api;
     internal sealed partial class EditSessionWriter : IDisposable {
         private static void CheckRmsComboItemAvailability(IProductOrderItem item, IBaseOrder order) {
             // Only RMS combos are looked at. An item that is not a root item of any such combo

@@ -1,5 +1,7 @@
+extern alias IxteMexApiV10Preview1;
 namespace IxteMex.Api.V10Preview1.Editors
 {
+	using IxteMexApiV10Preview1::IxteMex.Api;
     using System;
     using System.Collections.Generic;
     using System.ComponentModel;
@@ -11,9 +13,9 @@ namespace IxteMex.Api.V10Preview1.Editors
     using Brarovo.CashServer.Services.Data.Deliveries;
     using Brarovo.CashServer.Services.EntityBuilders.Orders;
     using Brarovo.CashServer.Services.EntityBuilders.Reserves;
-    using IxteMex.Api.Data.Common;
-    using IxteMex.Api.Editors.Stubs;
-    using IxteMex.Api.Exceptions;
+    using IxteMexApiV10Preview1::IxteMex.Api.Data.Common;
+    using IxteMexApiV10Preview1::IxteMex.Api.Editors.Stubs;
+    using IxteMexApiV10Preview1::IxteMex.Api.Exceptions;
     using Brarovo.CashServer.Services.Extensions;
     using Brarovo.Data;
     using IxteMex.Api.V10Preview1.Extensions;
@@ -314,16 +316,16 @@ namespace IxteMex.Api.V10Preview1.Editors
         /// When the product accepts marks, codes with any flags are accepted. Otherwise only codes
         /// carrying the MarkingCode flag cause a rejection, so other identifier codes still pass.
         /// </summary>
-        internal static void CheckProductCanSetMarkingCodes(IProduct product, IReadOnlyCollection<Api.Data.Orders.OrderItemIdentifierCode> codes)
+        internal static void CheckProductCanSetMarkingCodes(IProduct product, IReadOnlyCollection<IxteMexApiV10Preview1::IxteMex.Api.Data.Orders.OrderItemIdentifierCode> codes)
         {
             if (product.CanSetMark())
             {
                 return;
             }
 
-            if (codes.Any(code => code.Flags.HasFlag(Api.Data.Orders.IdentifierCodeFlags.MarkingCode)))
+            if (codes.Any(code => code.Flags.HasFlag(IxteMexApiV10Preview1::IxteMex.Api.Data.Orders.IdentifierCodeFlags.MarkingCode)))
             {
-                throw new ConstraintViolationException($"Product \"{product.Name}\" does not support marking codes, but one or more codes have the {nameof(Api.Data.Orders.IdentifierCodeFlags.MarkingCode)} flag.");
+                throw new ConstraintViolationException($"Product \"{product.Name}\" does not support marking codes, but one or more codes have the {nameof(IxteMexApiV10Preview1::IxteMex.Api.Data.Orders.IdentifierCodeFlags.MarkingCode)} flag.");
             }
         }
 
@@ -457,11 +459,11 @@ namespace IxteMex.Api.V10Preview1.Editors
             }
         }
 
-        internal static void CheckProductCourse(Api.Data.Orders.OrderItemCourse course)
+        internal static void CheckProductCourse(IxteMexApiV10Preview1::IxteMex.Api.Data.Orders.OrderItemCourse course)
         {
             // Enum.IsDefined is needed because a cast from an integer can produce a value that is
             // not one of the named members.
-            if (!Enum.IsDefined(typeof(Api.Data.Orders.OrderItemCourse), course))
+            if (!Enum.IsDefined(typeof(IxteMexApiV10Preview1::IxteMex.Api.Data.Orders.OrderItemCourse), course))
             {
                 throw new ArgumentOutOfRangeException(
                     "course", course, "Order item course must be one of the OrderItemCourse enum values");
@@ -469,13 +471,13 @@ namespace IxteMex.Api.V10Preview1.Editors
         }
 
         internal static void CheckProductCourseAndOrderTypeCompatibility(
-            Api.Data.Orders.OrderItemCourse course,
+            IxteMexApiV10Preview1::IxteMex.Api.Data.Orders.OrderItemCourse course,
             string productName,
             IBaseOrder order)
         {
             // Undefined is the only course allowed for delivery and fast-food orders. Any other
             // course is rejected, and delivery orders are checked first.
-            bool courseChangingNotSupported = course != Api.Data.Orders.OrderItemCourse.Undefined;
+            bool courseChangingNotSupported = course != IxteMexApiV10Preview1::IxteMex.Api.Data.Orders.OrderItemCourse.Undefined;
 
             if (order is IDeliveryOrder && courseChangingNotSupported)
             {
@@ -492,9 +494,9 @@ namespace IxteMex.Api.V10Preview1.Editors
             }
         }
 
-        internal static void CheckGender(Api.Data.Brd.Gender gender)
+        internal static void CheckGender(IxteMexApiV10Preview1::IxteMex.Api.Data.Brd.Gender gender)
         {
-            if (!Enum.IsDefined(typeof(Api.Data.Brd.Gender), gender))
+            if (!Enum.IsDefined(typeof(IxteMexApiV10Preview1::IxteMex.Api.Data.Brd.Gender), gender))
             {
                 throw new ArgumentOutOfRangeException(
                     "gender", gender, "Client gender must be one of the Gender enum values");
@@ -522,7 +524,7 @@ namespace IxteMex.Api.V10Preview1.Editors
         /// Only after these checks is the requested write-off type matched against the flags the
         /// removal type allows.
         /// </summary>
-        internal static void CheckWriteoffOptions(string comment, Api.Data.Orders.WriteoffOptions writeoffOptions, IRemovalType removalType, IUser user)
+        internal static void CheckWriteoffOptions(string comment, IxteMexApiV10Preview1::IxteMex.Api.Data.Orders.WriteoffOptions writeoffOptions, IRemovalType removalType, IUser user)
         {
             if (!removalType.IsAvailableForManualInFront)
             {
@@ -553,7 +555,7 @@ namespace IxteMex.Api.V10Preview1.Editors
                 // With no explicit type requested, a removal type whose only option is Yourself
                 // still needs a user who has an open personal session. A combined flag value that
                 // includes Yourself does not match this equality test.
-                case Api.Data.Orders.WriteoffOptions.Type.Default:
+                case IxteMexApiV10Preview1::IxteMex.Api.Data.Orders.WriteoffOptions.Type.Default:
                     {
                         if (removalType.WriteoffType == WriteoffType.Yourself)
                         {
@@ -574,7 +576,7 @@ namespace IxteMex.Api.V10Preview1.Editors
                         break;
                     }
 
-                case Api.Data.Orders.WriteoffOptions.Type.NoWriteoff:
+                case IxteMexApiV10Preview1::IxteMex.Api.Data.Orders.WriteoffOptions.Type.NoWriteoff:
                     {
                         // Expense is allowed only for removal types that have no write-off type at
                         // all, which after the checks above means they have no account.
@@ -589,7 +591,7 @@ namespace IxteMex.Api.V10Preview1.Editors
                         break;
                     }
 
-                case Api.Data.Orders.WriteoffOptions.Type.AsEmployee:
+                case IxteMexApiV10Preview1::IxteMex.Api.Data.Orders.WriteoffOptions.Type.AsEmployee:
                     {
                         // WriteoffType is used as a set of flags here, so one removal type can
                         // allow several kinds of write-off.
@@ -603,7 +605,7 @@ namespace IxteMex.Api.V10Preview1.Editors
                         break;
                     }
 
-                case Api.Data.Orders.WriteoffOptions.Type.AsExternalPerson:
+                case IxteMexApiV10Preview1::IxteMex.Api.Data.Orders.WriteoffOptions.Type.AsExternalPerson:
                     {
                         if (!removalType.WriteoffType.HasFlag(WriteoffType.Disposal))
                         {
@@ -615,7 +617,7 @@ namespace IxteMex.Api.V10Preview1.Editors
                         break;
                     }
 
-                case Api.Data.Orders.WriteoffOptions.Type.SelectedEmployee:
+                case IxteMexApiV10Preview1::IxteMex.Api.Data.Orders.WriteoffOptions.Type.SelectedEmployee:
                     {
                         if (!removalType.WriteoffType.HasFlag(WriteoffType.Yourself))
                         {
@@ -639,7 +641,7 @@ namespace IxteMex.Api.V10Preview1.Editors
                     throw new InvalidEnumArgumentException(
                         "writeoffOptions",
                         (int)writeoffOptions.WriteoffType,
-                        typeof(Api.Data.Orders.WriteoffOptions.Type));
+                        typeof(IxteMexApiV10Preview1::IxteMex.Api.Data.Orders.WriteoffOptions.Type));
             }
         }
 
@@ -654,7 +656,7 @@ namespace IxteMex.Api.V10Preview1.Editors
                 throw new ConstraintViolationException(
                     "Cannot apply changes to order with “{0}” status. Operation supported only for order in status “{1}”.",
                     orderStatus.ToApiOrderStatus(),
-                    IxteMex.Api.Data.Orders.OrderStatus.New);
+                    IxteMexApiV10Preview1::IxteMex.Api.Data.Orders.OrderStatus.New);
             }
         }
 
@@ -665,7 +667,7 @@ namespace IxteMex.Api.V10Preview1.Editors
                 throw new ConstraintViolationException(
                     "Cannot apply changes to order with “{0}” status. Operation supported only for order in status “{1}”.",
                     orderStatus.ToApiOrderStatus(),
-                    IxteMex.Api.Data.Orders.OrderStatus.Closed);
+                    IxteMexApiV10Preview1::IxteMex.Api.Data.Orders.OrderStatus.Closed);
             }
         }
 

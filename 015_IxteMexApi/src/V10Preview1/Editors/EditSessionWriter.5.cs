@@ -1,3 +1,4 @@
+extern alias IxteMexApiV10Preview1;
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -7,11 +8,8 @@ using Brarovo.CashServer.Services;
 
 using Brarovo.CashServer.Services.Data;
 using Brarovo.CashServer.Services.Data.Common;
-using Brarovo.CashServer.Services.Data.CustomerVisits;
 using Brarovo.CashServer.Services.Data.Deliveries;
-using Brarovo.CashServer.Services.Data.Braratro;
 using Brarovo.CashServer.Services.Data.LockInfo;
-using Brarovo.CashServer.Services.Data.Messaging;
 using Brarovo.CashServer.Services.Data.Orders;
 using Brarovo.CashServer.Services.Data.Payments;
 
@@ -20,24 +18,24 @@ using Brarovo.CashServer.Services.EntityBuilders.Orders;
 using Brarovo.CashServer.Services.Extensions;
 using Brarovo.CashServer.Services.Helpers;
 
-using IxteMex.Api.Exceptions;
+using IxteMexApiV10Preview1::IxteMex.Api.Exceptions;
 using IxteMex.Api.V10Preview1.Data.Orders;
 
 using Brarovo.Framework.Common;
 using Brarovo.Framework.Common.Currency;
 
-using IxteMex.Api.Data.Common;
-using IxteMex.Api.Data.Orders;
-using IxteMex.Api.Data.Payments;
-using IxteMex.Api.Data.Security;
-using IxteMex.Api.Data.View;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Common;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Orders;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Payments;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Security;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.View;
 using IxteMex.Api.Data.Deliveries;
 using IxteMex.Api.Licensing;
 using IxteMex.Api.V10Preview1.Data;
 
 using IUser = Brarovo.CashServer.Services.Data.IUser;
-using OrderItemIdentifierCode = IxteMex.Api.Data.Orders.OrderItemIdentifierCode;
-using ChequeAdditionalInfo = IxteMex.Api.Data.Payments.ChequeAdditionalInfo;
+using OrderItemIdentifierCode = IxteMexApiV10Preview1::IxteMex.Api.Data.Orders.OrderItemIdentifierCode;
+using ChequeAdditionalInfo = IxteMexApiV10Preview1::IxteMex.Api.Data.Payments.ChequeAdditionalInfo;
 using IdentifierCodeFlags = Brarovo.CashServer.Services.Data.Orders.IdentifierCodeFlags;
 using IdentifierCodeHandlerFlags = Brarovo.CashServer.Services.Data.Orders.IdentifierCodeHandlerFlags;
 using IDeliveryOrder = Brarovo.CashServer.Services.Data.Deliveries.IDeliveryOrder;
@@ -46,6 +44,7 @@ using IDeliveryOrder = Brarovo.CashServer.Services.Data.Deliveries.IDeliveryOrde
 // ReSharper disable PossibleUnintendedLinearSearchInSet
 namespace IxteMex.Api.V10Preview1.Editors
 {
+	using IxteMexApiV10Preview1::IxteMex.Api;
     internal sealed partial class EditSessionWriter : IDisposable
     {
         #region Public

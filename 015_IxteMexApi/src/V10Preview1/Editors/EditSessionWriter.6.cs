@@ -1,3 +1,4 @@
+extern alias IxteMexApiV10Preview1;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -11,21 +12,22 @@ using Brarovo.CashServer.Services.Extensions;
 using Brarovo.Data;
 using Brarovo.CashServer.Services.EntityBuilders.Deliveries;
 using Brarovo.CashServer.Services.EntityBuilders.Orders;
-using IxteMex.Api.Data.Brd;
-using IxteMex.Api.Data.Common;
-using IxteMex.Api.Editors;
-using IxteMex.Api.Editors.Stubs;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Brd;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Common;
+using IxteMexApiV10Preview1::IxteMex.Api.Editors;
+using IxteMexApiV10Preview1::IxteMex.Api.Editors.Stubs;
 using Brarovo.Framework.Common;
 using Brarovo.Framework.Data;
-using IRootOrderItemStub = IxteMex.Api.Editors.Stubs.IOrderRootItemStub;
+using IRootOrderItemStub = IxteMexApiV10Preview1::IxteMex.Api.Editors.Stubs.IOrderRootItemStub;
 
 using ICommonEntity = Brarovo.CashServer.Services.Data.ICommonEntity;
 using IFrontEntity = Brarovo.CashServer.Services.Data.IFrontEntity;
-using AddressDto = IxteMex.Api.Data.Brd.AddressDto;
-using IRegion = IxteMex.Api.Data.Brd.IRegion;
+using AddressDto = IxteMexApiV10Preview1::IxteMex.Api.Data.Brd.AddressDto;
+using IRegion = IxteMexApiV10Preview1::IxteMex.Api.Data.Brd.IRegion;
 
 namespace IxteMex.Api.V10Preview1.Editors
 {
+	using IxteMexApiV10Preview1::IxteMex.Api;
     /// <summary>
     /// Сохраняет изменения, сделанные в сессии <see cref="EditSession"/>.
     /// </summary>

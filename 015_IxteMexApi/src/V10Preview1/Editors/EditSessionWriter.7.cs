@@ -1,37 +1,37 @@
+extern alias IxteMexApiV10Preview1;
 namespace IxteMex.Api.V10Preview1.Editors
 {
+	using IxteMexApiV10Preview1::IxteMex.Api;
     using System;
     using System.Collections.Generic;
     using System.Linq;
     using log4net;
 
-    using IxteMex.Api.Data.Brd;
-    using IxteMex.Api.Data.Orders;
-    using IxteMex.Api.Editors;
-    using IxteMex.Api.Editors.Stubs;
-    using IxteMex.Api.Exceptions;
+    using IxteMexApiV10Preview1::IxteMex.Api.Data.Brd;
+    using IxteMexApiV10Preview1::IxteMex.Api.Data.Orders;
+    using IxteMexApiV10Preview1::IxteMex.Api.Editors;
+    using IxteMexApiV10Preview1::IxteMex.Api.Editors.Stubs;
+    using IxteMexApiV10Preview1::IxteMex.Api.Exceptions;
     using Brarovo.Framework.Common;
     using Brarovo.CashServer.Services;
     using Brarovo.CashServer.Services.Data;
     using Brarovo.CashServer.Services.EntityBuilders.Common;
     using Brarovo.CashServer.Services.EntityBuilders.Deliveries;
-    using Brarovo.CashServer.Services.EntityBuilders.Dish;
     using Brarovo.CashServer.Services.EntityBuilders.Orders;
-    using Brarovo.CashServer.Services.EntityBuilders.Journal;
     using Brarovo.CashServer.Services.EntityBuilders.Reserves;
     using Brarovo.CashServer.Services.Extensions;
 
     using IRateScheduleEntryBuilder =
-    using IReserve = IxteMex.Api.Data.Brd.IReserve;
-    using IStreet = IxteMex.Api.Data.Brd.IStreet;
         Brarovo.CashServer.Services.EntityBuilders.Orders.IRateScheduleEntryBuilder;
+    using IReserve = IxteMexApiV10Preview1::IxteMex.Api.Data.Brd.IReserve;
+    using IStreet = IxteMexApiV10Preview1::IxteMex.Api.Data.Brd.IStreet;
 
     internal sealed partial class EditSessionWriter : IDisposable
     {
 #region Converting
 
         internal static IChoiceBindingEntryBuilder ConvertOrderModifierItem(
-            IxteMex.Api.Editors.Stubs.IOrderModifierItemStub entityStub,
+            IxteMexApiV10Preview1::IxteMex.Api.Editors.Stubs.IOrderModifierItemStub entityStub,
             IBaseOrderBuilder order)
         {
             // Returns null when no included entry has this id, so the caller decides whether that
@@ -222,7 +222,7 @@ namespace IxteMex.Api.V10Preview1.Editors
 
             if (orderCombo == null)
             {
-                throw new EntityNotFoundException(entityStub.Id, typeof (IxteMex.Api.Data.Orders.IOrderCombo));
+                throw new EntityNotFoundException(entityStub.Id, typeof (IxteMexApiV10Preview1::IxteMex.Api.Data.Orders.IOrderCombo));
             }
 
             return orderCombo;

@@ -1,17 +1,19 @@
+extern alias IxteMexApiV10Preview1;
 using System;
 using System.Collections.Generic;
-using IxteMex.Api.Data.Assortment;
-using IxteMex.Api.Data.Brd;
-using IxteMex.Api.Data.Orders;
-using IxteMex.Api.Data.Organization;
-using IxteMex.Api.Data.Organization.Sections;
-using IxteMex.Api.Data.Payments;
-using IxteMex.Api.Data.Security;
-using IxteMex.Api.Editors.Stubs;
-using IxteMex.Api.Exceptions;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Assortment;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Brd;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Orders;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Organization;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Organization.Sections;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Payments;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Security;
+using IxteMexApiV10Preview1::IxteMex.Api.Editors.Stubs;
+using IxteMexApiV10Preview1::IxteMex.Api.Exceptions;
 using ServerData = Brarovo.CashServer.Services.Data;
 
 namespace IxteMex.Api.V10Preview1.Editors {
+	using IxteMexApiV10Preview1::IxteMex.Api;
     /// <summary>
     /// Utility class that prepare and send modifications from UI to server.
     /// </summary>

@@ -1,5 +1,7 @@
+extern alias IxteMexApiV10Preview1;
 namespace IxteMex.Api.V10Preview1.Editors
 {
+	using IxteMexApiV10Preview1::IxteMex.Api;
     using System;
     using System.Collections.Generic;
     using System.ComponentModel;
@@ -8,36 +10,27 @@ namespace IxteMex.Api.V10Preview1.Editors
     using Brarovo.CashServer.Services;
     using Brarovo.CashServer.Services.Data;
     using Brarovo.CashServer.Services.Data.Discounts;
-    using Brarovo.CashServer.Services.Data.Braratro;
     using Brarovo.CashServer.Services.Data.Orders;
-    using Brarovo.CashServer.Services.Data.Revision;
     using Brarovo.CashServer.Services.EntityBuilders;
     using Brarovo.CashServer.Services.EntityBuilders.Common;
     using Brarovo.CashServer.Services.EntityBuilders.Orders;
     using Brarovo.CashServer.Services.EntityBuilders.Reserves;
-    using Brarovo.CashServer.Services.EntityBuilders.Revision;
     using Brarovo.CashServer.Services.Exceptions;
     using Brarovo.CashServer.Services.Extensions;
     using Brarovo.CashServer.Services.Helpers;
-    using Brarovo.CashServer.Services.Helpers.OrderElementAddResolving;
-    using Brarovo.CashServer.Services.Modifications.Braratro;
-    using Brarovo.CashServer.Services.Modifications.Orders;
     using Brarovo.Data;
     using Brarovo.Framework.Attributes.OperationContracts;
     using Brarovo.Framework.Common;
     using Brarovo.Framework.Common.Collections;
-    using Brarovo.Framework.Common.Math;
     using Brarovo.Framework.Data;
 
-    using IxteMex.Api.Data.Brd;
-    using IxteMex.Api.Data.Common;
+    using IxteMexApiV10Preview1::IxteMex.Api.Data.Brd;
+    using IxteMexApiV10Preview1::IxteMex.Api.Data.Common;
     using IxteMex.Api.Data.Deliveries;
-    using IxteMex.Api.Exceptions;
+    using IxteMexApiV10Preview1::IxteMex.Api.Exceptions;
 
-    using DeliveryChangeAction = IxteMex.Api.Data.Deliveries.DeliveryChangeAction;
-    using EmptyRemovalType = IxteMex.Api.Data.Masters.EmptyRemovalType;
-    using WriteoffOptions = IxteMex.Api.Data.Orders.WriteoffOptions;
-    using AddressDto = IxteMex.Api.Data.Brd.AddressDto;
+    using WriteoffOptions = IxteMexApiV10Preview1::IxteMex.Api.Data.Orders.WriteoffOptions;
+    using AddressDto = IxteMexApiV10Preview1::IxteMex.Api.Data.Brd.AddressDto;
 
     internal sealed partial class EditSessionWriter : IDisposable
     {

@@ -1,5 +1,7 @@
+extern alias IxteMexApiV10Preview1;
 namespace IxteMex.Api.V10Preview1.Editors
 {
+	using IxteMexApiV10Preview1::IxteMex.Api;
   using System;
   using System.Collections.Generic;
   using System.Data.SqlTypes;
@@ -92,7 +94,7 @@ namespace IxteMex.Api.V10Preview1.Editors
     {
       // The message shows the API form of the status, not the internal enum value.
       if(orderStatus.NotIn(OrderStatus.New, OrderStatus.Bill))
-        throw new ConstraintViolationException("Cannot apply changes to order with “{0}” status. Operation supported only for order in status “{1}” or “{2}”.", orderStatus.ToApiOrderStatus(), Api.Data.Orders.OrderStatus.New, Api.Data.Orders.OrderStatus.Bill);
+        throw new ConstraintViolationException("Cannot apply changes to order with “{0}” status. Operation supported only for order in status “{1}” or “{2}”.", orderStatus.ToApiOrderStatus(), IxteMexApiV10Preview1::IxteMex.Api.Data.Orders.OrderStatus.New, IxteMexApiV10Preview1::IxteMex.Api.Data.Orders.OrderStatus.Bill);
     }
 
     /// <summary>Throws exception if <see cref="OrderStatus">order status</see> is not a status «New», «Bill» or «Closed»</summary>
@@ -100,7 +102,7 @@ namespace IxteMex.Api.V10Preview1.Editors
     public static void CheckOrderStatusIsOpenOrClosed(OrderStatus orderStatus)
     {
       if(orderStatus.NotIn(OrderStatus.New, OrderStatus.Bill, OrderStatus.Closed))
-        throw new ConstraintViolationException("Cannot apply changes to order with “{0}” status. Operation supported only for order in status “{1}”, “{2}”or “{3}”.", orderStatus.ToApiOrderStatus(), Api.Data.Orders.OrderStatus.New, Api.Data.Orders.OrderStatus.Bill, Api.Data.Orders.OrderStatus.Closed);
+        throw new ConstraintViolationException("Cannot apply changes to order with “{0}” status. Operation supported only for order in status “{1}”, “{2}”or “{3}”.", orderStatus.ToApiOrderStatus(), IxteMexApiV10Preview1::IxteMex.Api.Data.Orders.OrderStatus.New, IxteMexApiV10Preview1::IxteMex.Api.Data.Orders.OrderStatus.Bill, IxteMexApiV10Preview1::IxteMex.Api.Data.Orders.OrderStatus.Closed);
     }
 
     /// <summary>Throws exception <see cref="OrderStatus">order status</see> is «Deleted»</summary>

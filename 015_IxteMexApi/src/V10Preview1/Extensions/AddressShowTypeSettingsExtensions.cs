@@ -1,6 +1,8 @@
-using IxteMex.Api.Data.Settings;
+extern alias IxteMexApiV10Preview1;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Settings;
 
 namespace IxteMex.Api.V10Preview1.Extensions {
+	using IxteMexApiV10Preview1::IxteMex.Api;
     
     /// <summary>
     /// Maps the server's address display settings to the API type given to point-of-sale plugins;

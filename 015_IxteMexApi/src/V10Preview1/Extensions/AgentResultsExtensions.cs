@@ -1,3 +1,4 @@
+extern alias IxteMexApiV10Preview1;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -6,30 +7,30 @@ using Brarovo.CashServer.Services.Data.AgentTasks;
 using Brarovo.CashServer.Services.Data.Device;
 using Brarovo.CashServer.Services.Data.FrontAgentMessages;
 using Brarovo.Data;
-using IxteMex.Api.Data.Device.Results;
-using IxteMex.Api.Data.Device.Settings;
-using IxteMex.Api.Data.Device.Tasks;
-using CashRegisterResult = IxteMex.Api.Data.Device.Results.CashRegisterResult;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Device.Results;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Device.Settings;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Device.Tasks;
+using CashRegisterResult = IxteMexApiV10Preview1::IxteMex.Api.Data.Device.Results.CashRegisterResult;
 using CashRegisterStatus = Brarovo.CashServer.Services.Data.Device.CashRegisterStatus;
-using CashRegisterVatData = IxteMex.Api.Data.Device.Results.CashRegisterVatData;
-using DeviceInfo = IxteMex.Api.Data.Device.Results.DeviceInfo;
-using DeviceSettings = IxteMex.Api.Data.Device.Settings.DeviceSettings;
-using CashRegisterSettings = IxteMex.Api.Data.Device.Settings.CashRegisterSettings;
+using CashRegisterVatData = IxteMexApiV10Preview1::IxteMex.Api.Data.Device.Results.CashRegisterVatData;
+using DeviceInfo = IxteMexApiV10Preview1::IxteMex.Api.Data.Device.Results.DeviceInfo;
+using DeviceSettings = IxteMexApiV10Preview1::IxteMex.Api.Data.Device.Settings.DeviceSettings;
+using CashRegisterSettings = IxteMexApiV10Preview1::IxteMex.Api.Data.Device.Settings.CashRegisterSettings;
 using DirectIoResult = Brarovo.CashServer.Services.Data.AgentTasks.DirectIoResult;
 using AutosearchDeviceSettingsResult = Brarovo.CashServer.Services.Data.AgentTasks.AutosearchDeviceSettingsResult;
 using ConfigureDeviceSettingsResult = Brarovo.CashServer.Services.Data.AgentTasks.ConfigureDeviceSettingsResult;
 using ScaleWeightResult = Brarovo.Data.ScaleWeightResult;
 using FiscalRegisterTaxItem = Brarovo.Data.FiscalRegisterTaxItem;
-using FiscalTagsResult = IxteMex.Api.Data.Device.Results.FiscalTagsResult;
+using FiscalTagsResult = IxteMexApiV10Preview1::IxteMex.Api.Data.Device.Results.FiscalTagsResult;
 using QueryInfoResult = Brarovo.Data.QueryInfoResult;
 using SendPluResult = Brarovo.Data.SendPluResult;
 using SendPluItemResult = Brarovo.Data.SendPluItemResult;
 using SupportedCommand = Brarovo.Data.SupportedCommand;
-using FiscalModuleErrorInfo = IxteMex.Api.Data.Device.Results.FiscalModuleErrorInfo;
-using FiscalModuleWarningInfo = IxteMex.Api.Data.Device.Results.FiscalModuleWarningInfo;
+using FiscalModuleErrorInfo = IxteMexApiV10Preview1::IxteMex.Api.Data.Device.Results.FiscalModuleErrorInfo;
+using FiscalModuleWarningInfo = IxteMexApiV10Preview1::IxteMex.Api.Data.Device.Results.FiscalModuleWarningInfo;
 using GetFiscalTagsTask = Brarovo.CashServer.Services.Data.FrontAgentMessages.GetFiscalTagsTask;
 using GetFiscalTagsResult = Brarovo.CashServer.Services.Data.AgentTasks.FiscalTagsResult;
-using FiscalRegisterPaymentType = IxteMex.Api.Data.Device.Settings.FiscalRegisterPaymentType;
+using FiscalRegisterPaymentType = IxteMexApiV10Preview1::IxteMex.Api.Data.Device.Settings.FiscalRegisterPaymentType;
 using FiscalTag = Brarovo.Data.FiscalTag;
 using ExternalDeviceCustomEnumSettingValue = Brarovo.Data.ExternalDeviceCustomEnumSettingValue;
 using ExternalDeviceSetting = Brarovo.Data.ExternalDeviceSetting;
@@ -37,12 +38,13 @@ using RequiredParameter = Brarovo.Data.RequiredParameter;
 
 namespace IxteMex.Api.V10Preview1.Extensions
 {
+	using IxteMexApiV10Preview1::IxteMex.Api;
     internal static class AgentResultsExtensions
     {
         /// <summary>
         /// This helper is private and feeds ConvertToBrarovo for the query info result.
         /// </summary>
-        private static List<SupportedCommand> ConvertToBrarovo(this IReadOnlyCollection<Api.Data.Device.Tasks.SupportedCommand> supportedCommands)
+        private static List<SupportedCommand> ConvertToBrarovo(this IReadOnlyCollection<IxteMexApiV10Preview1::IxteMex.Api.Data.Device.Tasks.SupportedCommand> supportedCommands)
         {
             if (supportedCommands == null)
                 throw new ArgumentNullException(nameof(supportedCommands));
@@ -54,12 +56,12 @@ namespace IxteMex.Api.V10Preview1.Extensions
                 .ToList();
         }
 
-        private static List<Api.Data.Device.Tasks.SupportedCommand> ConvertToApi(this IReadOnlyCollection<SupportedCommand> supportedCommands)
+        private static List<IxteMexApiV10Preview1::IxteMex.Api.Data.Device.Tasks.SupportedCommand> ConvertToApi(this IReadOnlyCollection<SupportedCommand> supportedCommands)
         {
             if (supportedCommands == null)
                 throw new ArgumentNullException(nameof(supportedCommands));
 
-            return supportedCommands.Select(supportedCommand => new Api.Data.Device.Tasks.SupportedCommand(supportedCommand.Code, supportedCommand.DisplayName)).ToList();
+            return supportedCommands.Select(supportedCommand => new IxteMexApiV10Preview1::IxteMex.Api.Data.Device.Tasks.SupportedCommand(supportedCommand.Code, supportedCommand.DisplayName)).ToList();
         }
 
         /// <summary>
@@ -100,7 +102,7 @@ namespace IxteMex.Api.V10Preview1.Extensions
             {
                 // Null payment-type and tax lists become empty sequences rather than failing.
                 var fiscalRegisterPaymentTypes = (cashRegisterSettings.FiscalRegisterPaymentTypes ?? Enumerable.Empty<FiscalRegisterPaymentType>()).Select(item => new Brarovo.Data.FiscalRegisterPaymentItem {PaymentId = item.Id, PaymentName = item.Name});
-                var fiscalRegisterTaxItems = (cashRegisterSettings.FiscalRegisterTaxItems ?? Enumerable.Empty<Api.Data.Device.Results.FiscalRegisterTaxItem>()).Select(item => new FiscalRegisterTaxItem {TaxId = item.TaxId, IsTaxable = item.IsTaxable, IsCalculated = item.IsCalculated, TaxPercent = item.TaxPercent, TaxName = item.TaxName});
+                var fiscalRegisterTaxItems = (cashRegisterSettings.FiscalRegisterTaxItems ?? Enumerable.Empty<IxteMexApiV10Preview1::IxteMex.Api.Data.Device.Results.FiscalRegisterTaxItem>()).Select(item => new FiscalRegisterTaxItem {TaxId = item.TaxId, IsTaxable = item.IsTaxable, IsCalculated = item.IsCalculated, TaxPercent = item.TaxPercent, TaxName = item.TaxName});
 
                 // Font0Width and OfdProtocolVersion may be null and are then passed as null. The
                 // casts succeed only when their conversion yields the matching external setting
@@ -162,7 +164,7 @@ namespace IxteMex.Api.V10Preview1.Extensions
             }
         }
 
-        public static IxteMex.Api.Data.Device.Results.PostResult ConvertToApi(this AgentPostResult result)
+        public static IxteMexApiV10Preview1::IxteMex.Api.Data.Device.Results.PostResult ConvertToApi(this AgentPostResult result)
         {
             if (result == null)
                 throw new ArgumentNullException(nameof(result));
@@ -301,14 +303,14 @@ namespace IxteMex.Api.V10Preview1.Extensions
             return cashRegisterVatData;
         }
 
-        public static Api.Data.Device.Results.CashRegisterStatus ConvertToApi(this Brarovo.CashServer.Services.Data.Device.CashRegisterStatus result)
+        public static IxteMexApiV10Preview1::IxteMex.Api.Data.Device.Results.CashRegisterStatus ConvertToApi(this Brarovo.CashServer.Services.Data.Device.CashRegisterStatus result)
         {
             if (result == null)
                 throw new ArgumentNullException(nameof(result));
 
             // Only values guarded by a Have* flag become null here. Strings such as OfdUrl,
             // SerialNumber and StatusBarInfo are copied as they are, whatever their flag says.
-            var cashRegisterStatus = new Api.Data.Device.Results.CashRegisterStatus
+            var cashRegisterStatus = new IxteMexApiV10Preview1::IxteMex.Api.Data.Device.Results.CashRegisterStatus
             {
                 HaveRegisterDateTime = result.HaveRegisterDateTime,
                 ExtendedStatus = result.ExtendedStatus,
@@ -357,7 +359,7 @@ namespace IxteMex.Api.V10Preview1.Extensions
         /// The plugin's cash register status is converted for the server, stamped with agent, time
         /// and machine.
         /// </summary>
-        public static CashRegisterStatus ConvertToBrarovo(this Api.Data.Device.Results.CashRegisterStatus result, Guid deviceId)
+        public static CashRegisterStatus ConvertToBrarovo(this IxteMexApiV10Preview1::IxteMex.Api.Data.Device.Results.CashRegisterStatus result, Guid deviceId)
         {
             if (result == null)
                 throw new ArgumentNullException(nameof(result));
@@ -450,7 +452,7 @@ namespace IxteMex.Api.V10Preview1.Extensions
             return taskResult;
         }
 
-        public static DirectIoResult ConvertToBrarovo(this IxteMex.Api.Data.Device.Results.DirectIoResult result, Guid deviceId)
+        public static DirectIoResult ConvertToBrarovo(this IxteMexApiV10Preview1::IxteMex.Api.Data.Device.Results.DirectIoResult result, Guid deviceId)
         {
             if (result == null)
                 throw new ArgumentNullException(nameof(result));
@@ -463,7 +465,7 @@ namespace IxteMex.Api.V10Preview1.Extensions
             return taskResult;
         }
 
-        public static AutosearchDeviceSettingsResult ConvertToBrarovo(this IxteMex.Api.Data.Device.Results.AutosearchDeviceSettingsResult result, Guid deviceId)
+        public static AutosearchDeviceSettingsResult ConvertToBrarovo(this IxteMexApiV10Preview1::IxteMex.Api.Data.Device.Results.AutosearchDeviceSettingsResult result, Guid deviceId)
         {
             if (result == null)
                 throw new ArgumentNullException(nameof(result));
@@ -479,7 +481,7 @@ namespace IxteMex.Api.V10Preview1.Extensions
             return taskResult;
         }
 
-        public static ConfigureDeviceSettingsResult ConvertToBrarovo(this IxteMex.Api.Data.Device.Results.ConfigureDeviceSettingsResult result, Guid deviceId)
+        public static ConfigureDeviceSettingsResult ConvertToBrarovo(this IxteMexApiV10Preview1::IxteMex.Api.Data.Device.Results.ConfigureDeviceSettingsResult result, Guid deviceId)
         {
             if (result == null)
                 throw new ArgumentNullException(nameof(result));
@@ -491,7 +493,7 @@ namespace IxteMex.Api.V10Preview1.Extensions
             return taskResult;
         }
 
-        public static Brarovo.CashServer.Services.Data.AgentTasks.CheckFfd12MarkingResult ConvertToBrarovo(this Api.Data.Device.Results.CheckFfd12MarkingResult result, Guid deviceId)
+        public static Brarovo.CashServer.Services.Data.AgentTasks.CheckFfd12MarkingResult ConvertToBrarovo(this IxteMexApiV10Preview1::IxteMex.Api.Data.Device.Results.CheckFfd12MarkingResult result, Guid deviceId)
         {
             if (result == null)
                 throw new ArgumentNullException(nameof(result));
@@ -514,12 +516,12 @@ namespace IxteMex.Api.V10Preview1.Extensions
             return taskResult;
         }
 
-        public static Api.Data.Device.Results.QueryInfoResult ConvertToApi(this QueryInfoResult result)
+        public static IxteMexApiV10Preview1::IxteMex.Api.Data.Device.Results.QueryInfoResult ConvertToApi(this QueryInfoResult result)
         {
             if (result == null)
                 throw new ArgumentNullException(nameof(result));
 
-            var taskResult = new Api.Data.Device.Results.QueryInfoResult
+            var taskResult = new IxteMexApiV10Preview1::IxteMex.Api.Data.Device.Results.QueryInfoResult
             {
                 CapQueryElectronicJournalByLastSession = result.CapQueryElectronicJournalByLastSession,
                 SupportedCommands = result.SupportedCommands.ConvertToApi(),
@@ -528,7 +530,7 @@ namespace IxteMex.Api.V10Preview1.Extensions
             return taskResult;
         }
 
-        public static QueryInfoResult ConvertToBrarovo(this IxteMex.Api.Data.Device.Results.QueryInfoResult result, Guid deviceId)
+        public static QueryInfoResult ConvertToBrarovo(this IxteMexApiV10Preview1::IxteMex.Api.Data.Device.Results.QueryInfoResult result, Guid deviceId)
         {
             if (result == null)
                 throw new ArgumentNullException(nameof(result));
@@ -551,7 +553,7 @@ namespace IxteMex.Api.V10Preview1.Extensions
             return taskResult;
         }
 
-        public static ScaleWeightResult ConvertToBrarovo(this Api.Data.Device.Results.ScaleWeightResult result, Guid deviceId)
+        public static ScaleWeightResult ConvertToBrarovo(this IxteMexApiV10Preview1::IxteMex.Api.Data.Device.Results.ScaleWeightResult result, Guid deviceId)
         {
             if (result == null)
                 throw new ArgumentNullException(nameof(result));
@@ -562,7 +564,7 @@ namespace IxteMex.Api.V10Preview1.Extensions
             return taskResult;
         }
 
-        public static Api.Data.Device.Results.DirectIoResult ConvertToApi(this DirectIoResult task)
+        public static IxteMexApiV10Preview1::IxteMex.Api.Data.Device.Results.DirectIoResult ConvertToApi(this DirectIoResult task)
         {
             if (task == null)
                 throw new ArgumentNullException(nameof(task));
@@ -571,41 +573,41 @@ namespace IxteMex.Api.V10Preview1.Extensions
             // instead of becoming an empty dictionary.
             var resultData = task.ResultData?.ToDictionary(item => item.Name, item => item.Value);
 
-            var result = new Api.Data.Device.Results.DirectIoResult(task.Document, resultData);
+            var result = new IxteMexApiV10Preview1::IxteMex.Api.Data.Device.Results.DirectIoResult(task.Document, resultData);
 
             return result;
         }
 
-        public static Api.Data.Device.Results.AutosearchDeviceSettingsResult ConvertToApi(this AutosearchDeviceSettingsResult result)
+        public static IxteMexApiV10Preview1::IxteMex.Api.Data.Device.Results.AutosearchDeviceSettingsResult ConvertToApi(this AutosearchDeviceSettingsResult result)
         {
             if (result == null)
                 throw new ArgumentNullException(nameof(result));
 
             var settings = result.Settings.Select(a => a.ConvertToApi()).ToList();
 
-            var task = new Api.Data.Device.Results.AutosearchDeviceSettingsResult(settings);
+            var task = new IxteMexApiV10Preview1::IxteMex.Api.Data.Device.Results.AutosearchDeviceSettingsResult(settings);
 
             return task;
         }
 
-        public static Api.Data.Device.Results.ConfigureDeviceSettingsResult ConvertToApi(this ConfigureDeviceSettingsResult result)
+        public static IxteMexApiV10Preview1::IxteMex.Api.Data.Device.Results.ConfigureDeviceSettingsResult ConvertToApi(this ConfigureDeviceSettingsResult result)
         {
             if (result == null)
                 throw new ArgumentNullException(nameof(result));
 
-            var task = new Api.Data.Device.Results.ConfigureDeviceSettingsResult(result.IsSettingsConfigured);
+            var task = new IxteMexApiV10Preview1::IxteMex.Api.Data.Device.Results.ConfigureDeviceSettingsResult(result.IsSettingsConfigured);
 
             return task;
         }
 
-        public static Api.Data.Device.Results.CheckFfd12MarkingResult ConvertToApi(this Brarovo.CashServer.Services.Data.AgentTasks.CheckFfd12MarkingResult task)
+        public static IxteMexApiV10Preview1::IxteMex.Api.Data.Device.Results.CheckFfd12MarkingResult ConvertToApi(this Brarovo.CashServer.Services.Data.AgentTasks.CheckFfd12MarkingResult task)
         {
             if (task == null)
                 throw new ArgumentNullException(nameof(task));
 
             // This is the reverse of the marking conversion. It passes the plain values even when
             // their Have* flags are false.
-            var result = new Api.Data.Device.Results.CheckFfd12MarkingResult(task.IsOnlineValidationError, task.OnlineValidationErrorDescription, task.ItemProcessCode, task.MarkingCodeType, task.MarkingParseResult, task.LocalValidateResult, task.OnlineValidateResult, task.ItemStatusCode);
+            var result = new IxteMexApiV10Preview1::IxteMex.Api.Data.Device.Results.CheckFfd12MarkingResult(task.IsOnlineValidationError, task.OnlineValidationErrorDescription, task.ItemProcessCode, task.MarkingCodeType, task.MarkingParseResult, task.LocalValidateResult, task.OnlineValidateResult, task.ItemStatusCode);
 
             return result;
         }
@@ -613,7 +615,7 @@ namespace IxteMex.Api.V10Preview1.Extensions
         /// <summary>
         /// The cashier is passed through, and only FdNumber is taken from the API task.
         /// </summary>
-        public static GetFiscalTagsTask ConvertToBrarovo(this Api.Data.Device.Tasks.GetFiscalTagsTask task, Guid deviceId, Brarovo.CashServer.Services.Data.IUser cashier)
+        public static GetFiscalTagsTask ConvertToBrarovo(this IxteMexApiV10Preview1::IxteMex.Api.Data.Device.Tasks.GetFiscalTagsTask task, Guid deviceId, Brarovo.CashServer.Services.Data.IUser cashier)
         {
             if (task == null)
                 throw new ArgumentNullException(nameof(task));
@@ -704,7 +706,7 @@ namespace IxteMex.Api.V10Preview1.Extensions
             return apiModuleWarnings;
         }
 
-        public static SendPluItemResult ConvertToBrarovo(this IxteMex.Api.Data.Device.Results.SendPluItemResult result)
+        public static SendPluItemResult ConvertToBrarovo(this IxteMexApiV10Preview1::IxteMex.Api.Data.Device.Results.SendPluItemResult result)
         {
             if (result == null)
                 throw new ArgumentNullException(nameof(result));
@@ -713,7 +715,7 @@ namespace IxteMex.Api.V10Preview1.Extensions
             return taskResult;
         }
 
-        public static SendPluResult ConvertToBrarovo(this IxteMex.Api.Data.Device.Results.SendPluResult result, Guid deviceId)
+        public static SendPluResult ConvertToBrarovo(this IxteMexApiV10Preview1::IxteMex.Api.Data.Device.Results.SendPluResult result, Guid deviceId)
         {
             if (result == null)
                 throw new ArgumentNullException(nameof(result));
@@ -729,7 +731,7 @@ namespace IxteMex.Api.V10Preview1.Extensions
         /// <summary>
         /// Each item is mapped one by one, and the order of the items is kept.
         /// </summary>
-        private static List<SendPluItemResult> ConvertToBrarovo(this List<IxteMex.Api.Data.Device.Results.SendPluItemResult> results)
+        private static List<SendPluItemResult> ConvertToBrarovo(this List<IxteMexApiV10Preview1::IxteMex.Api.Data.Device.Results.SendPluItemResult> results)
         {
             if (results == null)
                 throw new ArgumentNullException(nameof(results));

@@ -1,17 +1,19 @@
+extern alias IxteMexApiV10Preview1;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Xml.Linq;
-using IxteMex.Api.Data.Common;
-using IxteMex.Api.Data.Device;
-using IxteMex.Api.Data.Device.Results;
-using IxteMex.Api.Data.Device.Settings;
-using IxteMex.Api.Data.Device.Tasks;
-using IxteMex.Api.Data.Orders;
-using IxteMex.Api.Data.Print;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Common;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Device;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Device.Results;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Device.Settings;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Device.Tasks;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Orders;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Print;
 
 namespace IxteMex.Api.V10Preview1.Extensions
 {
+	using IxteMexApiV10Preview1::IxteMex.Api;
     using Data = Brarovo.Data;
     using AgentTasks = Brarovo.CashServer.Services.Data.AgentTasks;
 
@@ -27,7 +29,7 @@ namespace IxteMex.Api.V10Preview1.Extensions
         /// <summary>
         /// Конвертирует данные полей статуса из pos-сервера в api-представление
         /// </summary>
-        public static List<IxteMex.Api.Data.Device.Tasks.CashRegisterStatusField> ConvertToApi(this IReadOnlyCollection<Data.CashRegisterStatusField> statusFields)
+        public static List<IxteMexApiV10Preview1::IxteMex.Api.Data.Device.Tasks.CashRegisterStatusField> ConvertToApi(this IReadOnlyCollection<Data.CashRegisterStatusField> statusFields)
         {
             // Null is rejected outright, unlike the fiscal tag list overload, which passes null
             // through. Every element is mapped by the single-field converter, so unknown server
@@ -41,13 +43,13 @@ namespace IxteMex.Api.V10Preview1.Extensions
         /// <summary>
         /// Конвертирует данные настроек устройства из pos-сервера в api-представление
         /// </summary>
-        public static IxteMex.Api.Data.Device.Settings.DeviceSettings ConvertToApi(this Data.DeviceSettings settings, Guid deviceId)
+        public static IxteMexApiV10Preview1::IxteMex.Api.Data.Device.Settings.DeviceSettings ConvertToApi(this Data.DeviceSettings settings, Guid deviceId)
         {
             if (settings == null) throw new ArgumentNullException(nameof(settings));
 
             if (settings is Data.ExternalCashRegisterSettings crSettings)
             {
-                var externalSettings = new IxteMex.Api.Data.Device.Settings.CashRegisterSettings();
+                var externalSettings = new IxteMexApiV10Preview1::IxteMex.Api.Data.Device.Settings.CashRegisterSettings();
                 FillApiExternalDeviceSettings(externalSettings, crSettings, deviceId);
 
                 // The null-conditional call leaves the property null when the server setting is
@@ -68,7 +70,7 @@ namespace IxteMex.Api.V10Preview1.Extensions
 
             // Any settings that are not cash register settings get only the common fields. That
             // includes plain external device settings.
-            var result = new IxteMex.Api.Data.Device.Settings.DeviceSettings();
+            var result = new IxteMexApiV10Preview1::IxteMex.Api.Data.Device.Settings.DeviceSettings();
             FillApiExternalDeviceSettings(result, settings, deviceId);
             return result;
         }
@@ -79,7 +81,7 @@ namespace IxteMex.Api.V10Preview1.Extensions
         /// filled only for external device settings.
         /// </summary>
         private static void FillApiExternalDeviceSettings(
-            IxteMex.Api.Data.Device.Settings.DeviceSettings apiSettings,
+            IxteMexApiV10Preview1::IxteMex.Api.Data.Device.Settings.DeviceSettings apiSettings,
             Data.DeviceSettings settings,
             Guid deviceId)
         {
@@ -106,7 +108,7 @@ namespace IxteMex.Api.V10Preview1.Extensions
         /// <summary>
         /// Конвертирует данные настройки устройства из pos-сервера в api-представление
         /// </summary>
-        internal static IxteMex.Api.Data.Device.Settings.DeviceSetting ConvertToApi(this Data.ExternalDeviceSetting setting)
+        internal static IxteMexApiV10Preview1::IxteMex.Api.Data.Device.Settings.DeviceSetting ConvertToApi(this Data.ExternalDeviceSetting setting)
         {
             if (setting == null) throw new ArgumentNullException(nameof(setting));
 
@@ -115,19 +117,19 @@ namespace IxteMex.Api.V10Preview1.Extensions
             switch (setting)
             {
                 case Data.ExternalDeviceBooleanSetting bSetting:
-                    return new IxteMex.Api.Data.Device.Settings.DeviceBooleanSetting
+                    return new IxteMexApiV10Preview1::IxteMex.Api.Data.Device.Settings.DeviceBooleanSetting
                     {
                         Name = bSetting.Name,
                         Value = bSetting.Value,
                         Label = bSetting.Label,
                     };
                 case Data.ExternalDeviceCustomEnumSetting cSetting:
-                    return new IxteMex.Api.Data.Device.Settings.DeviceCustomEnumSetting
+                    return new IxteMexApiV10Preview1::IxteMex.Api.Data.Device.Settings.DeviceCustomEnumSetting
                     {
                         Name = cSetting.Name,
                         Label = cSetting.Label,
                         IsList = cSetting.IsList,
-                        Values = cSetting.Values.Select(s => new IxteMex.Api.Data.Device.Settings.DeviceCustomEnumSettingValue
+                        Values = cSetting.Values.Select(s => new IxteMexApiV10Preview1::IxteMex.Api.Data.Device.Settings.DeviceCustomEnumSettingValue
                         {
                             Name = s.Name,
                             Label = s.Label,
@@ -137,7 +139,7 @@ namespace IxteMex.Api.V10Preview1.Extensions
                 // The setting kind goes through its own converter, which is not shown here, so its
                 // behaviour on unknown values is not visible from this file.
                 case Data.ExternalDeviceNumberSetting nSetting:
-                    return new IxteMex.Api.Data.Device.Settings.DeviceNumberSetting
+                    return new IxteMexApiV10Preview1::IxteMex.Api.Data.Device.Settings.DeviceNumberSetting
                     {
                         Name = nSetting.Name,
                         Label = nSetting.Label,
@@ -149,7 +151,7 @@ namespace IxteMex.Api.V10Preview1.Extensions
                 // Allowed values are always sent as an empty list. The server setting's own value
                 // list, if any, is not carried over.
                 case Data.ExternalDeviceStringSetting sSetting:
-                    return new IxteMex.Api.Data.Device.Settings.DeviceStringSetting
+                    return new IxteMexApiV10Preview1::IxteMex.Api.Data.Device.Settings.DeviceStringSetting
                     {
                         Name = sSetting.Name,
                         Label = sSetting.Label,
@@ -167,13 +169,13 @@ namespace IxteMex.Api.V10Preview1.Extensions
         /// <summary>
         /// Конвертирует данные задания на проверку чека в api-представление
         /// </summary>
-        internal static IxteMex.Api.Data.Device.Tasks.Contractor ConvertToApi(this Brarovo.Common.Contractor task)
+        internal static IxteMexApiV10Preview1::IxteMex.Api.Data.Device.Tasks.Contractor ConvertToApi(this Brarovo.Common.Contractor task)
         {
             if (task == null) throw new ArgumentNullException(nameof(task));
 
             // If the agent type converts to null, which happens for a null or unrecognised value,
             // the contractor defaults to the commissioner agent type.
-            return new IxteMex.Api.Data.Device.Tasks.Contractor(
+            return new IxteMexApiV10Preview1::IxteMex.Api.Data.Device.Tasks.Contractor(
                 task.Name,
                 task.TaxpayerId,
                 task.PhoneNumber,
@@ -183,11 +185,11 @@ namespace IxteMex.Api.V10Preview1.Extensions
         /// <summary>
         /// Конвертирует данные задания на проверку чека в api-представление
         /// </summary>
-        internal static IxteMex.Api.Data.Device.Tasks.Ffd12ChequeSaleData ConvertToApi(this Data.Ffd12ChequeSaleData task)
+        internal static IxteMexApiV10Preview1::IxteMex.Api.Data.Device.Tasks.Ffd12ChequeSaleData ConvertToApi(this Data.Ffd12ChequeSaleData task)
         {
             if (task == null) throw new ArgumentNullException(nameof(task));
 
-            return new IxteMex.Api.Data.Device.Tasks.Ffd12ChequeSaleData(
+            return new IxteMexApiV10Preview1::IxteMex.Api.Data.Device.Tasks.Ffd12ChequeSaleData(
                 task.MarkingCode,
                 task.Status,
                 task.IsFractionalAmount,
@@ -199,33 +201,33 @@ namespace IxteMex.Api.V10Preview1.Extensions
         /// <summary>
         /// Конвертирует данные задания на проверку чека в api-представление
         /// </summary>
-        internal static IxteMex.Api.Data.Device.Tasks.KzChequeSaleData ConvertToApi(this Data.KzChequeSaleData source)
+        internal static IxteMexApiV10Preview1::IxteMex.Api.Data.Device.Tasks.KzChequeSaleData ConvertToApi(this Data.KzChequeSaleData source)
         {
             if (source == null) throw new ArgumentNullException(nameof(source));
 
-            return new IxteMex.Api.Data.Device.Tasks.KzChequeSaleData(source.Unit);
+            return new IxteMexApiV10Preview1::IxteMex.Api.Data.Device.Tasks.KzChequeSaleData(source.Unit);
         }
 
         /// <summary>
         /// Конвертирует данные задания на проверку чека в api-представление
         /// </summary>
-        internal static IxteMex.Api.Data.Device.Tasks.UkraineChequeSaleData ConvertToApi(this Data.UkraineChequeSaleData source)
+        internal static IxteMexApiV10Preview1::IxteMex.Api.Data.Device.Tasks.UkraineChequeSaleData ConvertToApi(this Data.UkraineChequeSaleData source)
         {
             if (source == null) throw new ArgumentNullException(nameof(source));
 
             // Null marking codes become an empty list. A non-null source is copied into a new
             // list.
-            return new IxteMex.Api.Data.Device.Tasks.UkraineChequeSaleData(source.MarkingCodes?.ToList() ?? new List<string>(), source.ContainerBarcode);
+            return new IxteMexApiV10Preview1::IxteMex.Api.Data.Device.Tasks.UkraineChequeSaleData(source.MarkingCodes?.ToList() ?? new List<string>(), source.ContainerBarcode);
         }
 
         /// <summary>
         /// Конвертирует данные задания на проверку чека в api-представление
         /// </summary>
-        internal static IxteMex.Api.Data.Device.Tasks.UzChequeSaleData ConvertToApi(this Brarovo.Common.UzChequeSaleData source)
+        internal static IxteMexApiV10Preview1::IxteMex.Api.Data.Device.Tasks.UzChequeSaleData ConvertToApi(this Brarovo.Common.UzChequeSaleData source)
         {
             if (source == null) throw new ArgumentNullException(nameof(source));
 
-            return new IxteMex.Api.Data.Device.Tasks.UzChequeSaleData(source.FiscalCode);
+            return new IxteMexApiV10Preview1::IxteMex.Api.Data.Device.Tasks.UzChequeSaleData(source.FiscalCode);
         }
 
         /// <summary>
@@ -473,7 +475,7 @@ namespace IxteMex.Api.V10Preview1.Extensions
             return chequeTask;
         }
 
-        private static Brarovo.Common.Contractor ConvertToBrarovo(this IxteMex.Api.Data.Device.Tasks.Contractor task)
+        private static Brarovo.Common.Contractor ConvertToBrarovo(this IxteMexApiV10Preview1::IxteMex.Api.Data.Device.Tasks.Contractor task)
         {
             if (task == null) throw new ArgumentNullException(nameof(task));
 
@@ -490,7 +492,7 @@ namespace IxteMex.Api.V10Preview1.Extensions
         /// <summary>
         /// Конвертирует данные задания на проверку чека в cashserver api-представление
         /// </summary>
-        internal static Brarovo.Data.Ffd12ChequeSaleData ConvertToBrarovo(this IxteMex.Api.Data.Device.Tasks.Ffd12ChequeSaleData ffd12)
+        internal static Brarovo.Data.Ffd12ChequeSaleData ConvertToBrarovo(this IxteMexApiV10Preview1::IxteMex.Api.Data.Device.Tasks.Ffd12ChequeSaleData ffd12)
         {
             if (ffd12 == null) throw new ArgumentNullException(nameof(ffd12));
 
@@ -506,7 +508,7 @@ namespace IxteMex.Api.V10Preview1.Extensions
         /// <summary>
         /// Конвертирует данные задания на проверку чека в cashserver api-представление
         /// </summary>
-        internal static Brarovo.Data.KzChequeSaleData ConvertToBrarovo(this IxteMex.Api.Data.Device.Tasks.KzChequeSaleData source)
+        internal static Brarovo.Data.KzChequeSaleData ConvertToBrarovo(this IxteMexApiV10Preview1::IxteMex.Api.Data.Device.Tasks.KzChequeSaleData source)
         {
             if (source == null) throw new ArgumentNullException(nameof(source));
 
@@ -516,7 +518,7 @@ namespace IxteMex.Api.V10Preview1.Extensions
         /// <summary>
         /// Конвертирует данные задания на проверку чека в cashserver api-представление
         /// </summary>
-        internal static Brarovo.Data.UkraineChequeSaleData ConvertToBrarovo(this IxteMex.Api.Data.Device.Tasks.UkraineChequeSaleData source)
+        internal static Brarovo.Data.UkraineChequeSaleData ConvertToBrarovo(this IxteMexApiV10Preview1::IxteMex.Api.Data.Device.Tasks.UkraineChequeSaleData source)
         {
             if (source == null) throw new ArgumentNullException(nameof(source));
 
@@ -528,7 +530,7 @@ namespace IxteMex.Api.V10Preview1.Extensions
         /// <summary>
         /// Конвертирует данные задания на проверку чека в cashserver api-представление
         /// </summary>
-        internal static Brarovo.Common.UzChequeSaleData ConvertToBrarovo(this IxteMex.Api.Data.Device.Tasks.UzChequeSaleData source)
+        internal static Brarovo.Common.UzChequeSaleData ConvertToBrarovo(this IxteMexApiV10Preview1::IxteMex.Api.Data.Device.Tasks.UzChequeSaleData source)
         {
             if (source == null) throw new ArgumentNullException(nameof(source));
 
@@ -589,7 +591,7 @@ namespace IxteMex.Api.V10Preview1.Extensions
         /// <summary>
         /// Конвертирует данные задания api в cashserver api-представление
         /// </summary>
-        public static Brarovo.CashServer.Services.Data.FrontAgentMessages.DirectIoTask ConvertToBrarovo(this IxteMex.Api.Data.Device.Tasks.DirectIoTask task, Guid deviceId)
+        public static Brarovo.CashServer.Services.Data.FrontAgentMessages.DirectIoTask ConvertToBrarovo(this IxteMexApiV10Preview1::IxteMex.Api.Data.Device.Tasks.DirectIoTask task, Guid deviceId)
         {
             if (task == null) throw new ArgumentNullException(nameof(task));
 
@@ -605,7 +607,7 @@ namespace IxteMex.Api.V10Preview1.Extensions
         /// <summary>
         /// Конвертирует данные задания api в cashserver api-представление
         /// </summary>
-        public static Brarovo.CashServer.Services.Data.FrontAgentMessages.CheckFfd12MarkingTask ConvertToBrarovo(this IxteMex.Api.Data.Device.Tasks.CheckFfd12MarkingTask task, Guid deviceId)
+        public static Brarovo.CashServer.Services.Data.FrontAgentMessages.CheckFfd12MarkingTask ConvertToBrarovo(this IxteMexApiV10Preview1::IxteMex.Api.Data.Device.Tasks.CheckFfd12MarkingTask task, Guid deviceId)
         {
             if (task == null) throw new ArgumentNullException(nameof(task));
 
@@ -671,9 +673,9 @@ namespace IxteMex.Api.V10Preview1.Extensions
         /// Unlike most converters here, these two do not check for null. A null source throws
         /// NullReferenceException.
         /// </summary>
-        internal static Data.MeasuringUnitInfo ConvertToBrarovo(this IxteMex.Api.Data.Device.Tasks.MeasuringUnitInfo source) => new Data.MeasuringUnitInfo(source.FullName, source.Name, source.Code);
+        internal static Data.MeasuringUnitInfo ConvertToBrarovo(this IxteMexApiV10Preview1::IxteMex.Api.Data.Device.Tasks.MeasuringUnitInfo source) => new Data.MeasuringUnitInfo(source.FullName, source.Name, source.Code);
 
-        internal static IxteMex.Api.Data.Device.Tasks.MeasuringUnitInfo ConvertToApi(this Data.MeasuringUnitInfo source) => new IxteMex.Api.Data.Device.Tasks.MeasuringUnitInfo(source.FullName, source.Name, source.Code);
+        internal static IxteMexApiV10Preview1::IxteMex.Api.Data.Device.Tasks.MeasuringUnitInfo ConvertToApi(this Data.MeasuringUnitInfo source) => new IxteMexApiV10Preview1::IxteMex.Api.Data.Device.Tasks.MeasuringUnitInfo(source.FullName, source.Name, source.Code);
 
         /// <summary>
         /// Конвертирует данные задания cashserver api в api-представление
@@ -810,7 +812,7 @@ namespace IxteMex.Api.V10Preview1.Extensions
         /// <summary>
         /// Конвертирует данные задания api в cashserver api-представление
         /// </summary>
-        public static Data.ChequeSaleIdentifierCode ConvertToBrarovo(this IxteMex.Api.Data.Device.Tasks.ChequeSaleIdentifierCode task)
+        public static Data.ChequeSaleIdentifierCode ConvertToBrarovo(this IxteMexApiV10Preview1::IxteMex.Api.Data.Device.Tasks.ChequeSaleIdentifierCode task)
         {
             if (task == null) throw new ArgumentNullException(nameof(task));
             return new Data.ChequeSaleIdentifierCode {Id = task.Id, Code = task.Code};
@@ -819,15 +821,15 @@ namespace IxteMex.Api.V10Preview1.Extensions
         /// <summary>
         /// Конвертирует данные задания cashserver api в api-представление
         /// </summary>
-        public static IxteMex.Api.Data.Device.Tasks.FiscalTag ConvertToApi(this Data.FiscalTag task)
+        public static IxteMexApiV10Preview1::IxteMex.Api.Data.Device.Tasks.FiscalTag ConvertToApi(this Data.FiscalTag task)
         {
             if (task == null) throw new ArgumentNullException(nameof(task));
 
             // Child tags are converted recursively. A null list becomes empty, and null children
             // stay null. A cycle between tags would recurse without end.
-            var childTags = task.ChildTags?.Select(i => i != null ? i.ConvertToApi() : null).ToList() ?? new List<IxteMex.Api.Data.Device.Tasks.FiscalTag>();
+            var childTags = task.ChildTags?.Select(i => i != null ? i.ConvertToApi() : null).ToList() ?? new List<IxteMexApiV10Preview1::IxteMex.Api.Data.Device.Tasks.FiscalTag>();
 
-            var result = new IxteMex.Api.Data.Device.Tasks.FiscalTag
+            var result = new IxteMexApiV10Preview1::IxteMex.Api.Data.Device.Tasks.FiscalTag
             {
                 Code = task.Code,
                 Value = task.Value,
@@ -839,7 +841,7 @@ namespace IxteMex.Api.V10Preview1.Extensions
         /// <summary>
         /// Конвертирует данные задания api в cashserver api-представление
         /// </summary>
-        public static Data.FiscalTag ConvertToBrarovo(this IxteMex.Api.Data.Device.Tasks.FiscalTag task)
+        public static Data.FiscalTag ConvertToBrarovo(this IxteMexApiV10Preview1::IxteMex.Api.Data.Device.Tasks.FiscalTag task)
         {
             if (task == null) throw new ArgumentNullException(nameof(task));
 
@@ -1500,35 +1502,35 @@ namespace IxteMex.Api.V10Preview1.Extensions
         /// The einvoice, warning and error code converters all throw on values they do not list, so
         /// a new value on either side needs a new case here.
         /// </summary>
-        public static IxteMex.Api.Data.Device.Tasks.EInvoiceType ConvertToApi(this Brarovo.CashServer.Services.Data.EInvoiceType type)
+        public static IxteMexApiV10Preview1::IxteMex.Api.Data.Device.Tasks.EInvoiceType ConvertToApi(this Brarovo.CashServer.Services.Data.EInvoiceType type)
         {
             switch (type)
             {
                 case Brarovo.CashServer.Services.Data.EInvoiceType.ArrivalOrder:
-                    return IxteMex.Api.Data.Device.Tasks.EInvoiceType.CashlessOrCredit;
+                    return IxteMexApiV10Preview1::IxteMex.Api.Data.Device.Tasks.EInvoiceType.CashlessOrCredit;
 
                 case Brarovo.CashServer.Services.Data.EInvoiceType.WriteOffOrder:
-                    return IxteMex.Api.Data.Device.Tasks.EInvoiceType.BothCashAndCashless;
+                    return IxteMexApiV10Preview1::IxteMex.Api.Data.Device.Tasks.EInvoiceType.BothCashAndCashless;
 
                 case Brarovo.CashServer.Services.Data.EInvoiceType.EntryTransferOrder:
-                    return IxteMex.Api.Data.Device.Tasks.EInvoiceType.Cash;
+                    return IxteMexApiV10Preview1::IxteMex.Api.Data.Device.Tasks.EInvoiceType.Cash;
 
                 default:
                     throw new ArgumentOutOfRangeException(nameof(type), type, null);
             }
         }
 
-        public static Brarovo.CashServer.Services.Data.EInvoiceType ConvertToBrarovo(this IxteMex.Api.Data.Device.Tasks.EInvoiceType type)
+        public static Brarovo.CashServer.Services.Data.EInvoiceType ConvertToBrarovo(this IxteMexApiV10Preview1::IxteMex.Api.Data.Device.Tasks.EInvoiceType type)
         {
             switch (type)
             {
-                case IxteMex.Api.Data.Device.Tasks.EInvoiceType.CashlessOrCredit:
+                case IxteMexApiV10Preview1::IxteMex.Api.Data.Device.Tasks.EInvoiceType.CashlessOrCredit:
                     return Brarovo.CashServer.Services.Data.EInvoiceType.ArrivalOrder;
 
-                case IxteMex.Api.Data.Device.Tasks.EInvoiceType.BothCashAndCashless:
+                case IxteMexApiV10Preview1::IxteMex.Api.Data.Device.Tasks.EInvoiceType.BothCashAndCashless:
                     return Brarovo.CashServer.Services.Data.EInvoiceType.WriteOffOrder;
 
-                case IxteMex.Api.Data.Device.Tasks.EInvoiceType.Cash:
+                case IxteMexApiV10Preview1::IxteMex.Api.Data.Device.Tasks.EInvoiceType.Cash:
                     return Brarovo.CashServer.Services.Data.EInvoiceType.EntryTransferOrder;
 
                 default:
@@ -1541,16 +1543,16 @@ namespace IxteMex.Api.V10Preview1.Extensions
             switch (type)
             {
                 case Data.FiscalModuleWarningCode.None:
-                    return IxteMex.Api.Data.Device.Results.FiscalModuleWarningCode.None;
+                    return IxteMexApiV10Preview1::IxteMex.Api.Data.Device.Results.FiscalModuleWarningCode.None;
 
                 case Data.FiscalModuleWarningCode.FiscalDocumentHasBeenFormattedWithWarnings:
-                    return IxteMex.Api.Data.Device.Results.FiscalModuleWarningCode.FiscalDocumentHasBeenFormattedWithWarnings;
+                    return IxteMexApiV10Preview1::IxteMex.Api.Data.Device.Results.FiscalModuleWarningCode.FiscalDocumentHasBeenFormattedWithWarnings;
 
                 case Data.FiscalModuleWarningCode.TransactionIsDisrupted:
-                    return IxteMex.Api.Data.Device.Results.FiscalModuleWarningCode.TransactionIsDisrupted;
+                    return IxteMexApiV10Preview1::IxteMex.Api.Data.Device.Results.FiscalModuleWarningCode.TransactionIsDisrupted;
                                                                             
                 case Data.FiscalModuleWarningCode.TaxationSystemIsReadOnly:
-                    return IxteMex.Api.Data.Device.Results.FiscalModuleWarningCode.TaxationSystemIsReadOnly;
+                    return IxteMexApiV10Preview1::IxteMex.Api.Data.Device.Results.FiscalModuleWarningCode.TaxationSystemIsReadOnly;
 
                 default:
                     throw new ArgumentOutOfRangeException(nameof(type), type, null);
@@ -1583,13 +1585,13 @@ namespace IxteMex.Api.V10Preview1.Extensions
             switch (type)
             {
                 case Data.FiscalModuleErrorCode.None:
-                    return IxteMex.Api.Data.Device.Results.FiscalModuleErrorCode.None;
+                    return IxteMexApiV10Preview1::IxteMex.Api.Data.Device.Results.FiscalModuleErrorCode.None;
 
                 case Data.FiscalModuleErrorCode.TaxationSystemIsIncorrectlySpecified:
-                    return IxteMex.Api.Data.Device.Results.FiscalModuleErrorCode.TaxationSystemIsIncorrectlySpecified;
+                    return IxteMexApiV10Preview1::IxteMex.Api.Data.Device.Results.FiscalModuleErrorCode.TaxationSystemIsIncorrectlySpecified;
 
                 case Data.FiscalModuleErrorCode.TaxationSystemIsUnknown:
-                    return IxteMex.Api.Data.Device.Results.FiscalModuleErrorCode.TaxationSystemIsUnknown;
+                    return IxteMexApiV10Preview1::IxteMex.Api.Data.Device.Results.FiscalModuleErrorCode.TaxationSystemIsUnknown;
 
                 default:
                     throw new ArgumentOutOfRangeException(nameof(type), type, null);

@@ -1,9 +1,11 @@
+extern alias IxteMexApiV10Preview1;
 using System;
-using IxteMex.Api.Data.Device.Tasks;
-using IxteMex.Api.Data.Print;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Device.Tasks;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Print;
 
 namespace IxteMex.Api.V10Preview1.Extensions
 {
+	using IxteMexApiV10Preview1::IxteMex.Api;
 	public static class BillTaskExtensions
 	{
 		/// <summary>

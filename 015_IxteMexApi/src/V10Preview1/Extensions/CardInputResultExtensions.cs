@@ -1,8 +1,10 @@
+extern alias IxteMexApiV10Preview1;
 using Brarovo.CashServer.Services.Api;
-using IxteMex.Api.Data.View;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.View;
 
 namespace IxteMex.Api.V10Preview1.Extensions
 {
+	using IxteMexApiV10Preview1::IxteMex.Api;
 	internal static class CardInputResultExtensions
 	{
 		public static CardInputDialogResult ToApi(this CardInputResult card)

@@ -1,8 +1,10 @@
+extern alias IxteMexApiV10Preview1;
 using System;
-using IxteMex.Api.Data.Device;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Device;
 
 namespace IxteMex.Api.V10Preview1.Extensions
 {
+	using IxteMexApiV10Preview1::IxteMex.Api;
 	static class CashRegisterCloseEncashmentSetupExtensions
 	{
 		public static CashRegisterCloseEncashmentSetup ConvertToApi(this Brarovo.Data.CashRegisterCloseEncashmentSetup сloseEncashmentSetup)

@@ -1,9 +1,11 @@
+extern alias IxteMexApiV10Preview1;
 using System;
 using System.Collections.Generic;
-using IxteMex.Api.Data.Device.Tasks;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Device.Tasks;
 
 namespace IxteMex.Api.V10Preview1.Extensions
 {
+	using IxteMexApiV10Preview1::IxteMex.Api;
 	public static class ChequeTaskExtensions
 	{
 		/// <summary>

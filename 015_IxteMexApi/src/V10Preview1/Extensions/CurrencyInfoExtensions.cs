@@ -1,7 +1,9 @@
-using IxteMex.Api.Data.Payments;
+extern alias IxteMexApiV10Preview1;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Payments;
 
 namespace IxteMex.Api.V10Preview1.Extensions
 {
+	using IxteMexApiV10Preview1::IxteMex.Api;
 	internal static class CurrencyInfoExtensions
 	{
 		public static CurrencyInfo ConvertToApi(this Brarovo.CashServer.Services.Data.CurrencyInfo info)

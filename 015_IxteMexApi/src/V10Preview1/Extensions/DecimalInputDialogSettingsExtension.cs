@@ -1,9 +1,11 @@
-using IxteMex.Api.UI;
+extern alias IxteMexApiV10Preview1;
+using IxteMexApiV10Preview1::IxteMex.Api.UI;
 using IxteMex.Common;
 using IxteMex.Common.Settings;
 
 namespace IxteMex.Api.V10Preview1.Extensions
 {
+	using IxteMexApiV10Preview1::IxteMex.Api;
     static class DecimalInputDialogSettingsExtension
     {
         public static DecimalInputDialogSettings FromApi(this ExtendedInputDialogSettings settings)

@@ -1,3 +1,4 @@
+extern alias IxteMexApiV10Preview1;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -9,9 +10,10 @@ using Brarovo.CashServer.Services.Extensions;
 
 namespace IxteMex.Api.V10Preview1.Extensions
 {
+	using IxteMexApiV10Preview1::IxteMex.Api;
     static class DeliveryOrderExtensions
     {
-        public static Api.Data.Brd.DeliveryStatus CalculateDeliveryStatus(this IDeliveryOrder deliveryOrder)
+        public static IxteMexApiV10Preview1::IxteMex.Api.Data.Brd.DeliveryStatus CalculateDeliveryStatus(this IDeliveryOrder deliveryOrder)
         {
             // Deleted items are excluded, so an order whose items are all deleted counts as having
             // no items.
@@ -19,7 +21,7 @@ namespace IxteMex.Api.V10Preview1.Extensions
             switch (deliveryOrder.Delivery.Status)
             {
                 case DeliveryStatus.New:
-                    return Api.Data.Brd.DeliveryStatus.New;
+                    return IxteMexApiV10Preview1::IxteMex.Api.Data.Brd.DeliveryStatus.New;
                 case DeliveryStatus.Unconfirmed:
                     // A kitchen processing status, when present, takes priority over the states
                     // computed from the items.
@@ -27,15 +29,15 @@ namespace IxteMex.Api.V10Preview1.Extensions
                         ? KitchenOrderStatusToDeliveryOrderStatus(deliveryOrder.ProcessingStatus.Value)
                         : CalculateNewStatus(productStates);
                 case DeliveryStatus.Confirmed:
-                    return Api.Data.Brd.DeliveryStatus.Courier;
+                    return IxteMexApiV10Preview1::IxteMex.Api.Data.Brd.DeliveryStatus.Courier;
                 case DeliveryStatus.Delivery:
-                    return Api.Data.Brd.DeliveryStatus.COURIER_DELIVERED;
+                    return IxteMexApiV10Preview1::IxteMex.Api.Data.Brd.DeliveryStatus.COURIER_DELIVERED;
                 case DeliveryStatus.Delivered:
-                    return Api.Data.Brd.DeliveryStatus.Delivered;
+                    return IxteMexApiV10Preview1::IxteMex.Api.Data.Brd.DeliveryStatus.Delivered;
                 case DeliveryStatus.Closed:
-                    return Api.Data.Brd.DeliveryStatus.Closed;
+                    return IxteMexApiV10Preview1::IxteMex.Api.Data.Brd.DeliveryStatus.Closed;
                 case DeliveryStatus.Rejected:
-                    return Api.Data.Brd.DeliveryStatus.Cancelled;
+                    return IxteMexApiV10Preview1::IxteMex.Api.Data.Brd.DeliveryStatus.Cancelled;
                 default:
                     throw new ArgumentOutOfRangeException();
             }
@@ -45,30 +47,30 @@ namespace IxteMex.Api.V10Preview1.Extensions
         /// Вычисляет статус для заказа в зависимости от статусов его элементов
         /// </summary>
         /// <param name="productStates">Статусы элементов заказа</param>
-        /// <returns>Статус заказа <see cref="Api.Data.Brd.DeliveryStatus"/></returns>
-        static Api.Data.Brd.DeliveryStatus CalculateNewStatus(IReadOnlyCollection<OrderProductState> productStates)
+        /// <returns>Статус заказа <see cref="IxteMexApiV10Preview1::IxteMex.Api.Data.Brd.DeliveryStatus"/></returns>
+        static IxteMexApiV10Preview1::IxteMex.Api.Data.Brd.DeliveryStatus CalculateNewStatus(IReadOnlyCollection<OrderProductState> productStates)
         {
             // An order with no remaining items is New, since Min would throw on an empty
             // collection.
             if (productStates.Count == 0)
-                return Api.Data.Brd.DeliveryStatus.New;
+                return IxteMexApiV10Preview1::IxteMex.Api.Data.Brd.DeliveryStatus.New;
             // The least advanced item decides the order status: one unprinted item keeps the whole
             // order New.
             var minState = productStates.Min();
             switch (minState)
             {
                 case OrderProductState.NotPrinted:
-                    return Api.Data.Brd.DeliveryStatus.New;
+                    return IxteMexApiV10Preview1::IxteMex.Api.Data.Brd.DeliveryStatus.New;
                 case OrderProductState.Printed:
                 case OrderProductState.Cooking:
-                    return Api.Data.Brd.DeliveryStatus.Cooking;
+                    return IxteMexApiV10Preview1::IxteMex.Api.Data.Brd.DeliveryStatus.Cooking;
                 case OrderProductState.Cooked:
-                    return Api.Data.Brd.DeliveryStatus.Cooked;
+                    return IxteMexApiV10Preview1::IxteMex.Api.Data.Brd.DeliveryStatus.Cooked;
                 case OrderProductState.Served:
                 // Cancelled items count as finished, so an order of only served and cancelled
                 // items is Packed.
                 case OrderProductState.Canceled:
-                    return Api.Data.Brd.DeliveryStatus.Packed;
+                    return IxteMexApiV10Preview1::IxteMex.Api.Data.Brd.DeliveryStatus.Packed;
                 default:
                     throw new ArgumentOutOfRangeException(nameof(minState));
             }
@@ -78,17 +80,17 @@ namespace IxteMex.Api.V10Preview1.Extensions
         /// Переводит статус обработки на кухне в статус доставки
         /// </summary>
         /// <param name="orderProcessingStatus">Статус обработки на кухне</param>
-        /// <returns><see cref="Api.Data.Brd.DeliveryStatus"/></returns>
-        static Api.Data.Brd.DeliveryStatus KitchenOrderStatusToDeliveryOrderStatus(OrderProcessingStatus orderProcessingStatus)
+        /// <returns><see cref="IxteMexApiV10Preview1::IxteMex.Api.Data.Brd.DeliveryStatus"/></returns>
+        static IxteMexApiV10Preview1::IxteMex.Api.Data.Brd.DeliveryStatus KitchenOrderStatusToDeliveryOrderStatus(OrderProcessingStatus orderProcessingStatus)
         {
             // Packed is checked first, then Cooked, then Cooking, so a status in several
             // configured sets gets the most advanced delivery status.
             if (ServiceFactory.Instance.Deliveries.ProcessingStatusesForPacked.Contains(orderProcessingStatus))
-                return Api.Data.Brd.DeliveryStatus.Packed;
+                return IxteMexApiV10Preview1::IxteMex.Api.Data.Brd.DeliveryStatus.Packed;
             if (ServiceFactory.Instance.Deliveries.ProcessingStatusesForCooked.Contains(orderProcessingStatus))
-                return Api.Data.Brd.DeliveryStatus.Cooked;
+                return IxteMexApiV10Preview1::IxteMex.Api.Data.Brd.DeliveryStatus.Cooked;
             if (ServiceFactory.Instance.Deliveries.ProcessingStatusesForCooking.Contains(orderProcessingStatus))
-                return Api.Data.Brd.DeliveryStatus.Cooking;
+                return IxteMexApiV10Preview1::IxteMex.Api.Data.Brd.DeliveryStatus.Cooking;
             // A processing status in none of the configured sets throws instead of picking a
             // default.
             throw new ArgumentOutOfRangeException(nameof(orderProcessingStatus));

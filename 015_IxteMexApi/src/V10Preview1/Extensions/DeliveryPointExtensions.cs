@@ -1,9 +1,11 @@
+extern alias IxteMexApiV10Preview1;
 using System;
 using Brarovo.CashServer.Services.Data.Deliveries;
-using FrontApi = IxteMex.Api.Data.Brd;
+using FrontApi = IxteMexApiV10Preview1::IxteMex.Api.Data.Brd;
 
 namespace IxteMex.Api.V10Preview1.Extensions
 {
+	using IxteMexApiV10Preview1::IxteMex.Api;
 	static class DeliveryPointExtensions
 	{
 		/// <summary>

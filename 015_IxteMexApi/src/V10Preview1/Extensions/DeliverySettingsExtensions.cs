@@ -1,16 +1,18 @@
+extern alias IxteMexApiV10Preview1;
 using System;
 
 using Brarovo.CashServer.Services.Data;
 using Brarovo.Data;
-using IxteMex.Api.Data.Brd;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Brd;
 
-using DeliveryPaymentTimeOption = IxteMex.Api.Data.Brd.DeliveryPaymentTimeOption;
+using DeliveryPaymentTimeOption = IxteMexApiV10Preview1::IxteMex.Api.Data.Brd.DeliveryPaymentTimeOption;
 using BrarovoDeliveryPaymentTimeOption = Brarovo.Data.DeliveryPaymentTimeOption;
-using DeliveryBillPrintTimeOption = IxteMex.Api.Data.Brd.DeliveryBillPrintTimeOption;
+using DeliveryBillPrintTimeOption = IxteMexApiV10Preview1::IxteMex.Api.Data.Brd.DeliveryBillPrintTimeOption;
 using BrarovoDeliveryBillPrintTimeOption = Brarovo.Data.DeliveryBillPrintTimeOption;
 
 namespace IxteMex.Api.V10Preview1.Extensions
 {
+	using IxteMexApiV10Preview1::IxteMex.Api;
 	/// <summary>
 	/// Содержит методы расширения для <see cref="IDeliverySettings"/>
 	/// </summary>

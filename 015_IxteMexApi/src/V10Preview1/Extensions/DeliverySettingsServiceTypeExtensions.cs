@@ -1,10 +1,12 @@
+extern alias IxteMexApiV10Preview1;
 using System.Collections.Generic;
 
 using BrarovoDeliverySettingsServiceType = Brarovo.Data.DeliverySettingsServiceType;
-using IxteMex.Api.Data.Organization;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Organization;
 
 namespace IxteMex.Api.V10Preview1.Extensions
 {
+	using IxteMexApiV10Preview1::IxteMex.Api;
 	/// <summary>
 	/// Методы расшинения для <see cref="BrarovoDeliverySettingsServiceType"/>
 	/// </summary>

@@ -1,10 +1,12 @@
+extern alias IxteMexApiV10Preview1;
 using System.Collections.Generic;
 
 using Brarovo.Data;
-using IxteMex.Api.Data.Device.Settings;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Device.Settings;
 
 namespace IxteMex.Api.V10Preview1.Extensions
 {
+	using IxteMexApiV10Preview1::IxteMex.Api;
 	/// <summary>
 	/// Расширения класса <see cref="DeviceNumberSettingKind"/>
 	/// </summary>

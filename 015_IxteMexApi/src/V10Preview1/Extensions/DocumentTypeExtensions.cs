@@ -1,12 +1,14 @@
+extern alias IxteMexApiV10Preview1;
 using System.Collections.Generic;
 
 using Brarovo.CashServer.Services.Data.Documents;
-using IxteMex.Api.Data.Documents;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Documents;
 
 using DocumentType = Brarovo.CashServer.Services.Data.Documents.DocumentType;
 
 namespace IxteMex.Api.V10Preview1.Extensions
 {
+	using IxteMexApiV10Preview1::IxteMex.Api;
 	/// <summary>
 	/// Методы расширения для <see cref="DocumentType"/>
 	/// </summary>
@@ -15,12 +17,12 @@ namespace IxteMex.Api.V10Preview1.Extensions
 		/// <summary>
 		/// Соответствия типов документов в типы из серверной модели
 		/// </summary>
-		private static readonly Dictionary<Brarovo.CashServer.Services.Data.Documents.DocumentType, IxteMex.Api.Data.Documents.DocumentType> ServerDocumentTypeToApiDocumentType;
+		private static readonly Dictionary<Brarovo.CashServer.Services.Data.Documents.DocumentType, IxteMexApiV10Preview1::IxteMex.Api.Data.Documents.DocumentType> ServerDocumentTypeToApiDocumentType;
 
 		/// <summary>
 		/// Конвертирует тип документа в тип, понятный API
 		/// </summary>
-		public static IxteMex.Api.Data.Documents.DocumentType ToApiDocumentType(this Brarovo.CashServer.Services.Data.Documents.DocumentType type)
+		public static IxteMexApiV10Preview1::IxteMex.Api.Data.Documents.DocumentType ToApiDocumentType(this Brarovo.CashServer.Services.Data.Documents.DocumentType type)
 		{
 			// The indexer throws KeyNotFoundException for a document type that is not listed in
 			// the table.
@@ -34,17 +36,17 @@ namespace IxteMex.Api.V10Preview1.Extensions
 		{
 			// The server names differ in places: SALE becomes SalesReceipt and PREPAID becomes
 			// PrepaymentReceipt; a server type missing here makes the conversion throw.
-			ServerDocumentTypeToApiDocumentType = new Dictionary<Brarovo.CashServer.Services.Data.Documents.DocumentType, IxteMex.Api.Data.Documents.DocumentType>
+			ServerDocumentTypeToApiDocumentType = new Dictionary<Brarovo.CashServer.Services.Data.Documents.DocumentType, IxteMexApiV10Preview1::IxteMex.Api.Data.Documents.DocumentType>
 			{
-				{ DocumentType.EXTERNAL_EXPENDITURE, IxteMex.Api.Data.Documents.DocumentType.ORDER_ADDITION },
-				{ DocumentType.EXTERNAL_INCOME, IxteMex.Api.Data.Documents.DocumentType.ORDER_WRITEOFF },
-				{ DocumentType.INTERNAL_EXPENDITURE, IxteMex.Api.Data.Documents.DocumentType.MANUAL_WRITEOFF },
-				{ DocumentType.INTERNAL_INCOME, IxteMex.Api.Data.Documents.DocumentType.MONEY_INTAKE},
-				{ DocumentType.INTERNAL_TRANSFER, IxteMex.Api.Data.Documents.DocumentType.CAFE_SETUP_PUTTING },
-				{ DocumentType.BROKEN, IxteMex.Api.Data.Documents.DocumentType.CAFE_SETUP_REMOVAL },
-				{ DocumentType.SALE, IxteMex.Api.Data.Documents.DocumentType.INVENTORY },
-				{ DocumentType.PREPAID, IxteMex.Api.Data.Documents.DocumentType.MONEY_OUTCOME },
-				{ DocumentType.INTERNAL_RETURN, IxteMex.Api.Data.Documents.DocumentType.INCOMING_INVOICE }
+				{ DocumentType.EXTERNAL_EXPENDITURE, IxteMexApiV10Preview1::IxteMex.Api.Data.Documents.DocumentType.ORDER_ADDITION },
+				{ DocumentType.EXTERNAL_INCOME, IxteMexApiV10Preview1::IxteMex.Api.Data.Documents.DocumentType.ORDER_WRITEOFF },
+				{ DocumentType.INTERNAL_EXPENDITURE, IxteMexApiV10Preview1::IxteMex.Api.Data.Documents.DocumentType.MANUAL_WRITEOFF },
+				{ DocumentType.INTERNAL_INCOME, IxteMexApiV10Preview1::IxteMex.Api.Data.Documents.DocumentType.MONEY_INTAKE},
+				{ DocumentType.INTERNAL_TRANSFER, IxteMexApiV10Preview1::IxteMex.Api.Data.Documents.DocumentType.CAFE_SETUP_PUTTING },
+				{ DocumentType.BROKEN, IxteMexApiV10Preview1::IxteMex.Api.Data.Documents.DocumentType.CAFE_SETUP_REMOVAL },
+				{ DocumentType.SALE, IxteMexApiV10Preview1::IxteMex.Api.Data.Documents.DocumentType.INVENTORY },
+				{ DocumentType.PREPAID, IxteMexApiV10Preview1::IxteMex.Api.Data.Documents.DocumentType.MONEY_OUTCOME },
+				{ DocumentType.INTERNAL_RETURN, IxteMexApiV10Preview1::IxteMex.Api.Data.Documents.DocumentType.INCOMING_INVOICE }
 			};
 		}
 	}

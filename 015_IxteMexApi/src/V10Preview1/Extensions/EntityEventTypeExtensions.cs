@@ -1,10 +1,12 @@
+extern alias IxteMexApiV10Preview1;
 using System.Collections.Generic;
 
 using Brarovo.CashServer.Services;
-using IxteMex.Api.Data.Common;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Common;
 
 namespace IxteMex.Api.V10Preview1.Extensions
 {
+	using IxteMexApiV10Preview1::IxteMex.Api;
 	/// <summary>
 	/// Расширения для типа <see cref="Brarovo.CashServer.Services.EntityEventType"/>
 	/// </summary>
@@ -13,12 +15,12 @@ namespace IxteMex.Api.V10Preview1.Extensions
 		/// <summary>
 		/// Соответствия типов событий с ресторанными
 		/// </summary>
-		private static readonly Dictionary<Brarovo.CashServer.Services.EntityEventType, IxteMex.Api.Data.Common.EntityEventType> FrontEntityEventTypeToApiEntityEventType;
+		private static readonly Dictionary<Brarovo.CashServer.Services.EntityEventType, IxteMexApiV10Preview1::IxteMex.Api.Data.Common.EntityEventType> FrontEntityEventTypeToApiEntityEventType;
 
 		/// <summary>
 		/// Преобразует тип события ресторана в API-тип
 		/// </summary>
-		public static IxteMex.Api.Data.Common.EntityEventType ToApi(this Brarovo.CashServer.Services.EntityEventType entityEventType)
+		public static IxteMexApiV10Preview1::IxteMex.Api.Data.Common.EntityEventType ToApi(this Brarovo.CashServer.Services.EntityEventType entityEventType)
 		{
 			// The indexer throws KeyNotFoundException for an event type that has no entry in the
 			// table.
@@ -32,11 +34,11 @@ namespace IxteMex.Api.V10Preview1.Extensions
 		{
 			// Server event names map to API meanings: PERSPECTIVE becomes Added and STORE becomes
 			// Modified.
-			FrontEntityEventTypeToApiEntityEventType = new Dictionary<Brarovo.CashServer.Services.EntityEventType, IxteMex.Api.Data.Common.EntityEventType>
+			FrontEntityEventTypeToApiEntityEventType = new Dictionary<Brarovo.CashServer.Services.EntityEventType, IxteMexApiV10Preview1::IxteMex.Api.Data.Common.EntityEventType>
 			{
-				{ Brarovo.CashServer.Services.EntityEventType.Created, IxteMex.Api.Data.Common.EntityEventType.Created },
-				{ Brarovo.CashServer.Services.EntityEventType.Updated, IxteMex.Api.Data.Common.EntityEventType.Updated },
-				{ Brarovo.CashServer.Services.EntityEventType.Removed, IxteMex.Api.Data.Common.EntityEventType.Deleted },
+				{ Brarovo.CashServer.Services.EntityEventType.Created, IxteMexApiV10Preview1::IxteMex.Api.Data.Common.EntityEventType.Created },
+				{ Brarovo.CashServer.Services.EntityEventType.Updated, IxteMexApiV10Preview1::IxteMex.Api.Data.Common.EntityEventType.Updated },
+				{ Brarovo.CashServer.Services.EntityEventType.Removed, IxteMexApiV10Preview1::IxteMex.Api.Data.Common.EntityEventType.Deleted },
 			};
 		}
 	}

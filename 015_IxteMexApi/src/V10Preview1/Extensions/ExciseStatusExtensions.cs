@@ -1,11 +1,13 @@
+extern alias IxteMexApiV10Preview1;
 using System;
 using System.Collections.Generic;
 
-using ExciseStatus = IxteMex.Api.Data.Egais.ExciseStatus;
+using ExciseStatus = IxteMexApiV10Preview1::IxteMex.Api.Data.Egais.ExciseStatus;
 using BrarovoExciseStatus = Brarovo.CashServer.Services.Egais.ExciseStatus;
 
 namespace IxteMex.Api.V10Preview1.Extensions
 {
+	using IxteMexApiV10Preview1::IxteMex.Api;
 	/// <summary>
 	/// Методы расширения для <see cref="BrarovoExciseStatus"/>
 	/// </summary>

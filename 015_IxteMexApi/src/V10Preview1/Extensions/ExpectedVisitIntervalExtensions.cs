@@ -1,10 +1,12 @@
+extern alias IxteMexApiV10Preview1;
 using Brarovo.CashServer.Services.Data.Deliveries;
-using IxteMex.Api.Exceptions;
+using IxteMexApiV10Preview1::IxteMex.Api.Exceptions;
 using System;
-using IxteMex.Api.Data.Brd;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Brd;
 
 namespace IxteMex.Api.V10Preview1.Extensions
 {
+	using IxteMexApiV10Preview1::IxteMex.Api;
 	/// <summary>
 	/// Расширение для класса ExpectedVisitInterval
 	/// </summary>
@@ -15,7 +17,7 @@ namespace IxteMex.Api.V10Preview1.Extensions
 		/// </summary>
 		/// <param name="expectedVisitIntervalApi">информация об ожидаемом интервале времени посещения точки</param>
 		/// <returns></returns>
-		public static Brarovo.CashServer.Services.Data.Deliveries.ExpectedVisitInterval ConvertToCashServer(this IxteMex.Api.Data.Brd.ExpectedVisitInterval expectedVisitIntervalApi)
+		public static Brarovo.CashServer.Services.Data.Deliveries.ExpectedVisitInterval ConvertToCashServer(this IxteMexApiV10Preview1::IxteMex.Api.Data.Brd.ExpectedVisitInterval expectedVisitIntervalApi)
 		{
 			// A null interval is rejected rather than passed on as an empty one.
 			if (expectedVisitIntervalApi == null)

@@ -1,12 +1,14 @@
+extern alias IxteMexApiV10Preview1;
 using System;
 
 using Brarovo.CashServer.Services.Data;
-using IxteMex.Api.Data.Brd;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Brd;
 
 using BrarovoExternalCompanyInfo = Brarovo.CashServer.Services.Data.ExternalCompanyInfo;
 
 namespace IxteMex.Api.V10Preview1.Extensions
 {
+	using IxteMexApiV10Preview1::IxteMex.Api;
 	/// <summary>
 	/// Содержит методы расширения для <see cref="Data.Brd.ExternalCompanyInfo"/>
 	/// </summary>
@@ -16,7 +18,7 @@ namespace IxteMex.Api.V10Preview1.Extensions
 		/// Конвертирует информацию о компании в тип серверной модели
 		/// </summary>
 		/// <param name="apiCompanyInfo">Информация о компании для конвертации</param>
-		public static BrarovoExternalCompanyInfo ConvertToCashServer(this IxteMex.Api.Data.Brd.ExternalCompanyInfo apiCompanyInfo)
+		public static BrarovoExternalCompanyInfo ConvertToCashServer(this IxteMexApiV10Preview1::IxteMex.Api.Data.Brd.ExternalCompanyInfo apiCompanyInfo)
 		{
 			// Null is rejected before the constructor call, which would otherwise dereference it
 			// for the first field.

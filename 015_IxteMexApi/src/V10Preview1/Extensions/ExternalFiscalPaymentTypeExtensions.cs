@@ -1,10 +1,12 @@
+extern alias IxteMexApiV10Preview1;
 using System;
 
 using Brarovo.CashServer.Services.Data.Payment;
-using IxteMex.Api.Data.Payments;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Payments;
 
 namespace IxteMex.Api.V10Preview1.Extensions
 {
+	using IxteMexApiV10Preview1::IxteMex.Api;
 	/// <summary>
 	/// Методы расширения для <see cref="FiscalPaymentTypeGroup"/>
 	/// </summary>

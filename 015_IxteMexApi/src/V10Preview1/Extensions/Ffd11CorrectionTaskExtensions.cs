@@ -1,13 +1,15 @@
+extern alias IxteMexApiV10Preview1;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 
 using Brarovo.CashServer.Services.Data.AgentTasks;
 using Brarovo.Data;
-using IxteMex.Api.Data.Device.Tasks;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Device.Tasks;
 
 namespace IxteMex.Api.V10Preview1.Extensions
 {
+	using IxteMexApiV10Preview1::IxteMex.Api;
 	/// <summary>
 	/// Методы расширения для <see cref="Brarovo.CashServer.Services.Data.AgentTasks.Ffd11CorrectionTask"/>
 	/// </summary>
@@ -17,7 +19,7 @@ namespace IxteMex.Api.V10Preview1.Extensions
 		/// Конвертирует <see cref="Brarovo.CashServer.Services.Data.AgentTasks.Ffd11CorrectionTask"/> в <see cref="Data.Device.Tasks.Ffd11CorrectionTask"/>
 		/// </summary>
 		/// <param name="task">Исходный <see cref="Brarovo.CashServer.Services.Data.AgentTasks.Ffd11CorrectionTask"/></param>
-        public static IxteMex.Api.Data.Device.Tasks.Ffd11CorrectionTask ConvertToApi(this Brarovo.CashServer.Services.Data.AgentTasks.Ffd11CorrectionTask task)
+        public static IxteMexApiV10Preview1::IxteMex.Api.Data.Device.Tasks.Ffd11CorrectionTask ConvertToApi(this Brarovo.CashServer.Services.Data.AgentTasks.Ffd11CorrectionTask task)
 		{
 			// Only the task itself is checked for null; its nested objects are passed on as they
 			// come.
@@ -25,21 +27,21 @@ namespace IxteMex.Api.V10Preview1.Extensions
 				throw new ArgumentNullException("task");
 
 			// A null server list becomes an empty API list, never null.
-			var cashPayments = new List<IxteMex.Api.Data.Device.Tasks.ChequePayment>();
+			var cashPayments = new List<IxteMexApiV10Preview1::IxteMex.Api.Data.Device.Tasks.ChequePayment>();
 			if (task.CashPayments != null)
 				foreach (var cashPayment in task.CashPayments)
-					cashPayments.Add(new IxteMex.Api.Data.Device.Tasks.ChequePayment(cashPayment.Name, cashPayment.Sum, cashPayment.PaymentRegisterId, cashPayment.IsDefaultNonCash, cashPayment.Comment));
+					cashPayments.Add(new IxteMexApiV10Preview1::IxteMex.Api.Data.Device.Tasks.ChequePayment(cashPayment.Name, cashPayment.Sum, cashPayment.PaymentRegisterId, cashPayment.IsDefaultNonCash, cashPayment.Comment));
 
 			// Same null-to-empty rule as for cash payments.
-			var cardPayments = new List<IxteMex.Api.Data.Device.Tasks.ChequePayment>();
+			var cardPayments = new List<IxteMexApiV10Preview1::IxteMex.Api.Data.Device.Tasks.ChequePayment>();
 			if (task.CardPayments != null)
 				foreach (var cardPayment in task.CardPayments)
-					cardPayments.Add(new IxteMex.Api.Data.Device.Tasks.ChequePayment(cardPayment.Name, cardPayment.Sum, cardPayment.PaymentRegisterId, cardPayment.IsDefaultNonCash, cardPayment.Comment));
+					cardPayments.Add(new IxteMexApiV10Preview1::IxteMex.Api.Data.Device.Tasks.ChequePayment(cardPayment.Name, cardPayment.Sum, cardPayment.PaymentRegisterId, cardPayment.IsDefaultNonCash, cardPayment.Comment));
 
 			// The constructor arguments are positional and many of them share a type, so the order
 			// must match the API constructor exactly; the remaining fields are set through the
 			// initializer.
-			var ffd11CorrectionTask = new IxteMex.Api.Data.Device.Tasks.Ffd11CorrectionTask(
+			var ffd11CorrectionTask = new IxteMexApiV10Preview1::IxteMex.Api.Data.Device.Tasks.Ffd11CorrectionTask(
 				task.CashPayment,
 				task.SettlementAddress,
 				task.SettlementPlace,

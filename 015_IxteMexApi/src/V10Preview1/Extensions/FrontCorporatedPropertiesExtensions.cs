@@ -1,13 +1,14 @@
+extern alias IxteMexApiV10Preview1;
 using System.Collections.Generic;
 
-using Brarovo.CashServer.Services.ServicesProvider;
 using Brarovo.Data;
-using IxteMex.Api.Data.DataTransferObjects;
-using IxteMex.Api.Data.Organization;
-using LegalAddress = IxteMex.Api.Data.Organization.LegalAddress;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.DataTransferObjects;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Organization;
+using LegalAddress = IxteMexApiV10Preview1::IxteMex.Api.Data.Organization.LegalAddress;
 
 namespace IxteMex.Api.V10Preview1.Extensions
 {
+	using IxteMexApiV10Preview1::IxteMex.Api;
 	/// <summary>
 	/// Методы расширения для <see cref= "OrderTypeFillRequirements" />
 	/// </summary>
@@ -16,7 +17,7 @@ namespace IxteMex.Api.V10Preview1.Extensions
 		/// <summary>
 		/// Таблица соответствия серверных типов <see cref= "Brarovo.CashServer.Services.Data.OrderTypeFillRequirements" /> типам API
 		/// </summary>
-		private static readonly Dictionary<Brarovo.CashServer.Services.Data.OrderTypeFillRequirements, IxteMex.Api.Data.Organization.OrderTypeFillRequirements> CashServerOrderTypeFillRequirementsToApiOrderTypeFillRequirements;
+		private static readonly Dictionary<Brarovo.CashServer.Services.Data.OrderTypeFillRequirements, IxteMexApiV10Preview1::IxteMex.Api.Data.Organization.OrderTypeFillRequirements> CashServerOrderTypeFillRequirementsToApiOrderTypeFillRequirements;
 
         /// <summary>
         /// Таблица соответствия серверных настроек <see cref="CafeSessionCanDeleteOrdersOutOfSessionSetup"/> настройкам API <see cref="CanDeleteOrdersOutOfCafeSession"/>
@@ -30,12 +31,12 @@ namespace IxteMex.Api.V10Preview1.Extensions
 		{
 			// Four fill-requirement levels are mapped; any server value missing here makes the
 			// lookup below throw.
-			CashServerOrderTypeFillRequirementsToApiOrderTypeFillRequirements = new Dictionary<Brarovo.CashServer.Services.Data.OrderTypeFillRequirements, IxteMex.Api.Data.Organization.OrderTypeFillRequirements>
+			CashServerOrderTypeFillRequirementsToApiOrderTypeFillRequirements = new Dictionary<Brarovo.CashServer.Services.Data.OrderTypeFillRequirements, IxteMexApiV10Preview1::IxteMex.Api.Data.Organization.OrderTypeFillRequirements>
 			{
-				{ Brarovo.CashServer.Services.Data.OrderTypeFillRequirements.REQUIRED_FULLY, IxteMex.Api.Data.Organization.OrderTypeFillRequirements.DESKTOP_HOME_DELIVERY },
-				{ Brarovo.CashServer.Services.Data.OrderTypeFillRequirements.REQUIRED_PARTIALLY, IxteMex.Api.Data.Organization.OrderTypeFillRequirements.DESKTOP_INSIDE },
-				{ Brarovo.CashServer.Services.Data.OrderTypeFillRequirements.OPTIONAL, IxteMex.Api.Data.Organization.OrderTypeFillRequirements.DESKTOP_OUTSIDE },
-				{ Brarovo.CashServer.Services.Data.OrderTypeFillRequirements.NONE, IxteMex.Api.Data.Organization.OrderTypeFillRequirements.DESKTOP_TAKEOUT }
+				{ Brarovo.CashServer.Services.Data.OrderTypeFillRequirements.REQUIRED_FULLY, IxteMexApiV10Preview1::IxteMex.Api.Data.Organization.OrderTypeFillRequirements.DESKTOP_HOME_DELIVERY },
+				{ Brarovo.CashServer.Services.Data.OrderTypeFillRequirements.REQUIRED_PARTIALLY, IxteMexApiV10Preview1::IxteMex.Api.Data.Organization.OrderTypeFillRequirements.DESKTOP_INSIDE },
+				{ Brarovo.CashServer.Services.Data.OrderTypeFillRequirements.OPTIONAL, IxteMexApiV10Preview1::IxteMex.Api.Data.Organization.OrderTypeFillRequirements.DESKTOP_OUTSIDE },
+				{ Brarovo.CashServer.Services.Data.OrderTypeFillRequirements.NONE, IxteMexApiV10Preview1::IxteMex.Api.Data.Organization.OrderTypeFillRequirements.DESKTOP_TAKEOUT }
 			};
 
 	        // WITHOUT_WRITEOFF_ONLY becomes AllowedOnlyWithoutWriteoff and ALL becomes Allowed.
@@ -51,7 +52,7 @@ namespace IxteMex.Api.V10Preview1.Extensions
 		/// Возвращает заполняемость полей API для типа заказа
 		/// </summary>
 		/// <param name="frontCorporatedProperties">Свойства корпоративной версии ресторана</param>
-		public static IxteMex.Api.Data.Organization.OrderTypeFillRequirements GetApiOrderTypeFillRequirements(this Brarovo.CashServer.Services.Data.IFrontCorporatedProperties frontCorporatedProperties)
+		public static IxteMexApiV10Preview1::IxteMex.Api.Data.Organization.OrderTypeFillRequirements GetApiOrderTypeFillRequirements(this Brarovo.CashServer.Services.Data.IFrontCorporatedProperties frontCorporatedProperties)
 		{
 			// The receiver is ignored; the value always comes from the global cafe setup read
 			// through ServiceFactory.Instance, not from frontCorporatedProperties.

@@ -1,10 +1,12 @@
+extern alias IxteMexApiV10Preview1;
 using System.Collections.Generic;
 
 using Brarovo.CashServer.Services.Data;
-using IxteMex.Api.Data.Brd;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Brd;
 
 namespace IxteMex.Api.V10Preview1.Extensions
 {
+	using IxteMexApiV10Preview1::IxteMex.Api;
 	/// <summary>
 	/// Содержит методы расширения для <see cref="Brarovo.CashServer.Services.Data.Gender"/>
 	/// </summary>
@@ -13,13 +15,13 @@ namespace IxteMex.Api.V10Preview1.Extensions
 		/// <summary>
 		/// Таблица соответствия серверных типов <see cref="Brarovo.CashServer.Services.Data.Gender"/> типам API
 		/// </summary>
-        private static readonly Dictionary<Brarovo.CashServer.Services.Data.Gender, IxteMex.Api.Data.Brd.Gender> CashServerGenderToApiGender;
+        private static readonly Dictionary<Brarovo.CashServer.Services.Data.Gender, IxteMexApiV10Preview1::IxteMex.Api.Data.Brd.Gender> CashServerGenderToApiGender;
 
 		/// <summary>
 		/// Конвертирует <see cref="Brarovo.CashServer.Services.Data.Gender"/> в API-тип <see cref="Data.Brd.Gender"/>
 		/// </summary>
 		/// <param name="gender">Исходный <see cref="Brarovo.CashServer.Services.Data.Gender"/></param>
-        public static IxteMex.Api.Data.Brd.Gender ToApiGender(this Brarovo.CashServer.Services.Data.Gender gender)
+        public static IxteMexApiV10Preview1::IxteMex.Api.Data.Brd.Gender ToApiGender(this Brarovo.CashServer.Services.Data.Gender gender)
 		{
 			// The indexer throws KeyNotFoundException for a gender missing from the table.
 			return CashServerGenderToApiGender[gender];
@@ -32,11 +34,11 @@ namespace IxteMex.Api.V10Preview1.Extensions
 		{
             // UNKNOWN is mapped explicitly, so it converts like the other two values and never
             // falls through to an error.
-            CashServerGenderToApiGender = new Dictionary<Brarovo.CashServer.Services.Data.Gender, IxteMex.Api.Data.Brd.Gender>
+            CashServerGenderToApiGender = new Dictionary<Brarovo.CashServer.Services.Data.Gender, IxteMexApiV10Preview1::IxteMex.Api.Data.Brd.Gender>
 			{
-                { Brarovo.CashServer.Services.Data.Gender.UNKNOWN, IxteMex.Api.Data.Brd.Gender.NotSpecified },
-                { Brarovo.CashServer.Services.Data.Gender.MALE, IxteMex.Api.Data.Brd.Gender.Male },
-                { Brarovo.CashServer.Services.Data.Gender.FEMALE, IxteMex.Api.Data.Brd.Gender.Female }
+                { Brarovo.CashServer.Services.Data.Gender.UNKNOWN, IxteMexApiV10Preview1::IxteMex.Api.Data.Brd.Gender.NotSpecified },
+                { Brarovo.CashServer.Services.Data.Gender.MALE, IxteMexApiV10Preview1::IxteMex.Api.Data.Brd.Gender.Male },
+                { Brarovo.CashServer.Services.Data.Gender.FEMALE, IxteMexApiV10Preview1::IxteMex.Api.Data.Brd.Gender.Female }
 			};
 		}
 	}

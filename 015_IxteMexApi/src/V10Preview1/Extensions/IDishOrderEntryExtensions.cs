@@ -1,9 +1,11 @@
+extern alias IxteMexApiV10Preview1;
 using System.Collections.Generic;
 using System.Linq;
-using IxteMex.Api.Data.Orders;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Orders;
 
 namespace IxteMex.Api.V10Preview1.Extensions
 {
+	using IxteMexApiV10Preview1::IxteMex.Api;
     public static class IDishOrderEntryExtensions
     {
         /// <summary>

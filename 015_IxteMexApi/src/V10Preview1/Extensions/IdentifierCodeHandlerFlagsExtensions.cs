@@ -1,8 +1,10 @@
+extern alias IxteMexApiV10Preview1;
 using Brarovo.Data;
-using IxteMex.Api.Data.Orders;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Orders;
 
 namespace IxteMex.Api.V10Preview1.Extensions
 {
+	using IxteMexApiV10Preview1::IxteMex.Api;
 	/// <summary>
 	/// Методы расширения для <see cref="IdentifierCodeHandlerFlags"/>
 	/// </summary>
@@ -12,7 +14,7 @@ namespace IxteMex.Api.V10Preview1.Extensions
 		/// Конвертирует <see cref="Brarovo.CashServer.Services.Data.Orders.IdentifierCodeHandlerFlags"/> в <see cref="Data.Orders.IdentifierCodeHandlerFlags"/>
 		/// </summary>
 		/// <param name="flags">Исходное значение флагов</param>
-	    public static IxteMex.Api.Data.Orders.IdentifierCodeHandlerFlags ConvertToApi(this Brarovo.CashServer.Services.Data.Orders.IdentifierCodeHandlerFlags flags)
+	    public static IxteMexApiV10Preview1::IxteMex.Api.Data.Orders.IdentifierCodeHandlerFlags ConvertToApi(this Brarovo.CashServer.Services.Data.Orders.IdentifierCodeHandlerFlags flags)
 		{
 			// The result starts from None, so a value with none of the three flags set converts to
 			// None.

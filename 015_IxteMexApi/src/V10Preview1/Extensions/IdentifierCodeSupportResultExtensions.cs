@@ -1,8 +1,10 @@
+extern alias IxteMexApiV10Preview1;
 using Brarovo.CashServer.Services.Data.Orders;
-using IxteMex.Api.Data.Orders;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Orders;
 
 namespace IxteMex.Api.V10Preview1.Extensions
 {
+	using IxteMexApiV10Preview1::IxteMex.Api;
 	/// <summary>
 	/// Методы расширения для <see cref="Data.Orders.IdentifierCodeSupportResult"/>
 	/// </summary>
@@ -12,7 +14,7 @@ namespace IxteMex.Api.V10Preview1.Extensions
 		/// Конвертирует <see cref="Data.Orders.IdentifierCodeSupportResult"/> в <see cref="Brarovo.CashServer.Services.Data.Orders.IdentifierCodeSupportResult"/>
 		/// </summary>
 		/// <param name="identifierCodeSupportResult">Исходный <see cref="Data.Orders.IdentifierCodeSupportResult"/></param>
-		public static Brarovo.CashServer.Services.Data.Orders.IdentifierCodeSupportResult ConvertFromApi(this IxteMex.Api.Data.Orders.IdentifierCodeSupportResult identifierCodeSupportResult)
+		public static Brarovo.CashServer.Services.Data.Orders.IdentifierCodeSupportResult ConvertFromApi(this IxteMexApiV10Preview1::IxteMex.Api.Data.Orders.IdentifierCodeSupportResult identifierCodeSupportResult)
 		{
 			// No null check on the argument. Handlers is always null, and CodeHandlerFlags is
 			// converted through a ConvertFromApi extension.

@@ -1,9 +1,11 @@
+extern alias IxteMexApiV10Preview1;
 using System;
 using Brarovo.CashServer.Services.Data.Kitchen;
-using IxteMex.Api.Data.Kitchen;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Kitchen;
 
 namespace IxteMex.Api.V10Preview1.Extensions
 {
+	using IxteMexApiV10Preview1::IxteMex.Api;
     internal static class KitchenOrderItemExtensions
     {
         /// <summary>

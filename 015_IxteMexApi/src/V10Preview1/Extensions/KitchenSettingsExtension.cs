@@ -1,8 +1,10 @@
+extern alias IxteMexApiV10Preview1;
 using System.Collections.Generic;
-using IxteMex.Api.Data.Kitchen;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Kitchen;
 
 namespace IxteMex.Api.V10Preview1.Extensions
 {
+	using IxteMexApiV10Preview1::IxteMex.Api;
     internal static class KitchenSettingsExtension
     {
         /// <summary>

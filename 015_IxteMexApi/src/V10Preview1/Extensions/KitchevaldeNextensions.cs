@@ -1,11 +1,13 @@
+extern alias IxteMexApiV10Preview1;
 using System;
 using Brarovo.CashServer.Services;
 using Brarovo.CashServer.Services.Data.Kitchen;
-using IxteMex.Api.Data.Kitchen;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Kitchen;
 using Brarovo.Framework.Data;
 
 namespace IxteMex.Api.V10Preview1.Extensions
 {
+	using IxteMexApiV10Preview1::IxteMex.Api;
     internal static class KitchevaldeNextensions
     {
         private static IServiceFactory Services

@@ -1,7 +1,9 @@
-using IxteMex.Api.Data.Organization;
+extern alias IxteMexApiV10Preview1;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Organization;
 
 namespace IxteMex.Api.V10Preview1.Extensions
 {
+	using IxteMexApiV10Preview1::IxteMex.Api;
     internal static class OrderTypesExtensions
     {
         /// <summary>

@@ -1,8 +1,10 @@
+extern alias IxteMexApiV10Preview1;
 using System.Linq;
 using Brarovo.CashServer.Services;
 using Brarovo.Common.Extensions;
 using IxteMex.Api.Data;
-using IxteMex.Api.Data.Orders;
+using IxteMexApiV10Preview1::IxteMex.Api.Data;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Orders;
 using IxteMex.Api.V10Preview1.Data;
 using IxteMex.Api.V10Preview1.Editors;
 using PastOrder = Brarovo.Data.PastOrder;
@@ -14,6 +16,7 @@ using StornedPastOrderItemInfo = Brarovo.CashServer.Services.Data.Orders.Storned
 
 namespace IxteMex.Api.V10Preview1.Extensions
 {
+	using IxteMexApiV10Preview1::IxteMex.Api;
     /// <summary>
     /// Maps closed and reversed orders from the cash server's stored records into the plugin model,
     /// and plugin-side closed orders back into transfer objects for editing past orders.
@@ -25,7 +28,7 @@ namespace IxteMex.Api.V10Preview1.Extensions
         /// </summary>
         /// <param name="order">Серверный заказ из базы.</param>
         /// <returns>Прошлый заказ</returns>
-        public static IxteMex.Api.Data.Orders.PastOrder ToApiPastOrder(this PastOrder order)
+        public static IxteMexApiV10Preview1::IxteMex.Api.Data.Orders.PastOrder ToApiPastOrder(this PastOrder order)
         {
             // Every reference on the stored order is only an id, so each one is re-read from the
             // server entity cache and projected; OrderType is the only reference checked for null
@@ -35,7 +38,7 @@ namespace IxteMex.Api.V10Preview1.Extensions
             // A new projector is created per call, and nested calls for items and group orders
             // create their own.
             var projector = new Projector();
-            return new IxteMex.Api.Data.Orders.PastOrder
+            return new IxteMexApiV10Preview1::IxteMex.Api.Data.Orders.PastOrder
             {
                 OrderId = order.OrderId,
                 Number = order.Number,
@@ -75,7 +78,7 @@ namespace IxteMex.Api.V10Preview1.Extensions
                 Items = order.Items.Select(ToApiPastOrderItem).ToList(),
                 ItemsDeletedWithoutWriteoff = order.ItemsDeletedWithoutWriteoff.Select(ToApiPastOrderItem).ToList(),
                 ItemsDeletedWithWriteoff = order.ItemsDeletedWithWriteoff.Select(ToApiPastOrderItem).ToList(),
-                Payments = order.Payments.Select(payment => new IxteMex.Api.Data.Orders.PastOrderPayment
+                Payments = order.Payments.Select(payment => new IxteMexApiV10Preview1::IxteMex.Api.Data.Orders.PastOrderPayment
                 {
                     IsPrepay = payment.IsPrepay(),
                     IsDonation = payment.IsDonation(),
@@ -84,7 +87,7 @@ namespace IxteMex.Api.V10Preview1.Extensions
                         services.ServerEntities.Get<Brarovo.CashServer.Services.Data.IPaymentType>(
                             payment.PaymentType.Id))
                 }).ToList(),
-                CardTransactions = order.CardTransactions.Select(transaction => new IxteMex.Api.Data.Orders.PastOrderHrsTransaction
+                CardTransactions = order.CardTransactions.Select(transaction => new IxteMexApiV10Preview1::IxteMex.Api.Data.Orders.PastOrderHrsTransaction
                 {
                     GuestHrsIdentifier = transaction.GuestHrsIdentifier,
                     GuestName = transaction.GuestName,
@@ -102,7 +105,7 @@ namespace IxteMex.Api.V10Preview1.Extensions
         /// </summary>
         /// <param name="item">Элемент серверного заказа из базы.</param>
         /// <returns>Элемент прошлого заказа.</returns>
-        public static IxteMex.Api.Data.Orders.PastOrderItem ToApiPastOrderItem(this PastOrderItem item)
+        public static IxteMexApiV10Preview1::IxteMex.Api.Data.Orders.PastOrderItem ToApiPastOrderItem(this PastOrderItem item)
         {
             // The product and size are looked up again by id so the projected entities and the
             // food value come from the current server records, not from the stored item.
@@ -117,7 +120,7 @@ namespace IxteMex.Api.V10Preview1.Extensions
             
             // VatRate and VatSum are not filled here, so an item that went through this conversion
             // carries their defaults into ToPastOrderItemDto.
-            return new IxteMex.Api.Data.Orders.PastOrderItem
+            return new IxteMexApiV10Preview1::IxteMex.Api.Data.Orders.PastOrderItem
             {
                 Id = item.Id,
                 SourceEventId = item.SourceEventId,
@@ -138,7 +141,7 @@ namespace IxteMex.Api.V10Preview1.Extensions
         /// entity lookup is needed; only PastOrderInfo, OrderType and item ProductSize may be null,
         /// and the record carries a single payment.
         /// </summary>
-        public static IxteMex.Api.Data.Orders.StornedPastOrderInfo ToApiStornedPastOrderInfo(this StornedPastOrderInfo order)
+        public static IxteMexApiV10Preview1::IxteMex.Api.Data.Orders.StornedPastOrderInfo ToApiStornedPastOrderInfo(this StornedPastOrderInfo order)
         {
             // PayableAmount is derived in the item projection below: a line with a price above
             // zero is payable in full, and a free or negative-price line is not payable, e.g.
@@ -150,7 +153,7 @@ namespace IxteMex.Api.V10Preview1.Extensions
 
             // Item Id and SourceEventId are left at their defaults because the reversal item info
             // does not supply them.
-            return new IxteMex.Api.Data.Orders.StornedPastOrderInfo
+            return new IxteMexApiV10Preview1::IxteMex.Api.Data.Orders.StornedPastOrderInfo
             {
                 PastOrderInfo = order.PastOrderInfo != null
                     ? new OrderIdAndNum {OrderId = order.PastOrderInfo.OrderId, OrderNum = order.PastOrderInfo.OrderNum}
@@ -164,7 +167,7 @@ namespace IxteMex.Api.V10Preview1.Extensions
                 Cashier = projector.CreateFrom(order.Cashier),
                 CashRegister = projector.CreateFrom(order.CashRegister),
                 RestaurantSection = projector.CreateFrom(order.RestaurantSection),
-                Items = order.PastOrderItemInfos.Select(item => new IxteMex.Api.Data.Orders.PastOrderItem
+                Items = order.PastOrderItemInfos.Select(item => new IxteMexApiV10Preview1::IxteMex.Api.Data.Orders.PastOrderItem
                 {
                     Amount = item.Amount,
                     PayableAmount = item.Price > decimal.Zero ? item.Amount : decimal.Zero,
@@ -176,7 +179,7 @@ namespace IxteMex.Api.V10Preview1.Extensions
                     ProductSize = item.ProductSize == null ? null : projector.CreateFrom(item.ProductSize),
                     FoodValue = item.Product.TryGetFoodValue(item.ProductSize, !item.IsMainDish).ToApiFoodValue()
                 }).ToList(),
-                Payment = new IxteMex.Api.Data.Orders.PastOrderPayment
+                Payment = new IxteMexApiV10Preview1::IxteMex.Api.Data.Orders.PastOrderPayment
                 {
                     IsPrepay = stornedPastOrderPaymentInfo.IsPrepay,
                     IsDonation = stornedPastOrderPaymentInfo.IsDonation,
@@ -191,7 +194,7 @@ namespace IxteMex.Api.V10Preview1.Extensions
         /// </summary>
         /// <param name="order">Прошлый заказ из API.</param>
         /// <returns>orderDto для EditSession.</returns>
-        public static Brarovo.CashServer.Services.Data.PastOrders.PastOrderDto ToPastOrderDto(this IxteMex.Api.Data.Orders.PastOrder order) =>
+        public static Brarovo.CashServer.Services.Data.PastOrders.PastOrderDto ToPastOrderDto(this IxteMexApiV10Preview1::IxteMex.Api.Data.Orders.PastOrder order) =>
             new Brarovo.CashServer.Services.Data.PastOrders.PastOrderDto
             {
                 OrderId = order.OrderId,
@@ -236,7 +239,7 @@ namespace IxteMex.Api.V10Preview1.Extensions
         /// </summary>
         /// <param name="item">Элемент прошлого заказа из API.</param>
         /// <returns>orderItemDto для EditSession.</returns>
-        public static Brarovo.CashServer.Services.Data.PastOrders.PastOrderItemDto ToPastOrderItemDto(this IxteMex.Api.Data.Orders.PastOrderItem item) =>
+        public static Brarovo.CashServer.Services.Data.PastOrders.PastOrderItemDto ToPastOrderItemDto(this IxteMexApiV10Preview1::IxteMex.Api.Data.Orders.PastOrderItem item) =>
             new Brarovo.CashServer.Services.Data.PastOrders.PastOrderItemDto
             {
                 Product = EditSessionWriter.GetProduct(item.Product),

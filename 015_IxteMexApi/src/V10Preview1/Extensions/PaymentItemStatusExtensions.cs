@@ -1,9 +1,11 @@
+extern alias IxteMexApiV10Preview1;
 using System;
 using Brarovo.Data;
-using IxteMex.Api.Data.Orders;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Orders;
 
 namespace IxteMex.Api.V10Preview1.Extensions
 {
+	using IxteMexApiV10Preview1::IxteMex.Api;
     /// <summary>
     /// Collapses the server's detailed payment item states into the four states the plugin
     /// interface exposes.

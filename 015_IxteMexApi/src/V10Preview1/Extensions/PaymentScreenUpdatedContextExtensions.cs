@@ -1,12 +1,14 @@
+extern alias IxteMexApiV10Preview1;
 using System.Collections.Generic;
 using System.Linq;
-using IxteMex.Api.Data.Payments;
-using IxteMex.Api.OperationContexts;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Payments;
+using IxteMexApiV10Preview1::IxteMex.Api.OperationContexts;
 using FrontPaymentSplitMode = Brarovo.CashServer.Services.Data.PaymentSplitMode;
 using CashserverPaymentScreenGuestInfo = Brarovo.CashServer.Services.Api.PaymentScreenGuestInfo;
 
 namespace IxteMex.Api.V10Preview1.Extensions
 {
+	using IxteMexApiV10Preview1::IxteMex.Api;
     /// <summary>
     /// Converts payment-screen split mode and guest details from the cash server's types to the
     /// plugin interface's types.

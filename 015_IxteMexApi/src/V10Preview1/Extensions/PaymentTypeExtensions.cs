@@ -1,3 +1,4 @@
+extern alias IxteMexApiV10Preview1;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -8,13 +9,14 @@ using Brarovo.CashServer.Services.Data.Operations;
 using Brarovo.CashServer.Services.Data.Payment;
 using Brarovo.CashServer.Services.Extensions;
 using Brarovo.Data;
-using IxteMex.Api.Exceptions;
+using IxteMexApiV10Preview1::IxteMex.Api.Exceptions;
 using IxteMex.Api.V10Preview1.Editors;
-using IPaymentItemAdditionalData = IxteMex.Api.Data.Payments.IPaymentItemAdditionalData;
-using PaymentTypeKind = IxteMex.Api.Data.Payments.PaymentTypeKind;
+using IPaymentItemAdditionalData = IxteMexApiV10Preview1::IxteMex.Api.Data.Payments.IPaymentItemAdditionalData;
+using PaymentTypeKind = IxteMexApiV10Preview1::IxteMex.Api.Data.Payments.PaymentTypeKind;
 
 namespace IxteMex.Api.V10Preview1.Extensions
 {
+	using IxteMexApiV10Preview1::IxteMex.Api;
     internal static class PaymentTypeExtensions
     {
         public static PaymentTypeKind GetPaymentTypeKind(this IPaymentType paymentType)
@@ -133,7 +135,7 @@ namespace IxteMex.Api.V10Preview1.Extensions
                 {
                     throw new ArgumentNullException(nameof(additionalData));
                 }
-                var creditPaymentItemAdditionalData = (IxteMex.Api.Data.Payments.CreditPaymentItemAdditionalData)additionalData;
+                var creditPaymentItemAdditionalData = (IxteMexApiV10Preview1::IxteMex.Api.Data.Payments.CreditPaymentItemAdditionalData)additionalData;
                 return ServiceFactory.Instance.DataFactory.CreateCreditPaymentItem(id, creditPaymentType, guestId, creditPaymentItemAdditionalData.CounteragentUserId);
             }
 
@@ -141,7 +143,7 @@ namespace IxteMex.Api.V10Preview1.Extensions
             if (externalPaymentType != null)
             {
                 return ServiceFactory.Instance.DataFactory.CreateExternalPaymentItem(id, externalPaymentType, guestId,
-                    ((IxteMex.Api.Data.Payments.ExternalPaymentItemAdditionalData)additionalData)?.CustomData);
+                    ((IxteMexApiV10Preview1::IxteMex.Api.Data.Payments.ExternalPaymentItemAdditionalData)additionalData)?.CustomData);
             }
 
             var braratroCard51PaymentType = paymentType as IBraratroCard51PaymentType;
@@ -151,7 +153,7 @@ namespace IxteMex.Api.V10Preview1.Extensions
                 {
                     throw new ArgumentNullException(nameof(additionalData));
                 }
-                var braratroCard51PaymentItemAdditionalData = (IxteMex.Api.Data.Payments.BraratroCard51PaymentItemAdditionalData)additionalData;
+                var braratroCard51PaymentItemAdditionalData = (IxteMexApiV10Preview1::IxteMex.Api.Data.Payments.BraratroCard51PaymentItemAdditionalData)additionalData;
                 // The search scope must be one of the five keys in BraratroCardSearchScopeMapping;
                 // any other value throws KeyNotFoundException.
                 var authorizationData = new AuthorizationData(
@@ -166,7 +168,7 @@ namespace IxteMex.Api.V10Preview1.Extensions
                 {
                     throw new ArgumentNullException(nameof(additionalData));
                 }
-                var voucherPaymentItemAdditionalData = (IxteMex.Api.Data.Payments.VoucherPaymentItemAdditionalData)additionalData;
+                var voucherPaymentItemAdditionalData = (IxteMexApiV10Preview1::IxteMex.Api.Data.Payments.VoucherPaymentItemAdditionalData)additionalData;
                 return ServiceFactory.Instance.DataFactory.CreateVoucherPaymentItem(id, voucherPaymentType, guestId, voucherPaymentItemAdditionalData.Count);
             }
 
@@ -184,9 +186,9 @@ namespace IxteMex.Api.V10Preview1.Extensions
                 }
 
                 return ServiceFactory.Instance.DataFactory.CreateCardPaymentItem(id, nonCashPaymentType, guestId,
-                    ((IxteMex.Api.Data.Payments.CardPaymentItemAdditionalData)additionalData)?.CardNumber,
-                    ((IxteMex.Api.Data.Payments.CardPaymentItemAdditionalData)additionalData)?.CustomData,
-                    ((IxteMex.Api.Data.Payments.CardPaymentItemAdditionalData)additionalData)?.CardType);
+                    ((IxteMexApiV10Preview1::IxteMex.Api.Data.Payments.CardPaymentItemAdditionalData)additionalData)?.CardNumber,
+                    ((IxteMexApiV10Preview1::IxteMex.Api.Data.Payments.CardPaymentItemAdditionalData)additionalData)?.CustomData,
+                    ((IxteMexApiV10Preview1::IxteMex.Api.Data.Payments.CardPaymentItemAdditionalData)additionalData)?.CardType);
             }
 
             var writeoffPaymentType = paymentType as IWriteoffPaymentType;
@@ -194,7 +196,7 @@ namespace IxteMex.Api.V10Preview1.Extensions
             {
                 // The cast comes before the null check, so null passes the cast and is rejected
                 // just below.
-                var apiAdditionalData = (IxteMex.Api.Data.Payments.WriteoffPaymentItemAdditionalData)additionalData;
+                var apiAdditionalData = (IxteMexApiV10Preview1::IxteMex.Api.Data.Payments.WriteoffPaymentItemAdditionalData)additionalData;
                 if (apiAdditionalData == null)
                 {
                     throw new ArgumentNullException(nameof(additionalData));
@@ -240,7 +242,7 @@ namespace IxteMex.Api.V10Preview1.Extensions
             {
                 case null:
                     return null;
-                case IxteMex.Api.Data.Payments.WeldelixPaymentItemAdditionalData weldelixPaymentItemAdditionalData:
+                case IxteMexApiV10Preview1::IxteMex.Api.Data.Payments.WeldelixPaymentItemAdditionalData weldelixPaymentItemAdditionalData:
                     return new Brarovo.CashServer.Services.Data.Payment.WeldelixPaymentItemAdditionalData
                     {
                         CardNumber = weldelixPaymentItemAdditionalData.WeldelixCardNumber
@@ -257,7 +259,7 @@ namespace IxteMex.Api.V10Preview1.Extensions
                 case null:
                     return null;
                 case Brarovo.CashServer.Services.Data.Payment.WeldelixPaymentItemAdditionalData weldelixPaymentItemAdditionalData:
-                    return new IxteMex.Api.Data.Payments.WeldelixPaymentItemAdditionalData
+                    return new IxteMexApiV10Preview1::IxteMex.Api.Data.Payments.WeldelixPaymentItemAdditionalData
                     {
                         WeldelixCardNumber = weldelixPaymentItemAdditionalData.CardNumber
                     };
@@ -270,19 +272,19 @@ namespace IxteMex.Api.V10Preview1.Extensions
         /// Maps every API search scope to the server scope of the same name; a new API value must
         /// be added here or lookups for it fail.
         /// </summary>
-        private static readonly Dictionary<IxteMex.Api.Data.Payments.BraratroCard51SearchScope,
+        private static readonly Dictionary<IxteMexApiV10Preview1::IxteMex.Api.Data.Payments.BraratroCard51SearchScope,
                 Brarovo.CashServer.Services.Data.BraratroCard51.SearchScope>
-            BraratroCardSearchScopeMapping = new Dictionary<IxteMex.Api.Data.Payments.BraratroCard51SearchScope, Brarovo.CashServer.Services.Data.BraratroCard51.SearchScope>
+            BraratroCardSearchScopeMapping = new Dictionary<IxteMexApiV10Preview1::IxteMex.Api.Data.Payments.BraratroCard51SearchScope, Brarovo.CashServer.Services.Data.BraratroCard51.SearchScope>
             {
-                { IxteMex.Api.Data.Payments.BraratroCard51SearchScope.Personnel,
+                { IxteMexApiV10Preview1::IxteMex.Api.Data.Payments.BraratroCard51SearchScope.Personnel,
                     Brarovo.CashServer.Services.Data.BraratroCard51.SearchScope.Department },
-                { IxteMex.Api.Data.Payments.BraratroCard51SearchScope.Discount,
+                { IxteMexApiV10Preview1::IxteMex.Api.Data.Payments.BraratroCard51SearchScope.Discount,
                     Brarovo.CashServer.Services.Data.BraratroCard51.SearchScope.UserGroup },
-                { IxteMex.Api.Data.Payments.BraratroCard51SearchScope.StoredValue,
+                { IxteMexApiV10Preview1::IxteMex.Api.Data.Payments.BraratroCard51SearchScope.StoredValue,
                     Brarovo.CashServer.Services.Data.BraratroCard51.SearchScope.User },
-                { IxteMex.Api.Data.Payments.BraratroCard51SearchScope.Weldelix,
+                { IxteMexApiV10Preview1::IxteMex.Api.Data.Payments.BraratroCard51SearchScope.Weldelix,
                     Brarovo.CashServer.Services.Data.BraratroCard51.SearchScope.Global },
-                { IxteMex.Api.Data.Payments.BraratroCard51SearchScope.ExternalIntegration,
+                { IxteMexApiV10Preview1::IxteMex.Api.Data.Payments.BraratroCard51SearchScope.ExternalIntegration,
                     Brarovo.CashServer.Services.Data.BraratroCard51.SearchScope.Local }
             };
     }

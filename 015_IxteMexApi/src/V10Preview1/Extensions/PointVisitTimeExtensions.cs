@@ -1,11 +1,13 @@
+extern alias IxteMexApiV10Preview1;
 using Brarovo.CashServer.Services.Data.Deliveries;
-using IxteMex.Api.Exceptions;
+using IxteMexApiV10Preview1::IxteMex.Api.Exceptions;
 using System;
-using IxteMex.Api.Data.Brd;
-using PointVisitTime = IxteMex.Api.Data.Brd.PointVisitTime;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Brd;
+using PointVisitTime = IxteMexApiV10Preview1::IxteMex.Api.Data.Brd.PointVisitTime;
 
 namespace IxteMex.Api.V10Preview1.Extensions
 {
+	using IxteMexApiV10Preview1::IxteMex.Api;
 	/// <summary>
 	/// Расширение для класса PointVisitTime
 	/// </summary>

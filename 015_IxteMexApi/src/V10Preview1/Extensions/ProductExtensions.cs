@@ -1,3 +1,4 @@
+extern alias IxteMexApiV10Preview1;
 using System.Collections.Generic;
 using System.Linq;
 using Brarovo.CashServer.Services;
@@ -8,25 +9,26 @@ using ProductType = Brarovo.Data.ProductType;
 
 namespace IxteMex.Api.V10Preview1.Extensions
 {
+	using IxteMexApiV10Preview1::IxteMex.Api;
     internal static class ProductExtensions
     {
         /// <summary>
         /// Filled once in the static constructor and only read afterwards.
         /// </summary>
-        private static readonly Dictionary<ProductType, IxteMex.Api.Data.Assortment.ProductType> ServerProductTypeToApiProductType;
+        private static readonly Dictionary<ProductType, IxteMexApiV10Preview1::IxteMex.Api.Data.Assortment.ProductType> ServerProductTypeToApiProductType;
 
         static ProductExtensions()
         {
-            ServerProductTypeToApiProductType = new Dictionary<ProductType, IxteMex.Api.Data.Assortment.ProductType>
+            ServerProductTypeToApiProductType = new Dictionary<ProductType, IxteMexApiV10Preview1::IxteMex.Api.Data.Assortment.ProductType>
             {
-                { ProductType.GOODS, IxteMex.Api.Data.Assortment.ProductType.Goods },
-                { ProductType.DISH, IxteMex.Api.Data.Assortment.ProductType.Dish },
-                { ProductType.PREPARED, IxteMex.Api.Data.Assortment.ProductType.Semifinished },
-                { ProductType.MODIFIER, IxteMex.Api.Data.Assortment.ProductType.Modifier },
-                { ProductType.OUTER, IxteMex.Api.Data.Assortment.ProductType.ExternalMenuItem },
-                { ProductType.SERVICE, IxteMex.Api.Data.Assortment.ProductType.Service },
-                { ProductType.RATE, IxteMex.Api.Data.Assortment.ProductType.Rate },
-                { ProductType.PETROL, IxteMex.Api.Data.Assortment.ProductType.Fuel }
+                { ProductType.GOODS, IxteMexApiV10Preview1::IxteMex.Api.Data.Assortment.ProductType.Goods },
+                { ProductType.DISH, IxteMexApiV10Preview1::IxteMex.Api.Data.Assortment.ProductType.Dish },
+                { ProductType.PREPARED, IxteMexApiV10Preview1::IxteMex.Api.Data.Assortment.ProductType.Semifinished },
+                { ProductType.MODIFIER, IxteMexApiV10Preview1::IxteMex.Api.Data.Assortment.ProductType.Modifier },
+                { ProductType.OUTER, IxteMexApiV10Preview1::IxteMex.Api.Data.Assortment.ProductType.ExternalMenuItem },
+                { ProductType.SERVICE, IxteMexApiV10Preview1::IxteMex.Api.Data.Assortment.ProductType.Service },
+                { ProductType.RATE, IxteMexApiV10Preview1::IxteMex.Api.Data.Assortment.ProductType.Rate },
+                { ProductType.PETROL, IxteMexApiV10Preview1::IxteMex.Api.Data.Assortment.ProductType.Fuel }
             };
         }
 
@@ -34,11 +36,11 @@ namespace IxteMex.Api.V10Preview1.Extensions
         /// Purchase products always map to Package whatever their type. Otherwise the
         /// type must be in the table, or KeyNotFoundException is thrown. product must not be null.
         /// </summary>
-        public static IxteMex.Api.Data.Assortment.ProductType ToApiProductType(this ProductType productType, IProduct product)
+        public static IxteMexApiV10Preview1::IxteMex.Api.Data.Assortment.ProductType ToApiProductType(this ProductType productType, IProduct product)
         {
             return !product.IsForPurchase
                 ? ServerProductTypeToApiProductType[productType]
-                : IxteMex.Api.Data.Assortment.ProductType.Package;
+                : IxteMexApiV10Preview1::IxteMex.Api.Data.Assortment.ProductType.Package;
         }
 
         public static bool CalculateCanSetOpenPrice(this IProduct product)
@@ -51,20 +53,20 @@ namespace IxteMex.Api.V10Preview1.Extensions
         /// A null food value gives null, and null components stay null instead of becoming an empty
         /// list.
         /// </summary>
-        public static IxteMex.Api.Data.DataTransferObjects.FoodValue ToApiFoodValue(this FoodValue foodValue)
+        public static IxteMexApiV10Preview1::IxteMex.Api.Data.DataTransferObjects.FoodValue ToApiFoodValue(this FoodValue foodValue)
         {
             if (foodValue == null)
             {
                 return null;
             }
 
-            var apiValue = new IxteMex.Api.Data.DataTransferObjects.FoodValue
+            var apiValue = new IxteMexApiV10Preview1::IxteMex.Api.Data.DataTransferObjects.FoodValue
             {
                 Fat = foodValue.GetFat(),
                 Protein = foodValue.GetProtein(),
                 Carbohydrate = foodValue.GetCarbohydrate(),
                 Caloricity = foodValue.Caloricity,
-                Components = foodValue.Components?.Select(x => new IxteMex.Api.Data.DataTransferObjects.FoodValueComponent
+                Components = foodValue.Components?.Select(x => new IxteMexApiV10Preview1::IxteMex.Api.Data.DataTransferObjects.FoodValueComponent
                 {
                     NutritionComponentId = x.NutritionComponentId,
                     Amount = x.Amount,

@@ -1,13 +1,15 @@
+extern alias IxteMexApiV10Preview1;
 using System;
 using System.Linq;
 using Brarovo.CashServer.Services.Data;
 using Brarovo.Data;
-using IxteMex.Api.Data.Orders;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Orders;
 using IxteMex.Api.V10Preview1.Data;
-using RateSchedule = IxteMex.Api.Data.Orders.RateSchedule;
+using RateSchedule = IxteMexApiV10Preview1::IxteMex.Api.Data.Orders.RateSchedule;
 
 namespace IxteMex.Api.V10Preview1.Extensions
 {
+	using IxteMexApiV10Preview1::IxteMex.Api;
     internal static class RateScheduleExtensions
     {
         /// <summary>

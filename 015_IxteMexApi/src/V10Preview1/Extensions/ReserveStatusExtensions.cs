@@ -1,3 +1,4 @@
+extern alias IxteMexApiV10Preview1;
 using System.Collections.Generic;
 using System.ComponentModel;
 
@@ -5,6 +6,7 @@ using Brarovo.CashServer.Services.Data;
 
 namespace IxteMex.Api.V10Preview1.Extensions
 {
+	using IxteMexApiV10Preview1::IxteMex.Api;
     static partial class ReserveStatusExtensions
     {
         /// <summary>
@@ -13,11 +15,11 @@ namespace IxteMex.Api.V10Preview1.Extensions
         /// </summary>
         static ReserveStatusExtensions()
         {
-            ServerOrderStatusToApiOrderStatus = new Dictionary<Brarovo.CashServer.Services.Data.ReserveStatus, IxteMex.Api.Data.Brd.ReserveStatus>
+            ServerOrderStatusToApiOrderStatus = new Dictionary<Brarovo.CashServer.Services.Data.ReserveStatus, IxteMexApiV10Preview1::IxteMex.Api.Data.Brd.ReserveStatus>
             {
-                { ReserveStatus.OPENED  , IxteMex.Api.Data.Brd.ReserveStatus.External  },
-                { ReserveStatus.PROGRESS, IxteMex.Api.Data.Brd.ReserveStatus.Confirmed},
-                { ReserveStatus.CLOSED  , IxteMex.Api.Data.Brd.ReserveStatus.Cancelled  },
+                { ReserveStatus.OPENED  , IxteMexApiV10Preview1::IxteMex.Api.Data.Brd.ReserveStatus.External  },
+                { ReserveStatus.PROGRESS, IxteMexApiV10Preview1::IxteMex.Api.Data.Brd.ReserveStatus.Confirmed},
+                { ReserveStatus.CLOSED  , IxteMexApiV10Preview1::IxteMex.Api.Data.Brd.ReserveStatus.Cancelled  },
             };
         }
 
@@ -25,7 +27,7 @@ namespace IxteMex.Api.V10Preview1.Extensions
         /// Converts a server reservation status into the plugin status. Only OPENED, PROGRESS and
         /// CLOSED have entries; any other value throws KeyNotFoundException.
         /// </summary>
-        public static IxteMex.Api.Data.Brd.ReserveStatus ToApiReserveStatus(this ReserveStatus status)
+        public static IxteMexApiV10Preview1::IxteMex.Api.Data.Brd.ReserveStatus ToApiReserveStatus(this ReserveStatus status)
         {
             return ServerOrderStatusToApiOrderStatus[status];
         }
@@ -34,18 +36,18 @@ namespace IxteMex.Api.V10Preview1.Extensions
         /// Plugin to server direction. Every plugin reason has a server cause, and an unknown value
         /// throws rather than being mapped to NONE.
         /// </summary>
-        internal static ReserveCancelCause ConvertCancelCause(this IxteMex.Api.Data.Brd.ReserveCancelReason reason)
+        internal static ReserveCancelCause ConvertCancelCause(this IxteMexApiV10Preview1::IxteMex.Api.Data.Brd.ReserveCancelReason reason)
         {
             switch (reason)
             {
-                case IxteMex.Api.Data.Brd.ReserveCancelReason.CANCELED:
+                case IxteMexApiV10Preview1::IxteMex.Api.Data.Brd.ReserveCancelReason.CANCELED:
                     return ReserveCancelCause.INCOME;
-                case IxteMex.Api.Data.Brd.ReserveCancelReason.NO_SHOW:
+                case IxteMexApiV10Preview1::IxteMex.Api.Data.Brd.ReserveCancelReason.NO_SHOW:
                     return ReserveCancelCause.FINISHED;
-                case IxteMex.Api.Data.Brd.ReserveCancelReason.OTHER:
+                case IxteMexApiV10Preview1::IxteMex.Api.Data.Brd.ReserveCancelReason.OTHER:
                     return ReserveCancelCause.CHANGED;
                 default:
-                    throw new InvalidEnumArgumentException(nameof(reason), (int)reason, typeof(IxteMex.Api.Data.Brd.ReserveCancelReason));
+                    throw new InvalidEnumArgumentException(nameof(reason), (int)reason, typeof(IxteMexApiV10Preview1::IxteMex.Api.Data.Brd.ReserveCancelReason));
             }
         }
 
@@ -53,16 +55,16 @@ namespace IxteMex.Api.V10Preview1.Extensions
         /// Server to plugin direction. NONE means no cancellation cause and becomes null, so
         /// callers must handle an empty result.
         /// </summary>
-        internal static IxteMex.Api.Data.Brd.ReserveCancelReason? ConvertCancelCause(this ReserveCancelCause reason)
+        internal static IxteMexApiV10Preview1::IxteMex.Api.Data.Brd.ReserveCancelReason? ConvertCancelCause(this ReserveCancelCause reason)
         {
             switch (reason)
             {
                 case ReserveCancelCause.INCOME:
-                    return IxteMex.Api.Data.Brd.ReserveCancelReason.CANCELED;
+                    return IxteMexApiV10Preview1::IxteMex.Api.Data.Brd.ReserveCancelReason.CANCELED;
                 case ReserveCancelCause.FINISHED:
-                    return IxteMex.Api.Data.Brd.ReserveCancelReason.NO_SHOW;
+                    return IxteMexApiV10Preview1::IxteMex.Api.Data.Brd.ReserveCancelReason.NO_SHOW;
                 case ReserveCancelCause.CHANGED:
-                    return IxteMex.Api.Data.Brd.ReserveCancelReason.OTHER;
+                    return IxteMexApiV10Preview1::IxteMex.Api.Data.Brd.ReserveCancelReason.OTHER;
                 case ReserveCancelCause.NONE:
                     return null;
                 default:

@@ -1,8 +1,10 @@
+extern alias IxteMexApiV10Preview1;
 using System.Collections.Generic;
-using IxteMex.Api.Data.Assortment;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Assortment;
 
 namespace IxteMex.Api.V10Preview1.Extensions
 {
+	using IxteMexApiV10Preview1::IxteMex.Api;
     static partial class RestaurantProductAmountModeExtensions
     {
         /// <summary>

@@ -1,13 +1,15 @@
+extern alias IxteMexApiV10Preview1;
 using System.Collections.Generic;
 using System.Linq;
 using Brarovo.CashServer.Services;
-using IxteMex.Api.Data.View;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.View;
 using IxteMex.Api.Extensions;
 using Brarovo.CashServer.Services.Data;
 using IxteMex.Api.V10Preview1.Data;
 
 namespace IxteMex.Api.V10Preview1.Extensions
 {
+	using IxteMexApiV10Preview1::IxteMex.Api;
 	/// <summary>
 	/// класс-хелпер с методами коверсии старых объектов в новые для схемы зала
 	/// </summary>

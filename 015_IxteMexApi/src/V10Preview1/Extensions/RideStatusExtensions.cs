@@ -1,10 +1,12 @@
+extern alias IxteMexApiV10Preview1;
 using System.Collections.Generic;
 using System.Linq;
-using IxteMex.Api.Data.Brd;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Brd;
 using CashServerRideStatus = Brarovo.CashServer.Services.Data.Deliveries.RideStatus;
 
 namespace IxteMex.Api.V10Preview1.Extensions
 {
+	using IxteMexApiV10Preview1::IxteMex.Api;
 	/// <summary>
 	/// статус выезда
 	/// </summary>

@@ -1,10 +1,12 @@
+extern alias IxteMexApiV10Preview1;
 using Brarovo.CashServer.Services.Data.Deliveries;
-using IxteMex.Api.Data.Brd;
-using IxteMex.Api.Exceptions;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Brd;
+using IxteMexApiV10Preview1::IxteMex.Api.Exceptions;
 using System;
 
 namespace IxteMex.Api.V10Preview1.Extensions
 {
+	using IxteMexApiV10Preview1::IxteMex.Api;
 	/// <summary>
 	/// Расширение для класса RoutePointVisitInfo
 	/// </summary>
@@ -16,7 +18,7 @@ namespace IxteMex.Api.V10Preview1.Extensions
 		/// </summary>
 		/// <param name="routePointVisitInfoApi">последняя известная информация о посещении/ожидаемом посещении точки выезда</param>
 		/// <returns></returns>
-		public static Brarovo.CashServer.Services.Data.Deliveries.RoutePointVisitInfo ConvertToCashServer(this IxteMex.Api.Data.Brd.RoutePointVisitInfo routePointVisitInfoApi)
+		public static Brarovo.CashServer.Services.Data.Deliveries.RoutePointVisitInfo ConvertToCashServer(this IxteMexApiV10Preview1::IxteMex.Api.Data.Brd.RoutePointVisitInfo routePointVisitInfoApi)
 		{
 			// A null input is rejected at once rather than turned into an empty cash-server
 			// object.

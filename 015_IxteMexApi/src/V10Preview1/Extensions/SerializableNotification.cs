@@ -1,10 +1,12 @@
+extern alias IxteMexApiV10Preview1;
 using System;
 using System.Reactive.Disposables;
 using System.Runtime.Serialization;
-using IxteMex.Api.RemotingHelpers;
+using IxteMexApiV10Preview1::IxteMex.Api.RemotingHelpers;
 
 namespace IxteMex.Api.V10Preview1.Extensions
 {
+	using IxteMexApiV10Preview1::IxteMex.Api;
 	/// <summary>
 	/// Only the remotable subscribe function is serialized, so a copy sent across the boundary
 	/// still subscribes through the original side.

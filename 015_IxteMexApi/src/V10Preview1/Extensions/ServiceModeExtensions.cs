@@ -1,9 +1,11 @@
+extern alias IxteMexApiV10Preview1;
 using Brarovo.CashServer.Services.Core;
-using IxteMex.Api.Data.Organization;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Organization;
 using System.ComponentModel;
 
 namespace IxteMex.Api.V10Preview1.Extensions
 {
+	using IxteMexApiV10Preview1::IxteMex.Api;
     /// <summary>
     /// This class maps cash-server routines onto the service modes of the API.
     /// </summary>

@@ -1,10 +1,12 @@
+extern alias IxteMexApiV10Preview1;
 using Brarovo.Common.Plugins;
-using Setting = IxteMex.Api.Data.Settings.ISetting;
+using Setting = IxteMexApiV10Preview1::IxteMex.Api.Data.Settings.ISetting;
 
 namespace IxteMex.Api.V10Preview1.Extensions
 {
+	using IxteMexApiV10Preview1::IxteMex.Api;
     /// <summary>
-    /// Extension snippet for converting between Brarovo.Common.Plugins.Setting and IxteMex.Api.Data.Settings.ISetting
+    /// Extension snippet for converting between Brarovo.Common.Plugins.Setting and IxteMexApiV10Preview1::IxteMex.Api.Data.Settings.ISetting
     /// </summary>
     internal static class SettingExtensions
     {
@@ -21,12 +23,12 @@ namespace IxteMex.Api.V10Preview1.Extensions
             
             if (setting is TextBox tb)
             {
-                return new Api.Data.Settings.TextBox(tb.Key, tb.Value, tb.LabelText, tb.IsReadonly, tb.MaxLength);
+                return new IxteMexApiV10Preview1::IxteMex.Api.Data.Settings.TextBox(tb.Key, tb.Value, tb.LabelText, tb.IsReadonly, tb.MaxLength);
             }
 
             if (setting is CheckBox cb)
             {
-                return new Api.Data.Settings.CheckBox(cb.Key, cb.Value, cb.LabelText, cb.IsReadonly);
+                return new IxteMexApiV10Preview1::IxteMex.Api.Data.Settings.CheckBox(cb.Key, cb.Value, cb.LabelText, cb.IsReadonly);
             }
 
             // Any other setting subtype ends here, so adding a new subtype needs a branch in both
@@ -46,13 +48,13 @@ namespace IxteMex.Api.V10Preview1.Extensions
                 throw new System.ArgumentNullException(nameof(setting));
             }
 
-            if (setting is Api.Data.Settings.TextBox tb)
+            if (setting is IxteMexApiV10Preview1::IxteMex.Api.Data.Settings.TextBox tb)
             {
                 var textBox = new TextBox { Key = tb.Key, Value = tb.Value, LabelText = tb.LabelText, IsReadonly = tb.IsReadonly, MaxLength = tb.MaxLength };
                 return textBox;
             }
 
-            if (setting is Api.Data.Settings.CheckBox cb)
+            if (setting is IxteMexApiV10Preview1::IxteMex.Api.Data.Settings.CheckBox cb)
             {
                 var checkBox = new CheckBox { Key = cb.Key, Value = cb.Value, LabelText = cb.LabelText, IsReadonly = cb.IsReadonly };
                 return checkBox;

@@ -1,22 +1,24 @@
+extern alias IxteMexApiV10Preview1;
 using System;
 using System.Diagnostics.CodeAnalysis;
 using Brarovo.CashServer.Services;
 using Brarovo.CashServer.Services.Data;
-using IxteMex.Api.UI;
+using IxteMexApiV10Preview1::IxteMex.Api.UI;
 using Brarovo.Framework.Data;
-using VatInvoiceOrderItem = IxteMex.Api.UI.VatInvoiceOrderItem;
+using VatInvoiceOrderItem = IxteMexApiV10Preview1::IxteMex.Api.UI.VatInvoiceOrderItem;
 
 namespace IxteMex.Api.V10Preview1.Extensions
 {
+	using IxteMexApiV10Preview1::IxteMex.Api;
     /// <summary>
     /// Extension snippet for converting
-    /// Brarovo.CashServer.Services.Data.VatInvoiceOrderItem to IxteMex.Api.UI.VatInvoiceOrderItem
+    /// Brarovo.CashServer.Services.Data.VatInvoiceOrderItem to IxteMexApiV10Preview1::IxteMex.Api.UI.VatInvoiceOrderItem
     /// </summary>
     internal static class VatInvoiceOrderItemExtensions
     {
         /// <summary>
         /// Converts a Brarovo.CashServer.Services.Data.VatInvoiceOrderItem instance
-        /// to IxteMex.Api.UI.VatInvoiceOrderItem instance.
+        /// to IxteMexApiV10Preview1::IxteMex.Api.UI.VatInvoiceOrderItem instance.
         /// </summary>
         /// <param name="source">Source instance.</param>
         /// <returns>New conversion destination instance.</returns>
@@ -49,7 +51,7 @@ namespace IxteMex.Api.V10Preview1.Extensions
         }
 
         /// <summary>
-        /// Converts a IxteMex.Api.UI.VatInvoiceOrderItem instance
+        /// Converts a IxteMexApiV10Preview1::IxteMex.Api.UI.VatInvoiceOrderItem instance
         /// to Brarovo.CashServer.Services.Data.VatInvoiceOrderItem instance.
         /// </summary>
         /// <param name="source">Source instance.</param>

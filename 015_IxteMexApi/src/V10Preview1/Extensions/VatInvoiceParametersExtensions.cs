@@ -1,20 +1,22 @@
+extern alias IxteMexApiV10Preview1;
 using System.Diagnostics.CodeAnalysis;
 using Brarovo.CashServer.Services.Data;
-using IxteMex.Api.Data.Orders;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Orders;
 using Brarovo.Framework.Data;
-using VatInvoiceParameters = IxteMex.Api.Data.Orders.VatInvoiceParameters;
+using VatInvoiceParameters = IxteMexApiV10Preview1::IxteMex.Api.Data.Orders.VatInvoiceParameters;
 
 namespace IxteMex.Api.V10Preview1.Extensions
 {
+	using IxteMexApiV10Preview1::IxteMex.Api;
     /// <summary>
     /// Extension snippet for converting
-    /// Brarovo.CashServer.Services.Data.VatInvoiceParameters to IxteMex.Api.Data.Orders.VatInvoiceParameters
+    /// Brarovo.CashServer.Services.Data.VatInvoiceParameters to IxteMexApiV10Preview1::IxteMex.Api.Data.Orders.VatInvoiceParameters
     /// </summary>
     internal static class VatInvoiceParametersExtensions
     {
         /// <summary>
         /// Converts a Brarovo.CashServer.Services.Data.VatInvoiceParameters instance
-        /// to IxteMex.Api.Data.Orders.VatInvoiceParameters instance.
+        /// to IxteMexApiV10Preview1::IxteMex.Api.Data.Orders.VatInvoiceParameters instance.
         /// </summary>
         /// <param name="source">Source instance.</param>
         /// <returns>New conversion destination instance.</returns>

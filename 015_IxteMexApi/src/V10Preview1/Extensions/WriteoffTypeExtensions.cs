@@ -1,7 +1,9 @@
+extern alias IxteMexApiV10Preview1;
 using Original = Brarovo.CashServer.Services.Data;
 
 namespace IxteMex.Api.V10Preview1.Extensions
 {
+	using IxteMexApiV10Preview1::IxteMex.Api;
     /// <summary>
     /// Maps internal write-off flags to the API flags.
     /// </summary>
@@ -11,23 +13,23 @@ namespace IxteMex.Api.V10Preview1.Extensions
         /// Copies each known flag separately, so unknown bits are dropped and an input with no
         /// known flag gives None.
         /// </summary>
-        public static Api.Data.Orders.WriteoffType ToApiWriteoffType(this Original.WriteoffType writeoffType)
+        public static IxteMexApiV10Preview1::IxteMex.Api.Data.Orders.WriteoffType ToApiWriteoffType(this Original.WriteoffType writeoffType)
         {
-            var result = Api.Data.Orders.WriteoffType.None;
+            var result = IxteMexApiV10Preview1::IxteMex.Api.Data.Orders.WriteoffType.None;
 
             if (writeoffType.HasFlag(Original.WriteoffType.Full))
             {
-                result |= Api.Data.Orders.WriteoffType.WriteoffResult;
+                result |= IxteMexApiV10Preview1::IxteMex.Api.Data.Orders.WriteoffType.WriteoffResult;
             }
 
             if (writeoffType.HasFlag(Original.WriteoffType.Partial))
             {
-                result |= Api.Data.Orders.WriteoffType.WriteoffSchedule;
+                result |= IxteMexApiV10Preview1::IxteMex.Api.Data.Orders.WriteoffType.WriteoffSchedule;
             }
 
             if (writeoffType.HasFlag(Original.WriteoffType.Scrap))
             {
-                result |= Api.Data.Orders.WriteoffType.WriteoffScheduleFromWriteoff;
+                result |= IxteMexApiV10Preview1::IxteMex.Api.Data.Orders.WriteoffType.WriteoffScheduleFromWriteoff;
             }
             return result;
         }

@@ -1,9 +1,11 @@
+extern alias IxteMexApiV10Preview1;
 using System;
 
-using IxteMex.Api.RemotingHelpers;
+using IxteMexApiV10Preview1::IxteMex.Api.RemotingHelpers;
 
 namespace IxteMex.Api.V10Preview1.Helpers
 {
+	using IxteMexApiV10Preview1::IxteMex.Api;
     internal static class RemotableCallbackHelper
     {
         /// <summary>

@@ -1,3 +1,4 @@
+extern alias IxteMexApiV10Preview1;
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -5,12 +6,13 @@ using System.Linq;
 using Brarovo.CashServer.Services;
 using IxteMex.Api.Common;
 using IxteMex.Api.Ipc;
-using IxteMex.Api.Management;
+using IxteMexApiV10Preview1::IxteMex.Api.Management;
 using IxteMex.Common.Core;
-using PluginInfo = IxteMex.Api.Management.PluginInfo;
+using PluginInfo = IxteMexApiV10Preview1::IxteMex.Api.Management.PluginInfo;
 
 namespace IxteMex.Api.V10Preview1.Management
 {
+	using IxteMexApiV10Preview1::IxteMex.Api;
 	internal sealed class ManagementService : MarshalByRefObject, IManagementService
 	{
 		private static IServiceFactory Services => ServiceFactory.Instance;

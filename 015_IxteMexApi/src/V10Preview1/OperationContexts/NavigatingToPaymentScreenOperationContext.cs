@@ -1,13 +1,15 @@
+extern alias IxteMexApiV10Preview1;
 using System;
 using Brarovo.CashServer.Services.Api;
-using IxteMex.Api.Data.Payments;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Payments;
 using IxteMex.Api.Extensions;
 using IxteMex.Api.V10Preview1.Editors;
 using IxteMex.Api.V10Preview1.Extensions;
 
 namespace IxteMex.Api.V10Preview1.OperationContexts
 {
-	internal sealed class NavigatingToPaymentScreenOperationContext : DisconnectableMarshalByRefObject, IxteMex.Api.OperationContexts.INavigatingToPaymentScreenOperationContext
+	using IxteMexApiV10Preview1::IxteMex.Api;
+	internal sealed class NavigatingToPaymentScreenOperationContext : DisconnectableMarshalByRefObject, IxteMexApiV10Preview1::IxteMex.Api.OperationContexts.INavigatingToPaymentScreenOperationContext
 	{
 		private readonly PaymentScreenContext context;
 
@@ -23,7 +25,7 @@ namespace IxteMex.Api.V10Preview1.OperationContexts
 		/// converts the value again, so editing the returned object does not change the context;
 		/// assign it back through the setter.
 		/// </summary>
-		ChequeAdditionalInfo IxteMex.Api.OperationContexts.INavigatingToPaymentScreenOperationContext.ChequeAdditionalInfo
+		ChequeAdditionalInfo IxteMexApiV10Preview1::IxteMex.Api.OperationContexts.INavigatingToPaymentScreenOperationContext.ChequeAdditionalInfo
 		{
 			get
 			{

@@ -1,3 +1,4 @@
+extern alias IxteMexApiV10Preview1;
 using System;
 using System.Reactive;
 
@@ -8,14 +9,15 @@ using Brarovo.CashServer.Services.Data.LockInfo;
 using Brarovo.CashServer.Services.Data.Orders;
 using Brarovo.CashServer.Services.Data.Payment;
 using Brarovo.CashServer.Services.Exceptions;
-using IxteMex.Api.Exceptions;
+using IxteMexApiV10Preview1::IxteMex.Api.Exceptions;
 using IxteMex.Api.Ipc;
 using IxteMex.Api.Payment;
-using IxteMex.Api.RemotingHelpers;
+using IxteMexApiV10Preview1::IxteMex.Api.RemotingHelpers;
 using IxteMex.Api.V10Preview1.Data;
 
 namespace IxteMex.Api.V10Preview1.Payment
 {
+	using IxteMexApiV10Preview1::IxteMex.Api;
     /// <summary>
     /// Обертка над IRemotablePaymentProcessor для глобализации плагинов. Переадресовывает вызовы к IRemotablePaymentProcessor,
     /// но при этом преобразует все касовские типы в типы API.

@@ -1,8 +1,10 @@
+extern alias IxteMexApiV10Preview1;
 using System;
 using Brarovo.CashServer.Services.Data;
 
 namespace IxteMex.Api.V10Preview1.Payment
 {
+	using IxteMexApiV10Preview1::IxteMex.Api;
 	internal sealed class PluginPaymentDataContext : MarshalByRefObject, IPaymentDataContext, IDisposable
 	{
 		private readonly IExternalPaymentItem item;

@@ -1,9 +1,11 @@
+extern alias IxteMexApiV10Preview1;
 using System;
 using System.Runtime.Serialization;
-using IxteMex.Api.Data.Assortment;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Assortment;
 
 namespace IxteMex.Api.V10Preview1.Data.Assortment
 {
+	using IxteMexApiV10Preview1::IxteMex.Api;
     // Декоратор, не привязанный к конкретному объекту. Нельзя использовать в справочниках.
     [Serializable]
     internal sealed class Container : IContainer, ISerializable

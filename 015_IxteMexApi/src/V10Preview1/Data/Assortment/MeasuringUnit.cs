@@ -1,9 +1,11 @@
+extern alias IxteMexApiV10Preview1;
 using System;
 using System.Runtime.Serialization;
-using IxteMex.Api.Data.Assortment;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Assortment;
 
 namespace IxteMex.Api.V10Preview1.Data.Assortment
 {
+	using IxteMexApiV10Preview1::IxteMex.Api;
     /// <summary>
     /// Measuring unit with full name, short name and code, sent by value between processes.
     /// </summary>

@@ -1,10 +1,12 @@
+extern alias IxteMexApiV10Preview1;
 using System;
 using System.Runtime.Serialization;
 using System.Security.Permissions;
-using IxteMex.Api.Data.Assortment;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Assortment;
 
 namespace IxteMex.Api.V10Preview1.Data.Assortment
 {
+	using IxteMexApiV10Preview1::IxteMex.Api;
     /// <summary>
     /// No id and no base Entity, so the value of its fields is all that identifies an instance.
     /// </summary>

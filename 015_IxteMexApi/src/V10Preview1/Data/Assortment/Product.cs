@@ -1,14 +1,16 @@
+extern alias IxteMexApiV10Preview1;
 using System;
 using System.Collections.Generic;
 using System.Runtime.Serialization;
-using IxteMex.Api.Data.Assortment;
-using IxteMex.Api.Data.DataTransferObjects;
-using IxteMex.Api.Data.Device;
-using IxteMex.Api.Data.Orders;
-using IxteMex.Api.Data.Taxes;
-using IxteMex.Api.Data.View;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Assortment;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.DataTransferObjects;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Device;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Orders;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Taxes;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.View;
 
 namespace IxteMex.Api.V10Preview1.Data.Assortment {
+	using IxteMexApiV10Preview1::IxteMex.Api;
 	/// <summary>
 	/// Menu product sent between processes; the Id from the base Entity is written as the "Id" key
 	/// and passed back to the base constructor on read.

@@ -1,9 +1,11 @@
+extern alias IxteMexApiV10Preview1;
 using System;
 using System.Runtime.Serialization;
-using IxteMex.Api.Data.Assortment;
-using IxteMex.Api.Data.View;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Assortment;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.View;
 
 namespace IxteMex.Api.V10Preview1.Data.Assortment {
+	using IxteMexApiV10Preview1::IxteMex.Api;
 	/// <summary>
 	/// Menu group sent between processes; Id is carried through the base Entity via the "Id" key.
 	/// </summary>

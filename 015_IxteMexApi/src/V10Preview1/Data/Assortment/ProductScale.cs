@@ -1,8 +1,10 @@
+extern alias IxteMexApiV10Preview1;
 using System;
 using System.Runtime.Serialization;
-using IxteMex.Api.Data.Assortment;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Assortment;
 
 namespace IxteMex.Api.V10Preview1.Data.Assortment {
+	using IxteMexApiV10Preview1::IxteMex.Api;
 	/// <summary>
 	/// Scale with a default size; the referenced size is serialized along with it.
 	/// </summary>

@@ -1,12 +1,15 @@
+extern alias IxteMexApiV10Preview1;
 using System;
 using System.Runtime.Serialization;
 using System.Security.Permissions;
 using IxteMex.Api.Data;
-using IxteMex.Api.Data.Assortment;
-using IxteMex.Api.Data.Common;
+using IxteMexApiV10Preview1::IxteMex.Api.Data;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Assortment;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Common;
 
 namespace IxteMex.Api.V10Preview1.Data.Assortment
 {
+	using IxteMexApiV10Preview1::IxteMex.Api;
     /// <summary>
     /// The key names are the serialized contract, so renaming one breaks reading data written
     /// earlier.

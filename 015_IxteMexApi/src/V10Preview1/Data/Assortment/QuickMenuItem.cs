@@ -1,10 +1,12 @@
+extern alias IxteMexApiV10Preview1;
 using System;
 using System.Runtime.Serialization;
 using System.Security.Permissions;
-using IxteMex.Api.Data.Assortment;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Assortment;
 
 namespace IxteMex.Api.V10Preview1.Data.Assortment
 {
+	using IxteMexApiV10Preview1::IxteMex.Api;
     /// <summary>
     /// Holds one product reference. The Product key is the whole serialized form.
     /// </summary>

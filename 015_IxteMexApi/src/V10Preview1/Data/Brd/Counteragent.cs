@@ -1,9 +1,11 @@
+extern alias IxteMexApiV10Preview1;
 namespace IxteMex.Api.V10Preview1.Data.Brd
 {
+	using IxteMexApiV10Preview1::IxteMex.Api;
 	using System;
 	using System.Runtime.Serialization;
 	using System.Security.Permissions;
-	using IxteMex.Api.Data.Brd;
+	using IxteMexApiV10Preview1::IxteMex.Api.Data.Brd;
 
 	/// <summary>
 	/// Holds fourteen string fields and no identity; every field is written and read under a key

@@ -1,10 +1,13 @@
+extern alias IxteMexApiV10Preview1;
 namespace IxteMex.Api.V10Preview1.Data.Brd
 {
+	using IxteMexApiV10Preview1::IxteMex.Api;
 	using System;
 	using System.Runtime.Serialization;
 	using System.Security.Permissions;
 	using IxteMex.Api.Data;
-	using IxteMex.Api.Data.Brd;
+	using IxteMexApiV10Preview1::IxteMex.Api.Data;
+	using IxteMexApiV10Preview1::IxteMex.Api.Data.Brd;
 
 	/// <summary>
 	/// Holds only an Id and a Name; both are needed to rebuild it after crossing a process

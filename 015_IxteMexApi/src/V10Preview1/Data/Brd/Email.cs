@@ -1,9 +1,11 @@
+extern alias IxteMexApiV10Preview1;
 namespace IxteMex.Api.V10Preview1.Data.Brd
 {
+	using IxteMexApiV10Preview1::IxteMex.Api;
 	using System;
 	using System.Runtime.Serialization;
 	using System.Security.Permissions;
-	using IxteMex.Api.Data.Brd;
+	using IxteMexApiV10Preview1::IxteMex.Api.Data.Brd;
 
 	/// <summary>
 	/// The keys "Value", "Comment" and "IsMain" must match in both serialization methods.

@@ -1,9 +1,11 @@
+extern alias IxteMexApiV10Preview1;
 using System;
 using System.Runtime.Serialization;
-using IxteMex.Api.Data.Brd;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Brd;
 
 namespace IxteMex.Api.V10Preview1.Data.Brd
 {
+	using IxteMexApiV10Preview1::IxteMex.Api;
     /// <summary>
     /// Marketing source record passed between processes; only Id and Name travel.
     /// </summary>

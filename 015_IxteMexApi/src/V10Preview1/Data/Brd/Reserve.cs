@@ -1,14 +1,17 @@
+extern alias IxteMexApiV10Preview1;
 namespace IxteMex.Api.V10Preview1.Data.Brd
 {
+	using IxteMexApiV10Preview1::IxteMex.Api;
 	using System;
 	using System.Collections.Generic;
 	using System.Runtime.Serialization;
 	using System.Security.Permissions;
-	using Api.Data.Orders;
-	using Api.Editors.Stubs;
+	using IxteMexApiV10Preview1::IxteMex.Api.Data.Orders;
+	using IxteMexApiV10Preview1::IxteMex.Api.Editors.Stubs;
 	using IxteMex.Api.Data;
-	using IxteMex.Api.Data.Brd;
-	using IxteMex.Api.Data.Organization.Sections;
+	using IxteMexApiV10Preview1::IxteMex.Api.Data;
+	using IxteMexApiV10Preview1::IxteMex.Api.Data.Brd;
+	using IxteMexApiV10Preview1::IxteMex.Api.Data.Organization.Sections;
 
 	/// <summary>
 	/// Implements both IReserve and IReserveStub, so both views round-trip through the same sixteen

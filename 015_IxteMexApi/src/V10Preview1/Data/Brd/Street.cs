@@ -1,11 +1,14 @@
+extern alias IxteMexApiV10Preview1;
 namespace IxteMex.Api.V10Preview1.Data.Brd
 {
+	using IxteMexApiV10Preview1::IxteMex.Api;
 	using System;
 	using System.Runtime.Serialization;
 	using System.Security.Permissions;
-	using Api.Editors.Stubs;
+	using IxteMexApiV10Preview1::IxteMex.Api.Editors.Stubs;
 	using IxteMex.Api.Data;
-	using IxteMex.Api.Data.Brd;
+	using IxteMexApiV10Preview1::IxteMex.Api.Data;
+	using IxteMexApiV10Preview1::IxteMex.Api.Data.Brd;
 
 	/// <summary>
 	/// Serves as both IStreet and IStreetStub. Here ExternalId is a String, while on Reserve it is

@@ -1,13 +1,16 @@
+extern alias IxteMexApiV10Preview1;
 using System;
 using System.Collections.Generic;
 using System.Runtime.Serialization;
 using System.Security.Permissions;
 using IxteMex.Api.Data;
-using IxteMex.Api.Data.Common;
-using IxteMex.Api.Data.Device;
+using IxteMexApiV10Preview1::IxteMex.Api.Data;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Common;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Device;
 
 namespace IxteMex.Api.V10Preview1.Data.Device
 {
+	using IxteMexApiV10Preview1::IxteMex.Api;
     /// <summary>
     /// Serializable snapshot of a cash register handed to plugins. Every property is written under
     /// a string key in GetObjectData and read back under the same key in the private constructor,

@@ -1,12 +1,15 @@
+extern alias IxteMexApiV10Preview1;
 using System;
 using System.Runtime.Serialization;
 using System.Security.Permissions;
 using IxteMex.Api.Data;
-using IxteMex.Api.Data.Common;
-using IxteMex.Api.Data.Device;
+using IxteMexApiV10Preview1::IxteMex.Api.Data;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Common;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Device;
 
 namespace IxteMex.Api.V10Preview1.Data.Device
 {
+	using IxteMexApiV10Preview1::IxteMex.Api;
     /// <summary>
     /// Marking settings for a product code, keyed by the entity Id. All five flags and the EAN
     /// string are written and read back under matching keys.

@@ -1,11 +1,13 @@
+extern alias IxteMexApiV10Preview1;
 using System;
 using System.Runtime.Serialization;
 using System.Security.Permissions;
-using IxteMex.Api.Data.Device;
-using IxteMex.Api.Data.Payments;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Device;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Payments;
 
 namespace IxteMex.Api.V10Preview1.Data.Device
 {
+	using IxteMexApiV10Preview1::IxteMex.Api;
     /// <summary>
     /// Maps a payment type to the identifier the fiscal register uses for it. It has no Id, so it
     /// is serialized only by value inside CashRegisterInfo's list.

@@ -1,10 +1,12 @@
+extern alias IxteMexApiV10Preview1;
 using System;
 using System.Runtime.Serialization;
 using System.Security.Permissions;
-using IxteMex.Api.Data.Device;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Device;
 
 namespace IxteMex.Api.V10Preview1.Data.Device
 {
+	using IxteMexApiV10Preview1::IxteMex.Api;
     /// <summary>
     /// Links a tax category to the tax item of a fiscal register. TaxCategoryId is nullable, so an
     /// entry may carry no category.

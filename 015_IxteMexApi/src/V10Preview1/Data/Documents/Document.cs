@@ -1,10 +1,12 @@
+extern alias IxteMexApiV10Preview1;
 using System;
 using System.Runtime.Serialization;
-using IxteMex.Api.Data.Documents;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Documents;
 using IxteMex.Api.V10Preview1.Extensions;
 
 namespace IxteMex.Api.V10Preview1.Data.Documents
 {
+	using IxteMexApiV10Preview1::IxteMex.Api;
 	/// <summary>
 	/// Документ
 	/// </summary>
@@ -54,6 +56,6 @@ namespace IxteMex.Api.V10Preview1.Data.Documents
         /// Explicit implementation so the common entity interface exposes the same Id as the base
         /// entity.
         /// </summary>
-        Guid IxteMex.Api.Data.Common.IEntity.Id => Id;
+        Guid IxteMexApiV10Preview1::IxteMex.Api.Data.Common.IEntity.Id => Id;
 	}
 }

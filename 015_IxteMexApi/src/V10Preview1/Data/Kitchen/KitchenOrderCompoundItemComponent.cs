@@ -1,14 +1,17 @@
+extern alias IxteMexApiV10Preview1;
 using System;
 using System.Collections.Generic;
 using System.Runtime.Serialization;
 using System.Security.Permissions;
 using IxteMex.Api.Data;
-using IxteMex.Api.Data.Assortment;
-using IxteMex.Api.Data.DataTransferObjects;
-using IxteMex.Api.Data.Kitchen;
+using IxteMexApiV10Preview1::IxteMex.Api.Data;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Assortment;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.DataTransferObjects;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Kitchen;
 
 namespace IxteMex.Api.V10Preview1.Data.Kitchen
 {
+	using IxteMexApiV10Preview1::IxteMex.Api;
 	/// <summary>
 	/// One half of a combined dish: its product, amount, own add-ons and food value. It has no
 	/// timings or status, because those are kept on the combined dish.

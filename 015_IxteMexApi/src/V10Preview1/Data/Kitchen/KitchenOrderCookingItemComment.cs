@@ -1,10 +1,12 @@
+extern alias IxteMexApiV10Preview1;
 using System;
 using System.Runtime.Serialization;
 using System.Security.Permissions;
-using IxteMex.Api.Data.Kitchen;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Kitchen;
 
 namespace IxteMex.Api.V10Preview1.Data.Kitchen
 {
+	using IxteMexApiV10Preview1::IxteMex.Api;
 	/// <summary>
 	/// A cook note attached to a dish. It has no Id because it is not an Entity, so it is saved and
 	/// restored only as part of its owning item.

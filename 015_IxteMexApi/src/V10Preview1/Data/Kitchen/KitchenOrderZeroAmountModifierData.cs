@@ -1,11 +1,13 @@
+extern alias IxteMexApiV10Preview1;
 using System;
 using System.Runtime.Serialization;
 using System.Security.Permissions;
-using IxteMex.Api.Data.Assortment;
-using IxteMex.Api.Data.Kitchen;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Assortment;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Kitchen;
 
 namespace IxteMex.Api.V10Preview1.Data.Kitchen
 {
+	using IxteMexApiV10Preview1::IxteMex.Api;
 	/// <summary>
 	/// An add-on recorded with zero quantity: only the product and its parent-amount flag are kept,
 	/// with no Id, times or status.

@@ -1,10 +1,12 @@
+extern alias IxteMexApiV10Preview1;
 using System;
 using System.Collections.Generic;
 using System.Runtime.Serialization;
-using IxteMex.Api.Data.Kitchen;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Kitchen;
 
 namespace IxteMex.Api.V10Preview1.Data.Kitchen
 {
+	using IxteMexApiV10Preview1::IxteMex.Api;
 	/// <summary>
 	/// Kitchen settings passed between processes; every property round-trips by its string key, so
 	/// renaming a key breaks reading data written earlier.

@@ -1,9 +1,11 @@
+extern alias IxteMexApiV10Preview1;
 using System;
 using System.Collections.Generic;
 using System.Runtime.Serialization;
-using IxteMex.Api.Data.Kitchen;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Kitchen;
 
 namespace IxteMex.Api.V10Preview1.Data.Kitchen {
+	using IxteMexApiV10Preview1::IxteMex.Api;
 	/// <summary>
 	/// Serializable data object for a peak interval; field names written in GetObjectData must
 	/// match those read in the private constructor.

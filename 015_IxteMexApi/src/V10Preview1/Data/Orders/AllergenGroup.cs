@@ -1,5 +1,7 @@
+extern alias IxteMexApiV10Preview1;
 namespace IxteMex.Api.V10Preview1.Data.Orders
 {
+	using IxteMexApiV10Preview1::IxteMex.Api;
     using System;
     using System.Runtime.Serialization;
     using System.Security.Permissions;
@@ -8,7 +10,7 @@ namespace IxteMex.Api.V10Preview1.Data.Orders
     /// Группы аллергенов
     /// </summary>
     [Serializable]
-    internal sealed class AllergenGroup : IxteMex.Api.Data.Orders.IAllergenGroup, ISerializable
+    internal sealed class AllergenGroup : IxteMexApiV10Preview1::IxteMex.Api.Data.Orders.IAllergenGroup, ISerializable
     {
         /// <summary>
         /// No Code or Name is set here; both stay null until assigned.

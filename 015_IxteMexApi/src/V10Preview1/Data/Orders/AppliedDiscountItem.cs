@@ -1,12 +1,14 @@
+extern alias IxteMexApiV10Preview1;
 using System;
 using System.Collections.Generic;
 using System.Runtime.Serialization;
 using System.Security.Permissions;
 
-using IxteMex.Api.Data.Orders;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Orders;
 
 namespace IxteMex.Api.V10Preview1.Data.Orders
 {
+	using IxteMexApiV10Preview1::IxteMex.Api;
 	/// <summary>
 	/// A discount as applied to an order, with its total and its split across order items.
 	/// </summary>

@@ -1,6 +1,8 @@
+extern alias IxteMexApiV10Preview1;
 namespace IxteMex.Api.V10Preview1.Data.Orders
 {
-	using IxteMex.Api.Data.Orders;
+	using IxteMexApiV10Preview1::IxteMex.Api;
+	using IxteMexApiV10Preview1::IxteMex.Api.Data.Orders;
 	using System;
 	using System.Collections.Generic;
 	using System.Runtime.Serialization;

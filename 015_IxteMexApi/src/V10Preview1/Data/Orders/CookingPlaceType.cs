@@ -1,14 +1,16 @@
+extern alias IxteMexApiV10Preview1;
 // ReSharper disable once CheckNamespace
 namespace IxteMex.Api.V10Preview1.Data.Orders
 {
+	using IxteMexApiV10Preview1::IxteMex.Api;
 	#region Usings
 
 	using System;
 	using System.Data;
 	using System.Runtime.Serialization;
 	using System.Security.Permissions;
-	using IxteMex.Api.Data.Common;
-	using IxteMex.Api.Data.Orders;
+	using IxteMexApiV10Preview1::IxteMex.Api.Data.Common;
+	using IxteMexApiV10Preview1::IxteMex.Api.Data.Orders;
 	using Brarovo.Data;
 
 	#endregion

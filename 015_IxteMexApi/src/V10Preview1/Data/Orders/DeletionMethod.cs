@@ -1,11 +1,13 @@
+extern alias IxteMexApiV10Preview1;
 namespace IxteMex.Api.V10Preview1.Data.Orders
 {
+	using IxteMexApiV10Preview1::IxteMex.Api;
 	using System;
 	using System.Runtime.Serialization;
 	using System.Security;
 	using System.Security.Permissions;
 
-	using IxteMex.Api.Data.Orders;
+	using IxteMexApiV10Preview1::IxteMex.Api.Data.Orders;
 
 	/// <summary>
 	/// Serialized through ISerializable, so the field names written in GetObjectData must match the

@@ -1,6 +1,8 @@
+extern alias IxteMexApiV10Preview1;
 // ReSharper disable once CheckNamespace
 namespace IxteMex.Api.V10Preview1.Data.Orders
 {
+	using IxteMexApiV10Preview1::IxteMex.Api;
 	#region Usings
 
 	using System;
@@ -9,18 +11,19 @@ namespace IxteMex.Api.V10Preview1.Data.Orders
 	using System.Runtime.Serialization;
 	using System.Security.Permissions;
 	using IxteMex.Api.Data;
-	using IxteMex.Api.Data.Brd;
-	using IxteMex.Api.Data.Common;
-	using IxteMex.Api.Data.Orders;
-	using IxteMex.Api.Data.Organization;
-	using IxteMex.Api.Data.Organization.Sections;
-	using IxteMex.Api.Data.Payments;
-	using IxteMex.Api.Data.Security;
-	using IxteMex.Api.Editors.Stubs;
+	using IxteMexApiV10Preview1::IxteMex.Api.Data;
+	using IxteMexApiV10Preview1::IxteMex.Api.Data.Brd;
+	using IxteMexApiV10Preview1::IxteMex.Api.Data.Common;
+	using IxteMexApiV10Preview1::IxteMex.Api.Data.Orders;
+	using IxteMexApiV10Preview1::IxteMex.Api.Data.Organization;
+	using IxteMexApiV10Preview1::IxteMex.Api.Data.Organization.Sections;
+	using IxteMexApiV10Preview1::IxteMex.Api.Data.Payments;
+	using IxteMexApiV10Preview1::IxteMex.Api.Data.Security;
+	using IxteMexApiV10Preview1::IxteMex.Api.Editors.Stubs;
 
 	using Brarovo.Data;
-	using DeliveryStatus = IxteMex.Api.Data.Brd.DeliveryStatus;
-	using IAddress = IxteMex.Api.Data.Brd.IAddress;
+	using DeliveryStatus = IxteMexApiV10Preview1::IxteMex.Api.Data.Brd.DeliveryStatus;
+	using IAddress = IxteMexApiV10Preview1::IxteMex.Api.Data.Brd.IAddress;
 
 	#endregion
 

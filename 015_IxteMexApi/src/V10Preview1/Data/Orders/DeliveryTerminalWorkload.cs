@@ -1,11 +1,13 @@
+extern alias IxteMexApiV10Preview1;
 namespace IxteMex.Api.V10Preview1.Data.Orders
 {
+	using IxteMexApiV10Preview1::IxteMex.Api;
     using System;
     using System.Collections.Generic;
     using System.Runtime.Serialization;
     using System.Security.Permissions;
-    using IxteMex.Api.Data.Orders;
-    using IUser = IxteMex.Api.Data.Security.IUser;
+    using IxteMexApiV10Preview1::IxteMex.Api.Data.Orders;
+    using IUser = IxteMexApiV10Preview1::IxteMex.Api.Data.Security.IUser;
 
     /// <summary>
     /// Информация о загруженности поставщика с типом "Доставка"

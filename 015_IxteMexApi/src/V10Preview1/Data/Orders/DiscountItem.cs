@@ -1,14 +1,16 @@
+extern alias IxteMexApiV10Preview1;
 using System;
 using System.Runtime.Serialization;
 using System.Security.Permissions;
 using Brarovo.Data;
 using Brarovo.Framework;
 
-using IxteMex.Api.Data.Orders;
-using IxteMex.Api.Data.Payments;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Orders;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Payments;
 
 namespace IxteMex.Api.V10Preview1.Data.Orders
 {
+	using IxteMexApiV10Preview1::IxteMex.Api;
 	/// <summary>
 	/// A discount attached to an order; the payment item and the discount type are written as
 	/// object graphs, so their own types must also be serializable.

@@ -1,10 +1,13 @@
+extern alias IxteMexApiV10Preview1;
 namespace IxteMex.Api.V10Preview1.Data.Orders
 {
+	using IxteMexApiV10Preview1::IxteMex.Api;
     using System;
     using System.Runtime.Serialization;
     using System.Security.Permissions;
     using IxteMex.Api.Data;
-    using IxteMex.Api.Data.Orders;
+    using IxteMexApiV10Preview1::IxteMex.Api.Data;
+    using IxteMexApiV10Preview1::IxteMex.Api.Data.Orders;
 
     /// <summary>
     /// Тип скидки
@@ -57,7 +60,7 @@ namespace IxteMex.Api.V10Preview1.Data.Orders
         public bool CanApplyByDiscountCard { get; set; }
 
         /// <summary>
-        /// Признак того, что скидка может быть применена выборочно (<see cref="IBaseOrder.AddSelectiveDiscount(IxteMex.Api.Data.Orders.IDiscountCard, System.Collections.Generic.ICollection{IxteMex.Api.Data.Orders.IOrderRootItem})"/>)
+        /// Признак того, что скидка может быть применена выборочно (<see cref="IBaseOrder.AddSelectiveDiscount(IxteMexApiV10Preview1::IxteMex.Api.Data.Orders.IDiscountCard, System.Collections.Generic.ICollection{IxteMexApiV10Preview1::IxteMex.Api.Data.Orders.IOrderRootItem})"/>)
         /// </summary>
         public bool CanApplySelectively { get; set; }
 
@@ -114,7 +117,7 @@ namespace IxteMex.Api.V10Preview1.Data.Orders
 
         #region Implementation of IEntity
 
-        Guid IxteMex.Api.Data.Common.IEntity.Id
+        Guid IxteMexApiV10Preview1::IxteMex.Api.Data.Common.IEntity.Id
         {
             get
             {

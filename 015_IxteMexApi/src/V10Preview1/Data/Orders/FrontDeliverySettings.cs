@@ -1,10 +1,13 @@
+extern alias IxteMexApiV10Preview1;
 namespace IxteMex.Api.V10Preview1.Data.Orders
 {
+	using IxteMexApiV10Preview1::IxteMex.Api;
     using System;
     using System.Runtime.Serialization;
     using System.Security.Permissions;
     using IxteMex.Api.Data;
-    using IxteMex.Api.Data.Orders;
+    using IxteMexApiV10Preview1::IxteMex.Api.Data;
+    using IxteMexApiV10Preview1::IxteMex.Api.Data.Orders;
 
     /// <summary>
     /// Настройки доставки на фронте
@@ -62,7 +65,7 @@ namespace IxteMex.Api.V10Preview1.Data.Orders
         /// The explicit IEntity.Id returns the same Id that the base Entity holds, so both views of
         /// the object agree.
         /// </summary>
-        Guid IxteMex.Api.Data.Common.IEntity.Id
+        Guid IxteMexApiV10Preview1::IxteMex.Api.Data.Common.IEntity.Id
         {
             get
             {

@@ -1,10 +1,12 @@
-using IxteMex.Api.Data.Orders;
+extern alias IxteMexApiV10Preview1;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Orders;
 using System;
 using System.Runtime.Serialization;
 using System.Security.Permissions;
 
 namespace IxteMex.Api.V10Preview1.Data.Orders
 {
+	using IxteMexApiV10Preview1::IxteMex.Api;
 	/// <summary>
 	/// Информация о местном налоге.
 	/// </summary>

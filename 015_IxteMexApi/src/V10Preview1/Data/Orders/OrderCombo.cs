@@ -1,5 +1,7 @@
+extern alias IxteMexApiV10Preview1;
 namespace IxteMex.Api.V10Preview1.Data.Orders
 {
+	using IxteMexApiV10Preview1::IxteMex.Api;
 	using System;
 	using System.Collections.Generic;
 	using System.Runtime.Serialization;
@@ -7,9 +9,10 @@ namespace IxteMex.Api.V10Preview1.Data.Orders
 	using System.Security.Permissions;
 
 	using IxteMex.Api.Data;
-	using IxteMex.Api.Data.Assortment;
-	using IxteMex.Api.Data.Orders;
-	using IxteMex.Api.Editors.Stubs;
+	using IxteMexApiV10Preview1::IxteMex.Api.Data;
+	using IxteMexApiV10Preview1::IxteMex.Api.Data.Assortment;
+	using IxteMexApiV10Preview1::IxteMex.Api.Data.Orders;
+	using IxteMexApiV10Preview1::IxteMex.Api.Editors.Stubs;
 
 	/// <summary>
 	/// Combo entry in an order; it carries its own Id plus references to its root items, grouped

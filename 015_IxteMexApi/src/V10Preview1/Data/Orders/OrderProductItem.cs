@@ -1,5 +1,7 @@
+extern alias IxteMexApiV10Preview1;
 namespace IxteMex.Api.V10Preview1.Data.Orders
 {
+	using IxteMexApiV10Preview1::IxteMex.Api;
 	using System;
 	using System.Collections.Generic;
 	using System.Runtime.Serialization;
@@ -7,12 +9,13 @@ namespace IxteMex.Api.V10Preview1.Data.Orders
 	using System.Security.Permissions;
 
 	using IxteMex.Api.Data;
-	using IxteMex.Api.Data.Assortment;
-	using IxteMex.Api.Data.DataTransferObjects;
-	using IxteMex.Api.Data.Orders;
-	using IxteMex.Api.Data.Organization.Sections;
-	using IxteMex.Api.Data.Security;
-	using IxteMex.Api.Editors.Stubs;
+	using IxteMexApiV10Preview1::IxteMex.Api.Data;
+	using IxteMexApiV10Preview1::IxteMex.Api.Data.Assortment;
+	using IxteMexApiV10Preview1::IxteMex.Api.Data.DataTransferObjects;
+	using IxteMexApiV10Preview1::IxteMex.Api.Data.Orders;
+	using IxteMexApiV10Preview1::IxteMex.Api.Data.Organization.Sections;
+	using IxteMexApiV10Preview1::IxteMex.Api.Data.Security;
+	using IxteMexApiV10Preview1::IxteMex.Api.Editors.Stubs;
 
 	/// <summary>
 	/// One dish line in an order; it acts as a root item, a cooking item and a product item at

@@ -1,10 +1,13 @@
+extern alias IxteMexApiV10Preview1;
 namespace IxteMex.Api.V10Preview1.Data.Orders
 {
+	using IxteMexApiV10Preview1::IxteMex.Api;
     using System;
     using System.Runtime.Serialization;
     using System.Security.Permissions;
     using IxteMex.Api.Data;
-    using IxteMex.Api.Data.Orders;
+    using IxteMexApiV10Preview1::IxteMex.Api.Data;
+    using IxteMexApiV10Preview1::IxteMex.Api.Data.Orders;
 
     /// <summary>
     /// Ценовая категория  
@@ -70,7 +73,7 @@ namespace IxteMex.Api.V10Preview1.Data.Orders
 
         #region Implementation of IEntity
 
-        Guid IxteMex.Api.Data.Common.IEntity.Id
+        Guid IxteMexApiV10Preview1::IxteMex.Api.Data.Common.IEntity.Id
         {
             get
             {

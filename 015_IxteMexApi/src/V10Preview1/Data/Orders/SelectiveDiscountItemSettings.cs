@@ -1,10 +1,12 @@
+extern alias IxteMexApiV10Preview1;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using IxteMex.Api.Data.Orders;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Orders;
 
 namespace IxteMex.Api.V10Preview1.Data.Orders
 {
+	using IxteMexApiV10Preview1::IxteMex.Api;
     /// <inheritdoc cref="ISelectiveDiscountItemSettings"/>
     [Serializable]
     public sealed class SelectiveDiscountItemSettings : ISelectiveDiscountItemSettings

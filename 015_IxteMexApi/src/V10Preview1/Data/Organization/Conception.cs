@@ -1,11 +1,14 @@
+extern alias IxteMexApiV10Preview1;
 using System;
 using System.Runtime.Serialization;
 using IxteMex.Api.Data;
-using IxteMex.Api.Data.Common;
-using IxteMex.Api.Data.Organization;
+using IxteMexApiV10Preview1::IxteMex.Api.Data;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Common;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Organization;
 
 namespace IxteMex.Api.V10Preview1.Data.Organization
 {
+	using IxteMexApiV10Preview1::IxteMex.Api;
     /// <summary>
     /// A concept, identified by the Id held in Entity.
     /// </summary>

@@ -1,10 +1,12 @@
+extern alias IxteMexApiV10Preview1;
 using System;
 using System.Runtime.Serialization;
-using IxteMex.Api.Data.Brd;
-using IxteMex.Api.Data.Organization;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Brd;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Organization;
 
 namespace IxteMex.Api.V10Preview1.Data.Organization
 {
+	using IxteMexApiV10Preview1::IxteMex.Api;
     /// <summary>
     /// Delivery settings for the restaurant, serialized by hand with the same key names on both
     /// sides.

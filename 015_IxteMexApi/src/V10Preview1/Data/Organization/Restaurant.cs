@@ -1,13 +1,15 @@
+extern alias IxteMexApiV10Preview1;
 using System;
 using System.Collections.Generic;
 using System.Runtime.Serialization;
-using IxteMex.Api.Data.Organization;
-using IxteMex.Api.Data.Settings;
-using DataTransferObjects = IxteMex.Api.Data.DataTransferObjects;
-using CanDeleteOrdersOutOfCafeSession = IxteMex.Api.Data.DataTransferObjects.CanDeleteOrdersOutOfCafeSession;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Organization;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Settings;
+using DataTransferObjects = IxteMexApiV10Preview1::IxteMex.Api.Data.DataTransferObjects;
+using CanDeleteOrdersOutOfCafeSession = IxteMexApiV10Preview1::IxteMex.Api.Data.DataTransferObjects.CanDeleteOrdersOutOfCafeSession;
 
 namespace IxteMex.Api.V10Preview1.Data.Organization
 {
+	using IxteMexApiV10Preview1::IxteMex.Api;
     /// <summary>
     /// Data object for one restaurant, copied across process boundaries through the custom
     /// ISerializable pair below, which must be kept in step with the property list.
@@ -49,7 +51,7 @@ namespace IxteMex.Api.V10Preview1.Data.Organization
 
         public string LegalAddress { get; set; }
 
-        public IxteMex.Api.Data.Organization.LegalAddress LegalAddressDetailed { get; set; }
+        public IxteMexApiV10Preview1::IxteMex.Api.Data.Organization.LegalAddress LegalAddressDetailed { get; set; }
 
         public string TaxId { get; set; }
 
@@ -61,7 +63,7 @@ namespace IxteMex.Api.V10Preview1.Data.Organization
 
         public IReadOnlyDictionary<int, string> CourseCustomNames { get; set; }
 
-        public IxteMex.Api.Data.Assortment.FractionalProductAmountMode FractionalProductAmountMode { get; set;}
+        public IxteMexApiV10Preview1::IxteMex.Api.Data.Assortment.FractionalProductAmountMode FractionalProductAmountMode { get; set;}
 
         public AddressShowTypeSettings AddressShowTypeSettings { get; set; }
 
@@ -95,7 +97,7 @@ namespace IxteMex.Api.V10Preview1.Data.Organization
             CompanyName = (string)info.GetValue("CompanyName", typeof(string));
             LegalName = (string)info.GetValue("LegalName", typeof(string));
             LegalAddress = (string)info.GetValue("LegalAddress", typeof(string));
-            LegalAddressDetailed = (IxteMex.Api.Data.Organization.LegalAddress)info.GetValue("LegalAddressDetailed", typeof(IxteMex.Api.Data.Organization.LegalAddress));
+            LegalAddressDetailed = (IxteMexApiV10Preview1::IxteMex.Api.Data.Organization.LegalAddress)info.GetValue("LegalAddressDetailed", typeof(IxteMexApiV10Preview1::IxteMex.Api.Data.Organization.LegalAddress));
             TaxId = (string)info.GetValue("TaxId", typeof(string));
             AccountingReasonCode = (string)info.GetValue("AccountingReasonCode", typeof(string));
             RegistrationNumber = (string)info.GetValue("RegistrationNumber", typeof(string));
@@ -103,7 +105,7 @@ namespace IxteMex.Api.V10Preview1.Data.Organization
             // The dictionary is stored as the interface type; whatever concrete dictionary was
             // written must be serializable for this read to succeed.
             CourseCustomNames = (IReadOnlyDictionary<int, string>)info.GetValue("CourseCustomNames", typeof(IReadOnlyDictionary<int, string>));
-            FractionalProductAmountMode = (IxteMex.Api.Data.Assortment.FractionalProductAmountMode)info.GetValue("FractionalProductAmountMode", typeof(IxteMex.Api.Data.Assortment.FractionalProductAmountMode));
+            FractionalProductAmountMode = (IxteMexApiV10Preview1::IxteMex.Api.Data.Assortment.FractionalProductAmountMode)info.GetValue("FractionalProductAmountMode", typeof(IxteMexApiV10Preview1::IxteMex.Api.Data.Assortment.FractionalProductAmountMode));
             AddressShowTypeSettings = (AddressShowTypeSettings)info.GetValue("AddressShowTypeSettings", typeof(AddressShowTypeSettings));            
             PackedStatusOnCookingEnabled = (bool)info.GetValue("PackedStatusOnCookingEnabled", typeof(bool));
         }

@@ -1,9 +1,11 @@
+extern alias IxteMexApiV10Preview1;
 using System;
 using System.Runtime.Serialization;
-using IxteMex.Api.Data.Organization;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Organization;
 
 namespace IxteMex.Api.V10Preview1.Data.Organization
 {
+	using IxteMexApiV10Preview1::IxteMex.Api;
     /// <summary>
     /// Carries the server address as a plain string; nothing here checks that it is a well-formed
     /// URI.

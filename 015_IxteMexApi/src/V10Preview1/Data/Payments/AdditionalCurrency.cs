@@ -1,10 +1,13 @@
+extern alias IxteMexApiV10Preview1;
 namespace IxteMex.Api.V10Preview1.Data.Payments
 {
+	using IxteMexApiV10Preview1::IxteMex.Api;
 	using System;
 	using System.Runtime.Serialization;
 	using System.Security.Permissions;
 	using IxteMex.Api.Data;
-	using IxteMex.Api.Data.Payments;
+	using IxteMexApiV10Preview1::IxteMex.Api.Data;
+	using IxteMexApiV10Preview1::IxteMex.Api.Data.Payments;
 
 	/// <summary>
 	/// Each of the four string and flag keys written below has a matching read in the private

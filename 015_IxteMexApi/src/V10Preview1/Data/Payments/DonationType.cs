@@ -1,12 +1,15 @@
+extern alias IxteMexApiV10Preview1;
 namespace IxteMex.Api.V10Preview1.Data.Payments
 {
+	using IxteMexApiV10Preview1::IxteMex.Api;
 	using System;
 	using System.Collections.Generic;
 	using System.Runtime.Serialization;
 	using System.Security.Permissions;
-	using Api.Data.Organization;
+	using IxteMexApiV10Preview1::IxteMex.Api.Data.Organization;
 	using IxteMex.Api.Data;
-	using IxteMex.Api.Data.Payments;
+	using IxteMexApiV10Preview1::IxteMex.Api.Data;
+	using IxteMexApiV10Preview1::IxteMex.Api.Data.Payments;
 
 	/// <summary>
 	/// Carries its Id through the "Id" key because the base Entity is rebuilt from it in the

@@ -1,15 +1,18 @@
+extern alias IxteMexApiV10Preview1;
 using System;
 using System.Runtime.Serialization;
 using System.Security.Permissions;
 using IxteMex.Api.Data;
-using IxteMex.Api.Data.Common;
-using IxteMex.Api.Data.Orders;
-using IxteMex.Api.Data.Payments;
-using IxteMex.Api.Data.Organization;
-using IxteMex.Api.Editors.Stubs;
+using IxteMexApiV10Preview1::IxteMex.Api.Data;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Common;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Orders;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Payments;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Organization;
+using IxteMexApiV10Preview1::IxteMex.Api.Editors.Stubs;
 
 namespace IxteMex.Api.V10Preview1.Data.Payments
 {
+	using IxteMexApiV10Preview1::IxteMex.Api;
     /// <summary>
     /// A single payment on an order. It also implements IPaymentItemStub, so editors can treat it
     /// as a stub.

@@ -1,10 +1,12 @@
+extern alias IxteMexApiV10Preview1;
 using System;
 using System.Collections.Generic;
 using System.Runtime.Serialization;
-using IxteMex.Api.Data.PreliminaryOrders;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.PreliminaryOrders;
 
 namespace IxteMex.Api.V10Preview1.Data.PreliminaryOrders
 {
+	using IxteMexApiV10Preview1::IxteMex.Api;
     /// <summary>
     /// Pre-order entity; products nest modifier items, all rebuilt through this one object.
     /// </summary>

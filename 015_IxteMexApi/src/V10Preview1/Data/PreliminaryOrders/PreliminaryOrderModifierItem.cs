@@ -1,16 +1,18 @@
+extern alias IxteMexApiV10Preview1;
 using System;
 using System.Runtime.Serialization;
-using IxteMex.Api.Data.Assortment;
-using IxteMex.Api.Data.PreliminaryOrders;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Assortment;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.PreliminaryOrders;
 
 namespace IxteMex.Api.V10Preview1.Data.PreliminaryOrders
 {
+	using IxteMexApiV10Preview1::IxteMex.Api;
     /// <summary>
     /// Modifier line of a pre-order; Amount is an int here while the product line's Amount is
     /// decimal, so the two keys are not interchangeable.
     /// </summary>
     [Serializable]
-    internal sealed class PreliminaryOrderModifierItem : IxteMex.Api.Data.PreliminaryOrders.IPreliminaryOrderModifierItem, ISerializable
+    internal sealed class PreliminaryOrderModifierItem : IxteMexApiV10Preview1::IxteMex.Api.Data.PreliminaryOrders.IPreliminaryOrderModifierItem, ISerializable
     {
         public PreliminaryOrderModifierItem()
         {

@@ -1,16 +1,18 @@
+extern alias IxteMexApiV10Preview1;
 using System;
 using System.Collections.Generic;
 using System.Runtime.Serialization;
-using IxteMex.Api.Data.Assortment;
-using IxteMex.Api.Data.PreliminaryOrders;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Assortment;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.PreliminaryOrders;
 
 namespace IxteMex.Api.V10Preview1.Data.PreliminaryOrders
 {
+	using IxteMexApiV10Preview1::IxteMex.Api;
     /// <summary>
     /// Product line of a pre-order with optional size and nested modifiers.
     /// </summary>
     [Serializable]
-    internal sealed class PreliminaryOrderProductItem : IxteMex.Api.Data.PreliminaryOrders.IPreliminaryOrderProductItem, ISerializable
+    internal sealed class PreliminaryOrderProductItem : IxteMexApiV10Preview1::IxteMex.Api.Data.PreliminaryOrders.IPreliminaryOrderProductItem, ISerializable
     {
         public PreliminaryOrderProductItem()
         {

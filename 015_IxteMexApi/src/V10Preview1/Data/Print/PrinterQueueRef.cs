@@ -1,12 +1,15 @@
+extern alias IxteMexApiV10Preview1;
 using System;
 using System.Runtime.Serialization;
 using System.Security.Permissions;
 using IxteMex.Api.Data;
-using IxteMex.Api.Data.Common;
-using IxteMex.Api.Data.Print;
+using IxteMexApiV10Preview1::IxteMex.Api.Data;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Common;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Print;
 
 namespace IxteMex.Api.V10Preview1.Data.Print
 {
+	using IxteMexApiV10Preview1::IxteMex.Api;
     /// <summary>
     /// Reference to a print queue by Id plus the CheckIsConfigured flag. Only these two values
     /// cross serialization.

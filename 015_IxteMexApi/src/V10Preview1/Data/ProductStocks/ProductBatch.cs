@@ -1,14 +1,16 @@
+extern alias IxteMexApiV10Preview1;
 using System;
 using System.Runtime.Serialization;
 
 namespace IxteMex.Api.V10Preview1.Data.ProductStocks
 {
+	using IxteMexApiV10Preview1::IxteMex.Api;
     /// <summary>
     /// Stock batch with no entity Id, so identity is not preserved across processes, only its
     /// values.
     /// </summary>
     [Serializable]
-    internal sealed class ProductBatch : IxteMex.Api.Data.ProductStocks.IProductBatch, ISerializable
+    internal sealed class ProductBatch : IxteMexApiV10Preview1::IxteMex.Api.Data.ProductStocks.IProductBatch, ISerializable
     {
         public ProductBatch()
         {

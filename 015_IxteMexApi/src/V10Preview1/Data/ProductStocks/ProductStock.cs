@@ -1,16 +1,18 @@
+extern alias IxteMexApiV10Preview1;
 using System;
 using System.Collections.Generic;
 using System.Runtime.Serialization;
-using IxteMex.Api.Data.Assortment;
-using IxteMex.Api.Data.ProductStocks;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Assortment;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.ProductStocks;
 
 namespace IxteMex.Api.V10Preview1.Data.ProductStocks
 {
+	using IxteMexApiV10Preview1::IxteMex.Api;
     /// <summary>
     /// Per-product stock with its batches; carries no Id of its own.
     /// </summary>
     [Serializable]
-    internal sealed class ProductStock : IxteMex.Api.Data.ProductStocks.IProductStock, ISerializable
+    internal sealed class ProductStock : IxteMexApiV10Preview1::IxteMex.Api.Data.ProductStocks.IProductStock, ISerializable
     {
         public ProductStock()
         {

@@ -1,10 +1,12 @@
+extern alias IxteMexApiV10Preview1;
 using System;
 using System.Collections.Generic;
 using System.Runtime.Serialization;
-using IxteMex.Api.Data.ProductStocks;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.ProductStocks;
 
 namespace IxteMex.Api.V10Preview1.Data.ProductStocks
 {
+	using IxteMexApiV10Preview1::IxteMex.Api;
     /// <summary>
     /// Stock list entity; the only identified object in the stock graph.
     /// </summary>

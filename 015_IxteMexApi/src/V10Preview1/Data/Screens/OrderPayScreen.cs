@@ -1,12 +1,14 @@
+extern alias IxteMexApiV10Preview1;
 using System;
 using System.Runtime.Serialization;
 using System.Security.Permissions;
-using IxteMex.Api.Data.Orders;
-using IxteMex.Api.Data.Payments;
-using IxteMex.Api.Data.Screens;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Orders;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Payments;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Screens;
 
 namespace IxteMex.Api.V10Preview1.Data.Screens
 {
+	using IxteMexApiV10Preview1::IxteMex.Api;
     /// <summary>
     /// Order is typed as the general IOrder here, so the stored object need not be a delivery
     /// order.

@@ -1,11 +1,13 @@
+extern alias IxteMexApiV10Preview1;
 using System;
 using System.Runtime.Serialization;
 using System.Security.Permissions;
-using IxteMex.Api.Data.Orders;
-using IxteMex.Api.Data.Screens;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Orders;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Screens;
 
 namespace IxteMex.Api.V10Preview1.Data.Screens
 {
+	using IxteMexApiV10Preview1::IxteMex.Api;
     /// <summary>
     /// Only the delivery order travels with the screen; a new field needs a key in both
     /// serialization paths.

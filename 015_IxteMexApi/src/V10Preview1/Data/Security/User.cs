@@ -1,13 +1,16 @@
+extern alias IxteMexApiV10Preview1;
 using System;
 using System.Collections.Generic;
 using System.Runtime.Serialization;
 using System.Security.Permissions;
 using IxteMex.Api.Data;
-using IxteMex.Api.Data.Common;
-using IxteMex.Api.Data.Security;
+using IxteMexApiV10Preview1::IxteMex.Api.Data;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Common;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Security;
 
 namespace IxteMex.Api.V10Preview1.Data.Security
 {
+	using IxteMexApiV10Preview1::IxteMex.Api;
     /// <summary>
     /// Serialized through ISerializable, so every property needs a matching key in both
     /// GetObjectData and the deserialization constructor, or it is lost in transfer.

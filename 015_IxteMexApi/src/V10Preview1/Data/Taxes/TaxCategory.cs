@@ -1,12 +1,15 @@
+extern alias IxteMexApiV10Preview1;
 using System;
 using System.Runtime.Serialization;
 using System.Security.Permissions;
 using IxteMex.Api.Data;
-using IxteMex.Api.Data.Common;
-using IxteMex.Api.Data.Taxes;
+using IxteMexApiV10Preview1::IxteMex.Api.Data;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Common;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Taxes;
 
 namespace IxteMex.Api.V10Preview1.Data.Taxes
 {
+	using IxteMexApiV10Preview1::IxteMex.Api;
     /// <summary>
     /// Tax category shared with plugins. VatPercent is a decimal, so the stored value comes back
     /// exactly with no rounding.

@@ -1,4 +1,6 @@
+extern alias IxteMexApiV10Preview1;
 namespace IxteMex.Api.V10Preview1.Editors.Actions {
+	using IxteMexApiV10Preview1::IxteMex.Api;
     using System;
     using System.Collections.Generic;
 
@@ -8,10 +10,10 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions {
     using Brarovo.CashServer.Services.Data.Orders;
     using Brarovo.CashServer.Services.EntityBuilders.Orders;
     using Brarovo.Data;
-    using IxteMex.Api.Data.Common;
-    using IxteMex.Api.Data.Orders;
-    using IxteMex.Api.Editors.Stubs;
-    using IxteMex.Api.Exceptions;
+    using IxteMexApiV10Preview1::IxteMex.Api.Data.Common;
+    using IxteMexApiV10Preview1::IxteMex.Api.Data.Orders;
+    using IxteMexApiV10Preview1::IxteMex.Api.Editors.Stubs;
+    using IxteMexApiV10Preview1::IxteMex.Api.Exceptions;
     using IxteMex.Api.Extensions;
 
     /// <summary>

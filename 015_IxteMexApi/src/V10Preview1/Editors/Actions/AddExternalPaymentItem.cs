@@ -1,5 +1,7 @@
+extern alias IxteMexApiV10Preview1;
 namespace IxteMex.Api.V10Preview1.Editors.Actions
 {
+	using IxteMexApiV10Preview1::IxteMex.Api;
     using System;
     using System.Collections.Generic;
     using System.Diagnostics.CodeAnalysis;
@@ -9,9 +11,9 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions
     using Brarovo.CashServer.Services.EntityBuilders.Orders;
     using Brarovo.CashServer.Services.Extensions;
     using Brarovo.Data;
-    using IxteMex.Api.Data.Payments;
-    using IxteMex.Api.Editors.Stubs;
-    using IxteMex.Api.Exceptions;
+    using IxteMexApiV10Preview1::IxteMex.Api.Data.Payments;
+    using IxteMexApiV10Preview1::IxteMex.Api.Editors.Stubs;
+    using IxteMexApiV10Preview1::IxteMex.Api.Exceptions;
     using IxteMex.Api.Extensions;
 
     [Serializable]
@@ -102,7 +104,7 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions
         {
             // Only orders that already exist yield an id to lock. A new-entity stub has no id yet
             // and adds nothing.
-            if (Order is Api.Data.Common.IEntity orderWithId)
+            if (Order is IxteMexApiV10Preview1::IxteMex.Api.Data.Common.IEntity orderWithId)
             {
                 yield return orderWithId.Id;
             }
@@ -189,7 +191,7 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions
             }
             else
             {
-                EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>((Api.Data.Common.IEntity) Order);
+                EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>((IxteMexApiV10Preview1::IxteMex.Api.Data.Common.IEntity) Order);
             }
             // The guest needs checking only when it is a new-entity stub.
             if (Guest is INewEntityStub)
@@ -202,8 +204,8 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions
         {
             // Entity references are logged by id where possible, then by ToString, then as "null".
             return "{0}: PaymentSum=\"{1}\", IsProcessed=\"{2}\", AdditionalData=\"{3}\", Currency=\"{4}\", OrganizationDetailsInfo=\"{5}\", PaymentType=\"{6}\", Order=\"{7}\", Guest=\"{8}\"".FormatWith(
-                GetType().Name, PaymentSum, IsProcessed, AdditionalData, (Currency as Api.Data.Common.IEntity)?.Id, OrganizationDetailsInfo, (PaymentType as Api.Data.Common.IEntity)?.Id.ToString() ?? PaymentType?.ToString() ?? "null",
-                (Order as Api.Data.Common.IEntity)?.Id.ToString() ?? Order?.ToString() ?? "null", (Guest as Api.Data.Common.IEntity)?.Id.ToString() ?? Guest?.ToString() ?? "null");
+                GetType().Name, PaymentSum, IsProcessed, AdditionalData, (Currency as IxteMexApiV10Preview1::IxteMex.Api.Data.Common.IEntity)?.Id, OrganizationDetailsInfo, (PaymentType as IxteMexApiV10Preview1::IxteMex.Api.Data.Common.IEntity)?.Id.ToString() ?? PaymentType?.ToString() ?? "null",
+                (Order as IxteMexApiV10Preview1::IxteMex.Api.Data.Common.IEntity)?.Id.ToString() ?? Order?.ToString() ?? "null", (Guest as IxteMexApiV10Preview1::IxteMex.Api.Data.Common.IEntity)?.Id.ToString() ?? Guest?.ToString() ?? "null");
         }
     }
 }

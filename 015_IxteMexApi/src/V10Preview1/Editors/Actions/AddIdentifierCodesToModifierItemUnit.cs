@@ -1,3 +1,4 @@
+extern alias IxteMexApiV10Preview1;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -6,15 +7,16 @@ using Brarovo.CashServer.Services.Data.Orders;
 using Brarovo.CashServer.Services.EntityBuilders.Orders;
 using Brarovo.CashServer.Services.Extensions;
 using Brarovo.Data;
-using IxteMex.Api.Data.Common;
-using IxteMex.Api.Data.Orders;
-using IxteMex.Api.Editors.Stubs;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Common;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Orders;
+using IxteMexApiV10Preview1::IxteMex.Api.Editors.Stubs;
 using IxteMex.Api.Extensions;
 using IxteMex.Api.V10Preview1.Extensions;
-using OrderItemIdentifierCode = IxteMex.Api.Data.Orders.OrderItemIdentifierCode;
+using OrderItemIdentifierCode = IxteMexApiV10Preview1::IxteMex.Api.Data.Orders.OrderItemIdentifierCode;
 
 namespace IxteMex.Api.V10Preview1.Editors.Actions
 {
+	using IxteMexApiV10Preview1::IxteMex.Api;
 	/// <summary>
 	/// Действие, добавляющее коды идентификации модификатору
 	/// </summary>

@@ -1,3 +1,5 @@
+extern alias IxteMexApiV10Preview1;
+using JetBrains.Annotations;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -7,19 +9,20 @@ using Brarovo.CashServer.Services.Data.Orders;
 using Brarovo.CashServer.Services.EntityBuilders.Orders;
 using Brarovo.CashServer.Services.Extensions;
 using Brarovo.Data;
-using IxteMex.Api.Data.Common;
-using IxteMex.Api.Editors.Stubs;
-using IxteMex.Api.Exceptions;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Common;
+using IxteMexApiV10Preview1::IxteMex.Api.Editors.Stubs;
+using IxteMexApiV10Preview1::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
 using IxteMex.Api.Print;
 
 // System data types such as Product, ProductGroup, etc. must be prefixed with data types' namespaces
 // due to name collisions with other APIs.
-using Product = IxteMex.Api.Data.Assortment.IProduct;
-using ProductGroup = IxteMex.Api.Data.Assortment.IProductGroup;
+using Product = IxteMexApiV10Preview1::IxteMex.Api.Data.Assortment.IProduct;
+using ProductGroup = IxteMexApiV10Preview1::IxteMex.Api.Data.Assortment.IProductGroup;
 
 namespace IxteMex.Api.V10Preview1.Editors.Actions
 {
+	using IxteMexApiV10Preview1::IxteMex.Api;
     [Serializable]
     internal sealed class AddOrUpdateModifierForPrintedItem : IEditActionBase
     {

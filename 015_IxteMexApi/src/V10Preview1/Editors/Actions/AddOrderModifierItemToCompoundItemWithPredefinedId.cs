@@ -1,24 +1,24 @@
+extern alias IxteMexApiV10Preview1;
 namespace IxteMex.Api.V10Preview1.Editors.Actions
 {
+	using IxteMexApiV10Preview1::IxteMex.Api;
     using System;
     using System.Collections.Generic;
 
     using Brarovo.CashServer.Services;
     using Brarovo.CashServer.Services.Data;
     using Brarovo.CashServer.Services.Data.Orders;
-    using Brarovo.CashServer.Services.Data.Stubs.Orders;
     using Brarovo.CashServer.Services.EntityBuilders.Orders;
     using Brarovo.CashServer.Services.Extensions;
-    using Brarovo.CashServer.Services.Validation;
     using Brarovo.Data;
-    using IxteMex.Api.Data.Assortment;
-    using IxteMex.Api.Data.Common;
-    using IxteMex.Api.Editors.Stubs;
+    using IxteMexApiV10Preview1::IxteMex.Api.Data.Assortment;
+    using IxteMexApiV10Preview1::IxteMex.Api.Data.Common;
+    using IxteMexApiV10Preview1::IxteMex.Api.Editors.Stubs;
     using IxteMex.Api.Extensions;
 
     using IBaseOrderEntity = Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity;
-    using IProduct = IxteMex.Api.Data.Assortment.IProduct;
-    using IProductGroup = IxteMex.Api.Data.Assortment.IProductGroup;
+    using IProduct = IxteMexApiV10Preview1::IxteMex.Api.Data.Assortment.IProduct;
+    using IProductGroup = IxteMexApiV10Preview1::IxteMex.Api.Data.Assortment.IProductGroup;
 
     /// <summary>
     /// Edit action that adds a modifier with a caller-chosen id to the shared modifiers of a

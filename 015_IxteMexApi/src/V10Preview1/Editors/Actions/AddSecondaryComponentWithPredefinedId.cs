@@ -1,3 +1,4 @@
+extern alias IxteMexApiV10Preview1;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -6,12 +7,13 @@ using Brarovo.CashServer.Services.Data.Orders;
 using Brarovo.CashServer.Services.EntityBuilders.Orders;
 using Brarovo.CashServer.Services.Extensions;
 using Brarovo.Data;
-using IxteMex.Api.Editors.Stubs;
+using IxteMexApiV10Preview1::IxteMex.Api.Editors.Stubs;
 using IxteMex.Api.V10Preview1.Extensions;
-using CannotAddInactiveProductException = IxteMex.Api.Exceptions.CannotAddInactiveProductException;
+using CannotAddInactiveProductException = IxteMexApiV10Preview1::IxteMex.Api.Exceptions.CannotAddInactiveProductException;
 
 namespace IxteMex.Api.V10Preview1.Editors.Actions
 {
+	using IxteMexApiV10Preview1::IxteMex.Api;
     /// <summary>
     /// Добавить вторую компоненту в составное блюдо.
     /// </summary>
@@ -22,7 +24,7 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions
 
         public decimal? PredefinedPrice { get; set; }
 
-        public IxteMex.Api.Data.Assortment.IProduct Product { get; set; }
+        public IxteMexApiV10Preview1::IxteMex.Api.Data.Assortment.IProduct Product { get; set; }
 
         public IOrderStub Order { get; set; }
 
@@ -43,7 +45,7 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions
         /// the compound item's status and components, template match, size, menu and stop list. The
         /// first failure throws.
         /// </summary>
-        internal static void CheckArgumentsCore(ICompoundOrderItemBuilder compoundItem, IProduct product, IxteMex.Api.Data.Assortment.IProduct apiProduct, IUser user, IBaseOrderBuilder order)
+        internal static void CheckArgumentsCore(ICompoundOrderItemBuilder compoundItem, IProduct product, IxteMexApiV10Preview1::IxteMex.Api.Data.Assortment.IProduct apiProduct, IUser user, IBaseOrderBuilder order)
         {
             if (product.Deleted)
                 throw new CannotAddInactiveProductException(apiProduct);
@@ -72,9 +74,9 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions
             // Components can be added only while the compound item is still New; after that the
             // item is already in work.
             var compoundItemStatus = compoundItem.CalculateOrderItemStatus();
-            if (compoundItemStatus != IxteMex.Api.Data.Orders.OrderItemStatus.Added)
+            if (compoundItemStatus != IxteMexApiV10Preview1::IxteMex.Api.Data.Orders.OrderItemStatus.Added)
                 throw new Exceptions.ConstraintViolationException("Compound item “{0}” ({1}) is in “{2}” status. Component can be added only in “{3}” status.",
-                    compoundItem.GetName(), compoundItem.Id, compoundItemStatus, IxteMex.Api.Data.Orders.OrderItemStatus.Added);
+                    compoundItem.GetName(), compoundItem.Id, compoundItemStatus, IxteMexApiV10Preview1::IxteMex.Api.Data.Orders.OrderItemStatus.Added);
 
             EditSessionWriter.CheckPrimaryComponent(compoundItem, false);
 
@@ -184,7 +186,7 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions
         /// </summary>
         IEnumerable<Guid> IEditActionBase.GetLockableEntitiesIds()
         {
-            var orderEntity = Order as IxteMex.Api.Data.Common.IEntity;
+            var orderEntity = Order as IxteMexApiV10Preview1::IxteMex.Api.Data.Common.IEntity;
             if (orderEntity != null)
                 yield return orderEntity.Id;
         }
@@ -208,7 +210,7 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions
             PreCheckArguments(Id, PredefinedPrice, Product, Order, CompoundItem);
         }
 
-        private void PreCheckArguments(Guid id, decimal? predefinedPrice, IxteMex.Api.Data.Assortment.IProduct product, IOrderStub order, IOrderCompoundItemStub compoundItem)
+        private void PreCheckArguments(Guid id, decimal? predefinedPrice, IxteMexApiV10Preview1::IxteMex.Api.Data.Assortment.IProduct product, IOrderStub order, IOrderCompoundItemStub compoundItem)
         {
             // The secondary component is created with this id, so it has to be a real, non-empty
             // value.
@@ -251,7 +253,7 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions
             if (Order is INewEntityStub)
                 EditSessionWriter.CheckNewEntityStub((NewEntityStub)Order, sessionNumber, actionIndex);
             else
-                EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>((IxteMex.Api.Data.Common.IEntity)Order);
+                EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>((IxteMexApiV10Preview1::IxteMex.Api.Data.Common.IEntity)Order);
 
             // An existing compound item stub is not checked here; only a new-entity stub has its
             // session and action numbers validated.
@@ -272,7 +274,7 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions
         /// </summary>
         private static string FormatEntity(object value)
         {
-            var entity = value as IxteMex.Api.Data.Common.IEntity;
+            var entity = value as IxteMexApiV10Preview1::IxteMex.Api.Data.Common.IEntity;
             if (entity != null)
                 return entity.Id.ToString();
             return value?.ToString() ?? "null";

@@ -1,15 +1,17 @@
+extern alias IxteMexApiV10Preview1;
 namespace IxteMex.Api.V10Preview1.Editors.Actions
 {
+	using IxteMexApiV10Preview1::IxteMex.Api;
     using System;
     using System.Collections.Generic;
 
     using Brarovo.CashServer.Services.EntityBuilders.Common;
     using Brarovo.Data;
     using Brarovo.Framework.Common;
-    using IxteMex.Api.Data.Common;
-    using IxteMex.Api.Editors;
-    using IxteMex.Api.Editors.Stubs;
-    using IxteMex.Api.Exceptions;
+    using IxteMexApiV10Preview1::IxteMex.Api.Data.Common;
+    using IxteMexApiV10Preview1::IxteMex.Api.Editors;
+    using IxteMexApiV10Preview1::IxteMex.Api.Editors.Stubs;
+    using IxteMexApiV10Preview1::IxteMex.Api.Exceptions;
     using IxteMex.Api.Extensions;
 
     using static EditSessionWriter;

@@ -1,17 +1,19 @@
+extern alias IxteMexApiV10Preview1;
 namespace IxteMex.Api.V10Preview1.Editors.Actions
 {
+	using IxteMexApiV10Preview1::IxteMex.Api;
     using System;
     using System.Collections.Generic;
     using System.Linq;
     using Brarovo.CashServer.Services.Data;
     using Brarovo.CashServer.Services.EntityBuilders.Common;
     using Brarovo.Data;
-    using IxteMex.Api.Data.Brd;
-    using IxteMex.Api.Editors;
-    using IxteMex.Api.Editors.Stubs;
+    using IxteMexApiV10Preview1::IxteMex.Api.Data.Brd;
+    using IxteMexApiV10Preview1::IxteMex.Api.Editors;
+    using IxteMexApiV10Preview1::IxteMex.Api.Editors.Stubs;
     using IxteMex.Api.Extensions;
     using Brarovo.Framework.Common;
-    using IxteMex.Api.Data.Common;
+    using IxteMexApiV10Preview1::IxteMex.Api.Data.Common;
 
     /// <summary>
     /// Represents Action to chhange Client emails

@@ -1,16 +1,18 @@
+extern alias IxteMexApiV10Preview1;
 namespace IxteMex.Api.V10Preview1.Editors.Actions
 {
+	using IxteMexApiV10Preview1::IxteMex.Api;
     using System;
     using System.Collections.Generic;
     using System.ComponentModel;
     using Brarovo.CashServer.Services.EntityBuilders.Common;
     using Brarovo.Data;
-    using IxteMex.Api.Data.Brd;
-    using IxteMex.Api.Editors;
-    using IxteMex.Api.Editors.Stubs;
+    using IxteMexApiV10Preview1::IxteMex.Api.Data.Brd;
+    using IxteMexApiV10Preview1::IxteMex.Api.Editors;
+    using IxteMexApiV10Preview1::IxteMex.Api.Editors.Stubs;
     using IxteMex.Api.Extensions;
-    using IxteMex.Api.Data.Common;
-    using Gender = IxteMex.Api.Data.Brd.Gender;
+    using IxteMexApiV10Preview1::IxteMex.Api.Data.Common;
+    using Gender = IxteMexApiV10Preview1::IxteMex.Api.Data.Brd.Gender;
 
     /// <summary>
     /// Represents Action to change Client gender

@@ -1,13 +1,15 @@
+extern alias IxteMexApiV10Preview1;
 using System;
 using System.Collections.Generic;
 using Brarovo.CashServer.Services;
 using Brarovo.CashServer.Services.Data;
 using Brarovo.CashServer.Services.EntityBuilders.Common;
 using Brarovo.Data;
-using Stubs = IxteMex.Api.Editors.Stubs;
+using Stubs = IxteMexApiV10Preview1::IxteMex.Api.Editors.Stubs;
 
 namespace IxteMex.Api.V10Preview1.Editors.Actions
 {
+	using IxteMexApiV10Preview1::IxteMex.Api;
     /// <summary>
     /// Edit action that sets the start and end of the client's personal-data processing period, and
     /// records an event with the old and new dates.
@@ -23,7 +25,7 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions
 
         public DateTime? ProcessingTo { get; set; }
 
-        public IxteMex.Api.Editors.Stubs.IClientStub Client { get; set; }
+        public IxteMexApiV10Preview1::IxteMex.Api.Editors.Stubs.IClientStub Client { get; set; }
         
         string IEditActionBase.Description => GetType().Name;
 
@@ -79,7 +81,7 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions
         public override string ToString()
         {
             // Dates use the default DateTime text format of the current culture.
-            return $"{GetType().Name}: ProcessingFrom=\"{ProcessingFrom}\", ProcessingTo=\"{ProcessingTo}\", Client=\"{(Client as IxteMex.Api.Data.Common.IEntity)?.Id.ToString() ?? Client?.ToString() ?? "null"}\"";
+            return $"{GetType().Name}: ProcessingFrom=\"{ProcessingFrom}\", ProcessingTo=\"{ProcessingTo}\", Client=\"{(Client as IxteMexApiV10Preview1::IxteMex.Api.Data.Common.IEntity)?.Id.ToString() ?? Client?.ToString() ?? "null"}\"";
         }
     }
 }

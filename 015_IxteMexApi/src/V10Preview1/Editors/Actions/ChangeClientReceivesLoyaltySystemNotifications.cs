@@ -1,13 +1,15 @@
+extern alias IxteMexApiV10Preview1;
 using System;
 using System.Collections.Generic;
 using Brarovo.CashServer.Services;
 using Brarovo.CashServer.Services.Data;
 using Brarovo.CashServer.Services.EntityBuilders.Common;
 using Brarovo.Data;
-using Stubs = IxteMex.Api.Editors.Stubs;
+using Stubs = IxteMexApiV10Preview1::IxteMex.Api.Editors.Stubs;
 
 namespace IxteMex.Api.V10Preview1.Editors.Actions
 {
+	using IxteMexApiV10Preview1::IxteMex.Api;
     /// <summary>
     /// Edit action that sets whether the client receives loyalty-system notifications, and records
     /// a user event.
@@ -20,7 +22,7 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions
         /// </summary>
         public bool ReceivesLoyaltySystemNotifications { get; set; }
 
-        public IxteMex.Api.Editors.Stubs.IClientStub Client { get; set; }
+        public IxteMexApiV10Preview1::IxteMex.Api.Editors.Stubs.IClientStub Client { get; set; }
 
         string IEditActionBase.Description => GetType().Name;
 
@@ -72,7 +74,7 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions
         public override string ToString()
         {
             // Client is logged by Id when available, else by its own text.
-            return $"{GetType().Name}: ReceivesLoyaltySystemNotifications=\"{ReceivesLoyaltySystemNotifications}\", Client=\"{(Client as IxteMex.Api.Data.Common.IEntity)?.Id.ToString() ?? Client?.ToString() ?? "null"}\"";
+            return $"{GetType().Name}: ReceivesLoyaltySystemNotifications=\"{ReceivesLoyaltySystemNotifications}\", Client=\"{(Client as IxteMexApiV10Preview1::IxteMex.Api.Data.Common.IEntity)?.Id.ToString() ?? Client?.ToString() ?? "null"}\"";
         }
     }
 }

@@ -1,3 +1,4 @@
+extern alias IxteMexApiV10Preview1;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -6,17 +7,16 @@ using Brarovo.CashServer.Services.Data.Orders;
 using Brarovo.CashServer.Services.EntityBuilders.Orders;
 using Brarovo.CashServer.Services.Extensions;
 using Brarovo.Data;
-using IxteMex.Api.UI;
-using IxteMex.Api.Data.Common;
-using IxteMex.Api.Editors.Stubs;
+using IxteMexApiV10Preview1::IxteMex.Api.UI;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Common;
+using IxteMexApiV10Preview1::IxteMex.Api.Editors.Stubs;
 
 using IxteMex.Api.V10Preview1.Extensions;
 
-using IOrderItemEntry = Brarovo.CashServer.Services.Data.Orders.IOrderItemEntry;
-using IMenu = Brarovo.CashServer.Services.Data.IMenu;
-using OrderItemStatus = IxteMex.Api.Data.Orders.OrderItemStatus;
+using OrderItemStatus = IxteMexApiV10Preview1::IxteMex.Api.Data.Orders.OrderItemStatus;
 namespace IxteMex.Api.V10Preview1.Editors.Actions
 {
+	using IxteMexApiV10Preview1::IxteMex.Api;
     /// <summary>
     /// Edit action that sets a combo's amount and applies the same amount to each of the combo's
     /// root cooking items.

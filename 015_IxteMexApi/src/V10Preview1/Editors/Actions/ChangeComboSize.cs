@@ -1,3 +1,4 @@
+extern alias IxteMexApiV10Preview1;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -9,13 +10,14 @@ using Brarovo.CashServer.Services.EntityBuilders.Orders;
 using Brarovo.CashServer.Services.Exceptions;
 using Brarovo.CashServer.Services.Extensions;
 using Brarovo.Data;
-using IxteMex.Api.Data.Common;
-using IxteMex.Api.Editors.Stubs;
-using IxteMex.Api.Exceptions;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Common;
+using IxteMexApiV10Preview1::IxteMex.Api.Editors.Stubs;
+using IxteMexApiV10Preview1::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
 
 namespace IxteMex.Api.V10Preview1.Editors.Actions
 {
+	using IxteMexApiV10Preview1::IxteMex.Api;
     /// <summary>
     /// Represents action that changes combo size.
     /// </summary>
@@ -27,7 +29,7 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions
         /// <summary>
         /// New combo size.
         /// </summary>
-        public IxteMex.Api.Data.Assortment.IProductSize Size { get; set; }
+        public IxteMexApiV10Preview1::IxteMex.Api.Data.Assortment.IProductSize Size { get; set; }
 
         /// <summary>
         /// Combo whose size we are changing.

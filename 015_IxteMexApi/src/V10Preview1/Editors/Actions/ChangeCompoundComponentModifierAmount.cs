@@ -1,3 +1,4 @@
+extern alias IxteMexApiV10Preview1;
 #region
 
 using System;
@@ -8,17 +9,18 @@ using Brarovo.CashServer.Services.Data.Orders;
 using Brarovo.CashServer.Services.EntityBuilders.Orders;
 using Brarovo.CashServer.Services.Extensions;
 using Brarovo.Data;
-using IxteMex.Api.Data.Common;
-using IxteMex.Api.Data.Orders;
-using IxteMex.Api.Editors.Stubs;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Common;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Orders;
+using IxteMexApiV10Preview1::IxteMex.Api.Editors.Stubs;
 using IxteMex.Api.Extensions;
 using IxteMex.Api.V10Preview1.Extensions;
-using SessionContext = Brarovo.CashServer.Services.SessionContext;
+using SessionContext = IxteMex.Api.V10Preview1.Editors.SessionContext;
 
 #endregion
 
 namespace IxteMex.Api.V10Preview1.Editors.Actions
 {
+	using IxteMexApiV10Preview1::IxteMex.Api;
     /// <summary>
     /// Редактирование количества модификатора, который является компонентом составного блюда.
     /// </summary>

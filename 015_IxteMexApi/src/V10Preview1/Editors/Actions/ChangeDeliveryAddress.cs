@@ -1,30 +1,29 @@
+extern alias IxteMexApiV10Preview1;
 using System;
 using System.Collections.Generic;
 using Brarovo.CashServer.Services;
 using Brarovo.CashServer.Services.Data;
-using Brarovo.CashServer.Services.Data.Brd;
 using Brarovo.CashServer.Services.Data.Deliveries;
-using Brarovo.CashServer.Services.EntityBuilders.Brd;
 using Brarovo.CashServer.Services.EntityBuilders.Deliveries;
 using Brarovo.CashServer.Services.Repositories;
 using Brarovo.Data;
 using Brarovo.Framework.Data;
-using IxteMex.Api.Data.Brd;
-using IxteMex.Api.Data.Common;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Brd;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Common;
 using IxteMex.Api.Data.Deliveries;
-using IxteMex.Api.Data.Organization;
-using IxteMex.Api.Editors;
-using IxteMex.Api.Editors.Stubs;
-using IxteMex.Api.Exceptions;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Organization;
+using IxteMexApiV10Preview1::IxteMex.Api.Editors;
+using IxteMexApiV10Preview1::IxteMex.Api.Editors.Stubs;
+using IxteMexApiV10Preview1::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
 using IxteMex.Api.V10Preview1.Editors.Actions;
-using IxteMex.Api.V7.Editors.Actions;
-using AddressDto = IxteMex.Api.Data.Brd.AddressDto;
-using IEntity = IxteMex.Api.Data.Common.IEntity;
+using AddressDto = IxteMexApiV10Preview1::IxteMex.Api.Data.Brd.AddressDto;
+using IEntity = IxteMexApiV10Preview1::IxteMex.Api.Data.Common.IEntity;
 using OrderServiceTypes = Brarovo.CashServer.Services.Data.OrderServiceTypes;
 
 namespace IxteMex.Api.V10Preview1.Editors.Actions
 {
+	using IxteMexApiV10Preview1::IxteMex.Api;
     /// <summary>
     /// Редактирование адреса доставки.
     /// </summary>

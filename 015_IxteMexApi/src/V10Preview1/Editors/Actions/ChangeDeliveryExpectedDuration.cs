@@ -1,7 +1,8 @@
+extern alias IxteMexApiV10Preview1;
 using System;
 using System.Collections.Generic;
-using IxteMex.Api.Data.Common;
-using IxteMex.Api.Editors.Stubs;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Common;
+using IxteMexApiV10Preview1::IxteMex.Api.Editors.Stubs;
 using IxteMex.Api.Extensions;
 using Brarovo.CashServer.Services.Data;
 using Brarovo.CashServer.Services.Data.Deliveries;
@@ -12,6 +13,7 @@ using Brarovo.Framework.Common;
 
 namespace IxteMex.Api.V10Preview1.Editors.Actions
 {
+	using IxteMexApiV10Preview1::IxteMex.Api;
 	[Serializable]
 	internal sealed class ChangeDeliveryExpectedDuration : IEditActionBase
 	{

@@ -1,8 +1,9 @@
+extern alias IxteMexApiV10Preview1;
 using System;
 using System.Collections.Generic;
-using IxteMex.Api.Data.Common;
-using IxteMex.Api.Editors.Stubs;
-using IxteMex.Api.Exceptions;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Common;
+using IxteMexApiV10Preview1::IxteMex.Api.Editors.Stubs;
+using IxteMexApiV10Preview1::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
 using Brarovo.CashServer.Services.Data;
 using Brarovo.CashServer.Services.Data.Deliveries;
@@ -13,6 +14,7 @@ using Brarovo.Framework.Common;
 
 namespace IxteMex.Api.V10Preview1.Editors.Actions
 {
+	using IxteMexApiV10Preview1::IxteMex.Api;
 	[Serializable]
 	internal sealed class ChangeDeliveryExternalCourierService : IEditActionBase
 	{

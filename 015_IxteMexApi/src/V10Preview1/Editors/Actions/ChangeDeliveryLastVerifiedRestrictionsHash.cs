@@ -1,7 +1,9 @@
+extern alias IxteMexApiV10Preview1;
 using System;
 
 namespace IxteMex.Api.V10Preview1.Editors.Actions
 {
+	using IxteMexApiV10Preview1::IxteMex.Api;
     /// <summary>
     /// Edit action that overwrites the delivery's last verified restrictions hash. A null hash is
     /// written as is, so it clears the stored value rather than leaving it unchanged.
@@ -14,13 +16,13 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions
 
         public string LastVerifiedDeliveryRestrictionsHash { get; set; }
 
-        public IxteMex.Api.Editors.Stubs.IDeliveryOrderStub Order { get; set; }
+        public IxteMexApiV10Preview1::IxteMex.Api.Editors.Stubs.IDeliveryOrderStub Order { get; set; }
 
         System.Collections.Generic.IEnumerable<Guid> IEditActionBase.GetLockableEntitiesIds()
         {
             // Only an existing entity has an id to lock; a new-entity stub yields nothing, so no
             // lock is requested for an order created in the same session.
-            if (Order is IxteMex.Api.Data.Common.IEntity entity)
+            if (Order is IxteMexApiV10Preview1::IxteMex.Api.Data.Common.IEntity entity)
                 yield return entity.Id;
         }
 
@@ -52,15 +54,15 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions
         {
             // A new-entity stub must belong to this session and an earlier action; any other stub
             // must refer to an existing delivery order entity.
-            if (Order is IxteMex.Api.Editors.Stubs.INewEntityStub)
-                EditSessionWriter.CheckNewEntityStub((IxteMex.Api.Editors.Stubs.NewEntityStub)Order, sessionNumber, actionIndex);
+            if (Order is IxteMexApiV10Preview1::IxteMex.Api.Editors.Stubs.INewEntityStub)
+                EditSessionWriter.CheckNewEntityStub((IxteMexApiV10Preview1::IxteMex.Api.Editors.Stubs.NewEntityStub)Order, sessionNumber, actionIndex);
             else
-                EditSessionWriter.CheckExistingEntityStub<Brarovo.CashServer.Services.Data.Deliveries.IDeliveryOrderEntity>((IxteMex.Api.Data.Common.IEntity)Order);
+                EditSessionWriter.CheckExistingEntityStub<Brarovo.CashServer.Services.Data.Deliveries.IDeliveryOrderEntity>((IxteMexApiV10Preview1::IxteMex.Api.Data.Common.IEntity)Order);
         }
 
         public override string ToString()
         {
-            return $"{GetType().Name}: {nameof(LastVerifiedDeliveryRestrictionsHash)}=\"{LastVerifiedDeliveryRestrictionsHash}\", {nameof(Order)}=\"{(Order is IxteMex.Api.Data.Common.IEntity entity ? entity.Id.ToString() : Order?.ToString() ?? "null")}\"";
+            return $"{GetType().Name}: {nameof(LastVerifiedDeliveryRestrictionsHash)}=\"{LastVerifiedDeliveryRestrictionsHash}\", {nameof(Order)}=\"{(Order is IxteMexApiV10Preview1::IxteMex.Api.Data.Common.IEntity entity ? entity.Id.ToString() : Order?.ToString() ?? "null")}\"";
         }
 
         private static void Apply(string lastVerifiedDeliveryRestrictionsHash, Brarovo.CashServer.Services.EntityBuilders.Deliveries.IDeliveryOrderBuilder order, SessionContext context)

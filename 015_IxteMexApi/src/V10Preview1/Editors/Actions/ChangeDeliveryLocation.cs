@@ -1,7 +1,9 @@
+extern alias IxteMexApiV10Preview1;
 using System;
 
 namespace IxteMex.Api.V10Preview1.Editors.Actions
 {
+	using IxteMexApiV10Preview1::IxteMex.Api;
     /// <summary>
     /// Edit action that sets the map coordinates of a delivery. Both values are written together,
     /// so null clears that coordinate, and no range check is made on either one.
@@ -15,12 +17,12 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions
 
         public double? Longitude { get; set; }
 
-        public IxteMex.Api.Editors.Stubs.IDeliveryOrderStub Order { get; set; }
+        public IxteMexApiV10Preview1::IxteMex.Api.Editors.Stubs.IDeliveryOrderStub Order { get; set; }
 
         System.Collections.Generic.IEnumerable<Guid> IEditActionBase.GetLockableEntitiesIds()
         {
             // A stub for an order created in this session has no id yet and is not locked.
-            if (Order is IxteMex.Api.Data.Common.IEntity entity)
+            if (Order is IxteMexApiV10Preview1::IxteMex.Api.Data.Common.IEntity entity)
                 yield return entity.Id;
         }
 
@@ -50,16 +52,16 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions
 
         void IEditActionBase.CheckEntityStubs(int sessionNumber, int actionIndex)
         {
-            if (Order is IxteMex.Api.Editors.Stubs.INewEntityStub)
-                EditSessionWriter.CheckNewEntityStub((IxteMex.Api.Editors.Stubs.NewEntityStub)Order, sessionNumber, actionIndex);
+            if (Order is IxteMexApiV10Preview1::IxteMex.Api.Editors.Stubs.INewEntityStub)
+                EditSessionWriter.CheckNewEntityStub((IxteMexApiV10Preview1::IxteMex.Api.Editors.Stubs.NewEntityStub)Order, sessionNumber, actionIndex);
             else
-                EditSessionWriter.CheckExistingEntityStub<Brarovo.CashServer.Services.Data.Deliveries.IDeliveryOrderEntity>((IxteMex.Api.Data.Common.IEntity)Order);
+                EditSessionWriter.CheckExistingEntityStub<Brarovo.CashServer.Services.Data.Deliveries.IDeliveryOrderEntity>((IxteMexApiV10Preview1::IxteMex.Api.Data.Common.IEntity)Order);
         }
 
         public override string ToString()
         {
             // Nullable doubles with no value print as empty text inside the quotes, not as "null".
-            return $"{GetType().Name}: {nameof(Latitude)}=\"{Latitude}\", {nameof(Longitude)}=\"{Longitude}\", {nameof(Order)}=\"{(Order is IxteMex.Api.Data.Common.IEntity entity ? entity.Id.ToString() : Order?.ToString() ?? "null")}\"";
+            return $"{GetType().Name}: {nameof(Latitude)}=\"{Latitude}\", {nameof(Longitude)}=\"{Longitude}\", {nameof(Order)}=\"{(Order is IxteMexApiV10Preview1::IxteMex.Api.Data.Common.IEntity entity ? entity.Id.ToString() : Order?.ToString() ?? "null")}\"";
         }
 
         private static void Apply(double? latitude, double? longitude, Brarovo.CashServer.Services.EntityBuilders.Deliveries.IDeliveryOrderBuilder order, SessionContext context)

@@ -1,8 +1,10 @@
+extern alias IxteMexApiV10Preview1;
 using System;
 using System.Collections.Generic;
 
 namespace IxteMex.Api.V10Preview1.Editors.Actions
 {
+	using IxteMexApiV10Preview1::IxteMex.Api;
     /// <summary>
     /// Edit action that assigns or clears the marketing source of a delivery.
     /// </summary>
@@ -11,14 +13,14 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions
     {
         string IEditActionBase.Description => GetType().Name;
 
-        public IxteMex.Api.Editors.Stubs.IDeliveryOrderStub Order { get; set; }
+        public IxteMexApiV10Preview1::IxteMex.Api.Editors.Stubs.IDeliveryOrderStub Order { get; set; }
 
-        public IxteMex.Api.Data.Brd.IMarketingSource MarketingSource { get; set; }
+        public IxteMexApiV10Preview1::IxteMex.Api.Data.Brd.IMarketingSource MarketingSource { get; set; }
 
         System.Collections.Generic.IEnumerable<Guid> IEditActionBase.GetLockableEntitiesIds()
         {
             // Only the order is locked; the marketing source is looked up but never locked.
-            if (Order is IxteMex.Api.Data.Common.IEntity entity)
+            if (Order is IxteMexApiV10Preview1::IxteMex.Api.Data.Common.IEntity entity)
                 yield return entity.Id;
         }
 
@@ -49,17 +51,17 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions
         {
             // New stubs are checked against session and action numbers, existing ones against the
             // delivery order entity type.
-            if (Order is IxteMex.Api.Editors.Stubs.INewEntityStub)
-                EditSessionWriter.CheckNewEntityStub((IxteMex.Api.Editors.Stubs.NewEntityStub)Order, sessionNumber, actionIndex);
+            if (Order is IxteMexApiV10Preview1::IxteMex.Api.Editors.Stubs.INewEntityStub)
+                EditSessionWriter.CheckNewEntityStub((IxteMexApiV10Preview1::IxteMex.Api.Editors.Stubs.NewEntityStub)Order, sessionNumber, actionIndex);
             else
-                EditSessionWriter.CheckExistingEntityStub<Brarovo.CashServer.Services.Data.Deliveries.IDeliveryOrderEntity>((IxteMex.Api.Data.Common.IEntity)Order);
+                EditSessionWriter.CheckExistingEntityStub<Brarovo.CashServer.Services.Data.Deliveries.IDeliveryOrderEntity>((IxteMexApiV10Preview1::IxteMex.Api.Data.Common.IEntity)Order);
         }
 
         public override string ToString()
         {
             // Each reference is logged by entity id where it has one, otherwise by its own text,
             // or "null".
-            return $"{GetType().Name}: {nameof(Order)}=\"{(Order is IxteMex.Api.Data.Common.IEntity iOrder ? iOrder.Id.ToString() : Order?.ToString() ?? "null")}\", {nameof(MarketingSource)}=\"{(MarketingSource is IxteMex.Api.Data.Common.IEntity iMarketingSource ? iMarketingSource.Id.ToString() : MarketingSource?.ToString() ?? "null")}\"";
+            return $"{GetType().Name}: {nameof(Order)}=\"{(Order is IxteMexApiV10Preview1::IxteMex.Api.Data.Common.IEntity iOrder ? iOrder.Id.ToString() : Order?.ToString() ?? "null")}\", {nameof(MarketingSource)}=\"{(MarketingSource is IxteMexApiV10Preview1::IxteMex.Api.Data.Common.IEntity iMarketingSource ? iMarketingSource.Id.ToString() : MarketingSource?.ToString() ?? "null")}\"";
         }
 
         private static void Apply(Brarovo.CashServer.Services.EntityBuilders.Deliveries.IDeliveryOrderBuilder order, Brarovo.CashServer.Services.Data.IMarketingSource marketingSource, SessionContext context)

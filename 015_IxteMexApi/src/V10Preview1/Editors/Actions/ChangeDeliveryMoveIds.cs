@@ -1,8 +1,10 @@
+extern alias IxteMexApiV10Preview1;
 using System;
 using System.Collections.Generic;
 
 namespace IxteMex.Api.V10Preview1.Editors.Actions
 {
+	using IxteMexApiV10Preview1::IxteMex.Api;
     /// <summary>
     /// Edit action that sets the moved-to and moved-from references of a delivery. Unlike the other
     /// delivery edits, a null argument here means "keep the current value", so this action can set
@@ -21,12 +23,12 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions
 
         public Guid? MovedFromTerminalGroupId { get; set; }
 
-        public IxteMex.Api.Editors.Stubs.IDeliveryOrderStub Order { get; set; }
+        public IxteMexApiV10Preview1::IxteMex.Api.Editors.Stubs.IDeliveryOrderStub Order { get; set; }
 
         System.Collections.Generic.IEnumerable<Guid> IEditActionBase.GetLockableEntitiesIds()
         {
             // A new-entity stub has no id yet and contributes no lock.
-            if (Order is IxteMex.Api.Data.Common.IEntity entity)
+            if (Order is IxteMexApiV10Preview1::IxteMex.Api.Data.Common.IEntity entity)
                 yield return entity.Id;
         }
 
@@ -59,15 +61,15 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions
 
         void IEditActionBase.CheckEntityStubs(int sessionNumber, int actionIndex)
         {
-            if (Order is IxteMex.Api.Editors.Stubs.INewEntityStub)
-                EditSessionWriter.CheckNewEntityStub((IxteMex.Api.Editors.Stubs.NewEntityStub)Order, sessionNumber, actionIndex);
+            if (Order is IxteMexApiV10Preview1::IxteMex.Api.Editors.Stubs.INewEntityStub)
+                EditSessionWriter.CheckNewEntityStub((IxteMexApiV10Preview1::IxteMex.Api.Editors.Stubs.NewEntityStub)Order, sessionNumber, actionIndex);
             else
-                EditSessionWriter.CheckExistingEntityStub<Brarovo.CashServer.Services.Data.Deliveries.IDeliveryOrderEntity>((IxteMex.Api.Data.Common.IEntity)Order);
+                EditSessionWriter.CheckExistingEntityStub<Brarovo.CashServer.Services.Data.Deliveries.IDeliveryOrderEntity>((IxteMexApiV10Preview1::IxteMex.Api.Data.Common.IEntity)Order);
         }
 
         public override string ToString()
         {
-            return $"{GetType().Name}: {nameof(MovedToDeliveryId)}=\"{MovedToDeliveryId}\", {nameof(MovedToTerminalGroupId)}=\"{MovedToTerminalGroupId}\", {nameof(MovedFromDeliveryId)}=\"{MovedFromDeliveryId}\", {nameof(MovedFromTerminalGroupId)}=\"{MovedFromTerminalGroupId}\", {nameof(Order)}=\"{(Order is IxteMex.Api.Data.Common.IEntity entity ? entity.Id.ToString() : Order?.ToString() ?? "null")}\"";
+            return $"{GetType().Name}: {nameof(MovedToDeliveryId)}=\"{MovedToDeliveryId}\", {nameof(MovedToTerminalGroupId)}=\"{MovedToTerminalGroupId}\", {nameof(MovedFromDeliveryId)}=\"{MovedFromDeliveryId}\", {nameof(MovedFromTerminalGroupId)}=\"{MovedFromTerminalGroupId}\", {nameof(Order)}=\"{(Order is IxteMexApiV10Preview1::IxteMex.Api.Data.Common.IEntity entity ? entity.Id.ToString() : Order?.ToString() ?? "null")}\"";
         }
 
         private static void Apply(Guid? movedToDeliveryId, Guid? movedToTerminalGroupId, Guid? movedFromDeliveryId, Guid? movedFromTerminalGroupId, Brarovo.CashServer.Services.EntityBuilders.Deliveries.IDeliveryOrderBuilder order, SessionContext context)

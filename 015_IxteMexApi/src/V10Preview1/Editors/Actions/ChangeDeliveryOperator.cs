@@ -1,7 +1,9 @@
+extern alias IxteMexApiV10Preview1;
 using System;
 
 namespace IxteMex.Api.V10Preview1.Editors.Actions
 {
+	using IxteMexApiV10Preview1::IxteMex.Api;
     /// <summary>
     /// Edit action that assigns the operator responsible for a delivery.
     /// </summary>
@@ -10,14 +12,14 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions
     {
         string IEditActionBase.Description => GetType().Name;
 
-        public IxteMex.Api.Editors.Stubs.IDeliveryOrderStub Order { get; set; }
+        public IxteMexApiV10Preview1::IxteMex.Api.Editors.Stubs.IDeliveryOrderStub Order { get; set; }
 
-        public IxteMex.Api.Data.Security.IUser DeliveryOperator { get; set; }
+        public IxteMexApiV10Preview1::IxteMex.Api.Data.Security.IUser DeliveryOperator { get; set; }
 
         System.Collections.Generic.IEnumerable<Guid> IEditActionBase.GetLockableEntitiesIds()
         {
             // The operator is not locked; only an existing order id is yielded.
-            if (Order is IxteMex.Api.Data.Common.IEntity entity)
+            if (Order is IxteMexApiV10Preview1::IxteMex.Api.Data.Common.IEntity entity)
                 yield return entity.Id;
         }
 
@@ -50,15 +52,15 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions
         void IEditActionBase.CheckEntityStubs(int sessionNumber, int actionIndex)
         {
             // New stubs must come from this session; others must be existing delivery orders.
-            if (Order is IxteMex.Api.Editors.Stubs.INewEntityStub)
-                EditSessionWriter.CheckNewEntityStub((IxteMex.Api.Editors.Stubs.NewEntityStub)Order, sessionNumber, actionIndex);
+            if (Order is IxteMexApiV10Preview1::IxteMex.Api.Editors.Stubs.INewEntityStub)
+                EditSessionWriter.CheckNewEntityStub((IxteMexApiV10Preview1::IxteMex.Api.Editors.Stubs.NewEntityStub)Order, sessionNumber, actionIndex);
             else
-                EditSessionWriter.CheckExistingEntityStub<Brarovo.CashServer.Services.Data.Deliveries.IDeliveryOrderEntity>((IxteMex.Api.Data.Common.IEntity)Order);
+                EditSessionWriter.CheckExistingEntityStub<Brarovo.CashServer.Services.Data.Deliveries.IDeliveryOrderEntity>((IxteMexApiV10Preview1::IxteMex.Api.Data.Common.IEntity)Order);
         }
 
         public override string ToString()
         {
-            return $"{GetType().Name}: {nameof(Order)}=\"{(Order is IxteMex.Api.Data.Common.IEntity iOrder ? iOrder.Id.ToString() : Order?.ToString() ?? "null")}\", {nameof(DeliveryOperator)}=\"{(DeliveryOperator is IxteMex.Api.Data.Common.IEntity iDeliveryOperator ? iDeliveryOperator.Id.ToString() : DeliveryOperator?.ToString() ?? "null")}\"";
+            return $"{GetType().Name}: {nameof(Order)}=\"{(Order is IxteMexApiV10Preview1::IxteMex.Api.Data.Common.IEntity iOrder ? iOrder.Id.ToString() : Order?.ToString() ?? "null")}\", {nameof(DeliveryOperator)}=\"{(DeliveryOperator is IxteMexApiV10Preview1::IxteMex.Api.Data.Common.IEntity iDeliveryOperator ? iDeliveryOperator.Id.ToString() : DeliveryOperator?.ToString() ?? "null")}\"";
         }
 
         private static void Apply(Brarovo.CashServer.Services.EntityBuilders.Deliveries.IDeliveryOrderBuilder order, Brarovo.CashServer.Services.Data.IUser deliveryOperator, SessionContext context)

@@ -1,14 +1,16 @@
+extern alias IxteMexApiV10Preview1;
 using System;
 using System.Collections.Generic;
 using Brarovo.CashServer.Services.Data;
 using Brarovo.CashServer.Services.EntityBuilders.Deliveries;
-using IxteMex.Api.Data.Common;
-using IxteMex.Api.Editors.Stubs;
-using IxteMex.Api.Exceptions;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Common;
+using IxteMexApiV10Preview1::IxteMex.Api.Editors.Stubs;
+using IxteMexApiV10Preview1::IxteMex.Api.Exceptions;
 using Brarovo.Data;
 
 namespace IxteMex.Api.V10Preview1.Editors.Actions
 {
+	using IxteMexApiV10Preview1::IxteMex.Api;
 	/// <summary>
 	/// Edit action that sets or clears the predicted cooking completion time of a delivery order;
 	/// null clears it, and the value is accepted only in status NEW, UNCONFIRMED or READY.

@@ -1,11 +1,13 @@
+extern alias IxteMexApiV10Preview1;
 namespace IxteMex.Api.V10Preview1.Editors.Actions {
+	using IxteMexApiV10Preview1::IxteMex.Api;
 	using System;
 	using System.Collections.Generic;
 
 	using Brarovo.Data;
 	using Brarovo.CashServer.Services.EntityBuilders.Orders;
-	using IxteMex.Api.Data.Orders;
-	using IxteMex.Api.Editors.Stubs;
+	using IxteMexApiV10Preview1::IxteMex.Api.Data.Orders;
+	using IxteMexApiV10Preview1::IxteMex.Api.Editors.Stubs;
 	using IxteMex.Api.Extensions;
 	using IxteMex.Api.V10Preview1.Extensions;
 	using Brarovo.CashServer.Services.Extensions;
@@ -63,7 +65,7 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions {
 		/// no id of its own.
 		/// </summary>
 		IEnumerable<Guid> IEditActionBase.GetLockableEntitiesIds() {
-			if (Order is IxteMex.Api.Data.Common.IEntity entity)
+			if (Order is IxteMexApiV10Preview1::IxteMex.Api.Data.Common.IEntity entity)
 				yield return entity.Id;
 		}
 
@@ -139,7 +141,7 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions {
 				EditSessionWriter.CheckNewEntityStub((NewEntityStub)Order, sessionNumber, actionIndex);
 			}
 			else {
-				EditSessionWriter.CheckExistingEntityStub<Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity>((IxteMex.Api.Data.Common.IEntity)Order);
+				EditSessionWriter.CheckExistingEntityStub<Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity>((IxteMexApiV10Preview1::IxteMex.Api.Data.Common.IEntity)Order);
 			}
 			
 			// Only a new modifier item stub is validated here. An existing one is checked later
@@ -165,8 +167,8 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions {
 				IdentifierCodeId,
 				SourceKey,
 				VerificationResult,
-				(Order is IxteMex.Api.Data.Common.IEntity ? ((IxteMex.Api.Data.Common.IEntity)Order).Id.ToString() : (Order?.ToString() ?? "null")),
-				(ModifierItem is IxteMex.Api.Data.Common.IEntity ? ((IxteMex.Api.Data.Common.IEntity)ModifierItem).Id.ToString() : (ModifierItem?.ToString() ?? "null"))
+				(Order is IxteMexApiV10Preview1::IxteMex.Api.Data.Common.IEntity ? ((IxteMexApiV10Preview1::IxteMex.Api.Data.Common.IEntity)Order).Id.ToString() : (Order?.ToString() ?? "null")),
+				(ModifierItem is IxteMexApiV10Preview1::IxteMex.Api.Data.Common.IEntity ? ((IxteMexApiV10Preview1::IxteMex.Api.Data.Common.IEntity)ModifierItem).Id.ToString() : (ModifierItem?.ToString() ?? "null"))
 			};
 			
 			return string.Format(template, parameters);

@@ -1,4 +1,6 @@
+extern alias IxteMexApiV10Preview1;
 namespace IxteMex.Api.V10Preview1.Editors.Actions {
+	using IxteMexApiV10Preview1::IxteMex.Api;
 	using System;
 	using System.Collections.Generic;
 	using System.Linq;
@@ -6,8 +8,8 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions {
 
 	using Brarovo.Data;
 	using Brarovo.CashServer.Services.EntityBuilders.Orders;
-	using IxteMex.Api.Data.Orders;
-	using IxteMex.Api.Editors.Stubs;
+	using IxteMexApiV10Preview1::IxteMex.Api.Data.Orders;
+	using IxteMexApiV10Preview1::IxteMex.Api.Editors.Stubs;
 	using IxteMex.Api.Extensions;
 	using Brarovo.Framework.Common;
 	
@@ -45,7 +47,7 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions {
 		}
 
 		IEnumerable<Guid> IEditActionBase.GetLockableEntitiesIds() {
-			if (Order is IxteMex.Api.Data.Common.IEntity entity)
+			if (Order is IxteMexApiV10Preview1::IxteMex.Api.Data.Common.IEntity entity)
 				yield return entity.Id;
 		}
 
@@ -89,7 +91,7 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions {
 				EditSessionWriter.CheckNewEntityStub((NewEntityStub)Order, sessionNumber, actionIndex);
 			}
 			else {
-				EditSessionWriter.CheckExistingEntityStub<Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity>((IxteMex.Api.Data.Common.IEntity)Order);
+				EditSessionWriter.CheckExistingEntityStub<Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity>((IxteMexApiV10Preview1::IxteMex.Api.Data.Common.IEntity)Order);
 			}
 			
 		}
@@ -105,7 +107,7 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions {
 			object[] parameters = {
 				GetType().Name,
 				AppliedManualConditions == null ? "null" : (object)AppliedManualConditions.Count(),
-				(Order is IxteMex.Api.Data.Common.IEntity ? ((IxteMex.Api.Data.Common.IEntity)Order).Id.ToString() : (Order?.ToString() ?? "null"))
+				(Order is IxteMexApiV10Preview1::IxteMex.Api.Data.Common.IEntity ? ((IxteMexApiV10Preview1::IxteMex.Api.Data.Common.IEntity)Order).Id.ToString() : (Order?.ToString() ?? "null"))
 			};
 
 			return string.Format(template, parameters);

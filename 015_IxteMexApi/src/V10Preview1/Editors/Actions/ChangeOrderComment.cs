@@ -1,11 +1,13 @@
+extern alias IxteMexApiV10Preview1;
 namespace IxteMex.Api.V10Preview1.Editors.Actions {
+	using IxteMexApiV10Preview1::IxteMex.Api;
 	using System;
 	using System.Collections.Generic;
 
 	using Brarovo.Data;
 	using Brarovo.CashServer.Services.EntityBuilders.Orders;
-	using IxteMex.Api.Data.Orders;
-	using IxteMex.Api.Editors.Stubs;
+	using IxteMexApiV10Preview1::IxteMex.Api.Data.Orders;
+	using IxteMexApiV10Preview1::IxteMex.Api.Editors.Stubs;
 	using IxteMex.Api.Extensions;
 	
 
@@ -40,7 +42,7 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions {
 		}
 
 		IEnumerable<Guid> IEditActionBase.GetLockableEntitiesIds() {
-			if (Order is IxteMex.Api.Data.Common.IEntity entity)
+			if (Order is IxteMexApiV10Preview1::IxteMex.Api.Data.Common.IEntity entity)
 				yield return entity.Id;
 		}
 
@@ -96,7 +98,7 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions {
 				EditSessionWriter.CheckNewEntityStub((NewEntityStub)Order, sessionNumber, actionIndex);
 			}
 			else {
-				EditSessionWriter.CheckExistingEntityStub<Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity>((IxteMex.Api.Data.Common.IEntity)Order);
+				EditSessionWriter.CheckExistingEntityStub<Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity>((IxteMexApiV10Preview1::IxteMex.Api.Data.Common.IEntity)Order);
 			}
 			
 		}
@@ -108,7 +110,7 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions {
 		public override string ToString() {
 			// The comment is written unescaped, so quotes inside it will appear inside the quoted
 			// value.
-			return GetType().Name + ": Comment=\"" + Comment + "\", Order=\"" + (Order is IxteMex.Api.Data.Common.IEntity ? ((IxteMex.Api.Data.Common.IEntity)Order).Id.ToString() : (Order?.ToString() ?? "null")) + "\"";
+			return GetType().Name + ": Comment=\"" + Comment + "\", Order=\"" + (Order is IxteMexApiV10Preview1::IxteMex.Api.Data.Common.IEntity ? ((IxteMexApiV10Preview1::IxteMex.Api.Data.Common.IEntity)Order).Id.ToString() : (Order?.ToString() ?? "null")) + "\"";
 		}
 
 		#endregion

@@ -1,3 +1,4 @@
+extern alias IxteMexApiV10Preview1;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -7,25 +8,26 @@ using Brarovo.CashServer.Services.Data.Orders;
 using Brarovo.CashServer.Services.EntityBuilders.Orders;
 using Brarovo.CashServer.Services.Extensions;
 using Brarovo.Data;
-using IxteMex.Api.Data.Common;
-using IxteMex.Api.Data.Orders;
-using IxteMex.Api.Editors.Stubs;
-using IxteMex.Api.Exceptions;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Common;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Orders;
+using IxteMexApiV10Preview1::IxteMex.Api.Editors.Stubs;
+using IxteMexApiV10Preview1::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
 using IxteMex.Api.V10Preview1.Extensions;
 using Brarovo.Framework.Data;
-using IEntity = IxteMex.Api.Data.Common.IEntity;
-using OrderItemStatus = IxteMex.Api.Data.Orders.OrderItemStatus;
+using IEntity = IxteMexApiV10Preview1::IxteMex.Api.Data.Common.IEntity;
+using OrderItemStatus = IxteMexApiV10Preview1::IxteMex.Api.Data.Orders.OrderItemStatus;
 
 namespace IxteMex.Api.V10Preview1.Editors.Actions
 {
+	using IxteMexApiV10Preview1::IxteMex.Api;
     /// <summary>
     /// Команда изменения размера продукта.
     /// </summary>
     [Serializable]
     internal sealed class ChangeOrderCookingItemSize : IEditActionBase
     {
-        public IxteMex.Api.Data.Assortment.IProductSize Size { get; set; }
+        public IxteMexApiV10Preview1::IxteMex.Api.Data.Assortment.IProductSize Size { get; set; }
 
         public IOrderCookingItem CookingItem { get; set; }
 

@@ -1,3 +1,4 @@
+extern alias IxteMexApiV10Preview1;
 #nullable enable
 
 using System;
@@ -8,19 +9,17 @@ using Brarovo.CashServer.Services.EntityBuilders.Orders;
 using Brarovo.CashServer.Services.Extensions;
 using Brarovo.Data;
 using Brarovo.Framework.Common.Barcodes;
-using IxteMex.Api.Editors.Stubs;
-using IxteMex.Api.Exceptions;
+using IxteMexApiV10Preview1::IxteMex.Api.Editors.Stubs;
+using IxteMexApiV10Preview1::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
-using IEntity = IxteMex.Api.Data.Common.IEntity;
-using IOrderProductItem = IxteMex.Api.Data.Orders.IOrderProductItem;
-using IOrderCookingItem = IxteMex.Api.Data.Orders.IOrderCookingItem;
-using ICurrencyInfo = IxteMex.Api.Data.Misc.ICurrencyInfo;
-using IDateTimeInfo = IxteMex.Api.Data.Misc.IDateTimeInfo;
-using IRmsLicenseValueInfo = IxteMex.Api.Data.Misc.IRmsLicenseValueInfo;
+using IEntity = IxteMexApiV10Preview1::IxteMex.Api.Data.Common.IEntity;
+using IOrderProductItem = IxteMexApiV10Preview1::IxteMex.Api.Data.Orders.IOrderProductItem;
+using IOrderCookingItem = IxteMexApiV10Preview1::IxteMex.Api.Data.Orders.IOrderCookingItem;
 
 // ReSharper disable once CheckNamespace
 namespace IxteMex.Api.V10Preview1.Editors.Actions
 {
+	using IxteMexApiV10Preview1::IxteMex.Api;
     /// <summary>
     /// Устанавливает марку для позиции заказа
     /// </summary>

@@ -1,3 +1,4 @@
+extern alias IxteMexApiV10Preview1;
 using System;
 using System.Collections.Generic;
 using Brarovo.CashServer.Services;
@@ -8,18 +9,18 @@ using Brarovo.CashServer.Services.Extensions;
 using Brarovo.Data;
 using Brarovo.Framework.Common.Localization;
 using IxteMex.Api.Attributes.JetBrains;
-using IxteMex.Api.Data.Common;
-using IxteMex.Api.Data.Orders;
-using IxteMex.Api.Data.Security;
-using IxteMex.Api.Exceptions;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Common;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Orders;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Security;
+using IxteMexApiV10Preview1::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
-using IxteMex.Api.Editors.Stubs;
+using IxteMexApiV10Preview1::IxteMex.Api.Editors.Stubs;
 using IxteMex.Api.V10Preview1.Extensions;
-using RMS_APIAutogenExtensions = IxteMex.Api.V10Preview1.Extensions.AutogenExtensions;
 using IdentifierOrderItemCodeExtensions = IxteMex.Api.V10Preview1.Extensions.OrderItemIdentifierCodeExtensions;
-using CodeVerificationResult = IxteMex.Api.Data.Orders.CodeVerificationResult;
+using CodeVerificationResult = IxteMexApiV10Preview1::IxteMex.Api.Data.Orders.CodeVerificationResult;
 
 namespace IxteMex.Api.V10Preview1.Editors.Actions {
+	using IxteMexApiV10Preview1::IxteMex.Api;
     /// <exclude>Excluded</exclude>
     [Serializable]
     internal sealed class ChangeOrderItemVerificationResult : IEditActionBase {

@@ -1,3 +1,4 @@
+extern alias IxteMexApiV10Preview1;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -10,17 +11,17 @@ using Brarovo.Data;
 using Brarovo.Framework.Common;
 using Brarovo.Framework.Common.Localization;
 using IxteMex.Api.Attributes.JetBrains;
-using IxteMex.Api.Data.Common;
-using IxteMex.Api.Data.Orders;
-using IxteMex.Api.Data.Security;
-using IxteMex.Api.Exceptions;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Common;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Orders;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Security;
+using IxteMexApiV10Preview1::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
-using IxteMex.Api.Editors.Stubs;
+using IxteMexApiV10Preview1::IxteMex.Api.Editors.Stubs;
 using IxteMex.Api.V10Preview1.Extensions;
-using RMS_APIAutogenExtensions = IxteMex.Api.V10Preview1.Extensions.AutogenExtensions;
 using RMS_APIExtensions = IxteMex.Api.V10Preview1.Extensions.DeliveryOrderExtensions;
 
 namespace IxteMex.Api.V10Preview1.Editors.Actions {
+	using IxteMexApiV10Preview1::IxteMex.Api;
     /// <exclude>Excluded</exclude>
     [Serializable]
     internal sealed class ChangeOrderLoyaltyDynamicDiscounts : IEditActionBase {

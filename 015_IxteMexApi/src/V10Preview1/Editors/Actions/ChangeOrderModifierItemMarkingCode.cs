@@ -1,3 +1,4 @@
+extern alias IxteMexApiV10Preview1;
 #region
 
 using System;
@@ -11,17 +12,18 @@ using Brarovo.CashServer.Services.Extensions;
 using Brarovo.CashServer.Services.Validator;
 using Brarovo.Data;
 using Brarovo.Framework.Common.Barcodes;
-using IxteMex.Api.Data.Common;
-using IxteMex.Api.Data.Orders;
-using IxteMex.Api.Editors.Stubs;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Common;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Orders;
+using IxteMexApiV10Preview1::IxteMex.Api.Editors.Stubs;
 using IxteMex.Api.Extensions;
 using IxteMex.Api.V10Preview1.Extensions;
-using SessionContext = Brarovo.CashServer.Services.SessionContext;
+using SessionContext = IxteMex.Api.V10Preview1.Editors.SessionContext;
 
 #endregion
 
 namespace IxteMex.Api.V10Preview1.Editors.Actions
 {
+	using IxteMexApiV10Preview1::IxteMex.Api;
     [Serializable]
     sealed class ChangeOrderModifierItemMarkingCode: IEditActionBase
     {

@@ -1,5 +1,7 @@
+extern alias IxteMexApiV10Preview1;
 namespace IxteMex.Api.V10Preview1.Editors.Actions
 {
+	using IxteMexApiV10Preview1::IxteMex.Api;
 	using System;
 	using System.Collections.Generic;
 	using System.Diagnostics.CodeAnalysis;
@@ -9,8 +11,8 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions
 	using Brarovo.CashServer.Services.Data.Orders;
 	using Brarovo.CashServer.Services.EntityBuilders.Orders;
 	using Brarovo.Data;
-	using IxteMex.Api.Data.Common;
-	using IxteMex.Api.Editors.Stubs;
+	using IxteMexApiV10Preview1::IxteMex.Api.Data.Common;
+	using IxteMexApiV10Preview1::IxteMex.Api.Editors.Stubs;
 
 	/// <summary>
 	/// The operation changes <see cref="IOrder.Waiter"/>.
@@ -36,9 +38,9 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions
 		/// </summary>
 		public IOrderStub Order { get; set; }
 		/// <summary>
-		/// The <see cref="IxteMex.Api.Data.Security.IUser"/> to set as <see cref="IOrder.Waiter"/>.
+		/// The <see cref="IxteMexApiV10Preview1::IxteMex.Api.Data.Security.IUser"/> to set as <see cref="IOrder.Waiter"/>.
 		/// </summary>
-		public IxteMex.Api.Data.Security.IUser Waiter { get; set; }
+		public IxteMexApiV10Preview1::IxteMex.Api.Data.Security.IUser Waiter { get; set; }
 		string IEditActionBase.Description => GetType().Name;
 		IEnumerable<Guid> IEditActionBase.GetLockableEntitiesIds()
 		{

@@ -1,5 +1,7 @@
+extern alias IxteMexApiV10Preview1;
 namespace IxteMex.Api.V10Preview1.Editors.Actions
 {
+	using IxteMexApiV10Preview1::IxteMex.Api;
 	#region Using Directives
 	using System;
 	using System.Collections.Generic;
@@ -8,13 +10,13 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions
 	using Brarovo.CashServer.Services.ServiceInterfaces;
 	using Brarovo.Data;
 
-	using IxteMex.Api.Editors.Stubs;
-	using IxteMex.Api.Exceptions;
+	using IxteMexApiV10Preview1::IxteMex.Api.Editors.Stubs;
+	using IxteMexApiV10Preview1::IxteMex.Api.Exceptions;
 	using IxteMex.Api.Extensions;
-	using IxteMex.Api.Editors.Stubs;
+	using IxteMexApiV10Preview1::IxteMex.Api.Editors.Stubs;
 
 	using IBaseOrder = Brarovo.CashServer.Services.EntityBuilders.Orders.IBaseOrderBuilder;
-	using IEntity = IxteMex.Api.Data.Common.IEntity;
+	using IEntity = IxteMexApiV10Preview1::IxteMex.Api.Data.Common.IEntity;
 	#endregion Using Directives
 
 	/// <summary>

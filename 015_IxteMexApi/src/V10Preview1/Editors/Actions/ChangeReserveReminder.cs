@@ -1,3 +1,4 @@
+extern alias IxteMexApiV10Preview1;
 using System;
 using System.Collections.Generic;
 
@@ -7,14 +8,15 @@ using Brarovo.CashServer.Services.EntityBuilders.Reserves;
 using Brarovo.Data;
 using Brarovo.Framework.Common;
 
-using IxteMex.Api.Editors.Stubs;
-using IxteMex.Api.Exceptions;
+using IxteMexApiV10Preview1::IxteMex.Api.Editors.Stubs;
+using IxteMexApiV10Preview1::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
 
-using IEntity = IxteMex.Api.Data.Common.IEntity;
+using IEntity = IxteMexApiV10Preview1::IxteMex.Api.Data.Common.IEntity;
 
 namespace IxteMex.Api.V10Preview1.Editors.Actions
 {
+	using IxteMexApiV10Preview1::IxteMex.Api;
   /// <summary>
   /// Edit action that sets whether a reservation sends a reminder; checked and applied against the
   /// builder resolved for the current edit session.

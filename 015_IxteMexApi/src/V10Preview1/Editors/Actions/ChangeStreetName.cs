@@ -1,3 +1,4 @@
+extern alias IxteMexApiV10Preview1;
 using System;
 using System.Collections.Generic;
 using Brarovo.CashServer.Services;
@@ -11,27 +12,21 @@ using Brarovo.CashServer.Services.Extensions;
 using Brarovo.Data;
 using Brarovo.Framework.Attributes.JetBrains;
 using Brarovo.Framework.ExceptionsHandling;
-using IDiscountReason = IxteMex.Api.Data.Orders.IDiscountReason;
-using IDiscountType = IxteMex.Api.Data.Orders.IDiscountType;
-using IEmployee = IxteMex.Api.Data.Employees.IEmployee;
-using IEntity = IxteMex.Api.Data.Common.IEntity;
-using IRemoteDeliveryService = IxteMex.Api.Data.Delivery.IRemoteDeliveryService;
-using IOrder = IxteMex.Api.Data.Orders.IOrder;
-using IUser = IxteMex.Api.Data.Security.IUser;
-using IPreorder = IxteMex.Api.Data.Preorders.IPreorder;
-using IPaymentItem = IxteMex.Api.Data.Payments.IPaymentItem;
-using IPaymentType = IxteMex.Api.Data.Payments.IPaymentType;
-using IReserve = IxteMex.Api.Data.Reserves.IReserve;
-using IReserveDish = IxteMex.Api.Data.Reserves.IReserveDish;
-using ICustomerIdentificationItem = IxteMex.Api.Data.Customers.ICustomerIdentificationItem;
-using ICredential = IxteMex.Api.Data.Authorisation.ICredential;
-using IxteMex.Api.Editors;
-using IxteMex.Api.Editors.Stubs;
-using IxteMex.Api.Exceptions;
+using IDiscountReason = IxteMexApiV10Preview1::IxteMex.Api.Data.Orders.IDiscountReason;
+using IDiscountType = IxteMexApiV10Preview1::IxteMex.Api.Data.Orders.IDiscountType;
+using IEntity = IxteMexApiV10Preview1::IxteMex.Api.Data.Common.IEntity;
+using IOrder = IxteMexApiV10Preview1::IxteMex.Api.Data.Orders.IOrder;
+using IUser = IxteMexApiV10Preview1::IxteMex.Api.Data.Security.IUser;
+using IPaymentItem = IxteMexApiV10Preview1::IxteMex.Api.Data.Payments.IPaymentItem;
+using IPaymentType = IxteMexApiV10Preview1::IxteMex.Api.Data.Payments.IPaymentType;
+using IxteMexApiV10Preview1::IxteMex.Api.Editors;
+using IxteMexApiV10Preview1::IxteMex.Api.Editors.Stubs;
+using IxteMexApiV10Preview1::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
 
 namespace IxteMex.Api.V10Preview1.Editors.Actions
 {
+	using IxteMexApiV10Preview1::IxteMex.Api;
     /// <summary>
     /// Изменить данные улицы
     /// </summary>

@@ -1,3 +1,4 @@
+extern alias IxteMexApiV10Preview1;
 using System;
 using System.Collections.Generic;
 using Brarovo.CashServer.Services;
@@ -10,14 +11,15 @@ using Brarovo.CashServer.Services.EntityBuilders.Reserves;
 using Brarovo.CashServer.Services.Extensions;
 using Brarovo.Data;
 using Brarovo.Framework.Common;
-using IxteMex.Api.Data.Common;
-using IxteMex.Api.Editors.Stubs;
-using IxteMex.Api.Exceptions;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Common;
+using IxteMexApiV10Preview1::IxteMex.Api.Editors.Stubs;
+using IxteMexApiV10Preview1::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
 using IxteMex.Api.V10Preview1.Data;
 
 namespace IxteMex.Api.V10Preview1.Editors.Actions
 {
+	using IxteMexApiV10Preview1::IxteMex.Api;
     /// <summary>
     /// Create banquet from order with preliminary reserving of tables and setting estimated start time.
     /// </summary>

@@ -1,12 +1,14 @@
+extern alias IxteMexApiV10Preview1;
 using System;
 using System.Collections.Generic;
 using Brarovo.Data;
-using IxteMex.Api.Data.Common;
-using IxteMex.Api.Exceptions;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Common;
+using IxteMexApiV10Preview1::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
 using IxteMex.Api.V10Preview1.Data;
 
 namespace IxteMex.Api.V10Preview1.Editors.Actions {
+	using IxteMexApiV10Preview1::IxteMex.Api;
 	/// <summary>
     /// Creates client with organization details in RMS and RK.
 	/// </summary>

@@ -1,9 +1,11 @@
+extern alias IxteMexApiV10Preview1;
 namespace IxteMex.Api.V10Preview1.Editors.Actions
 {
+	using IxteMexApiV10Preview1::IxteMex.Api;
 	[System.Serializable]
 	internal sealed class CreateDeliveryOrderWithPredefinedId : IEditActionBase
 	{
-		internal static LockedActionResult<Brarovo.CashServer.Services.EntityBuilders.Deliveries.IDeliveryOrderBuilder> Apply(System.Guid id, System.Guid deliveryId, System.Nullable<int> number, System.DateTime creationTime, string phone, IxteMex.Api.Data.Brd.AddressDto address, System.Nullable<System.TimeSpan> duration, string zone, bool fixedRestrictions, System.Nullable<System.DateTime> expectedDeliverTime, bool hasFixedBraratroCardDiscounts, string phoneExtension, Brarovo.CashServer.Services.Data.IOrderType type, Brarovo.CashServer.Services.EntityBuilders.Common.ICustomerBuilder client, Brarovo.CashServer.Services.Data.IUser deliveryOperator, SessionContext context)
+		internal static LockedActionResult<Brarovo.CashServer.Services.EntityBuilders.Deliveries.IDeliveryOrderBuilder> Apply(System.Guid id, System.Guid deliveryId, System.Nullable<int> number, System.DateTime creationTime, string phone, IxteMexApiV10Preview1::IxteMex.Api.Data.Brd.AddressDto address, System.Nullable<System.TimeSpan> duration, string zone, bool fixedRestrictions, System.Nullable<System.DateTime> expectedDeliverTime, bool hasFixedBraratroCardDiscounts, string phoneExtension, Brarovo.CashServer.Services.Data.IOrderType type, Brarovo.CashServer.Services.EntityBuilders.Common.ICustomerBuilder client, Brarovo.CashServer.Services.Data.IUser deliveryOperator, SessionContext context)
 		{
 			// Starts from the default duration for this order type; GetDefaultDeliveryDuration is
 			// told whether the type's service type is DELIVERY, so other types may get a different
@@ -36,7 +38,7 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions
 			Brarovo.CashServer.Services.Data.LockInfo.ILockHolder<Brarovo.CashServer.Services.Data.Deliveries.IDeliveryOrderEntity> createdDelivery = Brarovo.CashServer.Services.ServiceFactory.Instance.Deliveries.CreateDelivery(creationTime, _expectedDeliverTime, deliveryOperator, type, number, id, deliveryId);
 			// A failed lock aborts the action before any builder field is written.
 			if ((createdDelivery.IsSuccessLock == false))
-				throw new IxteMex.Api.Exceptions.CannotCreateEntityException();
+				throw new IxteMexApiV10Preview1::IxteMex.Api.Exceptions.CannotCreateEntityException();
 
 			Brarovo.CashServer.Services.EntityBuilders.Deliveries.IDeliveryOrderBuilder createdDeliveryBuilder = createdDelivery.Target.CreateBuilder();
 			// A missing client leaves CustomerId null rather than Guid.Empty.
@@ -69,7 +71,7 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions
 
 			// The locked entity is wrapped with its builder. The projector builds the API entity
 			// with an empty Maybe for the customer.
-			return ((LockedActionResult<Brarovo.CashServer.Services.EntityBuilders.Deliveries.IDeliveryOrderBuilder>)(ActionResult.FromLockedEntity(Brarovo.CashServer.Services.Extensions.LockableExtensions.WrapWith(createdDelivery, createdDeliveryBuilder), ((IxteMex.Api.V10Preview1.Data.Projector p, Brarovo.CashServer.Services.Data.Deliveries.IDeliveryOrderEntity e) => ((IxteMex.Api.Data.Common.IEntity)(p.CreateFrom(e, default(Brarovo.Framework.Common.Maybe<Brarovo.CashServer.Services.Data.ICustomerEntity>))))))));
+			return ((LockedActionResult<Brarovo.CashServer.Services.EntityBuilders.Deliveries.IDeliveryOrderBuilder>)(ActionResult.FromLockedEntity(Brarovo.CashServer.Services.Extensions.LockableExtensions.WrapWith(createdDelivery, createdDeliveryBuilder), ((IxteMex.Api.V10Preview1.Data.Projector p, Brarovo.CashServer.Services.Data.Deliveries.IDeliveryOrderEntity e) => ((IxteMexApiV10Preview1::IxteMex.Api.Data.Common.IEntity)(p.CreateFrom(e, default(Brarovo.Framework.Common.Maybe<Brarovo.CashServer.Services.Data.ICustomerEntity>))))))));
 		}
 
 		public System.Guid Id
@@ -102,7 +104,7 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions
 			set;
 		}
 		
-		public IxteMex.Api.Data.Brd.AddressDto Address
+		public IxteMexApiV10Preview1::IxteMex.Api.Data.Brd.AddressDto Address
 		{
 			get;
 			set;
@@ -144,19 +146,19 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions
 			set;
 		}
 		
-		public IxteMex.Api.Data.Organization.IOrderType Type
+		public IxteMexApiV10Preview1::IxteMex.Api.Data.Organization.IOrderType Type
 		{
 			get;
 			set;
 		}
 		
-		public IxteMex.Api.Editors.Stubs.IClientStub Client
+		public IxteMexApiV10Preview1::IxteMex.Api.Editors.Stubs.IClientStub Client
 		{
 			get;
 			set;
 		}
 		
-		public IxteMex.Api.Data.Security.IUser DeliveryOperator
+		public IxteMexApiV10Preview1::IxteMex.Api.Data.Security.IUser DeliveryOperator
 		{
 			get;
 			set;
@@ -198,7 +200,7 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions
 			PreCheckArguments(Id, DeliveryId, Number, CreationTime, Phone, Address, Duration, Zone, FixedRestrictions, ExpectedDeliverTime, HasFixedBraratroCardDiscounts, PhoneExtension, Type, Client, DeliveryOperator);
 		}
 
-		private void PreCheckArguments([IxteMex.Api.Extensions.AutoGeneratedAttribute] System.Guid id, [IxteMex.Api.Extensions.AutoGeneratedAttribute] System.Guid deliveryId, [IxteMex.Api.Extensions.AutoGeneratedAttribute] System.Nullable<int> number, [IxteMex.Api.Extensions.AutoGeneratedAttribute] System.DateTime creationTime, [IxteMex.Api.Extensions.AutoGeneratedAttribute] string phone, [IxteMex.Api.Extensions.AutoGeneratedAttribute] IxteMex.Api.Data.Brd.AddressDto address, [IxteMex.Api.Extensions.AutoGeneratedAttribute] System.Nullable<System.TimeSpan> duration, [IxteMex.Api.Extensions.AutoGeneratedAttribute] string zone, [IxteMex.Api.Extensions.AutoGeneratedAttribute] bool fixedRestrictions, [IxteMex.Api.Extensions.AutoGeneratedAttribute] System.Nullable<System.DateTime> expectedDeliverTime, [IxteMex.Api.Extensions.AutoGeneratedAttribute] bool hasFixedBraratroCardDiscounts, [IxteMex.Api.Extensions.AutoGeneratedAttribute] string phoneExtension, [IxteMex.Api.Extensions.AutoGeneratedAttribute] IxteMex.Api.Data.Organization.IOrderType type, [IxteMex.Api.Extensions.AutoGeneratedAttribute] IxteMex.Api.Editors.Stubs.IClientStub client, [IxteMex.Api.Extensions.AutoGeneratedAttribute] IxteMex.Api.Data.Security.IUser deliveryOperator)
+		private void PreCheckArguments([IxteMex.Api.Extensions.AutoGeneratedAttribute] System.Guid id, [IxteMex.Api.Extensions.AutoGeneratedAttribute] System.Guid deliveryId, [IxteMex.Api.Extensions.AutoGeneratedAttribute] System.Nullable<int> number, [IxteMex.Api.Extensions.AutoGeneratedAttribute] System.DateTime creationTime, [IxteMex.Api.Extensions.AutoGeneratedAttribute] string phone, [IxteMex.Api.Extensions.AutoGeneratedAttribute] IxteMexApiV10Preview1::IxteMex.Api.Data.Brd.AddressDto address, [IxteMex.Api.Extensions.AutoGeneratedAttribute] System.Nullable<System.TimeSpan> duration, [IxteMex.Api.Extensions.AutoGeneratedAttribute] string zone, [IxteMex.Api.Extensions.AutoGeneratedAttribute] bool fixedRestrictions, [IxteMex.Api.Extensions.AutoGeneratedAttribute] System.Nullable<System.DateTime> expectedDeliverTime, [IxteMex.Api.Extensions.AutoGeneratedAttribute] bool hasFixedBraratroCardDiscounts, [IxteMex.Api.Extensions.AutoGeneratedAttribute] string phoneExtension, [IxteMex.Api.Extensions.AutoGeneratedAttribute] IxteMexApiV10Preview1::IxteMex.Api.Data.Organization.IOrderType type, [IxteMex.Api.Extensions.AutoGeneratedAttribute] IxteMexApiV10Preview1::IxteMex.Api.Editors.Stubs.IClientStub client, [IxteMex.Api.Extensions.AutoGeneratedAttribute] IxteMexApiV10Preview1::IxteMex.Api.Data.Security.IUser deliveryOperator)
 		{
 			// Guid.Empty is refused for both ids because the caller must supply real identifiers.
 			if ((id == System.Guid.Empty))
@@ -212,7 +214,7 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions
 			CreateDeliveryOrder.PreCheck(number, creationTime, phone, address, duration, zone, fixedRestrictions, expectedDeliverTime, hasFixedBraratroCardDiscounts, phoneExtension, type, client, deliveryOperator);
 		}
 
-		private void CheckArguments([IxteMex.Api.Extensions.AutoGeneratedAttribute] System.Guid id, [IxteMex.Api.Extensions.AutoGeneratedAttribute] System.Guid deliveryId, [IxteMex.Api.Extensions.AutoGeneratedAttribute] System.Nullable<int> number, [IxteMex.Api.Extensions.AutoGeneratedAttribute] System.DateTime creationTime, [IxteMex.Api.Extensions.AutoGeneratedAttribute] string phone, [IxteMex.Api.Extensions.AutoGeneratedAttribute] IxteMex.Api.Data.Brd.AddressDto address, [IxteMex.Api.Extensions.AutoGeneratedAttribute] System.Nullable<System.TimeSpan> duration, [IxteMex.Api.Extensions.AutoGeneratedAttribute] string zone, [IxteMex.Api.Extensions.AutoGeneratedAttribute] bool fixedRestrictions, [IxteMex.Api.Extensions.AutoGeneratedAttribute] System.Nullable<System.DateTime> expectedDeliverTime, [IxteMex.Api.Extensions.AutoGeneratedAttribute] bool hasFixedBraratroCardDiscounts, [IxteMex.Api.Extensions.AutoGeneratedAttribute] string phoneExtension, [IxteMex.Api.Extensions.AutoGeneratedAttribute] Brarovo.CashServer.Services.Data.IOrderType type, [IxteMex.Api.Extensions.AutoGeneratedAttribute] Brarovo.CashServer.Services.EntityBuilders.Common.ICustomerBuilder client, [IxteMex.Api.Extensions.AutoGeneratedAttribute] Brarovo.CashServer.Services.Data.IUser deliveryOperator, SessionContext context)
+		private void CheckArguments([IxteMex.Api.Extensions.AutoGeneratedAttribute] System.Guid id, [IxteMex.Api.Extensions.AutoGeneratedAttribute] System.Guid deliveryId, [IxteMex.Api.Extensions.AutoGeneratedAttribute] System.Nullable<int> number, [IxteMex.Api.Extensions.AutoGeneratedAttribute] System.DateTime creationTime, [IxteMex.Api.Extensions.AutoGeneratedAttribute] string phone, [IxteMex.Api.Extensions.AutoGeneratedAttribute] IxteMexApiV10Preview1::IxteMex.Api.Data.Brd.AddressDto address, [IxteMex.Api.Extensions.AutoGeneratedAttribute] System.Nullable<System.TimeSpan> duration, [IxteMex.Api.Extensions.AutoGeneratedAttribute] string zone, [IxteMex.Api.Extensions.AutoGeneratedAttribute] bool fixedRestrictions, [IxteMex.Api.Extensions.AutoGeneratedAttribute] System.Nullable<System.DateTime> expectedDeliverTime, [IxteMex.Api.Extensions.AutoGeneratedAttribute] bool hasFixedBraratroCardDiscounts, [IxteMex.Api.Extensions.AutoGeneratedAttribute] string phoneExtension, [IxteMex.Api.Extensions.AutoGeneratedAttribute] Brarovo.CashServer.Services.Data.IOrderType type, [IxteMex.Api.Extensions.AutoGeneratedAttribute] Brarovo.CashServer.Services.EntityBuilders.Common.ICustomerBuilder client, [IxteMex.Api.Extensions.AutoGeneratedAttribute] Brarovo.CashServer.Services.Data.IUser deliveryOperator, SessionContext context)
 		{
 			// Both ids are recorded as used in this session before the shared checks and Apply
 			// run.
@@ -232,7 +234,7 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions
 			System.Nullable<int> __number = Number;
 			System.DateTime __creationTime = CreationTime;
 			string __phone = Phone;
-			IxteMex.Api.Data.Brd.AddressDto __address = Address;
+			IxteMexApiV10Preview1::IxteMex.Api.Data.Brd.AddressDto __address = Address;
 			System.Nullable<System.TimeSpan> __duration = Duration;
 			string __zone = Zone;
 			bool __fixedRestrictions = FixedRestrictions;
@@ -259,14 +261,14 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions
 		{
 			// Only new-entity stubs need checking against the session and action position;
 			// references to existing clients pass through.
-			if ((Client is IxteMex.Api.Editors.Stubs.INewEntityStub))
-				EditSessionWriter.CheckNewEntityStub((((IxteMex.Api.Editors.Stubs.NewEntityStub)(Client))), sessionNumber, actionIndex);
+			if ((Client is IxteMexApiV10Preview1::IxteMex.Api.Editors.Stubs.INewEntityStub))
+				EditSessionWriter.CheckNewEntityStub((((IxteMexApiV10Preview1::IxteMex.Api.Editors.Stubs.NewEntityStub)(Client))), sessionNumber, actionIndex);
 		}
 
 		public override string ToString()
 		{
 			// Reference properties are printed by id, or as "null", instead of in full.
-			return (string.Format("{0}: Id=\"{1}\", DeliveryId=\"{2}\", Number=\"{3}\", CreationTime=\"{4}\", Phone=\"{5}\", Address=\"{6}\", Duration=\"{7}\", Zone=\"{8}\", FixedRestrictions=\"{9}\", ExpectedDeliverTime=\"{10}\", HasFixedBraratroCardDiscounts=\"{11}\", PhoneExtension=\"{12}\", Type=\"{13}\", Client=\"{14}\", DeliveryOperator=\"{15}\"", GetType().Name, Id, DeliveryId, Number, CreationTime, Phone, Address, Duration, Zone, FixedRestrictions, ExpectedDeliverTime, HasFixedBraratroCardDiscounts, PhoneExtension, ((Type == null) ? "null" : ((IxteMex.Api.Data.Common.IEntity)(Type)).Id.ToString()), ((Client is IxteMex.Api.Data.Common.IEntity) ? ((IxteMex.Api.Data.Common.IEntity)((object)Client)).Id.ToString() : (((object)Client)?.ToString() ?? "null")), ((DeliveryOperator == null) ? "null" : ((IxteMex.Api.Data.Common.IEntity)(DeliveryOperator)).Id.ToString())));
+			return (string.Format("{0}: Id=\"{1}\", DeliveryId=\"{2}\", Number=\"{3}\", CreationTime=\"{4}\", Phone=\"{5}\", Address=\"{6}\", Duration=\"{7}\", Zone=\"{8}\", FixedRestrictions=\"{9}\", ExpectedDeliverTime=\"{10}\", HasFixedBraratroCardDiscounts=\"{11}\", PhoneExtension=\"{12}\", Type=\"{13}\", Client=\"{14}\", DeliveryOperator=\"{15}\"", GetType().Name, Id, DeliveryId, Number, CreationTime, Phone, Address, Duration, Zone, FixedRestrictions, ExpectedDeliverTime, HasFixedBraratroCardDiscounts, PhoneExtension, ((Type == null) ? "null" : ((IxteMexApiV10Preview1::IxteMex.Api.Data.Common.IEntity)(Type)).Id.ToString()), ((Client is IxteMexApiV10Preview1::IxteMex.Api.Data.Common.IEntity) ? ((IxteMexApiV10Preview1::IxteMex.Api.Data.Common.IEntity)((object)Client)).Id.ToString() : (((object)Client)?.ToString() ?? "null")), ((DeliveryOperator == null) ? "null" : ((IxteMexApiV10Preview1::IxteMex.Api.Data.Common.IEntity)(DeliveryOperator)).Id.ToString())));
 		}
 	}
 }

@@ -1,3 +1,4 @@
+extern alias IxteMexApiV10Preview1;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -9,16 +10,17 @@ using Brarovo.CashServer.Services.Extensions;
 using Brarovo.Data;
 using IxteMex.Api.Extensions;
 using IxteMex.Api.V10Preview1.Data;
-using IxteMex.Api.Data.Organization.Sections;
-using IxteMex.Api.Data.Security;
-using IxteMex.Api.Exceptions;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Organization.Sections;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Security;
+using IxteMexApiV10Preview1::IxteMex.Api.Exceptions;
 using Brarovo.Framework.Common;
-using IEntity = IxteMex.Api.Data.Common.IEntity;
-using IUser = IxteMex.Api.Data.Security.IUser;
-using ITable = IxteMex.Api.Data.Organization.Sections.ITable;
+using IEntity = IxteMexApiV10Preview1::IxteMex.Api.Data.Common.IEntity;
+using IUser = IxteMexApiV10Preview1::IxteMex.Api.Data.Security.IUser;
+using ITable = IxteMexApiV10Preview1::IxteMex.Api.Data.Organization.Sections.ITable;
 
 namespace IxteMex.Api.V10Preview1.Editors.Actions
 {
+	using IxteMexApiV10Preview1::IxteMex.Api;
     [Serializable]
     internal sealed partial class CreateOrder : IEditActionBase
     {

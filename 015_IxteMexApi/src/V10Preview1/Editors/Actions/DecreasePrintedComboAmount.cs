@@ -1,21 +1,14 @@
+extern alias IxteMexApiV10Preview1;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using Brarovo.CashServer.Services;
-using Brarovo.CashServer.Services.Blobs;
 using Brarovo.CashServer.Services.Data;
 using Brarovo.CashServer.Services.Data.Orders;
-using Brarovo.CashServer.Services.Data.Orders.Modifiers;
 using Brarovo.CashServer.Services.EntityBuilders.Common;
 using Brarovo.CashServer.Services.EntityBuilders.Orders;
-using Brarovo.CashServer.Services.EntityBuilders.Orders.Bills;
-using Brarovo.CashServer.Services.EntityBuilders.Orders.Discount;
-using Brarovo.CashServer.Services.EntityBuilders.Orders.Fiscalization;
-using Brarovo.CashServer.Services.EntityBuilders.Orders.Payment;
-using Brarovo.CashServer.Services.EntityBuilders.RepeatPayments;
 using Brarovo.CashServer.Services.Exceptions;
 using Brarovo.CashServer.Services.Extensions;
-using Brarovo.CashServer.Services.RSample;
 using Brarovo.Data;
 using Brarovo.Framework.Attributes;
 using Brarovo.Framework.Common;
@@ -24,16 +17,16 @@ using Brarovo.Framework.Exceptions;
 using Brarovo.Framework.External.Common.Orders.Bills.Discount;
 using Brarovo.Framework.ServerFramework.Logging;
 using Brarovo.Framework.Utility;
-using IxteMex.Api.Data.Brd;
-using IxteMex.Api.Data.Common;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Brd;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Common;
 using IxteMex.Api.Data.Delivery;
 using IxteMex.Api.Data.Options;
-using IxteMex.Api.Data.Orders;
-using IxteMex.Api.Data.Payments;
-using IxteMex.Api.Data.Security;
-using IxteMex.Api.Data.View;
-using IxteMex.Api.Editors.Stubs;
-using IxteMex.Api.Exceptions;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Orders;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Payments;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Security;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.View;
+using IxteMexApiV10Preview1::IxteMex.Api.Editors.Stubs;
+using IxteMexApiV10Preview1::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
 using IxteMex.Api.V10Preview1.Data;
 using IxteMex.Api.V10Preview1.Extensions;
@@ -44,17 +37,18 @@ using OrderCombo = IxteMex.Api.V10Preview1.Data.Orders.OrderCombo;
 using Brarovo.Data.Cl.Orders.Orders.Bills;
 using IxteMex.Api.V10.Data.Orders;
 using Brarovo.Framework.External.Common;
-using IxteMex.Api.UI;
-using IEntity = IxteMex.Api.Data.Common.IEntity;
-using OrderItemStatus = IxteMex.Api.Data.Orders.OrderItemStatus;
+using IxteMexApiV10Preview1::IxteMex.Api.UI;
+using IEntity = IxteMexApiV10Preview1::IxteMex.Api.Data.Common.IEntity;
+using OrderItemStatus = IxteMexApiV10Preview1::IxteMex.Api.Data.Orders.OrderItemStatus;
 
 
 #nullable enable
 namespace IxteMex.Api.V10Preview1.Editors.Actions
 {
+	using IxteMexApiV10Preview1::IxteMex.Api;
     // Implementation is created automatically
     [Serializable]
-    internal sealed class DecreasePrintedComboAmount : Editors.Actions.IEditActionBase
+    internal sealed class DecreasePrintedComboAmount : Editors.IEditActionBase
     {
 
         private static void Apply(Int32 newAmount, WriteoffOptions writeoffOptions, Brarovo.CashServer.Services.Data.Orders.IOrderCombo combo, IBaseOrderBuilder order, SessionContext context)
@@ -125,9 +119,9 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions
 
         public IOrderStub Order { get; set; }
 
-        String Editors.Actions.IEditActionBase.Description { get { return GetType().Name; } }
+        String Editors.IEditActionBase.Description { get { return GetType().Name; } }
 
-        IEnumerable<Guid> Editors.Actions.IEditActionBase.GetLockableEntitiesIds() 
+        IEnumerable<Guid> Editors.IEditActionBase.GetLockableEntitiesIds() 
         {
             IEntity entity;
             // Only an order that is an existing entity is locked. A new-entity stub yields no id,
@@ -138,14 +132,14 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions
             }
         }
 
-        IEnumerable<Permission> Editors.Actions.IEditActionBase.GetRequiredPermissions() 
+        IEnumerable<Permission> Editors.IEditActionBase.GetRequiredPermissions() 
         {
             // Lowering a printed combo counts as deleting printed items, so this permission is
             // required.
             yield return Permission.CAN_DELETE_PRINTED;
         }
 
-        void Editors.Actions.IEditActionBase.PreCheckArguments(SessionContext context)
+        void Editors.IEditActionBase.PreCheckArguments(SessionContext context)
         {
             // Null checks come first so that the typed pre-check below can assume non-null
             // arguments.
@@ -174,7 +168,7 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions
             }
             // The new amount must be strictly less than the current combo amount. An equal amount
             // is rejected, so the action always removes at least one unit.
-            if (newAmount >= ((IxteMex.Api.Data.Orders.IOrderCombo)combo).Amount)
+            if (newAmount >= ((IxteMexApiV10Preview1::IxteMex.Api.Data.Orders.IOrderCombo)combo).Amount)
             {
                 throw new ConstraintViolationException("Combo new amount {0} must be less than current", newAmount);
             }
@@ -211,7 +205,7 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions
             EditSessionWriter.CheckBillCancelledWithoutConfirmationAndResultSums(order, context.User);
         }
 
-        void Editors.Actions.IEditActionBase.WriteChanges(SessionContext context, IDictionary<Int32, Object> createdEntities, IDictionary<Int32, IActionResult> actionNumbersToCreatedApiEntities, Int32 i)
+        void Editors.IEditActionBase.WriteChanges(SessionContext context, IDictionary<Int32, Object> createdEntities, IDictionary<Int32, IActionResult> actionNumbersToCreatedApiEntities, Int32 i)
         {
             int newAmount = NewAmount;
             WriteoffOptions writeoffOptions = WriteoffOptions;
@@ -229,7 +223,7 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions
         }
 
 
-        void Editors.Actions.IEditActionBase.CheckEntityStubs(int sessionNumber, int actionIndex)
+        void Editors.IEditActionBase.CheckEntityStubs(int sessionNumber, int actionIndex)
         {
             INewEntityStub newEntityStub;
             // The combo stub is checked only when it is a new-entity stub. An existing combo is

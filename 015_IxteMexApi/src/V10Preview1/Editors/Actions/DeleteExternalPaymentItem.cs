@@ -1,19 +1,21 @@
+extern alias IxteMexApiV10Preview1;
 using System;
 using System.Collections.Generic;
 using Brarovo.Data;
-using IxteMex.Api.Data.Common;
-using IxteMex.Api.Editors.Stubs;
-using IxteMex.Api.Exceptions;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Common;
+using IxteMexApiV10Preview1::IxteMex.Api.Editors.Stubs;
+using IxteMexApiV10Preview1::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
 using Brarovo.CashServer.Services.Data;
 using Brarovo.CashServer.Services.Data.Orders;
 using Brarovo.CashServer.Services;
 using Brarovo.CashServer.Services.EntityBuilders.Orders;
 using IxteMex.Api.Attributes.JetBrains;
-using ApiPaymentItem = IxteMex.Api.Data.Payments.IPaymentItem;
+using ApiPaymentItem = IxteMexApiV10Preview1::IxteMex.Api.Data.Payments.IPaymentItem;
 
 namespace IxteMex.Api.V10Preview1.Editors.Actions
 {
+	using IxteMexApiV10Preview1::IxteMex.Api;
     /// <summary>
     /// Edit action that removes an external payment item that has not been processed in the system,
     /// from an open order.

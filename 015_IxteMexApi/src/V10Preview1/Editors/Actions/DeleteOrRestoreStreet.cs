@@ -1,14 +1,16 @@
+extern alias IxteMexApiV10Preview1;
 using System;
 using System.Collections.Generic;
 using JetBrains.Annotations;
 using Brarovo.CashServer.Services.EntityBuilders.Common;
 using Brarovo.Data;
-using IxteMex.Api.Editors;
-using IxteMex.Api.Editors.Stubs;
-using IxteMex.Api.Exceptions;
+using IxteMexApiV10Preview1::IxteMex.Api.Editors;
+using IxteMexApiV10Preview1::IxteMex.Api.Editors.Stubs;
+using IxteMexApiV10Preview1::IxteMex.Api.Exceptions;
 
 namespace IxteMex.Api.V10Preview1.Editors.Actions
 {
+	using IxteMexApiV10Preview1::IxteMex.Api;
   /// <summary>
   /// Edit step that sets a delivery street's deleted flag; the same step deletes when Delete is
   /// true and restores when it is false.
@@ -62,6 +64,6 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions
         EditSessionWriter.CheckNewEntityStub((NewEntityStub)Street, sessionNumber, actionIndex);
     }
 
-    public override string ToString() => $"{GetType().Name}: Delete=\"{Delete}\", Street=\"{((Street as Api.Data.Common.IEntity)?.Id.ToString() ?? Street?.ToString() ?? "null")}\"";
+    public override string ToString() => $"{GetType().Name}: Delete=\"{Delete}\", Street=\"{((Street as IxteMexApiV10Preview1::IxteMex.Api.Data.Common.IEntity)?.Id.ToString() ?? Street?.ToString() ?? "null")}\"";
   }
 }

@@ -1,3 +1,4 @@
+extern alias IxteMexApiV10Preview1;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -5,12 +6,13 @@ using Brarovo.CashServer.Services;
 using Brarovo.CashServer.Services.Data.Orders;
 using Brarovo.CashServer.Services.EntityBuilders.Orders;
 using Brarovo.Data;
-using IxteMex.Api.Editors.Stubs;
+using IxteMexApiV10Preview1::IxteMex.Api.Editors.Stubs;
 using IxteMex.Api.Extensions;
-using IEntity = IxteMex.Api.Data.Common.IEntity;
+using IEntity = IxteMexApiV10Preview1::IxteMex.Api.Data.Common.IEntity;
 
 namespace IxteMex.Api.V10Preview1.Editors.Actions
 {
+	using IxteMexApiV10Preview1::IxteMex.Api;
 	/// <summary>
 	/// Edit action that removes one combo from an order through the combo service.
 	/// </summary>

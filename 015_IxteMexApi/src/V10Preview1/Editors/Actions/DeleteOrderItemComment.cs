@@ -1,5 +1,7 @@
+extern alias IxteMexApiV10Preview1;
 namespace IxteMex.Api.V10Preview1.Editors.Actions
 {
+	using IxteMexApiV10Preview1::IxteMex.Api;
     using System;
     using System.Collections.Generic;
 
@@ -10,12 +12,12 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions
     using Brarovo.CashServer.Services.Extensions;
     using Brarovo.Data;
     using Brarovo.Framework.Data;
-    using IxteMex.Api.Data.Common;
-    using IxteMex.Api.Data.Orders;
-    using IxteMex.Api.Editors;
-    using IxteMex.Api.Editors.Stubs;
-    using IxteMex.Api.Exceptions;
-    using IEntity = IxteMex.Api.Data.Common.IEntity;
+    using IxteMexApiV10Preview1::IxteMex.Api.Data.Common;
+    using IxteMexApiV10Preview1::IxteMex.Api.Data.Orders;
+    using IxteMexApiV10Preview1::IxteMex.Api.Editors;
+    using IxteMexApiV10Preview1::IxteMex.Api.Editors.Stubs;
+    using IxteMexApiV10Preview1::IxteMex.Api.Exceptions;
+    using IEntity = IxteMexApiV10Preview1::IxteMex.Api.Data.Common.IEntity;
 
     /// <summary>
     /// Deletes comment of a not printed order item.

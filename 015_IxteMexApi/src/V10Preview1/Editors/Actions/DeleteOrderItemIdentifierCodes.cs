@@ -1,11 +1,11 @@
+extern alias IxteMexApiV10Preview1;
 using Brarovo.Data;
 using Brarovo.Framework.Data;
-using IxteMex.Api.Data.Common;
-using IxteMex.Api.Data.Orders;
-using IxteMex.Api.Exceptions;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Common;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Orders;
+using IxteMexApiV10Preview1::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
 using IxteMex.Api.V10Preview1.Data.Orders;
-using Brarovo.CashServer.Services.Api.ActionTransports;
 using Brarovo.CashServer.Services.Data.Orders;
 using Brarovo.CashServer.Services.EntityBuilders.Orders;
 using Brarovo.CashServer.Services.Extensions;
@@ -13,12 +13,13 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 
-using IEntity = IxteMex.Api.Data.Common.IEntity;
-using IxteMex.Api.Editors.Stubs;
+using IEntity = IxteMexApiV10Preview1::IxteMex.Api.Data.Common.IEntity;
+using IxteMexApiV10Preview1::IxteMex.Api.Editors.Stubs;
 using IxteMex.Api.V10Preview1.Extensions;
 
 namespace IxteMex.Api.V10Preview1.Editors.Actions
 {
+	using IxteMexApiV10Preview1::IxteMex.Api;
     /// <summary>
     /// Снять идентификационные коды, привязанные к услуге в заказе
     /// </summary>

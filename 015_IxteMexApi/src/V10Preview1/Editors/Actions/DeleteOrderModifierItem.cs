@@ -1,25 +1,25 @@
+extern alias IxteMexApiV10Preview1;
 using Brarovo.CashServer.Services;
-using Brarovo.CashServer.Services.Api.ActionTransports;
 using Brarovo.CashServer.Services.Data.Orders;
 using Brarovo.CashServer.Services.EntityBuilders.Orders;
 using Brarovo.CashServer.Services.Exceptions;
 using Brarovo.CashServer.Services.Extensions;
-using Brarovo.CashServer.Services.ServicesSpecialization;
 using Brarovo.Data;
 using Brarovo.Framework.Data;
-using IxteMex.Api.Data.Common;
-using IxteMex.Api.Data.Orders;
-using IxteMex.Api.Exceptions;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Common;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Orders;
+using IxteMexApiV10Preview1::IxteMex.Api.Exceptions;
 using IxteMex.Api.V10Preview1.Extensions;
 using System;
 using System.Collections.Generic;
-using IEntity = IxteMex.Api.Data.Common.IEntity;
+using IEntity = IxteMexApiV10Preview1::IxteMex.Api.Data.Common.IEntity;
 using IPermission = Brarovo.Data.Permission;
-using IxteMex.Api.Editors.Stubs;
-using OrderItemStatus = IxteMex.Api.Data.Orders.OrderItemStatus;
+using IxteMexApiV10Preview1::IxteMex.Api.Editors.Stubs;
+using OrderItemStatus = IxteMexApiV10Preview1::IxteMex.Api.Data.Orders.OrderItemStatus;
 
 namespace IxteMex.Api.V10Preview1.Editors.Actions
 {
+	using IxteMexApiV10Preview1::IxteMex.Api;
     /// <summary>
     /// Удалить позицию-модификатор заказа
     /// </summary>

@@ -1,15 +1,17 @@
+extern alias IxteMexApiV10Preview1;
 using System;
 using System.Collections.Generic;
 using JetBrains.Annotations;
 using Brarovo.CashServer.Services.Data.Orders;
 using Brarovo.CashServer.Services.EntityBuilders.Orders;
 using Brarovo.Data;
-using IxteMex.Api.Editors;
-using IxteMex.Api.Editors.Stubs;
-using IxteMex.Api.Exceptions;
+using IxteMexApiV10Preview1::IxteMex.Api.Editors;
+using IxteMexApiV10Preview1::IxteMex.Api.Editors.Stubs;
+using IxteMexApiV10Preview1::IxteMex.Api.Exceptions;
 
 namespace IxteMex.Api.V10Preview1.Editors.Actions
 {
+	using IxteMexApiV10Preview1::IxteMex.Api;
   /// <summary>
   /// Edit step that removes a modifier from the common modifiers of a combined dish; the order, the
   /// dish and the modifier must all be set before the step runs.
@@ -24,9 +26,9 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions
     public IOrderCompoundItemStub OrderItem { get; set; }
 
     [CanBeNull]
-    public Api.Data.Orders.IOrderModifierItem Modifier { get; set; }
+    public IxteMexApiV10Preview1::IxteMex.Api.Data.Orders.IOrderModifierItem Modifier { get; set; }
 
-    string IEditActionBase.Description => $"{GetType().Name} (Mofifier: '{(Modifier as Api.Data.Common.IEntity)?.Id}', Order Item: {(OrderItem as Api.Data.Common.IEntity)?.Id}, Order: '{(Order as Api.Data.Common.IEntity)?.Id}')";
+    string IEditActionBase.Description => $"{GetType().Name} (Mofifier: '{(Modifier as IxteMexApiV10Preview1::IxteMex.Api.Data.Common.IEntity)?.Id}', Order Item: {(OrderItem as IxteMexApiV10Preview1::IxteMex.Api.Data.Common.IEntity)?.Id}, Order: '{(Order as IxteMexApiV10Preview1::IxteMex.Api.Data.Common.IEntity)?.Id}')";
 
     /// <summary>
     /// Only the order is locked; the dish and modifier belong to it, so locking the order covers
@@ -34,7 +36,7 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions
     /// </summary>
     IEnumerable<Guid> IEditActionBase.GetLockableEntitiesIds()
     {
-      if (Order is Api.Data.Common.IEntity order)
+      if (Order is IxteMexApiV10Preview1::IxteMex.Api.Data.Common.IEntity order)
         yield return order.Id;
     }
 
@@ -102,11 +104,11 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions
       if (Order is INewEntityStub)
         EditSessionWriter.CheckNewEntityStub((NewEntityStub)Order, sessionNumber, actionIndex);
       else
-        EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>((Api.Data.Common.IEntity)Order);
+        EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>((IxteMexApiV10Preview1::IxteMex.Api.Data.Common.IEntity)Order);
       if (OrderItem is INewEntityStub)
         EditSessionWriter.CheckNewEntityStub((NewEntityStub)OrderItem, sessionNumber, actionIndex);
     }
 
-    public override string ToString() => $"{GetType().Name}: Order=\"{((Order as Api.Data.Common.IEntity)?.Id.ToString() ?? Order?.ToString() ?? "null")}\", OrderItem=\"{((OrderItem as Api.Data.Common.IEntity)?.Id.ToString() ?? OrderItem?.ToString() ?? "null")}\", Modifier=\"{(Modifier?.Id.ToString() ?? Modifier?.ToString() ?? "null")}\"";
+    public override string ToString() => $"{GetType().Name}: Order=\"{((Order as IxteMexApiV10Preview1::IxteMex.Api.Data.Common.IEntity)?.Id.ToString() ?? Order?.ToString() ?? "null")}\", OrderItem=\"{((OrderItem as IxteMexApiV10Preview1::IxteMex.Api.Data.Common.IEntity)?.Id.ToString() ?? OrderItem?.ToString() ?? "null")}\", Modifier=\"{(Modifier?.Id.ToString() ?? Modifier?.ToString() ?? "null")}\"";
   }
 }

@@ -1,3 +1,4 @@
+extern alias IxteMexApiV10Preview1;
 using System;
 using System.Collections.Generic;
 using JetBrains.Annotations;
@@ -6,12 +7,13 @@ using Brarovo.CashServer.Services.Data.Orders;
 using Brarovo.CashServer.Services.EntityBuilders.Orders;
 using Brarovo.CashServer.Services.Extensions;
 using Brarovo.Data;
-using IxteMex.Api.Editors;
-using IxteMex.Api.Editors.Stubs;
-using IxteMex.Api.Exceptions;
+using IxteMexApiV10Preview1::IxteMex.Api.Editors;
+using IxteMexApiV10Preview1::IxteMex.Api.Editors.Stubs;
+using IxteMexApiV10Preview1::IxteMex.Api.Exceptions;
 
 namespace IxteMex.Api.V10Preview1.Editors.Actions
 {
+	using IxteMexApiV10Preview1::IxteMex.Api;
   /// <summary>
   /// Edit step that removes a payment from an open order.
   /// </summary>
@@ -19,7 +21,7 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions
   sealed class DeletePaymentItem : IEditActionBase
   {
     [CanBeNull]
-    public IxteMex.Api.Data.Payments.IPaymentItem PaymentItem { get; set; }
+    public IxteMexApiV10Preview1::IxteMex.Api.Data.Payments.IPaymentItem PaymentItem { get; set; }
 
     [CanBeNull]
     public IOrderStub Order { get; set; }
@@ -28,7 +30,7 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions
 
     IEnumerable<Guid> IEditActionBase.GetLockableEntitiesIds()
     {
-      if (Order is Api.Data.Common.IEntity order)
+      if (Order is IxteMexApiV10Preview1::IxteMex.Api.Data.Common.IEntity order)
         yield return order.Id;
     }
 
@@ -93,9 +95,9 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions
       if (Order is INewEntityStub)
         EditSessionWriter.CheckNewEntityStub((NewEntityStub)Order, sessionNumber, actionIndex);
       else
-        EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>((Api.Data.Common.IEntity)Order);
+        EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>((IxteMexApiV10Preview1::IxteMex.Api.Data.Common.IEntity)Order);
     }
 
-    public override string ToString() => $"{GetType().Name}: PaymentItem=\"{(PaymentItem?.Id.ToString() ?? PaymentItem?.ToString() ?? "null")}\", Order=\"{((Order as Api.Data.Common.IEntity)?.Id.ToString() ?? Order?.ToString() ?? "null")}\"";
+    public override string ToString() => $"{GetType().Name}: PaymentItem=\"{(PaymentItem?.Id.ToString() ?? PaymentItem?.ToString() ?? "null")}\", Order=\"{((Order as IxteMexApiV10Preview1::IxteMex.Api.Data.Common.IEntity)?.Id.ToString() ?? Order?.ToString() ?? "null")}\"";
   }
 }

@@ -1,5 +1,7 @@
+extern alias IxteMexApiV10Preview1;
 namespace IxteMex.Api.V10Preview1.Editors.Actions
 {
+	using IxteMexApiV10Preview1::IxteMex.Api;
     using System;
     using System.Collections.Generic;
 
@@ -8,9 +10,9 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions
     using Brarovo.CashServer.Services.Data.Deliveries;
     using Brarovo.CashServer.Services.EntityBuilders.Deliveries;
     using Brarovo.Data;
-    using IxteMex.Api.Data.Common;
-    using IxteMex.Api.Editors.Stubs;
-    using IxteMex.Api.Exceptions;
+    using IxteMexApiV10Preview1::IxteMex.Api.Data.Common;
+    using IxteMexApiV10Preview1::IxteMex.Api.Editors.Stubs;
+    using IxteMexApiV10Preview1::IxteMex.Api.Exceptions;
     using IxteMex.Api.Extensions;
 
     [Serializable]
@@ -21,7 +23,7 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions
             ServiceFactory.Instance.Orders.RemovePreliminaryPaymentItem(order, paymentItem);
         }
 
-        public IxteMex.Api.Data.Payments.IPaymentItem PaymentItem { get; set; }
+        public IxteMexApiV10Preview1::IxteMex.Api.Data.Payments.IPaymentItem PaymentItem { get; set; }
 
         public IDeliveryOrderStub Order { get; set; }
 

@@ -1,3 +1,4 @@
+extern alias IxteMexApiV10Preview1;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -9,24 +10,24 @@ using Brarovo.Data;
 using Brarovo.Framework.Common;
 using Brarovo.Framework.Data;
 using Brarovo.Framework.Misc;
-using IxteMex.Api.Data.Orders;
-using IxteMex.Api.Editors.Stubs;
-using IxteMex.Api.Exceptions;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Orders;
+using IxteMexApiV10Preview1::IxteMex.Api.Editors.Stubs;
+using IxteMexApiV10Preview1::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
 using IxteMex.Api.Print;
 using IxteMex.Localization.Resources;
 using Brarovo.Logging;
 using IRemovalType = Brarovo.CashServer.Services.Data.IRemovalType;
 using IUser = Brarovo.CashServer.Services.Data.IUser;
-using IEntity = IxteMex.Api.Data.Common.IEntity;
+using IEntity = IxteMexApiV10Preview1::IxteMex.Api.Data.Common.IEntity;
 using ICookingOrderItem = Brarovo.CashServer.Services.Data.Orders.ICookingOrderItem;
 using IRootOrderItem = Brarovo.CashServer.Services.Data.Orders.IRootOrderItem;
 using IChoiceBindingEntry = Brarovo.CashServer.Services.Data.Orders.IChoiceBindingEntry;
-using LogLevel = Brarovo.Logging.LogLevel;
-using WriteoffOptions = IxteMex.Api.Data.Orders.WriteoffOptions;
+using WriteoffOptions = IxteMexApiV10Preview1::IxteMex.Api.Data.Orders.WriteoffOptions;
 
 namespace IxteMex.Api.V10Preview1.Editors.Actions
 {
+	using IxteMexApiV10Preview1::IxteMex.Api;
     /// <summary> 
     /// Действие по удалению напечатанных позиций.
     /// </summary>

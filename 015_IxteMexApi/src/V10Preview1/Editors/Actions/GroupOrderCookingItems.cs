@@ -1,3 +1,4 @@
+extern alias IxteMexApiV10Preview1;
 using JetBrains.Annotations;
 using Brarovo.CashServer.Services;
 using Brarovo.CashServer.Services.Core;
@@ -5,9 +6,9 @@ using Brarovo.CashServer.Services.Data.Orders;
 using Brarovo.CashServer.Services.EntityBuilders.Orders;
 using Brarovo.CashServer.Services.Extensions;
 using Brarovo.Framework.Common;
-using IxteMex.Api.Data.Common;
-using IxteMex.Api.Editors.Stubs;
-using IxteMex.Api.Exceptions;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Common;
+using IxteMexApiV10Preview1::IxteMex.Api.Editors.Stubs;
+using IxteMexApiV10Preview1::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
 using System;
 using System.Collections.Generic;
@@ -16,6 +17,7 @@ using System.Linq;
 #pragma warning disable CS0618 // Type or member is obsolete
 namespace IxteMex.Api.V10Preview1.Editors.Actions
 {
+	using IxteMexApiV10Preview1::IxteMex.Api;
     [Serializable]
     internal sealed class GroupOrderCookingItems : IEditActionBase
     {

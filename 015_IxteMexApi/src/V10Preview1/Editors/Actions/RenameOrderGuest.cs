@@ -1,3 +1,4 @@
+extern alias IxteMexApiV10Preview1;
 using System;
 using System.Collections.Generic;
 using Brarovo.CashServer.Services;
@@ -6,14 +7,15 @@ using Brarovo.CashServer.Services.Data.Orders;
 using Brarovo.CashServer.Services.EntityBuilders.Orders;
 using Brarovo.Data;
 using IxteMex.Api.Extensions;
-using IxteMex.Api.Data.Common;
-using IxteMex.Api.Editors.Stubs;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Common;
+using IxteMexApiV10Preview1::IxteMex.Api.Editors.Stubs;
 using Brarovo.Framework.Common;
 using CashServerData = Brarovo.CashServer.Services.Data;
-using IxteMex.Api.Exceptions;
+using IxteMexApiV10Preview1::IxteMex.Api.Exceptions;
 
 namespace IxteMex.Api.V10Preview1.Editors.Actions
 {
+	using IxteMexApiV10Preview1::IxteMex.Api;
 	/// <summary>
 	/// Replaces the name of the guest with the given id inside an order.
 	/// </summary>

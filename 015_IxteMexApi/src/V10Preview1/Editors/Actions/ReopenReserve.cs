@@ -1,15 +1,17 @@
+extern alias IxteMexApiV10Preview1;
 using System;
 using System.Collections.Generic;
 using Brarovo.CashServer.Services.Data;
 using Brarovo.CashServer.Services.EntityBuilders.Reserves;
 using Brarovo.Data;
 using IxteMex.Api.Extensions;
-using IxteMex.Api.Data.Common;
-using IxteMex.Api.Editors.Stubs;
-using IxteMex.Api.Exceptions;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Common;
+using IxteMexApiV10Preview1::IxteMex.Api.Editors.Stubs;
+using IxteMexApiV10Preview1::IxteMex.Api.Exceptions;
 
 namespace IxteMex.Api.V10Preview1.Editors.Actions
 {
+	using IxteMexApiV10Preview1::IxteMex.Api;
 	/// <summary>
 	/// Returns a processed non-banquet reserve to the needs-confirmation state.
 	/// </summary>

@@ -1,43 +1,27 @@
+extern alias IxteMexApiV10Preview1;
 using System;
 using System.Collections.Generic;
 using Brarovo.Data;
-using IxteMex.Api.Editors.Stubs;
+using IxteMexApiV10Preview1::IxteMex.Api.Editors.Stubs;
 using Brarovo.CashServer.Services.Data.Menu;
 using Brarovo.CashServer.Services.Data.Orders;
 using Brarovo.CashServer.Services.Data.Payments;
 using Brarovo.CashServer.Services.Dto;
-using Brarovo.CashServer.Services.ErrorDescriptions.Orders;
-using Brarovo.CashServer.Services.ErrorDescriptions.Payments;
 using Brarovo.CashServer.Services.Exceptions;
-using Brarovo.CashServer.Services.FrontModel;
-using Brarovo.CashServer.Services.Linq;
-using Brarovo.CashServer.Services.Menu;
 using Brarovo.Data.Response;
-using Brarovo.Data.Setting;
 using Brarovo.Framework.Common;
-using IxteMex.Api.Data.Common;
-using IxteMex.Api.Data.Menu;
-using IxteMex.Api.Data.Orders;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Common;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Menu;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Orders;
 using IxteMex.Api.Extensions;
-using Brarovo.Resources;
 using Brarovo.Localization.Data;
 using Brarovo.Localization;
 using Brarovo.CashServer.Services.EntityBuilders;
-using Brarovo.CashServer.Services.EntityBuilders.Accounts;
-using Brarovo.CashServer.Services.EntityBuilders.BankGates;
-using Brarovo.CashServer.Services.EntityBuilders.Entities;
 using Brarovo.CashServer.Services.EntityBuilders.Menu;
 using Brarovo.CashServer.Services.EntityBuilders.Orders;
-using Brarovo.CashServer.Services.EntityBuilders.Printing;
-using Brarovo.CashServer.Services.EntityBuilders.PromoCode;
-using Brarovo.CashServer.Services.EntityBuilders.Reporting;
-using Brarovo.CashServer.Services.EntityBuilders.StopListProcessing;
-using Brarovo.CashServer.Services.EntityBuilders.Table;
-using Brarovo.CashServer.Services.EntityBuilders.Taxes;
-using Brarovo.CashServer.Services.EntityBuilders.TimeServices;
-using Brarovo.CashServer.Services.EntityBuilders.TimeTracking;
 
 namespace IxteMex.Api.V10Preview1.Editors.Actions {
+	using IxteMexApiV10Preview1::IxteMex.Api;
     /// <summary>
     /// Представляет заготовку для создания действия редактирования "SetCompoundItemComponentModifierCustomName" (Имя модификатора в составе комбо),
     /// выполняющего задачу "Задание названия блюда для модификатора в составе комбо" при использовании в методе <see cref="IxteMex.Api.Editors.IEditSessionOrders.ApplyAction{TResult}(System.Collections.Generic.IEnumerable{IEditActionBase}, out List{string})"/>.
@@ -61,7 +45,7 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions {
         public IOrderCompoundItemComponentStub CompoundComponent { get; set; }
 
         /// <summary>
-        /// Получает/задает <see cref="IxteMex.Api.Data.Orders.IOrderCompoundItemComponent"/>, определяющий модификатор в составе комбо.
+        /// Получает/задает <see cref="IxteMexApiV10Preview1::IxteMex.Api.Data.Orders.IOrderCompoundItemComponent"/>, определяющий модификатор в составе комбо.
         /// </summary>
         public IOrderModifierItemStub Modifier { get; set; }
 

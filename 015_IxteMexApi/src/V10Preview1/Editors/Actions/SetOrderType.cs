@@ -1,3 +1,4 @@
+extern alias IxteMexApiV10Preview1;
 using Brarovo.CashServer.Services;
 using Brarovo.CashServer.Services.Data;
 using Brarovo.CashServer.Services.Data.Orders;
@@ -5,11 +6,11 @@ using Brarovo.CashServer.Services.EntityBuilders.Deliveries;
 using Brarovo.CashServer.Services.EntityBuilders.Orders;
 using Brarovo.Data;
 using Brarovo.Framework.Attributes.JetBrains;
-using IxteMex.Api.Data.Common;
-using IxteMex.Api.Data.Organization;
-using IxteMex.Api.Editors;
-using IxteMex.Api.Editors.Stubs;
-using IxteMex.Api.Exceptions;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Common;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Organization;
+using IxteMexApiV10Preview1::IxteMex.Api.Editors;
+using IxteMexApiV10Preview1::IxteMex.Api.Editors.Stubs;
+using IxteMexApiV10Preview1::IxteMex.Api.Exceptions;
 using Brarovo.Localization;
 using System;
 using System.Collections.Generic;
@@ -18,9 +19,10 @@ using OrderServiceTypes = Brarovo.CashServer.Services.Data.OrderServiceTypes;
 
 namespace IxteMex.Api.V10Preview1.Editors.Actions
 {
+	using IxteMexApiV10Preview1::IxteMex.Api;
     using IBaseOrderEntity = Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity;
     using IOrderType = Brarovo.CashServer.Services.Data.IOrderType;
-    using ApiOrderType = IxteMex.Api.Data.Organization.IOrderType;
+    using ApiOrderType = IxteMexApiV10Preview1::IxteMex.Api.Data.Organization.IOrderType;
 
     /// <summary>
     /// Edit action that changes an order's type. The active check runs early on the API type; the

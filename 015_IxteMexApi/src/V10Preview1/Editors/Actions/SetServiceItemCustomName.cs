@@ -1,13 +1,15 @@
+extern alias IxteMexApiV10Preview1;
 using System;
 using System.Collections.Generic;
 using Brarovo.CashServer.Services.Data.Orders;
 using Brarovo.CashServer.Services.EntityBuilders.Orders;
 using Brarovo.Data;
-using IxteMex.Api.Editors.Stubs;
+using IxteMexApiV10Preview1::IxteMex.Api.Editors.Stubs;
 using IxteMex.Api.Extensions;
 
 namespace IxteMex.Api.V10Preview1.Editors.Actions
 {
+	using IxteMexApiV10Preview1::IxteMex.Api;
   /// <summary>
   /// Serializable edit action that sets the custom name of a time-paid service line. It uses the
   /// product line action's checks.
@@ -43,9 +45,9 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions
     IEnumerable<Guid> IEditActionBase.GetLockableEntitiesIds()
     {
       Guid guid;
-      if ((object) (this.Order as IxteMex.Api.Data.Common.IEntity) != null)
+      if ((object) (this.Order as IxteMexApiV10Preview1::IxteMex.Api.Data.Common.IEntity) != null)
       {
-        guid = ((IxteMex.Api.Data.Common.IEntity) this.Order).Id;
+        guid = ((IxteMexApiV10Preview1::IxteMex.Api.Data.Common.IEntity) this.Order).Id;
         yield return guid;
       }
     }
@@ -117,7 +119,7 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions
       if (this.Order is INewEntityStub)
         EditSessionWriter.CheckNewEntityStub((NewEntityStub) this.Order, sessionNumber, actionIndex);
       else
-        EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>((IxteMex.Api.Data.Common.IEntity) this.Order);
+        EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>((IxteMexApiV10Preview1::IxteMex.Api.Data.Common.IEntity) this.Order);
       if (!(this.OrderItem is INewEntityStub))
         return;
       EditSessionWriter.CheckNewEntityStub((NewEntityStub) this.OrderItem, sessionNumber, actionIndex);
@@ -127,7 +129,7 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions
     {
       string str1 = this.CustomName;
       string str2;
-      if (!(this.Order is IxteMex.Api.Data.Common.IEntity entity))
+      if (!(this.Order is IxteMexApiV10Preview1::IxteMex.Api.Data.Common.IEntity entity))
       {
         IOrderStub order = this.Order;
         str2 = (order != null ? order.ToString() : (string) null) ?? "null";
@@ -136,7 +138,7 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions
         str2 = entity.Id.ToString();
       string str3 = "Order=\"" + str2;
       string str4;
-      if (!(this.OrderItem is IxteMex.Api.Data.Common.IEntity entity1))
+      if (!(this.OrderItem is IxteMexApiV10Preview1::IxteMex.Api.Data.Common.IEntity entity1))
       {
         IOrderServiceItemStub orderItem = this.OrderItem;
         str4 = (orderItem != null ? orderItem.ToString() : (string) null) ?? "null";

@@ -1,18 +1,20 @@
+extern alias IxteMexApiV10Preview1;
 using System;
 using System.Linq;
-using IxteMex.Api.Data.Common;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Common;
 using Brarovo.Framework.Serialization.StableNames;
-using IxteMex.Api.Data.Kitchen;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Kitchen;
 using Brarovo.Framework.Serialization;
 using IxteMex.Api.Data.Notifications;
-using IxteMex.Api.Data.Orders;
-using IxteMex.Api.Data.Security;
-using IxteMex.Api.Data.View;
-using IxteMex.Api.Data.Brd;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Orders;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Security;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.View;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Brd;
 using Brarovo.CashServer.Services.Extensions;
 
 namespace IxteMex.Api.V10Preview1.Editors.Actions
 {
+	using IxteMexApiV10Preview1::IxteMex.Api;
 	/// <summary>
 	/// Банкет (резерв) сажается.
 	/// </summary>
@@ -22,19 +24,19 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions
 		/// <summary>
 		/// Резерв-банкет.
 		/// </summary>
-		public IxteMex.Api.Data.Brd.IReserve Reserve { get; set; }
+		public IxteMexApiV10Preview1::IxteMex.Api.Data.Brd.IReserve Reserve { get; set; }
 		/// <summary>
 		/// Официант.
 		/// </summary>
-		public IxteMex.Api.Data.Security.IUser Waiter { get; set; }
+		public IxteMexApiV10Preview1::IxteMex.Api.Data.Security.IUser Waiter { get; set; }
 		/// <summary>
 		/// Операция без описания.
 		/// </summary>
-		string IxteMex.Api.V10Preview1.Editors.Actions.IEditActionBase.Description { get { return GetType().Name; } }
+		string IxteMex.Api.V10Preview1.Editors.IEditActionBase.Description { get { return GetType().Name; } }
 		/// <summary>
 		/// Перечисляет идентификаторы объектов, над которыми выполняется операция.
 		/// </summary>
-		System.Collections.Generic.IEnumerable<System.Guid> IxteMex.Api.V10Preview1.Editors.Actions.IEditActionBase.GetLockableEntitiesIds()
+		System.Collections.Generic.IEnumerable<System.Guid> IxteMex.Api.V10Preview1.Editors.IEditActionBase.GetLockableEntitiesIds()
 		{
 			// Only the reserve is locked. The order it is bound to is changed in Apply but is not
 			// listed here.
@@ -44,14 +46,14 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions
 		/// <summary>
 		/// Список необходимых операции привилегий (пустой, если ни одной не требуется).
 		/// </summary>
-		System.Collections.Generic.IEnumerable<Brarovo.Data.Permission> IxteMex.Api.V10Preview1.Editors.Actions.IEditActionBase.GetRequiredPermissions()
+		System.Collections.Generic.IEnumerable<Brarovo.Data.Permission> IxteMex.Api.V10Preview1.Editors.IEditActionBase.GetRequiredPermissions()
 		{
 			return Array.Empty<Brarovo.Data.Permission>();
 		}
 		/// <summary>
 		/// Предварительная проверка аргументов.
 		/// </summary>
-		void IxteMex.Api.V10Preview1.Editors.Actions.IEditActionBase.PreCheckArguments(SessionContext context)
+		void IxteMex.Api.V10Preview1.Editors.IEditActionBase.PreCheckArguments(SessionContext context)
 		{
 			if (Reserve == null) throw new System.ArgumentNullException("StartBanquet.Reserve");
 			if (Waiter == null) throw new System.ArgumentNullException("StartBanquet.Waiter");
@@ -63,20 +65,20 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions
 		{
 			if (!reserve.IsBanquet)
 			{
-				throw new IxteMex.Api.Exceptions.ConstraintViolationException("Cannot start reserve. Start operation is supported only for banquets.");
+				throw new IxteMexApiV10Preview1::IxteMex.Api.Exceptions.ConstraintViolationException("Cannot start reserve. Start operation is supported only for banquets.");
 			}
 			// An empty OrderId means no order is bound. Without this check, Apply would look up an
 			// order that does not exist.
 			if (reserve.OrderId == System.Guid.Empty)
 			{
-				throw new IxteMex.Api.Exceptions.ConstraintViolationException("Cannot start banquet which hasn't order binding.");
+				throw new IxteMexApiV10Preview1::IxteMex.Api.Exceptions.ConstraintViolationException("Cannot start banquet which hasn't order binding.");
 			}
 			// The order may exist in persisted front entities or only among orders changed earlier
 			// in this session. Only when it is missing from both is the reserve treated as
 			// corrupted.
 			if (!Brarovo.CashServer.Services.ServiceFactory.Instance.FrontEntities.Contains(reserve.OrderId) && context.CachedEntities.ChangedOrders.All(order => order.Id != reserve.OrderId))
 			{
-				throw new IxteMex.Api.Exceptions.ConstraintViolationException("Banquet is corrupted: it's order doesn't exist. Call RecoverCorruptedReserve first.");
+				throw new IxteMexApiV10Preview1::IxteMex.Api.Exceptions.ConstraintViolationException("Banquet is corrupted: it's order doesn't exist. Call RecoverCorruptedReserve first.");
 			}
 			EditSessionWriter.CheckReserveEditPermission(context.User);
 			EditSessionWriter.CheckReserveStatusIsNew(reserve.Status);
@@ -92,12 +94,12 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions
 		/// <summary>
 		/// Запись изменений в базу данных.
 		/// </summary>
-		void IxteMex.Api.V10Preview1.Editors.Actions.IEditActionBase.WriteChanges(SessionContext context, System.Collections.Generic.IDictionary<int, object> createdEntities, System.Collections.Generic.IDictionary<int, IActionResult> actionNumbersToCreatedApiEntities, int i)
+		void IxteMex.Api.V10Preview1.Editors.IEditActionBase.WriteChanges(SessionContext context, System.Collections.Generic.IDictionary<int, object> createdEntities, System.Collections.Generic.IDictionary<int, IActionResult> actionNumbersToCreatedApiEntities, int i)
 		{
 			// The stub is resolved first so that a reserve created earlier in the same session can
 			// be started. The checks and changes below work on the resolved builder, not on the
 			// API object.
-			var actualReserve = EditSessionWriter.GetReserve(createdEntities, context.CachedEntities, (IxteMex.Api.Editors.Stubs.IReserveStub)this.Reserve);
+			var actualReserve = EditSessionWriter.GetReserve(createdEntities, context.CachedEntities, (IxteMexApiV10Preview1::IxteMex.Api.Editors.Stubs.IReserveStub)this.Reserve);
 			var actualWaiter = EditSessionWriter.GetUser(this.Waiter);
 			CheckArguments(actualReserve, actualWaiter, context);
 			Apply(actualReserve, actualWaiter, context);
@@ -108,7 +110,7 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions
 		/// <summary>
 		/// Включение указателей на созданные в этой сессии объекты в список изменяемых в сессии.
 		/// </summary>
-		void IxteMex.Api.V10Preview1.Editors.Actions.IEditActionBase.CheckEntityStubs(int sessionNumber, int actionIndex)
+		void IxteMex.Api.V10Preview1.Editors.IEditActionBase.CheckEntityStubs(int sessionNumber, int actionIndex)
 		{
 		}
 		/// <summary>
@@ -116,7 +118,7 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions
 		/// </summary>
 		public override string ToString()
 		{
-			return string.Concat(GetType().Name, ": Reserve=\"", (object)Reserve as IxteMex.Api.Data.Common.IEntity != null ? ((IxteMex.Api.Data.Common.IEntity)Reserve).Id.ToString() : Reserve?.ToString() ?? "null", "\", Waiter=\"", (object)Waiter as IxteMex.Api.Data.Common.IEntity != null ? ((IxteMex.Api.Data.Common.IEntity)Waiter).Id.ToString() : Waiter?.ToString() ?? "null", "\"");
+			return string.Concat(GetType().Name, ": Reserve=\"", (object)Reserve as IxteMexApiV10Preview1::IxteMex.Api.Data.Common.IEntity != null ? ((IxteMexApiV10Preview1::IxteMex.Api.Data.Common.IEntity)Reserve).Id.ToString() : Reserve?.ToString() ?? "null", "\", Waiter=\"", (object)Waiter as IxteMexApiV10Preview1::IxteMex.Api.Data.Common.IEntity != null ? ((IxteMexApiV10Preview1::IxteMex.Api.Data.Common.IEntity)Waiter).Id.ToString() : Waiter?.ToString() ?? "null", "\"");
 		}
 
 		/// <summary>

@@ -1,21 +1,23 @@
+extern alias IxteMexApiV10Preview1;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using IxteMex.Api.Attributes.JetBrains;
-using IxteMex.Api.Data.Common;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Common;
 using Brarovo.Framework.Serialization.StableNames;
-using IxteMex.Api.Data.Kitchen;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Kitchen;
 using Brarovo.Framework.Serialization;
 using IxteMex.Api.Data.Notifications;
-using IxteMex.Api.Data.Orders;
-using IxteMex.Api.Data.Security;
-using IxteMex.Api.Data.View;
-using IxteMex.Api.Data.Brd;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Orders;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Security;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.View;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Brd;
 using Brarovo.Framework.Common;
 using Brarovo.CashServer.Services.Extensions;
 
 namespace IxteMex.Api.V10Preview1.Editors.Actions
 {
+	using IxteMexApiV10Preview1::IxteMex.Api;
 	/// <summary>
 	/// Группа порций заказа разделяется на отдельные порции.
 	/// </summary>
@@ -25,36 +27,36 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions
 		/// <summary>
 		/// Порции кухонных блюд.
 		/// </summary>
-		public System.Collections.Generic.IReadOnlyList<IxteMex.Api.Editors.Stubs.IOrderCookingItemStub> CookingItems { get; set; }
+		public System.Collections.Generic.IReadOnlyList<IxteMexApiV10Preview1::IxteMex.Api.Editors.Stubs.IOrderCookingItemStub> CookingItems { get; set; }
 		/// <summary>
 		/// Заказ.
 		/// </summary>
-		public IxteMex.Api.Editors.Stubs.IOrderStub Order { get; set; }
+		public IxteMexApiV10Preview1::IxteMex.Api.Editors.Stubs.IOrderStub Order { get; set; }
 		/// <summary>
 		/// Операция без описания.
 		/// </summary>
-		string IxteMex.Api.V10Preview1.Editors.Actions.IEditActionBase.Description { get { return GetType().Name; } }
+		string IxteMex.Api.V10Preview1.Editors.IEditActionBase.Description { get { return GetType().Name; } }
 		/// <summary>
 		/// Перечисляет идентификаторы объектов, над которыми выполняется операция.
 		/// </summary>
-		System.Collections.Generic.IEnumerable<System.Guid> IxteMex.Api.V10Preview1.Editors.Actions.IEditActionBase.GetLockableEntitiesIds()
+		System.Collections.Generic.IEnumerable<System.Guid> IxteMex.Api.V10Preview1.Editors.IEditActionBase.GetLockableEntitiesIds()
 		{
 			// Only the order is locked. The cooking items are not listed, so they are covered only
 			// through the lock on their order.
-			if(Order is IxteMex.Api.Data.Common.IEntity)
-				yield return ((IxteMex.Api.Data.Common.IEntity)Order).Id;
+			if(Order is IxteMexApiV10Preview1::IxteMex.Api.Data.Common.IEntity)
+				yield return ((IxteMexApiV10Preview1::IxteMex.Api.Data.Common.IEntity)Order).Id;
 		}
 		/// <summary>
 		/// Список необходимых операции привилегий (пустой, если ни одной не требуется).
 		/// </summary>
-		System.Collections.Generic.IEnumerable<Brarovo.Data.Permission> IxteMex.Api.V10Preview1.Editors.Actions.IEditActionBase.GetRequiredPermissions()
+		System.Collections.Generic.IEnumerable<Brarovo.Data.Permission> IxteMex.Api.V10Preview1.Editors.IEditActionBase.GetRequiredPermissions()
 		{
 			return Array.Empty<Brarovo.Data.Permission>();
 		}
 		/// <summary>
 		/// Предварительная проверка аргументов.
 		/// </summary>
-		void IxteMex.Api.V10Preview1.Editors.Actions.IEditActionBase.PreCheckArguments(SessionContext context)
+		void IxteMex.Api.V10Preview1.Editors.IEditActionBase.PreCheckArguments(SessionContext context)
 		{
 			if (CookingItems == null) throw new System.ArgumentNullException("UngroupOrderCookingItems.CookingItems");
 			if (Order == null) throw new System.ArgumentNullException("UngroupOrderCookingItems.Order");
@@ -86,7 +88,7 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions
 		/// <summary>
 		/// Запись изменений в базу данных.
 		/// </summary>
-		void IxteMex.Api.V10Preview1.Editors.Actions.IEditActionBase.WriteChanges(SessionContext context, System.Collections.Generic.IDictionary<int, object> createdEntities, System.Collections.Generic.IDictionary<int, IActionResult> actionNumbersToCreatedApiEntities, int i)
+		void IxteMex.Api.V10Preview1.Editors.IEditActionBase.WriteChanges(SessionContext context, System.Collections.Generic.IDictionary<int, object> createdEntities, System.Collections.Generic.IDictionary<int, IActionResult> actionNumbersToCreatedApiEntities, int i)
 		{
 			var actualOrder = EditSessionWriter.GetOrder(createdEntities, context.CachedEntities, this.Order);
 			// Each stub is resolved against entities created earlier in the session. The fallback
@@ -102,19 +104,19 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions
 		/// <summary>
 		/// Включение указателей на созданные в этой сессии объекты в список изменяемых в сессии.
 		/// </summary>
-		void IxteMex.Api.V10Preview1.Editors.Actions.IEditActionBase.CheckEntityStubs(int sessionNumber, int actionIndex)
+		void IxteMex.Api.V10Preview1.Editors.IEditActionBase.CheckEntityStubs(int sessionNumber, int actionIndex)
 		{
 			// Only new-entity stubs are checked among the cooking items. Items that already exist
 			// receive no per-item existence check here, unlike Order.
 			foreach(var CookingItems_item in this.CookingItems)
 			{
-				if(CookingItems_item is IxteMex.Api.Editors.Stubs.INewEntityStub)
-					EditSessionWriter.CheckNewEntityStub((IxteMex.Api.Editors.Stubs.NewEntityStub)CookingItems_item, sessionNumber, actionIndex);
+				if(CookingItems_item is IxteMexApiV10Preview1::IxteMex.Api.Editors.Stubs.INewEntityStub)
+					EditSessionWriter.CheckNewEntityStub((IxteMexApiV10Preview1::IxteMex.Api.Editors.Stubs.NewEntityStub)CookingItems_item, sessionNumber, actionIndex);
 			}
-			if(this.Order is IxteMex.Api.Editors.Stubs.INewEntityStub)
-				EditSessionWriter.CheckNewEntityStub((IxteMex.Api.Editors.Stubs.NewEntityStub)this.Order, sessionNumber, actionIndex);
+			if(this.Order is IxteMexApiV10Preview1::IxteMex.Api.Editors.Stubs.INewEntityStub)
+				EditSessionWriter.CheckNewEntityStub((IxteMexApiV10Preview1::IxteMex.Api.Editors.Stubs.NewEntityStub)this.Order, sessionNumber, actionIndex);
 			else
-				EditSessionWriter.CheckExistingEntityStub<Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity>((IxteMex.Api.Data.Common.IEntity)this.Order);
+				EditSessionWriter.CheckExistingEntityStub<Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity>((IxteMexApiV10Preview1::IxteMex.Api.Data.Common.IEntity)this.Order);
 		}
 		/// <summary>
 		/// Возвращает строку, представляющую текущий объект.
@@ -123,7 +125,7 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions
 		{
 			// The list is summarised by count, not by ids, to keep the string short. Null
 			// CookingItems prints "null".
-			return String.Format("{0}: CookingItems within {1} items, Order=\"{2}\"", GetType().Name, this.CookingItems == null ? "null" : this.CookingItems.Count.ToString() as object, this.Order as IxteMex.Api.Data.Common.IEntity != null ? ((IxteMex.Api.Data.Common.IEntity)this.Order).Id.ToString() : this.Order?.ToString() ?? "null");
+			return String.Format("{0}: CookingItems within {1} items, Order=\"{2}\"", GetType().Name, this.CookingItems == null ? "null" : this.CookingItems.Count.ToString() as object, this.Order as IxteMexApiV10Preview1::IxteMex.Api.Data.Common.IEntity != null ? ((IxteMexApiV10Preview1::IxteMex.Api.Data.Common.IEntity)this.Order).Id.ToString() : this.Order?.ToString() ?? "null");
 		}
 
 		/// <summary>

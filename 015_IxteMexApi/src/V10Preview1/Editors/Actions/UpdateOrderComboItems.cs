@@ -1,5 +1,7 @@
+extern alias IxteMexApiV10Preview1;
 namespace IxteMex.Api.V10Preview1.Editors.Actions
 {
+	using IxteMexApiV10Preview1::IxteMex.Api;
     using System;
     using System.Collections.Generic;
     using System.Linq;
@@ -9,13 +11,13 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions
     using Brarovo.CashServer.Services.Extensions;
     using Brarovo.Data;
     using Brarovo.Framework.Common;
-    using IxteMex.Api.Data.Common;
-    using IxteMex.Api.Editors.Stubs;
-    using IxteMex.Api.Exceptions;
+    using IxteMexApiV10Preview1::IxteMex.Api.Data.Common;
+    using IxteMexApiV10Preview1::IxteMex.Api.Editors.Stubs;
+    using IxteMexApiV10Preview1::IxteMex.Api.Exceptions;
     using IxteMex.Api.Extensions;
-    using IxteMex.Api.V10Preview1;
+    using IxteMexApiV10Preview1::IxteMex.Api.V10Preview1;
     using IxteMex.Api.V10Preview1.Extensions;
-    using ComboGroupIdAndName = IxteMex.Api.Data.Orders.ComboGroupIdAndName;
+    using ComboGroupIdAndName = IxteMexApiV10Preview1::IxteMex.Api.Data.Orders.ComboGroupIdAndName;
     using ServiceComboGroupIdAndName = Brarovo.CashServer.Services.Data.Orders.ComboGroupIdAndName;
 
     [Serializable]

@@ -1,11 +1,13 @@
+extern alias IxteMexApiV10Preview1;
 using System;
 using System.Collections.Generic;
 using System.Runtime.Serialization;
-using IxteMex.Api.Data.Organization.Sections;
-using IxteMex.Api.Data.View;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Organization.Sections;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.View;
 
 namespace IxteMex.Api.V10Preview1.Data.Organization.Sections
 {
+	using IxteMexApiV10Preview1::IxteMex.Api;
     /// <summary>
     /// Floor plan of a hall: its size, the element lists by kind, and a version number.
     /// </summary>

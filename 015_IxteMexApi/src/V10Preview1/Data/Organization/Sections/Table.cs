@@ -1,11 +1,14 @@
+extern alias IxteMexApiV10Preview1;
 using System;
 using System.Runtime.Serialization;
 using IxteMex.Api.Data;
-using IxteMex.Api.Data.Common;
-using IxteMex.Api.Data.Organization.Sections;
+using IxteMexApiV10Preview1::IxteMex.Api.Data;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Common;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Organization.Sections;
 
 namespace IxteMex.Api.V10Preview1.Data.Organization.Sections
 {
+	using IxteMexApiV10Preview1::IxteMex.Api;
     /// <summary>
     /// A table in a hall, referring back to its section.
     /// </summary>
