@@ -20,9 +20,9 @@ namespace IxteMex.Api.V10Preview1
     }
 
     /// <summary>
-    /// Describes a notification property: what it tells of, and its type.
+    /// Describes a notification (its property or its subscribing method): what it tells of, and its type.
     /// </summary>
-    [AttributeUsage(AttributeTargets.Property, Inherited = false)]
+    [AttributeUsage(AttributeTargets.Property | AttributeTargets.Method, Inherited = false)]
     internal sealed class EventNotificationAttribute : Attribute
     {
         public EventNotificationAttribute(string description, EventNotificationType type)

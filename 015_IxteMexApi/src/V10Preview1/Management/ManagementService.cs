@@ -51,9 +51,9 @@ namespace IxteMex.Api.V10Preview1.Management
 			var backupsHomePath = HomePathHelper.BackupsPath;
 
 			return Services.FrontEntities.GetPluginInfos()
-				.Select(x => new PluginInfo(x.name, x.version, x.assemblyPath, x.managementServerPort,
-					Path.Combine(configsHomePath, x.name), Path.Combine(storageHomePath, x.name),
-					Path.Combine(backupsHomePath, "Plugins", x.name)))
+				.Select(x => new PluginInfo(x.Item1, x.Item2, x.Item3, x.Item4,
+					Path.Combine(configsHomePath, x.Item1), Path.Combine(storageHomePath, x.Item1),
+					Path.Combine(backupsHomePath, "Plugins", x.Item1)))
 				.ToList();
 		}
 
