@@ -1,3 +1,4 @@
+extern alias IxteMexApiV10Preview1;
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -5,12 +6,13 @@ using System.Linq;
 using Brarovo.CashServer.Services;
 using IxteMex.Api.Common;
 using IxteMex.Api.Ipc;
-using IxteMex.Api.Management;
+using IxteMexApiV10Preview1::IxteMex.Api.Management;
 using IxteMex.Common.Core;
-using PluginInfo = IxteMex.Api.Management.PluginInfo;
+using PluginInfo = IxteMexApiV10Preview1::IxteMex.Api.Management.PluginInfo;
 
 namespace IxteMex.Api.V10Preview1.Management
 {
+	using IxteMexApiV10Preview1::IxteMex.Api;
 	internal sealed class ManagementService : MarshalByRefObject, IManagementService
 	{
 		private static IServiceFactory Services => ServiceFactory.Instance;
@@ -49,9 +51,9 @@ namespace IxteMex.Api.V10Preview1.Management
 			var backupsHomePath = HomePathHelper.BackupsPath;
 
 			return Services.FrontEntities.GetPluginInfos()
-				.Select(x => new PluginInfo(x.name, x.version, x.assemblyPath, x.managementServerPort,
-					Path.Combine(configsHomePath, x.name), Path.Combine(storageHomePath, x.name),
-					Path.Combine(backupsHomePath, "Plugins", x.name)))
+				.Select(x => new PluginInfo(x.Item1, x.Item2, x.Item3, x.Item4,
+					Path.Combine(configsHomePath, x.Item1), Path.Combine(storageHomePath, x.Item1),
+					Path.Combine(backupsHomePath, "Plugins", x.Item1)))
 				.ToList();
 		}
 
