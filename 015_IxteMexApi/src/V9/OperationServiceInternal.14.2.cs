@@ -105,11 +105,11 @@ namespace IxteMex.Api.V9
 				throw new ArgumentNullException("order");
 			if (orderItems == null)
 				throw new ArgumentNullException("orderItems");
-			// This check rejects only an extension-point handler whose flags lack Operations. The
-			// default service, whose value is NotExtension, always passes. A handler whose flags
-			// include Operations among others also passes, because only that bit is tested.
-			if (extensionPoint != ExtensionPoints.NotExtension &&
-				((extensionPoint & ExtensionPoints.Operations) == ExtensionPoints.NotExtension))
+			// This check rejects only an extension-point handler whose flags lack OrderEditor. The
+			// default service, whose value is None, always passes. A handler whose flags
+			// include OrderEditor among others also passes, because only that bit is tested.
+			if (extensionPoint != ExtensionPoints.None &&
+				((extensionPoint & ExtensionPoints.OrderEditor) == ExtensionPoints.None))
 				throw new InvalidOperationException(
 					$"Method “PrintOrderItems” cannot be called using operation service of {extensionPoint} event handler.");
 
@@ -142,8 +142,8 @@ namespace IxteMex.Api.V9
 				throw new ArgumentNullException("credentials");
 			if (order == null)
 				throw new ArgumentNullException("order");
-			if (extensionPoint != ExtensionPoints.NotExtension &&
-				((extensionPoint & ExtensionPoints.Operations) == ExtensionPoints.NotExtension))
+			if (extensionPoint != ExtensionPoints.None &&
+				((extensionPoint & ExtensionPoints.OrderEditor) == ExtensionPoints.None))
 				throw new InvalidOperationException(
 					$"Method “PrintBillCheque” cannot be called using operation service of {extensionPoint} event handler.");
 
@@ -173,8 +173,8 @@ namespace IxteMex.Api.V9
 				throw new ArgumentNullException("credentials");
 			if (order == null)
 				throw new ArgumentNullException("order");
-			if (extensionPoint != ExtensionPoints.NotExtension &&
-				((extensionPoint & ExtensionPoints.Operations) == ExtensionPoints.NotExtension))
+			if (extensionPoint != ExtensionPoints.None &&
+				((extensionPoint & ExtensionPoints.OrderEditor) == ExtensionPoints.None))
 				throw new InvalidOperationException(
 					$"Method “BillOrder” cannot be called using operation service of {extensionPoint} event handler.");
 
@@ -207,8 +207,8 @@ namespace IxteMex.Api.V9
 				throw new ArgumentNullException("credentials");
 			if (order == null)
 				throw new ArgumentNullException("order");
-			if (extensionPoint != ExtensionPoints.NotExtension &&
-				((extensionPoint & ExtensionPoints.Operations) == ExtensionPoints.NotExtension))
+			if (extensionPoint != ExtensionPoints.None &&
+				((extensionPoint & ExtensionPoints.OrderEditor) == ExtensionPoints.None))
 				throw new InvalidOperationException(
 					$"Method “CancelBill” cannot be called using operation service of {extensionPoint} event handler.");
 
@@ -241,8 +241,8 @@ namespace IxteMex.Api.V9
 				throw new ArgumentNullException("credentials");
 			if (order == null)
 				throw new ArgumentNullException("order");
-			if (extensionPoint != ExtensionPoints.NotExtension &&
-				((extensionPoint & ExtensionPoints.Operations) == ExtensionPoints.NotExtension))
+			if (extensionPoint != ExtensionPoints.None &&
+				((extensionPoint & ExtensionPoints.OrderEditor) == ExtensionPoints.None))
 				throw new InvalidOperationException(
 					$"Method “StartCourseCooking” cannot be called using operation service of {extensionPoint} event handler.");
 
@@ -280,8 +280,8 @@ namespace IxteMex.Api.V9
 				throw new ArgumentNullException("order");
 			if (products == null)
 				throw new ArgumentNullException("products");
-			if (extensionPoint != ExtensionPoints.NotExtension &&
-				((extensionPoint & ExtensionPoints.Operations) == ExtensionPoints.NotExtension))
+			if (extensionPoint != ExtensionPoints.None &&
+				((extensionPoint & ExtensionPoints.OrderEditor) == ExtensionPoints.None))
 				throw new InvalidOperationException(
 					$"Method “StartProductsCooking” cannot be called using operation service of {extensionPoint} event handler.");
 
@@ -388,7 +388,7 @@ namespace IxteMex.Api.V9
 			// Stricter than the printing and cooking calls: any extension point is refused, even
 			// one that carries Operations. These calls are only accepted through the default
 			// operation service.
-			if (extensionPoint != ExtensionPoints.NotExtension)
+			if (extensionPoint != ExtensionPoints.None)
 				throw new InvalidOperationException(
 					"Method “PayOrderAndPayOutOnUser” cannot be called using operation service of notification event handler, use default operation service.");
 
@@ -425,7 +425,7 @@ namespace IxteMex.Api.V9
 				throw new ArgumentNullException("order");
 			if (!plugin.AllowedOperations.HasFlag(AllowedOperations.BillOrder))
 				throw new LicenseRestrictionException("Method “PayOrder” isn't licensed.");
-			if (extensionPoint != ExtensionPoints.NotExtension)
+			if (extensionPoint != ExtensionPoints.None)
 				throw new InvalidOperationException(
 					"Method “PayOrder” cannot be called using operation service of notification event handler, use default operation service.");
 
@@ -460,7 +460,7 @@ namespace IxteMex.Api.V9
                 throw new ArgumentNullException("order");
             if (!plugin.AllowedOperations.HasFlag(AllowedOperations.BillOrder))
                 throw new LicenseRestrictionException("Method “PrintFiscalChequeBeforePaymentOrder” isn't licensed.");
-			if (extensionPoint != ExtensionPoints.NotExtension)
+			if (extensionPoint != ExtensionPoints.None)
 				throw new InvalidOperationException(
 					"Method “PrintFiscalChequeBeforePaymentOrder” cannot be called using operation service of notification event handler, use default operation service.");
 
@@ -496,7 +496,7 @@ namespace IxteMex.Api.V9
 				throw new ArgumentNullException("order");
 			if (!plugin.AllowedOperations.HasFlag(AllowedOperations.BillOrder))
 				throw new LicenseRestrictionException("Method “StornoOrder” isn't licensed.");
-			if (extensionPoint != ExtensionPoints.NotExtension)
+			if (extensionPoint != ExtensionPoints.None)
 				throw new InvalidOperationException(
 					"Method “StornoOrder” cannot be called using operation service of notification event handler, use default operation service.");
 
@@ -533,7 +533,7 @@ namespace IxteMex.Api.V9
 				throw new ArgumentNullException("credentials");
 			if (order == null)
 				throw new ArgumentNullException("order");
-			if (extensionPoint != ExtensionPoints.NotExtension)
+			if (extensionPoint != ExtensionPoints.None)
 				throw new InvalidOperationException(
 					"Method “SplitOrderBetweenCashRegisters” cannot be called using operation service of notification event handler, use default operation service.");
 
@@ -570,7 +570,7 @@ namespace IxteMex.Api.V9
 
 			if (order == null)
 				throw new ArgumentNullException("order");
-			if (extensionPoint != ExtensionPoints.NotExtension)
+			if (extensionPoint != ExtensionPoints.None)
 				throw new InvalidOperationException(
 					"Method “NeedToSplitOrderBeforePayment” cannot be called using operation service of notification event handler, use default operation service.");
 

@@ -236,7 +236,7 @@ namespace IxteMex.Api.V9
 			// Discount cards may only be created through the default operation service. A service
 			// handed to a notification event handler is rejected here, after the null checks and
 			// before any entity lookup.
-			if (extensionPoint != ExtensionPoints.Default)
+			if (extensionPoint != ExtensionPoints.None)
 			{
 				throw new InvalidOperationException("Method “CreateDiscountCard” cannot be called using operation service of notification event handler, use default operation service.");
 			}
@@ -267,7 +267,7 @@ namespace IxteMex.Api.V9
 			// CreateDiscountCard.
 			if (ownerName == null)
 				throw new ArgumentNullException(nameof(ownerName));
-			if (extensionPoint != ExtensionPoints.Default)
+			if (extensionPoint != ExtensionPoints.None)
 			{
 				throw new InvalidOperationException("Method “UpdateDiscountCard” cannot be called using operation service of notification event handler, use default operation service.");
 			}
@@ -360,7 +360,7 @@ namespace IxteMex.Api.V9
 				throw new ArgumentNullException(nameof(order));
 			// Referrer assignment is allowed only through the default operation service, not from
 			// notification event handlers.
-			if (extensionPoint != ExtensionPoints.Default)
+			if (extensionPoint != ExtensionPoints.None)
 			{
 				throw new InvalidOperationException("Method “AddBraratroCardReferrerToOrder” cannot be called using operation service of notification event handler, use default operation service.");
 			}
@@ -503,7 +503,7 @@ namespace IxteMex.Api.V9
 			}
 			// Prepayment is refused from notification event handlers; only the default operation
 			// service may run it.
-			if (extensionPoint != ExtensionPoints.Default)
+			if (extensionPoint != ExtensionPoints.None)
 			{
 				throw new InvalidOperationException("Method “ProcessPrepay” cannot be called using operation service of notification event handler, use default operation service.");
 			}
@@ -544,7 +544,7 @@ namespace IxteMex.Api.V9
 				throw new LicenseRestrictionException("Method “UnprocessPayment” isn't licensed.");
 			}
 			// Reversal is likewise restricted to the default operation service.
-			if (extensionPoint != ExtensionPoints.Default)
+			if (extensionPoint != ExtensionPoints.None)
 			{
 				throw new InvalidOperationException("Method “UnprocessPayment” cannot be called using operation service of notification event handler, use default operation service.");
 			}
