@@ -227,7 +227,7 @@ namespace Brarovo.CashServer.Services
             return this.braratroCard51Service.OnCashRegisterChequePrinted(order);
         }
 
-        internal static void SetChequeText(ChequeTask task, CashRegisterChequeExtensions chequeExtensions, ICashRegister cashRegister, ChequePrinterDriver driver)
+        internal static void SetChequeText(Brarovo.CashServer.Services.Data.FrontAgentMessages.ChequeTask task, CashRegisterChequeExtensions chequeExtensions, ICashRegister cashRegister, ChequePrinterDriver driver)
         {
             // The after-cheque text is built first and the before-cheque text second, each in its
             // own Doc, so content from one extension never leaks into the other.

@@ -50,7 +50,7 @@ namespace Brarovo.CashServer.Services
             // its completed operation the order cannot be closed, so this throws instead of
             // skipping.
             var fullPaymentLongRunningOperation = Services.LongRunningOperationsHelper.TryGetCompleted(orderBuilder.Id, OperationType.FiscalizedBeforePaymentFull);
-            if (!(fullPaymentLongRunningOperation?.Request?.Task is ChequeTask chequeTask))
+            if (!((fullPaymentLongRunningOperation?.Request?.Task as Brarovo.CashServer.Services.Data.FrontAgentMessages.ChequeTask)?.ConvertFromDTO<ChequeTask>() is ChequeTask chequeTask))
             {
                 Log.Error($"Skipped the printing of the return cheque on cash register for fiscalized order {orderBuilder.ToLogString()}: no data on the fiscal payment cheque.");
                 throw new BrarovoException(CashServerLocalResources.CannotCloseFiscalizedOrderNotFoundChequeBeforePayment);

@@ -68,7 +68,7 @@ namespace Brarovo.CashServer.Services
                     throw new CashRegisterOperationException(String.Format(IxteMex.Localization.Resources.CashServerLocalResources.NoCashRegisterForCorrectionChequeFormat, orderBuilder.Number));
                 }
 
-            var task = fullPaymentLongRunningOperation.Request?.Task as ChequeTask;
+            var task = (fullPaymentLongRunningOperation.Request?.Task as Brarovo.CashServer.Services.Data.FrontAgentMessages.ChequeTask)?.ConvertFromDTO<ChequeTask>();
             var paymentItems = orderBuilder.GetNonFiscalizedExternallyPaymentItems();
             var closedParameters = Services.Orders.GetOrderPaymentCloseParameters(paymentItems, cashRegister, false);
             var cardPaymentSum = task.CardPayments.Sum(p => p.Sum);
