@@ -1,7 +1,9 @@
+extern alias IxteMexApiV10;
 using System;
 
 namespace IxteMex.Api.V10Preview2
 {
+    using IxteMexApiV10::IxteMex.Api;
     /// <summary>
     /// Argument checks and trace texts of the version's wrappers and edit actions.
     /// </summary>

@@ -1,15 +1,17 @@
+extern alias IxteMexApiV10;
 using System;
 using Brarovo.CashServer.Services.Data.LongRunningOperations;
 using Brarovo.CashServer.Services.LongRunningOperations;
 using Brarovo.CashServer.Services.Extensions;
 using Brarovo.CashServer.Services;
 using Brarovo.Framework.Common.DependencyInjection;
-using IxteMex.Api.Devices;
+using IxteMexApiV10::IxteMex.Api.Devices;
 using Brarovo.Framework.Common;
 using IxteMex.Api.Extensions;
 using IOperationDataContext = Brarovo.CashServer.Services.IOperationDataContext;
 
 namespace IxteMex.Api.V10Preview2 {
+    using IxteMexApiV10::IxteMex.Api;
     internal sealed class PluginOperationDataContext : DisconnectableMarshalByRefObject, IOperationDataContext {
         private readonly Guid brarovoOperationId;
 

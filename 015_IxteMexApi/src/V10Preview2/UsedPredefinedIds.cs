@@ -1,11 +1,13 @@
+extern alias IxteMexApiV10;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using IxteMex.Api.Exceptions;
+using IxteMexApiV10::IxteMex.Api.Exceptions;
 using Brarovo.Framework.Common;
 
 namespace IxteMex.Api.V10Preview2
 {
+    using IxteMexApiV10::IxteMex.Api;
     /// <summary>
     /// Counts uses per predefined id. A count may go negative when Remove comes before Add, so a
     /// later Add only brings it back toward zero.

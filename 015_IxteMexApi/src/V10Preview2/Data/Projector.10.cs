@@ -10,7 +10,7 @@ using IxteMex.Api.V10Preview2.Data.Kitchen;
 using IxteMex.Api.V10Preview2.Data.Organization.Sections;
 using IxteMex.Api.V10Preview2.Extensions;
 
-using Entity = IxteMexApiV10::IxteMex.Api.Data.Entity;
+using Entity = IxteMex.Api.Data.Entity;
 using IDishSize = Brarovo.CashServer.Services.Data.IProductSize;
 using IPreliminaryOrder = IxteMexApiV10::IxteMex.Api.Data.PreliminaryOrders.IPreliminaryOrder;
 using IPreliminaryOrderModifierItem = IxteMexApiV10::IxteMex.Api.Data.PreliminaryOrders.IPreliminaryOrderModifierItem;

@@ -16,7 +16,7 @@ namespace IxteMex.Api.V10Preview2.Data
         /// returns the first object built, so references are shared. A collision between kinds with
         /// equal ids would fail at the cast.
         /// </summary>
-        private readonly Dictionary<System.Guid, IxteMexApiV10::IxteMex.Api.Data.Entity> cache = new Dictionary<System.Guid, IxteMexApiV10::IxteMex.Api.Data.Entity>();
+        private readonly Dictionary<System.Guid, IxteMex.Api.Data.Entity> cache = new Dictionary<System.Guid, IxteMex.Api.Data.Entity>();
 
         /// <summary>
         /// Not cached: each call builds a new item, even for the same source.

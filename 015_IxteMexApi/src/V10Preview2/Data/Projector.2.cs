@@ -36,7 +36,7 @@ namespace IxteMex.Api.V10Preview2.Data
             if (source == null)
                 return null;
 
-            IxteMexApiV10::IxteMex.Api.Data.Entity apiRes;
+            IxteMex.Api.Data.Entity apiRes;
             // One cache holds every kind of converted record, keyed only by id. If a record of
             // another type was cached under the same id, the cast below throws
             // InvalidCastException instead of returning null.
@@ -82,7 +82,7 @@ namespace IxteMex.Api.V10Preview2.Data
             if (source == null)
                 return null;
 
-            IxteMexApiV10::IxteMex.Api.Data.Entity apiRes;
+            IxteMex.Api.Data.Entity apiRes;
             // A cache hit returns the earlier instance unchanged. Later changes to the source
             // product are not reflected until the cache is cleared.
             if (cache.TryGetValue(source.Id, out apiRes))
@@ -193,7 +193,7 @@ namespace IxteMex.Api.V10Preview2.Data
             if (source == null)
                 return null;
 
-            IxteMexApiV10::IxteMex.Api.Data.Entity apiRes;
+            IxteMex.Api.Data.Entity apiRes;
             if (cache.TryGetValue(source.Id, out apiRes))
                 return (IxteMex.Api.V10Preview2.Data.Assortment.ProductGroup) apiRes;
 
@@ -217,7 +217,7 @@ namespace IxteMex.Api.V10Preview2.Data
             if (source == null)
                 return null;
 
-            IxteMexApiV10::IxteMex.Api.Data.Entity apiRes;
+            IxteMex.Api.Data.Entity apiRes;
             if (cache.TryGetValue(source.Id, out apiRes))
                 return (IxteMex.Api.V10Preview2.Data.Assortment.ProductCategory) apiRes;
 
@@ -235,7 +235,7 @@ namespace IxteMex.Api.V10Preview2.Data
             if (source == null)
                 return null;
 
-            IxteMexApiV10::IxteMex.Api.Data.Entity apiRes;
+            IxteMex.Api.Data.Entity apiRes;
             if (cache.TryGetValue(source.Id, out apiRes))
                 return (IxteMex.Api.V10Preview2.Data.Assortment.ProductItemCategory) apiRes;
 
@@ -253,7 +253,7 @@ namespace IxteMex.Api.V10Preview2.Data
             if (source == null)
                 return null;
 
-            IxteMexApiV10::IxteMex.Api.Data.Entity apiRes;
+            IxteMex.Api.Data.Entity apiRes;
             if (cache.TryGetValue(source.Id, out apiRes))
                 return (IxteMex.Api.V10Preview2.Data.Assortment.ProductScale) apiRes;
 
@@ -275,7 +275,7 @@ namespace IxteMex.Api.V10Preview2.Data
             if (source == null)
                 return null;
 
-            IxteMexApiV10::IxteMex.Api.Data.Entity apiRes;
+            IxteMex.Api.Data.Entity apiRes;
             if (cache.TryGetValue(source.Id, out apiRes))
                 return (IxteMex.Api.V10Preview2.Data.Assortment.MeasuringUnit) apiRes;
 
@@ -295,7 +295,7 @@ namespace IxteMex.Api.V10Preview2.Data
             if (source == null)
                 return null;
 
-            IxteMexApiV10::IxteMex.Api.Data.Entity apiRes;
+            IxteMex.Api.Data.Entity apiRes;
             if (cache.TryGetValue(source.Id, out apiRes))
                 return (IxteMex.Api.V10Preview2.Data.Assortment.ProductSize) apiRes;
 
@@ -315,7 +315,7 @@ namespace IxteMex.Api.V10Preview2.Data
             if (source == null)
                 return null;
 
-            IxteMexApiV10::IxteMex.Api.Data.Entity apiRes;
+            IxteMex.Api.Data.Entity apiRes;
             if (cache.TryGetValue(source.Id, out apiRes))
                 return (IxteMex.Api.V10Preview2.Data.Assortment.ProductTag) apiRes;
 
@@ -336,7 +336,7 @@ namespace IxteMex.Api.V10Preview2.Data
             if (source == null)
                 return null;
 
-            IxteMexApiV10::IxteMex.Api.Data.Entity apiRes;
+            IxteMex.Api.Data.Entity apiRes;
             if (cache.TryGetValue(source.Id, out apiRes))
                 return (IxteMex.Api.V10Preview2.Data.Assortment.ProductTagGroup) apiRes;
 
@@ -354,7 +354,7 @@ namespace IxteMex.Api.V10Preview2.Data
             if (source == null)
                 return null;
 
-            IxteMexApiV10::IxteMex.Api.Data.Entity apiRes;
+            IxteMex.Api.Data.Entity apiRes;
             if (cache.TryGetValue(source.Id, out apiRes))
                 return (IxteMex.Api.V10Preview2.Data.Assortment.CompoundItemTemplate) apiRes;
 
@@ -472,7 +472,7 @@ namespace IxteMex.Api.V10Preview2.Data
             if (source == null)
                 return null;
 
-            IxteMexApiV10::IxteMex.Api.Data.Entity apiRes;
+            IxteMex.Api.Data.Entity apiRes;
             if (cache.TryGetValue(source.Id, out apiRes))
                 return (IxteMex.Api.V10Preview2.Data.Assortment.AssemblyChart) apiRes;
 
@@ -508,7 +508,7 @@ namespace IxteMex.Api.V10Preview2.Data
             if (source == null)
                 return null;
 
-            IxteMexApiV10::IxteMex.Api.Data.Entity apiRes;
+            IxteMex.Api.Data.Entity apiRes;
             if (cache.TryGetValue(source.Id, out apiRes))
                 return (IxteMex.Api.V10Preview2.Data.Assortment.AssemblyChartItem) apiRes;
 
@@ -538,7 +538,7 @@ namespace IxteMex.Api.V10Preview2.Data
             if (source == null)
                 return null;
 
-            IxteMexApiV10::IxteMex.Api.Data.Entity apiRes;
+            IxteMex.Api.Data.Entity apiRes;
             if (cache.TryGetValue(source.Id, out apiRes))
                 return (IxteMex.Api.V10Preview2.Data.Orders.RemovalType) apiRes;
 
@@ -597,7 +597,7 @@ namespace IxteMex.Api.V10Preview2.Data
             if (source == null)
                 return null;
 
-            IxteMexApiV10::IxteMex.Api.Data.Entity apiRes;
+            IxteMex.Api.Data.Entity apiRes;
             if (cache.TryGetValue(source.Id, out apiRes))
                 return (IxteMex.Api.V10Preview2.Data.Orders.OrderGuestItem) apiRes;
 

@@ -34,7 +34,7 @@ namespace IxteMex.Api.V10Preview2.Data
 
 			// A cache hit is returned as is, so the order's prices, discounts and taxes passed on
 			// this call are not applied again to an already converted line.
-			if (this.cache.TryGetValue(source.Id, out IxteMexApiV10::IxteMex.Api.Data.Entity presentation))
+			if (this.cache.TryGetValue(source.Id, out IxteMex.Api.Data.Entity presentation))
 			{
 				return (IxteMexApiV10::IxteMex.Api.Data.Orders.IOrderCookingItem)presentation;
 			}
@@ -153,7 +153,7 @@ namespace IxteMex.Api.V10Preview2.Data
 				return null;
 			}
 
-			if (this.cache.TryGetValue(source.Id, out IxteMexApiV10::IxteMex.Api.Data.Entity presentation))
+			if (this.cache.TryGetValue(source.Id, out IxteMex.Api.Data.Entity presentation))
 			{
 				return (IxteMexApiV10::IxteMex.Api.Data.Orders.IOrderProductItem)presentation;
 			}

@@ -12,7 +12,7 @@ using Brarovo.CashServer.Services.Extensions;
 using IxteMexApiV10::IxteMex.Api.Data.Orders;
 using IxteMex.Api.V10Preview2.Data.Orders;
 using IxteMex.Api.V10Preview2.Extensions;
-using Entity = IxteMexApiV10::IxteMex.Api.Data.Entity;
+using Entity = IxteMex.Api.Data.Entity;
 using IAppliedDiscountItem = Brarovo.CashServer.Services.Data.Discounts.IAppliedDiscountItem;
 
 namespace IxteMex.Api.V10Preview2.Data

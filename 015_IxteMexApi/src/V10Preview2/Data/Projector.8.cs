@@ -31,7 +31,7 @@ namespace IxteMex.Api.V10Preview2.Data
             }
 
             {
-                IxteMexApiV10::IxteMex.Api.Data.Entity result;
+                IxteMex.Api.Data.Entity result;
                 // The cache is keyed by id alone and shared across entity kinds, so an id already
                 // cached as another kind fails this cast with InvalidCastException.
                 if (this.cache.TryGetValue(source.Id, out result))
@@ -194,7 +194,7 @@ namespace IxteMex.Api.V10Preview2.Data
             }
 
             {
-                IxteMexApiV10::IxteMex.Api.Data.Entity result;
+                IxteMex.Api.Data.Entity result;
                 if (this.cache.TryGetValue(source.Id, out result))
                     return (IxteMexApiV10::IxteMex.Api.Data.Orders.ICookingPlaceType)result;
             }
@@ -222,7 +222,7 @@ namespace IxteMex.Api.V10Preview2.Data
             }
 
             {
-                IxteMexApiV10::IxteMex.Api.Data.Entity result;
+                IxteMex.Api.Data.Entity result;
                 if (this.cache.TryGetValue(source.Id, out result))
                     return (IxteMexApiV10::IxteMex.Api.Data.Orders.IFrontDeliverySettings)result;
             }
@@ -297,7 +297,7 @@ namespace IxteMex.Api.V10Preview2.Data
             }
 
             {
-                IxteMexApiV10::IxteMex.Api.Data.Entity result;
+                IxteMex.Api.Data.Entity result;
                 if (this.cache.TryGetValue(source.Id, out result))
                     return (IxteMexApiV10::IxteMex.Api.Data.Orders.IPriceCategory)result;
             }

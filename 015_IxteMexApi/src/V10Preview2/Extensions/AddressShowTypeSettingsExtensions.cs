@@ -1,6 +1,8 @@
-using IxteMex.Api.Data.Settings;
+extern alias IxteMexApiV10;
+using IxteMexApiV10::IxteMex.Api.Data.Settings;
 
 namespace IxteMex.Api.V10Preview2.Extensions {
+    using IxteMexApiV10::IxteMex.Api;
     internal static class AddressShowTypeSettingsExtensions {
         public static AddressShowTypeSettings ToApiAddressShowTypeSettings(this Brarovo.Data.AddressShowTypeSettings addressShowTypeSettings) {
             // Any internal style other than CITY, INTERNATIONAL or NOPOSTCODE, including LEGACY,

@@ -1,25 +1,27 @@
+extern alias IxteMexApiV10;
 using System;
 using Brarovo.CashServer.Services;
 using Brarovo.CashServer.Services.Data.Payment;
 using Brarovo.CashServer.Services.Extensions;
-using IxteMex.Api.Data.Payments;
+using IxteMexApiV10::IxteMex.Api.Data.Payments;
 
 namespace IxteMex.Api.V10Preview2.Extensions
 {
+    using IxteMexApiV10::IxteMex.Api;
   internal static class BankTransactionDetailsExtensions
   {
     /// <summary>
     /// Null details map to null, so payments without bank data carry no details object.
     /// </summary>
-    public static IxteMex.Api.Data.Payments.BankTransactionDetails ConvertToApi(
+    public static IxteMexApiV10::IxteMex.Api.Data.Payments.BankTransactionDetails ConvertToApi(
       this Brarovo.CashServer.Services.Data.Payment.IBankTransactionDetails details)
     {
       if (details == null)
-        return (IxteMex.Api.Data.Payments.BankTransactionDetails) null;
+        return (IxteMexApiV10::IxteMex.Api.Data.Payments.BankTransactionDetails) null;
       // The parse result is ignored: an unparsable or missing InitiatedAt leaves dateTime at
       // default(DateTime) rather than failing the conversion.
       DateTimeExtensions.TryParseDateTime(details.InitiatedAt, out DateTime dateTime);
-      return new IxteMex.Api.Data.Payments.BankTransactionDetails()
+      return new IxteMexApiV10::IxteMex.Api.Data.Payments.BankTransactionDetails()
       {
         Amount = details.Amount,
         CurrencyCode = details.CurrencyCode,
@@ -44,7 +46,7 @@ namespace IxteMex.Api.V10Preview2.Extensions
     /// through the data factory.
     /// </summary>
     public static Brarovo.CashServer.Services.Data.Payment.IBankTransactionDetails ConvertFromApi(
-      this IxteMex.Api.Data.Payments.BankTransactionDetails details)
+      this IxteMexApiV10::IxteMex.Api.Data.Payments.BankTransactionDetails details)
     {
       if (details == null)
         return (IBankTransactionDetails) null;

@@ -1,7 +1,9 @@
-using IxteMex.Api.Data.View;
+extern alias IxteMexApiV10;
+using IxteMexApiV10::IxteMex.Api.Data.View;
 
 namespace IxteMex.Api.V10Preview2.Extensions
 {
+    using IxteMexApiV10::IxteMex.Api;
   internal static class CardInputResultExtensions
   {
     /// <summary>

@@ -1,8 +1,10 @@
+extern alias IxteMexApiV10;
 using System;
-using IxteMex.Api.Data.Device;
+using IxteMexApiV10::IxteMex.Api.Data.Device;
 
 namespace IxteMex.Api.V10Preview2.Extensions
 {
+    using IxteMexApiV10::IxteMex.Api;
   internal static class CashRegisterCloseEncashmentSetupExtensions
   {
     /// <summary>

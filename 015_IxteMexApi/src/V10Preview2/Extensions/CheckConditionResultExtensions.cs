@@ -1,12 +1,14 @@
+extern alias IxteMexApiV10;
 using Brarovo.Common.Services.DeliveryServices.Restrictions;
 using Brarovo.Data;
-using IxteMex.Api.Data.Brd.WebDeliveryRestrictions;
+using IxteMexApiV10::IxteMex.Api.Data.Brd.WebDeliveryRestrictions;
 using System;
-using CheckConditionResult = IxteMex.Api.Data.Brd.WebDeliveryRestrictions.CheckConditionResult;
+using CheckConditionResult = IxteMexApiV10::IxteMex.Api.Data.Brd.WebDeliveryRestrictions.CheckConditionResult;
 using OrderLocation = Brarovo.Common.Services.DeliveryServices.Restrictions.OrderLocation;
 
 namespace IxteMex.Api.V10Preview2.Extensions
 {
+    using IxteMexApiV10::IxteMex.Api;
   public static class CheckConditionResultExtensions
   {
     /// <summary>
@@ -34,7 +36,7 @@ namespace IxteMex.Api.V10Preview2.Extensions
     /// <summary>
     /// Only called with non-null coordinates from above.
     /// </summary>
-    private static OrderLocation ConvertFromApi(this IxteMex.Api.Data.Brd.WebDeliveryRestrictions.Coordinates coordinates)
+    private static OrderLocation ConvertFromApi(this IxteMexApiV10::IxteMex.Api.Data.Brd.WebDeliveryRestrictions.Coordinates coordinates)
     {
       if (coordinates == null)
         throw new NullReferenceException(nameof (coordinates));

@@ -1,8 +1,10 @@
-using IxteMex.Api.UI;
+extern alias IxteMexApiV10;
+using IxteMexApiV10::IxteMex.Api.UI;
 using IxteMex.Common.Settings;
 
 namespace IxteMex.Api.V10Preview2.Extensions
 {
+    using IxteMexApiV10::IxteMex.Api;
   internal static class DecimalInputDialogSettingsExtension
   {
     /// <summary>

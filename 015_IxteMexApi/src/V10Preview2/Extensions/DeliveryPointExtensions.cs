@@ -1,9 +1,11 @@
+extern alias IxteMexApiV10;
 using System;
 using Brarovo.CashServer.Services.Data.Deliveries;
-using DeliveryPointDto = IxteMex.Api.Data.Brd.DeliveryPoint;
+using DeliveryPointDto = IxteMexApiV10::IxteMex.Api.Data.Brd.DeliveryPoint;
 
 namespace IxteMex.Api.V10Preview2.Extensions
 {
+    using IxteMexApiV10::IxteMex.Api;
 	/// <summary>
 	/// Maps a cash-server delivery point to its plugin-API counterpart field by field, with no
 	/// reshaping of values.

@@ -1,9 +1,11 @@
+extern alias IxteMexApiV10;
 using System.Collections.Generic;
 using Brarovo.Data;
-using DeliverySettingsServiceTypeDto = IxteMex.Api.Data.Organization.DeliverySettingsServiceType;
+using DeliverySettingsServiceTypeDto = IxteMexApiV10::IxteMex.Api.Data.Organization.DeliverySettingsServiceType;
 
 namespace IxteMex.Api.V10Preview2.Extensions
 {
+    using IxteMexApiV10::IxteMex.Api;
 	internal static class DeliverySettingsServiceTypeExtensions
 	{
 		/// <summary>

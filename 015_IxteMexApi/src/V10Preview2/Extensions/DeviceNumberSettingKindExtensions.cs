@@ -1,10 +1,12 @@
+extern alias IxteMexApiV10;
 using System;
 using System.Collections.Generic;
 using Brarovo.Data;
-using BrarovoDeviceNumberSettingKind = IxteMex.Api.Data.Device.Settings.DeviceNumberSettingKind;
+using BrarovoDeviceNumberSettingKind = IxteMexApiV10::IxteMex.Api.Data.Device.Settings.DeviceNumberSettingKind;
 
 namespace IxteMex.Api.V10Preview2.Extensions
 {
+    using IxteMexApiV10::IxteMex.Api;
 	public static class DeviceNumberSettingKindExtensions
 	{
 		/// <summary>

@@ -1,8 +1,10 @@
+extern alias IxteMexApiV10;
 using System;
 using Brarovo.CashServer.Services.Data.Discounts;
 
 namespace IxteMex.Api.V10Preview2.Extensions
 {
+    using IxteMexApiV10::IxteMex.Api;
 	internal static class DiscountItemExtensions
 	{
 		/// <exception cref="ArgumentNullException"><paramref name="discountItem"/> is <see langword="null" />.</exception>

@@ -1,9 +1,11 @@
+extern alias IxteMexApiV10;
 using System.Collections.Generic;
 using Brarovo.CashServer.Services;
-using EntityEventTypeDto = IxteMex.Api.Data.Common.EntityEventType;
+using EntityEventTypeDto = IxteMexApiV10::IxteMex.Api.Data.Common.EntityEventType;
 
 namespace IxteMex.Api.V10Preview2.Extensions
 {
+    using IxteMexApiV10::IxteMex.Api;
 	internal static class EntityEventTypeExtensions
 	{
 		/// <summary>

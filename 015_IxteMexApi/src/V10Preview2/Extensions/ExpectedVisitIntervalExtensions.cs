@@ -1,13 +1,15 @@
+extern alias IxteMexApiV10;
 using System;
 using System.Linq;
 
 using IxteMex.Api.V10Preview2.Data.Brd;
 
 using CashServerData = Brarovo.CashServer.Services.Data;
-using ApiData = IxteMex.Api.Data.Brd;
+using ApiData = IxteMexApiV10::IxteMex.Api.Data.Brd;
 
 namespace IxteMex.Api.V10Preview2.Extensions
 {
+    using IxteMexApiV10::IxteMex.Api;
     static class ExpectedVisitIntervalExtensions
     {
         /// <summary>

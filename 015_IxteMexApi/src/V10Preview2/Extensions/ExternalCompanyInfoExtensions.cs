@@ -1,9 +1,11 @@
+extern alias IxteMexApiV10;
 using System;
 using Brarovo.CashServer.Services.Data;
-using CompanyInfo = IxteMex.Api.Data.Brd.ExternalCompanyInfo;
+using CompanyInfo = IxteMexApiV10::IxteMex.Api.Data.Brd.ExternalCompanyInfo;
 
 namespace IxteMex.Api.V10Preview2.Extensions
 {
+    using IxteMexApiV10::IxteMex.Api;
 	public static class ExternalCompanyInfoExtensions
 	{
 		/// <exception cref="ArgumentNullException"><paramref name="apiCompanyInfo"/> is <see langword="null" />.</exception>

@@ -1,8 +1,10 @@
+extern alias IxteMexApiV10;
 using Brarovo.Common;
-using IxteMex.Api.Data.View;
+using IxteMexApiV10::IxteMex.Api.Data.View;
 
 namespace IxteMex.Api.V10Preview2.Extensions
 {
+    using IxteMexApiV10::IxteMex.Api;
 	internal static class FontExtensions
 	{
 		/// <summary>

@@ -1,8 +1,10 @@
-using IdentifierCodeHandlerFlags = IxteMex.Api.Data.Orders.IdentifierCodeHandlerFlags;
+extern alias IxteMexApiV10;
+using IdentifierCodeHandlerFlags = IxteMexApiV10::IxteMex.Api.Data.Orders.IdentifierCodeHandlerFlags;
 using InternalIdentifierCodeHandlerFlags = Brarovo.CashServer.Services.Data.Orders.IdentifierCodeHandlerFlags;
 
 namespace IxteMex.Api.V10Preview2.Extensions
 {
+    using IxteMexApiV10::IxteMex.Api;
 	internal static partial class IdentifierCodeHandlerFlagsExtensions
 	{
 		/// <summary>

@@ -1,8 +1,10 @@
+extern alias IxteMexApiV10;
 using CommonOrganizationDetailsInfo = Brarovo.CashServer.Services.Data.OrganizationDetailsInfo;
-using IxteMex.Api.Data.Payments;
+using IxteMexApiV10::IxteMex.Api.Data.Payments;
 
 namespace IxteMex.Api.V10Preview2.Extensions
 {
+    using IxteMexApiV10::IxteMex.Api;
     /// <summary>
     /// Внутренний класс, содержащий методы расширения класса "OrganizationDetailsInfo"  для версии API 10 preview 2.
     /// </summary>

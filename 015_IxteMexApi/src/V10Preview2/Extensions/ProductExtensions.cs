@@ -1,12 +1,14 @@
+extern alias IxteMexApiV10;
 using System.Collections.Generic;
 using System.Linq;
 using Brarovo.CashServer.Services.Data;
 using Brarovo.CashServer.Services.Extensions;
 using Brarovo.Data;
-using ProductType = IxteMex.Api.Data.Assortment.ProductType;
+using ProductType = IxteMexApiV10::IxteMex.Api.Data.Assortment.ProductType;
 
 namespace IxteMex.Api.V10Preview2.Extensions
 {
+    using IxteMexApiV10::IxteMex.Api;
 	internal static class ProductExtensions
 	{
 		#region Methods
@@ -27,14 +29,14 @@ namespace IxteMex.Api.V10Preview2.Extensions
 		/// <summary>
 		/// Converts data <see cref="FoodValue"/> to <see cref="IxteMex.Api.Data.DataTransferObjects.FoodValue"/>.
 		/// </summary>
-		public static IxteMex.Api.Data.DataTransferObjects.FoodValue ToApiFoodValue(this FoodValue foodValue)
-			=> foodValue == null? null : new IxteMex.Api.Data.DataTransferObjects.FoodValue
+		public static IxteMexApiV10::IxteMex.Api.Data.DataTransferObjects.FoodValue ToApiFoodValue(this FoodValue foodValue)
+			=> foodValue == null? null : new IxteMexApiV10::IxteMex.Api.Data.DataTransferObjects.FoodValue
 			{
 				Fat = foodValue.GetFat(),
 				Protein = foodValue.GetProtein(),
 				Carbohydrate = foodValue.GetCarbohydrate(),
 				Caloricity = foodValue.Caloricity,
-				Components = foodValue.Components?.Select(x => new IxteMex.Api.Data.DataTransferObjects.FoodValueComponent
+				Components = foodValue.Components?.Select(x => new IxteMexApiV10::IxteMex.Api.Data.DataTransferObjects.FoodValueComponent
 				{
 					NutritionComponentId = x.NutritionComponentId,
 					Amount = x.Amount,

@@ -1,9 +1,11 @@
+extern alias IxteMexApiV10;
 using Brarovo.Framework.Common.CardProcessor;
-using IxteMex.Api.Data.Device;
-using ReaderDeviceType = IxteMex.Api.Data.Device.ReaderDeviceType;
+using IxteMexApiV10::IxteMex.Api.Data.Device;
+using ReaderDeviceType = IxteMexApiV10::IxteMex.Api.Data.Device.ReaderDeviceType;
 
 namespace IxteMex.Api.V10Preview2.Extensions
 {
+    using IxteMexApiV10::IxteMex.Api;
 	static class ReaderDeviceTypeExtensions
 	{
 		#region Methods

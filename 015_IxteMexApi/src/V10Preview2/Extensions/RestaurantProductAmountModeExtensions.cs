@@ -1,12 +1,14 @@
+extern alias IxteMexApiV10;
 using System.Collections.Generic;
 using Brarovo.Data;
-using IxteMex.Api.Data.Assortment;
+using IxteMexApiV10::IxteMex.Api.Data.Assortment;
 
 using RestaurantProductFractionalAmountMode = Brarovo.Data.FractionalProductAmountMode;
-using ApiFractionalAmountMode = IxteMex.Api.Data.Assortment.FractionalProductAmountMode;
+using ApiFractionalAmountMode = IxteMexApiV10::IxteMex.Api.Data.Assortment.FractionalProductAmountMode;
 
 namespace IxteMex.Api.V10Preview2.Extensions
 {
+    using IxteMexApiV10::IxteMex.Api;
 	/// <summary>
 	/// Расширение преобразования типов для работы с <see cref="RestaurantProductFractionalAmountMode"/>.
 	/// </summary>

@@ -1,10 +1,12 @@
+extern alias IxteMexApiV10;
 using System;
 using Brarovo.Common.Plugins;
 using Brarovo.Data;
-using IxteMex.Api.Data.Settings;
+using IxteMexApiV10::IxteMex.Api.Data.Settings;
 
 namespace IxteMex.Api.V10Preview2.Extensions
 {
+    using IxteMexApiV10::IxteMex.Api;
 	/// <summary>
 	/// Converts plugin settings between the host types and the plugin-facing types. Only TextBox
 	/// and CheckBox are handled, in both directions.
@@ -23,13 +25,13 @@ namespace IxteMex.Api.V10Preview2.Extensions
 		    if (setting is Brarovo.Common.Plugins.TextBox)
 		    {
 		        var textBox = (Brarovo.Common.Plugins.TextBox) setting;
-                return new IxteMex.Api.Data.Settings.TextBox(textBox.Key, textBox.Value, textBox.LabelText, textBox.IsReadonly, textBox.MaxLength);
+                return new IxteMexApiV10::IxteMex.Api.Data.Settings.TextBox(textBox.Key, textBox.Value, textBox.LabelText, textBox.IsReadonly, textBox.MaxLength);
 		    }
 
 		    if (setting is Brarovo.Common.Plugins.CheckBox)
 		    {
 		        var checkBox = (Brarovo.Common.Plugins.CheckBox) setting;
-                return new IxteMex.Api.Data.Settings.CheckBox(checkBox.Key, checkBox.Value, checkBox.LabelText, checkBox.IsReadonly);
+                return new IxteMexApiV10::IxteMex.Api.Data.Settings.CheckBox(checkBox.Key, checkBox.Value, checkBox.LabelText, checkBox.IsReadonly);
 		    }
 
 		    // Any other Setting subtype fails here instead of being dropped.
@@ -43,9 +45,9 @@ namespace IxteMex.Api.V10Preview2.Extensions
 				throw new ArgumentNullException("setting");
             }
 
-		    if (setting is IxteMex.Api.Data.Settings.TextBox)
+		    if (setting is IxteMexApiV10::IxteMex.Api.Data.Settings.TextBox)
 		    {
-		        var textBox = (IxteMex.Api.Data.Settings.TextBox) setting;
+		        var textBox = (IxteMexApiV10::IxteMex.Api.Data.Settings.TextBox) setting;
                 // MaxLength is carried only for text boxes, because check boxes have no such
                 // field.
                 return new Brarovo.Common.Plugins.TextBox
@@ -58,9 +60,9 @@ namespace IxteMex.Api.V10Preview2.Extensions
                 };
 		    }
 
-		    if (setting is IxteMex.Api.Data.Settings.CheckBox)
+		    if (setting is IxteMexApiV10::IxteMex.Api.Data.Settings.CheckBox)
 		    {
-		        var checkBox = (IxteMex.Api.Data.Settings.CheckBox)setting;
+		        var checkBox = (IxteMexApiV10::IxteMex.Api.Data.Settings.CheckBox)setting;
                 return new Brarovo.Common.Plugins.CheckBox
                 {
                     Key = checkBox.Key,

@@ -1,9 +1,11 @@
+extern alias IxteMexApiV10;
 using System.Linq;
 using Brarovo.CashServer.Services;
 using Brarovo.CashServer.Services.Data;
 
 namespace IxteMex.Api.V10Preview2.Extensions
 {
+    using IxteMexApiV10::IxteMex.Api;
 	static class TerminalExtensions
 	{
 		/// <summary>

@@ -1,9 +1,11 @@
+extern alias IxteMexApiV10;
 using System.Collections.Generic;
 using Brarovo.Data;
-using IxteMex.Api.Data.JournalEvents;
+using IxteMexApiV10::IxteMex.Api.Data.JournalEvents;
 
 namespace IxteMex.Api.V10Preview2.Extensions
 {
+    using IxteMexApiV10::IxteMex.Api;
 	static class UserEventSeverityExtensions
 	{
         private static readonly Dictionary<Severity, UserEventSeverity> ApiToFront = new Dictionary<Severity, UserEventSeverity>

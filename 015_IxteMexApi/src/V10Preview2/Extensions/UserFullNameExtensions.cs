@@ -1,8 +1,10 @@
+extern alias IxteMexApiV10;
 using Brarovo.CashServer.Services.Data;
-using IxteMex.Api.Data.Users;
+using IxteMexApiV10::IxteMex.Api.Data.Users;
 
 namespace IxteMex.Api.V10Preview2.Extensions
 {
+    using IxteMexApiV10::IxteMex.Api;
 	static class UserFullNameExtensions
 	{
 		/// <summary>

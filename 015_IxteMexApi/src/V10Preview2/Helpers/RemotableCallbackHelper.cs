@@ -1,8 +1,10 @@
+extern alias IxteMexApiV10;
 using System;
-using IxteMex.Api.RemotingHelpers;
+using IxteMexApiV10::IxteMex.Api.RemotingHelpers;
 
 namespace IxteMex.Api.V10Preview2.Helpers
 {
+    using IxteMexApiV10::IxteMex.Api;
     /// <summary>
     /// Turns remote callback interfaces into plain delegates. A callback of the concrete Remotable
     /// type is bound directly to its Invoke; any other implementation is bound through the

@@ -1,3 +1,4 @@
+extern alias IxteMexApiV10;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -5,6 +6,7 @@ using System.Xml;
 
 namespace IxteMex.Api.V10Preview2.Helpers
 {
+    using IxteMexApiV10::IxteMex.Api;
     static class StringArgumentHelper
     {
         /// <summary>

@@ -1,10 +1,12 @@
+extern alias IxteMexApiV10;
 using System;
 using System.Runtime.Serialization;
 using System.Security.Permissions;
-using IxteMex.Api.Data.Assortment;
+using IxteMexApiV10::IxteMex.Api.Data.Assortment;
 
 namespace IxteMex.Api.V10Preview2.Data.Assortment
 {
+    using IxteMexApiV10::IxteMex.Api;
     /// <summary>
     /// Упаковка
     /// </summary>

@@ -1,15 +1,17 @@
+extern alias IxteMexApiV10;
 #region
 
 using System;
 using System.Collections.Generic;
 using System.Runtime.Serialization;
-using IxteMex.Api.Data.Assortment;
+using IxteMexApiV10::IxteMex.Api.Data.Assortment;
 using System.Security.Permissions;
 using JetBrains.Annotations;
 
 #endregion
 
 namespace IxteMex.Api.V10Preview2.Data.Assortment {
+    using IxteMexApiV10::IxteMex.Api;
 	/// <summary>
 	/// The items list is serialized as a whole, so the concrete list and every child modifier must
 	/// be serializable.

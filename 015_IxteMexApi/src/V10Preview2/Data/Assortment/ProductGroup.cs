@@ -1,17 +1,20 @@
+extern alias IxteMexApiV10;
 #region
 
 using System;
 using System.Runtime.Serialization;
 using IxteMex.Api.Data;
-using IxteMex.Api.Data.Assortment;
-using IxteMex.Api.Data.Common;
-using IxteMex.Api.Data.View;
+using IxteMexApiV10::IxteMex.Api.Data;
+using IxteMexApiV10::IxteMex.Api.Data.Assortment;
+using IxteMexApiV10::IxteMex.Api.Data.Common;
+using IxteMexApiV10::IxteMex.Api.Data.View;
 using System.Security.Permissions;
 using JetBrains.Annotations;
 
 #endregion
 
 namespace IxteMex.Api.V10Preview2.Data.Assortment {
+    using IxteMexApiV10::IxteMex.Api;
 	/// <summary>
 	/// Serialized through ISerializable so the key names below form the wire contract between
 	/// processes; the deserialization constructor must read exactly the keys GetObjectData writes.

@@ -1,16 +1,19 @@
+extern alias IxteMexApiV10;
 #region
 
 using System;
 using System.Runtime.Serialization;
 using IxteMex.Api.Data;
-using IxteMex.Api.Data.Assortment;
-using IxteMex.Api.Data.Common;
+using IxteMexApiV10::IxteMex.Api.Data;
+using IxteMexApiV10::IxteMex.Api.Data.Assortment;
+using IxteMexApiV10::IxteMex.Api.Data.Common;
 using System.Security.Permissions;
 using JetBrains.Annotations;
 
 #endregion
 
 namespace IxteMex.Api.V10Preview2.Data.Assortment {
+    using IxteMexApiV10::IxteMex.Api;
 	/// <summary>
 	/// A tag serializes its group by value, so each tag carries its own copy of the group graph.
 	/// </summary>

@@ -1,11 +1,13 @@
+extern alias IxteMexApiV10;
 using System;
 using System.Runtime.Serialization;
 using System.Security.Permissions;
 using Brarovo.Framework.Common;
-using IxteMex.Api.Data.Assortment;
+using IxteMexApiV10::IxteMex.Api.Data.Assortment;
 
 namespace IxteMex.Api.V10Preview2.Data.Assortment
 {
+    using IxteMexApiV10::IxteMex.Api;
 	/// <summary>
 	/// Serialized through ISerializable, so the private constructor below must read back every key
 	/// that GetObjectData writes, under the same name and type.

@@ -1,14 +1,16 @@
+extern alias IxteMexApiV10;
 #region
 
 using System;
 using System.Runtime.Serialization;
-using IxteMex.Api.Data.Assortment;
+using IxteMexApiV10::IxteMex.Api.Data.Assortment;
 using System.Security.Permissions;
 using JetBrains.Annotations;
 
 #endregion
 
 namespace IxteMex.Api.V10Preview2.Data.Assortment {
+    using IxteMexApiV10::IxteMex.Api;
 	/// <summary>
 	/// Has no identity of its own; it is identified only by the product it wraps.
 	/// </summary>

@@ -1,12 +1,14 @@
+extern alias IxteMexApiV10;
 using System;
 using System.Runtime.Serialization;
 using System.Security.Permissions;
 using System.Xml.Serialization;
 using System.Xml.Schema;
-using IxteMex.Api.Data.Brd;
+using IxteMexApiV10::IxteMex.Api.Data.Brd;
 
 namespace IxteMex.Api.V10Preview2.Data.Brd
 {
+    using IxteMexApiV10::IxteMex.Api;
 	/// <summary>
 	/// Address is not an Entity: it has no Id and no base constructor, so it is identified only by
 	/// its field values.

@@ -1,13 +1,15 @@
+extern alias IxteMexApiV10;
 using System;
 using System.Collections.Generic;
 using System.Runtime.Serialization;
-using IxteMex.Api.Data.Brd;
-using IxteMex.Api.Data.Common;
-using IxteMex.Api.Data.Security;
-using IxteMex.Api.Editors.Stubs;
+using IxteMexApiV10::IxteMex.Api.Data.Brd;
+using IxteMexApiV10::IxteMex.Api.Data.Common;
+using IxteMexApiV10::IxteMex.Api.Data.Security;
+using IxteMexApiV10::IxteMex.Api.Editors.Stubs;
 
 namespace IxteMex.Api.V10Preview2.Data.Brd
 {
+    using IxteMexApiV10::IxteMex.Api;
     /// <summary>
     /// A customer record. Id lives in the Entity base, so the serialization constructor must pass
     /// it to base before setting any other member.

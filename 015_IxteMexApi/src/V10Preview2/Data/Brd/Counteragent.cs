@@ -1,9 +1,11 @@
+extern alias IxteMexApiV10;
 using System;
 using System.Runtime.Serialization;
-using IxteMex.Api.Data.Brd;
+using IxteMexApiV10::IxteMex.Api.Data.Brd;
 
 namespace IxteMex.Api.V10Preview2.Data.Brd
 {
+    using IxteMexApiV10::IxteMex.Api;
     /// <summary>
     /// Legal counterparty details, held as strings only. No field is validated or normalized here,
     /// so codes and address parts pass through exactly as set, including null.

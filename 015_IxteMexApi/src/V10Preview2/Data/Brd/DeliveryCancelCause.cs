@@ -1,13 +1,15 @@
-using IxteMex.Api.Data.Brd;
+extern alias IxteMexApiV10;
+using IxteMexApiV10::IxteMex.Api.Data.Brd;
 using System;
 using System.Runtime.Serialization;
 using System.Security.Permissions;
-using IxteMex.Api.Data.Common;
+using IxteMexApiV10::IxteMex.Api.Data.Common;
 using System.Xml.Serialization;
 using System.Xml.Schema;
 
 namespace IxteMex.Api.V10Preview2.Data.Brd
 {
+    using IxteMexApiV10::IxteMex.Api;
 	/// <summary>
 	/// Delivery cancel reason: only Id and Name are stored, both by key.
 	/// </summary>

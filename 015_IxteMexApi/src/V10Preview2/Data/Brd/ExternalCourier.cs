@@ -1,9 +1,11 @@
+extern alias IxteMexApiV10;
 using System;
 using System.Runtime.Serialization;
-using IxteMex.Api.Data.Brd;
+using IxteMexApiV10::IxteMex.Api.Data.Brd;
 
 namespace IxteMex.Api.V10Preview2.Data.Brd
 {
+    using IxteMexApiV10::IxteMex.Api;
     /// <summary>
     /// A courier's contact details. Keys written in GetObjectData must match the ones read in the
     /// private constructor, because renaming one side alone breaks every stored or transferred

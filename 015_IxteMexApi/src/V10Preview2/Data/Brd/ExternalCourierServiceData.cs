@@ -1,10 +1,12 @@
+extern alias IxteMexApiV10;
 using System;
 using System.Runtime.Serialization;
-using IxteMex.Api.Data.Brd;
-using IxteMex.Api.Data.Common;
+using IxteMexApiV10::IxteMex.Api.Data.Brd;
+using IxteMexApiV10::IxteMex.Api.Data.Common;
 
 namespace IxteMex.Api.V10Preview2.Data.Brd
 {
+    using IxteMexApiV10::IxteMex.Api;
     /// <summary>
     /// Couples a courier service with a courier. Both members are stored as interface references,
     /// so the runtime objects must themselves be serializable for the pair to cross the boundary.

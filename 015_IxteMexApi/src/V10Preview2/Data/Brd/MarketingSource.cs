@@ -1,10 +1,12 @@
+extern alias IxteMexApiV10;
 using System;
 using System.Runtime.Serialization;
-using IxteMex.Api.Data.Brd;
-using IxteMex.Api.Data.Common;
+using IxteMexApiV10::IxteMex.Api.Data.Brd;
+using IxteMexApiV10::IxteMex.Api.Data.Common;
 
 namespace IxteMex.Api.V10Preview2.Data.Brd
 {
+    using IxteMexApiV10::IxteMex.Api;
     /// <summary>
     /// A named marketing source whose identity comes from the Entity base. It is serialized as the
     /// Id and Name pair.

@@ -1,14 +1,16 @@
-using IxteMex.Api.Data.Brd;
-using IxteMex.Api.Editors.Stubs;
+extern alias IxteMexApiV10;
+using IxteMexApiV10::IxteMex.Api.Data.Brd;
+using IxteMexApiV10::IxteMex.Api.Editors.Stubs;
 using System;
 using System.Runtime.Serialization;
 using System.Security.Permissions;
-using IxteMex.Api.Data.Common;
+using IxteMexApiV10::IxteMex.Api.Data.Common;
 using System.Xml.Serialization;
 using System.Xml.Schema;
 
 namespace IxteMex.Api.V10Preview2.Data.Brd
 {
+    using IxteMexApiV10::IxteMex.Api;
 	/// <summary>
 	/// Street is versioned through Revision and refers to its City, which is serialized along with
 	/// it.

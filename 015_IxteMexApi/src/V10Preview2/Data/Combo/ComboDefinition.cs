@@ -1,14 +1,17 @@
+extern alias IxteMexApiV10;
 using System;
 using System.Collections.Generic;
 using System.Runtime.Serialization;
 using System.Security.Permissions;
-using IxteMex.Api.Attributes.JetBrains;
+using IxteMexApiV10::IxteMex.Api.Attributes.JetBrains;
 using IxteMex.Api.Data;
-using IxteMex.Api.Data.Assortment;
-using IxteMex.Api.Data.Combo;
+using IxteMexApiV10::IxteMex.Api.Data;
+using IxteMexApiV10::IxteMex.Api.Data.Assortment;
+using IxteMexApiV10::IxteMex.Api.Data.Combo;
 
 namespace IxteMex.Api.V10Preview2.Data.Combo
 {
+    using IxteMexApiV10::IxteMex.Api;
   /// <summary>
   /// Определение комбо — шаблон для комбо блюда.
   /// </summary>

@@ -1,13 +1,16 @@
+extern alias IxteMexApiV10;
 using System;
 using System.Collections.Generic;
 using System.Runtime.Serialization;
 using System.Security.Permissions;
-using IxteMex.Api.Attributes.JetBrains;
+using IxteMexApiV10::IxteMex.Api.Attributes.JetBrains;
 using IxteMex.Api.Data;
-using IxteMex.Api.Data.Device;
+using IxteMexApiV10::IxteMex.Api.Data;
+using IxteMexApiV10::IxteMex.Api.Data.Device;
 
 namespace IxteMex.Api.V10Preview2.Data.Device
 {
+    using IxteMexApiV10::IxteMex.Api;
   /// <summary>
   /// Инфо о кассовом аппарате (без драйвера).
   /// </summary>

@@ -1,12 +1,15 @@
+extern alias IxteMexApiV10;
 using System;
 using System.Runtime.Serialization;
 using System.Security.Permissions;
-using IxteMex.Api.Attributes.JetBrains;
+using IxteMexApiV10::IxteMex.Api.Attributes.JetBrains;
 using IxteMex.Api.Data;
-using IxteMex.Api.Data.Device;
+using IxteMexApiV10::IxteMex.Api.Data;
+using IxteMexApiV10::IxteMex.Api.Data.Device;
 
 namespace IxteMex.Api.V10Preview2.Data.Device
 {
+    using IxteMexApiV10::IxteMex.Api;
   /// <summary>
   /// Номенклатурные коды товаров для ЕГАИС
   /// </summary>

@@ -1,12 +1,14 @@
+extern alias IxteMexApiV10;
 using System;
 using System.Runtime.Serialization;
 using System.Security.Permissions;
-using IxteMex.Api.Attributes.JetBrains;
-using IxteMex.Api.Data.Device;
-using IxteMex.Api.Data.Taxes;
+using IxteMexApiV10::IxteMex.Api.Attributes.JetBrains;
+using IxteMexApiV10::IxteMex.Api.Data.Device;
+using IxteMexApiV10::IxteMex.Api.Data.Taxes;
 
 namespace IxteMex.Api.V10Preview2.Data.Device
 {
+    using IxteMexApiV10::IxteMex.Api;
   /// <summary>
   /// Сопостовление ставки налога и ставки на РО
   /// </summary>

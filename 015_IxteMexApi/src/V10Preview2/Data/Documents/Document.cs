@@ -1,12 +1,15 @@
+extern alias IxteMexApiV10;
 using System;
 using System.Runtime.Serialization;
 using System.Security.Permissions;
 using IxteMex.Api.Data;
-using IxteMex.Api.Data.Common;
-using IxteMex.Api.Data.Documents;
+using IxteMexApiV10::IxteMex.Api.Data;
+using IxteMexApiV10::IxteMex.Api.Data.Common;
+using IxteMexApiV10::IxteMex.Api.Data.Documents;
 
 namespace IxteMex.Api.V10Preview2.Data.Documents
 {
+    using IxteMexApiV10::IxteMex.Api;
 	/// <summary>
 	/// Accounting document.
 	/// </summary>

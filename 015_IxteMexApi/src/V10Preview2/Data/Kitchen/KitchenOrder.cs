@@ -1,11 +1,13 @@
+extern alias IxteMexApiV10;
 namespace IxteMex.Api.V10Preview2.Data.Kitchen {
+    using IxteMexApiV10::IxteMex.Api;
 using System;
 using System.Collections.Generic;
 using System.Security.Permissions;
 using System.Runtime.Serialization;
 using System.Runtime.Serialization.Formatters.Binary;
 using Brarovo.Framework.Common;
-using ApiData = IxteMex.Api.Data;
+using ApiData = IxteMexApiV10::IxteMex.Api.Data;
 
 
 /// <summary>
@@ -13,7 +15,7 @@ using ApiData = IxteMex.Api.Data;
 /// name, not by order, but every key read here must have been written.
 /// </summary>
 [Serializable]
-internal sealed class KitchenOrder : ApiData.Entity, ApiData.Kitchen.IKitchenOrder
+internal sealed class KitchenOrder : IxteMex.Api.Data.Entity, ApiData.Kitchen.IKitchenOrder
 {
 	public KitchenOrder(Guid id) : base(id) {}
 

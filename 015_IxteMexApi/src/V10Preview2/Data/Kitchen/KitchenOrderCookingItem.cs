@@ -1,11 +1,13 @@
+extern alias IxteMexApiV10;
 namespace IxteMex.Api.V10Preview2.Data.Kitchen {
+    using IxteMexApiV10::IxteMex.Api;
 using System;
 using System.Collections.Generic;
 using System.Security.Permissions;
 using System.Runtime.Serialization;
 using System.Runtime.Serialization.Formatters.Binary;
 using Brarovo.Framework.Common;
-using ApiData = IxteMex.Api.Data;
+using ApiData = IxteMexApiV10::IxteMex.Api.Data;
 
 
 /// <summary>
@@ -13,7 +15,7 @@ using ApiData = IxteMex.Api.Data;
 /// match KitchenOrderCompoundItem one for one, and both classes write them under the same keys.
 /// </summary>
 [Serializable]
-internal sealed class KitchenOrderProductItem : ApiData.Entity, ApiData.Kitchen.IKitchenOrderProductItem
+internal sealed class KitchenOrderProductItem : IxteMex.Api.Data.Entity, ApiData.Kitchen.IKitchenOrderProductItem
 {
 	public KitchenOrderProductItem(Guid id) : base(id) {}
 
@@ -166,7 +168,7 @@ internal sealed class KitchenOrderProductItem : ApiData.Entity, ApiData.Kitchen.
 /// shared by both. Apart from those, its properties and keys mirror KitchenOrderProductItem.
 /// </summary>
 [Serializable]
-internal sealed class KitchenOrderCompoundItem : ApiData.Entity, ApiData.Kitchen.IKitchenOrderCompoundItem
+internal sealed class KitchenOrderCompoundItem : IxteMex.Api.Data.Entity, ApiData.Kitchen.IKitchenOrderCompoundItem
 {
 	public KitchenOrderCompoundItem(Guid id) : base(id) {}
 
@@ -313,7 +315,7 @@ internal sealed class KitchenOrderCompoundItem : ApiData.Entity, ApiData.Kitchen
 /// One component of a compound dish, with its own product, amount and modifiers.
 /// </summary>
 [Serializable]
-internal sealed class KitchenOrderCompoundItemComponent : ApiData.Entity, ApiData.Kitchen.IKitchenOrderCompoundItemComponent
+internal sealed class KitchenOrderCompoundItemComponent : IxteMex.Api.Data.Entity, ApiData.Kitchen.IKitchenOrderCompoundItemComponent
 {
 	public KitchenOrderCompoundItemComponent(Guid id) : base(id) {}
 

@@ -1,11 +1,13 @@
+extern alias IxteMexApiV10;
 using System;
 using System.Collections.Generic;
 using System.Runtime.Serialization;
 using System.Security.Permissions;
-using IxteMex.Api.Data.Kitchen;
+using IxteMexApiV10::IxteMex.Api.Data.Kitchen;
 
 namespace IxteMex.Api.V10Preview2.Data.Kitchen
 {
+    using IxteMexApiV10::IxteMex.Api;
     /// <summary>
     /// Временной интервал, в котором действующий режим повышенной нагрузки на кухню
     /// </summary>

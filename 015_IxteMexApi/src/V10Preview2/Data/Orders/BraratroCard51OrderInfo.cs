@@ -1,10 +1,12 @@
+extern alias IxteMexApiV10;
 using System;
 using System.Collections.Generic;
 using System.Runtime.Serialization;
-using IxteMex.Api.Data.Orders;
+using IxteMexApiV10::IxteMex.Api.Data.Orders;
 
 namespace IxteMex.Api.V10Preview2.Data.Orders
 {
+    using IxteMexApiV10::IxteMex.Api;
     /// <summary>
     /// Loyalty state of an order: coupons, applied manual conditions, whether fixed discounts
     /// exist, and dynamic discount amounts keyed by Guid.

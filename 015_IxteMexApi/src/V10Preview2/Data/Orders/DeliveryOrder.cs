@@ -1,16 +1,18 @@
+extern alias IxteMexApiV10;
 using System;
 using System.Collections.Generic;
-using IxteMex.Api.Data.Organization;
-using IxteMex.Api.Data.Brd;
-using IxteMex.Api.Data.Orders;
-using IxteMex.Api.Data.Payments;
-using IxteMex.Api.Data.Organization.Sections;
-using IxteMex.Api.Data.Security;
+using IxteMexApiV10::IxteMex.Api.Data.Organization;
+using IxteMexApiV10::IxteMex.Api.Data.Brd;
+using IxteMexApiV10::IxteMex.Api.Data.Orders;
+using IxteMexApiV10::IxteMex.Api.Data.Payments;
+using IxteMexApiV10::IxteMex.Api.Data.Organization.Sections;
+using IxteMexApiV10::IxteMex.Api.Data.Security;
 using System.Runtime.Serialization;
 using System.Security.Permissions;
 
 namespace IxteMex.Api.V10Preview2.Data.Orders
 {
+    using IxteMexApiV10::IxteMex.Api;
     [Serializable]
     internal sealed class DeliveryOrder : IxteMex.Api.Data.Entity, IDeliveryOrder, ISerializable
     {
@@ -386,7 +388,7 @@ namespace IxteMex.Api.V10Preview2.Data.Orders
         /// Explicit implementation of IEntity.Id. It forwards to the inherited Id, so code holding
         /// the object as IEntity sees the same identity that was serialized under "Id".
         /// </summary>
-        Guid IxteMex.Api.Data.Common.IEntity.Id
+        Guid IxteMexApiV10::IxteMex.Api.Data.Common.IEntity.Id
         {
             get { return Id; }
         }

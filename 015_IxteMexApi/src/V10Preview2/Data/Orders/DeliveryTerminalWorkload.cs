@@ -1,12 +1,14 @@
+extern alias IxteMexApiV10;
 using System;
 using System.Collections.Generic;
 using System.Runtime.Serialization;
 using System.Security.Permissions;
-using IxteMex.Api.Data.Orders;
+using IxteMexApiV10::IxteMex.Api.Data.Orders;
 using Brarovo.Framework.Attributes.JetBrains;
 
 namespace IxteMex.Api.V10Preview2.Data.Orders
 {
+    using IxteMexApiV10::IxteMex.Api;
   /// <summary>
   /// Has no Id and no Entity base, so it serializes only its three fields.
   /// </summary>

@@ -1,14 +1,17 @@
+extern alias IxteMexApiV10;
 using System;
 using System.Security.Permissions;
 using System.Runtime.Serialization;
 using IxteMex.Api.Data;
-using IxteMex.Api.Data.Common;
-using IxteMex.Api.Data.Orders;
-using IxteMex.Api.Data.Security;
+using IxteMexApiV10::IxteMex.Api.Data;
+using IxteMexApiV10::IxteMex.Api.Data.Common;
+using IxteMexApiV10::IxteMex.Api.Data.Orders;
+using IxteMexApiV10::IxteMex.Api.Data.Security;
 using Brarovo.Framework.Attributes.JetBrains;
 
 namespace IxteMex.Api.V10Preview2.Data.Orders
 {
+    using IxteMexApiV10::IxteMex.Api;
   /// <summary>
   /// References its discount type and price category as full objects, so they are serialized within
   /// the card.

@@ -1,11 +1,13 @@
+extern alias IxteMexApiV10;
 using System;
 using System.Runtime.Serialization;
 
-using IxteMex.Api.Data.Orders;
-using IxteMex.Api.Data.Payments;
+using IxteMexApiV10::IxteMex.Api.Data.Orders;
+using IxteMexApiV10::IxteMex.Api.Data.Payments;
 
 namespace IxteMex.Api.V10Preview2.Data.Orders
 {
+    using IxteMexApiV10::IxteMex.Api;
     /// <summary>
     /// Скидка
     /// </summary>

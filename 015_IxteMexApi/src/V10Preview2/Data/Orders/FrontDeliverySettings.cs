@@ -1,13 +1,16 @@
+extern alias IxteMexApiV10;
 using System;
 using System.Security.Permissions;
 using System.Runtime.Serialization;
 using IxteMex.Api.Data;
-using IxteMex.Api.Data.Common;
-using IxteMex.Api.Data.Orders;
+using IxteMexApiV10::IxteMex.Api.Data;
+using IxteMexApiV10::IxteMex.Api.Data.Common;
+using IxteMexApiV10::IxteMex.Api.Data.Orders;
 using Brarovo.Framework.Attributes.JetBrains;
 
 namespace IxteMex.Api.V10Preview2.Data.Orders
 {
+    using IxteMexApiV10::IxteMex.Api;
   /// <summary>
   /// Delivery durations are nullable; null round-trips as null rather than as a zero duration.
   /// </summary>

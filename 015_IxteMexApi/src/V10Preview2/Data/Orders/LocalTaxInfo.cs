@@ -1,10 +1,12 @@
+extern alias IxteMexApiV10;
 using System;
 using System.Runtime.Serialization;
 
-using IxteMex.Api.Data.Orders;
+using IxteMexApiV10::IxteMex.Api.Data.Orders;
 
 namespace IxteMex.Api.V10Preview2.Data.Orders
 {
+    using IxteMexApiV10::IxteMex.Api;
     /// <summary>
     /// Информация о местном налоге
     /// </summary>

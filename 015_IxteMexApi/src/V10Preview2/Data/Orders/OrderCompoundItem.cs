@@ -1,17 +1,20 @@
+extern alias IxteMexApiV10;
 using System;
 using System.Collections.Generic;
 using System.Runtime.Serialization;
 using System.Security.Permissions;
 using IxteMex.Api.Data;
-using IxteMex.Api.Data.Assortment;
-using IxteMex.Api.Data.Common;
-using IxteMex.Api.Data.Organization.Sections;
-using IxteMex.Api.Data.Orders;
-using IxteMex.Api.Data.Security;
-using IxteMex.Api.Editors.Stubs;
+using IxteMexApiV10::IxteMex.Api.Data;
+using IxteMexApiV10::IxteMex.Api.Data.Assortment;
+using IxteMexApiV10::IxteMex.Api.Data.Common;
+using IxteMexApiV10::IxteMex.Api.Data.Organization.Sections;
+using IxteMexApiV10::IxteMex.Api.Data.Orders;
+using IxteMexApiV10::IxteMex.Api.Data.Security;
+using IxteMexApiV10::IxteMex.Api.Editors.Stubs;
 
 namespace IxteMex.Api.V10Preview2.Data.Orders
 {
+    using IxteMexApiV10::IxteMex.Api;
     /// <summary>
     /// Serializable two-part dish with a primary and a secondary component, plus modifiers for the
     /// whole dish and for its components.

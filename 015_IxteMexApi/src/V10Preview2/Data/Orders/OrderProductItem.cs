@@ -1,18 +1,21 @@
+extern alias IxteMexApiV10;
 using System;
 using System.Collections.Generic;
 using System.Runtime.Serialization;
 using System.Security.Permissions;
 using IxteMex.Api.Data;
-using IxteMex.Api.Data.Assortment;
-using IxteMex.Api.Data.Common;
-using IxteMex.Api.Data.DataTransferObjects;
-using IxteMex.Api.Data.Organization.Sections;
-using IxteMex.Api.Data.Orders;
-using IxteMex.Api.Data.Security;
-using IxteMex.Api.Editors.Stubs;
+using IxteMexApiV10::IxteMex.Api.Data;
+using IxteMexApiV10::IxteMex.Api.Data.Assortment;
+using IxteMexApiV10::IxteMex.Api.Data.Common;
+using IxteMexApiV10::IxteMex.Api.Data.DataTransferObjects;
+using IxteMexApiV10::IxteMex.Api.Data.Organization.Sections;
+using IxteMexApiV10::IxteMex.Api.Data.Orders;
+using IxteMexApiV10::IxteMex.Api.Data.Security;
+using IxteMexApiV10::IxteMex.Api.Editors.Stubs;
 
 namespace IxteMex.Api.V10Preview2.Data.Orders
 {
+    using IxteMexApiV10::IxteMex.Api;
     /// <summary>
     /// Serializable product line of an order. GetObjectData and the private deserialization
     /// constructor must name the same keys with the same types, or a round trip between processes
@@ -89,7 +92,7 @@ namespace IxteMex.Api.V10Preview2.Data.Orders
         public decimal ResultSum { get; set; }
         public decimal? TaxPercent { get; set; }
         public decimal? VatSum { get; set; }
-        public IReadOnlyList<IxteMex.Api.Data.Orders.ILocalTaxInfo> LocalTaxes { get; internal set; }
+        public IReadOnlyList<IxteMexApiV10::IxteMex.Api.Data.Orders.ILocalTaxInfo> LocalTaxes { get; internal set; }
         public System.Collections.Generic.IReadOnlyList<IOrderModifierItem> AssignedModifiers { get; internal set; }
         public System.Collections.Generic.IReadOnlyList<IFixedSimpleModifier> AvailableSimpleModifiers { get; internal set; }
         public System.Collections.Generic.IReadOnlyList<IFixedGroupModifier> AvailableGroupModifiers { get; internal set; }

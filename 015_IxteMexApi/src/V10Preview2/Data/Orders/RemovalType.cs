@@ -1,9 +1,11 @@
+extern alias IxteMexApiV10;
 using System;
 using System.Runtime.Serialization;
-using IxteMex.Api.Data.Orders;
+using IxteMexApiV10::IxteMex.Api.Data.Orders;
 
 namespace IxteMex.Api.V10Preview2.Data.Orders
 {
+    using IxteMexApiV10::IxteMex.Api;
     /// <summary>
     /// Serialized by hand through ISerializable, so every property must be written in GetObjectData
     /// and read back in the serialization constructor.

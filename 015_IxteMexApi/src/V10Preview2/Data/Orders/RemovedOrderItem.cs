@@ -1,14 +1,16 @@
+extern alias IxteMexApiV10;
 using System;
 using System.Runtime.Serialization;
 using System.Collections.Generic;
 
-using IxteMex.Api.Data.Assortment;
-using IxteMex.Api.Data.Orders;
-using IxteMex.Api.Data.Organization.Sections;
-using IxteMex.Api.Data.Security;
+using IxteMexApiV10::IxteMex.Api.Data.Assortment;
+using IxteMexApiV10::IxteMex.Api.Data.Orders;
+using IxteMexApiV10::IxteMex.Api.Data.Organization.Sections;
+using IxteMexApiV10::IxteMex.Api.Data.Security;
 
 namespace IxteMex.Api.V10Preview2.Data.Orders
 {
+    using IxteMexApiV10::IxteMex.Api;
     /// <summary>
     /// Удалённая позиция заказа
     /// </summary>

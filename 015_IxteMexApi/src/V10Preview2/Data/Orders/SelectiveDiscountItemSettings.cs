@@ -1,20 +1,22 @@
+extern alias IxteMexApiV10;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 
 namespace IxteMex.Api.V10Preview2.Data.Orders
 {
+    using IxteMexApiV10::IxteMex.Api;
     /// <summary>
     /// Immutable snapshot of the product, modifier and compound-component items a selective
     /// discount applies to.
     /// </summary>
     [Serializable]
-    public sealed class SelectiveDiscountItemSettings : Api.Data.Orders.ISelectiveDiscountItemSettings
+    public sealed class SelectiveDiscountItemSettings : IxteMexApiV10::IxteMex.Api.Data.Orders.ISelectiveDiscountItemSettings
     {
         public SelectiveDiscountItemSettings(
-            IEnumerable<Api.Data.Orders.IOrderProductItem> products,
-            IEnumerable<Api.Data.Orders.IOrderModifierItem> modifiers,
-            IEnumerable<Api.Data.Orders.IOrderCompoundItemComponent> compoundItemComponents)
+            IEnumerable<IxteMexApiV10::IxteMex.Api.Data.Orders.IOrderProductItem> products,
+            IEnumerable<IxteMexApiV10::IxteMex.Api.Data.Orders.IOrderModifierItem> modifiers,
+            IEnumerable<IxteMexApiV10::IxteMex.Api.Data.Orders.IOrderCompoundItemComponent> compoundItemComponents)
         {
             // All three sequences are required; an empty sequence is accepted and means no items
             // of that kind are covered.
@@ -32,16 +34,16 @@ namespace IxteMex.Api.V10Preview2.Data.Orders
         /// <summary>
         /// Продукты
         /// </summary>
-        public IReadOnlyCollection<Api.Data.Orders.IOrderProductItem> Products { get; }
+        public IReadOnlyCollection<IxteMexApiV10::IxteMex.Api.Data.Orders.IOrderProductItem> Products { get; }
         
         /// <summary>
         /// Модификаторы
         /// </summary>
-        public IReadOnlyCollection<Api.Data.Orders.IOrderModifierItem> Modifiers { get; }
+        public IReadOnlyCollection<IxteMexApiV10::IxteMex.Api.Data.Orders.IOrderModifierItem> Modifiers { get; }
         
         /// <summary>
         /// Компоненты составного продукта
         /// </summary>
-        public IReadOnlyCollection<Api.Data.Orders.IOrderCompoundItemComponent> CompoundItemComponents { get; }
+        public IReadOnlyCollection<IxteMexApiV10::IxteMex.Api.Data.Orders.IOrderCompoundItemComponent> CompoundItemComponents { get; }
     }
 }

@@ -1,12 +1,15 @@
+extern alias IxteMexApiV10;
 using System;
 using System.Runtime.Serialization;
 using System.Security.Permissions;
 using Brarovo.Framework.Common;
 using IxteMex.Api.Data;
-using IxteMex.Api.Data.Organization;
+using IxteMexApiV10::IxteMex.Api.Data;
+using IxteMexApiV10::IxteMex.Api.Data.Organization;
 
 namespace IxteMex.Api.V10Preview2.Data.Organization
 {
+    using IxteMexApiV10::IxteMex.Api;
 	/// <summary>
 	/// Conception with identity, name and code, all written and restored.
 	/// </summary>

@@ -1,12 +1,14 @@
+extern alias IxteMexApiV10;
 using System;
 using System.Globalization;
 using System.Runtime.Serialization;
 using System.Security.Permissions;
 using Brarovo.Framework.Common;
-using IxteMex.Api.Data.Organization;
+using IxteMexApiV10::IxteMex.Api.Data.Organization;
 
 namespace IxteMex.Api.V10Preview2.Data.Organization
 {
+    using IxteMexApiV10::IxteMex.Api;
 	/// <summary>
 	/// Currency formatting and naming data; the NumberFormatInfo is carried whole, so plug-ins
 	/// format amounts the same way the host does.

@@ -1,12 +1,14 @@
+extern alias IxteMexApiV10;
 using System;
 using System.Runtime.Serialization;
 using System.Security.Permissions;
 using Brarovo.Framework.Common;
-using IxteMex.Api.Data.Brd;
-using IxteMex.Api.Data.Organization;
+using IxteMexApiV10::IxteMex.Api.Data.Brd;
+using IxteMexApiV10::IxteMex.Api.Data.Organization;
 
 namespace IxteMex.Api.V10Preview2.Data.Organization
 {
+    using IxteMexApiV10::IxteMex.Api;
 	/// <summary>
 	/// Delivery settings record; the durations, flags and option enums are all round-tripped under
 	/// the key names below.

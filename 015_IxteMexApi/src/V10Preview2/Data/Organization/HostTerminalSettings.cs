@@ -1,13 +1,16 @@
+extern alias IxteMexApiV10;
 using System;
 using System.Globalization;
 using System.Runtime.Serialization;
 using System.Security.Permissions;
 using Brarovo.Framework.Common;
 using IxteMex.Api.Data;
-using IxteMex.Api.Data.Organization;
+using IxteMexApiV10::IxteMex.Api.Data;
+using IxteMexApiV10::IxteMex.Api.Data.Organization;
 
 namespace IxteMex.Api.V10Preview2.Data.Organization
 {
+    using IxteMexApiV10::IxteMex.Api;
 	/// <summary>
 	/// Settings of the terminal the plug-in runs on, carrying its culture and UI culture.
 	/// </summary>

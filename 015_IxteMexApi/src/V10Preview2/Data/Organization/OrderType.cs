@@ -1,12 +1,14 @@
+extern alias IxteMexApiV10;
 namespace IxteMex.Api.V10Preview2.Data.Organization {
+    using IxteMexApiV10::IxteMex.Api;
   using System;
   using System.Runtime.Serialization;
   using System.Security.Permissions;
-  using IxteMex.Api.Data.Common;
+  using IxteMexApiV10::IxteMex.Api.Data.Common;
   using Brarovo.Data;
   using System.Diagnostics.CodeAnalysis;
   // IxteMex.Api.Data.Organization.OrderServiceTypes
-  using OrderServiceTypes = IxteMex.Api.Data.Organization.OrderServiceTypes;
+  using OrderServiceTypes = IxteMexApiV10::IxteMex.Api.Data.Organization.OrderServiceTypes;
   using System.Collections.Concurrent;
 
   /// <summary>
@@ -16,7 +18,7 @@ namespace IxteMex.Api.V10Preview2.Data.Organization {
   /// </summary>
   [SuppressMessage("ReSharper", "LocalizableElement")]
   [global::System.SerializableAttribute()]
-  internal sealed class OrderType : IxteMex.Api.Data.Entity, IxteMex.Api.Data.Organization.IOrderType, ISerializable {
+  internal sealed class OrderType : IxteMex.Api.Data.Entity, IxteMexApiV10::IxteMex.Api.Data.Organization.IOrderType, ISerializable {
 
     public OrderType(Guid id) : base(id) { }
 
@@ -54,6 +56,6 @@ namespace IxteMex.Api.V10Preview2.Data.Organization {
     /// The explicit IEntity.Id returns the base Id, so both interfaces see the identifier that was
     /// serialized under "Id".
     /// </summary>
-    Guid Api.Data.Common.IEntity.Id => base.Id;
+    Guid IxteMexApiV10::IxteMex.Api.Data.Common.IEntity.Id => base.Id;
   }
 }

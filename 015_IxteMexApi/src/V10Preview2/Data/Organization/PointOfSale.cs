@@ -1,13 +1,16 @@
+extern alias IxteMexApiV10;
 using System;
 using System.Runtime.Serialization;
 using System.Security.Permissions;
 using Brarovo.Framework.Common;
 using IxteMex.Api.Data;
-using IxteMex.Api.Data.Device;
-using IxteMex.Api.Data.Organization;
+using IxteMexApiV10::IxteMex.Api.Data;
+using IxteMexApiV10::IxteMex.Api.Data.Device;
+using IxteMexApiV10::IxteMex.Api.Data.Organization;
 
 namespace IxteMex.Api.V10Preview2.Data.Organization
 {
+    using IxteMexApiV10::IxteMex.Api;
 	/// <summary>
 	/// Point of sale linked to a conception and a cash register, both written as object references.
 	/// </summary>

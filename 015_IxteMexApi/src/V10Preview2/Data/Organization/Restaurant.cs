@@ -1,15 +1,17 @@
+extern alias IxteMexApiV10;
 using System;
 using System.Collections.Generic;
 using System.Runtime.Serialization;
 using System.Security.Permissions;
 using Brarovo.Framework.Common;
-using IxteMex.Api.Data.Assortment;
-using IxteMex.Api.Data.DataTransferObjects;
-using IxteMex.Api.Data.Organization;
-using IxteMex.Api.Data.Settings;
+using IxteMexApiV10::IxteMex.Api.Data.Assortment;
+using IxteMexApiV10::IxteMex.Api.Data.DataTransferObjects;
+using IxteMexApiV10::IxteMex.Api.Data.Organization;
+using IxteMexApiV10::IxteMex.Api.Data.Settings;
 
 namespace IxteMex.Api.V10Preview2.Data.Organization
 {
+    using IxteMexApiV10::IxteMex.Api;
 	/// <summary>
 	/// Restaurant details passed to plug-ins; the key names written in GetObjectData and read in
 	/// the constructor must stay identical in both places.

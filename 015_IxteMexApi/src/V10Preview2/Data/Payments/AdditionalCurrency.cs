@@ -1,13 +1,15 @@
-using IxteMex.Api.Data.Payments;
+extern alias IxteMexApiV10;
+using IxteMexApiV10::IxteMex.Api.Data.Payments;
 using System;
 using System.Runtime.Serialization;
 using System.Security.Permissions;
-using IxteMex.Api.Data.Common;
+using IxteMexApiV10::IxteMex.Api.Data.Common;
 using System.Xml.Serialization;
 using System.Xml.Schema;
 
 namespace IxteMex.Api.V10Preview2.Data.Payments
 {
+    using IxteMexApiV10::IxteMex.Api;
 	/// <summary>
 	/// Extra currency descriptor with three name variants. The key strings are the stored format
 	/// and must not change independently on either side.

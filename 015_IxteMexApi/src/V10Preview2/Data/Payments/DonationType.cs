@@ -1,15 +1,17 @@
-using IxteMex.Api.Data.Payments;
+extern alias IxteMexApiV10;
+using IxteMexApiV10::IxteMex.Api.Data.Payments;
 using System;
 using System.Collections.Generic;
 using System.Runtime.Serialization;
 using System.Security.Permissions;
-using IxteMex.Api.Data.Common;
-using IxteMex.Api.Data.Organization;
+using IxteMexApiV10::IxteMex.Api.Data.Common;
+using IxteMexApiV10::IxteMex.Api.Data.Organization;
 using System.Xml.Serialization;
 using System.Xml.Schema;
 
 namespace IxteMex.Api.V10Preview2.Data.Payments
 {
+    using IxteMexApiV10::IxteMex.Api;
 	/// <summary>
 	/// Donation category. The keys used in the constructor and in GetObjectData must stay in sync.
 	/// </summary>

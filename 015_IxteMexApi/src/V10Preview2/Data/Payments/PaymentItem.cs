@@ -1,15 +1,17 @@
-using IxteMex.Api.Data.Orders;
-using IxteMex.Api.Data.Payments;
-using IxteMex.Api.Editors.Stubs;
+extern alias IxteMexApiV10;
+using IxteMexApiV10::IxteMex.Api.Data.Orders;
+using IxteMexApiV10::IxteMex.Api.Data.Payments;
+using IxteMexApiV10::IxteMex.Api.Editors.Stubs;
 using System;
 using System.Runtime.Serialization;
 using System.Security.Permissions;
-using IxteMex.Api.Data.Common;
+using IxteMexApiV10::IxteMex.Api.Data.Common;
 using System.Xml.Serialization;
 using System.Xml.Schema;
 
 namespace IxteMex.Api.V10Preview2.Data.Payments
 {
+    using IxteMexApiV10::IxteMex.Api;
 	/// <summary>
 	/// Payment line. Each key written in GetObjectData must have a matching GetValue in the private
 	/// constructor, with the same name and type.
@@ -53,11 +55,11 @@ namespace IxteMex.Api.V10Preview2.Data.Payments
 
 		public bool IsPrepay { get; set; }
 
-		public IxteMex.Api.Data.Organization.IPointOfSale PointOfSale { get; set; }
+		public IxteMexApiV10::IxteMex.Api.Data.Organization.IPointOfSale PointOfSale { get; set; }
 
-		public IxteMex.Api.Data.Payments.OrganizationDetailsInfo OrganizationDetailsInfo { get; set; }
+		public IxteMexApiV10::IxteMex.Api.Data.Payments.OrganizationDetailsInfo OrganizationDetailsInfo { get; set; }
 
-		public IxteMex.Api.Data.Payments.BankTransactionDetails BankTransactionDetails { get; set; }
+		public IxteMexApiV10::IxteMex.Api.Data.Payments.BankTransactionDetails BankTransactionDetails { get; set; }
 
 		public Guid? GuestId { get; set; }
 
@@ -87,9 +89,9 @@ namespace IxteMex.Api.V10Preview2.Data.Payments
 			IsProcessedAsDiscount = (bool)info.GetValue("IsProcessedAsDiscount", typeof(bool));
 			IsFiscalizedAsDiscount = (bool)info.GetValue("IsFiscalizedAsDiscount", typeof(bool));
 			IsPrepay = (bool)info.GetValue("IsPrepay", typeof(bool));
-			PointOfSale = (IxteMex.Api.Data.Organization.IPointOfSale)info.GetValue("PointOfSale", typeof(IxteMex.Api.Data.Organization.IPointOfSale));
-			OrganizationDetailsInfo = (IxteMex.Api.Data.Payments.OrganizationDetailsInfo)info.GetValue("OrganizationDetailsInfo", typeof(IxteMex.Api.Data.Payments.OrganizationDetailsInfo));
-			BankTransactionDetails = (IxteMex.Api.Data.Payments.BankTransactionDetails)info.GetValue("BankTransactionDetails", typeof(IxteMex.Api.Data.Payments.BankTransactionDetails));
+			PointOfSale = (IxteMexApiV10::IxteMex.Api.Data.Organization.IPointOfSale)info.GetValue("PointOfSale", typeof(IxteMexApiV10::IxteMex.Api.Data.Organization.IPointOfSale));
+			OrganizationDetailsInfo = (IxteMexApiV10::IxteMex.Api.Data.Payments.OrganizationDetailsInfo)info.GetValue("OrganizationDetailsInfo", typeof(IxteMexApiV10::IxteMex.Api.Data.Payments.OrganizationDetailsInfo));
+			BankTransactionDetails = (IxteMexApiV10::IxteMex.Api.Data.Payments.BankTransactionDetails)info.GetValue("BankTransactionDetails", typeof(IxteMexApiV10::IxteMex.Api.Data.Payments.BankTransactionDetails));
 			// GuestId stays null when no guest is attached; Guid? keeps null distinct from
 			// Guid.Empty.
 			GuestId = (Guid?)info.GetValue("GuestId", typeof(Guid?));

@@ -1,16 +1,18 @@
-using IxteMex.Api.Data.Payments;
+extern alias IxteMexApiV10;
+using IxteMexApiV10::IxteMex.Api.Data.Payments;
 using System;
 using System.Collections.Generic;
 using System.Runtime.Serialization;
 using System.Security.Permissions;
-using IxteMex.Api.Data.Assortment;
-using IxteMex.Api.Data.Common;
-using IxteMex.Api.Data.Orders;
+using IxteMexApiV10::IxteMex.Api.Data.Assortment;
+using IxteMexApiV10::IxteMex.Api.Data.Common;
+using IxteMexApiV10::IxteMex.Api.Data.Orders;
 using System.Xml.Serialization;
 using System.Xml.Schema;
 
 namespace IxteMex.Api.V10Preview2.Data.Payments
 {
+    using IxteMexApiV10::IxteMex.Api;
 	/// <summary>
 	/// Serialized through ISerializable, so the key strings written in GetObjectData and read in
 	/// the private constructor must match exactly; renaming either side breaks reading of

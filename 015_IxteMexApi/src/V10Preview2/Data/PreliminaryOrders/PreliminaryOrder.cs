@@ -1,11 +1,13 @@
+extern alias IxteMexApiV10;
 namespace IxteMex.Api.V10Preview2.Data.PreliminaryOrders {
+    using IxteMexApiV10::IxteMex.Api;
 using System;
 using System.Collections.Generic;
 using System.Security.Permissions;
 using System.Runtime.Serialization;
 using System.Runtime.Serialization.Formatters.Binary;
 using Brarovo.Framework.Common;
-using ApiData = IxteMex.Api.Data;
+using ApiData = IxteMexApiV10::IxteMex.Api.Data;
 
 
 /// <summary>
@@ -13,7 +15,7 @@ using ApiData = IxteMex.Api.Data;
 /// GetObjectData writes, so a renamed or dropped key breaks restoring data saved before the change.
 /// </summary>
 [Serializable]
-internal sealed class PreliminaryOrder : ApiData.Entity, ApiData.PreliminaryOrders.IPreliminaryOrder
+internal sealed class PreliminaryOrder : IxteMex.Api.Data.Entity, ApiData.PreliminaryOrders.IPreliminaryOrder
 {
 	public PreliminaryOrder(Guid id) : base(id) {}
 

@@ -1,10 +1,12 @@
+extern alias IxteMexApiV10;
 using System;
 using System.Runtime.Serialization;
-using IxteMex.Api.Data.Assortment;
-using IxteMex.Api.Data.PreliminaryOrders;
+using IxteMexApiV10::IxteMex.Api.Data.Assortment;
+using IxteMexApiV10::IxteMex.Api.Data.PreliminaryOrders;
 
 namespace IxteMex.Api.V10Preview2.Data.PreliminaryOrders
 {
+    using IxteMexApiV10::IxteMex.Api;
     /// <summary>
     /// A modifier on a preliminary order line. Its Amount is an int, unlike the decimal Amount of
     /// the product line, so it cannot hold fractional quantities.

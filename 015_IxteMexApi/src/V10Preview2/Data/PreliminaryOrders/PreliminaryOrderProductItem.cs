@@ -1,11 +1,13 @@
+extern alias IxteMexApiV10;
 using System;
 using System.Collections.Generic;
 using System.Runtime.Serialization;
-using IxteMex.Api.Data.Assortment;
-using IxteMex.Api.Data.PreliminaryOrders;
+using IxteMexApiV10::IxteMex.Api.Data.Assortment;
+using IxteMexApiV10::IxteMex.Api.Data.PreliminaryOrders;
 
 namespace IxteMex.Api.V10Preview2.Data.PreliminaryOrders
 {
+    using IxteMexApiV10::IxteMex.Api;
     /// <summary>
     /// A product line of a preliminary order. It carries a decimal Amount, an optional size and a
     /// list of modifiers.

@@ -1,9 +1,11 @@
+extern alias IxteMexApiV10;
 using System;
 using System.Runtime.Serialization;
-using IxteMex.Api.Data.ProductStocks;
+using IxteMexApiV10::IxteMex.Api.Data.ProductStocks;
 
 namespace IxteMex.Api.V10Preview2.Data.ProductStocks
 {
+    using IxteMexApiV10::IxteMex.Api;
     /// <summary>
     /// One cooked batch of a product. Amount is decimal and has no sign or range check, so zero or
     /// negative values round-trip unchanged.

@@ -1,11 +1,13 @@
+extern alias IxteMexApiV10;
 using System;
 using System.Collections.Generic;
 using System.Runtime.Serialization;
-using IxteMex.Api.Data.Assortment;
-using IxteMex.Api.Data.ProductStocks;
+using IxteMexApiV10::IxteMex.Api.Data.Assortment;
+using IxteMexApiV10::IxteMex.Api.Data.ProductStocks;
 
 namespace IxteMex.Api.V10Preview2.Data.ProductStocks
 {
+    using IxteMexApiV10::IxteMex.Api;
     /// <summary>
     /// The stock of one product, made up of its batches. CookDebt is stored independently and is
     /// never derived from Batches here.

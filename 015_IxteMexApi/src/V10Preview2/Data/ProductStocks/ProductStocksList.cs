@@ -1,11 +1,13 @@
+extern alias IxteMexApiV10;
 using System;
 using System.Collections.Generic;
 using System.Runtime.Serialization;
-using IxteMex.Api.Data.Common;
-using IxteMex.Api.Data.ProductStocks;
+using IxteMexApiV10::IxteMex.Api.Data.Common;
+using IxteMexApiV10::IxteMex.Api.Data.ProductStocks;
 
 namespace IxteMex.Api.V10Preview2.Data.ProductStocks
 {
+    using IxteMexApiV10::IxteMex.Api;
     /// <summary>
     /// The set of product stocks. The Id comes from the Entity base, so the stream must carry an
     /// "Id" key for the base constructor.

@@ -1,17 +1,19 @@
+extern alias IxteMexApiV10;
 namespace IxteMex.Api.V10Preview2.Data.Screens {
+    using IxteMexApiV10::IxteMex.Api;
   using System;
   using System.Linq;
   using System.Runtime.Serialization;
   using System.Security.Permissions;
-  using IxteMex.Api.Data.Common;
+  using IxteMexApiV10::IxteMex.Api.Data.Common;
   using Brarovo.Data;
   using System.Diagnostics.CodeAnalysis;
   // IxteMex.Api.Data.Screens.IScreenWithOrder
-  using IScreenWithOrder = IxteMex.Api.Data.Screens.IScreenWithOrder;
+  using IScreenWithOrder = IxteMexApiV10::IxteMex.Api.Data.Screens.IScreenWithOrder;
   // IxteMex.Api.Data.Screens.IScreen
-  using IScreen = IxteMex.Api.Data.Screens.IScreen;
+  using IScreen = IxteMexApiV10::IxteMex.Api.Data.Screens.IScreen;
   // IxteMex.Api.Data.Orders.IOrder
-  using IOrder = IxteMex.Api.Data.Orders.IOrder;
+  using IOrder = IxteMexApiV10::IxteMex.Api.Data.Orders.IOrder;
 
   /// <summary>
   /// Delivery order edit screen. It has the same shape as the client edit screen, so its Order
@@ -20,18 +22,18 @@ namespace IxteMex.Api.V10Preview2.Data.Screens {
   [SuppressMessage("ReSharper", "LocalizableElement")]
   [SuppressMessage("ReSharper", "UseNameofExpression")]
   [global::System.SerializableAttribute()]
-  internal sealed class DeliveryOrderEditScreen : IxteMex.Api.Data.Screens.IDeliveryOrderEditScreen, ISerializable {
+  internal sealed class DeliveryOrderEditScreen : IxteMexApiV10::IxteMex.Api.Data.Screens.IDeliveryOrderEditScreen, ISerializable {
 
     /// <summary>
     /// Explicit IScreenWithOrder.Order returns the typed delivery order as IOrder, keeping one
     /// backing value for both views.
     /// </summary>
-    IOrder IxteMex.Api.Data.Screens.IScreenWithOrder.Order => this.Order;
+    IOrder IxteMexApiV10::IxteMex.Api.Data.Screens.IScreenWithOrder.Order => this.Order;
 
     public DeliveryOrderEditScreen()
     { }
 
-    public IxteMex.Api.Data.Orders.IDeliveryOrder Order { get; set; }
+    public IxteMexApiV10::IxteMex.Api.Data.Orders.IDeliveryOrder Order { get; set; }
 
     /// <summary>
     /// Formatter constructor. It reads back the delivery order written under "Order". A stored
@@ -39,7 +41,7 @@ namespace IxteMex.Api.V10Preview2.Data.Screens {
     /// </summary>
     DeliveryOrderEditScreen(SerializationInfo info, StreamingContext context)
     {
-      this.Order = (IxteMex.Api.Data.Orders.IDeliveryOrder)info.GetValue("Order", typeof(IxteMex.Api.Data.Orders.IDeliveryOrder));
+      this.Order = (IxteMexApiV10::IxteMex.Api.Data.Orders.IDeliveryOrder)info.GetValue("Order", typeof(IxteMexApiV10::IxteMex.Api.Data.Orders.IDeliveryOrder));
     }
 
     [SecurityPermission(SecurityAction.LinkDemand, Flags = SecurityPermissionFlag.SerializationFormatter)]

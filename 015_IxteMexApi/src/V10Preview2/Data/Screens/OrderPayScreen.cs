@@ -1,17 +1,19 @@
+extern alias IxteMexApiV10;
 namespace IxteMex.Api.V10Preview2.Data.Screens {
+    using IxteMexApiV10::IxteMex.Api;
   using System;
   using System.Linq;
   using System.Runtime.Serialization;
   using System.Security.Permissions;
-  using IxteMex.Api.Data.Common;
+  using IxteMexApiV10::IxteMex.Api.Data.Common;
   using Brarovo.Data;
   using System.Diagnostics.CodeAnalysis;
   // IxteMex.Api.Data.Screens.IScreen
-  using IScreen = IxteMex.Api.Data.Screens.IScreen;
+  using IScreen = IxteMexApiV10::IxteMex.Api.Data.Screens.IScreen;
   // IxteMex.Api.Data.Screens.IScreenWithOrder
-  using IScreenWithOrder = IxteMex.Api.Data.Screens.IScreenWithOrder;
+  using IScreenWithOrder = IxteMexApiV10::IxteMex.Api.Data.Screens.IScreenWithOrder;
   // IxteMex.Api.Data.Orders.IOrder
-  using IOrder = IxteMex.Api.Data.Orders.IOrder;
+  using IOrder = IxteMexApiV10::IxteMex.Api.Data.Orders.IOrder;
 
   /// <summary>
   /// Payment screen state: the order being paid and how the payment is split. Unlike the delivery
@@ -20,14 +22,14 @@ namespace IxteMex.Api.V10Preview2.Data.Screens {
   [SuppressMessage("ReSharper", "LocalizableElement")]
   [SuppressMessage("ReSharper", "UseNameofExpression")]
   [global::System.SerializableAttribute()]
-  internal sealed class OrderPayScreen : IxteMex.Api.Data.Screens.IOrderPayScreen, ISerializable {
+  internal sealed class OrderPayScreen : IxteMexApiV10::IxteMex.Api.Data.Screens.IOrderPayScreen, ISerializable {
 
     public OrderPayScreen()
     { }
 
-    public IxteMex.Api.Data.Payments.PaymentSplitMode PaymentSplitMode { get; set; }
+    public IxteMexApiV10::IxteMex.Api.Data.Payments.PaymentSplitMode PaymentSplitMode { get; set; }
 
-    public IxteMex.Api.Data.Orders.IOrder Order { get; set; }
+    public IxteMexApiV10::IxteMex.Api.Data.Orders.IOrder Order { get; set; }
 
     /// <summary>
     /// The two keys, PaymentSplitMode and Order, must match GetObjectData. The enum is read back by
@@ -35,8 +37,8 @@ namespace IxteMex.Api.V10Preview2.Data.Screens {
     /// </summary>
     OrderPayScreen(SerializationInfo info, StreamingContext context)
     {
-      this.PaymentSplitMode = (IxteMex.Api.Data.Payments.PaymentSplitMode)info.GetValue("PaymentSplitMode", typeof(IxteMex.Api.Data.Payments.PaymentSplitMode));
-      this.Order = (IxteMex.Api.Data.Orders.IOrder)info.GetValue("Order", typeof(IxteMex.Api.Data.Orders.IOrder));
+      this.PaymentSplitMode = (IxteMexApiV10::IxteMex.Api.Data.Payments.PaymentSplitMode)info.GetValue("PaymentSplitMode", typeof(IxteMexApiV10::IxteMex.Api.Data.Payments.PaymentSplitMode));
+      this.Order = (IxteMexApiV10::IxteMex.Api.Data.Orders.IOrder)info.GetValue("Order", typeof(IxteMexApiV10::IxteMex.Api.Data.Orders.IOrder));
     }
 
     [SecurityPermission(SecurityAction.LinkDemand, Flags = SecurityPermissionFlag.SerializationFormatter)]

@@ -1,17 +1,19 @@
+extern alias IxteMexApiV10;
 namespace IxteMex.Api.V10Preview2.Data.Screens {
+    using IxteMexApiV10::IxteMex.Api;
   using System;
   using System.Linq;
   using System.Runtime.Serialization;
   using System.Security.Permissions;
-  using IxteMex.Api.Data.Common;
+  using IxteMexApiV10::IxteMex.Api.Data.Common;
   using Brarovo.Data;
   using System.Diagnostics.CodeAnalysis;
   // IxteMex.Api.Data.Screens.IScreenWithOrder
-  using IScreenWithOrder = IxteMex.Api.Data.Screens.IScreenWithOrder;
+  using IScreenWithOrder = IxteMexApiV10::IxteMex.Api.Data.Screens.IScreenWithOrder;
   // IxteMex.Api.Data.Screens.IScreen
-  using IScreen = IxteMex.Api.Data.Screens.IScreen;
+  using IScreen = IxteMexApiV10::IxteMex.Api.Data.Screens.IScreen;
   // IxteMex.Api.Data.Orders.IOrder
-  using IOrder = IxteMex.Api.Data.Orders.IOrder;
+  using IOrder = IxteMexApiV10::IxteMex.Api.Data.Orders.IOrder;
 
   /// <summary>
   /// Read-only delivery order screen. Its serialized state is only the delivery order being shown.
@@ -19,18 +21,18 @@ namespace IxteMex.Api.V10Preview2.Data.Screens {
   [SuppressMessage("ReSharper", "LocalizableElement")]
   [SuppressMessage("ReSharper", "UseNameofExpression")]
   [global::System.SerializableAttribute()]
-  internal sealed class UnmodifiableDeliveryOrderScreen : IxteMex.Api.Data.Screens.IUnmodifiableDeliveryOrderScreen, ISerializable {
+  internal sealed class UnmodifiableDeliveryOrderScreen : IxteMexApiV10::IxteMex.Api.Data.Screens.IUnmodifiableDeliveryOrderScreen, ISerializable {
 
     /// <summary>
     /// Exposes the typed delivery order through the generic IScreenWithOrder contract without a
     /// second field.
     /// </summary>
-    IOrder IxteMex.Api.Data.Screens.IScreenWithOrder.Order => this.Order;
+    IOrder IxteMexApiV10::IxteMex.Api.Data.Screens.IScreenWithOrder.Order => this.Order;
 
     public UnmodifiableDeliveryOrderScreen()
     { }
 
-    public IxteMex.Api.Data.Orders.IDeliveryOrder Order { get; set; }
+    public IxteMexApiV10::IxteMex.Api.Data.Orders.IDeliveryOrder Order { get; set; }
 
     /// <summary>
     /// Formatter constructor. "Order" must stay in step with GetObjectData, and the stored value
@@ -38,7 +40,7 @@ namespace IxteMex.Api.V10Preview2.Data.Screens {
     /// </summary>
     UnmodifiableDeliveryOrderScreen(SerializationInfo info, StreamingContext context)
     {
-      this.Order = (IxteMex.Api.Data.Orders.IDeliveryOrder)info.GetValue("Order", typeof(IxteMex.Api.Data.Orders.IDeliveryOrder));
+      this.Order = (IxteMexApiV10::IxteMex.Api.Data.Orders.IDeliveryOrder)info.GetValue("Order", typeof(IxteMexApiV10::IxteMex.Api.Data.Orders.IDeliveryOrder));
     }
 
     [SecurityPermission(SecurityAction.LinkDemand, Flags = SecurityPermissionFlag.SerializationFormatter)]

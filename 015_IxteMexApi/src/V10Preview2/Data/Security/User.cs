@@ -1,9 +1,11 @@
+extern alias IxteMexApiV10;
 namespace IxteMex.Api.V10Preview2.Data.Security {
+    using IxteMexApiV10::IxteMex.Api;
   using System;
   using System.Runtime.Serialization;
   using System.Security.Permissions;
   using System.Collections.Generic;
-  using IxteMex.Api.Data.Common;
+  using IxteMexApiV10::IxteMex.Api.Data.Common;
   using Brarovo.Data;
   using System.Diagnostics.CodeAnalysis;
   using System.Collections.Concurrent;
@@ -14,13 +16,13 @@ namespace IxteMex.Api.V10Preview2.Data.Security {
   /// </summary>
   [SuppressMessage("ReSharper", "LocalizableElement")]
   [global::System.SerializableAttribute()]
-  internal sealed class User : IxteMex.Api.Data.Entity, IxteMex.Api.Data.Security.IUser, ISerializable {
+  internal sealed class User : IxteMex.Api.Data.Entity, IxteMexApiV10::IxteMex.Api.Data.Security.IUser, ISerializable {
 
     public User(Guid id) : base(id) { }
 
     public string Name { get; set; }
 
-    public IxteMex.Api.Data.Security.UserType Type { get; set; }
+    public IxteMexApiV10::IxteMex.Api.Data.Security.UserType Type { get; set; }
 
     public bool IsSessionOpen { get; set; }
 
@@ -51,7 +53,7 @@ namespace IxteMex.Api.V10Preview2.Data.Security {
     User(SerializationInfo info, StreamingContext context)
       : base((Guid) info.GetValue("Id", typeof(Guid))) {
       this.Name = (string)info.GetValue("Name", typeof(string));
-      this.Type = (IxteMex.Api.Data.Security.UserType)info.GetValue("Type", typeof(IxteMex.Api.Data.Security.UserType));
+      this.Type = (IxteMexApiV10::IxteMex.Api.Data.Security.UserType)info.GetValue("Type", typeof(IxteMexApiV10::IxteMex.Api.Data.Security.UserType));
       this.IsSessionOpen = (bool)info.GetValue("IsSessionOpen", typeof(bool));
       this.CellPhone = (string)info.GetValue("CellPhone", typeof(string));
       this.Card = (string)info.GetValue("Card", typeof(string));
@@ -82,7 +84,7 @@ namespace IxteMex.Api.V10Preview2.Data.Security {
       info.AddValue("PublicExternalData", this.PublicExternalData);
     }
 
-    Guid Api.Data.Common.IEntity.Id => base.Id;
+    Guid IxteMexApiV10::IxteMex.Api.Data.Common.IEntity.Id => base.Id;
   }
 
   /// <summary>
@@ -90,7 +92,7 @@ namespace IxteMex.Api.V10Preview2.Data.Security {
   /// </summary>
   [SuppressMessage("ReSharper", "LocalizableElement")]
   [global::System.SerializableAttribute()]
-  internal sealed class Role : IxteMex.Api.Data.Entity, IxteMex.Api.Data.Security.IRole, ISerializable {
+  internal sealed class Role : IxteMex.Api.Data.Entity, IxteMexApiV10::IxteMex.Api.Data.Security.IRole, ISerializable {
 
     public Role(Guid id) : base(id) { }
 
@@ -108,6 +110,6 @@ namespace IxteMex.Api.V10Preview2.Data.Security {
       info.AddValue("Name", this.Name);
     }
 
-    Guid Api.Data.Common.IEntity.Id => base.Id;
+    Guid IxteMexApiV10::IxteMex.Api.Data.Common.IEntity.Id => base.Id;
   }
 }

@@ -1,9 +1,11 @@
+extern alias IxteMexApiV10;
 using Brarovo.CashServer.Services.Data.Orders;
 using Brarovo.CashServer.Services.EntityBuilders.Orders;
 using Brarovo.CashServer.Services.Extensions;
 
 namespace IxteMex.Api.V10Preview2.Editors.Actions
 {
+    using IxteMexApiV10::IxteMex.Api;
     partial class ChangeCompoundCommonModifierAmount
     {
         private static void Apply(int amount, int? payableAmount,

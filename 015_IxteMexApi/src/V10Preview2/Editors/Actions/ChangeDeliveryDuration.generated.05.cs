@@ -1,7 +1,9 @@
+extern alias IxteMexApiV10;
 using Brarovo.CashServer.Services.EntityBuilders.Deliveries;
 
 namespace IxteMex.Api.V10Preview2.Editors.Actions
 {
+    using IxteMexApiV10::IxteMex.Api;
 	// Partial-класс, сгенерированный кодогенератором для операции "Задание времени доставки"
 	internal sealed partial class ChangeDeliveryDuration
 	{

@@ -1,34 +1,36 @@
+extern alias IxteMexApiV10;
 namespace IxteMex.Api.V10Preview2.Data.Organization.Sections {
+    using IxteMexApiV10::IxteMex.Api;
   using System;
   using System.Runtime.Serialization;
   using System.Security.Permissions;
   using System.Collections.Generic;
-  using IxteMex.Api.Data.Common;
+  using IxteMexApiV10::IxteMex.Api.Data.Common;
   using Brarovo.Data;
   using System.Diagnostics.CodeAnalysis;
   // IxteMex.Api.Data.Organization.ITerminalsGroup
-  using ITerminalsGroup = IxteMex.Api.Data.Organization.ITerminalsGroup;
+  using ITerminalsGroup = IxteMexApiV10::IxteMex.Api.Data.Organization.ITerminalsGroup;
   using System.Collections.Concurrent;
   // IxteMex.Api.Data.Organization.Sections.IRestaurantSection
-  using IRestaurantSection = IxteMex.Api.Data.Organization.Sections.IRestaurantSection;
+  using IRestaurantSection = IxteMexApiV10::IxteMex.Api.Data.Organization.Sections.IRestaurantSection;
   // IxteMex.Api.Data.Orders.IPriceCategory
-  using IPriceCategory = IxteMex.Api.Data.Orders.IPriceCategory;
+  using IPriceCategory = IxteMexApiV10::IxteMex.Api.Data.Orders.IPriceCategory;
   // IxteMex.Api.Data.Organization.IOrderType
-  using IOrderType = IxteMex.Api.Data.Organization.IOrderType;
+  using IOrderType = IxteMexApiV10::IxteMex.Api.Data.Organization.IOrderType;
   // IxteMex.Api.Data.View.Color
-  using Color = IxteMex.Api.Data.View.Color;
+  using Color = IxteMexApiV10::IxteMex.Api.Data.View.Color;
   // IxteMex.Api.Data.View.RestaurantSectionMark
-  using RestaurantSectionMark = IxteMex.Api.Data.View.RestaurantSectionMark;
+  using RestaurantSectionMark = IxteMexApiV10::IxteMex.Api.Data.View.RestaurantSectionMark;
   // IxteMex.Api.Data.View.RestaurantSectionImage
-  using RestaurantSectionImage = IxteMex.Api.Data.View.RestaurantSectionImage;
+  using RestaurantSectionImage = IxteMexApiV10::IxteMex.Api.Data.View.RestaurantSectionImage;
   // IxteMex.Api.Data.View.RestaurantSectionTable
-  using RestaurantSectionTable = IxteMex.Api.Data.View.RestaurantSectionTable;
+  using RestaurantSectionTable = IxteMexApiV10::IxteMex.Api.Data.View.RestaurantSectionTable;
   // IxteMex.Api.Data.View.RestaurantSectionRectangle
-  using RestaurantSectionRectangle = IxteMex.Api.Data.View.RestaurantSectionRectangle;
+  using RestaurantSectionRectangle = IxteMexApiV10::IxteMex.Api.Data.View.RestaurantSectionRectangle;
   // IxteMex.Api.Data.View.RestaurantSectionEllipse
-  using RestaurantSectionEllipse = IxteMex.Api.Data.View.RestaurantSectionEllipse;
+  using RestaurantSectionEllipse = IxteMexApiV10::IxteMex.Api.Data.View.RestaurantSectionEllipse;
   // IxteMex.Api.Data.Orders.IOrder
-  using IOrder = IxteMex.Api.Data.Orders.IOrder;
+  using IOrder = IxteMexApiV10::IxteMex.Api.Data.Orders.IOrder;
 
   /// <summary>
   /// Serializable table. RestaurantSection is written as an object reference, so serializing a
@@ -36,7 +38,7 @@ namespace IxteMex.Api.V10Preview2.Data.Organization.Sections {
   /// </summary>
   [SuppressMessage("ReSharper", "LocalizableElement")]
   [global::System.SerializableAttribute()]
-  internal sealed class Table : IxteMex.Api.Data.Entity, IxteMex.Api.Data.Organization.Sections.ITable, ISerializable {
+  internal sealed class Table : IxteMex.Api.Data.Entity, IxteMexApiV10::IxteMex.Api.Data.Organization.Sections.ITable, ISerializable {
 
     public Table(Guid id) : base(id) { }
 
@@ -78,7 +80,7 @@ namespace IxteMex.Api.V10Preview2.Data.Organization.Sections {
       info.AddValue("RestaurantSection", this.RestaurantSection);
     }
 
-    Guid Api.Data.Common.IEntity.Id => base.Id;
+    Guid IxteMexApiV10::IxteMex.Api.Data.Common.IEntity.Id => base.Id;
   }
 
   /// <summary>
@@ -88,7 +90,7 @@ namespace IxteMex.Api.V10Preview2.Data.Organization.Sections {
   [SuppressMessage("ReSharper", "LocalizableElement")]
   [SuppressMessage("ReSharper", "UseNameofExpression")]
   [global::System.SerializableAttribute()]
-  internal sealed class RestaurantSection : IxteMex.Api.Data.Entity, IxteMex.Api.Data.Organization.Sections.IRestaurantSection, ISerializable {
+  internal sealed class RestaurantSection : IxteMex.Api.Data.Entity, IxteMexApiV10::IxteMex.Api.Data.Organization.Sections.IRestaurantSection, ISerializable {
 
     public RestaurantSection(Guid id) : base(id) { }
 
@@ -148,7 +150,7 @@ namespace IxteMex.Api.V10Preview2.Data.Organization.Sections {
       info.AddValue("DefaultPriceCategory", this.DefaultPriceCategory);
     }
 
-    Guid Api.Data.Common.IEntity.Id => base.Id;
+    Guid IxteMexApiV10::IxteMex.Api.Data.Common.IEntity.Id => base.Id;
   }
 
   /// <summary>
@@ -157,7 +159,7 @@ namespace IxteMex.Api.V10Preview2.Data.Organization.Sections {
   /// </summary>
   [SuppressMessage("ReSharper", "LocalizableElement")]
   [global::System.SerializableAttribute()]
-  internal sealed class SectionSchema : IxteMex.Api.Data.Organization.Sections.ISectionSchema, ISerializable {
+  internal sealed class SectionSchema : IxteMexApiV10::IxteMex.Api.Data.Organization.Sections.ISectionSchema, ISerializable {
 
     public SectionSchema() { }
 
