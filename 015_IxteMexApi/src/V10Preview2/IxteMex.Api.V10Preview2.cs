@@ -51,6 +51,7 @@ using Brarovo.Framework.Common.DebugUtils.DeviceState;
 using Brarovo.Framework.Common.XmlSerialization.DeserializationContexts;
 using Brarovo.CrossPlatformUtils.Exceptions;
 
+using JetBrains.Annotations;
 namespace IxteMex.Api.V10Preview2 {
     using IxteMexApiV10::IxteMex.Api;
 	using IxteMexApiV10Preview2::IxteMex.Api.V10Preview2;

@@ -27,6 +27,7 @@ using ServiceFactory = Brarovo.CashServer.Services.ServiceFactory;
 using PluginCallerDeterminator = IxteMex.Api.Common.PluginCallerDeterminator;
 using DisconnectableMarshalByRefObject = IxteMex.Api.Extensions.DisconnectableMarshalByRefObject;
 
+using JetBrains.Annotations;
 namespace IxteMex.Api.V10Preview2
 {
     using IxteMexApiV10::IxteMex.Api;

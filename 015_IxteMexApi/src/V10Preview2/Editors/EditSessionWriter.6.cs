@@ -45,6 +45,7 @@ using Brarovo.Framework.Telemetry;
 using ChequeAdditionalInfo = IxteMexApiV10::IxteMex.Api.Data.Payments.ChequeAdditionalInfo;
 using IDeliveryOrder = Brarovo.CashServer.Services.Data.Deliveries.IDeliveryOrder;
 
+using JetBrains.Annotations;
 namespace IxteMex.Api.V10Preview2.Editors
 {
     using IxteMexApiV10::IxteMex.Api;

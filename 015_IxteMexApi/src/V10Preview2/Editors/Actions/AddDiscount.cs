@@ -11,6 +11,7 @@ using IxteMexApiV10::IxteMex.Api.Data.Common;
 using IxteMexApiV10::IxteMex.Api.Editors.Stubs;
 using IxteMex.Api.Extensions;
 
+using JetBrains.Annotations;
 namespace IxteMex.Api.V10Preview2.Editors.Actions
 {
     using IxteMexApiV10::IxteMex.Api;

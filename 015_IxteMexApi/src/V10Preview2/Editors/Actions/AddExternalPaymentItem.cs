@@ -11,6 +11,7 @@ using Brarovo.Data;
 using Brarovo.CashServer.Services.EntityBuilders.Orders;
 using Brarovo.CashServer.Services.Extensions;
 
+using JetBrains.Annotations;
 namespace IxteMex.Api.V10Preview2.Editors.Actions
 {
     using IxteMexApiV10::IxteMex.Api;

@@ -23,6 +23,7 @@ using IPaymentItem = Brarovo.CashServer.Services.Data.IPaymentItem;
 using IEntity = IxteMexApiV10::IxteMex.Api.Data.Common.IEntity;
 using IDeliveryOrderEntity = Brarovo.CashServer.Services.Data.Deliveries.IDeliveryOrderEntity;
 
+using JetBrains.Annotations;
 namespace IxteMex.Api.V10Preview2.Editors.Actions
 {
     using IxteMexApiV10::IxteMex.Api;

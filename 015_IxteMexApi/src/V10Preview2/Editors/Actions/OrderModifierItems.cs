@@ -13,6 +13,7 @@ using Brarovo.CashServer.Services.Data.Orders;
 using Brarovo.CashServer.Services.EntityBuilders.Orders;
 using Brarovo.CashServer.Services.Extensions;
 
+using JetBrains.Annotations;
 namespace IxteMex.Api.V10Preview2.Editors.Actions
 {
     using IxteMexApiV10::IxteMex.Api;
