@@ -240,7 +240,7 @@ namespace IxteMex.Api.V7
                     .SelectMany(schema => Services.ServerEntities.GetAll<Brarovo.CashServer.Services.Data.IRestaurantSection>(section => section.SectionSchema == schema.Entity))
                     .Select(
                         section =>
-                            new Brarovo.CashServer.Services.EntityChangedEventArgs<Brarovo.CashServer.Services.Data.IRestaurantSection>(section, Brarovo.CashServer.Services.EntityEventType.Updated));
+                            new Brarovo.CashServer.Services.EntityChangedEventArgs<Brarovo.CashServer.Services.Data.IRestaurantSection>(section, Brarovo.CashServer.Services.EntityEventType.Updated, null));
 
                 // Direct section events keep their own event type. The schema fan-out is merged in
                 // without any de-duplication, so one section can be reported twice when its own
@@ -707,7 +707,7 @@ namespace IxteMex.Api.V7
                 // when a subscriber attaches and detaches when that subscription is disposed. A
                 // subscriber sees only sums raised after it attached, with no initial value. The
                 // Select runs on the raising thread, before ObserveOn.
-                return Observable.FromEventPattern<ModelEventArgs<decimal>>(h => CustomerDisplayHelper.ChangeSumChanged += h, h => CustomerDisplayHelper.ChangeSumChanged -= h)
+                return Observable.FromEventPattern<IxteMex.Common.MvcFramework.ModelEventArgsBase<decimal>>(h => IxteMex.Common.Helpers.CustomerDisplayHelper.ChangeSumChanged += h, h => IxteMex.Common.Helpers.CustomerDisplayHelper.ChangeSumChanged -= h)
                     .Select(e => e.EventArgs.Model)
                         .ObserveOn(Scheduler.Default)
                         .CatchToLog<decimal, UnexpectedInternalException>(plugin.Name, "ChangeSumChanged", Log, CreateUnexpectedException)
@@ -881,7 +881,7 @@ namespace IxteMex.Api.V7
                 // Terminal groups are projected before ObserveOn, and the event type is dropped,
                 // so plugins get only the group.
                 return
-                    Services.ServerEntities.GetObserverableFor<IGroup>()
+                    Services.ServerEntities.GetObserverableFor<Brarovo.CashServer.Services.Data.IGroup>()
                         .Select(e => new Projector().CreateFrom(e.Entity))
                         .ObserveOn(Scheduler.Default)
                         .CatchToLog<IxteMexApiV7::IxteMex.Api.Data.Organization.ITerminalsGroup, UnexpectedInternalException>(plugin.Name, "TerminalsGroupChanged", Log, CreateUnexpectedException)

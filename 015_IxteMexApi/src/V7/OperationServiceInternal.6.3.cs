@@ -172,7 +172,7 @@ namespace IxteMex.Api.V7 {
                 }
 
                 Services.FrontEvents.FireXReportPrinted();
-                Services.ApiExtensions.Notifications.OnCafeSessionOpening(cashRegister);
+                Services.ApiExtensions.Notifications.OnCafeSessionOpening(cashRegister, null);
                 // The session is opened last, only after device open, X-report print and
                 // notifications succeeded; the same user is passed as both actor and authorizer,
                 // with no locked objects.
@@ -280,7 +280,7 @@ namespace IxteMex.Api.V7 {
                         throw new CafeSessionException("Cannot close cafe session because there are paid or prepaid, or outdated deliveries.");
                     }
                     
-                    Services.ApiExtensions.Notifications.OnCafeSessionClosing(cashRegister);
+                    Services.ApiExtensions.Notifications.OnCafeSessionClosing(cashRegister, null);
 
                     Log.Debug("Calculating session cash");
                     var cash = cafeSession.GetCash();

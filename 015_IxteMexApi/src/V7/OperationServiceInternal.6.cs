@@ -414,7 +414,7 @@ namespace IxteMex.Api.V7
             if (priceCategory == null && cardDiscountType == null) throw new InvalidOperationException("Discount card must have either a discount type or price category.");
             // The card number must be non-empty and at most 60 characters before the existence
             // check runs.
-            EditSessionWriter.PrecheckStringPropertyConstraints(cardNumber, nameof(cardNumber), checkForEmpty: true, maximumLength: 60);
+            EditSessionWriter.PrecheckStringPropertyConstraints(cardNumber, nameof(cardNumber), checkForNullEmptyAndWhitespaces: true, maxLength: 60);
             EditSessionWriter.CheckCardNumber(cardNumber);
             IDiscountCard discountCard = Services.Discounts.GetCardInfo(cardNumber) as IDiscountCard;
             // A card is unique by number, so creating one for a number that already resolves to a
@@ -489,7 +489,7 @@ namespace IxteMex.Api.V7
 
                 var orderBuilder = order.CreateBuilder();
 
-                EditSessionWriter.CheckBillCancelledWithoutConfirmation(order, user);
+                EditSessionWriter.CheckBillCancelledWithoutConfirmation(order, user, null);
                 // Card discounts and price categories are applied here only when the BraratroCard51
                 // integration is off; with it on, the client is bound without any card effects.
                 if (discountDataApplyByCard != null && !Services.BraratroCard51.IsEnabled)
@@ -565,7 +565,7 @@ namespace IxteMex.Api.V7
             {
                 CheckLock(lockHolder);
 
-                EditSessionWriter.CheckBillCancelledWithoutConfirmation(order, user);
+                EditSessionWriter.CheckBillCancelledWithoutConfirmation(order, user, null);
                 var orderBuilder = order.CreateBuilder();
 
                 // If the customer was not bound to the order, nothing is changed or saved and

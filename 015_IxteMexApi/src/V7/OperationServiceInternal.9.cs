@@ -431,7 +431,7 @@ namespace IxteMex.Api.V7
 			Brarovo.Data.ServerFingerPrintsInfo fingerPrintsInfo;
 			try
 			{
-				fingerPrintsInfo = Brarovo.Data.V3.ServiceClientFactory.AuthorizationService.GetCurrentFingerPrints().CallSync();
+				fingerPrintsInfo = Brarovo.Data.ServiceClientFactory.AuthorizationService.GetCurrentFingerPrints().CallSync();
 			}
 			catch (Brarovo.Data.BrarovoServiceException ex)
 			{

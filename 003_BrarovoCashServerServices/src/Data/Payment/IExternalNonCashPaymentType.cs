@@ -30,7 +30,9 @@ namespace Brarovo.CashServer.Services.Data.Payment
         NonCash,
         // The cash and prepayment groups that API V10 plug-ins name (IxteMex.Api FiscalPaymentTypeGroup).
         Cash,
-        Prepayment
+        Prepayment,
+        // The group API V7's plug-in payment processors report (PaymentProcessorWrapper).
+        NotFiscal
     }
     /// <summary>
     /// Non-cash payment type processed by some external service (e.g. acquiring bank)

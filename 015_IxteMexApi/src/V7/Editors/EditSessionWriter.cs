@@ -148,7 +148,7 @@ namespace IxteMex.Api.V7.Editors
 			{
 				return;
 			}
-			IReadOnlyCollection<string> warnings = Services.ApiExtensions.Notifications.OnBeforePaymentAdded(payment, order);
+			IReadOnlyCollection<string> warnings = Services.ApiExtensions.Notifications.OnBeforePaymentAdded(payment, order, null);
 			if (warnings.Count > 0)
 			{
 				string message = warnings.Join(Environment.NewLine);

@@ -9,6 +9,7 @@ namespace IxteMex.Api.V7.Management
 	using Brarovo.CashServer.Services;
 	using Common;
 	using Ipc;
+	using IxteMex.Common.Core;
 	using IxteMexApiV7::IxteMex.Api.Management;
 	using PluginInfo = IxteMexApiV7::IxteMex.Api.Management.PluginInfo;
 

@@ -248,7 +248,7 @@ namespace IxteMex.Api.V7.Payment
 
         /// <summary>
         /// Maps plugin exceptions to the server's exception types, with the original kept as the
-        /// inner exception. isExternal is false because the error came from a plugin.
+        /// inner exception.
         /// </summary>
         private static T WrapExpectedExceptions<T>([NotNull] Func<T> func)
         {
@@ -258,11 +258,11 @@ namespace IxteMex.Api.V7.Payment
             }
             catch (PaymentActionCancelledException exc)
             {
-                throw new PaymentProcessorActionCanceledException(exc, isExternal: false);
+                throw new PaymentProcessorActionCanceledException(exc);
             }
             catch (PaymentActionFailedException exc)
             {
-                throw new PaymentProcessorActionFailedException(exc, isExternal: false);
+                throw new PaymentProcessorActionFailedException(exc);
             }
         }
 

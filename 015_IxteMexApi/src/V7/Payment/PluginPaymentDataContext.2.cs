@@ -8,7 +8,7 @@ using IxteMex.Api.V7.Payment;
 namespace IxteMex.Api.V7.Payment;
 using IxteMexApiV7::IxteMex.Api;
 
-sealed class PluginPaymentDataContext : MarshalByRefObject, IPaymentDataContext
+sealed class PluginPaymentDataContext : MarshalByRefObject, IPaymentDataContext, IDisposable
 {
     public override object InitializeLifetimeService()
     {
