@@ -26,10 +26,10 @@ namespace IxteMex.Api.V7.Editors.Actions
 
         private static void Apply(IClientPriceCategory priceCategory, IBaseOrderBuilder order, SessionContext context)
         {
-            // The category is wrapped as an applied price category, with both extra arguments
+            // The category is wrapped as an applied price category, with the extra arguments
             // passed as null, before the order service assigns it.
             Brarovo.CashServer.Services.ServiceFactory.Instance.Orders.AssignPriceCategory(order,
-                Brarovo.CashServer.Services.ServiceFactory.Instance.DataFactory.GetAppliedPriceCategory(priceCategory, null, null));
+                Brarovo.CashServer.Services.ServiceFactory.Instance.DataFactory.GetAppliedPriceCategory(priceCategory, null, null, null));
         }
 
         public IxteMexApiV7::IxteMex.Api.Data.Orders.IPriceCategory PriceCategory { get; set; }
