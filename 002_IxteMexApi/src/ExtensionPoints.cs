@@ -41,6 +41,16 @@ namespace IxteMex.Api
         Background = 1ul << 20,
         ConstructorInvoke = 1ul << 21,
         CookReadyItemsEventHandler = 1ul << 22,
-        UserInteractionAllowed = 1ul << 23
+        UserInteractionAllowed = 1ul << 23,
+        // Points V8 (015 V8) names; appended at the next free bits.
+        TransactionActionEventHandler = 1ul << 24,
+        OrderMenuOperationsEventHandler = 1ul << 25,
+        OrderServicingOperationsEventHandler = 1ul << 26,
+        OperatorsShiftManagementHandler = 1ul << 27,
+        PopupRequestHandler = 1ul << 28,
+        NotificationEventHandler = 1ul << 29,
+        OnOrderItemsMergingBeforeCommit = 1ul << 30,
+        ContinuousOperation = 1ul << 31,
+        TransactionDependent = 1ul << 32
     }
 }

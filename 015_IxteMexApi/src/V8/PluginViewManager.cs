@@ -33,7 +33,10 @@ namespace IxteMex.Api.V8
             IsBackground = false;
         }
 
-        public PluginViewManager(Action<string> changeProgressBarMessage)
+        // V8's IViewManager has no navigation call, so nothing records a screen here: it stays null.
+        internal Brarovo.CashServer.Services.Api.IScreenToNavigate ScreenToNavigateAfterOperation { get; private set; }
+
+        public PluginViewManager(Action<string> changeProgressBarMessage, bool canNavigateAfterOperation = false)
         {
             this.changeProgressBarMessage = changeProgressBarMessage;
             // Passing no progress callback marks the manager as background, and then every popup

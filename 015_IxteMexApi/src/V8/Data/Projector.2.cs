@@ -33,6 +33,16 @@ using BarcodeContainer = IxteMex.Api.V8.Data.Assortment.BarcodeContainer;
 using IRemovalType = IxteMexApiV8::IxteMex.Api.Data.Orders.IRemovalType;
 using IOrderCombo = IxteMexApiV8::IxteMex.Api.Data.Orders.IOrderCombo;
 using OrderItemCourse = IxteMexApiV8::IxteMex.Api.Data.Orders.OrderItemCourse;
+using Product = IxteMex.Api.V8.Data.Assortment.Product;
+using Container = IxteMex.Api.V8.Data.Assortment.Container;
+using ProductGroup = IxteMex.Api.V8.Data.Assortment.ProductGroup;
+using ProductCategory = IxteMex.Api.V8.Data.Assortment.ProductCategory;
+using ProductItemCategory = IxteMex.Api.V8.Data.Assortment.ProductItemCategory;
+using ProductScale = IxteMex.Api.V8.Data.Assortment.ProductScale;
+using ProductSize = IxteMex.Api.V8.Data.Assortment.ProductSize;
+using ProductTag = IxteMex.Api.V8.Data.Assortment.ProductTag;
+using ProductTagGroup = IxteMex.Api.V8.Data.Assortment.ProductTagGroup;
+using RemovalType = IxteMex.Api.V8.Data.Orders.RemovalType;
 
 namespace IxteMex.Api.V8.Data
 {

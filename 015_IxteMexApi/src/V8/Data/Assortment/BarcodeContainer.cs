@@ -11,7 +11,7 @@ namespace IxteMex.Api.V8.Data.Assortment
     /// are told apart only by their values.
     /// </summary>
     [Serializable]
-    internal sealed class BarcodeContainer : Api.Data.Assortment.IBarcodeContainer, ISerializable
+    internal sealed class BarcodeContainer : IxteMexApiV8::IxteMex.Api.Data.Assortment.IBarcodeContainer, ISerializable
     {
         public BarcodeContainer()
         {
@@ -20,7 +20,7 @@ namespace IxteMex.Api.V8.Data.Assortment
         [NotNull, ValidateNotNullOrWhitespace]
         public string Barcode { get; set; }
         [NotNull, ValidateObject]
-        public Api.Data.Assortment.IContainer Container { get; set; }
+        public IxteMexApiV8::IxteMex.Api.Data.Assortment.IContainer Container { get; set; }
 
         /// <summary>
         /// Reads back the two keys that GetObjectData writes.
@@ -28,7 +28,7 @@ namespace IxteMex.Api.V8.Data.Assortment
         private BarcodeContainer(SerializationInfo info, StreamingContext context)
         {
             Barcode = (string) info.GetValue("Barcode", typeof(string));
-            Container = (Api.Data.Assortment.IContainer) info.GetValue("Container", typeof(Api.Data.Assortment.IContainer));
+            Container = (IxteMexApiV8::IxteMex.Api.Data.Assortment.IContainer) info.GetValue("Container", typeof(IxteMexApiV8::IxteMex.Api.Data.Assortment.IContainer));
         }
 
         [SecurityPermission(SecurityAction.LinkDemand, Flags = SecurityPermissionFlag.SerializationFormatter)]

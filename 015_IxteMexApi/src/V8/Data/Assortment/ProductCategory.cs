@@ -1,3 +1,4 @@
+extern alias IxteMexApiV8;
 #region Using directives
 
 using System;
@@ -13,7 +14,7 @@ namespace IxteMex.Api.V8.Data.Assortment
     /// Category that carries only a name alongside the Entity Id.
     /// </summary>
     [Serializable]
-    internal sealed class ProductCategory : Api.Data.Entity, Api.Data.Assortment.IProductCategory, ISerializable
+    internal sealed class ProductCategory : Api.Data.Entity, IxteMexApiV8::IxteMex.Api.Data.Assortment.IProductCategory, ISerializable
     {
         public ProductCategory(Guid id): base(id)
         {

@@ -1,3 +1,4 @@
+extern alias IxteMexApiV8;
 #region Using directives
 
 using System;
@@ -14,7 +15,7 @@ namespace IxteMex.Api.V8.Data.Assortment
     /// is set.
     /// </summary>
     [Serializable]
-    internal sealed class ProductItemCategory : Api.Data.Entity, Api.Data.Assortment.IProductItemCategory, ISerializable
+    internal sealed class ProductItemCategory : Api.Data.Entity, IxteMexApiV8::IxteMex.Api.Data.Assortment.IProductItemCategory, ISerializable
     {
         public ProductItemCategory(Guid id) : base(id)
         {

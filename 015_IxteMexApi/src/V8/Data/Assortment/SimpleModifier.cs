@@ -11,7 +11,7 @@ namespace IxteMex.Api.V8.Data.Assortment
     /// &lt;= Default &lt;= Maximum.
     /// </summary>
     [Serializable]
-    internal sealed class SimpleModifier : Api.Data.Assortment.ISimpleModifier, ISerializable
+    internal sealed class SimpleModifier : IxteMexApiV8::IxteMex.Api.Data.Assortment.ISimpleModifier, ISerializable
     {
         public SimpleModifier()
         {
@@ -24,7 +24,7 @@ namespace IxteMex.Api.V8.Data.Assortment
         public bool AmountIndependentOfParentAmount { get; set; }
 
         [CanBeNull, ValidateObject(ValidateNullProperty = true)]
-        public Api.Data.Assortment.IProduct Product { get; set; }
+        public IxteMexApiV8::IxteMex.Api.Data.Assortment.IProduct Product { get; set; }
 
         public int MinimumAmount { get; set; }
         public int MaximumAmount { get; set; }
@@ -42,7 +42,7 @@ namespace IxteMex.Api.V8.Data.Assortment
         private SimpleModifier(SerializationInfo info, StreamingContext context)
         {
             AmountIndependentOfParentAmount = (bool) info.GetValue("AmountIndependentOfParentAmount", typeof (bool));
-            Product = (Api.Data.Assortment.IProduct) info.GetValue("Product", typeof (Api.Data.Assortment.IProduct));
+            Product = (IxteMexApiV8::IxteMex.Api.Data.Assortment.IProduct) info.GetValue("Product", typeof (IxteMexApiV8::IxteMex.Api.Data.Assortment.IProduct));
             MinimumAmount = (int) info.GetValue("MinimumAmount", typeof (int));
             MaximumAmount = (int) info.GetValue("MaximumAmount", typeof (int));
             DefaultAmount = (int) info.GetValue("DefaultAmount", typeof (int));

@@ -9,6 +9,7 @@ using Brarovo.CashServer.Services.Extensions;
 using Brarovo.Data;
 using IxteMexApiV8::IxteMex.Api.Data.Common;
 using IxteMexApiV8::IxteMex.Api.Data.Orders;
+using OrderItemStatus = IxteMexApiV8::IxteMex.Api.Data.Orders.OrderItemStatus;
 using IxteMexApiV8::IxteMex.Api.Editors.Stubs;
 using IxteMexApiV8::IxteMex.Api.Exceptions;
 using IxteMex.Api.V8;
@@ -109,13 +110,13 @@ namespace IxteMex.Api.V8.Editors.Actions
             EditSessionWriter.CheckModifierAmount(amount, cookingItem, modifier.Id, modifier.Name);
 
             // The status is calculated from the item at check time, so a line already sent to the
-            // kitchen (any status other than NotPrinted) cannot get new modifiers.
+            // kitchen (any status other than NEW) cannot get new modifiers.
             var productStatus = cookingItem.CalculateOrderItemStatus();
-            if (productStatus != OrderItemStatus.NotPrinted)
+            if (productStatus != OrderItemStatus.NEW)
             {
                 throw new ConstraintViolationException(
                     "Order item “{0}” ({1}) is in “{2}” status. Modifier can be added only to product in “{3}” status.",
-                    cookingItem.GetName(), cookingItem.Id, productStatus, OrderItemStatus.NotPrinted);
+                    cookingItem.GetName(), cookingItem.Id, productStatus, OrderItemStatus.NEW);
             }
         }
 

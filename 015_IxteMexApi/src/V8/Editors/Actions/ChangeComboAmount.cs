@@ -11,6 +11,7 @@ using Brarovo.CashServer.Services.Extensions;
 using Brarovo.Data;
 using IxteMexApiV8::IxteMex.Api.Data.Common;
 using IxteMexApiV8::IxteMex.Api.Data.Orders;
+using OrderItemStatus = IxteMexApiV8::IxteMex.Api.Data.Orders.OrderItemStatus;
 using IxteMexApiV8::IxteMex.Api.Editors.Stubs;
 using IxteMexApiV8::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
@@ -98,11 +99,11 @@ namespace IxteMex.Api.V8.Editors.Actions
             // root items are not checked. First throws if the combo has no root item in the order.
             var orderItem = order.Items.First(i => combo.OrderRootItemsByGroups.Values.Any(c => c == i.Id));
             var comboItemsStatus = orderItem.CalculateOrderItemStatus();
-            if (comboItemsStatus != OrderItemStatus.WAITING)
+            if (comboItemsStatus != OrderItemStatus.NEW)
             {
                 throw new ConstraintViolationException(
                     @"Combo “{0}” ({1}) is in “{2}” status. Combo`s amount can be changed only for “{3}” status.",
-                    combo.Name, combo.Id, comboItemsStatus, OrderItemStatus.WAITING);
+                    combo.Name, combo.Id, comboItemsStatus, OrderItemStatus.NEW);
             }
         }
 

@@ -12,6 +12,7 @@ using Brarovo.Framework.Common;
 using Brarovo.Framework.Data;
 using IxteMexApiV8::IxteMex.Api.Data.Common;
 using IxteMexApiV8::IxteMex.Api.Data.Orders;
+using OrderItemStatus = IxteMexApiV8::IxteMex.Api.Data.Orders.OrderItemStatus;
 using IxteMexApiV8::IxteMex.Api.Editors.Stubs;
 using IxteMexApiV8::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
@@ -113,19 +114,19 @@ namespace IxteMex.Api.V8.Editors.Actions
                 EditSessionWriter.CheckProductWithCommodityMarkChangedAmount(productItem.Dish, productItem.Amount, amount);
                 EditSessionWriter.CheckProductFractionalAmount(productItem.Dish, amount);
 
-                // Once a product has left the None status, its amount can change only if the item
+                // Once a product has left the NEW status, its amount can change only if the item
                 // allows changing a cooked dish's amount.
-                if ((status != OrderItemStatus.None) &&
+                if ((status != OrderItemStatus.NEW) &&
                     (productItem.CanChangeCookedDishAmount == false))
                     throw new ConstraintViolationException("Product item “{0}” ({1}) is in “{2}” status. Amount can be changed only for “{3}” status.",
-                                                           productItem.GetName(), productItem.Id, status, OrderItemStatus.None);
-                // Even when cooked amounts may change, items that are ready but not yet packed or
-                // printed stay locked; the message lists the statuses still open to change.
-                if (status.In(OrderItemStatus.ReadyButNotPacked, OrderItemStatus.ReadyButNotPrinted) &&
+                                                           productItem.GetName(), productItem.Id, status, OrderItemStatus.NEW);
+                // Even when cooked amounts may change, items that are cooked or served stay locked;
+                // the message lists the statuses still open to change.
+                if (status.In(OrderItemStatus.COOKED, OrderItemStatus.SERVED) &&
                     (productItem.CanChangeCookedDishAmount == true))
                     throw new ConstraintViolationException("Product item “{0}” ({1}) is in “{2}” status. Amount can be changed only for statuses: “{3}”.",
                                                            productItem.GetName(), productItem.Id, status,
-                                                           new[] { OrderItemStatus.None, OrderItemStatus.Notified, OrderItemStatus.Cooking }.Select(s => s.ToString()).Join(", "));
+                                                           new[] { OrderItemStatus.NEW, OrderItemStatus.TO_COOK, OrderItemStatus.SENT_TO_COOK }.Select(s => s.ToString()).Join(", "));
 
                 // Lowering the amount of an item that has not been printed needs the permission to
                 // delete unprinted items.
@@ -179,9 +180,9 @@ namespace IxteMex.Api.V8.Editors.Actions
 
                 // Unlike product items, compound items can change their amount only in the None
                 // status, with no exception for cooked items.
-                if (status != OrderItemStatus.None)
+                if (status != OrderItemStatus.NEW)
                     throw new ConstraintViolationException("Compound item “{0}” ({1}) is in “{2}” status. Amount can be changed only for “{3}” status.",
-                                                           compoundItem.GetName(), compoundItem.Id, status, OrderItemStatus.None);
+                                                           compoundItem.GetName(), compoundItem.Id, status, OrderItemStatus.NEW);
 
                 if ((cookingItem.PrintTime == null) &&
                     (compoundItem.GetAmount() > amount))

@@ -10,6 +10,7 @@ using Brarovo.CashServer.Services.Extensions;
 using Brarovo.Data;
 using IxteMexApiV8::IxteMex.Api.Data.Common;
 using IxteMexApiV8::IxteMex.Api.Data.Orders;
+using OrderItemStatus = IxteMexApiV8::IxteMex.Api.Data.Orders.OrderItemStatus;
 using IxteMexApiV8::IxteMex.Api.Editors.Stubs;
 using IxteMexApiV8::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
@@ -67,9 +68,9 @@ namespace IxteMex.Api.V8.Editors.Actions
 			// Only items not yet printed may change size; the status is computed from the item
 			// rather than read from a stored value.
 			var status = cookingItem.CalculateOrderItemStatus();
-			if (status != OrderItemStatus.NotPrinted)
+			if (status != OrderItemStatus.NEW)
 			{
-				throw new ConstraintViolationException("Order item “{0}” ({1}) is in “{2}” status. Size can be changed only for “{3}” status.", cookingItem.GetName(), cookingItem.Id, status, OrderItemStatus.NotPrinted);
+				throw new ConstraintViolationException("Order item “{0}” ({1}) is in “{2}” status. Size can be changed only for “{3}” status.", cookingItem.GetName(), cookingItem.Id, status, OrderItemStatus.NEW);
 			}
 			
 			var productSize = cookingItem.ProductSize;

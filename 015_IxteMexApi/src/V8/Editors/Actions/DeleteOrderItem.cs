@@ -18,6 +18,7 @@ using IxteMexApiV8::IxteMex.Api.Attributes.JetBrains;
 using IxteMexApiV8::IxteMex.Api.Data.Brd;
 using IxteMexApiV8::IxteMex.Api.Data.Common;
 using IxteMexApiV8::IxteMex.Api.Data.Orders;
+using OrderItemStatus = IxteMexApiV8::IxteMex.Api.Data.Orders.OrderItemStatus;
 using IxteMexApiV8::IxteMex.Api.Data.View;
 using IxteMexApiV8::IxteMex.Api.Editors;
 using IxteMexApiV8::IxteMex.Api.Editors.Stubs;
@@ -77,9 +78,9 @@ namespace IxteMex.Api.V8.Editors.Actions
 			// Only items still in Added status, which are not printed, may be removed here;
 			// printed items go through the DeletePrintedOrderItems operation, which is named in
 			// the message.
-			if (orderItemStatus != OrderItemStatus.Added)
+			if (orderItemStatus != OrderItemStatus.NEW)
 			{
-				throw new ConstraintViolationException("Order item “{0}” ({1}) is in “{2}” status. Items with only “{3}” status can be deleted. Printed items should be deleted with “{4}” operation.", orderItem.GetName(), orderItem.Id, orderItemStatus, OrderItemStatus.Added, "DeletePrintedOrderItems");
+				throw new ConstraintViolationException("Order item “{0}” ({1}) is in “{2}” status. Items with only “{3}” status can be deleted. Printed items should be deleted with “{4}” operation.", orderItem.GetName(), orderItem.Id, orderItemStatus, OrderItemStatus.NEW, "DeletePrintedOrderItems");
 			}
 			// This permission is checked only after the status check, so a printed item fails with
 			// a status error even for a user who lacks the right.

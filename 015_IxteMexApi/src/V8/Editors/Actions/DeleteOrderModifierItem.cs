@@ -13,6 +13,7 @@ using IxteMex.Api;
 using IxteMexApiV8::IxteMex.Api;
 using IxteMexApiV8::IxteMex.Api.Data.Common;
 using IxteMexApiV8::IxteMex.Api.Data.Orders;
+using OrderItemStatus = IxteMexApiV8::IxteMex.Api.Data.Orders.OrderItemStatus;
 using IxteMexApiV8::IxteMex.Api.Editors.Stubs; using IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
 using IxteMexApiV8::IxteMex.Api.Extensions;
@@ -71,11 +72,11 @@ namespace IxteMex.Api.V8.Editors.Actions
 		internal static void CheckArgumentsCore(IBaseOrderBuilder order, IRootOrderItemBuilder orderItem, IChoiceBindingEntryBuilder modifier, SessionContext context)
 		{
 			OrderItemStatus orderItemStatus = orderItem.CalculateOrderItemStatus();
-			// Only NotPrinted passes; every other status, including partial ones, throws and
+			// Only NEW passes; every other status, including partial ones, throws and
 			// points to the printed-deletion operation.
-			if (orderItemStatus != OrderItemStatus.NotPrinted)
+			if (orderItemStatus != OrderItemStatus.NEW)
 				throw new ConstraintViolationException("Order item modifier “{0}” ({1}) is in “{2}” status. Items with only “{3}” status can be deleted. Printed items should be deleted with “{4}” operation.",
-					modifier.GetEntryName(), modifier.Id, orderItemStatus, OrderItemStatus.NotPrinted, nameof(EditSession.DeletePrintedOrderModifierItem));
+					modifier.GetEntryName(), modifier.Id, orderItemStatus, OrderItemStatus.NEW, nameof(EditSession.DeletePrintedOrderModifierItem));
 
 			EditSessionWriter.CheckPermission(context.User, "delete modifiers", Permission.CAN_DELETE_NOT_PRINTED_ITEMS);
 			EditSessionWriter.CheckOrderAccessPermissions(order, context.User);

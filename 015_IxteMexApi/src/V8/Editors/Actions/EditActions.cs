@@ -10,6 +10,7 @@ using Brarovo.CashServer.Services.Extensions;
 using Brarovo.Data;
 using IxteMexApiV8::IxteMex.Api.Data.Common;
 using IxteMexApiV8::IxteMex.Api.Data.Orders;
+using OrderItemStatus = IxteMexApiV8::IxteMex.Api.Data.Orders.OrderItemStatus;
 using IxteMexApiV8::IxteMex.Api.Editors.Stubs;
 using IxteMexApiV8::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
@@ -190,11 +191,11 @@ namespace IxteMex.Api.V8.Editors.Actions
             if (product.Id == PredefinedGuids.PRODUCT_ROUNDING_DOWN_GUID.Id || product.Id == PredefinedGuids.PRODUCT_ROUNDING_PRICE_PER_UNIT_GUID.Id)
                 throw new ConstraintViolationException("Cannot add product “{0}” ({1}): it's used only internally.", product.Name, product.Id);
 
-            // A component can be added only while the whole compound item is still in Cooking
+            // A component can be added only while the whole compound item is still in NEW
             // status. Any other computed status rejects the action.
             var apiOrderItemStatus = compoundItem.CalculateOrderItemStatus();
-            if (apiOrderItemStatus != OrderItemStatus.Cooking)
-                throw new ConstraintViolationException("Compound item “{0}” ({1}) is in “{2}” status. Component can be added only in “{3}” status.", compoundItem.GetName(), compoundItem.Id, apiOrderItemStatus, OrderItemStatus.Cooking);
+            if (apiOrderItemStatus != OrderItemStatus.NEW)
+                throw new ConstraintViolationException("Compound item “{0}” ({1}) is in “{2}” status. Component can be added only in “{3}” status.", compoundItem.GetName(), compoundItem.Id, apiOrderItemStatus, OrderItemStatus.NEW);
 
             EditSessionWriter.CheckPrimaryComponent(compoundItem, allowAgainIfDiscardedIsInProgress: false);
             // This rejects an item that has already been split, which prevents halving it twice.
