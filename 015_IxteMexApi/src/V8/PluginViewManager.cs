@@ -18,6 +18,8 @@ namespace IxteMex.Api.V8
     using PermissionsCheckMode = IxteMexApiV8::IxteMex.Api.PermissionsCheckMode;
     internal sealed partial class PluginViewManager : DisconnectableMarshalByRefObject, IViewManager
     {
+        private readonly Action<string> changeProgressBarMessage;
+
         private bool IsBackground { get; }
 
         [Obsolete("Оставлено ради API оборудовния. Исправить в RMS-49151 и RMS-49136")]

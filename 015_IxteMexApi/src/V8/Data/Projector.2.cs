@@ -88,7 +88,7 @@ namespace IxteMex.Api.V8.Data
 			newResult.FoodValueProtein = source.DefaultFoodValue.GetProtein();
 			newResult.FoodValueCarbohydrate = source.DefaultFoodValue.GetCarbohydrate();
 			newResult.FoodValueCaloricity = source.DefaultFoodValue.Caloricity;
-			newResult.Price = Services.PriceList.GetPrice( source );
+			newResult.Price = Services.PriceList.GetPrice( source, null );
 			newResult.CanSetOpenPrice = source.CalculateCanSetOpenPrice();
 			// Leaving the nullable unmapped would give course 0, which cannot be told apart from a
 			// real course. NoDefaultCourse keeps "none" distinct.
@@ -119,7 +119,7 @@ namespace IxteMex.Api.V8.Data
 			// one barcode object. A null item in Barcodes maps to a null entry in the list.
 			newResult.BarcodeContainers = source.Barcodes.Select( item => CreateFrom( item ) ).ToList();
 
-			newResult.TaxCategory = CreateFrom( Services.PriceList.GetTaxCategory( source ) );
+			newResult.TaxCategory = CreateFrom( Services.PriceList.GetTaxCategory( source, null, null, null ) );
 			newResult.OuterEconomicActivityNomenclatureCode = CreateFrom( source.OuterEconomicActivityNomenclatureCode );
 			newResult.UseBalanceForSell = source.UseBalanceForSell;
 			newResult.ProductTags = source.ProductTags.Select( item => CreateFrom( item ) ).ToList();

@@ -243,7 +243,7 @@ namespace IxteMex.Api.V8.Data {
                 Name = source.Name
             };
         }
-        internal Brarovo.CashServer.Services.Data.IExternalCourier CreateFrom(ExternalCourier source) {
+        internal IxteMexApiV8::IxteMex.Api.Data.Brd.IExternalCourier CreateFrom(ExternalCourier source) {
             if (source == null) {
                 return null;
             }
