@@ -111,6 +111,14 @@ namespace Brarovo.Data
             set { isSplitVat = value; }
         }
 
+        private string productCategoryName;
+
+        public string ProductCategoryName
+        {
+            get { return productCategoryName; }
+            set { productCategoryName = value; }
+        }
+
         private MeasuringUnitInfo measuringUnit;
 
         public MeasuringUnitInfo MeasuringUnit

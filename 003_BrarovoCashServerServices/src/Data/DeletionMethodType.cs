@@ -7,6 +7,10 @@ namespace Brarovo.CashServer.Services.Data
 	{
 		NonWriteoff,
 		WriteoffToEmployee,
-		WriteoffToCafe
+		WriteoffToCafe,
+		// The deletion kinds the cheque templates' converter (005 Cheques/Razor/EnumConverters) names.
+		Deleted,
+		Cancelled,
+		Returned
 	}
 }

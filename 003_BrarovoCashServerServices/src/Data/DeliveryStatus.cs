@@ -22,6 +22,13 @@ namespace Brarovo.CashServer.Services.Data
 		CookingStarted,
 		CookingCompleted,
 		// Named by the report templates' converter (005 Reports EnumConverters).
-		Cooking
+		Cooking,
+		// Named by the cheque templates' converter (005 Cheques/Razor/EnumConverters).
+		Wait,
+		CookingBegan,
+		CookingFinished,
+		PostProc,
+		Order,
+		Confirmed
 	}
 }

@@ -260,7 +260,13 @@ namespace Brarovo.CashServer.Services.Data
 		Processing,
 		NeedApprove,
 		Processed,
-		Cancelling
+		Cancelling,
+		// The states the cheque templates' converter (005 Cheques/Razor/EnumConverters) names.
+		NoService,
+		PreConfirmed,
+		Confirmed,
+		Served,
+		Introduced
 	}
 
 	#endregion

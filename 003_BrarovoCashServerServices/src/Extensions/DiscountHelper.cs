@@ -149,7 +149,7 @@ namespace Brarovo.CashServer.Services.Extensions
         /// <param name="orderTaxes">Сведения о налогах по заказу.</param>
         /// <param name="applySilently">Скидки применяются без предъявления карты лояльности</param>
         /// <returns>Список скидок-предоплат</returns>
-        public static IEnumerable<IAppliedDiscountItem> GetDiscountsForPaymentsAsDiscount(IBaseOrder order, Func<IPaymentItem, bool> discountPaymentsFilter, IReadOnlyCollection<IAppliedDiscountItem> regularDiscounts, IOrderPrices orderPrices, IOrderTaxes orderTaxes, bool applySilently)
+        public static IEnumerable<IAppliedDiscountItem> GetDiscountsForPaymentsAsDiscount(this IBaseOrder order, Func<IPaymentItem, bool> discountPaymentsFilter, IReadOnlyCollection<IAppliedDiscountItem> regularDiscounts, IOrderPrices orderPrices, IOrderTaxes orderTaxes, bool applySilently)
         {
             if(order == null)
             {

@@ -50,6 +50,19 @@ namespace Brarovo.CashServer.Services.Data.Kitchen
 		[EnumMember]
 		Ready,
 		[EnumMember]
-		Closed
+		Closed,
+		// The stages the cheque templates' converter (005 Cheques/Razor/EnumConverters) names.
+		[EnumMember]
+		NoPrinter,
+		[EnumMember]
+		NotPrinted,
+		[EnumMember]
+		Printed,
+		[EnumMember]
+		Cooking,
+		[EnumMember]
+		Ended,
+		[EnumMember]
+		Cancelled
 	}
 }

@@ -54,7 +54,7 @@ namespace Brarovo.CashServer.Cheques.Razor
 				{
 					// Once the order has reached Bill, a served item is reported as
 					// UnavailableServed rather than Served.
-					return (order.Status == Brarovo.CashServer.Services.Data.OrderStatus.Bill ? ProductItemState.UnavailableServed : ProductItemState.Served);
+					return (order.Status == Brarovo.CashServer.Services.Data.OrderStatus.BILL ? ProductItemState.UnavailableServed : ProductItemState.Served);
 				}
 				// An item that never went to print has not reached the kitchen, so its later
 				// timestamps are not checked.
@@ -70,7 +70,7 @@ namespace Brarovo.CashServer.Cheques.Razor
 				}
 				// In a billed order, items still in the kitchen are reported as UnavailableServed,
 				// the same as served ones.
-				if(order.Status == Brarovo.CashServer.Services.Data.OrderStatus.Bill)
+				if(order.Status == Brarovo.CashServer.Services.Data.OrderStatus.BILL)
 				{
 					return ProductItemState.UnavailableServed;
 				}
@@ -91,7 +91,7 @@ namespace Brarovo.CashServer.Cheques.Razor
 				// Introduced behaves like a served kitchen item: UnavailableServed once the order
 				// is at Bill, Served before that.
 				case ServiceOrderItemState.Introduced:
-					return (order.Status == Brarovo.CashServer.Services.Data.OrderStatus.Bill ? ProductItemState.UnavailableServed : ProductItemState.Served);
+					return (order.Status == Brarovo.CashServer.Services.Data.OrderStatus.BILL ? ProductItemState.UnavailableServed : ProductItemState.Served);
 				// NoService never gets here because the branch above handles it, so any status
 				// that reaches this point is unknown and throws.
 				default:
@@ -150,9 +150,9 @@ namespace Brarovo.CashServer.Cheques.Razor
 			// message text.
 			switch(correctionReason)
 			{
-				case Brarovo.CashServer.Services.Data.AgentTasks.CorrectionReason.Selfreveal:
+				case Brarovo.CashServer.Services.Data.AgentTasks.CorrectionReason.OwnInitiative:
 					return CorrectionReason.Selfreveal;
-				case Brarovo.CashServer.Services.Data.AgentTasks.CorrectionReason.DecisionOrOrderByTaxAuthorities:
+				case Brarovo.CashServer.Services.Data.AgentTasks.CorrectionReason.Warrant:
 					return CorrectionReason.DecisionOrOrderByTaxAuthorities;
 				default:
 					throw new ArgumentOutOfRangeException(nameof(correctionReason), correctionReason, null);

@@ -25,7 +25,7 @@ namespace Brarovo.CashServer.Cheques.Razor.DataModels
                 throw new ArgumentNullException (nameof(chequeTask));
 
             CashierName = chequeTask.CashierName;
-            OperationKind = chequeTask.OperationKind.ConvertToOperationKind();
+            OperationKind = ((Brarovo.CashServer.Services.Data.LongRunningOperations.OperationType)chequeTask.OperationKind).ConvertToOperationKind();
             Detailed = chequeTask.Detailed;
             CashPayment = chequeTask.CashPayment;
             ResultSum = chequeTask.ResultSum;

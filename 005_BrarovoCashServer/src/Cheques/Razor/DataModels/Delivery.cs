@@ -59,7 +59,7 @@ namespace Brarovo.CashServer.Cheques.Razor.DataModels
             IsSelfService = order.IsSelfService();
             // Must stay after Register: the order conversion can reach back to this delivery
             // through the context.
-            Order = context.ConvertOrGetConverted(order);
+            Order = context.ConvertOrGetConverted((Services.Data.Orders.IBaseOrder)order);
             PredictedCookingCompleteTime = order.Delivery.PredictedCookingCompleteTime;
             IsAsap = order.Delivery.IsAsap;
             RepeatDeliveryBillNumber = order.Delivery.RepeatDeliveryBillNumber;

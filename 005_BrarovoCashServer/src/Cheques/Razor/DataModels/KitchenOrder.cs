@@ -257,7 +257,7 @@ namespace Brarovo.CashServer.Cheques.Razor.DataModels
                         ProductsOfZeroAmountModifiers = singleProductItem.ZeroAmountModifiersData.Select(data => context.WrapContext.WrapOrGetWrapped(data.Product)).ToList();
                         Barcode = singleProductItem.Dish.Barcodes.Select(pair => pair.First).FirstOrDefault();
                         var foodValue = singleProductItem.Dish.TryGetFoodValue(singleProductItem.ProductSize);
-                        FoodValue = foodValue == null ? null : new Razor.FoodValue(foodValue);
+                        FoodValue = foodValue == null ? null : new DataModels.FoodValue(foodValue);
                         return;
                     }
                     {
@@ -284,7 +284,7 @@ namespace Brarovo.CashServer.Cheques.Razor.DataModels
                             this.ProductsOfZeroAmountModifiers = compoundItem.PrimaryComponent.ZeroAmountModifiersData.Select(data => context.WrapContext.WrapOrGetWrapped(data.Product)).ToList();
                             Barcode = compoundItem.PrimaryComponent.Dish.Barcodes.Select(pair => pair.First).FirstOrDefault();
                             var foodValue = compoundItem.PrimaryComponent.Dish.TryGetFoodValue(compoundItem.ProductSize);
-                            FoodValue = foodValue == null ? null : new Razor.FoodValue(foodValue);
+                            FoodValue = foodValue == null ? null : new DataModels.FoodValue(foodValue);
                         }
                         else
                         {
@@ -299,7 +299,7 @@ namespace Brarovo.CashServer.Cheques.Razor.DataModels
                             this.ProductsOfZeroAmountModifiers = compoundItem.SecondaryComponent.ZeroAmountModifiersData.Select(data => context.WrapContext.WrapOrGetWrapped(data.Product)).ToList();
                             Barcode = compoundItem.SecondaryComponent.Dish.Barcodes.Select(pair => pair.First).FirstOrDefault();
                             var foodValue = compoundItem.SecondaryComponent.Dish.TryGetFoodValue(compoundItem.ProductSize);
-                            FoodValue = foodValue == null ? null : new Razor.FoodValue(foodValue);
+                            FoodValue = foodValue == null ? null : new DataModels.FoodValue(foodValue);
                         }
                     }
                 }
@@ -371,7 +371,7 @@ namespace Brarovo.CashServer.Cheques.Razor.DataModels
                         IsCommonModifier = isCommon;
                         Rank = modifierItem.OrderRank;
                         var foodValue = modifierItem.Dish.TryGetFoodValue(size, true);
-                        FoodValue = foodValue == null ? null : new Razor.FoodValue(foodValue);
+                        FoodValue = foodValue == null ? null : new DataModels.FoodValue(foodValue);
                     }
 
                     #region IKitchenOrderModifierItem members

@@ -200,7 +200,7 @@ namespace Brarovo.CashServer.Cheques.Razor.DataModels
         /// made from the cashier and the operation time. OrderId stays Guid.Empty, and it is not
         /// registered in the context.
         /// </summary>
-        internal Order(ChequeTask chequeTask, ICashChequeInfo chequeInfo, ConvertContext context)
+        internal Order(ServicesData.FrontAgentMessages.ChequeTask chequeTask, ICashChequeInfo chequeInfo, ConvertContext context)
         {
             if (chequeTask == null)
                 throw new ArgumentNullException(nameof(chequeTask));
@@ -580,7 +580,7 @@ namespace Brarovo.CashServer.Cheques.Razor.DataModels
                         ExcludedLocalTaxes = new List<IOrderEntryTaxInfo>();
                     }
 
-                    VatIncludedInPrice = entry.IsTaxIncluded(order, OrderTaxTypeIncluded.Included);
+                    VatIncludedInPrice = entry.IsTaxIncluded(order, OrderTaxTypeIncluded.Vat);
                     Vat = orderTaxes[entry].VatPercent;
                     VatCategoryName = orderTaxes[entry].TaxCategory?.Name;
                     ExcludedVat = Services.Orders.GetExcludedTaxSumForOrderEntry(entry, order, orderPrices, orderTaxes, false);
@@ -722,7 +722,7 @@ namespace Brarovo.CashServer.Cheques.Razor.DataModels
                             Comment = item.Comment == null ? null : new ProductItemComment(item.Comment);
                             ProductSize = context.WrapContext.NullSafeWrapOrGetWrapped(item.ProductSize);
                             // Unit weight is read lazily, only when a template asks for it.
-                            _unitWeightLazy = new Lazy<decimal?>(() => item.UnitWeight);
+                            _unitWeightLazy = new Lazy<decimal?>(() => dishOrderEntry.Dish.GetUnitWeight(item.ProductSize, () => dishOrderEntry.Amount));
                             Course = item.Course;
                             State = EnumConverters.GetProductItemState(item, order);
                             PrintTime = item.PrintTime;
