@@ -2,7 +2,7 @@ using IxteMex.PrintTemplates.RmsEntityWrappers;
 
 namespace IxteMex.PrintTemplates.Cheques.Razor.TemplateModels {
     /// <summary>Cheque base as print templates see it.</summary>
-    public interface IChequeBase {
+    public interface IChequeBase : ITemplateRootModel {
         IChequeCommonInfo CommonInfo { get; }
     }
 }

@@ -33,6 +33,9 @@ using IKitchenOrderItem = Brarovo.CashServer.Services.Data.Kitchen.IKitchenOrder
 using IKitchenOrderModifierItem = Brarovo.CashServer.Services.Data.Kitchen.IKitchenOrderModifierItem;
 using IReserve = Brarovo.CashServer.Services.Data.IReserve;
 using IPayInOutEvent = Brarovo.CashServer.Services.Data.IPayInOutEvent;
+using IKitchenOrderProductItem = Brarovo.CashServer.Services.Data.Kitchen.IKitchenOrderProductItem;
+using Product = Brarovo.CashServer.Cheques.Adapters.Product;
+using ChequeModels = Brarovo.CashServer.Cheques.Razor.ChequeModels;
 
 namespace Brarovo.CashServer.Cheques
 {
@@ -76,7 +79,7 @@ namespace Brarovo.CashServer.Cheques
                 return extension.AsReadOnly();
 			});
 
-            var customTemplates = GetCustomTemplatesFor(RazorChequeType.Bill);
+            var customTemplates = GetCustomTemplatesFor(RazorChequeType.BillCheque);
 		    var razorBill = ChequeModels.BillCheque.Create(chequeCommonData, order, extensions, additionalServiceChequeItems, mainCashRegister);
 
             // The returned factory renders only when invoked, so extensions stay unevaluated until
@@ -115,7 +118,7 @@ namespace Brarovo.CashServer.Cheques
                 var cardExtensions = extension.StartWith(braratroCardExtension).ToList();
 				return cardExtensions;
 			});
-            var customTemplates = GetCustomTemplatesFor(RazorChequeType.DeliveryBill);
+            var customTemplates = GetCustomTemplatesFor(RazorChequeType.DeliveryBillCheque);
 
             // Repeat yields the same PrintItem instance DeliveryBillCount times, so the markup is
             // rendered once and printed that many times; a count of zero yields nothing.
@@ -397,7 +400,7 @@ namespace Brarovo.CashServer.Cheques
                 throw new ArgumentNullException(nameof(cashRegister));
 
             var chequeCommonData = new ChequeCommonData();
-            var order = Services.FrontEntities.TryGet<IBaseOrderEntity>(chequeTask.OrderId);
+            var order = Services.FrontEntities.TryGet<IBaseOrderEntity>(chequeTask.OrderId.GetValueOrDefault());
 
             IKitchenOrder kitchenOrder = null;
             if(order != null)
@@ -421,7 +424,7 @@ namespace Brarovo.CashServer.Cheques
             var cashChequeData = new CashChequeData(isForReport, Services.ServerEntities.TryGet<IUser>(chequeTask.CashierId), chequeTask.OperationTime, cafeSession);
             var templates = GetCustomTemplatesFor(RazorChequeType.ReceiptCheque);
             var markup = GetMarkup(
-                () => ChequeModels.ReceiptCheque.Create(chequeCommonData, cashChequeData, chequeTask, chequeExtensions, isFullCheque, order, kitchenOrder, orderPrices, orderTaxes, parentOrder),
+                () => ChequeModels.ReceiptCheque.Create(chequeCommonData, cashChequeData, chequeTask.ConvertToDTO<Services.Data.FrontAgentMessages.ChequeTask>(), chequeExtensions, isFullCheque, order, kitchenOrder, orderPrices, orderTaxes, parentOrder),
                 Templates.ReceiptCheque,
                 templates)
                 .Root;
@@ -447,7 +450,7 @@ namespace Brarovo.CashServer.Cheques
             var cashChequeData = new CashChequeData(isForReport, Services.ServerEntities.TryGet<IUser>(chequeTask.CashierId), chequeTask.OperationTime, cafeSession);
             var chequeSettings = Brarovo.CashServer.Data.CafeSetup.Instance.ChequeTemplatesSettings;
             var markup = GetDocument(
-                ChequeModels.CashRegisterChequeAddition.Create(chequeCommonData, cashChequeData, order, chequeTask, organizationDetails),
+                ChequeModels.CashRegisterChequeAddition.Create(chequeCommonData, cashChequeData, order, chequeTask.ConvertToDTO<Services.Data.FrontAgentMessages.ChequeTask>(), organizationDetails),
                 Templates.CashRegisterChequeAddition,
                 chequeSettings.RazorTemplates.CashRegisterChequeAddition,
                 chequeSettings.RazorTemplates.GetEngineVersion(RazorChequeType.CashRegisterChequeAddition))
@@ -473,14 +476,14 @@ namespace Brarovo.CashServer.Cheques
 
 			var chequeCommonData = new ChequeCommonData();
 		    // При некоторых ИНН на кассе OrderId чека коррекции может быть GUID.Empty.
-		    var order = correctionTask.OrderId == Guid.Empty ? null : Services.FrontEntities.TryGet<IBaseOrderEntity>(correctionTask.OrderId);
+		    var order = correctionTask.OrderId == Guid.Empty ? null : Services.FrontEntities.TryGet<IBaseOrderEntity>(correctionTask.OrderId.GetValueOrDefault());
 		    var cafeSession = order == null || order.SessionId == Guid.Empty
 			    ? Services.CafeSessions[cashRegister]
 			    : Services.FrontEntities.Get<ICafeSession>(order.SessionId);
 			var cashChequeData = new CashChequeData(isForReport, Services.ServerEntities.TryGet<IUser>(correctionTask.CashierId), correctionTask.OperationTime, cafeSession);
 			var chequeSettings = Brarovo.CashServer.Data.CafeSetup.Instance.ChequeTemplatesSettings;
 			var markup = GetDocument(
-					ChequeModels.CashRegisterCorrectionChequeAddition.Create(chequeCommonData, cashChequeData, order, correctionTask, organizationDetails),
+					ChequeModels.CashRegisterCorrectionChequeAddition.Create(chequeCommonData, cashChequeData, order, correctionTask.ConvertToDTO<Services.Data.FrontAgentMessages.Ffd11CorrectionTask>(), organizationDetails),
 					Templates.CashRegisterCorrectionChequeAddition,
 					chequeSettings.RazorTemplates.CashRegisterCorrectionChequeAddition,
 					chequeSettings.RazorTemplates.GetEngineVersion(RazorChequeType.CashRegisterCorrectionChequeAddition))
@@ -872,13 +875,13 @@ namespace Brarovo.CashServer.Cheques
 
 			switch(chequeType)
 			{
-				case RazorChequeType.Bill:
+				case RazorChequeType.BillCheque:
 					return new CustomTemplates(chequeSettings.RazorTemplates.BillCheque, engineVersion);
 				case RazorChequeType.CashMemoCheque:
 					return new CustomTemplates(chequeSettings.RazorTemplates.CashMemoCheque, engineVersion);
 				case RazorChequeType.CookingCompleteCheque:
 					return new CustomTemplates(chequeSettings.RazorTemplates.CookingCompleteCheque, engineVersion);
-				case RazorChequeType.DeliveryBill:
+				case RazorChequeType.DeliveryBillCheque:
 					return new CustomTemplates(chequeSettings.RazorTemplates.DeliveryBillCheque, engineVersion);
 				case RazorChequeType.DeliverySticker:
 					return new CustomTemplates(chequeSettings.RazorTemplates.DeliverySticker, engineVersion);
