@@ -20,10 +20,10 @@ namespace IxteMex.Api.V9.Editors
     {
         private void CheckOrdersTypes()
         {
-            // Returns early when the settings require no order type and no DeliveryByClient order
+            // Returns early when the settings require no order type and no DeliveryPickup order
             // type exists. Delivery orders are excluded below because
             // CheckDeliveryPropertyAndOrderType requires their type on its own.
-            if (Services.Config.CafeSetup.Instance.OrderTypeFillRequirements == OrderTypeFillRequirements.None && Services.ServerEntities.GetAllNotDeleted<IOrderType>(orderType => orderType.OrderServiceType == OrderServiceTypes.DeliveryByClient).IsEmpty())
+            if (Services.Config.CafeSetup.Instance.OrderTypeFillRequirements == OrderTypeFillRequirements.NotRequired && Services.ServerEntities.GetAllNotDeleted<IOrderType>(orderType => orderType.OrderServiceType == OrderServiceTypes.DeliveryPickup).IsEmpty())
             {
                 return;
             }
@@ -44,10 +44,10 @@ namespace IxteMex.Api.V9.Editors
                 return;
             }
             // Skipping the check needs two things: the configured requirement is at or below the
-            // level passed in, and no order type with DeliveryByClient service exists. If any such
+            // level passed in, and no order type with DeliveryPickup service exists. If any such
             // type exists, a non-delivery order must always have a type.
             if (Services.Config.CafeSetup.Instance.OrderTypeFillRequirements <= requirements && Services.ServerEntities.GetAllNotDeleted<IOrderType>().All(
-                    orderType => orderType.OrderServiceType != OrderServiceTypes.DeliveryByClient))
+                    orderType => orderType.OrderServiceType != OrderServiceTypes.DeliveryPickup))
             {
                 return;
             }
@@ -68,7 +68,7 @@ namespace IxteMex.Api.V9.Editors
             // Orders that have reached Bill, deleted orders and delivery orders do not count as
             // occupying a table.
             var rawOrders = ServiceFactory.Instance.Orders.GetAllNotDeletedOrders()
-                                          .Where(order => order.Status.NotIn(OrderStatus.Bill, OrderStatus.Deleted)
+                                          .Where(order => order.Status.NotIn(OrderStatus.CLOSED, OrderStatus.DELETED)
                                                        && !(order is IDeliveryOrder)
                                                        && (order.ReserveId == Guid.Empty || order.Waiter != null))
                                           .ToList();
@@ -134,12 +134,12 @@ namespace IxteMex.Api.V9.Editors
             {
                 throw new ArgumentNullException(nameof(deliveryOrder));
             }
-            // A delayed delivery skips every confirm-time and actual-time rule.
-            if (deliveryOrder.Delivery.Status == DeliveryStatus.Delayed)
+            // A delivery with an incorrect address skips every confirm-time and actual-time rule.
+            if (deliveryOrder.Delivery.Status == DeliveryStatus.IncorrectAddress)
             {
                 return;
             }
-            // Every status other than Unconfirmed and Delayed counts as confirmed and needs
+            // Every status other than Unconfirmed and IncorrectAddress counts as confirmed and needs
             // ConfirmTime.
             if (deliveryOrder.Delivery.Status != DeliveryStatus.Unconfirmed)
             {
@@ -157,10 +157,10 @@ namespace IxteMex.Api.V9.Editors
                     throw new ConstraintViolationException("Confirm time should not be specified for unconfirmed delivery {0}.", deliveryOrder.Id);
                 }
             }
-            // This relies on the order of the DeliveryStatus values: SentOut and every status
+            // This relies on the order of the DeliveryStatus values: Delivered and every status
             // after it count as delivered and need ActualTime. The check below covers all earlier
             // statuses.
-            if (deliveryOrder.Delivery.Status >= DeliveryStatus.SentOut)
+            if (deliveryOrder.Delivery.Status >= DeliveryStatus.Delivered)
             {
                 // Уже доставлен (отвезена)
                 if (!deliveryOrder.Delivery.ActualTime.HasValue)
@@ -168,7 +168,7 @@ namespace IxteMex.Api.V9.Editors
                     throw new ConstraintViolationException("Actual deliver time should be specified for delivered delivery {0}.", deliveryOrder.Id);
                 }
             }
-            if (deliveryOrder.Delivery.Status < DeliveryStatus.SentOut)
+            if (deliveryOrder.Delivery.Status < DeliveryStatus.Delivered)
             {
                 // Ещё не отвезена
                 if (deliveryOrder.Delivery.ActualTime.HasValue)
@@ -198,7 +198,7 @@ namespace IxteMex.Api.V9.Editors
             {
                 throw new ConstraintViolationException("Delivery by courier ({0}) must have address.", deliveryOrder.Id);
             }
-            if (orderType.OrderServiceType == OrderServiceTypes.SelfService)
+            if (orderType.OrderServiceType == OrderServiceTypes.DeliveryPickup)
             {
                 if (deliveryOrder.Delivery.Address != null)
                 {

@@ -126,7 +126,7 @@ namespace IxteMex.Api.V9.Editors {
                     paymentType.Name, paymentType.Id);
             }
             // Compatibility depends only on whether the order is a delivery order.
-            if (!ServiceFactory.Instance.Payment.IsPaymentTypeCompatibleWithOrder(paymentType, order is IDeliveryOrder))
+            if (!ServiceFactory.Instance.Payment.IsPaymentTypeCompatibleWithOrder(paymentType, order is Brarovo.CashServer.Services.Data.Deliveries.IDeliveryOrder))
             {
                 throw new ConstraintViolationException(
                     "Order ({0}) not compatible with payment type {1} ({2}) ", order.Id, paymentType.Name, paymentType.Id);
@@ -380,7 +380,7 @@ namespace IxteMex.Api.V9.Editors {
         {
             // Delivery and fast-food orders accept only the Unset course; any other course is
             // rejected for both.
-            if (order is IDeliveryOrder && course != OrderItemCourse.Unset)
+            if (order is Brarovo.CashServer.Services.Data.Deliveries.IDeliveryOrder && course != OrderItemCourse.Unset)
             {
                 throw new ConstraintViolationException($"Cannot use course {course} for product {productName} in order №{order.Number} ({order.Id}) of type DeliveryOrder. " +
                                                        "Delivery orders don't support cooking courses since all order items should be delivered together.");
@@ -440,14 +440,14 @@ namespace IxteMex.Api.V9.Editors {
             {
                 case WriteoffOptions.Type.TracesNotFound:
                     // With traces not found, a user with an open personal session is needed only
-                    // when the removal type's write-off type is exactly Personal; other types pass
+                    // when the removal type's write-off type is exactly Waiter; other types pass
                     // without a user.
-                    if (removalType.WriteoffType == WriteoffType.Personal)
+                    if (removalType.WriteoffType == WriteoffType.Waiter)
                     {
                         if (user == null)
                         {
                             throw new ConstraintViolationException("Removal type “{0}” has only available write-off type “{1}”, which has no required user.",
-                                removalType.Name, WriteoffType.Personal);
+                                removalType.Name, WriteoffType.Waiter);
                         }
                         if (!ServiceFactory.Instance.Users.HasPersonalSession(user))
                         {
@@ -467,21 +467,21 @@ namespace IxteMex.Api.V9.Editors {
                 case WriteoffOptions.Type.WrittenOffByCompany:
                     // WriteoffType is checked as flags, so a removal type may allow several
                     // write-off kinds at once.
-                    if (!removalType.WriteoffType.HasFlag(WriteoffType.Company))
+                    if (!removalType.WriteoffType.HasFlag(WriteoffType.Cafe))
                     {
                         throw new ConstraintViolationException("Removal type “{0}” doesn't allow such write-off type “{1}”.",
                             removalType.Name, writeoffOptions.WriteoffType);
                     }
                     break;
                 case WriteoffOptions.Type.WrittenOffByOwner:
-                    if (!removalType.WriteoffType.HasFlag(WriteoffType.Owner))
+                    if (!removalType.WriteoffType.HasFlag(WriteoffType.User))
                     {
                         throw new ConstraintViolationException("Removal type “{0}” doesn't allow such write-off type “{1}”.",
                             removalType.Name, writeoffOptions.WriteoffType);
                     }
                     break;
                 case WriteoffOptions.Type.WrittenOffByUsers:
-                    if (!removalType.WriteoffType.HasFlag(WriteoffType.Personal))
+                    if (!removalType.WriteoffType.HasFlag(WriteoffType.Waiter))
                     {
                         throw new ConstraintViolationException("Removal type “{0}” doesn't allow such write-off type “{1}”.",
                             removalType.Name, writeoffOptions.WriteoffType);
@@ -501,7 +501,7 @@ namespace IxteMex.Api.V9.Editors {
         public static void CheckOrderStatusIsNew(OrderStatus orderStatus)
         {
             // The message shows the status in its API form so callers see the same names they use.
-            if (orderStatus != OrderStatus.New)
+            if (orderStatus != OrderStatus.NEW)
             {
                 throw new ConstraintViolationException(
                     "Cannot apply changes to order with “{0}” status. Operation supported only for order in status “{1}”.",
@@ -511,7 +511,7 @@ namespace IxteMex.Api.V9.Editors {
 
         public static void CheckOrderStatusIsClosed(OrderStatus orderStatus)
         {
-            if (orderStatus != OrderStatus.Closed)
+            if (orderStatus != OrderStatus.CLOSED)
             {
                 throw new ConstraintViolationException(
                     "Cannot apply changes to order with “{0}” status. Operation supported only for order in status “{1}”.",

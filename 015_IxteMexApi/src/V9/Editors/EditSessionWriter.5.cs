@@ -94,20 +94,20 @@ namespace IxteMex.Api.V9.Editors {
         }
 
         /// <summary>
-        /// Open means New or Bill; Paid, which the API reports as Closed, is rejected here.
+        /// Open means New or Bill; Closed is rejected here.
         /// </summary>
         public static void CheckOrderStatusIsOpen(OrderStatus orderStatus) {
-            if (orderStatus.NotIn(OrderStatus.New, OrderStatus.Bill))
+            if (orderStatus.NotIn(OrderStatus.NEW, OrderStatus.BILL))
                 throw new ConstraintViolationException(
                     "Cannot apply changes to order with “{0}” status. Operation supported only for order in status “{1}” or “{2}”.",
                     orderStatus.ToApiOrderStatus(), ApiOrderStatus.New, ApiOrderStatus.Bill);
         }
 
         /// <summary>
-        /// This also accepts Paid, reported to the API as Closed.
+        /// This also accepts Closed.
         /// </summary>
         public static void CheckOrderStatusIsOpenOrClosed(OrderStatus orderStatus) {
-            if (orderStatus.NotIn(OrderStatus.New, OrderStatus.Bill, OrderStatus.Paid)) {
+            if (orderStatus.NotIn(OrderStatus.NEW, OrderStatus.BILL, OrderStatus.CLOSED)) {
                 throw new ConstraintViolationException(
                     "Cannot apply changes to order with “{0}” status. Operation supported only for order in status “{1}”, “{2}”" +
                     "or “{3}”.",
@@ -116,7 +116,7 @@ namespace IxteMex.Api.V9.Editors {
         }
 
         public static void CheckOrderStatusIsNotDeleted(OrderStatus orderStatus) {
-            if (orderStatus == OrderStatus.Deleted)
+            if (orderStatus == OrderStatus.DELETED)
                 throw new ConstraintViolationException("Cannot apply changes to order with “{0}” status.", orderStatus.ToApiOrderStatus());
         }
 

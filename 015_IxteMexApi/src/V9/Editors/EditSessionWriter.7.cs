@@ -252,15 +252,15 @@ namespace IxteMex.Api.V9.Editors
 			if (address == null)
 				throw new ArgumentNullException(nameof(address));
 
-			IRegion region = null;
+			Brarovo.CashServer.Services.Data.IRegion region = null;
 			// An empty region id means the address has no region, so the lookup is skipped and
 			// region stays null.
 			if (address.RegionId != Guid.Empty)
 			{
-				region = Services.ServerEntities.Get<IRegion>(address.RegionId);
+				region = Services.ServerEntities.Get<Brarovo.CashServer.Services.Data.IRegion>(address.RegionId);
 			}
 
-			var convertedAddress = new Address(
+			var convertedAddress = new Brarovo.CashServer.Services.Data.Address(
 				line1: address.Line1, 
 				line2: address.Line2,
 				house: address.House, 

@@ -127,19 +127,19 @@ namespace IxteMex.Api.V9.Editors
             {
                 case WriteoffOptions.Type.Default:
                     // With WriteoffOptions.Type.Default the removal type decides the method. No
-                    // account gives no write-off, and the IncomingPosting flag is tested before
-                    // UserPayment. A removal type with both flags therefore gets the cafe method.
+                    // account gives no write-off, and the Cafe flag is tested before
+                    // User. A removal type with both flags therefore gets the cafe method.
                     if(removalType.Account == null)
                     {
                         return Services.Orders.CreateNowriteoffDeletionMethod(removalType, comment);
                     }
-                    if (removalType.WriteoffType.HasFlag(WriteoffType.IncomingPosting))
+                    if (removalType.WriteoffType.HasFlag(Brarovo.CashServer.Services.Data.WriteoffType.Cafe))
                     {
                         return Services.Orders.CreateCafeDeletionMethod(removalType, comment);
                     }
-                    if (removalType.WriteoffType.HasFlag(WriteoffType.UserPayment))
+                    if (removalType.WriteoffType.HasFlag(Brarovo.CashServer.Services.Data.WriteoffType.User))
                     {
-                        // A UserPayment write-off is charged to defaultUser. Every other
+                        // A User write-off is charged to defaultUser. Every other
                         // account-based removal type falls through to selectedUser.
                         return Services.Orders.CreateUserDeletionMethod(removalType, comment, Services.Config.Group.Current, defaultUser);
                     }

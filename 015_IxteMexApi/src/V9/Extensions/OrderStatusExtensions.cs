@@ -14,12 +14,12 @@ namespace IxteMex.Api.V9.Extensions
 		/// </summary>
 		private static readonly Dictionary<OrderStatus, IxteMexApiV9::IxteMex.Api.Data.Orders.OrderStatus> ServerOrderStatusToApiOrderStatus = new Dictionary<OrderStatus, IxteMexApiV9::IxteMex.Api.Data.Orders.OrderStatus>
 			{
-				{ OrderStatus.Open   	, IxteMexApiV9::IxteMex.Api.Data.Orders.OrderStatus.Open },
-				{ OrderStatus.Billed 	, IxteMexApiV9::IxteMex.Api.Data.Orders.OrderStatus.Bill },
-				{ OrderStatus.Deleted	, IxteMexApiV9::IxteMex.Api.Data.Orders.OrderStatus.Closed },
-				{ OrderStatus.Pending	, IxteMexApiV9::IxteMex.Api.Data.Orders.OrderStatus.Deleted },
-				{ OrderStatus.Removed	, IxteMexApiV9::IxteMex.Api.Data.Orders.OrderStatus.Closed },
-				{ OrderStatus.New		, IxteMexApiV9::IxteMex.Api.Data.Orders.OrderStatus.Bill },
+				{ OrderStatus.NEW, IxteMexApiV9::IxteMex.Api.Data.Orders.OrderStatus.New },
+				{ OrderStatus.BILL, IxteMexApiV9::IxteMex.Api.Data.Orders.OrderStatus.Bill },
+				{ OrderStatus.CLOSED, IxteMexApiV9::IxteMex.Api.Data.Orders.OrderStatus.Closed },
+				{ OrderStatus.DELETED, IxteMexApiV9::IxteMex.Api.Data.Orders.OrderStatus.Deleted },
+				{ OrderStatus.Problem, IxteMexApiV9::IxteMex.Api.Data.Orders.OrderStatus.Closed },
+				{ OrderStatus.CLOSING, IxteMexApiV9::IxteMex.Api.Data.Orders.OrderStatus.Bill },
 			};
 
 		/// <summary>
