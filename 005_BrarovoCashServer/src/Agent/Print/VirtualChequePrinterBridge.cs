@@ -143,13 +143,13 @@ namespace Brarovo.CashServer.Agent.Print
                 }
             }
 
-            // A storno takes the sums back.
+            // The cash kept is the cash tendered less the change; a storno takes the sums back.
             var sign = chequeTask.Storno ? -1 : 1;
             lock (states)
             {
                 var state = GetState(device);
                 state.SaleNumber++;
-                state.CashSum += sign * chequeTask.CashPayments.Sum(p => p.Sum);
+                state.CashSum += sign * (task.CashPayment - task.GetChangeSum());
                 state.TotalIncomeSum += sign * chequeTask.ResultSum;
             }
 
