@@ -10,13 +10,25 @@ namespace IxteMex.PrintTemplates.Reports
     {
         public static string CafeSessionClosingSummaryReport => Read(nameof(CafeSessionClosingSummaryReport));
         public static string CafeSessionSummaryReport => Read(nameof(CafeSessionSummaryReport));
+        public static string DeliveryDishesReport => Read(nameof(DeliveryDishesReport));
         public static string DonationsReport => Read(nameof(DonationsReport));
+        public static string EgaisProductUnsealReport => Read(nameof(EgaisProductUnsealReport));
+        public static string EmployeeDebtsReport => Read(nameof(EmployeeDebtsReport));
         public static string OrderGapReport => Read(nameof(OrderGapReport));
         public static string OrdersSummaryReport => Read(nameof(OrdersSummaryReport));
+        public static string ProblemOperationsReport => Read(nameof(ProblemOperationsReport));
         public static string PayInOutReport => Read(nameof(PayInOutReport));
+        public static string SalesByPaymentTypeServerReport => Read(nameof(SalesByPaymentTypeServerReport));
         public static string SalesByPaymentTypeSessionReport => Read(nameof(SalesByPaymentTypeSessionReport));
+        public static string ServerHourlyReport => Read(nameof(ServerHourlyReport));
+        public static string SessionDeliveriesReport => Read(nameof(SessionDeliveriesReport));
+        public static string SessionDiscountReport => Read(nameof(SessionDiscountReport));
+        public static string SessionExpenseReport => Read(nameof(SessionExpenseReport));
+        public static string SessionHourlyReport => Read(nameof(SessionHourlyReport));
         public static string SessionSalesExtendedRegisterReport => Read(nameof(SessionSalesExtendedRegisterReport));
         public static string SessionSalesRegisterReport => Read(nameof(SessionSalesRegisterReport));
+        public static string SessionSalesReport => Read(nameof(SessionSalesReport));
+        public static string SessionWriteoffReport => Read(nameof(SessionWriteoffReport));
         public static string XReport => Read(nameof(XReport));
 
         private static string Read(string name)
