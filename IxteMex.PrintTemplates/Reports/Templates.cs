@@ -16,11 +16,14 @@ namespace IxteMex.PrintTemplates.Reports
         public static string EmployeeDebtsReport => Read(nameof(EmployeeDebtsReport));
         public static string OrderGapReport => Read(nameof(OrderGapReport));
         public static string OrdersSummaryReport => Read(nameof(OrdersSummaryReport));
-        public static string ProblemOperationsReport => Read(nameof(ProblemOperationsReport));
         public static string PayInOutReport => Read(nameof(PayInOutReport));
+        public static string ProblemOperationsReport => Read(nameof(ProblemOperationsReport));
         public static string SalesByPaymentTypeServerReport => Read(nameof(SalesByPaymentTypeServerReport));
         public static string SalesByPaymentTypeSessionReport => Read(nameof(SalesByPaymentTypeSessionReport));
+        public static string SalesByTypeWithTaxSessionReport => Read(nameof(SalesByTypeWithTaxSessionReport));
+        public static string SalesByWaiterServerReport => Read(nameof(SalesByWaiterServerReport));
         public static string ServerHourlyReport => Read(nameof(ServerHourlyReport));
+        public static string ServerSalesReport => Read(nameof(ServerSalesReport));
         public static string SessionDeliveriesReport => Read(nameof(SessionDeliveriesReport));
         public static string SessionDiscountReport => Read(nameof(SessionDiscountReport));
         public static string SessionExpenseReport => Read(nameof(SessionExpenseReport));

@@ -1,6 +1,9 @@
 using System;
 using System.Linq;
 using Brarovo.CashServer.Reports;
+using Brarovo.CashServer.Services.Data.ReportSettings.CustomReports;
+using Brarovo.CashServer.Services.RmsEntityRazorWrappers;
+using Brarovo.Common.Extensions;
 using Brarovo.CashServer.Services.Data.Reports;
 using IxteMex.PrintTemplates;
 using IxteMex.PrintTemplates.Reports;
@@ -23,6 +26,23 @@ namespace Brarovo.Tests.CashServer
             public override string Category => ReportCategories.CashRegister;
             public override ReportRequirements Requirements => ReportRequirements.CashSession;
             protected override string Template => Templates.PayInOutReport;
+        }
+
+        private sealed class ServerPaymentsTemplateReport : ReportWithTemplate
+        {
+            public override string Id => "test";
+            public override string Name => "Server payments";
+            public override string Category => ReportCategories.Revenue;
+            public override ReportRequirements Requirements => ReportRequirements.None;
+            protected override string Template => Templates.SalesByPaymentTypeServerReport;
+        }
+
+        private static IOrderPaymentTransaction Payment(decimal sum, DateTime date)
+        {
+            var transaction = Substitute.For<IOrderPaymentTransaction>();
+            transaction.Sum.Returns(sum);
+            transaction.Date.Returns(date);
+            return transaction;
         }
 
         private static IPayInOutFiscalTransaction PayInOut(decimal sum, bool isPayIn)
@@ -51,6 +71,23 @@ namespace Brarovo.Tests.CashServer
             Assert.Equal("Pay in/out", (string)report.GetMarkup().Element("center"));
             Assert.Contains("7", pairs);
             Assert.Equal(new[] { PrintUtils.FormatPrice(100m), PrintUtils.FormatPrice(-30m), PrintUtils.FormatPrice(70m) }, pairs.Skip(pairs.Count - 3));
+        }
+
+        [Fact]
+        public void AServerReportPrintsOnlyThePaymentsOfItsDefaultPeriod()
+        {
+            var pages = DefaultReports.GetReportFor(Brarovo.Data.ReportSource.SALES_BY_PAYMENT_TYPE_SERVER_REPORT).GetPagesNullSafe()
+                .Select(page => new ReportParametersPage(page)).ToList().AsReadOnly();
+            var model = Substitute.For<ITemplateModel>();
+            model.ReportSettings.Returns(new CustomReportSettings(pages).ConvertToReportTemplateSettings(new WrapContext()));
+            var payments = new[] { Payment(40m, DateTime.Now), Payment(500m, DateTime.Today.AddDays(-1)) };
+            model.Transactions.GetOrderPaymentTransactions().Returns(payments);
+            var report = new ServerPaymentsTemplateReport();
+
+            report.Calculate(model);
+
+            var total = report.GetMarkup().Elements("pair").Last();
+            Assert.Equal(PrintUtils.FormatPrice(40m), (string)total.Attribute("right"));
         }
 
         [Fact]
