@@ -18,6 +18,8 @@ namespace IxteMex.Api.V8
     using PermissionsCheckMode = IxteMexApiV8::IxteMex.Api.PermissionsCheckMode;
     internal sealed partial class PluginViewManager : DisconnectableMarshalByRefObject, IViewManager
     {
+        private readonly Action<string> changeProgressBarMessage;
+
         private bool IsBackground { get; }
 
         [Obsolete("Оставлено ради API оборудовния. Исправить в RMS-49151 и RMS-49136")]
@@ -33,7 +35,10 @@ namespace IxteMex.Api.V8
             IsBackground = false;
         }
 
-        public PluginViewManager(Action<string> changeProgressBarMessage)
+        // V8's IViewManager has no navigation call, so nothing records a screen here: it stays null.
+        internal Brarovo.CashServer.Services.Api.IScreenToNavigate ScreenToNavigateAfterOperation { get; private set; }
+
+        public PluginViewManager(Action<string> changeProgressBarMessage, bool canNavigateAfterOperation = false)
         {
             this.changeProgressBarMessage = changeProgressBarMessage;
             // Passing no progress callback marks the manager as background, and then every popup

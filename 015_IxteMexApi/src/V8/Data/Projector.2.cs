@@ -33,6 +33,16 @@ using BarcodeContainer = IxteMex.Api.V8.Data.Assortment.BarcodeContainer;
 using IRemovalType = IxteMexApiV8::IxteMex.Api.Data.Orders.IRemovalType;
 using IOrderCombo = IxteMexApiV8::IxteMex.Api.Data.Orders.IOrderCombo;
 using OrderItemCourse = IxteMexApiV8::IxteMex.Api.Data.Orders.OrderItemCourse;
+using Product = IxteMex.Api.V8.Data.Assortment.Product;
+using Container = IxteMex.Api.V8.Data.Assortment.Container;
+using ProductGroup = IxteMex.Api.V8.Data.Assortment.ProductGroup;
+using ProductCategory = IxteMex.Api.V8.Data.Assortment.ProductCategory;
+using ProductItemCategory = IxteMex.Api.V8.Data.Assortment.ProductItemCategory;
+using ProductScale = IxteMex.Api.V8.Data.Assortment.ProductScale;
+using ProductSize = IxteMex.Api.V8.Data.Assortment.ProductSize;
+using ProductTag = IxteMex.Api.V8.Data.Assortment.ProductTag;
+using ProductTagGroup = IxteMex.Api.V8.Data.Assortment.ProductTagGroup;
+using RemovalType = IxteMex.Api.V8.Data.Orders.RemovalType;
 
 namespace IxteMex.Api.V8.Data
 {
@@ -78,7 +88,7 @@ namespace IxteMex.Api.V8.Data
 			newResult.FoodValueProtein = source.DefaultFoodValue.GetProtein();
 			newResult.FoodValueCarbohydrate = source.DefaultFoodValue.GetCarbohydrate();
 			newResult.FoodValueCaloricity = source.DefaultFoodValue.Caloricity;
-			newResult.Price = Services.PriceList.GetPrice( source );
+			newResult.Price = Services.PriceList.GetPrice( source, null );
 			newResult.CanSetOpenPrice = source.CalculateCanSetOpenPrice();
 			// Leaving the nullable unmapped would give course 0, which cannot be told apart from a
 			// real course. NoDefaultCourse keeps "none" distinct.
@@ -109,7 +119,7 @@ namespace IxteMex.Api.V8.Data
 			// one barcode object. A null item in Barcodes maps to a null entry in the list.
 			newResult.BarcodeContainers = source.Barcodes.Select( item => CreateFrom( item ) ).ToList();
 
-			newResult.TaxCategory = CreateFrom( Services.PriceList.GetTaxCategory( source ) );
+			newResult.TaxCategory = CreateFrom( Services.PriceList.GetTaxCategory( source, null, null, null ) );
 			newResult.OuterEconomicActivityNomenclatureCode = CreateFrom( source.OuterEconomicActivityNomenclatureCode );
 			newResult.UseBalanceForSell = source.UseBalanceForSell;
 			newResult.ProductTags = source.ProductTags.Select( item => CreateFrom( item ) ).ToList();
