@@ -22,12 +22,6 @@ namespace IxteMex.Api.V10
     [UsedImplicitly]
     internal sealed partial class NotificationService : MarshalByRefObject, INotificationService
     {
-        /// <summary>
-        /// Every stream below reads from the one process-wide cash server instance; this class
-        /// holds no per-instance state.
-        /// </summary>
-        [NotNull] private static readonly ICashServerService service_ = CashServerService.Instance;
-
         #region Assortment
 
         /// <summary>
@@ -35,33 +29,33 @@ namespace IxteMex.Api.V10
         /// returned observable is up to the caller. A fresh Projector is made per event.
         /// </summary>
         [UsedImplicitly]
-        public IObservable<Api.Data.Common.EntityChangedEventArgs<Api.Data.Assortment.IMeasuringUnit>> MeasuringUnitListChanged => service_.Subscribe<IMeasuringUnit>().Select(e => new Api.Data.Common.EntityChangedEventArgs<Api.Data.Assortment.IMeasuringUnit>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi()));
+        public IObservable<Api.Data.Common.EntityChangedEventArgs<Api.Data.Assortment.IMeasuringUnit>> MeasuringUnitListChanged => ServiceFactory.Instance.ServerEntities.GetObserverableFor<IMeasuringUnit>().Select(e => new Api.Data.Common.EntityChangedEventArgs<Api.Data.Assortment.IMeasuringUnit>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi()));
         [UsedImplicitly]
-        public IObservable<Api.Data.Common.EntityChangedEventArgs<Api.Data.Assortment.IProductSize>> ProductSizesListChanged => service_.Subscribe<IProductSize>().Select(e => new Api.Data.Common.EntityChangedEventArgs<Api.Data.Assortment.IProductSize>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi()));
+        public IObservable<Api.Data.Common.EntityChangedEventArgs<Api.Data.Assortment.IProductSize>> ProductSizesListChanged => ServiceFactory.Instance.ServerEntities.GetObserverableFor<IProductSize>().Select(e => new Api.Data.Common.EntityChangedEventArgs<Api.Data.Assortment.IProductSize>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi()));
         [UsedImplicitly]
-        public IObservable<Api.Data.Common.EntityChangedEventArgs<Api.Data.Assortment.IProductTag>> ProductTagsListChanged => service_.Subscribe<IProductTag>().Select(e => new Api.Data.Common.EntityChangedEventArgs<Api.Data.Assortment.IProductTag>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi()));
+        public IObservable<Api.Data.Common.EntityChangedEventArgs<Api.Data.Assortment.IProductTag>> ProductTagsListChanged => ServiceFactory.Instance.ServerEntities.GetObserverableFor<IProductTag>().Select(e => new Api.Data.Common.EntityChangedEventArgs<Api.Data.Assortment.IProductTag>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi()));
         [UsedImplicitly]
-        public IObservable<Api.Data.Common.EntityChangedEventArgs<Api.Data.Assortment.IProductTagGroup>> ProductTagGroupsListChanged => service_.Subscribe<IProductTagGroup>().Select(e => new Api.Data.Common.EntityChangedEventArgs<Api.Data.Assortment.IProductTagGroup>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi()));
+        public IObservable<Api.Data.Common.EntityChangedEventArgs<Api.Data.Assortment.IProductTagGroup>> ProductTagGroupsListChanged => ServiceFactory.Instance.ServerEntities.GetObserverableFor<IProductTagGroup>().Select(e => new Api.Data.Common.EntityChangedEventArgs<Api.Data.Assortment.IProductTagGroup>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi()));
         [UsedImplicitly]
-        public IObservable<Api.Data.Common.EntityChangedEventArgs<Api.Data.Assortment.ICompoundItemTemplate>> ModifierSchemasListChanged => service_.Subscribe<IModifierSchema>().Select(e => new Api.Data.Common.EntityChangedEventArgs<Api.Data.Assortment.ICompoundItemTemplate>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi()));
+        public IObservable<Api.Data.Common.EntityChangedEventArgs<Api.Data.Assortment.ICompoundItemTemplate>> ModifierSchemasListChanged => ServiceFactory.Instance.ServerEntities.GetObserverableFor<IModifierSchema>().Select(e => new Api.Data.Common.EntityChangedEventArgs<Api.Data.Assortment.ICompoundItemTemplate>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi()));
 
         #endregion
         #region Orders
 
         [UsedImplicitly]
-        public IObservable<Api.Data.Common.EntityChangedEventArgs<Api.Data.Orders.IRemovalType>> RemovalTypesListChanged => service_.Subscribe<IRemovalType>().Select(e => new Api.Data.Common.EntityChangedEventArgs<Api.Data.Orders.IRemovalType>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi()));
+        public IObservable<Api.Data.Common.EntityChangedEventArgs<Api.Data.Orders.IRemovalType>> RemovalTypesListChanged => ServiceFactory.Instance.ServerEntities.GetObserverableFor<IRemovalType>().Select(e => new Api.Data.Common.EntityChangedEventArgs<Api.Data.Orders.IRemovalType>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi()));
         /// <summary>
         /// Delivery orders are projected without a customer, so the API object carries an empty
         /// customer value here even when the order has one.
         /// </summary>
         [UsedImplicitly]
-        public IObservable<Api.Data.Common.EntityChangedEventArgs<Api.Data.Orders.IDeliveryOrder>> DeliveryOrdersChanged => service_.Subscribe<IDeliveryOrderEntity>().Select(e => new Api.Data.Common.EntityChangedEventArgs<Api.Data.Orders.IDeliveryOrder>(new Projector().CreateFrom(e.Entity, default(Maybe<ICustomerEntity>)), e.EventType.ToApi()));
+        public IObservable<Api.Data.Common.EntityChangedEventArgs<Api.Data.Orders.IDeliveryOrder>> DeliveryOrdersChanged => ServiceFactory.Instance.FrontEntities.GetObserverableFor<IDeliveryOrderEntity>().Select(e => new Api.Data.Common.EntityChangedEventArgs<Api.Data.Orders.IDeliveryOrder>(new Projector().CreateFrom(e.Entity, default(Maybe<ICustomerEntity>)), e.EventType.ToApi()));
         [UsedImplicitly]
-        public IObservable<Api.Data.Common.EntityChangedEventArgs<Api.Data.Orders.IPriceCategory>> ClientPriceCategoriesChanged => service_.Subscribe<IClientPriceCategory>().Select(e => new Api.Data.Common.EntityChangedEventArgs<Api.Data.Orders.IPriceCategory>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi()));
+        public IObservable<Api.Data.Common.EntityChangedEventArgs<Api.Data.Orders.IPriceCategory>> ClientPriceCategoriesChanged => ServiceFactory.Instance.ServerEntities.GetObserverableFor<IClientPriceCategory>().Select(e => new Api.Data.Common.EntityChangedEventArgs<Api.Data.Orders.IPriceCategory>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi()));
         [UsedImplicitly]
-        public IObservable<Api.Data.Common.EntityChangedEventArgs<Api.Data.Orders.IDiscountType>> DiscountTypesChanged => service_.Subscribe<IBaseDiscountType>().Select(e => new Api.Data.Common.EntityChangedEventArgs<Api.Data.Orders.IDiscountType>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi()));
+        public IObservable<Api.Data.Common.EntityChangedEventArgs<Api.Data.Orders.IDiscountType>> DiscountTypesChanged => ServiceFactory.Instance.ServerEntities.GetObserverableFor<IBaseDiscountType>().Select(e => new Api.Data.Common.EntityChangedEventArgs<Api.Data.Orders.IDiscountType>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi()));
         [UsedImplicitly]
-        public IObservable<Api.Data.Common.EntityChangedEventArgs<Api.Data.Orders.IDiscountCard>> DiscountCardsChanged => service_.Subscribe<IDiscountCard>().Select(e => new Api.Data.Common.EntityChangedEventArgs<Api.Data.Orders.IDiscountCard>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi()));
+        public IObservable<Api.Data.Common.EntityChangedEventArgs<Api.Data.Orders.IDiscountCard>> DiscountCardsChanged => ServiceFactory.Instance.ServerEntities.GetObserverableFor<IDiscountCard>().Select(e => new Api.Data.Common.EntityChangedEventArgs<Api.Data.Orders.IDiscountCard>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi()));
 
         #endregion
         #region PreliminaryOrders
@@ -69,63 +63,63 @@ namespace IxteMex.Api.V10
         // A repeat of PreliminaryOrderChanged: the copy in NotificationService.4.cs is built.
 #if REPEAT_OF_NOTIFICATIONSERVICE_4
         [UsedImplicitly]
-        public IObservable<Api.Data.Common.EntityChangedEventArgs<Api.Data.PreliminaryOrders.IPreliminaryOrder>> PreliminaryOrderChanged => service_.Subscribe<IPreliminaryOrder>().Select(e => new Api.Data.Common.EntityChangedEventArgs<Api.Data.PreliminaryOrders.IPreliminaryOrder>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi()));
+        public IObservable<Api.Data.Common.EntityChangedEventArgs<Api.Data.PreliminaryOrders.IPreliminaryOrder>> PreliminaryOrderChanged => ServiceFactory.Instance.FrontEntities.GetObserverableFor<IPreliminaryOrder>().Select(e => new Api.Data.Common.EntityChangedEventArgs<Api.Data.PreliminaryOrders.IPreliminaryOrder>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi()));
 #endif
 
         #endregion
         #region ProductStocks
 
         [UsedImplicitly]
-        public IObservable<Api.Data.Common.EntityChangedEventArgs<Api.Data.ProductStocks.IProductStocksList>> ProductStocksChanged => service_.Subscribe<IProductStocksContainer>().Select(e => new Api.Data.Common.EntityChangedEventArgs<Api.Data.ProductStocks.IProductStocksList>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi()));
+        public IObservable<Api.Data.Common.EntityChangedEventArgs<Api.Data.ProductStocks.IProductStocksList>> ProductStocksChanged => ServiceFactory.Instance.FrontEntities.GetObserverableFor<IProductStocksContainer>().Select(e => new Api.Data.Common.EntityChangedEventArgs<Api.Data.ProductStocks.IProductStocksList>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi()));
         #endregion
         #region Brd
 
         [UsedImplicitly]
-        public IObservable<Api.Data.Common.EntityChangedEventArgs<Api.Data.Brd.IDeliveryCancelCause>> DeliveryCancelCausesChanged => service_.Subscribe<IDeliveryCancelCause>().Select(e => new Api.Data.Common.EntityChangedEventArgs<Api.Data.Brd.IDeliveryCancelCause>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi()));
+        public IObservable<Api.Data.Common.EntityChangedEventArgs<Api.Data.Brd.IDeliveryCancelCause>> DeliveryCancelCausesChanged => ServiceFactory.Instance.ServerEntities.GetObserverableFor<IDeliveryCancelCause>().Select(e => new Api.Data.Common.EntityChangedEventArgs<Api.Data.Brd.IDeliveryCancelCause>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi()));
         [UsedImplicitly]
-        public IObservable<Api.Data.Common.EntityChangedEventArgs<Api.Data.Brd.IReserve>> ReservesChanged => service_.Subscribe<IReserveEntity>().Select(e => new Api.Data.Common.EntityChangedEventArgs<Api.Data.Brd.IReserve>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi()));
+        public IObservable<Api.Data.Common.EntityChangedEventArgs<Api.Data.Brd.IReserve>> ReservesChanged => ServiceFactory.Instance.FrontEntities.GetObserverableFor<IReserveEntity>().Select(e => new Api.Data.Common.EntityChangedEventArgs<Api.Data.Brd.IReserve>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi()));
         [UsedImplicitly]
-        public IObservable<Api.Data.Common.EntityChangedEventArgs<Api.Data.Brd.IRegion>> RegionsChanged => service_.Subscribe<IRegion>().Select(e => new Api.Data.Common.EntityChangedEventArgs<Api.Data.Brd.IRegion>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi()));
+        public IObservable<Api.Data.Common.EntityChangedEventArgs<Api.Data.Brd.IRegion>> RegionsChanged => ServiceFactory.Instance.ServerEntities.GetObserverableFor<IRegion>().Select(e => new Api.Data.Common.EntityChangedEventArgs<Api.Data.Brd.IRegion>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi()));
         [UsedImplicitly]
-        public IObservable<Api.Data.Common.EntityChangedEventArgs<Api.Data.Brd.ICity>> CitiesChanged => service_.Subscribe<ICity>().Select(e => new Api.Data.Common.EntityChangedEventArgs<Api.Data.Brd.ICity>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi()));
+        public IObservable<Api.Data.Common.EntityChangedEventArgs<Api.Data.Brd.ICity>> CitiesChanged => ServiceFactory.Instance.ServerEntities.GetObserverableFor<ICity>().Select(e => new Api.Data.Common.EntityChangedEventArgs<Api.Data.Brd.ICity>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi()));
         [UsedImplicitly]
-        public IObservable<IEnumerable<Api.Data.Brd.IStreet>> StreetsChanged => unifiedStreetChanged_.Select(entities =>
+        public IObservable<IEnumerable<Api.Data.Brd.IStreet>> StreetsChanged => ServiceFactory.Instance.CommonEntities.StreetChanges.Select(entities =>
         {
             var projector = new Projector();
             return entities.Select(e => projector.CreateFrom(e));
         });
 
         [UsedImplicitly]
-        public IObservable<IEnumerable<Api.Data.Brd.IClient>> ClientsChanged => unifiedClientChanged_.Select(entities =>
+        public IObservable<IEnumerable<Api.Data.Brd.IClient>> ClientsChanged => ServiceFactory.Instance.CommonEntities.CustomerChanges.Select(entities =>
         {
             var projector = new Projector();
             return entities.Select(e => projector.CreateFrom(e));
         });
 
         [UsedImplicitly]
-        public IObservable<Api.Data.Common.EntityChangedEventArgs<Api.Data.Brd.IMarketingSource>> MarketingSourcesChanged => service_.Subscribe<IMarketingSource>().Select(e => new Api.Data.Common.EntityChangedEventArgs<Api.Data.Brd.IMarketingSource>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi()));
+        public IObservable<Api.Data.Common.EntityChangedEventArgs<Api.Data.Brd.IMarketingSource>> MarketingSourcesChanged => ServiceFactory.Instance.ServerEntities.GetObserverableFor<IMarketingSource>().Select(e => new Api.Data.Common.EntityChangedEventArgs<Api.Data.Brd.IMarketingSource>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi()));
 
         #endregion
         #region Payments
 
         [UsedImplicitly]
-        public IObservable<Api.Data.Common.EntityChangedEventArgs<Api.Data.Payments.IPaymentType>> PaymentTypesChanged => service_.Subscribe<IPaymentType>().Select(e => new Api.Data.Common.EntityChangedEventArgs<Api.Data.Payments.IPaymentType>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi()));
+        public IObservable<Api.Data.Common.EntityChangedEventArgs<Api.Data.Payments.IPaymentType>> PaymentTypesChanged => ServiceFactory.Instance.ServerEntities.GetObserverableFor<IPaymentType>().Select(e => new Api.Data.Common.EntityChangedEventArgs<Api.Data.Payments.IPaymentType>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi()));
         [UsedImplicitly]
-        public IObservable<Api.Data.Common.EntityChangedEventArgs<Api.Data.Payments.IDonationType>> DonationTypesChanged => service_.Subscribe<IDonationType>().Select(e => new Api.Data.Common.EntityChangedEventArgs<Api.Data.Payments.IDonationType>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi()));
+        public IObservable<Api.Data.Common.EntityChangedEventArgs<Api.Data.Payments.IDonationType>> DonationTypesChanged => ServiceFactory.Instance.ServerEntities.GetObserverableFor<IDonationType>().Select(e => new Api.Data.Common.EntityChangedEventArgs<Api.Data.Payments.IDonationType>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi()));
 
         #endregion
         #region Taxes
 
         [UsedImplicitly]
-        public IObservable<Api.Data.Common.EntityChangedEventArgs<Api.Data.Taxes.ITaxCategory>> TaxCategoriesChanged => service_.Subscribe<ITaxCategory>().Select(e => new Api.Data.Common.EntityChangedEventArgs<Api.Data.Taxes.ITaxCategory>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi()));
+        public IObservable<Api.Data.Common.EntityChangedEventArgs<Api.Data.Taxes.ITaxCategory>> TaxCategoriesChanged => ServiceFactory.Instance.ServerEntities.GetObserverableFor<ITaxCategory>().Select(e => new Api.Data.Common.EntityChangedEventArgs<Api.Data.Taxes.ITaxCategory>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi()));
 
         #endregion
         #region Device
 
         [UsedImplicitly]
-        public IObservable<Api.Data.Common.EntityChangedEventArgs<Api.Data.Device.ICafeSession>> CafeSessionsChanged => service_.Subscribe<ICafeSession>().Select(e => new Api.Data.Common.EntityChangedEventArgs<Api.Data.Device.ICafeSession>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi()));
+        public IObservable<Api.Data.Common.EntityChangedEventArgs<Api.Data.Device.ICafeSession>> CafeSessionsChanged => ServiceFactory.Instance.FrontEntities.GetObserverableFor<ICafeSession>().Select(e => new Api.Data.Common.EntityChangedEventArgs<Api.Data.Device.ICafeSession>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi()));
         [UsedImplicitly]
-        public IObservable<Api.Data.Common.EntityChangedEventArgs<Api.Data.Device.IWaiterTeam>> TeamsChanged => service_.Subscribe<IWaiterTeam>().Select(e => new Api.Data.Common.EntityChangedEventArgs<Api.Data.Device.IWaiterTeam>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi()));
+        public IObservable<Api.Data.Common.EntityChangedEventArgs<Api.Data.Device.IWaiterTeam>> TeamsChanged => ServiceFactory.Instance.ServerEntities.GetObserverableFor<IWaiterTeam>().Select(e => new Api.Data.Common.EntityChangedEventArgs<Api.Data.Device.IWaiterTeam>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi()));
 
         #endregion
         #region Security
@@ -138,7 +132,7 @@ namespace IxteMex.Api.V10
                 // This projector is made once per property read and then shared by every event on
                 // that subscription.
                 var projector = new Projector();
-                return service_.Subscribe<IUser>().Select(user => projector.CreateFrom(user));
+                return ServiceFactory.Instance.ServerEntities.GetObserverableFor<IUser>().Select(user => projector.CreateFrom(user.Entity));
             }
         }
 
@@ -150,25 +144,25 @@ namespace IxteMex.Api.V10
         /// subscribers must query current balances themselves.
         /// </summary>
         [UsedImplicitly]
-        public IObservable<VoidValue> FrontBalancesUpToDateChanged => service_.Subscribe<IReadOnlyDictionary<FrontBalancesKey, StopListItem>>().Select(_ => VoidValue.Default);
+        public IObservable<VoidValue> FrontBalancesUpToDateChanged => ServiceFactory.Instance.StopList.StopListChanged.Select(_ => VoidValue.Default);
         // A repeat of AutoAdditionSettingsChanged, DeliverySettingsChanged: the copy in NotificationService.5.cs is built.
 #if REPEAT_OF_NOTIFICATIONSERVICE_5
         [UsedImplicitly]
-        public IObservable<Api.Data.Organization.IDeliverySettings> DeliverySettingsChanged => service_.Subscribe<IDeliverySettings>().Select(e => new Projector().CreateFrom(e));
+        public IObservable<Api.Data.Organization.IDeliverySettings> DeliverySettingsChanged => ServiceFactory.Instance.ServerEntities.GetObserverableFor<IDeliverySettings>().Select(e => new Projector().CreateFrom(e));
         [UsedImplicitly]
-        public IObservable<Api.Data.Organization.IAutoAdditionSettings> AutoAdditionSettingsChanged => service_.Subscribe<IAutoAdditionSettings>().Select(e => new Projector().CreateFrom(e));
+        public IObservable<Api.Data.Organization.IAutoAdditionSettings> AutoAdditionSettingsChanged => ServiceFactory.Instance.ServerEntities.GetObserverableFor<IAutoAdditionSettings>().Select(e => new Projector().CreateFrom(e));
 #endif
         /// <summary>
         /// Same pattern: the quick labels payload is dropped and only the fact of a change is sent.
         /// </summary>
         [UsedImplicitly]
-        public IObservable<VoidValue> QuickLabelsChanged => service_.Subscribe<IQuickLabels>().Select(_ => VoidValue.Default);
+        public IObservable<VoidValue> QuickLabelsChanged => ServiceFactory.Instance.ServerEntities.GetObserverableFor<IQuickLabels>().Select(_ => VoidValue.Default);
         /// <summary>
         /// Only the entity is forwarded; the event type is lost, so a removed terminal group looks
         /// the same as an updated one.
         /// </summary>
         [UsedImplicitly]
-        public IObservable<Api.Data.Organization.ITerminalsGroup> TerminalGroupsListChanged => service_.Subscribe<IGroup>().Select(e => new Projector().CreateFrom(e.Entity));
+        public IObservable<Api.Data.Organization.ITerminalsGroup> TerminalGroupsListChanged => ServiceFactory.Instance.ServerEntities.GetObserverableFor<IGroup>().Select(e => new Projector().CreateFrom(e.Entity));
         // A repeat of RestaurantChanged: the copy in NotificationService.6.cs is built.
 #if REPEAT_OF_NOTIFICATIONSERVICE_6
         /// <summary>
@@ -176,7 +170,7 @@ namespace IxteMex.Api.V10
         /// properties are sent.
         /// </summary>
         [UsedImplicitly]
-        public IObservable<Api.Data.Organization.IRestaurant> RestaurantChanged => service_.Subscribe<IFrontCorporatedProperties>().Select(e => new Projector().CreateFrom(e.Entity));
+        public IObservable<Api.Data.Organization.IRestaurant> RestaurantChanged => ServiceFactory.Instance.FrontEntities.GetObserverableFor<IFrontCorporatedProperties>().Select(e => new Projector().CreateFrom(e.Entity));
 #endif
 
         #endregion

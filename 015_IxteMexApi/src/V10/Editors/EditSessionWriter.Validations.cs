@@ -23,7 +23,6 @@ using IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
 using IxteMex.Api.V10.Data.Orders;
 using IxteMex.Api.V10.Data.Payments;
-using IxteMex.Api.V8.Extensions;
 using IxteMex.Api.Data.View;
 using IxteMex.Api.V10.Extensions;
 using Brarovo.Framework.Data;
