@@ -59,8 +59,8 @@ namespace Brarovo.CashServer.Cheques
 				Total = Math.Max(resultSum - Prepay, 0);
 				// Percents are worked out against FullSum. For example, a 50 discount on a FullSum
 				// of 500 prints as 10%. Discounts come before increases.
-				categorizedDiscountsAndIncreases = categorizedDiscountItems.Select(provider => new DiscountIncrease(provider.IsDiscount(), Math.Abs(DiscountHelper.CalculateDiscountPercent(FullSum, provider.GetDiscountSum(), acceptByPriceInSelectedCurrency: true)), Math.Abs(provider.GetDiscountSum()), provider.Discount.Type.PrintableName, provider.Discount.ShouldBeDetailedInPrecheque())).OrderByDescending(provider => provider.IsDiscount).ToList().AsReadOnly();
-				nonCategorizedDiscountsAndIncreases = nonCategorizedDiscountItems.Select(provider => new DiscountIncrease(provider.IsDiscount(), Math.Abs(DiscountHelper.CalculateDiscountPercent(FullSum, provider.GetDiscountSum(), acceptByPriceInSelectedCurrency: true)), Math.Abs(provider.GetDiscountSum()), provider.Discount.Type.PrintableName)).OrderByDescending(provider => provider.IsDiscount).ToList().AsReadOnly();
+				categorizedDiscountsAndIncreases = categorizedDiscountItems.Select(provider => new DiscountIncrease(provider.IsDiscount(), Math.Abs(DiscountHelper.CalculateDiscountPercent(FullSum, provider.GetDiscountSum(), round: true)), Math.Abs(provider.GetDiscountSum()), provider.Discount.Type.PrintableName, provider.Discount.ShouldBeDetailedInPrecheque())).OrderByDescending(provider => provider.IsDiscount).ToList().AsReadOnly();
+				nonCategorizedDiscountsAndIncreases = nonCategorizedDiscountItems.Select(provider => new DiscountIncrease(provider.IsDiscount(), Math.Abs(DiscountHelper.CalculateDiscountPercent(FullSum, provider.GetDiscountSum(), round: true)), Math.Abs(provider.GetDiscountSum()), provider.Discount.Type.PrintableName)).OrderByDescending(provider => provider.IsDiscount).ToList().AsReadOnly();
 			}
 
 			public string SectionName { get; }
@@ -113,8 +113,8 @@ namespace Brarovo.CashServer.Cheques
 				products = guestProducts.Select(product => new Product(product, categorisedDiscountInfoProviders, orderItemCommentInCheque, orderPrices)).Select(product => product).GroupBy(product => product, ProductGroupingEqualityComparer.Instance).Select(group => group.AtMost(1) ? group.Key : new Product(group)).ToList().AsReadOnly();
 				// A guest's subtotal is the cost with children minus the categorized discounts on
 				// each item and its included children.
-				Subtotal = guestProducts.Sum(product => orderPrices.CalculateCostWithChildren(product) - product.WithIncludedChildren().Sum(orderEntry => categorisedDiscountInfoProviders.Sum(provider => provider.GetDiscountSumFor(orderEntry))));
-				var guestTotal = guestProducts.Sum(product => orderPrices.CalculateCostWithChildren(product));
+				Subtotal = guestProducts.Sum(product => product.CalculateCostWithChildren(orderPrices) - product.WithIncludedChildren().Sum(orderEntry => categorisedDiscountInfoProviders.Sum(provider => provider.GetDiscountSumFor(orderEntry))));
+				var guestTotal = guestProducts.Sum(product => product.CalculateCostWithChildren(orderPrices));
 				// A guest's total also subtracts the non-categorized discounts, so a gap between
 				// Subtotal and Total shows that such discounts were applied.
 				Total = Subtotal - guestProducts.SelectMany(product => product.WithIncludedChildren()).Sum(orderEntry => nonCategorisedDiscountInfoProviders.Sum(provider => provider.GetDiscountSumFor(orderEntry)));
@@ -124,7 +124,7 @@ namespace Brarovo.CashServer.Cheques
 					// Per-guest percents are measured against the guest's undiscounted cost, not
 					// the order's, so the same discount can print a different percent for each
 					// guest.
-					return new DiscountIncrease(provider.IsDiscount(), Math.Abs(DiscountHelper.CalculateDiscountPercent(guestTotal, sum, acceptByPriceInSelectedCurrency: true)), Math.Abs(sum), provider.Discount.Type.PrintableName, true);
+					return new DiscountIncrease(provider.IsDiscount(), Math.Abs(DiscountHelper.CalculateDiscountPercent(guestTotal, sum, round: true)), Math.Abs(sum), provider.Discount.Type.PrintableName, true);
 				}).OrderByDescending(di => di.IsDiscount).ToList().AsReadOnly();
 			}
 
@@ -187,7 +187,7 @@ namespace Brarovo.CashServer.Cheques
 				{
 					provider,
 					discountSum = provider.GetDiscountSumFor(orderItem)
-				}).Where(a => a.discountSum != 0 && a.provider.Discount.ShouldBeDetailedInPrecheque()).Select(a => new DiscountIncrease(a.discountSum > 0, Math.Abs(DiscountHelper.CalculateDiscountPercent(cost, a.discountSum, acceptByPriceInSelectedCurrency: true)), Math.Abs(a.discountSum), a.provider.Discount.Type.PrintableName, true));
+				}).Where(a => a.discountSum != 0 && a.provider.Discount.ShouldBeDetailedInPrecheque()).Select(a => new DiscountIncrease(a.discountSum > 0, Math.Abs(DiscountHelper.CalculateDiscountPercent(cost, a.discountSum, round: true)), Math.Abs(a.discountSum), a.provider.Discount.Type.PrintableName, true));
 			}
 
 			public decimal Amount { get; }
@@ -216,7 +216,7 @@ namespace Brarovo.CashServer.Cheques
 				modifiers = new List<Modifier>().AsReadOnly();
 			}
 
-			public Product(IRootOrderItem product, ICollection<IAppliedDiscountItem> categorisedDiscountInfoProviders, bool orderItemCommentInCheque, IOrderPrices orderPrices) : base(product.GetAmount(), orderPrices.CalculateCostWithChildren(product), product.GetName(), GetCategorisedDiscountsAndIncreasesFor(product, categorisedDiscountInfoProviders, orderPrices))
+			public Product(IRootOrderItem product, ICollection<IAppliedDiscountItem> categorisedDiscountInfoProviders, bool orderItemCommentInCheque, IOrderPrices orderPrices) : base(product.GetAmount(), product.CalculateCostWithChildren(orderPrices), product.GetName(), GetCategorisedDiscountsAndIncreasesFor(product, categorisedDiscountInfoProviders, orderPrices))
 			{
 				modifiers =
 					(from child in product.WithIncludedChildren().OfType<IChoiceBindingEntry>()
