@@ -1,7 +1,10 @@
+extern alias IxteMexApiV10Preview1;
 using System;
 
 namespace IxteMex.Api.V10Preview1
 {
+	using IxteMexApiV10Preview1::IxteMex.Api;
+	using IxteMexApiV10Preview1::IxteMex.Api.V10Preview1;
     /// <summary>
     /// Marks a class whose properties are the plug-in notifications (NotificationService carries it).
     /// </summary>

@@ -1,3 +1,4 @@
+extern alias IxteMexApiV10Preview1;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -5,20 +6,22 @@ using log4net;
 using log4net.Core;
 using Brarovo.Framework.Attributes.JetBrains;
 using Brarovo.Framework.Common.Log;
-using IxteMex.Api.Data.Assortment;
-using IxteMex.Api.Data.Brd;
-using IxteMex.Api.Data.DataTransferObjects;
-using IxteMex.Api.Data.Orders;
-using IxteMex.Api.Data.Payments;
-using IxteMex.Api.Data.Security;
-using IxteMex.Api.Exceptions;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Assortment;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Brd;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.DataTransferObjects;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Orders;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Payments;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Security;
+using IxteMexApiV10Preview1::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
-using IxteMex.Api.RemotingHelpers;
+using IxteMexApiV10Preview1::IxteMex.Api.RemotingHelpers;
 using Brarovo.Framework.Common;
 using Brarovo.Telemetry;
 
 namespace IxteMex.Api.V10Preview1
 {
+	using IxteMexApiV10Preview1::IxteMex.Api;
+	using IxteMexApiV10Preview1::IxteMex.Api.V10Preview1;
 	/// <inheritdoc cref="IOperationServiceInternal" />
 	[UsedImplicitly]
 	internal sealed partial class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal

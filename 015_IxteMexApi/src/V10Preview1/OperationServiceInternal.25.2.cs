@@ -1,7 +1,10 @@
+extern alias IxteMexApiV10Preview1;
 using System.Linq;
 using Brarovo.Framework.Common.Log;
 
 namespace IxteMex.Api.V10Preview1 {
+	using IxteMexApiV10Preview1::IxteMex.Api;
+	using IxteMexApiV10Preview1::IxteMex.Api.V10Preview1;
     internal sealed partial class OperationServiceInternal : IxteMex.Api.Extensions.DisconnectableMarshalByRefObject, IOperationServiceInternal {
         IxteMex.Api.Data.Print.Document IOperationServiceInternal.GetCashMemoMarkup(IxteMex.Api.Data.Orders.PastOrder pastOrder, IxteMex.Api.Data.Device.IPrintingDeviceInfo printingDeviceInfo) {
             // A new id per call lets start and end trace lines of concurrent calls be matched; it

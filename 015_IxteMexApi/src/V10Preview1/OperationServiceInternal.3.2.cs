@@ -1,6 +1,9 @@
+extern alias IxteMexApiV10Preview1;
 using Brarovo.Framework.Common.Log;
 
 namespace IxteMex.Api.V10Preview1 {
+	using IxteMexApiV10Preview1::IxteMex.Api;
+	using IxteMexApiV10Preview1::IxteMex.Api.V10Preview1;
     /// <summary>
     /// Операции с заказами
     /// </summary>

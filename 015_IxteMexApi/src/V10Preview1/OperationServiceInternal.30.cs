@@ -1,16 +1,17 @@
+extern alias IxteMexApiV10Preview1;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reactive.Linq;
 using log4net.Core;
-using IxteMex.Api.Data.Brd;
-using IxteMex.Api.Data.Common;
-using IxteMex.Api.Data.Kitchen;
-using IxteMex.Api.Data.Organization.Sections;
-using IxteMex.Api.Data.Orders;
-using IxteMex.Api.Data.Payments;
-using IxteMex.Api.Data.Security;
-using IxteMex.Api.Data.Users;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Brd;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Common;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Kitchen;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Organization.Sections;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Orders;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Payments;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Security;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Users;
 using IxteMex.Api.Extensions;
 using IxteMex.Api.V10Preview1.Data;
 using Brarovo.Framework.Common;
@@ -25,6 +26,8 @@ using DeliveryOrderEntity = Brarovo.CashServer.Services.Data.Deliveries.IDeliver
 
 namespace IxteMex.Api.V10Preview1
 {
+	using IxteMexApiV10Preview1::IxteMex.Api;
+	using IxteMexApiV10Preview1::IxteMex.Api.V10Preview1;
     #region Implementation
 
     /// <summary>

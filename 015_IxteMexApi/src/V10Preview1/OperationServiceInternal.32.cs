@@ -1,9 +1,10 @@
+extern alias IxteMexApiV10Preview1;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using log4net.Core;
-using IxteMex.Api.Data.Orders;
-using IxteMex.Api.Data.Organization;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Orders;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Organization;
 using IxteMex.Api.Extensions;
 using IxteMex.Api.V10Preview1.Data;
 using Brarovo.Framework.Common;
@@ -11,6 +12,8 @@ using Brarovo.Framework.Common.Log;
 using Brarovo.Telemetry;
 
 namespace IxteMex.Api.V10Preview1 {
+	using IxteMexApiV10Preview1::IxteMex.Api;
+	using IxteMexApiV10Preview1::IxteMex.Api.V10Preview1;
     internal sealed partial class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal {
         /// <summary>
         /// Returns the terminals of the given group, each projected into the plugin-facing type.

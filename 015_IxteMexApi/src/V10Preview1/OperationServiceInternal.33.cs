@@ -1,15 +1,16 @@
+extern alias IxteMexApiV10Preview1;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using Brarovo.Framework.Common.Log;
-using IxteMex.Api.Data.Assortment;
-using IxteMex.Api.Data.Brd;
-using IxteMex.Api.Data.Common;
-using IxteMex.Api.Data.Orders;
-using IxteMex.Api.Data.Organization.Sections;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Assortment;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Brd;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Common;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Orders;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Organization.Sections;
 using IxteMex.Api.Extensions;
 using IxteMex.Api.V10Preview1.Data;
-using IxteMex.Api.Data.Security;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Security;
 using Brarovo.Framework.Common;
 using Brarovo.Telemetry;
 using Services = Brarovo.CashServer.Services;
@@ -22,6 +23,8 @@ using IClientRestaurantSection = Brarovo.CashServer.Services.Data.IRestaurantSec
 
 namespace IxteMex.Api.V10Preview1
 {
+	using IxteMexApiV10Preview1::IxteMex.Api;
+	using IxteMexApiV10Preview1::IxteMex.Api.V10Preview1;
 	/// <summary>
 	/// Предоставляет доступ к сервисам выполнения операций. Служебный объект.
 	/// </summary>

@@ -1,3 +1,4 @@
+extern alias IxteMexApiV10Preview1;
 using System;
 using Brarovo.CashServer.Services;
 using Brarovo.CashServer.Services.Data;
@@ -10,16 +11,16 @@ using Brarovo.CashServer.Services.Data.Survey;
 using Brarovo.CashServer.Services.Data.Tax;
 using Brarovo.Framework.Attributes.JetBrains;
 using IxteMex.Api.Attributes;
-using IxteMex.Api.Data.Brd;
-using IxteMex.Api.Data.Common;
-using IxteMex.Api.Data.Device;
-using IxteMex.Api.Data.Menu;
-using IxteMex.Api.Data.Organization;
-using IxteMex.Api.Data.Orders;
-using IxteMex.Api.Data.Payments;
-using IxteMex.Api.Data.Taxes;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Brd;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Common;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Device;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Menu;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Organization;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Orders;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Payments;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Taxes;
 using IxteMex.Api.Extensions;
-using IxteMex.Api.UI;
+using IxteMexApiV10Preview1::IxteMex.Api.UI;
 using Brarovo.Framework.Common.Log;
 using Brarovo.Framework.Server;
 using Brarovo.CashServer.Services.Data.Updates;
@@ -31,13 +32,15 @@ using Brarovo.CashServer.Services.Data.Users;
 using Brarovo.Terminal.Services.Data;
 using Brarovo.CashServer.Services.Data.Printing;
 using Brarovo.CashServer.Services.Data.Settings;
-using IxteMex.Api.Exceptions;
-using IxteMex.Api.Data.Security;
+using IxteMexApiV10Preview1::IxteMex.Api.Exceptions;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Security;
 using Brarovo.Data;
-using IxteMex.Api.Data.Cheques;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Cheques;
 
 namespace IxteMex.Api.V10Preview1
 {
+	using IxteMexApiV10Preview1::IxteMex.Api;
+	using IxteMexApiV10Preview1::IxteMex.Api.V10Preview1;
     internal sealed partial class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal
     {
         /// <summary>

@@ -1,10 +1,11 @@
+extern alias IxteMexApiV10Preview1;
 using System;
 using System.Collections.Generic;
 using log4net.Core;
-using IxteMex.Api.Data.Common;
-using IxteMex.Api.Data.Kitchen;
-using IxteMex.Api.Data.Organization;
-using IxteMex.Api.Data.Security;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Common;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Kitchen;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Organization;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Security;
 using IxteMex.Api.Extensions;
 using IxteMex.Api.V10Preview1.Data.Kitchen;
 using IxteMex.Api.V10Preview1.Data.Organization;
@@ -24,6 +25,8 @@ using UserRole = Brarovo.CashServer.Services.Data.UserRole;
 
 #pragma warning disable 612, 618
 namespace IxteMex.Api.V10Preview1 {
+	using IxteMexApiV10Preview1::IxteMex.Api;
+	using IxteMexApiV10Preview1::IxteMex.Api.V10Preview1;
     /// <summary><para>
     ///     Internal interface for additional implementaion opportunities.
     /// </para>

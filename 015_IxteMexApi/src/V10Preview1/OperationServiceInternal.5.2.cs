@@ -1,3 +1,4 @@
+extern alias IxteMexApiV10Preview1;
 using System;
 using System.Reactive.Linq;
 
@@ -8,7 +9,7 @@ using Brarovo.Data;
 using Brarovo.Framework.Attributes.JetBrains;
 using Brarovo.Framework.Common.Log;
 
-using IxteMex.Api.Exceptions;
+using IxteMexApiV10Preview1::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
 
 using ApiData = IxteMex.Api.V10Preview1.Data;
@@ -19,6 +20,8 @@ using ApiOrganizationSections = IxteMex.Api.Data.Organization.Sections;
 
 namespace IxteMex.Api.V10Preview1
 {
+	using IxteMexApiV10Preview1::IxteMex.Api;
+	using IxteMexApiV10Preview1::IxteMex.Api.V10Preview1;
     internal sealed partial class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal
     {
         internal CashData.IOuterEconomicActivityNomenclatureCode TryGetOuterEconomicActivityNomenclatureCodeSource(FrontData.Device.IOuterEconomicActivityNomenclatureCode outerEconomicActivityNomenclatureCode)

@@ -1,11 +1,12 @@
+extern alias IxteMexApiV10Preview1;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using log4net.Core;
-using IxteMex.Api.Data.Assortment;
-using IxteMex.Api.Data.Orders;
-using IxteMex.Api.Data.Organization;
-using IxteMex.Api.Data.Payments;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Assortment;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Orders;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Organization;
+using IxteMexApiV10Preview1::IxteMex.Api.Data.Payments;
 using IxteMex.Api.V10Preview1.Data;
 using Brarovo.Framework.Common;
 using Brarovo.Framework.Common.Log;
@@ -13,6 +14,8 @@ using Brarovo.Telemetry;
 using IProduct = IxteMex.Api.Data.Assortment.IProduct;
 
 namespace IxteMex.Api.V10Preview1 {
+	using IxteMexApiV10Preview1::IxteMex.Api;
+	using IxteMexApiV10Preview1::IxteMex.Api.V10Preview1;
     internal sealed partial class OperationServiceInternal : IOperationServiceInternal {
         /// <summary>
         /// Looks up one external data value stored on the order under the given key. A null order

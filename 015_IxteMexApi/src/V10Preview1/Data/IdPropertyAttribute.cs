@@ -1,7 +1,9 @@
+extern alias IxteMexApiV10Preview1;
 using System;
 
 namespace IxteMex.Api.V10Preview1.Data
 {
+	using IxteMexApiV10Preview1::IxteMex.Api;
     /// <summary>
     /// Names the property that holds a data class's id.
     /// </summary>

@@ -1,3 +1,4 @@
+extern alias IxteMexApiV10Preview1;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -27,6 +28,7 @@ using Table = IxteMex.Api.V10Preview1.Data.Organization.Sections.Table;
 
 namespace IxteMex.Api.V10Preview1.Data
 {
+	using IxteMexApiV10Preview1::IxteMex.Api;
 	sealed partial class Projector
 	{
 		static IServiceFactory Services { get { return ServiceFactory.Instance; } }

@@ -28,7 +28,7 @@ namespace IxteMex.Api.V10Preview1.Device
 	/// <summary>
 	/// Обертка для фабрики кассовых драйверов предыдущих API
 	/// </summary>
-	internal sealed class CashRegisterFactoryWrapper : DeviceFactoryWrapper, ICashRegisterFactoryWrapper
+	internal sealed class CashRegisterFactoryWrapper : DeviceFactoryWrapper, IxteMex.Api.Devices.ICashRegisterFactoryWrapper
 	{
 		private readonly IRemotableCashRegisterFactory cashRegisterFactory;
 		private readonly IPluginHost plugin;
@@ -45,7 +45,7 @@ namespace IxteMex.Api.V10Preview1.Device
 		/// is called; the cast assumes ConvertToApi yields cash register settings for cash register
 		/// device settings.
 		/// </summary>
-		public ICashRegisterWrapper Create(Guid deviceId, ExternalDeviceSettings settings)
+		public IxteMex.Api.Devices.ICashRegisterWrapper Create(Guid deviceId, ExternalDeviceSettings settings)
 		{
 			if (settings == null)
 				throw new ArgumentNullException("settings");
@@ -56,7 +56,7 @@ namespace IxteMex.Api.V10Preview1.Device
 	/// <summary>
 	/// Обертка для кассового драйвера предыдущих API
 	/// </summary>
-	internal sealed class CashRegisterWrapper : DeviceWrapper, ICashRegisterWrapper
+	internal sealed class CashRegisterWrapper : DeviceWrapper, IxteMex.Api.Devices.ICashRegisterWrapper
 	{
 		private readonly IRemotableCashRegister cashRegister;
 		private readonly IPluginHost plugin;

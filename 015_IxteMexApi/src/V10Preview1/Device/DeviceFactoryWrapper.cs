@@ -7,15 +7,15 @@ using IxteMex.Api.V10Preview1.Extensions;
 
 namespace IxteMex.Api.V10Preview1.Device {
 	using IxteMexApiV10Preview1::IxteMex.Api;
-	internal abstract partial class DeviceFactoryWrapper : IDeviceFactoryWrapper
+	internal abstract partial class DeviceFactoryWrapper : IxteMex.Api.Devices.IDeviceFactoryWrapper
 	{
 		protected DeviceFactoryWrapper(IRemotableDeviceFactory deviceFactory)
 		{
 			this.deviceFactory = deviceFactory;
-			FactoryInfo = new Factory(deviceFactory.FactoryCode, deviceFactory.Description);
+			FactoryInfo = new IxteMex.Api.Devices.Factory(deviceFactory.FactoryCode, deviceFactory.Description);
 		}
 
-		public Factory FactoryInfo { get; }
+		public IxteMex.Api.Devices.Factory FactoryInfo { get; }
 
 		public ExternalDeviceSettings DefaultDeviceSettings
 		{

@@ -11,7 +11,7 @@ using AgentTasksExtensions = IxteMex.Api.V10Preview1.Extensions.AgentTasksExtens
 
 namespace IxteMex.Api.V10Preview1.Device {
 	using IxteMexApiV10Preview1::IxteMex.Api;
-	internal abstract partial class DeviceWrapper : IDeviceWrapper
+	internal abstract partial class DeviceWrapper : IxteMex.Api.Devices.IDeviceWrapper
 	{
 		protected readonly Guid DeviceId;
 		protected readonly string FactoryCode;
@@ -104,7 +104,7 @@ namespace IxteMex.Api.V10Preview1.Device {
 			}
 			catch (DeviceNotStartedException exception)
 			{
-				throw new DeviceNotStartedWrapperException(exception);
+				throw new IxteMex.Api.Exceptions.DeviceNotStartedWrapperException(exception);
 			}
 		}
 		

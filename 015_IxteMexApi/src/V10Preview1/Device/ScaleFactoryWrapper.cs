@@ -7,14 +7,14 @@ using IxteMex.Api.V10Preview1.Extensions;
 
 namespace IxteMex.Api.V10Preview1.Device {
 	using IxteMexApiV10Preview1::IxteMex.Api;
-	internal sealed partial class ScaleFactoryWrapper : DeviceFactoryWrapper, IScaleFactoryWrapper
+	internal sealed partial class ScaleFactoryWrapper : DeviceFactoryWrapper, IxteMex.Api.Devices.IScaleFactoryWrapper
 	{
 		public ScaleFactoryWrapper(IRemotableScaleFactory scaleFactory) : base(scaleFactory)
 		{
 			this.scaleFactory = scaleFactory;
 		}
 
-		public IScaleWrapper Create(Guid deviceId, DeviceSettings settings)
+		public IxteMex.Api.Devices.IScaleWrapper Create(Guid deviceId, DeviceSettings settings)
 		{
 			if (settings == null) throw new ArgumentNullException("settings");
 

@@ -9,7 +9,7 @@ using AgentTasksExtensions = IxteMex.Api.V10Preview1.Extensions.AgentTasksExtens
 
 namespace IxteMex.Api.V10Preview1.Device {
 	using IxteMexApiV10Preview1::IxteMex.Api;
-	internal sealed partial class ScaleWrapper : DeviceWrapper, IScaleWrapper
+	internal sealed partial class ScaleWrapper : DeviceWrapper, IxteMex.Api.Devices.IScaleWrapper
 	{
 		public ScaleWrapper(IScale scale, Guid deviceId, string factoryCode) : base(scale, deviceId, factoryCode)
 		{

@@ -12,6 +12,7 @@ using Brarovo.CashServer.Services.EntityBuilders.Orders;
 using Brarovo.Data;
 using Brarovo.Framework.Common;
 using IxteMexApiV10Preview1::IxteMex.Api.Exceptions;
+using OrderTypeFillRequirements = Brarovo.CashServer.Services.Data.OrderTypeFillRequirements;
 
 namespace IxteMex.Api.V10Preview1.Editors
 {

@@ -21,6 +21,7 @@ namespace IxteMex.Api.V10Preview1.Editors
     using IxteMex.Api.V10Preview1.Extensions;
     using Brarovo.Framework;
     using Brarovo.Framework.Common;
+    using DeliveryStatus = Brarovo.CashServer.Services.Data.DeliveryStatus;
 
     /// <summary>
     /// Сохраняет и отменяет изменения сессии редактирования.

@@ -24,6 +24,7 @@ using ICommonEntity = Brarovo.CashServer.Services.Data.ICommonEntity;
 using IFrontEntity = Brarovo.CashServer.Services.Data.IFrontEntity;
 using AddressDto = IxteMexApiV10Preview1::IxteMex.Api.Data.Brd.AddressDto;
 using IRegion = IxteMexApiV10Preview1::IxteMex.Api.Data.Brd.IRegion;
+using Address = Brarovo.CashServer.Services.Data.Address;
 
 namespace IxteMex.Api.V10Preview1.Editors
 {

@@ -1,3 +1,4 @@
+extern alias IxteMexApiV10Preview1;
 using System;
 using System.Collections.Generic;
 using Brarovo.CashServer.Services;
@@ -9,6 +10,7 @@ using IAuthData = Brarovo.CashServer.Services.Data.IAuthData;
 
 namespace IxteMex.Api.V10Preview1.Editors
 {
+	using IxteMexApiV10Preview1::IxteMex.Api;
     internal sealed partial class EditSessionWriter : IDisposable
     {
     }

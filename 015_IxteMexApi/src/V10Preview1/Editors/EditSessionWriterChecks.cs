@@ -19,6 +19,10 @@ namespace IxteMex.Api.V10Preview1.Editors
   using Exceptions;
   using Extensions;
   using Brarovo.CashServer.Services.EntityBuilders.Orders;
+  using ReserveStatus = Brarovo.CashServer.Services.Data.ReserveStatus;
+  using PermissionsCheckMode = Brarovo.CashServer.Services.PermissionsCheckMode;
+  using IOrderPrices = Brarovo.CashServer.Services.Data.PriceList.IOrderPrices;
+  using IOrderTaxes = Brarovo.CashServer.Services.Data.PriceList.IOrderTaxes;
 
   internal sealed partial class EditSessionWriter
   {

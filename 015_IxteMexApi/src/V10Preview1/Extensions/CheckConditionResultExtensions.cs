@@ -1,9 +1,11 @@
+extern alias IxteMexApiV10Preview1;
 using System;
 using Brarovo.Data;
 using FrontApi = IxteMex.Api.Data;
 
 namespace IxteMex.Api.V10Preview1.Extensions
 {
+	using IxteMexApiV10Preview1::IxteMex.Api;
 	public static class CheckConditionResultExtensions
 	{
 		/// <summary>

@@ -1,9 +1,11 @@
+extern alias IxteMexApiV10Preview1;
 using System;
 
 using Brarovo.CashServer.Services.Data.Discounts;
 
 namespace IxteMex.Api.V10Preview1.Extensions
 {
+	using IxteMexApiV10Preview1::IxteMex.Api;
 	/// <summary>
 	/// Содержит методы расширения для <see cref="IDiscountItem"/>
 	/// </summary>

@@ -13,6 +13,7 @@ using IxteMexApiV10Preview1::IxteMex.Api.Exceptions;
 using IxteMex.Api.V10Preview1.Editors;
 using IPaymentItemAdditionalData = IxteMexApiV10Preview1::IxteMex.Api.Data.Payments.IPaymentItemAdditionalData;
 using PaymentTypeKind = IxteMexApiV10Preview1::IxteMex.Api.Data.Payments.PaymentTypeKind;
+using CurrencyInfo = Brarovo.CashServer.Services.Data.CurrencyInfo;
 
 namespace IxteMex.Api.V10Preview1.Extensions
 {

@@ -1,9 +1,11 @@
+extern alias IxteMexApiV10Preview1;
 using System.Collections.Generic;
 
 using Brarovo.CashServer.Services;
 
 namespace IxteMex.Api.V10Preview1.Extensions
 {
+	using IxteMexApiV10Preview1::IxteMex.Api;
     static partial class RemotePaymentStateExtensions
     {
         /// <summary>

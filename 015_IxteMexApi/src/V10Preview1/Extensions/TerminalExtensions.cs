@@ -1,9 +1,11 @@
+extern alias IxteMexApiV10Preview1;
 using System.Linq;
 using Brarovo.CashServer.Services;
 using Brarovo.CashServer.Services.Data;
 
 namespace IxteMex.Api.V10Preview1.Extensions
 {
+	using IxteMexApiV10Preview1::IxteMex.Api;
     internal static class TerminalExtensions
     {
         /// <summary>

@@ -1,3 +1,4 @@
+extern alias IxteMexApiV10Preview1;
 using System.Collections.Generic;
 using System.Linq;
 using System.Xml;
@@ -6,6 +7,7 @@ using JetBrains.Annotations;
 
 namespace IxteMex.Api.V10Preview1.Helpers
 {
+	using IxteMexApiV10Preview1::IxteMex.Api;
     /// <summary>
     /// Расширения для проверки "ломающих" вывод символов в строках
     /// </summary>
