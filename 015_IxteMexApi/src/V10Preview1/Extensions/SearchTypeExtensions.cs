@@ -1,5 +1,5 @@
 extern alias IxteMexApiV10Preview1;
-using Brarovo.CashServer.Services.Search;
+using Brarovo.CashServer.Services;
 
 namespace IxteMex.Api.V10Preview1.Extensions
 {
@@ -17,13 +17,13 @@ namespace IxteMex.Api.V10Preview1.Extensions
 		public static SearchMode FromApi(this IxteMexApiV10Preview1::IxteMex.Api.Data.Search.SearchType searchType)
 		{
 			// Only PartialMatch is matched explicitly. Every other value, including ones added
-			// later or not defined in the enum, falls back to ExactMatch.
+			// later or not defined in the enum, falls back to Equals.
 			switch (searchType)
 			{
 				case IxteMexApiV10Preview1::IxteMex.Api.Data.Search.SearchType.PartialMatch:
-					return SearchMode.PartialMatch;
+					return SearchMode.Prefix;
 				default:
-					return SearchMode.ExactMatch;
+					return SearchMode.Equals;
 			}
 		}
 	}
