@@ -45,7 +45,7 @@ using IProductGroup = Brarovo.CashServer.Services.Data.IProductGroup;
 namespace IxteMex.Api.V10Preview1 {
 	using IxteMexApiV10Preview1::IxteMex.Api;
 	using IxteMexApiV10Preview1::IxteMex.Api.V10Preview1;
-	internal sealed class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal {
+	internal sealed partial class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal {
 
 		#region Deliveries
 

@@ -30,7 +30,7 @@ namespace IxteMex.Api.V10Preview1
 {
 	using IxteMexApiV10Preview1::IxteMex.Api;
 	using IxteMexApiV10Preview1::IxteMex.Api.V10Preview1;
-    internal sealed class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal
+    internal sealed partial class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal
     {
         internal static bool HandleAutoAddition([NotNull] IDeliveryOrderBuilder orderBuilder, [CanBeNull] IUser user, Guid? deliveryServiceProductId, decimal? deliveryCost)
         {

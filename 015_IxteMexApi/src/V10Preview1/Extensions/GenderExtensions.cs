@@ -32,13 +32,13 @@ namespace IxteMex.Api.V10Preview1.Extensions
 		/// </summary>
 		static GenderExtensions()
 		{
-            // UNKNOWN is mapped explicitly, so it converts like the other two values and never
+            // NotSelected is mapped explicitly, so it converts like the other two values and never
             // falls through to an error.
             CashServerGenderToApiGender = new Dictionary<Brarovo.CashServer.Services.Data.Gender, IxteMexApiV10Preview1::IxteMex.Api.Data.Brd.Gender>
 			{
-                { Brarovo.CashServer.Services.Data.Gender.UNKNOWN, IxteMexApiV10Preview1::IxteMex.Api.Data.Brd.Gender.NotSpecified },
-                { Brarovo.CashServer.Services.Data.Gender.MALE, IxteMexApiV10Preview1::IxteMex.Api.Data.Brd.Gender.Male },
-                { Brarovo.CashServer.Services.Data.Gender.FEMALE, IxteMexApiV10Preview1::IxteMex.Api.Data.Brd.Gender.Female }
+                { Brarovo.CashServer.Services.Data.Gender.NotSelected, IxteMexApiV10Preview1::IxteMex.Api.Data.Brd.Gender.NotSpecified },
+                { Brarovo.CashServer.Services.Data.Gender.Male, IxteMexApiV10Preview1::IxteMex.Api.Data.Brd.Gender.Male },
+                { Brarovo.CashServer.Services.Data.Gender.Female, IxteMexApiV10Preview1::IxteMex.Api.Data.Brd.Gender.Female }
 			};
 		}
 	}
