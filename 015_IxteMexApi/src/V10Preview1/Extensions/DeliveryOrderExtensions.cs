@@ -30,13 +30,13 @@ namespace IxteMex.Api.V10Preview1.Extensions
                         : CalculateNewStatus(productStates);
                 case DeliveryStatus.Confirmed:
                     return IxteMexApiV10Preview1::IxteMex.Api.Data.Brd.DeliveryStatus.Courier;
-                case DeliveryStatus.Delivery:
+                case DeliveryStatus.COURIER_DELIVERED:
                     return IxteMexApiV10Preview1::IxteMex.Api.Data.Brd.DeliveryStatus.COURIER_DELIVERED;
                 case DeliveryStatus.Delivered:
                     return IxteMexApiV10Preview1::IxteMex.Api.Data.Brd.DeliveryStatus.Delivered;
                 case DeliveryStatus.Closed:
                     return IxteMexApiV10Preview1::IxteMex.Api.Data.Brd.DeliveryStatus.Closed;
-                case DeliveryStatus.Rejected:
+                case DeliveryStatus.Cancelled:
                     return IxteMexApiV10Preview1::IxteMex.Api.Data.Brd.DeliveryStatus.Cancelled;
                 default:
                     throw new ArgumentOutOfRangeException();
@@ -59,12 +59,12 @@ namespace IxteMex.Api.V10Preview1.Extensions
             var minState = productStates.Min();
             switch (minState)
             {
-                case OrderProductState.NotPrinted:
+                case OrderProductState.Added:
                     return IxteMexApiV10Preview1::IxteMex.Api.Data.Brd.DeliveryStatus.New;
-                case OrderProductState.Printed:
-                case OrderProductState.Cooking:
+                case OrderProductState.PrintedNotCooking:
+                case OrderProductState.CookingStarted:
                     return IxteMexApiV10Preview1::IxteMex.Api.Data.Brd.DeliveryStatus.Cooking;
-                case OrderProductState.Cooked:
+                case OrderProductState.CookingCompleted:
                     return IxteMexApiV10Preview1::IxteMex.Api.Data.Brd.DeliveryStatus.Cooked;
                 case OrderProductState.Served:
                 // Cancelled items count as finished, so an order of only served and cancelled

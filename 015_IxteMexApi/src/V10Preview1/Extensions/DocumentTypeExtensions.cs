@@ -38,15 +38,15 @@ namespace IxteMex.Api.V10Preview1.Extensions
 			// PrepaymentReceipt; a server type missing here makes the conversion throw.
 			ServerDocumentTypeToApiDocumentType = new Dictionary<Brarovo.CashServer.Services.Data.Documents.DocumentType, IxteMexApiV10Preview1::IxteMex.Api.Data.Documents.DocumentType>
 			{
-				{ DocumentType.EXTERNAL_EXPENDITURE, IxteMexApiV10Preview1::IxteMex.Api.Data.Documents.DocumentType.ORDER_ADDITION },
-				{ DocumentType.EXTERNAL_INCOME, IxteMexApiV10Preview1::IxteMex.Api.Data.Documents.DocumentType.ORDER_WRITEOFF },
-				{ DocumentType.INTERNAL_EXPENDITURE, IxteMexApiV10Preview1::IxteMex.Api.Data.Documents.DocumentType.MANUAL_WRITEOFF },
-				{ DocumentType.INTERNAL_INCOME, IxteMexApiV10Preview1::IxteMex.Api.Data.Documents.DocumentType.MONEY_INTAKE},
-				{ DocumentType.INTERNAL_TRANSFER, IxteMexApiV10Preview1::IxteMex.Api.Data.Documents.DocumentType.CAFE_SETUP_PUTTING },
-				{ DocumentType.BROKEN, IxteMexApiV10Preview1::IxteMex.Api.Data.Documents.DocumentType.CAFE_SETUP_REMOVAL },
-				{ DocumentType.SALE, IxteMexApiV10Preview1::IxteMex.Api.Data.Documents.DocumentType.INVENTORY },
-				{ DocumentType.PREPAID, IxteMexApiV10Preview1::IxteMex.Api.Data.Documents.DocumentType.MONEY_OUTCOME },
-				{ DocumentType.INTERNAL_RETURN, IxteMexApiV10Preview1::IxteMex.Api.Data.Documents.DocumentType.INCOMING_INVOICE }
+				{ DocumentType.ORDER_ADDITION, IxteMexApiV10Preview1::IxteMex.Api.Data.Documents.DocumentType.ORDER_ADDITION },
+				{ DocumentType.ORDER_WRITEOFF, IxteMexApiV10Preview1::IxteMex.Api.Data.Documents.DocumentType.ORDER_WRITEOFF },
+				{ DocumentType.MANUAL_WRITEOFF, IxteMexApiV10Preview1::IxteMex.Api.Data.Documents.DocumentType.MANUAL_WRITEOFF },
+				{ DocumentType.MONEY_INTAKE, IxteMexApiV10Preview1::IxteMex.Api.Data.Documents.DocumentType.MONEY_INTAKE},
+				{ DocumentType.CAFE_SETUP_PUTTING, IxteMexApiV10Preview1::IxteMex.Api.Data.Documents.DocumentType.CAFE_SETUP_PUTTING },
+				{ DocumentType.CAFE_SETUP_REMOVAL, IxteMexApiV10Preview1::IxteMex.Api.Data.Documents.DocumentType.CAFE_SETUP_REMOVAL },
+				{ DocumentType.Inventory, IxteMexApiV10Preview1::IxteMex.Api.Data.Documents.DocumentType.INVENTORY },
+				{ DocumentType.MONEY_OUTCOME, IxteMexApiV10Preview1::IxteMex.Api.Data.Documents.DocumentType.MONEY_OUTCOME },
+				{ DocumentType.INCOMING_INVOICE, IxteMexApiV10Preview1::IxteMex.Api.Data.Documents.DocumentType.INCOMING_INVOICE }
 			};
 		}
 	}

@@ -38,13 +38,13 @@ namespace IxteMex.Api.V10Preview1.Extensions
             // hand, not through one shared list.
             switch (exciseStatus) {
                 case ExciseStatus.ReceivedAlreadyRegistered:
-                    return BrarovoExciseStatus.NONE;
+                    return BrarovoExciseStatus.ReceivedAlreadyRegistered;
                 case ExciseStatus.ReceivedNew:
-                    return BrarovoExciseStatus.INTERMEDIATE;
+                    return BrarovoExciseStatus.Received;
                 case ExciseStatus.Consumed:
-                    return BrarovoExciseStatus.DECIDED;
+                    return BrarovoExciseStatus.Consumed;
                 case ExciseStatus.SendingToCheque:
-                    return BrarovoExciseStatus.EXPIRED;
+                    return BrarovoExciseStatus.SendingToCheque;
                 default:
                     // Any API status not listed above, such as a value cast from an integer,
                     // throws instead of falling back to NONE.
@@ -61,10 +61,10 @@ namespace IxteMex.Api.V10Preview1.Extensions
 			// the missing one.
 			ServerExciseStatusToApiExciseStatus = new Dictionary<BrarovoExciseStatus, ExciseStatus>
 			                                       	{
-			                                       		{ BrarovoExciseStatus.NONE, ExciseStatus.ReceivedAlreadyRegistered },
-			                                       		{ BrarovoExciseStatus.INTERMEDIATE, ExciseStatus.ReceivedNew },
-			                                       		{ BrarovoExciseStatus.DECIDED, ExciseStatus.Consumed },
-			                                       		{ BrarovoExciseStatus.EXPIRED, ExciseStatus.SendingToCheque },
+			                                       		{ BrarovoExciseStatus.ReceivedAlreadyRegistered, ExciseStatus.ReceivedAlreadyRegistered },
+			                                       		{ BrarovoExciseStatus.Received, ExciseStatus.ReceivedNew },
+			                                       		{ BrarovoExciseStatus.Consumed, ExciseStatus.Consumed },
+			                                       		{ BrarovoExciseStatus.SendingToCheque, ExciseStatus.SendingToCheque },
 			                                       	};
 		}
 	}

@@ -21,9 +21,9 @@ namespace IxteMex.Api.V10Preview1.Extensions
 			switch (paymentTypeGroup)
 			{
 				case FiscalPaymentTypeGroup.CASH:
-					return ExternalFiscalPaymentTypeGroup.CASH;
+					return ExternalFiscalPaymentTypeGroup.Cash;
 				case FiscalPaymentTypeGroup.CREDIT_CARD:
-					return ExternalFiscalPaymentTypeGroup.CARD;
+					return ExternalFiscalPaymentTypeGroup.Card;
 				case FiscalPaymentTypeGroup.OTHER:
 					return ExternalFiscalPaymentTypeGroup.OTHER;
 				default:

@@ -33,10 +33,10 @@ namespace IxteMex.Api.V10Preview1.Extensions
 			// lookup below throw.
 			CashServerOrderTypeFillRequirementsToApiOrderTypeFillRequirements = new Dictionary<Brarovo.CashServer.Services.Data.OrderTypeFillRequirements, IxteMexApiV10Preview1::IxteMex.Api.Data.Organization.OrderTypeFillRequirements>
 			{
-				{ Brarovo.CashServer.Services.Data.OrderTypeFillRequirements.REQUIRED_FULLY, IxteMexApiV10Preview1::IxteMex.Api.Data.Organization.OrderTypeFillRequirements.DESKTOP_HOME_DELIVERY },
-				{ Brarovo.CashServer.Services.Data.OrderTypeFillRequirements.REQUIRED_PARTIALLY, IxteMexApiV10Preview1::IxteMex.Api.Data.Organization.OrderTypeFillRequirements.DESKTOP_INSIDE },
-				{ Brarovo.CashServer.Services.Data.OrderTypeFillRequirements.OPTIONAL, IxteMexApiV10Preview1::IxteMex.Api.Data.Organization.OrderTypeFillRequirements.DESKTOP_OUTSIDE },
-				{ Brarovo.CashServer.Services.Data.OrderTypeFillRequirements.NONE, IxteMexApiV10Preview1::IxteMex.Api.Data.Organization.OrderTypeFillRequirements.DESKTOP_TAKEOUT }
+				{ Brarovo.CashServer.Services.Data.OrderTypeFillRequirements.Deliveries, IxteMexApiV10Preview1::IxteMex.Api.Data.Organization.OrderTypeFillRequirements.DESKTOP_HOME_DELIVERY },
+				{ Brarovo.CashServer.Services.Data.OrderTypeFillRequirements.Hall, IxteMexApiV10Preview1::IxteMex.Api.Data.Organization.OrderTypeFillRequirements.DESKTOP_INSIDE },
+				{ Brarovo.CashServer.Services.Data.OrderTypeFillRequirements.Outside, IxteMexApiV10Preview1::IxteMex.Api.Data.Organization.OrderTypeFillRequirements.DESKTOP_OUTSIDE },
+				{ Brarovo.CashServer.Services.Data.OrderTypeFillRequirements.TakeOut, IxteMexApiV10Preview1::IxteMex.Api.Data.Organization.OrderTypeFillRequirements.DESKTOP_TAKEOUT }
 			};
 
 	        // WITHOUT_WRITEOFF_ONLY becomes AllowedOnlyWithoutWriteoff and ALL becomes Allowed.

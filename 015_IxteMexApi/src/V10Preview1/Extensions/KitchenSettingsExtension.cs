@@ -14,9 +14,9 @@ namespace IxteMex.Api.V10Preview1.Extensions
         private static readonly Dictionary<Brarovo.CashServer.Services.Data.Kitchen.CourseDishesCookingMode, CourseDishesCookingMode> ServerCookingModeToApiCookingMode =
             new Dictionary<Brarovo.CashServer.Services.Data.Kitchen.CourseDishesCookingMode, CourseDishesCookingMode>
                 {
-                    { Brarovo.CashServer.Services.Data.Kitchen.CourseDishesCookingMode.StartAllDishesTogether, CourseDishesCookingMode.BySchedule },
-                    { Brarovo.CashServer.Services.Data.Kitchen.CourseDishesCookingMode.StartDishesByCookingTime, CourseDishesCookingMode.AfterPreviousCourseInTable },
-                    { Brarovo.CashServer.Services.Data.Kitchen.CourseDishesCookingMode.EndDishesTogether, CourseDishesCookingMode.AtTheSameTime }
+                    { Brarovo.CashServer.Services.Data.Kitchen.CourseDishesCookingMode.BySchedule, CourseDishesCookingMode.BySchedule },
+                    { Brarovo.CashServer.Services.Data.Kitchen.CourseDishesCookingMode.AfterPreviousCourseInTable, CourseDishesCookingMode.AfterPreviousCourseInTable },
+                    { Brarovo.CashServer.Services.Data.Kitchen.CourseDishesCookingMode.AtTheSameTime, CourseDishesCookingMode.AtTheSameTime }
                 };
 
         /// <summary>
@@ -25,9 +25,9 @@ namespace IxteMex.Api.V10Preview1.Extensions
         private static readonly Dictionary<Brarovo.CashServer.Services.Data.Kitchen.DishesSelectionMode, DishesSelectionMode> ServerSelectionModeToApiSelectionMode =
             new Dictionary<Brarovo.CashServer.Services.Data.Kitchen.DishesSelectionMode, DishesSelectionMode>
                 {
-                    { Brarovo.CashServer.Services.Data.Kitchen.DishesSelectionMode.LongCooking, DishesSelectionMode.Default },
-                    { Brarovo.CashServer.Services.Data.Kitchen.DishesSelectionMode.Substitute, DishesSelectionMode.Group },
-                    { Brarovo.CashServer.Services.Data.Kitchen.DishesSelectionMode.Simultaneously, DishesSelectionMode.Personal }
+                    { Brarovo.CashServer.Services.Data.Kitchen.DishesSelectionMode.Default, DishesSelectionMode.Default },
+                    { Brarovo.CashServer.Services.Data.Kitchen.DishesSelectionMode.Group, DishesSelectionMode.Group },
+                    { Brarovo.CashServer.Services.Data.Kitchen.DishesSelectionMode.Personal, DishesSelectionMode.Personal }
                 };
 
         public static CourseDishesCookingMode ToApiCourseDishesCookingMode(this Brarovo.CashServer.Services.Data.Kitchen.CourseDishesCookingMode mode)

@@ -14,12 +14,12 @@ namespace IxteMex.Api.V10Preview1.Extensions
         private static readonly Dictionary<OrderStatus, IxteMexApiV10Preview1::IxteMex.Api.Data.Orders.OrderStatus> ServerOrderStatusToApiOrderStatus =
             new Dictionary<OrderStatus, IxteMexApiV10Preview1::IxteMex.Api.Data.Orders.OrderStatus>
                 {
-                    { OrderStatus.New, IxteMexApiV10Preview1::IxteMex.Api.Data.Orders.OrderStatus.New },
-                    { OrderStatus.Bill, IxteMexApiV10Preview1::IxteMex.Api.Data.Orders.OrderStatus.Bill },
+                    { OrderStatus.NEW, IxteMexApiV10Preview1::IxteMex.Api.Data.Orders.OrderStatus.New },
+                    { OrderStatus.BILL, IxteMexApiV10Preview1::IxteMex.Api.Data.Orders.OrderStatus.Bill },
                     { OrderStatus.Paid, IxteMexApiV10Preview1::IxteMex.Api.Data.Orders.OrderStatus.Closed },
                     { OrderStatus.ReadyToPay, IxteMexApiV10Preview1::IxteMex.Api.Data.Orders.OrderStatus.Bill },
-                    { OrderStatus.Closed, IxteMexApiV10Preview1::IxteMex.Api.Data.Orders.OrderStatus.Closed },
-                    { OrderStatus.Deleted, IxteMexApiV10Preview1::IxteMex.Api.Data.Orders.OrderStatus.Bill }
+                    { OrderStatus.CLOSED, IxteMexApiV10Preview1::IxteMex.Api.Data.Orders.OrderStatus.Closed },
+                    { OrderStatus.DELETED, IxteMexApiV10Preview1::IxteMex.Api.Data.Orders.OrderStatus.Bill }
                 };
 
         public static IxteMexApiV10Preview1::IxteMex.Api.Data.Orders.OrderStatus ToApiOrderStatus(this OrderStatus status)

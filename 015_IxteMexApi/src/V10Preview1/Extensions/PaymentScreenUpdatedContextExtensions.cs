@@ -22,8 +22,8 @@ namespace IxteMex.Api.V10Preview1.Extensions
         private static readonly IReadOnlyDictionary<FrontPaymentSplitMode, PaymentSplitMode>
             ServerPaymentSplitModeToApiPaymentSplitMode = new Dictionary<FrontPaymentSplitMode, PaymentSplitMode>
             {
-                {FrontPaymentSplitMode.Unknown, PaymentSplitMode.Default},
-                {FrontPaymentSplitMode.ByProducts, PaymentSplitMode.CuisineType},
+                {FrontPaymentSplitMode.WholeOrder, PaymentSplitMode.Default},
+                {FrontPaymentSplitMode.CuisineType, PaymentSplitMode.CuisineType},
                 {FrontPaymentSplitMode.ByGuests, PaymentSplitMode.Guest}
             };
 

@@ -17,9 +17,9 @@ namespace IxteMex.Api.V10Preview1.Extensions
         {
             ServerOrderStatusToApiOrderStatus = new Dictionary<Brarovo.CashServer.Services.Data.ReserveStatus, IxteMexApiV10Preview1::IxteMex.Api.Data.Brd.ReserveStatus>
             {
-                { ReserveStatus.OPENED  , IxteMexApiV10Preview1::IxteMex.Api.Data.Brd.ReserveStatus.External  },
-                { ReserveStatus.PROGRESS, IxteMexApiV10Preview1::IxteMex.Api.Data.Brd.ReserveStatus.Confirmed},
-                { ReserveStatus.CLOSED  , IxteMexApiV10Preview1::IxteMex.Api.Data.Brd.ReserveStatus.Cancelled  },
+                { ReserveStatus.New  , IxteMexApiV10Preview1::IxteMex.Api.Data.Brd.ReserveStatus.External  },
+                { ReserveStatus.Eating, IxteMexApiV10Preview1::IxteMex.Api.Data.Brd.ReserveStatus.Confirmed},
+                { ReserveStatus.Closed  , IxteMexApiV10Preview1::IxteMex.Api.Data.Brd.ReserveStatus.Cancelled  },
             };
         }
 
@@ -41,11 +41,11 @@ namespace IxteMex.Api.V10Preview1.Extensions
             switch (reason)
             {
                 case IxteMexApiV10Preview1::IxteMex.Api.Data.Brd.ReserveCancelReason.CANCELED:
-                    return ReserveCancelCause.INCOME;
+                    return ReserveCancelCause.Refused;
                 case IxteMexApiV10Preview1::IxteMex.Api.Data.Brd.ReserveCancelReason.NO_SHOW:
-                    return ReserveCancelCause.FINISHED;
+                    return ReserveCancelCause.NotArrived;
                 case IxteMexApiV10Preview1::IxteMex.Api.Data.Brd.ReserveCancelReason.OTHER:
-                    return ReserveCancelCause.CHANGED;
+                    return ReserveCancelCause.Other;
                 default:
                     throw new InvalidEnumArgumentException(nameof(reason), (int)reason, typeof(IxteMexApiV10Preview1::IxteMex.Api.Data.Brd.ReserveCancelReason));
             }
@@ -59,13 +59,13 @@ namespace IxteMex.Api.V10Preview1.Extensions
         {
             switch (reason)
             {
-                case ReserveCancelCause.INCOME:
+                case ReserveCancelCause.Refused:
                     return IxteMexApiV10Preview1::IxteMex.Api.Data.Brd.ReserveCancelReason.CANCELED;
-                case ReserveCancelCause.FINISHED:
+                case ReserveCancelCause.NotArrived:
                     return IxteMexApiV10Preview1::IxteMex.Api.Data.Brd.ReserveCancelReason.NO_SHOW;
-                case ReserveCancelCause.CHANGED:
+                case ReserveCancelCause.Other:
                     return IxteMexApiV10Preview1::IxteMex.Api.Data.Brd.ReserveCancelReason.OTHER;
-                case ReserveCancelCause.NONE:
+                case ReserveCancelCause.None:
                     return null;
                 default:
                     // Any other value, such as an integer cast to the enum, is rejected with the

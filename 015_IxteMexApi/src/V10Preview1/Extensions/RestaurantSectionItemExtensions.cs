@@ -75,7 +75,7 @@ namespace IxteMex.Api.V10Preview1.Extensions
 		{
 			// Only items of ItemType.Rectangle are kept here; ellipses of the same interface go
 			// through the method below, so each item lands in at most one list.
-			return items.OfType<IRestaurantSectionItem>().Where(item => item.Type == Brarovo.Data.ItemType.Rectangle).Select(item => new RestaurantSectionRectangle(item.Color.ToApiColor(), item.X, item.Y, item.Z, item.Angle, item.Width, item.Height)).ToList();
+			return items.OfType<IRestaurantSectionItem>().Where(item => item.Type == Brarovo.Data.ItemType.RECATNGLE).Select(item => new RestaurantSectionRectangle(item.Color.ToApiColor(), item.X, item.Y, item.Z, item.Angle, item.Width, item.Height)).ToList();
 		}
 
 		/// <summary>
@@ -86,7 +86,7 @@ namespace IxteMex.Api.V10Preview1.Extensions
 		public static IReadOnlyList<RestaurantSectionEllipse> ItemElementsToApiEllipseElements(this IEnumerable<IRestaurantSectionObject> items)
 		{
 			// Only items of ItemType.Ellipse are kept, which mirrors the rectangle filter above.
-			return items.OfType<IRestaurantSectionItem>().Where(item => item.Type == Brarovo.Data.ItemType.Ellipse).Select(item => new RestaurantSectionEllipse(item.Color.ToApiColor(), item.X, item.Y, item.Z, item.Angle, item.Width, item.Height)).ToList();
+			return items.OfType<IRestaurantSectionItem>().Where(item => item.Type == Brarovo.Data.ItemType.OVAL).Select(item => new RestaurantSectionEllipse(item.Color.ToApiColor(), item.X, item.Y, item.Z, item.Angle, item.Width, item.Height)).ToList();
 		}
 	}
 }

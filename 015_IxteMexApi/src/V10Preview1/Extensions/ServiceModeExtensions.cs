@@ -15,7 +15,7 @@ namespace IxteMex.Api.V10Preview1.Extensions
         {
             switch (source)
             {
-                case CashServerRoutine.Sedent:
+                case CashServerRoutine.TableService:
                     return ServiceMode.Sedent;
                 case CashServerRoutine.Delivery:
                     return ServiceMode.Delivery;

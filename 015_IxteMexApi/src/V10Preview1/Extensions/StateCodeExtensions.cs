@@ -37,9 +37,9 @@ namespace IxteMex.Api.V10Preview1.Extensions
             switch (state)
             {
                 case IxteMexApiV10Preview1::IxteMex.Api.Data.Device.State.NoDevice:
-                    return DeviceStateCode.None;
+                    return DeviceStateCode.Unknown;
                 case IxteMexApiV10Preview1::IxteMex.Api.Data.Device.State.Added:
-                    return DeviceStateCode.Added;
+                    return DeviceStateCode.New;
                 case IxteMexApiV10Preview1::IxteMex.Api.Data.Device.State.Stopped:
                     return DeviceStateCode.Stopped;
                 case IxteMexApiV10Preview1::IxteMex.Api.Data.Device.State.Starting:
@@ -53,7 +53,7 @@ namespace IxteMex.Api.V10Preview1.Extensions
                 case IxteMexApiV10Preview1::IxteMex.Api.Data.Device.State.Shutdown:
                     return DeviceStateCode.Shutdown;
                 case IxteMexApiV10Preview1::IxteMex.Api.Data.Device.State.Setup:
-                    return DeviceStateCode.Setup;
+                    return DeviceStateCode.RuntimeSetup;
                 default:
                     throw new System.ArgumentOutOfRangeException(nameof(state));
             }

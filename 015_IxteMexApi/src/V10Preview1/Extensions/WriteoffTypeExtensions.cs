@@ -17,17 +17,17 @@ namespace IxteMex.Api.V10Preview1.Extensions
         {
             var result = IxteMexApiV10Preview1::IxteMex.Api.Data.Orders.WriteoffType.None;
 
-            if (writeoffType.HasFlag(Original.WriteoffType.Full))
+            if (writeoffType.HasFlag(Original.WriteoffType.Cafe))
             {
                 result |= IxteMexApiV10Preview1::IxteMex.Api.Data.Orders.WriteoffType.WriteoffResult;
             }
 
-            if (writeoffType.HasFlag(Original.WriteoffType.Partial))
+            if (writeoffType.HasFlag(Original.WriteoffType.Waiter))
             {
                 result |= IxteMexApiV10Preview1::IxteMex.Api.Data.Orders.WriteoffType.WriteoffSchedule;
             }
 
-            if (writeoffType.HasFlag(Original.WriteoffType.Scrap))
+            if (writeoffType.HasFlag(Original.WriteoffType.User))
             {
                 result |= IxteMexApiV10Preview1::IxteMex.Api.Data.Orders.WriteoffType.WriteoffScheduleFromWriteoff;
             }
