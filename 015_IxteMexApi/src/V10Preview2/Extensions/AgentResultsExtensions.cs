@@ -12,6 +12,7 @@ namespace IxteMex.Api.V10Preview2.Extensions
 	using Brarovo.CashServer.Services.Data.FrontAgentMessages;
 
 	using IxteMexApiV10::IxteMex.Api.Data.Device.Settings;
+	using GetFiscalTagsTask = Brarovo.CashServer.Services.Data.AgentTasks.GetFiscalTagsTask;
 
 	/// <summary>
 	/// Extension methods that map device plugin API results and tasks to cash server protocol types

@@ -14,15 +14,15 @@ namespace IxteMex.Api.V10Preview2.Extensions
 		/// </summary>
 		private static readonly IDictionary<DocumentType, DocumentTypeDto> ServerDocumentTypeToApiDocumentType = new Dictionary<DocumentType, DocumentTypeDto>
 		{
-			{ DocumentType.INVENTORY_ADJUSTMENT, DocumentTypeDto.ORDER_ADDITION},
-			{ DocumentType.INTERNAL_INVOICE, DocumentTypeDto.ORDER_WRITEOFF },
-			{ DocumentType.PRODUCTION_AND_SEMIFINISHED, DocumentTypeDto.MANUAL_WRITEOFF},
-			{ DocumentType.SALE, DocumentTypeDto.MONEY_INTAKE},
-			{ DocumentType.WRITE_OFF, DocumentTypeDto.CAFE_SETUP_PUTTING},
-			{ DocumentType.COST_ITEMS, DocumentTypeDto.CAFE_SETUP_REMOVAL },
-			{ DocumentType.SALE_RETURN, DocumentTypeDto.INVENTORY },
+			{ DocumentType.ORDER_ADDITION, DocumentTypeDto.ORDER_ADDITION},
+			{ DocumentType.ORDER_WRITEOFF, DocumentTypeDto.ORDER_WRITEOFF },
+			{ DocumentType.MANUAL_WRITEOFF, DocumentTypeDto.MANUAL_WRITEOFF},
+			{ DocumentType.MONEY_INTAKE, DocumentTypeDto.MONEY_INTAKE},
+			{ DocumentType.CAFE_SETUP_PUTTING, DocumentTypeDto.CAFE_SETUP_PUTTING},
+			{ DocumentType.CAFE_SETUP_REMOVAL, DocumentTypeDto.CAFE_SETUP_REMOVAL },
+			{ DocumentType.Inventory, DocumentTypeDto.INVENTORY },
 			{ DocumentType.INCOMING_INVOICE, DocumentTypeDto.INCOMING_INVOICE},
-			{ DocumentType.ADVANCED_INCOMING_INVOICE, DocumentTypeDto.MONEY_OUTCOME }
+			{ DocumentType.MONEY_OUTCOME, DocumentTypeDto.MONEY_OUTCOME }
 		};
 
 		/// <exception cref="KeyNotFoundException">Value is not defined in <see cref="DocumentType"/> enum.</exception>

@@ -13,9 +13,9 @@ namespace IxteMex.Api.V10Preview2.Extensions
 		/// </summary>
 		private static readonly IDictionary<Gender, GenderDto> CashServerGenderToApiGender = new Dictionary<Gender, GenderDto>
 		{
-			{Gender.UNSPECIFIED, GenderDto.NotSpecified},
-			{Gender.MALE, GenderDto.Male},
-			{Gender.FEMALE, GenderDto.Female}
+			{Gender.NotSelected, GenderDto.NotSpecified},
+			{Gender.Male, GenderDto.Male},
+			{Gender.Female, GenderDto.Female}
 		};
 
 		/// <exception cref="KeyNotFoundException">Value is not defined in <see cref="Gender"/> enum.</exception>

@@ -16,11 +16,11 @@ namespace IxteMex.Api.V10Preview2.Extensions
         private static readonly Dictionary<Data.OrderStatus, OrderStatus> ServerOrderStatusToApiOrderStatus =
             new Dictionary<Data.OrderStatus, OrderStatus>
                 {
-                    { Data.OrderStatus.New  , OrderStatus.New },
-                    { Data.OrderStatus.Bill , OrderStatus.Bill },
-                    { Data.OrderStatus.Closed, OrderStatus.Closed },
-                    { Data.OrderStatus.Deleted,  OrderStatus.Deleted },
-                    { Data.OrderStatus.Payment,  OrderStatus.Closed },
+                    { Data.OrderStatus.NEW  , OrderStatus.New },
+                    { Data.OrderStatus.BILL , OrderStatus.Bill },
+                    { Data.OrderStatus.CLOSED, OrderStatus.Closed },
+                    { Data.OrderStatus.DELETED,  OrderStatus.Deleted },
+                    { Data.OrderStatus.Processed,  OrderStatus.Closed },
                     { Data.OrderStatus.Prebill, OrderStatus.Bill},
                 };
 

@@ -25,9 +25,9 @@ namespace IxteMex.Api.V10Preview2.Extensions
 		private static readonly Dictionary<Brarovo.CashServer.Services.Data.PaymentSplitMode, PaymentSplitMode> ServerPaymentSplitModeToApiPaymentSplitMode =
 			new Dictionary<Brarovo.CashServer.Services.Data.PaymentSplitMode, PaymentSplitMode>
 			{
-				{Brarovo.CashServer.Services.Data.PaymentSplitMode.None, PaymentSplitMode.Default},
-				{Brarovo.CashServer.Services.Data.PaymentSplitMode.Equal, PaymentSplitMode.CuisineType},
-				{Brarovo.CashServer.Services.Data.PaymentSplitMode.ByGuest, PaymentSplitMode.Guest}
+				{Brarovo.CashServer.Services.Data.PaymentSplitMode.WholeOrder, PaymentSplitMode.Default},
+				{Brarovo.CashServer.Services.Data.PaymentSplitMode.CuisineType, PaymentSplitMode.CuisineType},
+				{Brarovo.CashServer.Services.Data.PaymentSplitMode.ByGuests, PaymentSplitMode.Guest}
 			};
 
 		/// <summary>

@@ -12,6 +12,7 @@ using IxteMexApiV10::IxteMex.Api.Data.Payments;
 using IxteMexApiV10::IxteMex.Api.Exceptions;
 using IxteMex.Api.V10Preview2.Editors;
 using IExternalPaymentItemAdditionalData = Brarovo.CashServer.Services.Data.Payment.IExternalPaymentItemAdditionalData;
+using CurrencyInfo = Brarovo.CashServer.Services.Data.CurrencyInfo;
 using IPaymentItem = Brarovo.CashServer.Services.Data.IPaymentItem;
 using IPaymentType = Brarovo.CashServer.Services.Data.IPaymentType;
 using IBraratroCard51PaymentType = Brarovo.CashServer.Services.Data.IBraratroCard51PaymentType;

@@ -14,17 +14,17 @@ namespace IxteMex.Api.V10Preview2.Extensions
 		{
 			var result = IxteMexApiV10::IxteMex.Api.Data.Orders.WriteoffType.None;
 
-			if (writeoffType.HasFlag(Brarovo.CashServer.Services.Data.WriteoffType.DISH_WRITEOFF))
+			if (writeoffType.HasFlag(Brarovo.CashServer.Services.Data.WriteoffType.Cafe))
 			{
 				result |= IxteMexApiV10::IxteMex.Api.Data.Orders.WriteoffType.WriteoffResult;
 			}
 
-			if (writeoffType.HasFlag(Brarovo.CashServer.Services.Data.WriteoffType.DISH_RETURN))
+			if (writeoffType.HasFlag(Brarovo.CashServer.Services.Data.WriteoffType.Waiter))
 			{
 				result |= IxteMexApiV10::IxteMex.Api.Data.Orders.WriteoffType.WriteoffSchedule;
 			}
 
-			if (writeoffType.HasFlag(Brarovo.CashServer.Services.Data.WriteoffType.BOTTLE_WRITEOFF))
+			if (writeoffType.HasFlag(Brarovo.CashServer.Services.Data.WriteoffType.User))
 			{
 				result |= IxteMexApiV10::IxteMex.Api.Data.Orders.WriteoffType.WriteoffScheduleFromWriteoff;
 			}
