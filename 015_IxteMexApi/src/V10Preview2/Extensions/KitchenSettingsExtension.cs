@@ -15,9 +15,9 @@ namespace IxteMex.Api.V10Preview2.Extensions
         private static readonly Dictionary<CourseDishesCookingMode, IxteMexApiV10::IxteMex.Api.Data.Kitchen.CourseDishesCookingMode> ServerCookingModeToApiCookingMode =
             new Dictionary<CourseDishesCookingMode, IxteMexApiV10::IxteMex.Api.Data.Kitchen.CourseDishesCookingMode>
                 {
-                    { CourseDishesCookingMode.NoSplit, IxteMexApiV10::IxteMex.Api.Data.Kitchen.CourseDishesCookingMode.BySchedule },
-                    { CourseDishesCookingMode.SplitDishesWithSimilarPrefixes, IxteMexApiV10::IxteMex.Api.Data.Kitchen.CourseDishesCookingMode.AfterPreviousCourseInTable },
-                    { CourseDishesCookingMode.SplitDishesWithTagMarkers, IxteMexApiV10::IxteMex.Api.Data.Kitchen.CourseDishesCookingMode.AtTheSameTime },
+                    { CourseDishesCookingMode.BySchedule, IxteMexApiV10::IxteMex.Api.Data.Kitchen.CourseDishesCookingMode.BySchedule },
+                    { CourseDishesCookingMode.AfterPreviousCourseInTable, IxteMexApiV10::IxteMex.Api.Data.Kitchen.CourseDishesCookingMode.AfterPreviousCourseInTable },
+                    { CourseDishesCookingMode.AtTheSameTime, IxteMexApiV10::IxteMex.Api.Data.Kitchen.CourseDishesCookingMode.AtTheSameTime },
                 };
 
         /// <summary>
@@ -27,9 +27,9 @@ namespace IxteMex.Api.V10Preview2.Extensions
         private static readonly Dictionary<DishesSelectionMode, IxteMexApiV10::IxteMex.Api.Data.Kitchen.DishesSelectionMode> ServerSelectionModeToApiSelectionMode =
             new Dictionary<DishesSelectionMode, IxteMexApiV10::IxteMex.Api.Data.Kitchen.DishesSelectionMode>
                 {
-                    { DishesSelectionMode.NoSelection, IxteMexApiV10::IxteMex.Api.Data.Kitchen.DishesSelectionMode.Default },
-                    { DishesSelectionMode.ChoiceByKitchen, IxteMexApiV10::IxteMex.Api.Data.Kitchen.DishesSelectionMode.Group },
-                    { DishesSelectionMode.ChoiceByTags, IxteMexApiV10::IxteMex.Api.Data.Kitchen.DishesSelectionMode.Personal }
+                    { DishesSelectionMode.Default, IxteMexApiV10::IxteMex.Api.Data.Kitchen.DishesSelectionMode.Default },
+                    { DishesSelectionMode.Group, IxteMexApiV10::IxteMex.Api.Data.Kitchen.DishesSelectionMode.Group },
+                    { DishesSelectionMode.Personal, IxteMexApiV10::IxteMex.Api.Data.Kitchen.DishesSelectionMode.Personal }
                 };
 
         /// <summary>
