@@ -5,7 +5,6 @@ using Brarovo.CashServer.Services.Data;
 using Brarovo.Data;
 using CanDeleteOrdersOutOfCafeSession = IxteMexApiV10::IxteMex.Api.Data.DataTransferObjects.CanDeleteOrdersOutOfCafeSession;
 using LegalAddressDetailed = IxteMexApiV10::IxteMex.Api.Data.Organization.LegalAddress;
-using OrderTypeFillRequirements = Brarovo.CashServer.Services.Data.OrderTypeFillRequirements;
 using OrderTypeFillRequirementsDto = IxteMexApiV10::IxteMex.Api.Data.Organization.OrderTypeFillRequirements;
 
 namespace IxteMex.Api.V10Preview2.Extensions
@@ -19,10 +18,10 @@ namespace IxteMex.Api.V10Preview2.Extensions
 		private static readonly IDictionary<OrderTypeFillRequirements, OrderTypeFillRequirementsDto> CashServerOrderTypeFillRequirementsToApiOrderTypeFillRequirements =
 			new Dictionary<OrderTypeFillRequirements, OrderTypeFillRequirementsDto>
 			{
-				{OrderTypeFillRequirements.Deliveries, OrderTypeFillRequirementsDto.DESKTOP_HOME_DELIVERY},
-				{OrderTypeFillRequirements.Hall, OrderTypeFillRequirementsDto.DESKTOP_INSIDE},
-				{OrderTypeFillRequirements.Outside, OrderTypeFillRequirementsDto.DESKTOP_OUTSIDE},
-				{OrderTypeFillRequirements.TakeOut, OrderTypeFillRequirementsDto.DESKTOP_TAKEOUT},
+				{OrderTypeFillRequirements.ALL, OrderTypeFillRequirementsDto.DESKTOP_HOME_DELIVERY},
+				{OrderTypeFillRequirements.NAME, OrderTypeFillRequirementsDto.DESKTOP_INSIDE},
+				{OrderTypeFillRequirements.PHONE, OrderTypeFillRequirementsDto.DESKTOP_OUTSIDE},
+				{OrderTypeFillRequirements.ADDRESS, OrderTypeFillRequirementsDto.DESKTOP_TAKEOUT},
 			};
 
 		private static readonly IDictionary<CafeSessionCanDeleteOrdersOutOfSessionSetup, CanDeleteOrdersOutOfCafeSession> 
