@@ -320,6 +320,14 @@ namespace Brarovo.CashServer.Data
 			}
 		}
 
+		public void AddInvalidTransaction( Guid transactionId )
+		{
+			CheckInited();
+			// An invalid transaction counts no more: it leaves the local store, and the next
+			// attempt writes its replacement under a new id.
+			localTransactionsStorage.DeleteEvent( transactionId );
+		}
+
 		public void DeleteTransactionsBySessionId( Guid sessionid )
 		{
 			CheckInited();

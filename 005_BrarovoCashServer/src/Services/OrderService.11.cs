@@ -192,7 +192,7 @@ namespace Brarovo.CashServer.Services
             PrintReturnChequeForFiscalizedBeforePaymentOrder(orderBuilder, cashRegister, task, closeParameters.Cashier,
                 Services.ApiExtensions.Notifications.OnCashChequePrinting(orderBuilder.Id), token, closeParameters.OrderPrices, closeParameters.OrderTaxes,
                 determinator, OperationType.FiscalizedBeforePaymentFullRefundOnDelete, changeProgressBarMessage);
-            return FiscalizeOrder(orderBuilder, session, closeParameters, token, determinator, suggestRepeatOnError, OperationType.FullPayment, changeProgressBarMessage, isPaymentTypeFastReplacement, isOnlyFullPayment: true);
+            return FiscalizeOrder(orderBuilder, session, closeParameters, token, determinator, suggestRepeatOnError, OperationType.FullPayment, changeProgressBarMessage, isPaymentTypeFastReplacement);
         }
 
         /// <summary>
@@ -202,7 +202,7 @@ namespace Brarovo.CashServer.Services
         /// </summary>
         private void CorrectCashRegisterSumIfRequired(Guid orderId, Guid sessionId, [NotNull] ICashRegister cashRegister, [NotNull] ChequeTask chequeTask, [CanBeNull] IUser cashier, decimal payInOutSum, [CanBeNull] Action<String> changeProgressBarMessage)
         {
-            var firstFullPaymentOperation = _blockingOperationHelper.TryGetCompleted(chequeTask.OrderId, OperationType.FiscalizedBeforePaymentCorrectionRefundFfd11);
+            var firstFullPaymentOperation = _blockingOperationHelper.TryGetCompleted(chequeTask.OrderId.Value, OperationType.FiscalizedBeforePaymentCorrectionRefundFfd11);
             var cashSumBeforeFfd1161 = _blockingOperationHelper.GetCashSumBefore(firstFullPaymentOperation);
             var cashSumAfterFfd1161 = _blockingOperationHelper.GetCashSumAfter(firstFullPaymentOperation);
             if (!cashSumBeforeFfd1161.HasValue || !cashSumAfterFfd1161.HasValue || cashSumBeforeFfd1161.Value != cashSumAfterFfd1161.Value)
@@ -214,7 +214,7 @@ namespace Brarovo.CashServer.Services
             // cash is paid in.
             var isPayIn = payInOutSum < 0;
 
-            var einvoiceFullPaymentOperation = _blockingOperationHelper.TryGetCompleted(chequeTask.OrderId, OperationType.FiscalizedBeforePaymentCorrectionFfd11);
+            var einvoiceFullPaymentOperation = _blockingOperationHelper.TryGetCompleted(chequeTask.OrderId.Value, OperationType.FiscalizedBeforePaymentCorrectionFfd11);
             // Without a completed e-invoice full payment, the first operation's check alone
             // decides.
             if (einvoiceFullPaymentOperation == null)

@@ -84,17 +84,12 @@ namespace Brarovo.CashServer.Services
                     backgroundRunner,
                     deliveryCancellation,
                     token,
-                    changedCookingPlaces: null,
-                    sourceCashRegister: Services.Config.NeedSplitOrderBetweenCashRegisters ? null : Services.LocalDevices.DefaultCashRegister,
-                    callerDeterminator: determinator,
-                    suggestRepeatOnError: suggestRepeatOnError,
-                    changeProgressBarMessage: changeProgressBarMessage,
-                    chequeAdditionalInfo: orderBuilder.ChequeAdditionalInfo,
-                    printReceiptsAtServer: false,
-                    isDeleting: true,
-                    doCheckAndCreateEvents: false,
-                    receiptPrinterOverride: null,
-                    doPrintServiceCheque: false);
+                    null,
+                    Services.Config.NeedSplitOrderBetweenCashRegisters ? null : Services.LocalDevices.DefaultCashRegister,
+                    determinator,
+                    suggestRepeatOnError,
+                    changeProgressBarMessage,
+                    orderBuilder.ChequeAdditionalInfo);
             }
 
             try
@@ -313,7 +308,7 @@ namespace Brarovo.CashServer.Services
 
             Log.Debug(Invariant($"Converting FastFood order #{orderBuilder.Number} ({orderBuilder.Id}) {tabNameLogString}to TableService order."));
 
-            orderBuilder.OwnerTerminalId = null;
+            ((ICommonOrderBuilder)orderBuilder).OwnerTerminalId = null;
             orderBuilder.TabName = null;
 
             // Guests[0] must exist. An unnamed first guest gets a generated name once the order
@@ -337,7 +332,7 @@ namespace Brarovo.CashServer.Services
 
             UnbindFromClient(orderBuilder);
             // The fast-food order becomes owned by this terminal and is unbound from its client.
-            orderBuilder.OwnerTerminalId = ServiceFactory.Instance.LocalDevices.LocalTerminal.Id;
+            ((ICommonOrderBuilder)orderBuilder).OwnerTerminalId = ServiceFactory.Instance.LocalDevices.LocalTerminal.Id;
         }
 
         public void SetOrderAsTab(IBaseOrderBuilder orderBuilder, string tabName)

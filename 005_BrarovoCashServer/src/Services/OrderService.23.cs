@@ -12,6 +12,7 @@ using Brarovo.CashServer.Data.FrontEvents;
 using Brarovo.CashServer.Services.Exceptions;
 using Brarovo.Common;
 using Brarovo.Framework.Common;
+using Brarovo.Framework.Data;
 using Brarovo.CashServer.Services.Data;
 using Brarovo.CashServer.Services.Data.Discounts;
 using Brarovo.CashServer.Services.Data.LockInfo;
@@ -216,7 +217,7 @@ namespace Brarovo.CashServer.Services {
 			var orderPayments = _serviceProvider.GetService<IPriceListService>().GetFixedOrderPrices(orderBuilder);
 			var orderDiscounts = orderBuilder.Discounts.FixedAppliedDiscounts;
 			var paymentDiscounts = orderBuilder.GetPaymentDiscountsForOrder(p => p.IsDiscount()
-				, orderDiscounts, orderPayments, applyForDeletedItems: false);
+				, orderDiscounts, orderPayments);
 			// Vat считается по общей сумме со скидками и без
 			var orderTaxes = Services.PriceList.GetFixedOrderTaxes(orderBuilder, orderPayments, orderDiscounts);
 			// Taxes are computed a second time only when payment discounts exist; otherwise both
@@ -339,7 +340,7 @@ namespace Brarovo.CashServer.Services {
 					LocalTransactionManager.GetIOrderPrepayAndDonationEventCodes.Contains(transaction.EventCode) == false
 					&& transaction.Sum < 0);
 				closeTransactions.Where(t=>!t.IsProcessedAsDiscount()).ForEach(transaction =>
-					LocalTransactionManager.AddInvalidTransaction(new Guid(transaction.TransactionId)));
+					LocalTransactionManager.AddInvalidTransaction(transaction.Id));
 				successfulTransactions = closeTransactions.Count == 0;
 			}
 
@@ -385,7 +386,7 @@ namespace Brarovo.CashServer.Services {
 				var resultPaymentsList = resultPayments.Where(t => !t.IsProcessedAsDiscount()).ToList();
 				// The session close event is updated before the transactions are saved and
 				// receives the same filtered list that is queued.
-				cafeSession.PartialUpdateCloseSessionEvent(order, resultPaymentsList);
+				cafeSession.PartialUpdateCloseSessionEvent(order, resultPaymentsList, null, null, null);
 				LocalTransactionManager.SaveTransactions(resultPayments);
 			}
 			

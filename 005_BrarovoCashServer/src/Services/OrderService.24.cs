@@ -160,9 +160,9 @@ namespace Brarovo.CashServer.Services
 				newPaymentType.TransactionType,
 				pastOrder.Payments.Sum(p => p.Sum),
 				newPaymentType.PrintCheque,
-				new Account(salesAccount.Id, type: salesAccount.Type),
+				new Brarovo.Data.Account(salesAccount.Id, null, salesAccount.Type),
 				null,
-				new Account(paymentsAccount.Id, type: paymentsAccount.Type),
+				new Brarovo.Data.Account(paymentsAccount.Id, null, paymentsAccount.Type),
 				null,
 				pastOrder.Cashier,
 				new AuthData(pastOrder.Cashier, pastOrder.Cashier.AuthCard)
@@ -311,7 +311,6 @@ namespace Brarovo.CashServer.Services
 				Date = closeSessionEvent.Date,
 				FiscalNumber = closeSessionEvent.FiscalNumber,
 				Id = closeSessionEvent.Id,
-				LastModifyNode = closeSessionEvent.LastModifyNode,
 				Manager = TryGetEntity<IUser>(closeSessionEvent.Manager.Id),
 				OpenDate = closeSessionEvent.OpenDate ?? DateTime.Today,
 				PayIn = closeSessionEvent.PayIn ?? 0,
@@ -363,7 +362,7 @@ namespace Brarovo.CashServer.Services
 				{
 					// Built as a non-cash payment with no drawer and no cash effect, because the
 					// shift is already closed.
-					orderData.Add(new CardOrderTransaction(paymentType, to, payment.Sum, paymentEvent, payment.TransactionType, string.Empty, isNonCashPayment: true, cashDrawer: null, affectsCashInDrawer: false, isChangeDistributing: false)
+					orderData.Add(new CardOrderTransaction(paymentType, to, payment.Sum, paymentEvent, payment.TransactionType, string.Empty, true, null, false, false)
 					{
 						CardTypeName = paymentType.Name
 					});
@@ -372,7 +371,7 @@ namespace Brarovo.CashServer.Services
 
 				if (paymentType.TransactionType == TransactionType.CASH)
 				{
-					orderData.Add(new CashOrderTransaction(paymentType, payment.Sum, paymentEvent, DateTime.Now, to, payment.TransactionType, cashDrawer: null, affectsCashInDrawer: false, isChangeDistributing: false));
+					orderData.Add(new CashOrderTransaction(paymentType, payment.Sum, paymentEvent, DateTime.Now, to, payment.TransactionType, null, false, false, null));
 					continue;
 				}
 
@@ -389,9 +388,9 @@ namespace Brarovo.CashServer.Services
 							payment.TransactionType,
 							string.Empty,
 							paymentType.PaymentMethod == null || paymentType.PaymentMethod.IsNonCash,
-							cashDrawer: null,
-							affectsCashInDrawer: false,
-							isChangeDistributing: false));
+							null,
+							false,
+							false));
 					continue;
 				}
 

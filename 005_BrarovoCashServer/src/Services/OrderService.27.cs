@@ -169,6 +169,52 @@ namespace Brarovo.CashServer.Services
 		}
 
 		/// <summary>
+		/// Записи о продаже заказа: по одной на каждую позицию его блюд (сервисную — только проплаченную),
+		/// на каждое обслуживание с повышением и, кроме возврата, на каждую удалённую позицию.
+		/// Если касса вернула суммы НДС чека, суммы НДС проданных позиций приводятся к ним;
+		/// записям без счёта платёжной системы ставится счёт выручки типа оплаты транзакций.
+		/// </summary>
+		private static IReadOnlyCollection<ItemSaleEvent> GenerateItemSaleEvents(
+			[NotNull] IBaseOrderBuilder orderBuilder,
+			[NotNull] Data.IOrderPaymentEvent orderPaymentEvent,
+			[NotNull] IEnumerable<Data.IOrderPaymentTransaction> transactions,
+			bool storno,
+			[CanBeNull] IEnumerable<Brarovo.Data.CashRegisterVatData> fnTotalizers,
+			[NotNull] Data.PriceList.IOrderPrices orderPrices,
+			[NotNull] Data.PriceList.IOrderTaxes orderTaxes,
+			[NotNull] IReadOnlyCollection<Data.Discounts.IAppliedDiscountItem> paymentDiscounts)
+		{
+			var order = orderBuilder.ToBaseOrder();
+			var discounts = orderBuilder.Discounts.FixedAppliedDiscounts.Concat(paymentDiscounts).ToList();
+			// Service fee increases are sold as lines of their own, so they stay out of the items' sums.
+			var itemDiscounts = discounts.Where(discount => !discount.IsServiceFeeIncrease()).ToList();
+			var saleEvents = new List<ItemSaleEvent>();
+			var soldEntries = new List<(ItemSaleEvent saleEvent, IDishOrderEntryBuilder builder)>();
+			Action<bool, ItemSaleEvent, IDishOrderEntryBuilder> addEntryWithSaleEvent = (deleted, saleEvent, entry) =>
+			{
+				saleEvents.Add(saleEvent);
+				// Deleted entries are not on the fiscal cheque, so its VAT sums are not spread over them.
+				if (!deleted)
+					soldEntries.Add((saleEvent, entry));
+			};
+
+			foreach (var item in orderBuilder.Items.Where(ShouldGenerateItemSaleEvent))
+				AddItemSaleEventToLists(order, orderPaymentEvent, storno, item, addEntryWithSaleEvent, itemDiscounts, orderPrices, orderTaxes);
+			foreach (var serviceFee in discounts.Where(discount => discount.IsServiceFeeIncrease()).Cast<Data.Discounts.IAppliedSimpleDiscountItem>())
+				AddDiscountItemSaleEventToLists(order, orderPaymentEvent, storno, addEntryWithSaleEvent, serviceFee, serviceFee.Service, true);
+			// A removed item's event carries the id kept on the item, so it is written once, with the sale.
+			if (!storno)
+				saleEvents.AddRange(orderBuilder.RemovedOrderItems.Select(item => new ItemSaleEvent(order, orderPaymentEvent, item,
+					orderBuilder.RemovedOrderItems.FirstOrDefault(parent => parent.RemovedOrderItemId == item.ParentId)?.Dish)));
+
+			if (fnTotalizers != null)
+				Brarovo.CashServer.Util.SalesUtil.CorrectVatSums(soldEntries, storno, fnTotalizers);
+			var revenueAccount = Brarovo.CashServer.Util.SalesUtil.GetPaymentTypeRevenueAccount(transactions.ToList());
+			saleEvents.ForEach(saleEvent => Brarovo.CashServer.Util.SalesUtil.UpdatePaymentSystemAccount(saleEvent, revenueAccount));
+			return saleEvents;
+		}
+
+		/// <summary>
 		/// Вернуть позиции чека.
 		/// </summary>
 		/// <param name="session">Смена</param>

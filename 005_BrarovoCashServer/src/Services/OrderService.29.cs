@@ -406,8 +406,8 @@ namespace Brarovo.CashServer.Services
                     var isFiscalized = FastPrintFiscalChequeBeforePaymentForWholeOrder(
                         orderBuilder, chekCashier, permissionChecker, ServiceBackgroundRunner.Silent, token,
                         cafeSession.CashRegister, determinator, suggestRepeatOnError, chequeAdditionalInfo: chequeAdditionalInfo,
-                        orderJustPaid: false, paymentTime: null,
-                        printAutoServiceCheque: orderBuilder.RestaurantSection.AutoServicePrintOnPay != AutoServicePrintTimeOption.AFTER_PAY && orderBuilder.RestaurantSection.AutoServicePrintOnPay != AutoServicePrintTimeOption.NEVER);
+                        closeTime: null,
+                        printNeeded: orderBuilder.RestaurantSection.AutoServicePrintOnPay != AutoServicePrintTimeOption.AFTER_PAY && orderBuilder.RestaurantSection.AutoServicePrintOnPay != AutoServicePrintTimeOption.NEVER);
                     if (!isFiscalized)
                         throw CreatePaymentException(RemotePaymentState.PrintFiscalChequeBeforePaymentOrderFailed, cantPrintFiscalChequeBeforePaymentOrder, null);
                 }

@@ -410,7 +410,7 @@ namespace Brarovo.CashServer.Services
 
             var comment = string.Format(CashServerLocalResources.PayOutCommentFormat, order.Number);
 
-            if (!Services.PayInOut.PayInOutOnWaiter(sumToPayOut, user, operationType, comment, cafeSession, order.Id, externalCashDrawer, determinator))
+            if (!Services.PayInOut.PayInOutOnWaiter(sumToPayOut, user, operationType, comment, cafeSession, order.Id, externalCashDrawer, determinator, null))
             {
                 throw CreatePaymentException(RemotePaymentState.PayOutOnUserFailed, "Pay in/out was not successful.");
             }

@@ -193,7 +193,7 @@ namespace Brarovo.CashServer.Services
 
 				var storningReason = string.Format(CashServerLocalResources.StornoCommentForEvent,
 												   clonedOrder.Target.Number);
-				Brarovo.CashServer.Data.FrontEvents.OrderEventHelper.FireOrderReturned(orderBuilder, currentCafeSession, null, storningReason);
+				Brarovo.CashServer.Data.FrontEvents.OrderEventHelper.FireOrderReturned(orderBuilder, currentCafeSession, null, storningReason, false);
 			}
 
 			// The original order is set to Closed and saved only after the clone has succeeded, so

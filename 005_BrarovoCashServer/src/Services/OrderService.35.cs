@@ -104,10 +104,13 @@ namespace Brarovo.CashServer.Services
 			{
 				try
 				{
+					var orderPrices = Services.PriceList.CalculateOrGetFixedPriceInfos(sourceOrderBuilder);
 					ReturnChequeForFiscalizedBeforePaymentOrderIfRequired(
 						sourceOrderBuilder,
 						token,
 						cashier,
+						orderPrices,
+						Services.PriceList.CalculateOrGetFixedTaxInfos(sourceOrderBuilder, orderPrices, Services.Discounts.ApplyOrGetFixedDiscounts(sourceOrderBuilder, orderPrices).ToList()),
 						determinator: determinator,
 						receiptCashRegister: cashRegisterForReturnCheque);
 				}
@@ -177,23 +180,19 @@ namespace Brarovo.CashServer.Services
 				var newOrderData = filledSplitInfoOrderItems
 					.Select((splitInfoAndItems, index) =>
 					{
-						// Each distinct guest of the source order is mapped to a new guest id in
-						// every new order. Items with an empty guest are assigned to the first
+						// The new order is a copy of the source under a new id and number, its
+						// guests under new ids; it keeps no items of its own and only the guests
+						// of its items. Items with an empty guest are assigned to the first
 						// guest of the new order at line 226.
+						IBaseOrderBuilder newOrder = CreateNewOrderBasedOn(sourceOrderBuilder, newOrderNumbers[index], out var guestIdsToNewIds);
 						var newGuestIds = splitInfoAndItems.Value
 							.Select(orderItem => orderItem.GuestId)
 							.Where(guestId => guestId != Guid.Empty)
 							.Distinct()
-							.ToDictionary(oldGuestId => oldGuestId, _ => Guid.NewGuid());
-
-						IBaseOrderBuilder newOrder = new OrderBuilder(
-							newGuestIds.Select(x => x.Value),
-							customerAmount: null,
-							@group.Id,
-							@group.Terminal?.Id,
-							sourceOrderBuilder.ConceptionId,
-							sourceOrder.DateTime,
-							newOrderNumbers[index]);
+							.ToDictionary(oldGuestId => oldGuestId, oldGuestId => guestIdsToNewIds[oldGuestId]);
+						newOrder.Items.Clear();
+						if (newGuestIds.Count > 0)
+							newOrder.Guests.RemoveAll(guest => !newGuestIds.ContainsValue(guest.Id));
 
 						return new
 						{
@@ -285,10 +284,10 @@ namespace Brarovo.CashServer.Services
 							cashRegisterPrepays
 								.Select(p => p.SessionId)
 								.Distinct()
-								.SelectMany(GetPrepayTransactions)
+								.SelectMany(sessionId => GetPrepayTransactionsBySessionId(sourceOrder, sessionId))
 								.ToList(),
 							newOrder.Id,
-							transactionStorage);
+							_serviceProvider);
 					}
 
 					foreach (var remotePrepay in remotePrepays
@@ -310,10 +309,10 @@ namespace Brarovo.CashServer.Services
 							cashRegisterDonations
 								.Select(p => p.SessionId)
 								.Distinct()
-								.SelectMany(GetDonationTransactions)
+								.SelectMany(sessionId => GetDonationTransactionsBySessionId(sourceOrder, sessionId))
 								.ToList(),
 							newOrder.Id,
-							transactionStorage);
+							_serviceProvider);
 					}
 
 					foreach (var remoteDonation in remoteDonations
@@ -477,7 +476,7 @@ namespace Brarovo.CashServer.Services
 						.Select(d => d.Order)
 						.Cast<IDeliveryOrderBuilder>()
 						.Select(d => d.ToBaseOrder())
-						.ForEach(NotifyDeliveryOrderSplitted);
+						.ForEach(order => NotifyDeliveryOrderSplitted(order, cashier));
 				}
 
 				OrderEventHelper.FireOrderDeletedOnSplitBetweenCashRegisters(
@@ -503,6 +502,68 @@ namespace Brarovo.CashServer.Services
 					.Concat(prepaysPayment.Where(opi => !opi.OrderSplitInfo.IsForPurchase))
 					.ToList();
 			}
+		}
+
+		/// <summary>
+		/// The source order's result sum, and the result sum of each split's items (its own prices
+		/// and taxes, the source's discounts on those items).
+		/// </summary>
+		private (decimal prevOrderSum, IReadOnlyDictionary<OrderSplitInfo, decimal> orderSumAfterSplit) GetOrderSumsBeforeAndAfterSplit(
+			IBaseOrder sourceOrder,
+			IDictionary<OrderSplitInfo, IList<IRootOrderItemBuilder>> orderSplitInfoToOrderItems)
+		{
+			var orderPrices = Services.PriceList.CalculateOrGetFixedPriceInfos(sourceOrder);
+			var discounts = Services.Discounts.ApplyOrGetFixedDiscounts(sourceOrder, orderPrices).ToList();
+			var orderSumAfterSplit = orderSplitInfoToOrderItems.ToDictionary(kvp => kvp.Key, kvp =>
+			{
+				var prices = Services.PriceList.CalculateOrderPrices(kvp.Value, sourceOrder);
+				var taxes = Services.PriceList.CalculateOrderTaxes(kvp.Value, sourceOrder, prices, discounts);
+				return kvp.Value.WithIncludedChildren().Sum(entry => GetOrderEntryResultSum(entry, sourceOrder, prices, discounts, taxes));
+			});
+			return (GetResultSum(sourceOrder, orderPrices, discounts), orderSumAfterSplit);
+		}
+
+		/// <summary>
+		/// The cash register of a prepay as this cash server knows it (its entity), else as the
+		/// prepay keeps it.
+		/// </summary>
+		private static ICashRegister GetCashRegisterInfo(ICashRegister cashRegister)
+		{
+			return Services.ServerEntities.TryGet<ICashRegister>(cashRegister.Id) ?? cashRegister;
+		}
+
+		/// <summary>
+		/// A remote cash register's prepays and donations go to the split of the local cash register
+		/// that stands in for it (the group's fiscal group override, else the default one).
+		/// </summary>
+		private static bool IsSuitableRemoteCashRegister(ICashRegister remoteCashRegister, ICashRegister cashRegister)
+		{
+			return Equals(Services.Config.Group.Current.GetLocalCashRegisterForRemoteCashRegister(remoteCashRegister), cashRegister);
+		}
+
+		/// <summary>
+		/// A combo goes with the split that holds one of its items.
+		/// </summary>
+		private static bool IsComboInOrderItems(IOrderComboBuilder combo, IList<IRootOrderItemBuilder> orderItems)
+		{
+			return combo.OrderRootItemsByGroups.Values.Any(itemId => orderItems.Any(item => item.Id == itemId));
+		}
+
+		/// <summary>
+		/// A further part of a split delivery gets a copy of the delivery under an id of its own; the
+		/// delivery's SourceId ties the parts together (see IDeliveryService.GetSplitDeliveryOrders).
+		/// </summary>
+		private static void AttachDeliveryToSplitOrder(IDeliveryOrderBuilder order, IDelivery delivery)
+		{
+			order.Delivery = ((Brarovo.CashServer.Data.Entities.CashServerEntities.Delivery)delivery).CopyWithId(Guid.NewGuid());
+		}
+
+		/// <summary>
+		/// The delivery split event of a part of the split delivery.
+		/// </summary>
+		private static void NotifyDeliveryOrderSplitted(IDeliveryOrderEntity order, IUser cashier)
+		{
+			Services.FrontEvents.FireDeliverySplit(order, cashier, order.Delivery.TryGetCustomer());
 		}
 
 		#endregion

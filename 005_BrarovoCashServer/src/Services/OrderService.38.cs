@@ -99,7 +99,7 @@ namespace Brarovo.CashServer.Services
 
 			var entryToStart = rateToStart == null ? Services.Orders.GetNewRateScheduleEntry(Guid.NewGuid(), item.Dish) : Services.Orders.GetNewRateScheduleEntry(Guid.NewGuid(), rateToStart);
 
-			entryToStart.PriceListDocumentId = Services.PriceList.GetSelectedForOrderPriceListDocumentId(rateToStart == null ? item.Dish : rateToStart.RateService);
+			entryToStart.PriceListDocumentId = Services.PriceList.GetSelectedForOrderPriceListDocumentId(rateToStart == null ? item.Dish : rateToStart.RateService, null, null, false);
 
 			item.RateScheduleEntries.Add(entryToStart);
 
@@ -181,7 +181,7 @@ namespace Brarovo.CashServer.Services
 			Func<IProduct, IRateScheduleEntry, decimal> getPrice =
 				(product, entry) => (entry != null
 				                     	? Services.PriceList.GetPriceWithCategory(entry, null, priceCategory ?? defaultPriceCategory, order.PricingTime ?? item.PrintTime, false)
-				                     	: Services.PriceList.GetPrice(product, null, priceCategory ?? defaultPriceCategory, Services.PriceList.GetSelectedForOrderPriceListDocumentId(product), order.PricingTime ?? item.PrintTime))
+				                     	: Services.PriceList.GetPrice(product, null, priceCategory ?? defaultPriceCategory, Services.PriceList.GetSelectedForOrderPriceListDocumentId(product, null, null, false), order.PricingTime ?? item.PrintTime))
 				                        .CurrencySpecificMoneyRound();
 
 			// Whether service is relative to the order's print time or not:

@@ -34,6 +34,17 @@ namespace Brarovo.CashServer.Data.Entities.CashServerEntities
             Id = id;
         }
 
+        /// <summary>
+        /// A copy of the delivery under another id: each further part of a delivery split between
+        /// cash registers carries one.
+        /// </summary>
+        public Delivery CopyWithId(Guid id)
+        {
+            var copy = Brarovo.Framework.Common.XmlSerialization.Serializer.DeepClone(this);
+            copy.Id = id;
+            return copy;
+        }
+
         #region IDelivery Members
 
         public Guid Id { get; private set; }

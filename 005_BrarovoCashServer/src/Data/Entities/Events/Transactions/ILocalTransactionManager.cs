@@ -45,6 +45,11 @@ namespace Brarovo.CashServer.Data.Entities.Events.Transactions
         /// Удаляет информацию о транзакциях, связанных с переданной сессией кассира.
         /// </summary>
         /// <param name="sessionid">Идентификатор кассовой сессии</param>
+        /// <summary>
+        /// Puts the transaction on the invalid list: it no longer counts in this manager's sums and lists.
+        /// </summary>
+        void AddInvalidTransaction(Guid transactionId);
+
         void DeleteTransactionsBySessionId(Guid sessionid);
 
         /// <summary>
