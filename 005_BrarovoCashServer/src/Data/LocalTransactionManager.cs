@@ -30,6 +30,7 @@ namespace Brarovo.CashServer.Data
 		private bool inited;
 		private const string SessionIdWhereTransactions = " where [session_id]='{0}'";
 		private CachedTransactionQueries cachedTransactionQueries;
+		private readonly HashSet<Guid> invalidTransactionIds = new HashSet<Guid>();
 
 		internal static List<string> IOrderPrepayAndDonationEventCodes = new List<string>
 		{
@@ -77,7 +78,14 @@ namespace Brarovo.CashServer.Data
 		public List<T> GetTransactions<T>( Expression<Func<T, bool>> condition ) where T : IFrontDataTransaction
 		{
 			CheckInited();
-			return localTransactionsStorage.SelectEventsList(condition);
+			var transactions = localTransactionsStorage.SelectEventsList(condition);
+			// Transactions on the invalid list stay stored but are no longer read: the ones that
+			// replace them are written under new ids.
+			lock( invalidTransactionIds )
+			{
+				transactions.RemoveAll( transaction => invalidTransactionIds.Contains( transaction.Id ) );
+			}
+			return transactions;
 		}
 
 		public List<string> GetIOrderPrepayAndDonationEventCodes
@@ -322,10 +330,10 @@ namespace Brarovo.CashServer.Data
 
 		public void AddInvalidTransaction( Guid transactionId )
 		{
-			CheckInited();
-			// An invalid transaction counts no more: it leaves the local store, and the next
-			// attempt writes its replacement under a new id.
-			localTransactionsStorage.DeleteEvent( transactionId );
+			lock( invalidTransactionIds )
+			{
+				invalidTransactionIds.Add( transactionId );
+			}
 		}
 
 		public void DeleteTransactionsBySessionId( Guid sessionid )

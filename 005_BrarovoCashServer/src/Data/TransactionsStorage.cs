@@ -259,17 +259,6 @@ namespace Brarovo.CashServer.Data
         }
 
         /// <summary>
-        /// Deletes the transaction with the given id, if it is stored.
-        /// </summary>
-        public void DeleteEvent(Guid id)
-        {
-            using (var dataContext = GetDataContext(AccessMode.ReadWrite))
-            {
-                dataContext.Entities.Where(e => e.Id == id).Delete();
-            }
-        }
-
-        /// <summary>
         /// where is appended as-is after the table name, so it must start with a space and a WHERE
         /// clause; an empty string deletes every row.
         /// </summary>

@@ -405,9 +405,7 @@ namespace Brarovo.CashServer.Services
                     var chekCashier = Services.LocalDevices.TryGetChequeCashier(cafeSession, cashRegister, user) ?? user;
                     var isFiscalized = FastPrintFiscalChequeBeforePaymentForWholeOrder(
                         orderBuilder, chekCashier, permissionChecker, ServiceBackgroundRunner.Silent, token,
-                        cafeSession.CashRegister, determinator, suggestRepeatOnError, chequeAdditionalInfo: chequeAdditionalInfo,
-                        closeTime: null,
-                        printNeeded: orderBuilder.RestaurantSection.AutoServicePrintOnPay != AutoServicePrintTimeOption.AFTER_PAY && orderBuilder.RestaurantSection.AutoServicePrintOnPay != AutoServicePrintTimeOption.NEVER);
+                        cafeSession.CashRegister, determinator, suggestRepeatOnError, chequeAdditionalInfo: chequeAdditionalInfo);
                     if (!isFiscalized)
                         throw CreatePaymentException(RemotePaymentState.PrintFiscalChequeBeforePaymentOrderFailed, cantPrintFiscalChequeBeforePaymentOrder, null);
                 }

@@ -46,7 +46,7 @@ namespace Brarovo.CashServer.Data.Entities.Events.Transactions
         /// </summary>
         /// <param name="sessionid">Идентификатор кассовой сессии</param>
         /// <summary>
-        /// Puts the transaction on the invalid list: it no longer counts in this manager's sums and lists.
+        /// Puts the transaction on the invalid list: it stays stored, but the transaction lists no longer hold it.
         /// </summary>
         void AddInvalidTransaction(Guid transactionId);
 
