@@ -98,6 +98,7 @@ namespace Brarovo.CashServer.Extensions
             MsServiceCollectionExtensions.AddSingleton<IFontWidthProviderBase, FontWidthProviderFactory.FullReportTapeWidthProvider>(services);
             MsServiceCollectionExtensions.AddSingleton<IChequePrinterDriverHelperBase, ChequePrinterDriverHelperBase>(services);
             MsServiceCollectionExtensions.AddSingleton<IPrintManagerBase, PrintManagerBase>(services);
+            MsServiceCollectionExtensions.AddSingleton<IPrintManagerCore, PrintManagerCore>(services);
             MsServiceCollectionExtensions.AddSingleton<ICashChequeService, CashChequeService>(services);
             MsServiceCollectionExtensions.AddSingleton<ILongRunningOperationsHelper, LongRunningOperationsHelper>(services);
             // The keyboard service is a process-wide Instance, so the container hands out that

@@ -27,6 +27,7 @@ using IxteMex.Common;
 using IxteMex.Localization;
 using CurrencyInfo = Brarovo.CashServer.Services.Data.CurrencyInfo;
 using ICafeSession = Brarovo.CashServer.Services.Data.ICafeSession;
+using Resources = IxteMex.Localization.Resources;
 
 namespace Brarovo.CashServer.Services {
   /// <summary>
@@ -59,7 +60,7 @@ namespace Brarovo.CashServer.Services {
     /// </summary>
     public void PrintBill(IBaseOrder order, IUser currentUser, bool reprintBill, bool allowTerminalOverride) {
       // Выполнения печати чека на кассовом принтере средствами ОФД(фискального драйвера)
-      var printingOfCashReceiptTask = this.cashRegisterService.PrintBillOnCashRegisterAsync(order, currentUser, reprintBill, isNotTransactional: false);
+      this.cashRegisterService.PrintBillOnCashRegisterAsync(order, currentUser, reprintBill, storno: false);
 
       // May be null when no default cash register is installed; the template factory receives it
       // as is.
