@@ -28,7 +28,8 @@ namespace Brarovo.CashServer.Agent.Print
         private static readonly ConcurrentDictionary<Guid, PrintQueue> Queues = new ConcurrentDictionary<Guid, PrintQueue>();
 
         /// <summary>
-        /// The root of a document rendered by the report engine (Stimulsoft.Report's StiReport).
+        /// The root of a document rendered by the report engine (StiReport.SaveDocumentToString, as
+        /// the Stimulsoft.Report stand-in in stubs/ writes it).
         /// </summary>
         private const string StiDocumentName = "StiDocument";
 
