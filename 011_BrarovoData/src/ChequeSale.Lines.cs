@@ -17,6 +17,28 @@ namespace Brarovo.Data
             set { isComment = value; }
         }
 
+        /// <summary>
+        /// Whether the line carries a comment (set by the cash register service from Comment).
+        /// </summary>
+        private bool hasComment;
+
+        public bool HasComment
+        {
+            get { return hasComment; }
+            set { hasComment = value; }
+        }
+
+        /// <summary>
+        /// What the printed name of a computed line is made of; null for a line with a plain name.
+        /// </summary>
+        private ChequeSaleNameInfo nameInfo;
+
+        public ChequeSaleNameInfo NameInfo
+        {
+            get { return nameInfo; }
+            set { nameInfo = value; }
+        }
+
         private string guestName;
 
         public string GuestName

@@ -33,6 +33,18 @@ namespace Brarovo.Framework.Common
                 target.Add(item);
         }
 
+        /// <summary>Inserts the items of <paramref name="source"/> at <paramref name="index"/>, keeping their order.</summary>
+        public static void InsertRange<TItem, TSource>(this IList<TItem> target, int index, IEnumerable<TSource> source)
+            where TSource : TItem
+        {
+            if (target == null)
+                throw new ArgumentNullException(nameof(target));
+            if (source == null)
+                throw new ArgumentNullException(nameof(source));
+            foreach (var item in new List<TSource>(source))
+                target.Insert(index++, item);
+        }
+
         /// <summary>A read-only view of the list (not a copy: later changes to the list show through).</summary>
         public static ReadOnlyCollection<T> AsReadOnly<T>(this IList<T> list) => new ReadOnlyCollection<T>(list);
 

@@ -173,6 +173,9 @@ namespace Brarovo.Framework.Common
 
         public static bool IsNullOrEmpty<T>(this IEnumerable<T> items) => items == null || !items.Any();
 
+        /// <summary>Whether the sequence is there and has an item (the opposite of IsNullOrEmpty).</summary>
+        public static bool IsNotEmpty<T>(this IEnumerable<T> items) => !items.IsNullOrEmpty();
+
         /// <summary>Whether the sequence has at least <paramref name="count"/> items (reads no further).</summary>
         public static bool AtLeast<T>(this IEnumerable<T> items, int count) => items.Take(count).Count() == count;
 

@@ -152,7 +152,7 @@ namespace Brarovo.CashServer.Services
                     bill.ResultSum = totalSum;
                     // Any document type other than Buy is printed as a buy refund, including the
                     // storno kinds.
-                    bill.OperationKind = (documentType == FfdDocumentType.Buy) ? OperationKind.Buy : OperationKind.BuyRefund;
+                    bill.OperationKind = (int)((documentType == FfdDocumentType.Buy) ? Data.LongRunningOperations.OperationType.ProductsBuy : Data.LongRunningOperations.OperationType.ProductsBuyRefund);
                     // Only CASH is paid in cash; every other transaction type goes as one card
                     // payment for the whole total, mapped to the register's payment id.
                     if (paymentType.TransactionType == TransactionType.CASH)
@@ -176,20 +176,21 @@ namespace Brarovo.CashServer.Services
                         bill.DepartmentCode = FrontCorporatedProperties.Instance.DepartmentCode;
                     }
 
+                    var dtoBill = bill.ConvertToDTO<Data.FrontAgentMessages.ChequeTask>();
                     var dataForLog = this.longRunningOperationsHelper.CreateBuilder(
                         documentType == FfdDocumentType.Buy ? Data.LongRunningOperations.OperationType.ProductsBuy : Data.LongRunningOperations.OperationType.ProductsBuyRefund,
                         sessionId: null,
                         cashRegisterId: cashRegister.Id,
                         agentId: cashRegister.AgentId,
-                        task: bill);
+                        task: dtoBill);
 
                     try
                     {
                         // Only the print step is given; no before or after steps run for buy
                         // cheques, and no order lock token is held.
-                        result = ExecuteSerialOperationUntilSuccess(cashRegister, cashier, dataForLog, bill,
+                        result = ExecuteSerialOperationUntilSuccess(cashRegister, cashier, dataForLog, dtoBill,
                             null,
-                            (cr, t) => ChequePrinterDriverHelper.DoCheque(cashRegister, bill, chequeAdditionalInfo,
+                            (cr, t) => ChequePrinterDriverHelper.DoCheque(cashRegister, dtoBill, chequeAdditionalInfo,
                                 cashRegisterChequeExtensions, null, null,
                                 LockedObjectsTokenExtensions.Empty, changeProgressBarMessage),
                             null,
@@ -233,12 +234,12 @@ namespace Brarovo.CashServer.Services
                 var eventType = isBuy ? UserActionEventType.PAY_OUT : UserActionEventType.PAY_IN;
                 var transactionType = isBuy ? TransactionType.PAYOUT : TransactionType.PAYIN;
                 decimal resultSum = isBuy ? -Math.Abs(totalSum) : Math.Abs(totalSum);
-                var payInEvent = new CashServer.Data.PayInOutEvent(DateTime.Now, transactionType, eventType, configService.CafeSetup.Instance.ChartOfAccounts.CashRegistersAccount, null, resultSum, comment, cashier, authData, session);
+                var payInEvent = new CashServer.Data.PayInOutEvent(DateTime.Now, transactionType, eventType, configService.CafeSetup.Instance.ChartOfAccounts.CashRegistersAccount, null, resultSum, comment, cashier, authData, session, null);
                 // The event must be saved and queued before its transaction is built from it, and
                 // the transaction must exist before the close-session event is updated with it.
                 this.eventsManager.Save(payInEvent);
                 this.cashServer.UpdateTasksQueueManager.AddEntityToUpdateQueue(payInEvent.NullSafeConvertTo<Brarovo.Data.PayInOutEvent>());
-                var payInEventTransaction = new CashServer.Data.PayInOutTransaction(payInEvent, payInEvent.IsFiscal);
+                var payInEventTransaction = new CashServer.Data.Entities.PayInOutTransaction(payInEvent, payInEvent.IsFiscal);
                 this.localTransactionManager.SaveTransactions(new[] { payInEventTransaction });
                 this.cashServer.UpdateTasksQueueManager.AddEntityToUpdateQueue(payInEventTransaction.NullSafeConvertTo<Brarovo.Data.PayInOutTransaction>());
                 // Only the new transaction is passed to the session's close event; other arguments
@@ -327,7 +328,7 @@ namespace Brarovo.CashServer.Services
             if (tax == null)
             {
                 tax = new ChequeTaskDiscountIncreaseItem(
-                    info.LocalTax.Name.CustomValue,
+                    info.LocalTax.Name.Value,
                     vat ? info.VatPercent ?? 0 : info.Percent,
                     sum);
             }
@@ -344,7 +345,7 @@ namespace Brarovo.CashServer.Services
             return tax;
         }
 
-        private ChequeTaskDiscountIncreaseItem GetLocalTaxItem(IOrderEntryLocalTax info, ChequeTaskDiscountIncreaseItem tax, int index, bool vat)
+        private ChequeTaskDiscountIncreaseItem GetLocalTaxItem(IOrderEntryLocalTax info, ChequeTaskDiscountIncreaseItem tax, int index, bool vat = false)
         {
             if (info == null)
                 throw new ArgumentNullException("info");
@@ -411,7 +412,7 @@ namespace Brarovo.CashServer.Services
             // Prepay cheques are printed as order close operations.
             var task = CreateChequeTaskForPrepays(cashRegister, order, transactions, fiscalPrepayIds, discountPrepays, false, null, cashier,
                                 chequeAdditionalInfo, taxationSystem, organizationDetails, guestId, preferDetailed, discounts, orderPrices);
-            task.OperationKind = OperationKind.Close;
+            task.OperationKind = (int)Data.LongRunningOperations.OperationType.Close;
             var cashRegisterChequeExtensions = new CashRegisterChequeExtensions();
 
             // The extra markup is placed at the start of the after-cheque block only when the
@@ -436,16 +437,17 @@ namespace Brarovo.CashServer.Services
 
             try
             {
+                var dtoTask = task.ConvertToDTO<Data.FrontAgentMessages.ChequeTask>();
                 var dataForLog = this.longRunningOperationsHelper.CreateBuilder(
                     Data.LongRunningOperations.OperationType.Close,
                     sessionId: null,
                     cashRegisterId: cashRegister.Id,
                     agentId: cashRegister.AgentId,
-                    task: task);
+                    task: dtoTask);
                 // Unlike buy cheques, prepay printing runs before, main and after steps, and
                 // passes the order lock token through the print and after steps.
                 return
-                    ExecuteSerialOperationUntilSuccess(cashRegister, cashier, dataForLog, task,
+                    ExecuteSerialOperationUntilSuccess(cashRegister, cashier, dataForLog, dtoTask,
                         (cr, t) => ChequePrinterDriverHelper.BeforeDoCheque(cr, t, cashRegisterChequeExtensions, changeProgressBarMessage),
                         (cr, t) => ChequePrinterDriverHelper.DoCheque(cr, t, chequeAdditionalInfo, cashRegisterChequeExtensions,
                                 orderPrices, orderTaxes, token, changeProgressBarMessage),

@@ -31,7 +31,7 @@ namespace Brarovo.CashServer.Services
             var task = CreateChequeTaskForPrepays(cashRegister, order, new[] { transaction }, new[] { fiscalPrepayId }, discountPrepays, !saleToCancel.HasValue, saleToCancel, cashier, chequeAdditionalInfo, taxationSystem, null, guestId, preferDetailed, discounts, orderPrices);
             // The kind is PrepayIn even on the refund path; the return itself is expressed by the
             // storno flag and document type set while building the task.
-            task.OperationKind = ChequeOperationKind.PrepayIn;
+            task.OperationKind = (int)OperationType.Prepay;
             if (fiscalTags.IsNotEmpty())
             {
                 if (task.FiscalTags == null)
@@ -41,17 +41,18 @@ namespace Brarovo.CashServer.Services
 
             // Decided once before the retry loop, so every repeat uses the same split decision for
             // this task.
-            var needToSplitTask = NeedToSplitChequeTask(cashRegister, task);
+            var dtoTask = task.ConvertToDTO<Data.FrontAgentMessages.ChequeTask>();
+            var needToSplitTask = NeedToSplitChequeTask(cashRegister, dtoTask);
 
             var chequeExtensions = new CashRegisterChequeExtensions();
             try
             {
-                var lroBuilder = this.longRunningOperationsHelper.CreateBuilder(OperationType.PrintCheque, null, null, cashRegister.Id, cashRegister.AgentId, task);
+                var lroBuilder = this.longRunningOperationsHelper.CreateBuilder(OperationType.PrintCheque, null, null, cashRegister.Id, cashRegister.AgentId, dtoTask);
                 return ExecuteSerialOperationUntilSuccess(
                     cashRegister,
                     cashier,
                     lroBuilder,
-                    task,
+                    dtoTask,
                     (cr, t) => ChequePrinterDriverHelper.BeforeDoCheque(cr, t, chequeExtensions, changeProgressBarMessage),
                     (cr, t) => DoStornoCheque(cr, t, chequeExtensions, chequeAdditionalInfo, orderPrices, orderTaxes, token, changeProgressBarMessage),
                     (cr, t, res) => ChequePrinterDriverHelper.AfterDoCheque(cr, t, res, token, changeProgressBarMessage),
@@ -261,8 +262,8 @@ namespace Brarovo.CashServer.Services
             TTask task,
             Func<ICashRegister, TTask, TTask> beforeOperation,
             Func<ICashRegister, TTask, AgentPostResult> cashRegisterAction,
-            Action<ICashRegister, TTask, AgentPostResult> afterOperation,
-            bool skipDuplicateCheck,
+            Action<ICashRegister, TTask, AgentPostResult> afterOperation = null,
+            bool skipDuplicateCheck = false,
             bool checkSerialNumber = true) where TTask: CashRegisterTask
         {
             var verifier = CashRegisterOperationVerifier.CreateVerifier(cashRegister, this.longRunningOperationsHelper, lroBuilder, Log);

@@ -659,8 +659,9 @@ namespace Brarovo.CashServer.Services
             // This call does not take the serial-operation lock.
             var taskResult = ChequePrinterDriverHelper.GetCashRegisterStatus(
                 cashRegister,
-                requestFields: new [] { CashRegisterStatusField.SessionStatus, CashRegisterStatusField.RestaurantMode, CashRegisterStatusField.StatusBarInfo },
-                skipDriverParameters: true);
+                null,
+                statusFields: new [] { CashRegisterStatusField.SessionStatus, CashRegisterStatusField.RestaurantMode, CashRegisterStatusField.StatusBarInfo },
+                skipAutorun: true);
             if (taskResult.Success)
             {
                 var cashRegisterStatus = taskResult as CashRegisterStatus;
@@ -680,7 +681,7 @@ namespace Brarovo.CashServer.Services
                                     ? CashServerLocalResources.FrRestaurantMode
                                     : CashServerLocalResources.FrFastFoodMode)
                                 : CashServerLocalResources.FrModeWrong+ CashServerLocalResources.StatusBarWarnSign,
-                            needWarn, priority: 255, expectedLifetime: 2.4);
+                            needWarn, rank: 255, widthRate: 2.4);
                     }
                     else
                     {
@@ -697,7 +698,7 @@ namespace Brarovo.CashServer.Services
                         // Both a closed shift and an exceeded shift raise a warning.
                         var needWarn = (cashRegisterStatus.SessionStatus == (int) SessionState.Closed ||
                                         cashRegisterStatus.SessionStatus == (int) SessionState.SessionExceed);
-                        this.SetBarStatus(ref this.frSessionStateStatusBar, sessionStatusString, needWarn, priority: 255, expectedLifetime: 1.6);
+                        this.SetBarStatus(ref this.frSessionStateStatusBar, sessionStatusString, needWarn, rank: 255, widthRate: 1.6);
                     }
                     else
                     {
@@ -706,7 +707,7 @@ namespace Brarovo.CashServer.Services
 
                     if (cashRegisterStatus.HaveStatusBarInfo)
                     {
-                        this.SetBarStatus(ref this.frExtendedStatusBarInfo, cashRegisterStatus.StatusBarInfo, false, priority: 255, expectedLifetime: 1.7);
+                        this.SetBarStatus(ref this.frExtendedStatusBarInfo, cashRegisterStatus.StatusBarInfo, false, rank: 255, widthRate: 1.7);
                     }
                     else
                     {
@@ -725,7 +726,7 @@ namespace Brarovo.CashServer.Services
             // The error message is shown in the session bar slot as a warning.
             if (!taskResult.Success && !string.IsNullOrWhiteSpace(taskResult.Message))
             {
-                this.SetBarStatus(ref this.frSessionStateStatusBar, taskResult.Message, true, priority: 255, expectedLifetime: 4);
+                this.SetBarStatus(ref this.frSessionStateStatusBar, taskResult.Message, true, rank: 255, widthRate: 4);
             }
         }
 
@@ -739,7 +740,7 @@ namespace Brarovo.CashServer.Services
         {
             var taskResult = this.ExecuteSerialOperationWithoutCheckingDeviation(
                                     cashRegister,
-                                    new GetCashRegisterStatusTask(cashRegister.Id, statusFields:
+                                    new Data.AgentTasks.GetCashRegisterStatusTask(cashRegister.Id, null, statusFields:
                                         new[]
                                             {
                                                 CashRegisterStatusField.IsOfdConnected,
@@ -747,12 +748,12 @@ namespace Brarovo.CashServer.Services
                                                 CashRegisterStatusField.OfdBufferedDocuments,
                                                 CashRegisterStatusField.FnResponseCode,
                                                 CashRegisterStatusField.OfdFirstUnsentDocumentNumber
-                                            }),
+                                            }).ConvertToDTO<GetCashRegisterStatusTask>(),
                                     (_, task) => ChequePrinterDriverHelper.GetCashRegisterStatus(
                                                 cashRegister,
                                                 null,
                                                 task.StatusFields,
-                                                skipDriverParameters: true));
+                                                skipAutorun: true));
 
             if (taskResult.Success)
             {
@@ -797,7 +798,7 @@ namespace Brarovo.CashServer.Services
             var taskResult = ChequePrinterDriverHelper.GetCashRegisterStatus(
                 cashRegister,
                 cashier,
-                requestFields:
+                statusFields:
                     new[]
                         {
                             CashRegisterStatusField.IsOfdConnected,
@@ -810,7 +811,7 @@ namespace Brarovo.CashServer.Services
                             CashRegisterStatusField.OfdDocumentNumber,
                             CashRegisterStatusField.OfdSalesAddress
                         },
-                skipDriverParameters: true);
+                skipAutorun: true);
             if (taskResult.Success)
             {
                 var cashRegisterStatus = taskResult as CashRegisterStatus;

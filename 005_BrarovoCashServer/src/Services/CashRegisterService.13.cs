@@ -306,7 +306,7 @@ namespace Brarovo.CashServer.Services
 
             // A number already saved for this session and order wins over every other rule,
             // including storno and the requisite-cheque cases below.
-            var customSalesNumberFromPos = this.TryGetCashRegisterResultData(session.Id, new[] { chequeTask.OrderId });
+            var customSalesNumberFromPos = this.TryGetCashRegisterResultData(session.Id, new[] { chequeTask.OrderId.GetValueOrDefault() });
             if (customSalesNumberFromPos.HasValue)
             {
                 return new Pair<GetBillNumberResult, int?>(GetBillNumberResult.SuccessWithBillNumber, customSalesNumberFromPos);
@@ -317,7 +317,7 @@ namespace Brarovo.CashServer.Services
                 return defaultResult;
             }
 
-            var order = this.entitiesManager.FrontEntities.TryGet<IBaseOrderEntity>(chequeTask.OrderId);
+            var order = this.entitiesManager.FrontEntities.TryGet<IBaseOrderEntity>(chequeTask.OrderId.GetValueOrDefault());
             if (order == null)
             {
                 return notFound;
@@ -352,7 +352,7 @@ namespace Brarovo.CashServer.Services
             // Prints synchronously, then reads storage again; Fail here means printing failed
             // or returned no bill number.
             this.PrintBillOnCashRegisterSync(order, operationCashier, changeProgressBarMessage);
-            customSalesNumberFromPos = this.TryGetCashRegisterResultData(session.Id, new[] { chequeTask.OrderId });
+            customSalesNumberFromPos = this.TryGetCashRegisterResultData(session.Id, new[] { chequeTask.OrderId.GetValueOrDefault() });
             return customSalesNumberFromPos.HasValue
                 ? new Pair<GetBillNumberResult, int?>(GetBillNumberResult.SuccessWithBillNumber, customSalesNumberFromPos)
                 : notFound;
@@ -631,27 +631,28 @@ namespace Brarovo.CashServer.Services
                 throw new ArgumentNullException(nameof(device));
             }
 
+            var dtoTask = task.ConvertToDTO<Data.FrontAgentMessages.OpenSessionTask>();
             var builder = this.longRunningOperationsHelper.CreateBuilder(
                 OperationType.OpenSession,
                 sessionId: null,
                 cashRegisterId: device.Id,
                 agentId: device.AgentId,
-                task: task);
+                task: dtoTask);
             // The before step only prepares the register and passes the cashier through unchanged;
             // opening uses the outer device and cashier, not the lambda arguments.
-            return this.ExecuteSerialOperationWithExternalProcessors(device, cashier, builder, task,
+            return this.ExecuteSerialOperationWithExternalProcessors(device, cashier, builder, dtoTask,
                 (cr, c) =>
                 {
-                    ChequePrinterDriverHelper.BeforeOpenSession(cr, cashier);
+                    ChequePrinterDriverHelper.BeforeOpenSession(cr, cashier, null);
                     return c;
                 },
                 (_, openSessionTask) =>
                 {
-                    return ChequePrinterDriverHelper.DoOpenSession(device, openSessionTask, cashier);
+                    return ChequePrinterDriverHelper.DoOpenSession(device, openSessionTask, cashier, null);
                 },
                 (cr, _, res) =>
                 {
-                    ChequePrinterDriverHelper.AfterOpenSession(cr, res);
+                    ChequePrinterDriverHelper.AfterOpenSession(cr, res, null);
                 });
         }
 

@@ -44,7 +44,7 @@ namespace Brarovo.CashServer.Services
     using Brarovo.Framework.Common;
     using Brarovo.Licensing.Common;
     using NotNullAttribute = JetBrains.Annotations.NotNullAttribute;
-    using ChequeTask = Brarovo.Data.ChequeTask;
+    using ChequeTask = Brarovo.CashServer.Services.Data.FrontAgentMessages.ChequeTask;
 
     internal sealed partial class CashRegisterService : ServiceBase, ICashRegisterService, IDisposable
     {
@@ -208,7 +208,7 @@ namespace Brarovo.CashServer.Services
                 }
                 // The container is saved before anything is printed, so the split survives a
                 // crash.
-                chequeTasks = new ProblemChequeTasks(orderId, splittedTasks);
+                chequeTasks = new ProblemChequeTasks(orderId.Value, splittedTasks);
                 chequeTasks.Save();
             }
             else if (chequeTasks.Tasks.Count == 0)
@@ -347,7 +347,7 @@ namespace Brarovo.CashServer.Services
                 var considerationSum = GetSettlementSumPart(totalConsiderationSum, totalSum);
                 totalSum -= considerationSum;
                 totalConsiderationSum -= considerationSum;
-                var splittedTask = new ChequeTask(totalSum, chequeTask.OrderId)
+                var splittedTask = new Brarovo.Data.ChequeTask(Guid.NewGuid(), null, null, false, false, totalSum, chequeTask.OrderId)
                 {
                     Id = Guid.NewGuid(),
                     CashPayment = totalSum,
@@ -355,7 +355,7 @@ namespace Brarovo.CashServer.Services
                     PrepaymentSum = prepaySum,
                     CreditSum = creditSum,
                     ConsiderationSum = considerationSum,
-                };
+                }.ConvertToDTO<ChequeTask>();
                 CopyParentChequeTaskFields(chequeTask, splittedTask);
                 splittedTask.Sales.Add(item.Key);
                 splittedTask.CardPayments.AddRange(item.Value);

@@ -162,7 +162,7 @@ namespace Brarovo.CashServer.Services
                     orderService.GetResultSum(order),
                     writeoff.Reason,
                     false,
-                    this.cafeSessionService.GetNextChequeNumber(writeoff.Type), isDefaultNonCash: true);
+                    this.cafeSessionService.GetNextChequeNumber(writeoff.Type), paymentRegisterId: null, isDefaultNonCash: true);
             }
 
             decimal result = orderService.GetResultSum(order, orderPrices, orderDiscounts, orderTaxes);
@@ -418,7 +418,7 @@ namespace Brarovo.CashServer.Services
                 // an item could appear in several groups.
                 if (!cashRegister.PrintNds)
                 {
-                    string chequeTaxIdForFalse = cashRegister.GetTaxId();
+                    string chequeTaxIdForFalse = cashRegister.GetTaxId(null);
                     decimal sum = groupedOrderItemsInfoByVatData.Values.Sum(vatInfo => vatInfo.VatSum);
                     task.Sales.Add(new ChequeSale(saleText, sum, 1, fiscalSectionNumber, 0, 0, 0, sum)
                     {

@@ -245,7 +245,7 @@ namespace Brarovo.CashServer.Services
                 ? discountsWithoutRoundSum
                 : sourceDiscountsWithoutServiceCharge.ToList();
             var items = order.Items.WithIncludedChildren();
-            var excludedVatSum = items.Sum(entry => orderService.GetExcludedTaxSumForOrderEntry(entry, order, orderPrices, orderTaxes));
+            var excludedVatSum = items.Sum(entry => orderService.GetExcludedTaxSumForOrderEntry(entry, order, orderPrices, orderTaxes, false));
 
             // Order sum is item cost plus service fees. Service fee increases carry negative
             // discount sums, so negating them adds them: items costing 1000 and a fee with
@@ -371,7 +371,7 @@ namespace Brarovo.CashServer.Services
                             IsTaxable = false,
                             IsCalculated = false,
                             IsComment = true,
-                            Ffd12 = GetFfd12Data(cashRegister),
+                            Ffd12 = GetFfd12Data(cashRegister, null, isPrepayment),
                             OrderItemIds = null
                         });
             }
@@ -406,7 +406,7 @@ namespace Brarovo.CashServer.Services
                     TaxId = cashRegister.GetTaxId(vatData.TaxCategoryId),
                     ItemCategory = appliedServiceFee.Service.ItemCategory?.Code,
                     TransferType = defaultChequeSaleTransferType,
-                    Ffd12 = GetFfd12Data(cashRegister)
+                    Ffd12 = GetFfd12Data(cashRegister, null, isPrepayment)
                 });
                 task.ResultSum += sum;
             }

@@ -71,7 +71,7 @@ namespace Brarovo.CashServer.Services
                 ));
         }
 
-        internal static void RestoreZeroVatSumsFromChequeSales([NotNull] BillTask task)
+        internal static void RestoreZeroVatSumsFromChequeSales([NotNull] Data.AgentTasks.BillTask task)
         {
             // For a storno receipt the restored VAT sums are negated. The amounts are taken as
             // absolute values before the VAT is worked out, so the sign comes only from this

@@ -178,11 +178,11 @@ namespace Brarovo.CashServer.Services
             List<FiscalTag> fiscalTags = null;
             if (licensingService.IsModulePresent(21100502))
             {
-                fiscalTags = orderEntry.Dish.Barcodes.GetKzFiscalTags()?.ToList();
+                fiscalTags = KzChequeSaleHelper.GetKzFiscalTags(orderEntry.Dish.Barcodes)?.ToList();
 
                 if (cashRegister.IsOfdVersionWebkassa)
                 {
-                    shortName = orderEntry.Dish.Barcodes.GetKzNGtinProductName(shortName);
+                    shortName = KzChequeSaleHelper.GetKzNGtinProductName(orderEntry.Dish.Barcodes, shortName);
                 }
             }
             
@@ -212,7 +212,7 @@ namespace Brarovo.CashServer.Services
                         pricePerUnit,
                         itemAmount,
                         fiscalSection,
-                        nds)
+                        nds, 0, 0, 0)
                     {
                         Code = orderEntry.Dish.Num,
                         ProductId = orderEntry.Dish.Id,
@@ -253,7 +253,7 @@ namespace Brarovo.CashServer.Services
                 cost,
                 amount,
                 fiscalSection,
-                nds)
+                nds, 0, 0, 0)
             {
                 Code = orderEntry.Dish.Num,
                 ProductId = orderEntry.Dish.Id,
@@ -495,7 +495,7 @@ namespace Brarovo.CashServer.Services
                 // section, right after the sale.
                 if (!string.IsNullOrEmpty(chequeSale.Comment))
                 {
-                    task.Sales.Add(new ChequeSale(chequeSale.Comment, 0, 1, chequeSale.Section, 0)
+                    task.Sales.Add(new ChequeSale(chequeSale.Comment, 0, 1, chequeSale.Section, 0, 0, 0, 0)
                     {
                         IsTaxable = false,
                         IsCalculated = false,
@@ -568,7 +568,7 @@ namespace Brarovo.CashServer.Services
             return new Ffd12ChequeSaleData()
             {
                 Unit = product != null
-                    ? product.MeasuringUnit.GetFfd12Unit()
+                    ? CommodityMarkExtensions.GetFfd12Unit(product.MeasuringUnit)
                     : isPrepay ? CommodityMarkExtensions.GetFfd12UnitForPrepay() : CommodityMarkExtensions.GetDefaultFfd12Unit()
             };
         }

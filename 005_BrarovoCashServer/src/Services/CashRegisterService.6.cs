@@ -527,8 +527,9 @@ namespace Brarovo.CashServer.Services
             if(errorMessage != null && licensingService.IsBulgarianModuleActive(21071101))
                 return AgentErrorResult.Create(errorMessage);
 
+            var dtoChequeTask = chequeTask.ConvertToDTO<Data.FrontAgentMessages.ChequeTask>();
             var operationBuilder = this.longRunningOperationsHelper.GetOrCreateBuilder(operationType, null, order.Id,
-                cashRegister.Id, cashRegister.AgentId, chequeTask);
+                cashRegister.Id, cashRegister.AgentId, dtoChequeTask);
 
             if (chequeAdditionalInfo != null)
                 Log.Info($"Cheque additional info is set: {string.Join("; ", $"send - {!chequeAdditionalInfo.NoSend}", $"by e-mail - {!chequeAdditionalInfo.Email.IsNullOrEmpty()}", $"by phone - {!chequeAdditionalInfo.Phone.IsNullOrEmpty()}")}");
@@ -545,16 +546,15 @@ namespace Brarovo.CashServer.Services
                 receiptChequeTask.OperationKind = (int)operationType;
 
             var chequeExtensions = GetChequeExtensions(cashRegister, order, receiptChequeTask, organizationDetails);
-            // Runs the before, print and after steps as one serial operation. A failure is not
-            // allowed to block the register forever; whether a repeat is offered is left to the
-            // caller.
+            // Runs the before, print and after steps as one serial operation, with the duplicate
+            // check; whether a repeat is offered is left to the caller.
             var result = ExecuteSerialOperationUntilSuccess(cashRegister, cashier,
-                operationBuilder, chequeTask,
+                operationBuilder, dtoChequeTask,
                 (cr, ct) => ChequePrinterDriverHelper.BeforeDoCheque(cr, ct, chequeExtensions, changeProgressBarMessage),
                 (cr, ct) => ChequePrinterDriverHelper.DoCheque(cr, ct, chequeAdditionalInfo, chequeExtensions, orderPrices,
                     orderTaxes, token, changeProgressBarMessage),
                 (cr, ct, res) => ChequePrinterDriverHelper.AfterDoCheque(cr, ct, res, token, changeProgressBarMessage),
-                needBlockForeverOnError: false,
+                skipDuplicateCheck: false,
                 suggestRepeatOnError: suggestRepeatOnError,
                 determinator: determinator);
 

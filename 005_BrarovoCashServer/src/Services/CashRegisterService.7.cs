@@ -72,7 +72,7 @@ namespace Brarovo.CashServer.Services
             {
                 // The marking status of each sale is inverted because the return cheque undoes the
                 // sale that set it; running this twice on the same task flips the status back.
-                fiscalizedChequeSale.Ffd12.Status = fiscalizedChequeSale.Ffd12.Status.Value.InvertMarkingFfd12Status();
+                fiscalizedChequeSale.Ffd12.Status = CommodityMarkExtensions.InvertMarkingFfd12Status(fiscalizedChequeSale.Ffd12.Status.Value);
             }
             
             // A register without OFD support gets no return cheque; the method reports success so
@@ -87,7 +87,8 @@ namespace Brarovo.CashServer.Services
             // Whether the task is split decides if progress is kept as a long-running operation
             // that can be resumed; without the split, nothing is saved and every call prints
             // again.
-            var needToSplitChequeTask = NeedToSplitChequeTask(cashRegister, chequeTask);
+            var dtoChequeTask = chequeTask.ConvertToDTO<Data.FrontAgentMessages.ChequeTask>();
+            var needToSplitChequeTask = NeedToSplitChequeTask(cashRegister, dtoChequeTask);
 
             // GetOrCreateBuilder, unlike CreateBuilder in the other methods, can return an
             // operation already stored for this order, register and type, which is what lets a
@@ -97,7 +98,7 @@ namespace Brarovo.CashServer.Services
                 orderId: order.Id,
                 cashRegisterId: cashRegister.Id,
                 agentId: cashRegister.AgentId,
-                task: chequeTask);
+                task: dtoChequeTask);
 
             // A split task whose stored operation is completed with a successful response is not
             // printed a second time; the saved result is returned instead, so a retry after a lost
@@ -128,7 +129,7 @@ namespace Brarovo.CashServer.Services
                 {
                     // The task takes the operation id before the status is saved as InProgress, so
                     // the device side and the stored operation refer to the same record.
-                    chequeTask.OperationId = operationBuilder.Operation.Id;
+                    dtoChequeTask.OperationId = operationBuilder.Operation.Id;
                     operationBuilder.SetStatus(OperationStatus.InProgress).Save();
                 }
 
@@ -140,7 +141,7 @@ namespace Brarovo.CashServer.Services
                     cashRegister,
                     cashier,
                     operationBuilder,
-                    chequeTask,
+                    dtoChequeTask,
                     (cr, task) =>
                         ChequePrinterDriverHelper.BeforeDoCheque(cr, task, chequeExtensions,
                             changeProgressBarMessage),
@@ -293,19 +294,20 @@ namespace Brarovo.CashServer.Services
 
             // Each Z-report gets a fresh builder, so an earlier Z-report operation is never
             // replayed the way a split return cheque is.
+            var dtoZReportTask = zReportTask.ConvertToDTO<Data.FrontAgentMessages.ZReportTask>();
             var lroBuilder = this.longRunningOperationsHelper.CreateBuilder(
                 OperationType.ZReport,
                 sessionId: null,
                 cashRegisterId: cashRegister.Id,
                 agentId: cashRegister.AgentId,
-                task: zReportTask
+                task: dtoZReportTask
             );
 
             // The before step only prepares the register using the expected cash rest and returns
             // the same task unchanged.
             return ExecuteSerialOperationUntilSuccess(cashRegister, cashier,
                 lroBuilder,
-                zReportTask,
+                dtoZReportTask,
                 (cr, task) =>
                 {
                     // cashRest is passed only to this preparation step; the Z-report itself gets
@@ -396,7 +398,6 @@ namespace Brarovo.CashServer.Services
                 task,
                 null,
                 (cr, directIoTask) => ChequePrinterDriverHelper.DirectIo(cashRegister, directIoTask, cashier, changeProgressBarMessage),
-                checkZBoard: false,
                 checkSerialNumber: true
             );
         }
@@ -433,7 +434,6 @@ namespace Brarovo.CashServer.Services
                 task,
                 null,
                 (cr, innerTask) => ChequePrinterDriverHelper.AutosearchSettings(cr, innerTask, cashier),
-                checkZBoard: false,
                 checkSerialNumber: false);
         }
 
@@ -484,7 +484,7 @@ namespace Brarovo.CashServer.Services
                 throw new NotSupportedException();
             }
 
-            return ChequePrinterDriverHelper.GetDocumentFiscalTags(cashRegister, getFiscalTagsTask, cashier);
+            return ChequePrinterDriverHelper.GetDocumentFiscalTags(cashRegister, getFiscalTagsTask.ConvertToDTO<Data.FrontAgentMessages.GetFiscalTagsTask>(), cashier);
         }
 
         /// <summary>
@@ -552,7 +552,6 @@ namespace Brarovo.CashServer.Services
                         {
                             ChequePrinterDriverHelper.AfterDoPayIn(cr, operationSum, res, changeProgressBarMessage);
                         },
-                        checkZBoard: false,
                         checkSerialNumber: false)
                     : ExecuteSerialOperationWithoutCheckingDeviation(
                         cashRegister,
@@ -623,7 +622,6 @@ namespace Brarovo.CashServer.Services
                         // one.
                         ChequePrinterDriverHelper.AfterDoPayOut(cr, checkSerialNumber ? operationSum : task.Sum, res, changeProgressBarMessage);
                     },
-                    checkZBoard: false,
                     checkSerialNumber: checkSerialNumber);
 
                 actualSum = operationSum;

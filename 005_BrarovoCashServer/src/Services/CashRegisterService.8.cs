@@ -72,7 +72,7 @@ namespace Brarovo.CashServer.Services {
                 var chequeMarkup = VirtualChequePrinterBridge.GetChequeMarkup(nonFiscalChequeData, chequeExtensions, cashRegister.FullCheque, cashRegister: cashRegister, orderPrices: orderPrices, orderTaxes: orderTaxes);
                 // Printing is continued asynchronously, so the fiscal part does not wait for this
                 // printer.
-                PrinterHelper.ContinueWithStandardPrintContinuation(PrintManager.PrintReceiptCheque(cashRegister, chequeMarkup), context: null);
+                PrinterHelper.ContinueWithStandardPrintContinuation(PrintManager.PrintReceiptCheque(cashRegister, chequeMarkup));
             }
 
             // needHideOnCashRegister suppresses the fiscal receipt even when one would otherwise
@@ -96,23 +96,24 @@ namespace Brarovo.CashServer.Services {
 
                 // Splitting is decided on the final task, after fiscal tags and user data are
                 // added, because those can change the task's size.
-                var needToSplitChequeTask = NeedToSplitChequeTask(cashRegister, task);
+                var dtoTask = task.ConvertToDTO<Data.FrontAgentMessages.ChequeTask>();
+                var needToSplitChequeTask = NeedToSplitChequeTask(cashRegister, dtoTask);
                 var operationBuilder = this.longRunningOperationsHelper.CreateBuilder(needToSplitChequeTask ? OperationType.DoSplittedCheque : OperationType.DoCheque, sessionId: null, cashRegisterId: cashRegister.Id,
-                    agentId: cashRegister.AgentId, task: task);
+                    agentId: cashRegister.AgentId, task: dtoTask);
                 // Retries the fiscal operation until it succeeds; the before/after callbacks run
                 // around each attempt, and suggestRepeatOnError controls whether the cashier is
                 // offered a repeat when it fails.
                 var result = ExecuteSerialOperationUntilSuccess(
                     cashRegister: cashRegister,
-                    user: cashier,
-                    operationBuilder: operationBuilder,
-                    operationInfoForException: task,
-                    executeBeforeDoCheque: (cr, tsk) => ChequePrinterDriverHelper.BeforeDoCheque(cr, tsk, chequeExtensions, changeProgressBarMessage),
-                    executeDoCheque: (cr, tsk) => DoStornoCheque(cr, tsk, chequeExtensions, chequeAdditionalInfo, orderPrices, orderTaxes, token, changeProgressBarMessage),
-                    afterDoCheque: (cr, tsk, res) => ChequePrinterDriverHelper.AfterDoCheque(cr, tsk, res, token, changeProgressBarMessage),
-                    useChequeSplitting: needToSplitChequeTask,
+                    cashier: cashier,
+                    lroBuilder: operationBuilder,
+                    task: dtoTask,
+                    beforeOperation: (cr, tsk) => ChequePrinterDriverHelper.BeforeDoCheque(cr, tsk, chequeExtensions, changeProgressBarMessage),
+                    cashRegisterAction: (cr, tsk) => DoStornoCheque(cr, tsk, chequeExtensions, chequeAdditionalInfo, orderPrices, orderTaxes, token, changeProgressBarMessage),
+                    afterOperation: (cr, tsk, res) => ChequePrinterDriverHelper.AfterDoCheque(cr, tsk, res, token, changeProgressBarMessage),
+                    skipDuplicateCheck: needToSplitChequeTask,
                     suggestRepeatOnError: suggestRepeatOnError,
-                    callerDeterminator: determinator);
+                    determinator: determinator);
                 // Runs only after the serial operation returns; a result that is not a
                 // CashRegisterResult is passed on as null.
                 ProcessChequeAdditionalInfo(task.ResultSum, chequeAdditionalInfo, cashRegister, cashier, result as CashRegisterResult);

@@ -100,7 +100,7 @@ namespace Brarovo.CashServer.Services
             var totalSum = productsArray.Sum(s => s.Sum);
 
             var cashRegister = session.CashRegister;
-            Payment.IBankTransactionDetails paymentTypeBankTransactionDetails;
+            Data.Payment.IBankTransactionDetails paymentTypeBankTransactionDetails;
 
             try
             {
@@ -291,7 +291,7 @@ namespace Brarovo.CashServer.Services
 
                 if (licensingService.IsModulePresent(21097101))
                 {
-                    var paymentItem = orderService.CreatePaymentItem(paymentType);
+                    var paymentItem = orderService.CreatePaymentItem(paymentType, null);
                     paymentItem.Sum = totalSum;
 
                     chequeTask.RoundSum = this.discountService.GetNondiscountRoundingSum(new List<IPaymentItem> { paymentItem }, totalSum);
@@ -307,7 +307,9 @@ namespace Brarovo.CashServer.Services
                         paymentType.PrintCheque,
                         chequeNum,
                         paymentTypeBankTransactionDetailsMapping.RegisterId,
-                        paymentTypeBankTransactionDetailsMapping.IsDefaultNonCash);
+                        paymentTypeBankTransactionDetailsMapping.IsDefaultNonCash,
+                        null,
+                        0);
                     // The cash total is increased by the same amount as the payment line, so the
                     // two stay equal.
                     chequeTask.CashPayment += sumForPayment;
@@ -340,28 +342,29 @@ namespace Brarovo.CashServer.Services
                 // This is decided after the task is filled, because splitting depends on the
                 // finished receipt. The result also selects whether the operation type is single
                 // or multiple.
-                var needSplitChequeTask = NeedToSplitChequeTask(cashRegister, chequeTask);
+                var dtoChequeTask = chequeTask.ConvertToDTO<Data.FrontAgentMessages.ChequeTask>();
+                var needSplitChequeTask = NeedToSplitChequeTask(cashRegister, dtoChequeTask);
 
                 if (AdditionalUserDataInCheque)
                 {
-                    chequeTask.FillAdditionalUserData = true;
-                    chequeTask.DepartmentCode = Brarovo.CashServer.Data.FrontCorporatedProperties.Instance.DepartmentCode;
+                    dtoChequeTask.FillAdditionalUserData = true;
+                    dtoChequeTask.DepartmentCode = Brarovo.CashServer.Data.FrontCorporatedProperties.Instance.DepartmentCode;
                 }
 
                 var longRunningOperationBuilder = this.longRunningOperationsHelper.CreateBuilder(needSplitChequeTask ? OperationType.StornoCheques : OperationType.StornoCheque,
                     sessionId: null,
-                    cashRegisterId: cashRegister.Id, agentId: cashRegister.AgentId, task: chequeTask);
+                    cashRegisterId: cashRegister.Id, agentId: cashRegister.AgentId, task: dtoChequeTask);
 
                 try
                 {
                     // The operation is retried until it succeeds or the user stops it. If printing
                     // fails, the method returns here and skips recording events and notifying
                     // add-ons, even though the money was already refunded above.
-                    result = this.ExecuteSerialOperationUntilSuccess(cashRegister, cashier, longRunningOperationBuilder, chequeTask,
-                        beforeCallService: (cr, task) => ChequePrinterDriverHelper.BeforeDoCheque(cr, task, chequeExtensions, changeProgressBarMessage),
-                        doService: (cr, task) => DoStornoCheque(cr, task, chequeExtensions, chequeAdditionalInfo, null, null, LockedObjectsTokenExtensions.Empty, changeProgressBarMessage),
-                        afterCallService: (cr, task, res) => ChequePrinterDriverHelper.AfterDoCheque(cr, task, res, LockedObjectsTokenExtensions.Empty, changeProgressBarMessage),
-                        shouldSplitSaleCheckTask: needSplitChequeTask,
+                    result = this.ExecuteSerialOperationUntilSuccess(cashRegister, cashier, longRunningOperationBuilder, dtoChequeTask,
+                        beforeOperation: (cr, task) => ChequePrinterDriverHelper.BeforeDoCheque(cr, task, chequeExtensions, changeProgressBarMessage),
+                        cashRegisterAction: (cr, task) => DoStornoCheque(cr, task, chequeExtensions, chequeAdditionalInfo, null, null, LockedObjectsTokenExtensions.Empty, changeProgressBarMessage),
+                        afterOperation: (cr, task, res) => ChequePrinterDriverHelper.AfterDoCheque(cr, task, res, LockedObjectsTokenExtensions.Empty, changeProgressBarMessage),
+                        skipDuplicateCheck: needSplitChequeTask,
                         suggestRepeatOnError: suggestRepeatOnError,
                         determinator: determinator);
 
@@ -403,7 +406,7 @@ namespace Brarovo.CashServer.Services
             if (result.Success)
             {
                 ServiceProviderFactory.Extensions.Notifications.NotifyPastOrderStorned(
-                    new StornedPastOrderInfo(currentOrderInfo, new OrderIdAndNum(orderId, orderNum), orderType, cashier, cashRegister, section, Product: products, paymentType, Sum: totalSum));
+                    new StornedPastOrderInfo(currentOrderInfo, new OrderIdAndNum(orderId, orderNum), orderType, cashier, cashRegister, section, stornedPastOrderItems: products, paymentType, paymentSum: totalSum));
             }
 
             return result;

@@ -161,7 +161,7 @@ namespace Brarovo.CashServer.Services
             // marking status is inverted. Sales with no status are left unchanged.
             if (isOfdVersion12OrHigher) {
                 foreach (ChequeSale chequeSale in chequeSales.Where(s => s.Ffd12.Status.HasValue)) {
-                    chequeSale.Ffd12.Status = chequeSale.Ffd12.Status.Value.InvertMarkingFfd12Status();
+                    chequeSale.Ffd12.Status = CommodityMarkExtensions.InvertMarkingFfd12Status(chequeSale.Ffd12.Status.Value);
                 }
             }
 
@@ -171,7 +171,7 @@ namespace Brarovo.CashServer.Services
                 chequeTask.DeviceId,
                 cashier,
                 decimal.Zero,
-                chequeTask.OrderId,
+                chequeTask.OrderId.GetValueOrDefault(),
                 documentType == FfdDocumentType.SaleRefund || documentType == FfdDocumentType.BuyRefund,
                 false) {
                     DocumentType = documentType,
@@ -182,7 +182,6 @@ namespace Brarovo.CashServer.Services
                     PrepaymentSum = chequeTask.PrepaymentSum,
                     CreditSum = chequeTask.CreditSum,
                     ConsiderationSum = chequeTask.ConsiderationSum,
-                    Sales = chequeSales,
                     Detailed = true,
                     IsBuy = false,
                     PrintNds = chequeTask.PrintNds,
@@ -196,6 +195,7 @@ namespace Brarovo.CashServer.Services
                     OrderNum = chequeTask.OrderNum,
                     OperationKind = chequeTask.OperationKind
             };
+            correctionTask.Sales.AddRange(chequeSales);
 
             // Card payments are copied only when present, so the correction keeps the same card
             // payment breakdown as the original cheque.
@@ -301,6 +301,7 @@ namespace Brarovo.CashServer.Services
             // Guid.Empty) and for CashChequeIgnorePrint. Otherwise an existing tracked operation
             // for the same register, order and operation type is reused, so a repeated call
             // continues it instead of starting a second one.
+            var dtoCorrectionTask = ffd11CorrectionTask.ConvertToDTO<Data.FrontAgentMessages.Ffd11CorrectionTask>();
             ILongRunningOperationBuilder operationBuilder =
                 // Не учитываем коррекции и зачеты предоплат (операция CashChequeIgnorePrint).
                 ffd11CorrectionTask.OrderId == Guid.Empty || operationType == OperationType.CashChequeIgnorePrint
@@ -319,23 +320,23 @@ namespace Brarovo.CashServer.Services
                     cashRegisterId: cashRegister.Id,
                     orderId: ffd11CorrectionTask.OrderId,
                     agentId: cashRegister.AgentId,
-                    task: ffd11CorrectionTask);
+                    task: dtoCorrectionTask);
 
             return ExecuteSerialOperationWithExternalProcessors(
                 cashRegister: cashRegister,
                 cashier: cashier,
-                builder: operationBuilder,
-                task: ffd11CorrectionTask,
-                beforeAction: (cr, correctionTask) =>
+                lroBuilder: operationBuilder,
+                task: dtoCorrectionTask,
+                beforeOperation: (cr, correctionTask) =>
                         ChequePrinterDriverHelper.BeforeDoFfd11Correction(cr, correctionTask, chequeExtensions, changeProgressBarMessage),
-                action: (cr, correctionTask) => {
+                cashRegisterAction: (cr, correctionTask) => {
                     // The cheque text must be set before the driver call. The cast assumes the
                     // register's driver is a ChequePrinterDriver and throws InvalidCastException
                     // otherwise.
                     SetChequeText(correctionTask, chequeExtensions, cr, (ChequePrinterDriver)cr.Driver);
                     return ChequePrinterDriverHelper.DoFfd11Correction(cr, correctionTask, cashier, changeProgressBarMessage);
                 },
-                afterAction: (cr, correctionTask, res) =>
+                afterOperation: (cr, correctionTask, res) =>
                     ChequePrinterDriverHelper.AfterDoFfd11Correction(cr, correctionTask, res, token, changeProgressBarMessage));
         }
 
@@ -409,12 +410,12 @@ namespace Brarovo.CashServer.Services
             return ExecuteSerialOperationWithExternalProcessors(
                 cashRegister: cashRegister,
                 cashier: cashier,
-                builder: operationBuilder,
+                lroBuilder: operationBuilder,
                 task: ffd10CorrectionTask,
-                beforeAction: null,
-                action: (_, __) => ChequePrinterDriverHelper.DoFfd10Correction(
-                    cashRegister: cashRegister,
-                    correctionTask: ffd10CorrectionTask,
+                beforeOperation: null,
+                cashRegisterAction: (_, __) => ChequePrinterDriverHelper.DoFfd10Correction(
+                    device: cashRegister,
+                    task: ffd10CorrectionTask,
                     cashier: cashier,
                     changeProgressBarMessage: changeProgressBarMessage));
         }
@@ -480,14 +481,14 @@ namespace Brarovo.CashServer.Services
                     storno: storno,
                     saleToCancel: saleToCancel,
                     fullCheque: isPrintedFullCheque,
-                    isVirtual: false,
+                    forRecieptCheque: false,
                     nonCashChange: null,
                     cashier: cashier,
                     orderPrices: orderPrices,
                     orderTaxes: orderTaxes,
-                    fixedDiscounts: fixedDiscounts,
+                    orderDiscounts: fixedDiscounts,
                     paymentDiscounts: paymentDiscounts,
-                    chequeAdditionalInfo: chequeAdditionalInfo,
+                    info: chequeAdditionalInfo,
                     organizationDetails: organizationDetails,
                     isPaymentTypeFastReplacement: isPaymentTypeFastReplacement,
                     isNeedPrintEInvoiceCheque: isNeedPrintEInvoiceCheque);
@@ -535,14 +536,14 @@ namespace Brarovo.CashServer.Services
                 storno: storno,
                 saleToCancel: null,
                 fullCheque: fullCheque,
-                isVirtual: true,
+                forRecieptCheque: true,
                 nonCashChange: nonCashChange,
                 cashier: cashier,
                 orderPrices: orderPrices,
                 orderTaxes: orderTaxes,
-                fixedDiscounts: order.Discounts.FixedAppliedDiscounts,
+                orderDiscounts: order.Discounts.FixedAppliedDiscounts,
                 paymentDiscounts: paymentDiscounts,
-                chequeAdditionalInfo: null,
+                info: null,
                 organizationDetails: organizationDetails,
                 isPaymentTypeFastReplacement: false,
                 isNeedPrintEInvoiceCheque: false);
