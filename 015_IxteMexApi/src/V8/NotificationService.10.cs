@@ -22,6 +22,7 @@ using IxteMex.Api.V8.Extensions;
 namespace IxteMex.Api.V8
 {
     using IxteMexApiV8::IxteMex.Api;
+    using IReceiptPrinter = IxteMexApiV8::IxteMex.Api.Extensions.IReceiptPrinter;
     internal sealed partial class NotificationService : MarshalByRefObject, INotificationService
     {
         /// <summary>
@@ -189,5 +190,29 @@ namespace IxteMex.Api.V8
         {
             return provider.SubscribeOnBeforeDeletePrintedItems(handler, plugin);
         }
+
+        private INotification<(IReceiptPrinter, IViewManager)> cafeSessionOpening;
+        private INotification<(IReceiptPrinter, IViewManager)> cafeSessionClosing;
+        private INotification<(IOrder, IPointOfSale, IOperationService, IViewManager, IxteMexApiV8::IxteMex.Api.OperationContexts.INavigatingToPaymentScreenOperationContext)> navigatingToPaymentScreen;
+        private INotification<(IxteMexApiV8::IxteMex.Api.OperationContexts.IPaymentScreenUpdatedContext, IViewManager)> paymentScreenUpdated;
+        private INotification<(IOrder, IReadOnlyCollection<IOrderCookingItem>, IOperationService, IViewManager)> beforeServiceCheque;
+        private INotification<(IOrder, IOperationService, IViewManager)> serviceChequePrinted;
+        private INotification<(IOrder, IUser, IOperationService, IViewManager)> beforeOrderBill;
+        private INotification<Guid, BillCheque> billChequePrinting;
+        private INotification<Guid, CashCheque> cashChequePrinting;
+        private INotification<(IOrder, Guid, IUser)> orderStorned;
+        private INotification<(IOrder, Guid[], IUser)> orderSplittedByCashRegisters;
+        private INotification<(IOrder, IReadOnlyCollection<IOrderRootItem>, IReadOnlyCollection<IOrderModifierItem>, IDeletionMethod, IUser, IViewManager)> beforeDeletePrintedItems;
+        private INotification<(IOrder, IReadOnlyCollection<IOrderRootItem>, IReadOnlyCollection<IOrderModifierItem>, IUser, IViewManager)> beforeDeleteNonPrintedItems;
+        private INotification<(IOrder, IUser, IViewManager)> beforeDeleteOrder;
+        private INotification<(string, IOrder, IOperationService, IViewManager), bool> orderEditBarcodeScanned;
+        private INotification<(IxteMexApiV8::IxteMex.Api.Data.View.CardInputDialogResult, IOrder, IOperationService, IViewManager), bool> orderEditCardSlided;
+        private INotification<(IOrder, bool), IPointOfSale> billChequePosResolving;
+        private INotification<(IOrder, IReadOnlyCollection<IxteMexApiV8::IxteMex.Api.Data.Payments.IPaymentItem>, IOperationService, IViewManager)> beforeDoCheque;
+        private INotification<(IOrder, IViewManager)> beforeOrganizationDetailsEdited;
+        private INotification<(System.Globalization.CultureInfo, System.Globalization.CultureInfo)> currentCultureChanged;
+        private INotification<(IxteMexApiV8::IxteMex.Api.Data.Payments.IPaymentItem, IOrder, IViewManager)> beforePaymentAdded;
+        private INotification<(IOrder, IOrder, IOperationService, IViewManager)> childOrderCreated;
+        private INotification<IDictionary<string, string>, IReadOnlyCollection<string>> beforeCustomDataClear;
     }
 }

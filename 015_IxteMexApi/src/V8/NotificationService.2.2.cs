@@ -132,9 +132,9 @@ namespace IxteMex.Api.V8
         /// pipeline rather than sharing one event hookup.
         /// </summary>
         public IObservable<decimal> ChangeSumChanged =>
-            Observable.FromEventPattern<IxteMex.Common.Ui.MvcFramework.ModelEventArgs<decimal>>(
-                    h => IxteMex.Common.Ui.Core.CustomerDisplayHelper.CustomerDisplayHelper.ChangeSumChanged += h,
-                    h => IxteMex.Common.Ui.Core.CustomerDisplayHelper.CustomerDisplayHelper.ChangeSumChanged -= h)
+            Observable.FromEventPattern<IxteMex.Common.MvcFramework.ModelEventArgsBase<decimal>>(
+                    h => IxteMex.Common.Helpers.CustomerDisplayHelper.ChangeSumChanged += h,
+                    h => IxteMex.Common.Helpers.CustomerDisplayHelper.ChangeSumChanged -= h)
                 .Select(e => e.EventArgs.Model)
                 .ObserveOn(Scheduler.Default)
                 .CatchToLog<decimal, UnexpectedException>(plugin.Name, nameof(ChangeSumChanged),

@@ -39,7 +39,7 @@ namespace IxteMex.Api.V8
 					// A fresh Projector is made per event, so no projection state is shared
 					// between events or subscribers.
 					return new EntityChangedEventArgs<ICompoundItemTemplate>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi());
-				}).CatchToLog<EntityChangedEventArgs<ICompoundItemTemplate>, Exceptions.UnexpectedInternalException>(plugin.Name, "CompoundItemTemplateChanged", Log, CreateUnexpectedException).Finally(() => {
+				}).CatchToLog<EntityChangedEventArgs<ICompoundItemTemplate>, IxteMexApiV8::IxteMex.Api.Exceptions.UnexpectedInternalException>(plugin.Name, "CompoundItemTemplateChanged", Log, CreateUnexpectedException).Finally(() => {
                     // Finally runs on completion, error or disposal, so this line is logged once
                     // whichever way the subscription ends.
                     Log.Debug($"Plugin “{plugin.Name}” unsubscribed from notification “CompoundItemTemplateChanged”");
@@ -61,7 +61,7 @@ namespace IxteMex.Api.V8
 				return ServiceFactory.Instance.ServerEntities.GetObserverableFor<Brarovo.CashServer.Services.Data.IRemovalType>().ObserveOn(Scheduler.Default).Select((Brarovo.CashServer.Services.EntityChangedEventArgs<Brarovo.CashServer.Services.Data.IRemovalType> e) =>
 				{
 					return new EntityChangedEventArgs<IRemovalType>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi());
-				}).CatchToLog<EntityChangedEventArgs<IRemovalType>, Exceptions.UnexpectedInternalException>(plugin.Name, "RemovalTypeChanged", Log, CreateUnexpectedException).Finally(() => {
+				}).CatchToLog<EntityChangedEventArgs<IRemovalType>, IxteMexApiV8::IxteMex.Api.Exceptions.UnexpectedInternalException>(plugin.Name, "RemovalTypeChanged", Log, CreateUnexpectedException).Finally(() => {
                     Log.Debug($"Plugin “{plugin.Name}” unsubscribed from notification “RemovalTypeChanged”");
                 }).ForEachSubscription(subscription => {
                     plugin.AddResource(subscription);
@@ -79,7 +79,7 @@ namespace IxteMex.Api.V8
 				return ServiceFactory.Instance.FrontEntities.GetObserverableFor<IBaseOrderEntity>().ObserveOn(Scheduler.Default).Select((Brarovo.CashServer.Services.EntityChangedEventArgs<IBaseOrderEntity> e) =>
 				{
 					return new EntityChangedEventArgs<IOrder>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi());
-				}).CatchToLog<EntityChangedEventArgs<IOrder>, Exceptions.UnexpectedInternalException>(plugin.Name, "OrderChanged", Log, CreateUnexpectedException).Finally(() => {
+				}).CatchToLog<EntityChangedEventArgs<IOrder>, IxteMexApiV8::IxteMex.Api.Exceptions.UnexpectedInternalException>(plugin.Name, "OrderChanged", Log, CreateUnexpectedException).Finally(() => {
                     Log.Debug($"Plugin “{plugin.Name}” unsubscribed from notification “OrderChanged”");
                 }).ForEachSubscription(subscription => {
                     plugin.AddResource(subscription);

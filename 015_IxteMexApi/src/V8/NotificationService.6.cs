@@ -21,6 +21,7 @@ using ServicesFront = Brarovo.CashServer.Services.Data;
 
 namespace IxteMex.Api.V8 {
     using IxteMexApiV8::IxteMex.Api;
+    using IReceiptPrinter = IxteMexApiV8::IxteMex.Api.Extensions.IReceiptPrinter;
     internal sealed partial class NotificationService : MarshalByRefObject, INotificationService {
         
 #if REPEAT_OF_NotificationService_TerminalsGroupChanged // a repeat: NotificationService.TerminalsGroupChanged is built in NotificationService.10.cs

@@ -168,7 +168,7 @@ namespace IxteMex.Api.V8
                 var entityAddedEvents =
                     Services.ServerEntities.GetObserverableFor<IRestaurantSectionSchema>()
                         .SelectMany(schema => Services.ServerEntities.GetAll<IRestaurantSection>(section => ReferenceEquals(section.SectionSchema, schema.Entity)))
-                        .Select(section => new Brarovo.CashServer.Services.EntityChangedEventArgs<IRestaurantSection>(section, Brarovo.CashServer.Services.EntityEventType.Updated));
+                        .Select(section => new Brarovo.CashServer.Services.EntityChangedEventArgs<IRestaurantSection>(section, Brarovo.CashServer.Services.EntityEventType.Updated, null));
 
                 return Services.ServerEntities.GetObserverableFor<IRestaurantSection>()
                     .Merge(entityAddedEvents)
@@ -219,7 +219,7 @@ namespace IxteMex.Api.V8
                         ride = x.current ?? x.prev,
                         x.deliveryOrderRevision,
                         eventType = x.prev == null ? Brarovo.CashServer.Services.EntityEventType.Created :
-                                    x.current == null ? Brarovo.CashServer.Services.EntityEventType.Deleted :
+                                    x.current == null ? Brarovo.CashServer.Services.EntityEventType.Removed :
                                     Brarovo.CashServer.Services.EntityEventType.Updated
                     })
                     .Select(x =>

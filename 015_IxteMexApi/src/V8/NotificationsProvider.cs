@@ -42,6 +42,7 @@ using IPaymentItem = Brarovo.CashServer.Services.Data.IPaymentItem;
 namespace IxteMex.Api.V8
 {
     using IxteMexApiV8::IxteMex.Api;
+    using IReceiptPrinter = IxteMexApiV8::IxteMex.Api.Extensions.IReceiptPrinter;
     internal sealed partial class NotificationsProvider : INotificationsProvider
     {
         private static readonly ILog Log = LogFactory.Instance.GetLogger<NotificationsProvider>();
@@ -1384,6 +1385,116 @@ namespace IxteMex.Api.V8
                         handled => handled,
                         handled => handled)
                     .SingleOrDefault();
+        }
+
+        /// <summary>
+        /// Runs one handler with the order read again (so it sees what the handlers before it did)
+        /// and an operation service of the handler's own plugin for this extension point, under the
+        /// caller's lock token and for the call only. A handler cancels by throwing
+        /// OperationCanceledException: its message is returned; null when it did not cancel.
+        /// </summary>
+        private static string InvokeHandlerOnOrder<THandler>(Subscription<THandler> subscription, string eventName,
+            ExtensionPoints extensionPoints, Guid orderId, ILockedObjectsToken token,
+            Action<Subscription<THandler>, IxteMexApiV8::IxteMex.Api.Data.Orders.IOrder, IOperationService> invoke,
+            Projector projector) where THandler : class
+        {
+            using (var operationService = new OperationServiceInternal(subscription.Plugin, extensionPoints, token))
+            {
+                var apiOrder = (projector ?? new Projector()).CreateFrom(GetOrder(orderId));
+                return InvokeCancellable(subscription, eventName, () => invoke(subscription, apiOrder, operationService));
+            }
+        }
+
+        /// <summary>
+        /// The point-of-sale form: true when the handler did not cancel.
+        /// </summary>
+        private static bool InvokeHandlerOnOrderAndPointOfSale<THandler>(Subscription<THandler> subscription,
+            string eventName, ExtensionPoints extensionPoints, Guid orderId, IPointOfSale pointOfSale,
+            ILockedObjectsToken token,
+            Action<Subscription<THandler>, IxteMexApiV8::IxteMex.Api.Data.Orders.IOrder, IxteMexApiV8::IxteMex.Api.Data.Organization.IPointOfSale, IOperationService> invoke)
+            where THandler : class
+        {
+            using (var operationService = new OperationServiceInternal(subscription.Plugin, extensionPoints, token))
+            {
+                var projector = new Projector();
+                var apiOrder = projector.CreateFrom(GetOrder(orderId));
+                var apiPointOfSale = projector.CreateFrom(pointOfSale);
+                return InvokeCancellable(subscription, eventName,
+                    () => invoke(subscription, apiOrder, apiPointOfSale, operationService)) == null;
+            }
+        }
+
+        /// <summary>
+        /// The parent and the new child order: the child may not be readable yet, then the handler
+        /// gets null for it.
+        /// </summary>
+        private static string InvokeHandlerOnParentAndChildOrders<THandler>(Subscription<THandler> subscription,
+            string eventName, ExtensionPoints extensionPoints, Guid parentOrderId, Guid childOrderId,
+            ILockedObjectsToken token,
+            Action<Subscription<THandler>, IxteMexApiV8::IxteMex.Api.Data.Orders.IOrder, IxteMexApiV8::IxteMex.Api.Data.Orders.IOrder, IOperationService> invoke,
+            Projector projector) where THandler : class
+        {
+            using (var operationService = new OperationServiceInternal(subscription.Plugin, extensionPoints, token))
+            {
+                var apiProjector = projector ?? new Projector();
+                var apiParentOrder = apiProjector.CreateFrom(GetOrder(parentOrderId));
+                var childOrder = ServiceFactory.Instance.FrontEntities.TryGet<IBaseOrderEntity>(childOrderId);
+                var apiChildOrder = childOrder != null ? apiProjector.CreateFrom(childOrder) : null;
+                return InvokeCancellable(subscription, eventName,
+                    () => invoke(subscription, apiParentOrder, apiChildOrder, operationService));
+            }
+        }
+
+        /// <summary>
+        /// One handler of an until-handled event, with a view manager and an operation service of
+        /// its own; its result says whether it handled the event.
+        /// </summary>
+        private static bool InvokeHandlerUntilHandled<THandler>(Subscription<THandler> subscription, Guid orderId,
+            ExtensionPoints extensionPoints, ILockedObjectsToken token, Action<string> changeProgressBarMessage,
+            Func<Subscription<THandler>, IxteMexApiV8::IxteMex.Api.Data.Orders.IOrder, IOperationService, IViewManager, bool> invoke)
+            where THandler : class
+        {
+            using (var viewManager = GetViewManagerOrNull(changeProgressBarMessage))
+            using (var operationService = new OperationServiceInternal(subscription.Plugin, extensionPoints, token))
+                return invoke(subscription, new Projector().CreateFrom(GetOrder(orderId)), operationService, viewManager);
+        }
+
+        /// <summary>
+        /// The two-order form: both orders are projected by one projector.
+        /// </summary>
+        private static bool InvokeHandlerUntilHandled<THandler>(Subscription<THandler> subscription,
+            Guid firstOrderId, Guid secondOrderId, ExtensionPoints extensionPoints, ILockedObjectsToken token,
+            Action<string> changeProgressBarMessage,
+            Func<Subscription<THandler>, IxteMexApiV8::IxteMex.Api.Data.Orders.IOrder, IxteMexApiV8::IxteMex.Api.Data.Orders.IOrder, IOperationService, IViewManager, bool> invoke)
+            where THandler : class
+        {
+            using (var viewManager = GetViewManagerOrNull(changeProgressBarMessage))
+            using (var operationService = new OperationServiceInternal(subscription.Plugin, extensionPoints, token))
+            {
+                var projector = new Projector();
+                return invoke(subscription, projector.CreateFrom(GetOrder(firstOrderId)),
+                    projector.CreateFrom(GetOrder(secondOrderId)), operationService, viewManager);
+            }
+        }
+
+        private static string InvokeCancellable<THandler>(Subscription<THandler> subscription, string eventName, Action invoke)
+            where THandler : class
+        {
+            try
+            {
+                invoke();
+                return null;
+            }
+            catch (OperationCanceledException ex)
+            {
+                Log.DebugFormat("Plugin “{0}” has cancelled {1}: {2}", subscription.Plugin.Name, eventName, ex.Message);
+                return ex.Message;
+            }
+        }
+
+        private static IBaseOrderEntity GetOrder(Guid orderId)
+        {
+            return ServiceFactory.Instance.FrontEntities.Get<IBaseOrderEntity>(orderId);
         }
 
         /// <summary>

@@ -54,8 +54,19 @@ namespace IxteMex.Api.V8
 	/// <summary>
 	/// <see cref="IOperationService"/> SDK implementation
 	/// </summary>
-	internal sealed partial class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal
+	internal sealed partial class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal, IOperationService
 	{
+		// The handlers' operation service (the buttons below pass this one) is this service: its members are the internal ones.
+		void IOperationService.AddOrUpdateCustomData(string key, string value) => ((IOperationServiceInternal)this).AddOrUpdateCustomData(key, value);
+		void IOperationService.CancelNewDelivery(IxteMexApiV8::IxteMex.Api.Data.Orders.IDeliveryOrder delivery, IxteMexApiV8::IxteMex.Api.Data.Brd.IDeliveryCancelCause cancelCause, string cancelComment, IxteMexApiV8::IxteMex.Api.Data.Security.ICredentials credentials) => ((IOperationServiceInternal)this).CancelNewDelivery(delivery, cancelCause, cancelComment, credentials);
+		void IOperationService.ChangeGroupMainTerminal(IxteMexApiV8::IxteMex.Api.Data.Organization.ITerminal newTerminal, IxteMexApiV8::IxteMex.Api.Data.Security.ICredentials credentials) => ((IOperationServiceInternal)this).ChangeGroupMainTerminal(newTerminal, credentials);
+		void IOperationService.ClearCustomData() => ((IOperationServiceInternal)this).ClearCustomData();
+		IxteMexApiV8::IxteMex.Api.Data.Device.Results.PostResult IOperationService.DoZReport(ICashRegisterInfo cashRegister, bool printCashRegisterTape, IxteMexApiV8::IxteMex.Api.Data.Security.ICredentials credentials) => ((IOperationServiceInternal)this).DoZReport(cashRegister, printCashRegisterTape, credentials);
+		IDictionary<string, string> IOperationService.GetAllCustomData() => ((IOperationServiceInternal)this).GetAllCustomData();
+		IxteMexApiV8::IxteMex.Api.Data.Device.Results.PostResult IOperationService.OpenCashRegisterSession(ICashRegisterInfo cashRegister, IxteMexApiV8::IxteMex.Api.Data.Security.ICredentials credentials) => ((IOperationServiceInternal)this).OpenCashRegisterSession(cashRegister, credentials);
+		string IOperationService.TryGetCustomData(string key) => ((IOperationServiceInternal)this).TryGetCustomData(key);
+		bool IOperationService.TryRemoveCustomData(string key) => ((IOperationServiceInternal)this).TryRemoveCustomData(key);
+
 		#region SendDeliverySms
 
 		private SmsSendingResultDto SendDeliverySms(

@@ -24,6 +24,8 @@ namespace IxteMex.Api.V8
         [Obsolete("Не поддерживается в .NET")]
         public static PluginOperationDataContext CreateInObsoleteWay(System.Guid operationId) { return new PluginOperationDataContext(operationId); }
 
+        private readonly Guid brarovoOperationId;
+
         private PluginOperationDataContext(Guid operationId)
         {
             this.brarovoOperationId = operationId;

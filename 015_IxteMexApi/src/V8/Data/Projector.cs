@@ -481,7 +481,7 @@ namespace IxteMex.Api.V8.Data
                 FormatInfo = source.ToNumberFormatInfo(),
                 MinimumDenomination = source.GetMinimumDenomination(),
                 ShowFractionalPart = source.ShowFractionalPart,
-                FractionalPartLength = source.FractionalPartLength(),
+                FractionalPartLength = CurrencyHelper.FractionalPartLength(source),
                 IsoName = source.IsoName,
                 ShortNameForGui = source.ShortNameForGui,
                 ShortName = source.ShortName,

@@ -4,6 +4,7 @@ using IxteMexApiV8::IxteMex.Api.Data.Payments;
 
 namespace IxteMex.Api.V8.Extensions
 {
+	using Api = IxteMexApiV8::IxteMex.Api; // the contract's types, not the global V10 ones
 	/// <summary>
 	/// Методы преобразования OrganizationDetailsInfo CS-Массива к API-формату
 	/// </summary>

@@ -1,6 +1,7 @@
 extern alias IxteMexApiV8;
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using Brarovo.CashServer.Services.Data.Payment;
 using Brarovo.CashServer.Services.Extensions;
 using ApiData = IxteMexApiV8::IxteMex.Api.Data;
@@ -101,6 +102,70 @@ namespace IxteMex.Api.V8.Extensions
                 }
             }
             return ApiData.Payments.PaymentTypeKind.Unknown;
+        }
+
+        /// <summary>
+        /// (V8Preview6's, as V10 has it.) Reverse of creating a payment item: cash and unknown types
+        /// yield null. The item is cast to the interface matching the type, so a mismatched pair throws.
+        /// </summary>
+        public static ApiData.Payments.IPaymentItemAdditionalData GetAdditionalData(this Data.IPaymentType paymentType, Data.IPaymentItem paymentItem)
+        {
+            if (paymentType == null)
+            {
+                throw new ArgumentNullException(nameof(paymentType));
+            }
+            if (paymentItem == null)
+            {
+                throw new ArgumentNullException(nameof(paymentItem));
+            }
+
+            switch (paymentType)
+            {
+                case Data.ICashPaymentType cashPaymentType:
+                    return null;
+
+                case Data.IConfigurablePaymentType configurablePaymentType:
+                    return configurablePaymentType.BasePaymentType.GetAdditionalData(paymentItem);
+
+                case Data.ICreditPaymentType creditPaymentType:
+                    return new ApiData.Payments.CreditPaymentItemAdditionalData { CounteragentUserId = paymentItem.CreditCounteragentId };
+
+                case Data.IExternalPaymentType externalPaymentType:
+                    return new ApiData.Payments.ExternalPaymentItemAdditionalData { CustomData = ((Data.IExternalPaymentItem) paymentItem).CustomData };
+
+                case Data.IBraratroCard51PaymentType braratroCard51PaymentType:
+                    var braratroCard51PaymentItem = (Data.BraratroCard51.IBraratroCard51PaymentItem) paymentItem;
+                    if (braratroCard51PaymentItem.AuthorizationData == null)
+                    {
+                        return null;
+                    }
+                    return new ApiData.Payments.BraratroCard51PaymentItemAdditionalData
+                    {
+                        Credential = braratroCard51PaymentItem.AuthorizationData.Credential,
+                        SearchScope = BraratroCardSearchScopeMapping.First(p => p.Value == braratroCard51PaymentItem.AuthorizationData.SearchScope).Key
+                    };
+
+                case Data.IVoucherPaymentType voucherPaymentType:
+                    return new ApiData.Payments.VoucherPaymentItemAdditionalData { Count = ((Data.IVoucherPaymentItem) paymentItem).Count };
+
+                case Data.INonCashPaymentType nonCashPaymentType:
+                    if (nonCashPaymentType.PaymentSystem == null)
+                    {
+                        var cardPaymentItem = (IManualCardPaymentItem) paymentItem;
+
+                        // A missing card number is returned as an empty string, never null.
+                        return new ApiData.Payments.CardPaymentItemAdditionalData { CardNumber = cardPaymentItem.CardNumber ?? string.Empty };
+                    }
+                    // Null when the type has no external payment type or that type returns no
+                    // data.
+                    return ConvertToApi(nonCashPaymentType.TryGetExternalPaymentType()?.GetAdditionalData(paymentItem));
+
+                case Data.IWriteoffPaymentType writeoffPaymentType:
+                    var writeoffPaymentItem = (Data.IWriteoffPaymentItem) paymentItem;
+                    return new ApiData.Payments.WriteoffPaymentItemAdditionalData { Reason = writeoffPaymentItem.Reason, Ratio = writeoffPaymentItem.Ratio };
+            }
+
+            return null;
         }
 
         /// <summary>

@@ -1,8 +1,8 @@
 extern alias IxteMexApiV8;
-using PermissionsCheckMode = IxteMexApiV8::IxteMex.Api.PermissionsCheckMode;
 
 namespace IxteMex.Api.V8.Extensions
 {
+    using PermissionsCheckMode = IxteMexApiV8::IxteMex.Api.PermissionsCheckMode;
     internal static class PermissionExtensions
     {
         /// <summary>

@@ -5,6 +5,7 @@ using IxteMexApiV8::IxteMex.Api.Data.Assortment;
 
 namespace IxteMex.Api.V8.Extensions
 {
+	using Api = IxteMexApiV8::IxteMex.Api; // the contract's types, not the global V10 ones
 	/// <summary>
 	/// Расширения для <see cref="Api.Data.Assortment.FractionalProductAmountMode"/> API.
 	/// </summary>

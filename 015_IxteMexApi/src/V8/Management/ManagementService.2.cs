@@ -44,10 +44,10 @@ namespace IxteMex.Api.V8.Management {
 			var storageHomePath = HomePathHelper.PluginsDataStoragePath;
 			var backupsHomePath = HomePathHelper.BackupsPath;
 			return Services.FrontEntities.GetPluginInfos()
-				.Select(x => new PluginInfo(x.fileName, x.name, x.vendor, x.frontVersion,
-					Path.Combine(configsHomePath, x.fileName),
-					Path.Combine(storageHomePath, x.fileName),
-					Path.Combine(backupsHomePath, "Plugins", x.fileName)))
+				.Select(x => new PluginInfo(x.Item1, x.Item2, x.Item3, x.Item4,
+					Path.Combine(configsHomePath, x.Item1),
+					Path.Combine(storageHomePath, x.Item1),
+					Path.Combine(backupsHomePath, "Plugins", x.Item1)))
 				.ToList();
 		}
 

@@ -17,14 +17,14 @@ namespace IxteMex.Api.V8.Editors.Actions
     [Serializable]
     sealed class ChangeClientMarketingSource : IEditActionBase
     {
-        static void Apply(Brarovo.CashServer.Services.Data.IMarketingSource marketingSource, ICustomerBuilder client, SessionContext context)
+        static void Apply(IxteMexApiV8::IxteMex.Api.Data.Brd.IMarketingSource marketingSource, ICustomerBuilder client, SessionContext context)
         {
             // Null clears the source. Any other value is first resolved to the services entity and
             // then stored.
             client.MarketingSource = marketingSource != null ? EditSessionWriter.GetMarketingSource(marketingSource) : null;
         }
         
-        public Brarovo.CashServer.Services.Data.IMarketingSource MarketingSource { get; set; }
+        public IxteMexApiV8::IxteMex.Api.Data.Brd.IMarketingSource MarketingSource { get; set; }
         
         public IClientStub Client { get; set; }
 

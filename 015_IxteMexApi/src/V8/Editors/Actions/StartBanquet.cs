@@ -25,7 +25,7 @@ namespace IxteMex.Api.V8.Editors.Actions
     [Serializable]
     internal sealed class StartBanquet : IEditActionBase
     {
-        public Brarovo.CashServer.Services.Data.IReserve Reserve { get; set; }
+        public IxteMexApiV8::IxteMex.Api.Data.Brd.IReserve Reserve { get; set; }
 
         public IxteMexApiV8::IxteMex.Api.Data.Security.IUser Waiter { get; set; }
 
