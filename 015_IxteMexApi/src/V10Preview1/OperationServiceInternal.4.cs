@@ -43,7 +43,6 @@ using Brarovo.CashServer.Services.Security;
 using IxteMexApiV10Preview1::IxteMex.Api.Data.Menu;
 using Brarovo.CashServer.Services.Data.Hardware;
 using IxteMex.Api.V8;
-using IxteMex.Api.V8.Extensions;
 using IxteMexApiV10Preview1::IxteMex.Api.Data.View;
 using Brarovo.CashServer.Services.Data.Stores;
 using IxteMexApiV10Preview1::IxteMex.Api.Data.Common;
