@@ -74,11 +74,10 @@ namespace IxteMex.Controllers
 				choiceBindingEntryBuilder,
 				productOrderItem,
 				ModelFactory.GetProductFilter(order),
-				canBeCancelled: true,
-				isEditMarkCode: true,
-				reservedBarcodes: null,
-				barcodeProductSearchController,
-				needScanMark: true);
+				canBeIgnored: false,
+				isDeleteMark: true,
+				intermediateMarkBarcodes: null,
+				barcodeProductSearchController);
 			// The operator cancelled the dialog without scanning, so the removal is refused.
 			if (commodityMarkState == CommodityMarkState.Canceled && commodityMarkInfo == null) return false;
 			// The dialog reported a result but returned no info, so the mark already stored on the
@@ -180,13 +179,13 @@ namespace IxteMex.Controllers
 				choiceBindingEntryBuilder,
 				productOrderItem,
 				ModelFactory.GetProductFilter(order),
-				canBeCancelled: true,
-				isEditMarkCode: true,
-				reservedBarcodes: null,
+				canBeIgnored: true,
+				isDeleteMark: true,
+				intermediateMarkBarcodes: null,
 				barcodeProductSearchController,
-				needScanMark: false,
-				maxMarksAmount: maxMarksToCheck,
-				maxMarksToRead: maxMarksToCheck);
+				isSingleScanMode: false,
+				minMarksCount: maxMarksToCheck,
+				maxMarksCount: maxMarksToCheck);
 
 			// Only an explicit cancel blocks the removal. Every other state, including any added
 			// later, lets it proceed.

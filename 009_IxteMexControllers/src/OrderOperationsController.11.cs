@@ -49,9 +49,8 @@ namespace IxteMex.Controllers {
             }
 
             Log.DebugFormat("Need hide on cashRegister: {0}", needHideOnCashRegister);
-            var stornoResult = StornoOrder(model, cafeSession, withScreenModeChangedIfUserIsAtDisplayOrdersPage: false,
-                doesNotUser: false, performChecks: true, changeOrderNum: false, needHideOnCashRegister, token, out additionalInfo,
-                printPlaCheque: payments.Any(p => p.paymentType.PrintCheque));
+            var stornoResult = StornoOrder(model, cafeSession, showConfirmation: false,
+                needNavigateToOrderEdit: false, isPaymentTypeFastReplacement: true, needCancelBill: false, needHideOnCashRegister, token, out additionalInfo);
 
             var stornedOrderLock = stornoResult.StornedOrder;
             var newOrderLock = stornoResult.NewOrder;
@@ -61,9 +60,9 @@ namespace IxteMex.Controllers {
             if (!newOrderLock.IsSuccessLock) {
                 if (!model.IsDeliveryOrder) {
                     var newOrder = ModelFactory.AllOrders.AddOrUpdateClosedOrder(model.BaseOrder);
-                    ViewManager.NavigateToClosedOrderDetails(newOrder);
+                    ViewManager.NavigateToClosedOrderDetails(newOrder, false, true);
                 } else {
-                    ViewManager.NavigateToDeliveriesScreenView(needUpdateDeliveries: true);
+                    ViewManager.NavigateToDeliveriesScreenView();
                 }
                 return false;
             }
@@ -124,7 +123,7 @@ namespace IxteMex.Controllers {
                         stornedOrderLock.Target,
                         Services.DataFactory.CreateAuthData(CurrentUser),
                         CurrentUser,
-                        doesNotUser: false,
+                        retryOnValidate: false,
                         externalCashDrawer,
                         orderPrices,
                         orderTaxes,
@@ -150,23 +149,22 @@ namespace IxteMex.Controllers {
                     // BrarovoException so that it goes through the same cleanup and logging as a
                     // thrown one.
                     if (!ViewManager.ExecuteWithProgressBar(
-                        changePayTypeInProgressNotifier: changeMessage => Services.Orders.FastOrderClose(
+                        func: changeMessage => Services.Orders.FastOrderClose(
                             newOrderBuilder,
                             Services.CurrentUser.ActiveSession.User,
                             ViewManager.PermissionChecker,
                             ViewManager.BackgroundRunner,
-                            cancellationParams : null,
+                            null,
                             newOrderLock.LockedObjects,
                             externalCashDrawer,
                             cashRegister,
-                            callerDeterminator : ViewManager.CallerDeterminator,
+                            ViewManager.CallerDeterminator,
                             true,
-                            changeChequeInfoAboutPaymentTypesNotifier: changeMessage,
+                            changeMessage,
                             additionalInfo,
-                            printPlaCheque: needHideOnCashRegister,
-                            syncOrderWithDelivery: true,
-                            fastPayTime: stornedOrderLock.Target.CloseInfo?.CloseTime,
-                            shiftOrderToCafeSession: false),
+                            needHideOnCashRegister: needHideOnCashRegister,
+                            closeTime: stornedOrderLock.Target.CloseInfo?.CloseTime,
+                            isPaymentTypeFastReplacement: true),
                         message: PaymentPageLocalResources.ExecutingPaymentOperation)) {
                         throw new BrarovoException(CashServerLocalResources.OrderPaymentError);
                     }
@@ -278,17 +276,17 @@ namespace IxteMex.Controllers {
                     return;
                 }
 
-                var stornoResult = StornoOrder(closedOrder, cafeSession, withScreenModeChangedIfUserIsAtDisplayOrdersPage: false,
-                    doesNotUser: false, performChecks: true, changeOrderNum: false, printVatInvoice: false, token: token, out var additionalInfo);
+                var stornoResult = StornoOrder(closedOrder, cafeSession, showConfirmation: false,
+                    needNavigateToOrderEdit: false, isPaymentTypeFastReplacement: false, needCancelBill: false, needHideOnCashRegister: false, token: token, out var additionalInfo);
                 using (var stornedOrderLock = stornoResult.StornedOrder)
                 using (var newOrderLock = stornoResult.NewOrder) {
                     if (!newOrderLock.IsSuccessLock) {
                         if (!closedOrder.IsDeliveryOrder) {
                             var newClosedOrder = ModelFactory.AllOrders.AddOrUpdateClosedOrder(closedOrder.BaseOrder);
 
-                            ViewManager.NavigateToClosedOrderDetails(newClosedOrder);
+                            ViewManager.NavigateToClosedOrderDetails(newClosedOrder, false, true);
                         } else {
-                            ViewManager.NavigateToDeliveriesScreenView(needUpdateDeliveries: true);
+                            ViewManager.NavigateToDeliveriesScreenView();
                         }
 
                         return;
@@ -322,12 +320,12 @@ namespace IxteMex.Controllers {
                     newOrderBuilder.VatInvoiceParameters = new VatInvoiceParameters(
                         order: oldOrder,
                         customerId: organizationDetailsInfo.CustomerId,
-                        originalReceiptNumber: oldOrder.Number.ToString(),
-                        documentNumber: documentNumber,
+                        chequeNumber: oldOrder.Number.ToString(),
+                        number: documentNumber,
                         documentTime: documentTime,
-                        printed: true,
-                        cashRegisterSerial: cafeSession.CashRegisterSerial,
-                        original: true);
+                        isOriginal: true,
+                        fiscalRegisterNumber: cafeSession.CashRegisterSerial,
+                        isEInvoice: true);
                     var newOrder = newOrderBuilder.ToBaseOrder();
 
                     var paymentItem = Services.Orders.CreatePaymentItem(paymentType, null);
@@ -348,12 +346,12 @@ namespace IxteMex.Controllers {
                         stornedOrderLock.Target,
                         Services.DataFactory.CreateAuthData(CurrentUser),
                         CurrentUser,
-                        doesNotUser: false,
+                        retryOnValidate: false,
                         externalCashDrawer,
                         orderPrices,
                         orderTaxes,
                         stornedOrderLock.Target.GetPaymentDiscountsForOrder(p => p.IsProcessedAsDiscount(), appliedDiscount, orderPrices),
-                        printPlaCheque: true
+                        needHideOnCashRegister: true
                     );
 
                     var stornedOrder = stornedOrderLock.Target.ToBaseOrder();
@@ -369,27 +367,22 @@ namespace IxteMex.Controllers {
 
                     try {
                         if (!ViewManager.ExecuteWithProgressBar(
-                            changePayTypeInProgressNotifier: changeMessage => Services.Orders.FastOrderClose(
+                            func: changeMessage => Services.Orders.FastOrderClose(
                                 newOrderBuilder,
                                 Services.CurrentUser.ActiveSession.User,
                                 ViewManager.PermissionChecker,
                                 ViewManager.BackgroundRunner,
-                                cancellationParams: null,
+                                null,
                                 newOrderLock.LockedObjects,
                                 externalCashDrawer,
                                 cashRegister,
-                                callerDeterminator: ViewManager.CallerDeterminator,
+                                ViewManager.CallerDeterminator,
                                 true,
-                                changeChequeInfoAboutPaymentTypesNotifier: changeMessage,
+                                changeMessage,
                                 chequeAdditionalInfo: additionalInfo,
-                                printPlaCheque: false,
-                                syncOrderWithDelivery: true,
-                                fastPayTime: DateTime.Now,
-                                shiftOrderToCafeSession: true,
-                                sendOrderItems: true,
-                                printVatInvoice: true,
-                                organizationDetailsInfo: organizationDetailsInfo,
-                                printServiceReceipt: true),
+                                needHideOnCashRegister: true,
+                                closeTime: DateTime.Now,
+                                organizationDetailsInfo: organizationDetailsInfo),
                             message: CurrentOrdersLocalResources.InvoicePrintingOperationIsInProgress))
                         {
                             throw new BrarovoException(CurrentOrdersLocalResources.InvoicePrintingOperationError);

@@ -248,7 +248,7 @@ namespace IxteMex.Controllers
                     var errors = ViewManager.BackgroundRunner.Run(
                         (messages, isBackground) => Services.ApiExtensions.Notifications.OnBeforeDeleteNonPrintedItems(
                             order.ToBaseOrder(),
-                            productsNew.ToArray(i => i.Id),
+                            productsNew.Select(i => i.Id).ToArray(),
                             authData.User,
                             isBackground
                                 ? ServiceBackgroundRunner.NullAction
@@ -324,7 +324,7 @@ namespace IxteMex.Controllers
                         var prepaysWithKey = order.GetPrepayDictionary().TryGetValue(paymentMethods);
                         // Prepays that are gone from the order or hidden from prepayments are
                         // skipped silently, so a stale return list does nothing for them.
-                        if (prepaysWithKey == null
+                        if (prepaysWithKey.IsEmpty
                             || !prepaysWithKey.Value.Any(p => p.Id == prepay.Id && p.IsVisibleInPrepayments()))
                         {
                             continue;

@@ -1,6 +1,7 @@
 #region Usings
 
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Reactive.Subjects;
 
@@ -56,7 +57,7 @@ namespace IxteMex.Controllers
 				// Fast cancel takes its drawer, receipt contact and cancellation choice from the
 				// return info for this session's restaurant section. It is an error if that
 				// section has no entry.
-				returnPaymentInfo = orderCancelInfo.ReturnPaymentInfos.FirstOrDefault(x => x.SectionId.Equals(cafeSession.RestaurantSectionId));
+				returnPaymentInfo = orderCancelInfo.ReturnPaymentInfos.FirstOrDefault(x => x.CafeSession.Id.Equals(cafeSession.Id));
 				if (returnPaymentInfo == null)
 				{
 					throw new ArgumentException("returnPaymentInfo must be not null.");
@@ -79,7 +80,7 @@ namespace IxteMex.Controllers
 			// so with no such license an invoiced order is reversed without any confirmation.
 			showConfirmation = showConfirmation && order.BaseOrder.VatInvoiceInfo == null && order.BaseOrder.DetailedVatInvoiceParameters == null;
 
-			string fiscalTags = null;
+			List<FiscalTag> fiscalTags = null;
 
 			try
 			{
@@ -118,7 +119,7 @@ namespace IxteMex.Controllers
 					}
 				}
 
-				IExternalCashDrawer externalCashDrawer = null;
+				ICashDrawer externalCashDrawer = null;
 
 				// A drawer is chosen only when a payment type opens the drawer and drawer mapping
 				// is enabled. Otherwise null is passed on.
@@ -215,7 +216,7 @@ namespace IxteMex.Controllers
 
 				// With fast cancel, the caller has already decided. Otherwise the chooser is
 				// offered only when the register supports cancellation and has payments to
-				// reverse. The value is passed to the service negated.
+				// reverse.
 				bool isCancellation = fastCancel
 					? returnPaymentInfo.IsCancellation
 					: !needHideOnCashRegister && cafeSession.CashRegister.IsCancellationSupported() &&
@@ -233,26 +234,27 @@ namespace IxteMex.Controllers
 						var chequeAdditionalInfoCopy = chequeAdditionalInfo;
 						var r = ViewManager.ExecuteWithProgressBar(() =>
 						{
-							return OperationsController.Services.Orders.StornoClosedOrder(
-								order,
-								cafeSession.CashRegister.Id,
-								cafeSession.CashRegister.RoutineVersion,
+							return order.Storno(
+								cafeSession,
+								authData,
+								token,
+								externalCashDrawer,
+								isPaymentTypeFastReplacement,
 								needCancelBill,
 								needHideOnCashRegister,
-								organizationDetails == null ? null : organizationDetails.Details,
 								chequeAdditionalInfoCopy,
-								token,
-								true,
-								!isCancellation,
-								authData,
-								externalCashDrawer,
 								fiscalTags,
-								GetClientCardReplicas(),
-								messages);
+								isCancellation,
+								fastCancel,
+								CurrentUser,
+								ViewManager.CallerDeterminator,
+								true,
+								messages.OnNext,
+								organizationDetails,
+								isReturnPayment);
 						},
 							CashPageLocalResources.StorningOrder,
-							messages,
-							ignoreBallanceProgress: false);
+							messages);
 
 						// A missing result or either order part counts as failure. The failed
 						// locks set up at the start are then returned.
@@ -379,7 +381,7 @@ namespace IxteMex.Controllers
 
 			if (ViewManager.ExecuteWithProgressBar(
 				changeProgressBarMessage =>
-					Services.PayInOut.PayInOutOnWaiter(sumToPayInOut, courier, payInOutType, message, cafeSession, order.Id, null, ViewManager.CallerDeterminator, changeProgressBarMessage, allowNegativeCash: true) &&
+					Services.PayInOut.PayInOutOnWaiter(sumToPayInOut, courier, payInOutType, message, cafeSession, order.Id, null, ViewManager.CallerDeterminator, changeProgressBarMessage) &&
 					Services.PayInOut.ChangeWaitersDebt(courier, cafeSession.CashRegister, sumToPayInOut),
 				progressMessage,
 				false))

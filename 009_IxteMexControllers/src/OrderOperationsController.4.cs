@@ -123,7 +123,7 @@ namespace IxteMex.Controllers {
                         if ((reserveOrder != null) && (reserveOrder.Id == order.Id) && (ReferenceEquals(order.Waiter, ModelFactory.NullWaiter))) {
                             if (selectedWaiter != null) {
                                 order.ChangeWaiter(selectedWaiter, token);
-                            } else if (!EnsureOrderRealWaiter(order, token)) {
+                            } else if (!EnsureOrderRealWaiter(order, token, true)) {
                                 Log.Trace(String.Format("Can not ensure real waiter for opened order #{0} ({1}) for reserve #{2} ({3}) (guest came).", order.Number, order.Id, reserve.Number, reserve.Id));
                                 return false;
                             }

@@ -326,7 +326,7 @@ namespace IxteMex.Controllers
                     if (user.Allowed(Permission.CAN_ACCESS_OTHERS_TABLES))
                         TryToOpenOrder(candidateOrders, false, checkClientCard, token);
                     else if(selectedTables != null) // попытаться создать заказ
-                        TryAddOrderAndCheckReserve(selectedTables);
+                        TryAddOrderAndCheckReserve(selectedTables, null, -1);
                 }
                 else
                 {

@@ -58,10 +58,10 @@ namespace IxteMex.Controllers
                         return true;
                     return ViewManager.TryNavigateToCashPageOrBackSafe(
                         orderLock.Target.Builder,
-                        showTablePairingPopup: false,
-                        validateAsap: true,
-                        takeoutMode: false,
-                        lockedObjectsToken: orderLock.LockedObjects);
+                        true,
+                        true,
+                        false,
+                        orderLock.LockedObjects);
                 }
             }
 
@@ -160,7 +160,7 @@ namespace IxteMex.Controllers
             switch (routine)
             {
                 case CashServerRoutine.FastFood:
-                    ViewManager.NavigateToOrderEditFastFood(order.Id, token: token, ignoreSameGuest: true);
+                    ViewManager.NavigateToOrderEditFastFood(order.Id, token: token);
                     break;
                 case CashServerRoutine.TableService:
                     ViewManager.NavigateToOrderEdit(order.Id, showOrderSelectPanel, token: token);
@@ -242,7 +242,7 @@ namespace IxteMex.Controllers
                 return Maybe<IOrderType>.Empty;
             }
 
-            return ViewManager.ShowOrderTypeSelectPopup(Services.Orders.GetOrderedAvailableOrderTypes().ToList());
+            return ViewManager.ShowOrderTypeSelectPopup(Services.Orders.GetOrderedAvailableOrderTypes(false).ToList());
         }
 
         /// <summary>

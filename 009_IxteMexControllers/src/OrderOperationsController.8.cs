@@ -61,9 +61,9 @@ namespace IxteMex.Controllers
                 if (orderItem.CanSetMarkButIsNotMarked())
                 {
                     if (!CheckCommodityMark(order, orderItem, null,
-                        canSkipScanMark: true,
+                        forceMarking: true,
                         isSingleScanMode: ignoreFractionMode,
-                        requiredMarksCount: (int)orderItem.Amount))
+                        maxMarksCount: (int)orderItem.Amount))
                     {
                         // A skipped or cancelled scan for the item itself stops the whole pass;
                         // later items and this item's modifiers are not prompted.
@@ -80,9 +80,9 @@ namespace IxteMex.Controllers
                 foreach (var modifier in modifiers)
                 {
                     if (modifier.CanSetMarkButIsNotMarked() && !CheckCommodityMark(order, modifier, orderItem,
-                        canSkipScanMark: true,
+                        forceMarking: true,
                         isSingleScanMode: ignoreFractionMode,
-                        requiredMarksCount: (int)modifier.Amount))
+                        maxMarksCount: (int)modifier.Amount))
                     {
                         // Unlike the item case, a stopped modifier scan is remembered, so the
                         // caller still learns that marks are missing even after other items were

@@ -57,8 +57,8 @@ namespace IxteMex.Controllers
                 ? (modifierModel.Codes?.Count ?? 0)
                 : 0;
 
-            var (markState, scannedMark, scannedMarks) = ViewManager.ShowCommodityMarkEdit(order.Builder, modifierModel, productOrderItem, ModelFactory.GetProductFilter(order), canSkipScan: canSkipScanMark, allowEventualIncompatible: true, barcodeProductSearchController: barcodeProductSearchController,
-                isSingleScanMode: isModifierScanned, markedPositionsCount: markedCountLimit, markedPositionsCountLimit: markedCountLimit);
+            var (markState, scannedMark, scannedMarks) = ViewManager.ShowCommodityMarkEdit(order.Builder, modifierModel, productOrderItem, ModelFactory.GetProductFilter(order), canBeIgnored: canSkipScanMark, isDeleteMark: true, intermediateMarkBarcodes: null, barcodeProductSearchController: barcodeProductSearchController,
+                isSingleScanMode: isModifierScanned, minMarksCount: markedCountLimit, maxMarksCount: markedCountLimit);
             // NoScan with no mark means the cashier backed out, so the removal is cancelled.
             if (markState == CommodityMarkState.Canceled && scannedMark == null)
             {
@@ -130,7 +130,7 @@ namespace IxteMex.Controllers
                     return MarkDeletionResult.Deleted(deletedCount, modifierModel, codesToDelete.ToArray());
                 }
 
-                return MarkDeletionResult.Deleted(scannedQty: 1);
+                return MarkDeletionResult.Deleted(1);
             }
 
             // The scanned mark belongs to another modifier of the same dish.
@@ -220,13 +220,13 @@ namespace IxteMex.Controllers
                 choiceBindingEntryBuilder,
                 productOrderItem,
                 ModelFactory.GetProductFilter(order),
-                canSkipScan: requiredCount == 1,
-                allowEventualIncompatible: true,
+                canBeIgnored: requiredCount == 1,
+                isDeleteMark: true,
                 intermediateMarkBarcodes: intermediateMarkBarcodes,
                 barcodeProductSearchController: barcodeProductSearchController,
                 isSingleScanMode: true,
-                markedPositionsCount: 0,
-                markedPositionsCountLimit: 0);
+                minMarksCount: 0,
+                maxMarksCount: 0);
 
             var markState = barcodeToDelete.Item1;
             var scannedMark = barcodeToDelete.Item2;
@@ -275,13 +275,13 @@ namespace IxteMex.Controllers
                 choiceBindingEntryBuilder,
                 productOrderItem,
                 ModelFactory.GetProductFilter(order),
-                canSkipScan: true,
-                allowEventualIncompatible: true,
+                canBeIgnored: true,
+                isDeleteMark: true,
                 intermediateMarkBarcodes: intermediateMarkBarcodes,
                 barcodeProductSearchController: barcodeProductSearchController,
                 isSingleScanMode: true,
-                markedPositionsCount: 0,
-                markedPositionsCountLimit: 0);
+                minMarksCount: 0,
+                maxMarksCount: 0);
 
             var markState = barcodeToDelete.Item1;
             var scannedMark = barcodeToDelete.Item2;

@@ -204,7 +204,8 @@ namespace IxteMex.Controllers
             bool success;
             using (var messages = new Subject<string>()) {
                 success = ViewManager.ExecuteWithProgressBar(() =>
-                    Deprecated.RestClassFactory.GetOperations().DeleteOrderNoCheck(order, deliveryCancellation, token, receiptCashRegister, messages),
+                    Services.Orders.DeleteOrder(order.CreateBuilder(), deliveryCancellation, token, Services.CurrentUser.ActiveSession.User, ViewManager.PermissionChecker,
+                        ViewManager.BackgroundRunner, messages.OnNext, ViewManager.CallerDeterminator, false, receiptCashRegister: receiptCashRegister),
                     OrderScreenLocalResources.ExecutingDeleteOperation, messages);
             }
 
