@@ -167,9 +167,7 @@ namespace IxteMex.Controllers
                         Services.Orders.RecalculateConfirmedResultSums(Order.Builder);
                     }
 
-                    // Item relations are saved only for printed deletions, and discounts are
-                    // always sent.
-                    Order.Save(token, saveItemsRelations: !serviceItemsNeedToBeDeleted, sendDiscount: true);
+                    Order.Save(token);
                 }
 
                 // After the last product or compound is gone, the customer display is cleared with
@@ -266,8 +264,8 @@ namespace IxteMex.Controllers
 
                 // The search string is reset only when the product was actually added and the
                 // caller did not ask to keep it.
-                if (TryAddProduct(product, amount: amount, hasBarcodeWithWeight: hasBarcodeWithWeight,
-                    barcodeInfo: barcodeInfo, token: token, allowedSizes: allowedSizes, mark: mark, gtin: gtin) && !isKeepPreviousSearchString)
+                if (TryAddProduct(product, null, amount: amount, hasBarcodeWithWeight: hasBarcodeWithWeight,
+                    barcode: barcodeInfo, token: token, allowedSizes: allowedSizes, mark: mark, gtin: gtin) && !isKeepPreviousSearchString)
                 {
                     Controller.ProductSearch.ResetSearch();
                 }

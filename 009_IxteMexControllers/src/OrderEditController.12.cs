@@ -241,14 +241,7 @@ namespace IxteMex.Controllers
                         !isCommodityMarkScanningSkipped &&
                         !Order.Builder.RestaurantSection.CommodityMarkDelayedScan)
                     {
-                        var (receivedMark, _, gsToNoDigits) = Controller.OrderOperationsController.GetCommodityMarkForDish(order: Order,
-                            item: existingItem.ProductOrderItem,
-                            product: null,
-                            scanningRequired: false,
-                            scaleMeasureUnit: null,
-                            isReplacement: false,
-                            replacingOrderItemId: 0,
-                            replacingCommodityMarkId: 0);
+                        var (receivedMark, _, gsToNoDigits) = Controller.OrderOperationsController.GetCommodityMarkForDish(Order, existingItem.ProductOrderItem, null);
 
                         if (receivedMark == CommodityMarkState.Canceled)
                         {
@@ -379,7 +372,7 @@ namespace IxteMex.Controllers
 
                     // A null result means the user closed the popup without creating the dish.
                     var createdOrderItem = ViewManager.ShowCompoundOrderItemEditPopup(
-                        createProductParams,
+                        Either<ICompoundOrderItem, CompoundItemCreateParams>.CreateRight(createProductParams),
                         Controller.Menu.DynamicRegion.Filter,
                         Order.Builder.ToBaseOrder());
 
@@ -517,7 +510,7 @@ namespace IxteMex.Controllers
                         Services.Orders.StartTimePayService(timePayServiceModel.TimePayServiceOrderItem, Order.Builder);
                         // Starting the service is saved with waiter and aggregator notification
                         // before the auto-start event fires.
-                        Order.Save(token, notifyWaiter: true, notifyAggregators: true);
+                        Order.Save(token);
                         Services.FrontEvents.FireServiceAutoStarted(Order.Builder, timePayServiceModel.TimePayServiceOrderItem);
                         return true;
                     case IOrderItemCookingModel cookingModel:

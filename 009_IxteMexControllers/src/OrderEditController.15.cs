@@ -51,7 +51,7 @@ namespace IxteMex.Controllers
                 DialogResult dialogResult;
                 // The editor works on a proxy, so the group modifier stays unchanged until
                 // ApplyProxy; cancelling leaves it as it was.
-                using (var proxy = groupModifier.GetProxy())
+                using (var proxy = groupModifier.GetProxy(false))
                 {
                     // Delayed printing of the parent dish and outside edits of the order are held
                     // back only while the editor popup is open; both scopes end before the result
@@ -104,7 +104,7 @@ namespace IxteMex.Controllers
                                         productSize: groupModifier.ParentProduct.ProductSize,
                                         priceCategory: Order.Builder.GetPriceCategory(),
                                         priceListDocumentId: a.a.selectedPriceListDocumentId,
-                                        time: a.printTime)).Sum();
+                                        pricingTime: a.printTime)).Sum();
                             // The limit check runs only when the new total, plus the extra sum
                             // passed in, exceeds the old price; a cheaper or equal choice never
                             // asks for the client payment limit. Example: old 100, new 120, extra

@@ -345,7 +345,7 @@ namespace IxteMex.Controllers
 				// successfully before anything is moved into it.
 				var newOrderHolder = ModelFactory.AllOrders.CreateOrder(Order.Waiter,
 					new TablesList(Order.Tables.Select(t => t.Table)),
-					-1, Waiter.DefaultDineType, Order.Builder.OrderType);
+					-1, 1, Order.Builder.OrderType);
 				if (!newOrderHolder.IsSuccessLock)
 				{
 					return;
@@ -361,7 +361,7 @@ namespace IxteMex.Controllers
 						// still sees the discounts as they were before the move.
 						var diDataForSecondBill = Order.DiscountItems.Select(item => (IDiscountItem)item.Clone()).ToList();
 
-						Order.MoveSelectedProductsToOrder(newOrder, newToken);
+						Order.MoveSelectedProductsToOrder(newOrder, newToken, null);
 
 						// Move all fliers to check with selected products.
 						var doMoveFliers = false;
@@ -377,7 +377,7 @@ namespace IxteMex.Controllers
 
 						// The new order is only pre-billed, with guests added if needed. The rest
 						// stays in the current order.
-						var result = OrderOperationsController.OrderBill(newOrder, newToken, preCheque: true, addGuestsIfNeeded: true);
+						var result = OrderOperationsController.OrderBill(newOrder, newToken);
 
 						if (!result)
 						{

@@ -45,7 +45,7 @@ namespace IxteMex.Controllers
 				}
 
 				var (markState, commodityMarkInfo, identifierCodes) = OrderOperationsController.GetCommodityMarkForDish(Order, item.ChoiceBindingEntry,
-					item.ParentProduct.ProductOrderItem, false, null, canCreateNew: false);
+					item.ParentProduct.ProductOrderItem, false, null);
 				// A cancelled mark prompt counts as handled, so the caller does not fall back to
 				// adding a modifier without a mark.
 				if (markState == CommodityMarkState.Canceled)
@@ -94,10 +94,10 @@ namespace IxteMex.Controllers
 					var previousModifier = item;
 					// A new modifier is built for the mark. It must be disposed on every path
 					// where it is not added to the product.
-					item = item.ParentProduct.CreateModifierFor(item.AvailableModifier);
+					item = item.ParentProduct.CreateModifierFor((IAvailableSimpleModifierModel)item.AvailableModifier);
 
 					var (markState, commodityMarkInfo, identifierCodes) = OrderOperationsController.GetCommodityMarkForDish(Order, item.ChoiceBindingEntry,
-						item.ParentProduct.ProductOrderItem, false, null, canCreateNew: true);
+						item.ParentProduct.ProductOrderItem, false, null);
 					if (markState == CommodityMarkState.Canceled)
 					{
 						item.Dispose();
@@ -302,7 +302,7 @@ namespace IxteMex.Controllers
 					// action.
 					if (Order.SelectedItem?.GetState() == OrderProductState.Added)
 					{
-						if (!CanDeleteNotPrintedItems(Order.SelectedItem.AsSingleBox())) return;
+						if (!CanDeleteNotPrintedItems(new[] { Order.SelectedItem })) return;
 					}
 					var selectedModifier = Order.SelectedItem as IOrderItemChildModifierModel;
 					if (selectedModifier != null)
@@ -445,7 +445,7 @@ namespace IxteMex.Controllers
 				}
 
 				var result = OrderOperationsController.DeleteProductMark(Order, product, product.Id, canSkipScanMark,
-					isSingleScanMode, default(CommodityMarkDeletingReason));
+					isSingleScanMode);
 
 				// A success with a pending entry still has to have its marks removed here.
 				// Specific codes are removed when given; otherwise all marks of that entry go.

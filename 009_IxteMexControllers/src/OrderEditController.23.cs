@@ -144,8 +144,7 @@ namespace IxteMex.Controllers {
                                         orderItemProduct.ProductOrderItem,
                                         null,
                                         false, 
-                                        null,
-                                        forceCheckRequiredState: true);
+                                        null);
 
                                     // Declining for the whole receipt aborts the operation. Units
                                     // added in earlier loop passes stay in the batch.
@@ -158,12 +157,11 @@ namespace IxteMex.Controllers {
                                         orderItemProduct.Dish,
                                         orderItemProduct.ProductSize,
                                         currentAmount < modifierAmount ? currentAmount : modifierAmount,
-                                        printImmediatly: false,
-                                        barcode: orderItemProduct.ProductOrderItem.Barcode,
+                                        false,
+                                        orderItemProduct.ProductOrderItem.Barcode,
                                         token,
-                                        markInfo: markInfo,
-                                        checkCommodityMark: markState != CommodityMarkState.NotRequired,
-                                        declineCommodityMark: markState == CommodityMarkState.OrderItemDeclined);
+                                        mark: markInfo,
+                                        isCommodityMarkScanningSkipped: markState == CommodityMarkState.OrderItemDeclined);
 
                                     currentAmount -= modifierAmount;
                                 }
@@ -186,11 +184,9 @@ namespace IxteMex.Controllers {
                                     Controller.OrderOperationsController.GetCommodityMarkForDish(
                                         Order,
                                         orderItemProduct.ProductOrderItem,
-                                        newManualInputCommodityMarkCode: null,
-                                        useOnlyCommodityMarkFromOrderItem: false,
-                                        newMarkInfo: null,
-                                        forceCheckRequiredState: false,
-                                        amountToCheckMark: (Int32)newAmount);
+                                        null,
+                                        isSingleScanMode: false,
+                                        maxMarksCount: (Int32)newAmount);
 
                                 if (markState == CommodityMarkState.ReceiptDeclined)
                                 {
@@ -221,12 +217,11 @@ namespace IxteMex.Controllers {
                                         TryAddProduct(
                                             orderItemProduct.Dish,
                                             orderItemProduct.ProductSize,
-                                            amount: 1,
-                                            printImmediatly: false,
+                                            1,
+                                            false,
                                             orderItemProduct.ProductOrderItem.Barcode,
                                             token,
-                                            checkCommodityMark: true,
-                                            declineCommodityMark: true);
+                                            isCommodityMarkScanningSkipped: true);
                                     }
                                     // This branch saves and returns by itself, so the container
                                     // assignment further down is skipped.
@@ -281,7 +276,7 @@ namespace IxteMex.Controllers {
                         if (currentSalePriceWithoutExternalPrice != currentPrice && newAmount > orderItemCompound.Amount)
                         {
                             var compoundWithIncreasedAmount = Services.Orders.GetCopyOfOrderItem(
-                                orderItemCompound.CompoundOrderItem.ToCompoundOrderItem(), isServing: false);
+                                orderItemCompound.CompoundOrderItem.ToCompoundOrderItem(), false);
                             Services.Orders.ChangeCookingItemAmount(compoundWithIncreasedAmount, newAmount - orderItemCompound.Amount);
                             // The print time is cleared so the copy is treated as not yet printed.
                             compoundWithIncreasedAmount.PrintTime = null;
@@ -352,7 +347,7 @@ namespace IxteMex.Controllers {
                 // rights for items that have not been printed. Increasing the amount is checked
                 // only against the client payment limit.
                 if (oldAmount > newAmount) {
-                    if (!CanDeleteNotPrintedItems(orderItem))
+                    if (!CanDeleteNotPrintedItems(new[] { orderItem }))
                         return false;
                 } else {
                     // The limit is checked against the line's projected total: the unit price

@@ -328,7 +328,7 @@ namespace IxteMex.Controllers
                 Services.Orders.StartTimePayService(builder, Order.Builder);
                 // Starting or stopping a service changes the order's state, so the search
                 // component is refreshed and the order may be removed from the search results.
-                Order.Save(token, updateOrderSearchComponentSearch: true, removeOrderFromSearchIfNeeded: true);
+                Order.Save(token);
                 // The event is raised only after the save, so listeners see the persisted start.
                 Services.FrontEvents.FireServiceManualStarted(Order.Builder, builder);
             }
@@ -341,7 +341,7 @@ namespace IxteMex.Controllers
                 }
                 var timePayService = GetSelectedTimePayService();
                 Services.Orders.StopTimePayService(timePayService.TimePayServiceOrderItem, Order.Builder);
-                Order.Save(token, updateOrderSearchComponentSearch: true, removeOrderFromSearchIfNeeded: true);
+                Order.Save(token);
                 Services.FrontEvents.FireServiceManualStopped(Order.Builder, timePayService.TimePayServiceOrderItem);
             }
 
@@ -392,7 +392,7 @@ namespace IxteMex.Controllers
                 // The price is refreshed after the limit changes, because a predefined price can
                 // depend on it.
                 timePayService.UpdatePredefinedPriceIfNeed();
-                Order.Save(token, updateOrderSearchComponentSearch: true, removeOrderFromSearchIfNeeded: true);
+                Order.Save(token);
             }
 
             public override void EditProductComment(ILockedObjectsToken token)
@@ -517,7 +517,7 @@ namespace IxteMex.Controllers
                 // only after the save.
                 Order.Save(token);
                 
-                ShowOrderItemOnCustomerDisplay(compoundModel, showComment: false);
+                ShowOrderItemOnCustomerDisplay(compoundModel);
             }
         }
     }

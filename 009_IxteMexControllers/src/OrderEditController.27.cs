@@ -292,7 +292,7 @@ namespace IxteMex.Controllers
 						// If any product is not in Default state, only moving is offered.
 						// Otherwise both delete and move are offered. The result is true for
 						// delete, false for move and null for cancel.
-						var isGuestWithOrderContent = selectedGuest.ProductsWithCompoundsAndCombos.Any(x => x.GetState() != ModelState.Default);
+						var isGuestWithOrderContent = selectedGuest.ProductsWithCompoundsAndCombos.Any(x => x.GetState() != OrderProductState.Added);
 
 						var result = isGuestWithOrderContent
 							? MessageBox.ShowVariant1Variant2(

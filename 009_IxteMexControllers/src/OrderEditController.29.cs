@@ -136,9 +136,9 @@ namespace IxteMex.Controllers
                     ? availableModifier.Owner.GetModifierFor(availableModifier)
                     : availableModifier.Owner.CreateModifierFor(availableModifier);
 
-                // Marking is optional here (required: false), so the scan can come back as Missed
+                // Marking is not forced here (forceMarking: false), so the scan can come back as Missed
                 // instead of failing.
-                var (state, commodityMarkInfo, codes) = this.OrderOperationsController.GetCommodityMarkForDish(Order, singleModifier.ChoiceBindingEntry, singleModifier.ParentProduct.ProductOrderItem, required: false, null, isDish: true);
+                var (state, commodityMarkInfo, codes) = this.OrderOperationsController.GetCommodityMarkForDish(Order, singleModifier.ChoiceBindingEntry, singleModifier.ParentProduct.ProductOrderItem, false, null);
                 // A new modifier that needs no mark is discarded; returning null leaves the caller
                 // to take another path.
                 if (state == CommodityMarkState.NotRequired && !requireMarkingForEverySimpleModifier)

@@ -102,13 +102,13 @@ namespace IxteMex.Controllers
 				if (newOrganization == null)
 					return;
 					
-				result = ViewManager.ShowEInvoiceEditPopup(newOrganization, allowEmptyValues: true, allowSetDefault: true,
-                    allowInput: true, allowSelect: !isNew, allowClear: true);
+				result = ViewManager.ShowEInvoiceEditPopup(newOrganization, canShowCustomersButton: !isNew, canShowCancelEinvoiceButton: true,
+                    defaultPrintReceiptCheque: false, isExistingCompany: !isNew);
 			}
 			else
 			{
-				result = ViewManager.ShowEInvoiceEditPopup(organization, allowEmptyValues: true, allowSetDefault: true,
-                    allowInput: true, allowSelect: true, allowClear: true);
+				result = ViewManager.ShowEInvoiceEditPopup(organization, canShowCustomersButton: true, canShowCancelEinvoiceButton: true,
+                    defaultPrintReceiptCheque: false, isExistingCompany: true);
 			}
 			if (result == null)
 				return;
@@ -136,7 +136,7 @@ namespace IxteMex.Controllers
 			// A result with a barcode is added together with its amount. Without one, it goes
 			// through the same path as a fast-menu selection of the base product.
 			if (result.Barcode != null)
-				AddProduct(result.Product, result.Amount);
+				AddProduct(result.Product, result.Amount, result.Barcode.Barcode);
 			else
 				CurrentState.FastProductSelected(result.Product.BaseProduct, LockedObjectsToken);
 		}
@@ -319,12 +319,12 @@ namespace IxteMex.Controllers
 			// The product must also be in the section's menu for the order's price category at its
 			// pricing time.
 			return Services.Products.IsIncludedInSectionMenu(product, order.Builder.RestaurantSection,
-				order.Builder.GetPriceCategory(), pricingTime: order.Builder.PricingTime);
+				order.Builder.GetPriceCategory(), null, pricingTime: order.Builder.PricingTime);
 		}
 
 		private void Events_AddOrder(object sender, ModelEventArgs<IOrderModel> e)
 		{
-            OrderOperationsController.TryAddOrderAndCheckReserve(new TableModelsList(e.Model.FirstTable));
+            OrderOperationsController.TryAddOrderAndCheckReserve(new TableModelsList(e.Model.FirstTable), null, -1);
 		}
 
 		private void Events_CreateNewOrder(object sender, RoutedEventArgs e)

@@ -471,7 +471,7 @@ namespace IxteMex.Controllers
             using (SuspendUpdatesByTimer())
             using (SuspendExternalOrderEdit())
             {
-                Controllers.GetOrderMoveOperations().ChangeOrderWaiter(order, batchChange: false, LockedObjectsToken);
+                Controllers.GetOrderMoveOperations().ChangeOrderWaiter(order, false, LockedObjectsToken);
             }
         }
 
@@ -501,7 +501,7 @@ namespace IxteMex.Controllers
             {
                 return;
             }
-            ViewManager.NavigateToPreliminaryOrders(needShowPrintBillDialog: true);
+            ViewManager.NavigateToPreliminaryOrders();
         }
 
         void Events_ShowPreliminaryOrderPopup(object sender, ModelEventArgs<IPreliminaryOrderNumberModel> e)

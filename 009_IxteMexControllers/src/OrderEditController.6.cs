@@ -38,7 +38,6 @@ using Brarovo.CashServer.Services.EntityBuilders.Orders;
 using Brarovo.CashServer.Services.Extensions;
 using Brarovo.CashServer.Services.Helpers;
 using IxteMex.Localization;
-using OrderInfo = IxteMex.Controllers.Containers.OrderInfo;
 using CheckFfd12MarkingTask = Brarovo.CashServer.Services.Data.FrontAgentMessages.CheckFfd12MarkingTask;
 
 namespace IxteMex.Controllers
@@ -78,20 +77,23 @@ namespace IxteMex.Controllers
             try
             {
                 var fffdUnit = commodityMarkInfo.GetFfd12Unit(product.BaseProduct.MeasuringUnit);
-                var status = commodityMarkInfo.GetMarkingFfd12Status(false);
+                var status = commodityMarkInfo.GetMarkingFfd12Status(false, false);
 
                 var codes = new ChequeSaleIdentifierCode(Guid.NewGuid(), barcode.BarcodeString);
                 // Codes holds a single group containing one identifier code, which is the scanned
                 // mark string.
                 var codesList = new[] { codes }.ToList();
                 var codesCollection = new[] { codesList }.ToList();
-                var sale = new ChequeSale(product.Name, product.MenuPrice, 1.0m)
+                var sale = new ChequeSale(product.Name, product.MenuPrice, 1.0m, 1, null, 0, 0, 0)
                 {
                     IsCalculated = false,
                     Ffd12 = new Ffd12ChequeSaleData(
-                        identifierMark: barcode.BarcodeString,
-                        identifierMarkStatus: status,
-                        markingQuantity: fffdUnit),
+                        markingCode: barcode.BarcodeString,
+                        status: status,
+                        isFractionalAmount: false,
+                        amountNumerator: null,
+                        amountDenominator: null,
+                        unit: fffdUnit),
                     CommodityMark = barcode.BarcodeString,
                     Codes = codesCollection,
                 };
@@ -440,7 +442,7 @@ namespace IxteMex.Controllers
             // The flag mask decides which order states take time-dependent changes; the order is
             // saved only when the service reports that it changed something.
             if (((int) order.State & 30) <= 0
-                || !Services.Orders.DoTimeDependentChangesToOrder(order.Builder, now))
+                || !Services.Orders.DoTimeDependentChangesToOrder(order.Builder, now, raiseEvents: true))
             {
                 return;
             }
@@ -470,8 +472,7 @@ namespace IxteMex.Controllers
             // background handling, so no dialogs come up during a timer tick.
             var automaticUser = ServiceFactory.Instance.ServerEntities.Get<IUser>(PredefinedGuids.USER_AUTOMATIC_OPERATIONS.Id);
             if (OrderOperationsController.CheckAndPrint(order.Builder, itemsForAutoPrint, LockedObjectsToken,
-                                                        new ServicePermissionChecker(), ServiceBackgroundRunner.Silent, automaticUser,
-                                                        isAutoPrint: true))
+                                                        new ServicePermissionChecker(), ServiceBackgroundRunner.Silent, automaticUser))
             {
                 // After a successful print the order is reloaded so that the printed state shows
                 // in the model.
@@ -490,18 +491,8 @@ namespace IxteMex.Controllers
                     // Progress messages from barcode processing are shown on the progress bar
                     // through the subject, which is disposed afterwards.
                     var result = ViewManager.ExecuteWithProgressBar(() =>
-                                                                        e.Result = OrderInfo.ApplyCustomBarcode(
-                                                                            Services,
-                                                                            UserIdentity?.UserId,
-                                                                            CurrentUserSession?.Id,
-                                                                            Controllers,
-                                                                            order,
-                                                                            e.Value,
-                                                                            barcodeInformation =>
-                                                                                BarcodeProcessingWind.Show(barcodeInformation,
-                                                                                    DeliveryRestrictionValidator.Get(Services)),
-                                                                            messages.OnNext,
-                                                                            ViewManager)
+                                                                        Services.ApiExtensions.Notifications.OnOrderEditBarcodeScanned(e.Value.Item1, order.Builder.ToBaseOrder(),
+                                                                            LockedObjectsToken, messages.OnNext)
                     , CommonUILocalResources.PleaseWait, messages);
                     e.Result = result;
                     // The order is reloaded from the stored entity, since applying the barcode

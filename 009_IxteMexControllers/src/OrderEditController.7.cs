@@ -145,8 +145,8 @@ namespace IxteMex.Controllers
                 using (var messages = new Subject<string>())
                 {
                     var cardProcessingResult = ViewManager.ExecuteWithProgressBar(
-                        () => Controller.CurrentProgramEntity.CardsProcessor
-                            .ProcessCardActionActivationAsync(card, order.Builder, LockedObjectsToken), CommonUILocalResources.PleaseWait, messages);
+                        () => Services.ApiExtensions.Notifications.OnOrderEditCardSlided(new CardInputResult(card), order.Builder.ToBaseOrder(),
+                            LockedObjectsToken, messages.OnNext), CommonUILocalResources.PleaseWait, messages);
                     // The event is marked handled only with the result of the card action, so
                     // other listeners may still process a card that was not applied.
                     e.Handled = cardProcessingResult;
@@ -252,12 +252,12 @@ namespace IxteMex.Controllers
                 if (Order.Guests.Count == 1)
                     return Order.Guests.First();
 
-                var selectedGuest = ViewManager.ShowChooserPopup(
-                    Order.Guests,
-                    caption: AdditionalOperationsLocalResources.CopyingDish,
-                    description: AdditionalOperationsLocalResources.SelectGuestForWhomCopyDish);
+                Maybe<IOrderItemGuestModel> selectedGuest;
+                using (var chooser = ModelFactory.GetChooser(Order.Guests, guest => guest.Name))
+                    selectedGuest = ViewManager.ShowChooserPopup(chooser, AdditionalOperationsLocalResources.CopyingDish,
+                        AdditionalOperationsLocalResources.SelectGuestForWhomCopyDish);
 
-                if (selectedGuest == (IOrderItemGuestModel) null || !selectedGuest.HasValue)
+                if (!selectedGuest.HasValue || selectedGuest.Value == null)
                     return null;
 
                 return selectedGuest.Value;

@@ -50,7 +50,7 @@ namespace IxteMex.Controllers
                 using (Controller.SuspendUpdatesByTimer())
                 using (Controller.SuspendExternalOrderEdit())
                 {
-                    if (MessageBox.ShowCheckPermission(Permission.CAN_AUTH_PAYMENT, checkExtendedPermission : false) == null)
+                    if (MessageBox.ShowCheckPermission(Permission.CAN_AUTH_PAYMENT, false) == null)
                         return;
                     if (!Controller.OrderOperationsController.CheckIfCafeSessionOpenAndNavigateToOpenWizardIfNot())
                         return;
@@ -90,7 +90,7 @@ namespace IxteMex.Controllers
                     // existing payments, never below zero. Example: total 100, prepay 20, paid 30
                     // gives 50.
                     decimal sumToPay = sum ?? Math.Max(total - prepay - pay, 0.0m);
-                    IPaymentItem qp = Services.Orders.CreatePaymentItem(paymentType);
+                    IPaymentItem qp = Services.Orders.CreatePaymentItem(paymentType, null);
 
                     // Change is what exceeds the total once this payment is added; for types that
                     // cannot give change it is forced to zero, and an overpayment is then rejected
@@ -149,7 +149,7 @@ namespace IxteMex.Controllers
 
                     // Billing may alter the order, so the builder is taken again and totals are
                     // recalculated below before closing.
-                    if(!OrderOperationsController.OrderBill(Order, token, appliedDiscounts, orderPrices, needClose: false, isQuickPay: true))
+                    if(!OrderOperationsController.OrderBill(Order, token, appliedDiscounts, orderPrices, isQuickPay: true))
                         return;
 
                     // Обновить оформление во viewModel результате манипуляций выше 
@@ -175,7 +175,7 @@ namespace IxteMex.Controllers
                         if (change > 0.0m)
                             UiDispatcher.ExecuteAsync(() =>
                             {
-                                ViewManager.ShowChangePopup(CurrencyHelper.MoneyToString(change), "");
+                                ViewManager.ShowChangePopup(CurrencyHelper.MoneyToString(change), "", Array.Empty<(string option, string text)>());
                             });
                         ICashRegister register = Services.LocalDevices.DefaultCashRegister;
                         ICafeSession session = Services.CafeSessions[register];
@@ -192,17 +192,19 @@ namespace IxteMex.Controllers
                                                 .Any(payment => payment.Type.OpenCashDrawerOnPay) &&
                                             !Order.IsDeliveryOrder)
                                         if (builder.Items.Any(i => !i.IsDeleted()))
-                                            register.OpenDrawer(externalCashDrawer, messageBeforeOpenDrawer: changeMessage);
+                                            register.OpenDrawer(externalCashDrawer, changeProgressBarMessage: changeMessage);
 
                             // The result of FastOrderClose decides success; a false result shows
                             // the payment error and leaves the screen unchanged.
                             return Services.Orders.FastOrderClose(builder, cashier,
                                 ViewManager.PermissionChecker, ViewManager.BackgroundRunner,
+                                null,
                                 token: token,
                                 cashDrawer: cashDrawerHolder?.CashDrawer,
                                 cashRegister: Services.LocalDevices.DefaultCashRegister,
-                                callerDeterminator: ViewManager.CallerDeterminator,
-                                messageBeforeOpenDrawer: changeMessage);
+                                determinator: ViewManager.CallerDeterminator,
+                                suggestRepeatOnError: true,
+                                changeProgressBarMessage: changeMessage);
                             }, CommonUILocalResources.PleaseWait, false))
                         {
                             UiDispatcher.ExecuteAsync(() => MessageBox.ShowError(CashServerLocalResources.OrderPaymentError));
@@ -351,7 +353,7 @@ namespace IxteMex.Controllers
                         // in the same waiter team, or the user passes the permission check.
                         if (!orderModel.Waiter.IsCurrentUser && !orderModel.Section.RestaurantSection.WaiterCanOpenOthersOrders &&
                             !WaiterTeamHelper.IsSameWaiterTeam(CurrentUserWaiterTeam, orderModel.Waiter.User) &&
-                            MessageBox.ShowCheckPermission(Permission.CAN_ACCESS_OTHERS_TABLES, checkExtendedPermission : false) == null)
+                            MessageBox.ShowCheckPermission(Permission.CAN_ACCESS_OTHERS_TABLES, false) == null)
                         {
                             return;
                         }
@@ -407,7 +409,7 @@ namespace IxteMex.Controllers
                 // once the popup is confirmed.
                 decimal oldDiscountPercent = Order.AverageDiscountPercent;
                 decimal oldIncreasePercent = Order.AverageIncreasePercent;
-                if (!ViewManager.ShowDiscountPopup(Order, Delivery, DynamicRegion.Loyalty, token))
+                if (!ViewManager.ShowDiscountPopup(Order, Delivery, Controller.Menu.DynamicRegion.Loyalty, token))
                     return;
 
                 CustomerDisplayHelper.ShowInfoAboutDiscountIncreaseChangedIfNecessary(oldDiscountPercent, oldIncreasePercent, 

@@ -323,7 +323,7 @@ namespace IxteMex.Controllers {
                     : Controllers.GetCustomersOperations().SearchOrGetNewCustomer(customerIds);
                 if (client == null) return;
 
-                var reserveDate = Controllers.GetReservesOperations().GetNearestSuitableDateTime();
+                var reserveDate = Controllers.GetReservesOperations().GetNearestSuitableDateTime(null);
                 // The reserve is filled and opened only when its lock was obtained. The navigation
                 // token includes the new reserve's locks, so they travel with the edit screen, and
                 // the using block then disposes this lock wrapper.

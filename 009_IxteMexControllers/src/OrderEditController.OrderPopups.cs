@@ -111,7 +111,7 @@ namespace IxteMex.Controllers {
             // event, clearing one fires a deleted event, and replacing one fires both (delete old,
             // then add new) so listeners see it as a swap.
             if (oldComment == string.Empty && newComment != string.Empty) {
-                orderItem.Comment = Services.Orders.GetNewProductOrderItemComment(newComment);
+                orderItem.Comment = Services.Orders.GetNewProductOrderItemComment(newComment, false);
                 Services.FrontEvents.FireNewItemAddedToOrder(order.Builder, new[] {
                     BaseOrderEntryForEvent.FromComment(newComment, orderItem.GetAmount())
                 });
@@ -121,7 +121,7 @@ namespace IxteMex.Controllers {
                     BaseOrderEntryForEvent.FromComment(oldComment, orderItem.GetAmount())
                 }, null);
             } else {
-                orderItem.Comment = Services.Orders.GetNewProductOrderItemComment(newComment);
+                orderItem.Comment = Services.Orders.GetNewProductOrderItemComment(newComment, false);
                 Services.FrontEvents.FireDeletedNewItems(order.Builder, new[] {
                     BaseOrderEntryForEvent.FromComment(oldComment, orderItem.GetAmount())
                 }, null);
@@ -212,7 +212,9 @@ namespace IxteMex.Controllers {
             var priceListSelection = ViewManager.ShowPriceListDocumentChooserPopup(
                 priceListDocuments, 
                 selectedPriceListDocument, 
-                appliedPriceCategory);
+                appliedPriceCategory,
+                null,
+                null);
             if (priceListSelection == null) // null если пользователь нажал отмену в окне выбора
                 return;
 
@@ -274,9 +276,9 @@ namespace IxteMex.Controllers {
 
         private void SubscribeToCard() {
             AddDisposable(inputEvents.SubscribeToCardRolled(CardRolledHandler, CardRolledErrorHandler, new SubCardHandlerInfo.List {
-                { CardRollArgs.GeneralSubCardKeyName, false },
-                { CardRollArgs.DiscountSubCardKeyName, false },
-                { CardRollArgs.NumericBraratroCard5SubCardKeyName, false }
+                { "general", false },
+                { "discount", false },
+                { "braratroCard5", false }
             }));
         }
 
@@ -333,10 +335,16 @@ namespace IxteMex.Controllers {
                 ? Controllers.GetCustomerToOrderBindingController().TryFindAndAddCustomerInDeliveryWithApplyRmsDiscountsAndCategories(
                     order, 
                     delivery, 
-                    discountCardInfo)
+                    discountCardInfo,
+                    null,
+                    null,
+                    true)
                 : Controllers.GetCustomerToOrderBindingController().TryFindAndAddCustomerWithApplyRmsDiscountsAndCategories(
                     order, 
-                    discountCardInfo)) {
+                    discountCardInfo,
+                    null,
+                    null,
+                    true)) {
                 // Binding can take a while, so the controller may have been disposed or the order
                 // deleted meanwhile; saving is skipped then, but the card still counts as handled.
                 if (!IsCanApplyCardRolledHandler()) {
@@ -455,7 +463,7 @@ namespace IxteMex.Controllers {
         }
 
         private void ProductDataMatrixBarcodeScanned(ModelEventArgs<IProductModel, BarcodeDataMatrix> e) {
-            var commodityMarkInfo = new CommodityMarkInfo(e.Value, null);
+            var commodityMarkInfo = new CommodityMarkInfo(e.Value, null, null);
 
             var cashRegister = Services.LocalDevices.DefaultCashRegister;
             var amount = decimal.One;

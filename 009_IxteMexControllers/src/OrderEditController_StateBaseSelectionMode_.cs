@@ -279,7 +279,7 @@ namespace IxteMex.Controllers
                         modifiers[0].ParentProduct.ProductOrderItem,
                         deleteModifiers.Second,
                         (items, reason) => PrintManager.PrintModifiersDeletedServiceCheque(Order.Builder,
-                                                                                           items.Select(i => i.ChoiceBindingEntry).ToList(), reason, Services.Orders.CreatePrinterCounter(Order.Builder)),
+                                                                                           items.Select(i => i.ChoiceBindingEntry).ToList<IChoiceBindingEntry>(), reason, Services.Orders.CreatePrinterCounter(Order.Builder)),
                         m => Order.DeleteModifier(m, token),
                         token,
                         exitNoPrint);

@@ -1088,6 +1088,13 @@ namespace IxteMex.Localization.Resources
                 return Localizer.GetStringFromResources("TimeLimitFormat");
             }
         }
+        public static string TimePayServiceTimeLimitLessThanActualTimeMessageTemplate
+        {
+            get
+            {
+                return Localizer.GetStringFromResources("TimePayServiceTimeLimitLessThanActualTimeMessageTemplate");
+            }
+        }
         public static string TimePayServiceTimeLimitViewTitle
         {
             get
