@@ -85,24 +85,8 @@ namespace IxteMex.Controllers
 				ViewManager.ExecuteWithProgressBar(
 					changeMessage =>
 					{
-						using (ExternalPaymentItemIntegration.GetScope(activeSession, cashRegister, externalPaymentItem))
-						{
-							var blackBox = BlackBox.GetInstance(WebExternalEventHandlersAssemblies.AssemblyName);
-
-							var details = new PaymentItemExternalOrderChangesEventHandlerData(
-								externalPaymentItem,
-								order,
-								activeSession,
-								SalesService,
-								Services.ServiceProvider.GetRequiredService<IDeliveryService>(),
-								Client,
-								AuthenticationService,
-								blackBox,
-								Services.AppCustomerUpdater,
-								CardInstallationService,
-								changeMessage);
-							Services.BackdoorClient.RaiseEvent(WebExternalEventHandlersAssemblies.AssemblyName, WebExternalEventHandlersAssemblies.PaymentItemExternalOrderChangesEvent, details);
-						}
+						Services.ApiExtensions.OnPaymentAdded(order, LockedObjectsToken, externalPaymentItem,
+							externalPaymentItem.PaymentSystem.Name, cashRegister, activeSession.User, changeMessage);
 					},
 					PrepayLocalResources.ExternalApiPaymentItemCollectingDataProgressBarMessage,
 					false);
