@@ -140,7 +140,7 @@ namespace IxteMex.Controllers
 				return;
 
 			//Метод вызывается при нажатии кнопки "Возврат оплаты" на экране пречека
-			orderOperations.StornoOrder(e.Model, showCreditReturnStarted: true, notifyOrganization: true, LockedObjectsToken, disableRemovingOrderObserving, OrganizationDetails, deleteDelivery: true);
+			orderOperations.StornoOrder(e.Model, true, true, LockedObjectsToken, disableRemovingOrderObserving, OrganizationDetails, isReturnPayment: true);
 		}
 
 		private void EventsOnShowReceiptIssuingMethod(object sender, RoutedEventArgs e)
@@ -232,7 +232,7 @@ namespace IxteMex.Controllers
 			if (cancelInfo == null)
 				return;
 
-			orderOperations.StornoOrder(closedOrder, showCreditReturnStarted: false, notifyOrganization: true, LockedObjectsToken, disableRemovingOrderObserving, cancelInfo: cancelInfo, user: user, deleteDelivery: false);
+			orderOperations.StornoOrder(closedOrder, false, true, LockedObjectsToken, disableRemovingOrderObserving, orderCancelInfo: cancelInfo, authData: user);
 		}
 
 		private void Events_OrderStorno(object sender, ModelEventArgs<IClosedOrderInfoModel> e)
@@ -241,7 +241,7 @@ namespace IxteMex.Controllers
 			if (!orderOperations.CheckCanStornoOrderOnCurrentTerminal(e.Model.BaseOrder))
 				return;
 
-			orderOperations.StornoOrder(e.Model, showCreditReturnStarted: true, notifyOrganization: true, LockedObjectsToken, disableRemovingOrderObserving, OrganizationDetails, deleteDelivery: false);
+			orderOperations.StornoOrder(e.Model, true, true, LockedObjectsToken, disableRemovingOrderObserving, OrganizationDetails);
 		}
 
 		private void Events_PrintVatInvoice(object sender, ModelEventArgs<IClosedOrderBaseModel> e)
@@ -388,7 +388,7 @@ namespace IxteMex.Controllers
 			{
 				// This path takes a new document number and time from the VAT invoice service. The
 				// flag passed as true marks the parameters as new.
-				var organization = Controller.ViewManager.ShowOrganizationDetailsEditPopup(isOptionalCustomerSelect: true);
+				var organization = Controller.ViewManager.ShowOrganizationDetailsEditPopup(null, true);
 				if (organization != null)
 				{
 					var (invoiceNumber, invoiceTime) = Controller.Services.VatInvoice.GetDocumentNumberAndTime(order.Number, cafeSession);
@@ -696,7 +696,7 @@ namespace IxteMex.Controllers
 					.Where(d => d.Delivery.Id == deliveryId && d.Status != OrderStatus.DELETED).SingleOrDefault();
 				if (newDeliveryOrder == null)
 					throw new ArgumentNullException("newDeliveryOrder");
-				Controller.ViewManager.NavigateToDeliveryEdit(newDeliveryOrder, newDeliveryOrder.Delivery.GetCustomer(), false, LockedObjectsToken, deliveryEditMode: DeliveryEditMode.Normal);
+				Controller.ViewManager.NavigateToDeliveryEdit(newDeliveryOrder, newDeliveryOrder.Delivery.GetCustomer(), false, LockedObjectsToken);
 			}
 			else
 			{
@@ -724,7 +724,7 @@ namespace IxteMex.Controllers
 			// popup opens, preset with the current customer if there is one.
 			var result = Controller.Services.License.IsBulgarianModuleActive(21071101)
 				? GetEInvoiceOrganizationDetails()
-				: Controller.ViewManager.ShowOrganizationDetailsEditPopup(customer, isOptionalCustomerSelect: true);
+				: Controller.ViewManager.ShowOrganizationDetailsEditPopup(customer, true);
 
 			// A null result means the edit was cancelled, so the stored details are left
 			// unchanged.
@@ -742,7 +742,7 @@ namespace IxteMex.Controllers
 			if (cashRegister == null)
 				return;
 
-			Controller.ViewManager.NavigateToReturnProducts(cashRegister, e.Model, restart: false);
+			Controller.ViewManager.NavigateToReturnProducts(cashRegister, e.Model);
 		}
 
 		private void Events_PartialOrderStorno(object sender, ModelEventArgs<IClosedOrderBaseModel> e)
@@ -807,7 +807,7 @@ namespace IxteMex.Controllers
 				return null;
 
 			//отображение формы тут нужно только для заплонения реквизитов, которые не заполнены. кассирум запрещено редактировать имеющиеся реквизиты
-			var result = Controller.ViewManager.ShowEInvoiceEditPopup(customer, isOptionalCustomerSelect: true, isOrganizationSelected: OrganizationDetails != null, canChange: true, saveIfFormOpenedWithSelectedCustomer: !newOrSelected);
+			var result = Controller.ViewManager.ShowEInvoiceEditPopup(customer, canShowCustomersButton: true, canShowCancelEinvoiceButton: OrganizationDetails != null, defaultPrintReceiptCheque: false, isExistingCompany: !newOrSelected);
 			return result?.OrganizationDetailsInfo;
 		}
 
@@ -910,7 +910,7 @@ namespace IxteMex.Controllers
 
 			// The target is the last entry of the current closed-order list, which must not be
 			// empty.
-			Controller.ViewManager.NavigateToClosedOrderDetails(closedOrders[closedOrders.Count - 1]);
+			Controller.ViewManager.NavigateToClosedOrderDetails(closedOrders[closedOrders.Count - 1], false, true);
 		}
 
 		private void NavigateToCurrentClosedOrderDetails(IBaseOrderEntity baseOrder)
