@@ -283,7 +283,7 @@ namespace IxteMex.Api.V9
 		}
 
 #if REPEAT_OF_OperationServiceInternal_AddClientToOrder // a repeat: OperationServiceInternal.AddClientToOrder is built in OperationServiceInternal.2.4.cs
-		Boolean IOperationServiceInternal.AddClientToOrder(IOrder order, IClient client, Api.Data.Security.ICredentials credentials)
+		Boolean IOperationServiceInternal.AddClientToOrder(IOrder order, IClient client, IxteMexApiV9::IxteMex.Api.Data.Security.ICredentials credentials)
 		{
 			Brarovo.Telemetry.BrarovoMetrics.RecordWithTags("AddClientToOrder", new Dictionary<string, Object>
 			{
@@ -319,7 +319,7 @@ namespace IxteMex.Api.V9
 #endif
 
 #if REPEAT_OF_OperationServiceInternal_RemoveOrderClient // a repeat: OperationServiceInternal.RemoveOrderClient is built in OperationServiceInternal.2.4.cs
-		Boolean IOperationServiceInternal.RemoveOrderClient(IOrder order, IClient client, Api.Data.Security.ICredentials credentials)
+		Boolean IOperationServiceInternal.RemoveOrderClient(IOrder order, IClient client, IxteMexApiV9::IxteMex.Api.Data.Security.ICredentials credentials)
 		{
 			Brarovo.Telemetry.BrarovoMetrics.RecordWithTags("RemoveOrderClient", new Dictionary<string, Object>
 			{

@@ -10,9 +10,9 @@ namespace IxteMex.Api.V9
     using System.Collections.Generic;
     using System.Linq;
     using Brarovo.CashServer.Services.Extensions;
-    using Api.Data.Kitchen;
-    using Api.Data.Orders;
-    using Api.Data.Security;
+    using IxteMexApiV9::IxteMex.Api.Data.Kitchen;
+    using IxteMexApiV9::IxteMex.Api.Data.Orders;
+    using IxteMexApiV9::IxteMex.Api.Data.Security;
     using Exceptions;
     using Extensions;
     using OperationContexts;
@@ -22,10 +22,10 @@ namespace IxteMex.Api.V9
     using Brarovo.Framework.Common.Log;
     using Brarovo.CashServer.Services.Config;
     using Brarovo.Telemetry;
-    using Api.Data.Device.Tasks;
-    using Api.Data.DataTransferObjects;
+    using IxteMexApiV9::IxteMex.Api.Data.Device.Tasks;
+    using IxteMexApiV9::IxteMex.Api.Data.DataTransferObjects;
     using Data;
-    using Api.Data.Organization.Sections;
+    using IxteMexApiV9::IxteMex.Api.Data.Organization.Sections;
 
     #endregion
 

@@ -481,7 +481,7 @@ namespace IxteMex.Api.V9
     private IDisposable RegisterExternalCourierServicesProvider(string providerId,
         Func<(Guid serviceId, string serviceName, bool canRequestFromCourier, byte[] iconByteArr, string iconName)[]>
             getServicesCallback,
-        Func<(Api.Data.Brd.DeliveryPoint deliveryPoint, Guid serviceId, IViewManager viewManager), Api.Data.Brd.DeliveryOfferChooserDialogResult>
+        Func<(IxteMexApiV9::IxteMex.Api.Data.Brd.DeliveryPoint deliveryPoint, Guid serviceId, IViewManager viewManager), IxteMexApiV9::IxteMex.Api.Data.Brd.DeliveryOfferChooserDialogResult>
             getOfferCallback)
     {
         return ServiceProviderFactory.Integrations.RegisterExternalCourierServicesProvider(
@@ -515,7 +515,7 @@ namespace IxteMex.Api.V9
             plugin.Name);
     }
 
-    private IDisposable RegisterExternalCompanyInfoSearchProvider(Func<string, Api.Data.Brd.ExternalCompanyInfo> getCompanyInfoCallback)
+    private IDisposable RegisterExternalCompanyInfoSearchProvider(Func<string, IxteMexApiV9::IxteMex.Api.Data.Brd.ExternalCompanyInfo> getCompanyInfoCallback)
     {
         return ServiceProviderFactory.Integrations.RegisterExternalCompanyInfoSearchProvider(
             s =>
@@ -532,7 +532,7 @@ namespace IxteMex.Api.V9
     #region WebDeliveryRestrictions
 
     private IDisposable RegisterWebDeliveryRestrictionsProvider(
-        Func<Api.Data.Orders.IDeliveryOrder, Api.Data.Brd.WebDeliveryRestrictions.CheckConditionResult> handler)
+        Func<IxteMexApiV9::IxteMex.Api.Data.Orders.IDeliveryOrder, IxteMexApiV9::IxteMex.Api.Data.Brd.WebDeliveryRestrictions.CheckConditionResult> handler)
     {
         var res = ServiceProviderFactory.Integrations.RegisterWebDeliveryRestrictionsProvider(
             deliveryOrder =>

@@ -16,7 +16,7 @@ namespace IxteMex.Api.V9
 {
     internal sealed partial class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal
     {
-        void IOperationServiceInternal.DeleteOrderAndHideItemsFromOlap(Api.Data.Orders.IOrder order, Api.Data.Security.ICredentials credentials)
+        void IOperationServiceInternal.DeleteOrderAndHideItemsFromOlap(IxteMexApiV9::IxteMex.Api.Data.Orders.IOrder order, IxteMexApiV9::IxteMex.Api.Data.Security.ICredentials credentials)
         {
             // The trace level is read once per call so the start and end entries agree, and the
             // correlation id is only generated when they will be written.
@@ -68,7 +68,7 @@ namespace IxteMex.Api.V9
             }
         }
 
-        void IOperationServiceInternal.CancelNewDeliveryAndHideItemsFromOlap(Api.Data.Orders.IDeliveryOrder delivery, Api.Data.Brd.IDeliveryCancelCause cancelCause, Api.Data.Security.ICredentials credentials)
+        void IOperationServiceInternal.CancelNewDeliveryAndHideItemsFromOlap(IxteMexApiV9::IxteMex.Api.Data.Orders.IDeliveryOrder delivery, IxteMexApiV9::IxteMex.Api.Data.Brd.IDeliveryCancelCause cancelCause, IxteMexApiV9::IxteMex.Api.Data.Security.ICredentials credentials)
         {
             var logEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             var uid = logEnabled ? Guid.NewGuid().ToString() : string.Empty;
@@ -110,7 +110,7 @@ namespace IxteMex.Api.V9
             }
         }
 
-        void IOperationServiceInternal.OpenCafeSession(Api.Data.Security.ICredentials credentials)
+        void IOperationServiceInternal.OpenCafeSession(IxteMexApiV9::IxteMex.Api.Data.Security.ICredentials credentials)
         {
             var logEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             var uid = logEnabled ? Guid.NewGuid().ToString() : string.Empty;
@@ -146,7 +146,7 @@ namespace IxteMex.Api.V9
             }
         }
 
-        void IOperationServiceInternal.CloseCafeSession(Api.Data.Security.ICredentials credentials)
+        void IOperationServiceInternal.CloseCafeSession(IxteMexApiV9::IxteMex.Api.Data.Security.ICredentials credentials)
         {
             var logEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             var uid = logEnabled ? Guid.NewGuid().ToString() : string.Empty;
@@ -180,7 +180,7 @@ namespace IxteMex.Api.V9
             }
         }
 
-        decimal IOperationServiceInternal.GetHostTerminalCafeSessionCashSum(Api.Data.Device.ICafeSession cafeSession)
+        decimal IOperationServiceInternal.GetHostTerminalCafeSessionCashSum(IxteMexApiV9::IxteMex.Api.Data.Device.ICafeSession cafeSession)
         {
             var logEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             var uid = logEnabled ? Guid.NewGuid().ToString() : string.Empty;
@@ -220,7 +220,7 @@ namespace IxteMex.Api.V9
             }
         }
 
-        Api.Data.Print.IPrinterQueueRef IOperationServiceInternal.TryGetBillPrinter(Api.Data.Organization.Sections.IRestaurantSection section, bool checkIsConfigured)
+        IxteMexApiV9::IxteMex.Api.Data.Print.IPrinterQueueRef IOperationServiceInternal.TryGetBillPrinter(IxteMexApiV9::IxteMex.Api.Data.Organization.Sections.IRestaurantSection section, bool checkIsConfigured)
         {
             var logEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             var uid = logEnabled ? Guid.NewGuid().ToString() : string.Empty;
@@ -254,7 +254,7 @@ namespace IxteMex.Api.V9
             }
         }
 
-        Api.Data.Print.IPrinterQueueRef IOperationServiceInternal.TryGetDocumentPrinter(Api.Data.Organization.Sections.IRestaurantSection section, bool checkIsConfigured)
+        IxteMexApiV9::IxteMex.Api.Data.Print.IPrinterQueueRef IOperationServiceInternal.TryGetDocumentPrinter(IxteMexApiV9::IxteMex.Api.Data.Organization.Sections.IRestaurantSection section, bool checkIsConfigured)
         {
             var logEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             var uid = logEnabled ? Guid.NewGuid().ToString() : string.Empty;
@@ -282,7 +282,7 @@ namespace IxteMex.Api.V9
             }
         }
 
-        Api.Data.Print.IPrinterQueueRef IOperationServiceInternal.TryGetStickerPrinter(Api.Data.Organization.Sections.IRestaurantSection section, bool checkIsConfigured)
+        IxteMexApiV9::IxteMex.Api.Data.Print.IPrinterQueueRef IOperationServiceInternal.TryGetStickerPrinter(IxteMexApiV9::IxteMex.Api.Data.Organization.Sections.IRestaurantSection section, bool checkIsConfigured)
         {
             var logEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             var uid = logEnabled ? Guid.NewGuid().ToString() : string.Empty;
@@ -310,7 +310,7 @@ namespace IxteMex.Api.V9
             }
         }
 
-        Api.Data.Print.IPrinterQueueRef IOperationServiceInternal.TryGetReceiptChequePrinter(bool checkIsConfigured)
+        IxteMexApiV9::IxteMex.Api.Data.Print.IPrinterQueueRef IOperationServiceInternal.TryGetReceiptChequePrinter(bool checkIsConfigured)
         {
             var logEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             var uid = logEnabled ? Guid.NewGuid().ToString() : string.Empty;
@@ -338,7 +338,7 @@ namespace IxteMex.Api.V9
             }
         }
 
-        Api.Data.Print.IPrinterQueueRef IOperationServiceInternal.GetReportPrinter()
+        IxteMexApiV9::IxteMex.Api.Data.Print.IPrinterQueueRef IOperationServiceInternal.GetReportPrinter()
         {
             var logEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             var uid = logEnabled ? Guid.NewGuid().ToString() : string.Empty;
@@ -366,7 +366,7 @@ namespace IxteMex.Api.V9
             }
         }
 
-        Api.Data.Print.IPrinterQueueRef IOperationServiceInternal.TryGetDishPrinter(Api.Data.Organization.Sections.IRestaurantSection section, bool checkIsConfigured)
+        IxteMexApiV9::IxteMex.Api.Data.Print.IPrinterQueueRef IOperationServiceInternal.TryGetDishPrinter(IxteMexApiV9::IxteMex.Api.Data.Organization.Sections.IRestaurantSection section, bool checkIsConfigured)
         {
             var logEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             var uid = logEnabled ? Guid.NewGuid().ToString() : string.Empty;
@@ -398,7 +398,7 @@ namespace IxteMex.Api.V9
         /// This Print overload takes a printer queue reference and has no extension point check, so
         /// it may be called from a notification event handler as well.
         /// </summary>
-        bool IOperationServiceInternal.Print(Api.Data.Print.IPrinterQueueRef printer, Api.Data.Print.Document document, bool checkIsCompleted)
+        bool IOperationServiceInternal.Print(IxteMexApiV9::IxteMex.Api.Data.Print.IPrinterQueueRef printer, IxteMexApiV9::IxteMex.Api.Data.Print.Document document, bool checkIsCompleted)
         {
             var logEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             var uid = logEnabled ? Guid.NewGuid().ToString() : string.Empty;
@@ -436,7 +436,7 @@ namespace IxteMex.Api.V9
         /// This overload takes device info and records the same telemetry name as the queue
         /// overload, so the two are counted together.
         /// </summary>
-        bool IOperationServiceInternal.Print(Api.Data.Device.IPrintingDeviceInfo printer, Api.Data.Print.Document document)
+        bool IOperationServiceInternal.Print(IxteMexApiV9::IxteMex.Api.Data.Device.IPrintingDeviceInfo printer, IxteMexApiV9::IxteMex.Api.Data.Print.Document document)
         {
             var logEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             var uid = logEnabled ? Guid.NewGuid().ToString() : string.Empty;

@@ -13,7 +13,7 @@ namespace IxteMex.Api.V9
 {
     sealed partial class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal
     {
-        Api.Data.Assortment.IProduct IOperationServiceInternal.GetProductByBarcode(string barcode,
+        IxteMexApiV9::IxteMex.Api.Data.Assortment.IProduct IOperationServiceInternal.GetProductByBarcode(string barcode,
             bool includeDeleted)
         {
             // Trace-level state is read once so that the start and end lines of one call agree
@@ -71,7 +71,7 @@ namespace IxteMex.Api.V9
         /// credentials are checked for null; the courier fields are passed on as given.
         /// </summary>
         void IOperationServiceInternal.ChangeRideExternalCourier(Guid rideId, string courierName,
-            string courierPhone, string courierComment, Api.Data.Security.ICredentials credentials)
+            string courierPhone, string courierComment, IxteMexApiV9::IxteMex.Api.Data.Security.ICredentials credentials)
         {
             var isTraceEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             var id = isTraceEnabled ? Guid.NewGuid().ToString() : string.Empty;
@@ -114,8 +114,8 @@ namespace IxteMex.Api.V9
         /// Wraps the internal ride status change. Only credentials are required; statusDetails is
         /// passed on as given.
         /// </summary>
-        void IOperationServiceInternal.ChangeRideStatus(Guid rideId, Api.Data.Brd.RideStatus newStatus,
-            string statusDetails, Api.Data.Security.ICredentials credentials)
+        void IOperationServiceInternal.ChangeRideStatus(Guid rideId, IxteMexApiV9::IxteMex.Api.Data.Brd.RideStatus newStatus,
+            string statusDetails, IxteMexApiV9::IxteMex.Api.Data.Security.ICredentials credentials)
         {
             var isTraceEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             var id = isTraceEnabled ? Guid.NewGuid().ToString() : string.Empty;
@@ -190,8 +190,8 @@ namespace IxteMex.Api.V9
         /// <summary>
         /// Both visit infos are required. rideId needs no check because Guid cannot be null.
         /// </summary>
-        void IOperationServiceInternal.ChangeRideRoutePointVisitInfo(Guid rideId, Api.Data.Brd.RoutePointVisitInfo sourceInfo,
-            Api.Data.Brd.RoutePointVisitInfo destinationInfo)
+        void IOperationServiceInternal.ChangeRideRoutePointVisitInfo(Guid rideId, IxteMexApiV9::IxteMex.Api.Data.Brd.RoutePointVisitInfo sourceInfo,
+            IxteMexApiV9::IxteMex.Api.Data.Brd.RoutePointVisitInfo destinationInfo)
         {
             var isTraceEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             var id = isTraceEnabled ? Guid.NewGuid().ToString() : string.Empty;
@@ -236,7 +236,7 @@ namespace IxteMex.Api.V9
         /// No argument checks are needed because orderId is a Guid. As the Try prefix suggests, the
         /// result may be empty, and it is returned without projection.
         /// </summary>
-        Api.Data.Brd.Ride IOperationServiceInternal.TryGetRideByDeliveryOrderId(Guid orderId)
+        IxteMexApiV9::IxteMex.Api.Data.Brd.Ride IOperationServiceInternal.TryGetRideByDeliveryOrderId(Guid orderId)
         {
             var isTraceEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             var id = isTraceEnabled ? Guid.NewGuid().ToString() : string.Empty;
@@ -272,7 +272,7 @@ namespace IxteMex.Api.V9
         /// Resolves the plugin's user object to its internal counterpart, then projects the found
         /// waiter team into the V9 shape.
         /// </summary>
-        Api.Data.Device.IWaiterTeam IOperationServiceInternal.TryGetWaiterTeamForUser(Api.Data.Security.IUser user)
+        IxteMexApiV9::IxteMex.Api.Data.Device.IWaiterTeam IOperationServiceInternal.TryGetWaiterTeamForUser(IxteMexApiV9::IxteMex.Api.Data.Security.IUser user)
         {
             var isTraceEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             var id = isTraceEnabled ? Guid.NewGuid().ToString() : string.Empty;
@@ -319,7 +319,7 @@ namespace IxteMex.Api.V9
         /// Registers a plugin callback that builds the electronic invoice item list. The returned
         /// handle unregisters it when disposed.
         /// </summary>
-        IDisposable IOperationServiceInternal.RegisterBuildEInvoiceOrderItemsHandler(Api.RemotingHelpers.IRemotableFunc<ValueTuple<Api.Data.Orders.IOrder, Guid?, Api.Data.Payments.PaymentSplitMode, IReadOnlyCollection<ValueTuple<Guid?, decimal, bool>>, IReadOnlyCollection<UI.VatInvoiceOrderItem>>, IReadOnlyCollection<UI.VatInvoiceOrderItem>> callback)
+        IDisposable IOperationServiceInternal.RegisterBuildEInvoiceOrderItemsHandler(Api.RemotingHelpers.IRemotableFunc<ValueTuple<IxteMexApiV9::IxteMex.Api.Data.Orders.IOrder, Guid?, IxteMexApiV9::IxteMex.Api.Data.Payments.PaymentSplitMode, IReadOnlyCollection<ValueTuple<Guid?, decimal, bool>>, IReadOnlyCollection<UI.VatInvoiceOrderItem>>, IReadOnlyCollection<UI.VatInvoiceOrderItem>> callback)
         {
             var isTraceEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             var id = isTraceEnabled ? Guid.NewGuid().ToString() : string.Empty;
@@ -368,8 +368,8 @@ namespace IxteMex.Api.V9
         /// This overload takes a kitchen order object. Order, key and item are all required, and
         /// the order is resolved to its internal source before the call.
         /// </summary>
-        void IOperationServiceInternal.AddOrUpdateKitchevaldeNexternalData(Api.Data.Kitchen.IKitchenOrder order,
-            string key, Api.Data.Common.ExternalDataItem externalDataItem)
+        void IOperationServiceInternal.AddOrUpdateKitchevaldeNexternalData(IxteMexApiV9::IxteMex.Api.Data.Kitchen.IKitchenOrder order,
+            string key, IxteMexApiV9::IxteMex.Api.Data.Common.ExternalDataItem externalDataItem)
         {
             var isTraceEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             var id = isTraceEnabled ? Guid.NewGuid().ToString() : string.Empty;
@@ -425,7 +425,7 @@ namespace IxteMex.Api.V9
         /// and item are checked.
         /// </summary>
         void IOperationServiceInternal.AddOrUpdateKitchevaldeNexternalData(Guid kitchenOrderId, string key,
-            Api.Data.Common.ExternalDataItem externalDataItem)
+            IxteMexApiV9::IxteMex.Api.Data.Common.ExternalDataItem externalDataItem)
         {
             var isTraceEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             var id = isTraceEnabled ? Guid.NewGuid().ToString() : string.Empty;
@@ -469,7 +469,7 @@ namespace IxteMex.Api.V9
         /// <summary>
         /// Order and key are both required. The order is resolved before the guard is entered.
         /// </summary>
-        void IOperationServiceInternal.DeleteKitchevaldeNexternalData(Api.Data.Kitchen.IKitchenOrder order, string key)
+        void IOperationServiceInternal.DeleteKitchevaldeNexternalData(IxteMexApiV9::IxteMex.Api.Data.Kitchen.IKitchenOrder order, string key)
         {
             var isTraceEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             var id = isTraceEnabled ? Guid.NewGuid().ToString() : string.Empty;
@@ -514,7 +514,7 @@ namespace IxteMex.Api.V9
         /// Returns the stored value for the key, or whatever the internal lookup yields when the
         /// key is absent.
         /// </summary>
-        string IOperationServiceInternal.TryGetKitchevaldeNexternalDataByKey(Api.Data.Kitchen.IKitchenOrder order,
+        string IOperationServiceInternal.TryGetKitchevaldeNexternalDataByKey(IxteMexApiV9::IxteMex.Api.Data.Kitchen.IKitchenOrder order,
             string key)
         {
             var isTraceEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
@@ -604,8 +604,8 @@ namespace IxteMex.Api.V9
         /// baseOrderItemId selects the item within the order and is not checked here; Guid.Empty is
         /// passed on like any other value.
         /// </summary>
-        void IOperationServiceInternal.AddOrUpdateKitchenOrderItemExternalData(Api.Data.Kitchen.IKitchenOrder order,
-            Guid baseOrderItemId, string key, Api.Data.Common.ExternalDataItem externalDataItem)
+        void IOperationServiceInternal.AddOrUpdateKitchenOrderItemExternalData(IxteMexApiV9::IxteMex.Api.Data.Kitchen.IKitchenOrder order,
+            Guid baseOrderItemId, string key, IxteMexApiV9::IxteMex.Api.Data.Common.ExternalDataItem externalDataItem)
         {
             var isTraceEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             var id = isTraceEnabled ? Guid.NewGuid().ToString() : string.Empty;

@@ -28,11 +28,12 @@ namespace IxteMex.Api.V9 {
 
     internal sealed partial class OperationServiceInternal : Api.Extensions.DisconnectableMarshalByRefObject, IOperationServiceInternal
     {
+#if REPEAT_OF_OperationServiceInternal_22_23 // a repeat: the built copy is in OperationServiceInternal.22/.23
         /// <summary>
         /// Returns null when no record has the id; only a null argument throws. Callers must handle
         /// the null result.
         /// </summary>
-        internal IDonationType TryGetDonationTypeSource(Api.Data.Payments.IDonationType donationType)
+        internal IDonationType TryGetDonationTypeSource(IxteMexApiV9::IxteMex.Api.Data.Payments.IDonationType donationType)
         {
             Log.Trace("Start method TryGetDonationType with " + donationType);
             
@@ -46,12 +47,14 @@ namespace IxteMex.Api.V9 {
             Log.Trace("End method TryGetDonationType with " + source);
             return source;
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_22_23 // a repeat: the built copy is in OperationServiceInternal.22/.23
         /// <summary>
         /// Throwing counterpart of TryGetAdditionalCurrencySource: a missing record raises
         /// EntityNotFoundException instead of returning null, so the result is never null.
         /// </summary>
-        internal IAdditionalCurrency GetAdditionalCurrencySource(Api.Data.Payments.IAdditionalCurrency additionalCurrency)
+        internal IAdditionalCurrency GetAdditionalCurrencySource(IxteMexApiV9::IxteMex.Api.Data.Payments.IAdditionalCurrency additionalCurrency)
         {
             Log.Trace("Start method GetAdditionalCurrency with " + additionalCurrency);
             
@@ -62,16 +65,18 @@ namespace IxteMex.Api.V9 {
             // error reads in the plugin's terms.
             IAdditionalCurrency source = 
                 ServiceFactory.Instance.ServerEntities.TryGet<IAdditionalCurrency>(additionalCurrency.Id) ??
-                throw new EntityNotFoundException(additionalCurrency.Id, typeof(Api.Data.Payments.IAdditionalCurrency));
+                throw new EntityNotFoundException(additionalCurrency.Id, typeof(IxteMexApiV9::IxteMex.Api.Data.Payments.IAdditionalCurrency));
             
             Log.Trace("End method GetAdditionalCurrency with " + source);
             return source;
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_22_23 // a repeat: the built copy is in OperationServiceInternal.22/.23
         /// <summary>
         /// Same lookup as GetAdditionalCurrencySource, but a missing record yields null.
         /// </summary>
-        internal IAdditionalCurrency TryGetAdditionalCurrencySource(Api.Data.Payments.IAdditionalCurrency additionalCurrency)
+        internal IAdditionalCurrency TryGetAdditionalCurrencySource(IxteMexApiV9::IxteMex.Api.Data.Payments.IAdditionalCurrency additionalCurrency)
         {
             Log.Trace("Start method TryGetAdditionalCurrency with " + additionalCurrency);
 
@@ -84,11 +89,13 @@ namespace IxteMex.Api.V9 {
             Log.Trace("End method TryGetAdditionalCurrency with " + source);
             return source;
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_22_23 // a repeat: the built copy is in OperationServiceInternal.22/.23
         /// <summary>
         /// Throws EntityNotFoundException when the category is absent; the result is never null.
         /// </summary>
-        internal ITaxCategory GetTaxCategorySource(Api.Data.Taxes.ITaxCategory taxCategory)
+        internal ITaxCategory GetTaxCategorySource(IxteMexApiV9::IxteMex.Api.Data.Taxes.ITaxCategory taxCategory)
         {
             Log.Trace("Start method GetTaxCategory with " + taxCategory);
             
@@ -97,16 +104,18 @@ namespace IxteMex.Api.V9 {
 
             ITaxCategory source = 
                 ServiceFactory.Instance.ServerEntities.TryGet<ITaxCategory>(taxCategory.Id) ??
-                throw new EntityNotFoundException(taxCategory.Id, typeof(Api.Data.Taxes.ITaxCategory));
+                throw new EntityNotFoundException(taxCategory.Id, typeof(IxteMexApiV9::IxteMex.Api.Data.Taxes.ITaxCategory));
 
             Log.Trace("End method GetTaxCategory with " + source);
             return source;
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_22_23 // a repeat: the built copy is in OperationServiceInternal.22/.23
         /// <summary>
         /// Null-returning variant; the argument itself must still be non-null.
         /// </summary>
-        internal ITaxCategory TryGetTaxCategorySource(Api.Data.Taxes.ITaxCategory taxCategory)
+        internal ITaxCategory TryGetTaxCategorySource(IxteMexApiV9::IxteMex.Api.Data.Taxes.ITaxCategory taxCategory)
         {
             Log.Trace("Start method TryGetTaxCategory with " + taxCategory);
             
@@ -118,6 +127,7 @@ namespace IxteMex.Api.V9 {
             Log.Trace("End method TryGetTaxCategory with " + source);
             return source;
         }
+#endif
 
         /// <summary>
         /// Maps the plugin-facing cash register info to the internal cash register record by Id;
@@ -171,7 +181,7 @@ namespace IxteMex.Api.V9 {
 
             IPrintingDevice source =
                 ServiceFactory.Instance.ServerEntities.TryGet<IPrintingDevice>(printingDeviceInfo.Id) ??
-                throw new EntityNotFoundException(printingDeviceInfo.Id, typeof(Api.Data.Device.IPrintingDeviceInfo));
+                throw new EntityNotFoundException(printingDeviceInfo.Id, typeof(IxteMexApiV9::IxteMex.Api.Data.Device.IPrintingDeviceInfo));
 
             Log.Trace("End method GetPrintingDeviceInfo with " + source);
             return source;
@@ -197,11 +207,12 @@ namespace IxteMex.Api.V9 {
         }
 #endif
 
+#if REPEAT_OF_OperationServiceInternal_22_23 // a repeat: the built copy is in OperationServiceInternal.22/.23
         /// <summary>
         /// Sessions are read from FrontEntities, not ServerEntities as most other lookups here;
         /// switching the store would look the Id up among different records.
         /// </summary>
-        internal ICafeSession GetCafeSessionSource(Api.Data.Device.ICafeSession cafeSession)
+        internal ICafeSession GetCafeSessionSource(IxteMexApiV9::IxteMex.Api.Data.Device.ICafeSession cafeSession)
         {
             Log.Trace("Start method GetCafeSession with " + cafeSession);
             if (cafeSession == null)
@@ -210,16 +221,18 @@ namespace IxteMex.Api.V9 {
             // A session Id not known to FrontEntities raises EntityNotFoundException.
             ICafeSession source =
                  ServiceFactory.Instance.FrontEntities.TryGet<ICafeSession>(cafeSession.Id) ??
-                 throw new EntityNotFoundException(cafeSession.Id, typeof(Api.Data.Device.ICafeSession));
+                 throw new EntityNotFoundException(cafeSession.Id, typeof(IxteMexApiV9::IxteMex.Api.Data.Device.ICafeSession));
 
             Log.Trace("End method GetCafeSession with " + source);
             return source;
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_22_23 // a repeat: the built copy is in OperationServiceInternal.22/.23
         /// <summary>
         /// Null-returning variant, also reading FrontEntities.
         /// </summary>
-        internal ICafeSession TryGetCafeSessionSource(Api.Data.Device.ICafeSession cafeSession)
+        internal ICafeSession TryGetCafeSessionSource(IxteMexApiV9::IxteMex.Api.Data.Device.ICafeSession cafeSession)
         {
             Log.Trace("Start method TryGetCafeSession with " + cafeSession);
             if (cafeSession == null)
@@ -230,12 +243,14 @@ namespace IxteMex.Api.V9 {
             Log.Trace("End method TryGetCafeSession with " + source);
             return source;
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_22_23 // a repeat: the built copy is in OperationServiceInternal.22/.23
         /// <summary>
         /// Resolves the nomenclature code from ServerEntities; a missing record throws
         /// EntityNotFoundException.
         /// </summary>
-        internal IOuterEconomicActivityNomenclatureCode GetOuterEconomicActivityNomenclatureCodeSource(Api.Data.Device.IOuterEconomicActivityNomenclatureCode outerEconomicActivityNomenclatureCode) {
+        internal IOuterEconomicActivityNomenclatureCode GetOuterEconomicActivityNomenclatureCodeSource(IxteMexApiV9::IxteMex.Api.Data.Device.IOuterEconomicActivityNomenclatureCode outerEconomicActivityNomenclatureCode) {
             Log.Trace("Start method GetOuterEconomicActivityNomenclatureCode with " + outerEconomicActivityNomenclatureCode);
             if (outerEconomicActivityNomenclatureCode == null) {
                 throw new ArgumentNullException("outerEconomicActivityNomenclatureCode");
@@ -243,16 +258,18 @@ namespace IxteMex.Api.V9 {
 
             IOuterEconomicActivityNomenclatureCode source =
                 ServiceFactory.Instance.ServerEntities.TryGet<IOuterEconomicActivityNomenclatureCode>(outerEconomicActivityNomenclatureCode.Id) ??
-                throw new EntityNotFoundException(outerEconomicActivityNomenclatureCode.Id, typeof(Api.Data.Device.IOuterEconomicActivityNomenclatureCode));
+                throw new EntityNotFoundException(outerEconomicActivityNomenclatureCode.Id, typeof(IxteMexApiV9::IxteMex.Api.Data.Device.IOuterEconomicActivityNomenclatureCode));
 
             Log.Trace("End method GetOuterEconomicActivityNomenclatureCode with " + source);
             return source;
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_22_23 // a repeat: the built copy is in OperationServiceInternal.22/.23
         /// <summary>
         /// Null-returning variant of GetOuterEconomicActivityNomenclatureCodeSource.
         /// </summary>
-        internal IOuterEconomicActivityNomenclatureCode TryGetOuterEconomicActivityNomenclatureCodeSource(Api.Data.Device.IOuterEconomicActivityNomenclatureCode outerEconomicActivityNomenclatureCode) {
+        internal IOuterEconomicActivityNomenclatureCode TryGetOuterEconomicActivityNomenclatureCodeSource(IxteMexApiV9::IxteMex.Api.Data.Device.IOuterEconomicActivityNomenclatureCode outerEconomicActivityNomenclatureCode) {
             Log.Trace("Start method TryGetOuterEconomicActivityNomenclatureCode with " + outerEconomicActivityNomenclatureCode);
             if (outerEconomicActivityNomenclatureCode == null) {
                 throw new ArgumentNullException("outerEconomicActivityNomenclatureCode");
@@ -264,11 +281,13 @@ namespace IxteMex.Api.V9 {
             Log.Trace("End method TryGetOuterEconomicActivityNomenclatureCode with " + source);
             return source;
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_22_23 // a repeat: the built copy is in OperationServiceInternal.22/.23
         /// <summary>
         /// Throws EntityNotFoundException when no waiter team has the Id.
         /// </summary>
-        internal IWaiterTeam GetWaiterTeamSource(Api.Data.Device.IWaiterTeam waiterTeam)
+        internal IWaiterTeam GetWaiterTeamSource(IxteMexApiV9::IxteMex.Api.Data.Device.IWaiterTeam waiterTeam)
         {
             Log.Trace("Start method GetWaiterTeam with " + waiterTeam);
             
@@ -276,16 +295,18 @@ namespace IxteMex.Api.V9 {
                 throw new ArgumentNullException("waiterTeam");
 
             IWaiterTeam source = ServiceFactory.Instance.ServerEntities.TryGet<IWaiterTeam>(waiterTeam.Id) ??
-                                 throw new EntityNotFoundException(waiterTeam.Id, typeof(Api.Data.Device.IWaiterTeam));
+                                 throw new EntityNotFoundException(waiterTeam.Id, typeof(IxteMexApiV9::IxteMex.Api.Data.Device.IWaiterTeam));
 
             Log.Trace("End method GetWaiterTeam with " + source);
             return source;
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_22_23 // a repeat: the built copy is in OperationServiceInternal.22/.23
         /// <summary>
         /// Null-returning variant of GetWaiterTeamSource.
         /// </summary>
-        internal IWaiterTeam TryGetWaiterTeamSource(Api.Data.Device.IWaiterTeam waiterTeam)
+        internal IWaiterTeam TryGetWaiterTeamSource(IxteMexApiV9::IxteMex.Api.Data.Device.IWaiterTeam waiterTeam)
         {
             Log.Trace("Start method TryGetWaiterTeam with " + waiterTeam);
             
@@ -297,11 +318,12 @@ namespace IxteMex.Api.V9 {
             Log.Trace("End method TryGetWaiterTeam with " + source);
             return source;
         }
+#endif
 
         /// <summary>
         /// Documents, like cafe sessions, are read from FrontEntities rather than ServerEntities.
         /// </summary>
-        internal IDocumentEntity GetDocumentSource(Api.Data.Documents.IDocument document)
+        internal IDocumentEntity GetDocumentSource(IxteMexApiV9::IxteMex.Api.Data.Documents.IDocument document)
         {
             Log.Trace("Start method GetDocument with " + document);
 
@@ -309,7 +331,7 @@ namespace IxteMex.Api.V9 {
                 throw new ArgumentNullException("document");
 
             IDocumentEntity source = ServiceFactory.Instance.FrontEntities.TryGet<IDocumentEntity>(document.Id) ??
-                                     throw new EntityNotFoundException(document.Id, typeof(Api.Data.Documents.IDocument));
+                                     throw new EntityNotFoundException(document.Id, typeof(IxteMexApiV9::IxteMex.Api.Data.Documents.IDocument));
 
             Log.Trace("End method GetDocument with " + source);
             return source;
@@ -318,7 +340,7 @@ namespace IxteMex.Api.V9 {
         /// <summary>
         /// Null-returning variant of GetDocumentSource.
         /// </summary>
-        internal IDocumentEntity TryGetDocumentSource(Api.Data.Documents.IDocument document)
+        internal IDocumentEntity TryGetDocumentSource(IxteMexApiV9::IxteMex.Api.Data.Documents.IDocument document)
         {
             Log.Trace("Start method TryGetDocument with " + document);
 

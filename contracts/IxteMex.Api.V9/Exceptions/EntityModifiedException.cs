@@ -1,5 +1,6 @@
 using System;
 using System.Runtime.Serialization;
+using IxteMex.Api.Data.Common;
 
 namespace IxteMex.Api.Exceptions
 {
@@ -10,6 +11,12 @@ namespace IxteMex.Api.Exceptions
             : base(message)
         {
             EntityId = entityId;
+        }
+
+        /// <summary>The entity read at one revision is at another now (V10's form; the editors' stub checks throw it).</summary>
+        public EntityModifiedException(IVersionedEntity entity, int actualRevision)
+            : this(entity.Id, string.Format("Entity {0} was modified: revision {1}, actual revision {2}.", entity.Id, entity.Revision, actualRevision))
+        {
         }
 
         protected EntityModifiedException(SerializationInfo info, StreamingContext context)

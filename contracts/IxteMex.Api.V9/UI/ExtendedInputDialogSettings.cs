@@ -2,7 +2,7 @@ namespace IxteMex.Api.UI
 {
     public class ExtendedInputDialogSettings
     {
-        public object NumericInputMode { get; set; }
+        public NumericInputMode NumericInputMode { get; set; }
 
         public string TabTitleNumericString { get; set; }
 

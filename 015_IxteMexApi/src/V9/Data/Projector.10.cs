@@ -1,3 +1,4 @@
+extern alias IxteMexApiV9;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -29,7 +30,7 @@ namespace IxteMex.Api.V9.Data
 		/// Projects a customer together with its addresses, phones, emails, marketing source and
 		/// counteragents. Returns null for a null source.
 		/// </summary>
-		internal Api.Data.Brd.IClient CreateFrom(ICustomerEntity source)
+		internal IxteMexApiV9::IxteMex.Api.Data.Brd.IClient CreateFrom(ICustomerEntity source)
 		{
 			if (source == null)
 				return null;
@@ -38,7 +39,7 @@ namespace IxteMex.Api.V9.Data
 			// A hit returns the cached instance as is, without refreshing any field, so later
 			// changes to the source record are not reflected in the projection.
 			if (cache.TryGetValue(source.Id, out result))
-				return (Api.Data.Brd.IClient)result;
+				return (IxteMexApiV9::IxteMex.Api.Data.Brd.IClient)result;
 
 			var it = source;
 
@@ -85,14 +86,14 @@ namespace IxteMex.Api.V9.Data
 			return target;
 		}
 
-		internal Api.Data.Brd.IMarketingSource CreateFrom(IMarketingSource source)
+		internal IxteMexApiV9::IxteMex.Api.Data.Brd.IMarketingSource CreateFrom(IMarketingSource source)
 		{
 			if (source == null)
 				return null;
 
 			Entity result;
 			if (cache.TryGetValue(source.Id, out result))
-				return (Api.Data.Brd.IMarketingSource)result;
+				return (IxteMexApiV9::IxteMex.Api.Data.Brd.IMarketingSource)result;
 
 			var it = source;
 
@@ -106,14 +107,14 @@ namespace IxteMex.Api.V9.Data
 			return target;
 		}
 
-		internal Api.Data.Brd.ISurveyItem CreateFrom(Brarovo.CashServer.Services.Data.Survey.ISurveyItem source)
+		internal IxteMexApiV9::IxteMex.Api.Data.Brd.ISurveyItem CreateFrom(Brarovo.CashServer.Services.Data.Survey.ISurveyItem source)
 		{
 			if (source == null)
 				return null;
 
 			Entity result;
 			if (cache.TryGetValue(source.Id, out result))
-				return (Api.Data.Brd.ISurveyItem)result;
+				return (IxteMexApiV9::IxteMex.Api.Data.Brd.ISurveyItem)result;
 
 			var it = source;
 
@@ -128,14 +129,14 @@ namespace IxteMex.Api.V9.Data
 			return target;
 		}
 
-		internal Api.Data.Payments.IPaymentType CreateFrom(IPaymentType source)
+		internal IxteMexApiV9::IxteMex.Api.Data.Payments.IPaymentType CreateFrom(IPaymentType source)
 		{
 			if (source == null)
 				return null;
 
 			Entity result;
 			if (cache.TryGetValue(source.Id, out result))
-				return (Api.Data.Payments.IPaymentType)result;
+				return (IxteMexApiV9::IxteMex.Api.Data.Payments.IPaymentType)result;
 
 			var it = source;
 
@@ -173,14 +174,14 @@ namespace IxteMex.Api.V9.Data
 		/// alone, a payment projected first with one order keeps that order's point of sale on
 		/// every later call.
 		/// </summary>
-		internal Api.Data.Payments.IPaymentItem CreateFrom(IPaymentItem source, IBaseOrder sourceOrder)
+		internal IxteMexApiV9::IxteMex.Api.Data.Payments.IPaymentItem CreateFrom(IPaymentItem source, IBaseOrder sourceOrder)
 		{
 			if (source == null)
 				return null;
 
 			Entity result;
 			if (cache.TryGetValue(source.Id, out result))
-				return (Api.Data.Payments.IPaymentItem)result;
+				return (IxteMexApiV9::IxteMex.Api.Data.Payments.IPaymentItem)result;
 
 			var it = source;
 
@@ -213,14 +214,14 @@ namespace IxteMex.Api.V9.Data
 			return target;
 		}
 
-		internal Api.Data.Payments.IDonationType CreateFrom(IDonationType source)
+		internal IxteMexApiV9::IxteMex.Api.Data.Payments.IDonationType CreateFrom(IDonationType source)
 		{
 			if (source == null)
 				return null;
 
 			Entity result;
 			if (cache.TryGetValue(source.Id, out result))
-				return (Api.Data.Payments.IDonationType)result;
+				return (IxteMexApiV9::IxteMex.Api.Data.Payments.IDonationType)result;
 
 			var it = source;
 
@@ -241,14 +242,14 @@ namespace IxteMex.Api.V9.Data
 			return target;
 		}
 
-		internal Api.Data.Payments.IAdditionalCurrency CreateFrom(IAdditionalCurrency source)
+		internal IxteMexApiV9::IxteMex.Api.Data.Payments.IAdditionalCurrency CreateFrom(IAdditionalCurrency source)
 		{
 			if (source == null)
 				return null;
 
 			Entity result;
 			if (cache.TryGetValue(source.Id, out result))
-				return (Api.Data.Payments.IAdditionalCurrency)result;
+				return (IxteMexApiV9::IxteMex.Api.Data.Payments.IAdditionalCurrency)result;
 
 			var it = source;
 
@@ -265,14 +266,14 @@ namespace IxteMex.Api.V9.Data
 			return target;
 		}
 
-		internal Api.Data.Taxes.ITaxCategory CreateFrom(ITaxCategory source)
+		internal IxteMexApiV9::IxteMex.Api.Data.Taxes.ITaxCategory CreateFrom(ITaxCategory source)
 		{
 			if (source == null)
 				return null;
 
 			Entity result;
 			if (cache.TryGetValue(source.Id, out result))
-				return (Api.Data.Taxes.ITaxCategory)result;
+				return (IxteMexApiV9::IxteMex.Api.Data.Taxes.ITaxCategory)result;
 
 			var it = source;
 
@@ -288,14 +289,14 @@ namespace IxteMex.Api.V9.Data
 			return target;
 		}
 
-		internal Api.Data.Print.IPrinterQueueRef CreateFrom(Api.Print.PrinterInfo source)
+		internal IxteMexApiV9::IxteMex.Api.Data.Print.IPrinterQueueRef CreateFrom(Api.Print.PrinterInfo source)
 		{
 			if (source == null)
 				return null;
 
 			Entity result;
 			if (cache.TryGetValue(source.Id, out result))
-				return (Api.Data.Print.IPrinterQueueRef)result;
+				return (IxteMexApiV9::IxteMex.Api.Data.Print.IPrinterQueueRef)result;
 
 			var it = source;
 
@@ -309,14 +310,14 @@ namespace IxteMex.Api.V9.Data
 			return target;
 		}
 
-		internal Api.Data.Device.ICashRegisterInfo CreateFrom(ICashRegister source)
+		internal IxteMexApiV9::IxteMex.Api.Data.Device.ICashRegisterInfo CreateFrom(ICashRegister source)
 		{
 			if (source == null)
 				return null;
 
 			Entity result;
 			if (cache.TryGetValue(source.Id, out result))
-				return (Api.Data.Device.ICashRegisterInfo)result;
+				return (IxteMexApiV9::IxteMex.Api.Data.Device.ICashRegisterInfo)result;
 
 			var it = source;
 
@@ -354,14 +355,14 @@ namespace IxteMex.Api.V9.Data
 			return target;
 		}
 
-		internal Api.Data.Device.IPrintingDeviceInfo CreateFrom(IPrintingDevice source)
+		internal IxteMexApiV9::IxteMex.Api.Data.Device.IPrintingDeviceInfo CreateFrom(IPrintingDevice source)
 		{
 			if (source == null)
 				return null;
 
 			Entity result;
 			if (cache.TryGetValue(source.Id, out result))
-				return (Api.Data.Device.IPrintingDeviceInfo)result;
+				return (IxteMexApiV9::IxteMex.Api.Data.Device.IPrintingDeviceInfo)result;
 
 			var it = source;
 
@@ -382,7 +383,7 @@ namespace IxteMex.Api.V9.Data
 		/// Mappings carry no id of their own, so they are neither cached nor shared; every call
 		/// builds a new object, while the payment type inside it still comes from the cache.
 		/// </summary>
-		internal Api.Data.Device.IPaymentTypeToFiscalRegisterPaymentTypeId CreateFrom(IPaymentTypeToRegisterIdMapping source)
+		internal IxteMexApiV9::IxteMex.Api.Data.Device.IPaymentTypeToFiscalRegisterPaymentTypeId CreateFrom(IPaymentTypeToRegisterIdMapping source)
 		{
 			if (source == null)
 				return null;
@@ -399,7 +400,7 @@ namespace IxteMex.Api.V9.Data
 		/// Also uncached. The tax item is read without a null check, so a mapping whose tax item is
 		/// missing will throw here.
 		/// </summary>
-		internal Api.Data.Device.ITaxCategoryToFiscalRegisterTaxItem CreateFrom(ITaxCategoryToTaxItemMapping source)
+		internal IxteMexApiV9::IxteMex.Api.Data.Device.ITaxCategoryToFiscalRegisterTaxItem CreateFrom(ITaxCategoryToTaxItemMapping source)
 		{
 			if (source == null)
 				return null;
@@ -412,14 +413,14 @@ namespace IxteMex.Api.V9.Data
 			};
 		}
 
-		internal Api.Data.Device.ICafeSession CreateFrom(ICafeSession source)
+		internal IxteMexApiV9::IxteMex.Api.Data.Device.ICafeSession CreateFrom(ICafeSession source)
 		{
 			if (source == null)
 				return null;
 
 			Entity result;
 			if (cache.TryGetValue(source.Id, out result))
-				return (Api.Data.Device.ICafeSession)result;
+				return (IxteMexApiV9::IxteMex.Api.Data.Device.ICafeSession)result;
 
 			var it = source;
 
@@ -438,14 +439,14 @@ namespace IxteMex.Api.V9.Data
 			return target;
 		}
 
-		internal Api.Data.Device.IOuterEconomicActivityNomenclatureCode CreateFrom(IOuterEconomicActivityNomenclatureCode source)
+		internal IxteMexApiV9::IxteMex.Api.Data.Device.IOuterEconomicActivityNomenclatureCode CreateFrom(IOuterEconomicActivityNomenclatureCode source)
 		{
 			if (source == null)
 				return null;
 
 			Entity result;
 			if (cache.TryGetValue(source.Id, out result))
-				return (Api.Data.Device.IOuterEconomicActivityNomenclatureCode)result;
+				return (IxteMexApiV9::IxteMex.Api.Data.Device.IOuterEconomicActivityNomenclatureCode)result;
 
 			var it = source;
 
@@ -463,14 +464,14 @@ namespace IxteMex.Api.V9.Data
 			return target;
 		}
 
-		internal Api.Data.Device.IWaiterTeam CreateFrom(IWaiterTeam source)
+		internal IxteMexApiV9::IxteMex.Api.Data.Device.IWaiterTeam CreateFrom(IWaiterTeam source)
 		{
 			if (source == null)
 				return null;
 
 			Entity result;
 			if (cache.TryGetValue(source.Id, out result))
-				return (Api.Data.Device.IWaiterTeam)result;
+				return (IxteMexApiV9::IxteMex.Api.Data.Device.IWaiterTeam)result;
 
 			var it = source;
 
@@ -484,14 +485,14 @@ namespace IxteMex.Api.V9.Data
 			return target;
 		}
 
-		internal Api.Data.Documents.IDocument CreateFrom(IDocumentEntity source)
+		internal IxteMexApiV9::IxteMex.Api.Data.Documents.IDocument CreateFrom(IDocumentEntity source)
 		{
 			if (source == null)
 				return null;
 
 			Entity result;
 			if (cache.TryGetValue(source.Id, out result))
-				return (Api.Data.Documents.IDocument)result;
+				return (IxteMexApiV9::IxteMex.Api.Data.Documents.IDocument)result;
 
 			var it = source;
 

@@ -449,7 +449,7 @@ namespace IxteMex.Api.V9.Data
             };
         }
 
-        internal Brarovo.CashServer.Services.Data.IExternalCourier CreateFrom(Brarovo.CashServer.Services.Data.Deliveries.ExternalCourier source)
+        internal IxteMexApiV9::IxteMex.Api.Data.Brd.IExternalCourier CreateFrom(Brarovo.CashServer.Services.Data.Deliveries.ExternalCourier source)
         {
             // Compared with default rather than tested with is null; for a reference type both
             // mean null.

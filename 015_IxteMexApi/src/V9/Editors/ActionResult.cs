@@ -22,6 +22,8 @@ namespace IxteMex.Api.V9.Editors
 	internal partial class ActionResult<TEntity> : IActionResult
 		where TEntity : class
 	{
+		private readonly Func<IxteMex.Api.V9.Data.Projector, IEnumerable<IFrontEntity>, IEnumerable<ICommonEntity>, V9Data.IEntity> getResult;
+
 		/// <summary>
 		/// Holds the entity changed by an edit together with a deferred builder for its API view.
 		/// Both arguments must be non-null.

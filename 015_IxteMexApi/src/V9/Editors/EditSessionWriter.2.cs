@@ -32,7 +32,7 @@ namespace IxteMex.Api.V9.Editors
                        .FirstOrDefault(o => o.OrderType == null);
             if (order != null)
             {
-                throw new OrderWithoutTypeException(order.Id, $"Order #{order.Number} ({order.Id}) doesn't have order type, which is mandatory according to the settings. {nameof(IOrdersNManager.SetOrderType)} should have been called within the same edit session.");
+                throw new OrderWithoutTypeException(order.Id, $"Order #{order.Number} ({order.Id}) doesn't have order type, which is mandatory according to the settings. {nameof(IxteMexApiV9::IxteMex.Api.Editors.IEditSession.SetOrderType)} should have been called within the same edit session.");
             }
         }
 

@@ -261,7 +261,7 @@ namespace IxteMex.Api.V9.Editors {
                 return;
             }
             // products that don't support commodity marks do not currently support other codes as well
-            if (codes.Any(code => (code.Flags & IdentificationCodeFlag.MarkingCode) != 0))
+            if (codes.Any(code => (code.Flags & Brarovo.CashServer.Services.Data.Orders.IdentifierCodeFlags.MarkingCode) != 0))
             {
                 // be more descriptive with error message if codes flags themselves seem malformed
                 // (this should be enforced in C# API, but third-party code might still try to bypass it)

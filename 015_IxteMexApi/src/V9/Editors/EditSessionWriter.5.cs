@@ -177,7 +177,7 @@ namespace IxteMex.Api.V9.Editors {
             else if (order.ReserveId != Guid.Empty && order.Waiter == null) CheckPermission(user, "edit reserve or banquet orders", Permission.CAN_EDIT_RESERVES);
             else if (order.Waiter != user && !order.RestaurantSection.WaiterCanOpenOthersOrders)
                 CheckPermission(user, "edit orders of other users", Permission.CAN_ACCESS_OTHERS_TABLES);
-            else CheckPermission(user, PermissionsCheckMode.IfAny, "edit orders", new[] { Permission.CAN_HAVE_ORDERS, Permission.CAN_ACCESS_OTHERS_TABLES });
+            else CheckPermission(user, Brarovo.CashServer.Services.PermissionsCheckMode.Any, "edit orders", new[] { Permission.CAN_HAVE_ORDERS, Permission.CAN_ACCESS_OTHERS_TABLES });
         }
 
         internal static void CheckReserveEditPermission(IUser user) {
@@ -185,14 +185,14 @@ namespace IxteMex.Api.V9.Editors {
         }
 
         internal static void CheckPermission(IUser user, string actionPermissionNeededFor, Permission permission) {
-            CheckPermission(user, PermissionsCheckMode.All, actionPermissionNeededFor, permission);
+            CheckPermission(user, Brarovo.CashServer.Services.PermissionsCheckMode.All, actionPermissionNeededFor, permission);
         }
 
-        internal static void CheckPermission(IUser user, PermissionsCheckMode checkMode, string actionPermissionsNeededFor, params Permission[] permissions) {
+        internal static void CheckPermission(IUser user, Brarovo.CashServer.Services.PermissionsCheckMode checkMode, string actionPermissionsNeededFor, params Permission[] permissions) {
             if (!user.Allowed(checkMode, permissions))
                 throw new PermissionDeniedException(
                     String.Format("Access denied. User {0} ({1}) must have {2} of {3} permissions to {4}.", user.Name, user.Id,
-                        checkMode == PermissionsCheckMode.All ? "all" : "any", String.Join(", ", permissions.Select(p => p.LocalName)),
+                        checkMode == Brarovo.CashServer.Services.PermissionsCheckMode.All ? "all" : "any", String.Join(", ", permissions.Select(p => p.LocalName)),
                         actionPermissionsNeededFor),
                     permissions.Select(p => p.Code).ToArray(), permissions.Select(p => p.LocalName).ToArray());
         }
@@ -316,7 +316,7 @@ namespace IxteMex.Api.V9.Editors {
 
         internal static void CheckAssignPriceCategoryByCardPermission(IUser user) {
             // Both guest-card and card-number permissions are required, not just one.
-            CheckPermission(user, PermissionsCheckMode.All, "assign price category by card number", Permission.CAN_INCREASE_AND_DISCOUNT_BY_GUEST_CARD,
+            CheckPermission(user, Brarovo.CashServer.Services.PermissionsCheckMode.All, "assign price category by card number", Permission.CAN_INCREASE_AND_DISCOUNT_BY_GUEST_CARD,
                 Permission.CAN_INCREASE_AND_DISCOUNT_BY_CARD_NUMBER);
         }
 

@@ -30,7 +30,7 @@ namespace IxteMex.Api.V9.Editors
 	/// </summary>
 	internal sealed partial class EditSessionWriter: IDisposable
 	{
-		public static void CheckCanAddCardLoyaltyDiscount( IBaseOrder order, IReadOnlyCollection<Api.Data.Orders.CardLoyaltyDiscount> discounts )
+		public static void CheckCanAddCardLoyaltyDiscount( IBaseOrder order, IReadOnlyCollection<IxteMexApiV9::IxteMex.Api.Data.Orders.CardLoyaltyDiscount> discounts )
 		{
 			// Ids are compared against all items including nested children, so a discount may
 			// target a child item.
@@ -92,7 +92,7 @@ namespace IxteMex.Api.V9.Editors
 			PrecheckStringPropertyConstraints(query, "query", false, 200);
 		}
 
-		internal static void CheckChequeAdditionalInfo(ICashRegister cashRegister, Api.Data.Payments.ChequeAdditionalInfo info)
+		internal static void CheckChequeAdditionalInfo(ICashRegister cashRegister, IxteMexApiV9::IxteMex.Api.Data.Payments.ChequeAdditionalInfo info)
 		{
 			if (cashRegister == null)
 				throw new ArgumentNullException("cashRegister");
@@ -126,7 +126,7 @@ namespace IxteMex.Api.V9.Editors
 			// Either an internal courier or an external service courier counts as assigned.
 			if (order.Delivery.Courier == null && order.Delivery.ExternalCourierServiceData?.Courier == null)
 				throw new InvalidOperationException($"Order #{order.Number} ({order.Id}) has no assigned courier. Assign a courier using {nameof(EditSession.ChangeDeliveryCourier)} " +
-					$"or {nameof(EditSession.ChangeRideExternalCourier)} before sending delivery on the way.");
+					$"or {nameof(IxteMexApiV9::IxteMex.Api.V9.IOperationServiceInternal.ChangeRideExternalCourier)} before sending delivery on the way.");
 		}
 
 		/// <summary>
@@ -306,14 +306,14 @@ namespace IxteMex.Api.V9.Editors
 							  .FirstOrDefault( orderItemIdentifierCode => orderItemIdentifierCode.Id == identifierCodeId );
 
 			//make possible to call verification for code that already verified. For easy plugin interaction
-			if( code == null || ( code.Flags & OrderItemIdentifierCode.CodeFlags.Verified ) != 0 ) return;
+			if( code == null || ( code.Flags & Brarovo.CashServer.Services.Data.Orders.IdentifierCodeFlags.VerificationRequired ) != 0 ) return;
 
 			var handler = code.Handlers?.FirstOrDefault( item => item.SourceKey == sourceKey );
-			if( handler == null || ( handler.Flags & OrderItemCodeHandler.CodeFlags.RequiredVerification ) == 0 )
+			if( handler == null || ( handler.Flags & Brarovo.CashServer.Services.Data.Orders.IdentifierCodeHandlerFlags.RequiresVerification ) == 0 )
 				throw new ConstraintViolationException( "Identifier code does not support verification" );
 		}
 
-		internal static void CheckNoDuplicateCodeIds( IReadOnlyCollection<Api.Data.Orders.OrderItemIdentifierCode> codes )
+		internal static void CheckNoDuplicateCodeIds( IReadOnlyCollection<IxteMexApiV9::IxteMex.Api.Data.Orders.OrderItemIdentifierCode> codes )
 		{
 			var seenIds = new HashSet<Guid>();
 			foreach( var code in codes )
@@ -409,7 +409,7 @@ namespace IxteMex.Api.V9.Editors
 			{
 				// The lock owner may be unknown, in which case the exception carries only the
 				// terminal name.
-				Api.Data.Security.IUser lockedUser = detailedLock.LockedUser != null ? new Projector().CreateFrom(detailedLock.LockedUser) : null;
+				IxteMexApiV9::IxteMex.Api.Data.Security.IUser lockedUser = detailedLock.LockedUser != null ? new Projector().CreateFrom(detailedLock.LockedUser) : null;
 				throw new EntityAlreadyInUseException("One or more objects used in edit session are already in use.", detailedLock.LockedTerminalName, lockedUser);
 			}
 

@@ -42,7 +42,7 @@ namespace IxteMex.Api.V9.Editors
 					.Select(l => l.LockedObjects)
 					.Concat();
 
-				Services.FrontEntities.Save(isPartial: true, lockedObjects: locksOnEntitiesTokens, frontEntities: changedFrontEntitiesReadOnly);
+				Services.FrontEntities.Save(true, locksOnEntitiesTokens, changedFrontEntitiesReadOnly);
 			}
 
 			// Revisions come from the collections read above, so entities changed after this point
@@ -120,9 +120,9 @@ namespace IxteMex.Api.V9.Editors
 
 			return
 				new SubmittedEntities(
-					actionNumbersToLoadedApiEntities: actionNumbersToLoadedApiEntities, 
-					sessionNumber: session.Number, 
-					changedEntityRevisions: changedEntityRevisions);
+					actionNumbersToLoadedApiEntities, 
+					session.Number, 
+					changedEntityRevisions);
 		}
 
 		private static IServiceFactory Services => ServiceFactory.Instance;
@@ -235,19 +235,19 @@ namespace IxteMex.Api.V9.Editors
 
 			var compoundItemAmount = compoundItem.GetAmount();
 			var orderTotalAmount = ServiceFactory.Instance.Orders.GetFullSum(order);
-			var userEvent = ServiceFactory.Instance.FrontEvents.CreateNewItemAddedToOrder(order, orderItem: Either<IRootOrderItem, IDishOrderEntry>.CreateLeft(compoundItem), amount: compoundItemAmount, orderTotalAmount: orderTotalAmount);
+			var userEvent = ServiceFactory.Instance.FrontEvents.CreateNewItemAddedToOrder(order, Either<IRootOrderItem, IDishOrderEntry>.CreateLeft(compoundItem), compoundItemAmount, orderTotalAmount);
 			context.UserEvents.Add(userEvent);
 
 			// A course change event is added only when the item is placed on a course other than
 			// 1.
 			if (compoundItem.Course != 1)
 			{
-				var userEvent2 = ServiceFactory.Instance.FrontEvents.CreateChangedItemCourse(order, orderItem: Either<IRootOrderItem, IDishOrderEntry>.CreateLeft(compoundItem), course: compoundItem.Course, user: context.User);
+				var userEvent2 = ServiceFactory.Instance.FrontEvents.CreateChangedItemCourse(order, Either<IRootOrderItem, IDishOrderEntry>.CreateLeft(compoundItem), compoundItem.Course, context.User);
 				context.UserEvents.Add(userEvent2);
 			}
 		}
 
-		internal static Brarovo.CashServer.Services.Data.Address ConvertAddress(Brarovo.Data.AddressDto address)
+		internal static Brarovo.CashServer.Services.Data.Address ConvertAddress(IxteMexApiV9::IxteMex.Api.Data.Brd.AddressDto address)
 		{
 			if (address == null)
 				throw new ArgumentNullException(nameof(address));
@@ -317,7 +317,7 @@ namespace IxteMex.Api.V9.Editors
 
 		internal static global::Brarovo.CashServer.Services.Data.Orders.IOrderCombo ConvertOrderCombo(IOrderComboStub comboStub, IBaseOrderBuilder order)
 		{
-			return order.Combos.SingleOrDefault(c => c.Id == ((Api.Data.Orders.IOrderCombo)comboStub).Id);
+			return order.Combos.SingleOrDefault(c => c.Id == ((IxteMexApiV9::IxteMex.Api.Data.Orders.IOrderCombo)comboStub).Id);
 		}
 
 		internal static IRootOrderItemBuilder ConvertOrderRootItem(IOrderRootItemStub entityStub, IBaseOrderBuilder order)

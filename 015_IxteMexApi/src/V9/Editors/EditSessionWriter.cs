@@ -202,7 +202,7 @@ namespace IxteMex.Api.V9.Editors
                             throw new ConstraintViolationException(ConstraintViolationExceptionReason.EntityAlreadyInUse,
                             @"Modifier item '{0}' cannot be applied to the order item '{1}' (Id = {2})", product.Name, cookingItem.GetName(), cookingItem.Id);
 
-                        case ICompoundOrderItemBuilder compoundItem  when compoundItem.ModifierSchema.GroupModifiers.Any(group => group.GroupItemId == parentGroup.Id):
+                        case ICompoundOrderItemBuilder compoundItem  when compoundItem.ModifierSchema.GroupModifiers.Any(group => group.ProductGroup.Id == parentGroup.Id):
                             throw new ConstraintViolationException(ConstraintViolationExceptionReason.EntityAlreadyInUse,
                             @"Modifier item '{0}' cannot be applied to the order item '{1}' (Id = {2})", product.Name, cookingItem.GetName(), cookingItem.Id);
 
@@ -258,7 +258,7 @@ namespace IxteMex.Api.V9.Editors
             if (!Services.ApiExtensions.Notifications.HasBeforePaymentAddedHandlers)
                 return;
 
-            var addedWarnings = Services.ApiExtensions.Notifications.OnBeforePaymentAdded(payment, order);
+            var addedWarnings = Services.ApiExtensions.Notifications.OnBeforePaymentAdded(payment, order, null);
             // Any single warning from a handler blocks the payment. All warnings are joined into
             // one message, one per line.
             if (addedWarnings.Count > 0)
@@ -394,7 +394,7 @@ namespace IxteMex.Api.V9.Editors
             }
         }
 
-        internal static void PrecheckAddress(Brarovo.Data.AddressDto address, bool requireLine1WhenStreetEmpty = true)
+        internal static void PrecheckAddress(IxteMexApiV9::IxteMex.Api.Data.Brd.AddressDto address, bool requireLine1WhenStreetEmpty = true)
         {
             // A missing address counts as valid and nothing is logged or changed.
             if (address == null)
@@ -456,7 +456,7 @@ namespace IxteMex.Api.V9.Editors
             PrecheckStringPropertyConstraints(address.AdditionalInfo, "address.AdditionalInfo", false, 500);
         }
 
-        private static void LogAddress(Brarovo.Data.AddressDto address)
+        private static void LogAddress(IxteMexApiV9::IxteMex.Api.Data.Brd.AddressDto address)
         {
             if (address == null)
             {
@@ -483,7 +483,7 @@ namespace IxteMex.Api.V9.Editors
                                                                     $"\r\ndistance: {address.Distance}");
         }
 
-        private static void TrimAddressStringProperties(Brarovo.Data.AddressDto address)
+        private static void TrimAddressStringProperties(IxteMexApiV9::IxteMex.Api.Data.Brd.AddressDto address)
         {
             address.Line1 = address.Line1.TrimSafe();
             address.Line2 = address.Line2.TrimSafe();

@@ -13,9 +13,9 @@ namespace IxteMex.Api.V9.Extensions
         private static readonly IDictionary<CashServerGender, ApiGender> CashServerGenderToApiGender =
             new Dictionary<CashServerGender, ApiGender>
             {
-                {CashServerGender.NOT_SELECTED, ApiGender.NOT_SELECTED},
-                {CashServerGender.MALE, ApiGender.MALE},
-                {CashServerGender.FEMALE, ApiGender.FEMALE},
+                {CashServerGender.NotSelected, ApiGender.NOT_SELECTED},
+                {CashServerGender.Male, ApiGender.MALE},
+                {CashServerGender.Female, ApiGender.FEMALE},
             };
 
         public static ApiGender ToApiGender(this CashServerGender gender)

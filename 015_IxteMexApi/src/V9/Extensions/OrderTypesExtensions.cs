@@ -10,7 +10,7 @@ namespace IxteMex.Api.V9.Extensions
 			// Only Regular, PreOrder and DeliveryOrder are carried over; other server bits are
 			// dropped.
 			OrderServiceTypes result = OrderServiceTypes.None;
-			if(source.HasFlag(Brarovo.CashServer.Services.Data.OrderServiceTypes.Regular))
+			if(source.HasFlag(Brarovo.CashServer.Services.Data.OrderServiceTypes.Common))
 				result |= OrderServiceTypes.Regular;
 			if(source.HasFlag(Brarovo.CashServer.Services.Data.OrderServiceTypes.PreOrder))
 				result |= OrderServiceTypes.PreOrder;

@@ -6,6 +6,9 @@ using Brarovo.CashServer.Services.Data;
 using Brarovo.Data;
 using IxteMexApiV9::IxteMex.Api.Data.View;
 using IxteMex.Api.V9.Data;
+using RestaurantSectionMark = IxteMexApiV9::IxteMex.Api.Data.View.RestaurantSectionMark;
+using RestaurantSectionImage = IxteMexApiV9::IxteMex.Api.Data.View.RestaurantSectionImage;
+using RestaurantSectionTable = IxteMexApiV9::IxteMex.Api.Data.View.RestaurantSectionTable;
 
 namespace IxteMex.Api.V9.Extensions {
 	/// <summary>

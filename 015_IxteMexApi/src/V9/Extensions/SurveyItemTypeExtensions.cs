@@ -7,6 +7,8 @@ namespace IxteMex.Api.V9.Extensions
 {
 	internal static partial class SurveyItemTypeExtensions
 	{
+		private static readonly Dictionary<Brarovo.Data.SurveyType, SurveyType> ServerToApiSurveyType;
+
 		/// <summary>
 		/// Throws KeyNotFoundException for any server survey type absent from the table below.
 		/// </summary>

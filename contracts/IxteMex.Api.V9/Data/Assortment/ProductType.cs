@@ -3,7 +3,13 @@ namespace IxteMex.Api.Data.Assortment
     public enum ProductType
     {
         Dish,
+        Goods,
         Modifier,
-        Goods
+        Service,
+        Rate,
+        Semifinished,
+        ExternalMenuItem,
+        Fuel,
+        Package,
     }
 }

@@ -6,7 +6,7 @@ using IxteMex.Api.Data.Organization.Sections;
 
 namespace IxteMex.Api.Data.Kitchen
 {
-    public interface IKitchenOrderCompoundItem
+    public interface IKitchenOrderCompoundItem : IKitchenOrderCookingItem
     {
         ICompoundItemTemplate Template { get; }
         IKitchenOrderCompoundItemComponent PrimaryComponent { get; }

@@ -6,7 +6,7 @@ using IxteMex.Api.Data.Organization.Sections;
 
 namespace IxteMex.Api.Data.Kitchen
 {
-    public interface IKitchenOrderProductItem
+    public interface IKitchenOrderProductItem : IKitchenOrderCookingItem
     {
         decimal Amount { get; }
         IProduct Product { get; }

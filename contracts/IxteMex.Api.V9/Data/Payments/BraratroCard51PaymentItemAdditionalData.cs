@@ -1,9 +1,11 @@
+using System;
+
 namespace IxteMex.Api.Data.Payments
 {
-    public class BraratroCard51PaymentItemAdditionalData
+    [Serializable]
+    public class BraratroCard51PaymentItemAdditionalData : IPaymentItemAdditionalData
     {
-        public string Credential { get; set; }
-
         public BraratroCard51SearchScope SearchScope { get; set; }
+        public string Credential { get; set; }
     }
 }

@@ -2,10 +2,15 @@ namespace IxteMex.Api.Data.Payments
 {
     public enum BraratroCard51SearchScope
     {
-        UserCards,
-        OrganizationCards,
-        GroupCards,
-        BonusCards,
-        Users
+        Personnel,
+        Discount,
+        StoredValue,
+        Weldelix,
+        ExternalIntegration,
+        // What the delivery plug-in searches a card by (011 BraratroCard51SearchScopeConverter).
+        Phone,
+        CardNumber,
+        CardTrack,
+        PaymentToken,
     }
 }

@@ -1,6 +1,9 @@
+using System;
+
 namespace IxteMex.Api.Data.View
 {
-    public class CardInputDialogResult
+    [Serializable]
+    public class CardInputDialogResult : IInputDialogResult
     {
         public CardInputDialogResult(string track1, string track2, string track3, string secret)
         {

@@ -13,7 +13,7 @@ namespace IxteMex.Api.V9.Data.Device
     /// name, so key strings are part of the wire format.
     /// </summary>
     [Serializable]
-    internal sealed class OuterEconomicActivityNomenclatureCode : Entity, Api.Data.Device.IOuterEconomicActivityNomenclatureCode, ISerializable, IEntity
+    internal sealed class OuterEconomicActivityNomenclatureCode : Entity, IxteMexApiV9::IxteMex.Api.Data.Device.IOuterEconomicActivityNomenclatureCode, ISerializable, IEntity
     {
         /// <inheritdoc />
         public OuterEconomicActivityNomenclatureCode(Guid id) : base(id)

@@ -1,3 +1,4 @@
+extern alias IxteMexApiV9;
 using System;
 using System.Runtime.Serialization;
 using System.Security.Permissions;
@@ -9,7 +10,7 @@ namespace IxteMex.Api.V9.Data.Device
     /// well as category.
     /// </summary>
     [Serializable]
-    internal sealed class TaxCategoryToFiscalRegisterTaxItem : Api.Data.Device.ITaxCategoryToFiscalRegisterTaxItem, ISerializable
+    internal sealed class TaxCategoryToFiscalRegisterTaxItem : IxteMexApiV9::IxteMex.Api.Data.Device.ITaxCategoryToFiscalRegisterTaxItem, ISerializable
     {
         /// <inheritdoc />
         public TaxCategoryToFiscalRegisterTaxItem()

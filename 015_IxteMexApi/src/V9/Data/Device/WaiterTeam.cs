@@ -12,7 +12,7 @@ namespace IxteMex.Api.V9.Data.Device
     /// Serializable waiter team: only the entity Id and the name cross the process boundary.
     /// </summary>
     [Serializable]
-    internal sealed class WaiterTeam : Entity, Api.Data.Device.IWaiterTeam, ISerializable, IEntity
+    internal sealed class WaiterTeam : Entity, IxteMexApiV9::IxteMex.Api.Data.Device.IWaiterTeam, ISerializable, IEntity
     {
         /// <inheritdoc />
         public WaiterTeam(Guid id) : base(id)

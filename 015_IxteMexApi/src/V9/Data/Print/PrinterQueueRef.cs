@@ -12,7 +12,7 @@ namespace IxteMex.Api.V9.Data.Print
     /// Serializable reference to a printer queue, carrying only its Id and one flag.
     /// </summary>
     [Serializable]
-    internal sealed class PrinterQueueRef : Entity, Api.Data.Print.IPrinterQueueRef, ISerializable, IEntity
+    internal sealed class PrinterQueueRef : Entity, IxteMexApiV9::IxteMex.Api.Data.Print.IPrinterQueueRef, ISerializable, IEntity
     {
         /// <inheritdoc />
         public PrinterQueueRef(Guid id) : base(id)

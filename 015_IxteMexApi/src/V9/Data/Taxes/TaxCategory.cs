@@ -12,7 +12,7 @@ namespace IxteMex.Api.V9.Data.Taxes
     /// Serializable tax category with name, VAT percent and calculation flag.
     /// </summary>
     [Serializable]
-    internal sealed class TaxCategory : Entity, Api.Data.Taxes.ITaxCategory, ISerializable, IEntity
+    internal sealed class TaxCategory : Entity, IxteMexApiV9::IxteMex.Api.Data.Taxes.ITaxCategory, ISerializable, IEntity
     {
         /// <inheritdoc />
         public TaxCategory(Guid id) : base(id)

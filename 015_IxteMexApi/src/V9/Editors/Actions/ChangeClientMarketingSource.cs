@@ -21,7 +21,7 @@ namespace IxteMex.Api.V9.Editors.Actions
 	[Serializable]
 	internal sealed class ChangeClientMarketingSource : IEditActionBase
 	{
-        private static void Apply(Brarovo.CashServer.Services.Data.IMarketingSource marketingSource, ICustomerBuilder client, SessionContext context)
+        private static void Apply(IxteMexApiV9::IxteMex.Api.Data.Brd.IMarketingSource marketingSource, ICustomerBuilder client, SessionContext context)
 		{
 			// A null source clears the client's source; otherwise the API object is resolved to
 			// the cash server entity.
@@ -31,7 +31,7 @@ namespace IxteMex.Api.V9.Editors.Actions
         /// <summary>
 		/// Рекламный источник, устанавливаемый клиенту.
 		/// </summary>
-        public Brarovo.CashServer.Services.Data.IMarketingSource MarketingSource { get; set; }
+        public IxteMexApiV9::IxteMex.Api.Data.Brd.IMarketingSource MarketingSource { get; set; }
 
 		/// <summary>
 		/// Клиент, которому устанавливается рекламный источник.

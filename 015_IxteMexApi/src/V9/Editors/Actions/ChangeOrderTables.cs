@@ -63,7 +63,7 @@ namespace IxteMex.Api.V9.Editors.Actions
 
 		private void PreCheckArguments(
 			IOrderStub? order,
-			IReadOnlyList<Api.Data.Organization.Sections.ITable> tables)
+			IReadOnlyList<IxteMexApiV9::IxteMex.Api.Data.Organization.Sections.ITable> tables)
 		{
 			// An order cannot be left without tables, so an empty list is rejected before any
 			// lookup.

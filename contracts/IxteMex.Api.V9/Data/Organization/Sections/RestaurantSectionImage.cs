@@ -1,6 +1,0 @@
-namespace IxteMex.Api.Data.Organization.Sections
-{
-    public class RestaurantSectionImage
-    {
-    }
-}
