@@ -477,7 +477,7 @@ namespace IxteMex.Api.V9
         /// <summary>
         /// The handler maps an order id to cheque extensions for the bill cheque.
         /// </summary>
-        internal IDisposable SubscribeOnBillChequePrinting(IRemotableFunc<Guid, Brarovo.CashServer.Services.Data.ChequeExtensions> handler, IPluginHost plugin)
+        internal IDisposable SubscribeOnBillChequePrinting(IRemotableFunc<Guid, IxteMexApiV9::IxteMex.Api.Data.Documents.ChequeExtensions> handler, IPluginHost plugin)
         {
             return Subscribe(billChequePrintingSubscriptions, handler, plugin, "BillChequePrinting");
         }
@@ -501,7 +501,7 @@ namespace IxteMex.Api.V9
         }
 
         internal IDisposable SubscribeOnDocumentInvoicePrinting(
-            IRemotableFunc<IxteMexApiV9::IxteMex.Api.Data.Documents.IDocument, Brarovo.CashServer.Services.Data.ChequeExtensions> handler,
+            IRemotableFunc<IxteMexApiV9::IxteMex.Api.Data.Documents.IDocument, IxteMexApiV9::IxteMex.Api.Data.Documents.ChequeExtensions> handler,
             IPluginHost plugin)
         {
             return Subscribe(documentInvoicePrintingSubscriptions, handler, plugin, "DocumentInvoicePrinting");
