@@ -8,18 +8,14 @@ using Brarovo.Framework.Remoting.Server;
 using Brarovo.CashServer.Services;
 using IxteMex.Api.V10Preview2.Extensions;
 using IxteMex.Localization;
-using IxteMex.Api.Utils;
 using IxteMexApiV10::IxteMex.Api.RemotingHelpers;
-using IxteMex.Api.ApiModuleFacade;
-using IxteMex.Api.ApiModuleFacade.DataProxy;
 using IxteMexApiV10::IxteMex.Api.Data.Common;
 using IxteMexApiV10::IxteMex.Api.Data.Orders;
 using IxteMexApiV10::IxteMex.Api.Data.Organization;
-using IxteMex.Api.Events.Aggregates.Orders;
 using IxteMexApiV10::IxteMex.Api.UI;
 using Address = Brarovo.Data.Address;
 using Brarovo.Data.CRM;
-using Prebills = Brarovo.Framework.Data.Prebills;
+using ILogger = log4net.ILog;
 
 namespace IxteMex.Api.V10Preview2
 {

@@ -36,6 +36,9 @@ namespace IxteMex.Api.V10Preview2
         /// </summary>
         private static IServiceFactory Services => ServiceFactory.Instance;
 
+        private readonly IxteMex.Api.Ipc.IPluginHost plugin;
+        private readonly NotificationsProvider provider;
+
         public NotificationService(IxteMex.Api.Ipc.IPluginHost plugin, NotificationsProvider provider)
         {
             // Both dependencies are required. A null one fails here instead of failing later

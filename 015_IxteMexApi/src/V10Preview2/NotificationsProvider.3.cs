@@ -334,9 +334,9 @@ namespace IxteMex.Api.V10Preview2
 		/// <summary>
 		/// Обработчик события <see cref="INotifications.CurrentCultureChanged" />.
 		/// </summary>
-		public void OnCurrentCultureChanged((System.Globalization.CultureInfo Old, System.Globalization.CultureInfo New) culture)
+		public void OnCurrentCultureChanged((System.Globalization.CultureInfo currentCulture, System.Globalization.CultureInfo currentUICulture) culture)
 		{
-			// Handlers receive the old and new culture together as one tuple.
+			// Handlers receive the culture and the UI culture together as one tuple.
 			if (!HasCurrentCultureChangedHandlers)
 				return;
 

@@ -15,7 +15,6 @@ using Brarovo.CashServer.Services.EntityBuilders.Orders;
 using Brarovo.CashServer.Services.Plugins;
 using IxteMexApiV10::IxteMex.Api.Data.Orders;
 using IxteMexApiV10::IxteMex.Api.Exceptions;
-using IxteMex.Api.Infrastructure.Properties;
 using IxteMexApiV10::IxteMex.Api.RemotingHelpers;
 using IxteMexApiV10::IxteMex.Api.UI;
 using IxteMex.Api.V10Preview2.Data;

@@ -124,6 +124,46 @@ namespace IxteMex.Api.V10Preview2 {
 		#endregion
 
 
+		private readonly Subject<IScreen> screenChanged;
+		private readonly Subject<(Orders.IOrder, IUser)> orderBillCancelled;
+		private readonly Subject<StornedPastOrderInfo> pastOrderStorned;
+		private readonly ReadOptimizedConcurrentCollection<Subscription<IRemotableAction<(IReceiptPrinter, IViewManager)>>> cafeSessionOpeningSubscriptions;
+		private readonly ReadOptimizedConcurrentCollection<Subscription<IRemotableAction<(IReceiptPrinter, IViewManager)>>> cafeSessionClosingSubscriptions;
+		private readonly ReadOptimizedConcurrentCollection<Subscription<IRemotableAction<(Orders.IOrder, IPointOfSale, IOperationService, IViewManager, INavigatingToPaymentScreenOperationContext)>>> navigatingToPaymentScreenSubscriptions;
+		private readonly ReadOptimizedConcurrentCollection<Subscription<IRemotableAction<(IPaymentScreenUpdatedContext Context, IViewManager ViewManager)>>> paymentScreenUpdatedSubscriptions;
+		private readonly ReadOptimizedConcurrentCollection<Subscription<IRemotableAction<(Orders.IOrder, IReadOnlyCollection<IxteMexApiV10::IxteMex.Api.Data.Orders.IOrderCookingItem>, IOperationService, IViewManager)>>> beforeServiceChequeSubscriptions;
+		private readonly ReadOptimizedConcurrentCollection<Subscription<IRemotableAction<(Orders.IOrder, IOperationService, IViewManager)>>> serviceChequePrintedSubscriptions;
+		private readonly ReadOptimizedConcurrentCollection<Subscription<IRemotableAction<(Orders.IOrder, IUser, IOperationService, IViewManager)>>> beforeOrderBillSubscriptions;
+		private readonly ReadOptimizedConcurrentCollection<Subscription<IRemotableAction<(Guid, IUser, IOperationService, IViewManager)>>> beforeOrderBillWithOrderIdSubscriptions;
+		private readonly ReadOptimizedConcurrentCollection<Subscription<IRemotableFunc<Guid, ChequeExtensions>>> billChequePrintingSubscriptions;
+		private readonly ReadOptimizedConcurrentCollection<Subscription<IRemotableFunc<Guid, ShortenedChequeExtensions>>> cashChequePrintingSubscriptions;
+		private readonly ReadOptimizedConcurrentCollection<Subscription<IRemotableFunc<IxteMexApiV10::IxteMex.Api.Data.Documents.IDocument, ChequeExtensions>>> documentInvoicePrintingSubscriptions;
+		private readonly ReadOptimizedConcurrentCollection<Subscription<IRemotableAction<(Orders.IOrder, Guid, IUser)>>> orderStornedSubscriptions;
+		private readonly ReadOptimizedConcurrentCollection<Subscription<IRemotableAction<(IReserve, Guid)>>> reserveRestoredSubscriptions;
+		private readonly ReadOptimizedConcurrentCollection<Subscription<IRemotableAction<(Orders.IOrder, Guid[], IUser)>>> orderSplittedByCashRegistersSubscriptions;
+		private readonly ReadOptimizedConcurrentCollection<Subscription<IRemotableAction<(Orders.IOrder, IReadOnlyCollection<IOrderRootItem>, IReadOnlyCollection<IOrderCompoundItemComponent>, IReadOnlyCollection<IOrderModifierItem>, IUser, IViewManager)>>> beforeAddOrderItemsSubscriptions;
+		private readonly ReadOptimizedConcurrentCollection<Subscription<IRemotableAction<(Orders.IOrder, IReadOnlyCollection<IOrderRootItem>, IReadOnlyCollection<IOrderModifierItem>, Orders.IDeletionMethod, IUser, IViewManager)>>> beforeDeletePrintedItemsSubscriptions;
+		private readonly ReadOptimizedConcurrentCollection<Subscription<IRemotableAction<(Orders.IOrder, IReadOnlyCollection<IOrderRootItem>, IReadOnlyCollection<IOrderModifierItem>, IUser, IViewManager)>>> beforeDeleteNonPrintedItemsSubscriptions;
+		private readonly ReadOptimizedConcurrentCollection<Subscription<IRemotableAction<(Orders.IOrder, IUser, IViewManager)>>> beforeDeleteOrderSubscriptions;
+		private readonly ReadOptimizedConcurrentCollection<Subscription<IRemotableAction<VoidValue>>> cardScanningSubscriptions;
+		private readonly ReadOptimizedConcurrentCollection<Subscription<IRemotableAction<VoidValue>>> cardScanningFailedSubscriptions;
+		private readonly ReadOptimizedConcurrentCollection<Subscription<IRemotableFunc<IxteMexApiV10::IxteMex.Api.Data.Device.CardScannedEventArgs, bool>>> cardScannedSubscriptions;
+		private readonly ReadOptimizedConcurrentCollection<Subscription<IRemotableFunc<(string, Orders.IOrder, IOperationService, IViewManager), bool>>> orderEditBarcodeScannedSubscriptions;
+		private readonly ReadOptimizedConcurrentCollection<Subscription<IRemotableFunc<(IxteMexApiV10::IxteMex.Api.Data.View.CardInputDialogResult, Orders.IOrder, IOperationService, IViewManager), bool>>> orderEditCardSlidedSubscriptions;
+		private readonly ReadOptimizedConcurrentCollection<Subscription<IRemotableFunc<(Orders.IOrder, bool), IPointOfSale>>> billChequePosResolvingSubscriptions;
+		private readonly ReadOptimizedConcurrentCollection<Subscription<IRemotableAction<(Orders.IOrder, IReadOnlyCollection<IPaymentItem>, IOperationService, IViewManager)>>> beforeDoChequeSubscriptions;
+		private readonly ReadOptimizedConcurrentCollection<Subscription<IRemotableAction<(Orders.IOrder, IViewManager)>>> beforeOrganizationDetailsEditedSubscriptions;
+		private readonly ReadOptimizedConcurrentCollection<Subscription<IRemotableAction<(CultureInfo, CultureInfo)>>> currentCultureChangedSubscriptions;
+		private readonly ReadOptimizedConcurrentCollection<Subscription<IRemotableAction<(IxteMexApiV10::IxteMex.Api.Data.Payments.IPaymentItem, Orders.IOrder, IViewManager)>>> beforePaymentAddedSubscriptions;
+		private readonly ReadOptimizedConcurrentCollection<Subscription<IRemotableAction<(Orders.IOrder, Orders.IOrder, IOperationService, IViewManager)>>> childOrderCreatedSubscriptions;
+		private readonly ReadOptimizedConcurrentCollection<Subscription<IRemotableFunc<IDictionary<string, string>, IReadOnlyCollection<string>>>> beforeCustomDataClearSubscriptions;
+		private readonly ReadOptimizedConcurrentCollection<Subscription<IRemotableAction<(Orders.IOrder, IViewManager, IOperationService)>>> beforeProceedOrderPaymentSubscriptions;
+		private readonly ReadOptimizedConcurrentCollection<Subscription<IRemotableFunc<(Guid OrderId, IViewManager ViewManager), GetEInvoiceNumberResult>>> getEInvoiceNumberSubscriptions;
+		private readonly ReadOptimizedConcurrentCollection<Subscription<IRemotableFunc<(Guid OrderId, bool EinvoiceOk), bool>>> confirmEInvoiceNumberProcessedSubscriptions;
+		private readonly ReadOptimizedConcurrentCollection<Subscription<IRemotableAction<(Guid OrderId, IReadOnlyCollection<(Guid OrderItemId, decimal Count)> Items, Guid RemovalTypeId)>>> partialOrderItemsRemovalTypeSelectedSubscriptions;
+		private readonly ReadOptimizedConcurrentCollection<Subscription<IRemotableAction<(Guid OrderId, Guid RemovalTypeId)>>> removalTypeSelectedSubscriptions;
+		private readonly ReadOptimizedConcurrentCollection<Subscription<IRemotableAction<(IDeliveryOrder, IxteMexApiV10::IxteMex.Api.UI.IViewManager)>>> beforeDeliverySendSubscriptions;
+
 		/// <summary>
 		/// Every collection and subject is created here, so each Has...Handlers property and each
 		/// Subscribe... method can read its collection without a null check from the moment the

@@ -60,10 +60,10 @@ namespace IxteMex.Api.V10Preview2.Data
             result.ZeroAmountModifiersData = original.ZeroAmountModifiersData
                 .Select(CreateFrom)
                 .ToList();
-            // A component reads its food value with isModifier false, while a modifier below reads
-            // it with isModifier true, so the same dish can give different values in the two
+            // A component reads its food value with coerceProductSize false, while a modifier below reads
+            // it with coerceProductSize true, so the same dish can give different values in the two
             // roles.
-            result.FoodValue = original.Dish.TryGetFoodValue(size, isModifier: false).ToApiFoodValue();
+            result.FoodValue = original.Dish.TryGetFoodValue(size, coerceProductSize: false).ToApiFoodValue();
             return result;
         }
 
@@ -120,7 +120,7 @@ namespace IxteMex.Api.V10Preview2.Data
             result.BaseOrderModifierId = original.BaseOrderItemId;
             // Food value is looked up as a modifier for the parent's size; a null size is passed
             // on as is.
-            result.FoodValue = original.Dish.TryGetFoodValue(size, isModifier: true).ToApiFoodValue();
+            result.FoodValue = original.Dish.TryGetFoodValue(size, coerceProductSize: true).ToApiFoodValue();
             return result;
         }
 

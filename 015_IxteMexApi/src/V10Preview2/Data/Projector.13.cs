@@ -5,6 +5,12 @@ namespace IxteMex.Api.V10Preview2.Data {
     using IxteMexApiV10::IxteMex.Api;
     internal sealed partial class Projector {
         private sealed partial class elu {
+            public Projector aatm;
+            public Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity source;
+            public Brarovo.CashServer.Services.Data.PriceList.IOrderPrices orderPrices;
+            public System.Collections.Generic.IReadOnlyCollection<Brarovo.CashServer.Services.Data.Discounts.IAppliedDiscountItem> orderDiscounts;
+            public Brarovo.CashServer.Services.Data.PriceList.IOrderTaxes orderTaxes;
+
             /// <summary>
             /// Each projection passes the same source to aatm.CreateFrom, so every item projected
             /// through one elu instance is tied to the same order.

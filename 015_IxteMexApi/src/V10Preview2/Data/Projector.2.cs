@@ -6,7 +6,6 @@ using Brarovo.Data;
 using Brarovo.CashServer.Services;
 using Brarovo.CashServer.Services.Data;
 using Brarovo.CashServer.Services.Data.Orders;
-using Brarovo.CashServer.Services.PriceList;
 using Brarovo.Framework.Common;
 using IxteMexApiV10::IxteMex.Api.Data.Orders;
 using Brarovo.Framework.Data;
@@ -16,11 +15,8 @@ using IxteMex.Api.V10Preview2.Data.Organization;
 using IxteMex.Api.V10Preview2.Extensions;
 using AccountingMotion = IxteMexApiV10::IxteMex.Api.Data.Assortment.AccountingMotion;
 using Color = IxteMexApiV10::IxteMex.Api.Data.View.Color;
-using Document = IxteMexApiV10::IxteMex.Api.Data.Accounts.Document;
-using Money = Brarovo.Framework.Common.Money;
 using OrderAdjustmentCause = IxteMexApiV10::IxteMex.Api.Data.Orders.OrderAdjustmentCause;
 using OrderItemCourse = IxteMexApiV10::IxteMex.Api.Data.Orders.OrderItemCourse;
-using OrderTypesExtensions = IxteMex.Api.V10Preview2.Extensions.OrderTypesExtensions;
 using ProductExtensions = IxteMex.Api.V10Preview2.Extensions.ProductExtensions;
 using RgbColor = Brarovo.CashServer.Services.Data.RgbColor;
 
@@ -107,7 +103,7 @@ namespace IxteMex.Api.V10Preview2.Data
             // The price comes from the price list service, not from a field on the product, so it
             // reflects the price list at the time of conversion. Because of the cache, that is the
             // first conversion.
-            apiProduct.Price = Services.PriceList.GetPrice(product);
+            apiProduct.Price = Services.PriceList.GetPrice(product, null);
             apiProduct.CanSetOpenPrice = product.CalculateCanSetOpenPrice();
             // The nullable cast maps a missing default course to OrderItemCourse.Unknown rather
             // than null.
@@ -137,7 +133,7 @@ namespace IxteMex.Api.V10Preview2.Data
             apiProduct.BarcodeContainers = product.Barcodes.Select(CreateFrom).ToList();
             // The tax category is also resolved through the price list service before being
             // converted.
-            apiProduct.TaxCategory = CreateFrom(Services.PriceList.GetTaxCategory(product));
+            apiProduct.TaxCategory = CreateFrom(Services.PriceList.GetTaxCategory(product, null, null, null));
             apiProduct.OuterEconomicActivityNomenclatureCode = CreateFrom(product.OuterEconomicActivityNomenclatureCode);
             apiProduct.UseBalanceForSell = product.UseBalanceForSell;
             apiProduct.ProductTags = product.ProductTags.Select(CreateFrom).ToList();
@@ -433,7 +429,7 @@ namespace IxteMex.Api.V10Preview2.Data
             // The child list is computed each call from the products service for the given price
             // category, with null as the second argument. Group modifiers are not cached, so each
             // call builds a new list and a new GroupModifier.
-            apiBinding.Items = Services.Products.GetChildBindings(source, null, priceCategory).Select(CreateFrom).ToList();
+            apiBinding.Items = Services.Products.GetChildBindings(source, null, priceCategory, null, false).Select(CreateFrom).ToList();
             apiBinding.MinimumAmount = binding.MinimumAmount;
             apiBinding.MaximumAmount = binding.MaximumAmount;
             apiBinding.FreeOfChargeAmount = binding.FreeOfChargeAmount;

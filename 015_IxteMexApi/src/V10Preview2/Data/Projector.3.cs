@@ -11,6 +11,7 @@ using Brarovo.CashServer.Services.Data.PriceList;
 using Brarovo.CashServer.Services.Extensions;
 using CompoundOrderItem = IxteMex.Api.V10Preview2.Data.Orders.OrderCompoundItem;
 using IAppliedDiscountItem = Brarovo.CashServer.Services.Data.Discounts.IAppliedDiscountItem;
+using Entity = IxteMex.Api.Data.Entity;
 
 namespace IxteMex.Api.V10Preview2.Data
 {

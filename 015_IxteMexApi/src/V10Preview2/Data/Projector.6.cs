@@ -17,7 +17,8 @@ using Brarovo.Framework.Common.Concurrent;
 using IxteMex.Api.V10Preview2.Data.Orders;
 using IxteMex.Api.V10Preview2.Extensions;
 
-using DiscountItemAppliedNew = Brarovo.CashServer.Services.Data.Discounts.AppliedDiscountItem;
+using LocalTaxInfo = IxteMex.Api.V10Preview2.Data.Orders.LocalTaxInfo;
+using DiscountItem = IxteMex.Api.V10Preview2.Data.Orders.DiscountItem;
 
 namespace IxteMex.Api.V10Preview2.Data {
     using IxteMexApiV10::IxteMex.Api;

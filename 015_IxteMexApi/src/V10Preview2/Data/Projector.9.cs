@@ -6,6 +6,7 @@ using Brarovo.CashServer.Services.Data.Kitchen;
 using Brarovo.CashServer.Services.Extensions;
 using IxteMex.Api.V10Preview2.Extensions;
 using apiV13 = IxteMexApiV10::IxteMex.Api.Data;
+using Entity = IxteMex.Api.Data.Entity;
 
 namespace IxteMex.Api.V10Preview2.Data {
     using IxteMexApiV10::IxteMex.Api;

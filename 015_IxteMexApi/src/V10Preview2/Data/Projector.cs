@@ -37,6 +37,8 @@ using IPointOfSale = IxteMexApiV10::IxteMex.Api.Data.Organization.IPointOfSale;
 using IReserve = IxteMexApiV10::IxteMex.Api.Data.Brd.IReserve;
 using IDeliveryOrder = IxteMexApiV10::IxteMex.Api.Data.Orders.IDeliveryOrder;
 using IAppliedDiscountItem = Brarovo.CashServer.Services.Data.Discounts.IAppliedDiscountItem;
+using BarcodeContainer = IxteMex.Api.V10Preview2.Data.Assortment.BarcodeContainer;
+using Entity = IxteMex.Api.Data.Entity;
 
 namespace IxteMex.Api.V10Preview2.Data
 {

@@ -14,6 +14,7 @@ using IChoiceBindingEntry = Brarovo.CashServer.Services.Data.Orders.IChoiceBindi
 using IFixedChildChoiceBinding = Brarovo.CashServer.Services.Data.IFixedChildChoiceBinding;
 using IFixedGroupChoiceBinding = Brarovo.CashServer.Services.Data.IFixedGroupChoiceBinding;
 using IFixedSimpleChoiceBinding = Brarovo.CashServer.Services.Data.IFixedSimpleChoiceBinding;
+using PriceListItemKey = Brarovo.CashServer.Services.Data.PriceList.PriceListItemKey;
 
 namespace IxteMex.Api.V10Preview2.Editors {
     using IxteMexApiV10::IxteMex.Api;

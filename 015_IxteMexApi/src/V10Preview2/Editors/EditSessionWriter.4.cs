@@ -20,6 +20,7 @@ using OrderItemCourse = IxteMexApiV10::IxteMex.Api.Data.Orders.OrderItemCourse;
 using OrderItemIdentifierCode = IxteMexApiV10::IxteMex.Api.Data.Orders.OrderItemIdentifierCode;
 using OrderItemIdentifierCodeFlags = IxteMexApiV10::IxteMex.Api.Data.Orders.IdentifierCodeFlags;
 using WriteoffOptions = IxteMexApiV10::IxteMex.Api.Data.Orders.WriteoffOptions;
+using DeliveryStatus = Brarovo.CashServer.Services.Data.DeliveryStatus;
 
 namespace IxteMex.Api.V10Preview2.Editors
 {

@@ -8,11 +8,8 @@ using Brarovo.CashServer.Services;
 using Brarovo.CashServer.Services.Data;
 using Brarovo.CashServer.Services.Data.Deliveries;
 using Brarovo.CashServer.Services.Data.Discounts;
-using Brarovo.CashServer.Services.Data.GuestCards;
 using Brarovo.CashServer.Services.Data.Orders;
 using Brarovo.CashServer.Services.Data.PriceList;
-using Brarovo.CashServer.Services.Data.PrinterTasks;
-using Brarovo.CashServer.Services.Data.SyncServer;
 using Brarovo.CashServer.Services.EntityBuilders.Orders;
 using Brarovo.CashServer.Services.Extensions;
 using Brarovo.Common;
@@ -132,7 +129,7 @@ namespace IxteMex.Api.V10Preview2.Editors
         /// “<see cref="Brarovo.CashServer.Services.Data.OrderStatus.New"/>” status.</exception>
         public static void CheckOrderStatusIsOpen(OrderStatus orderStatus)
         {
-            if (orderStatus.NotIn(OrderStatus.Bill, OrderStatus.New))
+            if (orderStatus.NotIn(OrderStatus.BILL, OrderStatus.NEW))
             {
                 throw new ConstraintViolationException("Cannot apply changes to order with “{0}” status. Operation supported only for order in status “{1}” or “{2}”.",
                     orderStatus.ToApiOrderStatus(), (object) IxteMexApiV10::IxteMex.Api.Data.Orders.OrderStatus.New, (object) IxteMexApiV10::IxteMex.Api.Data.Orders.OrderStatus.Bill);
@@ -146,7 +143,7 @@ namespace IxteMex.Api.V10Preview2.Editors
         /// “<see cref="Brarovo.CashServer.Services.Data.OrderStatus.New"/>” or “<see cref="Brarovo.CashServer.Services.Data.OrderStatus.Closed"/>” status.</exception>
         public static void CheckOrderStatusIsOpenOrClosed(OrderStatus orderStatus)
         {
-            if (orderStatus.NotIn(OrderStatus.Bill, OrderStatus.New, OrderStatus.Closed))
+            if (orderStatus.NotIn(OrderStatus.BILL, OrderStatus.NEW, OrderStatus.CLOSED))
             {
                 throw new ConstraintViolationException(
                     "Cannot apply changes to order with “{0}” status. Operation supported only for order in status “{1}”, “{2}”or “{3}”.",
@@ -156,7 +153,7 @@ namespace IxteMex.Api.V10Preview2.Editors
 
         public static void CheckOrderStatusIsNotDeleted(OrderStatus orderStatus)
         {
-            if (orderStatus == OrderStatus.Deleted)
+            if (orderStatus == OrderStatus.DELETED)
             {
                 throw new ConstraintViolationException(
                     "Cannot apply changes to order with “{0}” status.",

@@ -12,7 +12,6 @@ using Brarovo.Framework.Common;
 using Brarovo.Framework.Security;
 
 using Address = Brarovo.CashServer.Services.Data.Address;
-using IAddress = Brarovo.CashServer.Services.Data.IAddress;
 using IBaseOrder = Brarovo.CashServer.Services.Data.Orders.IBaseOrder;
 using IBaseOrderEntity = Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity;
 using ICommonEntity = Brarovo.CashServer.Services.Data.ICommonEntity;

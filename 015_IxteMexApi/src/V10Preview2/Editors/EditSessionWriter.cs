@@ -28,6 +28,7 @@ namespace IxteMex.Api.V10Preview2.Editors
 	internal sealed partial class EditSessionWriter : IDisposable
 	{
 		private readonly SessionContext context;
+		private readonly EditSession session;
 
 		private readonly Dictionary<int, IActionResult> actionNumbersToCreatedApiEntities;
 

@@ -7,6 +7,8 @@ namespace IxteMex.Api.V10Preview2.Extensions
     using IxteMexApiV10::IxteMex.Api;
   internal static partial class ChooserDialogResultExtensions
   {
+    private static readonly Dictionary<IxteMexApiV10::IxteMex.Api.Data.Brd.ChooserDialogResult, ChooserDialogResult> ChooserDialogResultApiToCashServer;
+
     public static ChooserDialogResult ConvertToCashServer(
       this IxteMexApiV10::IxteMex.Api.Data.Brd.ChooserDialogResult chooserDialogResultApi)
     {

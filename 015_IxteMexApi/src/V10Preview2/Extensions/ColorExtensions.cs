@@ -7,6 +7,8 @@ namespace IxteMex.Api.V10Preview2.Extensions
     using IxteMexApiV10::IxteMex.Api;
   internal static partial class ColorExtensions
   {
+    private static readonly Color Transparent;
+
     /// <summary>
     /// A missing color becomes Transparent, with alpha 0 and white channels; any given color is
     /// fully opaque.

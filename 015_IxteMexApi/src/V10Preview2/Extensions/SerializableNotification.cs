@@ -11,6 +11,8 @@ namespace IxteMex.Api.V10Preview2.Extensions
     [Serializable]
     internal sealed partial class SerializableNotification<T> : INotification<T>, ISerializable
     {
+        private readonly IRemotableFunc<IRemotableAction<T>, IDisposable> notification;
+
         /// <summary>
         /// Remote subscription endpoint. Only the remotable subscribe function is serialized, so
         /// this wrapper is copied by value across the boundary while the function it wraps is
@@ -56,6 +58,8 @@ namespace IxteMex.Api.V10Preview2.Extensions
     [Serializable]
     internal sealed partial class SerializableNotification<T, TResult> : INotification<T, TResult>, ISerializable
     {
+        private readonly IRemotableFunc<IRemotableFunc<T, TResult>, IDisposable> notification;
+
         public SerializableNotification(
             RemotableFunc<IRemotableFunc<T, TResult>, IDisposable> notification)
         {

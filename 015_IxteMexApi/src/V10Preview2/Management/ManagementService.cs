@@ -62,9 +62,9 @@ namespace IxteMex.Api.V10Preview2.Management
                 .Select(x => new PluginInfo
                 (
                     x.Name,
+                    x.Type,
                     x.Version,
-                    x.AgentVersion,
-                    x.Position,
+                    x.SyncRevision,
                     Path.Combine(configsHomePath, x.Name),
                     Path.Combine(storageHomePath, x.Name),
                     Path.Combine(backupsHomePath, "Plugins", x.Name)

@@ -7,8 +7,10 @@ namespace IxteMex.Api.V10Preview2.OperationContexts
     using System;
     using Extensions;
 
-    internal sealed partial class NavigatingToPaymentScreenOperationContext : DisconnectableMarshalByRefObject, IxteMexApiV10::IxteMex.Api.OperationContexts.INavigatingToPaymentScreenOperationContext
+    internal sealed partial class NavigatingToPaymentScreenOperationContext : IxteMex.Api.Extensions.DisconnectableMarshalByRefObject, IxteMexApiV10::IxteMex.Api.OperationContexts.INavigatingToPaymentScreenOperationContext
     {
+        private readonly Brarovo.CashServer.Services.Api.PaymentScreenContext context;
+
         #region Constructors
 
         /// <summary>
