@@ -36,6 +36,9 @@ namespace IxteMex.Api.V10Preview2
 
     internal sealed partial class NotificationService : MarshalByRefObject, INotificationService
     {
+        private SerializableNotification<(IReceiptPrinter, IViewManager)> cafeSessionOpening;
+        private SerializableNotification<(IReceiptPrinter, IViewManager)> cafeSessionClosing;
+
         /// <summary>
         /// Each subscription runs the same pipeline. ObserveOn(Scheduler.Default) hands every
         /// notice to a pool thread, so a slow plugin handler never blocks the thread that raised

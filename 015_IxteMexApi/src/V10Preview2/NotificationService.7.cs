@@ -13,6 +13,20 @@ namespace IxteMex.Api.V10Preview2
 
     internal sealed partial class NotificationService : MarshalByRefObject, INotificationService
     {
+        private Extensions.SerializableNotification<ValueTuple<IxteMexApiV10::IxteMex.Api.Data.Orders.IOrder, IxteMexApiV10::IxteMex.Api.Data.Organization.IPointOfSale, IOperationService, UI::IViewManager, IxteMexApiV10::IxteMex.Api.OperationContexts.INavigatingToPaymentScreenOperationContext>> navigatingToPaymentScreen;
+        private Extensions.SerializableNotification<ValueTuple<IxteMexApiV10::IxteMex.Api.OperationContexts.IPaymentScreenUpdatedContext, UI::IViewManager>> paymentScreenUpdated;
+        private Extensions.SerializableNotification<ValueTuple<IxteMexApiV10::IxteMex.Api.Data.Orders.IOrder, IReadOnlyCollection<IxteMexApiV10::IxteMex.Api.Data.Orders.IOrderCookingItem>, IOperationService, UI::IViewManager>> beforeServiceCheque;
+        private Extensions.SerializableNotification<ValueTuple<IxteMexApiV10::IxteMex.Api.Data.Orders.IOrder, IOperationService, UI::IViewManager>> serviceChequePrinted;
+        private Extensions.SerializableNotification<ValueTuple<IxteMexApiV10::IxteMex.Api.Data.Orders.IOrder, IxteMexApiV10::IxteMex.Api.Data.Security.IUser, IOperationService, UI::IViewManager>> beforeOrderBill;
+        private Extensions.SerializableNotification<ValueTuple<Guid, IxteMexApiV10::IxteMex.Api.Data.Security.IUser, IOperationService, UI::IViewManager>> beforeOrderBillWithOrderId;
+        private Extensions.SerializableNotification<Guid, IxteMexApiV10::IxteMex.Api.Data.Cheques.ChequeExtensions> billChequePrinting;
+        private Extensions.SerializableNotification<Guid, IxteMexApiV10::IxteMex.Api.Data.Cheques.ShortenedChequeExtensions> cashChequePrinting;
+        private Extensions.SerializableNotification<IxteMexApiV10::IxteMex.Api.Data.Documents.IDocument, IxteMexApiV10::IxteMex.Api.Data.Cheques.ChequeExtensions> documentInvoicePrinting;
+        private Extensions.SerializableNotification<ValueTuple<IxteMexApiV10::IxteMex.Api.Data.Orders.IOrder, Guid, IxteMexApiV10::IxteMex.Api.Data.Security.IUser>> orderStorned;
+        private Extensions.SerializableNotification<ValueTuple<IxteMexApiV10::IxteMex.Api.Data.Brd.IReserve, Guid>> reserveRestored;
+        private Extensions.SerializableNotification<ValueTuple<IxteMexApiV10::IxteMex.Api.Data.Orders.IOrder, Guid[], IxteMexApiV10::IxteMex.Api.Data.Security.IUser>> orderSplittedByCashRegisters;
+        private Extensions.SerializableNotification<ValueTuple<IxteMexApiV10::IxteMex.Api.Data.Orders.IOrder, IReadOnlyCollection<IxteMexApiV10::IxteMex.Api.Data.Orders.IOrderRootItem>, IReadOnlyCollection<IxteMexApiV10::IxteMex.Api.Data.Orders.IOrderCompoundItemComponent>, IReadOnlyCollection<IxteMexApiV10::IxteMex.Api.Data.Orders.IOrderModifierItem>, IxteMexApiV10::IxteMex.Api.Data.Security.IUser, UI::IViewManager>> beforeAddOrderItems;
+
         /// <summary>
         /// Each notification property builds its wrapper lazily with `??`, so the first read
         /// allocates and later reads return the same instance. The check-then-assign is not locked,

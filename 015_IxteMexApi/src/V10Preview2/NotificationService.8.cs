@@ -21,6 +21,20 @@ namespace IxteMex.Api.V10Preview2
 
     internal sealed partial class NotificationService : MarshalByRefObject, INotificationService
     {
+        private SerializableNotification<ValueTuple<IOrder, IReadOnlyCollection<IOrderRootItem>, IReadOnlyCollection<IOrderModifierItem>, IDeletionMethod, IUser, IViewManager>> beforeDeletePrintedItems;
+        private SerializableNotification<ValueTuple<IOrder, IReadOnlyCollection<IOrderRootItem>, IReadOnlyCollection<IOrderModifierItem>, IUser, IViewManager>> beforeDeleteNonPrintedItems;
+        private SerializableNotification<ValueTuple<IOrder, IUser, IViewManager>> beforeDeleteOrder;
+        private SerializableNotification<VoidValue> cardScanning;
+        private SerializableNotification<VoidValue> cardScanningFailed;
+        private SerializableNotification<CardScannedEventArgs, bool> cardScanned;
+        private SerializableNotification<ValueTuple<string, IOrder, IOperationService, IViewManager>, bool> orderEditBarcodeScanned;
+        private SerializableNotification<ValueTuple<CardInputDialogResult, IOrder, IOperationService, IViewManager>, bool> orderEditCardSlided;
+        private SerializableNotification<ValueTuple<IOrder, bool>, IPointOfSale> billChequePosResolving;
+        private SerializableNotification<ValueTuple<IOrder, IReadOnlyCollection<IPaymentItem>, IOperationService, IViewManager>> beforeDoCheque;
+        private SerializableNotification<ValueTuple<IOrder, IViewManager>> beforeOrganizationDetailsEdited;
+        private SerializableNotification<ValueTuple<CultureInfo, CultureInfo>> currentCultureChanged;
+        private SerializableNotification<ValueTuple<IPaymentItem, IOrder, IViewManager>> beforePaymentAdded;
+
         /// <summary>
         /// Each notification object is created lazily on first access and cached in its backing
         /// field, so every later read returns the same instance. The ??= check is not synchronized,

@@ -179,7 +179,7 @@ namespace IxteMex.Api.V10Preview2
                 var sectionsChanges =
                     Services.ServerEntities.GetObserverableFor<IRestaurantSectionSchema>()
                         .SelectMany(schema => Services.ServerEntities.GetAll<IRestaurantSection>(section => section.SectionSchema == schema.Entity))
-                        .Select(section => new Brarovo.CashServer.Services.EntityChangedEventArgs<IRestaurantSection>(section, Brarovo.CashServer.Services.EntityEventType.Updated));
+                        .Select(section => new Brarovo.CashServer.Services.EntityChangedEventArgs<IRestaurantSection>(section, Brarovo.CashServer.Services.EntityEventType.Updated, null));
                 return Services.ServerEntities.GetObserverableFor<IRestaurantSection>().Merge(sectionsChanges)
                     .Select(e => new IxteMexApiV10::IxteMex.Api.Data.Common.EntityChangedEventArgs<IxteMexApiV10::IxteMex.Api.Data.Organization.Sections.IRestaurantSection>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi()));
             }

@@ -76,9 +76,8 @@ namespace IxteMex.Api.V10Preview2 {
 		/// caller has to keep it for as long as it wants to be notified.
 		/// </summary>
 		internal IDisposable SubscribeOnConfirmEInvoiceNumberProcessed(IRemotableFunc<(Guid OrderId, bool EinvoiceOk), bool> handler, IPluginHost plugin) {
-			// The event name is passed through nameof so that renaming the notification method
-			// keeps the name given to the shared Subscribe helper in step with it.
-			return Subscribe(confirmEInvoiceNumberProcessedSubscriptions, handler, plugin, nameof(ConfirmEInvoiceNumberProcessed));
+			// The event name given to the shared Subscribe helper is the notification's name.
+			return Subscribe(confirmEInvoiceNumberProcessedSubscriptions, handler, plugin, "ConfirmEInvoiceNumberProcessed");
 		}
 
 		public bool HasConfirmEInvoiceNumberProcessedHandlers => confirmEInvoiceNumberProcessedSubscriptions.Count > 0;
@@ -92,7 +91,7 @@ namespace IxteMex.Api.V10Preview2 {
 		/// single line can be removed with the chosen removal type.
 		/// </summary>
 		internal IDisposable SubscribeOnPartialOrderItemsRemovalTypeSelected(IRemotableAction<(Guid OrderId, IReadOnlyCollection<(Guid OrderItemId, decimal Count)> Items, Guid RemovalTypeId)> handler, IPluginHost plugin) {
-			return Subscribe(partialOrderItemsRemovalTypeSelectedSubscriptions, handler, plugin, nameof(PartialOrderItemsRemovalTypeSelected));
+			return Subscribe(partialOrderItemsRemovalTypeSelectedSubscriptions, handler, plugin, "PartialOrderItemsRemovalTypeSelected");
 		}
 
 		public bool HasPartialOrderItemsRemovalTypeSelectedHandlers => partialOrderItemsRemovalTypeSelectedSubscriptions.Count > 0;
@@ -102,7 +101,7 @@ namespace IxteMex.Api.V10Preview2 {
 		#region RemovalTypeSelected
 
 		internal IDisposable SubscribeOnRemovalTypeSelected(IRemotableAction<(Guid OrderId, Guid RemovalTypeId)> handler, IPluginHost plugin) {
-			return Subscribe(removalTypeSelectedSubscriptions, handler, plugin, nameof(RemovalTypeSelected));
+			return Subscribe(removalTypeSelectedSubscriptions, handler, plugin, "RemovalTypeSelected");
 		}
 
 		public bool HasRemovalTypeSelectedHandlers => removalTypeSelectedSubscriptions.Count > 0;
@@ -116,7 +115,7 @@ namespace IxteMex.Api.V10Preview2 {
 		/// delivery order is sent.
 		/// </summary>
 		internal IDisposable SubscribeOnBeforeDeliverySend(IRemotableAction<(IDeliveryOrder, IxteMexApiV10::IxteMex.Api.UI.IViewManager)> handler, IPluginHost plugin) {
-			return Subscribe(beforeDeliverySendSubscriptions, handler, plugin, nameof(BeforeDeliverySend));
+			return Subscribe(beforeDeliverySendSubscriptions, handler, plugin, "BeforeDeliverySend");
 		}
 
 		public bool HasBeforeDeliverySendHandlers => beforeDeliverySendSubscriptions.Count > 0;

@@ -70,7 +70,7 @@ namespace IxteMex.Api.V10Preview2 {
 				return;
 			}
 			screenChanged.OnNext(new V10Preview2.Data.Screens.DeliveryOrderEditScreen() {
-				Order = new Data.Projector().CreateFrom(order, customer),
+				Order = new Data.Projector().CreateFrom(order, new Maybe<ICustomerEntity>(customer)),
 			});
 		}
 		public void NotifyOnDeliveryClientEditScreenChanged(IDeliveryOrderEntity order, ICustomerEntity customer) {
@@ -78,7 +78,7 @@ namespace IxteMex.Api.V10Preview2 {
 				return;
 			}
 			screenChanged.OnNext(new V10Preview2.Data.Screens.DeliveryClientEditScreen() {
-				Order = new Data.Projector().CreateFrom(order, customer),
+				Order = new Data.Projector().CreateFrom(order, new Maybe<ICustomerEntity>(customer)),
 			});
 		}
 		public void NotifyOnUnmodifiableDeliveryOrderScreenChanged(IDeliveryOrderEntity order, ICustomerEntity customer) {
@@ -86,7 +86,7 @@ namespace IxteMex.Api.V10Preview2 {
 				return;
 			}
 			screenChanged.OnNext(new V10Preview2.Data.Screens.UnmodifiableDeliveryOrderScreen() {
-				Order = new Data.Projector().CreateFrom(order, customer),
+				Order = new Data.Projector().CreateFrom(order, new Maybe<ICustomerEntity>(customer)),
 			});
 		}
 		public void NotifyOnReserveEditScreenChanged(IReserveEntity reserve, ICustomerEntity customer) {

@@ -6,7 +6,7 @@ namespace IxteMex.Api.V10Preview2.Extensions
     using System.Reactive.Disposables;
     using System.Runtime.Serialization;
     using Data.Security;
-    using RemotingHelpers;
+    using IxteMexApiV10::IxteMex.Api.RemotingHelpers;
 
     [Serializable]
     internal sealed partial class SerializableNotification<T> : INotification<T>, ISerializable
