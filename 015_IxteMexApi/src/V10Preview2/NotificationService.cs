@@ -36,6 +36,9 @@ namespace IxteMex.Api.V10Preview2
         /// </summary>
         private static IServiceFactory Services => ServiceFactory.Instance;
 
+        private readonly IxteMex.Api.Ipc.IPluginHost plugin;
+        private readonly NotificationsProvider provider;
+
         public NotificationService(IxteMex.Api.Ipc.IPluginHost plugin, NotificationsProvider provider)
         {
             // Both dependencies are required. A null one fails here instead of failing later
@@ -176,7 +179,7 @@ namespace IxteMex.Api.V10Preview2
                 var sectionsChanges =
                     Services.ServerEntities.GetObserverableFor<IRestaurantSectionSchema>()
                         .SelectMany(schema => Services.ServerEntities.GetAll<IRestaurantSection>(section => section.SectionSchema == schema.Entity))
-                        .Select(section => new Brarovo.CashServer.Services.EntityChangedEventArgs<IRestaurantSection>(section, Brarovo.CashServer.Services.EntityEventType.Updated));
+                        .Select(section => new Brarovo.CashServer.Services.EntityChangedEventArgs<IRestaurantSection>(section, Brarovo.CashServer.Services.EntityEventType.Updated, null));
                 return Services.ServerEntities.GetObserverableFor<IRestaurantSection>().Merge(sectionsChanges)
                     .Select(e => new IxteMexApiV10::IxteMex.Api.Data.Common.EntityChangedEventArgs<IxteMexApiV10::IxteMex.Api.Data.Organization.Sections.IRestaurantSection>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi()));
             }

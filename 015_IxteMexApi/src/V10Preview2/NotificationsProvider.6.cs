@@ -76,9 +76,8 @@ namespace IxteMex.Api.V10Preview2 {
 		/// caller has to keep it for as long as it wants to be notified.
 		/// </summary>
 		internal IDisposable SubscribeOnConfirmEInvoiceNumberProcessed(IRemotableFunc<(Guid OrderId, bool EinvoiceOk), bool> handler, IPluginHost plugin) {
-			// The event name is passed through nameof so that renaming the notification method
-			// keeps the name given to the shared Subscribe helper in step with it.
-			return Subscribe(confirmEInvoiceNumberProcessedSubscriptions, handler, plugin, nameof(ConfirmEInvoiceNumberProcessed));
+			// The event name given to the shared Subscribe helper is the notification's name.
+			return Subscribe(confirmEInvoiceNumberProcessedSubscriptions, handler, plugin, "ConfirmEInvoiceNumberProcessed");
 		}
 
 		public bool HasConfirmEInvoiceNumberProcessedHandlers => confirmEInvoiceNumberProcessedSubscriptions.Count > 0;
@@ -92,7 +91,7 @@ namespace IxteMex.Api.V10Preview2 {
 		/// single line can be removed with the chosen removal type.
 		/// </summary>
 		internal IDisposable SubscribeOnPartialOrderItemsRemovalTypeSelected(IRemotableAction<(Guid OrderId, IReadOnlyCollection<(Guid OrderItemId, decimal Count)> Items, Guid RemovalTypeId)> handler, IPluginHost plugin) {
-			return Subscribe(partialOrderItemsRemovalTypeSelectedSubscriptions, handler, plugin, nameof(PartialOrderItemsRemovalTypeSelected));
+			return Subscribe(partialOrderItemsRemovalTypeSelectedSubscriptions, handler, plugin, "PartialOrderItemsRemovalTypeSelected");
 		}
 
 		public bool HasPartialOrderItemsRemovalTypeSelectedHandlers => partialOrderItemsRemovalTypeSelectedSubscriptions.Count > 0;
@@ -102,7 +101,7 @@ namespace IxteMex.Api.V10Preview2 {
 		#region RemovalTypeSelected
 
 		internal IDisposable SubscribeOnRemovalTypeSelected(IRemotableAction<(Guid OrderId, Guid RemovalTypeId)> handler, IPluginHost plugin) {
-			return Subscribe(removalTypeSelectedSubscriptions, handler, plugin, nameof(RemovalTypeSelected));
+			return Subscribe(removalTypeSelectedSubscriptions, handler, plugin, "RemovalTypeSelected");
 		}
 
 		public bool HasRemovalTypeSelectedHandlers => removalTypeSelectedSubscriptions.Count > 0;
@@ -116,13 +115,53 @@ namespace IxteMex.Api.V10Preview2 {
 		/// delivery order is sent.
 		/// </summary>
 		internal IDisposable SubscribeOnBeforeDeliverySend(IRemotableAction<(IDeliveryOrder, IxteMexApiV10::IxteMex.Api.UI.IViewManager)> handler, IPluginHost plugin) {
-			return Subscribe(beforeDeliverySendSubscriptions, handler, plugin, nameof(BeforeDeliverySend));
+			return Subscribe(beforeDeliverySendSubscriptions, handler, plugin, "BeforeDeliverySend");
 		}
 
 		public bool HasBeforeDeliverySendHandlers => beforeDeliverySendSubscriptions.Count > 0;
 
 		#endregion
 
+
+		private readonly Subject<IScreen> screenChanged;
+		private readonly Subject<(Orders.IOrder, IUser)> orderBillCancelled;
+		private readonly Subject<StornedPastOrderInfo> pastOrderStorned;
+		private readonly ReadOptimizedConcurrentCollection<Subscription<IRemotableAction<(IReceiptPrinter, IViewManager)>>> cafeSessionOpeningSubscriptions;
+		private readonly ReadOptimizedConcurrentCollection<Subscription<IRemotableAction<(IReceiptPrinter, IViewManager)>>> cafeSessionClosingSubscriptions;
+		private readonly ReadOptimizedConcurrentCollection<Subscription<IRemotableAction<(Orders.IOrder, IPointOfSale, IOperationService, IViewManager, INavigatingToPaymentScreenOperationContext)>>> navigatingToPaymentScreenSubscriptions;
+		private readonly ReadOptimizedConcurrentCollection<Subscription<IRemotableAction<(IPaymentScreenUpdatedContext Context, IViewManager ViewManager)>>> paymentScreenUpdatedSubscriptions;
+		private readonly ReadOptimizedConcurrentCollection<Subscription<IRemotableAction<(Orders.IOrder, IReadOnlyCollection<IxteMexApiV10::IxteMex.Api.Data.Orders.IOrderCookingItem>, IOperationService, IViewManager)>>> beforeServiceChequeSubscriptions;
+		private readonly ReadOptimizedConcurrentCollection<Subscription<IRemotableAction<(Orders.IOrder, IOperationService, IViewManager)>>> serviceChequePrintedSubscriptions;
+		private readonly ReadOptimizedConcurrentCollection<Subscription<IRemotableAction<(Orders.IOrder, IUser, IOperationService, IViewManager)>>> beforeOrderBillSubscriptions;
+		private readonly ReadOptimizedConcurrentCollection<Subscription<IRemotableAction<(Guid, IUser, IOperationService, IViewManager)>>> beforeOrderBillWithOrderIdSubscriptions;
+		private readonly ReadOptimizedConcurrentCollection<Subscription<IRemotableFunc<Guid, ChequeExtensions>>> billChequePrintingSubscriptions;
+		private readonly ReadOptimizedConcurrentCollection<Subscription<IRemotableFunc<Guid, ShortenedChequeExtensions>>> cashChequePrintingSubscriptions;
+		private readonly ReadOptimizedConcurrentCollection<Subscription<IRemotableFunc<IxteMexApiV10::IxteMex.Api.Data.Documents.IDocument, ChequeExtensions>>> documentInvoicePrintingSubscriptions;
+		private readonly ReadOptimizedConcurrentCollection<Subscription<IRemotableAction<(Orders.IOrder, Guid, IUser)>>> orderStornedSubscriptions;
+		private readonly ReadOptimizedConcurrentCollection<Subscription<IRemotableAction<(IReserve, Guid)>>> reserveRestoredSubscriptions;
+		private readonly ReadOptimizedConcurrentCollection<Subscription<IRemotableAction<(Orders.IOrder, Guid[], IUser)>>> orderSplittedByCashRegistersSubscriptions;
+		private readonly ReadOptimizedConcurrentCollection<Subscription<IRemotableAction<(Orders.IOrder, IReadOnlyCollection<IOrderRootItem>, IReadOnlyCollection<IOrderCompoundItemComponent>, IReadOnlyCollection<IOrderModifierItem>, IUser, IViewManager)>>> beforeAddOrderItemsSubscriptions;
+		private readonly ReadOptimizedConcurrentCollection<Subscription<IRemotableAction<(Orders.IOrder, IReadOnlyCollection<IOrderRootItem>, IReadOnlyCollection<IOrderModifierItem>, Orders.IDeletionMethod, IUser, IViewManager)>>> beforeDeletePrintedItemsSubscriptions;
+		private readonly ReadOptimizedConcurrentCollection<Subscription<IRemotableAction<(Orders.IOrder, IReadOnlyCollection<IOrderRootItem>, IReadOnlyCollection<IOrderModifierItem>, IUser, IViewManager)>>> beforeDeleteNonPrintedItemsSubscriptions;
+		private readonly ReadOptimizedConcurrentCollection<Subscription<IRemotableAction<(Orders.IOrder, IUser, IViewManager)>>> beforeDeleteOrderSubscriptions;
+		private readonly ReadOptimizedConcurrentCollection<Subscription<IRemotableAction<VoidValue>>> cardScanningSubscriptions;
+		private readonly ReadOptimizedConcurrentCollection<Subscription<IRemotableAction<VoidValue>>> cardScanningFailedSubscriptions;
+		private readonly ReadOptimizedConcurrentCollection<Subscription<IRemotableFunc<IxteMexApiV10::IxteMex.Api.Data.Device.CardScannedEventArgs, bool>>> cardScannedSubscriptions;
+		private readonly ReadOptimizedConcurrentCollection<Subscription<IRemotableFunc<(string, Orders.IOrder, IOperationService, IViewManager), bool>>> orderEditBarcodeScannedSubscriptions;
+		private readonly ReadOptimizedConcurrentCollection<Subscription<IRemotableFunc<(IxteMexApiV10::IxteMex.Api.Data.View.CardInputDialogResult, Orders.IOrder, IOperationService, IViewManager), bool>>> orderEditCardSlidedSubscriptions;
+		private readonly ReadOptimizedConcurrentCollection<Subscription<IRemotableFunc<(Orders.IOrder, bool), IPointOfSale>>> billChequePosResolvingSubscriptions;
+		private readonly ReadOptimizedConcurrentCollection<Subscription<IRemotableAction<(Orders.IOrder, IReadOnlyCollection<IPaymentItem>, IOperationService, IViewManager)>>> beforeDoChequeSubscriptions;
+		private readonly ReadOptimizedConcurrentCollection<Subscription<IRemotableAction<(Orders.IOrder, IViewManager)>>> beforeOrganizationDetailsEditedSubscriptions;
+		private readonly ReadOptimizedConcurrentCollection<Subscription<IRemotableAction<(CultureInfo, CultureInfo)>>> currentCultureChangedSubscriptions;
+		private readonly ReadOptimizedConcurrentCollection<Subscription<IRemotableAction<(IxteMexApiV10::IxteMex.Api.Data.Payments.IPaymentItem, Orders.IOrder, IViewManager)>>> beforePaymentAddedSubscriptions;
+		private readonly ReadOptimizedConcurrentCollection<Subscription<IRemotableAction<(Orders.IOrder, Orders.IOrder, IOperationService, IViewManager)>>> childOrderCreatedSubscriptions;
+		private readonly ReadOptimizedConcurrentCollection<Subscription<IRemotableFunc<IDictionary<string, string>, IReadOnlyCollection<string>>>> beforeCustomDataClearSubscriptions;
+		private readonly ReadOptimizedConcurrentCollection<Subscription<IRemotableAction<(Orders.IOrder, IViewManager, IOperationService)>>> beforeProceedOrderPaymentSubscriptions;
+		private readonly ReadOptimizedConcurrentCollection<Subscription<IRemotableFunc<(Guid OrderId, IViewManager ViewManager), GetEInvoiceNumberResult>>> getEInvoiceNumberSubscriptions;
+		private readonly ReadOptimizedConcurrentCollection<Subscription<IRemotableFunc<(Guid OrderId, bool EinvoiceOk), bool>>> confirmEInvoiceNumberProcessedSubscriptions;
+		private readonly ReadOptimizedConcurrentCollection<Subscription<IRemotableAction<(Guid OrderId, IReadOnlyCollection<(Guid OrderItemId, decimal Count)> Items, Guid RemovalTypeId)>>> partialOrderItemsRemovalTypeSelectedSubscriptions;
+		private readonly ReadOptimizedConcurrentCollection<Subscription<IRemotableAction<(Guid OrderId, Guid RemovalTypeId)>>> removalTypeSelectedSubscriptions;
+		private readonly ReadOptimizedConcurrentCollection<Subscription<IRemotableAction<(IDeliveryOrder, IxteMexApiV10::IxteMex.Api.UI.IViewManager)>>> beforeDeliverySendSubscriptions;
 
 		/// <summary>
 		/// Every collection and subject is created here, so each Has...Handlers property and each
