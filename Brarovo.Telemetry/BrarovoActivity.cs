@@ -72,6 +72,12 @@ namespace Brarovo.Telemetry
             return this;
         }
 
+        public BrarovoActivity AddEvent(ActivityEvent activityEvent)
+        {
+            activity.AddEvent(activityEvent);
+            return this;
+        }
+
         public BrarovoActivity AddMetricEvent(string name)
         {
             return AddMetricEvent(name, (IDictionary<string, object>)null);

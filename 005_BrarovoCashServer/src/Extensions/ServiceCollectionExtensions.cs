@@ -188,7 +188,7 @@ namespace Brarovo.CashServer.Extensions
             MsServiceCollectionExtensions.AddSingleton<IEmployeesScheduleService, EmployeesScheduleService>(services);
             MsServiceCollectionExtensions.AddSingleton<ICurrencyRatesService, CurrencyRatesService>(services);
             MsServiceCollectionExtensions.AddSingleton<IBraratroCard5MobileService, BraratroCard51MobileService>(services);
-            MsServiceCollectionExtensions.AddSingleton<IStatusBarService, StatusBarService>(services);
+            MsServiceCollectionExtensions.AddSingleton<IStatusBarService, Services.Messages.StatusBarService>(services);
             MsServiceCollectionExtensions.AddSingleton<IHardwareService, HardwareService>(services);
             MsServiceCollectionExtensions.AddSingleton<IAgentWrapper, Agent.AgentWrapper>(services);
             MsServiceCollectionExtensions.AddSingleton<ITelemetryService, TelemetryService>(services);

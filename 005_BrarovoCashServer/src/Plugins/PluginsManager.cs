@@ -88,7 +88,7 @@ namespace Brarovo.CashServer.Plugins
             // starts with "." are left out. The full outer join keeps directories with no cache
             // entry and cache entries whose directory is gone.
             var updatedMetadata =
-                DirectoryHelper.GetDirectoriesOrEmpty(PluginsDirectory)
+                DirectoryInfoExtensions.GetDirectoriesOrEmpty(PluginsDirectory)
                     .Where(info => !info.Name.StartsWith("."))
                     .FullOuterJoin(cachedMetadata, d => d.Name, m => m.Name)
                     .Select(p => new { Directory = p.First, Metadata = p.Second, IsUpToDate = IsMetadataUpToDate(p.Second, p.First) })
@@ -837,7 +837,7 @@ namespace Brarovo.CashServer.Plugins
 
         private static void DumpMisplacedAssemblies()
         {
-            var strayFiles = DirectoryHelper.GetFilesOrEmpty(PluginsDirectory, DllSearchPattern);
+            var strayFiles = DirectoryInfoExtensions.GetFilesOrEmpty(PluginsDirectory, DllSearchPattern);
             if (strayFiles.IsEmpty())
                 return;
 
