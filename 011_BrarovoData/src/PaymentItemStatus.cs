@@ -77,5 +77,7 @@ namespace Brarovo.Data
         Voiding,
         Voided,
         VoidingWaitingCardOperation,
+        // The state 005's CashRegisterService names and no member above stands for: a payment whose bill is printed in part.
+        PartiallyBillPrinted,
     }
 }

@@ -58,7 +58,9 @@ namespace Brarovo.CashServer.Services.Core
         Cashier = 0x40,
         Quick = 0x80,
         ProxyMode = 0x100,
-        Main = 0x200
+        Main = 0x200,
+        // The cafe setup routine 005's CashRegisterService names (no bill before the cheque); the bit is the next free one.
+        CAFE_SETUP = 0x4000
     }
 
     public enum CashServerSetupStatus

@@ -12,5 +12,8 @@ namespace Brarovo.CashServer.Services.Data
 		CashlessOrCredit,
 		BothCashAndCashless,
 		Cash,
+		// The e-invoice print forms 005's CashRegisterService names (a coupon cheque when one is asked for, else an invoice).
+		Coupon,
+		Invoice,
 	}
 }

@@ -82,7 +82,7 @@ namespace Brarovo.CashServer.Services
             // A refund (storno) negates every payment, currency sum and the total, so a 500
             // prepayment is printed as -500 on the return receipt.
             var sign = storno ? -1 : 1;
-            var task = GetEmptyChequeTask(cashRegister, taxationSystem, storno, saleToCancel, order.Id, order, cashier, organizationDetails, mainTaskOnly: false, useVatInvoice: false);
+            var task = GetEmptyChequeTask(cashRegister, taxationSystem, storno, saleToCancel, order.Id, order, cashier, organizationDetails);
             task.IsPrepay = true;
             task.PrepaymentIds.AddRange(fiscalPrepayIds);
             task.GuestId = guestId;
@@ -122,7 +122,7 @@ namespace Brarovo.CashServer.Services
 
             var totalCost = transactions.Sum(tr => tr.Sum * sign);
             var orderTaxes = this.priceListService.CalculateOrGetFixedTaxInfos(order, orderPrices, discounts);
-            var discountPayments = DiscountHelper.GetDiscountsForPaymentsAsDiscount(order, discountPrepays, discounts, orderPrices, orderTaxes).ToList();
+            var discountPayments = DiscountHelper.GetDiscountsForPaymentsAsDiscount(order, discountPrepays, discounts, orderPrices, orderTaxes, false).ToList();
             var resultSum = orderService.GetResultSum(order, orderPrices, discounts, orderTaxes);
             if (order.VatInvoiceParameters?.IsSplitVat == true)
             {
@@ -138,7 +138,7 @@ namespace Brarovo.CashServer.Services
             {
                 // If sum of deposits equals to order sum then we should not use guestId, because in this case we just pay for the whole order
                 orderService.FixVat(order, cashRegister, orderPrices, orderTaxes, discounts);
-                SetChequeData(task, order, cashRegister, new IOrderPaymentCloseParameters[0], false, discounts, discountPayments, orderPrices, orderTaxes, true, splitChequeByVats: true);
+                SetChequeData(task, order, cashRegister, new IOrderPaymentCloseParameters[0], false, discounts, discountPayments, orderPrices, orderTaxes, true, isFullPrepayment: true);
                 return task;
             }
             else
@@ -152,15 +152,15 @@ namespace Brarovo.CashServer.Services
                     if (!preferDetailed || rootItems.Count == 0)
                     {
                         var incrementSum = orderService.GetFullSum(order, orderPrices);
-                        AddGroupedByVatChequeSales(order, task, totalCost, GroupFiscalSumByFiscalSectionAndVat(order.Items, orderPrices, totalCost, incrementSum), cashRegister, checkIfInvoiceWasSent: true);
+                        AddGroupedByVatChequeSales(order, task, totalCost, GroupFiscalSumByFiscalSectionAndVat(order.Items, orderPrices, totalCost, incrementSum), cashRegister, isPrepay: true);
                         return task;
                     }
                     var entries = rootItems.WithIncludedChildren().ToList();
-                    var guestExcludedVatSum = entries.Sum(e => orderService.GetExcludedTaxSumForOrderEntry(e, order, orderPrices, orderTaxes, calculateTaxesBySumWithoutDiscounts: false));
+                    var guestExcludedVatSum = entries.Sum(e => orderService.GetExcludedTaxSumForOrderEntry(e, order, orderPrices, orderTaxes, withAllTaxes: false));
                     var guestFullSum = entries.Sum(e => orderPrices[e].Cost);
                     var guestPaymentsSum = entries.Sum(entry => orderService.GetOrderEntryResultSum(entry, order, orderPrices, discounts, orderTaxes));
 
-                    var guestDiscountPayments = DiscountHelper.GetDiscountsForPaymentsAsDiscount(order, rootItems, discountPrepays, discounts, orderPrices, orderTaxes).ToList();
+                    var guestDiscountPayments = DiscountHelper.GetDiscountsForPaymentsAsDiscount(order, rootItems, discountPrepays, discounts, orderPrices, orderTaxes, false).ToList();
 
                     // Detailed per-item sales are printed only when the prepay covers exactly the
                     // guest's items minus discounts paid by prepays; otherwise the sum is spread
@@ -172,7 +172,7 @@ namespace Brarovo.CashServer.Services
                         // If the register prints VAT, or any guest entry has tax not included in
                         // the order, every discount goes to the categorized lists instead of being
                         // folded into sales.
-                        var printAllDiscountsAsCategorized = cashRegister.PrintNds || entries.Any(i => !i.IsTaxIncluded(order, OrderTaxTypeIncluded.IncludedInOrder));
+                        var printAllDiscountsAsCategorized = cashRegister.PrintNds || entries.Any(i => !i.IsTaxIncluded(order, OrderTaxTypeIncluded.Any));
                         allDiscounts.Split(item => printAllDiscountsAsCategorized || item.ShouldDisplayAsCategorized(), out var discountsToPrintAsGeneralSum, out var discountsToPrintAsCategorized);
 
                         task.Discounts.AddRange(discountsToPrintAsCategorized
@@ -204,7 +204,7 @@ namespace Brarovo.CashServer.Services
                         AddDetailedGuestPrepayChequeSales(cashRegister, order, task, totalCost, rootItems, allDiscounts, discountsToPrintAsGeneralSum, orderPrices, orderTaxes);
                         return task;
                     }
-                    AddGroupedByVatChequeSales(order, task, totalCost, GroupFiscalSumByFiscalSectionAndVat(rootItems, orderPrices, totalCost, guestFullSum), cashRegister, checkIfInvoiceWasSent: true);
+                    AddGroupedByVatChequeSales(order, task, totalCost, GroupFiscalSumByFiscalSectionAndVat(rootItems, orderPrices, totalCost, guestFullSum), cashRegister, isPrepay: true);
                     return task;
                 }
 

@@ -433,14 +433,14 @@ namespace Brarovo.CashServer.Services
 
         /// <summary>
         /// Zero-cheque fiscalization has to be licensed. When Belarus fiscalization is enforced, it
-        /// is also limited to the CashServer routine.
+        /// is also limited to the TableService routine.
         /// </summary>
         private bool IsZeroChequeTaskSupported()
         {
             return this.licensingService.IsRegionalFeatureAllowed(RegionalFeatureId.ZERO_CHEQUE_FISCALIZATION)
                    && (
                         !this.licensingService.IsRegionalFeatureAllowed(RegionalFeatureId.ENFORCE_BELARUS_FISCALIZATION)
-                        || this.configService.Routine == CashServerRoutine.CashServer
+                        || this.configService.Routine == CashServerRoutine.TableService
                        );
         }
 
@@ -670,9 +670,9 @@ namespace Brarovo.CashServer.Services
                     if (cashRegisterStatus.HaveRestaurantMode)
                     {
                         // The register's restaurant mode has to match the routine: restaurant mode
-                        // for CashServer, fast-food mode otherwise. External registers are never
+                        // for TableService, fast-food mode otherwise. External registers are never
                         // flagged and show their actual mode.
-                        var isRequiredModeRestaurant = this.configService.Routine == CashServerRoutine.CashServer;
+                        var isRequiredModeRestaurant = this.configService.Routine == CashServerRoutine.TableService;
                         var restaurantModeMatchesSingMode = (cashRegisterStatus.RestaurantMode == isRequiredModeRestaurant);
                         var needWarn = !(restaurantModeMatchesSingMode || cashRegister.IsExternal);
                         this.SetBarStatus(ref this.frRestaurantModeStatusBar,

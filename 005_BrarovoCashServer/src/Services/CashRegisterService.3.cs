@@ -260,11 +260,11 @@ namespace Brarovo.CashServer.Services
             // never change the base used for percentages.
             discountData.AddRange(paymentDiscounts);
             // Every discount is treated as categorized, unless this is a receipt cheque, when the
-            // register prints VAT, the task is storno, or any item does not include sales tax.
+            // register prints VAT, the task is storno, or any item does not include local taxes.
             // Otherwise only discounts that DiscountHelper marks as categorized are.
             var printAllDiscountsAsCategorized =
                 !forRecieptCheque
-                && (cashRegister.PrintNds || task.Storno || items.Any(i => !i.IsTaxIncluded(order, OrderTaxTypeIncluded.SalesTax)));
+                && (cashRegister.PrintNds || task.Storno || items.Any(i => !i.IsTaxIncluded(order, OrderTaxTypeIncluded.LocalTaxes)));
             discountData.Split(item => printAllDiscountsAsCategorized || DiscountHelper.ShouldDisplayAsCategorized(item),
                 out var categorizedDiscounts, out var otherDiscounts);
 

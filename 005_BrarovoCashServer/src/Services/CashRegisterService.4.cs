@@ -236,7 +236,7 @@ namespace Brarovo.CashServer.Services
                 // When menu tax is included in the price, the included VAT is taken out of the
                 // line sum so it is not counted twice with the separate VAT. Without that tax the
                 // line is the discounted price only.
-                if (order.IsTaxIncluded(OrderTaxTypeIncluded.MenuTax))
+                if (order.IsTaxIncluded(OrderTaxTypeIncluded.Vat))
                 {
                     sale.Sum = salePrice - discountSum - includedVatSum;
                 }

@@ -145,7 +145,7 @@ namespace Brarovo.CashServer.Services
                 : null;
         
             var hasFracCodes = orderEntry.Codes != null &&
-                               orderEntry.Codes.Any(unit => unit != null && unit.Any(code => code.Flags.HasFlag(OrderItemIdentifierCode.OrderItemIdentifierCodeFlags.FractionalAmount)));
+                               orderEntry.Codes.Any(unit => unit != null && unit.Any(code => code.Flags.HasFlag(IdentifierCodeFlags.FractionalAmount)));
 
             // For a fractionally marked item on an FFD 1.2 register, the quantity figure is fixed
             // at 1 unless the dish sells from its balance or the Ukrainian fiscalization is
@@ -369,14 +369,13 @@ namespace Brarovo.CashServer.Services
             if (cashRegister == null) throw new ArgumentNullException("cashRegister");
             if (order == null) throw new ArgumentNullException("order");
 
-            var task = new BillTask(
-                cashRegister.Id,
-                cashier,
-                storno,
-                false,
-                configService.Group.Current.PrintArticleOnCheque,
-                order.Id,
-                cashRegister.PrintNds);
+            var task = new Data.AgentTasks.BillTask(true, Guid.NewGuid(), cashRegister.Id, storno, false)
+            {
+                CashierName = cashier?.Name ?? string.Empty,
+                PrintArticle = configService.Group.Current.PrintArticleOnCheque,
+                OrderId = order.Id,
+                PrintNds = cashRegister.PrintNds
+            };
 
             FormatTableAndOrderNumber(task, order, cashRegister);
 
@@ -404,7 +403,10 @@ namespace Brarovo.CashServer.Services
                 orderTaxes,
                 false);
 
-            return task;
+            var billTask = task.ConvertToDTO<BillTask>();
+            billTask.CashierId = cashier?.Id ?? Guid.Empty;
+            billTask.CashierTaxpayerId = cashier?.TaxpayerIdNumber ?? string.Empty;
+            return billTask;
         }
 
         /// <summary>
@@ -461,9 +463,7 @@ namespace Brarovo.CashServer.Services
             // sale before any is added to the task.
             foreach (var chequeSale in guestOrderItems
                 .SelectMany(
-                    rootOrderItem => rootOrderItem.GetOrderItemsToBill().Select(
-                        itemWithAmount => new DishOrderEntryWithParentAmount(itemWithAmount,
-                            rootOrderItem.ParentAmount)),
+                    rootOrderItem => rootOrderItem.GetMainOrderEntriesWithParentAmount(),
                     (rootOrderItem, dishWithAmount) => new ExtendedChequeSale(
                         rootOrderItem,
                         GetChequeSaleItem(

@@ -427,7 +427,7 @@ namespace Brarovo.CashServer.Services
             var cashier = closeInfo.Cashier ?? order.Waiter;
 
             var chequeTask = CreateReceiptChequeTask(cashRegister, order, closeInfo, chequePayments,
-                false, needGenerateEInvoiceNumber: true, nonCashChange, cashier, orderPrices, orderTaxes,
+                false, fullCheque: true, nonCashChange, cashier, orderPrices, orderTaxes,
                 paymentDiscounts, organizationDetails);
 
             CashRegisterChequeExtensions chequeExtensions = GetChequeExtensions(cashRegister, order, chequeTask, organizationDetails);

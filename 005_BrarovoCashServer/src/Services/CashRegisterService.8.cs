@@ -67,8 +67,8 @@ namespace Brarovo.CashServer.Services {
             if (configService.CashServerConfig.EnableOrderPrint || NeedPrintNonFiscalCheque(order, nonFiscalChequePayments, orderPrices, fixedDiscounts, orderTaxes, closeInfo, null) ||
                 configService.CafeSetup.Instance.ShouldPrintServiceChequeOnOrderStorno) {
                 var nonFiscalChequeData =
-                    CreateReceiptChequeTask(cashRegister, order, closeInfo, nonFiscalChequePayments, allowPrintInkOnlyPaymentsOnNonFiscalCheque: true, allowPrintWithoutPayments: true,
-                        paymentTypeBalanceToPay: null, user: cashier, orderPrices: orderPrices, orderTaxes: orderTaxes, paymentDiscounts: paymentDiscounts, organizationDetails: organizationDetails);
+                    CreateReceiptChequeTask(cashRegister, order, closeInfo, nonFiscalChequePayments, storno: true, fullCheque: true,
+                        nonCashChange: null, cashier: cashier, orderPrices: orderPrices, orderTaxes: orderTaxes, paymentDiscounts: paymentDiscounts, organizationDetails: organizationDetails);
                 var chequeMarkup = VirtualChequePrinterBridge.GetChequeMarkup(nonFiscalChequeData, chequeExtensions, cashRegister.FullCheque, cashRegister: cashRegister, orderPrices: orderPrices, orderTaxes: orderTaxes);
                 // Printing is continued asynchronously, so the fiscal part does not wait for this
                 // printer.

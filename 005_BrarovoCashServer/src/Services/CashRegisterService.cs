@@ -175,7 +175,7 @@ namespace Brarovo.CashServer.Services
                 documentType == FfdDocumentType.SaleRefund || documentType == FfdDocumentType.BuyRefund,
                 false) {
                     DocumentType = documentType,
-                    CorrectionReason = CorrectionReason.RegularCheque,
+                    CorrectionReason = CorrectionReason.OwnInitiative,
                     DocumentDate = documentDate,
                     DocumentNumber = string.Empty,
                     CashPayment = chequeTask.CashPayment,

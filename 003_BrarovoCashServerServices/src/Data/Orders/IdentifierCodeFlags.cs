@@ -28,6 +28,8 @@ namespace Brarovo.CashServer.Services.Data.Orders
         CreatedInOrder = 4096,
         RewriteAttemptAllowed = 8192,
         Reusable = 16384,
-        CorrectCodeScanned = 32768
+        CorrectCodeScanned = 32768,
+        // A marking code of a fractionally sold item (005 CashRegisterService names it); the bit is the next free one.
+        FractionalAmount = 65536
     }
 }

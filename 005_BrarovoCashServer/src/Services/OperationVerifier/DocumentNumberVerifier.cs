@@ -51,9 +51,9 @@ namespace Brarovo.CashServer.Services.OperationVerifier
             var statusResult = ChequePrinterDriverHelper.GetCashRegisterStatus(
                 CashRegister,
                 null,
-                fields: new brl<CashRegisterStatusField>(new[] { CashRegisterStatusField.OfdDocumentNumber,
+                statusFields: new brl<CashRegisterStatusField>(new[] { CashRegisterStatusField.OfdDocumentNumber,
                     CashRegisterStatusField.SessionStatus }),
-                allowOffline: true);
+                skipAutorun: true);
 
             if (!statusResult.Success)
                 return statusResult;
@@ -113,8 +113,8 @@ namespace Brarovo.CashServer.Services.OperationVerifier
             var statusResult = ChequePrinterDriverHelper.GetCashRegisterStatus(
                 CashRegister,
                 cashier,
-                fields: new brl<CashRegisterStatusField>(new[] { CashRegisterStatusField.OfdDocumentNumber, CashRegisterStatusField.SessionStatus }),
-                allowOffline: true);
+                statusFields: new brl<CashRegisterStatusField>(new[] { CashRegisterStatusField.OfdDocumentNumber, CashRegisterStatusField.SessionStatus }),
+                skipAutorun: true);
 
             if (!statusResult.Success)
                 return statusResult;
