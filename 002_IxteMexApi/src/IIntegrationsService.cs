@@ -29,6 +29,8 @@ namespace IxteMex.Api
 		/// processor cannot be used.
 		/// </summary>
 		IDisposable RegisterPaymentProcessor(string key, IPaymentProcessorWrapper processor, Func<Exception> failCallback);
+		// The same for the payment processors of API V7 and later (IxteMex.Api.Payment.IPaymentProcessorWrapper).
+		IDisposable RegisterPaymentProcessor(string key, Payment.IPaymentProcessorWrapper processor, Func<Exception> failCallback);
 		
 		/// <summary>
 		/// Button collections are typed by the context passed to the button and what it yields;

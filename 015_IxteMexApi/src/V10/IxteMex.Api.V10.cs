@@ -221,9 +221,9 @@ namespace IxteMex.Api.V10
 
                 var result = Services.CashRegister.StornoProducts(orderIdAndNum, groupOrderIdAndNum, cafeSession, paymentType,
                     restaurantSection, returnData, user, Services.DataFactory.CreateAuthData(user), removalType,
-                    orderType, chequeAdditionalInfo.ConvertFromApi(), caller: PluginCallerDeterminator.Instance, withWriteoff: withWriteoff, 
-                    writeoffPaymentType: writeoffPaymentType, taxationSystem: taxationSystem, organizationDetails: apiOrganizationDetailsInfo.ConvertFromApi(),
-                    deleteComment: deleteComment, originName: pastOrder?.OriginName);
+                    orderType, chequeAdditionalInfo.ConvertFromApi(), fiscalTags: null, determinator: PluginCallerDeterminator.Instance, suggestRepeatOnError: true, changeProgressBarMessage: null, withWriteoff: withWriteoff, 
+                    documentPaymentType: writeoffPaymentType, taxationSystem: taxationSystem, organizationDetails: apiOrganizationDetailsInfo.ConvertFromApi(),
+                    comment: deleteComment, originName: pastOrder?.OriginName);
                 if (!result.Success)
                 {
                     throw new PaymentActionFailedException(String.Concat("Storno past order items failed. ", result.Message));
@@ -417,17 +417,17 @@ namespace IxteMex.Api.V10
                 dish: product,
                 size: sourceProductSize,
                 price: price,
-                makedAmount: item.Amount,
+                amount: item.Amount,
                 payableAmount: item.PayableAmount,
                 sum: item.SumWithDiscounts,
                 taxCategory: taxCategory,
                 vatSum: item.VatSum,
-                vatSumInPrice: item.VatInPrice,
+                isVatIncluded: item.VatInPrice,
                 discountSum: item.SumWithoutDiscounts - item.SumWithDiscounts,
                 parent: item.IsMainDish ? null : parent,
                 section: section,
-                saleEventId: item.Id,
-                billItemId: item.Id);
+                id: item.Id,
+                productSourceEventId: item.Id);
             // The cooking place type and cooking place are resolved by ReturnProductData from the
             // product and section. A return without both is rejected.
             if (returnData.CookingPlaceType == null)

@@ -271,7 +271,7 @@ internal sealed partial class OperationServiceInternal : DisconnectableMarshalBy
 				throw new ArgumentException("Products list is empty", "products");
 			}
 			EditSessionWriter.CheckOrderAccessPermissions(orderBuilder, user);
-			bool flag2 = source.Any((ICookingOrderItemBuilder cookingOrderItem) => cookingOrderItem.Product == null);
+			bool flag2 = source.Any((ICookingOrderItemBuilder cookingOrderItem) => cookingOrderItem.IsDeleted());
 			if (flag2)
 			{
 				throw new ConstraintViolationException("One or more products are deleted.");
@@ -299,6 +299,44 @@ internal sealed partial class OperationServiceInternal : DisconnectableMarshalBy
 			}
 			// The serve cheque is printed before cooking is recorded. If printing throws, no item
 			// gets a cooking start time.
+			PrintManager.Instance.PrintProductsServeCheque(order, source, Services.Orders.CreatePrinterCounter(orderBuilder));
+			Services.Orders.StartProductsCooking(orderBuilder, source, true, lockHolder.LockedObjects);
+		}
+	}
+
+	private void StartCourseCooking(IUser user, IBaseOrderEntity order, IxteMex.Api.Data.Orders.OrderItemCourse course)
+	{
+		// The same course range as StartProductsCooking: delayed start is for courses 2 through 20.
+		int courseNumber = (int)course;
+		if (courseNumber < 2 || courseNumber > 20)
+		{
+			throw new ConstraintViolationException("Invalid course {0}. Delayed cooking start is supported for courses [2; {1}] only.", new object[]
+			{
+				courseNumber,
+				20
+			});
+		}
+		using (ILockHolder lockHolder = this.GetLockSilent(new ILockable[]
+		{
+			order
+		}))
+		{
+			CheckLock(lockHolder);
+			EditSessionWriter.CheckOrderStatusIsOpen(order.Status);
+			IBaseOrderBuilder orderBuilder = order.CreateBuilder();
+			EditSessionWriter.CheckOrderAccessPermissions(orderBuilder, user);
+			// The course's items already printed to the kitchen whose cooking has not started.
+			List<ICookingOrderItemBuilder> source = orderBuilder.Items.OfType<ICookingOrderItemBuilder>()
+				.Where((ICookingOrderItemBuilder cookingOrderItem) => cookingOrderItem.Course == courseNumber && !cookingOrderItem.IsDeleted()
+					&& cookingOrderItem.PrintTime.HasValue && cookingOrderItem.CookingStartTime == null)
+				.ToList();
+			if (source.Count == 0)
+			{
+				throw new ConstraintViolationException("Order has no printed products of course {0} whose cooking hasn't started yet.", new object[]
+				{
+					courseNumber
+				});
+			}
 			PrintManager.Instance.PrintProductsServeCheque(order, source, Services.Orders.CreatePrinterCounter(orderBuilder));
 			Services.Orders.StartProductsCooking(orderBuilder, source, true, lockHolder.LockedObjects);
 		}

@@ -204,7 +204,7 @@ namespace IxteMex.Api.V10
                 IPaymentItem silentPaymentItem;
                 try
                 {
-                    silentPaymentItem = order.Payments.FirstOrDefault(pi => pi.Type.IsSilent());
+                    silentPaymentItem = order.Payments.FirstOrDefault(pi => !pi.CanPaySilently(order));
                 }
                 catch (BrarovoException e)
                 {
@@ -263,10 +263,10 @@ namespace IxteMex.Api.V10
                     }
 
                     ICashDrawer cashDrawer = null;
-                    // A cash drawer is needed only when the order has payment transactions and
-                    // drawer mapping is on; otherwise it stays null for the repayment check and
+                    // A cash drawer is needed only when some payment type opens the drawer on pay
+                    // and drawer mapping is on; otherwise it stays null for the repayment check and
                     // the storno call.
-                    if (order.GetPaymentItems().Any(pi => pi.IsPaymentTransaction()) && Services.CashDrawers.UseCashDrawersMapping)
+                    if (order.GetPaymentItems().Any(pi => pi.Type.OpenCashDrawerOnPay) && Services.CashDrawers.UseCashDrawersMapping)
                     {
                         var cashDrawerHolder = Services.CashDrawers.GetFirstCashDrawer(cafeSession.CashRegister, user);
                         if (cashDrawerHolder == null)
@@ -276,11 +276,11 @@ namespace IxteMex.Api.V10
                         cashDrawer = cashDrawerHolder.CashDrawer;
                     }
 
-                    // Only finished payout transactions count. For example, finished payouts of
-                    // 300 and 200 plus an unfinished 100 give 500.
+                    // Only cash payments that print a cheque and are fiscalized here count, without
+                    // discount-like and prepay-closed transactions: the sum paid back from the drawer.
                     var orderSum = order.CloseInfo.GetPaymentTransactions(order.Id)
-                                        .Where(pt => pt.IsFinished())
-                                        .Where(pt => pt.IsPayout())
+                                        .Where(pt => !pt.IsFiscalizedExternally)
+                                        .Where(pt => !pt.IsProcessedAsDiscount && !(pt is Brarovo.CashServer.Services.Data.IOrderPrepayClosedTransaction) && pt.PaymentType.PrintCheque && pt.Type == TransactionType.CASH)
                                         .Sum(pt => pt.Sum);
 
                     // A set id of the cash register where payment failed means the storno only
@@ -424,7 +424,7 @@ namespace IxteMex.Api.V10
             var key = paymentProcessor.PaymentSystemKey;
             var name = paymentProcessor.PaymentSystemName;
 
-            var paymentSystem = Services.ServerEntities.GetAllNotDeleted<IPaymentSystem>().FirstOrDefault(x => key.Equals(x.ExternalKey));
+            var paymentSystem = Services.ServerEntities.GetAllNotDeleted<IPaymentSystem>().FirstOrDefault(x => key.Equals(x.Name));
             if (paymentSystem != null)
             {
                 if (!paymentSystem.IsExternal)
@@ -455,7 +455,7 @@ namespace IxteMex.Api.V10
             return ServiceProviderFactory.Integrations.RegisterPaymentProcessor(
                 paymentProcessor.PaymentSystemKey, 
                 new V10.Payment.PaymentProcessorWrapper(paymentProcessor, plugin, canProcessPaymentReturnWithoutOrder, externalFiscalPaymentTypeGroup.ToBrarovoType()),
-                () => new PaymentSystemRegistrationException("The payment processor '{0}' has already been registered for the payment system '{1}'.", paymentProcessor.PaymentProcessorKey, key));
+                () => new PaymentSystemRegistrationException("The payment processor '{0}' has already been registered for the payment system '{1}'.", paymentProcessor.PaymentSystemName, key));
         }
 
         /// <summary>

@@ -255,9 +255,13 @@ namespace IxteMex.Api.V10 {
                             chequeAdditionalInfo.ConvertFromApi(),
                             paymentItem.TaxationSystem,
                             organizationDetailsInfo.ConvertFromApi(), 
+                            guestId: paymentItem.GuestId,
+                            preferDetailed: false,
                             discounts: discounts, 
-                            fixedPrices: fixedPrices,
-                            pluginCaller: PluginCallerDeterminator.Instance);
+                            orderPrices: fixedPrices,
+                            orderTaxes: Services.PriceList.CalculateOrGetFixedTaxInfos(orderBuilder, fixedPrices, discounts),
+                            determinator: PluginCallerDeterminator.Instance,
+                            suggestRepeatOnError: true);
                         if (isCashMemoPrintingRequired && paymentItem.Type.CashMemoChequeCopiesCount > 0)
                         {
                             PrintManager.Instance.PrintCashMemo(orderBuilder, cafeSession, paymentItem.Type.CashMemoChequeCopiesCount);
@@ -390,11 +394,13 @@ namespace IxteMex.Api.V10 {
                     null,
                     null,
                     chequeAdditionalInfo.ConvertFromApi(),
-                    addNonFiscalPrintForReturnPrepay: shouldAddNonFiscalPrint,
+                    fiscalTags: null,
+                    isCancellation: shouldAddNonFiscalPrint,
                     isPrepayReturnFiscal: isPrepayReturnFiscal,
-                    isReturnFiscalPrepayForClosedCafeSession: status == PrepayStatus.PrepaidInClosedCafeSession,
-                    knownFixedPrices: fixedPrices,
-                    pluginCaller: PluginCallerDeterminator.Instance);
+                    isPrepaidInClosedCafeSession: status == PrepayStatus.PrepaidInClosedCafeSession,
+                    orderPrices: fixedPrices,
+                    determinator: PluginCallerDeterminator.Instance,
+                    suggestRepeatOnError: true);
 
                 // A cash return changes the register's cash, so the encashment threshold is
                 // re-checked afterwards.

@@ -367,7 +367,7 @@ namespace IxteMex.Api.V10
             CheckCashregisterOperationPermission(user);
 
             var openSessionTask = new OpenSessionTask(cashRegister.Id, user) { OperationKind = (int)Brarovo.CashServer.Services.Data.LongRunningOperations.OperationType.OpenSession };
-            var cashRegisterPostResult = ServiceFactory.Instance.CashRegister.OpenSession(cashRegister, openSessionTask, user);
+            var cashRegisterPostResult = ServiceFactory.Instance.CashRegister.OpenSession(cashRegister, Brarovo.CashServer.Services.Data.FrontAgentMessages.AgentMessagesExtension.ConvertFromDTO<Brarovo.CashServer.Services.Data.AgentTasks.OpenSessionTask>(openSessionTask), user);
 
             // Only a null result becomes an exception. A non-null result is converted and returned
             // whether or not it succeeded.
@@ -402,7 +402,7 @@ namespace IxteMex.Api.V10
                 var report = Services.Reports.GetAndExecuteXReport(true, cashRegister).GetMarkup();
                 var zReportTask = new ZReportTask(cashRegister.Id, printCashRegisterTape, user) { OperationKind = (int)Brarovo.CashServer.Services.Data.LongRunningOperations.OperationType.ZReport };
                 // The amount passed is zero with one decimal place (0.0).
-                var zReportTaskPostResult = Services.CashRegister.DoZReport(cashRegister, zReportTask, report, user, new Decimal(0, 0, 0, false, 1), PluginCallerDeterminator.Instance, false);
+                var zReportTaskPostResult = Services.CashRegister.DoZReport(cashRegister, Brarovo.CashServer.Services.Data.FrontAgentMessages.AgentMessagesExtension.ConvertFromDTO<Brarovo.CashServer.Services.Data.AgentTasks.ZReportTask>(zReportTask), report, user, new Decimal(0, 0, 0, false, 1), PluginCallerDeterminator.Instance, false);
 
                 // Only a null result becomes an exception. A non-null result is converted and
                 // returned as is.

@@ -28,9 +28,9 @@ namespace IxteMex.Api.V10.Editors {
             var frontEntityBuilders = context.CachedEntities.GetChangedFrontEntities();
             if (frontEntityBuilders.Count > 0) {
                 // The session already holds locks on these entities, so their lock tokens are
-                // merged and passed in, and the usual lock check is skipped.
+                // merged and passed in; the change event is raised.
                 var lockedObjectsToken = context.LocksOnEntities.Select(l => l.LockedObjects).Concat();
-                Services.FrontEntities.Save(skipEntityLockCheck: true, entityLockToken: lockedObjectsToken, entityBuilders: frontEntityBuilders);
+                Services.FrontEntities.Save(true, lockedObjectsToken, frontEntityBuilders);
             }
 
             // This runs after both saves, so the revisions it reads are the ones the saves left.

@@ -188,11 +188,11 @@ namespace IxteMex.Api.V10.Editors
                 // The three branches differ only in the message. The first two report that the
                 // request named a product group that contains the product, not the product itself.
                 if (fixedChildBinding == null) {
-                    if (cookingItem is IProductOrderItemBuilder && Services.ServerEntities.GetAllNotDeleted<IProduct>().Any(g => g.ContainsIn(product))) {
+                    if (cookingItem is IProductOrderItemBuilder && Services.ServerEntities.GetAllNotDeleted<IProduct>().Any(g => g.GroupModifiers.Any(b => b.ProductGroup.Equals(product.Parent)))) {
                         // ordered modifier item: not a product, but product group that contains product
                         throw new ConstraintViolationException(ConstraintViolationExceptionReason.FixedModifierNotFound, "Modifier item '{0}' cannot be applied to the order item '{1}' (Id = {2})", 
                             product.Name, cookingItem.GetName(), cookingItem.Id);
-                    } else if (cookingItem is ICompoundOrderItemBuilder && ((ICompoundOrderItemBuilder)cookingItem).ModifierSchema.GroupModifiers.Any(groupModifier => groupModifier.ChoiceOption.ContainsIn(product))) {
+                    } else if (cookingItem is ICompoundOrderItemBuilder && ((ICompoundOrderItemBuilder)cookingItem).ModifierSchema.GroupModifiers.Any(groupModifier => groupModifier.ProductGroup.Equals(product.Parent))) {
                         // ordered modifier item: not a product, but product group that contains product
                         throw new ConstraintViolationException(ConstraintViolationExceptionReason.FixedModifierNotFound, "Modifier item '{0}' cannot be applied to the order item '{1}' (Id = {2})", 
                             product.Name, cookingItem.GetName(), cookingItem.Id);

@@ -210,8 +210,8 @@ namespace IxteMex.Api.V10.Extensions
             }
 
             return new CashRegisterChequeExtensions(
-                extensions.BeforeCheque,
-                extensions.AfterCheque,
+                extensions.BeforeCheque.Select(markup => new IxteMex.Api.Data.Print.Document { Markup = markup }).ToList(),
+                extensions.AfterCheque.Select(markup => new IxteMex.Api.Data.Print.Document { Markup = markup }).ToList(),
                 extensions.PastOrderId,
                 extensions.PastOrderNumber);
         }
@@ -586,7 +586,7 @@ namespace IxteMex.Api.V10.Extensions
             return fiscalTags.Select(ConvertToBrarovo).ToList();
         }
 
-        public static Brarovo.CashServer.Services.Data.FrontAgentMessages.ChequeTask ConvertToBrarovo(this IxteMex.Api.Data.Device.Tasks.ChequeTask task, Guid deviceId)
+        public static Brarovo.Data.ChequeTask ConvertToBrarovo(this IxteMex.Api.Data.Device.Tasks.ChequeTask task, Guid deviceId)
         {
             if (task == null)
             {
@@ -622,7 +622,7 @@ namespace IxteMex.Api.V10.Extensions
 
             // The constructor receives the refund, cancellation and cash flags, and then several
             // of them are assigned again below. Storno is set separately from IsRefund.
-            var cashRegisterTask = new Brarovo.CashServer.Services.Data.FrontAgentMessages.ChequeTask(task.Id, deviceId, null, task.IsRefund, task.IsCancellation, task.CashPayment, task.OrderId)
+            var cashRegisterTask = new Brarovo.Data.ChequeTask(task.Id ?? Guid.NewGuid(), deviceId, null, task.IsRefund, task.IsCancellation, task.CashPayment, task.OrderId)
             {
                 CashPayment = task.CashPayment,
                 SettlementAddress = task.SettlementAddress,
@@ -637,8 +637,8 @@ namespace IxteMex.Api.V10.Extensions
             cashRegisterTask.ResultSum = task.ResultSum;
             cashRegisterTask.DiscountSum = task.DiscountSum;
             cashRegisterTask.IncreaseSum = task.IncreaseSum;
-            cashRegisterTask.OrderNum = task.OrderNumber;
-            cashRegisterTask.TableNum = task.TableNumber;
+            cashRegisterTask.OrderNum = task.OrderNum;
+            cashRegisterTask.TableNum = task.TableNum;
             cashRegisterTask.PrintNds = task.PrintVat;
             cashRegisterTask.PrintArticle = task.PrintArticle;
             // The text blocks are flattened to strings with ToString. TextAfterCheque and
@@ -646,7 +646,7 @@ namespace IxteMex.Api.V10.Extensions
             cashRegisterTask.TextAfterChequeString = task.TextAfterCheque.ToString();
             cashRegisterTask.TextBeforeChequeString = task.TextBeforeCheque.ToString();
             cashRegisterTask.CashierName = task.CashierName;
-            cashRegisterTask.CashierId = task.CashierId;
+            cashRegisterTask.CashierId = task.CashierId ?? Guid.Empty;
             cashRegisterTask.CashierTaxpayerId = task.CashierTaxpayerId;
             // Prepayment is inferred from the id list rather than carried as a flag. PrepaymentIds
             // must not be null here, or Count throws NullReferenceException.
@@ -787,12 +787,13 @@ namespace IxteMex.Api.V10.Extensions
                 throw new ArgumentNullException(nameof(task));
             }
 
-            // The message id passed to the constructor is null, and the cashier fields are set
-            // afterwards.
-            return new Brarovo.CashServer.Services.Data.FrontAgentMessages.DirectIoTask(deviceId, null, task.CommandCode, task.Parameters)
+            // The cashier passed to the constructor is null, and the cashier fields are set
+            // afterwards; the command carries the code and its parameters as name/value pairs.
+            return new Brarovo.CashServer.Services.Data.FrontAgentMessages.DirectIoTask(deviceId, null,
+                new Brarovo.Data.CommandExecute(task.CommandCode) { Parameters = task.Parameters?.Select(item => new Brarovo.Data.ParameterExecute(item.Key, item.Value)).ToList() })
             {
                 CashierName = task.CashierName,
-                CashierId = task.CashierId,
+                CashierId = task.CashierId ?? Guid.Empty,
                 CashierTaxpayerId = task.CashierTaxpayerId
             };
         }
@@ -809,7 +810,7 @@ namespace IxteMex.Api.V10.Extensions
             return new Brarovo.CashServer.Services.Data.FrontAgentMessages.CheckFfd12MarkingTask(deviceId, null, task.ChequeSale.ConvertToBrarovo())
             {
                 CashierName = task.CashierName,
-                CashierId = task.CashierId,
+                CashierId = task.CashierId ?? Guid.Empty,
                 CashierTaxpayerId = task.CashierTaxpayerId
             };
         }

@@ -1,6 +1,6 @@
 using IxteMex.Api.Data.Device;
 using Brarovo.Framework.Common.CardProcessor;
-using ReaderDeviceType = IxteMex.Api.Data.Device.ReaderDeviceType;
+using ReaderDeviceType = Brarovo.Framework.Common.CardProcessor.ReaderDeviceType;
 
 namespace IxteMex.Api.V10.Extensions
 {
@@ -10,13 +10,13 @@ namespace IxteMex.Api.V10.Extensions
 		{
 			switch (deviceType)
 			{
-				case ReaderDeviceType.Mandatory:
+				case ReaderDeviceType.KeyboardPos:
 					return CardScanDeviceType.Mandatory;
-				case ReaderDeviceType.Optional:
+				case ReaderDeviceType.NativePos:
 					return CardScanDeviceType.Optional;
-				case ReaderDeviceType.Virtual:
+				case ReaderDeviceType.BarcodeScanner:
 					return CardScanDeviceType.Virtual;
-				case ReaderDeviceType.CommonUsing:
+				case ReaderDeviceType.WaiterLockPort:
 					return CardScanDeviceType.CommonUsing;
 				default:
 					// Unmapped device types become Undefined instead of throwing, unlike the

@@ -1,0 +1,24 @@
+using Brarovo.CashServer.Services;
+using ApiClientFields = IxteMex.Api.Data.Search.ClientFields;
+using ApiStreetFields = IxteMex.Api.Data.Search.StreetFields;
+
+namespace IxteMex.Api.V10.Extensions
+{
+    /// <summary>
+    /// V10's search field flags are the low bits of the cash server's: the callers accept only
+    /// ClientFields 0..31 (SearchCustomerFields Name, Surname, CardNumber, Address, Phone) and
+    /// StreetFields 0..3 (SearchStreetFields Name, ExternalId), so each maps bit for bit.
+    /// </summary>
+    internal static class SearchFieldsExtensions
+    {
+        public static SearchCustomerFields FromApi(this ApiClientFields fields)
+        {
+            return (SearchCustomerFields)(int)fields;
+        }
+
+        public static SearchStreetFields FromApi(this ApiStreetFields fields)
+        {
+            return (SearchStreetFields)(int)fields;
+        }
+    }
+}
