@@ -545,7 +545,7 @@ namespace IxteMex.Api.V7
             // First() throws if PaymentSplitGuestInfos is empty in that mode. In any other mode
             // the flag is false and the guest list is never read.
             var apiContext = new IxteMexApiV7::IxteMex.Api.OperationContexts.PaymentScreenUpdatedContext(baseOrder.Id,
-                (context.PaymentSplitMode == PaymentSplitMode.All) && context.PaymentSplitGuestInfos.First().IsEInvoice,
+                (context.PaymentSplitMode == PaymentSplitMode.WholeOrder) && context.PaymentSplitGuestInfos.First().IsEInvoice,
                 context.PaymentSplitMode.ToApiPaymentSplitMode(),
                 context.Payments.Select(item => p.CreateFrom(item, baseOrder)).ToList());
 

@@ -50,5 +50,7 @@ namespace IxteMex.Api.Devices
         void CustomerDisplayText(CustomerDisplayTextTask task);
 
         DirectIoResult DirectIo(CommandExecute command);
+
+        CheckFfd12MarkingResult CheckFfd12Marking(CheckFfd12MarkingTask task);
     }
 }

@@ -299,7 +299,7 @@ namespace IxteMex.Api.V7.Editors
 			var orderWithoutOrderType = context.CachedEntities.ChangedOrders.Where(order => !(order is IDeliveryOrderBuilder)).FirstOrDefault(o => o.OrderType == null);
 			if (orderWithoutOrderType != null)
 			{
-				throw new OrderWithoutTypeException(orderWithoutOrderType.Id, $"Order #{orderWithoutOrderType.Number} ({orderWithoutOrderType.Id}) doesn't have order type, which is mandatory according to the settings. {nameof(ICashSessionBridgeWriter.SetOrderType)} should have been called within the same edit session.");
+				throw new OrderWithoutTypeException(orderWithoutOrderType.Id, $"Order #{orderWithoutOrderType.Number} ({orderWithoutOrderType.Id}) doesn't have order type, which is mandatory according to the settings. {nameof(IxteMexApiV7::IxteMex.Api.Editors.IEditSession.SetOrderType)} should have been called within the same edit session.");
 			}
 		}
 

@@ -6,6 +6,8 @@ namespace IxteMex.Api.V7.Extensions
 {
 	static partial class DeviceTypeExtensions
 	{
+		private static readonly Dictionary<IxteMexApiV7::IxteMex.Api.Data.Device.DeviceType, DeviceType> ApiDeviceTypeToBrarovoDeviceType;
+
 		/// <summary>
 		/// Only these eight API device types are mapped; any other value makes the lookup below
 		/// throw.

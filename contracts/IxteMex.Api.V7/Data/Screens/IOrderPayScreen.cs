@@ -3,7 +3,7 @@ using IxteMex.Api.Data.Payments;
 
 namespace IxteMex.Api.Data.Screens
 {
-    public interface IOrderPayScreen
+    public interface IOrderPayScreen : IScreen
     {
         IOrder Order { get; }
         PaymentSplitMode PaymentSplitMode { get; }

@@ -5,8 +5,8 @@ namespace IxteMex.Api.Data.Settings
 {
     public interface IPluginSettings
     {
-        string PluginKey { get; }
-        Guid BoundEntityId { get; }
+        Guid PluginKey { get; }
+        Guid? BoundEntityId { get; }
         int Version { get; }
         IReadOnlyList<ISetting> GetSettings();
     }

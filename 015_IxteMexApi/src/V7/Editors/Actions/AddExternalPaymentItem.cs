@@ -60,7 +60,7 @@ namespace IxteMex.Api.V7.Editors.Actions
             // When the type does not support multiple items, an order may hold at most one item of
             // the same type and currency. For example, a second item of a single-item type in the
             // same currency is rejected, while one in another currency passes this check.
-            if (!paymentType.IsMultipleItemsSupported() && order.GetPaymentItems().Any(paymentItem => paymentItem.IsSameTypeAndCurrency(paymentType)))
+            if (!paymentType.IsMultipleItemsSupported() && order.GetPaymentItems().Any(paymentItem => paymentItem.IsSameTypeAndCurrency(paymentType, null)))
             {
                 throw new ConstraintViolationException(
                     "Order {0} ({1}) already has payment item of type {2} ({3}). Only single payment item of each payment type is allowed.",

@@ -146,7 +146,7 @@ namespace IxteMex.Api.V7.Editors.Actions
       // проверка, валидности типа оплаты
       EditSessionWriter.CheckPaymentTypeIsValidForOrder(paymentType, order, false);
       // проверка, что тип оплаты допускает несколько платежей в заказе
-      if (!paymentType.IsMultipleItemsSupported() && order.GetPaymentItems().Any(paymentItem => paymentItem.IsSameTypeAndCurrency(paymentType)))
+      if (!paymentType.IsMultipleItemsSupported() && order.GetPaymentItems().Any(paymentItem => paymentItem.IsSameTypeAndCurrency(paymentType, null)))
       {
         var message = string.Format(
           "Order {0} ({1}) already has payment item of type {2} ({3}). Only single payment item of each payment type is allowed.",

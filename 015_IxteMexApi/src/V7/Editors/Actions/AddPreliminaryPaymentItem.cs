@@ -44,11 +44,11 @@ namespace IxteMex.Api.V7.Editors.Actions
 		{
 			EditSessionWriter.CheckOrderStatusIsOpen(order.Status);
 			EditSessionWriter.CheckOrderHasNoFiscalizationError(order);
-			EditSessionWriter.CheckPaymentTypeIsValidForOrder(paymentType, order, isClosingOrderWithFiscalizationErrorAllowed: false);
+			EditSessionWriter.CheckPaymentTypeIsValidForOrder(paymentType, order, allowHidden: false);
 
 			// A type that does not support multiple items may appear only once per order for a
 			// given currency; an existing item of the same type and currency is rejected.
-			if (!paymentType.IsMultipleItemsSupported() && order.GetPaymentItems().Any(paymentItem => paymentItem.IsSameTypeAndCurrency(paymentType)))
+			if (!paymentType.IsMultipleItemsSupported() && order.GetPaymentItems().Any(paymentItem => paymentItem.IsSameTypeAndCurrency(paymentType, null)))
 				throw new ConstraintViolationException("Order {0} ({1}) already has payment item of type {2} ({3}). Only single payment item of each payment type is allowed.",
 					order.Number, order.Id, paymentType.GetNameWithCurrency(null), paymentType.Id);
 		}

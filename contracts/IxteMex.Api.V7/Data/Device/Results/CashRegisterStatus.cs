@@ -14,7 +14,7 @@ namespace IxteMex.Api.Data.Device.Results
 
         public string ExtendedStatus { get; set; }
 
-        public int? OfdDocumentNumber { get; set; }
+        public string OfdDocumentNumber { get; set; }
 
         public string OfdUrl { get; set; }
 
@@ -24,7 +24,7 @@ namespace IxteMex.Api.Data.Device.Results
 
         public string OfdKkmRegistrationNumber { get; set; }
 
-        public DateTime? OfdChequeDateTime { get; set; }
+        public string OfdChequeDateTime { get; set; }
 
         public int? ErrorCode { get; set; }
 

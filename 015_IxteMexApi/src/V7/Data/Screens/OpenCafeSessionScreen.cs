@@ -1,0 +1,14 @@
+extern alias IxteMexApiV7;
+using System;
+using IxteMexApiV7::IxteMex.Api.Data.Device;
+using IxteMexApiV7::IxteMex.Api.Data.Screens;
+
+namespace IxteMex.Api.V7.Data.Screens
+{
+    /// <summary>Экран открытия кассовой смены with the cash register it is for.</summary>
+    [Serializable]
+    internal sealed class OpenCafeSessionScreen : IScreen
+    {
+        public ICashRegisterInfo CashRegister { get; set; }
+    }
+}
