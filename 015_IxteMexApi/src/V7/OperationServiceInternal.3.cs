@@ -449,7 +449,7 @@ namespace IxteMex.Api.V7
                     lockHolder.LockedObjects);
                 // Any result other than OK is turned into an exception, so the delivery-bill logic
                 // below only runs after the items have printed successfully.
-                if (checkAndPrintResult.ResultType != ServicePrintResultType.OK)
+                if (checkAndPrintResult.ResultType != ServicePrintResultType.Success)
                 {
                     throw new EntityUsingException(
                         orderBuilder.Id,

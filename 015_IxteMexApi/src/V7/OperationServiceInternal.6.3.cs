@@ -399,7 +399,7 @@ namespace IxteMex.Api.V7 {
 
                 // Reports with no requirements still need a connected server here; reports with
                 // other requirements skip this check.
-                if (report.Requirements == ReportRequirements.NONE && Services.RmsConnection.ConnectionStatus != ConnectionStatus.CONNECTED) {
+                if (report.Requirements == ReportRequirements.None && Services.RmsConnection.ConnectionStatus != ConnectionStatus.Connected) {
                     throw new ServerConnectionException(string.Concat("Server is not connected. Report “", reportId, "” requires server connection."));
                 }
 
