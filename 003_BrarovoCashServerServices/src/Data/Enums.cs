@@ -628,7 +628,9 @@ namespace Brarovo.CashServer.Services.Data
 		// The requirements that API V8's settings converter names.
 		Room,
 		Table,
-		Both
+		Both,
+		// The requirement that API V5's and V10Preview1's order type checks name.
+		Always
 	}
 	#endregion OrderTypeFillRequirements
 }

@@ -53,7 +53,7 @@ namespace IxteMex.Api.V10Preview1 {
             // Finally runs once when the chain ends: on completion, on an error reaching this
             // point, or when the subscription is disposed. That is why this one message covers
             // both the add-on unsubscribing and the feed ending.
-            this.Log.Debug($"Plugin “{this.plugin.Name}” unsubscribed from notification “ProductScaleChanged”");
+            Log.Debug($"Plugin “{this.plugin.Name}” unsubscribed from notification “ProductScaleChanged”");
           })
           .ForEachSubscription(subscription => {
             // The subscription is registered with the plugin as a resource, so it is tied to the
@@ -62,7 +62,7 @@ namespace IxteMex.Api.V10Preview1 {
             this.plugin.AddResource(subscription);
             // Pairs with the unsubscribed message in Finally; the notification name in both must
             // match the name given to CatchToLog so log entries for one feed can be correlated.
-            this.Log.Debug($"Plugin “{this.plugin.Name}” subscribed to notification “ProductScaleChanged”");
+            Log.Debug($"Plugin “{this.plugin.Name}” subscribed to notification “ProductScaleChanged”");
           })
           .RemotableForever();
       }
@@ -80,11 +80,11 @@ namespace IxteMex.Api.V10Preview1 {
           .Select(e => new MeasuringUnitChangedArgs(new Projector().CreateFrom(e.Entity), e.EventType.ToApi()))
           .CatchToLog<MeasuringUnitChangedArgs, UnexpectedInternalException>(plugin.Name, "MeasuringUnitChanged", Log, CreateUnexpectedException)
           .Finally(() => {
-            this.Log.Debug($"Plugin “{this.plugin.Name}” unsubscribed from notification “MeasuringUnitChanged”");
+            Log.Debug($"Plugin “{this.plugin.Name}” unsubscribed from notification “MeasuringUnitChanged”");
           })
           .ForEachSubscription(subscription => {
             this.plugin.AddResource(subscription);
-            this.Log.Debug($"Plugin “{this.plugin.Name}” subscribed to notification “MeasuringUnitChanged”");
+            Log.Debug($"Plugin “{this.plugin.Name}” subscribed to notification “MeasuringUnitChanged”");
           })
           .RemotableForever();
       }
@@ -99,11 +99,11 @@ namespace IxteMex.Api.V10Preview1 {
           .Select(e => new ProductSizeChangedArgs(new Projector().CreateFrom(e.Entity), e.EventType.ToApi()))
           .CatchToLog<ProductSizeChangedArgs, UnexpectedInternalException>(plugin.Name, "ProductSizeChanged", Log, CreateUnexpectedException)
           .Finally(() => {
-            this.Log.Debug($"Plugin “{this.plugin.Name}” unsubscribed from notification “ProductSizeChanged”");
+            Log.Debug($"Plugin “{this.plugin.Name}” unsubscribed from notification “ProductSizeChanged”");
           })
           .ForEachSubscription(subscription => {
             this.plugin.AddResource(subscription);
-            this.Log.Debug($"Plugin “{this.plugin.Name}” subscribed to notification “ProductSizeChanged”");
+            Log.Debug($"Plugin “{this.plugin.Name}” subscribed to notification “ProductSizeChanged”");
           })
           .RemotableForever();
       }
@@ -118,11 +118,11 @@ namespace IxteMex.Api.V10Preview1 {
           .Select(e => new ProductTagChangedArgs(new Projector().CreateFrom(e.Entity), e.EventType.ToApi()))
           .CatchToLog<ProductTagChangedArgs, UnexpectedInternalException>(plugin.Name, "ProductTagChanged", Log, CreateUnexpectedException)
           .Finally(() => {
-            this.Log.Debug($"Plugin “{this.plugin.Name}” unsubscribed from notification “ProductTagChanged”");
+            Log.Debug($"Plugin “{this.plugin.Name}” unsubscribed from notification “ProductTagChanged”");
           })
           .ForEachSubscription(subscription => {
             this.plugin.AddResource(subscription);
-            this.Log.Debug($"Plugin “{this.plugin.Name}” subscribed to notification “ProductTagChanged”");
+            Log.Debug($"Plugin “{this.plugin.Name}” subscribed to notification “ProductTagChanged”");
           })
           .RemotableForever();
       }
@@ -137,11 +137,11 @@ namespace IxteMex.Api.V10Preview1 {
           .Select(e => new ProductTagGroupChangedArgs(new Projector().CreateFrom(e.Entity), e.EventType.ToApi()))
           .CatchToLog<ProductTagGroupChangedArgs, UnexpectedInternalException>(plugin.Name, "ProductTagGroupChanged", Log, CreateUnexpectedException)
           .Finally(() => {
-            this.Log.Debug($"Plugin “{this.plugin.Name}” unsubscribed from notification “ProductTagGroupChanged”");
+            Log.Debug($"Plugin “{this.plugin.Name}” unsubscribed from notification “ProductTagGroupChanged”");
           })
           .ForEachSubscription(subscription => {
             this.plugin.AddResource(subscription);
-            this.Log.Debug($"Plugin “{this.plugin.Name}” subscribed to notification “ProductTagGroupChanged”");
+            Log.Debug($"Plugin “{this.plugin.Name}” subscribed to notification “ProductTagGroupChanged”");
           })
           .RemotableForever();
       }
@@ -157,11 +157,11 @@ namespace IxteMex.Api.V10Preview1 {
           .Select(e => new CompoundItemTemplateChangedArgs(new Projector().CreateFrom(e.Entity), e.EventType.ToApi()))
           .CatchToLog<CompoundItemTemplateChangedArgs, UnexpectedInternalException>(plugin.Name, "CompoundItemTemplateChanged", Log, CreateUnexpectedException)
           .Finally(() => {
-            this.Log.Debug($"Plugin “{this.plugin.Name}” unsubscribed from notification “CompoundItemTemplateChanged”");
+            Log.Debug($"Plugin “{this.plugin.Name}” unsubscribed from notification “CompoundItemTemplateChanged”");
           })
           .ForEachSubscription(subscription => {
             this.plugin.AddResource(subscription);
-            this.Log.Debug($"Plugin “{this.plugin.Name}” subscribed to notification “CompoundItemTemplateChanged”");
+            Log.Debug($"Plugin “{this.plugin.Name}” subscribed to notification “CompoundItemTemplateChanged”");
           })
           .RemotableForever();
       }
@@ -176,11 +176,11 @@ namespace IxteMex.Api.V10Preview1 {
           .Select(e => new RemovalTypeChangedArgs(new Projector().CreateFrom(e.Entity), e.EventType.ToApi()))
           .CatchToLog<RemovalTypeChangedArgs, UnexpectedInternalException>(plugin.Name, "RemovalTypeChanged", Log, CreateUnexpectedException)
           .Finally(() => {
-            this.Log.Debug($"Plugin “{this.plugin.Name}” unsubscribed from notification “RemovalTypeChanged”");
+            Log.Debug($"Plugin “{this.plugin.Name}” unsubscribed from notification “RemovalTypeChanged”");
           })
           .ForEachSubscription(subscription => {
             this.plugin.AddResource(subscription);
-            this.Log.Debug($"Plugin “{this.plugin.Name}” subscribed to notification “RemovalTypeChanged”");
+            Log.Debug($"Plugin “{this.plugin.Name}” subscribed to notification “RemovalTypeChanged”");
           })
           .RemotableForever();
       }
@@ -195,11 +195,11 @@ namespace IxteMex.Api.V10Preview1 {
           .Select(e => new DeliveryOrderChangedArgs(new Projector().CreateFrom(e.Entity, default(Maybe<InternalCustomerEntity>)), e.EventType.ToApi()))
           .CatchToLog<DeliveryOrderChangedArgs, UnexpectedInternalException>(plugin.Name, "DeliveryOrderChanged", Log, CreateUnexpectedException)
           .Finally(() => {
-            this.Log.Debug($"Plugin “{this.plugin.Name}” unsubscribed from notification “DeliveryOrderChanged”");
+            Log.Debug($"Plugin “{this.plugin.Name}” unsubscribed from notification “DeliveryOrderChanged”");
           })
           .ForEachSubscription(subscription => {
             this.plugin.AddResource(subscription);
-            this.Log.Debug($"Plugin “{this.plugin.Name}” subscribed to notification “DeliveryOrderChanged”");
+            Log.Debug($"Plugin “{this.plugin.Name}” subscribed to notification “DeliveryOrderChanged”");
           })
           .RemotableForever();
       }
@@ -214,11 +214,11 @@ namespace IxteMex.Api.V10Preview1 {
           .Select(e => new PriceCategoryChangedArgs(new Projector().CreateFrom(e.Entity), e.EventType.ToApi()))
           .CatchToLog<PriceCategoryChangedArgs, UnexpectedInternalException>(plugin.Name, "PriceCategoryChanged", Log, CreateUnexpectedException)
           .Finally(() => {
-            this.Log.Debug($"Plugin “{this.plugin.Name}” unsubscribed from notification “PriceCategoryChanged”");
+            Log.Debug($"Plugin “{this.plugin.Name}” unsubscribed from notification “PriceCategoryChanged”");
           })
           .ForEachSubscription(subscription => {
             this.plugin.AddResource(subscription);
-            this.Log.Debug($"Plugin “{this.plugin.Name}” subscribed to notification “PriceCategoryChanged”");
+            Log.Debug($"Plugin “{this.plugin.Name}” subscribed to notification “PriceCategoryChanged”");
           })
           .RemotableForever();
       }

@@ -161,6 +161,8 @@ namespace IxteMex.Api.V10Preview1
 		/// The static constructor sets the shared logger once per type, before any instance can use
 		/// Log in the subscribe or unsubscribe callbacks below.
 		/// </summary>
+		private static readonly log4net.ILog Log;
+
 		static NotificationService()
 		{
 			Log = LogFactory.Instance.GetLogger(typeof(NotificationService));

@@ -33,6 +33,9 @@ namespace IxteMex.Api.V10Preview1
 
         #endregion
 
+        private readonly IPluginHost plugin;
+        private readonly NotificationsProvider provider;
+
         public NotificationService(IPluginHost plugin, NotificationsProvider provider)
         {
             if (plugin == null)

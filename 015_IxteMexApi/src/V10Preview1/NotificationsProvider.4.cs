@@ -38,7 +38,7 @@ namespace IxteMex.Api.V10Preview1
             {
                 // Any non-empty cancellation message from any handler is reported as an error, but
                 // all handlers still run first.
-                var cancellationMessages = CallHandlers(beforeOrganizationDetailsEditedSubscriptions, nameof(BeforeOrganizationDetailsEdited), baseOrder, (s, order) =>
+                var cancellationMessages = CallHandlers(beforeOrganizationDetailsEditedSubscriptions, nameof(INotificationService.BeforeOrganizationDetailsEdited), baseOrder, (s, order) =>
                 {
                     s.Handler.Invoke((order, viewManager));
                 }, projector);
@@ -76,7 +76,7 @@ namespace IxteMex.Api.V10Preview1
             {
                 var cancellationMessages = CallHandlers(
                     beforePaymentAddedSubscriptions,
-                    nameof(BeforePaymentAdded),
+                    nameof(INotificationService.BeforePaymentAdded),
                     baseOrderEntity,
                     (s, apiOrder) => s.Handler.Invoke((apiPaymentItem, apiOrder, viewManager)),
                     projector);
@@ -101,7 +101,7 @@ namespace IxteMex.Api.V10Preview1
             {
                 var cancellationMessages = CallHandlers(
                     beforeProceedOrderPaymentSubscriptions,
-                    nameof(BeforeProceedOrderPayment),
+                    nameof(INotificationService.BeforeProceedOrderPayment),
                     ExtensionPoints.BeforeProceedOrderPayment,
                     baseOrderId,
                     token, (s, order, os) =>
@@ -132,7 +132,7 @@ namespace IxteMex.Api.V10Preview1
 
             return CallHandlers(
                 partialOrderItemsRemovalTypeSelectedSubscriptions,
-                nameof(PartialOrderItemsRemovalTypeSelected),
+                nameof(INotificationService.PartialOrderItemsRemovalTypeSelected),
                 orderId,
                 (s, orderGuid) =>
                 {
@@ -149,7 +149,7 @@ namespace IxteMex.Api.V10Preview1
 
             return CallHandlers(
                 removalTypeSelectedSubscriptions,
-                nameof(RemovalTypeSelected),
+                nameof(INotificationService.RemovalTypeSelected),
                 orderId,
                 (s, orderGuid) =>
                 {
@@ -176,7 +176,7 @@ namespace IxteMex.Api.V10Preview1
             {
                 var cancellationMessages = CallHandlers(
                     beforeDeliverySendSubscriptions,
-                    nameof(BeforeDeliverySend),
+                    nameof(INotificationService.BeforeDeliverySend),
                     subscription =>
                     {
                         try
@@ -211,7 +211,7 @@ namespace IxteMex.Api.V10Preview1
                 var cancellationMessages =
                     CallHandlers(
                         childOrderCreatedSubscriptions,
-                        nameof(ChildOrderCreated),
+                        nameof(INotificationService.ChildOrderCreated),
                         ExtensionPoints.ChildOrderCreated,
                         parentOrderId,
                         childOrderId,
@@ -233,7 +233,7 @@ namespace IxteMex.Api.V10Preview1
             // entries.
             var moduleKeys = CallHandlers(
                 beforeCustomDataClearSubscriptions,
-                nameof(BeforeCustomDataClear),
+                nameof(INotificationService.BeforeCustomDataClear),
                 subscription =>
                 {
                     // A null or empty moduleIds list means every subscribed plugin is asked;
@@ -302,7 +302,7 @@ namespace IxteMex.Api.V10Preview1
             {
                 return CallHandlers(
                         getEInvoiceNumberSubscriptions,
-                        nameof(GetEInvoiceNumber),
+                        nameof(INotificationService.GetEInvoiceNumber),
                         subscription =>
                         {
                             return subscription.Handler.Invoke((orderId, viewManager));
@@ -325,7 +325,7 @@ namespace IxteMex.Api.V10Preview1
 
             return CallHandlers(
                     confirmEInvoiceNumberProcessedSubscriptions,
-                    nameof(ConfirmEInvoiceNumberProcessed),
+                    nameof(INotificationService.ConfirmEInvoiceNumberProcessed),
                     subscription =>
                     {
                         return subscription.Handler.Invoke((orderId, isEInvoiceNumberSuccessfullyProcessed));

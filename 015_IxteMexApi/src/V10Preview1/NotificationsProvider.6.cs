@@ -116,6 +116,47 @@ namespace IxteMex.Api.V10Preview1
             beforeDeliverySendSubscriptions = new ReadOptimizedConcurrentCollection<Subscription<IRemotableAction<(IDeliveryOrder, IViewManager)>>>();
         }
 
+        // The subjects and subscription lists the constructor fills, one for each notification (typed as there).
+        private readonly Subject<IScreen> screenChanged;
+        private readonly Subject<(IOrder order, IUser user)> orderBillCancelled;
+        private readonly Subject<StornedPastOrderInfo> pastOrderStorned;
+        private readonly ReadOptimizedConcurrentCollection<Subscription<IRemotableAction<(IReceiptPrinter printer, IViewManager viewManager)>>> cafeSessionOpeningSubscriptions;
+        private readonly ReadOptimizedConcurrentCollection<Subscription<IRemotableAction<(IReceiptPrinter printer, IViewManager viewManager)>>> cafeSessionClosingSubscriptions;
+        private readonly ReadOptimizedConcurrentCollection<Subscription<IRemotableAction<(IOrder order, IPointOfSale posTerminal, IOperationService operationService, IViewManager viewManager, INavigatingToPaymentScreenOperationContext context)>>> navigatingToPaymentScreenSubscriptions;
+        private readonly ReadOptimizedConcurrentCollection<Subscription<IRemotableAction<(IPaymentScreenUpdatedContext context, IViewManager viewManager)>>> paymentScreenUpdatedSubscriptions;
+        private readonly ReadOptimizedConcurrentCollection<Subscription<IRemotableAction<(IOrder order, IReadOnlyCollection<IOrderCookingItem> orderItems, IOperationService operationService, IViewManager viewManager)>>> beforeServiceChequeSubscriptions;
+        private readonly ReadOptimizedConcurrentCollection<Subscription<IRemotableAction<(IOrder order, IOperationService operationService, IViewManager viewManager)>>> serviceChequePrintedSubscriptions;
+        private readonly ReadOptimizedConcurrentCollection<Subscription<IRemotableAction<(IOrder order, IUser waiter, IOperationService operationService, IViewManager viewManager)>>> beforeOrderBillSubscriptions;
+        private readonly ReadOptimizedConcurrentCollection<Subscription<IRemotableAction<(Guid orderId, IUser waiter, IOperationService operationService, IViewManager viewManager)>>> beforeOrderBillWithOrderIdSubscriptions;
+        private readonly ReadOptimizedConcurrentCollection<Subscription<IRemotableFunc<Guid, ChequeExtensions>>> billChequePrintingSubscriptions;
+        private readonly ReadOptimizedConcurrentCollection<Subscription<IRemotableFunc<Guid, ShortenedChequeExtensions>>> cashChequePrintingSubscriptions;
+        private readonly ReadOptimizedConcurrentCollection<Subscription<IRemotableFunc<IDocument, ChequeExtensions>>> documentInvoicePrintingSubscriptions;
+        private readonly ReadOptimizedConcurrentCollection<Subscription<IRemotableAction<(IOrder order, Guid orderTypeId, IUser user)>>> orderStornedSubscriptions;
+        private readonly ReadOptimizedConcurrentCollection<Subscription<IRemotableAction<(IReserve reserve, Guid orderTypeId)>>> reserveRestoredSubscriptions;
+        private readonly ReadOptimizedConcurrentCollection<Subscription<IRemotableAction<(IOrder orderBeforeSplit, Guid[] cashRegisterIds, IUser user)>>> orderSplittedByCashRegistersSubscriptions;
+        private readonly ReadOptimizedConcurrentCollection<Subscription<IRemotableAction<(IOrder order, IReadOnlyCollection<IOrderRootItem> items, IReadOnlyCollection<IOrderCompoundItemComponent> components, IReadOnlyCollection<IOrderModifierItem> modifiers, IUser user, IViewManager viewManager)>>> beforeAddOrderItemsSubscriptions;
+        private readonly ReadOptimizedConcurrentCollection<Subscription<IRemotableAction<(IOrder order, IReadOnlyCollection<IOrderRootItem> orderItems, IReadOnlyCollection<IOrderModifierItem> orderModifiers, IDeletionMethod deletionMethod, IUser user, IViewManager viewManager)>>> beforeDeletePrintedItemsSubscriptions;
+        private readonly ReadOptimizedConcurrentCollection<Subscription<IRemotableAction<(IOrder order, IReadOnlyCollection<IOrderRootItem> orderItems, IReadOnlyCollection<IOrderModifierItem> orderModifiers, IUser user, IViewManager viewManager)>>> beforeDeleteNonPrintedItemsSubscriptions;
+        private readonly ReadOptimizedConcurrentCollection<Subscription<IRemotableAction<(IOrder order, IUser user, IViewManager viewManager)>>> beforeDeleteOrderSubscriptions;
+        private readonly ReadOptimizedConcurrentCollection<Subscription<IRemotableAction<VoidValue>>> cardScanningSubscriptions;
+        private readonly ReadOptimizedConcurrentCollection<Subscription<IRemotableAction<VoidValue>>> cardScanningFailedSubscriptions;
+        private readonly ReadOptimizedConcurrentCollection<Subscription<IRemotableFunc<CardScannedEventArgs, bool>>> cardScannedSubscriptions;
+        private readonly ReadOptimizedConcurrentCollection<Subscription<IRemotableFunc<(string barcode, IOrder order, IOperationService operationService, IViewManager viewManager), bool>>> orderEditBarcodeScannedSubscriptions;
+        private readonly ReadOptimizedConcurrentCollection<Subscription<IRemotableFunc<(CardInputDialogResult cardInputResult, IOrder order, IOperationService operationService, IViewManager viewManager), bool>>> orderEditCardSlidedSubscriptions;
+        private readonly ReadOptimizedConcurrentCollection<Subscription<IRemotableFunc<(IOrder order, bool isBalancing), IPointOfSale>>> billChequePosResolvingSubscriptions;
+        private readonly ReadOptimizedConcurrentCollection<Subscription<IRemotableAction<(IOrder order, IReadOnlyCollection<IPaymentItem> paymentItems, IOperationService operationService, IViewManager viewManager)>>> beforeDoChequeSubscriptions;
+        private readonly ReadOptimizedConcurrentCollection<Subscription<IRemotableAction<(IOrder order, IViewManager viewManager)>>> beforeOrganizationDetailsEditedSubscriptions;
+        private readonly ReadOptimizedConcurrentCollection<Subscription<IRemotableAction<(CultureInfo oldCulture, CultureInfo newCulture)>>> currentCultureChangedSubscriptions;
+        private readonly ReadOptimizedConcurrentCollection<Subscription<IRemotableAction<(IPaymentItem paymentItem, IOrder order, IViewManager viewManager)>>> beforePaymentAddedSubscriptions;
+        private readonly ReadOptimizedConcurrentCollection<Subscription<IRemotableAction<(IOrder parentOrder, IOrder childOrder, IOperationService operationService, IViewManager viewManager)>>> childOrderCreatedSubscriptions;
+        private readonly ReadOptimizedConcurrentCollection<Subscription<IRemotableFunc<IDictionary<string, string>, IReadOnlyCollection<string>>>> beforeCustomDataClearSubscriptions;
+        private readonly ReadOptimizedConcurrentCollection<Subscription<IRemotableAction<(IOrder order, IViewManager viewManager, IOperationService operationService)>>> beforeProceedOrderPaymentSubscriptions;
+        private readonly ReadOptimizedConcurrentCollection<Subscription<IRemotableFunc<(Guid, IViewManager), GetEInvoiceNumberResult>>> getEInvoiceNumberSubscriptions;
+        private readonly ReadOptimizedConcurrentCollection<Subscription<IRemotableFunc<(Guid, bool), bool>>> confirmEInvoiceNumberProcessedSubscriptions;
+        private readonly ReadOptimizedConcurrentCollection<Subscription<IRemotableAction<(Guid, IReadOnlyCollection<(Guid, decimal)>, Guid)>>> partialOrderItemsRemovalTypeSelectedSubscriptions;
+        private readonly ReadOptimizedConcurrentCollection<Subscription<IRemotableAction<(Guid, Guid)>>> removalTypeSelectedSubscriptions;
+        private readonly ReadOptimizedConcurrentCollection<Subscription<IRemotableAction<(IDeliveryOrder, IViewManager)>>> beforeDeliverySendSubscriptions;
+
         /// <summary>
         /// The tuple element names (id, passed) on this parameter do not need to match the unnamed
         /// (Guid, bool) of the collection, because tuple names are not part of the type identity.
@@ -123,7 +164,7 @@ namespace IxteMex.Api.V10Preview1
         /// it in step.
         /// </summary>
         internal IDisposable SubscribeOnConfirmEInvoiceNumberProcessed(IRemotableFunc<(Guid id, bool passed), bool> handler, IPluginHost plugin) =>
-            Subscribe(confirmEInvoiceNumberProcessedSubscriptions, handler, plugin, nameof(ConfirmEInvoiceNumberProcessed));
+            Subscribe(confirmEInvoiceNumberProcessedSubscriptions, handler, plugin, nameof(INotificationService.ConfirmEInvoiceNumberProcessed));
 
         /// <summary>
         /// True as soon as at least one plugin has registered a handler, and false again once every
@@ -134,7 +175,7 @@ namespace IxteMex.Api.V10Preview1
         public bool HasConfirmEInvoiceNumberProcessedHandlers => confirmEInvoiceNumberProcessedSubscriptions.Count > 0;
 
         internal IDisposable SubscribeOnPartialOrderItemsRemovalTypeSelected(IRemotableAction<(Guid, IReadOnlyCollection<(Guid, decimal)>, Guid)> handler, IPluginHost plugin) =>
-            Subscribe(partialOrderItemsRemovalTypeSelectedSubscriptions, handler, plugin, nameof(PartialOrderItemsRemovalTypeSelected));
+            Subscribe(partialOrderItemsRemovalTypeSelectedSubscriptions, handler, plugin, nameof(INotificationService.PartialOrderItemsRemovalTypeSelected));
 
         /// <summary>
         /// Same check as above, for the partial item removal event.
@@ -142,7 +183,7 @@ namespace IxteMex.Api.V10Preview1
         public bool HasPartialOrderItemsRemovalTypeSelectedHandlers => partialOrderItemsRemovalTypeSelectedSubscriptions.Count > 0;
 
         internal IDisposable SubscribeOnRemovalTypeSelected(IRemotableAction<(Guid, Guid)> handler, IPluginHost plugin) =>
-            Subscribe(removalTypeSelectedSubscriptions, handler, plugin, nameof(RemovalTypeSelected));
+            Subscribe(removalTypeSelectedSubscriptions, handler, plugin, nameof(INotificationService.RemovalTypeSelected));
 
         public bool HasRemovalTypeSelectedHandlers => removalTypeSelectedSubscriptions.Count > 0;
 
@@ -150,7 +191,7 @@ namespace IxteMex.Api.V10Preview1
         /// The returned IDisposable is the caller's handle for ending this registration.
         /// </summary>
         internal IDisposable SubscribeOnBeforeDeliverySend(IRemotableAction<(IDeliveryOrder, IViewManager)> handler, IPluginHost plugin) =>
-            Subscribe(beforeDeliverySendSubscriptions, handler, plugin, nameof(BeforeDeliverySend));
+            Subscribe(beforeDeliverySendSubscriptions, handler, plugin, nameof(INotificationService.BeforeDeliverySend));
 
         public bool HasBeforeDeliverySendHandlers => beforeDeliverySendSubscriptions.Count > 0;
 

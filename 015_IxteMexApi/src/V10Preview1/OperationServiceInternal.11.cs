@@ -50,6 +50,7 @@ using IRemovalType = Brarovo.CashServer.Services.Data.IRemovalType;
 using PastOrderItem = IxteMexApiV10Preview1::IxteMex.Api.Data.Orders.PastOrderItem;
 using ChequeTask = IxteMexApiV10Preview1::IxteMex.Api.Data.Device.Tasks.ChequeTask;
 using IPaymentType = Brarovo.CashServer.Services.Data.IPaymentType;
+using PrinterInfo = IxteMex.Api.Print.PrinterInfo;
 
 namespace IxteMex.Api.V10Preview1
 {
@@ -71,7 +72,7 @@ namespace IxteMex.Api.V10Preview1
 			{
 				CheckLock(lockHolder);
 
-				var availableOrderStatusesForDonationDeleting = new[] { OrderStatus.New, OrderStatus.NeedsProcessing, OrderStatus.Bill };
+				var availableOrderStatusesForDonationDeleting = new[] { OrderStatus.NEW, OrderStatus.NeedsProcessing, OrderStatus.BILL };
 				if (orderFront.Status.NotIn(availableOrderStatusesForDonationDeleting))
 				{
 					throw new ConstraintViolationException(

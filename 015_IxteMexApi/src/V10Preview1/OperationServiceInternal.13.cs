@@ -25,6 +25,7 @@ using IKitchenOrderCookingItem = IxteMexApiV10Preview1::IxteMex.Api.Data.Kitchen
 using IKitchenOrderModifierItem = IxteMexApiV10Preview1::IxteMex.Api.Data.Kitchen.IKitchenOrderModifierItem;
 using ItemIdAndRevision = Brarovo.CashServer.Services.Kitchen.ItemIdAndRevision;
 using EntityEventType = Brarovo.CashServer.Services.EntityEventType;
+using KitchenProductCookingStatus = Brarovo.CashServer.Services.KitchenProductCookingStatus;
 
 
 namespace IxteMex.Api.V10Preview1 {

@@ -436,9 +436,9 @@ namespace IxteMex.Api.V10Preview1
                throw new EntityNotFoundException(rideId, typeof(IxteMexApiV10Preview1::IxteMex.Api.Data.Brd.Ride));
 
             // precheck constraints on strings
-            EditSessionWriter.PrecheckStringPropertyConstraints(courierName, nameof(courierName), isRequired: false, maxLength: 180);
-            EditSessionWriter.PrecheckStringPropertyConstraints(courierPhone, nameof(courierPhone), isRequired: false, maxLength: 40);
-            EditSessionWriter.PrecheckStringPropertyConstraints(courierComment, nameof(courierComment), isRequired: false, maxLength: 1000);
+            EditSessionWriter.PrecheckStringPropertyConstraints(courierName, nameof(courierName), checkForNullEmptyAndWhitespaces: false, maxLength: 180);
+            EditSessionWriter.PrecheckStringPropertyConstraints(courierPhone, nameof(courierPhone), checkForNullEmptyAndWhitespaces: false, maxLength: 40);
+            EditSessionWriter.PrecheckStringPropertyConstraints(courierComment, nameof(courierComment), checkForNullEmptyAndWhitespaces: false, maxLength: 1000);
 
             // The lock holder is acquired silently and then checked explicitly. Its locked objects
             // are then passed to Save, so the save runs under the same lock.
@@ -470,7 +470,7 @@ namespace IxteMex.Api.V10Preview1
             }
 
             // precheck constraints on strings
-            EditSessionWriter.PrecheckStringPropertyConstraints(newStatusDetails, nameof(newStatusDetails), isRequired: false, maxLength: 1000);
+            EditSessionWriter.PrecheckStringPropertyConstraints(newStatusDetails, nameof(newStatusDetails), checkForNullEmptyAndWhitespaces: false, maxLength: 1000);
 
             using (var lockHolder = GetLockSilent(delivery))
             {

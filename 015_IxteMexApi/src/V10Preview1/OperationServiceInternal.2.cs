@@ -340,9 +340,9 @@ namespace IxteMex.Api.V10Preview1
 					return !excludeDeliveryOrders || order is ICommonOrderEntity;
 				
 				if (excludeDeliveryOrders)
-					return order.Status != OrderStatus.Deleted && order is ICommonOrderEntity;
+					return order.Status != OrderStatus.DELETED && order is ICommonOrderEntity;
 
-				if (order.Status == OrderStatus.Deleted)
+				if (order.Status == OrderStatus.DELETED)
 				{
 					var deliveryOrder = order as IDeliveryOrderEntity;
 					return deliveryOrder != null && deliveryOrder.Delivery.Status == DeliveryStatus.Complete;
@@ -362,7 +362,7 @@ namespace IxteMex.Api.V10Preview1
 			// Keeps every order that is not deleted, plus deleted ones whose delivery finished,
 			// matching the delivery rule in GetOrders.
 			Func<IDeliveryOrderEntity, bool> orderSelector = order =>
-				includeDeleted || order.Status != OrderStatus.Deleted || order.Delivery.Status == DeliveryStatus.Complete;
+				includeDeleted || order.Status != OrderStatus.DELETED || order.Delivery.Status == DeliveryStatus.Complete;
 
 			var orders = Services.FrontEntities.GetAll(orderSelector);
 			return orders;

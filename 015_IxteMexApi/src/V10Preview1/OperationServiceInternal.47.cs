@@ -46,7 +46,7 @@ namespace IxteMex.Api.V10Preview1 {
             // The metric is recorded before any argument or invariant check, so calls that are
             // then rejected are still counted.
             RecordWithTags(
-                metricName: "brarovo.api.get_cash_register_status",
+                name: "brarovo.api.get_cash_register_status",
                 tags: new Dictionary<string, object> {
 
                     { "brarovo.api_version", "V10Preview1" },
@@ -88,7 +88,7 @@ namespace IxteMex.Api.V10Preview1 {
                 // Credentials are resolved to a user inside the scope, so a failed lookup also
                 // leaves through the using block.
                 var user = GetUser(credentials);
-                this.Log.DebugFormat("Plugin “{0}” is calling GetCashRegisterStatus operation", plugin.Name);
+                Log.DebugFormat("Plugin “{0}” is calling GetCashRegisterStatus operation", plugin.Name);
                 var result = GetCashRegisterStatus(user, cashRegisterSource, statusFields);
                 // The end trace line is written only on success. An exception skips it, so a start
                 // line with no matching logId marks a failed call.
@@ -110,7 +110,7 @@ namespace IxteMex.Api.V10Preview1 {
             #endregion
 
             RecordWithTags(
-                metricName: "brarovo.api.get_query_info",
+                name: "brarovo.api.get_query_info",
                 tags: new Dictionary<string, object> {
 
                     { "brarovo.api_version", "V10Preview1" },
@@ -159,7 +159,7 @@ namespace IxteMex.Api.V10Preview1 {
             #endregion
 
             RecordWithTags(
-                metricName: "brarovo.api.cash_register_direct_io",
+                name: "brarovo.api.cash_register_direct_io",
                 tags: new Dictionary<string, object> {
 
                     { "brarovo.api_version", "V10Preview1" },
@@ -196,7 +196,7 @@ namespace IxteMex.Api.V10Preview1 {
             var cashRegisterSource = GetCashRegisterInfoSource(cashRegister);
             using (PreventDisposing()) {
                 var user = GetUser(credentials);
-                this.Log.DebugFormat("Plugin “{0}” is calling CashRegisterDirectIO operation", plugin.Name);
+                Log.DebugFormat("Plugin “{0}” is calling CashRegisterDirectIO operation", plugin.Name);
                 var result = CashRegisterDirectIO(user, cashRegisterSource, task);
                 if (logTrace) Log.Trace(string.Format("End method CashRegisterDirectIO from plugin “{0}” with {1} ({2})", plugin.Name, result, logId));
                 return result;
@@ -216,7 +216,7 @@ namespace IxteMex.Api.V10Preview1 {
             #endregion
 
             RecordWithTags(
-                metricName: "brarovo.api.autosearch_settings",
+                name: "brarovo.api.autosearch_settings",
                 tags: new Dictionary<string, object> {
 
                     { "brarovo.api_version", "V10Preview1" },
@@ -247,7 +247,7 @@ namespace IxteMex.Api.V10Preview1 {
             var cashRegisterSource = GetCashRegisterInfoSource(cashRegister);
             using (PreventDisposing()) {
                 var user = GetUser(credentials);
-                this.Log.DebugFormat("Plugin “{0}” is calling AutosearchSettings operation", plugin.Name);
+                Log.DebugFormat("Plugin “{0}” is calling AutosearchSettings operation", plugin.Name);
                 var result = AutosearchSettings(user, cashRegisterSource);
                 if (logTrace) Log.Trace(string.Format("End method AutosearchSettings from plugin “{0}” with {1} ({2})", plugin.Name, result, logId));
                 return result;
@@ -267,7 +267,7 @@ namespace IxteMex.Api.V10Preview1 {
             #endregion
 
             RecordWithTags(
-                metricName: "brarovo.api.get_document_fiscal_tags",
+                name: "brarovo.api.get_document_fiscal_tags",
                 tags: new Dictionary<string, object> {
 
                     { "brarovo.api_version", "V10Preview1" },
@@ -302,7 +302,7 @@ namespace IxteMex.Api.V10Preview1 {
             var cashRegisterSource = GetCashRegisterInfoSource(cashRegister);
             using (PreventDisposing()) {
                 var user = GetUser(credentials);
-                this.Log.DebugFormat("Plugin “{0}” is calling GetDocumentFiscalTags operation", plugin.Name);
+                Log.DebugFormat("Plugin “{0}” is calling GetDocumentFiscalTags operation", plugin.Name);
                 var result = GetDocumentFiscalTags(user, cashRegisterSource, task);
                 if (logTrace) Log.Trace(string.Format("End method GetDocumentFiscalTags from plugin “{0}” with {1} ({2})", plugin.Name, result, logId));
                 return result;
@@ -325,7 +325,7 @@ namespace IxteMex.Api.V10Preview1 {
             #endregion
 
             RecordWithTags(
-                metricName: "brarovo.api.configure_settings",
+                name: "brarovo.api.configure_settings",
                 tags: new Dictionary<string, object> {
 
                     { "brarovo.api_version", "V10Preview1" },
@@ -359,7 +359,7 @@ namespace IxteMex.Api.V10Preview1 {
             var cashRegisterSource = GetCashRegisterInfoSource(cashRegister);
             using (PreventDisposing()) {
                 var user = GetUser(credentials);
-                this.Log.DebugFormat("Plugin “{0}” is calling ConfigureSettings operation", plugin.Name);
+                Log.DebugFormat("Plugin “{0}” is calling ConfigureSettings operation", plugin.Name);
                 var result = ConfigureSettings(user, cashRegisterSource, settings);
                 if (logTrace) Log.Trace(string.Format("End method ConfigureSettings from plugin “{0}” with {1} ({2})", plugin.Name, result, logId));
                 return result;
@@ -380,7 +380,7 @@ namespace IxteMex.Api.V10Preview1 {
             #endregion
 
             RecordWithTags(
-                metricName: "brarovo.api.cash_register_start",
+                name: "brarovo.api.cash_register_start",
                 tags: new Dictionary<string, object> {
 
                     { "brarovo.api_version", "V10Preview1" },
@@ -411,7 +411,7 @@ namespace IxteMex.Api.V10Preview1 {
             var cashRegisterSource = GetCashRegisterInfoSource(cashRegister);
             using (PreventDisposing()) {
                 var user = GetUser(credentials);
-                this.Log.DebugFormat("Plugin “{0}” is calling CashRegisterStart operation", plugin.Name);
+                Log.DebugFormat("Plugin “{0}” is calling CashRegisterStart operation", plugin.Name);
                 CashRegisterStart(user, cashRegisterSource);
                 if (logTrace) Log.Trace($"End method CashRegisterStart from plugin “{plugin.Name}” ({logId})");
             }
@@ -430,7 +430,7 @@ namespace IxteMex.Api.V10Preview1 {
             #endregion
 
             RecordWithTags(
-                metricName: "brarovo.api.cash_register_stop",
+                name: "brarovo.api.cash_register_stop",
                 tags: new Dictionary<string, object> {
 
                     { "brarovo.api_version", "V10Preview1" },
@@ -461,7 +461,7 @@ namespace IxteMex.Api.V10Preview1 {
             var cashRegisterSource = GetCashRegisterInfoSource(cashRegister);
             using (PreventDisposing()) {
                 var user = GetUser(credentials);
-                this.Log.DebugFormat("Plugin “{0}” is calling CashRegisterStop operation", plugin.Name);
+                Log.DebugFormat("Plugin “{0}” is calling CashRegisterStop operation", plugin.Name);
                 CashRegisterStop(user, cashRegisterSource);
                 if (logTrace) Log.Trace($"End method CashRegisterStop from plugin “{plugin.Name}” ({logId})");
             }
@@ -483,7 +483,7 @@ namespace IxteMex.Api.V10Preview1 {
             #endregion
 
             RecordWithTags(
-                metricName: "brarovo.api.check_ffd12_marking",
+                name: "brarovo.api.check_ffd12_marking",
                 tags: new Dictionary<string, object> {
 
                     { "brarovo.api_version", "V10Preview1" },
@@ -518,7 +518,7 @@ namespace IxteMex.Api.V10Preview1 {
             var cashRegisterSource = GetCashRegisterInfoSource(cashRegister);
             using (PreventDisposing()) {
                 var user = GetUser(credentials);
-                this.Log.DebugFormat("Plugin “{0}” is calling CheckFfd12Marking operation", plugin.Name);
+                Log.DebugFormat("Plugin “{0}” is calling CheckFfd12Marking operation", plugin.Name);
                 var result = CheckFfd12Marking(user, cashRegisterSource, chequeSale);
                 if (logTrace) Log.Trace(string.Format("End method CheckFfd12Marking from plugin “{0}” with {1} ({2})", plugin.Name, result, logId));
                 return result;
@@ -541,7 +541,7 @@ namespace IxteMex.Api.V10Preview1 {
             #endregion
 
             RecordWithTags(
-                metricName: "brarovo.api.try_get_point_of_sale_by_cooking_place_type",
+                name: "brarovo.api.try_get_point_of_sale_by_cooking_place_type",
                 tags: new Dictionary<string, object> {
 
                     { "brarovo.api_version", "V10Preview1" },
@@ -596,7 +596,7 @@ namespace IxteMex.Api.V10Preview1 {
             #endregion
 
             RecordWithTags(
-                metricName: "brarovo.api.get_printer_driver_parameters",
+                name: "brarovo.api.get_printer_driver_parameters",
                 tags: new Dictionary<string, object> {
 
                     { "brarovo.api_version", "V10Preview1" },
@@ -623,7 +623,7 @@ namespace IxteMex.Api.V10Preview1 {
             var printerSource = printer != null ? GetPrintingDeviceInfoSource(printer) : null;
             // The printer source is resolved before the scope, and only when a printer is given.
             using (PreventDisposing()) {
-                this.Log.DebugFormat("Plugin “{0}” is calling GetPrinterDriverParameters operation", plugin.Name);
+                Log.DebugFormat("Plugin “{0}” is calling GetPrinterDriverParameters operation", plugin.Name);
                 var result = GetPrinterDriverParameters(printerSource);
                 if (logTrace) Log.Trace(string.Format("End method GetPrinterDriverParameters from plugin “{0}” with {1} ({2})", plugin.Name, result, logId));
                 return result;
@@ -646,7 +646,7 @@ namespace IxteMex.Api.V10Preview1 {
             #endregion
 
             RecordWithTags(
-                metricName: "brarovo.api.is_connected_to_main_terminal",
+                name: "brarovo.api.is_connected_to_main_terminal",
                 tags: new Dictionary<string, object> {
 
                     { "brarovo.api_version", "V10Preview1" },
@@ -665,7 +665,7 @@ namespace IxteMex.Api.V10Preview1 {
 
             // Implementation.
             using (PreventDisposing()) {
-                this.Log.DebugFormat("Plugin “{0}” is calling IsConnectedToMainTerminal operation", plugin.Name);
+                Log.DebugFormat("Plugin “{0}” is calling IsConnectedToMainTerminal operation", plugin.Name);
                 // This calls the private parameterless overload, not this explicit interface
                 // member, so there is no recursion.
                 var result = IsConnectedToMainTerminal();

@@ -17,6 +17,8 @@ namespace IxteMex.Api.V10Preview1
 	using IxteMexApiV10Preview1::IxteMex.Api.V10Preview1;
 	internal sealed partial class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal
 	{
+		private static readonly log4net.ILog Log;
+
 		static OperationServiceInternal()
 		{
 			Log = LogFactory.Instance.GetLogger<OperationServiceInternal>();

@@ -25,6 +25,8 @@ using IxteMex.Api.V10Preview1.Editors;
 using IxteMex.Api.V10Preview1.Extensions;
 using Brarovo.Framework.Data;
 using OrderStatus = Brarovo.CashServer.Services.Data.OrderStatus;
+using ReserveStatus = Brarovo.CashServer.Services.Data.ReserveStatus;
+using OrderTypeFillRequirements = Brarovo.CashServer.Services.Data.OrderTypeFillRequirements;
 
 namespace IxteMex.Api.V10Preview1
 {

@@ -71,6 +71,7 @@ namespace IxteMex.Api.V10Preview1 {
 	using IxteMexApiV10Preview1::IxteMex.Api.V10Preview1;
     internal sealed partial class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal
     {
+#if LATER_API_MEMBERS // members of a later IOperationServiceInternal: not in the preview's contract, called by nothing; their types (ServerTime, RemoteProcessId, ChangedItems<>, StreetCriteria, ...) and server calls no folder holds
 		public ServerTime GetServerTime()
 		{
             return PerformOperation(o => o.GetServerTime());
@@ -283,6 +284,7 @@ namespace IxteMex.Api.V10Preview1 {
 		}
 
         #endregion
+#endif
 
         #region Product Groups
 
@@ -887,12 +889,14 @@ namespace IxteMex.Api.V10Preview1 {
             });
         }
 
+#if LATER_API_MEMBERS // members of a later IOperationServiceInternal: not in the preview's contract, called by nothing; their types (ServerTime, RemoteProcessId, ChangedItems<>, StreetCriteria, ...) and server calls no folder holds
         public IEnumerable<IStreet> GetStreetsByCriteria(StreetCriteria criteria) {
             return PerformOperation(o => {
                 var streets = o.GetStreetsByCriteria(criteria.Part, criteria.SearchInSynonyms, criteria.NameWordsOrder, criteria.NamePhraseDistanceLimit, criteria.SynonymWordsOrder, criteria.SynonymPhraseDistanceLimit);
                 return streets.Streets.Select(e => projector.CreateFrom(e));
             });
         }
+#endif
 
         #endregion
 
@@ -922,6 +926,7 @@ namespace IxteMex.Api.V10Preview1 {
             });
         }
 
+#if LATER_API_MEMBERS // members of a later IOperationServiceInternal: not in the preview's contract, called by nothing; their types (ServerTime, RemoteProcessId, ChangedItems<>, StreetCriteria, ...) and server calls no folder holds
         /// <summary>
         /// Each customer is wrapped with its price category and roles, and the list is built inside
         /// the operation so it does not outlive it.
@@ -939,9 +944,11 @@ namespace IxteMex.Api.V10Preview1 {
                 };
             });
         }
+#endif
 
         #endregion
 
+#if LATER_API_MEMBERS // members of a later IOperationServiceInternal: not in the preview's contract, called by nothing; their types (ServerTime, RemoteProcessId, ChangedItems<>, StreetCriteria, ...) and server calls no folder holds
         #region Product Sizes
 
         public ProductsToSaleSizes GetProductSizesMatrix()
@@ -973,6 +980,7 @@ namespace IxteMex.Api.V10Preview1 {
             );
         }
         #endregion
+#endif
 
         #region Modifiers
         public IEnumerable<ITemplatedModifierParams> GetOperationalAssortmentModifiersScheme(Guid serviceType) {
@@ -1008,6 +1016,7 @@ namespace IxteMex.Api.V10Preview1 {
         }
         #endregion
 
+#if LATER_API_MEMBERS // members of a later IOperationServiceInternal: not in the preview's contract, called by nothing; their types (ServerTime, RemoteProcessId, ChangedItems<>, StreetCriteria, ...) and server calls no folder holds
         #region HighPriorityUsedStreets
 
         /// <summary>
@@ -1018,5 +1027,6 @@ namespace IxteMex.Api.V10Preview1 {
             new Lazy<IHighPriorityUsedStreetsProvider>(() => new HighPriorityUsedStreetsProvider());
 
         #endregion
+#endif
     }
 }

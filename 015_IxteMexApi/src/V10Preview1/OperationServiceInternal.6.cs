@@ -22,6 +22,8 @@ using Brarovo.CashServer.Services.Extensions;
 using Brarovo.CashServer.Services.EntityBuilders.Orders;
 using Brarovo.CashServer.Services.MainCash;
 using IxteMex.Api.Extensions;
+using OrderTypeFillRequirements = Brarovo.CashServer.Services.Data.OrderTypeFillRequirements;
+using DeliveryStatus = Brarovo.CashServer.Services.Data.DeliveryStatus;
 
 namespace IxteMex.Api.V10Preview1
 {
@@ -230,7 +232,7 @@ namespace IxteMex.Api.V10Preview1
             var refreshedOrder = Services.FrontEntities.Get<IBaseOrderEntity>(orderId);
             // The bill is printed only when both conditions hold: it was required beforehand, and
             // the order is no longer NotPrinted.
-            if (needPrintBill && refreshedOrder.Status != OrderStatus.NotPrinted) // If order is NotPrinted, bill was printed with clientInfo, so no need to print it once more
+            if (needPrintBill && refreshedOrder.Status != OrderStatus.NEW) // If order is NotPrinted, bill was printed with clientInfo, so no need to print it once more
             {
                 PrintManager.Instance.PrintBill(refreshedOrder, user, false, true);
             }

@@ -308,7 +308,7 @@ namespace IxteMex.Api.V10Preview1
 
         private static void CheckOrderCanBeDeleted(Brarovo.CashServer.Services.Data.Orders.IBaseOrder order, Brarovo.CashServer.Services.Data.IUser user, bool checkSession = true)
         {
-            if (order.Status == Brarovo.CashServer.Services.Data.OrderStatus.Deleted)
+            if (order.Status == Brarovo.CashServer.Services.Data.OrderStatus.DELETED)
             {
                 throw new EntityUsingException(order.Id, "Cannot delete already deleted order.");
             }

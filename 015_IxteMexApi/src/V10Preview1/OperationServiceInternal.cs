@@ -29,6 +29,7 @@ using IxteMex.Api.V10Preview1.Editors;
 using IxteMex.Api.V10Preview1.Extensions;
 using Brarovo.Framework.Common.Network;
 using OrderStatus = Brarovo.CashServer.Services.Data.OrderStatus;
+using ICafeSession = Brarovo.CashServer.Services.Data.ICafeSession;
 
 namespace IxteMex.Api.V10Preview1
 {

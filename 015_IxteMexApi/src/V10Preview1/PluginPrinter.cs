@@ -14,7 +14,7 @@ using Brarovo.Framework.Common.DependencyInjection;
 namespace IxteMex.Api.V10Preview1 {
 	using IxteMexApiV10Preview1::IxteMex.Api;
     sealed partial class PluginPrinter : DisconnectableMarshalByRefObject, IReceiptPrinter {
-        static readonly Brarovo.CashServer.Services.ILogger Log = Brarovo.Framework.Common.ILoggingFactoryExtensions.GetLogger<PluginPrinter>(LogFactory.Instance);
+        static readonly log4net.ILog Log = Brarovo.Framework.Common.ILoggingFactoryExtensions.GetLogger<PluginPrinter>(LogFactory.Instance);
 
         readonly ICashRegister cashRegister;
 

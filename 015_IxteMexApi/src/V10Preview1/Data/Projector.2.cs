@@ -14,6 +14,7 @@ namespace IxteMex.Api.V10Preview1.Data {
 
 	using Brarovo.Framework.Common;
 	using OrderItemCourse = IxteMexApiV10Preview1::IxteMex.Api.Data.Orders.OrderItemCourse;
+	using Entity = IxteMex.Api.Data.Entity;
 
 	internal sealed partial class Projector {
     internal IxteMexApiV10Preview1::IxteMex.Api.Data.Organization.ITransportSettings CreateFrom(Brarovo.CashServer.Services.Data.ITransportSettings source) {

@@ -36,6 +36,7 @@ using LocalTaxInfo = IxteMex.Api.V10Preview1.Data.Orders.LocalTaxInfo;
 using ApiOrders = IxteMexApiV10Preview1::IxteMex.Api.Data.Orders;
 using ServiceOrders = Brarovo.CashServer.Services.Data.Orders;
 using IAppliedDiscountItem = Brarovo.CashServer.Services.Data.Discounts.IAppliedDiscountItem;
+using Entity = IxteMex.Api.Data.Entity;
 
 namespace IxteMex.Api.V10Preview1.Data
 {

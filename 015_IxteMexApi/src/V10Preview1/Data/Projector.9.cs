@@ -29,6 +29,7 @@ using IxteMex.Api.V10Preview1.Extensions;
 
 using OuterEconomicActivityNomenclatureCode = IxteMex.Api.V10Preview1.Data.Device.OuterEconomicActivityNomenclatureCode;
 using Document = IxteMex.Api.V10Preview1.Data.Documents.Document;
+using Entity = IxteMex.Api.Data.Entity;
 
 namespace IxteMex.Api.V10Preview1.Data
 {

@@ -19,12 +19,13 @@ using Brarovo.CashServer.Services.Extensions;
 using IxteMex.Api.Extensions;
 using IxteMex.Api.V10Preview1.Extensions;
 
-using IV10Preview1 = IxteMex.Api.Data;
+using IV10Preview1 = IxteMexApiV10Preview1::IxteMex.Api.Data;
 using Entity = IxteMex.Api.Data.Entity;
 using User = IxteMex.Api.V10Preview1.Data.Security.User;
 using Role = IxteMex.Api.V10Preview1.Data.Security.Role;
 using RestaurantSection = IxteMex.Api.V10Preview1.Data.Organization.Sections.RestaurantSection;
 using Table = IxteMex.Api.V10Preview1.Data.Organization.Sections.Table;
+using BarcodeContainer = IxteMex.Api.V10Preview1.Data.Assortment.BarcodeContainer;
 
 namespace IxteMex.Api.V10Preview1.Data
 {

@@ -11,6 +11,15 @@ namespace IxteMex.Api.V10Preview1.Editors
 		[System.Runtime.Serialization.DataContract]
 		private sealed partial class SubmittedEntities : IxteMexApiV10Preview1::IxteMex.Api.Editors.ISubmittedEntities
 		{
+			[System.Runtime.Serialization.DataMember]
+			private readonly IDictionary<int, IxteMexApiV10Preview1::IxteMex.Api.Data.Common.IEntity> stubs;
+
+			[System.Runtime.Serialization.DataMember]
+			private readonly int sessionNumber;
+
+			[System.Runtime.Serialization.DataMember]
+			private readonly IDictionary<Guid, int> updatedEntityRevisions;
+
 			/// <summary>
 			/// Holds the results of one submitted edit session. Stubs are keyed by the action
 			/// number they were issued under, and only stubs carrying this same session number are

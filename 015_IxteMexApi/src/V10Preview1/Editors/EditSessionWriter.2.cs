@@ -13,6 +13,7 @@ using Brarovo.Data;
 using Brarovo.Framework.Common;
 using IxteMexApiV10Preview1::IxteMex.Api.Exceptions;
 using OrderTypeFillRequirements = Brarovo.CashServer.Services.Data.OrderTypeFillRequirements;
+using DeliveryStatus = Brarovo.CashServer.Services.Data.DeliveryStatus;
 
 namespace IxteMex.Api.V10Preview1.Editors
 {
@@ -85,7 +86,7 @@ namespace IxteMex.Api.V10Preview1.Editors
                 return;
             }
             var orderEntities = Brarovo.CashServer.Services.ServiceFactory.Instance.Orders.GetAllNotDeletedOrders()
-                                     .Where(order => order.Status.NotIn(OrderStatus.Deleted, OrderStatus.Closed)
+                                     .Where(order => order.Status.NotIn(OrderStatus.DELETED, OrderStatus.CLOSED)
                                                     && !(order is IDeliveryOrder) && (order.ReserveId == Guid.Empty || order.Waiter != null))
                                      .ToList();
 
@@ -200,7 +201,7 @@ namespace IxteMex.Api.V10Preview1.Editors
             {
                 throw new ConstraintViolationException("Delivery by courier ({0}) must have address.", deliveryOrder.Id);
             }
-            if (orderType.OrderServiceType == OrderServiceTypes.SelfService)
+            if (orderType.OrderServiceType == OrderServiceTypes.DeliveryPickup)
             {
                 if (deliveryOrder.Delivery.Address != null)
                 {

@@ -19,6 +19,7 @@ using IxteMex.Api.Extensions;
 using IxteMex.Api.V10.Data.Orders;
 using IxteMex.Api.V10Preview1.Data.Orders;
 using IChoiceBindingEntry = Brarovo.CashServer.Services.Data.Orders.IChoiceBindingEntry;
+using PriceListItemKey = Brarovo.CashServer.Services.Data.PriceList.PriceListItemKey;
 
 namespace IxteMex.Api.V10Preview1.Editors {
 	using IxteMexApiV10Preview1::IxteMex.Api;

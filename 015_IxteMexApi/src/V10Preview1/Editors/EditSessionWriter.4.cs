@@ -541,31 +541,31 @@ namespace IxteMex.Api.V10Preview1.Editors
             }
 
             // The two checks below together require that the account is present exactly when the
-            // write-off type is not Undefined.
-            if (removalType.Account == null && removalType.WriteoffType != WriteoffType.Undefined)
+            // write-off type is not None.
+            if (removalType.Account == null && removalType.WriteoffType != WriteoffType.None)
             {
                 throw new EntityUsingException(removalType.Id, "Removal type “" + removalType.Name + "” fields are inconsistent: account is null, but some write-off types are available.");
             }
-            if (removalType.Account != null && removalType.WriteoffType == WriteoffType.Undefined)
+            if (removalType.Account != null && removalType.WriteoffType == WriteoffType.None)
             {
                 throw new EntityUsingException(removalType.Id, "Removal type “" + removalType.Name + "” fields are inconsistent: account is not null, but there is no available write-off type.");
             }
 
             switch (writeoffOptions.WriteoffType)
             {
-                // With no explicit type requested, a removal type whose only option is Yourself
+                // With no explicit type requested, a removal type whose only option is Waiter
                 // still needs a user who has an open personal session. A combined flag value that
-                // includes Yourself does not match this equality test.
+                // includes Waiter does not match this equality test.
                 case IxteMexApiV10Preview1::IxteMex.Api.Data.Orders.WriteoffOptions.Type.Default:
                     {
-                        if (removalType.WriteoffType == WriteoffType.Yourself)
+                        if (removalType.WriteoffType == WriteoffType.Waiter)
                         {
                             if (user == null)
                             {
                                 throw new ConstraintViolationException(
                                     "Removal type “{0}” has only available write-off type “{1}”, which has no required user.",
                                     removalType.Name,
-                                    WriteoffType.Yourself);
+                                    WriteoffType.Waiter);
                             }
                             if (!ServiceFactory.Instance.Users.HasPersonalSession(user))
                             {
@@ -581,7 +581,7 @@ namespace IxteMex.Api.V10Preview1.Editors
                     {
                         // Expense is allowed only for removal types that have no write-off type at
                         // all, which after the checks above means they have no account.
-                        if (removalType.WriteoffType != WriteoffType.Undefined)
+                        if (removalType.WriteoffType != WriteoffType.None)
                         {
                             throw new ConstraintViolationException(
                                 "Removal type “{0}” doesn't allow such write-off type “{1}”.",
@@ -596,7 +596,7 @@ namespace IxteMex.Api.V10Preview1.Editors
                     {
                         // WriteoffType is used as a set of flags here, so one removal type can
                         // allow several kinds of write-off.
-                        if (!removalType.WriteoffType.HasFlag(WriteoffType.Writeoff))
+                        if (!removalType.WriteoffType.HasFlag(WriteoffType.Cafe))
                         {
                             throw new ConstraintViolationException(
                                 "Removal type “{0}” doesn't allow such write-off type “{1}”.",
@@ -608,7 +608,7 @@ namespace IxteMex.Api.V10Preview1.Editors
 
                 case IxteMexApiV10Preview1::IxteMex.Api.Data.Orders.WriteoffOptions.Type.AsExternalPerson:
                     {
-                        if (!removalType.WriteoffType.HasFlag(WriteoffType.Disposal))
+                        if (!removalType.WriteoffType.HasFlag(WriteoffType.User))
                         {
                             throw new ConstraintViolationException(
                                 "Removal type “{0}” doesn't allow such write-off type “{1}”.",
@@ -620,7 +620,7 @@ namespace IxteMex.Api.V10Preview1.Editors
 
                 case IxteMexApiV10Preview1::IxteMex.Api.Data.Orders.WriteoffOptions.Type.SelectedEmployee:
                     {
-                        if (!removalType.WriteoffType.HasFlag(WriteoffType.Yourself))
+                        if (!removalType.WriteoffType.HasFlag(WriteoffType.Waiter))
                         {
                             throw new ConstraintViolationException(
                                 "Removal type “{0}” doesn't allow such write-off type “{1}”.",
@@ -652,7 +652,7 @@ namespace IxteMex.Api.V10Preview1.Editors
         /// </summary>
         public static void CheckOrderStatusIsNew(OrderStatus orderStatus)
         {
-            if (orderStatus != OrderStatus.NotPrinted)
+            if (orderStatus != OrderStatus.NEW)
             {
                 throw new ConstraintViolationException(
                     "Cannot apply changes to order with “{0}” status. Operation supported only for order in status “{1}”.",
@@ -663,7 +663,7 @@ namespace IxteMex.Api.V10Preview1.Editors
 
         public static void CheckOrderStatusIsClosed(OrderStatus orderStatus)
         {
-            if (orderStatus != OrderStatus.Closed)
+            if (orderStatus != OrderStatus.CLOSED)
             {
                 throw new ConstraintViolationException(
                     "Cannot apply changes to order with “{0}” status. Operation supported only for order in status “{1}”.",

@@ -202,7 +202,7 @@ namespace IxteMex.Api.V10Preview1.Editors
 
         internal static void CheckSearchQuery(string query)
         {
-            PrecheckStringPropertyConstraints(query, nameof(query), false, maximumLength: 200);
+            PrecheckStringPropertyConstraints(query, nameof(query), false, maxLength: 200);
         }
 
         internal static void CheckChequeAdditionalInfo(ICashRegister cashRegister, ChequeAdditionalInfo info)

@@ -36,6 +36,7 @@ namespace IxteMex.Api.V10Preview1.Editors
     {
         #region Fields
         private readonly SessionContext context;
+        private readonly EditSession session;
 
         private static IServiceFactory Services { get; } = ServiceFactory.Instance;
         #endregion
@@ -128,11 +129,11 @@ namespace IxteMex.Api.V10Preview1.Editors
                     {
                         return ServiceFactory.Instance.Orders.CreateNowriteoffDeletionMethod(removalType, comment);
                     }
-                    if (removalType.WriteoffType.HasFlag(WriteoffType.COST))
+                    if (removalType.WriteoffType.HasFlag(WriteoffType.Cafe))
                     {
                         return ServiceFactory.Instance.Orders.CreateCafeDeletionMethod(removalType, comment);
                     }
-                    if (removalType.WriteoffType.HasFlag(WriteoffType.PERSONAL_PAYMENT))
+                    if (removalType.WriteoffType.HasFlag(WriteoffType.User))
                     {
                         return ServiceFactory.Instance.Orders.CreateUserDeletionMethod(removalType, comment, ServiceFactory.Instance.Config.Group.Current, defaultUser);
                     }

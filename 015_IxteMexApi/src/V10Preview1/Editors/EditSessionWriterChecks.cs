@@ -97,7 +97,7 @@ namespace IxteMex.Api.V10Preview1.Editors
     public static void CheckOrderStatusIsOpen(OrderStatus orderStatus)
     {
       // The message shows the API form of the status, not the internal enum value.
-      if(orderStatus.NotIn(OrderStatus.New, OrderStatus.Bill))
+      if(orderStatus.NotIn(OrderStatus.NEW, OrderStatus.BILL))
         throw new ConstraintViolationException("Cannot apply changes to order with “{0}” status. Operation supported only for order in status “{1}” or “{2}”.", orderStatus.ToApiOrderStatus(), IxteMexApiV10Preview1::IxteMex.Api.Data.Orders.OrderStatus.New, IxteMexApiV10Preview1::IxteMex.Api.Data.Orders.OrderStatus.Bill);
     }
 
@@ -105,7 +105,7 @@ namespace IxteMex.Api.V10Preview1.Editors
     /// <param name="orderStatus"><see cref="OrderStatus">Order status</see> to check</param>
     public static void CheckOrderStatusIsOpenOrClosed(OrderStatus orderStatus)
     {
-      if(orderStatus.NotIn(OrderStatus.New, OrderStatus.Bill, OrderStatus.Closed))
+      if(orderStatus.NotIn(OrderStatus.NEW, OrderStatus.BILL, OrderStatus.CLOSED))
         throw new ConstraintViolationException("Cannot apply changes to order with “{0}” status. Operation supported only for order in status “{1}”, “{2}”or “{3}”.", orderStatus.ToApiOrderStatus(), IxteMexApiV10Preview1::IxteMex.Api.Data.Orders.OrderStatus.New, IxteMexApiV10Preview1::IxteMex.Api.Data.Orders.OrderStatus.Bill, IxteMexApiV10Preview1::IxteMex.Api.Data.Orders.OrderStatus.Closed);
     }
 
@@ -113,7 +113,7 @@ namespace IxteMex.Api.V10Preview1.Editors
     /// <param name="orderStatus"><see cref="OrderStatus">Order status</see> to check</param>
     public static void CheckOrderStatusIsNotDeleted(OrderStatus orderStatus)
     {
-      if(orderStatus == OrderStatus.Deleted)
+      if(orderStatus == OrderStatus.DELETED)
         throw new ConstraintViolationException("Cannot apply changes to order with “{0}” status.", orderStatus.ToApiOrderStatus());
     }
 
@@ -133,7 +133,7 @@ namespace IxteMex.Api.V10Preview1.Editors
     /// <param name="order">Заказ</param>
     /// <param name="user">Пользователь</param>
     /// <param name="item">Заказ или позиция заказа</param>
-    public static void CheckBillCancelledWithoutConfirmation(IBaseOrder order, IUser user, Either<IRootOrderItem, IChoiceBindingEntry> item)
+    public static void CheckBillCancelledWithoutConfirmation(IBaseOrder order, IUser user, Either<IRootOrderItem, IChoiceBindingEntry> item = null)
     {
       // With a specific order item or modifier entry, only that entry's flag decides; with a null
       // item, every included item and its included children are checked, and any flagged one

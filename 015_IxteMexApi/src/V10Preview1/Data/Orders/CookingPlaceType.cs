@@ -12,6 +12,7 @@ namespace IxteMex.Api.V10Preview1.Data.Orders
 	using IxteMexApiV10Preview1::IxteMex.Api.Data.Common;
 	using IxteMexApiV10Preview1::IxteMex.Api.Data.Orders;
 	using Brarovo.Data;
+	using IxteMex.Api.Data;
 
 	#endregion
 

@@ -22,6 +22,7 @@ using Brarovo.CashServer.Services.Data.PriceList;
 using IxteMex.Api.V10Preview1.Extensions;
 using ComboGroupIdAndName = IxteMexApiV10Preview1::IxteMex.Api.Data.Orders.ComboGroupIdAndName;
 using IEntity = IxteMexApiV10Preview1::IxteMex.Api.Data.Common.IEntity;
+using PriceListItemKey = Brarovo.CashServer.Services.Data.PriceList.PriceListItemKey;
 
 namespace IxteMex.Api.V10Preview1.Editors.Actions
 {

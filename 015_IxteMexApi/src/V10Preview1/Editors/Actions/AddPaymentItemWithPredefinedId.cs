@@ -95,7 +95,7 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions {
 
             // In Bill status, adding a discount-type payment changes the total, so round discounts
             // are fixed again to match it.
-            if (order.Status == OrderStatus.Bill && paymentItem.Type.IsDiscount())
+            if (order.Status == OrderStatus.BILL && paymentItem.Type.IsDiscount())
                 order.Discounts.RefixRoundDiscounts(order);
 
             return ActionResult.FromEntity(paymentItem, p => p.CreateFrom(paymentItem, order));

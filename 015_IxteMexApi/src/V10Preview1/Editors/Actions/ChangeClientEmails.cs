@@ -88,7 +88,7 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions
                 throw new ArgumentOutOfRangeException("emails", "emails collection can contain at most one main email (Property IsMain = true)");
             }
             // Each address is required and at most 60 characters; the first failing item throws.
-            emails.ForEach(e => EditSessionWriter.PrecheckStringPropertyConstraints(e.EmailValue, "email.EmailValue", isRequired: true, maxLength: 60));
+            emails.ForEach(e => EditSessionWriter.PrecheckStringPropertyConstraints(e.EmailValue, "email.EmailValue", checkForNullEmptyAndWhitespaces: true, maxLength: 60));
         }
 
         /// <summary>

@@ -72,7 +72,7 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions
         {
             // Optional, at most 60 characters; whitespace-only input passes and is then stored as
             // null.
-            EditSessionWriter.PrecheckStringPropertyConstraints(nick, @"nick", isRequired: false, maxLength: 60);
+            EditSessionWriter.PrecheckStringPropertyConstraints(nick, @"nick", checkForNullEmptyAndWhitespaces: false, maxLength: 60);
         }
 
         /// <summary>

@@ -74,9 +74,9 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions
 
             // The exception text here lists Closed and Deleted, but those are the two statuses
             // this check rejects.
-            if (order.Status.In(OrderStatus.Closed, OrderStatus.Deleted))
+            if (order.Status.In(OrderStatus.CLOSED, OrderStatus.DELETED))
             {
-                throw new Exceptions.ConstraintViolationException("Order {0} ({1}) is in {2} status. Combo`s price can be changed only for {3}, {4} statuses.", order.Number, order.Id, order.Status, OrderStatus.Closed, OrderStatus.Deleted);
+                throw new Exceptions.ConstraintViolationException("Order {0} ({1}) is in {2} status. Combo`s price can be changed only for {3}, {4} statuses.", order.Number, order.Id, order.Status, OrderStatus.CLOSED, OrderStatus.DELETED);
             }
         }
 

@@ -11,6 +11,7 @@ using Brarovo.CashServer.Services;
 using Brarovo.CashServer.Services.EntityBuilders.Deliveries;
 using Brarovo.Data;
 using Brarovo.Framework.Common;
+using DeliveryStatus = Brarovo.CashServer.Services.Data.DeliveryStatus;
 
 namespace IxteMex.Api.V10Preview1.Editors.Actions
 {

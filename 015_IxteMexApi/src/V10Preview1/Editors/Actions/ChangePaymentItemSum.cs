@@ -175,7 +175,7 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions
 			}
 			// In Bill status, changing a discount-type payment requires the round discounts to be
 			// recalculated.
-			if (order.Status == OrderStatus.Bill && paymentItem.Type.IsDiscount())
+			if (order.Status == OrderStatus.BILL && paymentItem.Type.IsDiscount())
 			{
 				order.Discounts.RefixRoundDiscounts(order);
 			}

@@ -9,6 +9,7 @@ using IxteMexApiV10Preview1::IxteMex.Api.Editors.Stubs;
 using IxteMexApiV10Preview1::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
 using IxteMexApiV10Preview1::IxteMex.Api.Data.Common;
+using ReserveStatus = Brarovo.CashServer.Services.Data.ReserveStatus;
 
 namespace IxteMex.Api.V10Preview1.Editors.Actions
 {

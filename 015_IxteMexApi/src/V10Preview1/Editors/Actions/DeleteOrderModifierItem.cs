@@ -9,6 +9,7 @@ using Brarovo.Framework.Data;
 using IxteMexApiV10Preview1::IxteMex.Api.Data.Common;
 using IxteMexApiV10Preview1::IxteMex.Api.Data.Orders;
 using IxteMexApiV10Preview1::IxteMex.Api.Exceptions;
+using IxteMex.Api.Extensions;
 using IxteMex.Api.V10Preview1.Extensions;
 using System;
 using System.Collections.Generic;

@@ -57,7 +57,7 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions
       order.Payments.Remove(paymentItem);
       // Removing a discount-type payment from an order in Bill status recalculates round
       // discounts, since they depend on the remaining payments; other statuses skip this.
-      if (order.Status == OrderStatus.Bill && paymentItem.Type.IsDiscount())
+      if (order.Status == OrderStatus.BILL && paymentItem.Type.IsDiscount())
         order.Discounts.RefixRoundDiscounts(order);
     }
 

@@ -8,6 +8,7 @@ using IxteMex.Api.Extensions;
 using IxteMexApiV10Preview1::IxteMex.Api.Data.Common;
 using IxteMexApiV10Preview1::IxteMex.Api.Editors.Stubs;
 using IxteMexApiV10Preview1::IxteMex.Api.Exceptions;
+using ReserveStatus = Brarovo.CashServer.Services.Data.ReserveStatus;
 
 namespace IxteMex.Api.V10Preview1.Editors.Actions
 {
