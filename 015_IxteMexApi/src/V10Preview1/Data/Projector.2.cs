@@ -56,7 +56,7 @@ namespace IxteMex.Api.V10Preview1.Data {
 
 			dto.FoodValue = s.DefaultFoodValue.ToApiFoodValue();
 			// The price comes from the price list service, not from the product record itself.
-			dto.Price = Services.PriceList.GetPrice(source);
+			dto.Price = Services.PriceList.GetPrice(source, null);
 			dto.CanSetOpenPrice = source.CalculateCanSetOpenPrice();
 			// When the source has no default course, the null maps to CourseUnknown, so plugins
 			// never receive a null course.
@@ -89,7 +89,7 @@ namespace IxteMex.Api.V10Preview1.Data {
 			dto.ImmediateCookingStart = s.PrintOnAdd;
 
 			dto.BarcodeContainers = s.Barcodes.Select(CreateFrom).ToList();
-			dto.TaxCategory = CreateFrom(Services.PriceList.GetTaxCategory(s));
+			dto.TaxCategory = CreateFrom(Services.PriceList.GetTaxCategory(s, null, null, null));
 
 			dto.OuterEconomicActivityNomenclatureCode = CreateFrom(s.OuterEconomicActivityNomenclatureCode);
 			dto.UseBalanceForSell = s.UseBalanceForSell;

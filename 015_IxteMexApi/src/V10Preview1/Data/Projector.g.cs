@@ -27,7 +27,7 @@ using IxteMex.Api.V10Preview1.Extensions;
 namespace IxteMex.Api.V10Preview1.Data
 {
 	using IxteMexApiV10Preview1::IxteMex.Api;
-	using V101 = IxteMexApiV10Preview1::IxteMex.Api.V10Preview1;
+	using V101 = global::IxteMex.Api.V10Preview1;
 
 
 	internal sealed partial class Projector

@@ -234,6 +234,59 @@ namespace IxteMex.Api.V10Preview1.Extensions
         }
 
         /// <summary>
+        /// Reverse of CreatePaymentItem (the projector's payment items carry it): cash and unknown
+        /// types yield null; the item is cast to the interface matching the type, so a mismatched
+        /// pair throws.
+        /// </summary>
+        public static IPaymentItemAdditionalData GetAdditionalData(this IPaymentType paymentType, IPaymentItem paymentItem)
+        {
+            if (paymentType == null)
+                throw new ArgumentNullException(nameof(paymentType));
+            if (paymentItem == null)
+                throw new ArgumentNullException(nameof(paymentItem));
+
+            switch (paymentType)
+            {
+                case ICashPaymentType _:
+                    return null;
+                case IConfigurablePaymentType configurablePaymentType:
+                    return configurablePaymentType.BasePaymentType.GetAdditionalData(paymentItem);
+                case ICreditPaymentType _:
+                    return new IxteMexApiV10Preview1::IxteMex.Api.Data.Payments.CreditPaymentItemAdditionalData { CounteragentUserId = paymentItem.CreditCounteragentId };
+                case IExternalPaymentType _:
+                    return new IxteMexApiV10Preview1::IxteMex.Api.Data.Payments.ExternalPaymentItemAdditionalData { CustomData = ((IExternalPaymentItem)paymentItem).CustomData };
+                case IBraratroCard51PaymentType _:
+                    var braratroCard51PaymentItem = (IBraratroCard51PaymentItem)paymentItem;
+                    if (braratroCard51PaymentItem.AuthorizationData == null)
+                        return null;
+                    return new IxteMexApiV10Preview1::IxteMex.Api.Data.Payments.BraratroCard51PaymentItemAdditionalData
+                    {
+                        Credential = braratroCard51PaymentItem.AuthorizationData.Credential,
+                        SearchScope = BraratroCardSearchScopeMapping.First(p => p.Value == braratroCard51PaymentItem.AuthorizationData.SearchScope).Key
+                    };
+                case IVoucherPaymentType _:
+                    return new IxteMexApiV10Preview1::IxteMex.Api.Data.Payments.VoucherPaymentItemAdditionalData { Count = ((IVoucherPaymentItem)paymentItem).Count };
+                case INonCashPaymentType nonCashPaymentType:
+                    if (nonCashPaymentType.PaymentSystem == null)
+                    {
+                        var cardPaymentItem = (IManualCardPaymentItem)paymentItem;
+                        return new IxteMexApiV10Preview1::IxteMex.Api.Data.Payments.CardPaymentItemAdditionalData
+                        {
+                            CardNumber = cardPaymentItem.CardNumber ?? string.Empty,
+                            CustomData = cardPaymentItem.CustomData,
+                            CardType = cardPaymentItem.CardType
+                        };
+                    }
+                    return ConvertToApi(nonCashPaymentType.TryGetExternalPaymentType()?.GetAdditionalData(paymentItem));
+                case IWriteoffPaymentType _:
+                    var writeoffPaymentItem = (IWriteoffPaymentItem)paymentItem;
+                    return new IxteMexApiV10Preview1::IxteMex.Api.Data.Payments.WriteoffPaymentItemAdditionalData { Reason = writeoffPaymentItem.Reason, Ratio = writeoffPaymentItem.Ratio };
+            }
+
+            return null;
+        }
+
+        /// <summary>
         /// Only Weldelix data has a server form; any other non-null type throws
         /// NotImplementedException.
         /// </summary>
@@ -278,15 +331,15 @@ namespace IxteMex.Api.V10Preview1.Extensions
             BraratroCardSearchScopeMapping = new Dictionary<IxteMexApiV10Preview1::IxteMex.Api.Data.Payments.BraratroCard51SearchScope, Brarovo.CashServer.Services.Data.BraratroCard51.SearchScope>
             {
                 { IxteMexApiV10Preview1::IxteMex.Api.Data.Payments.BraratroCard51SearchScope.Personnel,
-                    Brarovo.CashServer.Services.Data.BraratroCard51.SearchScope.Department },
+                    Brarovo.CashServer.Services.Data.BraratroCard51.SearchScope.Personnel },
                 { IxteMexApiV10Preview1::IxteMex.Api.Data.Payments.BraratroCard51SearchScope.Discount,
-                    Brarovo.CashServer.Services.Data.BraratroCard51.SearchScope.UserGroup },
+                    Brarovo.CashServer.Services.Data.BraratroCard51.SearchScope.Discount },
                 { IxteMexApiV10Preview1::IxteMex.Api.Data.Payments.BraratroCard51SearchScope.StoredValue,
-                    Brarovo.CashServer.Services.Data.BraratroCard51.SearchScope.User },
+                    Brarovo.CashServer.Services.Data.BraratroCard51.SearchScope.StoredValue },
                 { IxteMexApiV10Preview1::IxteMex.Api.Data.Payments.BraratroCard51SearchScope.Weldelix,
-                    Brarovo.CashServer.Services.Data.BraratroCard51.SearchScope.Global },
+                    Brarovo.CashServer.Services.Data.BraratroCard51.SearchScope.Weldelix },
                 { IxteMexApiV10Preview1::IxteMex.Api.Data.Payments.BraratroCard51SearchScope.ExternalIntegration,
-                    Brarovo.CashServer.Services.Data.BraratroCard51.SearchScope.Local }
+                    Brarovo.CashServer.Services.Data.BraratroCard51.SearchScope.ExternalIntegration }
             };
     }
 }

@@ -9,6 +9,8 @@ namespace IxteMex.Api.V10Preview1.Extensions
 	using IxteMexApiV10Preview1::IxteMex.Api;
     static partial class ReserveStatusExtensions
     {
+        private static readonly Dictionary<Brarovo.CashServer.Services.Data.ReserveStatus, IxteMexApiV10Preview1::IxteMex.Api.Data.Brd.ReserveStatus> ServerOrderStatusToApiOrderStatus;
+
         /// <summary>
         /// The static constructor builds the status table once, before ToApiReserveStatus can read
         /// it.

@@ -7,6 +7,8 @@ namespace IxteMex.Api.V10Preview1.Extensions
 	using IxteMexApiV10Preview1::IxteMex.Api;
     static partial class RestaurantProductAmountModeExtensions
     {
+        private static readonly Dictionary<Brarovo.Data.FractionalProductAmountMode, FractionalProductAmountMode> ServerToApiFractionalProductAmountMode;
+
         /// <summary>
         /// Builds the fractional amount table once; each server mode maps to the plugin mode of the
         /// same name.

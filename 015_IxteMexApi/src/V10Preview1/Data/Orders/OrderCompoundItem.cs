@@ -24,6 +24,8 @@ namespace IxteMex.Api.V10Preview1.Data.Orders
     internal sealed class OrderCompoundItem :
         Entity,
         IOrderCompoundItem,
+        IOrderCookingItem,
+        IOrderRootItem,
         ISerializable,
         IEntity,
         IOrderRootItemStub,
