@@ -159,7 +159,7 @@ namespace IxteMex.Api.V10Preview1
 
                 // Status is read from the entity before Bill runs, so an order that was already
                 // billed is not billed again and the print manager is told this is a reprint.
-                var wasBilled = order.Status == OrderStatus.BILLED;
+                var wasBilled = order.Status == OrderStatus.BILL;
 
                 if (!wasBilled)
                 {
@@ -190,9 +190,9 @@ namespace IxteMex.Api.V10Preview1
 
                 // Unlike printing the bill cheque, getting the bill text for an already billed
                 // order needs the reprint permission, and Bill is still called for it.
-                if (local.Status == OrderStatus.BILLED && !user.Allowed(Permission.CAN_PRINT_BILL_AGAIN))
+                if (local.Status == OrderStatus.BILL && !user.Allowed(Permission.CAN_PRINT_BILL_AGAIN))
                     throw new PermissionDeniedException(
-                        $"Printing bill cheque for order in status {OrderStatus.BILLED.ToApiOrderStatus()} requires permission {Permission.CAN_PRINT_BILL_AGAIN}",
+                        $"Printing bill cheque for order in status {OrderStatus.BILL.ToApiOrderStatus()} requires permission {Permission.CAN_PRINT_BILL_AGAIN}",
                         new[] { Permission.CAN_PRINT_BILL_AGAIN.Code }, new[] { Permission.CAN_PRINT_BILL_AGAIN.LocalName });
 
                 try
@@ -293,7 +293,7 @@ namespace IxteMex.Api.V10Preview1
             if (orderBuilder is IDeliveryOrderBuilder)
                 throw new ConstraintViolationException("Cannot cancel bill for delivery order.");
 
-            if (orderBuilder.Status != OrderStatus.BILLED)
+            if (orderBuilder.Status != OrderStatus.BILL)
                 throw new ConstraintViolationException($"Cannot cancel bill for order in status {orderBuilder.Status}.");
 
             // When the configuration skips bill cancellation authorization, the cancel permission
