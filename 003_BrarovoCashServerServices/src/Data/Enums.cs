@@ -629,8 +629,8 @@ namespace Brarovo.CashServer.Services.Data
 		Room,
 		Table,
 		Both,
-		// The requirement that API V5's and V10Preview1's order type checks name.
-		Always
+		// The requirement that API V5's and V10Preview1's order type checks name; numbered after Products.
+		Always = 18
 	}
 	#endregion OrderTypeFillRequirements
 }
