@@ -353,8 +353,8 @@ namespace IxteMex.Controllers
                         var streets = Controller.Services.Search.SearchStreets(
                             searchString,
                             Controller.Services.Config.DeliverySettings.DeliveryCities,
-                            SearchMode.Contains,
-                            SearchStreetFields.Name | SearchStreetFields.DisplayName,
+                            Brarovo.CashServer.Services.SearchMode.Prefix,
+                            Brarovo.CashServer.Services.SearchStreetFields.Name | Brarovo.CashServer.Services.SearchStreetFields.CityName,
                             maxSearchResultsCount);
                         cancellationToken.ThrowIfCancellationRequested();
 

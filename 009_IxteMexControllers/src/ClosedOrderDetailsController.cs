@@ -501,6 +501,47 @@ namespace IxteMex.Controllers
 			}
 		}
 
+		private void ChangePaymentType(IPastOrderModel pastOrder)
+		{
+			// An order of a closed session gets one new payment type: its storno in that session
+			// and a new order with the chosen type.
+			var orderOperations = Controller.Controllers.GetOrderOperations();
+			if (!orderOperations.CheckCanStornoPastOrder(pastOrder.PastOrder))
+				return;
+
+			var cafeSession = Controller.Services.FrontEntities.TryGet<ICafeSession>(pastOrder.PastOrder.CafeSessionId);
+			if (cafeSession == null)
+			{
+				Controller.MessageBox.ShowOk(PaymentPageLocalResources.OperationIsNotAvailableForPastOrder, CommonUILocalResources.Attention);
+				return;
+			}
+
+			var usedPaymentTypes = pastOrder.Payments.Select(p => p.PaymentType).ToList();
+			var availablePaymentTypes = Controller.Services.ServerEntities.GetAllNotDeleted<IPaymentType>()
+				.Where(type => !usedPaymentTypes.Contains(type))
+				.Where(type => Controller.Services.Payment.IsEnabled(type))
+				.Where(type => type.IsAvailableForSelection())
+				.ToList();
+			if (availablePaymentTypes.Count == 0)
+			{
+				Controller.MessageBox.ShowError(CommonLocalResources.SimplePaymentTypeNotFound);
+				return;
+			}
+
+			var newPaymentType = Controller.ViewManager.ChoosePaymentType(availablePaymentTypes);
+			if (newPaymentType == null)
+				return;
+
+			try
+			{
+				orderOperations.TryChangePaymentTypeInClosedSession(pastOrder, newPaymentType, cafeSession);
+			}
+			catch (BrarovoException exception)
+			{
+				Controller.MessageBox.ShowError(string.Format(CurrentOrdersLocalResources.FailedToChangeOrderPaymentTypeFormat, exception.Message));
+			}
+		}
+
 		private void ChangePaymentType(IClosedOrderInfoModel closedOrder)
 		{
 			using (var ordersLocker = closedOrder.BaseOrder.GetLock(LockedObjectsToken))
@@ -645,7 +686,7 @@ namespace IxteMex.Controllers
 
 					// A type is rejected when any category on the order, children included,
 					// restricts payment types and does not list that type's id.
-					if (newTypesAndPrices.Select(p => p.Type).Any(type => categories.Any(c => c.IsPaymentTypeRestricted && !c.AllowedPaymentTypeIds.Contains(type.Id))))
+					if (newTypesAndPrices.Select(p => p.Type).Any(type => categories.Any(c => type.IsIncompatibleWithCategory(c))))
 					{
 						Controller.MessageBox.ShowError(CommonLocalResources.SelectedPaymentTypeIsIncompatibleWithCategory);
 						return;

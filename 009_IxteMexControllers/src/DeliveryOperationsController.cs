@@ -50,7 +50,7 @@ namespace IxteMex.Controllers
             // A customer may be skipped only for self-service, and only when both the server
             // setting and the local setting allow it.
             if (isSelfService == true && Services.RmsConfig.EnableToCreateDeliveryWithoutCustomer.Value &&
-                ServiceFactory.Instance.Config.DeliverySettings.CreateSelfServiceDeliveryWithoutCustomer)
+                Services.Config.DeliverySettings.CreateSelfServiceDeliveryWithoutCustomer)
             {
                 customer = null;
             }
@@ -149,10 +149,10 @@ namespace IxteMex.Controllers
                     }
                     else
                     {
-                        if (deliveryBuilder.OrderType.OrderServiceType == OrderServiceTypes.PHONE_PRIORITY)
+                        if (deliveryBuilder.OrderType.OrderServiceType == OrderServiceTypes.DeliveryPickup)
                         {
-                            // Phone-priority order types need a phone, so a placeholder number
-                            // with the country code is used.
+                            // Pickup order types get a placeholder number with the country code, as
+                            // self-service deliveries do elsewhere.
                             deliveryBuilder.Delivery.Phone = PhoneUtils.GetFakePhoneNumber(defaultCountryPhoneCode);
                         }
                         else
@@ -638,8 +638,7 @@ namespace IxteMex.Controllers
 
             // The order bill is printed first, with payment type selection skipped. If that fails,
             // nothing is sent.
-            if (!Controllers.GetOrderOperations().OrderBill(delivery.Order, token, autoPrintAfterOrderBill: true,
-                skipPaymentTypeSelection: true))
+            if (!Controllers.GetOrderOperations().OrderBill(delivery.Order, token))
             {
                 return false;
             }
@@ -708,7 +707,7 @@ namespace IxteMex.Controllers
                 // The bill is printed at payment time only when payment does not happen at
                 // delivery close. Otherwise it waits for the close step.
                 if (Services.Config.DeliverySettings.DeliveryBillPrintTimeOption == DeliveryBillPrintTimeOption.AT_ORDER_PAYMENT &&
-                    ServiceFactory.Instance.Config.DeliveryPaymentTimeOption != Brarovo.Data.DeliveryPaymentTimeOption.AT_DELIVERY_CLOSE)
+                    Services.Config.DeliveryPaymentTimeOption != Brarovo.Data.DeliveryPaymentTimeOption.AT_DELIVERY_CLOSE)
                 {
                     AutomaticallyPrintDeliveryBillIfNeed(delivery, token);
                 }
@@ -861,8 +860,8 @@ namespace IxteMex.Controllers
                     using (var messages = new Subject<string>())
                     {
                         notifications = ViewManager.ExecuteWithProgressBar(
-                            () => NotificationCenter.NotifyBeforeDeliverySend(new BeforeDeliverySendContext(baseOrder),
-                                messages),
+                            () => Services.ApiExtensions.Notifications.OnBeforeDeliverySend(
+                                Services.FrontEntities.Get<IDeliveryOrderEntity>(baseOrder.Id), messages.OnNext),
                             CommonUILocalResources.PleaseWait,
                             messages: messages);
                     }
@@ -994,7 +993,7 @@ namespace IxteMex.Controllers
 
             // Max over nullable times ignores nulls, so the result is null only when no delivery
             // has an estimate. Example: estimates 18:10, null and 18:25 give 18:25.
-            var latestPredictedCookingCompletedTime = notSentDeliveriesInSameRoute.Max(d => d.GetEstimatedCookingCompletedTime(isForced: true));
+            var latestPredictedCookingCompletedTime = notSentDeliveriesInSameRoute.Max(d => d.GetEstimatedCookingCompletedTime(calculateOnlyIfAllItemsCookingStarted: false));
 
             // Without any cooking estimate there is nothing to wait for, so sending proceeds.
             if (latestPredictedCookingCompletedTime == null)
@@ -1320,7 +1319,7 @@ namespace IxteMex.Controllers
             {
                 // Single throws unless exactly one active cafe session matches the order's
                 // session.
-                Services.CashRegister.OpenDrawer(ServiceFactory.Instance.CafeSessions.ActiveCafeSessions.Single(s => s.Id == deliveryOrder.SessionId).CashRegister,
+                Services.CashRegister.OpenDrawer(Services.CafeSessions.ActiveCafeSessions.Single(s => s.Id == deliveryOrder.SessionId).CashRegister,
                     externalCashDrawer);
             }
 

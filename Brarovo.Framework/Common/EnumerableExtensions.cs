@@ -228,6 +228,14 @@ namespace Brarovo.Framework.Common
         /// <summary>The items followed by the one item.</summary>
         public static IEnumerable<T> ContinueWith<T>(this IEnumerable<T> items, T item) => items.Concat(item.AsSequence());
 
+        /// <summary>The items in chunksCount contiguous chunks of near-equal size, in source order.</summary>
+        public static IEnumerable<IReadOnlyList<T>> Split<T>(this IReadOnlyList<T> items, int chunksCount)
+        {
+            var chunkSize = (items.Count + chunksCount - 1) / chunksCount;
+            for (var start = 0; start < items.Count; start += chunkSize)
+                yield return items.Skip(start).Take(chunkSize).ToList();
+        }
+
         /// <summary>The items that match the predicate and the rest, each in source order.</summary>
         public static (List<T> Matched, List<T> NotMatched) Split<T>(this IEnumerable<T> items, Func<T, bool> predicate)
         {
