@@ -108,7 +108,7 @@ namespace IxteMex.Controllers
             }
 
             AllWaiters.SelectedWaiter = order.Waiter;
-            AllWaiters.Mode = ManageOrdersMode.ManageOrders;
+            AllWaiters.Mode = ManageOrdersMode.CarryOver;
 
             // The handler is only attached while the modal waiter-orders popup is open. The call
             // blocks, so clicks made in it reach Events_OrderClick and stop once it closes.
@@ -120,7 +120,7 @@ namespace IxteMex.Controllers
 
             // Mode (and the tab flag, in the tab variant) are set back because AllWaiters is
             // shared static state.
-            AllWaiters.Mode = ManageOrdersMode.ManageOrdersAndWaiters;
+            AllWaiters.Mode = ManageOrdersMode.Normal;
         }
 
         private void Events_MoveDishesToNewOrExistingTab(object? sender, RoutedEventArgs? e)
@@ -138,7 +138,7 @@ namespace IxteMex.Controllers
 
             AllWaiters.SelectedWaiter = wiater;
             AllWaiters.IsTabsByWaiterActive = true;
-            AllWaiters.Mode = ManageOrdersMode.ManageOrders;
+            AllWaiters.Mode = ManageOrdersMode.CarryOver;
 
             Events.OrderClick += Events_OrderClick;
 
@@ -146,7 +146,7 @@ namespace IxteMex.Controllers
 
             Events.OrderClick -= Events_OrderClick;
 
-            AllWaiters.Mode = ManageOrdersMode.ManageOrdersAndWaiters;
+            AllWaiters.Mode = ManageOrdersMode.Normal;
             AllWaiters.IsTabsByWaiterActive = false;
         }
 
@@ -276,7 +276,7 @@ namespace IxteMex.Controllers
             }
 
             // A product or compound with any cooking state set has already been printed.
-            if (order.ProductsWithCompoundsInMultipleSelection().Any(p => p.GetState() != CookingState.NotSet))
+            if (order.ProductsWithCompoundsInMultipleSelection().Any(p => p.GetState() != OrderProductState.Added))
             {
                 requiredPermissions.Add(Permission.CAN_MOVE_PRINTED);
             }
@@ -461,7 +461,7 @@ namespace IxteMex.Controllers
                     requiredPermissions.Add(Permission.CAN_ACCESS_OTHERS_TABLES);
                 }
 
-                if (order.ProductsWithCompoundsInMultipleSelection().Any(p => p.GetState() != CookingState.NotSet))
+                if (order.ProductsWithCompoundsInMultipleSelection().Any(p => p.GetState() != OrderProductState.Added))
                 {
                     requiredPermissions.Add(Permission.CAN_MOVE_PRINTED);
                 }
@@ -561,7 +561,7 @@ namespace IxteMex.Controllers
                     // deleted. The order is fetched again as an entity for deletion.
                     order.MoveBanquetTo(o, lockHolder.LockedObjects);
                     var order2 = Services.FrontEntities.Get<IBaseOrderEntity>(order.Id);
-                    Controllers.GetOrderOperations().DeleteOrder(order2, false, null, lockHolder.LockedObjects, cashRegisterToReturnPayment: cashRegister);
+                    Controllers.GetOrderOperations().DeleteOrder(order2, false, null, lockHolder.LockedObjects, receiptCashRegister: cashRegister);
                 }
 
                 ClosePopup();
@@ -661,9 +661,9 @@ namespace IxteMex.Controllers
 
             switch (Services.Users.OrdersView)
             {
-                case OrdersViewMode.Tables:
-                case OrdersViewMode.Waiters:
-                case OrdersViewMode.Sections:
+                case OrdersViewMode.ByTables:
+                case OrdersViewMode.ByWaiters:
+                case OrdersViewMode.BySections:
                     ViewManager.NavigateToOrdersByAllTables(true);
                     break;
 
@@ -817,6 +817,24 @@ namespace IxteMex.Controllers
             }
         }
 
+        private void Events_SplitDishesBetweenGuests(object? sender, RoutedEventArgs? e)
+        {
+            // Dishes are moved between the order's guests in the popup; the guests it hands back go
+            // to new orders of their own, billed when it says so.
+            var result = ViewManager.ShowMoveDishesToAnotherGuestPopup(order.Builder.ToBaseOrder(), LockedObjectsToken,
+                true, null, Array.Empty<IBaseOrderGuest>());
+            if (result == null)
+            {
+                return;
+            }
+
+            order.Update(result.Order);
+            if (result.Guests.Count > 0)
+            {
+                GuestsToNewOrders(new HashSet<Guid>(result.Guests), result.BillGuests);
+            }
+        }
+
         private void GuestsToNewOrders(HashSet<Guid> guests, bool billGuests)
         {
             var orderOperations = Controllers.GetOrderOperations();
@@ -893,8 +911,8 @@ namespace IxteMex.Controllers
             }
 
             var orderType = orderOperations.GetCommonOrderTypeForRequirements(billGuests
-                ? OrderTypeFillRequirements.Pay
-                : OrderTypeFillRequirements.ModifyExisting, false);
+                ? OrderTypeFillRequirements.FillOnPrecheque
+                : OrderTypeFillRequirements.FillOnOrderCreate, false);
             if (orderType.IsEmpty)
             {
                 return;
@@ -985,17 +1003,17 @@ namespace IxteMex.Controllers
                 var newOrderInfo = ModelFactory.AllOrders.GetOpenedOrderInfoById(newOrderId.Value);
                 switch (Services.Config.ActionAfterBill)
                 {
-                    case ActionAfterPrintType.StayOnOrder:
+                    case ActionAfterPrintType.PreviosPage:
                         {
                             ViewManager.NavigateToOrdersLastView();
                         }
                         break;
-                    case ActionAfterPrintType.ToModifiedOrder:
+                    case ActionAfterPrintType.OrderPage:
                         {
                             ViewManager.NavigateToOrderEditIfPossible(newOrderInfo.BaseOrder, false, true, LockedObjectsToken, false);
                         }
                         break;
-                    case ActionAfterPrintType.ToTables:
+                    case ActionAfterPrintType.CashPage:
                         {
                             if (Services.LocalDevices.IsWaiterStation)
                             {
@@ -1007,7 +1025,7 @@ namespace IxteMex.Controllers
                             }
                         }
                         break;
-                    case ActionAfterPrintType.LockUI:
+                    case ActionAfterPrintType.BlockPage:
                         {
                             ViewManager.LockUI();
                         }
@@ -1065,13 +1083,14 @@ namespace IxteMex.Controllers
                             Services.Orders.ResetConfirmedResultSums(entries);
                         }
 
-                        Services.Orders.MoveProductsToAnotherOrder(sourceOrder, targetOrderBuilder, entries, targetOrderBuilder.Guests);
+                        // The guests stay on the order's table, so the cooking places stay as they are (no dictionary).
+                        Services.Orders.MoveProductsToAnotherOrder(sourceOrder, targetOrderBuilder, entries, targetOrderBuilder.Guests.ToList(), null);
                         // Fraction of the discounts that follows the moved items, from the
-                        // non-precheque shares. Example: 30 moved and 70 left gives 0.3. When both
+                        // shares. Example: 30 moved and 70 left gives 0.3. When both
                         // are 0, the whole share (1) goes to the new order, which avoids dividing
                         // by zero.
-                        var sharingPrechequeProductsWithoutRounding = (shares.MovedToAnotherOrderWithoutPrecheque + shares.LeftInCurrentOrderWithoutPrecheque > 0)
-                            ? shares.MovedToAnotherOrderWithoutPrecheque / (shares.MovedToAnotherOrderWithoutPrecheque + shares.LeftInCurrentOrderWithoutPrecheque)
+                        var sharingPrechequeProductsWithoutRounding = (shares.newSumDeltaForChildOrder + shares.newSumDeltaForSourceOrder > 0)
+                            ? shares.newSumDeltaForChildOrder / (shares.newSumDeltaForChildOrder + shares.newSumDeltaForSourceOrder)
                             : 1m;
                         Services.Orders.CopyAndSplitDiscounts(sourceOrder, targetOrderBuilder, moveFliers, lockedObjects, discountItems, sharingPrechequeProductsWithoutRounding);
                         if (sourceOrder.BillCancelledWithoutConfirmation)
