@@ -80,6 +80,17 @@ namespace IxteMex.Api.V7.Editors.Actions
             ServiceFactory.Instance.Orders.ChangeWaiter(order, waiter, false);
         }
 
+        private void CheckArguments(IBaseOrderBuilder order, Brarovo.CashServer.Services.Data.IUser waiter, SessionContext context)
+        {
+            EditSessionWriter.CheckCashier(context.User);
+            EditSessionWriter.CheckOrderWaiterForChanging(waiter);
+            // Any status but closed or deleted is accepted, not only open orders.
+            EditSessionWriter.CheckOrderStatusIsNotClosedOrDeleted(order.Status);
+            EditSessionWriter.CheckOrderIsNotDelivery(order);
+            EditSessionWriter.CheckOrderAccessPermissions(order, context.User);
+            EditSessionWriter.CheckUserIsNotDeleted(waiter);
+        }
+
         /// <summary>
         /// A new-order stub must be created earlier in this session, at or before this action
         /// index. Any other stub is checked as an existing order entity.

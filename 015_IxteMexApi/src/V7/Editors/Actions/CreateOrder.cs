@@ -76,6 +76,14 @@ namespace IxteMex.Api.V7.Editors.Actions
 				throw new ArgumentException("CreateOrder.Tables contains duplicate items.");
 		}
 
+		private void CheckArguments(IReadOnlyCollection<Brarovo.CashServer.Services.Data.ITable> tables, Brarovo.CashServer.Services.Data.IUser waiter, SessionContext context)
+		{
+			if (!tables.IsNullOrEmpty())
+				EditSessionWriter.CheckTablesAreNotDeleted(tables, nameof(CreateOrder));
+			if (waiter != null)
+				EditSessionWriter.CheckUserIsNotDeleted(waiter);
+		}
+
 		void IEditActionBase.WriteChanges(SessionContext context, IDictionary<int, object> createdEntities, IDictionary<int, IActionResult> actionNumbersToCreatedApiEntities, int i)
 		{
 			// Null items are mapped to null instead of throwing; PreCheckArguments has already

@@ -1,0 +1,10 @@
+using System;
+
+namespace IxteMex.Api.Data.Payments
+{
+    [Serializable]
+    public class ExternalPaymentItemAdditionalData : IPaymentItemAdditionalData
+    {
+        public string CustomData { get; set; }
+    }
+}
