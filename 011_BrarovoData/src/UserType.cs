@@ -24,6 +24,8 @@ namespace Brarovo.Data {
         MANAGER = 1024,
         // The kinds that API V8 plug-ins read (its UserType System, ScheduledEmployee); bits a choice.
         SYSTEM = 2048,
-        EMPLOYEE_SCHEDULED = 4096
+        EMPLOYEE_SCHEDULED = 4096,
+        // The kind that API V10Preview1 plug-ins read (its UserType.External); bit a choice.
+        EXTERNAL = 8192
     }
 }

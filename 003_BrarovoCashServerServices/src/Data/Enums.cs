@@ -139,7 +139,9 @@ namespace Brarovo.CashServer.Services.Data
 
 		// The services that API V8's order type converter names; bits a choice.
 		DistributedService = 8,
-		ShowInTables = 16
+		ShowInTables = 16,
+		// The service that API V10Preview1's order type converter names; bit a choice.
+		RoomService = 128
 	}
 
 	#endregion
@@ -194,7 +196,9 @@ namespace Brarovo.CashServer.Services.Data
 		Cancelled,
 		// Named by the report templates' converter (005 Reports EnumConverters).
 		Temporary,
-		Deferred
+		Deferred,
+		// The state that API V10Preview1's donation check names and no member above stands for.
+		NeedsProcessing
 	}
 
 	#endregion

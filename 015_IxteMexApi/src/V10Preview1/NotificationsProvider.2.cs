@@ -61,7 +61,7 @@ namespace IxteMex.Api.V10Preview1
             using (var viewManager = (PluginViewManager)GetViewManagerOrNull(changeProgressBarMessage))
             {
                 var handlersCancellationMessages = CallHandlers(
-                    beforeOrderBillSubscriptions, "BeforeOrderBill", ExtensionPoints.BeforeOrderBillAdapter, baseOrder.Id, token,
+                    beforeOrderBillSubscriptions, "BeforeOrderBill", ExtensionPoints.BeforeOrderBill, baseOrder.Id, token,
                     (s, apiOrder, operationService) => s.Handler.Invoke((apiOrder, apiUser, operationService, viewManager)),
                     projector);
 
@@ -90,7 +90,7 @@ namespace IxteMex.Api.V10Preview1
             using (var viewManager = (PluginViewManager)GetViewManagerOrNull(changeProgressBarMessage))
             {
                 var handlersCancellationMessages = CallHandlersWithoutConvert(
-                    beforeOrderBillWithOrderIdSubscriptions, "BeforeOrderBillWithOrderId", ExtensionPoints.BeforeOrderBillWithOrderIdAdapter, orderId, token,
+                    beforeOrderBillWithOrderIdSubscriptions, "BeforeOrderBillWithOrderId", ExtensionPoints.BeforeOrderBillWithOrderId, orderId, token,
                     (s, orderIdInternal, operationService) => s.Handler.Invoke((orderIdInternal, apiUser, operationService, viewManager)));
 
                 return handlersCancellationMessages;

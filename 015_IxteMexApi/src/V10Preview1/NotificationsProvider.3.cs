@@ -181,7 +181,7 @@ namespace IxteMex.Api.V10Preview1
 			// Stops at the first plugin that reports the barcode as handled; later subscribers are
 			// not called. baseOrder must be non-null, since its Id is read without a check.
 			return CallHandlersUntilHandled(orderEditBarcodeScannedSubscriptions, "OrderEditBarcodeScanned", baseOrder.Id,
-				ExtensionPoints.OrderEdit, token, changeProgressBarMessage,
+				ExtensionPoints.OrderEditor, token, changeProgressBarMessage,
 				(s, order, os, vm) => s.Handler.Invoke((barcode, order, os, vm)));
 		}
 
@@ -194,7 +194,7 @@ namespace IxteMex.Api.V10Preview1
 			// Same first-handled-wins rule as barcode scanning, for card slides while an order is
 			// being edited; card and baseOrder are dereferenced without a null check.
 			return CallHandlersUntilHandled(orderEditCardSlidedSubscriptions, "OrderEditCardSlided", baseOrder.Id,
-				ExtensionPoints.OrderEdit, token, changeProgressBarMessage,
+				ExtensionPoints.OrderEditor, token, changeProgressBarMessage,
 				(s, order, os, vm) => s.Handler.Invoke((card.ToApi(), order, os, vm)));
 		}
 

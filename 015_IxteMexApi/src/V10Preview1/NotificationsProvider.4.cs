@@ -351,46 +351,23 @@ namespace IxteMex.Api.V10Preview1
                 return true;
             }
 
-            // This holds true or false for each handler, with false meaning that handler
-            // cancelled; the name is the reverse of its content. A handler that threw any other
-            // exception is removed and leaves no entry at all.
-            var hasErrors = CallHandlers(
-                subscriptions,
-                eventName,
-                subscription =>
-                {
-                    try
+            // As V10's: each handler gets the order read again (so it sees what the handlers
+            // before it did) and an operation service of its own plug-in for this extension point,
+            // under the caller's lock token for the call only; false when it cancelled.
+            return CallHandlers(
+                    subscriptions,
+                    eventName,
+                    subscription =>
                     {
-                        // The lock check runs before the order is read, for each handler, so that
-                        // every handler sees the order state left by the handlers before it.
-                        // EnsureAllRequiredObjectsLocked decides which parts must be locked from
-                        // the edit permissions of this extension point.
-                        var allowedFunctionality = ExtensionPointFunctionality.GetAllowedFunctionalitiesByFlag(extensionPoints).GetAttributeOfType<ExtensionPointAllowedFunctionalityAttribute>();
-
-                        ServiceFactory.Instance.OrderManager.EnsureAllRequiredObjectsLocked(
-                            orderId, allowedFunctionality.OrderEditAllowed, allowedFunctionality.OrderItemsEditAllowed,
-                            allowedFunctionality.OrderInfoEditAllowed, allowedFunctionality.OrderPaymentEditAllowed, token);
-
-                        // The order is reloaded and projected again for every handler instead of
-                        // being shared, so changes made through an earlier handler's operation
-                        // service are visible to later handlers.
-                        var domainOrder = ServiceFactory.Instance.OrderManager.GetOrderAllData(orderId);
-                        var apiOrder = new Data.Projector().CreateFrom(domainOrder);
-
-                        var operationService = new OperationService(subscription.Plugin, pointOfSale);
-
-                        invoke(subscription, apiOrder, apiOrder.PointOfSale, operationService);
-
-                        return true;
-                    }
-                    catch (OperationCanceledException ex)
-                    {
-                        Log.DebugFormat("Plugin “{0}” has cancelled {1}: {2}", subscription.Plugin.Name, eventName, ex.Message);
-                        return false;
-                    }
-                });
-
-            return hasErrors.All(result => result);
+                        using (var operationService = new OperationService(new OperationServiceInternal(subscription.Plugin, extensionPoints, token)))
+                        {
+                            var projector = new Data.Projector();
+                            var apiOrder = projector.CreateFrom(GetOrder(orderId));
+                            var apiPointOfSale = projector.CreateFrom(pointOfSale);
+                            return InvokeCancellable(subscription, eventName, () => invoke(subscription, apiOrder, apiPointOfSale, operationService)) == null;
+                        }
+                    })
+                .All(proceed => proceed);
         }
 
         private static IReadOnlyCollection<string> CallHandlers<THandler>(
@@ -413,32 +390,10 @@ namespace IxteMex.Api.V10Preview1
                 eventName,
                 subscription =>
                 {
-                    try
+                    using (var operationService = new OperationService(new OperationServiceInternal(subscription.Plugin, extensionPoints, token)))
                     {
-                        var allowedFunctionality = ExtensionPointFunctionality
-                            .GetAllowedFunctionalitiesByFlag(extensionPoints).GetAttributeOfType<ExtensionPointAllowedFunctionalityAttribute>();
-                        ServiceFactory.Instance.OrderManager.EnsureAllRequiredObjectsLocked(
-                            orderId,
-                            allowedFunctionality.OrderEditAllowed,
-                            allowedFunctionality.OrderItemsEditAllowed,
-                            allowedFunctionality.OrderInfoEditAllowed,
-                            allowedFunctionality.OrderPaymentEditAllowed,
-                            token);
-
-                        var domainOrder = ServiceFactory.Instance.OrderManager.GetOrderAllData(orderId);
-                        // projector defaults to null, and With is applied to it. Callers in this
-                        // file always pass a projector.
-                        var order = projector.With(p => p.CreateFrom(domainOrder));
-
-                        var operationService = new OperationService(subscription.Plugin, order.Order.PointOfSale);
-                        invoke(subscription, order, operationService);
-
-                        return null;
-                    }
-                    catch (OperationCanceledException ex)
-                    {
-                        Log.DebugFormat("Plugin “{0}” has cancelled {1}: {2}", subscription.Plugin.Name, eventName, ex.Message);
-                        return ex.Message;
+                        var apiOrder = (projector ?? new Data.Projector()).CreateFrom(GetOrder(orderId));
+                        return InvokeCancellable(subscription, eventName, () => invoke(subscription, apiOrder, operationService));
                     }
                 },
                 cancellationMessage => !string.IsNullOrEmpty(cancellationMessage));
@@ -454,45 +409,57 @@ namespace IxteMex.Api.V10Preview1
             Data.Projector projector = null)
             where THandler : class
         {
+            // The child order may not be readable yet; the handler then gets null for it.
             return CallHandlers(
                 subscriptions,
                 eventName,
                 subscription =>
                 {
-                    try
+                    using (var operationService = new OperationService(new OperationServiceInternal(subscription.Plugin, extensionPoints, token)))
                     {
-                        var allowedFunctionality = ExtensionPointFunctionality
-                            .GetAllowedFunctionalitiesByFlag(extensionPoints).GetAttributeOfType<ExtensionPointAllowedFunctionalityAttribute>();
-                        ServiceFactory.Instance.OrderManager.EnsureAllRequiredObjectsLocked(
-                            parentOrderId,
-                            allowedFunctionality.OrderEditAllowed,
-                            allowedFunctionality.OrderItemsEditAllowed,
-                            allowedFunctionality.OrderInfoEditAllowed,
-                            allowedFunctionality.OrderPaymentEditAllowed,
-                            token);
-
-                        var domainParentOrder = ServiceFactory.Instance.OrderManager.GetOrderAllData(parentOrderId);
-                        var parentOrder = projector.With(p => p.CreateFrom(domainParentOrder));
-
-                        // Only the parent order is lock-checked. The child order is loaded without
-                        // its own EnsureAllRequiredObjectsLocked call.
-                        var domainChildOrder = ServiceFactory.Instance.OrderManager.GetOrderAllData(childOrderId);
-                        var childOrder = projector.With(p => p.CreateFrom(domainChildOrder));
-
-                        // The operation service is bound to the parent order's point of sale, not
-                        // the child's.
-                        var operationService = new OperationService(subscription.Plugin, parentOrder.Order.PointOfSale);
-                        invoke(subscription, parentOrder, childOrder, operationService);
-
-                        return null;
-                    }
-                    catch (OperationCanceledException ex)
-                    {
-                        Log.DebugFormat("Plugin “{0}” has cancelled {1}: {2}", subscription.Plugin.Name, eventName, ex.Message);
-                        return ex.Message;
+                        var apiProjector = projector ?? new Data.Projector();
+                        var apiParentOrder = apiProjector.CreateFrom(GetOrder(parentOrderId));
+                        var childOrder = ServiceFactory.Instance.FrontEntities.TryGet<IBaseOrderEntity>(childOrderId);
+                        var apiChildOrder = childOrder != null ? apiProjector.CreateFrom(childOrder) : null;
+                        return InvokeCancellable(subscription, eventName, () => invoke(subscription, apiParentOrder, apiChildOrder, operationService));
                     }
                 },
                 cancellationMessage => !string.IsNullOrEmpty(cancellationMessage));
+        }
+
+        /// <summary>
+        /// Runs a handler that may cancel the operation by throwing OperationCanceledException:
+        /// null when it lets the operation go on, else its message.
+        /// </summary>
+        private static string InvokeCancellable<THandler>(Subscription<THandler> subscription, string eventName, Action invoke)
+            where THandler : class
+        {
+            try
+            {
+                invoke();
+                return null;
+            }
+            catch (OperationCanceledException ex)
+            {
+                Log.DebugFormat("Plugin “{0}” has cancelled {1}: {2}", subscription.Plugin.Name, eventName, ex.Message);
+                return ex.Message;
+            }
+        }
+
+        /// <summary>
+        /// The order-id form: the handler gets the id, not a projected order.
+        /// </summary>
+        private static string InvokeHandlerWithoutConvert<THandler>(Subscription<THandler> subscription, string eventName,
+            ExtensionPoints extensionPoints, Guid orderId, ILockedObjectsToken token,
+            Action<Subscription<THandler>, Guid, IOperationService> invoke) where THandler : class
+        {
+            using (var operationService = new OperationService(new OperationServiceInternal(subscription.Plugin, extensionPoints, token)))
+                return InvokeCancellable(subscription, eventName, () => invoke(subscription, orderId, operationService));
+        }
+
+        private static IBaseOrderEntity GetOrder(Guid orderId)
+        {
+            return ServiceFactory.Instance.FrontEntities.Get<IBaseOrderEntity>(orderId);
         }
 
         private static void CallHandlers<THandler>(

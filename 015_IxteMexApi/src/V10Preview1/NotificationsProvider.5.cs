@@ -60,6 +60,34 @@ namespace IxteMex.Api.V10Preview1
 		}
 
 		/// <summary>
+		/// One handler of an until-handled event (as V10 runs it), with a view manager and an
+		/// operation service of its own; its result says whether it handled the event.
+		/// </summary>
+		private static bool CallHandler<THandler>(Subscription<THandler> subscription, Guid orderId,
+			ExtensionPoints extensionPoints, ILockedObjectsToken token, Action<string> changeProgressBarMessage,
+			Func<Subscription<THandler>, IOrder, IOperationService, IViewManager, bool> invoke) where THandler : class
+		{
+			using (var viewManager = GetViewManagerOrNull(changeProgressBarMessage))
+			using (var operationService = new OperationService(new OperationServiceInternal(subscription.Plugin, extensionPoints, token)))
+				return invoke(subscription, new Data.Projector().CreateFrom(GetOrder(orderId)), operationService, viewManager);
+		}
+
+		/// <summary>
+		/// The two-order form: both orders are projected by one projector.
+		/// </summary>
+		private static bool CallHandler<THandler>(Subscription<THandler> subscription, Guid firstOrderId, Guid secondOrderId,
+			ExtensionPoints extensionPoints, ILockedObjectsToken token, Action<string> changeProgressBarMessage,
+			Func<Subscription<THandler>, IOrder, IOrder, IOperationService, IViewManager, bool> invoke) where THandler : class
+		{
+			using (var viewManager = GetViewManagerOrNull(changeProgressBarMessage))
+			using (var operationService = new OperationService(new OperationServiceInternal(subscription.Plugin, extensionPoints, token)))
+			{
+				var projector = new Data.Projector();
+				return invoke(subscription, projector.CreateFrom(GetOrder(firstOrderId)), projector.CreateFrom(GetOrder(secondOrderId)), operationService, viewManager);
+			}
+		}
+
+		/// <summary>
 		/// Common path for every SubscribeOn method. It registers the handler, ties its lifetime to
 		/// the plugin, and returns a handle that the plugin can dispose to unsubscribe.
 		/// </summary>

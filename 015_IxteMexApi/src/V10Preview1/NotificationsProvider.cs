@@ -291,7 +291,7 @@ namespace IxteMex.Api.V10Preview1
             using (var printer = new PluginPrinter(cashRegister))
             using (var viewManager = GetViewManagerOrNull(changeProgressBarMessage))
                 CallHandlers(cafeSessionOpeningSubscriptions, "CafeSessionOpening",
-                             s => s.Handler((printer, viewManager)));
+                             s => s.Handler.Invoke((printer, viewManager)));
         }
 
         public void OnCafeSessionClosing(Brarovo.CashServer.Services.Data.ICashRegister cashRegister, Action<string> changeProgressBarMessage)
@@ -299,7 +299,7 @@ namespace IxteMex.Api.V10Preview1
             using (var printer = new PluginPrinter(cashRegister))
             using (var viewManager = GetViewManagerOrNull(changeProgressBarMessage))
                 CallHandlers(cafeSessionClosingSubscriptions, "CafeSessionClosing",
-                             s => s.Handler((printer, viewManager)));
+                             s => s.Handler.Invoke((printer, viewManager)));
         }
 
         public bool OnNavigatingToPaymentScreen(IBaseOrderEntity baseOrder,
@@ -308,13 +308,13 @@ namespace IxteMex.Api.V10Preview1
                                                 Action<string> changeProgressBarMessage, Brarovo.CashServer.Services.Api.PaymentScreenContext context)
         {
             // Unlike the shift and kitchen ticket hooks, this always builds a view manager, with
-            // unhandled set to false.
-            using (var viewManager = new PluginViewManager(changeProgressBarMessage, unhandled: false))
+            // canNavigateAfterOperation set to false.
+            using (var viewManager = new PluginViewManager(changeProgressBarMessage, false))
             using (var contextWrapper = new NavigatingToPaymentScreenOperationContext(context))
                 return CallHandlers(navigatingToPaymentScreenSubscriptions, "NavigatingToPaymentScreen",
                                     ExtensionPoints.NavigatingToPaymentScreen, baseOrder.Id, pointOfSale, token,
                                     (s, order, apiPointOfSale, operationService) =>
-                                        s.Handler((order, apiPointOfSale, operationService, viewManager,
+                                        s.Handler.Invoke((order, apiPointOfSale, operationService, viewManager,
                                                    contextWrapper)));
         }
 
@@ -331,9 +331,9 @@ namespace IxteMex.Api.V10Preview1
                                  context.PaymentSplitSelectedGuestId);
 
             // Disposed when the method returns, which is after every handler has run.
-            using var viewManager = new PluginViewManager(changeProgressBarMessage, unhandled: false);
+            using var viewManager = new PluginViewManager(changeProgressBarMessage, false);
             CallHandlers(paymentScreenUpdatedSubscriptions, "PaymentScreenUpdated",
-                         s => s.Handler((apiContext, viewManager)));
+                         s => s.Handler.Invoke((apiContext, viewManager)));
         }
 
         public IReadOnlyCollection<string> OnBeforeServiceCheque(
@@ -363,19 +363,19 @@ namespace IxteMex.Api.V10Preview1
                 return CallHandlers(beforeServiceChequeSubscriptions, "BeforeServiceCheque",
                                     ExtensionPoints.BeforeServiceCheque, baseOrder.Id, token,
                                     (s, order, operationService) =>
-                                        s.Handler((order, rootItems, operationService, viewManager)), projector);
+                                        s.Handler.Invoke((order, rootItems, operationService, viewManager)), projector);
         }
 
         /// <summary>
-        /// The handlers for this hook are registered under ExtensionPoints.ServiceCheque, not a
+        /// The handlers for this hook are registered under ExtensionPoints.ServiceChequePrinted, not a
         /// separate printed point.
         /// </summary>
         public void OnServiceChequePrinted(IBaseOrderEntity baseOrder, Brarovo.CashServer.Services.Data.LockInfo.ILockedObjectsToken token, Action<string> changeProgressBarMessage)
         {
             using (var viewManager = GetViewManagerOrNull(changeProgressBarMessage))
                 CallHandlers(serviceChequePrintedSubscriptions, "ServiceChequePrinted",
-                             ExtensionPoints.ServiceCheque, baseOrder.Id, token, (s, apiOrder, operationService) =>
-                                                                             s.Handler((apiOrder, operationService,
+                             ExtensionPoints.ServiceChequePrinted, baseOrder.Id, token, (s, apiOrder, operationService) =>
+                                                                             s.Handler.Invoke((apiOrder, operationService,
                                                                                         viewManager)));
         }
     }

@@ -15,6 +15,7 @@ using Brarovo.Data;
 using IxteMex.Api.Common;
 using IxteMexApiV10Preview1::IxteMex.Api.Data.Payments;
 using IxteMexApiV10Preview1::IxteMex.Api.Exceptions;
+using DeleteOperationException = Brarovo.CashServer.Services.Exceptions.DeleteOperationException;
 using IxteMex.Api.Extensions;
 using IxteMexApiV10Preview1::IxteMex.Api.V10Preview1;
 using IxteMex.Api.V10Preview1.Editors;
@@ -121,7 +122,7 @@ namespace IxteMex.Api.V10Preview1
                 var paymentItem = orderBuilder.GetPaymentItems().SingleOrDefault(i => i.Id == apiPaymentItem.Id);
                 if (paymentItem == null)
                     throw new ArgumentException(string.Format("Order №{0} ({1}) doesn't contain payment item ({2}).", order.Number, order.Id, apiPaymentItem.Id));
-                if (paymentItem.Status != PaymentItemStatus.PROCESSED)
+                if (paymentItem.Status != PaymentItemStatus.Processed)
                     throw new ConstraintViolationException(string.Format("Cannot process payment item in status {0}.", paymentItem.Status));
                 if (paymentItem.Prepay)
                     throw new ConstraintViolationException("Cannot process prepay.");
@@ -195,7 +196,7 @@ namespace IxteMex.Api.V10Preview1
                 var resultSum = Services.Orders.GetResultSum(order, prices, discounts, taxes);
                 var resultItemsSumExcludingOuter = order.GetPaymentItems()
                                                         .Where(p => p.IsPreliminary || p.IsExternalNonProcessedInternally() ||
-                                                                    p.Status == PaymentItemStatus.WITHDRAWN)
+                                                                    p.Status == PaymentItemStatus.Processed)
                                                         .Concat(order.GetPrepayItems().Where(p => p.IsVisibleInPrepayments()))
                                                         .Sum(p => p.Sum);
                 // When the order's result sum equals the sum of preliminary, externally processed,
@@ -249,12 +250,13 @@ namespace IxteMex.Api.V10Preview1
                                 chequeAdditionalInfo.ConvertFromApi(),
                                 paymentItem.TaxationSystem,
                                 organizationDetailsInfo.ConvertFromApi(),
-                                document: null,
-                                ownTransactionsAllowed: false,
+                                guestId: paymentItem.GuestId,
+                                preferDetailed: false,
                                 discounts: discounts,
-                                prices: prices,
-                                taxes: taxes,
-                                callerDeterminator: PluginCallerDeterminator.Instance);
+                                orderPrices: prices,
+                                orderTaxes: taxes,
+                                determinator: PluginCallerDeterminator.Instance,
+                                suggestRepeatOnError: true);
                         if (allNonVisiblePrepays && paymentItem.Type.CashMemoChequeCopiesCount > 0)
                         {
                             PrintManager.Instance.PrintCashMemo(orderBuilder, session, paymentItem.Type.CashMemoChequeCopiesCount);
@@ -294,7 +296,7 @@ namespace IxteMex.Api.V10Preview1
             {
                 switch (status)
                 {
-                    case PrepayStatus.ClosedCafeSession:
+                    case PrepayStatus.PrepaidInClosedCafeSession:
                         if (readOnlyMode)
                         {
                             throw new CafeSessionException("Prepay was made in closed cafe session. Unable to return prepay.");
@@ -314,7 +316,7 @@ namespace IxteMex.Api.V10Preview1
                                 nameof(isReturnUnfiscalWhenCannotReturnFiscal), false));
                         }
                         break;
-                    case PrepayStatus.ActiveCashSessionOnAnotherTerminal:
+                    case PrepayStatus.PrepaidInActiveCafeSessionOnAnotherTerminal:
                         if (readOnlyMode)
                         {
                             throw new CafeSessionException("Prepay was made in active cafe session on another terminal. Unable to return prepay. " +
@@ -335,7 +337,7 @@ namespace IxteMex.Api.V10Preview1
                                     paymentItem.CashRegister?.FriendlyName));
                         }
                         break;
-                    case PrepayStatus.CurrentCafeSession:
+                    case PrepayStatus.PrepaidInActiveCafeSessionOnLocalTerminal:
                         result = true;
                         break;
                     default:
@@ -376,8 +378,8 @@ namespace IxteMex.Api.V10Preview1
                 // changes.
                 Services.Orders.DeletePrepay(orderBuilder, session, item, authData, token, null, null, chequeAdditionalInfo.ConvertFromApi(), null,
                     returnItemFiscal, isPrepayReturnFiscal,
-                    status == PrepayStatus.ClosedCafeSession, prices,
-                    callerDeterminator: PluginCallerDeterminator.Instance);
+                    status == PrepayStatus.PrepaidInClosedCafeSession, prices,
+                    determinator: PluginCallerDeterminator.Instance, suggestRepeatOnError: true);
                 Services.PaymentActions.CheckEncashmentSumReached(PluginCallerDeterminator.Instance);
             }
             catch (BrarovoException exception)
@@ -449,7 +451,7 @@ namespace IxteMex.Api.V10Preview1
                     {
                         throw new ArgumentException(string.Format("Order {0} doesn't contain payment ({1}).", order.ToLogString(), apiPaymentItem.Id));
                     }
-                    if (paymentItem.Status != PaymentItemStatus.WITHDRAWN)
+                    if (paymentItem.Status != PaymentItemStatus.Processed)
                     {
                         throw new ConstraintViolationException(string.Format("Cannot unprocess payment in status {0}.", paymentItem.Status));
                     }

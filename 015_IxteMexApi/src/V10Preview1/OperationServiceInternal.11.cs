@@ -34,7 +34,6 @@ using IxteMexApiV10Preview1::IxteMex.Api.Data.Print;
 using IxteMexApiV10Preview1::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
 using IxteMex.Api.Print;
-using IxteMex.Api.V10.Extensions;
 using IxteMex.Api.V10Preview1.Editors;
 using IxteMex.Api.V10Preview1.Extensions;
 using Brarovo.Data;
@@ -51,6 +50,7 @@ using PastOrderItem = IxteMexApiV10Preview1::IxteMex.Api.Data.Orders.PastOrderIt
 using ChequeTask = IxteMexApiV10Preview1::IxteMex.Api.Data.Device.Tasks.ChequeTask;
 using IPaymentType = Brarovo.CashServer.Services.Data.IPaymentType;
 using PrinterInfo = IxteMex.Api.Print.PrinterInfo;
+using ReportRequirements = Brarovo.CashServer.Services.Data.Reports.ReportRequirements;
 
 namespace IxteMex.Api.V10Preview1
 {
@@ -158,7 +158,7 @@ namespace IxteMex.Api.V10Preview1
 			if (apiCashRegister == null)
 				throw new ArgumentNullException("apiCashRegister");
 
-			var orderFront = Services.FrontEntities.TryGet<IBaseOrderEntity>(chequeTask.OrderId);
+			var orderFront = chequeTask.OrderId.HasValue ? Services.FrontEntities.TryGet<IBaseOrderEntity>(chequeTask.OrderId.Value) : null;
 
 			IOrderTaxes orderTaxes = null;
 			IOrderPrices orderPrices = null;
@@ -220,7 +220,7 @@ namespace IxteMex.Api.V10Preview1
 
 				// Only reports with no requirements are refused while the server connection is
 				// down.
-				if (report.Requirements == ReportRequirements.NoRequirements && Services.RmsConnection.ConnectionStatus != ConnectionStatus.Connected)
+				if (report.Requirements == ReportRequirements.None && Services.RmsConnection.ConnectionStatus != ConnectionStatus.Connected)
 					throw new ServerConnectionException("Server is not connected. Report “" + reportId + "” requires server connection.");
 
 				// The register is set before Calculate, and may be null for reports other than X

@@ -77,7 +77,7 @@ namespace IxteMex.Api.V10Preview1 {
             // written off. Write-off needs a WRITE_OFF_PACKAGE_MATERIAL document payment type to
             // exist.
             var withWriteoff = removalType.IsValidForReturnProducts(true);
-            var writeOffPaymentType = Services.ServerEntities.GetAllNotDeleted<IPaymentType>().OfType<IConfigurablePaymentType>().FirstOrDefault(p => p.DocumentType == DocumentType.WRITE_OFF_PACKAGE_MATERIAL);
+            var writeOffPaymentType = Services.ServerEntities.GetAllNotDeleted<IPaymentType>().OfType<IConfigurablePaymentType>().FirstOrDefault(p => p.DocumentType == Brarovo.CashServer.Services.Data.Documents.DocumentType.Writeoff);
             if (withWriteoff && writeOffPaymentType == null) {
                 throw new ConstraintViolationException("There is no document payment type to storno past order items with write off.");
             }
@@ -383,7 +383,7 @@ namespace IxteMex.Api.V10Preview1 {
                 // A request to mark the order Cooked is dropped without error when the manual
                 // status is already Cooked, Cooking, Packed or Issued. This keeps an order that is
                 // further along from being moved back to Cooked.
-                if (s == OrderProcessingStatus.Cooked && order.ManualStatus is OrderProcessingStatus.Cooked or OrderProcessingStatus.Cooking or OrderProcessingStatus.Packed or OrderProcessingStatus.Issued) {
+                if (s == OrderProcessingStatus.Ready && order.ManualStatus is OrderProcessingStatus.Ready or OrderProcessingStatus.Cooking or OrderProcessingStatus.Packed or OrderProcessingStatus.Served) {
                     return;
                 }
 

@@ -99,7 +99,7 @@ namespace IxteMex.Api.V10Preview1 {
             // Blocks the calling thread until the kitchen service answers; a null result means the
             // change was refused and no events are fired.
             var result = Services.Kitchen.SetOrderItemsProcessingStatus(order.Id, itemInfos,
-                newStatus.FromApi(), isFastLineMode: false)
+                newStatus.FromApi(), false)
                 .Result;
 
             if (result == null) {
@@ -268,7 +268,7 @@ namespace IxteMex.Api.V10Preview1 {
                 orderTypeId: apiKitchenOrder.OrderType?.Id,
                 tableId: apiKitchenOrder.Table.Id,
                 waiterId: apiKitchenOrder.Waiter?.Id,
-                openTime: apiKitchenOrder.OrderOpenTime,
+                orderOpenTime: apiKitchenOrder.OrderOpenTime,
                 initialGuestsCount: apiKitchenOrder.InitialGuestsCount,
                 actualGuestsCount: apiKitchenOrder.ActualGuestsCount,
                 cookingPriority: apiKitchenOrder.CookingPriority,

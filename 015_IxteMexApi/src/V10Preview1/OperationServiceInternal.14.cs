@@ -44,7 +44,7 @@ namespace IxteMex.Api.V10Preview1
 
         private IDisposable AddButtonToClosedOrderScreen(string caption,
             Action<(
-                UI.IViewManager vm,
+                IxteMexApiV10Preview1::IxteMex.Api.UI.IViewManager vm,
                 IxteMexApiV10Preview1::IxteMex.Api.Data.Orders.IOrder order,
                 IxteMexApiV10Preview1::IxteMex.Api.Data.Device.ICashRegisterInfo cashRegisterInfo)> callback,
             string iconGeometry)
@@ -70,7 +70,7 @@ namespace IxteMex.Api.V10Preview1
 
         private IDisposable AddButtonToPastOrderScreen(string caption,
             Action<(
-                UI.IViewManager vm,
+                IxteMexApiV10Preview1::IxteMex.Api.UI.IViewManager vm,
                 IxteMexApiV10Preview1::IxteMex.Api.Data.Orders.PastOrder order,
                 IxteMexApiV10Preview1::IxteMex.Api.Data.Payments.OrganizationDetailsInfo organizationDetailsInfo)> callback,
             string iconGeometry)
@@ -94,7 +94,7 @@ namespace IxteMex.Api.V10Preview1
 
         private IDisposable AddButtonToProductsReturnScreen(
             string caption,
-            Action<(UI.IViewManager vm,
+            Action<(IxteMexApiV10Preview1::IxteMex.Api.UI.IViewManager vm,
                 Guid cashierId,
                 IxteMexApiV10Preview1::IxteMex.Api.Data.Device.ICashRegisterInfo cashRegisterInfo)> callback)
         {
@@ -116,7 +116,7 @@ namespace IxteMex.Api.V10Preview1
             Action<(
                 IxteMexApiV10Preview1::IxteMex.Api.Data.Orders.IOrder order,
                 IOperationService operationService,
-                UI.IViewManager vm)> callback,
+                IxteMexApiV10Preview1::IxteMex.Api.UI.IViewManager vm)> callback,
             string iconGeometry)
         {
             return ServiceProviderFactory.Integrations.OrderEditScreenButtons.AddLegacy(plugin.Name, caption,
@@ -144,7 +144,7 @@ namespace IxteMex.Api.V10Preview1
         }
 
         private IDisposable AddButtonToDocumentsScreen(string caption,
-            Action<(IxteMexApiV10Preview1::IxteMex.Api.Data.Documents.IDocument document, UI.IViewManager vm)> callback,
+            Action<(IxteMexApiV10Preview1::IxteMex.Api.Data.Documents.IDocument document, IxteMexApiV10Preview1::IxteMex.Api.UI.IViewManager vm)> callback,
             string iconGeometry)
         {
             return ServiceProviderFactory.Integrations.DocumentsScreenButtons.AddLegacy(plugin.Name, caption,
@@ -166,7 +166,7 @@ namespace IxteMex.Api.V10Preview1
             Action<(
                 IxteMexApiV10Preview1::IxteMex.Api.Data.Orders.IOrder order,
                 IOperationService operationService,
-                UI.IViewManager vm,
+                IxteMexApiV10Preview1::IxteMex.Api.UI.IViewManager vm,
                 PaymentScreenButtonState buttonState)> callback,
             string iconGeometry)
         {
@@ -195,7 +195,7 @@ namespace IxteMex.Api.V10Preview1
 
         private IDisposable AddButtonToWindowsServiceMenu(
             string caption, 
-            Action<UI.IViewManager> callback)
+            Action<IxteMexApiV10Preview1::IxteMex.Api.UI.IViewManager> callback)
         {
             return ServiceProviderFactory.Integrations.PluginsWindowsServiceMenuButtons.AddLegacy(plugin.Name, caption,
                 (_, _) =>
@@ -211,7 +211,7 @@ namespace IxteMex.Api.V10Preview1
         private (Guid, IDisposable) AddButtonToDeliveriesScreen(string caption,
             bool isChecked,
             bool isEnabled,
-            Action<(UI.IViewManager vm,
+            Action<(IxteMexApiV10Preview1::IxteMex.Api.UI.IViewManager vm,
                 PaymentScreenButtonState buttonState)> callback,
             string iconGeometry)
         {
@@ -242,7 +242,7 @@ namespace IxteMex.Api.V10Preview1
             bool isEnabled,
             Action<(IxteMexApiV10Preview1::IxteMex.Api.Data.Orders.IDeliveryOrder order,
                 IOperationService operationService,
-                UI.IViewManager vm,
+                IxteMexApiV10Preview1::IxteMex.Api.UI.IViewManager vm,
                 PaymentScreenButtonState buttonState)> callback,
             string iconGeometry)
         {
@@ -362,7 +362,7 @@ namespace IxteMex.Api.V10Preview1
         }
 
         private IDisposable RegisterBuildEInvoiceOrderItemsHandler(
-            Func<(IxteMexApiV10Preview1::IxteMex.Api.Data.Orders.IOrder order, Guid? payingGuestId, IxteMexApiV10Preview1::IxteMex.Api.Data.Payments.PaymentSplitMode splitMode, IReadOnlyCollection<(Guid?, decimal, bool)> qualifiedOrderItems, IReadOnlyCollection<UI.VatInvoiceOrderItem> vatInvoiceItems), IReadOnlyCollection<UI.VatInvoiceOrderItem>> handler)
+            Func<(IxteMexApiV10Preview1::IxteMex.Api.Data.Orders.IOrder order, Guid? payingGuestId, IxteMexApiV10Preview1::IxteMex.Api.Data.Payments.PaymentSplitMode splitMode, IReadOnlyCollection<(Guid?, decimal, bool)> qualifiedOrderItems, IReadOnlyCollection<IxteMexApiV10Preview1::IxteMex.Api.UI.VatInvoiceOrderItem> vatInvoiceItems), IReadOnlyCollection<IxteMexApiV10Preview1::IxteMex.Api.UI.VatInvoiceOrderItem>> handler)
         {
             var result = ServiceProviderFactory.Integrations.TryRegisterBuildEInvoiceOrderItemsHandler(orderItems =>
                 {

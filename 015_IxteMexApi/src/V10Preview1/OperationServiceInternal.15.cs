@@ -74,13 +74,12 @@ namespace IxteMex.Api.V10Preview1
             if (delivery == null)
                 throw new InvalidOperationException($"There's no delivery order related to a ride with Id {rideId}.");
 
-            // The length check is switched off, so the 255 limit is not enforced; null or other
-            // string rules are left to PrecheckStringPropertyConstraints.
+            // As V10 checks its string arguments: no null/empty check, at most 255 characters.
             EditSessionWriter.PrecheckStringPropertyConstraints(
                 externalId,
                 nameof(externalId),
-                isMaxLengthCheckRequired: false,
-                maxLengthValue: 255);
+                false,
+                255);
 
             // Validation runs before the lock is taken, so bad input fails without holding the
             // delivery lock.

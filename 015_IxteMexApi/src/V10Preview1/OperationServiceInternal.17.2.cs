@@ -176,7 +176,7 @@ namespace IxteMex.Api.V10Preview1 {
 			var printerSource = GetPrinterQueueRefSource(printer);
 			using (var @lock = PreventDisposing()) {
 				Log.DebugFormat("Plugin “{0}” is calling {1} operation", plugin.Name, nameof(IOperationServiceInternal.Print));
-				var result = PrinterService.Print(printerSource, document, checkIsCompleted);
+				var result = PrinterService.Print(printerSource, document.Markup, checkIsCompleted);
 				Log.Trace($"End method {nameof(IOperationServiceInternal.Print)} from plugin “{plugin.Name}” with {result} ({callId})");
 				return result;
 			}
@@ -279,7 +279,7 @@ namespace IxteMex.Api.V10Preview1 {
 			var printingDeviceInfoSource = printingDeviceInfo == null ? null : GetPrintingDeviceInfoSource(printingDeviceInfo);
 			using (var @lock = PreventDisposing()) {
 				Log.DebugFormat("Plugin “{0}” is calling {1} operation", plugin.Name, nameof(IOperationServiceInternal.FormatDocumentOnPrintingDevice));
-				var result = PrinterService.FormatDocumentOnPrintingDevice(printingDeviceInfoSource, documentMarkup);
+				var result = PrinterService.FormatDocumentOnPrintingDevice(printingDeviceInfoSource, documentMarkup.Markup);
 				Log.Trace($"End method {nameof(IOperationServiceInternal.FormatDocumentOnPrintingDevice)} from plugin “{plugin.Name}” with {result} ({callId})");
 				return result;
 			}

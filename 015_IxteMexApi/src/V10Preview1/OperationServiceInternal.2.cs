@@ -31,6 +31,10 @@ using IDeliverySettings = Brarovo.CashServer.Services.Data.IDeliverySettings;
 using OrganizationDetailsInfo = IxteMexApiV10Preview1::IxteMex.Api.Data.Payments.OrganizationDetailsInfo;
 using ITerminal = Brarovo.CashServer.Services.Data.ITerminal;
 using IPointOfSale = Brarovo.CashServer.Services.Data.IPointOfSale;
+using DirectIoTask = Brarovo.CashServer.Services.Data.FrontAgentMessages.DirectIoTask;
+using AutosearchDeviceSettingsTask = Brarovo.CashServer.Services.Data.FrontAgentMessages.AutosearchDeviceSettingsTask;
+using ConfigureDeviceSettingsTask = Brarovo.CashServer.Services.Data.FrontAgentMessages.ConfigureDeviceSettingsTask;
+using CheckFfd12MarkingTask = Brarovo.CashServer.Services.Data.FrontAgentMessages.CheckFfd12MarkingTask;
 
 namespace IxteMex.Api.V10Preview1
 {
@@ -42,7 +46,7 @@ namespace IxteMex.Api.V10Preview1
 
 		private readonly ExtensionPoints extensionPoint;
 
-		private readonly ILockedObjectsToken lockedObjectsToken;
+		private ILockedObjectsToken lockedObjectsToken;
 
 		private readonly ReaderWriterLockSlim disposingLock = new ReaderWriterLockSlim(LockRecursionPolicy.SupportsRecursion);
 
@@ -239,6 +243,36 @@ namespace IxteMex.Api.V10Preview1
 			return plugin.Authentication.GetUser(credentials.Id, GetServerFaultException);
 		}
 
+		/// <summary>
+		/// The sign-in refusal as V10 gives it to the plug-in: an access denial with the
+		/// authentication service's message.
+		/// </summary>
+		private static Exception ThrowApiAccessDenied(string message)
+		{
+			return new UnauthorizedAccessException(message);
+		}
+
+		/// <summary>
+		/// The failed user lookup (the credentials' session is no longer valid) as a server fault
+		/// of the preview's contract.
+		/// </summary>
+		private static Exception GetServerFaultException()
+		{
+			return new InternalServerException("User session is invalid.");
+		}
+
+		/// <summary>
+		/// The agent's failed result as the plug-in's exception (as V10's): "message. result
+		/// message", plus ": details" for an error result whose details are not empty.
+		/// </summary>
+		private static ExternalOperationFailedException GetExternalOperationFailedException(AgentPostResult result, string message)
+		{
+			var exceptionDetails = message + ". " + result.Message;
+			if (result is AgentErrorResult errorResult && !string.IsNullOrEmpty(errorResult.Details))
+				exceptionDetails += ": " + errorResult.Details;
+			return new ExternalOperationFailedException(exceptionDetails);
+		}
+
 		private static Guid GetHostAgentId()
 		{
 			return Services.Config.CashServerConfig.AgentId;
@@ -345,7 +379,7 @@ namespace IxteMex.Api.V10Preview1
 				if (order.Status == OrderStatus.DELETED)
 				{
 					var deliveryOrder = order as IDeliveryOrderEntity;
-					return deliveryOrder != null && deliveryOrder.Delivery.Status == DeliveryStatus.Complete;
+					return deliveryOrder != null && deliveryOrder.Delivery.Status == DeliveryStatus.Closed;
 				}
 				else
 				{
@@ -362,7 +396,7 @@ namespace IxteMex.Api.V10Preview1
 			// Keeps every order that is not deleted, plus deleted ones whose delivery finished,
 			// matching the delivery rule in GetOrders.
 			Func<IDeliveryOrderEntity, bool> orderSelector = order =>
-				includeDeleted || order.Status != OrderStatus.DELETED || order.Delivery.Status == DeliveryStatus.Complete;
+				includeDeleted || order.Status != OrderStatus.DELETED || order.Delivery.Status == DeliveryStatus.Closed;
 
 			var orders = Services.FrontEntities.GetAll(orderSelector);
 			return orders;

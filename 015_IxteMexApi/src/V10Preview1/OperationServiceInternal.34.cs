@@ -274,9 +274,9 @@ namespace IxteMex.Api.V10Preview1
 
             // ExtensionPoints.None means the service was not created for a specific event handler
             // and allows every call. Otherwise the handler's flags must include
-            // CreateEditSessionPoint. For example, flags holding only BillOrderPoint give a zero
-            // AND with CreateEditSessionPoint and the call throws.
-            if (extensionPoint != ExtensionPoints.None && (extensionPoint & ExtensionPoints.CreateEditSessionPoint) == 0)
+            // one of the flags of the mask (every point up to BeforeOrderBillWithOrderId but
+            // ProcessPayment, as V10 checks); flags holding only ProcessPayment throw.
+            if (extensionPoint != ExtensionPoints.None && (extensionPoint & (ExtensionPoints)0x1FFEF) == 0)
             {
                 // The message includes the current extension point so the failing handler can be
                 // identified from the exception alone.
@@ -446,8 +446,8 @@ namespace IxteMex.Api.V10Preview1
             if (orderItems == null)
                 throw new ArgumentNullException(nameof(orderItems));
             // Printing is allowed when no extension point is set, or when the handler flags
-            // include PrintOrderItemsPoint.
-            if (extensionPoint != ExtensionPoints.None && (extensionPoint & ExtensionPoints.PrintOrderItemsPoint) == 0)
+            // include OrderEditor.
+            if (extensionPoint != ExtensionPoints.None && (extensionPoint & ExtensionPoints.OrderEditor) == 0)
             {
                 throw new InvalidOperationException($"Method “PrintOrderItems” cannot be called using operation service of {extensionPoint} event handler.");
             }
@@ -495,8 +495,8 @@ namespace IxteMex.Api.V10Preview1
             if (order == null)
                 throw new ArgumentNullException(nameof(order));
             // Bill printing is allowed when no extension point is set, or when the handler flags
-            // include PrintBillChequePoint.
-            if (extensionPoint != ExtensionPoints.None && (extensionPoint & ExtensionPoints.PrintBillChequePoint) == 0)
+            // include OrderEditor.
+            if (extensionPoint != ExtensionPoints.None && (extensionPoint & ExtensionPoints.OrderEditor) == 0)
             {
                 throw new InvalidOperationException($"Method “PrintBillCheque” cannot be called using operation service of {extensionPoint} event handler.");
             }
@@ -542,8 +542,8 @@ namespace IxteMex.Api.V10Preview1
                 throw new ArgumentNullException(nameof(order));
 
             // Billing is allowed when no extension point is set, or when the handler flags include
-            // BillOrderPoint.
-            if (extensionPoint != ExtensionPoints.None && (extensionPoint & ExtensionPoints.BillOrderPoint) == 0)
+            // OrderEditor.
+            if (extensionPoint != ExtensionPoints.None && (extensionPoint & ExtensionPoints.OrderEditor) == 0)
             {
                 throw new InvalidOperationException($"Method “BillOrder” cannot be called using operation service of {extensionPoint} event handler.");
             }

@@ -59,10 +59,10 @@ namespace IxteMex.Api.V10Preview1
                 throw new ArgumentNullException("order");
 
             // A service handed to an event handler has a non-None extension point and is accepted
-            // only if that point includes the OrderActions flag. The default service (None) always
-            // passes. For example, a handler whose point has OrderActions set together with other
+            // only if that point includes the OrderEditor flag. The default service (None) always
+            // passes. For example, a handler whose point has OrderEditor set together with other
             // flags is allowed, while one without that flag gets InvalidOperationException.
-            if (this.extensionPoint != ExtensionPoints.None && (this.extensionPoint & ExtensionPoints.OrderActions) == ExtensionPoints.None)
+            if (this.extensionPoint != ExtensionPoints.None && (this.extensionPoint & ExtensionPoints.OrderEditor) == ExtensionPoints.None)
             {
                 string message = $"Method “CancelBill” cannot be called using operation service of {this.extensionPoint} event handler.";
                 throw new InvalidOperationException(message);
@@ -101,7 +101,7 @@ namespace IxteMex.Api.V10Preview1
             if (order == null)
                 throw new ArgumentNullException("order");
 
-            if (this.extensionPoint != ExtensionPoints.None && (this.extensionPoint & ExtensionPoints.OrderActions) == ExtensionPoints.None)
+            if (this.extensionPoint != ExtensionPoints.None && (this.extensionPoint & ExtensionPoints.OrderEditor) == ExtensionPoints.None)
             {
                 string message = $"Method “StartCourseCooking” cannot be called using operation service of {this.extensionPoint} event handler.";
                 throw new InvalidOperationException(message);
@@ -143,7 +143,7 @@ namespace IxteMex.Api.V10Preview1
             if (products == null)
                 throw new ArgumentNullException("products");
 
-            if (this.extensionPoint != ExtensionPoints.None && (this.extensionPoint & ExtensionPoints.OrderActions) == ExtensionPoints.None)
+            if (this.extensionPoint != ExtensionPoints.None && (this.extensionPoint & ExtensionPoints.OrderEditor) == ExtensionPoints.None)
             {
                 string message = $"Method “StartProductsCooking” cannot be called using operation service of {this.extensionPoint} event handler.";
                 throw new InvalidOperationException(message);
@@ -253,7 +253,7 @@ namespace IxteMex.Api.V10Preview1
             // The licence check comes before the context check. An unlicensed plugin calling from
             // a handler therefore gets LicenseRestrictionException rather than
             // InvalidOperationException.
-            if ((plugin.AllowedOperations & Operation.Payment) == Operation.None)
+            if ((plugin.AllowedOperations & IxteMex.Api.Licensing.LicensableOperations.PaymentExecuting) == IxteMex.Api.Licensing.LicensableOperations.None)
                 throw new LicenseRestrictionException("Method “PayOrderAndPayOutOnUser” isn't licensed.");
 
             // Payment operations accept only the default service. Any non-None extension point is
@@ -300,7 +300,7 @@ namespace IxteMex.Api.V10Preview1
 
             // Paying an order needs the same Payment licence flag as the other payment,
             // fiscal-cheque and storno operations.
-            if ((plugin.AllowedOperations & Operation.Payment) == Operation.None)
+            if ((plugin.AllowedOperations & IxteMex.Api.Licensing.LicensableOperations.PaymentExecuting) == IxteMex.Api.Licensing.LicensableOperations.None)
                 throw new LicenseRestrictionException("Method “PayOrder” isn't licensed.");
 
             if (this.extensionPoint != ExtensionPoints.None)
@@ -342,7 +342,7 @@ namespace IxteMex.Api.V10Preview1
             if (order == null)
                 throw new ArgumentNullException("order");
 
-            if ((plugin.AllowedOperations & Operation.Payment) == Operation.None)
+            if ((plugin.AllowedOperations & IxteMex.Api.Licensing.LicensableOperations.PaymentExecuting) == IxteMex.Api.Licensing.LicensableOperations.None)
                 throw new LicenseRestrictionException("Method “PrintFiscalChequeBeforePaymentOrder” isn't licensed.");
 
             if (this.extensionPoint != ExtensionPoints.None)
@@ -381,7 +381,7 @@ namespace IxteMex.Api.V10Preview1
             if (order == null)
                 throw new ArgumentNullException("order");
 
-            if ((plugin.AllowedOperations & Operation.Payment) == Operation.None)
+            if ((plugin.AllowedOperations & IxteMex.Api.Licensing.LicensableOperations.PaymentExecuting) == IxteMex.Api.Licensing.LicensableOperations.None)
                 throw new LicenseRestrictionException("Method “StornoOrder” isn't licensed.");
 
             if (this.extensionPoint != ExtensionPoints.None)

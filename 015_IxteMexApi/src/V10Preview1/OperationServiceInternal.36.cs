@@ -182,8 +182,8 @@ namespace IxteMex.Api.V10Preview1
 			if (paymentProcessor == null)
 				throw new ArgumentNullException("paymentProcessor");
 			// AllowedOperations is a flag set, so the bitwise test lets this call through only
-			// when the RegisterPaymentSystem bit is present.
-			if ((plugin.AllowedOperations & Operations.RegisterPaymentSystem) == 0)
+			// when the PaymentProcessing bit is present.
+			if ((plugin.AllowedOperations & IxteMex.Api.Licensing.LicensableOperations.PaymentProcessing) == 0)
 				throw new LicenseRestrictionException("Method “RegisterPaymentSystem” isn't licensed.");
 			using (PreventDisposing())
 			{

@@ -45,7 +45,7 @@ namespace IxteMex.Api.V10Preview1 {
         Telemetry.BrarovoMetrics.RecordWithTags("brarovo.api.register_identifier_code_handler",
                     new Dictionary<string, object>
                     {
-                        {"brarovo.api_version", nameof(APIVersion.V10Preview1)},
+                        {"brarovo.api_version", "V10Preview1"},
                         {"brarovo.plugin.name", plugin.Name},
                         {"brarovo.plugin.version", plugin.Version}
                     });
@@ -94,7 +94,7 @@ namespace IxteMex.Api.V10Preview1 {
         Telemetry.BrarovoMetrics.RecordWithTags("brarovo.api.can_product_be_paid_with_payment_type",
                     new Dictionary<string, object>
                     {
-                        {"brarovo.api_version", nameof(APIVersion.V10Preview1)},
+                        {"brarovo.api_version", "V10Preview1"},
                         {"brarovo.plugin.name", plugin.Name},
                         {"brarovo.plugin.version", plugin.Version}
                     });
@@ -145,7 +145,7 @@ namespace IxteMex.Api.V10Preview1 {
         Telemetry.BrarovoMetrics.RecordWithTags("brarovo.api.delete_order",
                     new Dictionary<string, object>
                     {
-                        {"brarovo.api_version", nameof(APIVersion.V10Preview1)},
+                        {"brarovo.api_version", "V10Preview1"},
                         {"brarovo.plugin.name", plugin.Name},
                         {"brarovo.plugin.version", plugin.Version}
                     });
@@ -195,7 +195,7 @@ namespace IxteMex.Api.V10Preview1 {
         Telemetry.BrarovoMetrics.RecordWithTags("brarovo.api.cancel_reserve",
                     new Dictionary<string, object>
                     {
-                        {"brarovo.api_version", nameof(APIVersion.V10Preview1)},
+                        {"brarovo.api_version", "V10Preview1"},
                         {"brarovo.plugin.name", plugin.Name},
                         {"brarovo.plugin.version", plugin.Version}
                     });
@@ -242,7 +242,7 @@ namespace IxteMex.Api.V10Preview1 {
         Telemetry.BrarovoMetrics.RecordWithTags("brarovo.api.try_get_reserve_by_external_id",
                     new Dictionary<string, object>
                     {
-                        {"brarovo.api_version", nameof(APIVersion.V10Preview1)},
+                        {"brarovo.api_version", "V10Preview1"},
                         {"brarovo.plugin.name", plugin.Name},
                         {"brarovo.plugin.version", plugin.Version}
                     });
@@ -286,7 +286,7 @@ namespace IxteMex.Api.V10Preview1 {
         Telemetry.BrarovoMetrics.RecordWithTags("brarovo.api.is_all_cafe_sessions_open",
                     new Dictionary<string, object>
                     {
-                        {"brarovo.api_version", nameof(APIVersion.V10Preview1)},
+                        {"brarovo.api_version", "V10Preview1"},
                         {"brarovo.plugin.name", plugin.Name},
                         {"brarovo.plugin.version", plugin.Version}
                     });
@@ -319,7 +319,7 @@ namespace IxteMex.Api.V10Preview1 {
         Telemetry.BrarovoMetrics.RecordWithTags("brarovo.api.is_all_cafe_sessions_closed",
                     new Dictionary<string, object>
                     {
-                        {"brarovo.api_version", nameof(APIVersion.V10Preview1)},
+                        {"brarovo.api_version", "V10Preview1"},
                         {"brarovo.plugin.name", plugin.Name},
                         {"brarovo.plugin.version", plugin.Version}
                     });
@@ -352,7 +352,7 @@ namespace IxteMex.Api.V10Preview1 {
         Telemetry.BrarovoMetrics.RecordWithTags("brarovo.api.is_multi_cash_register_configuration",
                     new Dictionary<string, object>
                     {
-                        {"brarovo.api_version", nameof(APIVersion.V10Preview1)},
+                        {"brarovo.api_version", "V10Preview1"},
                         {"brarovo.plugin.name", plugin.Name},
                         {"brarovo.plugin.version", plugin.Version}
                     });
@@ -385,7 +385,7 @@ namespace IxteMex.Api.V10Preview1 {
         Telemetry.BrarovoMetrics.RecordWithTags("brarovo.api.get_order_item_product_groups",
                     new Dictionary<string, object>
                     {
-                        {"brarovo.api_version", nameof(APIVersion.V10Preview1)},
+                        {"brarovo.api_version", "V10Preview1"},
                         {"brarovo.plugin.name", plugin.Name},
                         {"brarovo.plugin.version", plugin.Version}
                     });
@@ -427,7 +427,7 @@ namespace IxteMex.Api.V10Preview1 {
         Telemetry.BrarovoMetrics.RecordWithTags("brarovo.api.get_preliminary_orders",
                     new Dictionary<string, object>
                     {
-                        {"brarovo.api_version", nameof(APIVersion.V10Preview1)},
+                        {"brarovo.api_version", "V10Preview1"},
                         {"brarovo.plugin.name", plugin.Name},
                         {"brarovo.plugin.version", plugin.Version}
                     });
@@ -471,7 +471,7 @@ namespace IxteMex.Api.V10Preview1 {
         Telemetry.BrarovoMetrics.RecordWithTags("brarovo.api.get_preliminary_order_by_id",
                     new Dictionary<string, object>
                     {
-                        {"brarovo.api_version", nameof(APIVersion.V10Preview1)},
+                        {"brarovo.api_version", "V10Preview1"},
                         {"brarovo.plugin.name", plugin.Name},
                         {"brarovo.plugin.version", plugin.Version}
                     });
@@ -512,7 +512,7 @@ namespace IxteMex.Api.V10Preview1 {
         Telemetry.BrarovoMetrics.RecordWithTags("brarovo.api.try_get_preliminary_order_by_id",
                     new Dictionary<string, object>
                     {
-                        {"brarovo.api_version", nameof(APIVersion.V10Preview1)},
+                        {"brarovo.api_version", "V10Preview1"},
                         {"brarovo.plugin.name", plugin.Name},
                         {"brarovo.plugin.version", plugin.Version}
                     });
@@ -553,7 +553,7 @@ namespace IxteMex.Api.V10Preview1 {
         Telemetry.BrarovoMetrics.RecordWithTags("brarovo.api.create_preliminary_order",
                     new Dictionary<string, object>
                     {
-                        {"brarovo.api_version", nameof(APIVersion.V10Preview1)},
+                        {"brarovo.api_version", "V10Preview1"},
                         {"brarovo.plugin.name", plugin.Name},
                         {"brarovo.plugin.version", plugin.Version}
                     });
@@ -602,7 +602,7 @@ namespace IxteMex.Api.V10Preview1 {
         Telemetry.BrarovoMetrics.RecordWithTags("brarovo.api.delete_preliminary_order",
                     new Dictionary<string, object>
                     {
-                        {"brarovo.api_version", nameof(APIVersion.V10Preview1)},
+                        {"brarovo.api_version", "V10Preview1"},
                         {"brarovo.plugin.name", plugin.Name},
                         {"brarovo.plugin.version", plugin.Version}
                     });
@@ -639,7 +639,7 @@ namespace IxteMex.Api.V10Preview1 {
         Telemetry.BrarovoMetrics.RecordWithTags("brarovo.api.change_preliminary_order",
                     new Dictionary<string, object>
                     {
-                        {"brarovo.api_version", nameof(APIVersion.V10Preview1)},
+                        {"brarovo.api_version", "V10Preview1"},
                         {"brarovo.plugin.name", plugin.Name},
                         {"brarovo.plugin.version", plugin.Version}
                     });

@@ -38,6 +38,7 @@ using IxteMex.Api.V10Preview1.Extensions;
 using Brarovo.CashServer.Services.Helpers;
 using Brarovo.CashServer.Services.Data.Events;
 using Brarovo.Data.Provider;
+using DeliveryStatus = Brarovo.CashServer.Services.Data.DeliveryStatus;
 using Brarovo.CashServer.Services.Data.Services;
 using Brarovo.CashServer.Services.Security;
 using IxteMexApiV10Preview1::IxteMex.Api.Data.Menu;
@@ -173,8 +174,8 @@ namespace IxteMex.Api.V10Preview1
 			// one of courier or pickup delivery.
 			return discountType.IsActive() 
 				&& discountType.CanApplyFor(deliverySection) 
-				&& (discountType.CanApplyFor(OrderServiceTypes.DELIVERY_COURIER) 
-					|| discountType.CanApplyFor(OrderServiceTypes.DELIVERY_PICKUP));
+				&& (discountType.CanApplyFor(OrderServiceTypes.DeliveryByCourier) 
+					|| discountType.CanApplyFor(OrderServiceTypes.DeliveryPickup));
 		}
 
 		// Should be executed on Services.MainThreadExecutor
@@ -216,7 +217,7 @@ namespace IxteMex.Api.V10Preview1
 			// the order having one, even without an order-level VatInvoiceInfo. This check comes
 			// before the IsNeedPrintVatInvoice switch, so already issued invoices are reported
 			// regardless of that setting.
-			if (order?.PaymentSplitMode is PaymentSplitMode.BY_CLIENT or PaymentSplitMode.BY_CLIENT_OTHER )
+			if (order?.PaymentSplitMode is PaymentSplitMode.ByGuests or PaymentSplitMode.SplitByDish )
 			{
 				if (order.Guests.Any(g => order.DetailedVatInvoiceInfo?.ContainsKey(g.Id) ?? false))
 					return true;
@@ -227,7 +228,7 @@ namespace IxteMex.Api.V10Preview1
 			{
 				return false;
 			}
-			if (order?.PaymentSplitMode is PaymentSplitMode.BY_CLIENT or PaymentSplitMode.BY_CLIENT_OTHER 
+			if (order?.PaymentSplitMode is PaymentSplitMode.ByGuests or PaymentSplitMode.SplitByDish 
 			    && order.Guests.Any(g=>order.DetailedVatInvoiceParameters?.ContainsKey(g.Id) ?? false) )
 			{
 				return true;
@@ -259,7 +260,7 @@ namespace IxteMex.Api.V10Preview1
 
 		private static void CheckDeliveryCanBeCanceled(IDeliveryOrderEntity order, IUser user)
 		{
-			if (order.Delivery.Status.NotIn(DeliveryStatus.NEW, DeliveryStatus.NEW_INVALID))
+			if (order.Delivery.Status.NotIn(DeliveryStatus.New, DeliveryStatus.IncorrectAddress))
 			{
 				throw new CannotCancelNotNewDeliveryException(order.Id);
 			}
@@ -311,7 +312,7 @@ namespace IxteMex.Api.V10Preview1
 					throw new InvalidOperationException($"Order #{order.Number} ({order.Id}) type is pick up ({order.OrderType.Name}). Only courier orders can be prepared for sending.");
 				}
 				
-				if (order.Delivery.Status != DeliveryStatus.NEW)
+				if (order.Delivery.Status != DeliveryStatus.New)
 				{
 					throw new InvalidOperationException($"Order #{order.Number} ({order.Id}) delivery status is {order.Delivery.Status}. Only new deliveries can be prepared for sending.");
 				}
@@ -356,7 +357,7 @@ namespace IxteMex.Api.V10Preview1
 					throw new EntityUsingException(order.Id, $"Can't bill order. {e.Message}");
 				}
 				
-				orderBuilder.Delivery.Status = DeliveryStatus.WAIT_FOR_SEND;
+				orderBuilder.Delivery.Status = DeliveryStatus.Waiting;
 				orderBuilder.ToBaseOrder().Save(lockHolder.LockedObjects);
 				
 				Log.Debug($"Order #{order.Number} ({order.Id}) is now waiting for sending");
@@ -376,7 +377,7 @@ namespace IxteMex.Api.V10Preview1
 					throw new InvalidOperationException($"Order #{order.Number} ({order.Id}) type is pick up ({order.OrderType.Name}). Only courier orders can be sent.");
 				}
 				
-				if (order.Delivery.Status != DeliveryStatus.WAIT_FOR_SEND)
+				if (order.Delivery.Status != DeliveryStatus.Waiting)
 				{
 					throw new InvalidOperationException($"Order #{order.Number} ({order.Id}) delivery status is {order.Delivery.Status}. Only waiting deliveries can be sent.");
 				}
@@ -385,7 +386,7 @@ namespace IxteMex.Api.V10Preview1
 				
 				// Any non-empty list of errors from API extensions vetoes the send. All messages
 				// are joined one per line into a single OperationCanceledException.
-				var errors = Services.ApiExtensions.Notifications.OnBeforeDeliverySend(order);
+				var errors = Services.ApiExtensions.Notifications.OnBeforeDeliverySend(order, null);
 				if (errors.Count > 0)
 				{
 					throw new OperationCanceledException(string.Join(Environment.NewLine, errors));
@@ -406,7 +407,7 @@ namespace IxteMex.Api.V10Preview1
 				// veto and any bill printing have passed, so a failure in any of them leaves the
 				// order in WAIT_FOR_SEND.
 				orderBuilder.Delivery.LastSendTime = DateTime.Now;
-				orderBuilder.Delivery.Status = DeliveryStatus.SENT;
+				orderBuilder.Delivery.Status = DeliveryStatus.OnWay;
 				orderBuilder.ToBaseOrder().Save(lockHolder.LockedObjects);
 			}			
 		}
@@ -435,9 +436,9 @@ namespace IxteMex.Api.V10Preview1
 				
 				// Sending can be undone from WAIT_FOR_SEND, SENT or DELIVERED. The reset itself is
 				// done by the deliveries service.
-				if (order.Delivery.Status.NotIn(DeliveryStatus.WAIT_FOR_SEND, DeliveryStatus.SENT, DeliveryStatus.DELIVERED))
+				if (order.Delivery.Status.NotIn(DeliveryStatus.Waiting, DeliveryStatus.OnWay, DeliveryStatus.Delivered))
 				{
-					throw new InvalidOperationException($"Order #{order.Number} ({order.Id}) delivery status is {order.Delivery.Status}. Can cancel only in statuses: {DeliveryStatus.WAIT_FOR_SEND}, {DeliveryStatus.SENT} or {DeliveryStatus.DELIVERED}.");
+					throw new InvalidOperationException($"Order #{order.Number} ({order.Id}) delivery status is {order.Delivery.Status}. Can cancel only in statuses: {DeliveryStatus.Waiting}, {DeliveryStatus.OnWay} or {DeliveryStatus.Delivered}.");
 				}
 				
 				Services.Deliveries.CancelSend(order.CreateBuilder(), user, lockHolder.LockedObjects);
@@ -471,7 +472,7 @@ namespace IxteMex.Api.V10Preview1
 		private bool PrintDeliveryBillInternal(IUser user, IDeliveryOrderBuilder order)
 		{
 			// No bill is printed for orders already delivered, closed or cancelled.
-			if (order.Delivery.Status.In(DeliveryStatus.DELIVERED, DeliveryStatus.CLOSED, DeliveryStatus.CANCELED))
+			if (order.Delivery.Status.In(DeliveryStatus.Delivered, DeliveryStatus.Closed, DeliveryStatus.Cancelled))
 			{
 				throw new InvalidOperationException($"Cannot print delivery bill for order #{order.Number} ({order.Id}) which delivery status is {order.Delivery.Status}.");
 			}

@@ -17,7 +17,6 @@ using Brarovo.Framework.Common;
 using Brarovo.Framework.Common.Log;
 using Brarovo.Framework.Printing.Filters;
 using Brarovo.Framework.Services.Macros;
-using IxteMex.Api.V8.Helpers;
 using IxteMex.Api.V10Preview1.Data;
 using IxteMex.Api.V10Preview1.Helpers;
 using Brarovo.Telemetry;
@@ -116,6 +115,32 @@ namespace IxteMex.Api.V10Preview1 {
             }
         }
 
+        /// <summary>
+        /// As V10's: the callback runs on a continuous service of this plugin, extension point and
+        /// locked-objects token, whose locks outlive each single call until that service is disposed.
+        /// </summary>
+        private void ExecuteContinuousOperation(Action<IOperationService> continuousOperation)
+        {
+            if (continuousLocks != null)
+                throw new InvalidOperationException(
+                    "Cannot execute nested continuous operation inside current continuous operation. Use PluginContext.Operations to execute unrelated continuous operations.");
+
+            try
+            {
+                using (var serviceContext = new OperationService(new OperationServiceInternal(plugin, extensionPoint, lockedObjectsToken, true)))
+                {
+                    Log.Debug($"Begin calling “{plugin.Name}” plugin's continuousOperation callback");
+                    continuousOperation(serviceContext);
+                    Log.Debug($"End calling “{plugin.Name}” plugin's continuousOperation callback");
+                }
+            }
+            catch (Exception ex)
+            {
+                Log.Error($"Exception on executing continuous operation for plugin {plugin.Name}", ex);
+                throw;
+            }
+        }
+
         void IOperationServiceInternal.ExecuteContinuousOperation(IRemotableAction<IOperationService> continuousOperation) {
             bool isTraceEnabled = Log.Logger.IsEnabledFor(Level.Trace);
             string guid = isTraceEnabled ? Guid.NewGuid().ToString() : string.Empty;
@@ -136,11 +161,11 @@ namespace IxteMex.Api.V10Preview1 {
             if (continuousOperation == null) {
                 throw new ArgumentNullException(nameof(continuousOperation));
             }
-            // DontCall means the service was not handed to an event handler, and any call is
+            // None means the service was not handed to an event handler, and any call is
             // allowed then. Inside a handler, the handler's extension point must include the
-            // OperationService flag, or the call is refused. For example, a point carrying only
+            // OrderEditor flag, or the call is refused. For example, a point carrying only
             // other flags fails the mask test and throws.
-            if (extensionPoint != ExtensionPoints.DontCall && (extensionPoint & ExtensionPoints.OperationService) == ExtensionPoints.DontCall) {
+            if (extensionPoint != ExtensionPoints.None && (extensionPoint & ExtensionPoints.OrderEditor) == ExtensionPoints.None) {
                 throw new InvalidOperationException($"Method “ExecuteContinuousOperation” cannot be called using operation service of {extensionPoint} event handler.");
             }
             using (PreventDisposing()) {
@@ -421,10 +446,10 @@ namespace IxteMex.Api.V10Preview1 {
             if (restaurantSection == null) {
                 throw new ArgumentNullException(nameof(restaurantSection));
             }
-            // Reversing a past order needs the ViewOrAddOrdersForPastPeriod permission. A plugin
+            // Reversing a past order needs the PaymentExecuting licence bit (as V10). A plugin
             // without that bit gets LicenseRestrictionException before any host object is
             // resolved.
-            if ((plugin.AllowedOperations & Permissions.ViewOrAddOrdersForPastPeriod) == Permissions.Disallowed) {
+            if ((plugin.AllowedOperations & IxteMex.Api.Licensing.LicensableOperations.PaymentExecuting) == IxteMex.Api.Licensing.LicensableOperations.None) {
                 throw new LicenseRestrictionException("Method “StornoPastOrder” isn't licensed.");
             }
             // The plugin's objects are resolved to host sources after all checks pass and before
@@ -487,7 +512,7 @@ namespace IxteMex.Api.V10Preview1 {
             }
             // The items reversal is licensed by the same past-period permission as the whole-order
             // reversal.
-            if ((plugin.AllowedOperations & Permissions.ViewOrAddOrdersForPastPeriod) == Permissions.Disallowed) {
+            if ((plugin.AllowedOperations & IxteMex.Api.Licensing.LicensableOperations.PaymentExecuting) == IxteMex.Api.Licensing.LicensableOperations.None) {
                 throw new LicenseRestrictionException("Method “StornoPastOrderItems” isn't licensed.");
             }
             var paymentTypeSource = GetPaymentTypeSource(paymentType);

@@ -75,7 +75,7 @@ namespace IxteMex.Api.V10Preview1 {
                 throw new ArgumentNullException(nameof(statusFields));
 
             // Check invariants.
-            if (extensionPoint != ExtensionPoints.Invalid)
+            if (extensionPoint != ExtensionPoints.None)
                 throw new InvalidOperationException(
                     "Method “GetCashRegisterStatus” cannot be called using operation service of notification event handler, use default operation service.");
 
@@ -133,7 +133,7 @@ namespace IxteMex.Api.V10Preview1 {
                 throw new ArgumentNullException(nameof(credentials));
 
             // Check invariants.
-            if (extensionPoint != ExtensionPoints.Invalid)
+            if (extensionPoint != ExtensionPoints.None)
                 throw new InvalidOperationException(
                     "Method “GetQueryInfo” cannot be called using operation service of notification event handler, use default operation service.");
 
@@ -188,7 +188,7 @@ namespace IxteMex.Api.V10Preview1 {
                 throw new ArgumentNullException(nameof(task));
 
             // Check invariants.
-            if (extensionPoint != ExtensionPoints.Invalid)
+            if (extensionPoint != ExtensionPoints.None)
                 throw new InvalidOperationException(
                     "Method “CashRegisterDirectIO” cannot be called using operation service of notification event handler, use default operation service.");
 
@@ -239,7 +239,7 @@ namespace IxteMex.Api.V10Preview1 {
                 throw new ArgumentNullException(nameof(credentials));
 
             // Check invariants.
-            if (extensionPoint != ExtensionPoints.Invalid)
+            if (extensionPoint != ExtensionPoints.None)
                 throw new InvalidOperationException(
                     "Method “AutosearchSettings” cannot be called using operation service of notification event handler, use default operation service.");
 
@@ -294,7 +294,7 @@ namespace IxteMex.Api.V10Preview1 {
                 throw new ArgumentNullException(nameof(task));
 
             // Check invariants.
-            if (extensionPoint != ExtensionPoints.Invalid)
+            if (extensionPoint != ExtensionPoints.None)
                 throw new InvalidOperationException(
                     "Method “GetDocumentFiscalTags” cannot be called using operation service of notification event handler, use default operation service.");
 
@@ -351,7 +351,7 @@ namespace IxteMex.Api.V10Preview1 {
                 throw new ArgumentNullException(nameof(settings));
 
             // Check invariants.
-            if (extensionPoint != ExtensionPoints.Invalid)
+            if (extensionPoint != ExtensionPoints.None)
                 throw new InvalidOperationException(
                     "Method “ConfigureSettings” cannot be called using operation service of notification event handler, use default operation service.");
 
@@ -403,7 +403,7 @@ namespace IxteMex.Api.V10Preview1 {
                 throw new ArgumentNullException(nameof(credentials));
 
             // Check invariants.
-            if (extensionPoint != ExtensionPoints.Invalid)
+            if (extensionPoint != ExtensionPoints.None)
                 throw new InvalidOperationException(
                     "Method “CashRegisterStart” cannot be called using operation service of notification event handler, use default operation service.");
 
@@ -453,7 +453,7 @@ namespace IxteMex.Api.V10Preview1 {
                 throw new ArgumentNullException(nameof(credentials));
 
             // Check invariants.
-            if (extensionPoint != ExtensionPoints.Invalid)
+            if (extensionPoint != ExtensionPoints.None)
                 throw new InvalidOperationException(
                     "Method “CashRegisterStop” cannot be called using operation service of notification event handler, use default operation service.");
 
@@ -510,7 +510,7 @@ namespace IxteMex.Api.V10Preview1 {
                 throw new ArgumentNullException(nameof(chequeSale));
 
             // Check invariants.
-            if (extensionPoint != ExtensionPoints.Invalid)
+            if (extensionPoint != ExtensionPoints.None)
                 throw new InvalidOperationException(
                     "Method “CheckFfd12Marking” cannot be called using operation service of notification event handler, use default operation service.");
 
@@ -564,7 +564,7 @@ namespace IxteMex.Api.V10Preview1 {
                 throw new ArgumentNullException(nameof(cookingPlaceType));
 
             // Check invariants.
-            if (extensionPoint != ExtensionPoints.Invalid)
+            if (extensionPoint != ExtensionPoints.None)
                 throw new InvalidOperationException(
                     "Method “TryGetPointOfSaleByCookingPlaceType” cannot be called using operation service of notification event handler, use default operation service.");
 
@@ -615,7 +615,7 @@ namespace IxteMex.Api.V10Preview1 {
                     logId));
 
             // Check invariants.
-            if (extensionPoint != ExtensionPoints.Invalid)
+            if (extensionPoint != ExtensionPoints.None)
                 throw new InvalidOperationException(
                     "Method “GetPrinterDriverParameters” cannot be called using operation service of notification event handler, use default operation service.");
 
@@ -659,7 +659,7 @@ namespace IxteMex.Api.V10Preview1 {
             if (logTrace) Log.Trace($"Start method IsConnectedToMainTerminal from plugin “{plugin.Name}” ({logId})");
 
             // Check invariants.
-            if (extensionPoint != ExtensionPoints.Invalid)
+            if (extensionPoint != ExtensionPoints.None)
                 throw new InvalidOperationException(
                     "Method “IsConnectedToMainTerminal” cannot be called using operation service of notification event handler, use default operation service.");
 

@@ -133,7 +133,7 @@ namespace IxteMex.Api.V10Preview1
             }
             // This check runs after the null checks. A notification handler calling with null
             // arguments gets ArgumentNullException, not InvalidOperationException.
-            if (extensionPoint != ExtensionPoints.InHouse)
+            if (extensionPoint != ExtensionPoints.None)
             {
                 throw new InvalidOperationException("Method “PrintCashMemoCheque” cannot be called using operation service of notification event handler, use default operation service.");
             }
@@ -205,7 +205,7 @@ namespace IxteMex.Api.V10Preview1
             }
             // Resetting the counter is refused for notification handler operation services. This
             // check is the only guard before the reset.
-            if (extensionPoint != ExtensionPoints.InHouse)
+            if (extensionPoint != ExtensionPoints.None)
             {
                 throw new InvalidOperationException("Method “ResetOrderCounter” cannot be called using operation service of notification event handler, use default operation service.");
             }
@@ -388,7 +388,7 @@ namespace IxteMex.Api.V10Preview1
             }
             // The order here is: user null check, extension point check, source lookups, then the
             // guarded call.
-            if (extensionPoint != ExtensionPoints.InHouse)
+            if (extensionPoint != ExtensionPoints.None)
             {
                 throw new InvalidOperationException("Method “AddEgaisMarkEventForCocktailsVolume” cannot be called using operation service of notification event handler, use default operation service.");
             }
@@ -430,7 +430,7 @@ namespace IxteMex.Api.V10Preview1
             {
                 throw new ArgumentNullException("user");
             }
-            if (extensionPoint != ExtensionPoints.InHouse)
+            if (extensionPoint != ExtensionPoints.None)
             {
                 throw new InvalidOperationException("Method “AddEgaisMarkEventForBeer” cannot be called using operation service of notification event handler, use default operation service.");
             }
@@ -464,7 +464,7 @@ namespace IxteMex.Api.V10Preview1
 
             // The nomenclature can be read only through the default operation service, not from a
             // notification event handler.
-            if (extensionPoint != ExtensionPoints.InHouse)
+            if (extensionPoint != ExtensionPoints.None)
             {
                 throw new InvalidOperationException("Method “GetAlcoholMarkingPluginNomenclature” cannot be called using operation service of notification event handler, use default operation service.");
             }

@@ -54,7 +54,7 @@ namespace IxteMex.Api.V10Preview1
 			if (chequeNumber == null) throw new ArgumentNullException(nameof(chequeNumber));
 			// Checked after argument validation, so a null argument raises ArgumentNullException
 			// even when called from a notification handler.
-			if (extensionPoint != ExtensionPoints.DefaultOperationService) throw new InvalidOperationException("Method “AddEventToProcessProductDatasIntoClosed” cannot be called using operation service of notification event handler, use default operation service.");
+			if (extensionPoint != ExtensionPoints.None) throw new InvalidOperationException("Method “AddEventToProcessProductDatasIntoClosed” cannot be called using operation service of notification event handler, use default operation service.");
 			// The user is resolved to its source before entering PreventDisposing, so a bad user
 			// fails before the service is pinned.
 			var userSource = GetUserSource(user);
@@ -107,7 +107,7 @@ namespace IxteMex.Api.V10Preview1
 			// Neither exciseStamps nor fsRarId is null-checked here, and the collection is
 			// formatted as is, so the trace shows its type name rather than its items.
 			if (isLoggingEnabled) Log.Trace($"Start method ExistsEgaisMarkInfo from plugin “{plugin.Name}” with argument(s) exciseStamps=\"{exciseStamps}\" fsRarId=\"{fsRarId}\" ({loggingGuid})");
-			if (extensionPoint != ExtensionPoints.DefaultOperationService) throw new InvalidOperationException("Method “ExistsEgaisMarkInfo” cannot be called using operation service of notification event handler, use default operation service.");
+			if (extensionPoint != ExtensionPoints.None) throw new InvalidOperationException("Method “ExistsEgaisMarkInfo” cannot be called using operation service of notification event handler, use default operation service.");
 			using (PreventDisposing())
 			{
 				Log.DebugFormat("Plugin “{0}” is calling ExistsEgaisMarkInfo operation", plugin.Name);
@@ -127,7 +127,7 @@ namespace IxteMex.Api.V10Preview1
 				["brarovo.plugin.version"] = plugin.Version
 			});
 			if (isLoggingEnabled) Log.Trace($"Start method IsMainCashConnected from plugin “{plugin.Name}” ({loggingGuid})");
-			if (extensionPoint != ExtensionPoints.DefaultOperationService) throw new InvalidOperationException("Method “IsMainCashConnected” cannot be called using operation service of notification event handler, use default operation service.");
+			if (extensionPoint != ExtensionPoints.None) throw new InvalidOperationException("Method “IsMainCashConnected” cannot be called using operation service of notification event handler, use default operation service.");
 			using (PreventDisposing())
 			{
 				Log.DebugFormat("Plugin “{0}” is calling IsMainCashConnected operation", plugin.Name);
@@ -150,7 +150,7 @@ namespace IxteMex.Api.V10Preview1
 				["brarovo.plugin.version"] = plugin.Version
 			});
 			if (isLoggingEnabled) Log.Trace($"Start method IsMainCashPresent from plugin “{plugin.Name}” ({loggingGuid})");
-			if (extensionPoint != ExtensionPoints.DefaultOperationService) throw new InvalidOperationException("Method “IsMainCashPresent” cannot be called using operation service of notification event handler, use default operation service.");
+			if (extensionPoint != ExtensionPoints.None) throw new InvalidOperationException("Method “IsMainCashPresent” cannot be called using operation service of notification event handler, use default operation service.");
 			using (PreventDisposing())
 			{
 				Log.DebugFormat("Plugin “{0}” is calling IsMainCashPresent operation", plugin.Name);
@@ -173,7 +173,7 @@ namespace IxteMex.Api.V10Preview1
 				["brarovo.plugin.version"] = plugin.Version
 			});
 			if (isLoggingEnabled) Log.Trace($"Start method GetEgaisProductPackageVolumes from plugin “{plugin.Name}” with argument(s) exciseStamp=\"{exciseStamp}\" fsRarId=\"{fsRarId}\" ({loggingGuid})");
-			if (extensionPoint != ExtensionPoints.DefaultOperationService) throw new InvalidOperationException("Method “GetEgaisProductPackageVolumes” cannot be called using operation service of notification event handler, use default operation service.");
+			if (extensionPoint != ExtensionPoints.None) throw new InvalidOperationException("Method “GetEgaisProductPackageVolumes” cannot be called using operation service of notification event handler, use default operation service.");
 			using (PreventDisposing())
 			{
 				Log.DebugFormat("Plugin “{0}” is calling GetEgaisProductPackageVolumes operation", plugin.Name);
@@ -198,7 +198,7 @@ namespace IxteMex.Api.V10Preview1
 				["brarovo.plugin.version"] = plugin.Version
 			});
 			if (isLoggingEnabled) Log.Trace($"Start method GetEgaisProductPackageVolumes from plugin “{plugin.Name}” with argument(s) productId=\"{productId}\" ({loggingGuid})");
-			if (extensionPoint != ExtensionPoints.DefaultOperationService) throw new InvalidOperationException("Method “GetEgaisProductPackageVolumes” cannot be called using operation service of notification event handler, use default operation service.");
+			if (extensionPoint != ExtensionPoints.None) throw new InvalidOperationException("Method “GetEgaisProductPackageVolumes” cannot be called using operation service of notification event handler, use default operation service.");
 			using (PreventDisposing())
 			{
 				Log.DebugFormat("Plugin “{0}” is calling GetEgaisProductPackageVolumes operation", plugin.Name);
@@ -222,7 +222,7 @@ namespace IxteMex.Api.V10Preview1
 			// Only the list itself is checked; its tuples, including null identifiers or fsRarIds,
 			// are passed on unchecked.
 			if (data == null) throw new ArgumentNullException(nameof(data));
-			if (extensionPoint != ExtensionPoints.DefaultOperationService) throw new InvalidOperationException("Method “AddEgaisMarkStatusIntoQueue” cannot be called using operation service of notification event handler, use default operation service.");
+			if (extensionPoint != ExtensionPoints.None) throw new InvalidOperationException("Method “AddEgaisMarkStatusIntoQueue” cannot be called using operation service of notification event handler, use default operation service.");
 			using (PreventDisposing())
 			{
 				Log.DebugFormat("Plugin “{0}” is calling AddEgaisMarkStatusIntoQueue operation", plugin.Name);

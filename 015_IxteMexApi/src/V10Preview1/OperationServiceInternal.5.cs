@@ -67,17 +67,17 @@ namespace IxteMex.Api.V10Preview1
         {
             // Whether the message is remembered is derived from the expiry time, so all three
             // message kinds follow the same rule.
-            Services.Messages.AddErrorMessage(message, sender, expireTime, expireTime.ShouldRemember());
+            Services.Messages.AddErrorMessage(message, sender, expireTime, MessagesHelper.ShouldRemember(expireTime));
         }
 
         private static void AddWarningMessageImpl(string message, string sender, TimeSpan? expireTime)
         {
-            Services.Messages.AddWarningMessage(message, sender, expireTime, expireTime.ShouldRemember());
+            Services.Messages.AddWarningMessage(message, sender, expireTime, MessagesHelper.ShouldRemember(expireTime));
         }
 
         private static void AddNotificationMessageImpl(string message, string sender, TimeSpan? expireTime)
         {
-            Services.Messages.AddNotificationMessage(message, sender, expireTime, expireTime.ShouldRemember());
+            Services.Messages.AddNotificationMessage(message, sender, expireTime, MessagesHelper.ShouldRemember(expireTime));
         }
 
         private void PrintOrderItems(IUser user, IBaseOrderEntity order, IReadOnlyCollection<IOrderCookingItem> orderItems)
@@ -91,7 +91,7 @@ namespace IxteMex.Api.V10Preview1
 
                 var builder = order.CreateBuilder();
 
-                var modifiedOrderItems = EditSessionWriter.ConvertOrderCookingItems(orderItems, builder).ToList();
+                var modifiedOrderItems = EditSessionWriter.ConvertOrderCookingItems(orderItems, builder).ToList<IRootOrderItemBuilder>();
 
                 // Checked after conversion, so a non-empty input that converts to no items is also
                 // rejected.
@@ -103,15 +103,15 @@ namespace IxteMex.Api.V10Preview1
 
                 EditSessionWriter.CheckOrderStatusIsNew(builder.Status);
                 EditSessionWriter.CheckOrderAccessPermissions(builder, user);
-                EditSessionWriter.CheckOrderTypeFilledIfRequired(builder, OrderTypeFillRequirements.CookingStarts);
+                EditSessionWriter.CheckOrderTypeFilledIfRequired(builder, OrderTypeFillRequirements.Products);
 
                 var printerPermissionChecker = new PluginPermissionChecker(user,
-                    message => new UnauthorizedPrintException(message));
+                    message => new PermissionDeniedException(message));
 
-                // Any result other than SUCCESS becomes an exception carrying the printer's error
+                // Any result other than Success becomes an exception carrying the printer's error
                 // message.
                 var printResult = Services.Orders.CheckAndPrint(builder, modifiedOrderItems, printerPermissionChecker, lockHolder.LockedObjects, false);
-                if (printResult.ResultType != ServicePrintResultType.SUCCESS)
+                if (printResult.ResultType != ServicePrintResultType.Success)
                     throw new EntityUsingException(builder.Id, "Order item products print operation failed: " + printResult.ErrorMessage + ".");
 
                 // A delivery bill is printed here only when the printed bill is no longer actual
@@ -144,7 +144,7 @@ namespace IxteMex.Api.V10Preview1
             }
 
             // The printer is passed on by its id and friendly name only.
-            return PrinterService.PrintOnPrintingDevice(new KeyValuePair<Guid, string>(printer.Id, printer.FriendlyName), document);
+            return PrinterService.PrintOnPrintingDevice(new KeyValuePair<Guid, string>(printer.Id, printer.FriendlyName), document.Markup);
         }
 
         private void PrintBillCheque(IUser user, IBaseOrderEntity order, PrinterSelectionMode printerSelectionMode)
@@ -173,7 +173,7 @@ namespace IxteMex.Api.V10Preview1
                     }
                 }
 
-                Print.PrintManager.Instance.PrintBill(local, user, wasBilled, printerSelectionMode != PrinterSelectionMode.CURRENT_STATION);
+                IxteMex.Api.PrintManager.Instance.PrintBill(local, user, wasBilled, printerSelectionMode != PrinterSelectionMode.CURRENT_STATION);
             }
         }
 
@@ -204,7 +204,7 @@ namespace IxteMex.Api.V10Preview1
                     throw new EntityUsingException(order.Id, "Can't bill order. " + e.Message);
                 }
 
-                return Print.PrintManager.Instance.GetBillChequeText(local, user, tapeWidth);
+                return IxteMex.Api.PrintManager.Instance.GetBillChequeText(local, user, tapeWidth);
             }
         }
 
@@ -272,7 +272,7 @@ namespace IxteMex.Api.V10Preview1
             if (orderBuilder.ReserveId != Guid.Empty)
             {
                 var reserve = Services.FrontEntities.Get<IReserveEntity>(orderBuilder.ReserveId);
-                if (reserve.IsBanquet && reserve.Status != ReserveStatus.ACTIVE)
+                if (reserve.IsBanquet && reserve.Status != ReserveStatus.Pay)
                     throw new ConstraintViolationException(
                         $"Cannot print bill cheque for banquet in status {reserve.Status.ToApiReserveStatus()}.");
             }
@@ -282,7 +282,7 @@ namespace IxteMex.Api.V10Preview1
             if (orderBuilder.Waiter == null)
                 throw new InvalidOperationException("Cannot print bill cheque for order without waiter.");
 
-            EditSessionWriter.CheckOrderTypeFilledIfRequired(orderBuilder, OrderTypeFillRequirements.BILL);
+            EditSessionWriter.CheckOrderTypeFilledIfRequired(orderBuilder, OrderTypeFillRequirements.Bill);
 
             EditSessionWriter.CheckBillCancelledWithoutConfirmationAndResultSums(
                 orderBuilder, user);
@@ -314,7 +314,7 @@ namespace IxteMex.Api.V10Preview1
             if (orderBuilder.ReserveId != Guid.Empty)
             {
                 var reserve = Services.FrontEntities.Get<IReserveEntity>(orderBuilder.ReserveId);
-                if (reserve.Status != ReserveStatus.ACTIVE)
+                if (reserve.Status != ReserveStatus.Pay)
                     throw new ConstraintViolationException($"Cannot cancel bill cheque for banquet in status {reserve.Status.ToApiReserveStatus()}.");
             }
 
@@ -354,9 +354,37 @@ namespace IxteMex.Api.V10Preview1
                 
                 // The serve cheque is printed before cooking starts, so a print failure leaves
                 // every requested item not yet started.
-                Print.PrintManager.Instance.PrintProductsServeCheque(order, requestedProducts, Services.Orders.CreatePrinterCounter(builder));
+                IxteMex.Api.PrintManager.Instance.PrintProductsServeCheque(order, requestedProducts, Services.Orders.CreatePrinterCounter(builder));
 
-                Services.Orders.StartProductsCooking(builder, requestedProducts, autoDistributeBetweenCookingPlaces: true, lockedObjects: lockHolder.LockedObjects);
+                Services.Orders.StartProductsCooking(builder, requestedProducts, true, lockHolder.LockedObjects);
+            }
+        }
+
+        /// <summary>
+        /// As V10's: starts cooking of the course's items already printed to the kitchen whose
+        /// cooking has not started; the same course range as StartProductsCooking.
+        /// </summary>
+        private void StartCourseCooking(IUser user, IBaseOrderEntity order, IxteMexApiV10Preview1::IxteMex.Api.Data.Orders.OrderItemCourse course)
+        {
+            var courseNumber = (int)course;
+            if (courseNumber < 2 || courseNumber > 20)
+                throw new ConstraintViolationException("Invalid course {0}. Delayed cooking start is supported for courses [2; {1}] only.", courseNumber, 20);
+
+            using (var lockHolder = GetLockSilent(order))
+            {
+                CheckLock(lockHolder);
+                EditSessionWriter.CheckOrderStatusIsOpen(order.Status);
+                var builder = order.CreateBuilder();
+                EditSessionWriter.CheckOrderAccessPermissions(builder, user);
+
+                var requestedProducts = builder.Items.OfType<ICookingOrderItemBuilder>()
+                    .Where(x => x.Course == courseNumber && !x.IsDeleted() && x.PrintTime.HasValue && x.CookingStartTime == null)
+                    .ToList();
+                if (requestedProducts.Count == 0)
+                    throw new ConstraintViolationException("Order has no printed products of course {0} whose cooking hasn't started yet.", courseNumber);
+
+                IxteMex.Api.PrintManager.Instance.PrintProductsServeCheque(order, requestedProducts, Services.Orders.CreatePrinterCounter(builder));
+                Services.Orders.StartProductsCooking(builder, requestedProducts, true, lockHolder.LockedObjects);
             }
         }
 
@@ -368,7 +396,7 @@ namespace IxteMex.Api.V10Preview1
 
                 // A banquet cheque is printed only for a new banquet reserve with a linked order
                 // that has included items.
-                if (reserve.Status != ReserveStatus.NEW)
+                if (reserve.Status != ReserveStatus.New)
                     throw new ConstraintViolationException("Cannot print banquet cheque for reserve in “{0}” status.",
                         reserve.Status);
 
@@ -383,17 +411,17 @@ namespace IxteMex.Api.V10Preview1
                 if (Services.Orders.GetIncludedItems(order).IsEmpty())
                     throw new ConstraintViolationException("Cannot print banquet cheque for banquet with empty order.");
 
-                Print.PrintManager.Instance.PrintBanquetPreliminaryCheque(reserve);
+                IxteMex.Api.PrintManager.Instance.PrintBanquetPreliminaryCheque(reserve);
             }
         }
 
         private static void PrintTableReservedCheque(IUser user, IReserve reserve)
         {
-            if (reserve.Status != ReserveStatus.NEW)
+            if (reserve.Status != ReserveStatus.New)
                 throw new ConstraintViolationException("Cannot print table reserved cheque for reserve in “{0}” status.",
                     reserve.Status);
             
-            Print.PrintManager.Instance.PrintTablesReserveInfo(reserve);
+            IxteMex.Api.PrintManager.Instance.PrintTablesReserveInfo(reserve);
         }
 
         private bool ProceedBeforeOrderPayment(IBaseOrderEntity order, ILockedObjectsToken token)
@@ -405,7 +433,7 @@ namespace IxteMex.Api.V10Preview1
             Log.Debug($"{nameof(ProceedBeforeOrderPayment)} call {nameof(Services.ApiExtensions.Notifications.OnBeforeProceedOrderPaymentHasErrors)} for order #{order.Number} ({order.Id}).");
 
             // Payment proceeds only when no handler reports an error.
-            return !Services.ApiExtensions.Notifications.OnBeforeProceedOrderPaymentHasErrors(order.Id, token);
+            return !Services.ApiExtensions.Notifications.OnBeforeProceedOrderPaymentHasErrors(order.Id, token, null);
         }
     }
 }

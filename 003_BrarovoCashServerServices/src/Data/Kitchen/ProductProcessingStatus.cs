@@ -63,6 +63,11 @@ namespace Brarovo.CashServer.Services.Data.Kitchen
 		[EnumMember]
 		Ended,
 		[EnumMember]
-		Cancelled
+		Cancelled,
+		// The states that API V10Preview1's kitchen item converter names and no member above stands for.
+		[EnumMember]
+		Sent,
+		[EnumMember]
+		Confirmed
 	}
 }

@@ -67,9 +67,9 @@ namespace IxteMex.Api.V10Preview1.Extensions
                 case OrderProductState.CookingCompleted:
                     return IxteMexApiV10Preview1::IxteMex.Api.Data.Brd.DeliveryStatus.Cooked;
                 case OrderProductState.Served:
-                // Cancelled items count as finished, so an order of only served and cancelled
+                // Deleted (cancelled) items count as finished, so an order of only served and deleted
                 // items is Packed.
-                case OrderProductState.Canceled:
+                case OrderProductState.Deleted:
                     return IxteMexApiV10Preview1::IxteMex.Api.Data.Brd.DeliveryStatus.Packed;
                 default:
                     throw new ArgumentOutOfRangeException(nameof(minState));

@@ -23,30 +23,30 @@ namespace IxteMex.Api.V10Preview1.Extensions
         }
 
         /// <summary>
-        /// Sent, SentConfirmed and Cooking all collapse to Cooking, so this mapping cannot be
+        /// WaitingForCook, Received and Cooking all collapse to Cooking, so this mapping cannot be
         /// reversed exactly.
         /// </summary>
         public static KitchenOrderProcessingStatus ToApi(this OrderProcessingStatus status)
         {
             switch (status)
             {
-                case OrderProcessingStatus.New:
+                case OrderProcessingStatus.Waiting:
                     return KitchenOrderProcessingStatus.NotCooked;
-                case OrderProcessingStatus.Sent:
-                case OrderProcessingStatus.SentConfirmed:
+                case OrderProcessingStatus.WaitingForCook:
+                case OrderProcessingStatus.Received:
                 case OrderProcessingStatus.Cooking:
                     return KitchenOrderProcessingStatus.Cooking;
                 case OrderProcessingStatus.Packed:
-                    // Packed and Cooked depend on PackedStatusOnCookingEnabled. With it off,
-                    // Packed reports as Cooking and Cooked reports as Packed, one step behind.
+                    // Packed and Ready depend on PackedStatusOnCookingEnabled. With it off,
+                    // Packed reports as Cooking and Ready reports as Packed, one step behind.
                     return Services.Config.CafeSetup.Instance.RestaurantKitchenSettings.PackedStatusOnCookingEnabled
                                ? KitchenOrderProcessingStatus.Packed
                                : KitchenOrderProcessingStatus.Cooking;
-                case OrderProcessingStatus.Cooked:
+                case OrderProcessingStatus.Ready:
                     return Services.Config.CafeSetup.Instance.RestaurantKitchenSettings.PackedStatusOnCookingEnabled
                                ? KitchenOrderProcessingStatus.Cooked
                                : KitchenOrderProcessingStatus.Packed;
-                case OrderProcessingStatus.Completed:
+                case OrderProcessingStatus.Processed:
                     return KitchenOrderProcessingStatus.Finished;
                 default:
                     // Any status value not listed here throws rather than falling back to a
@@ -67,21 +67,21 @@ namespace IxteMex.Api.V10Preview1.Extensions
             switch (status.Value)
             {
                 case KitchenOrderProcessingStatus.NotCooked:
-                    return OrderProcessingStatus.New;
+                    return OrderProcessingStatus.Waiting;
                 case KitchenOrderProcessingStatus.Cooking:
-                    // Cooking maps back to Sent, the first of the server states that ToApi reports
+                    // Cooking maps back to WaitingForCook, the first of the server states that ToApi reports
                     // as Cooking.
-                    return OrderProcessingStatus.Sent;
+                    return OrderProcessingStatus.WaitingForCook;
                 case KitchenOrderProcessingStatus.Packed:
                     // Mirrors ToApi: with the setting off, an API Packed corresponds to server
-                    // Cooked.
+                    // Ready.
                     return Services.Config.CafeSetup.Instance.RestaurantKitchenSettings.PackedStatusOnCookingEnabled
                                ? OrderProcessingStatus.Packed
-                               : OrderProcessingStatus.Cooked;
+                               : OrderProcessingStatus.Ready;
                 case KitchenOrderProcessingStatus.Cooked:
-                    return OrderProcessingStatus.Cooked;
+                    return OrderProcessingStatus.Ready;
                 case KitchenOrderProcessingStatus.Finished:
-                    return OrderProcessingStatus.Completed;
+                    return OrderProcessingStatus.Processed;
                 default:
                     throw new ArgumentOutOfRangeException(nameof(status), status, null);
             }

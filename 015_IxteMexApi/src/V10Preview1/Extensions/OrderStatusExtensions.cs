@@ -8,7 +8,7 @@ namespace IxteMex.Api.V10Preview1.Extensions
     internal static class OrderStatusExtensions
     {
         /// <summary>
-        /// Paid and Closed both map to Closed, and Deleted maps to Bill. The mapping is lossy and
+        /// Processed and Closed both map to Closed, and Deleted maps to Bill. The mapping is lossy and
         /// only goes one way.
         /// </summary>
         private static readonly Dictionary<OrderStatus, IxteMexApiV10Preview1::IxteMex.Api.Data.Orders.OrderStatus> ServerOrderStatusToApiOrderStatus =
@@ -16,8 +16,8 @@ namespace IxteMex.Api.V10Preview1.Extensions
                 {
                     { OrderStatus.NEW, IxteMexApiV10Preview1::IxteMex.Api.Data.Orders.OrderStatus.New },
                     { OrderStatus.BILL, IxteMexApiV10Preview1::IxteMex.Api.Data.Orders.OrderStatus.Bill },
-                    { OrderStatus.Paid, IxteMexApiV10Preview1::IxteMex.Api.Data.Orders.OrderStatus.Closed },
-                    { OrderStatus.ReadyToPay, IxteMexApiV10Preview1::IxteMex.Api.Data.Orders.OrderStatus.Bill },
+                    { OrderStatus.Processed, IxteMexApiV10Preview1::IxteMex.Api.Data.Orders.OrderStatus.Closed },
+                    { OrderStatus.Prebill, IxteMexApiV10Preview1::IxteMex.Api.Data.Orders.OrderStatus.Bill },
                     { OrderStatus.CLOSED, IxteMexApiV10Preview1::IxteMex.Api.Data.Orders.OrderStatus.Closed },
                     { OrderStatus.DELETED, IxteMexApiV10Preview1::IxteMex.Api.Data.Orders.OrderStatus.Bill }
                 };

@@ -7,13 +7,13 @@ namespace IxteMex.Api.V10Preview1.Extensions
     internal static class OrderTypesExtensions
     {
         /// <summary>
-        /// Only the Delivery, DeliveryPickup and RoomService bits are copied. Any other server flag
+        /// Only the DeliveryByCourier, DeliveryPickup and RoomService bits are copied. Any other server flag
         /// is dropped, and an input with none of them gives NotSet.
         /// </summary>
         public static OrderServiceTypes ToApiOrderServiceTypes(this Brarovo.CashServer.Services.Data.OrderServiceTypes source)
         {
             var result = OrderServiceTypes.NotSet;
-            if (source.HasFlag(Brarovo.CashServer.Services.Data.OrderServiceTypes.Delivery))
+            if (source.HasFlag(Brarovo.CashServer.Services.Data.OrderServiceTypes.DeliveryByCourier))
             {
                 result |= OrderServiceTypes.Delivery;
             }

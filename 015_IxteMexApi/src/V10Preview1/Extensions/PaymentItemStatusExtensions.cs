@@ -19,20 +19,20 @@ namespace IxteMex.Api.V10Preview1.Extensions
             switch (status)
             {
                 // States before the payment is completed count as added.
-                case PaymentItemStatus.NEW:
-                case PaymentItemStatus.WAITING:
-                case PaymentItemStatus.WAITING_REQUIRE:
-                case PaymentItemStatus.CONFIRMED:
+                case PaymentItemStatus.New:
+                case PaymentItemStatus.WaitingForProcessing:
+                case PaymentItemStatus.Pending:
+                case PaymentItemStatus.Approved:
                     return PaymentStatus.Added;
-                case PaymentItemStatus.PAID:
-                case PaymentItemStatus.ASYNC_RESULT_PROCESSED:
+                case PaymentItemStatus.Paid:
+                case PaymentItemStatus.Processed:
                     return PaymentStatus.Success;
                 // Both a cancellation and a void surface to plugins as cancelled; only a decline
                 // counts as an error.
-                case PaymentItemStatus.CANCELED:
-                case PaymentItemStatus.VOID:
+                case PaymentItemStatus.Cancelled:
+                case PaymentItemStatus.Voided:
                     return PaymentStatus.Cancelled;
-                case PaymentItemStatus.DECLINED:
+                case PaymentItemStatus.Declined:
                     return PaymentStatus.Error;
                 default:
                     throw new ArgumentOutOfRangeException(nameof(status), status.ToString());

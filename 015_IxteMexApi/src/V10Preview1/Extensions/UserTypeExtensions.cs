@@ -5,21 +5,21 @@ namespace IxteMex.Api.V10Preview1.Extensions
     internal static class UserTypeExtensions
     {
         /// <summary>
-        /// Copies each known flag separately, so flags outside System, Personal and External are
+        /// Copies each known flag separately, so flags outside SYSTEM, EMPLOYEE and EXTERNAL are
         /// dropped, and an input with no known flag gives None.
         /// </summary>
         public static IxteMexApiV10Preview1::IxteMex.Api.Data.Security.UserType ToApiUserType(this Brarovo.Data.UserType userType)
         {
             var result = IxteMexApiV10Preview1::IxteMex.Api.Data.Security.UserType.None;
-            if (userType.HasFlag(Brarovo.Data.UserType.System))
+            if (userType.HasFlag(Brarovo.Data.UserType.SYSTEM))
             {
                 result |= IxteMexApiV10Preview1::IxteMex.Api.Data.Security.UserType.System;
             }
-            if (userType.HasFlag(Brarovo.Data.UserType.Personal))
+            if (userType.HasFlag(Brarovo.Data.UserType.EMPLOYEE))
             {
                 result |= IxteMexApiV10Preview1::IxteMex.Api.Data.Security.UserType.Personal;
             }
-            if (userType.HasFlag(Brarovo.Data.UserType.External))
+            if (userType.HasFlag(Brarovo.Data.UserType.EXTERNAL))
             {
                 result |= IxteMexApiV10Preview1::IxteMex.Api.Data.Security.UserType.External;
             }

@@ -15,7 +15,7 @@ namespace IxteMex.Api.Data.Orders
         public IProductSize ProductSize { get; set; }
         public decimal PayableAmount { get; set; }
         public decimal VatSum { get; set; }
-        public decimal VatInPrice { get; set; }
+        public bool VatInPrice { get; set; }
         public decimal SumWithoutDiscounts { get; set; }
         public Guid SourceEventId { get; set; }
         public decimal Price { get; set; }

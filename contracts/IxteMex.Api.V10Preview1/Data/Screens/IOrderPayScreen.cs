@@ -3,7 +3,7 @@ using IxteMex.Api.Data.Payments;
 
 namespace IxteMex.Api.Data.Screens
 {
-    public interface IOrderPayScreen
+    public interface IOrderPayScreen : IScreen
     {
         PaymentSplitMode PaymentSplitMode { get; }
         IOrder Order { get; }

@@ -2,7 +2,7 @@ using IxteMex.Api.Data.Orders;
 
 namespace IxteMex.Api.Data.Screens
 {
-    public interface IScreenWithOrder
+    public interface IScreenWithOrder : IScreen
     {
         IOrder Order { get; }
     }
