@@ -99,6 +99,7 @@ namespace Brarovo.CashServer.Extensions
             MsServiceCollectionExtensions.AddSingleton<IChequePrinterDriverHelperBase, ChequePrinterDriverHelperBase>(services);
             MsServiceCollectionExtensions.AddSingleton<IPrintManagerBase, PrintManagerBase>(services);
             MsServiceCollectionExtensions.AddSingleton<IPrintManagerCore, PrintManagerCore>(services);
+            MsServiceCollectionExtensions.AddSingleton<IxteMex.Controllers.Core.Interfaces.IPrintManager, IxteMex.Controllers.Core.PrintManager>(services);
             MsServiceCollectionExtensions.AddSingleton<ICashChequeService, CashChequeService>(services);
             MsServiceCollectionExtensions.AddSingleton<ILongRunningOperationsHelper, LongRunningOperationsHelper>(services);
             // The keyboard service is a process-wide Instance, so the container hands out that
