@@ -79,5 +79,15 @@ namespace Brarovo.Data
         VoidingWaitingCardOperation,
         // The state 005's CashRegisterService names and no member above stands for: a payment whose bill is printed in part.
         PartiallyBillPrinted,
+        // The states that API V10Preview2's payment status converter names and no member above stands for.
+        Ready,
+        WaitingForPrepayment,
+        AwaitingPaymentFromExternalProvider,
+        WaitingForDeferredPayment,
+        Prabill,
+        WaitingForCommit,
+        WaitingForPay,
+        WaitingForRevocation,
+        FinalPayment,
     }
 }

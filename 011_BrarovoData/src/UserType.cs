@@ -24,6 +24,9 @@ namespace Brarovo.Data {
         MANAGER = 1024,
         // The kinds that API V8 plug-ins read (its UserType System, ScheduledEmployee); bits a choice.
         SYSTEM = 2048,
-        EMPLOYEE_SCHEDULED = 4096
+        EMPLOYEE_SCHEDULED = 4096,
+        // The user types that API V10Preview2 plug-ins read (its UserType CashDesk, BackForNetworkOffice); bits a choice.
+        CASH_DESK = 8192,
+        BACK_FOR_NETWORK_OFFICE = 16384
     }
 }

@@ -139,7 +139,11 @@ namespace Brarovo.CashServer.Services.Data
 
 		// The services that API V8's order type converter names; bits a choice.
 		DistributedService = 8,
-		ShowInTables = 16
+		ShowInTables = 16,
+		// The services that API V10Preview2's order type converter names; bits a choice.
+		ForHere = 128,
+		Takeout = 256,
+		WithCar = 512
 	}
 
 	#endregion
@@ -378,7 +382,10 @@ namespace Brarovo.CashServer.Services.Data
 		// Members the V10 plug-in API maps (015 V10); numbered after the existing ones.
 		Pay = 0x0008,
 		// Named by the report templates' converter (005 Reports EnumConverters).
-		Confirmed = 0x0010
+		Confirmed = 0x0010,
+		// The statuses that API V10Preview2's reserve converter names; bits a choice.
+		External = 0x0020,
+		Cancelled = 0x0040
 	}
 
 	/// <summary>

@@ -39,6 +39,17 @@ namespace Brarovo.CashServer.Services.Data.Kitchen
 		[EnumMember]
 		Packed,
 		[EnumMember]
-		WaitingPickup
+		WaitingPickup,
+		// The states that API V10Preview2's kitchen order converter names and no member above stands for.
+		[EnumMember]
+		NotStarted,
+		[EnumMember]
+		Routing,
+		[EnumMember]
+		Started,
+		[EnumMember]
+		NotStartedButReady,
+		[EnumMember]
+		CookingCompleted
 	}
 }

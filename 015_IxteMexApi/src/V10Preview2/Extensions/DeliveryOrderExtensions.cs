@@ -17,7 +17,7 @@ namespace IxteMex.Api.V10Preview2.Extensions
   internal static class DeliveryOrderExtensions
   {
     /// <summary>
-    /// Only the Opened state is derived further; every other delivery status maps one to one.
+    /// Only the ACCOUNTING state is derived further; every other delivery status maps one to one.
     /// </summary>
     public static DeliveryStatus CalculateDeliveryStatus(this IDeliveryOrder deliveryOrder)
     {
@@ -28,13 +28,13 @@ namespace IxteMex.Api.V10Preview2.Extensions
       {
         case Brarovo.CashServer.Services.Data.DeliveryStatus.New:
           return DeliveryStatus.New;
-        case Brarovo.CashServer.Services.Data.DeliveryStatus.Opened:
+        case Brarovo.CashServer.Services.Data.DeliveryStatus.ACCOUNTING:
           var processingStatus = deliveryOrder.ProcessingStatus;
           // A kitchen processing status, when present, takes priority over per-item states.
           return processingStatus.HasValue ? KitchenOrderStatusToDeliveryOrderStatus(processingStatus.Value) : CalculateNewStatus(productStates);
-        case Brarovo.CashServer.Services.Data.DeliveryStatus.Courier:
+        case Brarovo.CashServer.Services.Data.DeliveryStatus.OnWay:
           return DeliveryStatus.Courier;
-        case Brarovo.CashServer.Services.Data.DeliveryStatus.Evicted:
+        case Brarovo.CashServer.Services.Data.DeliveryStatus.COURIER_DELIVERED:
           return DeliveryStatus.COURIER_DELIVERED;
         case Brarovo.CashServer.Services.Data.DeliveryStatus.Delivered:
           return DeliveryStatus.Delivered;
@@ -53,20 +53,20 @@ namespace IxteMex.Api.V10Preview2.Extensions
       if (productStates.Count == 0)
         return DeliveryStatus.New;
       // The least advanced item decides, relying on the enum order of OrderProductState. For
-      // example, one Unsent item among cooked ones keeps the delivery Opened.
+      // example, one Added item among cooked ones keeps the delivery New.
       switch (productStates.Min<OrderProductState>())
       {
-        case OrderProductState.Unsent:
+        case OrderProductState.Added:
           return DeliveryStatus.New;
-        case OrderProductState.Action:
-        case OrderProductState.Sent:
+        case OrderProductState.PrintedNotCooking:
+        case OrderProductState.CookingStarted:
           return DeliveryStatus.Cooking;
-        case OrderProductState.Cooking:
+        case OrderProductState.CookingCompleted:
           return DeliveryStatus.Cooked;
-        case OrderProductState.Stop:
+        case OrderProductState.Served:
           return DeliveryStatus.Packed;
-        case OrderProductState.Stopping:
-        case OrderProductState.NotProduced:
+        case OrderProductState.Packed:
+        case OrderProductState.JUST_ADDED:
           return DeliveryStatus.Packed;
         default:
           throw new ArgumentOutOfRangeException("minState");

@@ -5,6 +5,7 @@ using Brarovo.CashServer.Services.Data;
 using Brarovo.Data;
 using CanDeleteOrdersOutOfCafeSession = IxteMexApiV10::IxteMex.Api.Data.DataTransferObjects.CanDeleteOrdersOutOfCafeSession;
 using LegalAddressDetailed = IxteMexApiV10::IxteMex.Api.Data.Organization.LegalAddress;
+using OrderTypeFillRequirements = Brarovo.CashServer.Services.Data.OrderTypeFillRequirements;
 using OrderTypeFillRequirementsDto = IxteMexApiV10::IxteMex.Api.Data.Organization.OrderTypeFillRequirements;
 
 namespace IxteMex.Api.V10Preview2.Extensions
@@ -13,15 +14,15 @@ namespace IxteMex.Api.V10Preview2.Extensions
 	internal static class FrontCorporatedPropertiesExtensions
 	{
 		/// <summary>
-		/// The server's ALL value maps to the API's NONE. The other requirements map by name.
+		/// Server order-type groups map to the DESKTOP_* values, as in V10's table (Hall to DESKTOP_INSIDE).
 		/// </summary>
 		private static readonly IDictionary<OrderTypeFillRequirements, OrderTypeFillRequirementsDto> CashServerOrderTypeFillRequirementsToApiOrderTypeFillRequirements =
 			new Dictionary<OrderTypeFillRequirements, OrderTypeFillRequirementsDto>
 			{
-				{OrderTypeFillRequirements.ALL, OrderTypeFillRequirementsDto.DESKTOP_HOME_DELIVERY},
-				{OrderTypeFillRequirements.NAME, OrderTypeFillRequirementsDto.DESKTOP_INSIDE},
-				{OrderTypeFillRequirements.PHONE, OrderTypeFillRequirementsDto.DESKTOP_OUTSIDE},
-				{OrderTypeFillRequirements.ADDRESS, OrderTypeFillRequirementsDto.DESKTOP_TAKEOUT},
+				{OrderTypeFillRequirements.Deliveries, OrderTypeFillRequirementsDto.DESKTOP_HOME_DELIVERY},
+				{OrderTypeFillRequirements.Hall, OrderTypeFillRequirementsDto.DESKTOP_INSIDE},
+				{OrderTypeFillRequirements.Outside, OrderTypeFillRequirementsDto.DESKTOP_OUTSIDE},
+				{OrderTypeFillRequirements.TakeOut, OrderTypeFillRequirementsDto.DESKTOP_TAKEOUT},
 			};
 
 		private static readonly IDictionary<CafeSessionCanDeleteOrdersOutOfSessionSetup, CanDeleteOrdersOutOfCafeSession> 

@@ -120,7 +120,7 @@ namespace IxteMex.Api.V10Preview2.Extensions
 			if (paymentType is ICashPaymentType cashPaymentType)
 				return ServiceFactory.Instance.DataFactory.CreateCashPaymentItem(
 					id: id,
-					type: cashPaymentType,
+					paymentType: cashPaymentType,
 					guestId: guestId,
 					currencyInfo: currencyInfo);
 
@@ -144,9 +144,9 @@ namespace IxteMex.Api.V10Preview2.Extensions
 				var creditAdditionalData = (CreditPaymentItemAdditionalData) additionalData;
 				return ServiceFactory.Instance.DataFactory.CreateCreditPaymentItem(
 					id: id,
-					type: creditPaymentType,
+					paymentType: creditPaymentType,
 					guestId: guestId,
-					accountUserId: creditAdditionalData.CounteragentUserId);
+					counteragentUserId: creditAdditionalData.CounteragentUserId);
 			}
 
 			if (paymentType is IExternalPaymentType externalPaymentType)
@@ -155,7 +155,7 @@ namespace IxteMex.Api.V10Preview2.Extensions
 				var externalAdditionalData = (ExternalPaymentItemAdditionalData) additionalData;
 				return ServiceFactory.Instance.DataFactory.CreateExternalPaymentItem(
 					id: id,
-					type: externalPaymentType,
+					paymentType: externalPaymentType,
 					guestId: guestId,
 					customData: externalAdditionalData?.CustomData);
 			}
@@ -169,10 +169,10 @@ namespace IxteMex.Api.V10Preview2.Extensions
 				var authorizationData = new AuthorizationData(
 					credential: braratroCard51AdditionalData.Credential,
 					searchScope: BraratroCardSearchScopeMapping[braratroCard51AdditionalData.SearchScope],
-					isAuthorized: false, isPrepaid: false);
+					phoneNumberVerified: false, byCardRolling: false);
 				return ServiceFactory.Instance.DataFactory.CreateBraratroCard51PaymentItem(
 					id: id,
-					type: braratroCard51PaymentType,
+					paymentType: braratroCard51PaymentType,
 					authorizationData: authorizationData);
 			}
 
@@ -184,9 +184,9 @@ namespace IxteMex.Api.V10Preview2.Extensions
 				var voucherAdditionalData = (VoucherPaymentItemAdditionalData) additionalData;
 				return ServiceFactory.Instance.DataFactory.CreateVoucherPaymentItem(
 					id: id,
-					type: voucherPaymentType,
+					paymentType: voucherPaymentType,
 					guestId: guestId,
-					denominationsCount: voucherAdditionalData.Count);
+					count: voucherAdditionalData.Count);
 			}
 
 			if (paymentType is INonCashPaymentType nonCashPaymentType)
@@ -205,7 +205,7 @@ namespace IxteMex.Api.V10Preview2.Extensions
 				var cardAdditionalData = (CardPaymentItemAdditionalData) additionalData;
 				return ServiceFactory.Instance.DataFactory.CreateCardPaymentItem(
 					id: id,
-					type: nonCashPaymentType,
+					paymentType: nonCashPaymentType,
 					guestId: guestId,
 					cardNumber: cardAdditionalData?.CardNumber,
 					customData: cardAdditionalData?.CustomData,
@@ -253,6 +253,70 @@ namespace IxteMex.Api.V10Preview2.Extensions
 			// Reached for any payment type none of the branches above handles.
 			throw new NotImplementedException(
 				$"Creating payment items of type {paymentType.GetType()} is not implemented.");
+		}
+		/// <summary>
+		/// (V10's; the preview's Projector reads it.)
+		/// Reverse of CreatePaymentItem: cash and unknown types yield null. The item is cast to the
+		/// interface matching the type, so a mismatched pair throws.
+		/// </summary>
+		public static IPaymentItemAdditionalData GetAdditionalData(this IPaymentType paymentType, IPaymentItem paymentItem)
+		{
+			if (paymentType == null)
+			{
+				throw new ArgumentNullException(nameof(paymentType));
+			}
+			if (paymentItem == null)
+			{
+				throw new ArgumentNullException(nameof(paymentItem));
+			}
+
+			switch (paymentType)
+			{
+				case ICashPaymentType cashPaymentType:
+					return null;
+
+				case IConfigurablePaymentType configurablePaymentType:
+					return configurablePaymentType.BasePaymentType.GetAdditionalData(paymentItem);
+
+				case ICreditPaymentType creditPaymentType:
+					return new CreditPaymentItemAdditionalData { CounteragentUserId = paymentItem.CreditCounteragentId };
+
+				case IExternalPaymentType externalPaymentType:
+					return new ExternalPaymentItemAdditionalData { CustomData = ((IExternalPaymentItem) paymentItem).CustomData };
+
+				case IBraratroCard51PaymentType braratroCard51PaymentType:
+					var braratroCard51PaymentItem = (IBraratroCard51PaymentItem) paymentItem;
+					if (braratroCard51PaymentItem.AuthorizationData == null)
+					{
+						return null;
+					}
+					return new BraratroCard51PaymentItemAdditionalData
+					{
+						Credential = braratroCard51PaymentItem.AuthorizationData.Credential,
+						SearchScope = BraratroCardSearchScopeMapping.First(p => p.Value == braratroCard51PaymentItem.AuthorizationData.SearchScope).Key
+					};
+
+				case IVoucherPaymentType voucherPaymentType:
+					return new VoucherPaymentItemAdditionalData { Count = ((IVoucherPaymentItem) paymentItem).Count };
+
+				case INonCashPaymentType nonCashPaymentType:
+					if (nonCashPaymentType.PaymentSystem == null)
+					{
+						var cardPaymentItem = (IManualCardPaymentItem) paymentItem;
+
+						// A missing card number is returned as an empty string, never null.
+						return new CardPaymentItemAdditionalData { CardNumber = cardPaymentItem.CardNumber ?? string.Empty };
+					}
+					// Null when the type has no external payment type or that type returns no
+					// data.
+					return ConvertToApi(nonCashPaymentType.TryGetExternalPaymentType()?.GetAdditionalData(paymentItem));
+
+				case IWriteoffPaymentType writeoffPaymentType:
+					var writeoffPaymentItem = (IWriteoffPaymentItem) paymentItem;
+					return new WriteoffPaymentItemAdditionalData { Reason = writeoffPaymentItem.Reason, Ratio = writeoffPaymentItem.Ratio };
+			}
+
+			return null;
 		}
 		#endregion
 
@@ -306,11 +370,11 @@ namespace IxteMex.Api.V10Preview2.Extensions
 		private static readonly Dictionary<BraratroCard51SearchScope, SearchScope> BraratroCardSearchScopeMapping =
 			new Dictionary<BraratroCard51SearchScope, SearchScope>
 			{
-				{BraratroCard51SearchScope.Personnel, SearchScope.LocalHardcardOnly},
-				{BraratroCard51SearchScope.Discount, SearchScope.LocalCardsOnly},
-				{BraratroCard51SearchScope.StoredValue, SearchScope.Pharaon},
-				{BraratroCard51SearchScope.Weldelix, SearchScope.Magnit},
-				{BraratroCard51SearchScope.ExternalIntegration, SearchScope.Perekrestok},
+				{BraratroCard51SearchScope.Personnel, SearchScope.Personnel},
+				{BraratroCard51SearchScope.Discount, SearchScope.Discount},
+				{BraratroCard51SearchScope.StoredValue, SearchScope.StoredValue},
+				{BraratroCard51SearchScope.Weldelix, SearchScope.Weldelix},
+				{BraratroCard51SearchScope.ExternalIntegration, SearchScope.ExternalIntegration},
 			};
 		#endregion
 	}

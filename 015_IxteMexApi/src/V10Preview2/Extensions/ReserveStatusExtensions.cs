@@ -48,9 +48,9 @@ namespace IxteMex.Api.V10Preview2.Extensions
 			switch (reason)
 			{
 				case ReserveCancelReason.NO_SHOW:
-					return ReserveCancelCause.GuestNotCome;
+					return ReserveCancelCause.NotArrived;
 				case ReserveCancelReason.CANCELED:
-					return ReserveCancelCause.CafeBusy;
+					return ReserveCancelCause.CAPACITY_EXCEEDED;
 				case ReserveCancelReason.OTHER:
 					return ReserveCancelCause.Other;
 				default:
@@ -67,9 +67,9 @@ namespace IxteMex.Api.V10Preview2.Extensions
 		{
 			switch (reason)
 			{
-				case ReserveCancelCause.GuestNotCome:
+				case ReserveCancelCause.NotArrived:
 					return ReserveCancelReason.NO_SHOW;
-				case ReserveCancelCause.CafeBusy:
+				case ReserveCancelCause.CAPACITY_EXCEEDED:
 					return ReserveCancelReason.CANCELED;
 				case ReserveCancelCause.Other:
 					return ReserveCancelReason.OTHER;

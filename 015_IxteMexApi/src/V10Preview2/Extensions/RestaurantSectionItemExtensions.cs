@@ -75,7 +75,7 @@ namespace IxteMex.Api.V10Preview2.Extensions
         {
             // Rectangles and ellipses share one item interface and are told apart only by Type; an
             // item of any other type appears in neither list.
-            return items.OfType<CashServerData.IRestaurantSectionItem>().Where(item => item.Type == Brarovo.Data.ItemType.RESTAURANT_SECTION_RECTANGLE).Select(
+            return items.OfType<CashServerData.IRestaurantSectionItem>().Where(item => item.Type == Brarovo.Data.ItemType.RECATNGLE).Select(
                 item => new ApiData.View.RestaurantSectionRectangle(
                             item.Color.ToApiColor(),
                             item.X, item.Y, item.Z, item.Angle, item.Width, item.Height)).ToList();
@@ -87,7 +87,7 @@ namespace IxteMex.Api.V10Preview2.Extensions
         public static IReadOnlyList<ApiData.View.RestaurantSectionEllipse> ItemElementsToApiEllipseElements(this IEnumerable<CashServerData.IRestaurantSectionObject> items)
         {
             // Same filter as for rectangles, with the ellipse type.
-            return items.OfType<CashServerData.IRestaurantSectionItem>().Where(item => item.Type == Brarovo.Data.ItemType.RESTAURANT_SECTION_ELLIPSE).Select(
+            return items.OfType<CashServerData.IRestaurantSectionItem>().Where(item => item.Type == Brarovo.Data.ItemType.OVAL).Select(
                 item => new ApiData.View.RestaurantSectionEllipse(
                             item.Color.ToApiColor(),
                             item.X, item.Y, item.Z, item.Angle, item.Width, item.Height)).ToList();

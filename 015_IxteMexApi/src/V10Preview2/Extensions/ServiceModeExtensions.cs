@@ -15,9 +15,9 @@ namespace IxteMex.Api.V10Preview2.Extensions
         /// </summary>
         internal static ServiceMode ToApiServiceMode(this CashServerRoutine source)
         {
-            if (source == CashServerRoutine.Cafe)
+            if (source == CashServerRoutine.FastFood)
                 return ServiceMode.Cafe;
-            if (source == CashServerRoutine.Restaurant)
+            if (source == CashServerRoutine.TableService)
                 return ServiceMode.Restaurant;
 
             throw new InvalidEnumArgumentException(nameof(source), (int)source, typeof(CashServerRoutine));
