@@ -58,6 +58,13 @@ namespace Brarovo.Data
             PropertyRight,
 
             ProvidingPropertyRightForUse,
+            // The kinds of a line that API V10Preview2 plug-ins name (its ChequeTransferType) and no member above stands for.
+            None,
+            Rent,
+            Credit,
+            Exchange,
+            FeesPayment,
+            HealthService,
         }
     }
 }

@@ -113,6 +113,15 @@ namespace Brarovo.CashServer.Services.Data.LongRunningOperations
 		LibraDelivery,
 		EnvoyOnlineOrder,
 		DatabaseBackup,
-		SendVkOrder
+		SendVkOrder,
+		// The cash register task kinds API V10Preview2 names (its own OperationKind) and no member above
+		// stands for; appended so that no stored value shifts.
+		GetOfdDocumentsCount,
+		ReplenishFiscalStorage,
+		ChangeOperationModeTask,
+		BuyBillTask,
+		GetAutonomousOfflineMode,
+		ActivateServiceMode,
+		GetCashDriverInfo
 	}
 }

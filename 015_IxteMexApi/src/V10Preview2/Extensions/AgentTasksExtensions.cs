@@ -218,13 +218,13 @@ namespace IxteMex.Api.V10Preview2.Extensions
     {
       switch (type)
       {
-        case Brarovo.CashServer.Services.Data.AgentTasks.FfdDocumentType.SellCheque:
+        case Brarovo.CashServer.Services.Data.AgentTasks.FfdDocumentType.Sale:
           return new FfdDocumentType?(FfdDocumentType.SellCheque);
-        case Brarovo.CashServer.Services.Data.AgentTasks.FfdDocumentType.ReturnOfSellCheque:
+        case Brarovo.CashServer.Services.Data.AgentTasks.FfdDocumentType.SaleRefund:
           return new FfdDocumentType?(FfdDocumentType.ReturnOfSellCheque);
-        case Brarovo.CashServer.Services.Data.AgentTasks.FfdDocumentType.BuyCheque:
+        case Brarovo.CashServer.Services.Data.AgentTasks.FfdDocumentType.Buy:
           return new FfdDocumentType?(FfdDocumentType.BuyCheque);
-        case Brarovo.CashServer.Services.Data.AgentTasks.FfdDocumentType.ReturnOfBuyCheque:
+        case Brarovo.CashServer.Services.Data.AgentTasks.FfdDocumentType.BuyRefund:
           return new FfdDocumentType?(FfdDocumentType.ReturnOfBuyCheque);
         default:
           return new FfdDocumentType?();
@@ -243,16 +243,16 @@ namespace IxteMex.Api.V10Preview2.Extensions
       switch (type)
       {
         case FfdDocumentType.SellCheque:
-          brarovo = Brarovo.CashServer.Services.Data.AgentTasks.FfdDocumentType.SellCheque;
+          brarovo = Brarovo.CashServer.Services.Data.AgentTasks.FfdDocumentType.Sale;
           break;
         case FfdDocumentType.ReturnOfSellCheque:
-          brarovo = Brarovo.CashServer.Services.Data.AgentTasks.FfdDocumentType.ReturnOfSellCheque;
+          brarovo = Brarovo.CashServer.Services.Data.AgentTasks.FfdDocumentType.SaleRefund;
           break;
         case FfdDocumentType.BuyCheque:
-          brarovo = Brarovo.CashServer.Services.Data.AgentTasks.FfdDocumentType.BuyCheque;
+          brarovo = Brarovo.CashServer.Services.Data.AgentTasks.FfdDocumentType.Buy;
           break;
         case FfdDocumentType.ReturnOfBuyCheque:
-          brarovo = Brarovo.CashServer.Services.Data.AgentTasks.FfdDocumentType.ReturnOfBuyCheque;
+          brarovo = Brarovo.CashServer.Services.Data.AgentTasks.FfdDocumentType.BuyRefund;
           break;
         default:
           // With no explicit document type, the type is derived from the task's flags: a refund
@@ -260,8 +260,8 @@ namespace IxteMex.Api.V10Preview2.Extensions
           // a non-refund becomes BuyCheque or SellCheque. An explicit type always wins over the
           // flags.
           brarovo = task.IsRefund
-            ? (task.IsBuy ? Brarovo.CashServer.Services.Data.AgentTasks.FfdDocumentType.ReturnOfBuyCheque : Brarovo.CashServer.Services.Data.AgentTasks.FfdDocumentType.ReturnOfSellCheque)
-            : (task.IsBuy ? Brarovo.CashServer.Services.Data.AgentTasks.FfdDocumentType.BuyCheque : Brarovo.CashServer.Services.Data.AgentTasks.FfdDocumentType.SellCheque);
+            ? (task.IsBuy ? Brarovo.CashServer.Services.Data.AgentTasks.FfdDocumentType.BuyRefund : Brarovo.CashServer.Services.Data.AgentTasks.FfdDocumentType.SaleRefund)
+            : (task.IsBuy ? Brarovo.CashServer.Services.Data.AgentTasks.FfdDocumentType.Buy : Brarovo.CashServer.Services.Data.AgentTasks.FfdDocumentType.Sale);
           break;
       }
       return brarovo;
@@ -277,19 +277,19 @@ namespace IxteMex.Api.V10Preview2.Extensions
       {
         case Brarovo.CashServer.Services.Data.LongRunningOperations.OperationType.GetOfdDocumentsCount:
           return OperationKind.GetOfdDocumentsCount;
-        case Brarovo.CashServer.Services.Data.LongRunningOperations.OperationType.BillTask:
+        case Brarovo.CashServer.Services.Data.LongRunningOperations.OperationType.BILL:
           return OperationKind.BillTask;
-        case Brarovo.CashServer.Services.Data.LongRunningOperations.OperationType.ConfigureDeviceSettings:
+        case Brarovo.CashServer.Services.Data.LongRunningOperations.OperationType.CONFIGURE_DEVICE_SETTINGS:
           return OperationKind.ConfigureDeviceSettings;
-        case Brarovo.CashServer.Services.Data.LongRunningOperations.OperationType.XReport:
+        case Brarovo.CashServer.Services.Data.LongRunningOperations.OperationType.X_REPORT:
           return OperationKind.XReport;
         case Brarovo.CashServer.Services.Data.LongRunningOperations.OperationType.ZReport:
           return OperationKind.ZReport;
-        case Brarovo.CashServer.Services.Data.LongRunningOperations.OperationType.DirectIo:
+        case Brarovo.CashServer.Services.Data.LongRunningOperations.OperationType.DIRECT_IO_COMMAND:
           return OperationKind.DirectIo;
-        case Brarovo.CashServer.Services.Data.LongRunningOperations.OperationType.GetCashRegisterStatus:
+        case Brarovo.CashServer.Services.Data.LongRunningOperations.OperationType.GET_REGISTER_STATUS:
           return OperationKind.GetCashRegisterStatus;
-        case Brarovo.CashServer.Services.Data.LongRunningOperations.OperationType.PrintText:
+        case Brarovo.CashServer.Services.Data.LongRunningOperations.OperationType.PRINT_TEXT:
           return OperationKind.PrintText;
         case Brarovo.CashServer.Services.Data.LongRunningOperations.OperationType.PayIn:
           return OperationKind.PayIn;
@@ -297,9 +297,9 @@ namespace IxteMex.Api.V10Preview2.Extensions
           return OperationKind.PayOut;
         case Brarovo.CashServer.Services.Data.LongRunningOperations.OperationType.OpenSession:
           return OperationKind.OpenSession;
-        case Brarovo.CashServer.Services.Data.LongRunningOperations.OperationType.AutosearchDeviceSettings:
+        case Brarovo.CashServer.Services.Data.LongRunningOperations.OperationType.AUTOSEARCH_SETTINGS:
           return OperationKind.AutoSearchDeviceSettings;
-        case Brarovo.CashServer.Services.Data.LongRunningOperations.OperationType.Ffd10CorrectionTask:
+        case Brarovo.CashServer.Services.Data.LongRunningOperations.OperationType.Correction:
           return OperationKind.Ffd10CorrectionTask;
         case Brarovo.CashServer.Services.Data.LongRunningOperations.OperationType.ReplenishFiscalStorage:
           return OperationKind.ReplenishFiscalStorage;
@@ -313,15 +313,15 @@ namespace IxteMex.Api.V10Preview2.Extensions
           return OperationKind.GetAutonomousOfflineMode;
         case Brarovo.CashServer.Services.Data.LongRunningOperations.OperationType.ActivateServiceMode:
           return OperationKind.ActivateServiceMode;
-        case Brarovo.CashServer.Services.Data.LongRunningOperations.OperationType.CustomerDisplayText:
+        case Brarovo.CashServer.Services.Data.LongRunningOperations.OperationType.CUSTOMER_DISPLAY_TEXT:
           return OperationKind.CustomerDisplayText;
-        case Brarovo.CashServer.Services.Data.LongRunningOperations.OperationType.GetFiscalTags:
+        case Brarovo.CashServer.Services.Data.LongRunningOperations.OperationType.GET_FISCAL_TAGS:
           return OperationKind.GetFiscalTags;
-        case Brarovo.CashServer.Services.Data.LongRunningOperations.OperationType.UploadPlu:
+        case Brarovo.CashServer.Services.Data.LongRunningOperations.OperationType.SEND_PLU:
           return OperationKind.UploadPlu;
-        case Brarovo.CashServer.Services.Data.LongRunningOperations.OperationType.CheckPluStatus:
+        case Brarovo.CashServer.Services.Data.LongRunningOperations.OperationType.GET_PLU_SEND_STATUS:
           return OperationKind.CheckPluStatus;
-        case Brarovo.CashServer.Services.Data.LongRunningOperations.OperationType.CheckFfd12Marking:
+        case Brarovo.CashServer.Services.Data.LongRunningOperations.OperationType.CHECK_FISCAL_MARKING:
           return OperationKind.CheckFfd12Marking;
         case Brarovo.CashServer.Services.Data.LongRunningOperations.OperationType.GetCashDriverInfo:
           return OperationKind.GetCashDriverInfo;
@@ -340,19 +340,19 @@ namespace IxteMex.Api.V10Preview2.Extensions
         case OperationKind.GetOfdDocumentsCount:
           return Brarovo.CashServer.Services.Data.LongRunningOperations.OperationType.GetOfdDocumentsCount;
         case OperationKind.BillTask:
-          return Brarovo.CashServer.Services.Data.LongRunningOperations.OperationType.BillTask;
+          return Brarovo.CashServer.Services.Data.LongRunningOperations.OperationType.BILL;
         case OperationKind.ConfigureDeviceSettings:
-          return Brarovo.CashServer.Services.Data.LongRunningOperations.OperationType.ConfigureDeviceSettings;
+          return Brarovo.CashServer.Services.Data.LongRunningOperations.OperationType.CONFIGURE_DEVICE_SETTINGS;
         case OperationKind.XReport:
-          return Brarovo.CashServer.Services.Data.LongRunningOperations.OperationType.XReport;
+          return Brarovo.CashServer.Services.Data.LongRunningOperations.OperationType.X_REPORT;
         case OperationKind.ZReport:
           return Brarovo.CashServer.Services.Data.LongRunningOperations.OperationType.ZReport;
         case OperationKind.DirectIo:
-          return Brarovo.CashServer.Services.Data.LongRunningOperations.OperationType.DirectIo;
+          return Brarovo.CashServer.Services.Data.LongRunningOperations.OperationType.DIRECT_IO_COMMAND;
         case OperationKind.GetCashRegisterStatus:
-          return Brarovo.CashServer.Services.Data.LongRunningOperations.OperationType.GetCashRegisterStatus;
+          return Brarovo.CashServer.Services.Data.LongRunningOperations.OperationType.GET_REGISTER_STATUS;
         case OperationKind.PrintText:
-          return Brarovo.CashServer.Services.Data.LongRunningOperations.OperationType.PrintText;
+          return Brarovo.CashServer.Services.Data.LongRunningOperations.OperationType.PRINT_TEXT;
         case OperationKind.PayIn:
           return Brarovo.CashServer.Services.Data.LongRunningOperations.OperationType.PayIn;
         case OperationKind.PayOut:
@@ -360,9 +360,9 @@ namespace IxteMex.Api.V10Preview2.Extensions
         case OperationKind.OpenSession:
           return Brarovo.CashServer.Services.Data.LongRunningOperations.OperationType.OpenSession;
         case OperationKind.AutoSearchDeviceSettings:
-          return Brarovo.CashServer.Services.Data.LongRunningOperations.OperationType.AutosearchDeviceSettings;
+          return Brarovo.CashServer.Services.Data.LongRunningOperations.OperationType.AUTOSEARCH_SETTINGS;
         case OperationKind.Ffd10CorrectionTask:
-          return Brarovo.CashServer.Services.Data.LongRunningOperations.OperationType.Ffd10CorrectionTask;
+          return Brarovo.CashServer.Services.Data.LongRunningOperations.OperationType.Correction;
         case OperationKind.ReplenishFiscalStorage:
           return Brarovo.CashServer.Services.Data.LongRunningOperations.OperationType.ReplenishFiscalStorage;
         case OperationKind.ChangeOperationModeTask:
@@ -376,15 +376,15 @@ namespace IxteMex.Api.V10Preview2.Extensions
         case OperationKind.ActivateServiceMode:
           return Brarovo.CashServer.Services.Data.LongRunningOperations.OperationType.ActivateServiceMode;
         case OperationKind.CustomerDisplayText:
-          return Brarovo.CashServer.Services.Data.LongRunningOperations.OperationType.CustomerDisplayText;
+          return Brarovo.CashServer.Services.Data.LongRunningOperations.OperationType.CUSTOMER_DISPLAY_TEXT;
         case OperationKind.GetFiscalTags:
-          return Brarovo.CashServer.Services.Data.LongRunningOperations.OperationType.GetFiscalTags;
+          return Brarovo.CashServer.Services.Data.LongRunningOperations.OperationType.GET_FISCAL_TAGS;
         case OperationKind.UploadPlu:
-          return Brarovo.CashServer.Services.Data.LongRunningOperations.OperationType.UploadPlu;
+          return Brarovo.CashServer.Services.Data.LongRunningOperations.OperationType.SEND_PLU;
         case OperationKind.CheckPluStatus:
-          return Brarovo.CashServer.Services.Data.LongRunningOperations.OperationType.CheckPluStatus;
+          return Brarovo.CashServer.Services.Data.LongRunningOperations.OperationType.GET_PLU_SEND_STATUS;
         case OperationKind.CheckFfd12Marking:
-          return Brarovo.CashServer.Services.Data.LongRunningOperations.OperationType.CheckFfd12Marking;
+          return Brarovo.CashServer.Services.Data.LongRunningOperations.OperationType.CHECK_FISCAL_MARKING;
         case OperationKind.GetCashDriverInfo:
           return Brarovo.CashServer.Services.Data.LongRunningOperations.OperationType.GetCashDriverInfo;
         default:
@@ -1016,9 +1016,9 @@ namespace IxteMex.Api.V10Preview2.Extensions
     {
       switch (type)
       {
-        case Brarovo.CashServer.Services.Data.AgentTasks.CorrectionReason.Common:
+        case Brarovo.CashServer.Services.Data.AgentTasks.CorrectionReason.OwnInitiative:
           return CorrectionReason.Common;
-        case Brarovo.CashServer.Services.Data.AgentTasks.CorrectionReason.Instructed:
+        case Brarovo.CashServer.Services.Data.AgentTasks.CorrectionReason.Warrant:
           return CorrectionReason.Instructed;
         default:
           throw new ArgumentOutOfRangeException(nameof (type), (object) type, (string) null);
@@ -1030,9 +1030,9 @@ namespace IxteMex.Api.V10Preview2.Extensions
       switch (type)
       {
         case CorrectionReason.Common:
-          return Brarovo.CashServer.Services.Data.AgentTasks.CorrectionReason.Common;
+          return Brarovo.CashServer.Services.Data.AgentTasks.CorrectionReason.OwnInitiative;
         case CorrectionReason.Instructed:
-          return Brarovo.CashServer.Services.Data.AgentTasks.CorrectionReason.Instructed;
+          return Brarovo.CashServer.Services.Data.AgentTasks.CorrectionReason.Warrant;
         default:
           throw new ArgumentOutOfRangeException(nameof (type), (object) type, (string) null);
       }
@@ -1366,9 +1366,9 @@ namespace IxteMex.Api.V10Preview2.Extensions
       {
         case Brarovo.CashServer.Services.Data.EInvoiceType.None:
           return EInvoiceType.CashlessOrCredit;
-        case Brarovo.CashServer.Services.Data.EInvoiceType.UpdateCustomerInfo:
+        case Brarovo.CashServer.Services.Data.EInvoiceType.BothCashAndCashless:
           return EInvoiceType.BothCashAndCashless;
-        case Brarovo.CashServer.Services.Data.EInvoiceType.CreateInvoice:
+        case Brarovo.CashServer.Services.Data.EInvoiceType.Cash:
           return EInvoiceType.Cash;
         default:
           throw new ArgumentOutOfRangeException(nameof (type), (object) type, (string) null);
@@ -1382,9 +1382,9 @@ namespace IxteMex.Api.V10Preview2.Extensions
         case EInvoiceType.CashlessOrCredit:
           return Brarovo.CashServer.Services.Data.EInvoiceType.None;
         case EInvoiceType.BothCashAndCashless:
-          return Brarovo.CashServer.Services.Data.EInvoiceType.UpdateCustomerInfo;
+          return Brarovo.CashServer.Services.Data.EInvoiceType.BothCashAndCashless;
         case EInvoiceType.Cash:
-          return Brarovo.CashServer.Services.Data.EInvoiceType.CreateInvoice;
+          return Brarovo.CashServer.Services.Data.EInvoiceType.Cash;
         default:
           throw new ArgumentOutOfRangeException(nameof (type), (object) type, (string) null);
       }
