@@ -26,6 +26,9 @@ namespace Brarovo.Data {
         SYSTEM = 2048,
         EMPLOYEE_SCHEDULED = 4096,
         // The kind that API V10Preview1 plug-ins read (its UserType.External); bit a choice.
-        EXTERNAL = 8192
+        EXTERNAL = 8192,
+        // The user types that API V10Preview2 plug-ins read (its UserType CashDesk, BackForNetworkOffice); bits a choice.
+        CASH_DESK = 16384,
+        BACK_FOR_NETWORK_OFFICE = 32768
     }
 }

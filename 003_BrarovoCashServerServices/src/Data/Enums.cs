@@ -141,7 +141,11 @@ namespace Brarovo.CashServer.Services.Data
 		DistributedService = 8,
 		ShowInTables = 16,
 		// The service that API V10Preview1's order type converter names; bit a choice.
-		RoomService = 128
+		RoomService = 128,
+		// The services that API V10Preview2's order type converter names; bits a choice.
+		ForHere = 256,
+		Takeout = 512,
+		WithCar = 1024
 	}
 
 	#endregion
@@ -382,7 +386,10 @@ namespace Brarovo.CashServer.Services.Data
 		// Members the V10 plug-in API maps (015 V10); numbered after the existing ones.
 		Pay = 0x0008,
 		// Named by the report templates' converter (005 Reports EnumConverters).
-		Confirmed = 0x0010
+		Confirmed = 0x0010,
+		// The statuses that API V10Preview2's reserve converter names; bits a choice.
+		External = 0x0020,
+		Cancelled = 0x0040
 	}
 
 	/// <summary>

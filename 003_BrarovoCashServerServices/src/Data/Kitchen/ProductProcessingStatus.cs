@@ -68,6 +68,15 @@ namespace Brarovo.CashServer.Services.Data.Kitchen
 		[EnumMember]
 		Sent,
 		[EnumMember]
-		Confirmed
+		Confirmed,
+		// The states that API V10Preview2's kitchen item converter names and no member above stands for.
+		[EnumMember]
+		NotStarted,
+		[EnumMember]
+		Routing,
+		[EnumMember]
+		Started,
+		[EnumMember]
+		Cooked
 	}
 }
