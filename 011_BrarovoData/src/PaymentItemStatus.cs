@@ -79,5 +79,15 @@ namespace Brarovo.Data
         VoidingWaitingCardOperation,
         // The state 005's CashRegisterService names and no member above stands for: a payment whose bill is printed in part.
         PartiallyBillPrinted,
+        // The states that API V9's payment status converter names and no member above stands for.
+        NotPaid,
+        PaymentOrdered,
+        BeingPrinted,
+        PaymentAborted,
+        BeingAuthorized,
+        Authorized,
+        PaymentFinished,
+        PaymentFinishedManually,
+        ErrorType,
     }
 }

@@ -60,7 +60,9 @@ namespace Brarovo.CashServer.Services.Core
         ProxyMode = 0x100,
         Main = 0x200,
         // The cafe setup routine 005's CashRegisterService names (no bill before the cheque); the bit is the next free one.
-        CAFE_SETUP = 0x4000
+        CAFE_SETUP = 0x4000,
+        // The takeaway service mode API V9 names; the bit is the next free one.
+        Takeaway = 0x8000
     }
 
     public enum CashServerSetupStatus

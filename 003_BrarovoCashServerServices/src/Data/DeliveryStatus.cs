@@ -29,6 +29,12 @@ namespace Brarovo.CashServer.Services.Data
 		CookingFinished,
 		PostProc,
 		Order,
-		Confirmed
+		Confirmed,
+		// The states that API V9's delivery status converter names and no member above stands for.
+		Uninitiated,
+		Accepted,
+		Picking,
+		Delivering,
+		NotDelivered
 	}
 }

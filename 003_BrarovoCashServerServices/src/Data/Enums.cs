@@ -244,7 +244,13 @@ namespace Brarovo.CashServer.Services.Data
 		/// </summary>
 		Archived = 9,
 		// Members the V10 plug-in API maps (015 V10); numbered after the existing ones.
-		JUST_ADDED
+		JUST_ADDED,
+		// The states that API V9's delivery item converter names and no member above stands for.
+		WAITING = 11,
+		COOKING = 12,
+		COOKED = 13,
+		READY = 14,
+		DELIVERED = 15
 	}
 
 	#endregion
@@ -378,7 +384,10 @@ namespace Brarovo.CashServer.Services.Data
 		// Members the V10 plug-in API maps (015 V10); numbered after the existing ones.
 		Pay = 0x0008,
 		// Named by the report templates' converter (005 Reports EnumConverters).
-		Confirmed = 0x0010
+		Confirmed = 0x0010,
+		// The statuses that API V9's reserve converter names; the bits are the next free ones.
+		Seated = 0x0020,
+		Cancelled = 0x0040
 	}
 
 	/// <summary>
@@ -415,7 +424,10 @@ namespace Brarovo.CashServer.Services.Data
 		NoSeatingAvailable,
 		ReservationDeleted,
 		NoReservationData,
-		ReservationExpired
+		ReservationExpired,
+		// The causes that API V9's reserve converter names and no member above stands for.
+		Client,
+		NotConfirmed
 	}
 
 	#endregion
@@ -566,7 +578,11 @@ namespace Brarovo.CashServer.Services.Data
 		// The flags that API V8's write-off converter names; bits a choice.
 		AS_SUBSTITUTION = 512,
 		OVERCOOK = 1024,
-		OUT_OF_ADDITIONAL_INGREDIENTS = 2048
+		OUT_OF_ADDITIONAL_INGREDIENTS = 2048,
+		// The flags that API V9's write-off converter names; the bits are the next free ones.
+		WRITEOFF_BEFORE_ORDER = 4096,
+		MOVE_AFTER_ORDER = 8192,
+		ERROR = 16384
 	}
 
 	#endregion
@@ -630,7 +646,11 @@ namespace Brarovo.CashServer.Services.Data
 		Table,
 		Both,
 		// The requirement that API V5's and V10Preview1's order type checks name; numbered after Products.
-		Always = 18
+		Always = 18,
+		// The requirements that API V9's settings converter names and no member above stands for.
+		TAB_NAME_FILLING_ONLY = 19,
+		CONTACT_INFO_FILLING_ONLY = 20,
+		TAB_NAME_AND_CONTACT_INFO_FILLING = 21
 	}
 	#endregion OrderTypeFillRequirements
 }

@@ -26,6 +26,16 @@ namespace Brarovo.CashServer.Services.Data.Documents
 		CAFE_SETUP_PUTTING,
 		CAFE_SETUP_REMOVAL,
 		MONEY_OUTCOME,
-		INCOMING_INVOICE
+		INCOMING_INVOICE,
+		// Members the V9 plug-in API maps (015 V9); numbered after the existing ones.
+		NONE,
+		CASH_RECEIPT,
+		PRINT_CHECK_RECEIPT,
+		WRITEOFF_ACT,
+		CHEQUE,
+		RETURN_RECEIPT,
+		FISCAL_RETURN_RECEIPT,
+		FISCAL_PREPAYMENT_RECEIPT,
+		FISCAL_PAYMENT_RECEIPT
 	}
 }

@@ -11,6 +11,10 @@ namespace Brarovo.CashServer.Services.Data.Kitchen
 		// Members the V10 plug-in API maps (015 V10); numbered after the existing ones.
 		BySchedule,
 		AfterPreviousCourseInTable,
-		AtTheSameTime
+		AtTheSameTime,
+		// Members the V9 plug-in API maps (015 V9); numbered after the existing ones.
+		Simultaneously,
+		ByCourses,
+		InSpecifiedSequence
 	}
 }

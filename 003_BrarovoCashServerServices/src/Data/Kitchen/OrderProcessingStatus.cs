@@ -39,6 +39,17 @@ namespace Brarovo.CashServer.Services.Data.Kitchen
 		[EnumMember]
 		Packed,
 		[EnumMember]
-		WaitingPickup
+		WaitingPickup,
+		// The states that API V9's kitchen order converter names and no member above stands for.
+		[EnumMember]
+		Invalid,
+		[EnumMember]
+		Created,
+		[EnumMember]
+		Sent,
+		[EnumMember]
+		ConfirmedOrInProcess,
+		[EnumMember]
+		Done
 	}
 }

@@ -63,6 +63,15 @@ namespace Brarovo.CashServer.Services.Data.Kitchen
 		[EnumMember]
 		Ended,
 		[EnumMember]
-		Cancelled
+		Cancelled,
+		// The states that API V9's kitchen item converter names and no member above stands for.
+		[EnumMember]
+		ConfirmedOrInProcess,
+		[EnumMember]
+		ReadyToCook,
+		[EnumMember]
+		CookingCompleted,
+		[EnumMember]
+		Invalid
 	}
 }

@@ -277,7 +277,7 @@ namespace IxteMex.Api.V9.Editors
 				isMain: false, 
 				title: address.Title,
 				subtitle: address.Subtitle,
-				distance: address.Distance);
+				distance: (int?)address.Distance);
 
 			// Every field of the address, including all personal parts, is written to the log at
 			// Info level.

@@ -75,11 +75,11 @@ namespace IxteMex.Api.V9.Extensions {
           return DeliveryStatus.Cooking;
         case OrderProductState.READY:
           return DeliveryStatus.Cooked;
-        case OrderProductState.PACKED:
+        case OrderProductState.Packed:
           return DeliveryStatus.Packed;
         // Served and delivered items still show the order as Packed. Later stages come from the
         // delivery's own status.
-        case OrderProductState.SERVED:
+        case OrderProductState.Served:
         case OrderProductState.DELIVERED:
           return DeliveryStatus.Packed;
         default:

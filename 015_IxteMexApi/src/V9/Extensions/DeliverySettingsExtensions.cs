@@ -27,19 +27,16 @@ namespace IxteMex.Api.V9.Extensions
             DeliverySmsNotificationTemplates templates = new DeliverySmsNotificationTemplates();
 
             // Each API property reads the template of the delivery event it is paired with here.
-            // The names on the two sides differ, for example ChangeToNewStatus reads
-            // CLIENT_CHECKIN and ChangeToWaitingStatus reads CONFIRMED_DELIVERY, so a change to
-            // either side must keep these pairs aligned.
-            templates.SumChange = deliverySettings.GetSmsTemplateForEvent(DeliverySmsSendingEventType.SUM_CHANGE);
-            templates.ChangeToUnconfirmedStatus = deliverySettings.GetSmsTemplateForEvent(DeliverySmsSendingEventType.UNCONFIRMED_DELIVERY);
-            templates.ChangeToNewStatus = deliverySettings.GetSmsTemplateForEvent(DeliverySmsSendingEventType.CLIENT_CHECKIN);
-            templates.ChangeToCookingStartedStatus = deliverySettings.GetSmsTemplateForEvent(DeliverySmsSendingEventType.COOKING_STARTED);
-            templates.ChangeToCookingCompletedStatus = deliverySettings.GetSmsTemplateForEvent(DeliverySmsSendingEventType.COOKING_COMPLETED);
-            templates.ChangeToWaitingStatus = deliverySettings.GetSmsTemplateForEvent(DeliverySmsSendingEventType.CONFIRMED_DELIVERY);
-            templates.ChangeToOnWayStatus = deliverySettings.GetSmsTemplateForEvent(DeliverySmsSendingEventType.DELIVERY_GOES);
-            templates.ChangeToDeliveredStatus = deliverySettings.GetSmsTemplateForEvent(DeliverySmsSendingEventType.DELIVERY_COMPLETED);
-            templates.ChangeToCancelledStatus = deliverySettings.GetSmsTemplateForEvent(DeliverySmsSendingEventType.DELIVERY_CANCEL);
-            templates.ChangeToClosedStatus = deliverySettings.GetSmsTemplateForEvent(DeliverySmsSendingEventType.ORDER_CLOSE);
+            templates.SumChange = deliverySettings.GetSmsTemplateForEvent(DeliverySmsSendingEventType.ON_DELIVERY_SUM_CHANGED);
+            templates.ChangeToUnconfirmedStatus = deliverySettings.GetSmsTemplateForEvent(DeliverySmsSendingEventType.ON_DELIVERY_STATUS_SET_UNCONFIRMED);
+            templates.ChangeToNewStatus = deliverySettings.GetSmsTemplateForEvent(DeliverySmsSendingEventType.ON_DELIVERY_STATUS_SET_NEW);
+            templates.ChangeToCookingStartedStatus = deliverySettings.GetSmsTemplateForEvent(DeliverySmsSendingEventType.ON_DELIVERY_ITEMS_COOKING_STARTED);
+            templates.ChangeToCookingCompletedStatus = deliverySettings.GetSmsTemplateForEvent(DeliverySmsSendingEventType.ON_DELIVERY_ITEMS_COOKING_COMPLETED);
+            templates.ChangeToWaitingStatus = deliverySettings.GetSmsTemplateForEvent(DeliverySmsSendingEventType.ON_DELIVERY_STATUS_SET_WAITING);
+            templates.ChangeToOnWayStatus = deliverySettings.GetSmsTemplateForEvent(DeliverySmsSendingEventType.ON_DELIVERY_STATUS_SET_ON_WAY);
+            templates.ChangeToDeliveredStatus = deliverySettings.GetSmsTemplateForEvent(DeliverySmsSendingEventType.ON_DELIVERY_STATUS_SET_DELIVERED);
+            templates.ChangeToCancelledStatus = deliverySettings.GetSmsTemplateForEvent(DeliverySmsSendingEventType.ON_DELIVERY_STATUS_SET_CANCELLED);
+            templates.ChangeToClosedStatus = deliverySettings.GetSmsTemplateForEvent(DeliverySmsSendingEventType.ON_DELIVERY_STATUS_SET_CLOSED);
 
             return templates;
         }

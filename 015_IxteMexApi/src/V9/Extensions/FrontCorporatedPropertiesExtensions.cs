@@ -17,7 +17,7 @@ namespace IxteMex.Api.V9.Extensions
         private static readonly IDictionary<CashServerOrderTypeFillRequirements, ApiOrderTypeFillRequirements> CashServerOrderTypeFillRequirementsToApiOrderTypeFillRequirements =
             new Dictionary<CashServerOrderTypeFillRequirements, ApiOrderTypeFillRequirements>
             {
-                {CashServerOrderTypeFillRequirements.NOT_REQUIRED, ApiOrderTypeFillRequirements.NOT_REQUIRED},
+                {CashServerOrderTypeFillRequirements.NotRequired, ApiOrderTypeFillRequirements.NOT_REQUIRED},
                 {CashServerOrderTypeFillRequirements.TAB_NAME_FILLING_ONLY, ApiOrderTypeFillRequirements.TAB_NAME_FILLING_ONLY},
                 {CashServerOrderTypeFillRequirements.CONTACT_INFO_FILLING_ONLY, ApiOrderTypeFillRequirements.CONTACT_INFO_FILLING_ONLY},
                 {CashServerOrderTypeFillRequirements.TAB_NAME_AND_CONTACT_INFO_FILLING, ApiOrderTypeFillRequirements.TAB_NAME_AND_CONTACT_INFO_FILLING},

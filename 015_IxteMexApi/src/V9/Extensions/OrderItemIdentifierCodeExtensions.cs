@@ -15,9 +15,9 @@ namespace IxteMex.Api.V9.Extensions
 		/// <returns>Объект интерфейса API.</returns>
 		public static Ration.IdentifierCodeFlags ConvertToApi(this IdentifierCodeFlags source)
 		{
-			// Returned without an explicit cast, so this compiles only while the two flag types
-			// convert implicitly.
-			return source;
+			// A plain cast keeps the bits as they are, so both flag enums must keep the same
+			// numeric values.
+			return (Ration.IdentifierCodeFlags)source;
 		}
 
 		public static IdentifierCodeFlags ConvertToBrarovo(this Ration.IdentifierCodeFlags source)

@@ -14,6 +14,8 @@ using ServerReserveStatus = Brarovo.CashServer.Services.Data.ReserveStatus;
 
 namespace IxteMex.Api.V9.Extensions {
     internal static partial class ReserveStatusExtensions {
+        private static readonly IDictionary<ServerReserveStatus, ReserveStatus> ServerOrderStatusToApiOrderStatus;
+
         /// <summary>
         /// Only the New, Seated and Cancelled server statuses are mapped. New becomes Reserved, the
         /// only status whose name changes, so callers should not expect the same names on both

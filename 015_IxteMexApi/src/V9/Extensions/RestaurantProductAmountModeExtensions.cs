@@ -8,6 +8,8 @@ namespace IxteMex.Api.V9.Extensions
 {
     internal static partial class RestaurantProductAmountModeExtensions
     {
+        private static readonly IDictionary<FractionalProductAmountMode, IxteMexApiV9::IxteMex.Api.Data.Assortment.FractionalProductAmountMode> ServerToApiFractionalProductAmountMode;
+
         /// <summary>
         /// Maps each server fractional-quantity mode to the API mode with the same name. The two
         /// enums are different types, which is why the explicit table is needed.

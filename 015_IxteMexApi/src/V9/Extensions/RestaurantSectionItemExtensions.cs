@@ -66,7 +66,7 @@ namespace IxteMex.Api.V9.Extensions {
 			this IEnumerable<IRestaurantSectionObject> items) {
 			return items
 				.OfType<IRestaurantSectionItem>()
-				.Where(item => item.Type == ItemType.Rectangle)
+				.Where(item => item.Type == ItemType.RECATNGLE)
 				.Select(
 					item =>
 						new RestaurantSectionRectangle(item.Color.ToApiColor(), item.X, item.Y, item.Z, item.Angle, item.Width, item.Height))
@@ -77,7 +77,7 @@ namespace IxteMex.Api.V9.Extensions {
 			this IEnumerable<IRestaurantSectionObject> items) {
 			return items
 				.OfType<IRestaurantSectionItem>()
-				.Where(item => item.Type == ItemType.Ellipse)
+				.Where(item => item.Type == ItemType.OVAL)
 				.Select(
 					item =>
 						new RestaurantSectionEllipse(item.Color.ToApiColor(), item.X, item.Y, item.Z, item.Angle, item.Width, item.Height))

@@ -4,6 +4,9 @@ namespace IxteMex.Api.Data.Assortment
     {
         FractionalPermitted,
         IntergerOnly,
-        WeightOnly
+        WeightOnly,
+        ALLOWED,
+        DENIED,
+        WEIGHT_ONLY
     }
 }

@@ -8,9 +8,9 @@ namespace IxteMex.Api.Data.DataTransferObjects
 
         public string Country { get; set; }
 
-        public ICity City { get; set; }
+        public string City { get; set; }
 
-        public IStreet Street { get; set; }
+        public string Street { get; set; }
 
         public string House { get; set; }
 

@@ -2,5 +2,8 @@ namespace IxteMex.Api.Data.Kitchen
 {
     public enum CourseDishesCookingMode
     {
+        Simultaneously,
+        ByCourses,
+        InSpecifiedSequence
     }
 }

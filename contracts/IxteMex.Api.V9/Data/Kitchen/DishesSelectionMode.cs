@@ -2,5 +2,8 @@ namespace IxteMex.Api.Data.Kitchen
 {
     public enum DishesSelectionMode
     {
+        All,
+        Hot,
+        Daily
     }
 }

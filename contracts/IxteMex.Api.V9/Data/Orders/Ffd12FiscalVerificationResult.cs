@@ -1,6 +1,6 @@
 namespace IxteMex.Api.Data.Orders
 {
-    public class Ffd12FiscalVerificationResult
+    public class Ffd12FiscalVerificationResult : CodeVerificationResult
     {
         public int? LocalValidationResult { get; set; }
 

@@ -2,6 +2,6 @@ namespace IxteMex.Api.Data.Orders
 {
     public class IdentifierCode
     {
-        public decimal Value { get; set; }
+        public string Value { get; set; }
     }
 }

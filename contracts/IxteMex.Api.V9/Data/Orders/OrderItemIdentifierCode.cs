@@ -8,8 +8,8 @@ namespace IxteMex.Api.Data.Orders
 
         public IdentifierCodeFlags Flags { get; set; }
 
-        public string Code { get; set; }
+        public IdentifierCode Code { get; set; }
 
-        public object VerificationResults { get; set; }
+        public System.Collections.Generic.Dictionary<string, CodeVerificationResult> VerificationResults { get; set; }
     }
 }

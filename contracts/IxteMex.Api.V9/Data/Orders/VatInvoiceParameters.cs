@@ -2,6 +2,6 @@ namespace IxteMex.Api.Data.Orders
 {
     public class VatInvoiceParameters
     {
-        public int Number { get; set; }
+        public string Number { get; set; }
     }
 }

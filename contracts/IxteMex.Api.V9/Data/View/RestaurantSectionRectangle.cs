@@ -2,7 +2,7 @@ namespace IxteMex.Api.Data.View
 {
     public class RestaurantSectionRectangle
     {
-        public RestaurantSectionRectangle(Color color, int x, int y, int z, int angle, int width, int height)
+        public RestaurantSectionRectangle(Color color, int x, int y, int z, double angle, int width, int height)
         {
             Color = color;
             X = x;
@@ -21,7 +21,7 @@ namespace IxteMex.Api.Data.View
 
         public int Z { get; }
 
-        public int Angle { get; }
+        public double Angle { get; }
 
         public int Width { get; }
 
