@@ -38,6 +38,12 @@ namespace Brarovo.CashServer.Services
         Completed,
         // The states that API V8's cooking scenario converter names and no member above stands for.
         AwaitingGuestConfirmation = 9,
-        OnTheWay = 10
+        OnTheWay = 10,
+        // The states that API V9's cooking scenario converter names and no member above stands for.
+        WAITING_COOKING = 34,
+        COOKING_STARTED = 35,
+        PACKAGING = 36,
+        PACKAGING_COMPLETED = 37,
+        READY_TO_SERVE = 38
     }
 }

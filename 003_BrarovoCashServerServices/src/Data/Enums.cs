@@ -55,7 +55,11 @@ namespace Brarovo.CashServer.Services.Data
 		// Members the V10 plug-in API maps (015 V10); numbered after the existing ones.
 		CuisineType,
 		// The mode that API V8's split mode converter names and no member above stands for.
-		PositionCountBased
+		PositionCountBased,
+		// The modes that API V9's split mode converter names and no member above stands for.
+		AllInOne,
+		HalvesSplit,
+		ItemByItem
 	}
 
 	#endregion

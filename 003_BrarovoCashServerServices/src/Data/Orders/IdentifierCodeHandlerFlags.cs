@@ -15,5 +15,9 @@ namespace Brarovo.CashServer.Services.Data.Orders
         RequiresSendToFiscal = 1,
         RequiresVerification = 2,
         RequiresUniqueCode = 4,
+        // The flags API V9's handler flags converter names; the bits are the next free ones.
+        GENERIC_CODE = 8,
+        TECHNICAL_CODE = 16,
+        PREORDER_CODE = 32,
     }
 }

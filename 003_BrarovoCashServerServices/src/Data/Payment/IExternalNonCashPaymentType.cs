@@ -32,7 +32,9 @@ namespace Brarovo.CashServer.Services.Data.Payment
         Cash,
         Prepayment,
         // The group API V7's plug-in payment processors report (PaymentProcessorWrapper).
-        NotFiscal
+        NotFiscal,
+        // The group API V9's payment type converter names and no member above stands for.
+        OTHER = 6
     }
     /// <summary>
     /// Non-cash payment type processed by some external service (e.g. acquiring bank)

@@ -31,13 +31,13 @@ namespace IxteMex.Api.V9.Extensions {
           return KitchenOrderItemProcessingStatus.WAITING_COOKING;
         case KitchenProductCookingStatus.COOKING_STARTED:
           return KitchenOrderItemProcessingStatus.COOKING_STARTED;
-        case KitchenProductCookingStatus.COOKING_COMPLETED:
+        case KitchenProductCookingStatus.CookingCompleted:
           return KitchenOrderItemProcessingStatus.COOKING_COMPLETED;
         case KitchenProductCookingStatus.PACKAGING:
           return KitchenOrderItemProcessingStatus.PACKAGING;
         case KitchenProductCookingStatus.PACKAGING_COMPLETED:
           return KitchenOrderItemProcessingStatus.PACKAGING_COMPLETED;
-        case KitchenProductCookingStatus.SERVED:
+        case KitchenProductCookingStatus.Served:
           return KitchenOrderItemProcessingStatus.SERVED;
         case KitchenProductCookingStatus.READY_TO_SERVE:
           return KitchenOrderItemProcessingStatus.READY_TO_SERVE;

@@ -18,9 +18,9 @@ namespace IxteMex.Api.V9.Extensions
         private static readonly IDictionary<CashServerEntityEventType, ApiEntityEventType> FrontEntityEventTypeToApiEntityEventType =
             new Dictionary<CashServerEntityEventType, ApiEntityEventType>
             {
-                {CashServerEntityEventType.INSERT, ApiEntityEventType.INSERT},
-                {CashServerEntityEventType.UPDATE, ApiEntityEventType.UPDATE},
-                {CashServerEntityEventType.DELETE, ApiEntityEventType.DELETE}
+                {CashServerEntityEventType.Created, ApiEntityEventType.INSERT},
+                {CashServerEntityEventType.Updated, ApiEntityEventType.UPDATE},
+                {CashServerEntityEventType.Removed, ApiEntityEventType.DELETE}
             };
 
         /// <summary>

@@ -27,9 +27,9 @@ namespace IxteMex.Api.V9.Extensions
                 case ApiPaymentTypeGroup.Other:
                     return CashServerPaymentTypeGroup.OTHER;
                 case ApiPaymentTypeGroup.Cash:
-                    return CashServerPaymentTypeGroup.CASH;
+                    return CashServerPaymentTypeGroup.Cash;
                 case ApiPaymentTypeGroup.Card:
-                    return CashServerPaymentTypeGroup.CARD;
+                    return CashServerPaymentTypeGroup.Card;
                 default:
                     throw new ArgumentOutOfRangeException(nameof(paymentTypeGroup), paymentTypeGroup, null);
             }

@@ -6,6 +6,8 @@ namespace IxteMex.Api.V9.Extensions
 {
 	static partial class PaymentScreenUpdatedContextExtensions
 	{
+		private static readonly IDictionary<Brarovo.CashServer.Services.Data.PaymentSplitMode, IxteMexApiV9::IxteMex.Api.Data.Payments.PaymentSplitMode> ServerPaymentSplitModeToApiPaymentSplitMode;
+
 		/// <summary>
 		/// Only three split modes are mapped; converting any other server value throws
 		/// KeyNotFoundException.

@@ -8,6 +8,8 @@ namespace IxteMex.Api.V9.Extensions
 {
 	internal static partial class UserEventSeverityExtensions
 	{
+		private static readonly IDictionary<Severity, UserEventSeverity> ApiToFront;
+
 		/// <summary>
 		/// Throws KeyNotFoundException for a severity without an entry below.
 		/// </summary>
