@@ -18,5 +18,9 @@ namespace Brarovo.CashServer.Services.Data
 		Failed,
 		/// <summary>A device whose plug-in (factory) is not loaded or whose settings are corrupted.</summary>
 		NotInstalled,
+		// The states that API V9's device state converter names and no member above stands for.
+		Registered,
+		Added,
+		Setup,
 	}
 }

@@ -18,6 +18,10 @@ namespace Brarovo.CashServer.Services.Data.Deliveries
 		Cancel,
 		NotChosen,
 		// Members the V10 plug-in API maps (015 V10); numbered after the existing ones.
-		Closed
+		Closed,
+		// Members the V9 plug-in API maps (015 V9); numbered after the existing ones.
+		Accept,
+		Reject,
+		InitialService
 	}
 }

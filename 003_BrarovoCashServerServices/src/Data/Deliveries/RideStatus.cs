@@ -93,6 +93,28 @@ namespace Brarovo.CashServer.Services.Data.Deliveries
 		ReturnedByCourier,
 		CancelledByCourier,
 		ArrivedToCustomer,
-		PickedUp
+		PickedUp,
+		// Members the V9 plug-in API maps (015 V9); numbered after the existing ones.
+		Preorder,
+		NotActive,
+		ReceivedByCustomer,
+		WaitingForStaffToCook,
+		KitchenPrint,
+		ReadyToServe,
+		ReadyToDeliver,
+		Waiting,
+		Served,
+		GivingMoneyChanges,
+		CollectingTheBill,
+		PaymentPending,
+		CheckPrint,
+		ReadyToCook,
+		PreCheckPrint,
+		OrderRejected,
+		ReadyToIssue,
+		PayAtBarRejected,
+		RejectedByCustomer,
+		Notified,
+		Created
 	}
 }

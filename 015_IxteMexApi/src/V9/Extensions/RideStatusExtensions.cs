@@ -5,6 +5,9 @@ using Brarovo.CashServer.Services.Data.Deliveries;
 
 namespace IxteMex.Api.V9.Extensions {
 	internal static partial class RideStatusExtensions {
+		private static readonly Dictionary<RideStatus, IxteMexApiV9::IxteMex.Api.Data.Brd.RideStatus> CashServerRideStatusToApiRideStatus;
+		private static readonly Dictionary<IxteMexApiV9::IxteMex.Api.Data.Brd.RideStatus, RideStatus> ApiRideStatusToCashServerRideStatus;
+
 		public static IxteMexApiV9::IxteMex.Api.Data.Brd.RideStatus ToApiRideStatus(this RideStatus status) {
 			// The indexer throws KeyNotFoundException for any status missing from the table, so a
 			// new enum member must be added to the table too.

@@ -11,6 +11,8 @@ namespace IxteMex.Api.V9.Extensions
 {
 	internal static partial class StateCodeExtensions
 	{
+		private static readonly Dictionary<State, string> StateCodes;
+
 		/// <summary>
 		/// Maps each server device state one-to-one onto the API state code; an unlisted state
 		/// throws instead of falling back.

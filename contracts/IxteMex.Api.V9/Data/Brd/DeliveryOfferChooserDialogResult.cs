@@ -6,6 +6,6 @@ namespace IxteMex.Api.Data.Brd
     {
         public ChooserDialogResult DialogResult { get; set; }
 
-        public Guid OfferId { get; set; }
+        public string OfferId { get; set; }
     }
 }

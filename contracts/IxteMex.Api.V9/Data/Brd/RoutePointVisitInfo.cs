@@ -4,7 +4,7 @@ namespace IxteMex.Api.Data.Brd
 {
     public class RoutePointVisitInfo
     {
-        public DateTime VisitedAt { get; set; }
+        public PointVisitTime VisitedAt { get; set; }
 
         public ExpectedVisitInterval ExpectedVisitInterval { get; set; }
     }
