@@ -10,6 +10,8 @@ using IxteMexApiV9::IxteMex.Api.Exceptions;
 
 namespace IxteMex.Api.V9.Extensions {
     internal static partial class RemotePaymentStateExtensions {
+        private static readonly Dictionary<RemotePaymentState, PaymentActionFailedExceptionReason> RemotePaymentStateToPaymentActionFailedExceptionReason;
+
         /// <summary>
         /// Builds the one lookup table used to translate server payment results into public failure
         /// reasons; it is filled once per process, before the first conversion runs. Each entry
