@@ -89,5 +89,15 @@ namespace Brarovo.Data
         WaitingForPay,
         WaitingForRevocation,
         FinalPayment,
+        // The states that API V9's payment status converter names and no member above stands for.
+        NotPaid,
+        PaymentOrdered,
+        BeingPrinted,
+        PaymentAborted,
+        BeingAuthorized,
+        Authorized,
+        PaymentFinished,
+        PaymentFinishedManually,
+        ErrorType,
     }
 }

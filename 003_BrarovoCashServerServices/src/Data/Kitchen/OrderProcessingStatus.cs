@@ -50,6 +50,17 @@ namespace Brarovo.CashServer.Services.Data.Kitchen
 		[EnumMember]
 		NotStartedButReady,
 		[EnumMember]
-		CookingCompleted
+		CookingCompleted,
+		// The states that API V9's kitchen order converter names and no member above stands for.
+		[EnumMember]
+		Invalid,
+		[EnumMember]
+		Created,
+		[EnumMember]
+		Sent,
+		[EnumMember]
+		ConfirmedOrInProcess,
+		[EnumMember]
+		Done
 	}
 }

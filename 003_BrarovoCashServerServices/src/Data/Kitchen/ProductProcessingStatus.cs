@@ -77,6 +77,15 @@ namespace Brarovo.CashServer.Services.Data.Kitchen
 		[EnumMember]
 		Started,
 		[EnumMember]
-		Cooked
+		Cooked,
+		// The states that API V9's kitchen item converter names and no member above stands for.
+		[EnumMember]
+		ConfirmedOrInProcess,
+		[EnumMember]
+		ReadyToCook,
+		[EnumMember]
+		CookingCompleted,
+		[EnumMember]
+		Invalid
 	}
 }
