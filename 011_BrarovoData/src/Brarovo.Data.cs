@@ -377,6 +377,9 @@ namespace Brarovo.Data {
 		/// </summary>
 		public static readonly DeviceType POWER_DEVICE = new DeviceType("POWER_DEVICE", "PowerDevice");
 
+		// The camera that API V6's and V7's device type converters name.
+		public static readonly DeviceType CAMERA_DEVICE = new DeviceType("CAMERA_DEVICE", "CameraDevice");
+
 		/// <summary>
 		/// The field initializer on deviceTypeName runs before this body, so the empty string is
 		/// always overwritten by the name passed in.
@@ -412,6 +415,8 @@ namespace Brarovo.Data {
 					return CASH_DRAWER_DEVICE;
 				case "POWER_DEVICE" :
 					return POWER_DEVICE;
+				case "CAMERA_DEVICE" :
+					return CAMERA_DEVICE;
 				default :
 					throw new ArgumentException("Undefined enum constant:" + value);
 			}
@@ -422,7 +427,7 @@ namespace Brarovo.Data {
 		/// above.
 		/// </summary>
 		public static DeviceType[] VALUES {
-			get { return new[] {CASH_REGISTER, PRINTER_DEVICE, CUSTOMER_DISPLAY, CARD_PROCESSING, SCALE_DEVICE, CASH_DRAWER_DEVICE, POWER_DEVICE}; }
+			get { return new[] {CASH_REGISTER, PRINTER_DEVICE, CUSTOMER_DISPLAY, CARD_PROCESSING, SCALE_DEVICE, CASH_DRAWER_DEVICE, POWER_DEVICE, CAMERA_DEVICE}; }
 		}
 
 		public string _Value {

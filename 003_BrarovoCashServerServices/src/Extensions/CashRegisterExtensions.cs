@@ -288,7 +288,7 @@ namespace Brarovo.CashServer.Services.Extensions
         }
 
         [Obsolete("Оставлено для совместимости с API v8")]
-        public static XElement DocumentLinesToXElement(List<string> documentLines)
+        public static XElement DocumentLinesToXElement(this List<string> documentLines)
         {
             // Each line becomes an F0 font element, so formatting from the original document is
             // not restored.

@@ -2,6 +2,8 @@ extern alias IxteMexApiV7;
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using ServiceFactory = Brarovo.CashServer.Services.ServiceFactory;
+using CashServerData = Brarovo.CashServer.Services.Data;
 
 using IxteMexApiV7::IxteMex.Api.Data.Brd;
 using IxteMexApiV7::IxteMex.Api.Data.Common;
@@ -33,61 +35,61 @@ namespace IxteMex.Api.V7
 		{
 			// Each notification gets a new projector, so nothing projected is shared between
 			// notifications.
-			FrontApi.Notification.SubscribePriceCategoriesChanged(e => priceCategoriesChanged(new EntityChangedEventArgs<IPriceCategory>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi())));
+			ServiceFactory.Instance.ServerEntities.GetObserverableFor<CashServerData.IClientPriceCategory>().Subscribe(e => priceCategoriesChanged(new EntityChangedEventArgs<IPriceCategory>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi())));
 		}
 
 		void INotificationService.SubscribeDiscountTypesChanged(Action<EntityChangedEventArgs<IDiscountType>> discountTypesChanged)
 		{
-			FrontApi.Notification.SubscribeDiscountTypesChanged(e => discountTypesChanged(new EntityChangedEventArgs<IDiscountType>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi())));
+			ServiceFactory.Instance.ServerEntities.GetObserverableFor<CashServerData.IBaseDiscountType>().Subscribe(e => discountTypesChanged(new EntityChangedEventArgs<IDiscountType>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi())));
 		}
 
 		void INotificationService.SubscribeDiscountCardsChanged(Action<EntityChangedEventArgs<IDiscountCard>> discountCardsChanged)
 		{
-			FrontApi.Notification.SubscribeDiscountCardsChanged(e => discountCardsChanged(new EntityChangedEventArgs<IDiscountCard>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi())));
+			ServiceFactory.Instance.ServerEntities.GetObserverableFor<CashServerData.IDiscountCard>().Subscribe(e => discountCardsChanged(new EntityChangedEventArgs<IDiscountCard>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi())));
 		}
 
 		void INotificationService.SubscribeKitchenOrdersChanged(Action<EntityChangedEventArgs<IKitchenOrder>> kitchenOrdersChanged)
 		{
-			FrontApi.Notification.SubscribeKitchenOrdersChanged(e => kitchenOrdersChanged(new EntityChangedEventArgs<IKitchenOrder>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi())));
+			ServiceFactory.Instance.FrontEntities.GetObserverableFor<CashServerData.Kitchen.IKitchenOrder>().Subscribe(e => kitchenOrdersChanged(new EntityChangedEventArgs<IKitchenOrder>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi())));
 		}
 
 		void INotificationService.SubscribePreliminaryOrdersChanged(Action<EntityChangedEventArgs<IPreliminaryOrder>> preliminaryOrdersChanged)
 		{
-			FrontApi.Notification.SubscribePreliminaryOrdersChanged(e => preliminaryOrdersChanged(new EntityChangedEventArgs<IPreliminaryOrder>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi())));
+			ServiceFactory.Instance.FrontEntities.GetObserverableFor<CashServerData.PreliminaryOrders.IPreliminaryOrder>().Subscribe(e => preliminaryOrdersChanged(new EntityChangedEventArgs<IPreliminaryOrder>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi())));
 		}
 
 		void INotificationService.SubscribeProductStocksChanged(Action<EntityChangedEventArgs<IProductStocksList>> productStocksChanged)
 		{
 			// The internal subscription name is singular while the public one is plural. Both
 			// carry the whole stocks list as one entity.
-			FrontApi.Notification.SubscribeProductStockChanged(e => productStocksChanged(new EntityChangedEventArgs<IProductStocksList>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi())));
+			ServiceFactory.Instance.FrontEntities.GetObserverableFor<CashServerData.ProductStocks.IProductStocksContainer>().Subscribe(e => productStocksChanged(new EntityChangedEventArgs<IProductStocksList>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi())));
 		}
 
 		void INotificationService.SubscribeDeliveryCancelCausesChanged(Action<EntityChangedEventArgs<IDeliveryCancelCause>> deliveryCancelCausesChanged)
 		{
-			FrontApi.Notification.SubscribeDeliveryCancelCausesChanged(e => deliveryCancelCausesChanged(new EntityChangedEventArgs<IDeliveryCancelCause>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi())));
+			ServiceFactory.Instance.ServerEntities.GetObserverableFor<CashServerData.IDeliveryCancelCause>().Subscribe(e => deliveryCancelCausesChanged(new EntityChangedEventArgs<IDeliveryCancelCause>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi())));
 		}
 
 		void INotificationService.SubscribeReservesChanged(Action<EntityChangedEventArgs<IReserve>> reservesChanged)
 		{
-			FrontApi.Notification.SubscribeReservesChanged((e) => reservesChanged(new EntityChangedEventArgs<IReserve>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi())));
+			ServiceFactory.Instance.FrontEntities.GetObserverableFor<CashServerData.IReserveEntity>().Subscribe((e) => reservesChanged(new EntityChangedEventArgs<IReserve>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi())));
 		}
 
 		void INotificationService.SubscribeRegionsChanged(Action<EntityChangedEventArgs<IRegion>> regionsChanged)
 		{
-			FrontApi.Notification.SubscribeRegionsChanged(e => regionsChanged(new EntityChangedEventArgs<IRegion>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi())));
+			ServiceFactory.Instance.ServerEntities.GetObserverableFor<CashServerData.IRegion>().Subscribe(e => regionsChanged(new EntityChangedEventArgs<IRegion>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi())));
 		}
 
 		void INotificationService.SubscribeCitiesChanged(Action<EntityChangedEventArgs<ICity>> citiesChanged)
 		{
-			FrontApi.Notification.SubscribeCitiesChanged(e => citiesChanged(new EntityChangedEventArgs<ICity>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi())));
+			ServiceFactory.Instance.ServerEntities.GetObserverableFor<CashServerData.ICity>().Subscribe(e => citiesChanged(new EntityChangedEventArgs<ICity>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi())));
 		}
 
 		void INotificationService.SubscribeStreetsChanged(Action<IEnumerable<IStreet>> streetsChanged)
 		{
 			// This handler receives a batch of entities with no change type, so the plugin gets
 			// only the projected sequence.
-			FrontApi.Notification.SubscribeStreetsChanged(entities =>
+			ServiceFactory.Instance.CommonEntities.StreetChanges.Subscribe(entities =>
 			{
 				var projector = new Projector();
 				// The projection is deferred. Each enumeration by the plugin builds fresh street
@@ -98,7 +100,7 @@ namespace IxteMex.Api.V7
 
 		void INotificationService.SubscribeClientsChanged(Action<IEnumerable<IClient>> clientsChanged)
 		{
-			FrontApi.Notification.SubscribeClientsChanged((entities) =>
+			ServiceFactory.Instance.CommonEntities.CustomerChanges.Subscribe((entities) =>
 			{
 				var projector = new Projector();
 				// Clients are projected lazily as the plugin enumerates. Enumerating twice
@@ -109,22 +111,22 @@ namespace IxteMex.Api.V7
 
 		void INotificationService.SubscribeMarketingSourcesChanged(Action<EntityChangedEventArgs<IMarketingSource>> marketingSourcesChanged)
 		{
-			FrontApi.Notification.SubscribeMarketingSourcesChanged(e => marketingSourcesChanged(new EntityChangedEventArgs<IMarketingSource>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi())));
+			ServiceFactory.Instance.ServerEntities.GetObserverableFor<CashServerData.IMarketingSource>().Subscribe(e => marketingSourcesChanged(new EntityChangedEventArgs<IMarketingSource>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi())));
 		}
 
 		void INotificationService.SubscribePaymentTypesChanged(Action<EntityChangedEventArgs<IPaymentType>> paymentTypesChanged)
 		{
-			FrontApi.Notification.SubscribePaymentTypesChanged(e =>  paymentTypesChanged(new EntityChangedEventArgs<IPaymentType>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi())));
+			ServiceFactory.Instance.ServerEntities.GetObserverableFor<CashServerData.IPaymentType>().Subscribe(e =>  paymentTypesChanged(new EntityChangedEventArgs<IPaymentType>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi())));
 		}
 
 		void INotificationService.SubscribeDonationTypesChanged(Action<EntityChangedEventArgs<IDonationType>> donationTypesChanged)
 		{
-			FrontApi.Notification.SubscribeDonationTypesChanged(e => donationTypesChanged(new EntityChangedEventArgs<IDonationType>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi())));
+			ServiceFactory.Instance.ServerEntities.GetObserverableFor<CashServerData.IDonationType>().Subscribe(e => donationTypesChanged(new EntityChangedEventArgs<IDonationType>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi())));
 		}
 
 		void INotificationService.SubscribeTaxCategoriesChanged(Action<EntityChangedEventArgs<ITaxCategory>> taxCategoriesChanged)
 		{
-			FrontApi.Notification.SubscribeTaxCategoriesChanged(e => taxCategoriesChanged(new EntityChangedEventArgs<ITaxCategory>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi())));
+			ServiceFactory.Instance.ServerEntities.GetObserverableFor<CashServerData.ITaxCategory>().Subscribe(e => taxCategoriesChanged(new EntityChangedEventArgs<ITaxCategory>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi())));
 		}
 
 		void INotificationService.SubscribeAuthenticationDataChanged(Action authenticationDataChanged)
@@ -146,7 +148,7 @@ namespace IxteMex.Api.V7
 
 		void INotificationService.SubscribeCafeSessionsChanged(Action<EntityChangedEventArgs<ICafeSession>> cafeSessionsChanged)
 		{
-			FrontApi.Notification.SubscribeCafeSessionsChanged(e => cafeSessionsChanged(new EntityChangedEventArgs<ICafeSession>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi())));
+			ServiceFactory.Instance.FrontEntities.GetObserverableFor<CashServerData.ICafeSession>().Subscribe(e => cafeSessionsChanged(new EntityChangedEventArgs<ICafeSession>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi())));
 		}
 
 		void INotificationService.SubscribeStopListIncomeStickerInfoCalculated(Action stopListIncomeStickerInfoCalculated)
@@ -160,28 +162,28 @@ namespace IxteMex.Api.V7
 		{
 			// The whole notification object is projected, not an Entity property as in the
 			// handlers above.
-			FrontApi.Notification.SubscribeDeliverySettingsChanged(e => deliverySettingsChanged(new Projector().CreateFrom(e)));
+			DeliverySettingsChangedInternal.Subscribe(e => deliverySettingsChanged(new Projector().CreateFrom(e)));
 		}
 
 		void INotificationService.SubscribeQuickLabelsChanged(Action quickLabelsChanged)
 		{
 			// The argument is ignored, so the plugin gets a bare signal and must query for current
 			// labels itself.
-			FrontApi.Notification.SubscribeQuickLabelsChanged(a => quickLabelsChanged());
+			ServiceFactory.Instance.ServerEntities.GetObserverableFor<CashServerData.IQuickLabels>().Subscribe(a => quickLabelsChanged());
 		}
 
 		void INotificationService.SubscribeTerminalGroupsChanged(Action<ITerminalsGroup> terminalGroupsChanged)
 		{
 			// Only the entity is forwarded. The change type is not passed on, so the plugin cannot
 			// tell an addition from a removal.
-			FrontApi.Notification.SubscribeTerminalGroupsChanged(e => terminalGroupsChanged(new Projector().CreateFrom(e.Entity)));
+			ServiceFactory.Instance.ServerEntities.GetObserverableFor<CashServerData.IGroup>().Subscribe(e => terminalGroupsChanged(new Projector().CreateFrom(e.Entity)));
 		}
 
 		void INotificationService.SubscribeRestaurantChanged(Action<IRestaurant> restaurantChanged)
 		{
 			// As with terminal groups, the event type is dropped and the plugin receives just the
 			// projected restaurant.
-			FrontApi.Notification.SubscribeRestaurantChanged(e => restaurantChanged(new Projector().CreateFrom(e.Entity)));
+			ServiceFactory.Instance.FrontEntities.GetObserverableFor<CashServerData.IFrontCorporatedProperties>().Subscribe(e => restaurantChanged(new Projector().CreateFrom(e.Entity)));
 		}
 
 		void INotificationService.SubscribeMenuSchemaChanged(Action menuSchemaChanged)

@@ -1147,8 +1147,8 @@ namespace IxteMex.Api.V7
 
         /// <summary>
         /// Overload for NavigatingToPaymentScreen. Returns true when there are no subscribers or
-        /// every remaining handler finished, and false if any handler's OperateOrder result was
-        /// false. A handler that throws is removed and does not make the result false.
+        /// every remaining handler finished, and false if any handler cancelled. A handler that
+        /// throws is removed and does not make the result false.
         /// </summary>
         private static bool CallHandlers<THandler>(
             ReadOptimizedConcurrentCollection<Subscription<THandler>> subscriptions,
@@ -1166,15 +1166,15 @@ namespace IxteMex.Api.V7
             }
             var results = CallHandlers(subscriptions, eventName, subscription =>
             {
-                var order = ServiceFactory.Instance.ServerEntities.Get<IOrder>(orderId);
-                // The order is opened with ReadWriteSoftObtainLock, unlike the other OperateOrder
-                // overloads, which use the default access. The lambda returns true, so a false
-                // result can only come from OperateOrder itself.
-                return ServiceFactory.Instance.ServerOperationServices.OperateOrder(token, order, extensionPoints, order =>
+                // Each handler gets an operation service of its own plugin under the caller's token
+                // (as V8's NotificationsProvider gives it); false when the handler cancels.
+                using (var operationService = new OperationService(subscription.Plugin, extensionPoints, token))
                 {
-                    invoke(subscription, order, pointOfSale, ServiceFactory.Instance.ServerOperationServices.OperationService);
-                    return true;
-                }, OrderAccess.ReadWriteSoftObtainLock);
+                    var projector = new Projector();
+                    var order = projector.CreateFrom(GetOrder(orderId));
+                    var apiPointOfSale = projector.CreateFrom(pointOfSale);
+                    return InvokeCancellable(subscription, eventName, () => invoke(subscription, order, apiPointOfSale, operationService)) == null;
+                }
             });
             // All() on an empty list is true, so if every handler was dropped for throwing,
             // navigation still goes ahead.
@@ -1182,10 +1182,8 @@ namespace IxteMex.Api.V7
         }
 
         /// <summary>
-        /// Overload for handlers that need an order opened through the operation service. Each
-        /// handler's lambda returns null, so the resulting list only holds non-empty messages that
-        /// OperateOrder itself returns for a handler, for example when it cancels. The projector
-        /// parameter is accepted but not used here.
+        /// Overload for handlers that need an order and an operation service. The resulting list
+        /// only holds the non-empty messages of handlers that cancel.
         /// </summary>
         private static IReadOnlyCollection<string> CallHandlers<THandler>(
             ReadOptimizedConcurrentCollection<Subscription<THandler>> subscriptions,
@@ -1205,12 +1203,11 @@ namespace IxteMex.Api.V7
             // produced a cancellation message.
             return CallHandlers(subscriptions, eventName, subscription =>
             {
-                var order = ServiceFactory.Instance.ServerEntities.Get<IOrder>(orderId);
-                return ServiceFactory.Instance.ServerOperationServices.OperateOrder(token, order, extensionPoints, order =>
-                    {
-                        invoke(subscription, order, ServiceFactory.Instance.ServerOperationServices.OperationService);
-                        return null;
-                    });
+                using (var operationService = new OperationService(subscription.Plugin, extensionPoints, token))
+                {
+                    var order = (projector ?? new Projector()).CreateFrom(GetOrder(orderId));
+                    return InvokeCancellable(subscription, eventName, () => invoke(subscription, order, operationService));
+                }
             }, cancellationMessage => !string.IsNullOrEmpty(cancellationMessage));
         }
 
@@ -1349,20 +1346,42 @@ namespace IxteMex.Api.V7
                         // The order is fetched again for every handler, so each one sees the state
                         // left by the previous handler rather than a snapshot taken before the
                         // loop.
-                        var order = ServiceFactory.Instance.ServerEntities.Get<IOrder>(orderId);
-                        return ServiceFactory.Instance.ServerOperationServices.OperateOrder(token, order, extensionPoints, order =>
+                        var order = new Projector().CreateFrom(GetOrder(orderId));
+                        using (var operationService = new OperationService(subscription.Plugin, extensionPoints, token))
                         {
-                            var operationService = ServiceFactory.Instance.ServerOperationServices.OperationService;
-
                             // Each handler gets its own view manager, created and released around
                             // its call, rather than one shared across all handlers.
-                            return CallWithPluginViewManager(changeProgressBarMessage, viewManager =>
-                                invoke(subscription, order, operationService, viewManager));
-                        });
+                            using (var viewManager = GetViewManagerOrNull(changeProgressBarMessage))
+                                return invoke(subscription, order, operationService, viewManager);
+                        }
                     },
                     handled => handled,
                     handled => handled)
                     .SingleOrDefault();
+        }
+
+        /// <summary>
+        /// Runs one handler; a handler cancels by throwing OperationCanceledException: its message
+        /// is returned, null when it did not cancel.
+        /// </summary>
+        private static string InvokeCancellable<THandler>(Subscription<THandler> subscription, string eventName, Action invoke)
+            where THandler : class
+        {
+            try
+            {
+                invoke();
+                return null;
+            }
+            catch (OperationCanceledException e)
+            {
+                Log.DebugFormat("Plugin “{0}” has cancelled {1}: {2}", subscription.Plugin.Name, eventName, e.Message);
+                return e.Message;
+            }
+        }
+
+        private static IBaseOrderEntity GetOrder(Guid orderId)
+        {
+            return ServiceFactory.Instance.FrontEntities.Get<IBaseOrderEntity>(orderId);
         }
 
         /// <summary>

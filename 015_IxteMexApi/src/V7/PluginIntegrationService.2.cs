@@ -74,12 +74,13 @@ sealed partial class PluginIntegrationService : MarshalByRefObject, IPluginInteg
     public IDisposable AddButton(ApiButton button)
     {
         var buttonOnMenu = 
-            Api.Common.ServiceProviderFactory.Integrations.RegisterPluginWithActionButton(button.Caption, (changeProgressBarMessage) => {
+            Api.Common.ServiceProviderFactory.Integrations.PluginsMenuButtons.AddLegacy(plugin.Name, button.Caption, (_, changeProgressBarMessage) => {
                 // A fresh printer and view manager are made per click and disposed right after the
                 // action, so neither outlives one button press.
                 using (var printer = new PluginPrinter(null))
                 using (PluginViewManager manager = new PluginViewManager(changeProgressBarMessage)) {
                     button.PerformAction(manager, printer);
+                    return null;
                 }
             });
         
@@ -91,13 +92,14 @@ sealed partial class PluginIntegrationService : MarshalByRefObject, IPluginInteg
     public IDisposable AddButtonOnClosedOrderView(ApiButtonOnClosedOrderView button)
     {
         var buttonOnMenu = 
-            Api.Common.ServiceProviderFactory.Integrations.RegisterActionForClosedOrder(button.Caption, (baseOrder, cashRegister, changeProgressBarMessage) => {
+            Api.Common.ServiceProviderFactory.Integrations.ClosedOrderScreenButtons.AddLegacy(plugin.Name, button.Caption, (x, changeProgressBarMessage) => {
                 // The terminal's order and cash register are projected into API types before being
                 // handed to the add-on, so it never receives the internal objects.
-                IOrder order = (new Projector()).CreateFrom(baseOrder);
-                ICashRegisterInfo cashRegisterInfo = (new Projector()).CreateFrom(cashRegister);
+                IOrder order = (new Projector()).CreateFrom(x.order);
+                ICashRegisterInfo cashRegisterInfo = (new Projector()).CreateFrom(x.cashRegister);
                 using (PluginViewManager manager = new PluginViewManager(changeProgressBarMessage)) {
                     button.PerformAction(order, cashRegisterInfo, manager);
+                    return null;
                 }
             });
         
@@ -108,10 +110,11 @@ sealed partial class PluginIntegrationService : MarshalByRefObject, IPluginInteg
     public IDisposable AddButtonOnPastOrderView(ApiButtonOnPastOrderView button)
     {
         var buttonOnMenu =
-            Api.Common.ServiceProviderFactory.Integrations.RegisterActionForPastOrder(button.Caption, (pastOrderId, cashRegister, changeProgressBarMessage) => {
-                ICashRegisterInfo cashRegisterInfo = (new Projector()).CreateFrom(cashRegister);
+            Api.Common.ServiceProviderFactory.Integrations.ProductsReturnScreenButtons.AddLegacy(plugin.Name, button.Caption, (x, changeProgressBarMessage) => {
+                ICashRegisterInfo cashRegisterInfo = (new Projector()).CreateFrom(x.cashRegister);
                 using (PluginViewManager manager = new PluginViewManager(changeProgressBarMessage)) {
-                    button.PerformAction(pastOrderId, cashRegisterInfo, manager);
+                    button.PerformAction(x.orderId, cashRegisterInfo, manager);
+                    return null;
                 }
             }
         );

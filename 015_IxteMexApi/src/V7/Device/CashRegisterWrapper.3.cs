@@ -177,6 +177,8 @@ namespace IxteMex.Api.V7.Device
             return SafeExecute(() => cashRegister.GetQueryInfo().ConvertToBrarovo(DeviceId));
         }
 
+#if OLDER_CORRECTION_API
+        // An older form of DoFfd10Correction (Device/CashRegisterWrapper.cs, the one ICashRegisterWrapper names): in no interface, called by nothing.
         public void DoCorrection(CorrectionTask task)
         {
             if (task == null) throw new ArgumentNullException("task");
@@ -188,6 +190,7 @@ namespace IxteMex.Api.V7.Device
                 SafeExecute(() => cashRegister.DoCorrection(apiTask, viewManager));
             }
         }
+#endif
 
         public DirectIoResult DirectIo(CommandExecute execute)
         {

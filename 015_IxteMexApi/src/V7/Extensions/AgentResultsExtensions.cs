@@ -368,8 +368,8 @@ namespace IxteMex.Api.V7.Extensions {
 				message: result.Message,
 				warnings: false,
 				deviceId: deviceId,
-				answer: (result.Document?.Lines ?? new List<string>()).DocumentLinesToXElement(),
-				parameters: new Dictionary<string, string>());
+				document: (result.Document?.Lines ?? new List<string>()).DocumentLinesToXElement(),
+				resultData: new Dictionary<string, string>());
 		}
 
 		public static CheckFfd12MarkingResult ConvertToBrarovo(this IxteMexApiV7::IxteMex.Api.Data.Device.Results.CheckFfd12MarkingResult result, Guid deviceId) {
