@@ -323,7 +323,7 @@ namespace IxteMex.Api.V7
 			}
 			// With personal or source split, invoices may be kept per guest, so any guest with an
 			// entry counts.
-			if (order?.PaymentSplitMode == PaymentSplitMode.Personal || order?.PaymentSplitMode == PaymentSplitMode.Source)
+			if (order?.PaymentSplitMode == PaymentSplitMode.ByGuests || order?.PaymentSplitMode == PaymentSplitMode.SplitByDish)
 			{
 				if (order.Guests.Any(g => order.DetailedVatInvoiceInfo?.ContainsKey(g.Id) ?? false))
 				{
@@ -334,7 +334,7 @@ namespace IxteMex.Api.V7
 			// printed.
 			if (Services.VatInvoice.IsNeedPrintVatInvoice)
 			{
-				if (order?.PaymentSplitMode == PaymentSplitMode.Personal || order?.PaymentSplitMode == PaymentSplitMode.Source)
+				if (order?.PaymentSplitMode == PaymentSplitMode.ByGuests || order?.PaymentSplitMode == PaymentSplitMode.SplitByDish)
 				{
 					if (order.Guests.Any(g => order.DetailedVatInvoiceParameters?.ContainsKey(g.Id) ?? false))
 					{

@@ -80,7 +80,7 @@ namespace IxteMex.Api.V7 {
 				IReserveEntity reserve = Services.FrontEntities.Get<IReserveEntity>(orderBuilder.ReserveId);
 				// Only banquets block billing, and only until guests are seated; ordinary
 				// reservations do not.
-				if (reserve.IsBanquet && reserve.Status != ReserveStatus.WasSeated) {
+				if (reserve.IsBanquet && reserve.Status != ReserveStatus.Eating) {
 					throw new ConstraintViolationException("Cannot print bill cheque for banquet in status {0}.", reserve.Status.ToApiReserveStatus());
 				}
 			}
@@ -123,7 +123,7 @@ namespace IxteMex.Api.V7 {
 			if (orderBuilder.ReserveId != Guid.Empty) {
 				IReserveEntity reserve = Services.FrontEntities.Get<IReserveEntity>(orderBuilder.ReserveId);
 				// Unlike bill printing, this applies to any reserve, not only banquets.
-				if (reserve.Status != ReserveStatus.WasSeated) {
+				if (reserve.Status != ReserveStatus.Eating) {
 					throw new ConstraintViolationException($"Cannot cancel bill cheque for banquet in status {reserve.Status.ToApiReserveStatus()}.");
 				}
 			}

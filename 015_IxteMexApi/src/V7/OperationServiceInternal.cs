@@ -185,11 +185,11 @@ namespace IxteMex.Api.V7
                 if (excludeDeliveryOrders)
                     return order.Status != OrderStatus.DELETED && order is ICommonOrderEntity;
                 // Without includeDeleted, a deleted order is still returned when it is a delivery
-                // order whose delivery is also marked deleted.
+                // order whose delivery is closed (as V10's GetOrders keeps it).
                 if (order.Status != OrderStatus.DELETED)
                     return true;
                 var deliveryOrder = order as IDeliveryOrderEntity;
-                return deliveryOrder != null && deliveryOrder.Delivery.Status == DeliveryStatus.Deleted;
+                return deliveryOrder != null && deliveryOrder.Delivery.Status == DeliveryStatus.Closed;
             });
             return Services.FrontEntities.GetAll(orderFilter);
         }
@@ -200,10 +200,10 @@ namespace IxteMex.Api.V7
         /// <param name="includeDeleted">Should this function return deleted orders</param>
         private static IEnumerable<IBaseOrderEntity> GetDeliveryOrders(Boolean includeDeleted = false)
         {
-            // A deleted delivery order is still kept when its delivery status is Deleted as well,
-            // matching the rule used in GetOrders.
+            // A deleted delivery order is still kept when its delivery is closed, matching the
+            // rule used in GetOrders.
             var orderFilter = new Func<IDeliveryOrderEntity, Boolean>(order => includeDeleted ||
-                order.Status != OrderStatus.DELETED || order.Delivery.Status == DeliveryStatus.Deleted);
+                order.Status != OrderStatus.DELETED || order.Delivery.Status == DeliveryStatus.Closed);
             return Services.FrontEntities.GetAll(orderFilter);
         }
 
