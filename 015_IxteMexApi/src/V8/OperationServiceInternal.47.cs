@@ -354,7 +354,7 @@ namespace IxteMex.Api.V8 {
 				message,
 				sender,
 				expireTime,
-				expireTime.ShouldRemember());
+				MessagesHelper.ShouldRemember(expireTime));
 		}
 
 		private static void AddWarningMessageImpl(string message, string sender, TimeSpan? expireTime) {
@@ -362,7 +362,7 @@ namespace IxteMex.Api.V8 {
 				message,
 				sender,
 				expireTime,
-				expireTime.ShouldRemember());
+				MessagesHelper.ShouldRemember(expireTime));
 		}
 
 		private static void AddNotificationMessageImpl(
@@ -373,7 +373,7 @@ namespace IxteMex.Api.V8 {
 				message,
 				sender,
 				expireTime,
-				expireTime.ShouldRemember());
+				MessagesHelper.ShouldRemember(expireTime));
 		}
 		
 		private void PrintOrderItems(
@@ -451,7 +451,7 @@ namespace IxteMex.Api.V8 {
 				// The status is read from the entity before billing, because billing moves the
 				// builder to BILLED. The flag then tells the print manager whether this is a
 				// repeat print.
-				var isOrderAlreadyBilled = order.Status == OrderStatus.BILLED;
+				var isOrderAlreadyBilled = order.Status == OrderStatus.BILL;
 				if (!isOrderAlreadyBilled) {
 					// An order that is already billed is not billed again; only its bill is
 					// reprinted. A billing failure is rethrown as an entity-using error carrying
@@ -477,7 +477,7 @@ namespace IxteMex.Api.V8 {
 				PrecheckBillOperation(user, orderBuilder);
 				// Unlike PrintBillCheque, this method bills the order even when it is already
 				// BILLED. A repeat therefore needs CAN_PRINT_BILL_AGAIN up front.
-				if (orderBuilder.Status == OrderStatus.BILLED && !user.Allowed(Permission.CAN_PRINT_BILL_AGAIN)) {
+				if (orderBuilder.Status == OrderStatus.BILL && !user.Allowed(Permission.CAN_PRINT_BILL_AGAIN)) {
 					throw new PermissionDeniedException(
 						$"Printing bill cheque for order in status {ApiOrderStatus.Bill} " +
 						$"requires permission {Permission.CAN_PRINT_BILL_AGAIN}",
@@ -552,7 +552,7 @@ namespace IxteMex.Api.V8 {
 				var reserve = Services.FrontEntities.Get<IReserveEntity>(orderBuilder.ReserveId);
 				// A banquet reserve blocks billing until it is PAID. A reserve that is not a
 				// banquet does not.
-				if (reserve.IsBanquet && reserve.Status != ReserveStatus.PAID) {
+				if (reserve.IsBanquet && reserve.Status != ReserveStatus.Pay) {
 					throw new ConstraintViolationException(
 						$"Cannot print bill cheque for banquet in status {reserve.Status.ToApiReserveStatus()}.");
 				}

@@ -2,5 +2,9 @@ namespace IxteMex.Api.Data.Print
 {
     public enum PrinterSelectionMode
     {
+        ASK,
+        DirectCashiers,
+        CURRENT_STATION,
+        CURRENT_KKM,
     }
 }
