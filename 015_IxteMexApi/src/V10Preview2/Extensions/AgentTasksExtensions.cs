@@ -193,13 +193,13 @@ namespace IxteMex.Api.V10Preview2.Extensions
     }
 
     /// <summary>
-    /// The XML elements are passed as-is to the plugin object, which is built from raw markup here
-    /// and exposed as documents on the way back.
+    /// Each XML element is passed as-is, as the markup of a document of the plugin object; on the
+    /// way back only each document's markup is kept.
     /// </summary>
     public static IxteMexApiV10::IxteMex.Api.Data.Device.CashRegisterChequeExtensions ConvertToApi(
       this CashServerExtensionsData extensions)
     {
-      return extensions != null ? new IxteMexApiV10::IxteMex.Api.Data.Device.CashRegisterChequeExtensions((IEnumerable<XElement>)extensions.BeforeCheque, (IEnumerable<XElement>)extensions.AfterCheque, extensions.PastOrderId, extensions.PastOrderNumber) : throw new ArgumentNullException(nameof(extensions));
+      return extensions != null ? new IxteMexApiV10::IxteMex.Api.Data.Device.CashRegisterChequeExtensions(extensions.BeforeCheque.Select(markup => new ApiDocument { Markup = markup }).ToList(), extensions.AfterCheque.Select(markup => new ApiDocument { Markup = markup }).ToList(), extensions.PastOrderId, extensions.PastOrderNumber) : throw new ArgumentNullException(nameof(extensions));
     }
 
     public static Brarovo.CashServer.Services.Data.CashRegisterChequeExtensions ConvertToBrarovo(
@@ -460,7 +460,7 @@ namespace IxteMex.Api.V10Preview2.Extensions
       return fiscalTags == null ? (List<Brarovo.Data.FiscalTag>) null : (fiscalTags.Select<FiscalTag, Brarovo.Data.FiscalTag>(new Func<FiscalTag, Brarovo.Data.FiscalTag>(AgentTasksExtensions.ConvertToBrarovo))).ToList<Brarovo.Data.FiscalTag>();
     }
 
-    public static Brarovo.CashServer.Services.Data.FrontAgentMessages.ChequeTask ConvertToBrarovo(this IxteMexApiV10::IxteMex.Api.Data.Device.Tasks.ChequeTask task, Guid deviceId)
+    public static Brarovo.Data.ChequeTask ConvertToBrarovo(this IxteMexApiV10::IxteMex.Api.Data.Device.Tasks.ChequeTask task, Guid deviceId)
     {
       if (task == null)
         throw new ArgumentNullException(nameof (task));
@@ -486,7 +486,7 @@ namespace IxteMex.Api.V10Preview2.Extensions
       // The constructor already receives IsRefund, IsCancellation and CashPayment, and the
       // initializer sets them again. Initializer values are applied after the constructor, so they
       // are the ones that remain.
-      Brarovo.CashServer.Services.Data.FrontAgentMessages.ChequeTask chequeTask = new Brarovo.CashServer.Services.Data.FrontAgentMessages.ChequeTask(task.Id, new Guid?(deviceId), (Brarovo.CashServer.Services.Data.IUser) null, task.IsRefund, task.IsCancellation, task.CashPayment, task.OrderId)
+      Brarovo.Data.ChequeTask chequeTask = new Brarovo.Data.ChequeTask(task.Id ?? Guid.NewGuid(), deviceId, (Brarovo.CashServer.Services.Data.IUser) null, task.IsRefund, task.IsCancellation, task.CashPayment, task.OrderId)
       {
         CashPayment = task.CashPayment,
         SettlementAddress = task.SettlementAddress,
@@ -499,14 +499,14 @@ namespace IxteMex.Api.V10Preview2.Extensions
         ResultSum = task.ResultSum,
         DiscountSum = task.DiscountSum,
         IncreaseSum = task.IncreaseSum,
-        OrderNum = task.OrderNumber,
-        TableNum = task.TableNumber,
+        OrderNum = task.OrderNum,
+        TableNum = task.TableNum,
         PrintNds = task.PrintVat,
         PrintArticle = task.PrintArticle,
         TextAfterChequeString = task.TextAfterCheque.ToString(),
         TextBeforeChequeString = task.TextBeforeCheque.ToString(),
         CashierName = task.CashierName,
-        CashierId = task.CashierId,
+        CashierId = task.CashierId ?? Guid.Empty,
         CashierTaxpayerId = task.CashierTaxpayerId,
         IsPrepay = (task.PrepaymentIds.Count > 0),
         PrepaymentSum = task.PrepaymentSum,
@@ -622,11 +622,13 @@ namespace IxteMex.Api.V10Preview2.Extensions
     {
       if (task == null)
         throw new ArgumentNullException(nameof (task));
-      // The server task gets no user object. Only the cashier fields identify who ran it.
-      return new Brarovo.CashServer.Services.Data.FrontAgentMessages.DirectIoTask(deviceId, (Brarovo.CashServer.Services.Data.IUser) null, task.CommandCode, task.Parameters)
+      // The server task gets no user object. Only the cashier fields identify who ran it. The
+      // command carries the code and its parameters as name/value pairs.
+      return new Brarovo.CashServer.Services.Data.FrontAgentMessages.DirectIoTask(deviceId, (Brarovo.CashServer.Services.Data.IUser) null,
+        new Brarovo.Data.CommandExecute(task.CommandCode) { Parameters = task.Parameters?.Select(item => new Brarovo.Data.ParameterExecute(item.Key, item.Value)).ToList() })
       {
         CashierName = task.CashierName,
-        CashierId = task.CashierId,
+        CashierId = task.CashierId ?? Guid.Empty,
         CashierTaxpayerId = task.CashierTaxpayerId
       };
     }
@@ -641,7 +643,7 @@ namespace IxteMex.Api.V10Preview2.Extensions
       return new Brarovo.CashServer.Services.Data.FrontAgentMessages.CheckFfd12MarkingTask(deviceId, (Brarovo.CashServer.Services.Data.IUser) null, task.ChequeSale.ConvertToBrarovo())
       {
         CashierName = task.CashierName,
-        CashierId = task.CashierId,
+        CashierId = task.CashierId ?? Guid.Empty,
         CashierTaxpayerId = task.CashierTaxpayerId
       };
     }
@@ -1189,7 +1191,7 @@ namespace IxteMex.Api.V10Preview2.Extensions
 
     public static CashRegisterStatusField ConvertToApi(this Brarovo.Data.CashRegisterStatusField type)
     {
-      switch (type?._Value)
+      switch (type.ToString())
       {
         case "ErrorCode":
           return CashRegisterStatusField.ErrorCode;

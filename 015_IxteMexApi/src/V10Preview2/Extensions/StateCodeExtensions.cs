@@ -34,7 +34,7 @@ namespace IxteMex.Api.V10Preview2.Extensions
 			switch (state)
 			{
 				case State.NoDevice:
-					return DeviceStateCode.NoDevice;
+					return DeviceStateCode.Unknown;
 				case State.Added:
 					return DeviceStateCode.Added;
 				case State.Stopped:
