@@ -114,7 +114,7 @@ namespace IxteMex.Controllers
             }
             else if ((orderModel.IsFastFoodOrder ? CashServerRoutine.FastFood : Routine) == CashServerRoutine.FastFood)
             {
-                ViewManager.NavigateToOrderEditFastFood(orderId, LockedObjectsToken, forceGotoOrder: true);
+                ViewManager.NavigateToOrderEditFastFood(orderId, LockedObjectsToken);
             }
             else if (Routine == CashServerRoutine.TableService)
             {
@@ -193,7 +193,7 @@ namespace IxteMex.Controllers
                 model.OrderBuilder,
                 cardNumber,
                 SearchScope.Both,
-                requestHandBalance: true);
+                byCardRolling: true);
 
             if (!result)
             {
@@ -272,10 +272,12 @@ namespace IxteMex.Controllers
             {
                 ViewManager.ShowDiscountCashPopup(
                     order,
+                    delivery: null,
+                    loyaltyActions: null,
                     token: token,
                     splitByDishInfo: model.CurrentSplitInfo?.SelectedItem as ISplitByDishInfo,
-                    selectedOrderGuestId: model.CurrentSplitInfo?.SelectedItem.Guest.Id,
-                    discountSplitMode: model.PaymentSplitMode);
+                    guestId: model.CurrentSplitInfo?.SelectedItem.Guest.Id,
+                    paymentSplitMode: model.PaymentSplitMode);
 
                 order.Save(token);
             }
@@ -339,26 +341,28 @@ namespace IxteMex.Controllers
             ICashRegister cashRegister = model.GetCashRegisterFor(model.Order.Id);
             var cashSession = Services.CafeSessions[cashRegister];
             var vatInvoiceParameters = new VatInvoiceParameters(
-                                            orderItems: model.Order,
-                                            documentClientId: customer.Id,
-                                            documentNumber: model.Order.Number.ToString(),
-                                            invoice: true,
-                                            cashRegisterSerial: cashSession.CashRegisterSerial,
-                                            isEInvoice: true
+                                            model.Order,
+                                            customer.Id,
+                                            model.Order.Number.ToString(),
+                                            isOriginal: true,
+                                            fiscalRegisterNumber: cashSession.CashRegisterSerial,
+                                            isEInvoice: true,
+                                            isSplitVat: false,
+                                            paCompanyDetails: null
                                         );
             SetCurrentIsNeedPrintEInvoiceCheque(this.GetCurrentIsNeedPrintEInvoiceCheque());
             SetCurrentOrganizationDetailsInfo(new OrganizationDetailsInfo(
                                                 customerId: customer.Id,
                                                 name: customer.Name,
                                                 address: customer.Counteragent?.Address,
-                                                businessId: customer.Counteragent?.Code,
-                                                internalCode: customer.Counteragent?.AccountingReasonCode,
-                                                addressIndex: customer.Counteragent?.FullAddressPostCode,
-                                                addressCountry: customer.Counteragent?.FullAddressCountry,
-                                                addressRegion: customer.Counteragent?.FullAddressRegion,
-                                                addressCity: customer.Counteragent?.FullAddressCity,
-                                                addressStreet: customer.Counteragent?.FullAddressStreet,
-                                                addressHouse: customer.Counteragent?.FullAddressHouse
+                                                code: customer.Counteragent?.Code,
+                                                accountingReasonCode: customer.Counteragent?.AccountingReasonCode,
+                                                fullAddressIndex: customer.Counteragent?.FullAddressPostCode,
+                                                fullAddressCountry: customer.Counteragent?.FullAddressCountry,
+                                                fullAddressRegion: customer.Counteragent?.FullAddressRegion,
+                                                fullAddressCity: customer.Counteragent?.FullAddressCity,
+                                                fullAddressStreet: customer.Counteragent?.FullAddressStreet,
+                                                fullAddressHouse: customer.Counteragent?.FullAddressHouse
                                             ));
             SetCurrentVatInvoiceParameters(vatInvoiceParameters);
             // The payment sum is recalculated before saving because the invoice settings can
@@ -421,7 +425,7 @@ namespace IxteMex.Controllers
                 using (var messages = new Subject<string> ())
                 using (var childOrderWithLock = GetChildOrderWithLock(selectedGuestId, guestSum, token, order, messages))
 
-                    ViewManager.TryNavigateToCashPageOrBackSafe(childOrderWithLock.Target, lockOrder: false, showOrderListMenu: true, isInDialogMode: false, lockedObjectsToken: childOrderWithLock.LockedObjects, companyDetailsFromPath: null, messageOnEmptyCash: null, forceClose: null, callingOrderId: orderId);
+                    ViewManager.TryNavigateToCashPageOrBackSafe(childOrderWithLock.Target, true, true, false, childOrderWithLock.LockedObjects, splitPaymentParentOrderId: orderId);
             }
             catch (FrontConnectionException)
             {
@@ -445,13 +449,10 @@ namespace IxteMex.Controllers
 
         private static ILockHolder<IBaseOrderBuilder> GetChildOrderWithLock(Guid selectedGuestId, decimal guestSum, ILockedObjectsToken token, IBaseOrderEntity order, ISubject<string> messages)
         {
-            // Cancelling is disabled because a split that has started cannot be interrupted
-            // halfway.
             return ViewManager.ExecuteWithProgressBar(
                 () => Services.Orders.CreateChildOrderForGuest(order, selectedGuestId, guestSum, token, messages.OnNext),
                 PaymentPageLocalResources.OrderSplitInProgress,
-                messages,
-                isCancelEnabled: false);
+                messages);
         }
 
         private static string BuildCannotSplitItemsMessage(IReadOnlyCollection<IRootOrderItem> nonSplittedItems)

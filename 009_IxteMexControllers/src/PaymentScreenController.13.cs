@@ -120,7 +120,7 @@ namespace IxteMex.Controllers
                     Services.Orders.ProcessOrderCloseValidating(Model.OrderBuilder, orderCloseParams, LockedEntities.LockedObjects);
                     OnBeforeDoChequeIfRequired(changeProgressBarMessage, nameof(PrintFiscalChequeBeforePayment));
                     Services.Orders.ProcessPrintFiscalChequeBeforePaymentOrder(Model.OrderBuilder, CafeSession, orderCloseParams, LockedEntities.LockedObjects,
-                        ViewManager.CallerDeterminator, changeProgressBarMessage: changeProgressBarMessage);
+                        ViewManager.CallerDeterminator, suggestRepeatOnError: true, changeProgressBarMessage: changeProgressBarMessage);
                 });
                 // Runs only when the background task faults; t.Exception is an AggregateException,
                 // so its inner exception is handed on to the error handler.

@@ -52,10 +52,10 @@ namespace IxteMex.Controllers
 				var taxationSystem = model.GetTaxationSystemFor(orderBuilder.Id);
 				var authData = Services.DataFactory.CreateAuthData(CurrentUser);
 				var selectedGuestId = model.CurrentSplitInfo.SelectedItem.Guest.Id;
-				IExternalDevice externalCashDrawer = null;
+				ICashDrawer externalCashDrawer = null;
 				// The drawer is chosen before any change is made, so cancelling the choice leaves
 				// the order untouched.
-				var hasUserSelectedPaymentItems = model.PaymentItems.Where(p => p.CurrentSum > 0).Any(p => p.Type.OpenCashDrawerOnPay);
+				var hasUserSelectedPaymentItems = model.PaymentItems.Where(p => p.Sum > 0).Any(p => p.Type.OpenCashDrawerOnPay);
 				if (hasUserSelectedPaymentItems && Services.CashDrawers.UseCashDrawersMapping)
 				{
 					var linkedMonitors = Services.CashDrawers.GetLinkedCashDrawers(cashRegister, authData.User);
@@ -116,8 +116,8 @@ namespace IxteMex.Controllers
 				// Discount payments are excluded here and passed separately below. Ordering by
 				// !IsDiscount puts payments whose type is a discount first.
 				var paymentItems = model.PaymentItems
-					.Where(p => p.CurrentSum > 0)
-					.Where(p => !p.IsDiscount())
+					.Where(p => p.Sum > 0)
+					.Where(p => !p.Type.IsDiscount())
 					.Select(p => p.Item)
 					.OrderBy(p => !p.Type.IsDiscount())
 					.ToList();
@@ -129,7 +129,7 @@ namespace IxteMex.Controllers
 				}
 
 				var hasLoyaltyItems = model.PaymentItems
-					.Where(p => !p.IsDiscount())
+					.Where(p => !p.Type.IsDiscount())
 					.Where(p => p.Kind == PaymentKind.Loyalty)
 					.Sum(p => p.Sum);
 
@@ -163,14 +163,14 @@ namespace IxteMex.Controllers
 					if (MessageBox.ShowCheckPermission(Permission.CAN_AUTHORIZE_EMERGENCY_CANCEL, string.Format(PrepayLocalResources.CheckPermissionToPrepayFailedOrderOnOtherCR, Permission.CAN_AUTHORIZE_EMERGENCY_CANCEL.GetLocalName())) == null) return;
 				}
 
-				string chequeAdditionalInfo = null;
+				ChequeAdditionalInfo chequeAdditionalInfo = null;
 
 				// Contact details for the receipt are asked only when a selected payment prints a
 				// cheque. Cancelling the popup aborts the whole split.
 				if (cashRegister.IsOfdVersionHigher10 ||
 					(cashRegister.IsChequeSendingSupported() && model.Order.RestaurantSection.ChequeReceiveType != ChequeReceiveType.PRINT))
 				{
-					if (model.PaymentItems.Where(p => p.CurrentSum > 0).Any(item => item.Type.PrintCheque))
+					if (model.PaymentItems.Where(p => p.Sum > 0).Any(item => item.Type.PrintCheque))
 					{
 						chequeAdditionalInfo = ViewManager.ShowChequeAdditionalInfoPopup(model.Order.RestaurantSection.ChequeReceiveType,
 							model.Order.RestaurantSection.ChequeReceiveDefaultEmail, model.OrderBuilder.GetChequeAdditionalInfo(), false,
@@ -232,7 +232,7 @@ namespace IxteMex.Controllers
 							}
 
 							var orderExceptPayments = orderBuilder.GetWithoutPayments();
-							var discountItems = model.PaymentItems.Where(p => p.IsDiscount());
+							var discountItems = model.PaymentItems.Where(p => p.Type.IsDiscount());
 
 							// Discounts filtered to the selected guest go to that guest. All
 							// others are passed as order-wide discounts.
@@ -345,7 +345,7 @@ namespace IxteMex.Controllers
 						if (changeSum > 0)
 						{
 							PaymentScreenController.OrderPayController.ProcessChangeInternal(
-								model, LockedObjectsToken, changeSum, paymentItems, cashRegister);
+								model, LockedObjectsToken, changeSum, paymentItems, cashRegister, GetAvailableDonationsForChange(paymentItems), selectedGuestId);
 						}
 					}
 

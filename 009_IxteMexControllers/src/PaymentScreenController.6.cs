@@ -107,8 +107,8 @@ namespace IxteMex.Controllers
           Log.WarnFormat("Repeat payment of order number {0} [{1}] requested.", baseOrder.Number, baseOrder.Id);
           // Not-processed payments are removed before processed ones are deleted, and the model is
           // refreshed only after both, so the repeat starts from a clean payment list.
-          notProcessedPayments.ForEach(payment => model.RemovePayment(payment.Id, LockedObjectsToken));
-          processedPayments.ForEach(payment => model.DeletePayment(payment.Id, LockedObjectsToken));
+          notProcessedPayments.ForEach(payment => paymentOperationsController.RemovePaymentItemSync(model, payment, LockedObjectsToken));
+          processedPayments.ForEach(payment => paymentOperationsController.RemovePaymentItemSync(model, payment, LockedObjectsToken));
           ModelUpdate();
           // After rollback the single invoice parameters may be gone while organization details
           // remain; they are rebuilt here, otherwise any leftover invoice parameters are cleared.
@@ -229,6 +229,20 @@ namespace IxteMex.Controllers
     /// confirms. Returns false only when the cashier cancels; with nothing to reset it returns true
     /// without asking.
     /// </summary>
+    private void ResetDetailedOrganizationDetails()
+    {
+      // As TryResetDetailedOrganizationDetails for every split guest, without asking: the failed
+      // payment was already reported.
+      if (model.CurrentSplitInfo == null)
+        return;
+      foreach (var item in model.CurrentSplitInfo.Items)
+      {
+        item.OrganizationDetailsInfo = null;
+        item.IsNeedPrintEInvoiceCheque = true;
+      }
+      model.OrderBuilder.DetailedVatInvoiceParameters = null;
+    }
+
     private bool TryResetDetailedOrganizationDetails(IReadOnlyCollection<IBaseOrderGuest> excludedGuests)
     {
       if (model.CurrentSplitInfo == null)
@@ -335,8 +349,8 @@ namespace IxteMex.Controllers
       var cashRegister = model.GetCashRegisterFor(model.Order.Id);
       // The drawer question is asked only when the register checks the drawer and it is open, and
       // this can stop navigation.
-      var needToAskForDrawer = cashRegister.CheckCashDrawer && cashRegister.IsDrawerOpened();
-      var canNavigateFrom = CanNavigateFrom(cashRegister, needToAskForDrawer, CurrentUser, isSyncPayment: true);
+      var needToAskForDrawer = cashRegister.CheckCashDrawer && cashRegister.IsDrawerOpened(null);
+      var canNavigateFrom = CanNavigateFrom(cashRegister, needToAskForDrawer, CurrentUser);
 
       if (canNavigateFrom)
       {
@@ -384,8 +398,9 @@ namespace IxteMex.Controllers
               model.ChangeSum,
               changePaymentType,
               true,
+              true,
               token: token,
-              deliveryAdditionalPaymentData: model.DeliveryAdditionalPaymentData);
+              deliveryAdditionalPaymentInfo: model.DeliveryAdditionalPaymentData);
             if (!result)
             {
               ViewManager.NavigateBackSafe();
@@ -413,8 +428,9 @@ namespace IxteMex.Controllers
                   0,
                   null,
                   true,
+                  true,
                   token: token,
-                  deliveryAdditionalPaymentData: model.DeliveryAdditionalPaymentData);
+                  deliveryAdditionalPaymentInfo: model.DeliveryAdditionalPaymentData);
               if (!result)
               {
                 ViewManager.NavigateBackSafe();
@@ -452,9 +468,8 @@ namespace IxteMex.Controllers
           var editOrder = (IDeliveryOrderEntity)model.OrderBuilder.ToBaseOrder();
 
           ViewManager.NavigateToDeliveryEdit(
-            baseOrder: editOrder, 
-            customer: editOrder.Delivery.GetCustomer(), 
-            fromConfirmPaymentScreen: false);
+            order: editOrder, 
+            customer: editOrder.Delivery.GetCustomer());
         }
         else
         {

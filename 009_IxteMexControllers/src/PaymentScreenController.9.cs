@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using Brarovo.CashServer.Services.Data.Discounts;
 using Brarovo.Data;
 using IxteMex.Common.Ui.MvcFramework.ModelInterfaces.Payment;
 using IxteMex.Controllers.Core;
@@ -331,7 +332,7 @@ namespace IxteMex.Controllers
 			{
 				try
 				{
-					var item = type.Discount.CreateDiscountItem();
+					var item = type.Discount.CreateDiscountItem(DiscountSource.Auto, null);
 					// Adds the discount only if it is not already there, so choosing the same
 					// payment type again does not stack the discount.
 					Controller.Services.Discounts.AddOrderDiscountItemIfNotExists(orderBuilder, item);

@@ -34,7 +34,7 @@ namespace IxteMex.Controllers {
             private bool PayOrder(IReadOnlyCollection<ILockable> lockingEntities, ILockedObjectsToken token) {
                 BehaviorSubject<string> changeText = new BehaviorSubject<string>(PaymentPageLocalResources.ExecutingPaymentOperation);
                 SetStartState(changeText);
-                IProfiler profiler = Profiler.Start(ControllersConst.PaymentOrderTotalCategory, Model.Order.Id.ToString());
+                IProfiler profiler = Profiler.Start("PaymentOrder.Total", Model.Order.Id.ToString());
                 if (!ProceedBeforeOrderPayment(token)) {
                     BrarovoActivity.SetFailureReason("ProceedBeforeOrderPayment hasErrors - returned false");
                     DisposeState();
@@ -43,7 +43,7 @@ namespace IxteMex.Controllers {
                 AutoServicePrintTimeOption? autoPrintTimeOption = Model.OrderBuilder.RestaurantSection.AutoServicePrintOnPay;
                 // On success this sets CanPayAuth and ExternalCashDrawer. The drawer opening and
                 // delivery handling later depend on both.
-                if (!CanCloseOrder(Model, CafeSession, autoPrintTimeOption, changeText.OnNext, currentUser, token, out CanPayAuth, out ExternalCashDrawer, ModelUpdate)) {
+                if (!CanCloseOrder(Model, CafeSession, autoPrintTimeOption, changeText.OnNext, currentUser, token, out CanPayAuth, out ExternalCashDrawer, ModelUpdate, false)) {
                     DisposeState();
                     return false;
                 }

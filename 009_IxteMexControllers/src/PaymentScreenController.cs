@@ -429,10 +429,8 @@ namespace IxteMex.Controllers
 						if (!@lock.IsSuccessLock)
 							return;
 
-						ViewManager.TryNavigateToCashPageOrBackSafe(parentOrderEntity.CreateBuilder(), 
-							lockedObjectsToken: @lock.LockedObjects,
-							deliveryData: model.DeliveryAdditionalPaymentData,
-							parentOrderId: null);
+						ViewManager.TryNavigateToCashPageOrBackSafe(parentOrderEntity.CreateBuilder(), true, true, false,
+							@lock.LockedObjects, model.DeliveryAdditionalPaymentData);
 					}
 				}
 				else
