@@ -65,6 +65,12 @@ namespace Brarovo.Data
             Exchange,
             FeesPayment,
             HealthService,
+            // The receiving and correspondent kinds of a line that API V9 plug-ins name (its ChequeTransferType).
+            ReceivingPayment = 30,
+            ReceivingPaymentAgent = 31,
+            CorrespondentWriteOff = 32,
+            CorrespondentPrepayment = 33,
+            CorrespondentAcquisition = 34,
         }
     }
 }

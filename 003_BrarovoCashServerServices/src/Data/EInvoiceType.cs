@@ -15,5 +15,9 @@ namespace Brarovo.CashServer.Services.Data
 		// The e-invoice print forms 005's CashRegisterService names (a coupon cheque when one is asked for, else an invoice).
 		Coupon,
 		Invoice,
+		// The e-invoice kinds by country that API V9 plug-ins name (its EInvoiceType).
+		UA = 8,
+		TR = 9,
+		PL = 10,
 	}
 }

@@ -224,7 +224,7 @@ namespace IxteMex.Api.V9.Extensions
 				throw new ArgumentNullException(nameof(extensions));
 			}
 
-			return new IxteMexApiV9::IxteMex.Api.Data.Device.CashRegisterChequeExtensions(extensions.BeforeCheque, extensions.AfterCheque, extensions.PastOrderId, extensions.PastOrderNumber);
+			return new IxteMexApiV9::IxteMex.Api.Data.Device.CashRegisterChequeExtensions(extensions.BeforeCheque.Select(markup => new IxteMexApiV9::IxteMex.Api.Data.Print.Document { Markup = markup }).ToList(), extensions.AfterCheque.Select(markup => new IxteMexApiV9::IxteMex.Api.Data.Print.Document { Markup = markup }).ToList(), extensions.PastOrderId, extensions.PastOrderNumber);
 		}
 
 		/// <summary>
@@ -235,10 +235,10 @@ namespace IxteMex.Api.V9.Extensions
 		{
 			switch (type)
 			{
-				case Brarovo.CashServer.Services.Data.AgentTasks.FfdDocumentType.Cheque:      return FfdDocumentType.Cheque;
-				case Brarovo.CashServer.Services.Data.AgentTasks.FfdDocumentType.ReturnCheque: return FfdDocumentType.ReturnCheque;
-				case Brarovo.CashServer.Services.Data.AgentTasks.FfdDocumentType.BuyCheque: return FfdDocumentType.BuyCheque;
-				case Brarovo.CashServer.Services.Data.AgentTasks.FfdDocumentType.ReturnBuyCheque: return FfdDocumentType.ReturnBuyCheque;
+				case Brarovo.CashServer.Services.Data.AgentTasks.FfdDocumentType.Sale:      return FfdDocumentType.Cheque;
+				case Brarovo.CashServer.Services.Data.AgentTasks.FfdDocumentType.SaleRefund: return FfdDocumentType.ReturnCheque;
+				case Brarovo.CashServer.Services.Data.AgentTasks.FfdDocumentType.Buy: return FfdDocumentType.BuyCheque;
+				case Brarovo.CashServer.Services.Data.AgentTasks.FfdDocumentType.BuyRefund: return FfdDocumentType.ReturnBuyCheque;
 			}
 			return null;
 		}
@@ -254,19 +254,19 @@ namespace IxteMex.Api.V9.Extensions
 			{
 				switch (type.Value)
 				{
-					case FfdDocumentType.Cheque     : return Brarovo.CashServer.Services.Data.AgentTasks.FfdDocumentType.Cheque;
-					case FfdDocumentType.ReturnCheque: return Brarovo.CashServer.Services.Data.AgentTasks.FfdDocumentType.ReturnCheque;
-					case FfdDocumentType.BuyCheque  : return Brarovo.CashServer.Services.Data.AgentTasks.FfdDocumentType.BuyCheque;
-					case FfdDocumentType.ReturnBuyCheque: return Brarovo.CashServer.Services.Data.AgentTasks.FfdDocumentType.ReturnBuyCheque;
+					case FfdDocumentType.Cheque     : return Brarovo.CashServer.Services.Data.AgentTasks.FfdDocumentType.Sale;
+					case FfdDocumentType.ReturnCheque: return Brarovo.CashServer.Services.Data.AgentTasks.FfdDocumentType.SaleRefund;
+					case FfdDocumentType.BuyCheque  : return Brarovo.CashServer.Services.Data.AgentTasks.FfdDocumentType.Buy;
+					case FfdDocumentType.ReturnBuyCheque: return Brarovo.CashServer.Services.Data.AgentTasks.FfdDocumentType.BuyRefund;
 				}
 			}
 
 			if (task.IsRefund)
 			{
-				return task.IsBuy ? Brarovo.CashServer.Services.Data.AgentTasks.FfdDocumentType.ReturnBuyCheque : Brarovo.CashServer.Services.Data.AgentTasks.FfdDocumentType.ReturnCheque;
+				return task.IsBuy ? Brarovo.CashServer.Services.Data.AgentTasks.FfdDocumentType.BuyRefund : Brarovo.CashServer.Services.Data.AgentTasks.FfdDocumentType.SaleRefund;
 			}
 			
-			return task.IsBuy ? Brarovo.CashServer.Services.Data.AgentTasks.FfdDocumentType.BuyCheque : Brarovo.CashServer.Services.Data.AgentTasks.FfdDocumentType.Cheque;
+			return task.IsBuy ? Brarovo.CashServer.Services.Data.AgentTasks.FfdDocumentType.Buy : Brarovo.CashServer.Services.Data.AgentTasks.FfdDocumentType.Sale;
 		}
 
 		/// <summary>
@@ -349,7 +349,7 @@ namespace IxteMex.Api.V9.Extensions
 			return fiscalTags.Select(ConvertToBrarovo).ToList();
 		}
 
-		public static ChequeTask ConvertToBrarovo(this IxteMexApiV9::IxteMex.Api.Data.Device.Tasks.ChequeTask task, Guid deviceId)
+		public static Brarovo.Data.ChequeTask ConvertToBrarovo(this IxteMexApiV9::IxteMex.Api.Data.Device.Tasks.ChequeTask task, Guid deviceId)
 		{
 			if (task == null)
 			{
@@ -375,7 +375,7 @@ namespace IxteMex.Api.V9.Extensions
 
 			// The constructor receives null where the other task constructors also take null after
 			// the device id; the cash payment is assigned again in the initializer.
-			var result = new ChequeTask(task.Id, deviceId, null, task.IsRefund, task.IsCancellation, task.CashPayment, task.OrderId)
+			var result = new Brarovo.Data.ChequeTask(task.Id ?? Guid.NewGuid(), deviceId, null, task.IsRefund, task.IsCancellation, task.CashPayment, task.OrderId)
 			{
 				CashPayment = task.CashPayment,
 				SettlementAddress = task.SettlementAddress,
@@ -392,14 +392,14 @@ namespace IxteMex.Api.V9.Extensions
 			result.ResultSum = task.ResultSum;
 			result.DiscountSum = task.DiscountSum;
 			result.IncreaseSum = task.IncreaseSum;
-			result.OrderNum = task.OrderNumber;
-			result.TableNum = task.TableNumber;
+			result.OrderNum = task.OrderNum;
+			result.TableNum = task.TableNum;
 			result.PrintNds = task.PrintVat;
 			result.PrintArticle    = task.PrintArticle;
 			result.TextAfterChequeString  = task.TextAfterCheque.ToString();
 			result.TextBeforeChequeString = task.TextBeforeCheque.ToString();
 			result.CashierName     = task.CashierName;
-			result.CashierId       = task.CashierId;
+			result.CashierId       = task.CashierId ?? Guid.Empty;
 			result.CashierTaxpayerId = task.CashierTaxpayerId;
 
 			// A cheque counts as a prepay cheque exactly when it references at least one
@@ -543,10 +543,11 @@ namespace IxteMex.Api.V9.Extensions
 				throw new ArgumentNullException(nameof(task));
 			}
 
-			return new DirectIoTask(deviceId, null, task.CommandCode, task.Parameters)
+			return new DirectIoTask(deviceId, null,
+				new Brarovo.Data.CommandExecute(task.CommandCode) { Parameters = task.Parameters?.Select(item => new Brarovo.Data.ParameterExecute(item.Key, item.Value)).ToList() })
 			{
 				CashierName = task.CashierName,
-				CashierId = task.CashierId,
+				CashierId = task.CashierId ?? Guid.Empty,
 				CashierTaxpayerId = task.CashierTaxpayerId
 			};
 		}
@@ -561,7 +562,7 @@ namespace IxteMex.Api.V9.Extensions
 			return new CheckFfd12MarkingTask(deviceId, null, ConvertToBrarovo(task.ChequeSale))
 			{
 				CashierName = task.CashierName,
-				CashierId = task.CashierId,
+				CashierId = task.CashierId ?? Guid.Empty,
 				CashierTaxpayerId = task.CashierTaxpayerId
 			};
 		}
@@ -586,7 +587,7 @@ namespace IxteMex.Api.V9.Extensions
 					NeedToCheckBillNumber = cashRegisterParameters.NeedToCheckBillNumber,
 					IsRegisterStatusSupported = cashRegisterParameters.IsRegisterStatusSupported,
 					PrintNonFiscalPrepayCheque = cashRegisterParameters.PrintNonFiscalPrepayCheque,
-					PrintDetailedChequeWithPrepay = cashRegisterParameters.PrintDetailedChequeWithPrepay,
+					PrintDatailedChequeWithPrepay = cashRegisterParameters.PrintDetailedChequeWithPrepay,
 					IsCustomDuplicateCheckSupported = cashRegisterParameters.IsCustomDuplicateCheckSupported,
 					IsBuyChequeSupported = cashRegisterParameters.IsBuyChequeSupported,
 					IsMultipleMarkingCodesPerUnitSupported = cashRegisterParameters.IsMultipleMarkingCodesPerUnitSupported
@@ -825,7 +826,7 @@ namespace IxteMex.Api.V9.Extensions
 			}
 
 			return new PrintTextTask(
-				task.Document,
+				new IxteMexApiV9::IxteMex.Api.Data.Print.Document { Markup = task.Document },
 				task.Id,
 				task.CashierName,
 				task.CashierId,
@@ -989,8 +990,8 @@ namespace IxteMex.Api.V9.Extensions
 		{
 			switch (type)
 			{
-				case CorrectionReason.Etc : return IxteMexApiV9::IxteMex.Api.Data.Device.Tasks.CorrectionReason.Etc;
-				case CorrectionReason.Order : return IxteMexApiV9::IxteMex.Api.Data.Device.Tasks.CorrectionReason.Order;
+				case CorrectionReason.OwnInitiative : return IxteMexApiV9::IxteMex.Api.Data.Device.Tasks.CorrectionReason.Etc;
+				case CorrectionReason.Warrant : return IxteMexApiV9::IxteMex.Api.Data.Device.Tasks.CorrectionReason.Order;
 				default: throw new ArgumentOutOfRangeException(nameof(type), type, null);
 			}
 		}
@@ -999,8 +1000,8 @@ namespace IxteMex.Api.V9.Extensions
 		{
 			switch (type)
 			{
-				case    IxteMexApiV9::IxteMex.Api.Data.Device.Tasks.CorrectionReason.Etc: return CorrectionReason.Etc;
-				case IxteMexApiV9::IxteMex.Api.Data.Device.Tasks.CorrectionReason.Order: return CorrectionReason.Order;
+				case    IxteMexApiV9::IxteMex.Api.Data.Device.Tasks.CorrectionReason.Etc: return CorrectionReason.OwnInitiative;
+				case IxteMexApiV9::IxteMex.Api.Data.Device.Tasks.CorrectionReason.Order: return CorrectionReason.Warrant;
 				default: throw new ArgumentOutOfRangeException(nameof(type), type, null);
 			}
 		}
@@ -1009,8 +1010,8 @@ namespace IxteMex.Api.V9.Extensions
 		{
 			switch (type)
 			{
-				case ChequeTransferType.Payment:                return IxteMexApiV9::IxteMex.Api.Data.Device.Tasks.ChequeTransferType.Payment;
-				case ChequeTransferType.PaymentAgent:           return IxteMexApiV9::IxteMex.Api.Data.Device.Tasks.ChequeTransferType.PaymentAgent;
+				case ChequeTransferType.PAYMENT:                return IxteMexApiV9::IxteMex.Api.Data.Device.Tasks.ChequeTransferType.Payment;
+				case ChequeTransferType.PayingAgent:           return IxteMexApiV9::IxteMex.Api.Data.Device.Tasks.ChequeTransferType.PaymentAgent;
 				case ChequeTransferType.ReceivingPayment:       return IxteMexApiV9::IxteMex.Api.Data.Device.Tasks.ChequeTransferType.ReceivingPayment;
 				case ChequeTransferType.ReceivingPaymentAgent:  return IxteMexApiV9::IxteMex.Api.Data.Device.Tasks.ChequeTransferType.ReceivingPaymentAgent;
 				case ChequeTransferType.CorrespondentWriteOff:  return IxteMexApiV9::IxteMex.Api.Data.Device.Tasks.ChequeTransferType.CorrespondentWriteOff;
@@ -1024,8 +1025,8 @@ namespace IxteMex.Api.V9.Extensions
 		{
 			switch (type)
 			{
-				case IxteMexApiV9::IxteMex.Api.Data.Device.Tasks.ChequeTransferType.Payment:                return ChequeTransferType.Payment;
-				case IxteMexApiV9::IxteMex.Api.Data.Device.Tasks.ChequeTransferType.PaymentAgent:           return ChequeTransferType.PaymentAgent;
+				case IxteMexApiV9::IxteMex.Api.Data.Device.Tasks.ChequeTransferType.Payment:                return ChequeTransferType.PAYMENT;
+				case IxteMexApiV9::IxteMex.Api.Data.Device.Tasks.ChequeTransferType.PaymentAgent:           return ChequeTransferType.PayingAgent;
 				case IxteMexApiV9::IxteMex.Api.Data.Device.Tasks.ChequeTransferType.ReceivingPayment:       return ChequeTransferType.ReceivingPayment;
 				case IxteMexApiV9::IxteMex.Api.Data.Device.Tasks.ChequeTransferType.ReceivingPaymentAgent:  return ChequeTransferType.ReceivingPaymentAgent;
 				case IxteMexApiV9::IxteMex.Api.Data.Device.Tasks.ChequeTransferType.CorrespondentWriteOff:  return ChequeTransferType.CorrespondentWriteOff;
@@ -1119,7 +1120,7 @@ namespace IxteMex.Api.V9.Extensions
 			// Unlike the other enum mappers, an unknown or null status field does not throw. It
 			// returns the API enum's default value, so it can silently become whatever member sits
 			// at zero.
-			switch (type?._Value)
+			switch (type.ToString())
 			{
 				case "ErrorCode"                    : return IxteMexApiV9::IxteMex.Api.Data.Device.Tasks.CashRegisterStatusField.ErrorCode;
 				case "RegisterDateTime"             : return IxteMexApiV9::IxteMex.Api.Data.Device.Tasks.CashRegisterStatusField.RegisterDateTime;

@@ -8,7 +8,7 @@ namespace IxteMex.Api.Data.Device.Results
         {
         }
 
-        public CashRegisterVatData(Guid taxId, bool isTaxable, bool isCalculated, decimal taxPercent, string taxName)
+        public CashRegisterVatData(string taxId, bool isTaxable, bool isCalculated, decimal taxPercent, string taxName)
         {
             TaxId = taxId;
             IsTaxable = isTaxable;
@@ -17,11 +17,11 @@ namespace IxteMex.Api.Data.Device.Results
             TaxName = taxName;
         }
 
-        public decimal HaveTaxAmount { get; set; }
+        public bool HaveTaxAmount { get; set; }
 
         public decimal TaxAmount { get; set; }
 
-        public decimal HaveTaxableSum { get; set; }
+        public bool HaveTaxableSum { get; set; }
 
         public decimal TaxableSum { get; set; }
 
@@ -29,7 +29,7 @@ namespace IxteMex.Api.Data.Device.Results
 
         public bool IsCalculated { get; set; }
 
-        public Guid TaxId { get; set; }
+        public string TaxId { get; set; }
 
         public decimal TaxPercent { get; set; }
 

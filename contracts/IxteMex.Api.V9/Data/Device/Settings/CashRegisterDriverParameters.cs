@@ -22,5 +22,9 @@ namespace IxteMex.Api.Data.Device.Settings
         public bool PrintNonFiscalPrepayCheque { get; set; }
 
         public bool ZeroCashOnClose { get; set; }
+
+        public bool IsBuyChequeSupported { get; set; }
+
+        public bool IsMultipleMarkingCodesPerUnitSupported { get; set; }
     }
 }

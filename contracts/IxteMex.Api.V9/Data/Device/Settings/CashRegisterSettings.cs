@@ -3,7 +3,7 @@ using IxteMex.Api.Data.Device.Results;
 
 namespace IxteMex.Api.Data.Device.Settings
 {
-    public class CashRegisterSettings
+    public class CashRegisterSettings : DeviceSettings
     {
         public DeviceNumberSetting Font0Width { get; set; }
 

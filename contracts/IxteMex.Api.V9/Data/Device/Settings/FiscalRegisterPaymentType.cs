@@ -4,7 +4,7 @@ namespace IxteMex.Api.Data.Device.Settings
 {
     public class FiscalRegisterPaymentType
     {
-        public Guid Id { get; set; }
+        public string Id { get; set; }
 
         public string Name { get; set; }
     }

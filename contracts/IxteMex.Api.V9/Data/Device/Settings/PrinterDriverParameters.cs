@@ -8,11 +8,11 @@ namespace IxteMex.Api.Data.Device.Settings
 
         public int Font2Width { get; set; }
 
-        public int PageWidth { get; set; }
+        public int? PageWidth { get; set; }
 
-        public int PageHeight { get; set; }
+        public int? PageHeight { get; set; }
 
-        public int Dpi { get; set; }
+        public int? Dpi { get; set; }
 
         public int MarginLeft { get; set; }
 

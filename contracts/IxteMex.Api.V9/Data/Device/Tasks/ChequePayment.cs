@@ -4,7 +4,7 @@ namespace IxteMex.Api.Data.Device.Tasks
 {
     public class ChequePayment
     {
-        public ChequePayment(string name, decimal sum, Guid paymentRegisterId, bool isDefaultNonCash, string comment)
+        public ChequePayment(string name, decimal sum, string paymentRegisterId, bool isDefaultNonCash, string comment)
         {
             Name = name;
             Sum = sum;
@@ -17,7 +17,7 @@ namespace IxteMex.Api.Data.Device.Tasks
 
         public decimal Sum { get; set; }
 
-        public Guid PaymentRegisterId { get; set; }
+        public string PaymentRegisterId { get; set; }
 
         public bool IsDefaultNonCash { get; set; }
 

@@ -10,7 +10,7 @@ namespace IxteMex.Api.Data.Device.Tasks
         {
         }
 
-        public ChequeSale(string name, string code, decimal? price, decimal? amount, string guestName, int section, decimal? nds, decimal? discountSum, decimal? increaseSum, decimal? sum, string taxId, ChequeTransferType? transferType)
+        public ChequeSale(string name, string code, decimal? price, decimal? amount, string guestName, int section, decimal? nds, decimal? discountSum, decimal? increaseSum, decimal? sum, string taxId, ChequeTransferType transferType)
         {
             Name = name;
             Code = code;
@@ -26,7 +26,7 @@ namespace IxteMex.Api.Data.Device.Tasks
             TransferType = transferType;
         }
 
-        public List<ChequeSaleIdentifierCode> Codes { get; set; }
+        public List<List<ChequeSaleIdentifierCode>> Codes { get; set; }
 
         public IReadOnlyList<Guid> OrderItemIds { get; set; }
 
@@ -38,7 +38,7 @@ namespace IxteMex.Api.Data.Device.Tasks
 
         public int Section { get; set; }
 
-        public object Vat { get; set; }
+        public decimal? Vat { get; set; }
 
         public decimal? DiscountSum { get; set; }
 
@@ -58,15 +58,15 @@ namespace IxteMex.Api.Data.Device.Tasks
 
         public string CommodityCode { get; set; }
 
-        public object CommodityMark { get; set; }
+        public string CommodityMark { get; set; }
 
         public decimal? Discount { get; set; }
 
         public decimal? Increase { get; set; }
 
-        public ChequeTransferType? TransferType { get; set; }
+        public ChequeTransferType TransferType { get; set; }
 
-        public object ItemCategory { get; set; }
+        public string ItemCategory { get; set; }
 
         public Contractor Contractor { get; set; }
 
@@ -88,7 +88,7 @@ namespace IxteMex.Api.Data.Device.Tasks
 
         public bool IsSplitVat { get; set; }
 
-        public IMeasuringUnit MeasuringUnit { get; set; }
+        public MeasuringUnitInfo MeasuringUnit { get; set; }
 
         public decimal? Nds { get; set; }
 

@@ -93,11 +93,11 @@ namespace IxteMex.Api.Data.Device.Tasks
 
         public bool IsOfdElectronicChequeOnly { get; set; }
 
-        public int OfdPhoneNumber { get; set; }
+        public string OfdPhoneNumber { get; set; }
 
         public string OfdEmail { get; set; }
 
-        public FfdDocumentType? TaxationSystem { get; set; }
+        public TaxationSystem? TaxationSystem { get; set; }
 
         public string AdditionalChequeAttribute { get; set; }
 
@@ -105,7 +105,7 @@ namespace IxteMex.Api.Data.Device.Tasks
 
         public bool IsInternetPayment { get; set; }
 
-        public DocumentType DocumentType { get; set; }
+        public FfdDocumentType? DocumentType { get; set; }
 
         public decimal CreditSum { get; set; }
 

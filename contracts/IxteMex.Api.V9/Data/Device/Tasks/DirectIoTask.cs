@@ -1,20 +1,19 @@
 using System;
+using System.Collections.Generic;
 
 namespace IxteMex.Api.Data.Device.Tasks
 {
     public class DirectIoTask : CashRegisterTask
     {
-        public DirectIoTask(string commandCode, decimal value, Guid? id, string cashierName, Guid? cashierId, string cashierTaxpayerId)
+        public DirectIoTask(string commandCode, Dictionary<string, string> parameters, Guid? id, string cashierName, Guid? cashierId, string cashierTaxpayerId)
             : base(id, cashierName, cashierId, cashierTaxpayerId)
         {
             CommandCode = commandCode;
-            Value = value;
+            Parameters = parameters;
         }
 
         public string CommandCode { get; set; }
 
-        public object Parameters { get; set; }
-
-        public decimal Value { get; set; }
+        public Dictionary<string, string> Parameters { get; set; }
     }
 }

@@ -18,7 +18,7 @@ namespace IxteMex.Api.Data.Device.Tasks
             SettlementPlace = settlementPlace;
         }
 
-        public DocumentType DocumentType { get; set; }
+        public FfdDocumentType DocumentType { get; set; }
 
         public CorrectionReason CorrectionReason { get; set; }
 
@@ -32,11 +32,11 @@ namespace IxteMex.Api.Data.Device.Tasks
 
         public decimal ConsiderationSum { get; set; }
 
-        public DateTime DocumentDateTime { get; set; }
+        public string DocumentDateTime { get; set; }
 
-        public int DocumentNumber { get; set; }
+        public string DocumentNumber { get; set; }
 
-        public TaxationSystem TaxationSystem { get; set; }
+        public TaxationSystem? TaxationSystem { get; set; }
 
         public List<CashRegisterVatData> VatSum { get; set; }
 

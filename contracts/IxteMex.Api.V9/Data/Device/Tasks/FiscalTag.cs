@@ -4,9 +4,9 @@ namespace IxteMex.Api.Data.Device.Tasks
 {
     public class FiscalTag
     {
-        public string Code { get; set; }
+        public int Code { get; set; }
 
-        public decimal Value { get; set; }
+        public string Value { get; set; }
 
         public List<FiscalTag> ChildTags { get; set; }
     }
