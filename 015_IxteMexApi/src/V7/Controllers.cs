@@ -20,7 +20,7 @@ using IxteMex.Common.Core;
 using IxteMex.Common.MessageBox;
 using IxteMex.Controllers.Core;
 using Brarovo.Framework.Common;
-using ModelInterfaces = IxteMex.Common.MVCFramework.ModelInterfaces;
+using ModelInterfaces = IxteMex.Common.MvcFramework.ModelInterfaces;
 using IUser = IxteMexApiV7::IxteMex.Api.Data.Security.IUser;
 
 namespace IxteMex.Api.V7
@@ -71,6 +71,8 @@ namespace IxteMex.Api.V7
 		/// call throws InvalidOperationException.
 		/// </summary>
 		private bool IsBackground { get; }
+
+		private readonly Action<string> changeProgressBarMessage;
 
 
 		[Obsolete("Оставлено ради API оборудовния. Исправить в RMS-49151 и RMS-49136")]
@@ -162,7 +164,7 @@ namespace IxteMex.Api.V7
 			// The codes are a set, so fewer matches than distinct codes means at least one code is
 			// unknown; the message lists exactly those.
 			if (permissions.Length < permissionCodes.Length)
-				throw new ArgumentException("Permissions not found: " + permissionCodes.Except(permissions.Select(p => p.Code)).Join(), nameof(permissionCodes));
+				throw new ArgumentException("Permissions not found: " + permissionCodes.Except(permissions.Select(p => p.Code)).Join(", "), nameof(permissionCodes));
 
 			return UiDispatcher.Execute(() =>
 			{
@@ -264,7 +266,7 @@ namespace IxteMex.Api.V7
 
 			var inputTypeHints = new Dictionary<ModelInterfaces.InputTypes, string>();
 			if (settings.EnableNumericString)
-				inputTypeHints.Add(ModelInterfaces.InputTypes.NumericString, settings.TabTitleNumericString);
+				inputTypeHints.Add(ModelInterfaces.InputTypes.String, settings.TabTitleNumericString);
 			if (settings.EnableBarcode)
 				inputTypeHints.Add(ModelInterfaces.InputTypes.Barcode, settings.TabTitleBarcode);
 			if (settings.EnablePhone)
@@ -341,9 +343,8 @@ namespace IxteMex.Api.V7
 
 		public bool? ShowRetryIgnoreCancelPopup(string title, string message)
 		{
-			switch (Show(mb => mb.Show(message, title, MessageBoxButtons.IgnoreCancelTryAgain)))
+			switch (Show(mb => mb.Show(message, title, MessageBoxButtons.RetryIgnoreCancel)))
 			{
-				// The TryAgain button is read back as DialogResult.Retry here.
 				case DialogResult.Retry: return true;
 				case DialogResult.Ignore: return false;
 				default: return null;
@@ -404,6 +405,8 @@ namespace IxteMex.Api.V7
 		/// All message-box calls go through here so that the disposed and background checks run
 		/// before dispatching to the UI thread.
 		/// </summary>
+#if REPEAT_OF_PluginViewManager
+		// a repeat: the built copy stands in PluginViewManager.cs
 		private TResult Show<TResult>(Func<IxteMex.Common.Ui.MvcFramework.IMessageBox, TResult> func)
 		{
 			CheckNotDisposed();
@@ -420,6 +423,38 @@ namespace IxteMex.Api.V7
 				action(mb);
 				return Unit.Default;
 			});
+		}
+#endif
+
+		/// <summary>
+		/// The input popup of the dialog's type (as V9's ShowInputDialog opens it).
+		/// </summary>
+		private static IInputResult InvokeInputDialog(string title, InputDialogTypes type, int? initialValue)
+		{
+			return IxteMex.Common.MvcFramework.ViewManagerForApi.Instance.ShowInputPopup(title, type.ToString(), initialValue);
+		}
+
+		/// <summary>
+		/// The dialog's result as the plug-in sees it: a number, a card, or the entered text
+		/// (phone and barcode tabs); nothing (cancelled) or an unknown result is null.
+		/// </summary>
+		private static IInputDialogResult ConvertToV7InputResult(IInputResult result)
+		{
+			switch (result)
+			{
+				case NumberInputResult number:
+					return new NumberInputDialogResult(number.Number);
+				case CardInputResult card:
+					return card.ToApi();
+				case StringInputResult text:
+					return new StringInputDialogResult(text.Result);
+				case PhoneInputResult phone:
+					return new StringInputDialogResult(phone.PhoneNumber);
+				case BarcodeInputResult barcode:
+					return new StringInputDialogResult(barcode.Barcode);
+				default:
+					return null;
+			}
 		}
 
 		#endregion

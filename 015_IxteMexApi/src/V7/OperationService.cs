@@ -279,6 +279,12 @@ namespace IxteMex.Api.V7
 
         private readonly ExtensionPoints extensionPoint;
 
+        /// <summary>
+        /// The internal operation service of the same plug-in, extension point and locks (as V8-V10
+        /// wrap theirs): it resolves the caller's objects and runs the operations.
+        /// </summary>
+        private readonly OperationServiceInternal service;
+
         /// <summary>The caller's locks.</summary>
         private ILockedObjectsToken lockedObjectsToken;
 
@@ -317,6 +323,7 @@ namespace IxteMex.Api.V7
             this.plugin = plugin;
             this.extensionPoint = extensionPoint;
             this.lockedObjectsToken = lockedObjectsToken;
+            service = new OperationServiceInternal(plugin, extensionPoint, lockedObjectsToken);
             // Only a continuous service collects locks that outlive a single call; they are
             // released together in Dispose.
             if (isContinuous)
@@ -335,6 +342,7 @@ namespace IxteMex.Api.V7
                     return;
 
                 base.Dispose();
+                service.Dispose();
                 // The continuous locks exist only when the service was built with isContinuous
                 // set; otherwise the field is null and nothing more is released.
                 var locks = continuousLocks;
@@ -388,7 +396,7 @@ namespace IxteMex.Api.V7
 
         private static IEnumerable<Brarovo.CashServer.Services.Data.IPointOfSale> GetCurrentTerminalPointsOfSale()
         {
-            return Services.LocalDevices.GetLocalTerminalAssignedPointsOfSale();
+            return Services.LocalDevices.PointsOfSale;
         }
 
         private static Guid GetAgentId()
@@ -433,7 +441,7 @@ namespace IxteMex.Api.V7
         private static IEnumerable<IBaseOrderEntity> GetOrders()
         {
             return Services.FrontEntities.GetAll<IBaseOrderEntity>(
-                order => order.Status != OrderStatus.DELETED_WITHOUT_PRINTING);
+                order => order.Status != OrderStatus.DELETED);
         }
 
         /// <summary>
@@ -443,7 +451,7 @@ namespace IxteMex.Api.V7
         private static IBaseOrderEntity TryGetOrderById(Guid id)
         {
             var order = Services.FrontEntities.TryGet<IBaseOrderEntity>(id);
-            if (order == null || order.Status == OrderStatus.DELETED_WITHOUT_PRINTING)
+            if (order == null || order.Status == OrderStatus.DELETED)
                 return null;
             return order;
         }
@@ -466,7 +474,7 @@ namespace IxteMex.Api.V7
             if (key == null) throw new ArgumentNullException("key");
             var order = Services.FrontEntities.TryGet<IBaseOrderEntity>(orderId);
             if (order == null) return null;
-            return order.ExternalData.GetOrDefault(key);
+            return order.ExternalData.GetOrDefault(key)?.Data;
         }
 
         private static IReadOnlyList<IDonationType> GetDonationTypesCompatibleWith(IBaseOrderEntity order)
@@ -551,6 +559,73 @@ namespace IxteMex.Api.V7
             return modifierSchema.GroupModifiers.Where(
                 m => m.IsSplittable && Services.Products.IsValid(m, null, priceCategory, null, false));
         }
+
+        private IGroup GetTerminalsGroupSource(ITerminalsGroup terminalsGroup) => service.GetTerminalsGroupSource(terminalsGroup);
+
+        private static IEnumerable<Brarovo.CashServer.Services.Data.IPointOfSale> GetTerminalsGroupPointsOfSale(IGroup group) => OperationServiceInternal.GetTerminalsGroupPointsOfSale(group);
+
+        private ICashRegister GetCashRegisterInfoSource(ICashRegisterInfo cashRegister) => service.GetCashRegisterInfoSource(cashRegister);
+
+        private static Brarovo.CashServer.Services.Data.ICafeSession GetCafeSessionByCashRegister(ICashRegister cashRegister) => OperationServiceInternal.GetCafeSessionByCashRegister(cashRegister);
+
+        private Brarovo.CashServer.Services.Data.IPaymentType GetPaymentTypeSource(IPaymentType paymentType) => service.GetPaymentTypeSource(paymentType);
+
+        /// <summary>
+        /// Payment types that are not non-cash, or have no payment system, give an empty string.
+        /// </summary>
+        private static string GetPaymentSystemName(Brarovo.CashServer.Services.Data.IPaymentType paymentType)
+        {
+            var nonCashPaymentType = paymentType.BaseType as INonCashPaymentType;
+            return nonCashPaymentType?.PaymentSystem?.Name ?? string.Empty;
+        }
+
+        private void SendHrsCardTransactionToServer(Guid orderId, string guestName, string guestId, string roomNumber) => service.SendHrsCardTransactionToServer(orderId, guestName, guestId, roomNumber);
+
+        private static IPastOrder GetPastOrder(Guid orderId, int orderNumber) => OperationServiceInternal.GetPastOrder(orderId, orderNumber);
+
+        private IBaseOrderEntity GetOrderSource(IOrder order) => service.GetOrderSource(order);
+
+        /// <summary>
+        /// Compatible only when the terminal is known on the server and either no main terminal is
+        /// set for the group or this terminal is that main terminal.
+        /// </summary>
+        private static IHostTerminal GetLastChangedTerminal(IBaseOrderEntity order)
+        {
+            var terminal = Services.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.ITerminal>(order.LastChangedTerminalId);
+            var mainTerminalId = Services.Config.Group.Current.MainTerminal?.Id;
+            return new HostTerminal(order.LastChangedTerminalId)
+            {
+                Name = terminal?.FriendlyName,
+                SingleInstancePluginsCompatible = terminal != null && (mainTerminalId == null || mainTerminalId == terminal.Id)
+            };
+        }
+
+        private void StartService(Brarovo.CashServer.Services.Data.IUser user, IBaseOrderEntity order, IOrderServiceItem orderService) => service.StartService(user, order, orderService);
+
+        private void StopService(Brarovo.CashServer.Services.Data.IUser user, IBaseOrderEntity order, IOrderServiceItem orderService) => service.StopService(user, order, orderService);
+
+        private static byte[] GetOrganizationFingerprint() => OperationServiceInternal.GetOrganizationFingerprint();
+
+        private Brarovo.CashServer.Services.Data.Kitchen.IKitchenOrder GetKitchenOrderSource(IKitchenOrder order) => service.GetKitchenOrderSource(order);
+
+        private static bool ChangeKitchenOrderItemsProcessingStatus(Brarovo.CashServer.Services.Data.Kitchen.IKitchenOrder order, IReadOnlyList<IKitchenOrderCookingItem> cookingItems, IReadOnlyList<IKitchenOrderModifierItem> separateModifiers, KitchenOrderItemProcessingStatus newStatus)
+            => OperationServiceInternal.ChangeKitchenOrderItemsProcessingStatus(order, cookingItems, separateModifiers, newStatus);
+
+        private Brarovo.CashServer.Services.Data.IRole GetRoleSource(IRole role) => service.GetRoleSource(role);
+
+        /// <summary>The authenticated user opens a personal session of his own.</summary>
+        private static bool OpenPersonalSession(Brarovo.CashServer.Services.Data.IUser user, Brarovo.CashServer.Services.Data.IRole role) => OperationServiceInternal.OpenPersonalSession(user, role, user);
+
+        private static bool ClosePersonalSession(Brarovo.CashServer.Services.Data.IUser user) => OperationServiceInternal.ClosePersonalSession(user, user);
+
+        private Brarovo.CashServer.Services.Data.IUser GetUserSource(IUser user) => service.GetUserSource(user);
+
+        /// <summary>Only the user's active roles.</summary>
+        private static IEnumerable<Brarovo.CashServer.Services.Data.IRole> GetUserRoles(Brarovo.CashServer.Services.Data.IUser user) => user.GetActiveRoles();
+
+        private static IEnumerable<Brarovo.CashServer.Services.Data.IAllergenGroup> GetAllergenGroupsByOrderRootItem(IOrderRootItem orderRootItem) => OperationServiceInternal.GetAllergenGroupsByOrderRootItem(orderRootItem);
+
+        private static IEnumerable<Brarovo.CashServer.Services.Data.IAllergenGroup> GetAllergenGroupsByProductIds(Guid[] productIds) => OperationServiceInternal.GetAllergenGroupsByProductIds(productIds);
 
         #endregion
     }

@@ -48,7 +48,7 @@ namespace IxteMex.Api.V7 {
     using BrarovoServiceException = Brarovo.Data.BrarovoServiceException;
     using EntityEventType = Brarovo.CashServer.Services.EntityEventType;
     internal sealed partial class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal {
-        private static PastOrder GetPastOrder(Guid orderId, int orderNumber)
+        internal static PastOrder GetPastOrder(Guid orderId, int orderNumber)
         {
             try
             {
@@ -111,7 +111,7 @@ namespace IxteMex.Api.V7 {
             }
         }
 
-        private static bool ChangeKitchenOrderItemsProcessingStatus(IKitchenOrder order, IReadOnlyList<IxteMexApiV7::IxteMex.Api.Data.Kitchen.IKitchenOrderCookingItem> cookingItems, IReadOnlyList<IxteMexApiV7::IxteMex.Api.Data.Kitchen.IKitchenOrderModifierItem> separateModifiers, KitchenOrderItemProcessingStatus newStatus)
+        internal static bool ChangeKitchenOrderItemsProcessingStatus(IKitchenOrder order, IReadOnlyList<IxteMexApiV7::IxteMex.Api.Data.Kitchen.IKitchenOrderCookingItem> cookingItems, IReadOnlyList<IxteMexApiV7::IxteMex.Api.Data.Kitchen.IKitchenOrderModifierItem> separateModifiers, KitchenOrderItemProcessingStatus newStatus)
         {
             // Either list may be empty, but not both. Null elements are rejected next, before any
             // id is read.

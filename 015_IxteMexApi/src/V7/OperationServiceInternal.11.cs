@@ -272,7 +272,7 @@ namespace IxteMex.Api.V7
 			return result;
 		}
 
-		private static bool OpenPersonalSession(IUser authorizedUser, IRole role, IUser user)
+		internal static bool OpenPersonalSession(IUser authorizedUser, IRole role, IUser user)
 		{
 			// A null user means the authorized user acts on their own session.
 			user = user ?? authorizedUser;
@@ -327,7 +327,7 @@ namespace IxteMex.Api.V7
 			}
 		}
 
-		private static bool ClosePersonalSession(IUser authorizedUser, IUser user)
+		internal static bool ClosePersonalSession(IUser authorizedUser, IUser user)
 		{
 			// A null user means the authorized user closes their own session.
 			user = user ?? authorizedUser;
@@ -337,7 +337,7 @@ namespace IxteMex.Api.V7
 			return Services.Users.ClosePersonalSession(user, DateTime.Now, false);
 		}
 
-		private static IEnumerable<IAllergenGroup> GetAllergenGroupsByOrderRootItem(IOrderRootItem orderRootItem)
+		internal static IEnumerable<IAllergenGroup> GetAllergenGroupsByOrderRootItem(IOrderRootItem orderRootItem)
 		{
 			if (orderRootItem == null)
 				throw new ArgumentNullException(nameof(orderRootItem));
@@ -386,7 +386,7 @@ namespace IxteMex.Api.V7
 			return Array.Empty<IAllergenGroup>();
 		}
 
-		private static IEnumerable<IAllergenGroup> GetAllergenGroupsByProductIds(Guid[] productIds)
+		internal static IEnumerable<IAllergenGroup> GetAllergenGroupsByProductIds(Guid[] productIds)
 		{
 			return Services.AllergenGroup.GetAllergenGroupsForProducts(productIds);
 		}

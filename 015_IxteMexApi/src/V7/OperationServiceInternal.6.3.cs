@@ -468,7 +468,7 @@ namespace IxteMex.Api.V7 {
             get { return ServiceProviderFactory.PrinterService.Value; }
         }
 
-        private static ICafeSession GetCafeSessionByCashRegister(ICashRegister cashRegister) {
+        internal static ICafeSession GetCafeSessionByCashRegister(ICashRegister cashRegister) {
             // SingleOrDefault returns null when the register has no session and throws if more
             // than one session matches it.
             return Services.FrontEntities.GetAll<ICafeSession>(s => s.CashRegister.Id == cashRegister.Id).SingleOrDefault();

@@ -382,7 +382,7 @@ namespace IxteMex.Api.V7
 		}
 #endif
 
-		private void StartService(IUser user, IBaseOrderEntity order, IxteMexApiV7::IxteMex.Api.Data.Orders.IOrderServiceItem sourceService)
+		internal void StartService(IUser user, IBaseOrderEntity order, IxteMexApiV7::IxteMex.Api.Data.Orders.IOrderServiceItem sourceService)
 		{
 			// The order is locked before the status, permission and started checks, so no one can
 			// change it between the checks and the save.
@@ -406,7 +406,7 @@ namespace IxteMex.Api.V7
 			}
 		}
 
-		private void StopService(IUser user, IBaseOrderEntity order, IxteMexApiV7::IxteMex.Api.Data.Orders.IOrderServiceItem sourceService)
+		internal void StopService(IUser user, IBaseOrderEntity order, IxteMexApiV7::IxteMex.Api.Data.Orders.IOrderServiceItem sourceService)
 		{
 			using (var splitLock = GetLockSilent(order))
 			{
@@ -426,7 +426,7 @@ namespace IxteMex.Api.V7
 			}
 		}
 
-		private static byte[] GetOrganizationFingerprint()
+		internal static byte[] GetOrganizationFingerprint()
 		{
 			Brarovo.Data.ServerFingerPrintsInfo fingerPrintsInfo;
 			try
@@ -452,7 +452,7 @@ namespace IxteMex.Api.V7
 			}
 		}
 
-		private void SendHrsCardTransactionToServer(Guid orderId, string guestName, string guestId, string roomNumber)
+		internal void SendHrsCardTransactionToServer(Guid orderId, string guestName, string guestId, string roomNumber)
 		{
 			if (guestName == null)
 			{

@@ -143,7 +143,7 @@ namespace IxteMex.Api.V7
 
         private static IGroup GetHostTerminalsGroup() => Services.Config.Group.Current;
 
-        private static IEnumerable<IPointOfSale> GetTerminalsGroupPointsOfSale(IGroup group) => group.PointsOfSale;
+        internal static IEnumerable<IPointOfSale> GetTerminalsGroupPointsOfSale(IGroup group) => group.PointsOfSale;
 
         /// <summary>
         /// Deleted restaurant sections are left out, and so are their terminals in

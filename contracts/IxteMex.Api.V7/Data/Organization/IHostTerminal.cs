@@ -1,6 +1,10 @@
+using IxteMex.Api.Data.Common;
+
 namespace IxteMex.Api.Data.Organization
 {
-    public interface IHostTerminal
+    public interface IHostTerminal : IEntity
     {
+        string Name { get; }
+        bool SingleInstancePluginsCompatible { get; }
     }
 }
