@@ -236,9 +236,9 @@ namespace IxteMex.Api.V10Preview1.Extensions
         public static CashRegisterChequeExtensions ConvertToApi(this Brarovo.CashServer.Services.Data.CashRegisterChequeExtensions extensions)
         {
             if (extensions == null) throw new ArgumentNullException(nameof(extensions));
-            // Before- and after-cheque content and the past order reference are passed through as
-            // they are.
-            return new CashRegisterChequeExtensions(extensions.BeforeCheque, extensions.AfterCheque, extensions.PastOrderId, extensions.PastOrderNumber);
+            // Each before- and after-cheque element becomes the markup of a document; the past
+            // order reference is passed through as it is.
+            return new CashRegisterChequeExtensions(extensions.BeforeCheque.Select(markup => new Document { Markup = markup }).ToList(), extensions.AfterCheque.Select(markup => new Document { Markup = markup }).ToList(), extensions.PastOrderId, extensions.PastOrderNumber);
         }
 
         /// <summary>
@@ -264,13 +264,13 @@ namespace IxteMex.Api.V10Preview1.Extensions
             // must handle that case.
             switch (type)
             {
-                case AgentTasks.FfdDocumentType.SellReceipt:
+                case AgentTasks.FfdDocumentType.Sale:
                     return FfdDocumentType.SellReceipt;
-                case AgentTasks.FfdDocumentType.RefundSellReceipt:
+                case AgentTasks.FfdDocumentType.SaleRefund:
                     return FfdDocumentType.RefundSellReceipt;
-                case AgentTasks.FfdDocumentType.BuyReceipt:
+                case AgentTasks.FfdDocumentType.Buy:
                     return FfdDocumentType.BuyReceipt;
-                case AgentTasks.FfdDocumentType.RefundBuyReceipt:
+                case AgentTasks.FfdDocumentType.BuyRefund:
                     return FfdDocumentType.RefundBuyReceipt;
                 default:
                     return null;
@@ -288,13 +288,13 @@ namespace IxteMex.Api.V10Preview1.Extensions
                 switch (type.Value)
                 {
                     case FfdDocumentType.SellReceipt:
-                        return AgentTasks.FfdDocumentType.SellReceipt;
+                        return AgentTasks.FfdDocumentType.Sale;
                     case FfdDocumentType.RefundSellReceipt:
-                        return AgentTasks.FfdDocumentType.RefundSellReceipt;
+                        return AgentTasks.FfdDocumentType.SaleRefund;
                     case FfdDocumentType.BuyReceipt:
-                        return AgentTasks.FfdDocumentType.BuyReceipt;
+                        return AgentTasks.FfdDocumentType.Buy;
                     case FfdDocumentType.RefundBuyReceipt:
-                        return AgentTasks.FfdDocumentType.RefundBuyReceipt;
+                        return AgentTasks.FfdDocumentType.BuyRefund;
                 }
             }
 
@@ -303,11 +303,11 @@ namespace IxteMex.Api.V10Preview1.Extensions
             // SellReceipt.
             return task.IsRefund
                 ? !task.IsBuy
-                    ? AgentTasks.FfdDocumentType.RefundSellReceipt
-                    : AgentTasks.FfdDocumentType.RefundBuyReceipt
+                    ? AgentTasks.FfdDocumentType.SaleRefund
+                    : AgentTasks.FfdDocumentType.BuyRefund
                 : task.IsBuy
-                    ? AgentTasks.FfdDocumentType.BuyReceipt
-                    : AgentTasks.FfdDocumentType.SellReceipt;
+                    ? AgentTasks.FfdDocumentType.Buy
+                    : AgentTasks.FfdDocumentType.Sale;
         }
 
         /// <summary>
@@ -403,7 +403,7 @@ namespace IxteMex.Api.V10Preview1.Extensions
         /// <summary>
         /// Конвертирует данные задания api в cashserver api-представление
         /// </summary>
-        public static Brarovo.CashServer.Services.Data.FrontAgentMessages.ChequeTask ConvertToBrarovo(this ChequeTask task, Guid deviceId)
+        public static Data.ChequeTask ConvertToBrarovo(this ChequeTask task, Guid deviceId)
         {
             if (task == null) throw new ArgumentNullException(nameof(task));
 
@@ -423,8 +423,8 @@ namespace IxteMex.Api.V10Preview1.Extensions
 
             // The constructor gets null for the third argument. Storno mirrors IsRefund, so both
             // the refund flag and the storno flag carry the same value.
-            var chequeTask = new Brarovo.CashServer.Services.Data.FrontAgentMessages.ChequeTask(
-                task.Id, 
+            var chequeTask = new Data.ChequeTask(
+                task.Id ?? Guid.NewGuid(), 
                 deviceId,
                 null,
                 task.IsRefund,
@@ -443,14 +443,14 @@ namespace IxteMex.Api.V10Preview1.Extensions
                 ResultSum = task.ResultSum,
                 DiscountSum = task.DiscountSum,
                 IncreaseSum = task.IncreaseSum,
-                OrderNum = task.OrderNumber,
-                TableNum = task.TableNumber,
+                OrderNum = task.OrderNum,
+                TableNum = task.TableNum,
                 PrintNds = task.PrintVat,
                 PrintArticle = task.PrintArticle,
                 TextAfterChequeString = task.TextAfterCheque.ToString(),
                 TextBeforeChequeString = task.TextBeforeCheque.ToString(),
                 CashierName = task.CashierName,
-                CashierId = task.CashierId,
+                CashierId = task.CashierId ?? Guid.Empty,
                 CashierTaxpayerId = task.CashierTaxpayerId,
                 IsPrepay = task.PrepaymentIds.Count > 0,
                 PrepaymentSum = task.PrepaymentSum,
@@ -595,11 +595,13 @@ namespace IxteMex.Api.V10Preview1.Extensions
         {
             if (task == null) throw new ArgumentNullException(nameof(task));
 
-            // The second constructor argument is null, and the api task id is not passed on.
-            return new Brarovo.CashServer.Services.Data.FrontAgentMessages.DirectIoTask(deviceId, null, task.CommandCode, task.Parameters)
+            // The second constructor argument is null, and the api task id is not passed on. The
+            // command carries the code and its parameters as name/value pairs.
+            return new Brarovo.CashServer.Services.Data.FrontAgentMessages.DirectIoTask(deviceId, null,
+                new Data.CommandExecute(task.CommandCode) { Parameters = task.Parameters?.Select(item => new Data.ParameterExecute(item.Key, item.Value)).ToList() })
             {
                 CashierName = task.CashierName,
-                CashierId = task.CashierId,
+                CashierId = task.CashierId ?? Guid.Empty,
                 CashierTaxpayerId = task.CashierTaxpayerId
             };
         }
@@ -615,7 +617,7 @@ namespace IxteMex.Api.V10Preview1.Extensions
             return new Brarovo.CashServer.Services.Data.FrontAgentMessages.CheckFfd12MarkingTask(deviceId, null, task.ChequeSale.ConvertToBrarovo())
             {
                 CashierName = task.CashierName,
-                CashierId = task.CashierId,
+                CashierId = task.CashierId ?? Guid.Empty,
                 CashierTaxpayerId = task.CashierTaxpayerId
             };
         }
@@ -1041,10 +1043,10 @@ namespace IxteMex.Api.V10Preview1.Extensions
         {
             switch (type)
             {
-                case Brarovo.CashServer.Services.Data.AgentTasks.CorrectionReason.ByOrder:
+                case Brarovo.CashServer.Services.Data.AgentTasks.CorrectionReason.Warrant:
                     return CorrectionReason.ByOrder;
 
-                case Brarovo.CashServer.Services.Data.AgentTasks.CorrectionReason.ByProvider:
+                case Brarovo.CashServer.Services.Data.AgentTasks.CorrectionReason.OwnInitiative:
                     return CorrectionReason.ByProvider;
 
                 default:
@@ -1057,10 +1059,10 @@ namespace IxteMex.Api.V10Preview1.Extensions
             switch (type)
             {
                 case CorrectionReason.ByOrder:
-                    return Brarovo.CashServer.Services.Data.AgentTasks.CorrectionReason.ByOrder;
+                    return Brarovo.CashServer.Services.Data.AgentTasks.CorrectionReason.Warrant;
 
                 case CorrectionReason.ByProvider:
-                    return Brarovo.CashServer.Services.Data.AgentTasks.CorrectionReason.ByProvider;
+                    return Brarovo.CashServer.Services.Data.AgentTasks.CorrectionReason.OwnInitiative;
 
                 default:
                     throw new ArgumentOutOfRangeException(nameof(type), type, null);
@@ -1071,16 +1073,16 @@ namespace IxteMex.Api.V10Preview1.Extensions
         {
             switch (type)
             {
-                case Data.ChequeSale.ChequeTransferType.BankPaymentAgent:
+                case Data.ChequeSale.ChequeTransferType.BankPayingAgent:
                     return ChequeTransferType.BankPaymentAgent;
 
-                case Data.ChequeSale.ChequeTransferType.BankPaymentSubAgent:
+                case Data.ChequeSale.ChequeTransferType.BankPayingSubagent:
                     return ChequeTransferType.BankPaymentSubAgent;
 
-                case Data.ChequeSale.ChequeTransferType.PaymentAgent:
+                case Data.ChequeSale.ChequeTransferType.PayingAgent:
                     return ChequeTransferType.PaymentAgent;
 
-                case Data.ChequeSale.ChequeTransferType.PaymentSubAgent:
+                case Data.ChequeSale.ChequeTransferType.PayingSubagent:
                     return ChequeTransferType.PaymentSubAgent;
 
                 case Data.ChequeSale.ChequeTransferType.Attorney:
@@ -1102,16 +1104,16 @@ namespace IxteMex.Api.V10Preview1.Extensions
             switch (type)
             {
                 case ChequeTransferType.BankPaymentAgent:
-                    return Data.ChequeSale.ChequeTransferType.BankPaymentAgent;
+                    return Data.ChequeSale.ChequeTransferType.BankPayingAgent;
 
                 case ChequeTransferType.BankPaymentSubAgent:
-                    return Data.ChequeSale.ChequeTransferType.BankPaymentSubAgent;
+                    return Data.ChequeSale.ChequeTransferType.BankPayingSubagent;
 
                 case ChequeTransferType.PaymentAgent:
-                    return Data.ChequeSale.ChequeTransferType.PaymentAgent;
+                    return Data.ChequeSale.ChequeTransferType.PayingAgent;
 
                 case ChequeTransferType.PaymentSubAgent:
-                    return Data.ChequeSale.ChequeTransferType.PaymentSubAgent;
+                    return Data.ChequeSale.ChequeTransferType.PayingSubagent;
 
                 case ChequeTransferType.Attorney:
                     return Data.ChequeSale.ChequeTransferType.Attorney;
@@ -1131,7 +1133,7 @@ namespace IxteMex.Api.V10Preview1.Extensions
         {
             // The value is matched by its string _Value. A null type or an unknown string gives
             // null, which callers replace with a default.
-            switch (type?._Value)
+            switch (type.ToString())
             {
                 case "BANK_PAYMENT_AGENT":
                     return FfdAgentType.BankPaymentAgent;
@@ -1196,7 +1198,7 @@ namespace IxteMex.Api.V10Preview1.Extensions
         public static TaxationSystem? ConvertToApi(this Brarovo.Data.TaxationSystem type)
         {
             // This matches by string _Value. A null or unknown value gives a null taxation system.
-            switch (type?._Value)
+            switch (type.ToString())
             {
                 case "COMMON":
                     return TaxationSystem.Common;
@@ -1253,9 +1255,9 @@ namespace IxteMex.Api.V10Preview1.Extensions
         /// </summary>
         public static CashRegisterStatusField ConvertToApi(this Brarovo.Data.CashRegisterStatusField type)
         {
-            // An unknown or null server field maps to ErrorCode instead of throwing. A new server
+            // An unknown server field maps to ErrorCode instead of throwing. A new server
             // field is therefore silently reported as ErrorCode until a case is added here.
-            switch (type?._Value)
+            switch (type.ToString())
             {
                 case "ErrorCode":
                     return CashRegisterStatusField.ErrorCode;
@@ -1506,13 +1508,13 @@ namespace IxteMex.Api.V10Preview1.Extensions
         {
             switch (type)
             {
-                case Brarovo.CashServer.Services.Data.EInvoiceType.ArrivalOrder:
+                case Brarovo.CashServer.Services.Data.EInvoiceType.CashlessOrCredit:
                     return IxteMexApiV10Preview1::IxteMex.Api.Data.Device.Tasks.EInvoiceType.CashlessOrCredit;
 
-                case Brarovo.CashServer.Services.Data.EInvoiceType.WriteOffOrder:
+                case Brarovo.CashServer.Services.Data.EInvoiceType.BothCashAndCashless:
                     return IxteMexApiV10Preview1::IxteMex.Api.Data.Device.Tasks.EInvoiceType.BothCashAndCashless;
 
-                case Brarovo.CashServer.Services.Data.EInvoiceType.EntryTransferOrder:
+                case Brarovo.CashServer.Services.Data.EInvoiceType.Cash:
                     return IxteMexApiV10Preview1::IxteMex.Api.Data.Device.Tasks.EInvoiceType.Cash;
 
                 default:
@@ -1525,13 +1527,13 @@ namespace IxteMex.Api.V10Preview1.Extensions
             switch (type)
             {
                 case IxteMexApiV10Preview1::IxteMex.Api.Data.Device.Tasks.EInvoiceType.CashlessOrCredit:
-                    return Brarovo.CashServer.Services.Data.EInvoiceType.ArrivalOrder;
+                    return Brarovo.CashServer.Services.Data.EInvoiceType.CashlessOrCredit;
 
                 case IxteMexApiV10Preview1::IxteMex.Api.Data.Device.Tasks.EInvoiceType.BothCashAndCashless:
-                    return Brarovo.CashServer.Services.Data.EInvoiceType.WriteOffOrder;
+                    return Brarovo.CashServer.Services.Data.EInvoiceType.BothCashAndCashless;
 
                 case IxteMexApiV10Preview1::IxteMex.Api.Data.Device.Tasks.EInvoiceType.Cash:
-                    return Brarovo.CashServer.Services.Data.EInvoiceType.EntryTransferOrder;
+                    return Brarovo.CashServer.Services.Data.EInvoiceType.Cash;
 
                 default:
                     throw new ArgumentOutOfRangeException(nameof(type), type, null);

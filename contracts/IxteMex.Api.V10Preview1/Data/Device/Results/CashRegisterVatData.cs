@@ -18,9 +18,9 @@ namespace IxteMex.Api.Data.Device.Results
             TaxName = taxName;
         }
 
-        public decimal HaveTaxAmount { get; set; }
+        public bool HaveTaxAmount { get; set; }
         public decimal TaxAmount { get; set; }
-        public decimal HaveTaxableSum { get; set; }
+        public bool HaveTaxableSum { get; set; }
         public decimal TaxableSum { get; set; }
         public bool IsTaxable { get; set; }
         public bool IsCalculated { get; set; }

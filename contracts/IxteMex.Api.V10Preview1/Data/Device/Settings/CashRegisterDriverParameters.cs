@@ -3,7 +3,7 @@ using System;
 namespace IxteMex.Api.Data.Device.Settings
 {
     [Serializable]
-    public class CashRegisterDriverParameters
+    public class CashRegisterDriverParameters : PrinterDriverParameters
     {
         public bool CanPrintText { get; set; }
         public bool ZeroCashOnClose { get; set; }

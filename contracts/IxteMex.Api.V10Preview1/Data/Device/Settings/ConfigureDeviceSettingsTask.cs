@@ -6,7 +6,7 @@ namespace IxteMex.Api.Data.Device.Settings
     [Serializable]
     public class ConfigureDeviceSettingsTask
     {
-        public ConfigureDeviceSettingsTask(Guid id, string cashierName, Guid cashierId, string cashierTaxpayerId)
+        public ConfigureDeviceSettingsTask(Guid? id, string cashierName, Guid? cashierId, string cashierTaxpayerId)
         {
             Id = id;
             CashierName = cashierName;
@@ -15,9 +15,9 @@ namespace IxteMex.Api.Data.Device.Settings
         }
 
         public List<DeviceSetting> Settings { get; set; }
-        public Guid Id { get; set; }
+        public Guid? Id { get; set; }
         public string CashierName { get; set; }
-        public Guid CashierId { get; set; }
+        public Guid? CashierId { get; set; }
         public string CashierTaxpayerId { get; set; }
     }
 }

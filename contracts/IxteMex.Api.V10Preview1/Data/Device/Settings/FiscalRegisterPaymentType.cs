@@ -5,7 +5,7 @@ namespace IxteMex.Api.Data.Device.Settings
     [Serializable]
     public class FiscalRegisterPaymentType
     {
-        public Guid Id { get; set; }
+        public string Id { get; set; }
         public string Name { get; set; }
     }
 }

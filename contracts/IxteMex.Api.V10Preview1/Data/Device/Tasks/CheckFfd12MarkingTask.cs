@@ -5,7 +5,7 @@ namespace IxteMex.Api.Data.Device.Tasks
     [Serializable]
     public class CheckFfd12MarkingTask
     {
-        public CheckFfd12MarkingTask(Guid id, string cashierName, Guid cashierId, string cashierTaxpayerId)
+        public CheckFfd12MarkingTask(Guid? id, string cashierName, Guid? cashierId, string cashierTaxpayerId)
         {
             Id = id;
             CashierName = cashierName;
@@ -14,9 +14,9 @@ namespace IxteMex.Api.Data.Device.Tasks
         }
 
         public string CashierName { get; set; }
-        public Guid CashierId { get; set; }
+        public Guid? CashierId { get; set; }
         public string CashierTaxpayerId { get; set; }
-        public Guid Id { get; set; }
+        public Guid? Id { get; set; }
         public ChequeSale ChequeSale { get; set; }
     }
 }

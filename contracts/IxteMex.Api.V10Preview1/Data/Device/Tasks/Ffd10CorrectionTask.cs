@@ -7,7 +7,7 @@ namespace IxteMex.Api.Data.Device.Tasks
     [Serializable]
     public class Ffd10CorrectionTask
     {
-        public Ffd10CorrectionTask(string settlementAddress, string settlementPlace, Guid id, string cashierName, Guid cashierId, string cashierTaxpayerId)
+        public Ffd10CorrectionTask(string settlementAddress, string settlementPlace, Guid? id, string cashierName, Guid? cashierId, string cashierTaxpayerId)
         {
             SettlementAddress = settlementAddress;
             SettlementPlace = settlementPlace;
@@ -30,9 +30,9 @@ namespace IxteMex.Api.Data.Device.Tasks
         public string DocumentNumber { get; set; }
         public TaxationSystem? TaxationSystem { get; set; }
         public List<CashRegisterVatData> VatSum { get; set; }
-        public Guid Id { get; set; }
+        public Guid? Id { get; set; }
         public string CashierName { get; set; }
-        public Guid CashierId { get; set; }
+        public Guid? CashierId { get; set; }
         public string CashierTaxpayerId { get; set; }
     }
 }

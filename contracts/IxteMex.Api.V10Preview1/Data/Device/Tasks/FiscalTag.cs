@@ -6,7 +6,7 @@ namespace IxteMex.Api.Data.Device.Tasks
     [Serializable]
     public class FiscalTag
     {
-        public string Code { get; set; }
+        public int Code { get; set; }
         public List<FiscalTag> ChildTags { get; set; }
         public string Value { get; set; }
     }

@@ -6,7 +6,7 @@ namespace IxteMex.Api.Data.Device.Tasks
     [Serializable]
     public class GetCashRegisterStatusTask
     {
-        public GetCashRegisterStatusTask(Guid id, string cashierName, Guid cashierId, string cashierTaxpayerId)
+        public GetCashRegisterStatusTask(Guid? id, string cashierName, Guid? cashierId, string cashierTaxpayerId)
         {
             Id = id;
             CashierName = cashierName;
@@ -15,9 +15,9 @@ namespace IxteMex.Api.Data.Device.Tasks
         }
 
         public IReadOnlyCollection<CashRegisterStatusField> StatusFields { get; set; }
-        public Guid Id { get; set; }
+        public Guid? Id { get; set; }
         public string CashierName { get; set; }
-        public Guid CashierId { get; set; }
+        public Guid? CashierId { get; set; }
         public string CashierTaxpayerId { get; set; }
     }
 }

@@ -5,7 +5,7 @@ namespace IxteMex.Api.Data.Device.Tasks
     [Serializable]
     public class PayInTask
     {
-        public PayInTask(decimal sum, Guid id, string cashierName, Guid cashierId, string cashierTaxpayerId)
+        public PayInTask(decimal sum, Guid? id, string cashierName, Guid? cashierId, string cashierTaxpayerId)
         {
             Sum = sum;
             Id = id;
@@ -15,9 +15,9 @@ namespace IxteMex.Api.Data.Device.Tasks
         }
 
         public decimal Sum { get; set; }
-        public Guid Id { get; set; }
+        public Guid? Id { get; set; }
         public string CashierName { get; set; }
-        public Guid CashierId { get; set; }
+        public Guid? CashierId { get; set; }
         public string CashierTaxpayerId { get; set; }
     }
 }

@@ -6,7 +6,7 @@ namespace IxteMex.Api.Data.Device.Tasks
     [Serializable]
     public class PrintTextTask
     {
-        public PrintTextTask(Document document, Guid id, string cashierName, Guid cashierId, string cashierTaxpayerId)
+        public PrintTextTask(Document document, Guid? id, string cashierName, Guid? cashierId, string cashierTaxpayerId)
         {
             Document = document;
             Id = id;
@@ -16,9 +16,9 @@ namespace IxteMex.Api.Data.Device.Tasks
         }
 
         public Document Document { get; set; }
-        public Guid Id { get; set; }
+        public Guid? Id { get; set; }
         public string CashierName { get; set; }
-        public Guid CashierId { get; set; }
+        public Guid? CashierId { get; set; }
         public string CashierTaxpayerId { get; set; }
     }
 }

@@ -5,7 +5,7 @@ namespace IxteMex.Api.Data.Device.Tasks
     [Serializable]
     public class XReportTask
     {
-        public XReportTask(Guid id, string cashierName, Guid cashierId, string cashierTaxpayerId)
+        public XReportTask(Guid? id, string cashierName, Guid? cashierId, string cashierTaxpayerId)
         {
             Id = id;
             CashierName = cashierName;
@@ -13,9 +13,9 @@ namespace IxteMex.Api.Data.Device.Tasks
             CashierTaxpayerId = cashierTaxpayerId;
         }
 
-        public Guid Id { get; set; }
+        public Guid? Id { get; set; }
         public string CashierName { get; set; }
-        public Guid CashierId { get; set; }
+        public Guid? CashierId { get; set; }
         public string CashierTaxpayerId { get; set; }
     }
 }

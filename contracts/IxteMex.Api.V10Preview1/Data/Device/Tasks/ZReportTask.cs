@@ -5,7 +5,7 @@ namespace IxteMex.Api.Data.Device.Tasks
     [Serializable]
     public class ZReportTask
     {
-        public ZReportTask(bool printCashRegisterTape, Guid id, string cashierName, Guid cashierId, string cashierTaxpayerId)
+        public ZReportTask(bool printCashRegisterTape, Guid? id, string cashierName, Guid? cashierId, string cashierTaxpayerId)
         {
             PrintCashRegisterTape = printCashRegisterTape;
             Id = id;
@@ -15,9 +15,9 @@ namespace IxteMex.Api.Data.Device.Tasks
         }
 
         public bool PrintCashRegisterTape { get; set; }
-        public Guid Id { get; set; }
+        public Guid? Id { get; set; }
         public string CashierName { get; set; }
-        public Guid CashierId { get; set; }
+        public Guid? CashierId { get; set; }
         public string CashierTaxpayerId { get; set; }
     }
 }
