@@ -13,6 +13,7 @@ namespace IxteMex.Api.V10Preview1.Device {
 	using IxteMexApiV10Preview1::IxteMex.Api;
 	internal abstract partial class DeviceWrapper : IxteMex.Api.Devices.IDeviceWrapper
 	{
+		private readonly IDevice device;
 		protected readonly Guid DeviceId;
 		protected readonly string FactoryCode;
 		protected readonly object TransactionOperationLock;

@@ -400,16 +400,16 @@ namespace IxteMex.Api.V10Preview1.Editors
             var code = product.Codes
                 .SelectMany(codesPerUnit => codesPerUnit)
                 .FirstOrDefault(candidate => candidate.Id == identifierCodeId);
-            // An id not found on the product ends the check without error, as does an already
-            // verified code.
-            if(code == null || code.Flags.Contain(IdentifierCodeFlags.IsVerified))
+            // An id not found on the product ends the check without error, as does a code flagged
+            // as requiring verification.
+            if(code == null || (code.Flags & Brarovo.CashServer.Services.Data.Orders.IdentifierCodeFlags.VerificationRequired) != 0)
                 // App itself verifies these codes
                 return;
 
             var handler = code.Handlers?.FirstOrDefault(item => item.SourceKey == sourceKey);
             // Only a handler with the same sourceKey can vouch for the code. Handlers from other
             // sources are ignored.
-            if(handler == null || !handler.Flags.Contain(IdentifierCodeHandlerFlags.SupportsVerification))
+            if(handler == null || (handler.Flags & Brarovo.CashServer.Services.Data.Orders.IdentifierCodeHandlerFlags.RequiresVerification) == 0)
                 throw new ConstraintViolationException("Identifier code does not support verification");
         }
 

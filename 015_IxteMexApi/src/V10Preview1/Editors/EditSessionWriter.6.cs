@@ -23,7 +23,7 @@ using IRootOrderItemStub = IxteMexApiV10Preview1::IxteMex.Api.Editors.Stubs.IOrd
 using ICommonEntity = Brarovo.CashServer.Services.Data.ICommonEntity;
 using IFrontEntity = Brarovo.CashServer.Services.Data.IFrontEntity;
 using AddressDto = IxteMexApiV10Preview1::IxteMex.Api.Data.Brd.AddressDto;
-using IRegion = IxteMexApiV10Preview1::IxteMex.Api.Data.Brd.IRegion;
+using IRegion = Brarovo.CashServer.Services.Data.IRegion;
 using Address = Brarovo.CashServer.Services.Data.Address;
 
 namespace IxteMex.Api.V10Preview1.Editors
@@ -191,11 +191,11 @@ namespace IxteMex.Api.V10Preview1.Editors
             }
 
             IRegion region = null;
-            // An empty region id means no region, so the address gets a null region instead of a
-            // lookup.
-            if (address.RegionId != Guid.Empty)
+            // No id or an empty region id means no region, so the address gets a null region
+            // instead of a lookup.
+            if (address.RegionId.GetValueOrDefault() != Guid.Empty)
             {
-                region = Services.ServerEntities.Get<IRegion>(address.RegionId);
+                region = Services.ServerEntities.Get<IRegion>(address.RegionId.Value);
             }
 
             // The address is always built with the main-address flag set to false, which the log
@@ -203,7 +203,7 @@ namespace IxteMex.Api.V10Preview1.Editors
             var result = new Address(address.Line1, address.Line2, address.House, address.Building,
                 address.Flat, address.Entrance, address.Floor, address.Doorphone, address.Index,
                 address.ExternalCartographyId, address.AdditionalInfo, address.StreetId, region,
-                false, address.Title, address.Subtitle, address.Distance);
+                false, address.Title, address.Subtitle, (int?)address.Distance);
 
             LogAddress(result);
 

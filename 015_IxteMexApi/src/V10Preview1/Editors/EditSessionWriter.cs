@@ -193,7 +193,7 @@ namespace IxteMex.Api.V10Preview1.Editors
             {
                 var groupBinding =
                     groupBindings.SingleOrDefault(
-                        x => x.GroupModifier != null && x.GroupModifier.Equals(parentGroup));
+                        x => x.ProductGroup != null && x.ProductGroup.Equals(parentGroup));
 
                 if (groupBinding == null)
                 {
@@ -203,7 +203,7 @@ namespace IxteMex.Api.V10Preview1.Editors
 
                 var childBinding =
                     groupBinding.ChildBindings.SingleOrDefault(
-                        x => x.ChildModifier != null && x.ChildModifier.Equals(product));
+                        x => x.Product != null && x.Product.Equals(product));
 
                 // Each branch that finds the item or schema in the reference data reports "cannot
                 // be applied"; otherwise the generic "cannot find" message is thrown.
@@ -213,7 +213,7 @@ namespace IxteMex.Api.V10Preview1.Editors
                     if (cookingItem is IProductOrderItemBuilder productOrderItem)
                     {
                         var children =
-                            Services.ServerEntities.GetAllNotDeleted<IProduct>().FirstOrDefault(p => p.Id == productOrderItem.ProductSize.Product.Id);
+                            Services.ServerEntities.GetAllNotDeleted<IProduct>().FirstOrDefault(p => p.Id == productOrderItem.Product.Id);
                         if (children != null)
                         {
                             throw new ConstraintViolationException(
@@ -222,7 +222,7 @@ namespace IxteMex.Api.V10Preview1.Editors
                     }
                     else if (cookingItem is ICompoundOrderItemBuilder compoundItem)
                     {
-                        var existingGroup = compoundItem.ModifierSchema.GroupModifiers.FirstOrDefault(gb => gb.GroupModifier == parentGroup);
+                        var existingGroup = compoundItem.ModifierSchema.GroupModifiers.FirstOrDefault(gb => gb.ProductGroup == parentGroup);
                         if (existingGroup != null)
                         {
                             throw new ConstraintViolationException(
@@ -239,7 +239,7 @@ namespace IxteMex.Api.V10Preview1.Editors
             {
                 // Without a parent group, the product is looked up among the simple modifier
                 // bindings, and at most one may match.
-                var simpleBinding = simpleBindings.SingleOrDefault(x => x.ChildModifier != null && x.ChildModifier.Equals(product));
+                var simpleBinding = simpleBindings.SingleOrDefault(x => x.Product != null && x.Product.Equals(product));
                 if (simpleBinding == null)
                 {
                     throw new ConstraintViolationException(
