@@ -460,7 +460,7 @@ namespace IxteMex.Api.V10Preview1.Extensions
             var agentId = ServiceFactory.Instance.Config.CashServerConfig.AgentId;
 
             // Only the document markup is forwarded, not the document object itself.
-            var taskResult = new DirectIoResult(agentId, DateTimeOffset.Now.ToUnixTimeMilliseconds(), Environment.MachineName, deviceId: deviceId, document: result.Document?.Markup, resultData: result.ResultData);
+            var taskResult = new DirectIoResult(agentId, DateTimeOffset.Now.ToUnixTimeMilliseconds(), Environment.MachineName, null, true, null, false, deviceId, document: result.Document?.Markup, resultData: result.ResultData);
 
             return taskResult;
         }
@@ -476,7 +476,7 @@ namespace IxteMex.Api.V10Preview1.Extensions
             // even if it is empty.
             var settings = result.Settings.Select(a => a.ConvertToBrarovo()).ToList();
 
-            var taskResult = new AutosearchDeviceSettingsResult(agentId, DateTimeOffset.Now.ToUnixTimeMilliseconds(), Environment.MachineName, deviceId: deviceId, settings: settings);
+            var taskResult = new AutosearchDeviceSettingsResult(agentId, DateTimeOffset.Now.ToUnixTimeMilliseconds(), Environment.MachineName, null, true, null, false, deviceId, settings: settings);
 
             return taskResult;
         }
@@ -488,7 +488,7 @@ namespace IxteMex.Api.V10Preview1.Extensions
 
             var agentId = ServiceFactory.Instance.Config.CashServerConfig.AgentId;
 
-            var taskResult = new ConfigureDeviceSettingsResult(agentId, DateTimeOffset.Now.ToUnixTimeMilliseconds(), Environment.MachineName, deviceId: deviceId, isSettingsConfigured: result.IsSettingsConfigured);
+            var taskResult = new ConfigureDeviceSettingsResult(agentId, DateTimeOffset.Now.ToUnixTimeMilliseconds(), Environment.MachineName, null, true, null, false, deviceId, isSettingsConfigured: result.IsSettingsConfigured);
 
             return taskResult;
         }
@@ -500,7 +500,7 @@ namespace IxteMex.Api.V10Preview1.Extensions
 
             var agentId = ServiceFactory.Instance.Config.CashServerConfig.AgentId;
 
-            var taskResult = new Brarovo.CashServer.Services.Data.AgentTasks.CheckFfd12MarkingResult(agentId, DateTimeOffset.Now.ToUnixTimeMilliseconds(), Environment.MachineName, deviceId: deviceId)
+            var taskResult = new Brarovo.CashServer.Services.Data.AgentTasks.CheckFfd12MarkingResult(agentId, DateTimeOffset.Now.ToUnixTimeMilliseconds(), Environment.MachineName, null, true, null, false, deviceId)
             {
                 IsOnlineValidationError = result.IsOnlineValidationError,
                 HaveOnlineValidationErrorDescription = !string.IsNullOrEmpty(result.OnlineValidationErrorDescription),
@@ -542,7 +542,7 @@ namespace IxteMex.Api.V10Preview1.Extensions
             var paymentsTypes = new List<FiscalRegisterPaymentTypeInfo>();
             var taxInfos = new List<FiscalRegisterTaxItem>();
 
-            var taskResult = new QueryInfoResult(agentId, DateTimeOffset.Now.ToUnixTimeMilliseconds(), Environment.MachineName, deviceId: deviceId)
+            var taskResult = new QueryInfoResult(agentId, DateTimeOffset.Now.ToUnixTimeMilliseconds(), Environment.MachineName, null, true, null, false, deviceId)
             {
                 PaymentTypesInfo = paymentsTypes,
                 TaxesInfo = taxInfos,
@@ -559,7 +559,7 @@ namespace IxteMex.Api.V10Preview1.Extensions
                 throw new ArgumentNullException(nameof(result));
 
             var agentId = ServiceFactory.Instance.Config.CashServerConfig.AgentId;
-            var taskResult = new ScaleWeightResult(agentId, DateTimeOffset.Now.ToUnixTimeMilliseconds(), Environment.MachineName, deviceId: deviceId, weight: result.Weight);
+            var taskResult = new ScaleWeightResult(agentId, DateTimeOffset.Now.ToUnixTimeMilliseconds(), Environment.MachineName, null, true, null, false, deviceId, weight: result.Weight);
 
             return taskResult;
         }
@@ -634,7 +634,7 @@ namespace IxteMex.Api.V10Preview1.Extensions
             // Tags must be non-null, and each tag is converted in its original order.
             var fiscalTags = result.Tags.Select(fiscalTag => fiscalTag.ConvertToBrarovo()).ToList();
 
-            var agentTaskResult = new GetFiscalTagsResult(agentId, DateTimeOffset.Now.ToUnixTimeMilliseconds(), Environment.MachineName, deviceId: deviceId, documentType: result.DocumentType, tags: fiscalTags);
+            var agentTaskResult = new GetFiscalTagsResult(agentId, DateTimeOffset.Now.ToUnixTimeMilliseconds(), Environment.MachineName, null, true, null, false, deviceId, documentType: result.DocumentType, tags: fiscalTags);
 
             return agentTaskResult;
         }
@@ -721,7 +721,7 @@ namespace IxteMex.Api.V10Preview1.Extensions
                 throw new ArgumentNullException(nameof(result));
 
             var agentId = ServiceFactory.Instance.Config.CashServerConfig.AgentId;
-            var taskResult = new SendPluResult(agentId, DateTimeOffset.Now.ToUnixTimeMilliseconds(), Environment.MachineName, deviceId: deviceId, success: result.Success)
+            var taskResult = new SendPluResult(agentId, DateTimeOffset.Now.ToUnixTimeMilliseconds(), Environment.MachineName, null, result.Success, null, false, deviceId)
             {
                 Results = result.ItemResults?.ConvertToBrarovo() ?? new List<SendPluItemResult>(),
             };

@@ -6,7 +6,7 @@ namespace IxteMex.Api.Data.Device.Results
     [Serializable]
     public class CashRegisterResult : PostResult
     {
-        public CashRegisterResult(decimal? cashSum, decimal? totalIncomeSum, int session, string serialNumber, string documentNumber, int saleNumber, int billNumber, string rtcDateTime, string documentSign, string fnSerialNumber, bool? nearPaperEnd)
+        public CashRegisterResult(decimal? cashSum, decimal? totalIncomeSum, int? session, string serialNumber, string documentNumber, int? saleNumber, int? billNumber, string rtcDateTime, string documentSign, string fnSerialNumber, bool? nearPaperEnd)
         {
             CashSum = cashSum;
             TotalIncomeSum = totalIncomeSum;
@@ -25,11 +25,11 @@ namespace IxteMex.Api.Data.Device.Results
         public string Message { get; set; }
         public decimal? CashSum { get; set; }
         public decimal? TotalIncomeSum { get; set; }
-        public int Session { get; set; }
+        public int? Session { get; set; }
         public string SerialNumber { get; set; }
         public string DocumentNumber { get; set; }
-        public int SaleNumber { get; set; }
-        public int BillNumber { get; set; }
+        public int? SaleNumber { get; set; }
+        public int? BillNumber { get; set; }
         public string RtcDateTime { get; set; }
         public string DocumentSign { get; set; }
         public string FnSerialNumber { get; set; }

@@ -3,7 +3,7 @@ using System;
 namespace IxteMex.Api.Data.Device.Results
 {
     [Serializable]
-    public class ErrorResult
+    public class ErrorResult : PostResult
     {
         public ErrorResult(string details)
         {
