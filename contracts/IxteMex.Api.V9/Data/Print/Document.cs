@@ -8,6 +8,11 @@ namespace IxteMex.Api.Data.Print
         /// <summary>The document markup: the root element of the print document.</summary>
         public XElement Markup { get; set; }
 
+        public static implicit operator Document(XElement markup)
+        {
+            return markup == null ? null : new Document { Markup = markup };
+        }
+
         /// <summary>Builds a document from the markup of an XML document.</summary>
         public static Document Parse(XDocument document)
         {

@@ -1,12 +1,17 @@
+using System;
+using System.Collections.Generic;
+using IxteMex.Api.Data.Device.Settings;
+
 namespace IxteMex.Api.Data.Device.Results
 {
+    [Serializable]
     public class AutosearchDeviceSettingsResult
     {
-        public AutosearchDeviceSettingsResult(object settings)
+        public AutosearchDeviceSettingsResult(List<DeviceSetting> settings)
         {
             Settings = settings;
         }
 
-        public object Settings { get; set; }
+        public List<DeviceSetting> Settings { get; set; }
     }
 }

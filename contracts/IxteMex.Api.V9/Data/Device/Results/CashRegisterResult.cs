@@ -1,14 +1,12 @@
+using System;
 using System.Collections.Generic;
 
 namespace IxteMex.Api.Data.Device.Results
 {
-    public class CashRegisterResult
+    [Serializable]
+    public class CashRegisterResult : PostResult
     {
-        public CashRegisterResult()
-        {
-        }
-
-        public CashRegisterResult(decimal? cashSum, decimal? totalIncomeSum, int session, string serialNumber, string documentNumber, int saleNumber, int billNumber, string rtcDateTime, string documentSign, string fnSerialNumber, bool nearPaperEnd)
+        public CashRegisterResult(decimal? cashSum, decimal? totalIncomeSum, int? session, string serialNumber, string documentNumber, int? saleNumber, int? billNumber, string rtcDateTime, string documentSign, string fnSerialNumber, bool? nearPaperEnd)
         {
             CashSum = cashSum;
             TotalIncomeSum = totalIncomeSum;
@@ -23,34 +21,21 @@ namespace IxteMex.Api.Data.Device.Results
             NearPaperEnd = nearPaperEnd;
         }
 
-        public bool Success { get; set; }
-
+        public CashRegisterResult() { }
         public string Message { get; set; }
-
         public decimal? CashSum { get; set; }
-
         public decimal? TotalIncomeSum { get; set; }
-
-        public int Session { get; set; }
-
+        public int? Session { get; set; }
         public string SerialNumber { get; set; }
-
         public string DocumentNumber { get; set; }
-
-        public int SaleNumber { get; set; }
-
-        public int BillNumber { get; set; }
-
-        public List<CashRegisterVatData> DailyVatTotalizers { get; set; }
-
-        public List<CashRegisterVatData> ChequeVatTotalizers { get; set; }
-
+        public int? SaleNumber { get; set; }
+        public int? BillNumber { get; set; }
         public string RtcDateTime { get; set; }
-
         public string DocumentSign { get; set; }
-
         public string FnSerialNumber { get; set; }
-
-        public bool NearPaperEnd { get; set; }
+        public bool? NearPaperEnd { get; set; }
+        public bool Success { get; set; }
+        public List<CashRegisterVatData> DailyVatTotalizers { get; set; }
+        public List<CashRegisterVatData> ChequeVatTotalizers { get; set; }
     }
 }

@@ -2,6 +2,7 @@ using System;
 
 namespace IxteMex.Api.Data.Device.Results
 {
+    [Serializable]
     public class CashRegisterVatData
     {
         public CashRegisterVatData()
@@ -18,21 +19,13 @@ namespace IxteMex.Api.Data.Device.Results
         }
 
         public bool HaveTaxAmount { get; set; }
-
         public decimal TaxAmount { get; set; }
-
         public bool HaveTaxableSum { get; set; }
-
         public decimal TaxableSum { get; set; }
-
         public bool IsTaxable { get; set; }
-
         public bool IsCalculated { get; set; }
-
         public string TaxId { get; set; }
-
         public decimal TaxPercent { get; set; }
-
         public string TaxName { get; set; }
     }
 }

@@ -1,5 +1,8 @@
+using System;
+
 namespace IxteMex.Api.Data.Device.Results
 {
+    [Serializable]
     public class CheckFfd12MarkingResult
     {
         public CheckFfd12MarkingResult(bool isOnlineValidationError, string onlineValidationErrorDescription, int? itemProcessCode, int? markingCodeType, int? markingParseResult, int? localValidateResult, int? onlineValidateResult, int? itemStatusCode)
@@ -15,19 +18,12 @@ namespace IxteMex.Api.Data.Device.Results
         }
 
         public bool IsOnlineValidationError { get; set; }
-
         public string OnlineValidationErrorDescription { get; set; }
-
         public int? ItemProcessCode { get; set; }
-
         public int? MarkingCodeType { get; set; }
-
         public int? MarkingParseResult { get; set; }
-
         public int? LocalValidateResult { get; set; }
-
         public int? OnlineValidateResult { get; set; }
-
         public int? ItemStatusCode { get; set; }
     }
 }

@@ -1,5 +1,8 @@
+using System;
+
 namespace IxteMex.Api.Data.Device.Results
 {
+    [Serializable]
     public class ConfigureDeviceSettingsResult
     {
         public ConfigureDeviceSettingsResult(bool isSettingsConfigured)

@@ -1,14 +1,13 @@
-using System.Collections.Generic;
-using IxteMex.Api.Data.Device.Tasks;
+using System;
+using IxteMex.Api.Data.Device.Settings;
 
 namespace IxteMex.Api.Data.Device.Results
 {
+    [Serializable]
     public class DeviceInfo
     {
-        public IReadOnlyCollection<SupportedCommand> Settings { get; set; }
-
         public string Comment { get; set; }
-
+        public DeviceSettings Settings { get; set; }
         public State State { get; set; }
     }
 }

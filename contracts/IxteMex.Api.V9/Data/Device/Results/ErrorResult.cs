@@ -1,20 +1,17 @@
+using System;
+
 namespace IxteMex.Api.Data.Device.Results
 {
-    public class ErrorResult
+    [Serializable]
+    public class ErrorResult : PostResult
     {
-        public ErrorResult()
-        {
-        }
-
         public ErrorResult(string details)
         {
             Details = details;
         }
 
         public string Message { get; set; }
-
-        public string Details { get; set; }
-
         public bool Success { get; set; }
+        public string Details { get; }
     }
 }

@@ -1,20 +1,17 @@
+using System;
+
 namespace IxteMex.Api.Data.Device.Results
 {
-    public class OkResult
+    [Serializable]
+    public class OkResult : PostResult
     {
-        public OkResult()
-        {
-        }
-
-        public OkResult(object warnings)
+        public OkResult(bool warnings)
         {
             Warnings = warnings;
         }
 
         public string Message { get; set; }
-
-        public object Warnings { get; set; }
-
         public bool Success { get; set; }
+        public bool Warnings { get; }
     }
 }

@@ -1,12 +1,13 @@
+using System;
 using System.Collections.Generic;
 using IxteMex.Api.Data.Device.Tasks;
 
 namespace IxteMex.Api.Data.Device.Results
 {
+    [Serializable]
     public class QueryInfoResult
     {
         public bool CapQueryElectronicJournalByLastSession { get; set; }
-
         public List<SupportedCommand> SupportedCommands { get; set; }
     }
 }
