@@ -153,7 +153,7 @@ namespace IxteMex.Controllers
 			}
 
 			// A null result from the permission check means it was refused.
-			if (Controller.ViewManager.PermissionChecker.CheckPermission(Permission.CAN_ADD_TO_HIGH_RISK) == null)
+			if (Controller.ViewManager.PermissionChecker.CheckPermission(Permission.CAN_ADD_TO_HIGH_RISK, false) == null)
 			{
 				return;
 			}
@@ -397,7 +397,7 @@ namespace IxteMex.Controllers
 			// A dish or product comment takes precedence, then a compound sale; a combo counts as
 			// printed once its state leaves NotPrinted. One of the three is non-null here, given
 			// the earlier return.
-			var isItemPrinted = dishItemModelBase?.IsPrinted ?? compoundSaleItem?.IsPrinted ?? comboItem.State != ComboState.NotPrinted;
+			var isItemPrinted = dishItemModelBase?.IsPrinted ?? compoundSaleItem?.IsPrinted ?? comboItem.State != OrderProductState.Added;
 
 			if (isItemPrinted)
 			{
@@ -500,8 +500,7 @@ namespace IxteMex.Controllers
 				LockedObjectsToken,
 				delivery.GetDeliveryAdditionalPaymentData(),
 				cashRegister: cashRegister,
-				organizationDetailsInfo: delivery.GetOrganizationDetailsInfo(),
-				needCloseBill: false))
+				organizationDetailsInfo: delivery.GetOrganizationDetailsInfo()))
 			{
 				return;
 			}
@@ -600,7 +599,8 @@ namespace IxteMex.Controllers
 				string.Empty,
 				delivery.Customer,
 				false,
-				mokeVisible: true);
+				isSearchLineHidden: false,
+				isVisibleItemEditButton: true);
 			if (address == null)
 			{
 				return;

@@ -140,6 +140,17 @@ namespace IxteMex.Controllers
                 order.Delivery.GetCustomer());
         }
 
+        /// <summary>
+        /// In the city addressing mode no street is picked: a delivery address without one gets the
+        /// predefined empty street, as the address search sets it when no street entity is chosen.
+        /// </summary>
+        private void AutoSetStreetIfNeed()
+        {
+            if (delivery.IsSelfService || !delivery.UseAddressCity || delivery.Address.Street != null) return;
+
+            delivery.Address.Street = Controller.Services.CommonEntities.TryGet<IStreetEntity>(PredefinedGuids.EMPTY_STREET_ID.Id);
+        }
+
         private void SetFakePhoneNumberIfNeed()
         {
             // Placeholder numbers are managed only for deliveries without a customer.
@@ -310,7 +321,7 @@ namespace IxteMex.Controllers
                 var copyDiscountItems = childOfId.WithAllChildren()
                     .Select(orderEntry =>
                         (copyId: orderEntry.Id,
-                            oldDiscountValue: oldDiscount.ApplicableEntryIds.GetOrDefault(orderEntry.GetCopiedFromId())))
+                            oldDiscountValue: oldDiscount.ApplicableEntryIds.GetOrDefault(orderEntry.GetCopiedFromId(), null)))
                     .Where(x => x.oldDiscountValue.HasValue).Select(x => new KeyValuePair<Guid, decimal>(x.copyId, x.oldDiscountValue.Value)).ToList();
                 if (copyDiscountItems.IsEmpty()) continue;
                 if (newDiscount != null)

@@ -294,7 +294,7 @@ namespace IxteMex.Controllers {
 		}
 
 		private void Events_DeliveryCancelWithoutConfirm(object sender, RoutedEventArgs e) {
-			CancelDelivery(isOnlyCancelDelivery: true);
+			CancelDelivery(isConfirm: true);
 		}
 
 		private void Events_DeliveryCancel(object sender, RoutedEventArgs e) {
@@ -417,7 +417,7 @@ namespace IxteMex.Controllers {
 			}
 
 			if(!delivery.CancelEcsCourierAndRideWarningShown) {
-				var message = deliveryOperationsController.GetRideCancelationMessage(ride, isWarningOnAddressChange: true);
+				var message = deliveryOperationsController.GetRideCancelationMessage(ride, true);
 				if(!MessageBox.ShowOkCancel(message)) {
 					return ValueTuple.Create(false as bool?, null as IExternalCourierService);
 				}

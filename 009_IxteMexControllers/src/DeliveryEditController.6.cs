@@ -90,7 +90,7 @@ namespace IxteMex.Controllers
 			RestoreOriginalLocationAfterCheckIfNeeded(restored);
 
 			// Was added to use 'IsAddressMainFieldsEqualsOriginal'. Also look at IDeliveryOrderProcessor.GetAddress.
-			delivery.Update(delivery.Builder.ToBaseOrder());
+			delivery.Update(delivery.Builder.ToBaseOrder(), delivery.BaseDelivery.GetCustomer());
 			// Runs after the update so the next comparison uses the address that was just checked
 			// as the new original.
 			delivery.RenewOriginalAddressData();

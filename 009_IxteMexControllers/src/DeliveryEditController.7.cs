@@ -71,7 +71,7 @@ namespace IxteMex.Controllers
             var customerId = delivery.Customer.Id;
             // The customer being edited is excluded, so their own record never matches. Only main
             // addresses are compared.
-            var foundedCustomer = ViewManager.ExecuteWithProgressBar(() => Services.Search.SearchCustomerByAddresses(addresses, streets, checkOnlyMain: true, excludeCustomers: customerId), BrdLocalResources.CheckCustomerInBlackList);
+            var foundedCustomer = ViewManager.ExecuteWithProgressBar(() => Services.Search.SearchCustomerByAddresses(addresses, streets, inBlackList: true, customerId), BrdLocalResources.CheckCustomerInBlackList);
             if (foundedCustomer == null)
             {
                 return null;
@@ -97,7 +97,7 @@ namespace IxteMex.Controllers
             var customerId = delivery.Customer.Id;
             var cardNumber = delivery.Customer.CardNumber;
             var foundedCustomer = ViewManager.ExecuteWithProgressBar(() =>
-                Services.Search.SearchCustomersByCardMatch(cardNumber, 1, checkOnlyMain: true, excludeCustomers: customerId).SingleOrDefault(),
+                Services.Search.SearchCustomersByCardMatch(cardNumber, 1, inBlackList: true, customerId).SingleOrDefault(),
                 BrdLocalResources.CheckCustomerInBlackList);
 
             if (foundedCustomer == null)
@@ -430,8 +430,7 @@ namespace IxteMex.Controllers
                 Log.DebugFormat("Calling plugin {0} for delivery order {1}", button.Caption, orderEntity.Id);
                 ViewManager.ExecuteWithProgressBar(
                     changeMessage => button.OnClick((orderEntity, LockedObjectsToken), changeMessage),
-                    AdditionalOperationsLocalResources.PerformPluginAction,
-                    ignorePopupMessageBox: false);
+                    AdditionalOperationsLocalResources.PerformPluginAction);
                 Log.DebugFormat("Plugin {0} call executed.", button.Caption);
             }
             catch (SilentBrarovoException)

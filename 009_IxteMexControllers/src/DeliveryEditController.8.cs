@@ -57,7 +57,7 @@ namespace IxteMex.Controllers
 
 		private bool CanCurrentUserCancelDelivery()
 		{
-			return MessageBox.ShowCheckPermission(Permission.DELIVERY_CANCEL_DELIVERY_ORDER, showErrorIfNotGranted: false) != null;
+			return MessageBox.ShowCheckPermission(Permission.DELIVERY_CANCEL_DELIVERY_ORDER) != null;
 		}
 		private void CancelDeliveryWithStorno(bool isConfirm)
 		{
@@ -93,7 +93,7 @@ namespace IxteMex.Controllers
 					false, //do not show message box in OrderOperationService 'StornoOrder'
 					true,
 					LockedObjectsToken,
-					info: info,
+					orderCancelInfo: info,
 					authData: authData
 				);
 			}
@@ -143,9 +143,9 @@ namespace IxteMex.Controllers
 				throw new InvalidOperationException("deliveryClone.Order cannot be null");
 			// An order that cannot be deleted outside its session needs an open cafe session check
 			// covering unpaid orders; a prepaid order also needs one covering paid orders.
-			if (!Services.Orders.CanDeleteOutOfSession(delivery.Order.Builder) && !orderOperations.PrepareDeleteAndCheckCafeSession(unpaidOrdersOnly: true))
+			if (!Services.Orders.CanDeleteOutOfSession(delivery.Order.Builder) && !orderOperations.PrepareDeleteAndCheckCafeSession(true))
 				return;
-			if (delivery.Order.Builder.WasPrepaid && !orderOperations.PrepareDeleteAndCheckCafeSession(unpaidOrdersOnly: false))
+			if (delivery.Order.Builder.WasPrepaid && !orderOperations.PrepareDeleteAndCheckCafeSession(false))
 				return;
 
 			cacheIsValidDeliveryDataInput.Item2 = delivery.IsValidDeliveryDataInput;
@@ -333,71 +333,12 @@ namespace IxteMex.Controllers
 					var session = Services.FrontEntities.TryGet<ICafeSession>(deliveryOrder.SessionId);
 					var cashRegistry = session?.CashRegister ?? Services.LocalDevices.DefaultCashRegister;
 					var cashier = Services.LocalDevices.TryGetChequeCashier(session, cashRegistry, CurrentUser);
-					result = ViewManager.ExecuteWithProgressBar(output =>
-					{
-						var currentReceipt = new Receipt(builder, ReceiptType.PAY);
-						var totalItems = currentReceipt.InternalReceiptItems.Count;
-						double currentItems = 0;
-
-						KitchenServerPrintTask[] payIntoPrintedReceiptResult;
-						using (AutoPaymentStatusChange autoPaymentStatusChange = Services.Orders.AutoPaymentStatusChange(builder, out var autoBillInProgress))
-						{
-							// Automatic bill changes are stopped while the order is paid into the
-							// printed receipt, so the receipt items cannot shift under the
-							// payment.
-							autoBillInProgress.StopBillChange();
-							payIntoPrintedReceiptResult = builder.PayIntoPrintedReceipt(currentReceipt, (cur, cnt) =>
-							{
-								currentItems += cur;
-								// Progress is the share of receipt items already paid, shown as a
-								// whole percent; for example, 3 of 8 items gives "37%".
-								output(((int)(currentItems / totalItems * 100)) + "%");
-							});
-						}
-						// Payment is taken from the first print task that carries a builder; First
-						// throws if no task has one, and that exception is not caught as a
-						// BrarovoException.
-						var order = payIntoPrintedReceiptResult.First((task => task.Builder != null)).Builder;
-						var sum = order.CalculateResultSum();
-						var payment = new TotalPayment(0, sum, order, 0, null);
-						order.PayOrder(payment, cashier);
-						var orderEntity = (IOrder)order;
-
-						CasePartialPaymentActions casePartialPaymentActions = null;
-						if (!order.IsFullyPaid && delivery.SourceType != DeliverySourceTypes.FastDeliveryViaDirect)
-						{
-							var paymentSum = Services.Payment.GetPaymentSum(builder);
-							var planned = builder.CalculateProcessedPaymentSum() + builder.CalculateUnprocessedPaymentSum();
-							// Partial-payment follow-up actions are created only when the payment
-							// sum equals processed plus unprocessed payments; otherwise the
-							// mismatch is only logged and closing goes on without them.
-							if (paymentSum != planned)
-							{
-								// Each sum is logged both as a decimal and as the hex of its
-								// unscaled big-decimal value, so a mismatch hidden by rounding in
-								// the decimal text still shows in the log.
-								var error = $"Cannot pay delivery order because paid sum is not equal to planned (hexadecimal) sum. FullSum: {Services.Orders.GetFullSum((BaseOrder)order)} / {BigDecimalAccess.ToBigDecimal(Services.Orders.GetFullSum((BaseOrder)order)).Unscaled.value.ToHexString()}; ProcessedPayment: {Services.Orders.GetProcessedPaymentSum(order)} / {BigDecimalAccess.ToBigDecimal(Services.Orders.GetProcessedPaymentSum((BaseOrder)order)).Unscaled.value.ToHexString()}; UnprocessedPayment:  {Services.Orders.GetUnprocessedPaymentSum(order)} / {BigDecimalAccess.ToBigDecimal(Services.Orders.GetUnprocessedPaymentSum((BaseOrder)order)).Unscaled.value.ToHexString()};";
-								Log.Warn(error);
-							}
-							else
-							{
-								casePartialPaymentActions = orderOperations.CreateCasePartialPaymentActions(
-									CasePartialPaymentActions.PaymentCloseType.Others, builder, orderEntity, null);
-							}
-						}
-
-						Services.Orders.RepriceCloseOrder(orderEntity);
-
-						foreach (var task in payIntoPrintedReceiptResult)
-						{
-							new PrintManager().AddTaskToQueue(task);
-						}
-
-						casePartialPaymentActions?.AdditionalActionsAfterCloseOrder();
-
-						Controller.ViewManager.ShowChequeGroupIfPrinted(orderEntity, ChequeGroupStareState.Back);
-						return true;
-					}, PaymentPageLocalResources.ExecutingPaymentOperation);
+					// The order's processed payments cover it, so it is closed as the cash server closes a
+					// paid order (IOrderService.FastOrderClose: bill if needed, cheque, close).
+					result = ViewManager.ExecuteWithProgressBar(output => Services.Orders.FastOrderClose(builder, cashier ?? CurrentUser,
+							ViewManager.PermissionChecker, ViewManager.BackgroundRunner, null, LockedObjectsToken, null, cashRegistry,
+							ViewManager.CallerDeterminator, true, output, organizationDetailsInfo: organizationDetailsInfo),
+						PaymentPageLocalResources.ExecutingPaymentOperation);
 				}
 				catch (BrarovoException ex)
 				{
@@ -446,9 +387,9 @@ namespace IxteMex.Controllers
 
 			ViewManager.TryNavigateToCashPageOrBackSafe(
 				delivery.Order.Builder,
-				goToPaymentPageSilently: false,
-				autoPayOnClosePayment: true,
-				autoPaymentWasBuilt: false,
+				true,
+				true,
+				false,
 				LockedObjectsToken,
 				deliveryAdditionalPaymentData,
 				organizationDetailsInfo,

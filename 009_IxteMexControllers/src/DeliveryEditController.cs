@@ -43,7 +43,7 @@ namespace IxteMex.Controllers
 
         private bool isCancellingDelivery;
 
-        private (bool id, bool address) cacheIsValidDeliveryDataInput;
+        private (bool Computed, bool Result) cacheIsValidDeliveryDataInput;
 
         private bool isOrderServiceTypeChanged;
 
@@ -473,7 +473,7 @@ namespace IxteMex.Controllers
                     Controller.Services.FrontEvents.FireStatusChangedToNext(delivery.Builder, item, KitchenDisplayLocalResources.CookingCompletedStatusName);
                 }
 
-                Controller.Services.Orders.SetCookingFinishTime(item, now);
+                Controller.Services.Orders.SetCookingFinishTime(item, now, true);
             }
 
             delivery.CookingFinishTime = now;

@@ -218,122 +218,13 @@ namespace IxteMex.Controllers
 
 				using (var operationProgressMessages = new System.Reactive.Subjects.Subject<string>())
 				{
-					ViewManager.ExecuteWithProgressBar(()
-						=> DataModel.SynchronizationExecute(transaction =>
-						{
-							if (transaction == null)
-							{
-								throw new ArgumentNullException(nameof(transaction));
-							}
-
-							if (cashRegister == null)
-							{
-								throw new ArgumentOutOfRangeException(nameof(cashRegister));
-							}
-
-							var orderExceptPayments = orderBuilder.GetWithoutPayments();
-							var discountItems = model.PaymentItems.Where(p => p.Type.IsDiscount());
-
-							// Discounts filtered to the selected guest go to that guest. All
-							// others are passed as order-wide discounts.
-							var currentGuestDiscounts = discountItems
-								.Where(d => d.IsSelectedGuestFilterOn(model.SelectedGuestId))
-								.Select(discount => new ReferencedPaymentItem
-								{
-									PaymentType = discount.Type,
-									Commission = orderExceptPayments.CalculateCommission(discount.Type, discount.Sum),
-									Guest = discount.Guest,
-									Sum = discount.Sum
-								});
-
-							var allDiscounts = discountItems
-								.Where(d => !d.IsSelectedGuestFilterOn(model.SelectedGuestId))
-								.Select(discount => new ReferencedPaymentItem
-								{
-									PaymentType = discount.Type,
-									Commission = orderExceptPayments.CalculateCommission(discount.Type, discount.Sum),
-									Guest = discount.Guest,
-									Sum = discount.Sum
-								});
-
-							var selectedGuestForSplitting = model.CurrentSplitInfo.Items.Single(x => x.Guest.Id == selectedGuestId);
-
-							var paymentsData = new OrderPaymentSplittingData(
-								selectedGuestForSplitting,
-								paymentItems.Select(payment => new DepositPaymentInputData(payment, orderExceptPayments.CalculateCommission(payment.Type, payment.Sum))),
-								model.PaymentSplitMode,
-								currentGuestDiscounts,
-								allDiscounts);
-
-							operationProgressMessages.OnNext(PrepayLocalResources.Preparing);
-							var request = paymentOperationsController.DepositSplittingOrder(
-								transaction,
-								authData,
-								taxationSystem,
-								cafeSession,
-								model.OrderBuilder.GetBaseOrderEntity(Services),
-								paymentsData,
-								organizationDetails,
-								cashRegister,
-								null,
-								null,
-								null,
-								chequeAdditionalInfo,
-								paCompanyDetails,
-								isNeedPrintEInvoiceCheque,
-								operationProgressMessages
-							);
-
-							request.ChangeOrderData = new ChangeOrderData
-							{
-								NeedJustToPrintFiscalCheque = changeSum <= 0,
-								DonationTypeForChange = GetAvailableDonationsForChange(paymentItems),
-								OrderedItemsCostForBalanceChange = GetCurrentFrontOrderBuilder().ItemsCost,
-							};
-
-							foreach (var member in model.DeliveryMembers.Where(member => member.CanChangeRole))
-							{
-								if (orderBuilder.CustomerReceiptData.CustomerId != member.Customer.Id)
-								{
-									request.DeliveryMemberData.Add(new DeliveryMemberData
-									{
-										CustomerId = member.Customer.Id,
-										Role = member.Role,
-										NewRole = member.NewRole.Value
-									});
-								}
-							}
-
-							return paymentOperationsController.ProcessOrderDeposit(
-									transaction, model, request, operationProgressMessages,
-									() =>
-									{
-										operationProgressMessages.OnNext(Operations.CheckingOrder);
-										return orderOperationsController.RequestOrderOperation(
-											request.GetBaseOrderEntity(),
-											Operations.DataToAddPayments(new PaymentData(request, null, false, organizationDetails, cafeSession, new DepositPaymentData(request), preliminaryFiscalChequeDateTime: null) { GetChequeFromFiscalDevice = false, CreateNonFiscalCheque = true, PaCompanyDetails = paCompanyDetails }),
-											organizationDetails, false, LockedObjectsToken, true, true, progressMessages: operationProgressMessages);
-									},
-									(updatedOrder, operationException, operationResult) =>
-									{
-										// Any failure, missing result or unsuccessful operation
-										// marks the emergency state, using the amount taken and
-										// the cost of the new order.
-										if (operationException != null || operationResult == null || !operationResult.OrderOperationSuccessful)
-										{
-											var actuallyProcessedAmount = paymentItems.Sum(p => p.Sum);
-											var costOfNewCreatedOrder = request.TotalPrices.OrderTotalPriceWithDiscounts.Value.Sum +
-																		request.TaxEntities.OrderTotalTaxWithDiscounts.Value;
-
-											model.EmergeFailed(actuallyProcessedAmount, costOfNewCreatedOrder);
-										}
-
-										if (updatedOrder != null)
-										{
-											this.updateOrderBuilderData(model, updatedOrder, true);
-										}
-									}, false, false);
-						}), PrepayLocalResources.Depositing, operationProgressMessages);
+					// The guest's share is deposited as a prepay tied to the guest (IOrderService.AddPrepays with
+					// the guest's id; a split by dish prints the guest's own items).
+					ViewManager.ExecuteWithProgressBar(() => Services.Orders.AddPrepays(orderBuilder, cafeSession, paymentItems, authData,
+							LockedObjectsToken, externalCashDrawer, operationProgressMessages.OnNext, chequeAdditionalInfo, taxationSystem,
+							organizationDetails, selectedGuestId, requestedSplitMode == PaymentSplitMode.SplitByDish, model.AppliedDiscounts,
+							model.OrderPrices, model.OrderTaxes, ViewManager.CallerDeterminator, true),
+						PrepayLocalResources.Depositing, operationProgressMessages);
 
 					// Измененный объект предоплаты может сохранятся в идущий сейчас сеанс работы и потом задерживается из-за наличия блокировки заказа
 					ModelUpdate(Services.FrontEntities.Get<IBaseOrderEntity>(orderBuilder.Id));

@@ -322,11 +322,8 @@ namespace IxteMex.Controllers
 				var order = GetOrder();
 				ViewManager.ExecuteWithProgressBar(
 					changeMessage =>
-						Controller.Controllers.GetExternalPaymentOperations().DeleteExternalPayment(cashRegister,
-						                                                                             externalPaymentItem,
-						                                                                             order,
-						                                                                             Controller.CurrentUser,
-						                                                                             banksInfo: Controller.Services.TendersOnPaymentController.BanksByExternalPaymentTerminalsId),
+						Services.ApiExtensions.OnPaymentDeleting(order, LockedObjectsToken, externalPaymentItem,
+							externalPaymentItem.PaymentSystem.Name, cashRegister, Controller.CurrentUser, changeMessage),
 					CommonUILocalResources.PleaseWait, false);
 			}
 			catch (SilentBrarovoException)
@@ -426,7 +423,16 @@ namespace IxteMex.Controllers
 			if (paymentType == null)
 				return;
 
-			SetCurrentPaymentType(paymentType, null, token);
+			SetCurrentPaymentType(paymentType, null, token, false);
+		}
+
+		/// <summary>
+		/// The type the caller names; otherwise the group's default payment type, as the prepay popup and
+		/// the return screen take it (null when neither is set).
+		/// </summary>
+		private static IPaymentType TryGetDefaultSelectedPaymentType(IPaymentScreenModel model, IPaymentType initialPaymentType)
+		{
+			return initialPaymentType ?? Services.Config.Group.Current.DefaultPaymentType;
 		}
 
 		private static bool PaymentCanBeSelected([NotNull] IPaymentItemModel paymentItem)

@@ -224,10 +224,12 @@ namespace IxteMex.Controllers
 			// An invalid saved phone does not block payment. It only raises a temporary warning
 			// asking the user to correct it in the receipt delivery details.
 			if (chequeAdditionalInfo != null && !string.IsNullOrWhiteSpace(chequeAdditionalInfo.Phone) &&
-				!chequeAdditionalInfo.Phone.ValidatePhone(out var errorMessage))
+				!Brarovo.Framework.Common.Phone.PhoneUtils.Validate(chequeAdditionalInfo.Phone, Brarovo.Framework.Localization.Localizer.Culture.Name,
+					null, Services.Config.CafeSetup.Instance.CountryPhoneCode))
 			{
+				// The check is the cheque details popup's; it gives no message, so the warning names the phone.
 				ServiceFactory.Instance.Messages.AddWarningMessage(
-					string.Format(PaymentPageLocalResources.WarningGoAndCorrectOnSendCheque, errorMessage), "PaymentScreenController",
+					string.Format(PaymentPageLocalResources.WarningGoAndCorrectOnSendCheque, chequeAdditionalInfo.Phone), "PaymentScreenController",
 					CommonConstants.RemoveWarningMessagesInterval);
 			}
 			// The external edit handler is registered last, after all state and subscriptions

@@ -146,7 +146,7 @@ namespace IxteMex.Controllers
                 }
                 // The same write-off payment type is looked up again when the return is posted, so
                 // the return cannot go ahead without one.
-                if (Services.ServerEntities.GetAllNotDeleted<IPaymentType>().OfType<IConfigurablePaymentType>().FirstOrDefault((IConfigurablePaymentType p) => p.DocumentType == DocumentType.DISTRIBUTION_TOOLS_WRITE_OFF) == null)
+                if (Services.ServerEntities.GetAllNotDeleted<IPaymentType>().OfType<IConfigurablePaymentType>().FirstOrDefault((IConfigurablePaymentType p) => p.DocumentType == DocumentType.Writeoff) == null)
                 {
                     MessageBox.ShowError(PastOrdersLocalResources.ReturnProductsNoWriteOfPaymentType);
                     return;
@@ -324,15 +324,15 @@ namespace IxteMex.Controllers
                     AgentPostResult agentPostResult;
                     if (model.IsBuyChequeMode)
                     {
-                        agentPostResult = ViewManager.ExecuteWithProgressBar(() => CashRegisterAgent.PrintBuyCheque(cashRegister, cashDrawer, authData, organizationDetailsInfo, products, section.ChequeReceiveType, chequeAdditionalInfo, section.Store, fiscalTags, buyChequeType, section.QueueId, comment, Guid.Empty, messages), (buyChequeType == FfdDocumentType.Buy) ? BuyChequeLocalResources.PrintBuyChequeInProgress : BuyChequeLocalResources.PrintBuyRefundChequeInProgress, messages);
+                        agentPostResult = ViewManager.ExecuteWithProgressBar(() => Services.CashRegister.FfdBuyProducts(cafeSession, paymentType, products, cashier, authData, chequeAdditionalInfo, taxationSystem, organizationDetailsInfo, buyChequeType, messages.OnNext, ViewManager.CallerDeterminator, true), (buyChequeType == FfdDocumentType.Buy) ? BuyChequeLocalResources.PrintBuyChequeInProgress : BuyChequeLocalResources.PrintBuyRefundChequeInProgress, messages);
                     }
                     else
                     {
-                        IConfigurablePaymentType documentPaymentType = Services.ServerEntities.GetAllNotDeleted<IPaymentType>().OfType<IConfigurablePaymentType>().FirstOrDefault((IConfigurablePaymentType p) => p.DocumentType == DocumentType.DISTRIBUTION_TOOLS_WRITE_OFF);
+                        IConfigurablePaymentType documentPaymentType = Services.ServerEntities.GetAllNotDeleted<IPaymentType>().OfType<IConfigurablePaymentType>().FirstOrDefault((IConfigurablePaymentType p) => p.DocumentType == DocumentType.Writeoff);
                         // A counteragent is looked up only for a credit payment on an existing
                         // order, and it may come back null.
                         IUser counteragent = paymentType.TransactionType == TransactionType.CREDIT && model.Order != null ? TryGetCounteragentForCreditPaymentType() : null;
-                        agentPostResult = ViewManager.ExecuteWithProgressBar(() => CashRegisterAgent.ReturnProducts(cashRegister, cashDrawer, paymentType, taxationSystem, authData, organizationDetailsInfo, products, section.ChequeReceiveType, chequeAdditionalInfo, model.WithWriteOff ? removalType : null, documentPaymentType, section.Store, ukraineChequeSales, cashier, orderType, fiscalTags, comment, originName, counteragent, messages), PastOrdersLocalResources.ReturnProductsInProcess, messages);
+                        agentPostResult = ViewManager.ExecuteWithProgressBar(() => Services.CashRegister.StornoProducts(model.CurrentOrderInfo, model.GroupOrderInfo, cafeSession, paymentType, section, products, cashier, authData, model.WithWriteOff ? removalType?.RemovalType : null, orderType, chequeAdditionalInfo, fiscalTags, withWriteOff, documentPaymentType, taxationSystem, organizationDetailsInfo, comment, originName, messages.OnNext, ViewManager.CallerDeterminator, true, ukraineChequeSales, counteragent), PastOrdersLocalResources.ReturnProductsInProcess, messages);
                     }
                     if (!agentPostResult.Success)
                     {
@@ -460,6 +460,27 @@ namespace IxteMex.Controllers
         }
 
         /// <summary>
+        /// The return's payment type is chosen among the types a return without an order may use
+        /// (IPaymentService.IsAvailableForReturnProducts, as the model picks its default).
+        /// </summary>
+        private void SelectPaymentType()
+        {
+            var paymentTypes = Services.ServerEntities.GetAllNotDeleted<IPaymentType>()
+                .Where(type => Services.Payment.IsAvailableForReturnProducts(type))
+                .ToList();
+            if (paymentTypes.Count == 0)
+            {
+                MessageBox.ShowError(CommonLocalResources.SimplePaymentTypeNotFound);
+                return;
+            }
+            var paymentType = ViewManager.ChoosePaymentType(paymentTypes);
+            if (paymentType != null)
+            {
+                model.PaymentType = paymentType;
+            }
+        }
+
+        /// <summary>
         /// Lets the user set an open price and keeps PayableAmount in step with whether the item is
         /// paid. Moving from price 0 to a positive price adds the amount, and moving to 0 removes
         /// it.
@@ -497,7 +518,7 @@ namespace IxteMex.Controllers
         private void Events_AmountEdit(object sender, RoutedEventArgs e)
         {
             // The amount is kept within 0.001 to 999.999, the same ceiling AddProduct uses.
-            decimal? num = ViewManager.ShowAmountEditPopup(model.SelectedProduct.Product.BaseProduct, model.SelectedProduct.Amount, 0.001m, 999.999m, showMinMaxValues: false, null);
+            decimal? num = ViewManager.ShowAmountEditPopup(model.SelectedProduct.Product.BaseProduct, model.SelectedProduct.Amount, 0.001m, 999.999m);
             if (num.HasValue)
             {
                 model.SelectedProduct.Amount = num.Value;
@@ -671,7 +692,7 @@ namespace IxteMex.Controllers
             if (Services.Config.CafeSetup.Instance.InputRequisitesType == InputRequisitesType.FILL_ON_ORGANIZATION_DETAILS)
             {
                 ICustomerEntity obj = ((model.OrganizationDetailsInfo != null) ? ServiceFactory.Instance.CommonEntities.TryGet<ICustomerEntity>(model.OrganizationDetailsInfo.CustomerId) : null);
-                OrganizationDetailsInfo organizationDetailsInfo = ViewManager.ShowOrganizationDetailsEditPopup(obj);
+                OrganizationDetailsInfo organizationDetailsInfo = ViewManager.ShowOrganizationDetailsEditPopup(obj, true);
                 if (organizationDetailsInfo != null)
                 {
                     model.OrganizationDetailsInfo = organizationDetailsInfo;

@@ -768,5 +768,14 @@ namespace Brarovo.Data.Properties
         {
             get { return GetString("KladrNewStreetForSynchronizedCityWarning"); }
         }
+
+        // The delivery delay prediction texts (009 DeliveryEditController); Resources.resx holds none of them.
+        public static string DeliveryDelayPrediction => GetString("DeliveryDelayPrediction");
+        public static string DeliveryDelayPredictionMessageFormat => GetString("DeliveryDelayPredictionMessageFormat");
+        public static string DeliveryDelayPredictionMsgFormat => GetString("DeliveryDelayPredictionMsgFormat");
+        public static string DeliveryPredictionDateFormat => GetString("DeliveryPredictionDateFormat");
+        public static string ChangeDeliveryTime => GetString("ChangeDeliveryTime");
+        public static string IgnorePrediction => GetString("IgnorePrediction");
+        public static string CloseWithoutSave => GetString("CloseWithoutSave");
     }
 }
