@@ -141,14 +141,18 @@ namespace IxteMex.Controllers
         }
 
         /// <summary>
-        /// In the city addressing mode no street is picked: a delivery address without one gets the
-        /// predefined empty street, as the address search sets it when no street entity is chosen.
+        /// Where the street list holds a single street, a delivery address without a street gets it
+        /// (ISearchService.GetSingleStreetOrNull); a self-service delivery needs no address.
         /// </summary>
         private void AutoSetStreetIfNeed()
         {
-            if (delivery.IsSelfService || !delivery.UseAddressCity || delivery.Address.Street != null) return;
+            if (delivery.IsSelfService || delivery.Address.Street != null) return;
 
-            delivery.Address.Street = Controller.Services.CommonEntities.TryGet<IStreetEntity>(PredefinedGuids.EMPTY_STREET_ID.Id);
+            var street = Controller.Services.Search.GetSingleStreetOrNull();
+            if (street != null)
+            {
+                delivery.Address.Street = street;
+            }
         }
 
         private void SetFakePhoneNumberIfNeed()

@@ -11,6 +11,7 @@ using Brarovo.CashServer.Services.Extensions;
 using Brarovo.Data;
 using Brarovo.DataChangesApplying;
 using Brarovo.Deployment;
+using Brarovo.Framework.Common;
 using IxteMex.Controllers.Core;
 using IxteMex.Controllers.Interfaces;
 using IxteMex.Common.Api;
@@ -362,13 +363,13 @@ namespace IxteMex.Controllers
 
 			// Only plain payment items become current. Other kinds pass the selection check but
 			// are not selected.
-			if (selected.Kind != PaymentKind.Payment)
+			if (!selected.Kind.In(PaymentKind.Payment, PaymentKind.Cash, PaymentKind.Card, PaymentKind.WriteOff))
 				return;
 
 			var cpi = model.CurrentPaymentItem;
 			// Leaving a zero-sum payment item removes it, so empty placeholders do not pile up in
 			// the order.
-			if (cpi?.Kind == PaymentKind.Payment && cpi.Sum == 0)
+			if (cpi != null && cpi.Kind.In(PaymentKind.Payment, PaymentKind.Cash, PaymentKind.Card, PaymentKind.WriteOff) && cpi.Sum == 0)
 			{
 				paymentOperationsController.RemovePaymentItemWithoutChecks(model, model.CurrentPaymentItem.Item);
 				ModelUpdate();

@@ -304,7 +304,7 @@ namespace IxteMex.Controllers
             // Only deletable items of the Payment kind with a non-zero sum count; zero-sum
             // placeholders never trigger the confirmation.
             return model.PaymentItems
-                        .Where(p => p.CanDeleteWithoutProcessing() && p.Kind == PaymentKind.Payment)
+                        .Where(p => p.CanDeleteWithoutProcessing() && p.Kind.In(PaymentKind.Payment, PaymentKind.Cash, PaymentKind.Card, PaymentKind.WriteOff))
                         .Any(p => p.Sum != 0);
         }
 

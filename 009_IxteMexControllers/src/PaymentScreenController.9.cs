@@ -83,7 +83,7 @@ namespace IxteMex.Controllers
 			{
 				// When any positive simple payment is present, the whole conflict is refused
 				// outright rather than offered to the cashier for removal.
-				if (writeOffPaymentItems.Any(p => p.Kind == PaymentKind.Payment))
+				if (writeOffPaymentItems.Any(p => p.Kind.In(PaymentKind.Payment, PaymentKind.Cash, PaymentKind.Card, PaymentKind.WriteOff)))
 				{
 					ViewManager.MessageBox.ShowError(string.Format(PaymentPageLocalResources.UnableToAddPaymentToOrderWithAutomaticPayments, paymentType.Name));
 					return false;
@@ -182,7 +182,7 @@ namespace IxteMex.Controllers
 
 			// Simple items with negative sums add up to a positive value here. With such items
 			// present, adding is refused when the order total is zero or less.
-			if (model.PaymentItems.Where(p => p.Kind == PaymentKind.Payment).Sum(i => -i.Sum) > decimal.Zero &&
+			if (model.PaymentItems.Where(p => p.Kind.In(PaymentKind.Payment, PaymentKind.Cash, PaymentKind.Card, PaymentKind.WriteOff)).Sum(i => -i.Sum) > decimal.Zero &&
 				model.TotalSum <= decimal.Zero)
 			{
 				return false;
