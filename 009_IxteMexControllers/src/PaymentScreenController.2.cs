@@ -114,8 +114,8 @@ namespace IxteMex.Controllers
 					return;
 				}
 
-				// Discount payments are excluded here and passed separately below. Ordering by
-				// !IsDiscount puts payments whose type is a discount first.
+				// Discount payments are excluded here; the deposit below takes the order's applied
+				// discounts. Ordering by !IsDiscount puts payments whose type is a discount first.
 				var paymentItems = model.PaymentItems
 					.Where(p => p.Sum > 0)
 					.Where(p => !p.Type.IsDiscount())
