@@ -61,6 +61,11 @@ namespace Wintellect.PowerCollections
         public View RangeTo(TKey to, bool toInclusive) =>
             new View(this, key => Compare(key, to) < 0 || (toInclusive && Compare(key, to) == 0));
 
+        /// <summary>The pairs whose keys lie between <paramref name="from"/> and <paramref name="to"/> (each end included when asked).</summary>
+        public View Range(TKey from, bool fromInclusive, TKey to, bool toInclusive) =>
+            new View(this, key => (Compare(key, from) > 0 || (fromInclusive && Compare(key, from) == 0))
+                && (Compare(key, to) < 0 || (toInclusive && Compare(key, to) == 0)));
+
         public IEnumerator<KeyValuePair<TKey, TValue>> GetEnumerator() => items.GetEnumerator();
 
         IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();

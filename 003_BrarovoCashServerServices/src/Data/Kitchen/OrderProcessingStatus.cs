@@ -61,6 +61,11 @@ namespace Brarovo.CashServer.Services.Data.Kitchen
 		[EnumMember]
 		ConfirmedOrInProcess,
 		[EnumMember]
-		Done
+		Done,
+		// The states 005's KitchenService and 017's KitchenOrderBuilder name and no member above stands for.
+		[EnumMember]
+		Late,
+		[EnumMember]
+		None
 	}
 }

@@ -29,7 +29,7 @@ namespace Brarovo.CashServer.Services.Kitchen
         /// A new kitchen order starts with a fresh id. It is marked as delivery only when the base
         /// order is an IDeliveryOrder.
         /// </summary>
-        public static KitchenOrderBuilder CreateOrder(IBaseOrder baseOrder, Guid? groupKitchenId = null)
+        public static KitchenOrderBuilder CreateOrder(this IBaseOrder baseOrder, Guid? groupKitchenId = null)
         {
             if (baseOrder == null)
                 throw new ArgumentNullException(nameof(baseOrder));

@@ -88,9 +88,7 @@ namespace Brarovo.CashServer.Services.Kitchen
 								{
 									new KitchenOrderItemWithOrders(item, order, baseOrder, item.ProcessingStatus, item.GetAmount())
 								},
-								newStatus.ConvertToProcessingStatus(),
-								force: false,
-								useCourseDelays: true);
+								newStatus.ConvertToProcessingStatus());
 						});
 				}
 
@@ -108,7 +106,7 @@ namespace Brarovo.CashServer.Services.Kitchen
 				{
 					var printToCookingDelay = settings.GetPrintToCookingDelayFor(course);
 
-					if (configService.CourseDishesCookingMode != Data.Kitchen.CourseDishesCookingMode.DelayOverPrepareForServingTime)
+					if (configService.CourseDishesCookingMode != Data.Kitchen.CourseDishesCookingMode.FinishCookingAfterDelay)
 						return printToCookingDelay;
 
 					// Из задержки вычитаем наибольшее время готовки блюд.

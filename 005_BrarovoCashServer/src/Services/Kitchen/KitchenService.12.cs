@@ -94,6 +94,9 @@ namespace Brarovo.CashServer.Services.Kitchen
                 /// RepeatingAttemptWaitingTimeSeconds have passed since LastConnectionAttempt. The
                 /// time is taken once so both passes compare against the same moment.
                 /// </summary>
+                // The wait before a failed link is retried; one minute, the retry timer's period (a choice).
+                private const int RepeatingAttemptWaitingTimeSeconds = 60;
+
                 private void RepeatConnectionAttempt(object sender, ElapsedEventArgs args)
                 {
                     lock (syncObj)
@@ -162,11 +165,7 @@ namespace Brarovo.CashServer.Services.Kitchen
                         {
                             try
                             {
-                                var result = sessionInfo.GetAwaiter().GetResult();
-                                log.InfoFormat("Connected to {0}. Session revision {1}", serverConnection, result.LastSessionRevision);
-                                serverConnection.SetConnected(result);
-
-                                GetUpdates(serverConnection);
+                                ProcessConnectedClient(serverConnection, sessionInfo.GetAwaiter().GetResult());
                             }
                             catch(Exception ex)
                             {
@@ -205,23 +204,7 @@ namespace Brarovo.CashServer.Services.Kitchen
                         {
                             try
                             {
-                                var unwrappedUpdates = updates.GetAwaiter().GetResult();
-                                var result = ProcessUpdates(serverAddress, unwrappedUpdates);
-                                // The session revision is updated before CurrentSyncRevision moves
-                                // ahead, and the next poll asks from LastProcessingRevision, not
-                                // from the last remote revision.
-                                serverConnection.UpdateLastSessionRevision(result.LastRemoteRevision);
-
-                                log.DebugFormat("Synchronization: connected {0}, current sync revision {1}, revision from remote {2}, max processing revision {3}, max current kitchen processing revision {4}, max servers container revision {5}",
-                                    serverConnection,
-                                    serverConnection.CurrentSyncRevision,
-                                    result.LastRemoteRevision,
-                                    result.LastProcessingRevision,
-                                    result.CurrentMaxKitchenOrderRevision,
-                                    result.CurrentMaxRevision);
-                                serverConnection.CurrentSyncRevision = result.LastProcessingRevision;
-
-                                GetUpdates(serverConnection);
+                                ProcessUpdates(serverConnection, updates.GetAwaiter().GetResult());
                             }
                             catch(Exception ex)
                             {

@@ -220,7 +220,7 @@ namespace Brarovo.CashServer.Services.Kitchen
                             // copy to this connection's server.
                             var updatedKitchenOrder = new Brarovo.CashServer.Data.Kitchen.KitchenOrder(
                                 id: localKitchenOrder?.Id ?? Guid.NewGuid(), // Create new id for new order and keep the existing one for updated orders
-                                kitchenServerId: Guid.Empty, // Do not attach remote order to the local server
+                                baseOrderId: Guid.Empty, // Do not attach remote order to a local base order
                                 isExternal: deserializedKitchenOrder.IsExternal,
                                 externalNumber: deserializedKitchenOrder.ExternalNumber,
                                 isDeliveryOrder: deserializedKitchenOrder.IsDeliveryOrder,
@@ -246,7 +246,7 @@ namespace Brarovo.CashServer.Services.Kitchen
                                 deliveryTime: deserializedKitchenOrder.DeliveryTime,
                                 externalData: deserializedKitchenOrder.ExternalData,
                                 groupKitchenOrderId: deserializedKitchenOrder.GroupKitchenOrderId,
-                                baseOrderId: deserializedKitchenOrder.BaseOrderId,
+                                remoteOrderBaseOrderId: deserializedKitchenOrder.BaseOrderId,
                                 combos: deserializedKitchenOrder.Combos);
                             // The index is updated before Save, so observers reacting to the save
                             // already find the new copy by its remote id.
@@ -363,6 +363,8 @@ namespace Brarovo.CashServer.Services.Kitchen
                     #endregion
 
                     public TimeStamp LastConnectionAttempt { get; set; }
+
+                    public double SecondsSinceLastConnectionAttempt(TimeStamp now) => (now - LastConnectionAttempt).TotalSeconds;
 
                     public TimeStamp LastResponse { get; private set; }
 

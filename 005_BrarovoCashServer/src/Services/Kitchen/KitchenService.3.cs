@@ -273,12 +273,12 @@ namespace Brarovo.CashServer.Services.Kitchen
 
                         foreach (KitchenOrderBuilder builder in outdatedKitchenOrders)
                         {
-                            // An order whose manual status is already Issued needs no further
+                            // An order whose manual status is already Served needs no further
                             // cooking event. Any other manual status may still owe one before the
                             // order disappears.
                             if (builder.ManualStatus.HasValue)
                             {
-                                if (builder.ManualStatus.Value != OrderProcessingStatus.Issued)
+                                if (builder.ManualStatus.Value != OrderProcessingStatus.Served)
                                 {
                                     builder.SendOrderCookingEventIfRequired();
                                 }

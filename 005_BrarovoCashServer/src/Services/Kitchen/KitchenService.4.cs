@@ -266,10 +266,10 @@ namespace Brarovo.CashServer.Services.Kitchen
 				{
 					lock (syncObj)
 					{
-						// AotCooking and Served items keep their status. Several kitchen orders
+						// Processed and Served items keep their status. Several kitchen orders
 						// may match one id, so every affected order is collected and saved.
 						var itemsToChangeStatus = data.KitchenOrders
-							.SelectMany(o => o.Items.Where(i => !(new[] { ProductProcessingStatus.AotCooking, ProductProcessingStatus.Served })
+							.SelectMany(o => o.Items.Where(i => !(new[] { ProductProcessingStatus.Processed, ProductProcessingStatus.Served })
 												.Contains(i.ProcessingStatus) && i.BaseOrderItemId.In(itemsIds)))
 							.ToList();
 
@@ -286,11 +286,11 @@ namespace Brarovo.CashServer.Services.Kitchen
 
 							updatedOrders.Add(order);
 
-							// With the completed scenario active, an item goes to AotCooking.
+							// With the completed scenario active, an item goes to Processed.
 							// Otherwise it goes straight to Served. The cheque is printed before
 							// the status changes, so it sees both the old and the new cooking
 							// status.
-							var newStatus = item.Kitchen.CookingScenario.CompletedSettings.IsActive ? ProductProcessingStatus.AotCooking : ProductProcessingStatus.Served;
+							var newStatus = item.Kitchen.CookingScenario.CompletedSettings.IsActive ? ProductProcessingStatus.Processed : ProductProcessingStatus.Served;
 
 							PrintCookingCompleteChequeAndStickerIfRequired(order.ToKitchenOrder(),
 								item.ToKitchenOrderItem(),

@@ -24,6 +24,9 @@ namespace Brarovo.CashServer.Services.Kitchen
     using Brarovo.Framework.Common;
     using IxteMex.Controllers.Core;
     using Brarovo.CashServer.EntityBuilders.Kitchen;
+    using Brarovo.CashServer.Services.Extensions;
+    using KitchenProductCookingStatus = Brarovo.CashServer.Services.KitchenProductCookingStatus;
+    using CourseDishesCookingMode = Brarovo.CashServer.Services.Data.Kitchen.CourseDishesCookingMode;
 
     /// <summary>
     /// Сервис кухни.
@@ -363,9 +366,9 @@ namespace Brarovo.CashServer.Services.Kitchen
                         var courseDelay = course > 1 ? this.GetCourseDelayTime(items.Select(x => x.ToKitchenOrderItem()), course, isTimePeak, settings) : TimeSpan.Zero;
 
                         // A course not yet started begins once print time plus course delay has
-                        // passed. In simultaneous mode no course is started here.
+                        // passed. In by-serve-cheque mode no course is started here.
                         if (!courseCouldBeStarted
-                            && configService.CourseDishesCookingMode != CourseDishesCookingMode.Simultaneous
+                            && configService.CourseDishesCookingMode != CourseDishesCookingMode.ByServeCheque
                             && printTime + courseDelay <= now)
                         {
                             itemsInCourse.ForEach(product => product.SetCookingStarted());
@@ -381,9 +384,9 @@ namespace Brarovo.CashServer.Services.Kitchen
                                  select item)
                                 .ToList());
 
-                            // In sequential mode every item in the course gets a completion time
+                            // In finish-after-delay mode every item in the course gets a completion time
                             // from the print time plus the per-course print-to-cooking delay.
-                            if (configService.CourseDishesCookingMode == CourseDishesCookingMode.Sequential)
+                            if (configService.CourseDishesCookingMode == CourseDishesCookingMode.FinishCookingAfterDelay)
                             {
                                 // если блюда идут друг за другом, то запланируем время завершения первого из группы
                                 itemsInCourse.ForEach(product => product
@@ -413,7 +416,7 @@ namespace Brarovo.CashServer.Services.Kitchen
                                 .ForEach(item =>
                                 {
                                     item.SetEstimatedCookingBeginTime(now, GetCookingTime(item, isTimePeak));
-                                    // With the ready-for-cooking step active, the Draft to
+                                    // With the ready-for-cooking step active, the Queued to
                                     // ReadyForCooking transition is printed at once instead of
                                     // waiting for a status change.
                                     if (item.Kitchen.CookingScenario.ReadyForCookingSettings.IsActive)
@@ -422,7 +425,7 @@ namespace Brarovo.CashServer.Services.Kitchen
                                         PrintCookingCompleteChequeAndStickerIfRequired(
                                             order.ToKitchenOrder(),
                                             item.ToKitchenOrderItem(),
-                                            KitchenProductCookingStatus.Draft,
+                                            KitchenProductCookingStatus.Queued,
                                             KitchenProductCookingStatus.ReadyForCooking,
                                             false);
                                     }
@@ -467,7 +470,7 @@ namespace Brarovo.CashServer.Services.Kitchen
                                         PrintCookingCompleteChequeAndStickerIfRequired(
                                             order.ToKitchenOrder(),
                                             item.ToKitchenOrderItem(),
-                                            KitchenProductCookingStatus.Draft,
+                                            KitchenProductCookingStatus.Queued,
                                             KitchenProductCookingStatus.ReadyForCooking,
                                             false);
                                     }

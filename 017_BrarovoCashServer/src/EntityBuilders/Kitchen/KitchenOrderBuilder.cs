@@ -68,14 +68,14 @@ namespace Brarovo.CashServer.EntityBuilders.Kitchen {
           break;
         case OrderProcessingStatus.Cooking:
         case OrderProcessingStatus.Late:
-        case OrderProcessingStatus.CookingFinished:
+        case OrderProcessingStatus.CookingCompleted:
           if (transitions?.CookingTime.HasValue != true) {
             return StatusTimeField.Cooking;
           }
           break;
-        case OrderProcessingStatus.ReadyToServe:
-          // When the packed setting is off, ReadyToServe counts as the end of cooking and fills
-          // the Cooking time; when it is on, ReadyToServe fills the Ready time instead.
+        case OrderProcessingStatus.Ready:
+          // When the packed setting is off, Ready counts as the end of cooking and fills
+          // the Cooking time; when it is on, Ready fills the Ready time instead.
           if (!IsPackedStatusEnabled) {
             if (transitions?.CookingTime.HasValue != true) {
               return StatusTimeField.Cooking;
