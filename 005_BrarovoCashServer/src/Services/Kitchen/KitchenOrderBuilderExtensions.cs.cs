@@ -525,7 +525,7 @@ namespace Brarovo.CashServer.Services.Kitchen
                     updatedEarlyProcessingAmounts.Add(newStatus, amount);
                 }
 
-                updatedEarlyProcessingAmounts.Remove(x => x.Value <= 0);
+                updatedEarlyProcessingAmounts.RemoveRange(updatedEarlyProcessingAmounts.Where(x => x.Value <= 0).Select(x => x.Key).ToList());
 
                 // Once the explicit entries cover the whole amount, the lowest status becomes the
                 // item's own status and is not kept as an early entry.

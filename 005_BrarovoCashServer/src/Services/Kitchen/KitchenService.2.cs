@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq.Expressions;
 using System.Reactive;
 using System.Reactive.Disposables;
 using System.ServiceModel;
@@ -129,6 +130,57 @@ namespace Brarovo.CashServer.Services.Kitchen
 			catch (BrarovoCommunicationException exception)
 			{
 				Log.DebugFormat("Cannot delete external data of remote order and its items on agent {0} ({1}) : {2}", remoteAgent.Id, agentAddress, exception.Message);
+				throw;
+			}
+		}
+
+		private void RemoteAddOrUpdateExternalData(IKitchenOrder kitchenOrder, string key, ExternalDataItem externalDataItem) =>
+			CallRemoteOrderOwner(kitchenOrder, "add or update external data of remote order",
+				baseOrderId => service => service.RemotelyAddOrUpdateExternalData(baseOrderId, key, externalDataItem));
+
+		private void RemoteDeleteExternalData(IKitchenOrder kitchenOrder, string key) =>
+			CallRemoteOrderOwner(kitchenOrder, "delete external data of remote order",
+				baseOrderId => service => service.RemotelyDeleteExternalData(baseOrderId, key));
+
+		private void RemoteAddOrUpdateOrderItemExternalData(IKitchenOrder kitchenOrder, Guid baseOrderItemId, string key, ExternalDataItem externalDataItem) =>
+			CallRemoteOrderOwner(kitchenOrder, "add or update external data of remote order item",
+				baseOrderId => service => service.RemotelyAddOrUpdateOrderItemExternalData(baseOrderId, baseOrderItemId, key, externalDataItem));
+
+		private void RemoteDeleteOrderItemExternalData(IKitchenOrder kitchenOrder, Guid baseOrderItemId, string key) =>
+			CallRemoteOrderOwner(kitchenOrder, "delete external data of remote order item",
+				baseOrderId => service => service.RemotelyDeleteOrderItemExternalData(baseOrderId, baseOrderItemId, key));
+
+		private void RemoteComplexAddOrUpdateKitchenOrderAndItemsExternalData(IKitchenOrder kitchenOrder, IDictionary<string, ExternalDataItem> orderExternalData,
+			IDictionary<Guid, IDictionary<string, ExternalDataItem>> itemsExternalData) =>
+			CallRemoteOrderOwner(kitchenOrder, "add or update external data of remote order and its items",
+				baseOrderId => service => service.RemotelyComplexAddOrUpdateKitchenOrderAndItemsExternalData(baseOrderId, orderExternalData, itemsExternalData));
+
+		/// <summary>
+		/// Makes the external data call on the agent that owns the remote order, as
+		/// RemoteComplexDeleteKitchenOrderAndItemsExternalData does: an unknown agent or address
+		/// throws, timeout and communication errors are logged and rethrown.
+		/// </summary>
+		private void CallRemoteOrderOwner(IKitchenOrder kitchenOrder, string operation, Func<Guid, Expression<Action<IRemoteKitchenService>>> call)
+		{
+			var remoteAgent = _entitiesManager.ServerEntities.Get<IAgent>(kitchenOrder.RemoteMainCashId);
+			var agentAddress = _networkingService.GetAgentAddress(remoteAgent);
+			if (agentAddress == null)
+				throw new ArgumentOutOfRangeException("remoteAgent", "Remote agent address not found");
+
+			try
+			{
+				_serviceCaller.CallRemoteService(agentAddress, call(kitchenOrder.RemoteOrderBaseOrderId != Guid.Empty
+					? kitchenOrder.RemoteOrderBaseOrderId
+					: kitchenOrder.BaseOrderId)).GetAwaiter().GetResult();
+			}
+			catch (TimeoutException exception)
+			{
+				Log.DebugFormat("Cannot connect to remote agent {0} ({1}): {2}", remoteAgent.Id, agentAddress, exception.Message);
+				throw;
+			}
+			catch (BrarovoCommunicationException exception)
+			{
+				Log.DebugFormat("Cannot {0} on agent {1} ({2}) : {3}", operation, remoteAgent.Id, agentAddress, exception.Message);
 				throw;
 			}
 		}

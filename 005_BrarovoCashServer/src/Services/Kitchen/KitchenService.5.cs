@@ -39,7 +39,7 @@ namespace Brarovo.CashServer.Services.Kitchen
                         // present.
                         if (!singleItem.ExternalData.Remove(key)) return;
                         singleItem.Invalidate();
-                        this.Save(orderByBaseOrderId);
+                        Save(orderByBaseOrderId);
                         // Only the touched item is passed for cooking events, because the
                         // order-level data did not change here.
                         this.GenerateItemCookingEventsIfRequired(orderByBaseOrderId.ToKitchenOrder(), new IKitchenOrderItem[] { singleItem.ToKitchenOrderItem() });
@@ -70,7 +70,7 @@ namespace Brarovo.CashServer.Services.Kitchen
                                 // The helper reports whether the stored value really changed, so
                                 // writing the same data again leaves changeOrder false and causes
                                 // no save.
-                                if (this.TryAddOrUpdateExternalData(orderByBaseOrderId.ExternalData, extItem.Key, extItem.Value.Data, extItem.Value.IsPublic))
+                                if (TryAddOrUpdateExternalData(orderByBaseOrderId.ExternalData, extItem.Key, extItem.Value.Data, extItem.Value.IsPublic))
                                     changeOrder = true;
                             }
                             if (changeOrder)
@@ -91,7 +91,7 @@ namespace Brarovo.CashServer.Services.Kitchen
                                 bool changeItem = false;
                                 foreach (KeyValuePair<string, ExternalDataItem> extItem in itemExternalData.Value)
                                 {
-                                    if (this.TryAddOrUpdateExternalData(((KitchenOrderItemBuilder) singleItem).ExternalData, extItem.Key, extItem.Value.Data, extItem.Value.IsPublic))
+                                    if (TryAddOrUpdateExternalData(((KitchenOrderItemBuilder) singleItem).ExternalData, extItem.Key, extItem.Value.Data, extItem.Value.IsPublic))
                                         changeItem = true;
                                 }
                                 if (changeItem)
@@ -175,8 +175,8 @@ namespace Brarovo.CashServer.Services.Kitchen
                   bool orderChanged,
                   IEnumerable<KitchenOrderCookingItemBuilder> itemsForGenerateItemCookingEvents)
                 {
-                    this.Save(kitchenOrder);
-                    this.GenerateItemCookingEventsIfRequired(kitchenOrder.ToKitchenOrder(), orderChanged ? this.GetSeparateItemsFrom(kitchenOrder).Select<KitchenOrderItemBuilder, IKitchenOrderItem>((Func<KitchenOrderItemBuilder, IKitchenOrderItem>) (i => i.ToKitchenOrderItem())) : itemsForGenerateItemCookingEvents.Select<KitchenOrderCookingItemBuilder, IKitchenOrderItem>((Func<KitchenOrderCookingItemBuilder, IKitchenOrderItem>) (i => ((KitchenOrderItemBuilder) i).ToKitchenOrderItem())));
+                    Save(kitchenOrder);
+                    this.GenerateItemCookingEventsIfRequired(kitchenOrder.ToKitchenOrder(), orderChanged ? GetSeparateItemsFrom(kitchenOrder).Select<KitchenOrderItemBuilder, IKitchenOrderItem>((Func<KitchenOrderItemBuilder, IKitchenOrderItem>) (i => i.ToKitchenOrderItem())) : itemsForGenerateItemCookingEvents.Select<KitchenOrderCookingItemBuilder, IKitchenOrderItem>((Func<KitchenOrderCookingItemBuilder, IKitchenOrderItem>) (i => ((KitchenOrderItemBuilder) i).ToKitchenOrderItem())));
                 }
 
                 /// <summary>
@@ -341,7 +341,7 @@ namespace Brarovo.CashServer.Services.Kitchen
                         // the link is unchanged.
                         if ((groupKitchenOrderId.HasValue == nullable1.HasValue ? (groupKitchenOrderId.HasValue ? (groupKitchenOrderId.GetValueOrDefault() == nullable1.GetValueOrDefault() ? 1 : 0) : 1) : 0) != 0) return;
                         orderByBaseOrderId1.GroupKitchenOrderId = nullable;
-                        this.Save(orderByBaseOrderId1);
+                        Save(orderByBaseOrderId1);
                     }
                 }
 
@@ -386,7 +386,7 @@ namespace Brarovo.CashServer.Services.Kitchen
                             foreach (KitchenOrderBuilder orderBuilder in kitchenOrderBuilderSet)
                             {
                                 orderBuilder.LastKdsChangeTime = now;
-                                this.Save(orderBuilder);
+                                Save(orderBuilder);
                             }
                         }
                         return processingStatus;
@@ -410,7 +410,7 @@ namespace Brarovo.CashServer.Services.Kitchen
                         if ((manualStatus.GetValueOrDefault() == nullable1.GetValueOrDefault() ? (manualStatus.HasValue == nullable1.HasValue ? 1 : 0) : 0) != 0) return;
                         orderByBaseOrderId.ManualStatus = newStatus;
                         this.log.Debug((Object) string.Format("Processing manual status for {0}. New manual status: {1}.", (Object) orderByBaseOrderId.ToLogString(), (Object) newStatus));
-                        this.Save(orderByBaseOrderId);
+                        Save(orderByBaseOrderId);
                         // The kitchen order is saved even when the front base order is no longer
                         // available. Only the delayed processing is skipped in that case.
                         IBaseOrderEntity baseOrder = this.frontEntitiesManager.TryGet<IBaseOrderEntity>(baseOrderId);

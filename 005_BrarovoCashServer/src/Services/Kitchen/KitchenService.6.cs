@@ -83,7 +83,7 @@ namespace Brarovo.CashServer.Services.Kitchen
 						updatedItems.Add(new ItemIdAndRevision(
 							itemWithOrders.Item.BaseOrderItemId,
 							itemWithOrders.Item.Revision,
-							roundedParameters: (itemWithOrders.AmountForChange, itemOldStatus)));
+							partialProcessingAmount: (itemWithOrders.AmountForChange, itemOldStatus)));
 		
 						// сообщаем, если изменился в заказе
 						if (itemOldStatus != itemNewStatus)

@@ -111,7 +111,7 @@ namespace Brarovo.CashServer.Services.Kitchen
                         // Separate items of the current kitchen order are searched before the
                         // shared data. SingleOrDefault throws if two items share this
                         // BaseOrderItemId.
-                        var kitchenOrderItem = this.GetSeparateItemsFrom(kitchenOrder).SingleOrDefault(x => x.BaseOrderItemId == copiedFromId)
+                        var kitchenOrderItem = GetSeparateItemsFrom(kitchenOrder).SingleOrDefault(x => x.BaseOrderItemId == copiedFromId)
                             ?? data.GetOrderItemById(copiedFromId);
                         if (kitchenOrderItem != null)
                         {

@@ -399,7 +399,8 @@ namespace Brarovo.CashServer.Services.Kitchen
                 // Unknown referenced entities become typed FaultExceptions for the service caller.
                 // A null OrderTypeId or WaiterId is allowed and stays null, but the table is
                 // always required.
-                var kitchenOrder = new KitchenOrderBuilder(Guid.NewGuid())
+                // An order a plug-in sends is external; it is no delivery order and no remote copy.
+                var kitchenOrder = new KitchenOrderBuilder(Guid.NewGuid(), true, false, Guid.Empty, Guid.Empty, 0)
                 {
                     BaseOrderId = order.BaseOrderId,
                     Number = order.Number,
@@ -453,9 +454,9 @@ namespace Brarovo.CashServer.Services.Kitchen
                         ItemCookingEventId = kitchenOrderModifierItemDto.ItemCookingEventId,
                         Amount = kitchenOrderModifierItemDto.Amount
                     };
-                    // Cooking time is stamped with the current local time at conversion. Ready
-                    // printing is not blocked by time for API-created modifiers.
-                    builder.Update(kitchenOrderModifierItemDto.Amount, cookingTime: kitchenOrderModifierItemDto.CookingTime, dateTime: DateTime.Now, readyPrintBlockedByTime: false);
+                    // The DTO's cooking time is kept; the modifier is not deleted and carries no course
+                    // of its own.
+                    builder.Update(kitchenOrderModifierItemDto.Amount, null, kitchenOrderModifierItemDto.CookingTime, DateTime.Now, false);
                     builder.SetProcessingData(KitchenItemProcessingData.Default);
                     converted.Add(builder);
                 }
@@ -583,7 +584,7 @@ namespace Brarovo.CashServer.Services.Kitchen
             /// </summary>
             private void AutoChangeKitchenProductsStatus(DateTime signalTime)
             {
-                data.ChangeKitchenProductsStatusIfRequired(signalTime, changeStatusForSentNotYetCookedOrderTopLevelItems: true);
+                data.ChangeKitchenProductsStatusIfRequired(signalTime, fireAutoFrontEvent: true);
             }
 
             /// <summary>

@@ -349,7 +349,7 @@ namespace Brarovo.CashServer.Services.Kitchen
                 if (ServiceInstance != null)
                     throw new InvalidOperationException("Service has already been initialized.");
 
-                var frontCommonSettings = _entitiesManager.FrontEntities.TryGetSingleton<FrontCommonSettings>();
+                var frontCommonSettings = _entitiesManager.FrontEntities.TryGetSingleton<global::Brarovo.CashServer.Data.Entities.FrontCommonSettings>();
                 // Front common settings must already be loaded before Init, because the main cash
                 // instance is built with them.
                 if (frontCommonSettings == null)

@@ -179,7 +179,7 @@ namespace Brarovo.CashServer.Services.Kitchen
                                 })
                                 .ForEach(item =>
                                 {
-                                    orderService.SetCookingStartTime(item, now, isTimePeak);
+                                    orderService.SetCookingStarted(item, now, isTimePeak, false);
                                 });
 
                             // передвигаем позиции в "не готовы"
@@ -209,7 +209,7 @@ namespace Brarovo.CashServer.Services.Kitchen
                                 })
                                 .ForEach(item =>
                                 {
-                                    orderService.SetCookingFinishTime(item, now);
+                                    orderService.SetCookingFinishTime(item, now, false);
                                 });
 
                             // возвращаем время передачи (возможно, вообще это лишнее)
@@ -239,7 +239,7 @@ namespace Brarovo.CashServer.Services.Kitchen
                                 })
                                 .ForEach(item =>
                                 {
-                                    orderService.SetServeTime(item, now);
+                                    orderService.SetServeTime(item, now, false);
                                 });
 
                             // упаковка, только для доставки
