@@ -30,8 +30,6 @@ using Brarovo.CashServer.Services.Getters;
 using Brarovo.Framework.Common;
 using Brarovo.Framework.Data;
 using Brarovo.CashServer.Configs.V2;
-using Brarovo.Data.Discount;
-using Brarovo.Data.Discount.Components.Applying;
 using JetBrains.Annotations;
 using NotNullAttribute = JetBrains.Annotations.NotNullAttribute;
 
