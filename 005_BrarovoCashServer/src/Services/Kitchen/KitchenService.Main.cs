@@ -427,6 +427,65 @@ namespace Brarovo.CashServer.Services.Kitchen
                 return kitchenOrder;
             }
 
+            /// <summary>
+            /// The cooking places, cooking place types and products are taken from the server
+            /// entities; an unknown cooking place, type, main product or schema throws, while an
+            /// unknown modifier product is skipped. The DTO carries no course and no permission to
+            /// change the cooked amount, so both keep their defaults.
+            /// </summary>
+            private IEnumerable<KitchenOrderCookingItemBuilder> GetKitchenOrderItemsFromApi(IEnumerable<IKitchenOrderCookingItemDto> items)
+            {
+                var cookingPlaces = serverEntitiesManager.GetAll<IRestaurantSection>().ToDictionary(x => x.Id);
+                var cookingPlaceTypes = serverEntitiesManager.GetAll<ICookingPlaceType>().ToDictionary(x => x.Id);
+                var products = serverEntitiesManager.GetAll<IProduct>().ToDictionary(x => x.Id);
+
+                var converted = new List<KitchenOrderCookingItemBuilder>();
+                foreach (var item in items)
+                {
+                    KitchenOrderCookingItemBuilder builder;
+                    if (item is KitchenOrderProductItemDto product)
+                    {
+                        var productBuilder = new KitchenOrderProductItemBuilder(Guid.NewGuid(), product.BaseOrderItemId,
+                            cookingPlaces[product.CookingPlaceId], cookingPlaceTypes[product.CookingPlaceTypeId], products[product.ProductId], false)
+                        {
+                            ItemSaleEventId = product.ItemSaleEventId,
+                            ItemCookingEventId = product.ItemCookingEventId,
+                            Amount = product.Amount
+                        };
+                        productBuilder.Modifiers.AddRange(GetKitchenOrderModifierItemsFromApi(product.Modifiers, cookingPlaces, cookingPlaceTypes, products));
+                        builder = productBuilder;
+                    }
+                    else
+                    {
+                        var compound = (KitchenOrderCompoundItemDto)item;
+                        var compoundBuilder = new KitchenOrderCompoundItemBuilder(Guid.NewGuid(), compound.BaseOrderItemId,
+                            cookingPlaces[compound.CookingPlaceId], cookingPlaceTypes[compound.CookingPlaceTypeId],
+                            serverEntitiesManager.Get<IModifierSchema>(compound.ModifierSchemaId))
+                        {
+                            PrimaryComponent = GetKitchenOrderCompoundItemComponentFromApi(compound.PrimaryComponent, cookingPlaces, cookingPlaceTypes, products),
+                            SecondaryComponent = compound.SecondaryComponent == null
+                                ? null
+                                : GetKitchenOrderCompoundItemComponentFromApi(compound.SecondaryComponent, cookingPlaces, cookingPlaceTypes, products)
+                        };
+                        compoundBuilder.CommonModifiers.AddRange(GetKitchenOrderModifierItemsFromApi(compound.CommonModifiers, cookingPlaces, cookingPlaceTypes, products));
+                        builder = compoundBuilder;
+                    }
+
+                    builder.PrintTime = item.PrintTime;
+                    builder.ServeGroupNumber = item.ServeGroupNumber;
+                    builder.OrderRank = item.OrderRank;
+                    builder.GuestName = item.GuestName;
+                    builder.FastCode = item.FastCode;
+                    builder.Comment = item.Comment == null ? null : new KitchenOrderProductItemComment(item.Comment.Comment, item.Comment.Deleted);
+                    builder.ProductSize = item.ProductSizeId == null ? null : serverEntitiesManager.Get<IProductSize>(item.ProductSizeId.Value);
+                    builder.Update(builder.GetAmount(), null, item.CookingTime, DateTime.Now, false);
+                    builder.SetProcessingData(KitchenItemProcessingData.Default);
+                    converted.Add(builder);
+                }
+
+                return converted;
+            }
+
             private IEnumerable<KitchenOrderModifierItemBuilder> GetKitchenOrderModifierItemsFromApi(
                 IEnumerable<KitchenOrderModifierItemDto> modifiers,
                 IReadOnlyDictionary<Guid, IRestaurantSection> cookingPlaces,

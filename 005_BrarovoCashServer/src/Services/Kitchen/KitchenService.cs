@@ -62,6 +62,22 @@ namespace Brarovo.CashServer.Services.Kitchen
 
         public ProductProcessingStatus ProcessingStatusForCooked { get; private set; }
 
+        /// <summary>
+        /// With the packed status set on cooking, Processing4 is the cooked stage and Processed the
+        /// packed one (as the kitchen order status names show them); without it, Processed is the
+        /// cooked stage and no stage is packed. The stages before the cooked one are for cooking.
+        /// </summary>
+        private void InitProcessingStatusStages(bool packedStatusOnCookingEnabled)
+        {
+            var cooked = packedStatusOnCookingEnabled ? ProductProcessingStatus.Processing4 : ProductProcessingStatus.Processed;
+            var stages = new[] { ProductProcessingStatus.Idle, ProductProcessingStatus.Processing1, ProductProcessingStatus.Processing2,
+                ProductProcessingStatus.Processing3, ProductProcessingStatus.Processing4, ProductProcessingStatus.Processed };
+            ProcessingStatusesForCooking = stages.Where(stage => stage < cooked).ToArray();
+            ProcessingStatusesForCooked = stages.Where(stage => stage >= cooked).ToArray();
+            ProcessingStatusesForPacked = packedStatusOnCookingEnabled ? new[] { ProductProcessingStatus.Processed } : new ProductProcessingStatus[0];
+            ProcessingStatusForCooked = cooked;
+        }
+
         // Main Cash: KitchenService(MainCashKitchenService)
         // Terminal: KitchenService(TerminalKitchenService)
         private IKitchenServiceInstance ServiceInstance { get; set; }
