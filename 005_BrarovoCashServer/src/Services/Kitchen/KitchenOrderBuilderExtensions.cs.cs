@@ -29,7 +29,7 @@ namespace Brarovo.CashServer.Services.Kitchen
         /// A new kitchen order starts with a fresh id. It is marked as delivery only when the base
         /// order is an IDeliveryOrder.
         /// </summary>
-        public static KitchenOrderBuilder CreateOrder(IBaseOrder baseOrder, Guid? groupKitchenId = null)
+        public static KitchenOrderBuilder CreateOrder(this IBaseOrder baseOrder, Guid? groupKitchenId = null)
         {
             if (baseOrder == null)
                 throw new ArgumentNullException(nameof(baseOrder));
@@ -525,7 +525,7 @@ namespace Brarovo.CashServer.Services.Kitchen
                     updatedEarlyProcessingAmounts.Add(newStatus, amount);
                 }
 
-                updatedEarlyProcessingAmounts.Remove(x => x.Value <= 0);
+                updatedEarlyProcessingAmounts.RemoveRange(updatedEarlyProcessingAmounts.Where(x => x.Value <= 0).Select(x => x.Key).ToList());
 
                 // Once the explicit entries cover the whole amount, the lowest status becomes the
                 // item's own status and is not kept as an early entry.
