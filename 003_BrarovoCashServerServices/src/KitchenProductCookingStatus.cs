@@ -44,6 +44,12 @@ namespace Brarovo.CashServer.Services
         COOKING_STARTED = 35,
         PACKAGING = 36,
         PACKAGING_COMPLETED = 37,
-        READY_TO_SERVE = 38
+        READY_TO_SERVE = 38,
+        // The states that API V7's cooking scenario converter names and no member above stands for.
+        FINISHED = 39,
+        FINISH_COMPLETED = 40,
+        NEW = 41,
+        UNKNOWN = 42,
+        BLOCKED = 43
     }
 }

@@ -2,6 +2,7 @@ extern alias IxteMexApiV7;
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reactive.Linq;
 using ServiceFactory = Brarovo.CashServer.Services.ServiceFactory;
 using CashServerData = Brarovo.CashServer.Services.Data;
 
@@ -131,9 +132,10 @@ namespace IxteMex.Api.V7
 
 		void INotificationService.SubscribeAuthenticationDataChanged(Action authenticationDataChanged)
 		{
-			// The plugin delegate is registered directly with no wrapper, because this
-			// notification carries no data to convert.
-			FrontApi.Notification.SubscribeAuthenticationDataChanged(authenticationDataChanged);
+			// This notification carries no data to convert. The credentials the plug-ins sign in
+			// with are the users' (AuthenticationService drops a session when its user changes), so
+			// each finished batch of user changes tells of it.
+			CashServerData.BatchServerEntityChanged.GetObservable<CashServerData.IUser>().Subscribe(_ => authenticationDataChanged());
 		}
 
 		void INotificationService.SubscribeUsersChanged(Action<IEnumerable<IUser>> usersChanged)
@@ -143,7 +145,11 @@ namespace IxteMex.Api.V7
 			var projector = new Projector();
 			// Select is lazy, so users are projected only when the plugin enumerates the sequence,
 			// and again on each further enumeration.
-			FrontApi.Notification.SubscribeUsersChanged((users) => usersChanged(users.Select(user => projector.CreateFrom(user))));
+			// The users changed in one batch of server entity changes are handed on together, once
+			// the batch has finished.
+			CashServerData.ServerEntityChanged<CashServerData.IUser>.Observable.Select(e => e.Entity)
+				.Buffer(CashServerData.ServerEntitiesUpdateFinished.Observable).Where(users => users.Count > 0)
+				.Subscribe((users) => usersChanged(users.Select(user => projector.CreateFrom(user))));
 		}
 
 		void INotificationService.SubscribeCafeSessionsChanged(Action<EntityChangedEventArgs<ICafeSession>> cafeSessionsChanged)
@@ -155,7 +161,8 @@ namespace IxteMex.Api.V7
 		{
 			// The internal argument is dropped, and the plugin is only told that the calculation
 			// happened.
-			FrontApi.Notification.SubscribeStopListIncomeStickerInfoCalculated(a => stopListIncomeStickerInfoCalculated());
+			// The stop list's balances are calculated anew on each of its changes.
+			ServiceFactory.Instance.StopList.StopListChanged.Subscribe(a => stopListIncomeStickerInfoCalculated());
 		}
 
 		void INotificationService.SubscribeDeliverySettingsChanged(Action<IDeliverySettings> deliverySettingsChanged)
@@ -188,8 +195,10 @@ namespace IxteMex.Api.V7
 
 		void INotificationService.SubscribeMenuSchemaChanged(Action menuSchemaChanged)
 		{
-			// The payload is discarded, and only the fact of a schema change reaches the plugin.
-			FrontApi.Notification.SubscribeMenuSchemaChanged(x => menuSchemaChanged());
+			// The payload is discarded, and only the fact of a schema change reaches the plugin. The
+			// menu (GetHierarchicalMenu) is built from the product groups and products, so a finished
+			// batch of their changes tells of a schema change.
+			CashServerData.BatchServerEntityChanged.GetObservable<CashServerData.IProductGroup, CashServerData.IProduct>().Subscribe(x => menuSchemaChanged());
 		}
 
         #endregion

@@ -323,7 +323,7 @@ namespace IxteMex.Api.V7
             this.plugin = plugin;
             this.extensionPoint = extensionPoint;
             this.lockedObjectsToken = lockedObjectsToken;
-            service = new OperationServiceInternal(plugin, extensionPoint, lockedObjectsToken);
+            service = new OperationServiceInternal(plugin, extensionPoint, lockedObjectsToken, isContinuous);
             // Only a continuous service collects locks that outlive a single call; they are
             // released together in Dispose.
             if (isContinuous)

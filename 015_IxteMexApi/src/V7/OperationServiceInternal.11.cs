@@ -54,26 +54,26 @@ namespace IxteMex.Api.V7
 			// Each check pairs a filter flag with its status, and statuses are yielded in this
 			// fixed order. The sequence is lazy, so settings and the scenario are read only when
 			// it is enumerated.
-			if (scenario.IsStatusActive(visibleStatuses, (KitchenProductStatusFilter.StartCooking, KitchenProductCookingStatus.ReadyForCooking)))
+			if (scenario.IsStatusActive(visibleStatuses, (KitchenProductStatusFilter.ReadyForCooking, KitchenProductCookingStatus.ReadyForCooking)))
 				yield return KitchenProductCookingStatus.ReadyForCooking;
 
-			if (scenario.IsStatusActive(visibleStatuses, (KitchenProductStatusFilter.Paused, KitchenProductCookingStatus.PausedCooking)))
-				yield return KitchenProductCookingStatus.PausedCooking;
+			if (scenario.IsStatusActive(visibleStatuses, (KitchenProductStatusFilter.Paused, KitchenProductCookingStatus.Paused)))
+				yield return KitchenProductCookingStatus.Paused;
 
 			if (scenario.IsStatusActive(visibleStatuses, (KitchenProductStatusFilter.Cooking, KitchenProductCookingStatus.Cooking)))
 				yield return KitchenProductCookingStatus.Cooking;
 
-			if (scenario.IsStatusActive(visibleStatuses, (KitchenProductStatusFilter.Ready, KitchenProductCookingStatus.ReadyForServing)))
-				yield return KitchenProductCookingStatus.ReadyForServing;
+			if (scenario.IsStatusActive(visibleStatuses, (KitchenProductStatusFilter.Ready, KitchenProductCookingStatus.Ready)))
+				yield return KitchenProductCookingStatus.Ready;
 
-			if (scenario.IsStatusActive(visibleStatuses, (KitchenProductStatusFilter.Serving, KitchenProductCookingStatus.ProductIssuance)))
-				yield return KitchenProductCookingStatus.ProductIssuance;
+			if (scenario.IsStatusActive(visibleStatuses, (KitchenProductStatusFilter.Served, KitchenProductCookingStatus.Served)))
+				yield return KitchenProductCookingStatus.Served;
 
-			if (scenario.IsStatusActive(visibleStatuses, (KitchenProductStatusFilter.Printed, KitchenProductCookingStatus.AlreadyPrinted)))
-				yield return KitchenProductCookingStatus.AlreadyPrinted;
+			if (scenario.IsStatusActive(visibleStatuses, (KitchenProductStatusFilter.Printed, KitchenProductCookingStatus.PRINTED)))
+				yield return KitchenProductCookingStatus.PRINTED;
 
-			if (scenario.IsStatusActive(visibleStatuses, (KitchenProductStatusFilter.Cooked, KitchenProductCookingStatus.Cooked)))
-				yield return KitchenProductCookingStatus.Cooked;
+			if (scenario.IsStatusActive(visibleStatuses, (KitchenProductStatusFilter.Cooked, KitchenProductCookingStatus.COOKED)))
+				yield return KitchenProductCookingStatus.COOKED;
 		}
 
 		private void DeleteKitchenOrderItems(Guid baseOrderId)
@@ -395,21 +395,26 @@ namespace IxteMex.Api.V7
 		{
 			System.Runtime.ExceptionServices.ExceptionDispatchInfo exceptionFromCallback = null;
 			// The callback is wrapped so that an exception from plugin code is stored rather than
-			// thrown. The screen handler still gets a screen to navigate to, and the exception is
+			// thrown. The screen handler still returns (to no screen), and the exception is
 			// rethrown on this thread once the handler has finished.
 			var task = ServiceProviderFactory.Integrations.ScreenHandlers.OnCurrentOrderEdit(
 				(order, lockedObjectsToken, eMessageReceiver) =>
 			{
-				try
+				using (var viewManager = new PluginViewManager(eMessageReceiver))
+				using (var operationService = new OperationService(plugin, extensionPoint, lockedObjectsToken))
 				{
-					callback((order, this, new ViewManager(this, order, lockedObjectsToken, eMessageReceiver)));
-				}
-				catch (Exception e)
-				{
-					exceptionFromCallback = System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(e);
+					try
+					{
+						callback((new Data.Projector().CreateFrom(order), operationService, viewManager));
+					}
+					catch (Exception e)
+					{
+						exceptionFromCallback = System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(e);
+					}
 				}
 
-				return lockedObjectsToken.GetResourceService().GetScreenToNavigate();
+				// V7's view manager asks for no screen to go to after the callback.
+				return null;
 			});
 
 			// With no task there is nothing to wait for. Any exception the callback has recorded

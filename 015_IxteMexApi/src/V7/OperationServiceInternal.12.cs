@@ -153,34 +153,11 @@ namespace IxteMex.Api.V7
                     caption,
                     (x, changeMessage) =>
                     {
+                        using (var operationService = new OperationService(plugin, extensionPoint, x.Item2))
                         using (var viewManager = new PluginViewManager(changeMessage))
-                        {
-                            var operationService = new OperationService();
-                            var billPrinterService = new PluginBillPrinter();
-                            var deviceService = new PluginDevice();
-                            var uiService = new PluginUIService();
-                            // While the callback runs, print errors show an empty message box
-                            // through the plugin UI service instead of the usual error path.
-                            var printError = new Action<bool, string, Exception>((_, _, _) => uiService.MessageBox(string.Empty));
+                            callback((new Data.Projector().CreateFrom(x.Item1), operationService, viewManager));
 
-                            // Begin and End bracket the callback. End is not in a finally block,
-                            // so if the callback throws, End is skipped.
-                            uiService.Begin();
-                            // The operation, printer, device and UI services and the error action
-                            // are bound to scopes for the callback's duration. The scopes close in
-                            // reverse order before End is called.
-                            using (new DisposingTaskScheduleScope(TaskScheduler.Default))
-                            using (new SynchronizationScope<IOperationService>(operationService))
-                            using (new SynchronizationScope<IBillPrinterService>(billPrinterService))
-                            using (new SynchronizationScope<IDeviceService>(deviceService))
-                            using (new SynchronizationScope<IUIService>(uiService))
-                            using (new SynchronizationScope<Action<bool, string, Exception>>(printError))
-                                callback((new Data.Projector().CreateFrom(x.Item1), operationService, viewManager));
-
-                            uiService.End();
-
-                            return null;
-                        }
+                        return null;
                     },
                     iconGeometry);
         }
@@ -206,32 +183,13 @@ namespace IxteMex.Api.V7
                     isEnabled,
                     (x, parameters, changeMessage) =>
                     {
+                        using (var operationService = new OperationService(plugin, extensionPoint, x.Item2))
                         using (var viewManager = new PluginViewManager(changeMessage))
-                        {
-                            var operationService = new OperationService();
-                            var billPrinterService = new PluginBillPrinter();
-                            var deviceService = new PluginDevice();
-                            var uiService = new PluginUIService();
-                            var printError = new Action<bool, string, Exception>((_, _, _) => uiService.MessageBox(string.Empty));
+                            callback((new Data.Projector().CreateFrom(x.Item1), operationService, viewManager, parameters));
 
-                            // This is the same setup as the order-edit button, and it also passes
-                            // the button parameters (window, button id, checked state, pay type)
-                            // to the callback.
-                            uiService.Begin();
-                            using (new DisposingTaskScheduleScope(TaskScheduler.Default))
-                            using (new SynchronizationScope<IOperationService>(operationService))
-                            using (new SynchronizationScope<IBillPrinterService>(billPrinterService))
-                            using (new SynchronizationScope<IDeviceService>(deviceService))
-                            using (new SynchronizationScope<IUIService>(uiService))
-                            using (new SynchronizationScope<Action<bool, string, Exception>>(printError))
-                                callback((new Data.Projector().CreateFrom(x.Item1), operationService, viewManager, parameters));
-
-                            uiService.End();
-
-                            // The payment-screen registry expects a Unit result, while the legacy
-                            // button registries take a null return.
-                            return Unit.Default;
-                        }
+                        // The payment-screen registry expects a Unit result, while the legacy
+                        // button registries take a null return.
+                        return Unit.Default;
                     },
                     iconGeometry);
         }
@@ -288,7 +246,7 @@ namespace IxteMex.Api.V7
                     // and an empty value is returned instead of a rounded amount.
                     try
                     {
-                        return handler(order);
+                        return Maybe<decimal>.Return(handler(order));
                     }
                     catch (Exception e)
                     {
@@ -354,8 +312,8 @@ namespace IxteMex.Api.V7
         private static IProduct? GetProductByBarcode(string barcode, bool includeDeleted)
         {
             return includeDeleted
-                ? Services.ServerEntities.GetAll<IProduct>(x => x.Barcode.Contains(barcode)).FirstOrDefault()
-                : Services.ServerEntities.GetAllNotDeleted<IProduct>(x => x.Barcode.Contains(barcode)).FirstOrDefault();
+                ? Services.ServerEntities.GetAll<IProduct>(x => x.Barcodes.Any(b => b.First.Contains(barcode))).FirstOrDefault()
+                : Services.ServerEntities.GetAllNotDeleted<IProduct>(x => x.Barcodes.Any(b => b.First.Contains(barcode))).FirstOrDefault();
         }
 
         #endregion

@@ -95,13 +95,13 @@ namespace IxteMex.Api.V7
 
                 EditSessionWriter.CheckOrderAccessPermissions(orderBuilder, user);
 
-                if (cookingItems.Any(x => x.ProductRef == null))
+                if (cookingItems.Any(x => x.IsDeleted()))
                     throw new ConstraintViolationException("One or more products are deleted.");
 
-                if (cookingItems.Any(x => x.PrintedDate == null))
+                if (cookingItems.Any(x => x.PrintTime == DateTime.MinValue))
                     throw new ConstraintViolationException("One or more products haven't been printed yet. Use PrintOrderItemProducts method first.");
 
-                if (cookingItems.Any(x => x.CookingStatus != CookingStatus.Pending))
+                if (cookingItems.Any(x => x.CookingStartTime != null))
                     throw new ConstraintViolationException("Cooking of one or more products already started. Cannot start cooking twice.");
 
                 // Delayed cooking start accepts courses 2 to 20 inclusive, so courses 1 and 21 are
@@ -116,6 +116,35 @@ namespace IxteMex.Api.V7
             }
         }
 
+        /// <summary>
+        /// As V10's: starts cooking the course's printed items whose cooking has not started, in
+        /// the same course range as StartProductsCooking.
+        /// </summary>
+        private void StartCourseCooking(IUser user, IBaseOrderEntity order, IxteMexApiV7::IxteMex.Api.Data.Orders.OrderItemCourse course)
+        {
+            var courseNumber = (int)course;
+            if (courseNumber < 2 || courseNumber > 20)
+                throw new ConstraintViolationException("Invalid course {0}. Delayed cooking start is supported for courses [2; {1}] only.", courseNumber, 20);
+
+            using (var lockHolder = GetLockSilent(order))
+            {
+                CheckLock(lockHolder);
+                EditSessionWriter.CheckOrderStatusIsOpen(order.Status);
+
+                var orderBuilder = order.CreateBuilder();
+                EditSessionWriter.CheckOrderAccessPermissions(orderBuilder, user);
+
+                var cookingItems = orderBuilder.Items.OfType<ICookingOrderItemBuilder>()
+                    .Where(x => x.Course == courseNumber && !x.IsDeleted() && x.PrintTime.HasValue && x.CookingStartTime == null)
+                    .ToList();
+                if (cookingItems.Count == 0)
+                    throw new ConstraintViolationException("Order has no printed products of course {0} whose cooking hasn't started yet.", courseNumber);
+
+                PrintManager.Instance.PrintProductsServeCheque(order, cookingItems, Services.Orders.CreatePrinterCounter(orderBuilder));
+                Services.Orders.StartProductsCooking(orderBuilder, cookingItems, true, lockHolder.LockedObjects);
+            }
+        }
+
         private void PrintBanquet(IUser user, IReserveEntity reserve)
         {
             using (var lockHolder = GetLockSilent(reserve))
@@ -124,7 +153,7 @@ namespace IxteMex.Api.V7
 
                 // Printing a banquet requires a Pending reserve that is a banquet and has a
                 // non-empty order.
-                if (reserve.Status != ReserveStatus.Pending)
+                if (reserve.Status != ReserveStatus.Eating)
                     throw new ConstraintViolationException("Cannot print banquet cheque for reserve in “{0}” status.", reserve.Status);
 
                 if (!reserve.IsBanquet)
@@ -144,7 +173,7 @@ namespace IxteMex.Api.V7
 
         private static void PrintTableReservedCheque(IUser user, IReserve reserve)
         {
-            if (reserve.Status != ReserveStatus.Pending)
+            if (reserve.Status != ReserveStatus.Eating)
                 throw new ConstraintViolationException("Cannot print table reserved cheque for reserve in “{0}” status.", reserve.Status);
 
             PrintManager.Instance.PrintTablesReserveInfo(reserve);
@@ -177,7 +206,7 @@ namespace IxteMex.Api.V7
                         throw new EntityUsingException(paymentType.Id, "Using payment type {0} ({1}) is disabled for remote payment.", paymentType.Name, paymentType.Id);
                 }
 
-                EditSessionWriter.CheckOrderTypeFilledIfRequired(order, OrderTypeFillRequirements.PaymentOperation);
+                EditSessionWriter.CheckOrderTypeFilledIfRequired(order, OrderTypeFillRequirements.Bill);
 
                 var orderPrices = Services.PriceList.CalculateOrGetFixedPriceInfos(order);
                 var appliedDiscountItemsToBuilder = Services.Discounts.ApplyOrGetFixedDiscounts(order, orderPrices).ToList();
@@ -274,7 +303,7 @@ namespace IxteMex.Api.V7
                     var amount = pair.Value;
                     // A null amount means the product has no stop-list limit, so it never counts
                     // as overdrafted.
-                    var amountFromStopList = Services.StopList.GetAmount(GetProductSource(pair.Key));
+                    var amountFromStopList = Services.StopList.GetAmount(GetProductSource(pair.Key), null);
 
                     return new
                     {
@@ -304,7 +333,7 @@ namespace IxteMex.Api.V7
             var key = paymentProcessor.PaymentSystemKey;
             string name = paymentProcessor.PaymentSystemName;
 
-            var paymentSystem = Services.ServerEntities.GetAllNotDeleted<IPaymentSystem>().FirstOrDefault(ps => ps.Key == key);
+            var paymentSystem = Services.ServerEntities.GetAllNotDeleted<IPaymentSystem>().FirstOrDefault(ps => key.Equals(ps.Name));
 
             // A payment system with this key that already exists must be external. When none
             // exists, it is registered on the server first, and a false reply is treated as a

@@ -300,14 +300,14 @@ namespace IxteMex.Api.V7
 			{
 				// An item counts only if it was printed and has a deletion method other than None;
 				// a null deletion method means not deleted.
-				return i.PrintTime.HasValue && i.DeletionMethod != null && i.DeletionMethod.DeletionMethodType != OrderItemDeletionMethodKind.None;
+				return i.PrintTime.HasValue && i.DeletionMethod != null && i.DeletionMethod.DeletionMethodType != DeletionMethodType.NonWriteoff;
 			}
 
 			internal bool IsPreliminaryOrExternalOrCredit(IPaymentItem p)
 			{
 				// True for preliminary payments, external payments not processed internally, or
-				// payments in credit status.
-				return p.IsPreliminary || p.IsExternalNonProcessedInternally() || p.Status == PaymentItemStatus.Credit;
+				// processed payments.
+				return p.IsPreliminary || p.IsExternalNonProcessedInternally() || p.Status == PaymentItemStatus.Processed;
 			}
 
 			internal bool IsVisibleInPrepayments(IPaymentItem p)
@@ -331,13 +331,13 @@ namespace IxteMex.Api.V7
 			}
 
 			/// <summary>
-			/// An order is editable only when it is not confirmed or open and is not bound to a
+			/// An order is editable only when it is open or billed and is not bound to a
 			/// reserve. It must also be a table service order, owned by this terminal, or in a
 			/// group running in tab mode.
 			/// </summary>
 			internal bool IsEditableOrder(ICommonOrderEntity o)
 			{
-				if (o.Status.In(OrderStatus.NotConfirmed, OrderStatus.NEW))
+				if (o.Status.In(OrderStatus.NEW, OrderStatus.BILL))
 				{
 					// Terminal ownership is checked against the local terminal, so the same order
 					// can be editable on one terminal and not on another.
@@ -359,8 +359,8 @@ namespace IxteMex.Api.V7
 			{
 				// These three delivery close statuses are treated as final; any other status is
 				// still in progress.
-				return d.Status.In(OrderDeliveryCloseInfoStatus.ReadyForCooking, OrderDeliveryCloseInfoStatus.Cancelled,
-					OrderDeliveryCloseInfoStatus.Closed);
+				return d.Status.In(OrderDeliveryCloseInfoStatus.Paid, OrderDeliveryCloseInfoStatus.Prepaid,
+					OrderDeliveryCloseInfoStatus.Outdated);
 			}
 
 			internal IxteMex.Api.V7.Data.Orders.PastOrderHrsTransaction ToApiHrsTransaction(Brarovo.Data.PastOrderHrsTransaction transaction)

@@ -59,7 +59,7 @@ namespace IxteMex.Api.V7 {
                 }
 
                 var builder = reserve.CreateBuilder();
-                builder.Status = ReserveStatus.Canceled;
+                builder.Status = ReserveStatus.Closed;
                 builder.CancelCause = reason.ConvertCancelCause();
                 EditSessionWriter.UpdateReserveModificationInfo(builder, user);
                 // The reserve is saved as canceled before its order is deleted;
@@ -158,7 +158,7 @@ namespace IxteMex.Api.V7 {
         private static IEnumerable<IPaymentType> GetPaymentTypesToPayOutOnUser() {
             return
                 Services.ServerEntities.GetAllNotDeleted<IPaymentType>()
-                    .Where(p => p.IsPayOnWaiterAllowed(isSelfService: false));
+                    .Where(p => p.IsPayOnWaiterAllowed(false));
         }
 
         private static decimal GetPrice(
@@ -183,7 +183,7 @@ namespace IxteMex.Api.V7 {
                             mixGroup
                                 .Select(
                                     (ICookingOrderItem orderItem) =>
-                                        projector.CreateFrom(orderItem, order, projector.OrdersPrices[order], projector.OrdersDiscounts[order]))
+                                        projector.CreateFrom(orderItem, order, projector.OrdersPrices[order], projector.OrdersDiscounts[order], projector.OrdersTaxes[order]))
                                 .ToList())
                     .ToList();
         }
@@ -229,12 +229,12 @@ namespace IxteMex.Api.V7 {
                     throw new DeviceException($"Fiscalized order {order.Id} cannot be splited. {err.Message}");
                 }
 
-                // Every resulting order is waiter-locked with the same locked objects, while the
-                // lock taken at the start of this method is still held.
-                ordersPaymentInfo.ForEach(pi => pi.Order.LockWaiter(lockHolder.LockedObjects));
+                // The payment locks of the resulting orders are released; the lock taken at the
+                // start of this method is still held.
+                ordersPaymentInfo.ForEach(pi => pi.Dispose());
                 // The sequence is lazy but only reads the already materialised payment info, so
                 // enumerating it after the lock is released does not run the split again.
-                return ordersPaymentInfo.Select(pi => pi.Order);
+                return ordersPaymentInfo.Select(pi => pi.OrderBuilder.ToBaseOrder());
             }
         }
 

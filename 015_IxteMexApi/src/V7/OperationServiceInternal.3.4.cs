@@ -26,6 +26,9 @@ namespace IxteMex.Api.V7
     using IReceiptPrinter = IxteMexApiV7::IxteMex.Api.Extensions.IReceiptPrinter;
     internal sealed partial class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal
     {
+#if OLDER_KITCHEN_DTO_API
+        // an older form of the kitchen item conversion built in OperationServiceInternal.11.cs: it hands
+        // entities where the DTOs take ids; nothing calls it
         /// <summary>
         /// Builds a converter from plugin-API kitchen items to service DTOs. Every id in an item
         /// (product, cooking place, place type, modifier schema) must be present in the given
@@ -160,6 +163,7 @@ namespace IxteMex.Api.V7
                     secondaryComponent);
             };
         }
+#endif
 
         private static Func<Brarovo.Data.Permission, bool> PermissionCodeFilter(IEnumerable<string> permissionCodes)
         {
@@ -212,6 +216,9 @@ namespace IxteMex.Api.V7
             }
         }
 
+#if OLDER_ROUNDING_API
+        // an older form of RegisterCustomRoundingHandler's handler (OperationServiceInternal.12.cs): its order
+        // tuple lacks the taxes the projection takes; nothing calls it
         private static Maybe<decimal> ExecuteCustomRoundingHandler(
             string pluginName,
             Func<IxteMexApiV7::IxteMex.Api.Data.Orders.IOrder, decimal?> handler,
@@ -237,6 +244,7 @@ namespace IxteMex.Api.V7
                 return Maybe<decimal>.Empty;
             }
         }
+#endif
 
         private static Brarovo.CashServer.Services.Data.TextDocumentExtensions BeforePrintDocumentCtor(
             string pluginName,

@@ -237,7 +237,7 @@ namespace IxteMex.Api.V7
             // the bill is printed automatically, during sending or item printing.
             if (!ReferenceEquals(billPrintOption, DeliveryBillPrintTimeOption.MANUALLY))
             {
-                throw new InvalidOperationException($"Cannot print delivery bill manually, because delivery bill print time option is set to {billPrintOption.ToApi()}. Use {nameof(IDeliverySettingsProcessor.DeliveryBillPrintTimeOption)} to check how should delivery bill be printed — manually or automatically.");
+                throw new InvalidOperationException($"Cannot print delivery bill manually, because delivery bill print time option is set to {billPrintOption.ToApi()}. Use {nameof(DeliveryBillPrintTimeOption)} to check how should delivery bill be printed — manually or automatically.");
             }
 
             using (var lockHolder = GetLockSilent(order))
@@ -441,10 +441,10 @@ namespace IxteMex.Api.V7
                 EditSessionWriter.CheckOrderAccessPermissions(orderBuilder, user);
                 EditSessionWriter.CheckOrderTypeFilledIfRequired(orderBuilder, OrderTypeFillRequirements.FillOnServicePrint);
 
-                var pluginPermissionChecker = new PluginPermissionChecker(user, PluginError);
+                var pluginPermissionChecker = new PluginPermissionChecker(user, message => new PermissionDeniedException(message));
                 var checkAndPrintResult = Services.Orders.CheckAndPrint(
                     orderBuilder,
-                    cookingItems,
+                    cookingItems.Cast<IRootOrderItemBuilder>().ToList(),
                     pluginPermissionChecker,
                     lockHolder.LockedObjects);
                 // Any result other than OK is turned into an exception, so the delivery-bill logic
@@ -525,7 +525,7 @@ namespace IxteMex.Api.V7
                 if (orderBuilder.Status == OrderStatus.BILL && !user.Allowed(Permission.CAN_PRINT_BILL_AGAIN))
                 {
                     throw new PermissionDeniedException(
-                        $"Printing bill cheque for order in status {IxteMexApiV7::IxteMex.Api.Data.Orders.OrderStatus.BILL} requires permission {Permission.CAN_PRINT_BILL_AGAIN}",
+                        $"Printing bill cheque for order in status {(IxteMexApiV7::IxteMex.Api.Data.Orders.OrderStatus.BILL)} requires permission {Permission.CAN_PRINT_BILL_AGAIN}",
                         new[] { Permission.CAN_PRINT_BILL_AGAIN.Code },
                         new[] { Permission.CAN_PRINT_BILL_AGAIN.GetLocalName() });
                 }

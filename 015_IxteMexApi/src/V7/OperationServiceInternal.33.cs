@@ -485,7 +485,7 @@ namespace IxteMex.Api.V7
         {
             using (PreventDisposing())
             {
-                return new Projector().CreateFrom(Services.Config.GetTransportSettings());
+                return new Projector().CreateFrom(Services.RmsConfig.GetTransportSettings());
             }
         }
 
@@ -493,6 +493,33 @@ namespace IxteMex.Api.V7
         /// Runs a continuous operation with an operation service passed to the callback; allowed
         /// from the default service or from a handler whose extension point includes OrderEditor.
         /// </summary>
+        /// <summary>
+        /// As V10's (and V6's): the callback runs on a continuous service of this plugin, extension
+        /// point and locked-objects token, whose locks outlive each single call until it is disposed.
+        /// </summary>
+        private void ExecuteContinuousOperation(Action<IOperationService> continuousOperation)
+        {
+            // This instance is already inside a continuous operation: nesting would mix two lock lifetimes.
+            if (continuousLocks != null)
+                throw new InvalidOperationException(
+                    "Cannot execute nested continuous operation inside current continuous operation. Use PluginContext.Operations to execute unrelated continuous operations.");
+
+            try
+            {
+                using (var serviceContext = new OperationService(plugin, extensionPoint, lockedObjectsToken, true))
+                {
+                    Log.Debug($"Begin calling “{plugin.Name}” plugin's continuousOperation callback");
+                    continuousOperation(serviceContext);
+                    Log.Debug($"End calling “{plugin.Name}” plugin's continuousOperation callback");
+                }
+            }
+            catch (Exception ex)
+            {
+                Log.Error($"Exception on executing continuous operation for plugin {plugin.Name}", ex);
+                throw;
+            }
+        }
+
         void IOperationServiceInternal.ExecuteContinuousOperation(RemotableAction<IOperationService> continuousOperation)
         {
             if (continuousOperation == null) throw new ArgumentNullException(nameof(continuousOperation));

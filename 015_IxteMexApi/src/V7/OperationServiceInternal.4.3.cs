@@ -401,17 +401,17 @@ namespace IxteMex.Api.V7
             var positions =
                 from item in order.Items.OfType<Brarovo.CashServer.Services.Data.Orders.IProductOrderItem>()
                 join itemId in simpleItem.ApplicableEntryIds.Keys on item.Id equals itemId
-                select projector.CreateFrom(item, order, projector.OrdersPrices[order], projector.OrdersDiscounts[order]);
+                select projector.CreateFrom(item, order, projector.OrdersPrices[order], projector.OrdersDiscounts[order], projector.OrdersTaxes[order]);
 
             var modifierPositions =
                 from modifier in order.Items.WithIncludedChildren().OfType<Brarovo.CashServer.Services.Data.Orders.IChoiceBindingEntry>()
                 join modifierId in simpleItem.ApplicableEntryIds.Keys on modifier.Id equals modifierId
-                select projector.CreateFrom(modifier, order, projector.OrdersPrices[order], projector.OrdersDiscounts[order]);
+                select projector.CreateFrom(modifier, order, projector.OrdersPrices[order], projector.OrdersDiscounts[order], projector.OrdersTaxes[order]);
 
             var compoundItemComponentPositions =
                 from component in order.Items.WithIncludedChildren().OfType<Brarovo.CashServer.Services.Data.Orders.ICompoundItemComponent>()
                 join id in simpleItem.ApplicableEntryIds.Keys on component.Id equals id
-                select projector.CreateFrom(component, order, projector.OrdersPrices[order], projector.OrdersDiscounts[order]);
+                select projector.CreateFrom(component, order, projector.OrdersPrices[order], projector.OrdersDiscounts[order], projector.OrdersTaxes[order]);
 
             return new Data.Orders.SelectiveDiscountItemSettings(positions, modifierPositions, compoundItemComponentPositions);
         }

@@ -311,7 +311,7 @@ namespace IxteMex.Api.V7
                 EditSessionWriter.CheckPermission(user, "process prepay", Permission.CAN_PROCESS_PREPAY);
 
                 var prices = Services.PriceList.CalculateOrGetFixedPriceInfos(orderBuilder);
-                var orderSum = Services.Orders.GetResultSum(order, null, prices);
+                var orderSum = Services.Orders.GetResultSum(order, prices);
 
                 var currentChequePaymentsSum = order.GetPaymentItems().Where(i => i != paymentItem)
                     .Concat(order.GetPrepayItems().Where(i => i != paymentItem))
@@ -389,6 +389,7 @@ namespace IxteMex.Api.V7
                             false,
                             discounts,
                             prices,
+                            Services.PriceList.CalculateOrGetFixedTaxInfos(orderBuilder, prices, discounts),
                             PluginCallerDeterminator.Instance,
                             true);
 

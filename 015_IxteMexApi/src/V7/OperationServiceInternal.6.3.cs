@@ -113,6 +113,67 @@ namespace IxteMex.Api.V7 {
             }
         }
 
+        /// <summary>
+        /// As V10's: the same order, session and register rules as DeleteDonation; the donation is
+        /// booked on the account the donation type keeps for the payment type.
+        /// </summary>
+        private Brarovo.CashServer.Services.Data.IPaymentItem AddDonation(IUser user, IBaseOrderEntity orderFront, IDonationType donationType, IPaymentType paymentType,
+            IxteMexApiV7::IxteMex.Api.Data.Payments.IPaymentItemAdditionalData additionalData, bool isProcessed, decimal donationSum) {
+            if (orderFront == null) {
+                throw new ArgumentNullException("orderFront");
+            }
+
+            using (var lockHolder = GetLockSilent(orderFront)) {
+                CheckLock(lockHolder);
+
+                var validStatuses = new[] {OrderStatus.NEW, OrderStatus.BILL};
+                if (orderFront.Status.NotIn(validStatuses)) {
+                    throw new ConstraintViolationException(
+                        "Cannot add donation to order with “{0}” status. Available order statuses: {1}.",
+                        orderFront.Status.ToApiOrderStatus(), validStatuses.Join(", ", s => s.ToApiOrderStatus().ToString()));
+                }
+                EditSessionWriter.CheckPaymentSum(donationSum);
+
+                var account = donationType.TryGetAccountFor(paymentType, true);
+                if (account == null) {
+                    throw new ConstraintViolationException("Donation type “{0}” has no account for payment type “{1}”.", donationType.Name, paymentType.Name);
+                }
+
+                var cashRegister = Services.LocalDevices.DefaultCashRegister;
+                if (cashRegister == null) {
+                    throw new ConstraintViolationException("Default cash register is not configured.");
+                }
+                if (!Services.CafeSessions.IsCafeSessionOpen(cashRegister)) {
+                    throw new ConstraintViolationException("Cafe session is closed on cash register {0}.", cashRegister.Id);
+                }
+
+                Brarovo.CashServer.Services.Data.IPaymentItem paymentItem;
+                try {
+                    paymentItem = paymentType.CreatePaymentItem(Guid.NewGuid(), additionalData, Services.DataFactory.CreateAuthData(user));
+                } catch (Brarovo.CashServer.Services.Exceptions.ExternalPaymentTypeConfigurationException ex) {
+                    throw new PaymentTypeConfigurationException(paymentType.Id, ex.Message);
+                }
+                paymentItem.Sum = donationSum;
+                // A donation the plug-in has already processed is kept as processed externally.
+                paymentItem.IsExternal = isProcessed;
+                paymentItem.IsProcessedExternally = isProcessed;
+                paymentItem.DonationInfo = Services.Orders.CreateDonationInfo(donationType, account);
+
+                var builder = orderFront.CreateBuilder();
+                using (var token = Services.CafeSessions.TryUseCafeSession(cashRegister)) {
+                    if (token == null) {
+                        throw new CafeSessionException("Cannot add donation payment item because some cash operations are blocking the cash register “{0}”.", cashRegister.FriendlyName);
+                    }
+
+                    var cafeSession = Services.CafeSessions[cashRegister];
+                    Log.DebugFormat("Donation payment item {0} (sum = {1}) addition for order №{2} [{3}] started.", paymentItem, paymentItem.Sum, orderFront.Number, orderFront.Id);
+                    Services.Orders.AddDonation(builder, cafeSession, paymentItem, user, lockHolder.LockedObjects, ServiceBackgroundRunner.SilentAction);
+                    Log.DebugFormat("Donation payment item {0} (sum = {1}) addition for order №{2} [{3}] completed.", paymentItem, paymentItem.Sum, orderFront.Number, orderFront.Id);
+                }
+                return paymentItem;
+            }
+        }
+
         private static void OpenCafeSession(IUser user) {
             EditSessionWriter.CheckPermission(user, "open cafe session", Permission.CAN_OPEN_CAFE_SESSION);
 
@@ -276,7 +337,7 @@ namespace IxteMex.Api.V7 {
                     if (MainThreadDispatcher.Execute(() => IxteMex.Common.MvcFramework.ModelFactoryForApi.Instance.GetDeliveriesForCloseCafeSessionForApi(cafeSession.Id).Any(d => d.Status.In(
                                 OrderDeliveryCloseInfoStatus.Paid,
                                 OrderDeliveryCloseInfoStatus.Prepaid,
-                                OrderDeliveryCloseInfoStatus.OutdatedDelivery)))) {
+                                OrderDeliveryCloseInfoStatus.Outdated)))) {
                         throw new CafeSessionException("Cannot close cafe session because there are paid or prepaid, or outdated deliveries.");
                     }
                     
@@ -296,7 +357,7 @@ namespace IxteMex.Api.V7 {
                         // left in the drawer gives a payout of 400 below.
                         moneyToLeaveInDrawer = cash;
                         var payOutResult = cafeSession.DoPayOutOnClose(authData, user, ref moneyToLeaveInDrawer,
-                            cashRegister.GetZeroCashOnClose(), ref payOutOnCloseFlag, PluginCallerDeterminator.Instance);
+                            cashRegister.GetZeroCashOnClose(), out payOutOnCloseFlag, PluginCallerDeterminator.Instance);
                         if (!payOutResult.Success) {
                             Log.ErrorFormat("Failed execute pay out: {0}", payOutResult.Message);
                             throw new CafeSessionException("Failed execute pay out: {0}", payOutResult.Message);
@@ -349,8 +410,9 @@ namespace IxteMex.Api.V7 {
 
             // The order may be absent; fixed price info is computed only for an order that has
             // close info, otherwise null is passed.
-            var parallelOrderFront = Services.FrontEntities.TryGet<IBaseOrderEntity>(chequeTask.OrderId);
+            var parallelOrderFront = Services.FrontEntities.TryGet<IBaseOrderEntity>(chequeTask.OrderId.GetValueOrDefault());
             var fixedPriceInfo = parallelOrderFront?.CloseInfo != null ? Services.PriceList.CalculateOrGetFixedPriceInfos(parallelOrderFront) : null;
+            var fixedTaxInfo = fixedPriceInfo != null ? Services.PriceList.CalculateOrGetFixedTaxInfos(parallelOrderFront, fixedPriceInfo, Services.Discounts.ApplyOrGetFixedDiscounts(parallelOrderFront, fixedPriceInfo).ToList()) : null;
 
             // Missing plugin cheque extensions are replaced with empty defaults so markup building
             // always gets an instance.
@@ -363,7 +425,7 @@ namespace IxteMex.Api.V7 {
 
             var result = new IxteMexApiV7::IxteMex.Api.Data.Print.Document();
             result.Markup = Services.CashCheques.GetReceiptMarkup(chequeTask.ConvertToBrarovo(apiCashRegister.Id), chequeExtensions,
-                currentCashRegister.FullCheque, currentCashRegister, fixedPriceInfo);
+                currentCashRegister.FullCheque, currentCashRegister, fixedPriceInfo, fixedTaxInfo);
             return result;
         }
 
@@ -437,7 +499,7 @@ namespace IxteMex.Api.V7 {
             // Get throws the exceptions listed above when the register is missing or removed, so
             // printing is never reached in those cases.
             var cashRegister = Services.ServerEntities.Get<ICashRegister>(cashRegisterId);
-            ((IPrintManagerBase)Print.PrintManager.Instance).PrintReceiptCheque(cashRegister, document.Markup, false);
+            ((IPrintManagerBase)IxteMex.Api.PrintManager.Instance).PrintReceiptCheque(cashRegister, document.Markup, false);
         }
 
         /// <summary>

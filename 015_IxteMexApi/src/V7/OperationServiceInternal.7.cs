@@ -254,9 +254,9 @@ namespace IxteMex.Api.V7
         private static void CheckOrderCanBePermanentRemove(IBaseOrder order)
         {
             // An order cannot be removed if any item was printed and then deleted by a method
-            // other than an operation error. Printed items with no deletion method do not block
+            // other than a non-writeoff one. Printed items with no deletion method do not block
             // removal here.
-            if (order.Items.Any(i => i.PrintTime != null && i.DeletionMethod != null && i.DeletionMethod.DeletionMethodType != Brarovo.Data.DeletionMethodType.OPERATION_ERROR))
+            if (order.Items.Any(i => i.PrintTime != null && i.DeletionMethod != null && i.DeletionMethod.DeletionMethodType != Brarovo.CashServer.Services.Data.DeletionMethodType.NonWriteoff))
                 throw new IxteMexApiV7::IxteMex.Api.Exceptions.ConstraintViolationException("Cannot remove order with writeoff printed items.");
         }
 

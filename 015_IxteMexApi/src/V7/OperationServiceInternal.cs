@@ -114,9 +114,9 @@ namespace IxteMex.Api.V7
         /// <summary>
         /// A wrong pin ends in an incorrect-password error rather than a null result.
         /// </summary>
-        private ICredentials AuthenticateByPin(string pin) => (ICredentials)plugin.Authentication.AuthenticateByPin(pin, _ => Exceptions.IncorrectPassword());
+        private ICredentials AuthenticateByPin(string pin) => (ICredentials)plugin.Authentication.AuthenticateByPin(pin, message => new PermissionDeniedException(message));
 
-        private IUser GetUser(ICredentials credentials) => plugin.Authentication.GetUser(credentials.Id, Exceptions.EmployeeDoesNotExist);
+        private IUser GetUser(ICredentials credentials) => plugin.Authentication.GetUser(credentials.Id, () => new EntityNotFoundException(credentials.Id, typeof(ICredentials)));
 
         private static Guid GetHostAgentId() => Services.Config.CashServerConfig.AgentId;
 

@@ -292,7 +292,7 @@ namespace IxteMex.Api.V7.Extensions
         /// <param name="task">Задача по печати чека.</param>
         /// <param name="deviceId">Идентификатор устройства.</param>
         /// <returns>Задача для фронт агента.</returns>
-        public static Brarovo.CashServer.Services.Data.FrontAgentMessages.ChequeTask ConvertToBrarovo(this IxteMexApiV7::IxteMex.Api.Data.Device.Tasks.ChequeTask task, Guid deviceId)
+        public static Brarovo.Data.ChequeTask ConvertToBrarovo(this IxteMexApiV7::IxteMex.Api.Data.Device.Tasks.ChequeTask task, Guid deviceId)
         {
             if (task == null)
             {
@@ -353,7 +353,7 @@ namespace IxteMex.Api.V7.Extensions
             // CashPayment and the refund and cancellation flags are passed to the constructor and
             // then assigned again below, so the values after this method always equal the values
             // on the incoming task whatever the constructor does with them.
-            var chequeTask = new Brarovo.CashServer.Services.Data.FrontAgentMessages.ChequeTask(task.Id, deviceId, null, task.IsRefund, task.IsCancellation, task.CashPayment, task.OrderId)
+            var chequeTask = new Brarovo.Data.ChequeTask(task.Id ?? Guid.NewGuid(), deviceId, null, task.IsRefund, task.IsCancellation, task.CashPayment, task.OrderId)
             {
                 CashPayment = task.CashPayment,
                 SettlementAddress = task.SettlementAddress,
@@ -698,7 +698,7 @@ namespace IxteMex.Api.V7.Extensions
             {
                 // The string keys must match the agent-side values exactly; adding a status field
                 // on the agent side needs a new case here, otherwise it is reported as ERROR_CODE.
-                switch (type._Value)
+                switch (type.ToString())
                 {
                     case "ErrorCode":
                         return CashRegisterStatusField.ERROR_CODE;

@@ -32,7 +32,7 @@ namespace IxteMex.Api.V7.Extensions
 				return KitchenOrderItemProcessingStatus.STARTED;
 			case KitchenProductCookingStatus.NEW:
 				return KitchenOrderItemProcessingStatus.READY;
-			case KitchenProductCookingStatus.COMPLETED:
+			case KitchenProductCookingStatus.Completed:
 				return KitchenOrderItemProcessingStatus.SERVED;
 			case KitchenProductCookingStatus.UNKNOWN:
 				return KitchenOrderItemProcessingStatus.WAITING;

@@ -9,7 +9,7 @@ namespace IxteMex.Api.Data.Device.Tasks
     [Serializable]
     public class BillTask : CashRegisterTask
     {
-        public BillTask(bool isRefund, bool isCancellation, List<ChequeSale> sales, int cancellingSaleNumber, decimal? discountPercent, decimal? increasePercent, decimal? resultSum, decimal? discountSum, decimal? increaseSum, string tableName, Guid? orderId, int orderNumber, int tableNumber, bool printVat, bool printArticle, string textAfterCheque, string textBeforeCheque, Guid? id, string cashierName, Guid cashierId, string cashierTaxpayerId)
+        public BillTask(bool isRefund, bool isCancellation, List<ChequeSale> sales, int cancellingSaleNumber, decimal? discountPercent, decimal? increasePercent, decimal resultSum, decimal? discountSum, decimal? increaseSum, string tableName, Guid? orderId, int orderNumber, int tableNumber, bool printVat, bool printArticle, string textAfterCheque, string textBeforeCheque, Guid? id, string cashierName, Guid cashierId, string cashierTaxpayerId)
             : base(id, cashierName, cashierId, cashierTaxpayerId)
         {
             IsRefund = isRefund;
@@ -43,13 +43,13 @@ namespace IxteMex.Api.Data.Device.Tasks
 
         public decimal? IncreasePercent { get; set; }
 
-        public decimal? ResultSum { get; set; }
+        public decimal ResultSum { get; set; }
 
         public decimal? DiscountSum { get; set; }
 
         public decimal? IncreaseSum { get; set; }
 
-        public decimal? PrepaymentSum { get; set; }
+        public decimal PrepaymentSum { get; set; }
 
         public string TableName { get; set; }
 
