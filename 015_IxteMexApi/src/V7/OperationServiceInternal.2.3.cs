@@ -98,7 +98,7 @@ namespace IxteMex.Api.V7
                 if (cookingItems.Any(x => x.IsDeleted()))
                     throw new ConstraintViolationException("One or more products are deleted.");
 
-                if (cookingItems.Any(x => x.PrintTime == DateTime.MinValue))
+                if (cookingItems.Any(x => x.PrintTime == null))
                     throw new ConstraintViolationException("One or more products haven't been printed yet. Use PrintOrderItemProducts method first.");
 
                 if (cookingItems.Any(x => x.CookingStartTime != null))
