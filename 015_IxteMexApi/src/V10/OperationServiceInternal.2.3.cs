@@ -276,8 +276,8 @@ internal sealed partial class OperationServiceInternal : DisconnectableMarshalBy
 			{
 				throw new ConstraintViolationException("One or more products are deleted.");
 			}
-			// DateTime.MinValue marks an item that has not been printed yet.
-			bool flag3 = source.Any((ICookingOrderItemBuilder cookingOrderItem) => cookingOrderItem.PrintTime == DateTime.MinValue);
+			// A null print time marks an item that has not been printed yet.
+			bool flag3 = source.Any((ICookingOrderItemBuilder cookingOrderItem) => cookingOrderItem.PrintTime == null);
 			if (flag3)
 			{
 				throw new ConstraintViolationException("One or more products haven't been printed yet. Use PrintOrderItemProducts method first.");
