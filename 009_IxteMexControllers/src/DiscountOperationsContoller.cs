@@ -307,12 +307,12 @@ namespace IxteMex.Controllers
 			if (!CheckDiscountTypeByCardIsActive(orderModel, luckyTicketDiscount, luckyTicketCard.CardNumber))
 				return null;
 
-			return luckyTicketDiscount.CreateDiscountItem(DiscountSource.Manual, null, luckyTicketCard.CardNumber, luckyTicketCard.CardSecret, luckyTicketCard.DiscountPercent);
+			return luckyTicketDiscount.CreateDiscountItem(DiscountSource.User, null, luckyTicketCard.CardNumber, luckyTicketCard.CardSecret, luckyTicketCard.DiscountPercent);
 		}
 
 		private static IDiscountItem TryGetDiscountItemByBraratroNetCard(IBraratroNetCard braratroNetCard)
 		{
-			return Services.Discounts.CreateDiscountItemForBraratroNetCard(braratroNetCard, DiscountSource.Manual);
+			return Services.Discounts.CreateDiscountItemForBraratroNetCard(braratroNetCard, DiscountSource.User);
 		}
 
 		private static IEnumerable<IDiscountItem> TryGetDiscountItemsByBraratroNetCardWithRmsDiscounts(IOrderModel orderModel, IBraratroNetCardWithRmsDiscounts braratroNetCardWithRmsDiscounts)
@@ -346,7 +346,7 @@ namespace IxteMex.Controllers
 			if (!CheckDiscountTypeByCardIsActive(orderModel, discountCardInfo.Type, discountCardInfo.Card))
 				return null;
 
-			return discountCardInfo.CreateDiscountItem(DiscountSource.Manual, null, customer?.Id);
+			return discountCardInfo.CreateDiscountItem(DiscountSource.User, null, customer?.Id);
 		}
 
 		/// <summary>
@@ -437,7 +437,7 @@ namespace IxteMex.Controllers
 				if (fliersCount == null)
 					throw new BrarovoException(Resources.OrderScreenLocalResources.FliersCountNotSelected);
 
-				return flyerType.CreateDiscountItem(DiscountSource.Manual, authData, fliersCount.Value);
+				return flyerType.CreateDiscountItem(DiscountSource.User, authData, fliersCount.Value);
 			}
 
 			var braratroNetType = discountItem.Type as IBraratroNetDiscountType;
@@ -453,7 +453,7 @@ namespace IxteMex.Controllers
 
 			// Plain discounts are always marked Manual, while card discounts keep the source of
 			// the given item.
-			var discount = cardDiscountItem == null ? discountItem.Type.CreateDiscountItem(DiscountSource.Manual, authData) : cardDiscountItem.Card.CreateDiscountItem(discountItem.Source, authData, cardDiscountItem.CustomerId);
+			var discount = cardDiscountItem == null ? discountItem.Type.CreateDiscountItem(DiscountSource.User, authData) : cardDiscountItem.Card.CreateDiscountItem(discountItem.Source, authData, cardDiscountItem.CustomerId);
 			var simpleDiscountItem = (discount as ISimpleDiscountItem);
 			if (simpleDiscountItem == null)
 				return discount;

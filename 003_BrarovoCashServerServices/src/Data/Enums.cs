@@ -521,7 +521,9 @@ namespace Brarovo.CashServer.Services.Data
 	{
 		RoundingDownOrderSum = 0,
 		ServiceCharge = 1,
-		RoundingPricePerUnit = 2
+		RoundingPricePerUnit = 2,
+		// A fee offered by hand, which 005's DiscountService names; the back office's ServiceFeeStrategy sends none.
+		Manual = 3
 	}
 
 	#endregion

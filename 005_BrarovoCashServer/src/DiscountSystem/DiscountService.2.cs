@@ -135,7 +135,7 @@ namespace Brarovo.CashServer.DiscountSystem
                 paymentDiscount
                     .Apply(
                         orderItems,
-                        orderEntry => Services.Orders.GetOrderEntryCostWithVat(orderEntry, orderPrices[orderEntry].Cost, order, orderTaxes[orderEntry].TaxCategory) - regularDiscounts.GetDiscountSumFor(orderEntry),
+                        orderEntry => Services.Orders.GetOrderEntryCostWithVat(orderEntry, orderPrices[orderEntry].Cost, order, orderTaxes[orderEntry].TaxCategory, regularDiscounts),
                         applySilently)
                     .AsSequence();
         }
@@ -165,9 +165,10 @@ namespace Brarovo.CashServer.DiscountSystem
                 return null;
             }
 
-            // Rounding works on the integral part of the result sum after currency-specific
-            // rounding; a zero or negative total gets no rounding discount.
-            var currentResultSum = _orderService.GetResultSum(order, orderPrices, appliedDiscounts, orderTaxes).Integral().CurrencySpecificMoneyRound(false);
+            // The rounding discount is the fractional part of the result sum, after currency-specific
+            // rounding; a whole or negative total gets no rounding discount.
+            var resultSum = _orderService.GetResultSum(order, orderPrices, appliedDiscounts, orderTaxes);
+            var currentResultSum = (resultSum - decimal.Truncate(resultSum)).CurrencySpecificMoneyRound(false);
             if (currentResultSum <= 0)
             {
                 return null;
@@ -176,7 +177,7 @@ namespace Brarovo.CashServer.DiscountSystem
             var now = DateTime.Now;
             // Single throws unless the rounding service fee maps to exactly one discount type.
             var discount = service.DiscountTypeToService.Single();
-            var discountItem = new RoundSumDiscountItem((IServiceFeeDiscountType)discount.Key, DiscountSource.External, null, discount.Value);
+            var discountItem = new RoundSumDiscountItem((IServiceFeeDiscountType)discount.Key, DiscountSource.Plugin, null, discount.Value);
 
             discountItem.SetSum(currentResultSum);
             // The same moment is passed as both time arguments so that all parts of the
@@ -231,10 +232,10 @@ namespace Brarovo.CashServer.DiscountSystem
             }
 
             var now = DateTime.Now;
-            // Single throws unless exactly one non-deleted service fee uses the Discount strategy,
+            // Single throws unless exactly one non-deleted service fee uses the rounding-down strategy,
             // and that fee has exactly one discount type.
-            var discount = _entitiesManager.ServerEntities.GetAllNotDeleted<IServiceFee>(s => s.Strategy == ServiceFeeStrategyMode.Discount).Single().DiscountTypeToService.Single();
-            var discountItem = new RoundSumDiscountItem((IServiceFeeDiscountType)discount.Key, DiscountSource.External, null, discount.Value);
+            var discount = _entitiesManager.ServerEntities.GetAllNotDeleted<IServiceFee>(s => s.Strategy == ServiceFeeStrategyMode.RoundingDownOrderSum).Single().DiscountTypeToService.Single();
+            var discountItem = new RoundSumDiscountItem((IServiceFeeDiscountType)discount.Key, DiscountSource.Plugin, null, discount.Value);
 
             discountItem.SetSum(discountSum);
             var resultDiscounts = discountItem.CalculateBySum(order.Items, appliedDiscounts, x => GetOrderEntryCost(x, orderPrices, appliedDiscounts), now, now);
@@ -264,7 +265,7 @@ namespace Brarovo.CashServer.DiscountSystem
 
             var now = DateTime.Now;
             var discount = service.DiscountTypeToService.Single();
-            var discountItem = new RoundPricePerUnitDiscountItem((IServiceFeeDiscountType)discount.Key, DiscountSource.External, null, discount.Value);
+            var discountItem = new RoundPricePerUnitDiscountItem((IServiceFeeDiscountType)discount.Key, DiscountSource.Plugin, null, discount.Value);
 
             var resultDiscounts = discountItem.CalculateBySum(order.Items, appliedDiscounts, x => GetOrderEntryCost(x, orderPrices, appliedDiscounts), now, now);
             // An empty calculation means no unit price needs rounding, so no discount item is

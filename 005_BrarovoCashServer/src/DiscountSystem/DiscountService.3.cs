@@ -162,6 +162,49 @@ namespace Brarovo.CashServer.DiscountSystem {
 					d => d.discount.Apply(d.discount.CalculateBySum(orderItems,appliedDiscounts, (IDishOrderEntry x) => GetOrderEntryCost(x, orderPrices, appliedDiscounts), printTime, prechequeTime)));
 		}
 
+		/// <summary>
+		/// The combinable discounts make one sequence, in the order of their types; every other
+		/// discount is a sequence of its own. Each entry takes the sequence that gives it the
+		/// largest discount (on a tie, the one whose types come first); every discount is applied
+		/// with the sums of the entries that took it.
+		/// </summary>
+		private static IEnumerable<IAppliedDiscountItem> ApplyRegularDiscounts([NotNull] ICollection<IDiscountItem> discountItems, [NotNull] IReadOnlyCollection<IRootOrderItem> orderItems, DateTime printTime, DateTime prechequeTime, [NotNull] IOrderPrices orderPrices, IReadOnlyCollection<IAppliedDiscountItem> appliedDiscounts = null) {
+			if(discountItems == null) {
+				throw new ArgumentNullException("discountItems");
+			}
+			if(orderItems == null) {
+				throw new ArgumentNullException("orderItems");
+			}
+			if(ReferenceEquals(null, orderPrices)) {
+				throw new ArgumentNullException("orderPrices");
+			}
+			List<IDiscountItem> sortedItems = discountItems.OrderBy(d => d.Type, DiscountTypesComparer.Instance).ToList();
+			List<DiscountsSequence> sequences = sortedItems.Where(d => !d.Type.IsCombinable)
+				.Select(d => new DiscountsSequence(d.AsSequence()))
+				.Concat(new DiscountsSequence(sortedItems.Where(d => d.Type.IsCombinable)).AsSequence())
+				.ToList();
+			var sumsByItem = new Dictionary<IDiscountItem, List<Pair<Guid, decimal>>>();
+			foreach(IRootOrderItem orderItem in orderItems) {
+				foreach(IDishOrderEntry orderEntry in orderItem.WithIncludedChildren()) {
+					List<Pair<IDiscountItem, Pair<Guid, decimal>>> bestSums = null;
+					decimal bestSum = 0m;
+					DiscountsSequence bestSequence = null;
+					foreach(DiscountsSequence sequence in sequences) {
+						sequence.Calculate(orderEntry, orderItem, printTime, prechequeTime, orderPrices, appliedDiscounts);
+						if(sequence.IsEmpty || bestSequence != null &&
+						   (sequence.DiscountSum < bestSum || sequence.DiscountSum == bestSum && sequence.CompareTo(bestSequence) >= 0)) {
+							continue;
+						}
+						bestSequence = sequence;
+						bestSum = sequence.DiscountSum;
+						bestSums = sequence.GetDiscountSums(orderEntry).ToList();
+					}
+					bestSums?.ForEach(s => sumsByItem.GetOrAdd(s.First, _ => new List<Pair<Guid, decimal>>()).Add(s.Second));
+				}
+			}
+			return sortedItems.Select(d => d.Apply(sumsByItem.TryGetValue(d, out var sums) ? sums : new List<Pair<Guid, decimal>>())).ToList();
+		}
+
 		private IEnumerable<IDiscountItem> GetAvailableDiscountItems([NotNull] IBaseOrder order) {
 			if(order == null) {
 				throw new ArgumentNullException("order");
@@ -169,21 +212,20 @@ namespace Brarovo.CashServer.DiscountSystem {
 			// Service fees are loaded lazily, and only if some discount needs one looked up.
 			Lazy<IReadOnlyList<IServiceFee>> serviceFeeCache = new Lazy<IReadOnlyList<IServiceFee>>(() => _entitiesManager.ServerEntities.GetAllNotDeleted<IServiceFee>().ToList());
 			List<IDiscountItem> orderDiscountItems = (from d in order.Discounts.Items
-				where !d.TryGetServiceFee(serviceFeeCache).IsObsolete()
+				where !d.IsServiceFee() || TryGetServiceChargeServiceFee(d.Type, serviceFeeCache.Value) != null
 				select d).ToList();
 			IEnumerable<IServiceFee> serviceFees = from d in orderDiscountItems.Where((IDiscountItem d) => d.IsServiceFee())
-				select d.TryGetServiceFee(serviceFeeCache)
+				select TryGetServiceChargeServiceFee(d.Type, serviceFeeCache.Value)
 				into sf
 				where sf != null
 				select sf;
 			IEnumerable<IBaseDiscountType> discountTypes = from d in _entitiesManager.ServerEntities.GetAllNotDeleted<IBaseDiscountType>()
-				where (d.Kind == DiscountKind.Itemwise || d.Kind == DiscountKind.OrderWise ||
-				       d.Kind == DiscountKind.ValueWise) && !d.IsZero()
+				where d.IsAutomatic && d.IsActive()
 				select d;
 			// Manual service fees that are not already on the order are offered as discount types.
 			IEnumerable<IBaseDiscountType> dontNeedTrackers = from type in _entitiesManager.ServerEntities.GetAllNotDeleted<IServiceFee>(
 						(IServiceFee s) => s.Strategy == ServiceFeeStrategyMode.Manual)
-					.Except(serviceFees).Select((IServiceFee s) => s.FindDiscountTypeOnServer(_entitiesManager.ServerEntities)
+					.Except(serviceFees).Select((IServiceFee s) => s.DiscountTypeToService.Keys.FirstOrDefault(t => !t.Deleted)
 				)
 				where type != null
 				select type;
@@ -193,7 +235,7 @@ namespace Brarovo.CashServer.DiscountSystem {
 			IEnumerable<IDiscountItem> newDiscountItems =
 				from discountType in discountTypes.Concat(dontNeedTrackers).Except(order.Discounts.DisabledItems)
 						.Except(orderDiscountItems.Select((IDiscountItem discountItem) => discountItem.Type))
-					select discountType.CreateDiscountItem();
+					select discountType.CreateDiscountItem(DiscountSource.Auto, null);
 			if (order.BraratroCard51Info.HasFixedDiscounts)
 			{
 				// When fixed card discounts exist and card items are available, the order's own

@@ -28,7 +28,7 @@ namespace Brarovo.CashServer.DiscountSystem
 
 			// Сервисные сборы выбираем один раз и используем многократно
 			var serviceFeeCache = new Lazy<IReadOnlyList<IServiceFee>>(
-				() => _entitiesManager.ServerEntities.GetAllNotDeleted<IServiceFee>(s => s.Strategy == ServiceFeeStrategyMode.SingleDish));
+				() => _entitiesManager.ServerEntities.GetAllNotDeleted<IServiceFee>(s => s.Strategy == ServiceFeeStrategyMode.ServiceCharge));
 
 			var orderPrices = _priceListService.CalculateOrGetFixedPriceInfos(order);
 
@@ -86,7 +86,7 @@ namespace Brarovo.CashServer.DiscountSystem
 					var modifiers = _orderService.GetIncludedItems(order).WithIncludedChildren().Where(x => selectedItemsGuids.Contains(x.Id)).ToList();
 					return activeDiscountTypes.Select(discountType =>
 					{
-						var discountItem = discountType.CreateDiscountItem(DiscountSource.Auto);
+						var discountItem = discountType.CreateDiscountItem(DiscountSource.Auto, null);
 						return discountItem.Apply(GetDiscountSums(modifiers, discountItem, printTime ?? now,
 							now, orderPrices));
 					});
@@ -94,7 +94,7 @@ namespace Brarovo.CashServer.DiscountSystem
 			}
 
 			return activeDiscountTypes
-				.Select(discountType => ApplyDiscount(orderItems, discountType.CreateDiscountItem(DiscountSource.Auto),
+				.Select(discountType => ApplyDiscount(orderItems, discountType.CreateDiscountItem(DiscountSource.Auto, null),
 					printTime, now, orderPrices, isAppliedToEntireOrder));
 		}
 

@@ -180,7 +180,7 @@ namespace Brarovo.CashServer.DiscountSystem
             List<IFlyerDiscountItem> flyerDiscountItems;
 
             GetAvailableDiscountItems(order)
-                .Where(i => !i.IsAutoDiscountExcludedByEventShift(order.PrechequeTime)) //для автоскидок фильтруем события и распределения по сменам
+                .Where(i => !IsAutoDiscountExcludedByEventShift(i, order.PrechequeTime)) //для автоскидок фильтруем события и распределения по сменам
                 .Split(out flyerDiscountItems, out List<IDiscountItem> discountItems);
 
             // With neither flyer nor other available discounts, returns an empty sequence and
@@ -301,6 +301,17 @@ namespace Brarovo.CashServer.DiscountSystem
 #endregion
 
         #region Rebuild or get fixed discounts
+
+        /// <summary>
+        /// An automatic discount of a periodical type that is not matched per dish is left out when
+        /// its period does not hold the order's precheque time (now, before the precheque).
+        /// </summary>
+        private static bool IsAutoDiscountExcludedByEventShift(IDiscountItem discountItem, DateTime? prechequeTime)
+        {
+            var type = discountItem.Type;
+            return discountItem.Source == DiscountSource.Auto && type.IsPeriodical && !type.MatchPeriodForEachDish &&
+                   (type.DiscountPeriod == null || !type.DiscountPeriod.ContainsTime(prechequeTime ?? DateTime.Now));
+        }
 
         public IEnumerable<IAppliedDiscountItem> RebuildRoundsOrGetFixedDiscounts([NotNull] IBaseOrder order,
             [NotNull] IReadOnlyCollection<IAppliedDiscountItem> orderDiscounts, [NotNull] IOrderPrices orderPrices)
@@ -481,14 +492,14 @@ namespace Brarovo.CashServer.DiscountSystem
             }
 
             // SingleOrDefault throws if more than one non-deleted fee uses this strategy.
-            return entitiesManager.ServerEntities.GetAllNotDeleted<IServiceFee>(s => s.Strategy == ServiceFeeStrategyMode.RoundCostDown).SingleOrDefault();
+            return entitiesManager.ServerEntities.GetAllNotDeleted<IServiceFee>(s => s.Strategy == ServiceFeeStrategyMode.RoundingDownOrderSum).SingleOrDefault();
         }
 
         public IServiceFee TryGetServiceChargeServiceFee(IBaseDiscountType discountType, IReadOnlyCollection<IServiceFee> serviceFeeCache = null)
         {
             if (serviceFeeCache == null)
             {
-                serviceFeeCache = entitiesManager.ServerEntities.GetAllNotDeleted<IServiceFee>(s => s.Strategy == ServiceFeeStrategyMode.ServiceChargeUnsplittedDiscounts);
+                serviceFeeCache = entitiesManager.ServerEntities.GetAllNotDeleted<IServiceFee>(s => s.Strategy == ServiceFeeStrategyMode.ServiceCharge);
             }
             // When several fees map the same discount type, the one first by name, then by id,
             // wins, which keeps the choice stable.
@@ -507,7 +518,7 @@ namespace Brarovo.CashServer.DiscountSystem
                 return null;
             }
 
-            return entitiesManager.ServerEntities.GetAllNotDeleted<IServiceFee>(s => s.Strategy == ServiceFeeStrategyMode.RoundPricePerUnitDown).SingleOrDefault();
+            return entitiesManager.ServerEntities.GetAllNotDeleted<IServiceFee>(s => s.Strategy == ServiceFeeStrategyMode.RoundingPricePerUnit).SingleOrDefault();
         }
 
         public IBraratroCardDiscountItem CreateBraratroCardDiscountItem(ICardDiscountType discountType,

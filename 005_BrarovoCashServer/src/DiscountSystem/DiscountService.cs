@@ -313,7 +313,7 @@ namespace Brarovo.CashServer.DiscountSystem
             // applicability list would be handed to UpdateApplicableEntries.
             if (newOrderEntryAndDiscounts.IsEmpty())
             {
-                RemoveOrderDiscountItem(orderBuilder, discountItem);
+                RemoveOrderDiscountItem(orderBuilder, discountItem, null);
                 return;
             }
             UpdateApplicableEntries(orderBuilder, discountItem, newOrderEntryAndDiscounts);
@@ -433,7 +433,7 @@ namespace Brarovo.CashServer.DiscountSystem
             // empty guest list.
             if (newOrderEntryAndDiscounts.IsEmpty())
             {
-                RemoveOrderDiscountItem(orderBuilder, discountItem);
+                RemoveOrderDiscountItem(orderBuilder, discountItem, null);
                 return;
             }
             UpdateApplicableGuests(orderBuilder, discountItem, newOrderEntryAndDiscounts);

@@ -461,34 +461,25 @@ namespace Brarovo.CashServer.Services
 
             // Each dish becomes one or more sales with their discounts applied. ToList makes every
             // sale before any is added to the task.
+            var discountData = discounts.ToList();
+            var categorizedDiscountData = categorizedDiscounts.ToList();
             foreach (var chequeSale in guestOrderItems
                 .SelectMany(
                     rootOrderItem => rootOrderItem.GetMainOrderEntriesWithParentAmount(),
                     (rootOrderItem, dishWithAmount) => new ExtendedChequeSale(
+                        dishWithAmount,
                         rootOrderItem,
-                        GetChequeSaleItem(
-                            dishWithAmount,
-                            null,
-                            cashRegister,
-                            cashRegister.PrintNds ? configService.CafeSetup.Instance.PrepayTaxCategory.VatPercent : 0,
-                            cashRegister.GetTaxId(configService.CafeSetup.Instance.PrepayTaxCategory?.Id),
-                            1,
-                            order.PrimaryGuest,
-                            orderPrices,
-                            orderTaxes,
-                            cashRegister.PrintNds,
-                            configService.CafeSetup.Instance.PrepayTaxCategory?.IsCalculated ?? false,
-                            order,
-                            ChequeSale.ChequeTransferType.PREPAY_PAYMENT,
-                            licensingService,
-                            configService,
-                            messageService,
-                            Array.Empty<int>(),
-                            null),
-                        discounts,
-                        categorizedDiscounts))
+                        cashRegister,
+                        discountData,
+                        categorizedDiscountData,
+                        order,
+                        orderPrices,
+                        orderTaxes,
+                        ChequeSale.ChequeTransferType.PREPAY_PAYMENT,
+                        false,
+                        this))
                 .ToList()
-                .SelectMany(extendedSale => extendedSale.Sales))
+                .SelectMany(extendedSale => extendedSale.DishAndModifiersChequeSale))
             {
                 task.Sales.Add(chequeSale);
                 // A sale's comment is printed as its own zero-price comment line in the same

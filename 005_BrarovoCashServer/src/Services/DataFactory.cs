@@ -37,6 +37,7 @@ using CreditPaymentItem = Brarovo.CashServer.PaymentSystem.CreditPaymentItem;
 using ManualCardPaymentItem = Brarovo.CashServer.PaymentSystem.ManualCardPaymentItem;
 using VoucherPaymentItem = Brarovo.CashServer.PaymentSystem.VoucherPaymentItem;
 using WriteoffPaymentItem = Brarovo.CashServer.PaymentSystem.WriteoffPaymentItem;
+using PriceCategories = Brarovo.CashServer.Data.Entities.CashServerEntities.PriceCategories;
 
 namespace Brarovo.CashServer.Services
 {
@@ -432,7 +433,7 @@ namespace Brarovo.CashServer.Services
                 throw new ArgumentNullException(nameof(paymentType));
             }
 
-            return new WriteoffPaymentItem(id, paymentType);
+            return new WriteoffPaymentItem(id, paymentType, 0m, null, null, null);
         }
 
         /// <summary>

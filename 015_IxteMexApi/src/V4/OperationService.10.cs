@@ -483,7 +483,7 @@ namespace IxteMex.Api.V4 {
                         
                         EditSessionWriter.CheckDiscountIsActiveAndApplicable(discountCard.Type, order);
                         
-                        EditSessionWriter.AddDiscountItem(orderBuilder, discountCard.CreateDiscountItem(DiscountSource.Manual, authData, client.Id));
+                        EditSessionWriter.AddDiscountItem(orderBuilder, discountCard.CreateDiscountItem(DiscountSource.User, authData, client.Id));
                     } else if (discountCard.PriceCategory != null) {
                         EditSessionWriter.CheckAssignPriceCategoryByCardPermission(user);
 

@@ -274,7 +274,7 @@ namespace IxteMex.Api.V7
                             throw new EntityUsingException(discountCard.Id, "discountCard.Type (Id = {0}, Name = {1}) cannot be applied by card number", discountCard.Type.Id, discountCard.Type.Name);
 
                         EditSessionWriter.CheckDiscountIsActiveAndApplicable(discountCard.Type, order);
-                        EditSessionWriter.AddDiscountItem(builder, discountCard.CreateDiscountItem(Brarovo.CashServer.Services.Data.Discounts.DiscountSource.Manual, authData, client.Id));
+                        EditSessionWriter.AddDiscountItem(builder, discountCard.CreateDiscountItem(Brarovo.CashServer.Services.Data.Discounts.DiscountSource.User, authData, client.Id));
                     }
                     else if (discountCard.PriceCategory != null)
                     {

@@ -16,10 +16,6 @@ namespace Brarovo.CashServer.Services.Data.Discounts
 		// Sources the report templates' converter (005 Reports EnumConverters) names.
 		Webpages = 4,
 		BonusCard = 5,
-		AccumulativeCard = 6,
-		// Sources the cheque templates' converter (005 Cheques/Razor/EnumConverters) names.
-		Manual = 7,
-		Marketing = 8,
-		Loyalty = 9
+		AccumulativeCard = 6
 	}
 }

@@ -129,13 +129,13 @@ namespace Brarovo.CashServer.Cheques.Razor
 		/// </summary>
 		internal static IxteMex.PrintTemplates.Cheques.Razor.TemplateModels.DiscountSource Convert(this Brarovo.CashServer.Services.Data.Discounts.DiscountSource discountSource)
 		{
-			// Only Manual, Marketing and Loyalty have a printable counterpart; any other source
+			// Only User (manual), Auto (marketing) and Plugin (loyalty) have a printable counterpart; any other source
 			// throws.
 			switch(discountSource)
 			{
-				case Brarovo.CashServer.Services.Data.Discounts.DiscountSource.Manual: return IxteMex.PrintTemplates.Cheques.Razor.TemplateModels.DiscountSource.Manual;
-				case Brarovo.CashServer.Services.Data.Discounts.DiscountSource.Marketing: return IxteMex.PrintTemplates.Cheques.Razor.TemplateModels.DiscountSource.Marketing;
-				case Brarovo.CashServer.Services.Data.Discounts.DiscountSource.Loyalty: return IxteMex.PrintTemplates.Cheques.Razor.TemplateModels.DiscountSource.Loyalty;
+				case Brarovo.CashServer.Services.Data.Discounts.DiscountSource.User: return IxteMex.PrintTemplates.Cheques.Razor.TemplateModels.DiscountSource.Manual;
+				case Brarovo.CashServer.Services.Data.Discounts.DiscountSource.Auto: return IxteMex.PrintTemplates.Cheques.Razor.TemplateModels.DiscountSource.Marketing;
+				case Brarovo.CashServer.Services.Data.Discounts.DiscountSource.Plugin: return IxteMex.PrintTemplates.Cheques.Razor.TemplateModels.DiscountSource.Loyalty;
 				default:
 					throw new ArgumentOutOfRangeException("discountSource", discountSource, "Invalid discount source");
 			}

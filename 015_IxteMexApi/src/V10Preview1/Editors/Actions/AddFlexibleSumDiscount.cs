@@ -28,7 +28,7 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions
         /// </summary>
         private static void Apply(decimal sum, IBaseDiscountType discountType, IBaseOrderBuilder order, SessionContext context)
         {
-            var discountItem = discountType.CreateDiscountItem(DiscountSource.Manual, context.AuthData);
+            var discountItem = discountType.CreateDiscountItem(DiscountSource.User, context.AuthData);
             var simpleDiscountItem = discountItem as ISimpleDiscountItem;
             if (simpleDiscountItem == null)
             {

@@ -122,7 +122,7 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions
 			var customer = customers.FirstOrDefault(c => !c.IsDeleted && !c.InBlackList);
 
 			// Сохраняем настоящего гостя
-			var discountItem = discountCard.CreateDiscountItem(DiscountSource.Manual, context.AuthData, customer?.Id);
+			var discountItem = discountCard.CreateDiscountItem(DiscountSource.User, context.AuthData, customer?.Id);
 
 			// Only a simple discount item can carry a flexible sum; any other item type for this
 			// card is rejected before the order is touched.

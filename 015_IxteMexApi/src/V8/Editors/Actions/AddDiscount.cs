@@ -50,7 +50,7 @@ namespace IxteMex.Api.V8.Editors.Actions
             // The discount item is marked Manual and carries the session auth data of whoever
             // applied it.
             EditSessionWriter.AddDiscountItem(order,
-                discountType.CreateDiscountItem(DiscountSource.Manual, context.AuthData));
+                discountType.CreateDiscountItem(DiscountSource.User, context.AuthData));
 
             // When the bill was cancelled without confirmation, the confirmed result sums are
             // recalculated so they include the new discount.

@@ -92,7 +92,7 @@ namespace IxteMex.Api.V8.Editors.Actions
             }
 
             EditSessionWriter.AddDiscountItem(order,
-                discountCard.CreateDiscountItem(DiscountSource.Manual, context.AuthData, card?.Id));
+                discountCard.CreateDiscountItem(DiscountSource.User, context.AuthData, card?.Id));
 
             if (order.BillCancelledWithoutConfirmation)
             {

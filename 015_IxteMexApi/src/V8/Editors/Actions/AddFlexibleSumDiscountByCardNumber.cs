@@ -38,7 +38,7 @@ namespace IxteMex.Api.V8.Editors.Actions {
             // Takes the first customer that is neither deleted nor blacklisted; this is null only
             // when the list is empty, since the all-unusable case has already thrown.
             ICustomerEntity customer = customers.FirstOrDefault(c => !c.IsDeleted && !c.InBlackList);
-            IDiscountItem discountItem = discountCard.CreateDiscountItem(DiscountSource.Manual, context.AuthData,
+            IDiscountItem discountItem = discountCard.CreateDiscountItem(DiscountSource.User, context.AuthData,
                 customer?.Id);
             var simpleDiscountItem = discountItem as ISimpleDiscountItem;
             if (simpleDiscountItem == null) {
