@@ -135,18 +135,18 @@ namespace Brarovo.CashServer.Services
 								// net amount.
 								if (order.VatInvoiceParameters?.IsSplitVat == true)
 								{
-									cost -= order.IsTaxIncluded(OrderTaxTypeIncluded.None)
+									cost -= order.IsTaxIncluded(OrderTaxTypeIncluded.Vat)
 										? orderService.GetIncludedVatSumForOrderEntry(entry, order, orderPrices, appliedDiscountItems, orderTaxes)
 										: orderService.GetExcludedTaxSumForOrderEntry(entry, order, orderPrices, orderTaxes, true);
 								}
-								else if (order.PaymentSplitMode == PaymentSplitMode.ByDish && configService.CashServerConfig.EnableSplitOrderForSplitByDishPayment
+								else if (order.PaymentSplitMode == PaymentSplitMode.SplitByDish && configService.CashServerConfig.EnableSplitOrderForSplitByDishPayment
 									&& guestId.HasValue && order.DetailedVatInvoiceParameters?.TryGetValue(guestId.Value, out var parameters) == true && parameters.IsSplitVat)
 								{
 									// The same net-of-tax rule applies per guest in by-dish split
 									// mode. It only takes effect when the config flag is on, the
 									// entry is a RootOrderItemBuilder carrying a guest id, and
 									// that guest's invoice parameters have split VAT.
-									cost -= order.IsTaxIncluded(OrderTaxTypeIncluded.None)
+									cost -= order.IsTaxIncluded(OrderTaxTypeIncluded.Vat)
 										? orderService.GetIncludedVatSumForOrderEntry(entry, order, orderPrices, appliedDiscountItems, orderTaxes)
 										: orderService.GetExcludedTaxSumForOrderEntry(entry, order, orderPrices, orderTaxes, true);
 								}
@@ -436,15 +436,15 @@ namespace Brarovo.CashServer.Services
 
 			switch (documentType)
 			{
-				case DocumentType.OUTGOING_INVOICE:
+				case DocumentType.OutgoingInvoice:
 					return settings is DocumentService.OutgoingInvoiceDocumentTypeSettings;
-				case DocumentType.WRITEOFF:
+				case DocumentType.Writeoff:
 					return settings is DocumentService.WriteoffDocumentTypeSettings;
-				case DocumentType.TRANSFORMATION:
+				case DocumentType.Transformation:
 					return settings is DocumentService.TransformationDocumentTypeSettings;
 				case DocumentType.INCOMING_INVOICE:
-				case DocumentType.MOVEMENT:
-				case DocumentType.INVENTORY:
+				case DocumentType.InternalTransfer:
+				case DocumentType.Inventory:
 					return settings == null;
 				case DocumentType.ORDER:
 				case DocumentType.CASH_RECEIPT:
@@ -481,8 +481,8 @@ namespace Brarovo.CashServer.Services
 			{
 				case DocumentType.CASH_RECEIPT:
 					return true;
-				case DocumentType.WRITEOFF:
-					return paymentType.SourceStoreSelectionSettings.SelectionMode == StoreSelectionMode.Required;
+				case DocumentType.Writeoff:
+					return paymentType.SourceStoreSelectionSettings.SelectionMode == StoreSelectionMode.FromList;
 				default:
 					return false;
 			}
