@@ -116,7 +116,7 @@ namespace Brarovo.CashServer.Services
 
         private static readonly IDictionary<Type, DocumentType> DocumentProcessorToDocumentType = new Dictionary<Type, DocumentType>
         {
-            {typeof(SalesDocumentProcessor), DocumentType.Sales},
+            {typeof(SalesDocumentProcessor), DocumentType.Sale},
             {typeof(InternalTransferProcessor), DocumentType.InternalTransfer},
             {typeof(OutgoingInvoiceDocumentProcessor), DocumentType.OutgoingInvoice},
             {typeof(WriteoffDocumentProcessor), DocumentType.Writeoff},
@@ -143,7 +143,7 @@ namespace Brarovo.CashServer.Services
 
             try {
                 // An unmapped processor type throws KeyNotFoundException here. The catch below
-                // turns that into NotDefined with empty settings.
+                // turns that into Unknown with empty settings.
                 DocumentType documentType = DocumentProcessorToDocumentType[documentProcessor.GetType()];
                 switch (documentType) {
                     case DocumentType.InternalTransfer: {
@@ -209,7 +209,7 @@ namespace Brarovo.CashServer.Services
                     // Обработка таких типов документов не предусмотрена.
                     // Их появление — аномалия.
                     case DocumentType.IncomingReturnedInvoice:
-                    case DocumentType.Sales: {
+                    case DocumentType.Sale: {
                             sourceStoreSelectionSettings = new StoreSelectionSettings();
                             destinationStoreSelectionSettings = new StoreSelectionSettings();
                             destinationCustomerSelectionSettings = new CustomerSelectionSettings();
@@ -223,7 +223,7 @@ namespace Brarovo.CashServer.Services
                             destinationCustomerSelectionSettings = new CustomerSelectionSettings();
                             documentTypeSettings = null;
                             
-                            return DocumentType.NotDefined;
+                            return DocumentType.Unknown;
                         }
                 }
             }
@@ -238,7 +238,7 @@ namespace Brarovo.CashServer.Services
                 destinationStoreSelectionSettings = new StoreSelectionSettings();
                 destinationCustomerSelectionSettings = new CustomerSelectionSettings();
                 documentTypeSettings = null;
-                return DocumentType.NotDefined;
+                return DocumentType.Unknown;
             }
         }
 
@@ -253,7 +253,17 @@ namespace Brarovo.CashServer.Services
             /// </summary>
             public StoreSelectionSettings()
             {
-                selectionMode = StoreSelectionMode.None;
+                selectionMode = StoreSelectionMode.NotApplicable;
+            }
+
+            /// <summary>
+            /// The store is the one of the product's cooking place type when the processor says so;
+            /// otherwise it is picked from the processor's stores.
+            /// </summary>
+            public StoreSelectionSettings(IDeserializationContext entitiesCache, bool fromProductCookingPlaceType, IEnumerable<Brarovo.Data.Store> stores)
+            {
+                selectionMode = fromProductCookingPlaceType ? StoreSelectionMode.FromCookingPlaceType : StoreSelectionMode.FromList;
+                this.stores = stores?.Select(store => (IStore)entitiesCache.GetServerEntityFor<Brarovo.CashServer.Data.Entities.CashServerEntities.Store, Brarovo.Data.Store>(store)).ToList();
             }
 
             public StoreSelectionMode SelectionMode => selectionMode;
@@ -273,7 +283,20 @@ namespace Brarovo.CashServer.Services
             /// </summary>
             public CustomerSelectionSettings()
             {
-                selectionMode = CustomerSelectionMode.None;
+                selectionMode = CustomerSelectionMode.NotApplicable;
+            }
+
+            /// <summary>
+            /// The customers are the processor's predefined list when it says so; otherwise the
+            /// clients of its price categories (or of none).
+            /// </summary>
+            public CustomerSelectionSettings(IDeserializationContext entitiesCache, IEnumerable<Brarovo.Data.ClientPriceCategory> priceCategories, IEnumerable<Brarovo.Data.User> customers, bool predefinedCustomersList)
+            {
+                selectionMode = predefinedCustomersList ? CustomerSelectionMode.FromList : CustomerSelectionMode.ByPriceCategories;
+                this.priceCategories = (priceCategories ?? Enumerable.Empty<Brarovo.Data.ClientPriceCategory>())
+                    .Select(category => (IClientPriceCategory)entitiesCache.GetServerEntityFor<Brarovo.CashServer.Data.ClientPriceCategory, Brarovo.Data.ClientPriceCategory>(category)).ToList();
+                predefinedCustomers = (customers ?? Enumerable.Empty<Brarovo.Data.User>())
+                    .Select(customer => (IUser)entitiesCache.GetServerEntityFor<User, Brarovo.Data.User>(customer)).ToList();
             }
 
             public CustomerSelectionMode SelectionMode => selectionMode;
@@ -284,11 +307,11 @@ namespace Brarovo.CashServer.Services
                 {
                     switch (SelectionMode)
                     {
-                        // Only the Predefined and All modes have a customer list. Any other mode
+                        // Only the FromList and ByPriceCategories modes have a customer list. Any other mode
                         // throws.
-                        case CustomerSelectionMode.Predefined:
+                        case CustomerSelectionMode.FromList:
                             return predefinedCustomers.AsReadOnly();
-                        case CustomerSelectionMode.All:
+                        case CustomerSelectionMode.ByPriceCategories:
                             // Все существующие клиенты (пользователи с признаком "клиент")
                             // из категорий: без категории или из списка.
                             return ServiceBase.Services.ServerEntities.GetAllNotDeleted<IUser>()
@@ -530,9 +553,9 @@ namespace Brarovo.CashServer.Services
 
         private IDocumentBuilder CreateDocumentInternal(IConfigurablePaymentType type, DocumentType documentType, IDocumentTypeSettings settings, IRestaurantSection section, IStore sourceStore, IStore destinationStore, IUser destinationCustomer, IUser counteragent, IUser author, IUser authorizedBy, string comment = null)
         {
-            // NotDefined is what a failed processor conversion produces, so such documents are
+            // Unknown is what a failed processor conversion produces, so such documents are
             // rejected here before an order number is used.
-            if (documentType == DocumentType.NotDefined) {
+            if (documentType == DocumentType.Unknown) {
                 throw new InvalidEnumArgumentException(nameof(documentType), (int)documentType, typeof(DocumentType));
             }
 
@@ -688,7 +711,7 @@ namespace Brarovo.CashServer.Services
                     return Brarovo.Data.DocumentType.OUTGOING_INVOICE;
                 case DocumentType.Production:
                     return Brarovo.Data.DocumentType.PRODUCTION_DOCUMENT;
-                case DocumentType.Sales:
+                case DocumentType.Sale:
                     return Brarovo.Data.DocumentType.SALES_DOCUMENT;
                 case DocumentType.Writeoff:
                     return Brarovo.Data.DocumentType.WRITEOFF_DOCUMENT;
@@ -745,6 +768,27 @@ namespace Brarovo.CashServer.Services
             throw new ExternalPaymentTypeConfigurationException(DocumentsCirculationLocalResources.CannotCreateDocumentUsingInvalidPaymentType, document.Type.Name);
         }
 
+        private AbstractStoreDocument ConvertToServerDocument(IDocument document)
+        {
+            switch (document.DocumentType)
+            {
+                case DocumentType.IncomingInventory:
+                    return ConvertToServerInventory(document);
+                case DocumentType.InternalTransfer:
+                    return ConvertToServerTransfer(document);
+                case DocumentType.Transformation:
+                    return ConvertToTransformation(document);
+                case DocumentType.Production:
+                    return ConvertToProduction(document);
+                case DocumentType.Writeoff:
+                    return ConvertToWriteoff(document);
+                case DocumentType.OutgoingInvoice:
+                    return ConvertToOutgoingInvoice(document);
+                default:
+                    throw new NotSupportedException(string.Format("The document of type {0} is not supported.", document.DocumentType));
+            }
+        }
+
         private IncomingInventory ConvertToServerInventory(IDocument document)
         {
             DateTime dateTime = GetDocumentDate(ProcessingSettings.IncomingInventoryDefaultTime, document);
@@ -752,7 +796,7 @@ namespace Brarovo.CashServer.Services
                                                           Guid.NewGuid(),
                                                           dateTime,
                                                           null,
-                                                          DocumentStatus.Processed,
+                                                          DocumentStatus.PROCESSED,
                                                           ((IRmsCompatible<Brarovo.Data.Store>)document.SourceStore).ConvertTo(),
                                                           null,
                                                           null,
@@ -806,7 +850,7 @@ namespace Brarovo.CashServer.Services
                 amount,
                 accountingAmount,
                 null,
-                InventoryItemStatus.Processed,
+                InventoryItemStatus.SAVE,
                 inventory) {
                     CurrentActualAmount = amountInMeasureUnits,
                     ContainerName = documentItemContainer.Container.Name,
@@ -822,7 +866,7 @@ namespace Brarovo.CashServer.Services
                                                          Guid.NewGuid(),
                                                          documentDate,
                                                          null,
-                                                         DocumentStatus.New,
+                                                         DocumentStatus.NEW,
                                                          ((IRmsCompatible<Brarovo.Data.Store>)document.SourceStore).ConvertTo(),
                                                          ((IRmsCompatible<Brarovo.Data.Store>)document.DestinationStore).ConvertTo());
 
@@ -866,13 +910,13 @@ namespace Brarovo.CashServer.Services
                                                                Guid.NewGuid(),
                                                                defaultTime,
                                                                null,
-                                                               DocumentStatus.New,
+                                                               DocumentStatus.NEW,
                                                                sourceStore,
                                                                destinationStore,
                                                                product: outputProduct,
-                                                               productSize: null,
-                                                               productSizeFactor: decimal.One,
-                                                               measureUnit: outputMeasureUnit);
+                                                               containerId: null,
+                                                               amount: decimal.One,
+                                                               amountUnit: outputMeasureUnit);
 
             // Создание позиций документа.
             IEnumerable<TransformationDocumentItem> items = GetItemsWithContainers(document)
@@ -900,11 +944,13 @@ namespace Brarovo.CashServer.Services
                 num,
                 product: product,
                 amount: amountInMeasureUnits,
-                parent: parent,
+                document: parent,
                 productSize: productSize,
-                productSizeFactor: productSizeFactor,
-                measureUnit: ((IRmsCompatible<Brarovo.Data.MeasureUnit>)documentItem.Dish.MeasuringUnit).ConvertTo(),
-                inputProduct: parent.Product);
+                amountFactor: productSizeFactor,
+                containerFromId: null,
+                amountUnitFrom: ((IRmsCompatible<Brarovo.Data.MeasureUnit>)documentItem.Dish.MeasuringUnit).ConvertTo(),
+                productTo: parent.Product,
+                containerToId: null);
         }
 
         private ProductionDocument ConvertToProduction(IDocument document)
@@ -916,7 +962,7 @@ namespace Brarovo.CashServer.Services
                                                            Guid.NewGuid(),
                                                            dateTime,
                                                            null,
-                                                           DocumentStatus.New,
+                                                           DocumentStatus.NEW,
                                                            sourceStore,
                                                            destinationStore);
 
@@ -942,10 +988,10 @@ namespace Brarovo.CashServer.Services
                 num,
                 product: ((IRmsCompatible<Brarovo.Data.Product>)documentItem.Dish).ConvertTo(),
                 amount: amountInMeasureUnits,
-                measureUnit: ((IRmsCompatible<Brarovo.Data.MeasureUnit>)documentItem.Dish.MeasuringUnit).ConvertTo(),
+                amountUnit: ((IRmsCompatible<Brarovo.Data.MeasureUnit>)documentItem.Dish.MeasuringUnit).ConvertTo(),
                 productSize: productSize,
-                productSizeFactor: productSizeFactor,
-                parent: parent);
+                amountFactor: productSizeFactor,
+                document: parent);
         }
 
         /// <summary>
@@ -1012,7 +1058,7 @@ namespace Brarovo.CashServer.Services
                                                          Guid.NewGuid(),
                                                          dateTime,
                                                          null,
-                                                         DocumentStatus.New,
+                                                         DocumentStatus.NEW,
                                                          sourceStore,
                                                          accountTo);
 
@@ -1038,10 +1084,10 @@ namespace Brarovo.CashServer.Services
                 num,
                 product: ((IRmsCompatible<Brarovo.Data.Product>)documentItem.Dish).ConvertTo(),
                 amount: amountInMeasureUnits,
-                measureUnit: ((IRmsCompatible<Brarovo.Data.MeasureUnit>)documentItem.Dish.MeasuringUnit).ConvertTo(),
+                amountUnit: ((IRmsCompatible<Brarovo.Data.MeasureUnit>)documentItem.Dish.MeasuringUnit).ConvertTo(),
                 productSize: productSize,
-                productSizeFactor: productSizeFactor,
-                parent: parent);
+                amountFactor: productSizeFactor,
+                writeoffDocument: parent);
         }
 
         /// <summary>
@@ -1098,7 +1144,7 @@ namespace Brarovo.CashServer.Services
                                                         Guid.NewGuid(),
                                                         dateTime,
                                                         null,
-                                                        DocumentStatus.New,
+                                                        DocumentStatus.NEW,
                                                         counteragent,
                                                         revenueAccount,
                                                         revenueAccountDebit,
@@ -1140,7 +1186,7 @@ namespace Brarovo.CashServer.Services
             decimal sumWithVAT = (priceWithVAT * amountInMeasureUnits).CurrencySpecificMoneyRound();
             // With no tax category, VAT is taken as 0%. The coefficient is then 1, and the prices
             // with and without VAT are equal.
-            decimal ndsPercent = priceListService.GetTaxCategory(product, productSize, null)?.VatPercent ?? decimal.Zero;
+            decimal ndsPercent = priceListService.GetTaxCategory(product, productSize, null, null)?.VatPercent ?? decimal.Zero;
             decimal vatCoefficient = decimal.One + ndsPercent / 100.ToDecimal();
             decimal priceWithoutVAT = (priceWithVAT / vatCoefficient).CurrencySpecificMoneyRound();
 
@@ -1149,18 +1195,18 @@ namespace Brarovo.CashServer.Services
             var item = new OutgoingInvoiceItem(
                 id: Guid.NewGuid(),
                 num: num,
-                supply: convertedProduct,
+                product: convertedProduct,
                 amount: amountInMeasureUnits,
-                measureUnit: measureUnit,
-                parent: parent,
+                amountUnit: measureUnit,
+                invoice: parent,
                 store: store,
-                num1: num1,
-                priceWithoutNds: product.SalePrice,
-                discount: priceWithoutVAT,
-                containerMeasureUnit: null,
-                priceWithVAT: sumWithVAT,
+                code: num1,
+                price: product.SalePrice,
+                priceWithoutNds: priceWithoutVAT,
+                priceUnit: null,
+                sum: sumWithVAT,
                 productSize: productSizeToSerialize,
-                productSizeFactor: amountFactor);
+                amountFactor: amountFactor);
             
             item.NdsPercent = ndsPercent;
             item.SumWithoutNds = (priceWithoutVAT * amountInMeasureUnits).CurrencySpecificMoneyRound();
