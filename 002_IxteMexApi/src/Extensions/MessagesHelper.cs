@@ -4,7 +4,7 @@ namespace IxteMex.Api.Extensions
 {
     internal static class MessagesHelper
     {
-        public static bool ShouldRemember(TimeSpan? expireTime)
+        public static bool ShouldRemember(this TimeSpan? expireTime)
         {
             // No expiry, or one longer than five minutes, means the message is kept.
             return !expireTime.HasValue || expireTime > MaxEstimatedContextBoundMessageDuration;

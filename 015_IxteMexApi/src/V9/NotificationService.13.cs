@@ -33,7 +33,7 @@ namespace IxteMex.Api.V9
         /// <summary>
         /// Lazy: each street is projected only when a subscriber receives it.
         /// </summary>
-        private static IObservable<Brarovo.CashServer.Services.Data.IStreet> ProjectStreets(IObservable<IStreetEntity> streetEntities, Projector projector)
+        private static IObservable<IxteMexApiV9::IxteMex.Api.Data.Brd.IStreet> ProjectStreets(IObservable<IStreetEntity> streetEntities, Projector projector)
         {
             return streetEntities.Select(e => projector.CreateFrom(e));
         }

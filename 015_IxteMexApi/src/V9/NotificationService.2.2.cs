@@ -22,6 +22,18 @@ namespace IxteMex.Api.V9
     /// </summary>
     internal sealed partial class NotificationService : MarshalByRefObject, INotificationService
     {
+        // The notifications' cached wrappers (V10's fields).
+        private INotification<IDictionary<string, string>, IReadOnlyCollection<string>> beforeCustomDataClear;
+        private INotification<ValueTuple<IOrder, IReadOnlyCollection<IPaymentItem>, IOperationService, IViewManager>> beforeDoCheque;
+        private INotification<(IOrder, IViewManager)> beforeOrganizationDetailsEdited;
+        private INotification<ValueTuple<IPaymentItem, IOrder, IViewManager>> beforePaymentAdded;
+        private INotification<ValueTuple<IOrder, IViewManager, IOperationService>> beforeProceedOrderPayment;
+        private INotification<ValueTuple<IOrder, IOrder, IOperationService, IViewManager>> childOrderCreated;
+        private INotification<(Guid orderGuid, bool success), bool> confirmEInvoiceNumberProcessed;
+        private INotification<(CultureInfo oldCulture, CultureInfo currentCulture)> currentCultureChanged;
+        private INotification<(Guid orderGuid, IViewManager viewManager), GetEInvoiceNumberResult> getEInvoiceNumber;
+        private INotification<(Guid orderId, IReadOnlyCollection<(Guid, decimal)> submittedOrderItems, Guid removalTypeId)> partialOrderItemsRemovalTypeSelected;
+        private INotification<(Guid orderGuid, Guid removalTypeGuid)> removalTypeSelected;
         /// <summary>
         /// The module this service acts for; every subscription below passes it to the provider. It
         /// must be set before any subscription is made.

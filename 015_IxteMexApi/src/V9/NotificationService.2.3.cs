@@ -168,8 +168,8 @@ namespace IxteMex.Api.V9
                 // The value is taken from the event args before the thread switch, so only the
                 // decimal crosses to the pool thread.
                 return Observable
-                    .FromEventPattern<ModelEventArgs<decimal>>(h => CustomerDisplayHelper.ChangeSumChanged += h,
-                                                               h => CustomerDisplayHelper.ChangeSumChanged -= h)
+                    .FromEventPattern<IxteMex.Common.MvcFramework.ModelEventArgsBase<decimal>>(h => IxteMex.Common.Helpers.CustomerDisplayHelper.ChangeSumChanged += h,
+                                                               h => IxteMex.Common.Helpers.CustomerDisplayHelper.ChangeSumChanged -= h)
                     .Select(e => e.EventArgs.Model)
                     .ObserveOn(Scheduler.Default)
                     .CatchToLog<decimal, UnexpectedInternalException>(plugin.Name, "ChangeSumChanged", Log, CreateUnexpectedException)

@@ -29,6 +29,11 @@ namespace IxteMex.Api.V9 {
 	using IxteMexApiV9::IxteMex.Api.Data.Common;
 	using IxteMexApiV9::IxteMex.Api.UI;
   sealed partial class NotificationService : MarshalByRefObject, INotificationService {
+    // The notifications' cached wrappers (V10's fields).
+    private IxteMexApiV9::IxteMex.Api.RemotingHelpers.INotification<(IxteMexApiV9::IxteMex.Api.UI.IReceiptPrinter, IxteMexApiV9::IxteMex.Api.UI.IViewManager)> cafeSessionClosing;
+    private IxteMexApiV9::IxteMex.Api.RemotingHelpers.INotification<(IxteMexApiV9::IxteMex.Api.UI.IReceiptPrinter, IxteMexApiV9::IxteMex.Api.UI.IViewManager)> cafeSessionOpening;
+    private IxteMexApiV9::IxteMex.Api.RemotingHelpers.INotification<(IxteMexApiV9::IxteMex.Api.Data.Orders.IOrder order, IxteMexApiV9::IxteMex.Api.Data.Organization.IPointOfSale pointOfSale, IxteMexApiV9::IxteMex.Api.IOperationService operationService, IxteMexApiV9::IxteMex.Api.UI.IViewManager viewManager, IxteMexApiV9::IxteMex.Api.OperationContexts.INavigatingToPaymentScreenOperationContext context)> navigatingToPaymentScreen;
+    private IxteMexApiV9::IxteMex.Api.RemotingHelpers.INotification<(IxteMexApiV9::IxteMex.Api.OperationContexts.IPaymentScreenUpdatedContext, IxteMexApiV9::IxteMex.Api.UI.IViewManager)> paymentScreenUpdated;
 #if REPEAT_OF_NotificationService_ProductChanged // a repeat: NotificationService.ProductChanged is built in NotificationService.2.3.cs
     /// <inheritdoc cref="INotificationService.ProductChanged"/>
     [PublicAPI]
@@ -57,7 +62,7 @@ namespace IxteMex.Api.V9 {
 #endif
     /// <inheritdoc cref="INotificationService.UserSessionChanged"/>
     [PublicAPI]
-    public IObservable<IReadOnlyList<Brarovo.CashServer.Services.Data.IUser>> UserSessionChanged {
+    public IObservable<IReadOnlyList<IxteMexApiV9::IxteMex.Api.Data.Security.IUser>> UserSessionChanged {
       get {
         // Same pipeline as the product notification: delivery on the thread pool, errors logged
         // under this name, and the subscription bound to the plugin.
@@ -75,7 +80,7 @@ namespace IxteMex.Api.V9 {
     }
     /// <inheritdoc cref="INotificationService.CurrentUserChanged"/>
     [PublicAPI]
-    public IObservable<Brarovo.CashServer.Services.Data.IUser> CurrentUserChanged {
+    public IObservable<IxteMexApiV9::IxteMex.Api.Data.Security.IUser> CurrentUserChanged {
       get {
         return CurrentUserChangedInternal
           .ObserveOn(Scheduler.Default)
@@ -91,7 +96,7 @@ namespace IxteMex.Api.V9 {
     }
     /// <inheritdoc cref="INotificationService.UserChanged"/>
     [PublicAPI]
-    public IObservable<EntityChangedEventArgs<Brarovo.CashServer.Services.Data.IUser>> UserChanged {
+    public IObservable<EntityChangedEventArgs<IxteMexApiV9::IxteMex.Api.Data.Security.IUser>> UserChanged {
       get {
         return UserChangedInternal
           .ObserveOn(Scheduler.Default)
@@ -123,7 +128,7 @@ namespace IxteMex.Api.V9 {
     }
     /// <inheritdoc cref="INotificationService.RestaurantSectionChanged"/>
     [PublicAPI]
-    public IObservable<EntityChangedEventArgs<Brarovo.CashServer.Services.Data.IRestaurantSection>> RestaurantSectionChanged {
+    public IObservable<EntityChangedEventArgs<IxteMexApiV9::IxteMex.Api.Data.Organization.Sections.IRestaurantSection>> RestaurantSectionChanged {
       get {
         return RestaurantSectionChangedInternal
           .ObserveOn(Scheduler.Default)
@@ -181,7 +186,7 @@ namespace IxteMex.Api.V9 {
     }
     /// <inheritdoc cref="INotificationService.DeliveryRideChanged"/>
     [PublicAPI]
-    public IObservable<EntityChangedEventArgs<Brarovo.CashServer.Services.Data.Ride>> DeliveryRideChanged {
+    public IObservable<EntityChangedEventArgs<IxteMexApiV9::IxteMex.Api.Data.Brd.Ride>> DeliveryRideChanged {
       get {
         return DeliveryRideChangedInternal
           .ObserveOn(Scheduler.Default)
@@ -271,7 +276,7 @@ namespace IxteMex.Api.V9 {
     /// declared with the unnamed tuple, which C# treats as the same type, so the method group still
     /// converts.
     /// </summary>
-    IxteMexApiV9::IxteMex.Api.RemotingHelpers.INotification<(IxteMexApiV9::IxteMex.Api.Data.Orders.IOrder order, IxteMexApiV9::IxteMex.Api.Data.Organization.IPointOfSale pointOfSale, IxteMexApiV9::IxteMex.Api.IOperationService operationService, IxteMexApiV9::IxteMex.Api.UI.IViewManager viewManager, IxteMexApiV9::IxteMex.Api.OperationContexts.INavigatingToPaymentScreenOperationContext context)> INotificationService.NavigatingToPaymentScreen => navigatingToPaymentScreen ??= new SerializableNotification<(IOrder order, IPointOfSale pointOfSale, IOperationService operationService, IViewManager viewManager, INavigatingToPaymentScreenOperationContext context)>(new RemotableFunc<IRemotableAction<(IOrder, IPointOfSale, IOperationService, IViewManager, INavigatingToPaymentScreenOperationContext)>, IDisposable>(SubscribeOnNavigatingToPaymentScreen));
+    IxteMexApiV9::IxteMex.Api.RemotingHelpers.INotification<(IxteMexApiV9::IxteMex.Api.Data.Orders.IOrder order, IxteMexApiV9::IxteMex.Api.Data.Organization.IPointOfSale pointOfSale, IxteMexApiV9::IxteMex.Api.IOperationService operationService, IxteMexApiV9::IxteMex.Api.UI.IViewManager viewManager, IxteMexApiV9::IxteMex.Api.OperationContexts.INavigatingToPaymentScreenOperationContext context)> INotificationService.NavigatingToPaymentScreen => navigatingToPaymentScreen ??= new SerializableNotification<(IOrder order, IxteMexApiV9::IxteMex.Api.Data.Organization.IPointOfSale pointOfSale, IOperationService operationService, IViewManager viewManager, INavigatingToPaymentScreenOperationContext context)>(new RemotableFunc<IRemotableAction<(IOrder, IxteMexApiV9::IxteMex.Api.Data.Organization.IPointOfSale, IOperationService, IViewManager, INavigatingToPaymentScreenOperationContext)>, IDisposable>(SubscribeOnNavigatingToPaymentScreen));
     public IDisposable SubscribeOnNavigatingToPaymentScreen(IRemotableAction<(IOrder order, IxteMexApiV9::IxteMex.Api.Data.Organization.IPointOfSale pointOfSale, IOperationService operationService, IViewManager viewManager, INavigatingToPaymentScreenOperationContext context)> handler) => provider.SubscribeOnNavigatingToPaymentScreen(handler, plugin);
     /// <summary>
     /// Payment screen updates are cached in their own field, so they don't share a wrapper with the

@@ -17,6 +17,10 @@ namespace IxteMex.Api.V9
 	/// </summary>
 	internal sealed partial class NotificationService : MarshalByRefObject, INotificationService
 	{
+		// The notifications' cached wrappers (V10's fields).
+		private IxteMexApiV9::IxteMex.Api.RemotingHelpers.INotification<(IxteMexApiV9::IxteMex.Api.Data.Orders.IOrder, System.Collections.Generic.IReadOnlyCollection<IxteMexApiV9::IxteMex.Api.Data.Orders.IOrderCookingItem>, IxteMexApiV9::IxteMex.Api.IOperationService, IxteMexApiV9::IxteMex.Api.UI.IViewManager)> beforeServiceCheque;
+		private IxteMexApiV9::IxteMex.Api.RemotingHelpers.INotification<(IxteMexApiV9::IxteMex.Api.Data.Orders.IOrder, IxteMexApiV9::IxteMex.Api.IOperationService, IxteMexApiV9::IxteMex.Api.UI.IViewManager)> serviceChequePrinted;
+		// The notifications' cached wrappers (V10's fields).
 		/// <summary>
 		/// Each notification is created on first read and cached in its field, so repeated reads
 		/// return the same instance. The check is not locked, so two threads reading at once may

@@ -63,7 +63,7 @@ namespace IxteMex.Api.V9
                 // SMS-sending and restriction changes carry no delivery settings, so the current
                 // Config.DeliverySettings is read again and published for each of them.
                 return Services.ServerEntities
-                    .GetObserverableFor<IDeliverySettings>()
+                    .GetObserverableFor<Brarovo.CashServer.Services.Data.IDeliverySettings>()
                     .Select(e => e.Entity)
                     .Merge(Services.ServerEntities.GetObserverableFor<IDeliverySmsSendingSettings>()
                         .Select(_ => Services.Config.DeliverySettings))
@@ -76,7 +76,7 @@ namespace IxteMex.Api.V9
             get
             {
                 return Services.ServerEntities
-                    .GetObserverableFor<IAutoAdditionSettings>()
+                    .GetObserverableFor<Brarovo.CashServer.Services.Data.IAutoAdditionSettings>()
                     .Select(e => e.Entity);
             }
         }
@@ -153,7 +153,7 @@ namespace IxteMex.Api.V9
                 // refresh sections that depend on the schema.
                 IObservable<Brarovo.CashServer.Services.EntityChangedEventArgs<Brarovo.CashServer.Services.Data.IRestaurantSection>> clearOnSchemaChangedEvent = Services.ServerEntities.GetObserverableFor<IRestaurantSectionSchema>()
                     .SelectMany(schema => Services.ServerEntities.GetAll<Brarovo.CashServer.Services.Data.IRestaurantSection>(section => section.SectionSchema == schema.Entity))
-                    .Select(section => new Brarovo.CashServer.Services.EntityChangedEventArgs<Brarovo.CashServer.Services.Data.IRestaurantSection>(section, Brarovo.CashServer.Services.EntityEventType.Updated));
+                    .Select(section => new Brarovo.CashServer.Services.EntityChangedEventArgs<Brarovo.CashServer.Services.Data.IRestaurantSection>(section, Brarovo.CashServer.Services.EntityEventType.Updated, null));
                 return Services.ServerEntities.GetObserverableFor<Brarovo.CashServer.Services.Data.IRestaurantSection>()
                     .Merge(clearOnSchemaChangedEvent)
                     .Select(e => new EntityChangedEventArgs<IxteMexApiV9::IxteMex.Api.Data.Organization.Sections.IRestaurantSection>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi()));
@@ -205,8 +205,8 @@ namespace IxteMex.Api.V9
                             .Select(x => (x.Item1,
                                             x.Item2 ?? x.Item3,
                                             x.Item4,
-                                            x.Item3 == null ? Brarovo.CashServer.Services.EntityEventType.Inserted :
-                                            x.Item2 == null ? Brarovo.CashServer.Services.EntityEventType.Deleted :
+                                            x.Item3 == null ? Brarovo.CashServer.Services.EntityEventType.Created :
+                                            x.Item2 == null ? Brarovo.CashServer.Services.EntityEventType.Removed :
                                                                 Brarovo.CashServer.Services.EntityEventType.Updated))
                             .Select(
                                 x => new IxteMexApiV9::IxteMex.Api.Data.Common.EntityChangedEventArgs<IxteMexApiV9::IxteMex.Api.Data.Brd.Ride>

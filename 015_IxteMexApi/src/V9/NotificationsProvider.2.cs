@@ -259,8 +259,8 @@ namespace IxteMex.Api.V9
         public bool HasRemovalTypeSelectedHandlers => removalTypeSelectedSubscriptions.Count > 0;
 
         // The subscription lists the constructor fills, one for each notification (typed as there).
-        private readonly ReadOptimizedConcurrentCollection<Subscription<IRemotableAction<(IReceiptPrinter receiptPrinter, IViewManager viewManager)>>> cafeSessionOpeningSubscriptions;
-        private readonly ReadOptimizedConcurrentCollection<Subscription<IRemotableAction<(IReceiptPrinter receiptPrinter, IViewManager viewManager)>>> cafeSessionClosingSubscriptions;
+        private readonly ReadOptimizedConcurrentCollection<Subscription<IRemotableAction<(IxteMexApiV9::IxteMex.Api.UI.IReceiptPrinter receiptPrinter, IViewManager viewManager)>>> cafeSessionOpeningSubscriptions;
+        private readonly ReadOptimizedConcurrentCollection<Subscription<IRemotableAction<(IxteMexApiV9::IxteMex.Api.UI.IReceiptPrinter receiptPrinter, IViewManager viewManager)>>> cafeSessionClosingSubscriptions;
         private readonly ReadOptimizedConcurrentCollection<Subscription<IRemotableAction<(IOrder order, IPointOfSale pos, IOperationService operationService, IViewManager viewManager, INavigatingToPaymentScreenOperationContext context)>>> navigatingToPaymentScreenSubscriptions;
         private readonly ReadOptimizedConcurrentCollection<Subscription<IRemotableAction<(IPaymentScreenUpdatedContext context, IViewManager viewManager)>>> paymentScreenUpdatedSubscriptions;
         private readonly ReadOptimizedConcurrentCollection<Subscription<IRemotableAction<(IOrder order, IReadOnlyCollection<IOrderCookingItem> selectedItems, IOperationService operationService, IViewManager viewManager)>>> beforeServiceChequeSubscriptions;
@@ -309,8 +309,8 @@ namespace IxteMex.Api.V9
             // collections can be read while plugins subscribe or unsubscribe from other threads.
             // Each collection's element type must match the handler type its SubscribeOn* method
             // accepts, or the Subscribe call will not compile.
-            cafeSessionOpeningSubscriptions = new ReadOptimizedConcurrentCollection<Subscription<IRemotableAction<(IReceiptPrinter receiptPrinter, IViewManager viewManager)>>>();
-            cafeSessionClosingSubscriptions = new ReadOptimizedConcurrentCollection<Subscription<IRemotableAction<(IReceiptPrinter receiptPrinter, IViewManager viewManager)>>>();
+            cafeSessionOpeningSubscriptions = new ReadOptimizedConcurrentCollection<Subscription<IRemotableAction<(IxteMexApiV9::IxteMex.Api.UI.IReceiptPrinter receiptPrinter, IViewManager viewManager)>>>();
+            cafeSessionClosingSubscriptions = new ReadOptimizedConcurrentCollection<Subscription<IRemotableAction<(IxteMexApiV9::IxteMex.Api.UI.IReceiptPrinter receiptPrinter, IViewManager viewManager)>>>();
             navigatingToPaymentScreenSubscriptions = new ReadOptimizedConcurrentCollection<Subscription<IRemotableAction<(IOrder order, IPointOfSale pos, IOperationService operationService, IViewManager viewManager, INavigatingToPaymentScreenOperationContext context)>>>();
             paymentScreenUpdatedSubscriptions = new ReadOptimizedConcurrentCollection<Subscription<IRemotableAction<(IPaymentScreenUpdatedContext context, IViewManager viewManager)>>>();
             beforeServiceChequeSubscriptions = new ReadOptimizedConcurrentCollection<Subscription<IRemotableAction<(IOrder order, IReadOnlyCollection<IOrderCookingItem> selectedItems, IOperationService operationService, IViewManager viewManager)>>>();
@@ -553,7 +553,7 @@ namespace IxteMex.Api.V9
 
         public void OnCafeSessionOpening(ICashRegister cashRegister, Action<string> changeProgressBarMessage)
         {
-            using (var printer = new PluginPrinter(cashRegister))
+            using (var printer = new V10.PluginPrinter(cashRegister))
             using (var viewManager = GetViewManagerOrNull(changeProgressBarMessage))
             {
                 CallHandlers(cafeSessionOpeningSubscriptions, "CafeSessionOpening", s => s.Handler.Invoke((printer, viewManager)));
@@ -562,7 +562,7 @@ namespace IxteMex.Api.V9
 
         public void OnCafeSessionClosing(ICashRegister cashRegister, Action<string> changeProgressBarMessage)
         {
-            using (var printer = new PluginPrinter(cashRegister))
+            using (var printer = new V10.PluginPrinter(cashRegister))
             using (var viewManager = GetViewManagerOrNull(changeProgressBarMessage))
             {
                 CallHandlers(cafeSessionClosingSubscriptions, "CafeSessionClosing", s => s.Handler.Invoke((printer, viewManager)));

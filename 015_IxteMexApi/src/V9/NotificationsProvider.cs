@@ -394,7 +394,7 @@ namespace IxteMex.Api.V9
             return null;
         }
 
-        internal IDisposable SubscribeOnCafeSessionOpening(IRemotableAction<ValueTuple<IReceiptPrinter, IViewManager>> handler, IPluginHost plugin)
+        internal IDisposable SubscribeOnCafeSessionOpening(IRemotableAction<ValueTuple<IxteMexApiV9::IxteMex.Api.UI.IReceiptPrinter, IViewManager>> handler, IPluginHost plugin)
         {
             return Subscribe(cafeSessionOpeningSubscriptions, handler, plugin, "CafeSessionOpening");
         }
@@ -408,7 +408,7 @@ namespace IxteMex.Api.V9
             get { return cafeSessionOpeningSubscriptions.Count > 0; }
         }
 
-        internal IDisposable SubscribeOnCafeSessionClosing(IRemotableAction<ValueTuple<IReceiptPrinter, IViewManager>> handler, IPluginHost plugin)
+        internal IDisposable SubscribeOnCafeSessionClosing(IRemotableAction<ValueTuple<IxteMexApiV9::IxteMex.Api.UI.IReceiptPrinter, IViewManager>> handler, IPluginHost plugin)
         {
             return Subscribe(cafeSessionClosingSubscriptions, handler, plugin, "CafeSessionClosing");
         }

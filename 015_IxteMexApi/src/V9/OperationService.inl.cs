@@ -80,9 +80,9 @@ namespace IxteMex.Api.V9 {
                 // A label at the same row and column as an earlier one overwrites it, so the last
                 // label in the collection wins. Any entity that is not an IProduct is cast to
                 // IProductGroup, which throws InvalidCastException for any other entity type.
-                pageQuickLabels[label.RowIndex, label.ColumnIndex] = entity is IProduct product
+                pageQuickLabels[label.RowIndex, label.ColumnIndex] = entity is Brarovo.CashServer.Services.Data.IProduct product
                     ? new QuickMenuProductItem {Product = projector.CreateFrom(product)}
-                    : (IQuickMenuItem)new QuickMenuProductGroupItem {ProductGroup = projector.CreateFrom((IProductGroup)entity)};
+                    : (IQuickMenuItem)new QuickMenuProductGroupItem {ProductGroup = projector.CreateFrom((Brarovo.CashServer.Services.Data.IProductGroup)entity)};
             }
             return new QuickMenuPage {
                 Name = pageName,
@@ -116,8 +116,8 @@ namespace IxteMex.Api.V9 {
             // at least one of the two delivery service types (pickup or courier).
             return discountType.IsActive() &&
                    discountType.CanApplyFor(deliverySection) &&
-                   (discountType.CanApplyFor(OrderServiceTypes.DELIVERY_PICKUP) ||
-                    discountType.CanApplyFor(OrderServiceTypes.DELIVERY_COURIER));
+                   (discountType.CanApplyFor(OrderServiceTypes.DeliveryPickup) ||
+                    discountType.CanApplyFor(OrderServiceTypes.DeliveryByCourier));
         }
 
         private static IDeliveryTerminalWorkload CalculateDeliveryTerminalWorkload() {
@@ -144,8 +144,8 @@ namespace IxteMex.Api.V9 {
             // For per-guest payment modes the order counts as having an invoice when any guest has
             // an entry in DetailedVatInvoiceInfo. A null order makes both equality checks false,
             // so order.Guests is only read when order is non-null.
-            if ((order?.PaymentSplitMode == PaymentSplitMode.PAY_EACH ||
-                 order?.PaymentSplitMode == PaymentSplitMode.SPLIT_ORDER)
+            if ((order?.PaymentSplitMode == PaymentSplitMode.SplitByDish ||
+                 order?.PaymentSplitMode == PaymentSplitMode.ByGuests)
                 && order.Guests.Any(g => (order.DetailedVatInvoiceInfo?.ContainsKey(g.Id)) ?? false)) {
                 return true;
             }
@@ -155,8 +155,8 @@ namespace IxteMex.Api.V9 {
             // payment mode are enough.
             return Services.VatInvoice.IsNeedPrintVatInvoice
                    && ((order?.VatInvoiceParameters != null) ||
-                       ((order?.PaymentSplitMode == PaymentSplitMode.PAY_EACH ||
-                         order?.PaymentSplitMode == PaymentSplitMode.SPLIT_ORDER)
+                       ((order?.PaymentSplitMode == PaymentSplitMode.SplitByDish ||
+                         order?.PaymentSplitMode == PaymentSplitMode.ByGuests)
                         && order.Guests.Any(g => order.DetailedVatInvoiceParameters?.ContainsKey(g.Id) ?? false)));
         }
 
@@ -182,7 +182,7 @@ namespace IxteMex.Api.V9 {
             // Only deliveries that are NEW or COOKING can be canceled; the status check runs
             // before the permission check, so a wrong status is reported even to a user without
             // the permission.
-            if (order.Delivery.Status.NotIn(DeliveryStatus.NEW, DeliveryStatus.COOKING)) {
+            if (order.Delivery.Status.NotIn(DeliveryStatus.New, DeliveryStatus.Cooking)) {
                 throw new CannotCancelNotNewDeliveryException(order.Id);
             }
             EditSessionWriter.CheckPermission(user, "cancel delivery", Permission.DELIVERY_CANCEL_DELIVERY_ORDER);
@@ -221,7 +221,7 @@ namespace IxteMex.Api.V9 {
 
                 // Only NEW deliveries move to READY_FOR_SEND; the steps below are bill, then
                 // status change, then save, all under the same lock.
-                if (order.Delivery.Status != DeliveryStatus.NEW) {
+                if (order.Delivery.Status != DeliveryStatus.New) {
                     throw new InvalidOperationException($"Order #{order.Number} ({order.Id}) delivery status is {order.Delivery.Status}. Only new deliveries can be prepared for sending.");
                 }
 
@@ -256,7 +256,7 @@ namespace IxteMex.Api.V9 {
                     // and the status stays NEW because the status change below is not reached.
                     throw new EntityUsingException(order.Id, "Can't bill order. " + ex.Message);
                 }
-                orderBuilder.Delivery.Status = DeliveryStatus.READY_FOR_SEND;
+                orderBuilder.Delivery.Status = DeliveryStatus.Waiting;
                 orderBuilder.ToBaseOrder().Save(lockHolder.LockedObjects);
 
                 Log.Debug($"Order #{order.Number} ({order.Id}) is now waiting for sending");
@@ -275,7 +275,7 @@ namespace IxteMex.Api.V9 {
 
                 // Only READY_FOR_SEND deliveries can be sent, so a courier order has to go through
                 // PrepareDeliveryForSending first.
-                if (order.Delivery.Status != DeliveryStatus.READY_FOR_SEND) {
+                if (order.Delivery.Status != DeliveryStatus.Waiting) {
                     throw new InvalidOperationException($"Order #{order.Number} ({order.Id}) delivery status is {order.Delivery.Status}. Only waiting deliveries can be sent.");
                 }
 
@@ -292,7 +292,7 @@ namespace IxteMex.Api.V9 {
                 // The send time and the SENT status are set on the same builder and saved
                 // together.
                 orderBuilder.Delivery.LastSendTime = DateTime.Now;
-                orderBuilder.Delivery.Status = DeliveryStatus.SENT;
+                orderBuilder.Delivery.Status = DeliveryStatus.OnWay;
 
                 orderBuilder.ToBaseOrder().Save(lockHolder.LockedObjects);
             }
@@ -316,8 +316,8 @@ namespace IxteMex.Api.V9 {
 	            }
 
 	            // Sending can be undone from READY_FOR_SEND, SENT or DELIVERED.
-	            if (order.Delivery.Status.NotIn(DeliveryStatus.READY_FOR_SEND, DeliveryStatus.SENT, DeliveryStatus.DELIVERED)) {
-	                throw new InvalidOperationException($"Order #{order.Number} ({order.Id}) delivery status is {order.Delivery.Status}. Can cancel only in statuses: {DeliveryStatus.READY_FOR_SEND}, {DeliveryStatus.SENT} or {DeliveryStatus.DELIVERED}.");
+	            if (order.Delivery.Status.NotIn(DeliveryStatus.Waiting, DeliveryStatus.OnWay, DeliveryStatus.Delivered)) {
+	                throw new InvalidOperationException($"Order #{order.Number} ({order.Id}) delivery status is {order.Delivery.Status}. Can cancel only in statuses: {DeliveryStatus.Waiting}, {DeliveryStatus.OnWay} or {DeliveryStatus.Delivered}.");
 	            }
 
 	            Services.Deliveries.CancelSend(order.CreateBuilder(), user, lockHolder.LockedObjects);
@@ -345,7 +345,7 @@ namespace IxteMex.Api.V9 {
 
         private bool PrintDeliveryBillInternal(IUser user, IDeliveryOrderBuilder order) {
             // Delivered, canceled and compensated deliveries never get a bill.
-            if (order.Delivery.Status.In(DeliveryStatus.DELIVERED, DeliveryStatus.CANCELED, DeliveryStatus.COMPENSATED)) {
+            if (order.Delivery.Status.In(DeliveryStatus.Delivered, DeliveryStatus.Cancelled, DeliveryStatus.Closed)) {
                 throw new InvalidOperationException($"Cannot print delivery bill for order #{order.Number} ({order.Id}) which delivery status is {order.Delivery.Status}.");
             }
             if (Services.Orders.GetIncludedItems(order).Any(i => ! i.Printed())) {
@@ -375,7 +375,7 @@ namespace IxteMex.Api.V9 {
             // Every auto-added product must have a cooking place type that resolves to a cooking
             // place in the section; otherwise the whole auto-addition fails with
             // ConstraintViolationException and does not skip the product.
-            Func<IProduct, IRestaurantSection, bool> productChecker = (product, section) => {
+            Func<Brarovo.CashServer.Services.Data.IProduct, IRestaurantSection, bool> productChecker = (product, section) => {
                 if (product.CookingPlaceType == null) {
                     throw new ConstraintViolationException(ConstraintViolationExceptionReason.INVALID_AUTO_ADDED_PRODUCT_COOKING_PLACE_TYPE, $"Cannot auto-add product “{product.Name}” ({product.Id}) to order #{orderBuilder.Number} ({orderBuilder}) because the product doesn't have cooking place type.");
                 }

@@ -63,7 +63,7 @@ namespace IxteMex.Api.V9 {
                     throw new ArgumentException($"Order {orderFront.ToLogString()} doesn't contain donation ({apiPaymentItem.Id}).");
                 }
 
-                if (orderPaymentItem.Status != PaymentItemStatus.PROCESSED) {
+                if (orderPaymentItem.Status != PaymentItemStatus.Processed) {
                     throw new ConstraintViolationException("Cannot unprocess donation in status “{0}”.", orderPaymentItem.Status);
                 }
 
@@ -117,7 +117,7 @@ namespace IxteMex.Api.V9 {
             if (chequeTask == null) throw new ArgumentNullException(nameof(chequeTask));
             if (apiCashRegister == null) throw new ArgumentNullException(nameof(apiCashRegister));
 
-            var orderFront = Services.FrontEntities.TryGet<IBaseOrderEntity>(chequeTask.OrderId);
+            var orderFront = Services.FrontEntities.TryGet<IBaseOrderEntity>(chequeTask.OrderId.GetValueOrDefault());
 
             IOrderTaxes orderTaxes = null; 
             IOrderPrices orderPrices = null;
@@ -159,14 +159,14 @@ namespace IxteMex.Api.V9 {
                 if (cashRegister == null) throw new ArgumentNullException(nameof(cashRegister));
                 report = Services.Reports.GetAndExecuteXReport(reportId == @"Z_REPORT", cashRegister);
             } else {
-                report = Services.Reports.GetReports(includeHalls: true).FirstOrDefault(r => r.Id == reportId);
+                report = Services.Reports.GetReports(true).FirstOrDefault(r => r.Id == reportId);
 
                 if (report == null) throw new ArgumentOutOfRangeException(nameof(reportId), reportId, @"Report with Id “" + reportId + @"” not found.");
                 if (report.IsDeleted) throw new ArgumentOutOfRangeException(nameof(reportId), reportId, @"Report with Id “" + reportId + @"” was mark deleted.");
-                // Reports are rejected without a connected and authenticated server only when
+                // Reports are rejected without a connected server only when
                 // their requirements are None; reports with other requirements are not checked
                 // here.
-                if (report.Requirements == ReportRequirements.None && Services.RmsConnection.ConnectionStatus != ConnectionStatus.ConnectedAndAuthenticated) {
+                if (report.Requirements == ReportRequirements.None && Services.RmsConnection.ConnectionStatus != ConnectionStatus.Connected) {
                     throw new ServerConnectionException(@"Server is not connected. Report “" + reportId + @"” requires server connection.");
                 }
 

@@ -43,7 +43,7 @@ namespace IxteMex.Api.V9
 			IRemovalType removalType,
 			IRestaurantSection restaurantSection,
 			IOrderType orderType,
-			Brarovo.CashServer.Services.Data.ChequeAdditionalInfo chequeAdditionalInfo,
+			IxteMexApiV9::IxteMex.Api.Data.Payments.ChequeAdditionalInfo chequeAdditionalInfo,
 			IxteMexApiV9::IxteMex.Api.Data.Device.Tasks.TaxationSystem? apiTaxationSystem,
 			IxteMexApiV9::IxteMex.Api.Data.Payments.OrganizationDetailsInfo apiOrganizationDetailsInfo)
 		{
@@ -88,7 +88,7 @@ namespace IxteMex.Api.V9
 			var configurablePaymentTypes = Services.ServerEntities.GetAllNotDeleted<IPaymentType>().OfType<IConfigurablePaymentType>();
 			// A write-off return needs a configurable payment type whose document type is
 			// WriteOff. It is only required when withWriteoff is set.
-			var documentPaymentType = configurablePaymentTypes.FirstOrDefault(p => p.DocumentType == DocumentType.WriteOff);
+			var documentPaymentType = configurablePaymentTypes.FirstOrDefault(p => p.DocumentType == Brarovo.CashServer.Services.Data.Documents.DocumentType.Writeoff);
 			if (withWriteoff && documentPaymentType == null)
 			{
 				throw new ConstraintViolationException("There is no document payment type to storno past order items with write off.");
@@ -308,7 +308,7 @@ namespace IxteMex.Api.V9
 					IxteMexApiV9::IxteMex.Api.Data.Assortment.ProductType.Modifier,
 					IxteMexApiV9::IxteMex.Api.Data.Assortment.ProductType.Bundle,
 					IxteMexApiV9::IxteMex.Api.Data.Assortment.ProductType.Service,
-					IxteMexApiV9::IxteMex.Api.Data.Assortment.ProductType.Good);
+					IxteMexApiV9::IxteMex.Api.Data.Assortment.ProductType.Goods);
 			}
 			// Services with a positive sum can only be returned against a known order.
 			if (product.Type == ProductType.SERVICE && item.SumWithDiscounts > 0)

@@ -396,11 +396,11 @@ namespace IxteMex.Api.V9
 			Log.Trace("Start method CreateEditSession");
 			
 			
-			// Throws when extensionPoint is not Unknown and has no set bits other than 0x10, since
+			// Throws when extensionPoint is not None and has no set bits other than 0x10, since
 			// the mask 0xFFEF clears only that bit. For example, 0x10 & 0xFFEF = 0, so the call is
-			// rejected. A value of 0x11 gives 0x01, so the call is allowed. Unknown is never
-			// rejected, whatever its numeric value.
-			if((extensionPoint != ExtensionPoints.Unknown) && (((long)extensionPoint & 0xFFEFL) == 0L))
+			// rejected. A value of 0x11 gives 0x01, so the call is allowed. None (the default
+			// service) is never rejected.
+			if((extensionPoint != ExtensionPoints.None) && (((long)extensionPoint & 0xFFEFL) == 0L))
 				throw new InvalidOperationException($"Method “CreateEditSession” cannot be called using operation service of {extensionPoint} event handler.");
 			// Only reached after the extension-point check, so a rejected handler never opens a
 			// guarded scope or creates a session.

@@ -286,7 +286,7 @@ namespace IxteMex.Api.V9
         private void TryEditCurrentOrder(Action<(IOrder currentOrder, IOperationService operationService, IViewManager viewManager)> callback)
         {
             ExceptionDispatchInfo exceptionFromCallback = null;
-            var task = Integrations.ScreenHandlers.OnCurrentOrderEdit(
+            var task = IxteMex.Api.Common.ServiceProviderFactory.Integrations.ScreenHandlers.OnCurrentOrderEdit(
                 (baseOrder, lockedObjectsToken, changeMessage) =>
                 {
                     using (var viewManager = new PluginViewManager(changeMessage))
@@ -353,7 +353,7 @@ namespace IxteMex.Api.V9
         private void TryEditCurrentPaymentScreen(Func<(IOrder currentOrder, IPaymentScreenUpdatedContext paymentScreenContext, IOperationService operationService, IViewManager viewManager), IReadOnlyCollection<(Guid methodId, decimal amount)>> callback)
         {
             ExceptionDispatchInfo exceptionFromCallback = null;
-            var task = Integrations.ScreenHandlers.OnCurrentPaymentScreenEdit(
+            var task = IxteMex.Api.Common.ServiceProviderFactory.Integrations.ScreenHandlers.OnCurrentPaymentScreenEdit(
                 (baseOrder, context, lockedObjectsToken, changeMessage) =>
                 {
                     string contextLogString = $"order number {baseOrder.Id.FormatIdForUser()}; screen context {context.FormatForLog()}";
@@ -434,7 +434,7 @@ namespace IxteMex.Api.V9
         private void TryExecuteUiOperation(Action<IViewManager> callback)
         {
             ExceptionDispatchInfo exceptionFromCallback = null;
-            Task uiTask = Integrations.ScreenHandlers.OnTryExecuteUiOperation(changeMessage =>
+            Task uiTask = IxteMex.Api.Common.ServiceProviderFactory.Integrations.ScreenHandlers.OnTryExecuteUiOperation(changeMessage =>
             {
                 // The single action restriction is passed here and for menu buttons, but not for
                 // order editing.
@@ -565,11 +565,11 @@ namespace IxteMex.Api.V9
                 throw new ArgumentNullException(nameof(permissionCode));
             }
 
-            // A single code is checked in LACK mode with no choice of mode.
-            return CheckPermissions(user, new [] { permissionCode }, PermissionsCheckMode.LACK, role);
+            // A single code is checked in at-least-one mode with no choice of mode.
+            return CheckPermissions(user, new [] { permissionCode }, IxteMexApiV9::IxteMex.Api.Common.Security.PermissionsCheckMode.AtLeastOneMode, role);
         }
 
-        private Boolean CheckPermissions(CashServerServices.Data.IUser user, String[] permissionCodes, PermissionsCheckMode checkMode, CashServerServices.Data.IRole role)
+        private Boolean CheckPermissions(CashServerServices.Data.IUser user, String[] permissionCodes, IxteMexApiV9::IxteMex.Api.Common.Security.PermissionsCheckMode checkMode, CashServerServices.Data.IRole role)
         {
             if (user == null)
             {
@@ -601,14 +601,14 @@ namespace IxteMex.Api.V9
             return user.Allowed(role, checkMode.ToBrarovoType(), permissions);
         }
 
-        private IDisposable AddButtonToPluginsMenu(String caption, Action<(IViewManager viewManager, IReceiptPrinter receiptPrinter)> callback)
+        private IDisposable AddButtonToPluginsMenu(String caption, Action<(IViewManager viewManager, IxteMexApiV9::IxteMex.Api.UI.IReceiptPrinter receiptPrinter)> callback)
         {
             // Disposing the returned object is the way to take the button off the plugins menu
             // again.
             return
-                Integrations.PluginsMenuButtons.AddLegacy(plugin.Name, caption, (_, changeMessage) =>
+                IxteMex.Api.Common.ServiceProviderFactory.Integrations.PluginsMenuButtons.AddLegacy(plugin.Name, caption, (_, changeMessage) =>
                 {
-                    using (var receiptPrinter = new PluginPrinter())
+                    using (var receiptPrinter = new V10.PluginPrinter(null))
                     using (var viewManager = new PluginViewManager(changeMessage, singleActionRestriction: true))
                     {
                         // An exception from the callback is not caught here and propagates to the

@@ -380,10 +380,10 @@ namespace IxteMex.Api.V9
 				throw new ArgumentNullException("order");
 			if (paymentType == null)
 				throw new ArgumentNullException("paymentType");
-			// Payment, fiscal and storno calls need the BillOrder licence flag. The licence is
+			// Payment, fiscal and storno calls need the PaymentExecuting licence flag. The licence is
 			// checked before the extension point, so an unlicensed plugin calling from an event
 			// handler gets LicenseRestrictionException, not InvalidOperationException.
-			if (!plugin.AllowedOperations.HasFlag(AllowedOperations.BillOrder))
+			if ((plugin.AllowedOperations & IxteMex.Api.Licensing.LicensableOperations.PaymentExecuting) == 0)
 				throw new LicenseRestrictionException("Method “PayOrderAndPayOutOnUser” isn't licensed.");
 			// Stricter than the printing and cooking calls: any extension point is refused, even
 			// one that carries Operations. These calls are only accepted through the default
@@ -423,7 +423,7 @@ namespace IxteMex.Api.V9
 				throw new ArgumentNullException("credentials");
 			if (order == null)
 				throw new ArgumentNullException("order");
-			if (!plugin.AllowedOperations.HasFlag(AllowedOperations.BillOrder))
+			if ((plugin.AllowedOperations & IxteMex.Api.Licensing.LicensableOperations.PaymentExecuting) == 0)
 				throw new LicenseRestrictionException("Method “PayOrder” isn't licensed.");
 			if (extensionPoint != ExtensionPoints.None)
 				throw new InvalidOperationException(
@@ -458,7 +458,7 @@ namespace IxteMex.Api.V9
                 throw new ArgumentNullException("credentials");
             if (order == null)
                 throw new ArgumentNullException("order");
-            if (!plugin.AllowedOperations.HasFlag(AllowedOperations.BillOrder))
+            if ((plugin.AllowedOperations & IxteMex.Api.Licensing.LicensableOperations.PaymentExecuting) == 0)
                 throw new LicenseRestrictionException("Method “PrintFiscalChequeBeforePaymentOrder” isn't licensed.");
 			if (extensionPoint != ExtensionPoints.None)
 				throw new InvalidOperationException(
@@ -476,7 +476,7 @@ namespace IxteMex.Api.V9
 		}
 
 		/// <summary>
-		/// Needs the BillOrder licence and the default service, and returns the reversed order as
+		/// Needs the PaymentExecuting licence and the default service, and returns the reversed order as
 		/// an API object.
 		/// </summary>
 		IOrder IOperationServiceInternal.StornoOrder(IOrder order, ICredentials credentials, ChequeAdditionalInfo chequeAdditionalInfo)
@@ -494,7 +494,7 @@ namespace IxteMex.Api.V9
 				throw new ArgumentNullException("credentials");
 			if (order == null)
 				throw new ArgumentNullException("order");
-			if (!plugin.AllowedOperations.HasFlag(AllowedOperations.BillOrder))
+			if ((plugin.AllowedOperations & IxteMex.Api.Licensing.LicensableOperations.PaymentExecuting) == 0)
 				throw new LicenseRestrictionException("Method “StornoOrder” isn't licensed.");
 			if (extensionPoint != ExtensionPoints.None)
 				throw new InvalidOperationException(
@@ -515,7 +515,7 @@ namespace IxteMex.Api.V9
 		}
 
 		/// <summary>
-		/// Unlike the payment calls, splitting needs no BillOrder licence flag, only the default
+		/// Unlike the payment calls, splitting needs no PaymentExecuting licence flag, only the default
 		/// operation service.
 		/// </summary>
 		IReadOnlyList<IOrder> IOperationServiceInternal.SplitOrderBetweenCashRegisters(IOrder order, ICredentials credentials)

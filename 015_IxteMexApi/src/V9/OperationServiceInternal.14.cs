@@ -405,10 +405,10 @@ namespace IxteMex.Api.V9
 		[ContractAnnotation("handler:notnull => notnull; handler:null => null")]
 		private IDisposable RegisterBeforeFormatDocumentHandler(Func<(Guid printerId, Document document), Document> handler)
 		{
-			// Each call turns the printer's XDocument into a Document for the handler, then turns
-			// the handler's result back into an XDocument.
+			// Each call turns the printer's markup into a Document for the handler, then turns
+			// the handler's result back into markup.
 			return ServiceProviderFactory.DevicesIntegrations.RegisterBeforeFormatDocumentHandler(
-				(printerId, xDocument) => handler((printerId, Document.Parse(xDocument))).ToXDocument());
+				(printerId, markup) => handler((printerId, markup)));
 		}
 
 		/// <summary>
@@ -424,7 +424,7 @@ namespace IxteMex.Api.V9
 			// The same conversion in both directions as the before-format handler, applied after
 			// the document is generated.
 			return ServiceProviderFactory.DevicesIntegrations.RegisterAfterFormatDocumentHandler(
-				(printerId, xDocument) => handler((printerId, Document.Parse(xDocument))).ToXDocument());
+				(printerId, markup) => handler((printerId, markup)));
 		}
 
 		/// <summary>
@@ -477,7 +477,7 @@ namespace IxteMex.Api.V9
 		/// <returns>Для удаления обработчика вызовите метод <see cref="IDisposable.Dispose"/> для полученного объекта.
 		/// Метод вернет null, в случае если обработчик с данным ключем уже зарегистрирован.</returns>
 		[ContractAnnotation("handler:notnull => notnull; handler:null => null")]
-		private IDisposable RegisterIdentifierCodeHandler(IRemotableIdentifierCodeHandler handler)
+		private IDisposable RegisterIdentifierCodeHandler(IxteMexApiV9::IxteMex.Api.RemotingHelpers.IRemotableIdentifierCodeHandler handler)
 		{
 			// Null is rejected first, because the log line below reads the handler's key and
 			// description.
@@ -496,9 +496,9 @@ namespace IxteMex.Api.V9
 			// products share a barcode, which one comes first depends on the order GetAll returns
 			// them in.
 			if (includeDeleted)
-				return Services.ServerEntities.GetAll<IProduct>(x => x.Barcodes.Any(y => y.Value == barcode)).FirstOrDefault();
+				return Services.ServerEntities.GetAll<IProduct>(x => x.Barcodes.Any(y => y.First == barcode)).FirstOrDefault();
 			else
-				return Services.ServerEntities.GetAllNotDeleted<IProduct>(x => x.Barcodes.Any(y => y.Value == barcode)).FirstOrDefault();
+				return Services.ServerEntities.GetAllNotDeleted<IProduct>(x => x.Barcodes.Any(y => y.First == barcode)).FirstOrDefault();
 		}
 
 		/// <summary>

@@ -51,13 +51,13 @@ namespace IxteMex.Api.V9 {
                     if ((paymentProcessor == null)) {
                         throw new System.ArgumentNullException("paymentProcessor");
                     }
-                    // The masked test gives None only when the CONTROL_PAYMENTS bit is absent from
-                    // AllowedOperations. For example, if AllowedOperations holds CONTROL_PAYMENTS
-                    // together with other bits, the AND leaves just CONTROL_PAYMENTS and the call
+                    // The masked test gives None only when the PaymentProcessing bit is absent from
+                    // AllowedOperations. For example, if AllowedOperations holds PaymentProcessing
+                    // together with other bits, the AND leaves just PaymentProcessing and the call
                     // goes on. The licence check runs after the null check but before the lock, so
                     // an unlicensed plugin never reaches the delegate.
-                    if (((this.plugin.AllowedOperations & IxteMexApiV9::IxteMex.Api.Data.ExternalPluginCharacteristics.AllowedOperations.CONTROL_PAYMENTS) 
-                                == IxteMexApiV9::IxteMex.Api.Data.ExternalPluginCharacteristics.AllowedOperations.None)) {
+                    if (((this.plugin.AllowedOperations & IxteMex.Api.Licensing.LicensableOperations.PaymentProcessing) 
+                                == IxteMex.Api.Licensing.LicensableOperations.None)) {
                         throw new IxteMexApiV9::IxteMex.Api.Exceptions.LicenseRestrictionException("Method “RegisterPaymentSystem” isn't licensed.");
                     }
                     using (ReaderWriterLockSlimExtensions.ReadLock readLock = this.PreventDisposing()) {
@@ -289,7 +289,7 @@ namespace IxteMex.Api.V9 {
                     Brarovo.CashServer.Services.Data.IPaymentType paymentTypeSource = this.GetPaymentTypeSource(paymentType);
                     using (ReaderWriterLockSlimExtensions.ReadLock readLock = this.PreventDisposing()) {
                         Log.DebugFormat("Plugin “{0}” is calling CanProductBePaidWithPaymentType operation", this.plugin.Name);
-                        bool result = this.CanProductBePaidWithPaymentType(productSource, paymentTypeSource);
+                        bool result = CanProductBePaidWithPaymentType(productSource, paymentTypeSource);
                         ILogExtensions.Trace(Log, string.Format("End method CanProductBePaidWithPaymentType with {0}", result));
                         return result;
                     }
@@ -382,7 +382,7 @@ namespace IxteMex.Api.V9 {
                     ILogExtensions.Trace(Log, "Start method IsAllCafeSessionsOpen");
                     using (ReaderWriterLockSlimExtensions.ReadLock readLock = this.PreventDisposing()) {
                         Log.DebugFormat("Plugin “{0}” is calling IsAllCafeSessionsOpen operation", this.plugin.Name);
-                        bool result = this.IsAllCafeSessionsOpen();
+                        bool result = IsAllCafeSessionsOpen();
                         ILogExtensions.Trace(Log, ("End method IsAllCafeSessionsOpen with " + result));
                         return result;
                     }
@@ -393,7 +393,7 @@ namespace IxteMex.Api.V9 {
                     ILogExtensions.Trace(Log, "Start method IsAllCafeSessionsClosed");
                     using (ReaderWriterLockSlimExtensions.ReadLock readLock = this.PreventDisposing()) {
                         Log.DebugFormat("Plugin “{0}” is calling IsAllCafeSessionsClosed operation", this.plugin.Name);
-                        bool result = this.IsAllCafeSessionsClosed();
+                        bool result = IsAllCafeSessionsClosed();
                         ILogExtensions.Trace(Log, ("End method IsAllCafeSessionsClosed with " + result));
                         return result;
                     }
@@ -404,7 +404,7 @@ namespace IxteMex.Api.V9 {
                     ILogExtensions.Trace(Log, "Start method IsMultiCashRegisterConfiguration");
                     using (ReaderWriterLockSlimExtensions.ReadLock readLock = this.PreventDisposing()) {
                         Log.DebugFormat("Plugin “{0}” is calling IsMultiCashRegisterConfiguration operation", this.plugin.Name);
-                        bool result = this.IsMultiCashRegisterConfiguration();
+                        bool result = IsMultiCashRegisterConfiguration();
                         ILogExtensions.Trace(Log, ("End method IsMultiCashRegisterConfiguration with " + result));
                         return result;
                     }
@@ -424,7 +424,7 @@ namespace IxteMex.Api.V9 {
                     Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity orderSource = this.GetOrderSource(order);
                     using (ReaderWriterLockSlimExtensions.ReadLock readLock = this.PreventDisposing()) {
                         Log.DebugFormat("Plugin “{0}” is calling GetOrderItemProductGroups operation", this.plugin.Name);
-                        System.Collections.Generic.List<System.Collections.Generic.List<IxteMexApiV9::IxteMex.Api.Data.Orders.IOrderCookingItem>> result = this.GetOrderItemProductGroups(orderSource);
+                        System.Collections.Generic.List<System.Collections.Generic.List<IxteMexApiV9::IxteMex.Api.Data.Orders.IOrderCookingItem>> result = GetOrderItemProductGroups(orderSource);
                         ILogExtensions.Trace(Log, ("End method GetOrderItemProductGroups with " + result));
                         return result;
                     }

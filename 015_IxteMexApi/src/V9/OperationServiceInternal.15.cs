@@ -106,7 +106,7 @@ namespace IxteMex.Api.V9
 			// The external id is optional, so null or empty passes this check, but it must be at
 			// most 255 characters. The check runs before the lock is taken, so invalid input never
 			// holds the order lock.
-			EditSessionWriter.PrecheckStringPropertyConstraints(externalId, "externalId", mandatory: false, maxLength: 255);
+			EditSessionWriter.PrecheckStringPropertyConstraints(externalId, "externalId", checkForNullEmptyAndWhitespaces: false, maxLength: 255);
 
 			using(ILockHolder lockHolder = GetLockSilent(orderEntity))
 			{
@@ -211,7 +211,7 @@ namespace IxteMex.Api.V9
 
 			// Keys must be non-empty and at most 256 characters. Failure here surfaces as the
 			// precheck's own exception, before any call to the kitchen service.
-			EditSessionWriter.PrecheckStringPropertyConstraints(key, nameof(key), mandatory: true, maxLength: 256);
+			EditSessionWriter.PrecheckStringPropertyConstraints(key, nameof(key), checkForNullEmptyAndWhitespaces: true, maxLength: 256);
 
 			if (externalDataItem == null)
 				throw new ArgumentNullException(nameof(externalDataItem));
@@ -277,7 +277,7 @@ namespace IxteMex.Api.V9
 			if (externalDataItem == null)
 				throw new ArgumentNullException(nameof(externalDataItem));
 
-			EditSessionWriter.PrecheckStringPropertyConstraints(key, nameof(key), mandatory: true, maxLength: 256);
+			EditSessionWriter.PrecheckStringPropertyConstraints(key, nameof(key), checkForNullEmptyAndWhitespaces: true, maxLength: 256);
 
 			// The search covers nested child items as well as top-level ones. SingleOrDefault
 			// throws if two items in the tree share the same BaseOrderItemId.
@@ -400,7 +400,7 @@ namespace IxteMex.Api.V9
 					ServiceFactory.Instance.Config.Group.Current.Name);
 			
 			// A tab name follows the same length limit as a guest name, and it must not be empty.
-			EditSessionWriter.PrecheckStringPropertyConstraints(tabName, nameof(tabName), mandatory: true, maxLength: CommonConstants.MaxGuestNameLength);
+			EditSessionWriter.PrecheckStringPropertyConstraints(tabName, nameof(tabName), checkForNullEmptyAndWhitespaces: true, maxLength: CommonConstants.MaxGuestNameLength);
 
 			// Only external kitchen orders that have at least one item can carry a tab. Both are
 			// checked before the kitchen service is called.

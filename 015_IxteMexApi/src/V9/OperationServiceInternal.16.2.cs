@@ -495,9 +495,9 @@ namespace IxteMex.Api.V9
 			if (paymentItem == null)
 				throw new ArgumentNullException(nameof(paymentItem));
 			// The license check comes before the calling-context check. A plugin without the
-			// ControlPaymentEvents permission gets LicenseRestrictionException even when it calls
+			// PaymentExecuting licence flag gets LicenseRestrictionException even when it calls
 			// from a notification handler.
-			if (plugin.AllowedOperations.CheckFlag(Api.Plugins.AllowedOperations.ControlPaymentEvents) is false)
+			if ((plugin.AllowedOperations & IxteMex.Api.Licensing.LicensableOperations.PaymentExecuting) == 0)
 			{
 				throw new LicenseRestrictionException("Method “ProcessPrepay” isn't licensed.");
 			}
@@ -537,9 +537,9 @@ namespace IxteMex.Api.V9
 				throw new ArgumentNullException(nameof(order));
 			if (paymentItem == null)
 				throw new ArgumentNullException(nameof(paymentItem));
-			// Payment reversal needs the same ControlPaymentEvents permission as prepayment, and
+			// Payment reversal needs the same PaymentExecuting licence flag as prepayment, and
 			// it is checked in the same order.
-			if (plugin.AllowedOperations.CheckFlag(Api.Plugins.AllowedOperations.ControlPaymentEvents) is false)
+			if ((plugin.AllowedOperations & IxteMex.Api.Licensing.LicensableOperations.PaymentExecuting) == 0)
 			{
 				throw new LicenseRestrictionException("Method “UnprocessPayment” isn't licensed.");
 			}

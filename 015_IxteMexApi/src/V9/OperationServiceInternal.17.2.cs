@@ -61,15 +61,15 @@ namespace IxteMex.Api.V9
             if (paymentType == null)
                 throw new ArgumentNullException(nameof(paymentType));
 
-            // Donations share the Payments licence flag with the cash-session and cash-sum
-            // methods. Any bit combination lacking Payments is rejected.
-            if ((plugin.AllowedOperations & PluginContext.Operations.Payments) == PluginContext.Operations.None)
+            // Donations share the PaymentExecuting licence flag with the cash-session and cash-sum
+            // methods. Any bit combination lacking PaymentExecuting is rejected.
+            if ((plugin.AllowedOperations & IxteMex.Api.Licensing.LicensableOperations.PaymentExecuting) == 0)
                 throw new LicenseRestrictionException(@"Method “AddDonation” isn't licensed.");
 
             // AddDonation is the only method here that accepts a non-default context. It may run
             // from the default service (None) or from a handler whose extension point includes
-            // OrderChanging. Every other event context is rejected.
-            if (extensionPoint != ExtensionPoints.None && (extensionPoint & ExtensionPoints.OrderChanging) == ExtensionPoints.None)
+            // ProcessPayment. Every other event context is rejected.
+            if (extensionPoint != ExtensionPoints.None && (extensionPoint & ExtensionPoints.ProcessPayment) == ExtensionPoints.None)
                 throw new InvalidOperationException($"Method “AddDonation” cannot be called using operation service of {extensionPoint} event handler.");
 
             // The plugin-side objects are resolved to their sources before PreventDisposing is
@@ -123,7 +123,7 @@ namespace IxteMex.Api.V9
             if (paymentItem == null)
                 throw new ArgumentNullException(nameof(paymentItem));
 
-            if ((plugin.AllowedOperations & PluginContext.Operations.Payments) == PluginContext.Operations.None)
+            if ((plugin.AllowedOperations & IxteMex.Api.Licensing.LicensableOperations.PaymentExecuting) == 0)
                 throw new LicenseRestrictionException(@"Method “DeleteDonation” isn't licensed.");
 
             if (extensionPoint != ExtensionPoints.None)
@@ -244,7 +244,7 @@ namespace IxteMex.Api.V9
             if (credentials == null)
                 throw new ArgumentNullException(nameof(credentials));
 
-            if ((plugin.AllowedOperations & PluginContext.Operations.Payments) == PluginContext.Operations.None)
+            if ((plugin.AllowedOperations & IxteMex.Api.Licensing.LicensableOperations.PaymentExecuting) == 0)
                 throw new LicenseRestrictionException(@"Method “OpenCafeSession” isn't licensed.");
 
             if (extensionPoint != ExtensionPoints.None)
@@ -279,7 +279,7 @@ namespace IxteMex.Api.V9
             if (credentials == null)
                 throw new ArgumentNullException(nameof(credentials));
 
-            if ((plugin.AllowedOperations & PluginContext.Operations.Payments) == PluginContext.Operations.None)
+            if ((plugin.AllowedOperations & IxteMex.Api.Licensing.LicensableOperations.PaymentExecuting) == 0)
                 throw new LicenseRestrictionException(@"Method “CloseCafeSession” isn't licensed.");
 
             if (extensionPoint != ExtensionPoints.None)
@@ -317,7 +317,7 @@ namespace IxteMex.Api.V9
 
             // Reading the cash sum is gated by the same Payments licence as changing donations and
             // sessions.
-            if ((plugin.AllowedOperations & PluginContext.Operations.Payments) == PluginContext.Operations.None)
+            if ((plugin.AllowedOperations & IxteMex.Api.Licensing.LicensableOperations.PaymentExecuting) == 0)
                 throw new LicenseRestrictionException(@"Method “GetHostTerminalCafeSessionCashSum” isn't licensed.");
 
             if (extensionPoint != ExtensionPoints.None)

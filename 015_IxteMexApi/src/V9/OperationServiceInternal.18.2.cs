@@ -199,10 +199,10 @@ namespace IxteMex.Api.V9
                 throw new ArgumentNullException("continuousOperation");
 
             // ExtensionPoints.None means the service is not being used from an event handler, and
-            // then the call is always allowed. Any other value must include the ContinuousPlugin
+            // then the call is always allowed. Any other value must include the OrderEditor
             // flag. For example, a handler whose point has only some other flag set fails here,
-            // and one whose point has that flag plus ContinuousPlugin passes.
-            if (extensionPoint != ExtensionPoints.None && (extensionPoint & ExtensionPoints.ContinuousPlugin) == ExtensionPoints.None)
+            // and one whose point has that flag plus OrderEditor passes.
+            if (extensionPoint != ExtensionPoints.None && (extensionPoint & ExtensionPoints.OrderEditor) == ExtensionPoints.None)
                 throw new InvalidOperationException(string.Format("Method {0} cannot be called using operation service of {1} event handler.",
                     "“ExecuteContinuousOperation”", extensionPoint));
 
@@ -216,6 +216,32 @@ namespace IxteMex.Api.V9
                 ExecuteContinuousOperation(RemotableCallbackHelper.InvokeRemotable(continuousOperation));
                 
                 Log.Trace("End method ExecuteContinuousOperation");
+            }
+        }
+
+        /// <summary>
+        /// Runs the plug-in's continuous operation on an operation service of its own, whose locks live until
+        /// it is disposed after the callback; nesting is refused (V10's).
+        /// </summary>
+        private void ExecuteContinuousOperation(Action<IxteMexApiV9::IxteMex.Api.IOperationService> continuousOperation)
+        {
+            if (continuousLocks != null)
+                throw new InvalidOperationException(
+                    "Cannot execute nested continuous operation inside current continuous operation. Use PluginContext.Operations to execute unrelated continuous operations.");
+
+            try
+            {
+                using (var serviceContext = new OperationService(new OperationServiceInternal(plugin, extensionPoint, lockedObjectsToken, true)))
+                {
+                    Log.Debug($"Begin calling “{plugin.Name}” plugin's continuousOperation callback");
+                    continuousOperation(serviceContext);
+                    Log.Debug($"End calling “{plugin.Name}” plugin's continuousOperation callback");
+                }
+            }
+            catch (Exception ex)
+            {
+                Log.Error($"Exception on executing continuous operation for plugin {plugin.Name}", ex);
+                throw;
             }
         }
 
@@ -398,7 +424,7 @@ namespace IxteMex.Api.V9
             // The license check comes after the argument checks, so a call with a null argument
             // fails with ArgumentNullException even when the plugin is not licensed. It also comes
             // before any conversion to host types, so an unlicensed call does no lookups.
-            if ((plugin.AllowedOperations & AllowedOperations.ModifyPastOrders) == AllowedOperations.None)
+            if ((plugin.AllowedOperations & IxteMex.Api.Licensing.LicensableOperations.PaymentExecuting) == 0)
                 throw new LicenseRestrictionException("Method “StornoPastOrder” isn't licensed.");
 
             // Converting the front API objects to host objects happens outside the
@@ -461,8 +487,8 @@ namespace IxteMex.Api.V9
                 throw new ArgumentNullException("restaurantSection");
 
             // This follows the same order as StornoPastOrder: null checks first, then the
-            // ModifyPastOrders license flag, then conversion to host types.
-            if ((plugin.AllowedOperations & AllowedOperations.ModifyPastOrders) == AllowedOperations.None)
+            // PaymentExecuting license flag, then conversion to host types.
+            if ((plugin.AllowedOperations & IxteMex.Api.Licensing.LicensableOperations.PaymentExecuting) == 0)
                 throw new LicenseRestrictionException("Method “StornoPastOrderItems” isn't licensed.");
 
             IPaymentType paymentTypeSource = GetPaymentTypeSource(paymentType);

@@ -749,7 +749,7 @@ namespace IxteMex.Api.V9
             {
                 Log.DebugFormat("Plugin “{0}” is calling GetServerUrl operation", plugin.Name);
                 // The URL comes from cash-server configuration and is returned as its string form.
-                var url = CashServerConfig.ServerUrl.ToString();
+                var url = Services.Config.CashServerConfig.ServerUrl.ToString();
                 Log.Trace($"End method {nameof(IOperationServiceInternal.GetServerUrl)} with {url}");
                 return url;
             }

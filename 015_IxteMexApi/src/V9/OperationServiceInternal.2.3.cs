@@ -70,7 +70,7 @@ namespace IxteMex.Api.V9
 
                 // The status is read before billing so the printer can tell a first bill slip from
                 // a repeat one.
-                bool billedBefore = order.Status == OrderStatus.Bill;
+                bool billedBefore = order.Status == OrderStatus.BILL;
                 // An order already in Bill status is not billed again; only the slip is printed.
                 if (!billedBefore)
                 {
@@ -113,7 +113,7 @@ namespace IxteMex.Api.V9
 
                 // Unlike PrintBillCheque, an order already in Bill status is billed again here, so
                 // that path needs the reprint permission.
-                if (orderBuilder.Status == OrderStatus.Bill
+                if (orderBuilder.Status == OrderStatus.BILL
                     && !user.Allowed(Permission.CAN_PRINT_BILL_AGAIN))
                 {
                     const string exceptionMessageFormat = @"Printing bill cheque for order in status {0} requires permission {1}";
@@ -243,9 +243,9 @@ namespace IxteMex.Api.V9
             if (orderBuilder.ReserveId != Guid.Empty)
             {
                 var reserve = Services.FrontEntities.Get<IReserveEntity>(orderBuilder.ReserveId);
-                // A plain table reserve does not block billing; only a banquet that is not Open
+                // A plain table reserve does not block billing; only a banquet that is not in Pay
                 // does.
-                if (reserve.IsBanquet && reserve.Status != ReserveStatus.Open)
+                if (reserve.IsBanquet && reserve.Status != ReserveStatus.Pay)
                 {
                     throw new ConstraintViolationException("Cannot print bill cheque for banquet in status {0}.", reserve.Status.ToApiReserveStatus());
                 }
@@ -258,7 +258,7 @@ namespace IxteMex.Api.V9
                 throw new InvalidOperationException("Cannot print bill cheque for order without waiter.");
             }
 
-            EditSessionWriter.CheckOrderTypeFilledIfRequired(orderBuilder, OrderTypeFillRequirements.Payment);
+            EditSessionWriter.CheckOrderTypeFilledIfRequired(orderBuilder, OrderTypeFillRequirements.Bill);
 
             // Passing null prices and discounts leaves them for the called check to resolve; the
             // payment path passes values it has already computed.
@@ -279,7 +279,7 @@ namespace IxteMex.Api.V9
                 throw new ConstraintViolationException("Cannot cancel bill for delivery order.");
             }
 
-            if (orderBuilder.Status != OrderStatus.Bill)
+            if (orderBuilder.Status != OrderStatus.BILL)
             {
                 throw new ConstraintViolationException(string.Format("Cannot cancel bill for order in status {0}.", orderBuilder.Status));
             }
@@ -302,9 +302,9 @@ namespace IxteMex.Api.V9
             if (orderBuilder.ReserveId != Guid.Empty)
             {
                 var reserve = Services.FrontEntities.Get<IReserveEntity>(orderBuilder.ReserveId);
-                // Unlike the billing check, any linked reserve must be Open, whether or not it is
+                // Unlike the billing check, any linked reserve must be in Pay, whether or not it is
                 // a banquet.
-                if (reserve.Status != ReserveStatus.Open)
+                if (reserve.Status != ReserveStatus.Pay)
                 {
                     throw new ConstraintViolationException(string.Format("Cannot cancel bill cheque for banquet in status {0}.", reserve.Status.ToApiReserveStatus()));
                 }
@@ -334,8 +334,7 @@ namespace IxteMex.Api.V9
 
                 var orderBuilder = order.CreateBuilder();
 
-                // Conversion can give items with a null DishOrder, for example for deleted
-                // products; those are rejected below.
+                // Conversion can give deleted items; those are rejected below.
                 var apiCookingItems = EditSessionWriter.ConvertOrderCookingItems(products, orderBuilder).ToList();
                 // An empty list is a caller error, so it is reported as an argument error rather
                 // than a constraint violation.
@@ -346,24 +345,24 @@ namespace IxteMex.Api.V9
 
                 EditSessionWriter.CheckOrderAccessPermissions(orderBuilder, user);
 
-                if (apiCookingItems.Any(x => x.DishOrder == null))
+                if (apiCookingItems.Any(x => x.IsDeleted()))
                 {
                     throw new ConstraintViolationException("One or more products are deleted.");
                 }
 
-                if (apiCookingItems.Any(x => !x.IsPrinted))
+                if (apiCookingItems.Any(x => x.PrintTime == DateTime.MinValue))
                 {
                     throw new ConstraintViolationException("One or more products haven't been printed yet. Use PrintOrderItemProducts method first.");
                 }
 
-                if (apiCookingItems.Any(x => x.CookingStatus != CookingStatus.NotStarted))
+                if (apiCookingItems.Any(x => x.CookingStartTime != null))
                 {
                     throw new ConstraintViolationException("Cooking of one or more products already started. Cannot start cooking twice.");
                 }
 
                 // Delayed start is allowed only for courses 2 through 20. For example, course 1 or
                 // course 21 fails the whole request.
-                if (apiCookingItems.Any(x => x.CookingCourse < 2 || x.CookingCourse > 20))
+                if (apiCookingItems.Any(x => x.Course < 2 || x.Course > 20))
                 {
                     throw new ConstraintViolationException("One or more products have invalid course. Delayed cooking start is supported for courses [2; {0}] only.", 20);
                 }
@@ -371,7 +370,36 @@ namespace IxteMex.Api.V9
                 // The serve slip is printed before cooking starts, so a print failure leaves
                 // cooking not started.
                 PrintManager.Instance.PrintProductsServeCheque(order, apiCookingItems, Services.Orders.CreatePrinterCounter(orderBuilder));
-                Services.Orders.StartProductsCooking(orderBuilder, apiCookingItems, forcePrint: true, lockedObjects: lockHolder.LockedObjects);
+                Services.Orders.StartProductsCooking(orderBuilder, apiCookingItems, true, lockHolder.LockedObjects);
+            }
+        }
+
+        /// <summary>
+        /// Starts cooking of a course's products already printed to the kitchen whose cooking has not started
+        /// (V10's): courses 2 through 20, as for the products.
+        /// </summary>
+        private void StartCourseCooking(IUser user, IBaseOrderEntity order, IxteMexApiV9::IxteMex.Api.Data.Orders.OrderItemCourse course)
+        {
+            int courseNumber = (int)course;
+            if (courseNumber < 2 || courseNumber > 20)
+            {
+                throw new ConstraintViolationException("Invalid course {0}. Delayed cooking start is supported for courses [2; {1}] only.", courseNumber, 20);
+            }
+            using (var lockHolder = GetLockSilent(order))
+            {
+                CheckLock(lockHolder);
+                EditSessionWriter.CheckOrderStatusIsOpen(order.Status);
+                var orderBuilder = order.CreateBuilder();
+                EditSessionWriter.CheckOrderAccessPermissions(orderBuilder, user);
+                var cookingItems = orderBuilder.Items.OfType<ICookingOrderItemBuilder>()
+                    .Where(x => x.Course == courseNumber && !x.IsDeleted() && x.PrintTime.HasValue && x.CookingStartTime == null)
+                    .ToList();
+                if (cookingItems.Count == 0)
+                {
+                    throw new ConstraintViolationException("Order has no printed products of course {0} whose cooking hasn't started yet.", courseNumber);
+                }
+                PrintManager.Instance.PrintProductsServeCheque(order, cookingItems, Services.Orders.CreatePrinterCounter(orderBuilder));
+                Services.Orders.StartProductsCooking(orderBuilder, cookingItems, true, lockHolder.LockedObjects);
             }
         }
 
@@ -507,7 +535,7 @@ namespace IxteMex.Api.V9
                     }
                 }
 
-                EditSessionWriter.CheckOrderTypeFilledIfRequired(order, OrderTypeFillRequirements.Payment);
+                EditSessionWriter.CheckOrderTypeFilledIfRequired(order, OrderTypeFillRequirements.Bill);
 
                 // Prices and discounts are worked out once and passed to the sum check, so it does
                 // not compute them again.

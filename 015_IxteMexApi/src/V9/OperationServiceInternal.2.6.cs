@@ -69,7 +69,7 @@ namespace IxteMex.Api.V9
                     throw new CafeSessionException(
                         "Cannot get directIO result because some cash operations are blocking the cash register \"{0}\".",
                         cashRegister.FriendlyName);
-                var task = new DirectIoTask(cashRegister.Id, user, command.ConvertToBrarovo());
+                var task = new Brarovo.CashServer.Services.Data.FrontAgentMessages.DirectIoTask(cashRegister.Id, user, command.ConvertToBrarovo());
                 var postResult = Services.CashRegister.DirectIo(cashRegister, task, user);
                 if (postResult.Success &&
                     postResult is Brarovo.CashServer.Services.Data.AgentTasks.DirectIoResult result)
@@ -107,7 +107,7 @@ namespace IxteMex.Api.V9
         private static AutosearchDeviceSettingsResult AutosearchSettings(IUser user, ICashRegister cashRegister)
         {
             CheckCashregisterOperationPermission(user);
-            var task = new AutosearchDeviceSettingsTask(cashRegister.Id, user);
+            var task = new Brarovo.CashServer.Services.Data.FrontAgentMessages.AutosearchDeviceSettingsTask(cashRegister.Id, user);
             var postResult = Services.CashRegister.AutosearchSettings(cashRegister, task, user);
             if (postResult.Success && postResult is Brarovo.CashServer.Services.Data.AgentTasks.AutosearchDeviceSettingsResult result)
                 return result.ConvertToApi();
@@ -122,7 +122,7 @@ namespace IxteMex.Api.V9
             // Settings are converted before the task is built. A null list throws in Select before
             // any device call is made.
             var externalDeviceSettings = settings.Select(a => a.ConvertToBrarovo()).ToList();
-            var task = new ConfigureDeviceSettingsTask(cashRegister.Id, user, externalDeviceSettings);
+            var task = new Brarovo.CashServer.Services.Data.FrontAgentMessages.ConfigureDeviceSettingsTask(cashRegister.Id, user, externalDeviceSettings);
             var postResult = Services.CashRegister.ConfigureSettings(cashRegister, task, user);
             if (postResult.Success &&
                 postResult is Brarovo.CashServer.Services.Data.AgentTasks.ConfigureDeviceSettingsResult result)
@@ -173,7 +173,7 @@ namespace IxteMex.Api.V9
                     throw new CafeSessionException(
                         "Cannot get CheckFfd12Markingresult because some cash operations are blocking the cash register \"{0}\".",
                         cashRegister.FriendlyName);
-                var task = new CheckFfd12MarkingTask(cashRegister.Id, user, chequeSale.ConvertToBrarovo());
+                var task = new Brarovo.CashServer.Services.Data.FrontAgentMessages.CheckFfd12MarkingTask(cashRegister.Id, user, chequeSale.ConvertToBrarovo());
                 var postResult = Services.CashRegister.CheckFfd12Marking(cashRegister, task, user);
                 if (postResult.Success &&
                     postResult is Brarovo.CashServer.Services.Data.AgentTasks.CheckFfd12MarkingResult result)
@@ -183,7 +183,7 @@ namespace IxteMex.Api.V9
             }
         }
 
-        private static Brarovo.CashServer.Services.Data.PrinterDriverParameters GetPrinterDriverParameters(IPrintingDevice printer)
+        private static IxteMexApiV9::IxteMex.Api.Data.Device.Settings.PrinterDriverParameters GetPrinterDriverParameters(IPrintingDevice printer)
         {
             // A null printer is looked up as Guid.Empty, and the error message then reports that
             // id.

@@ -352,11 +352,11 @@ namespace IxteMex.Api.V9 {
                     return !excludeDeliveryOrders || order is ICommonOrderEntity;
                 }
                 if(excludeDeliveryOrders) {
-                    return order.Status != OrderStatus.Deleted && order is ICommonOrderEntity;
+                    return order.Status != OrderStatus.DELETED && order is ICommonOrderEntity;
                 }
                 // In the default mode a deleted order stays visible only if it is a delivery order
                 // whose delivery was cancelled; all other deleted orders are dropped.
-                if(order.Status == OrderStatus.Deleted) {
+                if(order.Status == OrderStatus.DELETED) {
                     return order is IDeliveryOrderEntity deliveryOrder && deliveryOrder.Delivery.Status == DeliveryStatus.Cancelled;
                 }
                 return true;
@@ -368,7 +368,7 @@ namespace IxteMex.Api.V9 {
             // This keeps the same rule as GetOrders: deleted delivery orders still show up when
             // their delivery was cancelled.
             Func<IDeliveryOrderEntity, bool> filter = order =>
-                includeDeleted || order.Status != OrderStatus.Deleted || order.Delivery.Status == DeliveryStatus.Cancelled;
+                includeDeleted || order.Status != OrderStatus.DELETED || order.Delivery.Status == DeliveryStatus.Cancelled;
             return Services.FrontEntities.GetAll(filter);
         }
 
@@ -436,6 +436,15 @@ namespace IxteMex.Api.V9 {
             // With no changes the caller's own revisionFrom is returned unchanged, so polling
             // again from it neither skips nor repeats anything.
             return new ChangedEntities<IOrder>(Array.Empty<ChangedEntity<IOrder>>(), revisionFrom);
+        }
+
+        /// <summary>The plug-in's exception for a failed agent call: the message, the agent's message and its error details (V10's).</summary>
+        private static IxteMexApiV9::IxteMex.Api.Exceptions.ExternalOperationFailedException GetExternalOperationFailedException(Brarovo.Data.AgentPostResult result, string message)
+        {
+            var exceptionDetails = message + ". " + result.Message;
+            if (result is Brarovo.Data.AgentErrorResult errorResult && !string.IsNullOrEmpty(errorResult.Details))
+                exceptionDetails += ": " + errorResult.Details;
+            return new IxteMexApiV9::IxteMex.Api.Exceptions.ExternalOperationFailedException(exceptionDetails);
         }
     }
 }

@@ -168,7 +168,7 @@ namespace IxteMex.Api.V9 {
 
             // When the lookup misses, the throw happens before the End trace, so only a Start line
             // is logged for this call id.
-            var result = ServiceFactory.Instance.FrontEntities.TryGet<IDocumentEntity>(document.Id) ?? throw new EntityNotFoundException(document.Id, typeof(IDocument));
+            var result = ServiceFactory.Instance.FrontEntities.TryGet<IDocumentEntity>(document.Id) ?? throw new EntityNotFoundException(document.Id, typeof(IxteMexApiV9::IxteMex.Api.Data.Documents.IDocument));
             
             if(isTraceEnabled) {
                 Log.Trace(string.Format("End method GetDocumentSource from plugin “{0}” with {1} ({2})", plugin.Name, result, callId));

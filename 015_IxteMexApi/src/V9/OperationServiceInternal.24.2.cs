@@ -138,7 +138,7 @@ namespace IxteMex.Api.V9
 		        // still separate requests to the inner call.
 		        var requestId = Guid.NewGuid();
 		        Log.DebugFormat("Plugin “{0}” is calling InvokeExternalNotification operation", plugin.Name);
-		        InvokeExternalNotification(subscriptionName, notificationData, requestId);
+		        InvokeExternalNotification(subscriptionName, notificationData, requestId.ToString());
 		        Log.Trace("End method InvokeExternalNotification");
 	        }
         }

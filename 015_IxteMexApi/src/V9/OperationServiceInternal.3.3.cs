@@ -140,7 +140,7 @@ namespace IxteMex.Api.V9
             }
             var order = Services.FrontEntities.Get<IBaseOrderEntity>(orderId);
             
-            if (needPrintBill && order.Status != OrderStatus.Deleted)
+            if (needPrintBill && order.Status != OrderStatus.DELETED)
                 PrintManager.Instance.PrintBill(order, user, false, true);
         }
 
@@ -155,7 +155,7 @@ namespace IxteMex.Api.V9
 
 			if (!Services.CashRegister.IsStornoSupported)
 			{
-				throw CreateStornoException(order, RemotePaymentState.StornoIsNotSupported);
+				throw CreateStornoException(order, RemotePaymentState.StornoNotSupported);
 			}
 
 			// Storno needs the main terminal, because a non-delivery clone takes its number from
@@ -173,32 +173,32 @@ namespace IxteMex.Api.V9
 
 				if (!order.Status.IsClosedStatus())
 				{
-					throw CreateStornoException(order, RemotePaymentState.StornoOrderNotClosed);
+					throw CreateStornoException(order, RemotePaymentState.OrderStatusIsNotClosed);
 				}
 
 				// В заказах на доставку если заказ исполнен, то его нельзя сделать сторно
 				var deliveryOrder = order as IDeliveryOrderEntity;
 				if (deliveryOrder != null && deliveryOrder.Delivery.Status == DeliveryStatus.Delivered)
 				{
-					throw CreateStornoException(order, RemotePaymentState.StornoDeliveryOrderClosed);
+					throw CreateStornoException(order, RemotePaymentState.DeliveryIsClosed);
 				}
 
-				// A missing session is reported as StornoSessionNotClosed, the same state that is
+				// A missing session is reported as CafeSessionNotFound, the same state that is
 				// used when the session lock fails.
-				var session = Services.FrontEntities.TryGet<ICafeSession>(order.SessionId);
+				var session = Services.FrontEntities.TryGet<Brarovo.CashServer.Services.Data.ICafeSession>(order.SessionId);
 				if (session == null)
 				{
-					throw CreateStornoException(order, RemotePaymentState.StornoSessionNotClosed);
+					throw CreateStornoException(order, RemotePaymentState.CafeSessionNotFound);
 				}
 
 				if (!Services.Orders.CheckOrderClosedOnCurrentTerminal(order))
 				{
-					throw CreateStornoException(order, RemotePaymentState.StornoCanceledByUser);
+					throw CreateStornoException(order, RemotePaymentState.SubsidiaryOrderOnDistributedHall);
 				}
 
 				if (!Services.Orders.CheckCanCloseDeliveryOrderOnCurrentTerminal(order))
 				{
-					throw CreateStornoException(order, RemotePaymentState.StornoCanceledByManager);
+					throw CreateStornoException(order, RemotePaymentState.SubsidiaryDeliveryOnDistributedHall);
 				}
 
 				// Проверка не позволяет сделать сторно заказа, в котором есть позиции, возвращавшиеся ранее
@@ -211,7 +211,7 @@ namespace IxteMex.Api.V9
 					if (returnEvents != null && returnEvents.Any())
 					{
 						Log.Warn($"Item already returned - id: '{orderItem.Id}', itemSaleEventId: '{orderItem.ItemSaleEventId}', dishName: '{orderItem.Dish.Name}', countReturnEvents: '{returnEvents.Length}'");
-						throw CreateStornoException(order, RemotePaymentState.StornoAlreadyPerformedItemReturn);
+						throw CreateStornoException(order, RemotePaymentState.SomeOrderItemsAlreadyReturned);
 					}
 				}
 
@@ -220,17 +220,17 @@ namespace IxteMex.Api.V9
                 {
                     // Only "silent" payments can be reversed here; the first non-silent payment
                     // aborts the storno. IsNotSilentPayment can throw, and that is reported as
-                    // CanNotCreateCashPaymentForStorno.
+                    // PaymentTypeNotFound.
                     cashPayment = order.Payments.FirstOrDefault(item => IsNotSilentPayment(order, item));
 				}
 				catch (BrarovoException e)
 				{
-					throw CreateStornoException(order, RemotePaymentState.CanNotCreateCashPaymentForStorno, null, e);
+					throw CreateStornoException(order, RemotePaymentState.PaymentTypeNotFound, null, e);
 				}
 
 				if (cashPayment != null)
 				{
-					throw CreateStornoException(order, RemotePaymentState.StornoFailedCanNotUnprocessCashPayments,
+					throw CreateStornoException(order, RemotePaymentState.UnsupportedPaymentProcessor,
 						$"Storno of order {order.ToLogString()} failed. Cannot unprocess not “silent” payment item {cashPayment.Id} of payment type {cashPayment.Type.Id}.");
 				}
 
@@ -241,7 +241,7 @@ namespace IxteMex.Api.V9
 					if (sessionLock == null || session != Services.CafeSessions[session.CashRegister])
 					{
 						// может быть aborted если кто-то параллельно закрыл заказ/сессию
-						throw CreateStornoException(order, RemotePaymentState.StornoSessionNotClosed);
+						throw CreateStornoException(order, RemotePaymentState.CafeSessionNotFound);
 					}
 					if (session == null)
 					{
@@ -250,7 +250,7 @@ namespace IxteMex.Api.V9
 
 					if (!Services.CafeSessions.IsAllCafeSessionsOpen)
 					{
-						throw CreateStornoException(order, RemotePaymentState.StornoSessionNotOpened);
+						throw CreateStornoException(order, RemotePaymentState.SomeOfCafeSessionsIsClosed);
 					}
 
 					// Receipt sending options are checked against the register of the order's
@@ -260,15 +260,15 @@ namespace IxteMex.Api.V9
 					{
 						if (!chequeAdditionalInfo.Phone.IsNullOrEmpty() && !session.CashRegister.IsSmsSendingSupported())
 						{
-							throw CreateStornoException(order, RemotePaymentState.StornoSmsReceiptNotSupportedByKkt);
+							throw CreateStornoException(order, RemotePaymentState.ChequeSmsSendingNotSupported);
 						}
 						if (!chequeAdditionalInfo.Email.IsNullOrEmpty() && !session.CashRegister.IsEmailSendingSupported())
 						{
-							throw CreateStornoException(order, RemotePaymentState.StornoEmailReceiptNotSupportedByKkt);
+							throw CreateStornoException(order, RemotePaymentState.ChequeEmailSendingNotSupported);
 						}
 						if (!chequeAdditionalInfo.SettlementPlace.IsNullOrEmpty() && !session.CashRegister.IsSettlementPlaceSupported())
 						{
-							throw CreateStornoException(order, RemotePaymentState.StornoSettlementPlaceNotSupportedByKkt);
+							throw CreateStornoException(order, RemotePaymentState.ChequeSettlementPlaceNotSupported);
 						}
 					}
 					
@@ -280,7 +280,7 @@ namespace IxteMex.Api.V9
 						var cashDrawerHolder = Services.CashDrawers.GetFirstCashDrawer(session.CashRegister, user);
 						if (cashDrawerHolder == null)
 						{
-							throw CreateStornoException(order, RemotePaymentState.CashDrawerNotSpecifiedForCashOperation);
+							throw CreateStornoException(order, RemotePaymentState.UserCashDrawerNotFound);
 						}
 						cashDrawer = cashDrawerHolder.CashDrawer;
 					}
@@ -303,7 +303,7 @@ namespace IxteMex.Api.V9
 				        if (noteWarn != null)
 				        {
 				            Log.Warn(noteWarn);
-				            throw CreateStornoException(order, RemotePaymentState.IncompatibleSumForRepayment);
+				            throw CreateStornoException(order, RemotePaymentState.CashNotEnough);
 				        }
 				    }
 
@@ -319,7 +319,7 @@ namespace IxteMex.Api.V9
 					catch (FrontConnectionException)
 					{
 						Log.Warn("Cannot get number for clone storned order " + order.ToLogString() + ".");
-						throw CreateStornoException(order, RemotePaymentState.CannotGetNumberForCloneStornedOrder);
+						throw CreateStornoException(order, RemotePaymentState.NextOrderNumberNotReceived);
 					}
 
 					var stornoOrder = order.CreateBuilder();
@@ -339,20 +339,20 @@ namespace IxteMex.Api.V9
 						{
 							// Maps the exception type to a storno state. Subclasses must be tested
 							// before their base types; a type that matches nothing falls back to
-							// Storned.
+							// StornoOrderFailed.
 							RemotePaymentState state;
 						    if (e is PaymentProcessorActionCanceledException)
-								state = RemotePaymentState.StornoProcessingCanceledByExternalPaymentSystem;
+								state = RemotePaymentState.PaymentsProcessingCanceled;
 							else if (e is PaymentProcessorActionFailedException)
-								state = RemotePaymentState.StornoProcessingFailedOnExternalPaymentSystemSide;
+								state = RemotePaymentState.PaymentsProcessingFailed;
 							else if (e is BeforeDoChequeOperationException)
-								state = RemotePaymentState.StornoProcessingCanceledByOperationPlugin;
+								state = RemotePaymentState.BeforeDoChequeOperationFailed;
 							else if (e is ChequeTaskProcessorException)
-								state = RemotePaymentState.StornoIntegrationCashRegisterFailed;
+								state = RemotePaymentState.ChequeTaskProcessorFailed;
 							else if (e is CashRegisterOperationException)
-								state = RemotePaymentState.StornoFailedWithError;
+								state = RemotePaymentState.CashRegisterOperationFailed;
 							else
-								state = RemotePaymentState.Storned;
+								state = RemotePaymentState.StornoOrderFailed;
 							throw CreateStornoException(order, state, null, e);
 						}
 					}
@@ -428,6 +428,7 @@ namespace IxteMex.Api.V9
 		/// registered on the server, then the processor is registered locally. Disposing the result
 		/// removes the local registration only.
 		/// </summary>
+#if REPEAT_OF_OperationServiceInternal_RegisterPaymentSystem // a repeat: RegisterPaymentSystem(IRemotablePaymentProcessor, ...), the form the explicit member calls, is built in OperationServiceInternal.6.cs
 		private IDisposable RegisterPaymentSystem(RemotablePaymentProcessor paymentProcessor, bool canProcessPaymentReturnWithoutOrder, FiscalPaymentTypeGroup externalFiscalPaymentTypeGroup)
 		{
 			var key = paymentProcessor.PaymentSystemKey;
@@ -461,6 +462,7 @@ namespace IxteMex.Api.V9
 				new PaymentProcessorWrapper(paymentProcessor, plugin, canProcessPaymentReturnWithoutOrder, externalFiscalPaymentTypeGroup.ToBrarovoType()),
 				() => new PaymentSystemRegistrationException("Payment processor '{0}' already registered.", key));
 		}
+#endif
 
 		#endregion
     private IDisposable RegisterExternalCourierServicesProvider(string providerId,
@@ -561,10 +563,12 @@ namespace IxteMex.Api.V9
 
     #endregion
 
+#if REPEAT_OF_OperationServiceInternal_RegisterCashRegisterFactory // a repeat: RegisterCashRegisterFactory(IRemotableCashRegisterFactory), the form the explicit member calls, is built in OperationServiceInternal.6.cs
 	private IDisposable RegisterCashRegisterFactory(RemotableCashRegisterFactory cashRegisterFactory)
 	{
 		return RegisterDeviceFactory(cashRegisterFactory, new CashRegisterFactoryWrapper(cashRegisterFactory, plugin));
 	}
+#endif
 
 #if REPEAT_OF_OperationServiceInternal_RegisterScaleFactory // a repeat: RegisterScaleFactory(IRemotableScaleFactory), the form the explicit member calls, is built in OperationServiceInternal.6.cs
 	private IDisposable RegisterScaleFactory(RemotableScaleFactory scaleFactory)

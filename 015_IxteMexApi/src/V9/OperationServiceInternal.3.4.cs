@@ -73,9 +73,9 @@ namespace IxteMex.Api.V9
       if (service == null) throw new ArgumentNullException("service");
 
       // ExtensionPoints is tested with HasFlag, so it is a flag set. None means the default
-      // operation service. Any handler whose flags include KitchenStatus is also allowed, even if
+      // operation service. Any handler whose flags include OrderEditor is also allowed, even if
       // other flags are set. Every other handler is rejected before any lookup happens.
-      if (extensionPoint != ExtensionPoints.None && !extensionPoint.HasFlag(ExtensionPoints.KitchenStatus))
+      if (extensionPoint != ExtensionPoints.None && !extensionPoint.HasFlag(ExtensionPoints.OrderEditor))
       {
         throw new InvalidOperationException($"Method “StartService” cannot be called using operation service of {extensionPoint} event handler.");
       }
@@ -103,7 +103,7 @@ namespace IxteMex.Api.V9
       if (order == null) throw new ArgumentNullException("order");
       if (service == null) throw new ArgumentNullException("service");
 
-      if (extensionPoint != ExtensionPoints.None && !extensionPoint.HasFlag(ExtensionPoints.KitchenStatus))
+      if (extensionPoint != ExtensionPoints.None && !extensionPoint.HasFlag(ExtensionPoints.OrderEditor))
       {
         throw new InvalidOperationException($"Method “StopService” cannot be called using operation service of {extensionPoint} event handler.");
       }

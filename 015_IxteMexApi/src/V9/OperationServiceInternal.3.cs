@@ -13,6 +13,7 @@ using IxteMexApiV9::IxteMex.Api.Data.Orders;
 using IxteMex.Api.Extensions;
 using IxteMex.Api.V9.Data;
 using IxteMexApiV9::IxteMex.Api.V9;
+using IDeliveryOrder = IxteMexApiV9::IxteMex.Api.Data.Orders.IDeliveryOrder;
 
 namespace IxteMex.Api.V9
 {
@@ -35,7 +36,7 @@ namespace IxteMex.Api.V9
     /// Соответсвенно ревизия любого изменения точно больше, чем <paramref name="revisionFrom"/></remarks>
     /// <param name="revisionFrom">Последняя ревизия клиента</param>
     /// <returns>Список измененных заказов и текущая ревизия запроса (максимальная ревизия изменившихся заказов либо <paramref name="revisionFrom"/> если ничего не изменилось)</returns>
-    private static ChangedEntities<Brarovo.CashServer.Services.Data.Deliveries.IDeliveryOrder> GetChangedDeliveryOrders(int revisionFrom)
+    private static ChangedEntities<IDeliveryOrder> GetChangedDeliveryOrders(int revisionFrom)
     {
       // выбираем все заказы с допустимым статусом, измененные после переданной ревизии клиента
       var liveOrders = Services.FrontEntities.GetAll<IDeliveryOrderEntity>(order => order.LocalRevision > revisionFrom &&

@@ -39,7 +39,7 @@ namespace IxteMex.Api.V9
     internal sealed partial class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal
     {
         private static IDisposable RegisterDeviceFactory<T>(T deviceFactory, IDeviceFactoryWrapper deviceFactoryWrapper)
-            where T : RemotableDeviceFactory
+            where T : IxteMexApiV9::IxteMex.Api.RemotingHelpers.IRemotableDeviceFactory
         {
             // Plugin calls to members this factory does not implement surface as
             // InvalidOperationException naming the caller and the factory type.
@@ -51,6 +51,7 @@ namespace IxteMex.Api.V9
             );
         }
 
+#if REPEAT_OF_OperationServiceInternal_RegisterChequeTaskProcessor // a repeat: RegisterChequeTaskProcessor(IRemotableChequeTaskProcessor), the form the explicit member calls, is built in OperationServiceInternal.6.cs
         private IDisposable RegisterChequeTaskProcessor(RemotableChequeTaskProcessor chequeTaskProcessor)
         {
             if (chequeTaskProcessor == null)
@@ -59,6 +60,7 @@ namespace IxteMex.Api.V9
             return ServiceProviderFactory.DevicesIntegrations.RegisterChequeTaskProcessor(new ChequeTaskProcessorWrapper(plugin.Name,
                 chequeTaskProcessor, Log, plugin));
         }
+#endif
 
         private static bool CanProductBePaidWithPaymentType(IProduct product, IPaymentType paymentType)
         {
@@ -154,7 +156,7 @@ namespace IxteMex.Api.V9
                 }
 
                 var reserveBuilder = reserve.CreateBuilder();
-                reserveBuilder.Status = ReserveStatus.Canceled;
+                reserveBuilder.Status = ReserveStatus.Cancelled;
                 reserveBuilder.CancelCause = reason.ConvertCancelCause();
 
                 EditSessionWriter.UpdateReserveModificationInfo(reserveBuilder, user);
@@ -203,7 +205,7 @@ namespace IxteMex.Api.V9
         /// </summary>
         private static void CheckOrderCanBeDeleted(IBaseOrder order, IUser user, bool checkSession = true)
         {
-            if (order.Status == OrderStatus.Deleted)
+            if (order.Status == OrderStatus.DELETED)
             {
                 throw new EntityUsingException(order.Id, "Cannot delete already deleted order.");
             }
@@ -336,7 +338,7 @@ namespace IxteMex.Api.V9
 
                 //Если заказ уже фискализован, то чеки прихода и расхода должны быть распечатаны на одной и той же кассе,
                 //поэтому нам нужно выбрать ту же кассу. Если заказ не фискализован, то можно спокойно выбрать другую кассу
-                var firstCashRegisterForOrder = default(ICashRegister);
+                var firstCashRegisterForOrder = default(Brarovo.CashServer.Services.Data.ICashRegister);
                 if (order.IsFiscalizedBeforePayment() //Фискализированный заказ
                     && Services.MainCashOrderPayment.NeedToSplit(order.Id)) //Заказ будет распиливаться между кассами
                 {
@@ -402,7 +404,7 @@ namespace IxteMex.Api.V9
             var cookingPlaceTypeToCashRegister = group.GetCookingPlaceTypeToCashRegisterMapping();
 
             //Получили блюда с определенными для них кассами
-            IEnumerable<Pair<ICashRegister, IDishOrderEntry>> dishOrderEntries =
+            IEnumerable<Pair<Brarovo.CashServer.Services.Data.ICashRegister, IDishOrderEntry>> dishOrderEntries =
                 Services.Orders.GetIncludedItems(order).SelectMany(product =>
                     product.GetCashRegistersWithOrderEntry(cookingPlaceTypeToCashRegister));
 

@@ -58,8 +58,6 @@ using IxteMex.Api.V10Preview2;
 using IxteMex.Api.V4;
 using IxteMex.Api.V5;
 using IxteMex.Api.V6;
-using IxteMex.Api.V7;
-using IxteMex.Api.V7.Editors;
 using IxteMex.Api.V8;
 using IxteMex.Api.V9.Data.Orders;
 using IxteMex.Api.V9.Editors;
@@ -93,7 +91,7 @@ namespace IxteMex.Api.V9 {
                 }
                 EditSessionWriter.CheckOrderStatusIsNew(orderBuilder.Status);
                 EditSessionWriter.CheckOrderAccessPermissions(orderBuilder, user);
-                EditSessionWriter.CheckOrderTypeFilledIfRequired(orderBuilder, OrderTypeFillRequirements.CookingStarted);
+                EditSessionWriter.CheckOrderTypeFilledIfRequired(orderBuilder, Brarovo.CashServer.Services.Data.OrderTypeFillRequirements.FillOnServicePrint);
                 var permissionChecker = new PluginPermissionChecker(user, PermissionCheckFailedException);
                 // The final false is passed through to CheckAndPrint as is; any result other than
                 // OK aborts with the service's error message.
@@ -256,7 +254,7 @@ namespace IxteMex.Api.V9 {
             if (orderBuilder.Waiter == null) {
                 throw new InvalidOperationException("Cannot print bill cheque for order without waiter.");
             }
-            EditSessionWriter.CheckOrderTypeFilledIfRequired(orderBuilder, OrderTypeFillRequirements.BeforeBillPrinting);
+            EditSessionWriter.CheckOrderTypeFilledIfRequired(orderBuilder, Brarovo.CashServer.Services.Data.OrderTypeFillRequirements.Bill);
             // The three trailing arguments are passed as null here; no result sums are supplied at
             // precheck time.
             EditSessionWriter.CheckBillCancelledWithoutConfirmationAndResultSums(orderBuilder, user, null, null, null);

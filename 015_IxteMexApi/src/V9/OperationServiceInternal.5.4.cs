@@ -38,7 +38,7 @@ namespace IxteMex.Api.V9 {
             // inner operation inside this block, and keep the End trace inside it too.
             using (var ___lock = PreventDisposing()) {
                 Log.DebugFormat("Plugin “{0}” is calling RegisterBeforeFormatDocumentHandler operation", plugin.Name);
-                var result = RegisterBeforeFormatDocumentHandler(callback);
+                var result = RegisterBeforeFormatDocumentHandler(Helpers.RemotableCallbackHelper.InvokeRemotable(callback));
                 // The plugin records the registration as its own resource before the proxy is
                 // made. The handler is then tied to the plugin's lifetime, not only to the caller
                 // disposing the returned handle.
@@ -62,7 +62,7 @@ namespace IxteMex.Api.V9 {
             }
             using (var ___lock = PreventDisposing()) {
                 Log.DebugFormat("Plugin “{0}” is calling RegisterAfterFormatDocumentHandler operation", plugin.Name);
-                var result = RegisterAfterFormatDocumentHandler(callback);
+                var result = RegisterAfterFormatDocumentHandler(Helpers.RemotableCallbackHelper.InvokeRemotable(callback));
                 plugin.AddResource(result);
                 var remotable = new RemotableDisposable(result);
                 Log.Trace("End method RegisterAfterFormatDocumentHandler with "+remotable);

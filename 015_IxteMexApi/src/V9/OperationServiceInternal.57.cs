@@ -293,14 +293,14 @@ namespace IxteMex.Api.V9
                                 EditSessionWriter.CheckPermission(user, "transfer unclosed billed orders",
                                     Permission.CAN_CLOSE_SESSION_WITH_UNCLOSED_ORDERS);
                             else
-                                EditSessionWriter.CheckPermission(user, PermissionsCheckMode.Any, "transfer unclosed orders",
+                                EditSessionWriter.CheckPermission(user, Brarovo.CashServer.Services.PermissionsCheckMode.Any, "transfer unclosed orders",
                                     Permission.CAN_CLOSE_SESSION_WITH_UNCLOSED_ORDERS, Permission.CAN_CLOSE_SESSION_WITH_UNCLOSED_UNBILLED_ORDERS);
                     }
 
                     // The delivery model is queried on the UI dispatcher thread. Outdated, prepaid
                     // or paid deliveries block the close.
                     if (UiDispatcher.Execute(() => ModelFactoryBase.Instance.GetDeliveriesForCloseCafeSession(cafeSession.Id).Any(d =>
-                            d.Status.In(Front.Common.Ui.MvcFramework.ModelInterfaces.CafeSession.OrderDeliveryCloseInfoStatus.OUTDATED, Front.Common.Ui.MvcFramework.ModelInterfaces.CafeSession.OrderDeliveryCloseInfoStatus.PREPAID, Front.Common.Ui.MvcFramework.ModelInterfaces.CafeSession.OrderDeliveryCloseInfoStatus.PAID))))
+                            d.Status.In(IxteMex.Common.MvcFramework.ModelInterfaces.CafeSession.OrderDeliveryCloseInfoStatus.Outdated, IxteMex.Common.MvcFramework.ModelInterfaces.CafeSession.OrderDeliveryCloseInfoStatus.Prepaid, IxteMex.Common.MvcFramework.ModelInterfaces.CafeSession.OrderDeliveryCloseInfoStatus.Paid))))
                         throw new CafeSessionException("Cannot close cafe session because there are paid or prepaid, or outdated deliveries.");
 
                     // Plugins are notified before any money is moved. An exception thrown from
@@ -381,7 +381,7 @@ namespace IxteMex.Api.V9
         {
             // SingleOrDefault throws if more than one session shares the cash register id, and
             // returns null when there are none.
-            return Services.FrontEntities.GetAll((Func<ICafeSession, bool>) (s => s.CashRegister.Id == cashRegister.Id))
+            return Services.FrontEntities.GetAll((Func<Brarovo.CashServer.Services.Data.ICafeSession, bool>) (s => s.CashRegister.Id == cashRegister.Id))
                 .SingleOrDefault();
         }
 
@@ -439,7 +439,7 @@ namespace IxteMex.Api.V9
                 // true selects the closing form of the report, which is used here as the Z report
                 // markup. The pay out amount passed below is always zero.
                 var zReport = Services.Reports.GetAndExecuteXReport(true, cashRegister).GetMarkup();
-                var task = new ZReportTask(cashRegister.Id, printCashRegisterTape, user);
+                var task = new Brarovo.CashServer.Services.Data.AgentTasks.ZReportTask(cashRegister.Id, printCashRegisterTape, user);
                 var taskResult = Services.CashRegister.DoZReport(cashRegister, task, zReport, user, 0.0m,
                     IxteMex.Api.Common.PluginCallerDeterminator.Instance, false);
                 if (taskResult == null)

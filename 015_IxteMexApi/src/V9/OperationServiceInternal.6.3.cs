@@ -50,7 +50,7 @@ namespace IxteMex.Api.V9 {
                     throw new ArgumentException($"Order №{order.Number} ({order.Id}) doesn't contain payment item ({apiPaymentItem.Id}).");
                 }
 
-                if (paymentItem.Status != PaymentItemStatus.NEW) {
+                if (paymentItem.Status != PaymentItemStatus.New) {
                     throw new ConstraintViolationException($"Cannot process payment item in status {paymentItem.Status}.");
                 }
 
@@ -131,8 +131,8 @@ namespace IxteMex.Api.V9 {
 
                 var orderResultSum = Services.Orders.GetResultSum(order, null, orderPrices); // Итоговая сумма заказа без автоскидок 
                 var payedSum = order.GetPaymentItems()
-                    .Where(item => item.Status == PaymentItemStatus.PROCESSED)
-                    .Concat(order.GetPrepayItems().Where(item => item.Status == PaymentItemStatus.PROCESSED))
+                    .Where(item => item.Status == PaymentItemStatus.Processed)
+                    .Concat(order.GetPrepayItems().Where(item => item.Status == PaymentItemStatus.Processed))
                     .Sum(x => x.Sum); // Оплаченная сумма заказа без автоскидок
 
                 // Fixed auto-discounts count as removable only when the processed payments and
@@ -223,11 +223,11 @@ namespace IxteMex.Api.V9 {
         /// <summary>
         /// Decides whether returning a prepay goes through the fiscal register. The result is false
         /// whenever the payment type does not print cheques, and the status is then never
-        /// inspected. For a cheque-printing type, an ORPHAN prepay is always fiscal. A CLOSED or
-        /// OPENED prepay is fiscal only when returns in another session are allowed. Otherwise it
+        /// inspected. For a cheque-printing type, a prepay in an active session on this terminal is always fiscal. One in a closed session or
+        /// in an active session on another terminal is fiscal only when returns in another session are allowed. Otherwise it
         /// falls back to a non-fiscal return if the caller allows that, and throws if not. Delivery
-        /// orders that must be paid and closed on the same terminals always throw for CLOSED and
-        /// OPENED.
+        /// orders that must be paid and closed on the same terminals always throw for the latter
+        /// two.
         /// </summary>
         private bool IsPrepayReturnFiscal(IPaymentItem paymentItem, PrepayStatus status, bool isDeliveryOrder, bool isReturnUnfiscalWhenCannotReturnFiscal) {
             var isDeliveryCloseNotAllowed = isDeliveryOrder && !Services.Config.CanPrepayAndCloseDeliveryOrderOnDifferentTerminals;
@@ -236,7 +236,7 @@ namespace IxteMex.Api.V9 {
             var isPrepayReturnFiscal = false;
             if (paymentItem.Type.PrintCheque) {
                 switch (status) {
-                    case PrepayStatus.CLOSED:
+                    case PrepayStatus.PrepaidInClosedCafeSession:
                         if (isDeliveryCloseNotAllowed) {
                             throw new CafeSessionException("Prepay was made in closed cafe session. Unable to return prepay.");
                         }
@@ -246,7 +246,7 @@ namespace IxteMex.Api.V9 {
                             throw new CafeSessionException($"Prepay was made in closed cafe session. Unable to return fiscal prepay as unfiscal when {nameof(isReturnUnfiscalWhenCannotReturnFiscal)} is {isReturnUnfiscalWhenCannotReturnFiscal}.");
                         }
                         break;
-                    case PrepayStatus.OPENED:
+                    case PrepayStatus.PrepaidInActiveCafeSessionOnAnotherTerminal:
                         if (isDeliveryCloseNotAllowed) {
                             throw new CafeSessionException(
                                 $"Prepay was made in active cafe session on another terminal. Unable to return prepay. Use cash register: #{paymentItem.CashRegister?.Number} “{paymentItem.CashRegister?.FriendlyName}”.");
@@ -258,7 +258,7 @@ namespace IxteMex.Api.V9 {
                                 $"Prepay was made in active cafe session on another terminal. Unable to return fiscal prepay as unfiscal when {nameof(isReturnUnfiscalWhenCannotReturnFiscal)} is {isReturnUnfiscalWhenCannotReturnFiscal}. Use cash register: #{paymentItem.CashRegister?.Number} “{paymentItem.CashRegister?.FriendlyName}”.");
                         }
                         break;
-                    case PrepayStatus.ORPHAN:
+                    case PrepayStatus.PrepaidInActiveCafeSessionOnLocalTerminal:
                         isPrepayReturnFiscal = true;
                         break;
                     default:
@@ -308,7 +308,7 @@ namespace IxteMex.Api.V9 {
                     null,
                     isPrintingNeeded: needPrint,
                     isRemoveFiscalPrepay: isPrepayReturnFiscal,
-                    canReturnItemEarlier: prepayStatus == PrepayStatus.CLOSED,
+                    canReturnItemEarlier: prepayStatus == PrepayStatus.PrepaidInClosedCafeSession,
                     prices: orderPrices,
                     PluginCallerDeterminator.Instance,
                     true);
@@ -390,7 +390,7 @@ namespace IxteMex.Api.V9 {
                         throw new ArgumentException($"Order {order.ToLogString()} doesn't contain payment ({apiPaymentItem.Id}).");
                     }
 
-                    if (paymentItem.Status != PaymentItemStatus.PROCESSED) {
+                    if (paymentItem.Status != PaymentItemStatus.Processed) {
                         throw new ConstraintViolationException($"Cannot unprocess payment in status {paymentItem.Status}.");
                     }
                     if (!paymentItem.CanPaySilently(order)) {

@@ -45,7 +45,7 @@ using Brarovo.Data.TepOrders;
 using Brarovo.Data.Logos;
 using Brarovo.Data.Location;
 using IxteMex.Api.V8.Data.Orders;
-using RF_API = IxteMex.Api;
+using RF_API = IxteMexApiV9::IxteMex.Api;
 using Brarovo.Data.Rounding;
 using Brarovo.Data.Global;
 using Brarovo.Data.Global.TrueApi;
@@ -79,7 +79,7 @@ namespace IxteMex.Api.V9 {
 			var key = paymentProcessor.PaymentSystemKey;
 			var paymentSystemName = paymentProcessor.PaymentSystemName;
 
-			var paymentSystem = Services.ServerEntities.GetAllNotDeleted<IPaymentSystem>().FirstOrDefault(s => s.Key == key);
+			var paymentSystem = Services.ServerEntities.GetAllNotDeleted<IPaymentSystem>().FirstOrDefault(s => key.Equals(s.Name));
 			// An existing payment system with this key may be reused only if it is external. An
 			// unknown key is registered on the RMS server first, and a false result or a service
 			// fault becomes a registration error.
@@ -89,7 +89,7 @@ namespace IxteMex.Api.V9 {
 						"Payment processor '{0}' ({1}) already registered as not external.", key, paymentSystemName);
 			} else {
 				try {
-					if(!Brarovo.Data.V3.ServiceClientFactory.FrontUpdateService.RegisterPaymentSystem(key, paymentSystemName).CallSync()) {
+					if(!Brarovo.Data.ServiceClientFactory.FrontUpdateService.RegisterPaymentSystem(key, paymentSystemName).CallSync()) {
 						throw new PaymentSystemRegistrationException(
 							"Payment processor '{0}' ({1}) wasn't registered on RMS server or already registered as not external.",
 							key, paymentSystemName);

@@ -30,6 +30,9 @@ namespace IxteMex.Api.V9
 			this.brarovoOperationId = operationId;
 		}
 
+		// server operation data scope id
+		readonly Guid brarovoOperationId;
+
 		#region IOperationDataContext
 
 		/// <inheritdoc cref="IOperationDataContext.GetCustomData"/>

@@ -11,8 +11,21 @@ namespace IxteMex.Api.RemotingHelpers
     /// <summary>
     /// A plug-in cash register; the front calls it across the remoting boundary.
     /// </summary>
-    public abstract class RemotableCashRegister : MarshalByRefObject
+    public abstract class RemotableCashRegister : MarshalByRefObject, IxteMex.Api.Devices.IDevice
     {
+        // The device calls every plug-in device answers (IDevice, V10's).
+        public abstract string DeviceName { get; }
+
+        public abstract DeviceInfo GetDeviceInfo();
+
+        public abstract void Setup(DeviceSettings settings);
+
+        public abstract void Start();
+
+        public abstract void Stop();
+
+        public abstract void RemoveDevice();
+
         public abstract CashRegisterResult DoCheque(ChequeTask task, IViewManager viewManager);
 
         public abstract CashRegisterResult GetCashRegisterData();
@@ -23,7 +36,7 @@ namespace IxteMex.Api.RemotingHelpers
 
         public abstract CashRegisterResult DoXReport(XReportTask task, IUser cashier, IViewManager viewManager);
 
-        public abstract CashRegisterResult PrintText(PrintTextTask task, IUser cashier);
+        public abstract CashRegisterResult PrintText(PrintTextTask task, IUser cashier, IViewManager viewManager);
 
         public abstract CashRegisterResult DoOpenSession(OpenSessionTask task, IUser cashier, IViewManager viewManager);
 
@@ -47,9 +60,9 @@ namespace IxteMex.Api.RemotingHelpers
 
         public abstract void DoFfd10Correction(Ffd10CorrectionTask task, IUser cashier, IViewManager viewManager);
 
-        public abstract void DoFfd11Correction(Ffd11CorrectionTask task, IUser cashier, IViewManager viewManager);
+        public abstract CashRegisterResult DoFfd11Correction(Ffd11CorrectionTask task, IUser cashier, IViewManager viewManager);
 
-        public abstract DirectIoResult DirectIo(DirectIoTask task, IUser cashier);
+        public abstract DirectIoResult DirectIo(DirectIoTask task, IUser cashier, IViewManager viewManager);
 
         public abstract CheckFfd12MarkingResult CheckFfd12Marking(CheckFfd12MarkingTask task, IUser cashier);
 

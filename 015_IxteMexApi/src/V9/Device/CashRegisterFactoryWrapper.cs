@@ -17,6 +17,9 @@ namespace IxteMex.Api.V9.Device
     /// </summary>
     internal sealed partial class CashRegisterFactoryWrapper : DeviceFactoryWrapper, ICashRegisterFactoryWrapper
     {
+        private readonly IRemotableCashRegisterFactory cashRegisterFactory;
+        private readonly IPluginHost plugin;
+
         /// <summary>
         /// Keeps the plugin host so each created wrapper can open operation scopes against the
         /// plugin.
@@ -28,7 +31,6 @@ namespace IxteMex.Api.V9.Device
             this.plugin = plugin;
         }
 
-#if REPEAT_OF_CashRegisterFactoryWrapper_Create // a repeat: CashRegisterFactoryWrapper.Create is built in CashRegisterFactoryWrapper.2.cs
         /// <inheritdoc/>
         public ICashRegisterWrapper Create(Guid deviceId, ExternalDeviceSettings settings)
         {
@@ -45,6 +47,5 @@ namespace IxteMex.Api.V9.Device
             // reports the same code.
             return new CashRegisterWrapper(cashRegister, deviceId, cashRegisterFactory.FactoryCode, plugin);
         }
-#endif
     }
 }

@@ -128,6 +128,7 @@ namespace IxteMex.Api.V9.Device
         /// <param name="task">Задача</param>
         /// <param name="cashier">Кассир, который провел. Может быть null с версии 10.3</param>
         /// <returns>Результат выполнения задачи</returns>
+#if REPEAT_OF_CashRegisterWrapper_PrintText // a repeat: PrintText(task, cashier, changeProgressBarMessage), the form ICashRegisterWrapper declares, is built in CashRegisterWrapper.cs
         public Brarovo.Data.CashRegisterResult PrintText(PrintTextTask task, Brarovo.CashServer.Services.Data.IUser cashier)
         {
             // Unlike the other methods, the result is converted outside SafeExecute, so a
@@ -136,6 +137,7 @@ namespace IxteMex.Api.V9.Device
                     cashRegister.PrintText(task.ConvertToApi(), new Data.Projector().CreateFrom(cashier)))
                 .ConvertToBrarovo(DeviceId);
         }
+#endif
 
         /// <summary>
         /// Выполняет открытие смены
@@ -334,12 +336,14 @@ namespace IxteMex.Api.V9.Device
         /// </summary>
         /// <param name="task">Задача</param>
         /// <param name="cashier">Кассир, который провел. Может быть null с версии 10.3</param>
+#if REPEAT_OF_CashRegisterWrapper_DirectIo // a repeat: DirectIo(task, cashier, changeProgressBarMessage), the form ICashRegisterWrapper declares, is built in CashRegisterWrapper.cs
         public DirectIoResult DirectIo(DirectIoTask task, Brarovo.CashServer.Services.Data.IUser cashier)
         {
             return SafeExecute(() =>
                 cashRegister.DirectIo(task.ConvertToApi(), new Data.Projector().CreateFrom(cashier))
                     .ConvertToBrarovo(DeviceId));
         }
+#endif
 
         /// <summary>
         /// Проверить наличие и статус кода маркировки в кассовом аппарате (ФФД 1.2)

@@ -79,7 +79,7 @@ namespace IxteMex.Api.V9.Device
             // call and are disposed in reverse order afterwards, even when it fails.
             using (var viewManager = new PluginViewManager(changeProgressBarMessage, false))
             using (var apiContext = PluginOperationDataContext.CreateInObsoleteWay(chequeTask.OperationId.Value))
-            using (var operationService = new OperationServiceInternal(plugin, ExtensionPoints.CashRegister, token, false))
+            using (var operationService = new OperationServiceInternal(plugin, ExtensionPoints.DoCheque, token, false))
             {
                 // The operation service and data context are not passed in; they only need to be
                 // open while the plugin runs.

@@ -173,7 +173,8 @@ namespace IxteMex.Api.V9.Device
                         // The log records both counts so that a plugin that drops or adds
                         // positions can be traced.
                         log.Info($"Replacing sales collection of {chequeTask.Sales.Count} items with {result.Sales.Count} items.");
-                        chequeTask.Sales = result.Sales.Select(i => i.ConvertToBrarovo()).ToList();
+                        chequeTask.Sales.Clear();
+                        chequeTask.Sales.AddRange(result.Sales.Select(i => i.ConvertToBrarovo()));
                     }
 
                     // Fiscal tags follow the same rule as sales: null keeps them, any other list
@@ -299,7 +300,8 @@ namespace IxteMex.Api.V9.Device
                     {
                         this.log.Info(
                             $"Replacing sales collection of {correctionTask.Sales.Count} items with {result.Sales.Count} items.");
-                        correctionTask.Sales = result.Sales.Select(i => i.ConvertToBrarovo()).ToList();
+                        correctionTask.Sales.Clear();
+                        correctionTask.Sales.AddRange(result.Sales.Select(i => i.ConvertToBrarovo()));
                     }
                 }
             }

@@ -8,6 +8,8 @@ namespace IxteMex.Api.V9.Device
     /// </summary>
     internal abstract partial class DeviceFactoryWrapper : IxteMex.Api.Devices.IDeviceFactoryWrapper
     {
+        private readonly IxteMexApiV9::IxteMex.Api.RemotingHelpers.IRemotableDeviceFactory deviceFactory;
+
         /// <summary>
         /// Создает экземпляр класса <see cref="DeviceFactoryWrapper"/>.
         /// </summary>

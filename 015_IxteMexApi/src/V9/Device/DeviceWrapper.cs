@@ -15,6 +15,8 @@ namespace IxteMex.Api.V9.Device
         /// </summary>
         protected readonly Guid DeviceId;
 
+        private readonly IxteMexApiV9::IxteMex.Api.Devices.IDevice device;
+
         /// <summary>
         /// Код фабрики.
         /// </summary>

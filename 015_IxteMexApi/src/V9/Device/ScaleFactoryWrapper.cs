@@ -9,6 +9,8 @@ namespace IxteMex.Api.V9.Device
     /// </summary>
     internal sealed partial class ScaleFactoryWrapper : DeviceFactoryWrapper, IxteMex.Api.Devices.IScaleFactoryWrapper
     {
+        private readonly IxteMexApiV9::IxteMex.Api.RemotingHelpers.IRemotableScaleFactory scaleFactory;
+
         public ScaleFactoryWrapper(IxteMexApiV9::IxteMex.Api.RemotingHelpers.IRemotableScaleFactory scaleFactory) : base(scaleFactory)
         {
             // The typed factory is kept next to the base reference so that Create can use the

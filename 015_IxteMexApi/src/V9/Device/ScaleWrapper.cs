@@ -9,6 +9,8 @@ namespace IxteMex.Api.V9.Device
     /// </summary>
     internal sealed partial class ScaleWrapper : DeviceWrapper, IxteMex.Api.Devices.IScaleWrapper
     {
+        private readonly IxteMexApiV9::IxteMex.Api.Devices.IScale scale;
+
         /// <summary>
         /// The base constructor has already rejected a null device, so this check is reached only
         /// in the same case and adds nothing new.

@@ -6,14 +6,14 @@ using IxteMexApiV9::IxteMex.Api.RemotingHelpers;
 namespace IxteMex.Api.V9.Extensions
 {
     [Serializable]
-    internal sealed partial class SerializableNotification<T> : INotification<T>
+    internal sealed partial class SerializableNotification<T> : IxteMexApiV9::IxteMex.Api.RemotingHelpers.INotification<T>
     {
         public SerializableNotification(Func<RemotableAction<T>, IDisposable> notification)
         {
             if (notification == null)
                 throw new ArgumentNullException("notification");
 
-            this.notification = notification;
+            this.notification = new RemotableFunc<IRemotableAction<T>, IDisposable>(action => notification((RemotableAction<T>)action));
         }
 
         public IDisposable Subscribe(Action<T> handler)
@@ -25,7 +25,7 @@ namespace IxteMex.Api.V9.Extensions
             // this notification object itself is serialized.
             var remoteHandler = new RemotableAction<T>(handler);
 
-            var disposable = notification(remoteHandler);
+            var disposable = notification.Invoke(remoteHandler);
 
             // Disposing the result ends the subscription and also releases the remotable wrapper;
             // if only the subscription were disposed, the wrapper would stay alive.
@@ -34,14 +34,14 @@ namespace IxteMex.Api.V9.Extensions
     }
 
     [Serializable]
-    internal sealed partial class SerializableNotification<T, TResult> : INotification<T, TResult>
+    internal sealed partial class SerializableNotification<T, TResult> : IxteMexApiV9::IxteMex.Api.RemotingHelpers.INotification<T, TResult>
     {
         public SerializableNotification(Func<RemotableFunc<T, TResult>, IDisposable> notification)
         {
             if (notification == null)
                 throw new ArgumentNullException("notification");
 
-            this.notification = notification;
+            this.notification = new RemotableFunc<IRemotableFunc<T, TResult>, IDisposable>(func => notification((RemotableFunc<T, TResult>)func));
         }
 
         public IDisposable Subscribe(Func<T, TResult> handler)
@@ -51,7 +51,7 @@ namespace IxteMex.Api.V9.Extensions
 
             var remoteHandler = new RemotableFunc<T, TResult>(handler);
 
-            var disposable = notification(remoteHandler);
+            var disposable = notification.Invoke(remoteHandler);
 
             // Same pairing as the action form: both the subscription and the wrapper are released
             // together.

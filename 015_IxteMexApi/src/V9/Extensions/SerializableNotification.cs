@@ -10,7 +10,7 @@ namespace IxteMex.Api.V9.Extensions
 	/// V9
 	/// Сериализуемое уведомление
 	/// </summary>
-	internal sealed partial class SerializableNotification<T> : INotification<T>, ISerializable
+	internal sealed partial class SerializableNotification<T> : IxteMexApiV9::IxteMex.Api.RemotingHelpers.INotification<T>, ISerializable
 	{
 		/// <summary>
 		/// Only this remotable subscribe function crosses the boundary. The handlers stay in the
@@ -66,7 +66,7 @@ namespace IxteMex.Api.V9.Extensions
 	/// V9
 	/// Сериализуемое уведомление
 	/// </summary>
-	internal sealed partial class SerializableNotification<T, TResult> : INotification<T, TResult>, ISerializable
+	internal sealed partial class SerializableNotification<T, TResult> : IxteMexApiV9::IxteMex.Api.RemotingHelpers.INotification<T, TResult>, ISerializable
 	{
 		private readonly IRemotableFunc<IRemotableFunc<T, TResult>, IDisposable> notification;
 

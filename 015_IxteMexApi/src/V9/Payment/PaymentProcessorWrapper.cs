@@ -85,7 +85,7 @@ namespace IxteMex.Api.V9.Payment
         {
             // The using blocks dispose the wrappers in reverse order once the plugin call returns
             // or throws, so nothing outlives the remote call.
-            using (var printer = new PluginPrinter(cashRegister))
+            using (var printer = new V10.PluginPrinter(cashRegister))
             using (var viewManager = new PluginViewManager(changeProgressBarMessage, false))
             using (var paymentContext = new PluginPaymentDataContext(paymentItem))
                 WrapExpectedExceptions(() => this.paymentProcessor.CollectData(
@@ -107,7 +107,7 @@ namespace IxteMex.Api.V9.Payment
             Action<string> changeProgressBarMessage,
             IExternalPaymentItem paymentItem)
         {
-            using (var printer = new PluginPrinter(cashRegister))
+            using (var printer = new V10.PluginPrinter(cashRegister))
             using (var viewManager = new PluginViewManager(changeProgressBarMessage, false))
             using (var paymentContext = new PluginPaymentDataContext(paymentItem))
             {
@@ -137,7 +137,7 @@ namespace IxteMex.Api.V9.Payment
             Action<string> changeProgressBarMessage,
             IExternalPaymentItem paymentItem)
         {
-            using (var printer = new PluginPrinter(cashRegister))
+            using (var printer = new V10.PluginPrinter(cashRegister))
             using (var viewManager = new PluginViewManager(changeProgressBarMessage, false))
             using (var paymentContext = new PluginPaymentDataContext(paymentItem))
             {
@@ -170,9 +170,9 @@ namespace IxteMex.Api.V9.Payment
         {
             // The operation service is created for its scope only and is never passed to the
             // plugin. It is disposed after the call together with the other wrappers.
-            using (var printer = new PluginPrinter(cashRegister))
+            using (var printer = new V10.PluginPrinter(cashRegister))
             using (var viewManager = new PluginViewManager(changeProgressBarMessage, false))
-            using (var operationService = new OperationServiceInternal(this.plugin, extensionPoint, token, throwOnOldTokenObjectFunc: false))
+            using (var operationService = new OperationServiceInternal(this.plugin, extensionPoint, token))
             using (var paymentContext = new PluginPaymentDataContext(paymentItem))
             {
                 var projector = new Projector();
@@ -200,9 +200,9 @@ namespace IxteMex.Api.V9.Payment
             ExtensionPoints extensionPoint,
             ILockedObjectsToken token)
         {
-            using (var printer = new PluginPrinter(cashRegister))
+            using (var printer = new V10.PluginPrinter(cashRegister))
             using (var viewManager = new PluginViewManager(changeProgressBarMessage, false))
-            using (var operationService = new OperationServiceInternal(this.plugin, extensionPoint, token, throwOnOldTokenObjectFunc: false))
+            using (var operationService = new OperationServiceInternal(this.plugin, extensionPoint, token))
             using (var paymentContext = new PluginPaymentDataContext(paymentItem))
             {
                 var projector = new Projector();
@@ -225,9 +225,9 @@ namespace IxteMex.Api.V9.Payment
             ExtensionPoints extensionPoint,
             ILockedObjectsToken token)
         {
-            using (var printer = new PluginPrinter(cashRegister))
+            using (var printer = new V10.PluginPrinter(cashRegister))
             using (var viewManager = new PluginViewManager(changeProgressBarMessage, false))
-            using (var operationService = new OperationServiceInternal(this.plugin, extensionPoint, token, throwOnOldTokenObjectFunc: false))
+            using (var operationService = new OperationServiceInternal(this.plugin, extensionPoint, token))
             using (var paymentContext = new PluginPaymentDataContext(paymentItem))
             {
                 var projector = new Projector();
@@ -257,7 +257,7 @@ namespace IxteMex.Api.V9.Payment
             // The out parameter is always left null; nothing below assigns it.
             bankTransactionDetails = null;
 
-            using (var printer = new PluginPrinter(cashRegister))
+            using (var printer = new V10.PluginPrinter(cashRegister))
             using (var viewManager = changeProgressBarMessage != null ? new PluginViewManager(changeProgressBarMessage, false) : null)
             {
                 var projector = new Projector();
@@ -283,7 +283,7 @@ namespace IxteMex.Api.V9.Payment
             ICashRegister cashRegister,
             IExternalPaymentItem paymentItem)
         {
-            using (var printer = new PluginPrinter(cashRegister))
+            using (var printer = new V10.PluginPrinter(cashRegister))
             using (var paymentContext = new PluginPaymentDataContext(paymentItem))
             {
                 var projector = new Projector();
@@ -310,7 +310,7 @@ namespace IxteMex.Api.V9.Payment
             ICashRegister cashRegister,
             IExternalPaymentItem paymentItem)
         {
-            using (var printer = new PluginPrinter(cashRegister))
+            using (var printer = new V10.PluginPrinter(cashRegister))
             using (var paymentContext = new PluginPaymentDataContext(paymentItem))
             {
                 var projector = new Projector();
@@ -340,7 +340,7 @@ namespace IxteMex.Api.V9.Payment
         {
             // No view manager is created, so changeProgressBarMessage goes unused in this silent
             // path.
-            using (var printer = new PluginPrinter(cashRegister))
+            using (var printer = new V10.PluginPrinter(cashRegister))
             using (var paymentContext = new PluginPaymentDataContext(paymentItem))
             {
                 var projector = new Projector();
@@ -395,9 +395,9 @@ namespace IxteMex.Api.V9.Payment
             ExtensionPoints extensionPoint, 
             ILockedObjectsToken token)
         {
-            using (var printer = new PluginPrinter(cashRegister))
+            using (var printer = new V10.PluginPrinter(cashRegister))
             using (var viewManager = new PluginViewManager(changeProgressBarMessage, false))
-            using (var operationService = new OperationServiceInternal(this.plugin, extensionPoint, token, throwOnOldTokenObjectFunc: false))
+            using (var operationService = new OperationServiceInternal(this.plugin, extensionPoint, token))
             using (var paymentContext = new PluginPaymentDataContext(paymentItem))
             {
                 var projector = new Projector();

@@ -1,6 +1,6 @@
 namespace IxteMex.Api.Data.Assortment
 {
-    public interface IQuickMenuProductGroupItem
+    public interface IQuickMenuProductGroupItem : IQuickMenuItem
     {
         IProductGroup ProductGroup { get; }
     }

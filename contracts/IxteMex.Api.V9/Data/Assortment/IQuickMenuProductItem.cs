@@ -1,6 +1,6 @@
 namespace IxteMex.Api.Data.Assortment
 {
-    public interface IQuickMenuProductItem
+    public interface IQuickMenuProductItem : IQuickMenuItem
     {
         IProduct Product { get; }
     }

@@ -15,11 +15,11 @@ namespace IxteMex.Api.Data.Brd
 
         public Guid EcsId { get; set; }
 
-        public Guid DeliveryOfferId { get; set; }
+        public string DeliveryOfferId { get; set; }
 
         public Guid OrderId { get; set; }
 
-        public Guid ExternalId { get; set; }
+        public string ExternalId { get; set; }
 
         public RideStatus Status { get; set; }
 

@@ -4,17 +4,17 @@ namespace IxteMex.Api.Data.Common
 {
     public class ChangedEntity<T>
     {
-        public ChangedEntity(Guid id, T entity, int localRevision)
+        public ChangedEntity(Guid id, T entity, int revision)
         {
             Id = id;
             Entity = entity;
-            LocalRevision = localRevision;
+            Revision = revision;
         }
 
         public Guid Id { get; }
 
         public T Entity { get; }
 
-        public int LocalRevision { get; }
+        public int Revision { get; }
     }
 }

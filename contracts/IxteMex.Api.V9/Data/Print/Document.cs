@@ -13,6 +13,11 @@ namespace IxteMex.Api.Data.Print
             return markup == null ? null : new Document { Markup = markup };
         }
 
+        public static implicit operator XElement(Document document)
+        {
+            return document?.Markup;
+        }
+
         /// <summary>Builds a document from the markup of an XML document.</summary>
         public static Document Parse(XDocument document)
         {
