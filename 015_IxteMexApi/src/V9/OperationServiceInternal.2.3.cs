@@ -76,7 +76,7 @@ namespace IxteMex.Api.V9
                 {
                     try
                     {
-                        Services.Orders.Bill(orderBuilder, user, ServiceBackgroundRunner.Silent, lockHolder.LockedObjects, null, null, null, true);
+                        Services.Orders.Bill(orderBuilder, user, ServiceBackgroundRunner.Silent, lockHolder.LockedObjects, null, null, null, needPrintProducts: true);
                     }
                     catch (BillOperationException ex)
                     {
@@ -127,7 +127,7 @@ namespace IxteMex.Api.V9
 
                 try
                 {
-                    Services.Orders.Bill(orderBuilder, user, ServiceBackgroundRunner.Silent, lockHolder.LockedObjects, null, null, null, true);
+                    Services.Orders.Bill(orderBuilder, user, ServiceBackgroundRunner.Silent, lockHolder.LockedObjects, null, null, null, needPrintProducts: true);
                 }
                 catch (BillOperationException ex)
                 {
@@ -262,7 +262,7 @@ namespace IxteMex.Api.V9
 
             // Passing null prices and discounts leaves them for the called check to resolve; the
             // payment path passes values it has already computed.
-            EditSessionWriter.CheckBillCancelledWithoutConfirmationAndResultSums(orderBuilder, user, orderPrices: null, appliedDiscounts: null);
+            EditSessionWriter.CheckBillCancelledWithoutConfirmationAndResultSums(orderBuilder, user, orderPrices: null, discounts: null);
         }
 
         #endregion
@@ -525,8 +525,8 @@ namespace IxteMex.Api.V9
                         throw new PaymentActionFailedException("Delivery payment is available only for orders fully paid with included processed or “silent” payments. Use PayOrder method for delivery payment.", false);
                     }
 
-                    EditSessionWriter.CheckPaymentTypeIsValidForOrder(paymentType, order, isAdministratorPayment: false);
-                    if (!paymentType.IsPayOnWaiterAllowed(externalUser: false))
+                    EditSessionWriter.CheckPaymentTypeIsValidForOrder(paymentType, order, false);
+                    if (!paymentType.IsPayOnWaiterAllowed(false))
                     {
                         throw new EntityUsingException(paymentType.Id,
                                                        string.Format("Using payment type {0} ({1}) is disabled for remote payment.",
@@ -591,7 +591,7 @@ namespace IxteMex.Api.V9
                 {
                     Log.Error("Remote payment of order " + order.ToLogString() + " failed. " + ex.Message);
                     // A connection failure is reported as a payment that was not performed.
-                    throw new PaymentActionFailedException(ex.Message, wasPerformed:false);
+                    throw new PaymentActionFailedException(ex.Message, false);
                 }
                 catch (OperationFaultException<RemotePaymentFailure> ex)
                 {

@@ -352,7 +352,7 @@ namespace IxteMex.Api.V9 {
 
 		[NotNull,
 		 ItemNotNull]
-		private IReadOnlyCollection<ICustomerEntity> SearchCustomers([CanBeNull] IUser user, [NotNull] string query, Brarovo.Data.SearchType searchType, ClientFields fields) {
+		private IReadOnlyCollection<ICustomerEntity> SearchCustomers([CanBeNull] IUser user, [NotNull] string query, IxteMexApiV9::IxteMex.Api.Data.Search.SearchType searchType, ClientFields fields) {
 			EditSessionWriter.CheckPermission(user, "search clients", Permission.CAN_ACCESS_GUEST);
 			EditSessionWriter.CheckSearchQuery(query);
 			// ClientFields accepts only the five low bits; any other bit makes the OR differ from
@@ -360,12 +360,12 @@ namespace IxteMex.Api.V9 {
 			if(((int)fields | 31) != 31) {
 				throw new ArgumentOutOfRangeException("fields", $"\"{(int)fields}\" is not valid value of enum {typeof(ClientFields).Name}");
 			}
-			return Services.Search.SearchCustomers(query, searchType.FromApi(), fields.FromApi(), Services.Config.CashServerConfig.MaxSearchResults, SearchCustomersType.ActiveOnly);
+			return Services.Search.SearchCustomers(query, searchType.FromApi(), fields.FromApi(), Services.Config.CashServerConfig.MaxSearchResults, SearchCustomersType.WithoutEvents);
 		}
 
 		[NotNull,
 		 ItemNotNull]
-		private IReadOnlyCollection<IStreetEntity> SearchStreets(string query, Brarovo.Data.SearchType searchType, StreetFields fields, [CanBeNull] IReadOnlyCollection<ICity> cities) {
+		private IReadOnlyCollection<IStreetEntity> SearchStreets(string query, IxteMexApiV9::IxteMex.Api.Data.Search.SearchType searchType, StreetFields fields, [CanBeNull] IReadOnlyCollection<ICity> cities) {
 			EditSessionWriter.CheckSearchQuery(query);
 			// StreetFields accepts only the two low bits; 4 | 3 = 7, which is rejected.
 			if(((int)fields | 3) != 3) {
@@ -380,8 +380,8 @@ namespace IxteMex.Api.V9 {
 
 		private static void CheckOrderCanBePermanentRemove([NotNull] IBaseOrder order) {
 			// An order cannot be removed permanently if any printed item was deleted by a method
-			// other than the default one.
-			if(order.Items.Any(i => i.PrintTime.HasValue && i.DeletionMethod != null && i.DeletionMethod.DeletionMethodType != DeletionMethodType.Default)) {
+			// other than the non-writeoff one.
+			if(order.Items.Any(i => i.PrintTime.HasValue && i.DeletionMethod != null && i.DeletionMethod.DeletionMethodType != DeletionMethodType.NonWriteoff)) {
 				throw new ConstraintViolationException("Cannot remove order with writeoff printed items.");
 			}
 		}
