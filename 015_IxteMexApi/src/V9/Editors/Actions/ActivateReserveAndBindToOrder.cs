@@ -90,7 +90,7 @@ namespace IxteMex.Api.V9.Editors.Actions
             // The reservation is closed before the order is created. A reservation in any status
             // other than new has already been rejected.
             reserve.Status = ReserveStatus.Closed;
-            reserve.CancelCause = ReserveCancelCause.None;
+            reserve.CancelCause = Brarovo.CashServer.Services.Data.ReserveCancelCause.None;
             reserve.GuestComing = now;
 
             EditSessionWriter.UpdateReserveModificationInfo(reserve, context.User, now);

@@ -106,7 +106,7 @@ namespace IxteMex.Api.V9.Editors.Actions
                         orderEntrySums,
                         orderEntryAmounts,
                         discountsByMarketingCampaign.ToDictionary(d => d.MarketingCampaignId, d => d.MarketingCampaignName),
-                        DiscountSource.External);
+                        DiscountSource.Plugin);
 
                     EditSessionWriter.AddDiscountItem(order, orderDiscountItem);
                 }

@@ -66,7 +66,7 @@ namespace IxteMex.Api.V9.Editors.Actions
         /// </summary>
         private static void Apply([NotNull] IDeliveryOrderBuilder order, SessionContext context)
         {
-            var (cookingPlaceGuid, overrideProductCost) = order.CheckDeliveryRestrictions(context.User, "add delivery auto-addition");
+            var (cookingPlaceGuid, overrideProductCost) = OperationServiceInternal.CheckDeliveryRestrictions(order, context.User, "add delivery auto-addition");
             OperationServiceInternal.HandleAutoAddition(order, context.User, cookingPlaceGuid, overrideProductCost);
         }
 

@@ -54,7 +54,7 @@ namespace IxteMex.Api.V9.Editors.Actions {
 		/// recalculation includes it.
 		/// </summary>
 		static void Apply(IBaseDiscountType discountType, IBaseOrderBuilder order, SessionContext context) {
-			EditSessionWriter.AddDiscountItem(order, discountType.CreateDiscountItem(DiscountSource.AdditionalServices, context.AuthData));
+			EditSessionWriter.AddDiscountItem(order, discountType.CreateDiscountItem(DiscountSource.User, context.AuthData));
 			if (order.BillCancelledWithoutConfirmation) {
 				ServiceFactory.Instance.Orders.RecalculateConfirmedResultSums(order);
 			}

@@ -90,7 +90,7 @@ namespace IxteMex.Api.V9.Editors.Actions {
 
 			// customer?.Id is null when the card has no holders, so the item is created without a
 			// customer.
-			EditSessionWriter.AddDiscountItem(order, discountCard.CreateDiscountItem(DiscountSource.AdditionalServices, context.AuthData, customer?.Id));
+			EditSessionWriter.AddDiscountItem(order, discountCard.CreateDiscountItem(DiscountSource.User, context.AuthData, customer?.Id));
 			if (order.BillCancelledWithoutConfirmation) {
 				ServiceFactory.Instance.Orders.RecalculateConfirmedResultSums(order);
 			}

@@ -148,7 +148,7 @@ namespace IxteMex.Api.V9.Editors.Actions
             }
             // Requires the AddPayment flag in the allowed operations; its absence is a licensing
             // error, not a permission error.
-            if ((context.AllowedOperations & OperationDescriptor.AddPayment) == OperationDescriptor.None)
+            if ((context.AllowedOperations & IxteMex.Api.Licensing.LicensableOperations.PaymentCreating) == IxteMex.Api.Licensing.LicensableOperations.None)
             {
                 throw new LicenseRestrictionException("Method “AddExternalFiscalizedPaymentItem” isn't licensed.");
             }

@@ -10,6 +10,7 @@ using Brarovo.CashServer.Services.Exceptions;
 using Brarovo.CashServer.Services.EntityBuilders.Orders;
 using Brarovo.CashServer.Services.Extensions;
 using Brarovo.Data;
+using CurrencyInfo = Brarovo.CashServer.Services.Data.CurrencyInfo;
 using Brarovo.Framework.Common.Currency;
 using IxteMexApiV9::IxteMex.Api.Data.Common;
 using IxteMexApiV9::IxteMex.Api.Data.Payments;
@@ -129,7 +130,7 @@ namespace IxteMex.Api.V9.Editors.Actions
             {
                 throw new ArgumentNullException($"{nameof(AddExternalFiscalizedPaymentItem)}.Order");
             }
-            if ((context.AllowedOperations & OperationDescriptor.AddPayment) == OperationDescriptor.None)
+            if ((context.AllowedOperations & IxteMex.Api.Licensing.LicensableOperations.PaymentCreating) == IxteMex.Api.Licensing.LicensableOperations.None)
             {
                 throw new LicenseRestrictionException("Method “AddExternalFiscalizedPaymentItem” isn't licensed.");
             }

@@ -8,6 +8,7 @@ using Brarovo.CashServer.Services.Data.Orders;
 using Brarovo.CashServer.Services.EntityBuilders.Orders;
 using Brarovo.CashServer.Services.Exceptions;
 using Brarovo.Data;
+using CurrencyInfo = Brarovo.CashServer.Services.Data.CurrencyInfo;
 using Brarovo.Framework.Common.Currency;
 using Brarovo.Framework.Data;
 using IxteMexApiV9::IxteMex.Api.Editors;
@@ -138,7 +139,7 @@ namespace IxteMex.Api.V9.Editors.Actions
 				throw new ArgumentNullException("AddExternalPaymentItem.Order");
 
 			// Платежи доступны только в лицензии POS.
-			if ((context.AllowedOperations & LicensedOperations.CanPosPayments) == 0)
+			if ((context.AllowedOperations & IxteMex.Api.Licensing.LicensableOperations.PaymentCreating) == 0)
 				throw new LicenseRestrictionException("Method “AddExternalPaymentItem” isn't licensed.");
 
 			// Null checks and the license check run first; the remaining argument checks run only

@@ -41,7 +41,7 @@ namespace IxteMex.Api.V9.Editors.Actions
 
 		static private void Apply(decimal sum, IBaseDiscountType discountType, IBaseOrderBuilder order, SessionContext context)
 		{
-			var discount = discountType.CreateDiscountItem(DiscountSource.Cashier, context.AuthData);
+			var discount = discountType.CreateDiscountItem(DiscountSource.User, context.AuthData);
 			var simpleDiscount = discount as ISimpleDiscountItem;
 			if (simpleDiscount == null)
 				throw new EntityUsingException(discountType.Id, "discountType (Id = {0}, Name = {1}) cannot be created.", discountType.Id, discountType.Name);

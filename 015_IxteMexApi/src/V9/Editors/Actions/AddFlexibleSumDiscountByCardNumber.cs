@@ -129,7 +129,7 @@ namespace IxteMex.Api.V9.Editors.Actions
             // Picks the first usable holder; null when the card has no customers, so the discount
             // is created without a customer id.
             var customer = customersWithCardNumber.FirstOrDefault(c => !c.IsDeleted && !c.InBlackList);
-            var discountItem = discountCard.CreateDiscountItem(DiscountSource.GuestCard, context.AuthData, customer?.Id);
+            var discountItem = discountCard.CreateDiscountItem(DiscountSource.Card, context.AuthData, customer?.Id);
             // Only a simple discount item can carry an explicit sum, so any other item kind is
             // refused before it reaches the order.
             if (!(discountItem is ISimpleDiscountItem simpleDiscountItem))

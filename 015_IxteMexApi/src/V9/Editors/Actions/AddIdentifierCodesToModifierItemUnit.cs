@@ -90,7 +90,7 @@ namespace IxteMex.Api.V9.Editors.Actions
             // hold.
             EditSessionWriter.CheckExcessIdentifierCodes(modifierItem, 1);
             // The modifier's product decides whether these marking codes may be set on it.
-            EditSessionWriter.CheckProductCanSetMarkingCodes(modifierItem.Dish, codes);
+            EditSessionWriter.CheckProductCanSetMarkingCodes(modifierItem.Dish, codes.Select(code => code.ConvertToBrarovo()).ToList());
         }
         
         public void WriteChanges(

@@ -78,7 +78,7 @@ namespace IxteMex.Api.V9.Editors.Actions
 			// The limit is checked for a single unit, matching the one unit the codes are added to
 			// in Apply.
 			EditSessionWriter.CheckExcessIdentifierCodes(orderItem, 1);
-			EditSessionWriter.CheckProductCanSetMarkingCodes(orderItem.Dish, codes);
+			EditSessionWriter.CheckProductCanSetMarkingCodes(orderItem.Dish, codes.Select(code => code.ConvertToBrarovo()).ToList());
 		}
 
 		private static void Apply(List<OrderItemIdentifierCode> codes, IBaseOrderBuilder order, IProductOrderItemBuilder orderItem, SessionContext context)

@@ -182,7 +182,7 @@ namespace IxteMex.Api.V9.Editors.Actions
                     continue;
 
                 matchedCount++;
-                var priceListKey = new PriceListItemKey(
+                var priceListKey = new Brarovo.CashServer.Services.Data.PriceList.PriceListItemKey(
                     comboProduct.Product,
                     groupItem.ProductSize,
                     group.Id,

@@ -19,6 +19,7 @@ namespace IxteMex.Api.V9.Editors.Actions {
 
 	using CashServerData = Brarovo.CashServer.Services.Data;
 	using CashServerExtensions = Brarovo.CashServer.Services.Extensions;
+	using ProductType = Brarovo.Data.ProductType;
 
 	/// <summary>
 	/// Same action as the sibling, but the caller fixes the item id, which is recorded as used in

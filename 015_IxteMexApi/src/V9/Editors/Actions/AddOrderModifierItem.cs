@@ -141,9 +141,9 @@ namespace IxteMex.Api.V9.Editors.Actions
                 amount: amount,
                 order: order,
                 modifier: modifier,
-                cookingOrderItem: productItem,
+                cookingItem: productItem,
                 context: context,
-                modifierForError: Modifier);
+                apiModifier: Modifier);
         }
 
         /// <summary>
@@ -164,8 +164,8 @@ namespace IxteMex.Api.V9.Editors.Actions
             IProductOrderItemBuilder productItem;
             productItem = EditSessionWriter.GetOrderProductItem
             (
-                createdEntities: createdEntities,
-                productItem: ProductItem,
+                entityStubs: createdEntities,
+                entityStub: ProductItem,
                 convert: () => EditSessionWriter.ConvertOrderProductItem(ProductItem, order)
             );
 

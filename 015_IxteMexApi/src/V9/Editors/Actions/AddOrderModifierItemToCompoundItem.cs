@@ -27,22 +27,22 @@ namespace IxteMex.Api.V9.Editors.Actions
             ActionResult<IChoiceBindingEntryBuilder> addOrderModifierEvent =
                 EditSessionWriter.CreateModifier
                 (
-                    entityId: Guid.NewGuid(),
+                    id: Guid.NewGuid(),
                     //Количество добавляемого модификатора
                     amount: amount,
                     payableAmount: payableAmount,
                     //Количество блюда - хозяина модификатора
-                    hostQuantity: compoundItem.GetAmount(),
+                    parentAmount: compoundItem.GetAmount(),
                     predefinedPrice: predefinedPrice,
-                    modifier: modifier,
+                    product: modifier,
                     parentGroup: parentGroup,
                     order: order,
-                    fixedSimpleModifiers: compoundItem.FixedCommonSimpleModifiers,
-                    fixedGroupModifiers: compoundItem.FixedCommonGroupModifiers,
-                    editableItem: compoundItem,
-                    isRootModifier: true,
+                    simpleBindings: compoundItem.FixedCommonSimpleModifiers,
+                    groupBindings: compoundItem.FixedCommonGroupModifiers,
+                    cookingItem: compoundItem,
+                    generateItemSaleEventIdSecondary: true,
                     context: context,
-                    changeOrderPriceScheme: true
+                    newlyAdded: true
                 );
 
             // The modifier is attached to the compound item's common modifiers, so it applies to
@@ -155,9 +155,9 @@ namespace IxteMex.Api.V9.Editors.Actions
                 amount: amount,
                 order: order,
                 modifier: modifier,
-                cookingOrderItem: compoundItem,
+                cookingItem: compoundItem,
                 context: context,
-                modifierForError: Modifier);
+                apiModifier: Modifier);
         }
 
         /// <summary>
@@ -175,8 +175,8 @@ namespace IxteMex.Api.V9.Editors.Actions
             IBaseOrderBuilder order = EditSessionWriter.GetOrder(createdEntities, context.CachedEntities, Order);
             ICompoundOrderItemBuilder compoundItem = EditSessionWriter.GetOrderCompoundItem
             (
-                createdEntities: createdEntities,
-                productItem: CompoundItem,
+                entityStubs: createdEntities,
+                entityStub: CompoundItem,
                 convert: () => EditSessionWriter.ConvertOrderCompoundItem(CompoundItem, order)
             );
 

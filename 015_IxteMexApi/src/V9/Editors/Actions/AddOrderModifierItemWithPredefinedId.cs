@@ -169,7 +169,7 @@ namespace IxteMex.Api.V9.Editors.Actions
             // The modifier is added only while the owning item is still New, so an item whose
             // status has moved on cannot gain a modifier.
             var status = cookingItem.CalculateOrderItemStatus();
-            if (status != OrderItemStatus.New)
+            if (status != OrderItemStatus.NEW)
             {
                 throw new ConstraintViolationException(
                     @"Order item “{0}” ({1}) is in “{2}” status. Modifier can be added only to product in “{3}” status.",
@@ -178,7 +178,7 @@ namespace IxteMex.Api.V9.Editors.Actions
                         cookingItem.GetName(),
                         cookingItem.Id,
                         status,
-                        OrderItemStatus.New
+                        OrderItemStatus.NEW
                     });
             }
         }

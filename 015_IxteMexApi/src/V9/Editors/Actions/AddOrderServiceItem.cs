@@ -39,15 +39,15 @@ namespace IxteMex.Api.V9.Editors.Actions
             // the item by.
             var rateSchedule = service.RateSchedule ??
                 throw new ConstraintViolationException("Product “{0}” ({1}) isn't time pay service. Use {2} method to add regular products.",
-                    service.Name, service.Id, nameof(V9EditSession.AddOrderProductItem));
+                    service.Name, service.Id, nameof(AddOrderProductItem));
 
             // Each call creates an item with a fresh id, so repeating the action adds a second
             // item rather than updating the first.
             var newItem = ServiceFactory.Instance.Orders.GetNewTimePayServiceOrderItem(
-                itemId: Guid.NewGuid(),
-                service: service,
+                guid: Guid.NewGuid(),
+                dish: service,
                 rateSchedule: rateSchedule,
-                orderSection: order.RestaurantSection);
+                restaurantSection: order.RestaurantSection);
 
             newItem.TimeLimit = timeLimit;
             // The waiter of the new item is the session user, not the order's waiter.
@@ -57,7 +57,7 @@ namespace IxteMex.Api.V9.Editors.Actions
             ServiceFactory.Instance.Orders.AddItem(order, newItem);
 
             return ActionResult.FromOrderElement(order, newItem,
-                                p => p.CreateFrom, context, needTimeMark: true);
+                                p => p.CreateFrom, context, true);
         }
 
         #region Fields, constructors
@@ -166,7 +166,7 @@ namespace IxteMex.Api.V9.Editors.Actions
             if (service.Type != ProductType.SERVICE || !service.IsTimePayProduct)
                 throw new ConstraintViolationException(
                     "Product “{0}” ({1}) isn't time pay service. Use {2} method to add regular products.",
-                    service.Name, service.Id, nameof(V9EditSession.AddOrderProductItem));
+                    service.Name, service.Id, nameof(AddOrderProductItem));
 
             if (service.Id == PredefinedGuids.PRODUCT_ROUNDING_DOWN_GUID.Id ||
                 service.Id == PredefinedGuids.PRODUCT_ROUNDING_PRICE_PER_UNIT_GUID.Id)
@@ -178,7 +178,7 @@ namespace IxteMex.Api.V9.Editors.Actions
             if (ServiceFactory.Instance.Config.Routine == CashServerRoutine.TableService)
                 throw new ConstraintViolationException(
                     "Product “{0}” ({1}) is time pay service and can be used only in “{2}” terminals group service mode.",
-                    service.Name, service.Id, CashServerRoutine.GroupService);
+                    service.Name, service.Id, CashServerRoutine.TerminalsGroupServer);
 
             if (order.TabName is not null)
                 throw new ConstraintViolationException("Product “{0}” ({1}) is time pay service and cannot be added to order marked as a tab.",
@@ -202,7 +202,7 @@ namespace IxteMex.Api.V9.Editors.Actions
             // uses the order's section, price category and pricing time.
             var table = order.Tables.First;
             if (!ServiceFactory.Instance.Products.IsIncludedInSectionMenu(service, order.RestaurantSection,
-                                                                          order.GetPriceCategory(), pricingTime:order.PricingTime))
+                                                                          order.GetPriceCategory(), priceListDocumentId: null, pricingTime:order.PricingTime))
             {
                 throw new ConstraintViolationException(ConstraintViolationExceptionReason.ProductNotAvailable,
                     "Product “{0}” ({1}) is excluded from menu for order's table {2} ({3}).",

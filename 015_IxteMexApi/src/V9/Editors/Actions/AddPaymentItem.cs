@@ -78,7 +78,7 @@ namespace IxteMex.Api.V9.Editors.Actions
                 throw new ArgumentNullException($"{nameof(AddPaymentItem)}.{nameof(Order)}");
             // This is a bit-flag test. Without the OpenCheckAndCashDrawer operation in the
             // licence, no payment is added, even after the null checks pass.
-            if ((context.AllowedOperations & LicenseOperations.OpenCheckAndCashDrawer) == 0)
+            if ((context.AllowedOperations & IxteMex.Api.Licensing.LicensableOperations.PaymentCreating) == 0)
                 throw new LicenseRestrictionException($"Method “{nameof(AddPaymentItem)}” isn't licensed.");
 
             PreCheckArguments(PaymentSum, AdditionalData, Currency, PaymentType, Order, Guest);
@@ -114,9 +114,9 @@ namespace IxteMex.Api.V9.Editors.Actions
             EditSessionWriter.CheckPaymentTypeIsValidForOrder(paymentType, order, false);
             // Payment types that don't support multiple items allow only one payment per type and
             // currency in the order.
-            if (!paymentType.IsMultipleItemsSupported() && order.GetPaymentItems().Any(paymentItem => paymentItem.IsSameTypeAndCurrency(paymentType)))
+            if (!paymentType.IsMultipleItemsSupported() && order.GetPaymentItems().Any(paymentItem => paymentItem.IsSameTypeAndCurrency(paymentType, null)))
             {
-                throw new ConstraintViolationException("Order {0} ({1}) already has payment item of type {2} ({3}). Only single payment item of each payment type is allowed.", order.Number, order.Id, paymentType.GetNameWithCurrency(), paymentType.Id);
+                throw new ConstraintViolationException("Order {0} ({1}) already has payment item of type {2} ({3}). Only single payment item of each payment type is allowed.", order.Number, order.Id, paymentType.GetNameWithCurrency(null), paymentType.Id);
             }
             // A guest is optional; when one is given, it must belong to this order.
             if (guest != null && !order.Guests.Contains(guest))

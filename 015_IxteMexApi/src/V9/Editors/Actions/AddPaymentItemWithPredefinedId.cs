@@ -99,7 +99,7 @@ namespace IxteMex.Api.V9.Editors.Actions
             if (Order == null) throw new ArgumentNullException("AddPaymentItem.Order");
             // The licence is checked after the null checks, so a missing type or order is reported
             // before a licence restriction.
-            if ((context.AllowedOperations & Operations.AddPaymentItems) == Operations.None) throw new LicenseRestrictionException("Method “AddPaymentItem” isn't licensed.");
+            if ((context.AllowedOperations & IxteMex.Api.Licensing.LicensableOperations.PaymentCreating) == IxteMex.Api.Licensing.LicensableOperations.None) throw new LicenseRestrictionException("Method “AddPaymentItem” isn't licensed.");
 
             PreCheckArguments(Id, PaymentSum, AdditionalData, Currency, PaymentType, Order, Guest);
         }
@@ -183,7 +183,7 @@ namespace IxteMex.Api.V9.Editors.Actions
             
             // При добавлении скидочной строки закрытого заказа необходимо вызвать FixDiscountsOrder 
             // для корректного пересчета суммы с учетом округления до 5 копеек.
-            if (order.Status == CashServerServices.Data.OrderStatus.Closed && paymentItem.Type.IsDiscount())
+            if (order.Status == CashServerServices.Data.OrderStatus.BILL && paymentItem.Type.IsDiscount())
             {
                 // Only closed orders with a discount-type item have their rounding discounts
                 // refixed.

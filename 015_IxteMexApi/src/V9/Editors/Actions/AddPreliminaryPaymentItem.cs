@@ -117,7 +117,7 @@ namespace IxteMex.Api.V9.Editors.Actions
 			if (PaymentType == null) throw new ArgumentNullException(nameof(AddPreliminaryPaymentItem) + ".PaymentType");
 			if (Order == null) throw new ArgumentNullException(nameof(AddPreliminaryPaymentItem) + ".Order");
 			// The same AddPaymentItems licence flag as regular payments applies to prepayments.
-			if ((context.AllowedOperations & Operations.AddPaymentItems) == Operations.None) throw new LicenseRestrictionException("Method “" + nameof(AddPreliminaryPaymentItem) + "” isn't licensed.");
+			if ((context.AllowedOperations & IxteMex.Api.Licensing.LicensableOperations.PaymentCreating) == IxteMex.Api.Licensing.LicensableOperations.None) throw new LicenseRestrictionException("Method “" + nameof(AddPreliminaryPaymentItem) + "” isn't licensed.");
 
 			PreCheckArguments(PaymentSum, AdditionalData, PaymentType, Order, Guest);
 		}

@@ -126,7 +126,7 @@ namespace IxteMex.Api.V9.Editors.Actions
 			if (Order == null)
 				throw new ArgumentNullException(nameof(AddPreliminaryPaymentItem) + "." + nameof(Order));
 
-			if (!context.AllowedOperations.HasOperation(Operations.EditSession))
+			if (!context.AllowedOperations.HasFlag(IxteMex.Api.Licensing.LicensableOperations.PaymentCreating))
 				throw new LicenseRestrictionException("Method “AddPreliminaryPaymentItem” isn't licensed.");
 
 			// The guest and the additional data may be null and are passed through unchecked.

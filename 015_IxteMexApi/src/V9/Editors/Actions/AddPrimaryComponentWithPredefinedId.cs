@@ -15,6 +15,7 @@ using IxteMexApiV9::IxteMex.Api.Editors.Stubs;
 using IxteMexApiV9::IxteMex.Api.Exceptions;
 using IxteMex.Api.V9.Data;
 using IxteMex.Api.Extensions;
+using OrderItemStatus = IxteMexApiV9::IxteMex.Api.Data.Orders.OrderItemStatus;
 
 namespace IxteMex.Api.V9.Editors.Actions
 {
@@ -48,14 +49,14 @@ namespace IxteMex.Api.V9.Editors.Actions
 			// The status is computed from the compound item rather than stored, and a component
 			// may be attached only while it is New.
 			var compoundItemStatus = V9Extensions.BaseOrderItemExtensions.CalculateOrderItemStatus(compoundItem);
-			if (compoundItemStatus != OrderItemStatus.New)
+			if (compoundItemStatus != OrderItemStatus.NEW)
 			{
 				throw new ConstraintViolationException(
 					"Compound item “{0}” ({1}) is in “{2}” status. Component can be added only in “{3}” status.",
 					compoundItem.GetName(),
 					compoundItem.Id,
 					compoundItemStatus,
-					OrderItemStatus.New);
+					OrderItemStatus.NEW);
 			}
 			// A compound item holds at most one primary component; this action never replaces an
 			// existing one.

@@ -124,7 +124,7 @@ namespace IxteMex.Api.V9.Editors.Actions {
                 throw new ConstraintViolationException("Product “{0}” ({1}) is service rate and therefore cannot be added to order directly.", product.Name, product.Id);
             
             if (product.Type == ProductType.SERVICE && product.IsTimePayProduct)
-                throw new ConstraintViolationException("Product “{0}” ({1}) is time pay service and cannot be cooked and served. Use {2} method to add time pay services", product.Name, product.Id, nameof(IOrder.AddOrderServiceItem));
+                throw new ConstraintViolationException("Product “{0}” ({1}) is time pay service and cannot be cooked and served. Use {2} method to add time pay services", product.Name, product.Id, nameof(AddOrderServiceItem));
 
             // The rounding products are refused by id, whatever their type.
             if (product.Id == PredefinedGuids.PRODUCT_ROUNDING_DOWN_GUID.Id ||
@@ -134,10 +134,10 @@ namespace IxteMex.Api.V9.Editors.Actions {
             // A component can be added only while the whole compound item is NOT_READY; any other
             // status rejects the split.
             var itemStatus = compoundItem.CalculateOrderItemStatus();
-            if (itemStatus != OrderItemStatus.NOT_READY)
+            if (itemStatus != OrderItemStatus.NEW)
                 throw new ConstraintViolationException(
                     "Compound item “{0}” ({1}) is in “{2}” status. Component can be added only in “{3}” status.",
-                  compoundItem.GetName(), compoundItem.Id, itemStatus, OrderItemStatus.NOT_READY);
+                  compoundItem.GetName(), compoundItem.Id, itemStatus, OrderItemStatus.NEW);
             
             EditSessionWriter.CheckPrimaryComponent(compoundItem, false);
             // A compound item holds at most one secondary component, so a second split is refused.
@@ -279,7 +279,7 @@ namespace IxteMex.Api.V9.Editors.Actions {
                 order,
                 secondaryComponent,
                 compoundItem.ProductSize,
-                p => p.CreateFrom<ICompoundItemComponentBuilder>,
+                p => p.CreateFrom,
                 context,
                 true);
         }

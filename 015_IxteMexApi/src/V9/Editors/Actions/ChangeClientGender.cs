@@ -38,7 +38,7 @@ namespace IxteMex.Api.V9.Editors.Actions
 					break;
 
 				case Gender.NotSpecified:
-                    client.Gender = CustomerGender.NotSpecified;
+                    client.Gender = CustomerGender.NotSelected;
 					break;
 
 				default:

@@ -91,7 +91,7 @@ namespace IxteMex.Api.V9.Editors.Actions
             if (comboSizes != null && comboSizes.Count > 0)
             {
                 if (!ComboPriceListFilter.GetAvailableComboSizes(comboSpecification, order.GetPriceCategory(), order.PricingTime,
-                        ServiceFactory.Instance.PriceList).Any(s => s.Id == size.Id))
+                        ServiceFactory.Instance.PriceList, true).Any(s => s.Id == size.Id))
                 {
                     throw new ConstraintViolationException("Combo size \"{0}\" ({1}) is not available for combo \"{2}\" ({3}) according to the current price list.", size.Name, size.Id, combo.Name, combo.Id);
                 }

@@ -88,12 +88,12 @@ namespace IxteMex.Api.V9.Editors.Actions
 				throw new ConstraintViolationException("Can not change address on delivery without type, id = {0}.", ((IWithId<Guid>)order).Id);
 			}
 			// Self-service orders may only have their address cleared, never set.
-			if (order.OrderType.OrderServiceType == Brarovo.CashServer.Services.Data.OrderServiceTypes.SelfService && address != null)
+			if (order.OrderType.OrderServiceType == Brarovo.CashServer.Services.Data.OrderServiceTypes.DeliveryPickup && address != null)
 			{
 				throw new ConstraintViolationException("Can not change address on delivery {0}. Self-service delivery should not have address.", ((IWithId<Guid>)order).Id);
 			}
 			// Courier delivery orders must always keep an address, so null is rejected.
-			if (order.OrderType.OrderServiceType == Brarovo.CashServer.Services.Data.OrderServiceTypes.Delivery && address == null)
+			if (order.OrderType.OrderServiceType == Brarovo.CashServer.Services.Data.OrderServiceTypes.DeliveryByCourier && address == null)
 			{
 				throw new ConstraintViolationException("Can not change address on delivery {0}. Delivery by courier should have address.", ((IWithId<Guid>)order).Id);
 			}

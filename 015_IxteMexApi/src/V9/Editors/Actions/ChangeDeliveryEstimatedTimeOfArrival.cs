@@ -70,11 +70,16 @@ namespace IxteMex.Api.V9.Editors.Actions
 			}
 		}
 
+		private static void Apply(DateTime? estimatedTimeOfArrival, IDeliveryOrderBuilder order, SessionContext context)
+		{
+			// A null value clears any earlier estimate.
+			order.Delivery.EstimatedTimeOfArrival = estimatedTimeOfArrival;
+		}
+
 		void IEditActionBase.WriteChanges(SessionContext context, IDictionary<int, object> createdEntities, IDictionary<int, IActionResult> actionNumbersToCreatedApiEntities, int actionNumber)
 		{
 			var estimatedTimeOfArrival = EstimatedTimeOfArrival;
 			var order = EditSessionWriter.GetDeliveryOrder(createdEntities, context.CachedEntities, Order);
-			// Apply is declared in another part of this partial class.
 			Apply(estimatedTimeOfArrival, order, context);
 			// Registers the order as changed so the new arrival time is persisted.
 			context.CachedEntities.AddChangedDeliveryOrder(order);

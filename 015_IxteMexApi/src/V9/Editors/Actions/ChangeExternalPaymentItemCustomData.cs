@@ -71,7 +71,7 @@ namespace IxteMex.Api.V9.Editors.Actions
             // Checks run in this order: the item must be active, not preliminary, external, and of
             // the external item type. After that, the order must be open and have no fiscalization
             // error.
-            if(paymentItem.Status != PaymentItemStatus.Active)
+            if(paymentItem.Status != PaymentItemStatus.New)
                 throw new ConstraintViolationException("Cannot edit payment item in status {0}.", paymentItem.Status);
             if (paymentItem.IsPreliminary)
                 throw new ConstraintViolationException("Cannot edit customData of non preliminary payment item.");

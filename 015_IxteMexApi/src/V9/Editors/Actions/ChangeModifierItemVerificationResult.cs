@@ -69,7 +69,7 @@ namespace IxteMex.Api.V9.Editors.Actions
 			// Runs after the order and modifier item are resolved, because these checks need the
 			// builders rather than the stubs.
 			EditSessionWriter.CheckOrderAccessPermissions(order, context.User);
-			EditSessionWriter.CheckIdentifierCodesExist(modifierItem, identifierCodeId);
+			EditSessionWriter.CheckIdentifierCodesExist(modifierItem, new[] { identifierCodeId });
 			// The requires-verification check runs only when a result is being set; clearing a
 			// result (null) skips it, but the code must still exist on the item.
 			if (verificationResult != null)

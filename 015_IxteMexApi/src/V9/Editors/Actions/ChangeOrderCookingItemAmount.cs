@@ -123,26 +123,26 @@ namespace IxteMex.Api.V9.Editors.Actions
                 EditSessionWriter.CheckProductFractionalAmount(productOrderItemBuilder.Dish, amount);
                 // Without the cooked-amount flag, only items still in Added status may change;
                 // with the flag, the next check narrows the allowed statuses instead.
-                if (status != OrderItemStatus.Added && !productOrderItemBuilder.CanChangeCookedDishAmount)
+                if (status != OrderItemStatus.NEW && !productOrderItemBuilder.CanChangeCookedDishAmount)
                 {
                     throw new ConstraintViolationException(
                         "Product item “{0}” ({1}) is in “{2}” status. Amount can be changed only for “{3}” status.",
                         productOrderItemBuilder.GetName(), productOrderItemBuilder.Id, status,
-                        OrderItemStatus.Added);
+                        OrderItemStatus.NEW);
                 }
 
                 // When cooked-amount changes are allowed, the item may still be in Added,
                 // PrintedNotCooking or CookingStarted status, but never once cooking has completed
                 // or it has been served.
-                if (status.In(OrderItemStatus.CookingCompleted, OrderItemStatus.Served)
+                if (status.In(OrderItemStatus.COOKED, OrderItemStatus.SERVED)
                     && productOrderItemBuilder.CanChangeCookedDishAmount)
                 {
                     throw new ConstraintViolationException(
                         "Product item “{0}” ({1}) is in “{2}” status. Amount can be changed only for statuses: “{3}”.",
                         productOrderItemBuilder.GetName(), productOrderItemBuilder.Id, status, new[]
                         {
-                            OrderItemStatus.Added, OrderItemStatus.PrintedNotCooking,
-                            OrderItemStatus.CookingStarted,
+                            OrderItemStatus.NEW, OrderItemStatus.ACCEPTED,
+                            OrderItemStatus.COOKING,
                         }.Select(s => s.ToString()).Join(", "));
                 }
 
@@ -214,12 +214,12 @@ namespace IxteMex.Api.V9.Editors.Actions
 
                 // Compound items have no cooked-amount flag, so any status other than Added is
                 // rejected.
-                if (status != OrderItemStatus.Added)
+                if (status != OrderItemStatus.NEW)
                 {
                     throw new ConstraintViolationException(
                         "Compound item “{0}” ({1}) is in “{2}” status. Amount can be changed only for “{3}” status.",
                         compoundOrderItemBuilder.GetName(), compoundOrderItemBuilder.Id, status,
-                        OrderItemStatus.Added);
+                        OrderItemStatus.NEW);
                 }
 
                 if (!compoundOrderItemBuilder.PrintTime.HasValue &&

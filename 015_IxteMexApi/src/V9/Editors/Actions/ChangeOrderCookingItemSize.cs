@@ -66,8 +66,8 @@ namespace IxteMex.Api.V9.Editors.Actions
             // Only New items may change size, so items already in any other status keep their
             // size.
             var status = cookingItem.CalculateOrderItemStatus();
-            if (status != OrderItemStatus.New)
-                throw new ConstraintViolationException("Order item “{0}” ({1}) is in “{2}” status. Size can be changed only for “{3}” status.", cookingItem.GetName(), cookingItem.Id, status, OrderItemStatus.New);
+            if (status != OrderItemStatus.NEW)
+                throw new ConstraintViolationException("Order item “{0}” ({1}) is in “{2}” status. Size can be changed only for “{3}” status.", cookingItem.GetName(), cookingItem.Id, status, OrderItemStatus.NEW);
 
             var currentProductSize = cookingItem.ProductSize;
             // An item with no size has no scale to compare with, so it cannot be resized.

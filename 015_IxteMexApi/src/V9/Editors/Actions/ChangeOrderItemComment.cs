@@ -73,7 +73,7 @@ namespace IxteMex.Api.V9.Editors.Actions
         {
             // An item that has already been printed (PrintTime set) additionally needs
             // CAN_CHANGE_COMMENT_PRINTED; unprinted items need only order access.
-            if (cookingItem.PrintTime.HasValue) EditSessionWriter.CheckPermission(context.User, PermissionsCheckMode.CheckAll, "change comment of printed item", Permission.CAN_CHANGE_COMMENT_PRINTED);
+            if (cookingItem.PrintTime.HasValue) EditSessionWriter.CheckPermission(context.User, Brarovo.CashServer.Services.PermissionsCheckMode.All, "change comment of printed item", Permission.CAN_CHANGE_COMMENT_PRINTED);
             EditSessionWriter.CheckOrderAccessPermissions(order, context.User);
         }
 

@@ -28,7 +28,7 @@ namespace IxteMex.Api.V9.Editors.Actions
 			// is how a mark is removed.
 			orderItem
 				.SetMark(!string.IsNullOrEmpty(markingCode)
-					? new CommodityMarkInfo(BarcodeHelper.Parse(markingCode))
+					? new CommodityMarkInfo(BarcodeHelper.Parse(markingCode), null, null)
 					: null);
 			// Setting or clearing a mark resets the skipped-scan flag, so the item is never left
 			// both marked and flagged as skipped.

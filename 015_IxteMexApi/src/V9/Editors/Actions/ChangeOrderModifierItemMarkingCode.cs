@@ -83,7 +83,7 @@ namespace IxteMex.Api.V9.Editors.Actions
         {
             // A null or empty code clears the mark, so the same action both sets and removes a
             // marking code.
-            modifierItem.SetMark(!string.IsNullOrEmpty(markingCode) ? new CommodityMarkInfo(BarcodeHelper.Parse(markingCode)) : null);
+            modifierItem.SetMark(!string.IsNullOrEmpty(markingCode) ? new CommodityMarkInfo(BarcodeHelper.Parse(markingCode), null, null) : null);
             // Setting or clearing a code resets the skipped-scanning flag.
             modifierItem.IsCommodityMarkScanningSkipped = false;
         }

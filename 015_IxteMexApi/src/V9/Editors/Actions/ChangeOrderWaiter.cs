@@ -68,6 +68,17 @@ namespace IxteMex.Api.V9.Editors.Actions
 			context.CachedEntities.AddChangedOrder(orderBuilder);
 		}
 
+		private void CheckArguments(IBaseOrderBuilder order, Service waiter, SessionContext context)
+		{
+			EditSessionWriter.CheckCashier(context.User);
+			EditSessionWriter.CheckOrderWaiterForChanging(waiter);
+			// Any status but closed or deleted is accepted, not only open orders.
+			EditSessionWriter.CheckOrderStatusIsNotClosedOrDeleted(order.Status);
+			EditSessionWriter.CheckOrderIsNotDelivery(order);
+			EditSessionWriter.CheckOrderAccessPermissions(order, context.User);
+			EditSessionWriter.CheckUserIsNotDeleted(waiter);
+		}
+
 		private static void Apply(IBaseOrderBuilder order, Service waiter, SessionContext context)
 		{
 			// Assigning the current waiter again does nothing, though the order is still marked as

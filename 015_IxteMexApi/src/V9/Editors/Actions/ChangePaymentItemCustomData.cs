@@ -79,7 +79,7 @@ internal sealed class ChangePaymentItemCustomData : IEditActionBase
 
 	private void CheckArguments([CanBeNull] string customData, [NotNull] IPaymentItem paymentItem, [NotNull] IBaseOrderBuilder order, SessionContext context)
 	{
-		if (paymentItem.Status != PaymentItemStatus.Normal)
+		if (paymentItem.Status != PaymentItemStatus.New)
 		{
 			throw new ConstraintViolationException("Cannot edit payment item in status {0}.", paymentItem.Status);
 		}

@@ -57,21 +57,21 @@ internal sealed class ChangePaymentItemSum : IEditActionBase
                 // The entered amount is kept as the foreign-currency sum, and Sum holds its
                 // order-currency equivalent.
                 paymentItem.CurrencyInfo.Sum = paymentSum;
-                paymentItem.Sum = orderCurrencyRate.Value.GetSumInCurrentCurrency(paymentSum);
+                paymentItem.Sum = CurrencyHelper.GetSumInCurrentCurrency(orderCurrencyRate.Value, paymentSum);
                 if (minPaymentSum.HasValue)
                 {
-	                paymentItem.MinSum = orderCurrencyRate.Value.GetSumInCurrentCurrency(minPaymentSum.Value);
+	                paymentItem.MinSum = CurrencyHelper.GetSumInCurrentCurrency(orderCurrencyRate.Value, minPaymentSum.Value);
                 }
                 if (maxPaymentSum.HasValue)
                 {
-	                paymentItem.MaxSum = orderCurrencyRate.Value.GetSumInCurrentCurrency(maxPaymentSum.Value);
+	                paymentItem.MaxSum = CurrencyHelper.GetSumInCurrentCurrency(orderCurrencyRate.Value, maxPaymentSum.Value);
                 }
 		    }
 	    }
 
 		// Changing a discount payment on an order already in Bill status needs round discounts
 		// refixed so the bill totals stay consistent.
-		if (order.Status == OrderStatus.Bill && paymentItem.Type.IsDiscount())
+		if (order.Status == Brarovo.CashServer.Services.Data.OrderStatus.BILL && paymentItem.Type.IsDiscount())
 		{
 			order.Discounts.RefixRoundDiscounts(order);
 		}
@@ -164,7 +164,7 @@ internal sealed class ChangePaymentItemSum : IEditActionBase
 
 		private void CheckArguments(decimal paymentSum, decimal? minPaymentSum, decimal? maxPaymentSum, [NotNull] IPaymentItem paymentItem, [NotNull] IBaseOrderBuilder order, SessionContext context)
 	{
-		if (paymentItem.Status != PaymentItemStatus.Normal)
+		if (paymentItem.Status != PaymentItemStatus.New)
 		{
 			throw new ConstraintViolationException("Cannot edit payment item in status {0}", paymentItem.Status);
 		}

@@ -27,8 +27,8 @@ namespace IxteMex.Api.V9.Editors.Actions {
         /// </summary>
         private static void Apply([NotNull] IClientPriceCategory priceCategory, [NotNull] IBaseOrderBuilder order, [NotNull] SessionContext context) {
             ServiceFactory.Instance.Orders.AssignPriceCategory(
-                                                               order:         order,
-                                                               priceCategory: ServiceFactory.Instance.DataFactory.GetAppliedPriceCategory(priceCategory, null, null));
+                                                               orderBuilder:         order,
+                                                               appliedPriceCategory: ServiceFactory.Instance.DataFactory.GetAppliedPriceCategory(priceCategory, null, null, null));
         }
 
         /// <summary>

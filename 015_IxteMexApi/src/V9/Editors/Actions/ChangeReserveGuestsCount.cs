@@ -121,7 +121,7 @@ namespace IxteMex.Api.V9.Editors.Actions
 
 			// Unlike duration and seating time, the party size may also change once the reserve is
 			// confirmed. Any other status is rejected.
-			EditSessionWriter.CheckReserveStatusIs(reserve.Status, new[] { ReserveStatus.NEW, ReserveStatus.CONFIRMED });
+			EditSessionWriter.CheckReserveStatusIs(reserve.Status, new[] { ReserveStatus.New, ReserveStatus.Confirmed });
 		}
 
 		/// <summary>

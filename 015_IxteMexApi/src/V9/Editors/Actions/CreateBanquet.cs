@@ -164,7 +164,7 @@ namespace IxteMex.Api.V9.Editors.Actions
 			reserve.ExternalId = externalId;
 			reserve.ActivityType = activityType;
 			EditSessionWriter.UpdateReserveModificationInfo(reserve, context.User, createdTime);
-			return ActionResult.FromLockedEntity(reserveLock.WrapWith(reserve), (p, e) => p.CreateFrom(e));
+			return ActionResult.FromLockedEntity<IReserveBuilder, Brarovo.CashServer.Services.Data.IReserveEntity>(reserveLock.WrapWith(reserve), (p, e) => p.CreateFrom(e));
 		}
 
 		/// <summary>

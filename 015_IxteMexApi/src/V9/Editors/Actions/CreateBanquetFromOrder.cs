@@ -160,7 +160,7 @@ namespace IxteMex.Api.V9.Editors.Actions
 			reserve.CreatedBy = context.User;
 			reserve.ActivityType = activityType;
 			EditSessionWriter.UpdateReserveModificationInfo(reserve, context.User, createdTime);
-			return ActionResult.FromLockedEntity(reserveLock.WrapWith(reserve), (p, e) => p.CreateFrom(e));
+			return ActionResult.FromLockedEntity<IReserveBuilder, Brarovo.CashServer.Services.Data.IReserveEntity>(reserveLock.WrapWith(reserve), (p, e) => p.CreateFrom(e));
 		}
 
 		public override string ToString()

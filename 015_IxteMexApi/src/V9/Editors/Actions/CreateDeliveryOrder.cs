@@ -16,6 +16,8 @@ using IxteMex.Api.V10;
 using CashServerOrderType = Brarovo.CashServer.Services.Data.IOrderType;
 using CashServerOrderServiceTypes = Brarovo.CashServer.Services.Data.OrderServiceTypes;
 using CashServerUser = Brarovo.CashServer.Services.Data.IUser;
+using AddressDto = IxteMexApiV9::IxteMex.Api.Data.Brd.AddressDto;
+using DeliverySettingsServiceType = Brarovo.Data.DeliverySettingsServiceType;
 
 namespace IxteMex.Api.V9.Editors.Actions {
 
@@ -32,7 +34,7 @@ namespace IxteMex.Api.V9.Editors.Actions {
 		/// must match the configured service mode: an address means courier service and no address
 		/// means self-service.
 		/// </summary>
-		internal static void PreCheck(int? number, DateTime creationTime, string phone, Brarovo.Data.AddressDto address, TimeSpan? duration, string zone, bool fixedRestrictions, DateTime? expectedDeliverTime, bool hasFixedBraratroCardDiscounts, string phoneExtension, IOrderType type, IClientStub client, IUser deliveryOperator) {
+		internal static void PreCheck(int? number, DateTime creationTime, string phone, AddressDto address, TimeSpan? duration, string zone, bool fixedRestrictions, DateTime? expectedDeliverTime, bool hasFixedBraratroCardDiscounts, string phoneExtension, IOrderType type, IClientStub client, IUser deliveryOperator) {
 			// A delivery must use an order type whose service type is courier or self-service, so
 			// a Common type is rejected.
 			if (type.OrderServiceType == OrderServiceTypes.Common) {
@@ -52,7 +54,7 @@ namespace IxteMex.Api.V9.Editors.Actions {
 				if (ServiceFactory.Instance.Config.DeliverySettings.ServiceType == DeliverySettingsServiceType.SELF_SERVICE_ONLY) {
 					throw new ConstraintViolationException("Cannot create courier delivery: current delivery service mode is self-service only.");
 				}
-				EditSessionWriter.PrecheckAddress(address, false, true);
+				EditSessionWriter.PrecheckAddress(address, requireLine1WhenStreetEmpty: true);
 			}
 			else if (ServiceFactory.Instance.Config.DeliverySettings.ServiceType == DeliverySettingsServiceType.COURIER_ONLY) {
 				throw new ConstraintViolationException("Cannot create self-service delivery: current delivery service mode is courier-service only.");
@@ -68,14 +70,14 @@ namespace IxteMex.Api.V9.Editors.Actions {
 		/// Session-side checks on the resolved cash server objects. The address must agree with the
 		/// order type's service type, and the street must exist in this session.
 		/// </summary>
-		internal static void Check(int? number, DateTime creationTime, string phone, Brarovo.Data.AddressDto address, TimeSpan? duration, string zone, bool fixedRestrictions, DateTime? expectedDeliverTime, bool hasFixedBraratroCardDiscounts, string phoneExtension, CashServerOrderType type, ICustomerBuilder client, CashServerUser deliveryOperator, SessionContext context) {
+		internal static void Check(int? number, DateTime creationTime, string phone, AddressDto address, TimeSpan? duration, string zone, bool fixedRestrictions, DateTime? expectedDeliverTime, bool hasFixedBraratroCardDiscounts, string phoneExtension, CashServerOrderType type, ICustomerBuilder client, CashServerUser deliveryOperator, SessionContext context) {
 			// The two checks below cross-check the address against the order type. The config-mode
 			// check in PreCheck does not prevent, for example, a self-service type being sent with
 			// an address.
-			if (address == null && type.OrderServiceType == CashServerOrderServiceTypes.CourierService) {
+			if (address == null && type.OrderServiceType == CashServerOrderServiceTypes.DeliveryByCourier) {
 				throw new ConstraintViolationException("Cannot create courier-service delivery without address.");
 			}
-			if (address != null && type.OrderServiceType == CashServerOrderServiceTypes.SelfService) {
+			if (address != null && type.OrderServiceType == CashServerOrderServiceTypes.DeliveryPickup) {
 				throw new ConstraintViolationException("Cannot create self-service delivery with address.");
 			}
 			if (address != null) {
@@ -86,7 +88,7 @@ namespace IxteMex.Api.V9.Editors.Actions {
 			}
 		}
 
-		private static LockedActionResult<IDeliveryOrderBuilder> Apply(int? number, DateTime creationTime, string phone, Brarovo.Data.AddressDto address, TimeSpan? duration, string zone, bool fixedRestrictions, DateTime? expectedDeliverTime, bool hasFixedBraratroCardDiscounts, string phoneExtension, CashServerOrderType type, ICustomerBuilder client, CashServerUser deliveryOperator, SessionContext context) {
+		private static LockedActionResult<IDeliveryOrderBuilder> Apply(int? number, DateTime creationTime, string phone, AddressDto address, TimeSpan? duration, string zone, bool fixedRestrictions, DateTime? expectedDeliverTime, bool hasFixedBraratroCardDiscounts, string phoneExtension, CashServerOrderType type, ICustomerBuilder client, CashServerUser deliveryOperator, SessionContext context) {
 			// A new Guid is generated for each of the two Ids on every Apply, and the work is
 			// delegated to the predefined-Id variant.
 			return CreateDeliveryOrderWithPredefinedId.Apply(Guid.NewGuid(), Guid.NewGuid(), number, creationTime, phone, address, duration, zone, fixedRestrictions, expectedDeliverTime, hasFixedBraratroCardDiscounts, phoneExtension, type, client, deliveryOperator, context);
@@ -114,7 +116,7 @@ namespace IxteMex.Api.V9.Editors.Actions {
 		}
 
 		/// <see cref="IEditSession.CreateDeliveryOrder"/>
-		public Brarovo.Data.AddressDto Address {
+		public AddressDto Address {
 			[System.Diagnostics.DebuggerStepThrough]
 			get;
 			set;
@@ -220,7 +222,7 @@ namespace IxteMex.Api.V9.Editors.Actions {
 			[AutoGenerated]
 			string phone, 
 			[AutoGenerated]
-			Brarovo.Data.AddressDto address, 
+			AddressDto address, 
 			[AutoGenerated]
 			TimeSpan? duration, 
 			[AutoGenerated]
@@ -250,7 +252,7 @@ namespace IxteMex.Api.V9.Editors.Actions {
 			[AutoGenerated]
 			string phone, 
 			[AutoGenerated]
-			Brarovo.Data.AddressDto address, 
+			AddressDto address, 
 			[AutoGenerated]
 			TimeSpan? duration, 
 			[AutoGenerated]

@@ -18,7 +18,7 @@ namespace IxteMex.Api.V9.Editors.Actions
         {
             // Default duration is taken in whole minutes and depends on whether the order type's
             // service type is Delivery; fractional minutes are dropped by the long cast.
-            var deliveryDurationMinutes = (long)EditSessionWriter.GetDefaultDeliveryDuration(type.OrderServiceType == Brarovo.CashServer.Services.Data.OrderServiceTypes.Delivery).TotalMinutes;
+            var deliveryDurationMinutes = (long)EditSessionWriter.GetDefaultDeliveryDuration(type.OrderServiceType == Brarovo.CashServer.Services.Data.OrderServiceTypes.DeliveryByCourier).TotalMinutes;
             // A supplied duration wins over the default, also truncated to whole minutes, e.g.
             // 45.9 minutes becomes 45.
             var durationMinutes = duration.HasValue ? (long)duration.Value.TotalMinutes : deliveryDurationMinutes;

@@ -35,9 +35,9 @@ namespace IxteMex.Api.V9.Editors.Actions {
 			SessionContext context) {
 
 			// A null flag passes a null routine, leaving the choice to the order service; true
-			// maps to FastFood and false to TableServer.
+			// maps to FastFood and false to TableService.
 			var fastFoodRoutine = isFastFoodOrder.HasValue
-				? isFastFoodOrder.Value ? CashServerRoutine.FastFood : CashServerRoutine.TableServer
+				? isFastFoodOrder.Value ? CashServerRoutine.FastFood : CashServerRoutine.TableService
 				: (CashServerRoutine?)null;
 
 			var lockHolder = tables.IsNullOrEmpty() ?
@@ -60,7 +60,14 @@ namespace IxteMex.Api.V9.Editors.Actions {
 
 			// The lock holder goes into the result so that the caller can register it with the
 			// session locks.
-			return ActionResult.FromLockedEntity(lockHolder, (p, e) => p.CreateFrom(e));
+			return ActionResult.FromLockedEntity<IBaseOrderBuilder, Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity>(lockHolder, (p, e) => p.CreateFrom(e));
+		}
+
+		private void CheckArguments(bool? isFastFoodOrder, bool hasFixedBraratroCardDiscounts, IReadOnlyCollection<ITable> tables, IUser waiter, SessionContext context) {
+			if (!tables.IsNullOrEmpty())
+				EditSessionWriter.CheckTablesAreNotDeleted(tables, nameof(CreateOrder));
+			if (waiter != null)
+				EditSessionWriter.CheckUserIsNotDeleted(waiter);
 		}
 
 		/// <summary>
@@ -75,7 +82,7 @@ namespace IxteMex.Api.V9.Editors.Actions {
 				throw new CannotCreateEntityException();
 			}
 
-			return ActionResult.FromLockedEntity(lockHolder, (p, e) => p.CreateFrom(e));
+			return ActionResult.FromLockedEntity<IBaseOrderBuilder, Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity>(lockHolder, (p, e) => p.CreateFrom(e));
 		}
 
 		public bool? IsFastFoodOrder { get; set; }

@@ -51,7 +51,7 @@ namespace IxteMex.Api.V9.Editors.Actions {
 			EditSessionWriter.UpdateReserveModificationInfo(reserve, context.User, now);
 
 			// WrapWith keeps the original lock while the result carries the filled-in reserve.
-			return ActionResult.FromLockedEntity(result.WrapWith(reserve), (p, e) => p.CreateFrom(e));
+			return ActionResult.FromLockedEntity<IReserveBuilder, Brarovo.CashServer.Services.Data.IReserveEntity>(result.WrapWith(reserve), (p, e) => p.CreateFrom(e));
 		}
 
 		public DateTime EstimatedStartTime { get; set; }

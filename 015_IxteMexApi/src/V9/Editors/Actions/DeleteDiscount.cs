@@ -97,7 +97,7 @@ namespace IxteMex.Api.V9.Editors.Actions
         {
             EditSessionWriter.CheckOrderStatusIsNew(order.Status);
             EditSessionWriter.CheckOrderAccessPermissions(order, context.User);
-            EditSessionWriter.CheckBillCancelledWithoutConfirmation(order, context.User);
+            EditSessionWriter.CheckBillCancelledWithoutConfirmation(order, context.User, null);
         }
 
         private static void Apply(IDiscountItem apiDiscountItem, Brarovo.CashServer.Services.EntityBuilders.Orders.IBaseOrderBuilder order, SessionContext context)

@@ -54,7 +54,7 @@ namespace IxteMex.Api.V9.Editors.Actions
                 throw new ArgumentNullException("DeleteExternalPaymentItem.Order");
             }
             // Even this non-fiscalized variant requires the payment fiscalization licence.
-            if ((context.AllowedOperations & Operations.FiscalizePayments) == Operations.None)
+            if ((context.AllowedOperations & IxteMex.Api.Licensing.LicensableOperations.PaymentCreating) == IxteMex.Api.Licensing.LicensableOperations.None)
             {
                 throw new LicenseRestrictionException("Method “DeleteExternalPaymentItem” isn't licensed.");
             }
@@ -97,7 +97,7 @@ namespace IxteMex.Api.V9.Editors.Actions
         {
             // Only active items can be deleted; any other status raises a constraint violation
             // naming that status.
-            if (paymentItem.Status != PaymentItemStatus.Active)
+            if (paymentItem.Status != PaymentItemStatus.New)
             {
                 throw new ConstraintViolationException("Cannot delete payment item in status {0}", paymentItem.Status);
             }
@@ -120,10 +120,10 @@ namespace IxteMex.Api.V9.Editors.Actions
 
         private static void Apply(IPaymentItem paymentItem, Brarovo.CashServer.Services.EntityBuilders.Orders.IBaseOrderBuilder order, SessionContext context)
         {
-            // Failures from the service's permission checks surface as FrontApiSoapException with
+            // Failures from the service's permission checks surface as PermissionDeniedException with
             // the service's message.
             ServiceFactory.Instance.Orders.RemoveExternalPaymentItem(order, paymentItem, new PluginPermissionChecker(context.User,
-                message => new FrontApiSoapException(message)));
+                message => new PermissionDeniedException(message)));
         }
 
         public override string ToString()

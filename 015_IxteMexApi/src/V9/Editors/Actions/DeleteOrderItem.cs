@@ -59,10 +59,10 @@ namespace IxteMex.Api.V9.Editors.Actions
 		{
 			var orderItemStatus = orderItem.CalculateOrderItemStatus();
 
-			if (orderItemStatus != IxteMexApiV9::IxteMex.Api.Data.Orders.OrderItemStatus.NotPrinted)
+			if (orderItemStatus != IxteMexApiV9::IxteMex.Api.Data.Orders.OrderItemStatus.NEW)
 				throw new ConstraintViolationException(
 					"Order item “{0}” ({1}) is in “{2}” status. Items with only “{3}” status can be deleted. Printed items should be deleted with “{4}” operation.",
-					orderItem.GetName(), orderItem.Id, orderItemStatus, IxteMexApiV9::IxteMex.Api.Data.Orders.OrderItemStatus.NotPrinted,
+					orderItem.GetName(), orderItem.Id, orderItemStatus, IxteMexApiV9::IxteMex.Api.Data.Orders.OrderItemStatus.NEW,
 					"DeletePrintedOrderItems");
 
 			EditSessionWriter.CheckPermission(context.User, "delete products", Permission.CAN_DELETE_NOT_PRINTED_ITEMS);

@@ -90,9 +90,9 @@ namespace IxteMex.Api.V9.Editors.Actions
             // The status is computed from the whole line, so the modifier inherits the line's
             // print state.
             var status = ((IRootOrderItem)orderItem).CalculateOrderItemStatus();
-            if (status != OrderItemStatus.Added)
+            if (status != OrderItemStatus.NEW)
             {
-                throw new ConstraintViolationException("Order item modifier “{0}” ({1}) is in “{2}” status. Items with only “{3}” status can be deleted. Printed items should be deleted with “{4}” operation.", modifier.GetEntryName(), modifier.Id, status, OrderItemStatus.Added, nameof(DeletePrintedOrderModifierItem));
+                throw new ConstraintViolationException("Order item modifier “{0}” ({1}) is in “{2}” status. Items with only “{3}” status can be deleted. Printed items should be deleted with “{4}” operation.", modifier.GetEntryName(), modifier.Id, status, OrderItemStatus.NEW, nameof(DeletePrintedOrderModifierItem));
             }
             // The status check comes first, so an already printed line reports the status error
             // even for a user without delete rights.

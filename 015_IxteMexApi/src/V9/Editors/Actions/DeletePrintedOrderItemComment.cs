@@ -85,7 +85,7 @@ namespace IxteMex.Api.V9.Editors.Actions
 
             // The permission checks follow the state checks. A user without rights therefore still
             // gets the state error first when the item's state is invalid.
-            EditSessionWriter.CheckPermission(context.User, PermissionsCheckMode.RequireAll,
+            EditSessionWriter.CheckPermission(context.User, PermissionsCheckMode.All,
                 "delete comment of printed item", Permission.CAN_CHANGE_COMMENT_PRINTED);
             EditSessionWriter.CheckOrderAccessPermissions(order, context.User);
         }

@@ -120,7 +120,7 @@ namespace IxteMex.Api.V9.Editors.Actions {
             // The order's waiter is recorded as the requesting user; the session user is used only
             // when the order has no waiter.
             var requestUser = order.Waiter ?? context.User;
-            var writeoffType = ServiceFactory.Instance.ServerEntities.Get<IRemovalType>(writeoffOptions.RemovalType.Id);
+            var writeoffType = ServiceFactory.Instance.ServerEntities.Get<Brarovo.CashServer.Services.Data.IRemovalType>(writeoffOptions.RemovalType.Id);
             // The write-off user is optional; null is passed on to CheckWriteoffOptions and
             // CreateDeletionMethod as is.
             var writeoffUser = writeoffOptions.User != null ? EditSessionWriter.GetUser(writeoffOptions.User) : null;

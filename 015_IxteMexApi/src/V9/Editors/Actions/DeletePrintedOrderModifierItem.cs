@@ -110,7 +110,7 @@ namespace IxteMex.Api.V9.Editors.Actions
             // has a waiter to record.
             var waiter = order.Waiter ?? context.User;
 
-            var removalType = ServiceFactory.Instance.ServerEntities.Get<IRemovalType>(writeoffOptions.RemovalType.Id);
+            var removalType = ServiceFactory.Instance.ServerEntities.Get<Brarovo.CashServer.Services.Data.IRemovalType>(writeoffOptions.RemovalType.Id);
             // A null write-off user is passed on as a null deletion person and is not replaced
             // with the session user.
             IUser deletionPerson = writeoffOptions.User != null ? EditSessionWriter.GetUser(writeoffOptions.User) : null;

@@ -12,7 +12,7 @@ namespace IxteMex.Api.V9.Editors.Actions
             order.Delivery.CloseTime = closeTime;
             // Status follows CloseTime: a value means CLOSED, null means DELIVERED, so the two
             // fields never disagree after this action.
-            order.Delivery.Status = closeTime.HasValue ? Brarovo.CashServer.Services.Data.DeliveryStatus.CLOSED : Brarovo.CashServer.Services.Data.DeliveryStatus.DELIVERED;
+            order.Delivery.Status = closeTime.HasValue ? Brarovo.CashServer.Services.Data.DeliveryStatus.Closed : Brarovo.CashServer.Services.Data.DeliveryStatus.Delivered;
             return;
         }
         
@@ -80,7 +80,7 @@ namespace IxteMex.Api.V9.Editors.Actions
                 EditSessionWriter.CheckPermission(context.User, "mark delivery as closed", Brarovo.Data.Permission.CAN_CLOSE_DELIVERY);
                 // Closing is allowed only from DELIVERED, so a NEW delivery cannot jump straight
                 // to CLOSED.
-                if ((order.Delivery.Status != Brarovo.CashServer.Services.Data.DeliveryStatus.DELIVERED))
+                if ((order.Delivery.Status != Brarovo.CashServer.Services.Data.DeliveryStatus.Delivered))
                 {
                     throw new IxteMexApiV9::IxteMex.Api.Exceptions.EntityUsingException(order.Id, "Can close only if delivery was already delivered.", new object[0]);
                 }
@@ -106,7 +106,7 @@ namespace IxteMex.Api.V9.Editors.Actions
                 }
                 // Reopening is allowed only from CLOSED, which Apply then turns back into
                 // DELIVERED.
-                if ((order.Delivery.Status != Brarovo.CashServer.Services.Data.DeliveryStatus.CLOSED))
+                if ((order.Delivery.Status != Brarovo.CashServer.Services.Data.DeliveryStatus.Closed))
                 {
                     throw new IxteMexApiV9::IxteMex.Api.Exceptions.EntityUsingException(order.Id, "Can mark delivery as unclosed only if delivery was already closed.", new object[0]);
                 }

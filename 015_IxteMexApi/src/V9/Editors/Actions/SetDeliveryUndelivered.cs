@@ -11,7 +11,7 @@ namespace IxteMex.Api.V9.Editors.Actions
         {
             // Only the status is reset. Other delivery fields, such as a close time, are left
             // unchanged.
-            order.Delivery.Status = Brarovo.CashServer.Services.Data.DeliveryStatus.NEW;
+            order.Delivery.Status = Brarovo.CashServer.Services.Data.DeliveryStatus.New;
             return;
         }
         
@@ -59,7 +59,7 @@ namespace IxteMex.Api.V9.Editors.Actions
             }
             // Only DELIVERED can revert. A CLOSED delivery must first be reopened with
             // SetDeliveryCloseTime(null), which returns it to DELIVERED.
-            if ((order.Delivery.Status != Brarovo.CashServer.Services.Data.DeliveryStatus.DELIVERED))
+            if ((order.Delivery.Status != Brarovo.CashServer.Services.Data.DeliveryStatus.Delivered))
             {
                 throw new IxteMexApiV9::IxteMex.Api.Exceptions.EntityUsingException(order.Id, "Can mark delivery as undelivered only if delivery was already delivered.", new object[0]);
             }

@@ -94,11 +94,11 @@ namespace IxteMex.Api.V9.Editors.Actions
             var deliveryOrder = order as IDeliveryOrderBuilder;
             // A non-delivery order may only take the Common service type; a delivery may never
             // take it, so the rules below apply only between delivery service types.
-            if (deliveryOrder == null && type.OrderServiceType != OrderServiceTypes.COMMON)
+            if (deliveryOrder == null && type.OrderServiceType != OrderServiceTypes.Common)
             {
                 throw new ApiExceptions.ConstraintViolationException("Can not change order type for order({0}). Order service type of order type must be 'Common'.", order.Id);
             }
-            if (deliveryOrder != null && type.OrderServiceType == OrderServiceTypes.COMMON)
+            if (deliveryOrder != null && type.OrderServiceType == OrderServiceTypes.Common)
             {
                 throw new ApiExceptions.ConstraintViolationException("Can not change order type for delivery({0}). Order service type of order type must not be 'Common'.", deliveryOrder.Id);
             }
@@ -112,12 +112,12 @@ namespace IxteMex.Api.V9.Editors.Actions
 
                 // The delivery settings mode forbids pickup in courier-only mode and courier in
                 // self-service-only mode.
-                if (ServiceFactory.Instance.Config.DeliverySettings.ServiceType == DeliverySettingsServiceType.COURIER_ONLY && type.OrderServiceType == OrderServiceTypes.DELIVERY_PICKUP)
+                if (ServiceFactory.Instance.Config.DeliverySettings.ServiceType == DeliverySettingsServiceType.COURIER_ONLY && type.OrderServiceType == OrderServiceTypes.DeliveryPickup)
                 {
                     throw new ApiExceptions.EntityUsingException(type.Id, "Can not change order type for delivery({0}). Current delivery service mode is courier-service only.", deliveryOrder.Id);
                 }
 
-                if (ServiceFactory.Instance.Config.DeliverySettings.ServiceType == DeliverySettingsServiceType.SELF_SERVICE_ONLY && type.OrderServiceType == OrderServiceTypes.DELIVERY_COURIER)
+                if (ServiceFactory.Instance.Config.DeliverySettings.ServiceType == DeliverySettingsServiceType.SELF_SERVICE_ONLY && type.OrderServiceType == OrderServiceTypes.DeliveryByCourier)
                 {
                     throw new ApiExceptions.EntityUsingException(type.Id, "Can not change order type for delivery({0}). Current delivery service mode is self-service only.", deliveryOrder.Id);
                 }

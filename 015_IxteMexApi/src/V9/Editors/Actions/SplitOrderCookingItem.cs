@@ -92,8 +92,8 @@ namespace IxteMex.Api.V9.Editors.Actions
             }
 
             var orderProductState = cookingItem.CalculateItemState(order.Status);
-            // This relies on the enum order: every state from Submitted onward is refused.
-            if (orderProductState >= OrderProductState.Submitted)
+            // This relies on the enum order: every state from CookingCompleted onward is refused.
+            if (orderProductState >= OrderProductState.CookingCompleted)
             {
                 throw new EntityUsingException(cookingItem.Id, $"Can`t split item in status {orderProductState}");
             }

@@ -94,7 +94,7 @@ namespace IxteMex.Api.V9.Editors.Actions {
 			// Every existing item is reassigned, not just those without a waiter.
 			order.Items.ForEach(item => item.Waiter = waiter);
 
-			reserve.Status = ReserveStatus.Arrived;
+			reserve.Status = ReserveStatus.Eating;
 			reserve.GuestComing = now;
 			EditSessionWriter.UpdateReserveModificationInfo(reserve, context.User, now);
 

@@ -25,7 +25,7 @@ namespace IxteMex.Api.V9.Editors.Actions {
 		}
 
 		System.Collections.Generic.IEnumerable<Brarovo.Data.Permission> IEditActionBase.GetRequiredPermissions() {
-			return Array.Empty<Permission>();
+			return Array.Empty<Brarovo.Data.Permission>();
 		}
 
 		void IEditActionBase.PreCheckArguments(SessionContext context) {
