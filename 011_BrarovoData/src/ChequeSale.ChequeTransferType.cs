@@ -71,6 +71,11 @@ namespace Brarovo.Data
             CorrespondentWriteOff = 32,
             CorrespondentPrepayment = 33,
             CorrespondentAcquisition = 34,
+            // The agent kinds of a line that API V8 plug-ins name (its ChequeTransferType) and no member above stands for.
+            BankingAgent = 35,
+            Cashier = 36,
+            PaymentAgent = 37,
+            Other = 38,
         }
     }
 }

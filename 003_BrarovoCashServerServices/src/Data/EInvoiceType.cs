@@ -19,5 +19,9 @@ namespace Brarovo.CashServer.Services.Data
 		UA = 8,
 		TR = 9,
 		PL = 10,
+		// The e-invoice states that API V8 plug-ins name (its EInvoiceType) and no member above stands for.
+		ENotConnected = 11,
+		ESent = 12,
+		EReceived = 13,
 	}
 }

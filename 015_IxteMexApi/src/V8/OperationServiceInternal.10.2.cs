@@ -133,7 +133,7 @@ namespace IxteMex.Api.V8
                 Log.DebugFormat("Plugin “{0}” is calling GetHostTerminalCafeSessionCashSum operation", plugin.Name);
                 // The sum is computed from the resolved source, not from the proxy object the
                 // plugin passed in.
-                return this.GetHostTerminalCafeSessionCashSum(newSource);
+                return GetHostTerminalCafeSessionCashSum(newSource);
             }
         }
 
@@ -359,7 +359,7 @@ namespace IxteMex.Api.V8
             
             // The plugin's printer reference is turned into the host queue before the scope is
             // entered. An unknown reference fails without recording a metric.
-            var printerInfo = this.GetPrinterQueueRefSource(printer);
+            var printerInfo = GetPrinterQueueRefSource(printer);
 
             using (PreventDisposing())
             {
@@ -375,7 +375,7 @@ namespace IxteMex.Api.V8
                 Log.DebugFormat("Plugin “{0}” is calling Print operation", this.plugin.Name);
                 // When checkIsCompleted is true, the call waits for printing to finish. The result
                 // is false when printing was redirected to a plugin rather than done here.
-                return this.PrinterService.Print(printerInfo, document, checkIsCompleted);    
+                return PrinterService.Print(printerInfo, document, checkIsCompleted);    
             }
         }
 
@@ -432,7 +432,7 @@ namespace IxteMex.Api.V8
 
             // The cash drawer is opened through a printer. The printer reference must resolve to a
             // host queue first.
-            var printerInfo = this.GetPrinterQueueRefSource(printer);
+            var printerInfo = GetPrinterQueueRefSource(printer);
             using (PreventDisposing())
             {
                 BrarovoMetrics.RecordWithTags(
@@ -445,7 +445,7 @@ namespace IxteMex.Api.V8
                     });
 
                 Log.DebugFormat("Plugin “{0}” is calling OpenCashDrawer operation", this.plugin.Name);
-                this.PrinterService.OpenCashDrawer(printerInfo);
+                PrinterService.OpenCashDrawer(printerInfo);
             }
         }
 
@@ -526,7 +526,7 @@ namespace IxteMex.Api.V8
                     });
 
                 Log.DebugFormat("Plugin “{0}” is calling FormatDocumentOnPrintingDevice operation", this.plugin.Name);
-                return this.PrinterService.FormatDocumentOnPrintingDevice(printingDeviceInfoSource, documentMarkup);
+                return PrinterService.FormatDocumentOnPrintingDevice(printingDeviceInfoSource, documentMarkup);
             }
         }
       
@@ -820,7 +820,7 @@ namespace IxteMex.Api.V8
 
                 // The projected session can be null when the register has no open session, as the
                 // Try prefix implies.
-                return new Projector().CreateFrom(this.GetCafeSessionByCashRegister(cashRegisterSource));
+                return new Projector().CreateFrom(GetCafeSessionByCashRegister(cashRegisterSource));
             }
         }
         
@@ -851,7 +851,7 @@ namespace IxteMex.Api.V8
 
                 // The payment type is resolved to its host source, and the key is looked up from
                 // that source.
-                return this.GetPaymentSystemKey(paymentTypeSource);
+                return GetPaymentSystemKey(paymentTypeSource);
             }
         }
 

@@ -23,6 +23,7 @@ using Brarovo.Telemetry;
 using IxteMex.Api.V8.Data;
 using IxteMexApiV8::IxteMex.Api.Data.PreliminaryOrders;
 
+using IxteMex.Api.V8.Helpers;
 namespace IxteMex.Api.V8
 {
 	using IxteMexApiV8::IxteMex.Api;
@@ -55,7 +56,7 @@ namespace IxteMex.Api.V8
 			// The null check comes before the license check, so a null processor is reported as
 			// ArgumentNullException even to an unlicensed plugin. Of the registration methods
 			// here, only RegisterPaymentSystem tests AllowedOperations.
-			if ((plugin.AllowedOperations & OperationServiceAllowedOperations.RegisterPaymentSystem) == 0)
+			if ((plugin.AllowedOperations & IxteMex.Api.Licensing.LicensableOperations.PaymentProcessing) == 0)
 			{
 				throw new LicenseRestrictionException("Method “RegisterPaymentSystem” isn't licensed.");
 			}
@@ -216,7 +217,7 @@ namespace IxteMex.Api.V8
 						{"Plugin.version", plugin.Version}});
 				Log.DebugFormat("Plugin “{0}” is calling RegisterExternalCourierServicesProvider operation", plugin.Name);
 
-				var disposeProvider = RegisterExternalCourierServicesProvider(providerId, getServicesCallback);
+				var disposeProvider = RegisterExternalCourierServicesProvider(providerId, getServicesCallback.InvokeRemotable());
 				plugin.AddResource(disposeProvider);
 
 				var remotableDisposable = new RemotableDisposable(disposeProvider);
@@ -250,7 +251,7 @@ namespace IxteMex.Api.V8
 						{"Plugin.version", plugin.Version}});
 				Log.DebugFormat("Plugin “{0}” is calling RegisterExternalAddressSearchProvider operation", plugin.Name);
 
-				var disposeProvider = RegisterExternalAddressSearchProvider(getAddressesCallback);
+				var disposeProvider = RegisterExternalAddressSearchProvider(getAddressesCallback.InvokeRemotable());
 				plugin.AddResource(disposeProvider);
 
 				var remotableDisposable = new RemotableDisposable(disposeProvider);
@@ -281,7 +282,7 @@ namespace IxteMex.Api.V8
 						{"Plugin.version", plugin.Version}});
 				Log.DebugFormat("Plugin “{0}” is calling RegisterExternalCompanyInfoSearchProvider operation", plugin.Name);
 
-				var disposeProvider = RegisterExternalCompanyInfoSearchProvider(getCompanyInfoCallback);
+				var disposeProvider = RegisterExternalCompanyInfoSearchProvider(getCompanyInfoCallback.InvokeRemotable());
 				plugin.AddResource(disposeProvider);
 
 				var remotableDisposable = new RemotableDisposable(disposeProvider);

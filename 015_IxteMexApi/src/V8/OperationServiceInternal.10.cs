@@ -273,7 +273,7 @@ namespace IxteMex.Api.V8 {
                 resultProductIds.AddRange(commonModifierProductIds);
                 return Services.AllergenGroup.GetAllergenGroupsForProducts(resultProductIds.Distinct().ToArray());
             }
-            return Array.Empty<IAllergenGroup>();
+            return Array.Empty<Brarovo.CashServer.Services.Data.IAllergenGroup>();
         }
 
         private static IEnumerable<Brarovo.CashServer.Services.Data.IAllergenGroup> GetAllergenGroupsByProductIds(Guid[] productIds) {

@@ -471,7 +471,7 @@ namespace IxteMex.Api.V8
             // The licence check comes after the null checks and before the extension-point check.
             // An unlicensed plugin gets LicenseRestrictionException even when it calls from a
             // notification handler.
-            if (!plugin.AllowedOperations.IsLicensed(LicensedOperations.PayOrder))
+            if ((plugin.AllowedOperations & IxteMex.Api.Licensing.LicensableOperations.PaymentExecuting) == 0)
                 throw new LicenseRestrictionException("Method “ProcessPrepay” isn't licensed.");
             // Prepayment changes the order's payments, so it is only allowed through the default
             // operation service.

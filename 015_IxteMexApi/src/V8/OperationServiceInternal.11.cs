@@ -51,6 +51,7 @@ using VatInvoiceOrderItem = IxteMexApiV8::IxteMex.Api.UI.VatInvoiceOrderItem;
 namespace IxteMex.Api.V8
 {
     using IxteMexApiV8::IxteMex.Api;
+    using IReceiptPrinter = IxteMexApiV8::IxteMex.Api.Extensions.IReceiptPrinter;
 	/// <summary>
 	/// <see cref="IOperationService"/> SDK implementation
 	/// </summary>
@@ -90,7 +91,7 @@ namespace IxteMex.Api.V8
 				// The full sum is computed inside the try so that a server failure here is mapped
 				// the same way as a failure of the send itself.
 				var fullSum = Services.Orders.GetFullSum(deliveryOrder);
-				var result = ServiceClientFactory.SmsSendingService.SendSms(
+				var result = Brarovo.Data.ServiceClientFactory.SmsSendingService.SendSms(
 					new Brarovo.Data.SmsSendingRequest(
 					message,
 					phone,
@@ -247,7 +248,7 @@ namespace IxteMex.Api.V8
 				isEnabled,
 				(x, d, changeMessage) => {
 					using(var viewManager = new PluginViewManager(changeMessage, true)) {
-						callback((new Projector().CreateFrom(x.order, x.selectedPaymentMethod), this, viewManager, d));
+						callback((new Projector().CreateFrom(x.order), this, viewManager, d));
 						if(viewManager.ScreenToNavigateAfterOperation != null) {
 							Log.Debug($"Trying to navigate to {viewManager.ScreenToNavigateAfterOperation.ToLogString()}");
 						}
@@ -284,11 +285,11 @@ namespace IxteMex.Api.V8
 					// The order may arrive either as a finished entity or as a builder; a builder
 					// is turned into a base order first so the projector gets one shape.
 					var x1 = (x.order as IBaseOrderEntity) ?? ((IBaseOrderBuilder)x.order).ToBaseOrder();
-					var value = new Projector().CreateFrom(x1, x.prices, x.taxes, x.initialDiscountItems, x.resultDiscountItems);
+					var value = new Projector().CreateFrom(x1, x.orderPrices, x.orderTaxes, x.appliedDiscountItems, x.appliedDiscountItemsItems);
 					// A throwing plugin handler must not break the order total: the failure is
 					// logged and an empty result is returned.
 					try {
-						return handler(value);
+						return Maybe<decimal>.Return(handler(value));
 					} catch(Exception e) {
 						Log.Warn($"Custom rounding handler provided by plugin “{plugin.Name}” thrown an exception for order #{x1.Number} ({x1.Id}): {e}");
 						return Maybe<decimal>.Empty;
@@ -332,9 +333,9 @@ namespace IxteMex.Api.V8
 				// by the plugin can be checked against this order while they are converted back.
 				var orderGuests = ((IBaseOrder) x.order).Guests.Select(g => g.Id).ToHashSetImplicit(GuidComparer.Default);
 				try {
-					return handler((order, x.paymentMethodId, x.paymentSplitMode.ToApiPaymentSplitMode(),
-						x.items,
-						x.sortedItems.Select(y => y.ConvertToApi()).ToList()))?.Select(i => i.ConvertFromApi(orderGuests.Contains)).ToList();
+					return handler((order, x.chequeId, x.paymentSplitMode.ToApiPaymentSplitMode(),
+						x.chequeSummas,
+						x.orderItems.Select(y => y.ConvertToApi()).ToList()))?.Select(i => i.ConvertFromApi(orderGuests.Contains)).ToList();
 				} catch(Exception ex) {
 					Log.Warn($"BuildEInvoiceOrderItemsHandler provided by plugin “{plugin.Name}” thrown an exception for order #{x.order.Number} ({x.order.Id}): {ex}");
 					return null;
@@ -353,11 +354,11 @@ namespace IxteMex.Api.V8
 		private static IProduct GetProductByBarcode(string barcode, bool includeDeleted) =>
 			includeDeleted
 				? Services.ServerEntities
-					.GetAll<IProduct>(p => p.Barcodes?.Select(b => b.Value)
+					.GetAll<IProduct>(p => p.Barcodes?.Select(b => b.First)
 											.Contains(barcode, StringComparer.OrdinalIgnoreCase) ?? false)
 					.FirstOrDefault()
 				: Services.ServerEntities
-					.GetAllNotDeleted<IProduct>(p => p.Barcodes?.Select(b => b.Value)
+					.GetAllNotDeleted<IProduct>(p => p.Barcodes?.Select(b => b.First)
 											.Contains(barcode, StringComparer.OrdinalIgnoreCase) ?? false)
 					.FirstOrDefault();
 
@@ -411,7 +412,7 @@ namespace IxteMex.Api.V8
 				CheckLock(lockToken);
 
 				var deliveryOrderBuilder = deliveryOrder.CreateBuilder();
-				Services.ServiceFactory.Instance.Deliveries.SetRideStatusAndMarkDeliveryIfProblem(
+				Services.Deliveries.SetRideStatusAndMarkDeliveryIfProblem(
 					deliveryOrderBuilder,
 					newServerStatus,
 					newStatusDetails);
@@ -430,7 +431,7 @@ namespace IxteMex.Api.V8
 				// The ride-finished event is fired before Save, on the builder, so handlers see
 				// the delivered state that is about to be stored.
 				if(newStatus == RideStatus.Delivered) {
-					Services.ServiceFactory.Instance.FrontEvents.FireDeliveryRideFinished(
+					Services.FrontEvents.FireDeliveryRideFinished(
 						deliveryOrderBuilder, authUser, deliveryOrderBuilder.Delivery.GetCustomer());
 				}
 
@@ -474,7 +475,7 @@ namespace IxteMex.Api.V8
 			var newServiceData = new ExternalCourierServiceData(
 				new Brarovo.CashServer.Services.Data.Deliveries.ExternalCourierService(service.Id, service.Name, null, null, true),
 				newCourier);
-			Services.ServiceFactory.Instance.Deliveries.SetExternalCourierServiceData(orderBuilder, newServiceData, authUser);
+			Services.Deliveries.SetExternalCourierServiceData(orderBuilder, newServiceData, authUser);
 
 			Log.Debug($"ECS courier data of a ride with id = '{currentRide.Id}' of a delivery order #'{orderBuilder.Number} {orderBuilder.Id}' "
 				+ $"changed by plugin '{plugin.Name}'. Name: from '{currentCourier?.Name}' to '{newCourier?.Name}', phone: from '{currentCourier?.Phone}' to '{newCourier?.Phone}', "

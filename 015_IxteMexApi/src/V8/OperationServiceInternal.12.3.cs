@@ -20,6 +20,7 @@ using ICashRegister = Brarovo.CashServer.Services.Data.ICashRegister;
 using IPrintingDevice = Brarovo.CashServer.Services.Data.IPrintingDevice;
 using Projector = IxteMex.Api.V8.Data.Projector;
 
+using IxteMex.Api.V8.Helpers;
 namespace IxteMex.Api.V8
 {
     using IxteMexApiV8::IxteMex.Api;
@@ -312,7 +313,7 @@ namespace IxteMex.Api.V8
                     ["Plugin.version"] = plugin.Version
                 });
                 Log.DebugFormat("Plugin “{0}” is calling RegisterExternalOperation operation", plugin.Name);
-                var result = RegisterExternalOperation(serviceName, operationName, callback);
+                var result = RegisterExternalOperation(serviceName, operationName, callback.InvokeRemotable());
                 // The registration is handed to the plugin as a resource before the wrapper is
                 // returned. This ties its lifetime to the plugin as well as to the caller's
                 // handle.
@@ -438,8 +439,34 @@ namespace IxteMex.Api.V8
                     ["Plugin.version"] = plugin.Version
                 });
                 Log.DebugFormat("Plugin “{0}” is calling ExecuteContinuousOperation operation", plugin.Name);
-                ExecuteContinuousOperation(continuousOperation);
+                ExecuteContinuousOperation(continuousOperation.Invoke);
                 Log.Trace($"End method ExecuteContinuousOperation from plugin “{plugin.Name}” ({log})");
+            }
+        }
+
+        /// <summary>
+        /// As V10's: the callback runs on a continuous service of this plugin, extension point and
+        /// locked-objects token, whose locks outlive each single call until that service is disposed.
+        /// </summary>
+        private void ExecuteContinuousOperation(Action<IOperationService> continuousOperation)
+        {
+            if (continuousLocks != null)
+                throw new InvalidOperationException(
+                    "Cannot execute nested continuous operation inside current continuous operation. Use PluginContext.Operations to execute unrelated continuous operations.");
+
+            try
+            {
+                using (var serviceContext = new OperationServiceInternal(plugin, extensionPoint, lockedObjectsToken, true))
+                {
+                    Log.Debug($"Begin calling “{plugin.Name}” plugin's continuousOperation callback");
+                    continuousOperation(serviceContext);
+                    Log.Debug($"End calling “{plugin.Name}” plugin's continuousOperation callback");
+                }
+            }
+            catch (Exception ex)
+            {
+                Log.Error($"Exception on executing continuous operation for plugin {plugin.Name}", ex);
+                throw;
             }
         }
 

@@ -23,6 +23,7 @@ using KitchenOrderDto = IxteMexApiV8::IxteMex.Api.Data.Kitchen.KitchenOrderDto;
 using Brarovo.CashServer.Services.Extensions;
 using Brarovo.Telemetry;
 
+using IxteMex.Api.V8.Helpers;
 namespace IxteMex.Api.V8
 {
     using IxteMexApiV8::IxteMex.Api;
@@ -206,7 +207,7 @@ namespace IxteMex.Api.V8
                     { "Plugin.version", plugin.Version } 
                 });    
                 Log.DebugFormat("Plugin “{0}” is calling TryEditCurrentOrder operation", plugin.Name);
-                TryEditCurrentOrder(callback);
+                TryEditCurrentOrder(callback.InvokeRemotable());
                 Log.Trace(string.Format(
                     "End method TryEditCurrentOrder from plugin “{0}” ({1})",
                     plugin.Name,
@@ -240,7 +241,7 @@ namespace IxteMex.Api.V8
                     { "Plugin.version", plugin.Version } 
                 });    
                 Log.DebugFormat("Plugin “{0}” is calling TryEditCurrentPaymentScreen operation", plugin.Name);
-                TryEditCurrentPaymentScreen(callback);
+                TryEditCurrentPaymentScreen(callback.InvokeRemotable());
                 Log.Trace(string.Format(
                     "End method TryEditCurrentPaymentScreen from plugin “{0}” ({1})",
                     plugin.Name,
@@ -270,7 +271,7 @@ namespace IxteMex.Api.V8
                     { "Plugin.version", plugin.Version } 
                 });    
                 Log.DebugFormat("Plugin “{0}” is calling TryExecuteUiOperation operation", plugin.Name);
-                TryExecuteUiOperation(callback);
+                TryExecuteUiOperation(callback.InvokeRemotable());
                 Log.Trace(string.Format(
                     "End method TryExecuteUiOperation from plugin “{0}” ({1})",
                     plugin.Name,
@@ -587,7 +588,7 @@ namespace IxteMex.Api.V8
                     { "Plugin.name", plugin.Name }, 
                     { "Plugin.version", plugin.Version } 
                 });    
-                var result = AddButtonToPluginsMenu(caption, callback);
+                var result = AddButtonToPluginsMenu(caption, callback.InvokeRemotable());
                 // The menu entry is registered with the plugin before it is wrapped, so it stays
                 // in the plugin's resource list even if the plugin never disposes the handle it
                 // gets back.

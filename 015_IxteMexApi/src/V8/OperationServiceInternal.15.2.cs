@@ -18,6 +18,7 @@ using IxteMex.Api.V8.Data;
 using Brarovo.Telemetry;
 using IProduct = IxteMexApiV8::IxteMex.Api.Data.Assortment.IProduct;
 
+using IxteMex.Api.V8.Helpers;
 namespace IxteMex.Api.V8 {
 	using IxteMexApiV8::IxteMex.Api;
 	/// <summary>
@@ -63,7 +64,7 @@ namespace IxteMex.Api.V8 {
 				});
 				// This goes to the non-interface overload of the same name in this partial class.
 				// The explicit interface method adds only tracing, checks and metrics.
-				IDisposable resource = AddButtonToClosedOrderScreen(caption, callback, iconGeometry);
+				IDisposable resource = AddButtonToClosedOrderScreen(caption, callback.InvokeRemotable(), iconGeometry);
 				// The resource is handed to the plugin before it is wrapped. If AddResource
 				// throws, no wrapper reaches the caller.
 				plugin.AddResource( resource );
@@ -102,7 +103,7 @@ namespace IxteMex.Api.V8 {
 				});
 				// The callback receives only the order id, not an IOrder as the closed-order
 				// button does.
-				IDisposable resource = AddButtonToProductsReturnScreen(caption, callback);
+				IDisposable resource = AddButtonToProductsReturnScreen(caption, callback.InvokeRemotable());
 				plugin.AddResource(resource);
 				var remotableDisposable = new RemotableDisposable(resource);
 				Log.Trace($"End method AddButtonToProductsReturnScreen from plugin “{plugin.Name}” with {remotableDisposable} ({guid})");
@@ -138,7 +139,7 @@ namespace IxteMex.Api.V8 {
 				});
 				// The callback tuple here carries the order, this operation service and the view
 				// manager.
-				IDisposable resource = AddButtonToOrderEditScreen(caption, callback, iconGeometry);
+				IDisposable resource = AddButtonToOrderEditScreen(caption, callback.InvokeRemotable(), iconGeometry);
 				plugin.AddResource(resource);
 				var remotableDisposable = new RemotableDisposable( resource );
 				Log.Trace($"End method AddButtonToOrderEditScreen from plugin “{plugin.Name}” with {remotableDisposable} ({guid})");
@@ -187,7 +188,7 @@ namespace IxteMex.Api.V8 {
 				});
 				// The inner call returns the id and the resource together. Only the resource is
 				// registered with the plugin and wrapped.
-				var (buttonId, resource) = AddButtonToPaymentScreen(caption, isChecked, isEnabled, callback, iconGeometry);
+				var (buttonId, resource) = AddButtonToPaymentScreen(caption, isChecked, isEnabled, callback.InvokeRemotable(), iconGeometry);
 				plugin.AddResource(resource);
 				// The tuple holds the raw buttonId and the wrapped resource. The End trace prints
 				// both through the tuple's ToString.
@@ -290,7 +291,7 @@ namespace IxteMex.Api.V8 {
 				});
 				Log.DebugFormat("Plugin “{0}” is calling RegisterCustomRoundingHandler operation", plugin.Name );
 				// The callback returns a decimal computed from the order.
-				var resource = RegisterCustomRoundingHandler(callback);
+				var resource = RegisterCustomRoundingHandler(callback.InvokeRemotable());
 #pragma warning restore 612
 				plugin.AddResource( resource );
 				var remotableDisposable = new RemotableDisposable( resource );
@@ -322,7 +323,7 @@ namespace IxteMex.Api.V8 {
 					{"Plugin.version", plugin.Version}
 				});
 				Log.DebugFormat("Plugin “{0}” is calling RegisterBeforePrintDocumentHandler operation", plugin.Name);
-				var resource = RegisterBeforePrintDocumentHandler(callback);
+				var resource = RegisterBeforePrintDocumentHandler(callback.InvokeRemotable());
 				plugin.AddResource(resource);
 				var remotableDisposable = new RemotableDisposable(resource);
 				Log.Trace($"End method RegisterBeforePrintDocumentHandler from plugin “{plugin.Name}” with {remotableDisposable} ({guid})");

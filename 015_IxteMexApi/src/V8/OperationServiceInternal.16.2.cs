@@ -167,7 +167,7 @@ namespace IxteMex.Api.V8 {
             if (tabName == null) throw new ArgumentNullException(nameof(tabName));
             var orderSrc = GetKitchenOrderSource(order);
             using (PreventDisposing()) {
-                BrarovoMetrics.RecordWithTags(nameof(AddOrUpdateExternalKitchenOrderTab), new Dictionary<string, object> {
+                BrarovoMetrics.RecordWithTags(nameof(IOperationServiceInternal.AddOrUpdateExternalKitchenOrderTab), new Dictionary<string, object> {
                     {"ApiVersion", "V8"}, {"Plugin.name", plugin.Name}, {"Plugin.version", plugin.Version}
                 });
                 Log.DebugFormat("Plugin “{0}” is calling AddOrUpdateExternalKitchenOrderTab operation", plugin.Name);
@@ -186,7 +186,7 @@ namespace IxteMex.Api.V8 {
             if (order == null) throw new ArgumentNullException(nameof(order));
             var orderSrc = GetKitchenOrderSource(order);
             using (PreventDisposing()) {
-                BrarovoMetrics.RecordWithTags(nameof(DeleteExternalKitchenOrderTab), new Dictionary<string, object> {
+                BrarovoMetrics.RecordWithTags(nameof(IOperationServiceInternal.DeleteExternalKitchenOrderTab), new Dictionary<string, object> {
                     {"ApiVersion", "V8"}, {"Plugin.name", plugin.Name}, {"Plugin.version", plugin.Version}
                 });
                 Log.DebugFormat("Plugin “{0}” is calling DeleteExternalKitchenOrderTab operation", plugin.Name);

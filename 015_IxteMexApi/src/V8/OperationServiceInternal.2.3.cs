@@ -91,7 +91,7 @@ namespace IxteMex.Api.V8
 
             // A payment system already present with this key is reused only if it is external. A
             // non-external one with the same key blocks registration.
-            var paymentSystem = Services.ServerEntities.GetAllNotDeleted<IPaymentSystem>().FirstOrDefault(p => p.Key == key);
+            var paymentSystem = Services.ServerEntities.GetAllNotDeleted<IPaymentSystem>().FirstOrDefault(p => p.Name == key);
             if (paymentSystem != null)
             {
                 if (!paymentSystem.IsExternal)
@@ -124,14 +124,14 @@ namespace IxteMex.Api.V8
             return ServiceProviderFactory.Integrations.RegisterExternalCourierServicesProvider(
                 providerId,
                 () => getServicesCallback().Select(pair => (pair.Key, pair.Value, true, Array.Empty<byte>(), "")).ToList(),
-                (point, serviceId, _) => new DeliveryOfferChooserDialogResult(ChooserDialogResult.NotAvailable),
+                (point, serviceId, _) => new DeliveryOfferChooserDialogResult(ChooserDialogResult.Closed, default(string)),
                 () => new InvalidOperationException($"Courier services provider {providerId} already registered"));
         }
 
         private IDisposable RegisterExternalAddressSearchProvider(Func<string, (string Key, string Value, string FlatNumber, string Street, decimal Latitude, decimal Longitude, string City, string RegionName, string DistrictName, string LocalityName, string AreaName)[]> getAddressesCallback)
         {
             return ServiceProviderFactory.Integrations.RegisterExternalAddressSearchProvider(
-                searchString => getAddressesCallback(searchString).Select(r => (r.Key, r.Value, r.FlatNumber, r.Street, r.Latitude, r.Longitude, r.City, r.RegionName, r.DistrictName, r.LocalityName, r.AreaName, (string)null, (string)null, default(int?))).ToList(),
+                searchString => getAddressesCallback(searchString).Select(r => (r.Key, r.Value, r.FlatNumber, r.Street, r.Latitude, r.Longitude, r.City, (r.RegionName, r.DistrictName, r.LocalityName, r.AreaName, (string)null, (string)null, default(int?)))).ToList(),
                 plugin.Name);
         }
 
@@ -152,13 +152,13 @@ namespace IxteMex.Api.V8
             return RegisterDeviceFactory(scaleFactory, new ScaleFactoryWrapper(scaleFactory));
         }
 
-        private static IDisposable RegisterDeviceFactory<T>(T deviceFactory, IDeviceFactoryWrapper deviceFactoryWrapper) where T : RemotableDeviceFactory
+        private static IDisposable RegisterDeviceFactory<T>(T deviceFactory, IDeviceFactoryWrapper deviceFactoryWrapper) where T : IRemotableDeviceFactory
         {
             return ServiceProviderFactory.DevicesIntegrations.RegisterDeviceFactory(
                 deviceFactory.FactoryCode,
                 deviceFactory.Description,
                 deviceFactoryWrapper,
-                factoryCode => new DeviceException("Device factory {0} already registered", factoryCode));
+                factoryCode => new IxteMexApiV8::IxteMex.Api.Exceptions.DeviceException("Device factory {0} already registered", factoryCode));
         }
 
         private IDisposable RegisterChequeTaskProcessor(RemotableChequeTaskProcessor chequeTaskProcessor)
@@ -183,7 +183,7 @@ namespace IxteMex.Api.V8
         {
             // Delivery orders are refused here; the message directs callers to CancelNewDelivery.
             if (order is IDeliveryOrder)
-                throw new EntityUsingException(order.Id, "Delivery orders cannot be deleted. Use “{0}” method to cancel them.", nameof(OperationService.CancelNewDelivery));
+                throw new EntityUsingException(order.Id, "Delivery orders cannot be deleted. Use “{0}” method to cancel them.", nameof(IOperationService.CancelNewDelivery));
 
             // The lock is held for the whole check-and-delete so the order cannot change between
             // validation and deletion.
@@ -205,9 +205,9 @@ namespace IxteMex.Api.V8
             {
                 // Permission failures during deletion are raised in the plugin-facing exception
                 // format instead of the server's own.
-                var permissionResolver = new PluginPermissionChecker(user, PluginPermissionChecker.CreateExceptionFromPluginFormat);
+                var permissionResolver = new PluginPermissionChecker(user, message => new PermissionDeniedException(message));
 
-                Services.Orders.DeleteOrder(orderBuilder, cancellationParams, token, user, permissionResolver, ServiceBackgroundRunner.Silent, null, PluginCallerDeterminator.Instance);
+                Services.Orders.DeleteOrder(orderBuilder, cancellationParams, token, user, permissionResolver, ServiceBackgroundRunner.Silent, null, PluginCallerDeterminator.Instance, true);
             }
             catch (DeleteOperationException e)
             {
@@ -237,7 +237,7 @@ namespace IxteMex.Api.V8
                 reserveBuilder.Status = ReserveStatus.Cancelled;
                 reserveBuilder.CancelCause = reason.ConvertCancelCause();
 
-                reserveBuilder.UpdateReserveModificationInfo(user);
+                EditSessionWriter.UpdateReserveModificationInfo(reserveBuilder, user);
 
                 // The reserve is saved as cancelled before its order is deleted, both under the
                 // same locked objects. If the later delete throws, the cancellation has already
@@ -318,7 +318,7 @@ namespace IxteMex.Api.V8
 
         private static IEnumerable<Brarovo.CashServer.Services.Data.IPaymentType> GetPaymentTypesToPayOutOnUser()
         {
-            return Services.ServerEntities.GetAllNotDeleted<IPaymentType>()
+            return Services.ServerEntities.GetAllNotDeleted<Brarovo.CashServer.Services.Data.IPaymentType>()
                 .Where(p => p.IsPayOnWaiterAllowed());
         }
 
@@ -339,8 +339,8 @@ namespace IxteMex.Api.V8
             // projector supplies the prices and discounts for every item.
             return
                 order.Items.GroupBy(orderItem => orderItem.GuestId)
-                    .SelectMany(itemsOfGuest => itemsOfGuest.GetMixGroups())
-                    .Select(mixGroup => mixGroup.Select(orderItem => projector.CreateFrom(orderItem, order, projector.OrdersPrices[order], projector.OrdersDiscounts[order])).ToList())
+                    .SelectMany(itemsOfGuest => itemsOfGuest.GetMixGroups<Brarovo.CashServer.Services.Data.Orders.IRootOrderItem, Brarovo.CashServer.Services.Data.Orders.ICookingOrderItem>())
+                    .Select(mixGroup => mixGroup.Select(orderItem => projector.CreateFrom(orderItem, order, projector.OrdersPrices[order], projector.OrdersDiscounts[order], projector.OrdersTaxes[order])).ToList())
                     .ToList();
         }
         
@@ -368,7 +368,7 @@ namespace IxteMex.Api.V8
                 if (Services.LocalDevices.IsWaiterStation || !Services.Config.Group.Current.AllowFiscalGroupOverride.NeedSplitOrderBetweenCashRegisters || !Services.Orders.GetIncludedItems(order).Any())
                     return order.AsSequence();
 
-                var cashRegister = default(ICashRegister);
+                var cashRegister = default(Brarovo.CashServer.Services.Data.ICashRegister);
                 // An order fiscalized before payment needs a cash register for the return cheque
                 // before it can be split. Without one the split is refused instead of continuing
                 // with a null register.
@@ -391,16 +391,15 @@ namespace IxteMex.Api.V8
 
                 catch (CashRegisterOperationException e)
                 {
-                    throw new DeviceException($"Fiscalized order {order.Id} cannot be splited. {e.Message}");
+                    throw new IxteMexApiV8::IxteMex.Api.Exceptions.DeviceException($"Fiscalized order {order.Id} cannot be splited. {e.Message}");
                 }
 
-                // Every resulting order is saved under the lock still held, before the lock is
-                // released when the using block ends.
-                payedOrders.ForEach(payedOrder => payedOrder.Order._SaveSilently(operationApiLockHolder.LockedObjects));
+                // As V10's: each payment info is disposed before its builder is read below.
+                payedOrders.ForEach(payedOrder => payedOrder.Dispose());
 
                 // The returned sequence is a lazy Select over the already-saved list, so
                 // enumerating it after the lock is released does not touch storage.
-                return payedOrders.Select(p => p.Order);
+                return payedOrders.Select(p => p.OrderBuilder.ToBaseOrder());
             }
         }
     }

@@ -310,8 +310,8 @@ namespace IxteMex.Api.V8
 			List<(IxteMexApiV8::IxteMex.Api.Data.Common.ChangedEntity<IOrder>, int)> changedOrders;
 
 			IReadOnlyList<IBaseOrderEntity> changedOrdersEntities = excludeDeliveryOrders
-				? Services.FrontEntities.GetAll<ICommonOrderEntity>(order => order.SyncRevision > revisionFrom && order.IsOrderStatusValid(excludeNotCreated: true))
-				: Services.FrontEntities.GetAll<IBaseOrderEntity>(order => order.SyncRevision > revisionFrom && order.IsOrderStatusValid(excludeNotCreated: true));
+				? Services.FrontEntities.GetAll<ICommonOrderEntity>(order => order.SyncRevision > revisionFrom && order.IsOrderStatusValid())
+				: Services.FrontEntities.GetAll<IBaseOrderEntity>(order => order.SyncRevision > revisionFrom && order.IsOrderStatusValid());
 
 			var deletedOrders = excludeDeliveryOrders
 				? Services.FrontEntities.GetDeletedSynchronizedFrontEntities<ICommonOrderEntity>(revisionFrom)
@@ -341,7 +341,7 @@ namespace IxteMex.Api.V8
 		static IxteMexApiV8::IxteMex.Api.Data.Common.ChangedEntities<IDeliveryOrder> GetChangedDeliveryOrders(int revisionFrom)
 		{
 			IReadOnlyList<IDeliveryOrderEntity> changedOrdersEntities = Services.FrontEntities.GetAll<IDeliveryOrderEntity>(order =>
-				order.SyncRevision > revisionFrom && order.IsOrderStatusValid(excludeNotCreated: true));
+				order.SyncRevision > revisionFrom && order.IsOrderStatusValid());
 			var deletedOrders = Services.FrontEntities.GetDeletedSynchronizedFrontEntities<IDeliveryOrderEntity>(revisionFrom);
 
 			var projector = new Projector();

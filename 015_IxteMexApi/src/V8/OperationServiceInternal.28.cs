@@ -35,7 +35,7 @@ namespace IxteMex.Api.V8
 			if (credentials == null) throw new ArgumentNullException("credentials");
 			if (order == null) throw new ArgumentNullException("order");
 			if (paymentItem == null) throw new ArgumentNullException("paymentItem");
-			if ((plugin.AllowedOperations & IxteMex.Api.Operation.ProcessPrepay) != IxteMex.Api.Operation.ProcessPrepay) throw new IxteMexApiV8::IxteMex.Api.Exceptions.LicenseRestrictionException(@"Method “ProcessPrepay” isn't licensed.");
+			if ((plugin.AllowedOperations & IxteMex.Api.Licensing.LicensableOperations.PaymentExecuting) == 0) throw new IxteMexApiV8::IxteMex.Api.Exceptions.LicenseRestrictionException(@"Method “ProcessPrepay” isn't licensed.");
 			// Only the default operation service, whose extensionPoint is
 			// default(ExtensionPoints), may run this. Services handed to notification event
 			// handlers are refused before any order lookup or state change.
@@ -79,7 +79,7 @@ namespace IxteMex.Api.V8
 			if (paymentItem == null) throw new ArgumentNullException("paymentItem");
 			// UnprocessPayment is gated by the ProcessPrepay license bit, so any plugin licensed
 			// to take prepayments can also reverse them, and neither can be licensed alone.
-			if ((plugin.AllowedOperations & IxteMex.Api.Operation.ProcessPrepay) != IxteMex.Api.Operation.ProcessPrepay) throw new IxteMexApiV8::IxteMex.Api.Exceptions.LicenseRestrictionException(@"Method “UnprocessPayment” isn't licensed.");
+			if ((plugin.AllowedOperations & IxteMex.Api.Licensing.LicensableOperations.PaymentExecuting) == 0) throw new IxteMexApiV8::IxteMex.Api.Exceptions.LicenseRestrictionException(@"Method “UnprocessPayment” isn't licensed.");
 			if (extensionPoint != default(ExtensionPoints)) throw new InvalidOperationException(string.Format(@"Method “UnprocessPayment” cannot be called using operation service of notification event handler, use default operation service.", extensionPoint));
 		orderSource = GetOrderSource(order);
 			using (PreventDisposing())
@@ -109,7 +109,7 @@ namespace IxteMex.Api.V8
 			if (order == null) throw new ArgumentNullException("order");
 			if (donationType == null) throw new ArgumentNullException("donationType");
 			if (paymentType == null) throw new ArgumentNullException("paymentType");
-			if ((plugin.AllowedOperations & IxteMex.Api.Operation.AddDonation) != IxteMex.Api.Operation.AddDonation) throw new IxteMexApiV8::IxteMex.Api.Exceptions.LicenseRestrictionException(@"Method “AddDonation” isn't licensed.");
+			if ((plugin.AllowedOperations & IxteMex.Api.Licensing.LicensableOperations.PaymentExecuting) == 0) throw new IxteMexApiV8::IxteMex.Api.Exceptions.LicenseRestrictionException(@"Method “AddDonation” isn't licensed.");
 			// Unlike the other operations, AddDonation is also accepted from an event handler
 			// whose extension point includes every bit of TransactionDependent. Any other
 			// non-default extension point is rejected, and the message names that point.
@@ -148,7 +148,7 @@ namespace IxteMex.Api.V8
 			if (paymentItem == null) throw new ArgumentNullException("paymentItem");
 			// DeleteDonation is gated by the AddDonation license bit, so adding and deleting
 			// donations are always licensed together.
-			if ((plugin.AllowedOperations & IxteMex.Api.Operation.AddDonation) != IxteMex.Api.Operation.AddDonation) throw new IxteMexApiV8::IxteMex.Api.Exceptions.LicenseRestrictionException(@"Method “DeleteDonation” isn't licensed.");
+			if ((plugin.AllowedOperations & IxteMex.Api.Licensing.LicensableOperations.PaymentExecuting) == 0) throw new IxteMexApiV8::IxteMex.Api.Exceptions.LicenseRestrictionException(@"Method “DeleteDonation” isn't licensed.");
 			if (extensionPoint != default(ExtensionPoints)) throw new InvalidOperationException(string.Format(@"Method “DeleteDonation” cannot be called using operation service of notification event handler, use default operation service.", extensionPoint));
 		orderSource = GetOrderSource(order);
 			using (PreventDisposing())
@@ -223,7 +223,7 @@ namespace IxteMex.Api.V8
 		string guid = isTraceEnabled ? System.Guid.NewGuid().ToString() : string.Empty;
 		if (isTraceEnabled) Log.Trace(String.Concat("Start method OpenCafeSession from plugin “", plugin.Name, "” (", guid, ")"));
 			if (credentials == null) throw new ArgumentNullException("credentials");
-			if ((plugin.AllowedOperations & IxteMex.Api.Operation.CafeSession) != IxteMex.Api.Operation.CafeSession) throw new IxteMexApiV8::IxteMex.Api.Exceptions.LicenseRestrictionException(@"Method “OpenCafeSession” isn't licensed.");
+			if ((plugin.AllowedOperations & IxteMex.Api.Licensing.LicensableOperations.PaymentExecuting) == 0) throw new IxteMexApiV8::IxteMex.Api.Exceptions.LicenseRestrictionException(@"Method “OpenCafeSession” isn't licensed.");
 			if (extensionPoint != default(ExtensionPoints)) throw new InvalidOperationException(string.Format(@"Method “OpenCafeSession” cannot be called using operation service of notification event handler, use default operation service.", extensionPoint));
 			using (PreventDisposing())
 			{
@@ -242,7 +242,7 @@ namespace IxteMex.Api.V8
 		string guid = isTraceEnabled ? System.Guid.NewGuid().ToString() : string.Empty;
 		if (isTraceEnabled) Log.Trace(String.Concat("Start method CloseCafeSession from plugin “", plugin.Name, "” (", guid, ")"));
 			if (credentials == null) throw new ArgumentNullException("credentials");
-			if ((plugin.AllowedOperations & IxteMex.Api.Operation.CafeSession) != IxteMex.Api.Operation.CafeSession) throw new IxteMexApiV8::IxteMex.Api.Exceptions.LicenseRestrictionException(@"Method “CloseCafeSession” isn't licensed.");
+			if ((plugin.AllowedOperations & IxteMex.Api.Licensing.LicensableOperations.PaymentExecuting) == 0) throw new IxteMexApiV8::IxteMex.Api.Exceptions.LicenseRestrictionException(@"Method “CloseCafeSession” isn't licensed.");
 			if (extensionPoint != default(ExtensionPoints)) throw new InvalidOperationException(string.Format(@"Method “CloseCafeSession” cannot be called using operation service of notification event handler, use default operation service.", extensionPoint));
 			using (PreventDisposing())
 			{
@@ -268,7 +268,7 @@ namespace IxteMex.Api.V8
 		if (isTraceEnabled) Log.Trace(String.Format("Start method GetHostTerminalCafeSessionCashSum from plugin “{0}” with argument(s) cafeSession=\"{1}\" ({2})", plugin.Name, (System.Object)cafeSession?.Id, guid));
 			// The cafe session is the only argument, so it is checked before the license.
 			if (cafeSession == null) throw new ArgumentNullException("cafeSession");
-			if ((plugin.AllowedOperations & IxteMex.Api.Operation.CafeSession) != IxteMex.Api.Operation.CafeSession) throw new IxteMexApiV8::IxteMex.Api.Exceptions.LicenseRestrictionException(@"Method “GetHostTerminalCafeSessionCashSum” isn't licensed.");
+			if ((plugin.AllowedOperations & IxteMex.Api.Licensing.LicensableOperations.PaymentExecuting) == 0) throw new IxteMexApiV8::IxteMex.Api.Exceptions.LicenseRestrictionException(@"Method “GetHostTerminalCafeSessionCashSum” isn't licensed.");
 			if (extensionPoint != default(ExtensionPoints)) throw new InvalidOperationException(string.Format(@"Method “GetHostTerminalCafeSessionCashSum” cannot be called using operation service of notification event handler, use default operation service.", extensionPoint));
 		cafeSessionSource = GetCafeSessionSource(cafeSession);
 			using (PreventDisposing())

@@ -32,6 +32,7 @@ using ICity = Brarovo.CashServer.Services.Data.ICity;
 using IxteMexApiV8::IxteMex.Api.Data.View;
 using CoreOrders = Brarovo.CashServer.Services.Data.Orders;
 
+using IxteMex.Api.V8.Helpers;
 namespace IxteMex.Api.V8 {
 	using IxteMexApiV8::IxteMex.Api;
 	partial class OperationServiceInternal {
@@ -171,7 +172,7 @@ namespace IxteMex.Api.V8 {
 				Log.DebugFormat("Plugin “{0}” is calling {1} operation", plugin.Name, nameof(RegisterBuildEInvoiceOrderItemsHandler));
 				// The handler is created inside the disposal guard, so a handler is never
 				// registered on a service that is already disposed.
-				var resource = RegisterBuildEInvoiceOrderItemsHandler(callback);
+				var resource = RegisterBuildEInvoiceOrderItemsHandler(callback.InvokeRemotable());
 				plugin.AddResource(resource);
 				return new RemotableDisposable(resource);
 			}

@@ -297,13 +297,13 @@ namespace IxteMex.Api.V8
 
 				if (!order.Status.IsClosedStatus())
 				{
-					throw CreateStornoException(order, RemotePaymentState.CannotStornoNotClosedOrder);
+					throw CreateStornoException(order, RemotePaymentState.OrderStatusIsNotClosed);
 				}
 
 				var deliveryOrder = order as IDeliveryOrderEntity;
 				if (deliveryOrder != null && deliveryOrder.Delivery.Status == DeliveryStatus.ClosedDelivered)
 				{
-					throw CreateStornoException(order, RemotePaymentState.CannotStornoDeliveredOrder);
+					throw CreateStornoException(order, RemotePaymentState.DeliveryIsClosed);
 				}
 
 				var session = Services.FrontEntities.TryGet<ICafeSession>(order.SessionId);
@@ -314,7 +314,7 @@ namespace IxteMex.Api.V8
 
 				if (!Services.Orders.CheckOrderClosedOnCurrentTerminal(order))
 				{
-					throw CreateStornoException(order, RemotePaymentState.OrderWasClosedOnOtherTerminal);
+					throw CreateStornoException(order, RemotePaymentState.OrderCloseAndStornoOnDifferentTerminalNotSupported);
 				}
 
 				if (!Services.Orders.CheckCanCloseDeliveryOrderOnCurrentTerminal(order))
@@ -364,15 +364,15 @@ namespace IxteMex.Api.V8
 					{
 						if (!serverChequeInfo.Phone.IsNullOrEmpty() && !session.CashRegister.IsSmsSendingSupported())
 						{
-							throw CreateStornoException(order, RemotePaymentState.PhoneNumberNotSupported);
+							throw CreateStornoException(order, RemotePaymentState.ChequeSmsSendingNotSupported);
 						}
 						if (!serverChequeInfo.Email.IsNullOrEmpty() && !session.CashRegister.IsEmailSendingSupported())
 						{
-							throw CreateStornoException(order, RemotePaymentState.EmailNotSupported);
+							throw CreateStornoException(order, RemotePaymentState.ChequeEmailSendingNotSupported);
 						}
 						if (!serverChequeInfo.SettlementPlace.IsNullOrEmpty() && !session.CashRegister.IsSettlementPlaceSupported())
 						{
-							throw CreateStornoException(order, RemotePaymentState.SettlementPlaceNotSupported);
+							throw CreateStornoException(order, RemotePaymentState.ChequeSettlementPlaceNotSupported);
 						}
 					}
 
@@ -417,7 +417,7 @@ namespace IxteMex.Api.V8
 						{
 							Log.Warn(errorMessage);
 
-							throw CreateStornoException(order, RemotePaymentState.CashRegisterHasNotEnoughMoney);
+							throw CreateStornoException(order, RemotePaymentState.CashNotEnough);
 						}
 					}
 
@@ -462,31 +462,31 @@ namespace IxteMex.Api.V8
 							RemotePaymentState error;
 							if (exception is PaymentProcessorActionCanceledException)
 							{
-								error = RemotePaymentState.PaymentActionCanceledByUser;
+								error = RemotePaymentState.PaymentsProcessingCanceled;
 							}
 							else
 							{
 								if (exception is PaymentProcessorActionFailedException)
 								{
-									error = RemotePaymentState.PaymentActionFailed;
+									error = RemotePaymentState.PaymentsProcessingFailed;
 								}
 								else
 								{
 									if (exception is BeforeDoChequeOperationException)
 									{
-										error = RemotePaymentState.BeforeDoChequeOperationError;
+										error = RemotePaymentState.BeforeDoChequeOperationFailed;
 									}
 									else
 									{
 										if (exception is ChequeTaskProcessorException)
 										{
-											error = RemotePaymentState.ChequeTaskProcessorOperationError;
+											error = RemotePaymentState.ChequeTaskProcessorFailed;
 										}
 										else
 										{
 											error = exception is CashRegisterOperationException
-																 ? RemotePaymentState.CashRegisterOperationError
-																 : RemotePaymentState.Unknown;
+																 ? RemotePaymentState.CashRegisterOperationFailed
+																 : RemotePaymentState.UnkonwnError;
 										}
 									}
 								}

@@ -50,7 +50,7 @@ namespace IxteMex.Api.V8
                         $"Order №{order.Number} ({order.Id}) doesn't contain payment item ({apiPaymentItem.Id}).");
                 // Only a new, non-prepay item of a type that allows prepay can be turned into a
                 // prepay.
-                if (paymentItem.Status != PaymentItemStatus.NEW)
+                if (paymentItem.Status != PaymentItemStatus.New)
                     throw new ConstraintViolationException("Cannot process payment item in status {0}.", paymentItem.Status);
                 if (paymentItem.Prepay)
                     throw new ConstraintViolationException("Cannot process prepay.");
@@ -118,9 +118,9 @@ namespace IxteMex.Api.V8
                 EditSessionWriter.CheckPermission(user, "process prepay", Permission.CAN_PROCESS_PREPAY);
 
                 var orderPrices = Services.PriceList.CalculateOrGetFixedPriceInfos(orderBuilder);
-                var orderSum = Services.Orders.GetResultSum(order, null, orderPrices);
+                var orderSum = Services.Orders.GetResultSum(order, orderPrices);
                 var paymentItemsSum = order.GetPaymentItems().Where(p => p.Prepay == false)
-                                                             .Concat(order.GetPrepayItems().Where(p => p.Status == PrepayStatus.Available))
+                                                             .Concat(order.GetPrepayItems().Where(p => p.IsVisibleInPrepayments()))
                                                              .Sum(p => p.Sum);
                 // The order counts as fully paid when its result sum equals the non-prepay payment
                 // items plus the still-available prepays; this drives the cash memo printing
@@ -186,8 +186,8 @@ namespace IxteMex.Api.V8
                             lh.LockedObjects, null,
                             ServiceBackgroundRunner.SilentAction, chequeAdditionalInfo.ConvertFromApi(), paymentItem.TaxationSystem,
                             organizationDetailsInfo.ConvertFromApi(), null, false, discounts,
-                            orderPrices, orderCalculator: PluginCallerDeterminator.Instance,
-                            allowFreezeDiscountsImplicitly: true);
+                            orderPrices, Services.PriceList.CalculateOrGetFixedTaxInfos(orderBuilder, orderPrices, discounts),
+                            PluginCallerDeterminator.Instance, false);
 
                         // A cash memo is printed only when this prepay completes the order's
                         // payment and its payment type asks for at least one copy; zero copies
@@ -236,7 +236,7 @@ namespace IxteMex.Api.V8
             {
                 switch (status)
                 {
-                    case PrepayStatus.SaleCafeSessionClosed:
+                    case PrepayStatus.PrepaidInClosedCafeSession:
                         if (preventMultiserverDeliveryOrderScenarios)
                             throw new CafeSessionException("Prepay was made in closed cafe session. Unable to return prepay.");
                         if (canReturnPrepayInAnotherCafeSession)
@@ -245,7 +245,7 @@ namespace IxteMex.Api.V8
                             throw new CafeSessionException(
                                 $"Prepay was made in closed cafe session. Unable to return fiscal prepay as unfiscal when {nameof(isReturnUnfiscalWhenCannotReturnFiscal)} is {isReturnUnfiscalWhenCannotReturnFiscal}.");
                         break;
-                    case PrepayStatus.SaleCafeSessionOpenedOnAnotherTerminal:
+                    case PrepayStatus.PrepaidInActiveCafeSessionOnAnotherTerminal:
                         if (preventMultiserverDeliveryOrderScenarios)
                             throw new CafeSessionException("Prepay was made in active cafe session on another terminal. Unable to return prepay. " +
                                 $"Use cash register: #{paymentItem.CashRegister?.Number} “{paymentItem.CashRegister?.FriendlyName}”.");
@@ -256,7 +256,7 @@ namespace IxteMex.Api.V8
                                 $"Prepay was made in active cafe session on another terminal. Unable to return fiscal prepay as unfiscal when {nameof(isReturnUnfiscalWhenCannotReturnFiscal)} is {isReturnUnfiscalWhenCannotReturnFiscal}. " +
                                 $"Use cash register: #{paymentItem.CashRegister?.Number} “{paymentItem.CashRegister?.FriendlyName}”.");
                         break;
-                    case PrepayStatus.SaleCafeSessionOpened:
+                    case PrepayStatus.PrepaidInActiveCafeSessionOnLocalTerminal:
                         isPrepayReturnFiscal = true;
                         break;
                     // Any other prepay status is rejected instead of silently treated as
@@ -294,7 +294,7 @@ namespace IxteMex.Api.V8
                 // The flag passed after isPrepayReturnFiscal tells deletion that the prepay came
                 // from a closed cafe session.
                 Services.Orders.DeletePrepay(orderBuilder, cafeSession, item, authData,
-                    token, null, null, chequeAdditionalInfo.ConvertFromApi(), null, needFiscalCheque, isPrepayReturnFiscal, status == PrepayStatus.SaleCafeSessionClosed,
+                    token, null, null, chequeAdditionalInfo.ConvertFromApi(), null, needFiscalCheque, isPrepayReturnFiscal, status == PrepayStatus.PrepaidInClosedCafeSession,
                     orderPrices, PluginCallerDeterminator.Instance, true);
                 // The encashment check runs after deletion, since a return changes the cash in the
                 // register.
@@ -355,8 +355,8 @@ namespace IxteMex.Api.V8
                     var paymentItem = order.Payments.SingleOrDefault(p => p.Id == apiPaymentItem.Id);
                     if (paymentItem == null)
                         throw new ArgumentException($"Order {order.ToLogString()} doesn't contain payment ({apiPaymentItem.Id}).");
-                    // Only ready items that support silent processing can be unprocessed.
-                    if (paymentItem.Status != PaymentItemStatus.READY)
+                    // Only processed items that support silent processing can be unprocessed.
+                    if (paymentItem.Status != PaymentItemStatus.Processed)
                         throw new ConstraintViolationException("Cannot unprocess payment in status {0}.", paymentItem.Status);
                     if (!paymentItem.CanPaySilently(order))
                         throw new ConstraintViolationException("Cannot unprocess payment that doesn't support silent processing.");

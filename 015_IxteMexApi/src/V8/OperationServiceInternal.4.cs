@@ -362,7 +362,7 @@ namespace IxteMex.Api.V8
 
 			// A key already used by a non-external payment system cannot be taken over by a
 			// plugin. An existing external system is reused without contacting the server again.
-			var paymentSystem = Services.ServerEntities.GetAllNotDeleted<IPaymentSystem>().FirstOrDefault(p => p.Key == paymentSystemKey);
+			var paymentSystem = Services.ServerEntities.GetAllNotDeleted<IPaymentSystem>().FirstOrDefault(p => p.Name == paymentSystemKey);
 			if (paymentSystem != null && !paymentSystem.IsExternal)
 			{
 				throw new PaymentSystemRegistrationException("Payment processor '{0}' ({1}) already registered as not external.",
@@ -391,13 +391,11 @@ namespace IxteMex.Api.V8
 				}
 			}
 
-			// The factory delegate supplies the error used when this plugin's processor is asked
-			// for an operation it does not support.
+			// The factory delegate supplies the error used when the key is already registered.
 			return ServiceProviderFactory.Integrations.RegisterPaymentProcessor(paymentProcessor.PaymentSystemKey,
 				new PaymentProcessorWrapper(paymentProcessor, plugin, canProcessPaymentReturnWithoutOrder,
 					externalFiscalPaymentTypeGroup.ToBrarovoType()),
-				() => new OperationNotSupportedException("Plugin {0} doesn't support payment processor with key {1}.",
-					plugin.Name, paymentSystemKey));
+				() => new PaymentSystemRegistrationException("Payment processor '{0}' already registered.", paymentSystemKey));
 		}
 
 #if REPEAT_OF_OperationServiceInternal_RegisterExternalCourierServicesProvider // a repeat: OperationServiceInternal.RegisterExternalCourierServicesProvider is built in OperationServiceInternal.10.3.cs
@@ -424,7 +422,7 @@ namespace IxteMex.Api.V8
 			// them.
 			return ServiceProviderFactory.Integrations.RegisterExternalAddressSearchProvider(s =>
 				getAddressesCallback(s).Select(r => (r.Name, r.City, r.Street, r.Housing, r.Longitude, r.Latitude, r.Type,
-					(r.HouseNumber, r.BuildingPart, r.StructurePart, r.Entrance,
+					(r.Item8.HouseNumber, r.Item8.BuildingPart, r.Item8.StructurePart, r.Item8.Entrance,
 					(string)null, (string)null, (int?)null))).ToList(),
 				plugin.Name);
 		}

@@ -113,7 +113,7 @@ namespace IxteMex.Api.V8 {
 				}
 
 				var reportMarkup = Services.Reports.GetAndExecuteXReport(true, cashRegister).GetMarkup();
-				var zReportTask = new ZReportTask(cashRegister.Id, printCashRegisterTape, user);
+				var zReportTask = new Brarovo.CashServer.Services.Data.AgentTasks.ZReportTask(cashRegister.Id, printCashRegisterTape, user);
 				// The Z report is sent with the X report markup built just before it, while the
 				// register hold is kept.
 				var postResult = Services.CashRegister.DoZReport(cashRegister, zReportTask, reportMarkup, user, 0.0m, PluginCallerDeterminator.Instance, false, null);
@@ -138,7 +138,7 @@ namespace IxteMex.Api.V8 {
 						cashRegister.FriendlyName);
 				}
 
-				var openSessionTask = new OpenSessionTask(cashRegister.Id, user);
+				var openSessionTask = new Brarovo.CashServer.Services.Data.AgentTasks.OpenSessionTask(cashRegister.Id, user);
 				var postResult = ServiceFactory.Instance.CashRegister.OpenSession(cashRegister, openSessionTask, user);
 				if (postResult != null) {
 					return postResult.ConvertToApi();
@@ -172,6 +172,7 @@ namespace IxteMex.Api.V8 {
 		}
 
 
+#if REPEAT_OF_OperationServiceInternal_CheckFfd12Marking // a repeat: OperationServiceInternal.CheckFfd12Marking is built in OperationServiceInternal.2.cs (the plug-in's task types; this copy takes the server's)
 		private static CheckFfd12MarkingResult CheckFfd12Marking(IUser user, ICashRegister cashRegister, Brarovo.Data.ChequeSale chequeSale) {
 			CheckCashregisterOperationPermission(user);
 
@@ -181,7 +182,7 @@ namespace IxteMex.Api.V8 {
 						cashRegister.FriendlyName);
 				}
 
-				var agentCommand = new CheckFfd12MarkingTask(cashRegister.Id, user, chequeSale.ConvertToBrarovo());
+				var agentCommand = new Brarovo.CashServer.Services.Data.FrontAgentMessages.CheckFfd12MarkingTask(cashRegister.Id, user, chequeSale.ConvertToBrarovo());
 				var postResult = Services.CashRegister.CheckFfd12Marking(cashRegister, agentCommand, user);
 				if (postResult.Success ) {
 					var checkFfd12MarkingResult = postResult as Brarovo.CashServer.Services.Data.AgentTasks.CheckFfd12MarkingResult;
@@ -193,7 +194,9 @@ namespace IxteMex.Api.V8 {
 				throw new ExternalOperationFailedException($"Could get CheckFfd12Markingresult for cash register with id {cashRegister.Id}.");
 			}
 		}
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_CashRegisterDirectIO // a repeat: OperationServiceInternal.CashRegisterDirectIO is built in OperationServiceInternal.44.cs (the plug-in's task types; this copy takes the server's)
 		private static DirectIoResult CashRegisterDirectIO(IUser user, ICashRegister cashRegister, Brarovo.Data.CommandExecute command) {
 			CheckCashregisterOperationPermission(user);
 
@@ -203,7 +206,7 @@ namespace IxteMex.Api.V8 {
 						cashRegister.FriendlyName);
 				}
 
-				var directIoCommand = new DirectIoTask(cashRegister.Id, user, command.ConvertToBrarovo());
+				var directIoCommand = new Brarovo.CashServer.Services.Data.FrontAgentMessages.DirectIoTask(cashRegister.Id, user, command.ConvertToBrarovo());
 				var postResult = Services.CashRegister.DirectIo(cashRegister, directIoCommand, user);
 				if (postResult.Success) {
 					var directIoResult = postResult as Brarovo.CashServer.Services.Data.AgentTasks.DirectIoResult;
@@ -215,6 +218,7 @@ namespace IxteMex.Api.V8 {
 				throw new ExternalOperationFailedException($"Couldnt get directIO for cash register with id {cashRegister.Id}.");
 			}
 		}
+#endif
 
 #if REPEAT_OF_OperationServiceInternal_CashRegisterStart // a repeat: OperationServiceInternal.CashRegisterStart is built in OperationServiceInternal.17.2.cs
 		private static void CashRegisterStart(IUser user, ICashRegister cashRegister) {
@@ -374,7 +378,7 @@ namespace IxteMex.Api.V8 {
 
 					// The model call is marshalled through UiDispatcher. Any paid, prepaid or
 					// time-outdated delivery blocks closing.
-					if (UiDispatcher.Execute(() => ModelFactoryBase.Instance.GetDeliveriesForCloseCafeSession(cafeSession.Id).Any(d => d.Status.In(OrderDeliveryCloseInfoStatus.Paid, OrderDeliveryCloseInfoStatus.Prepaid, OrderDeliveryCloseInfoStatus.TimeOutdated)))) {
+					if (UiDispatcher.Execute(() => ModelFactoryBase.Instance.GetDeliveriesForCloseCafeSession(cafeSession.Id).Any(d => d.Status.In(IxteMex.Common.MvcFramework.ModelInterfaces.CafeSession.OrderDeliveryCloseInfoStatus.Paid, IxteMex.Common.MvcFramework.ModelInterfaces.CafeSession.OrderDeliveryCloseInfoStatus.Prepaid, IxteMex.Common.MvcFramework.ModelInterfaces.CafeSession.OrderDeliveryCloseInfoStatus.Outdated)))) {
 						throw new CafeSessionException("Cannot close cafe session because there are paid or prepaid, or outdated deliveries.");
 					}
 					// Plugins are notified only after every verification has passed, so they are
@@ -400,7 +404,7 @@ namespace IxteMex.Api.V8 {
 
 						payOut = sessionCash;
 						bool delaySendingCheque = false;
-						var pr = cafeSession.DoPayOutOnClose(authData, user, ref payOut, cashRegister.GetZeroCashOnClose(), ref delaySendingCheque, PluginCallerDeterminator.Instance, null);
+						var pr = cafeSession.DoPayOutOnClose(authData, user, ref payOut, cashRegister.GetZeroCashOnClose(), out delaySendingCheque, PluginCallerDeterminator.Instance, null);
 						if (!pr.Success) {
 							Log.ErrorFormat("Failed execute pay out: {0}", pr.Message);
 							throw new CafeSessionException("Failed execute pay out: {0}", pr.Message);
@@ -439,7 +443,7 @@ namespace IxteMex.Api.V8 {
 		/// session shares the register.
 		/// </summary>
 		private static Brarovo.CashServer.Services.Data.ICafeSession GetCafeSessionByCashRegister(ICashRegister cashRegister) {
-			return Services.FrontEntities.GetAll<ICafeSession>(s => s.CashRegister.Id == cashRegister.Id).SingleOrDefault();
+			return Services.FrontEntities.GetAll<Brarovo.CashServer.Services.Data.ICafeSession>(s => s.CashRegister.Id == cashRegister.Id).SingleOrDefault();
 		}
 
 		/// <summary>

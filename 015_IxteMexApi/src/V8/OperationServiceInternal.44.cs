@@ -452,9 +452,9 @@ namespace IxteMex.Api.V8
                 if (cashRegisterLock == null)
                     throw new CafeSessionException("Cannot get directIO result because some cash operations are blocking the cash register \"{0}\".", cashRegister.FriendlyName);
 
-                var task = new DirectIoTask(cashRegister.Id, user, command.ConvertToBrarovo());
+                var task = new Brarovo.CashServer.Services.Data.FrontAgentMessages.DirectIoTask(cashRegister.Id, user, command.ConvertToBrarovo());
 
-                var result = Services.CashRegister.DirectIo(cashRegister, task, user, false);
+                var result = Services.CashRegister.DirectIo(cashRegister, task, user, null);
 
                 if (result.Success)
                 {

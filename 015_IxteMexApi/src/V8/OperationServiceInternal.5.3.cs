@@ -234,7 +234,7 @@ namespace IxteMex.Api.V8
             return new UnreleasableLockHolder(silentLock);
         }
 
-        private static Brarovo.Data.PrinterInfo GetPrinterQueueRefSource([NotNull] IPrinterQueueRef printer)
+        private static IxteMex.Api.Print.PrinterInfo GetPrinterQueueRefSource([NotNull] IPrinterQueueRef printer)
         {
             return new IxteMex.Api.Print.PrinterInfo(printer.Id, printer.CheckIsConfigured);
         }

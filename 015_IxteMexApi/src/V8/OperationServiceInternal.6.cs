@@ -155,7 +155,7 @@ namespace IxteMex.Api.V8
             return Services.Search.SearchCustomers(query,
 				searchType.FromApi(), fields.FromApi(),
 				Services.Config.CashServerConfig.MaxSearchResults,
-				Brarovo.CashServer.Services.Search.SearchCustomersType.WithoutFilter);
+				Brarovo.CashServer.Services.Search.SearchCustomersType.All);
 		}
 
 		private IReadOnlyCollection<IStreetEntity> SearchStreets(string query, Brarovo.Data.SearchType searchType, StreetFields fields, IReadOnlyCollection<ICity> cities)

@@ -378,7 +378,7 @@ namespace IxteMex.Api.V8
             if (paymentProcessor == null)
                 throw new ArgumentNullException("paymentProcessor");
 
-            if ((plugin.AllowedOperations & PluginOperations.PaymentSystemsRegistration) == PluginOperations.None)
+            if ((plugin.AllowedOperations & IxteMex.Api.Licensing.LicensableOperations.PaymentProcessing) == IxteMex.Api.Licensing.LicensableOperations.None)
                 throw new LicenseRestrictionException("Method “RegisterPaymentSystem” isn't licensed.");
 
             using (PreventDisposing())

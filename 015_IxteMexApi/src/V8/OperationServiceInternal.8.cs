@@ -214,7 +214,7 @@ namespace IxteMex.Api.V8
 			var withWriteoff = removalType.IsValidForReturnProducts(true);
 			var documentPaymentType = Services.ServerEntities.GetAllNotDeleted<IPaymentType>()
 				.OfType<IConfigurablePaymentType>()
-				.FirstOrDefault(p => p.DocumentType == Brarovo.CashServer.Services.Data.Documents.DocumentType.DOCUMENT_WRITEOFF);
+				.FirstOrDefault(p => p.DocumentType == Brarovo.CashServer.Services.Data.Documents.DocumentType.Writeoff);
 
 			if (withWriteoff && documentPaymentType == null)
 			{
@@ -319,7 +319,7 @@ namespace IxteMex.Api.V8
 						pastOrder.GroupOrderInfo.OrderNum);
 				}
 				var result =
-					Brarovo.CashServer.Services.Services.CashRegister.StornoProducts(
+					Services.CashRegister.StornoProducts(
 						originalOrder: originalOrderIdAndNum,
 						originalOrderGroup: originalOrderIdAndNumGroup,
 						cafeSession: cafeSession,

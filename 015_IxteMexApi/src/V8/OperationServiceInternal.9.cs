@@ -47,7 +47,7 @@ namespace IxteMex.Api.V8 {
         }
 #endif
 
-        private static bool ChangeKitchenOrderItemsProcessingStatus(Brarovo.CashServer.Services.Data.Kitchen.IKitchenOrder order, IReadOnlyList<Brarovo.CashServer.Services.Data.Kitchen.IKitchenOrderCookingItem> cookingItems, IReadOnlyList<Brarovo.CashServer.Services.Data.Kitchen.IKitchenOrderModifierItem> separateModifiers, KitchenOrderItemProcessingStatus newStatus)
+        private static bool ChangeKitchenOrderItemsProcessingStatus(Brarovo.CashServer.Services.Data.Kitchen.IKitchenOrder order, IReadOnlyList<IxteMexApiV8::IxteMex.Api.Data.Kitchen.IKitchenOrderCookingItem> cookingItems, IReadOnlyList<IxteMexApiV8::IxteMex.Api.Data.Kitchen.IKitchenOrderModifierItem> separateModifiers, KitchenOrderItemProcessingStatus newStatus)
         {
             // At least one of the two lists must hold an item; nulls in either list are rejected
             // before any lookup.
@@ -75,7 +75,7 @@ namespace IxteMex.Api.V8 {
             // type if that id was in cookingItems, otherwise the modifier type.
             var missingId = idToItemPairs.Where(p => p.Second.IsEmpty).Select(p => (Guid?)p.First).FirstOrDefault();
             if (missingId != null) {
-                throw new IxteMexApiV8::IxteMex.Api.Exceptions.EntityNotFoundException(missingId.Value, cookingItems.Any(i => i.Id == missingId.Value) ? typeof(IKitchenOrderCookingItem) : typeof(IKitchenOrderModifierItem));
+                throw new IxteMexApiV8::IxteMex.Api.Exceptions.EntityNotFoundException(missingId.Value, cookingItems.Any(i => i.Id == missingId.Value) ? typeof(IxteMexApiV8::IxteMex.Api.Data.Kitchen.IKitchenOrderCookingItem) : typeof(IxteMexApiV8::IxteMex.Api.Data.Kitchen.IKitchenOrderModifierItem));
             }
 
             var items = idToItemPairs.Select(p => p.Second.Value).ToList();
@@ -118,14 +118,14 @@ namespace IxteMex.Api.V8 {
             }
 
             // Wait for changes to propagate to this cash.
-            using (var orderUpdatedSignal = new Subject<IKitchenOrder>()) {
+            using (var orderUpdatedSignal = new Subject<Brarovo.CashServer.Services.Data.Kitchen.IKitchenOrder>()) {
                 // The signal subject lets the wait end as soon as the cash copy is found already
                 // updated, since a change event that fired before subscribing would otherwise be
                 // missed. The wait succeeds when any one item reaches at least the returned
                 // revision, and gives up silently after one second; the method still returns true
                 // either way.
-                Services.FrontEntities.GetObserverableFor<IKitchenOrder>()
-                    .Where(e => e.EventType == EntityEventType.Changed)
+                Services.FrontEntities.GetObserverableFor<Brarovo.CashServer.Services.Data.Kitchen.IKitchenOrder>()
+                    .Where(e => e.EventType == Brarovo.CashServer.Services.EntityEventType.Updated)
                     .Select(e => e.Entity)
                     .Where(updatedOrder => updatedOrder.Id == order.Id)
                     .Merge(orderUpdatedSignal)
@@ -139,7 +139,7 @@ namespace IxteMex.Api.V8 {
                 // This runs after the wait, so pushing the current cash copy here only completes
                 // an already finished or timed-out sequence; disposal of the subject follows on
                 // leaving the using block.
-                var orderInCash = Services.FrontEntities.TryGet<IKitchenOrder>(order.Id);
+                var orderInCash = Services.FrontEntities.TryGet<Brarovo.CashServer.Services.Data.Kitchen.IKitchenOrder>(order.Id);
                 if (orderInCash != null) {
                     orderUpdatedSignal.OnNext(orderInCash);
                 }

@@ -129,7 +129,7 @@ namespace IxteMex.Api.V8
 
         Services.FrontEvents.FireXReportPrinted();
 
-        Services.ApiExtensions.Notifications.OnCafeSessionOpening(cashRegister);
+        Services.ApiExtensions.Notifications.OnCafeSessionOpening(cashRegister, null);
 
         // The cafe session is registered last, so the X-report event and the opening notification
         // have already fired. An exception thrown by either of them leaves the session closed.

@@ -304,10 +304,10 @@ namespace IxteMex.Api.V8
             // separate save-or-update requests carrying the card's current state.
             Services.CashServer.UpdateTasksQueueManager.AddEntityToUpdateQueue(
                 new Brarovo.Data.ByValueSaveOrUpdateEntity(
-                    requestId: Guid.NewGuid(),
-                    entityType: ObjectType.DiscountCard,
-                    entityId: discountCard.Id,
-                    serializedEntity: new Framework.Data.ByValue<PersistedEntity>(discountCard.ConvertTo())
+                    Guid.NewGuid(),
+                    ObjectType.DiscountCard,
+                    discountCard.Id,
+                    new Brarovo.Framework.Data.ByValue<PersistedEntity>(discountCard.ConvertTo())
                 )
             );
         }

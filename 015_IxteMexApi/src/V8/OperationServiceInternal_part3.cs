@@ -6,7 +6,7 @@ using Brarovo.CashServer.Services.Extensions;
 using IxteMexApiV8::IxteMex.Api.Exceptions;
 using IxteMex.Api.V8.Extensions;
 using CS = Brarovo.CashServer.Services;
-using D = IxteMex.Api.Data;
+using D = IxteMexApiV8::IxteMex.Api.Data;
 using CSD = Brarovo.CashServer.Services.Data;
 
 namespace IxteMex.Api.V8
@@ -153,7 +153,7 @@ namespace IxteMex.Api.V8
             }
 
             // A missing key returns null rather than throwing.
-            return Framework.Common.DictionaryHelper.GetOrDefault(order.ExternalData, key)?.Data;
+            return Brarovo.Framework.Common.DictionaryHelper.GetOrDefault(order.ExternalData, key)?.Data;
         }
 
         private static void AddOrUpdateKitchenOrderItemExternalData(CS.Data.Kitchen.IKitchenOrder order, Guid baseOrderItemId, string key, string value, bool isPublic)
@@ -269,7 +269,7 @@ namespace IxteMex.Api.V8
             }
 
             var orderItem = order.Items.SelectMany(i => i.WithAllChildren()).Single(i => i.BaseOrderItemId == baseOrderItemId);
-            var value = Framework.Common.DictionaryHelper.GetOrDefault(orderItem.ExternalData, key);
+            var value = Brarovo.Framework.Common.DictionaryHelper.GetOrDefault(orderItem.ExternalData, key);
             return value?.Data;
         }
 
@@ -315,7 +315,7 @@ namespace IxteMex.Api.V8
             }
 
             // Tab names are limited to the maximum guest name length.
-            Editors.EditSessionWriter.PrecheckStringPropertyConstraints(tabName, nameof(tabName), true, Framework.Common.CommonConstants.MaxGuestNameLength);
+            Editors.EditSessionWriter.PrecheckStringPropertyConstraints(tabName, nameof(tabName), true, Brarovo.Framework.Common.CommonConstants.MaxGuestNameLength);
 
             // Tabs can only be set on external orders that contain at least one item; the delete
             // path enforces the same rules.

@@ -22,10 +22,10 @@ namespace IxteMex.Api.UI
 
         public bool EnableCardSlider { get; set; }
 
-        public decimal? MinDecimalValue { get; set; }
+        public decimal MinDecimalValue { get; set; }
 
-        public decimal? MaxDecimalValue { get; set; }
+        public decimal MaxDecimalValue { get; set; }
 
-        public decimal? DefaultDecimalValue { get; set; }
+        public decimal DefaultDecimalValue { get; set; }
     }
 }

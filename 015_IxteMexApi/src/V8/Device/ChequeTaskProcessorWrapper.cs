@@ -129,7 +129,8 @@ namespace IxteMex.Api.V8.Device
                     if (result.Sales != null)
                     {
                         log.Info($"Replacing sales collection of {chequeTask.Sales.Count} items with {result.Sales.Count} items.");
-                        chequeTask.Sales = result.Sales.Select(i => i.ConvertToBrarovo()).ToList();
+                        chequeTask.Sales.Clear();
+                        chequeTask.Sales.AddRange(result.Sales.Select(i => i.ConvertToBrarovo()));
                     }
                 }
             }

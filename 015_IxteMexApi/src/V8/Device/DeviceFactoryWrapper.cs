@@ -9,6 +9,8 @@ namespace IxteMex.Api.V8.Device
 {
     internal abstract partial class DeviceFactoryWrapper : IDeviceFactoryWrapper
     {
+        private readonly IRemotableDeviceFactory deviceFactory;
+
         /// <summary>
         /// Factory code and description are read from the plugin once and cached in FactoryInfo.
         /// </summary>

@@ -114,7 +114,7 @@ namespace IxteMex.Api.V8.Device
             {
                 return func();
             }
-            catch (DeviceNotStartedException ex)
+            catch (IxteMexApiV8::IxteMex.Api.Exceptions.DeviceNotStartedException ex)
             {
                 throw new DeviceNotStartedWrapperException(ex);
             }

@@ -14,6 +14,8 @@ namespace IxteMex.Api.V8.Device
 
     internal sealed partial class ScaleFactoryWrapper : DeviceFactoryWrapper, IScaleFactoryWrapper
     {
+        private readonly IRemotableScaleFactory scaleFactory;
+
         /// <summary>
         /// The typed factory is kept separately because the base class stores only the general
         /// factory interface.
@@ -35,6 +37,8 @@ namespace IxteMex.Api.V8.Device
 
     internal sealed partial class ScaleWrapper : DeviceWrapper, IScaleWrapper
     {
+        private readonly IxteMexApiV8::IxteMex.Api.Devices.IScale scale;
+
         public ScaleWrapper(IxteMexApiV8::IxteMex.Api.Devices.IScale scale, Guid deviceId, string factoryCode) : base(scale, deviceId, factoryCode)
         {
             if (scale == null) throw new ArgumentNullException(nameof(scale));

@@ -660,7 +660,7 @@ namespace IxteMex.Api.V8.Extensions
                 throw new ArgumentNullException(nameof(result));
             }
             
-            return new IxteMexApiV8::IxteMex.Api.Data.Device.Results.DirectIoResult(new IxteMexApiV8::IxteMex.Api.Data.Device.Results.Document(result.Document.XElementToDocumentLines()), result.Message);
+            return new IxteMexApiV8::IxteMex.Api.Data.Device.Results.DirectIoResult(new IxteMexApiV8::IxteMex.Api.Data.Device.Results.Document(Brarovo.CashServer.Services.Extensions.CashRegisterExtensions.XElementToDocumentLines(result.Document)), result.Message);
         }
         
         public static IxteMexApiV8::IxteMex.Api.Data.Device.Results.CheckFfd12MarkingResult ConvertToApi(this Brarovo.CashServer.Services.Data.AgentTasks.CheckFfd12MarkingResult result)

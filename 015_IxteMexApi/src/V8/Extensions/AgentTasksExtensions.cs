@@ -265,7 +265,7 @@ namespace IxteMex.Api.V8.Extensions
 			return results;
 		}
 
-		public static global::Brarovo.CashServer.Services.Data.FrontAgentMessages.ChequeTask ConvertToBrarovo(this IxteMexApiV8::IxteMex.Api.Data.Device.Tasks.ChequeTask task, Guid deviceId)
+		public static global::Brarovo.Data.ChequeTask ConvertToBrarovo(this IxteMexApiV8::IxteMex.Api.Data.Device.Tasks.ChequeTask task, Guid deviceId)
 		{
 			if (task == null)
 			{
@@ -332,7 +332,7 @@ namespace IxteMex.Api.V8.Extensions
 			// The constructor takes IsRefund, IsCancellation and CashPayment, and the same values
 			// are assigned again below. Storno is the internal name for the refund flag. The
 			// second argument is passed as null.
-			var chequeTask = new global::Brarovo.CashServer.Services.Data.FrontAgentMessages.ChequeTask(task.Id, deviceId, null, task.IsRefund, task.IsCancellation,
+			var chequeTask = new global::Brarovo.Data.ChequeTask(task.Id ?? Guid.NewGuid(), deviceId, null, task.IsRefund, task.IsCancellation,
 				task.CashPayment, task.OrderId)
 			{
 				CashPayment = task.CashPayment,
@@ -374,8 +374,8 @@ namespace IxteMex.Api.V8.Extensions
 			chequeTask.TaxationSystem = task.TaxationSystem.ConvertToBrarovo();
 			chequeTask.AdditionalChequeAttribute = task.AdditionalChequeAttribute;
 			// The document type comes from IsRefund alone. A cancellation that is not a refund is
-			// still sent as CASH.
-			chequeTask.DocumentType = task.IsRefund ? FfdDocumentType.CASH_REFUND : FfdDocumentType.CASH;
+			// still sent as a sale.
+			chequeTask.DocumentType = task.IsRefund ? FfdDocumentType.SaleRefund : FfdDocumentType.Sale;
 
 			// The collections are appended to lists created by the task constructor. They are not
 			// replaced, so anything the constructor already put there stays first.
@@ -507,7 +507,7 @@ namespace IxteMex.Api.V8.Extensions
 		{
 			if (type != null)
 			{
-				switch (type._Value)
+				switch (type.ToString())
 				{
 					case "ErrorCode":
 						return new List<CashRegisterStatusField>
@@ -723,16 +723,16 @@ namespace IxteMex.Api.V8.Extensions
 		{
 			switch (type)
 			{
-				case FfdDocumentType.CASH:
+				case FfdDocumentType.Sale:
 					return CorrectionDocumentType.CASH;
 
-				case FfdDocumentType.CASH_REFUND:
+				case FfdDocumentType.SaleRefund:
 					return CorrectionDocumentType.CASH_REFUND;
 
-				case FfdDocumentType.ELECTRON:
+				case FfdDocumentType.Buy:
 					return CorrectionDocumentType.ELECTRON;
 
-				case FfdDocumentType.ELECTRON_REFUND:
+				case FfdDocumentType.BuyRefund:
 					return CorrectionDocumentType.ELECTRON_REFUND;
 
 				default:
@@ -1011,10 +1011,10 @@ namespace IxteMex.Api.V8.Extensions
 		{
 			switch (type)
 			{
-				case Brarovo.CashServer.Services.Data.AgentTasks.CorrectionReason.SELF_DECISION:
+				case Brarovo.CashServer.Services.Data.AgentTasks.CorrectionReason.OwnInitiative:
 					return CorrectionReason.SELF_DECISION;
 
-				case Brarovo.CashServer.Services.Data.AgentTasks.CorrectionReason.ORDER:
+				case Brarovo.CashServer.Services.Data.AgentTasks.CorrectionReason.Warrant:
 					return CorrectionReason.ORDER;
 
 				default:
@@ -1030,10 +1030,10 @@ namespace IxteMex.Api.V8.Extensions
 			switch (type)
 			{
 				case CorrectionReason.SELF_DECISION:
-					return Brarovo.CashServer.Services.Data.AgentTasks.CorrectionReason.SELF_DECISION;
+					return Brarovo.CashServer.Services.Data.AgentTasks.CorrectionReason.OwnInitiative;
 
 				case CorrectionReason.ORDER:
-					return Brarovo.CashServer.Services.Data.AgentTasks.CorrectionReason.ORDER;
+					return Brarovo.CashServer.Services.Data.AgentTasks.CorrectionReason.Warrant;
 
 				default:
 					throw new ArgumentOutOfRangeException(nameof(type), type, null);
@@ -1045,25 +1045,25 @@ namespace IxteMex.Api.V8.Extensions
 		{
 			switch (type)
 			{
-				case global::Brarovo.Data.ChequeSale.ChequeTransferType.AGENT:
+				case global::Brarovo.Data.ChequeSale.ChequeTransferType.Agent:
 					return ChequeTransferType.AGENT;
 
-				case global::Brarovo.Data.ChequeSale.ChequeTransferType.BANKING_AGENT:
+				case global::Brarovo.Data.ChequeSale.ChequeTransferType.BankingAgent:
 					return ChequeTransferType.BANKING_AGENT;
 
-				case global::Brarovo.Data.ChequeSale.ChequeTransferType.BANKING_PAYMENT_AGENT:
+				case global::Brarovo.Data.ChequeSale.ChequeTransferType.BankPayingAgent:
 					return ChequeTransferType.BANKING_PAYMENT_AGENT;
 
-				case global::Brarovo.Data.ChequeSale.ChequeTransferType.CASHIER:
+				case global::Brarovo.Data.ChequeSale.ChequeTransferType.Cashier:
 					return ChequeTransferType.CASHIER;
 
-				case global::Brarovo.Data.ChequeSale.ChequeTransferType.PAYMENT_AGENT:
+				case global::Brarovo.Data.ChequeSale.ChequeTransferType.PaymentAgent:
 					return ChequeTransferType.PAYMENT_AGENT;
 
-				case global::Brarovo.Data.ChequeSale.ChequeTransferType.PAYING_AGENT:
+				case global::Brarovo.Data.ChequeSale.ChequeTransferType.PayingAgent:
 					return ChequeTransferType.PAYING_AGENT;
 
-				case global::Brarovo.Data.ChequeSale.ChequeTransferType.OTHER:
+				case global::Brarovo.Data.ChequeSale.ChequeTransferType.Other:
 					return ChequeTransferType.OTHER;
 
 				default:
@@ -1079,25 +1079,25 @@ namespace IxteMex.Api.V8.Extensions
 			switch (type)
 			{
 				case ChequeTransferType.AGENT:
-					return global::Brarovo.Data.ChequeSale.ChequeTransferType.AGENT;
+					return global::Brarovo.Data.ChequeSale.ChequeTransferType.Agent;
 
 				case ChequeTransferType.BANKING_AGENT:
-					return global::Brarovo.Data.ChequeSale.ChequeTransferType.BANKING_AGENT;
+					return global::Brarovo.Data.ChequeSale.ChequeTransferType.BankingAgent;
 
 				case ChequeTransferType.BANKING_PAYMENT_AGENT:
-					return global::Brarovo.Data.ChequeSale.ChequeTransferType.BANKING_PAYMENT_AGENT;
+					return global::Brarovo.Data.ChequeSale.ChequeTransferType.BankPayingAgent;
 
 				case ChequeTransferType.CASHIER:
-					return global::Brarovo.Data.ChequeSale.ChequeTransferType.CASHIER;
+					return global::Brarovo.Data.ChequeSale.ChequeTransferType.Cashier;
 
 				case ChequeTransferType.PAYMENT_AGENT:
-					return global::Brarovo.Data.ChequeSale.ChequeTransferType.PAYMENT_AGENT;
+					return global::Brarovo.Data.ChequeSale.ChequeTransferType.PaymentAgent;
 
 				case ChequeTransferType.PAYING_AGENT:
-					return global::Brarovo.Data.ChequeSale.ChequeTransferType.PAYING_AGENT;
+					return global::Brarovo.Data.ChequeSale.ChequeTransferType.PayingAgent;
 
 				case ChequeTransferType.OTHER:
-					return global::Brarovo.Data.ChequeSale.ChequeTransferType.OTHER;
+					return global::Brarovo.Data.ChequeSale.ChequeTransferType.Other;
 
 				default:
 					throw new ArgumentOutOfRangeException(nameof(type), type, null);
@@ -1113,7 +1113,7 @@ namespace IxteMex.Api.V8.Extensions
 			{
 				return null;
 			}
-			switch (type._Value)
+			switch (type.ToString())
 			{
 				case "COMMON":
 					return TaxationSystem.COMMON;

@@ -21,7 +21,8 @@ namespace IxteMex.Api.V8.Extensions
         }
 
         /// <summary>
-        /// Each server state maps to the reason of the same name, so the conversion keeps the
+        /// Each server state maps to the reason of the same name (NoConnection's is the server's
+        /// ConnectionError), so the conversion keeps the
         /// meaning of the failure one for one. The trailing numbers mark each entry in sequence;
         /// the sequence skips 20, 29 and 53, and no entry exists for those positions, so a state
         /// there would fail the lookup above. Keys must stay unique, since a duplicate key makes
@@ -63,7 +64,7 @@ namespace IxteMex.Api.V8.Extensions
                 { RemotePaymentState.OfdErrorInvalidated, IxteMexApiV8::IxteMex.Api.Exceptions.PaymentActionFailedExceptionReason.OfdErrorInvalidated },//31
                 { RemotePaymentState.NotConfigured, IxteMexApiV8::IxteMex.Api.Exceptions.PaymentActionFailedExceptionReason.NotConfigured },//32
                 { RemotePaymentState.Failed, IxteMexApiV8::IxteMex.Api.Exceptions.PaymentActionFailedExceptionReason.Failed },//33
-                { RemotePaymentState.NoConnection, IxteMexApiV8::IxteMex.Api.Exceptions.PaymentActionFailedExceptionReason.NoConnection },//34
+                { RemotePaymentState.ConnectionError, IxteMexApiV8::IxteMex.Api.Exceptions.PaymentActionFailedExceptionReason.NoConnection },//34
                 { RemotePaymentState.InvalidSignature, IxteMexApiV8::IxteMex.Api.Exceptions.PaymentActionFailedExceptionReason.InvalidSignature },//35
                 { RemotePaymentState.InvalidKkm, IxteMexApiV8::IxteMex.Api.Exceptions.PaymentActionFailedExceptionReason.InvalidKkm },//36
                 { RemotePaymentState.InvalidTerminalSerial, IxteMexApiV8::IxteMex.Api.Exceptions.PaymentActionFailedExceptionReason.InvalidTerminalSerial },//37

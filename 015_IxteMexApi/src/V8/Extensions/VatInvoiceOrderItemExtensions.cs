@@ -1,3 +1,4 @@
+extern alias IxteMexApiV8;
 using System;
 using Brarovo.CashServer.Services;
 using Brarovo.CashServer.Services.Data;
@@ -5,6 +6,7 @@ using Brarovo.Framework.Data;
 
 namespace IxteMex.Api.V8.Extensions
 {
+    using UI = IxteMexApiV8::IxteMex.Api.UI;
     /// <summary>
     /// Методы-расширения для <see cref="VatInvoiceOrderItem"/>.
     /// </summary>

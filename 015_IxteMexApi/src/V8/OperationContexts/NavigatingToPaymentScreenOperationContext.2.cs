@@ -9,6 +9,8 @@ using IxteMex.Api.V8.Extensions;
 
 namespace IxteMex.Api.V8.OperationContexts {
 	internal sealed partial class NavigatingToPaymentScreenOperationContext : DisconnectableMarshalByRefObject, INavigatingToPaymentScreenOperationContext {
+		private readonly Brarovo.CashServer.Services.Api.PaymentScreenContext context;
+
 		public NavigatingToPaymentScreenOperationContext(Brarovo.CashServer.Services.Api.PaymentScreenContext context) {
 			if (context == null)
 				throw new ArgumentNullException("context");

@@ -14,6 +14,8 @@ namespace IxteMex.Api.Data.Device
     {
         public string CashierName { get; set; }
 
+        public string CustomerTin { get; set; }
+
         public List<Document> BeforeCheque { get; set; }
 
         public List<Document> AfterCheque { get; set; }

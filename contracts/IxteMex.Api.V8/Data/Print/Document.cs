@@ -10,5 +10,15 @@ namespace IxteMex.Api.Data.Print
     public sealed class Document
     {
         public XElement Markup { get; set; }
+
+        public static implicit operator Document(XElement markup)
+        {
+            return markup == null ? null : new Document { Markup = markup };
+        }
+
+        public static implicit operator XElement(Document document)
+        {
+            return document?.Markup;
+        }
     }
 }

@@ -24,7 +24,7 @@ namespace IxteMex.Api.Data.Device.Results
 
         public string OfdKkmRegistrationNumber { get; set; }
 
-        public DateTime? OfdChequeDateTime { get; set; }
+        public string OfdChequeDateTime { get; set; }
 
         public int? ErrorCode { get; set; }
 

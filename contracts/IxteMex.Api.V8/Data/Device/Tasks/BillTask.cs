@@ -9,7 +9,7 @@ namespace IxteMex.Api.Data.Device.Tasks
     [Serializable]
     public class BillTask : CashRegisterTask
     {
-        public BillTask(bool isRefund, bool isCancellation, List<ChequeSale> sales, int cancellingSaleNumber, decimal? discountPercent, decimal? increasePercent, decimal? resultSum, decimal? discountSum, decimal? increaseSum, decimal? prepaymentSum, string tableName, Guid? orderId, int orderNumber, int tableNumber, bool printVat, bool printArticle, string textAfterCheque, string textBeforeCheque, Guid? id, string cashierName, Guid cashierId, string cashierTaxpayerId)
+        public BillTask(bool isRefund, bool isCancellation, List<ChequeSale> sales, int cancellingSaleNumber, decimal? discountPercent, decimal? increasePercent, decimal resultSum, decimal? discountSum, decimal? increaseSum, decimal prepaymentSum, string tableName, Guid? orderId, int orderNumber, int tableNumber, bool printVat, bool printArticle, IxteMex.Api.Data.Print.Document textAfterCheque, IxteMex.Api.Data.Print.Document textBeforeCheque, Guid? id, string cashierName, Guid cashierId, string cashierTaxpayerId)
             : base(id, cashierName, cashierId, cashierTaxpayerId)
         {
             IsRefund = isRefund;
@@ -44,13 +44,13 @@ namespace IxteMex.Api.Data.Device.Tasks
 
         public decimal? IncreasePercent { get; set; }
 
-        public decimal? ResultSum { get; set; }
+        public decimal ResultSum { get; set; }
 
         public decimal? DiscountSum { get; set; }
 
         public decimal? IncreaseSum { get; set; }
 
-        public decimal? PrepaymentSum { get; set; }
+        public decimal PrepaymentSum { get; set; }
 
         public string TableName { get; set; }
 
@@ -64,8 +64,8 @@ namespace IxteMex.Api.Data.Device.Tasks
 
         public bool PrintArticle { get; set; }
 
-        public string TextAfterCheque { get; set; }
+        public IxteMex.Api.Data.Print.Document TextAfterCheque { get; set; }
 
-        public string TextBeforeCheque { get; set; }
+        public IxteMex.Api.Data.Print.Document TextBeforeCheque { get; set; }
     }
 }

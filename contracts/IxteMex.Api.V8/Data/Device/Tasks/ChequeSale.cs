@@ -66,7 +66,7 @@ namespace IxteMex.Api.Data.Device.Tasks
 
         public string GtinCode { get; set; }
 
-        public Guid? ProductId { get; set; }
+        public Guid ProductId { get; set; }
 
         public string TaricCode { get; set; }
 

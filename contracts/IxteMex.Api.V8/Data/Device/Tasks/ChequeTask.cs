@@ -10,7 +10,7 @@ namespace IxteMex.Api.Data.Device.Tasks
     [Serializable]
     public class ChequeTask : BillTask
     {
-        public ChequeTask(decimal cashPayment, string settlementAddress, string settlementPlace, OrganizationDetailsInfo customerDetailsInfo, bool isRefund, bool isCancellation, List<ChequeSale> sales, int cancellingSaleNumber, decimal? discountPercent, decimal? increasePercent, decimal? resultSum, decimal? discountSum, decimal? increaseSum, decimal? prepaymentSum, string tableName, Guid? orderId, int orderNumber, int tableNumber, bool printVat, bool printArticle, string textAfterCheque, string textBeforeCheque, Guid? id, string cashierName, Guid cashierId, string cashierTaxpayerId)
+        public ChequeTask(decimal cashPayment, string settlementAddress, string settlementPlace, OrganizationDetailsInfo customerDetailsInfo, bool isRefund, bool isCancellation, List<ChequeSale> sales, int cancellingSaleNumber, decimal? discountPercent, decimal? increasePercent, decimal resultSum, decimal? discountSum, decimal? increaseSum, decimal prepaymentSum, string tableName, Guid? orderId, int orderNumber, int tableNumber, bool printVat, bool printArticle, IxteMex.Api.Data.Print.Document textAfterCheque, IxteMex.Api.Data.Print.Document textBeforeCheque, Guid? id, string cashierName, Guid cashierId, string cashierTaxpayerId)
             : base(isRefund, isCancellation, sales, cancellingSaleNumber, discountPercent, increasePercent, resultSum, discountSum, increaseSum, prepaymentSum, tableName, orderId, orderNumber, tableNumber, printVat, printArticle, textAfterCheque, textBeforeCheque, id, cashierName, cashierId, cashierTaxpayerId)
         {
             CashPayment = cashPayment;

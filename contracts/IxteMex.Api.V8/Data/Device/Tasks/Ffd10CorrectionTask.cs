@@ -29,7 +29,7 @@ namespace IxteMex.Api.Data.Device.Tasks
 
         public decimal ConsiderationSum { get; set; }
 
-        public DateTime DocumentDateTime { get; set; }
+        public string DocumentDateTime { get; set; }
 
         public string DocumentNumber { get; set; }
 

@@ -8,7 +8,7 @@ namespace IxteMex.Api.Data.Device.Tasks
     [Serializable]
     public class Ffd12ChequeSaleData
     {
-        public Ffd12ChequeSaleData(string markingCode, int status, bool isFractionalAmount, int? amountNumerator, int? amountDenominator, int? unit)
+        public Ffd12ChequeSaleData(string markingCode, int? status, bool isFractionalAmount, int? amountNumerator, int? amountDenominator, int? unit)
         {
             MarkingCode = markingCode;
             Status = status;
@@ -20,7 +20,7 @@ namespace IxteMex.Api.Data.Device.Tasks
 
         public string MarkingCode { get; set; }
 
-        public int Status { get; set; }
+        public int? Status { get; set; }
 
         public bool IsFractionalAmount { get; set; }
 

@@ -8,12 +8,12 @@ namespace IxteMex.Api.Data.Device.Tasks
     [Serializable]
     public class PrintTextTask : CashRegisterTask
     {
-        public PrintTextTask(string document, Guid? id, string cashierName, Guid cashierId, string cashierTaxpayerId)
+        public PrintTextTask(IxteMex.Api.Data.Print.Document document, Guid? id, string cashierName, Guid cashierId, string cashierTaxpayerId)
             : base(id, cashierName, cashierId, cashierTaxpayerId)
         {
             Document = document;
         }
 
-        public string Document { get; set; }
+        public IxteMex.Api.Data.Print.Document Document { get; set; }
     }
 }
