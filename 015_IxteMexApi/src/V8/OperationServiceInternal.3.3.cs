@@ -330,7 +330,7 @@ namespace IxteMex.Api.V8
                 session.Actions.Count,
                 String.Join(", ", session.Actions.Select(a => a.Description))));
 
-            Framework.Common.Log.ILogExtensions.Trace(Log, "Edit session with actions:" + Environment.NewLine + String.Join(Environment.NewLine, session.Actions.Select(a => a.ToString())));
+            Brarovo.Framework.Common.Log.ILogExtensions.Trace(Log, "Edit session with actions:" + Environment.NewLine + String.Join(Environment.NewLine, session.Actions.Select(a => a.ToString())));
 
             using (var writer = new EditSessionWriter(user, session, plugin.AllowedOperations))
             {
@@ -350,7 +350,7 @@ namespace IxteMex.Api.V8
                 catch (DataException ex)
                 {
                     Log.Debug(String.Format("Cancelled submitting edit session #{0} for plugin “{1}”: {2}", session.Number, plugin.Name, ex));
-                    throw new UnexpectedInternalException("An unexpected database exception occured.");
+                    throw new IxteMexApiV8::IxteMex.Api.Exceptions.UnexpectedInternalException("An unexpected database exception occured.");
                 }
                 catch (Exception ex)
                 {
@@ -418,7 +418,7 @@ namespace IxteMex.Api.V8
                 Api.V8.Extensions.SearchTypeExtensions.FromApi(searchType),
                 Api.V8.Extensions.ClientFieldsExtensions.FromApi(fields),
                 Services.Config.CashServerConfig.MaxSearchResults,
-                SearchCustomersType.Both);
+                SearchCustomersType.All);
         }
 
         private IReadOnlyCollection<IStreetEntity> SearchStreets(

@@ -61,18 +61,18 @@ namespace IxteMex.Api.V8
 
                 // Only new, bill and pre-cheque orders accept donation removal; the message lists
                 // the same three statuses, so keep the two lists in step.
-                if (orderFront.Status.NotIn(OrderStatus.NEW, OrderStatus.BILL, OrderStatus.PrintPreCheque))
+                if (orderFront.Status.NotIn(OrderStatus.NEW, OrderStatus.BILL, OrderStatus.Prebill))
                     throw new ConstraintViolationException(
                         "Cannot delete donation from order with “{0}” status. Available order statuses: {1}.",
                         orderFront.Status.ToApiOrderStatus(),
-                        new[] { OrderStatus.NEW, OrderStatus.BILL, OrderStatus.PrintPreCheque }.Join(", ", s => s.ToApiOrderStatus().ToString()));
+                        new[] { OrderStatus.NEW, OrderStatus.BILL, OrderStatus.Prebill }.Join(", ", s => s.ToApiOrderStatus().ToString()));
 
                 // SingleOrDefault throws if two donations share the Id, and a missing one gives
                 // the ArgumentException below.
                 var serverDonationItem = orderFront.Donations.SingleOrDefault(i => i.Id == apiPaymentItem.Id);
                 if (serverDonationItem == null)
                     throw new ArgumentException($@"Order {orderFront.ToLogString()} doesn't contain donation ({apiPaymentItem.Id}).");
-                if (serverDonationItem.Status != PaymentItemStatus.Proceeded)
+                if (serverDonationItem.Status != PaymentItemStatus.Proceed)
                     throw new ConstraintViolationException(@"Cannot unprocess donation in status “{0}”.", serverDonationItem.Status);
 
                 // An external donation can be reversed only when it was processed externally or
@@ -115,6 +115,7 @@ namespace IxteMex.Api.V8
             }
         }
 
+#if REPEAT_OF_OperationServiceInternal_GetReceiptMarkup // a repeat: OperationServiceInternal.GetReceiptMarkup is built in OperationServiceInternal.7.cs (the plug-in's cheque task; this copy takes the server's)
         private Document GetReceiptMarkup(Brarovo.Data.ChequeTask chequeTask, CashRegisterChequeExtensions apiChequeExtensions, ICashRegisterInfo apiCashRegister)
         {
             if (chequeTask == null)
@@ -137,6 +138,7 @@ namespace IxteMex.Api.V8
                 Markup = Services.CashCheques.GetReceiptMarkup(chequeTask.ConvertToBrarovo(apiCashRegister.Id), extensions, cashRegister.FullCheque, cashRegister, fixedPriceList)
             };
         }
+#endif
 
         private Document GetReportMarkupById(string reportId, [CanBeNull] ICashRegister cashRegister)
         {
@@ -172,7 +174,7 @@ namespace IxteMex.Api.V8
 
                 // A report whose requirements are None is treated as needing a live server
                 // connection.
-                if (report.Requirements == ReportRequirements.None && Services.RmsConnection.ConnectionStatus != ConnectionStatus.Connected)
+                if (report.Requirements == Brarovo.CashServer.Services.Data.Reports.ReportRequirements.None && Services.RmsConnection.ConnectionStatus != ConnectionStatus.Connected)
                     throw new ServerConnectionException($@"Server is not connected. Report “{reportId}” requires server connection.");
 
                 // The register may be null here, and the report is calculated for whatever was

@@ -343,7 +343,7 @@ namespace IxteMex.Api.V8
                 throw new ArgumentNullException(nameof(apiCashRegister));
             }
 
-            var order = Services.FrontEntities.TryGet<Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity>(chequeTask.OrderId);
+            var order = chequeTask.OrderId == null ? null : Services.FrontEntities.TryGet<Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity>(chequeTask.OrderId.Value);
 
             Brarovo.CashServer.Services.Data.PriceList.IOrderTaxes orderTaxes = null;
             Brarovo.CashServer.Services.Data.PriceList.IOrderPrices orderPrices = null;

@@ -69,7 +69,7 @@ namespace IxteMex.Api.V8
             if (type.NotIn(IxteMexApiV8::IxteMex.Api.Data.View.InputDialogTypes.Card, IxteMexApiV8::IxteMex.Api.Data.View.InputDialogTypes.Number, IxteMexApiV8::IxteMex.Api.Data.View.InputDialogTypes.NumpadBarcodePhoneSlider))
                 throw new ArgumentOutOfRangeException(nameof(type), type, $"Type must be {nameof(IxteMexApiV8::IxteMex.Api.Data.View.InputDialogTypes)}.{nameof(IxteMexApiV8::IxteMex.Api.Data.View.InputDialogTypes.Card)} or {nameof(IxteMexApiV8::IxteMex.Api.Data.View.InputDialogTypes)}.{nameof(IxteMexApiV8::IxteMex.Api.Data.View.InputDialogTypes.Number)}");
 
-            return ConvertToV8InputResult(UiDispatcher.Execute(() => Controller.ViewManager.ShowInputDialog(title, type, initialValue)));
+            return ConvertToV8InputResult(UiDispatcher.Execute(() => IxteMex.Common.MvcFramework.ViewManagerForApi.Instance.ShowInputPopup(title, type.ToString(), initialValue)));
         }
 
         IxteMexApiV8::IxteMex.Api.Data.Security.IUser IViewManager.ShowCheckPermissionPopup(string permissionCode, bool showConfirmPopupAnyway)
@@ -216,13 +216,13 @@ namespace IxteMex.Api.V8
 
             // Only enabled tabs are added, each keyed by its input type and labelled with its tab
             // title.
-            var inputTypeHints = new System.Collections.Generic.Dictionary<InputTypes, string>();
+            var inputTypeHints = new System.Collections.Generic.Dictionary<IxteMex.Common.MvcFramework.ModelInterfaces.InputTypes, string>();
             if (settings.EnableNumericString)
-                inputTypeHints.Add(InputTypes.NumericString, settings.TabTitleNumericString);
+                inputTypeHints.Add(IxteMex.Common.MvcFramework.ModelInterfaces.InputTypes.Number, settings.TabTitleNumericString);
             if (settings.EnableBarcode)
-                inputTypeHints.Add(InputTypes.Barcode, settings.TabTitleBarcode);
+                inputTypeHints.Add(IxteMex.Common.MvcFramework.ModelInterfaces.InputTypes.Barcode, settings.TabTitleBarcode);
             if (settings.EnablePhone)
-                inputTypeHints.Add(InputTypes.Phone, settings.TabTitlePhone);
+                inputTypeHints.Add(IxteMex.Common.MvcFramework.ModelInterfaces.InputTypes.Phone, settings.TabTitlePhone);
 
             // If no tab is enabled, a card-slider-only setup falls back to the plain Card dialog,
             // and no input at all throws.
@@ -234,7 +234,7 @@ namespace IxteMex.Api.V8
             }
             
             return ConvertToV8InputResult(UiDispatcher.Execute(
-                () => Controller.ViewManager.ShowExtendedNumericInputPopup(title, hint, inputTypeHints, settings.EnableCardSlider)));
+                () => IxteMex.Common.MvcFramework.ViewManagerForApi.Instance.ShowExtendedNumericInputPopup(title, hint, inputTypeHints, settings.EnableCardSlider)));
         }
 
         public void ShowOkPopup(string title, string message)
@@ -260,22 +260,22 @@ namespace IxteMex.Api.V8
         public bool ShowOkCancelPopup(string title, string message)
         {
             // Any result other than OK, including closing the popup, counts as false.
-            return Show(mb => mb.Show(message, title, MessageBoxButtons.OkCancel)) == MessageBox.DialogResult.OK;
+            return Show(mb => mb.Show(message, title, MessageBoxButtons.OkCancel)) == DialogResult.Ok;
         }
         
         public bool ShowRetryCancelPopup(string title, string message)
         { 
             // Any result other than Retry gives false.
-            return Show(mb => mb.Show(message, title, MessageBoxButtons.RetryCancel)) == MessageBox.DialogResult.Retry;
+            return Show(mb => mb.Show(message, title, MessageBoxButtons.RetryCancel)) == DialogResult.Retry;
         }
         
         public bool? ShowYesNoCancelPopup(string title, string message)
         {
             var res = Show(mb => mb.Show(message, title, MessageBoxButtons.YesNoCancel));
             // Yes maps to true and No to false. Cancel or any other result gives null.
-            if (res == MessageBox.DialogResult.Yes)
+            if (res == DialogResult.Yes)
                 return true;
-            else if (res == MessageBox.DialogResult.No)
+            else if (res == DialogResult.No)
                 return false;
             else
                 return null;
@@ -285,9 +285,9 @@ namespace IxteMex.Api.V8
         { 
             var res = Show(mb => mb.Show(message, title, MessageBoxButtons.RetryIgnoreCancel));
             // Retry maps to true and Ignore to false. Anything else gives null.
-            if (res == MessageBox.DialogResult.Retry)
+            if (res == DialogResult.Retry)
                 return true;
-            else if (res == MessageBox.DialogResult.Ignore)
+            else if (res == DialogResult.Ignore)
                 return false;
             else
                 return null;
@@ -370,5 +370,28 @@ namespace IxteMex.Api.V8
             });
         }
         
+
+        /// <summary>
+        /// As V10's: the dialog's result as the plug-in sees it: a number, a card, or the entered text (text,
+        /// phone and barcode tabs); nothing (cancelled) or an unknown result is null.
+        /// </summary>
+        private static IxteMexApiV8::IxteMex.Api.Data.View.IInputDialogResult ConvertToV8InputResult(Brarovo.CashServer.Services.Api.IInputResult result)
+        {
+            switch (result)
+            {
+                case IxteMex.Common.MVCFramework.ModelInterfaces.NumberInputResult number:
+                    return new IxteMexApiV8::IxteMex.Api.Data.View.NumberInputDialogResult(number.Number);
+                case Brarovo.CashServer.Services.Api.CardInputResult card:
+                    return card.ToApi();
+                case Brarovo.CashServer.Services.Api.StringInputResult text:
+                    return new IxteMexApiV8::IxteMex.Api.Data.View.StringInputDialogResult(text.Result);
+                case IxteMex.Common.MVCFramework.ModelInterfaces.PhoneInputResult phone:
+                    return new IxteMexApiV8::IxteMex.Api.Data.View.StringInputDialogResult(phone.PhoneNumber);
+                case IxteMex.Common.MVCFramework.ModelInterfaces.BarcodeInputResult barcode:
+                    return new IxteMexApiV8::IxteMex.Api.Data.View.StringInputDialogResult(barcode.Barcode);
+                default:
+                    return null;
+            }
+        }
     }
 }
