@@ -27,6 +27,7 @@ namespace IxteMex.Api.V8.Device
       this.cashRegisterFactory = cashRegisterFactory;
     }
 
+#if OLDER_SETTINGS_API // another version of Create (by the server's cash register settings) that no interface names and nothing calls; the built one is in CashRegisterFactoryWrapper.cs
     public ICashRegisterWrapper Create(Guid deviceId, ICashRegisterSettings settings)
     {
       if (settings == null)
@@ -41,5 +42,6 @@ namespace IxteMex.Api.V8.Device
       // The device id is passed again so the wrapper keeps the id it was created with.
       return new CashRegisterWrapper(genericWrapper, deviceId);
     }
+#endif
   }
 }

@@ -43,6 +43,7 @@ namespace IxteMex.Api.V8.Device
 			this.cashRegister = cashRegister;
 		}
 
+#if OLDER_DOCHEQUE_API // another version of DoCheque (by a long-running operation) that no interface names and nothing calls; the built one is in CashRegisterWrapper.cs
 		public CashRegisterResult DoCheque(ChequeTask chequeTask, ILongRunningOperation operation, ILockedObjectsToken token)
 		{
 			if (chequeTask == null)
@@ -61,6 +62,7 @@ namespace IxteMex.Api.V8.Device
 			    return SafeExecute(() => (cashRegister.DoCheque(apiTask, viewManager, apiContext).ConvertToBrarovo(DeviceId)));
 			}
 		}
+#endif
 
 		public CashRegisterResult GetCashRegisterData()
 		{
@@ -250,12 +252,15 @@ namespace IxteMex.Api.V8.Device
 				settings.Font0Width,
 				settings.Font1Width,
 				settings.Font2Width,
+				// A V8 driver reports no page size, resolution, margins or image printing.
+				null, null, null, 0, 0, 0, 0,
 				settings.CanPrintText,
-				settings.ZeroCashOnClose,
 				settings.CanPrintBarcode,
 				settings.CanPrintLogo,
 				settings.CanPrintQRCode,
+				false,
 				settings.CanUseFontSizes,
+				settings.ZeroCashOnClose,
 				settings.IsCancellationSupported,
 				settings.IsBillTaskSupported,
 				settings.NeedToCheckBillNumber,

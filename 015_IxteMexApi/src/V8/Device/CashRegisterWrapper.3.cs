@@ -33,6 +33,7 @@ namespace IxteMex.Api.V8.Device
     private readonly object transactionOperationLock;
     private readonly IRemotableCashRegister cashRegister;
 
+#if OLDER_DOCHEQUE_API // another version of the constructor (no factory code) that nothing calls; the built ones are in CashRegisterWrapper.cs and .2.cs
     public CashRegisterWrapper(RemotableCashRegister cashRegister, Guid deviceId)
       : base(cashRegister, deviceId)
     {
@@ -45,7 +46,9 @@ namespace IxteMex.Api.V8.Device
       }
       this.cashRegister = cashRegister;
     }
+#endif
 
+#if OLDER_DOCHEQUE_API // another version of DoCheque (by an operation data context) that no interface names and nothing calls; the built one is in CashRegisterWrapper.cs
     public BrarovoResults.CashRegisterResult DoCheque(BrarovoResults.ChequeTask chequeTask, Brarovo.CashServer.Services.IOperationDataContext context)
     {
       if (chequeTask == null)
@@ -65,6 +68,7 @@ namespace IxteMex.Api.V8.Device
         return SafeExecute(() => this.cashRegister.DoCheque(apiTask, viewManager, apiContext).ConvertToBrarovo(DeviceId));
       }
     }
+#endif
 
 #if REPEAT_OF_CashRegisterWrapper_GetCashRegisterData // a repeat: CashRegisterWrapper.GetCashRegisterData is built in CashRegisterWrapper.2.cs
     /// <inheritdoc />
@@ -343,6 +347,7 @@ namespace IxteMex.Api.V8.Device
     /// <summary>
     /// Базовый метод вызова любых методов на пользовательском устройстве с мягкой обработкой исключений и блокировками
     /// </summary>
+#if REPEAT_OF_CashRegisterWrapper_SafeExecute // a repeat: SafeExecute is DeviceWrapper's (protected, with its own lock)
     private T SafeExecute<T>(Func<T> func)
     {
       // The lock is taken inside WrapExpectedExceptions, so it is released before any exception is
@@ -356,10 +361,12 @@ namespace IxteMex.Api.V8.Device
           }
         });
     }
+#endif
 
     /// <summary>
     /// Базовый метод вызова любых методов на пользовательском устройстве с мягкой обработкой исключений и блокировками
     /// </summary>
+#if REPEAT_OF_CashRegisterWrapper_SafeExecute // a repeat: SafeExecute is DeviceWrapper's (protected, with its own lock)
     private void SafeExecute(Action action)
     {
       // Same as the generic overload, for calls with no result.
@@ -371,5 +378,6 @@ namespace IxteMex.Api.V8.Device
         }
       });
     }
+#endif
   }
 }
