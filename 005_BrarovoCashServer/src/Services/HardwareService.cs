@@ -13,6 +13,7 @@ using Brarovo.CashServer.Services.Extensions;
 using Brarovo.Data;
 using Brarovo.Data.V3;
 using Brarovo.Framework.Data;
+using Brarovo.Framework.Common;
 using IxteMex.Localization.Resources;
 using Brarovo.Framework.Common.Print.VirtualTape.Drivers;
 using AgentDevice = Brarovo.Data.AgentDevice;
@@ -211,11 +212,11 @@ namespace Brarovo.CashServer.Services
                             device == null ? null : device.Driver,
                             agentDeviceInfo.Settings,
                             agentDeviceInfo.Settings.FriendlyName,
-                            HardwareType.Scale,
+                            HardwareType.Scales,
                             agentDeviceInfo.Settings is ExternalDeviceSettings
                                 ? HardwareSetupLocalResources.ExternalScalesModelName
                                 : agentDeviceInfo.Settings.JavaDriver,
-                            DriverType.Any,
+                            DriverType.Generic,
                             isRunning));
                         break;
                     case "PrinterDevice":
@@ -223,11 +224,11 @@ namespace Brarovo.CashServer.Services
                             device == null ? null : device.Driver,
                             agentDeviceInfo.Settings,
                             agentDeviceInfo.Settings.FriendlyName,
-                            HardwareType.ChequePrinter,
+                            HardwareType.Printer,
                             agentDeviceInfo.Settings is ExternalDeviceSettings
                                 ? HardwareSetupLocalResources.ExternalPrinterModelName
                                 : agentDeviceInfo.Settings.JavaDriver,
-                            DriverType.Any,
+                            DriverType.Generic,
                             isRunning));
                         break;
                     case "CashRegister":
@@ -235,11 +236,11 @@ namespace Brarovo.CashServer.Services
                             device == null ? null : device.Driver,
                             agentDeviceInfo.Settings,
                             agentDeviceInfo.Settings.FriendlyName,
-                            HardwareType.Cash,
+                            HardwareType.CashRegister,
                             agentDeviceInfo.Settings is ExternalCashRegisterSettings
                                 ? HardwareSetupLocalResources.ExternalCashRegisterModelName
                                 : agentDeviceInfo.Settings.JavaDriver,
-                            DriverType.Any,
+                            DriverType.Generic,
                             isRunning));
                         break;
                 }
@@ -253,9 +254,9 @@ namespace Brarovo.CashServer.Services
                                                      scale.Driver,
                                                      null,
                                                      scale.FriendlyName,
-                                                     HardwareType.Scale,
+                                                     HardwareType.Scales,
                                                      scale.Driver.Name,
-                                                     DriverType.Virtual,
+                                                     DriverType.Null,
                                                      false));
             }
 
@@ -265,9 +266,9 @@ namespace Brarovo.CashServer.Services
                                                      printer.Driver,
                                                      null,
                                                      printer.FriendlyName,
-                                                     HardwareType.ChequePrinter,
+                                                     HardwareType.Printer,
                                                      printer.Driver.Name,
-                                                     DriverType.Virtual,
+                                                     DriverType.Null,
                                                      false));
             }
 
@@ -277,9 +278,9 @@ namespace Brarovo.CashServer.Services
                                                      cashRegister.Driver,
                                                      null,
                                                      cashRegister.FriendlyName,
-                                                     HardwareType.Cash,
+                                                     HardwareType.CashRegister,
                                                      cashRegister.Driver.Name,
-                                                     DriverType.Virtual,
+                                                     DriverType.Null,
                                                      false));
             }
 
@@ -288,15 +289,15 @@ namespace Brarovo.CashServer.Services
             // inner check can never match here; only the driver type narrows the set.
             foreach (var cashRegister in entitiesManager.ServerEntities.GetAllNotDeleted<ICashRegister>(p => p.Driver is CashServerDriverSub && p.AgentId == configService.CashServerConfig.AgentId))
             {
-                if (cashRegister.Driver.DriverType == AgentDriverType.CashServer && cashRegister.AgentId.In(Guid.Empty, configService.CashServerConfig.AgentId))
+                if (cashRegister.Driver.DriverType == AgentDriverType.Front && cashRegister.AgentId.In(Guid.Empty, configService.CashServerConfig.AgentId))
                 {
                     devicesData.Add(new HardwareListInfo(cashRegister.Id,
                                                          cashRegister.Driver,
                                                          null,
                                                          cashRegister.FriendlyName,
-                                                         HardwareType.Cash,
+                                                         HardwareType.CashRegister,
                                                          cashRegister.Driver.Name,
-                                                         DriverType.Cashserver,
+                                                         DriverType.Virtual,
                                                          false));
                 }
             }
@@ -437,7 +438,7 @@ namespace Brarovo.CashServer.Services
             {
                 // Asks the agent for OPOS devices of the fiscal printer class and waits for the
                 // answer.
-                var opsDeviceListTask = new GetOposDeviceListTask(wait: true, driverSerial: "FiscalPrinter");
+                var opsDeviceListTask = new Brarovo.Data.GetOposDeviceListTask(true, Guid.NewGuid(), null, "FiscalPrinter");
                 postResult = serviceClientFactory.AgentService.ExecuteDeviceTask(agentId, opsDeviceListTask).CallSync();
             }
             catch (BrarovoServiceException ex)

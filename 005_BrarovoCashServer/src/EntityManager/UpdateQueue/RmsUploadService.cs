@@ -69,7 +69,7 @@ namespace Brarovo.CashServer.EntityManager.UpdateQueue
                 // The periodic retry also covers the case where the notification of a new
                 // connection was lost.
                 var timer = Observable.Timer(period, period).Subscribe(_ => ResumeSending());
-				var onConnect = rmsConnectionService.CurrentState.Where(x => x.Status == ConnectionStatus.Connected)
+				var onConnect = rmsConnectionService.CurrentState.Where(x => x.Item1 == ConnectionStatus.Connected)
                                                                  .Subscribe(_ => ResumeSending());
 				timerAndOnConnectedSubscription = new CompositeDisposable(timer, onConnect);
 			}
@@ -283,8 +283,8 @@ namespace Brarovo.CashServer.EntityManager.UpdateQueue
                 // for example 800 then 400 then 200, down to a floor of one. Null lets the queue
                 // pick its own size.
                 var item = queue.Peek(GetNextBatchSize(failedRequestBatchSize));
-                var entities = item.Entities;
-                var pendingItemsCount = item.PendingItemsCount;
+                var entities = item.Items;
+                var pendingItemsCount = item.EntitiesLeftInQueueCount;
 
                 while (entities.Any())
                 {
@@ -307,8 +307,8 @@ namespace Brarovo.CashServer.EntityManager.UpdateQueue
                     // Later batches use the queue's default size, because the halving applies only
                     // to the first retry after a failure.
                     item = queue.Peek();
-                    entities = item.Entities;
-                    pendingItemsCount = item.PendingItemsCount;
+                    entities = item.Items;
+                    pendingItemsCount = item.EntitiesLeftInQueueCount;
                 }
 
                 changes.OnNext(Unit.Default);
