@@ -247,7 +247,7 @@ namespace Brarovo.CashServer.Services
             }
 
             // Devices with a null driver never appear in the agent's device list, so they are read
-            // from the server entities for this agent and listed as virtual and never running.
+            // from the server entities for this agent and listed as Null and never running.
             foreach (var scale in entitiesManager.ServerEntities.GetAllNotDeleted<IScaleDevice>(p => p.IsNullDriver && p.AgentId == configService.CashServerConfig.AgentId))
             {
                 devicesData.Add(new HardwareListInfo(scale.Id,

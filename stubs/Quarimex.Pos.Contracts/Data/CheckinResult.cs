@@ -7,6 +7,6 @@ namespace Quarimex.Pos.Contracts.Data
     {
         public LoyaltyResult LoyaltyResult { get; set; }
         public string ChequeFooter { get; set; }
-        public List<ApplicableMarketingCampaignInfo> ApplicableMarketingCampaignInfos { get; set; }
+        public ApplicableMarketingCampaignInfo[] ApplicableMarketingCampaignInfos { get; set; }
     }
 }

@@ -6,6 +6,7 @@ namespace Quarimex.Pos.Contracts.Data
         Unknown,
         BillCheque,
         DeliveryBillCheque,
-        CashRegisterCheque
+        CashRegisterCheque,
+        None
     }
 }

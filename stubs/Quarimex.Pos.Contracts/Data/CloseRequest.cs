@@ -5,11 +5,20 @@ namespace Quarimex.Pos.Contracts.Data
 {
     public class CloseRequest
     {
+        public CloseRequest(Order order, Deliveries.Delivery delivery)
+            : this(order.Id)
+        {
+            Order = order;
+            Delivery = delivery;
+        }
+
         public CloseRequest(Guid orderId)
         {
             OrderId = orderId;
         }
 
         public Guid OrderId { get; set; }
+        public Order Order { get; set; }
+        public Deliveries.Delivery Delivery { get; set; }
     }
 }

@@ -4,6 +4,7 @@ namespace Quarimex.Pos.Contracts.Data
     public enum DiscountsMode
     {
         ExecuteCheckinIfGuestAttached,
-        DoNotExecuteCheckin
+        DoNotExecuteCheckin,
+        AcceptDiscounts
     }
 }

@@ -5,6 +5,14 @@ namespace Quarimex.Pos.Contracts.Data
 {
     public class GetComboPriceRequest
     {
+        public GetComboPriceRequest(Guid sourceActionId, ComboGroupInfo[] comboGroups, string size, Guid? priceCategoryId)
+        {
+            SourceActionId = sourceActionId;
+            ComboGroups = comboGroups;
+            Size = size;
+            PriceCategoryId = priceCategoryId;
+        }
+
         public GetComboPriceRequest(Guid sourceActionId, Guid orderId, string size)
         {
             SourceActionId = sourceActionId;
@@ -15,5 +23,7 @@ namespace Quarimex.Pos.Contracts.Data
         public Guid SourceActionId { get; set; }
         public Guid OrderId { get; set; }
         public string Size { get; set; }
+        public ComboGroupInfo[] ComboGroups { get; set; }
+        public Guid? PriceCategoryId { get; set; }
     }
 }

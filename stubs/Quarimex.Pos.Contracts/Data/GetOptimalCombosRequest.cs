@@ -5,6 +5,14 @@ namespace Quarimex.Pos.Contracts.Data
 {
     public class GetOptimalCombosRequest
     {
+        public GetOptimalCombosRequest(Guid orderId, Deliveries.Delivery delivery, DiscountsMode discountsMode, ChequeGenerationMode chequeGenerationMode, Guid[] applicableMarketingCampaignIds, Guid[] manualConditions, long? timeout)
+            : this(orderId, applicableMarketingCampaignIds, chequeGenerationMode, discountsMode)
+        {
+            Delivery = delivery;
+            ManualConditions = manualConditions;
+            Timeout = timeout;
+        }
+
         public GetOptimalCombosRequest(Guid orderId, Guid[] applicableMarketingCampaignIds, ChequeGenerationMode chequeGenerationMode, DiscountsMode discountsMode)
         {
             OrderId = orderId;
@@ -17,5 +25,8 @@ namespace Quarimex.Pos.Contracts.Data
         public Guid[] ApplicableMarketingCampaignIds { get; set; }
         public ChequeGenerationMode ChequeGenerationMode { get; set; }
         public DiscountsMode DiscountsMode { get; set; }
+        public Deliveries.Delivery Delivery { get; set; }
+        public Guid[] ManualConditions { get; set; }
+        public long? Timeout { get; set; }
     }
 }

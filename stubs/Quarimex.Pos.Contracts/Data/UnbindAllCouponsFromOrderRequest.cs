@@ -5,6 +5,10 @@ namespace Quarimex.Pos.Contracts.Data
 {
     public class UnbindAllCouponsFromOrderRequest
     {
+        public UnbindAllCouponsFromOrderRequest()
+        {
+        }
+
         public UnbindAllCouponsFromOrderRequest(Guid orderId)
         {
             OrderId = orderId;

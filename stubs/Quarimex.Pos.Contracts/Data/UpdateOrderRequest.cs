@@ -6,6 +6,18 @@ namespace Quarimex.Pos.Contracts.Data
 {
     public class UpdateOrderRequest
     {
+        public UpdateOrderRequest(Order order, Deliveries.Delivery delivery, Guid[] applicableMarketingCampaignIds, string[] coupons, Guid[] manualConditions, ChequeGenerationMode chequeGenerationMode, DiscountsMode discountsMode, bool hasFixedDiscounts, DynamicDiscount[] dynamicDiscounts, WalletPayment[] walletPayments)
+            : this(order.Id, applicableMarketingCampaignIds, chequeGenerationMode, discountsMode, null)
+        {
+            Order = order;
+            Delivery = delivery;
+            Coupons = coupons;
+            ManualConditions = manualConditions;
+            HasFixedDiscounts = hasFixedDiscounts;
+            DynamicDiscounts = dynamicDiscounts;
+            WalletPayments = walletPayments;
+        }
+
         public UpdateOrderRequest(Guid orderId, Guid[] applicableMarketingCampaignIds, ChequeGenerationMode chequeGenerationMode, DiscountsMode discountsMode, Dictionary<Guid, decimal> notProcessedPayments)
         {
             OrderId = orderId;
@@ -20,5 +32,12 @@ namespace Quarimex.Pos.Contracts.Data
         public ChequeGenerationMode ChequeGenerationMode { get; set; }
         public DiscountsMode DiscountsMode { get; set; }
         public Dictionary<Guid, decimal> NotProcessedPayments { get; set; }
+        public Order Order { get; set; }
+        public Deliveries.Delivery Delivery { get; set; }
+        public string[] Coupons { get; set; }
+        public Guid[] ManualConditions { get; set; }
+        public bool HasFixedDiscounts { get; set; }
+        public DynamicDiscount[] DynamicDiscounts { get; set; }
+        public WalletPayment[] WalletPayments { get; set; }
     }
 }

@@ -5,6 +5,10 @@ namespace Quarimex.Pos.Contracts.Data
 {
     public class ValidateCouponsRequest
     {
+        public ValidateCouponsRequest()
+        {
+        }
+
         public ValidateCouponsRequest(Guid orderId, string[] coupons)
         {
             OrderId = orderId;

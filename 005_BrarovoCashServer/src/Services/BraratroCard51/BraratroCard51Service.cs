@@ -44,6 +44,7 @@ using Brarovo.Licensing.Core;
 using Brarovo.CashServer.Data;
 using CardContracts = Brarovo.CashServer.Services.Data.BraratroCard51.Contracts;
 using Gender = Brarovo.CashServer.Services.Data.Gender;
+using ProgramType = Quarimex.Pos.Contracts.Data.ProgramType;
 
 namespace Brarovo.CashServer.Services.BraratroCard51
 {
@@ -460,7 +461,7 @@ namespace Brarovo.CashServer.Services.BraratroCard51
             if (phoneNumber.IsNullOrWhiteSpace()) throw new ArgumentException(nameof(phoneNumber));
             // RMS availability is checked before the task starts, so the caller fails at once
             // without spending a code.
-            if (ServiceBase.Services.RmsConnection.ConnectionStatus != ConnectionStatus.Success)
+            if (ServiceBase.Services.RmsConnection.ConnectionStatus != ConnectionStatus.Connected)
                 throw new BraratroCard51Exception(BrarovoCard5LocalResources.CanNotSendGuestVerificationSmsBecauseRmsIsNotAvailable);
             
             var verificationCode = GenerateVerificationCode();
@@ -673,7 +674,7 @@ namespace Brarovo.CashServer.Services.BraratroCard51
                     order,
                     applicableMarketingCampaignIds.ToArray(),
                     chequeGenerationMode,
-                    order.Status == OrderStatus.NotPrinted
+                    order.Status == OrderStatus.NEW
                         ? DiscountsMode.ExecuteCheckinIfGuestAttached
                         : DiscountsMode.DoNotExecuteCheckin,
                     notProcessedPayments);

@@ -23,6 +23,10 @@ using Street = Quarimex.Pos.Contracts.Data.Deliveries.Street;
 
 namespace Brarovo.CashServer.Services.BraratroCard51
 {
+    // Inside the namespace, so that they come before the namespaces Services.Delivery and Services.Order.
+    using Delivery = Quarimex.Pos.Contracts.Data.Deliveries.Delivery;
+    using Order = Quarimex.Pos.Contracts.Data.Order;
+
     /// <summary>
     /// Static builder of every request sent to the loyalty service. Order-bearing requests share
     /// CreateOrder and TryGetDeliveryDto so that the update, close and combo requests describe an

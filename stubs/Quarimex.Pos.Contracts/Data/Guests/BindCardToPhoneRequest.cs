@@ -3,6 +3,10 @@ namespace Quarimex.Pos.Contracts.Data.Guests
 {
     public class BindCardToPhoneRequest
     {
+        public BindCardToPhoneRequest()
+        {
+        }
+
         public BindCardToPhoneRequest(string cardNumber, string phoneNumber)
         {
             CardNumber = cardNumber;

@@ -3,6 +3,10 @@ namespace Quarimex.Pos.Contracts.Data.Guests
 {
     public class CertificateInfoRequest
     {
+        public CertificateInfoRequest()
+        {
+        }
+
         public CertificateInfoRequest(string number)
         {
             Number = number;

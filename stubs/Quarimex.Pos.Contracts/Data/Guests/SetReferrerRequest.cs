@@ -5,6 +5,12 @@ namespace Quarimex.Pos.Contracts.Data.Guests
 {
     public class SetReferrerRequest
     {
+        public SetReferrerRequest(AuthData guestAuthData, AuthData[] referrerAuthData, Guid referrerId)
+            : this(guestAuthData, referrerAuthData)
+        {
+            ReferrerId = referrerId;
+        }
+
         public SetReferrerRequest(AuthData guestAuthData, AuthData[] referrerAuthData)
         {
             GuestAuthData = guestAuthData;
