@@ -408,7 +408,7 @@ namespace Brarovo.CashServer.Services.BraratroCard51
                 var serviceFee = Services.Discounts.TryGetServiceChargeServiceFee(discountForDisplay.Key, null);
                 var newCardDiscount = new BraratroCardDiscountItem(discountForDisplay.Key, discountSumDictionary, discountAmountDifferentFromOriginal,
                                                                campaigns, serviceFee?.DiscountTypeToService[discountForDisplay.Key],
-                                                               DiscountSource.BraratroCard51);
+                                                               DiscountSource.Loyalty);
                 result.Add(newCardDiscount);
             }
             return result;
