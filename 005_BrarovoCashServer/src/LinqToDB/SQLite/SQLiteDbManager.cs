@@ -3,6 +3,7 @@ using LinqToDB.Data;
 using Brarovo.CashServer.Data.Entities.CashServerEntities.Search;
 using System.Data.SQLite;
 using LinqToDB.DataProvider.SQLite;
+using Brarovo.CashServer.BLToolkit.SQLite;
 
 namespace Brarovo.CashServer.LinqToDB.SQLite
 {
@@ -15,7 +16,7 @@ namespace Brarovo.CashServer.LinqToDB.SQLite
 		/// Конструктор
 		/// </summary>
 		/// <param name="connection">Соединение</param>
-		public SQLiteDbManager(SQLiteConnection connection) : base(SQLiteTools.GetDataProvider("SQLite.Classic"), connection)
+		public SQLiteDbManager(SQLiteConnection connection) : base(SQLiteTools.GetDataProvider(SQLiteProvider.System), connection)
 		{
 		}
 
