@@ -44,6 +44,10 @@ namespace Brarovo.CashServer.Services
         COOKING_STARTED = 35,
         PACKAGING = 36,
         PACKAGING_COMPLETED = 37,
-        READY_TO_SERVE = 38
+        READY_TO_SERVE = 38,
+        // The statuses API V10Preview2's cooking converter names that no member above means.
+        PreServed = 39,
+        Delivered = 40,
+        Closed = 41
     }
 }

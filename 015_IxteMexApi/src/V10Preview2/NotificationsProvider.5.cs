@@ -24,7 +24,6 @@ using IxteMex.Api.Ipc;
 using IxteMexApiV10::IxteMex.Api.OperationContexts;
 using IxteMexApiV10::IxteMex.Api.RemotingHelpers;
 using IxteMexApiV10::IxteMex.Api.UI;
-using INotificationsProviderV10Preview1 = IxteMex.Api.V10Preview1.NotificationsProvider;
 
 namespace IxteMex.Api.V10Preview2 {
     using IxteMexApiV10::IxteMex.Api;

@@ -29,6 +29,7 @@ using IPaymentItem = Brarovo.CashServer.Services.Data.IPaymentItem;
 using ChequeAdditionalInfo = IxteMexApiV10::IxteMex.Api.Data.Payments.ChequeAdditionalInfo;
 using OrganizationDetailsInfo = IxteMexApiV10::IxteMex.Api.Data.Payments.OrganizationDetailsInfo;
 using PaymentItemStatus = Brarovo.Data.PaymentItemStatus;
+using ICafeSession = Brarovo.CashServer.Services.Data.ICafeSession;
 
 #endregion
 

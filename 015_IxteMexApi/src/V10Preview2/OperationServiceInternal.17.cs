@@ -12,6 +12,7 @@ using Brarovo.CashServer.Services.Data;
 using IxteMexApiV10::IxteMex.Api.Data.Kitchen;
 using IxteMexApiV10::IxteMex.Api.Exceptions;
 using IxteMex.Api.Print;
+using IxteMex.Api.Extensions;
 using IxteMex.Api.V10Preview2.Editors;
 using IxteMex.Api.V10Preview2.Extensions;
 using Brarovo.Framework.Attributes.JetBrains;

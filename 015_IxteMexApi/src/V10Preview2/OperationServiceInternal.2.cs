@@ -20,10 +20,8 @@ namespace IxteMex.Api.V10Preview2
 	using Brarovo.CashServer.Services.Data.FrontAgentMessages;
 	using Brarovo.CashServer.Services.Data.LockInfo;
 	using Brarovo.CashServer.Services.Data.Orders;
-	using Brarovo.CashServer.Services.Data.Visits;
 
 	using Common;
-	using Common.Extensions;
 
 	using Data;
 	using IxteMexApiV10::IxteMex.Api.Data.Common;
@@ -32,27 +30,13 @@ namespace IxteMex.Api.V10Preview2
 	using IxteMexApiV10::IxteMex.Api.Data.Device.Tasks;
 	using Data.Security;
 	using Data.Orders;
-	using Data.Orders.Views;
 	using Data.Payments;
-	using Data.Payments.Methods;
-	using Data.Reserves.Views;
-	using Data.Restaurants;
-	using Data.Schema;
-	using Data.Storages.Views;
 
 	using Editors;
 
 	using Exceptions;
 
 	using Extensions;
-	using Extensions.AgentExchangeExtensions;
-	using Extensions.AgentResultsExtensions;
-	using Extensions.AgentTasksExtensions;
-	using Extensions.ArgumentInfoExtensions;
-	using Extensions.OrderExtensions;
-	using Extensions.OrderInfoExtensions;
-	using Extensions.ServerEntityExtensions;
-	using Extensions.StorageOperationInfoExtensions;
 
 	using Brarovo.Framework.Common;
 	using Brarovo.Framework.Data;
@@ -62,19 +46,11 @@ namespace IxteMex.Api.V10Preview2
 
 	using Ipc;
 
-	using Operations.AgentOperations;
-	using Operations.CashRegisterOperations;
-	using Operations.OrderOperations;
-	using Operations.ReserveOperations;
-	using Operations.StorageOperations;
-	using Operations.PaymentOperations;
-	using Operations.PrintingOperations;
 
 	using Printing;
 
 	using Brarovo.Data;
 	using Brarovo.Data.History.Orders;
-	using Brarovo.Extensions.DeliverySettingsExtensions;
 	using Brarovo.Data.Visits;
 	using Brarovo.Common;
 	using IxteMex.Api.Common;
@@ -85,6 +61,7 @@ namespace IxteMex.Api.V10Preview2
 	using AutosearchDeviceSettingsTask = Brarovo.CashServer.Services.Data.AgentTasks.AutosearchDeviceSettingsTask;
 	using ConfigureDeviceSettingsTask = Brarovo.CashServer.Services.Data.AgentTasks.ConfigureDeviceSettingsTask;
 	using CheckFfd12MarkingTask = Brarovo.CashServer.Services.Data.AgentTasks.CheckFfd12MarkingTask;
+	using GetFiscalTagsTask = IxteMexApiV10::IxteMex.Api.Data.Device.Tasks.GetFiscalTagsTask;
 	using QueryInfoResult = IxteMexApiV10::IxteMex.Api.Data.Device.Results.QueryInfoResult;
 	using CashRegisterStatus = IxteMexApiV10::IxteMex.Api.Data.Device.Results.CashRegisterStatus;
 	using DirectIoResult = IxteMexApiV10::IxteMex.Api.Data.Device.Results.DirectIoResult;
@@ -259,6 +236,20 @@ namespace IxteMex.Api.V10Preview2
 		{
 			EditSessionWriter.CheckPermission(user, "perform cash register operation", Permission.CAN_EXECUTE_FISCAL_REGISTER_COMMANDS);
 		}
+
+		private readonly IPluginHost plugin;
+
+		private readonly ExtensionPoints extensionPoint;
+
+		private ILockedObjectsToken lockedObjectsToken;
+
+		/// <summary>Held for reading by the calls, for writing by Dispose; recursion is allowed.</summary>
+		private readonly System.Threading.ReaderWriterLockSlim disposingLock = new System.Threading.ReaderWriterLockSlim(System.Threading.LockRecursionPolicy.SupportsRecursion);
+
+		private volatile CompositeDisposable continuousLocks;
+
+		/// <summary>Projects the server entities the calls return.</summary>
+		private readonly Projector projector = new Projector();
 
 		public OperationServiceInternal(IPluginHost plugin, ExtensionPoints extensionPoint, ILockedObjectsToken lockedObjectsToken, bool isContinuous = false)
 		{

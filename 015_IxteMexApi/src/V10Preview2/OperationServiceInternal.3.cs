@@ -12,11 +12,8 @@ namespace IxteMex.Api.V10Preview2
     using Brarovo.CashServer.Services;
     using Brarovo.CashServer.Services.Data;
     using Brarovo.CashServer.Services.Data.Deliveries;
-    using Brarovo.CashServer.Services.Data.Devices;
-    using Brarovo.CashServer.Services.Data.Discount;
     using Brarovo.CashServer.Services.Data.Orders;
     using Brarovo.CashServer.Services.Data.PriceList;
-    using Brarovo.CashServer.Services.Data.Products;
     using Brarovo.CashServer.Services.Data.Settings;
     using Brarovo.CashServer.Services.Extensions;
     using Brarovo.Data;
@@ -33,7 +30,7 @@ namespace IxteMex.Api.V10Preview2
     using IDeliveryOrder = IxteMexApiV10::IxteMex.Api.Data.Orders.IDeliveryOrder;
     using IReserve = IxteMexApiV10::IxteMex.Api.Data.Brd.IReserve;
 
-    internal sealed class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal
+    internal sealed partial class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal
     {
         /// <summary>
         /// Reports orders whose local revision is strictly greater than revisionFrom, plus orders

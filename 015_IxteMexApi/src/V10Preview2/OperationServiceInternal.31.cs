@@ -5,8 +5,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Brarovo.CashServer.Services.Data;
 using Brarovo.CashServer.Services.Data.Deliveries;
-using Brarovo.CashServer.Services.Data.Organization;
-using Brarovo.CashServer.Services.Data.Security;
 using LogExtensions = Brarovo.Framework.Common.Log.ILogExtensions;
 using ReaderWriterLockSlimExtensions = Brarovo.Framework.Common.ReaderWriterLockSlimExtensions;
 using IxteMex.Api.V10Preview2.Data;

@@ -18,24 +18,18 @@ using Brarovo.Framework.Common;
 using Brarovo.Framework.Common.Log;
 using IxteMexApiV10::IxteMex.Api.Data.Brd;
 using IxteMexApiV10::IxteMex.Api.Data.Assortment;
-using IxteMex.Api.Data.Cooking;
 using IxteMex.Api.Data.Delivery;
 using IxteMexApiV10::IxteMex.Api.Data.Device;
 using IxteMexApiV10::IxteMex.Api.Data.Kitchen;
-using IxteMex.Api.Data.License;
 using IxteMexApiV10::IxteMex.Api.Data.Orders;
-using IxteMex.Api.Data.Reserve;
 using IxteMexApiV10::IxteMex.Api.Data.Print;
 using IxteMexApiV10::IxteMex.Api.Data.Security;
 using IxteMexApiV10::IxteMex.Api.Data.Search;
 using IxteMexApiV10::IxteMex.Api.Data.View;
-using IxteMex.Api.Data.Warehouse;
 using IxteMex.Api.Extensions;
-using IxteMex.Api.Extensions.MarkingEditors;
 using IxteMexApiV10::IxteMex.Api.Editors;
 using IxteMex.Api.V10Preview2.Data;
 using IxteMex.Api.V10Preview2.Editors;
-using IxteMex.Api.V10Preview2.Exceptions;
 using Brarovo.Telemetry;
 using SearchType = IxteMexApiV10::IxteMex.Api.Data.Search.SearchType;
 
@@ -46,7 +40,6 @@ namespace IxteMex.Api.V10Preview2
 
 	[PartCreationPolicy(CreationPolicy.NonShared)]
 	[Export(typeof(IOperationServiceInternal))]
-	[GlobalCommandHandler]
 	internal sealed partial class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal
 	{
 		/// <summary>

@@ -5,7 +5,6 @@ using System.Collections.Generic;
 using System.Linq;
 using log4net;
 using Brarovo.CashServer.Services.Data;
-using Brarovo.CashServer.Services.Data.Brd.Objects;
 using Brarovo.CashServer.Services.Data.Orders;
 using Brarovo.CashServer.Services.Data.PreliminaryOrders;
 using IxteMexApiV10::IxteMex.Api.Data.Brd;

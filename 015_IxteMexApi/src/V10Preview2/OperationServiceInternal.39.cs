@@ -27,7 +27,7 @@ namespace IxteMex.Api.V10Preview2 {
     /// operation inside PreventDisposing and trace the end. Metrics are recorded before validation,
     /// so calls that throw on bad arguments are still counted.
     /// </summary>
-    internal sealed class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal {
+    internal sealed partial class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal {
         IPreliminaryOrder IOperationServiceInternal.GetPreliminaryOrderById(Guid id) {
             // The trace check is read once per call so the start and end messages are either both
             // written or both skipped, even if the log level changes mid-call.

@@ -14,7 +14,7 @@ using IxteMexApiV10::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
 using Brarovo.Telemetry;
 using Print = IxteMexApiV10::IxteMex.Api.Data.Print;
-using WinFormsCore = IxteMex.WinFormsCore;
+using ICredentials = IxteMexApiV10::IxteMex.Api.Data.Security.ICredentials;
 
 namespace IxteMex.Api.V10Preview2
 {

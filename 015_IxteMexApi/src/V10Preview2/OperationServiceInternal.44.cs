@@ -20,7 +20,7 @@ namespace IxteMex.Api.V10Preview2
 	using IxteMexApiV10Preview2::IxteMex.Api.V10Preview2;
 
 	// ReSharper disable once InconsistentNaming
-	internal sealed class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal
+	internal sealed partial class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal
 	{
 		void IOperationServiceInternal.SetKitchenOrderProcessingStatus(IKitchenOrder order, ICredentials credentials, KitchenOrderProcessingStatus? newStatus)
 		{

@@ -19,8 +19,6 @@ using IxteMex.Api.V10Preview2.Helpers;
 using Brarovo.Framework.Common;
 using Brarovo.Framework.Common.Log;
 using Brarovo.Telemetry;
-using MVPLogger = IxteMex.Logger;
-using OperationContextFactory = IxteMex.Api.V10Preview2.OperationContexts.OperationContextFactory;
 
 namespace IxteMex.Api.V10Preview2
 {
@@ -130,7 +128,7 @@ namespace IxteMex.Api.V10Preview2
         }
 
         /// <inheritdoc />
-        void IOperationServiceInternal.TryEditCurrentOrder(IRemotableAction<(IOrder, IOperationService, UI.IViewManager)> callback)
+        void IOperationServiceInternal.TryEditCurrentOrder(IRemotableAction<(IOrder, IOperationService, IxteMexApiV10::IxteMex.Api.UI.IViewManager)> callback)
         {
             bool isTraceEnabled = Log.Logger.IsEnabledFor(Level.Trace);
             var callId = isTraceEnabled ? Guid.NewGuid().ToString() : String.Empty;
@@ -172,7 +170,7 @@ namespace IxteMex.Api.V10Preview2
         }
 
         /// <inheritdoc />
-        void IOperationServiceInternal.TryEditCurrentPaymentScreen(IRemotableFunc<(IOrder, IxteMexApiV10::IxteMex.Api.OperationContexts.IPaymentScreenUpdatedContext, IOperationService, UI.IViewManager), IReadOnlyCollection<(Guid orderSplitKey, decimal paymentAmount)>> callback)
+        void IOperationServiceInternal.TryEditCurrentPaymentScreen(IRemotableFunc<(IOrder, IxteMexApiV10::IxteMex.Api.OperationContexts.IPaymentScreenUpdatedContext, IOperationService, IxteMexApiV10::IxteMex.Api.UI.IViewManager), IReadOnlyCollection<(Guid orderSplitKey, decimal paymentAmount)>> callback)
         {
             bool isTraceEnabled = Log.Logger.IsEnabledFor(Level.Trace);
             var callId = isTraceEnabled ? Guid.NewGuid().ToString() : String.Empty;
@@ -212,7 +210,7 @@ namespace IxteMex.Api.V10Preview2
         }
 
         /// <inheritdoc />
-        void IOperationServiceInternal.TryExecuteUiOperation(IRemotableAction<UI.IViewManager> callback)
+        void IOperationServiceInternal.TryExecuteUiOperation(IRemotableAction<IxteMexApiV10::IxteMex.Api.UI.IViewManager> callback)
         {
             bool isTraceEnabled = Log.Logger.IsEnabledFor(Level.Trace);
             var callId = isTraceEnabled ? Guid.NewGuid().ToString() : String.Empty;

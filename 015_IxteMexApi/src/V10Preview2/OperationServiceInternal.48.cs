@@ -6,7 +6,6 @@ using Brarovo.Framework.Common.Log;
 using IxteMexApiV10::IxteMex.Api.Data.Organization;
 using Telemetry = Brarovo.Telemetry;
 using CashData = Brarovo.CashServer.Services.Data;
-using CashDataStore = Brarovo.CashServer.Services.DataStore;
 
 namespace IxteMex.Api.V10Preview2
 {

@@ -19,26 +19,14 @@ using IxteMex.Api.Extensions;
 using IxteMex.Api.V10;
 using IxteMex.Api.V9;
 using Brarovo.Telemetry;
-using ICollectBonusState = IxteMexApiV10::IxteMex.Api.Data.Loyalty.ICollectBonusState;
-using ICollectBonusStateOperationResult = IxteMexApiV10::IxteMex.Api.Data.Loyalty.ICollectBonusStateOperationResult;
 using IxteMexApiV10::IxteMex.Api.Data.Common;
 using IxteMexApiV10::IxteMex.Api.Data.Security;
 using ICashRegister = Brarovo.CashServer.Services.Data.ICashRegister;
-using ICollectBonusRequest = IxteMexApiV10::IxteMex.Api.Data.Loyalty.ICollectBonusRequest;
-using ICollectBonusRequestCreationOrUpdate = IxteMexApiV10::IxteMex.Api.Data.Loyalty.ICollectBonusRequestCreationOrUpdate;
-using ICollectBonusRequestOperationResult = IxteMexApiV10::IxteMex.Api.Data.Loyalty.ICollectBonusRequestOperationResult;
-using ILoyaltyInfoRequest = IxteMexApiV10::IxteMex.Api.Data.Loyalty.ILoyaltyInfoRequest;
-using ILoyaltyInfoResult = IxteMexApiV10::IxteMex.Api.Data.Loyalty.ILoyaltyInfoResult;
-using ILoyaltyOperationRequest = IxteMexApiV10::IxteMex.Api.Data.Loyalty.ILoyaltyOperationRequest;
-using ILoyaltyOperationResult = IxteMexApiV10::IxteMex.Api.Data.Loyalty.ILoyaltyOperationResult;
-using ILoyaltyRefundRequest = IxteMexApiV10::IxteMex.Api.Data.Loyalty.ILoyaltyRefundRequest;
-using ILoyaltyTransactionStatus = IxteMexApiV10::IxteMex.Api.Data.Loyalty.ILoyaltyTransactionStatus;
 using IPrintingDeviceInfo = IxteMexApiV10::IxteMex.Api.Data.Device.IPrintingDeviceInfo;
 using IPrintingDevice = Brarovo.CashServer.Services.Data.IPrintingDevice;
 using IxteMexApiV10::IxteMex.Api.Data.Payments;
 using IxteMexApiV10::IxteMex.Api.Data.View;
 using ICookingPlaceType = IxteMexApiV10::IxteMex.Api.Data.Orders.ICookingPlaceType;
-using ITableArea = Brarovo.CashServer.Services.Data.ITableArea;
 
 namespace IxteMex.Api.V10Preview2
 {

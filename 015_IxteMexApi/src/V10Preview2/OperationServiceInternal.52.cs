@@ -28,8 +28,6 @@ using IxteMex.Common.MvcFramework.ModelInterfaces.CafeSession;
 using IxteMexApiV10::IxteMex.Api.Data.Common;
 using IxteMexApiV10::IxteMex.Api.Data.Organization.Sections;
 using IxteMexApiV10::IxteMex.Api.Data.View;
-using IxteMex.Common.MvcFramework.ModelInterfaces.Android;
-using IxteMex.Common.MvcFramework.ModelInterfaces.Common;
 using IxteMexApiV10::IxteMex.Api.Data.Orders;
 using Brarovo.CashServer.Services.Api;
 using IxteMexApiV10::IxteMex.Api.Data.Combo;
@@ -40,9 +38,6 @@ using IxteMexApiV10::IxteMex.Api.Data.Device.Settings;
 using IxteMex.Api.Data.Licensing;
 using IxteMexApiV10::IxteMex.Api.Data.Menu;
 using IxteMexApiV10::IxteMex.Api.Data.Users;
-using IxteMex.Common.MvcFramework.ModelInterfaces.Common.Pocket;
-using IxteMex.Common.MvcFramework.ModelInterfaces.Common.CafeSession;
-using IxteMex.Common.Stop_list;
 
 namespace IxteMex.Api.V10Preview2 {
     using IxteMexApiV10::IxteMex.Api;

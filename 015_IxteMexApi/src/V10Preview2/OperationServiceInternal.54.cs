@@ -9,7 +9,6 @@ using Brarovo.CashServer.Services.Data;
 using Brarovo.CashServer.Services.Data.Orders;
 using Brarovo.CashServer.Services.EntityBuilders.Orders;
 using Brarovo.CashServer.Services.Extensions;
-using Brarovo.CashServer.Services.PriceList;
 using Brarovo.Data;
 using Brarovo.Framework;
 using Brarovo.Framework.Common;
@@ -17,29 +16,17 @@ using Brarovo.Framework.Data;
 using Brarovo.Framework.Patterns.Entity;
 using IxteMexApiV10::IxteMex.Api.Data.Assortment;
 using IxteMexApiV10::IxteMex.Api.Data.Brd;
-using IxteMex.Api.Data.CafeSession;
 using IxteMexApiV10::IxteMex.Api.Data.Combo;
 using IxteMexApiV10::IxteMex.Api.Data.Common;
 using IxteMex.Api.Data.Fiscal;
 using IxteMexApiV10::IxteMex.Api.Data.Kitchen;
 using IxteMexApiV10::IxteMex.Api.Data.Organization;
 using IxteMexApiV10::IxteMex.Api.Data.Organization.Sections;
-using IxteMex.Api.Data.Processing;
-using IxteMex.Api.Data.Processing.Kitchen;
-using IxteMex.Api.Data.Quiks;
 using IxteMexApiV10::IxteMex.Api.Data.View;
-using IxteMex.Api.Events;
 using IxteMexApiV10::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
-using IxteMex.Api.Licenses;
-using IxteMex.Api.Messaging;
-using IxteMex.Api.PersistentData;
 using IxteMexApiV10::IxteMex.Api.UI;
-using IxteMex.Common.CafeSession;
 using IxteMex.Common.MvcFramework;
-using IxteMex.Common.MvcFramework.Actions;
-using ExecutionContext = Brarovo.Data.ExecutionContext;
-using IFrontOperationBuilder = Brarovo.CashServer.Services.EntityBuilders.Orders.IFrontOperationBuilder;
 using IOrder = IxteMexApiV10::IxteMex.Api.Data.Orders.IOrder;
 using IOrderHistoryItem = IxteMexApiV10::IxteMex.Api.Data.Orders.IOrderHistoryItem;
 using IPaymentType = IxteMexApiV10::IxteMex.Api.Data.Payments.IPaymentType;
@@ -67,11 +54,10 @@ using IReserve = IxteMexApiV10::IxteMex.Api.Data.Brd.IReserve;
 using IKitchenOrder = IxteMexApiV10::IxteMex.Api.Data.Kitchen.IKitchenOrder;
 using IComboDefinition = IxteMexApiV10::IxteMex.Api.Data.Combo.IComboDefinition;
 using IPreliminaryOrder = IxteMexApiV10::IxteMex.Api.Data.PreliminaryOrders.IPreliminaryOrder;
-using ICafeSession = IxteMexApiV10::IxteMex.Api.Data.CafeSession.ICafeSession;
 using ModelFactory = IxteMex.Common.MvcFramework.ModelFactoryForApi;
 using DeliveryStatus = Brarovo.Data.DeliveryStatus;
 using IProductGroup = IxteMexApiV10::IxteMex.Api.Data.Assortment.IProductGroup;
-using IMenuGroup = Brarovo.CashServer.Services.PriceList.IMenuGroup;
+using KitchenProductCookingStatus = Brarovo.CashServer.Services.KitchenProductCookingStatus;
 
 namespace IxteMex.Api.V10Preview2
 {
@@ -101,10 +87,13 @@ namespace IxteMex.Api.V10Preview2
             return RestaurantSections.All.Select(e => projector.CreateFrom(e));
         }
 
+        // Built from OperationServiceInternal.2 (GetTerminals): this copy stays out of the build.
+#if REPEAT_OF_OPERATIONSERVICEINTERNAL_2
         public IEnumerable<ITerminal> GetTerminals()
         {
             return Terminals.All.Select(e => projector.CreateFrom(e));
         }
+#endif
 
         public IEnumerable<IDeliveryOrder> GetDeliveries()
         {
@@ -285,6 +274,7 @@ namespace IxteMex.Api.V10Preview2
             return OperationService.TryGetOrderHistoryForDeletion(order, out historyItem);
         }
 
+#if LATER_API_MEMBERS
         public TryResult<IOrder?> TryGetOrderByIdWithDeleted(Guid orderId)
         {
             var order = Orders.GetOrderByIdWithDeleted(orderId);
@@ -292,6 +282,7 @@ namespace IxteMex.Api.V10Preview2
             // with a null value.
             return new TryResult<IOrder?>(order.HasValue, order.Value.NullOr(o => o.CreateFrom()));
         }
+#endif
 
         public IEnumerable<ChangedEntity<IOrder>> GetOrdersModifiedSince(int revisionFrom, out IEnumerable<Guid> deletedOrders)
         {
@@ -606,16 +597,21 @@ namespace IxteMex.Api.V10Preview2
             return ComboService.GetAllAddedSince(revisionFrom).Select(e => projector.CreateFrom(e));
         }
 
+#if LATER_API_MEMBERS
         public IEnumerable<IDeviceConfigurationRoot> GetDeviceConfigurationRoots()
         {
             return DeviceConfigurations.All.Select(e => projector.CreateFrom(e));
         }
+#endif
 
+#if LATER_API_MEMBERS
         public ICafeSession FindCafeSession(Guid cafeSessionId)
         {
             return projector.CreateFrom(this.ModernServices.Cafe.FindById(cafeSessionId));
         }
+#endif
 
+#if LATER_API_MEMBERS
         public IFiscalDocument CloseOrderWithFiscalization(IOrder order, IServiceCalculationResult<IOrder?> serviceCalculationResult)
         {
             // The order is checked for null first, so an order that is null fails before the
@@ -638,7 +634,9 @@ namespace IxteMex.Api.V10Preview2
 
             return projector.CreateFrom(calculationResult.FiscalDocument);
         }
+#endif
 
+#if LATER_API_MEMBERS
         public IOrderDeliveryStatus GetOrderDeliveryStatus(IDeliveryOrder order)
         {
             if (order == null)
@@ -649,6 +647,7 @@ namespace IxteMex.Api.V10Preview2
             OrderDeliveryStatus orderDeliveryStatus = OperationService.GetOrderDeliveryStatus(order.Id);
             return projector.CreateFrom(orderDeliveryStatus);
         }
+#endif
 
         public IEnumerable<IProduct> GetPossibleDeliveryServiceProducts()
         {
@@ -680,20 +679,26 @@ namespace IxteMex.Api.V10Preview2
             return OperationService.IsNewIntegrationProduct(product.Id);
         }
 
+#if LATER_API_MEMBERS
         public IEnumerable<ICafeSession> GetCafeSessionsByCashRegister(Guid cashRegisterId)
         {
             return this.ModernServices.Cafe.FindByCashRegister(cashRegisterId).Select(s => projector.CreateFrom(s));
         }
+#endif
 
+#if LATER_API_MEMBERS
         public IEnumerable<IPrintChequeItems> GetChequesPrintItems(Guid orderId, ChequeType[] chequeTypeExceptions)
         {
             return OperationService.GetChequesPrintItems(orderId, chequeTypeExceptions);
         }
+#endif
 
+#if LATER_API_MEMBERS
         public IModifierItemsChangeContextInternal CreateModifierItemsChangeContext()
         {
             return new ModifierItemsChangeContextInternal();
         }
+#endif
 
         public byte[] GetSerializedLicense(Guid licenseId)
         {
@@ -722,6 +727,7 @@ namespace IxteMex.Api.V10Preview2
             OperationService.UpdateOrderNums(order.Id, startOrderNum);
         }
 
+#if LATER_API_MEMBERS
         public void ReloadPrinterSettings(IPrinterService printerService, string settings, int messageFilterId)
         {
             bool isNewSettingFormat;
@@ -733,6 +739,7 @@ namespace IxteMex.Api.V10Preview2
                 (sourceTable, targetTable) => sourceTable.TransformToTarget(targetTable),
                 table => table.ToldString(), jsonPrinterSettings);
         }
+#endif
 
         /// <summary>
         /// Возвращает версию сервера в формате Major.Minor
@@ -745,6 +752,7 @@ namespace IxteMex.Api.V10Preview2
         /* Не используем для повторного начисления а для получения строк по коллекции.
          * Если используем для повторного начисления, то стоит привести к виду ReturnProduct
          */
+#if LATER_API_MEMBERS
         public IEnumerable<ReturnProductData> ConvertPastOrderItems(
             IList<PastOrderItem> items, PastOrder pastOrder, 
             IRestaurantSection section, ICashRegister cashRegister, 
@@ -787,17 +795,23 @@ namespace IxteMex.Api.V10Preview2
                 }
             }
         }
+#endif
 
+#if LATER_API_MEMBERS
         public OrderWithRevision GetOrder(Guid orderId)
         {
             return OperationService.GetOrder(orderId);
         }
+#endif
 
+#if LATER_API_MEMBERS
         public OrderHeaderWithRevision GetOrderHeader(Guid orderId)
         {
             return OperationService.GetOrderHeader(orderId);
         }
+#endif
 
+#if LATER_API_MEMBERS
         public IEnumerable<KitchenProductCookingStatus> PrepareKitchenProductCookingStatuses(IFrontOperationBuilder builder, IList<IRestaurantSection> sectionList)
         {
             // The request context is set and then reset at once, before the status preparation
@@ -812,5 +826,6 @@ namespace IxteMex.Api.V10Preview2
 
             return this.PrepareKitchenProductCookingStatus(builder, sectionList);
         }
+#endif
     }
 }

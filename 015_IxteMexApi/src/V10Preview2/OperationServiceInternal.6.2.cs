@@ -24,7 +24,7 @@ namespace IxteMex.Api.V10Preview2
     /// and the public interface type. Adding an entity means adding both halves and keeping the
     /// type argument of the exception equal to the return type.
     /// </summary>
-    sealed internal class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal
+    sealed internal partial class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal
     {
 
 

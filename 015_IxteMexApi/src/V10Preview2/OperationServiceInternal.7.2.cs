@@ -27,7 +27,7 @@ namespace IxteMex.Api.V10Preview2 {
 	/// the stored entity. The Get method turns a null result into an EntityNotFoundException that
 	/// carries the requested id and the public interface type.
 	/// </summary>
-	internal sealed class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal {
+	internal sealed partial class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal {
 		#region entities
 
 		#region Payments

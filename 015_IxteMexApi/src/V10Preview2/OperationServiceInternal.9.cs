@@ -35,7 +35,6 @@ namespace IxteMex.Api.V10Preview2
     using IxteMexApiV10Preview2::IxteMex.Api.V10Preview2;
 
     using IEditSession = IxteMexApiV10::IxteMex.Api.Editors.IEditSession;
-    using Services = Brarovo.CashServer.Services.Services;
     using IDeliveryOrder = Brarovo.CashServer.Services.Data.Deliveries.IDeliveryOrder;
 
     /// <summary>

@@ -16,16 +16,12 @@ using AdvancedRpcLib;
 
 using Brarovo.CashServer.Services;
 using Brarovo.CashServer.Services.Data;
-using Brarovo.CashServer.Services.Data.DeliveryLockInfo;
 using Brarovo.CashServer.Services.Data.FrontAgentMessages;
 using Brarovo.CashServer.Services.Data.Guests;
 using Brarovo.CashServer.Services.Data.LockInfo;
 using Brarovo.CashServer.Services.Data.Orders;
-using Brarovo.CashServer.Services.Data.TransferOrders;
 using Brarovo.CashServer.Services.Exceptions;
 using Brarovo.CashServer.Services.Extensions;
-using Brarovo.CashServer.Services.PrintingServices;
-using Brarovo.CashServer.Services.ReportData;
 using Brarovo.Data;
 using Brarovo.Data.CashServices;
 using Brarovo.Data.CashServices.Report;
@@ -33,7 +29,6 @@ using Brarovo.Data.CashServices.XReport;
 using Brarovo.Data.DataExport;
 using Brarovo.Data.DataExport.Dish;
 using Brarovo.Data.ExportDataValidation;
-using Brarovo.Data.Schedule;
 using Brarovo.Data.Vat;
 using Brarovo.Data.Views.Payment;
 using Brarovo.Framework.Common;
@@ -59,11 +54,9 @@ using IxteMex.Api.V7;
 using IxteMex.Api.V9;
 using IxteMex.Common.MvcFramework;
 
-using PaymentData = IxteMex.Api.V7.Orders.DataExport.PaymentData;
 
 using static IxteMex.Api.V10Preview2.Extensions.AgentResultsExtensions;
 
-using Category = Brarovo.Data.Category;
 using Setup = Brarovo.CashServer.Services.Config.CafeSetup;
 using OrderStatus = Brarovo.CashServer.Services.Data.OrderStatus;
 using IUser = Brarovo.CashServer.Services.Data.IUser;

@@ -3,16 +3,13 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 
-using Brarovo.CashServer.Logging;
 using Brarovo.CashServer.Services.Data;
 using Brarovo.CashServer.Services.Data.Deliveries;
 using Brarovo.CashServer.Services.Data.LockInfo;
 using Brarovo.CashServer.Services.Data.Orders;
-using Brarovo.CashServer.Services.Data.Orders.Entry;
 using Brarovo.CashServer.Services.EntityBuilders.Common;
 using Brarovo.CashServer.Services.EntityBuilders.Deliveries;
 using Brarovo.CashServer.Services.EntityBuilders.Orders;
-using Brarovo.CashServer.Services.EntityBuilders.Orders.Entry;
 using Brarovo.CashServer.Services.Exceptions;
 using Brarovo.CashServer.Services.Extensions;
 using Brarovo.CashServer.Services.Helpers;
@@ -29,7 +26,6 @@ using Brarovo.Framework.Common.Async;
 
 using ApiExceptions = IxteMexApiV10::IxteMex.Api.Exceptions;
 using ApiPrintData = IxteMexApiV10::IxteMex.Api.Data.Print;
-using EntryBuilders = Brarovo.CashServer.Services.EntityBuilders.Orders.Entry;
 using ApiOrders = IxteMexApiV10::IxteMex.Api.Data.Orders;
 using BuildersCommon = Brarovo.CashServer.Services.EntityBuilders.Common;
 using OrderStatus = Brarovo.CashServer.Services.Data.OrderStatus;

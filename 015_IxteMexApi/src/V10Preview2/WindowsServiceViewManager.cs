@@ -8,12 +8,10 @@ namespace IxteMex.Api.V10Preview2
     using System.Globalization;
     using System.Linq;
     using Common;
-    using Common.Processing;
     using IxteMexApiV10::IxteMex.Api.Data.Orders;
     using IxteMexApiV10::IxteMex.Api.Data.Security;
     using IxteMexApiV10::IxteMex.Api.Data.View;
     using Extensions;
-    using Processing;
     using IxteMex.Common;
     using Brarovo.Framework.Common.DependencyInjection;
     using Brarovo.CashServer.Services.Core;

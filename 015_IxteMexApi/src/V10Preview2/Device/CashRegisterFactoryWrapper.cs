@@ -4,6 +4,7 @@ using Brarovo.CashServer.Services.Data.Device;
 using Brarovo.Data;
 using IxteMexApiV10::IxteMex.Api.Data.Device.Settings;
 using IxteMexApiV10::IxteMex.Api.Devices;
+using IxteMex.Api.Devices;
 using IxteMexApiV10::IxteMex.Api.RemotingHelpers;
 using IxteMex.Api.V10Preview2.Extensions;
 
@@ -12,6 +13,9 @@ namespace IxteMex.Api.V10Preview2.Device
     using IxteMexApiV10::IxteMex.Api;
 	internal sealed partial class CashRegisterFactoryWrapper : DeviceFactoryWrapper, ICashRegisterFactoryWrapper
 	{
+		private readonly IRemotableCashRegisterFactory cashRegisterFactory;
+		private readonly Ipc.IPluginHost plugin;
+
 		/// <summary>
 		/// Keeps the plugin host so each cash register created here can open operation services
 		/// against the same plugin.

@@ -7,12 +7,20 @@ using Brarovo.CashServer.Services.Data.LockInfo;
 using Brarovo.Data;
 using IxteMexApiV10::IxteMex.Api.Data.Device.Settings;
 using IxteMexApiV10::IxteMex.Api.Devices;
+using IxteMex.Api.Devices;
 using IxteMexApiV10::IxteMex.Api.RemotingHelpers;
 using IxteMex.Api.V10Preview2.Data;
 using IxteMex.Api.V10Preview2.Extensions;
 using DeviceData = Brarovo.CashServer.Services.Data.Device;
 using AutosearchDeviceSettingsTask = Brarovo.CashServer.Services.Data.AgentTasks.AutosearchDeviceSettingsTask;
 using ConfigureDeviceSettingsTask = Brarovo.CashServer.Services.Data.AgentTasks.ConfigureDeviceSettingsTask;
+using ZReportTask = Brarovo.CashServer.Services.Data.AgentTasks.ZReportTask;
+using XReportTask = Brarovo.CashServer.Services.Data.AgentTasks.XReportTask;
+using PrintTextTask = Brarovo.CashServer.Services.Data.AgentTasks.PrintTextTask;
+using PayInTask = Brarovo.CashServer.Services.Data.AgentTasks.PayInTask;
+using PayOutTask = Brarovo.CashServer.Services.Data.AgentTasks.PayOutTask;
+using CustomerDisplayTextTask = Brarovo.CashServer.Services.Data.AgentTasks.CustomerDisplayTextTask;
+using ICafeSession = Brarovo.CashServer.Services.Data.ICafeSession;
 
 namespace IxteMex.Api.V10Preview2.Device
 {

@@ -15,6 +15,7 @@ namespace IxteMex.Api.V10Preview2.Device
     using IxteMexApiV10::IxteMex.Api.Data.Device;
     using IxteMexApiV10::IxteMex.Api.Data.Device.Tasks;
     using IxteMexApiV10::IxteMex.Api.Devices;
+    using IxteMex.Api.Devices;
     using IxteMex.Api.Devices.ChequeTaskProcessor;
     using IxteMexApiV10::IxteMex.Api.Exceptions;
     using IxteMex.Api.Ipc;

@@ -4,6 +4,7 @@ namespace IxteMex.Api.V10Preview2.Device
     using IxteMexApiV10::IxteMex.Api;
     using Brarovo.Data;
     using IxteMexApiV10::IxteMex.Api.Devices;
+    using IxteMex.Api.Devices;
     using IxteMexApiV10::IxteMex.Api.RemotingHelpers;
     using IxteMex.Api.V10Preview2.Extensions;
 
@@ -12,6 +13,8 @@ namespace IxteMex.Api.V10Preview2.Device
     /// </summary>
     internal abstract partial class DeviceFactoryWrapper : IDeviceFactoryWrapper
     {
+        private readonly IRemotableDeviceFactory deviceFactory;
+
         /// <summary>
         /// Создает экземпляр <see cref="DeviceFactoryWrapper"/>.
         /// </summary>

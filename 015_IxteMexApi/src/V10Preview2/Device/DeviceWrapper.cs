@@ -9,6 +9,7 @@ namespace IxteMex.Api.V10Preview2.Device
     using Brarovo.CashServer.Services.Data.Device;
     using Brarovo.Data;
     using IxteMexApiV10::IxteMex.Api.Devices;
+    using IxteMex.Api.Devices;
     using IxteMexApiV10::IxteMex.Api.Exceptions;
     using IxteMex.Api.V10Preview2.Extensions;
 
@@ -17,6 +18,8 @@ namespace IxteMex.Api.V10Preview2.Device
     /// </summary>
     internal abstract partial class DeviceWrapper : IDeviceWrapper
     {
+        private readonly IxteMexApiV10::IxteMex.Api.Devices.IDevice device;
+
         /// <summary>
         /// Идентификатор устройства.
         /// </summary>
@@ -193,7 +196,7 @@ namespace IxteMex.Api.V10Preview2.Device
             }
             catch (DeviceNotStartedException ex)
             {
-                throw new DeviceNotStartedWrapperException(ex);
+                throw new IxteMex.Api.Exceptions.DeviceNotStartedWrapperException(ex);
             }
         }
 

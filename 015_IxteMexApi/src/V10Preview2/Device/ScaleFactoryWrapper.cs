@@ -6,6 +6,7 @@ namespace IxteMex.Api.V10Preview2.Device
 
     using Brarovo.Data;
     using IxteMexApiV10::IxteMex.Api.Devices;
+    using IxteMex.Api.Devices;
     using IxteMexApiV10::IxteMex.Api.RemotingHelpers;
     using IxteMex.Api.V10Preview2.Extensions;
 
@@ -14,6 +15,8 @@ namespace IxteMex.Api.V10Preview2.Device
     /// </summary>
     internal sealed partial class ScaleFactoryWrapper : DeviceFactoryWrapper, IScaleFactoryWrapper
     {
+        private readonly IRemotableScaleFactory scaleFactory;
+
         /// <summary>
         /// Создает экземпляр <see cref="ScaleFactoryWrapper"/>.
         /// </summary>

@@ -6,6 +6,7 @@ namespace IxteMex.Api.V10Preview2.Device
 
     using Brarovo.Data;
     using IxteMexApiV10::IxteMex.Api.Devices;
+    using IxteMex.Api.Devices;
     using IxteMex.Api.V10Preview2.Extensions;
 
     /// <summary>

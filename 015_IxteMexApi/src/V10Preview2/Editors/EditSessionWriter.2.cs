@@ -42,7 +42,7 @@ namespace IxteMex.Api.V10Preview2.Editors
             if (orderWithoutType != null) {
                 throw new OrderWithoutTypeException(
                     orderWithoutType.Id,
-                    $"Order #{orderWithoutType.Number} ({orderWithoutType.Id}) doesn't have order type, which is mandatory according to the settings. {nameof(SetOrderType)} should have been called within the same edit session.");
+                    $"Order #{orderWithoutType.Number} ({orderWithoutType.Id}) doesn't have order type, which is mandatory according to the settings. {nameof(IxteMexApiV10::IxteMex.Api.Editors.IEditSession.SetOrderType)} should have been called within the same edit session.");
             }
         }
 
@@ -137,23 +137,23 @@ namespace IxteMex.Api.V10Preview2.Editors
         private static void CheckDeliveryStatusAndTimeConstraints(IDeliveryOrder deliveryOrder) {
             if (deliveryOrder == null) throw new ArgumentNullException(nameof(deliveryOrder));
 
-            if (deliveryOrder.Delivery.Status == DeliveryStatus.CANCELLED) return;
-            if(deliveryOrder.Delivery.Status != DeliveryStatus.NEW) {
+            if (deliveryOrder.Delivery.Status == DeliveryStatus.Cancelled) return;
+            if(deliveryOrder.Delivery.Status != DeliveryStatus.New) {
                 if (!deliveryOrder.Delivery.ConfirmTime.HasValue)
                     throw new ConstraintViolationException("Confirm time should be specified for confirmed delivery {0}.", deliveryOrder.Id);
             }
 
-            if (deliveryOrder.Delivery.Status == DeliveryStatus.NEW) {
+            if (deliveryOrder.Delivery.Status == DeliveryStatus.New) {
                 if (deliveryOrder.Delivery.ConfirmTime.HasValue)
                     throw new ConstraintViolationException("Confirm time should not be specified for unconfirmed delivery {0}.", deliveryOrder.Id);
             }
 
-            if (deliveryOrder.Delivery.Status >= DeliveryStatus.DELIVERED) {
+            if (deliveryOrder.Delivery.Status >= DeliveryStatus.Delivered) {
                 if (!deliveryOrder.Delivery.ActualTime.HasValue)
                     throw new ConstraintViolationException("Actual deliver time should be specified for delivered delivery {0}.", deliveryOrder.Id);
             }
 
-            if (deliveryOrder.Delivery.Status < DeliveryStatus.DELIVERED) {
+            if (deliveryOrder.Delivery.Status < DeliveryStatus.Delivered) {
                 if (deliveryOrder.Delivery.ActualTime.HasValue)
                     throw new ConstraintViolationException("Actual deliver time should not be specified for not delivered delivery {0}.", deliveryOrder.Id);
             }
@@ -172,10 +172,10 @@ namespace IxteMex.Api.V10Preview2.Editors
             }
             // A courier delivery needs an address. Self-service must have neither an address nor a
             // courier. Other service types only need an order type.
-            if (orderType.OrderServiceType == OrderServiceTypes.Delivery && deliveryOrder.Delivery.Address == null) {
+            if (orderType.OrderServiceType == OrderServiceTypes.DeliveryByCourier && deliveryOrder.Delivery.Address == null) {
                 throw new ConstraintViolationException("Delivery by courier ({0}) must have address.", deliveryOrder.Id);
             }
-            if (orderType.OrderServiceType == OrderServiceTypes.SelfService) {
+            if (orderType.OrderServiceType == OrderServiceTypes.DeliveryPickup) {
                 if (deliveryOrder.Delivery.Address != null) {
                     throw new ConstraintViolationException("Self service delivery ({0}) must not have address.",
                                                            deliveryOrder.Id);
@@ -206,7 +206,7 @@ namespace IxteMex.Api.V10Preview2.Editors
             context.CachedEntities.ChangedOrders.Concat(context.CachedEntities.ChangedDeliveryOrders)
                 .SelectMany(order => order.Items)
                 .OfType<ICompoundOrderItemBuilder>()
-                .ForEach(compoundItem => CheckPrimaryComponent(compoundItem, allowItemsWithUnituePrimaryComponent: true));
+                .ForEach(compoundItem => CheckPrimaryComponent(compoundItem, isPostCheck: true));
 
         private void CheckModifiers() {
             foreach(var order in context.CachedEntities.ChangedOrders.Concat(context.CachedEntities.ChangedDeliveryOrders)) {

@@ -378,10 +378,10 @@ namespace IxteMex.Api.V10Preview2.Editors
 				// Default follows the removal type's own setting. When that setting is write-off
 				// to discount, a user with an open personal session is required.
 				case WriteoffOptions.Type.Default:
-					if (removalType.WriteoffType == WriteoffType.ToDiscount)
+					if (removalType.WriteoffType == WriteoffType.Waiter)
 					{
 						if (user == null)
-							throw new ConstraintViolationException("Removal type “{0}” has only available write-off type “{1}”, which has no required user.", removalType.Name, WriteoffType.ToDiscount);
+							throw new ConstraintViolationException("Removal type “{0}” has only available write-off type “{1}”, which has no required user.", removalType.Name, WriteoffType.Waiter);
 						if (!Services.Users.HasPersonalSession(user))
 							throw new ConstraintViolationException("Selected user “{0}” doesn't have open personal session.", user.Name);
 					}
@@ -395,17 +395,17 @@ namespace IxteMex.Api.V10Preview2.Editors
 				case WriteoffOptions.Type.AsEmployee:
 					// WriteoffType is checked as a flag set, so a removal type may allow several
 					// targets at once.
-					if (!removalType.WriteoffType.HasFlag(WriteoffType.Account))
+					if (!removalType.WriteoffType.HasFlag(WriteoffType.Cafe))
 						throw new ConstraintViolationException("Removal type “{0}” doesn't allow such write-off type “{1}”.", removalType.Name, writeoffOptions.WriteoffType);
 					break;
 				case WriteoffOptions.Type.AsExternalPerson:
-					if (!removalType.WriteoffType.HasFlag(WriteoffType.Budget))
+					if (!removalType.WriteoffType.HasFlag(WriteoffType.User))
 						throw new ConstraintViolationException("Removal type “{0}” doesn't allow such write-off type “{1}”.", removalType.Name, writeoffOptions.WriteoffType);
 					break;
 				// Writing off to discount also requires the selected user to have an open personal
 				// session.
 				case WriteoffOptions.Type.SelectedEmployee:
-					if (!removalType.WriteoffType.HasFlag(WriteoffType.ToDiscount))
+					if (!removalType.WriteoffType.HasFlag(WriteoffType.Waiter))
 						throw new ConstraintViolationException("Removal type “{0}” doesn't allow such write-off type “{1}”.", removalType.Name, writeoffOptions.WriteoffType);
 					if (!Services.Users.HasPersonalSession(user))
 						throw new ConstraintViolationException("Selected user “{0}” doesn't have open personal session.", user.Name);

@@ -115,7 +115,7 @@ namespace IxteMex.Api.V10Preview2.Editors
         /// <exception cref="ConstraintViolationException">Search query is bigger than 200 characters.</exception>
         internal static void CheckSearchQuery(string query)
         {
-            PrecheckStringPropertyConstraints(query, nameof(query), isRequired: false, maximumLength: 200);
+            PrecheckStringPropertyConstraints(query, nameof(query), checkForNullEmptyAndWhitespaces: false, maxLength: 200);
         }
         
         /// <exception cref="ConstraintViolationException"><paramref name="cashRegister"/> doesn't support sms sending or email sending or settlement place in a cheque.</exception>
@@ -158,7 +158,7 @@ namespace IxteMex.Api.V10Preview2.Editors
             if (order.Delivery.Courier == null && order.Delivery.ExternalCourierServiceData?.Courier == null)
             {
                 throw new InvalidOperationException($"Order #{order.Number} ({order.Id}) has no assigned courier. Assign a courier using {nameof(EditSession.ChangeDeliveryCourier)}" +
-                                                    $" or {nameof(EditSession.ChangeRideExternalCourier)} before sending delivery on the way.");
+                                                    $" or {nameof(IxteMexApiV10::IxteMex.Api.IOperationService.ChangeRideExternalCourier)} before sending delivery on the way.");
             }
         }
 
@@ -376,8 +376,8 @@ namespace IxteMex.Api.V10Preview2.Editors
             // Verification is allowed if the handler for this source key is flagged
             // Supplementable, or if the code itself is. A missing handler list or key counts as
             // not verifiable through the handler.
-            bool isVerifiableSourceCode = code.Handlers?.FirstOrDefault(item => item.SourceKey == sourceKey)?.Flags.HasFlag(OrderItemCodeHandlerFlags.Supplementable) == true;
-            bool isSupplementableId = code.Flags.HasFlag(OrderItemIdentifierCodeFlags.Supplementable);
+            bool isVerifiableSourceCode = code.Handlers?.FirstOrDefault(item => item.SourceKey == sourceKey)?.Flags.HasFlag(Brarovo.CashServer.Services.Data.Orders.IdentifierCodeHandlerFlags.RequiresVerification) == true;
+            bool isSupplementableId = code.Flags.HasFlag(Brarovo.CashServer.Services.Data.Orders.IdentifierCodeFlags.VerificationRequired);
 
             if (!isVerifiableSourceCode && !isSupplementableId)
             {

@@ -43,7 +43,7 @@ namespace IxteMex.Api.V10Preview2.Editors
 #pragma warning disable CS0618
 				// The objects held by all entity locks are passed along with the save, so the
 				// locks must still be held here and released only in Dispose.
-				Services.FrontEntities.Save(context.SkipBraratroCardUpdate, context.LocksOnEntities.Select(l => l.LockedObjects).Concat(), savedFrontEntities);
+				Services.FrontEntities.Save(true, context.LocksOnEntities.Select(l => l.LockedObjects).Concat(), savedFrontEntities);
 #pragma warning restore CS0618
 			}
 
@@ -226,13 +226,13 @@ namespace IxteMex.Api.V10Preview2.Editors
 
 			IRegion region = null;
 			// An empty region id leaves the region null instead of triggering a lookup.
-			if (address.RegionId != Guid.Empty)
-				region = Services.ServerEntities.Get<IRegion>(address.RegionId);
+			if (address.RegionId.GetValueOrDefault() != Guid.Empty)
+				region = Services.ServerEntities.Get<IRegion>(address.RegionId.Value);
 
 			// Addresses converted from stubs are never marked as the main address.
 			var newAddress = new Address(address.Line1, address.Line2, address.House, address.Building, address.Flat, address.Entrance, 
 				address.Floor, address.Doorphone, address.Index, address.ExternalCartographyId, address.AdditionalInfo, address.StreetId, region,
-				isMain: false, title: address.Title, subtitle: address.Subtitle, distance: address.Distance);
+				isMain: false, title: address.Title, subtitle: address.Subtitle, distance: (int?)address.Distance);
 
 			LogAddress(newAddress);
 

@@ -60,7 +60,7 @@ namespace IxteMex.Api.V10Preview2.Editors
 
 			// Специально раскрыливаем кучу, так как при обходе изменяется коллекция скидок.
 			foreach (ICardDiscountItem item in orderBuilder.Discounts.Items.Select((IDiscountItem item) => Tuple.Create(item, item as ICardDiscountItem))
-				.Where((Tuple<IDiscountItem, ICardDiscountItem> item) => item.Item2 != null && !item.Item2.IsManualBonus)
+				.Where((Tuple<IDiscountItem, ICardDiscountItem> item) => item.Item2 != null)
 				.Select((Tuple<IDiscountItem, ICardDiscountItem> item) => item.Item2)
 				.ToArray())
 			{
@@ -135,23 +135,23 @@ namespace IxteMex.Api.V10Preview2.Editors
 			IChoiceBindingEntryBuilder choiceBindingEntryBuilder;
 			if (parentGroup != null)
 			{
-				// Group bindings are matched by the root item of their child schema, so only one
-				// binding per root may exist, or SingleOrDefault throws.
-				IFixedGroupChoiceBinding fixedGroupChoiceBinding = groupBindings.SingleOrDefault((IFixedGroupChoiceBinding item) => item.ChildSchema.RootItem == parentGroup.RootItem);
+				// Group bindings are matched by their product group, so only one
+				// binding per group may exist, or SingleOrDefault throws.
+				IFixedGroupChoiceBinding fixedGroupChoiceBinding = groupBindings.SingleOrDefault((IFixedGroupChoiceBinding item) => item.ProductGroup.Equals(parentGroup));
 				if (fixedGroupChoiceBinding == null)
 				{
 					throw new ConstraintViolationException(ConstraintViolationExceptionReason.InvalidValue, "Cannot find fixed group modifiers '{0}' in order item '{1}' (Id = {2})", parentGroup.Name, cookingItem.GetName(), cookingItem.Id);
 				}
 
-				IFixedChildChoiceBinding fixedChildChoiceBinding = fixedGroupChoiceBinding.ChildBindings.SingleOrDefault((IFixedChildChoiceBinding item) => item.Product.RootItem == product.RootItem);
+				IFixedChildChoiceBinding fixedChildChoiceBinding = fixedGroupChoiceBinding.ChildBindings.SingleOrDefault((IFixedChildChoiceBinding item) => item.Product.Equals(product));
 				if (fixedChildChoiceBinding == null)
 				{
 					// The message depends on whether the product exists as a schema product for a
 					// product item, or as a group modifier of a compound item's schema. All three
 					// branches report an invalid value; only the message differs.
-					ConstraintViolationException ex = (cookingItem is IProductOrderItemBuilder && ServiceFactory.Instance.ServerEntities.GetAllNotDeleted((IProduct schemaProduct) => schemaProduct.RootItem == product.RootItem).Any()) 
+					ConstraintViolationException ex = (cookingItem is IProductOrderItemBuilder && ServiceFactory.Instance.ServerEntities.GetAllNotDeleted((IProduct schemaProduct) => schemaProduct.GroupModifiers.Any(b => b.ProductGroup.Equals(product.Parent))).Any()) 
 						? new ConstraintViolationException(ConstraintViolationExceptionReason.InvalidValue, "Modifier item '{0}' cannot be applied to the order item '{1}' (Id = {2})", product.Name, cookingItem.GetName(), cookingItem.Id) 
-						: ((!(cookingItem is ICompoundOrderItemBuilder compoundItemBuilder) || !compoundItemBuilder.ModifierSchema.GroupModifiers.Any((IGroupChoiceBinding groupBinding) => groupBinding.ChildSchema.RootItem == product.RootItem)) 
+						: ((!(cookingItem is ICompoundOrderItemBuilder compoundItemBuilder) || !compoundItemBuilder.ModifierSchema.GroupModifiers.Any((IGroupChoiceBinding groupBinding) => groupBinding.ProductGroup.Equals(product.Parent))) 
 							? new ConstraintViolationException(ConstraintViolationExceptionReason.InvalidValue, "Cannot find fixed group modifiers item '{0}' in order item '{1}' (Id = {2})", product.Name, cookingItem.GetName(), cookingItem.Id) 
 							: new ConstraintViolationException(ConstraintViolationExceptionReason.InvalidValue, "Modifier item '{0}' cannot be applied to the order item '{1}' (Id = {2})", product.Name, cookingItem.GetName(), cookingItem.Id));
 					throw ex;
@@ -162,8 +162,8 @@ namespace IxteMex.Api.V10Preview2.Editors
 			else
 			{
 				// Simple bindings without a product are skipped, and at most one binding may match
-				// the product's root item.
-				IFixedSimpleChoiceBinding fixedSimpleChoiceBinding = simpleBindings.SingleOrDefault((IFixedSimpleChoiceBinding item) => item.Product != null && item.Product.RootItem == product.RootItem);
+				// the product.
+				IFixedSimpleChoiceBinding fixedSimpleChoiceBinding = simpleBindings.SingleOrDefault((IFixedSimpleChoiceBinding item) => item.Product != null && item.Product.Equals(product));
 				if (fixedSimpleChoiceBinding == null)
 				{
 					throw new ConstraintViolationException(ConstraintViolationExceptionReason.InvalidValue, "Cannot find fixed simple modifiers item '{0}' in order item '{1}' (Id = {2})", product.Name, cookingItem.GetName(), cookingItem.Id);

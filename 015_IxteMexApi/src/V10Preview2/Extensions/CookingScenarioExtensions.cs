@@ -27,16 +27,16 @@ namespace IxteMex.Api.V10Preview2.Extensions
     {
       switch (status)
       {
-        case KitchenProductCookingStatus.Waiting:
+        case KitchenProductCookingStatus.WAITING_COOKING:
           return KitchenOrderItemProcessingStatus.Waiting;
         case KitchenProductCookingStatus.Cooking:
           return KitchenOrderItemProcessingStatus.Cooking;
-        case KitchenProductCookingStatus.Cooked:
+        case KitchenProductCookingStatus.COOKED:
           return KitchenOrderItemProcessingStatus.Cooked;
         case KitchenProductCookingStatus.PreServed:
           return KitchenOrderItemProcessingStatus.PreServed;
         // ReadyForService is reported to plugins as Served.
-        case KitchenProductCookingStatus.ReadyForService:
+        case KitchenProductCookingStatus.READY_TO_SERVE:
           return KitchenOrderItemProcessingStatus.Served;
         case KitchenProductCookingStatus.Delivered:
           return KitchenOrderItemProcessingStatus.Delivered;

@@ -16,10 +16,10 @@ namespace IxteMex.Api.V10Preview2.Extensions
 		private static readonly IDictionary<ExciseStatus, ExciseStatusDto> ServerExciseStatusToApiExciseStatus =
 			new Dictionary<ExciseStatus, ExciseStatusDto>
 		{
-			{ExciseStatus.TRADABLE, ExciseStatusDto.ReceivedAlreadyRegistered },
-			{ExciseStatus.NONTRADABLE, ExciseStatusDto.ReceivedNew},
-			{ ExciseStatus.BROKEN, ExciseStatusDto.Consumed},
-			{ ExciseStatus.STOLEN, ExciseStatusDto.SendingToCheque }
+			{ExciseStatus.ReceivedAlreadyRegistered, ExciseStatusDto.ReceivedAlreadyRegistered },
+			{ExciseStatus.Received, ExciseStatusDto.ReceivedNew},
+			{ ExciseStatus.Consumed, ExciseStatusDto.Consumed},
+			{ ExciseStatus.SendingToCheque, ExciseStatusDto.SendingToCheque }
 		};
 
 		/// <exception cref="KeyNotFoundException">Value is not defined in <see cref="ExciseStatus"/> enum.</exception>
@@ -33,10 +33,10 @@ namespace IxteMex.Api.V10Preview2.Extensions
 		{
 			switch (exciseStatus)
 			{
-				case ExciseStatusDto.ReceivedAlreadyRegistered: return ExciseStatus.TRADABLE;
-				case ExciseStatusDto.ReceivedNew: return ExciseStatus.NONTRADABLE;
-				case ExciseStatusDto.Consumed: return ExciseStatus.BROKEN;
-				case ExciseStatusDto.SendingToCheque: return ExciseStatus.STOLEN;
+				case ExciseStatusDto.ReceivedAlreadyRegistered: return ExciseStatus.ReceivedAlreadyRegistered;
+				case ExciseStatusDto.ReceivedNew: return ExciseStatus.Received;
+				case ExciseStatusDto.Consumed: return ExciseStatus.Consumed;
+				case ExciseStatusDto.SendingToCheque: return ExciseStatus.SendingToCheque;
 				// An API status outside the four known values throws instead of mapping to a
 				// default status.
 				default:

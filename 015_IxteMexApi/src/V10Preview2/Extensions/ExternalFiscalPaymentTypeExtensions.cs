@@ -16,11 +16,11 @@ namespace IxteMex.Api.V10Preview2.Extensions
 			switch (paymentTypeGroup)
 			{
 				case FiscalPaymentTypeGroup.CASH:
-					return ExternalFiscalPaymentTypeGroup.CASH;
+					return ExternalFiscalPaymentTypeGroup.Cash;
 				case FiscalPaymentTypeGroup.MONEY:
-					return ExternalFiscalPaymentTypeGroup.MONEY;
+					return ExternalFiscalPaymentTypeGroup.NonCash;
 				case FiscalPaymentTypeGroup.CARD:
-					return ExternalFiscalPaymentTypeGroup.CARD;
+					return ExternalFiscalPaymentTypeGroup.Card;
 				default:
 					throw new ArgumentOutOfRangeException(nameof(paymentTypeGroup), paymentTypeGroup, null);
 			}

@@ -227,7 +227,7 @@ namespace IxteMex.Api.V10Preview2.Extensions
 				// The permission is checked on the acting user from authData, after input checks
 				// and before the authorization user is looked up.
 				EditSessionWriter.CheckPermission(
-					user: authData.User, operation: "create writeoff payment item",
+					user: authData.User, actionPermissionNeededFor: "create writeoff payment item",
 					permission: Permission.CAN_CLOSE_ON_THE_HOUSE);
 
 				IUser authorizationUser = null;

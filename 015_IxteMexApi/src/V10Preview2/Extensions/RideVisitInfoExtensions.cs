@@ -25,7 +25,7 @@ namespace IxteMex.Api.V10Preview2.Extensions
             }
             return new CashServerData.Deliveries.RoutePointVisitInfo
             (
-                pointVisitTime:routePointVisitInfoApi.VisitedAt.ConvertToCashServer(),
+                visitedAt:routePointVisitInfoApi.VisitedAt.ConvertToCashServer(),
                 expectedVisitInterval: routePointVisitInfoApi.ExpectedVisitInterval.ConvertToCashServer()
             );
         }

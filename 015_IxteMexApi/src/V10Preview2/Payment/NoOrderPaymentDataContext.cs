@@ -9,6 +9,9 @@ namespace IxteMex.Api.V10Preview2.Payment
 
     internal sealed partial class NoOrderPaymentDataContext : MarshalByRefObject, IPaymentDataContext
     {
+        private bool disposed;
+        private BankTransactionDetails bankTransactionDetails;
+
         #region Base class overrides
 
         /// <summary>

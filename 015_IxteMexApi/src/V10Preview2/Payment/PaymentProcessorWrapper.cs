@@ -13,9 +13,7 @@ using IxteMexApiV10::IxteMex.Api.Data.Orders;
 using IxteMex.Api.Extensions;
 using IxteMex.Api.V10Preview2.Extensions;
 using IxteMex.Api.Ipc;
-using IPaymentDataContext = IxteMex.Api.V10Preview2.Data.Payment.IPaymentDataContext;
 using IPaymentProcessorWrapper = IxteMex.Api.Payment.IPaymentProcessorWrapper;
-using IReceiptPrinter = IxteMex.Api.V10Preview2.Data.Printing.IReceiptPrinter;
 
 namespace IxteMex.Api.V10Preview2.Payment
 {

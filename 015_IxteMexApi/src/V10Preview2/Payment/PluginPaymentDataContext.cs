@@ -11,6 +11,9 @@ namespace IxteMex.Api.V10Preview2.Payment
 
     internal sealed partial class PluginPaymentDataContext : MarshalByRefObject, IPaymentDataContext
     {
+        private readonly IExternalPaymentItem item;
+        private bool disposed;
+
         #region Base class overrides
 
         /// <summary>

@@ -267,4 +267,156 @@ namespace IxteMex.Api.V10Preview2.Editors.Actions
                 (ModifierItem as IEntity)?.Id.ToString() ?? ModifierItem?.ToString() ?? "null");
         }
     }
+
+    /// <summary>
+    /// Marks the order product item as not waiting for its marking code to be scanned (as V10's action of this name).
+    /// </summary>
+    [Serializable]
+    internal sealed class SkipScanningOrderItemMarkingCode : IEditActionBase
+    {
+        public IOrderStub Order { get; set; }
+
+        public IOrderProductItemStub OrderItem { get; set; }
+
+        string IEditActionBase.Description
+        {
+            get { return GetType().Name; }
+        }
+
+        IEnumerable<Guid> IEditActionBase.GetLockableEntitiesIds()
+        {
+            // A new order stub has no id to lock yet.
+            if (Order is IEntity existingEntityOrder)
+                yield return existingEntityOrder.Id;
+        }
+
+        IEnumerable<Brarovo.Data.Permission> IEditActionBase.GetRequiredPermissions()
+        {
+            return new Brarovo.Data.Permission[0];
+        }
+
+        void IEditActionBase.PreCheckArguments(SessionContext context)
+        {
+            if (Order == null)
+                throw new ArgumentNullException("SkipScanningOrderItemMarkingCode.Order");
+            if (OrderItem == null)
+                throw new ArgumentNullException("SkipScanningOrderItemMarkingCode.OrderItem");
+        }
+
+        private static void Apply(IBaseOrderBuilder order, IProductOrderItemBuilder item, SessionContext context)
+        {
+            // The stored mark is cleared before the skip flag is set.
+            item.SetMark(null);
+            item.IsCommodityMarkScanningSkipped = true;
+        }
+
+        private void CheckArguments(IBaseOrderBuilder order, IProductOrderItemBuilder item, SessionContext context)
+        {
+            EditSessionWriter.CheckOrderAccessPermissions(order, context.User);
+            // A product with no nomenclature code counts the same as one whose code forbids skipping.
+            var outerEconomicActivityNomenclatureCode = item.Dish.OuterEconomicActivityNomenclatureCode;
+            if (outerEconomicActivityNomenclatureCode == null || !outerEconomicActivityNomenclatureCode.AllowSkipMarkScan)
+                throw new ConstraintViolationException(String.Format("Product “{0}” ({1}) doesn't allow to skip mark scanning.", item.Dish.Name, item.Dish.Id));
+        }
+
+        void IEditActionBase.WriteChanges(SessionContext context, IDictionary<int, object> createdEntities, IDictionary<int, IActionResult> actionNumbersToCreatedApiEntities, int i)
+        {
+            var order = EditSessionWriter.GetOrder(createdEntities, context.CachedEntities, Order);
+            var item = EditSessionWriter.GetOrderProductItem(createdEntities, OrderItem, () => EditSessionWriter.ConvertOrderProductItem(OrderItem, order));
+            CheckArguments(order, item, context);
+            Apply(order, item, context);
+            context.CachedEntities.AddChangedOrder(order);
+        }
+
+        void IEditActionBase.CheckEntityStubs(int sessionNumber, int actionIndex)
+        {
+            if (Order is INewEntityStub)
+                EditSessionWriter.CheckNewEntityStub((NewEntityStub)Order, sessionNumber, actionIndex);
+            else
+                EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>((IEntity)Order);
+            if (OrderItem is INewEntityStub)
+                EditSessionWriter.CheckNewEntityStub((NewEntityStub)OrderItem, sessionNumber, actionIndex);
+        }
+
+        public override string ToString()
+        {
+            return GetType().Name + ": Order=\"" + ((Order as IEntity)?.Id.ToString() ?? Order?.ToString() ?? "null") + "\", OrderItem=\"" + ((OrderItem as IEntity)?.Id.ToString() ?? OrderItem?.ToString() ?? "null") + "\"";
+        }
+    }
+
+    /// <summary>
+    /// Marks the order modifier item as not waiting for its marking code to be scanned (as V10's action of this name).
+    /// </summary>
+    [Serializable]
+    internal sealed class SkipScanningOrderModifierItemMarkingCode : IEditActionBase
+    {
+        public IOrderStub Order { get; set; }
+
+        public IOrderModifierItemStub ModifierItem { get; set; }
+
+        string IEditActionBase.Description
+        {
+            get { return GetType().Name; }
+        }
+
+        IEnumerable<Guid> IEditActionBase.GetLockableEntitiesIds()
+        {
+            // A new order stub has no id to lock yet.
+            if (Order is IEntity existingEntityOrder)
+                yield return existingEntityOrder.Id;
+        }
+
+        IEnumerable<Brarovo.Data.Permission> IEditActionBase.GetRequiredPermissions()
+        {
+            return new Brarovo.Data.Permission[0];
+        }
+
+        void IEditActionBase.PreCheckArguments(SessionContext context)
+        {
+            if (Order == null)
+                throw new ArgumentNullException("SkipScanningOrderModifierItemMarkingCode.Order");
+            if (ModifierItem == null)
+                throw new ArgumentNullException("SkipScanningOrderModifierItemMarkingCode.ModifierItem");
+        }
+
+        private static void Apply(IBaseOrderBuilder order, IChoiceBindingEntryBuilder item, SessionContext context)
+        {
+            // The stored mark is cleared before the skip flag is set.
+            item.SetMark(null);
+            item.IsCommodityMarkScanningSkipped = true;
+        }
+
+        private void CheckArguments(IBaseOrderBuilder order, IChoiceBindingEntryBuilder item, SessionContext context)
+        {
+            EditSessionWriter.CheckOrderAccessPermissions(order, context.User);
+            // A product with no nomenclature code counts the same as one whose code forbids skipping.
+            var outerEconomicActivityNomenclatureCode = item.Dish.OuterEconomicActivityNomenclatureCode;
+            if (outerEconomicActivityNomenclatureCode == null || !outerEconomicActivityNomenclatureCode.AllowSkipMarkScan)
+                throw new ConstraintViolationException(String.Format("Modifier \"{0}\" ({1}) doesn't allow skipping mark scan.", item.Dish.Name, item.Dish.Id));
+        }
+
+        void IEditActionBase.WriteChanges(SessionContext context, IDictionary<int, object> createdEntities, IDictionary<int, IActionResult> actionNumbersToCreatedApiEntities, int i)
+        {
+            var order = EditSessionWriter.GetOrder(createdEntities, context.CachedEntities, Order);
+            var item = EditSessionWriter.GetOrderModifierItem(createdEntities, ModifierItem, () => EditSessionWriter.ConvertOrderModifierItem(ModifierItem, order));
+            CheckArguments(order, item, context);
+            Apply(order, item, context);
+            context.CachedEntities.AddChangedOrder(order);
+        }
+
+        void IEditActionBase.CheckEntityStubs(int sessionNumber, int actionIndex)
+        {
+            if (Order is INewEntityStub)
+                EditSessionWriter.CheckNewEntityStub((NewEntityStub)Order, sessionNumber, actionIndex);
+            else
+                EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>((IEntity)Order);
+            if (ModifierItem is INewEntityStub)
+                EditSessionWriter.CheckNewEntityStub((NewEntityStub)ModifierItem, sessionNumber, actionIndex);
+        }
+
+        public override string ToString()
+        {
+            return GetType().Name + ": Order=\"" + ((Order as IEntity)?.Id.ToString() ?? Order?.ToString() ?? "null") + "\", ModifierItem=\"" + ((ModifierItem as IEntity)?.Id.ToString() ?? ModifierItem?.ToString() ?? "null") + "\"";
+        }
+    }
 }

@@ -11,7 +11,6 @@ namespace IxteMex.Api.V10Preview2.Editors.Actions
     using Brarovo.CashServer.Services.EntityBuilders.Orders;
     using Brarovo.CashServer.Services.EntityBuilders.Reserves;
     using Brarovo.CashServer.Services.Extensions;
-    using Brarovo.CashServer.Services.ObjectModel;
     using Brarovo.Data;
     using IxteMexApiV10::IxteMex.Api.Data.Common;
     using IxteMexApiV10::IxteMex.Api.Data.Orders;
@@ -19,9 +18,11 @@ namespace IxteMex.Api.V10Preview2.Editors.Actions
     using IxteMexApiV10::IxteMex.Api.Exceptions;
     using IxteMex.Api.Extensions;
     using Brarovo.Framework.Common;
+    using ReserveCancelCause = Brarovo.CashServer.Services.Data.ReserveCancelCause;
+    using ReserveStatus = Brarovo.CashServer.Services.Data.ReserveStatus;
 
     /// <summary>
-    /// Activates reserve (sets status to <see cref="ReserveStatus.SeatedOnReservedTables"/>) and builds new order bound to this reserve.
+    /// Activates reserve (sets status to <see cref="ReserveStatus.Eating"/>) and builds new order bound to this reserve.
     /// </summary>
     [Serializable]
     internal sealed class ActivateReserveAndBindToOrder : IEditActionBase
@@ -74,7 +75,7 @@ namespace IxteMex.Api.V10Preview2.Editors.Actions
             // One timestamp is used for both the arrival time and the modification info so the two
             // values always match.
             var now = DateTime.Now;
-            reserve.Status = ReserveStatus.SeatedOnReservedTables;
+            reserve.Status = ReserveStatus.Eating;
             // Clearing the cancel cause keeps a seated reserve from also carrying a cancellation
             // reason.
             reserve.CancelCause = ReserveCancelCause.None;

@@ -5,7 +5,6 @@ using System.Linq;
 using Brarovo.CashServer.Services;
 using Brarovo.CashServer.Services.Data;
 using Brarovo.CashServer.Services.Data.Orders;
-using Brarovo.CashServer.Services.Data.Product;
 using Brarovo.CashServer.Services.EntityBuilders.Deliveries;
 using Brarovo.CashServer.Services.EntityBuilders.Discounts;
 using Brarovo.CashServer.Services.EntityBuilders.Orders;
@@ -146,7 +145,7 @@ namespace IxteMex.Api.V10Preview2.Editors.Actions
                         entryDiscountsSums, 
                         entryDiscountsAmounts, 
                         discountsByMarketingCampaign.ToDictionary(d1 => d1.MarketingCampaignId, d1 => d1.MarketingCampaignName),
-                        Brarovo.CashServer.Services.Data.Discounts.DiscountSource.BraratroProgram);
+                        Brarovo.CashServer.Services.Data.Discounts.DiscountSource.Plugin);
 
                     EditSessionWriter.AddDiscountItem(order, loyaltyDiscountItem);
                 }

@@ -17,6 +17,7 @@ using Brarovo.Framework.Common;
 using Brarovo.Framework.Data;
 using IxteMex.Api.Extensions;
 using IEntity = IxteMexApiV10::IxteMex.Api.Data.Common.IEntity;
+using DeliveryStatus = Brarovo.CashServer.Services.Data.DeliveryStatus;
 
 namespace IxteMex.Api.V10Preview2.Editors.Actions
 {

@@ -29,7 +29,7 @@ namespace IxteMex.Api.V10Preview2.Editors.Actions
         {
             // The discount item is added before the recalculation check, so recalculated confirmed
             // sums already include it.
-            EditSessionWriter.AddDiscountItem(order, discountType.CreateDiscountItem(DiscountSource.Default_, context.AuthData));
+            EditSessionWriter.AddDiscountItem(order, discountType.CreateDiscountItem(DiscountSource.User, context.AuthData));
             // Confirmed result sums are refreshed only for a bill cancelled without confirmation;
             // other orders keep theirs.
             if (order.BillCancelledWithoutConfirmation)

@@ -7,7 +7,6 @@ using Brarovo.CashServer.Services.Data;
 using Brarovo.CashServer.Services.Data.Discounts;
 using Brarovo.CashServer.Services.Data.Orders;
 using Brarovo.CashServer.Services.EntityBuilders.Orders;
-using Brarovo.CashServer.Services.Validation;
 using Brarovo.Data;
 using IxteMexApiV10::IxteMex.Api.Data.Common;
 using IxteMexApiV10::IxteMex.Api.Editors.Stubs;
@@ -59,7 +58,7 @@ namespace IxteMex.Api.V10Preview2.Editors.Actions
             EditSessionWriter.AddDiscountItem(
                 order,
                 discountCard.CreateDiscountItem(
-                    source: DiscountSource.Default_,
+                    source: DiscountSource.User,
                     authData: context.AuthData,
                     customerId: customer?.Id));
 

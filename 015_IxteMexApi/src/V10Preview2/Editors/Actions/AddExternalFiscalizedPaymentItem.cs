@@ -72,7 +72,7 @@ namespace IxteMex.Api.V10Preview2.Editors.Actions
 
             // A bitwise AND is used because AllowedOperations is a flag set; any other licensed
             // operations do not matter here.
-            if ((context.AllowedOperations & DataExchangeServiceOperation.EditOrderPayments) == 0) throw new LicenseRestrictionException($"Method “{nameof(AddExternalFiscalizedPaymentItem)}” isn't licensed.");
+            if ((context.AllowedOperations & IxteMex.Api.Licensing.LicensableOperations.PaymentCreating) == 0) throw new LicenseRestrictionException($"Method “{nameof(AddExternalFiscalizedPaymentItem)}” isn't licensed.");
             
             PreCheckArguments(PaymentSum, AdditionalData, Currency, PaymentType, Order, Guest);
         }
@@ -138,7 +138,7 @@ namespace IxteMex.Api.V10Preview2.Editors.Actions
 
             // If the type does not support several items, a second item with the same type and
             // currency is refused, so the order keeps at most one such payment.
-            if (!paymentType.IsMultipleItemsSupported() && order.GetPaymentItems().Any(paymentItem => paymentItem.IsSameTypeAndCurrency(paymentType)))
+            if (!paymentType.IsMultipleItemsSupported() && order.GetPaymentItems().Any(paymentItem => paymentItem.IsSameTypeAndCurrency(paymentType, null)))
             {
                 throw new ConstraintViolationException("Order {0} ({1}) already has payment item of type {2} ({3}). Only single payment item of each payment type is allowed.",
                     order.Number, order.Id, paymentType.GetNameWithCurrency(null), paymentType.Id);

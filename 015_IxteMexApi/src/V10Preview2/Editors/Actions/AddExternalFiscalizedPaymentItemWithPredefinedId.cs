@@ -67,7 +67,7 @@ namespace IxteMex.Api.V10Preview2.Editors.Actions
             if (PaymentType == null) throw new ArgumentNullException(nameof(AddExternalFiscalizedPaymentItem) + '.' + nameof(PaymentType));
             if (Order == null) throw new ArgumentNullException(nameof(AddExternalFiscalizedPaymentItem) + '.' + nameof(Order));
 
-            if ((context.AllowedOperations & DataExchangeServiceOperation.EditOrderPayments) == 0) throw new LicenseRestrictionException($"Method “{nameof(AddExternalFiscalizedPaymentItem)}” isn't licensed.");
+            if ((context.AllowedOperations & IxteMex.Api.Licensing.LicensableOperations.PaymentCreating) == 0) throw new LicenseRestrictionException($"Method “{nameof(AddExternalFiscalizedPaymentItem)}” isn't licensed.");
             
             PreCheckArguments(Id, PaymentSum, AdditionalData, Currency, PaymentType, Order, Guest);
         }

@@ -57,10 +57,10 @@ namespace IxteMex.Api.V10Preview2.Editors.Actions
       }
       // Runs even when a currency is given, so an existing item matching the type without a
       // currency also blocks the add.
-      if (!paymentType.IsMultipleItemsSupported() && order.GetPaymentItems().Any(paymentItem => paymentItem.IsSameTypeAndCurrency(paymentType)))
+      if (!paymentType.IsMultipleItemsSupported() && order.GetPaymentItems().Any(paymentItem => paymentItem.IsSameTypeAndCurrency(paymentType, null)))
       {
         throw new ConstraintViolationException("Order {0} ({1}) already has payment item of type {2} ({3}). Only single payment item of each payment type is allowed.",
-          order.Number, order.Id, paymentType.GetNameWithCurrency(), paymentType.Id);
+          order.Number, order.Id, paymentType.GetNameWithCurrency(null), paymentType.Id);
       }
       // A null guest is allowed; a given one must already belong to this order.
       if (guest is not null && !order.Guests.Contains(guest))

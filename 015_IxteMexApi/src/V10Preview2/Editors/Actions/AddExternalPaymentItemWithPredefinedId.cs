@@ -130,7 +130,7 @@ namespace IxteMex.Api.V10Preview2.Editors.Actions
                 throw new ArgumentNullException(nameof(AddExternalPaymentItem) + "." + nameof(Order));
 
             // The licence flag of AddExternalPaymentItem also gates this variant.
-            if (!context.AllowedOperations.HasFlag(ServerApiOperations.AddExternalPaymentItem))
+            if (!context.AllowedOperations.HasFlag(IxteMex.Api.Licensing.LicensableOperations.PaymentCreating))
                 throw new LicenseRestrictionException($"Method “{nameof(AddExternalPaymentItem)}” isn't licensed.");
 
             PreCheckArguments(

@@ -25,7 +25,7 @@ namespace IxteMex.Api.V10Preview2.Editors.Actions
     {
         static void Apply(decimal sum, IBaseDiscountType discountType, IBaseOrderBuilder order, SessionContext context)
         {
-            Brarovo.CashServer.Services.Data.Discounts.IDiscountItem discountItem = discountType.CreateDiscountItem(DiscountSource.Front, context.AuthData);
+            Brarovo.CashServer.Services.Data.Discounts.IDiscountItem discountItem = discountType.CreateDiscountItem(DiscountSource.User, context.AuthData);
             // Only discount types that produce a simple item can carry a free sum; any other kind
             // is rejected before the order is touched.
             if (!(discountItem is ISimpleDiscountItem simpleDiscount))
@@ -86,7 +86,7 @@ namespace IxteMex.Api.V10Preview2.Editors.Actions
             // The discount must accept a free sum, and the sum itself is validated together with
             // the type.
             EditSessionWriter.CheckDiscountIsFlexible(discount, sum);
-            EditSessionWriter.CheckBillCancelledWithoutConfirmation(order, context.User);
+            EditSessionWriter.CheckBillCancelledWithoutConfirmation(order, context.User, null);
         }
 
         void IEditActionBase.WriteChanges(SessionContext context, IDictionary<int, object> createdEntities, IDictionary<int, IActionResult> actionNumbersToCreatedApiEntities, int i)

@@ -24,6 +24,7 @@ using ComboProduct = Brarovo.CashServer.Services.Data.BraratroCard51.Contracts.C
 using ComboGroupIdAndName = IxteMexApiV10::IxteMex.Api.Data.Orders.ComboGroupIdAndName;
 using ConstraintViolationException = IxteMexApiV10::IxteMex.Api.Exceptions.ConstraintViolationException;
 using IEntity = IxteMexApiV10::IxteMex.Api.Data.Common.IEntity;
+using PriceListItemKey = Brarovo.CashServer.Services.Data.PriceList.PriceListItemKey;
 
 namespace IxteMex.Api.V10Preview2.Editors.Actions
 {

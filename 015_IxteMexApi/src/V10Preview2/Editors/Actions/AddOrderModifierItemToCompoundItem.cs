@@ -34,7 +34,7 @@ namespace IxteMex.Api.V10Preview2.Editors.Actions
         /// </summary>
         private static ActionResult<EntityBuilders.Orders.IChoiceBindingEntryBuilder> Apply(int amount, int? payableAmount, decimal? predefinedPrice, DataEntities.IProduct modifier, DataEntities.IProductGroup parentGroup, EntityBuilders.Orders.IBaseOrderBuilder order, EntityBuilders.Orders.ICompoundOrderItemBuilder compoundItem, SessionContext context)
         {
-            var modifierResult = EditSessionWriter.CreateModifier(Guid.NewGuid(), amount, payableAmount, compoundItem.GetAmount(), predefinedPrice, modifier, parentGroup, order, compoundItem.FixedCommonSimpleModifiers, compoundItem.FixedCommonGroupModifiers, compoundItem, mainProduct: true, context, fixedDependency: true);
+            var modifierResult = EditSessionWriter.CreateModifier(Guid.NewGuid(), amount, payableAmount, compoundItem.GetAmount(), predefinedPrice, modifier, parentGroup, order, compoundItem.FixedCommonSimpleModifiers, compoundItem.FixedCommonGroupModifiers, compoundItem, generateItemSaleEventIdSecondary: true, context, newlyAdded: true);
             // The modifier is appended only after CreateModifier returns, so a failed creation
             // leaves CommonModifiers unchanged.
             compoundItem.CommonModifiers.Add(modifierResult.Entity);

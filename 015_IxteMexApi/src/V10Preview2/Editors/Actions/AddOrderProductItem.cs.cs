@@ -61,7 +61,7 @@ namespace IxteMex.Api.V10Preview2.Editors.Actions
 			if (product.Type == ProductType.SERVICE && product.IsTimePayProduct)
 			{
 				throw new ConstraintViolationException("Product “{0}” ({1}) is time pay service and cannot be cooked and served. Use {2} method to add time pay services",
-					product.Name, product.Id, nameof(IOrderEditor.AddOrderServiceItem));
+					product.Name, product.Id, nameof(AddOrderServiceItem));
 			}
 			// The two predefined rounding products are reserved for internal use and can never be
 			// added through this action.
@@ -89,7 +89,7 @@ namespace IxteMex.Api.V10Preview2.Editors.Actions
 			if (templateSchema != null)
 			{
 				throw new ConstraintViolationException("Product “{0}” ({1}) is bound to the template “{2}” ({3}), so it should be added using {4} method.",
-					product.Name, product.Id, templateSchema.Name, templateSchema.Id, nameof(IOrderEditor.AddOrderCompoundItem));
+					product.Name, product.Id, templateSchema.Name, templateSchema.Id, nameof(IxteMexApiV10::IxteMex.Api.Editors.IEditSession.AddOrderCompoundItem));
 			}
 			// The three scale checks together require the size to be present exactly when the
 			// product has a scale, and then to belong to that same scale.

@@ -29,7 +29,7 @@ namespace IxteMex.Api.V10Preview2.Editors.Actions
             // guards direct callers of Apply and gives the non-null schedule the item builder
             // needs.
             var rateSchedule = service.RateSchedule ?? throw new ConstraintViolationException(
-                                   "Product “{0}” ({1}) isn't time pay service. Use {2} method to add regular products.", service.Name, service.Id, nameof(INewOrdersManager.AddOrderProductItem));
+                                   "Product “{0}” ({1}) isn't time pay service. Use {2} method to add regular products.", service.Name, service.Id, nameof(IxteMexApiV10::IxteMex.Api.Editors.IEditSession.AddOrderProductItem));
 
             var item = ServiceFactory.Instance.Orders.GetNewTimePayServiceOrderItem(Guid.NewGuid(), service, rateSchedule, order.RestaurantSection);
             item.TimeLimit = timeLimit;
@@ -148,7 +148,7 @@ namespace IxteMex.Api.V10Preview2.Editors.Actions
 
             if (service.Type != ProductType.SERVICE || !service.IsTimePayProduct)
             {
-                throw new ConstraintViolationException("Product “{0}” ({1}) isn't time pay service. Use {2} method to add regular products.", service.Name, service.Id, nameof(INewOrdersManager.AddOrderProductItem));
+                throw new ConstraintViolationException("Product “{0}” ({1}) isn't time pay service. Use {2} method to add regular products.", service.Name, service.Id, nameof(IxteMexApiV10::IxteMex.Api.Editors.IEditSession.AddOrderProductItem));
             }
             
             // The two rounding products are reserved and are refused even when every other check
@@ -161,9 +161,9 @@ namespace IxteMex.Api.V10Preview2.Editors.Actions
 
             // On a WEB_SERVER routine time pay services are refused outright; the message points
             // to BO mode as the only one allowed.
-            if (ServiceFactory.Instance.Config.Routine == CashServerRoutine.WEB_SERVER)
+            if (ServiceFactory.Instance.Config.Routine == CashServerRoutine.MainServer)
             {
-                throw new ConstraintViolationException("Product “{0}” ({1}) is time pay service and can be used only in “{2}” terminals group service mode.", service.Name, service.Id, CashServerRoutine.BO);
+                throw new ConstraintViolationException("Product “{0}” ({1}) is time pay service and can be used only in “{2}” terminals group service mode.", service.Name, service.Id, CashServerRoutine.TerminalsGroupServer);
             }
 
             if (order.TabName != null)

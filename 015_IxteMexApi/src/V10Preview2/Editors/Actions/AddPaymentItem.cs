@@ -7,7 +7,6 @@ using Brarovo.CashServer.Services.Data;
 using Brarovo.CashServer.Services.Data.Orders;
 using Brarovo.CashServer.Services.EntityBuilders.Orders;
 using Brarovo.CashServer.Services.Extensions;
-using Brarovo.CashServer.Services.ProcessingSchemeValidators;
 using Brarovo.Data;
 using Brarovo.Framework.Common.Currency;
 using IxteMexApiV10::IxteMex.Api.Data.Common;
@@ -37,7 +36,7 @@ namespace IxteMex.Api.V10Preview2.Editors.Actions
 			if (Order == null) throw new ArgumentNullException (nameof(AddPaymentItem) + "." + nameof(Order));
 			// Fails when the session lacks the licensed operation flag, before any entity is
 			// resolved.
-			if (!context.AllowedOperations.HasFlag(EditOperation.Braratro)) throw new LicenseRestrictionException ($"Method “{nameof(AddPaymentItem)}” isn't licensed.");
+			if (!context.AllowedOperations.HasFlag(IxteMex.Api.Licensing.LicensableOperations.PaymentCreating)) throw new LicenseRestrictionException ($"Method “{nameof(AddPaymentItem)}” isn't licensed.");
 
 			// Only the payment sum is checked early; the remaining arguments wait until entities
 			// are resolved in WriteChanges.

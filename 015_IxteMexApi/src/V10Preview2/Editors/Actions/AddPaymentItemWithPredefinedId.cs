@@ -8,7 +8,6 @@ using Brarovo.CashServer.Services.Data.Orders;
 using Brarovo.CashServer.Services.EntityBuilders.Orders;
 using Brarovo.CashServer.Services.Exceptions;
 using Brarovo.CashServer.Services.Extensions;
-using Brarovo.CashServer.Services.ProcessingSchemeValidators;
 using Brarovo.Data;
 using Brarovo.Framework.Common.Currency;
 using IxteMexApiV10::IxteMex.Api.Data.Common;
@@ -23,6 +22,7 @@ using IAdditionalCurrency = IxteMexApiV10::IxteMex.Api.Data.Payments.IAdditional
 using IPaymentItem = Brarovo.CashServer.Services.Data.IPaymentItem;
 using IPaymentType = Brarovo.CashServer.Services.Data.IPaymentType;
 using OrderStatus = Brarovo.CashServer.Services.Data.OrderStatus;
+using CurrencyInfo = Brarovo.CashServer.Services.Data.CurrencyInfo;
 
 namespace IxteMex.Api.V10Preview2.Editors.Actions
 {
@@ -40,7 +40,7 @@ namespace IxteMex.Api.V10Preview2.Editors.Actions
 			// The error texts use the AddPaymentItem name for this action as well.
 			if (PaymentType == null) throw new ArgumentNullException (nameof(AddPaymentItem) + "." + nameof(PaymentType));
 			if (Order == null) throw new ArgumentNullException (nameof(AddPaymentItem) + "." + nameof(Order));
-			if (!context.AllowedOperations.HasFlag(EditOperation.Braratro)) throw new LicenseRestrictionException ($"Method “{nameof(AddPaymentItem)}” isn't licensed.");
+			if (!context.AllowedOperations.HasFlag(IxteMex.Api.Licensing.LicensableOperations.PaymentCreating)) throw new LicenseRestrictionException ($"Method “{nameof(AddPaymentItem)}” isn't licensed.");
 
 			PreCheckArguments(Id, PaymentSum, AdditionalData, Currency, PaymentType, Order, Guest);
 		}
@@ -108,8 +108,8 @@ namespace IxteMex.Api.V10Preview2.Editors.Actions
             order.Payments.Add(paymentItem);
 
             // Rounding discounts are recalculated only for a discount-type payment on an order in
-            // WAIT status.
-            if (order.Status == OrderStatus.WAIT && paymentItem.Type.IsDiscount())
+            // BILL status.
+            if (order.Status == OrderStatus.BILL && paymentItem.Type.IsDiscount())
             {
                 order.Discounts.RefixRoundDiscounts(order);
             }

@@ -6,17 +6,15 @@ using Brarovo.CashServer.Services.Data;
 using Brarovo.CashServer.Services.Data.Orders;
 using Brarovo.CashServer.Services.EntityBuilders.Deliveries;
 using Brarovo.CashServer.Services.EntityBuilders.Orders;
-using Brarovo.CashServer.Services.EntityBuilders.Settings;
 using Brarovo.CashServer.Services.Extensions;
 using Brarovo.Data;
-using IxteMex.Api.Data.Labels;
 using IxteMexApiV10::IxteMex.Api.Data.Orders;
 using IxteMexApiV10::IxteMex.Api.Data.Payments;
 using IxteMexApiV10::IxteMex.Api.Editors.Stubs;
 using IxteMexApiV10::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
-using IxteMex.Api.V10Preview2.Data.Labels;
 using Brarovo.Framework.Data;
+using IxteMex.Api.V10Preview2.Data.Labels;
 using IxteMex.Api.V10Preview2.Extensions;
 using IPaymentType = Brarovo.CashServer.Services.Data.IPaymentType;
 using IPaymentItem = Brarovo.CashServer.Services.Data.IPaymentItem;
@@ -148,7 +146,7 @@ namespace IxteMex.Api.V10Preview2.Editors.Actions
                 throw new ArgumentNullException("AddPreliminaryPaymentItem.Order");
             // The license check runs before the argument checks, so an unlicensed call fails with
             // a license error whatever its arguments.
-            if (!context.AllowedOperations.HasFlag(LicenseFeatures.NetApi))
+            if (!context.AllowedOperations.HasFlag(IxteMex.Api.Licensing.LicensableOperations.PaymentCreating))
                 throw new LicenseRestrictionException("Method “AddPreliminaryPaymentItem” isn't licensed.");
 
             PreCheckArguments(PaymentSum, AdditionalData, PaymentType, Order, Guest);

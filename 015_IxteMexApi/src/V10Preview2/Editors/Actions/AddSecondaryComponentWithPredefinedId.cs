@@ -15,6 +15,7 @@ using IxteMexApiV10::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
 using IxteMex.Api.V10Preview2.Extensions;
 using OrderItemStatus = IxteMexApiV10::IxteMex.Api.Data.Orders.OrderItemStatus;
+using IBaseOrderEntity = Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity;
 
 namespace IxteMex.Api.V10Preview2.Editors.Actions
 {

@@ -74,6 +74,16 @@ internal sealed class AttachOrderToJournalEvent : IEditActionBase
 		Apply(order, journalEvent, context);
 	}
 
+	void IEditActionBase.CheckEntityStubs(int sessionNumber, int actionIndex)
+	{
+		if (Order is INewEntityStub)
+			EditSessionWriter.CheckNewEntityStub((NewEntityStub)Order, sessionNumber, actionIndex);
+		else
+			EditSessionWriter.CheckExistingEntityStub<Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity>(Order);
+
+		EditSessionWriter.CheckNewEntityStub((NewEntityStub)JournalEvent, sessionNumber, actionIndex);
+	}
+
 	private static void Apply(IBaseOrderBuilder order, IUserEventBuilder journalEvent, SessionContext context)
 	{
 		ServiceFactory.Instance.FrontEvents.FillCommonAttributes(journalEvent, order);

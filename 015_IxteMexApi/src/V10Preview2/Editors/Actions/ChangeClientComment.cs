@@ -47,7 +47,7 @@ namespace IxteMex.Api.V10Preview2.Editors.Actions
         {
             // Null is rejected, and text over 500 characters fails; to clear a comment, send an
             // empty string.
-            EditSessionWriter.PrecheckStringPropertyConstraints(comment, "comment", canBeNull: false, maxLength: 500);
+            EditSessionWriter.PrecheckStringPropertyConstraints(comment, "comment", checkForNullEmptyAndWhitespaces: false, maxLength: 500);
         }
 
         private static void Apply(string comment, ICustomerBuilder client, SessionContext context)

@@ -41,7 +41,7 @@ internal sealed class ChangeClientGender : IEditActionBase
                 client.Gender = Brarovo.CashServer.Services.Data.Gender.Female;
                 return;
             case Gender.NotSpecified:
-                client.Gender = Brarovo.CashServer.Services.Data.Gender.Other;
+                client.Gender = Brarovo.CashServer.Services.Data.Gender.NotSelected;
                 return;
             default:
                 // Reaching this means the value escaped the precheck; the session fails instead of

@@ -9,7 +9,6 @@ using Brarovo.CashServer.Services.Data.Orders;
 using Brarovo.CashServer.Services.EntityBuilders;
 using Brarovo.CashServer.Services.EntityBuilders.Orders;
 using Brarovo.CashServer.Services.Extensions;
-using Brarovo.CashServer.Services.Inventory;
 using Brarovo.CashServer.Services.Orders;
 using Brarovo.Data;
 using Brarovo.Framework.Common;

@@ -81,11 +81,11 @@ namespace IxteMex.Api.V10Preview2.Editors.Actions
 			EditSessionWriter.CheckOrderContainsCombo(combo, order);
 			// Unlike the amount change, this rule looks at the order's status rather than the
 			// combo items' status.
-			if (!order.Status.In(OrderStatus.New, OrderStatus.OnCalculation))
+			if (!order.Status.In(OrderStatus.NEW, OrderStatus.CLOSING))
 			{
 				throw new ConstraintViolationException(
 					"Order {0} ({1}) is in {2} status. Combo`s price can be changed only for {3}, {4} statuses.",
-					order.Number, order.Id, order.Status, OrderStatus.New, OrderStatus.OnCalculation);
+					order.Number, order.Id, order.Status, OrderStatus.NEW, OrderStatus.CLOSING);
 			}
 		}
 	

@@ -9,7 +9,6 @@ using Brarovo.CashServer.Services.Data.BraratroCard51.Contracts;
 using Brarovo.CashServer.Services.Data.Orders;
 using Brarovo.CashServer.Services.EntityBuilders.Orders;
 using Brarovo.CashServer.Services.Extensions;
-using Brarovo.CashServer.Services.Operational;
 using Brarovo.Data;
 using IxteMexApiV10::IxteMex.Api.Data.Common;
 using IxteMexApiV10::IxteMex.Api.Data.Orders;

@@ -5,7 +5,6 @@ using Brarovo.CashServer.Services.Data.Common;
 using Brarovo.CashServer.Services.Data.Orders;
 using Brarovo.CashServer.Services.EntityBuilders.Deliveries;
 using Brarovo.CashServer.Services.EntityBuilders.Orders;
-using Brarovo.CashServer.Services.Operational;
 using Brarovo.Data;
 using IxteMexApiV10::IxteMex.Api.Data.Common;
 using IxteMexApiV10::IxteMex.Api.Data.Orders;

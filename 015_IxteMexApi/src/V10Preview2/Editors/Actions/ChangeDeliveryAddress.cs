@@ -64,9 +64,9 @@ namespace IxteMex.Api.V10Preview2.Editors.Actions
                 throw new ConstraintViolationException( "Can not change address on delivery without type, id = {0}.", ((IWithId<Guid>)order).Id );
             // A DeliveryAmongstOurselves order must have a null address, while a Delivery order
             // must have one. Other service types accept either.
-            if ( order.OrderType.OrderServiceType == OrderServiceTypes.DeliveryAmongstOurselves && address != null )
+            if ( order.OrderType.OrderServiceType == OrderServiceTypes.DeliveryPickup && address != null )
                 throw new ConstraintViolationException( "Can not change address on delivery {0}. Self-service delivery should not have address.", ((IWithId<Guid>)order).Id );
-            if ( order.OrderType.OrderServiceType == OrderServiceTypes.Delivery && address == null )
+            if ( order.OrderType.OrderServiceType == OrderServiceTypes.DeliveryByCourier && address == null )
                 throw new ConstraintViolationException( "Can not change address on delivery {0}. Delivery by courier should have address.", ((IWithId<Guid>)order).Id );
             if ( address != null )
             {

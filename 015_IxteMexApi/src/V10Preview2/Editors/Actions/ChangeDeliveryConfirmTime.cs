@@ -8,6 +8,7 @@ using Brarovo.Data;
 using IxteMexApiV10::IxteMex.Api.Data.Common;
 using IxteMexApiV10::IxteMex.Api.Editors.Stubs;
 using IxteMex.Api.Extensions;
+using DeliveryStatus = Brarovo.CashServer.Services.Data.DeliveryStatus;
 
 namespace IxteMex.Api.V10Preview2.Editors.Actions
 {
@@ -55,7 +56,7 @@ namespace IxteMex.Api.V10Preview2.Editors.Actions
         {
             // Allowed only from NotConfirmed or Confirmed, so a delivery in any later status keeps
             // its status and time.
-            EditSessionWriter.CheckDeliveryInSelectedStatuses( order, nameof( ConfirmTime ), new []{ DeliveryStatus.NotConfirmed, DeliveryStatus.Confirmed } );
+            EditSessionWriter.CheckDeliveryInSelectedStatuses( order, nameof( ConfirmTime ), new []{ DeliveryStatus.Unconfirmed, DeliveryStatus.Confirmed } );
         }
 
         private static void Apply( DateTime? confirmTime, IDeliveryOrderBuilder order, SessionContext context )
@@ -65,7 +66,7 @@ namespace IxteMex.Api.V10Preview2.Editors.Actions
             order.Delivery.ConfirmTime = confirmTime;
             // Null moves Confirmed back to NotConfirmed; a value on an already Confirmed delivery
             // only replaces the time.
-            order.Delivery.Status = confirmTime.HasValue ? DeliveryStatus.Confirmed : DeliveryStatus.NotConfirmed;
+            order.Delivery.Status = confirmTime.HasValue ? DeliveryStatus.Confirmed : DeliveryStatus.Unconfirmed;
         }
 
         void IEditActionBase.WriteChanges(

@@ -63,6 +63,16 @@ namespace IxteMex.Api.V10Preview2.Editors.Actions
 			}
 		}
 
+		private void CheckArguments(bool isCourierSelectedManually, IDeliveryOrderBuilder order, Brarovo.CashServer.Services.Data.IUser courier, SessionContext context)
+		{
+			// A null courier clears the assignment; a courier set must be an existing user allowed to deliver.
+			if (courier == null)
+				return;
+			EditSessionWriter.CheckUserIsNotDeleted(courier);
+			if (!Brarovo.CashServer.Services.Extensions.UserExtensions.Allowed(courier, Permission.CAN_DELIVERY_COURIER))
+				throw new IxteMexApiV10::IxteMex.Api.Exceptions.ConstraintViolationException("User “{0}” is not a courier and can't be assigned to delivery {1}.", courier.Name, order.Id);
+		}
+
 		void 
 			IEditActionBase.WriteChanges(SessionContext context, IDictionary<int, object> createdEntities, IDictionary<int, IActionResult> actionNumbersToCreatedApiEntities, int i)
 		{

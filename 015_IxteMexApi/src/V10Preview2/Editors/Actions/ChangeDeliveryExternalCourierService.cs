@@ -10,6 +10,7 @@ using IxteMexApiV10::IxteMex.Api.Data.Common;
 using IxteMexApiV10::IxteMex.Api.Editors.Stubs;
 using IxteMexApiV10::IxteMex.Api.Exceptions;
 using Brarovo.Framework.Common;
+using DeliveryStatus = Brarovo.CashServer.Services.Data.DeliveryStatus;
 
 namespace IxteMex.Api.V10Preview2.Editors.Actions
 {

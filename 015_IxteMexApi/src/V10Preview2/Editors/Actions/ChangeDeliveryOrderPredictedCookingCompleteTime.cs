@@ -9,6 +9,7 @@ using IxteMexApiV10::IxteMex.Api.Data.Common;
 using IxteMex.Api.Data.Deliveries;
 using IxteMexApiV10::IxteMex.Api.Editors.Stubs;
 using IxteMex.Api.Extensions;
+using DeliveryStatus = Brarovo.CashServer.Services.Data.DeliveryStatus;
 
 namespace IxteMex.Api.V10Preview2.Editors.Actions
 {
@@ -107,7 +108,7 @@ namespace IxteMex.Api.V10Preview2.Editors.Actions
 		{
 			// The time may change only while the delivery is NotConfirmed, Confirmed or Cooked; in
 			// any other status this throws before the value is written.
-			EditSessionWriter.CheckDeliveryInSelectedStatuses(order, "PredictedCookingCompleteTime", DeliveryStatus.NotConfirmed, DeliveryStatus.Confirmed, DeliveryStatus.Cooked);
+			EditSessionWriter.CheckDeliveryInSelectedStatuses(order, "PredictedCookingCompleteTime", DeliveryStatus.Unconfirmed, DeliveryStatus.Confirmed, DeliveryStatus.CookingCompleted);
 			order.Delivery.PredictedCookingCompleteTime = predictedCookingCompleteTime;
 		}
 	}

@@ -9,6 +9,7 @@ using IxteMexApiV10::IxteMex.Api.Data.Common;
 using IxteMex.Api.Data.Deliveries;
 using IxteMexApiV10::IxteMex.Api.Editors.Stubs;
 using IxteMex.Api.Extensions;
+using DeliveryStatus = Brarovo.CashServer.Services.Data.DeliveryStatus;
 
 namespace IxteMex.Api.V10Preview2.Editors.Actions
 {
@@ -102,7 +103,7 @@ namespace IxteMex.Api.V10Preview2.Editors.Actions
 		{
 			// The status rule matches the cooking-complete time action: NotConfirmed, Confirmed or
 			// Cooked only.
-			EditSessionWriter.CheckDeliveryInSelectedStatuses(order, "PredictedDeliveryTime", DeliveryStatus.NotConfirmed, DeliveryStatus.Confirmed, DeliveryStatus.Cooked);
+			EditSessionWriter.CheckDeliveryInSelectedStatuses(order, "PredictedDeliveryTime", DeliveryStatus.Unconfirmed, DeliveryStatus.Confirmed, DeliveryStatus.CookingCompleted);
 			order.Delivery.PredictedDeliveryTime = predictedDeliveryTime;
 		}
 	}

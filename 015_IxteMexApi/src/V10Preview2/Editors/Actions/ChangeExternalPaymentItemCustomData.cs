@@ -80,7 +80,7 @@ internal sealed class ChangeExternalPaymentItemCustomData : IEditActionBase {
 		// The item must be in Normal status, not preliminary, external and of the plugin item
 		// type. After that the order must be open and have no fiscalization error. Any failure
 		// throws before the write.
-		if( paymentItem.Status != PaymentItemStatus.Normal )
+		if( paymentItem.Status != PaymentItemStatus.New )
 			throw new IxteMexApiV10::IxteMex.Api.Exceptions.ConstraintViolationException("Cannot edit payment item in status {0}.", new object[] { paymentItem.Status });
 		if( paymentItem.IsPreliminary )
 			throw new IxteMexApiV10::IxteMex.Api.Exceptions.ConstraintViolationException("Cannot edit customData of non preliminary payment item.");

@@ -58,7 +58,7 @@ namespace IxteMex.Api.V10Preview2.Editors.Actions
             EditSessionWriter.CheckCollectionDoesNotContainNullItems(braratroCard5Coupons, nameof(braratroCard5Coupons));
             // Each coupon must be non-empty and at most 100 characters; null items are rejected on
             // the line above.
-            braratroCard5Coupons.ForEach(i => EditSessionWriter.PrecheckStringPropertyConstraints(i, "braratroCard5Coupons", isRequired: true, maxLength: 100));
+            braratroCard5Coupons.ForEach(i => EditSessionWriter.PrecheckStringPropertyConstraints(i, "braratroCard5Coupons", checkForNullEmptyAndWhitespaces: true, maxLength: 100));
         }
 
         void IEditActionBase.WriteChanges(SessionContext context, IDictionary<int, object> createdEntities, IDictionary<int, IActionResult> actionNumbersToCreatedApiEntities, int i)

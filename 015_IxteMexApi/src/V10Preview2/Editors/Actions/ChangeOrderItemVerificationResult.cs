@@ -32,7 +32,7 @@ namespace IxteMex.Api.V10Preview2.Editors.Actions
 			EditSessionWriter.CheckOrderAccessPermissions(order, context.User);
 			// The code id must belong to this item, so an unknown id fails here instead of inside
 			// Apply.
-			EditSessionWriter.CheckIdentifierCodesExist(orderItem, identifierCodeId.Yield());
+			EditSessionWriter.CheckIdentifierCodesExist(orderItem, new[] { identifierCodeId });
 			// Requiring verification is checked only when a result is supplied; a null result
 			// skips that check, so clearing is allowed for any code that exists.
 			if (verificationResult != null)

@@ -2,7 +2,6 @@ extern alias IxteMexApiV10;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Brarovo.CashServer.Services.Data.Messages.Loyalty;
 using Brarovo.CashServer.Services.Data.Orders;
 using Brarovo.CashServer.Services.EntityBuilders.Orders;
 using Brarovo.Data;

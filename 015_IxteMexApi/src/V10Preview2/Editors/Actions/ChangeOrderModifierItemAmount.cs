@@ -7,8 +7,6 @@ using Brarovo.CashServer.Services.Data.Orders;
 using Brarovo.CashServer.Services.EntityBuilders.Orders;
 using Brarovo.CashServer.Services.EntityBuilders.Users;
 using Brarovo.CashServer.Services.Extensions;
-using Brarovo.CashServer.Services.Lifetime;
-using Brarovo.CashServer.Services.Validation;
 using Brarovo.Data;
 using Brarovo.Framework.Data;
 using IxteMexApiV10::IxteMex.Api.Data.Common;

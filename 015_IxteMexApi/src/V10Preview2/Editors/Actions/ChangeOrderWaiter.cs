@@ -18,6 +18,16 @@ namespace IxteMex.Api.V10Preview2.Editors.Actions
     [Serializable]
     internal sealed partial class ChangeOrderWaiter : IEditActionBase
     {
+        private void CheckArguments(IBaseOrderBuilder order, IUser waiter, SessionContext context)
+        {
+            EditSessionWriter.CheckCashier(context.User);
+            EditSessionWriter.CheckOrderWaiterForChanging(waiter);
+            EditSessionWriter.CheckOrderStatusIsNotClosedOrDeleted(order.Status);
+            EditSessionWriter.CheckOrderIsNotDelivery(order);
+            EditSessionWriter.CheckOrderAccessPermissions(order, context.User);
+            EditSessionWriter.CheckUserIsNotDeleted(waiter);
+        }
+
         private static void Apply(IBaseOrderBuilder order, IUser waiter, SessionContext context)
         {
             // Setting the same waiter again is a no-op, so no change reaches the order service.

@@ -56,7 +56,7 @@ namespace IxteMex.Api.V10Preview2.Editors.Actions
 
             // The round discounts are refixed only while the order is New and only for a discount
             // payment type. This runs after the conversion, so it sees the final Sum.
-            if (order.Status == OrderStatus.New && paymentItem.Type.IsDiscount())
+            if (order.Status == OrderStatus.NEW && paymentItem.Type.IsDiscount())
             {
                 order.Discounts.RefixRoundDiscounts(order);
             }

@@ -79,8 +79,8 @@ namespace IxteMex.Api.V10Preview2.Editors.Actions
         {
             EditSessionWriter.PrecheckStringPropertyConstraints(
                 comment,
-                paramName: nameof(comment),
-                allowNull: false,
+                parameterName: nameof(comment),
+                checkForNullEmptyAndWhitespaces: false,
                 maxLength: 250);
         }
 

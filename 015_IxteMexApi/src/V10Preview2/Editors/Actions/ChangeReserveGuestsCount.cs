@@ -11,6 +11,7 @@ namespace IxteMex.Api.V10Preview2.Editors.Actions
     using IxteMexApiV10::IxteMex.Api.Data.Common;
     using IxteMexApiV10::IxteMex.Api.Editors.Stubs;
     using IxteMex.Api.Extensions;
+using ReserveStatus = Brarovo.CashServer.Services.Data.ReserveStatus;
 
     /// <summary>
     /// Edit action that sets the number of guests. Unlike the duration and start-time edits, it is
@@ -74,7 +75,7 @@ namespace IxteMex.Api.V10Preview2.Editors.Actions
             EditSessionWriter.CheckReserveStatusIs(
                 reserve.Status,
                 ReserveStatus.New,
-                ReserveStatus.InProgress);
+                ReserveStatus.Eating);
         }
 
         void IEditActionBase.WriteChanges(

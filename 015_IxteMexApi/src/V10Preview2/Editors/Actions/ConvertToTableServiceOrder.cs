@@ -75,8 +75,8 @@ namespace IxteMex.Api.V10Preview2.Editors.Actions {
             }
             // Conversion is refused when the server's routine is FASTFOOD, whatever the order
             // itself is.
-            if (ServiceFactory.Instance.Config.Routine == CashServerRoutine.FASTFOOD) {
-                throw new ArgumentException($"Cannot convert FastFood order to TableService order in “{CashServerRoutine.FASTFOOD}” terminals group service mode.", nameof(order));
+            if (ServiceFactory.Instance.Config.Routine == CashServerRoutine.FastFood) {
+                throw new ArgumentException($"Cannot convert FastFood order to TableService order in “{CashServerRoutine.FastFood}” terminals group service mode.", nameof(order));
             }
             // Unlike the discount action, which requires a new order, this requires the order to
             // be open.

@@ -2,7 +2,6 @@ extern alias IxteMexApiV10;
 using System;
 using System.Collections.Generic;
 using Brarovo.CashServer.Services;
-using Brarovo.CashServer.Services.Data.Connections;
 using Brarovo.Data;
 using IxteMexApiV10::IxteMex.Api.Data.Common;
 using IxteMexApiV10::IxteMex.Api.UI;
@@ -62,7 +61,7 @@ namespace IxteMex.Api.V10Preview2.Editors.Actions
         internal static void Check(int? number, DateTime creationTime, string phone, AddressDto address, TimeSpan? duration, string zone, bool fixedRestrictions, DateTime? expectedDeliverTime, bool hasFixedBraratroCardDiscounts, string phoneExtension, IOrderType type, ICustomerBuilder client, IUser deliveryOperator, SessionContext context)
         {
             if (address == null && type.OrderServiceType == Brarovo.CashServer.Services.Data.OrderServiceTypes.DeliveryByCourier) throw new ConstraintViolationException("Cannot create courier-service delivery without address.");
-            if (address != null && type.OrderServiceType == Brarovo.CashServer.Services.Data.OrderServiceTypes.DeliveryByClient) throw new ConstraintViolationException("Cannot create self-service delivery with address.");
+            if (address != null && type.OrderServiceType == Brarovo.CashServer.Services.Data.OrderServiceTypes.DeliveryPickup) throw new ConstraintViolationException("Cannot create self-service delivery with address.");
             // The street must exist in the stored data; the precheck only validates the address
             // shape.
             if (address != null) EditSessionWriter.CheckAddressStreetExist(address.StreetId, context);

@@ -85,7 +85,7 @@ namespace IxteMex.Api.V10Preview2.Editors.Actions {
             }
             // The returned result carries both the lock holder and the builder; the caller must
             // keep the lock.
-            return ActionResult.FromLockedEntity(deliveryOrderHolder.WrapWith(builder),
+            return ActionResult.FromLockedEntity<IDeliveryOrderBuilder, IDeliveryOrderEntity>(deliveryOrderHolder.WrapWith(builder),
                                                  (p, e) => p.CreateFrom(e));
         }
 

@@ -5,14 +5,10 @@ using System.Collections.Generic;
 using System.Linq;
 using Brarovo.CashServer.Services.Data;
 using Brarovo.CashServer.Services.Data.Orders;
-using Brarovo.CashServer.Services.Data.Orders.Payments;
 using Brarovo.CashServer.Services.EntityBuilders.Common;
 using Brarovo.CashServer.Services.EntityBuilders.Orders;
-using Brarovo.CashServer.Services.EventMessages;
 using Brarovo.CashServer.Services.Exceptions;
 using Brarovo.CashServer.Services.Extensions;
-using Brarovo.CashServer.Services.PreparedStatements.Orders;
-using Brarovo.CashServer.Services.ServerData;
 using Brarovo.Data;
 using Brarovo.Framework.Common;
 using Brarovo.Framework.Common.MaybeError;
@@ -32,21 +28,15 @@ using IxteMex.Api.V10Preview2.Extensions;
 using IxteMex.Localization.Resources;
 using CS = Brarovo.CashServer.Services;
 using ED = Brarovo.Data;
-using F = IxteMex;
+using F = IxteMexApiV10::IxteMex;
 using Front = IxteMex;
 using OrdersC = IxteMexApiV10::IxteMex.Api.Data.Orders;
-using OrdersExt = Brarovo.CashServer.Services.Extensions.OrderExtensions;
 using OrdersI = Brarovo.CashServer.Services.Data.Orders;
-using PaymentsI = Brarovo.CashServer.Services.Data.Orders.Payments;
 using RI = IxteMexApiV10.IxteMex.Api;
-using RoundingI = Brarovo.CashServer.Services.Data.Orders.Rounding;
-using SC = IxteMex.Api.Script;
-using ServerEntity = Brarovo.CashServer.Services.Data.IEntity;
 using StubsI = IxteMexApiV10::IxteMex.Api.Editors.Stubs;
 using V9DataC = IxteMexApiV10.IxteMex.Api.Data;
 using V9DataM = IxteMexApiV10.IxteMex.Api.Data.Menu;
 using V9DataO = IxteMexApiV10.IxteMex.Api.Data.Orders;
-using V9FiscalizationI = IxteMex.Api.V8.Fiscalization;
 using V10Preview2Inner = IxteMexApiV10Preview2.IxteMex.Api.V10Preview2;
 using WriteoffOptions = IxteMexApiV10::IxteMex.Api.Data.Orders.WriteoffOptions;
 
@@ -126,8 +116,8 @@ namespace IxteMex.Api.V10Preview2.Editors.Actions
                 throw new ConstraintViolationException("Combo ″{0}″ ({1}) is in ″{2}″ status. Combo`s amount can be decreased only for printed combo.", combo.Name, combo.Id, OrdersC.OrderItemStatus.Added);
             // Once any root item is Ready or further along, its amount can no longer be lowered
             // here.
-            if (orderComboRootItems.Any(i => i.CalculateItemState(order.Status) >= OrderProductState.Ready))
-                throw new ConstraintViolationException("Can`t decrease amount for combo items with status {0} or higher.", OrderProductState.Ready);
+            if (orderComboRootItems.Any(i => i.CalculateItemState(order.Status) >= OrderProductState.READY))
+                throw new ConstraintViolationException("Can`t decrease amount for combo items with status {0} or higher.", OrderProductState.READY);
             EditSessionWriter.CheckBillCancelledWithoutConfirmationAndResultSums(order, context.User, null, null, null);
         }
 

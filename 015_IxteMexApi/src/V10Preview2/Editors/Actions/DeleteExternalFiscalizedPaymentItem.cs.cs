@@ -72,7 +72,7 @@ namespace IxteMex.Api.V10Preview2.Editors.Actions
 
             // Licence gate: the action is refused unless the session allows the OLAP operation,
             // checked before any order is loaded.
-            if ((context.AllowedOperations & SupportedOperations.OLAP) == 0)
+            if ((context.AllowedOperations & IxteMex.Api.Licensing.LicensableOperations.PaymentCreating) == 0)
                 throw new LicenseRestrictionException($"Method “{nameof(DeleteExternalFiscalizedPaymentItem)}” isn't licensed.");
         }
 
@@ -80,7 +80,7 @@ namespace IxteMex.Api.V10Preview2.Editors.Actions
         {
             // Only items in PAID status can be deleted; any other status is rejected with the
             // status in the message.
-            if (paymentItem.Status != Brarovo.Data.PaymentItemStatus.PAID)
+            if (paymentItem.Status != Brarovo.Data.PaymentItemStatus.Paid)
                 throw new ConstraintViolationException("Cannot delete payment item in status {0}", paymentItem.Status);
             // All three flags are required; an item missing any one of them belongs to
             // DeleteExternalPaymentItem or cannot be removed here.

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using Brarovo.CashServer.Services;
 using Brarovo.CashServer.Services.EntityBuilders.Orders;
 using Brarovo.CashServer.Services.Extensions;
-using Brarovo.CashServer.Services.Links;
 using Brarovo.Data;
 using IxteMexApiV10::IxteMex.Api.Data.Common;
 using IxteMexApiV10::IxteMex.Api.Data.Orders;
@@ -15,6 +14,7 @@ using IxteMexApiV10::IxteMex.Api.Exceptions;
 using Brarovo.Framework.Data;
 using IEntity = IxteMexApiV10::IxteMex.Api.Data.Common.IEntity;
 using OrderItemStatus = IxteMexApiV10::IxteMex.Api.Data.Orders.OrderItemStatus;
+using IBaseOrderEntity = Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity;
 
 
 namespace IxteMex.Api.V10Preview2.Editors.Actions

@@ -42,7 +42,7 @@ namespace IxteMex.Api.V10Preview2.Editors.Actions
         throw new System.ArgumentNullException($"{nameof(DeletePaymentItem)}.{nameof(Order)}");
 
       // The licence check runs before any entity is resolved, so an unlicensed call fails early.
-      if ((context.AllowedOperations & Operations.DeletePaymentItem) == Operations.None)
+      if ((context.AllowedOperations & IxteMex.Api.Licensing.LicensableOperations.PaymentCreating) == IxteMex.Api.Licensing.LicensableOperations.None)
         throw new LicenseRestrictionException("Method “DeletePaymentItem” isn't licensed.");
     }
 
@@ -50,7 +50,7 @@ namespace IxteMex.Api.V10Preview2.Editors.Actions
     {
       // Only PROCESSED payments can be removed; any other status is rejected with the status in
       // the message.
-      if (paymentItem.Status != PaymentItemStatus.PROCESSED)
+      if (paymentItem.Status != PaymentItemStatus.Processed)
         throw new IxteMexApiV10::IxteMex.Api.Exceptions.ConstraintViolationException("Cannot delete payment item in status {0}", paymentItem.Status);
 
       if (paymentItem.IsExternal)
@@ -89,10 +89,10 @@ namespace IxteMex.Api.V10Preview2.Editors.Actions
 
     private static void Apply(Brarovo.CashServer.Services.Data.IPaymentItem paymentItem, IBaseOrderBuilder order, SessionContext context)
     {
-      // A discount-type payment removed from a PAID order triggers recalculation of the rounding
+      // A discount-type payment removed from a NEW order triggers recalculation of the rounding
       // discounts.
       order.Payments.Remove(paymentItem);
-      if (order.Status == OrderStatus.PAID && paymentItem.Type.IsDiscount())
+      if (order.Status == OrderStatus.NEW && paymentItem.Type.IsDiscount())
         order.Discounts.RefixRoundDiscounts(order);
     }
 

@@ -20,7 +20,6 @@ using IxteMexApiV10::IxteMex.Api.Editors.Stubs;
 using IxteMexApiV10::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
 using API_Orders = IxteMexApiV10::IxteMex.Api.Data.Orders;
-using API_Deliveries = IxteMexApiV10::IxteMex.Api.Data.Deliveries;
 using IEntity = IxteMexApiV10::IxteMex.Api.Data.Common.IEntity;
 
 namespace IxteMex.Api.V10Preview2.Editors.Actions

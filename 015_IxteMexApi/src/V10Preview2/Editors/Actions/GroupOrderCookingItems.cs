@@ -55,10 +55,10 @@ namespace IxteMex.Api.V10Preview2.Editors.Actions
         {
             // Grouping is refused on a standalone cash server; the message names the group service
             // mode.
-            if (ServiceFactory.Instance.Config.Routine == CashServerRoutine.Standalone)
+            if (ServiceFactory.Instance.Config.Routine == CashServerRoutine.POSTerminal)
                 throw new ConstraintViolationException(
                     "Combining order item products into groups supported only in “{0}” terminals group service mode.",
-                    CashServerRoutine.GroupService);
+                    CashServerRoutine.FrontPOS);
             if (order.TabName != null)
                 throw new ConstraintViolationException(
                     "Combining order item products into groups isn't supported for order marked as a tab.");

@@ -166,7 +166,7 @@ namespace IxteMex.Api.V10Preview2.Editors.Actions
 			{
 				EditSessionWriter.CheckPermission(context.User, "move items to another waiter's order", Permission.CAN_CHANGE_ORDER_WAITER);
 			}
-			EditSessionWriter.CheckProductCourseAndOrderTypeCompatibility(orderItem.GetCourse(), orderItem.GetName(), destinationOrder);
+			EditSessionWriter.CheckProductCourseAndOrderTypeCompatibility((IxteMexApiV10::IxteMex.Api.Data.Orders.OrderItemCourse)orderItem.GetCourse(), orderItem.GetName(), destinationOrder);
 		}
 
 		/// <summary>

@@ -13,6 +13,7 @@ namespace IxteMex.Api.V10Preview2.Editors.Actions {
     using IxteMexApiV10::IxteMex.Api.Editors.Stubs;
     using IxteMexApiV10::IxteMex.Api.Exceptions;
     using IxteMex.Api.Extensions;
+    using IBaseOrderEntity = Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity;
 
     /// <summary>
     /// Edit action that moves root order items to another guest of the same order.

@@ -96,7 +96,7 @@ namespace IxteMex.Api.V10Preview2.Editors.Actions
 						throw new ConstraintViolationException("Order item \"{0}\" ({1}) is time pay service and cannot be moved to FastFood order.", orderItem.GetName(), orderItem.Id);
 				}
 
-				EditSessionWriter.CheckProductCourseAndOrderTypeCompatibility(orderItem.GetCourse(), orderItem.GetName(), destinationOrder);
+				EditSessionWriter.CheckProductCourseAndOrderTypeCompatibility((IxteMexApiV10::IxteMex.Api.Data.Orders.OrderItemCourse)orderItem.GetCourse(), orderItem.GetName(), destinationOrder);
 			}
 
 			// Both orders must still be new; orders past that status cannot gain or lose items

@@ -10,6 +10,7 @@ using IxteMexApiV10::IxteMex.Api.Data.Orders;
 using IxteMexApiV10::IxteMex.Api.Editors.Stubs;
 using IxteMexApiV10::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
+using ReserveStatus = Brarovo.CashServer.Services.Data.ReserveStatus;
 
 namespace IxteMex.Api.V10Preview2.Editors.Actions
 {
@@ -60,8 +61,8 @@ namespace IxteMex.Api.V10Preview2.Editors.Actions
 
         private static void Apply(IReserveBuilder reserve, SessionContext context)
         {
-            // Reopening moves the reserve to Printed, not New.
-            reserve.Status = ReserveStatus.Printed;
+            // Reopening moves the reserve back to New.
+            reserve.Status = ReserveStatus.New;
             // Modification info is stamped with the current user on every reopen.
             EditSessionWriter.UpdateReserveModificationInfo(reserve, context.User);
         }

@@ -13,6 +13,7 @@ using IxteMexApiV10::IxteMex.Api.Data.Common;
 using IxteMexApiV10::IxteMex.Api.Editors.Stubs;
 using IxteMexApiV10::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
+using DeliveryStatus = Brarovo.CashServer.Services.Data.DeliveryStatus;
 #pragma warning disable 1591
 
 namespace IxteMex.Api.V10Preview2.Editors.Actions

@@ -5,7 +5,6 @@ using System.Linq;
 using Brarovo.Data;
 using Brarovo.Data.Journal;
 using Brarovo.CashServer.Services;
-using Brarovo.CashServer.Services.EntityBuilders.System;
 using Brarovo.CashServer.Services.Extensions;
 using IxteMexApiV10::IxteMex.Api.UI;
 using IxteMexApiV10::IxteMex.Api.Data.Common;
@@ -92,6 +91,11 @@ namespace IxteMex.Api.V10Preview2.Editors.Actions
 		#endregion
 
 		#region private void Apply()
+
+		void IEditActionBase.CheckEntityStubs(int sessionNumber, int actionIndex)
+		{
+			EditSessionWriter.CheckNewEntityStub((NewEntityStub)JournalEvent, sessionNumber, actionIndex);
+		}
 
 		private static void Apply(string attributeName, string value, IUserEventBuilder journalEvent, SessionContext context)
 		{

@@ -1,9 +1,7 @@
 extern alias IxteMexApiV10;
 using System;
 using System.Collections.Generic;
-using Brarovo.CashServer.Services.Actions.EditSession;
 using Brarovo.CashServer.Services.EntityBuilders.Orders;
-using Brarovo.CashServer.Services.Orders.Nomenclature;
 using Brarovo.Data;
 using IxteMexApiV10::IxteMex.Api.Editors;
 using IxteMexApiV10::IxteMex.Api.Editors.Stubs;

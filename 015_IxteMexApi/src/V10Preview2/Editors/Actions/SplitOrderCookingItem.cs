@@ -125,7 +125,7 @@ namespace IxteMex.Api.V10Preview2.Editors.Actions
             // This relies on the ordering of the state values. Cooked and every later state are
             // rejected, so only items that are still unprepared can be split.
             var orderProductState = cookingItem.CalculateItemState(order.Status);
-            if (orderProductState >= Brarovo.CashServer.Services.Data.OrderProductState.Cooked)
+            if (orderProductState >= Brarovo.CashServer.Services.Data.OrderProductState.COOKED)
             {
                 throw new EntityUsingException(cookingItem.Id,
                     $"Can`t split item in status {orderProductState}");

@@ -43,7 +43,7 @@ namespace IxteMex.Api.V10Preview2.Editors.Actions
 
             // The status moves on from new, so the reserve status check stops a banquet from being
             // started twice.
-            reserve.Status = Brarovo.CashServer.Services.Data.ReserveStatus.GUEST_COMING;
+            reserve.Status = Brarovo.CashServer.Services.Data.ReserveStatus.Eating;
             reserve.GuestComing = currentProcessingTime;
 
             EditSessionWriter.UpdateReserveModificationInfo(reserve, context.User, currentProcessingTime);

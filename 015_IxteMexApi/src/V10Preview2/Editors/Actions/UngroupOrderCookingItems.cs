@@ -34,7 +34,7 @@ namespace IxteMex.Api.V10Preview2.Editors.Actions
 
       // Only the guest's own items are grouped; a member can sit in at most one mix group, so more
       // than one match throws from SingleOrDefault.
-      var group = order.Items.Where(orderItem => orderItem.GuestId == guestId).GetMixGroups().SingleOrDefault(group => group.Contains(groupMember));
+      var group = order.Items.Where(orderItem => orderItem.GuestId == guestId).GetMixGroups<IRootOrderItemBuilder, Brarovo.CashServer.Services.EntityBuilders.Orders.ICookingOrderItemBuilder>().SingleOrDefault(group => group.Contains(groupMember));
       if (group == null)
       {
         throw new ArgumentException("Order item products list contains elements, which isn't member of any group.", nameof(cookingItems));
