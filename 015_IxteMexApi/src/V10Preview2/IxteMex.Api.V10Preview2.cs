@@ -323,7 +323,7 @@ namespace IxteMex.Api.V10Preview2 {
 			}
 			var deserializationContext = new DeserializationContext(Services.EntitiesManager, false, false);
 			string md5Base64 = ServiceClientFactory.ImageService
-				.TryLoadImageByIdRevisionCheckSum(assemblyChart.ImageId.Value, -1)
+				.TryLoadImageByIdRevisionCheckSum(assemblyChart.ImageId.Value, -1, null)
 				.CallSync(deserializationContext);
 			// The service returns the picture as Base64 text; an empty reply gives null.
 			return !string.IsNullOrEmpty(md5Base64) ? Convert.FromBase64String(md5Base64) : null;

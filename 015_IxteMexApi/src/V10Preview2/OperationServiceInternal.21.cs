@@ -10,7 +10,7 @@ using Brarovo.Framework.Common.Log;
 using IxteMexApiV10::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
 
-using PublicApiV10 = IxteMex.Api;
+using PublicApiV10 = IxteMexApiV10::IxteMex.Api;
 using PublicApiV10Preview2 = IxteMex.Api;
 
 namespace IxteMex.Api.V10Preview2

@@ -7,6 +7,7 @@ using Brarovo.CashServer.Services.Data;
 using Brarovo.Common;
 using IxteMexApiV10::IxteMex.Api.Data.Cheques;
 using IxteMex.Api.Print;
+using IxteMex.Api.Extensions;
 using IxteMex.Common.Core;
 using Brarovo.CashServer.Services;
 
@@ -17,6 +18,9 @@ namespace IxteMex.Api.V10Preview2 {
     /// </summary>
     internal sealed class PluginPrinter : DisconnectableMarshalByRefObject, IReceiptPrinter {
         private static readonly ILog Log = LogFactory.Instance.GetLogger<PluginPrinter>();
+
+        /// <summary>How many characters of a slip's image the log keeps (as V10's).</summary>
+        private const int LogXmlLongMessageLimit = 100;
 
         private readonly ICashRegister cashRegister;
 
