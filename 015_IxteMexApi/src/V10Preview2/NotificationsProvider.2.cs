@@ -30,7 +30,7 @@ internal sealed partial class NotificationsProvider : Brarovo.CashServer.Service
         IxteMexApiV10::IxteMex.Api.Data.Security.IUser apiUser = apiProjector.CreateFrom(user);
         // The view manager, which may be null, is shared by every handler in this call and
         // disposed once all of them have returned. Handlers must not keep it after Invoke.
-        using (PluginViewManager viewManager = this.GetViewManagerOrNull(changeProgressBarMessage))
+        using (PluginViewManager viewManager = GetViewManagerOrNull(changeProgressBarMessage))
         {
             // The order is projected once for each subscriber inside CallHandlers, using the
             // shared projector passed as the last argument. The user, by contrast, is projected
@@ -57,7 +57,7 @@ internal sealed partial class NotificationsProvider : Brarovo.CashServer.Service
         }
         IxteMex.Api.V10Preview2.Data.Projector apiProjector = new IxteMex.Api.V10Preview2.Data.Projector();
         IxteMexApiV10::IxteMex.Api.Data.Security.IUser apiUser = apiProjector.CreateFrom(user);
-        using (PluginViewManager viewManager = this.GetViewManagerOrNull(changeProgressBarMessage))
+        using (PluginViewManager viewManager = GetViewManagerOrNull(changeProgressBarMessage))
         {
             return CallHandlersWithoutConvert<IxteMexApiV10::IxteMex.Api.RemotingHelpers.IRemotableAction<(System.Guid orderId, IxteMexApiV10::IxteMex.Api.Data.Security.IUser user, IOperationService operationService, IxteMexApiV10::IxteMex.Api.UI.IViewManager viewManager)>>(this.beforeOrderBillWithOrderIdSubscriptions, "BeforeOrderBillWithOrderId", ExtensionPoints.BeforeOrderBillWithOrderId, orderId, token, delegate (IxteMex.Api.V10Preview2.NotificationsProvider.Subscription<IxteMexApiV10::IxteMex.Api.RemotingHelpers.IRemotableAction<(System.Guid orderId, IxteMexApiV10::IxteMex.Api.Data.Security.IUser user, IOperationService operationService, IxteMexApiV10::IxteMex.Api.UI.IViewManager viewManager)>> s, System.Guid orderIdInternal, IOperationService operationService)
             {
@@ -223,7 +223,7 @@ internal sealed partial class NotificationsProvider : Brarovo.CashServer.Service
         where orderItemsId.Contains(i.Id)
         select projector.CreateFrom(i, item.TryGetOrderItemSize(), baseOrder, projector.OrdersPrices[baseOrder], projector.OrdersDiscounts[baseOrder], projector.OrdersTaxes[baseOrder])).ToArray<IxteMexApiV10::IxteMex.Api.Data.Orders.IOrderModifierItem>();
         IxteMexApiV10::IxteMex.Api.Data.Security.IUser apiUser = projector.CreateFrom(user);
-        using (PluginViewManager viewManager = this.GetViewManagerOrNull(changeProgressBarMessage))
+        using (PluginViewManager viewManager = GetViewManagerOrNull(changeProgressBarMessage))
         {
             return CallHandlers<IxteMexApiV10::IxteMex.Api.RemotingHelpers.IRemotableAction<(IxteMexApiV10::IxteMex.Api.Data.Orders.IOrder order, System.Collections.Generic.IReadOnlyCollection<IxteMexApiV10::IxteMex.Api.Data.Orders.IOrderRootItem> rootItems, System.Collections.Generic.IReadOnlyCollection<IxteMexApiV10::IxteMex.Api.Data.Orders.IOrderCompoundItemComponent> componentItems, System.Collections.Generic.IReadOnlyCollection<IxteMexApiV10::IxteMex.Api.Data.Orders.IOrderModifierItem> modifierItems, IxteMexApiV10::IxteMex.Api.Data.Security.IUser user, IxteMexApiV10::IxteMex.Api.UI.IViewManager viewManager)>>(this.beforeAddOrderItemsSubscriptions, "BeforeAddOrderItems", baseOrder, delegate (IxteMex.Api.V10Preview2.NotificationsProvider.Subscription<IxteMexApiV10::IxteMex.Api.RemotingHelpers.IRemotableAction<(IxteMexApiV10::IxteMex.Api.Data.Orders.IOrder order, System.Collections.Generic.IReadOnlyCollection<IxteMexApiV10::IxteMex.Api.Data.Orders.IOrderRootItem> rootItems, System.Collections.Generic.IReadOnlyCollection<IxteMexApiV10::IxteMex.Api.Data.Orders.IOrderCompoundItemComponent> componentItems, System.Collections.Generic.IReadOnlyCollection<IxteMexApiV10::IxteMex.Api.Data.Orders.IOrderModifierItem> modifierItems, IxteMexApiV10::IxteMex.Api.Data.Security.IUser user, IxteMexApiV10::IxteMex.Api.UI.IViewManager viewManager)>> subscription, IxteMexApiV10::IxteMex.Api.Data.Orders.IOrder order)
             {

@@ -80,7 +80,7 @@ namespace IxteMex.Api.V10Preview2
 					beforeDeletePrintedItemsSubscriptions,
 					"BeforeDeletePrintedItems",
 					baseOrder,
-					(s, order) => s.Handler(new ValueTuple<IOrder, IReadOnlyCollection<IOrderRootItem>, IReadOnlyCollection<IOrderModifierItem>, IDeletionMethod, IxteMexApiV10::IxteMex.Api.Data.Security.IUser, IViewManager>(order, deletingRootItems, deletingModifierItems, apiDeletionMethod, apiUser, viewManager)),
+					(s, order) => s.Handler.Invoke(new ValueTuple<IOrder, IReadOnlyCollection<IOrderRootItem>, IReadOnlyCollection<IOrderModifierItem>, IDeletionMethod, IxteMexApiV10::IxteMex.Api.Data.Security.IUser, IViewManager>(order, deletingRootItems, deletingModifierItems, apiDeletionMethod, apiUser, viewManager)),
 					projector);
 
 				return handled;
@@ -128,7 +128,7 @@ namespace IxteMex.Api.V10Preview2
 				IReadOnlyCollection<string> handled = CallHandlers(beforeDeleteNonPrintedItemsSubscriptions,
 					"BeforeDeleteNonPrintedItems",
 					baseOrder,
-					(subscription, order) => subscription.Handler((order, deletingRootItems, deletingModifierItems, apiUser, viewManager)),
+					(subscription, order) => subscription.Handler.Invoke((order, deletingRootItems, deletingModifierItems, apiUser, viewManager)),
 					projector);
 
 				return handled;
@@ -159,7 +159,7 @@ namespace IxteMex.Api.V10Preview2
 					beforeDeleteOrderSubscriptions,
 					"BeforeDeleteOrder",
 					baseOrder,
-					(s, order) => s.Handler((order, apiUser, viewManager)),
+					(s, order) => s.Handler.Invoke((order, apiUser, viewManager)),
 					projector);
 
 				return handled;
@@ -179,7 +179,7 @@ namespace IxteMex.Api.V10Preview2
 			CallHandlers(
 				cardScanningSubscriptions,
 				"CardScanning",
-				s => s.Handler(VoidValue.Default));
+				s => s.Handler.Invoke(VoidValue.Default));
 		}
 
 		/// <summary>
@@ -193,7 +193,7 @@ namespace IxteMex.Api.V10Preview2
 			CallHandlers(
 				cardScanningFailedSubscriptions,
 				"CardScanningFailed",
-				s => s.Handler(VoidValue.Default));
+				s => s.Handler.Invoke(VoidValue.Default));
 		}
 
 		/// <summary>
@@ -214,7 +214,7 @@ namespace IxteMex.Api.V10Preview2
 			return CallHandlers(
 				cardScannedSubscriptions,
 				"CardScanned",
-				s => s.Handler(args),
+				s => s.Handler.Invoke(args),
 				handled => handled,
 				handled => handled).Any();
 		}
@@ -238,7 +238,7 @@ namespace IxteMex.Api.V10Preview2
 					// A sales point returned by an add-on is matched by Id against the server
 					// entities. Null answers and ids that TryGet cannot find become null and are
 					// dropped by the filter below.
-					var pos = s.Handler((order, isStorno));
+					var pos = s.Handler.Invoke((order, isStorno));
 					return pos == null
 						? null
 						: ServiceFactory.Instance.ServerEntities.TryGet<IPointOfSale>(pos.Id);
@@ -264,10 +264,10 @@ namespace IxteMex.Api.V10Preview2
 				orderEditBarcodeScannedSubscriptions,
 				"OrderEditBarcodeScanned",
 				baseOrder.Id,
-				ExtensionPoints.OrderEditScreen,
+				ExtensionPoints.OrderEditor,
 				token,
 				changeProgressBarMessage,
-				(s, order, os, vm) => s.Handler((barcode, order, os, vm)));
+				(s, order, os, vm) => s.Handler.Invoke((barcode, order, os, vm)));
 		}
 
 		/// <summary>
@@ -286,10 +286,10 @@ namespace IxteMex.Api.V10Preview2
 				orderEditCardSlidedSubscriptions,
 				"OrderEditCardSlided",
 				baseOrder.Id,
-				ExtensionPoints.OrderEditScreen,
+				ExtensionPoints.OrderEditor,
 				token,
 				changeProgressBarMessage,
-				(s, order, os, vm) => s.Handler((Extensions.CardInputResultExtensions.ToApi(card), order, os, vm)));
+				(s, order, os, vm) => s.Handler.Invoke((Extensions.CardInputResultExtensions.ToApi(card), order, os, vm)));
 		}
 
 		/// <summary>
@@ -324,7 +324,7 @@ namespace IxteMex.Api.V10Preview2
 					ExtensionPoints.PaymentScreen,
 					orderId,
 					token,
-					(s, apiOrder, operationService) => s.Handler((apiOrder, apiPaymentItems, operationService, viewManager)),
+					(s, apiOrder, operationService) => s.Handler.Invoke((apiOrder, apiPaymentItems, operationService, viewManager)),
 					projector);
 
 				return handled;
@@ -343,7 +343,7 @@ namespace IxteMex.Api.V10Preview2
 			CallHandlers(
 				currentCultureChangedSubscriptions,
 				"CurrentCultureChanged",
-				s => s.Handler(culture));
+				s => s.Handler.Invoke(culture));
 		}
 	}
 }

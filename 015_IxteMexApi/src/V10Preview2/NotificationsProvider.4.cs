@@ -1,4 +1,5 @@
 extern alias IxteMexApiV10;
+extern alias IxteMexApiV10Preview2;
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
@@ -47,7 +48,7 @@ namespace IxteMex.Api.V10Preview2
             {
                 return CallHandlers(
                     beforeOrganizationDetailsEditedSubscriptions,
-                    nameof(IBrarovoPluginV9.BeforeOrganizationDetailsEdited),
+                    nameof(IxteMexApiV10Preview2::IxteMex.Api.V10Preview2.INotificationService.BeforeOrganizationDetailsEdited),
                     baseOrder,
                     (s, order) => s.Handler.Invoke((order, viewManager)),
                     projector)
@@ -80,7 +81,7 @@ namespace IxteMex.Api.V10Preview2
             {
                 return CallHandlers(
                     beforePaymentAddedSubscriptions,
-                    nameof(IBrarovoPluginV9.BeforePaymentAdded),
+                    nameof(IxteMexApiV10Preview2::IxteMex.Api.V10Preview2.INotificationService.BeforePaymentAdded),
                     baseOrderEntity,
                     (s, o) => s.Handler.Invoke((apiPaymentItem, o, viewManager)),
                     projector);
@@ -102,8 +103,8 @@ namespace IxteMex.Api.V10Preview2
             {
                 return CallHandlers(
                     beforeProceedOrderPaymentSubscriptions,
-                    nameof(IExtendedBrarovoPluginV9.BeforeProceedOrderPayment),
-                    ExtensionPoints.Payments,
+                    nameof(IxteMexApiV10Preview2::IxteMex.Api.V10Preview2.INotificationService.BeforeProceedOrderPayment),
+                    ExtensionPoints.BeforeProceedOrderPayment,
                     baseOrderId,
                     token,
                     (s, order, os) => s.Handler.Invoke((order, viewManager, os)),
@@ -126,7 +127,7 @@ namespace IxteMex.Api.V10Preview2
 
             return CallHandlers(
                 partialOrderItemsRemovalTypeSelectedSubscriptions,
-                nameof(IOrderItemsRemover.PartialOrderItemsRemovalTypeSelected),
+                nameof(IxteMexApiV10Preview2::IxteMex.Api.V10Preview2.INotificationService.PartialOrderItemsRemovalTypeSelected),
                 orderId,
                 (s, orderId_) => s.Handler.Invoke((orderId_, returnOrderItemIdsWithAmounts, removalTypeId)));
         }
@@ -138,7 +139,7 @@ namespace IxteMex.Api.V10Preview2
 
             return CallHandlers(
                 removalTypeSelectedSubscriptions,
-                nameof(IOrderItemsRemover.RemovalTypeSelected),
+                nameof(IxteMexApiV10Preview2::IxteMex.Api.V10Preview2.INotificationService.RemovalTypeSelected),
                 orderId,
                 (s, orderId_) => s.Handler.Invoke((orderId_, removalTypeId)));
         }
@@ -160,7 +161,7 @@ namespace IxteMex.Api.V10Preview2
             {
                 return CallHandlers(
                     beforeDeliverySendSubscriptions,
-                    nameof(IBrarovoPluginV9.BeforeDeliverySend),
+                    nameof(IxteMexApiV10Preview2::IxteMex.Api.V10Preview2.INotificationService.BeforeDeliverySend),
                     subscription =>
                     {
                         try
@@ -190,8 +191,8 @@ namespace IxteMex.Api.V10Preview2
             {
                 return CallHandlers(
                     childOrderCreatedSubscriptions,
-                    nameof(IExtendedBrarovoPluginV9.ChildOrderCreated),
-                    ExtensionPoints.ChildOrderCreate,
+                    nameof(IxteMexApiV10Preview2::IxteMex.Api.V10Preview2.INotificationService.ChildOrderCreated),
+                    ExtensionPoints.ChildOrderCreated,
                     parentOrderId,
                     childOrderId,
                     token,
@@ -210,7 +211,7 @@ namespace IxteMex.Api.V10Preview2
         {
             var keysToRemove = CallHandlers(
                 beforeCustomDataClearSubscriptions,
-                nameof(ICustomDataSource.BeforeCustomDataClear),
+                nameof(IxteMexApiV10Preview2::IxteMex.Api.V10Preview2.INotificationService.BeforeCustomDataClear),
                 s =>
                 {
                     // When this handler's module is not in a non-empty moduleIds list, it is
@@ -273,7 +274,7 @@ namespace IxteMex.Api.V10Preview2
             {
                 return CallHandlers(
                         getEInvoiceNumberSubscriptions,
-                        nameof(IAggregatorBrarovoPluginForMelvalin.GetEInvoiceNumber),
+                        nameof(IxteMexApiV10Preview2::IxteMex.Api.V10Preview2.INotificationService.GetEInvoiceNumber),
                         subscription => subscription.Handler.Invoke((orderId, viewManager)),
                         result => result != null)
                     .Select(x => new GetEInvoiceNumberResult(x.EInvoiceNumber, x.Succeeded, x.Message))
@@ -292,7 +293,7 @@ namespace IxteMex.Api.V10Preview2
             
             return CallHandlers(
                     confirmEInvoiceNumberProcessedSubscriptions,
-                    nameof(IAggregatorBrarovoPluginForMelvalin.ConfirmEInvoiceNumberProcessed),
+                    nameof(IxteMexApiV10Preview2::IxteMex.Api.V10Preview2.INotificationService.ConfirmEInvoiceNumberProcessed),
                     s => s.Handler.Invoke((orderId, isEInvoiceNumberSuccessfullyProcessed)))
                 .Any(x => x);
         }

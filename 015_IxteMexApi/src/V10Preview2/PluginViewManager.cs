@@ -37,6 +37,8 @@ namespace IxteMex.Api.V10Preview2
         /// </summary>
         private static IMainThreadDispatcher MainThreadDispatcher => DiHelper.Container.Resolve<IMainThreadDispatcher>();
 
+        private readonly Action<string> changeProgressBarMessage;
+
         private bool IsBackground { get; }
 
         private bool CanNavigateAfterOperation { get; }
@@ -88,7 +90,7 @@ namespace IxteMex.Api.V10Preview2
             // another flag mixed in, is rejected before the dispatcher is touched.
             if (type.NotIn(InputDialogTypes.Card, InputDialogTypes.Number, InputDialogTypes.Card | InputDialogTypes.Number))
                 throw new ArgumentOutOfRangeException(nameof(type), type, $"Type must be {nameof(InputDialogTypes)}.{nameof(InputDialogTypes.Card)} or {nameof(InputDialogTypes)}.{nameof(InputDialogTypes.Number)}");
-            return ConvertToV10Preview2InputResult(MainThreadDispatcher.Execute(() => ViewManagerForApi.Instance.ShowInputDialog(title, type, initialValue, okBtnText, cancelBtnText)));
+            return ConvertToV10Preview2InputResult(MainThreadDispatcher.Execute(() => ViewManagerForApi.Instance.ShowInputPopup(title, type.ToString(), initialValue, okBtnText: okBtnText, closeBtnText: cancelBtnText)));
         }
 
         IUser IViewManager.ShowCheckPermissionPopup(string permissionCode, bool showConfirmPopupAnyway, string cancelBtnText)
@@ -104,7 +106,7 @@ namespace IxteMex.Api.V10Preview2
                 throw new ArgumentException($"Permission \"{permissionCode}\" not found.");
             return MainThreadDispatcher.Execute(() =>
             {
-                var identity = ViewManagerForApi.Instance.MessageBoxForApi.ShowCheckPermission(permission, showConfirmPopupAnyway, modal: false, cancelBtnText: cancelBtnText);
+                var identity = ViewManagerForApi.Instance.MessageBoxForApi.ShowCheckPermission(permission, showConfirmPopupAnyway, cancelBtn: cancelBtnText);
                 // A null identity means the check was cancelled or failed, and the caller receives
                 // null rather than a user.
                 return identity == null ? null : new Projector().CreateFrom(identity.User);
@@ -248,7 +250,7 @@ namespace IxteMex.Api.V10Preview2
                     inputTypeHints.Add(InputTypes.Number, settings.TabTitleNumericString);
                     break;
                 case NumericInputMode.Cost:
-                    inputTypeHints.Add(InputTypes.DecimalValue, settings.TabTitleNumericString);
+                    inputTypeHints.Add(InputTypes.Cost, settings.TabTitleNumericString);
                     break;
             }
 
@@ -284,7 +286,7 @@ namespace IxteMex.Api.V10Preview2
         /// <param name="okBtnText">Текст кнопки Ок</param>
         public void ShowOkPopup(string title, string message, string okBtnText = null)
         {
-            Show(mb => mb.ShowOk(message, title, okBtnText: okBtnText));
+            Show(mb => mb.ShowOk(message, title, okBtn: okBtnText));
         }
 
         /// <summary>
@@ -295,7 +297,7 @@ namespace IxteMex.Api.V10Preview2
         /// <param name="closeBtnText">Текст кнопки закрытия</param>
         public void ShowClosePopup(string title, string message, string closeBtnText = null)
         {
-            Show(mb => mb.Show(message, title, MessageBoxButtons.Close, closeBtnText: closeBtnText));
+            Show(mb => mb.Show(message, title, MessageBoxButtons.Close, closeBtn: closeBtnText));
         }
 
         /// <summary>
@@ -305,7 +307,7 @@ namespace IxteMex.Api.V10Preview2
         /// <param name="closeBtnText">Текст кнопки закрытия</param>
         public void ShowErrorPopup(string message, string closeBtnText = null)
         {
-            Show(mb => mb.ShowError(message, closeBtnText: closeBtnText));
+            Show(mb => mb.ShowError(message, closeBtn: closeBtnText));
         }
 
         /// <summary>
@@ -318,7 +320,7 @@ namespace IxteMex.Api.V10Preview2
         /// <returns>true - Да; false - Нет</returns>
         public bool ShowYesNoPopup(string title, string message, string yesBtnText = null, string noBtnText = null)
         {
-            return Show(mb => mb.ShowYesNo(message, title, yesBtnText: yesBtnText, noBtnText: noBtnText));
+            return Show(mb => mb.ShowYesNo(message, title, yesBtn: yesBtnText, noBtn: noBtnText));
         }
 
         /// <summary>
@@ -333,7 +335,7 @@ namespace IxteMex.Api.V10Preview2
         {
             // Any result other than Ok, including the dialog being closed another way, counts as
             // false.
-            return Show(mb => mb.Show(message, title, MessageBoxButtons.OkCancel, okBtnText: okBtnText, cancelBtnText: cancelBtnText)) == DialogResult.Ok;
+            return Show(mb => mb.Show(message, title, MessageBoxButtons.OkCancel, okBtn: okBtnText, cancelBtn: cancelBtnText)) == DialogResult.Ok;
         }
 
         /// <summary>
@@ -347,7 +349,7 @@ namespace IxteMex.Api.V10Preview2
         public bool ShowRetryCancelPopup(string title, string message, string retryBtnText = null, string cancelBtnText = null)
         {
             // Any result other than Retry counts as false.
-            return Show(mb => mb.Show(message, title, MessageBoxButtons.RetryCancel, retryBtnText: retryBtnText, cancelBtnText: cancelBtnText)) == DialogResult.Retry;
+            return Show(mb => mb.Show(message, title, MessageBoxButtons.RetryCancel, retryBtn: retryBtnText, cancelBtn: cancelBtnText)) == DialogResult.Retry;
         }
 
         /// <summary>
@@ -362,7 +364,7 @@ namespace IxteMex.Api.V10Preview2
         public bool? ShowYesNoCancelPopup(string title, string message, string yesBtnText = null, string noBtnText = null, string cancelBtnText = null)
         {
             // Only Yes and No map to a value; Cancel and any other result become null.
-            switch (Show(mb => mb.Show(message, title, MessageBoxButtons.YesNoCancel, yesBtnText: yesBtnText, noBtnText: noBtnText, cancelBtnText: cancelBtnText)))
+            switch (Show(mb => mb.Show(message, title, MessageBoxButtons.YesNoCancel, yesBtn: yesBtnText, noBtn: noBtnText, cancelBtn: cancelBtnText)))
             {
                 case DialogResult.Yes: return true;
                 case DialogResult.No: return false;
@@ -382,7 +384,7 @@ namespace IxteMex.Api.V10Preview2
         public bool? ShowRetryIgnoreCancelPopup(string title, string message, string retryBtnText = null, string ignoreBtnText = null, string cancelBtnText = null)
         {
             // Only Retry and Ignore map to a value; Cancel and any other result become null.
-            switch (Show(mb => mb.Show(message, title, MessageBoxButtons.RetryIgnoreCancel, retryBtnText: retryBtnText, ignoreBtnText: ignoreBtnText, cancelBtnText: cancelBtnText)))
+            switch (Show(mb => mb.Show(message, title, MessageBoxButtons.RetryIgnoreCancel, retryBtn: retryBtnText, ignoreBtn: ignoreBtnText, cancelBtn: cancelBtnText)))
             {
                 case DialogResult.Retry: return true;
                 case DialogResult.Ignore: return false;
@@ -577,6 +579,29 @@ namespace IxteMex.Api.V10Preview2
                      action(mb);
                      return Unit.Default;
                  });
+        }
+
+        /// <summary>
+        /// The dialog's result as the API gives it (as V10's): a number, a card, or text for the
+        /// keyboard, phone and barcode tabs; nothing (cancelled) or an unknown result is null.
+        /// </summary>
+        private static IInputDialogResult ConvertToV10Preview2InputResult(Brarovo.CashServer.Services.Api.IInputResult result)
+        {
+            switch (result)
+            {
+                case Brarovo.CashServer.Services.Api.NumberInputResult number:
+                    return new NumberInputDialogResult(number.Number);
+                case Brarovo.CashServer.Services.Api.CardInputResult card:
+                    return card.ToApi();
+                case Brarovo.CashServer.Services.Api.StringInputResult text:
+                    return new StringInputDialogResult(text.Result);
+                case Brarovo.CashServer.Services.Api.PhoneInputResult phone:
+                    return new StringInputDialogResult(phone.PhoneNumber);
+                case Brarovo.CashServer.Services.Api.BarcodeInputResult barcode:
+                    return new StringInputDialogResult(barcode.Barcode);
+                default:
+                    return null;
+            }
         }
     }
 }

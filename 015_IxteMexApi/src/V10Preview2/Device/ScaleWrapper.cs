@@ -14,6 +14,8 @@ namespace IxteMex.Api.V10Preview2.Device
     /// </summary>
     internal sealed partial class ScaleWrapper : DeviceWrapper, IScaleWrapper
     {
+        private readonly IxteMexApiV10::IxteMex.Api.Devices.IScale scale;
+
         /// <summary>
         /// Создает обертку весов.
         /// </summary>
@@ -21,7 +23,7 @@ namespace IxteMex.Api.V10Preview2.Device
         /// <param name="deviceId">Идентификатор устройства.</param>
         /// <param name="factoryCode">Код фабрики.</param>
         /// <exception cref="ArgumentNullException">Если <paramref name="scale"/> равно null.</exception>
-        public ScaleWrapper(IScale scale, Guid deviceId, string factoryCode)
+        public ScaleWrapper(IxteMexApiV10::IxteMex.Api.Devices.IScale scale, Guid deviceId, string factoryCode)
             : base(scale, deviceId, factoryCode)
         {
             // The base constructor already rejects a null device, so this check is reached only
@@ -74,6 +76,20 @@ namespace IxteMex.Api.V10Preview2.Device
             // as time the device is held.
             var result = this.SafeExecute(() => this.scale.SendPlu(task.ConvertToApi()));
             return result.ConvertToBrarovo(DeviceId);
+        }
+
+        /// <summary>
+        /// A plug-in scale has no settings search in this API (only the cash register is an
+        /// autosearch device), so both settings operations are refused (as V10's).
+        /// </summary>
+        public override AgentPostResult SearchSettings(AgentTask task)
+        {
+            throw new NotSupportedException("Interface IAutosearchDevice not supported");
+        }
+
+        public override AgentPostResult ConfigureSettings(AgentTask task)
+        {
+            throw new NotSupportedException("Interface IAutosearchDevice not supported");
         }
     }
 }

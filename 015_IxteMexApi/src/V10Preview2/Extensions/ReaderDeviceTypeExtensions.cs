@@ -1,7 +1,7 @@
 extern alias IxteMexApiV10;
 using Brarovo.Framework.Common.CardProcessor;
 using IxteMexApiV10::IxteMex.Api.Data.Device;
-using ReaderDeviceType = IxteMexApiV10::IxteMex.Api.Data.Device.ReaderDeviceType;
+using ReaderDeviceType = Brarovo.Framework.Common.CardProcessor.ReaderDeviceType;
 
 namespace IxteMex.Api.V10Preview2.Extensions
 {
@@ -18,13 +18,13 @@ namespace IxteMex.Api.V10Preview2.Extensions
 			// Reader types not listed here map to Unknown instead of throwing.
 			switch (deviceType)
 			{
-				case ReaderDeviceType.LocalReaderDevice:
+				case ReaderDeviceType.KeyboardPos:
 					return CardScanDeviceType.Mandatory;
-				case ReaderDeviceType.ExtendedLocalReaderDevice:
+				case ReaderDeviceType.NativePos:
 					return CardScanDeviceType.Optional;
-				case ReaderDeviceType.RemoteCashierReaderDevice:
+				case ReaderDeviceType.BarcodeScanner:
 					return CardScanDeviceType.Virtual;
-				case ReaderDeviceType.RemoteReaderDevice:
+				case ReaderDeviceType.WaiterLockPort:
 					return CardScanDeviceType.CommonUsing;
 				default:
 					return CardScanDeviceType.Undefined;
