@@ -15,7 +15,8 @@ namespace IxteMex.Api.V10Preview2
     using IxteMex.Common;
     using Brarovo.Framework.Common.DependencyInjection;
     using Brarovo.CashServer.Services.Core;
-    using UI;
+    using IxteMexApiV10::IxteMex.Api.UI;
+    using IxteMex.Api.Extensions;
 
     internal sealed partial class WindowsServiceViewManager : DisconnectableMarshalByRefObject, IViewManager
     {
@@ -212,6 +213,8 @@ namespace IxteMex.Api.V10Preview2
         /// The callback service is looked up on first use, not at construction. If no object is
         /// registered at that moment, FirstOrDefault yields null and the first dialog call fails.
         /// </summary>
+        private readonly Lazy<ICashServerCallbackService> lazy;
+
         public WindowsServiceViewManager()
         {
             lazy = new Lazy<ICashServerCallbackService>(() => RemotingHelper.GetAllRegisteredObjects<ICashServerCallbackService>().FirstOrDefault());
@@ -233,7 +236,8 @@ namespace IxteMex.Api.V10Preview2
 {
     using System;
     using IxteMexApiV10::IxteMex.Api.Data.View;
-    using UI;
+    using IxteMexApiV10::IxteMex.Api.UI;
+    using IxteMex.Api.Extensions;
 
     /// <summary>
     /// The input dialogs of <see cref="IViewManager"/> that the callback service can show: it reads a
