@@ -50,6 +50,10 @@ namespace Brarovo.CashServer.Services
         FINISH_COMPLETED = 40,
         NEW = 41,
         UNKNOWN = 42,
-        BLOCKED = 43
+        BLOCKED = 43,
+        // The statuses API V10Preview2's cooking converter names that no member above means.
+        PreServed = 44,
+        Delivered = 45,
+        Closed = 46
     }
 }

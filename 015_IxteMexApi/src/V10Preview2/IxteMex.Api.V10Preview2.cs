@@ -5,7 +5,6 @@ using System.Collections.Generic;
 using System.Linq;
 using AdvancedRpcLib.Marshalling;
 using AdvancedRpcLib.Utils;
-using Brarovo.CashServer.Infrastructure.ServerCallsService;
 using Brarovo.Data;
 using Brarovo.Data.History;
 using Brarovo.Data.V3;
@@ -18,10 +17,8 @@ using System.Reactive;
 using System.Reactive.Subjects;
 using AdvancedRpcLib;
 using Brarovo.CashServer.Services.Delivery;
-using Brarovo.CashServer.Services.Delivery.CourierEmulation;
 using Brarovo.CashServer.Services.Discounts;
 using Brarovo.CashServer.Services.Egais;
-using Brarovo.CashServer.Services.Customers.PhoneMasking;
 using Brarovo.CrossPlatformUtils.Concurrent;
 using Brarovo.CrossPlatformUtils.SendEmailAsync;
 using IxteMexApiV10::IxteMex.Api.Data;
@@ -41,8 +38,6 @@ using Brarovo.Framework.Common.XmlSerialization;
 using Brarovo.Framework.Common.XmlSerialization.SerializationContexts;
 using Brarovo.Framework.Common.XmlSerialization.XmlConverters;
 using UserSession = Brarovo.CashServer.Services.UserSession;
-using FiscalRegisterIpc = IxteMex.Api.Ipc.FiscalRegisterIpc;
-using FiscalPrinterDriverIpc = IxteMex.Api.Ipc.FiscalPrinterDriverIpc;
 using Brarovo.Telemetry;
 using System.Text;
 using Brarovo.CrossPlatformUtils;
@@ -328,7 +323,7 @@ namespace IxteMex.Api.V10Preview2 {
 			}
 			var deserializationContext = new DeserializationContext(Services.EntitiesManager, false, false);
 			string md5Base64 = ServiceClientFactory.ImageService
-				.TryLoadImageByIdRevisionCheckSum(assemblyChart.ImageId.Value, -1)
+				.TryLoadImageByIdRevisionCheckSum(assemblyChart.ImageId.Value, -1, null)
 				.CallSync(deserializationContext);
 			// The service returns the picture as Base64 text; an empty reply gives null.
 			return !string.IsNullOrEmpty(md5Base64) ? Convert.FromBase64String(md5Base64) : null;

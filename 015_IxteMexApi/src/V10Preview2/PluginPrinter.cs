@@ -2,13 +2,12 @@ extern alias IxteMexApiV10;
 using System.Linq;
 using Brarovo.Framework.Common;
 using log4net;
-using Brarovo.CashServer.Services.Agent.Printing;
 using Brarovo.CashServer.Agent.Print;
 using Brarovo.CashServer.Services.Data;
 using Brarovo.Common;
-using Brarovo.CashServer.Services.Helper.Menu;
 using IxteMexApiV10::IxteMex.Api.Data.Cheques;
 using IxteMex.Api.Print;
+using IxteMex.Api.Extensions;
 using IxteMex.Common.Core;
 using Brarovo.CashServer.Services;
 
@@ -19,6 +18,9 @@ namespace IxteMex.Api.V10Preview2 {
     /// </summary>
     internal sealed class PluginPrinter : DisconnectableMarshalByRefObject, IReceiptPrinter {
         private static readonly ILog Log = LogFactory.Instance.GetLogger<PluginPrinter>();
+
+        /// <summary>How many characters of a slip's image the log keeps (as V10's).</summary>
+        private const int LogXmlLongMessageLimit = 100;
 
         private readonly ICashRegister cashRegister;
 
