@@ -745,6 +745,149 @@ namespace Brarovo.CashServer.Services.Kitchen
         }
 
         /// <summary>
+        /// The kitchen item follows its base order item: amount, deletion and course (through the
+        /// revision-keeping Update), print and serve data, comment, combo, modifiers and the
+        /// zero-amount modifiers. A cut copy's early amounts set its status. A cooking start by the
+        /// waiter starts the item's cooking with the animation; a serve or unserve by the user moves
+        /// the item to Served or back to the cooked stage, unless its status change is ignored.
+        /// </summary>
+        public static void Update([NotNull] this KitchenOrderCookingItemBuilder cooking,
+            KitchenService kitchenService,
+            IConfigService configService,
+            [NotNull] ICookingOrderItem cookingOrderItem,
+            Guid itemSaleEventId,
+            Guid itemCookingEventId,
+            decimal amount,
+            [NotNull] IBaseOrderGuest guest,
+            int orderRank,
+            [NotNull] Func<Guid, Guid, KitchenItemProcessingData> getNewItemProcessingData,
+            bool changeStatus,
+            DateTime now,
+            [CanBeNull] IOrderCombo combo,
+            [CanBeNull] IDictionary<ProductProcessingStatus, decimal> earlyProcessingAmountsForCurrentItem = null)
+        {
+            if (cooking == null) throw new ArgumentNullException(nameof(cooking));
+            if (cookingOrderItem == null) throw new ArgumentNullException(nameof(cookingOrderItem));
+            if (guest == null) throw new ArgumentNullException(nameof(guest));
+
+            cooking.Update(amount, cookingOrderItem.Course, cookingOrderItem.CookingRequiredTime, now, cookingOrderItem.IsDeleted());
+
+            cooking.Course = cookingOrderItem.Course;
+            cooking.FastCode = cookingOrderItem.FastCode;
+            // Only printed items reach the kitchen.
+            cooking.PrintTime = cookingOrderItem.PrintTime ?? cooking.PrintTime;
+            cooking.ServeGroupNumber = cookingOrderItem.ServeGroupNumber;
+            cooking.OrderRank = orderRank;
+            cooking.GuestName = guest.Name;
+            cooking.ProductSize = cookingOrderItem.ProductSize;
+            if (!cooking.ServiceCheques.SequenceEqual(cookingOrderItem.ServiceCheques))
+            {
+                cooking.ServiceCheques.Clear();
+                cooking.ServiceCheques.AddRange(cookingOrderItem.ServiceCheques);
+            }
+
+            var comment = cookingOrderItem.Comment;
+            if (comment == null)
+                cooking.Comment = null;
+            else if (cooking.Comment == null || cooking.Comment.Comment != comment.Comment || cooking.Comment.Deleted != comment.Deleted)
+                cooking.Comment = new KitchenOrderProductItemComment(comment.Comment, comment.Deleted);
+
+            if (!ReferenceEquals(cooking.ComboInfo?.Combo, combo))
+                cooking.ComboInfo = combo == null ? null : new KitchenOrderCombo(combo.Id, combo, combo.OrderRootItemsByGroups.Values);
+
+            var parent = Either<IRootOrderItem, ICompoundItemComponent>.CreateLeft(cookingOrderItem);
+            if (cooking is KitchenOrderProductItemBuilder product)
+            {
+                var productItem = (IProductOrderItem)cookingOrderItem;
+                product.Amount = amount;
+                product.ItemSaleEventId = itemSaleEventId;
+                product.ItemCookingEventId = itemCookingEventId;
+                product.Modifiers.UpdateModifiers(kitchenService, parent, amount, cookingOrderItem.Course,
+                    productItem.ChoiceBindingEntries, productItem.FixedGroupModifiers, getNewItemProcessingData, now);
+                product.UpdateDishesOfZeroAmountModifiers(kitchenService, configService, cookingOrderItem,
+                    productItem.ChoiceBindingEntries, productItem.FixedGroupModifiers);
+            }
+            else
+            {
+                // A compound item's sale and cooking events are its components' own.
+                var compound = (KitchenOrderCompoundItemBuilder)cooking;
+                var compoundItem = (ICompoundOrderItem)cookingOrderItem;
+                compound.CommonModifiers.UpdateModifiers(kitchenService, parent, amount, cookingOrderItem.Course,
+                    compoundItem.CommonModifiers, compoundItem.FixedCommonGroupModifiers, getNewItemProcessingData, now);
+                compound.UpdateDishesOfZeroAmountModifiers(kitchenService, configService, cookingOrderItem,
+                    compoundItem.CommonModifiers, compoundItem.FixedCommonGroupModifiers);
+                compound.PrimaryComponent = UpdateComponent(compound.PrimaryComponent, kitchenService, configService,
+                    compoundItem.PrimaryComponent, compoundItem.FixedSplittableGroupModifiers, getNewItemProcessingData, now, cookingOrderItem.Course);
+                compound.SecondaryComponent = compoundItem.SecondaryComponent == null
+                    ? null
+                    : UpdateComponent(compound.SecondaryComponent, kitchenService, configService,
+                        compoundItem.SecondaryComponent, compoundItem.FixedSplittableGroupModifiers, getNewItemProcessingData, now, cookingOrderItem.Course);
+            }
+
+            if (earlyProcessingAmountsForCurrentItem != null && !earlyProcessingAmountsForCurrentItem.IsEmpty())
+                cooking.UpdateEarlyProcessingAmount(earlyProcessingAmountsForCurrentItem);
+
+            if (cookingOrderItem.CookingStartedByWaiter && !cooking.IsCookingStarted)
+            {
+                cooking.SetCookingStarted();
+                SetCookingStartAnimation(cooking);
+            }
+
+            if (!changeStatus || !cookingOrderItem.ServedOrUnservedByUser)
+                return;
+            if (cookingOrderItem.ServeTime.HasValue && cooking.ProcessingStatus != ProductProcessingStatus.Served)
+                cooking.SetProcessingStatus(cooking.GetAmount(), cooking.ProcessingStatus, ProductProcessingStatus.Served, cookingOrderItem.ServeTime);
+            else if (!cookingOrderItem.ServeTime.HasValue && cooking.ProcessingStatus == ProductProcessingStatus.Served)
+                cooking.SetProcessingStatus(cooking.GetAmount(), ProductProcessingStatus.Served, kitchenService.ProcessingStatusForCooked, now);
+        }
+
+        /// <summary>
+        /// A component builder keeps the id of its base component; another base component gets a
+        /// new builder.
+        /// </summary>
+        private static KitchenCompoundItemComponentBuilder UpdateComponent([CanBeNull] KitchenCompoundItemComponentBuilder componentItem,
+            KitchenService kitchenService, IConfigService configService, [NotNull] ICompoundItemComponent baseComponent,
+            IReadOnlyCollection<IFixedGroupChoiceBinding> fixedGroupModifiers,
+            Func<Guid, Guid, KitchenItemProcessingData> getNewItemProcessingData, DateTime now, int parentCourse)
+        {
+            if (componentItem == null || componentItem.Id != baseComponent.Id)
+                componentItem = new KitchenCompoundItemComponentBuilder(baseComponent.Id);
+            componentItem.Update(kitchenService, baseComponent, fixedGroupModifiers, getNewItemProcessingData, now, parentCourse);
+            componentItem.UpdateDishesOfZeroAmountModifiers(kitchenService, configService, baseComponent, baseComponent.Modifiers, fixedGroupModifiers);
+            return componentItem;
+        }
+
+        /// <summary>
+        /// A modifier follows its order entry: amount, deletion and its parent's course (through
+        /// the revision-keeping Update), events, and whether it is hidden at its default amount.
+        /// </summary>
+        public static void Update([NotNull] this KitchenOrderModifierItemBuilder modifier,
+            [NotNull] IChoiceBindingEntry choiceBindingEntry,
+            decimal parentAmount,
+            int parentCourse,
+            [NotNull] Either<IRootOrderItem, ICompoundItemComponent> parent,
+            DateTime now)
+        {
+            if (modifier == null) throw new ArgumentNullException(nameof(modifier));
+            if (choiceBindingEntry == null) throw new ArgumentNullException(nameof(choiceBindingEntry));
+            if (parent == null) throw new ArgumentNullException(nameof(parent));
+
+            modifier.Update(choiceBindingEntry.Amount, parentCourse, choiceBindingEntry.CookingRequiredTime, now, choiceBindingEntry.IsDeleted());
+
+            modifier.Amount = choiceBindingEntry.Amount;
+            modifier.AmountIndependentOfParentAmount = choiceBindingEntry.IsAmountIndependentOfParentAmount();
+            modifier.ItemSaleEventId = choiceBindingEntry.ItemSaleEventId;
+            modifier.ItemCookingEventId = choiceBindingEntry.ItemCookingEventId;
+            modifier.ItemSaleEventIdSecondary = choiceBindingEntry.ItemSaleEventIdSecondary;
+            // A new modifier gets its own secondary cooking event id, kept until the entry has one.
+            modifier.ItemCookingEventIdSecondary = choiceBindingEntry.ItemCookingEventIdSecondary ?? modifier.ItemCookingEventIdSecondary;
+            modifier.DefaultAmount = parent.Case(root => choiceBindingEntry.GetDefaultAmount(root),
+                component => choiceBindingEntry.GetDefaultAmount(component));
+            modifier.HideIfDefaultAmount = choiceBindingEntry.ChildChoiceBinding?.HideIfDefaultAmount ?? false;
+            modifier.IsHidden = choiceBindingEntry.IsModifierThatMustBeHidden(parentAmount, modifier.DefaultAmount);
+        }
+
+        /// <summary>
         /// Keeps the animation flag on for 5 seconds.
         /// </summary>
         private static async Task SetCookingStartAnimation(KitchenOrderCookingItemBuilder cookingItem)

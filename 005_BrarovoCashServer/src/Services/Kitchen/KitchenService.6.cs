@@ -255,6 +255,29 @@ namespace Brarovo.CashServer.Services.Kitchen
 				}
 				#endregion
 
+				/// <summary>
+				/// A dish whose base order item is already served goes on to Served as soon as the kitchen
+				/// moves it forward into a cooked stage: serving on the base order means it was cooked.
+				/// Returns whether the item ended up served that way.
+				/// </summary>
+				private bool TryServeItemByBaseOrder(KitchenOrderItemWithOrders itemWithOrders, ProductProcessingStatus oldStatus,
+					ProductProcessingStatus newStatus, DateTime? timeChange)
+				{
+					if (!(itemWithOrders.Item is KitchenOrderCookingItemBuilder) || itemWithOrders.BaseOrder == null)
+						return false;
+					if (newStatus <= oldStatus || newStatus < kitchenService.ProcessingStatusForCooked || newStatus == ProductProcessingStatus.Served)
+						return false;
+
+					var baseOrderItem = orderService.GetIncludedItems(itemWithOrders.BaseOrder)
+						.OfType<ICookingOrderItem>()
+						.SingleOrDefault(item => item.Id == itemWithOrders.Item.BaseOrderItemId);
+					if (baseOrderItem?.ServeTime == null)
+						return false;
+
+					return itemWithOrders.Item.SetProcessingStatus(itemWithOrders.AmountForChange, newStatus,
+						ProductProcessingStatus.Served, timeChange) == ProductProcessingStatus.Served;
+				}
+
 				#region Printing Checks and Stickers
 				/// <summary>
 				/// Если порядок статуса кухонной позиции "выше" заданного (<paramref name="oldStatus"/>),
