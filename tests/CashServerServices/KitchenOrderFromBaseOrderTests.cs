@@ -101,5 +101,39 @@ namespace Brarovo.Tests.CashServerServices
             Assert.Equal(1, kitchenModifier.DefaultAmount);
             Assert.False(kitchenModifier.IsSeparate);
         }
+
+        [Fact]
+        public void ADishServedByTheWaiterIsServedInTheKitchenOrder()
+        {
+            var guestId = Guid.NewGuid();
+            var guest = Substitute.For<IBaseOrderGuest>();
+            guest.Id.Returns(guestId);
+            var dish = Substitute.For<IProductOrderItem>();
+            dish.Id.Returns(Guid.NewGuid());
+            dish.GuestId.Returns(guestId);
+            dish.Dish.Returns(Substitute.For<IProduct>());
+            dish.DeletionMethod.Returns((IOrderDeletionMethod)null);
+            dish.PrintTime.Returns(DateTime.Now);
+            dish.Amount.Returns(1m);
+            dish.ChoiceBindingEntries.Returns(new IChoiceBindingEntry[0]);
+            dish.FixedGroupModifiers.Returns(new IFixedGroupChoiceBinding[0]);
+            dish.ServiceCheques.Returns(new int[0]);
+            var baseOrder = Substitute.For<IBaseOrderEntity>();
+            baseOrder.Tables.Returns(new TablesList(Substitute.For<ITable>()));
+            baseOrder.Guests.Returns(new[] { guest });
+            baseOrder.Items.Returns(new IRootOrderItem[] { dish });
+            baseOrder.Combos.Returns(new IOrderCombo[0]);
+            var kitchenOrder = new KitchenOrderBuilder(Guid.NewGuid(), false, false, Guid.Empty, Guid.Empty, 0);
+            UpdateKitchenOrder(kitchenOrder, baseOrder);
+
+            var serveTime = new DateTime(2026, 1, 2, 12, 30, 0);
+            dish.ServeTime.Returns(serveTime);
+            dish.ServedOrUnservedByUser.Returns(true);
+            UpdateKitchenOrder(kitchenOrder, baseOrder);
+
+            var item = Assert.Single(kitchenOrder.Items);
+            Assert.Equal(ProductProcessingStatus.Served, item.ProcessingStatus);
+            Assert.Equal(serveTime, item.ServeTime);
+        }
     }
 }
