@@ -285,7 +285,7 @@ namespace Brarovo.CashServer.Services.Kitchen
 
 					public void ProcessServedOrderItem(IBaseOrderEntity order, ICollection<ICookingOrderItem> orderItems)
 					{
-						ApplyOrderItemsState(order, orderItems, KitchenStateToSet.Served);
+						ApplyOrderItemsState(order, orderItems, KitchenStateToSet.ServeItem);
 					}
 
 					public void ProcessCookedOrderItems(IBaseOrderEntity order, ICollection<ICookingOrderItem> orderItems)
@@ -295,12 +295,12 @@ namespace Brarovo.CashServer.Services.Kitchen
 
 					public void ProcessNotCookedOrderItem(IBaseOrderEntity order, ICollection<ICookingOrderItem> orderItems)
 					{
-						ApplyOrderItemsState(order, orderItems, KitchenStateToSet.NotCooked);
+						ApplyOrderItemsState(order, orderItems, KitchenStateToSet.StartCooking);
 					}
 
 					public void ProcessPackedOrderItem(IBaseOrderEntity order, ICollection<ICookingOrderItem> orderItems)
 					{
-						ApplyOrderItemsState(order, orderItems, KitchenStateToSet.Packed);
+						ApplyOrderItemsState(order, orderItems, KitchenStateToSet.PackDeliveryItem);
 					}
 
 					public void ProcessUnpackedOrderItem(IBaseOrderEntity order, ICollection<ICookingOrderItem> orderItems)
