@@ -50,6 +50,10 @@ namespace Brarovo.CashServer.Services
         FINISH_COMPLETED = 40,
         NEW = 41,
         UNKNOWN = 42,
-        BLOCKED = 43
+        BLOCKED = 43,
+        // The states that API V9's kitchen status list names and no member above stands for.
+        Confirmed = 44,
+        InProgress = 45,
+        Returned = 46
     }
 }

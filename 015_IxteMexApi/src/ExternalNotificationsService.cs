@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Reactive.Linq;
 using System.Reactive.Subjects;
 
@@ -25,6 +26,12 @@ namespace IxteMex.Api {
                     notifications.Add(notificationName, notification = new Subject<string>());
                 return notification;
             }
+        }
+
+        /// <summary>The names of the notifications subscribed to or raised so far.</summary>
+        public IReadOnlyList<string> GetAllNotificationsNames() {
+            lock (syncObj)
+                return notifications.Keys.ToList();
         }
 
         public IObservable<string> GetExternalNotificationSubscription(string notificationName, IPluginHost plugin) {

@@ -22,5 +22,8 @@ namespace Brarovo.Framework.Common
 
         /// <inheritdoc cref="Let{T,TResult}"/>
         public static TResult Pipe<T, TResult>(this T value, Func<T, TResult> function) => value.Let(function);
+
+        /// <summary>The function applied to the value when it is not null; else the result type's default (015 V9 calls it).</summary>
+        public static TResult IfNotNull<T, TResult>(this T value, Func<T, TResult> func) where T : class => value != null ? func(value) : default(TResult);
     }
 }

@@ -48,7 +48,7 @@ namespace IxteMex.Api.V9 {
             using (var lockHolder = GetLockSilent(orderFront)) {
                 CheckLock(lockHolder);
 
-                var validStatuses = new[] { OrderStatus.NEW, OrderStatus.COOKING_STARTED, OrderStatus.COOKING_COMPLETED };
+                var validStatuses = new[] { OrderStatus.NEW, OrderStatus.BILL };
                 
                 if (orderFront.Status.NotIn(validStatuses)) {
                     throw new ConstraintViolationException(
@@ -111,6 +111,65 @@ namespace IxteMex.Api.V9 {
                     // be matched in the log.
                     Log.DebugFormat($"Donation payment item {orderPaymentItem} (sum = {orderPaymentItem.Sum}) deletion from order {orderFront.ToLogString()} completed.");
                 }
+            }
+        }
+
+        // Written after V10's AddDonation: the same order, session and register rules as
+        // DeleteDonation, in the same order.
+        private Brarovo.CashServer.Services.Data.IPaymentItem AddDonation(IUser user, IBaseOrderEntity orderFront, IDonationType donationType, IPaymentType paymentType,
+            IxteMexApiV9::IxteMex.Api.Data.Payments.IPaymentItemAdditionalData additionalData, bool isProcessed, decimal donationSum, IxteMexApiV9::IxteMex.Api.Data.Orders.IOrderGuestItem guest) {
+            if (orderFront == null) throw new ArgumentNullException(nameof(orderFront));
+
+            using (var lockHolder = GetLockSilent(orderFront)) {
+                CheckLock(lockHolder);
+
+                var validStatuses = new[] { OrderStatus.NEW, OrderStatus.BILL };
+                if (orderFront.Status.NotIn(validStatuses)) {
+                    throw new ConstraintViolationException(
+                        @"Cannot add donation to order with “{0}” status. Available order statuses: {1}.",
+                        orderFront.Status.ToApiOrderStatus(),
+                        validStatuses.Join(@", ", s => s.ToApiOrderStatus().ToString()));
+                }
+                EditSessionWriter.CheckPaymentSum(donationSum);
+
+                // The donation is booked on the account the donation type keeps for this payment type.
+                var account = donationType.TryGetAccountFor(paymentType, true);
+                if (account == null) {
+                    throw new ConstraintViolationException("Donation type “{0}” has no account for payment type “{1}”.", donationType.Name, paymentType.Name);
+                }
+
+                var cashRegister = Services.LocalDevices.DefaultCashRegister;
+                if (cashRegister == null) {
+                    throw new ConstraintViolationException("Default cash register is not configured.");
+                }
+                if (!Services.CafeSessions.IsCafeSessionOpen(cashRegister)) {
+                    throw new ConstraintViolationException("Cafe session is closed on cash register {0}.", cashRegister.Id);
+                }
+
+                Brarovo.CashServer.Services.Data.IPaymentItem paymentItem;
+                try {
+                    paymentItem = paymentType.CreatePaymentItem(Guid.NewGuid(), additionalData, guest?.Id, Services.DataFactory.CreateAuthData(user));
+                } catch (Brarovo.CashServer.Services.Exceptions.ExternalPaymentTypeConfigurationException ex) {
+                    throw new PaymentTypeConfigurationException(paymentType.Id, ex.Message);
+                }
+                paymentItem.Sum = donationSum;
+                // A donation the plug-in has already processed is kept as processed externally.
+                paymentItem.IsExternal = isProcessed;
+                paymentItem.IsProcessedExternally = isProcessed;
+                paymentItem.DonationInfo = Services.Orders.CreateDonationInfo(donationType, account);
+
+                var builder = orderFront.CreateBuilder();
+                using (var session = Services.CafeSessions.TryUseCafeSession(cashRegister)) {
+                    if (session == null) {
+                        throw new CafeSessionException("Cannot add donation payment item because some cash operations are blocking the cash register “{0}”.", cashRegister.FriendlyName);
+                    }
+
+                    var cafeSession = Services.CafeSessions[cashRegister];
+                    Log.DebugFormat($"Donation payment item {paymentItem} (sum = {paymentItem.Sum}) addition for order {orderFront.ToLogString()} started.");
+                    Services.Orders.AddDonation(builder, cafeSession, paymentItem, user, lockHolder.LockedObjects, ServiceBackgroundRunner.SilentAction);
+                    Log.DebugFormat($"Donation payment item {paymentItem} (sum = {paymentItem.Sum}) addition for order {orderFront.ToLogString()} completed.");
+                }
+                return paymentItem;
             }
         }
             private Document GetReceiptMarkup(ChequeTask chequeTask, CashRegisterChequeExtensions apiChequeExtensions, ICashRegisterInfo apiCashRegister) {

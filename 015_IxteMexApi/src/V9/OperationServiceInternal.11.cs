@@ -213,7 +213,7 @@ namespace IxteMex.Api.V9
 					apiOrganizationDetailsInfo.ConvertFromApi(),
 					operationComment,
 					pastOrder?.OriginName,
-					plugin: PluginCallerDeterminator.Instance);
+					changeProgressBarMessage: null, determinator: PluginCallerDeterminator.Instance, suggestRepeatOnError: true);
 
 				// A failure from the register becomes an exception, so callers never see a partial
 				// success as a normal return.
@@ -306,7 +306,7 @@ namespace IxteMex.Api.V9
 					product.Id,
 					IxteMexApiV9::IxteMex.Api.Data.Assortment.ProductType.Dish,
 					IxteMexApiV9::IxteMex.Api.Data.Assortment.ProductType.Modifier,
-					IxteMexApiV9::IxteMex.Api.Data.Assortment.ProductType.Bundle,
+					IxteMexApiV9::IxteMex.Api.Data.Assortment.ProductType.Rate,
 					IxteMexApiV9::IxteMex.Api.Data.Assortment.ProductType.Service,
 					IxteMexApiV9::IxteMex.Api.Data.Assortment.ProductType.Goods);
 			}
@@ -475,7 +475,7 @@ namespace IxteMex.Api.V9
 				// Проверяем, не ручной ли (короче основной) статус у заказа. И если ручной, то ничего в нем не меняем, т.к. альтернативные статусы "меняются" автоматически. (Apix-451)
 				if (status == OrderProcessingStatus.Cooking
 					&& (order.ManualStatus == OrderProcessingStatus.Cooking
-						|| order.ManualStatus == OrderProcessingStatus.Cooked
+						|| order.ManualStatus == OrderProcessingStatus.CookingCompleted
 						|| order.ManualStatus == OrderProcessingStatus.Packed
 						|| order.ManualStatus == OrderProcessingStatus.Served))
 				{
@@ -500,7 +500,7 @@ namespace IxteMex.Api.V9
 			SetKitchenOrderProcessingStatus(Services.FrontEntities.Get<IKitchenOrder>(kitchenOrderId), newStatus);
 		}
 
-		private static bool ChangeKitchenOrderItemsProcessingStatus(Guid kitchenOrderId, IReadOnlyList<Brarovo.CashServer.Services.Data.Kitchen.IKitchenOrderCookingItem> cookingItems, IReadOnlyList<Brarovo.CashServer.Services.Data.Kitchen.IKitchenOrderModifierItem> separateModifiers,
+		private static bool ChangeKitchenOrderItemsProcessingStatus(Guid kitchenOrderId, IReadOnlyList<IxteMexApiV9::IxteMex.Api.Data.Kitchen.IKitchenOrderCookingItem> cookingItems, IReadOnlyList<IxteMexApiV9::IxteMex.Api.Data.Kitchen.IKitchenOrderModifierItem> separateModifiers,
 			KitchenOrderItemProcessingStatus newStatus)
 		{
 			return ChangeKitchenOrderItemsProcessingStatus(Services.FrontEntities.Get<IKitchenOrder>(kitchenOrderId), cookingItems, separateModifiers, newStatus);

@@ -99,7 +99,7 @@ namespace IxteMex.Api.V9 {
 			    // and the first order state where any changed item has reached its returned
 			    // revision ends the wait.
 			    Services.FrontEntities.GetObserverableFor<IKitchenOrder>()
-			        .Where(e => e.EventType == EntityEventType.Changed)
+			        .Where(e => e.EventType == EntityEventType.Updated)
 			        .Select(e => e.Entity)
                     .Where(updatedOrder => updatedOrder.Id == order.Id)
                     .Merge(orderUpdates)
@@ -133,8 +133,8 @@ namespace IxteMex.Api.V9 {
 		private static IEnumerable<KitchenProductCookingStatus> GetAvailableKitchenStatusesCore(IProductCookingScenario scenario) {
 			var visibleStatuses = Services.Config.KitchenSettings.ProductRegularStatusesFilter |
 								Services.Config.KitchenSettings.ProductRecallStatusesFilter;
-			if (scenario.IsStatusActive(visibleStatuses, (KitchenProductStatusFilter.New, KitchenProductCookingStatus.New)))
-				yield return KitchenProductCookingStatus.New;
+			if (scenario.IsStatusActive(visibleStatuses, (KitchenProductStatusFilter.New, KitchenProductCookingStatus.NEW)))
+				yield return KitchenProductCookingStatus.NEW;
 			if (scenario.IsStatusActive(visibleStatuses, (KitchenProductStatusFilter.Confirmed, KitchenProductCookingStatus.Confirmed)))
 				yield return KitchenProductCookingStatus.Confirmed;
 			if (scenario.IsStatusActive(visibleStatuses, (KitchenProductStatusFilter.InProgress, KitchenProductCookingStatus.InProgress)))

@@ -289,12 +289,13 @@ namespace IxteMex.Api.V9
             var task = IxteMex.Api.Common.ServiceProviderFactory.Integrations.ScreenHandlers.OnCurrentOrderEdit(
                 (baseOrder, lockedObjectsToken, changeMessage) =>
                 {
+                    using (var operationService = new OperationService(new OperationServiceInternal(plugin, extensionPoint, lockedObjectsToken)))
                     using (var viewManager = new PluginViewManager(changeMessage))
                     {
                         try
                         {
                             Log.Debug($"Begin calling “{plugin.Name}” plugin's callback for TryEditCurrentOrder operation");
-                            callback.Invoke((PluginOrderFactory.CreateOrder(baseOrder), this, viewManager));
+                            callback.Invoke((new Data.Projector().CreateFrom(baseOrder), operationService, viewManager));
                             if (viewManager.ScreenToNavigateAfterOperation is { } screenToNavigate)
                             {
                                 Log.Debug($"Trying to navigate to {screenToNavigate.ToLogString()}");
@@ -356,20 +357,20 @@ namespace IxteMex.Api.V9
             var task = IxteMex.Api.Common.ServiceProviderFactory.Integrations.ScreenHandlers.OnCurrentPaymentScreenEdit(
                 (baseOrder, context, lockedObjectsToken, changeMessage) =>
                 {
-                    string contextLogString = $"order number {baseOrder.Id.FormatIdForUser()}; screen context {context.FormatForLog()}";
+                    string contextLogString = $"order number {baseOrder.Id}; screen context {context?.PaymentSplitMode}";
                     // The context may be null; the plugin then receives a null payment screen
                     // context.
-                    var operationServiceToPluginContext = context?.ToOperationServicePaymentScreenUpdatedContext();
+                    var projector = new Data.Projector();
+                    var operationServiceToPluginContext = context == null ? null : new IxteMexApiV9::IxteMex.Api.OperationContexts.PaymentScreenUpdatedContext(baseOrder.Id,
+                        context.Payments.Select(item => projector.CreateFrom(item, baseOrder)).ToList(), context.PaymentSplitMode.ToApiPaymentSplitMode(),
+                        context.PaymentSplitGuestInfos.ToApiPaymentScreenGuestInfo(), context.PaymentSplitSelectedGuestId);
+                    using (var operationService = new OperationService(new OperationServiceInternal(plugin, extensionPoint, lockedObjectsToken)))
                     using (var viewManager = new PluginViewManager(changeMessage))
                     {
                         try
                         {
-                            // The cached plugin order for this base order is dropped first, so the
-                            // callback sees the order as it is on the payment screen now and not
-                            // an earlier snapshot.
-                            PluginOrderFactory.ClearPluginOrderCacheForBaseOrder(baseOrder);
                             Log.Debug($"Begin calling “{plugin.Name}” plugin's callback for TryEditCurrentPaymentScreen operation");
-                            return callback.Invoke((PluginOrderFactory.CreateOrder(baseOrder), operationServiceToPluginContext, this, viewManager));
+                            return callback.Invoke((projector.CreateFrom(baseOrder), operationServiceToPluginContext, operationService, viewManager));
                         }
                         catch (Exception exc)
                         {
@@ -513,16 +514,17 @@ namespace IxteMex.Api.V9
                 decimal deliverySum = Services.Orders.GetFullSum(deliveryOrder);
                 Brarovo.Data.SmsSendingResultDto sendingResult = ServiceClientFactory.SmsSendingService.SendSms(
                     new SmsSendingRequest(
-                        message: message,
-                        address: phone,
+                        text: message,
+                        receiver: phone,
                         deliveryNumber: deliveryNumber,
-                        externalOrderNumber: deliveryNumber,
-                        deliveryId: delivery.Id,
+                        orderNumber: deliveryNumber,
+                        orderId: delivery.Id,
                         deliveryStatus: delivery.Status.ToServerStatus(),
-                        fullSum: deliverySum,
+                        sum: deliverySum,
                         comment: delivery.Comment,
-                        deliveryServiceTypeName: deliveryOrder.OrderType.Name,
-                        originName: deliveryOrder.OriginName)
+                        orderType: deliveryOrder.OrderType.Name,
+                        source: deliveryOrder.OriginName,
+                        verificationSms: false)
                     ).CallSync();
 
                 return new IxteMexApiV9::IxteMex.Api.Data.DataTransferObjects.SmsSendingResultDto{IsError = sendingResult.IsError, ErrorText = sendingResult.ErrorText};

@@ -146,11 +146,12 @@ namespace IxteMex.Api.V9
 				plugin.Name, caption,
 				(order, changeMessage) =>
 				{
+					using (var operationService = new OperationService(new OperationServiceInternal(plugin, extensionPoint, order.Item2)))
 					using (var viewManager = new PluginViewManager(changeMessage))
 					{
-						// The order is converted to its modifiable form, and this service is
-						// passed along so the callback can change the order through it.
-						callback((order.Item1.ToOrderForModify(), this, viewManager));
+						// The order is converted to its plug-in form, and an operation service on
+						// the screen's lock token is passed along so the callback can change it.
+						callback((new Projector().CreateFrom(order.Item1), operationService, viewManager));
 						var s = viewManager.ScreenToNavigateAfterOperation;
 						if (s != null)
 							Log.Debug("Trying to navigate to " + s.ToLogString());
@@ -201,9 +202,10 @@ namespace IxteMex.Api.V9
 				plugin.Name, caption, isChecked, isEnabled,
 				(order, state, changeMessage) =>
 				{
+					using (var operationService = new OperationService(new OperationServiceInternal(plugin, extensionPoint, order.Item2)))
 					using (var viewManager = new PluginViewManager(changeMessage))
 					{
-						callback((order.Item1.ToOrderForModify(), this, viewManager, state));
+						callback((new Projector().CreateFrom(order.Item1), operationService, viewManager, state));
 						return Unit.Default;	// аналог void
 					}
 				},
@@ -288,11 +290,12 @@ namespace IxteMex.Api.V9
 				plugin.Name, caption, isChecked, isEnabled,
 				(order, state, changeMessage) =>
 				{
+					using (var operationService = new OperationService(new OperationServiceInternal(plugin, extensionPoint, order.Item2)))
 					using (var viewManager = new PluginViewManager(changeMessage))
 					{
 						// The cast assumes the order on this screen converts to a delivery order.
 						// Any other order type throws InvalidCastException here.
-						callback(((IDeliveryOrder) order.Item1.ToOrderForModify(), this, viewManager, state));
+						callback(((IDeliveryOrder) new Projector().CreateFrom(order.Item1), operationService, viewManager, state));
 						return Unit.Default;	// аналог void
 					}
 				},
@@ -378,7 +381,7 @@ namespace IxteMex.Api.V9
 						// Maybe. It does not propagate into the order calculation.
 						try
 						{
-							return handler(order);
+							return Maybe<decimal>.Return(handler(order));
 						}
 						catch (Exception e)
 						{

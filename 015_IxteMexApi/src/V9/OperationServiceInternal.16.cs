@@ -245,7 +245,7 @@ namespace IxteMex.Api.V9 {
             // The same DTO is used both to print and to fire the printed event, so listeners see
             // exactly what was printed. The event fires only if printing did not throw.
             var pastOrderDto = apiPastOrder.ToPastOrderDto();
-            Print.PrintManager.Instance.PrintCashMemo(pastOrderDto, printingDevice);
+            IxteMex.Api.PrintManager.Instance.PrintCashMemo(pastOrderDto, printingDevice);
             Brarovo.CashServer.Services.ServiceFactory.Instance.FrontEvents.FireOrderCashMemoPrinted(pastOrderDto, user);
         }
 
@@ -254,7 +254,7 @@ namespace IxteMex.Api.V9 {
             // result reflects that device's layout.
             return PrinterService.FormatDocumentOnPrintingDevice(
                 printingDevice,
-                Print.PrintManager.Instance.GetCashMemoChequeMarkup(apiPastOrder.ToPastOrderDto()));
+                IxteMex.Api.PrintManager.Instance.GetCashMemoChequeMarkup(apiPastOrder.ToPastOrderDto()));
         }
 
         /// <summary>

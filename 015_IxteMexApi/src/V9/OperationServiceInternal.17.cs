@@ -257,7 +257,7 @@ namespace IxteMex.Api.V9
                     // Kegs are written off as SALES and are tied to the product and a volume
                     // portion. Stamp and alc code stay null.
                     var egaisUnsealProductWithId = new Brarovo.CashServer.Services.Data.EgaisUnsealProduct(product, null, null,
-                        null, Brarovo.Data.EgaisShopWriteoffType.SALES, fsRarId, egaisUnsealProduct.volumePortion, openTime);
+                        null, Brarovo.Data.EgaisShopWriteoffType.SALES, fsRarId, egaisUnsealProduct.volumePortion, openTime, null);
                     found.Add(egaisUnsealProductWithId);
                 }
             }

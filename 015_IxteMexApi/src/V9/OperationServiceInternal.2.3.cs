@@ -191,7 +191,7 @@ namespace IxteMex.Api.V9
 
             // A user who is not the order's waiter and not on the waiter's team needs the
             // permission to bill other waiters' tables.
-            if (user != orderBuilder.Waiter && !user.IsSameWaiterTeam(orderBuilder.Waiter) && !user.Allowed(Permission.CAN_PRINT_OTHERS_TABLES_BILL))
+            if (user != orderBuilder.Waiter && !WaiterTeamHelper.IsSameWaiterTeam(user, orderBuilder.Waiter) && !user.Allowed(Permission.CAN_PRINT_OTHERS_TABLES_BILL))
             {
                 var permissionName = ((LocalizableName<Permission>)Permission.CAN_PRINT_OTHERS_TABLES_BILL).LocalName;
                 throw new PermissionDeniedException(

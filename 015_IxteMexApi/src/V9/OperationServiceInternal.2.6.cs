@@ -69,7 +69,7 @@ namespace IxteMex.Api.V9
                     throw new CafeSessionException(
                         "Cannot get directIO result because some cash operations are blocking the cash register \"{0}\".",
                         cashRegister.FriendlyName);
-                var task = new Brarovo.CashServer.Services.Data.FrontAgentMessages.DirectIoTask(cashRegister.Id, user, command.ConvertToBrarovo());
+                var task = new Brarovo.CashServer.Services.Data.FrontAgentMessages.DirectIoTask(cashRegister.Id, user, command);
                 var postResult = Services.CashRegister.DirectIo(cashRegister, task, user);
                 if (postResult.Success &&
                     postResult is Brarovo.CashServer.Services.Data.AgentTasks.DirectIoResult result)
@@ -91,7 +91,7 @@ namespace IxteMex.Api.V9
                         "because some cash operations are blocking the cash register \"{0}\".",
                         cashRegister.FriendlyName);
                 var postResult = Services.CashRegister.GetDocumentFiscalTags(cashRegister,
-                    task.ConvertToBrarovo(cashRegister.Id, user), user);
+                    task, user);
                 if (postResult.Success && postResult is Brarovo.CashServer.Services.Data.AgentTasks.FiscalTagsResult result)
                     return result.ConvertToApi();
                 throw GetExternalOperationFailedException(postResult,
@@ -173,7 +173,7 @@ namespace IxteMex.Api.V9
                     throw new CafeSessionException(
                         "Cannot get CheckFfd12Markingresult because some cash operations are blocking the cash register \"{0}\".",
                         cashRegister.FriendlyName);
-                var task = new Brarovo.CashServer.Services.Data.FrontAgentMessages.CheckFfd12MarkingTask(cashRegister.Id, user, chequeSale.ConvertToBrarovo());
+                var task = new Brarovo.CashServer.Services.Data.FrontAgentMessages.CheckFfd12MarkingTask(cashRegister.Id, user, chequeSale);
                 var postResult = Services.CashRegister.CheckFfd12Marking(cashRegister, task, user);
                 if (postResult.Success &&
                     postResult is Brarovo.CashServer.Services.Data.AgentTasks.CheckFfd12MarkingResult result)

@@ -74,7 +74,7 @@ namespace IxteMex.Api.V9
 			    CheckLock(orderLock);
 
                 EditSessionWriter.CanPrintFiscalChequeBeforePaymentOrder(order);
-				EditSessionWriter.CheckOrderTypeFilledIfRequired(order);
+				EditSessionWriter.CheckOrderTypeFilledIfRequired(order, Brarovo.CashServer.Services.Data.OrderTypeFillRequirements.FillTableNumber);
 				var prices = Services.PriceList.CalculateOrGetFixedPriceInfos(order);
 				var discountItems = Services.Discounts.ApplyOrGetFixedDiscounts(order, prices).ToList();
 				// Prices and discounts are fixed or computed here only to check the result sums;
@@ -219,9 +219,9 @@ namespace IxteMex.Api.V9
                 try
                 {
                     // Only "silent" payments can be reversed here; the first non-silent payment
-                    // aborts the storno. IsNotSilentPayment can throw, and that is reported as
+                    // aborts the storno. CanPaySilently can throw, and that is reported as
                     // PaymentTypeNotFound.
-                    cashPayment = order.Payments.FirstOrDefault(item => IsNotSilentPayment(order, item));
+                    cashPayment = order.Payments.FirstOrDefault(item => !item.CanPaySilently(order));
 				}
 				catch (BrarovoException e)
 				{
@@ -273,9 +273,9 @@ namespace IxteMex.Api.V9
 					}
 					
 					ICashDrawer cashDrawer = null;
-					// A cash drawer is only needed when the order had a cash payment and cash
-					// drawer mapping is turned on; otherwise it stays null.
-					if (order.GetPaymentItems().Any(item=>item.Type.Category == PaymentTypeCategoryType.Cash) && Services.CashDrawers.UseCashDrawersMapping)
+					// A cash drawer is only needed when some payment type opens the drawer on pay
+					// and cash drawer mapping is turned on; otherwise it stays null.
+					if (order.GetPaymentItems().Any(item=>item.Type.OpenCashDrawerOnPay) && Services.CashDrawers.UseCashDrawersMapping)
 					{
 						var cashDrawerHolder = Services.CashDrawers.GetFirstCashDrawer(session.CashRegister, user);
 						if (cashDrawerHolder == null)
@@ -285,11 +285,11 @@ namespace IxteMex.Api.V9
 						cashDrawer = cashDrawerHolder.CashDrawer;
 					}
 
-					// Only payment transactions marked for repayment count. For example,
-					// transactions of 300 and 200 with only the 300 marked give 300.
+					// Only cash payments that print a cheque and are fiscalized here count, without
+					// discount-like and prepay-closed transactions: the sum paid back from the drawer.
 					var sumForRepayment = order.CloseInfo.GetPaymentTransactions(order.Id)
-						.Where(item => item.Type == OrderPaymentTransactionType.Payment)
-						.Where(item => item.ForRepayment)
+						.Where(item => !item.IsFiscalizedExternally)
+						.Where(item => !item.IsProcessedAsDiscount && !(item is Brarovo.CashServer.Services.Data.IOrderPrepayClosedTransaction) && item.PaymentType.PrintCheque && item.Type == TransactionType.CASH)
 						.Sum(item => item.Sum);
 
 				    var isPaymentFailed = order.CashRegisterIdPaymentFailed != Guid.Empty;
@@ -332,8 +332,8 @@ namespace IxteMex.Api.V9
 					    lockedObjectsToken = lockedObjectsToken.Concat(orderLock2.LockedObjects);
                         try
                         {
-                            ServiceFactory.Instance.Orders.Storno(stornoOrder, session, Services.DataFactory.CreateAuthData(user), clonedOrder, cashDrawer, lockedObjectsToken, null, deferredMode: false, returnCashPaymentsAsIs: true, suspended: false, chequeAdditionalInfo,
-                                null, false, false, user, userPluginCaller: PluginCallerDeterminator.Instance, true, null, false);
+                            ServiceFactory.Instance.Orders.Storno(stornoOrder, session, Services.DataFactory.CreateAuthData(user), clonedOrder, cashDrawer, lockedObjectsToken, null, false, true, false, chequeAdditionalInfo,
+                                null, false, false, user, PluginCallerDeterminator.Instance, true, null, false);
                         }
 						catch(BrarovoException e)
 						{
@@ -469,13 +469,13 @@ namespace IxteMex.Api.V9
         Func<(Guid serviceId, string serviceName)[]> getServicesCallback)
     {
         // The short overload registers services that cannot be requested from a courier and have
-        // no icon, and its offer chooser always answers Continue.
+        // no icon, and its offer chooser always answers Closed.
         return ServiceProviderFactory.Integrations.RegisterExternalCourierServicesProvider(
             providerId,
             () => getServicesCallback()
                 .Select(p => (p.serviceId, p.serviceName, false, (byte[]) null, (string) null))
                 .ToArray(),
-            (_, _, _) => new DeliveryOfferChooserDialogResult(ChooserDialogResult.Continue, null),
+            (_, _, _) => new DeliveryOfferChooserDialogResult(ChooserDialogResult.Closed, null),
             () => new ExternalCourierServicesProviderRegistrationException("Provider '{0}' is already registered.",
                 providerId));
     }
@@ -489,11 +489,12 @@ namespace IxteMex.Api.V9
         return ServiceProviderFactory.Integrations.RegisterExternalCourierServicesProvider(
             providerId,
             () => getServicesCallback(),
-            (deliveryPoint, serviceId, action) => getOfferCallback((deliveryPoint, serviceId, action)),
+            (deliveryPoint, serviceId, action) => getOfferCallback((deliveryPoint.ConvertToApi(), serviceId, null)).ConvertToCahServer(),
             () => new ExternalCourierServicesProviderRegistrationException("Provider '{0}' is already registered.",
                 providerId));
     }
 
+#if REPEAT_OF_OperationServiceInternal_RegisterExternalAddressSearchProvider // a repeat: OperationServiceInternal.RegisterExternalAddressSearchProvider, the form the explicit member calls, is built in OperationServiceInternal.6.cs
     private IDisposable RegisterExternalAddressSearchProvider(Func<string, (
         string exCityName,
         string exCitySubLocality,
@@ -516,6 +517,7 @@ namespace IxteMex.Api.V9
             getAddressesCallback,
             plugin.Name);
     }
+#endif
 
     private IDisposable RegisterExternalCompanyInfoSearchProvider(Func<string, IxteMexApiV9::IxteMex.Api.Data.Brd.ExternalCompanyInfo> getCompanyInfoCallback)
     {

@@ -41,13 +41,13 @@ namespace IxteMex.Api.V9
         private static IDisposable RegisterDeviceFactory<T>(T deviceFactory, IDeviceFactoryWrapper deviceFactoryWrapper)
             where T : IxteMexApiV9::IxteMex.Api.RemotingHelpers.IRemotableDeviceFactory
         {
-            // Plugin calls to members this factory does not implement surface as
-            // InvalidOperationException naming the caller and the factory type.
+            // A factory code that is registered already is refused with a DeviceException
+            // naming the code.
             return ServiceProviderFactory.DevicesIntegrations.RegisterDeviceFactory(
                 deviceFactory.FactoryCode,
                 deviceFactory.Description,
                 deviceFactoryWrapper,
-                callerName => PrepareExceptionForPlugin(new InvalidOperationException(string.Concat(callerName, " is not implemented for ", typeof(T).Name)))
+                factoryCode => new DeviceException(string.Format("Device factory {0} already registered", factoryCode))
             );
         }
 
@@ -121,9 +121,9 @@ namespace IxteMex.Api.V9
 
             try
             {
-                // Permission failures raised during the delete are passed through
-                // PrepareExceptionForPlugin, so the plugin gets them in its own exception form.
-                var checker = new PluginPermissionChecker(user, ex => PrepareExceptionForPlugin(ex));
+                // Permission failures raised during the delete reach the plugin as
+                // PermissionDeniedException.
+                var checker = new PluginPermissionChecker(user, message => new PermissionDeniedException(message));
                 Services.Orders.DeleteOrder(orderBuilder, cancellationParams, token, user, checker, ServiceBackgroundRunner.Silent, null,
                     PluginCallerDeterminator.Instance, true, false, null, true, null);
             }
@@ -299,7 +299,7 @@ namespace IxteMex.Api.V9
                 order.Items.GroupBy(orderItem => orderItem.GuestId)
                     .SelectMany(itemsOfGuest => itemsOfGuest.GetMixGroups<IRootOrderItem, ICookingOrderItem>())
                     .Select(mixGroup => mixGroup.Select(orderItem =>
-                            projector.CreateFrom(orderItem, order, projector.OrdersPrices[order], projector.OrdersDiscounts[order])).ToList())
+                            projector.CreateFrom(orderItem, order, projector.OrdersPrices[order], projector.OrdersDiscounts[order], projector.OrdersTaxes[order])).ToList())
                     .ToList();
         }
 
@@ -364,15 +364,10 @@ namespace IxteMex.Api.V9
                     throw new DeviceException($"Fiscalized order {order.Id} cannot be splited. {ex.Message}");
                 }
 
-                // Each resulting order gets its fiscal service info before it is returned, while
-                // the lock is still held.
-                newOrdersOrPaymentInfos
-                    .ForEach(op => op.OrderOrPayment.FiscalServiceInfo = Services.Orders.GetFiscalServiceInfo(op));
-
-                // The cast assumes every OrderOrPayment coming from this split is an order entity.
-                // An item of another kind would throw InvalidCastException when the sequence is
-                // enumerated.
-                return newOrdersOrPaymentInfos.Select(op => (IBaseOrderEntity)op.OrderOrPayment);
+                // The split orders arrive with their own lock tokens; they are released here,
+                // while the lock on the source order is released when the using block ends.
+                newOrdersOrPaymentInfos.ForEach(op => op.Dispose());
+                return newOrdersOrPaymentInfos.Select(op => op.OrderBuilder.ToBaseOrder());
             }
         }
 

@@ -295,7 +295,7 @@ namespace IxteMex.Api.V9
                 // The native call returns a button id together with the handle. The id is what
                 // UpdatePaymentScreenButtonState takes later to change this button's caption,
                 // checked or enabled state.
-                var nativeResult = AddButtonToPaymentScreen(caption, isChecked, isEnabled, callback, iconGeometry);
+                var nativeResult = AddButtonToPaymentScreen(caption, isChecked, isEnabled, IxteMex.Api.V9.Helpers.RemotableCallbackHelper.InvokeRemotable(callback), iconGeometry);
 
                 // Only the handle half of the pair is tracked for release on unload. The Guid is
                 // plain data.

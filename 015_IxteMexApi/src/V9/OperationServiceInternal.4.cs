@@ -92,11 +92,11 @@ namespace IxteMex.Api.V9 {
                 EditSessionWriter.CheckOrderStatusIsNew(orderBuilder.Status);
                 EditSessionWriter.CheckOrderAccessPermissions(orderBuilder, user);
                 EditSessionWriter.CheckOrderTypeFilledIfRequired(orderBuilder, Brarovo.CashServer.Services.Data.OrderTypeFillRequirements.FillOnServicePrint);
-                var permissionChecker = new PluginPermissionChecker(user, PermissionCheckFailedException);
+                var permissionChecker = new PluginPermissionChecker(user, message => new PermissionDeniedException(message));
                 // The final false is passed through to CheckAndPrint as is; any result other than
-                // OK aborts with the service's error message.
+                // Success aborts with the service's error message.
                 ServicePrintResult servicePrintResult = Services.Orders.CheckAndPrint(orderBuilder, products, permissionChecker, holder.LockedObjects, false);
-                if (servicePrintResult.ResultType != ServicePrintResultType.OK) {
+                if (servicePrintResult.ResultType != ServicePrintResultType.Success) {
                     throw new EntityUsingException(orderBuilder.Id, $"Order item products print operation failed: {servicePrintResult.ErrorMessage}.");
                 }
                 var deliveryOrderBuilder = orderBuilder as IDeliveryOrderBuilder;

@@ -482,7 +482,7 @@ namespace IxteMex.Api.V9
 
 				IBaseOrderBuilder builder = order.CreateBuilder();
 
-				EditSessionWriter.CheckBillCancelledWithoutConfirmation(order, user);
+				EditSessionWriter.CheckBillCancelledWithoutConfirmation(order, user, null);
 
 				// Card discounts and price categories are applied here only when the BraratroCard51
 				// service is off; otherwise the customer is bound with no card effect from this
@@ -505,7 +505,7 @@ namespace IxteMex.Api.V9
 
 						EditSessionWriter.CheckDiscountIsActiveAndApplicable(discountCard.Type, order);
 
-						IDiscountItem discountItem = discountCard.CreateDiscountItem(DiscountSource.Editor, authData, client.Id);
+						IDiscountItem discountItem = discountCard.CreateDiscountItem(DiscountSource.User, authData, client.Id);
 
 						EditSessionWriter.AddDiscountItem(builder, discountItem);
 					}
@@ -566,7 +566,7 @@ namespace IxteMex.Api.V9
 				orderLock = GetLockSilent(order);
 				CheckLock(orderLock);
 
-				EditSessionWriter.CheckBillCancelledWithoutConfirmation(order, user);
+				EditSessionWriter.CheckBillCancelledWithoutConfirmation(order, user, null);
 
 				IBaseOrderBuilder builder = order.CreateBuilder();
 
@@ -577,7 +577,7 @@ namespace IxteMex.Api.V9
 
 				// Takes only the first card discount matched to this customer; at most one is
 				// removed per call.
-				var discountItem = builder.Discounts.Items.OfType<ICardDiscountItem>().FirstOrDefault(d => d.DiscountCard.Equals(customer));
+				var discountItem = builder.Discounts.Items.OfType<ICardDiscountItem>().FirstOrDefault(d => d.CustomerId != null && d.CustomerId.Value == customer.Id);
 				if (discountItem != null)
 				{
 					Services.Discounts.RemoveOrderDiscountItem(builder, discountItem, user);

@@ -41,6 +41,9 @@ namespace IxteMex.Api.V9
             }
         }
 
+        private static IReadOnlyList<string> GetAllExternalNotificationsNames() =>
+            IxteMex.Api.Common.ServiceProviderFactory.ExternalNotifications.GetAllNotificationsNames();
+
 
 #if REPEAT_OF_OperationServiceInternal_AddEgaisMarkEventForCocktailsVolume // another version: IOperationServiceInternal.AddEgaisMarkEventForCocktailsVolume (the contract's form, the alc codes with their fortress) is built in OperationServiceInternal.24.2.cs
 		void IOperationServiceInternal.AddEgaisMarkEventForCocktailsVolume((string ean ,string cookTechMapTheoreticalProductId, DateTime dateProcessed) egaisUnsealProductData, int? volume, IUser user, IRestaurantSection section)
@@ -327,7 +330,7 @@ namespace IxteMex.Api.V9
                             authData,
                             user,
                             ref paidOut,
-                            cashRegister.GetZeroCashOnClose(), ref payOutFlag,
+                            cashRegister.GetZeroCashOnClose(), out payOutFlag,
                             IxteMex.Api.Common.PluginCallerDeterminator.Instance, null);
 
                         if (!payoutResult.Success)

@@ -73,7 +73,7 @@ namespace IxteMex.Api.V9
             var orderSource = GetOrderSource(baseOrder);
             using (PreventDisposing())
             {
-                return new Projector().CreateFrom(TryGetKitchenOrderByBaseOrder(orderSource));
+                return new Projector().CreateFrom(TryGetKitchenOrderByOrder(baseOrder));
             }
         }
 

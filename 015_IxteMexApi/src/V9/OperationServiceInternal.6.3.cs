@@ -129,7 +129,7 @@ namespace IxteMex.Api.V9 {
 
                 var orderPrices = Services.PriceList.CalculateOrGetFixedPriceInfos(builder);
 
-                var orderResultSum = Services.Orders.GetResultSum(order, null, orderPrices); // Итоговая сумма заказа без автоскидок 
+                var orderResultSum = Services.Orders.GetResultSum(order, orderPrices, null); // Итоговая сумма заказа без автоскидок 
                 var payedSum = order.GetPaymentItems()
                     .Where(item => item.Status == PaymentItemStatus.Processed)
                     .Concat(order.GetPrepayItems().Where(item => item.Status == PaymentItemStatus.Processed))
@@ -193,6 +193,7 @@ namespace IxteMex.Api.V9 {
                             false,
                             discounts, 
                             orderPrices,
+                            Services.PriceList.CalculateOrGetFixedTaxInfos(builder, orderPrices, discounts),
                             PluginCallerDeterminator.Instance,
                             true);
                         
@@ -306,10 +307,10 @@ namespace IxteMex.Api.V9 {
                     null,
                     chequeAdditionalInfo.ConvertFromApi(),
                     null,
-                    isPrintingNeeded: needPrint,
-                    isRemoveFiscalPrepay: isPrepayReturnFiscal,
-                    canReturnItemEarlier: prepayStatus == PrepayStatus.PrepaidInClosedCafeSession,
-                    prices: orderPrices,
+                    isCancellation: needPrint,
+                    isPrepayReturnFiscal: isPrepayReturnFiscal,
+                    isPrepaidInClosedCafeSession: prepayStatus == PrepayStatus.PrepaidInClosedCafeSession,
+                    orderPrices: orderPrices,
                     PluginCallerDeterminator.Instance,
                     true);
                 // Runs after the deletion inside the same try block, so a BrarovoException from

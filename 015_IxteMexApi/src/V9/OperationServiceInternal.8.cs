@@ -256,7 +256,7 @@ namespace IxteMex.Api.V9 {
 		}
 
 		private byte[] CallExternalOperation(int pluginModuleId, string serviceName, string operationName, byte[] request, ITerminal terminal) {
-			return ServiceProviderFactory.ExternalOperations.Call(pluginModuleId, serviceName, operationName, terminal, request, plugin.Name, plugin.ModuleId, Services.LocalDevices.LocalTerminal.Id, ExternalOperationCallingException);
+			return ServiceProviderFactory.ExternalOperations.Call(pluginModuleId, serviceName, operationName, terminal, request, plugin.Name, plugin.ModuleId, Services.LocalDevices.LocalTerminal.Id, (code, message) => new ExternalOperationFailedException(message));
 		}
 
 		private IReadOnlyList<(int pluginModuleId, string serviceName, string operationName)> GetExternalOperations() {

@@ -49,7 +49,7 @@ namespace IxteMex.Api.V9
         /// </summary>
         private bool SingleActionRestriction { get; }
 
-        internal IScreenToNavigate ScreenToNavigateAfterOperation { get; private set; }
+        internal IScreenToNavigate ScreenToNavigateAfterOperation { get; set; }
 
         /// <summary>
         /// A foreground manager without a progress callback, for the device wrappers that have

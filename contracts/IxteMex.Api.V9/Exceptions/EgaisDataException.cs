@@ -13,14 +13,14 @@ namespace IxteMex.Api.Exceptions
         {
         }
 
-        /// <summary>The lists name the excise stamps that failed each check; a null list is kept empty.</summary>
-        public EgaisDataException(string message, List<string> exciseStamps, List<string> exciseStampsAlcCodes, List<string> exciseStampsEmptyVolumes, List<string> exciseStampsUnequalFsrarIds, string fsRarId)
+        /// <summary>The lists name the excise stamps that failed each check, the unequal ones with the FSRAR id they have; a null list is kept empty.</summary>
+        public EgaisDataException(string message, List<string> exciseStamps, List<string> exciseStampsAlcCodes, List<string> exciseStampsEmptyVolumes, List<(string ExciseStamp, string FsRarId)> exciseStampsUnequalFsrarIds, string fsRarId)
             : base(message)
         {
             ExciseStamps = (IReadOnlyList<string>)exciseStamps ?? Array.Empty<string>();
             ExciseStampsAlcCodes = (IReadOnlyList<string>)exciseStampsAlcCodes ?? Array.Empty<string>();
             ExciseStampsEmptyVolumes = (IReadOnlyList<string>)exciseStampsEmptyVolumes ?? Array.Empty<string>();
-            ExciseStampsUnequalFsrarIds = (IReadOnlyList<string>)exciseStampsUnequalFsrarIds ?? Array.Empty<string>();
+            ExciseStampsUnequalFsrarIds = (IReadOnlyList<(string ExciseStamp, string FsRarId)>)exciseStampsUnequalFsrarIds ?? Array.Empty<(string ExciseStamp, string FsRarId)>();
             FsRarId = fsRarId;
         }
 
@@ -30,7 +30,7 @@ namespace IxteMex.Api.Exceptions
             ExciseStamps = (string[])info.GetValue(nameof(ExciseStamps), typeof(string[]));
             ExciseStampsAlcCodes = (string[])info.GetValue(nameof(ExciseStampsAlcCodes), typeof(string[]));
             ExciseStampsEmptyVolumes = (string[])info.GetValue(nameof(ExciseStampsEmptyVolumes), typeof(string[]));
-            ExciseStampsUnequalFsrarIds = (string[])info.GetValue(nameof(ExciseStampsUnequalFsrarIds), typeof(string[]));
+            ExciseStampsUnequalFsrarIds = ((string ExciseStamp, string FsRarId)[])info.GetValue(nameof(ExciseStampsUnequalFsrarIds), typeof((string ExciseStamp, string FsRarId)[]));
             FsRarId = info.GetString(nameof(FsRarId));
         }
 
@@ -50,7 +50,7 @@ namespace IxteMex.Api.Exceptions
 
         public IReadOnlyList<string> ExciseStampsEmptyVolumes { get; } = Array.Empty<string>();
 
-        public IReadOnlyList<string> ExciseStampsUnequalFsrarIds { get; } = Array.Empty<string>();
+        public IReadOnlyList<(string ExciseStamp, string FsRarId)> ExciseStampsUnequalFsrarIds { get; } = Array.Empty<(string ExciseStamp, string FsRarId)>();
 
         public string FsRarId { get; }
     }

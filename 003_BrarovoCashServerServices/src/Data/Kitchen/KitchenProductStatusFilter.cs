@@ -35,6 +35,11 @@ namespace Brarovo.CashServer.Services.Data.Kitchen
 		// Stages API V7's kitchen status list names and no member above stands for.
 		Printed = 1 << 17,
 		Cooked = 1 << 18,
+		// Stages API V9's kitchen status list names and no member above stands for.
+		New = 1 << 19,
+		Confirmed = 1 << 20,
+		InProgress = 1 << 21,
+		Returned = 1 << 22,
 		/// <summary>Every stage the filter editor lists (the editor's "all selected"); a combination of our choosing.</summary>
 		AllStates = ReadyForCooking | CookingStarted | Completed | ReadyForServing | ReadyToCourse | Served
 	}

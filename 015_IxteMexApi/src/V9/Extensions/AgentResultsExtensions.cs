@@ -640,11 +640,11 @@ namespace IxteMex.Api.V9.Extensions
         /// <summary>
         /// The cashier is passed through unchecked. Only the task itself is validated.
         /// </summary>
-        public static Brarovo.CashServer.Services.Data.FrontAgentMessages.GetFiscalTagsTask ConvertToBrarovo(this IxteMexApiV9::IxteMex.Api.Data.Device.Tasks.GetFiscalTagsTask task, Guid deviceId, Brarovo.CashServer.Services.Data.IUser cashier)
+        public static Brarovo.CashServer.Services.Data.AgentTasks.GetFiscalTagsTask ConvertToBrarovo(this IxteMexApiV9::IxteMex.Api.Data.Device.Tasks.GetFiscalTagsTask task, Guid deviceId, Brarovo.CashServer.Services.Data.IUser cashier)
         {
             if (task == null) throw new ArgumentNullException(nameof(task));
 
-            return new Brarovo.CashServer.Services.Data.FrontAgentMessages.GetFiscalTagsTask(deviceId, cashier, task.FdNumber);
+            return new Brarovo.CashServer.Services.Data.AgentTasks.GetFiscalTagsTask(deviceId, cashier, task.FdNumber);
         }
 
         /// <summary>

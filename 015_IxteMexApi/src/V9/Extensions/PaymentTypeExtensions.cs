@@ -9,6 +9,8 @@ using Brarovo.CashServer.Services.Data.Payment;
 using Brarovo.CashServer.Services.Extensions;
 using Brarovo.Data;
 using IxteMexApiV9::IxteMex.Api.Data.Payments;
+using CurrencyInfo = Brarovo.CashServer.Services.Data.CurrencyInfo;
+using Permission = Brarovo.Data.Permission;
 using CardPaymentItemAdditionalData = IxteMexApiV9::IxteMex.Api.Data.Payments.CardPaymentItemAdditionalData;
 using CreditPaymentItemAdditionalData = IxteMexApiV9::IxteMex.Api.Data.Payments.CreditPaymentItemAdditionalData;
 using ExternalPaymentItemAdditionalData = IxteMexApiV9::IxteMex.Api.Data.Payments.ExternalPaymentItemAdditionalData;
@@ -147,6 +149,167 @@ namespace IxteMex.Api.V9.Extensions
 			}
 
 			return null;
+		}
+
+		/// <summary>
+		/// Builds a payment item for the given type (as V10's; the write-off permission check is
+		/// EditSessionWriter's); authData is required for every kind, even
+		/// though only write-off uses it.
+		/// </summary>
+		public static IPaymentItem CreatePaymentItem(this IPaymentType paymentType, Guid id, IPaymentItemAdditionalData additionalData, Guid? guestId, IAuthData authData, CurrencyInfo currencyInfo = null)
+		{
+			if (authData == null)
+			{
+				throw new ArgumentNullException("authData");
+			}
+
+			var cashPaymentType = paymentType as ICashPaymentType;
+			if (cashPaymentType != null)
+			{
+				return ServiceFactory.Instance.DataFactory.CreateCashPaymentItem(id, cashPaymentType, guestId, currencyInfo);
+			}
+
+			var configurablePaymentType = paymentType as IConfigurablePaymentType;
+			if (configurablePaymentType != null)
+			{
+				// A configurable type recurses into its base type, then the item's real type is
+				// set back to the configurable one.
+				var paymentItem = CreatePaymentItem(configurablePaymentType.BasePaymentType, id, additionalData, guestId, authData, currencyInfo);
+				paymentItem.SetRealType(configurablePaymentType);
+				return paymentItem;
+			}
+
+			var creditPaymentType = paymentType as ICreditPaymentType;
+			if (creditPaymentType != null)
+			{
+				if (additionalData == null)
+				{
+					throw new ArgumentNullException("additionalData");
+				}
+
+				// A direct cast, so additional data of the wrong class throws InvalidCastException
+				// rather than ArgumentException.
+				var creditData = (CreditPaymentItemAdditionalData) additionalData;
+				return ServiceFactory.Instance.DataFactory.CreateCreditPaymentItem(id, creditPaymentType, guestId, creditData.CounteragentUserId);
+			}
+
+			var externalPaymentType = paymentType as IExternalPaymentType;
+			if (externalPaymentType != null)
+			{
+				// External items accept null additional data and pass null custom data through.
+				return ServiceFactory.Instance.DataFactory.CreateExternalPaymentItem(id, externalPaymentType, guestId,
+					((ExternalPaymentItemAdditionalData) additionalData)?.CustomData);
+			}
+
+			var braratroCard51PaymentType = paymentType as IBraratroCard51PaymentType;
+			if (braratroCard51PaymentType != null)
+			{
+				if (additionalData == null)
+				{
+					throw new ArgumentNullException("additionalData");
+				}
+
+				var braratroCardAdditionalData = (BraratroCard51PaymentItemAdditionalData) additionalData;
+				var braratroCard51AuthorizationData = new AuthorizationData(
+					braratroCardAdditionalData.Credential,
+					BraratroCardSearchScopeMapping[braratroCardAdditionalData.SearchScope],
+					false,
+					false);
+
+				return ServiceFactory.Instance.DataFactory.CreateBraratroCard51PaymentItem(
+					id,
+					braratroCard51PaymentType,
+					braratroCard51AuthorizationData);
+			}
+
+			var voucherPaymentType = paymentType as IVoucherPaymentType;
+			if (voucherPaymentType != null)
+			{
+				if (additionalData == null)
+				{
+					throw new ArgumentNullException("additionalData");
+				}
+
+				return ServiceFactory.Instance.DataFactory.CreateVoucherPaymentItem(
+					id,
+					voucherPaymentType,
+					guestId,
+					((VoucherPaymentItemAdditionalData) additionalData).Count);
+			}
+
+			var nonCashPaymentType = paymentType as INonCashPaymentType;
+			if (nonCashPaymentType != null)
+			{
+				// ReSharper disable once InvertIf
+				if (nonCashPaymentType.PaymentSystem != null)
+				{
+					// external payment
+					return ServiceFactory.Instance.DataFactory.CreateExternalNonCashPaymentItem(id, nonCashPaymentType, ConvertFromApi(additionalData));
+				}
+				// card payment
+				return ServiceFactory.Instance.DataFactory.CreateCardPaymentItem(id, nonCashPaymentType, guestId, (CardPaymentItemAdditionalData) additionalData == null ? null : ((CardPaymentItemAdditionalData) additionalData).CardNumber, (CardPaymentItemAdditionalData) additionalData == null ? null : ((CardPaymentItemAdditionalData) additionalData).CustomData, (CardPaymentItemAdditionalData) additionalData == null ? null : ((CardPaymentItemAdditionalData) additionalData).CardType);
+			}
+
+			var writeoffPaymentType = paymentType as IWriteoffPaymentType;
+			if (writeoffPaymentType != null)
+			{
+				var braratroWriteoffPaymentItemAdditionalData = (WriteoffPaymentItemAdditionalData) additionalData;
+				if (braratroWriteoffPaymentItemAdditionalData == null)
+				{
+					throw new ArgumentNullException("additionalData");
+				}
+
+				if (braratroWriteoffPaymentItemAdditionalData.Ratio.HasValue)
+				{
+					// Ratio, when given, must be exactly 1 or -1; null is allowed and passed on
+					// unchanged.
+					if (Math.Abs(braratroWriteoffPaymentItemAdditionalData.Ratio.Value) != 1)
+					{
+						throw new ArgumentException("writeoffPaymentItemAdditionalData.Ratio must be 1 or -1.");
+					}
+				}
+
+				// Permission is checked against the authorising user before the optional
+				// authorization user is resolved.
+				if (!authData.User.Allowed(Permission.CAN_CLOSE_ON_THE_HOUSE))
+					throw new IxteMexApiV9::IxteMex.Api.Exceptions.PermissionDeniedException(
+						$"Access denied. User {authData.User.Name} ({authData.User.Id}) must have all of {Permission.CAN_CLOSE_ON_THE_HOUSE.LocalName} permissions to create writeoff payment item.",
+						new[] { Permission.CAN_CLOSE_ON_THE_HOUSE.Code }, new[] { Permission.CAN_CLOSE_ON_THE_HOUSE.LocalName });
+
+				IUser authorizationUser = null;
+				if (braratroWriteoffPaymentItemAdditionalData.AuthorizationUser != null)
+				{
+					// The authorization user is looked up by id on the server; an unknown id
+					// throws EntityNotFoundException.
+					authorizationUser = ServiceFactory.Instance.ServerEntities.TryGet<IUser>(braratroWriteoffPaymentItemAdditionalData.AuthorizationUser.Id);
+					if (authorizationUser == null)
+					{
+						throw new IxteMexApiV9::IxteMex.Api.Exceptions.EntityNotFoundException(braratroWriteoffPaymentItemAdditionalData.AuthorizationUser.Id, typeof (IUser));
+					}
+				}
+				return ServiceFactory.Instance.DataFactory.CreateWriteoffPaymentItem(
+					id,
+					writeoffPaymentType,
+					authData,
+					braratroWriteoffPaymentItemAdditionalData.Reason,
+					braratroWriteoffPaymentItemAdditionalData.Ratio,
+					authorizationUser);
+			}
+
+			// Reached for any type matching none of the branches above.
+			throw new NotSupportedException(
+				string.Format("Creating payment items of type {0} is not implemented.", paymentType.GetType()));
+		}
+
+		private static IExternalPaymentItemAdditionalData ConvertFromApi(IPaymentItemAdditionalData additionalData)
+		{
+			if (additionalData == null) return null;
+			var weldelixAdditionalData = additionalData as WeldelixPaymentItemAdditionalData;
+			if (weldelixAdditionalData != null)
+			{
+				return new Brarovo.CashServer.Services.Data.Payment.WeldelixPaymentItemAdditionalData { CardNumber = weldelixAdditionalData.WeldelixCardNumber };
+			}
+			throw new NotSupportedException(string.Format("Converting additional data of type {0} is not implemented.", additionalData.GetType()));
 		}
 
 		/// <summary>

@@ -9,13 +9,13 @@ namespace IxteMex.Api.Data.DataTransferObjects
 
         public string RawProductSku { get; set; }
 
-        public ProductType ProductType { get; set; }
+        public string ProductType { get; set; }
 
         public string NameOnTap { get; set; }
 
         public Guid SaleItemId { get; set; }
 
-        public Guid SaleItemSizeId { get; set; }
+        public Guid? SaleItemSizeId { get; set; }
 
         public decimal? LitresInPortion { get; set; }
 
