@@ -54,6 +54,10 @@ namespace Brarovo.CashServer.Services
         // The statuses API V10Preview2's cooking converter names that no member above means.
         PreServed = 44,
         Delivered = 45,
-        Closed = 46
+        Closed = 46,
+        // The states that API V9's kitchen status list names and no member above stands for.
+        Confirmed = 47,
+        InProgress = 48,
+        Returned = 49
     }
 }
