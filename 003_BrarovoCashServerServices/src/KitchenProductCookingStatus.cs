@@ -44,6 +44,10 @@ namespace Brarovo.CashServer.Services
         COOKING_STARTED = 35,
         PACKAGING = 36,
         PACKAGING_COMPLETED = 37,
-        READY_TO_SERVE = 38
+        READY_TO_SERVE = 38,
+        // The states that API V10Preview1 names (its cooking status converter, OperationServiceInternal.13) and no member above stands for.
+        ReadyAndCalled = 39,
+        NoDelivered = 40,
+        Printing = 41
     }
 }

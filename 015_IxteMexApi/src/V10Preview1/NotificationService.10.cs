@@ -36,9 +36,9 @@ namespace IxteMex.Api.V10Preview1
   			// The Finally stage sits before Publish, so the unsubscribe message is logged once per
   			// shared connection. That happens when the source completes or fails, or when the last
   			// subscriber of this chain disposes. It is not logged per subscriber.
-  			return Services.ServerEntities.Changed
-      			.Where( e => e.Entity is Services.Data.Giftcards.IDonationType )
-      			.Select( e => new EntityChangedEventArgs<IDonationType>( new Projector().CreateFrom( e.Entity as Services.Data.Giftcards.IDonationType ), e.EventType.ToApi() ) )
+  			return Services.ServerEntities.GetObserverableFor<Services.Data.IDonationType>()
+      			.Where( e => e.Entity is Services.Data.IDonationType )
+      			.Select( e => new EntityChangedEventArgs<IDonationType>( new Projector().CreateFrom( e.Entity as Services.Data.IDonationType ), e.EventType.ToApi() ) )
         		.Finally( () => Log.Debug( $"Plugin “{plugin.Name}” unsubscribed from notification “DonationTypeChanged”" ) )
       			.Publish(
       				subscription => {
@@ -59,7 +59,7 @@ namespace IxteMex.Api.V10Preview1
     {
   		get
   		{
-  			return Services.ServerEntities.Changed
+  			return Services.ServerEntities.GetObserverableFor<Services.Data.ITaxCategory>()
       			.Where( e => e.Entity is Services.Data.ITaxCategory )
       			.Select( e => new EntityChangedEventArgs<ITaxCategory>( new Projector().CreateFrom( e.Entity as Services.Data.ITaxCategory ), e.EventType.ToApi() ) )
         		.Finally( () => Log.Debug( $"Plugin “{plugin.Name}” unsubscribed from notification “TaxCategoryChanged”" ) )
@@ -80,9 +80,9 @@ namespace IxteMex.Api.V10Preview1
   		{
   			// Cafe sessions come from FrontEntities, not ServerEntities, unlike most notifications
   			// in this class.
-  			return Services.FrontEntities.Changed
-      			.Where( e => e.Entity is Services.Data.Orders.ICafeSession )
-      			.Select( e => new EntityChangedEventArgs<ICafeSession>( new Projector().CreateFrom( e.Entity as Services.Data.Orders.ICafeSession ), e.EventType.ToApi() ) )
+  			return Services.FrontEntities.GetObserverableFor<Services.Data.ICafeSession>()
+      			.Where( e => e.Entity is Services.Data.ICafeSession )
+      			.Select( e => new EntityChangedEventArgs<ICafeSession>( new Projector().CreateFrom( e.Entity as Services.Data.ICafeSession ), e.EventType.ToApi() ) )
         		.Finally( () => Log.Debug( $"Plugin “{plugin.Name}” unsubscribed from notification “CafeSessionChanged”" ) )
       			.Publish(
       				subscription => {
@@ -99,7 +99,7 @@ namespace IxteMex.Api.V10Preview1
     {
   		get
   		{
-  			return Services.ServerEntities.Changed
+  			return Services.ServerEntities.GetObserverableFor<Services.Data.IWaiterTeam>()
       			.Where( e => e.Entity is Services.Data.IWaiterTeam )
       			.Select( e => new EntityChangedEventArgs<IWaiterTeam>( new Projector().CreateFrom( e.Entity as Services.Data.IWaiterTeam ), e.EventType.ToApi() ) )
         		.Finally( () => Log.Debug( $"Plugin “{plugin.Name}” unsubscribed from notification “WaiterTeamChanged”" ) )
@@ -218,16 +218,16 @@ namespace IxteMex.Api.V10Preview1
 	  	get
 	  	{
 	  		// The delivery settings entity itself is projected directly from the event.
-	  		return Services.ServerEntities.Changed
+	  		return Services.ServerEntities.GetObserverableFor<Services.Data.IDeliverySettings>()
 	    			.Where( e => e.Entity is Services.Data.IDeliverySettings )
 	    			.Select( e => new EntityChangedEventArgs<IDeliverySettings>( new Projector().CreateFrom( (Services.Data.IDeliverySettings) e.Entity ), e.EventType.ToApi() ) )
 	        .Merge(
-	        	Services.ServerEntities.Changed
+	        	Services.ServerEntities.GetObserverableFor<Services.Data.IDeliverySmsSendingSettings>()
 		    			.Where( e => e.Entity is Services.Data.IDeliverySmsSendingSettings )
 		    			.Select( e => new EntityChangedEventArgs<IDeliverySettings>( new Projector().CreateFrom( Services.Config.DeliverySettings ), e.EventType.ToApi() ) )
         	)
             .Merge(
-              Services.ServerEntities.Changed
+              Services.ServerEntities.GetObserverableFor<Services.Data.IDeliveryRestrictions>()
                 .Where(e => e.Entity is Services.Data.IDeliveryRestrictions)
                   .Select(e => new EntityChangedEventArgs<IDeliverySettings>( new Projector().CreateFrom( Services.Config.DeliverySettings ), e.EventType.ToApi()))
             )
@@ -247,7 +247,7 @@ namespace IxteMex.Api.V10Preview1
   	{
     	get
     	{
-    		return Services.ServerEntities.Changed
+    		return Services.ServerEntities.GetObserverableFor<Services.Data.IAutoAdditionSettings>()
       			.Where( e => e.Entity is Services.Data.IAutoAdditionSettings )
       			.Select( e => new EntityChangedEventArgs<IAutoAdditionSettings>( new Projector().CreateFrom( (Services.Data.IAutoAdditionSettings) e.Entity ), e.EventType.ToApi() ) )
           		.Finally( () => Log.Debug( $"Plugin “{plugin.Name}” unsubscribed from notification “AutoAdditionSettingsChanged”" ) )
@@ -268,7 +268,7 @@ namespace IxteMex.Api.V10Preview1
 	  	{
 	  		// This reads delivery settings from FrontEntities. DeliverySettingsChanged reads them
 	  		// from ServerEntities and also includes SMS settings and restrictions.
-	  		return Services.FrontEntities.Changed
+	  		return Services.FrontEntities.GetObserverableFor<Services.Data.IDeliverySettings>()
 	    				.Where( e => e.Entity is Services.Data.IDeliverySettings )
 	    				.Select( e => new EntityChangedEventArgs<IDeliverySettings>( new Projector().CreateFrom( (Services.Data.IDeliverySettings) e.Entity ), e.EventType.ToApi() ) )
 	        		.Finally( () => Log.Debug( $"Plugin “{plugin.Name}” unsubscribed from notification “FrontDeliverySettingsChanged”" ) )
@@ -288,16 +288,16 @@ namespace IxteMex.Api.V10Preview1
 	  	get
 	  	{
 	  		// A direct product change is emitted immediately.
-	  		var serverProductObservable = Services.ServerEntities.Changed
+	  		var serverProductObservable = Services.ServerEntities.GetObserverableFor<Services.Data.IProduct>()
 	  			.Where( e => e.Entity is Services.Data.IProduct )
 	  			.Select( e => (Services.Data.IProduct) e.Entity );
 	  		// Price list item changes are gathered for 1000 ms. Empty windows are dropped, and
 	  		// each product is emitted once per window. For example, five price items touching two
 	  		// products within one second produce two notifications. A product can still arrive
 	  		// twice if it also changes directly.
-	  		var priceListItemObservable = Services.ServerEntities.Changed
-	  			.Where( e => e.Entity is Services.Data.PriceList.IPriceListItem )
-	  			.Select( e => ( (Services.Data.PriceList.IPriceListItem) e.Entity ).Key )
+	  		var priceListItemObservable = Services.ServerEntities.GetObserverableFor<Services.Data.IPriceListItem>()
+	  			.Where( e => e.Entity is Services.Data.IPriceListItem )
+	  			.Select( e => ( (Services.Data.IPriceListItem) e.Entity ).Key )
 	  			.Buffer( TimeSpan.FromMilliseconds( 1000 ) )
 	  			.Where( item => item.Count != 0 )
 	  			.SelectMany( keys => keys.Select( k => k.Product ).Distinct() );
@@ -426,13 +426,13 @@ namespace IxteMex.Api.V10Preview1
   		get
   		{
         // Sections of a changed schema are reported as changed.
-        var restaurantSectionSchemaObservable = Services.ServerEntities.Changed
+        var restaurantSectionSchemaObservable = Services.ServerEntities.GetObserverableFor<Services.Data.IRestaurantSectionSchema>()
             .Where( e => e.Entity is Services.Data.IRestaurantSectionSchema )
             .SelectMany( schema => Services.ServerEntities.GetAll<Services.Data.IRestaurantSection>( section => section.SectionSchema == schema.Entity ) )
             .Select( section => new Services.EntityChangedEventArgs<Services.Data.IRestaurantSection>( section, ServerEntityEventType.Changed, null ) );
 
         // A direct section change keeps its own event type and absolute version.
-        var serverSectionObservable = Services.ServerEntities.Changed
+        var serverSectionObservable = Services.ServerEntities.GetObserverableFor<Services.Data.IRestaurantSection>()
             .Where( e => e.Entity is Services.Data.IRestaurantSection )
             .Select( e => new Services.EntityChangedEventArgs<Services.Data.IRestaurantSection>( (Services.Data.IRestaurantSection) e.Entity, e.EventType, e.AbsoluteVersion ) );
 
@@ -456,9 +456,9 @@ namespace IxteMex.Api.V10Preview1
     {
   		get
   		{
-  			return Services.ServerEntities.Changed
-	    			.Where( e => e.Entity is Services.Data.ITerminalsGroup )
-	    			.Select( e => new EntityChangedEventArgs<ITerminalsGroup>( new Projector().CreateFrom( e.Entity as Services.Data.ITerminalsGroup ), e.EventType.ToApi() ) )
+  			return Services.ServerEntities.GetObserverableFor<Services.Data.IGroup>()
+	    			.Where( e => e.Entity is Services.Data.IGroup )
+	    			.Select( e => new EntityChangedEventArgs<ITerminalsGroup>( new Projector().CreateFrom( e.Entity as Services.Data.IGroup ), e.EventType.ToApi() ) )
         		.Finally( () => Log.Debug( $"Plugin “{plugin.Name}” unsubscribed from notification “TerminalsGroupChanged”" ) )
 	    			.Publish(
 	    				subscription => {
@@ -475,9 +475,9 @@ namespace IxteMex.Api.V10Preview1
     {
   		get
   		{
-  			return Services.ServerEntities.Changed
-	    			.Where( e => e.Entity is Services.Data.IRestaurant )
-	    			.Select( e => new EntityChangedEventArgs<IRestaurant>( new Projector().CreateFrom( e.Entity as Services.Data.IRestaurant ), e.EventType.ToApi() ) )
+  			return Services.FrontEntities.GetObserverableFor<Services.Data.IFrontCorporatedProperties>()
+	    			.Where( e => e.Entity is Services.Data.IFrontCorporatedProperties )
+	    			.Select( e => new EntityChangedEventArgs<IRestaurant>( new Projector().CreateFrom( e.Entity as Services.Data.IFrontCorporatedProperties ), e.EventType.ToApi() ) )
         		.Finally( () => Log.Debug( $"Plugin “{plugin.Name}” unsubscribed from notification “RestaurantChanged”" ) )
 	    			.Publish(
 	    				subscription => {
@@ -600,4 +600,14 @@ namespace IxteMex.Api.V10Preview1
   	}
   }
 
+
+	/// <summary>
+	/// The Publish(handler).RefCount() form the notifications above use: one upstream subscription is
+	/// shared among the subscribers, and each connection's subscription is handed to the handler.
+	/// </summary>
+	internal static class NotificationPublishExtensions
+	{
+		public static System.Reactive.Subjects.IConnectableObservable<T> Publish<T>(this IObservable<T> source, Action<IDisposable> connected) =>
+			IxteMex.Api.Extensions.ObservableExtensions.ForEachSubscription(source, connected).Publish();
+	}
 }

@@ -190,6 +190,7 @@ namespace IxteMex.Api.V10Preview1 {
 		}
 
 		private sealed partial class UserProjection {
+			private readonly Projector projector = new Projector();
 			public UserProjection() {
 			}
 			/// <summary>
@@ -201,6 +202,7 @@ namespace IxteMex.Api.V10Preview1 {
 		}
 
 		private sealed partial class SectionSchemaFilter {
+			internal Brarovo.CashServer.Services.EntityChangedEventArgs<Brarovo.CashServer.Services.Data.IRestaurantSectionSchema> schema;
 			public SectionSchemaFilter() {
 			}
 			internal bool BelongsToSchema(Brarovo.CashServer.Services.Data.IRestaurantSection section) {
@@ -216,6 +218,7 @@ namespace IxteMex.Api.V10Preview1 {
 		/// was before.
 		/// </summary>
 		private sealed class DeliveryRideTracker {
+			private readonly System.Collections.Generic.Dictionary<Guid, Brarovo.CashServer.Services.Data.Ride> deliveryOrderIdToRideMapping = new System.Collections.Generic.Dictionary<Guid, Brarovo.CashServer.Services.Data.Ride>();
 			public DeliveryRideTracker() {
 			}
 			/// <summary>
@@ -246,6 +249,7 @@ namespace IxteMex.Api.V10Preview1 {
 		}
 
 		private sealed partial class StreetProjection {
+			private readonly Projector projector = new Projector();
 			public StreetProjection() {
 			}
 			/// <summary>
@@ -257,6 +261,7 @@ namespace IxteMex.Api.V10Preview1 {
 		}
 
 		private sealed partial class ClientProjection {
+			private readonly Projector projector = new Projector();
 			public ClientProjection() {
 			}
 			/// <summary>

@@ -23,6 +23,20 @@ namespace IxteMex.Api.V10Preview1
     // ReSharper disable ImplicitlyCapturedClosure
     internal sealed partial class NotificationService : MarshalByRefObject, INotificationService
     {
+        private INotification<ValueTuple<IOrder, IReadOnlyCollection<IOrderRootItem>, IReadOnlyCollection<IOrderCompoundItemComponent>, IReadOnlyCollection<IOrderModifierItem>, IUser, IViewManager>> beforeAddOrderItems;
+        private INotification<ValueTuple<IOrder, IUser, IOperationService, IViewManager>> beforeOrderBill;
+        private INotification<ValueTuple<Guid, IUser, IOperationService, IViewManager>> beforeOrderBillWithOrderId;
+        private INotification<ValueTuple<IOrder, IReadOnlyCollection<IOrderCookingItem>, IOperationService, IViewManager>> beforeServiceCheque;
+        private INotification<Guid, ChequeExtensions> billChequePrinting;
+        private INotification<Guid, ShortenedChequeExtensions> cashChequePrinting;
+        private INotification<IDocument, ChequeExtensions> documentInvoicePrinting;
+        private INotification<ValueTuple<IOrder, IPointOfSale, IOperationService, IViewManager, INavigatingToPaymentScreenOperationContext>> navigatingToPaymentScreen;
+        private INotification<ValueTuple<IOrder, Guid[], IUser>> orderSplittedByCashRegisters;
+        private INotification<ValueTuple<IOrder, Guid, IUser>> orderStorned;
+        private INotification<ValueTuple<IPaymentScreenUpdatedContext, IViewManager>> paymentScreenUpdated;
+        private INotification<ValueTuple<IReserve, Guid>> reserveRestored;
+        private INotification<ValueTuple<IOrder, IOperationService, IViewManager>> serviceChequePrinted;
+
         /// <summary>
         /// Each event pairs an explicit interface property that hands out a
         /// SerializableNotification with a public SubscribeOn method that the notification calls

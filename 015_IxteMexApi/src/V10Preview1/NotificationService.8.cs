@@ -17,6 +17,20 @@ namespace IxteMex.Api.V10Preview1
 	using IxteMexApiV10Preview1::IxteMex.Api;
     internal sealed partial class NotificationService : MarshalByRefObject, INotificationService
     {
+        private INotification<(IOrder order, IReadOnlyCollection<IOrderRootItem> orderItems, IReadOnlyCollection<IOrderModifierItem> modificators, IUser user, IViewManager viewManager)> beforeDeleteNonPrintedItems;
+        private INotification<(IOrder order, IUser user, IViewManager viewManager)> beforeDeleteOrder;
+        private INotification<(IOrder order, IReadOnlyCollection<IOrderRootItem> orderItems, IReadOnlyCollection<IOrderModifierItem> modificators, IDeletionMethod deletionMethod, IUser user, IViewManager viewManager)> beforeDeletePrintedItems;
+        private INotification<(IOrder order, IReadOnlyCollection<IPaymentItem> payments, IOperationService operationService, IViewManager viewManager)> beforeDoCheque;
+        private INotification<(IOrder order, IViewManager viewManager)> beforeOrganizationDetailsEdited;
+        private INotification<(IPaymentItem paymentItem, IOrder order, IViewManager viewManager)> beforePaymentAdded;
+        private INotification<(IOrder order, bool isPreCheque), IPointOfSale> billChequePosResolving;
+        private INotification<CardScannedEventArgs, bool> cardScanned;
+        private INotification<VoidValue> cardScanning;
+        private INotification<VoidValue> cardScanningFailed;
+        private INotification<(CultureInfo oldCulture, CultureInfo currentCulture)> currentCultureChanged;
+        private INotification<(string barcode, IOrder order, IOperationService operationService, IViewManager viewManager), bool> orderEditBarcodeScanned;
+        private INotification<(CardInputDialogResult cardInputDialogResult, IOrder order, IOperationService operationService, IViewManager viewManager), bool> orderEditCardSlided;
+
         /// <summary>
         /// The notification object is built on first access and kept in a field, so later reads
         /// return the same instance. Its subscribe callback is a RemotableFunc bound to

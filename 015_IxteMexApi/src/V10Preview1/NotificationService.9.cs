@@ -12,6 +12,15 @@ namespace IxteMex.Api.V10Preview1
 	using IxteMexApiV10Preview1::IxteMex.Api;
 	sealed partial class NotificationService : MarshalByRefObject, INotificationService
 	{
+		private INotification<IDictionary<String, String>, IReadOnlyCollection<String>> beforeCustomDataClear;
+		private INotification<ValueTuple<IDeliveryOrder, IViewManager>> beforeDeliverySend;
+		private INotification<ValueTuple<IOrder, IViewManager, IOperationService>> beforeProceedOrderPayment;
+		private INotification<ValueTuple<IOrder, IOrder, IOperationService, IViewManager>> childOrderCreated;
+		private INotification<ValueTuple<Guid, Boolean>, Boolean> confirmEInvoiceNumberProcessed;
+		private INotification<ValueTuple<Guid, IViewManager>, GetEInvoiceNumberResult> getEInvoiceNumber;
+		private INotification<ValueTuple<Guid, IReadOnlyCollection<ValueTuple<Guid, Decimal>>, Guid>> partialOrderItemsRemovalTypeSelected;
+		private INotification<ValueTuple<Guid, Guid>> removalTypeSelected;
+
 		/// <summary>
 		/// The property builds its notification wrapper on first read and caches it in the field,
 		/// so every later read returns the same object. The wrapper holds a remotable delegate to

@@ -177,7 +177,7 @@ namespace IxteMex.Api.V10Preview1
                     .GetObserverableFor<IRestaurantSectionSchema>()
                     .SelectMany(sectionSchemaChange =>
                         Services.ServerEntities.GetAll<IRestaurantSection>(section => section.SectionSchema == sectionSchemaChange.Entity))
-                    .Select(section => new Brarovo.CashServer.Services.EntityChangedEventArgs<IRestaurantSection>(section, Brarovo.CashServer.Services.EntityEventType.Updated));
+                    .Select(section => new Brarovo.CashServer.Services.EntityChangedEventArgs<IRestaurantSection>(section, Brarovo.CashServer.Services.EntityEventType.Updated, null));
 
                 return Services.ServerEntities
                     .GetObserverableFor<IRestaurantSection>()

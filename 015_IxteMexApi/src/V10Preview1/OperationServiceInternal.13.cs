@@ -187,14 +187,14 @@ namespace IxteMex.Api.V10Preview1 {
 
             if (scenario.IsStatusActive(
                 visibleStatuses,
-                (KitchenProductStatusFilter.Cooked, KitchenProductCookingStatus.Cooked))) {
-                yield return KitchenProductCookingStatus.Cooked;
+                (KitchenProductStatusFilter.Completed, KitchenProductCookingStatus.Completed))) {
+                yield return KitchenProductCookingStatus.Completed;
             }
 
             if (scenario.IsStatusActive(
                 visibleStatuses,
-                (KitchenProductStatusFilter.Printed, KitchenProductCookingStatus.Printed))) {
-                yield return KitchenProductCookingStatus.Printed;
+                (KitchenProductStatusFilter.Printed, KitchenProductCookingStatus.PRINTED))) {
+                yield return KitchenProductCookingStatus.PRINTED;
             }
 
             if (scenario.IsStatusActive(
@@ -205,14 +205,14 @@ namespace IxteMex.Api.V10Preview1 {
 
             if (scenario.IsStatusActive(
                 visibleStatuses,
-                (KitchenProductStatusFilter.Waiting, KitchenProductCookingStatus.Waiting))) {
-                yield return KitchenProductCookingStatus.Waiting;
+                (KitchenProductStatusFilter.Queued, KitchenProductCookingStatus.Queued))) {
+                yield return KitchenProductCookingStatus.Queued;
             }
 
             if (scenario.IsStatusActive(
                 visibleStatuses,
-                (KitchenProductStatusFilter.CanBeCooked, KitchenProductCookingStatus.CanBeCooked))) {
-                yield return KitchenProductCookingStatus.CanBeCooked;
+                (KitchenProductStatusFilter.ReadyForCooking, KitchenProductCookingStatus.ReadyForCooking))) {
+                yield return KitchenProductCookingStatus.ReadyForCooking;
             }
 
             if (scenario.IsStatusActive(

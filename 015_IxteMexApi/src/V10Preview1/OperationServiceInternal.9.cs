@@ -81,7 +81,7 @@ namespace IxteMex.Api.V10Preview1
 						if (discountCard.Type.IsCard == false || discountCard.Type.CanApplyByCardNumber == false)
 							throw new EntityUsingException(discountCard.Id, "discountCard.Type (Id = {0}, Name = {1}) cannot be applied by card number", discountCard.Type.Id, discountCard.Type.Name);
 						EditSessionWriter.CheckDiscountIsActiveAndApplicable(discountCard.Type, order);
-						EditSessionWriter.AddDiscountItem(editableOrder, discountCard.CreateDiscountItem(DiscountSource.FromDiscountCard, authData, client.Id));
+						EditSessionWriter.AddDiscountItem(editableOrder, discountCard.CreateDiscountItem(DiscountSource.Card, authData, client.Id));
 					}
 					else if (discountCard.PriceCategory != null) // ценовая категория
 					{
@@ -365,7 +365,7 @@ namespace IxteMex.Api.V10Preview1
 			if (((int)fields | 31) != 31)
 				throw new ArgumentOutOfRangeException(nameof(fields), $"\"{(int)fields}\" is not valid value of enum {nameof(ClientFields)}");
 
-			return Services.Search.SearchCustomers(query, searchType.FromApi(), fields.FromApi(), Services.Config.CashServerConfig.MaxSearchResults, Brarovo.CashServer.Services.Search.SearchCustomersType.Simple);
+			return Services.Search.SearchCustomers(query, searchType.FromApi(), fields.FromApi(), Services.Config.CashServerConfig.MaxSearchResults, Brarovo.CashServer.Services.Search.SearchCustomersType.WithoutEvents);
 		}
 
 		private IReadOnlyCollection<IStreetEntity> SearchStreets(string query, SearchType searchType, StreetFields fields, IReadOnlyCollection<ICity> cities)
@@ -392,7 +392,7 @@ namespace IxteMex.Api.V10Preview1
 		{
 			// An order is blocked from permanent removal when any item was printed and then
 			// deleted with a specified deletion method.
-			if (order.Items.Any(i => i.PrintTime.HasValue && i.DeletionMethod != null && i.DeletionMethod.DeletionMethodType != DeletionMethodType.NotSpecified))
+			if (order.Items.Any(i => i.PrintTime.HasValue && i.DeletionMethod != null && i.DeletionMethod.DeletionMethodType != DeletionMethodType.NonWriteoff))
 				throw new ConstraintViolationException("Cannot remove order with writeoff printed items.");
 		}
 

@@ -374,7 +374,7 @@ internal sealed partial class OperationServiceInternal : IxteMex.Api.Extensions.
 		// Mutating delivery operations are refused unless this service instance was created for
 		// the default extension point; an instance handed to a notification event handler throws
 		// here, before any source lookup or user resolution happens.
-		if (extensionPoint != ExtensionPoints.Default)
+		if (extensionPoint != ExtensionPoints.None)
 		{
 			throw new InvalidOperationException("Method “CancelNewDelivery” cannot be called using operation service of notification event handler, use default operation service.");
 		}
@@ -420,7 +420,7 @@ internal sealed partial class OperationServiceInternal : IxteMex.Api.Extensions.
 		}
 		// Same default-extension-point restriction as CancelNewDelivery; notification handlers
 		// cannot prepare deliveries for sending.
-		if (extensionPoint != ExtensionPoints.Default)
+		if (extensionPoint != ExtensionPoints.None)
 		{
 			throw new InvalidOperationException("Method “PrepareDeliveryForSending” cannot be called using operation service of notification event handler, use default operation service.");
 		}
@@ -460,7 +460,7 @@ internal sealed partial class OperationServiceInternal : IxteMex.Api.Extensions.
 		}
 		// Sending is limited to the default operation service, as are the other delivery
 		// mutations.
-		if (extensionPoint != ExtensionPoints.Default)
+		if (extensionPoint != ExtensionPoints.None)
 		{
 			throw new InvalidOperationException("Method “SendDelivery” cannot be called using operation service of notification event handler, use default operation service.");
 		}
@@ -498,7 +498,7 @@ internal sealed partial class OperationServiceInternal : IxteMex.Api.Extensions.
 			throw new ArgumentNullException(nameof(delivery));
 		}
 		// Cancelling a send has the same default-extension-point restriction.
-		if (extensionPoint != ExtensionPoints.Default)
+		if (extensionPoint != ExtensionPoints.None)
 		{
 			throw new InvalidOperationException("Method “CancelSend” cannot be called using operation service of notification event handler, use default operation service.");
 		}
@@ -536,7 +536,7 @@ internal sealed partial class OperationServiceInternal : IxteMex.Api.Extensions.
 			throw new ArgumentNullException(nameof(delivery));
 		}
 		// Printing the bill also requires the default operation service and valid credentials.
-		if (extensionPoint != ExtensionPoints.Default)
+		if (extensionPoint != ExtensionPoints.None)
 		{
 			throw new InvalidOperationException("Method “PrintDeliveryBill” cannot be called using operation service of notification event handler, use default operation service.");
 		}

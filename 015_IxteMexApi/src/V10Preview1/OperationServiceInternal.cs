@@ -188,9 +188,9 @@ namespace IxteMex.Api.V10Preview1
             }
 
             Log.DebugFormat("Trying to close cafe session.");
-            // cashPaymentClosing is true here, unlike on opening, so the token is taken in cash
+            // closeCafeSession is true here, unlike on opening, so the token is taken in cash
             // closing mode.
-            using (var token = Services.CafeSessions.TryManageCafeSession(cashRegister, cashPaymentClosing: true))
+            using (var token = Services.CafeSessions.TryManageCafeSession(cashRegister, true))
             {
                 if (token == null)
                 {
@@ -284,7 +284,7 @@ namespace IxteMex.Api.V10Preview1
                         }
                         else
                         {
-                            EditSessionWriter.CheckPermission(user, PermissionsCheckMode.Any,
+                            EditSessionWriter.CheckPermission(user, Brarovo.CashServer.Services.PermissionsCheckMode.Any,
                                 "transfer unclosed orders",
                                 Permission.CAN_CLOSE_SESSION_WITH_UNCLOSED_ORDERS,
                                 Permission.CAN_CLOSE_SESSION_WITH_UNCLOSED_UNBILLED_ORDERS);
@@ -325,7 +325,7 @@ namespace IxteMex.Api.V10Preview1
                         payOutSum = calculatedSum;
                         var payOutState = false;
                         var payOutResult = cafeSession.DoPayOutOnClose(authData, user, ref payOutSum,
-                            cashRegister.GetZeroCashOnClose(), ref payOutState, PluginCallerDeterminator.Instance, null);
+                            cashRegister.GetZeroCashOnClose(), out payOutState, PluginCallerDeterminator.Instance, null);
                         if (!payOutResult.Success)
                         {
                             Log.ErrorFormat("Failed execute pay out: {0}", payOutResult.Message);
@@ -445,7 +445,7 @@ namespace IxteMex.Api.V10Preview1
                 // with the flag set to true.
                 var report = Services.Reports.GetAndExecuteXReport(true, cashRegister)
                     .GetMarkup();
-                var task = new ZReportTask(cashRegister.Id, printCashRegisterTape, user) { OperationKind = 7 };
+                var task = new Brarovo.CashServer.Services.Data.FrontAgentMessages.ZReportTask(cashRegister.Id, printCashRegisterTape, user) { OperationKind = 7 };
                 var result = Services.CashRegister.DoZReport(cashRegister, task, report, user, 0.0m,
                     PluginCallerDeterminator.Instance, false, null);
                 if (result == null)

@@ -165,7 +165,7 @@ namespace IxteMex.Api.V10Preview1 {
 			}
 			// The licence check comes after the null checks, so a null argument is reported first
 			// even when the plugin isn't licensed.
-			if (!plugin.AllowedOperations.HasFlag(AllowedOperations.Full)) {
+			if (!plugin.AllowedOperations.HasFlag(IxteMex.Api.Licensing.LicensableOperations.All)) {
 				throw new LicenseRestrictionException("Method “ProcessPrepay” isn't licensed.");
 			}
 			if (extensionPoint != ExtensionPoints.None) {
@@ -231,7 +231,7 @@ namespace IxteMex.Api.V10Preview1 {
 			if (paymentItem == null) {
 				throw new ArgumentNullException(nameof(paymentItem));
 			}
-			if (!plugin.AllowedOperations.HasFlag(AllowedOperations.Full)) {
+			if (!plugin.AllowedOperations.HasFlag(IxteMex.Api.Licensing.LicensableOperations.All)) {
 				throw new LicenseRestrictionException("Method “UnprocessPayment” isn't licensed.");
 			}
 			if (extensionPoint != ExtensionPoints.None) {
@@ -299,14 +299,14 @@ namespace IxteMex.Api.V10Preview1 {
 			if (paymentType == null) {
 				throw new ArgumentNullException(nameof(paymentType));
 			}
-			if (!plugin.AllowedOperations.HasFlag(AllowedOperations.Full)) {
+			if (!plugin.AllowedOperations.HasFlag(IxteMex.Api.Licensing.LicensableOperations.All)) {
 				throw new LicenseRestrictionException("Method “AddDonation” isn't licensed.");
 			}
 			// Unlike the other write operations, this one is allowed from a handler's operation
-			// service when that extension point has the SwitchOrdersOperationServiceAllowed flag.
+			// service when that extension point has the ProcessPayment flag.
 			// With no extension point, the call is always allowed.
 			if (extensionPoint != ExtensionPoints.None
-				&& !extensionPoint.HasFlag(SwitchOrdersOperationServiceAllowed)) {
+				&& !extensionPoint.HasFlag(ExtensionPoints.ProcessPayment)) {
 				throw new InvalidOperationException(
 					$@"Method “AddDonation” cannot be called using operation service of {
 						extensionPoint
@@ -367,7 +367,7 @@ namespace IxteMex.Api.V10Preview1 {
 			if (paymentItem == null) {
 				throw new ArgumentNullException(nameof(paymentItem));
 			}
-			if (!plugin.AllowedOperations.HasFlag(AllowedOperations.Full)) {
+			if (!plugin.AllowedOperations.HasFlag(IxteMex.Api.Licensing.LicensableOperations.All)) {
 				throw new LicenseRestrictionException("Method “DeleteDonation” isn't licensed.");
 			}
 			if (extensionPoint != ExtensionPoints.None) {
@@ -508,7 +508,7 @@ namespace IxteMex.Api.V10Preview1 {
 			if (credentials == null) {
 				throw new ArgumentNullException(nameof(credentials));
 			}
-			if (!plugin.AllowedOperations.HasFlag(AllowedOperations.Full)) {
+			if (!plugin.AllowedOperations.HasFlag(IxteMex.Api.Licensing.LicensableOperations.All)) {
 				throw new LicenseRestrictionException("Method “OpenCafeSession” isn't licensed.");
 			}
 			if (extensionPoint != ExtensionPoints.None) {
@@ -546,7 +546,7 @@ namespace IxteMex.Api.V10Preview1 {
 			if (credentials == null) {
 				throw new ArgumentNullException(nameof(credentials));
 			}
-			if (!plugin.AllowedOperations.HasFlag(AllowedOperations.Full)) {
+			if (!plugin.AllowedOperations.HasFlag(IxteMex.Api.Licensing.LicensableOperations.All)) {
 				throw new LicenseRestrictionException("Method “CloseCafeSession” isn't licensed.");
 			}
 			if (extensionPoint != ExtensionPoints.None) {
@@ -588,7 +588,7 @@ namespace IxteMex.Api.V10Preview1 {
 			if (cafeSession == null) {
 				throw new ArgumentNullException(nameof(cafeSession));
 			}
-			if (!plugin.AllowedOperations.HasFlag(AllowedOperations.Full)) {
+			if (!plugin.AllowedOperations.HasFlag(IxteMex.Api.Licensing.LicensableOperations.All)) {
 				throw new LicenseRestrictionException("Method “GetHostTerminalCafeSessionCashSum” isn't licensed.");
 			}
 			if (extensionPoint != ExtensionPoints.None) {

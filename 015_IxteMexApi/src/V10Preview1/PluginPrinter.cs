@@ -15,6 +15,7 @@ namespace IxteMex.Api.V10Preview1 {
 	using IxteMexApiV10Preview1::IxteMex.Api;
     sealed partial class PluginPrinter : DisconnectableMarshalByRefObject, IReceiptPrinter {
         static readonly log4net.ILog Log = Brarovo.Framework.Common.ILoggingFactoryExtensions.GetLogger<PluginPrinter>(LogFactory.Instance);
+        private const int LogXmlLongMessageLimit = 100;
 
         readonly ICashRegister cashRegister;
 

@@ -32,6 +32,9 @@ namespace Brarovo.CashServer.Services.Data.Kitchen
 		Ready = 1 << 14,
 		Paused = 1 << 15,
 		NotAvailable = 1 << 16,
+		// The stages API V10Preview1 names (OperationServiceInternal.13) and no member above stands for.
+		Printed = 1 << 17,
+		Printing = 1 << 18,
 		/// <summary>Every stage the filter editor lists (the editor's "all selected"); a combination of our choosing.</summary>
 		AllStates = ReadyForCooking | CookingStarted | Completed | ReadyForServing | ReadyToCourse | Served
 	}

@@ -9,6 +9,7 @@ namespace IxteMex.Api.V10Preview1.Device {
 	using IxteMexApiV10Preview1::IxteMex.Api;
 	internal abstract partial class DeviceFactoryWrapper : IxteMex.Api.Devices.IDeviceFactoryWrapper
 	{
+		private readonly IRemotableDeviceFactory deviceFactory;
 		protected DeviceFactoryWrapper(IRemotableDeviceFactory deviceFactory)
 		{
 			this.deviceFactory = deviceFactory;

@@ -9,6 +9,7 @@ namespace IxteMex.Api.V10Preview1.Device {
 	using IxteMexApiV10Preview1::IxteMex.Api;
 	internal sealed partial class ScaleFactoryWrapper : DeviceFactoryWrapper, IxteMex.Api.Devices.IScaleFactoryWrapper
 	{
+		private readonly IRemotableScaleFactory scaleFactory;
 		public ScaleFactoryWrapper(IRemotableScaleFactory scaleFactory) : base(scaleFactory)
 		{
 			this.scaleFactory = scaleFactory;

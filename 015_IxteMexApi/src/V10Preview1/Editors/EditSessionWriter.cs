@@ -213,7 +213,7 @@ namespace IxteMex.Api.V10Preview1.Editors
                     if (cookingItem is IProductOrderItemBuilder productOrderItem)
                     {
                         var children =
-                            Services.ServerEntities.GetAllNotDeleted<IProduct>().FirstOrDefault(p => p.Id == productOrderItem.Product.Id);
+                            Services.ServerEntities.GetAllNotDeleted<IProduct>().FirstOrDefault(p => p.Id == productOrderItem.Dish.Id);
                         if (children != null)
                         {
                             throw new ConstraintViolationException(

@@ -117,6 +117,35 @@ namespace IxteMex.Api.V10Preview1.Editors
         throw new ConstraintViolationException("Cannot apply changes to order with “{0}” status.", orderStatus.ToApiOrderStatus());
     }
 
+    public static void CheckOrderStatusIsNotClosedOrDeleted(OrderStatus orderStatus)
+    {
+      if(orderStatus == OrderStatus.CLOSED || orderStatus == OrderStatus.DELETED)
+        throw new ConstraintViolationException("Cannot apply changes to order with “{0}” status.", orderStatus.ToApiOrderStatus());
+    }
+
+    internal static void CheckOrderIsNotDelivery(IBaseOrder order)
+    {
+      if(order is IDeliveryOrder)
+        throw new ConstraintViolationException("Operation is not supported for delivery order {0}.", order.Id);
+    }
+
+    internal static void CheckCashier(IUser user)
+    {
+      if(!user.Type.HasFlag(UserType.CASH))
+        throw new ConstraintViolationException("User “{0}” is not a cashier.", user.Name);
+    }
+
+    internal static void CheckOrderWaiterForChanging(IUser waiter)
+    {
+      if(!waiter.Type.HasFlag(UserType.WAITER))
+        throw new ConstraintViolationException("User “{0}” is not a waiter and can't be set as order waiter.", waiter.Name);
+    }
+
+    internal static void CheckUserIsNotDeleted(IUser user)
+    {
+      if(user.Deleted)
+        throw new EntityUsingException(user.Id, "User “{0}” is deleted.", user.Name);
+    }
     /// <summary>Проверяет <paramref name="paymentSum">сумму платежа</paramref> на валидность.</summary>
     /// <param name="paymentSum">Сумма платежа.</param>
     /// <exception cref="ConstraintViolationException">Если <paramref name="paymentSum"/> отрицательна.</exception>

@@ -22,14 +22,14 @@ namespace IxteMex.Api.V10Preview1.Extensions
 			switch (status)
 			{
 				case KitchenProductCookingStatus.NoDelivered: return KitchenOrderItemProcessingStatus.None;
-				case KitchenProductCookingStatus.Waiting: return KitchenOrderItemProcessingStatus.New;
-				case KitchenProductCookingStatus.InProgress: return KitchenOrderItemProcessingStatus.Cooking;
-				case KitchenProductCookingStatus.Interrupted: return KitchenOrderItemProcessingStatus.Interrupted;
+				case KitchenProductCookingStatus.Queued: return KitchenOrderItemProcessingStatus.New;
+				case KitchenProductCookingStatus.InProcessing: return KitchenOrderItemProcessingStatus.Cooking;
+				case KitchenProductCookingStatus.Paused: return KitchenOrderItemProcessingStatus.Interrupted;
 				case KitchenProductCookingStatus.Ready: return KitchenOrderItemProcessingStatus.Done;
 				// Ready and ReadyAndCalled both map to Done, so the API cannot tell whether the
 				// guest was called.
 				case KitchenProductCookingStatus.ReadyAndCalled: return KitchenOrderItemProcessingStatus.Done;
-				case KitchenProductCookingStatus.Delivered: return KitchenOrderItemProcessingStatus.Served;
+				case KitchenProductCookingStatus.Served: return KitchenOrderItemProcessingStatus.Served;
 				// A new server status throws here until it is mapped.
 				default: throw new ArgumentOutOfRangeException(nameof(status), status, null);
 			}

@@ -14,13 +14,13 @@ namespace IxteMex.Api.V10Preview1.Extensions
         {
             switch (deviceType)
             {
-                case ReaderDeviceType.KEYBOARD:
+                case ReaderDeviceType.KeyboardPos:
                     return IxteMexApiV10Preview1::IxteMex.Api.Data.Device.CardScanDeviceType.Mandatory;
-                case ReaderDeviceType.DIRECT_CONNECTION:
+                case ReaderDeviceType.NativePos:
                     return IxteMexApiV10Preview1::IxteMex.Api.Data.Device.CardScanDeviceType.Optional;
-                case ReaderDeviceType.JAVA_SERVICE:
+                case ReaderDeviceType.BarcodeScanner:
                     return IxteMexApiV10Preview1::IxteMex.Api.Data.Device.CardScanDeviceType.Virtual;
-                case ReaderDeviceType.HID_KEYBOARD:
+                case ReaderDeviceType.WaiterLockPort:
                     return IxteMexApiV10Preview1::IxteMex.Api.Data.Device.CardScanDeviceType.CommonUsing;
                 default:
                     return IxteMexApiV10Preview1::IxteMex.Api.Data.Device.CardScanDeviceType.Undefined;

@@ -33,42 +33,45 @@ namespace IxteMex.Api.V10Preview1.Extensions
 			return ApiRideStatusToCashServerRideStatus[status];
 		}
 
+		private static readonly Dictionary<CashServerRideStatus, RideStatus> CashServerRideStatusToApiRideStatus;
+		private static readonly Dictionary<RideStatus, CashServerRideStatus> ApiRideStatusToCashServerRideStatus;
+
 		static RideStatusExtensions()
 		{
 			// This one table is the single source for both directions. Each API value must appear
 			// at most once in it, or building the reverse map fails.
 			CashServerRideStatusToApiRideStatus = new Dictionary<CashServerRideStatus, RideStatus>
 			{
-				{CashServerRideStatus.SignedOut, RideStatus.Ready},
-				{CashServerRideStatus.SigningOutFromProductionCalendar, RideStatus.Preparing},
-				{CashServerRideStatus.ReadyToGo, RideStatus.NotSpecified},
-				{CashServerRideStatus.WaitingBeingAssigned, RideStatus.Successful},
-				{CashServerRideStatus.WaitingBeingPrepared, RideStatus.DeliveryApprovement},
-				{CashServerRideStatus.ReadyForDeparture, RideStatus.Approved},
-				{CashServerRideStatus.Departed, RideStatus.ReceiptPrinted},
-				{CashServerRideStatus.DepartedEmpty, RideStatus.Cooking},
-				{CashServerRideStatus.DiscardedBeforeDeparture, RideStatus.Error},
-				{CashServerRideStatus.ReturnedWithOrder, RideStatus.None},
-				{CashServerRideStatus.ReturnedEmpty, RideStatus.Picking},
-				{CashServerRideStatus.ReadyToAccept, RideStatus.Assembly},
-				{CashServerRideStatus.WaitingForCloseResult, RideStatus.AssemblyStart},
-				{CashServerRideStatus.SigningInFromProductionCalendar, RideStatus.AssemblyEnd},
-				{CashServerRideStatus.InProgress, RideStatus.AssemblyCancelled},
-				{CashServerRideStatus.Closed, RideStatus.WaitCooking},
-				{CashServerRideStatus.Planned, RideStatus.CookingStarted},
-				{CashServerRideStatus.Assigned, RideStatus.CookingCompleted},
-				{CashServerRideStatus.OnTheWay, RideStatus.OnWay},
-				{CashServerRideStatus.ArrivedAtPoint, RideStatus.Delivered},
-				{CashServerRideStatus.Delivering, RideStatus.Closed},
-				{CashServerRideStatus.Delivered, RideStatus.CookingCancelled},
-				{CashServerRideStatus.Returning, RideStatus.OutsideDeliveryCreated},
-				{CashServerRideStatus.Returned, RideStatus.OutsideDeliveryPreparing},
-				{CashServerRideStatus.Paused, RideStatus.OutsideDeliveryReady},
-				{CashServerRideStatus.Resumed, RideStatus.OutsideDeliveryClosed},
-				{CashServerRideStatus.Delayed, RideStatus.OutsideDeliveryCancelled},
-				{CashServerRideStatus.Canceled, RideStatus.OutsideDeliveryOnWay},
-				{CashServerRideStatus.Rejected, RideStatus.OutsideDeliveryDelivered},
-				{CashServerRideStatus.Failed, RideStatus.Cancelled},	
+				{CashServerRideStatus.Ready, RideStatus.Ready},
+				{CashServerRideStatus.Preparing, RideStatus.Preparing},
+				{CashServerRideStatus.NotSpecified, RideStatus.NotSpecified},
+				{CashServerRideStatus.Successful, RideStatus.Successful},
+				{CashServerRideStatus.DeliveryApprovement, RideStatus.DeliveryApprovement},
+				{CashServerRideStatus.Approved, RideStatus.Approved},
+				{CashServerRideStatus.ReceiptPrinted, RideStatus.ReceiptPrinted},
+				{CashServerRideStatus.Cooking, RideStatus.Cooking},
+				{CashServerRideStatus.Error, RideStatus.Error},
+				{CashServerRideStatus.None, RideStatus.None},
+				{CashServerRideStatus.Picking, RideStatus.Picking},
+				{CashServerRideStatus.Assembly, RideStatus.Assembly},
+				{CashServerRideStatus.AssemblyStart, RideStatus.AssemblyStart},
+				{CashServerRideStatus.AssemblyEnd, RideStatus.AssemblyEnd},
+				{CashServerRideStatus.AssemblyCancelled, RideStatus.AssemblyCancelled},
+				{CashServerRideStatus.WaitCooking, RideStatus.WaitCooking},
+				{CashServerRideStatus.CookingStarted, RideStatus.CookingStarted},
+				{CashServerRideStatus.CookingCompleted, RideStatus.CookingCompleted},
+				{CashServerRideStatus.OnWay, RideStatus.OnWay},
+				{CashServerRideStatus.Delivered, RideStatus.Delivered},
+				{CashServerRideStatus.Closed, RideStatus.Closed},
+				{CashServerRideStatus.CookingCancelled, RideStatus.CookingCancelled},
+				{CashServerRideStatus.OutsideDeliveryCreated, RideStatus.OutsideDeliveryCreated},
+				{CashServerRideStatus.OutsideDeliveryPreparing, RideStatus.OutsideDeliveryPreparing},
+				{CashServerRideStatus.OutsideDeliveryReady, RideStatus.OutsideDeliveryReady},
+				{CashServerRideStatus.OutsideDeliveryClosed, RideStatus.OutsideDeliveryClosed},
+				{CashServerRideStatus.OutsideDeliveryCancelled, RideStatus.OutsideDeliveryCancelled},
+				{CashServerRideStatus.OutsideDeliveryOnWay, RideStatus.OutsideDeliveryOnWay},
+				{CashServerRideStatus.OutsideDeliveryDelivered, RideStatus.OutsideDeliveryDelivered},
+				{CashServerRideStatus.Cancelled, RideStatus.Cancelled},	
 			};
 
 			// The reverse map is built by swapping keys and values. ToDictionary throws if two

@@ -25,8 +25,8 @@ namespace IxteMex.Api.Data.Orders
         public string WriteoffReason { get; set; }
         public string OriginName { get; set; }
         public int CafeSessionNumber { get; set; }
-        public IEnumerable<int> FiscalChequeNumbers { get; set; }
-        public IDictionary<string, string> PublicExternalData { get; set; }
+        public IList<string> FiscalChequeNumbers { get; set; }
+        public IReadOnlyDictionary<string, string> PublicExternalData { get; set; }
         public OrderIdAndNum GroupOrderInfo { get; set; }
         public OrderIdAndNum SourceOrderInfo { get; set; }
         public IOrderType OrderType { get; set; }

@@ -63,7 +63,7 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions {
       // moment.
       var now = DateTime.Now;
       reserve.Status = ReserveStatus.Closed;
-      reserve.CancelCause = ReserveCancelCause.Normal;
+      reserve.CancelCause = ReserveCancelCause.None;
       reserve.GuestComing = now;
       EditSessionWriter.UpdateReserveModificationInfo(reserve, context.User, now);
       // Создаем заказ

@@ -142,7 +142,7 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions
                         discountsByMarketingCampaign.ToDictionary(
                             d => d.MarketingCampaignId,
                             d => d.MarketingCampaignName),
-                        DiscountSource.AddedByCard);
+                        DiscountSource.Plugin);
 
                     EditSessionWriter.AddDiscountItem(order, discountItem);
                 }

@@ -46,8 +46,8 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions
             // Only unconfirmed or new deliveries may get the auto-addition; any later status is
             // rejected with an API error keyed by the order id.
             if (order.Delivery.Status.NotIn(
-                DeliveryStatus.UNCONFIRMED,
-                DeliveryStatus.NEW))
+                Brarovo.CashServer.Services.Data.DeliveryStatus.Unconfirmed,
+                Brarovo.CashServer.Services.Data.DeliveryStatus.New))
             {
                 throw new EntityUsingException(
                     order.Id,

@@ -27,7 +27,7 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions {
         /// new item.
         /// </summary>
         private static void Apply(IBaseDiscountType discountType, IBaseOrderBuilder order, SessionContext context) {
-            EditSessionWriter.AddDiscountItem(order, discountType.CreateDiscountItem(DiscountSource.BRARATRO_FRONT, context.AuthData));
+            EditSessionWriter.AddDiscountItem(order, discountType.CreateDiscountItem(DiscountSource.User, context.AuthData));
             // Confirmed sums are refreshed only for a bill cancelled without confirmation;
             // otherwise they are left as they are.
             if(order.BillCancelledWithoutConfirmation) {

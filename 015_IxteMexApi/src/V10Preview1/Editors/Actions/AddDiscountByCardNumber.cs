@@ -49,7 +49,7 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions {
             EditSessionWriter.AddDiscountItem(
                 order,
                 discountCard.CreateDiscountItem(
-                    DiscountSource.BRARATRO_FRONT,
+                    DiscountSource.User,
                     context.AuthData,
                     customerEntity?.Id
                 )

@@ -138,7 +138,7 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions
 
 			// The licence check runs before the sum check, so an unlicensed caller gets the
 			// licence error even when the sum is also invalid.
-			if (!context.AllowedOperations.Has(ModuleOperation.PaymentManagement))
+			if (!context.AllowedOperations.HasFlag(IxteMex.Api.Licensing.LicensableOperations.PaymentCreating))
 			{
 				throw new LicenseRestrictionException("Method “AddExternalFiscalizedPaymentItem” isn't licensed.");
 			}

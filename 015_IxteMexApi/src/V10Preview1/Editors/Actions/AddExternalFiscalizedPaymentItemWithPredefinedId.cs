@@ -15,6 +15,7 @@ using IxteMexApiV10Preview1::IxteMex.Api.Editors.Stubs;
 using IxteMex.Api.V10Preview1.Data;
 using IxteMex.Api.V10Preview1.Extensions;
 using Brarovo.Data;
+using CurrencyInfo = Brarovo.CashServer.Services.Data.CurrencyInfo;
 using IxteMexApiV10Preview1::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
 using IAdditionalCurrency = IxteMexApiV10Preview1::IxteMex.Api.Data.Payments.IAdditionalCurrency;
@@ -121,7 +122,7 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions
 				throw new ArgumentNullException($"{nameof(AddExternalFiscalizedPaymentItem)}.{nameof(Order)}");
 			}
 
-			if (!context.AllowedOperations.Has(ModuleOperation.PaymentManagement))
+			if (!context.AllowedOperations.HasFlag(IxteMex.Api.Licensing.LicensableOperations.PaymentCreating))
 			{
 				throw new LicenseRestrictionException("Method “AddExternalFiscalizedPaymentItem” isn't licensed.");
 			}

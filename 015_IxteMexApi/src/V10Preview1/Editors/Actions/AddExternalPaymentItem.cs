@@ -15,6 +15,7 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions
     using IxteMexApiV10Preview1::IxteMex.Api.Editors.Stubs;
     using IxteMexApiV10Preview1::IxteMex.Api.Exceptions;
     using IxteMex.Api.Extensions;
+    using Brarovo.Framework.Common;
 
     [Serializable]
     internal sealed class AddExternalPaymentItem : IEditActionBase
@@ -53,7 +54,7 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions
             if (!paymentType.IsMultipleItemsSupported() && order.GetPaymentItems().Any(paymentItem => paymentItem.IsSameTypeAndCurrency(paymentType, null)))
             {
                 throw new ConstraintViolationException("Order {0} ({1}) already has payment item of type {2} ({3}). Only single payment item of each payment type is allowed.", order.Number, order.Id,
-                                                       paymentType.GetNameWithCurrency(), paymentType.Id);
+                                                       paymentType.GetNameWithCurrency((Brarovo.CashServer.Services.Data.IAdditionalCurrency)null), paymentType.Id);
             }
 
             // The guest is optional. When one is given, it must already belong to this order.
@@ -135,7 +136,7 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions
             }
             // The license is a bit in AllowedOperations. If that bit is clear, the action is
             // refused before any entity is resolved.
-            if ((context.AllowedOperations & IpcOperationsAllowedToWrite.AddExternalPaymentItem) == 0)
+            if ((context.AllowedOperations & IxteMex.Api.Licensing.LicensableOperations.PaymentCreating) == 0)
             {
                 throw new LicenseRestrictionException("Method “{0}” isn't licensed.".FormatWith(nameof(AddExternalPaymentItem)));
             }

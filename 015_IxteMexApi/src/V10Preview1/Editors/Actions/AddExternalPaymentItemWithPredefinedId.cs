@@ -7,6 +7,7 @@ using Brarovo.CashServer.Services.Data.Orders;
 using Brarovo.CashServer.Services.EntityBuilders.Orders;
 using Brarovo.CashServer.Services.Exceptions;
 using Brarovo.Data;
+using CurrencyInfo = Brarovo.CashServer.Services.Data.CurrencyInfo;
 using Brarovo.Framework.Common.Currency;
 using Brarovo.CashServer.Services;
 using IxteMexApiV10Preview1::IxteMex.Api.Data.Common;
@@ -152,7 +153,7 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions
 
             // The licence check runs after the null checks, so missing arguments are reported
             // before a licence failure.
-            if (!context.AllowedOperations.HasFlag(ClientOperations.AddExternalPaymentItem))
+            if (!context.AllowedOperations.HasFlag(IxteMex.Api.Licensing.LicensableOperations.PaymentCreating))
             {
                 throw new LicenseRestrictionException("Method “AddExternalPaymentItem” isn't licensed.");
             }

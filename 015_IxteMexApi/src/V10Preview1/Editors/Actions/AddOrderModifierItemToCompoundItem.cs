@@ -11,8 +11,8 @@ using Brarovo.Data;
 using IxteMexApiV10Preview1::IxteMex.Api.Data.Assortment;
 using IxteMexApiV10Preview1::IxteMex.Api.Editors.Stubs;
 using IxteMex.Api.Extensions;
-using IProductGroup = IxteMexApiV10Preview1::IxteMex.Api.Data.Assortment.IProductGroup;
-using IProduct = IxteMexApiV10Preview1::IxteMex.Api.Data.Assortment.IProduct;
+using IProductGroup = Brarovo.CashServer.Services.Data.IProductGroup;
+using IProduct = Brarovo.CashServer.Services.Data.IProduct;
 
 namespace IxteMex.Api.V10Preview1.Editors.Actions
 {
@@ -42,7 +42,7 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions
 			                                                     compoundItem.FixedCommonSimpleModifiers,
 			                                                     compoundItem.FixedCommonGroupModifiers,
 			                                                     compoundItem, true,
-			                                                     context, isCheckParentModifierGroupInRangeEnabled: true);
+			                                                     context, newlyAdded: true);
 
 			// The new entry is added to CommonModifiers only after CreateModifier returns, so a
 			// failure leaves the combo unchanged.

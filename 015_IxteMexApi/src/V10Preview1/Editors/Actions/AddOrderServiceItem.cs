@@ -124,9 +124,9 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions
 
 		    // Time pay services are refused in the plain Restaurant routine; the message names the
 		    // uniterminal mode as the one where they are accepted.
-		    if (ServiceFactory.Instance.Config.Routine == CashServerRoutine.Restaurant)
+		    if (ServiceFactory.Instance.Config.Routine == CashServerRoutine.MainServer)
 		        throw new ConstraintViolationException(
-		            $"Product “{service.Name}” ({service.Id}) is time pay service and can be used only in “{CashServerRoutine.UniterminalForDepartments}” terminals group service mode.");
+		            $"Product “{service.Name}” ({service.Id}) is time pay service and can be used only in “{CashServerRoutine.TerminalsGroupServer}” terminals group service mode.");
 
 		    if (order.TabName != null)
 		        throw new ConstraintViolationException(
@@ -147,7 +147,7 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions
 
 		    // Only the first table is used, and only to name it in the menu error below.
 		    var orderTable = order.Tables.First;
-		    if (!ServiceFactory.Instance.Products.IsIncludedInSectionMenu(service, order.RestaurantSection, order.GetPriceCategory(), pricingTime: order.PricingTime))
+		    if (!ServiceFactory.Instance.Products.IsIncludedInSectionMenu(service, order.RestaurantSection, order.GetPriceCategory(), priceListDocumentId: null, pricingTime: order.PricingTime))
 		        throw new ConstraintViolationException(
 		            ConstraintViolationExceptionReason.ProductExcludedFromStopList,
 		            $"Product “{service.Name}” ({service.Id}) is excluded from menu for order's table {orderTable.Num} ({orderTable.Id}).");

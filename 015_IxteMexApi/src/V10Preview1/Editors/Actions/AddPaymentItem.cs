@@ -124,7 +124,7 @@ void IEditActionBase.PreCheckArguments(SessionContext context) {
     }
 
     // Licence check: adding payments needs the EditOrderPayments operation.
-    if (context.AllowedOperations.HasFlag(Brarovo.Data.AllowedOperations.EditOrderPayments) == false)
+    if (context.AllowedOperations.HasFlag(IxteMex.Api.Licensing.LicensableOperations.PaymentCreating) == false)
     {
         throw new LicenseRestrictionException("Method “AddPaymentItem” isn't licensed.");
     }

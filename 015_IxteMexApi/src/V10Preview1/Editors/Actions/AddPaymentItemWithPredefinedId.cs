@@ -18,6 +18,7 @@ using IxteMex.Api.V10Preview1.Extensions;
 using IxteMexApiV10Preview1::IxteMex.Api.Editors.Stubs;
 using Brarovo.CashServer.Services.Extensions;
 using Brarovo.Data;
+using CurrencyInfo = Brarovo.CashServer.Services.Data.CurrencyInfo;
 using IAdditionalCurrency = IxteMexApiV10Preview1::IxteMex.Api.Data.Payments.IAdditionalCurrency;
 using IPaymentType = Brarovo.CashServer.Services.Data.IPaymentType;
 using IPaymentItem = Brarovo.CashServer.Services.Data.IPaymentItem;
@@ -70,8 +71,8 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions {
                 paymentItem = paymentType.CreatePaymentItem(
                     id,
                     additionalData,
-                    guest: guest?.Id,
-                    authData: context.AuthData,
+                    guest?.Id,
+                    context.AuthData,
                     currencyInfo
                 );
             } catch (ExternalPaymentTypeConfigurationException ex) {
@@ -167,7 +168,7 @@ void IEditActionBase.PreCheckArguments(SessionContext context) {
 
     // The licence is checked after the null checks and before the argument checks. An unlicensed
     // call fails even when its arguments are valid.
-    if (context.AllowedOperations.HasFlag(Brarovo.Data.AllowedOperations.EditOrderPayments) == false)
+    if (context.AllowedOperations.HasFlag(IxteMex.Api.Licensing.LicensableOperations.PaymentCreating) == false)
     {
         throw new LicenseRestrictionException("Method “AddPaymentItem” isn't licensed.");
     }

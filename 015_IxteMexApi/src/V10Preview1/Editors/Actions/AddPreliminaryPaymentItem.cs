@@ -56,13 +56,13 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions
             // than merged.
             if (!paymentType.IsMultipleItemsSupported() &&
                 order.GetPaymentItems().Any(
-                    paymentItem => paymentItem.IsSameTypeAndCurrency(paymentType)))
+                    paymentItem => paymentItem.IsSameTypeAndCurrency(paymentType, null)))
             {
                 throw new ConstraintViolationException(
                     "Order {0} ({1}) already has payment item of type {2} ({3}). Only single payment item of each payment type is allowed.",
                     order.Number,
                     order.Id,
-                    paymentType.GetNameWithCurrency(),
+                    paymentType.GetNameWithCurrency(null),
                     paymentType.Id);
             }
 
@@ -157,7 +157,7 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions
             }
 
             // Fails when the session's allowed operations lack the WriteControl flag.
-            if ((context.AllowedOperations & OperationLimitations.WriteControl) == 0)
+            if ((context.AllowedOperations & IxteMex.Api.Licensing.LicensableOperations.PaymentCreating) == 0)
             {
                 throw new LicenseRestrictionException("Method “AddPreliminaryPaymentItem” isn't licensed.");
             }

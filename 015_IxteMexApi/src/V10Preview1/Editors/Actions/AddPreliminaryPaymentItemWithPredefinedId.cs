@@ -145,7 +145,7 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions
                 throw new ArgumentNullException(nameof(AddPreliminaryPaymentItem) + "." + nameof(Order));
             }
 
-            if ((context.AllowedOperations & OperationLimitations.WriteControl) == 0)
+            if ((context.AllowedOperations & IxteMex.Api.Licensing.LicensableOperations.PaymentCreating) == 0)
             {
                 throw new LicenseRestrictionException("Method “AddPreliminaryPaymentItem” isn't licensed.");
             }

@@ -54,7 +54,7 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions
             // Time-pay services have their own add method, so only that kind of service is refused
             // here; other services pass.
             if (product.Type == ProductType.SERVICE && product.IsTimePayProduct) // Нельзя добавлять в заказ время
-                throw new ConstraintViolationException("Product “{0}” ({1}) is time pay service and cannot be cooked and served. Use {2} method to add time pay services", product.Name, product.Id, nameof(IOrderEditor.AddOrderServiceItem));
+                throw new ConstraintViolationException("Product “{0}” ({1}) is time pay service and cannot be cooked and served. Use {2} method to add time pay services", product.Name, product.Id, nameof(AddOrderServiceItem));
             // The two rounding products are excluded by id because they are used only internally.
             if (product.Id == PredefinedGuids.PRODUCT_ROUNDING_DOWN_GUID.Id || product.Id == PredefinedGuids.PRODUCT_ROUNDING_PRICE_PER_UNIT_GUID.Id)
                 throw new ConstraintViolationException("Cannot add product “{0}” ({1}): it's used only internally.", product.Name, product.Id);

@@ -81,6 +81,15 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions
             Apply(order, journalEvent, context);
         }
 
+        void IEditActionBase.CheckEntityStubs(int sessionNumber, int actionIndex)
+        {
+            if (Order is INewEntityStub)
+                EditSessionWriter.CheckNewEntityStub((NewEntityStub)Order, sessionNumber, actionIndex);
+            else
+                EditSessionWriter.CheckExistingEntityStub<Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity>((IxteMexApiV10Preview1::IxteMex.Api.Data.Common.IEntity)Order);
+
+            EditSessionWriter.CheckNewEntityStub((NewEntityStub)JournalEvent, sessionNumber, actionIndex);
+        }
         private static void Apply(IBaseOrderBuilder order, IUserEventBuilder journalEvent, SessionContext context)
         {
             // Copies the order's common attributes onto the journal event; this is how the event

@@ -79,7 +79,7 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions
             CheckMainAddressIndexIsInAddressesRange(mainAddressIndex, addresses.Count);
 
             // Rejects unknown fields in each address.
-            addresses.ForEach(address => PrecheckAddress(address, allowUnknownFields: false));
+            addresses.ForEach(address => PrecheckAddress(address, false));
 
             // A non-empty list must name its main address. An empty list is allowed without an
             // index, which clears all addresses.

@@ -36,7 +36,7 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions
                     client.Gender = Brarovo.CashServer.Services.Data.Gender.Male;
                     break;
                 case Gender.NotSpecified:
-                    client.Gender = Brarovo.CashServer.Services.Data.Gender.Other;
+                    client.Gender = Brarovo.CashServer.Services.Data.Gender.NotSelected;
                     break;
                 case Gender.Female:
                     client.Gender = Brarovo.CashServer.Services.Data.Gender.Female;

@@ -96,7 +96,7 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions
             else if (client.CardNumber != cardNumber)
             {
                 // The client's own id is excluded from the search, so it never matches itself.
-                var existingClient = ServiceFactory.Instance.Search.SearchCustomerByCardEqual(cardNumber, includeRemoved: default, excludedCustomers: new[] { client.Id });
+                var existingClient = ServiceFactory.Instance.Search.SearchCustomerByCardEqual(cardNumber, null, new[] { client.Id });
 
                 // Uniqueness is enforced here at write time, not in the pre-check. The lookup
                 // covers stored clients, and this client is left out of it.
@@ -148,7 +148,7 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions
         {
             // The comment must be non-empty and at most 500 characters. An empty comment cannot be
             // used to clear it.
-            PrecheckStringPropertyConstraints(comment, nameof(comment), allowNullOrEmpty: false, maxLength: 500);
+            PrecheckStringPropertyConstraints(comment, nameof(comment), checkForNullEmptyAndWhitespaces: true, maxLength: 500);
         }
 
         void IEditActionBase.WriteChanges(

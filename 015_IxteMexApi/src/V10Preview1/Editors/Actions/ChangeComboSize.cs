@@ -103,7 +103,7 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions
                         order.GetPriceCategory(),
                         order.PricingTime,
                         ServiceFactory.Instance.PriceList,
-                        convertToSize: true);
+                        true);
 
                     if (!comboSizes.Any(s => s.Id == size.Id))
                     {

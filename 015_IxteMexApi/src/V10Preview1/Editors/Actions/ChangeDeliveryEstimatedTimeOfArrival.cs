@@ -81,6 +81,10 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions
         {
             return $@"{GetType().Name}: EstimatedTimeOfArrival=""{EstimatedTimeOfArrival}"", Order=""{(Order as IEntity)?.Id.ToString() ?? Order?.ToString() ?? "null"}""";
         }
+        private static void Apply(DateTime? estimatedTimeOfArrival, IDeliveryOrderBuilder order, SessionContext context)
+        {
+            order.Delivery.EstimatedTimeOfArrival = estimatedTimeOfArrival;
+        }
 
         #region Auto-generated
         [System.Diagnostics.CodeAnalysis.SuppressMessage("Microsoft.Design", "CA1062:Validate arguments of public methods")]

@@ -67,7 +67,7 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions
 		{
 	// The status is checked when the change is written, not in PreCheckArguments, because only the
 	// resolved order carries its delivery status.
-	EditSessionWriter.CheckDeliveryInSelectedStatuses(order, nameof(order.Delivery.PredictedCookingCompleteTime), DeliveryStatus.NEW, DeliveryStatus.UNCONFIRMED, DeliveryStatus.READY);
+	EditSessionWriter.CheckDeliveryInSelectedStatuses(order, nameof(order.Delivery.PredictedCookingCompleteTime), Brarovo.CashServer.Services.Data.DeliveryStatus.Unconfirmed, Brarovo.CashServer.Services.Data.DeliveryStatus.New);
 	order.Delivery.PredictedCookingCompleteTime = predictedCookingCompleteTime;
 		}
 

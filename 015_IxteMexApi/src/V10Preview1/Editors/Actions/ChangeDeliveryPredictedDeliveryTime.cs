@@ -59,7 +59,7 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions
 
 		private static void Apply(DateTime? predictedDeliveryTime, IDeliveryOrderBuilder order, SessionContext context)
 		{
-	EditSessionWriter.CheckDeliveryInSelectedStatuses(order, nameof(order.Delivery.PredictedDeliveryTime), DeliveryStatus.NEW, DeliveryStatus.UNCONFIRMED, DeliveryStatus.READY);
+	EditSessionWriter.CheckDeliveryInSelectedStatuses(order, nameof(order.Delivery.PredictedDeliveryTime), Brarovo.CashServer.Services.Data.DeliveryStatus.Unconfirmed, Brarovo.CashServer.Services.Data.DeliveryStatus.New);
 	order.Delivery.PredictedDeliveryTime = predictedDeliveryTime;
 		}
 

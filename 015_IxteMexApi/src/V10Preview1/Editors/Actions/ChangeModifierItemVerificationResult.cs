@@ -109,7 +109,7 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions {
 			EditSessionWriter.CheckOrderAccessPermissions(order, context.User);
 			// The code must exist on the modifier item before any result is checked or stored,
 			// whatever the verification result is.
-			EditSessionWriter.CheckIdentifierCodesExist(modifierItem, identifierCodeId);
+			EditSessionWriter.CheckIdentifierCodesExist(modifierItem, new[] { identifierCodeId });
 			// The verification requirement is only checked when a result is being set, so clearing
 			// to null is allowed on a code that needs no verification.
 			if (verificationResult != null) {

@@ -14,6 +14,7 @@ using IxteMexApiV10Preview1::IxteMex.Api.Data.Brd;
 using IxteMexApiV10Preview1::IxteMex.Api.Editors;
 using IxteMexApiV10Preview1::IxteMex.Api.Editors.Stubs;
 using IxteMex.Api.V10;
+using Brarovo.Framework.Common;
 using IxteMex.Api.V9.Editors;
 using IxteMex.Api.V10Preview1.Helpers;
 using IxteMex.Api;

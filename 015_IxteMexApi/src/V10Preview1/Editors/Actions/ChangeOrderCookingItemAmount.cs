@@ -208,17 +208,17 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions
 
             if (amountByCookingItemAmount > 0)
                 context.UserEvents.Add(ServiceFactory.Instance.FrontEvents.CreateNewItemAddedToOrder(
-                    order: order,
-                    item: Either<IRootOrderItem, IDishOrderEntry>.CreateLeft(cookingItem),
-                    amount: amountByCookingItemAmount,
-                    finalSum: itemSumAfter - itemSum));
+                    order,
+                    Either<IRootOrderItem, IDishOrderEntry>.CreateLeft(cookingItem),
+                    amountByCookingItemAmount,
+                    itemSumAfter - itemSum));
             else if (amountByCookingItemAmount < 0)
                 context.UserEvents.Add(ServiceFactory.Instance.FrontEvents.CreateDeletedNewItems(
-                    order: order,
-                    item: Either<IRootOrderItem, IDishOrderEntry>.CreateLeft(cookingItem),
-                    amount: Math.Abs(amountByCookingItemAmount),
-                    sum: itemSum - itemSumAfter,
-                    waiter: context.User));
+                    order,
+                    Either<IRootOrderItem, IDishOrderEntry>.CreateLeft(cookingItem),
+                    Math.Abs(amountByCookingItemAmount),
+                    itemSum - itemSumAfter,
+                    context.User));
         }
 
         void IEditActionBase.WriteChanges(SessionContext context, IDictionary<int, object> createdEntities, IDictionary<int, IActionResult> actionNumbersToCreatedApiEntities, int i)

@@ -95,7 +95,7 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions
 			// NonEmptyBitMask means the check passes when the user's permission mask has that bit
 			// set. Unprinted items skip this check.
 			if ( ((IRootOrderItemBuilder)cookingItem).PrintTime.HasValue )
-					EditSessionWriter.CheckPermission(context.User, PermissionsCheckMode.All, "change comment of printed item", new Permission[] { Permission.CAN_CHANGE_COMMENT_PRINTED });
+					EditSessionWriter.CheckPermission(context.User, Brarovo.CashServer.Services.PermissionsCheckMode.All, "change comment of printed item", new Permission[] { Permission.CAN_CHANGE_COMMENT_PRINTED });
 			EditSessionWriter.CheckOrderAccessPermissions(order, context.User);
 
 		}

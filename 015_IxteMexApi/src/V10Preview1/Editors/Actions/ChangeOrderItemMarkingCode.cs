@@ -117,4 +117,73 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions
             return $"{GetType().Name}: MarkingCode=\"{MarkingCode}\", Order=\"{(Order as IEntity)?.Id.ToString() ?? Order?.ToString() ?? "null"}\", OrderItem=\"{(OrderItem as IEntity)?.Id.ToString() ?? OrderItem?.ToString() ?? "null"}\"";
         }
     }
+
+	/// <summary>
+	/// Marks an order item's commodity mark scanning as skipped (the action the preview's EditSession
+	/// creates; written as V10's copy, no file of this version held it).
+	/// </summary>
+	[Serializable]
+	internal sealed class SkipScanningOrderItemMarkingCode : IEditActionBase
+	{
+		public IOrderStub Order { get; set; }
+
+		public IOrderProductItemStub OrderItem { get; set; }
+
+		string IEditActionBase.Description => GetType().Name;
+
+		IEnumerable<Guid> IEditActionBase.GetLockableEntitiesIds()
+		{
+			if (Order is IEntity existingEntityOrder)
+				yield return existingEntityOrder.Id;
+		}
+
+		IEnumerable<Permission> IEditActionBase.GetRequiredPermissions() => Array.Empty<Permission>();
+
+		void IEditActionBase.PreCheckArguments(SessionContext context)
+		{
+			if (Order == null)
+				throw new ArgumentNullException("SkipScanningOrderItemMarkingCode.Order");
+			if (OrderItem == null)
+				throw new ArgumentNullException("SkipScanningOrderItemMarkingCode.OrderItem");
+		}
+
+		private static void Apply(IBaseOrderBuilder order, IProductOrderItemBuilder orderItem, SessionContext context)
+		{
+			// The stored mark is cleared before the skip flag is set.
+			orderItem.SetMark(null);
+			orderItem.IsCommodityMarkScanningSkipped = true;
+		}
+
+		private void CheckArguments(IBaseOrderBuilder order, IProductOrderItemBuilder orderItem, SessionContext context)
+		{
+			EditSessionWriter.CheckOrderAccessPermissions(order, context.User);
+			var outerEconomicActivityNomenclatureCode = orderItem.Dish.OuterEconomicActivityNomenclatureCode;
+			if (outerEconomicActivityNomenclatureCode == null || !outerEconomicActivityNomenclatureCode.AllowSkipMarkScan)
+				throw new ConstraintViolationException("Product “{0}” ({1}) doesn't allow to skip mark scanning.", orderItem.Dish.Name, orderItem.Dish.Id);
+		}
+
+		void IEditActionBase.WriteChanges(SessionContext context, IDictionary<int, object> createdEntities, IDictionary<int, IActionResult> actionNumbersToCreatedApiEntities, int i)
+		{
+			var order = EditSessionWriter.GetOrder(createdEntities, context.CachedEntities, Order);
+			var orderItem = EditSessionWriter.GetOrderProductItem(createdEntities, OrderItem, () => EditSessionWriter.ConvertOrderProductItem(OrderItem, order));
+			CheckArguments(order, orderItem, context);
+			Apply(order, orderItem, context);
+			context.CachedEntities.AddChangedOrder(order);
+		}
+
+		void IEditActionBase.CheckEntityStubs(int sessionNumber, int actionIndex)
+		{
+			if (Order is INewEntityStub)
+				EditSessionWriter.CheckNewEntityStub((NewEntityStub)Order, sessionNumber, actionIndex);
+			else
+				EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>((IEntity)Order);
+			if (OrderItem is INewEntityStub)
+				EditSessionWriter.CheckNewEntityStub((NewEntityStub)OrderItem, sessionNumber, actionIndex);
+		}
+
+		public override string ToString()
+		{
+			return GetType().Name + ": Order=\"" + ((Order as IEntity)?.Id.ToString() ?? Order?.ToString() ?? "null") + "\", OrderItem=\"" + ((OrderItem as IEntity)?.Id.ToString() ?? OrderItem?.ToString() ?? "null") + "\"";
+		}
+	}
 }

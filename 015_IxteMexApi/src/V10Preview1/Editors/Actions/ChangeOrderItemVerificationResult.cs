@@ -84,7 +84,7 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions {
             EditSessionWriter.CheckOrderAccessPermissions(order, context.User);
             // The code must exist on the item before anything else is checked about it, so an
             // unknown id fails here rather than inside the verification check.
-            EditSessionWriter.CheckIdentifierCodesExist(orderItem, identifierCodeId);
+            EditSessionWriter.CheckIdentifierCodesExist(orderItem, new[] { identifierCodeId });
 
             // A null result skips the requires-verification check, so a result can be cleared on a
             // code that no longer requires verification.

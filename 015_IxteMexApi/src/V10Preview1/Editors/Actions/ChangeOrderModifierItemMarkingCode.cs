@@ -33,7 +33,7 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions
             // A null or empty code clears the mark; any other string is parsed as a barcode, so a
             // code that fails to parse makes the action throw before the skip flag is reset.
             modifierItem.SetMark(!string.IsNullOrEmpty(markingCode)
-                ? new CommodityMarkInfo(BarcodeHelper.Parse(markingCode))
+                ? new CommodityMarkInfo(BarcodeHelper.Parse(markingCode), null, null)
                 : null);
             // After the mark is set or cleared, the modifier is no longer treated as having its
             // mark scanning skipped.

@@ -33,6 +33,15 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions
 
 			ServiceFactory.Instance.Orders.ChangeWaiter(order, waiter, false);
 		}
+		private void CheckArguments(IBaseOrderBuilder order, IUser waiter, SessionContext context)
+		{
+			EditSessionWriter.CheckCashier(context.User);
+			EditSessionWriter.CheckOrderWaiterForChanging(waiter);
+			EditSessionWriter.CheckOrderStatusIsNotClosedOrDeleted(order.Status);
+			EditSessionWriter.CheckOrderIsNotDelivery(order);
+			EditSessionWriter.CheckOrderAccessPermissions(order, context.User);
+			EditSessionWriter.CheckUserIsNotDeleted(waiter);
+		}
 		/// <summary>
 		/// The <see cref="IOrder"/> to change.
 		/// </summary>

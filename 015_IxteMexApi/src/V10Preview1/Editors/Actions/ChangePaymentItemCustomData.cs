@@ -65,7 +65,7 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions
 		{
 			// Only items still in Added status may be edited; any later status is rejected before
 			// the custom data is touched.
-			if (paymentItem.Status != PaymentItemStatus.Added)
+			if (paymentItem.Status != PaymentItemStatus.New)
 				throw new ConstraintViolationException("Cannot edit payment item in status {0}.", paymentItem.Status);
 
 			if (paymentItem.IsProcessedExternally)

@@ -85,7 +85,7 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions
         {
             // The client category is converted to its applied form before it is assigned to the
             // order.
-            var appliedPriceCategory = ServiceFactory.Instance.DataFactory.GetAppliedPriceCategory(priceCategory);
+            var appliedPriceCategory = ServiceFactory.Instance.DataFactory.GetAppliedPriceCategory(priceCategory, (Brarovo.CashServer.Services.Data.IDiscountCardInfo)null, (Brarovo.CashServer.Services.Data.CardParsers.AuthCard)null, (Guid?)null);
             ServiceFactory.Instance.Orders.AssignPriceCategory(order, appliedPriceCategory);
         }
 

@@ -104,7 +104,7 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions
             EditSessionWriter.CheckReserveEditPermission(context.User);
             // Accepted statuses are New and RegistrationForbidden; any other status makes the
             // change fail before anything is assigned.
-            EditSessionWriter.CheckReserveStatusIs(reserve.Status, ReserveStatus.New, ReserveStatus.RegistrationForbidden);
+            EditSessionWriter.CheckReserveStatusIs(reserve.Status, ReserveStatus.New);
         }
 
         void IEditActionBase.WriteChanges(SessionContext context, IDictionary<int, object> createdEntities, IDictionary<int, IActionResult> actionNumbersToCreatedApiEntities, int i)

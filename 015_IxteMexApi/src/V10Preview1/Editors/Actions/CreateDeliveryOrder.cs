@@ -67,10 +67,10 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions {
 		/// </summary>
 		internal static void Check(Int32? number, DateTime creationTime, String phone, AddressDto address, TimeSpan? duration, String zone, Boolean fixedRestrictions, DateTime? expectedDeliverTime, Boolean hasFixedBraratroCardDiscounts, String phoneExtension, IOrderType type, Brarovo.CashServer.Services.EntityBuilders.Common.ICustomerBuilder client, IUser deliveryOperator, SessionContext context) {
 			// Courier service needs an address, and self-service must have none.
-			if (address == null && type.OrderServiceType == OrderServiceTypes.CourierService) {
+			if (address == null && type.OrderServiceType == OrderServiceTypes.DeliveryByCourier) {
 				throw new ConstraintViolationException("Cannot create courier-service delivery without address.");
 			}
-			if (address != null && type.OrderServiceType == OrderServiceTypes.SelfService) {
+			if (address != null && type.OrderServiceType == OrderServiceTypes.DeliveryPickup) {
 				throw new ConstraintViolationException("Cannot create self-service delivery with address.");
 			}
 			if (address != null) {

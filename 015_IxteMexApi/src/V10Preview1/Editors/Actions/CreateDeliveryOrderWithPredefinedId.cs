@@ -10,7 +10,7 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions
 			// Starts from the default duration for this order type; GetDefaultDeliveryDuration is
 			// told whether the type's service type is DELIVERY, so other types may get a different
 			// default.
-			System.TimeSpan deliveryDuration = EditSessionWriter.GetDefaultDeliveryDuration((type.OrderServiceType == Brarovo.CashServer.Services.Data.OrderServiceTypes.DELIVERY));
+			System.TimeSpan deliveryDuration = EditSessionWriter.GetDefaultDeliveryDuration((type.OrderServiceType == Brarovo.CashServer.Services.Data.OrderServiceTypes.DeliveryByCourier));
 			long durationMinutes;
 			{
 				long defaultMinutes = (long)(deliveryDuration.TotalMinutes);
@@ -50,7 +50,7 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions
 
 			createdDeliveryBuilder.Delivery.Phone = phone;
 			createdDeliveryBuilder.Delivery.PhoneExtension = phoneExtension;
-			createdDeliveryBuilder.Delivery.Address = ((address == null) ? ((Brarovo.CashServer.Services.Data.IAddressInfo)null) : EditSessionWriter.ConvertAddress(address));
+			createdDeliveryBuilder.Delivery.Address = ((address == null) ? (null) : EditSessionWriter.ConvertAddress(address));
 			createdDeliveryBuilder.Delivery.Zone = zone;
 			// IsAsap is true exactly when no expected delivery time was supplied. It must match
 			// the branch used on line 29.

@@ -31,9 +31,9 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions
         private static LockedActionResult<IBaseOrderBuilder> Apply(bool? isFastFoodOrder, bool hasFixedBraratroCardDiscounts, IReadOnlyCollection<Brarovo.CashServer.Services.Data.ITable> tables, Brarovo.CashServer.Services.Data.IUser waiter, SessionContext context)
         {
             // Maps the three-state flag onto a routine: null passes no routine, true gives
-            // FAST_FOOD, false gives TABLE_SERVICE.
-            var settingToRoutineMapping = isFastFoodOrder == null ? null : isFastFoodOrder.Value ? (CashServerRoutine?)CashServerRoutine.FAST_FOOD : CashServerRoutine.TABLE_SERVICE;
-            LockInfo.ILockHolder<IBaseOrderBuilder> order;
+            // FastFood, false gives TableService.
+            var settingToRoutineMapping = isFastFoodOrder == null ? null : isFastFoodOrder.Value ? (CashServerRoutine?)CashServerRoutine.FastFood : CashServerRoutine.TableService;
+            Brarovo.CashServer.Services.Data.LockInfo.ILockHolder<IBaseOrderBuilder> order;
             // With no tables the order is created without a table list, and its default order type
             // is looked up without a table.
             if (!tables.IsNullOrEmpty())
@@ -66,17 +66,17 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions
             // made the order.
             order.Target.BraratroCard51Info.HasFixedDiscounts = hasFixedBraratroCardDiscounts;
             
-            return ActionResult.FromLockedEntity(order, (p, e) => p.CreateFrom(e));
+            return ActionResult.FromLockedEntity<IBaseOrderBuilder, Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity>(order, (p, e) => p.CreateFrom(e));
         }
         
         internal static LockedActionResult<IBaseOrderBuilder> Apply(TablesList tables, SessionContext context)
         {
-            LockInfo.ILockHolder<IBaseOrderBuilder> order = ServiceFactory.Instance.Orders.GetNewOrder(context.User, tables, ServiceFactory.Instance.Orders.TryGetDefaultOrderType(tables.First));
+            Brarovo.CashServer.Services.Data.LockInfo.ILockHolder<IBaseOrderBuilder> order = ServiceFactory.Instance.Orders.GetNewOrder(context.User, tables, ServiceFactory.Instance.Orders.TryGetDefaultOrderType(tables.First));
             if (!order.IsSuccessLock)
             {
                 throw new CannotCreateEntityException();
             }
-            return ActionResult.FromLockedEntity(order, (p, e) => p.CreateFrom(e));
+            return ActionResult.FromLockedEntity<IBaseOrderBuilder, Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity>(order, (p, e) => p.CreateFrom(e));
         }
 
         public bool? IsFastFoodOrder { get; set; }
@@ -103,6 +103,13 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions
         {
             PreCheckArguments(IsFastFoodOrder, HasFixedBraratroCardDiscounts, Tables, Waiter);
         }
+        private void CheckArguments(bool? isFastFoodOrder, bool hasFixedBraratroCardDiscounts, IReadOnlyCollection<Brarovo.CashServer.Services.Data.ITable> tables, Brarovo.CashServer.Services.Data.IUser waiter, SessionContext context)
+        {
+            if (!tables.IsNullOrEmpty())
+                EditSessionWriter.CheckTablesAreNotDeleted(tables, nameof(CreateOrder));
+            if (waiter != null)
+                EditSessionWriter.CheckUserIsNotDeleted(waiter);
+        }
         
         /// <summary>
         /// Empty or null tables are allowed here and mean an order with no tables. Nonempty lists
@@ -127,9 +134,9 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions
             }
             // A table-service order is refused while the server runs in fast-food mode. A null
             // flag or true is always allowed here.
-            if (isFastFoodOrder.HasValue && !isFastFoodOrder.Value && ServiceFactory.Instance.Config.Routine == CashServerRoutine.FAST_FOOD)
+            if (isFastFoodOrder.HasValue && !isFastFoodOrder.Value && ServiceFactory.Instance.Config.Routine == CashServerRoutine.FastFood)
             {
-                var expectedApiModeString = CashServerRoutine.FAST_FOOD;
+                var expectedApiModeString = CashServerRoutine.FastFood;
                 var exceptionText = $"Cannot create TableService order in “{expectedApiModeString}” terminals group service mode.";
                 throw new ArgumentException(exceptionText, nameof(isFastFoodOrder)); 
             }

@@ -29,7 +29,7 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions
         /// </summary>
         private static LockedActionResult<IReserveBuilder> Apply(DateTime estimatedStartTime, Guid externalId, string activityType, ICustomerBuilder client, IReadOnlyCollection<Brarovo.CashServer.Services.Data.ITable> tables, SessionContext context)
         {
-            LockInfo.ILockHolder<IReserveBuilder> lockedReserve = ServiceFactory.Instance.Reserves.CreateReserve(client, estimatedStartTime);
+            Brarovo.CashServer.Services.Data.LockInfo.ILockHolder<IReserveBuilder> lockedReserve = ServiceFactory.Instance.Reserves.CreateReserve(client, estimatedStartTime);
             if (!lockedReserve.IsSuccessLock)
             {
                 throw new CannotCreateEntityException();
@@ -45,7 +45,7 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions
             EditSessionWriter.UpdateReserveModificationInfo(reserve, context.User, timestamp);
             // The lock is rewrapped around the filled-in builder so that the result refers to the
             // same locked entity.
-            return ActionResult.FromLockedEntity(lockedReserve.WrapWith(reserve), (p, e) => p.CreateFrom(e));
+            return ActionResult.FromLockedEntity<Brarovo.CashServer.Services.EntityBuilders.Reserves.IReserveBuilder, Brarovo.CashServer.Services.Data.IReserveEntity>(lockedReserve.WrapWith(reserve), (p, e) => p.CreateFrom(e));
         }
 
         public DateTime EstimatedStartTime { get; set; }

@@ -101,7 +101,7 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions
             PrintManager.Instance.PrintProductsDeletedServiceCheque(order, deletedComboItems, deletionReason, ServiceFactory.Instance.Orders.CreatePrinterCounter(order));
             ServiceFactory.Instance.Orders.DeletePrintedRootItems(order, deletedComboItems, deletionMethod,
                 context.User, context.AuthData, deletionMethod.RemovalType.Name, decimal.Zero, null,
-                comment: deletionMethod.Comment);
+                deletionMethod.Comment, LockedObjectsTokenExtensions.Empty);
             
             // Confirmed result sums are recalculated only when the bill was cancelled without
             // confirmation. Otherwise they are left as they were.
@@ -197,9 +197,9 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions
                     combo.Name, combo.Id, OrderItemStatus.Added);
             }
 
-            if (comboItems.Any(i => (int) i.CalculateItemState(order.Status) >= (int) OrderProductState.KITCHEN_PRINTED))
+            if (comboItems.Any(i => (int) i.CalculateItemState(order.Status) >= (int) OrderProductState.PrintedNotCooking))
             {
-                throw new ConstraintViolationException("Can`t decrease amount for combo items with status {0} or higher.", OrderProductState.KITCHEN_PRINTED);
+                throw new ConstraintViolationException("Can`t decrease amount for combo items with status {0} or higher.", OrderProductState.PrintedNotCooking);
             }
             // This runs last, after all combo-specific checks have passed.
             EditSessionWriter.CheckBillCancelledWithoutConfirmationAndResultSums(order, context.User);

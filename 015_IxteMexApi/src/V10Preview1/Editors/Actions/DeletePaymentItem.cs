@@ -43,7 +43,7 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions
       if (Order == null)
         throw new ArgumentNullException($"{nameof(DeletePaymentItem)}.{nameof(Order)}");
       // Requires the BasicEdits license bit; any other allowed operations do not permit this step.
-      if ((context.AllowedOperations & AllowedOperation.BasicEdits) == 0)
+      if ((context.AllowedOperations & IxteMex.Api.Licensing.LicensableOperations.PaymentCreating) == 0)
       {
         throw new LicenseRestrictionException($"Method “{nameof(DeletePaymentItem)}” isn't licensed.");
       }
@@ -65,7 +65,7 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions
     {
       // Only active payments can be removed; external payments and prepayments are refused even
       // when active.
-      if (paymentItem.Status != PaymentItemStatus.Active)
+      if (paymentItem.Status != PaymentItemStatus.Processed)
         throw new ConstraintViolationException("Cannot delete payment item in status {0}", paymentItem.Status);
       if (paymentItem.IsExternal)
         throw new ConstraintViolationException("Cannot delete external payment item");

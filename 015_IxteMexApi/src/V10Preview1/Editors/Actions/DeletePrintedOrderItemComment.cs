@@ -24,7 +24,7 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions
             // The comment is replaced with a new comment builder made from the current text with
             // the flag set, not cleared to null, so a later action in this session sees Deleted
             // and fails the already-deleted check.
-            ITransactionalCommentBuilder itemComment = ServiceFactory.Instance.Orders.GetNewProductOrderItemComment(cookingItem.Comment.Comment, true);
+            var itemComment = ServiceFactory.Instance.Orders.GetNewProductOrderItemComment(cookingItem.Comment.Comment, true);
             cookingItem.Comment = itemComment;
         }
 
@@ -82,7 +82,7 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions
 
             // Any one of the listed permissions is enough; there is only one here.
             EditSessionWriter.CheckPermission(
-                context.User, PermissionsCheckMode.Any, "delete comment of printed item", Permission.CAN_CHANGE_COMMENT_PRINTED);
+                context.User, Brarovo.CashServer.Services.PermissionsCheckMode.Any, "delete comment of printed item", Permission.CAN_CHANGE_COMMENT_PRINTED);
             EditSessionWriter.CheckOrderAccessPermissions(order, context.User);
         }
 

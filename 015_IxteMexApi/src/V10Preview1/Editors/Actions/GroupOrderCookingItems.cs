@@ -79,8 +79,8 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions
         {
             // The FoodCourt routine is rejected. The message names Flowcourt as the mode that
             // supports grouping.
-            if (ServiceFactory.Instance.Config.Routine == CashServerRoutine.FoodCourt) {
-                throw new ConstraintViolationException("Combining order item products into groups supported only in “{0}” terminals group service mode.", CashServerRoutine.Flowcourt);
+            if (ServiceFactory.Instance.Config.Routine == CashServerRoutine.POSTerminal) {
+                throw new ConstraintViolationException("Combining order item products into groups supported only in “{0}” terminals group service mode.", CashServerRoutine.FrontPOS);
             }
             if (order.TabName != null) {
                 throw new ConstraintViolationException("Combining order item products into groups isn't supported for order marked as a tab.");

@@ -184,7 +184,7 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions
             // waiters.
             if (!sourceOrder.Waiter.Equals(destinationOrder.Waiter))
                 EditSessionWriter.CheckPermission(context.User, "move items to another waiter's order", Permission.CAN_CHANGE_ORDER_WAITER);
-            EditSessionWriter.CheckProductCourseAndOrderTypeCompatibility(orderItem.GetCourse(), orderItem.GetName(), destinationOrder);
+            EditSessionWriter.CheckProductCourseAndOrderTypeCompatibility((IxteMexApiV10Preview1::IxteMex.Api.Data.Orders.OrderItemCourse)orderItem.GetCourse(), orderItem.GetName(), destinationOrder);
         }
 
         /// <summary>

@@ -46,7 +46,7 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions
 		{
 			// Only processed reserves can be reopened; any other status is rejected and named in
 			// the message.
-			if (reserve.Status != ReserveStatus.Processed)
+			if (reserve.Status != ReserveStatus.Eating)
 				throw new ConstraintViolationException("Cannot reopen reserve with “{0}” status.", reserve.Status);
 			// Banquets are refused even when processed.
 			if (reserve.IsBanquet)
@@ -58,7 +58,7 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions
 		{
 			// The modification info is refreshed after the status change so it records the user
 			// who reopened it.
-			reserve.Status = ReserveStatus.NeedsConfirmation;
+			reserve.Status = ReserveStatus.New;
 			EditSessionWriter.UpdateReserveModificationInfo(reserve, context.User);
 		}
 

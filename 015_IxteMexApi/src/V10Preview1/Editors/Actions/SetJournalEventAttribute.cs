@@ -72,6 +72,10 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions
 			Apply(attributeName, value, journalEvent, context);
 		}
 
+		void IEditActionBase.CheckEntityStubs(int sessionNumber, int actionIndex)
+		{
+			EditSessionWriter.CheckNewEntityStub((NewEntityStub)JournalEvent, sessionNumber, actionIndex);
+		}
 		private static void Apply(string attributeName, string value,
 			IUserEventBuilder journalEvent,
 			SessionContext context)

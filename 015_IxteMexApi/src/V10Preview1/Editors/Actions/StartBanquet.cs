@@ -135,7 +135,7 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions
 			order.Waiter = waiter;
 			// Items added to the order after this call do not pick up the waiter from this step.
 			order.Items.ForEach(item => item.Waiter = waiter);
-			reserve.Status = Brarovo.CashServer.Services.Data.ReserveStatus.Started;
+			reserve.Status = Brarovo.CashServer.Services.Data.ReserveStatus.Eating;
 			reserve.GuestComing = now;
 			EditSessionWriter.UpdateReserveModificationInfo(reserve, context.User, now);
 			context.CachedEntities.AddChangedOrder(order);
