@@ -7,7 +7,8 @@ namespace Brarovo.Tests.Api
 {
     /// <summary>
     /// V10Preview1's server enum converters (internal, reached through their types): the order
-    /// type keeps only its delivery and room service flags, and a prebill shows as a bill.
+    /// type keeps only its delivery and room service flags, a prebill shows as a bill, ride and cooking
+    /// statuses map as the preview names them.
     /// </summary>
     public class V10Preview1ServerEnumConvertersTests
     {
@@ -28,6 +29,20 @@ namespace Brarovo.Tests.Api
         public void PrebillShowsAsBill()
         {
             Assert.Equal("Bill", Convert("OrderStatusExtensions", "ToApiOrderStatus", OrderStatus.Prebill).ToString());
+        }
+
+        [Fact]
+        public void RideStatusMapsToTheSameNamedApiStatusAndBack()
+        {
+            var api = Convert("RideStatusExtensions", "ToApiRideStatus", Brarovo.CashServer.Services.Data.Deliveries.RideStatus.OutsideDeliveryOnWay);
+            Assert.Equal("OutsideDeliveryOnWay", api.ToString());
+            Assert.Equal(Brarovo.CashServer.Services.Data.Deliveries.RideStatus.OutsideDeliveryOnWay, Convert("RideStatusExtensions", "ToCashServerRideStatus", api));
+        }
+
+        [Fact]
+        public void PausedCookingShowsAsInterrupted()
+        {
+            Assert.Equal("Interrupted", Convert("CookingScenarioExtensions", "ToApi", Brarovo.CashServer.Services.KitchenProductCookingStatus.Paused).ToString());
         }
     }
 }
