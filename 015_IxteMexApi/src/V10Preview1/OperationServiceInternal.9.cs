@@ -244,7 +244,7 @@ namespace IxteMex.Api.V10Preview1
 
 		private IDisposable RegisterExternalOperation(string serviceName, string operationName, Func<(byte[] Request, string Issuer, int PluginModuleId, Guid TerminalId), byte[]> operation) => Common.ServiceProviderFactory.ExternalOperations.Register(plugin.ModuleId, serviceName, operationName, operation, plugin.Name);
 
-		private byte[] CallExternalOperation(int pluginModuleId, string serviceName, string operationName, byte[] request, ITerminal terminal) => Common.ServiceProviderFactory.ExternalOperations.Call(pluginModuleId, serviceName, operationName, terminal, request, plugin.Name, plugin.ModuleId, Services.LocalDevices.LocalTerminal.Id, (pid, name) => new UnavailableExternalOperationException(pid, name));
+		private byte[] CallExternalOperation(int pluginModuleId, string serviceName, string operationName, byte[] request, ITerminal terminal) => Common.ServiceProviderFactory.ExternalOperations.Call(pluginModuleId, serviceName, operationName, terminal, request, plugin.Name, plugin.ModuleId, Services.LocalDevices.LocalTerminal.Id, (pid, name) => new IxteMexApiV10Preview1::IxteMex.Api.Exceptions.ExtensionPointRemotingException(pid, name));
 
 		private IReadOnlyList<(int PluginModuleId, string Service, string Operation)> GetExternalOperations() => Common.ServiceProviderFactory.ExternalOperations.GetOperationNames();
 

@@ -411,7 +411,7 @@ namespace IxteMex.Api.V10Preview1
             CheckCashregisterOperationPermission(user);
             var task = new OpenSessionTask(
                 cashRegister.Id, user) { OperationKind = 10 };
-            var result = ServiceFactory.Instance.CashRegister.OpenSession(cashRegister, task, user);
+            var result = ServiceFactory.Instance.CashRegister.OpenSession(cashRegister, Brarovo.CashServer.Services.Data.FrontAgentMessages.AgentMessagesExtension.ConvertFromDTO<Brarovo.CashServer.Services.Data.AgentTasks.OpenSessionTask>(task), user);
             // A null result is treated as a device failure and turned into
             // ExternalOperationFailedException.
             if (result == null)
@@ -446,7 +446,7 @@ namespace IxteMex.Api.V10Preview1
                 var report = Services.Reports.GetAndExecuteXReport(true, cashRegister)
                     .GetMarkup();
                 var task = new Brarovo.CashServer.Services.Data.FrontAgentMessages.ZReportTask(cashRegister.Id, printCashRegisterTape, user) { OperationKind = 7 };
-                var result = Services.CashRegister.DoZReport(cashRegister, task, report, user, 0.0m,
+                var result = Services.CashRegister.DoZReport(cashRegister, Brarovo.CashServer.Services.Data.FrontAgentMessages.AgentMessagesExtension.ConvertFromDTO<Brarovo.CashServer.Services.Data.AgentTasks.ZReportTask>(task), report, user, 0.0m,
                     PluginCallerDeterminator.Instance, false, null);
                 if (result == null)
                 {

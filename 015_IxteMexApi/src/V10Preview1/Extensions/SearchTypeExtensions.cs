@@ -26,5 +26,10 @@ namespace IxteMex.Api.V10Preview1.Extensions
 					return SearchMode.Equals;
 			}
 		}
+
+		// The search field flags are the low bits of the cash server's, so each maps bit for bit (as V10's SearchFieldsExtensions).
+		public static SearchCustomerFields FromApi(this IxteMexApiV10Preview1::IxteMex.Api.Data.Search.ClientFields fields) => (SearchCustomerFields)(int)fields;
+
+		public static SearchStreetFields FromApi(this IxteMexApiV10Preview1::IxteMex.Api.Data.Search.StreetFields fields) => (SearchStreetFields)(int)fields;
 	}
 }
