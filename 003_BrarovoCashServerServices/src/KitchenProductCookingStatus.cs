@@ -58,6 +58,10 @@ namespace Brarovo.CashServer.Services
         // The states that API V9's kitchen status list names and no member above stands for.
         Confirmed = 47,
         InProgress = 48,
-        Returned = 49
+        Returned = 49,
+        // The states that API V10Preview1 names (its cooking status converter, OperationServiceInternal.13) and no member above stands for.
+        ReadyAndCalled = 50,
+        NoDelivered = 51,
+        Printing = 52
     }
 }

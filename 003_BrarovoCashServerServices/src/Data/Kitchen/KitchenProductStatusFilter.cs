@@ -40,6 +40,8 @@ namespace Brarovo.CashServer.Services.Data.Kitchen
 		Confirmed = 1 << 20,
 		InProgress = 1 << 21,
 		Returned = 1 << 22,
+		// The stages API V10Preview1 names (OperationServiceInternal.13) and no member above stands for (Printed as V7's).
+		Printing = 1 << 23,
 		/// <summary>Every stage the filter editor lists (the editor's "all selected"); a combination of our choosing.</summary>
 		AllStates = ReadyForCooking | CookingStarted | Completed | ReadyForServing | ReadyToCourse | Served
 	}
