@@ -23,10 +23,6 @@ namespace Brarovo.Framework.Aspects
 {
 }
 
-namespace Brarovo.Framework.Aspects.Attributes
-{
-}
-
 namespace Brarovo.Framework.Async
 {
 }

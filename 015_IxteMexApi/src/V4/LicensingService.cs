@@ -9,7 +9,7 @@ using IxteMex.Api.Extensions;
 
 namespace IxteMex.Api.V4
 {
-    internal sealed class LicensingService : MarshalByRefObject, ILicensingService
+    internal sealed class LicensingService : MarshalByRefObject, IxteMexApiV4::IxteMex.Api.V4.ILicensingService
     {
         public override object InitializeLifetimeService()
         {

@@ -12,9 +12,7 @@ using Brarovo.CashServer.Services.Data.LockInfo;
 using Brarovo.CashServer.Services.Data.Orders;
 using Brarovo.CashServer.Services.Data.Payments;
 using Brarovo.CashServer.Services.Data.PreliminaryOrders;
-using Brarovo.CashServer.Services.Data.Statistics;
 using Brarovo.CashServer.Services.Data.Survey;
-using Brarovo.CashServer.Services.Data.Schedule;
 using Brarovo.CashServer.Services.Data.CardParsers;
 using Brarovo.CashServer.Services.Exceptions;
 using Brarovo.CashServer.Services.Exceptions.PreliminaryOrders;
@@ -23,8 +21,6 @@ using Brarovo.CashServer.Services.EntityBuilders.Orders;
 using Brarovo.CashServer.Services.EntityBuilders.Common;
 using Brarovo.CashServer.Services.EntityBuilders.Deliveries;
 using Brarovo.CashServer.Services.EntityBuilders.Payments;
-using Brarovo.CashServer.Services.EntityBuilders.Survey;
-using Brarovo.CashServer.Services.EntityBuilders.PreliminaryOrders;
 
 using Brarovo.CashServer.Services.Extensions;
 using Brarovo.Data;
@@ -33,31 +29,20 @@ using Brarovo.Framework.Data.Synchronization;
 using IxteMexApiV4::IxteMex.Api.V4.Data.Assortment;
 using IxteMexApiV4::IxteMex.Api.V4.Data.Common;
 using IxteMexApiV4::IxteMex.Api.V4.Data.DataTransferObjects;
-using IxteMex.Api.V4.Data.Migration;
 using IxteMex.Api.V4.Data.Orders;
 using IxteMexApiV4::IxteMex.Api.V4.Data.Orders;
 using IxteMex.Api.V4.Data.Payments;
 using IxteMexApiV4::IxteMex.Api.V4.Data.Payments;
-using IxteMex.Api.V4.Data.Schedule;
-using IxteMex.Api.V4.Data.Statistics;
 using IxteMexApiV4::IxteMex.Api.V4.Exceptions;
 using IxteMex.Api.V4.Editors;
 using IxteMexApiV4::IxteMex.Api.V4.Editors;
 using IxteMex.Api.V4.Data.Security;
 using IxteMexApiV4::IxteMex.Api.V4.Data.Security;
-using IxteMex.Api.V4.Data.Cards;
-using IxteMex.Api.V4.Migration;
-using IxteMex.Api.V4.MigrationHelpers.Extensions;
-using IxteMex.Api.V4.MigrationHelpers.Extractors;
-using IxteMex.Api.V4.Data.Cards.Ext;
-using IxteMex.Api.V4.MigrationHelpers.Comparators;
-using IxteMex.Api.V4.MigrationHelpers;
 using IxteMex.Model;
 using ServiceFactory = IxteMex.Model.ServiceFactory;
 
 using Brarovo.Common;
 using Brarovo.Framework.WeakSerialization;
-using IxteMex.Api.V4.Filter;
 
 namespace IxteMex.Api.V4 {
     internal sealed partial class OperationService : MarshalByRefObject, IOperationService, IDisposable {

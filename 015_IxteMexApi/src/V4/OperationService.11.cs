@@ -20,6 +20,7 @@ using IxteMexApiV4::IxteMex.Api.V4.Editors;
 using IxteMexApiV4::IxteMex.Api.V4.Exceptions;
 using Brarovo.Framework;
 using Brarovo.Framework.Common;
+using JetBrains.Annotations;
 using ICardDiscountItem = Brarovo.CashServer.Services.Data.Discounts.ICardDiscountItem;
 using ISimpleDiscountItem = Brarovo.CashServer.Services.Data.Discounts.ISimpleDiscountItem;
 

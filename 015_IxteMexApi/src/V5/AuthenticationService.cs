@@ -9,6 +9,7 @@ using Brarovo.CashServer.Services.Data;
 using IxteMex.Api.V5.Data.Security;
 using IxteMexApiV5::IxteMex.Api.V5.Data.Security;
 using IxteMexApiV5::IxteMex.Api.V5.Exceptions;
+using IUser = IxteMexApiV5::IxteMex.Api.V5.Data.Security.IUser;
 
 namespace IxteMex.Api.V5
 {

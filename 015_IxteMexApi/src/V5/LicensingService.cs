@@ -7,7 +7,7 @@ using IxteMex.Api.Extensions;
 
 namespace IxteMex.Api.V5
 {
-    internal sealed class LicensingService : MarshalByRefObject, ILicensingService
+    internal sealed class LicensingService : MarshalByRefObject, IxteMexApiV5::IxteMex.Api.V5.ILicensingService
     {
         /// <summary>
         /// A null lifetime keeps this remoted object alive for as long as the process runs.

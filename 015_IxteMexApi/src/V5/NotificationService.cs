@@ -18,7 +18,11 @@ using ITable = IxteMexApiV5::IxteMex.Api.V5.Data.Organization.Sections.ITable;
 
 namespace IxteMex.Api.V5
 {
-    internal sealed class NotificationService : MarshalByRefObject, INotificationService
+    using IOperationService = IxteMexApiV5::IxteMex.Api.V5.IOperationService;
+    using IReceiptPrinter = IxteMexApiV5::IxteMex.Api.V5.IReceiptPrinter;
+    using VoidValue = IxteMexApiV5::IxteMex.Api.V5.RemotingHelpers.VoidValue;
+
+    internal sealed class NotificationService : MarshalByRefObject, IxteMexApiV5::IxteMex.Api.V5.INotificationService
     {
         private static readonly log4net.ILog Log = Framework.Common.LogFactory.Instance.GetLogger(typeof (NotificationService));
         private readonly string pluginName;

@@ -20,6 +20,7 @@ using IxteMexApiV5::IxteMex.Api.V5.Data.Orders;
 using IxteMexApiV5::IxteMex.Api.V5.Data.Screens;
 using IxteMexApiV5::IxteMex.Api.V5.RemotingHelpers;
 using IxteMexApiV5::IxteMex.Api.V5.UI;
+using BillCheque = IxteMexApiV5::IxteMex.Api.V5.Data.Cheques.BillCheque;
 
 namespace IxteMex.Api.V5
 {

@@ -1,5 +1,6 @@
 extern alias IxteMexApiV5;
 using IxteMexApiV5::IxteMex.Api.V5;
+using IDeliveryOrder = IxteMexApiV5::IxteMex.Api.V5.Data.Orders.IDeliveryOrder;
 namespace IxteMex.Api.V5
 {
     using System;

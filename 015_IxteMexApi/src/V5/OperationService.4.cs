@@ -23,6 +23,10 @@ using IxteMex.Api.V5.Data.Security;
 using IxteMexApiV5::IxteMex.Api.V5.Data.Security;
 using IxteMexApiV5::IxteMex.Api.V5.Exceptions;
 using Brarovo.Framework.Common;
+using IReserve = IxteMexApiV5::IxteMex.Api.V5.Data.Brd.IReserve;
+using IPaymentType = IxteMexApiV5::IxteMex.Api.V5.Data.Payments.IPaymentType;
+using IProduct = IxteMexApiV5::IxteMex.Api.V5.Data.Assortment.IProduct;
+using IDiscountCard = IxteMexApiV5::IxteMex.Api.V5.Data.Orders.IDiscountCard;
 
 namespace IxteMex.Api.V5
 {

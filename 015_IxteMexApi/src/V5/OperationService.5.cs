@@ -16,10 +16,8 @@ using Brarovo.CashServer.Data.Entities.CashServerEntities;
 using Brarovo.CashServer.Services;
 using Brarovo.CashServer.Services.Data;
 using Brarovo.CashServer.Services.Data.Deliveries;
-using Brarovo.CashServer.Services.Data.IncomingOrders;
 using Brarovo.CashServer.Services.Data.LockInfo;
 using Brarovo.CashServer.Services.Data.Orders;
-using Brarovo.CashServer.Services.Data.PrintHeaders;
 using Brarovo.CashServer.Services.Data.Tables;
 using Brarovo.CashServer.Services.EntityBuilders.Deliveries;
 using Brarovo.CashServer.Services.EntityBuilders.Discounts;
@@ -27,7 +25,6 @@ using Brarovo.CashServer.Services.EntityBuilders.Orders;
 using Brarovo.CashServer.Services.Exceptions;
 using Brarovo.CashServer.Services.Extensions;
 using Brarovo.CashServer.Services.Helpers;
-using Brarovo.CashServer.Services.ServiceResult;
 using Brarovo.Data;
 using Brarovo.Framework.Attributes;
 using Brarovo.Framework.Common;
@@ -64,6 +61,8 @@ using IPointOfSale = Brarovo.CashServer.Services.Data.IPointOfSale;
 using IDeliveryCancelCause = Brarovo.CashServer.Services.Data.IDeliveryCancelCause;
 using OrderStatus = Brarovo.CashServer.Services.Data.OrderStatus;
 using DeliveryStatus = Brarovo.CashServer.Services.Data.DeliveryStatus;
+using IDeliverySettings = Brarovo.CashServer.Services.Data.IDeliverySettings;
+using IDeliveryTerminalWorkload = Brarovo.CashServer.Services.Data.IDeliveryTerminalWorkload;
 
 namespace IxteMex.Api.V5
 {

@@ -9,7 +9,6 @@ using Brarovo.CashServer.Services.Data;
 using Brarovo.CashServer.Services.Data.Orders;
 using Brarovo.CashServer.Services.EntityBuilders;
 using Brarovo.CashServer.Services.EntityBuilders.Orders;
-using Brarovo.CashServer.Services.ViewNotifications;
 using Brarovo.Data;
 using Brarovo.DataConversion;
 using Brarovo.Framework.Common;

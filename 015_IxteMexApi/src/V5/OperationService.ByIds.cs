@@ -26,6 +26,7 @@ using IxteMex.Api.V5.Data.Security;
 using IxteMexApiV5::IxteMex.Api.V5.Data.Security;
 using IxteMexApiV5::IxteMex.Api.V5.Exceptions;
 using CashServerData = Brarovo.CashServer.Services.Data;
+using IDeliveryOrder = IxteMexApiV5::IxteMex.Api.V5.Data.Orders.IDeliveryOrder;
 
 namespace IxteMex.Api.V5 {
     partial class OperationService {

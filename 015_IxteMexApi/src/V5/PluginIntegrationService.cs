@@ -24,7 +24,7 @@ namespace IxteMex.Api.V5
     /// <summary>
     /// Сервис, который доступен из плагина на сервере.
     /// </summary>
-    public sealed class PluginIntegrationService : MarshalByRefObject, IPluginIntegrationService
+    public sealed class PluginIntegrationService : MarshalByRefObject, IxteMexApiV5::IxteMex.Api.V5.IPluginIntegrationService
     {
         /// <summary>
         /// Не даём удалённому объекту умирать

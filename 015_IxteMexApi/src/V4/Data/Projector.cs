@@ -19,6 +19,7 @@ using Brarovo.Framework.Common;
 using IxteMex.Api.Data;
 using IxteMex.Api.Extensions;
 using IxteMex.Api.V4.Extensions;
+using Assortment = IxteMexApiV4::IxteMex.Api.V4.Data.Assortment;
 
 namespace IxteMex.Api.V4.Data
 {
@@ -298,7 +299,7 @@ namespace IxteMex.Api.V4.Data
 			};
 		}
 
-		internal static IxteMexApiV4::IxteMex.Api.V4.Data.Organization.ICurrencySettings CreateFrom(Framework.Common.Currency.ICurrency source)
+		internal static IxteMexApiV4::IxteMex.Api.V4.Data.Organization.ICurrencySettings CreateFrom(Brarovo.Framework.Common.Currency.ICurrency source)
 		{
 			return CreateFrom(source, new Dictionary<Guid, Entity>());
 		}
@@ -307,7 +308,7 @@ namespace IxteMex.Api.V4.Data
 		/// Currency settings are rebuilt on every call and are not cached, even when a cache is
 		/// passed in.
 		/// </summary>
-		internal static IxteMexApiV4::IxteMex.Api.V4.Data.Organization.ICurrencySettings CreateFrom(Framework.Common.Currency.ICurrency source, IDictionary<Guid, Entity> cache)
+		internal static IxteMexApiV4::IxteMex.Api.V4.Data.Organization.ICurrencySettings CreateFrom(Brarovo.Framework.Common.Currency.ICurrency source, IDictionary<Guid, Entity> cache)
 		{
 			if (source == null)
 			{

@@ -16,7 +16,6 @@ using Brarovo.CashServer.Services.Data.Deliveries;
 using Brarovo.CashServer.Services.Data.Discounts;
 using Brarovo.CashServer.Services.Data.LockInfo;
 using Brarovo.CashServer.Services.Data.Orders;
-using Brarovo.CashServer.Services.Entities.Config;
 using Brarovo.CashServer.Services.EntityBuilders.Common;
 using Brarovo.CashServer.Services.EntityBuilders.Deliveries;
 using Brarovo.CashServer.Services.EntityBuilders.Documents;
@@ -43,7 +42,6 @@ using IxteMexApiV4::IxteMex.Api.V4.Editors.Stubs;
 using IxteMexApiV4::IxteMex.Api.V4.Exceptions;
 using IxteMex.Api.V4.Extensions;
 using IxteMex.Api.Licensing;
-using IxteMex.Common.UniversalReceiverService.ContentProvider;
 using IxteMex.Controllers.Core.Interfaces;
 using PermissionDeniedException = IxteMexApiV4::IxteMex.Api.V4.Exceptions.PermissionDeniedException;
 using Projector = IxteMex.Api.V4.Data.Projector;
@@ -59,6 +57,12 @@ using DeliveryStatus = Brarovo.CashServer.Services.Data.DeliveryStatus;
 using ReserveStatus = Brarovo.CashServer.Services.Data.ReserveStatus;
 using Address = Brarovo.CashServer.Services.Data.Address;
 using Phone = Brarovo.CashServer.Services.Data.Phone;
+using IDiscountItem = Brarovo.CashServer.Services.Data.Discounts.IDiscountItem;
+using ReserveCancelCause = Brarovo.CashServer.Services.Data.ReserveCancelCause;
+using IRemovalType = Brarovo.CashServer.Services.Data.IRemovalType;
+using OrderTypeFillRequirements = Brarovo.CashServer.Services.Data.OrderTypeFillRequirements;
+using AddressDto = IxteMexApiV4::IxteMex.Api.V4.Data.DataTransferObjects.AddressDto;
+using IStreet = IxteMexApiV4::IxteMex.Api.V4.Data.Brd.IStreet;
 
 #endregion
 

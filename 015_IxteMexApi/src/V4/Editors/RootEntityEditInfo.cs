@@ -2,7 +2,6 @@ extern alias IxteMexApiV4;
 using IxteMexApiV4::IxteMex.Api.V4;
 using IxteMexApiV4::IxteMex.Api.V4.Editors;
 using System;
-using CashServer.BusinessSettings.Support;
 using JetBrains.Annotations;
 using Brarovo.CashServer.Services;
 using Brarovo.CashServer.Services.Data;

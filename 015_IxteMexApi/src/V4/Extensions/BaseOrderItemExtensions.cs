@@ -11,7 +11,6 @@ using Brarovo.CashServer.Services.Data.Orders;
 using Brarovo.CashServer.Services.Data.PriceList;
 using Brarovo.CashServer.Services.Extensions;
 using IxteMex.Api.Extensions;
-using OrderType = Brarovo.CashServer.Services.Data.Orders.OrderType;
 
 namespace IxteMex.Api.V4.Extensions
 {

@@ -14,7 +14,6 @@ using IxteMex.Api.V4.Data.Payments;
 using IxteMexApiV4::IxteMex.Api.V4.Data.Payments;
 using IxteMex.Api.V4.Data.Orders;
 using IxteMexApiV4::IxteMex.Api.V4.Data.Orders;
-using OrderType = Brarovo.CashServer.Services.Data.Orders.OrderType;
 using IxteMex.Api.Licensing;
 using Entity = IxteMex.Api.Data.Entity;
 using IUser = Brarovo.CashServer.Services.Data.IUser;

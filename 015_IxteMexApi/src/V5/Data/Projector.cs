@@ -5,7 +5,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Brarovo.CashServer.Services;
 using Brarovo.CashServer.Services.Data;
-using Brarovo.CashServer.Services.Data.Brd;
 using Brarovo.CashServer.Services.Data.Deliveries;
 using Brarovo.CashServer.Services.Data.Discounts;
 using Brarovo.CashServer.Services.Data.Kitchen;
@@ -279,7 +278,7 @@ namespace IxteMex.Api.V5.Data
         /// <summary>
         /// Currency settings are rebuilt on every call, like other value objects without an Id.
         /// </summary>
-        internal ICurrencySettings CreateFrom(Framework.Common.Currency.ICurrency source)
+        internal ICurrencySettings CreateFrom(Brarovo.Framework.Common.Currency.ICurrency source)
         {
             if (source == null)
                 return null;

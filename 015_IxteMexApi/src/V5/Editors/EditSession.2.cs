@@ -5,6 +5,7 @@ using System;
 using System.Reactive.Disposables;
 using Brarovo.CashServer.Services;
 using Brarovo.CashServer.Services.Data;
+using CachedEntities = IxteMex.Api.V4.Editors.CachedEntities;
 
 namespace IxteMex.Api.V5.Editors
 {

@@ -10,7 +10,6 @@ using Brarovo.CashServer.Services;
 using Brarovo.CashServer.Services.Data;
 using Brarovo.CashServer.Services.Data.Orders;
 using Brarovo.CashServer.Services.EntityBuilders.Orders;
-using Brarovo.CashServer.Services.EntityBuilders.Printing;
 using Brarovo.CashServer.Services.EntityBuilders.Deliveries;
 using Brarovo.Data;
 using Brarovo.Framework.Attributes.Debug;
@@ -26,6 +25,9 @@ using IxteMexApiV5::IxteMex.Api.V5.Exceptions;
 using IxteMex.Api.V5.Data.Orders;
 using IxteMexApiV5::IxteMex.Api.V5.Data.Orders;
 using EditSessionId = System.Guid;
+using IRemovalType = Brarovo.CashServer.Services.Data.IRemovalType;
+using OrderTypeFillRequirements = Brarovo.CashServer.Services.Data.OrderTypeFillRequirements;
+using AddressDto = IxteMexApiV5::IxteMex.Api.V5.Data.DataTransferObjects.AddressDto;
 
 namespace IxteMex.Api.V5.Editors {
 	internal sealed partial class EditSessionWriter : IDisposable {

@@ -26,6 +26,12 @@ using IxteMexApiV5::IxteMex.Api.V5.Editors.Stubs;
 using IxteMex.Api.V5.Extensions;
 using OrderStatus = Brarovo.CashServer.Services.Data.OrderStatus;
 using ApiOrderStatus = IxteMexApiV5::IxteMex.Api.V5.Data.Orders.OrderStatus;
+using IReserve = Brarovo.CashServer.Services.Data.IReserve;
+using ReserveStatus = Brarovo.CashServer.Services.Data.ReserveStatus;
+using IDeliveryOrder = Brarovo.CashServer.Services.Data.Deliveries.IDeliveryOrder;
+using DeliveryStatus = Brarovo.CashServer.Services.Data.DeliveryStatus;
+using IAppliedDiscountItem = Brarovo.CashServer.Services.Data.Discounts.IAppliedDiscountItem;
+using IRemovalType = Brarovo.CashServer.Services.Data.IRemovalType;
 
 namespace IxteMex.Api.V5.Editors {
     internal sealed partial class EditSessionWriter : IDisposable {

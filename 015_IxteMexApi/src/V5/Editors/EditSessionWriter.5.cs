@@ -25,6 +25,7 @@ using IOrderCombo = IxteMexApiV5::IxteMex.Api.V5.Data.Orders.IOrderCombo;
 using IOrderGuestItem = IxteMexApiV5::IxteMex.Api.V5.Data.Orders.IOrderGuestItem;
 using IOrderProductItem = IxteMexApiV5::IxteMex.Api.V5.Data.Orders.IOrderProductItem;
 using IOrderRootItem = IxteMexApiV5::IxteMex.Api.V5.Data.Orders.IOrderRootItem;
+using AddressDto = IxteMexApiV5::IxteMex.Api.V5.Data.DataTransferObjects.AddressDto;
 
 namespace IxteMex.Api.V5.Editors
 {

@@ -26,6 +26,10 @@ using IxteMex.Api.V5.Editors;
 using IxteMexApiV5::IxteMex.Api.V5.Editors;
 using IxteMex.Api.V5.Data.Brd;
 using IxteMexApiV5::IxteMex.Api.V5.Data.Brd;
+using IEntity = IxteMexApiV5::IxteMex.Api.V5.Data.Common.IEntity;
+using IReserve = IxteMexApiV5::IxteMex.Api.V5.Data.Brd.IReserve;
+using IStreet = IxteMexApiV5::IxteMex.Api.V5.Data.Brd.IStreet;
+using CachedEntities = IxteMex.Api.V4.Editors.CachedEntities;
 
 namespace IxteMex.Api.V5.Editors {
 	internal sealed partial class EditSessionWriter : IDisposable {

@@ -24,8 +24,10 @@ using IxteMexApiV5::IxteMex.Api.V5.Data.Common;
 using IxteMexApiV5::IxteMex.Api.V5.Editors.Stubs;
 using IxteMexApiV5::IxteMex.Api.V5.Exceptions;
 using IxteMex.Controllers.Core.Interfaces;
+using Brarovo.Framework.Attributes.JetBrains;
 using ReserveCancelCause = Brarovo.CashServer.Services.Data.ReserveCancelCause;
 using ReserveCancelReason = IxteMexApiV5::IxteMex.Api.V5.Data.Brd.ReserveCancelReason;
+using CachedEntities = IxteMex.Api.V4.Editors.CachedEntities;
 
 namespace IxteMex.Api.V5.Editors
 {

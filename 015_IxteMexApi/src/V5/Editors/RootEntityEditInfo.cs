@@ -2,7 +2,6 @@ extern alias IxteMexApiV5;
 using IxteMexApiV5::IxteMex.Api.V5;
 using IxteMexApiV5::IxteMex.Api.V5.Editors;
 using System;
-using CashServer.BusinessSettings.Support;
 using JetBrains.Annotations;
 using Brarovo.CashServer.Services;
 using Brarovo.CashServer.Services.Data;

@@ -11,6 +11,7 @@ using Brarovo.CashServer.Services.Extensions;
 using IxteMex.Api.Extensions;
 using IxteMex.Api.V5.Data.Orders;
 using IxteMexApiV5::IxteMex.Api.V5.Data.Orders;
+using IAppliedDiscountItem = Brarovo.CashServer.Services.Data.Discounts.IAppliedDiscountItem;
 #pragma warning disable 1591
 
 namespace IxteMex.Api.V5.Extensions

@@ -17,13 +17,13 @@ namespace IxteMex.Api.V5.Extensions
 		/// </summary>
 		private static readonly Dictionary<CashServerDeliveryStatus, ApiDeliveryStatus> CashServerDeliveryStatusToApiDeliveryStatus = new Dictionary<CashServerDeliveryStatus, ApiDeliveryStatus>
 		{
-			{ CashServerDeliveryStatus.UNCONFIRMED, ApiDeliveryStatus.Unconfirmed },
-			{ CashServerDeliveryStatus.NEW, ApiDeliveryStatus.New },
-			{ CashServerDeliveryStatus.WAITING, ApiDeliveryStatus.Waiting },
-			{ CashServerDeliveryStatus.ON_WAY, ApiDeliveryStatus.OnWay },
-			{ CashServerDeliveryStatus.DELIVERED, ApiDeliveryStatus.Delivered },
-			{ CashServerDeliveryStatus.CLOSED, ApiDeliveryStatus.Closed },
-			{ CashServerDeliveryStatus.CANCELLED, ApiDeliveryStatus.Cancelled }
+			{ CashServerDeliveryStatus.Unconfirmed, ApiDeliveryStatus.Unconfirmed },
+			{ CashServerDeliveryStatus.New, ApiDeliveryStatus.New },
+			{ CashServerDeliveryStatus.Waiting, ApiDeliveryStatus.Waiting },
+			{ CashServerDeliveryStatus.OnWay, ApiDeliveryStatus.OnWay },
+			{ CashServerDeliveryStatus.Delivered, ApiDeliveryStatus.Delivered },
+			{ CashServerDeliveryStatus.Closed, ApiDeliveryStatus.Closed },
+			{ CashServerDeliveryStatus.Cancelled, ApiDeliveryStatus.Cancelled }
 		};
 
 		/// <summary>

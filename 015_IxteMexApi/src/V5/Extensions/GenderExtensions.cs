@@ -17,7 +17,7 @@ namespace IxteMex.Api.V5.Extensions
         /// </summary>
         private static readonly Dictionary<Db, Api> CashServerGenderToApiGender = new Dictionary<Db, Api>
         {
-            { Db.None, Api.None },
+            { Db.NotSelected, Api.None },
             { Db.Male, Api.Male },
             { Db.Female, Api.Female }
         };

@@ -8,7 +8,6 @@ namespace IxteMex.Api.V4.Data.Orders
     using System.Runtime.Serialization;
     using System.Security.Permissions;
 
-    using Assortment;
 
     using Organization.Sections;
 

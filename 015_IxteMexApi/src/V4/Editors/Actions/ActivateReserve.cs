@@ -11,7 +11,6 @@ using Brarovo.CashServer.Services.EntityBuilders.Orders;
 using Brarovo.CashServer.Services.EntityBuilders.Reserves;
 using Brarovo.Framework.Data;
 using IxteMex.Api.Extensions;
-using IxteMex.Api.V4.Data.Clients;
 using IxteMexApiV4::IxteMex.Api.V4.Data.Common;
 using IxteMexApiV4::IxteMex.Api.V4.Editors.Stubs;
 using IxteMexApiV4::IxteMex.Api.V4.Exceptions;

@@ -16,7 +16,6 @@ using V4 = IxteMexApiV4::IxteMex.Api.V4;
 using Brarovo.CashServer.Services.Data.Orders.Builders;
 using IxteMex.Api.Extensions;
 using IxteMexApiV4::IxteMex.Api.V4.Editors.Stubs;
-using Brarovo.CashServer.Services.Data.Discounts.Builders;
 using IxteMex.Api.Licensing;
 using Brarovo.CashServer.Services.Licensing;
 

@@ -16,7 +16,6 @@ using Brarovo.Framework.Data;
 
 using V4 = IxteMexApiV4::IxteMex.Api.V4;
 using Brarovo.CashServer.Services.Data.Orders.Builders;
-using Brarovo.CashServer.Services.Data.Discounts.Builders;
 using IxteMex.Api.Extensions;
 using IxteMex.Api.Licensing;
 using Brarovo.CashServer.Services.Licensing;

@@ -9,7 +9,6 @@ using Brarovo.CashServer.Services.Data.Orders;
 using Brarovo.CashServer.Services.Data.PriceList;
 using IxteMexApiV4::IxteMex.Api.V4.Editors.Stubs;
 using Brarovo.CashServer.Services.Data;
-using Brarovo.CashServer.Services.Data.PriceList.Enums;
 using Brarovo.CashServer.Services.EntityBuilders.Orders;
 using IxteMex.Api.Extensions;
 using IxteMex.Api.V4.Data.Orders;

@@ -20,7 +20,6 @@ using IxteMexApiV4::IxteMex.Api.V4.Exceptions;
 
 using Brarovo.CashServer.Services;
 using Brarovo.CashServer.Services.Data;
-using OrderEntityExtensions = Brarovo.CashServer.Services.Extensions.OrderEntityExtensions;
 using CachedEntities = IxteMex.Api.V4.Editors.CachedEntities;
 using SessionContext = IxteMex.Api.V4.Editors.SessionContext;
 using BaseOrderExtensions = Brarovo.CashServer.Services.Extensions.BaseOrderExtensions;

@@ -5,7 +5,6 @@ using System;
 using System.Collections.Generic;
 using Brarovo.CashServer.Services;
 using Brarovo.CashServer.Services.Data.Orders;
-using Brarovo.CashServer.Services.Data.Reserves.Enums;
 using IxteMexApiV4::IxteMex.Api.V4.Editors.Stubs;
 using Brarovo.CashServer.Services.EntityBuilders.Orders;
 using Brarovo.CashServer.Services.EntityBuilders.Reserves;

@@ -8,10 +8,9 @@ using System.Security.Permissions;
 using Brarovo.CashServer.Services.EntityBuilders.Common;
 using IxteMex.Api.Attributes.JetBrains;
 using IxteMex.Api.Extensions;
-using IxteMex.Api.V4.Editors.Session;
 using IxteMexApiV4::IxteMex.Api.V4.Editors.Stubs;
 using IxteMexApiV4::IxteMex.Api.V4.Exceptions;
-using SessionContext = IxteMex.Api.V4.Editors.Session.EditSessionWriter.SessionContext;
+using SessionContext = IxteMex.Api.V4.Editors.SessionContext;
 
 namespace IxteMex.Api.V4.Editors.Actions
 {

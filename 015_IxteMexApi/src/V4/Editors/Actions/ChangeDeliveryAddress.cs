@@ -13,11 +13,10 @@ using Brarovo.CashServer.Services.EntityBuilders.Orders;
 using IxteMex.Api.Attributes.JetBrains;
 using IxteMex.Api.Extensions;
 using IxteMexApiV4::IxteMex.Api.V4.Data.DataTransferObjects;
-using IxteMex.Api.V4.Editors.Session;
 using IxteMexApiV4::IxteMex.Api.V4.Editors.Stubs;
 using IxteMexApiV4::IxteMex.Api.V4.Exceptions;
 using IxteMex.Api.V4.Extensions;
-using SessionContext = IxteMex.Api.V4.Editors.Session.EditSessionWriter.SessionContext;
+using SessionContext = IxteMex.Api.V4.Editors.SessionContext;
 using IAddress = IxteMexApiV4::IxteMex.Api.V4.Data.Brd.IAddress;
 
 namespace IxteMex.Api.V4.Editors.Actions

@@ -15,12 +15,11 @@ using Brarovo.CashServer.Services.EntityBuilders.Orders;
 using Brarovo.CashServer.Services.Extensions;
 using IxteMex.Api.Attributes.JetBrains;
 using IxteMex.Api.Extensions;
-using IxteMex.Api.V4.Editors.Session;
 using IxteMexApiV4::IxteMex.Api.V4.Editors.Stubs;
 using IxteMexApiV4::IxteMex.Api.V4.Exceptions;
 using IxteMex.Api.V4.Extensions;
 using Brarovo.Framework.Common;
-using SessionContext = IxteMex.Api.V4.Editors.Session.EditSessionWriter.SessionContext;
+using SessionContext = IxteMex.Api.V4.Editors.SessionContext;
 
 namespace IxteMex.Api.V4.Editors.Actions
 {

@@ -10,6 +10,7 @@ using IxteMexApiV4::IxteMex.Api.V4.Data.Brd;
 using IxteMexApiV4::IxteMex.Api.V4.Editors.Stubs;
 using IxteMex.Api.V4.Extensions;
 using IMarketingSource = IxteMexApiV4::IxteMex.Api.V4.Data.Brd.IMarketingSource;
+using IDelivery = Brarovo.CashServer.Services.Data.IDelivery;
 
 namespace IxteMex.Api.V4.Editors.Actions {
 

@@ -11,6 +11,8 @@ using IxteMexApiV4::IxteMex.Api.V4.Data.Security;
 using IxteMexApiV4::IxteMex.Api.V4.Editors.Stubs;
 using IxteMexApiV4::IxteMex.Api.V4.Exceptions;
 using IxteMex.Api.V4.Extensions;
+using JetBrains.Annotations;
+using IUser = IxteMexApiV4::IxteMex.Api.V4.Data.Security.IUser;
 
 namespace IxteMex.Api.V4.Editors.Actions {
 

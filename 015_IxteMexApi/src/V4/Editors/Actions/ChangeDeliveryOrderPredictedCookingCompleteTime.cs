@@ -9,6 +9,7 @@ using IxteMex.Api.Extensions;
 using IxteMexApiV4::IxteMex.Api.V4.Editors.Stubs;
 using IxteMex.Api.V4.Extensions;
 using Brarovo.Framework.Common;
+using JetBrains.Annotations;
 
 namespace IxteMex.Api.V4.Editors.Actions {
 

@@ -9,6 +9,7 @@ using IxteMex.Api.Extensions;
 using IxteMexApiV4::IxteMex.Api.V4.Editors.Stubs;
 using IxteMexApiV4::IxteMex.Api.V4.Exceptions;
 using IxteMex.Api.V4.Extensions;
+using JetBrains.Annotations;
 
 namespace IxteMex.Api.V4.Editors.Actions {
 

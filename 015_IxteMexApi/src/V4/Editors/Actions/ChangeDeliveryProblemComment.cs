@@ -8,6 +8,7 @@ using Brarovo.CashServer.Services.EntityBuilders.Deliveries;
 using IxteMex.Api.Extensions;
 using IxteMexApiV4::IxteMex.Api.V4.Editors.Stubs;
 using IxteMex.Api.V4.Extensions;
+using JetBrains.Annotations;
 
 namespace IxteMex.Api.V4.Editors.Actions {
 

@@ -7,7 +7,6 @@ using System.Collections.Generic;
 using Brarovo.CashServer.Services.Data.Orders;
 using Brarovo.CashServer.Services.EntityBuilders.Orders;
 using IxteMex.Api.Extensions;
-using IxteMex.Api.V4.Editors.EntityStates;
 using IxteMexApiV4::IxteMex.Api.V4.Editors.Stubs;
 
 namespace IxteMex.Api.V4.Editors.Actions

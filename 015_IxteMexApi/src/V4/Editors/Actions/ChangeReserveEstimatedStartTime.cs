@@ -9,7 +9,6 @@ using Brarovo.CashServer.Services.Data.Reserves;
 using Brarovo.CashServer.Services.EntityBuilders.Reserves;
 using Brarovo.Framework.Common;
 using IxteMex.Api.Extensions;
-using IxteMex.Api.V4.Editors.EntityStates;
 using IxteMexApiV4::IxteMex.Api.V4.Editors.Stubs;
 using IxteMexApiV4::IxteMex.Api.V4.Exceptions;
 

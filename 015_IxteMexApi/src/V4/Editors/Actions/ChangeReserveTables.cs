@@ -11,7 +11,6 @@ using Brarovo.CashServer.Services.Extensions;
 using Brarovo.Framework.Common;
 using Brarovo.Framework.Data;
 using IxteMex.Api.Extensions;
-using IxteMex.Api.V4.Editors.EntityStates;
 using IxteMexApiV4::IxteMex.Api.V4.Editors.Stubs;
 using ApiV4 = IxteMexApiV4::IxteMex.Api.V4;
 

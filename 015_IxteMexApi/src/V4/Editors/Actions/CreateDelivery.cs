@@ -19,6 +19,7 @@ using IxteMexApiV4::IxteMex.Api.V4.Editors.Stubs;
 using IxteMexApiV4::IxteMex.Api.V4.Exceptions;
 using IxteMex.Api.V4.Extensions;
 using IUser = Brarovo.CashServer.Services.Data.IUser;
+using AddressDto = IxteMexApiV4::IxteMex.Api.V4.Data.DataTransferObjects.AddressDto;
 
 namespace IxteMex.Api.V4.Editors.Actions
 {

@@ -11,6 +11,7 @@ using IxteMexApiV4::IxteMex.Api.V4.Data.Brd;
 using IxteMexApiV4::IxteMex.Api.V4.Editors.Stubs;
 using IxteMexApiV4::IxteMex.Api.V4.Exceptions;
 using IxteMex.Api.V4.Extensions;
+using IDelivery = Brarovo.CashServer.Services.Data.IDelivery;
 
 namespace IxteMex.Api.V4.Editors.Actions
 {

@@ -11,6 +11,7 @@ using IxteMex.Api.V5.Data.Assortment;
 using IxteMexApiV5::IxteMex.Api.V5.Data.Assortment;
 using IxteMexApiV5::IxteMex.Api.V5.Data.Common;
 using IxteMexApiV5::IxteMex.Api.V5.Editors.Stubs;
+using JetBrains.Annotations;
 
 namespace IxteMex.Api.V5.Editors.Actions
 {

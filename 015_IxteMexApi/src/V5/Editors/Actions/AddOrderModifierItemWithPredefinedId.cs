@@ -19,6 +19,7 @@ using IxteMexApiV5::IxteMex.Api.V5.Exceptions;
 
 using OrderItemStatus = IxteMexApiV5::IxteMex.Api.V5.Data.Orders.OrderItemStatus;
 using IxteMex.Api.V5.Extensions;
+using JetBrains.Annotations;
 
 namespace IxteMex.Api.V5.Editors.Actions
 {

@@ -8,7 +8,6 @@ using Brarovo.CashServer.Services;
 using Brarovo.CashServer.Services.Data;
 using Brarovo.CashServer.Services.Data.Orders;
 using Brarovo.CashServer.Services.EntityBuilders.Orders;
-using Brarovo.CashServer.Services.EntityConverters;
 using Brarovo.CashServer.Services.Exceptions;
 using Brarovo.CashServer.Services.Extensions;
 using Brarovo.Data;
@@ -19,6 +18,8 @@ using IxteMexApiV5::IxteMex.Api.V5.Data.Payments;
 using IxteMexApiV5::IxteMex.Api.V5.Exceptions;
 using IxteMexApiV5::IxteMex.Api.V5.Editors.Stubs;
 using IxteMex.Api.Licensing;
+using IPaymentItem = Brarovo.CashServer.Services.Data.IPaymentItem;
+using IPaymentType = IxteMexApiV5::IxteMex.Api.V5.Data.Payments.IPaymentType;
 
 namespace IxteMex.Api.V5.Editors.Actions
 {

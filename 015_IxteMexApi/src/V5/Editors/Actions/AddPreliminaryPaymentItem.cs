@@ -9,7 +9,6 @@ using Brarovo.CashServer.Services.Data;
 using Brarovo.CashServer.Services.Data.Orders;
 using Brarovo.CashServer.Services.EntityBuilders.Deliveries;
 using Brarovo.CashServer.Services.EntityBuilders.Orders;
-using Brarovo.CashServer.Services.EntityBuilders.RootOrderItems;
 using Brarovo.CashServer.Services.Exceptions;
 using Brarovo.CashServer.Services.Extensions;
 using IxteMex.Api.Extensions;
@@ -18,7 +17,6 @@ using IxteMexApiV5::IxteMex.Api.V5.Data.Common;
 using IxteMexApiV5::IxteMex.Api.V5.Editors.Stubs;
 using IxteMexApiV5::IxteMex.Api.V5.Exceptions;
 using Brarovo.Data;
-using Brarovo.Data.Common.ExceptionCodes;
 using Brarovo.Data.Menu;
 using Brarovo.Data.Orders.PaymentItems;
 

@@ -5,12 +5,9 @@ namespace IxteMex.Api.V5.Editors.Actions {
 	using System;
 	using System.Collections.Generic;
 
-	using Brarovo.CashServer.Services.Data.Products;
 	using Brarovo.CashServer.Services.EntityBuilders.Orders;
 	using Brarovo.Data;
 	using Brarovo.Data.Entities.Products;
-	using Brarovo.Core.Proxy;
-	using Brarovo.Core.Proxy.Execution;
 	using Brarovo.CashServer.Services;
 	using Brarovo.CashServer.Services.Data;
 	using Brarovo.CashServer.Services.Data.Customers;
@@ -19,12 +16,8 @@ namespace IxteMex.Api.V5.Editors.Actions {
 	using Brarovo.CashServer.Services.EntityBuilders.Common;
 	using Brarovo.CashServer.Services.EntityBuilders.Customers;
 	using Brarovo.CashServer.Services.EntityBuilders.Deliveries;
-	using Brarovo.CashServer.Services.ProcessContexts;
 	using Brarovo.CashServer.Services.Orders;
 	using Brarovo.CashServer.Services.Extensions;
-	using Brarovo.CashServer.Services.MarkingTypes;
-	using Brarovo.CashServer.Services.ComplexPaymentProcessing;
-	using Brarovo.CashServer.Services.ComplexPaymentProcessing.Ofd;
 	using Brarovo.Data.Entities.Common;
 	using Brarovo.Data.Entities.Customers;
 	using Brarovo.Data.Entities.Deliveries;
@@ -36,11 +29,9 @@ namespace IxteMex.Api.V5.Editors.Actions {
 
 
 	using System.Linq;
-	using Brarovo.CashServer.Services.Hashing;
 
 	using Unity.Builder;
 
-	using Brarovo.CashServer.Services.DatasetFilters;
 	using Brarovo.Data.Lifecycle;
 
 	/// <summary>

@@ -10,7 +10,6 @@ using Brarovo.CashServer.Services.EntityBuilders.Common;
 using Brarovo.CashServer.Services.EntityBuilders.Orders;
 using Brarovo.CashServer.Services.EntityBuilders.Reserves;
 using Brarovo.CashServer.Services.Extensions;
-using Brarovo.Core.Services;
 using Brarovo.Data;
 using IxteMex.Api.Extensions;
 using IxteMex.Api.V5.Data;

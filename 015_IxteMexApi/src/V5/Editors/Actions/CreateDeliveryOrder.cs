@@ -12,6 +12,7 @@ using IxteMex.Api.Extensions;
 using IxteMexApiV5::IxteMex.Api.V5.Data.DataTransferObjects;
 using IxteMexApiV5::IxteMex.Api.V5.Editors.Stubs;
 using IxteMexApiV5::IxteMex.Api.V5.Exceptions;
+using AddressDto = IxteMexApiV5::IxteMex.Api.V5.Data.DataTransferObjects.AddressDto;
 
 namespace IxteMex.Api.V5.Editors.Actions
 {

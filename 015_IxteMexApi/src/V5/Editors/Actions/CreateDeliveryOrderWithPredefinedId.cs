@@ -19,6 +19,7 @@ using IxteMexApiV5::IxteMex.Api.V5.Data.Security;
 using IxteMexApiV5::IxteMex.Api.V5.Editors.Stubs;
 using IxteMexApiV5::IxteMex.Api.V5.Exceptions;
 using CashServerData = Brarovo.CashServer.Services.Data;
+using AddressDto = IxteMexApiV5::IxteMex.Api.V5.Data.DataTransferObjects.AddressDto;
 
 #endregion
 namespace IxteMex.Api.V5.Editors.Actions

@@ -8,7 +8,6 @@ using Brarovo.CashServer.Services.Core;
 using Brarovo.Data;
 using Brarovo.Framework.Common;
 using Brarovo.CashServer.Services;
-using Brarovo.CashServer.Services.Data.Extensions;
 using Brarovo.CashServer.Services.Data.Orders;
 using Brarovo.CashServer.Services.EntityBuilders.Orders;
 using Brarovo.CashServer.Services.Extensions;

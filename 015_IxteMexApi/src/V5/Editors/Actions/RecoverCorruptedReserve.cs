@@ -9,7 +9,6 @@ using Brarovo.CashServer.Services.Data;
 using Brarovo.CashServer.Services.Data.Reserves;
 using Brarovo.CashServer.Services.EntityBuilders.Orders;
 using Brarovo.CashServer.Services.EntityBuilders.Reserves;
-using Brarovo.CashServer.Services.Permissions;
 using Brarovo.Data;
 using IxteMex.Api.Extensions;
 using IxteMexApiV5::IxteMex.Api.V5.Data.Common;

@@ -8,7 +8,6 @@ using Brarovo.CashServer.Services;
 using Brarovo.CashServer.Services.Data.Orders;
 using Brarovo.CashServer.Services.EntityBuilders.Orders;
 using Brarovo.CashServer.Services.Extensions;
-using Brarovo.CashServer.Services.Permissions;
 using Brarovo.Data;
 using IxteMex.Api.Extensions;
 using IxteMexApiV5::IxteMex.Api.V5.Data.Common;

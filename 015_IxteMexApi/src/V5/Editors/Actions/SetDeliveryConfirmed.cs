@@ -8,7 +8,6 @@ using Brarovo.CashServer.Services;
 using Brarovo.CashServer.Services.Data;
 using Brarovo.CashServer.Services.Data.Deliveries;
 using Brarovo.CashServer.Services.EntityBuilders.Deliveries;
-using Brarovo.CashServer.Services.Permissions;
 using Brarovo.Data;
 using IxteMex.Api.Extensions;
 using IxteMexApiV5::IxteMex.Api.V5.Data.Common;
