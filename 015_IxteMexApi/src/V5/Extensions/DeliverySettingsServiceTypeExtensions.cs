@@ -5,6 +5,8 @@ using Brarovo.Data;
 
 namespace IxteMex.Api.V5.Extensions
 {
+	using Data = IxteMexApiV5::IxteMex.Api.V5.Data;
+
 	internal static class DeliverySettingsServiceTypeExtensions
 	{
 		/// <summary>

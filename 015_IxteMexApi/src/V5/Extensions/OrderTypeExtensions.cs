@@ -15,9 +15,9 @@ namespace IxteMex.Api.V5.Extensions
 		/// </summary>
 		private static readonly Dictionary<CashServerOrderTypes, OrderServiceType> ServerOrderServiceTypeToApiOrderServiceType = new Dictionary<CashServerOrderTypes, OrderServiceType>
 			{
-				{ CashServerOrderTypes.DineIn, OrderServiceType.DineIn },
-				{ CashServerOrderTypes.Delivery, OrderServiceType.Delivery },
-				{ CashServerOrderTypes.TakeOut, OrderServiceType.TakeOut }
+				{ CashServerOrderTypes.Common, OrderServiceType.DineIn },
+				{ CashServerOrderTypes.DeliveryByCourier, OrderServiceType.Delivery },
+				{ CashServerOrderTypes.DeliveryPickup, OrderServiceType.TakeOut }
 			};
 
 		public static OrderServiceType ToApiOrderServiceType(this CashServerOrderTypes orderServiceType) => ServerOrderServiceTypeToApiOrderServiceType[orderServiceType];

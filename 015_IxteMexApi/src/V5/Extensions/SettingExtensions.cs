@@ -6,6 +6,8 @@ using ISetting = IxteMexApiV5::IxteMex.Api.V5.Data.Settings.ISetting;
 
 namespace IxteMex.Api.V5.Extensions
 {
+    using Data = IxteMexApiV5::IxteMex.Api.V5.Data;
+
     internal static class SettingExtensions
     {
 	    /// <summary>
