@@ -9,7 +9,7 @@ using Brarovo.CashServer.Services.Data;
 using IxteMex.Api.V5.Data.Security;
 using IxteMexApiV5::IxteMex.Api.V5.Data.Security;
 using IxteMexApiV5::IxteMex.Api.V5.Exceptions;
-using IUser = IxteMexApiV5::IxteMex.Api.V5.Data.Security.IUser;
+using IUser = Brarovo.CashServer.Services.Data.IUser;
 
 namespace IxteMex.Api.V5
 {
@@ -118,7 +118,7 @@ namespace IxteMex.Api.V5
                 var session = credentialIdsToSessions[credentials.Id];
                 // The session survives only an update that leaves the user undeleted with the same
                 // PIN.
-                if (eventType != EntityEventType.Delete && !user.Deleted && user.Pin == session.Pin)
+                if (eventType != EntityEventType.Removed && !user.Deleted && user.Pin == session.Pin)
                 {
                     return;
                 }
