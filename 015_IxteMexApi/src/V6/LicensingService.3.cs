@@ -7,6 +7,9 @@ using IxteMex.Api.Extensions;
 
 namespace IxteMex.Api.V6
 {
+	using ILicensingService = IxteMexApiV6::IxteMex.Api.V6.ILicensingService;
+	using Exceptions = IxteMexApiV6::IxteMex.Api.Exceptions;
+	
 	/// <summary>
 	/// Сервис для проверки лицензий.
 	/// </summary>
