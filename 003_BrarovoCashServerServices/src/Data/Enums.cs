@@ -598,7 +598,10 @@ namespace Brarovo.CashServer.Services.Data
 		// The flags that API V9's write-off converter names; the bits are the next free ones.
 		WRITEOFF_BEFORE_ORDER = 4096,
 		MOVE_AFTER_ORDER = 8192,
-		ERROR = 16384
+		ERROR = 16384,
+		// The flags that API V8's removal checks name; the bits are the next free ones.
+		ChargeToAccountWithoutProductSum = 32768,
+		ChargeToAccountWithoutCategoryIncome = 65536
 	}
 
 	#endregion

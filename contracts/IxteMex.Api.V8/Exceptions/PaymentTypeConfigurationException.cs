@@ -16,9 +16,24 @@ namespace IxteMex.Api.Exceptions
         {
         }
 
+        public PaymentTypeConfigurationException(Guid paymentTypeId, string message)
+            : base(message)
+        {
+            PaymentTypeId = paymentTypeId;
+        }
+
         protected PaymentTypeConfigurationException(SerializationInfo info, StreamingContext context)
             : base(info, context)
         {
+            PaymentTypeId = (Guid)info.GetValue(nameof(PaymentTypeId), typeof(Guid));
         }
+
+        public override void GetObjectData(SerializationInfo info, StreamingContext context)
+        {
+            base.GetObjectData(info, context);
+            info.AddValue(nameof(PaymentTypeId), PaymentTypeId);
+        }
+
+        public Guid PaymentTypeId { get; }
     }
 }

@@ -39,7 +39,7 @@ namespace IxteMex.Api.V8.Editors {
                 return;
             }
             var notDeletedOrders = Services.Orders.GetAllNotDeletedOrders().Where(
-                order => order.Status.NotIn(OrderStatus.DELETED, OrderStatus.DELETED_WITH_WRITE_OFF) && !(order is IDeliveryOrder) &&
+                order => order.Status.NotIn(OrderStatus.DELETED, OrderStatus.CLOSED) && !(order is IDeliveryOrder) &&
                     (order.ReserveId == Guid.Empty || order.Waiter != null)).ToList();
             
             // A table counts as newly occupied when a changed order is new (no stored counterpart)
@@ -139,10 +139,10 @@ namespace IxteMex.Api.V8.Editors {
             }
             // Only the courier and self-service types are constrained here; any other service type
             // accepts an address and courier either way.
-            if(orderType.OrderServiceType == OrderServiceTypes.DELIVERY_BY_COURIER && deliveryOrder.Delivery.Address == null) {
+            if(orderType.OrderServiceType == OrderServiceTypes.DeliveryByCourier && deliveryOrder.Delivery.Address == null) {
                 throw new ConstraintViolationException("Delivery by courier ({0}) must have address.", deliveryOrder.Id);
             }
-            if(orderType.OrderServiceType == OrderServiceTypes.SELF_SERVICE) {
+            if(orderType.OrderServiceType == OrderServiceTypes.DeliveryPickup) {
                 if(deliveryOrder.Delivery.Address != null) {
                     throw new ConstraintViolationException("Self service delivery ({0}) must not have address.", deliveryOrder.Id);
                 }

@@ -90,13 +90,13 @@ namespace IxteMex.Api.V8.Editors
         [Pure]
         internal static void CheckComboAmount(int amount)
         {
-            // The bounds are inclusive, so OrderCombo.Min and OrderCombo.Max themselves are
+            // The bounds are inclusive, so 0.001m and 999.999m themselves are
             // accepted.
-            if (amount < OrderCombo.Min)
-                throw new ConstraintViolationException("Combo amount {0} is too small, it cannot be less than {1}.", amount, OrderCombo.Min);
+            if (amount < 0.001m)
+                throw new ConstraintViolationException("Combo amount {0} is too small, it cannot be less than {1}.", amount, 0.001m);
 
-            if (amount > OrderCombo.Max)
-                throw new ConstraintViolationException("Combo amount {0} is too large, it cannot be greater than {1}.", amount, OrderCombo.Max);
+            if (amount > 999.999m)
+                throw new ConstraintViolationException("Combo amount {0} is too large, it cannot be greater than {1}.", amount, 999.999m);
         }
 
         [Pure]
@@ -104,8 +104,8 @@ namespace IxteMex.Api.V8.Editors
         {
             // Zero is a valid combo price. The value is then also checked against the currency
             // settings.
-            if ((price < 0) || (price > OrderCombo.MAX_SUM))
-                throw new ConstraintViolationException("Combo price must be between [{0}, {1}]", 0, OrderCombo.MAX_SUM);
+            if ((price < 0) || (price > 9999999999.999999999m))
+                throw new ConstraintViolationException("Combo price must be between [{0}, {1}]", 0, 9999999999.999999999m);
 
             CheckPriceForCurrencySettings(price, "price");
         }
@@ -118,15 +118,15 @@ namespace IxteMex.Api.V8.Editors
             const int splittedCompoundItemAmountRatio = 2;
 
             var minAmount = amount / splittedCompoundItemAmountRatio;
-            var countingComponentAmountPrecision = OrderItemComponent.COUNTING_COMPONENT_AMOUNT_PRECISION;
+            var countingComponentAmountPrecision = 3;
 
-            if (minAmount < OrderItemComponent.COUNTING_COMPONENT_MIN_AMOUNT)
-                throw new ConstraintViolationException("Compound item amount {0} is too small for two components, amount of each component cannot be less than {1}.", amount, OrderItemComponent.COUNTING_COMPONENT_MIN_AMOUNT);
+            if (minAmount < 0.001m)
+                throw new ConstraintViolationException("Compound item amount {0} is too small for two components, amount of each component cannot be less than {1}.", amount, 0.001m);
 
             // A half that changes when rounded to the component precision would lose a fraction.
             // For example, an odd last digit at that precision halves into one more decimal place
             // and is rejected.
-            if (minAmount - MathEx.RoundResultSum(minAmount, countingComponentAmountPrecision) != 0)
+            if (minAmount - Math.Round(minAmount, countingComponentAmountPrecision) != 0)
                 throw new ConstraintViolationException("Compound item amount {0} is invalid for two components, because amount of each component has more than {1} decimal places.", amount, countingComponentAmountPrecision);
         }
 
@@ -168,9 +168,9 @@ namespace IxteMex.Api.V8.Editors
         internal static void PreCheckDeletionComment([Pure] string comment)
         {
             // A null comment passes, and only the length is limited here.
-            if (comment != null && comment.Length > OrderItemDeletionInfo.MAX_COMMENT_LENGTH)
+            if (comment != null && comment.Length > 255)
             {
-                throw new ConstraintViolationException("Length of order item deletion comment („{0}“) is greater than max comment length ({1}).", comment, OrderItemDeletionInfo.MAX_COMMENT_LENGTH);
+                throw new ConstraintViolationException("Length of order item deletion comment („{0}“) is greater than max comment length ({1}).", comment, 255);
             }
         }
 
@@ -200,10 +200,10 @@ namespace IxteMex.Api.V8.Editors
                 // With no explicit write-off option, a removal type that charges to a personal
                 // session still needs a user who has an open session.
                 case WriteoffOptions.Type.None:
-                    if (removalType.WriteoffType == WriteoffType.ChargeToPersonalSession)
+                    if (removalType.WriteoffType == WriteoffType.Waiter)
                     {
                         if (user == null)
-                            throw new ConstraintViolationException("Removal type “{0}” has only available write-off type “{1}”, which has no required user.", removalType.Name, WriteoffType.ChargeToPersonalSession);
+                            throw new ConstraintViolationException("Removal type “{0}” has only available write-off type “{1}”, which has no required user.", removalType.Name, WriteoffType.Waiter);
 
                         if (!ServiceFactory.Instance.Users.HasPersonalSession(user))
                             throw new ConstraintViolationException("Selected user “{0}” doesn't have open personal session.", user.Name);
@@ -215,7 +215,7 @@ namespace IxteMex.Api.V8.Editors
                     // Charging to an account needs an exact match with the removal type. The other
                     // options test a single flag, so they are accepted when the removal type also
                     // allows further types.
-                    if (removalType.WriteoffType != WriteoffType.ChargeToAccount)
+                    if (removalType.WriteoffType != WriteoffType.Cafe)
                         throw new ConstraintViolationException("Removal type “{0}” doesn't allow such write-off type “{1}”.", removalType.Name, writeoffOptions.WriteoffType);
 
                     break;
@@ -233,7 +233,7 @@ namespace IxteMex.Api.V8.Editors
                     break;
 
                 case WriteoffOptions.Type.ChargeToPersonalSession:
-                    if (!removalType.WriteoffType.HasFlag(WriteoffType.ChargeToPersonalSession))
+                    if (!removalType.WriteoffType.HasFlag(WriteoffType.Waiter))
                         throw new ConstraintViolationException("Removal type “{0}” doesn't allow such write-off type “{1}”.", removalType.Name, writeoffOptions.WriteoffType);
 
                     // The user here is not checked for null, unlike in the None branch.
@@ -247,15 +247,11 @@ namespace IxteMex.Api.V8.Editors
             }
         }
 
-        /// <summary>
-        /// New means the NotPrinted status, even though the message names Opened as the required
-        /// status.
-        /// </summary>
         public static void CheckOrderStatusIsNew(OrderStatus orderStatus)
         {
-            if (orderStatus != OrderStatus.NotPrinted)
+            if (orderStatus != OrderStatus.NEW)
                 throw new ConstraintViolationException("Cannot apply changes to order with “{0}” status. Operation supported only for order in status “{1}”.",
-                    orderStatus.ToApiOrderStatus(), OrderStatus.Opened);
+                    orderStatus.ToApiOrderStatus(), OrderStatus.NEW);
         }
 
         public static void CheckOrderStatusIsClosed(OrderStatus orderStatus)
@@ -301,19 +297,19 @@ namespace IxteMex.Api.V8.Editors
             if (openPrice < 0 && !productOrderItem.Dish.IsForPurchase)
                 throw new ArgumentOutOfRangeException(nameof(openPrice), openPrice, $"The open price value of the order item '{productOrderItem.GetName()}' ({productOrderItem.Dish.Id}) must be greater than or equal to zero.");
 
-            if (openPrice > OrderItem.MAX_PRICE && !productOrderItem.Dish.IsForPurchase)
-                throw new ConstraintViolationException($"Order item price cannot be greater then {OrderItem.MAX_PRICE}.");
+            if (openPrice > 9999999999.999999999m && !productOrderItem.Dish.IsForPurchase)
+                throw new ConstraintViolationException($"Order item price cannot be greater then {9999999999.999999999m}.");
 
             if (openPrice > 0 && productOrderItem.Dish.IsForPurchase)
                 throw new ArgumentOutOfRangeException(nameof(openPrice), openPrice, $"The order item '{productOrderItem.GetName()}' ({productOrderItem.Dish.Id}) is for purchase therefore open price value must be less than or equal to zero.");
 
-            if (openPrice < -OrderItem.MAX_PRICE && productOrderItem.Dish.IsForPurchase)
-                throw new ConstraintViolationException($"Order item price cannot be less then {-OrderItem.MAX_PRICE}.");
+            if (openPrice < -9999999999.999999999m && productOrderItem.Dish.IsForPurchase)
+                throw new ConstraintViolationException($"Order item price cannot be less then {-9999999999.999999999m}.");
         }
 
         public static void CheckReserveStatusIsNew(Brarovo.CashServer.Services.Data.ReserveStatus reserveStatus)
         {
-            CheckReserveStatusIs(reserveStatus, ReserveStatus.New);
+            CheckReserveStatusIs(reserveStatus, Brarovo.CashServer.Services.Data.ReserveStatus.New);
         }
 
         /// <summary>
@@ -353,16 +349,16 @@ namespace IxteMex.Api.V8.Editors
 
         public static void CheckOrderStatusIsOpen(OrderStatus orderStatus)
         {
-            if (orderStatus.NotIn(OrderStatus.NotPrinted, OrderStatus.Opened))
+            if (orderStatus.NotIn(OrderStatus.NEW, OrderStatus.BILL))
                 throw new ConstraintViolationException("Cannot apply changes to order with “{0}” status. Operation supported only for order in status “{1}” or “{2}”.",
-                    orderStatus.ToApiOrderStatus(), OrderStatus.NotPrinted, OrderStatus.Opened);
+                    orderStatus.ToApiOrderStatus(), OrderStatus.NEW, OrderStatus.BILL);
         }
 
         public static void CheckOrderStatusIsOpenOrClosed(OrderStatus orderStatus)
         {
-            if (orderStatus.NotIn(OrderStatus.NotPrinted, OrderStatus.Opened, OrderStatus.CLOSED))
+            if (orderStatus.NotIn(OrderStatus.NEW, OrderStatus.BILL, OrderStatus.CLOSED))
                 throw new ConstraintViolationException("Cannot apply changes to order with “{0}” status. Operation supported only for order in status “{1}”, “{2}”or “{3}”.",
-                    orderStatus.ToApiOrderStatus(), OrderStatus.NotPrinted, OrderStatus.Opened, OrderStatus.CLOSED);
+                    orderStatus.ToApiOrderStatus(), OrderStatus.NEW, OrderStatus.BILL, OrderStatus.CLOSED);
         }
 
         public static void CheckOrderStatusIsNotDeleted(OrderStatus orderStatus)

@@ -313,6 +313,76 @@ namespace IxteMex.Api.V8.Editors {
 			}
 		}
 
+		internal static void CheckOrderStatusIsNotClosedOrDeleted(Brarovo.CashServer.Services.Data.OrderStatus orderStatus) {
+			if (orderStatus == Brarovo.CashServer.Services.Data.OrderStatus.CLOSED || orderStatus == Brarovo.CashServer.Services.Data.OrderStatus.DELETED)
+				throw new ConstraintViolationException("Cannot apply changes to order with “{0}” status.", IxteMex.Api.V8.Extensions.OrderStatusExtensions.ToApiOrderStatus(orderStatus));
+		}
+
+		internal static void CheckOrderIsNotDelivery(IBaseOrder order) {
+			if (order is Brarovo.CashServer.Services.Data.Deliveries.IDeliveryOrder)
+				throw new ConstraintViolationException("Operation is not supported for delivery order {0}.", order.Id);
+		}
+
+		internal static void CheckCashier(IUser user) {
+			if (!user.Type.HasFlag(UserType.CASH))
+				throw new ConstraintViolationException("User “{0}” is not a cashier.", user.Name);
+		}
+
+		internal static void CheckOrderWaiterForChanging(IUser waiter) {
+			if (!waiter.Type.HasFlag(UserType.WAITER))
+				throw new ConstraintViolationException("User “{0}” is not a waiter and can't be set as order waiter.", waiter.Name);
+		}
+
+		internal static void CheckUserIsNotDeleted(IUser user) {
+			if (user.Deleted)
+				throw new EntityUsingException(user.Id, "User “{0}” is deleted.", user.Name);
+		}
+
+		internal static ActionResult<IChoiceBindingEntryBuilder> CreateModifier(
+			Guid id, int amount, int? payableAmount, decimal parentAmount, decimal? predefinedPrice,
+			IProduct product, IProductGroup parentGroup,
+			IBaseOrderBuilder order,
+			ICollection<IFixedSimpleChoiceBinding> simpleBindings,
+			ICollection<IFixedGroupChoiceBinding> groupBindings,
+			ICookingOrderItemBuilder cookingItem,
+			bool generateItemSaleEventIdSecondary, SessionContext context) {
+			IChoiceBindingEntryBuilder modifier;
+			// A modifier with a parent group must match a fixed group binding that holds the product;
+			// without a group it must match a fixed simple binding.
+			if (parentGroup != null) {
+				var fixedGroupBinding = groupBindings.SingleOrDefault(b => b.ChildBindings.Select(sb => sb.Product).Contains(product));
+				if (fixedGroupBinding == null)
+					throw new ConstraintViolationException(@"Cannot find fixed group modifiers '{0}' in order item '{1}' (Id = {2})", parentGroup.Name, cookingItem.GetName(), cookingItem.Id);
+				var fixedChildBinding = fixedGroupBinding.ChildBindings.SingleOrDefault(b => Equals(b.Product, product));
+				if (fixedChildBinding == null) {
+					switch (cookingItem) {
+						case IProductOrderItemBuilder _ when Services.ServerEntities.GetAllNotDeleted<IProduct>(p => p.ModifierSchema.Equals(product)).Any():
+						case ICompoundOrderItemBuilder compoundItem when compoundItem.ModifierSchema.GroupModifiers.Any(group => group.ProductGroup.Id == parentGroup.Id):
+							throw new ConstraintViolationException(@"Modifier item '{0}' cannot be applied to the order item '{1}' (Id = {2})", product.Name, cookingItem.GetName(), cookingItem.Id);
+						default:
+							throw new ConstraintViolationException(@"Cannot find fixed group modifiers item '{0}' in order item '{1}' (Id = {2})", product.Name, cookingItem.GetName(), cookingItem.Id);
+					}
+				}
+				modifier = Services.Orders.GetNewChoiceBindingEntry(id, fixedChildBinding, parentGroup, fixedGroupBinding.Rank, generateItemSaleEventIdSecondary);
+			} else {
+				var fixedSimpleBinding = simpleBindings.SingleOrDefault(b => Equals(b.Product, product));
+				if (fixedSimpleBinding == null)
+					throw new ConstraintViolationException(@"Cannot find fixed simple modifiers item '{0}' in order item '{1}' (Id = {2})", product.Name, cookingItem.GetName(), cookingItem.Id);
+				modifier = Services.Orders.GetNewChoiceBindingEntry(id, fixedSimpleBinding, generateItemSaleEventIdSecondary);
+			}
+
+			CheckModifierTotalAmount(parentAmount, modifier, amount);
+			// A modifier that depends on its parent's amount is stored multiplied by it.
+			var convertedAmount = amount * (modifier.IsAmountIndependentOfParentAmount() ? 1 : parentAmount);
+			if (Services.Config.CafeSetup.Instance.StopListIsStrict && Services.StopList.IsInStopList(product, null, convertedAmount))
+				CheckPermission(context.User, Permission.CAN_SELL_STOP_LIST, $@"Add product from stop list.{Environment.NewLine}Product “{product.Name}” ({product.Id})");
+
+			modifier.Amount = convertedAmount;
+			modifier.PredefinedPayableAmount = payableAmount;
+			modifier.PredefinedPrice = predefinedPrice;
+			return ActionResult.FromOrderElement(order, modifier, p => p.CreateFrom, context);
+		}
+
 		internal static void CheckSearchQuery(string query)
 		{
 			// The query is limited to 200 characters; the false argument is passed through to the
@@ -355,8 +425,8 @@ namespace IxteMex.Api.V8.Editors {
 			if (order.Delivery.Courier == null && order.Delivery.ExternalCourierServiceData?.Courier == null)
 			{
 				throw new InvalidOperationException(
-					$"Order #{order.Number} ({order.Id}) has no assigned courier. Assign a courier using {nameof(IEditSession.ChangeDeliveryCourier)} "
-					+ $"or {nameof(IEditSession.ChangeRideExternalCourier)} before sending delivery on the way.");
+					$"Order #{order.Number} ({order.Id}) has no assigned courier. Assign a courier using {nameof(IxteMexApiV8::IxteMex.Api.Editors.IEditSession.ChangeDeliveryCourier)} "
+					+ $"or {nameof(IxteMexApiV8::IxteMex.Api.IOperationServiceInternal.ChangeRideExternalCourier)} before sending delivery on the way.");
 			}
 		}
 

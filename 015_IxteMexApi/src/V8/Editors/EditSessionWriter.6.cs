@@ -365,11 +365,11 @@ namespace IxteMex.Api.V8.Editors {
             if (address == null)
                 throw new ArgumentNullException("address");
 
-            IRegion region = null;
+            Brarovo.CashServer.Services.Data.IRegion region = null;
             // An empty region id means no region, and the address is built with a null region; any
             // other id must resolve, or Get fails.
             if (address.RegionId != Guid.Empty) {
-                region = Services.ServerEntities.Get<IRegion>(address.RegionId);
+                region = Services.ServerEntities.Get<Brarovo.CashServer.Services.Data.IRegion>(address.RegionId);
             }
 
             return new Brarovo.CashServer.Services.Data.Address(address.Line1, address.Line2, address.House, address.Building, address.Flat,

@@ -226,7 +226,7 @@ namespace IxteMex.Api.V8.Editors {
 
             var  settings = ServiceFactory.Instance.Config.CorporatedProps.AddressShowTypeSettings;
             var useInternational = settings.UseNewFormat
-                && settings.AddressShowType.In(AddressShowType.CITY, AddressShowType.INTERNATIONAL, AddressShowType.NOPOSTCODE);
+                && settings.AddressShowType.In(Brarovo.Data.AddressShowType.CITY, Brarovo.Data.AddressShowType.INTERNATIONAL, Brarovo.Data.AddressShowType.NOPOSTCODE);
 
             // An empty house is replaced with "-" on the passed DTO itself, so the caller's object
             // changes and the house checks below never see an empty value.
@@ -235,7 +235,7 @@ namespace IxteMex.Api.V8.Editors {
             }
             var maxHouseLength = DeliveryAddressHelper.MaxHouseLength();
             
-            Services.License.IsRegionalFeatureAllowed(RegionalFeatureId.UAE_ADDRESSING_SYSTEM);
+            Services.License.IsRegionalFeatureAllowed(Brarovo.Data.RegionalFeatureId.UAE_ADDRESSING_SYSTEM);
             
             // The international format only applies when the new format is on and the show type is
             // CITY, INTERNATIONAL or NOPOSTCODE. In that format the street is given by Line1 or
@@ -303,15 +303,15 @@ namespace IxteMex.Api.V8.Editors {
         }
         
         private void CheckOrdersTypes() {
-            // This check only runs when the setting is Never. Any other value returns at once
+            // This check only runs when the setting is NoRequirementAndAssignedAutomatically. Any other value returns at once
             // without checking changed orders.
-            if (Services.Config.CafeSetup.Instance.OrderTypeFillRequirements != OrderTypeFillRequirements.Never) {
+            if (Services.Config.CafeSetup.Instance.OrderTypeFillRequirements != OrderTypeFillRequirements.NoRequirementAndAssignedAutomatically) {
                 return;
             }
 
             // If every non-deleted order type is a delivery type, no order could get a
             // non-delivery type, so nothing is enforced.
-            if (Services.ServerEntities.GetAllNotDeleted<IOrderType>().Where(it => it.OrderServiceType != OrderServiceTypes.Delivery).IsEmpty()) {
+            if (Services.ServerEntities.GetAllNotDeleted<IOrderType>().Where(it => it.OrderServiceType == OrderServiceTypes.Common).IsEmpty()) {
                 return;
             }
 
@@ -320,9 +320,9 @@ namespace IxteMex.Api.V8.Editors {
             var orderWithoutOrderType = context.CachedEntities.ChangedOrders.Where(order => !(order is IDeliveryOrder))
                                                .FirstOrDefault(o => o.OrderType == null);
             if (orderWithoutOrderType != null) {
-                throw new OrderWithoutTypeException(orderWithoutOrderType.Id,
+                throw new OrderWithoutTypeException(
                     String.Format(
-                        $"Order #{orderWithoutOrderType.Number} ({orderWithoutOrderType.Id}) doesn't have order type, which is mandatory according to the settings. {nameof(IOrderEdit.SetOrderType)} should have been called within the same edit session."));
+                        $"Order #{orderWithoutOrderType.Number} ({orderWithoutOrderType.Id}) doesn't have order type, which is mandatory according to the settings. {nameof(IxteMexApiV8::IxteMex.Api.Editors.IEditSession.SetOrderType)} should have been called within the same edit session."));
             }
         }
         
@@ -335,8 +335,8 @@ namespace IxteMex.Api.V8.Editors {
             // below the given level and at least one non-delivery order type exists. Delivery
             // orders and orders that already have a type always pass.
             if (Services.Config.CafeSetup.Instance.OrderTypeFillRequirements <= requirements
-                && Services.ServerEntities.GetAllNotDeleted<IOrderType>().Any(it => it.OrderServiceType != OrderServiceTypes.Delivery)) {
-                throw new OrderWithoutTypeException(order.Id, "Order type cannot be null.");
+                && Services.ServerEntities.GetAllNotDeleted<IOrderType>().Any(it => it.OrderServiceType == OrderServiceTypes.Common)) {
+                throw new OrderWithoutTypeException("Order type cannot be null.");
             }
         }
     }

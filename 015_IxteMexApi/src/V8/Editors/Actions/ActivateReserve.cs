@@ -49,8 +49,8 @@ namespace IxteMex.Api.V8.Editors.Actions
             // One timestamp is reused so the guest arrival time and the modification info match
             // exactly.
             var now = DateTime.Now;
-            reserve.Status = Brarovo.CashServer.Services.Data.ReserveStatus.Active;
-            reserve.CancelCause = Brarovo.CashServer.Services.Data.ReserveCancelCause.NONE;
+            reserve.Status = Brarovo.CashServer.Services.Data.ReserveStatus.Eating;
+            reserve.CancelCause = Brarovo.CashServer.Services.Data.ReserveCancelCause.None;
             reserve.GuestComing = now;
             EditSessionWriter.UpdateReserveModificationInfo(reserve, context.User, now);
             // The order is created after the reserve fields are set, so a failure in CreateOrder

@@ -94,7 +94,7 @@ namespace IxteMex.Api.V8.Editors.Actions
             if (Order is INewEntityStub)
                 EditSessionWriter.CheckNewEntityStub((NewEntityStub)Order, sessionNumber, actionIndex);
             else
-                EditSessionWriter.CheckExistingEntityStub<Services.Data.Orders.IBaseOrderEntity>((IEntity)Order);
+                EditSessionWriter.CheckExistingEntityStub<Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity>((IEntity)Order);
         }
 
 
@@ -145,7 +145,7 @@ namespace IxteMex.Api.V8.Editors.Actions
                     discountsByMarketingCampaign.ToDictionary(
                         d => d.MarketingCampaignId,
                         d => d.MarketingCampaignName), 
-                    Services.Data.Discounts.DiscountSource.QueryApi);
+                    Brarovo.CashServer.Services.Data.Discounts.DiscountSource.Plugin);
 
                 EditSessionWriter.AddDiscountItem(order, discountItem);
             }

@@ -75,7 +75,7 @@ namespace IxteMex.Api.V8.Editors.Actions
             EditSessionWriter.CheckDiscountIsActiveAndApplicable(discount, order);
             EditSessionWriter.CheckDiscountIsNotFlexible(discount);
             // This check runs last, after the discount itself has been accepted.
-            EditSessionWriter.CheckBillCancelledWithoutConfirmation(order, context.User);
+            EditSessionWriter.CheckBillCancelledWithoutConfirmation(order, context.User, null);
         }
 
         void IEditActionBase.WriteChanges(SessionContext context,

@@ -117,7 +117,7 @@ namespace IxteMex.Api.V8.Editors.Actions
             EditSessionWriter.CheckDiscountIsNotFullyAutomatic(discountCard.Type);
             EditSessionWriter.CheckDiscountIsActiveAndApplicable(discountCard.Type, order);
             EditSessionWriter.CheckDiscountIsNotFlexible(discountCard.Type);
-            EditSessionWriter.CheckBillCancelledWithoutConfirmation(order, context.User);
+            EditSessionWriter.CheckBillCancelledWithoutConfirmation(order, context.User, null);
         }
 
         void IEditActionBase.WriteChanges(SessionContext context,

@@ -26,7 +26,7 @@ namespace IxteMex.Api.V8.Editors.Actions {
             IBaseOrderBuilder order, SessionContext context) {
             // Only discount types whose item is an ISimpleDiscountItem can take a free amount; any
             // other item kind is rejected here before the order is touched.
-            IDiscountItem discountItem = discountType.CreateDiscountItem(DiscountSource.User, context.AuthData);
+            Brarovo.CashServer.Services.Data.Discounts.IDiscountItem discountItem = discountType.CreateDiscountItem(DiscountSource.User, context.AuthData);
             var simpleDiscountItem = discountItem as ISimpleDiscountItem;
             if (simpleDiscountItem == null) {
                 throw new EntityUsingException(discountType.Id, "discountType (Id = {0}, Name = {1}) cannot be created.",

@@ -52,7 +52,7 @@ namespace IxteMex.Api.V8.Editors.Actions {
             // discount item is already on the order.
             if (customer != null) {
                 EditSessionWriter.DeleteCustomersWithDiscountsIfRequired(order, context.AuthData, context);
-                context.CachedEntities.AddOrderWithClientToUpdateInIikoCard(order, customer);
+                context.CachedEntities.AddOrderWithClientToUpdateInBraratroCard(order, customer);
             }
             if (order.BillCancelledWithoutConfirmation) {
                 ServiceFactory.Instance.Orders.RecalculateConfirmedResultSums(order);

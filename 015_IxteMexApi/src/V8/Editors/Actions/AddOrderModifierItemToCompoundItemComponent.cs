@@ -94,7 +94,7 @@ namespace IxteMex.Api.V8.Editors.Actions
             // Status, access and amount rules are checked against the whole dish, not the
             // component, so a component can only get a modifier while its parent dish is still
             // unprinted.
-            var compoundItem = component.GetOrderCompoundItemByComponent(order);
+            var compoundItem = EditSessionWriter.GetOrderCompoundItemByComponent(component, order);
             // The API-side Modifier is passed only so that an inactive-product error can name the
             // product the client sent.
             AddOrderModifierItemWithPredefinedId.CheckArguments(amount, order, modifier, compoundItem, context, Modifier);
@@ -110,7 +110,7 @@ namespace IxteMex.Api.V8.Editors.Actions
             ICompoundItemComponentBuilder component,
             SessionContext context)
         {
-            var compoundItem = component.GetOrderCompoundItemByComponent(order);
+            var compoundItem = EditSessionWriter.GetOrderCompoundItemByComponent(component, order);
             // A fresh Guid is generated here, unlike the predefined-id action, so the client
             // cannot choose this modifier's id. The component's amount, not the dish's, is passed
             // alongside the modifier amount.

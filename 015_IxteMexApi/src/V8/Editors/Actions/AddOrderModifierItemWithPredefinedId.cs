@@ -106,7 +106,7 @@ namespace IxteMex.Api.V8.Editors.Actions
             if (modifier.Deleted)
                 throw new CannotAddInactiveProductException(apiModifier);
             EditSessionWriter.CheckOrderStatusIsNew(order.Status);
-            order.CheckOrderAccessPermissions(context.User);
+            EditSessionWriter.CheckOrderAccessPermissions(order, context.User);
             EditSessionWriter.CheckModifierAmount(amount, cookingItem, modifier.Id, modifier.Name);
 
             // The status is calculated from the item at check time, so a line already sent to the

@@ -122,8 +122,8 @@ namespace IxteMex.Api.V8.Editors.Actions
 
             // Time-pay services are refused outright on a fast-food cash server, before any
             // per-order checks.
-            if (ServiceFactory.Instance.Config.Routine == CashServerRoutine.FAST_FOOD)
-                throw new ConstraintViolationException("Product “{0}” ({1}) is time pay service and can be used only in “{2}” terminals group service mode.", service.Name, service.Id, CashServerRoutine.ORDERS_TERMINAL);
+            if (ServiceFactory.Instance.Config.Routine == CashServerRoutine.FastFood)
+                throw new ConstraintViolationException("Product “{0}” ({1}) is time pay service and can be used only in “{2}” terminals group service mode.", service.Name, service.Id, CashServerRoutine.TerminalsGroupServer);
 
             if (order.TabName != null)
                 throw new ConstraintViolationException("Product “{0}” ({1}) is time pay service and cannot be added to order marked as a tab.", service.Name, service.Id);

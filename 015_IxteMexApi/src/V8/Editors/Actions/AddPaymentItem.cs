@@ -152,12 +152,12 @@ namespace IxteMex.Api.V8.Editors.Actions
             // For payment types without multiple-item support, a second item with the same type
             // and currency is rejected; other types can appear any number of times.
             if (!paymentType.IsMultipleItemsSupported()
-                && order.GetPaymentItems().Any(paymentItem => paymentItem.IsSameTypeAndCurrency(paymentType)))
+                && order.GetPaymentItems().Any(paymentItem => paymentItem.IsSameTypeAndCurrency(paymentType, null)))
                 throw new ConstraintViolationException(
                     "Order {0} ({1}) already has payment item of type {2} ({3}). Only single payment item of each payment type is allowed.",
                     order.Number,
                     order.Id,
-                    paymentType.GetNameWithCurrency(),
+                    paymentType.GetNameWithCurrency(null),
                     paymentType.Id);
 
             // A guest from another order is rejected, so a payment can never be tied to someone

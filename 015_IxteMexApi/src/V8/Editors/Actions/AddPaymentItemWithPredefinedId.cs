@@ -72,7 +72,7 @@ namespace IxteMex.Api.V8.Editors.Actions
 			{
 				throw new ArgumentNullException("AddPaymentItem.Order");
 			}
-			if (!context.AllowedOperations.HasFlag(RestrictedAllowedOperations.ChangeOrders))
+			if (!context.AllowedOperations.HasFlag(IxteMex.Api.Licensing.LicensableOperations.PaymentCreating))
 			{
 				throw new LicenseRestrictionException("Method “AddPaymentItem” isn't licensed.");
 			}

@@ -65,7 +65,7 @@ namespace IxteMex.Api.V8.Editors.Actions
 			{
 				throw new ArgumentNullException("AddPreliminaryPaymentItem.Order");
 			}
-			if (!context.AllowedOperations.HasFlag(RestrictedAllowedOperations.ChangeOrders))
+			if (!context.AllowedOperations.HasFlag(IxteMex.Api.Licensing.LicensableOperations.PaymentCreating))
 			{
 				throw new LicenseRestrictionException("Method “AddPreliminaryPaymentItem” isn't licensed.");
 			}
@@ -104,9 +104,9 @@ namespace IxteMex.Api.V8.Editors.Actions
 
 			// A payment type that does not support multiple items may appear only once per order.
 			// Same type and currency counts as a duplicate, so adding a second one throws.
-			if (!paymentType.IsMultipleItemsSupported() && order.GetPaymentItems().Any(paymentItem => paymentItem.IsSameTypeAndCurrency(paymentType)))
+			if (!paymentType.IsMultipleItemsSupported() && order.GetPaymentItems().Any(paymentItem => paymentItem.IsSameTypeAndCurrency(paymentType, null)))
 			{
-				throw new ConstraintViolationException("Order {0} ({1}) already has payment item of type {2} ({3}). Only single payment item of each payment type is allowed.", order.Number, order.Id, paymentType.GetNameWithCurrency(), paymentType.Id);
+				throw new ConstraintViolationException("Order {0} ({1}) already has payment item of type {2} ({3}). Only single payment item of each payment type is allowed.", order.Number, order.Id, paymentType.GetNameWithCurrency(null), paymentType.Id);
 			}
 
 			// A null guest is allowed and means the payment is not tied to any guest. A non-null

@@ -90,7 +90,7 @@ namespace IxteMex.Api.V8.Editors.Actions
 			}
 			// The licence check runs after the null checks, so a missing argument is reported
 			// before a licence restriction.
-			if (!context.AllowedOperations.HasFlag(OperationalOption.AddPreliminaryPaymentItem))
+			if (!context.AllowedOperations.HasFlag(IxteMex.Api.Licensing.LicensableOperations.PaymentCreating))
 			{
 				throw new LicenseRestrictionException("Method “AddPreliminaryPaymentItem” isn't licensed.");
 			}

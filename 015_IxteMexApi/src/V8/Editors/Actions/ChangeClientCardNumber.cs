@@ -79,7 +79,7 @@ namespace IxteMex.Api.V8.Editors.Actions
         /// </summary>
         IEnumerable<Brarovo.Data.Permission> IEditActionBase.GetRequiredPermissions()
         {
-            return Enumerable.Empty<Data.Permission>();
+            return Enumerable.Empty<Brarovo.Data.Permission>();
         }
 
         /// <summary>

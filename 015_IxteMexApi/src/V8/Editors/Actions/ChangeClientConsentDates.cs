@@ -64,7 +64,7 @@ namespace IxteMex.Api.V8.Editors.Actions
         /// </summary>
         System.Collections.Generic.IEnumerable<Brarovo.Data.Permission> IEditActionBase.GetRequiredPermissions()
         {
-            return Enumerable.Empty<Data.Permission>();
+            return Enumerable.Empty<Brarovo.Data.Permission>();
         }
 
         /// <summary>

@@ -26,7 +26,7 @@ namespace IxteMex.Api.V8.Editors.Actions
             switch(gender)
             {
                 case BrdGender.NA:
-                    client.Gender = ServicesGender.NA;
+                    client.Gender = ServicesGender.NotSelected;
                     break;
                 case BrdGender.Male:
                     client.Gender = ServicesGender.Male;

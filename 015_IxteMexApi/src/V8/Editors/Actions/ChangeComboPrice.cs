@@ -85,12 +85,11 @@ namespace IxteMex.Api.V8.Editors.Actions
         {
             EditSessionWriter.CheckOrderContainsCombo(combo, order);
 
-            // A PRINTED or BILL order is rejected, so the price can change only while the order is
-            // in some other status.
-            if (order.Status.In(OrderStatus.PRINTED, OrderStatus.BILL))
+            // The price can change only while the order is NEW or BILL.
+            if (!order.Status.In(OrderStatus.NEW, OrderStatus.BILL))
             {
                 throw new ConstraintViolationException(@"Order {0} ({1}) is in {2} status. Combo`s price can be changed only for {3}, {4} statuses.",
-                    order.Number, order.Id, order.Status, OrderStatus.PRINTED, OrderStatus.BILL);
+                    order.Number, order.Id, order.Status, OrderStatus.NEW, OrderStatus.BILL);
             }
         }
 

@@ -112,12 +112,12 @@ namespace IxteMex.Api.V8.Editors.Actions
         throw new ConstraintViolationException("Can not change address on delivery without type, id = {0}.", order.Id);
       }
 
-      if (order.OrderType.OrderServiceType == global::Brarovo.CashServer.Services.Data.OrderServiceTypes.SelfService && address != null)
+      if (order.OrderType.OrderServiceType == global::Brarovo.CashServer.Services.Data.OrderServiceTypes.DeliveryPickup && address != null)
       {
         throw new ConstraintViolationException("Can not change address on delivery {0}. Self-service delivery should not have address.", order.Id);
       }
 
-      if (order.OrderType.OrderServiceType == global::Brarovo.CashServer.Services.Data.OrderServiceTypes.Courier && address == null)
+      if (order.OrderType.OrderServiceType == global::Brarovo.CashServer.Services.Data.OrderServiceTypes.DeliveryByCourier && address == null)
       {
         throw new ConstraintViolationException("Can not change address on delivery {0}. Delivery by courier should have address.", order.Id);
       }

@@ -115,6 +115,16 @@ namespace IxteMex.Api.V8.Editors.Actions
 
         #endregion
 
+        private void CheckArguments(bool isCourierSelectedManually, IDeliveryOrderBuilder order, IUser courier, SessionContext context)
+        {
+            // A null courier clears the assignment; a courier set must be an existing user allowed to deliver.
+            if (courier == null)
+                return;
+            EditSessionWriter.CheckUserIsNotDeleted(courier);
+            if (!Brarovo.CashServer.Services.Extensions.UserExtensions.Allowed(courier, Brarovo.Data.Permission.CAN_DELIVERY_COURIER))
+                throw new ConstraintViolationException("User “{0}” is not a courier and can't be assigned to delivery {1}.", courier.Name, order.Id);
+        }
+
         private static void Apply(bool isCourierSelectedManually, IDeliveryOrderBuilder order, IUser courier, SessionContext context)
         {
             // Courier and flag are written together so the flag never describes a different

@@ -105,7 +105,7 @@ namespace IxteMex.Api.V8.Editors.Actions
 				"PredictedCookingCompleteTime",
 				DeliveryStatus.New,
 				DeliveryStatus.Waiting,
-				DeliveryStatus.COOKING_STARTED);
+				DeliveryStatus.CookingStarted);
 			order.Delivery.PredictedCookingCompleteTime = predictedCookingCompleteTime;
 		}
 	}

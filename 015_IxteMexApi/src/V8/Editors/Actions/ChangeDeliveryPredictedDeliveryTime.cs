@@ -23,7 +23,7 @@ namespace IxteMex.Api.V8.Editors.Actions
         {
             // The time may change only while the delivery is NotActivated, WaitCooking or
             // ReadyForPickup; in any other status the change is refused.
-            EditSessionWriter.CheckDeliveryInSelectedStatuses(order, "PredictedDeliveryTime", DeliveryStatus.NotActivated, DeliveryStatus.WaitCooking, DeliveryStatus.ReadyForPickup);
+            EditSessionWriter.CheckDeliveryInSelectedStatuses(order, "PredictedDeliveryTime", DeliveryStatus.Unconfirmed, DeliveryStatus.New, DeliveryStatus.Waiting);
 
             order.Delivery.PredictedDeliveryTime = predictedDeliveryTime;
         }

@@ -22,6 +22,17 @@ namespace IxteMex.Api.V8.Editors.Actions
         /// Assigning the waiter the order already has is a no-op and leaves the order untouched;
         /// ids are compared, not references.
         /// </summary>
+        private void CheckArguments(IBaseOrderBuilder order, IUser waiter, SessionContext context)
+        {
+            EditSessionWriter.CheckCashier(context.User);
+            EditSessionWriter.CheckOrderWaiterForChanging(waiter);
+            // Any status but closed or deleted is accepted, not only open orders.
+            EditSessionWriter.CheckOrderStatusIsNotClosedOrDeleted(order.Status);
+            EditSessionWriter.CheckOrderIsNotDelivery(order);
+            EditSessionWriter.CheckOrderAccessPermissions(order, context.User);
+            EditSessionWriter.CheckUserIsNotDeleted(waiter);
+        }
+
         private static void Apply(IBaseOrderBuilder order, IUser waiter, SessionContext context)
         {
             if (order.Waiter.Id == waiter.Id)

@@ -136,7 +136,7 @@ namespace IxteMex.Api.V8.Editors.Actions
         {
             // Only items still in NotPayed can change sum, and they must be preliminary and not
             // external.
-            if (paymentItem.Status != PaymentItemStatus.NotPayed) 
+            if (paymentItem.Status != PaymentItemStatus.New) 
                 throw new ConstraintViolationException("Cannot edit payment item in status {0}", paymentItem.Status);
 
             if (!paymentItem.IsPreliminary)

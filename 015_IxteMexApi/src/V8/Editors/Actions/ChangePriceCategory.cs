@@ -137,7 +137,7 @@ namespace IxteMex.Api.V8.Editors.Actions
         {
             // The two null arguments are passed as they stand to build the applied category handed
             // to the order service.
-            ServiceFactory.Instance.Orders.AssignPriceCategory(order, ServiceFactory.Instance.DataFactory.GetAppliedPriceCategory(priceCategory, null, null));
+            ServiceFactory.Instance.Orders.AssignPriceCategory(order, ServiceFactory.Instance.DataFactory.GetAppliedPriceCategory(priceCategory, null, null, null));
         }
         #endregion
     }

@@ -82,7 +82,7 @@ namespace IxteMex.Api.V8.Editors.Actions
 			EditSessionWriter.CheckReserveEditPermission(context.User);
 
 			// STATE:
-			EditSessionWriter.CheckReserveStatusIs(reserve.Status, ReserveStatus.New, ReserveStatus.WaitingForGuests);
+			EditSessionWriter.CheckReserveStatusIs(reserve.Status, ReserveStatus.New, ReserveStatus.Confirmed);
 
 		}
 

@@ -67,11 +67,11 @@ namespace IxteMex.Api.V8.Editors.Actions
 		/// </summary>
 		internal static void Check(Int32? number, DateTime creationTime, String phone, AddressDto address, TimeSpan? duration, DateTime expectedDeliverTime, Boolean hasFixedBraratroCardDiscounts, CashServerData.IOrderType type, ICustomerBuilder client, CashServerData.IUser deliveryOperator, SessionContext context)
 		{
-			if (address == null && type.OrderServiceType == CashServerData.OrderServiceTypes.CourierService)
+			if (address == null && type.OrderServiceType == CashServerData.OrderServiceTypes.DeliveryByCourier)
 			{
 				throw new ConstraintViolationException("Cannot create courier-service delivery without address.");
 			}
-			if (address != null && type.OrderServiceType == CashServerData.OrderServiceTypes.SelfService)
+			if (address != null && type.OrderServiceType == CashServerData.OrderServiceTypes.DeliveryPickup)
 			{
 				throw new ConstraintViolationException("Cannot create self-service delivery with address.");
 			}

@@ -69,7 +69,7 @@ namespace IxteMex.Api.V8.Editors.Actions
 			
 			// Only the DELIVERY service type counts as a real delivery; any other type gets its
 			// own default duration when none is supplied.
-			bool realDelivery = type.OrderServiceType == OrderServiceTypes.DELIVERY;
+			bool realDelivery = type.OrderServiceType == OrderServiceTypes.DeliveryByCourier;
 			var builder = deliveryLock.Target.CreateBuilder();
 			builder.Delivery.CustomerId = client?.Id;
 			// The main email is copied only when the client has at least one email; with none, the
@@ -93,7 +93,7 @@ namespace IxteMex.Api.V8.Editors.Actions
 
 			// The lock holder wraps the builder so the lock and the built entity travel together
 			// in the result.
-			return ActionResult.FromLockedEntity(deliveryLock.WrapWith(builder), (p, e) => p.CreateFrom(e));
+			return ActionResult.FromLockedEntity<Brarovo.CashServer.Services.EntityBuilders.Deliveries.IDeliveryOrderBuilder, Brarovo.CashServer.Services.Data.Deliveries.IDeliveryOrderEntity>(deliveryLock.WrapWith(builder), (p, e) => p.CreateFrom(e));
 		}
 
 		#endregion

@@ -29,6 +29,13 @@ namespace IxteMex.Api.V8.Editors.Actions
 	[Serializable]
 	sealed partial class CreateOrder : IEditActionBase
 	{
+		private void CheckArguments(bool? isFastFoodOrder, bool hasFixedBraratroCardDiscounts, IReadOnlyCollection<ITable> tables, IUser waiter, SessionContext context) {
+			if (!tables.IsNullOrEmpty())
+				EditSessionWriter.CheckTablesAreNotDeleted(tables, nameof(CreateOrder));
+			if (waiter != null)
+				EditSessionWriter.CheckUserIsNotDeleted(waiter);
+		}
+
 		#region Static Methods
 
 		[NotNull]
@@ -42,7 +49,7 @@ namespace IxteMex.Api.V8.Editors.Actions
 			// A null flag leaves the routine unforced, so the order follows the current terminal
 			// routine; true forces fast food, false forces table service.
 			var forceRoutine = isFastFoodOrder.HasValue ?
-				(isFastFoodOrder.Value ? CashServerRoutine.RESTAURANT_FASTFOOD : CashServerRoutine.RESTAURANT_RESTAURANT) :
+				(isFastFoodOrder.Value ? CashServerRoutine.FastFood : CashServerRoutine.TableService) :
 				(CashServerRoutine?)null;
 			ILockHolder<IBaseOrderBuilder> result;
 			// With no tables, the order is created without tables and uses the default order type
@@ -73,7 +80,7 @@ namespace IxteMex.Api.V8.Editors.Actions
 			// The discount flag is set on the locked target after a successful lock and before the
 			// result is wrapped.
 			result.Target.BraratroCard51Info.HasFixedDiscounts = hasFixedBraratroCardDiscounts;
-			return ActionResult.FromLockedEntity(result, (p, e) => p.CreateFrom(e));
+			return ActionResult.FromLockedEntity<IBaseOrderBuilder, Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity>(result, (p, e) => p.CreateFrom(e));
 		}
 
 		/// <summary>
@@ -94,7 +101,7 @@ namespace IxteMex.Api.V8.Editors.Actions
 				throw new CannotCreateEntityException();
 			}
 
-			return ActionResult.FromLockedEntity(result, (p, e) => p.CreateFrom(e));
+			return ActionResult.FromLockedEntity<IBaseOrderBuilder, Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity>(result, (p, e) => p.CreateFrom(e));
 		}
 
 		#endregion
@@ -166,12 +173,12 @@ namespace IxteMex.Api.V8.Editors.Actions
 			// flag unset avoids this error.
 			if (isFastFoodOrder.HasValue &&
 				!isFastFoodOrder.Value &&
-				ServiceFactory.Instance.Config.Routine == CashServerRoutine.RESTAURANT_FASTFOOD)
+				ServiceFactory.Instance.Config.Routine == CashServerRoutine.FastFood)
 			{
 				throw new ArgumentException(
 					string.Format(
 						"Cannot create TableService order in “{0}” terminals group service mode.",
-						CashServerRoutine.RESTAURANT_FASTFOOD),
+						CashServerRoutine.FastFood),
 					nameof(isFastFoodOrder));
 			}
 		}

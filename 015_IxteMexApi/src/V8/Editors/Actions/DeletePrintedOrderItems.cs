@@ -33,7 +33,7 @@ namespace IxteMex.Api.V8.Editors.Actions {
             // The order's waiter is used for the deletion method; the session user is used only
             // when the order has no waiter.
             IUser waiterForDelete = order.Waiter ?? context.User;
-            var removalType = ServiceFactory.Instance.ServerEntities.Get<IRemovalType>(writeoffOptions.RemovalType.Id);
+            var removalType = ServiceFactory.Instance.ServerEntities.Get<Brarovo.CashServer.Services.Data.IRemovalType>(writeoffOptions.RemovalType.Id);
             // WriteoffOptions.User is optional; without it the user passed to the checks and the
             // deletion method is null.
             IUser userForDelete = writeoffOptions.User != null ? EditSessionWriter.GetUser(writeoffOptions.User) : null;

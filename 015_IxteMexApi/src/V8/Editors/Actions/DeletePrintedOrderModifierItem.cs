@@ -127,7 +127,7 @@ namespace IxteMex.Api.V8.Editors.Actions {
 			// Falls back to the session user when the order has no waiter, so the deletion method
 			// always has a waiter.
 			IUser waiter = order.Waiter ?? context.User;
-			var removalType = ServiceFactory.Instance.ServerEntities.Get<IRemovalType>(writeoffOptions.RemovalType.Id);
+			var removalType = ServiceFactory.Instance.ServerEntities.Get<Brarovo.CashServer.Services.Data.IRemovalType>(writeoffOptions.RemovalType.Id);
 			var comissionableUser = writeoffOptions.User != null ? EditSessionWriter.GetUser(writeoffOptions.User) : null;
 
 			// Write-off options are validated against the resolved removal type and commissionable

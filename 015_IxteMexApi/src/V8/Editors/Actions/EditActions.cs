@@ -197,7 +197,7 @@ namespace IxteMex.Api.V8.Editors.Actions
             if (apiOrderItemStatus != OrderItemStatus.NEW)
                 throw new ConstraintViolationException("Compound item “{0}” ({1}) is in “{2}” status. Component can be added only in “{3}” status.", compoundItem.GetName(), compoundItem.Id, apiOrderItemStatus, OrderItemStatus.NEW);
 
-            EditSessionWriter.CheckPrimaryComponent(compoundItem, allowAgainIfDiscardedIsInProgress: false);
+            EditSessionWriter.CheckPrimaryComponent(compoundItem);
             // This rejects an item that has already been split, which prevents halving it twice.
             if (compoundItem.SecondaryComponent != null)
                 throw new ConstraintViolationException("Compound item “{0}” ({1}) already has secondary component.", compoundItem.GetName(), compoundItem.Id);
@@ -236,7 +236,7 @@ namespace IxteMex.Api.V8.Editors.Actions
             var table = order.Tables.First;
             // The menu check uses the order's section, price category and pricing time, so whether
             // a product is included can depend on when the order is priced.
-            if (!ServiceFactory.Instance.PriceList.GetIncludedInMenu(product, size, order.RestaurantSection, order.GetPriceCategory(), group: null, time: order.PricingTime))
+            if (!ServiceFactory.Instance.PriceList.GetIncludedInMenu(product, size, order.RestaurantSection, order.GetPriceCategory(), priceListDocumentId: null, pricingTime: order.PricingTime))
             {
                 if (size != null)
                     throw new ConstraintViolationException("Product “{0}” ({1}) with size “{2}” ({3}) is excluded from menu for order's table {4} ({5}).", product.Name, product.Id, size.Name, size.Id, table.Num, table.Id);

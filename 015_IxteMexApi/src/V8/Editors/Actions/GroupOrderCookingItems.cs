@@ -84,8 +84,8 @@ namespace IxteMex.Api.V8.Editors.Actions
 		{
 			// Only the Legacy routine is rejected; the message names Restaurant as the supported
 			// mode.
-			if (ServiceFactory.Instance.Config.Routine == CashServerRoutine.Legacy)
-				throw new ConstraintViolationException("Combining order item products into groups supported only in “{0}” terminals group service mode.", CashServerRoutine.Restaurant);
+			if (ServiceFactory.Instance.Config.Routine == CashServerRoutine.POSTerminal)
+				throw new ConstraintViolationException("Combining order item products into groups supported only in “{0}” terminals group service mode.", CashServerRoutine.FrontPOS);
 
 			if (order.TabName != null)
 				throw new ConstraintViolationException("Combining order item products into groups isn't supported for order marked as a tab.");

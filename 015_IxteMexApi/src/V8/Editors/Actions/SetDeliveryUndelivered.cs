@@ -84,7 +84,7 @@ namespace IxteMex.Api.V8.Editors.Actions
 		
 		static void Apply(IDeliveryOrderBuilder order, SessionContext context)
 		{
-			order.Delivery.Status = DeliveryStatus.CLOSE_PRINTED;
+			order.Delivery.Status = DeliveryStatus.OnWay;
 		}
 	}
 }

@@ -117,14 +117,14 @@ namespace IxteMex.Api.V8.Editors.Actions
             var deliveryOrder = order as IDeliveryOrderBuilder;
 
             // A failed cast means an ordinary order.
-            if (deliveryOrder == null && type.OrderServiceType != OrderServiceTypes.COMMON)
+            if (deliveryOrder == null && type.OrderServiceType != OrderServiceTypes.Common)
             {
                 throw new ConstraintViolationException(
                     "Can not change order type for order({0}). Order service type of order type must be 'Common'.",
                     order.Id);
             }
 
-            if (deliveryOrder != null && type.OrderServiceType == OrderServiceTypes.COMMON)
+            if (deliveryOrder != null && type.OrderServiceType == OrderServiceTypes.Common)
             {
                 throw new ConstraintViolationException(
                     "Can not change order type for delivery({0}). Order service type of order type must not be 'Common'.",
@@ -141,7 +141,7 @@ namespace IxteMex.Api.V8.Editors.Actions
                 // The delivery mode is read from config each time, so a config change applies to
                 // the next edit without a restart.
                 if (ServiceFactory.Instance.Config.DeliverySettings.ServiceType == DeliverySettingsServiceType.COURIER_ONLY
-                    && type.OrderServiceType == OrderServiceTypes.SELF_SERVICE)
+                    && type.OrderServiceType == OrderServiceTypes.DeliveryPickup)
                 {
                     throw new EntityUsingException(
                         type.Id,
@@ -149,7 +149,7 @@ namespace IxteMex.Api.V8.Editors.Actions
                         deliveryOrder.Id);
                 }
                 if (ServiceFactory.Instance.Config.DeliverySettings.ServiceType == DeliverySettingsServiceType.SELF_SERVICE_ONLY
-                    && type.OrderServiceType == OrderServiceTypes.DELIVERY)
+                    && type.OrderServiceType == OrderServiceTypes.DeliveryByCourier)
                 {
                     throw new EntityUsingException(
                         type.Id,

@@ -118,7 +118,7 @@ namespace IxteMex.Api.V8.Editors.Actions
             var status = cookingItem.CalculateItemState(order.Status);
             // Items already served at a banquet or in any later state cannot be split; the check
             // relies on the enum order of OrderProductState.
-            if (status >= OrderProductState.ServedBanquet)
+            if (status >= OrderProductState.CookingCompleted)
             {
                 throw new EntityUsingException(cookingItem.Id, $"Can`t split item in status {status}");
             }

@@ -139,7 +139,7 @@ namespace IxteMex.Api.V8.Editors.Actions
 
             // Setting GuestComing is what marks the guests as arrived; CheckReserveStatusIsNew
             // lets this happen only from the new status.
-            reserve.Status = ReserveStatus.GuestComing;
+            reserve.Status = ReserveStatus.Eating;
             reserve.GuestComing = now;
             EditSessionWriter.UpdateReserveModificationInfo(reserve, context.User, now);
 

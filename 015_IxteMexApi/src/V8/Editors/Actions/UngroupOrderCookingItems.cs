@@ -82,7 +82,7 @@ namespace IxteMex.Api.V8.Editors.Actions
 
 			// Groups are searched only among this guest's items. SingleOrDefault throws if more
 			// than one group contains the item.
-			var itemsGroup = order.Items.Where(orderItem => orderItem.GuestId == guestId).GetMixGroups().SingleOrDefault(group => group.Contains(groupMember));
+			var itemsGroup = order.Items.Where(orderItem => orderItem.GuestId == guestId).GetMixGroups<IRootOrderItemBuilder, ICookingOrderItemBuilder>().SingleOrDefault(group => group.Contains(groupMember));
 
 			if (itemsGroup == null)
 				throw new ArgumentException("Order item products list contains elements, which isn't member of any group.", nameof(cookingItems));

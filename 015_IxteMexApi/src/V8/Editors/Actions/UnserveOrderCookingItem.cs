@@ -75,7 +75,7 @@ namespace IxteMex.Api.V8.Editors.Actions
 		{
 			// Passing null clears the serve time. The item's print and cooking-start times are
 			// left as they are.
-			ServiceFactory.Instance.Orders.SetServeTime(cookingItem, null, ignoreError: true);
+			ServiceFactory.Instance.Orders.SetServeTime(cookingItem, null, true);
 		}
 
 		void IEditActionBase.WriteChanges(SessionContext context, IDictionary<int, object> createdEntities, IDictionary<int, IActionResult> actionNumbersToCreatedApiEntities, int i)
