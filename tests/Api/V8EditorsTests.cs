@@ -1,0 +1,42 @@
+using System;
+using System.Reflection;
+using Brarovo.CashServer.Services.Data;
+using NSubstitute;
+using Xunit;
+
+namespace Brarovo.Tests.Api
+{
+    /// <summary>
+    /// V8's edit session checks (internal, reached through their types).
+    /// </summary>
+    public class V8EditorsTests
+    {
+        private static Type V8Type(string name) => typeof(IUser).Assembly.GetType("IxteMex.Api.V8.Editors." + name, true);
+
+        [Fact]
+        public void CreateOrderRefusesDeletedWaiter()
+        {
+            var type = V8Type("Actions.CreateOrder");
+            var check = type.GetMethod("CheckArguments", BindingFlags.Instance | BindingFlags.NonPublic);
+            var waiter = Substitute.For<IUser>();
+            waiter.Deleted.Returns(true);
+            waiter.Name.Returns("Ann");
+
+            var e = Assert.Throws<TargetInvocationException>(() => check.Invoke(Activator.CreateInstance(type, true), new object[] { null, false, null, waiter, null }));
+
+            Assert.Equal("EntityUsingException", e.InnerException.GetType().Name);
+            Assert.Contains("Ann", e.InnerException.Message);
+        }
+
+        [Fact]
+        public void OnlyNewOrderPassesNewStatusCheck()
+        {
+            var check = V8Type("EditSessionWriter").GetMethod("CheckOrderStatusIsNew", BindingFlags.Static | BindingFlags.Public);
+
+            check.Invoke(null, new object[] { OrderStatus.NEW });
+            var e = Assert.Throws<TargetInvocationException>(() => check.Invoke(null, new object[] { OrderStatus.BILL }));
+
+            Assert.Equal("ConstraintViolationException", e.InnerException.GetType().Name);
+        }
+    }
+}
