@@ -50,6 +50,9 @@ namespace Brarovo.CashServer.Services
         FINISH_COMPLETED = 40,
         NEW = 41,
         UNKNOWN = 42,
-        BLOCKED = 43
+        BLOCKED = 43,
+        // The states that API V8's kitchen status list names and no member above stands for.
+        AmountCooking = 44,
+        AmountCooked = 45
     }
 }

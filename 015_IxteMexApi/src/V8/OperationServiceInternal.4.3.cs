@@ -103,7 +103,7 @@ namespace IxteMex.Api.V8
                 if (!Services.CafeSessions.IsCafeSessionOpen(cashRegister))
                     throw new ConstraintViolationException("Cafe session is closed on cash register {0}.", cashRegister.Id);
 
-                EditSessionWriter.CheckChequeAdditionalInfo(cashRegister, chequeAdditionalInfo);
+                EditSessionWriter.CheckChequeAdditionalInfo(cashRegister, chequeAdditionalInfo.ConvertFromApi());
 
                 // Unless settings allow it, every existing prepay on a delivery order must be on a
                 // cash register of this terminal.
@@ -370,7 +370,7 @@ namespace IxteMex.Api.V8
                     // аппарату, на котором был создан внешний платеж. Если сессии не совпадают или касовый аппарат
                     // внешнего платежа не привязан к открытой сессии - операцию отменть
                     if (cafeSession == null) throw new CafeSessionException("Cannot unprocess payment. Cafe session is closed.");
-                    EditSessionWriter.CheckChequeAdditionalInfo(cafeSession.CashRegister, chequeAdditionalInfo);
+                    EditSessionWriter.CheckChequeAdditionalInfo(cafeSession.CashRegister, chequeAdditionalInfo.ConvertFromApi());
                     // The session is reserved and compared again with the register's current
                     // session, because it may have closed or changed after it was looked up.
                     using (var dispReferenceToCafeSession = Services.CafeSessions.TryUseCafeSession(cafeSession.CashRegister))

@@ -91,6 +91,7 @@ namespace IxteMex.Api.V8
         }
 #endif
 
+#if REPEAT_OF_OperationServiceInternal_ChangeRideExternalCourier // another version (no acting user): ChangeRideExternalCourier, ChangeRideStatus and SetExternalCourierServiceData are built in OperationServiceInternal.11.cs
         private void ChangeRideExternalCouier(Guid rideId, string courierName, string courierPhone, string courierComment)
         {
             var deliveryOrder = (Brarovo.CashServer.Services.Data.Deliveries.IDeliveryOrderEntity)Services.Deliveries.TryGetDeliveryByRideId(rideId);
@@ -194,6 +195,8 @@ namespace IxteMex.Api.V8
                 $"comment: from '{prevCourierData?.Comment}' to '{courierData?.Comment}'.");
         }
 
+#endif
+
         private void ChangeRideExternalId(Guid rideId, string externalId)
         {
             var deliveryOrder = (Brarovo.CashServer.Services.Data.Deliveries.IDeliveryOrderEntity)Services.Deliveries.TryGetDeliveryByRideId(rideId);
@@ -204,7 +207,7 @@ namespace IxteMex.Api.V8
                 throw new InvalidOperationException($"There's no delivery order related to a ride with Id {rideId}.");
             }
 
-            EditSessionWriter.PrecheckStringPropertyConstraints(externalId, "externalId", allowNull: false, maxLength: 255);
+            EditSessionWriter.PrecheckStringPropertyConstraints(externalId, "externalId", checkForNullEmptyAndWhitespaces: false, maxLength: 255);
 
             using (var lockHolder = GetLockSilent(deliveryOrder))
             {

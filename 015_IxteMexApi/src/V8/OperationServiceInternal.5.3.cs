@@ -140,6 +140,66 @@ namespace IxteMex.Api.V8
         }
 #endif
 
+        /// <summary>
+        /// As V10's: the same order, session and register rules as DeleteDonation; the donation is
+        /// booked on the account the donation type keeps for the payment type.
+        /// </summary>
+        private Brarovo.CashServer.Services.Data.IPaymentItem AddDonation(IUser user, IBaseOrderEntity orderFront,
+            Brarovo.CashServer.Services.Data.IDonationType donationType, Brarovo.CashServer.Services.Data.IPaymentType paymentType,
+            IPaymentItemAdditionalData additionalData, bool isProcessed, decimal donationSum, IOrderGuestItem guest)
+        {
+            if (orderFront == null)
+                throw new ArgumentNullException("orderFront");
+
+            using (var lockHolder = GetLockSilent(orderFront))
+            {
+                CheckLock(lockHolder);
+                var validStatuses = new[] { OrderStatus.NEW, OrderStatus.BILL };
+                if (orderFront.Status.NotIn(validStatuses))
+                    throw new ConstraintViolationException("Cannot add donation to order with “{0}” status. Available order statuses: {1}.",
+                        orderFront.Status.ToApiOrderStatus(), string.Join(", ", validStatuses.Select(status => status.ToApiOrderStatus())));
+                EditSessionWriter.CheckPaymentSum(donationSum);
+
+                var account = donationType.TryGetAccountFor(paymentType, true);
+                if (account == null)
+                    throw new ConstraintViolationException("Donation type “{0}” has no account for payment type “{1}”.", donationType.Name, paymentType.Name);
+
+                var cashRegister = Services.LocalDevices.DefaultCashRegister;
+                if (cashRegister == null)
+                    throw new ConstraintViolationException("Default cash register is not configured.");
+                if (!Services.CafeSessions.IsCafeSessionOpen(cashRegister))
+                    throw new ConstraintViolationException("Cafe session is closed on cash register {0}.", cashRegister.Id);
+
+                Brarovo.CashServer.Services.Data.IPaymentItem paymentItem;
+                try
+                {
+                    paymentItem = paymentType.CreatePaymentItem(Guid.NewGuid(), additionalData, guest?.Id, Services.DataFactory.CreateAuthData(user));
+                }
+                catch (Brarovo.CashServer.Services.Exceptions.ExternalPaymentTypeConfigurationException ex)
+                {
+                    throw new PaymentTypeConfigurationException(paymentType.Id, ex.Message);
+                }
+                paymentItem.Sum = donationSum;
+                // A donation the plug-in has already processed is kept as processed externally.
+                paymentItem.IsExternal = isProcessed;
+                paymentItem.IsProcessedExternally = isProcessed;
+                paymentItem.DonationInfo = Services.Orders.CreateDonationInfo(donationType, account);
+
+                var builder = orderFront.CreateBuilder();
+                using (var cafeSessionUseObject = Services.CafeSessions.TryUseCafeSession(cashRegister))
+                {
+                    if (cafeSessionUseObject == null)
+                        throw new CafeSessionException("Cannot add donation payment item because some cash operations are blocking the cash register “{0}”.", cashRegister.FriendlyName);
+
+                    var cafeSession = Services.CafeSessions[cashRegister];
+                    Log.DebugFormat("Donation payment item {0} (sum = {1}) addition for order {2} started.", paymentItem, paymentItem.Sum, orderFront.ToLogString());
+                    Services.Orders.AddDonation(builder, cafeSession, paymentItem, user, lockHolder.LockedObjects, ServiceBackgroundRunner.SilentAction);
+                    Log.DebugFormat("Donation payment item {0} (sum = {1}) addition for order {2} completed.", paymentItem, paymentItem.Sum, orderFront.ToLogString());
+                }
+                return paymentItem;
+            }
+        }
+
         private Document GetReportMarkupById(string reportId, [CanBeNull] ICashRegister cashRegister)
         {
             if (reportId == null)
@@ -412,6 +472,7 @@ namespace IxteMex.Api.V8
             }
         }
 
+#if REPEAT_OF_OperationServiceInternal_StornoPastOrder // another version: StornoPastOrder/StornoPastOrderItems (API cheque info and items) are built in OperationServiceInternal.8.cs
         private void StornoPastOrder(IUser user, PastOrder pastOrder, Brarovo.CashServer.Services.Data.IPaymentType paymentType, Brarovo.CashServer.Services.Data.IRemovalType removalType, IRestaurantSection restaurantSection, IOrderType orderType, Brarovo.CashServer.Services.Data.ChequeAdditionalInfo chequeAdditionalInfo, IxteMexApiV8::IxteMex.Api.Data.Device.Tasks.TaxationSystem? apiTaxationSystem, IxteMexApiV8::IxteMex.Api.Data.Payments.OrganizationDetailsInfo apiOrganizationDetailsInfo)
         {
             // Reversing a whole order passes all its items together with the order; reversing
@@ -423,5 +484,6 @@ namespace IxteMex.Api.V8
         {
             StornoPastOrderItemsImpl(user, null, items, paymentType, removalType, restaurantSection, orderType, chequeAdditionalInfo, apiTaxationSystem, apiOrganizationDetailsInfo);
         }
+#endif
     }
 }

@@ -143,6 +143,7 @@ namespace IxteMex.Api.V8
 		}
 #endif
 
+#if REPEAT_OF_OperationServiceInternal_SearchCustomers // another version (a product SearchType no caller passes): SearchCustomers/SearchStreets are built in OperationServiceInternal.3.3.cs
 		private IReadOnlyCollection<Brarovo.CashServer.Services.Data.ICustomerEntity> SearchCustomers(IUser user, string query,
 			Brarovo.Data.SearchType searchType, ClientFields fields)
 		{
@@ -170,6 +171,7 @@ namespace IxteMex.Api.V8
 		        throw new ArgumentException("Cities filter must be either null (search in all cities) or non-empty list (seach in specified cities).", nameof(cities));
             return Services.Search.SearchStreets(query, cities, searchType.FromApi(), fields.FromApi(), Services.Config.CashServerConfig.MaxSearchResults);
         }
+#endif
 
 #if REPEAT_OF_OperationServiceInternal_CheckOrderCanBePermanentRemove // a repeat: OperationServiceInternal.CheckOrderCanBePermanentRemove is built in OperationServiceInternal.3.3.cs
 	    private static void CheckOrderCanBePermanentRemove(IBaseOrder order)

@@ -303,7 +303,7 @@ namespace IxteMex.Api.V8
 					}
 				}
 
-				EditSessionWriter.CheckChequeAdditionalInfo(cashRegister, chequeAdditionalInfo);
+				EditSessionWriter.CheckChequeAdditionalInfo(cashRegister, chequeAdditionalInfo.ConvertFromApi());
 
 				string receiptComment = null;
 				OrderIdAndNum originalOrderIdAndNum = null;
@@ -320,26 +320,27 @@ namespace IxteMex.Api.V8
 				}
 				var result =
 					Services.CashRegister.StornoProducts(
-						originalOrder: originalOrderIdAndNum,
-						originalOrderGroup: originalOrderIdAndNumGroup,
-						cafeSession: cafeSession,
+						currentOrderInfo: originalOrderIdAndNum,
+						groupOrderInfo: originalOrderIdAndNumGroup,
+						session: cafeSession,
 						paymentType: paymentType,
-						restaurantSection: restaurantSection,
-						data: returnProductDatas,
-						user: user,
+						section: restaurantSection,
+						products: returnProductDatas,
+						cashier: user,
 						authData: Services.DataFactory.CreateAuthData(user),
 						removalType: removalType,
 						orderType: orderType,
 						chequeAdditionalInfo: chequeAdditionalInfo.ConvertFromApi(),
 						fiscalTags: null,
-						storniteWithWriteoff: withWriteoff,
-						writeoffDocumentPaymentType: documentPaymentType,
+						withWriteoff: withWriteoff,
+						documentPaymentType: documentPaymentType,
 						taxationSystem: taxationSystem,
-						organizationInfo: apiOrganizationDetailsInfo.ConvertFromApi(),
-						receiptComment: receiptComment,
+						organizationDetails: apiOrganizationDetailsInfo.ConvertFromApi(),
+						comment: receiptComment,
 						originName: pastOrder?.OriginName,
-						logger: null,
-						caller: PluginCallerDeterminator.Instance);
+						changeProgressBarMessage: null,
+						determinator: PluginCallerDeterminator.Instance,
+						suggestRepeatOnError: true);
 
 				if (!result.Success)
 				{
@@ -521,18 +522,18 @@ namespace IxteMex.Api.V8
 			var taxCategory = Services.PriceList.GetTaxCategory(productSource, productSize, orderType, taxationSystem);
 			var includingNdsInDishPrice = ServiceFactory.Instance.Config.IncludeNdsInDishPrice;
 			var result = new ReturnProductData(
-				product: productSource,
+				dish: productSource,
 				size: productSize,
 				price: price,
 				amount: item.Amount,
-				discountAmount: item.Amount,
+				payableAmount: item.Amount,
 				sum: item.SumWithDiscounts,
 				taxCategory: taxCategory,
-				discountSum: 0,
-				includingNdsInDishPrice: includingNdsInDishPrice,
-				firstTimeDiscount: item.SumWithoutDiscounts - item.SumWithDiscounts,
+				vatSum: 0,
+				isVatIncluded: includingNdsInDishPrice,
+				discountSum: item.SumWithoutDiscounts - item.SumWithDiscounts,
 				parent: item.IsMainDish ? null : parent,
-				category: section);
+				section: section);
 			// The cooking place type and cooking place are read from the built data. An item
 			// missing either one cannot be refunded.
 			if (result.CookingPlaceType == null)

@@ -162,12 +162,12 @@ namespace IxteMex.Api.V8 {
         {
             // A status shown in either the regular or the recall view counts as visible.
             var visibleStatuses = Services.Config.KitchenSettings.ProductRegularStatusesFilter | Services.Config.KitchenSettings.ProductRecallStatusesFilter;
-            if (scenario.IsStatusActive(visibleStatuses, (KitchenProductStatusFilter.Waiting, KitchenProductCookingStatus.Waiting))) {
-                yield return KitchenProductCookingStatus.Waiting;
+            if (scenario.IsStatusActive(visibleStatuses, (KitchenProductStatusFilter.Waiting, KitchenProductCookingStatus.WAITING_COOKING))) {
+                yield return KitchenProductCookingStatus.WAITING_COOKING;
             }
 
-            if (scenario.IsStatusActive(visibleStatuses, (KitchenProductStatusFilter.Started, KitchenProductCookingStatus.Started))) {
-                yield return KitchenProductCookingStatus.Started;
+            if (scenario.IsStatusActive(visibleStatuses, (KitchenProductStatusFilter.Started, KitchenProductCookingStatus.COOKING_STARTED))) {
+                yield return KitchenProductCookingStatus.COOKING_STARTED;
             }
 
             if (scenario.IsStatusActive(visibleStatuses, (KitchenProductStatusFilter.AmountCooking, KitchenProductCookingStatus.AmountCooking))) {
@@ -186,8 +186,8 @@ namespace IxteMex.Api.V8 {
                 yield return KitchenProductCookingStatus.Ready;
             }
 
-            if (scenario.IsStatusActive(visibleStatuses, (KitchenProductStatusFilter.Cooked, KitchenProductCookingStatus.Cooked))) {
-                yield return KitchenProductCookingStatus.Cooked;
+            if (scenario.IsStatusActive(visibleStatuses, (KitchenProductStatusFilter.Cooked, KitchenProductCookingStatus.COOKED))) {
+                yield return KitchenProductCookingStatus.COOKED;
             }
         }
 

@@ -16,6 +16,14 @@ namespace IxteMex.Api.Exceptions
         {
         }
 
+        public PaymentTypeConfigurationException(Guid paymentTypeId, string message)
+            : base(message)
+        {
+            PaymentTypeId = paymentTypeId;
+        }
+
+        public Guid PaymentTypeId { get; }
+
         protected PaymentTypeConfigurationException(SerializationInfo info, StreamingContext context)
             : base(info, context)
         {

@@ -35,6 +35,11 @@ namespace Brarovo.CashServer.Services.Data.Kitchen
 		// Stages API V7's kitchen status list names and no member above stands for.
 		Printed = 1 << 17,
 		Cooked = 1 << 18,
+		// Stages API V8's kitchen status list names and no member above stands for.
+		Waiting = 1 << 19,
+		Started = 1 << 20,
+		AmountCooking = 1 << 21,
+		AmountCooked = 1 << 22,
 		/// <summary>Every stage the filter editor lists (the editor's "all selected"); a combination of our choosing.</summary>
 		AllStates = ReadyForCooking | CookingStarted | Completed | ReadyForServing | ReadyToCourse | Served
 	}

@@ -30,7 +30,7 @@ namespace IxteMex.Api.V8.OperationContexts {
 			set {
 				// Validation runs before assignment, so invalid info throws and leaves the
 				// receipt's current extra info unchanged.
-				EditSessionWriter.CheckChequeAdditionalInfo(context.CashRegister, value);
+				EditSessionWriter.CheckChequeAdditionalInfo(context.CashRegister, value.ConvertFromApi());
 				context.ChequeAdditionalInfo =  value.ConvertFromApi();
 			}
 		}
