@@ -61,7 +61,7 @@ namespace IxteMex.Api.V8
                 var authData = Services.DataFactory.CreateAuthData(user);
                 IDiscountCard discountCard = String.IsNullOrWhiteSpace(client.CardNumber) ? null : Services.Discounts.GetCardInfo(client.CardNumber) as IDiscountCard;
                 IBaseOrderBuilder orderBuilder = order.CreateBuilder();
-                EditSessionWriter.CheckBillCancelledWithoutConfirmation(order, user);
+                EditSessionWriter.CheckBillCancelledWithoutConfirmation(order, user, null);
                 // Card discounts and price categories are applied only when the BraratroCard51
                 // service is disabled; otherwise the guest is attached without them.
                 if (discountCard != null && !Services.BraratroCard51.IsEnabled)
@@ -84,7 +84,7 @@ namespace IxteMex.Api.V8
 
                         EditSessionWriter.CheckDiscountIsActiveAndApplicable(discountCard.Type, order);
 
-                        var item = discountCard.CreateDiscountItem(DiscountSource.Administrator, authData, client.Id);
+                        var item = discountCard.CreateDiscountItem(DiscountSource.Card, authData, client.Id);
                         EditSessionWriter.AddDiscountItem(orderBuilder, item);
                     }
                     else if (discountCard.PriceCategory != null)
@@ -131,7 +131,7 @@ namespace IxteMex.Api.V8
             {
                 CheckLock(orderLock);
 
-                EditSessionWriter.CheckBillCancelledWithoutConfirmation(order, user);
+                EditSessionWriter.CheckBillCancelledWithoutConfirmation(order, user, null);
                 IBaseOrderBuilder orderBuilder = order.CreateBuilder();
 
                 bool result = Services.CustomerToOrderBinding.RemoveCustomerFromOrder(orderBuilder, customer).Result;
@@ -141,9 +141,9 @@ namespace IxteMex.Api.V8
                     return false;
                 }
 
-                // Card discount items are matched by their card Id against the customer Id.
+                // Card discount items are matched by the customer they were added for, as V7 and V10 do.
                 ICardDiscountItem discountCardItem = orderBuilder.Discounts.Items.OfType<ICardDiscountItem>()
-                    .FirstOrDefault(cardItem => cardItem.DiscountCard.Id == customer.Id);
+                    .FirstOrDefault(cardItem => cardItem.CustomerId == customer.Id);
                 if (discountCardItem != null)
                 {
                     Services.Discounts.RemoveOrderDiscountItem(orderBuilder, discountCardItem, user);
@@ -245,19 +245,19 @@ namespace IxteMex.Api.V8
             // snapshot of the order.
             var projector = new Projector();
             IEnumerable<IxteMexApiV8::IxteMex.Api.Data.Orders.IOrderProductItem> selectedProducts =
-                from item in order.Items.OfType<IProductOrderItem>()
+                from item in order.Items.OfType<Brarovo.CashServer.Services.Data.Orders.IProductOrderItem>()
                 join itemId in simpleItem.ApplicableEntryIds.Keys on item.Id equals itemId
-                select projector.CreateFrom(item, order, ordersPrices: projector.OrdersPrices[order], ordersDiscounts: projector.OrdersDiscounts[order]);
+                select projector.CreateFrom(item, order, projector.OrdersPrices[order], projector.OrdersDiscounts[order], projector.OrdersTaxes[order]);
 
             IEnumerable<IxteMexApiV8::IxteMex.Api.Data.Orders.IOrderModifierItem> selectedModifiers =
-                from modifier in order.Items.WithIncludedChildren().OfType<IChoiceBindingEntry>()
+                from modifier in order.Items.WithIncludedChildren().OfType<Brarovo.CashServer.Services.Data.Orders.IChoiceBindingEntry>()
                 join modifierId in simpleItem.ApplicableEntryIds.Keys on modifier.Id equals modifierId
-                select projector.CreateFrom(modifier, order, ordersPrices: projector.OrdersPrices[order], ordersDiscounts: projector.OrdersDiscounts[order]);
+                select projector.CreateFrom(modifier, order, projector.OrdersPrices[order], projector.OrdersDiscounts[order], projector.OrdersTaxes[order]);
 
             IEnumerable<IxteMexApiV8::IxteMex.Api.Data.Orders.IOrderCompoundItemComponent> selectedCompoundComponents =
-                from component in order.Items.WithIncludedChildren().OfType<ICompoundItemComponent>()
+                from component in order.Items.WithIncludedChildren().OfType<Brarovo.CashServer.Services.Data.Orders.ICompoundItemComponent>()
                 join id in simpleItem.ApplicableEntryIds.Keys on component.Id equals id
-                select projector.CreateFrom(component, order, ordersPrices: projector.OrdersPrices[order], ordersDiscounts: projector.OrdersDiscounts[order]);
+                select projector.CreateFrom(component, order, projector.OrdersPrices[order], projector.OrdersDiscounts[order], projector.OrdersTaxes[order]);
 
             return new SelectiveDiscountItemSettings(selectedProducts, selectedModifiers, selectedCompoundComponents);
         }
@@ -452,9 +452,9 @@ namespace IxteMex.Api.V8
 
         private static void CheckOrderCanBePermanentRemove(IBaseOrder order)
         {
-            // Printed items deleted by any method other than BrarovoSide block permanent removal.
+            // Printed items deleted by any method other than NonWriteoff block permanent removal.
             if (order.Items.Any(i =>
-                   i.PrintTime.HasValue && i.DeletionMethod != null && i.DeletionMethod.DeletionMethodType != DeletionMethodType.BrarovoSide))
+                   i.PrintTime.HasValue && i.DeletionMethod != null && i.DeletionMethod.DeletionMethodType != DeletionMethodType.NonWriteoff))
             {
                 throw new ConstraintViolationException("Cannot remove order with writeoff printed items.");
             }

@@ -16,6 +16,14 @@ namespace IxteMex.Api.Exceptions
         {
         }
 
+        public CannotUseInactiveEntityException(Guid entityId, string message)
+            : base(message)
+        {
+            EntityId = entityId;
+        }
+
+        public Guid EntityId { get; }
+
         protected CannotUseInactiveEntityException(SerializationInfo info, StreamingContext context)
             : base(info, context)
         {
