@@ -62,6 +62,9 @@ namespace Brarovo.CashServer.Services
         // The states that API V10Preview1 names (its cooking status converter, OperationServiceInternal.13) and no member above stands for.
         ReadyAndCalled = 50,
         NoDelivered = 51,
-        Printing = 52
+        Printing = 52,
+        // The states that API V8's kitchen status list names and no member above stands for.
+        AmountCooking = 53,
+        AmountCooked = 54
     }
 }

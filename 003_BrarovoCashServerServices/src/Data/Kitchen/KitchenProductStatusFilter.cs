@@ -42,6 +42,11 @@ namespace Brarovo.CashServer.Services.Data.Kitchen
 		Returned = 1 << 22,
 		// The stages API V10Preview1 names (OperationServiceInternal.13) and no member above stands for (Printed as V7's).
 		Printing = 1 << 23,
+		// Stages API V8's kitchen status list names and no member above stands for.
+		Waiting = 1 << 24,
+		Started = 1 << 25,
+		AmountCooking = 1 << 26,
+		AmountCooked = 1 << 27,
 		/// <summary>Every stage the filter editor lists (the editor's "all selected"); a combination of our choosing.</summary>
 		AllStates = ReadyForCooking | CookingStarted | Completed | ReadyForServing | ReadyToCourse | Served
 	}
