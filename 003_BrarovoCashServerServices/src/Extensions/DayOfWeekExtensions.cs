@@ -14,5 +14,15 @@ namespace Brarovo.CashServer.Services.Extensions
 			// The result relies on DayOfWeek numbering, where Sunday is 0.
 			return TimeSpan.FromDays((int) day);
 		}
+
+		/// <summary>
+		/// The interval placed on the weekly timeline: both ends shifted by the day's offset, e.g.
+		/// 10:00-12:00 on Monday gives 1.10:00-1.12:00.
+		/// </summary>
+		public static (TimeSpan From, TimeSpan To) GetTimeIntervalWithOffsetByDayOfWeek(this Data.ITimeInterval interval, DayOfWeek day)
+		{
+			var offset = day.CalculateDayOfWeekOffset();
+			return (interval.From + offset, interval.To + offset);
+		}
 	}
 }

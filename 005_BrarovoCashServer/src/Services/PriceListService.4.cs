@@ -57,7 +57,7 @@ namespace Brarovo.CashServer.Services
 			{
 				// The free allowance comes from the group-level binding, meaning the one with no
 				// specific product. A null allowance stays null through the subtraction below.
-				var freeOfChargeAmountForPrimaryGroup = item.PrimaryComponent.ModifierBindingAdditions.SingleOrDefault(mod => mod.ProductGroup == @group.Key && mod.Product == null)?.FreeOfChargeAmount;
+				decimal? freeOfChargeAmountForPrimaryGroup = item.PrimaryComponent.ModifierBindingAdditions.SingleOrDefault(mod => mod.ProductGroup == @group.Key && mod.Product == null)?.FreeOfChargeAmount;
 				decimal? freeOfChargeAmountForSecondaryGroup = null;
 				if (item.SecondaryComponent != null)
 				{
@@ -108,11 +108,11 @@ namespace Brarovo.CashServer.Services
 
 		private IEnumerable<KeyValuePair<IDishOrderEntry, IOrderEntryPrices>> CalculateOrderEntryPrices(ICompoundItemComponent component, bool isPrimaryComponent, IProductSize size, IClientPriceCategory priceCategory, DateTime? pricingTime, bool updatePredefinedPrice, (Guid parentId, Guid? productId)? comboInfo = null)
 		{
-			var price = GetPriceWithCategory(component.Dish, size, priceCategory, pricingTime, updatePredefinedPrice);
+			var price = GetComponentPrice(component, size, priceCategory, pricingTime, updatePredefinedPrice, comboInfo);
 
 			// Each half counts as half of the component amount. For example, an amount of 1 is
 			// priced as 0.5.
-			yield return CalculateOrderEntryPrices(component, component.Amount / 2, price, isPrimaryComponent, comboInfo);
+			yield return CalculateOrderEntryPrices(component, component.Amount / 2, price, !isPrimaryComponent);
 
 			// We need to save entries with the same group order, so write all entries to KeyValuePair and then order pairs by group and amount
 			var allEntriesInfo = component.Modifiers
@@ -122,9 +122,9 @@ namespace Brarovo.CashServer.Services
 			{
 				// Here ties break by descending excess over the default amount, while common
 				// modifiers use ascending order.
-				foreach (var kvp in group.OrderByDescending(kvp => kvp.Value).ThenByDescending(kvp => kvp.Key.CalculateRelativeAmount(component.CompoundOrderItem.GetAmount()) - DefaultAmountHelper.GetDefaultAmount(kvp.Key, component.CompoundOrderItem)).ThenBy(k => k.Key.Dish.Id))
+				foreach (var kvp in group.OrderByDescending(kvp => kvp.Value).ThenByDescending(kvp => kvp.Key.CalculateRelativeAmount(component.Amount) - DefaultAmountHelper.GetDefaultAmount(kvp.Key, component)).ThenBy(k => k.Key.Dish.Id))
 				{
-					yield return CalculateOrderEntryPrices(kvp.Key, kvp.Key.Amount, kvp.Value, isPrimaryComponent, comboInfo);
+					yield return CalculateOrderEntryPrices(kvp.Key, kvp.Key.Amount, kvp.Value, !isPrimaryComponent);
 				}
 			}
 		}
@@ -165,7 +165,7 @@ namespace Brarovo.CashServer.Services
 
 			var allPrices = new Dictionary<IDishOrderEntry, IOrderEntryPrices>();
 			// An entry with a stored price counts here wherever it sits in the order.
-			var entriesWithFixedPrices = new HashSet<IDishOrderEntry>(this.GetAllDishOrderEntries(order).Where(entry => entry.FixedPrice.HasValue));
+			var entriesWithFixedPrices = new HashSet<IDishOrderEntry>(GetAllDishOrderEntries(order).Where(entry => entry.FixedPrice.HasValue));
 			// One unpriced entry anywhere in an item's tree sends the whole item to recalculation.
 			var itemsWithoutFixedPrices = order.Items.Where(item => item.WithAllChildren().Any(entry => !entry.FixedPrice.HasValue)).ToList();
 
@@ -220,7 +220,7 @@ namespace Brarovo.CashServer.Services
 			{
 				Log.Warn($"TimePay service item {item.Id} in BILL order #{order.Number} ({order.Id}) has no fixed price, calculating dynamically");
 				var priceWithCategory = this.GetPriceWithCategory(item, productSize: null, priceCategory: priceCategory, pricingTime: pricingTime, updatePredefinedPrice: false);
-				yield return CalculateOrderEntryPrices(item, item.Amount, priceWithCategory, isPrimaryComponent: false);
+				yield return CalculateOrderEntryPrices(item, item.Amount, priceWithCategory, midpointRoundingTowardsZero: false);
 			}
 
 			// Each rate is handled on its own, so stored and recalculated rates can mix under one
@@ -235,7 +235,7 @@ namespace Brarovo.CashServer.Services
 				{
 					Log.Warn($"Rate {rate.Id} of TimePay service {item.Id} in BILL order #{order.Number} ({order.Id}) has no fixed price, calculating dynamically");
 					var priceWithCategory = this.GetPriceWithCategory(rate, productSize: null, priceCategory: priceCategory, pricingTime: pricingTime, updatePredefinedPrice: false);
-					yield return CalculateOrderEntryPrices(rate, rate.Amount, priceWithCategory, isPrimaryComponent: false);
+					yield return CalculateOrderEntryPrices(rate, rate.Amount, priceWithCategory, midpointRoundingTowardsZero: false);
 				}
 			}
 		}

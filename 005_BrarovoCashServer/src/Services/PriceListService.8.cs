@@ -13,6 +13,7 @@ using IxteMex.Common.Extensions;
 using Brarovo.Framework.Common;
 using static Brarovo.Framework.Common.Tuples;
 using Wintellect.PowerCollections;
+using PriceListItem = Brarovo.CashServer.Services.Data.PriceList.PriceListItem;
 
 namespace Brarovo.CashServer.Services
 {
@@ -27,7 +28,7 @@ namespace Brarovo.CashServer.Services
             /// week.
             /// </summary>
             private static readonly IReadOnlyCollection<TimeSpan> DayOfWeekOffsets =
-                ((IEnumerable<DayOfWeek>)Enum.GetValues(typeof(DayOfWeek))).Select(dayOfWeek => dayOfWeek.CalculateDayOfWeekOffset()).ToList();
+                ((IEnumerable<DayOfWeek>)Enum.GetValues(typeof(DayOfWeek))).Select(dayOfWeek => Extensions.DayOfWeekExtensions.CalculateDayOfWeekOffset(dayOfWeek)).ToList();
 
             private readonly Subject<OrderedSet<TimeSpan>> periodsChanged = new Subject<OrderedSet<TimeSpan>>();
             private readonly Subject<IReadOnlyCollection<PriceListItemKey>> priceListChanged = new Subject<IReadOnlyCollection<PriceListItemKey>>();
@@ -112,7 +113,7 @@ namespace Brarovo.CashServer.Services
                     .SelectMany(document =>
                         document.Intervals.Select(interval => new
                         {
-                            DayOffsets = interval.Value.Select(dayOfWeek => dayOfWeek.CalculateDayOfWeekOffset()),
+                            DayOffsets = interval.Value.Select(dayOfWeek => Extensions.DayOfWeekExtensions.CalculateDayOfWeekOffset(dayOfWeek)),
                             Periods = new[] { interval.Key.From, interval.Key.To }
                         }))
                     .SelectMany(periodsOfDay => periodsOfDay.DayOffsets.SelectMany(day => periodsOfDay.Periods.Select(day.Add))).Distinct().ToList();

@@ -10,7 +10,7 @@ using Brarovo.CashServer.Services.Extensions;
 using Brarovo.Data;
 using Brarovo.Framework.Common;
 using Brarovo.Framework.Data;
-using PriceListItem = Brarovo.CashServer.Data.PriceList.PriceListItem;
+using PriceListItem = Brarovo.CashServer.Services.Data.PriceList.PriceListItem;
 using PriceListItemKey = Brarovo.CashServer.Services.Data.PriceList.PriceListItemKey;
 
 namespace Brarovo.CashServer.Services
@@ -80,7 +80,7 @@ namespace Brarovo.CashServer.Services
             }
 
             internal bool? GetIncludedInMenuByPriceList(DateTime now, PriceListItemKey priceListItemKey,
-              IClientPriceCategory priceCategory, Guid? priceListDocumentId)
+              IClientPriceCategory priceCategory, Guid? priceListDocumentId = null)
             {
                 var priceListItem = GetPriceListItem(now, priceListItemKey, priceListDocumentId);
                 return priceListItem == null ? null : (bool?)GetIncludedInMenuByPriceList(priceListItem, priceCategory);

@@ -262,7 +262,7 @@ namespace Brarovo.CashServer.Services
 
         public IList<IPriceListDocument> GetActivePriceListDocuments(DateTime currentTime)
         {
-            return priceList.GetActivePriceListDocuments(currentTime).ToList();
+            return priceList.GetActivePriceListDocuments(currentTime).ToList<IPriceListDocument>();
         }
 
         public IPriceListDocument GetActivePriceListDocument(IProduct product, IProductSize productSize)
@@ -273,7 +273,7 @@ namespace Brarovo.CashServer.Services
 
         public IList<IPriceListDocument> GetTodayActivePriceListDocuments()
         {
-            return priceList.GetTodayActivePriceListDocuments(DateTime.Now).ToList();
+            return priceList.GetTodayActivePriceListDocuments(DateTime.Now).ToList<IPriceListDocument>();
         }
 
         public IList<IPriceListDocument> GetTodayInactivePriceListDocuments()
@@ -283,7 +283,7 @@ namespace Brarovo.CashServer.Services
 
         public IList<IPriceListDocument> GetTodayInactivePriceListDocuments(DateTime now)
         {
-            return priceList.GetTodayInactivePriceListDocuments(now).ToList();
+            return priceList.GetTodayInactivePriceListDocuments(now).ToList<IPriceListDocument>();
         }
 
         public IEnumerable<IPriceListDocument> GetTodayInactivePriceListDocuments(IProduct product, IProductSize productSize)
