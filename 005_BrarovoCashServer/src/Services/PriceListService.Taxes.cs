@@ -151,6 +151,7 @@ namespace Brarovo.CashServer.Services
         /// VAT included in the price is taken out of the discounted cost, VAT on top is added to
         /// the cost less the discounts given before VAT; local taxes come from the order service.
         /// For example, a cost of 120 at 20% holds 20 of VAT when included and adds 24 on top.
+        /// These VAT bases follow OrderService's included VAT and LocalTaxContainer (our choice).
         /// </summary>
         private KeyValuePair<IDishOrderEntry, IOrderEntryTaxes> CalculateOrderEntryTaxes(IDishOrderEntry orderEntry, IBaseOrder order,
             IOrderEntryPrices entryPrices, bool midpointRoundingTowardsZero, ITaxCategory taxCategory, TaxationSystem taxationSystem,
@@ -197,7 +198,9 @@ namespace Brarovo.CashServer.Services
         }
 
         /// <summary>
-        /// The unit prices are the discounted costs per payable unit (0 for no payable amount).
+        /// The unit prices are the discounted costs per payable unit (0 for no payable amount), as
+        /// the cheque builders add the discount per unit back to them; splitting the sums this way
+        /// is our choice, as no file shows it.
         /// </summary>
         private static OrderEntryTaxes CreateOrderEntryTaxes(decimal payableAmount, decimal cost, decimal discountSum, decimal vatTotal,
             decimal excludedVat, decimal excludedAllTaxes, IOrderEntryLocalTax localTaxes, ITaxCategory taxCategory, TaxationSystem taxationSystem)
