@@ -52,7 +52,7 @@ namespace IxteMex.Api.V10Preview2
             // between validation and save.
             using (var lh = this.GetLockSilent(order))
             {
-                this.CheckLock(lh);
+                CheckLock(lh);
 
                 IBaseOrderBuilder builder = order.CreateBuilder();
 
@@ -62,7 +62,7 @@ namespace IxteMex.Api.V10Preview2
                 if (paymentItem == null) throw new ArgumentException(string.Format("Order №{0} ({1}) doesn't contain payment item ({2}).", order.Number, order.Id, apiPaymentItem.Id));
                 // Only a payment that has already been processed can be turned into a prepay, and
                 // it must not already be one.
-                if (paymentItem.Status != PaymentItemStatus.PROCESSED) throw new ConstraintViolationException(string.Format("Cannot process payment item in status {0}.", paymentItem.Status));
+                if (paymentItem.Status != PaymentItemStatus.Processed) throw new ConstraintViolationException(string.Format("Cannot process payment item in status {0}.", paymentItem.Status));
                 if (paymentItem.Prepay) throw new ConstraintViolationException("Cannot process prepay.");
                 if (!paymentItem.Type.IsPrepayAllowed()) throw new ConstraintViolationException(string.Format("Cannot process payment item of type “{0}”.", paymentItem.Type.Name));
                 EditSessionWriter.CheckOrderStatusIsOpen(builder.Status);
@@ -134,7 +134,7 @@ namespace IxteMex.Api.V10Preview2
 
                 decimal resultSum = Services.Orders.GetResultSum(order, orderPrices, appliedDiscountItems, orderTaxes);
                 decimal paymentSum = order.GetPaymentItems()
-                                        .Where(p => p.IsPreliminary || p.IsExternalNonProcessedInternally() || p.Status == PaymentItemStatus.INCOME_TRANSACTION_NOT_SENT)
+                                        .Where(p => p.IsPreliminary || p.IsExternalNonProcessedInternally() || p.Status == PaymentItemStatus.Processed)
                                         .Concat(
                                                 order.GetPrepayItems().Where(p => p.IsVisibleInPrepayments())
                                             )
@@ -193,17 +193,21 @@ namespace IxteMex.Api.V10Preview2
                             new[] { paymentItem },
                             authData,
                             lh.LockedObjects,
-                            nonMandatoryShiftPrintCallback: ServiceBackgroundRunner.SilentAction,
-                            chequeAdditionalInfo: chequeAdditionalInfo.ConvertFromApi(),
-                            taxationSystem: paymentItem.TaxationSystem,
-                            organizationDetailsInfo: organizationDetailsInfo.ConvertFromApi(),
-                            appliedDiscounts: appliedDiscountItems,
+                            null,
+                            ServiceBackgroundRunner.SilentAction,
+                            chequeAdditionalInfo.ConvertFromApi(),
+                            paymentItem.TaxationSystem,
+                            organizationDetailsInfo.ConvertFromApi(),
+                            guestId: paymentItem.GuestId,
+                            preferDetailed: false,
+                            discounts: appliedDiscountItems,
                             orderPrices: orderPrices,
                             orderTaxes: orderTaxes,
-                            pluginCaller: PluginCallerDeterminator.Instance);
+                            determinator: PluginCallerDeterminator.Instance,
+                            suggestRepeatOnError: true);
                         if (isCloseOrder && paymentItem.Type.CashMemoChequeCopiesCount > 0)
                         {
-                            Api.Print.PrintManager.Instance.PrintCashMemo(builder, currentSession, paymentItem.Type.CashMemoChequeCopiesCount);
+                            PrintManager.Instance.PrintCashMemo(builder, currentSession, paymentItem.Type.CashMemoChequeCopiesCount);
                             Services.FrontEvents.FireOrderCashMemoPrinted(builder, user, currentSession.CashRegister, currentSession.Number, currentSession.Id);
                         }
                     }
@@ -259,7 +263,7 @@ private bool IsPrepayReturnFiscal([NotNull] IPaymentItem paymentItem,
             {
                 switch (status)
                 {
-                    case PrepayStatus.IS_IN_CLOSED_SESSION:
+                    case PrepayStatus.PrepaidInClosedCafeSession:
                         if (isFiscalDeliveryPrepayToOtherCashRegisterDenied)
                             throw new CafeSessionException(
                                 "Prepay was made in closed cafe session. Unable to return prepay.");
@@ -277,7 +281,7 @@ private bool IsPrepayReturnFiscal([NotNull] IPaymentItem paymentItem,
                                 $"Prepay was made in closed cafe session. Unable to return fiscal prepay as unfiscal when {nameof(isReturnUnfiscalWhenCannotReturnFiscal)} is {isReturnUnfiscalWhenCannotReturnFiscal}.");
                         }
                         break;
-                    case PrepayStatus.IS_IN_OPEN_SESSION:
+                    case PrepayStatus.PrepaidInActiveCafeSessionOnAnotherTerminal:
                         if (isFiscalDeliveryPrepayToOtherCashRegisterDenied)
                             throw new CafeSessionException(
                                 "Prepay was made in active cafe session on another terminal. Unable to return prepay. " +
@@ -296,7 +300,7 @@ private bool IsPrepayReturnFiscal([NotNull] IPaymentItem paymentItem,
                         break;
                     // A prepay taken in the session that is open now can always be returned
                     // fiscally, whatever the venue settings say.
-                    case PrepayStatus.IS_IN_CURRENT_OPEN_SESSION:
+                    case PrepayStatus.PrepaidInActiveCafeSessionOnLocalTerminal:
                         isPrepayReturnFiscal = true;
                         break;
                     // Any new PrepayStatus value must be handled here explicitly, or every return
@@ -344,13 +348,16 @@ private bool IsPrepayReturnFiscal([NotNull] IPaymentItem paymentItem,
                                             item,
                                             authData,
                                             token,
-                                            chequeAdditionalInfo: chequeAdditionalInfo.ConvertFromApi(),
-                                            fiscalTagsForPreFiscalEntries: null,
-                                            isFiscal: isFiscal,
-                                            isPrepayReturnFiscal: isPrepayReturnFiscal,
-                                            isEncashmentSumReachedFired: status == PrepayStatus.IS_IN_CLOSED_SESSION,
-                                            orderPrices: orderPrices,
-                                            pluginCaller: PluginCallerDeterminator.Instance);
+                                            null,
+                                            null,
+                                            chequeAdditionalInfo.ConvertFromApi(),
+                                            null,
+                                            isFiscal,
+                                            isPrepayReturnFiscal,
+                                            status == PrepayStatus.PrepaidInClosedCafeSession,
+                                            orderPrices,
+                                            PluginCallerDeterminator.Instance,
+                                            true);
                 Services.PaymentActions.CheckEncashmentSumReached(PluginCallerDeterminator.Instance);
             }
             catch (BrarovoException ex)
@@ -403,7 +410,7 @@ private bool IsPrepayReturnFiscal([NotNull] IPaymentItem paymentItem,
 
                 IBaseOrderBuilder builder = order.CreateBuilder();
 
-                paymentItem.Cancel(builder, lh.LockedObjects, statusAndSession.session, user: user);
+                paymentItem.Cancel(builder, lh.LockedObjects, statusAndSession.session, user);
 
                 if (paymentItem.IsExternal)
                 {
@@ -420,7 +427,7 @@ private bool IsPrepayReturnFiscal([NotNull] IPaymentItem paymentItem,
                 // cannot be undone twice at the same time.
                 using (var lh = this.GetLockSilent(order))
                 {
-                    this.CheckLock(lh);
+                    CheckLock(lh);
 
                     var paymentItem =
                         order.Payments
@@ -430,7 +437,7 @@ private bool IsPrepayReturnFiscal([NotNull] IPaymentItem paymentItem,
                                                                 order.ToLogString(), apiPaymentItem.Id));
                     // Only items still in INCOME_TRANSACTION_NOT_SENT can be undone here; every
                     // other status is rejected before any session or lock work.
-                    if (paymentItem.Status != PaymentItemStatus.INCOME_TRANSACTION_NOT_SENT)
+                    if (paymentItem.Status != PaymentItemStatus.Processed)
                         throw new ConstraintViolationException(
                             $"Cannot unprocess payment in status {paymentItem.Status}.");
                     if (!paymentItem.CanPaySilently(order))

@@ -56,13 +56,13 @@ namespace IxteMex.Api.V10Preview2 {
             using (ILockHolder lockOrderHolder = GetLockSilent(orderFront)) {
                 CheckLock(lockOrderHolder);
 
-                // A donation can be removed only from a New, Bill or Paid order. The message lists
-                // these statuses in their Russian form.
-                if (orderFront.Status.NotIn(OrderStatus.New, OrderStatus.Bill, OrderStatus.Paid)) {
+                // A donation can be removed only from a New, Bill or Paid (server Processed) order.
+                // The message lists these statuses as the API names them.
+                if (orderFront.Status.NotIn(OrderStatus.NEW, OrderStatus.BILL, OrderStatus.Processed)) {
                     throw new ConstraintViolationException(
                         "Cannot delete donation from order with “{0}” status. Available order statuses: {1}.",
                         orderFront.Status.ToApiOrderStatus(),
-                        new[] {OrderStatus.New, OrderStatus.Bill, OrderStatus.Paid}.Join(", ", OrderStatusExtensions.ToRussianString));
+                        new[] {OrderStatus.NEW, OrderStatus.BILL, OrderStatus.Processed}.Join(", ", status => status.ToApiOrderStatus().ToString()));
                 }
 
                 // SingleOrDefault throws if two donations share the Id. No match becomes an
@@ -121,7 +121,7 @@ namespace IxteMex.Api.V10Preview2 {
                 throw new ArgumentNullException("apiCashRegister");
             }
 
-            var order = Services.FrontEntities.TryGet<IBaseOrderEntity>(chequeTask.OrderId);
+            var order = Services.FrontEntities.TryGet<IBaseOrderEntity>(chequeTask.OrderId.GetValueOrDefault());
             IOrderTaxes orderTaxes = null;
             IOrderPrices orderPrices = null;
             // Prices, discounts and taxes are resolved only for a closed order. If the order is
@@ -309,7 +309,7 @@ namespace IxteMex.Api.V10Preview2 {
             try {
                 // Only BrarovoServiceException is converted to ExternalOperationFailedException;
                 // other failures propagate unchanged.
-                info = ServiceClientFactory.AuthorizationService.GetCurrentFingerPrints().CallSync();
+                info = Brarovo.Data.ServiceClientFactory.AuthorizationService.GetCurrentFingerPrints().CallSync();
             }
             catch (Brarovo.Data.BrarovoServiceException exception) {
                 throw new ExternalOperationFailedException(exception.Message);

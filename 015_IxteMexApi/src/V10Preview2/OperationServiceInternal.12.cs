@@ -80,7 +80,7 @@ namespace IxteMex.Api.V10Preview2
 			// document is used as the write-off document type; it is required only when
 			// withWriteoff is true.
 			var writeoffType = Services.ServerEntities.GetAllNotDeleted<IPaymentType>().OfType<IConfigurablePaymentType>()
-				.FirstOrDefault(p => p.DocumentType == DocumentType.WRITE_OFF_DOCUMENT);
+				.FirstOrDefault(p => p.DocumentType == DocumentType.Writeoff);
 			if (withWriteoff && writeoffType == null)
 			{
 				throw new ConstraintViolationException("There is no document payment type to storno past order items with write off.");
@@ -195,7 +195,7 @@ namespace IxteMex.Api.V10Preview2
 
 				var result = Services.CashRegister.StornoProducts(actOrder, actGroupOrder, cafeSession, paymentType, restaurantSection, returnData, user,
 					Services.DataFactory.CreateAuthData(user), removalType, orderType, chequeAdditionalInfo.ConvertFromApi(), null, withWriteoff, writeoffType, taxationSystem, apiOrganizationDetailsInfo.ConvertFromApi(),
-					comment, pastOrder?.OriginName, null, PluginCallerDeterminator.Instance);
+					comment, pastOrder?.OriginName, null, PluginCallerDeterminator.Instance, true);
 				if (!result.Success)
 				{
 					throw new PaymentActionFailedException(string.Format("Storno past order items failed. {0}", result.Message), false);
@@ -420,12 +420,12 @@ namespace IxteMex.Api.V10Preview2
 				}
 				
 				var status = newStatus.FromApi();
-				// Setting Required while a manual status is already set returns quietly without
+				// Setting NotStarted while a manual status is already set returns quietly without
 				// changing anything, so a manual status is never cleared this way.
-				if (status == OrderProcessingStatus.Required)
+				if (status == OrderProcessingStatus.NotStarted)
 				{
-					if (order.ManualStatus == OrderProcessingStatus.Required
-						|| order.ManualStatus == OrderProcessingStatus.InProcess
+					if (order.ManualStatus == OrderProcessingStatus.NotStarted
+						|| order.ManualStatus == OrderProcessingStatus.Routing
 						|| order.ManualStatus == OrderProcessingStatus.Ready
 						|| order.ManualStatus == OrderProcessingStatus.Packed)
 					{

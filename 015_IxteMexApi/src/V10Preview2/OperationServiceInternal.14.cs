@@ -121,7 +121,7 @@ namespace IxteMex.Api.V10Preview2 {
                     guestName: ci.GuestName,
                     comment: ci.Comment == null ? null : new ServerKitchen.KitchenOrderItemCommentDto(ci.Comment.Comment, ci.Comment.Deleted),
                     productSizeId: ci.ProductSize?.Id,
-                    compoundItemTemplateId: ci.CompoundItemTemplate.Id,
+                    modifierSchemaId: ci.CompoundItemTemplate.Id,
                     commonModifiers: ci.CommonModifiers.Select(mi => new ServerKitchen.KitchenOrderModifierItemDto(
                         baseOrderItemId: mi.BaseOrderItemId, 
                         cookingPlaceId: mi.CookingPlace.Id,
@@ -253,9 +253,9 @@ namespace IxteMex.Api.V10Preview2 {
 
             CheckPersonalSessionManagementPermission(user, isOpeningSession: false, authorizedUser);
             Services.MainCash.CheckMainCashConnected();
-            // forceClose is always false here, so closing follows the normal rules of the users
+            // sendSync is false here (as V10 passes it), so closing follows the normal rules of the users
             // service.
-            return Services.Users.ClosePersonalSession(user, DateTime.Now, forceClose: false);
+            return Services.Users.ClosePersonalSession(user, DateTime.Now, false);
         }
         #endregion
 
@@ -458,7 +458,7 @@ namespace IxteMex.Api.V10Preview2 {
             try {
                 var fullPrice = Services.Orders.GetFullSum(deliveryOrder);
                 var result = ServiceClientFactory.SmsSendingService.SendSms(
-                    new SmsSendingRequest(message, phone, orderNumberText, orderNumberText, delivery.Id, delivery.Status.ToServerStatus(), fullPrice, delivery.Comment, deliveryOrder.OrderType.Name, deliveryOrder.OriginName, showOrderNumberAndCheckSum: false)
+                    new SmsSendingRequest(message, phone, orderNumberText, orderNumberText, delivery.Id, delivery.Status.ToServerStatus(), fullPrice, delivery.Comment, deliveryOrder.OrderType.Name, deliveryOrder.OriginName, false)
                 ).CallSync();
 
                 return new SmsSendingResultDto {

@@ -90,7 +90,7 @@ namespace IxteMex.Api.V10Preview2
     {
       return ServiceProviderFactory.Integrations.PluginsMenuButtons.AddLegacy(this.plugin.Name, caption, (Func<Unit, Action<string>, IScreenToNavigate>) ((_, changeMessage) =>
       {
-        using (PluginPrinter pluginPrinter = new PluginPrinter((IPluginPrinterConcrete) null))
+        using (PluginPrinter pluginPrinter = new PluginPrinter(null))
         {
           using (PluginViewManager pluginViewManager = new PluginViewManager(changeMessage, true))
           {
@@ -218,7 +218,7 @@ namespace IxteMex.Api.V10Preview2
     /// Returns the button id along with its registration. The id is used later with
     /// UpdatePaymentScreenButtonState.
     /// </summary>
-    private (Guid, IDisposable) AddButtonToPaymentScreen(
+    private (Guid buttonId, IDisposable resource) AddButtonToPaymentScreen(
       string caption,
       bool isChecked,
       bool isEnabled,
@@ -269,7 +269,7 @@ namespace IxteMex.Api.V10Preview2
       }));
     }
 
-    private (Guid, IDisposable) AddButtonToDeliveriesScreen(
+    private (Guid buttonId, IDisposable resource) AddButtonToDeliveriesScreen(
       string caption,
       bool isChecked,
       bool isEnabled,
@@ -303,7 +303,7 @@ namespace IxteMex.Api.V10Preview2
     /// Follows the same token and disposal order as the payment screen button, but for delivery
     /// orders.
     /// </summary>
-    private (Guid, IDisposable) AddButtonToDeliveryOrderEditScreen(
+    private (Guid buttonId, IDisposable resource) AddButtonToDeliveryOrderEditScreen(
       string caption,
       bool isChecked,
       bool isEnabled,
@@ -495,7 +495,7 @@ namespace IxteMex.Api.V10Preview2
       if (handler == null)
         throw new ArgumentNullException(nameof (handler));
       Log.Info((object) ("Registered IdentifierCodeHandler with key=" + handler.SourceKey + ", description=" + handler.Description));
-      return ServiceProviderFactory.DevicesIntegrations.RegisterIdentifierCodeHandler((IIdentifierCodeHandlerWrapper) new IxteMex.Api.V10Preview2.Device.IdentifierCodeHandlerWrapper(handler, this.Log, this.plugin));
+      return ServiceProviderFactory.DevicesIntegrations.RegisterIdentifierCodeHandler((IIdentifierCodeHandlerWrapper) new IxteMex.Api.V10Preview2.Device.IdentifierCodeHandlerWrapper(handler, Log, this.plugin));
     }
 
     /// <summary>
@@ -528,7 +528,7 @@ namespace IxteMex.Api.V10Preview2
       EditSessionWriter.PrecheckStringPropertyConstraints(courierComment, nameof (courierComment), false, 1000);
       using (ILockHolder lockSilent = this.GetLockSilent((ILockable) deliveryByRideId))
       {
-        this.CheckLock(lockSilent);
+        CheckLock(lockSilent);
         IDeliveryOrderBuilder entityBuilder = deliveryByRideId.CreateBuilder();
         // When SetExternalCourierServiceData returns false, the method returns without saving, and
         // the lock is still released by the using block.
@@ -561,7 +561,7 @@ namespace IxteMex.Api.V10Preview2
       EditSessionWriter.PrecheckStringPropertyConstraints(newStatusDetails, nameof (newStatusDetails), false, 1000);
       using (ILockHolder lockSilent = this.GetLockSilent((ILockable) deliveryByRideId))
       {
-        this.CheckLock(lockSilent);
+        CheckLock(lockSilent);
         IDeliveryOrderBuilder entityBuilder = deliveryByRideId.CreateBuilder();
         // The status is written before the courier data and delivery state are touched, so the
         // later steps act on a builder that already carries the new status.
@@ -580,7 +580,7 @@ namespace IxteMex.Api.V10Preview2
         // The save reuses the locked objects held by this call's lock. The lock is released only
         // after the save and the log line.
         entityBuilder.ToBaseOrder().Save(lockSilent.LockedObjects);
-        this.Log.Debug((object) string.Format("Status of a ride with id = '{0}' of a delivery order #'{1} {2}' changed by plugin '{3}'", (object) rideId, (object) deliveryByRideId.Number, (object) deliveryByRideId.Id, (object) this.plugin.Name) + string.Format(" from '{0}' to '{1}'. New status details are: '{2}'", (object) currentRide.Status, (object) newStatus, (object) newStatusDetails));
+        Log.Debug((object) string.Format("Status of a ride with id = '{0}' of a delivery order #'{1} {2}' changed by plugin '{3}'", (object) rideId, (object) deliveryByRideId.Number, (object) deliveryByRideId.Id, (object) this.plugin.Name) + string.Format(" from '{0}' to '{1}'. New status details are: '{2}'", (object) currentRide.Status, (object) newStatus, (object) newStatusDetails));
       }
     }
   }

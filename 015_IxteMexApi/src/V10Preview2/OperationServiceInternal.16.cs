@@ -94,7 +94,7 @@ namespace IxteMex.Api.V10Preview2
 
             // The string is validated before the lock is taken, so a bad value fails without
             // locking the order.
-            EditSessionWriter.PrecheckStringPropertyConstraints(externalId, "externalId");
+            EditSessionWriter.PrecheckStringPropertyConstraints(externalId, "externalId", false, 255);
             // The lock is taken silently and then checked explicitly; CheckLock throws if it was
             // not obtained, so nothing is saved without holding it.
             using (var lockHolder = GetLockSilent(deliveryOrderEntity))
@@ -194,8 +194,8 @@ namespace IxteMex.Api.V10Preview2
         {
             if (order == null)
                 throw new ArgumentNullException(nameof(order));
-            EditSessionWriter.PrecheckStringPropertyConstraints(key, nameof(key), isMandatory: true,
-                maxlen: 256);
+            EditSessionWriter.PrecheckStringPropertyConstraints(key, nameof(key), true,
+                256);
             if (externalDataItem == null)
                 throw new ArgumentNullException(nameof(externalDataItem));
 
@@ -283,8 +283,8 @@ namespace IxteMex.Api.V10Preview2
                 throw new ArgumentNullException(nameof(baseOrderItemId));
             if (externalDataItem == null)
                 throw new ArgumentNullException(nameof(externalDataItem));
-            EditSessionWriter.PrecheckStringPropertyConstraints(key, nameof(key), isMandatory: true,
-                maxlen: 256);
+            EditSessionWriter.PrecheckStringPropertyConstraints(key, nameof(key), true,
+                256);
 
             var item = order.Items.SelectMany(i => i.WithAllChildren())
                 .SingleOrDefault(i => i.BaseOrderItemId == baseOrderItemId);
@@ -413,7 +413,7 @@ namespace IxteMex.Api.V10Preview2
             }
 
             EditSessionWriter.PrecheckStringPropertyConstraints(tabName, nameof(tabName),
-                isMandatory: true, maxlen: CommonConstants.MaxGuestNameLength);
+                true, CommonConstants.MaxGuestNameLength);
 
             if (!order.IsExternal)
             {

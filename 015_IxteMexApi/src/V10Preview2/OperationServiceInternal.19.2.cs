@@ -94,8 +94,8 @@ namespace IxteMex.Api.V10Preview2
 		IxteMexApiV10::IxteMex.Api.Data.Print.Document IOperationServiceInternal.FormatDocumentOnPrintingDevice(IxteMexApiV10::IxteMex.Api.Data.Device.IPrintingDeviceInfo printingDeviceInfo, IxteMexApiV10::IxteMex.Api.Data.Print.Document documentMarkup)
 		{
 			var mainActivityId = Guid.NewGuid();
-			BrarovoMetrics.RecordWithTags(nameof(FormatDocumentOnPrintingDevice), new Dictionary<string, object> { ["ApiVersion"] = "V10Preview2", ["Plugin.name"] = plugin.Name, ["Plugin.version"] = plugin.Version });
-			Log.Trace($"Start method {nameof(FormatDocumentOnPrintingDevice)} from plugin “{plugin.Name}” with argument(s) printingDeviceInfo=\"{printingDeviceInfo?.Id}\" documentMarkup=\"{documentMarkup}\" ({mainActivityId})");
+			BrarovoMetrics.RecordWithTags(nameof(IOperationServiceInternal.FormatDocumentOnPrintingDevice), new Dictionary<string, object> { ["ApiVersion"] = "V10Preview2", ["Plugin.name"] = plugin.Name, ["Plugin.version"] = plugin.Version });
+			Log.Trace($"Start method {nameof(IOperationServiceInternal.FormatDocumentOnPrintingDevice)} from plugin “{plugin.Name}” with argument(s) printingDeviceInfo=\"{printingDeviceInfo?.Id}\" documentMarkup=\"{documentMarkup}\" ({mainActivityId})");
 			if (documentMarkup == null)
 				throw new ArgumentNullException(nameof(documentMarkup));
 
@@ -105,9 +105,9 @@ namespace IxteMex.Api.V10Preview2
 
 			using (PreventDisposing())
 			{
-				Log.DebugFormat("Plugin “{0}” is calling {1} operation", plugin.Name, nameof(FormatDocumentOnPrintingDevice));
+				Log.DebugFormat("Plugin “{0}” is calling {1} operation", plugin.Name, nameof(IOperationServiceInternal.FormatDocumentOnPrintingDevice));
 				var operationResult = PrinterService.FormatDocumentOnPrintingDevice(printingDeviceInfoSource, documentMarkup);
-				Log.Trace($"End method {nameof(FormatDocumentOnPrintingDevice)} from plugin “{plugin.Name}” with {operationResult} ({mainActivityId})");
+				Log.Trace($"End method {nameof(IOperationServiceInternal.FormatDocumentOnPrintingDevice)} from plugin “{plugin.Name}” with {operationResult} ({mainActivityId})");
 				return operationResult;
 			}
 		}
@@ -253,8 +253,8 @@ namespace IxteMex.Api.V10Preview2
 		IxteMexApiV10::IxteMex.Api.Data.Organization.ITransportSettings IOperationServiceInternal.GetTransportSettings()
 		{
 			var mainActivityId = Guid.NewGuid();
-			BrarovoMetrics.RecordWithTags(nameof(GetTransportSettings), new Dictionary<string, object> { ["ApiVersion"] = "V10Preview2", ["Plugin.name"] = plugin.Name, ["Plugin.version"] = plugin.Version });
-			Log.Trace($"Start method {nameof(GetTransportSettings)} from plugin “{plugin.Name}” ({mainActivityId})");
+			BrarovoMetrics.RecordWithTags(nameof(IOperationServiceInternal.GetTransportSettings), new Dictionary<string, object> { ["ApiVersion"] = "V10Preview2", ["Plugin.name"] = plugin.Name, ["Plugin.version"] = plugin.Version });
+			Log.Trace($"Start method {nameof(IOperationServiceInternal.GetTransportSettings)} from plugin “{plugin.Name}” ({mainActivityId})");
 
 
 			using (PreventDisposing())
@@ -262,7 +262,7 @@ namespace IxteMex.Api.V10Preview2
 				// A new projector is created per call; it maps the internal settings object to the
 				// API data type.
 				var operationResult = new global::IxteMex.Api.V10Preview2.Data.Projector().CreateFrom(Services.RmsConfig.GetTransportSettings());
-				Log.Trace($"End method {nameof(GetTransportSettings)} from plugin “{plugin.Name}” with {operationResult} ({mainActivityId})");
+				Log.Trace($"End method {nameof(IOperationServiceInternal.GetTransportSettings)} from plugin “{plugin.Name}” with {operationResult} ({mainActivityId})");
 				return operationResult;
 			}
 		}
@@ -270,8 +270,8 @@ namespace IxteMex.Api.V10Preview2
 		IxteMexApiV10::IxteMex.Api.Data.Kitchen.IRestaurantKitchenSettings IOperationServiceInternal.GetRestaurantKitchenSettings()
 		{
 			var mainActivityId = Guid.NewGuid();
-			BrarovoMetrics.RecordWithTags(nameof(GetRestaurantKitchenSettings), new Dictionary<string, object> { ["ApiVersion"] = "V10Preview2", ["Plugin.name"] = plugin.Name, ["Plugin.version"] = plugin.Version });
-			Log.Trace($"Start method {nameof(GetRestaurantKitchenSettings)} from plugin “{plugin.Name}” ({mainActivityId})");
+			BrarovoMetrics.RecordWithTags(nameof(IOperationServiceInternal.GetRestaurantKitchenSettings), new Dictionary<string, object> { ["ApiVersion"] = "V10Preview2", ["Plugin.name"] = plugin.Name, ["Plugin.version"] = plugin.Version });
+			Log.Trace($"Start method {nameof(IOperationServiceInternal.GetRestaurantKitchenSettings)} from plugin “{plugin.Name}” ({mainActivityId})");
 
 
 			using (PreventDisposing())
@@ -279,7 +279,7 @@ namespace IxteMex.Api.V10Preview2
 				// The same projection pattern as for transport settings, applied to the kitchen
 				// settings from the cafe setup.
 				var operationResult = new global::IxteMex.Api.V10Preview2.Data.Projector().CreateFrom(Services.Config.CafeSetup.GetRestaurantKitchenSettings());
-				Log.Trace($"End method {nameof(GetRestaurantKitchenSettings)} from plugin “{plugin.Name}” with {operationResult} ({mainActivityId})");
+				Log.Trace($"End method {nameof(IOperationServiceInternal.GetRestaurantKitchenSettings)} from plugin “{plugin.Name}” with {operationResult} ({mainActivityId})");
 				return operationResult;
 			}
 		}
@@ -292,22 +292,22 @@ namespace IxteMex.Api.V10Preview2
 		void IOperationServiceInternal.ExecuteContinuousOperation(IRemotableAction<IOperationService> continuousOperation)
 		{
 			var mainActivityId = Guid.NewGuid();
-			BrarovoMetrics.RecordWithTags(nameof(ExecuteContinuousOperation), new Dictionary<string, object> { ["ApiVersion"] = "V10Preview2", ["Plugin.name"] = plugin.Name, ["Plugin.version"] = plugin.Version });
-			Log.Trace($"Start method {nameof(ExecuteContinuousOperation)} from plugin “{plugin.Name}” with argument(s) continuousOperation=\"{continuousOperation}\" ({mainActivityId})");
+			BrarovoMetrics.RecordWithTags(nameof(IOperationServiceInternal.ExecuteContinuousOperation), new Dictionary<string, object> { ["ApiVersion"] = "V10Preview2", ["Plugin.name"] = plugin.Name, ["Plugin.version"] = plugin.Version });
+			Log.Trace($"Start method {nameof(IOperationServiceInternal.ExecuteContinuousOperation)} from plugin “{plugin.Name}” with argument(s) continuousOperation=\"{continuousOperation}\" ({mainActivityId})");
 			if (continuousOperation == null)
 				throw new ArgumentNullException(nameof(continuousOperation));
 			// HasFlag means a combined value that includes EntryPoint also passes.
-			if (extensionPoint != ExtensionPoints.None && !extensionPoint.HasFlag(ExtensionPoints.EntryPoint))
-				throw new InvalidOperationException($"Method “{nameof(ExecuteContinuousOperation)}” cannot be called using operation service of {extensionPoint} event handler.");
+			if (extensionPoint != ExtensionPoints.None && !extensionPoint.HasFlag(ExtensionPoints.OrderEditor))
+				throw new InvalidOperationException($"Method “{nameof(IOperationServiceInternal.ExecuteContinuousOperation)}” cannot be called using operation service of {extensionPoint} event handler.");
 
 
 			using (PreventDisposing())
 			{
-				Log.DebugFormat("Plugin “{0}” is calling {1} operation", plugin.Name, nameof(ExecuteContinuousOperation));
+				Log.DebugFormat("Plugin “{0}” is calling {1} operation", plugin.Name, nameof(IOperationServiceInternal.ExecuteContinuousOperation));
 				// The continuous operation is wrapped so it can be invoked back across the
 				// remoting boundary with an operation service.
 				ExecuteContinuousOperation(V10Preview2.Helpers.RemotableCallbackHelper.InvokeRemotable(continuousOperation));
-				Log.Trace($"End method {nameof(ExecuteContinuousOperation)} from plugin “{plugin.Name}” ({mainActivityId})");
+				Log.Trace($"End method {nameof(IOperationServiceInternal.ExecuteContinuousOperation)} from plugin “{plugin.Name}” ({mainActivityId})");
 			}
 		}
 
@@ -318,8 +318,8 @@ namespace IxteMex.Api.V10Preview2
 		IxteMexApiV10::IxteMex.Api.Data.Device.ICafeSession IOperationServiceInternal.TryGetCafeSessionByCashRegister(IxteMexApiV10::IxteMex.Api.Data.Device.ICashRegisterInfo cashRegister)
 		{
 			var mainActivityId = Guid.NewGuid();
-			BrarovoMetrics.RecordWithTags(nameof(TryGetCafeSessionByCashRegister), new Dictionary<string, object> { ["ApiVersion"] = "V10Preview2", ["Plugin.name"] = plugin.Name, ["Plugin.version"] = plugin.Version });
-			Log.Trace($"Start method {nameof(TryGetCafeSessionByCashRegister)} from plugin “{plugin.Name}” with argument(s) cashRegister=\"{cashRegister?.Id}\" ({mainActivityId})");
+			BrarovoMetrics.RecordWithTags(nameof(IOperationServiceInternal.TryGetCafeSessionByCashRegister), new Dictionary<string, object> { ["ApiVersion"] = "V10Preview2", ["Plugin.name"] = plugin.Name, ["Plugin.version"] = plugin.Version });
+			Log.Trace($"Start method {nameof(IOperationServiceInternal.TryGetCafeSessionByCashRegister)} from plugin “{plugin.Name}” with argument(s) cashRegister=\"{cashRegister?.Id}\" ({mainActivityId})");
 			if (cashRegister == null)
 				throw new ArgumentNullException(nameof(cashRegister));
 
@@ -328,9 +328,9 @@ namespace IxteMex.Api.V10Preview2
 
 			using (PreventDisposing())
 			{
-				Log.DebugFormat("Plugin “{0}” is calling {1} operation", plugin.Name, nameof(TryGetCafeSessionByCashRegister));
+				Log.DebugFormat("Plugin “{0}” is calling {1} operation", plugin.Name, nameof(IOperationServiceInternal.TryGetCafeSessionByCashRegister));
 				var operationResult = new global::IxteMex.Api.V10Preview2.Data.Projector().CreateFrom(GetCafeSessionByCashRegister(cashRegisterSource));
-				Log.Trace($"End method {nameof(TryGetCafeSessionByCashRegister)} from plugin “{plugin.Name}” with {operationResult} ({mainActivityId})");
+				Log.Trace($"End method {nameof(IOperationServiceInternal.TryGetCafeSessionByCashRegister)} from plugin “{plugin.Name}” with {operationResult} ({mainActivityId})");
 				return operationResult;
 			}
 		}
@@ -409,14 +409,14 @@ namespace IxteMex.Api.V10Preview2
 		IReadOnlyCollection<IxteMexApiV10::IxteMex.Api.Data.Orders.PastOrder> IOperationServiceInternal.GetPastOrders(int? orderNumber, DateTime? minCloseTime, DateTime? maxCloseTime, bool isEndOfOrderNumber)
 		{
 			var mainActivityId = Guid.NewGuid();
-			BrarovoMetrics.RecordWithTags(nameof(GetPastOrders), new Dictionary<string, object> { ["ApiVersion"] = "V10Preview2", ["Plugin.name"] = plugin.Name, ["Plugin.version"] = plugin.Version });
-			Log.Trace($"Start method {nameof(GetPastOrders)} from plugin “{plugin.Name}” with argument(s) orderNumber=\"{orderNumber}\" minCloseTime=\"{minCloseTime}\" maxCloseTime=\"{maxCloseTime}\" isEndOfOrderNumber=\"{isEndOfOrderNumber}\" ({mainActivityId})");
+			BrarovoMetrics.RecordWithTags(nameof(IOperationServiceInternal.GetPastOrders), new Dictionary<string, object> { ["ApiVersion"] = "V10Preview2", ["Plugin.name"] = plugin.Name, ["Plugin.version"] = plugin.Version });
+			Log.Trace($"Start method {nameof(IOperationServiceInternal.GetPastOrders)} from plugin “{plugin.Name}” with argument(s) orderNumber=\"{orderNumber}\" minCloseTime=\"{minCloseTime}\" maxCloseTime=\"{maxCloseTime}\" isEndOfOrderNumber=\"{isEndOfOrderNumber}\" ({mainActivityId})");
 
 
 			using (PreventDisposing())
 			{
 				var operationResult = GetPastOrderByCloseTimeIntervalAndNumber(orderNumber, minCloseTime, maxCloseTime, isEndOfOrderNumber);
-				Log.Trace($"End method {nameof(GetPastOrders)} from plugin “{plugin.Name}” with {operationResult} ({mainActivityId})");
+				Log.Trace($"End method {nameof(IOperationServiceInternal.GetPastOrders)} from plugin “{plugin.Name}” with {operationResult} ({mainActivityId})");
 				return operationResult;
 			}
 		}

@@ -143,7 +143,7 @@ namespace IxteMex.Api.V10Preview2 {
                     // Overdraft against the remainder recorded for the product as a whole.
                     // Example: requesting 3 with a remaining 1 gives 2, and a positive value means
                     // the request exceeds the remainder.
-                    var overdraftSized = amount - Services.StopList.GetAmount(GetProductSource(pair.Key.Product));
+                    var overdraftSized = amount - Services.StopList.GetAmount(GetProductSource(pair.Key.Product), null);
 
                     // Overdraft against the remainder for the specific size. It is null when no
                     // size was requested, and a null never compares greater than zero below.
@@ -204,7 +204,7 @@ namespace IxteMex.Api.V10Preview2 {
 
             Projector projector = new Projector();
             // The date is null when the change carries no operation info.
-            ChangedStopListItem ConvertItem(KeyValuePair<FrontBalancesKey, Brarovo.CashServer.Services.Data.ChangedStopListItem> o) => new ChangedStopListItem(o.Value.Amount, o.Value.OperationInfo?.Date, o.Value.Revision);
+            ChangedStopListItem ConvertItem(KeyValuePair<Brarovo.CashServer.Services.Data.FrontBalancesKey, Brarovo.CashServer.Services.Data.ChangedStopListItem> o) => new ChangedStopListItem(o.Value.Amount, o.Value.OperationInfo?.Date, o.Value.Revision);
 
             // Entries are keyed by product and size, so ToDictionary throws if the service returns
             // the same pair twice in one collection.

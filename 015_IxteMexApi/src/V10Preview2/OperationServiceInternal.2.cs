@@ -142,7 +142,7 @@ namespace IxteMex.Api.V10Preview2
 		{
 			CheckCashregisterOperationPermission(user);
 
-			var task = new AutosearchDeviceSettingsTask(cashRegister.Id, user);
+			var task = new Brarovo.CashServer.Services.Data.FrontAgentMessages.AutosearchDeviceSettingsTask(cashRegister.Id, user);
 			var result = Services.CashRegister.AutosearchSettings(cashRegister, task, user);
 			if (result.Success && result is Brarovo.CashServer.Services.Data.AgentTasks.AutosearchDeviceSettingsResult autosearchResult)
 			{
@@ -158,7 +158,7 @@ namespace IxteMex.Api.V10Preview2
 
 			var devicesettings = settings.Select(a => a.ConvertToBrarovo()).ToList();
 
-			var task = new ConfigureDeviceSettingsTask(cashRegister.Id, user, devicesettings);
+			var task = new Brarovo.CashServer.Services.Data.FrontAgentMessages.ConfigureDeviceSettingsTask(cashRegister.Id, user, devicesettings);
 			var result = Services.CashRegister.ConfigureSettings(cashRegister, task, user);
 			if (result.Success && result is Brarovo.CashServer.Services.Data.AgentTasks.ConfigureDeviceSettingsResult configureResult)
 			{
@@ -204,7 +204,7 @@ namespace IxteMex.Api.V10Preview2
 				{
 					throw new CafeSessionException("Cannot get CheckFfd12Markingresult because some cash operations are blocking the cash register \"{0}\".", cashRegister.FriendlyName);
 				}
-				var brarovoTask = new CheckFfd12MarkingTask(cashRegister.Id, user, chequeSale.ConvertToBrarovo());
+				var brarovoTask = new Brarovo.CashServer.Services.Data.FrontAgentMessages.CheckFfd12MarkingTask(cashRegister.Id, user, chequeSale.ConvertToBrarovo());
 				var result = Services.CashRegister.CheckFfd12Marking(cashRegister, brarovoTask, user);
 
 				if(result.Success && result is Brarovo.CashServer.Services.Data.AgentTasks.CheckFfd12MarkingResult ffd1p2result)
@@ -296,19 +296,19 @@ namespace IxteMex.Api.V10Preview2
 		private static IServiceFactory Services => ServiceFactory.Instance;
 
 		/// <summary>
-		/// Authentication failures surface as the internal access-denied exception instead of the
-		/// plugin-facing one.
+		/// Authentication failures surface as V10's do: UnauthorizedAccessException, and
+		/// WrongPinException for a rejected PIN.
 		/// </summary>
-		private IxteMexApiV10::IxteMex.Api.Data.Security.ICredentials GetDefaultCredentials() => (IxteMexApiV10::IxteMex.Api.Data.Security.ICredentials)plugin.Authentication.GetDefaultCredentials(AccessDeniedExceptionForInternalOperationService);
+		private IxteMexApiV10::IxteMex.Api.Data.Security.ICredentials GetDefaultCredentials() => (IxteMexApiV10::IxteMex.Api.Data.Security.ICredentials)plugin.Authentication.GetDefaultCredentials(serviceMessage => new UnauthorizedAccessException(serviceMessage));
 
-		private IxteMexApiV10::IxteMex.Api.Data.Security.ICredentials AuthenticateByPin(string pin) => (IxteMexApiV10::IxteMex.Api.Data.Security.ICredentials)plugin.Authentication.AuthenticateByPin(pin, AccessDeniedExceptionForInternalOperationService);
+		private IxteMexApiV10::IxteMex.Api.Data.Security.ICredentials AuthenticateByPin(string pin) => (IxteMexApiV10::IxteMex.Api.Data.Security.ICredentials)plugin.Authentication.AuthenticateByPin(pin, serviceMessage => new WrongPinException());
 
-		private IxteMexApiV10::IxteMex.Api.Data.Security.ICredentials AuthenticateByUser(IUser user, Guid clientId) => (IxteMexApiV10::IxteMex.Api.Data.Security.ICredentials)plugin.Authentication.AuthenticateByUser(user, clientId, AccessDeniedExceptionForInternalOperationService);
+		private IxteMexApiV10::IxteMex.Api.Data.Security.ICredentials AuthenticateByUser(IUser user, Guid clientId) => (IxteMexApiV10::IxteMex.Api.Data.Security.ICredentials)plugin.Authentication.AuthenticateByUser(user, clientId, serviceMessage => new UnauthorizedAccessException(serviceMessage));
 
 		/// <summary>
-		/// An unknown credentials id surfaces as the internal object-not-found exception.
+		/// An unknown credentials id surfaces as CredentialsNotFoundException (as V10's).
 		/// </summary>
-		private IUser GetUser(IxteMexApiV10::IxteMex.Api.Data.Security.ICredentials credentials) => plugin.Authentication.GetUser(credentials.Id, ObjectNotFoundExceptionForInternalOperationService);
+		private IUser GetUser(IxteMexApiV10::IxteMex.Api.Data.Security.ICredentials credentials) => plugin.Authentication.GetUser(credentials.Id, () => new CredentialsNotFoundException());
 
 		private static Guid GetHostAgentId() => Services.Config.CashServerConfig.AgentId;
 
@@ -322,8 +322,8 @@ namespace IxteMex.Api.V10Preview2
 			return new Data.Organization.HostTerminalSettings(Services.LocalDevices.LocalTerminal.Id)
 			{
 				IsMainTerminal = Services.MainCash.IsMainCash,
-				Culture = Localizer.Culture.ToApi(),
-				UICulture = Localizer.Culture.ToApi()
+				Culture = IxteMex.Api.Extensions.CultureExtensions.ToApi(Localizer.Culture),
+				UICulture = IxteMex.Api.Extensions.CultureExtensions.ToApi(Localizer.Culture)
 			};
 		}
 
@@ -387,9 +387,9 @@ namespace IxteMex.Api.V10Preview2
 			// order whose delivery was canceled, so canceled deliveries stay visible. With
 			// delivery exclusion, only non-deleted common orders pass.
 			Func<IBaseOrderEntity, bool> predicateNotDeleted = order => excludeDeliveryOrders
-				? order.Status != OrderStatus.Deleted && order is ICommonOrderEntity
-				: order.Status != OrderStatus.Deleted ||
-					(order is IDeliveryOrderEntity deliveryOrder && deliveryOrder.Delivery.Status == DeliveryStatus.Canceled);
+				? order.Status != OrderStatus.DELETED && order is ICommonOrderEntity
+				: order.Status != OrderStatus.DELETED ||
+					(order is IDeliveryOrderEntity deliveryOrder && deliveryOrder.Delivery.Status == Brarovo.CashServer.Services.Data.DeliveryStatus.Cancelled);
 
 			Func<IBaseOrderEntity, bool> filter = includeDeleted ? predicateWithDeleted : predicateNotDeleted;
 
@@ -402,8 +402,8 @@ namespace IxteMex.Api.V10Preview2
 
 			// Keeps everything except deleted orders whose delivery is not canceled. A deleted
 			// order with a canceled delivery is still returned, matching the rule in GetOrders.
-			Func<IDeliveryOrderEntity, bool> predicateNotDeleted = order => !(order.Status == OrderStatus.Deleted &&
-				order.Delivery.Status != DeliveryStatus.Canceled);
+			Func<IDeliveryOrderEntity, bool> predicateNotDeleted = order => !(order.Status == OrderStatus.DELETED &&
+				order.Delivery.Status != Brarovo.CashServer.Services.Data.DeliveryStatus.Cancelled);
 
 			Func<IDeliveryOrderEntity, bool> filter = includeDeleted ? predicateWithDeleted : predicateNotDeleted;
 
@@ -427,6 +427,18 @@ namespace IxteMex.Api.V10Preview2
 				organization.Counteragent?.Code, organization.Counteragent?.AccountingReasonCode, organization.Counteragent?.FullAddressPostCode,
 				organization.Counteragent?.FullAddressCountry, organization.Counteragent?.FullAddressRegion, organization.Counteragent?.FullAddressCity,
 				organization.Counteragent?.FullAddressStreet, organization.Counteragent?.FullAddressHouse);
+		}
+
+		/// <summary>
+		/// The agent's failed result as the plug-in's exception: "message. result message", plus
+		/// ": details" for an error result whose details are not empty (as V10's).
+		/// </summary>
+		private static ExternalOperationFailedException GetExternalOperationFailedException(Brarovo.Data.AgentPostResult result, string message)
+		{
+			var exceptionDetails = message + ". " + result.Message;
+			if (result is Brarovo.Data.AgentErrorResult errorResult && !string.IsNullOrEmpty(errorResult.Details))
+				exceptionDetails += ": " + errorResult.Details;
+			return new ExternalOperationFailedException(exceptionDetails);
 		}
 	}
 }

@@ -11,7 +11,7 @@ using IxteMexApiV10::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
 
 using PublicApiV10 = IxteMexApiV10::IxteMex.Api;
-using PublicApiV10Preview2 = IxteMex.Api;
+using PublicApiV10Preview2 = IxteMexApiV10::IxteMex.Api;
 
 namespace IxteMex.Api.V10Preview2
 {

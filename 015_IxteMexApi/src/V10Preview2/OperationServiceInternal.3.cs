@@ -246,7 +246,7 @@ namespace IxteMex.Api.V10Preview2
             // Validity is checked against the given price category only; the other arguments of
             // IsValid are passed as null.
             return product.SimpleModifiers
-                .Where(m => Services.Products.IsValid(m, null, priceCategory, null));
+                .Where(m => Services.Products.IsValid(m, null, priceCategory, null, false));
         }
         private static IEnumerable<IGroupChoiceBinding> GetGroupModifiers(
             IProduct product,
@@ -258,7 +258,7 @@ namespace IxteMex.Api.V10Preview2
             }
 
             return product.GroupModifiers
-                .Where(m => Services.Products.IsValid(m, null, priceCategory, null));
+                .Where(m => Services.Products.IsValid(m, null, priceCategory, null, false));
         }
         private static IEnumerable<ISimpleChoiceBinding> GetCommonSimpleModifiers(
             IModifierSchema modifierSchema,
@@ -272,7 +272,7 @@ namespace IxteMex.Api.V10Preview2
             // Splittable modifiers are left out of the common schema set, so only non-splittable
             // modifiers that are valid for the price category are returned.
             return modifierSchema.SimpleModifiers
-                .Where(m => !m.IsSplittable && Services.Products.IsValid(m, null, priceCategory, null));
+                .Where(m => !m.IsSplittable && Services.Products.IsValid(m, null, priceCategory, null, false));
         }
         private static IEnumerable<IGroupChoiceBinding> GetCommonGroupModifiers(
             IModifierSchema modifierSchema,
@@ -285,7 +285,7 @@ namespace IxteMex.Api.V10Preview2
 
             // The same rule applies to group modifiers: splittable ones are excluded.
             return modifierSchema.GroupModifiers
-                .Where(m => !m.IsSplittable && Services.Products.IsValid(m, null, priceCategory, null));
+                .Where(m => !m.IsSplittable && Services.Products.IsValid(m, null, priceCategory, null, false));
         }
     }
 }

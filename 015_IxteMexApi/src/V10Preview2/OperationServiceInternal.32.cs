@@ -333,7 +333,7 @@ namespace IxteMex.Api.V10Preview2
             // This check comes after the metric and the start trace, so rejected calls are still
             // counted and traced, but it comes before PreventDisposing, so no host state is
             // touched.
-            if (extensionPoint != ExtensionPoints.Undefined)
+            if (extensionPoint != ExtensionPoints.None)
             {
                 throw new InvalidOperationException("Method “RegisterDeliveryTerminal” cannot be called using operation service of notification event handler, use default operation service.");
             }

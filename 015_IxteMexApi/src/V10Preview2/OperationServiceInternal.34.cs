@@ -45,16 +45,16 @@ namespace IxteMex.Api.V10Preview2
 			},
 			{
 				"brarovo.plugin.name",
-				IxteMex.Api.V10Preview2.OperationServiceInternal.plugin.Name
+				this.plugin.Name
 			},
 			{
 				"brarovo.plugin.version",
-				IxteMex.Api.V10Preview2.OperationServiceInternal.plugin.Version
+				this.plugin.Version
 			}
 		});
 			if (flag)
 			{
-				Brarovo.Framework.Common.Log.ILogExtensions.Trace(IxteMex.Api.V10Preview2.OperationServiceInternal.Log, "Start method GetStopListProductsRemainingAmounts from plugin “" + IxteMex.Api.V10Preview2.OperationServiceInternal.plugin.Name + "” (" + text + ")");
+				Brarovo.Framework.Common.Log.ILogExtensions.Trace(IxteMex.Api.V10Preview2.OperationServiceInternal.Log, "Start method GetStopListProductsRemainingAmounts from plugin “" + this.plugin.Name + "” (" + text + ")");
 			}
 			// The read lock is held for the whole delegated call and is released in the finally
 			// block. Normal returns and exceptions both release it.
@@ -68,7 +68,7 @@ namespace IxteMex.Api.V10Preview2
 				{
 					// The end trace is written only after the call succeeds. When the call throws,
 					// the start line has no matching end line with the same correlation id.
-					Brarovo.Framework.Common.Log.ILogExtensions.Trace(IxteMex.Api.V10Preview2.OperationServiceInternal.Log, $"End method GetStopListProductsRemainingAmounts from plugin “{IxteMex.Api.V10Preview2.OperationServiceInternal.plugin.Name}” with {dictionary} ({text})");
+					Brarovo.Framework.Common.Log.ILogExtensions.Trace(IxteMex.Api.V10Preview2.OperationServiceInternal.Log, $"End method GetStopListProductsRemainingAmounts from plugin “{this.plugin.Name}” with {dictionary} ({text})");
 				}
 				return dictionary;
 			}
@@ -93,16 +93,16 @@ namespace IxteMex.Api.V10Preview2
 			},
 			{
 				"brarovo.plugin.name",
-				IxteMex.Api.V10Preview2.OperationServiceInternal.plugin.Name
+				this.plugin.Name
 			},
 			{
 				"brarovo.plugin.version",
-				IxteMex.Api.V10Preview2.OperationServiceInternal.plugin.Version
+				this.plugin.Version
 			}
 		});
 			if (flag)
 			{
-				Brarovo.Framework.Common.Log.ILogExtensions.Trace(IxteMex.Api.V10Preview2.OperationServiceInternal.Log, "Start method ClearStopList from plugin “" + IxteMex.Api.V10Preview2.OperationServiceInternal.plugin.Name + "” (" + text + ")");
+				Brarovo.Framework.Common.Log.ILogExtensions.Trace(IxteMex.Api.V10Preview2.OperationServiceInternal.Log, "Start method ClearStopList from plugin “" + this.plugin.Name + "” (" + text + ")");
 			}
 			// The argument check runs before the lock is taken. A null credentials value therefore
 			// fails without touching the lock.
@@ -116,11 +116,11 @@ namespace IxteMex.Api.V10Preview2
 				// The user is resolved inside the lock, so any failure while resolving it still
 				// releases the lock through the finally block.
 				Brarovo.CashServer.Services.Data.IUser user = GetUser(credentials);
-				IxteMex.Api.V10Preview2.OperationServiceInternal.Log.DebugFormat("Plugin “{0}” is calling ClearStopList operation", IxteMex.Api.V10Preview2.OperationServiceInternal.plugin.Name);
+				IxteMex.Api.V10Preview2.OperationServiceInternal.Log.DebugFormat("Plugin “{0}” is calling ClearStopList operation", this.plugin.Name);
 				ClearStopList(user);
 				if (flag)
 				{
-					Brarovo.Framework.Common.Log.ILogExtensions.Trace(IxteMex.Api.V10Preview2.OperationServiceInternal.Log, "End method ClearStopList from plugin “" + IxteMex.Api.V10Preview2.OperationServiceInternal.plugin.Name + "” (" + text + ")");
+					Brarovo.Framework.Common.Log.ILogExtensions.Trace(IxteMex.Api.V10Preview2.OperationServiceInternal.Log, "End method ClearStopList from plugin “" + this.plugin.Name + "” (" + text + ")");
 				}
 			}
 			finally
@@ -144,18 +144,18 @@ namespace IxteMex.Api.V10Preview2
 			},
 			{
 				"brarovo.plugin.name",
-				IxteMex.Api.V10Preview2.OperationServiceInternal.plugin.Name
+				this.plugin.Name
 			},
 			{
 				"brarovo.plugin.version",
-				IxteMex.Api.V10Preview2.OperationServiceInternal.plugin.Version
+				this.plugin.Version
 			}
 		});
 			if (flag)
 			{
 				// Null-conditional access lets the start trace be written before validation. A
 				// null product or size is logged as an empty id rather than throwing here.
-				Brarovo.Framework.Common.Log.ILogExtensions.Trace(IxteMex.Api.V10Preview2.OperationServiceInternal.Log, $"Start method RemoveProductFromStopList from plugin “{IxteMex.Api.V10Preview2.OperationServiceInternal.plugin.Name}” with argument(s) product=\"{product?.Id}\" productSize=\"{productSize?.Id}\" ({text})");
+				Brarovo.Framework.Common.Log.ILogExtensions.Trace(IxteMex.Api.V10Preview2.OperationServiceInternal.Log, $"Start method RemoveProductFromStopList from plugin “{this.plugin.Name}” with argument(s) product=\"{product?.Id}\" productSize=\"{productSize?.Id}\" ({text})");
 			}
 			if (credentials == null)
 			{
@@ -175,11 +175,11 @@ namespace IxteMex.Api.V10Preview2
 			try
 			{
 				Brarovo.CashServer.Services.Data.IUser user = GetUser(credentials);
-				IxteMex.Api.V10Preview2.OperationServiceInternal.Log.DebugFormat("Plugin “{0}” is calling RemoveProductFromStopList operation", IxteMex.Api.V10Preview2.OperationServiceInternal.plugin.Name);
+				IxteMex.Api.V10Preview2.OperationServiceInternal.Log.DebugFormat("Plugin “{0}” is calling RemoveProductFromStopList operation", this.plugin.Name);
 				RemoveProductFromStopList(user, productSource, productSizeSource);
 				if (flag)
 				{
-					Brarovo.Framework.Common.Log.ILogExtensions.Trace(IxteMex.Api.V10Preview2.OperationServiceInternal.Log, "End method RemoveProductFromStopList from plugin “" + IxteMex.Api.V10Preview2.OperationServiceInternal.plugin.Name + "” (" + text + ")");
+					Brarovo.Framework.Common.Log.ILogExtensions.Trace(IxteMex.Api.V10Preview2.OperationServiceInternal.Log, "End method RemoveProductFromStopList from plugin “" + this.plugin.Name + "” (" + text + ")");
 				}
 			}
 			finally
@@ -203,18 +203,18 @@ namespace IxteMex.Api.V10Preview2
 			},
 			{
 				"brarovo.plugin.name",
-				IxteMex.Api.V10Preview2.OperationServiceInternal.plugin.Name
+				this.plugin.Name
 			},
 			{
 				"brarovo.plugin.version",
-				IxteMex.Api.V10Preview2.OperationServiceInternal.plugin.Version
+				this.plugin.Version
 			}
 		});
 			if (flag)
 			{
 				// LINQ Count() is used on the read-only list only for the trace text. A null list
 				// is logged as "null" before the null check throws below.
-				Brarovo.Framework.Common.Log.ILogExtensions.Trace(IxteMex.Api.V10Preview2.OperationServiceInternal.Log, $"Start method RemoveProductsFromStopList from plugin “{IxteMex.Api.V10Preview2.OperationServiceInternal.plugin.Name}” with argument(s) productsWithSizes within {productsWithSizes?.Count().ToString() ?? "null"} items ({text})");
+				Brarovo.Framework.Common.Log.ILogExtensions.Trace(IxteMex.Api.V10Preview2.OperationServiceInternal.Log, $"Start method RemoveProductsFromStopList from plugin “{this.plugin.Name}” with argument(s) productsWithSizes within {productsWithSizes?.Count().ToString() ?? "null"} items ({text})");
 			}
 			if (credentials == null)
 			{
@@ -233,7 +233,7 @@ namespace IxteMex.Api.V10Preview2
 				RemoveProductsFromStopList(user, productsWithSizes);
 				if (flag)
 				{
-					Brarovo.Framework.Common.Log.ILogExtensions.Trace(IxteMex.Api.V10Preview2.OperationServiceInternal.Log, "End method RemoveProductsFromStopList from plugin “" + IxteMex.Api.V10Preview2.OperationServiceInternal.plugin.Name + "” (" + text + ")");
+					Brarovo.Framework.Common.Log.ILogExtensions.Trace(IxteMex.Api.V10Preview2.OperationServiceInternal.Log, "End method RemoveProductsFromStopList from plugin “" + this.plugin.Name + "” (" + text + ")");
 				}
 			}
 			finally
@@ -258,16 +258,16 @@ namespace IxteMex.Api.V10Preview2
 			},
 			{
 				"brarovo.plugin.name",
-				IxteMex.Api.V10Preview2.OperationServiceInternal.plugin.Name
+				this.plugin.Name
 			},
 			{
 				"brarovo.plugin.version",
-				IxteMex.Api.V10Preview2.OperationServiceInternal.plugin.Version
+				this.plugin.Version
 			}
 		});
 			if (flag)
 			{
-				Brarovo.Framework.Common.Log.ILogExtensions.Trace(IxteMex.Api.V10Preview2.OperationServiceInternal.Log, $"Start method SetStopListProductRemainingAmount from plugin “{IxteMex.Api.V10Preview2.OperationServiceInternal.plugin.Name}” with argument(s) product=\"{product?.Id}\" productSize=\"{productSize?.Id}\" amount=\"{amount}\" ({text})");
+				Brarovo.Framework.Common.Log.ILogExtensions.Trace(IxteMex.Api.V10Preview2.OperationServiceInternal.Log, $"Start method SetStopListProductRemainingAmount from plugin “{this.plugin.Name}” with argument(s) product=\"{product?.Id}\" productSize=\"{productSize?.Id}\" amount=\"{amount}\" ({text})");
 			}
 			if (credentials == null)
 			{
@@ -285,11 +285,11 @@ namespace IxteMex.Api.V10Preview2
 			try
 			{
 				Brarovo.CashServer.Services.Data.IUser user = GetUser(credentials);
-				IxteMex.Api.V10Preview2.OperationServiceInternal.Log.DebugFormat("Plugin “{0}” is calling SetStopListProductRemainingAmount operation", IxteMex.Api.V10Preview2.OperationServiceInternal.plugin.Name);
+				IxteMex.Api.V10Preview2.OperationServiceInternal.Log.DebugFormat("Plugin “{0}” is calling SetStopListProductRemainingAmount operation", this.plugin.Name);
 				SetStopListProductRemainingAmount(user, productSource, productSizeSource, amount);
 				if (flag)
 				{
-					Brarovo.Framework.Common.Log.ILogExtensions.Trace(IxteMex.Api.V10Preview2.OperationServiceInternal.Log, "End method SetStopListProductRemainingAmount from plugin “" + IxteMex.Api.V10Preview2.OperationServiceInternal.plugin.Name + "” (" + text + ")");
+					Brarovo.Framework.Common.Log.ILogExtensions.Trace(IxteMex.Api.V10Preview2.OperationServiceInternal.Log, "End method SetStopListProductRemainingAmount from plugin “" + this.plugin.Name + "” (" + text + ")");
 				}
 			}
 			finally
@@ -313,16 +313,16 @@ namespace IxteMex.Api.V10Preview2
 			},
 			{
 				"brarovo.plugin.name",
-				IxteMex.Api.V10Preview2.OperationServiceInternal.plugin.Name
+				this.plugin.Name
 			},
 			{
 				"brarovo.plugin.version",
-				IxteMex.Api.V10Preview2.OperationServiceInternal.plugin.Version
+				this.plugin.Version
 			}
 		});
 			if (flag)
 			{
-				Brarovo.Framework.Common.Log.ILogExtensions.Trace(IxteMex.Api.V10Preview2.OperationServiceInternal.Log, $"Start method SetStopListProductsRemainingAmounts from plugin “{IxteMex.Api.V10Preview2.OperationServiceInternal.plugin.Name}” with argument(s) stopListItems within {stopListItems?.Count().ToString() ?? "null"} items ({text})");
+				Brarovo.Framework.Common.Log.ILogExtensions.Trace(IxteMex.Api.V10Preview2.OperationServiceInternal.Log, $"Start method SetStopListProductsRemainingAmounts from plugin “{this.plugin.Name}” with argument(s) stopListItems within {stopListItems?.Count().ToString() ?? "null"} items ({text})");
 			}
 			if (credentials == null)
 			{
@@ -339,7 +339,7 @@ namespace IxteMex.Api.V10Preview2
 				SetStopListProductsRemainingAmounts(user, stopListItems);
 				if (flag)
 				{
-					Brarovo.Framework.Common.Log.ILogExtensions.Trace(IxteMex.Api.V10Preview2.OperationServiceInternal.Log, "End method SetStopListProductsRemainingAmounts from plugin “" + IxteMex.Api.V10Preview2.OperationServiceInternal.plugin.Name + "” (" + text + ")");
+					Brarovo.Framework.Common.Log.ILogExtensions.Trace(IxteMex.Api.V10Preview2.OperationServiceInternal.Log, "End method SetStopListProductsRemainingAmounts from plugin “" + this.plugin.Name + "” (" + text + ")");
 				}
 			}
 			finally
@@ -363,16 +363,16 @@ namespace IxteMex.Api.V10Preview2
 			},
 			{
 				"brarovo.plugin.name",
-				IxteMex.Api.V10Preview2.OperationServiceInternal.plugin.Name
+				this.plugin.Name
 			},
 			{
 				"brarovo.plugin.version",
-				IxteMex.Api.V10Preview2.OperationServiceInternal.plugin.Version
+				this.plugin.Version
 			}
 		});
 			if (flag)
 			{
-				Brarovo.Framework.Common.Log.ILogExtensions.Trace(IxteMex.Api.V10Preview2.OperationServiceInternal.Log, $"Start method AddProductToStopList from plugin “{IxteMex.Api.V10Preview2.OperationServiceInternal.plugin.Name}” with argument(s) product=\"{product?.Id}\" productSize=\"{productSize?.Id}\" ({text})");
+				Brarovo.Framework.Common.Log.ILogExtensions.Trace(IxteMex.Api.V10Preview2.OperationServiceInternal.Log, $"Start method AddProductToStopList from plugin “{this.plugin.Name}” with argument(s) product=\"{product?.Id}\" productSize=\"{productSize?.Id}\" ({text})");
 			}
 			if (credentials == null)
 			{
@@ -388,11 +388,11 @@ namespace IxteMex.Api.V10Preview2
 			try
 			{
 				Brarovo.CashServer.Services.Data.IUser user = GetUser(credentials);
-				IxteMex.Api.V10Preview2.OperationServiceInternal.Log.DebugFormat("Plugin “{0}” is calling AddProductToStopList operation", IxteMex.Api.V10Preview2.OperationServiceInternal.plugin.Name);
+				IxteMex.Api.V10Preview2.OperationServiceInternal.Log.DebugFormat("Plugin “{0}” is calling AddProductToStopList operation", this.plugin.Name);
 				AddProductToStopList(user, productSource, productSizeSource);
 				if (flag)
 				{
-					Brarovo.Framework.Common.Log.ILogExtensions.Trace(IxteMex.Api.V10Preview2.OperationServiceInternal.Log, "End method AddProductToStopList from plugin “" + IxteMex.Api.V10Preview2.OperationServiceInternal.plugin.Name + "” (" + text + ")");
+					Brarovo.Framework.Common.Log.ILogExtensions.Trace(IxteMex.Api.V10Preview2.OperationServiceInternal.Log, "End method AddProductToStopList from plugin “" + this.plugin.Name + "” (" + text + ")");
 				}
 			}
 			finally
@@ -416,16 +416,16 @@ namespace IxteMex.Api.V10Preview2
 			},
 			{
 				"brarovo.plugin.name",
-				IxteMex.Api.V10Preview2.OperationServiceInternal.plugin.Name
+				this.plugin.Name
 			},
 			{
 				"brarovo.plugin.version",
-				IxteMex.Api.V10Preview2.OperationServiceInternal.plugin.Version
+				this.plugin.Version
 			}
 		});
 			if (flag)
 			{
-				Brarovo.Framework.Common.Log.ILogExtensions.Trace(IxteMex.Api.V10Preview2.OperationServiceInternal.Log, $"Start method AddProductsToStopList from plugin “{IxteMex.Api.V10Preview2.OperationServiceInternal.plugin.Name}” with argument(s) stopListItems within {stopListItems?.Count().ToString() ?? "null"} items ({text})");
+				Brarovo.Framework.Common.Log.ILogExtensions.Trace(IxteMex.Api.V10Preview2.OperationServiceInternal.Log, $"Start method AddProductsToStopList from plugin “{this.plugin.Name}” with argument(s) stopListItems within {stopListItems?.Count().ToString() ?? "null"} items ({text})");
 			}
 			if (credentials == null)
 			{
@@ -442,7 +442,7 @@ namespace IxteMex.Api.V10Preview2
 				AddProductsToStopList(user, stopListItems);
 				if (flag)
 				{
-					Brarovo.Framework.Common.Log.ILogExtensions.Trace(IxteMex.Api.V10Preview2.OperationServiceInternal.Log, "End method AddProductsToStopList from plugin “" + IxteMex.Api.V10Preview2.OperationServiceInternal.plugin.Name + "” (" + text + ")");
+					Brarovo.Framework.Common.Log.ILogExtensions.Trace(IxteMex.Api.V10Preview2.OperationServiceInternal.Log, "End method AddProductsToStopList from plugin “" + this.plugin.Name + "” (" + text + ")");
 				}
 			}
 			finally
@@ -466,16 +466,16 @@ namespace IxteMex.Api.V10Preview2
 			},
 			{
 				"brarovo.plugin.name",
-				IxteMex.Api.V10Preview2.OperationServiceInternal.plugin.Name
+				this.plugin.Name
 			},
 			{
 				"brarovo.plugin.version",
-				IxteMex.Api.V10Preview2.OperationServiceInternal.plugin.Version
+				this.plugin.Version
 			}
 		});
 			if (flag)
 			{
-				Brarovo.Framework.Common.Log.ILogExtensions.Trace(IxteMex.Api.V10Preview2.OperationServiceInternal.Log, $"Start method IsStopListProductSellingRestricted from plugin “{IxteMex.Api.V10Preview2.OperationServiceInternal.plugin.Name}” with argument(s) product=\"{product?.Id}\" productSize=\"{productSize?.Id}\" ({text})");
+				Brarovo.Framework.Common.Log.ILogExtensions.Trace(IxteMex.Api.V10Preview2.OperationServiceInternal.Log, $"Start method IsStopListProductSellingRestricted from plugin “{this.plugin.Name}” with argument(s) product=\"{product?.Id}\" productSize=\"{productSize?.Id}\" ({text})");
 			}
 			if (product == null)
 			{
@@ -486,13 +486,13 @@ namespace IxteMex.Api.V10Preview2
 			Brarovo.Framework.Common.ReaderWriterLockSlimExtensions.ReadLock readLock = PreventDisposing();
 			try
 			{
-				IxteMex.Api.V10Preview2.OperationServiceInternal.Log.DebugFormat("Plugin “{0}” is calling IsStopListProductSellingRestricted operation", IxteMex.Api.V10Preview2.OperationServiceInternal.plugin.Name);
+				IxteMex.Api.V10Preview2.OperationServiceInternal.Log.DebugFormat("Plugin “{0}” is calling IsStopListProductSellingRestricted operation", this.plugin.Name);
 				// The boolean result is captured before the end trace so it can be logged and then
 				// returned.
 				bool flag2 = IsStopListProductSellingRestricted(productSource, productSizeSource);
 				if (flag)
 				{
-					Brarovo.Framework.Common.Log.ILogExtensions.Trace(IxteMex.Api.V10Preview2.OperationServiceInternal.Log, $"End method IsStopListProductSellingRestricted from plugin “{IxteMex.Api.V10Preview2.OperationServiceInternal.plugin.Name}” with {flag2} ({text})");
+					Brarovo.Framework.Common.Log.ILogExtensions.Trace(IxteMex.Api.V10Preview2.OperationServiceInternal.Log, $"End method IsStopListProductSellingRestricted from plugin “{this.plugin.Name}” with {flag2} ({text})");
 				}
 				return flag2;
 			}
@@ -517,16 +517,16 @@ namespace IxteMex.Api.V10Preview2
 			},
 			{
 				"brarovo.plugin.name",
-				IxteMex.Api.V10Preview2.OperationServiceInternal.plugin.Name
+				this.plugin.Name
 			},
 			{
 				"brarovo.plugin.version",
-				IxteMex.Api.V10Preview2.OperationServiceInternal.plugin.Version
+				this.plugin.Version
 			}
 		});
 			if (flag)
 			{
-				Brarovo.Framework.Common.Log.ILogExtensions.Trace(IxteMex.Api.V10Preview2.OperationServiceInternal.Log, $"Start method GetPrice from plugin “{IxteMex.Api.V10Preview2.OperationServiceInternal.plugin.Name}” with argument(s) product=\"{product?.Id}\" productSize=\"{productSize?.Id}\" priceCategory=\"{priceCategory?.Id}\" pricingTime=\"{pricingTime}\" ({text})");
+				Brarovo.Framework.Common.Log.ILogExtensions.Trace(IxteMex.Api.V10Preview2.OperationServiceInternal.Log, $"Start method GetPrice from plugin “{this.plugin.Name}” with argument(s) product=\"{product?.Id}\" productSize=\"{productSize?.Id}\" priceCategory=\"{priceCategory?.Id}\" pricingTime=\"{pricingTime}\" ({text})");
 			}
 			// Product is mapped to its source before the lock, as in the other methods, so a
 			// mapping failure never holds the lock.
@@ -539,7 +539,7 @@ namespace IxteMex.Api.V10Preview2
 				decimal price = GetPrice(productSource, productSizeSource, priceCategorySource, pricingTime);
 				if (flag)
 				{
-					Brarovo.Framework.Common.Log.ILogExtensions.Trace(IxteMex.Api.V10Preview2.OperationServiceInternal.Log, $"End method GetPrice from plugin “{IxteMex.Api.V10Preview2.OperationServiceInternal.plugin.Name}” with {price} ({text})");
+					Brarovo.Framework.Common.Log.ILogExtensions.Trace(IxteMex.Api.V10Preview2.OperationServiceInternal.Log, $"End method GetPrice from plugin “{this.plugin.Name}” with {price} ({text})");
 				}
 				return price;
 			}
@@ -564,16 +564,16 @@ namespace IxteMex.Api.V10Preview2
 			},
 			{
 				"brarovo.plugin.name",
-				IxteMex.Api.V10Preview2.OperationServiceInternal.plugin.Name
+				this.plugin.Name
 			},
 			{
 				"brarovo.plugin.version",
-				IxteMex.Api.V10Preview2.OperationServiceInternal.plugin.Version
+				this.plugin.Version
 			}
 		});
 			if (flag)
 			{
-				Brarovo.Framework.Common.Log.ILogExtensions.Trace(IxteMex.Api.V10Preview2.OperationServiceInternal.Log, $"Start method GetIncludedInMenu from plugin “{IxteMex.Api.V10Preview2.OperationServiceInternal.plugin.Name}” with argument(s) product=\"{product?.Id}\" productSize=\"{productSize?.Id}\" restaurantSection=\"{restaurantSection?.Id}\" priceCategory=\"{priceCategory?.Id}\" pricingTime=\"{pricingTime}\" ({text})");
+				Brarovo.Framework.Common.Log.ILogExtensions.Trace(IxteMex.Api.V10Preview2.OperationServiceInternal.Log, $"Start method GetIncludedInMenu from plugin “{this.plugin.Name}” with argument(s) product=\"{product?.Id}\" productSize=\"{productSize?.Id}\" restaurantSection=\"{restaurantSection?.Id}\" priceCategory=\"{priceCategory?.Id}\" pricingTime=\"{pricingTime}\" ({text})");
 			}
 			// Only restaurantSection is checked explicitly, and the check comes before any source
 			// resolution.
@@ -593,7 +593,7 @@ namespace IxteMex.Api.V10Preview2
 				bool flag2 = GetIncludedInMenu(productSource, productSizeSource, restaurantSectionSource, priceCategorySource, pricingTime);
 				if (flag)
 				{
-					Brarovo.Framework.Common.Log.ILogExtensions.Trace(IxteMex.Api.V10Preview2.OperationServiceInternal.Log, $"End method GetIncludedInMenu from plugin “{IxteMex.Api.V10Preview2.OperationServiceInternal.plugin.Name}” with {flag2} ({text})");
+					Brarovo.Framework.Common.Log.ILogExtensions.Trace(IxteMex.Api.V10Preview2.OperationServiceInternal.Log, $"End method GetIncludedInMenu from plugin “{this.plugin.Name}” with {flag2} ({text})");
 				}
 				return flag2;
 			}

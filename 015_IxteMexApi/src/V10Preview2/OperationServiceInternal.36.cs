@@ -112,7 +112,7 @@ namespace IxteMex.Api.V10Preview2 {
             // This is allowed from the default service (NoExtensionPoint) or from a handler whose
             // extension point has at least one HandlerEvents bit set. Any other event handler
             // context is rejected before the order is resolved.
-            if (extensionPoint != ExtensionPoints.NoExtensionPoint && (extensionPoint & ExtensionPoints.HandlerEvents) == 0) {
+            if (extensionPoint != ExtensionPoints.None && (extensionPoint & ExtensionPoints.OrderEditor) == 0) {
                 throw new InvalidOperationException(string.Format("Method “PrintOrderItems” cannot be called using operation service of {0} event handler.",
                     extensionPoint));
             }
@@ -164,7 +164,7 @@ namespace IxteMex.Api.V10Preview2 {
 
             // Same context rule as printing order items: the default service or a handler with a
             // HandlerEvents bit.
-            if (extensionPoint != ExtensionPoints.NoExtensionPoint && (extensionPoint & ExtensionPoints.HandlerEvents) == 0) {
+            if (extensionPoint != ExtensionPoints.None && (extensionPoint & ExtensionPoints.OrderEditor) == 0) {
                 throw new InvalidOperationException(string.Format("Method “PrintBillCheque” cannot be called using operation service of {0} event handler.",
                     extensionPoint));
             }
@@ -215,7 +215,7 @@ namespace IxteMex.Api.V10Preview2 {
 
             // Billing follows the same context rule as printing: the default service or a handler
             // with a HandlerEvents bit.
-            if (extensionPoint != ExtensionPoints.NoExtensionPoint && (extensionPoint & ExtensionPoints.HandlerEvents) == 0) {
+            if (extensionPoint != ExtensionPoints.None && (extensionPoint & ExtensionPoints.OrderEditor) == 0) {
                 throw new InvalidOperationException(string.Format("Method “BillOrder” cannot be called using operation service of {0} event handler.",
                     extensionPoint));
             }
@@ -267,7 +267,7 @@ namespace IxteMex.Api.V10Preview2 {
             }
 
             // Cancelling a bill uses the same context rule as billing.
-            if (extensionPoint != ExtensionPoints.NoExtensionPoint && (extensionPoint & ExtensionPoints.HandlerEvents) == 0) {
+            if (extensionPoint != ExtensionPoints.None && (extensionPoint & ExtensionPoints.OrderEditor) == 0) {
                 throw new InvalidOperationException(string.Format("Method “CancelBill” cannot be called using operation service of {0} event handler.",
                     extensionPoint));
             }
@@ -281,6 +281,32 @@ namespace IxteMex.Api.V10Preview2 {
                 if (isTraceEnabled) {
                     Log.Trace("End method CancelBill from plugin “" + plugin.Name + "” (" + executionId + ")");
                 }
+            }
+        }
+
+        /// <summary>
+        /// As V10's: starts cooking of the course's items already printed to the kitchen whose
+        /// cooking has not started; the same course range as StartProductsCooking.
+        /// </summary>
+        private void StartCourseCooking(IUser user, IBaseOrderEntity order, OrderItemCourse course) {
+            var courseNumber = (int)course;
+            if (courseNumber < 2 || courseNumber > 20)
+                throw new ConstraintViolationException("Invalid course {0}. Delayed cooking start is supported for courses [2; {1}] only.", courseNumber, 20);
+
+            using (var lockHolder = GetLockSilent(order)) {
+                CheckLock(lockHolder);
+                Editors.EditSessionWriter.CheckOrderStatusIsOpen(order.Status);
+                var builder = order.CreateBuilder();
+                Editors.EditSessionWriter.CheckOrderAccessPermissions(builder, user);
+
+                var requestedProducts = builder.Items.OfType<Brarovo.CashServer.Services.EntityBuilders.Orders.ICookingOrderItemBuilder>()
+                    .Where(x => x.Course == courseNumber && !Brarovo.CashServer.Services.Extensions.RootOrderItemExtensions.IsDeleted(x) && x.PrintTime.HasValue && x.CookingStartTime == null)
+                    .ToList();
+                if (requestedProducts.Count == 0)
+                    throw new ConstraintViolationException("Order has no printed products of course {0} whose cooking hasn't started yet.", courseNumber);
+
+                IxteMex.Api.PrintManager.Instance.PrintProductsServeCheque(order, requestedProducts, Services.Orders.CreatePrinterCounter(builder));
+                Services.Orders.StartProductsCooking(builder, requestedProducts, true, lockHolder.LockedObjects);
             }
         }
 
@@ -315,7 +341,7 @@ namespace IxteMex.Api.V10Preview2 {
 
             // Starting cooking of a course is allowed in the same contexts as printing and
             // billing.
-            if (extensionPoint != ExtensionPoints.NoExtensionPoint && (extensionPoint & ExtensionPoints.HandlerEvents) == 0) {
+            if (extensionPoint != ExtensionPoints.None && (extensionPoint & ExtensionPoints.OrderEditor) == 0) {
                 throw new InvalidOperationException(string.Format("Method “StartCourseCooking” cannot be called using operation service of {0} event handler.",
                     extensionPoint));
             }
@@ -366,7 +392,7 @@ namespace IxteMex.Api.V10Preview2 {
             }
 
             // Same context rule as the other order operations.
-            if (extensionPoint != ExtensionPoints.NoExtensionPoint && (extensionPoint & ExtensionPoints.HandlerEvents) == 0) {
+            if (extensionPoint != ExtensionPoints.None && (extensionPoint & ExtensionPoints.OrderEditor) == 0) {
                 throw new InvalidOperationException(string.Format("Method “StartProductsCooking” cannot be called using operation service of {0} event handler.",
                     extensionPoint));
             }
@@ -500,11 +526,11 @@ namespace IxteMex.Api.V10Preview2 {
             // argument is therefore reported even for an unlicensed plugin, and an unlicensed
             // plugin gets LicenseRestrictionException rather than InvalidOperationException when
             // called from a handler.
-            if ((plugin.AllowedOperations & PluginAllowedOperations.Payment) == 0) {
+            if ((plugin.AllowedOperations & IxteMex.Api.Licensing.LicensableOperations.PaymentExecuting) == 0) {
                 throw new LicenseRestrictionException(@"Method “PayOrderAndPayOutOnUser” isn't licensed.");
             }
 
-            if (extensionPoint != ExtensionPoints.NoExtensionPoint) {
+            if (extensionPoint != ExtensionPoints.None) {
                 throw new InvalidOperationException(@"Method “PayOrderAndPayOutOnUser” cannot be called using operation service of notification event handler, use default operation service.");
             }
 
@@ -558,11 +584,11 @@ namespace IxteMex.Api.V10Preview2 {
 
             // A plugin needs the Payment bit in its allowed operations. Otherwise the call fails
             // here, before the order is resolved.
-            if ((plugin.AllowedOperations & PluginAllowedOperations.Payment) == 0) {
+            if ((plugin.AllowedOperations & IxteMex.Api.Licensing.LicensableOperations.PaymentExecuting) == 0) {
                 throw new LicenseRestrictionException(@"Method “PayOrder” isn't licensed.");
             }
 
-            if (extensionPoint != ExtensionPoints.NoExtensionPoint) {
+            if (extensionPoint != ExtensionPoints.None) {
                 throw new InvalidOperationException(@"Method “PayOrder” cannot be called using operation service of notification event handler, use default operation service.");
             }
 

@@ -55,7 +55,7 @@ namespace IxteMex.Api.V10Preview2
                 throw new ArgumentNullException("order");
             // AllowedOperations is a flag set. The call is refused unless this bit is set, and
             // refusal happens before any order lookup or user resolution.
-            if ((plugin.AllowedOperations & PluginAllowedOperations.PrintFiscalChequeBeforePayingOrder) == 0)
+            if ((plugin.AllowedOperations & IxteMex.Api.Licensing.LicensableOperations.PaymentExecuting) == 0)
             {
                 throw new LicenseRestrictionException("Method “PrintFiscalChequeBeforePaymentOrder” isn't licensed.");
             }
@@ -106,7 +106,7 @@ namespace IxteMex.Api.V10Preview2
             // StornoOrder is gated by the same PrintFiscalChequeBeforePayingOrder bit as
             // PrintFiscalChequeBeforePaymentOrder. A plugin licensed for one is licensed for the
             // other.
-            if ((plugin.AllowedOperations & PluginAllowedOperations.PrintFiscalChequeBeforePayingOrder) == 0)
+            if ((plugin.AllowedOperations & IxteMex.Api.Licensing.LicensableOperations.PaymentExecuting) == 0)
             {
                 throw new LicenseRestrictionException("Method “StornoOrder” isn't licensed.");
             }
@@ -315,7 +315,7 @@ namespace IxteMex.Api.V10Preview2
                     plugin.Name, paymentProcessor, canProcessPaymentReturnWithoutOrder, fiscalPaymentTypeGroup, correlationId));
             if (paymentProcessor == null)
                 throw new ArgumentNullException("paymentProcessor");
-            if ((plugin.AllowedOperations & PluginAllowedOperations.RegisterPaymentSystem) == 0)
+            if ((plugin.AllowedOperations & IxteMex.Api.Licensing.LicensableOperations.PaymentProcessing) == 0)
             {
                 throw new LicenseRestrictionException("Method “RegisterPaymentSystem” isn't licensed.");
             }

@@ -18,6 +18,7 @@ using Brarovo.CashServer.Services.Data.Orders;
 using Brarovo.CashServer.Services.Exceptions;
 using Brarovo.CashServer.Services.Extensions;
 using Brarovo.CashServer.Services.Helpers;
+using DeliveryStatus = Brarovo.CashServer.Services.Data.DeliveryStatus;
 using IQuickMenuItem = IxteMexApiV10::IxteMex.Api.Data.Assortment.IQuickMenuItem;
 using IQuickMenuPage = IxteMexApiV10::IxteMex.Api.Data.Assortment.IQuickMenuPage;
 
@@ -35,12 +36,12 @@ namespace IxteMex.Api.V10Preview2 {
         /// </summary>
         private static IEnumerable<ISimpleChoiceBinding> GetSplittableSimpleModifiers(IModifierSchema modifierSchema, IClientPriceCategory priceCategory) {
             if (modifierSchema == null) throw new ArgumentNullException(nameof(modifierSchema));
-            return modifierSchema.SimpleModifiers.Where(m => m.IsSplittable && Services.Products.IsValid(m, null, priceCategory, null));
+            return modifierSchema.SimpleModifiers.Where(m => m.IsSplittable && Services.Products.IsValid(m, null, priceCategory, null, false));
         }
 
         private static IEnumerable<IGroupChoiceBinding> GetSplittableGroupModifiers(IModifierSchema modifierSchema, IClientPriceCategory priceCategory) {
             if (modifierSchema == null) throw new ArgumentNullException(nameof(modifierSchema));
-            return modifierSchema.GroupModifiers.Where(m => m.IsSplittable && Services.Products.IsValid(m, null, priceCategory, null));
+            return modifierSchema.GroupModifiers.Where(m => m.IsSplittable && Services.Products.IsValid(m, null, priceCategory, null, false));
         }
 
         /// <summary>
@@ -132,7 +133,7 @@ namespace IxteMex.Api.V10Preview2 {
             if (discountType == null) throw new ArgumentNullException(nameof(discountType));
             var courierDeliverySection = GetDeliverySectionImpl();
             return discountType.IsActive() && discountType.CanApplyFor(courierDeliverySection) &&
-                   (discountType.CanApplyFor(OrderServiceTypes.PRE_ORDER) || discountType.CanApplyFor(OrderServiceTypes.DELIVERY));
+                   (discountType.CanApplyFor(OrderServiceTypes.PreOrder) || discountType.CanApplyFor(OrderServiceTypes.DeliveryOrder));
         }
         
         private static IDeliveryTerminalWorkload CalculateDeliveryTerminalWorkload() {
@@ -162,8 +163,8 @@ namespace IxteMex.Api.V10Preview2 {
             }
             // With a split by payment count or by item, one issued invoice on any guest sub-order
             // is enough to report the order as invoiced.
-            if ((order?.PaymentSplitMode == PaymentSplitMode.PAYMENT_COUNT ||
-                order?.PaymentSplitMode == PaymentSplitMode.BY_ITEM)
+            if ((order?.PaymentSplitMode == Brarovo.CashServer.Services.Data.PaymentSplitMode.ByGuests ||
+                order?.PaymentSplitMode == Brarovo.CashServer.Services.Data.PaymentSplitMode.SplitByDish)
                 && order.Guests.Any(g => order.DetailedVatInvoiceInfo?.ContainsKey(g.Id) ?? false)) {
                 // если инвойс есть в любом под-заказе на разделении по позициям и оплате то просто считаем что он есть
                 return true;
@@ -175,8 +176,8 @@ namespace IxteMex.Api.V10Preview2 {
             // Past this point the VAT invoice print setting is on, so a planned invoice counts as
             // present. Both split branches use && short-circuiting, so order.Guests is read only
             // when the order exists and its split mode matched.
-            if ((order?.PaymentSplitMode == PaymentSplitMode.PAYMENT_COUNT || 
-                order?.PaymentSplitMode == PaymentSplitMode.BY_ITEM)
+            if ((order?.PaymentSplitMode == Brarovo.CashServer.Services.Data.PaymentSplitMode.ByGuests || 
+                order?.PaymentSplitMode == Brarovo.CashServer.Services.Data.PaymentSplitMode.SplitByDish)
                 && order.Guests.Any(g => order.DetailedVatInvoiceParameters?.ContainsKey(g.Id) ?? false)) {
                 // если мы на разделении по позициям и оплате, то смотрим настройки инвойса по сплитнутым оплатам
                 return true;
@@ -204,7 +205,7 @@ namespace IxteMex.Api.V10Preview2 {
         /// cancel permission.
         /// </summary>
         private static void CheckDeliveryCanBeCanceled(IDeliveryOrderEntity order, IUser user) {
-            if (order.Delivery.Status.NotIn(DeliveryStatus.NEW, DeliveryStatus.WAITING_FOR_CALL))
+            if (order.Delivery.Status.NotIn(DeliveryStatus.New, DeliveryStatus.Unconfirmed))
                 throw new CannotCancelNotNewDeliveryException(order.Id);
 
             EditSessionWriter.CheckPermission(user, "cancel delivery", Permission.DELIVERY_CANCEL_DELIVERY_ORDER);
@@ -244,7 +245,7 @@ namespace IxteMex.Api.V10Preview2 {
                     throw new InvalidOperationException($"Order #{order.Number} ({order.Id}) type is pick up ({order.OrderType.Name}). " +
                                                         "Only courier orders can be prepared for sending.");
 
-                if (order.Delivery.Status != DeliveryStatus.NEW)
+                if (order.Delivery.Status != DeliveryStatus.New)
                     throw new InvalidOperationException($"Order #{order.Number} ({order.Id}) delivery status is {order.Delivery.Status}. " +
                                                         "Only new deliveries can be prepared for sending.");
 
@@ -283,7 +284,7 @@ namespace IxteMex.Api.V10Preview2 {
                     throw new EntityUsingException(order.Id, "Can't bill order. " + ex.Message);
                 }
 
-                orderBuilder.Delivery.Status = DeliveryStatus.WAITING_FOR_SENDING;
+                orderBuilder.Delivery.Status = DeliveryStatus.Waiting;
                 orderBuilder.ToBaseOrder().Save(lockHolder.LockedObjects);
                 Log.Debug($"Order #{order.Number} ({order.Id}) is now waiting for sending");
             }
@@ -298,7 +299,7 @@ namespace IxteMex.Api.V10Preview2 {
                     throw new InvalidOperationException($"Order #{order.Number} ({order.Id}) type is pick up ({order.OrderType.Name}). " +
                                                         "Only courier orders can be sent.");
 
-                if (order.Delivery.Status != DeliveryStatus.WAITING_FOR_SENDING)
+                if (order.Delivery.Status != DeliveryStatus.Waiting)
                     throw new InvalidOperationException($"Order #{order.Number} ({order.Id}) delivery status is {order.Delivery.Status}. " +
                                                         "Only waiting deliveries can be sent.");
 
@@ -326,7 +327,7 @@ namespace IxteMex.Api.V10Preview2 {
                 // The send time is set together with the WAITING_FOR_DELIVERY status, in the same
                 // save.
                 orderBuilder.Delivery.LastSendTime = DateTime.Now;
-                orderBuilder.Delivery.Status = DeliveryStatus.WAITING_FOR_DELIVERY;
+                orderBuilder.Delivery.Status = DeliveryStatus.OnWay;
                 orderBuilder.ToBaseOrder().Save(lockHolder.LockedObjects);
             }
         }
@@ -351,10 +352,10 @@ namespace IxteMex.Api.V10Preview2 {
                 // A send can be undone from WAITING_FOR_SENDING, WAITING_FOR_DELIVERY or
                 // READY_FOR_DELIVERY. All three are statuses this file's prepare and send steps
                 // lead into or past.
-                if (order.Delivery.Status.NotIn(DeliveryStatus.WAITING_FOR_SENDING, DeliveryStatus.WAITING_FOR_DELIVERY, 
-                        DeliveryStatus.READY_FOR_DELIVERY))
+                if (order.Delivery.Status.NotIn(DeliveryStatus.Waiting, DeliveryStatus.OnWay, 
+                        DeliveryStatus.ASSIGNED))
                     throw new InvalidOperationException($"Order #{order.Number} ({order.Id}) delivery status is {order.Delivery.Status}. " +
-                                                        $"Can cancel only in statuses: {DeliveryStatus.WAITING_FOR_SENDING}, {DeliveryStatus.WAITING_FOR_DELIVERY} or {DeliveryStatus.READY_FOR_DELIVERY}.");
+                                                        $"Can cancel only in statuses: {DeliveryStatus.Waiting}, {DeliveryStatus.OnWay} or {DeliveryStatus.ASSIGNED}.");
 
                 Services.Deliveries.CancelSend(order.CreateBuilder(), user, lockHolder.LockedObjects);
             }

@@ -215,7 +215,7 @@ namespace IxteMex.Api.V10Preview2
 
             // Prepay needs the Remote licence flag; the check runs after the null checks, so a
             // null argument is reported before a missing licence.
-            if((plugin.AllowedOperations & AllowedOperations.Remote) == 0)
+            if((plugin.AllowedOperations & IxteMex.Api.Licensing.LicensableOperations.PaymentExecuting) == 0)
             {
                 throw new LicenseRestrictionException("Method “ProcessPrepay” isn't licensed.");
             }
@@ -279,7 +279,7 @@ namespace IxteMex.Api.V10Preview2
                 throw new ArgumentNullException(nameof(paymentItem));
             }
 
-            if((plugin.AllowedOperations & AllowedOperations.Remote) == 0)
+            if((plugin.AllowedOperations & IxteMex.Api.Licensing.LicensableOperations.PaymentExecuting) == 0)
             {
                 throw new LicenseRestrictionException("Method “UnprocessPayment” isn't licensed.");
             }
@@ -346,7 +346,7 @@ namespace IxteMex.Api.V10Preview2
                 throw new ArgumentNullException(nameof(paymentType));
             }
 
-            if((plugin.AllowedOperations & AllowedOperations.Remote) == 0)
+            if((plugin.AllowedOperations & IxteMex.Api.Licensing.LicensableOperations.PaymentExecuting) == 0)
             {
                 throw new LicenseRestrictionException("Method “AddDonation” isn't licensed.");
             }
@@ -354,7 +354,7 @@ namespace IxteMex.Api.V10Preview2
             // Unlike the other write operations here, AddDonation is also allowed from a service
             // bound to an extension point that includes WriteOperationsPermissionValidator. Any
             // other non-None extension point is rejected.
-            if(extensionPoint != ExtensionPoints.None && (extensionPoint & (ExtensionPoints.WriteOperationsPermissionValidator)) == 0L)
+            if(extensionPoint != ExtensionPoints.None && (extensionPoint & (ExtensionPoints.ProcessPayment)) == 0L)
             {
                 throw new InvalidOperationException($"Method “AddDonation” cannot be called using operation service of {extensionPoint} event handler.");
             }
@@ -415,7 +415,7 @@ namespace IxteMex.Api.V10Preview2
                 throw new ArgumentNullException(nameof(paymentItem));
             }
 
-            if((plugin.AllowedOperations & AllowedOperations.Remote) == 0)
+            if((plugin.AllowedOperations & IxteMex.Api.Licensing.LicensableOperations.PaymentExecuting) == 0)
             {
                 throw new LicenseRestrictionException("Method “DeleteDonation” isn't licensed.");
             }
@@ -572,7 +572,7 @@ namespace IxteMex.Api.V10Preview2
                 throw new ArgumentNullException(nameof(credentials));
             }
 
-            if((plugin.AllowedOperations & AllowedOperations.Remote) == 0)
+            if((plugin.AllowedOperations & IxteMex.Api.Licensing.LicensableOperations.PaymentExecuting) == 0)
             {
                 throw new LicenseRestrictionException("Method “OpenCafeSession” isn't licensed.");
             }

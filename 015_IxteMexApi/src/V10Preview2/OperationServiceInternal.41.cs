@@ -12,6 +12,7 @@ using IxteMexApiV10::IxteMex.Api.Data.Print;
 using IxteMexApiV10::IxteMex.Api.Data.Security;
 using IxteMexApiV10::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
+using Brarovo.Framework.Common.Log;
 using Brarovo.Telemetry;
 using Print = IxteMexApiV10::IxteMex.Api.Data.Print;
 using ICredentials = IxteMexApiV10::IxteMex.Api.Data.Security.ICredentials;
@@ -35,7 +36,7 @@ namespace IxteMex.Api.V10Preview2
             // at once. It stays empty when tracing is off, because nothing would print it.
             var guid = hasTrace ? Guid.NewGuid().ToString() : string.Empty;
             // Metrics
-            BrarovoMetrics.RecordWithTags("brarovo.api.open_cafe_session", new()
+            BrarovoMetrics.RecordWithTags("brarovo.api.open_cafe_session", new System.Collections.Generic.Dictionary<string, object>
             {
                 { "brarovo.api_version", "V10Preview2" },
                 { "brarovo.plugin.name", plugin.Name },
@@ -64,7 +65,7 @@ namespace IxteMex.Api.V10Preview2
 
             // The licence check follows the null checks, so an unlicensed plugin passing null gets
             // ArgumentNullException, not LicenseRestrictionException.
-            if ((plugin.AllowedOperations & PluginOperations.CafeSessionAccess) == PluginOperations.None)
+            if ((plugin.AllowedOperations & IxteMex.Api.Licensing.LicensableOperations.PaymentExecuting) == IxteMex.Api.Licensing.LicensableOperations.None)
             {
                 throw new LicenseRestrictionException("Method “OpenCafeSession” isn't licensed.");
             }
@@ -106,7 +107,7 @@ namespace IxteMex.Api.V10Preview2
             var hasTrace = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             var guid = hasTrace ? Guid.NewGuid().ToString() : string.Empty;
             // Metrics
-            BrarovoMetrics.RecordWithTags("brarovo.api.close_cafe_session", new()
+            BrarovoMetrics.RecordWithTags("brarovo.api.close_cafe_session", new System.Collections.Generic.Dictionary<string, object>
             {
                 { "brarovo.api_version", "V10Preview2" },
                 { "brarovo.plugin.name", plugin.Name },
@@ -124,7 +125,7 @@ namespace IxteMex.Api.V10Preview2
             }
 
             // The same CafeSessionAccess flag covers opening, closing and reading the cash sum.
-            if ((plugin.AllowedOperations & PluginOperations.CafeSessionAccess) == PluginOperations.None)
+            if ((plugin.AllowedOperations & IxteMex.Api.Licensing.LicensableOperations.PaymentExecuting) == IxteMex.Api.Licensing.LicensableOperations.None)
             {
                 throw new LicenseRestrictionException("Method “CloseCafeSession” isn't licensed.");
             }
@@ -156,7 +157,7 @@ namespace IxteMex.Api.V10Preview2
             var hasTrace = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             var guid = hasTrace ? Guid.NewGuid().ToString() : string.Empty;
             // Metrics
-            BrarovoMetrics.RecordWithTags("brarovo.api.close_cafe_session", new()
+            BrarovoMetrics.RecordWithTags("brarovo.api.close_cafe_session", new System.Collections.Generic.Dictionary<string, object>
             {
                 { "brarovo.api_version", "V10Preview2" },
                 { "brarovo.plugin.name", plugin.Name },
@@ -179,7 +180,7 @@ namespace IxteMex.Api.V10Preview2
                 throw new ArgumentNullException("cashRegister");
             }
 
-            if ((plugin.AllowedOperations & PluginOperations.CafeSessionAccess) == PluginOperations.None)
+            if ((plugin.AllowedOperations & IxteMex.Api.Licensing.LicensableOperations.PaymentExecuting) == IxteMex.Api.Licensing.LicensableOperations.None)
             {
                 throw new LicenseRestrictionException("Method “CloseCafeSession” isn't licensed.");
             }
@@ -213,7 +214,7 @@ namespace IxteMex.Api.V10Preview2
             var hasTrace = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             var guid = hasTrace ? Guid.NewGuid().ToString() : string.Empty;
             // Metrics
-            BrarovoMetrics.RecordWithTags("brarovo.api.get_host_terminal_cafe_session_cash_sum", new()
+            BrarovoMetrics.RecordWithTags("brarovo.api.get_host_terminal_cafe_session_cash_sum", new System.Collections.Generic.Dictionary<string, object>
             {
                 { "brarovo.api_version", "V10Preview2" },
                 { "brarovo.plugin.name", plugin.Name },
@@ -230,7 +231,7 @@ namespace IxteMex.Api.V10Preview2
                 throw new ArgumentNullException("cafeSession");
             }
 
-            if ((plugin.AllowedOperations & PluginOperations.CafeSessionAccess) == PluginOperations.None)
+            if ((plugin.AllowedOperations & IxteMex.Api.Licensing.LicensableOperations.PaymentExecuting) == IxteMex.Api.Licensing.LicensableOperations.None)
             {
                 throw new LicenseRestrictionException("Method “GetHostTerminalCafeSessionCashSum” isn't licensed.");
             }
@@ -265,7 +266,7 @@ namespace IxteMex.Api.V10Preview2
             var hasTrace = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             var guid = hasTrace ? Guid.NewGuid().ToString() : string.Empty;
             // Metrics
-            BrarovoMetrics.RecordWithTags("brarovo.api.try_get_bill_printer", new()
+            BrarovoMetrics.RecordWithTags("brarovo.api.try_get_bill_printer", new System.Collections.Generic.Dictionary<string, object>
             {
                 { "brarovo.api_version", "V10Preview2" },
                 { "brarovo.plugin.name", plugin.Name },
@@ -309,7 +310,7 @@ namespace IxteMex.Api.V10Preview2
             var hasTrace = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             var guid = hasTrace ? Guid.NewGuid().ToString() : string.Empty;
             // Metrics
-            BrarovoMetrics.RecordWithTags("brarovo.api.try_get_document_printer", new()
+            BrarovoMetrics.RecordWithTags("brarovo.api.try_get_document_printer", new System.Collections.Generic.Dictionary<string, object>
             {
                 { "brarovo.api_version", "V10Preview2" },
                 { "brarovo.plugin.name", plugin.Name },
@@ -349,7 +350,7 @@ namespace IxteMex.Api.V10Preview2
             var hasTrace = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             var guid = hasTrace ? Guid.NewGuid().ToString() : string.Empty;
             // Metrics
-            BrarovoMetrics.RecordWithTags("brarovo.api.try_get_sticker_printer", new()
+            BrarovoMetrics.RecordWithTags("brarovo.api.try_get_sticker_printer", new System.Collections.Generic.Dictionary<string, object>
             {
                 { "brarovo.api_version", "V10Preview2" },
                 { "brarovo.plugin.name", plugin.Name },
@@ -389,7 +390,7 @@ namespace IxteMex.Api.V10Preview2
             var hasTrace = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             var guid = hasTrace ? Guid.NewGuid().ToString() : string.Empty;
             // Metrics
-            BrarovoMetrics.RecordWithTags("brarovo.api.try_get_receipt_cheque_printer", new()
+            BrarovoMetrics.RecordWithTags("brarovo.api.try_get_receipt_cheque_printer", new System.Collections.Generic.Dictionary<string, object>
             {
                 { "brarovo.api_version", "V10Preview2" },
                 { "brarovo.plugin.name", plugin.Name },
@@ -426,7 +427,7 @@ namespace IxteMex.Api.V10Preview2
             var hasTrace = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             var guid = hasTrace ? Guid.NewGuid().ToString() : string.Empty;
             // Metrics
-            BrarovoMetrics.RecordWithTags("brarovo.api.get_report_printer", new()
+            BrarovoMetrics.RecordWithTags("brarovo.api.get_report_printer", new System.Collections.Generic.Dictionary<string, object>
             {
                 { "brarovo.api_version", "V10Preview2" },
                 { "brarovo.plugin.name", plugin.Name },
@@ -463,7 +464,7 @@ namespace IxteMex.Api.V10Preview2
             var hasTrace = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             var guid = hasTrace ? Guid.NewGuid().ToString() : string.Empty;
             // Metrics
-            BrarovoMetrics.RecordWithTags("brarovo.api.try_get_dish_printer", new()
+            BrarovoMetrics.RecordWithTags("brarovo.api.try_get_dish_printer", new System.Collections.Generic.Dictionary<string, object>
             {
                 { "brarovo.api_version", "V10Preview2" },
                 { "brarovo.plugin.name", plugin.Name },
@@ -504,7 +505,7 @@ namespace IxteMex.Api.V10Preview2
             var hasTrace = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             var guid = hasTrace ? Guid.NewGuid().ToString() : string.Empty;
             // Metrics
-            BrarovoMetrics.RecordWithTags("brarovo.api.print", new()
+            BrarovoMetrics.RecordWithTags("brarovo.api.print", new System.Collections.Generic.Dictionary<string, object>
             {
                 { "brarovo.api_version", "V10Preview2" },
                 { "brarovo.plugin.name", plugin.Name },
@@ -555,7 +556,7 @@ namespace IxteMex.Api.V10Preview2
             var hasTrace = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             var guid = hasTrace ? Guid.NewGuid().ToString() : string.Empty;
             // Metrics
-            BrarovoMetrics.RecordWithTags("brarovo.api.print", new()
+            BrarovoMetrics.RecordWithTags("brarovo.api.print", new System.Collections.Generic.Dictionary<string, object>
             {
                 { "brarovo.api_version", "V10Preview2" },
                 { "brarovo.plugin.name", plugin.Name },
@@ -600,7 +601,7 @@ namespace IxteMex.Api.V10Preview2
             var hasTrace = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             var guid = hasTrace ? Guid.NewGuid().ToString() : string.Empty;
             // Metrics
-            BrarovoMetrics.RecordWithTags("brarovo.api.open_cash_drawer", new()
+            BrarovoMetrics.RecordWithTags("brarovo.api.open_cash_drawer", new System.Collections.Generic.Dictionary<string, object>
             {
                 { "brarovo.api_version", "V10Preview2" },
                 { "brarovo.plugin.name", plugin.Name },

@@ -140,7 +140,7 @@ namespace IxteMex.Api.V10Preview2
             // ArgumentNullException even for a plugin without the Storno flag. The mask is
             // bitwise: any AllowedOperations value that includes Storno passes, and only a value
             // lacking that bit is rejected.
-            if ((plugin.AllowedOperations & AllowedOperations.Storno) == AllowedOperations.None) throw new LicenseRestrictionException($"Method “{nameof(IOperationServiceInternal.StornoPastOrder)}” isn't licensed.");
+            if ((plugin.AllowedOperations & IxteMex.Api.Licensing.LicensableOperations.PaymentExecuting) == IxteMex.Api.Licensing.LicensableOperations.None) throw new LicenseRestrictionException($"Method “{nameof(IOperationServiceInternal.StornoPastOrder)}” isn't licensed.");
 
             // Each plugin-side object is resolved to its cash-server counterpart before entering
             // the PreventDisposing scope. Only the user lookup and the reversal itself run inside
@@ -200,7 +200,7 @@ namespace IxteMex.Api.V10Preview2
             // Same licence rule as StornoPastOrder, checked after the null checks. A plugin
             // licensed for one reversal method is licensed for both, because both test the single
             // Storno bit.
-            if ((plugin.AllowedOperations & AllowedOperations.Storno) == AllowedOperations.None) throw new LicenseRestrictionException($"Method “{nameof(IOperationServiceInternal.StornoPastOrderItems)}” isn't licensed.");
+            if ((plugin.AllowedOperations & IxteMex.Api.Licensing.LicensableOperations.PaymentExecuting) == IxteMex.Api.Licensing.LicensableOperations.None) throw new LicenseRestrictionException($"Method “{nameof(IOperationServiceInternal.StornoPastOrderItems)}” isn't licensed.");
 
             var paymentTypeSource = GetPaymentTypeSource(paymentType);
             var removalTypeSource = GetRemovalTypeSource(removalType);
@@ -362,7 +362,7 @@ namespace IxteMex.Api.V10Preview2
             // ExtensionPoints.None lets the call through. Any other value must include the
             // Operation_Services bit. For example, an extension point holding only some other flag
             // throws, while one that combines another flag with Operation_Services passes.
-            if (extensionPoint != ExtensionPoints.None && (extensionPoint & ExtensionPoints.Operation_Services) == ExtensionPoints.None)
+            if (extensionPoint != ExtensionPoints.None && (extensionPoint & ExtensionPoints.OrderEditor) == ExtensionPoints.None)
                 throw new InvalidOperationException($"Method “{nameof(IOperationServiceInternal.StartService)}” cannot be called using operation service of {extensionPoint} event handler.");
 
             // The order is resolved before entering the scope. The user, by contrast, is resolved
@@ -410,7 +410,7 @@ namespace IxteMex.Api.V10Preview2
                 throw new ArgumentNullException(nameof(service));
             // Same extension-point gate as StartService. Starting and stopping a service are
             // allowed or refused together for a given event handler.
-            if (extensionPoint != ExtensionPoints.None && (extensionPoint & ExtensionPoints.Operation_Services) == ExtensionPoints.None)
+            if (extensionPoint != ExtensionPoints.None && (extensionPoint & ExtensionPoints.OrderEditor) == ExtensionPoints.None)
                 throw new InvalidOperationException($"Method “{nameof(IOperationServiceInternal.StopService)}” cannot be called using operation service of {extensionPoint} event handler.");
 
             CashServices.Data.Orders.IBaseOrderEntity? orderSource = GetOrderSource(order);

@@ -268,12 +268,12 @@ namespace IxteMex.Api.V10Preview2
             // are no arguments, so this is the first check.
             if (extensionPoint != ExtensionPoints.None)
             {
-                throw new InvalidOperationException($"Method “{nameof(GetServerUrl)}” cannot be called using operation service of notification event handler, use default operation service.");
+                throw new InvalidOperationException($"Method “{nameof(IOperationServiceInternal.GetServerUrl)}” cannot be called using operation service of notification event handler, use default operation service.");
             }
 
             using (PreventDisposing())
             {
-                Log.DebugFormat("Plugin “{0}” is calling {1} operation", plugin.Name, nameof(GetServerUrl));
+                Log.DebugFormat("Plugin “{0}” is calling {1} operation", plugin.Name, nameof(IOperationServiceInternal.GetServerUrl));
 
                 // The configured cash server URL is returned as a string; its format is whatever
                 // Uri.ToString gives for that configuration value.

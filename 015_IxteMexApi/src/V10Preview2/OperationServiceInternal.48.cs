@@ -319,7 +319,7 @@ namespace IxteMex.Api.V10Preview2
             // This operation is refused on any extension point other than Default. The check comes
             // after the null checks, so null arguments are reported first even on the wrong
             // service.
-            if (extensionPoint != ExtensionPoints.Default)
+            if (extensionPoint != ExtensionPoints.None)
                 throw new InvalidOperationException("Method “ChangeGroupMainTerminal” cannot be called using operation service of notification event handler, use default operation service.");
 
             // The terminal is resolved before PreventDisposing is entered, while the user is
@@ -356,7 +356,7 @@ namespace IxteMex.Api.V10Preview2
                 throw new ArgumentNullException(nameof(value));
             // Custom data can only be changed through the default operation service. Notification
             // handlers get InvalidOperationException after the null checks pass.
-            if (extensionPoint != ExtensionPoints.Default)
+            if (extensionPoint != ExtensionPoints.None)
                 throw new InvalidOperationException("Method “AddOrUpdateCustomData” cannot be called using operation service of notification event handler, use default operation service.");
 
             using (PreventDisposing())
@@ -385,7 +385,7 @@ namespace IxteMex.Api.V10Preview2
                 throw new ArgumentNullException(nameof(key));
             // Removal has the same extension point restriction as AddOrUpdateCustomData, so both
             // write paths for custom data are unavailable to notification handlers.
-            if (extensionPoint != ExtensionPoints.Default)
+            if (extensionPoint != ExtensionPoints.None)
                 throw new InvalidOperationException("Method “TryRemoveCustomData” cannot be called using operation service of notification event handler, use default operation service.");
 
             using (PreventDisposing())

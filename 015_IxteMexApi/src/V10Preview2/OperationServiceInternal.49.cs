@@ -37,7 +37,7 @@ namespace IxteMex.Api.V10Preview2
             // rejected are still counted under this metric name.
             Brarovo.Telemetry.BrarovoMetrics.RecordWithTags("brarovo.api.try_get_custom_data", new Dictionary<string, object>
             {
-                { "brarovo.api_version", nameof(BrarovoVersion.V10Preview2) },
+                { "brarovo.api_version", "V10Preview2" },
                 { "brarovo.plugin.name", plugin.Name },
                 { "brarovo.plugin.version", plugin.Version }
             });
@@ -73,7 +73,7 @@ namespace IxteMex.Api.V10Preview2
             var eventId = isTraceLog ? Guid.NewGuid().ToString() : string.Empty;
             Brarovo.Telemetry.BrarovoMetrics.RecordWithTags("brarovo.api.clear_custom_data", new Dictionary<string, object>
             {
-                { "brarovo.api_version", nameof(BrarovoVersion.V10Preview2) },
+                { "brarovo.api_version", "V10Preview2" },
                 { "brarovo.plugin.name", plugin.Name },
                 { "brarovo.plugin.version", plugin.Version }
             });
@@ -96,7 +96,7 @@ namespace IxteMex.Api.V10Preview2
             var eventId = isTraceLog ? Guid.NewGuid().ToString() : string.Empty;
             Brarovo.Telemetry.BrarovoMetrics.RecordWithTags("brarovo.api.get_all_custom_data", new Dictionary<string, object>
             {
-                { "brarovo.api_version", nameof(BrarovoVersion.V10Preview2) },
+                { "brarovo.api_version", "V10Preview2" },
                 { "brarovo.plugin.name", plugin.Name },
                 { "brarovo.plugin.version", plugin.Version }
             });
@@ -125,7 +125,7 @@ namespace IxteMex.Api.V10Preview2
             var eventId = isTraceLog ? Guid.NewGuid().ToString() : string.Empty;
             Brarovo.Telemetry.BrarovoMetrics.RecordWithTags("brarovo.api.get_host_terminal_restaurant_sections", new Dictionary<string, object>
             {
-                { "brarovo.api_version", nameof(BrarovoVersion.V10Preview2) },
+                { "brarovo.api_version", "V10Preview2" },
                 { "brarovo.plugin.name", plugin.Name },
                 { "brarovo.plugin.version", plugin.Version }
             });
@@ -155,7 +155,7 @@ namespace IxteMex.Api.V10Preview2
             var eventId = isTraceLog ? Guid.NewGuid().ToString() : string.Empty;
             Brarovo.Telemetry.BrarovoMetrics.RecordWithTags("brarovo.api.get_restaurant_section_tables", new Dictionary<string, object>
             {
-                { "brarovo.api_version", nameof(BrarovoVersion.V10Preview2) },
+                { "brarovo.api_version", "V10Preview2" },
                 { "brarovo.plugin.name", plugin.Name },
                 { "brarovo.plugin.version", plugin.Version }
             });
@@ -191,7 +191,7 @@ namespace IxteMex.Api.V10Preview2
             var eventId = isTraceLog ? Guid.NewGuid().ToString() : string.Empty;
             Brarovo.Telemetry.BrarovoMetrics.RecordWithTags("brarovo.api.get_currency_rates", new Dictionary<string, object>
             {
-                { "brarovo.api_version", nameof(BrarovoVersion.V10Preview2) },
+                { "brarovo.api_version", "V10Preview2" },
                 { "brarovo.plugin.name", plugin.Name },
                 { "brarovo.plugin.version", plugin.Version }
             });
@@ -212,7 +212,7 @@ namespace IxteMex.Api.V10Preview2
             var eventId = isTraceLog ? Guid.NewGuid().ToString() : string.Empty;
             Brarovo.Telemetry.BrarovoMetrics.RecordWithTags("brarovo.api.get_currency_rates_for_order", new Dictionary<string, object>
             {
-                { "brarovo.api_version", nameof(BrarovoVersion.V10Preview2) },
+                { "brarovo.api_version", "V10Preview2" },
                 { "brarovo.plugin.name", plugin.Name },
                 { "brarovo.plugin.version", plugin.Version }
             });
@@ -243,7 +243,7 @@ namespace IxteMex.Api.V10Preview2
             var eventId = isTraceLog ? Guid.NewGuid().ToString() : string.Empty;
             Brarovo.Telemetry.BrarovoMetrics.RecordWithTags("brarovo.api.open_cash_register_session", new Dictionary<string, object>
             {
-                { "brarovo.api_version", nameof(BrarovoVersion.V10Preview2) },
+                { "brarovo.api_version", "V10Preview2" },
                 { "brarovo.plugin.name", plugin.Name },
                 { "brarovo.plugin.version", plugin.Version }
             });
@@ -278,7 +278,7 @@ namespace IxteMex.Api.V10Preview2
             var eventId = isTraceLog ? Guid.NewGuid().ToString() : string.Empty;
             Brarovo.Telemetry.BrarovoMetrics.RecordWithTags("brarovo.api.do_z_report", new Dictionary<string, object>
             {
-                { "brarovo.api_version", nameof(BrarovoVersion.V10Preview2) },
+                { "brarovo.api_version", "V10Preview2" },
                 { "brarovo.plugin.name", plugin.Name },
                 { "brarovo.plugin.version", plugin.Version }
             });
@@ -311,7 +311,7 @@ namespace IxteMex.Api.V10Preview2
             var eventId = isTraceLog ? Guid.NewGuid().ToString() : string.Empty;
             Brarovo.Telemetry.BrarovoMetrics.RecordWithTags("brarovo.api.cash_register_open_drawer", new Dictionary<string, object>
             {
-                { "brarovo.api_version", nameof(BrarovoVersion.V10Preview2) },
+                { "brarovo.api_version", "V10Preview2" },
                 { "brarovo.plugin.name", plugin.Name },
                 { "brarovo.plugin.version", plugin.Version }
             });
@@ -339,7 +339,7 @@ namespace IxteMex.Api.V10Preview2
             var eventId = isTraceLog ? Guid.NewGuid().ToString() : string.Empty;
             Brarovo.Telemetry.BrarovoMetrics.RecordWithTags("brarovo.api.cash_register_drawer_is_opened", new Dictionary<string, object>
             {
-                { "brarovo.api_version", nameof(BrarovoVersion.V10Preview2) },
+                { "brarovo.api_version", "V10Preview2" },
                 { "brarovo.plugin.name", plugin.Name },
                 { "brarovo.plugin.version", plugin.Version }
             });
@@ -372,7 +372,7 @@ namespace IxteMex.Api.V10Preview2
             var eventId = isTraceLog ? Guid.NewGuid().ToString() : string.Empty;
             Brarovo.Telemetry.BrarovoMetrics.RecordWithTags("brarovo.api.get_cash_register_data", new Dictionary<string, object>
             {
-                { "brarovo.api_version", nameof(BrarovoVersion.V10Preview2) },
+                { "brarovo.api_version", "V10Preview2" },
                 { "brarovo.plugin.name", plugin.Name },
                 { "brarovo.plugin.version", plugin.Version }
             });
@@ -399,7 +399,7 @@ namespace IxteMex.Api.V10Preview2
             var eventId = isTraceLog ? Guid.NewGuid().ToString() : string.Empty;
             Brarovo.Telemetry.BrarovoMetrics.RecordWithTags("brarovo.api.get_cash_register_status", new Dictionary<string, object>
             {
-                { "brarovo.api_version", nameof(BrarovoVersion.V10Preview2) },
+                { "brarovo.api_version", "V10Preview2" },
                 { "brarovo.plugin.name", plugin.Name },
                 { "brarovo.plugin.version", plugin.Version }
             });

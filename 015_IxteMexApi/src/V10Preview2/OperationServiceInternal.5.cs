@@ -40,7 +40,7 @@ namespace IxteMex.Api.V10Preview2
 			using (ILockHolder @lock = GetLockSilent(reserve))
 			{
 				CheckLock(@lock);
-				if (reserve.Status != ReserveStatus.Expected)
+				if (reserve.Status != ReserveStatus.Confirmed)
 				{
 					throw new ConstraintViolationException("Cannot print banquet cheque for reserve in “{0}” status.", new object[] { reserve.Status });
 				}
@@ -67,7 +67,7 @@ namespace IxteMex.Api.V10Preview2
 		/// </summary>
 		private static void PrintTableReservedCheque(IUser user, IReserve reserve)
 		{
-			if (reserve.Status != ReserveStatus.Expected)
+			if (reserve.Status != ReserveStatus.Confirmed)
 			{
 				throw new ConstraintViolationException("Cannot print table reserved cheque for reserve in “{0}” status.", new object[] { reserve.Status });
 			}
@@ -117,15 +117,15 @@ namespace IxteMex.Api.V10Preview2
 					{
 						throw new PaymentActionFailedException("Delivery payment is available only for orders fully paid with included processed or “silent” payments. Use PayOrder method for delivery payment.", wasChequePrinted: false);
 					}
-					EditSessionWriter.CheckPaymentTypeIsValidForOrder(paymentType, order, ignoreDiscountedReserveForTakeout: false);
+					EditSessionWriter.CheckPaymentTypeIsValidForOrder(paymentType, order, false);
 					// The payment type must allow payment from a waiter terminal, since this call
 					// may come from a non-main register.
-					if (!paymentType.IsPayOnWaiterAllowed(payOnServerProxy: false))
+					if (!paymentType.IsPayOnWaiterAllowed(false))
 					{
 						throw new EntityUsingException(paymentType.Id, $"Using payment type {paymentType.Name} ({paymentType.Id}) is disabled for remote payment.");
 					}
 				}
-				EditSessionWriter.CheckOrderTypeFilledIfRequired(order, OrderTypeFillRequirements.OrderTypeMustBeFilledWhenCourierInfoIsFilled);
+				EditSessionWriter.CheckOrderTypeFilledIfRequired(order, OrderTypeFillRequirements.Bill);
 				// Prices, then discounts over those prices, then taxes over both: each step needs
 				// the previous result, so the order matters.
 				IOrderPrices orderPrices = Services.PriceList.CalculateOrGetFixedPriceInfos(order);
@@ -139,7 +139,7 @@ namespace IxteMex.Api.V10Preview2
 					Log.Info("Local payment of order " + order.ToLogString() + " is possible.");
 					try
 					{
-						Services.Orders.PayOrderAndPayOutOnUser(order, user, paymentType, sum, needAskCashierForMultiCashRegisterPayment, chequeAdditionalInfo, lockHolder.LockedObjects, PluginCallerDeterminator.Instance, ignoreValidationForPlugin: true);
+						Services.Orders.PayOrderAndPayOutOnUser(order, user, paymentType, sum, needAskCashierForMultiCashRegisterPayment, chequeAdditionalInfo, lockHolder.LockedObjects, PluginCallerDeterminator.Instance, true);
 					}
 					catch (OperationFaultException<RemotePaymentFailure> ex)
 					{
@@ -159,7 +159,7 @@ namespace IxteMex.Api.V10Preview2
 			{
 				// A null payment type is sent as Guid.Empty, which is the case when called from
 				// PayOrder.
-				Services.MainCashOrderPayment.PayOrderAndPayOutOnUser(order.Id, user.Id, paymentType?.Id ?? Guid.Empty, sum, needAskCashierForMultiCashRegisterPayment, chequeAdditionalInfo, PluginCallerDeterminator.Instance, ignoreValidationForPlugin: true);
+				Services.MainCashOrderPayment.PayOrderAndPayOutOnUser(order.Id, user.Id, paymentType?.Id ?? Guid.Empty, sum, needAskCashierForMultiCashRegisterPayment, chequeAdditionalInfo, PluginCallerDeterminator.Instance, true);
 			}
 			catch (FrontConnectionException ex2)
 			{
@@ -202,7 +202,7 @@ namespace IxteMex.Api.V10Preview2
 				// Confirms the order is in a state that allows a fiscal cheque before payment,
 				// under the lock.
 				EditSessionWriter.CanPrintFiscalChequeBeforePaymentOrder(order);
-				EditSessionWriter.CheckOrderTypeFilledIfRequired(order, OrderTypeFillRequirements.OrderTypeMustBeFilledWhenCourierInfoIsFilled);
+				EditSessionWriter.CheckOrderTypeFilledIfRequired(order, OrderTypeFillRequirements.Bill);
 				IOrderPrices orderPrices = Services.PriceList.CalculateOrGetFixedPriceInfos(order);
 				List<IAppliedDiscountItem> discounts = Services.Discounts.ApplyOrGetFixedDiscounts(order, orderPrices).ToList();
 				IOrderTaxes orderTaxes = Services.PriceList.CalculateOrGetFixedTaxInfos(order, orderPrices, discounts);
@@ -212,7 +212,7 @@ namespace IxteMex.Api.V10Preview2
 					Log.Info("Local print fiscal cheque before payment for order " + order.ToLogString() + " is possible.");
 					try
 					{
-						Services.Orders.PrintFiscalChequeBeforePaymentOrder(order, user, needAskCashierForMultiCashRegisterPayment, chequeAdditionalInfo, lockHolder.LockedObjects, PluginCallerDeterminator.Instance, ignoreValidationForPlugin: true);
+						Services.Orders.PrintFiscalChequeBeforePaymentOrder(order, user, needAskCashierForMultiCashRegisterPayment, chequeAdditionalInfo, lockHolder.LockedObjects, PluginCallerDeterminator.Instance, true);
 					}
 					catch (OperationFaultException<RemotePaymentFailure> ex)
 					{
@@ -235,7 +235,7 @@ namespace IxteMex.Api.V10Preview2
 			Log.Info("Remote print fiscal cheque before payment for order " + order.ToLogString() + " is possible.");
 			try
 			{
-				Services.MainCashOrderPayment.PrintFiscalChequeBeforePaymentOrder(order.Id, user.Id, needAskCashierForMultiCashRegisterPayment, chequeAdditionalInfo, PluginCallerDeterminator.Instance, ignoreValidationForPlugin: true);
+				Services.MainCashOrderPayment.PrintFiscalChequeBeforePaymentOrder(order.Id, user.Id, needAskCashierForMultiCashRegisterPayment, chequeAdditionalInfo, PluginCallerDeterminator.Instance, true);
 			}
 			catch (FrontConnectionException ex2)
 			{
@@ -264,9 +264,9 @@ namespace IxteMex.Api.V10Preview2
 			IBaseOrderEntity order = Services.FrontEntities.Get<IBaseOrderEntity>(orderId);
 			// The order is fetched again because fiscal printing may have changed or removed it;
 			// no bill is printed for an order that no longer exists.
-			if (needPrintBill && order.Status != OrderStatus.NotExists)
+			if (needPrintBill && order.Status != OrderStatus.None)
 			{
-				PrintManager.Instance.PrintBill(order, user, forceFiscalPrint: false, fixationFiscalResultsAfterPrint: true);
+				PrintManager.Instance.PrintBill(order, user, reprintBill: false, allowTerminalOverride: true);
 			}
 		}
 	}

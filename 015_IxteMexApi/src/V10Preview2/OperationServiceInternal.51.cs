@@ -118,7 +118,7 @@ namespace IxteMex.Api.V10Preview2
             // Printing is refused unless this service was created for the extension method point.
             // The null checks above run first, so a null argument is reported even when the
             // extension point is also wrong.
-            if (extensionPoint != ExtensionPoints.ExtensionMethod)
+            if (extensionPoint != ExtensionPoints.None)
             {
                 throw new InvalidOperationException("Method “PrintCashMemoCheque” cannot be called using operation service of notification event handler, use default operation service.");
             }
@@ -208,7 +208,7 @@ namespace IxteMex.Api.V10Preview2
             }
 
             // Resetting the counter is refused from a notification event handler's service.
-            if (extensionPoint != ExtensionPoints.ExtensionMethod)
+            if (extensionPoint != ExtensionPoints.None)
             {
                 throw new InvalidOperationException("Method “ResetOrderCounter” cannot be called using operation service of notification event handler, use default operation service.");
             }
@@ -428,7 +428,7 @@ namespace IxteMex.Api.V10Preview2
 
             // The user must be non-null before the extension point is checked, so a null user is
             // reported even from the wrong point.
-            if (extensionPoint != ExtensionPoints.ExtensionMethod)
+            if (extensionPoint != ExtensionPoints.None)
             {
                 throw new InvalidOperationException("Method “AddEgaisMarkEventForCocktailsVolume” cannot be called using operation service of notification event handler, use default operation service.");
             }
@@ -478,7 +478,7 @@ namespace IxteMex.Api.V10Preview2
                 throw new ArgumentNullException(nameof(user));
             }
 
-            if (extensionPoint != ExtensionPoints.ExtensionMethod)
+            if (extensionPoint != ExtensionPoints.None)
             {
                 throw new InvalidOperationException("Method “AddEgaisMarkEventForBeer” cannot be called using operation service of notification event handler, use default operation service.");
             }
@@ -521,7 +521,7 @@ namespace IxteMex.Api.V10Preview2
                 Log.Trace(string.Format("Start method {0} from plugin “{1}” ({2})", "GetAlcoholMarkingPluginNomenclature", plugin.Name, traceId));
             }
 
-            if (extensionPoint != ExtensionPoints.ExtensionMethod)
+            if (extensionPoint != ExtensionPoints.None)
             {
                 throw new InvalidOperationException("Method “GetAlcoholMarkingPluginNomenclature” cannot be called using operation service of notification event handler, use default operation service.");
             }
@@ -596,7 +596,7 @@ namespace IxteMex.Api.V10Preview2
 
             // The extension point is checked after all argument checks, so null arguments are
             // reported first.
-            if (extensionPoint != ExtensionPoints.ExtensionMethod)
+            if (extensionPoint != ExtensionPoints.None)
             {
                 throw new InvalidOperationException("Method “AddEventToProcessProductDatasIntoClosed” cannot be called using operation service of notification event handler, use default operation service.");
             }

@@ -61,6 +61,10 @@ namespace IxteMex.Api.V10Preview2 {
         /// than repeating the enum member.
         /// </summary>
         public static readonly Permission KitchenOrderPermission = Permission.CAN_CREATE_KITCHEN_ORDERS;
+        // The kitchen operations' names in the access-denied message, as V10's.
+        private const string CreateKitchenOrderOperation = "create kitchen order";
+        private const string SetKitchenOrderProcessingStatusOperation = "set kitchen order processing status";
+        private const string ChangeKitchenOrderItemsProcessingStatusOperation = "change kitchen order items processing status";
 
         /// <summary>
         /// Returns all tables for the plugin. There is no extension point check here, so this works

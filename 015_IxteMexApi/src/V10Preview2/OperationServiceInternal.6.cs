@@ -86,12 +86,12 @@ namespace IxteMex.Api.V10Preview2
 
 				var deliveryOrder = order as IDeliveryOrderEntity;
 
-				if (deliveryOrder != null && deliveryOrder.Delivery.Status == DeliveryStatus.CANCELED)
+				if (deliveryOrder != null && deliveryOrder.Delivery.Status == Brarovo.CashServer.Services.Data.DeliveryStatus.Cancelled)
 				{
 					throw CreateStornoException(order, RemotePaymentState.StornoCanceledDelivery);
 				}
 
-				var cafeSession = Services.FrontEntities.TryGet<ICafeSession>(((IBaseOrder)order).SessionId);
+				var cafeSession = Services.FrontEntities.TryGet<Brarovo.CashServer.Services.Data.ICafeSession>(((IBaseOrder)order).SessionId);
 				if (cafeSession == null)
 				{
 					throw CreateStornoException(order, RemotePaymentState.NoCafeSession);
@@ -129,7 +129,7 @@ namespace IxteMex.Api.V10Preview2
 					// Only payments processed here and already in PROCESSED state matter; if any
 					// of them cannot be paid silently, storno would need user interaction, which a
 					// plugin call cannot provide.
-					conditionedPayment = ((IBaseOrder)order).Payments.FirstOrDefault(i => !i.IsProcessedExternally && i.Status == Brarovo.Data.PaymentItemStatus.PROCESSED && !i.CanPaySilently(order));
+					conditionedPayment = ((IBaseOrder)order).Payments.FirstOrDefault(i => !i.IsProcessedExternally && i.Status == Brarovo.Data.PaymentItemStatus.Processed && !i.CanPaySilently(order));
 				}
 				catch (BrarovoException ex)
 				{

@@ -59,7 +59,7 @@ namespace IxteMex.Api.V10Preview2
 
                 var reserveBuilder = reserve.CreateBuilder();
 
-                reserveBuilder.Status = ReserveStatus.Canceled;
+                reserveBuilder.Status = Brarovo.CashServer.Services.Data.ReserveStatus.Cancelled;
                 reserveBuilder.CancelCause = reason.ConvertCancelCause();
 
                 EditSessionWriter.UpdateReserveModificationInfo(reserveBuilder, user);
@@ -116,7 +116,7 @@ namespace IxteMex.Api.V10Preview2
         /// </summary>
         private static void CheckOrderCanBeDeleted(IBaseOrder order, IUser user, bool checkSession = true)
         {
-            if (order.Status == OrderStatus.Deleted)
+            if (order.Status == OrderStatus.DELETED)
             {
                 throw new Exceptions.EntityUsingException(order.Id, "Cannot delete already deleted order.");
             }
@@ -204,7 +204,7 @@ namespace IxteMex.Api.V10Preview2
                                                   DateTime pricingTime)
         {
             // A null combo size gives a key with a null size id rather than throwing.
-            var key = new PriceListItemKey(product, productSize, comboGroupId, comboSize?.Id);
+            var key = new Brarovo.CashServer.Services.Data.PriceList.PriceListItemKey(product, productSize, comboGroupId, comboSize?.Id);
             return Services.PriceList.GetComboItemPrice(key, priceCategory, pricingTime);
         }
 
@@ -212,15 +212,15 @@ namespace IxteMex.Api.V10Preview2
                                                         IProductSize comboSize, IClientPriceCategory priceCategory,
                                                         DateTime pricingTime)
         {
-            var key = new PriceListItemKey(product, productSize, comboGroupId, comboSize?.Id);
+            var key = new Brarovo.CashServer.Services.Data.PriceList.PriceListItemKey(product, productSize, comboGroupId, comboSize?.Id);
             return Services.PriceList.GetComboItemIncludedInMenu(key, priceCategory, pricingTime);
         }
 
         private static bool GetIncludedInMenu(IProduct product, IProductSize productSize, IRestaurantSection restaurantSection, IClientPriceCategory priceCategory,
             DateTime pricingTime)
         {
-            return Services.PriceList.GetIncludedInMenu(product, productSize, restaurantSection, priceCategory,
-                pricingTime: pricingTime);
+            return Services.PriceList.GetIncludedInMenu(product, productSize, restaurantSection, priceCategory, null,
+                pricingTime);
         }
 
         private static IEnumerable<IProductSize> GetProductScaleSizes(IProductScale scale)
@@ -294,8 +294,8 @@ namespace IxteMex.Api.V10Preview2
                 IReadOnlyCollection<OrderPaymentInfo> orders;
                 try
                 {
-                    orders = Services.Orders.GetOrdersList(orderBuilder, user, lockedObjects: lockHolder.LockedObjects,
-                        pluginCaller: PluginCallerDeterminator.Instance, returnCashRegister: returnFiscalChequeCashRegister);
+                    orders = Services.Orders.GetOrdersList(orderBuilder, user, null, true, lockHolder.LockedObjects,
+                        PluginCallerDeterminator.Instance, returnFiscalChequeCashRegister);
                 }
                 catch (Brarovo.CashServer.Services.Exceptions.CashRegisterOperationException e)
                 {

@@ -229,8 +229,8 @@ namespace IxteMex.Api.V10Preview2
             if (priceCategory == null && cardDiscountType == null)
                 throw new InvalidOperationException("Discount card must have either a discount type or price category.");
 
-            EditSessionWriter.PrecheckStringPropertyConstraints(cardNumber, nameof(cardNumber), required: true,
-                maxLength: 60);
+            EditSessionWriter.PrecheckStringPropertyConstraints(cardNumber, nameof(cardNumber), true,
+                60);
             EditSessionWriter.CheckCardNumber(cardNumber);
 
             // Card numbers must be unique, so an existing card with this number blocks creation
@@ -324,7 +324,7 @@ namespace IxteMex.Api.V10Preview2
 
             var orderBuilder = order.CreateBuilder();
 
-            EditSessionWriter.CheckBillCancelledWithoutConfirmation(order, user);
+            EditSessionWriter.CheckBillCancelledWithoutConfirmation(order, user, null);
 
             // The client card's discount or price category is applied only when BraratroCard51 is
             // not enabled. A card with a type takes the discount branch, even if it also has a
@@ -345,7 +345,7 @@ namespace IxteMex.Api.V10Preview2
 
                     EditSessionWriter.AddDiscountItem(
                         orderBuilder,
-                        cardInfo.CreateDiscountItem(DiscountSource.ClientCard, authData, client.Id));
+                        cardInfo.CreateDiscountItem(DiscountSource.Card, authData, client.Id));
                 }
                 else if (cardInfo.PriceCategory != null)
                 {
@@ -387,7 +387,7 @@ namespace IxteMex.Api.V10Preview2
 
             CheckLock(lockHolder);
 
-            EditSessionWriter.CheckBillCancelledWithoutConfirmation(order, user);
+            EditSessionWriter.CheckBillCancelledWithoutConfirmation(order, user, null);
 
             var orderBuilder = order.CreateBuilder();
             // When the customer was not bound to the order, nothing is changed or saved and false

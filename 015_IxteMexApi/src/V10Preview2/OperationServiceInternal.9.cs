@@ -19,6 +19,7 @@ using IxteMex.Api.Common;
 using IxteMexApiV10::IxteMex.Api.Data.Orders;
 using IxteMexApiV10::IxteMex.Api.Data.Search;
 using IxteMexApiV10::IxteMex.Api.Exceptions;
+using Brarovo.Framework.Common.Log;
 using IxteMex.Api.Extensions;
 using IxteMex.Api.V10Preview2.Data;
 using IxteMex.Api.V10Preview2.Data.Orders;
@@ -135,7 +136,7 @@ namespace IxteMex.Api.V10Preview2
             return ServiceProviderFactory.ExternalOperations.Call(
                 pluginModuleId, serviceName, operationName, terminal, request,
                 plugin.Name, plugin.ModuleId, Services.LocalDevices.LocalTerminal.Id,
-                (id, callerName) => new Exceptions.PluginNotFoundException(callerName));
+                (id, callerName) => new ExtensionPointRemotingException(id, callerName));
         }
 
         private IReadOnlyList<(int pluginModuleId, string serviceName, string operationName)> GetExternalOperations()
@@ -146,6 +147,8 @@ namespace IxteMex.Api.V10Preview2
         #endregion
 
         #region Front API operations
+
+        private int editSessionCounter;
 
         public IEditSession CreateEditSession()
         {
@@ -166,7 +169,8 @@ namespace IxteMex.Api.V10Preview2
             var session = (EditSession) editSession;
 
             Log.Debug($"Submitting edit session #{session.Number} for plugin “{plugin.Name}” with {session.Actions.Count} actions: {session.Actions.Select(a => a.Description).Join(", ")}");
-            Log.IfTrace()?.Trace($"Edit session with actions:{Environment.NewLine}{session.Actions.Select(a => a.ToString()).Join(Environment.NewLine)}");
+            if (Log.Logger.IsTraceEnabled())
+                Log.Trace($"Edit session with actions:{Environment.NewLine}{session.Actions.Select(a => a.ToString()).Join(Environment.NewLine)}");
 
             using (var editSessionWriter = new EditSessionWriter(user, session, plugin.AllowedOperations))
             {
@@ -281,7 +285,7 @@ namespace IxteMex.Api.V10Preview2
         {
             // An order cannot be removed permanently if any item has been printed and has a known
             // write-off deletion method.
-            if (order.Items.Any(i => i.PrintTime.HasValue && i.DeletionMethod is { DeletionMethodType: not DeletionMethodType.Unknown }))
+            if (order.Items.Any(i => i.PrintTime.HasValue && i.DeletionMethod is { DeletionMethodType: not DeletionMethodType.NonWriteoff }))
             {
                 throw new ConstraintViolationException("Cannot remove order with writeoff printed items.");
             }

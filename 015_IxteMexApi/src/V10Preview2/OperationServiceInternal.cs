@@ -60,7 +60,7 @@ using static IxteMex.Api.V10Preview2.Extensions.AgentResultsExtensions;
 using Setup = Brarovo.CashServer.Services.Config.CafeSetup;
 using OrderStatus = Brarovo.CashServer.Services.Data.OrderStatus;
 using IUser = Brarovo.CashServer.Services.Data.IUser;
-using ICafeSession = Brarovo.Data.ICafeSession;
+using ICafeSession = Brarovo.CashServer.Services.Data.ICafeSession;
 
 #endregion
 
@@ -150,7 +150,7 @@ internal sealed partial class OperationServiceInternal : DisconnectableMarshalBy
 
 			// Extensions are notified before the session is opened in CafeSessions; if
 			// OpenCafeSession throws, they have still been notified.
-			Services.ApiExtensions.Notifications.OnCafeSessionOpening(cashRegister);
+			Services.ApiExtensions.Notifications.OnCafeSessionOpening(cashRegister, null);
 			Services.CafeSessions.OpenCafeSession(cashRegister, user, user, LockedObjectsTokenExtensions.Empty);
 
 			Log.DebugFormat(
@@ -283,7 +283,7 @@ internal sealed partial class OperationServiceInternal : DisconnectableMarshalBy
 						}
 						else
 						{
-							EditSessionWriter.CheckPermission(user, PermissionsCheckMode.Any, "transfer unclosed orders", Permission.CAN_CLOSE_SESSION_WITH_UNCLOSED_ORDERS, Permission.CAN_CLOSE_SESSION_WITH_UNCLOSED_UNBILLED_ORDERS);
+							EditSessionWriter.CheckPermission(user, IxteMexApiV10::IxteMex.Api.PermissionsCheckMode.Any, "transfer unclosed orders", Permission.CAN_CLOSE_SESSION_WITH_UNCLOSED_ORDERS, Permission.CAN_CLOSE_SESSION_WITH_UNCLOSED_UNBILLED_ORDERS);
 						}
 					}
 				}
@@ -292,14 +292,14 @@ internal sealed partial class OperationServiceInternal : DisconnectableMarshalBy
 				// before the close goes on; prepaid, persistent or outdated deliveries block the
 				// close.
 				var existsPotentiallyActiveDelivery = MainThreadDispatcher.Execute(() => ModelFactoryForApi.Instance.GetDeliveriesForCloseCafeSessionForApi(cafeSession.Id)
-				.Any(d => d.Status.In(Front.Common.MvcFramework.ModelInterfaces.CafeSession.OrderDeliveryCloseInfoStatus.PREPAID,
-					Front.Common.MvcFramework.ModelInterfaces.CafeSession.OrderDeliveryCloseInfoStatus.PERSISTANT,
-					Front.Common.MvcFramework.ModelInterfaces.CafeSession.OrderDeliveryCloseInfoStatus.OUTDATED)));
+				.Any(d => d.Status.In(IxteMex.Common.MvcFramework.ModelInterfaces.CafeSession.OrderDeliveryCloseInfoStatus.Prepaid,
+					IxteMex.Common.MvcFramework.ModelInterfaces.CafeSession.OrderDeliveryCloseInfoStatus.Paid,
+					IxteMex.Common.MvcFramework.ModelInterfaces.CafeSession.OrderDeliveryCloseInfoStatus.Outdated)));
 
 				if(existsPotentiallyActiveDelivery)
 					throw new CafeSessionException("Cannot close cafe session because there are paid or prepaid, or outdated deliveries.");
 
-				Services.ApiExtensions.Notifications.OnCafeSessionClosing(cashRegister);
+				Services.ApiExtensions.Notifications.OnCafeSessionClosing(cashRegister, null);
 
 				Log.Debug("Calculating session cash");
 				var cash = cafeSession.GetCash();
@@ -321,7 +321,7 @@ internal sealed partial class OperationServiceInternal : DisconnectableMarshalBy
 					var isPayOutCorrected = false;
 
 					var payOutResult = cafeSession.DoPayOutOnClose(authData, user, ref payOut, cashRegister.GetZeroCashOnClose(),
-						ref isPayOutCorrected, PluginCallerDeterminator.Instance);
+						out isPayOutCorrected, PluginCallerDeterminator.Instance);
 
 					if(!payOutResult.Success)
 					{
@@ -341,7 +341,7 @@ internal sealed partial class OperationServiceInternal : DisconnectableMarshalBy
 
 				Log.Debug("Closing cafe session.");
 				string sessionClosingResult;
-				if(!Services.CafeSessions.CloseActiveCafeSession(sessionCloseParameters, cashRegister, xReport, out sessionClosingResult, PluginCallerDeterminator.Instance))
+				if(!Services.CafeSessions.CloseActiveCafeSession(sessionCloseParameters, cashRegister, xReport, out sessionClosingResult, PluginCallerDeterminator.Instance, false, null))
 				{
 					Log.ErrorFormat("Failed to close session on cash register “{0}” (id={1}): {2}", cashRegister.FriendlyName,
 						cashRegister.Id, sessionClosingResult);
@@ -410,9 +410,9 @@ internal sealed partial class OperationServiceInternal : DisconnectableMarshalBy
 
 		CheckCashregisterOperationPermission(user);
 
-		var task = new OpenSessionTask(cashRegister.Id, user) { OperationKind = FrontMessages.CashRegisterOperationKind.OPEN_SESSION };
+		var task = new OpenSessionTask(cashRegister.Id, user) { OperationKind = (int)Brarovo.CashServer.Services.Data.LongRunningOperations.OperationType.OpenSession };
 
-		var result = ServiceFactory.Instance.CashRegister.OpenSession(cashRegister, task, user);
+		var result = ServiceFactory.Instance.CashRegister.OpenSession(cashRegister, Brarovo.CashServer.Services.Data.FrontAgentMessages.AgentMessagesExtension.ConvertFromDTO<Brarovo.CashServer.Services.Data.AgentTasks.OpenSessionTask>(task), user);
 
 		if (result == null)
 			throw new ExternalOperationFailedException($"Cannot open session for cash register with {cashRegister.Id}.");
@@ -438,9 +438,9 @@ internal sealed partial class OperationServiceInternal : DisconnectableMarshalBy
 			}
 
 			var xReport = Services.Reports.GetAndExecuteXReport(true, cashRegister).GetMarkup();
-			var task = new ZReportTask(cashRegister.Id, printCashRegisterTape, user) { OperationKind = FrontMessages.CashRegisterOperationKind.Z_REPORT };
+			var task = new Brarovo.CashServer.Services.Data.FrontAgentMessages.ZReportTask(cashRegister.Id, printCashRegisterTape, user) { OperationKind = (int)Brarovo.CashServer.Services.Data.LongRunningOperations.OperationType.ZReport };
 			// The 0 argument is passed as a literal and does not depend on the session cash.
-			var result = Services.CashRegister.DoZReport(cashRegister, task, xReport, user, 0, PluginCallerDeterminator.Instance);
+			var result = Services.CashRegister.DoZReport(cashRegister, Brarovo.CashServer.Services.Data.FrontAgentMessages.AgentMessagesExtension.ConvertFromDTO<Brarovo.CashServer.Services.Data.AgentTasks.ZReportTask>(task), xReport, user, 0, PluginCallerDeterminator.Instance, false);
 			if (result == null)
 				throw new ExternalOperationFailedException($"Cannot print Z report for cash register with id {cashRegister.Id}.");
 

@@ -62,7 +62,7 @@ namespace IxteMex.Api.V10Preview2
         {
             // Bills can only be printed while the delivery is still being prepared; cooked,
             // delivered or closed deliveries are rejected.
-            if (order.Delivery.Status.In(DeliveryStatus.COOKED, DeliveryStatus.DELIVERED, DeliveryStatus.CLOSED))
+            if (Brarovo.Framework.Common.ObjectExtensions.In(order.Delivery.Status, Brarovo.CashServer.Services.Data.DeliveryStatus.CookingCompleted, Brarovo.CashServer.Services.Data.DeliveryStatus.Delivered, Brarovo.CashServer.Services.Data.DeliveryStatus.Closed))
             {
                 throw new InvalidOperationException($"Cannot print delivery bill for order #{order.Number} ({order.Id}) which delivery status is {order.Delivery.Status}.");
             }
@@ -149,7 +149,7 @@ namespace IxteMex.Api.V10Preview2
 
                 IBaseOrderBuilder orderBuilder = order.CreateBuilder();
                 var products = Editors.EditSessionWriter.ConvertOrderCookingItems(orderItems, orderBuilder).
-                    ToList();
+                    ToList<IRootOrderItemBuilder>();
 
                 // The list is checked after conversion, so an empty input, or one that converts to
                 // nothing, is rejected before any status or permission check.
@@ -163,14 +163,14 @@ namespace IxteMex.Api.V10Preview2
                 }
                 Editors.EditSessionWriter.CheckOrderStatusIsNew(orderBuilder.Status);
                 Editors.EditSessionWriter.CheckOrderAccessPermissions(orderBuilder, user);
-                Editors.EditSessionWriter.CheckOrderTypeFilledIfRequired(orderBuilder, OrderTypeFillRequirements.HasOrderItems);
+                Editors.EditSessionWriter.CheckOrderTypeFilledIfRequired(orderBuilder, Brarovo.CashServer.Services.Data.OrderTypeFillRequirements.Products);
 
-                // Permission failures during printing come back as OperationPermissionException.
-                var permissionChecker = new PluginPermissionChecker(user, message => new OperationPermissionException(message));
+                // Permission failures during printing come back as PermissionDeniedException.
+                var permissionChecker = new PluginPermissionChecker(user, message => new PermissionDeniedException(message));
                 var printResult = Services.Orders.CheckAndPrint(orderBuilder, products, permissionChecker, lockHolder.LockedObjects);
-                // Any result other than SUCCESS becomes an EntityUsingException that carries the
+                // Any result other than Success becomes an EntityUsingException that carries the
                 // service's error message.
-                if (printResult.ResultType != ServicePrintResultType.SUCCESS)
+                if (printResult.ResultType != ServicePrintResultType.Success)
                 {
                     throw new EntityUsingException(orderBuilder.Id, $"Order item products print operation failed: {printResult.ErrorMessage}.");
                 }
@@ -251,7 +251,7 @@ namespace IxteMex.Api.V10Preview2
                 // repeat needs the reprint permission here.
                 if (orderBuilder.Status == OrderStatus.BILL && !user.Allowed(Permission.CAN_PRINT_BILL_AGAIN))
                 {
-                    throw new PermissionDeniedException($"Printing bill cheque for order in status {IxteMexApiV10::IxteMex.Api.Data.Orders.OrderStatus.Bill} requires permission {Permission.CAN_PRINT_BILL_AGAIN}", new[] { Permission.CAN_PRINT_BILL_AGAIN.Code }, new[] { Permission.CAN_PRINT_BILL_AGAIN.LocalName });
+                    throw new PermissionDeniedException($"Printing bill cheque for order in status {(IxteMexApiV10::IxteMex.Api.Data.Orders.OrderStatus.Bill)} requires permission {Permission.CAN_PRINT_BILL_AGAIN}", new[] { Permission.CAN_PRINT_BILL_AGAIN.Code }, new[] { Permission.CAN_PRINT_BILL_AGAIN.LocalName });
                 }
 
                 try
@@ -341,7 +341,7 @@ namespace IxteMex.Api.V10Preview2
             if (orderBuilder.ReserveId != Guid.Empty)
             {
                 IReserveEntity banquet = Services.FrontEntities.Get<IReserveEntity>(orderBuilder.ReserveId);
-                if (banquet.IsBanquet && banquet.Status != ReserveStatus.PROCESSED)
+                if (banquet.IsBanquet && banquet.Status != Brarovo.CashServer.Services.Data.ReserveStatus.Pay)
                 {
                     throw new ConstraintViolationException("Cannot print bill cheque for banquet in status {0}.", banquet.Status.ToApiReserveStatus());
                 }
@@ -354,7 +354,7 @@ namespace IxteMex.Api.V10Preview2
                 throw new InvalidOperationException("Cannot print bill cheque for order without waiter.");
             }
 
-            Editors.EditSessionWriter.CheckOrderTypeFilledIfRequired(orderBuilder, OrderTypeFillRequirements.ToBill);
+            Editors.EditSessionWriter.CheckOrderTypeFilledIfRequired(orderBuilder, Brarovo.CashServer.Services.Data.OrderTypeFillRequirements.Bill);
             
             Editors.EditSessionWriter.CheckBillCancelledWithoutConfirmationAndResultSums(orderBuilder, user);
         }
@@ -385,7 +385,7 @@ namespace IxteMex.Api.V10Preview2
             if (orderBuilder.ReserveId != Guid.Empty)
             {
                 IReserveEntity banquet = Services.FrontEntities.Get<IReserveEntity>(orderBuilder.ReserveId);
-                if (banquet.Status != ReserveStatus.PROCESSED)
+                if (banquet.Status != Brarovo.CashServer.Services.Data.ReserveStatus.Pay)
                 {
                     throw new ConstraintViolationException($"Cannot cancel bill cheque for banquet in status {banquet.Status.ToApiReserveStatus()}.");
                 }
@@ -446,7 +446,7 @@ namespace IxteMex.Api.V10Preview2
                 // The serve cheque is printed before cooking is marked as started, so if printing
                 // throws, no item gets a cooking start time and the call can be repeated.
                 PrintManager.Instance.PrintProductsServeCheque(order, cookingItems, Services.Orders.CreatePrinterCounter(orderBuilder));
-                Services.Orders.StartProductsCooking(orderBuilder, cookingItems, resetIdentification: true, lockHolder.LockedObjects);
+                Services.Orders.StartProductsCooking(orderBuilder, cookingItems, true, lockHolder.LockedObjects);
             }
         }
     }
