@@ -105,6 +105,87 @@ namespace IxteMex.Api.V8.Extensions
         }
 
         /// <summary>
+        /// (V8Preview6's, as V9/V10 have it.) Builds a payment item for the given type; authData is
+        /// required for every kind, though only write-off uses it.
+        /// </summary>
+        public static Data.IPaymentItem CreatePaymentItem(this Data.IPaymentType paymentType, Guid id, ApiData.Payments.IPaymentItemAdditionalData additionalData, Guid? guestId, Data.IAuthData authData)
+        {
+            if (authData == null)
+            {
+                throw new ArgumentNullException(nameof(authData));
+            }
+
+            var dataFactory = Brarovo.CashServer.Services.ServiceFactory.Instance.DataFactory;
+            switch (paymentType)
+            {
+                case Data.ICashPaymentType cashPaymentType:
+                    return dataFactory.CreateCashPaymentItem(id, cashPaymentType, guestId);
+
+                // Builds the item from the base type, then records the configurable type as its
+                // real type.
+                case Data.IConfigurablePaymentType configurablePaymentType:
+                    var paymentItem = configurablePaymentType.BasePaymentType.CreatePaymentItem(id, additionalData, guestId, authData);
+                    paymentItem.SetRealType(configurablePaymentType);
+                    return paymentItem;
+
+                case Data.ICreditPaymentType creditPaymentType:
+                    if (additionalData == null)
+                    {
+                        throw new ArgumentNullException(nameof(additionalData));
+                    }
+                    return dataFactory.CreateCreditPaymentItem(id, creditPaymentType, guestId, ((ApiData.Payments.CreditPaymentItemAdditionalData) additionalData).CounteragentUserId);
+
+                case Data.IExternalPaymentType externalPaymentType:
+                    // Additional data is optional here: null gives the item null custom data.
+                    return dataFactory.CreateExternalPaymentItem(id, externalPaymentType, guestId, ((ApiData.Payments.ExternalPaymentItemAdditionalData) additionalData)?.CustomData);
+
+                case Data.IBraratroCard51PaymentType braratroCard51PaymentType:
+                    if (additionalData == null)
+                    {
+                        throw new ArgumentNullException(nameof(additionalData));
+                    }
+                    var braratroCardAdditionalData = (ApiData.Payments.BraratroCard51PaymentItemAdditionalData) additionalData;
+                    var authorizationData = new Data.BraratroCard51.AuthorizationData(braratroCardAdditionalData.Credential, braratroCardAdditionalData.SearchScope.FindBraratroCardSearchScope(), false, false);
+                    return dataFactory.CreateBraratroCard51PaymentItem(id, braratroCard51PaymentType, authorizationData);
+
+                case Data.IVoucherPaymentType voucherPaymentType:
+                    if (additionalData == null)
+                    {
+                        throw new ArgumentNullException(nameof(additionalData));
+                    }
+                    return dataFactory.CreateVoucherPaymentItem(id, voucherPaymentType, guestId, ((ApiData.Payments.VoucherPaymentItemAdditionalData) additionalData).Count);
+
+                case Data.INonCashPaymentType nonCashPaymentType:
+                    // Types with a payment system take converted external data; types without one
+                    // take an optional card number (V8's card data holds no custom data).
+                    if (nonCashPaymentType.PaymentSystem != null)
+                    {
+                        return dataFactory.CreateExternalNonCashPaymentItem(id, nonCashPaymentType, ConvertFromApi(additionalData));
+                    }
+                    return dataFactory.CreateCardPaymentItem(id, nonCashPaymentType, guestId, ((ApiData.Payments.CardPaymentItemAdditionalData) additionalData)?.CardNumber, null);
+
+                case Data.IWriteoffPaymentType writeoffPaymentType:
+                    var writeoffAdditionalData = (ApiData.Payments.WriteoffPaymentItemAdditionalData) additionalData;
+                    if (writeoffAdditionalData == null)
+                    {
+                        throw new ArgumentNullException(nameof(additionalData));
+                    }
+                    // Ratio is optional, but when given only 1 or -1 are accepted.
+                    if (writeoffAdditionalData.Ratio.HasValue && Math.Abs(writeoffAdditionalData.Ratio.Value) != 1)
+                    {
+                        throw new ArgumentException("writeoffPaymentItemAdditionalData.Ratio must be 1 or -1.");
+                    }
+
+                    Editors.EditSessionWriter.CheckPermission(authData.User, "create writeoff payment item", Brarovo.Data.Permission.CAN_CLOSE_ON_THE_HOUSE);
+
+                    // V8's write-off data names no authorizing user.
+                    return dataFactory.CreateWriteoffPaymentItem(id, writeoffPaymentType, authData, writeoffAdditionalData.Reason, writeoffAdditionalData.Ratio, null);
+            }
+
+            throw new NotSupportedException(string.Format("Creating payment items of type {0} is not implemented.", paymentType.GetType()));
+        }
+
+        /// <summary>
         /// (V8Preview6's, as V10 has it.) Reverse of creating a payment item: cash and unknown types
         /// yield null. The item is cast to the interface matching the type, so a mismatched pair throws.
         /// </summary>
