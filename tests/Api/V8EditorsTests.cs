@@ -38,5 +38,17 @@ namespace Brarovo.Tests.Api
 
             Assert.Equal("ConstraintViolationException", e.InnerException.GetType().Name);
         }
+
+        [Fact]
+        public void WriteoffPaymentItemRefusesRatioOtherThanOne()
+        {
+            var create = typeof(IUser).Assembly.GetType("IxteMex.Api.V8.Extensions.PaymentTypeExtensions", true).GetMethod("CreatePaymentItem");
+            var data = Activator.CreateInstance(create.GetParameters()[2].ParameterType.Assembly.GetType("IxteMex.Api.Data.Payments.WriteoffPaymentItemAdditionalData", true));
+            data.GetType().GetProperty("Ratio").SetValue(data, 2);
+
+            var e = Assert.Throws<TargetInvocationException>(() => create.Invoke(null, new object[] { Substitute.For<IWriteoffPaymentType>(), Guid.NewGuid(), data, null, Substitute.For<IAuthData>() }));
+
+            Assert.IsType<ArgumentException>(e.InnerException);
+        }
     }
 }

@@ -2,6 +2,7 @@ extern alias IxteMexApiV8;
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using Brarovo.CashServer.Services;
 using Brarovo.CashServer.Services.Data.Payment;
 using Brarovo.CashServer.Services.Extensions;
 using ApiData = IxteMexApiV8::IxteMex.Api.Data;
@@ -115,11 +116,10 @@ namespace IxteMex.Api.V8.Extensions
                 throw new ArgumentNullException(nameof(authData));
             }
 
-            var dataFactory = Brarovo.CashServer.Services.ServiceFactory.Instance.DataFactory;
             switch (paymentType)
             {
                 case Data.ICashPaymentType cashPaymentType:
-                    return dataFactory.CreateCashPaymentItem(id, cashPaymentType, guestId);
+                    return ServiceFactory.Instance.DataFactory.CreateCashPaymentItem(id, cashPaymentType, guestId);
 
                 // Builds the item from the base type, then records the configurable type as its
                 // real type.
@@ -133,11 +133,11 @@ namespace IxteMex.Api.V8.Extensions
                     {
                         throw new ArgumentNullException(nameof(additionalData));
                     }
-                    return dataFactory.CreateCreditPaymentItem(id, creditPaymentType, guestId, ((ApiData.Payments.CreditPaymentItemAdditionalData) additionalData).CounteragentUserId);
+                    return ServiceFactory.Instance.DataFactory.CreateCreditPaymentItem(id, creditPaymentType, guestId, ((ApiData.Payments.CreditPaymentItemAdditionalData) additionalData).CounteragentUserId);
 
                 case Data.IExternalPaymentType externalPaymentType:
                     // Additional data is optional here: null gives the item null custom data.
-                    return dataFactory.CreateExternalPaymentItem(id, externalPaymentType, guestId, ((ApiData.Payments.ExternalPaymentItemAdditionalData) additionalData)?.CustomData);
+                    return ServiceFactory.Instance.DataFactory.CreateExternalPaymentItem(id, externalPaymentType, guestId, ((ApiData.Payments.ExternalPaymentItemAdditionalData) additionalData)?.CustomData);
 
                 case Data.IBraratroCard51PaymentType braratroCard51PaymentType:
                     if (additionalData == null)
@@ -146,23 +146,23 @@ namespace IxteMex.Api.V8.Extensions
                     }
                     var braratroCardAdditionalData = (ApiData.Payments.BraratroCard51PaymentItemAdditionalData) additionalData;
                     var authorizationData = new Data.BraratroCard51.AuthorizationData(braratroCardAdditionalData.Credential, braratroCardAdditionalData.SearchScope.FindBraratroCardSearchScope(), false, false);
-                    return dataFactory.CreateBraratroCard51PaymentItem(id, braratroCard51PaymentType, authorizationData);
+                    return ServiceFactory.Instance.DataFactory.CreateBraratroCard51PaymentItem(id, braratroCard51PaymentType, authorizationData);
 
                 case Data.IVoucherPaymentType voucherPaymentType:
                     if (additionalData == null)
                     {
                         throw new ArgumentNullException(nameof(additionalData));
                     }
-                    return dataFactory.CreateVoucherPaymentItem(id, voucherPaymentType, guestId, ((ApiData.Payments.VoucherPaymentItemAdditionalData) additionalData).Count);
+                    return ServiceFactory.Instance.DataFactory.CreateVoucherPaymentItem(id, voucherPaymentType, guestId, ((ApiData.Payments.VoucherPaymentItemAdditionalData) additionalData).Count);
 
                 case Data.INonCashPaymentType nonCashPaymentType:
                     // Types with a payment system take converted external data; types without one
                     // take an optional card number (V8's card data holds no custom data).
                     if (nonCashPaymentType.PaymentSystem != null)
                     {
-                        return dataFactory.CreateExternalNonCashPaymentItem(id, nonCashPaymentType, ConvertFromApi(additionalData));
+                        return ServiceFactory.Instance.DataFactory.CreateExternalNonCashPaymentItem(id, nonCashPaymentType, ConvertFromApi(additionalData));
                     }
-                    return dataFactory.CreateCardPaymentItem(id, nonCashPaymentType, guestId, ((ApiData.Payments.CardPaymentItemAdditionalData) additionalData)?.CardNumber, null);
+                    return ServiceFactory.Instance.DataFactory.CreateCardPaymentItem(id, nonCashPaymentType, guestId, ((ApiData.Payments.CardPaymentItemAdditionalData) additionalData)?.CardNumber, null);
 
                 case Data.IWriteoffPaymentType writeoffPaymentType:
                     var writeoffAdditionalData = (ApiData.Payments.WriteoffPaymentItemAdditionalData) additionalData;
@@ -179,7 +179,7 @@ namespace IxteMex.Api.V8.Extensions
                     Editors.EditSessionWriter.CheckPermission(authData.User, "create writeoff payment item", Brarovo.Data.Permission.CAN_CLOSE_ON_THE_HOUSE);
 
                     // V8's write-off data names no authorizing user.
-                    return dataFactory.CreateWriteoffPaymentItem(id, writeoffPaymentType, authData, writeoffAdditionalData.Reason, writeoffAdditionalData.Ratio, null);
+                    return ServiceFactory.Instance.DataFactory.CreateWriteoffPaymentItem(id, writeoffPaymentType, authData, writeoffAdditionalData.Reason, writeoffAdditionalData.Ratio, null);
             }
 
             throw new NotSupportedException(string.Format("Creating payment items of type {0} is not implemented.", paymentType.GetType()));
