@@ -2,6 +2,7 @@ extern alias IxteMexApiV8;
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using Brarovo.CashServer.Services;
 using Brarovo.CashServer.Services.Data.Payment;
 using Brarovo.CashServer.Services.Extensions;
 using ApiData = IxteMexApiV8::IxteMex.Api.Data;
@@ -102,6 +103,86 @@ namespace IxteMex.Api.V8.Extensions
                 }
             }
             return ApiData.Payments.PaymentTypeKind.Unknown;
+        }
+
+        /// <summary>
+        /// (V8Preview6's, as V9/V10 have it.) Builds a payment item for the given type; authData is
+        /// required for every kind, though only write-off uses it.
+        /// </summary>
+        public static Data.IPaymentItem CreatePaymentItem(this Data.IPaymentType paymentType, Guid id, ApiData.Payments.IPaymentItemAdditionalData additionalData, Guid? guestId, Data.IAuthData authData)
+        {
+            if (authData == null)
+            {
+                throw new ArgumentNullException(nameof(authData));
+            }
+
+            switch (paymentType)
+            {
+                case Data.ICashPaymentType cashPaymentType:
+                    return ServiceFactory.Instance.DataFactory.CreateCashPaymentItem(id, cashPaymentType, guestId);
+
+                // Builds the item from the base type, then records the configurable type as its
+                // real type.
+                case Data.IConfigurablePaymentType configurablePaymentType:
+                    var paymentItem = configurablePaymentType.BasePaymentType.CreatePaymentItem(id, additionalData, guestId, authData);
+                    paymentItem.SetRealType(configurablePaymentType);
+                    return paymentItem;
+
+                case Data.ICreditPaymentType creditPaymentType:
+                    if (additionalData == null)
+                    {
+                        throw new ArgumentNullException(nameof(additionalData));
+                    }
+                    return ServiceFactory.Instance.DataFactory.CreateCreditPaymentItem(id, creditPaymentType, guestId, ((ApiData.Payments.CreditPaymentItemAdditionalData) additionalData).CounteragentUserId);
+
+                case Data.IExternalPaymentType externalPaymentType:
+                    // Additional data is optional here: null gives the item null custom data.
+                    return ServiceFactory.Instance.DataFactory.CreateExternalPaymentItem(id, externalPaymentType, guestId, ((ApiData.Payments.ExternalPaymentItemAdditionalData) additionalData)?.CustomData);
+
+                case Data.IBraratroCard51PaymentType braratroCard51PaymentType:
+                    if (additionalData == null)
+                    {
+                        throw new ArgumentNullException(nameof(additionalData));
+                    }
+                    var braratroCardAdditionalData = (ApiData.Payments.BraratroCard51PaymentItemAdditionalData) additionalData;
+                    var authorizationData = new Data.BraratroCard51.AuthorizationData(braratroCardAdditionalData.Credential, braratroCardAdditionalData.SearchScope.FindBraratroCardSearchScope(), false, false);
+                    return ServiceFactory.Instance.DataFactory.CreateBraratroCard51PaymentItem(id, braratroCard51PaymentType, authorizationData);
+
+                case Data.IVoucherPaymentType voucherPaymentType:
+                    if (additionalData == null)
+                    {
+                        throw new ArgumentNullException(nameof(additionalData));
+                    }
+                    return ServiceFactory.Instance.DataFactory.CreateVoucherPaymentItem(id, voucherPaymentType, guestId, ((ApiData.Payments.VoucherPaymentItemAdditionalData) additionalData).Count);
+
+                case Data.INonCashPaymentType nonCashPaymentType:
+                    // Types with a payment system take converted external data; types without one
+                    // take an optional card number (V8's card data holds no custom data).
+                    if (nonCashPaymentType.PaymentSystem != null)
+                    {
+                        return ServiceFactory.Instance.DataFactory.CreateExternalNonCashPaymentItem(id, nonCashPaymentType, ConvertFromApi(additionalData));
+                    }
+                    return ServiceFactory.Instance.DataFactory.CreateCardPaymentItem(id, nonCashPaymentType, guestId, ((ApiData.Payments.CardPaymentItemAdditionalData) additionalData)?.CardNumber, null);
+
+                case Data.IWriteoffPaymentType writeoffPaymentType:
+                    var writeoffAdditionalData = (ApiData.Payments.WriteoffPaymentItemAdditionalData) additionalData;
+                    if (writeoffAdditionalData == null)
+                    {
+                        throw new ArgumentNullException(nameof(additionalData));
+                    }
+                    // Ratio is optional, but when given only 1 or -1 are accepted.
+                    if (writeoffAdditionalData.Ratio.HasValue && Math.Abs(writeoffAdditionalData.Ratio.Value) != 1)
+                    {
+                        throw new ArgumentException("writeoffPaymentItemAdditionalData.Ratio must be 1 or -1.");
+                    }
+
+                    Editors.EditSessionWriter.CheckPermission(authData.User, "create writeoff payment item", Brarovo.Data.Permission.CAN_CLOSE_ON_THE_HOUSE);
+
+                    // V8's write-off data names no authorizing user.
+                    return ServiceFactory.Instance.DataFactory.CreateWriteoffPaymentItem(id, writeoffPaymentType, authData, writeoffAdditionalData.Reason, writeoffAdditionalData.Ratio, null);
+            }
+
+            throw new NotSupportedException(string.Format("Creating payment items of type {0} is not implemented.", paymentType.GetType()));
         }
 
         /// <summary>
