@@ -99,5 +99,12 @@ namespace Brarovo.Data
         PaymentFinished,
         PaymentFinishedManually,
         ErrorType,
+        // The states that API V5's payment status converter names and no member above stands for.
+        ACTIVE,
+        ACTIVE_COMPONENT,
+        EXECUTED_COMPONENT,
+        REMOVED_COMPONENT,
+        DETACHING,
+        DISBACK_NOTCONFIRMED,
     }
 }

@@ -7,7 +7,8 @@ namespace Brarovo.Tests.Api
 {
     /// <summary>
     /// V5's server enum converters (internal, reached through their types): a pickup order is a
-    /// take-out one to a plug-in, and a delivery status goes to the API and back unchanged.
+    /// take-out one to a plug-in, a delivery status goes to the API and back unchanged, and a
+    /// deselected order is a written-off one.
     /// </summary>
     public class V5ServerEnumConvertersTests
     {
@@ -28,6 +29,12 @@ namespace Brarovo.Tests.Api
             var api = Call("DeliveryStatusExtensions", "ToApiDeliveryStatus", DeliveryStatus.OnWay);
             Assert.Equal("OnWay", api.ToString());
             Assert.Equal(DeliveryStatus.OnWay, Call("DeliveryStatusExtensions", "ToCashServerDeliveryStatus", api));
+        }
+
+        [Fact]
+        public void DeselectedOrderIsWrittenOff()
+        {
+            Assert.Equal("WrittenOff", Call("OrderStatusExtensions", "ToApiOrderStatus", OrderStatus.DESELECTED).ToString());
         }
     }
 }

@@ -206,7 +206,13 @@ namespace Brarovo.CashServer.Services.Data
 		Temporary,
 		Deferred,
 		// The state that API V10Preview1's donation check names and no member above stands for.
-		NeedsProcessing
+		NeedsProcessing,
+		// The states that API V5's order status converter names and no member above stands for.
+		ORDINARY,
+		WRITTENOFF,
+		PROCESSING,
+		DESELECTED,
+		CLOSED_NO_ITEMS
 	}
 
 	#endregion
@@ -441,7 +447,10 @@ namespace Brarovo.CashServer.Services.Data
 		ReservationExpired,
 		// The causes that API V9's reserve converter names and no member above stands for.
 		Client,
-		NotConfirmed
+		NotConfirmed,
+		// The causes that API V5's reserve converter names and no member above stands for.
+		NotSeated,
+		Server
 	}
 
 	#endregion
@@ -598,7 +607,11 @@ namespace Brarovo.CashServer.Services.Data
 		// The flags that API V9's write-off converter names; the bits are the next free ones.
 		WRITEOFF_BEFORE_ORDER = 4096,
 		MOVE_AFTER_ORDER = 8192,
-		ERROR = 16384
+		ERROR = 16384,
+		// The flags that API V5's write-off converter names; the bits are the next free ones.
+		Normal = 32768,
+		Sandglass = 65536,
+		Supply = 131072
 	}
 
 	#endregion

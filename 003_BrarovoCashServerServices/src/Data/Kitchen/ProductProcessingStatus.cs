@@ -86,6 +86,11 @@ namespace Brarovo.CashServer.Services.Data.Kitchen
 		[EnumMember]
 		CookingCompleted,
 		[EnumMember]
-		Invalid
+		Invalid,
+		// The states that API V5's kitchen item converter names and no member above stands for.
+		[EnumMember]
+		PAID,
+		[EnumMember]
+		DELAYED
 	}
 }

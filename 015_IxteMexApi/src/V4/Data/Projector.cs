@@ -67,7 +67,7 @@ namespace IxteMex.Api.V4.Data
 			Entity result;
 			if (cache.TryGetValue(source.Id, out result))
 			{
-				return (Security.IUser)result;
+				return (IxteMexApiV4::IxteMex.Api.V4.Data.Security.IUser)result;
 			}
 
 			var user = new Security.User(source.Id);
@@ -76,7 +76,7 @@ namespace IxteMex.Api.V4.Data
 			user.Name = source.Name;
 			// This is computed live from the personal sessions service at the moment of
 			// projection, not copied from the source record.
-			user.IsSessionOpen = Services.PersonalSessions.Has(source);
+			user.IsSessionOpen = Services.Users.HasPersonalSession(source);
 			user.CellPhone = source.CellPhone;
 
 			return user;
@@ -104,7 +104,7 @@ namespace IxteMex.Api.V4.Data
 			Entity result;
 			if (cache.TryGetValue(source.Id, out result))
 			{
-				return (Organization.Sections.ITable)result;
+				return (IxteMexApiV4::IxteMex.Api.V4.Data.Organization.Sections.ITable)result;
 			}
 
 			var table = new Organization.Sections.Table(source.Id);
@@ -137,7 +137,7 @@ namespace IxteMex.Api.V4.Data
 			Entity result;
 			if (cache.TryGetValue(source.Id, out result))
 			{
-				return (Organization.Sections.IRestaurantSection)result;
+				return (IxteMexApiV4::IxteMex.Api.V4.Data.Organization.Sections.IRestaurantSection)result;
 			}
 
 			var section = new Organization.Sections.RestaurantSection(source.Id);
@@ -180,7 +180,7 @@ namespace IxteMex.Api.V4.Data
 			Entity result;
 			if (cache.TryGetValue(source.Id, out result))
 			{
-				return (Organization.Sections.ISectionSchema)result;
+				return (IxteMexApiV4::IxteMex.Api.V4.Data.Organization.Sections.ISectionSchema)result;
 			}
 
 			var sectionSchema = new Organization.Sections.SectionSchema(source.Id);
@@ -220,7 +220,7 @@ namespace IxteMex.Api.V4.Data
 			Entity result;
 			if (cache.TryGetValue(source.Id, out result))
 			{
-				return (Organization.ITerminalsGroup)result;
+				return (IxteMexApiV4::IxteMex.Api.V4.Data.Organization.ITerminalsGroup)result;
 			}
 
 			var terminalsGroup = new Organization.TerminalsGroup(source.Id);
@@ -256,7 +256,7 @@ namespace IxteMex.Api.V4.Data
 			Entity result;
 			if (cache.TryGetValue(source.Id, out result))
 			{
-				return (Organization.IRestaurant)result;
+				return (IxteMexApiV4::IxteMex.Api.V4.Data.Organization.IRestaurant)result;
 			}
 
 			var restaurant = new Organization.Restaurant(source.Id);
@@ -345,7 +345,7 @@ namespace IxteMex.Api.V4.Data
 			Entity result;
 			if (cache.TryGetValue(source.Id, out result))
 			{
-				return (Organization.IConception)result;
+				return (IxteMexApiV4::IxteMex.Api.V4.Data.Organization.IConception)result;
 			}
 
 			var conception = new Organization.Conception(source.Id);
@@ -375,7 +375,7 @@ namespace IxteMex.Api.V4.Data
 			Entity result;
 			if (cache.TryGetValue(source.Id, out result))
 			{
-				return (Organization.IPointOfSale)result;
+				return (IxteMexApiV4::IxteMex.Api.V4.Data.Organization.IPointOfSale)result;
 			}
 
 			var pos = new Organization.PointOfSale(source.Id);
@@ -408,7 +408,7 @@ namespace IxteMex.Api.V4.Data
 			Entity result;
 			if (cache.TryGetValue(source.Id, out result))
 			{
-				return (Organization.IOrderType)result;
+				return (IxteMexApiV4::IxteMex.Api.V4.Data.Organization.IOrderType)result;
 			}
 
 			var orderType = new Organization.OrderType(source.Id);
@@ -457,10 +457,10 @@ namespace IxteMex.Api.V4.Data
 			product.DescriptionForeign = source.DescriptionEnglish;
 			product.KitchenName = source.KitchenName;
 			// FoodValue is read without a null check, so a null FoodValue throws.
-			product.FoodValueFat = source.FoodValue.Fat;
-			product.FoodValueProtein = source.FoodValue.Protein;
-			product.FoodValueCarbohydrate = source.FoodValue.Carbohydrate;
-			product.FoodValueCaloricity = source.FoodValue.Caloricity;
+			product.FoodValueFat = source.DefaultFoodValue.GetFat();
+			product.FoodValueProtein = source.DefaultFoodValue.GetProtein();
+			product.FoodValueCarbohydrate = source.DefaultFoodValue.GetCarbohydrate();
+			product.FoodValueCaloricity = source.DefaultFoodValue.Caloricity;
 			product.Price = Services.PriceList.GetPrice(source);
 			product.Type = source.Type.ToApiProductType();
 			product.Category = CreateFrom(source.Category, cache);
@@ -637,7 +637,7 @@ namespace IxteMex.Api.V4.Data
 			Entity result;
 			if (cache.TryGetValue(source.Id, out result))
 			{
-				return (Orders.IRemovalType)result;
+				return (IxteMexApiV4::IxteMex.Api.V4.Data.Orders.IRemovalType)result;
 			}
 
 			var removalType = new Orders.RemovalType(source.Id);
@@ -718,7 +718,7 @@ namespace IxteMex.Api.V4.Data
 			Entity result;
 			if (cache.TryGetValue(source.Id, out result))
 			{
-				return (Orders.IOrderItemGuest)result;
+				return (IxteMexApiV4::IxteMex.Api.V4.Data.Orders.IOrderItemGuest)result;
 			}
 
 			var guest = new Orders.OrderItemGuest(source.Id, parent);
@@ -751,7 +751,7 @@ namespace IxteMex.Api.V4.Data
 			Entity result;
 			if (cache.TryGetValue(source.Id, out result))
 			{
-				return (Orders.IOrderItemProduct)result;
+				return (IxteMexApiV4::IxteMex.Api.V4.Data.Orders.IOrderItemProduct)result;
 			}
 
 			var item = new Orders.OrderItemProduct(source.Id, parent);
@@ -777,14 +777,14 @@ namespace IxteMex.Api.V4.Data
 			item.CookingStartTime = source.GetCookingStartTime();
 			item.CookingFinishTime = source.GetCookingFinishTime();
 			item.CookingTime = source.GetCookingRequiredTime();
-			item.ServeTime = source.GetDeliverTime();
+			item.ServeTime = source.GetServeTime();
 			item.Status = source.CalculateOrderItemProductStatus();
 			item.Deleted = source.IsDeleted();
 			item.DeletionMethod = CreateFrom(source.DeletionMethod, cache);
 			item.Comment = CreateFrom(source.GetComment(), cache);
 			// This is a direct enum cast, so the numeric values of the source and API course enums
 			// must line up.
-			item.Course = (Orders.OrderItemCourse)source.GetCourse();
+			item.Course = (IxteMexApiV4::IxteMex.Api.V4.Data.Orders.OrderItemCourse)source.GetCourse();
 			item.Kitchen = CreateFrom(source.CookingPlace, cache);
 
 			// Assigned modifiers need this item as their parent. The available modifiers below are
@@ -903,7 +903,7 @@ namespace IxteMex.Api.V4.Data
 			Entity result;
 			if (cache.TryGetValue(source.Id, out result))
 			{
-				return (Orders.IOrderItemModifier)result;
+				return (IxteMexApiV4::IxteMex.Api.V4.Data.Orders.IOrderItemModifier)result;
 			}
 
 			var item = new Orders.OrderItemModifier(source.Id, parent);
@@ -972,7 +972,7 @@ namespace IxteMex.Api.V4.Data
 			Entity entityFromCache;
 			if (cache.TryGetValue(source.Id, out entityFromCache))
 			{
-				return (Orders.IOrder)entityFromCache;
+				return (IxteMexApiV4::IxteMex.Api.V4.Data.Orders.IOrder)entityFromCache;
 			}
 			
 			// Delivery orders are checked first because IDeliveryOrderEntity is a more specific
@@ -1000,7 +1000,7 @@ namespace IxteMex.Api.V4.Data
 				order.BillTime = source.PrechequeTime;
 				// An open order has no CloseInfo, so its close time and cashier are null.
 				order.CloseTime = source.CloseInfo == null ? (DateTime?)null : source.CloseInfo.CloseTime;
-				order.FiscalChequeNumber = source.FiscalChequeNumber;
+				order.FiscalChequeNumber = source.FiscalChequeNumbers.Cast<int?>().LastOrDefault();
 				order.Number = source.Number;
 				foreach (var table in source.Tables)
 				{
@@ -1041,7 +1041,7 @@ namespace IxteMex.Api.V4.Data
 				order.OpenTime = source.OpenTime;
 				order.BillTime = source.PrechequeTime;
 				order.CloseTime = source.CloseInfo == null ? (DateTime?)null : source.CloseInfo.CloseTime;
-				order.FiscalChequeNumber = source.FiscalChequeNumber;
+				order.FiscalChequeNumber = source.FiscalChequeNumbers.Cast<int?>().LastOrDefault();
 				order.Number = source.Number;
 				foreach (var table in source.Tables)
 				{
@@ -1083,7 +1083,7 @@ namespace IxteMex.Api.V4.Data
 			Entity entityFromCache;
 			if (cache.TryGetValue(source.Id, out entityFromCache))
 			{
-				return (Orders.IDeliveryOrder)entityFromCache;
+				return (IxteMexApiV4::IxteMex.Api.V4.Data.Orders.IDeliveryOrder)entityFromCache;
 			}
 
 			var order = new Orders.DeliveryOrder(source.Id);
@@ -1106,7 +1106,7 @@ namespace IxteMex.Api.V4.Data
 			order.OpenTime = source.OpenTime;
 			order.BillTime = source.PrechequeTime;
 			order.CloseTime = source.CloseInfo == null ? (DateTime?)null : source.CloseInfo.CloseTime;
-			order.FiscalChequeNumber = source.FiscalChequeNumber;
+			order.FiscalChequeNumber = source.FiscalChequeNumbers.Cast<int?>().LastOrDefault();
 			order.Number = source.Number;
 			foreach (var table in source.Tables)
 			{
@@ -1211,7 +1211,7 @@ namespace IxteMex.Api.V4.Data
 			Entity result;
 			if (cache.TryGetValue(source.Id, out result))
 			{
-				return (Orders.IPriceCategory)result;
+				return (IxteMexApiV4::IxteMex.Api.V4.Data.Orders.IPriceCategory)result;
 			}
 
 			var priceCategory = new Orders.PriceCategory(source.Id);
@@ -1243,7 +1243,7 @@ namespace IxteMex.Api.V4.Data
 			Entity result;
 			if (cache.TryGetValue(source.Id, out result))
 			{
-				return (Orders.IDiscountType)result;
+				return (IxteMexApiV4::IxteMex.Api.V4.Data.Orders.IDiscountType)result;
 			}
 
 			var discountType = new Orders.DiscountType(source.Id);
@@ -1281,7 +1281,7 @@ namespace IxteMex.Api.V4.Data
 			Entity result;
 			if (cache.TryGetValue(source.Id, out result))
 			{
-				return (Orders.IDiscountCard)result;
+				return (IxteMexApiV4::IxteMex.Api.V4.Data.Orders.IDiscountCard)result;
 			}
 
 			var discountCard = new Orders.DiscountCard(source.Id);
@@ -1314,7 +1314,7 @@ namespace IxteMex.Api.V4.Data
 			Entity result;
 			if (cache.TryGetValue(source.Id, out result))
 			{
-				return (Kitchen.IKitchenOrder)result;
+				return (IxteMexApiV4::IxteMex.Api.V4.Data.Kitchen.IKitchenOrder)result;
 			}
 
 			var kitchenOrder = new Kitchen.KitchenOrder(source.Id);
@@ -1347,7 +1347,7 @@ namespace IxteMex.Api.V4.Data
 			Entity result;
 			if (cache.TryGetValue(source.Id, out result))
 			{
-				return (Kitchen.IKitchenOrderItemProduct)result;
+				return (IxteMexApiV4::IxteMex.Api.V4.Data.Kitchen.IKitchenOrderItemProduct)result;
 			}
 
 			var kitchenItem = new Kitchen.KitchenOrderItemProduct(source.Id);
@@ -1357,7 +1357,7 @@ namespace IxteMex.Api.V4.Data
 			kitchenItem.Kitchen = CreateFrom(source.Kitchen, cache);
 			kitchenItem.Deleted = source.Deleted;
 			// This is a direct enum cast between the kitchen and API course values.
-			kitchenItem.Course = (Orders.OrderItemCourse)source.Course;
+			kitchenItem.Course = (IxteMexApiV4::IxteMex.Api.V4.Data.Orders.OrderItemCourse)source.Course;
 			kitchenItem.ServeGroupNumber = source.ServeGroupNumber;
 			kitchenItem.IsCookingStarted = source.IsCookingStarted;
 			kitchenItem.PrintTime = source.PrintTime;
@@ -1419,7 +1419,7 @@ namespace IxteMex.Api.V4.Data
 			Entity result;
 			if (cache.TryGetValue(source.Id, out result))
 			{
-				return (Kitchen.IKitchenOrderItemModifier)result;
+				return (IxteMexApiV4::IxteMex.Api.V4.Data.Kitchen.IKitchenOrderItemModifier)result;
 			}
 
 			var kitchenItem = new Kitchen.KitchenOrderItemModifier(source.Id);
@@ -1478,7 +1478,7 @@ namespace IxteMex.Api.V4.Data
 				return null;
 			}
 
-			var preliminaryOrderItemProduct = new PreliminaryOrders.PreliminaryOrderItemProduct();
+			var preliminaryOrderItemProduct = new IxteMexApiV4::IxteMex.Api.V4.Data.PreliminaryOrders.PreliminaryOrderItemProduct();
 			preliminaryOrderItemProduct.Dish = CreateFrom(source.Dish, cache);
 			preliminaryOrderItemProduct.Amount = source.Amount;
 			foreach (var modifier in source.Modifiers)
@@ -1507,7 +1507,7 @@ namespace IxteMex.Api.V4.Data
 			Entity result;
 			if (cache.TryGetValue(source.Id, out result))
 			{
-				return (PreliminaryOrders.IPreliminaryOrder)result;
+				return (IxteMexApiV4::IxteMex.Api.V4.Data.PreliminaryOrders.IPreliminaryOrder)result;
 			}
 
 			var preliminaryOrder = new PreliminaryOrders.PreliminaryOrder(source.Id);
@@ -1591,7 +1591,7 @@ namespace IxteMex.Api.V4.Data
 			Entity result;
 			if (cache.TryGetValue(source.Id, out result))
 			{
-				return (ProductStocks.IProductStocksList)result;
+				return (IxteMexApiV4::IxteMex.Api.V4.Data.ProductStocks.IProductStocksList)result;
 			}
 
 			var productStocksList = new ProductStocks.ProductStocksList(source.Id);
@@ -1627,7 +1627,7 @@ namespace IxteMex.Api.V4.Data
 			Entity result;
 			if (cache.TryGetValue(source.Id, out result))
 			{
-				return (Brd.IDelivery)result;
+				return (IxteMexApiV4::IxteMex.Api.V4.Data.Brd.IDelivery)result;
 			}
 
 			var delivery = new Brd.Delivery(source.Id);
@@ -1698,7 +1698,7 @@ namespace IxteMex.Api.V4.Data
 			Entity result;
 			if (cache.TryGetValue(source.Id, out result))
 			{
-				return (Brd.IDeliveryCancelCause)result;
+				return (IxteMexApiV4::IxteMex.Api.V4.Data.Brd.IDeliveryCancelCause)result;
 			}
 
 			var deliveryCancelCause = new Brd.DeliveryCancelCause(source.Id);
@@ -1727,7 +1727,7 @@ namespace IxteMex.Api.V4.Data
 			Entity result;
 			if (cache.TryGetValue(source.Id, out result))
 			{
-				return (Brd.IReserve)result;
+				return (IxteMexApiV4::IxteMex.Api.V4.Data.Brd.IReserve)result;
 			}
 
 			var reserve = new Brd.Reserve(source.Id);
@@ -1769,7 +1769,7 @@ namespace IxteMex.Api.V4.Data
 			Entity result;
 			if (cache.TryGetValue(source.Id, out result))
 			{
-				return (Brd.IRegion)result;
+				return (IxteMexApiV4::IxteMex.Api.V4.Data.Brd.IRegion)result;
 			}
 
 			var region = new Brd.Region(source.Id);
@@ -1798,7 +1798,7 @@ namespace IxteMex.Api.V4.Data
 			Entity result;
 			if (cache.TryGetValue(source.Id, out result))
 			{
-				return (Brd.ICity)result;
+				return (IxteMexApiV4::IxteMex.Api.V4.Data.Brd.ICity)result;
 			}
 
 			var city = new Brd.City(source.Id);
@@ -1832,7 +1832,7 @@ namespace IxteMex.Api.V4.Data
 			Entity result;
 			if (cache.TryGetValue(source.Id, out result))
 			{
-				return (Brd.IStreet)result;
+				return (IxteMexApiV4::IxteMex.Api.V4.Data.Brd.IStreet)result;
 			}
 
 			var street = new Brd.Street(source.Id);
@@ -1936,7 +1936,7 @@ namespace IxteMex.Api.V4.Data
 			Entity result;
 			if (cache.TryGetValue(source.Id, out result))
 			{
-				return (Brd.IClient)result;
+				return (IxteMexApiV4::IxteMex.Api.V4.Data.Brd.IClient)result;
 			}
 
 			var client = new Brd.Client(source.Id);
@@ -1995,7 +1995,7 @@ namespace IxteMex.Api.V4.Data
 			Entity result;
 			if (cache.TryGetValue(source.Id, out result))
 			{
-				return (Brd.IMarketingSource)result;
+				return (IxteMexApiV4::IxteMex.Api.V4.Data.Brd.IMarketingSource)result;
 			}
 
 			var marketingSource = new Brd.MarketingSource(source.Id);
@@ -2024,7 +2024,7 @@ namespace IxteMex.Api.V4.Data
 			Entity result;
 			if (cache.TryGetValue(source.Id, out result))
 			{
-				return (Brd.ISurveyItem)result;
+				return (IxteMexApiV4::IxteMex.Api.V4.Data.Brd.ISurveyItem)result;
 			}
 
 			var surveyItem = new Brd.SurveyItem(source.Id);
@@ -2057,7 +2057,7 @@ namespace IxteMex.Api.V4.Data
 			Entity result;
 			if (cache.TryGetValue(source.Id, out result))
 			{
-				return (Payments.IPaymentType)result;
+				return (IxteMexApiV4::IxteMex.Api.V4.Data.Payments.IPaymentType)result;
 			}
 
 			var paymentType = new Payments.PaymentType(source.Id);
@@ -2095,7 +2095,7 @@ namespace IxteMex.Api.V4.Data
 			Entity result;
 			if (cache.TryGetValue(source.Id, out result))
 			{
-				return (Payments.IPaymentItem)result;
+				return (IxteMexApiV4::IxteMex.Api.V4.Data.Payments.IPaymentItem)result;
 			}
 
 			var paymentItem = new Payments.PaymentItem(source.Id, parent);

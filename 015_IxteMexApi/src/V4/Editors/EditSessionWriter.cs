@@ -2384,7 +2384,7 @@ namespace IxteMex.Api.V4.Editors
                             throw new ConstraintViolationException("Removal type “{0}” has only available write-off type “{1}”, which has no required user.", removalType.Name, WriteoffType.SelectedUser);
                         }
 
-                        if (!ServiceFactory.Instance.PersonalSessions.Has(user))
+                        if (!ServiceFactory.Instance.Users.HasPersonalSession(user))
                         {
                             throw new ConstraintViolationException("Selected user “{0}” doesn't have open personal session.", user.Name);
                         }
@@ -2423,7 +2423,7 @@ namespace IxteMex.Api.V4.Editors
                     }
 
                     // SelectedUser always needs the user to have an open personal session.
-                    if (!ServiceFactory.Instance.PersonalSessions.Has(user))
+                    if (!ServiceFactory.Instance.Users.HasPersonalSession(user))
                     {
                         throw new ConstraintViolationException("Selected user “{0}” doesn't have open personal session.", user.Name);
                     }

@@ -24,7 +24,7 @@ namespace IxteMex.Api.V4.Extensions
             if (orderItem == null) throw new ArgumentNullException("orderItem");
 
             return CalculateOrderItemStatus(orderItem.PrintTime,
-                orderItem.GetCookingStartTime(), orderItem.GetCookingFinishTime(), orderItem.GetDeliverTime());
+                orderItem.GetCookingStartTime(), orderItem.GetCookingFinishTime(), orderItem.GetServeTime());
         }
 
         /// <summary>

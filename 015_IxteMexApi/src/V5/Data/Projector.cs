@@ -146,7 +146,7 @@ namespace IxteMex.Api.V5.Data
             projectedEntity.Name = source.Name;
             // Session state is read once, when the user is first projected. Later projections of
             // the same user return this snapshot.
-            projectedEntity.IsSessionOpen = Services.PersonalSessions.Has(source);
+            projectedEntity.IsSessionOpen = Services.Users.HasPersonalSession(source);
             projectedEntity.CellPhone = source.CellPhone;
 
             return projectedEntity;
@@ -362,10 +362,10 @@ namespace IxteMex.Api.V5.Data
             projectedEntity.ForeignName = source.FullNameEnglish;
             projectedEntity.DescriptionForeign = source.DescriptionEnglish;
             projectedEntity.KitchenName = source.KitchenName;
-            projectedEntity.FoodValueFat = source.FoodValue.Fat;
-            projectedEntity.FoodValueProtein = source.FoodValue.Protein;
-            projectedEntity.FoodValueCarbohydrate = source.FoodValue.Carbohydrate;
-            projectedEntity.FoodValueCaloricity = source.FoodValue.Caloricity;
+            projectedEntity.FoodValueFat = source.DefaultFoodValue.GetFat();
+            projectedEntity.FoodValueProtein = source.DefaultFoodValue.GetProtein();
+            projectedEntity.FoodValueCarbohydrate = source.DefaultFoodValue.GetCarbohydrate();
+            projectedEntity.FoodValueCaloricity = source.DefaultFoodValue.Caloricity;
             // This is the base price with every context argument null, so it does not depend on
             // any order, size or price category.
             projectedEntity.Price = Services.PriceList.GetPrice(source, null, null, null, null);
@@ -684,7 +684,7 @@ namespace IxteMex.Api.V5.Data
                 projectedEntity.CookingStartTime = orderProductItem.CookingStartTime;
                 projectedEntity.CookingFinishTime = orderProductItem.CookingFinishTime;
                 projectedEntity.CookingTime = orderProductItem.CookingRequiredTime;
-                projectedEntity.ServeTime = orderProductItem.DeliverTime;
+                projectedEntity.ServeTime = orderProductItem.ServeTime;
                 projectedEntity.Comment = CreateFrom(orderProductItem.Comment);
                 // Numeric cast: the API course enum must keep the same underlying values as the
                 // source course.
@@ -722,7 +722,7 @@ namespace IxteMex.Api.V5.Data
                 projectedEntity.CookingStartTime = orderCompoundItem.CookingStartTime;
                 projectedEntity.CookingFinishTime = orderCompoundItem.CookingFinishTime;
                 projectedEntity.CookingTime = orderCompoundItem.CookingRequiredTime;
-                projectedEntity.ServeTime = orderCompoundItem.DeliverTime;
+                projectedEntity.ServeTime = orderCompoundItem.ServeTime;
                 projectedEntity.Comment = CreateFrom(orderCompoundItem.Comment);
                 projectedEntity.Course = (OrderItemCourse)orderCompoundItem.Course;
                 projectedEntity.Size = CreateFrom(orderCompoundItem.ProductSize);
@@ -795,7 +795,7 @@ namespace IxteMex.Api.V5.Data
                 projectedEntity.CookingStartTime = orderProductItem.CookingStartTime;
                 projectedEntity.CookingFinishTime = orderProductItem.CookingFinishTime;
                 projectedEntity.CookingTime = orderProductItem.CookingRequiredTime;
-                projectedEntity.ServeTime = orderProductItem.DeliverTime;
+                projectedEntity.ServeTime = orderProductItem.ServeTime;
                 projectedEntity.Comment = CreateFrom(orderProductItem.Comment);
                 projectedEntity.Course = (OrderItemCourse)orderProductItem.Course;
                 projectedEntity.Size = CreateFrom(orderProductItem.ProductSize);
@@ -826,7 +826,7 @@ namespace IxteMex.Api.V5.Data
                 projectedEntity.CookingStartTime = orderCompoundItem.CookingStartTime;
                 projectedEntity.CookingFinishTime = orderCompoundItem.CookingFinishTime;
                 projectedEntity.CookingTime = orderCompoundItem.CookingRequiredTime;
-                projectedEntity.ServeTime = orderCompoundItem.DeliverTime;
+                projectedEntity.ServeTime = orderCompoundItem.ServeTime;
                 projectedEntity.Comment = CreateFrom(orderCompoundItem.Comment);
                 projectedEntity.Course = (OrderItemCourse)orderCompoundItem.Course;
                 projectedEntity.Size = CreateFrom(orderCompoundItem.ProductSize);
@@ -870,7 +870,7 @@ namespace IxteMex.Api.V5.Data
             projectedEntity.CookingStartTime = source.CookingStartTime;
             projectedEntity.CookingFinishTime = source.CookingFinishTime;
             projectedEntity.CookingTime = source.CookingRequiredTime;
-            projectedEntity.ServeTime = source.DeliverTime;
+            projectedEntity.ServeTime = source.ServeTime;
             projectedEntity.Comment = CreateFrom(source.Comment);
             projectedEntity.Course = (OrderItemCourse)source.Course;
             projectedEntity.Size = CreateFrom(source.ProductSize);
@@ -942,7 +942,7 @@ namespace IxteMex.Api.V5.Data
             projectedEntity.CookingStartTime = source.CookingStartTime;
             projectedEntity.CookingFinishTime = source.CookingFinishTime;
             projectedEntity.CookingTime = source.CookingRequiredTime;
-            projectedEntity.ServeTime = source.DeliverTime;
+            projectedEntity.ServeTime = source.ServeTime;
             projectedEntity.Comment = CreateFrom(source.Comment);
             projectedEntity.Course = (OrderItemCourse)source.Course;
             projectedEntity.Size = CreateFrom(source.ProductSize);
@@ -1104,7 +1104,7 @@ namespace IxteMex.Api.V5.Data
 
             Entity result;
             if (cache.TryGetValue(source.Id, out result))
-                return (Data.Orders.IOrder)result;
+                return (IxteMexApiV5::IxteMex.Api.V5.Data.Orders.IOrder)result;
 
             if (source is IDeliveryOrderEntity)
             {
@@ -1157,7 +1157,7 @@ namespace IxteMex.Api.V5.Data
                 // same price table. For example, a dish costing 10 plus a modifier costing 2 gives
                 // 12.
                 projectedEntity.FullSum = deliveryOrder.Items.WithIncludedChildren().Sum(entry => orderPrices[entry].Cost);
-                projectedEntity.ResultSum = Services.Orders.GetResultSum(deliveryOrder, orderDiscounts, orderPrices);
+                projectedEntity.ResultSum = Services.Orders.GetResultSum(deliveryOrder, orderPrices, orderDiscounts);
                 projectedEntity.Discounts = deliveryOrder.Discounts.Items.Select(item => CreateFrom(item)).ToList();
                 projectedEntity.CustomerIds = deliveryOrder.CustomerIds.Select(item => item).ToList();
                 projectedEntity.Guests = deliveryOrder.Guests.Select(item => CreateFrom(item)).ToList();
@@ -1168,7 +1168,7 @@ namespace IxteMex.Api.V5.Data
                 projectedEntity.Status = deliveryOrder.Status.ToApiOrderStatus();
                 projectedEntity.OpenTime = deliveryOrder.OpenTime;
                 projectedEntity.BillTime = deliveryOrder.PrechequeTime;
-                projectedEntity.FiscalChequeNumber = deliveryOrder.FiscalChequeNumber;
+                projectedEntity.FiscalChequeNumber = deliveryOrder.FiscalChequeNumbers.Cast<int?>().LastOrDefault();
                 projectedEntity.Number = deliveryOrder.Number;
                 projectedEntity.Tables = deliveryOrder.Tables.Select(item => CreateFrom(item)).ToList();
                 projectedEntity.Waiter = CreateFrom(deliveryOrder.Waiter);
@@ -1193,7 +1193,7 @@ namespace IxteMex.Api.V5.Data
                 var projectedEntity = new Data.Orders.Order(source.Id);
                 cache.Add(projectedEntity.Id, projectedEntity);
                 projectedEntity.FullSum = source.Items.WithIncludedChildren().Sum(entry => orderPrices[entry].Cost);
-                projectedEntity.ResultSum = Services.Orders.GetResultSum(source, orderDiscounts, orderPrices);
+                projectedEntity.ResultSum = Services.Orders.GetResultSum(source, orderPrices, orderDiscounts);
                 projectedEntity.Discounts = source.Discounts.Items.Select(item => CreateFrom(item)).ToList();
                 projectedEntity.CustomerIds = source.CustomerIds.Select(item => item).ToList();
                 projectedEntity.Guests = source.Guests.Select(item => CreateFrom(item)).ToList();
@@ -1203,7 +1203,7 @@ namespace IxteMex.Api.V5.Data
                 projectedEntity.OpenTime = source.OpenTime;
                 projectedEntity.BillTime = source.PrechequeTime;
                 projectedEntity.CloseTime = source.CloseInfo == null ? (DateTime?)null : source.CloseInfo.CloseTime;
-                projectedEntity.FiscalChequeNumber = source.FiscalChequeNumber;
+                projectedEntity.FiscalChequeNumber = source.FiscalChequeNumbers.Cast<int?>().LastOrDefault();
                 projectedEntity.Number = source.Number;
                 projectedEntity.Tables = source.Tables.Select(item => CreateFrom(item)).ToList();
                 projectedEntity.Waiter = CreateFrom(source.Waiter);
@@ -1274,7 +1274,7 @@ namespace IxteMex.Api.V5.Data
             projectedEntity.IsCustomerAuthorizedInBraratroBiz = source.Delivery.IsCustomerAuthorizedInBraratroBiz;
             projectedEntity.LastVerifiedDeliveryRestrictionsHash = source.Delivery.LastVerifiedDeliveryRestrictionsHash;
             projectedEntity.FullSum = source.Items.WithIncludedChildren().Sum(entry => orderPrices[entry].Cost);
-            projectedEntity.ResultSum = Services.Orders.GetResultSum(source, orderDiscounts, orderPrices);
+            projectedEntity.ResultSum = Services.Orders.GetResultSum(source, orderPrices, orderDiscounts);
             projectedEntity.Discounts = source.Discounts.Items.Select(item => CreateFrom(item)).ToList();
             projectedEntity.CustomerIds = source.CustomerIds.Select(item => item).ToList();
             projectedEntity.Guests = source.Guests.Select(item => CreateFrom(item)).ToList();
@@ -1283,7 +1283,7 @@ namespace IxteMex.Api.V5.Data
             projectedEntity.Status = source.Status.ToApiOrderStatus();
             projectedEntity.OpenTime = source.OpenTime;
             projectedEntity.BillTime = source.PrechequeTime;
-            projectedEntity.FiscalChequeNumber = source.FiscalChequeNumber;
+            projectedEntity.FiscalChequeNumber = source.FiscalChequeNumbers.Cast<int?>().LastOrDefault();
             projectedEntity.Number = source.Number;
             projectedEntity.Tables = source.Tables.Select(item => CreateFrom(item)).ToList();
             projectedEntity.Waiter = CreateFrom(source.Waiter);
@@ -1787,7 +1787,7 @@ namespace IxteMex.Api.V5.Data
 
             Entity result;
             if (cache.TryGetValue(source.Id, out result))
-                return (Data.Brd.IReserve)result;
+                return (IxteMexApiV5::IxteMex.Api.V5.Data.Brd.IReserve)result;
 
             var projectedEntity = new Data.Brd.Reserve(source.Id);
             cache.Add(projectedEntity.Id, projectedEntity);

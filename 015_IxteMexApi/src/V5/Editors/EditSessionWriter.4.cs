@@ -110,7 +110,7 @@ namespace IxteMex.Api.V5.Editors {
         /// </summary>
         internal static void CheckExistingEntityStub<TFrontEntity>(IxteMexApiV5::IxteMex.Api.V5.Data.Common.IEntity entity) 
             where TFrontEntity : class, ISynchronizedFrontEntity {
-            if(entity is Data.Common.IVersionedEntity stub) {
+            if(entity is IxteMexApiV5::IxteMex.Api.V5.Data.Common.IVersionedEntity stub) {
                 TFrontEntity realEntity = Services.FrontEntities.Get<TFrontEntity>(entity.Id);
                 if(realEntity.SyncRevision != stub.Revision) {
                     throw new EntityModifiedException(stub, realEntity.SyncRevision);
@@ -268,7 +268,7 @@ namespace IxteMex.Api.V5.Editors {
                         if(user == null) {
                             throw new ConstraintViolationException("Removal type “{0}” has only available write-off type “{1}”, which has no required user.", removalType.Name, Brarovo.CashServer.Services.Data.WriteoffType.Guest);
                         }
-                        if(!Brarovo.CashServer.Services.ServiceFactory.Instance.PersonalSessions.Has(user)) {
+                        if(!Brarovo.CashServer.Services.ServiceFactory.Instance.Users.HasPersonalSession(user)) {
                             throw new ConstraintViolationException("Selected user “{0}” doesn't have open personal session.", user.Name);
                         }
                     }
@@ -297,7 +297,7 @@ namespace IxteMex.Api.V5.Editors {
                     if(!removalType.WriteoffType.HasFlag(Brarovo.CashServer.Services.Data.WriteoffType.Guest)) {
                         throw new ConstraintViolationException("Removal type “{0}” doesn't allow such write-off type “{1}”.", removalType.Name, writeoffOptions.WriteoffType);
                     }
-                    if(!Brarovo.CashServer.Services.ServiceFactory.Instance.PersonalSessions.Has(user)) {
+                    if(!Brarovo.CashServer.Services.ServiceFactory.Instance.Users.HasPersonalSession(user)) {
                         throw new ConstraintViolationException("Selected user “{0}” doesn't have open personal session.", user.Name);
                     }
                     break;
@@ -405,6 +405,7 @@ namespace IxteMex.Api.V5.Editors {
                 discounts = discounts
                     ?? Services.Discounts.ApplyOrGetFixedDiscounts(order, orderPrices)
                         .ToList();
+                var orderTaxes = Services.PriceList.CalculateOrGetFixedTaxInfos(order, orderPrices, discounts);
                 foreach(var entry in Services.Orders.GetIncludedItems(order)
                     .SelectMany(i => i.WithIncludedChildren())
                     .Where(e => e.BillCancelledWithoutConfirmation())) {
@@ -412,9 +413,10 @@ namespace IxteMex.Api.V5.Editors {
                     // with the confirmed sum.
                     var resultPrice = Services.Orders.GetOrderEntryResultSum(
                         entry,
-                        discounts.Where(d => !d.IsRoundDiscount()).ToList(),
                         order,
-                        orderPrices);
+                        orderPrices,
+                        discounts.Where(d => !d.IsRoundDiscount()).ToList(),
+                        orderTaxes);
                     if(entry.ConfirmedResultSum != resultPrice) {
                         CheckPermission(user, "Access denied. User must have {0} permission to edit orders which bill " +
                            "cancelled without confirmation.", Brarovo.Data.Permission.CAN_CANCEL_BILL);

@@ -606,7 +606,7 @@ namespace IxteMex.Api.V5.Editors
 			// RemoveOrderDiscountItem would change Items while it is being enumerated. Items that
 			// are not card discounts cast to null and are skipped.
 			foreach (ICardDiscountItem cardDiscountItem in orderBuilder.Discounts.Items
-				.Select(item => item.RemotingSafeCastTo<ICardDiscountItem>())
+				.Select(item => item as ICardDiscountItem)
 				.Where(item => item != null)
 				.ToArray())
 			{
@@ -652,7 +652,7 @@ namespace IxteMex.Api.V5.Editors
 		}
 
 		/// <summary>
-		/// Only three reasons are mapped: MissingCustomer maps to Deleted, NotSeated maps to
+		/// Only three reasons are mapped: MissingCustomer maps to ReservationDeleted, NotSeated maps to
 		/// NotSeated, and ServerError maps to Server.
 		/// </summary>
 		internal static ReserveCancelCause ConvertCancelCause(
@@ -661,7 +661,7 @@ namespace IxteMex.Api.V5.Editors
 			switch (reason)
 			{
 				case ReserveCancelReason.MissingCustomer:
-					return ReserveCancelCause.Deleted;
+					return ReserveCancelCause.ReservationDeleted;
 				case ReserveCancelReason.NotSeated:
 					return ReserveCancelCause.NotSeated;
 				case ReserveCancelReason.ServerError:

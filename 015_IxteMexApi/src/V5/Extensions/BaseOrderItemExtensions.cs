@@ -34,7 +34,7 @@ namespace IxteMex.Api.V5.Extensions
 
 			// The status is derived only from the four timestamps, checked in kitchen order.
 			return CalculateOrderItemStatus(
-				orderItem.PrintTime, orderItem.GetCookingStartTime(), orderItem.GetCookingFinishTime(), orderItem.GetDeliverTime());
+				orderItem.PrintTime, orderItem.GetCookingStartTime(), orderItem.GetCookingFinishTime(), orderItem.GetServeTime());
 		}
 
 		/// <summary>
@@ -108,7 +108,7 @@ namespace IxteMex.Api.V5.Extensions
 				throw new ArgumentNullException("orderEntry");
 			}
 
-			return ServiceFactory.Instance.Orders.GetOrderEntryResultSum(orderEntry, appliedDiscounts, order, orderPrices);
+			return ServiceFactory.Instance.Orders.GetOrderEntryResultSum(orderEntry, order, orderPrices, appliedDiscounts, ServiceFactory.Instance.PriceList.CalculateOrGetFixedTaxInfos(order, orderPrices, appliedDiscounts));
 		}
 
 		/// <summary>

@@ -17,15 +17,15 @@ namespace IxteMex.Api.V5.Extensions
 			{
 				case ProductProcessingStatus.PAID:
 					return KitchenOrderItemProcessingStatus.Paid;
-				case ProductProcessingStatus.WAITING_COOK:
+				case ProductProcessingStatus.Waiting:
 					return KitchenOrderItemProcessingStatus.WaitingCook;
-				case ProductProcessingStatus.COOKING:
+				case ProductProcessingStatus.Cooking:
 					return KitchenOrderItemProcessingStatus.Cooking;
-				case ProductProcessingStatus.COOKED:
+				case ProductProcessingStatus.Cooked:
 					return KitchenOrderItemProcessingStatus.Cooked;
-				case ProductProcessingStatus.SENT:
+				case ProductProcessingStatus.Sent:
 					return KitchenOrderItemProcessingStatus.Sent;
-				case ProductProcessingStatus.DELIVERED:
+				case ProductProcessingStatus.Delivered:
 					return KitchenOrderItemProcessingStatus.Delivered;
 				case ProductProcessingStatus.DELAYED:
 					return KitchenOrderItemProcessingStatus.Delayed;

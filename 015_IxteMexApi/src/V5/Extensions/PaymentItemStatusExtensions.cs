@@ -17,13 +17,13 @@ namespace IxteMex.Api.V5.Extensions
 			{
 				case CashServerPaymentItemStatus.ACTIVE:
 				case CashServerPaymentItemStatus.ACTIVE_COMPONENT:
-				case CashServerPaymentItemStatus.IN_PROGRESS:
+				case CashServerPaymentItemStatus.Processing:
 				case CashServerPaymentItemStatus.EXECUTED_COMPONENT:
 					return ApiPaymentItemStatus.Active;
-				case CashServerPaymentItemStatus.REMOVED:
+				case CashServerPaymentItemStatus.Removed:
 				case CashServerPaymentItemStatus.REMOVED_COMPONENT:
 					return ApiPaymentItemStatus.Removed;
-				case CashServerPaymentItemStatus.DELETED:
+				case CashServerPaymentItemStatus.Deleted:
 				case CashServerPaymentItemStatus.DETACHING:
 					return ApiPaymentItemStatus.Deleting;
 				case CashServerPaymentItemStatus.DISBACK_NOTCONFIRMED:
