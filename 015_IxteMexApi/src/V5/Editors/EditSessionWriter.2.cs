@@ -28,6 +28,9 @@ using EditSessionId = System.Guid;
 using IRemovalType = Brarovo.CashServer.Services.Data.IRemovalType;
 using OrderTypeFillRequirements = Brarovo.CashServer.Services.Data.OrderTypeFillRequirements;
 using AddressDto = IxteMexApiV5::IxteMex.Api.V5.Data.DataTransferObjects.AddressDto;
+using OrderStatus = Brarovo.CashServer.Services.Data.OrderStatus;
+using WriteoffType = Brarovo.CashServer.Services.Data.WriteoffType;
+using DeliveryStatus = Brarovo.CashServer.Services.Data.DeliveryStatus;
 
 namespace IxteMex.Api.V5.Editors {
 	internal sealed partial class EditSessionWriter : IDisposable {
@@ -44,13 +47,13 @@ namespace IxteMex.Api.V5.Editors {
 					{
 						return ServiceFactory.Instance.Orders.CreateNowriteoffDeletionMethod(removalType, comment);
 					}
-					if (removalType.WriteoffType.HasFlag(WriteoffType.CafeAccountRequired))
+					if (removalType.WriteoffType.HasFlag(WriteoffType.Cafe))
 					{
 						return ServiceFactory.Instance.Orders.CreateCafeDeletionMethod(removalType, comment);
 					}
 					// A removal type that requires a user account is always charged to the default
 					// user. Only a type with an account but neither flag uses the selected user.
-					if (removalType.WriteoffType.HasFlag(WriteoffType.UserAccountRequired))
+					if (removalType.WriteoffType.HasFlag(WriteoffType.User))
 					{
 						return ServiceFactory.Instance.Orders.CreateUserDeletionMethod(removalType, comment, ServiceFactory.Instance.Config.Group.Current, defaultUser);
 					}
@@ -108,7 +111,7 @@ namespace IxteMex.Api.V5.Editors {
 
 			if (discountType != null)
 			{
-				var discount = Services.ServerEntities.Get<Services.Data.IBaseDiscountType>(discountType.Id);
+				var discount = Services.ServerEntities.Get<Brarovo.CashServer.Services.Data.IBaseDiscountType>(discountType.Id);
 				// Only card discount types are accepted. Other discount kinds with the same id
 				// fail here.
 				if (!(discount is ICardDiscountType))
@@ -219,7 +222,7 @@ namespace IxteMex.Api.V5.Editors {
 
 			// This runs only under the Always requirement, and only if at least one non-deleted
 			// hall order type exists, because otherwise no valid type could be chosen.
-			if (!checkOrderTypeFillRequirement || Services.ServerEntities.GetAllNotDeleted<IOrderType>(orderType => orderType.OrderServiceType == OrderServiceTypes.HALL).IsEmpty())
+			if (!checkOrderTypeFillRequirement || Services.ServerEntities.GetAllNotDeleted<IOrderType>(orderType => orderType.OrderServiceType == OrderServiceTypes.Common).IsEmpty())
 				return;
 
 			var newOrderWithOrderTypeMissing = context.CachedEntities.ChangedOrders
@@ -240,7 +243,7 @@ namespace IxteMex.Api.V5.Editors {
 			// when the configured requirement ranks above the one asked for, or when no order type
 			// serves the hall.
 			if (Services.Config.CafeSetup.Instance.OrderTypeFillRequirements > requirements
-				|| Services.ServerEntities.GetAllNotDeleted<IOrderType>().All(orderType => orderType.OrderServiceType != OrderServiceTypes.HALL))
+				|| Services.ServerEntities.GetAllNotDeleted<IOrderType>().All(orderType => orderType.OrderServiceType != OrderServiceTypes.Common))
 				return;
 
 			throw new ConstraintViolationException("Order type cannot be null.");
@@ -255,7 +258,7 @@ namespace IxteMex.Api.V5.Editors {
 			if (changedOrders.IsEmpty())
 				return;
 
-			var notDeletedOrders = Services.Orders.GetAllNotDeletedOrders().Where(order => order.Status.NotIn(OrderStatus.CLOSED, OrderStatus.CANCELLED) &&
+			var notDeletedOrders = Services.Orders.GetAllNotDeletedOrders().Where(order => order.Status.NotIn(OrderStatus.CLOSED, OrderStatus.Cancelled) &&
 				!(order is IDeliveryOrder) && (order.ReserveId == Guid.Empty || order.Waiter != null)).ToList();
 
 			// Only tables that the saved copy of an order did not already hold are checked. For
@@ -318,19 +321,19 @@ namespace IxteMex.Api.V5.Editors {
 			}
 			// Each delivery status fixes which times must be set. ConfirmTime is set exactly when
 			// the delivery is not NOTCONFIRMED. ActualTime is set exactly when it is CLOSED.
-			if (deliveryOrder.Delivery.Status != DeliveryStatus.NOTCONFIRMED && deliveryOrder.Delivery.ConfirmTime == null)
+			if (deliveryOrder.Delivery.Status != DeliveryStatus.Unconfirmed && deliveryOrder.Delivery.ConfirmTime == null)
 			{
 				throw new ConstraintViolationException("Confirm time should be specified for confirmed delivery {0}.", deliveryOrder.Id);
 			}
-			if (deliveryOrder.Delivery.Status == DeliveryStatus.NOTCONFIRMED && deliveryOrder.Delivery.ConfirmTime != null)
+			if (deliveryOrder.Delivery.Status == DeliveryStatus.Unconfirmed && deliveryOrder.Delivery.ConfirmTime != null)
 			{
 				throw new ConstraintViolationException("Confirm time should not be specified for unconfirmed delivery {0}.", deliveryOrder.Id);
 			}
-			if (deliveryOrder.Delivery.Status == DeliveryStatus.CLOSED && deliveryOrder.Delivery.ActualTime == null)
+			if (deliveryOrder.Delivery.Status == DeliveryStatus.Closed && deliveryOrder.Delivery.ActualTime == null)
 			{
 				throw new ConstraintViolationException("Actual deliver time should be specified for delivered delivery {0}.", deliveryOrder.Id);
 			}
-			if (deliveryOrder.Delivery.Status != DeliveryStatus.CLOSED && deliveryOrder.Delivery.ActualTime != null)
+			if (deliveryOrder.Delivery.Status != DeliveryStatus.Closed && deliveryOrder.Delivery.ActualTime != null)
 			{
 				throw new ConstraintViolationException("Actual deliver time should not be specified for not delivered delivery {0}.", deliveryOrder.Id);
 			}

@@ -308,16 +308,16 @@ namespace IxteMex.Api.V5.Editors {
         }
 
         public static void CheckOrderStatusIsNew(OrderStatus orderStatus) {
-            if(orderStatus != OrderStatus.New) {
+            if(orderStatus != OrderStatus.NEW) {
                 throw new ConstraintViolationException("Cannot apply changes to order with “{0}” status. Items can be changed only in order with status “{1}”.", orderStatus.ToApiOrderStatus(), ApiOrderStatus.New);
             }
         }
 
         /// <summary>
-        /// The "new" reserve state is NotConfirmed.
+        /// The "new" reserve state is New.
         /// </summary>
         public static void CheckReserveStatusIsNew(ReserveStatus reserveStatus) {
-            CheckReserveStatusIs(reserveStatus, ReserveStatus.NotConfirmed);
+            CheckReserveStatusIs(reserveStatus, ReserveStatus.New);
         }
 
         /// <summary>
@@ -351,7 +351,7 @@ namespace IxteMex.Api.V5.Editors {
         /// Items are editable in the New and Bill statuses only.
         /// </summary>
         public static void CheckOrderStatusIsOpen(OrderStatus orderStatus) {
-            if(orderStatus.NotIn(OrderStatus.New, OrderStatus.Bill)) {
+            if(orderStatus.NotIn(OrderStatus.NEW, OrderStatus.BILL)) {
                 throw new ConstraintViolationException("Cannot apply changes to order with “{0}” status. Items can be changed only in order with status “{1}” or “{2}”.", 
                     orderStatus.ToApiOrderStatus(), ApiOrderStatus.New, ApiOrderStatus.Bill);
             }
@@ -445,7 +445,7 @@ namespace IxteMex.Api.V5.Editors {
                 CheckPermission(user, "Access denied. User must have {0} permission to edit orders of other " +
                    "users.", Brarovo.Data.Permission.CAN_ACCESS_OTHERS_TABLES);
             } else {
-                CheckPermission(user, PermissionsCheckMode.Any, "Access denied. User must have {0} or " +
+                CheckPermission(user, Brarovo.CashServer.Services.PermissionsCheckMode.Any, "Access denied. User must have {0} or " +
                     "{1} permission to edit orders.",
                     Brarovo.Data.Permission.CAN_HAVE_ORDERS, Brarovo.Data.Permission.CAN_ACCESS_OTHERS_TABLES);
             }
@@ -459,14 +459,14 @@ namespace IxteMex.Api.V5.Editors {
         /// With a single permission, the mode is All, so the user simply needs that permission.
         /// </summary>
         internal static void CheckPermission(IUser user, string messageFormat, Brarovo.Data.Permission permission) {
-            CheckPermission(user, PermissionsCheckMode.All, messageFormat, permission);
+            CheckPermission(user, Brarovo.CashServer.Services.PermissionsCheckMode.All, messageFormat, permission);
         }
 
         /// <summary>
         /// The local names of the permissions fill the {0}, {1}… placeholders in the order they are
         /// given. So the message format must have as many placeholders as there are permissions.
         /// </summary>
-        private static void CheckPermission(IUser user, PermissionsCheckMode checkMode, string messageFormat, params Brarovo.Data.Permission[] permissions) {
+        private static void CheckPermission(IUser user, Brarovo.CashServer.Services.PermissionsCheckMode checkMode, string messageFormat, params Brarovo.Data.Permission[] permissions) {
             if(!user.Allowed(checkMode, permissions)) {
                 var messageArguments = permissions.Select(p => p.LocalName).ToArray();
                 throw new PermissionDeniedException(string.Format(messageFormat, messageArguments));

@@ -124,7 +124,7 @@ namespace IxteMex.Api.V5.Editors
         {
             CheckPermission(
                 user,
-                Brarovo.CashServer.Services.PermissionsCheckMode.AllowIfAnyOf,
+                Brarovo.CashServer.Services.PermissionsCheckMode.Any,
                 "Access denied. User must have {0} or {1} permission to assign price category by card number.",
                 Permission.CAN_INCREASE_AND_DISCOUNT_BY_GUEST_CARD,
                 Permission.CAN_INCREASE_AND_DISCOUNT_BY_CARD_NUMBER);
