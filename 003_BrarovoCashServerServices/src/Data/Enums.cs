@@ -206,7 +206,13 @@ namespace Brarovo.CashServer.Services.Data
 		Temporary,
 		Deferred,
 		// The state that API V10Preview1's donation check names and no member above stands for.
-		NeedsProcessing
+		NeedsProcessing,
+		// The states that API V5's order status converter names and no member above stands for.
+		ORDINARY,
+		WRITTENOFF,
+		PROCESSING,
+		DESELECTED,
+		CLOSED_NO_ITEMS
 	}
 
 	#endregion
@@ -441,7 +447,10 @@ namespace Brarovo.CashServer.Services.Data
 		ReservationExpired,
 		// The causes that API V9's reserve converter names and no member above stands for.
 		Client,
-		NotConfirmed
+		NotConfirmed,
+		// The causes that API V5's reserve converter names and no member above stands for.
+		NotSeated,
+		Server
 	}
 
 	#endregion
@@ -601,7 +610,11 @@ namespace Brarovo.CashServer.Services.Data
 		ERROR = 16384,
 		// The flags that API V8's removal checks name; the bits are the next free ones.
 		ChargeToAccountWithoutProductSum = 32768,
-		ChargeToAccountWithoutCategoryIncome = 65536
+		ChargeToAccountWithoutCategoryIncome = 65536,
+		// The flags that API V5's write-off converter names; the bits are the next free ones.
+		Normal = 131072,
+		Sandglass = 262144,
+		Supply = 524288
 	}
 
 	#endregion
