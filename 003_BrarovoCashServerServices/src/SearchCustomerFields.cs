@@ -32,7 +32,9 @@ namespace Brarovo.CashServer.Services
         /// name and code.
         /// </summary>
         AllNames = Name | Surname | LinkedCounteragent | CounteragentName | CounteragentCode,
-        AllAddresses = Address | CounteragentAddress
+        AllAddresses = Address | CounteragentAddress,
+        // The counteragent's full address (country, region, city, street, house, post code), as the cash server's SearchService indexes it
+        CounteragentFullAddress = 0x400
     }
 
     public enum SearchMode

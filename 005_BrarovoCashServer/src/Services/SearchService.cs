@@ -498,7 +498,7 @@ namespace Brarovo.CashServer.Services
         }
 
         private IReadOnlyCollection<TEntity> Search<TEntity, TSearchEntity>(
-            string sourceQuery, SearchQuery<TSearchEntity> searchQuery, Func<IReadOnlyCollection<Guid>, IReadOnlyCollection<TEntity>> getEntitiesByIds, int limit, string operationName)
+            string sourceQuery, Search.SearchQuery<TSearchEntity> searchQuery, Func<IReadOnlyCollection<Guid>, IReadOnlyCollection<TEntity>> getEntitiesByIds, int limit, string operationName)
             where TEntity : ICommonEntity
             where TSearchEntity : class, ISearchEntity
         {
@@ -717,8 +717,8 @@ namespace Brarovo.CashServer.Services
 
             using (GetReadLock())
             {
-                var propositions = new List<SearchQuery<SearchCustomer>>();
-                foreach (var phone in phones.Select(SearchUtils.LeaveOnlyDigits))
+                var propositions = new List<Search.SearchQuery<SearchCustomer>>();
+                foreach (var phone in phones.Select(x => x.LeaveOnlyDigits()))
                 {
                     // Each phone is matched exactly as given in digits and, when it differs, in
                     // normalized form for the current UI culture. All variants are joined with OR.
@@ -837,7 +837,7 @@ namespace Brarovo.CashServer.Services
         /// Word tokens must all match (AND). Numeric tokens are OR'ed, then both groups are AND'ed.
         /// For example, "ivan 123 456" becomes ivan AND (123 OR 456).
         /// </summary>
-        private static SearchQuery<SearchCustomer> GetSearchQuery(IReadOnlyCollection<string> tokens, SearchMode mode, SearchCustomerFields fields)
+        private static Search.SearchQuery<SearchCustomer> GetSearchQuery(IReadOnlyCollection<string> tokens, SearchMode mode, SearchCustomerFields fields)
         {
             // Выделить числовые токены
             var numericTokens = tokens.Where(x => x.All(char.IsDigit)).ToArray();
@@ -862,7 +862,7 @@ namespace Brarovo.CashServer.Services
             return SearchQuery.CreateAnd(new[] { characterTokenQuery, numericTokenQuery });
         }
 
-        private static SearchQuery<SearchCustomer> GetCharacterTokenProposition(string token, SearchMode mode, SearchCustomerFields fields)
+        private static Search.SearchQuery<SearchCustomer> GetCharacterTokenProposition(string token, SearchMode mode, SearchCustomerFields fields)
         {
             var searchPropertyNames = GetSearchPropertyNames(fields);
             // Every mode except Equals matches word tokens by prefix.
@@ -871,12 +871,12 @@ namespace Brarovo.CashServer.Services
             return SearchQuery.CreateQuery<SearchCustomer>(token, useSuffix, searchPropertyNames);
         }
 
-        private static SearchQuery<SearchCustomer> GetNumericTokenProposition(string token, SearchMode mode, SearchCustomerFields fields)
+        private static Search.SearchQuery<SearchCustomer> GetNumericTokenProposition(string token, SearchMode mode, SearchCustomerFields fields)
         {
             var searchPropertyNames = GetSearchPropertyNames(fields);
             var usePrefix = mode == SearchMode.PrefixAllAndPhoneContains || mode == SearchMode.Prefix;
 
-            var propositions = new List<SearchQuery<SearchCustomer>>();
+            var propositions = new List<Search.SearchQuery<SearchCustomer>>();
             // A numeric token also searches the non-phone fields when any field other than Phone
             // is requested.
             if ((fields & ~SearchCustomerFields.Phone) != 0)
@@ -930,7 +930,7 @@ namespace Brarovo.CashServer.Services
                 result.Add(nameof(SearchCustomer.Name));
             if (fields.HasFlag(SearchCustomerFields.Surname))
                 result.Add(nameof(SearchCustomer.Surname));
-            if (fields.HasFlag(SearchCustomerFields.Card))
+            if (fields.HasFlag(SearchCustomerFields.CardNumber))
                 result.Add(nameof(SearchCustomer.CardNumber));
             if (fields.HasFlag(SearchCustomerFields.Address))
                 result.Add(nameof(SearchCustomer.Address));
@@ -1026,6 +1026,25 @@ namespace Brarovo.CashServer.Services
         /// A digit-by-digit join with spaces, for example "8912" gives "8 9 1 2". It must stay the
         /// same for indexing and querying, or substring phone matches stop working.
         /// </summary>
+        /// <summary>
+        /// After commit: rows of deleted and updated entities leave the map, the inserted rows come
+        /// in with their new rowids. Returns whether the map still holds any row.
+        /// </summary>
+        private static bool UpdateExistingRowIds<T>(IReadOnlyCollection<T> deleted, IReadOnlyCollection<T> updated,
+            IReadOnlyCollection<Pair<Guid, long>> inserted, Dictionary<Guid, long> existingRowIds)
+            where T : ISearchEntity
+        {
+            // Deleted rows carry only their RowId, so they are found in the map by value.
+            var deletedRowIds = new HashSet<long>(deleted.Select(x => x.RowId.Value));
+            foreach (var id in existingRowIds.Where(x => deletedRowIds.Contains(x.Value)).Select(x => x.Key).ToList())
+                existingRowIds.Remove(id);
+            foreach (var entity in updated)
+                existingRowIds.Remove(entity.Id);
+            foreach (var row in inserted)
+                existingRowIds[row.First] = row.Second;
+            return existingRowIds.Count > 0;
+        }
+
         private static string FormatPhone(string phone)
         {
             return phone != null ? string.Join<char>(" ", phone) : null;
@@ -1072,7 +1091,7 @@ namespace Brarovo.CashServer.Services
         }
 
         private IReadOnlyCollection<IStreetEntity> SearchStreets(
-            string sourceQuery, SearchQuery<SearchStreet> searchQuery, Func<IReadOnlyCollection<Guid>, IReadOnlyCollection<IStreetEntity>> getEntitiesByIds, int limit, SearchMode mode, SearchStreetFields fields)
+            string sourceQuery, Search.SearchQuery<SearchStreet> searchQuery, Func<IReadOnlyCollection<Guid>, IReadOnlyCollection<IStreetEntity>> getEntitiesByIds, int limit, SearchMode mode, SearchStreetFields fields)
         {
             using (GetReadLock())
             {
@@ -1106,7 +1125,7 @@ namespace Brarovo.CashServer.Services
             }
         }
 
-        private static SearchQuery<SearchStreet> GetSearchQuery(IReadOnlyCollection<string> tokens, SearchMode mode, SearchStreetFields fields, IReadOnlyCollection<ICity> cities)
+        private static Search.SearchQuery<SearchStreet> GetSearchQuery(IReadOnlyCollection<string> tokens, SearchMode mode, SearchStreetFields fields, IReadOnlyCollection<ICity> cities)
         {
             var searchProperties = GetSearchPropertyNames(fields);
             var useSuffix = mode != SearchMode.Equals;

@@ -40,5 +40,23 @@ namespace Brarovo.CashServer.LinqToDB.SQLite
 		{
 			SQLiteHelper.DropTable<T>(Connection);
 		}
+
+		/// <summary>
+		/// Вставка сущностей по одной (значения идут параметрами), возвращает Id каждой с её rowid в SQLite
+		/// </summary>
+		/// <typeparam name="T">Тип вставляемых сущностей</typeparam>
+		/// <param name="entities">Сущности</param>
+		public System.Collections.Generic.IReadOnlyCollection<Brarovo.Framework.Common.Pair<System.Guid, long>> InsertBySetParameters<T>(System.Collections.Generic.IReadOnlyList<T> entities)
+			where T : ISearchEntity
+		{
+			var result = new System.Collections.Generic.List<Brarovo.Framework.Common.Pair<System.Guid, long>>(entities.Count);
+			foreach (var entity in entities)
+			{
+				this.Insert(entity);
+				// LastInsertRowId is per connection, so it is read right after this insert.
+				result.Add(new Brarovo.Framework.Common.Pair<System.Guid, long>(entity.Id, ((SQLiteConnection)Connection).LastInsertRowId));
+			}
+			return result;
+		}
 	}
 }

@@ -8,5 +8,6 @@ namespace Brarovo.CashServer.Data.Entities.CashServerEntities.Search
     public interface ISearchEntity
     {
         Guid Id { get; }
+        long? RowId { get; }
     }
 }
