@@ -72,7 +72,7 @@ namespace IxteMex.Api.V10Preview1
                     if (!paymentType.IsPayOnWaiterAllowed()) throw new EntityUsingException(paymentType.Id, $"Using payment type {paymentType.Name} ({paymentType.Id}) is disabled for remote payment.");
                 }
 
-                EditSessionWriter.CheckOrderTypeFilledIfRequired(order, OrderTypeFillRequirements.RetailSale);
+                EditSessionWriter.CheckOrderTypeFilledIfRequired(order, OrderTypeFillRequirements.Bill);
 
                 var priceInfo = Services.PriceList.CalculateOrGetFixedPriceInfos(order);
                 var discounts = Services.Discounts.ApplyOrGetFixedDiscounts(order, priceInfo).ToList();
@@ -172,7 +172,7 @@ namespace IxteMex.Api.V10Preview1
                 // Throws when the order is not in a state that allows a fiscal cheque before
                 // payment.
                 EditSessionWriter.CanPrintFiscalChequeBeforePaymentOrder(order);
-                EditSessionWriter.CheckOrderTypeFilledIfRequired(order, OrderTypeFillRequirements.RetailSale);
+                EditSessionWriter.CheckOrderTypeFilledIfRequired(order, OrderTypeFillRequirements.FillTableNumber);
 
                 var priceInfo = Services.PriceList.CalculateOrGetFixedPriceInfos(order);
                 var discounts = Services.Discounts.ApplyOrGetFixedDiscounts(order, priceInfo).ToList();
@@ -245,7 +245,7 @@ namespace IxteMex.Api.V10Preview1
 
             // These checks need no lock, so an unsupported register, a missing main cash
             // connection or a missing permission fail before any object is locked.
-            if (!Services.CashRegister.IsStornoSupported) throw CreateStornoException(order, RemotePaymentState.PAYMENT_RETURN_NOT_SUPPORTED);
+            if (!Services.CashRegister.IsStornoSupported) throw CreateStornoException(order, RemotePaymentState.StornoNotSupported);
             Services.MainCash.CheckMainCashConnected();
             EditSessionWriter.CheckPermission(user, "Access denied. User must have {0} permission to storno order.", Permission.CAN_STORN_CLOSED_ORDERS);
 
@@ -257,23 +257,23 @@ namespace IxteMex.Api.V10Preview1
                 lockedObjectsToken = lockedObjectsToken.Concat(lockHolder.LockedObjects); // Добавляем локи, которые уже получены (свои блокировки со стороны Api, не влияющие на работу остальных пользователей и процессов Front).
 
                 // Only closed orders can be reversed. Any other status fails with
-                // ORDER_CLOSED_OR_DELETED.
+                // OrderStatusIsNotClosed.
                 if (!order.Status.IsClosedStatus())
                 {
-                    throw CreateStornoException(order, RemotePaymentState.ORDER_CLOSED_OR_DELETED);
+                    throw CreateStornoException(order, RemotePaymentState.OrderStatusIsNotClosed);
                 }
 
                 // A delivery whose status is Closed cannot be reversed, even though the order
                 // itself is closed.
                 if (order is IDeliveryOrderEntity deliveryOrder && deliveryOrder.Delivery.Status == DeliveryStatus.Closed) // Storno "closed delivery" is forbidden
                 {
-                    throw CreateStornoException(order, RemotePaymentState.DELIVERY_CLOSED);
+                    throw CreateStornoException(order, RemotePaymentState.DeliveryIsClosed);
                 }
 
-                var cafeSession = Services.FrontEntities.TryGet<ICafeSession>(order.SessionId);
-                if (cafeSession == null) throw CreateStornoException(order, RemotePaymentState.SESSION_IS_NOT_EXISTS);
-                if (!Services.Orders.CheckOrderClosedOnCurrentTerminal(order)) throw CreateStornoException(order, RemotePaymentState.SESSION_IS_NOT_FOR_THIS_TERMINAL);
-                if (!Services.Orders.CheckCanCloseDeliveryOrderOnCurrentTerminal(order)) throw CreateStornoException(order, RemotePaymentState.ORDER_WITH_OPERATING_DELIVERY);
+                var cafeSession = Services.FrontEntities.TryGet<Brarovo.CashServer.Services.Data.ICafeSession>(order.SessionId);
+                if (cafeSession == null) throw CreateStornoException(order, RemotePaymentState.CafeSessionNotFound);
+                if (!Services.Orders.CheckOrderClosedOnCurrentTerminal(order)) throw CreateStornoException(order, RemotePaymentState.SubsidiaryOrderOnDistributedHall);
+                if (!Services.Orders.CheckCanCloseDeliveryOrderOnCurrentTerminal(order)) throw CreateStornoException(order, RemotePaymentState.SubsidiaryDeliveryOnDistributedHall);
 
                 // A single dish entry that already has return events blocks the whole storno.
                 // Partially returned orders are never reversed here.
@@ -283,7 +283,7 @@ namespace IxteMex.Api.V10Preview1
                     if (eventsForGivenSaleEvent != null && eventsForGivenSaleEvent.Any())
                     {
                         Log.Warn($"Item already returned - id: '{orderEntry.Id}', itemSaleEventId: '{orderEntry.ItemSaleEventId}', dishName: '{orderEntry.Dish.Name}', countReturnEvents: '{eventsForGivenSaleEvent.Length}'");
-                        throw CreateStornoException(order, RemotePaymentState.ITEM_ALREADY_RETURNED);
+                        throw CreateStornoException(order, RemotePaymentState.SomeOrderItemsAlreadyReturned);
                     }
                 }
 
@@ -293,16 +293,16 @@ namespace IxteMex.Api.V10Preview1
                     // Only the first matching payment is reported. A payment matches when it is
                     // processed, was not processed externally, and cannot be undone silently.
                     // CanPaySilently may throw a BrarovoException, which is reported as
-                    // PAYING_SYSTEM_ERROR.
+                    // PaymentTypeNotFound.
                     silentOrProcessedPayment = order.Payments.FirstOrDefault(i => !i.IsProcessedExternally && i.Status == PaymentItemStatus.Processed && !i.CanPaySilently(order));
                 }
                 catch (BrarovoException e)
                 {
-                    throw CreateStornoException(order, RemotePaymentState.PAYING_SYSTEM_ERROR, null, e);
+                    throw CreateStornoException(order, RemotePaymentState.PaymentTypeNotFound, null, e);
                 }
                 if (silentOrProcessedPayment != null)
                 {
-                    throw CreateStornoException(order, RemotePaymentState.PAYMENT_ITEM_PROCESSED_AND_NOT_SILENT, $"Storno of order {order.ToLogString()} failed. Cannot unprocess not “silent” payment item {silentOrProcessedPayment.Id} of payment type {silentOrProcessedPayment.Type.Id}.");
+                    throw CreateStornoException(order, RemotePaymentState.UnsupportedPaymentProcessor, $"Storno of order {order.ToLogString()} failed. Cannot unprocess not “silent” payment item {silentOrProcessedPayment.Id} of payment type {silentOrProcessedPayment.Type.Id}.");
                 }
 
                 using (var cafeSessionUse = Services.CafeSessions.TryUseCafeSession(cafeSession.CashRegister))
@@ -310,13 +310,13 @@ namespace IxteMex.Api.V10Preview1
                     // The order's session must still be the current session of its cash register.
                     // If that register has opened a new session since the order closed, the storno
                     // fails as if the session did not exist.
-                    if (cafeSessionUse == null || cafeSession != Services.CafeSessions[cafeSession.CashRegister]) throw CreateStornoException(order, RemotePaymentState.SESSION_IS_NOT_EXISTS);
+                    if (cafeSessionUse == null || cafeSession != Services.CafeSessions[cafeSession.CashRegister]) throw CreateStornoException(order, RemotePaymentState.CafeSessionNotFound);
                     if (cafeSession == null) throw new InvalidOperationException($"Cafe session for cash register {cafeSession.CashRegister.Id} doesn't exist despite of successful blocking.");
 
                     // Every cafe session must be open, not only the session of this order.
                     if (!Services.CafeSessions.IsAllCafeSessionsOpen)
                     {
-                        throw CreateStornoException(order, RemotePaymentState.NOT_ALL_SESSIONS_OPENED);
+                        throw CreateStornoException(order, RemotePaymentState.SomeOfCafeSessionsIsClosed);
                     }
 
                     var chequeAdditionalInfo = apiChequeAdditionalInfo.ConvertFromApi();
@@ -325,9 +325,9 @@ namespace IxteMex.Api.V10Preview1
                     // reversed.
                     if (chequeAdditionalInfo != null)
                     {
-                        if (!chequeAdditionalInfo.Phone.IsNullOrEmpty() && !cafeSession.CashRegister.IsSmsSendingSupported()) throw CreateStornoException(order, RemotePaymentState.SMS_SEND_NOT_SUPPORTED);
-                        if (!chequeAdditionalInfo.Email.IsNullOrEmpty() && !cafeSession.CashRegister.IsEmailSendingSupported()) throw CreateStornoException(order, RemotePaymentState.EMAIL_SEND_NOT_SUPPORTED);
-                        if (!chequeAdditionalInfo.SettlementPlace.IsNullOrEmpty() && !cafeSession.CashRegister.IsSettlementPlaceSupported()) throw CreateStornoException(order, RemotePaymentState.SETTLEMENT_PLACE_NOT_SUPPORTED);
+                        if (!chequeAdditionalInfo.Phone.IsNullOrEmpty() && !cafeSession.CashRegister.IsSmsSendingSupported()) throw CreateStornoException(order, RemotePaymentState.ChequeSmsSendingNotSupported);
+                        if (!chequeAdditionalInfo.Email.IsNullOrEmpty() && !cafeSession.CashRegister.IsEmailSendingSupported()) throw CreateStornoException(order, RemotePaymentState.ChequeEmailSendingNotSupported);
+                        if (!chequeAdditionalInfo.SettlementPlace.IsNullOrEmpty() && !cafeSession.CashRegister.IsSettlementPlaceSupported()) throw CreateStornoException(order, RemotePaymentState.ChequeSettlementPlaceNotSupported);
                     }
 
                     // The cash drawer stays null unless at least one payment opens a drawer and
@@ -339,7 +339,7 @@ namespace IxteMex.Api.V10Preview1
                         if (Services.CashDrawers.UseCashDrawersMapping)
                         {
                             var cashDrawerHolder = Services.CashDrawers.GetFirstCashDrawer(cafeSession.CashRegister, user);
-                            if (cashDrawerHolder == null) throw CreateStornoException(order, RemotePaymentState.PAYMENT_MAPPED_CASH_DRAWER_NOT_FOUND);
+                            if (cashDrawerHolder == null) throw CreateStornoException(order, RemotePaymentState.UserCashDrawerNotFound);
                             cashDrawer = cashDrawerHolder.CashDrawer;
                         }
                     }
@@ -363,7 +363,7 @@ namespace IxteMex.Api.V10Preview1
                         if (availabilityRepayment != null)
                         {
                             Log.Warn(availabilityRepayment);
-                            throw CreateStornoException(order, RemotePaymentState.WRONG_SUM_FOR_REFUND);
+                            throw CreateStornoException(order, RemotePaymentState.CashNotEnough);
                         }
                     }
 
@@ -376,7 +376,7 @@ namespace IxteMex.Api.V10Preview1
                     catch (FrontConnectionException)
                     {
                         Log.Warn($"Cannot get number for clone storned order {order.ToLogString()}.");
-                        throw CreateStornoException(order, RemotePaymentState.MAIN_CASH_NOT_INITIALIZED);
+                        throw CreateStornoException(order, RemotePaymentState.NextOrderNumberNotReceived);
                     }
 
                     // Создание нового заказа
@@ -401,19 +401,19 @@ namespace IxteMex.Api.V10Preview1
                         catch (BrarovoException e)
                         {
                             // Known exception types map to specific states. Any other
-                            // BrarovoException is reported as UPDATE_CAFE_SESSION_ERROR.
+                            // BrarovoException is reported as StornoOrderFailed.
                             // Exceptions outside BrarovoException are not caught here.
                             var state = e is PaymentProcessorActionCanceledException
-                                ? RemotePaymentState.ACTION_HAS_BEEN_CANCELED_BY_USER
+                                ? RemotePaymentState.PaymentsProcessingCanceled
                                 : (e is PaymentProcessorActionFailedException
-                                        ? RemotePaymentState.PAYING_SYSTEM_ERROR
+                                        ? RemotePaymentState.PaymentsProcessingFailed
                                         : (e is BeforeDoChequeOperationException
-                                                ? RemotePaymentState.BEFORE_DO_CHEQUE_ERROR
+                                                ? RemotePaymentState.BeforeDoChequeOperationFailed
                                                 : (e is ChequeTaskProcessorException
-                                                        ? RemotePaymentState.PRINTING_CHEQUE_ERROR
+                                                        ? RemotePaymentState.ChequeTaskProcessorFailed
                                                         : (e is CashRegisterOperationException
-                                                                ? RemotePaymentState.RETURN_CASH_ERROR
-                                                                : RemotePaymentState.UPDATE_CAFE_SESSION_ERROR
+                                                                ? RemotePaymentState.CashRegisterOperationFailed
+                                                                : RemotePaymentState.StornoOrderFailed
                                                         )
                                                   )
                                           )

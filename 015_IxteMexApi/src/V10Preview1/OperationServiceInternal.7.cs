@@ -41,7 +41,7 @@ namespace IxteMex.Api.V10Preview1
             // reused as is; an existing non-external one is refused.
             var key = paymentProcessor.PaymentSystemKey;
             var name = paymentProcessor.PaymentSystemName;
-            var paymentSystem = Services.ServerEntities.GetAllNotDeleted<Brarovo.CashServer.Services.Data.IPaymentSystem>().FirstOrDefault(p => p.Key == key);
+            var paymentSystem = Services.ServerEntities.GetAllNotDeleted<Brarovo.CashServer.Services.Data.IPaymentSystem>().FirstOrDefault(p => key.Equals(p.Name));
             if (paymentSystem != null)
             {
                 if (!paymentSystem.IsExternal)
@@ -81,14 +81,14 @@ namespace IxteMex.Api.V10Preview1
             // Legacy overload: each service gets false, an empty byte array and an empty string
             // for the extra fields, and offer choice always returns a default result with null
             // data.
-            return ServiceProviderFactory.Integrations.RegisterExternalCourierServicesProvider(providerId, () => getServicesCallback().Select(x => (x.Item1, x.Item2, false, new byte[] { }, "")).ToList(), (_, __, ___) => new DeliveryOfferChooserDialogResult(default(ChooserDialogResult), null), () => new DeliveryServicesRegistrationException("An external courier services provider '{0}' is already registered.", providerId));
+            return ServiceProviderFactory.Integrations.RegisterExternalCourierServicesProvider(providerId, () => getServicesCallback().Select(x => (x.Item1, x.Item2, false, new byte[] { }, "")).ToList(), (_, __, ___) => new DeliveryOfferChooserDialogResult(default(Brarovo.CashServer.Services.Data.Deliveries.ChooserDialogResult), null), () => new PluginRegistrationException("An external courier services provider '{0}' is already registered.", providerId));
         }
 
         private IDisposable RegisterExternalCourierServicesProvider(string providerId, Func<(Guid, string, bool, byte[], string)[]> getServicesCallback, Func<(IxteMexApiV10Preview1::IxteMex.Api.Data.Brd.DeliveryPoint, Guid, IViewManager), IxteMexApiV10Preview1::IxteMex.Api.Data.Brd.DeliveryOfferChooserDialogResult> getOfferCallback)
         {
             // Offer requests are mapped from the cash-server types to the plugin API types and
             // back around the plugin callback.
-            return ServiceProviderFactory.Integrations.RegisterExternalCourierServicesProvider(providerId, () => getServicesCallback().ToList(), (deliveryPoint, deliveryServiceId, setCurrentActionName) => getOfferCallback((deliveryPoint.ConvertToApi(), deliveryServiceId, new ViewManager(setCurrentActionName))).ConvertToCashServer(), () => new DeliveryServicesRegistrationException("An external courier services provider '{0}' is already registered.", providerId));
+            return ServiceProviderFactory.Integrations.RegisterExternalCourierServicesProvider(providerId, () => getServicesCallback().ToList(), (deliveryPoint, deliveryServiceId, setCurrentActionName) => getOfferCallback((deliveryPoint.ConvertToApi(), deliveryServiceId, new PluginViewManager(setCurrentActionName))).ConvertToCahServer(), () => new PluginRegistrationException("An external courier services provider '{0}' is already registered.", providerId));
         }
 
         #endregion
@@ -162,6 +162,19 @@ namespace IxteMex.Api.V10Preview1
             return RegisterDeviceFactory(scaleFactory, new ScaleFactoryWrapper(scaleFactory));
         }
 
+        private static IDisposable RegisterDeviceFactory<T>(T deviceFactory, IxteMex.Api.Devices.IDeviceFactoryWrapper deviceFactoryWrapper) where T : IRemotableDeviceFactory
+        {
+            return ServiceProviderFactory.DevicesIntegrations.RegisterDeviceFactory(deviceFactory.FactoryCode, deviceFactory.Description, deviceFactoryWrapper, ExceptionFactory);
+        }
+
+        /// <summary>
+        /// The exception a plug-in gets when the factory code it registers is taken already (as V10's).
+        /// </summary>
+        private static Exception ExceptionFactory(string factoryCode)
+        {
+            return new DeviceException(string.Format("Device factory {0} already registered", factoryCode));
+        }
+
         private IDisposable RegisterChequeTaskProcessor(IRemotableChequeTaskProcessor chequeTaskProcessor)
         {
             if (chequeTaskProcessor == null)
@@ -232,7 +245,7 @@ namespace IxteMex.Api.V10Preview1
 
             try
             {
-                var permissionChecker = new PluginPermissionChecker(user, s => new InvalidPermissionException(s));
+                var permissionChecker = new PluginPermissionChecker(user, s => new PermissionDeniedException(s));
 
                 // Removal of a delivery order is refused earlier, so this call only ever receives
                 // a null cancellationParams.

@@ -40,5 +40,6 @@ namespace IxteMex.Api.RemotingHelpers
         bool IsAutoSearchCashRegister();
         AutosearchDeviceSettingsResult SearchSettings(AutosearchDeviceSettingsTask task);
         ConfigureDeviceSettingsResult ConfigureSettings(ConfigureDeviceSettingsTask task);
+        CashRegisterDriverParameters GetCashRegisterDriverParameters();
     }
 }

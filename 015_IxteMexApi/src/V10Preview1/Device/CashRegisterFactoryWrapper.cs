@@ -97,7 +97,7 @@ namespace IxteMex.Api.V10Preview1.Device
 			// disposed in reverse order after the call returns or throws.
 			using (var viewManager = new PluginViewManager(changeProgressBarMessage))
 			using (var apiContext = PluginOperationDataContext.CreateInObsoleteWay(chequeTask.OperationId.Value))
-			using (var operationService = new OperationServiceInternal(plugin, ExtensionPoints.LockedOrder, token))
+			using (var operationService = new OperationServiceInternal(plugin, ExtensionPoints.DoCheque, token))
 			{
 				return SafeExecute(() => cashRegister.DoCheque(apiTask, viewManager).ConvertToBrarovo(DeviceId));
 			}
@@ -314,6 +314,22 @@ namespace IxteMex.Api.V10Preview1.Device
 					throw new NotSupportedException("IFfdCashRegister interface not supported");
 				return cashRegister.GetDocumentFiscalTags(task.ConvertToApi(), new Projector().CreateFrom(cashier)).ConvertToBrarovo(DeviceId);
 			});
+		}
+
+		/// <param name="existingDriverParametersId">May be null: the data factory then makes a new id.</param>
+		public Brarovo.CashServer.Services.Data.Device.ICashRegisterDriverParameters GetCashRegisterDriverParameters(Guid? existingDriverParametersId)
+		{
+			// The plugin reports its capabilities (the fields ConvertToApi sends the other way);
+			// the device id and the parameters id are supplied here.
+			var p = SafeExecute(() => cashRegister.GetCashRegisterDriverParameters());
+			return Brarovo.CashServer.Services.ServiceFactory.Instance.DataFactory.CreateCashRegisterDriverParameters(
+				DeviceId, p.Font0Width, p.Font1Width, p.Font2Width, p.PageWidth, p.PageHeight, p.Dpi,
+				p.MarginLeft, p.MarginRight, p.MarginTop, p.MarginBottom,
+				p.CanPrintText, p.CanPrintBarcode, p.CanPrintLogo, p.CanPrintQRCode, p.CanPrintImage, p.CanUseFontSizes,
+				p.ZeroCashOnClose, p.IsCancellationSupported, p.IsBillTaskSupported, p.NeedToCheckBillNumber,
+				p.IsRegisterStatusSupported, p.PrintNonFiscalPrepayCheque, p.PrintDetailedChequeWithPrepay,
+				p.IsCustomDuplicateCheckSupported, existingDriverParametersId,
+				p.IsBuyChequeSupported, p.IsMultipleMarkingCodesPerUnitSupported);
 		}
 	}
 }

@@ -14,6 +14,7 @@ using IxteMex.Api.V10Preview1.Extensions;
 using AgentTasksExtensions = IxteMex.Api.V10Preview1.Extensions.AgentTasksExtensions;
 using CashRegisterExtensions = Brarovo.CashServer.Services.Extensions.CashRegisterExtensions;
 using OrganizationDetailsInfoExtensions = Brarovo.CashServer.Services.Extensions.OrganizationDetailsInfoExtensions;
+using AgentTasks = Brarovo.CashServer.Services.Data.AgentTasks;
 
 namespace IxteMex.Api.V10Preview1.Device {
 	using IxteMexApiV10Preview1::IxteMex.Api;
@@ -21,6 +22,7 @@ namespace IxteMex.Api.V10Preview1.Device {
 	{
 		private readonly ILog log;
 		private readonly IPluginHost plugin;
+		private readonly IRemotableChequeTaskProcessor chequeTaskProcessor;
 
 		/// <summary>
 		/// The log argument is not null-checked, so a null logger fails only when a sales or fiscal
@@ -101,7 +103,8 @@ namespace IxteMex.Api.V10Preview1.Device {
 					// plugin returning an empty list removes every sale.
 					if (beforeDoCheckAction.Sales != null) {
 						log.Info($"Replacing sales collection of {chequeTask.Sales.Count} items with {beforeDoCheckAction.Sales.Count} items.");
-						chequeTask.Sales = beforeDoCheckAction.Sales.Select(i => i.ConvertToBrarovo()).ToList();
+						chequeTask.Sales.Clear();
+						chequeTask.Sales.AddRange(beforeDoCheckAction.Sales.Select(i => i.ConvertToBrarovo()));
 					}
 					if (beforeDoCheckAction.FiscalTags != null) {
 						// FiscalTags on the task may be null, so the old count is logged as 0 in
@@ -189,7 +192,8 @@ namespace IxteMex.Api.V10Preview1.Device {
 				// A non-null Sales list, even an empty one, replaces every sale of the correction.
 				if (beforeDoCheckAction.Sales != null) {
 					log.Info($"Replacing sales collection of {correctionTask.Sales.Count} items with {beforeDoCheckAction.Sales.Count} items.");
-					correctionTask.Sales = beforeDoCheckAction.Sales.Select(i => i.ConvertToBrarovo()).ToList();
+					correctionTask.Sales.Clear();
+					correctionTask.Sales.AddRange(beforeDoCheckAction.Sales.Select(i => i.ConvertToBrarovo()));
 				}
 			}
 		}
@@ -243,6 +247,23 @@ namespace IxteMex.Api.V10Preview1.Device {
 				var cashRegister = projector.CreateFrom(device);
 				chequeTaskProcessor.AfterOpenSession(cashRegister, result.ConvertToApi(), pluginViewManager);
 			}
+		}
+
+		/// <summary>
+		/// The preview's cheque task processor has no hook after a cheque (as V9's and V10's): a printed
+		/// cheque is not passed to the plugin.
+		/// </summary>
+		public void AfterDoCheckAction(ChequeTask chequeTask, AgentPostResult result, ICashRegister device, Brarovo.CashServer.Services.Data.LockInfo.ILockedObjectsToken token, Action<string> changeProgressBarMessage)
+		{
+			// ignore
+		}
+
+		/// <summary>
+		/// FFD 1.1 corrections are not passed to the plugin after printing either.
+		/// </summary>
+		public void AfterDoFfd11CorrectionAction(AgentTasks.Ffd11CorrectionTask correctionTask, AgentPostResult result, ICashRegister device, Brarovo.CashServer.Services.Data.LockInfo.ILockedObjectsToken token, Action<string> changeProgressBarMessage)
+		{
+			// ignore
 		}
 	}
 }

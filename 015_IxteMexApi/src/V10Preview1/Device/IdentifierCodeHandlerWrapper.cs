@@ -13,6 +13,7 @@ namespace IxteMex.Api.V10Preview1.Device {
 	{
 		private readonly ILog log;
 		private readonly IPluginHost plugin;
+		private readonly IRemotableIdentifierCodeHandler identifierCodeHandler;
 
 		public IdentifierCodeHandlerWrapper(
 			IRemotableIdentifierCodeHandler identifierCodeHandler,
@@ -75,6 +76,33 @@ namespace IxteMex.Api.V10Preview1.Device {
 			);
 			
 			return result.ConvertFromApi();
+		}
+
+		/// <summary>
+		/// The stored code goes to the plugin as the API's code; its verdict comes back as the server's
+		/// result (OrderItemIdentifierCodeExtensions convert both ways).
+		/// </summary>
+		public CodeVerificationResult VerifyIdentifierCode(IBaseOrderEntity order, IProductOrderItem orderItem, OrderItemIdentifierCode code)
+		{
+			var projector = new Projector();
+			return identifierCodeHandler.VerifyIdentifierCode(
+				projector.CreateFrom(order),
+				projector.CreateFrom(orderItem, order, projector.OrdersPrices[order], projector.OrdersDiscounts[order], projector.OrdersTaxes[order]),
+				code.ConvertToApi())
+				.ConvertToBrarovo();
+		}
+
+		public CodeVerificationResult VerifyIdentifierCode(IBaseOrderEntity order, IChoiceBindingEntry modifierItem, IProductOrderItem parentOrderItem, OrderItemIdentifierCode code)
+		{
+			var projector = new Projector();
+			return identifierCodeHandler.VerifyIdentifierCode(
+				projector.CreateFrom(order),
+				projector.CreateFrom(modifierItem,
+					parentOrderItem?.ProductSize,
+					order, projector.OrdersPrices[order], projector.OrdersDiscounts[order], projector.OrdersTaxes[order]),
+				projector.CreateFrom(parentOrderItem, order, projector.OrdersPrices[order], projector.OrdersDiscounts[order], projector.OrdersTaxes[order]),
+				code.ConvertToApi())
+				.ConvertToBrarovo();
 		}
 	}
 }

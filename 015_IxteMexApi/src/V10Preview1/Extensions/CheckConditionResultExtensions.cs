@@ -1,7 +1,7 @@
 extern alias IxteMexApiV10Preview1;
 using System;
 using Brarovo.Data;
-using FrontApi = IxteMex.Api.Data;
+using FrontApi = IxteMexApiV10Preview1::IxteMex.Api.Data;
 
 namespace IxteMex.Api.V10Preview1.Extensions
 {

@@ -8,87 +8,89 @@ namespace IxteMex.Api.V10Preview1.Extensions
 	using IxteMexApiV10Preview1::IxteMex.Api;
     static partial class RemotePaymentStateExtensions
     {
+        private static readonly Dictionary<RemotePaymentState, Exceptions.PaymentActionFailedExceptionReason> RemotePaymentStateToPaymentActionFailedExceptionReason;
+
         /// <summary>
         /// The static constructor fills the lookup table once, before the first use of any member
         /// of this class, so every conversion below sees the complete map.
         /// </summary>
         static RemotePaymentStateExtensions()
         {
-            // The map is one to one: each server payment state goes to the plugin reason of the
-            // same name. A state added to RemotePaymentState needs its own entry here, otherwise
-            // converting it throws instead of falling back to a default.
+            // The server's RemotePaymentState holds none of these names: its states are keyed by
+            // number, as V10's built converter keys them. A state with no entry here makes the
+            // conversion throw instead of falling back to a default.
             RemotePaymentStateToPaymentActionFailedExceptionReason = new Dictionary<RemotePaymentState, Exceptions.PaymentActionFailedExceptionReason>
             {
-                { RemotePaymentState.RUNNING  , Exceptions.PaymentActionFailedExceptionReason.RUNNING  },
-                { RemotePaymentState.SUCCESS  , Exceptions.PaymentActionFailedExceptionReason.SUCCESS  },
-                { RemotePaymentState.ERROR    , Exceptions.PaymentActionFailedExceptionReason.ERROR    },
-                { RemotePaymentState.CANCELED , Exceptions.PaymentActionFailedExceptionReason.CANCELED },
+                { (RemotePaymentState)1  , Exceptions.PaymentActionFailedExceptionReason.RUNNING  },
+                { (RemotePaymentState)2  , Exceptions.PaymentActionFailedExceptionReason.SUCCESS  },
+                { (RemotePaymentState)3    , Exceptions.PaymentActionFailedExceptionReason.ERROR    },
+                { (RemotePaymentState)4 , Exceptions.PaymentActionFailedExceptionReason.CANCELED },
 
-                { RemotePaymentState.REROUTED    , Exceptions.PaymentActionFailedExceptionReason.REROUTED    },
-                { RemotePaymentState.HAND_SUCCESS, Exceptions.PaymentActionFailedExceptionReason.HAND_SUCCESS},
-                { RemotePaymentState.EXPIRED     , Exceptions.PaymentActionFailedExceptionReason.EXPIRED     },
-                { RemotePaymentState.ROLLBACK    , Exceptions.PaymentActionFailedExceptionReason.ROLLBACK    },
+                { (RemotePaymentState)5    , Exceptions.PaymentActionFailedExceptionReason.REROUTED    },
+                { (RemotePaymentState)6, Exceptions.PaymentActionFailedExceptionReason.HAND_SUCCESS},
+                { (RemotePaymentState)7     , Exceptions.PaymentActionFailedExceptionReason.EXPIRED     },
+                { (RemotePaymentState)8    , Exceptions.PaymentActionFailedExceptionReason.ROLLBACK    },
 
-                { RemotePaymentState.EMV_RUNNING, Exceptions.PaymentActionFailedExceptionReason.EMV_RUNNING},
-                { RemotePaymentState.EMV_ERROR  , Exceptions.PaymentActionFailedExceptionReason.EMV_ERROR  },
+                { (RemotePaymentState)9, Exceptions.PaymentActionFailedExceptionReason.EMV_RUNNING},
+                { (RemotePaymentState)10  , Exceptions.PaymentActionFailedExceptionReason.EMV_ERROR  },
 
-                { RemotePaymentState.CONFIRM_SALE_SUCCESS, Exceptions.PaymentActionFailedExceptionReason.CONFIRM_SALE_SUCCESS},
-                { RemotePaymentState.CONFIRM_SALE_ERROR  , Exceptions.PaymentActionFailedExceptionReason.CONFIRM_SALE_ERROR  },
-                { RemotePaymentState.VOID_SALE_SUCCESS   , Exceptions.PaymentActionFailedExceptionReason.VOID_SALE_SUCCESS   },
-                { RemotePaymentState.VOID_SALE_ERROR     , Exceptions.PaymentActionFailedExceptionReason.VOID_SALE_ERROR     },
+                { (RemotePaymentState)11, Exceptions.PaymentActionFailedExceptionReason.CONFIRM_SALE_SUCCESS},
+                { (RemotePaymentState)12  , Exceptions.PaymentActionFailedExceptionReason.CONFIRM_SALE_ERROR  },
+                { (RemotePaymentState)13   , Exceptions.PaymentActionFailedExceptionReason.VOID_SALE_SUCCESS   },
+                { (RemotePaymentState)14     , Exceptions.PaymentActionFailedExceptionReason.VOID_SALE_ERROR     },
 
-                { RemotePaymentState.MODEM_INIT, Exceptions.PaymentActionFailedExceptionReason.MODEM_INIT},
+                { (RemotePaymentState)15, Exceptions.PaymentActionFailedExceptionReason.MODEM_INIT},
 
-                { RemotePaymentState.CLIENT_SERVER_NEGOTIATION, Exceptions.PaymentActionFailedExceptionReason.CLIENT_SERVER_NEGOTIATION},
+                { (RemotePaymentState)16, Exceptions.PaymentActionFailedExceptionReason.CLIENT_SERVER_NEGOTIATION},
 
-                { RemotePaymentState.WALLET_SALE_STARTED      , Exceptions.PaymentActionFailedExceptionReason.WALLET_SALE_STARTED      },
-                { RemotePaymentState.WALLET_SALE_SUCCESS      , Exceptions.PaymentActionFailedExceptionReason.WALLET_SALE_SUCCESS      },
-                { RemotePaymentState.WALLET_SALE_CREDIT_STARTED, Exceptions.PaymentActionFailedExceptionReason.WALLET_SALE_CREDIT_STARTED},
-                { RemotePaymentState.WALLET_SALE_CREDIT_SUCCESS, Exceptions.PaymentActionFailedExceptionReason.WALLET_SALE_CREDIT_SUCCESS},
-                { RemotePaymentState.WALLET_VOID_SALE_STARTED , Exceptions.PaymentActionFailedExceptionReason.WALLET_VOID_SALE_STARTED },
-                { RemotePaymentState.WALLET_VOID_SALE_SUCCESS , Exceptions.PaymentActionFailedExceptionReason.WALLET_VOID_SALE_SUCCESS },
-                { RemotePaymentState.WALLET_HOLD_STARTED      , Exceptions.PaymentActionFailedExceptionReason.WALLET_HOLD_STARTED      },
-                { RemotePaymentState.WALLET_HOLD_SUCCESS      , Exceptions.PaymentActionFailedExceptionReason.WALLET_HOLD_SUCCESS      },
-                { RemotePaymentState.WALLET_CLOSE_HOLD_STARTED, Exceptions.PaymentActionFailedExceptionReason.WALLET_CLOSE_HOLD_STARTED},
-                { RemotePaymentState.WALLET_CLOSE_HOLD_SUCCESS, Exceptions.PaymentActionFailedExceptionReason.WALLET_CLOSE_HOLD_SUCCESS},
-                { RemotePaymentState.WALLET_REFUND_STARTED    , Exceptions.PaymentActionFailedExceptionReason.WALLET_REFUND_STARTED    },
-                { RemotePaymentState.WALLET_REFUND_SUCCESS    , Exceptions.PaymentActionFailedExceptionReason.WALLET_REFUND_SUCCESS    },
-                { RemotePaymentState.WALLET_VOID_REFUND_STARTED,  Exceptions.PaymentActionFailedExceptionReason.WALLET_VOID_REFUND_STARTED},
-                { RemotePaymentState.WALLET_VOID_REFUND_SUCCESS,  Exceptions.PaymentActionFailedExceptionReason.WALLET_VOID_REFUND_SUCCESS},
-                { RemotePaymentState.WALLET_CONFIRM_SALE_STARTED, Exceptions.PaymentActionFailedExceptionReason.WALLET_CONFIRM_SALE_STARTED},
-                { RemotePaymentState.WALLET_CONFIRM_SALE_SUCCESS, Exceptions.PaymentActionFailedExceptionReason.WALLET_CONFIRM_SALE_SUCCESS},
+                { (RemotePaymentState)17      , Exceptions.PaymentActionFailedExceptionReason.WALLET_SALE_STARTED      },
+                { (RemotePaymentState)18      , Exceptions.PaymentActionFailedExceptionReason.WALLET_SALE_SUCCESS      },
+                { (RemotePaymentState)19, Exceptions.PaymentActionFailedExceptionReason.WALLET_SALE_CREDIT_STARTED},
+                { (RemotePaymentState)21, Exceptions.PaymentActionFailedExceptionReason.WALLET_SALE_CREDIT_SUCCESS},
+                { (RemotePaymentState)22 , Exceptions.PaymentActionFailedExceptionReason.WALLET_VOID_SALE_STARTED },
+                { (RemotePaymentState)23 , Exceptions.PaymentActionFailedExceptionReason.WALLET_VOID_SALE_SUCCESS },
+                { (RemotePaymentState)24      , Exceptions.PaymentActionFailedExceptionReason.WALLET_HOLD_STARTED      },
+                { (RemotePaymentState)25      , Exceptions.PaymentActionFailedExceptionReason.WALLET_HOLD_SUCCESS      },
+                { (RemotePaymentState)26, Exceptions.PaymentActionFailedExceptionReason.WALLET_CLOSE_HOLD_STARTED},
+                { (RemotePaymentState)27, Exceptions.PaymentActionFailedExceptionReason.WALLET_CLOSE_HOLD_SUCCESS},
+                { (RemotePaymentState)28    , Exceptions.PaymentActionFailedExceptionReason.WALLET_REFUND_STARTED    },
+                { (RemotePaymentState)29    , Exceptions.PaymentActionFailedExceptionReason.WALLET_REFUND_SUCCESS    },
+                { (RemotePaymentState)30,  Exceptions.PaymentActionFailedExceptionReason.WALLET_VOID_REFUND_STARTED},
+                { (RemotePaymentState)31,  Exceptions.PaymentActionFailedExceptionReason.WALLET_VOID_REFUND_SUCCESS},
+                { (RemotePaymentState)32, Exceptions.PaymentActionFailedExceptionReason.WALLET_CONFIRM_SALE_STARTED},
+                { (RemotePaymentState)33, Exceptions.PaymentActionFailedExceptionReason.WALLET_CONFIRM_SALE_SUCCESS},
 
-                { RemotePaymentState.WALLET_PINPAD_SHOW, Exceptions.PaymentActionFailedExceptionReason.WALLET_PINPAD_SHOW},
-                { RemotePaymentState.WALLET_ERROR      , Exceptions.PaymentActionFailedExceptionReason.WALLET_ERROR      },
+                { (RemotePaymentState)34, Exceptions.PaymentActionFailedExceptionReason.WALLET_PINPAD_SHOW},
+                { (RemotePaymentState)35      , Exceptions.PaymentActionFailedExceptionReason.WALLET_ERROR      },
 
-                { RemotePaymentState.WALLET_CANCEL_MODE_STARTED, Exceptions.PaymentActionFailedExceptionReason.WALLET_CANCEL_MODE_STARTED},
-                { RemotePaymentState.WALLET_CANCEL_MODE_SUCCESS, Exceptions.PaymentActionFailedExceptionReason.WALLET_CANCEL_MODE_SUCCESS},
+                { (RemotePaymentState)36, Exceptions.PaymentActionFailedExceptionReason.WALLET_CANCEL_MODE_STARTED},
+                { (RemotePaymentState)37, Exceptions.PaymentActionFailedExceptionReason.WALLET_CANCEL_MODE_SUCCESS},
 
-                { RemotePaymentState.WALLET_BALANCE_STARTED, Exceptions.PaymentActionFailedExceptionReason.WALLET_BALANCE_STARTED},
-                { RemotePaymentState.WALLET_BALANCE_SUCCESS, Exceptions.PaymentActionFailedExceptionReason.WALLET_BALANCE_SUCCESS},
+                { (RemotePaymentState)38, Exceptions.PaymentActionFailedExceptionReason.WALLET_BALANCE_STARTED},
+                { (RemotePaymentState)39, Exceptions.PaymentActionFailedExceptionReason.WALLET_BALANCE_SUCCESS},
 
-                { RemotePaymentState.WALLET_NFC_CARD_ADD_STARTED  , Exceptions.PaymentActionFailedExceptionReason.WALLET_NFC_CARD_ADD_STARTED  },
-                { RemotePaymentState.WALLET_NFC_CARD_ADD_SUCCESS  , Exceptions.PaymentActionFailedExceptionReason.WALLET_NFC_CARD_ADD_SUCCESS  },
-                { RemotePaymentState.WALLET_NFC_CARD_REMOVE_STARTED, Exceptions.PaymentActionFailedExceptionReason.WALLET_NFC_CARD_REMOVE_STARTED},
-                { RemotePaymentState.WALLET_NFC_CARD_REMOVE_SUCCESS, Exceptions.PaymentActionFailedExceptionReason.WALLET_NFC_CARD_REMOVE_SUCCESS},
-                { RemotePaymentState.WALLET_CHANGE_PASSWORD_STARTED, Exceptions.PaymentActionFailedExceptionReason.WALLET_CHANGE_PASSWORD_STARTED },
-                { RemotePaymentState.WALLET_CHANGE_PASSWORD_SUCCESS, Exceptions.PaymentActionFailedExceptionReason.WALLET_CHANGE_PASSWORD_SUCCESS },
+                { (RemotePaymentState)40  , Exceptions.PaymentActionFailedExceptionReason.WALLET_NFC_CARD_ADD_STARTED  },
+                { (RemotePaymentState)41  , Exceptions.PaymentActionFailedExceptionReason.WALLET_NFC_CARD_ADD_SUCCESS  },
+                { (RemotePaymentState)42, Exceptions.PaymentActionFailedExceptionReason.WALLET_NFC_CARD_REMOVE_STARTED},
+                { (RemotePaymentState)43, Exceptions.PaymentActionFailedExceptionReason.WALLET_NFC_CARD_REMOVE_SUCCESS},
+                { (RemotePaymentState)44, Exceptions.PaymentActionFailedExceptionReason.WALLET_CHANGE_PASSWORD_STARTED },
+                { (RemotePaymentState)45, Exceptions.PaymentActionFailedExceptionReason.WALLET_CHANGE_PASSWORD_SUCCESS },
 
-                { RemotePaymentState.WALLET_APPROVED, Exceptions.PaymentActionFailedExceptionReason.WALLET_APPROVED},
-                { RemotePaymentState.WALLET_DECLINED, Exceptions.PaymentActionFailedExceptionReason.WALLET_DECLINED},
-                { RemotePaymentState.WALLET_DEPOSIT_STARTED, Exceptions.PaymentActionFailedExceptionReason.WALLET_DEPOSIT_STARTED},
-                { RemotePaymentState.WALLET_DEPOSIT_CONFIRM_STARTED, Exceptions.PaymentActionFailedExceptionReason.WALLET_DEPOSIT_CONFIRM_STARTED},
-                { RemotePaymentState.WALLET_DEPOSIT_CANCEL_STARTED, Exceptions.PaymentActionFailedExceptionReason.WALLET_DEPOSIT_CANCEL_STARTED},
-                { RemotePaymentState.WALLET_DEPOSIT_SUCCESS, Exceptions.PaymentActionFailedExceptionReason.WALLET_DEPOSIT_SUCCESS},
-                { RemotePaymentState.WALLET_DEPOSIT_CONFIRM_SUCCESS, Exceptions.PaymentActionFailedExceptionReason.WALLET_DEPOSIT_CONFIRM_SUCCESS},
-                { RemotePaymentState.WALLET_DEPOSIT_CANCEL_SUCCESS, Exceptions.PaymentActionFailedExceptionReason.WALLET_DEPOSIT_CANCEL_SUCCESS},
+                { (RemotePaymentState)46, Exceptions.PaymentActionFailedExceptionReason.WALLET_APPROVED},
+                { (RemotePaymentState)47, Exceptions.PaymentActionFailedExceptionReason.WALLET_DECLINED},
+                { (RemotePaymentState)48, Exceptions.PaymentActionFailedExceptionReason.WALLET_DEPOSIT_STARTED},
+                { (RemotePaymentState)49, Exceptions.PaymentActionFailedExceptionReason.WALLET_DEPOSIT_CONFIRM_STARTED},
+                { (RemotePaymentState)50, Exceptions.PaymentActionFailedExceptionReason.WALLET_DEPOSIT_CANCEL_STARTED},
+                { (RemotePaymentState)51, Exceptions.PaymentActionFailedExceptionReason.WALLET_DEPOSIT_SUCCESS},
+                { (RemotePaymentState)52, Exceptions.PaymentActionFailedExceptionReason.WALLET_DEPOSIT_CONFIRM_SUCCESS},
+                { (RemotePaymentState)53, Exceptions.PaymentActionFailedExceptionReason.WALLET_DEPOSIT_CANCEL_SUCCESS},
 
-                { RemotePaymentState.WALLET_WITHDRAW_STARTED, Exceptions.PaymentActionFailedExceptionReason.WALLET_WITHDRAW_STARTED},
-                { RemotePaymentState.WALLET_WITHDRAW_SUCCESS, Exceptions.PaymentActionFailedExceptionReason.WALLET_WITHDRAW_SUCCESS},
-                { RemotePaymentState.WALLET_VOID_HOLD_STARTED, Exceptions.PaymentActionFailedExceptionReason.WALLET_VOID_HOLD_STARTED},
-                { RemotePaymentState.WALLET_VOID_HOLD_SUCCESS, Exceptions.PaymentActionFailedExceptionReason.WALLET_VOID_HOLD_SUCCESS},
-                { RemotePaymentState.WALLET_CANCELED, Exceptions.PaymentActionFailedExceptionReason.WALLET_CANCELED},
-                { RemotePaymentState.WALLET_TIMEOUT, Exceptions.PaymentActionFailedExceptionReason.WALLET_TIMEOUT},
+                { (RemotePaymentState)54, Exceptions.PaymentActionFailedExceptionReason.WALLET_WITHDRAW_STARTED},
+                { (RemotePaymentState)55, Exceptions.PaymentActionFailedExceptionReason.WALLET_WITHDRAW_SUCCESS},
+                { (RemotePaymentState)56, Exceptions.PaymentActionFailedExceptionReason.WALLET_VOID_HOLD_STARTED},
+                { (RemotePaymentState)57, Exceptions.PaymentActionFailedExceptionReason.WALLET_VOID_HOLD_SUCCESS},
+                { (RemotePaymentState)58, Exceptions.PaymentActionFailedExceptionReason.WALLET_CANCELED},
+                { (RemotePaymentState)20, Exceptions.PaymentActionFailedExceptionReason.WALLET_TIMEOUT},
             };
         }
 

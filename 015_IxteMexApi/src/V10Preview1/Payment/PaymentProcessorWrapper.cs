@@ -23,7 +23,7 @@ namespace IxteMex.Api.V10Preview1.Payment
     /// но при этом преобразует все касовские типы в типы API.
     /// </summary>
     [UsedImplicitly]
-    internal sealed class PaymentProcessorWrapper : IPaymentProcessorWrapper
+    internal sealed class PaymentProcessorWrapper : IxteMex.Api.Payment.IPaymentProcessorWrapper
     {
         /// <summary>
         /// Calls go to the plugin through this interface; the wrapper never exposes it, so every
