@@ -429,12 +429,11 @@ namespace IxteMex.Api.V10Preview1
         var restaurantSectionSchemaObservable = Services.ServerEntities.GetObserverableFor<Services.Data.IRestaurantSectionSchema>()
             .Where( e => e.Entity is Services.Data.IRestaurantSectionSchema )
             .SelectMany( schema => Services.ServerEntities.GetAll<Services.Data.IRestaurantSection>( section => section.SectionSchema == schema.Entity ) )
-            .Select( section => new Services.EntityChangedEventArgs<Services.Data.IRestaurantSection>( section, ServerEntityEventType.Changed, null ) );
+            .Select( section => new Services.EntityChangedEventArgs<Services.Data.IRestaurantSection>( section, ServerEntityEventType.Updated, null ) );
 
         // A direct section change keeps its own event type and absolute version.
         var serverSectionObservable = Services.ServerEntities.GetObserverableFor<Services.Data.IRestaurantSection>()
-            .Where( e => e.Entity is Services.Data.IRestaurantSection )
-            .Select( e => new Services.EntityChangedEventArgs<Services.Data.IRestaurantSection>( (Services.Data.IRestaurantSection) e.Entity, e.EventType, e.AbsoluteVersion ) );
+            .Where( e => e.Entity is Services.Data.IRestaurantSection );
 
         // Both sources feed one projection, so plugins cannot tell a schema-driven change from a
         // direct one.
@@ -512,10 +511,10 @@ namespace IxteMex.Api.V10Preview1
                     x.Item2 ?? x.Item3,
                     x.Item4,
                     x.Item3 == null
-                        ? ServerEntityEventType.Inserted
+                        ? ServerEntityEventType.Created
                         : x.Item2 == null
-                            ? ServerEntityEventType.Deleted
-                            : ServerEntityEventType.Changed ) )
+                            ? ServerEntityEventType.Removed
+                            : ServerEntityEventType.Updated ) )
                 .Finally( () => Log.Debug( $"Plugin “{plugin.Name}” unsubscribed from notification “DeliveryRideChanged”" ) )
                 .Select( x => new EntityChangedEventArgs<IxteMexApiV10Preview1::IxteMex.Api.Data.Brd.Ride>(
                     new IxteMexApiV10Preview1::IxteMex.Api.Data.Brd.Ride( x.Item2.Id )

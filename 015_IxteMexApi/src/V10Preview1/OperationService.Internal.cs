@@ -119,7 +119,7 @@ namespace IxteMex.Api.V10Preview1
             Services.MainCash.CheckMainCashConnected();
             // Passing false for throwOnOpenedSessions lets the session close even if it still has
             // open sessions.
-            return Services.Users.ClosePersonalSession(user, DateTime.Now, throwOnOpenedSessions: false);
+            return Services.Users.ClosePersonalSession(user, DateTime.Now, false);
         }
 
         /// <summary>
@@ -187,13 +187,13 @@ namespace IxteMex.Api.V10Preview1
 
             var task = ServiceProviderFactory.Integrations.ScreenHandlers.OnCurrentOrderEdit((editingOrder, lockedObjectsToken, changeMessage) =>
             {
-                var service = new OperationService(editingOrder, plugin.Name, lockedObjectsToken);
+                var service = new OperationService(new OperationServiceInternal(plugin, extensionPoint, lockedObjectsToken));
                 using (var viewManager = new PluginViewManager(changeMessage))
                 {
                     try
                     {
                         Log.Debug($"Begin calling “{plugin.Name}” plugin's callback for {nameof(TryEditCurrentOrder)} operation");
-                        callback((editingOrder, service, viewManager));
+                        callback((new Data.Projector().CreateFrom(editingOrder), service, viewManager));
                         if (viewManager.ScreenToNavigateAfterOperation != null)
                             Log.Debug($"Trying to navigate to {viewManager.ScreenToNavigateAfterOperation.ToLogString()}");
                         Log.Debug($"End calling “{plugin.Name}” plugin's callback for {nameof(TryEditCurrentOrder)} operation");
@@ -255,13 +255,17 @@ namespace IxteMex.Api.V10Preview1
 
             var task = ServiceProviderFactory.Integrations.ScreenHandlers.OnCurrentPaymentScreenEdit((editingOrder, updateContext, lockedObjectsToken, changeMessage) =>
             {
-                var service = new OperationService(editingOrder, plugin.Name, lockedObjectsToken);
+                var service = new OperationService(new OperationServiceInternal(plugin, extensionPoint, lockedObjectsToken));
                 using (var viewManager = new PluginViewManager(changeMessage))
                 {
                     try
                     {
                         Log.Debug($"Begin calling “{plugin.Name}” plugin's callback for {nameof(TryEditCurrentPaymentScreen)} operation");
-                        var result = callback((editingOrder, updateContext, service, viewManager));
+                        var projector = new Data.Projector();
+                        var result = callback((projector.CreateFrom(editingOrder),
+                            new PaymentScreenUpdatedContext(editingOrder.Id, updateContext.Payments.Select(item => projector.CreateFrom(item, editingOrder)).ToList(),
+                                updateContext.PaymentSplitMode.ToApiPaymentSplitMode(), updateContext.PaymentSplitGuestInfos.ToApiPaymentScreenGuestInfo(), updateContext.PaymentSplitSelectedGuestId),
+                            service, viewManager));
                         Log.Debug($"End calling “{plugin.Name}” plugin's callback for {nameof(TryEditCurrentPaymentScreen)} operation");
                         return result;
                     }
@@ -319,7 +323,7 @@ namespace IxteMex.Api.V10Preview1
 
             var task = ServiceProviderFactory.Integrations.ScreenHandlers.OnTryExecuteUiOperation(changeMessage =>
             {
-                using (var viewManager = new PluginViewManager(changeMessage, allowExternalNavigation: true))
+                using (var viewManager = new PluginViewManager(changeMessage, true))
                 {
                     try
                     {
@@ -385,18 +389,18 @@ namespace IxteMex.Api.V10Preview1
                 // InvalidCastException is thrown before the service call.
                 var displayedSum = Services.Orders.GetFullSum((Brarovo.CashServer.Services.Data.Orders.IBaseOrder)deliveryOrder);
 
-                var result = Brarovo.Data.V3.ServiceClientFactory.SmsSendingService.SendSms(new SmsSendingRequest(
-                        message: message,
-                        phone: phone,
-                        orderNumber: orderNumberStr,
-                        orderShortNumber: orderNumberStr,
-                        deliveryId: delivery.Id,
-                        status: delivery.Status.ToServerStatus(),
-                        sum: displayedSum,
-                        deliveryComment: delivery.Comment,
-                        orderTypeName: deliveryOrder.OrderType.Name,
-                        restaurantName: ((Brarovo.CashServer.Services.Data.Orders.IBaseOrder)deliveryOrder).OriginName,
-                        checkWithLastSent: false))
+                var result = ServiceClientFactory.SmsSendingService.SendSms(new SmsSendingRequest(
+                        message,
+                        phone,
+                        orderNumberStr,
+                        orderNumberStr,
+                        delivery.Id,
+                        delivery.Status.ToServerStatus(),
+                        displayedSum,
+                        delivery.Comment,
+                        deliveryOrder.OrderType.Name,
+                        ((Brarovo.CashServer.Services.Data.Orders.IBaseOrder)deliveryOrder).OriginName,
+                        false))
                     .CallSync();
                 return new IxteMexApiV10Preview1::IxteMex.Api.Data.DataTransferObjects.SmsSendingResultDto { IsError = result.IsError, ErrorText = result.ErrorText };
             }

@@ -82,7 +82,7 @@ namespace IxteMex.Api.V10Preview1
                     // navigation target it asked for is passed back.
                     using (var manager = new PluginViewManager(changeMessage, true))
                     {
-                        callback((manager, item.order.ToApiPastOrder(), item.organizationDetailsInfo.ConvertToApi()));
+                        callback((manager, item.Item1.ToApiPastOrder(), item.Item2.ConvertToApi()));
                         if (manager.ScreenToNavigateAfterOperation != null)
                             Log.Debug("Trying to navigate to " + manager.ScreenToNavigateAfterOperation.ToLogString());
                         return manager.ScreenToNavigateAfterOperation;
@@ -103,7 +103,7 @@ namespace IxteMex.Api.V10Preview1
                 {
                     using (var manager = new PluginViewManager(changeMessage, true))
                     {
-                        callback((manager, item.cashierId, new Projector().CreateFrom(item.cashRegister)));
+                        callback((manager, item.Item1, new Projector().CreateFrom(item.Item2)));
                         if (manager.ScreenToNavigateAfterOperation != null)
                             Log.Debug("Trying to navigate to " + manager.ScreenToNavigateAfterOperation.ToLogString());
                         return manager.ScreenToNavigateAfterOperation;
@@ -129,7 +129,7 @@ namespace IxteMex.Api.V10Preview1
 
                     var projector = new Projector();
 
-                    IOperationService CreateOperationService() => new OperationService(lockToken, plugin);
+                    IOperationService CreateOperationService() => new OperationService(new OperationServiceInternal(plugin, extensionPoint, lockToken));
 
                     using (var manager = new PluginViewManager(changeMessage, false))
                     {
@@ -181,7 +181,7 @@ namespace IxteMex.Api.V10Preview1
 
                     var projector = new Projector();
 
-                    IOperationService CreateOperationService() => new OperationService(lockToken, plugin);
+                    IOperationService CreateOperationService() => new OperationService(new OperationServiceInternal(plugin, extensionPoint, lockToken));
 
                     using (var manager = new PluginViewManager(changeMessage, false))
                     {
@@ -256,7 +256,7 @@ namespace IxteMex.Api.V10Preview1
 
                     var projector = new Projector();
 
-                    IOperationService CreateOperationService() => new OperationService(lockToken, plugin);
+                    IOperationService CreateOperationService() => new OperationService(new OperationServiceInternal(plugin, extensionPoint, lockToken));
 
                     using (var manager = new PluginViewManager(changeMessage, false))
                     {
@@ -318,7 +318,7 @@ namespace IxteMex.Api.V10Preview1
                     // rounding of the order.
                     try
                     {
-                        return handler(apiOrder);
+                        return Maybe<decimal>.Return(handler(apiOrder));
                     }
                     catch (Exception ex)
                     {
@@ -342,10 +342,10 @@ namespace IxteMex.Api.V10Preview1
         {
             return ServiceProviderFactory.DevicesIntegrations.RegisterBeforeFormatDocumentHandler((deviceId, source) =>
             {
-                var result = handler((deviceId, Projector.Project(source)));
-                // A null document from the add-on is passed on as null. Any other document is
-                // projected back together with the plugin.
-                return result == null ? null : Projector.Project(result, plugin);
+                var result = handler((deviceId, source));
+                // A null document from the add-on is passed on as null; any other gives back its
+                // markup (as V10's).
+                return result?.Markup;
             });
         }
 
@@ -354,10 +354,10 @@ namespace IxteMex.Api.V10Preview1
         {
             return ServiceProviderFactory.DevicesIntegrations.RegisterAfterFormatDocumentHandler((deviceId, source) =>
             {
-                var result = handler((deviceId, Projector.Project(source)));
-                // A null document from the add-on is passed on as null. Any other document is
-                // projected back together with the plugin.
-                return result == null ? null : Projector.Project(result, plugin);
+                var result = handler((deviceId, source));
+                // A null document from the add-on is passed on as null; any other gives back its
+                // markup (as V10's).
+                return result?.Markup;
             });
         }
 
@@ -422,9 +422,9 @@ namespace IxteMex.Api.V10Preview1
             // Barcodes are matched without regard to case. If several products share a barcode,
             // the first one returned wins; if none match, the result is null.
             if (includeDeleted)
-                return Services.ServerEntities.GetAll<IProduct>(item => string.Equals(barcode, item.Barcode, StringComparison.OrdinalIgnoreCase)).FirstOrDefault();
+                return Services.ServerEntities.GetAll<IProduct>(item => item.Barcodes.Any(b => string.Equals(barcode, b.First, StringComparison.OrdinalIgnoreCase))).FirstOrDefault();
             return Services.ServerEntities.GetAllNotDeleted<IProduct>(item =>
-                string.Equals(barcode, item.Barcode, StringComparison.OrdinalIgnoreCase)).FirstOrDefault();
+                item.Barcodes.Any(b => string.Equals(barcode, b.First, StringComparison.OrdinalIgnoreCase))).FirstOrDefault();
         }
 
         #region Deliveries

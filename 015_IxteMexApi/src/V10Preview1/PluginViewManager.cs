@@ -42,6 +42,8 @@ namespace IxteMex.Api.V10Preview1
         /// Set only by NavigateToOrderAfterOperation; stays null when the add-on never asks to open
         /// an order. A later call replaces the earlier screen.
         /// </summary>
+        private readonly Action<string> changeProgressBarMessage;
+
         internal IScreenToNavigate ScreenToNavigateAfterOperation { get; private set; }
 
         /// <summary>
@@ -103,7 +105,7 @@ namespace IxteMex.Api.V10Preview1
             }
 
             return ConvertToV10Preview1InputResult(
-                MainThreadDispatcher.Execute(() => ViewManagerForApi.Instance.ReadNumberFromReaderOrShowKeyboard(title, type == InputDialogTypes.Card, initialValue, okBtnText, cancelBtnText, type == InputDialogTypes.Keyboard))
+                MainThreadDispatcher.Execute(() => ViewManagerForApi.Instance.ShowInputPopup(title, type.ToString(), initialValue, okBtnText: okBtnText, closeBtnText: cancelBtnText))
             );
         }
 
@@ -128,7 +130,7 @@ namespace IxteMex.Api.V10Preview1
 
             return MainThreadDispatcher.Execute(() =>
                 {
-                    var user = ViewManagerForApi.Instance.MessageBoxForApi.ShowCheckPermission(permission, showConfirmPopupAnyway, false, cancelBtnText);
+                    var user = ViewManagerForApi.Instance.MessageBoxForApi.ShowCheckPermission(permission, showConfirmPopupAnyway, cancelBtn: cancelBtnText);
                     // A null user means the check was cancelled or failed; otherwise the cashier
                     // who confirmed is projected to the API user type.
                     return user == null
@@ -321,10 +323,10 @@ namespace IxteMex.Api.V10Preview1
             switch (settings.NumericInputMode)
             {
                 case NumericInputMode.Decimal:
-                    inputTypeHints.Add(InputTypes.PhysicalKeyboard, settings.TabTitleNumericString);
+                    inputTypeHints.Add(InputTypes.Number, settings.TabTitleNumericString);
                     break;
                 case NumericInputMode.Cost:
-                    inputTypeHints.Add(InputTypes.VirtualNumpad, settings.TabTitleNumericString);
+                    inputTypeHints.Add(InputTypes.Cost, settings.TabTitleNumericString);
                     break;
                 case NumericInputMode.Disabled:
                     break;
@@ -332,7 +334,7 @@ namespace IxteMex.Api.V10Preview1
 
             if (settings.EnableBarcode)
             {
-                inputTypeHints.Add(InputTypes.BarcodeReader, settings.TabTitleBarcode);
+                inputTypeHints.Add(InputTypes.Barcode, settings.TabTitleBarcode);
             }
 
             if (settings.EnablePhone)
@@ -376,13 +378,13 @@ namespace IxteMex.Api.V10Preview1
         /// <inheritdoc />
         public void ShowOkPopup(string title, string message, string okBtnText = null)
         {
-            Show(mb => mb.ShowOk(message, title, false, null, okBtnText, null));
+            Show(mb => mb.ShowOk(message, title, okBtn: okBtnText));
         }
 
         /// <inheritdoc />
         public void ShowClosePopup(string title, string message, string closeBtnText = null)
         {
-            Show(mb => mb.Show(message, title, MessageBoxButtons.Close, closeButtonText: closeBtnText));
+            Show(mb => mb.Show(message, title, MessageBoxButtons.Close, closeBtn: closeBtnText));
         }
 
         /// <inheritdoc />
@@ -401,20 +403,20 @@ namespace IxteMex.Api.V10Preview1
         public bool ShowOkCancelPopup(string title, string message, string okBtnText = null, string cancelBtnText = null)
         {
             // Any result other than Ok, including closing the popup another way, counts as false.
-            return Show(mb => mb.Show(message, title, MessageBoxButtons.OkCancel, okButtonText: okBtnText, cancelButtonText: cancelBtnText)) == DialogResult.Ok;
+            return Show(mb => mb.Show(message, title, MessageBoxButtons.OkCancel, okBtn: okBtnText, cancelBtn: cancelBtnText)) == DialogResult.Ok;
         }
 
         /// <inheritdoc />
         public bool ShowRetryCancelPopup(string title, string message, string retryBtnText = null, string cancelBtnText = null)
         {
-            return Show(mb => mb.Show(message, title, MessageBoxButtons.RetryCancel, cancelButtonText: cancelBtnText, retryButtonText: retryBtnText)) == DialogResult.Retry;
+            return Show(mb => mb.Show(message, title, MessageBoxButtons.RetryCancel, cancelBtn: cancelBtnText, retryBtn: retryBtnText)) == DialogResult.Retry;
         }
 
         /// <inheritdoc />
         public bool? ShowYesNoCancelPopup(string title, string message, string yesBtnText = null, string noBtnText = null, string cancelBtnText = null)
         {
             // Yes maps to true, No to false, and any other result, such as cancel, to null.
-            switch (Show(mb => mb.Show(message, title, MessageBoxButtons.YesNoCancel, false, null, null, cancelBtnText, null, null, yesBtnText, noBtnText)))
+            switch (Show(mb => mb.Show(message, title, MessageBoxButtons.YesNoCancel, cancelBtn: cancelBtnText, yesBtn: yesBtnText, noBtn: noBtnText)))
             {
                 case DialogResult.Yes:
                     return true;
@@ -429,7 +431,7 @@ namespace IxteMex.Api.V10Preview1
         public bool? ShowRetryIgnoreCancelPopup(string title, string message, string retryBtnText = null, string ignoreBtnText = null, string cancelBtnText = null)
         {
             // Retry maps to true, Ignore to false, and any other result to null.
-            switch (Show(mb => mb.Show(message, title, MessageBoxButtons.RetryIgnoreCancel, false, null, null, cancelBtnText, retryBtnText, ignoreBtnText)))
+            switch (Show(mb => mb.Show(message, title, MessageBoxButtons.RetryIgnoreCancel, cancelBtn: cancelBtnText, retryBtn: retryBtnText, ignoreBtn: ignoreBtnText)))
             {
                 case DialogResult.Retry:
                     return true;
@@ -602,5 +604,29 @@ namespace IxteMex.Api.V10Preview1
         }
 
         #endregion
+
+        /// <summary>
+        /// The dialog's result as the plug-in sees it: a number, a card, or the entered text (text,
+        /// phone and barcode tabs: the preview's API has one text result, as V10's); nothing (cancelled) or an
+        /// unknown result is null.
+        /// </summary>
+        private static IInputDialogResult ConvertToV10Preview1InputResult(IInputResult result)
+        {
+            switch (result)
+            {
+                case NumberInputResult number:
+                    return new NumberInputDialogResult(number.Number);
+                case CardInputResult card:
+                    return card.ToApi();
+                case StringInputResult text:
+                    return new StringInputDialogResult(text.Result);
+                case PhoneInputResult phone:
+                    return new StringInputDialogResult(phone.PhoneNumber);
+                case BarcodeInputResult barcode:
+                    return new StringInputDialogResult(barcode.Barcode);
+                default:
+                    return null;
+            }
+        }
     }
 }

@@ -1,6 +1,5 @@
 extern alias IxteMexApiV10Preview1;
 using System;
-using PermissionsCheckMode = Brarovo.CashServer.Services.PermissionsCheckMode;
 
 namespace IxteMex.Api.V10Preview1.Extensions
 {
@@ -11,14 +10,14 @@ namespace IxteMex.Api.V10Preview1.Extensions
         /// Only the two modes below are translated; any other value throws
         /// ArgumentOutOfRangeException.
         /// </summary>
-        public static PermissionsCheckMode ToBrarovoType(this IxteMexApiV10Preview1::IxteMex.Api.PermissionsCheckMode checkMode)
+        public static Brarovo.CashServer.Services.PermissionsCheckMode ToBrarovoType(this IxteMexApiV10Preview1::IxteMex.Api.PermissionsCheckMode checkMode)
         {
             switch (checkMode)
             {
                 case IxteMexApiV10Preview1::IxteMex.Api.PermissionsCheckMode.All:
-                    return PermissionsCheckMode.All;
+                    return Brarovo.CashServer.Services.PermissionsCheckMode.All;
                 case IxteMexApiV10Preview1::IxteMex.Api.PermissionsCheckMode.Any:
-                    return PermissionsCheckMode.Any;
+                    return Brarovo.CashServer.Services.PermissionsCheckMode.Any;
                 default:
                     throw new ArgumentOutOfRangeException(nameof(checkMode), checkMode, null);
             }

@@ -3,7 +3,7 @@ using System;
 namespace IxteMex.Api.Data.View
 {
     [Serializable]
-    public class CardInputDialogResult
+    public class CardInputDialogResult : IInputDialogResult
     {
         public CardInputDialogResult(string track1, string track2, string track3, string secret)
         {
