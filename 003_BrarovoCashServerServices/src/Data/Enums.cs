@@ -149,7 +149,10 @@ namespace Brarovo.CashServer.Services.Data
 		// The services that API V10Preview2's order type converter names; bits a choice.
 		ForHere = 256,
 		Takeout = 512,
-		WithCar = 1024
+		WithCar = 1024,
+		// The services that API V6's order type converter names; bits a choice.
+		TableOrder = 2048,
+		BarOrder = 4096
 	}
 
 	#endregion

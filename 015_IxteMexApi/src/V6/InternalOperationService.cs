@@ -6,7 +6,6 @@ using Brarovo.CashServer.Services;
 using Brarovo.CashServer.Services.Extensions;
 using Brarovo.Data;
 using IxteMexApiV6::IxteMex.Api.Data.DataTransferObjects;
-using IxteMex.Api.Data.Security;
 using IxteMexApiV6::IxteMex.Api.Data.Security;
 using IxteMex.Api.Exceptions;
 using IxteMexApiV6::IxteMex.Api.Exceptions;

@@ -19,7 +19,6 @@ using Brarovo.CashServer.Services.Extensions;
 using Brarovo.Common;
 using IxteMex.Api.Common;
 using IxteMexApiV6::IxteMex.Api.Data.Cheques;
-using IxteMex.Api.Data.Organization;
 using IxteMexApiV6::IxteMex.Api.Data.Organization;
 using IxteMexApiV6::IxteMex.Api.Data.Screens;
 using IxteMex.Api.Extensions;

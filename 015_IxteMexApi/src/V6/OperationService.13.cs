@@ -1,4 +1,6 @@
 extern alias IxteMexApiV6;
+using IxteMexApiV6::IxteMex.Api.Devices;
+using IxteMexApiV6::IxteMex.Api.Devices.ChequeTaskProcessor;
 using IxteMexApiV6::IxteMex.Api.V6;
 namespace IxteMex.Api.V6
 {
@@ -161,7 +163,7 @@ namespace IxteMex.Api.V6
 			return true;
 		}
 
-		private Api.Data.Orders.ProductsSellingRestrictions CheckProductsSellingRestrictions(IUser user, Dictionary<Assortment.IProduct, decimal> productsAndAmount)
+		private IxteMexApiV6::IxteMex.Api.Data.Orders.ProductsSellingRestrictions CheckProductsSellingRestrictions(IUser user, Dictionary<Assortment.IProduct, decimal> productsAndAmount)
 		{
 			// Amounts must lie between 0.001 and 999.999 inclusive; only the first offending
 			// product is reported.
@@ -189,11 +191,11 @@ namespace IxteMex.Api.V6
 
 			// With no overdrafts selling is possible. Otherwise the result depends on whether the
 			// user has the menu edit permission.
-			return new Api.Data.Orders.ProductsSellingRestrictions(
+			return new IxteMexApiV6::IxteMex.Api.Data.Orders.ProductsSellingRestrictions(
 				productsWithOverdrawnStopListAmount.Count > 0 ?
-					user.Allowed(Permission.CAN_EDIT_MENU) ? Api.Data.Orders.ProductsSellingPossibility.RequestingPermissionIsGranted :
-						Api.Data.Orders.ProductsSellingPossibility.RequestingPermissionIsDenied :
-					Api.Data.Orders.ProductsSellingPossibility.Possible, productsWithOverdrawnStopListAmount);
+					user.Allowed(Permission.CAN_EDIT_MENU) ? IxteMexApiV6::IxteMex.Api.Data.Orders.ProductsSellingPossibility.RequestingPermissionIsGranted :
+						IxteMexApiV6::IxteMex.Api.Data.Orders.ProductsSellingPossibility.RequestingPermissionIsDenied :
+					IxteMexApiV6::IxteMex.Api.Data.Orders.ProductsSellingPossibility.Possible, productsWithOverdrawnStopListAmount);
 		}
 
 		/// <summary>
@@ -312,7 +314,7 @@ namespace IxteMex.Api.V6
 			}
 		}
 
-		private void CancelReserve(IUser user, IReserveEntity reserve, Api.Data.Brd.ReserveCancelReason reason)
+		private void CancelReserve(IUser user, IReserveEntity reserve, IxteMexApiV6::IxteMex.Api.Data.Brd.ReserveCancelReason reason)
 		{
 			using (var lockHolder = GetLockSilent(reserve))
 			{

@@ -1,4 +1,7 @@
 extern alias IxteMexApiV6;
+using IxteMexApiV6::IxteMex.Api.Data.Orders;
+using IxteMexApiV6::IxteMex.Api.Data.Organization;
+using IxteMexApiV6::IxteMex.Api.Data.Security;
 using IxteMexApiV6::IxteMex.Api.V6;
 namespace IxteMex.Api.V6
 {

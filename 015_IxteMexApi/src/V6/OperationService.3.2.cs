@@ -1,4 +1,12 @@
 extern alias IxteMexApiV6;
+using IxteMexApiV6::IxteMex.Api.Data.Orders;
+using IxteMexApiV6::IxteMex.Api.Data.Assortment;
+using IxteMexApiV6::IxteMex.Api.Data.Organization;
+using IxteMexApiV6::IxteMex.Api.Data.Brd;
+using IxteMexApiV6::IxteMex.Api.Data.Payments;
+using IxteMexApiV6::IxteMex.Api.Data.Organization.Sections;
+using IxteMexApiV6::IxteMex.Api.Data.Security;
+using IxteMexApiV6::IxteMex.Api.Data.Kitchen;
 using IxteMexApiV6::IxteMex.Api.V6;
 using System;
 using System.Collections.Generic;

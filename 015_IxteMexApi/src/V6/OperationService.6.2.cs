@@ -1,4 +1,8 @@
 extern alias IxteMexApiV6;
+using IxteMexApiV6::IxteMex.Api.Data.Security;
+using IxteMexApiV6::IxteMex.Api.Data.Orders;
+using IxteMexApiV6::IxteMex.Api.Editors;
+using IxteMexApiV6::IxteMex.Api.Data.Brd;
 using IxteMexApiV6::IxteMex.Api.V6;
 using System;
 using System.Collections.Generic;
@@ -26,7 +30,7 @@ using IxteMexApiV6::IxteMex.Api.Devices;
 using IxteMex.Api.V6.Editors;
 using IxteMex.Api.Exceptions;
 using IxteMexApiV6::IxteMex.Api.Exceptions;
-using IPaymentType = IxteMex.Api.V6.Data.Payments.IPaymentType;
+using IPaymentType = IxteMexApiV6::IxteMex.Api.Data.Payments.IPaymentType;
 using DomainObjects = Brarovo.CashServer.Services.Data.ApiModel.DomainObjects;
 
 namespace IxteMex.Api.V6

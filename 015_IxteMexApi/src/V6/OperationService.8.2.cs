@@ -1,4 +1,6 @@
 extern alias IxteMexApiV6;
+using IxteMexApiV6::IxteMex.Api.Data.Orders;
+using IxteMexApiV6::IxteMex.Api.Data.Assortment;
 using IxteMexApiV6::IxteMex.Api.V6;
 using System;
 using System.Collections.Generic;
@@ -36,9 +38,7 @@ using Brarovo.CashServer.Services.EntityBuilders.Deliveries;
 using Brarovo.CashServer.Services.Hierarchies;
 using Brarovo.CashServer.Services.Helpers;
 using Brarovo.Common;
-using IxteMex.Api.Data.Common;
 using IxteMexApiV6::IxteMex.Api.Data.Common;
-using IxteMex.Api.Data.Organization;
 using IxteMexApiV6::IxteMex.Api.Data.Organization;
 using IxteMex.Api.V6.Data.Assortment;
 using IxteMex.Common.MVCFramework.ModelInterfaces;

@@ -1,4 +1,5 @@
 extern alias IxteMexApiV6;
+using IxteMexApiV6::IxteMex.Api.V6;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -43,7 +44,7 @@ namespace IxteMex.Api.V6
 
 		#region IPreliminaryOrderService members
 
-		private PreliminaryOrderModifierItem ConvertPreliminaryOrderModifierItem(Api.Data.DataTransferObjects.PreliminaryOrderItemModifier modifierItem)
+		private PreliminaryOrderModifierItem ConvertPreliminaryOrderModifierItem(IxteMexApiV6::IxteMex.Api.Data.DataTransferObjects.PreliminaryOrderItemModifier modifierItem)
 		{
 			if (modifierItem == null)
 				throw new ArgumentNullException("modifierItem");
@@ -284,7 +285,7 @@ namespace IxteMex.Api.V6
 
 		#region IFoodCourtService members
 
-		private static Api.Data.Orders.ISelectiveDiscountItemSettings GetSelectiveDiscountItemSettings(IBaseOrderEntity order, Api.Data.Orders.IDiscountItem apiDiscountItem)
+		private static IxteMexApiV6::IxteMex.Api.Data.Orders.ISelectiveDiscountItemSettings GetSelectiveDiscountItemSettings(IBaseOrderEntity order, IxteMexApiV6::IxteMex.Api.Data.Orders.IDiscountItem apiDiscountItem)
 		{
 			if (order == null)
 				throw new ArgumentNullException("order");

@@ -1,4 +1,6 @@
 extern alias IxteMexApiV6;
+using IxteMexApiV6::IxteMex.Api.Data.Brd;
+using IxteMexApiV6::IxteMex.Api.Data.Orders;
 using IxteMexApiV6::IxteMex.Api.V6;
 using System;
 using System.Collections.Generic;
@@ -36,7 +38,7 @@ using IDeliveryExtensions = Brarovo.CashServer.Services.Data.Deliveries.IDeliver
 using IDeliveryOrder = Brarovo.CashServer.Services.Data.Deliveries.IDeliveryOrder;
 using IDiscountProcessingResult = Brarovo.CashServer.Services.Data.Discounts.IDiscountProcessingResult;
 using IOrder = Brarovo.CashServer.Services.Data.Orders.IOrder;
-using IProduct = IxteMex.Api.V6.Data.Assortment.IProduct;
+using IProduct = IxteMexApiV6::IxteMex.Api.Data.Assortment.IProduct;
 using IProductScanResult = Brarovo.CashServer.Services.Data.IProductScanResult;
 using IRecipient = Brarovo.CashServer.Services.Data.Deliveries.IRecipient;
 using IReserve = Brarovo.CashServer.Services.Data.IReserve;

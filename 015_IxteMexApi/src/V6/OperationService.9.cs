@@ -126,7 +126,7 @@ namespace IxteMex.Api.V6
 
         #region V3 enums/entities into V4 conversions
 
-        private IReadOnlyCollection<ICustomerEntity> SearchCustomers(string query, Api.Data.Search.SearchType searchType, Api.Data.Search.ClientFields fields)
+        private IReadOnlyCollection<ICustomerEntity> SearchCustomers(string query, IxteMexApiV6::IxteMex.Api.Data.Search.SearchType searchType, IxteMexApiV6::IxteMex.Api.Data.Search.ClientFields fields)
         {
             Editors.EditSessionWriter.CheckSearchQuery(query);
             // Only the five low bits are valid flags: any value with another bit set, e.g. 32,
@@ -138,7 +138,7 @@ namespace IxteMex.Api.V6
             return Services.Search.SearchCustomers(query, searchType.FromApi(), fields.FromApi(), Services.Config.CashServerConfig.MaxSearchResults, SearchCustomersType.All);
         }
 
-        private IReadOnlyCollection<IStreetEntity> SearchStreets(string query, Api.Data.Search.SearchType searchType, Api.Data.Search.StreetFields fields, IReadOnlyCollection<ICity> cities)
+        private IReadOnlyCollection<IStreetEntity> SearchStreets(string query, IxteMexApiV6::IxteMex.Api.Data.Search.SearchType searchType, IxteMexApiV6::IxteMex.Api.Data.Search.StreetFields fields, IReadOnlyCollection<ICity> cities)
         {
             Editors.EditSessionWriter.CheckSearchQuery(query);
             // Only the two low bits are valid flags, so values 0 to 3 pass and 4 or more are
@@ -220,7 +220,7 @@ namespace IxteMex.Api.V6
             }
         }
         
-        private void ProcessPrepay(IUser user, IBaseOrderEntity order, Api.Data.Payments.IPaymentItem apiPaymentItem, Api.Data.Payments.ChequeAdditionalInfo apiChequeAdditionalInfo)
+        private void ProcessPrepay(IUser user, IBaseOrderEntity order, IxteMexApiV6::IxteMex.Api.Data.Payments.IPaymentItem apiPaymentItem, IxteMexApiV6::IxteMex.Api.Data.Payments.ChequeAdditionalInfo apiChequeAdditionalInfo)
         {
             if (order == null)
             {

@@ -7,20 +7,14 @@ using System.Collections.Generic;
 using System.Linq;
 using Brarovo.CashServer.Services;
 using Brarovo.Common;
-using IxteMex.Api.Attributes.JetBrains;
 using IxteMexApiV6::IxteMex.Api.Attributes.JetBrains;
-using IxteMex.Api.Data.Common;
 using IxteMexApiV6::IxteMex.Api.Data.Common;
 using IxteMexApiV6::IxteMex.Api.Data.Device;
-using IxteMex.Api.Data.Organization;
 using IxteMexApiV6::IxteMex.Api.Data.Organization;
 using IxteMexApiV6::IxteMex.Api.Data.Organization.Sections;
-using IxteMex.Api.Data.Payments;
 using IxteMexApiV6::IxteMex.Api.Data.Payments;
-using IxteMex.Api.Data.Security;
 using IxteMexApiV6::IxteMex.Api.Data.Security;
 using IxteMexApiV6::IxteMex.Api.Data.Assortment;
-using IxteMex.Api.Data.Orders;
 using IxteMexApiV6::IxteMex.Api.Data.Orders;
 using IxteMexApiV6::IxteMex.Api.Data.Taxes;
 using IxteMex.Api.Exceptions;
@@ -48,25 +42,25 @@ namespace IxteMex.Api.V6
         /// handled only by whatever the projector does with it. Callers that need a hard failure
         /// use GetReserveById.
         /// </summary>
-        public Api.Data.Brd.IReserve TryGetReserveById(Guid id)
+        public IxteMexApiV6::IxteMex.Api.Data.Brd.IReserve TryGetReserveById(Guid id)
         {
             var entity = ServiceFactory.Instance.FrontEntities.TryGet<IReserveEntity>(id);
             return new Data.Projector().CreateFrom(entity);
         }
 
         /// <inheritdoc />
-        public Api.Data.Brd.IReserve GetReserveById(Guid id)
+        public IxteMexApiV6::IxteMex.Api.Data.Brd.IReserve GetReserveById(Guid id)
         {
             // Every Get*ById method is a thin wrapper over its TryGet counterpart. If the
             // projected result is null, it is turned into EntityNotFoundException, so a Get caller
             // never receives null.
             var entity = TryGetReserveById(id);
             if (entity == null)
-                throw new EntityNotFoundException(id, typeof(Api.Data.Brd.IReserve));
+                throw new EntityNotFoundException(id, typeof(IxteMexApiV6::IxteMex.Api.Data.Brd.IReserve));
             return entity;
         }
 
-        public Api.Data.Brd.IRegion TryGetRegionById(Guid id)
+        public IxteMexApiV6::IxteMex.Api.Data.Brd.IRegion TryGetRegionById(Guid id)
         {
             // Regions come from the server-side store, not the front-side one used for
             // reservations and sessions. The store picked decides which set of records the id is
@@ -76,30 +70,30 @@ namespace IxteMex.Api.V6
         }
 
         /// <inheritdoc />
-        public Api.Data.Brd.IRegion GetRegionById(Guid id)
+        public IxteMexApiV6::IxteMex.Api.Data.Brd.IRegion GetRegionById(Guid id)
         {
             var entity = TryGetRegionById(id);
             if (entity == null)
-                throw new EntityNotFoundException(id, typeof(Api.Data.Brd.IRegion));
+                throw new EntityNotFoundException(id, typeof(IxteMexApiV6::IxteMex.Api.Data.Brd.IRegion));
             return entity;
         }
 
-        public Api.Data.Brd.ICity TryGetCityById(Guid id)
+        public IxteMexApiV6::IxteMex.Api.Data.Brd.ICity TryGetCityById(Guid id)
         {
             var entity = ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.ICity>(id);
             return new Data.Projector().CreateFrom(entity);
         }
 
         /// <inheritdoc />
-        public Api.Data.Brd.ICity GetCityById(Guid id)
+        public IxteMexApiV6::IxteMex.Api.Data.Brd.ICity GetCityById(Guid id)
         {
             var entity = TryGetCityById(id);
             if (entity == null)
-                throw new EntityNotFoundException(id, typeof(Api.Data.Brd.ICity));
+                throw new EntityNotFoundException(id, typeof(IxteMexApiV6::IxteMex.Api.Data.Brd.ICity));
             return entity;
         }
 
-        public Api.Data.Brd.IStreet TryGetStreetById(Guid id)
+        public IxteMexApiV6::IxteMex.Api.Data.Brd.IStreet TryGetStreetById(Guid id)
         {
             // Streets and customers are read from CommonEntities, the third store used in this
             // class alongside ServerEntities and FrontEntities.
@@ -108,15 +102,15 @@ namespace IxteMex.Api.V6
         }
 
         /// <inheritdoc />
-        public Api.Data.Brd.IStreet GetStreetById(Guid id)
+        public IxteMexApiV6::IxteMex.Api.Data.Brd.IStreet GetStreetById(Guid id)
         {
             var entity = TryGetStreetById(id);
             if (entity == null)
-                throw new EntityNotFoundException(id, typeof(Api.Data.Brd.IStreet));
+                throw new EntityNotFoundException(id, typeof(IxteMexApiV6::IxteMex.Api.Data.Brd.IStreet));
             return entity;
         }
 
-        public Api.Data.Brd.IClient TryGetClientById(Guid id)
+        public IxteMexApiV6::IxteMex.Api.Data.Brd.IClient TryGetClientById(Guid id)
         {
             // The entity type is ICustomerEntity, but the API returns IClient. The projector maps
             // one onto the other.
@@ -125,72 +119,72 @@ namespace IxteMex.Api.V6
         }
 
         /// <inheritdoc />
-        public Api.Data.Brd.IClient GetClientById(Guid id)
+        public IxteMexApiV6::IxteMex.Api.Data.Brd.IClient GetClientById(Guid id)
         {
             var entity = TryGetClientById(id);
             if (entity == null)
-                throw new EntityNotFoundException(id, typeof(Api.Data.Brd.IClient));
+                throw new EntityNotFoundException(id, typeof(IxteMexApiV6::IxteMex.Api.Data.Brd.IClient));
             return entity;
         }
 
-        public Api.Data.Brd.IMarketingSource TryGetMarketingSourceById(Guid id)
+        public IxteMexApiV6::IxteMex.Api.Data.Brd.IMarketingSource TryGetMarketingSourceById(Guid id)
         {
             var entity = ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IMarketingSource>(id);
             return new Data.Projector().CreateFrom(entity);
         }
 
         /// <inheritdoc />
-        public Api.Data.Brd.IMarketingSource GetMarketingSourceById(Guid id)
+        public IxteMexApiV6::IxteMex.Api.Data.Brd.IMarketingSource GetMarketingSourceById(Guid id)
         {
             var entity = TryGetMarketingSourceById(id);
             if (entity == null)
-                throw new EntityNotFoundException(id, typeof(Api.Data.Brd.IMarketingSource));
+                throw new EntityNotFoundException(id, typeof(IxteMexApiV6::IxteMex.Api.Data.Brd.IMarketingSource));
             return entity;
         }
 
         /// <inheritdoc />
-        public Api.Data.Brd.ISurveyItem TryGetSurveyItemById(Guid id)
+        public IxteMexApiV6::IxteMex.Api.Data.Brd.ISurveyItem TryGetSurveyItemById(Guid id)
         {
             var entity = ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.Survey.ISurveyItem>(id);
             return new Data.Projector().CreateFrom(entity);
         }
 
         /// <inheritdoc />
-        public Api.Data.Brd.ISurveyItem GetSurveyItemById(Guid id)
+        public IxteMexApiV6::IxteMex.Api.Data.Brd.ISurveyItem GetSurveyItemById(Guid id)
         {
             var entity = TryGetSurveyItemById(id);
             if (entity == null)
-                throw new EntityNotFoundException(id, typeof(Api.Data.Brd.ISurveyItem));
+                throw new EntityNotFoundException(id, typeof(IxteMexApiV6::IxteMex.Api.Data.Brd.ISurveyItem));
             return entity;
         }
 
-        public Api.Data.Payments.IPaymentType TryGetPaymentTypeById(Guid id)
+        public IxteMexApiV6::IxteMex.Api.Data.Payments.IPaymentType TryGetPaymentTypeById(Guid id)
         {
             var entity = ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IPaymentType>(id);
             return new Data.Projector().CreateFrom(entity);
         }
 
         /// <inheritdoc />
-        public Api.Data.Payments.IPaymentType GetPaymentTypeById(Guid id)
+        public IxteMexApiV6::IxteMex.Api.Data.Payments.IPaymentType GetPaymentTypeById(Guid id)
         {
             var entity = TryGetPaymentTypeById(id);
             if (entity == null)
-                throw new EntityNotFoundException(id, typeof(Api.Data.Payments.IPaymentType));
+                throw new EntityNotFoundException(id, typeof(IxteMexApiV6::IxteMex.Api.Data.Payments.IPaymentType));
             return entity;
         }
 
-        public Api.Data.Taxes.ITaxCategory TryGetTaxCategoryById(Guid id)
+        public IxteMexApiV6::IxteMex.Api.Data.Taxes.ITaxCategory TryGetTaxCategoryById(Guid id)
         {
             var entity = ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.ITaxCategory>(id);
             return new Data.Projector().CreateFrom(entity);
         }
 
         /// <inheritdoc />
-        public Api.Data.Taxes.ITaxCategory GetTaxCategoryById(Guid id)
+        public IxteMexApiV6::IxteMex.Api.Data.Taxes.ITaxCategory GetTaxCategoryById(Guid id)
         {
             var entity = TryGetTaxCategoryById(id);
             if (entity == null)
-                throw new EntityNotFoundException(id, typeof(Api.Data.Taxes.ITaxCategory));
+                throw new EntityNotFoundException(id, typeof(IxteMexApiV6::IxteMex.Api.Data.Taxes.ITaxCategory));
             return entity;
         }
 
@@ -209,7 +203,7 @@ namespace IxteMex.Api.V6
             return entity;
         }
 
-        public Api.Data.Device.ICafeSession TryGetCafeSessionById(Guid id)
+        public IxteMexApiV6::IxteMex.Api.Data.Device.ICafeSession TryGetCafeSessionById(Guid id)
         {
             // Cafe sessions are looked up in FrontEntities, like reservations, delivery orders,
             // kitchen orders and stock lists.
@@ -218,16 +212,16 @@ namespace IxteMex.Api.V6
         }
 
         /// <inheritdoc />
-        public Api.Data.Device.ICafeSession GetCafeSessionById(Guid id)
+        public IxteMexApiV6::IxteMex.Api.Data.Device.ICafeSession GetCafeSessionById(Guid id)
         {
             var entity = TryGetCafeSessionById(id);
             if (entity == null)
-                throw new EntityNotFoundException(id, typeof(Api.Data.Device.ICafeSession));
+                throw new EntityNotFoundException(id, typeof(IxteMexApiV6::IxteMex.Api.Data.Device.ICafeSession));
             return entity;
         }
 
         /// <inheritdoc />
-        public IReadOnlyList<Api.Data.Security.IUser> GetUsers()
+        public IReadOnlyList<IxteMexApiV6::IxteMex.Api.Data.Security.IUser> GetUsers()
         {
             // A single projector is created per call and shared by every element of the list.
             var projector = new Data.Projector();
@@ -237,15 +231,15 @@ namespace IxteMex.Api.V6
             // before the result is handed back across the remoting boundary. A lazy LINQ sequence
             // would be evaluated later, on the caller's side.
             return ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<Brarovo.CashServer.Services.Data.IUser>()
-                .Select(e => (Api.Data.Security.IUser)projector.CreateFrom(e)).ToList();
+                .Select(e => (IxteMexApiV6::IxteMex.Api.Data.Security.IUser)projector.CreateFrom(e)).ToList();
         }
 
         /// <inheritdoc />
-        public IReadOnlyList<Api.Data.Organization.Sections.ITable> GetTables()
+        public IReadOnlyList<IxteMexApiV6::IxteMex.Api.Data.Organization.Sections.ITable> GetTables()
         {
             var projector = new Data.Projector();
             return ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<Brarovo.CashServer.Services.Data.ITable>()
-                .Select(e => (Api.Data.Organization.Sections.ITable)projector.CreateFrom(e)).ToList();
+                .Select(e => (IxteMexApiV6::IxteMex.Api.Data.Organization.Sections.ITable)projector.CreateFrom(e)).ToList();
         }
 
         /// <inheritdoc />
@@ -256,55 +250,55 @@ namespace IxteMex.Api.V6
         }
 
         /// <inheritdoc />
-        public IReadOnlyList<Api.Data.Organization.IConception> GetConceptions()
+        public IReadOnlyList<IxteMexApiV6::IxteMex.Api.Data.Organization.IConception> GetConceptions()
         {
             var projector = new Data.Projector();
-            return ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<Brarovo.CashServer.Services.Data.IConception>().Select(e => (Api.Data.Organization.IConception)projector.CreateFrom(e)).ToList();
+            return ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<Brarovo.CashServer.Services.Data.IConception>().Select(e => (IxteMexApiV6::IxteMex.Api.Data.Organization.IConception)projector.CreateFrom(e)).ToList();
         }
 
         /// <inheritdoc />
-        public IReadOnlyList<Api.Data.Organization.IOrderType> GetOrderTypes()
+        public IReadOnlyList<IxteMexApiV6::IxteMex.Api.Data.Organization.IOrderType> GetOrderTypes()
         {
             var projector = new Data.Projector();
-            return ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<Brarovo.CashServer.Services.Data.IOrderType>().Select(e => (Api.Data.Organization.IOrderType)projector.CreateFrom(e)).ToList();
+            return ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<Brarovo.CashServer.Services.Data.IOrderType>().Select(e => (IxteMexApiV6::IxteMex.Api.Data.Organization.IOrderType)projector.CreateFrom(e)).ToList();
         }
 
         /// <inheritdoc />
-        public IReadOnlyList<Api.Data.Organization.IOrderType> GetDeletedOrderTypes()
+        public IReadOnlyList<IxteMexApiV6::IxteMex.Api.Data.Organization.IOrderType> GetDeletedOrderTypes()
         {
             var projector = new Data.Projector();
             // This is the complement of GetOrderTypes. It reads every order type through GetAll
             // and keeps only those with Deleted set, so the two lists never overlap. Together they
             // cover every order type in the store.
-            return ServiceFactory.Instance.ServerEntities.GetAll<Brarovo.CashServer.Services.Data.IOrderType>().Where(e => e.Deleted).Select(e => (Api.Data.Organization.IOrderType) projector.CreateFrom(e)).ToList();
+            return ServiceFactory.Instance.ServerEntities.GetAll<Brarovo.CashServer.Services.Data.IOrderType>().Where(e => e.Deleted).Select(e => (IxteMexApiV6::IxteMex.Api.Data.Organization.IOrderType) projector.CreateFrom(e)).ToList();
         }
 
         /// <inheritdoc />
-        public IReadOnlyList<Api.Data.Assortment.IProductGroup> GetProductGroups()
+        public IReadOnlyList<IxteMexApiV6::IxteMex.Api.Data.Assortment.IProductGroup> GetProductGroups()
         {
             var projector = new Data.Projector();
-            return ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<Brarovo.CashServer.Services.Data.IProductGroup>().Select(e => (Api.Data.Assortment.IProductGroup)projector.CreateFrom(e)).ToList();
+            return ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<Brarovo.CashServer.Services.Data.IProductGroup>().Select(e => (IxteMexApiV6::IxteMex.Api.Data.Assortment.IProductGroup)projector.CreateFrom(e)).ToList();
         }
 
         /// <inheritdoc />
-        public IReadOnlyList<Api.Data.Assortment.IProductCategory> GetProductCategories()
+        public IReadOnlyList<IxteMexApiV6::IxteMex.Api.Data.Assortment.IProductCategory> GetProductCategories()
         {
             var projector = new Data.Projector();
-            return ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<Brarovo.CashServer.Services.Data.IProductCategory>().Select(e => (Api.Data.Assortment.IProductCategory)projector.CreateFrom(e)).ToList();
+            return ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<Brarovo.CashServer.Services.Data.IProductCategory>().Select(e => (IxteMexApiV6::IxteMex.Api.Data.Assortment.IProductCategory)projector.CreateFrom(e)).ToList();
         }
 
         /// <inheritdoc />
-        public IReadOnlyList<Api.Data.Assortment.IProductScale> GetProductScales()
+        public IReadOnlyList<IxteMexApiV6::IxteMex.Api.Data.Assortment.IProductScale> GetProductScales()
         {
             var projector = new Data.Projector();
-            return ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<Brarovo.CashServer.Services.Data.IProductScale>().Select(e => (Api.Data.Assortment.IProductScale)projector.CreateFrom(e)).ToList();
+            return ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<Brarovo.CashServer.Services.Data.IProductScale>().Select(e => (IxteMexApiV6::IxteMex.Api.Data.Assortment.IProductScale)projector.CreateFrom(e)).ToList();
         }
 
         /// <inheritdoc />
-        public IReadOnlyList<Api.Data.Assortment.IProductSize> GetProductSizes()
+        public IReadOnlyList<IxteMexApiV6::IxteMex.Api.Data.Assortment.IProductSize> GetProductSizes()
         {
             var projector = new Data.Projector();
-            return ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<Brarovo.CashServer.Services.Data.IProductSize>().Select(e => (Api.Data.Assortment.IProductSize)projector.CreateFrom(e)).ToList();
+            return ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<Brarovo.CashServer.Services.Data.IProductSize>().Select(e => (IxteMexApiV6::IxteMex.Api.Data.Assortment.IProductSize)projector.CreateFrom(e)).ToList();
         }
 
         /// <inheritdoc />
@@ -343,70 +337,70 @@ namespace IxteMex.Api.V6
         }
 
         /// <inheritdoc />
-        public IReadOnlyList<Api.Data.Orders.IDiscountCard> GetDiscountCards()
+        public IReadOnlyList<IxteMexApiV6::IxteMex.Api.Data.Orders.IDiscountCard> GetDiscountCards()
         {
             var projector = new Data.Projector();
             // The result is built in a local before returning. The behaviour is the same as the
             // direct returns in the other list methods.
             var res = ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<Brarovo.CashServer.Services.Data.IDiscountCard>()
-                .Select(e => (Api.Data.Orders.IDiscountCard)projector.CreateFrom((e))).ToList();
+                .Select(e => (IxteMexApiV6::IxteMex.Api.Data.Orders.IDiscountCard)projector.CreateFrom((e))).ToList();
             return res;
         }
 
         /// <inheritdoc />
-        public IReadOnlyList<Api.Data.Kitchen.IKitchenOrder> GetKitchenOrders()
+        public IReadOnlyList<IxteMexApiV6::IxteMex.Api.Data.Kitchen.IKitchenOrder> GetKitchenOrders()
         {
             var projector = new Data.Projector();
             // Kitchen orders are read from FrontEntities with GetAll, so no deleted filter is
             // applied.
             return ServiceFactory.Instance.FrontEntities.GetAll<Brarovo.CashServer.Services.Data.Kitchen.IKitchenOrder>()
-                .Select(e => (Api.Data.Kitchen.IKitchenOrder)projector.CreateFrom((e))).ToList();
+                .Select(e => (IxteMexApiV6::IxteMex.Api.Data.Kitchen.IKitchenOrder)projector.CreateFrom((e))).ToList();
         }
 
         /// <inheritdoc />
-        public IReadOnlyList<Api.Data.ProductStocks.IProductStocksList> GetProductStocksLists()
+        public IReadOnlyList<IxteMexApiV6::IxteMex.Api.Data.ProductStocks.IProductStocksList> GetProductStocksLists()
         {
             var projector = new Data.Projector();
             // Each stock container in the front-side store becomes one IProductStocksList entry.
             return ServiceFactory.Instance.FrontEntities.GetAll<IProductStocksContainer>()
-                .Select(e => (Api.Data.ProductStocks.IProductStocksList)projector.CreateFrom((e))).ToList();
+                .Select(e => (IxteMexApiV6::IxteMex.Api.Data.ProductStocks.IProductStocksList)projector.CreateFrom((e))).ToList();
         }
 
-        public IReadOnlyList<Api.Data.Brd.IDeliveryCancelCause> GetDeliveryCancelCauses()
+        public IReadOnlyList<IxteMexApiV6::IxteMex.Api.Data.Brd.IDeliveryCancelCause> GetDeliveryCancelCauses()
         {
             var projector = new Data.Projector();
             // Cancel causes are server-side reference data, so records marked deleted are left
             // out.
-            return ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<IDeliveryCancelCause>().Select(e => (Api.Data.Brd.IDeliveryCancelCause) projector.CreateFrom(e)).ToList();
+            return ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<IDeliveryCancelCause>().Select(e => (IxteMexApiV6::IxteMex.Api.Data.Brd.IDeliveryCancelCause) projector.CreateFrom(e)).ToList();
         }
 
-        public IReadOnlyList<Api.Data.Brd.IReserve> GetReserves()
+        public IReadOnlyList<IxteMexApiV6::IxteMex.Api.Data.Brd.IReserve> GetReserves()
         {
             var projector = new Data.Projector();
             // All reservations in the front-side store are returned, with no deleted filter. This
             // differs from the single-record lookup only in that every record is projected.
-            return ServiceFactory.Instance.FrontEntities.GetAll<IReserveEntity>().Select(e => (Api.Data.Brd.IReserve)projector.CreateFrom(e)).ToList();
+            return ServiceFactory.Instance.FrontEntities.GetAll<IReserveEntity>().Select(e => (IxteMexApiV6::IxteMex.Api.Data.Brd.IReserve)projector.CreateFrom(e)).ToList();
         }
 
-        public IReadOnlyList<Api.Data.Brd.IRegion> GetRegions()
+        public IReadOnlyList<IxteMexApiV6::IxteMex.Api.Data.Brd.IRegion> GetRegions()
         {
             var projector = new Data.Projector();
             // Only regions that are not deleted are listed, so an id from this list always
             // resolves through GetRegionById. GetRegionById can also resolve a deleted region if
             // TryGet returns it.
-            return ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<Brarovo.CashServer.Services.Data.IRegion>().Select(e => (Api.Data.Brd.IRegion)projector.CreateFrom(e)).ToList();
+            return ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<Brarovo.CashServer.Services.Data.IRegion>().Select(e => (IxteMexApiV6::IxteMex.Api.Data.Brd.IRegion)projector.CreateFrom(e)).ToList();
         }
 
-        public IReadOnlyList<Api.Data.Brd.ICity> GetCities()
+        public IReadOnlyList<IxteMexApiV6::IxteMex.Api.Data.Brd.ICity> GetCities()
         {
             var projector = new Data.Projector();
-            return ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<Brarovo.CashServer.Services.Data.ICity>().Select(e => (Api.Data.Brd.ICity)projector.CreateFrom(e)).ToList();
+            return ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<Brarovo.CashServer.Services.Data.ICity>().Select(e => (IxteMexApiV6::IxteMex.Api.Data.Brd.ICity)projector.CreateFrom(e)).ToList();
         }
 
-        public IReadOnlyList<Api.Data.Brd.IMarketingSource> GetMarketingSources()
+        public IReadOnlyList<IxteMexApiV6::IxteMex.Api.Data.Brd.IMarketingSource> GetMarketingSources()
         {
             var projector = new Data.Projector();
-            return ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<Brarovo.CashServer.Services.Data.IMarketingSource>().Select(e => (Api.Data.Brd.IMarketingSource)projector.CreateFrom(e)).ToList();
+            return ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<Brarovo.CashServer.Services.Data.IMarketingSource>().Select(e => (IxteMexApiV6::IxteMex.Api.Data.Brd.IMarketingSource)projector.CreateFrom(e)).ToList();
         }
 
         #endregion

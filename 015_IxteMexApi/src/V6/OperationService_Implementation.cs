@@ -18,7 +18,6 @@ using Brarovo.CashServer.Services.EntityBuilders.Orders;
 using Brarovo.CashServer.Services.Extensions;
 using Brarovo.CashServer.Services.Helpers;
 using Brarovo.Data;
-using IxteMex.Api.Data.Print;
 using IxteMexApiV6::IxteMex.Api.Data.Print;
 using IxteMex.Api.Exceptions;
 using IxteMexApiV6::IxteMex.Api.Exceptions;
@@ -52,7 +51,7 @@ namespace IxteMex.Api.V6
         /// Gets remaining amounts of all simple products which are in stop-list.
         /// </summary>
         /// <returns>Remaining amounts data.</returns>
-        private static Dictionary<Api.Data.Assortment.IProduct, decimal> GetProductsRemainingAmounts()
+        private static Dictionary<IxteMexApiV6::IxteMex.Api.Data.Assortment.IProduct, decimal> GetProductsRemainingAmounts()
         {
             var projector = new Projector();
             // Only entries with no product size are kept, so sized stop-list entries never appear
@@ -211,7 +210,7 @@ namespace IxteMex.Api.V6
         #region Orders print
 
         private void PrintOrderItems(
-            IUser user, IBaseOrderEntity order, IEnumerable<Api.Data.Orders.IOrderCookingItem> orderItems)
+            IUser user, IBaseOrderEntity order, IEnumerable<IxteMexApiV6::IxteMex.Api.Data.Orders.IOrderCookingItem> orderItems)
         {
             // Every edit path takes the order lock first and releases it when the using block
             // ends; CheckLock throws if the lock was not obtained, so no check or change runs on
@@ -314,7 +313,7 @@ namespace IxteMex.Api.V6
                 if (orderBuilder.Status == OrderStatus.Bill && !user.Allowed(Permission.CAN_PRINT_BILL_AGAIN))
                 {
                     throw new PermissionDeniedException(
-                        $"Printing bill cheque for order in status {Api.Data.Orders.OrderStatus.Bill} requires permission {Permission.CAN_PRINT_BILL_AGAIN}");
+                        $"Printing bill cheque for order in status {IxteMexApiV6::IxteMex.Api.Data.Orders.OrderStatus.Bill} requires permission {Permission.CAN_PRINT_BILL_AGAIN}");
                 }
 
                 try
@@ -464,7 +463,7 @@ namespace IxteMex.Api.V6
         #region Orders cooking
 
         private void StartProductsCooking(
-            IUser user, IBaseOrderEntity order, IEnumerable<Api.Data.Orders.IOrderCookingItem> products)
+            IUser user, IBaseOrderEntity order, IEnumerable<IxteMexApiV6::IxteMex.Api.Data.Orders.IOrderCookingItem> products)
         {
             using (var lockHolder = GetLockSilent(order))
             {
@@ -482,9 +481,8 @@ namespace IxteMex.Api.V6
                 {
                     throw new ConstraintViolationException("One or more products are deleted.");
                 }
-                // DateTime.MinValue in EstimatedPrintTime marks an item that was never printed to
-                // the kitchen.
-                var notPrinted = orderItems.Where(x => x.EstimatedPrintTime == DateTime.MinValue).ToList();
+                // An item never printed to the kitchen has no print time.
+                var notPrinted = orderItems.Where(x => x.PrintTime == null).ToList();
                 if (notPrinted.Any())
                 {
                     throw new ConstraintViolationException(

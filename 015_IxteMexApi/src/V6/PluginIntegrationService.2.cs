@@ -10,7 +10,6 @@ using Brarovo.Data;
 using Brarovo.Framework.Data;
 using IxteMex.Api.Common;
 using IxteMexApiV6::IxteMex.Api.Data.Device;
-using IxteMex.Api.Data.Orders;
 using IxteMexApiV6::IxteMex.Api.Data.Orders;
 using IxteMexApiV6::IxteMex.Api.Data.Settings;
 using IxteMex.Api.Exceptions;

@@ -7,7 +7,6 @@ using Brarovo.Common.Plugins;
 using Brarovo.CashServer.Services;
 using Brarovo.CashServer.Services.Data;
 using Brarovo.Data;
-using IxteMex.Api.Data.Common;
 using IxteMexApiV6::IxteMex.Api.Data.Common;
 using IxteMex.Api.Extensions;
 using IxteMex.Api.Ipc;

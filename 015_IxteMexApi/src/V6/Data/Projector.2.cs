@@ -8,7 +8,6 @@ using Brarovo.CashServer.Services.Data.PriceList;
 using Brarovo.CashServer.Services.Extensions;
 using IxteMex.Api.Data;
 using IxteMexApiV6::IxteMex.Api.Data.Assortment;
-using IxteMex.Api.Data.Orders;
 using IxteMexApiV6::IxteMex.Api.Data.Orders;
 using IxteMex.Api.V6.Data.Assortment;
 using IxteMex.Api.V6.Data.Orders;

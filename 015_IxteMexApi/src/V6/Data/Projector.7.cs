@@ -3,7 +3,6 @@ using IxteMexApiV6::IxteMex.Api.V6;
 using System.Linq;
 using IxteMex.Api.Data;
 using IxteMexApiV6::IxteMex.Api.Data.Kitchen;
-using IxteMex.Api.Data.Orders;
 using IxteMexApiV6::IxteMex.Api.Data.Orders;
 using IxteMexApiV6::IxteMex.Api.Data.PreliminaryOrders;
 using IxteMexApiV6::IxteMex.Api.Data.ProductStocks;

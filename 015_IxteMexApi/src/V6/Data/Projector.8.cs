@@ -5,7 +5,6 @@ using Brarovo.CashServer.Services.Data.Discounts;
 using Brarovo.CashServer.Services.Data.Kitchen;
 using Brarovo.CashServer.Services.Data.Orders;
 using Brarovo.CashServer.Services.Data.PriceList;
-using IxteMex.Api.Data.Common;
 using IxteMexApiV6::IxteMex.Api.Data.Common;
 using ITable = IxteMexApiV6::IxteMex.Api.Data.Organization.Sections.ITable;
 

@@ -37,7 +37,7 @@ namespace IxteMex.Api.V6.Device
             // The converted settings are cast to the cash register settings type; a different
             // result from ConvertToApi would fail here with InvalidCastException.
             return new CashRegisterWrapper(
-                cashRegisterFactory.Create(deviceId, (Api.Data.Device.Settings.CashRegisterSettings)settings.ConvertToApi(deviceId)),
+                cashRegisterFactory.Create(deviceId, (IxteMexApiV6::IxteMex.Api.Data.Device.Settings.CashRegisterSettings)settings.ConvertToApi(deviceId)),
                 deviceId);
         }
 

@@ -3,7 +3,6 @@ extern alias IxteMexApiV6;
 
 using System;
 using System.Collections.Generic;
-using IxteMex.Api.Data.Common;
 using IxteMexApiV6::IxteMex.Api.Data.Common;
 using IxteMex.Api.Devices;
 using IxteMexApiV6::IxteMex.Api.Devices;

@@ -1,4 +1,6 @@
 extern alias IxteMexApiV6;
+using IxteMexApiV6::IxteMex.Api.Data.Device;
+using IxteMexApiV6::IxteMex.Api.Data.Device.Settings;
 using IxteMexApiV6::IxteMex.Api.V6;
 using System;
 using System.Collections.Generic;

@@ -9,7 +9,6 @@ using Brarovo.CashServer.Services.Data.Orders;
 using Brarovo.CashServer.Services.Data.PriceList;
 using Brarovo.CashServer.Services.Extensions;
 using Brarovo.Data;
-using IxteMex.Api.Data.Orders;
 using IxteMexApiV6::IxteMex.Api.Data.Orders;
 using IxteMex.Api.Extensions;
 

@@ -3,7 +3,6 @@ using IxteMexApiV6::IxteMex.Api.V6;
 using System;
 using Brarovo.CashServer.Services.Data;
 using Brarovo.Data;
-using IxteMex.Api.Data.Brd;
 using IxteMexApiV6::IxteMex.Api.Data.Brd;
 
 namespace IxteMex.Api.V6.Extensions
@@ -25,22 +24,22 @@ namespace IxteMex.Api.V6.Extensions
             // that event's template will never reach plugins.
             return new DeliverySmsNotificationTemplates
             {
-                SumChange = deliverySettings.GetSmsTemplateForEvent(DeliverySmsSendingEventType.SUM_CHANGE),
+                SumChange = deliverySettings.GetSmsTemplateForEvent(DeliverySmsSendingEventType.ON_DELIVERY_SUM_CHANGED),
                 ChangeToUnconfirmedStatus =
-                    deliverySettings.GetSmsTemplateForEvent(DeliverySmsSendingEventType.UNCONFIRMED),
-                ChangeToNewStatus = deliverySettings.GetSmsTemplateForEvent(DeliverySmsSendingEventType.NEW),
+                    deliverySettings.GetSmsTemplateForEvent(DeliverySmsSendingEventType.ON_DELIVERY_STATUS_SET_UNCONFIRMED),
+                ChangeToNewStatus = deliverySettings.GetSmsTemplateForEvent(DeliverySmsSendingEventType.ON_DELIVERY_STATUS_SET_NEW),
                 ChangeToCookingStartedStatus =
-                    deliverySettings.GetSmsTemplateForEvent(DeliverySmsSendingEventType.COOKING_STARTED),
+                    deliverySettings.GetSmsTemplateForEvent(DeliverySmsSendingEventType.ON_DELIVERY_ITEMS_COOKING_STARTED),
                 ChangeToCookingCompletedStatus =
-                    deliverySettings.GetSmsTemplateForEvent(DeliverySmsSendingEventType.COOKING_COMPLETED),
-                ChangeToWaitingStatus = deliverySettings.GetSmsTemplateForEvent(DeliverySmsSendingEventType.WAITING),
-                ChangeToOnWayStatus = deliverySettings.GetSmsTemplateForEvent(DeliverySmsSendingEventType.ON_WAY),
+                    deliverySettings.GetSmsTemplateForEvent(DeliverySmsSendingEventType.ON_DELIVERY_ITEMS_COOKING_COMPLETED),
+                ChangeToWaitingStatus = deliverySettings.GetSmsTemplateForEvent(DeliverySmsSendingEventType.ON_DELIVERY_STATUS_SET_WAITING),
+                ChangeToOnWayStatus = deliverySettings.GetSmsTemplateForEvent(DeliverySmsSendingEventType.ON_DELIVERY_STATUS_SET_ON_WAY),
                 ChangeToDeliveredStatus =
-                    deliverySettings.GetSmsTemplateForEvent(DeliverySmsSendingEventType.DELIVERED),
+                    deliverySettings.GetSmsTemplateForEvent(DeliverySmsSendingEventType.ON_DELIVERY_STATUS_SET_DELIVERED),
                 ChangeToCancelledStatus =
-                    deliverySettings.GetSmsTemplateForEvent(DeliverySmsSendingEventType.CANCELLED),
+                    deliverySettings.GetSmsTemplateForEvent(DeliverySmsSendingEventType.ON_DELIVERY_STATUS_SET_CANCELLED),
                 ChangeToClosedStatus =
-                    deliverySettings.GetSmsTemplateForEvent(DeliverySmsSendingEventType.CLOSED)
+                    deliverySettings.GetSmsTemplateForEvent(DeliverySmsSendingEventType.ON_DELIVERY_STATUS_SET_CLOSED)
             };
         }
     }

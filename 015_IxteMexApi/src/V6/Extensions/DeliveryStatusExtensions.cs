@@ -18,13 +18,13 @@ namespace IxteMex.Api.V6.Extensions
         static readonly Dictionary<DeliveryStatus, FrontApiData.DeliveryStatus> CashServerDeliveryStatusToApiDeliveryStatus =
             new Dictionary<DeliveryStatus, FrontApiData.DeliveryStatus>
         {
-            { DeliveryStatus.NEW, FrontApiData.DeliveryStatus.NEW },
-            { DeliveryStatus.WAITING, FrontApiData.DeliveryStatus.WAITING },
-            { DeliveryStatus.ON_WAY, FrontApiData.DeliveryStatus.ON_WAY },
-            { DeliveryStatus.DELIVERED, FrontApiData.DeliveryStatus.DELIVERED },
-            { DeliveryStatus.CANCELLED, FrontApiData.DeliveryStatus.CANCELLED },
-            { DeliveryStatus.CLOSED, FrontApiData.DeliveryStatus.CLOSED },
-            { DeliveryStatus.UNCONFIRMED, FrontApiData.DeliveryStatus.UNCONFIRMED }
+            { DeliveryStatus.New, FrontApiData.DeliveryStatus.NEW },
+            { DeliveryStatus.Waiting, FrontApiData.DeliveryStatus.WAITING },
+            { DeliveryStatus.OnWay, FrontApiData.DeliveryStatus.ON_WAY },
+            { DeliveryStatus.Delivered, FrontApiData.DeliveryStatus.DELIVERED },
+            { DeliveryStatus.Cancelled, FrontApiData.DeliveryStatus.CANCELLED },
+            { DeliveryStatus.Closed, FrontApiData.DeliveryStatus.CLOSED },
+            { DeliveryStatus.Unconfirmed, FrontApiData.DeliveryStatus.UNCONFIRMED }
         };
 
         /// <summary>

@@ -11,9 +11,9 @@ namespace IxteMex.Api.V6.Extensions
         static readonly Dictionary<CashServerServices.EntityEventType, FrontApiData.EntityEventType> FrontEntityEventTypeToApiEntityEventType = 
             new Dictionary<CashServerServices.EntityEventType, FrontApiData.EntityEventType>
         {
-            { CashServerServices.EntityEventType.INSERT, FrontApiData.EntityEventType.INSERT },
-            { CashServerServices.EntityEventType.DELETE, FrontApiData.EntityEventType.DELETE },
-            { CashServerServices.EntityEventType.UPDATE, FrontApiData.EntityEventType.UPDATE }
+            { CashServerServices.EntityEventType.Created, FrontApiData.EntityEventType.INSERT },
+            { CashServerServices.EntityEventType.Removed, FrontApiData.EntityEventType.DELETE },
+            { CashServerServices.EntityEventType.Updated, FrontApiData.EntityEventType.UPDATE }
         };
 
         /// <summary>

@@ -20,7 +20,7 @@ namespace IxteMex.Api.V6.Extensions
         {
             { Brarovo.Data.ExternalDeviceNumberSettingKind.AMOUNT, ExternalDeviceNumberSettingKind.AMOUNT },
             { Brarovo.Data.ExternalDeviceNumberSettingKind.INTEGER, ExternalDeviceNumberSettingKind.INTEGER },
-            { Brarovo.Data.ExternalDeviceNumberSettingKind.MONEY, ExternalDeviceNumberSettingKind.MONEY }
+            { Brarovo.Data.ExternalDeviceNumberSettingKind.DECIMAL, ExternalDeviceNumberSettingKind.MONEY }
         };
 
         private static readonly Dictionary<ExternalDeviceNumberSettingKind, Brarovo.Data.ExternalDeviceNumberSettingKind> ToBrarovoDictionary =
@@ -28,7 +28,7 @@ namespace IxteMex.Api.V6.Extensions
         {
             { ExternalDeviceNumberSettingKind.AMOUNT, Brarovo.Data.ExternalDeviceNumberSettingKind.AMOUNT },
             { ExternalDeviceNumberSettingKind.INTEGER, Brarovo.Data.ExternalDeviceNumberSettingKind.INTEGER },
-            { ExternalDeviceNumberSettingKind.MONEY, Brarovo.Data.ExternalDeviceNumberSettingKind.MONEY }
+            { ExternalDeviceNumberSettingKind.MONEY, Brarovo.Data.ExternalDeviceNumberSettingKind.DECIMAL }
         };
 
         /// <summary>

@@ -17,9 +17,9 @@ namespace IxteMex.Api.V6.Extensions
         static readonly Dictionary<CashServerData.Gender, FrontApiData.Gender> CashServerGenderToApiGender =
             new Dictionary<CashServerData.Gender, FrontApiData.Gender>
         {
-            { CashServerData.Gender.NOT_SET, FrontApiData.Gender.NOT_SET },
-            { CashServerData.Gender.MALE, FrontApiData.Gender.MALE },
-            { CashServerData.Gender.FEMALE, FrontApiData.Gender.FEMALE }
+            { CashServerData.Gender.NotSelected, FrontApiData.Gender.NOT_SET },
+            { CashServerData.Gender.Male, FrontApiData.Gender.MALE },
+            { CashServerData.Gender.Female, FrontApiData.Gender.FEMALE }
         };
 
         /// <summary>

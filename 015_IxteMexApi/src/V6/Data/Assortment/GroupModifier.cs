@@ -5,9 +5,7 @@ using System.Collections.Generic;
 using System.Runtime.Serialization;
 using System.Security.Permissions;
 using IxteMexApiV6::IxteMex.Api.Data.Assortment;
-using IxteMex.Api.Data.Common;
 using IxteMexApiV6::IxteMex.Api.Data.Common;
-using IxteMex.Api.Data.Orders;
 using IxteMexApiV6::IxteMex.Api.Data.Orders;
 
 namespace IxteMex.Api.V6.Data.Assortment
@@ -24,10 +22,10 @@ namespace IxteMex.Api.V6.Data.Assortment
 
         private GroupModifier(SerializationInfo info, StreamingContext context)
         {
-            ProductGroup = (Api.Data.Assortment.IProductGroup) info.GetValue("ProductGroup", typeof(Api.Data.Assortment.IProductGroup));
+            ProductGroup = (IxteMexApiV6::IxteMex.Api.Data.Assortment.IProductGroup) info.GetValue("ProductGroup", typeof(IxteMexApiV6::IxteMex.Api.Data.Assortment.IProductGroup));
             // The list is read back as whatever serializable list type was written; its elements
             // must themselves be serializable or the whole group fails to deserialize.
-            Items = (IReadOnlyList<Api.Data.Assortment.IChildModifier>)info.GetValue("Items", typeof(IReadOnlyList<Api.Data.Assortment.IChildModifier>));
+            Items = (IReadOnlyList<IxteMexApiV6::IxteMex.Api.Data.Assortment.IChildModifier>)info.GetValue("Items", typeof(IReadOnlyList<IxteMexApiV6::IxteMex.Api.Data.Assortment.IChildModifier>));
             MinimumAmount = (int) info.GetValue("MinimumAmount", typeof(int));
             MaximumAmount = (int) info.GetValue("MaximumAmount", typeof(int));
             FreeOfChargeAmount = (int) info.GetValue("FreeOfChargeAmount", typeof(int));
@@ -48,13 +46,13 @@ namespace IxteMex.Api.V6.Data.Assortment
             info.AddValue("FreeOfChargeAmount", FreeOfChargeAmount);
         }
 
-        public Api.Data.Assortment.IProductGroup ProductGroup { get; set; }
+        public IxteMexApiV6::IxteMex.Api.Data.Assortment.IProductGroup ProductGroup { get; set; }
 
         /// <summary>
         /// Only code in this assembly can replace the list, but the deserialization constructor
         /// also sets it.
         /// </summary>
-        public IReadOnlyList<Api.Data.Assortment.IChildModifier> Items { get; internal set; }
+        public IReadOnlyList<IxteMexApiV6::IxteMex.Api.Data.Assortment.IChildModifier> Items { get; internal set; }
 
         public int MinimumAmount { get; set; }
 

@@ -4,7 +4,6 @@ using System;
 using System.Runtime.Serialization;
 using System.Security.Permissions;
 using IxteMexApiV6::IxteMex.Api.Data.Assortment;
-using IxteMex.Api.Data.Common;
 using IxteMexApiV6::IxteMex.Api.Data.Common;
 
 namespace IxteMex.Api.V6.Data.Assortment
@@ -24,7 +23,7 @@ namespace IxteMex.Api.V6.Data.Assortment
             Name = (string) info.GetValue("Name", typeof (string));
             // The rectangular array keeps its dimensions across serialization, so row and column
             // positions survive intact.
-            Items = (Api.Data.Assortment.IQuickMenuItem[,]) info.GetValue("Items", typeof (Api.Data.Assortment.IQuickMenuItem[,]));
+            Items = (IxteMexApiV6::IxteMex.Api.Data.Assortment.IQuickMenuItem[,]) info.GetValue("Items", typeof (IxteMexApiV6::IxteMex.Api.Data.Assortment.IQuickMenuItem[,]));
         }
 
         [SecurityPermission(SecurityAction.LinkDemand, Flags = SecurityPermissionFlag.SerializationFormatter)]
@@ -41,6 +40,6 @@ namespace IxteMex.Api.V6.Data.Assortment
 
         public string Name { get; set; }
 
-        public Api.Data.Assortment.IQuickMenuItem[,] Items { get; set; }
+        public IxteMexApiV6::IxteMex.Api.Data.Assortment.IQuickMenuItem[,] Items { get; set; }
     }
 }

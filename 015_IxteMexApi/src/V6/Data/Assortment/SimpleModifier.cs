@@ -4,9 +4,7 @@ using System;
 using System.Runtime.Serialization;
 using System.Security.Permissions;
 using IxteMexApiV6::IxteMex.Api.Data.Assortment;
-using IxteMex.Api.Data.Common;
 using IxteMexApiV6::IxteMex.Api.Data.Common;
-using IxteMex.Api.Data.Orders;
 using IxteMexApiV6::IxteMex.Api.Data.Orders;
 
 namespace IxteMex.Api.V6.Data.Assortment
@@ -28,7 +26,7 @@ namespace IxteMex.Api.V6.Data.Assortment
         private SimpleModifier(SerializationInfo info, StreamingContext context)
         {
             AmountIndependentOfParentAmount = (bool) info.GetValue("AmountIndependentOfParentAmount", typeof(bool));
-            Product = (Api.Data.Assortment.IProduct) info.GetValue("Product", typeof(Api.Data.Assortment.IProduct));
+            Product = (IxteMexApiV6::IxteMex.Api.Data.Assortment.IProduct) info.GetValue("Product", typeof(IxteMexApiV6::IxteMex.Api.Data.Assortment.IProduct));
             MinimumAmount = (int) info.GetValue("MinimumAmount", typeof(int));
             MaximumAmount = (int) info.GetValue("MaximumAmount", typeof(int));
             DefaultAmount = (int) info.GetValue("DefaultAmount", typeof(int));
@@ -55,7 +53,7 @@ namespace IxteMex.Api.V6.Data.Assortment
 
         public bool AmountIndependentOfParentAmount { get; set; }
 
-        public Api.Data.Assortment.IProduct Product { get; set; }
+        public IxteMexApiV6::IxteMex.Api.Data.Assortment.IProduct Product { get; set; }
 
         public int MinimumAmount { get; set; }
 

@@ -4,9 +4,7 @@ using System;
 using System.Runtime.Serialization;
 using System.Security.Permissions;
 using IxteMexApiV6::IxteMex.Api.Data.Assortment;
-using IxteMex.Api.Data.Common;
 using IxteMexApiV6::IxteMex.Api.Data.Common;
-using IxteMex.Api.Data.Orders;
 using IxteMexApiV6::IxteMex.Api.Data.Orders;
 
 namespace IxteMex.Api.V6.Data.Assortment
@@ -28,8 +26,8 @@ namespace IxteMex.Api.V6.Data.Assortment
         /// </summary>
         private TemplatedModifierParams(SerializationInfo info, StreamingContext context)
         {
-            Product = (Api.Data.Assortment.IProduct) info.GetValue("Product", typeof(Api.Data.Assortment.IProduct));
-            ProductGroup = (Api.Data.Assortment.IProductGroup) info.GetValue("ProductGroup", typeof(Api.Data.Assortment.IProductGroup));
+            Product = (IxteMexApiV6::IxteMex.Api.Data.Assortment.IProduct) info.GetValue("Product", typeof(IxteMexApiV6::IxteMex.Api.Data.Assortment.IProduct));
+            ProductGroup = (IxteMexApiV6::IxteMex.Api.Data.Assortment.IProductGroup) info.GetValue("ProductGroup", typeof(IxteMexApiV6::IxteMex.Api.Data.Assortment.IProductGroup));
             DefaultAmount = (int) info.GetValue("DefaultAmount", typeof(int));
             FreeOfChargeAmount = (int) info.GetValue("FreeOfChargeAmount", typeof(int));
             // Minimum and maximum are nullable here, unlike the other modifiers, and a null
@@ -54,9 +52,9 @@ namespace IxteMex.Api.V6.Data.Assortment
             info.AddValue("MaximumAmount", MaximumAmount);
         }
 
-        public Api.Data.Assortment.IProduct Product { get; set; }
+        public IxteMexApiV6::IxteMex.Api.Data.Assortment.IProduct Product { get; set; }
 
-        public Api.Data.Assortment.IProductGroup ProductGroup { get; set; }
+        public IxteMexApiV6::IxteMex.Api.Data.Assortment.IProductGroup ProductGroup { get; set; }
 
         public int DefaultAmount { get; set; }
 

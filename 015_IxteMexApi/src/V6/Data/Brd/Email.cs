@@ -5,7 +5,6 @@ using IxteMexApiV6::IxteMex.Api.V6;
 using System;
 using System.Runtime.Serialization;
 using System.Security.Permissions;
-using IxteMex.Api.Data.Brd;
 using IxteMexApiV6::IxteMex.Api.Data.Brd;
 
 #endregion

@@ -1,4 +1,7 @@
 extern alias IxteMexApiV6;
+using IxteMexApiV6::IxteMex.Api.Data.Organization.Sections;
+using IxteMexApiV6::IxteMex.Api.Data.Brd;
+using IxteMexApiV6::IxteMex.Api.Data.Orders;
 using IxteMexApiV6::IxteMex.Api.V6;
 #region Using directives
 

@@ -3,17 +3,12 @@ using IxteMexApiV6::IxteMex.Api.V6;
 using System;
 using System.Security.Permissions;
 using IxteMex.Api.Data;
-using IxteMex.Api.Data.Brd;
 using IxteMexApiV6::IxteMex.Api.Data.Brd;
-using IxteMex.Api.Data.Orders;
 using IxteMexApiV6::IxteMex.Api.Data.Orders;
-using IxteMex.Api.Data.Security;
 using IxteMexApiV6::IxteMex.Api.Data.Security;
 using System.Collections.Generic;
-using IxteMex.Api.Data.Organization;
 using IxteMexApiV6::IxteMex.Api.Data.Organization;
 using IxteMexApiV6::IxteMex.Api.Data.Organization.Sections;
-using IxteMex.Api.Data.Payments;
 using IxteMexApiV6::IxteMex.Api.Data.Payments;
 
 namespace IxteMex.Api.V6.Data.Orders

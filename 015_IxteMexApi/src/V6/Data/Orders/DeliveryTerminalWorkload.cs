@@ -2,7 +2,6 @@ extern alias IxteMexApiV6;
 using IxteMexApiV6::IxteMex.Api.V6;
 using System;
 using System.Security.Permissions;
-using IxteMex.Api.Data.Orders;
 using IxteMexApiV6::IxteMex.Api.Data.Orders;
 using System.Collections.Generic;
 

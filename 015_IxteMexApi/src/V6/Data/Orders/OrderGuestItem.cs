@@ -3,7 +3,6 @@ using IxteMexApiV6::IxteMex.Api.V6;
 using System;
 using System.Security.Permissions;
 using IxteMex.Api.Data;
-using IxteMex.Api.Data.Orders;
 using IxteMexApiV6::IxteMex.Api.Data.Orders;
 using IxteMexApiV6::IxteMex.Api.Editors.Stubs;
 

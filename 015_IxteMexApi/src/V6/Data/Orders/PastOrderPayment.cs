@@ -3,9 +3,7 @@ using IxteMexApiV6::IxteMex.Api.V6;
 using System;
 using System.Security.Permissions;
 using IxteMex.Api.Data;
-using IxteMex.Api.Data.Orders;
 using IxteMexApiV6::IxteMex.Api.Data.Orders;
-using IxteMex.Api.Data.Payments;
 using IxteMexApiV6::IxteMex.Api.Data.Payments;
 
 namespace IxteMex.Api.V6.Data.Orders

@@ -1,4 +1,5 @@
 extern alias IxteMexApiV6;
+using IxteMexApiV6::IxteMex.Api.Data.Organization;
 using IxteMexApiV6::IxteMex.Api.V6;
 using System;
 using System.Globalization;

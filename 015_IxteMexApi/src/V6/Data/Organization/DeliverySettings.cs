@@ -3,9 +3,7 @@ using IxteMexApiV6::IxteMex.Api.V6;
 using System;
 using System.Runtime.Serialization;
 using System.Security.Permissions;
-using IxteMex.Api.Data.Brd;
 using IxteMexApiV6::IxteMex.Api.Data.Brd;
-using IxteMex.Api.Data.Organization;
 using IxteMexApiV6::IxteMex.Api.Data.Organization;
 using IxteMex.Api.Exceptions;
 using IxteMexApiV6::IxteMex.Api.Exceptions;
@@ -26,7 +24,7 @@ namespace IxteMex.Api.V6.Data.Organization
         private DeliverySettings(SerializationInfo info, StreamingContext context)
         {
             // The templates type must be serializable, or this whole object fails to deserialize.
-            SmsNotificationTemplates = (Api.Data.Brd.DeliverySmsNotificationTemplates) info.GetValue("SmsNotificationTemplates", (typeof(Api.Data.Brd.DeliverySmsNotificationTemplates)));
+            SmsNotificationTemplates = (IxteMexApiV6::IxteMex.Api.Data.Brd.DeliverySmsNotificationTemplates) info.GetValue("SmsNotificationTemplates", (typeof(IxteMexApiV6::IxteMex.Api.Data.Brd.DeliverySmsNotificationTemplates)));
             DefaultSelfServiceDeliveryDuration = (TimeSpan) info.GetValue("DefaultSelfServiceDeliveryDuration", (typeof(TimeSpan)));
             // The service type is restored as the stored enum value with no range check, so an
             // undefined value passes through unchanged.
@@ -54,7 +52,7 @@ namespace IxteMex.Api.V6.Data.Organization
             info.AddValue("ProcessExternalPrepayOnAddition", ProcessExternalPrepayOnAddition);
         }
 
-        public Api.Data.Brd.DeliverySmsNotificationTemplates SmsNotificationTemplates { get; set; }
+        public IxteMexApiV6::IxteMex.Api.Data.Brd.DeliverySmsNotificationTemplates SmsNotificationTemplates { get; set; }
 
         public TimeSpan DefaultSelfServiceDeliveryDuration { get; set; }
 

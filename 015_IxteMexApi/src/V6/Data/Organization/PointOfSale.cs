@@ -5,9 +5,7 @@ using System.Diagnostics.CodeAnalysis;
 using System.Runtime.InteropServices;
 using System.Runtime.Serialization;
 using System.Security.Permissions;
-using IxteMex.Api.Data.Common;
 using IxteMexApiV6::IxteMex.Api.Data.Common;
-using IxteMex.Api.Data.Organization;
 using IxteMexApiV6::IxteMex.Api.Data.Organization;
 using IxteMex.Api.Exceptions;
 using IxteMexApiV6::IxteMex.Api.Exceptions;
@@ -30,9 +28,9 @@ namespace IxteMex.Api.V6.Data.Organization
         {
             Name = (string) info.GetValue("Name", typeof(string));
             IsMain = (bool) info.GetValue("IsMain", typeof(bool));
-            Conception = (Api.Data.Organization.IConception) info.GetValue("Conception", typeof(Api.Data.Organization.IConception));
+            Conception = (IxteMexApiV6::IxteMex.Api.Data.Organization.IConception) info.GetValue("Conception", typeof(IxteMexApiV6::IxteMex.Api.Data.Organization.IConception));
             // The cash register info is taken as stored; a null written out comes back as null.
-            CashRegister = (Api.Data.Device.ICashRegisterInfo) info.GetValue("CashRegister", typeof(Api.Data.Device.ICashRegisterInfo));
+            CashRegister = (IxteMexApiV6::IxteMex.Api.Data.Device.ICashRegisterInfo) info.GetValue("CashRegister", typeof(IxteMexApiV6::IxteMex.Api.Data.Device.ICashRegisterInfo));
         }
 
         [SecurityPermission(SecurityAction.LinkDemand, Flags=SecurityPermissionFlag.SerializationFormatter)]
@@ -54,8 +52,8 @@ namespace IxteMex.Api.V6.Data.Organization
 
         public bool IsMain { get; set; }
 
-        public Api.Data.Organization.IConception Conception { get; set; }
+        public IxteMexApiV6::IxteMex.Api.Data.Organization.IConception Conception { get; set; }
 
-        public Api.Data.Device.ICashRegisterInfo CashRegister { get; set; }
+        public IxteMexApiV6::IxteMex.Api.Data.Device.ICashRegisterInfo CashRegister { get; set; }
     }
 }

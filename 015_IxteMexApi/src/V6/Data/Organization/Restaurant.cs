@@ -5,11 +5,8 @@ using System.Diagnostics.CodeAnalysis;
 using System.Runtime.InteropServices;
 using System.Runtime.Serialization;
 using System.Security.Permissions;
-using IxteMex.Api.Data.Common;
 using IxteMexApiV6::IxteMex.Api.Data.Common;
-using IxteMex.Api.Data.Orders;
 using IxteMexApiV6::IxteMex.Api.Data.Orders;
-using IxteMex.Api.Data.Organization;
 using IxteMexApiV6::IxteMex.Api.Data.Organization;
 using IxteMex.Api.Exceptions;
 using IxteMexApiV6::IxteMex.Api.Exceptions;
@@ -39,11 +36,11 @@ namespace IxteMex.Api.V6.Data.Organization
             DepartmentId = (Guid) info.GetValue("DepartmentId", typeof(Guid));
             // The currency settings object deserializes through its own ISerializable constructor
             // when it is read here.
-            Currency = (Api.Data.Organization.ICurrencySettings) info.GetValue("Currency", typeof(Api.Data.Organization.ICurrencySettings));
+            Currency = (IxteMexApiV6::IxteMex.Api.Data.Organization.ICurrencySettings) info.GetValue("Currency", typeof(IxteMexApiV6::IxteMex.Api.Data.Organization.ICurrencySettings));
             IsRoundingDownOrderSum = (bool) info.GetValue("IsRoundingDownOrderSum", typeof(bool));
             IsRoundingPricePerUnit = (bool)info.GetValue("IsRoundingPricePerUnit", typeof(bool));
-            OrderTypeFillRequirements = (Api.Data.Organization.OrderTypeFillRequirements)info.GetValue("OrderTypeFillRequirements", typeof(Api.Data.Organization.OrderTypeFillRequirements));
-            CanDeleteOrdersOutOfCafeSession = (Api.Data.Organization.CanDeleteOrdersOutOfCafeSession)info.GetValue("CanDeleteOrdersOutOfCafeSession", typeof(Api.Data.Organization.CanDeleteOrdersOutOfCafeSession));
+            OrderTypeFillRequirements = (IxteMexApiV6::IxteMex.Api.Data.Organization.OrderTypeFillRequirements)info.GetValue("OrderTypeFillRequirements", typeof(IxteMexApiV6::IxteMex.Api.Data.Organization.OrderTypeFillRequirements));
+            CanDeleteOrdersOutOfCafeSession = (IxteMexApiV6::IxteMex.Api.Data.Organization.CanDeleteOrdersOutOfCafeSession)info.GetValue("CanDeleteOrdersOutOfCafeSession", typeof(IxteMexApiV6::IxteMex.Api.Data.Organization.CanDeleteOrdersOutOfCafeSession));
         }
 
         [SecurityPermission(SecurityAction.LinkDemand, Flags=SecurityPermissionFlag.SerializationFormatter)]
@@ -68,14 +65,14 @@ namespace IxteMex.Api.V6.Data.Organization
 
         public Guid DepartmentId { get; set; }
 
-        public Api.Data.Organization.ICurrencySettings Currency { get; set; }
+        public IxteMexApiV6::IxteMex.Api.Data.Organization.ICurrencySettings Currency { get; set; }
 
         public bool IsRoundingDownOrderSum { get; set; }
 
         public bool IsRoundingPricePerUnit { get; set; }
 
-        public Api.Data.Organization.OrderTypeFillRequirements OrderTypeFillRequirements { get; set; }
+        public IxteMexApiV6::IxteMex.Api.Data.Organization.OrderTypeFillRequirements OrderTypeFillRequirements { get; set; }
 
-        public Api.Data.Organization.CanDeleteOrdersOutOfCafeSession CanDeleteOrdersOutOfCafeSession { get; set; }
+        public IxteMexApiV6::IxteMex.Api.Data.Organization.CanDeleteOrdersOutOfCafeSession CanDeleteOrdersOutOfCafeSession { get; set; }
     }
 }

@@ -4,9 +4,7 @@ using System;
 using System.Runtime.InteropServices;
 using System.Runtime.Serialization;
 using System.Security.Permissions;
-using IxteMex.Api.Data.Common;
 using IxteMexApiV6::IxteMex.Api.Data.Common;
-using IxteMex.Api.Data.Organization;
 using IxteMexApiV6::IxteMex.Api.Data.Organization;
 using IxteMex.Api.Exceptions;
 using IxteMexApiV6::IxteMex.Api.Exceptions;
@@ -37,7 +35,7 @@ namespace IxteMex.Api.V6.Data.Organization
             AskCashierForMultiCashRegisterPayment = (bool) info.GetValue("AskCashierForMultiCashRegisterPayment", typeof(bool));
             // The price category is stored by reference, so its concrete type must be serializable
             // as well.
-            PriceCategory = (Api.Data.Orders.IPriceCategory) info.GetValue("PriceCategory", typeof(Api.Data.Orders.IPriceCategory));
+            PriceCategory = (IxteMexApiV6::IxteMex.Api.Data.Orders.IPriceCategory) info.GetValue("PriceCategory", typeof(IxteMexApiV6::IxteMex.Api.Data.Orders.IPriceCategory));
             MaxCourseNumber = (int)info.GetValue("MaxCourseNumber", typeof(int));
         }
 
@@ -63,7 +61,7 @@ namespace IxteMex.Api.V6.Data.Organization
 
         public bool AskCashierForMultiCashRegisterPayment { get; set; }
 
-        public Api.Data.Orders.IPriceCategory PriceCategory { get; set; }
+        public IxteMexApiV6::IxteMex.Api.Data.Orders.IPriceCategory PriceCategory { get; set; }
 
         public int MaxCourseNumber { get; set; }
     }

@@ -1,4 +1,6 @@
 extern alias IxteMexApiV6;
+using IxteMexApiV6::IxteMex.Api.Data.Payments;
+using IxteMexApiV6::IxteMex.Api.Data.Organization;
 using IxteMexApiV6::IxteMex.Api.V6;
 #region Using directives
 

@@ -2,7 +2,6 @@ extern alias IxteMexApiV6;
 using IxteMexApiV6::IxteMex.Api.V6;
 using System;
 using IxteMex.Api.Data;
-using IxteMex.Api.Data.Print;
 using IxteMexApiV6::IxteMex.Api.Data.Print;
 
 namespace IxteMex.Api.V6.Data.Print

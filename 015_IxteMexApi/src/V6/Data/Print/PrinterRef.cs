@@ -4,7 +4,6 @@ using System;
 using System.Runtime.Serialization;
 using System.Security.Permissions;
 using IxteMex.Api.Data;
-using IxteMex.Api.Data.Print;
 using IxteMexApiV6::IxteMex.Api.Data.Print;
 
 namespace IxteMex.Api.V6.Data.Print

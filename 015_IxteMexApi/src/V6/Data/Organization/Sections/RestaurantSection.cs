@@ -4,7 +4,6 @@ using System;
 using System.Collections.Generic;
 using System.Security.Permissions;
 using IxteMex.Api.Data;
-using IxteMex.Api.Data.Organization;
 using IxteMexApiV6::IxteMex.Api.Data.Organization;
 using IxteMexApiV6::IxteMex.Api.Data.Organization.Sections;
 

@@ -5,7 +5,6 @@ using System.Collections.Generic;
 using System.Security.Permissions;
 using IxteMex.Api.Data;
 using IxteMexApiV6::IxteMex.Api.Data.Organization.Sections;
-using IxteMex.Api.Data.View;
 using IxteMexApiV6::IxteMex.Api.Data.View;
 
 namespace IxteMex.Api.V6.Data.Organization.Sections {
