@@ -4,6 +4,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Brarovo.Framework;
+using Brarovo.Framework.Attributes.JetBrains;
 using IxteMexApiV6::IxteMex.Api.Data.Device;
 using IxteMexApiV6::IxteMex.Api.Data.Device.Results;
 using IxteMexApiV6::IxteMex.Api.Data.Device.Settings;
@@ -445,11 +446,11 @@ namespace IxteMex.Api.V6.Extensions
     /// <summary>
     /// Only SELL and BUY are supported; any other document type throws.
     /// </summary>
-    private static CorrectionDocumentType ConvertToApi(this Brarovo.CashServer.Services.Data.AgentTasks.CorrectionDocumentType type)
+    private static CorrectionDocumentType ConvertToApi(this Brarovo.CashServer.Services.Data.AgentTasks.CorrectionTask.CorrectionDocumentType type)
     {
-      if (type == Brarovo.CashServer.Services.Data.AgentTasks.CorrectionDocumentType.SELL)
+      if (type == Brarovo.CashServer.Services.Data.AgentTasks.CorrectionTask.CorrectionDocumentType.Sale)
         return CorrectionDocumentType.SELL;
-      if (type == Brarovo.CashServer.Services.Data.AgentTasks.CorrectionDocumentType.BUY)
+      if (type == Brarovo.CashServer.Services.Data.AgentTasks.CorrectionTask.CorrectionDocumentType.Buy)
         return CorrectionDocumentType.BUY;
 
       throw new ArgumentOutOfRangeException(nameof(type), type, null);

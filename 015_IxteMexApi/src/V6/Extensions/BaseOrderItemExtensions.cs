@@ -11,6 +11,8 @@ using Brarovo.CashServer.Services.Extensions;
 using Brarovo.Data;
 using IxteMexApiV6::IxteMex.Api.Data.Orders;
 using IxteMex.Api.Extensions;
+using IAppliedDiscountItem = Brarovo.CashServer.Services.Data.Discounts.IAppliedDiscountItem;
+using OrderItemStatus = IxteMexApiV6::IxteMex.Api.Data.Orders.OrderItemStatus;
 
 namespace IxteMex.Api.V6.Extensions
 {

@@ -13,7 +13,7 @@ namespace IxteMex.Api.V6.Extensions
         /// </summary>
         public static FontApi ToApiFont(this XmlFont font)
         {
-            var style = FontStyleExtensions.ToApiFontStyle(font.Style);
+            var style = FontStyleExtensions.ToApiFontStyle((System.Drawing.FontStyle)font.Style);
             return new FontApi(fontFamily: font.FontFamily, emSize: font.Size, style: style);
         }   
     }
