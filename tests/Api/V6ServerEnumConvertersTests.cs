@@ -1,0 +1,26 @@
+using System.Reflection;
+using Brarovo.CashServer.Services.Data;
+using Xunit;
+
+namespace Brarovo.Tests.Api
+{
+    /// <summary>
+    /// V6's delivery status converter (internal, reached through its type): a server status goes to
+    /// the API under V6's spelling and back unchanged.
+    /// </summary>
+    public class V6ServerEnumConvertersTests
+    {
+        private static object Call(string method, object value) =>
+            typeof(DeliveryStatus).Assembly.GetType("IxteMex.Api.V6.Extensions.DeliveryStatusExtensions", true)
+                .GetMethod(method, BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic)
+                .Invoke(null, new[] { value });
+
+        [Fact]
+        public void DeliveryStatusComesBackUnchanged()
+        {
+            var api = Call("ToApiDeliveryStatus", DeliveryStatus.OnWay);
+            Assert.Equal("ON_WAY", api.ToString());
+            Assert.Equal(DeliveryStatus.OnWay, Call("ToCashServerDeliveryStatus", api));
+        }
+    }
+}
