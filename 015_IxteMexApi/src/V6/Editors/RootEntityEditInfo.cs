@@ -1,7 +1,6 @@
 extern alias IxteMexApiV6;
 using IxteMexApiV6::IxteMex.Api.V6;
 using System;
-using CashServer.BusinessSettings.Support;
 using JetBrains.Annotations;
 using Brarovo.CashServer.Services;
 using Brarovo.CashServer.Services.Data;
