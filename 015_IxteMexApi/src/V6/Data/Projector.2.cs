@@ -12,6 +12,7 @@ using IxteMexApiV6::IxteMex.Api.Data.Orders;
 using IxteMex.Api.V6.Data.Assortment;
 using IxteMex.Api.V6.Data.Orders;
 using IxteMex.Api.V6.Extensions;
+using IAppliedDiscountItem = Brarovo.CashServer.Services.Data.Discounts.IAppliedDiscountItem;
 
 namespace IxteMex.Api.V6.Data {
     internal sealed partial class Projector {

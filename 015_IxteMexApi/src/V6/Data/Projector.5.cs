@@ -8,7 +8,6 @@ using Brarovo.CashServer.Services.Data.Discounts;
 using Brarovo.CashServer.Services.Data.MarketingSources;
 using Brarovo.CashServer.Services.Data.Orders;
 using Brarovo.CashServer.Services.Data.PriceList;
-using Brarovo.CashServer.Services.Data.TransportToFront;
 using Brarovo.CashServer.Services.EntityBuilders.Orders;
 using Brarovo.CashServer.Services.Extensions;
 using Brarovo.Framework.Common;
@@ -19,8 +18,8 @@ using IxteMexApiV6::IxteMex.Api.Data.Orders;
 using IxteMexApiV6::IxteMex.Api.Data.Payments;
 using IxteMex.Api.Extensions;
 using IxteMex.Api.V6.Extensions;
-using Brarovo.Runtime;
 using IOrder = IxteMexApiV6::IxteMex.Api.Data.Orders.IOrder;
+using IAppliedDiscountItem = Brarovo.CashServer.Services.Data.Discounts.IAppliedDiscountItem;
 
 namespace IxteMex.Api.V6.Data
 {

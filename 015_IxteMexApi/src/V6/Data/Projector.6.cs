@@ -8,12 +8,10 @@ using Brarovo.CashServer.Services;
 using Brarovo.CashServer.Services.Data;
 using Brarovo.CashServer.Services.Data.Clients;
 using Brarovo.CashServer.Services.Data.Deliveries;
-using Brarovo.CashServer.Services.Data.Deliveries.CourierRequirements;
 using Brarovo.CashServer.Services.Data.Discounts;
 using Brarovo.CashServer.Services.Data.Kitchen;
 using Brarovo.CashServer.Services.Data.Orders;
 using Brarovo.CashServer.Services.Data.PriceList;
-using Brarovo.CashServer.Services.Dates;
 using Brarovo.CashServer.Services.EntityBuilders.Orders;
 using Brarovo.CashServer.Services.Extensions;
 using Brarovo.Framework.Common;
@@ -51,6 +49,7 @@ using IKitchenWorkload = IxteMexApiV6::IxteMex.Api.Data.Orders.IKitchenWorkload;
 using IPriceCategory = IxteMexApiV6::IxteMex.Api.Data.Orders.IPriceCategory;
 using ITable = IxteMexApiV6::IxteMex.Api.Data.Organization.Sections.ITable;
 using ITerminalDeliveryDuration = IxteMexApiV6::IxteMex.Api.Data.Orders.ITerminalDeliveryDuration;
+using IAppliedDiscountItem = Brarovo.CashServer.Services.Data.Discounts.IAppliedDiscountItem;
 
 #endregion
 

@@ -29,6 +29,9 @@ using IxteMex.Common.Ui.Extensions;
 using Brarovo.Framework.Common;
 using Brarovo.Framework.Common.Currency;
 using Brarovo.Framework.Data;
+using IAppliedDiscountItem = Brarovo.CashServer.Services.Data.Discounts.IAppliedDiscountItem;
+using IDeliveryOrder = IxteMexApiV6::IxteMex.Api.Data.Orders.IDeliveryOrder;
+using Entity = IxteMex.Api.Data.Entity;
 
 namespace IxteMex.Api.V6.Data
 {
