@@ -8,11 +8,11 @@ using Brarovo.CashServer.Services.Data.PriceList;
 using Brarovo.CashServer.Services.Extensions;
 using IxteMex.Api.Data;
 using IxteMexApiV6::IxteMex.Api.Data.Assortment;
-using IxteMex.Api.Data.Orders;
 using IxteMexApiV6::IxteMex.Api.Data.Orders;
 using IxteMex.Api.V6.Data.Assortment;
 using IxteMex.Api.V6.Data.Orders;
 using IxteMex.Api.V6.Extensions;
+using IAppliedDiscountItem = Brarovo.CashServer.Services.Data.Discounts.IAppliedDiscountItem;
 
 namespace IxteMex.Api.V6.Data {
     internal sealed partial class Projector {

@@ -8,21 +8,18 @@ using Brarovo.CashServer.Services.Data.Discounts;
 using Brarovo.CashServer.Services.Data.MarketingSources;
 using Brarovo.CashServer.Services.Data.Orders;
 using Brarovo.CashServer.Services.Data.PriceList;
-using Brarovo.CashServer.Services.Data.TransportToFront;
 using Brarovo.CashServer.Services.EntityBuilders.Orders;
 using Brarovo.CashServer.Services.Extensions;
 using Brarovo.Framework.Common;
 using Brarovo.Framework.Common.Data.Disposables;
 using Brarovo.Framework.Data;
 using IxteMex.Api.Data;
-using IxteMex.Api.Data.Orders;
 using IxteMexApiV6::IxteMex.Api.Data.Orders;
-using IxteMex.Api.Data.Payments;
 using IxteMexApiV6::IxteMex.Api.Data.Payments;
 using IxteMex.Api.Extensions;
 using IxteMex.Api.V6.Extensions;
-using Brarovo.Runtime;
 using IOrder = IxteMexApiV6::IxteMex.Api.Data.Orders.IOrder;
+using IAppliedDiscountItem = Brarovo.CashServer.Services.Data.Discounts.IAppliedDiscountItem;
 
 namespace IxteMex.Api.V6.Data
 {

@@ -13,13 +13,9 @@ using Brarovo.CashServer.Services.Extensions;
 using Brarovo.Data;
 using IxteMex.Api.Data;
 using IxteMexApiV6::IxteMex.Api.Data.Assortment;
-using IxteMex.Api.Data.Common;
 using IxteMexApiV6::IxteMex.Api.Data.Common;
-using IxteMex.Api.Data.Orders;
 using IxteMexApiV6::IxteMex.Api.Data.Orders;
-using IxteMex.Api.Data.Security;
 using IxteMexApiV6::IxteMex.Api.Data.Security;
-using IxteMex.Api.Data.Organization;
 using IxteMexApiV6::IxteMex.Api.Data.Organization;
 using IxteMexApiV6::IxteMex.Api.Data.Organization.Sections;
 using IxteMex.Api.Extensions;
@@ -33,6 +29,9 @@ using IxteMex.Common.Ui.Extensions;
 using Brarovo.Framework.Common;
 using Brarovo.Framework.Common.Currency;
 using Brarovo.Framework.Data;
+using IAppliedDiscountItem = Brarovo.CashServer.Services.Data.Discounts.IAppliedDiscountItem;
+using IDeliveryOrder = IxteMexApiV6::IxteMex.Api.Data.Orders.IDeliveryOrder;
+using Entity = IxteMex.Api.Data.Entity;
 
 namespace IxteMex.Api.V6.Data
 {

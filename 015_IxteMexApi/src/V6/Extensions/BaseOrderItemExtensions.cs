@@ -9,9 +9,10 @@ using Brarovo.CashServer.Services.Data.Orders;
 using Brarovo.CashServer.Services.Data.PriceList;
 using Brarovo.CashServer.Services.Extensions;
 using Brarovo.Data;
-using IxteMex.Api.Data.Orders;
 using IxteMexApiV6::IxteMex.Api.Data.Orders;
 using IxteMex.Api.Extensions;
+using IAppliedDiscountItem = Brarovo.CashServer.Services.Data.Discounts.IAppliedDiscountItem;
+using OrderItemStatus = IxteMexApiV6::IxteMex.Api.Data.Orders.OrderItemStatus;
 
 namespace IxteMex.Api.V6.Extensions
 {
