@@ -89,5 +89,29 @@ namespace Brarovo.Data
                 };
             }
         }
+
+        /// <summary>
+        /// The permissions to create (and edit), to process and to view documents of this type: its
+        /// CAN_ACCESS_*_CREATE, _REALIZATION and _VIEW permissions (the inventory's CAN_EDIT_, CAN_PROCESS_
+        /// and CAN_VIEW_INVENTORY). False, with nulls, for a type that has none (VAT_INVOICE). The outgoing
+        /// invoice has no triple of its own and takes the invoices' one (a choice: no other names invoices).
+        /// </summary>
+        public bool TryGetPermissions(out Permission create, out Permission process, out Permission view)
+        {
+            Permission[] permissions =
+                this == INCOMING_INVENTORY ? new[] { Permission.CAN_EDIT_INVENTORY, Permission.CAN_PROCESS_INVENTORY, Permission.CAN_VIEW_INVENTORY } :
+                this == INTERNAL_TRANSFER ? new[] { Permission.CAN_ACCESS_INTERNAL_INVOICES_CREATE, Permission.CAN_ACCESS_INTERNAL_INVOICES_REALIZATION, Permission.CAN_ACCESS_INTERNAL_INVOICES_VIEW } :
+                this == INCOMING_INVOICE || this == OUTGOING_INVOICE ? new[] { Permission.CAN_ACCESS_INVOICE_CREATE, Permission.CAN_ACCESS_INVOICE_REALIZATION, Permission.CAN_ACCESS_INVOICE_VIEW } :
+                this == PRODUCTION_DOCUMENT ? new[] { Permission.CAN_ACCESS_PRODUCTION_CREATE, Permission.CAN_ACCESS_PRODUCTION_REALIZATION, Permission.CAN_ACCESS_PRODUCTION_VIEW } :
+                this == SALES_DOCUMENT ? new[] { Permission.CAN_ACCESS_SALES_CREATE, Permission.CAN_ACCESS_SALES_REALIZATION, Permission.CAN_ACCESS_SALES_VIEW } :
+                this == WRITEOFF_DOCUMENT ? new[] { Permission.CAN_ACCESS_WRITEOFF_CREATE, Permission.CAN_ACCESS_WRITEOFF_REALIZATION, Permission.CAN_ACCESS_WRITEOFF_VIEW } :
+                this == TRANSFORMATION_DOCUMENT ? new[] { Permission.CAN_ACCESS_TRANSFORMATION_CREATE, Permission.CAN_ACCESS_TRANSFORMATION_REALIZATION, Permission.CAN_ACCESS_TRANSFORMATION_VIEW } :
+                this == INCOMING_RETURNED_INVOICE ? new[] { Permission.CAN_ACCESS_INCOMING_RETURNED_INV_CREATE, Permission.CAN_ACCESS_INCOMING_RETURNED_INV_REALIZATION, Permission.CAN_ACCESS_INCOMING_RETURNED_INV_VIEW } :
+                null;
+            create = permissions?[0];
+            process = permissions?[1];
+            view = permissions?[2];
+            return permissions != null;
+        }
     }
 }

@@ -687,15 +687,15 @@ namespace Brarovo.CashServer.Services
 
             var actionPermissions = new Dictionary<DocumentAction, Permission>(3)
                                         {
-                                            {DocumentAction.Create, createPermission},
-                                            {DocumentAction.Edit, editPermission},
+                                            {DocumentAction.CreateAndEdit, createPermission},
+                                            {DocumentAction.Process, editPermission},
                                             {DocumentAction.View, viewPermission}
                                         };
             // Dictionary.Add throws on a duplicate key, so Init must run only once per instance.
             permissionsTable.Add(documentType, actionPermissions);
 
             allActionsPermissions.AddRange(actionPermissions.Values);
-            createAndEditPermissions.Add(editPermission);
+            createAndEditPermissions.Add(createPermission);
         }
 
         [NotNull]

@@ -36,6 +36,8 @@ namespace Brarovo.CashServer.Services.Data.Documents
 		RETURN_RECEIPT,
 		FISCAL_RETURN_RECEIPT,
 		FISCAL_PREPAYMENT_RECEIPT,
-		FISCAL_PAYMENT_RECEIPT
+		FISCAL_PAYMENT_RECEIPT,
+		// An order, as 005's PaymentService names it (no payment type is valid for it).
+		ORDER
 	}
 }
