@@ -43,6 +43,75 @@ namespace IxteMex.Api.V10Preview2 {
 
     internal sealed partial class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal {
 
+        private Brarovo.CashServer.Services.Data.IPaymentItem AddDonation(IUser user, IBaseOrderEntity orderFront,
+            Brarovo.CashServer.Services.Data.IDonationType donationType, Brarovo.CashServer.Services.Data.IPaymentType paymentType,
+            IxteMexApiV10::IxteMex.Api.Data.Payments.IPaymentItemAdditionalData additionalData, bool isProcessed, decimal donationSum,
+            IxteMexApiV10::IxteMex.Api.Data.Orders.IOrderGuestItem guest)
+        {
+            if (orderFront == null)
+                throw new ArgumentNullException("orderFront");
+
+            // The same order, session and register rules as DeleteDonation, in the same order.
+            using (var lockHolder = GetLockSilent(orderFront))
+            {
+                CheckLock(lockHolder);
+                if (orderFront.Status.NotIn(OrderStatus.NEW, OrderStatus.BILL))
+                {
+                    const string template = "Cannot add donation to order with “{0}” status. Available order statuses: {1}.";
+                    throw new ConstraintViolationException(template,
+                        orderFront.Status.ToApiOrderStatus(),
+                        new[] { OrderStatus.NEW, OrderStatus.BILL }
+                            .Join(", ", status => status.ToApiOrderStatus().ToString()));
+                }
+                EditSessionWriter.CheckPaymentSum(donationSum);
+
+                // The donation is booked on the account the donation type keeps for this payment type.
+                var account = donationType.TryGetAccountFor(paymentType, true);
+                if (account == null)
+                    throw new ConstraintViolationException("Donation type “{0}” has no account for payment type “{1}”.", donationType.Name, paymentType.Name);
+
+                var cashRegister = Services.LocalDevices.DefaultCashRegister;
+                if (cashRegister == null)
+                    throw new ConstraintViolationException("Default cash register is not configured.");
+                if (!Services.CafeSessions.IsCafeSessionOpen(cashRegister))
+                {
+                    const string template = "Cafe session is closed on cash register {0}.";
+                    throw new ConstraintViolationException(template, cashRegister.Id);
+                }
+
+                Brarovo.CashServer.Services.Data.IPaymentItem paymentItem;
+                try
+                {
+                    paymentItem = paymentType.CreatePaymentItem(Guid.NewGuid(), additionalData, guest?.Id, Services.DataFactory.CreateAuthData(user));
+                }
+                catch (Brarovo.CashServer.Services.Exceptions.ExternalPaymentTypeConfigurationException ex)
+                {
+                    throw new PaymentTypeConfigurationException(paymentType.Id, ex.Message);
+                }
+                paymentItem.Sum = donationSum;
+                // A donation the plug-in has already processed is kept as processed externally.
+                paymentItem.IsExternal = isProcessed;
+                paymentItem.IsProcessedExternally = isProcessed;
+                paymentItem.DonationInfo = Services.Orders.CreateDonationInfo(donationType, account);
+
+                var builder = orderFront.CreateBuilder();
+                using (var cafeSessionUseObject = Services.CafeSessions.TryUseCafeSession(cashRegister))
+                {
+                    if (cafeSessionUseObject == null)
+                    {
+                        const string exceptionMessage = "Cannot add donation payment item because some cash operations are blocking the cash register “{0}”.";
+                        throw new CafeSessionException(exceptionMessage, cashRegister.FriendlyName);
+                    }
+
+                    var cafeSession = Services.CafeSessions[cashRegister];
+                    Log.DebugFormat(string.Format("Donation payment item {0} (sum = {1}) addition for order {2} started.", paymentItem, paymentItem.Sum, orderFront.ToLogString()));
+                    Services.Orders.AddDonation(builder, cafeSession, paymentItem, user, lockHolder.LockedObjects, ServiceBackgroundRunner.SilentAction);
+                    Log.DebugFormat(string.Format("Donation payment item {0} (sum = {1}) addition for order {2} completed.", paymentItem, paymentItem.Sum, orderFront.ToLogString()));
+                }
+                return paymentItem;
+            }
+        }
+
         private void DeleteDonation(IUser user, IBaseOrderEntity orderFront, IPaymentItem apiPaymentItem) {
             if (orderFront == null) {
                 throw new ArgumentNullException("orderFront");

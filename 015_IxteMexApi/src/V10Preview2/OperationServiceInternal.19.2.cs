@@ -285,6 +285,32 @@ namespace IxteMex.Api.V10Preview2
 		}
 
 		/// <summary>
+		/// As V10's: the callback runs on a continuous service of this plugin, extension point and
+		/// locked-objects token, whose locks outlive each single call until that service is disposed.
+		/// </summary>
+		private void ExecuteContinuousOperation(Action<IOperationService> continuousOperation)
+		{
+			if (continuousLocks != null)
+				throw new InvalidOperationException(
+					"Cannot execute nested continuous operation inside current continuous operation. Use PluginContext.Operations to execute unrelated continuous operations.");
+
+			try
+			{
+				using (var serviceContext = new OperationService(new OperationServiceInternal(plugin, extensionPoint, lockedObjectsToken, true)))
+				{
+					Log.Debug($"Begin calling “{plugin.Name}” plugin's continuousOperation callback");
+					continuousOperation(serviceContext);
+					Log.Debug($"End calling “{plugin.Name}” plugin's continuousOperation callback");
+				}
+			}
+			catch (Exception ex)
+			{
+				Log.Error($"Exception on executing continuous operation for plugin {plugin.Name}", ex);
+				throw;
+			}
+		}
+
+		/// <summary>
 		/// Allowed only when no extension point is set or the entry-point flag is present. Calls
 		/// from other event handlers fail with InvalidOperationException, and they are still
 		/// counted in metrics because that happens first.
