@@ -63,9 +63,9 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions
 
     private void CheckArguments([NotNull] IPaymentItem paymentItem, [NotNull] IBaseOrderBuilder order, SessionContext context)
     {
-      // Only active payments can be removed; external payments and prepayments are refused even
-      // when active.
-      if (paymentItem.Status != PaymentItemStatus.Processed)
+      // Only new (unprocessed) payments can be removed; external payments and prepayments are refused
+      // even when new.
+      if (paymentItem.Status != PaymentItemStatus.New)
         throw new ConstraintViolationException("Cannot delete payment item in status {0}", paymentItem.Status);
       if (paymentItem.IsExternal)
         throw new ConstraintViolationException("Cannot delete external payment item");
