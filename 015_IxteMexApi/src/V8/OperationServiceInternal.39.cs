@@ -1,5 +1,10 @@
 extern alias IxteMexApiV8;
 using ReserveStatus = Brarovo.CashServer.Services.Data.ReserveStatus;
+using ICafeSession = Brarovo.CashServer.Services.Data.ICafeSession;
+using IPaymentItem = Brarovo.CashServer.Services.Data.IPaymentItem;
+using OrderStatus = Brarovo.CashServer.Services.Data.OrderStatus;
+using OrderTypeFillRequirements = Brarovo.CashServer.Services.Data.OrderTypeFillRequirements;
+using PrintManager = IxteMex.Api.PrintManager;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel.Composition;
@@ -51,7 +56,7 @@ namespace IxteMex.Api.V8
 			{
 				throw new ConstraintViolationException("Cannot cancel bill for delivery order.");
 			}
-			if (orderBuilder.Status != OrderStatus.New)
+			if (orderBuilder.Status != OrderStatus.NEW)
 			{
 				throw new ConstraintViolationException(string.Format("Cannot cancel bill for order in status {0}.", orderBuilder.Status));
 			}
@@ -69,7 +74,7 @@ namespace IxteMex.Api.V8
 			if (orderBuilder.ReserveId != Guid.Empty)
 			{
 				var reserve = Services.FrontEntities.Get<IReserveEntity>(orderBuilder.ReserveId);
-				if (reserve.Status != ReserveStatus.Started)
+				if (reserve.Status != ReserveStatus.Eating)
 				{
 					throw new ConstraintViolationException(
 						string.Format("Cannot cancel bill cheque for banquet in status {0}.",
@@ -106,24 +111,24 @@ namespace IxteMex.Api.V8
 
 				EditSessionWriter.CheckOrderAccessPermissions(orderBuilder, user);
 
-				if (newCookingItems.Any(item => item.IsDeleted))
+				if (newCookingItems.Any(item => item.IsDeleted()))
 				{
 					throw new ConstraintViolationException("One or more products are deleted.");
 				}
 
-				if (newCookingItems.Any(item => item.CookingStatus == CookingStatus.NeedToBePrinted))
+				if (newCookingItems.Any(item => item.PrintTime == null))
 				{
 					throw new ConstraintViolationException("One or more products haven't been printed yet. Use PrintOrderItemProducts method first.");
 				}
 
-				if (newCookingItems.Any(item => item.CookingStatus == CookingStatus.CookingStarted))
+				if (newCookingItems.Any(item => item.CookingStartTime != null))
 				{
 					throw new ConstraintViolationException("Cooking of one or more products already started. Cannot start cooking twice.");
 				}
 
 				// Only the upper course bound is checked here; the message states the supported
 				// range.
-				if (newCookingItems.Any(i => i.Course > ConstantStorage.MaxCourseForDelayedCookingStart))
+				if (newCookingItems.Any(i => i.Course > 20))
 				{
 					throw new ConstraintViolationException("One or more products have invalid course. Delayed cooking start is supported for courses [2; {0}] only.",
 						20);
@@ -131,7 +136,7 @@ namespace IxteMex.Api.V8
 
 				// The serve cheque is printed before cooking status changes; if printing throws,
 				// cooking is not started.
-				Print.PrintManager.Instance.PrintProductsServeCheque(order, newCookingItems, Services.Orders.CreatePrinterCounter(orderBuilder));
+				PrintManager.Instance.PrintProductsServeCheque(order, newCookingItems, Services.Orders.CreatePrinterCounter(orderBuilder));
 
 				Services.Orders.StartProductsCooking(orderBuilder, newCookingItems, true, lockHolder.LockedObjects);
 			}
@@ -167,7 +172,7 @@ namespace IxteMex.Api.V8
 					throw new ConstraintViolationException("Cannot print banquet cheque for banquet with empty order.");
 				}
 
-				Print.PrintManager.Instance.PrintBanquetPreliminaryCheque(reserve);
+				PrintManager.Instance.PrintBanquetPreliminaryCheque(reserve);
 			}
 		}
 
@@ -177,7 +182,7 @@ namespace IxteMex.Api.V8
 			{
 				throw new ConstraintViolationException("Cannot print table reserved cheque for reserve in “{0}” status.", reserve.Status);
 			}
-			Print.PrintManager.Instance.PrintTablesReserveInfo(reserve);
+			PrintManager.Instance.PrintTablesReserveInfo(reserve);
 		}
 
 		private void PayOrderAndPayOutOnUser(IUser user, IBaseOrderEntity order, bool isPaymentLocal, Brarovo.CashServer.Services.Data.IPaymentType paymentType, decimal sum, IxteMexApiV8::IxteMex.Api.Data.Payments.ChequeAdditionalInfo apiChequeAdditionalInfo)
@@ -215,7 +220,7 @@ namespace IxteMex.Api.V8
 					}
 				}
 
-				EditSessionWriter.CheckOrderTypeFilledIfRequired(order, OrderTypeFillRequirements.DefaultWaiterFill);
+				EditSessionWriter.CheckOrderTypeFilledIfRequired(order, OrderTypeFillRequirements.FillOnPrecheque);
 
 				var orderPrices = Services.PriceList.CalculateOrGetFixedPriceInfos(order);
 				var appliedDiscountItems = Services.Discounts.ApplyOrGetFixedDiscounts(order, orderPrices).ToList();
@@ -301,7 +306,7 @@ namespace IxteMex.Api.V8
 				}
 
 				var deliveryOrder = order as IDeliveryOrderEntity;
-				if (deliveryOrder != null && deliveryOrder.Delivery.Status == DeliveryStatus.ClosedDelivered)
+				if (deliveryOrder != null && deliveryOrder.Delivery.Status == DeliveryStatus.Closed)
 				{
 					throw CreateStornoException(order, RemotePaymentState.DeliveryIsClosed);
 				}
@@ -309,7 +314,7 @@ namespace IxteMex.Api.V8
 				var session = Services.FrontEntities.TryGet<ICafeSession>(order.SessionId);
 				if (session == null)
 				{
-					throw CreateStornoException(order, RemotePaymentState.AnotherProcessHasCashRegisterLocked);
+					throw CreateStornoException(order, RemotePaymentState.CafeSessionNotFound);
 				}
 
 				if (!Services.Orders.CheckOrderClosedOnCurrentTerminal(order))
@@ -319,7 +324,7 @@ namespace IxteMex.Api.V8
 
 				if (!Services.Orders.CheckCanCloseDeliveryOrderOnCurrentTerminal(order))
 				{
-					throw CreateStornoException(order, RemotePaymentState.CannotProcessPaymentForNotCurrentCashSarverDeliveryOrder);
+					throw CreateStornoException(order, RemotePaymentState.SubsidiaryDeliveryOnDistributedHall);
 				}
 
 				IPaymentItem paymentItem;
@@ -327,18 +332,18 @@ namespace IxteMex.Api.V8
 				{
 					// Reading payment types can throw; that is reported as a failure to detect a
 					// silent payment rather than passed up raw.
-					paymentItem = order.Payments.FirstOrDefault(p => !p.Type.IsMixedCalculation);
+					paymentItem = order.Payments.FirstOrDefault(p => !p.CanPaySilently(order));
 				}
 				catch (BrarovoException exception)
 				{
-					throw CreateStornoException(order, RemotePaymentState.CannotDetectSilentPayment, e: exception);
+					throw CreateStornoException(order, RemotePaymentState.PaymentTypeNotFound, e: exception);
 				}
 
 				// Storno goes ahead only when every payment is a mixed calculation; the first
 				// other payment item found stops it.
 				if (paymentItem != null)
 				{
-					throw CreateStornoException(order, RemotePaymentState.CannotUnprocessNotSilentPayment,
+					throw CreateStornoException(order, RemotePaymentState.UnsupportedPaymentProcessor,
 						$"Storno of order {order.ToLogString()} failed. Cannot unprocess not “silent” payment item {paymentItem.Id} of payment type {paymentItem.Type.Id}.");
 				}
 
@@ -349,7 +354,7 @@ namespace IxteMex.Api.V8
 				{
 					if (cafeSessionRef == null || session != Services.CafeSessions[session.CashRegister])
 					{
-						throw CreateStornoException(order, RemotePaymentState.AnotherProcessHasCashRegisterLocked);
+						throw CreateStornoException(order, RemotePaymentState.CafeSessionNotFound);
 					}
 					if (session == null)
 					{
@@ -357,7 +362,7 @@ namespace IxteMex.Api.V8
 					}
 					if (!Services.CafeSessions.IsAllCafeSessionsOpen)
 					{
-						throw CreateStornoException(order, RemotePaymentState.CashRegisterNotInitialized);
+						throw CreateStornoException(order, RemotePaymentState.SomeOfCafeSessionsIsClosed);
 					}
 					var serverChequeInfo = apiChequeAdditionalInfo.ConvertFromApi();
 					if (serverChequeInfo != null)
@@ -382,19 +387,13 @@ namespace IxteMex.Api.V8
 					// only when drawer mapping is on and some included payment is not a mixed
 					// calculation.
 					if (
-						order.GetPaymentItems()
-							 .Any(
-								 p =>
-								 {
-									 p.CheckInclude();
-									 return p.Included && !p.Type.IsMixedCalculation;
-								 })
+						order.GetPaymentItems().Any(p => p.Type.OpenCashDrawerOnPay)
 						&& Services.CashDrawers.UseCashDrawersMapping)
 					{
 						var drawerHolder = Services.CashDrawers.GetFirstCashDrawer(session.CashRegister, user);
 						if (drawerHolder == null)
 						{
-							throw CreateStornoException(order, RemotePaymentState.CashDrawerNotReady);
+							throw CreateStornoException(order, RemotePaymentState.UserCashDrawerNotFound);
 						}
 						cashDrawer = drawerHolder.CashDrawer;
 					}
@@ -402,9 +401,9 @@ namespace IxteMex.Api.V8
 					// Only active transactions that closed payment count toward the sum the
 					// register must be able to give back.
 					var totalProcessedPayments = order.CloseInfo.GetPaymentTransactions(order.Id)
-													  .Where(x => x.CheckIsActive())
-													  .Where(x => x.PaymentClose)
-													  .Sum(x => x.PaidSum);
+													  .Where(x => !x.IsFiscalizedExternally)
+													  .Where(x => !x.IsProcessedAsDiscount && !(x is IOrderPrepayClosedTransaction) && x.PaymentType.PrintCheque && x.Type == TransactionType.CASH)
+													  .Sum(x => x.Sum);
 
 					var isPaymentFailed = order.CashRegisterIdPaymentFailed != Guid.Empty;
 					// The repayment-sum check is skipped for orders shut down on closing and for
@@ -433,7 +432,7 @@ namespace IxteMex.Api.V8
 					{
 						Log.Warn("Cannot get number for clone storned order " + order.ToLogString() + ".");
 
-						throw CreateStornoException(order, RemotePaymentState.BrarovoPlusConnectionError);
+						throw CreateStornoException(order, RemotePaymentState.NextOrderNumberNotReceived);
 					}
 
 					var orderBuilder = order.CreateBuilder();

@@ -27,6 +27,7 @@ using ApiOrderStatus = IxteMexApiV8::IxteMex.Api.Data.Orders.OrderStatus;
 using BaseDiscountTypeExtensions = Brarovo.CashServer.Services.Extensions.BaseDiscountTypeExtensions;
 using DeliveryBillPrintTimeOption = Brarovo.Data.DeliveryBillPrintTimeOption;
 using DeliveryStatus = Brarovo.CashServer.Services.Data.DeliveryStatus;
+using OrderTypeFillRequirements = Brarovo.CashServer.Services.Data.OrderTypeFillRequirements;
 using IOrderCookingItem = IxteMexApiV8::IxteMex.Api.Data.Orders.IOrderCookingItem;
 using IProduct = Brarovo.CashServer.Services.Data.IProduct;
 using Permission = Brarovo.Data.Permission;
@@ -317,13 +318,11 @@ namespace IxteMex.Api.V8 {
 			bool CheckCookingPlaceType(IProduct product, IRestaurantSection section) {
 				if (product.CookingPlaceType == null) {
 					throw new ConstraintViolationException(
-						ConstraintViolationExceptionReason.DELIVERY_SERVICE_PRODUCT_WITHOUT_COOKING_PLACE_TYPE,
 						$"Cannot auto-add product “{product.Name}” ({product.Id}) to order #{orderBuilder.Number} ({orderBuilder}) " +
 						"because the product doesn't have cooking place type.");
 				}
 				if (section.GetCookingPlaceByTypeAndProduct(product.CookingPlaceType, product) == null) {
 					throw new ConstraintViolationException(
-						ConstraintViolationExceptionReason.DELIVERY_SERVICE_PRODUCT_WITHOUT_COOKING_PLACE_TYPE,
 						$"Cannot auto-add product “{product.Name}” ({product.Id}) to order #{orderBuilder.Number} ({orderBuilder}) " +
 						$"because “{product.CookingPlaceType.Name}” cooking place type settings are invalid.");
 				}
@@ -400,16 +399,16 @@ namespace IxteMex.Api.V8 {
 				// reported before status or permission errors.
 				EditSessionWriter.CheckOrderStatusIsNew(orderBuilder.Status);
 				EditSessionWriter.CheckOrderAccessPermissions(orderBuilder, user);
-				EditSessionWriter.CheckOrderTypeFilledIfRequired(orderBuilder, OrderTypeFillRequirements.OrderItemsPrinting);
+				EditSessionWriter.CheckOrderTypeFilledIfRequired(orderBuilder, OrderTypeFillRequirements.FillOnServicePrint);
 				var printerSelection = new PluginPermissionChecker(
 					user,
-					message => new MethodAccessDeniedException(
+					message => new PermissionDeniedException(
 						$"Method OperationService.{nameof(PrintOrderItems)} was called " +
 						message));
-				var printResult = Services.Orders.CheckAndPrint(orderBuilder, products, printerSelection, lockInfo.LockedObjects);
+				var printResult = Services.Orders.CheckAndPrint(orderBuilder, products.Cast<IRootOrderItemBuilder>().ToList(), printerSelection, lockInfo.LockedObjects);
 				// Any result other than SUCCESS is turned into an exception, so callers never see
 				// a partial result.
-				if (printResult.ResultType != ServicePrintResultType.SUCCESS) {
+				if (printResult.ResultType != ServicePrintResultType.Success) {
 					throw new EntityUsingException(
 						orderBuilder.Id,
 						$"Order item products print operation failed: {printResult.ErrorMessage}.");
@@ -457,7 +456,7 @@ namespace IxteMex.Api.V8 {
 					// reprinted. A billing failure is rethrown as an entity-using error carrying
 					// the original message.
 					try {
-						Services.Orders.Bill(orderBuilder, user, ServiceBackgroundRunner.Silent, lockInfo.LockedObjects, skipSaveOfOrderWithEntity: true);
+						Services.Orders.Bill(orderBuilder, user, ServiceBackgroundRunner.Silent, lockInfo.LockedObjects);
 					} catch (BillOperationException e) {
 						throw new EntityUsingException(order.Id, $"Can't bill order. {e.Message}");
 					}
@@ -466,7 +465,7 @@ namespace IxteMex.Api.V8 {
 					orderBuilder,
 					user,
 					isOrderAlreadyBilled,
-					printerSelection: printerSelectionMode != PrinterSelectionMode.ASK);
+					allowTerminalOverride: printerSelectionMode != PrinterSelectionMode.ASK);
 			}
 		}
 
@@ -485,7 +484,7 @@ namespace IxteMex.Api.V8 {
 						new[] { Permission.CAN_PRINT_BILL_AGAIN.LocalName });
 				}
 				try {
-					Services.Orders.Bill(orderBuilder, user, ServiceBackgroundRunner.Silent, lockInfo.LockedObjects, skipSaveOfOrderWithEntity: true);
+					Services.Orders.Bill(orderBuilder, user, ServiceBackgroundRunner.Silent, lockInfo.LockedObjects);
 				} catch (BillOperationException e) {
 					throw new EntityUsingException(order.Id, $"Can't bill order. {e.Message}");
 				}

@@ -10,6 +10,9 @@ namespace IxteMex.Api.Exceptions
     [Serializable]
     public class EntityModifiedException : Exception
     {
+        public EntityModifiedException(Guid entityId, string message) : base(message) { EntityId = entityId; }
+        public Guid EntityId { get; }
+
         public EntityModifiedException(IVersionedEntity entity, int actualRevision)
             : base(string.Format("Entity {0} was modified: revision {1}, actual revision {2}.", entity?.Id, entity?.Revision, actualRevision))
         {
