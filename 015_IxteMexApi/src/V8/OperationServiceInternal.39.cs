@@ -339,7 +339,7 @@ namespace IxteMex.Api.V8
 					throw CreateStornoException(order, RemotePaymentState.PaymentTypeNotFound, e: exception);
 				}
 
-				// Storno goes ahead only when every payment is a mixed calculation; the first
+				// Storno goes ahead only when every payment can be paid silently; the first
 				// other payment item found stops it.
 				if (paymentItem != null)
 				{
@@ -382,10 +382,8 @@ namespace IxteMex.Api.V8
 					}
 
 					ICashDrawer cashDrawer = null;
-					// CheckInclude runs on each payment item before Included is read; Any stops at
-					// the first match, so items after it are not checked. A cash drawer is needed
-					// only when drawer mapping is on and some included payment is not a mixed
-					// calculation.
+					// A cash drawer is needed only when drawer mapping is on and some payment type
+					// opens the drawer on pay.
 					if (
 						order.GetPaymentItems().Any(p => p.Type.OpenCashDrawerOnPay)
 						&& Services.CashDrawers.UseCashDrawersMapping)
@@ -398,8 +396,8 @@ namespace IxteMex.Api.V8
 						cashDrawer = drawerHolder.CashDrawer;
 					}
 
-					// Only active transactions that closed payment count toward the sum the
-					// register must be able to give back.
+					// Only cash payments that print a cheque and are fiscalized here count, without
+					// discount-like and prepay-closed transactions: the sum paid back from the drawer.
 					var totalProcessedPayments = order.CloseInfo.GetPaymentTransactions(order.Id)
 													  .Where(x => !x.IsFiscalizedExternally)
 													  .Where(x => !x.IsProcessedAsDiscount && !(x is IOrderPrepayClosedTransaction) && x.PaymentType.PrintCheque && x.Type == TransactionType.CASH)
