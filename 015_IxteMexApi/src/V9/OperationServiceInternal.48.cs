@@ -48,6 +48,7 @@ namespace IxteMex.Api.V9
 	// ReSharper disable once ClassNeverInstantiated.Global
 	internal sealed partial class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal
 	{
+#if LATER_API_MEMBERS // members of a later IOperationServiceInternal: not in V9's contract (its GetKitchenOrders(bool) and TryExecuteUiOperation(IRemotableAction<IViewManager>) are built in other pieces), called by nothing; their types (IIntegrationEventsHandlers, IOperationCallbacks, KitchenLoadOptions, ...) no folder holds
 		/// <summary>
 		/// Registers everything a plugin exposes in one write-locked step, so no reader sees a
 		/// plugin with only part of its services, timers, commands or callbacks in place.
@@ -1206,5 +1207,6 @@ namespace IxteMex.Api.V9
 			setAfterFormatDocumentHandlerByPrintingDeviceId(handler == null ? default : CookingPlaceTypeHandler);
 		}
 		#endregion
+#endif
 	}
 }
