@@ -18,6 +18,7 @@ using IxteMexApiV10::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
 using IxteMexApiV10::IxteMex.Api.UI;
 using IxteMex.Api.V10Preview2.Editors;
+using IxteMex.Api.V10Preview2.Extensions;
 using IOrder = IxteMexApiV10::IxteMex.Api.Data.Orders.IOrder;
 using IPaymentScreenUpdatedContext = IxteMexApiV10::IxteMex.Api.OperationContexts.IPaymentScreenUpdatedContext;
 using ServerKitchen = Brarovo.CashServer.Services.Kitchen;
@@ -306,16 +307,14 @@ namespace IxteMex.Api.V10Preview2 {
         private void TryEditCurrentOrder(Action<(IOrder, IOperationService, IViewManager)> callback) {
             ExceptionDispatchInfo? exceptionFromCallback = null;
             var task = IxteMex.Api.Common.ServiceProviderFactory.Integrations.ScreenHandlers.OnCurrentOrderEdit(
-                (order, lockedObjectToken, _) => {
-                    // Changes the plugin makes through this wrapper reach the order only when
-                    // ApplyChanges runs; if the callback throws, they are not applied.
-                    var Order = new Order(order, lockedObjectToken);
+                (order, lockedObjectToken, changeMessage) => {
+                    // The plugin edits the order through an operation service under the screen's lock token.
+                    using var viewManager = new PluginViewManager(changeMessage);
+                    using var operationService = new OperationService(new OperationServiceInternal(plugin, extensionPoint, lockedObjectToken));
                     try {
                         Log.Debug($"Begin calling “{plugin.Name}” plugin's callback for {nameof(TryEditCurrentOrder)} operation");
-                        callback(new ValueTuple<IOrder, IOperationService, IViewManager>(Order, this, PluginViewManager.Instance));
+                        callback(new ValueTuple<IOrder, IOperationService, IViewManager>(new Data.Projector().CreateFrom(order), operationService, viewManager));
                         Log.Debug($"End calling “{plugin.Name}” plugin's callback for {nameof(TryEditCurrentOrder)} operation");
-                        // Changes are applied only after the callback returns without error.
-                        Order.ApplyChanges();
                         return null;
                     }
                     catch(Exception ex) {
@@ -355,13 +354,18 @@ namespace IxteMex.Api.V10Preview2 {
         private void TryEditCurrentPaymentScreen(Func<(IOrder, IPaymentScreenUpdatedContext, IOperationService, IViewManager), IReadOnlyCollection<(Guid, decimal)>> callback) {
             ExceptionDispatchInfo? exceptionFromCallback = null;
             var task = IxteMex.Api.Common.ServiceProviderFactory.Integrations.ScreenHandlers.OnCurrentPaymentScreenEdit(
-                (order, context, lockedObjectsToken, _) => {
-                    var Order = new Order(order, lockedObjectsToken);
+                (order, context, lockedObjectsToken, changeMessage) => {
+                    var castedContext = (Brarovo.CashServer.Services.Api.PaymentScreenUpdatedContext)context;
+                    using var viewManager = new PluginViewManager(changeMessage);
+                    using var operationService = new OperationService(new OperationServiceInternal(plugin, extensionPoint, lockedObjectsToken));
                     try {
                         Log.Debug($"Begin calling “{plugin.Name}” plugin's callback for {nameof(TryEditCurrentPaymentScreen)} operation");
-                        var payments = callback(new ValueTuple<IOrder, IPaymentScreenUpdatedContext, IOperationService, IViewManager>(Order, new PaymentScreenUpdatedContext(context), this, PluginViewManager.Instance));
+                        var projector = new Data.Projector();
+                        var payments = callback(new ValueTuple<IOrder, IPaymentScreenUpdatedContext, IOperationService, IViewManager>(projector.CreateFrom(order),
+                            new IxteMexApiV10::IxteMex.Api.OperationContexts.PaymentScreenUpdatedContext(order.Id, castedContext.Payments.Select(item => projector.CreateFrom(item, order)).ToList(),
+                                castedContext.PaymentSplitMode.ToApiPaymentSplitMode(), castedContext.PaymentSplitGuestInfos.ToApiPaymentScreenGuestInfo(), castedContext.PaymentSplitSelectedGuestId),
+                            operationService, viewManager));
                         Log.Debug($"End calling “{plugin.Name}” plugin's callback for {nameof(TryEditCurrentPaymentScreen)} operation");
-                        Order.ApplyChanges();
                         // The payments the callback returns are handed back to the payment screen;
                         // after an exception null is returned instead.
                         return payments;
@@ -405,7 +409,7 @@ namespace IxteMex.Api.V10Preview2 {
             var task = IxteMex.Api.Common.ServiceProviderFactory.Integrations.ScreenHandlers.OnTryExecuteUiOperation(changeMessage => {
                 // The view manager is limited and disposed when the callback ends, so a plugin
                 // cannot keep using it after the operation.
-                using var viewManager = new PluginViewManager(changeMessage, limitedApi: true);
+                using var viewManager = new PluginViewManager(changeMessage, true);
                 try {
                     Log.Debug($"Begin calling “{plugin.Name}” plugin's callback for {nameof(TryExecuteUiOperation)} operation");
                     callback(viewManager);

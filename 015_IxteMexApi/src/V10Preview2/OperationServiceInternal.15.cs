@@ -169,7 +169,7 @@ namespace IxteMex.Api.V10Preview2
     {
       return ServiceProviderFactory.Integrations.OrderEditScreenButtons.AddLegacy(this.plugin.Name, caption, (Func<(IBaseOrderEntity, ILockedObjectsToken), Action<string>, IScreenToNavigate>) ((x, changeMessage) =>
       {
-        using (PluginOperationServiceFacade operationServiceFacade = new PluginOperationServiceFacade(this.Connection, true))
+        using (OperationService operationServiceFacade = new OperationService(new OperationServiceInternal(this.plugin, this.extensionPoint, x.Item2)))
         {
           using (PluginViewManager pluginViewManager = new PluginViewManager(changeMessage, false))
           {
@@ -232,7 +232,7 @@ namespace IxteMex.Api.V10Preview2
         // the locked objects. It is restored when the using block ends.
         using (x.Item2.ReplaceDefault(tokenOfPluginRootObject.Token))
         {
-          using (PluginOperationServiceFacade operationServiceFacade = new PluginOperationServiceFacade(this.Connection, true))
+          using (OperationService operationServiceFacade = new OperationService(new OperationServiceInternal(this.plugin, this.extensionPoint, x.Item2)))
           {
             using (PluginViewManager pluginViewManager = new PluginViewManager(changeMessage, false))
             {
@@ -315,7 +315,7 @@ namespace IxteMex.Api.V10Preview2
         OrderTokenOfPluginRootObject tokenOfPluginRootObject = new OrderTokenOfPluginRootObject(this.plugin.Name);
         using (x.Item2.ReplaceDefault(tokenOfPluginRootObject.Token))
         {
-          using (PluginOperationServiceFacade operationServiceFacade = new PluginOperationServiceFacade(this.Connection, true))
+          using (OperationService operationServiceFacade = new OperationService(new OperationServiceInternal(this.plugin, this.extensionPoint, x.Item2)))
           {
             using (PluginViewManager pluginViewManager = new PluginViewManager(changeMessage, false))
             {
@@ -390,7 +390,7 @@ namespace IxteMex.Api.V10Preview2
         {
           // If the plugin handler throws, the exception is logged and an empty Maybe is returned,
           // so a faulty plugin cannot break order totals.
-          return (Maybe<Decimal>) handler(order);
+          return Maybe<Decimal>.Return(handler(order));
         }
         catch (Exception ex)
         {
