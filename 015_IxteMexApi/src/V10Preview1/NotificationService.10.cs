@@ -11,6 +11,7 @@ using IxteMexApiV10Preview1::IxteMex.Api.Data.Organization;
 using IxteMexApiV10Preview1::IxteMex.Api.Data.Organization.Sections;
 using IxteMex.Api.V10Preview1.Data;
 using IxteMex.Api.V10Preview1.Extensions;
+using IxteMex.Api.Common;
 using IxteMex.Common;
 using IxteMex.Common.Helpers;
 using Services = Brarovo.CashServer.Services;
@@ -122,7 +123,7 @@ namespace IxteMex.Api.V10Preview1
   			// detaches it when the connection is disposed. With no subscriber, no handler stays
   			// attached.
   			return Observable
-            .FromEventPattern<Front.Common.MvcFramework.ModelEventArgsBase<decimal>>( h => CustomerDisplayHelper.ChangeSumChanged += h, h => CustomerDisplayHelper.ChangeSumChanged -= h )
+            .FromEventPattern<IxteMex.Common.MvcFramework.ModelEventArgsBase<decimal>>( h => CustomerDisplayHelper.ChangeSumChanged += h, h => CustomerDisplayHelper.ChangeSumChanged -= h )
             .Select( e => e.EventArgs.Model )
             .Finally( () => Log.Debug( $"Plugin “{plugin.Name}” unsubscribed from notification “ChangeSumChanged”" ) )
       			.Publish(
@@ -142,7 +143,7 @@ namespace IxteMex.Api.V10Preview1
   		{
   			// This stream is neither logged nor registered with the plugin, so the plugin owns its
   			// subscriptions and must dispose them itself.
-  			return Services.KitchenService.Changed
+  			return Services.FrontEntities.GetObserverableFor<Services.Data.Kitchen.IKitchenOrder>()
     			  .Select( e =>
     			  {
     			    // The projected result is cast to the concrete KitchenOrder so that
@@ -266,9 +267,9 @@ namespace IxteMex.Api.V10Preview1
 	{
 	  	get
 	  	{
-	  		// This reads delivery settings from FrontEntities. DeliverySettingsChanged reads them
-	  		// from ServerEntities and also includes SMS settings and restrictions.
-	  		return Services.FrontEntities.GetObserverableFor<Services.Data.IDeliverySettings>()
+	  		// This reads only the delivery settings entities (server ones, as V10's DeliverySettingsChanged);
+	  		// DeliverySettingsChanged also includes SMS settings and restrictions.
+	  		return Services.ServerEntities.GetObserverableFor<Services.Data.IDeliverySettings>()
 	    				.Where( e => e.Entity is Services.Data.IDeliverySettings )
 	    				.Select( e => new EntityChangedEventArgs<IDeliverySettings>( new Projector().CreateFrom( (Services.Data.IDeliverySettings) e.Entity ), e.EventType.ToApi() ) )
 	        		.Finally( () => Log.Debug( $"Plugin “{plugin.Name}” unsubscribed from notification “FrontDeliverySettingsChanged”" ) )
@@ -295,9 +296,7 @@ namespace IxteMex.Api.V10Preview1
 	  		// each product is emitted once per window. For example, five price items touching two
 	  		// products within one second produce two notifications. A product can still arrive
 	  		// twice if it also changes directly.
-	  		var priceListItemObservable = Services.ServerEntities.GetObserverableFor<Services.Data.IPriceListItem>()
-	  			.Where( e => e.Entity is Services.Data.IPriceListItem )
-	  			.Select( e => ( (Services.Data.IPriceListItem) e.Entity ).Key )
+	  		var priceListItemObservable = Services.PriceList.Changes.SelectMany( keys => keys )
 	  			.Buffer( TimeSpan.FromMilliseconds( 1000 ) )
 	  			.Where( item => item.Count != 0 )
 	  			.SelectMany( keys => keys.Select( k => k.Product ).Distinct() );
@@ -321,8 +320,8 @@ namespace IxteMex.Api.V10Preview1
   	{
 	  	get
 	  	{
-	  		// The service already emits plain EventArgs, so no projection is needed.
-	  		return Services.RestService.QuickMenuUpdatedObservable
+	  		// Any quick labels change is told as plain EventArgs (as V10's QuickMenuUpdated).
+	  		return Services.ServerEntities.GetObserverableFor<Services.Data.IQuickLabels>().Select( _ => EventArgs.Empty )
 	    			.Finally( () => Log.Debug( $"Plugin “{plugin.Name}” unsubscribed from notification “QuickMenuUpdated”" ) )
                 .Publish(
                     subscription => {
@@ -356,7 +355,7 @@ namespace IxteMex.Api.V10Preview1
 
     /// <inheritdoc/>
     public IObservable<EntityChangedEventArgs<IxteMexApiV10Preview1::IxteMex.Api.Data.Security.IUser>> PersonalSessionChanged
-      => Services.UserService.PersonalSessionsChangedObservable
+      => Services.Users.PersonalSessionsChanged
         .Where( args => args.OpenedSessions.Any() ||
                 args.RoleChangedSessions.Any() ||
                 args.ClosedSessions.Any() )
@@ -387,7 +386,7 @@ namespace IxteMex.Api.V10Preview1
     {
   		get
   		{
-  			return Services.UserService.UserChangedObservable
+  			return Services.ServerEntities.GetObserverableFor<Services.Data.IUser>()
           .Select( e => new EntityChangedEventArgs<IxteMexApiV10Preview1::IxteMex.Api.Data.Security.IUser>( new Projector().CreateFrom( e.Entity ), e.EventType.ToApi() ) )
         		.Finally( () => Log.Debug( $"Plugin “{plugin.Name}” unsubscribed from notification “UserChanged”" ) )
       			.Publish(
@@ -407,7 +406,7 @@ namespace IxteMex.Api.V10Preview1
   		{
   			// Only the four identifying fields are copied, so the plugin never holds the
   			// service-side event object.
-  			return Services.ExternalOperationsService.ExternalOperationChangedObservable
+  			return ServiceProviderFactory.ExternalOperations.Changes
       			.Select( e => new ExternalOperationChangedEventArgs(e.PluginModuleId, e.ServiceName, e.OperationName, e.Registered)) 
       		  .Finally( () => Log.Debug( $"Plugin “{plugin.Name}” unsubscribed from notification “ExternalOperationChanged”" ) )
       			.Publish(
@@ -496,7 +495,7 @@ namespace IxteMex.Api.V10Preview1
             // The tuple holds (order Id, current ride, previous ride, order version). Previous is
             // read null-safely, so an entry without a predecessor is treated as having no previous
             // ride.
-            return Services.ExternalDeliveriesService.DeliveryOrderEntityChangedObservable
+            return Services.FrontEntities.GetObserverableFor<Services.Data.Deliveries.IDeliveryOrderEntity>()
                 .Select( x => x.Entity )
                 .Pairwise()
                 .Select( x => ( x.Item2.Id, x.Item2.Ride, x.Item1?.Ride, x.Item2.Version ) )
@@ -560,7 +559,7 @@ namespace IxteMex.Api.V10Preview1
   		{
   			// The key, value and event type are passed as they come; no entity projection is
   			// involved.
-  			return Services.ServerCustomData.Keys.Changed
+  			return Services.CustomData.CustomDataChanged
 	  				.Select( e => new CustomDataChangedEventArgs( e.Key, e.Value, e.EventType.ToApi() ) )
   		  	.Finally( () => Log.Debug( $"Plugin “{plugin.Name}” unsubscribed from notification “CustomDataChanged”" ) )
   				.Publish(
@@ -579,10 +578,10 @@ namespace IxteMex.Api.V10Preview1
   		get
   		{
   			// Order events keep their own event type.
-  			return Services.OrderService.OrderChanged
+  			return Services.FrontEntities.GetObserverableFor<Services.Data.Orders.IBaseOrderEntity>()
   				.Select( e => new EntityChangedEventArgs<IOrder>( new Projector().CreateFrom( e.Entity ), e.EventType.ToApi() ) )
   				.Merge(
-		  			Services.OrderService.BraratroCard8OfferLoaded
+		  			Services.BraratroCard51DiscountsCaching.LoyaltyChanges.WhereLoyaltyChanged()
 			  			.Select( e => Services.FrontEntities.TryGet<Services.Data.Orders.IBaseOrderEntity>( e.First ) )
 			  			.Where( order => order != null )
 			  			.Select( order => new EntityChangedEventArgs<IOrder>( new Projector().CreateFrom( order ), EntityEventType.Updated ) )
