@@ -2,11 +2,11 @@ namespace IxteMex.Api.Data.Brd
 {
     public class DeliveryPoint
     {
-        public IAddress Address { get; set; }
+        public string Address { get; set; }
 
-        public double Latitude { get; set; }
+        public string Latitude { get; set; }
 
-        public double Longitude { get; set; }
+        public string Longitude { get; set; }
 
         public string Flat { get; set; }
 
