@@ -1,6 +1,6 @@
 using System;
 using System.Collections.Generic;
-using IxteMex.Api.Data.Documents;
+using IxteMex.Api.Data.Print;
 using IxteMex.Api.Data.Payments;
 
 namespace IxteMex.Api.Data.Device.Tasks
@@ -11,7 +11,7 @@ namespace IxteMex.Api.Data.Device.Tasks
         {
         }
 
-        public Ffd11CorrectionTask(decimal cashPayment, string settlementAddress, string settlementPlace, OrganizationDetailsInfo customerDetailsInfo, bool storno, bool isCancellation, List<ChequeSale> sales, int cancellingSaleNumber, decimal? discount, decimal? increase, decimal resultSum, decimal discountSum, decimal increaseSum, decimal prepaymentSum, string tableNumber, Guid? orderId, int orderNum, int tableNum, bool printNds, bool printArticle, string textAfterCheque, string textBeforeCheque, Guid? id, string cashierName, Guid? cashierId, string cashierTaxpayerId)
+        public Ffd11CorrectionTask(decimal cashPayment, string settlementAddress, string settlementPlace, OrganizationDetailsInfo customerDetailsInfo, bool storno, bool isCancellation, List<ChequeSale> sales, int cancellingSaleNumber, decimal? discount, decimal? increase, decimal resultSum, decimal? discountSum, decimal? increaseSum, decimal prepaymentSum, string tableNumber, Guid? orderId, int orderNum, int tableNum, bool printNds, bool printArticle, Document textAfterCheque, Document textBeforeCheque, Guid? id, string cashierName, Guid? cashierId, string cashierTaxpayerId)
             : base(id, cashierName, cashierId, cashierTaxpayerId)
         {
             CashPayment = cashPayment;
@@ -38,19 +38,19 @@ namespace IxteMex.Api.Data.Device.Tasks
             TextBeforeCheque = textBeforeCheque;
         }
 
-        public DocumentType DocumentType { get; set; }
+        public FfdDocumentType? DocumentType { get; set; }
 
         public CorrectionReason CorrectionReason { get; set; }
 
-        public DateTime DocumentDate { get; set; }
+        public string DocumentDate { get; set; }
 
-        public int DocumentNumber { get; set; }
+        public string DocumentNumber { get; set; }
 
         public decimal CreditSum { get; set; }
 
         public decimal ConsiderationSum { get; set; }
 
-        public decimal RoundSum { get; set; }
+        public decimal? RoundSum { get; set; }
 
         public int BillNumber { get; set; }
 
@@ -58,11 +58,11 @@ namespace IxteMex.Api.Data.Device.Tasks
 
         public bool IsOfdElectronicChequeOnly { get; set; }
 
-        public int OfdPhoneNumber { get; set; }
+        public string OfdPhoneNumber { get; set; }
 
         public string OfdEmail { get; set; }
 
-        public TaxationSystem TaxationSystem { get; set; }
+        public TaxationSystem? TaxationSystem { get; set; }
 
         public List<ChequePayment> CashPayments { get; set; }
 
@@ -94,9 +94,9 @@ namespace IxteMex.Api.Data.Device.Tasks
 
         public decimal ResultSum { get; set; }
 
-        public decimal DiscountSum { get; set; }
+        public decimal? DiscountSum { get; set; }
 
-        public decimal IncreaseSum { get; set; }
+        public decimal? IncreaseSum { get; set; }
 
         public decimal PrepaymentSum { get; set; }
 
@@ -112,8 +112,8 @@ namespace IxteMex.Api.Data.Device.Tasks
 
         public bool PrintArticle { get; set; }
 
-        public string TextAfterCheque { get; set; }
+        public Document TextAfterCheque { get; set; }
 
-        public string TextBeforeCheque { get; set; }
+        public Document TextBeforeCheque { get; set; }
     }
 }
