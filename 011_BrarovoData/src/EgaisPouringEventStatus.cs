@@ -10,5 +10,10 @@ namespace Brarovo.Data {
         NOT_ACTIVE,
         NO_VOLUME,
         TOO_OLD,
+        // The mark-sale statuses 017's EgaisPouringEventSettings maps excise statuses to.
+        AcceptedSuccessfully,
+        SentToEgaisServer,
+        WaitingForOurCheckResult,
+        WaitingForSending,
     }
 }

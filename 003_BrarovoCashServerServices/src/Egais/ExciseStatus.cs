@@ -26,6 +26,11 @@ namespace Brarovo.CashServer.Services.Egais {
 		ReceivedAlreadyRegistered,
 		Received,
 		Consumed,
-		SendingToCheque
+		SendingToCheque,
+		// The mark-sale statuses 017's EgaisPouringEventSettings maps to pouring event statuses.
+		AcceptedSuccessfully,
+		SentToEgaisServer,
+		WaitingForOurCheckResult,
+		WaitingForSending
 	}
 }

@@ -111,7 +111,7 @@ namespace Brarovo.CashServer.PaymentSystem
         {
             // Executing is saved before the provider is called, so the stored state shows an
             // operation in progress if the process stops midway.
-            SetStatus(orderItem, orderBuilder, ServiceOrderItemState.Executing, token);
+            SetStatus(orderItem, orderBuilder, ServiceOrderItemState.Processing, token);
             try
             {
                 ExecuteServiceOperation((ServiceOrderItemBuilder) orderItem, orderBuilder, sessionId, token);
@@ -123,7 +123,7 @@ namespace Brarovo.CashServer.PaymentSystem
                 ServiceFactory.Instance.Orders.DeleteAndUnprocess(
                     orderItem,
                     orderBuilder,
-                    ServiceFactory.Instance.Orders.CreateNowriteoffDeletionMethod(),
+                    ServiceFactory.Instance.Orders.CreateNowriteoffDeletionMethod(null, null),
                     token);
                 throw;
             }
@@ -139,7 +139,7 @@ namespace Brarovo.CashServer.PaymentSystem
         /// <param name="token">Блокировка объекта заказа, в котором хранится модификатор</param>
         public void Cancel(IServiceOrderItemBuilder orderItem, IBaseOrderBuilder orderBuilder, ILockedObjectsToken token)
         {
-            SetStatus(orderItem, orderBuilder, ServiceOrderItemState.CancelExecuting, token);
+            SetStatus(orderItem, orderBuilder, ServiceOrderItemState.Cancelling, token);
 
             ExecuteCancelOperation((ServiceOrderItemBuilder)orderItem, orderBuilder, token);
         }
@@ -209,7 +209,7 @@ namespace Brarovo.CashServer.PaymentSystem
             // already stored (Accepted gives Ready, otherwise Failed).
             if (orderItem.Transaction.Executed)
             {
-                SetStatus(orderItem, orderBuilder, orderItem.Transaction.Accepted ? ServiceOrderItemState.Ready : ServiceOrderItemState.Failed, token);
+                SetStatus(orderItem, orderBuilder, orderItem.Transaction.Accepted ? ServiceOrderItemState.Processed : ServiceOrderItemState.NeedApprove, token);
                 return;
             }
 
@@ -223,7 +223,7 @@ namespace Brarovo.CashServer.PaymentSystem
                 LocalTransactionManager.SaveTransaction(orderItem.Transaction);
                 // The item stays Failed until the customer confirms; only Approve below moves it
                 // to Ready.
-                SetStatus(orderItem, orderBuilder, ServiceOrderItemState.Failed, token);
+                SetStatus(orderItem, orderBuilder, ServiceOrderItemState.NeedApprove, token);
 
                 // Loops until the customer confirms. true approves and ends the loop, false
                 // reprints the cheque and asks again, null cancels the payment and throws.
@@ -256,13 +256,13 @@ namespace Brarovo.CashServer.PaymentSystem
                 // None after a cancel, drops the transaction so that a new one is created next
                 // time.
                 if (orderItem.Status.NotIn(
-                    ServiceOrderItemState.Executing,
-                    ServiceOrderItemState.Failed,
-                    ServiceOrderItemState.Ready))
+                    ServiceOrderItemState.Processing,
+                    ServiceOrderItemState.NeedApprove,
+                    ServiceOrderItemState.Processed))
                 {
                     //В случае если операция прошла и затем была отменена мы пытаемся создать транзакцию снова, но она сохранилась, тогда удаляем её
                     orderItem.Transaction = null;
-                    SetStatus(orderItem, orderBuilder, ServiceOrderItemState.None, token);
+                    SetStatus(orderItem, orderBuilder, ServiceOrderItemState.New, token);
                 }
                 throw;
             }
@@ -282,7 +282,7 @@ namespace Brarovo.CashServer.PaymentSystem
             if (orderItem.Transaction == null || orderItem.Transaction.Executed == false)
             {
                 orderItem.Transaction = null;
-                SetStatus(orderItem, orderBuilder, ServiceOrderItemState.None, token);
+                SetStatus(orderItem, orderBuilder, ServiceOrderItemState.New, token);
                 return;
             }
 
@@ -307,7 +307,7 @@ namespace Brarovo.CashServer.PaymentSystem
                 //после того как мы попытались отменить транзакцию мы ее удаляем, т к либо она отменилась и модификатор больше не нужен,
                 //либо не отменилась и nullом дает возможность провести модификатор еще раз
                 orderItem.Transaction = null;
-                SetStatus(orderItem, orderBuilder, ServiceOrderItemState.None, token);
+                SetStatus(orderItem, orderBuilder, ServiceOrderItemState.New, token);
             }
             catch (Exception ex)
             {
@@ -319,7 +319,7 @@ namespace Brarovo.CashServer.PaymentSystem
                 {
                     // The original transaction is kept and the item goes back to Ready or Failed,
                     // so cancellation can be tried again.
-                    SetStatus(orderItem, orderBuilder, orderItem.Transaction.Accepted ? ServiceOrderItemState.Ready : ServiceOrderItemState.Failed, token);
+                    SetStatus(orderItem, orderBuilder, orderItem.Transaction.Accepted ? ServiceOrderItemState.Processed : ServiceOrderItemState.NeedApprove, token);
                 }
                 throw;
             }
@@ -327,7 +327,7 @@ namespace Brarovo.CashServer.PaymentSystem
 
         private void Approve(ServiceOrderItemBuilder orderItem)
         {
-            orderItem.Status = ServiceOrderItemState.Ready;
+            orderItem.Status = ServiceOrderItemState.Processed;
             // Accepted is what a retry of Process reads to decide between Ready and Failed, so it
             // has to be saved together with the status.
             orderItem.Transaction.Accepted = true;

@@ -5,6 +5,7 @@ using Brarovo.CashServer.Data.Entities;
 using Brarovo.CashServer.Services.Core;
 using Brarovo.Data;
 using Brarovo.Framework.Attributes.JetBrains;
+using CashServerEntities = Brarovo.CashServer.Data.Entities.CashServerEntities;
 using CashServerTerminal = Brarovo.CashServer.Data.Terminal;
 
 namespace Brarovo.CashServer.Services.Egais
