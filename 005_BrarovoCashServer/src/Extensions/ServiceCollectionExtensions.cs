@@ -200,5 +200,42 @@ namespace Brarovo.CashServer.Extensions
             MsServiceCollectionExtensions.AddSingleton<ITerminalFrontUpdateService, TerminalFrontUpdateService>(services);
             MsServiceCollectionExtensions.AddSingleton<IRemoteApiOperationsClient, RemoteApiOperationsClient>(services);
         }
+
+        /// <summary>
+        /// Регистрирует в контейнере межпроцессные сервисы CashServer: контракты, вызовы которых
+        /// уходят на главную кассу, и сервисы, доступные другим терминалам
+        /// </summary>
+        public static void ConfigureRedirectedServices(this IServiceCollection services, bool useIpcLoggers)
+        {
+            var serviceLocator = new Sync.ServiceLocator(useIpcLoggers);
+            MsServiceCollectionExtensions.AddSingleton<Sync.IServiceLocator>(services, serviceLocator);
+            services.AddKeyedSingleton<IpcServiceFramework.Interfaces.IIpcService, FrontAgentService>(nameof(IFrontAgentService));
+
+            serviceLocator.RegisterRedirectedService<Services.MainCash.IMainCashInfoService, MainCashInfoService>(services, true);
+            serviceLocator.RegisterRedirectedService<IAttendancesVerificationService, AttendancesVerificationService>(services, true);
+            serviceLocator.RegisterRedirectedService<ICashDrawersService, CashDrawersService>(services, true);
+            serviceLocator.RegisterRedirectedService<Services.MainCash.IMainCashOrderPaymentService, MainCashOrderPaymentService>(services, true);
+            serviceLocator.RegisterRedirectedService<Services.MainCash.IMainCashRegisterService, MainCashRegisterService>(services, true);
+            serviceLocator.RegisterRedirectedService<ILockService, Sync.LockService.IRemoteLockService, Sync.LockService.LockService>(services, true);
+            serviceLocator.RegisterRedirectedService<Services.FrontUpdate.IFrontUpdateService, Services.FrontUpdate.IRemoteFrontUpdateService, FrontUpdateService>(services, false);
+            serviceLocator.RegisterRedirectedService<IStopListService, IRemoteStopListService, StopListService>(services, true);
+            serviceLocator.RegisterRedirectedService<Services.Kitchen.IKitchenService, Services.Kitchen.IRemoteKitchenService, Services.Kitchen.KitchenService>(services, false);
+            serviceLocator.RegisterRedirectedService<ITapiMonitorService, Services.Tapi.IRemoteTapiMonitorService, Services.Tapi.TapiMonitorService>(services, true);
+            serviceLocator.RegisterRedirectedService<IUserService, IRemoteUserService, UserService>(services, true);
+            serviceLocator.RegisterRedirectedService<IEgaisMarkUnsealService, IRemoteEgaisMarkUnsealService, EgaisMarkUnsealService>(services, true);
+            serviceLocator.RegisterRedirectedService<ICustomDataService, IRemoteCustomDataService, CustomDataService>(services, true);
+
+            serviceLocator.RegisterRemoteService<RmsEntitiesExchangeServer, RmsEntitiesExchangeServer>(services);
+            serviceLocator.RegisterRemoteService<CommonEntitiesSynchronizationServer, CommonEntitiesSynchronizationServer>(services);
+            // Terminals call the stocks service by its remote contract; IProductStocksService, no IIpcService, is the same instance.
+            serviceLocator.RegisterRemoteService<Services.ProductStocks.IRemoteProductStocksService, Services.ProductStocks.ProductStocksService>(services);
+            MsServiceCollectionExtensions.AddSingleton<Services.ProductStocks.IProductStocksService>(services, provider => (Services.ProductStocks.IProductStocksService)provider.GetService<Services.ProductStocks.IRemoteProductStocksService>());
+            serviceLocator.RegisterRemoteService<Services.PreliminaryOrders.IPreliminaryOrdersService, Services.PreliminaryOrders.PreliminaryOrdersService>(services);
+            serviceLocator.RegisterRemoteService<IDeliveryTerminalsService, Services.Delivery.DeliveryTerminalsService>(services);
+            serviceLocator.RegisterRemoteService<Services.Licensing.ILicensingService, Services.Licensing.LicensingService>(services);
+            serviceLocator.RegisterRemoteService<IRemoteApiOperationsServer, RemoteApiOperationsServer>(services);
+
+            serviceLocator.RegisterServiceStopLoggers(services);
+        }
     }
 }
