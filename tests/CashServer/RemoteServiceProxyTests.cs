@@ -63,6 +63,18 @@ namespace Brarovo.Tests.CashServer
         }
 
         [Fact]
+        public void OnMainCashServiceFaultReachesCallerWrapped()
+        {
+            var proxy = CreateProxy();
+            mainCash.IsMainCash.Returns(true);
+            local.Remote("ping").Returns(_ => throw new FaultException<string>("busy", "busy"));
+
+            var error = Assert.Throws<OperationFaultException<string>>(() => proxy.Remote("ping"));
+            Assert.Equal("busy", error.Detail);
+            caller.DidNotReceiveWithAnyArgs().CallRemoteService<IRedirectedContract, object>(null, null);
+        }
+
+        [Fact]
         public void UnreachableMainCashIsFrontConnectionLossAndForgetsItsAddress()
         {
             var proxy = CreateProxy();
