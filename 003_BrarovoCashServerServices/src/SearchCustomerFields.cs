@@ -41,6 +41,9 @@ namespace Brarovo.CashServer.Services
     {
         Prefix,
         Equals,
-        PrefixAllAndPhoneContains
+        PrefixAllAndPhoneContains,
+        // V10Preview2's search modes: its SearchType.Online, and every other type
+        Online,
+        Offline
     }
 }

@@ -1,6 +1,7 @@
+extern alias IxteMexApiV10;
 using System;
 using Brarovo.CashServer.Services;
-using IxteMex.Api.Exceptions;
+using IxteMexApiV10::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
 using IxteMex.Api.Ipc;
 using Brarovo.Framework.Common;
@@ -8,6 +9,7 @@ using log4net;
 
 namespace IxteMex.Api.V10Preview2
 {
+    using IxteMexApiV10::IxteMex.Api;
     /// <summary>
     /// Plugin-facing licensing service, passed across the remoting boundary by reference.
     /// </summary>
@@ -62,7 +64,7 @@ namespace IxteMex.Api.V10Preview2
                 // Only a licensing shortfall is translated into the API exception here. Any other
                 // exception propagates unchanged.
                 Log.Debug( ex.Message );
-                throw new Exceptions.InsufficientLicenseException( "Cannot acquire slot for module {0} and client {1}: {2}.",
+                throw new IxteMexApiV10::IxteMex.Api.Exceptions.InsufficientLicenseException( "Cannot acquire slot for module {0} and client {1}: {2}.",
                                                                    moduleId, clientId, ex.Reason );
             }
         }

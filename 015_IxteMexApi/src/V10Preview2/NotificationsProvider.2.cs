@@ -73,11 +73,25 @@ internal sealed partial class NotificationsProvider : Brarovo.CashServer.Service
         {
             return System.Array.Empty<string>();
         }
-        // Only the shown lambdas are passed here: each subscriber is first checked with
-        // EnsureSecondPhaseRunning on the token's operation, and a handler result counts as an
-        // objection only when it is a non-empty string. The extension point argument is not
-        // forwarded in this call.
-        return IxteMex.Api.V10Preview2.NotificationsProvider.CallHandlers<THandler, string>(subscriptions, eventName, (IxteMex.Api.V10Preview2.NotificationsProvider.Subscription<THandler> s) => s.PluginContext.EnsureSecondPhaseRunning(token.Operation), cancellationMessage => !string.IsNullOrEmpty(cancellationMessage), null);
+        // Each subscriber's handler gets an operation service of its own plug-in for the extension
+        // point, under the caller's token (as V10's); a handler result counts as an objection only
+        // when it is a non-empty cancellation message.
+        return IxteMex.Api.V10Preview2.NotificationsProvider.CallHandlers<THandler, string>(subscriptions, eventName, (IxteMex.Api.V10Preview2.NotificationsProvider.Subscription<THandler> s) =>
+        {
+            using (var operationService = new OperationService(new OperationServiceInternal(s.Plugin, extensionPoints, token)))
+            {
+                try
+                {
+                    invoke(s, orderId, operationService);
+                    return null;
+                }
+                catch (System.OperationCanceledException ex)
+                {
+                    Log.DebugFormat("Plugin “{0}” has cancelled {1}: {2}", s.Plugin.Name, eventName, ex.Message);
+                    return ex.Message;
+                }
+            }
+        }, cancellationMessage => !string.IsNullOrEmpty(cancellationMessage), null);
     }
     public System.Collections.Generic.IReadOnlyCollection<Brarovo.CashServer.Services.Data.ChequeExtensions> OnBillChequePrinting(System.Guid orderId)
     {

@@ -320,13 +320,12 @@ namespace IxteMex.Api.V10Preview2
                     eventName,
                     subscription =>
                     {
-                        using (var viewManager = GetViewManagerOrNull(subscription))
-                        using (var operationService = GetOperationServiceOrNull(subscription, extensionPoints, token))
+                        using (var operationService = new OperationService(new OperationServiceInternal(subscription.Plugin, extensionPoints, token)))
                         {
-                            // The order is read through the lock token for each subscription, so
+                            // The order is read again for each subscription, so
                             // every plugin sees the state as it is after earlier handlers ran.
-                            var order = token.Orders[orderId];
-                            var projector = subscription.Projector;
+                            var order = ServiceFactory.Instance.FrontEntities.Get<IBaseOrderEntity>(orderId);
+                            var projector = new Projector();
                             var apiOrder = projector.CreateFrom(order);
                             var apiPointOfSale = projector.CreateFrom(pointOfSale);
 
@@ -371,10 +370,9 @@ namespace IxteMex.Api.V10Preview2
                 eventName,
                 subscription =>
                 {
-                    using (var viewManager = GetViewManagerOrNull(subscription))
-                    using (var operationService = GetOperationServiceOrNull(subscription, extensionPoints, token))
+                    using (var operationService = new OperationService(new OperationServiceInternal(subscription.Plugin, extensionPoints, token)))
                     {
-                        var order = token.Orders[orderId];
+                        var order = ServiceFactory.Instance.FrontEntities.Get<IBaseOrderEntity>(orderId);
                         // A shared projector, when given, is reused across all handlers; otherwise
                         // a fresh one is made for each call.
                         var apiOrder = (projector ?? new Projector()).CreateFrom(order);
@@ -416,20 +414,12 @@ namespace IxteMex.Api.V10Preview2
                 eventName,
                 subscription =>
                 {
-                    using (var viewManager = GetViewManagerOrNull(subscription))
-                    using (var operationService = GetOperationServiceOrNull(subscription, extensionPoints, token))
+                    using (var operationService = new OperationService(new OperationServiceInternal(subscription.Plugin, extensionPoints, token)))
                     {
-                        var parentOrder = token.Orders[parentOrderId];
-                        
-                        Orders.IOrder childOrder = null;
+                        var parentOrder = ServiceFactory.Instance.FrontEntities.Get<IBaseOrderEntity>(parentOrderId);
 
-                        // The child order may not be reachable through the token. An ApiException
-                        // is swallowed so handlers still run, with a null child order.
-                        try
-                        {
-                            childOrder = token.Orders[childOrderId];
-                        }
-                        catch(ApiException) { }
+                        // The child order may not be readable yet; handlers still run, with a null child order.
+                        var childOrder = ServiceFactory.Instance.FrontEntities.TryGet<IBaseOrderEntity>(childOrderId);
                         
                         var apiProjector = projector ?? new Projector();
                         

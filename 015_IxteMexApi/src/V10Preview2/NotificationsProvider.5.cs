@@ -34,8 +34,8 @@ namespace IxteMex.Api.V10Preview2 {
 		#region Вызов обработчиков в плагинах
 
 		/// <summary>
-		/// Calls subscribers of a single-order event in turn until one returns true. Plugins whose
-		/// module id is not in extensionPoints count as not handled and get no lock or API call.
+		/// Calls subscribers of a single-order event in turn until one returns true. Each handler gets
+		/// the order as it stands and an operation service of its own plug-in for extensionPoints (as V10's).
 		/// The result is the single element CallHandlers yields, or false when it yields nothing,
 		/// such as when there are no subscriptions or no handler returned true.
 		/// </summary>
@@ -45,15 +45,20 @@ namespace IxteMex.Api.V10Preview2 {
 			where THandler : class
 			=>
 				CallHandlers(subscriptions, eventName,
-					subscription => !extensionPoints.Contains(subscription.Plugin.ModuleId)
-						? false
-						: CallApiV10(INotificationsProviderV10Preview1.GetLock(token, subscription.Plugin.ModuleId, orderId),
-							(orderV10, pointOfSaleV8, operationServiceV10Preview1, viewManagerV10) =>
-								InvokeChangingProgressBarMessage(changeProgressBarMessage, subscription.Plugin, viewManagerV10, viewManager => invoke(subscription, orderV10, operationServiceV10Preview1, viewManager))),
+					subscription =>
+					{
+						using (var viewManager = GetViewManagerOrNull(changeProgressBarMessage))
+						using (var operationService = new OperationService(new OperationServiceInternal(subscription.Plugin, extensionPoints, token)))
+						{
+							var apiOrder = new IxteMex.Api.V10Preview2.Data.Projector().CreateFrom(ServiceFactory.Instance.FrontEntities.Get<Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity>(orderId));
+							return invoke(subscription, apiOrder, operationService, viewManager);
+						}
+					},
 					handled => handled,
 					handled => handled
 				).SingleOrDefault();
 
+#if LATER_API_MEMBERS // a later API's two-order form: called by nothing; CallApiV10, INotificationsProviderV10Preview1, InvokeChangingProgressBarMessage stand in no folder
 		/// <summary>
 		/// Two-order overload of the same rule. Both orders are locked together for each plugin,
 		/// and both are passed to the handler in the same order as firstOrderId and secondOrderId.
@@ -74,6 +79,7 @@ namespace IxteMex.Api.V10Preview2 {
 					handled => handled,
 					handled => handled
 				).SingleOrDefault();
+#endif
 
 		#endregion
 

@@ -1,3 +1,4 @@
+extern alias IxteMexApiV10;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -9,9 +10,9 @@ using Brarovo.CashServer.Services;
 using Brarovo.Data;
 using Brarovo.Data.V3;
 using Brarovo.Framework.Common;
-using IxteMex.Api.Data.Settings;
-using IxteMex.Api.Exceptions;
-using IxteMex.Api.V10.Extensions;
+using IxteMexApiV10::IxteMex.Api.Data.Settings;
+using IxteMexApiV10::IxteMex.Api.Exceptions;
+using IxteMex.Api.V10Preview2.Extensions;
 using Brarovo.Data;
 using Brarovo.CashServer.Services.Extensions;
 using Brarovo.CashServer.Services.Json;
@@ -20,6 +21,7 @@ using Brarovo.Framework.Common.AssemblyLoading;
 using IxteMex.Api.V6;
 
 namespace IxteMex.Api.V10Preview2 {
+    using IxteMexApiV10::IxteMex.Api;
     /// <summary>
     /// Сервис интеграции для плагинов.
     /// </summary>
@@ -63,7 +65,7 @@ namespace IxteMex.Api.V10Preview2 {
             return configsDirectory;
         }
 
-        public void UpdatePluginSettings(List<IxteMex.Api.Data.Settings.IPluginSettings> updatedSettings) {
+        public void UpdatePluginSettings(List<IxteMexApiV10::IxteMex.Api.Data.Settings.IPluginSettings> updatedSettings) {
             if (updatedSettings == null) {
                 throw new ArgumentNullException(nameof(updatedSettings));
             }
@@ -91,7 +93,7 @@ namespace IxteMex.Api.V10Preview2 {
 
             var backendSettings = new List<Brarovo.Data.PluginSettings>();
 
-            foreach (IxteMex.Api.Data.Settings.IPluginSettings settingsObject in updatedSettings) {
+            foreach (IxteMexApiV10::IxteMex.Api.Data.Settings.IPluginSettings settingsObject in updatedSettings) {
                 // Only non-deleted settings are matched, so a deleted record with the same key and
                 // entity gets a new id instead of being reused.
                 var existingSettings = ServiceFactory

@@ -27,6 +27,9 @@ namespace IxteMex.Api.V10Preview2.Device
     using IxteMexApiV10::IxteMex.Api;
 	internal sealed partial class CashRegisterWrapper : DeviceWrapper, ICashRegisterWrapper
 	{
+		private readonly IRemotableCashRegister cashRegister;
+		private readonly Ipc.IPluginHost plugin;
+
 		/// <summary>
 		/// Both the remote cash register and the plugin host are required; null fails here rather
 		/// than on the first device call.
@@ -59,7 +62,7 @@ namespace IxteMex.Api.V10Preview2.Device
 			using var apiContext = PluginOperationDataContext.CreateInObsoleteWay(chequeTask.OperationId.Value);
 			// Opens order event and custom instruction extension points for the plugin during the
 			// receipt, under the caller's locked objects token.
-			using var operationService = new OperationServiceInternal(plugin, ExtensionPoints.OrderEvent | ExtensionPoints.CustomInstruction, token);
+			using var operationService = new OperationServiceInternal(plugin, ExtensionPoints.DoCheque, token);
 			return SafeExecute(() =>
 				cashRegister.DoCheque(apiTask, viewManager).ConvertToBrarovo(DeviceId));
 		}
@@ -272,6 +275,21 @@ namespace IxteMex.Api.V10Preview2.Device
 
 				return cashRegister.GetDocumentFiscalTags(task.ConvertToApi(), new Data.Projector().CreateFrom(cashier)).ConvertToBrarovo(DeviceId);
 			});
+		}
+
+		/// <param name="existingDriverParametersId">May be null: the data factory then makes a new id.</param>
+		public DeviceData.ICashRegisterDriverParameters GetCashRegisterDriverParameters(Guid? existingDriverParametersId)
+		{
+			// The plugin reports its capabilities (as V10's wrapper); the device id and the parameters id are supplied here.
+			var p = SafeExecute(() => cashRegister.GetCashRegisterDriverParameters());
+			return Brarovo.CashServer.Services.ServiceFactory.Instance.DataFactory.CreateCashRegisterDriverParameters(
+				DeviceId, p.Font0Width, p.Font1Width, p.Font2Width, p.PageWidth, p.PageHeight, p.Dpi,
+				p.MarginLeft, p.MarginRight, p.MarginTop, p.MarginBottom,
+				p.CanPrintText, p.CanPrintBarcode, p.CanPrintLogo, p.CanPrintQRCode, p.CanPrintImage, p.CanUseFontSizes,
+				p.ZeroCashOnClose, p.IsCancellationSupported, p.IsBillTaskSupported, p.NeedToCheckBillNumber,
+				p.IsRegisterStatusSupported, p.PrintNonFiscalPrepayCheque, p.PrintDetailedChequeWithPrepay,
+				p.IsCustomDuplicateCheckSupported, existingDriverParametersId,
+				p.IsBuyChequeSupported, p.IsMultipleMarkingCodesPerUnitSupported);
 		}
 	}
 }

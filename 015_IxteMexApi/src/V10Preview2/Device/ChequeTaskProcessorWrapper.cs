@@ -44,6 +44,8 @@ namespace IxteMex.Api.V10Preview2.Device
         /// </summary>
         private readonly IPluginHost plugin;
 
+        private readonly IRemotableChequeTaskProcessor chequeTaskProcessor;
+
         /// <summary>
         /// Создает экземпляр обертки процессора задач для кассовых аппаратов.
         /// </summary>
@@ -218,7 +220,8 @@ namespace IxteMex.Api.V10Preview2.Device
                     // counts.
                     this.log.Info(
                         $"Replacing sales collection of {chequeTask.Sales.Count} items with {chequeActionResult.Sales.Count} items.");
-                    chequeTask.Sales = chequeActionResult.Sales.Select(i => i.ConvertToBrarovo()).ToList();
+                    chequeTask.Sales.Clear();
+                    chequeTask.Sales.AddRange(chequeActionResult.Sales.Select(i => i.ConvertToBrarovo()));
                 }
 
                 // As with Sales, a non-null FiscalTags collection replaces the existing one
@@ -329,7 +332,8 @@ namespace IxteMex.Api.V10Preview2.Device
                 {
                     this.log.Info(
                         $"Replacing sales collection of {correctionTask.Sales.Count} items with {chequeActionResult.Sales.Count} items.");
-                    correctionTask.Sales = chequeActionResult.Sales.Select(i => i.ConvertToBrarovo()).ToList();
+                    correctionTask.Sales.Clear();
+                    correctionTask.Sales.AddRange(chequeActionResult.Sales.Select(i => i.ConvertToBrarovo()));
                 }
 
                 if (chequeActionResult.BeforeCheque != null && chequeActionResult.BeforeCheque.Count > 0)
@@ -446,6 +450,23 @@ namespace IxteMex.Api.V10Preview2.Device
                     result.ConvertToApi(),
                     viewManager);
             }
+        }
+
+        /// <summary>
+        /// The preview's cheque task processor has no hook after a cheque (as V10's): a printed
+        /// cheque is not passed to the plugin.
+        /// </summary>
+        public void AfterDoCheckAction(ChequeTask chequeTask, AgentPostResult result, ICashRegister device, Brarovo.CashServer.Services.Data.LockInfo.ILockedObjectsToken token, Action<string> changeProgressBarMessage)
+        {
+            // ignore
+        }
+
+        /// <summary>
+        /// FFD 1.1 corrections are not passed to the plugin after printing either.
+        /// </summary>
+        public void AfterDoFfd11CorrectionAction(Ffd11CorrectionTask correctionTask, AgentPostResult result, ICashRegister device, Brarovo.CashServer.Services.Data.LockInfo.ILockedObjectsToken token, Action<string> changeProgressBarMessage)
+        {
+            // ignore
         }
     }
 }

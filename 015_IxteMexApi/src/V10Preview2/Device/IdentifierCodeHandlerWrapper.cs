@@ -26,6 +26,8 @@ namespace IxteMex.Api.V10Preview2.Device
         /// </summary>
         private readonly IPluginHost plugin;
 
+        private readonly IRemotableIdentifierCodeHandler identifierCodeHandler;
+
         /// <summary>
         /// Конструктор обертки обработчика идентификационных кодов.
         /// </summary>
@@ -105,6 +107,31 @@ namespace IxteMex.Api.V10Preview2.Device
             var result = resApiIdentifierCodeSupportResult.ConvertFromApi();
 
             return result;
+        }
+
+        /// <summary>
+        /// The stored code goes to the plugin as the API's code; its verdict comes back as the server's
+        /// result (as V10's wrapper).
+        /// </summary>
+        public CodeVerificationResult VerifyIdentifierCode(IBaseOrderEntity order, IProductOrderItem orderItem, OrderItemIdentifierCode code)
+        {
+            var projector = new Projector();
+            return this.identifierCodeHandler.VerifyIdentifierCode(
+                projector.CreateFrom(order),
+                projector.CreateFrom(orderItem, order, projector.OrdersPrices[order], projector.OrdersDiscounts[order], projector.OrdersTaxes[order]),
+                code.ConvertToApi())
+                .ConvertToBrarovo();
+        }
+
+        public CodeVerificationResult VerifyIdentifierCode(IBaseOrderEntity order, IChoiceBindingEntry modifierItem, IProductOrderItem parentOrderItem, OrderItemIdentifierCode code)
+        {
+            var projector = new Projector();
+            return this.identifierCodeHandler.VerifyIdentifierCode(
+                projector.CreateFrom(order),
+                projector.CreateFrom(modifierItem, parentOrderItem?.ProductSize, order, projector.OrdersPrices[order], projector.OrdersDiscounts[order], projector.OrdersTaxes[order]),
+                projector.CreateFrom(parentOrderItem, order, projector.OrdersPrices[order], projector.OrdersDiscounts[order], projector.OrdersTaxes[order]),
+                code.ConvertToApi())
+                .ConvertToBrarovo();
         }
     }
 }

@@ -20,7 +20,7 @@ namespace IxteMex.Api.V10Preview2.Extensions
 			{
 				{ RemotePaymentState.ActIsOpened, PaymentActionFailedExceptionReason.ActIsOpened },
 				{ RemotePaymentState.ActIsClosed, PaymentActionFailedExceptionReason.ActIsClosed },
-				{ RemotePaymentState.UserCanceled, PaymentActionFailedExceptionReason.UserCanceled },
+				{ RemotePaymentState.CanceledByUser, PaymentActionFailedExceptionReason.UserCanceled },
 				{ RemotePaymentState.ServerError, PaymentActionFailedExceptionReason.ServerError },
 				{ RemotePaymentState.MappingNotFound, PaymentActionFailedExceptionReason.MappingNotFound },
 				{ RemotePaymentState.OrderNotFound, PaymentActionFailedExceptionReason.OrderNotFound },
@@ -53,7 +53,7 @@ namespace IxteMex.Api.V10Preview2.Extensions
 				{ RemotePaymentState.UnexpectedErrorFromTerminal, PaymentActionFailedExceptionReason.UnexpectedErrorFromTerminal },
 				{ RemotePaymentState.InvalidTransactionId, PaymentActionFailedExceptionReason.InvalidTransactionId },
 				{ RemotePaymentState.AnotherOrder, PaymentActionFailedExceptionReason.AnotherOrder },
-				{ RemotePaymentState.NetworkError, PaymentActionFailedExceptionReason.NetworkError },
+				{ RemotePaymentState.ConnectionError, PaymentActionFailedExceptionReason.NetworkError },
 				{ RemotePaymentState.NullRequestResponse, PaymentActionFailedExceptionReason.NullRequestResponse },
 				{ RemotePaymentState.ErrorResponseToRequest, PaymentActionFailedExceptionReason.ErrorResponseToRequest },
 				{ RemotePaymentState.UnexpectedStateUnanticipatedError, PaymentActionFailedExceptionReason.UnexpectedStateUnanticipatedError },

@@ -1,5 +1,5 @@
 extern alias IxteMexApiV10;
-using Brarovo.CashServer.Services.Search;
+using Brarovo.CashServer.Services;
 using IxteMexApiV10::IxteMex.Api.Data.Search;
 
 namespace IxteMex.Api.V10Preview2.Extensions

@@ -1,3 +1,4 @@
+extern alias IxteMexApiV10;
 namespace IxteMex.Api.V10Preview2.Management
 {
     using System;
@@ -5,7 +6,7 @@ namespace IxteMex.Api.V10Preview2.Management
     using System.IO;
     using System.Linq;
     using Brarovo.CashServer.Services;
-    using IxteMex.Api.Management;
+    using IxteMexApiV10::IxteMex.Api.Management;
     using IxteMex.Common.Core;
 
     /// <summary>
