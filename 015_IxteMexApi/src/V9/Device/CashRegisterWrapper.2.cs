@@ -372,10 +372,13 @@ namespace IxteMex.Api.V9.Device
             // keeps the existing record's identity.
             var p = SafeExecute(() => cashRegister.GetCashRegisterDriverParameters());
             return Brarovo.CashServer.Services.ServiceFactory.Instance.DataFactory.CreateCashRegisterDriverParameters(
-                DeviceId, p.Font0Width, p.Font1Width, p.Font2Width, p.CanPrintText,
-                p.ZeroCashOnClose, p.CanPrintBarcode, p.CanPrintLogo, p.CanPrintQRCode,
-                p.CanUseFontSizes, p.IsCancellationSupported, p.IsBillTaskSupported, p.NeedToCheckBillNumber,
-                p.IsRegisterStatusSupported, p.PrintNonFiscalPrepayCheque, p.PrintDatailedChequeWithPrepay, p.IsCustomDuplicateCheckSupported, existingDriverParametersId);
+                DeviceId, p.Font0Width, p.Font1Width, p.Font2Width, p.PageWidth, p.PageHeight, p.Dpi,
+                p.MarginLeft, p.MarginRight, p.MarginTop, p.MarginBottom,
+                p.CanPrintText, p.CanPrintBarcode, p.CanPrintLogo, p.CanPrintQRCode, p.CanPrintImage, p.CanUseFontSizes,
+                p.ZeroCashOnClose, p.IsCancellationSupported, p.IsBillTaskSupported, p.NeedToCheckBillNumber,
+                p.IsRegisterStatusSupported, p.PrintNonFiscalPrepayCheque, p.PrintDatailedChequeWithPrepay,
+                p.IsCustomDuplicateCheckSupported, existingDriverParametersId,
+                p.IsBuyChequeSupported, p.IsMultipleMarkingCodesPerUnitSupported);
         }
     }
 }

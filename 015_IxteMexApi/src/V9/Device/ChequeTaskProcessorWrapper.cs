@@ -261,20 +261,14 @@ namespace IxteMex.Api.V9.Device
             Brarovo.CashServer.Services.Data.CashRegisterChequeExtensions chequeExtensions,
             System.Action<string> changeProgressBarMessage)
         {
-            // Unlike the other hooks, this one checks its task argument, because the helper below
-            // reads it before the plugin is called.
+            // Unlike the other hooks, this one checks its task argument.
             if (correctionTask == null)
             {
                 throw new System.ArgumentNullException(nameof(correctionTask));
             }
 
-            // The plugin is called only for correction tasks that the helper accepts; for any
-            // other task this method returns without doing anything.
-            if (!IxteMex.Api.Devices.ChequeTaskProcessor.ChequeTaskProcessorHelper.ShouldCallFfd11CorrectionOnPaymentOrderAction(correctionTask))
-            {
-                return;
-            }
-
+            // The plugin is called for every correction task, as V10's wrapper calls its own (002's
+            // ChequeTaskProcessorHelper, which would pick the tasks by operation kind, is not built).
             using (var viewManager = new PluginViewManager(changeProgressBarMessage, false))
             {
                 var result = this.chequeTaskProcessor.BeforeDoFfd11CorrectionOnPaymentOrderAction(

@@ -26,6 +26,11 @@ namespace IxteMex.Api.Data.Print
             return new Document { Markup = document.Root };
         }
 
+        public override string ToString()
+        {
+            return Markup?.ToString();
+        }
+
         /// <summary>Wraps the markup into an XML document.</summary>
         public XDocument ToXDocument()
         {

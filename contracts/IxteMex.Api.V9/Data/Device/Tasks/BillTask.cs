@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using IxteMex.Api.Data.Print;
 
 namespace IxteMex.Api.Data.Device.Tasks
 {
@@ -9,7 +10,7 @@ namespace IxteMex.Api.Data.Device.Tasks
         {
         }
 
-        public BillTask(bool storno, bool isCancellation, List<ChequeSale> sales, int cancellingSaleNumber, decimal? discount, decimal? increase, decimal resultSum, decimal? discountSum, decimal? increaseSum, decimal prepaymentSum, string tableNumber, Guid? orderId, int orderNum, int tableNum, bool printNds, bool printArticle, string textAfterCheque, string textBeforeCheque, bool isBuy, Guid? id, string cashierName, Guid? cashierId, string cashierTaxpayerId)
+        public BillTask(bool storno, bool isCancellation, List<ChequeSale> sales, int cancellingSaleNumber, decimal? discount, decimal? increase, decimal resultSum, decimal? discountSum, decimal? increaseSum, decimal prepaymentSum, string tableNumber, Guid? orderId, int orderNum, int tableNum, bool printNds, bool printArticle, Document textAfterCheque, Document textBeforeCheque, bool isBuy, Guid? id, string cashierName, Guid? cashierId, string cashierTaxpayerId)
             : base(id, cashierName, cashierId, cashierTaxpayerId)
         {
             Storno = storno;
@@ -65,9 +66,9 @@ namespace IxteMex.Api.Data.Device.Tasks
 
         public bool PrintArticle { get; set; }
 
-        public string TextAfterCheque { get; set; }
+        public Document TextAfterCheque { get; set; }
 
-        public string TextBeforeCheque { get; set; }
+        public Document TextBeforeCheque { get; set; }
 
         public bool IsBuy { get; set; }
 

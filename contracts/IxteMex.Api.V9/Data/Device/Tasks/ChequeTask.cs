@@ -1,55 +1,32 @@
 using System;
 using System.Collections.Generic;
 using IxteMex.Api.Data.Documents;
+using IxteMex.Api.Data.Print;
 using IxteMex.Api.Data.Payments;
 
 namespace IxteMex.Api.Data.Device.Tasks
 {
-    public class ChequeTask : CashRegisterTask
+    /// <summary>A cheque: a bill with payments (as V10's contract shapes it).</summary>
+    public class ChequeTask : BillTask
     {
         public ChequeTask()
         {
         }
 
-        public ChequeTask(decimal cashPayment, string settlementAddress, string settlementPlace, OrganizationDetailsInfo customerDetailsInfo, bool storno, bool isCancellation, List<ChequeSale> sales, int cancellingSaleNumber, decimal? discount, decimal? increase, decimal resultSum, decimal discountSum, decimal increaseSum, decimal prepaymentSum, string tableNumber, Guid? orderId, int orderNum, int tableNum, bool printNds, bool printArticle, string textAfterCheque, string textBeforeCheque, bool isBuy, Guid? id, string cashierName, Guid? cashierId, string cashierTaxpayerId)
-            : base(id, cashierName, cashierId, cashierTaxpayerId)
+        public ChequeTask(decimal cashPayment, string settlementAddress, string settlementPlace, OrganizationDetailsInfo customerDetailsInfo, bool storno, bool isCancellation, List<ChequeSale> sales, int cancellingSaleNumber, decimal? discount, decimal? increase, decimal resultSum, decimal? discountSum, decimal? increaseSum, decimal prepaymentSum, string tableNumber, Guid? orderId, int orderNum, int tableNum, bool printNds, bool printArticle, Document textAfterCheque, Document textBeforeCheque, bool isBuy, Guid? id, string cashierName, Guid? cashierId, string cashierTaxpayerId)
+            : base(storno, isCancellation, sales, cancellingSaleNumber, discount, increase, resultSum, discountSum, increaseSum, prepaymentSum, tableNumber, orderId, orderNum, tableNum, printNds, printArticle, textAfterCheque, textBeforeCheque, isBuy, id, cashierName, cashierId, cashierTaxpayerId)
         {
             CashPayment = cashPayment;
             SettlementAddress = settlementAddress;
             SettlementPlace = settlementPlace;
             CustomerDetailsInfo = customerDetailsInfo;
-            Storno = storno;
-            IsCancellation = isCancellation;
-            Sales = sales;
-            CancellingSaleNumber = cancellingSaleNumber;
-            Discount = discount;
-            Increase = increase;
-            ResultSum = resultSum;
-            DiscountSum = discountSum;
-            IncreaseSum = increaseSum;
-            PrepaymentSum = prepaymentSum;
-            TableNumber = tableNumber;
-            OrderId = orderId;
-            OrderNum = orderNum;
-            TableNum = tableNum;
-            PrintNds = printNds;
-            PrintArticle = printArticle;
-            TextAfterCheque = textAfterCheque;
-            TextBeforeCheque = textBeforeCheque;
-            IsBuy = isBuy;
         }
-
-        public Guid? OrderId { get; set; }
 
         public List<ChequePayment> CashPayments { get; set; }
 
         public List<ChequePayment> CardPayments { get; set; }
 
-        public List<ChequeSale> Sales { get; set; }
-
         public bool IsRefund { get; set; }
-
-        public bool IsCancellation { get; set; }
 
         public decimal CashPayment { get; set; }
 
@@ -57,35 +34,17 @@ namespace IxteMex.Api.Data.Device.Tasks
 
         public string SettlementPlace { get; set; }
 
-        public int CancellingSaleNumber { get; set; }
-
         public decimal DiscountPercent { get; set; }
 
         public decimal IncreasePercent { get; set; }
 
-        public decimal ResultSum { get; set; }
-
-        public decimal DiscountSum { get; set; }
-
-        public decimal IncreaseSum { get; set; }
-
         public int OrderNumber { get; set; }
-
-        public string TableNumber { get; set; }
 
         public bool PrintVat { get; set; }
 
-        public bool PrintArticle { get; set; }
-
-        public string TextAfterCheque { get; set; }
-
-        public string TextBeforeCheque { get; set; }
-
         public IReadOnlyList<Guid> PrepaymentIds { get; set; }
 
-        public decimal PrepaymentSum { get; set; }
-
-        public decimal RoundSum { get; set; }
+        public decimal? RoundSum { get; set; }
 
         public int BillNumber { get; set; }
 
@@ -100,8 +59,6 @@ namespace IxteMex.Api.Data.Device.Tasks
         public TaxationSystem? TaxationSystem { get; set; }
 
         public string AdditionalChequeAttribute { get; set; }
-
-        public bool IsBuy { get; set; }
 
         public bool IsInternetPayment { get; set; }
 
@@ -119,22 +76,8 @@ namespace IxteMex.Api.Data.Device.Tasks
 
         public EInvoiceType EInvoiceType { get; set; }
 
-        public int EInvoiceNumber { get; set; }
+        public string EInvoiceNumber { get; set; }
 
         public OrganizationDetailsInfo CustomerDetailsInfo { get; set; }
-
-        public bool Storno { get; set; }
-
-        public decimal? Discount { get; set; }
-
-        public decimal? Increase { get; set; }
-
-        public int OrderNum { get; set; }
-
-        public int TableNum { get; set; }
-
-        public bool PrintNds { get; set; }
-
-        public List<FiscalTag> FiscalTags { get; set; }
     }
 }
