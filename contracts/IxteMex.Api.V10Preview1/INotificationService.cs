@@ -42,16 +42,16 @@ namespace IxteMex.Api
         IObservable<EntityChangedEventArgs<IDeliverySettings>> FrontDeliverySettingsChanged { get; }
         IObservable<IProduct> ProductChanged { get; }
         IObservable<EventArgs> QuickMenuUpdated { get; }
-        IObservable<EntityChangedEventArgs<IxteMex.Api.Data.Security.IUser>> UserSessionChanged { get; }
+        IObservable<IReadOnlyList<IxteMex.Api.Data.Security.IUser>> UserSessionChanged { get; }
         IObservable<EntityChangedEventArgs<IxteMex.Api.Data.Security.IUser>> PersonalSessionChanged { get; }
-        IObservable<EntityChangedEventArgs<IxteMex.Api.Data.Security.IUser>> CurrentUserChanged { get; }
+        IObservable<IxteMex.Api.Data.Security.IUser> CurrentUserChanged { get; }
         IObservable<EntityChangedEventArgs<IUser>> UserChanged { get; }
         IObservable<ExternalOperationChangedEventArgs> ExternalOperationChanged { get; }
         IObservable<EntityChangedEventArgs<IRestaurantSection>> RestaurantSectionChanged { get; }
         IObservable<EntityChangedEventArgs<ITerminalsGroup>> TerminalGroupChanged { get; }
         IObservable<EntityChangedEventArgs<IRestaurant>> RestaurantChanged { get; }
         IObservable<EntityChangedEventArgs<Ride>> DeliveryRideChanged { get; }
-        IObservable<EntityChangedEventArgs<IOrder>> PastOrderStorned { get; }
+        IObservable<StornedPastOrderInfo> PastOrderStorned { get; }
         IObservable<CustomDataChangedEventArgs> CustomDataChanged { get; }
         IObservable<EntityChangedEventArgs<IOrder>> OrderChanged { get; }
         IObservable<decimal> ChangeSumChangedInternal { get; }

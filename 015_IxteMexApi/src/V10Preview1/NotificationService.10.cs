@@ -333,6 +333,8 @@ namespace IxteMex.Api.V10Preview1
 	  	}
   	}
 
+    // UserSessionChanged is built from NotificationService.6.cs (UserSessionChangedInternal, V10's shape): this copy stays out of the build.
+#if REPEAT_OF_NOTIFICATION_SERVICE_6
     /// <inheritdoc/>
     public IObservable<EntityChangedEventArgs<IxteMexApiV10Preview1::IxteMex.Api.Data.Security.IUser>> UserSessionChanged
     {
@@ -352,6 +354,7 @@ namespace IxteMex.Api.V10Preview1
       			.RefCount();
   		}
   	}
+#endif
 
     /// <inheritdoc/>
     public IObservable<EntityChangedEventArgs<IxteMexApiV10Preview1::IxteMex.Api.Data.Security.IUser>> PersonalSessionChanged
@@ -362,6 +365,8 @@ namespace IxteMex.Api.V10Preview1
         .SelectMany( args => args.OpenedSessions.Keys.Concat( args.RoleChangedSessions.Keys ).Concat( args.ClosedSessions ) )
         .Select( user => new EntityChangedEventArgs<IxteMexApiV10Preview1::IxteMex.Api.Data.Security.IUser>( new Projector().CreateFrom( user ), EntityEventType.Updated ) );
 
+    // CurrentUserChanged is built from NotificationService.6.cs (CurrentUserChangedInternal, V10's shape): this copy stays out of the build.
+#if REPEAT_OF_NOTIFICATION_SERVICE_6
 		/// <inheritdoc/>
 		public IObservable<EntityChangedEventArgs<IxteMexApiV10Preview1::IxteMex.Api.Data.Security.IUser>> CurrentUserChanged
 		{
@@ -380,6 +385,7 @@ namespace IxteMex.Api.V10Preview1
 					.RefCount();
 			}
 		}
+#endif
 
     /// <inheritdoc/>
     public IObservable<EntityChangedEventArgs<IxteMexApiV10Preview1::IxteMex.Api.Data.Security.IUser>> UserChanged
@@ -487,6 +493,8 @@ namespace IxteMex.Api.V10Preview1
   		}
   	}
 
+    // DeliveryRideChanged and PastOrderStorned are built from NotificationService.6.cs (DeliveryRideChangedInternal, the provider's PastOrderStorned; V10's shapes): this copy stays out of the build.
+#if REPEAT_OF_NOTIFICATION_SERVICE_6
     /// <inheritdoc/>
     public IObservable<EntityChangedEventArgs<IxteMexApiV10Preview1::IxteMex.Api.Data.Brd.Ride>> DeliveryRideChanged
     {
@@ -551,6 +559,7 @@ namespace IxteMex.Api.V10Preview1
   				.RefCount();
   		}
   	}
+#endif
 
     /// <inheritdoc/>
     public IObservable<CustomDataChangedEventArgs> CustomDataChanged

@@ -21,7 +21,7 @@ namespace IxteMex.Api.V10Preview1
     [NotificationProvider]
     internal sealed partial class NotificationService : MarshalByRefObject, INotificationService
     {
-        // FrontDeliverySettingsChanged, QuickMenuUpdated, ProductChanged, UserSessionChanged, CurrentUserChanged, UserChanged, ExternalOperationChanged and RestaurantSectionChanged are built from NotificationService.10.cs (the shapes INotificationService declares): this copy stays out of the build.
+        // FrontDeliverySettingsChanged, QuickMenuUpdated, ProductChanged, UserChanged, ExternalOperationChanged and RestaurantSectionChanged are built from NotificationService.10.cs (the shapes INotificationService declares): this copy stays out of the build.
 #if REPEAT_OF_NOTIFICATION_SERVICE_10
         /// <summary>
         /// Each notification property builds the same pipeline: events are moved to the default
@@ -102,6 +102,7 @@ namespace IxteMex.Api.V10Preview1
                                                                                         })
                                                                                     .RemotableForever();
 
+#endif
         /// <summary>
         /// Each event carries the whole list of users in the changed session, not a single user.
         /// </summary>
@@ -141,6 +142,7 @@ namespace IxteMex.Api.V10Preview1
                 })
             .RemotableForever();
 
+#if REPEAT_OF_NOTIFICATION_SERVICE_10
         [EventNotification("User changed", EventNotificationType.None)]
         public IObservable<IxteMexApiV10Preview1::IxteMex.Api.Data.Common.EntityChangedEventArgs<IxteMexApiV10Preview1::IxteMex.Api.Data.Security.IUser>> UserChanged => UserChangedInternal
             .ObserveOn(Scheduler.Default)
@@ -217,7 +219,7 @@ namespace IxteMex.Api.V10Preview1
                 })
             .RemotableForever();
 
-        // RestaurantChanged, DeliveryRideChanged, PastOrderStorned, CustomDataChanged and OrderChanged are built from NotificationService.10.cs (the shapes INotificationService declares): this copy stays out of the build.
+        // RestaurantChanged, CustomDataChanged and OrderChanged are built from NotificationService.10.cs (the shapes INotificationService declares): this copy stays out of the build.
 #if REPEAT_OF_NOTIFICATION_SERVICE_10
         /// <summary>
         /// Restaurant changes come from the front entity store rather than the server one, and each
@@ -242,6 +244,7 @@ namespace IxteMex.Api.V10Preview1
                 })
             .RemotableForever();
 
+#endif
         [EventNotification("Delivery ride changed", EventNotificationType.None)]
         public IObservable<IxteMexApiV10Preview1::IxteMex.Api.Data.Common.EntityChangedEventArgs<IxteMexApiV10Preview1::IxteMex.Api.Data.Brd.Ride>> DeliveryRideChanged => DeliveryRideChangedInternal
             .ObserveOn(Scheduler.Default)
@@ -280,6 +283,7 @@ namespace IxteMex.Api.V10Preview1
                 })
             .RemotableForever();
 
+#if REPEAT_OF_NOTIFICATION_SERVICE_10
         [EventNotification("Custom data map changed", EventNotificationType.None)]
         public IObservable<IxteMexApiV10Preview1::IxteMex.Api.Data.Common.CustomDataChangedEventArgs> CustomDataChanged => CustomDataChangedInternal
             .ObserveOn(Scheduler.Default)

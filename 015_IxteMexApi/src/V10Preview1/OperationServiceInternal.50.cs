@@ -286,6 +286,7 @@ namespace IxteMex.Api.V10Preview1 {
         #endregion
 #endif
 
+#if LATER_API_MEMBERS // revision-range getters and assortment/street queries that no other version's contract or file has, called by nothing (taken out of the preview's contract, s13a): the operations object that PerformOperation/PerformOperationOverOperationalAssortment hand out, its server calls (GetProductGroups(revisionFrom, revisionTo), GetOrdersSet, GetModifiersAssortment, ...) and TerminalRole no folder holds, the server keeps no change dates (a server entity has only Deleted, a front entity an int LocalRevision), and the preview's ChangedEntities is (entities, revision) as .3 builds it, not { Items }
         #region Product Groups
 
         public ChangedEntities<IProductGroup> GetProductGroups(DateTime? revisionFrom, DateTime? revisionTo)
@@ -947,6 +948,7 @@ namespace IxteMex.Api.V10Preview1 {
 #endif
 
         #endregion
+#endif
 
 #if LATER_API_MEMBERS // members of a later IOperationServiceInternal: not in the preview's contract, called by nothing; their types (ServerTime, RemoteProcessId, ChangedItems<>, StreetCriteria, ...) and server calls no folder holds
         #region Product Sizes
@@ -983,6 +985,7 @@ namespace IxteMex.Api.V10Preview1 {
 #endif
 
         #region Modifiers
+#if LATER_API_MEMBERS // revision-range getters and assortment/street queries that no other version's contract or file has, called by nothing (taken out of the preview's contract, s13a): the operations object that PerformOperation/PerformOperationOverOperationalAssortment hand out, its server calls (GetProductGroups(revisionFrom, revisionTo), GetOrdersSet, GetModifiersAssortment, ...) and TerminalRole no folder holds, the server keeps no change dates (a server entity has only Deleted, a front entity an int LocalRevision), and the preview's ChangedEntities is (entities, revision) as .3 builds it, not { Items }
         public IEnumerable<ITemplatedModifierParams> GetOperationalAssortmentModifiersScheme(Guid serviceType) {
             // The third argument is a predicate over the operational assortment. The shown code
             // passes a condition that at least one product size assortment exists.
@@ -1006,6 +1009,7 @@ namespace IxteMex.Api.V10Preview1 {
         public IEnumerable<Guid> GetModifierSchemaIds() {
             return PerformOperation(o => o.GetModifierSchemaIds());
         }
+#endif
 
         /// <summary>
         /// Always returns an empty list whatever serviceType is passed.
