@@ -156,15 +156,10 @@ namespace IxteMex.Api.V10Preview1.Device {
 			Action<string> changeProgressBarMessage
 		)
 		{
-			// Checked before the plugin filter so a null task fails here rather than inside the
-			// helper.
 			if (correctionTask == null) throw new ArgumentNullException("correctionTask");
 
-			// The plugin is called only for corrections the helper accepts; for the rest the task
-			// passes through unchanged.
-			if (!ChequeTaskProcessorHelper.ShouldCallFfd11CorrectionOnPaymentOrderAction(correctionTask)) {
-				return;
-			}
+			// The plugin is called for every correction task, as V10's wrapper calls its own (002's
+			// ChequeTaskProcessorHelper, which would pick the tasks by operation kind, is not built).
 
 			using (var pluginViewManager = new PluginViewManager(changeProgressBarMessage, false)) 
 			{
