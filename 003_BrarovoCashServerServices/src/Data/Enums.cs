@@ -685,7 +685,11 @@ namespace Brarovo.CashServer.Services.Data
 		// The requirements that API V9's settings converter names and no member above stands for.
 		TAB_NAME_FILLING_ONLY = 19,
 		CONTACT_INFO_FILLING_ONLY = 20,
-		TAB_NAME_AND_CONTACT_INFO_FILLING = 21
+		TAB_NAME_AND_CONTACT_INFO_FILLING = 21,
+		// The requirements that API V6's settings converter names and no member above stands for.
+		ALL_ORDER_TYPES_MUST_BE_FILLED = 22,
+		BANQUET_ONLY_MUST_BE_FILLED = 23,
+		DELIVERY_ONLY_MUST_BE_FILLED = 24
 	}
 	#endregion OrderTypeFillRequirements
 }

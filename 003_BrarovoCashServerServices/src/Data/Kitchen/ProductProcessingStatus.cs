@@ -91,6 +91,11 @@ namespace Brarovo.CashServer.Services.Data.Kitchen
 		[EnumMember]
 		PAID,
 		[EnumMember]
-		DELAYED
+		DELAYED,
+		// The states that API V6's kitchen item converter names and no member above stands for.
+		[EnumMember]
+		PROCESSED_PART,
+		[EnumMember]
+		PROCESSED_IN_BUILD
 	}
 }

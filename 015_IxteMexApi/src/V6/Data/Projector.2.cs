@@ -153,7 +153,8 @@ namespace IxteMex.Api.V6.Data {
                 return null;
             }
             return new BraratroCard51OrderInfo {
-                Coupon = source.Coupon?.Number,
+                // The server keeps a list of coupons; V6 shows one, the order's first.
+                Coupon = source.Coupons.FirstOrDefault()?.Number,
                 AppliedManualConditions = source.AppliedManualConditions
             };
         }
@@ -192,7 +193,7 @@ namespace IxteMex.Api.V6.Data {
                 // copied above, so callers can tell an open price from a predefined one.
                 target.PricePredefined = orderProductItem.PredefinedPrice.HasValue || orderProductItem.OpenPrice.HasValue;
                 target.ResultSum = orderProductItem.CalculateOrderRootItemResultSum(sourceOrder, orderDiscounts, orderPrices);
-                target.TaxPercent = orderPrices[orderProductItem].TaxCategory?.VatPercent;
+                target.TaxPercent = Services.PriceList.CalculateOrGetFixedTaxInfos(sourceOrder, orderPrices, orderDiscounts)[orderProductItem].TaxCategory?.VatPercent;
                 // Assigned modifiers are converted with this same order context; the available
                 // modifiers below are only the product's fixed choices.
                 target.AssignedModifiers = orderProductItem.ChoiceBindingEntries.Select(item => CreateFrom(item, sourceOrder, orderPrices, orderDiscounts)).ToList();
@@ -202,7 +203,7 @@ namespace IxteMex.Api.V6.Data {
                 target.CookingStartTime = orderProductItem.CookingStartTime;
                 target.CookingFinishTime = orderProductItem.CookingFinishTime;
                 target.CookingTime = orderProductItem.CookingRequiredTime;
-                target.ServeTime = orderProductItem.DeliverTime;
+                target.ServeTime = orderProductItem.ServeTime;
                 target.Comment = CreateFrom(orderProductItem.Comment);
                 target.Course = orderProductItem.GetCourse();
                 target.Size = CreateFrom(orderProductItem.ProductSize);
@@ -236,7 +237,7 @@ namespace IxteMex.Api.V6.Data {
                 target.CookingStartTime = orderCompoundItem.CookingStartTime;
                 target.CookingFinishTime = orderCompoundItem.CookingFinishTime;
                 target.CookingTime = orderCompoundItem.CookingRequiredTime;
-                target.ServeTime = orderCompoundItem.DeliverTime;
+                target.ServeTime = orderCompoundItem.ServeTime;
                 target.Comment = CreateFrom(orderCompoundItem.Comment);
                 target.Course = orderCompoundItem.GetCourse();
                 target.Size = CreateFrom(orderCompoundItem.ProductSize);
@@ -266,7 +267,7 @@ namespace IxteMex.Api.V6.Data {
             // from Cost, which is the total with children.
             serviceTarget.RemainingLimitCost = orderPrices[orderServiceItem].Cost;
             serviceTarget.ResultSum = orderServiceItem.CalculateOrderRootItemResultSum(sourceOrder, orderDiscounts, orderPrices);
-            serviceTarget.TaxPercent = orderPrices[orderServiceItem].TaxCategory?.VatPercent;
+            serviceTarget.TaxPercent = Services.PriceList.CalculateOrGetFixedTaxInfos(sourceOrder, orderPrices, orderDiscounts)[orderServiceItem].TaxCategory?.VatPercent;
             serviceTarget.TimeLimit = orderServiceItem.TimeLimit;
             serviceTarget.IsStarted = orderServiceItem.IsStarted();
             // The projector itself is passed in so that entities inside the schedule go through

@@ -48,7 +48,7 @@ namespace IxteMex.Api.V6.Data
                     // read from the price entry. It can therefore differ from Price times Amount.
                     data.ResultSum = orderProductItem.CalculateOrderRootItemResultSum(sourceOrder, orderDiscounts, orderPrices);
                     // TaxPercent stays null when the price entry has no tax category.
-                    data.TaxPercent = orderPrices[orderProductItem].TaxCategory?.VatPercent;
+                    data.TaxPercent = Services.PriceList.CalculateOrGetFixedTaxInfos(sourceOrder, orderPrices, orderDiscounts)[orderProductItem].TaxCategory?.VatPercent;
                     data.AssignedModifiers = orderProductItem.ChoiceBindingEntries.Select(item => CreateFrom(item, sourceOrder, orderPrices, orderDiscounts)).ToList();
                     data.AvailableSimpleModifiers = orderProductItem.FixedSimpleModifiers.Select(item => CreateFrom(item)).ToList();
                     data.AvailableGroupModifiers = orderProductItem.FixedGroupModifiers.Select(item => CreateFrom(item)).ToList();
@@ -56,7 +56,7 @@ namespace IxteMex.Api.V6.Data
                     data.CookingStartTime = orderProductItem.CookingStartTime;
                     data.CookingFinishTime = orderProductItem.CookingFinishTime;
                     data.CookingTime = orderProductItem.CookingRequiredTime;
-                    data.ServeTime = orderProductItem.DeliverTime;
+                    data.ServeTime = orderProductItem.ServeTime;
                     data.Comment = CreateFrom(orderProductItem.Comment);
                     data.Course = orderProductItem.GetCourse();
                     data.Size = CreateFrom(orderProductItem.ProductSize);
@@ -96,7 +96,7 @@ namespace IxteMex.Api.V6.Data
                 data.CookingStartTime = orderCompoundItem.CookingStartTime;
                 data.CookingFinishTime = orderCompoundItem.CookingFinishTime;
                 data.CookingTime = orderCompoundItem.CookingRequiredTime;
-                data.ServeTime = orderCompoundItem.DeliverTime;
+                data.ServeTime = orderCompoundItem.ServeTime;
                 data.Comment = CreateFrom(orderCompoundItem.Comment);
                 data.Course = orderCompoundItem.GetCourse();
                 data.Size = CreateFrom(orderCompoundItem.ProductSize);
@@ -129,7 +129,7 @@ namespace IxteMex.Api.V6.Data
             data.OpenPrice = source.OpenPrice;
             data.PricePredefined = source.PredefinedPrice != null || source.OpenPrice != null;
             data.ResultSum = source.CalculateOrderRootItemResultSum(sourceOrder, orderDiscounts, orderPrices);
-            data.TaxPercent = orderPrices[source].TaxCategory?.VatPercent;
+            data.TaxPercent = Services.PriceList.CalculateOrGetFixedTaxInfos(sourceOrder, orderPrices, orderDiscounts)[source].TaxCategory?.VatPercent;
             data.AssignedModifiers = source.ChoiceBindingEntries.Select(item => CreateFrom(item, sourceOrder, orderPrices, orderDiscounts)).ToList();
             data.AvailableSimpleModifiers = source.FixedSimpleModifiers.Select(item => CreateFrom(item)).ToList();
             data.AvailableGroupModifiers = source.FixedGroupModifiers.Select(item => CreateFrom(item)).ToList();
@@ -137,7 +137,7 @@ namespace IxteMex.Api.V6.Data
             data.CookingStartTime = source.CookingStartTime;
             data.CookingFinishTime = source.CookingFinishTime;
             data.CookingTime = source.CookingRequiredTime;
-            data.ServeTime = source.DeliverTime;
+            data.ServeTime = source.ServeTime;
             data.Comment = CreateFrom(source.Comment);
             data.Course = source.GetCourse();
             data.Size = CreateFrom(source.ProductSize);
@@ -171,7 +171,7 @@ namespace IxteMex.Api.V6.Data
             data.Cost = source.CalculateCostWithChildren(orderPrices);
             data.RemainingLimitCost = orderPrices[source].Cost;
             data.ResultSum = source.CalculateOrderRootItemResultSum(sourceOrder, orderDiscounts, orderPrices);
-            data.TaxPercent = orderPrices[source].TaxCategory?.VatPercent;
+            data.TaxPercent = Services.PriceList.CalculateOrGetFixedTaxInfos(sourceOrder, orderPrices, orderDiscounts)[source].TaxCategory?.VatPercent;
             data.TimeLimit = source.TimeLimit;
             data.IsStarted = source.IsStarted();
             data.RateSchedule = source.RateSchedule.ToApi(this);

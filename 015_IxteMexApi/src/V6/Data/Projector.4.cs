@@ -48,7 +48,7 @@ namespace IxteMex.Api.V6.Data
             result.CookingStartTime = source.CookingStartTime;
             result.CookingFinishTime = source.CookingFinishTime;
             result.CookingTime = source.CookingRequiredTime;
-            result.ServeTime = source.DeliverTime;
+            result.ServeTime = source.ServeTime;
             result.Comment = CreateFrom(source.Comment);
             result.Course = source.GetCourse();
             result.Size = CreateFrom(source.ProductSize);
@@ -87,7 +87,7 @@ namespace IxteMex.Api.V6.Data
             result.Cost = orderPrices[source].Cost;
             result.ResultSum = source.CalculateOrderItemResultSum(sourceOrder, orderDiscounts, orderPrices);
             // A tax category that is absent leaves TaxPercent null rather than zero.
-            result.TaxPercent = orderPrices[source].TaxCategory?.VatPercent;
+            result.TaxPercent = Services.PriceList.CalculateOrGetFixedTaxInfos(sourceOrder, orderPrices, orderDiscounts)[source].TaxCategory?.VatPercent;
             result.Modifiers = source.Modifiers.Select(item => CreateFrom(item, sourceOrder, orderPrices, orderDiscounts)).ToList();
             return result;
         }
@@ -162,7 +162,7 @@ namespace IxteMex.Api.V6.Data
             result.PricePredefined = source.PredefinedPrice.HasValue;
             result.Cost = orderPrices[source].Cost;
             result.ResultSum = source.CalculateOrderItemResultSum(sourceOrder, orderDiscounts, orderPrices);
-            result.TaxPercent = orderPrices[source].TaxCategory?.VatPercent;
+            result.TaxPercent = Services.PriceList.CalculateOrGetFixedTaxInfos(sourceOrder, orderPrices, orderDiscounts)[source].TaxCategory?.VatPercent;
             result.Deleted = source.IsDeleted();
             result.DeletionMethod = CreateFrom(source.DeletionMethod);
             result.Kitchen = CreateFrom(source.GetCookingPlace());

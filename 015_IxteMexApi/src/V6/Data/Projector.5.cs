@@ -20,6 +20,7 @@ using IxteMex.Api.Extensions;
 using IxteMex.Api.V6.Extensions;
 using IOrder = IxteMexApiV6::IxteMex.Api.Data.Orders.IOrder;
 using IAppliedDiscountItem = Brarovo.CashServer.Services.Data.Discounts.IAppliedDiscountItem;
+using Entity = IxteMex.Api.Data.Entity;
 
 namespace IxteMex.Api.V6.Data
 {
@@ -105,7 +106,7 @@ namespace IxteMex.Api.V6.Data
 				orderDst.FullSum = orderSrc.Items.WithIncludedChildren().Sum(entry => orderPrices[entry].Cost);
 				// The result sum is computed from the same prices and the order-level discounts
 				// passed in, so FullSum and ResultSum use one consistent price set.
-				orderDst.ResultSum = Services.Orders.GetResultSum(orderSrc, orderDiscounts, orderPrices);
+				orderDst.ResultSum = Services.Orders.GetResultSum(orderSrc, orderPrices, orderDiscounts);
 				orderDst.Discounts = orderSrc.Discounts.Items.Select(item => CreateFrom(item)).ToList();
 				orderDst.CustomerIds = orderSrc.CustomerIds;
 				orderDst.Guests = orderSrc.Guests.Select(item => CreateFrom(item)).ToList();
@@ -149,7 +150,7 @@ namespace IxteMex.Api.V6.Data
 				// fields, to break cycles.
 				cache.Add(orderDst.Id, orderDst);
 				orderDst.FullSum = source.Items.WithIncludedChildren().Sum(entry => orderPrices[entry].Cost);
-				orderDst.ResultSum = Services.Orders.GetResultSum(source, orderDiscounts, orderPrices);
+				orderDst.ResultSum = Services.Orders.GetResultSum(source, orderPrices, orderDiscounts);
 				orderDst.Discounts = source.Discounts.Items.Select(item => CreateFrom(item)).ToList();
 				orderDst.CustomerIds = source.CustomerIds;
 				orderDst.Guests = source.Guests.Select(item => CreateFrom(item)).ToList();

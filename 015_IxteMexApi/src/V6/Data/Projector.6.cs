@@ -36,7 +36,6 @@ using KitchenOrder = IxteMex.Api.V6.Data.Kitchen.KitchenOrder;
 using KitchenWorkload = IxteMex.Api.V6.Data.Orders.KitchenWorkload;
 using PriceCategory = IxteMex.Api.V6.Data.Orders.PriceCategory;
 using TerminalDeliveryDuration = IxteMex.Api.V6.Data.Orders.TerminalDeliveryDuration;
-using Waiter = IxteMex.Api.V6.Data.Organization.Waiter;
 using ICookingPlaceType = IxteMexApiV6::IxteMex.Api.Data.Orders.ICookingPlaceType;
 using ICourierWorkload = IxteMexApiV6::IxteMex.Api.Data.Orders.ICourierWorkload;
 using IDeliveryOrder = IxteMexApiV6::IxteMex.Api.Data.Orders.IDeliveryOrder;
@@ -134,7 +133,7 @@ namespace IxteMex.Api.V6.Data
 				.Sum(entry => orderPrices[entry].Cost);
 
 			// ResultSum, unlike FullSum, takes the order discounts into account.
-			target.ResultSum = Services.Orders.GetResultSum(source, orderDiscounts, orderPrices);
+			target.ResultSum = Services.Orders.GetResultSum(source, orderPrices, orderDiscounts);
 			target.Discounts = source.Discounts.Items
 				.Select(item => CreateFrom(item)).ToList();
 			target.CustomerIds = source.CustomerIds;

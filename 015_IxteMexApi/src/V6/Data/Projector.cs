@@ -32,6 +32,18 @@ using Brarovo.Framework.Data;
 using IAppliedDiscountItem = Brarovo.CashServer.Services.Data.Discounts.IAppliedDiscountItem;
 using IDeliveryOrder = IxteMexApiV6::IxteMex.Api.Data.Orders.IDeliveryOrder;
 using Entity = IxteMex.Api.Data.Entity;
+using User = IxteMex.Api.V6.Data.Security.User;
+using Table = IxteMex.Api.V6.Data.Organization.Sections.Table;
+using RestaurantSection = IxteMex.Api.V6.Data.Organization.Sections.RestaurantSection;
+using DeliverySettings = IxteMex.Api.V6.Data.Organization.DeliverySettings;
+using Conception = IxteMex.Api.V6.Data.Organization.Conception;
+using PointOfSale = IxteMex.Api.V6.Data.Organization.PointOfSale;
+using OrderType = IxteMex.Api.V6.Data.Organization.OrderType;
+using Product = IxteMex.Api.V6.Data.Assortment.Product;
+using ProductGroup = IxteMex.Api.V6.Data.Assortment.ProductGroup;
+using ProductCategory = IxteMex.Api.V6.Data.Assortment.ProductCategory;
+using ProductScale = IxteMex.Api.V6.Data.Assortment.ProductScale;
+using ProductSize = IxteMex.Api.V6.Data.Assortment.ProductSize;
 
 namespace IxteMex.Api.V6.Data
 {
@@ -476,7 +488,7 @@ namespace IxteMex.Api.V6.Data
 			var result = new OrderType(source.Id);
 			this.cache.Add(result.Id, result);
 			result.Name = source.Name;
-			result.OrderServiceType = source.OrderServiceType.ToApiOrderServiceTypes();
+			result.OrderServiceType = source.OrderServiceType.ToApiOrderServiceType();
 			result.IsDefaultForServiceType = source.DefaultForServiceType;
 			// Deleted order types are still projected but reported as inactive.
 			result.IsActive = !source.Deleted;
@@ -526,9 +538,9 @@ namespace IxteMex.Api.V6.Data
 			result.ForeignName = source.FullNameEnglish;
 			result.DescriptionForeign = source.DescriptionEnglish;
 			result.KitchenName = source.KitchenName;
-			result.FoodValueFat = source.DefaultFoodValue.Fat;
-			result.FoodValueProtein = source.DefaultFoodValue.Protein;
-			result.FoodValueCarbohydrate = source.DefaultFoodValue.Carbohydrate;
+			result.FoodValueFat = source.DefaultFoodValue.GetFat();
+			result.FoodValueProtein = source.DefaultFoodValue.GetProtein();
+			result.FoodValueCarbohydrate = source.DefaultFoodValue.GetCarbohydrate();
 			result.FoodValueCaloricity = source.DefaultFoodValue.Caloricity;
 			// The price is taken with no price category (null), so it is the base price and not
 			// the price for a particular section.
@@ -546,7 +558,7 @@ namespace IxteMex.Api.V6.Data
 			result.Scale = this.CreateFrom(source.Scale);
 			result.Template = this.CreateFrom(source.ModifierSchema);
 			// Null when the product has no tax category.
-			result.TaxPercent = Services.PriceList.GetTaxCategory(source)?.VatPercent;
+			result.TaxPercent = Services.PriceList.GetTaxCategory(source, null, null, null)?.VatPercent;
 			// An empty string, never null, when the product has no measuring unit.
 			result.MeasuringUnitName = source.MeasuringUnit != null ? source.MeasuringUnit.Name : string.Empty;
 			// Schedule items are projected through this projector so that they reuse the cached

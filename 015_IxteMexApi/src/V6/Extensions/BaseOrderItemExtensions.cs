@@ -27,7 +27,7 @@ namespace IxteMex.Api.V6.Extensions
             if (orderItem == null)
                 throw new ArgumentNullException("orderItem");
 
-            return CalculateOrderItemStatus(orderItem.PrintTime, orderItem.GetCookingStartTime(), orderItem.GetCookingFinishTime(), orderItem.GetDeliverTime());
+            return CalculateOrderItemStatus(orderItem.PrintTime, orderItem.GetCookingStartTime(), orderItem.GetCookingFinishTime(), orderItem.GetServeTime());
         }
 
         /// <summary>
@@ -70,7 +70,7 @@ namespace IxteMex.Api.V6.Extensions
             if (orderItem == null)
                 throw new ArgumentNullException("orderItem");
 
-            var sum = orderItem.CalculateOrderItemResultSum(order, appliedDiscounts, orderPrices);
+            var sum = ((IDishOrderEntry)orderItem).CalculateOrderItemResultSum(order, appliedDiscounts, orderPrices);
 
             var timePayServiceItem = orderItem as ITimePayServiceOrderItem;
             if (timePayServiceItem != null)
@@ -88,7 +88,8 @@ namespace IxteMex.Api.V6.Extensions
             if (orderEntry == null)
                 throw new ArgumentNullException("orderEntry");
 
-            return ServiceFactory.Instance.Orders.GetOrderEntryResultSum(orderEntry, appliedDiscounts, order, orderPrices);
+            return ServiceFactory.Instance.Orders.GetOrderEntryResultSum(orderEntry, order, orderPrices, appliedDiscounts,
+                ServiceFactory.Instance.PriceList.CalculateOrGetFixedTaxInfos(order, orderPrices, appliedDiscounts));
         }
 
         /// <summary>

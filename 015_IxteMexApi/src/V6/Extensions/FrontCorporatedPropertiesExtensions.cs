@@ -20,7 +20,7 @@ namespace IxteMex.Api.V6.Extensions
             { CashServerData.OrderTypeFillRequirements.ALL_ORDER_TYPES_MUST_BE_FILLED , ApiData.OrderTypeFillRequirements.ALL_ORDER_TYPES_MUST_BE_FILLED },
             { CashServerData.OrderTypeFillRequirements.BANQUET_ONLY_MUST_BE_FILLED , ApiData.OrderTypeFillRequirements.BANQUET_ONLY_MUST_BE_FILLED },
             { CashServerData.OrderTypeFillRequirements.DELIVERY_ONLY_MUST_BE_FILLED , ApiData.OrderTypeFillRequirements.DELIVERY_ONLY_MUST_BE_FILLED },
-            { CashServerData.OrderTypeFillRequirements.NOTHING_MUST_BE_FILLED , ApiData.OrderTypeFillRequirements.NOTHING_MUST_BE_FILLED },
+            { CashServerData.OrderTypeFillRequirements.NotRequired , ApiData.OrderTypeFillRequirements.NOTHING_MUST_BE_FILLED },
         };
         
         static readonly Dictionary<CafeSessionCanDeleteOrdersOutOfSessionSetup, ApiData.CanDeleteOrdersOutOfCafeSession> CanDeleteOrdersWithoutSessionToApiEnum =

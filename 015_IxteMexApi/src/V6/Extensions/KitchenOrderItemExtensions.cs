@@ -22,12 +22,12 @@ namespace IxteMex.Api.V6.Extensions
             // status throws ArgumentOutOfRangeException until a case is added here.
             switch (status)
             {
-                case CashServerData.ProductProcessingStatus.NEW : return FrontApiData.KitchenOrderItemProcessingStatus.NEW;
-                case CashServerData.ProductProcessingStatus.COOKING_STARTED : return FrontApiData.KitchenOrderItemProcessingStatus.COOKING_STARTED;
-                case CashServerData.ProductProcessingStatus.ALREADY_COOKED : return FrontApiData.KitchenOrderItemProcessingStatus.ALREADY_COOKED;
-                case CashServerData.ProductProcessingStatus.READY_SERVE : return FrontApiData.KitchenOrderItemProcessingStatus.READY_SERVE;
+                case CashServerData.ProductProcessingStatus.New : return FrontApiData.KitchenOrderItemProcessingStatus.NEW;
+                case CashServerData.ProductProcessingStatus.Started : return FrontApiData.KitchenOrderItemProcessingStatus.COOKING_STARTED;
+                case CashServerData.ProductProcessingStatus.Cooked : return FrontApiData.KitchenOrderItemProcessingStatus.ALREADY_COOKED;
+                case CashServerData.ProductProcessingStatus.Ready : return FrontApiData.KitchenOrderItemProcessingStatus.READY_SERVE;
                 case CashServerData.ProductProcessingStatus.PROCESSED_PART : return FrontApiData.KitchenOrderItemProcessingStatus.PROCESSED_PART;
-                case CashServerData.ProductProcessingStatus.PROCESSED_ALL : return FrontApiData.KitchenOrderItemProcessingStatus.PROCESSED_ALL;
+                case CashServerData.ProductProcessingStatus.Processed : return FrontApiData.KitchenOrderItemProcessingStatus.PROCESSED_ALL;
                 case CashServerData.ProductProcessingStatus.PROCESSED_IN_BUILD : return FrontApiData.KitchenOrderItemProcessingStatus.PROCESSED_IN_BUILD;
                 default: throw new ArgumentOutOfRangeException("status");
             }

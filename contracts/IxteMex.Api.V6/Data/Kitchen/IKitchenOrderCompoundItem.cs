@@ -11,6 +11,6 @@ namespace IxteMex.Api.Data.Kitchen
         ICompoundItemTemplate Template { get; }
         IKitchenOrderCompoundItemComponent PrimaryComponent { get; }
         IKitchenOrderCompoundItemComponent SecondaryComponent { get; }
-        IReadOnlyList<IKitchenOrderModifierItem> CommonModifiers { get; }
+        IReadOnlyList<IKitchenOrderItemModifier> CommonModifiers { get; }
     }
 }

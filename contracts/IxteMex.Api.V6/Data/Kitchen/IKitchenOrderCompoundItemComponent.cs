@@ -11,6 +11,6 @@ namespace IxteMex.Api.Data.Kitchen
     {
         IProduct Product { get; }
         decimal Amount { get; }
-        IReadOnlyList<IKitchenOrderModifierItem> Modifiers { get; }
+        IReadOnlyList<IKitchenOrderItemModifier> Modifiers { get; }
     }
 }

@@ -27,6 +27,6 @@ namespace IxteMex.Api.Data.Kitchen
         IProductSize Size { get; }
         bool Deleted { get; }
         int ServeGroupNumber { get; }
-        IKitchenOrderCookingItemComment Comment { get; }
+        IKitchenOrderItemProductComment Comment { get; }
     }
 }

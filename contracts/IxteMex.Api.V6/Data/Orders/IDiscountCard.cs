@@ -9,5 +9,7 @@ namespace IxteMex.Api.Data.Orders
     {
         IDiscountType DiscountType { get; }
         string CardNumber { get; }
+        string OwnerName { get; }
+        IPriceCategory PriceCategory { get; }
     }
 }

@@ -1,9 +1,14 @@
 namespace IxteMex.Api.Data.Orders
 {
     /// <summary>
-    /// WriteoffType as plug-in API V6 names it (members set by the converter the implementation lacks).
+    /// WriteoffType of plug-in API V6: the members the implementation's Extensions/WriteoffTypeExtensions converts to.
     /// </summary>
+    [System.Flags]
     public enum WriteoffType
     {
+        Unknown = 0,
+        AsSubstitution = 1,
+        OverCook = 2,
+        OutOfAdditionalIngredients = 4
     }
 }

@@ -1,10 +1,13 @@
 namespace IxteMex.Api.Data.Payments
 {
     /// <summary>
-    /// PaymentStatus: enum of plug-in API V6.
+    /// PaymentStatus of plug-in API V6: the members the implementation's Extensions/PaymentItemStatusExtensions converts to.
     /// </summary>
     public enum PaymentStatus
     {
-
+        InProgress,
+        Committed,
+        Voided,
+        VoidingWaitingCardOperation
     }
 }

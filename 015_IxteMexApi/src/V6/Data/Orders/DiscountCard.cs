@@ -30,11 +30,17 @@ namespace IxteMex.Api.V6.Data.Orders
         {
             DiscountType = (IDiscountType)info.GetValue("DiscountType", typeof(IDiscountType));
             CardNumber = (string)info.GetValue("CardNumber", typeof(string));
+            OwnerName = (string)info.GetValue("OwnerName", typeof(string));
+            PriceCategory = (IPriceCategory)info.GetValue("PriceCategory", typeof(IPriceCategory));
         }
 
         public IDiscountType DiscountType { get; set; }
 
         public string CardNumber { get; set; }
+
+        public string OwnerName { get; set; }
+
+        public IPriceCategory PriceCategory { get; set; }
 
         [SecurityPermission(SecurityAction.LinkDemand, Flags = SecurityPermissionFlag.SerializationFormatter)]
         public void GetObjectData(SerializationInfo info, StreamingContext context)
@@ -43,6 +49,8 @@ namespace IxteMex.Api.V6.Data.Orders
             info.AddValue("Id", Id);
             info.AddValue("DiscountType", DiscountType);
             info.AddValue("CardNumber", CardNumber);
+            info.AddValue("OwnerName", OwnerName);
+            info.AddValue("PriceCategory", PriceCategory);
         }
     }
 }

@@ -1,0 +1,8 @@
+namespace IxteMex.Api.Data.Assortment
+{
+    public enum ServiceTimingMode
+    {
+        Absolute,
+        Relative,
+    }
+}
