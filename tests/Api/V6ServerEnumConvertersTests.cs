@@ -1,5 +1,7 @@
+using System;
 using System.Reflection;
 using Brarovo.CashServer.Services.Data;
+using Brarovo.CashServer.Services.Data.Kitchen;
 using Xunit;
 
 namespace Brarovo.Tests.Api
@@ -10,8 +12,8 @@ namespace Brarovo.Tests.Api
     /// </summary>
     public class V6ServerEnumConvertersTests
     {
-        private static object Call(string method, object value) =>
-            typeof(DeliveryStatus).Assembly.GetType("IxteMex.Api.V6.Extensions.DeliveryStatusExtensions", true)
+        private static object Call(string method, object value, string type = "DeliveryStatusExtensions") =>
+            typeof(DeliveryStatus).Assembly.GetType("IxteMex.Api.V6.Extensions." + type, true)
                 .GetMethod(method, BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic)
                 .Invoke(null, new[] { value });
 
@@ -21,6 +23,15 @@ namespace Brarovo.Tests.Api
             var api = Call("ToApiDeliveryStatus", DeliveryStatus.OnWay);
             Assert.Equal("ON_WAY", api.ToString());
             Assert.Equal(DeliveryStatus.OnWay, Call("ToCashServerDeliveryStatus", api));
+        }
+
+        [Fact]
+        public void KitchenItemStatusGoesToV6sSpellingAndAnUnknownOneIsRefused()
+        {
+            Assert.Equal("COOKING_STARTED", Call("ToApiProcessingStatus", ProductProcessingStatus.Started, "KitchenOrderItemExtensions").ToString());
+            Assert.Equal("PROCESSED_PART", Call("ToApiProcessingStatus", ProductProcessingStatus.PROCESSED_PART, "KitchenOrderItemExtensions").ToString());
+            var error = Assert.Throws<TargetInvocationException>(() => Call("ToApiProcessingStatus", ProductProcessingStatus.Idle, "KitchenOrderItemExtensions"));
+            Assert.IsType<ArgumentOutOfRangeException>(error.InnerException);
         }
     }
 }
