@@ -31,6 +31,7 @@ namespace IxteMex.PrintTemplates.Reports
         public static string SessionSalesExtendedRegisterReport => Read(nameof(SessionSalesExtendedRegisterReport));
         public static string SessionSalesRegisterReport => Read(nameof(SessionSalesRegisterReport));
         public static string SessionSalesReport => Read(nameof(SessionSalesReport));
+        public static string ServerWriteoffReport => Read(nameof(ServerWriteoffReport));
         public static string SessionWriteoffReport => Read(nameof(SessionWriteoffReport));
         public static string XReport => Read(nameof(XReport));
 

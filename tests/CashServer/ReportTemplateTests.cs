@@ -7,6 +7,7 @@ using Brarovo.Common.Extensions;
 using Brarovo.CashServer.Services.Data.Reports;
 using IxteMex.PrintTemplates;
 using IxteMex.PrintTemplates.Reports;
+using IxteMex.PrintTemplates.Reports.OlapReports;
 using IxteMex.PrintTemplates.Reports.TemplateModels;
 using NSubstitute;
 using Xunit;
@@ -88,6 +89,32 @@ namespace Brarovo.Tests.CashServer
 
             var total = report.GetMarkup().Elements("pair").Last();
             Assert.Equal(PrintUtils.FormatPrice(40m), (string)total.Attribute("right"));
+        }
+
+        private static IOlapReportItem SalesRow(DishDeletionStatus status, decimal sum)
+        {
+            var item = Substitute.For<IOlapReportItem>();
+            item.GetValue<DishDeletionStatus>("DeletedWithWriteoff").Returns(status);
+            item.GetValue<decimal>("DishSumInt").Returns(sum);
+            return item;
+        }
+
+        [Fact]
+        public void TheServerWriteoffReportTotalsOnlyTheWrittenOffSales()
+        {
+            var report = new ServerWriteoffReport();
+            var model = Substitute.For<ITemplateModel>();
+            model.ReportSettings.Returns(((CustomReportSettings)report.Settings).ConvertToReportTemplateSettings(new WrapContext()));
+            var rows = new[] { SalesRow(DishDeletionStatus.DELETED_WITH_WRITEOFF, 25m), SalesRow(DishDeletionStatus.NOT_DELETED, 300m),
+                SalesRow(DishDeletionStatus.DELETED_WITHOUT_WRITEOFF, 7m) }.ToList();
+            var olap = Substitute.For<IOlapReport>();
+            olap.Data.Returns(rows);
+            model.OlapReports.BuildReport(Arg.Any<OlapReportSettings>()).Returns(olap);
+
+            report.Calculate(model);
+
+            var total = report.GetMarkup().Elements("pair").Last();
+            Assert.Equal(PrintUtils.FormatPrice(25m), (string)total.Attribute("right"));
         }
 
         [Fact]

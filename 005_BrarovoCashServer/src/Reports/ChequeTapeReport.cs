@@ -24,6 +24,7 @@ using Brarovo.Framework.Data;
 using ReportSource = Brarovo.Data.ReportSource;
 using ReportRequirements = Brarovo.CashServer.Services.Data.Reports.ReportRequirements;
 using ChequeTask = Brarovo.Data.ChequeTask;
+using OrderPaymentTransaction = Brarovo.CashServer.Data.OrderPaymentTransaction;
 using ICafeSession = Brarovo.CashServer.Services.Data.ICafeSession;
 
 namespace Brarovo.CashServer.Reports {
@@ -81,7 +82,7 @@ namespace Brarovo.CashServer.Reports {
 				// are skipped instead of failing the report.
 				IBaseOrderEntity prepayOrder = Report.Services.FrontEntities.TryGet<IBaseOrderEntity>(transaction.TransactionOrderId!.Value);
 				if(prepayOrder != null) {
-					bool isPrepayReturning = transaction.IsPrepayReturning();
+					bool isPrepayReturning = OrderPrepayTransactionExtensions.IsPrepayReturning(transaction);
 					// A prepay return carries a negative Sum, and Math.Abs turns it positive for
 					// the return cheque; for example -150 prints as 150.
 					var paymentParameters = new[] { (isPrepayReturning ? Math.Abs(transaction.Sum) : transaction.Sum, transaction.PaymentType, transaction.CurrencyInfo, transaction.PaymentComment) };
@@ -109,8 +110,8 @@ namespace Brarovo.CashServer.Reports {
 				                                                 .ToList();
 
 				ChequeTask task = Report.Services.CashRegister.CreateReceiptChequeTask(CashRegister, order, order.CloseInfo, paymentTransactions,
-				                                                                       isNonFiscal: false, acceptInBackground: true, bank: null, cashier: order.CloseInfo.Cashier,
-				                                                                       orderPrices: orderPrice, orderTaxes: taxes, discounts: paymentDiscounts);
+				                                                                       storno: false, fullCheque: true, nonCashChange: null, cashier: order.CloseInfo.Cashier,
+				                                                                       orderPrices: orderPrice, orderTaxes: taxes, paymentDiscounts: paymentDiscounts);
 				// Operation time is set before markup is built so the receipt shows the close
 				// time, not the time this report runs.
 				task.OperationTime = order.CloseInfo.CloseTime;
@@ -119,10 +120,10 @@ namespace Brarovo.CashServer.Reports {
 				chequesMarkups.Add(order.CloseInfo.CloseTime, fiscalCheckMarkup.Nodes());
 
 				ChequeTask nonFiscalTask = Report.Services.CashRegister.CreateReceiptChequeTask(CashRegister, order, order.CloseInfo, paymentTransactions,
-				                                                                                isNonFiscal: true, acceptInBackground: true, bank: null, cashier: order.CloseInfo.Cashier,
-				                                                                                orderPrices: orderPrice, orderTaxes: taxes, discounts: paymentDiscounts);
-				// The same order prints twice on the tape: the fiscal receipt at close time and a
-				// non-fiscal copy at storno time. The two different timestamps keep them as
+				                                                                                storno: true, fullCheque: true, nonCashChange: null, cashier: order.CloseInfo.Cashier,
+				                                                                                orderPrices: orderPrice, orderTaxes: taxes, paymentDiscounts: paymentDiscounts);
+				// The same order prints twice on the tape: the receipt at close time and its storno
+				// receipt (as the order's storno prints it) at storno time. The two different timestamps keep them as
 				// separate dictionary keys.
 				nonFiscalTask.OperationTime = orderStornoEvent.Date;
 				XElement ordinaryCheckMarkup = Report.Services.ReportCashCheques.GetReceiptMarkup(nonFiscalTask, new CashRegisterChequeExtensions(), fullCheque: true, cashRegister: CashRegister,
@@ -145,8 +146,8 @@ namespace Brarovo.CashServer.Reports {
 				                                                 .ToList();
 				// fiscal
 				ChequeTask fiscalTask = Report.Services.CashRegister.CreateReceiptChequeTask(CashRegister, order, order.CloseInfo, paymentTransactions,
-				                                                                             isNonFiscal: false, acceptInBackground: true, bank: null, cashier: order.CloseInfo.Cashier,
-				                                                                             orderPrices: orderPrice, orderTaxes: taxes, discounts: paymentDiscounts);
+				                                                                             storno: false, fullCheque: true, nonCashChange: null, cashier: order.CloseInfo.Cashier,
+				                                                                             orderPrices: orderPrice, orderTaxes: taxes, paymentDiscounts: paymentDiscounts);
 				fiscalTask.OperationTime = order.CloseInfo.CloseTime;
 				XElement fiscalCheckMarkup = Report.Services.ReportCashCheques.GetReceiptMarkup(fiscalTask, new CashRegisterChequeExtensions(),
 				                                                                                fullCheque: true, cashRegister: CashRegister, orderPrices: orderPrice, orderTaxes: taxes);
