@@ -10,5 +10,7 @@ namespace Microsoft.PointOfService
         }
 
         public string ServiceObjectName { get; }
+
+        public string Description { get; set; }
     }
 }

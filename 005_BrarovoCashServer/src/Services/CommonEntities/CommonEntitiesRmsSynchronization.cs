@@ -392,27 +392,27 @@ namespace Brarovo.CashServer.Services.CommonEntities
             }
 
             BrdDataLoadingRequest request = new BrdDataLoadingRequest(
-                customersVersion: null,
+                customersRevision: null,
                 customersLocalRevision: revisions.CustomersRevision,
-                streetsVersion: null,
+                streetsRevision: null,
                 streetsLocalRevision: revisions.StreetsRevision);
 
-            return ServiceClientFactory.BrdDataLoadingService.GetAllBrdData(request);
+            return ServiceClientFactory.BrdDataLoadingService.GetAllBrdData(request, asyncState: request);
         }
 
         private void RunAnticipatoryDownloading(RmsLocalRevisions revisions)
         {
             BrdDataLoadingRequest request = new BrdDataLoadingRequest(
-                customersVersion: null,
+                customersRevision: null,
                 customersLocalRevision: revisions.CustomersRevision,
-                streetsVersion: null,
+                streetsRevision: null,
                 streetsLocalRevision: revisions.StreetsRevision);
 
             // The request travels as the task's async state; the field is volatile because the
             // loop reads and clears it while the download is still running.
             anticipatoryDownloadingTask = ServiceClientFactory
                 .BrdDataLoadingService
-                .GetAllBrdData(request, state: request);
+                .GetAllBrdData(request, asyncState: request);
         }
 
         private static void FixupInvalidCustomers(IEnumerable<BrarovoCustomer> customers)
@@ -451,43 +451,43 @@ namespace Brarovo.CashServer.Services.CommonEntities
         {
             return new CommonCustomer(
                 id: source.Id,
-                revision: source.Timestamp,
-                revisionId: source.TimestampId ?? 0,
-                deleted: source.Deleted,
+                timestamp: source.Timestamp,
+                timestampId: source.TimestampId ?? Guid.Empty,
+                isDeleted: source.Deleted,
                 isKnownToRms: true,
                 name: source.Name,
                 surname: source.Surname,
-                nickname: source.Nick,
+                nick: source.Nick,
                 comment: source.Comment,
 
                 cardNumber: source.CardNumber,
-                artificial: source.LinkedCounteragent.GetServerEntityForIfNotNull<User, Brarovo.Data.User>(cache),
-                legalInfo: (source.CounteragentInfo != null ? ConvertFromRms(source.CounteragentInfo) : null),
-                braratroNetId: source.BraratroBizInfo?.BraratroNetId ?? Guid.Empty,
+                linkedCounteragent: cache.GetServerEntityForIfNotNull<User, Brarovo.Data.User>(source.LinkedCounteragent),
+                counteragent: (source.CounteragentInfo != null ? ConvertFromRms(source.CounteragentInfo) : null),
+                braratroBizId: source.BraratroBizInfo?.BraratroNetId ?? Guid.Empty,
                 inBlackList: source.BlackListInfo != null && source.BlackListInfo.InBlackList,
                 blackListReason: source.BlackListInfo?.BlackListReason,
-                creationDate: source.DateCreated,
-                marketingSource: source.MarketingSource.GetServerEntityForIfNotNull<MarketingSource, Brarovo.Data.MarketingSource>(cache),
+                dateCreated: source.DateCreated,
+                marketingSource: cache.GetServerEntityForIfNotNull<MarketingSource, Brarovo.Data.MarketingSource>(source.MarketingSource),
                 lastOrderDate: source.LastOrderDate,
-                dateOfBirth: source.Birthdate,
+                birthDate: source.Birthdate,
                 gender: source.Gender.ToEnum(),
                 emails: source.Emails.Select(m => new Services.Data.Email(m.Email, m.IsMain, m.Comment)),
                 addresses: source.Addresses.Select(a => new Services.Data.Address(
                     a.Line1, a.Line2, a.House, a.Building, a.Flat, a.Entrance, a.Floor,
                     a.Doorphone, a.Index, a.ExternalCartographyId, a.AdditionalInfo,
                     a.Street.Id,
-                    a.Region.GetServerEntityForIfNotNull<Brarovo.CashServer.Data.Entities.Region, Brarovo.Data.Region>(cache),
+                    cache.GetServerEntityForIfNotNull<Brarovo.CashServer.Data.Entities.Region, Brarovo.Data.Region>(a.Region),
                     a.IsMainAddress)),
-                phones: source.Phones.Select(p => new Phone(p.PhoneNumber.TryNormalize(Localizer.Culture.Name) ?? p.PhoneNumber, p.IsMain, p.Comment)),
+                phones: source.Phones.Select(p => new Phone(PhoneUtils.TryNormalize(p.PhoneNumber, Localizer.Culture.Name) ?? p.PhoneNumber, p.IsMain, p.Comment)),
                 receivesOrderStatusNotifications: source.ReceivesOrderStatusNotifications,
                 receivesLoyaltySystemNotifications: source.ReceivesLoyaltySystemNotifications,
                 receivesPromotionalNotifications: source.ReceivesPromotionalNotifications,
                 personalDataConsent: source.PersonalDataConsent,
-                personalDataConsentStatus: source.PersonalDataStatus.ToFrontStatus(),
-                dateConsentFrom: source.ConsentDateFrom,
-                dateConsentTo: source.ConsentDateTo,
-                dateProcessingFrom: source.ProcessingDateFrom,
-                dateProcessingTo: source.ProcessingDateTo);
+                personalDataStatus: source.PersonalDataStatus.ToFrontStatus(),
+                consentDateFrom: source.ConsentDateFrom,
+                consentDateTo: source.ConsentDateTo,
+                processingDateFrom: source.ProcessingDateFrom,
+                processingDateTo: source.ProcessingDateTo);
         }
 
         private static Services.Data.Counteragent ConvertFromRms(CustomerOrganizationDetailsInfo source)
@@ -514,12 +514,12 @@ namespace Brarovo.CashServer.Services.CommonEntities
         {
             return new CommonStreet(
                 id: source.Id,
-                deleted: source.Deleted,
+                isDeleted: source.Deleted,
                 isKnownToRms: true,
-                revision: source.Timestamp,
-                revisionId: source.TimestampId.GetValueOrDefault(),
+                timestamp: source.Timestamp,
+                timestampId: source.TimestampId.GetValueOrDefault(),
                 name: source.Name,
-                city: source.City.GetServerEntityFor<Brarovo.CashServer.Data.Entities.CashServerEntities.City, Brarovo.Data.City>(cache),
+                city: cache.GetServerEntityFor<Brarovo.CashServer.Data.Entities.CashServerEntities.City, Brarovo.Data.City>(source.City),
                 externalId: source.ExternalId);
         }
 

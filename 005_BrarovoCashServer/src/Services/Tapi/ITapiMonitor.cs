@@ -11,7 +11,7 @@ namespace Brarovo.CashServer.Services.Tapi
         /// <summary>
         /// Raised on each change of a call, once <see cref="Initialize"/> has opened the lines.
         /// </summary>
-        event Action<CallInfoEventArgs> CallInfoChanged;
+        event Action<Cti.Tapi.CallInfoEventArgs> CallInfoChanged;
 
         /// <summary>
         /// Opens the lines; may take a while, callers run it off their own thread.
