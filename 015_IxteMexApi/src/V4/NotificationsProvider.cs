@@ -21,6 +21,8 @@ using Brarovo.Framework.Common;
 
 namespace IxteMex.Api.V4
 {
+    using IOperationService = IxteMexApiV4::IxteMex.Api.V4.IOperationService;
+    using IReceiptPrinter = IxteMexApiV4::IxteMex.Api.V4.IReceiptPrinter;
     /// <summary>
     /// Обработчик внутренних событий системы с поддержкой подписки
     /// </summary>
@@ -252,7 +254,7 @@ namespace IxteMex.Api.V4
         /// </summary>
         public bool HasNavigatingToPaymentScreenListeners { get { return navigatingToPaymentScreenSubscriptions.Count > 0; } }
 
-        private readonly ReadOptimizedConcurrentCollection<Subscription<RemotableFunc<Guid, IxteMexApiV4::IxteMex.Api.V4.Data.Cheques.BillCheque>>> billChequePrintingSubscriptions = new ReadOptimizedConcurrentCollection<Subscription<RemotableFunc<Guid, Data.Cheques.BillCheque>>>();
+        private readonly ReadOptimizedConcurrentCollection<Subscription<RemotableFunc<Guid, IxteMexApiV4::IxteMex.Api.V4.Data.Cheques.BillCheque>>> billChequePrintingSubscriptions = new ReadOptimizedConcurrentCollection<Subscription<RemotableFunc<Guid, IxteMexApiV4::IxteMex.Api.V4.Data.Cheques.BillCheque>>>();
 
         public IDisposable SubscribeOnBillChequePrinting(RemotableFunc<Guid, IxteMexApiV4::IxteMex.Api.V4.Data.Cheques.BillCheque> callback, LicensableOperations allowedOperations, string pluginName)
         {
@@ -266,7 +268,7 @@ namespace IxteMex.Api.V4
             return CallListeners(billChequePrintingSubscriptions, "BillChequePrinting", s => s.Listener.Invoke(orderId), cheque => cheque != null);
         }
 
-        private readonly ReadOptimizedConcurrentCollection<Subscription<RemotableFunc<Guid, IxteMexApiV4::IxteMex.Api.V4.Data.Cheques.CashCheque>>> cashChequePrintingSubscriptions = new ReadOptimizedConcurrentCollection<Subscription<RemotableFunc<Guid, Data.Cheques.CashCheque>>>();
+        private readonly ReadOptimizedConcurrentCollection<Subscription<RemotableFunc<Guid, IxteMexApiV4::IxteMex.Api.V4.Data.Cheques.CashCheque>>> cashChequePrintingSubscriptions = new ReadOptimizedConcurrentCollection<Subscription<RemotableFunc<Guid, IxteMexApiV4::IxteMex.Api.V4.Data.Cheques.CashCheque>>>();
 
         public IDisposable SubscribeOnCashChequePrinting(RemotableFunc<Guid, IxteMexApiV4::IxteMex.Api.V4.Data.Cheques.CashCheque> callback, LicensableOperations allowedOperations, string pluginName)
         {

@@ -39,12 +39,19 @@ using IxteMexApiV4::IxteMex.Api.V4.Editors;
 using IxteMex.Api.V4.Data.Security;
 using IxteMexApiV4::IxteMex.Api.V4.Data.Security;
 using IxteMex.Model;
-using ServiceFactory = IxteMex.Model.ServiceFactory;
 
 using Brarovo.Common;
 using Brarovo.Framework.WeakSerialization;
+using IUser = Brarovo.CashServer.Services.Data.IUser;
+using IDiscountCard = Brarovo.CashServer.Services.Data.IDiscountCard;
+using PreliminaryOrderItemProduct = IxteMexApiV4::IxteMex.Api.V4.Data.PreliminaryOrders.PreliminaryOrderItemProduct;
+using IPreliminaryOrderItemModifier = IxteMexApiV4::IxteMex.Api.V4.Data.PreliminaryOrders.IPreliminaryOrderItemModifier;
+using ProductType = IxteMexApiV4::IxteMex.Api.V4.Data.Assortment.ProductType;
+using IProduct = Brarovo.CashServer.Services.Data.IProduct;
+using IDeliveryOrder = Brarovo.CashServer.Services.Data.Deliveries.IDeliveryOrder;
 
 namespace IxteMex.Api.V4 {
+    using IOperationService = IxteMexApiV4::IxteMex.Api.V4.IOperationService;
     internal sealed partial class OperationService : MarshalByRefObject, IOperationService, IDisposable {
         #region Split in course
 
@@ -337,7 +344,7 @@ namespace IxteMex.Api.V4 {
             return new PreliminaryOrderProductItem(dish, productItem.Amount, null, modifiers);
         }
 
-        private PreliminaryOrderModifierItem ConvertPreliminaryOrderModifierItem(PreliminaryOrderItemModifier modifierItem) {
+        private PreliminaryOrderModifierItem ConvertPreliminaryOrderModifierItem(IPreliminaryOrderItemModifier modifierItem) {
             if(modifierItem == null) {
                 throw new ArgumentNullException("modifierItem");
             }

@@ -26,6 +26,7 @@ using ISimpleDiscountItem = Brarovo.CashServer.Services.Data.Discounts.ISimpleDi
 
 namespace IxteMex.Api.V4
 {
+    using IOperationService = IxteMexApiV4::IxteMex.Api.V4.IOperationService;
     /// <summary>
     /// Provides operations interface to a plugin.
     /// </summary>

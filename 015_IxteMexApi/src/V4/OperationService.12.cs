@@ -4,6 +4,7 @@ using System;
 
 namespace IxteMex.Api.V4
 {
+    using IOperationService = IxteMexApiV4::IxteMex.Api.V4.IOperationService;
     internal sealed partial class OperationService : MarshalByRefObject, IOperationService, IDisposable
     {
     }

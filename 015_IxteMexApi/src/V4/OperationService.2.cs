@@ -14,11 +14,13 @@ using Brarovo.CashServer.Services.Data;
 using Brarovo.CashServer.Services.Data.Orders;
 using Brarovo.CashServer.Services.Data.Survey;
 using IxteMex.Api.Attributes.JetBrains;
+using IxteMexApiV4::IxteMex.Api.Attributes.JetBrains;
 
 #endregion
 
 namespace IxteMex.Api.V4
 {
+    using IOperationService = IxteMexApiV4::IxteMex.Api.V4.IOperationService;
     internal sealed partial class OperationService : MarshalByRefObject, IOperationService, IDisposable
     {
         /// <summary>
@@ -35,7 +37,7 @@ namespace IxteMex.Api.V4
             // CommonEntities; moving a lookup to the other store changes which records it can
             // find.
             var source = ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.ICity>(city.Id);
-            if (source == null) throw new EntityNotFoundException(city.Id, typeof(V4.Data.Brd.ICity));
+            if (source == null) throw new EntityNotFoundException(city.Id, typeof(IxteMexApiV4::IxteMex.Api.V4.Data.Brd.ICity));
             return source;
         }
 
@@ -53,7 +55,7 @@ namespace IxteMex.Api.V4
 
             // Streets come from CommonEntities, not ServerEntities as cities do.
             var source = ServiceFactory.Instance.CommonEntities.TryGet<IStreetEntity>(street.Id);
-            if (source == null) throw new EntityNotFoundException(street.Id, typeof(V4.Data.Brd.IStreet));
+            if (source == null) throw new EntityNotFoundException(street.Id, typeof(IxteMexApiV4::IxteMex.Api.V4.Data.Brd.IStreet));
             return source;
         }
 
@@ -71,7 +73,7 @@ namespace IxteMex.Api.V4
 
             // A plugin client maps to an ICustomerEntity record with the same Id.
             var source = ServiceFactory.Instance.CommonEntities.TryGet<ICustomerEntity>(client.Id);
-            if (source == null) throw new EntityNotFoundException(client.Id, typeof(V4.Data.Brd.IClient));
+            if (source == null) throw new EntityNotFoundException(client.Id, typeof(IxteMexApiV4::IxteMex.Api.V4.Data.Brd.IClient));
             return source;
         }
 
@@ -88,7 +90,7 @@ namespace IxteMex.Api.V4
             if (marketingSource == null) throw new ArgumentNullException("marketingSource");
 
             var source = ServiceFactory.Instance.ServerEntities.TryGet<IMarketingSource>(marketingSource.Id);
-            if (source == null) throw new EntityNotFoundException(marketingSource.Id, typeof(V4.Data.Brd.IMarketingSource));
+            if (source == null) throw new EntityNotFoundException(marketingSource.Id, typeof(IxteMexApiV4::IxteMex.Api.V4.Data.Brd.IMarketingSource));
             return source;
         }
 
@@ -105,7 +107,7 @@ namespace IxteMex.Api.V4
             if (surveyItem == null) throw new ArgumentNullException("surveyItem");
 
             var source = ServiceFactory.Instance.ServerEntities.TryGet<ISurveyItem>(surveyItem.Id);
-            if (source == null) throw new EntityNotFoundException(surveyItem.Id, typeof(V4.Data.Brd.ISurveyItem));
+            if (source == null) throw new EntityNotFoundException(surveyItem.Id, typeof(IxteMexApiV4::IxteMex.Api.V4.Data.Brd.ISurveyItem));
             return source;
         }
 
@@ -122,7 +124,7 @@ namespace IxteMex.Api.V4
             if (paymentType == null) throw new ArgumentNullException("paymentType");
 
             var source = ServiceFactory.Instance.ServerEntities.TryGet<IPaymentType>(paymentType.Id);
-            if (source == null) throw new EntityNotFoundException(paymentType.Id, typeof(V4.Data.Payments.IPaymentType));
+            if (source == null) throw new EntityNotFoundException(paymentType.Id, typeof(IxteMexApiV4::IxteMex.Api.V4.Data.Payments.IPaymentType));
             return source;
         }
 
@@ -149,7 +151,7 @@ namespace IxteMex.Api.V4
             // SingleOrDefault throws InvalidOperationException if two guests share this Id, so a
             // duplicate Id fails instead of silently picking one.
             var source = parent.Guests.SingleOrDefault(i => i.Id == orderItemGuest.Id);
-            if (source == null) throw new EntityNotFoundException(orderItemGuest.Id, typeof(V4.Data.Orders.IOrderItemGuest));
+            if (source == null) throw new EntityNotFoundException(orderItemGuest.Id, typeof(IxteMexApiV4::IxteMex.Api.V4.Data.Orders.IOrderItemGuest));
             return new EntitySource<IBaseOrderGuest, IBaseOrderEntity>(source, parent);
         }
 
@@ -175,7 +177,7 @@ namespace IxteMex.Api.V4
             // Products are matched against GetLegacyItems() of the order, so only items that call
             // returns can be resolved here.
             var source = parent.GetLegacyItems().SingleOrDefault(i => i.Id == orderItemProduct.Id);
-            if (source == null) throw new EntityNotFoundException(orderItemProduct.Id, typeof(V4.Data.Orders.IOrderItemProduct));
+            if (source == null) throw new EntityNotFoundException(orderItemProduct.Id, typeof(IxteMexApiV4::IxteMex.Api.V4.Data.Orders.IOrderItemProduct));
             return new EntitySource<IRootOrderItem, IBaseOrderEntity>(source, parent);
         }
 
@@ -201,7 +203,7 @@ namespace IxteMex.Api.V4
 
             var parent = GetOrderItemProductSource(orderItemModifier.OrderItemProduct);
             var source = parent.Entity.GetChoiceBindingEntries().SingleOrDefault(i => i.Id == orderItemModifier.Id);
-            if (source == null) throw new EntityNotFoundException(orderItemModifier.Id, typeof(V4.Data.Orders.IOrderItemModifier));
+            if (source == null) throw new EntityNotFoundException(orderItemModifier.Id, typeof(IxteMexApiV4::IxteMex.Api.V4.Data.Orders.IOrderItemModifier));
             // The parent passed on is the order (RootParent), not the product item, so every
             // EntitySource here carries the root order.
             return new EntitySource<IChoiceBindingEntry, IBaseOrderEntity>(source, parent.RootParent);
@@ -231,7 +233,7 @@ namespace IxteMex.Api.V4
             var parent = GetOrderSource(paymentItem.Order);
             // A duplicate payment Id within the order makes SingleOrDefault throw.
             var source = parent.Payments.SingleOrDefault(i => i.Id == paymentItem.Id);
-            if (source == null) throw new EntityNotFoundException(paymentItem.Id, typeof(V4.Data.Payments.IPaymentItem));
+            if (source == null) throw new EntityNotFoundException(paymentItem.Id, typeof(IxteMexApiV4::IxteMex.Api.V4.Data.Payments.IPaymentItem));
             return new EntitySource<IPaymentItem, IBaseOrderEntity>(source, parent);
         }
 
@@ -264,7 +266,7 @@ namespace IxteMex.Api.V4
         public IxteMexApiV4::IxteMex.Api.V4.Data.Security.IUser GetUserById(Guid id)
         {
             var result = TryGetUserById(id);
-            if (result == null) throw new EntityNotFoundException(id, typeof(V4.Data.Security.IUser));
+            if (result == null) throw new EntityNotFoundException(id, typeof(IxteMexApiV4::IxteMex.Api.V4.Data.Security.IUser));
             return result;
         }
 
@@ -276,7 +278,7 @@ namespace IxteMex.Api.V4
         public IxteMexApiV4::IxteMex.Api.V4.Data.Organization.Sections.ITable GetTableById(Guid id)
         {
             var result = TryGetTableById(id);
-            if (result == null) throw new EntityNotFoundException(id, typeof(V4.Data.Organization.Sections.ITable));
+            if (result == null) throw new EntityNotFoundException(id, typeof(IxteMexApiV4::IxteMex.Api.V4.Data.Organization.Sections.ITable));
             return result;
         }
 
@@ -290,7 +292,7 @@ namespace IxteMex.Api.V4
         public IxteMexApiV4::IxteMex.Api.V4.Data.Organization.Sections.ISectionSchema GetSectionSchemaById(Guid id)
         {
             var result = TryGetSectionSchemaById(id);
-            if (result == null) throw new EntityNotFoundException(id, typeof(V4.Data.Organization.Sections.ISectionSchema));
+            if (result == null) throw new EntityNotFoundException(id, typeof(IxteMexApiV4::IxteMex.Api.V4.Data.Organization.Sections.ISectionSchema));
             return result;
         }
 
@@ -302,7 +304,7 @@ namespace IxteMex.Api.V4
         public IxteMexApiV4::IxteMex.Api.V4.Data.Organization.IConception GetConceptionById(Guid id)
         {
             var result = TryGetConceptionById(id);
-            if (result == null) throw new EntityNotFoundException(id, typeof(V4.Data.Organization.IConception));
+            if (result == null) throw new EntityNotFoundException(id, typeof(IxteMexApiV4::IxteMex.Api.V4.Data.Organization.IConception));
             return result;
         }
 
@@ -314,7 +316,7 @@ namespace IxteMex.Api.V4
         public IxteMexApiV4::IxteMex.Api.V4.Data.Organization.IOrderType GetOrderTypeById(Guid id)
         {
             var result = TryGetOrderTypeById(id);
-            if (result == null) throw new EntityNotFoundException(id, typeof(V4.Data.Organization.IOrderType));
+            if (result == null) throw new EntityNotFoundException(id, typeof(IxteMexApiV4::IxteMex.Api.V4.Data.Organization.IOrderType));
             return result;
         }
 
@@ -326,7 +328,7 @@ namespace IxteMex.Api.V4
         public IxteMexApiV4::IxteMex.Api.V4.Data.Assortment.IProduct GetProductById(Guid id)
         {
             var result = TryGetProductById(id);
-            if (result == null) throw new EntityNotFoundException(id, typeof(V4.Data.Assortment.IProduct));
+            if (result == null) throw new EntityNotFoundException(id, typeof(IxteMexApiV4::IxteMex.Api.V4.Data.Assortment.IProduct));
             return result;
         }
 
@@ -338,7 +340,7 @@ namespace IxteMex.Api.V4
         public IxteMexApiV4::IxteMex.Api.V4.Data.Assortment.IProductGroup GetProductGroupById(Guid id)
         {
             var result = TryGetProductGroupById(id);
-            if (result == null) throw new EntityNotFoundException(id, typeof(V4.Data.Assortment.IProductGroup));
+            if (result == null) throw new EntityNotFoundException(id, typeof(IxteMexApiV4::IxteMex.Api.V4.Data.Assortment.IProductGroup));
             return result;
         }
 
@@ -350,7 +352,7 @@ namespace IxteMex.Api.V4
         public IxteMexApiV4::IxteMex.Api.V4.Data.Assortment.IProductCategory GetProductCategoryById(Guid id)
         {
             var result = TryGetProductCategoryById(id);
-            if (result == null) throw new EntityNotFoundException(id, typeof(V4.Data.Assortment.IProductCategory));
+            if (result == null) throw new EntityNotFoundException(id, typeof(IxteMexApiV4::IxteMex.Api.V4.Data.Assortment.IProductCategory));
             return result;
         }
 
@@ -362,7 +364,7 @@ namespace IxteMex.Api.V4
         public IxteMexApiV4::IxteMex.Api.V4.Data.Orders.IRemovalType GetRemovalTypeById(Guid id)
         {
             var result = TryGetRemovalTypeById(id);
-            if (result == null) throw new EntityNotFoundException(id, typeof(V4.Data.Orders.IRemovalType));
+            if (result == null) throw new EntityNotFoundException(id, typeof(IxteMexApiV4::IxteMex.Api.V4.Data.Orders.IRemovalType));
             return result;
         }
 
@@ -376,7 +378,7 @@ namespace IxteMex.Api.V4
         public IxteMexApiV4::IxteMex.Api.V4.Data.Orders.IDeliveryOrder GetDeliveryOrderById(Guid id)
         {
             var result = TryGetDeliveryOrderById(id);
-            if (result == null) throw new EntityNotFoundException(id, typeof(V4.Data.Orders.IDeliveryOrder));
+            if (result == null) throw new EntityNotFoundException(id, typeof(IxteMexApiV4::IxteMex.Api.V4.Data.Orders.IDeliveryOrder));
             return result;
         }
     }

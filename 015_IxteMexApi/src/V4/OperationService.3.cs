@@ -45,9 +45,13 @@ using IOrderType = IxteMexApiV4::IxteMex.Api.V4.Data.Organization.IOrderType;
 using IProductGroup = IxteMexApiV4::IxteMex.Api.V4.Data.Assortment.IProductGroup;
 using IProductCategory = IxteMexApiV4::IxteMex.Api.V4.Data.Assortment.IProductCategory;
 using IRestaurantSection = IxteMexApiV4::IxteMex.Api.V4.Data.Organization.Sections.IRestaurantSection;
+using IReserve = IxteMexApiV4::IxteMex.Api.V4.Data.Brd.IReserve;
+using IStreet = IxteMexApiV4::IxteMex.Api.V4.Data.Brd.IStreet;
+using IDeliveryOrder = IxteMexApiV4::IxteMex.Api.V4.Data.Orders.IDeliveryOrder;
 
 namespace IxteMex.Api.V4
 {
+	using IOperationService = IxteMexApiV4::IxteMex.Api.V4.IOperationService;
 	internal sealed partial class OperationService : MarshalByRefObject, IOperationService, IDisposable
     {
         #region Обертки для получения сущностей по id

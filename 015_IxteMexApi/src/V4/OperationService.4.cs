@@ -19,21 +19,9 @@ using IxteMex.Api.V4.Data.Payments;
 using IxteMexApiV4::IxteMex.Api.V4.Data.Payments;
 using IxteMexApiV4::IxteMex.Api.V4.Exceptions;
 using IxteMexApiV4::IxteMex.Api.V4.UI;
-using PaymentData = IxteMex.Api.V4.Data.Payments.PaymentData;
 
-using ApiAccount = IxteMex.Api.V4.Data.Security.Account;
-using Department = IxteMex.Api.V4.Data.Organization.Department;
-using DiscriminationInfo = IxteMexApiV4::IxteMex.Api.V4.Data.Assortment.DiscriminationInfo;
-using Employee = IxteMex.Api.V4.Data.Organization.Employee.Employee;
-using GuestOrderInfo = IxteMex.Api.V4.Data.Orders.GuestOrderInfo;
 using Order = IxteMex.Api.V4.Data.Orders.Order;
-using PaymentTypeType = IxteMex.Api.V4.Data.Payments.PaymentTypeType;
-using PrintTemplate = IxteMex.Api.V4.Data.Organization.PrintTemplate;
-using Product = IxteMexApiV4::IxteMex.Api.V4.Data.Assortment.Product;
-using RemovalInfo = IxteMexApiV4::IxteMex.Api.V4.Data.Assortment.RemovalInfo;
 using RestaurantSection = IxteMex.Api.V4.Data.Organization.Sections.RestaurantSection;
-using Roll = IxteMexApiV4::IxteMex.Api.V4.UI.Layout.Roll;
-using Screen = IxteMexApiV4::IxteMex.Api.V4.UI.Screen;
 using Projector = IxteMex.Api.V4.Data.Projector;
 using EntityNotFoundException = IxteMexApiV4::IxteMex.Api.V4.Exceptions.EntityNotFoundException;
 using Entity = IxteMex.Api.Data.Entity;
@@ -42,6 +30,7 @@ using Brarovo.CashServer.Services;
 
 namespace IxteMex.Api.V4
 {
+    using IOperationService = IxteMexApiV4::IxteMex.Api.V4.IOperationService;
     internal sealed partial class OperationService : MarshalByRefObject, IOperationService, IDisposable
     {
         #region Methods

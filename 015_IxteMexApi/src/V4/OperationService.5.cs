@@ -26,11 +26,11 @@ using IxteMex.Api.V4.Data.Organization.Sections;
 using IxteMexApiV4::IxteMex.Api.V4.Data.Organization.Sections;
 using System.Globalization;
 using IDelivery = IxteMexApiV4::IxteMex.Api.V4.Data.Brd.IDelivery;
-using PaymentType = IxteMex.Api.V4.Data.Orders.PaymentType;
 using IDeliverySettings = IxteMexApiV4::IxteMex.Api.V4.Data.Organization.IDeliverySettings;
 
 namespace IxteMex.Api.V4
 {
+    using IOperationService = IxteMexApiV4::IxteMex.Api.V4.IOperationService;
     internal sealed partial class OperationService : MarshalByRefObject, IOperationService, IDisposable
     {
         /// <summary>

@@ -27,6 +27,7 @@ using IxteMexApiV4::IxteMex.Api.V4.Exceptions;
 #endregion
 
 namespace IxteMex.Api.V4 {
+    using IOperationService = IxteMexApiV4::IxteMex.Api.V4.IOperationService;
     /// <summary>
     /// Предоставляет общий интерфейс доступа к операциям кассовой системы, вызываемый из клиентских плагинов.
     /// </summary>
@@ -106,7 +107,7 @@ namespace IxteMex.Api.V4 {
             // order is resolved, so a notification handler gets InvalidOperationException whatever
             // the arguments are. The format string has no placeholder, so extensionPoint is not
             // shown in the message.
-            if(extensionPoint != ExtensionPoints.DefaultPoint)
+            if(extensionPoint != ExtensionPoints.None)
                 throw new InvalidOperationException(string.Format("Method “PrintOrderItemProducts” cannot be called using operation service of notification event handler, use default operation service.", extensionPoint));
             // Plugin-side objects are mapped back to their source entities before PreventDisposing
             // is entered. An object that does not belong to this service therefore fails without
@@ -131,7 +132,7 @@ namespace IxteMex.Api.V4 {
         void IOperationService.PrintBillCheque(ICredentials credentials, IOrder order) {
             if(credentials == null) throw new ArgumentNullException("credentials");
             if(order == null) throw new ArgumentNullException("order");
-            if(extensionPoint != ExtensionPoints.DefaultPoint)
+            if(extensionPoint != ExtensionPoints.None)
                 throw new InvalidOperationException(string.Format("Method “PrintBillCheque” cannot be called using operation service of notification event handler, use default operation service.", extensionPoint));
             var orderEntity = GetOrderSource(order);
             using(PreventDisposing()) {
@@ -145,7 +146,7 @@ namespace IxteMex.Api.V4 {
         string IOperationService.BillOrder(ICredentials credentials, IOrder order, int tapeWidth) {
             if(credentials == null) throw new ArgumentNullException("credentials");
             if(order == null) throw new ArgumentNullException("order");
-            if(extensionPoint != ExtensionPoints.DefaultPoint)
+            if(extensionPoint != ExtensionPoints.None)
                 throw new InvalidOperationException(string.Format("Method “BillOrder” cannot be called using operation service of notification event handler, use default operation service.", extensionPoint));
             var orderEntity = GetOrderSource(order);
             using(PreventDisposing()) {
@@ -159,7 +160,7 @@ namespace IxteMex.Api.V4 {
         void IOperationService.StartCourseCooking(ICredentials credentials, IOrder order, OrderItemCourse course) {
             if(credentials == null) throw new ArgumentNullException("credentials");
             if(order == null) throw new ArgumentNullException("order");
-            if(extensionPoint != ExtensionPoints.DefaultPoint)
+            if(extensionPoint != ExtensionPoints.None)
                 throw new InvalidOperationException(string.Format("Method “StartCourseCooking” cannot be called using operation service of notification event handler, use default operation service.", extensionPoint));
             var orderEntity = GetOrderSource(order);
             using(PreventDisposing()) {
@@ -174,7 +175,7 @@ namespace IxteMex.Api.V4 {
             if(credentials == null) throw new ArgumentNullException("credentials");
             if(order == null) throw new ArgumentNullException("order");
             if(products == null) throw new ArgumentNullException("products");
-            if(extensionPoint != ExtensionPoints.DefaultPoint)
+            if(extensionPoint != ExtensionPoints.None)
                 throw new InvalidOperationException(string.Format("Method “StartProductsCooking” cannot be called using operation service of notification event handler, use default operation service.", extensionPoint));
             var orderEntity = GetOrderSource(order);
             // Deferred as in PrintOrderItemProducts: each product is resolved only while
@@ -287,7 +288,7 @@ namespace IxteMex.Api.V4 {
 
         /// <inheritdoc/>
         List<IDelivery> IOperationService.GetDeliveries() {
-            if(extensionPoint != ExtensionPoints.DefaultPoint)
+            if(extensionPoint != ExtensionPoints.None)
                 throw new InvalidOperationException(string.Format("Method “GetDeliveries” cannot be called using operation service of notification event handler, use default operation service.", extensionPoint));
             using(PreventDisposing()) {
                 return GetDeliveries().Select(e => Projector.CreateFrom(e)).ToList();
@@ -296,7 +297,7 @@ namespace IxteMex.Api.V4 {
 
         /// <inheritdoc/>
         IDelivery IOperationService.TryGetDeliveryById(Guid id) {
-            if(extensionPoint != ExtensionPoints.DefaultPoint)
+            if(extensionPoint != ExtensionPoints.None)
                 throw new InvalidOperationException(string.Format("Method “TryGetDeliveryById” cannot be called using operation service of notification event handler, use default operation service.", extensionPoint));
             using(PreventDisposing()) {
                 // The result of TryGetDeliveryById goes straight to Projector.CreateFrom, so a
@@ -307,7 +308,7 @@ namespace IxteMex.Api.V4 {
 
         /// <inheritdoc/>
         IDelivery IOperationService.GetDeliveryById(Guid id) {
-            if(extensionPoint != ExtensionPoints.DefaultPoint)
+            if(extensionPoint != ExtensionPoints.None)
                 throw new InvalidOperationException(string.Format("Method “GetDeliveryById” cannot be called using operation service of notification event handler, use default operation service.", extensionPoint));
             using(PreventDisposing()) {
                 return Projector.CreateFrom(GetDeliveryById(id));
@@ -358,7 +359,7 @@ namespace IxteMex.Api.V4 {
             if((allowedOperations & LicensableOperations.PaymentExecuting) == 0) throw new LicenseRestrictionException("Method “PayOrderAndPayOutOnUser” isn't licensed.");
             // Payment is allowed only through the default operation service. A notification event
             // handler gets InvalidOperationException here, after the licence check has passed.
-            if(extensionPoint != ExtensionPoints.DefaultPoint)
+            if(extensionPoint != ExtensionPoints.None)
                 throw new InvalidOperationException(string.Format("Method “PayOrderAndPayOutOnUser” cannot be called using operation service of notification event handler, use default operation service.", extensionPoint));
             var orderEntity = GetOrderSource(order);
             var paymentTypeEntity = GetPaymentTypeSource(paymentType);
@@ -377,7 +378,7 @@ namespace IxteMex.Api.V4 {
             // unlicensed caller never reaches the context check, the order lookup or
             // authentication.
             if((allowedOperations & LicensableOperations.PaymentExecuting) == 0) throw new LicenseRestrictionException("Method “PayOrder” isn't licensed.");
-            if(extensionPoint != ExtensionPoints.DefaultPoint)
+            if(extensionPoint != ExtensionPoints.None)
                 throw new InvalidOperationException(string.Format("Method “PayOrder” cannot be called using operation service of notification event handler, use default operation service.", extensionPoint));
             var orderEntity = GetOrderSource(order);
             using(PreventDisposing()) {
@@ -403,7 +404,7 @@ namespace IxteMex.Api.V4 {
         List<IxteMexApiV4::IxteMex.Api.V4.Data.Orders.IOrder> IOperationService.SplitOrderBetweenCashRegisters(ICredentials credentials, IxteMexApiV4::IxteMex.Api.V4.Data.Orders.IOrder order) {
             if(credentials == null) throw new ArgumentNullException("credentials");
             if(order == null) throw new ArgumentNullException("order");
-            if(extensionPoint != ExtensionPoints.DefaultPoint)
+            if(extensionPoint != ExtensionPoints.None)
                 throw new InvalidOperationException(string.Format("Method “SplitOrderBetweenCashRegisters” cannot be called using operation service of notification event handler, use default operation service.", extensionPoint));
             var orderEntity = GetOrderSource(order);
             using(PreventDisposing()) {
@@ -419,7 +420,7 @@ namespace IxteMex.Api.V4 {
         /// <inheritdoc/>
         CheckSplitRequiredResult IOperationService.NeedToSplitOrderBeforePayment(IxteMexApiV4::IxteMex.Api.V4.Data.Orders.IOrder order) {
             if(order == null) throw new ArgumentNullException("order");
-            if(extensionPoint != ExtensionPoints.DefaultPoint)
+            if(extensionPoint != ExtensionPoints.None)
                 throw new InvalidOperationException(string.Format("Method “NeedToSplitOrderBeforePayment” cannot be called using operation service of notification event handler, use default operation service.", extensionPoint));
             var orderEntity = GetOrderSource(order);
             using(PreventDisposing()) {

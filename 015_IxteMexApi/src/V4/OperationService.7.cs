@@ -40,30 +40,25 @@ using IxteMexApiV4::IxteMex.Api.V4.Data.Settings;
 using IxteMexApiV4::IxteMex.Api.V4.Exceptions;
 using IxteMex.Localization;
 
-using Department = IxteMex.Api.V4.Data.Organization.Department;
 using EntityNotFoundException = IxteMexApiV4::IxteMex.Api.V4.Exceptions.EntityNotFoundException;
-using ICashShiftOperationsReport = IxteMex.Api.V4.Data.CashShiftReports.ICashShiftOperationsReport;
 using IDelivery = Brarovo.CashServer.Services.Data.IDelivery;
 using IDeliverySettings = Brarovo.CashServer.Services.Data.IDeliverySettings;
 using IDiscountItem = IxteMexApiV4::IxteMex.Api.V4.Data.Orders.IDiscountItem;
 using IDocument = Brarovo.CashServer.Services.Data.Documents.IDocument;
 using IGroup = Brarovo.CashServer.Services.Data.IGroup;
-using IMinimunClosingFormSettings = IxteMexApiV4::IxteMex.Api.V4.Data.Settings.IMinimunClosingFormSettings;
 using IPaymentType = IxteMexApiV4::IxteMex.Api.V4.Data.Payments.IPaymentType;
 using IPointOfSale = Brarovo.CashServer.Services.Data.IPointOfSale;
 using IPreliminaryOrder = IxteMexApiV4::IxteMex.Api.V4.Data.PreliminaryOrders.IPreliminaryOrder;
-using IPrintersSettings = IxteMexApiV4::IxteMex.Api.V4.Data.Settings.IPrintersSettings;
 using IProduct = Brarovo.CashServer.Services.Data.IProduct;
 using IProductGroup = Brarovo.CashServer.Services.Data.IProductGroup;
 using IRestaurantSection = Brarovo.CashServer.Services.Data.IRestaurantSection;
-using ISecurityContext = IxteMex.Api.V4.Data.Security.ISecurityContext;
 using LicenseRestrictionException = IxteMexApiV4::IxteMex.Api.V4.Exceptions.LicenseRestrictionException;
-using LogicException = Brarovo.CashServer.Services.Exceptions.LogicException;
 using OrderStatus = Brarovo.CashServer.Services.Data.OrderStatus;
-using SecuritySession = IxteMex.Api.V4.Data.Security.SecuritySession;
-using User = Brarovo.CashServer.Services.Data.User;
+using IReserve = IxteMexApiV4::IxteMex.Api.V4.Data.Brd.IReserve;
+using IDiscountCard = IxteMexApiV4::IxteMex.Api.V4.Data.Orders.IDiscountCard;
 
 namespace IxteMex.Api.V4 {
+	using IOperationService = IxteMexApiV4::IxteMex.Api.V4.IOperationService;
 	internal sealed partial class OperationService : MarshalByRefObject, IOperationService, IDisposable {
 		/// <summary>
 		/// The authentication service is created on first use only, so a service that never
@@ -596,13 +591,13 @@ namespace IxteMex.Api.V4 {
 			return Services.FrontEntities
 				.GetAll<IBaseOrderEntity>()
 				.Where(order => !(order is IDocument))
-				.Where(order => order.Status != OrderStatus.Deleted);
+				.Where(order => order.Status != OrderStatus.DELETED);
 		}
 
 		private static IBaseOrderEntity TryGetOrderById(Guid id) {
 			var order = Services.FrontEntities.TryGet<IBaseOrderEntity>(id);
 			// A document or a deleted order counts as not found, the same as a missing id.
-			return order != null && !(order is IDocument) && order.Status != OrderStatus.Deleted
+			return order != null && !(order is IDocument) && order.Status != OrderStatus.DELETED
 				? order
 				: null;
 		}
@@ -611,7 +606,7 @@ namespace IxteMex.Api.V4 {
 			var order = Services.FrontEntities.TryGet<IBaseOrderEntity>(id);
 			// Same filter as TryGetOrderById, but throwing. For example, a deleted order with an
 			// existing id still raises EntityNotFoundException.
-			if (order == null || order is IDocument || order.Status == OrderStatus.Deleted)
+			if (order == null || order is IDocument || order.Status == OrderStatus.DELETED)
 			{
 				throw new EntityNotFoundException(id, typeof(IBaseOrderEntity));
 			}

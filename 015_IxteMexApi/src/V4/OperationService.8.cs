@@ -28,9 +28,13 @@ using IProduct = Brarovo.CashServer.Services.Data.IProduct;
 using IProductGroup = Brarovo.CashServer.Services.Data.IProductGroup;
 using Projector = IxteMex.Api.V4.Data.Projector;
 using BillOperationException = Brarovo.CashServer.Services.Exceptions.BillOperationException;
+using DeliveryStatus = Brarovo.CashServer.Services.Data.DeliveryStatus;
+using ReserveStatus = Brarovo.CashServer.Services.Data.ReserveStatus;
+using OrderTypeFillRequirements = Brarovo.CashServer.Services.Data.OrderTypeFillRequirements;
 
 namespace IxteMex.Api.V4
 {
+    using IOperationService = IxteMexApiV4::IxteMex.Api.V4.IOperationService;
     /// <summary>
     /// Encapsulates all external operations.
     /// </summary>
@@ -321,7 +325,7 @@ namespace IxteMex.Api.V4
                 // billing again still runs below.
                 if (orderBuilder.Status == OrderStatus.BILL && !user.Allowed(Permission.CAN_PRINT_BILL_AGAIN))
                     throw new PermissionDeniedException(string.Format("Printing bill cheque for order in status {0} requires permission {1}",
-                        Data.Orders.OrderStatus.Bill, Permission.CAN_PRINT_BILL_AGAIN));
+                        IxteMexApiV4::IxteMex.Api.V4.Data.Orders.OrderStatus.Bill, Permission.CAN_PRINT_BILL_AGAIN));
 
                 try
                 {

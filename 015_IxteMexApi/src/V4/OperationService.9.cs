@@ -21,10 +21,6 @@ using Brarovo.Data;
 using Brarovo.Framework.Attributes;
 using Brarovo.Framework.Common;
 using Brarovo.Framework.Common.Extensions;
-using IxteMex.Api.Data.Brd;
-using IxteMex.Api.Data.Common;
-using IxteMex.Api.Data.Orders;
-using IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
 using IxteMex.Api.V4.Data.Brd;
 using IxteMexApiV4::IxteMex.Api.V4.Data.Brd;
@@ -40,26 +36,22 @@ using IxteMex.Api.V4.Extensions;
 using IxteMex.Api.V4.Payment;
 using IxteMex.Controllers.Core.Interfaces;
 using IxteMex.Controllers.Interfaces;
-using IUserCard = IxteMex.Api.V4.Data.CashOperations.IUserCard;
 using BaseOrderExtensions = Brarovo.CashServer.Services.Extensions.BaseOrderExtensions;
-using CityExtensions = Brarovo.CashServer.Services.Extensions.CityExtensions;
 using FrontEntityExtensions = Brarovo.CashServer.Services.Extensions.FrontEntityExtensions;
 using UserExtensions = Brarovo.CashServer.Services.Extensions.UserExtensions;
-using KitchenPrintingJobErrorType = IxteMexApiV4::IxteMex.Api.V4.UI.Popup.KitchenPrintingJobErrorType;
-using KitchenPrintingJobState = IxteMexApiV4::IxteMex.Api.V4.UI.Popup.KitchenPrintingJobState;
-using LegalEntityExtensions = Brarovo.CashServer.Services.Extensions.LegalEntityExtensions;
-using OperationParameters = IxteMex.Api.V4.Extensions.OperationParameters;
-using OrderedProductExtensions = Brarovo.CashServer.Services.Extensions.OrderedProductExtensions;
-using OrderItemModifierExtensions = Brarovo.CashServer.Services.Extensions.OrderItemModifierExtensions;
-using OrderItemModifiersContainerExtensions = Brarovo.CashServer.Services.Extensions.OrderItemModifiersContainerExtensions;
-using OrderPaymentItemExtensions = Brarovo.CashServer.Services.Extensions.OrderPaymentItemExtensions;
 using PaymentTypeExtensions = Brarovo.CashServer.Services.Extensions.PaymentTypeExtensions;
 using RootOrderItemExtensions = Brarovo.CashServer.Services.Extensions.RootOrderItemExtensions;
 using ServiceFactory = Brarovo.CashServer.Services.ServiceFactory;
-using UnusualOperationType = Brarovo.CashServer.Services.Data.Orders.UnusualOperationType;
+using IReserve = Brarovo.CashServer.Services.Data.IReserve;
+using IPaymentType = Brarovo.CashServer.Services.Data.IPaymentType;
+using ReserveCancelReason = IxteMexApiV4::IxteMex.Api.V4.Data.Brd.ReserveCancelReason;
+using IDeliveryOrder = Brarovo.CashServer.Services.Data.Deliveries.IDeliveryOrder;
+using ReserveStatus = Brarovo.CashServer.Services.Data.ReserveStatus;
+using OrderTypeFillRequirements = Brarovo.CashServer.Services.Data.OrderTypeFillRequirements;
 
 namespace IxteMex.Api.V4
 {
+    using IOperationService = IxteMexApiV4::IxteMex.Api.V4.IOperationService;
   /// <summary>
   /// Реализация интерфейса <see cref="IOperationService"/>
   /// </summary>

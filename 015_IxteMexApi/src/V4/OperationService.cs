@@ -16,6 +16,7 @@ using IxteMexApiV4::IxteMex.Api.V4.Exceptions;
 
 namespace IxteMex.Api.V4
 {
+	using IOperationService = IxteMexApiV4::IxteMex.Api.V4.IOperationService;
 	internal sealed partial class OperationService : MarshalByRefObject, IOperationService, IDisposable
 	{
 		private readonly string pluginName;

@@ -169,7 +169,7 @@ namespace IxteMex.Api.V4
 
             var list = PluginSettingsService.Deserialize(settings.RawValue).Select(s => s.CreateFrom()).ToList();
 
-            return new IxteMex.Api.V4.Data.Settings.PluginSettings(settings.PluginKey, settings.BoundEntityId,
+            return new IxteMexApiV4::IxteMex.Api.V4.Data.Settings.PluginSettings(settings.PluginKey, settings.BoundEntityId,
                                            settings.Version, list);
         }
 

@@ -19,7 +19,6 @@ using Brarovo.Framework.Common;
 using IxteMex.Api.Data;
 using IxteMex.Api.Extensions;
 using IxteMex.Api.V4.Extensions;
-using Assortment = IxteMexApiV4::IxteMex.Api.V4.Data.Assortment;
 
 namespace IxteMex.Api.V4.Data
 {
@@ -44,7 +43,7 @@ namespace IxteMex.Api.V4.Data
 		/// Null input returns null. Otherwise a new cache is created, so repeated calls never share
 		/// users.
 		/// </summary>
-		internal static IxteMexApiV4::IxteMex.Api.V4.Data.Security.IUser CreateFrom(Brarovo.CashServer.Services.Data.IUser source)
+		internal static IxteMexApiV4::IxteMex.Api.V4.Data.Security.IUser CreateFrom(this Brarovo.CashServer.Services.Data.IUser source)
 		{
 			if (source == null)
 			{
@@ -58,7 +57,7 @@ namespace IxteMex.Api.V4.Data
 		/// filling it that refers back to the same Id gets this instance instead of recursing. The
 		/// cast on a hit assumes no other entity type was cached under this Id.
 		/// </summary>
-		internal static IxteMexApiV4::IxteMex.Api.V4.Data.Security.IUser CreateFrom(Brarovo.CashServer.Services.Data.IUser source, IDictionary<Guid, Entity> cache)
+		internal static IxteMexApiV4::IxteMex.Api.V4.Data.Security.IUser CreateFrom(this Brarovo.CashServer.Services.Data.IUser source, IDictionary<Guid, Entity> cache)
 		{
 			if (source == null)
 			{
@@ -82,7 +81,7 @@ namespace IxteMex.Api.V4.Data
 			return user;
 		}
 
-		internal static IxteMexApiV4::IxteMex.Api.V4.Data.Organization.Sections.ITable CreateFrom(Brarovo.CashServer.Services.Data.ITable source)
+		internal static IxteMexApiV4::IxteMex.Api.V4.Data.Organization.Sections.ITable CreateFrom(this Brarovo.CashServer.Services.Data.ITable source)
 		{
 			if (source == null)
 			{
@@ -95,7 +94,7 @@ namespace IxteMex.Api.V4.Data
 		/// Table Ids share one cache with every other entity type. If another entity with the same
 		/// Id is cached first, the cast throws InvalidCastException.
 		/// </summary>
-		internal static IxteMexApiV4::IxteMex.Api.V4.Data.Organization.Sections.ITable CreateFrom(Brarovo.CashServer.Services.Data.ITable source, IDictionary<Guid, Entity> cache)
+		internal static IxteMexApiV4::IxteMex.Api.V4.Data.Organization.Sections.ITable CreateFrom(this Brarovo.CashServer.Services.Data.ITable source, IDictionary<Guid, Entity> cache)
 		{
 			if (source == null)
 			{
@@ -115,7 +114,7 @@ namespace IxteMex.Api.V4.Data
 			return table;
 		}
 
-		internal static IxteMexApiV4::IxteMex.Api.V4.Data.Organization.Sections.IRestaurantSection CreateFrom(Brarovo.CashServer.Services.Data.IRestaurantSection source)
+		internal static IxteMexApiV4::IxteMex.Api.V4.Data.Organization.Sections.IRestaurantSection CreateFrom(this Brarovo.CashServer.Services.Data.IRestaurantSection source)
 		{
 			if (source == null)
 			{
@@ -128,7 +127,7 @@ namespace IxteMex.Api.V4.Data
 		/// The section is cached before its tables are projected, so a table that leads back to
 		/// this section reuses it. Tables are added in the source's order.
 		/// </summary>
-		internal static IxteMexApiV4::IxteMex.Api.V4.Data.Organization.Sections.IRestaurantSection CreateFrom(Brarovo.CashServer.Services.Data.IRestaurantSection source, IDictionary<Guid, Entity> cache)
+		internal static IxteMexApiV4::IxteMex.Api.V4.Data.Organization.Sections.IRestaurantSection CreateFrom(this Brarovo.CashServer.Services.Data.IRestaurantSection source, IDictionary<Guid, Entity> cache)
 		{
 			if (source == null)
 			{
@@ -158,7 +157,7 @@ namespace IxteMex.Api.V4.Data
 			return section;
 		}
 
-		internal static IxteMexApiV4::IxteMex.Api.V4.Data.Organization.Sections.ISectionSchema CreateFrom(Brarovo.CashServer.Services.Data.IRestaurantSectionSchema source)
+		internal static IxteMexApiV4::IxteMex.Api.V4.Data.Organization.Sections.ISectionSchema CreateFrom(this Brarovo.CashServer.Services.Data.IRestaurantSectionSchema source)
 		{
 			if (source == null)
 			{
@@ -171,7 +170,7 @@ namespace IxteMex.Api.V4.Data
 		/// Schema elements are split by kind through extension methods over the same source object
 		/// collection. Each call makes its own pass over that collection.
 		/// </summary>
-		internal static IxteMexApiV4::IxteMex.Api.V4.Data.Organization.Sections.ISectionSchema CreateFrom(Brarovo.CashServer.Services.Data.IRestaurantSectionSchema source, IDictionary<Guid, Entity> cache)
+		internal static IxteMexApiV4::IxteMex.Api.V4.Data.Organization.Sections.ISectionSchema CreateFrom(this Brarovo.CashServer.Services.Data.IRestaurantSectionSchema source, IDictionary<Guid, Entity> cache)
 		{
 			if (source == null)
 			{
@@ -198,7 +197,7 @@ namespace IxteMex.Api.V4.Data
 			return sectionSchema;
 		}
 
-		internal static IxteMexApiV4::IxteMex.Api.V4.Data.Organization.ITerminalsGroup CreateFrom(Brarovo.CashServer.Services.Data.IGroup source)
+		internal static IxteMexApiV4::IxteMex.Api.V4.Data.Organization.ITerminalsGroup CreateFrom(this Brarovo.CashServer.Services.Data.IGroup source)
 		{
 			if (source == null)
 			{
@@ -211,7 +210,7 @@ namespace IxteMex.Api.V4.Data
 		/// The client price category is taken from the section of the group's default table. A null
 		/// default table or section is not handled here.
 		/// </summary>
-		internal static IxteMexApiV4::IxteMex.Api.V4.Data.Organization.ITerminalsGroup CreateFrom(Brarovo.CashServer.Services.Data.IGroup source, IDictionary<Guid, Entity> cache)
+		internal static IxteMexApiV4::IxteMex.Api.V4.Data.Organization.ITerminalsGroup CreateFrom(this Brarovo.CashServer.Services.Data.IGroup source, IDictionary<Guid, Entity> cache)
 		{
 			if (source == null)
 			{
@@ -238,7 +237,7 @@ namespace IxteMex.Api.V4.Data
 			return terminalsGroup;
 		}
 
-		internal static IxteMexApiV4::IxteMex.Api.V4.Data.Organization.IRestaurant CreateFrom(Brarovo.CashServer.Services.Data.IFrontCorporatedProperties source)
+		internal static IxteMexApiV4::IxteMex.Api.V4.Data.Organization.IRestaurant CreateFrom(this Brarovo.CashServer.Services.Data.IFrontCorporatedProperties source)
 		{
 			if (source == null)
 			{
@@ -247,7 +246,7 @@ namespace IxteMex.Api.V4.Data
 			return CreateFrom(source, new Dictionary<Guid, Entity>());
 		}
 
-		internal static IxteMexApiV4::IxteMex.Api.V4.Data.Organization.IRestaurant CreateFrom(Brarovo.CashServer.Services.Data.IFrontCorporatedProperties source, IDictionary<Guid, Entity> cache)
+		internal static IxteMexApiV4::IxteMex.Api.V4.Data.Organization.IRestaurant CreateFrom(this Brarovo.CashServer.Services.Data.IFrontCorporatedProperties source, IDictionary<Guid, Entity> cache)
 		{
 			if (source == null)
 			{
@@ -273,7 +272,7 @@ namespace IxteMex.Api.V4.Data
 		/// There is no null guard here. Null is handled by the overload below, which then returns
 		/// null.
 		/// </summary>
-		internal static IxteMexApiV4::IxteMex.Api.V4.Data.Organization.IDeliverySettings CreateFrom(Brarovo.CashServer.Services.Data.IDeliverySettings source)
+		internal static IxteMexApiV4::IxteMex.Api.V4.Data.Organization.IDeliverySettings CreateFrom(this Brarovo.CashServer.Services.Data.IDeliverySettings source)
 		{
 			return CreateFrom(source, new Dictionary<Guid, Entity>());
 		}
@@ -282,7 +281,7 @@ namespace IxteMex.Api.V4.Data
 		/// Delivery settings have no Id, so they are never cached. Each call builds a new object,
 		/// and the cache parameter is not used.
 		/// </summary>
-		internal static IxteMexApiV4::IxteMex.Api.V4.Data.Organization.IDeliverySettings CreateFrom(Brarovo.CashServer.Services.Data.IDeliverySettings source, IDictionary<Guid, Entity> cache)
+		internal static IxteMexApiV4::IxteMex.Api.V4.Data.Organization.IDeliverySettings CreateFrom(this Brarovo.CashServer.Services.Data.IDeliverySettings source, IDictionary<Guid, Entity> cache)
 		{
 			if (source == null)
 			{
@@ -299,7 +298,7 @@ namespace IxteMex.Api.V4.Data
 			};
 		}
 
-		internal static IxteMexApiV4::IxteMex.Api.V4.Data.Organization.ICurrencySettings CreateFrom(Brarovo.Framework.Common.Currency.ICurrency source)
+		internal static IxteMexApiV4::IxteMex.Api.V4.Data.Organization.ICurrencySettings CreateFrom(this Brarovo.Framework.Common.Currency.ICurrency source)
 		{
 			return CreateFrom(source, new Dictionary<Guid, Entity>());
 		}
@@ -308,7 +307,7 @@ namespace IxteMex.Api.V4.Data
 		/// Currency settings are rebuilt on every call and are not cached, even when a cache is
 		/// passed in.
 		/// </summary>
-		internal static IxteMexApiV4::IxteMex.Api.V4.Data.Organization.ICurrencySettings CreateFrom(Brarovo.Framework.Common.Currency.ICurrency source, IDictionary<Guid, Entity> cache)
+		internal static IxteMexApiV4::IxteMex.Api.V4.Data.Organization.ICurrencySettings CreateFrom(this Brarovo.Framework.Common.Currency.ICurrency source, IDictionary<Guid, Entity> cache)
 		{
 			if (source == null)
 			{
@@ -323,7 +322,7 @@ namespace IxteMex.Api.V4.Data
 			};
 		}
 
-		internal static IxteMexApiV4::IxteMex.Api.V4.Data.Organization.IConception CreateFrom(Brarovo.CashServer.Services.Data.IConception source)
+		internal static IxteMexApiV4::IxteMex.Api.V4.Data.Organization.IConception CreateFrom(this Brarovo.CashServer.Services.Data.IConception source)
 		{
 			if (source == null)
 			{
@@ -336,7 +335,7 @@ namespace IxteMex.Api.V4.Data
 		/// The conception is cached before its fields are set, so point-of-sale objects that share
 		/// a conception reference the same instance.
 		/// </summary>
-		internal static IxteMexApiV4::IxteMex.Api.V4.Data.Organization.IConception CreateFrom(Brarovo.CashServer.Services.Data.IConception source, IDictionary<Guid, Entity> cache)
+		internal static IxteMexApiV4::IxteMex.Api.V4.Data.Organization.IConception CreateFrom(this Brarovo.CashServer.Services.Data.IConception source, IDictionary<Guid, Entity> cache)
 		{
 			if (source == null)
 			{
@@ -357,7 +356,7 @@ namespace IxteMex.Api.V4.Data
 			return conception;
 		}
 
-		internal static IxteMexApiV4::IxteMex.Api.V4.Data.Organization.IPointOfSale CreateFrom(Brarovo.CashServer.Services.Data.IPointOfSale source)
+		internal static IxteMexApiV4::IxteMex.Api.V4.Data.Organization.IPointOfSale CreateFrom(this Brarovo.CashServer.Services.Data.IPointOfSale source)
 		{
 			if (source == null)
 			{
@@ -366,7 +365,7 @@ namespace IxteMex.Api.V4.Data
 			return CreateFrom(source, new Dictionary<Guid, Entity>());
 		}
 
-		internal static IxteMexApiV4::IxteMex.Api.V4.Data.Organization.IPointOfSale CreateFrom(Brarovo.CashServer.Services.Data.IPointOfSale source, IDictionary<Guid, Entity> cache)
+		internal static IxteMexApiV4::IxteMex.Api.V4.Data.Organization.IPointOfSale CreateFrom(this Brarovo.CashServer.Services.Data.IPointOfSale source, IDictionary<Guid, Entity> cache)
 		{
 			if (source == null)
 			{
@@ -387,7 +386,7 @@ namespace IxteMex.Api.V4.Data
 			return pos;
 		}
 
-		internal static IxteMexApiV4::IxteMex.Api.V4.Data.Organization.IOrderType CreateFrom(Brarovo.CashServer.Services.Data.IOrderType source)
+		internal static IxteMexApiV4::IxteMex.Api.V4.Data.Organization.IOrderType CreateFrom(this Brarovo.CashServer.Services.Data.IOrderType source)
 		{
 			if (source == null)
 			{
@@ -399,7 +398,7 @@ namespace IxteMex.Api.V4.Data
 		/// <summary>
 		/// IsActive is the inverse of the source's Deleted flag.
 		/// </summary>
-		internal static IxteMexApiV4::IxteMex.Api.V4.Data.Organization.IOrderType CreateFrom(Brarovo.CashServer.Services.Data.IOrderType source, IDictionary<Guid, Entity> cache)
+		internal static IxteMexApiV4::IxteMex.Api.V4.Data.Organization.IOrderType CreateFrom(this Brarovo.CashServer.Services.Data.IOrderType source, IDictionary<Guid, Entity> cache)
 		{
 			if (source == null)
 			{
@@ -422,7 +421,7 @@ namespace IxteMex.Api.V4.Data
 			return orderType;
 		}
 
-		internal static Assortment.IProduct CreateFrom(Brarovo.CashServer.Services.Data.IProduct source)
+		internal static IxteMexApiV4::IxteMex.Api.V4.Data.Assortment.IProduct CreateFrom(this Brarovo.CashServer.Services.Data.IProduct source)
 		{
 			if (source == null)
 			{
@@ -435,7 +434,7 @@ namespace IxteMex.Api.V4.Data
 		/// The product is cached before its category is projected. The price comes from the price
 		/// list service at call time, not from the product record.
 		/// </summary>
-		internal static Assortment.IProduct CreateFrom(Brarovo.CashServer.Services.Data.IProduct source, IDictionary<Guid, Entity> cache)
+		internal static IxteMexApiV4::IxteMex.Api.V4.Data.Assortment.IProduct CreateFrom(this Brarovo.CashServer.Services.Data.IProduct source, IDictionary<Guid, Entity> cache)
 		{
 			if (source == null)
 			{
@@ -444,7 +443,7 @@ namespace IxteMex.Api.V4.Data
 			Entity result;
 			if (cache.TryGetValue(source.Id, out result))
 			{
-				return (Assortment.IProduct)result;
+				return (IxteMexApiV4::IxteMex.Api.V4.Data.Assortment.IProduct)result;
 			}
 
 			var product = new Assortment.Product(source.Id);
@@ -476,7 +475,7 @@ namespace IxteMex.Api.V4.Data
 			return product;
 		}
 
-		internal static Assortment.IProductGroup CreateFrom(Brarovo.CashServer.Services.Data.IProductGroup source)
+		internal static IxteMexApiV4::IxteMex.Api.V4.Data.Assortment.IProductGroup CreateFrom(this Brarovo.CashServer.Services.Data.IProductGroup source)
 		{
 			if (source == null)
 			{
@@ -485,7 +484,7 @@ namespace IxteMex.Api.V4.Data
 			return CreateFrom(source, new Dictionary<Guid, Entity>());
 		}
 
-		internal static Assortment.IProductGroup CreateFrom(Brarovo.CashServer.Services.Data.IProductGroup source, IDictionary<Guid, Entity> cache)
+		internal static IxteMexApiV4::IxteMex.Api.V4.Data.Assortment.IProductGroup CreateFrom(this Brarovo.CashServer.Services.Data.IProductGroup source, IDictionary<Guid, Entity> cache)
 		{
 			if (source == null)
 			{
@@ -494,7 +493,7 @@ namespace IxteMex.Api.V4.Data
 			Entity result;
 			if (cache.TryGetValue(source.Id, out result))
 			{
-				return (Assortment.IProductGroup)result;
+				return (IxteMexApiV4::IxteMex.Api.V4.Data.Assortment.IProductGroup)result;
 			}
 
 			var productGroup = new Assortment.ProductGroup(source.Id);
@@ -507,7 +506,7 @@ namespace IxteMex.Api.V4.Data
 			return productGroup;
 		}
 
-		internal static Assortment.IProductCategory CreateFrom(Brarovo.CashServer.Services.Data.IProductCategory source)
+		internal static IxteMexApiV4::IxteMex.Api.V4.Data.Assortment.IProductCategory CreateFrom(this Brarovo.CashServer.Services.Data.IProductCategory source)
 		{
 			if (source == null)
 			{
@@ -516,7 +515,7 @@ namespace IxteMex.Api.V4.Data
 			return CreateFrom(source, new Dictionary<Guid, Entity>());
 		}
 
-		internal static Assortment.IProductCategory CreateFrom(Brarovo.CashServer.Services.Data.IProductCategory source, IDictionary<Guid, Entity> cache)
+		internal static IxteMexApiV4::IxteMex.Api.V4.Data.Assortment.IProductCategory CreateFrom(this Brarovo.CashServer.Services.Data.IProductCategory source, IDictionary<Guid, Entity> cache)
 		{
 			if (source == null)
 			{
@@ -525,7 +524,7 @@ namespace IxteMex.Api.V4.Data
 			Entity result;
 			if (cache.TryGetValue(source.Id, out result))
 			{
-				return (Assortment.IProductCategory)result;
+				return (IxteMexApiV4::IxteMex.Api.V4.Data.Assortment.IProductCategory)result;
 			}
 
 			var productCategory = new Assortment.ProductCategory(source.Id);
@@ -536,7 +535,7 @@ namespace IxteMex.Api.V4.Data
 			return productCategory;
 		}
 
-		internal static Assortment.ISimpleModifier CreateFrom(Brarovo.CashServer.Services.Data.ISimpleChoiceBinding source)
+		internal static IxteMexApiV4::IxteMex.Api.V4.Data.Assortment.ISimpleModifier CreateFrom(this Brarovo.CashServer.Services.Data.ISimpleChoiceBinding source)
 		{
 			return CreateFrom(source, new Dictionary<Guid, Entity>());
 		}
@@ -545,7 +544,7 @@ namespace IxteMex.Api.V4.Data
 		/// Modifiers have no Id and are rebuilt each call. Only the products inside them go through
 		/// the cache.
 		/// </summary>
-		internal static Assortment.ISimpleModifier CreateFrom(Brarovo.CashServer.Services.Data.ISimpleChoiceBinding source, IDictionary<Guid, Entity> cache)
+		internal static IxteMexApiV4::IxteMex.Api.V4.Data.Assortment.ISimpleModifier CreateFrom(this Brarovo.CashServer.Services.Data.ISimpleChoiceBinding source, IDictionary<Guid, Entity> cache)
 		{
 			if (source == null)
 			{
@@ -562,7 +561,7 @@ namespace IxteMex.Api.V4.Data
 			};
 		}
 
-		internal static Assortment.IGroupModifier CreateFrom(Brarovo.CashServer.Services.Data.IGroupChoiceBinding source)
+		internal static IxteMexApiV4::IxteMex.Api.V4.Data.Assortment.IGroupModifier CreateFrom(this Brarovo.CashServer.Services.Data.IGroupChoiceBinding source)
 		{
 			return CreateFrom(source, new Dictionary<Guid, Entity>());
 		}
@@ -571,7 +570,7 @@ namespace IxteMex.Api.V4.Data
 		/// Items come from the products service rather than straight from the binding. The three
 		/// trailing arguments are passed as they stand.
 		/// </summary>
-		internal static Assortment.IGroupModifier CreateFrom(Brarovo.CashServer.Services.Data.IGroupChoiceBinding source, IDictionary<Guid, Entity> cache)
+		internal static IxteMexApiV4::IxteMex.Api.V4.Data.Assortment.IGroupModifier CreateFrom(this Brarovo.CashServer.Services.Data.IGroupChoiceBinding source, IDictionary<Guid, Entity> cache)
 		{
 			if (source == null)
 			{
@@ -589,7 +588,7 @@ namespace IxteMex.Api.V4.Data
 			return result;
 		}
 
-		internal static Assortment.IChildModifier CreateFrom(Brarovo.CashServer.Services.Data.IChildChoiceBinding source)
+		internal static IxteMexApiV4::IxteMex.Api.V4.Data.Assortment.IChildModifier CreateFrom(this Brarovo.CashServer.Services.Data.IChildChoiceBinding source)
 		{
 			return CreateFrom(source, new Dictionary<Guid, Entity>());
 		}
@@ -598,7 +597,7 @@ namespace IxteMex.Api.V4.Data
 		/// AmountIndependentOfParentAmount is read from the product before it is projected, so
 		/// Product must not be null.
 		/// </summary>
-		internal static Assortment.IChildModifier CreateFrom(Brarovo.CashServer.Services.Data.IChildChoiceBinding source, IDictionary<Guid, Entity> cache)
+		internal static IxteMexApiV4::IxteMex.Api.V4.Data.Assortment.IChildModifier CreateFrom(this Brarovo.CashServer.Services.Data.IChildChoiceBinding source, IDictionary<Guid, Entity> cache)
 		{
 			if (source == null)
 			{
@@ -616,7 +615,7 @@ namespace IxteMex.Api.V4.Data
 			};
 		}
 
-		internal static IxteMexApiV4::IxteMex.Api.V4.Data.Orders.IRemovalType CreateFrom(Brarovo.CashServer.Services.Data.IRemovalType source)
+		internal static IxteMexApiV4::IxteMex.Api.V4.Data.Orders.IRemovalType CreateFrom(this Brarovo.CashServer.Services.Data.IRemovalType source)
 		{
 			if (source == null)
 			{
@@ -628,7 +627,7 @@ namespace IxteMex.Api.V4.Data
 		/// <summary>
 		/// The server's ReasonRequired flag maps to CommentRequired.
 		/// </summary>
-		internal static IxteMexApiV4::IxteMex.Api.V4.Data.Orders.IRemovalType CreateFrom(Brarovo.CashServer.Services.Data.IRemovalType source, IDictionary<Guid, Entity> cache)
+		internal static IxteMexApiV4::IxteMex.Api.V4.Data.Orders.IRemovalType CreateFrom(this Brarovo.CashServer.Services.Data.IRemovalType source, IDictionary<Guid, Entity> cache)
 		{
 			if (source == null)
 			{
@@ -650,7 +649,7 @@ namespace IxteMex.Api.V4.Data
 			return removalType;
 		}
 
-		internal static IxteMexApiV4::IxteMex.Api.V4.Data.Orders.IDeletionMethod CreateFrom(IOrderDeletionMethod source)
+		internal static IxteMexApiV4::IxteMex.Api.V4.Data.Orders.IDeletionMethod CreateFrom(this IOrderDeletionMethod source)
 		{
 			return CreateFrom(source, new Dictionary<Guid, Entity>());
 		}
@@ -659,7 +658,7 @@ namespace IxteMex.Api.V4.Data
 		/// Deletion methods are not cached. A new object is built each time, and only the removal
 		/// type inside it is shared.
 		/// </summary>
-		internal static IxteMexApiV4::IxteMex.Api.V4.Data.Orders.IDeletionMethod CreateFrom(Brarovo.CashServer.Services.Data.IOrderDeletionMethod source, IDictionary<Guid, Entity> cache)
+		internal static IxteMexApiV4::IxteMex.Api.V4.Data.Orders.IDeletionMethod CreateFrom(this Brarovo.CashServer.Services.Data.IOrderDeletionMethod source, IDictionary<Guid, Entity> cache)
 		{
 			if (source == null)
 			{
@@ -674,7 +673,7 @@ namespace IxteMex.Api.V4.Data
 			};
 		}
 
-		internal static IxteMexApiV4::IxteMex.Api.V4.Data.Orders.IOrderItemProductComment CreateFrom(Brarovo.CashServer.Services.Data.IProductOrderItemComment source)
+		internal static IxteMexApiV4::IxteMex.Api.V4.Data.Orders.IOrderItemProductComment CreateFrom(this Brarovo.CashServer.Services.Data.IProductOrderItemComment source)
 		{
 			return CreateFrom(source, new Dictionary<Guid, Entity>());
 		}
@@ -682,7 +681,7 @@ namespace IxteMex.Api.V4.Data
 		/// <summary>
 		/// Comments are copied by value and never cached.
 		/// </summary>
-		internal static IxteMexApiV4::IxteMex.Api.V4.Data.Orders.IOrderItemProductComment CreateFrom(Brarovo.CashServer.Services.Data.IProductOrderItemComment source, IDictionary<Guid, Entity> cache)
+		internal static IxteMexApiV4::IxteMex.Api.V4.Data.Orders.IOrderItemProductComment CreateFrom(this Brarovo.CashServer.Services.Data.IProductOrderItemComment source, IDictionary<Guid, Entity> cache)
 		{
 			if (source == null)
 			{
@@ -701,7 +700,7 @@ namespace IxteMex.Api.V4.Data
 		/// input instead of returning null, because they cannot exist without the parent and the
 		/// source order. The guest is cached under its own Id, and the first parent passed in wins.
 		/// </summary>
-		internal static IxteMexApiV4::IxteMex.Api.V4.Data.Orders.IOrderItemGuest CreateFrom(IBaseOrderGuest source, IDictionary<Guid, Entity> cache, IxteMexApiV4::IxteMex.Api.V4.Data.Orders.IOrder parent, IBaseOrderEntity sourceOrder)
+		internal static IxteMexApiV4::IxteMex.Api.V4.Data.Orders.IOrderItemGuest CreateFrom(this IBaseOrderGuest source, IDictionary<Guid, Entity> cache, IxteMexApiV4::IxteMex.Api.V4.Data.Orders.IOrder parent, IBaseOrderEntity sourceOrder)
 		{
 			if (source == null)
 			{
@@ -734,7 +733,7 @@ namespace IxteMex.Api.V4.Data
 		/// The item is cached before its fields are set. The nested guest and modifier projections
 		/// receive this item or its order as their parent, so the parent must already exist.
 		/// </summary>
-		internal static IxteMexApiV4::IxteMex.Api.V4.Data.Orders.IOrderItemProduct CreateFrom(IRootOrderItem source, IDictionary<Guid, Entity> cache, IxteMexApiV4::IxteMex.Api.V4.Data.Orders.IOrder parent, IBaseOrderEntity sourceOrder)
+		internal static IxteMexApiV4::IxteMex.Api.V4.Data.Orders.IOrderItemProduct CreateFrom(this IRootOrderItem source, IDictionary<Guid, Entity> cache, IxteMexApiV4::IxteMex.Api.V4.Data.Orders.IOrder parent, IBaseOrderEntity sourceOrder)
 		{
 			if (source == null)
 			{
@@ -809,7 +808,7 @@ namespace IxteMex.Api.V4.Data
 			return item;
 		}
 
-		internal static IxteMexApiV4::IxteMex.Api.V4.Data.Orders.IFixedSimpleModifier CreateFrom(IFixedSimpleChoiceBinding source)
+		internal static IxteMexApiV4::IxteMex.Api.V4.Data.Orders.IFixedSimpleModifier CreateFrom(this IFixedSimpleChoiceBinding source)
 		{
 			return CreateFrom(source, new Dictionary<Guid, Entity>());
 		}
@@ -818,7 +817,7 @@ namespace IxteMex.Api.V4.Data
 		/// Fixed modifiers have no Id and are never cached. Here AmountIndependentOfParentAmount
 		/// comes from the binding itself, not from its product.
 		/// </summary>
-		internal static IxteMexApiV4::IxteMex.Api.V4.Data.Orders.IFixedSimpleModifier CreateFrom(IFixedSimpleChoiceBinding source, IDictionary<Guid, Entity> cache)
+		internal static IxteMexApiV4::IxteMex.Api.V4.Data.Orders.IFixedSimpleModifier CreateFrom(this IFixedSimpleChoiceBinding source, IDictionary<Guid, Entity> cache)
 		{
 			if (source == null)
 			{
@@ -835,12 +834,12 @@ namespace IxteMex.Api.V4.Data
 			};
 		}
 
-		internal static IxteMexApiV4::IxteMex.Api.V4.Data.Orders.IFixedGroupModifier CreateFrom(IFixedGroupChoiceBinding source)
+		internal static IxteMexApiV4::IxteMex.Api.V4.Data.Orders.IFixedGroupModifier CreateFrom(this IFixedGroupChoiceBinding source)
 		{
 			return CreateFrom(source, new Dictionary<Guid, Entity>());
 		}
 
-		internal static IxteMexApiV4::IxteMex.Api.V4.Data.Orders.IFixedGroupModifier CreateFrom(IFixedGroupChoiceBinding source, IDictionary<Guid, Entity> cache)
+		internal static IxteMexApiV4::IxteMex.Api.V4.Data.Orders.IFixedGroupModifier CreateFrom(this IFixedGroupChoiceBinding source, IDictionary<Guid, Entity> cache)
 		{
 			if (source == null)
 			{
@@ -858,12 +857,12 @@ namespace IxteMex.Api.V4.Data
 			return result;
 		}
 
-		internal static IxteMexApiV4::IxteMex.Api.V4.Data.Orders.IFixedChildModifier CreateFrom(IFixedChildChoiceBinding source)
+		internal static IxteMexApiV4::IxteMex.Api.V4.Data.Orders.IFixedChildModifier CreateFrom(this IFixedChildChoiceBinding source)
 		{
 			return CreateFrom(source, new Dictionary<Guid, Entity>());
 		}
 
-		internal static IxteMexApiV4::IxteMex.Api.V4.Data.Orders.IFixedChildModifier CreateFrom(IFixedChildChoiceBinding source, IDictionary<Guid, Entity> cache)
+		internal static IxteMexApiV4::IxteMex.Api.V4.Data.Orders.IFixedChildModifier CreateFrom(this IFixedChildChoiceBinding source, IDictionary<Guid, Entity> cache)
 		{
 			if (source == null)
 			{
@@ -886,7 +885,7 @@ namespace IxteMex.Api.V4.Data
 		/// category. Because of that, the parent's PrintTime must already be set before this is
 		/// called.
 		/// </summary>
-		internal static IxteMexApiV4::IxteMex.Api.V4.Data.Orders.IOrderItemModifier CreateFrom(IChoiceBindingEntry source, IDictionary<Guid, Entity> cache, IxteMexApiV4::IxteMex.Api.V4.Data.Orders.IOrderItemProduct parent, IBaseOrderEntity sourceOrder)
+		internal static IxteMexApiV4::IxteMex.Api.V4.Data.Orders.IOrderItemModifier CreateFrom(this IChoiceBindingEntry source, IDictionary<Guid, Entity> cache, IxteMexApiV4::IxteMex.Api.V4.Data.Orders.IOrderItemProduct parent, IBaseOrderEntity sourceOrder)
 		{
 			if (source == null)
 			{
@@ -925,7 +924,7 @@ namespace IxteMex.Api.V4.Data
 			return item;
 		}
 
-		internal static IxteMexApiV4::IxteMex.Api.V4.Data.Orders.IDiscountItem CreateFrom(Brarovo.CashServer.Services.Data.Discounts.IDiscountItem source)
+		internal static IxteMexApiV4::IxteMex.Api.V4.Data.Orders.IDiscountItem CreateFrom(this Brarovo.CashServer.Services.Data.Discounts.IDiscountItem source)
 		{
 			return CreateFrom(source, new Dictionary<Guid, Entity>());
 		}
@@ -934,7 +933,7 @@ namespace IxteMex.Api.V4.Data
 		/// Discount items are not cached. The discount type inside them is shared through the
 		/// cache.
 		/// </summary>
-		internal static IxteMexApiV4::IxteMex.Api.V4.Data.Orders.IDiscountItem CreateFrom(Brarovo.CashServer.Services.Data.Discounts.IDiscountItem source, System.Collections.Generic.IDictionary<Guid, Entity> cache)
+		internal static IxteMexApiV4::IxteMex.Api.V4.Data.Orders.IDiscountItem CreateFrom(this Brarovo.CashServer.Services.Data.Discounts.IDiscountItem source, System.Collections.Generic.IDictionary<Guid, Entity> cache)
 		{
 			if (source == null)
 			{
@@ -948,7 +947,7 @@ namespace IxteMex.Api.V4.Data
 			};
 		}
 
-		internal static IxteMexApiV4::IxteMex.Api.V4.Data.Orders.IOrder CreateFrom(IBaseOrderEntity source)
+		internal static IxteMexApiV4::IxteMex.Api.V4.Data.Orders.IOrder CreateFrom(this IBaseOrderEntity source)
 		{
 			if (source == null)
 			{
@@ -962,7 +961,7 @@ namespace IxteMex.Api.V4.Data
 		/// overload. Both branches fill the same fields. A cache hit returns whichever concrete
 		/// type was built first.
 		/// </summary>
-		internal static IxteMexApiV4::IxteMex.Api.V4.Data.Orders.IOrder CreateFrom(IBaseOrderEntity source, IDictionary<Guid, Entity> cache)
+		internal static IxteMexApiV4::IxteMex.Api.V4.Data.Orders.IOrder CreateFrom(this IBaseOrderEntity source, IDictionary<Guid, Entity> cache)
 		{
 			if (source == null)
 			{
@@ -1060,7 +1059,7 @@ namespace IxteMex.Api.V4.Data
 			}
 		}
 
-		internal static IxteMexApiV4::IxteMex.Api.V4.Data.Orders.IDeliveryOrder CreateFrom(IDeliveryOrderEntity source)
+		internal static IxteMexApiV4::IxteMex.Api.V4.Data.Orders.IDeliveryOrder CreateFrom(this IDeliveryOrderEntity source)
 		{
 			if (source == null)
 			{
@@ -1073,7 +1072,7 @@ namespace IxteMex.Api.V4.Data
 		/// This fills the same fields as the delivery branch of the base-order overload. The two
 		/// must be changed together.
 		/// </summary>
-		internal static IxteMexApiV4::IxteMex.Api.V4.Data.Orders.IDeliveryOrder CreateFrom(IDeliveryOrderEntity source, IDictionary<Guid, Entity> cache)
+		internal static IxteMexApiV4::IxteMex.Api.V4.Data.Orders.IDeliveryOrder CreateFrom(this IDeliveryOrderEntity source, IDictionary<Guid, Entity> cache)
 		{
 			if (source == null)
 			{
@@ -1124,7 +1123,7 @@ namespace IxteMex.Api.V4.Data
 			return order;
 		}
 
-		internal static IxteMexApiV4::IxteMex.Api.V4.Data.Orders.ICookingPlaceType CreateFrom(Brarovo.CashServer.Services.Data.ICookingPlaceType source)
+		internal static IxteMexApiV4::IxteMex.Api.V4.Data.Orders.ICookingPlaceType CreateFrom(this Brarovo.CashServer.Services.Data.ICookingPlaceType source)
 		{
 			return CreateFrom(source, new Dictionary<Guid, Entity>());
 		}
@@ -1133,7 +1132,7 @@ namespace IxteMex.Api.V4.Data
 		/// Cooking place types are not cached, so each reference gets its own copy with the same
 		/// Id.
 		/// </summary>
-		internal static IxteMexApiV4::IxteMex.Api.V4.Data.Orders.ICookingPlaceType CreateFrom(Brarovo.CashServer.Services.Data.ICookingPlaceType source, IDictionary<Guid, Entity> cache)
+		internal static IxteMexApiV4::IxteMex.Api.V4.Data.Orders.ICookingPlaceType CreateFrom(this Brarovo.CashServer.Services.Data.ICookingPlaceType source, IDictionary<Guid, Entity> cache)
 		{
 			if (source == null)
 			{
@@ -1147,7 +1146,7 @@ namespace IxteMex.Api.V4.Data
 			};
 		}
 
-		internal static IxteMexApiV4::IxteMex.Api.V4.Data.Orders.IDeliveryTerminalWorkload CreateFrom(Brarovo.CashServer.Services.Data.IDeliveryTerminalWorkload source)
+		internal static IxteMexApiV4::IxteMex.Api.V4.Data.Orders.IDeliveryTerminalWorkload CreateFrom(this Brarovo.CashServer.Services.Data.IDeliveryTerminalWorkload source)
 		{
 			return CreateFrom(source, new Dictionary<Guid, Entity>());
 		}
@@ -1155,7 +1154,7 @@ namespace IxteMex.Api.V4.Data
 		/// <summary>
 		/// Only the number of courier workload entries is exposed, not the entries themselves.
 		/// </summary>
-		internal static IxteMexApiV4::IxteMex.Api.V4.Data.Orders.IDeliveryTerminalWorkload CreateFrom(Brarovo.CashServer.Services.Data.IDeliveryTerminalWorkload source, IDictionary<Guid, Entity> cache)
+		internal static IxteMexApiV4::IxteMex.Api.V4.Data.Orders.IDeliveryTerminalWorkload CreateFrom(this Brarovo.CashServer.Services.Data.IDeliveryTerminalWorkload source, IDictionary<Guid, Entity> cache)
 		{
 			if (source == null)
 			{
@@ -1173,12 +1172,12 @@ namespace IxteMex.Api.V4.Data
 			return result;
 		}
 
-		internal static IxteMexApiV4::IxteMex.Api.V4.Data.Orders.IKitchenWorkload CreateFrom(Brarovo.CashServer.Services.Data.IKitchenWorkload source)
+		internal static IxteMexApiV4::IxteMex.Api.V4.Data.Orders.IKitchenWorkload CreateFrom(this Brarovo.CashServer.Services.Data.IKitchenWorkload source)
 		{
 			return CreateFrom(source, new Dictionary<Guid, Entity>());
 		}
 
-		internal static IxteMexApiV4::IxteMex.Api.V4.Data.Orders.IKitchenWorkload CreateFrom(Brarovo.CashServer.Services.Data.IKitchenWorkload source, IDictionary<Guid, Entity> cache)
+		internal static IxteMexApiV4::IxteMex.Api.V4.Data.Orders.IKitchenWorkload CreateFrom(this Brarovo.CashServer.Services.Data.IKitchenWorkload source, IDictionary<Guid, Entity> cache)
 		{
 			if (source == null)
 			{
@@ -1193,7 +1192,7 @@ namespace IxteMex.Api.V4.Data
 			};
 		}
 
-		internal static IxteMexApiV4::IxteMex.Api.V4.Data.Orders.IPriceCategory CreateFrom(Brarovo.CashServer.Services.Data.IClientPriceCategory source)
+		internal static IxteMexApiV4::IxteMex.Api.V4.Data.Orders.IPriceCategory CreateFrom(this Brarovo.CashServer.Services.Data.IClientPriceCategory source)
 		{
 			if (source == null)
 			{
@@ -1202,7 +1201,7 @@ namespace IxteMex.Api.V4.Data
 			return CreateFrom(source, new Dictionary<Guid, Entity>());
 		}
 
-		internal static IxteMexApiV4::IxteMex.Api.V4.Data.Orders.IPriceCategory CreateFrom(Brarovo.CashServer.Services.Data.IClientPriceCategory source, IDictionary<Guid, Entity> cache)
+		internal static IxteMexApiV4::IxteMex.Api.V4.Data.Orders.IPriceCategory CreateFrom(this Brarovo.CashServer.Services.Data.IClientPriceCategory source, IDictionary<Guid, Entity> cache)
 		{
 			if (source == null)
 			{
@@ -1225,7 +1224,7 @@ namespace IxteMex.Api.V4.Data
 			return priceCategory;
 		}
 
-		internal static IxteMexApiV4::IxteMex.Api.V4.Data.Orders.IDiscountType CreateFrom(Brarovo.CashServer.Services.Data.IBaseDiscountType source)
+		internal static IxteMexApiV4::IxteMex.Api.V4.Data.Orders.IDiscountType CreateFrom(this Brarovo.CashServer.Services.Data.IBaseDiscountType source)
 		{
 			if (source == null)
 			{
@@ -1234,7 +1233,7 @@ namespace IxteMex.Api.V4.Data
 			return CreateFrom(source, new Dictionary<Guid, Entity>());
 		}
 
-		internal static IxteMexApiV4::IxteMex.Api.V4.Data.Orders.IDiscountType CreateFrom(Brarovo.CashServer.Services.Data.IBaseDiscountType source, IDictionary<Guid, Entity> cache)
+		internal static IxteMexApiV4::IxteMex.Api.V4.Data.Orders.IDiscountType CreateFrom(this Brarovo.CashServer.Services.Data.IBaseDiscountType source, IDictionary<Guid, Entity> cache)
 		{
 			if (source == null)
 			{
@@ -1263,7 +1262,7 @@ namespace IxteMex.Api.V4.Data
 			return discountType;
 		}
 
-		internal static IxteMexApiV4::IxteMex.Api.V4.Data.Orders.IDiscountCard CreateFrom(Brarovo.CashServer.Services.Data.IDiscountCard source)
+		internal static IxteMexApiV4::IxteMex.Api.V4.Data.Orders.IDiscountCard CreateFrom(this Brarovo.CashServer.Services.Data.IDiscountCard source)
 		{
 			if (source == null)
 			{
@@ -1272,7 +1271,7 @@ namespace IxteMex.Api.V4.Data
 			return CreateFrom(source, new Dictionary<Guid, Entity>());
 		}
 
-		internal static IxteMexApiV4::IxteMex.Api.V4.Data.Orders.IDiscountCard CreateFrom(Brarovo.CashServer.Services.Data.IDiscountCard source, IDictionary<Guid, Entity> cache)
+		internal static IxteMexApiV4::IxteMex.Api.V4.Data.Orders.IDiscountCard CreateFrom(this Brarovo.CashServer.Services.Data.IDiscountCard source, IDictionary<Guid, Entity> cache)
 		{
 			if (source == null)
 			{
@@ -1292,7 +1291,7 @@ namespace IxteMex.Api.V4.Data
 			return discountCard;
 		}
 
-		internal static IxteMexApiV4::IxteMex.Api.V4.Data.Kitchen.IKitchenOrder CreateFrom(Brarovo.CashServer.Services.Data.Kitchen.IKitchenOrder source)
+		internal static IxteMexApiV4::IxteMex.Api.V4.Data.Kitchen.IKitchenOrder CreateFrom(this Brarovo.CashServer.Services.Data.Kitchen.IKitchenOrder source)
 		{
 			if (source == null)
 			{
@@ -1305,7 +1304,7 @@ namespace IxteMex.Api.V4.Data
 		/// The kitchen order is cached before its items are added. Items are first converted to
 		/// product order items by the extension method.
 		/// </summary>
-		internal static IxteMexApiV4::IxteMex.Api.V4.Data.Kitchen.IKitchenOrder CreateFrom(Brarovo.CashServer.Services.Data.Kitchen.IKitchenOrder source, IDictionary<Guid, Entity> cache)
+		internal static IxteMexApiV4::IxteMex.Api.V4.Data.Kitchen.IKitchenOrder CreateFrom(this Brarovo.CashServer.Services.Data.Kitchen.IKitchenOrder source, IDictionary<Guid, Entity> cache)
 		{
 			if (source == null)
 			{
@@ -1329,7 +1328,7 @@ namespace IxteMex.Api.V4.Data
 			return kitchenOrder;
 		}
 
-		internal static IxteMexApiV4::IxteMex.Api.V4.Data.Kitchen.IKitchenOrderItemProduct CreateFrom(Brarovo.CashServer.Services.Data.Kitchen.IKitchenOrderProductItem source)
+		internal static IxteMexApiV4::IxteMex.Api.V4.Data.Kitchen.IKitchenOrderItemProduct CreateFrom(this Brarovo.CashServer.Services.Data.Kitchen.IKitchenOrderProductItem source)
 		{
 			if (source == null)
 			{
@@ -1338,7 +1337,7 @@ namespace IxteMex.Api.V4.Data
 			return CreateFrom(source, new Dictionary<Guid, Entity>());
 		}
 
-		internal static IxteMexApiV4::IxteMex.Api.V4.Data.Kitchen.IKitchenOrderItemProduct CreateFrom(Brarovo.CashServer.Services.Data.Kitchen.IKitchenOrderProductItem source, IDictionary<Guid, Entity> cache)
+		internal static IxteMexApiV4::IxteMex.Api.V4.Data.Kitchen.IKitchenOrderItemProduct CreateFrom(this Brarovo.CashServer.Services.Data.Kitchen.IKitchenOrderProductItem source, IDictionary<Guid, Entity> cache)
 		{
 			if (source == null)
 			{
@@ -1378,12 +1377,12 @@ namespace IxteMex.Api.V4.Data
 			return kitchenItem;
 		}
 
-		internal static IxteMexApiV4::IxteMex.Api.V4.Data.Kitchen.IKitchenOrderItemProductComment CreateFrom(Brarovo.CashServer.Services.Data.Kitchen.IKitchenOrderProductItemComment source)
+		internal static IxteMexApiV4::IxteMex.Api.V4.Data.Kitchen.IKitchenOrderItemProductComment CreateFrom(this Brarovo.CashServer.Services.Data.Kitchen.IKitchenOrderProductItemComment source)
 		{
 			return CreateFrom(source, new Dictionary<Guid, Entity>());
 		}
 
-		internal static IxteMexApiV4::IxteMex.Api.V4.Data.Kitchen.IKitchenOrderItemProductComment CreateFrom(Brarovo.CashServer.Services.Data.Kitchen.IKitchenOrderProductItemComment source, IDictionary<Guid, Entity> cache)
+		internal static IxteMexApiV4::IxteMex.Api.V4.Data.Kitchen.IKitchenOrderItemProductComment CreateFrom(this Brarovo.CashServer.Services.Data.Kitchen.IKitchenOrderProductItemComment source, IDictionary<Guid, Entity> cache)
 		{
 			if (source == null)
 			{
@@ -1397,7 +1396,7 @@ namespace IxteMex.Api.V4.Data
 			};
 		}
 
-		internal static IxteMexApiV4::IxteMex.Api.V4.Data.Kitchen.IKitchenOrderItemModifier CreateFrom(Brarovo.CashServer.Services.Data.Kitchen.IKitchenOrderModifierItem source)
+		internal static IxteMexApiV4::IxteMex.Api.V4.Data.Kitchen.IKitchenOrderItemModifier CreateFrom(this Brarovo.CashServer.Services.Data.Kitchen.IKitchenOrderModifierItem source)
 		{
 			if (source == null)
 			{
@@ -1410,7 +1409,7 @@ namespace IxteMex.Api.V4.Data
 		/// Cooking time is reported only for modifiers that are cooked separately. For any other
 		/// modifier it is null.
 		/// </summary>
-		internal static IxteMexApiV4::IxteMex.Api.V4.Data.Kitchen.IKitchenOrderItemModifier CreateFrom(Brarovo.CashServer.Services.Data.Kitchen.IKitchenOrderModifierItem source, IDictionary<Guid, Entity> cache)
+		internal static IxteMexApiV4::IxteMex.Api.V4.Data.Kitchen.IKitchenOrderItemModifier CreateFrom(this Brarovo.CashServer.Services.Data.Kitchen.IKitchenOrderModifierItem source, IDictionary<Guid, Entity> cache)
 		{
 			if (source == null)
 			{
@@ -1442,7 +1441,7 @@ namespace IxteMex.Api.V4.Data
 			return kitchenItem;
 		}
 
-		internal static IxteMexApiV4::IxteMex.Api.V4.Data.PreliminaryOrders.IPreliminaryOrderItemModifier CreateFrom(PreliminaryOrderModifierItem source)
+		internal static IxteMexApiV4::IxteMex.Api.V4.Data.PreliminaryOrders.IPreliminaryOrderItemModifier CreateFrom(this PreliminaryOrderModifierItem source)
 		{
 			return CreateFrom(source, new Dictionary<Guid, Entity>());
 		}
@@ -1451,7 +1450,7 @@ namespace IxteMex.Api.V4.Data
 		/// Preliminary-order items have no Id and are rebuilt on every call. Only the dishes inside
 		/// them are cached.
 		/// </summary>
-		internal static IxteMexApiV4::IxteMex.Api.V4.Data.PreliminaryOrders.IPreliminaryOrderItemModifier CreateFrom(PreliminaryOrderModifierItem source, IDictionary<Guid, Entity> cache)
+		internal static IxteMexApiV4::IxteMex.Api.V4.Data.PreliminaryOrders.IPreliminaryOrderItemModifier CreateFrom(this PreliminaryOrderModifierItem source, IDictionary<Guid, Entity> cache)
 		{
 			if (source == null)
 			{
@@ -1466,12 +1465,12 @@ namespace IxteMex.Api.V4.Data
 			};
 		}
 
-		internal static IxteMexApiV4::IxteMex.Api.V4.Data.PreliminaryOrders.IPreliminaryOrderItemProduct CreateFrom(PreliminaryOrderProductItem source)
+		internal static IxteMexApiV4::IxteMex.Api.V4.Data.PreliminaryOrders.IPreliminaryOrderItemProduct CreateFrom(this PreliminaryOrderProductItem source)
 		{
 			return CreateFrom(source, new Dictionary<Guid, Entity>());
 		}
 
-		internal static IxteMexApiV4::IxteMex.Api.V4.Data.PreliminaryOrders.IPreliminaryOrderItemProduct CreateFrom(PreliminaryOrderProductItem source, IDictionary<Guid, Entity> cache)
+		internal static IxteMexApiV4::IxteMex.Api.V4.Data.PreliminaryOrders.IPreliminaryOrderItemProduct CreateFrom(this PreliminaryOrderProductItem source, IDictionary<Guid, Entity> cache)
 		{
 			if (source == null)
 			{
@@ -1489,7 +1488,7 @@ namespace IxteMex.Api.V4.Data
 			return preliminaryOrderItemProduct;
 		}
 
-		internal static IxteMexApiV4::IxteMex.Api.V4.Data.PreliminaryOrders.IPreliminaryOrder CreateFrom(Brarovo.CashServer.Services.Data.PreliminaryOrders.IPreliminaryOrder source)
+		internal static IxteMexApiV4::IxteMex.Api.V4.Data.PreliminaryOrders.IPreliminaryOrder CreateFrom(this Brarovo.CashServer.Services.Data.PreliminaryOrders.IPreliminaryOrder source)
 		{
 			if (source == null)
 			{
@@ -1498,7 +1497,7 @@ namespace IxteMex.Api.V4.Data
 			return CreateFrom(source, new Dictionary<Guid, Entity>());
 		}
 
-		internal static IxteMexApiV4::IxteMex.Api.V4.Data.PreliminaryOrders.IPreliminaryOrder CreateFrom(Brarovo.CashServer.Services.Data.PreliminaryOrders.IPreliminaryOrder source, IDictionary<Guid, Entity> cache)
+		internal static IxteMexApiV4::IxteMex.Api.V4.Data.PreliminaryOrders.IPreliminaryOrder CreateFrom(this Brarovo.CashServer.Services.Data.PreliminaryOrders.IPreliminaryOrder source, IDictionary<Guid, Entity> cache)
 		{
 			if (source == null)
 			{
@@ -1523,12 +1522,12 @@ namespace IxteMex.Api.V4.Data
 			return preliminaryOrder;
 		}
 
-		internal static IxteMexApiV4::IxteMex.Api.V4.Data.ProductStocks.IProductBatch CreateFrom(ProductBatch source)
+		internal static IxteMexApiV4::IxteMex.Api.V4.Data.ProductStocks.IProductBatch CreateFrom(this ProductBatch source)
 		{
 			return CreateFrom(source, new Dictionary<Guid, Entity>());
 		}
 
-		internal static IxteMexApiV4::IxteMex.Api.V4.Data.ProductStocks.IProductBatch CreateFrom(ProductBatch source, IDictionary<Guid, Entity> cache)
+		internal static IxteMexApiV4::IxteMex.Api.V4.Data.ProductStocks.IProductBatch CreateFrom(this ProductBatch source, IDictionary<Guid, Entity> cache)
 		{
 			if (source == null)
 			{
@@ -1542,7 +1541,7 @@ namespace IxteMex.Api.V4.Data
 			};
 		}
 
-		internal static IxteMexApiV4::IxteMex.Api.V4.Data.ProductStocks.IProductStock CreateFrom(ProductStock source)
+		internal static IxteMexApiV4::IxteMex.Api.V4.Data.ProductStocks.IProductStock CreateFrom(this ProductStock source)
 		{
 			return CreateFrom(source, new Dictionary<Guid, Entity>());
 		}
@@ -1551,7 +1550,7 @@ namespace IxteMex.Api.V4.Data
 		/// Stock entries are not cached. CookDebt is the source's total amount that has not yet
 		/// been distributed.
 		/// </summary>
-		internal static IxteMexApiV4::IxteMex.Api.V4.Data.ProductStocks.IProductStock CreateFrom(ProductStock source, IDictionary<Guid, Entity> cache)
+		internal static IxteMexApiV4::IxteMex.Api.V4.Data.ProductStocks.IProductStock CreateFrom(this ProductStock source, IDictionary<Guid, Entity> cache)
 		{
 			if (source == null)
 			{
@@ -1569,7 +1568,7 @@ namespace IxteMex.Api.V4.Data
 			return productStock;
 		}
 
-		internal static IxteMexApiV4::IxteMex.Api.V4.Data.ProductStocks.IProductStocksList CreateFrom(IProductStocksContainer source)
+		internal static IxteMexApiV4::IxteMex.Api.V4.Data.ProductStocks.IProductStocksList CreateFrom(this IProductStocksContainer source)
 		{
 			if (source == null)
 			{
@@ -1582,7 +1581,7 @@ namespace IxteMex.Api.V4.Data
 		/// The list is cached under the container's Id, so the stocks inside it are projected once
 		/// per cache.
 		/// </summary>
-		internal static IxteMexApiV4::IxteMex.Api.V4.Data.ProductStocks.IProductStocksList CreateFrom(IProductStocksContainer source, IDictionary<Guid, Entity> cache)
+		internal static IxteMexApiV4::IxteMex.Api.V4.Data.ProductStocks.IProductStocksList CreateFrom(this IProductStocksContainer source, IDictionary<Guid, Entity> cache)
 		{
 			if (source == null)
 			{
@@ -1605,7 +1604,7 @@ namespace IxteMex.Api.V4.Data
 			return productStocksList;
 		}
 
-		internal static IxteMexApiV4::IxteMex.Api.V4.Data.Brd.IDelivery CreateFrom(Brarovo.CashServer.Services.Data.IDelivery source)
+		internal static IxteMexApiV4::IxteMex.Api.V4.Data.Brd.IDelivery CreateFrom(this Brarovo.CashServer.Services.Data.IDelivery source)
 		{
 			if (source == null)
 			{
@@ -1618,7 +1617,7 @@ namespace IxteMex.Api.V4.Data
 		/// The delivery is cached before its order and client are projected, so references that
 		/// point back to it resolve to this instance.
 		/// </summary>
-		internal static IxteMexApiV4::IxteMex.Api.V4.Data.Brd.IDelivery CreateFrom(Brarovo.CashServer.Services.Data.IDelivery source, IDictionary<Guid, Entity> cache)
+		internal static IxteMexApiV4::IxteMex.Api.V4.Data.Brd.IDelivery CreateFrom(this Brarovo.CashServer.Services.Data.IDelivery source, IDictionary<Guid, Entity> cache)
 		{
 			if (source == null)
 			{
@@ -1680,7 +1679,7 @@ namespace IxteMex.Api.V4.Data
 			return delivery;
 		}
 
-		internal static IxteMexApiV4::IxteMex.Api.V4.Data.Brd.IDeliveryCancelCause CreateFrom(Brarovo.CashServer.Services.Data.IDeliveryCancelCause source)
+		internal static IxteMexApiV4::IxteMex.Api.V4.Data.Brd.IDeliveryCancelCause CreateFrom(this Brarovo.CashServer.Services.Data.IDeliveryCancelCause source)
 		{
 			if (source == null)
 			{
@@ -1689,7 +1688,7 @@ namespace IxteMex.Api.V4.Data
 			return CreateFrom(source, new Dictionary<Guid, Entity>());
 		}
 
-		internal static IxteMexApiV4::IxteMex.Api.V4.Data.Brd.IDeliveryCancelCause CreateFrom(Brarovo.CashServer.Services.Data.IDeliveryCancelCause source, IDictionary<Guid, Entity> cache)
+		internal static IxteMexApiV4::IxteMex.Api.V4.Data.Brd.IDeliveryCancelCause CreateFrom(this Brarovo.CashServer.Services.Data.IDeliveryCancelCause source, IDictionary<Guid, Entity> cache)
 		{
 			if (source == null)
 			{
@@ -1709,7 +1708,7 @@ namespace IxteMex.Api.V4.Data
 			return deliveryCancelCause;
 		}
 
-		internal static IxteMexApiV4::IxteMex.Api.V4.Data.Brd.IReserve CreateFrom(Brarovo.CashServer.Services.Data.IReserveEntity source)
+		internal static IxteMexApiV4::IxteMex.Api.V4.Data.Brd.IReserve CreateFrom(this Brarovo.CashServer.Services.Data.IReserveEntity source)
 		{
 			if (source == null)
 			{
@@ -1718,7 +1717,7 @@ namespace IxteMex.Api.V4.Data
 			return CreateFrom(source, new Dictionary<Guid, Entity>());
 		}
 
-		internal static IxteMexApiV4::IxteMex.Api.V4.Data.Brd.IReserve CreateFrom(Brarovo.CashServer.Services.Data.IReserveEntity source, IDictionary<Guid, Entity> cache)
+		internal static IxteMexApiV4::IxteMex.Api.V4.Data.Brd.IReserve CreateFrom(this Brarovo.CashServer.Services.Data.IReserveEntity source, IDictionary<Guid, Entity> cache)
 		{
 			if (source == null)
 			{
@@ -1751,7 +1750,7 @@ namespace IxteMex.Api.V4.Data
 			return reserve;
 		}
 
-		internal static IxteMexApiV4::IxteMex.Api.V4.Data.Brd.IRegion CreateFrom(Brarovo.CashServer.Services.Data.IRegion source)
+		internal static IxteMexApiV4::IxteMex.Api.V4.Data.Brd.IRegion CreateFrom(this Brarovo.CashServer.Services.Data.IRegion source)
 		{
 			if (source == null)
 			{
@@ -1760,7 +1759,7 @@ namespace IxteMex.Api.V4.Data
 			return CreateFrom(source, new Dictionary<Guid, Entity>());
 		}
 
-		internal static IxteMexApiV4::IxteMex.Api.V4.Data.Brd.IRegion CreateFrom(Brarovo.CashServer.Services.Data.IRegion source, IDictionary<Guid, Entity> cache)
+		internal static IxteMexApiV4::IxteMex.Api.V4.Data.Brd.IRegion CreateFrom(this Brarovo.CashServer.Services.Data.IRegion source, IDictionary<Guid, Entity> cache)
 		{
 			if (source == null)
 			{
@@ -1780,7 +1779,7 @@ namespace IxteMex.Api.V4.Data
 			return region;
 		}
 
-		internal static IxteMexApiV4::IxteMex.Api.V4.Data.Brd.ICity CreateFrom(Brarovo.CashServer.Services.Data.ICity source)
+		internal static IxteMexApiV4::IxteMex.Api.V4.Data.Brd.ICity CreateFrom(this Brarovo.CashServer.Services.Data.ICity source)
 		{
 			if (source == null)
 			{
@@ -1789,7 +1788,7 @@ namespace IxteMex.Api.V4.Data
 			return CreateFrom(source, new Dictionary<Guid, Entity>());
 		}
 
-		internal static IxteMexApiV4::IxteMex.Api.V4.Data.Brd.ICity CreateFrom(Brarovo.CashServer.Services.Data.ICity source, IDictionary<Guid, Entity> cache)
+		internal static IxteMexApiV4::IxteMex.Api.V4.Data.Brd.ICity CreateFrom(this Brarovo.CashServer.Services.Data.ICity source, IDictionary<Guid, Entity> cache)
 		{
 			if (source == null)
 			{
@@ -1810,7 +1809,7 @@ namespace IxteMex.Api.V4.Data
 			return city;
 		}
 
-		internal static IxteMexApiV4::IxteMex.Api.V4.Data.Brd.IStreet CreateFrom(IStreetEntity source)
+		internal static IxteMexApiV4::IxteMex.Api.V4.Data.Brd.IStreet CreateFrom(this IStreetEntity source)
 		{
 			if (source == null)
 			{
@@ -1823,7 +1822,7 @@ namespace IxteMex.Api.V4.Data
 		/// IsActive is the inverse of the source's IsDeleted flag. The revision comes from the
 		/// local revision.
 		/// </summary>
-		internal static IxteMexApiV4::IxteMex.Api.V4.Data.Brd.IStreet CreateFrom(IStreetEntity source, IDictionary<Guid, Entity> cache)
+		internal static IxteMexApiV4::IxteMex.Api.V4.Data.Brd.IStreet CreateFrom(this IStreetEntity source, IDictionary<Guid, Entity> cache)
 		{
 			if (source == null)
 			{
@@ -1846,7 +1845,7 @@ namespace IxteMex.Api.V4.Data
 			return street;
 		}
 
-		internal static IxteMexApiV4::IxteMex.Api.V4.Data.Brd.IAddress CreateFrom(Address source)
+		internal static IxteMexApiV4::IxteMex.Api.V4.Data.Brd.IAddress CreateFrom(this Address source)
 		{
 			return CreateFrom(source, new Dictionary<Guid, Entity>());
 		}
@@ -1854,7 +1853,7 @@ namespace IxteMex.Api.V4.Data
 		/// <summary>
 		/// Addresses have no Id and are not cached. Region and street are shared through the cache.
 		/// </summary>
-		internal static IxteMexApiV4::IxteMex.Api.V4.Data.Brd.IAddress CreateFrom(Address source, IDictionary<Guid, Entity> cache)
+		internal static IxteMexApiV4::IxteMex.Api.V4.Data.Brd.IAddress CreateFrom(this Address source, IDictionary<Guid, Entity> cache)
 		{
 			if (source == null)
 			{
@@ -1876,12 +1875,12 @@ namespace IxteMex.Api.V4.Data
 			};
 		}
 
-		internal static IxteMexApiV4::IxteMex.Api.V4.Data.Brd.IPhone CreateFrom(Phone source)
+		internal static IxteMexApiV4::IxteMex.Api.V4.Data.Brd.IPhone CreateFrom(this Phone source)
 		{
 			return CreateFrom(source, new Dictionary<Guid, Entity>());
 		}
 
-		internal static IxteMexApiV4::IxteMex.Api.V4.Data.Brd.IPhone CreateFrom(Phone source, IDictionary<Guid, Entity> cache)
+		internal static IxteMexApiV4::IxteMex.Api.V4.Data.Brd.IPhone CreateFrom(this Phone source, IDictionary<Guid, Entity> cache)
 		{
 			if (source == null)
 			{
@@ -1895,12 +1894,12 @@ namespace IxteMex.Api.V4.Data
 			};
 		}
 
-		internal static IxteMexApiV4::IxteMex.Api.V4.Data.Brd.IEmail CreateFrom(Email source)
+		internal static IxteMexApiV4::IxteMex.Api.V4.Data.Brd.IEmail CreateFrom(this Email source)
 		{
 			return CreateFrom(source, new Dictionary<Guid, Entity>());
 		}
 
-		internal static IxteMexApiV4::IxteMex.Api.V4.Data.Brd.IEmail CreateFrom(Email source, IDictionary<Guid, Entity> cache)
+		internal static IxteMexApiV4::IxteMex.Api.V4.Data.Brd.IEmail CreateFrom(this Email source, IDictionary<Guid, Entity> cache)
 		{
 			if (source == null)
 			{
@@ -1914,7 +1913,7 @@ namespace IxteMex.Api.V4.Data
 			};
 		}
 
-		internal static IxteMexApiV4::IxteMex.Api.V4.Data.Brd.IClient CreateFrom(ICustomerEntity source)
+		internal static IxteMexApiV4::IxteMex.Api.V4.Data.Brd.IClient CreateFrom(this ICustomerEntity source)
 		{
 			if (source == null)
 			{
@@ -1927,7 +1926,7 @@ namespace IxteMex.Api.V4.Data
 		/// Addresses, phones and emails are added in source order. The main address index points
 		/// into that same order.
 		/// </summary>
-		internal static IxteMexApiV4::IxteMex.Api.V4.Data.Brd.IClient CreateFrom(ICustomerEntity source, IDictionary<Guid, Entity> cache)
+		internal static IxteMexApiV4::IxteMex.Api.V4.Data.Brd.IClient CreateFrom(this ICustomerEntity source, IDictionary<Guid, Entity> cache)
 		{
 			if (source == null)
 			{
@@ -1977,7 +1976,7 @@ namespace IxteMex.Api.V4.Data
 			return client;
 		}
 
-		internal static IxteMexApiV4::IxteMex.Api.V4.Data.Brd.IMarketingSource CreateFrom(Brarovo.CashServer.Services.Data.IMarketingSource source)
+		internal static IxteMexApiV4::IxteMex.Api.V4.Data.Brd.IMarketingSource CreateFrom(this Brarovo.CashServer.Services.Data.IMarketingSource source)
 		{
 			if (source == null)
 			{
@@ -1986,7 +1985,7 @@ namespace IxteMex.Api.V4.Data
 			return CreateFrom(source, new Dictionary<Guid, Entity>());
 		}
 
-		internal static IxteMexApiV4::IxteMex.Api.V4.Data.Brd.IMarketingSource CreateFrom(Brarovo.CashServer.Services.Data.IMarketingSource source, IDictionary<Guid, Entity> cache)
+		internal static IxteMexApiV4::IxteMex.Api.V4.Data.Brd.IMarketingSource CreateFrom(this Brarovo.CashServer.Services.Data.IMarketingSource source, IDictionary<Guid, Entity> cache)
 		{
 			if (source == null)
 			{
@@ -2006,7 +2005,7 @@ namespace IxteMex.Api.V4.Data
 			return marketingSource;
 		}
 
-		internal static IxteMexApiV4::IxteMex.Api.V4.Data.Brd.ISurveyItem CreateFrom(Brarovo.CashServer.Services.Data.Survey.ISurveyItem source)
+		internal static IxteMexApiV4::IxteMex.Api.V4.Data.Brd.ISurveyItem CreateFrom(this Brarovo.CashServer.Services.Data.Survey.ISurveyItem source)
 		{
 			if (source == null)
 			{
@@ -2015,7 +2014,7 @@ namespace IxteMex.Api.V4.Data
 			return CreateFrom(source, new Dictionary<Guid, Entity>());
 		}
 
-		internal static IxteMexApiV4::IxteMex.Api.V4.Data.Brd.ISurveyItem CreateFrom(Brarovo.CashServer.Services.Data.Survey.ISurveyItem source, IDictionary<Guid, Entity> cache)
+		internal static IxteMexApiV4::IxteMex.Api.V4.Data.Brd.ISurveyItem CreateFrom(this Brarovo.CashServer.Services.Data.Survey.ISurveyItem source, IDictionary<Guid, Entity> cache)
 		{
 			if (source == null)
 			{
@@ -2036,7 +2035,7 @@ namespace IxteMex.Api.V4.Data
 			return surveyItem;
 		}
 
-		internal static IxteMexApiV4::IxteMex.Api.V4.Data.Payments.IPaymentType CreateFrom(Brarovo.CashServer.Services.Data.IPaymentType source)
+		internal static IxteMexApiV4::IxteMex.Api.V4.Data.Payments.IPaymentType CreateFrom(this Brarovo.CashServer.Services.Data.IPaymentType source)
 		{
 			if (source == null)
 			{
@@ -2048,7 +2047,7 @@ namespace IxteMex.Api.V4.Data
 		/// <summary>
 		/// IsEnabled is asked of the payment service live, with a false flag passed as it stands.
 		/// </summary>
-		internal static IxteMexApiV4::IxteMex.Api.V4.Data.Payments.IPaymentType CreateFrom(Brarovo.CashServer.Services.Data.IPaymentType source, IDictionary<Guid, Entity> cache)
+		internal static IxteMexApiV4::IxteMex.Api.V4.Data.Payments.IPaymentType CreateFrom(this Brarovo.CashServer.Services.Data.IPaymentType source, IDictionary<Guid, Entity> cache)
 		{
 			if (source == null)
 			{
@@ -2078,7 +2077,7 @@ namespace IxteMex.Api.V4.Data
 		/// The payment item is cached under its own Id with the first parent passed in. Later calls
 		/// with a different parent return that cached item unchanged.
 		/// </summary>
-		internal static IxteMexApiV4::IxteMex.Api.V4.Data.Payments.IPaymentItem CreateFrom(Brarovo.CashServer.Services.Data.IPaymentItem source, IDictionary<Guid, Entity> cache, IxteMexApiV4::IxteMex.Api.V4.Data.Orders.IOrder parent, IBaseOrderEntity sourceOrder)
+		internal static IxteMexApiV4::IxteMex.Api.V4.Data.Payments.IPaymentItem CreateFrom(this Brarovo.CashServer.Services.Data.IPaymentItem source, IDictionary<Guid, Entity> cache, IxteMexApiV4::IxteMex.Api.V4.Data.Orders.IOrder parent, IBaseOrderEntity sourceOrder)
 		{
 			if (source == null)
 			{

@@ -63,6 +63,7 @@ using IRemovalType = Brarovo.CashServer.Services.Data.IRemovalType;
 using OrderTypeFillRequirements = Brarovo.CashServer.Services.Data.OrderTypeFillRequirements;
 using AddressDto = IxteMexApiV4::IxteMex.Api.V4.Data.DataTransferObjects.AddressDto;
 using IStreet = IxteMexApiV4::IxteMex.Api.V4.Data.Brd.IStreet;
+using IRegion = Brarovo.CashServer.Services.Data.IRegion;
 
 #endregion
 
@@ -767,7 +768,7 @@ namespace IxteMex.Api.V4.Editors
             var detailedLock = Services.Locks.GetDetailedLock<ILockable>(lockedObjectsToken, lockableEntities);
             if (!detailedLock.LockHolder.IsSuccessLock)
             {
-                Data.Security.IUser lockedUser = null;
+                IxteMexApiV4::IxteMex.Api.V4.Data.Security.IUser lockedUser = null;
                 if (detailedLock.LockedUser != null)
                 {
                     lockedUser = Projector.CreateFrom(detailedLock.LockedUser);
@@ -905,7 +906,7 @@ namespace IxteMex.Api.V4.Editors
                 {
                     throw new ArgumentOutOfRangeException("entityStub", "Entity was created in another edit session.");
                 }
-                return (Data.Orders.IDeliveryOrder)stubs[stub.ActionNumber];
+                return (IxteMexApiV4::IxteMex.Api.V4.Data.Orders.IDeliveryOrder)stubs[stub.ActionNumber];
             }
 
             public IxteMexApiV4::IxteMex.Api.V4.Data.Brd.IDelivery Get(INewDeliveryStub entityStub)
@@ -915,7 +916,7 @@ namespace IxteMex.Api.V4.Editors
                 {
                     throw new ArgumentOutOfRangeException("entityStub", "Entity was created in another edit session.");
                 }
-                return (Data.Brd.IDelivery)stubs[stub.ActionNumber];
+                return (IxteMexApiV4::IxteMex.Api.V4.Data.Brd.IDelivery)stubs[stub.ActionNumber];
             }
 
             public IxteMexApiV4::IxteMex.Api.V4.Data.Brd.IReserve Get(INewReserveStub entityStub)
@@ -925,7 +926,7 @@ namespace IxteMex.Api.V4.Editors
                 {
                     throw new ArgumentOutOfRangeException("entityStub", "Entity was created in another edit session.");
                 }
-                return (Data.Brd.IReserve)stubs[stub.ActionNumber];
+                return (IxteMexApiV4::IxteMex.Api.V4.Data.Brd.IReserve)stubs[stub.ActionNumber];
             }
 
             public IStreet Get(INewStreetStub entityStub)
@@ -955,7 +956,7 @@ namespace IxteMex.Api.V4.Editors
                 {
                     throw new ArgumentOutOfRangeException("entityStub", "Entity was created in another edit session.");
                 }
-                return (Data.Payments.IPaymentItem) stubs[stub.ActionNumber];
+                return (IxteMexApiV4::IxteMex.Api.V4.Data.Payments.IPaymentItem) stubs[stub.ActionNumber];
             }
         }
 
@@ -1107,7 +1108,7 @@ namespace IxteMex.Api.V4.Editors
             var entity = Services.FrontEntities.Get<IDeliveryOrderEntity>(entityId);
             if (entity == null)
             {
-                throw new EntityNotFoundException(entityId, typeof(Data.Orders.IDeliveryOrder));
+                throw new EntityNotFoundException(entityId, typeof(IxteMexApiV4::IxteMex.Api.V4.Data.Orders.IDeliveryOrder));
             }
             var orderBuilder = entity.CreateBuilder();
             cache.DeliveryOrders.Add(entityId, orderBuilder);
@@ -1146,7 +1147,7 @@ namespace IxteMex.Api.V4.Editors
                 ?? Services.FrontEntities.GetAll<IDeliveryOrderEntity>(o => o.Delivery.Id == entityId).Select(o => o.Delivery).SingleOrDefault();
             if (delivery == null)
             {
-                throw new EntityNotFoundException(entityId, typeof(Data.Brd.IDelivery));
+                throw new EntityNotFoundException(entityId, typeof(IxteMexApiV4::IxteMex.Api.V4.Data.Brd.IDelivery));
             }
             // Dictionary Add throws if this id is already in Deliveries.
             cache.Deliveries.Add(entityId, delivery);
@@ -1172,7 +1173,7 @@ namespace IxteMex.Api.V4.Editors
             var entity = Services.FrontEntities.Get<IReserveEntity>(entityId);
             if (entity == null)
             {
-                throw new EntityNotFoundException(entityId, typeof(Data.Brd.IReserve));
+                throw new EntityNotFoundException(entityId, typeof(IxteMexApiV4::IxteMex.Api.V4.Data.Brd.IReserve));
             }
             var reserveBuilder = entity.CreateBuilder();
             cache.Reserves.Add(entityId, reserveBuilder);
@@ -1251,7 +1252,7 @@ namespace IxteMex.Api.V4.Editors
             cachedEntity = orderBuilder.Payments.SingleOrDefault(c => c.Id == entityId);
             if (cachedEntity == null)
             {
-                throw new EntityNotFoundException(entityId, typeof(Data.Payments.IPaymentItem));
+                throw new EntityNotFoundException(entityId, typeof(IxteMexApiV4::IxteMex.Api.V4.Data.Payments.IPaymentItem));
             }
             cache.PaymentItems.Add(cachedEntity.Id, cachedEntity);
             return cachedEntity;
@@ -1767,7 +1768,7 @@ namespace IxteMex.Api.V4.Editors
                 return;
             }
 
-            var existingOrdersOnTable = Services.Orders.GetAllNotDeletedOrders().Where(order => order.Status.NotIn(OrderStatus.Closed, OrderStatus.Deleted) && !(order is IDeliveryOrder)
+            var existingOrdersOnTable = Services.Orders.GetAllNotDeletedOrders().Where(order => order.Status.NotIn(OrderStatus.CLOSED, OrderStatus.DELETED) && !(order is IDeliveryOrder)
                     && (order.ReserveId == Guid.Empty || order.Waiter != null)).ToList();
 
             // Finds the tables each changed order gains in this session. For an order that is
@@ -2308,7 +2309,7 @@ namespace IxteMex.Api.V4.Editors
 
         internal static void CheckProductCourse(IxteMexApiV4::IxteMex.Api.V4.Data.Orders.OrderItemCourse course)
         {
-            if (!Enum.IsDefined(typeof(Data.Orders.OrderItemCourse), course))
+            if (!Enum.IsDefined(typeof(IxteMexApiV4::IxteMex.Api.V4.Data.Orders.OrderItemCourse), course))
             {
                 throw new ArgumentOutOfRangeException("course", course, "Order item course must be one of the OrderItemCourse enum values");
             }
@@ -2320,7 +2321,7 @@ namespace IxteMex.Api.V4.Editors
         /// </summary>
         internal static void CheckProductCourseAndOrderTypeCompatibility(IxteMexApiV4::IxteMex.Api.V4.Data.Orders.OrderItemCourse course, string productName, IBaseOrder order)
         {
-            if (order is IDeliveryOrder && course != Api.V4.Data.Orders.OrderItemCourse.AsAppearInMenu)
+            if (order is IDeliveryOrder && course != IxteMexApiV4::IxteMex.Api.V4.Data.Orders.OrderItemCourse.AsAppearInMenu)
             {
                 throw new ConstraintViolationException(
                     $"Cannot use course {course} for product {productName} in order №{order.Number} ({order.Id}) of type {nameof(IxteMex.Api.V4.Data.Orders.DeliveryOrder)}. " +
@@ -2436,10 +2437,10 @@ namespace IxteMex.Api.V4.Editors
 
         public static void CheckOrderStatusIsNew(OrderStatus orderStatus)
         {
-            if (orderStatus != OrderStatus.NotCalculatedNew)
+            if (orderStatus != OrderStatus.NEW)
             {
                 throw new ConstraintViolationException("Cannot apply changes to order with “{0}” status. Items can be changed only in order with status “{1}”.",
-                        orderStatus.ToApiOrderStatus(), OrderStatus.NotCalculatedNew.ToApiOrderStatus());
+                        orderStatus.ToApiOrderStatus(), OrderStatus.NEW.ToApiOrderStatus());
             }
         }
 
@@ -2482,11 +2483,11 @@ namespace IxteMex.Api.V4.Editors
         public static void CheckOrderStatusIsOpen(OrderStatus orderStatus)
         {
             // Open means new or not yet calculated. CheckOrderStatusIsNew allows only new.
-            if (orderStatus.NotIn(OrderStatus.NotCalculatedNew, OrderStatus.NotCalculated))
+            if (orderStatus.NotIn(OrderStatus.NEW, OrderStatus.BILL))
             {
                 throw new ConstraintViolationException("Cannot apply changes to order with “{0}” status. " + 
                         "Items can be changed only in order with status “{1}” or “{2}”.",
-                        orderStatus.ToApiOrderStatus(), OrderStatus.NotCalculatedNew.ToApiOrderStatus(), OrderStatus.NotCalculated.ToApiOrderStatus());
+                        orderStatus.ToApiOrderStatus(), OrderStatus.NEW.ToApiOrderStatus(), OrderStatus.BILL.ToApiOrderStatus());
             }
         }
 

@@ -35,14 +35,14 @@ namespace IxteMex.Api.V4.Extensions
         private static IxteMexApiV4::IxteMex.Api.V4.Data.Orders.OrderItemStatus CalculateOrderItemStatus(DateTime? printTime, DateTime? cookingStartTime, DateTime? cookingFinishTime, DateTime? deliverTime)
         {
             if (printTime == null)
-                return Data.Orders.OrderItemStatus.Waiting;
+                return IxteMexApiV4::IxteMex.Api.V4.Data.Orders.OrderItemStatus.Waiting;
             if (cookingStartTime == null)
-                return Data.Orders.OrderItemStatus.Printed;
+                return IxteMexApiV4::IxteMex.Api.V4.Data.Orders.OrderItemStatus.Printed;
             if (cookingFinishTime == null)
-                return Data.Orders.OrderItemStatus.CookingStarted;
+                return IxteMexApiV4::IxteMex.Api.V4.Data.Orders.OrderItemStatus.CookingStarted;
             if (deliverTime == null)
-                return Data.Orders.OrderItemStatus.CookingFinished;
-            return Data.Orders.OrderItemStatus.Served;
+                return IxteMexApiV4::IxteMex.Api.V4.Data.Orders.OrderItemStatus.CookingFinished;
+            return IxteMexApiV4::IxteMex.Api.V4.Data.Orders.OrderItemStatus.Served;
         }
 
         public static decimal CalculatePrice(this IRootOrderItem item, IBaseOrderEntity order)

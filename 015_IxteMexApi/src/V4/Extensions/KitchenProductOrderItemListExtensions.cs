@@ -46,6 +46,7 @@ namespace IxteMex.Api.V4.Extensions
                     modifiers.AsReadOnly(),
                     compoundItem.PrimaryComponent.ZeroAmountModifiersData,
                     compoundItem.PrimaryComponent.ItemSaleEventId,
+                    compoundItem.PrimaryComponent.ItemCookingEventId,
                     compoundItem.PrimaryComponent.Amount
                     );
                 yield return primaryItem;
@@ -59,6 +60,7 @@ namespace IxteMex.Api.V4.Extensions
                         compoundItem.SecondaryComponent.Modifiers,
                         compoundItem.SecondaryComponent.ZeroAmountModifiersData,
                         compoundItem.SecondaryComponent.ItemSaleEventId,
+                        compoundItem.SecondaryComponent.ItemCookingEventId,
                         compoundItem.SecondaryComponent.Amount
                         );
                     yield return secondaryItem;
@@ -78,12 +80,14 @@ namespace IxteMex.Api.V4.Extensions
                 IReadOnlyList<IKitchenOrderModifierItem> modifiers,
                 IReadOnlyList<IZeroAmountModifierData> zeroAmountModifiersData,
                 System.Guid itemSaleEventId,
+                System.Guid itemCookingEventId,
                 decimal amount
                 )
             {
                 this.Id = cookingItem.Id;
                 this.BaseOrderItemId = cookingItem.BaseOrderItemId;
                 this.ItemSaleEventId = itemSaleEventId;
+                this.ItemCookingEventId = itemCookingEventId;
                 this.Amount = amount;
                 this.Dish = dish;
                 this.ProcessingStatus = cookingItem.ProcessingStatus;
@@ -110,6 +114,12 @@ namespace IxteMex.Api.V4.Extensions
                 this.ProductSize = cookingItem.ProductSize;
                 this.CookingCompleteTimeByCourse = cookingItem.CookingCompleteTimeByCourse;
                 this.Comment = cookingItem.Comment;
+                this.ComboInfo = cookingItem.ComboInfo;
+                this.FastCode = cookingItem.FastCode;
+                this.ServiceCheques = cookingItem.ServiceCheques;
+                this.EarlyProcessingAmounts = cookingItem.EarlyProcessingAmounts;
+                this.CookingStartedByWaiterStartAnimation = cookingItem.CookingStartedByWaiterStartAnimation;
+                this.ExternalData = cookingItem.ExternalData;
                 // A half of a compound item is never allowed a changed cooked amount.
                 this.CanChangeCookedDishAmount = false;
 
@@ -123,6 +133,8 @@ namespace IxteMex.Api.V4.Extensions
             public Guid BaseOrderItemId { get; private set; }
 
             public Guid ItemSaleEventId { get; private set; }
+
+            public Guid ItemCookingEventId { get; private set; }
 
             public decimal Amount { get; private set; }
 
@@ -197,6 +209,20 @@ namespace IxteMex.Api.V4.Extensions
             public IKitchenOrderProductItemComment Comment { get; private set; }
 
             public bool CanChangeCookedDishAmount { get; private set; }
+
+            public bool CookedDishAmountChanged { get { return false; } }
+
+            public IKitchenOrderCombo ComboInfo { get; private set; }
+
+            public string FastCode { get; private set; }
+
+            public IReadOnlyList<int> ServiceCheques { get; private set; }
+
+            public IReadOnlyDictionary<ProductProcessingStatus, decimal> EarlyProcessingAmounts { get; private set; }
+
+            public bool CookingStartedByWaiterStartAnimation { get; private set; }
+
+            public Dictionary<string, ExternalDataItem> ExternalData { get; private set; }
 
             public IReadOnlyList<IKitchenOrderModifierItem> Modifiers { get; private set; }
             public IReadOnlyList<IZeroAmountModifierData> ZeroAmountModifiersData { get; private set; }

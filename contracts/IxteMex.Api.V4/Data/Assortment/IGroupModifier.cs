@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+
 namespace IxteMex.Api.V4.Data.Assortment
 {
     /// <summary>
@@ -6,6 +8,7 @@ namespace IxteMex.Api.V4.Data.Assortment
     public interface IGroupModifier
     {
         IProductGroup ProductGroup { get; }
+        List<IChildModifier> Items { get; }
         int MinimumAmount { get; }
         int MaximumAmount { get; }
     }

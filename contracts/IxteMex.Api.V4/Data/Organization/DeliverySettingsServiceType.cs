@@ -6,6 +6,7 @@ namespace IxteMex.Api.V4.Data.Organization
     public enum DeliverySettingsServiceType
     {
         COURIER_ONLY,
-        SELF_SERVICE_ONLY
+        SELF_SERVICE_ONLY,
+        COURIER_AND_SELF_SERVICE
     }
 }

@@ -7,6 +7,6 @@ namespace IxteMex.Api.V4.Data.Organization
     /// </summary>
     public interface IHostTerminal : IEntity
     {
-
+        bool SingleInstancePluginsCompatible { get; }
     }
 }

@@ -1,6 +1,9 @@
 extern alias IxteMexApiV4;
 using IxteMexApiV4::IxteMex.Api.V4;
 using IxteMexApiV4::IxteMex.Api.V4.Data.Orders;
+using IxteMexApiV4::IxteMex.Api.V4.Data.Assortment;
+using IxteMexApiV4::IxteMex.Api.V4.Data.Organization.Sections;
+using IxteMexApiV4::IxteMex.Api.V4.Data.Security;
 namespace IxteMex.Api.V4.Data.Orders
 {
     using System;

@@ -96,7 +96,7 @@ namespace IxteMex.Api.V4.Editors.Actions
 	        // The card is refused only when it has owners and all of them are deleted or
 	        // blacklisted; one usable owner is enough.
 	        if (owners.Any() && owners.All(c => c.IsDeleted || c.InBlackList))
-	            throw new V4.Exceptions.EntityUsingException(discountCard.Id, $"Card number {cardNumber} assigned to deleted customer or customer from black list");
+	            throw new IxteMexApiV4::IxteMex.Api.V4.Exceptions.EntityUsingException(discountCard.Id, $"Card number {cardNumber} assigned to deleted customer or customer from black list");
 
             // The first usable owner is chosen, so with several usable owners the result depends
             // on the order the service returns them in.

@@ -16,6 +16,7 @@ using IxteMexApiV4::IxteMex.Api.V4.Editors.Stubs;
 using IxteMexApiV4::IxteMex.Api.V4.Exceptions;
 using CachedEntities = IxteMex.Api.V4.Editors.CachedEntities;
 using SessionContext = IxteMex.Api.V4.Editors.SessionContext;
+using IBaseOrderEntity = Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity;
 
 namespace IxteMex.Api.V4.Editors.Actions
 {

@@ -17,6 +17,7 @@ using Brarovo.CashServer.Services.EntityBuilders.Orders;
 using Brarovo.CashServer.Services.Extensions;
 using Brarovo.Framework.Common;
 using IxteMex.Localization.Resources;
+using IRemovalType = Brarovo.CashServer.Services.Data.IRemovalType;
 
 namespace IxteMex.Api.V4.Editors.Actions {
 

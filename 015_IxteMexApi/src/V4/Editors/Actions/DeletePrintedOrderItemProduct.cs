@@ -17,6 +17,7 @@ using IxteMexApiV4::IxteMex.Api.V4.Editors.Stubs;
 using IxteMexApiV4::IxteMex.Api.V4.Exceptions;
 using Brarovo.Framework.Common;
 using IxteMex.Localization.Resources;
+using IRemovalType = Brarovo.CashServer.Services.Data.IRemovalType;
 
 namespace IxteMex.Api.V4.Editors.Actions {
 

@@ -46,7 +46,7 @@ namespace IxteMex.Api.V4.Editors.Actions
 		{
 			// The message names only the delivery status, but a non-new order status also leads
 			// here.
-			if (delivery.Status != DeliveryStatus.New || order.Status != OrderStatus.New)
+			if (delivery.Status != DeliveryStatus.New || order.Status != OrderStatus.NEW)
 				throw new EntityUsingException(delivery.Id, "Can unconfirm only if delivery is New.");
 
 			delivery.Status = DeliveryStatus.Unconfirmed;

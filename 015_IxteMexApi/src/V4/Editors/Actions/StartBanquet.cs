@@ -14,6 +14,7 @@ using Brarovo.Framework.Data;
 using IxteMexApiV4::IxteMex.Api.V4.Data.Common;
 using IxteMexApiV4::IxteMex.Api.V4.Editors.Stubs;
 using IxteMexApiV4::IxteMex.Api.V4.Exceptions;
+using ReserveStatus = Brarovo.CashServer.Services.Data.ReserveStatus;
 
 namespace IxteMex.Api.V4.Editors.Actions
 {

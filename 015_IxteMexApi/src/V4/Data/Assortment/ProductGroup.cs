@@ -1,0 +1,41 @@
+extern alias IxteMexApiV4;
+using IxteMexApiV4::IxteMex.Api.V4;
+using IxteMexApiV4::IxteMex.Api.V4.Data.Assortment;
+namespace IxteMex.Api.V4.Data.Assortment
+{
+    using System;
+    using System.Runtime.Serialization;
+    using System.Security.Permissions;
+
+    /// <summary>
+    ///     Группа продуктов.
+    /// </summary>
+    [Serializable]
+    internal sealed class ProductGroup : Api.Data.Entity, IProductGroup, ISerializable
+    {
+        public ProductGroup(Guid id) : base(id)
+        {
+        }
+
+        public string Name { get; set; }
+
+        public int MenuIndex { get; set; }
+
+        private ProductGroup(SerializationInfo info, StreamingContext context) : base((Guid) info.GetValue("Id", typeof(Guid)))
+        {
+            Name = (string) info.GetValue("Name", typeof(string));
+            MenuIndex = (int) info.GetValue("MenuIndex", typeof(int));
+        }
+
+        [SecurityPermission(SecurityAction.LinkDemand, Flags = SecurityPermissionFlag.SerializationFormatter)]
+        public void GetObjectData(SerializationInfo info, StreamingContext context)
+        {
+            if (info == null)
+                throw new ArgumentNullException("info");
+
+            info.AddValue("Id", Id);
+            info.AddValue("Name", Name);
+            info.AddValue("MenuIndex", MenuIndex);
+        }
+    }
+}

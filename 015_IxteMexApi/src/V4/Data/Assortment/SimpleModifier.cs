@@ -1,0 +1,25 @@
+extern alias IxteMexApiV4;
+using IxteMexApiV4::IxteMex.Api.V4;
+using IxteMexApiV4::IxteMex.Api.V4.Data.Assortment;
+namespace IxteMex.Api.V4.Data.Assortment
+{
+    using System;
+
+    /// <summary>
+    ///     Простой модификатор продукта.
+    /// </summary>
+    [Serializable]
+    internal sealed class SimpleModifier : ISimpleModifier
+    {
+
+        public bool AmountIndependentOfParentAmount { get; set; }
+
+        public IProduct Product { get; set; }
+
+        public int MinimumAmount { get; set; }
+
+        public int MaximumAmount { get; set; }
+
+        public int DefaultAmount { get; set; }
+    }
+}

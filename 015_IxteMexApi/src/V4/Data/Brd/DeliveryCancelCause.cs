@@ -1,0 +1,37 @@
+extern alias IxteMexApiV4;
+using IxteMexApiV4::IxteMex.Api.V4;
+using IxteMexApiV4::IxteMex.Api.V4.Data.Brd;
+namespace IxteMex.Api.V4.Data.Brd
+{
+    using System;
+    using System.Runtime.Serialization;
+    using System.Security.Permissions;
+
+    /// <summary>
+    ///     Причина отмены доставки.
+    /// </summary>
+    [Serializable]
+    internal sealed class DeliveryCancelCause : Api.Data.Entity, IDeliveryCancelCause, ISerializable
+    {
+        public DeliveryCancelCause(Guid id) : base(id)
+        {
+        }
+
+        public string Name { get; set; }
+
+        private DeliveryCancelCause(SerializationInfo info, StreamingContext context) : base((Guid) info.GetValue("Id", typeof(Guid)))
+        {
+            Name = (string) info.GetValue("Name", typeof(string));
+        }
+
+        [SecurityPermission(SecurityAction.LinkDemand, Flags = SecurityPermissionFlag.SerializationFormatter)]
+        public void GetObjectData(SerializationInfo info, StreamingContext context)
+        {
+            if (info == null)
+                throw new ArgumentNullException("info");
+
+            info.AddValue("Id", Id);
+            info.AddValue("Name", Name);
+        }
+    }
+}
