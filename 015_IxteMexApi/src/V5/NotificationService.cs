@@ -24,7 +24,7 @@ namespace IxteMex.Api.V5
 
     internal sealed class NotificationService : MarshalByRefObject, IxteMexApiV5::IxteMex.Api.V5.INotificationService
     {
-        private static readonly log4net.ILog Log = Framework.Common.LogFactory.Instance.GetLogger(typeof (NotificationService));
+        private static readonly log4net.ILog Log = Brarovo.Framework.Common.LogFactory.Instance.GetLogger(typeof (NotificationService));
         private readonly string pluginName;
         private readonly NotificationsProvider provider;
         private readonly Licensing.LicensableOperations allowedOperations;
@@ -167,7 +167,7 @@ namespace IxteMex.Api.V5
             get
             {
                 IObservable<Services.Data.IUser> users1 = ServiceFactory.Instance.ServerEntities.GetObserverableFor<Services.Data.IUser>().Select(e => e.Entity);
-                IObservable<Services.Data.IUser> users2 = from args in ServiceFactory.Instance.PersonalSessions.SessionsChanged
+                IObservable<Services.Data.IUser> users2 = from args in ServiceFactory.Instance.Users.PersonalSessionsChanged
                                                           from user in args.OpenedSessions.Select(os => os.Key).Concat(args.ClosedSessions)
                                                           select user;
                 return users1.Merge(users2)
@@ -214,7 +214,7 @@ namespace IxteMex.Api.V5
                 return ServiceFactory.Instance.ServerEntities.GetObserverableFor<Services.Data.IConception>()
                     .Select(e => new Data.Projector().CreateFrom(e.Entity))
                     .ObserveOn(Scheduler.Default)
-                    .CatchToLog<Data.Organization.IConception, Exceptions.EntityStubUsingException>(pluginName, "ConceptionChanged", Log, CreateUnexpectedException)
+                    .CatchToLog<IxteMexApiV5::IxteMex.Api.V5.Data.Organization.IConception, Exceptions.EntityStubUsingException>(pluginName, "ConceptionChanged", Log, CreateUnexpectedException)
                     .RemotableForever();
             }
         }
@@ -226,7 +226,7 @@ namespace IxteMex.Api.V5
                 return ServiceFactory.Instance.ServerEntities.GetObserverableFor<Services.Data.IProductGroup>()
                     .Select(e => new Data.Projector().CreateFrom(e.Entity))
                     .ObserveOn(Scheduler.Default)
-                    .CatchToLog<Data.Assortment.IProductGroup, Exceptions.EntityStubUsingException>(pluginName, "ProductGroupChanged", Log, CreateUnexpectedException)
+                    .CatchToLog<IxteMexApiV5::IxteMex.Api.V5.Data.Assortment.IProductGroup, Exceptions.EntityStubUsingException>(pluginName, "ProductGroupChanged", Log, CreateUnexpectedException)
                     .RemotableForever();
             }
         }
@@ -238,7 +238,7 @@ namespace IxteMex.Api.V5
                 return ServiceFactory.Instance.ServerEntities.GetObserverableFor<Services.Data.IProductCategory>()
                     .Select(e => new Data.Projector().CreateFrom(e.Entity))
                     .ObserveOn(Scheduler.Default)
-                    .CatchToLog<Data.Assortment.IProductCategory, Exceptions.EntityStubUsingException>(pluginName, "ProductCategoryChanged", Log, CreateUnexpectedException)
+                    .CatchToLog<IxteMexApiV5::IxteMex.Api.V5.Data.Assortment.IProductCategory, Exceptions.EntityStubUsingException>(pluginName, "ProductCategoryChanged", Log, CreateUnexpectedException)
                     .RemotableForever();
             }
         }
@@ -250,7 +250,7 @@ namespace IxteMex.Api.V5
                 return ServiceFactory.Instance.ServerEntities.GetObserverableFor<Services.Data.IProductScale>()
                     .Select(e => new Data.Projector().CreateFrom(e.Entity))
                     .ObserveOn(Scheduler.Default)
-                    .CatchToLog<Data.Assortment.IProductScale, Exceptions.EntityStubUsingException>(pluginName, "ProductScaleChanged", Log, CreateUnexpectedException)
+                    .CatchToLog<IxteMexApiV5::IxteMex.Api.V5.Data.Assortment.IProductScale, Exceptions.EntityStubUsingException>(pluginName, "ProductScaleChanged", Log, CreateUnexpectedException)
                     .RemotableForever();
             }
         }
@@ -262,7 +262,7 @@ namespace IxteMex.Api.V5
                 return ServiceFactory.Instance.ServerEntities.GetObserverableFor<Services.Data.IProductSize>()
                     .Select(e => new Data.Projector().CreateFrom(e.Entity))
                     .ObserveOn(Scheduler.Default)
-                    .CatchToLog<Data.Assortment.IProductSize, Exceptions.EntityStubUsingException>(pluginName, "ProductSizeChanged", Log, CreateUnexpectedException)
+                    .CatchToLog<IxteMexApiV5::IxteMex.Api.V5.Data.Assortment.IProductSize, Exceptions.EntityStubUsingException>(pluginName, "ProductSizeChanged", Log, CreateUnexpectedException)
                     .RemotableForever();
             }
         }
@@ -276,7 +276,7 @@ namespace IxteMex.Api.V5
                 return ServiceFactory.Instance.ServerEntities.GetObserverableFor<Services.Data.IModifierSchema>()
                     .Select(e => new Data.Projector().CreateFrom(e.Entity))
                     .ObserveOn(Scheduler.Default)
-                    .CatchToLog<Data.Assortment.ICompoundItemTemplate, Exceptions.EntityStubUsingException>(pluginName, "CompoundItemTemplateChanged", Log, CreateUnexpectedException)
+                    .CatchToLog<IxteMexApiV5::IxteMex.Api.V5.Data.Assortment.ICompoundItemTemplate, Exceptions.EntityStubUsingException>(pluginName, "CompoundItemTemplateChanged", Log, CreateUnexpectedException)
                     .RemotableForever();
             }
         }
@@ -288,7 +288,7 @@ namespace IxteMex.Api.V5
                 return ServiceFactory.Instance.ServerEntities.GetObserverableFor<Services.Data.IRemovalType>()
                     .Select(e => new Data.Projector().CreateFrom(e.Entity))
                     .ObserveOn(Scheduler.Default)
-                    .CatchToLog<Data.Orders.IRemovalType, Exceptions.EntityStubUsingException>(pluginName, "RemovalTypeChanged", Log, CreateUnexpectedException)
+                    .CatchToLog<IxteMexApiV5::IxteMex.Api.V5.Data.Orders.IRemovalType, Exceptions.EntityStubUsingException>(pluginName, "RemovalTypeChanged", Log, CreateUnexpectedException)
                     .RemotableForever();
             }
         }
@@ -300,7 +300,7 @@ namespace IxteMex.Api.V5
                 return ServiceFactory.Instance.FrontEntities.GetObserverableFor<IDeliveryOrderEntity>()
                     .Select(e => new Data.Projector().CreateFrom(e.Entity))
                     .ObserveOn(Scheduler.Default)
-                    .CatchToLog<Data.Orders.IDeliveryOrder, Exceptions.EntityStubUsingException>(pluginName, "DeliveryOrderChanged", Log, CreateUnexpectedException)
+                    .CatchToLog<IxteMexApiV5::IxteMex.Api.V5.Data.Orders.IDeliveryOrder, Exceptions.EntityStubUsingException>(pluginName, "DeliveryOrderChanged", Log, CreateUnexpectedException)
                     .RemotableForever();
             }
         }
@@ -314,7 +314,7 @@ namespace IxteMex.Api.V5
                 return ServiceFactory.Instance.ServerEntities.GetObserverableFor<Services.Data.IClientPriceCategory>()
                     .Select(e => new Data.Projector().CreateFrom(e.Entity))
                     .ObserveOn(Scheduler.Default)
-                    .CatchToLog<Data.Orders.IPriceCategory, Exceptions.EntityStubUsingException>(pluginName, "PriceCategoryChanged", Log, CreateUnexpectedException)
+                    .CatchToLog<IxteMexApiV5::IxteMex.Api.V5.Data.Orders.IPriceCategory, Exceptions.EntityStubUsingException>(pluginName, "PriceCategoryChanged", Log, CreateUnexpectedException)
                     .RemotableForever();
             }
         }
@@ -327,7 +327,7 @@ namespace IxteMex.Api.V5
                 return ServiceFactory.Instance.ServerEntities.GetObserverableFor<Services.Data.IBaseDiscountType>()
                     .Select(e => new Data.Projector().CreateFrom(e.Entity))
                     .ObserveOn(Scheduler.Default)
-                    .CatchToLog<Data.Orders.IDiscountType, Exceptions.EntityStubUsingException>(pluginName, "DiscountTypeChanged", Log, CreateUnexpectedException)
+                    .CatchToLog<IxteMexApiV5::IxteMex.Api.V5.Data.Orders.IDiscountType, Exceptions.EntityStubUsingException>(pluginName, "DiscountTypeChanged", Log, CreateUnexpectedException)
                     .RemotableForever();
             }
         }
@@ -339,7 +339,7 @@ namespace IxteMex.Api.V5
                 return ServiceFactory.Instance.ServerEntities.GetObserverableFor<Services.Data.IDiscountCard>()
                     .Select(e => new Data.Projector().CreateFrom(e.Entity))
                     .ObserveOn(Scheduler.Default)
-                    .CatchToLog<Data.Orders.IDiscountCard, Exceptions.EntityStubUsingException>(pluginName, "DiscountCardChanged", Log, CreateUnexpectedException)
+                    .CatchToLog<IxteMexApiV5::IxteMex.Api.V5.Data.Orders.IDiscountCard, Exceptions.EntityStubUsingException>(pluginName, "DiscountCardChanged", Log, CreateUnexpectedException)
                     .RemotableForever();
             }
         }
@@ -351,7 +351,7 @@ namespace IxteMex.Api.V5
                 return ServiceFactory.Instance.FrontEntities.GetObserverableFor<IKitchenOrder>()
                     .Select(e => new Data.Projector().CreateFrom(e.Entity))
                     .ObserveOn(Scheduler.Default)
-                    .CatchToLog<Data.Kitchen.IKitchenOrder, Exceptions.EntityStubUsingException>(pluginName, "KitchenOrderChanged", Log, CreateUnexpectedException)
+                    .CatchToLog<IxteMexApiV5::IxteMex.Api.V5.Data.Kitchen.IKitchenOrder, Exceptions.EntityStubUsingException>(pluginName, "KitchenOrderChanged", Log, CreateUnexpectedException)
                     .RemotableForever();
             }
         }
@@ -363,7 +363,7 @@ namespace IxteMex.Api.V5
                 return ServiceFactory.Instance.FrontEntities.GetObserverableFor<Services.Data.PreliminaryOrders.IPreliminaryOrder>()
                     .Select(e => new Data.Projector().CreateFrom(e.Entity))
                     .ObserveOn(Scheduler.Default)
-                    .CatchToLog<Data.PreliminaryOrders.IPreliminaryOrder, Exceptions.EntityStubUsingException>(pluginName, "PreliminaryOrderChanged", Log, CreateUnexpectedException)
+                    .CatchToLog<IxteMexApiV5::IxteMex.Api.V5.Data.PreliminaryOrders.IPreliminaryOrder, Exceptions.EntityStubUsingException>(pluginName, "PreliminaryOrderChanged", Log, CreateUnexpectedException)
                     .RemotableForever();
             }
         }
@@ -377,7 +377,7 @@ namespace IxteMex.Api.V5
                 return ServiceFactory.Instance.FrontEntities.GetObserverableFor<IProductStocksContainer>()
                     .Select(e => new Data.Projector().CreateFrom(e.Entity))
                     .ObserveOn(Scheduler.Default)
-                    .CatchToLog<Data.ProductStocks.IProductStocksList, Exceptions.EntityStubUsingException>(pluginName, "ProductStocksListChanged", Log, CreateUnexpectedException)
+                    .CatchToLog<IxteMexApiV5::IxteMex.Api.V5.Data.ProductStocks.IProductStocksList, Exceptions.EntityStubUsingException>(pluginName, "ProductStocksListChanged", Log, CreateUnexpectedException)
                     .RemotableForever();
             }
         }
@@ -389,7 +389,7 @@ namespace IxteMex.Api.V5
                 return ServiceFactory.Instance.ServerEntities.GetObserverableFor<IDeliveryCancelCause>()
                     .Select(e => new Data.Projector().CreateFrom(e.Entity))
                     .ObserveOn(Scheduler.Default)
-                    .CatchToLog<Data.Brd.IDeliveryCancelCause, Exceptions.EntityStubUsingException>(pluginName, "DeliveryCancelCauseChanged", Log, CreateUnexpectedException)
+                    .CatchToLog<IxteMexApiV5::IxteMex.Api.V5.Data.Brd.IDeliveryCancelCause, Exceptions.EntityStubUsingException>(pluginName, "DeliveryCancelCauseChanged", Log, CreateUnexpectedException)
                     .RemotableForever();
             }
         }
@@ -401,7 +401,7 @@ namespace IxteMex.Api.V5
                 return ServiceFactory.Instance.FrontEntities.GetObserverableFor<IReserveEntity>()
                     .Select(e => new Data.Projector().CreateFrom(e.Entity))
                     .ObserveOn(Scheduler.Default)
-                    .CatchToLog<Data.Brd.IReserve, Exceptions.EntityStubUsingException>(pluginName, "ReserveChanged", Log, CreateUnexpectedException)
+                    .CatchToLog<IxteMexApiV5::IxteMex.Api.V5.Data.Brd.IReserve, Exceptions.EntityStubUsingException>(pluginName, "ReserveChanged", Log, CreateUnexpectedException)
                     .RemotableForever();
             }
         }
@@ -413,7 +413,7 @@ namespace IxteMex.Api.V5
                 return ServiceFactory.Instance.ServerEntities.GetObserverableFor<Services.Data.IRegion>()
                     .Select(e => new Data.Projector().CreateFrom(e.Entity))
                     .ObserveOn(Scheduler.Default)
-                    .CatchToLog<Data.Brd.IRegion, Exceptions.EntityStubUsingException>(pluginName, "RegionChanged", Log, CreateUnexpectedException)
+                    .CatchToLog<IxteMexApiV5::IxteMex.Api.V5.Data.Brd.IRegion, Exceptions.EntityStubUsingException>(pluginName, "RegionChanged", Log, CreateUnexpectedException)
                     .RemotableForever();
             }
         }
@@ -425,7 +425,7 @@ namespace IxteMex.Api.V5
                 return ServiceFactory.Instance.ServerEntities.GetObserverableFor<Services.Data.ICity>()
                     .Select(e => new Data.Projector().CreateFrom(e.Entity))
                     .ObserveOn(Scheduler.Default)
-                    .CatchToLog<Data.Brd.ICity, Exceptions.EntityStubUsingException>(pluginName, "CityChanged", Log, CreateUnexpectedException)
+                    .CatchToLog<IxteMexApiV5::IxteMex.Api.V5.Data.Brd.ICity, Exceptions.EntityStubUsingException>(pluginName, "CityChanged", Log, CreateUnexpectedException)
                     .RemotableForever();
             }
         }
@@ -439,7 +439,7 @@ namespace IxteMex.Api.V5
                 return ServiceFactory.Instance.CommonEntities.GetObserverableFor<Services.Data.IStreetEntity>()
                     .Select(e => new Data.Projector().CreateFrom(e))
                     .ObserveOn(Scheduler.Default)
-                    .CatchToLog<Data.Brd.IStreet, Exceptions.EntityStubUsingException>(pluginName, "StreetChanged", Log, CreateUnexpectedException)
+                    .CatchToLog<IxteMexApiV5::IxteMex.Api.V5.Data.Brd.IStreet, Exceptions.EntityStubUsingException>(pluginName, "StreetChanged", Log, CreateUnexpectedException)
                     .RemotableForever();
             }
         }
@@ -453,7 +453,7 @@ namespace IxteMex.Api.V5
                 return ServiceFactory.Instance.CommonEntities.GetObserverableFor<Services.Data.ICustomerEntity>()
                     .Select(e => new Data.Projector().CreateFrom(e))
                     .ObserveOn(Scheduler.Default)
-                    .CatchToLog<Data.Brd.IClient, Exceptions.EntityStubUsingException>(pluginName, "ClientChanged", Log, CreateUnexpectedException)
+                    .CatchToLog<IxteMexApiV5::IxteMex.Api.V5.Data.Brd.IClient, Exceptions.EntityStubUsingException>(pluginName, "ClientChanged", Log, CreateUnexpectedException)
                     .RemotableForever();
             }
         }
@@ -465,7 +465,7 @@ namespace IxteMex.Api.V5
                 return ServiceFactory.Instance.ServerEntities.GetObserverableFor<Services.Data.IMarketingSource>()
                     .Select(e => new Data.Projector().CreateFrom(e.Entity))
                     .ObserveOn(Scheduler.Default)
-                    .CatchToLog<Data.Brd.IMarketingSource, Exceptions.EntityStubUsingException>(pluginName, "MarketingSourceChanged", Log, CreateUnexpectedException)
+                    .CatchToLog<IxteMexApiV5::IxteMex.Api.V5.Data.Brd.IMarketingSource, Exceptions.EntityStubUsingException>(pluginName, "MarketingSourceChanged", Log, CreateUnexpectedException)
                     .RemotableForever();
             }
         }
@@ -477,7 +477,7 @@ namespace IxteMex.Api.V5
                 return ServiceFactory.Instance.ServerEntities.GetObserverableFor<Services.Data.IPaymentType>()
                     .Select(e => new Data.Projector().CreateFrom(e.Entity))
                     .ObserveOn(Scheduler.Default)
-                    .CatchToLog<Data.Payments.IPaymentType, Exceptions.EntityStubUsingException>(pluginName, "PaymentTypeChanged", Log, CreateUnexpectedException)
+                    .CatchToLog<IxteMexApiV5::IxteMex.Api.V5.Data.Payments.IPaymentType, Exceptions.EntityStubUsingException>(pluginName, "PaymentTypeChanged", Log, CreateUnexpectedException)
                     .RemotableForever();
             }
         }
@@ -491,9 +491,9 @@ namespace IxteMex.Api.V5
                 // subscription keeps the handler, and everything it captures, reachable through
                 // the static event.
                 return Observable
-                    .FromEventPattern<Common.MVCFramework.ModelEventArgs<decimal>>(
-                        (evtHandler => IxteMex.Common.Core.CustomerDisplayHelper.CustomerDisplayHelper.ChangeSumChanged += evtHandler),
-                        (evtHandler => IxteMex.Common.Core.CustomerDisplayHelper.CustomerDisplayHelper.ChangeSumChanged -= evtHandler))
+                    .FromEventPattern<IxteMex.Common.MvcFramework.ModelEventArgsBase<decimal>>(
+                        (evtHandler => IxteMex.Common.Helpers.CustomerDisplayHelper.ChangeSumChanged += evtHandler),
+                        (evtHandler => IxteMex.Common.Helpers.CustomerDisplayHelper.ChangeSumChanged -= evtHandler))
                     .Select(e => e.EventArgs.Model)
                     .ObserveOn(Scheduler.Default)
                     .CatchToLog<decimal, Exceptions.EntityStubUsingException>(pluginName, "ChangeSumChanged", Log, CreateUnexpectedException)
@@ -510,7 +510,7 @@ namespace IxteMex.Api.V5
                 // streams.
                 return provider.ScreenChanged
                     .ObserveOn(Scheduler.Default)
-                    .CatchToLog<Data.Screens.IScreen, Exceptions.EntityStubUsingException>(pluginName, "ScreenChanged", Log, CreateUnexpectedException)
+                    .CatchToLog<IxteMexApiV5::IxteMex.Api.V5.Data.Screens.IScreen, Exceptions.EntityStubUsingException>(pluginName, "ScreenChanged", Log, CreateUnexpectedException)
                     .RemotableForever();
             }
         }
@@ -563,7 +563,7 @@ namespace IxteMex.Api.V5
                 return DeliverySettingsChangedInternal
                     .Select(e => new Data.Projector().CreateFrom(e))
                     .ObserveOn(Scheduler.Default)
-                    .CatchToLog<Data.Organization.IDeliverySettings, Exceptions.EntityStubUsingException>(pluginName, "DeliverySettingsChanged", Log, CreateUnexpectedException)
+                    .CatchToLog<IxteMexApiV5::IxteMex.Api.V5.Data.Organization.IDeliverySettings, Exceptions.EntityStubUsingException>(pluginName, "DeliverySettingsChanged", Log, CreateUnexpectedException)
                     .RemotableForever();
             }
         }
@@ -593,7 +593,7 @@ namespace IxteMex.Api.V5
                 return ServiceFactory.Instance.FrontEntities.GetObserverableFor<IFrontCorporatedProperties>()
                     .Select(e => new Data.Projector().CreateFrom(e.Entity))
                     .ObserveOn(Scheduler.Default)
-                    .CatchToLog<Data.Organization.IRestaurant, Exceptions.EntityStubUsingException>(pluginName, "RestaurantChanged", Log, CreateUnexpectedException)
+                    .CatchToLog<IxteMexApiV5::IxteMex.Api.V5.Data.Organization.IRestaurant, Exceptions.EntityStubUsingException>(pluginName, "RestaurantChanged", Log, CreateUnexpectedException)
                     .RemotableForever();
             }
         }
@@ -620,7 +620,7 @@ namespace IxteMex.Api.V5
                 // remoting are added here.
                 return ProductChangedInternal
                     .ObserveOn(Scheduler.Default)
-                    .CatchToLog<Data.Assortment.IProduct, Exceptions.EntityStubUsingException>(pluginName, "ProductChanged", Log, CreateUnexpectedException)
+                    .CatchToLog<IxteMexApiV5::IxteMex.Api.V5.Data.Assortment.IProduct, Exceptions.EntityStubUsingException>(pluginName, "ProductChanged", Log, CreateUnexpectedException)
                     .RemotableForever();
             }
         }
@@ -633,7 +633,7 @@ namespace IxteMex.Api.V5
                 // are added here.
                 return UserChangedInternal
                     .ObserveOn(Scheduler.Default)
-                    .CatchToLog<Data.Security.IUser, Exceptions.EntityStubUsingException>(pluginName, "UserChanged", Log, CreateUnexpectedException)
+                    .CatchToLog<IxteMexApiV5::IxteMex.Api.V5.Data.Security.IUser, Exceptions.EntityStubUsingException>(pluginName, "UserChanged", Log, CreateUnexpectedException)
                     .RemotableForever();
             }
         }

@@ -24,6 +24,9 @@ using BillCheque = IxteMexApiV5::IxteMex.Api.V5.Data.Cheques.BillCheque;
 
 namespace IxteMex.Api.V5
 {
+	using IReceiptPrinter = IxteMexApiV5::IxteMex.Api.V5.IReceiptPrinter;
+	using OrderStatus = Brarovo.CashServer.Services.Data.OrderStatus;
+	using IOperationService = IxteMexApiV5::IxteMex.Api.V5.IOperationService;
 	internal sealed class NotificationsProvider
 	{
 		public IObservable<IScreen> ScreenChanged => screenChanged;
@@ -69,7 +72,7 @@ namespace IxteMex.Api.V5
 			CallListeners(
 				cafeSessionOpeningSubscriptions,
 				nameof(ILegacyNotifications.CafeSessionOpening),
-				s => s.Listener(receiptPrinter, progressBar));
+				s => s.Listener.Invoke(receiptPrinter, progressBar));
 		}
 
 		public IDisposable SubscribeOnCafeSessionOpening(
@@ -98,7 +101,7 @@ namespace IxteMex.Api.V5
 			CallListeners(
 				cafeSessionClosingSubscriptions,
 				nameof(ILegacyNotifications.CafeSessionClosing),
-				s => s.Listener(receiptPrinter, progressBar));
+				s => s.Listener.Invoke(receiptPrinter, progressBar));
 		}
 
 		public IDisposable SubscribeOnNavigatingToPaymentScreen(
@@ -120,7 +123,7 @@ namespace IxteMex.Api.V5
 				ExtensionPoints.NavigatingToPaymentScreen,
 				baseOrder.Id,
 				token,
-				(s, order, operationService) => s.Listener(order, operationService, progressBar));
+				(s, order, operationService) => s.Listener.Invoke(order, operationService, progressBar));
 		}
 
 		/// <summary>
@@ -139,7 +142,7 @@ namespace IxteMex.Api.V5
 				beforeServiceChequeSubscriptions,
 				nameof(INotifications.BeforeServiceCheque),
 				baseOrder,
-				(subscription, order) => subscription.Listener(order, progressBar));
+				(subscription, order) => subscription.Listener.Invoke(order, progressBar));
 		}
 
 		public IDisposable SubscribeOnBeforeServiceCheque(
@@ -171,7 +174,7 @@ namespace IxteMex.Api.V5
 				ExtensionPoints.ServiceChequePrinted,
 				baseOrder.Id,
 				token,
-				(s, order, operationService) => s.Listener(order, operationService, progressBar));
+				(s, order, operationService) => s.Listener.Invoke(order, operationService, progressBar));
 		}
 
 		public bool HasServiceChequePrintedListeners => serviceChequePrintedSubscriptions.Count > 0;
@@ -180,14 +183,14 @@ namespace IxteMex.Api.V5
 		{
 			// Plugins are asked before billing only while the order is New. For any other status
 			// no handler runs and nothing can cancel the bill.
-			if (baseOrder.Status != OrderStatus.New)
+			if (baseOrder.Status != OrderStatus.NEW)
 				return Array.Empty<string>();
 
 			return CallListeners(
 				beforeOrderBillSubscriptions,
 				nameof(INotifications.BeforeOrderBill),
 				baseOrder,
-				(subscription, order) => subscription.Listener(order, progressBar));
+				(subscription, order) => subscription.Listener.Invoke(order, progressBar));
 		}
 
 		public IDisposable SubscribeOnBeforeOrderBill(
@@ -217,7 +220,7 @@ namespace IxteMex.Api.V5
 			return CallListeners(
 				billChequePrintingSubscriptions,
 				nameof(INotifications.BillChequePrinting),
-				s => s.Listener(orderId),
+				s => s.Listener.Invoke(orderId),
 				cheque => cheque != null);
 		}
 
@@ -237,7 +240,7 @@ namespace IxteMex.Api.V5
 			return CallListeners(
 				cashChequePrintingSubscriptions,
 				nameof(INotifications.CashChequePrinting),
-				s => s.Listener(orderId),
+				s => s.Listener.Invoke(orderId),
 				cheque => cheque != null);
 		}
 
@@ -265,7 +268,7 @@ namespace IxteMex.Api.V5
 			CallListeners(
 				orderStorningSubscriptions,
 				nameof(INotifications.OrderStorning),
-				s => s.Listener(order));
+				s => s.Listener.Invoke(order));
 		}
 
 		public IDisposable SubscribeOnOrderSplitByCashRegisters(RemotableAction<Guid, Guid[]> callback,
@@ -283,7 +286,7 @@ namespace IxteMex.Api.V5
 			CallListeners(
 				orderSplitByCashRegistersSubscriptions,
 				nameof(INotifications.OrderSplitByCashRegisters),
-				s => s.Listener(sourceOrderId, newOrderIds));
+				s => s.Listener.Invoke(sourceOrderId, newOrderIds));
 		}
 
 		/// <summary>
@@ -296,7 +299,7 @@ namespace IxteMex.Api.V5
 				beforeDeletePrintedItemSubscriptions,
 				nameof(INotifications.BeforeDeletePrintedItem),
 				baseOrder,
-				(subscription, order) => subscription.Listener(order, progressBar));
+				(subscription, order) => subscription.Listener.Invoke(order, progressBar));
 		}
 
 		public IDisposable SubscribeOnBeforeDeletePrintedItem(
@@ -496,7 +499,7 @@ namespace IxteMex.Api.V5
 		}
 
 		private readonly Subject<IScreen> screenChanged = new Subject<IScreen>();
-		private readonly ISubject<IxteMexApiV5::IxteMex.Api.V5.Data.Orders.IOrder> orderBillCancelled = new Subject<Data.Orders.IOrder>();
+		private readonly ISubject<IxteMexApiV5::IxteMex.Api.V5.Data.Orders.IOrder> orderBillCancelled = new Subject<IxteMexApiV5::IxteMex.Api.V5.Data.Orders.IOrder>();
 
 		private readonly
 			ReadOptimizedConcurrentCollection<Subscription<RemotableAction<IReceiptPrinter, IProgressBar>>>

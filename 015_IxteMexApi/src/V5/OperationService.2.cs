@@ -1,11 +1,11 @@
 extern alias IxteMexApiV5;
 using IxteMexApiV5::IxteMex.Api.V5;
-using IDeliveryOrder = IxteMexApiV5::IxteMex.Api.V5.Data.Orders.IDeliveryOrder;
 namespace IxteMex.Api.V5
 {
     using System;
     using System.Collections.Generic;
     using System.Linq;
+    using IDeliveryOrder = IxteMexApiV5::IxteMex.Api.V5.Data.Orders.IDeliveryOrder;
 
     using Brarovo.CashServer.Services;
     using Brarovo.CashServer.Services.Data.Deliveries;
@@ -35,7 +35,7 @@ namespace IxteMex.Api.V5
     /// <summary>
     /// Object for interacting with operational part of Front.
     /// </summary>
-    internal sealed partial class OperationService : MarshalByRefObject, IOperationService, IDisposable
+    internal sealed partial class OperationService : MarshalByRefObject, IxteMexApiV5::IxteMex.Api.V5.IOperationService, IDisposable
     {
         #region Getters
 
@@ -71,6 +71,7 @@ namespace IxteMex.Api.V5
 
         #endregion
 
+#if REPEAT_OF_OPERATIONSERVICE_BYIDS // the id lookups of marketing sources, survey items and payment types are built from OperationService.ByIds.cs
         #region MarketingSource
 
         /// <summary>
@@ -144,6 +145,7 @@ namespace IxteMex.Api.V5
         }
 
         #endregion
+#endif
 
         #endregion
 

@@ -9,6 +9,7 @@ using IxteMexApiV5::IxteMex.Api.V5.Editors;
 using Projector = IxteMex.Api.V5.Data.Projector;
 
 namespace IxteMex.Api.V5 {
+	using IOperationService = IxteMexApiV5::IxteMex.Api.V5.IOperationService;
 	internal sealed partial class OperationService : MarshalByRefObject, IOperationService, IDisposable {
 		#region Methods
 		/// <summary>
@@ -111,7 +112,7 @@ namespace IxteMex.Api.V5 {
 			// Only the default operation service (extension point Null) may cancel a new delivery;
 			// a service handed to a notification event handler rejects the call with
 			// InvalidOperationException before any lookup or user resolution happens.
-			if (extensionPoint != ExtensionPoints.Null) {
+			if (extensionPoint != ExtensionPoints.None) {
 				throw new InvalidOperationException(string.Format(
 					"Method “CancelNewDelivery” cannot be called using operation service of notification event handler, use default operation service.",
 					extensionPoint));

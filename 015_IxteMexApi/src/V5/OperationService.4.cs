@@ -30,6 +30,7 @@ using IDiscountCard = IxteMexApiV5::IxteMex.Api.V5.Data.Orders.IDiscountCard;
 
 namespace IxteMex.Api.V5
 {
+    using IOperationService = IxteMexApiV5::IxteMex.Api.V5.IOperationService;
     internal sealed partial class OperationService : MarshalByRefObject, IOperationService, IDisposable
     {
         /// <summary>
@@ -163,7 +164,7 @@ namespace IxteMex.Api.V5
             {
                 var user = this.authentication.Value.GetUser(credentials);
                 Log.DebugFormat("Plugin “{0}” is calling PrintBanquet operation", this.pluginName);
-                this.PrintBanquet(user, banquetSource);
+                PrintBanquet(user, banquetSource);
             }
         }
 

@@ -66,6 +66,17 @@ using IDeliveryTerminalWorkload = Brarovo.CashServer.Services.Data.IDeliveryTerm
 
 namespace IxteMex.Api.V5
 {
+	using ServicePrintResultType = Brarovo.CashServer.Services.Data.ServicePrintResultType;
+	using OrderTypeFillRequirements = Brarovo.CashServer.Services.Data.OrderTypeFillRequirements;
+	using ConstraintViolationException = IxteMexApiV5::IxteMex.Api.V5.Exceptions.ConstraintViolationException;
+	using EntityUsingException = IxteMexApiV5::IxteMex.Api.V5.Exceptions.EntityUsingException;
+	using PermissionDeniedException = IxteMexApiV5::IxteMex.Api.V5.Exceptions.PermissionDeniedException;
+	using EntityAlreadyInUseException = IxteMexApiV5::IxteMex.Api.V5.Exceptions.EntityAlreadyInUseException;
+	using CannotUseInactiveEntityException = IxteMexApiV5::IxteMex.Api.V5.Exceptions.CannotUseInactiveEntityException;
+	using CannotCancelNotNewDeliveryException = IxteMexApiV5::IxteMex.Api.V5.Exceptions.CannotCancelNotNewDeliveryException;
+	using ExternalDataItem = Brarovo.CashServer.Services.Data.ExternalDataItem;
+	using EntityNotFoundException = IxteMexApiV5::IxteMex.Api.V5.Exceptions.EntityNotFoundException;
+	using IOperationService = IxteMexApiV5::IxteMex.Api.V5.IOperationService;
 	internal sealed partial class OperationService : MarshalByRefObject, IOperationService, IDisposable
 	{
 		IReadOnlyList<IAppliedDiscountItem> IOperationService.GetOrderAppliedDiscounts(IOrder Order)
@@ -164,13 +175,13 @@ namespace IxteMex.Api.V5
 				order => order.SyncRevision > revisionFrom && order.IsOrderStatusValid());
 
 		private static IEnumerable<IBaseOrderEntity> GetOrders() =>
-			Services.FrontEntities.GetAll<IBaseOrderEntity>(order => order.Status != OrderStatus.Removed);
+			Services.FrontEntities.GetAll<IBaseOrderEntity>(order => order.Status != OrderStatus.DELETED);
 
 		private static IBaseOrderEntity TryGetOrderById(Guid id)
 		{
 			IBaseOrderEntity order = Services.FrontEntities.TryGet<IBaseOrderEntity>(id);
 			// Removed orders are treated as not found.
-			return order == null || order.Status == OrderStatus.Removed ? null : order;
+			return order == null || order.Status == OrderStatus.DELETED ? null : order;
 		}
 
 		private IBaseOrderEntity GetOrderById(Guid id)
@@ -294,8 +305,8 @@ namespace IxteMex.Api.V5
 		private static Dictionary<IxteMexApiV5::IxteMex.Api.V5.Data.Assortment.IProduct, decimal> GetProductsRemainingAmounts()
 		{
 			Projector projector = new Projector();
-			// Only products in the stop list appear, each mapped to its remaining amount.
-			return Services.StopList.GetStopList().ToDictionary(x => projector.CreateFrom(x.Key), x => x.Value.Amount);
+			// Only products in the stop list appear (their entries without a size, as V6 reads them), each mapped to its remaining amount.
+			return Services.StopList.GetStopList().Where(kvp => kvp.Key.ProductSize == null).ToDictionary(x => projector.CreateFrom(x.Key.Product), x => x.Value.Amount);
 		}
 
 		private static bool IsProductSellingRestricted(IProduct product)
@@ -313,8 +324,8 @@ namespace IxteMex.Api.V5
 			// table's section, and applies to at least one of the two delivery service types.
 			return discountType.IsActive() &&
 				discountType.CanApplyFor(deliverySection) &&
-				(discountType.CanApplyFor(OrderServiceTypes.DeliveryAsOrderStub) ||
-				discountType.CanApplyFor(OrderServiceTypes.DeliveryAsIncomingOrder));
+				(discountType.CanApplyFor(OrderServiceTypes.DeliveryByCourier) ||
+				discountType.CanApplyFor(OrderServiceTypes.DeliveryPickup));
 		}
 
 		private static IDeliveryTerminalWorkload CalculateDeliveryTerminalWorkload()
@@ -334,7 +345,7 @@ namespace IxteMex.Api.V5
 
 		private static bool IsDeliveryActive()
 		{
-			return Services.Config.IsDeliveryEnabled;
+			return Services.License.IsDeliveryEnabled;
 		}
 
 		private static bool IsDeliveryConfirmationActive()
@@ -349,7 +360,7 @@ namespace IxteMex.Api.V5
 		{
 			// Only deliveries in New or ConfirmationExpected status can be cancelled. The status
 			// check runs before the permission check.
-			if (order.Delivery.Status.NotIn(DeliveryStatus.New, DeliveryStatus.ConfirmationExpected))
+			if (order.Delivery.Status.NotIn(DeliveryStatus.New, DeliveryStatus.Unconfirmed))
 				throw new CannotCancelNotNewDeliveryException(order.Id);
 			EditSessionWriter.CheckPermission(user, "Access denied. User must have {0} permission to cancel delivery.",
 				Permission.DELIVERY_CANCEL_DELIVERY_ORDER);
@@ -396,7 +407,9 @@ namespace IxteMex.Api.V5
 						user,
 						permissionChecker,
 						ServiceBackgroundRunner.Silent,
-						withKitchenNotify: true);
+						null,
+						IxteMex.Api.Common.PluginCallerDeterminator.Instance,
+						false);
 				}
 				catch (DeleteOperationException ex)
 				{
@@ -466,7 +479,7 @@ namespace IxteMex.Api.V5
 				}
 				EditSessionWriter.CheckOrderStatusIsNew(order.Status);
 				EditSessionWriter.CheckOrderAccessPermissions(orderBuilder, user);
-				EditSessionWriter.CheckOrderTypeFilledIfRequired(orderBuilder, OrderTypeFillRequirements.FailIfNotExists);
+				EditSessionWriter.CheckOrderTypeFilledIfRequired(orderBuilder, OrderTypeFillRequirements.FillOnServicePrint);
 				// The print runs on the UI dispatcher's scheduler, and .Result blocks this thread
 				// until it finishes. The lock therefore stays held for the whole print. An
 				// exception thrown inside the print reaches the caller wrapped in an
@@ -494,10 +507,10 @@ namespace IxteMex.Api.V5
 			IPermissionChecker permissionChecker,
 			ILockedObjectsToken token)
 		{
-			var result = Controllers.GetOrderOperations()
-				.Print(orderBuilder, productsToPrint, permissionChecker, token);
+			// The server's check-and-print, as V7 prints order items.
+			var result = Services.Orders.CheckAndPrint(orderBuilder, productsToPrint.ToList(), permissionChecker, token);
 
-			return result.ResultType == ServicePrintResultType.Printed;
+			return result.ResultType == ServicePrintResultType.Success;
 		}
 	}
 }

@@ -37,10 +37,13 @@ using IxteMex.Api.V5.Data.Orders;
 using IxteMexApiV5::IxteMex.Api.V5.Data.Orders;
 
 namespace IxteMex.Api.V5 {
+    using IDeliveryOrder = Brarovo.CashServer.Services.Data.Deliveries.IDeliveryOrder;
+    using OrderTypeFillRequirements = Brarovo.CashServer.Services.Data.OrderTypeFillRequirements;
+    using ReserveStatus = Brarovo.CashServer.Services.Data.ReserveStatus;
     /// <summary>
     /// Служба операций
     /// </summary>
-    internal sealed partial class OperationService : MarshalByRefObject, IOperationService, IDisposable {
+    internal sealed partial class OperationService : MarshalByRefObject, IxteMexApiV5::IxteMex.Api.V5.IOperationService, IDisposable {
         #region Реализация интерфейса IOperationService
 
         /// <summary>
@@ -53,7 +56,7 @@ namespace IxteMex.Api.V5 {
                 PrecheckBillOperation(user, orderBuilder, orderLock);
                 // An order already in BILL_PREPRINTED status is not billed again; the flag also
                 // tells the print manager to close the order automatically.
-                var autoCloseOrder = order.Status == OrderStatus.BILL_PREPRINTED;
+                var autoCloseOrder = order.Status == OrderStatus.BILL;
                 if (!autoCloseOrder) {
                     try {
                         Services.Orders.Bill(orderBuilder, user, ServiceBackgroundRunner.Silent, orderLock.LockedObjects);
@@ -78,11 +81,11 @@ namespace IxteMex.Api.V5 {
                 // Reprinting a bill for an already billed order is still allowed, but only with
                 // CAN_PRINT_BILL_AGAIN, and the order is billed again before the cheque text is
                 // built.
-                if (orderBuilder.Status == OrderStatus.BILL_PREPRINTED) {
+                if (orderBuilder.Status == OrderStatus.BILL) {
                     if (!user.Allowed(Permission.CAN_PRINT_BILL_AGAIN))
                         throw new PermissionDeniedException(String.Format(
                             "Printing bill cheque for order in status {0} requires permission {1}",
-                            Data.Orders.OrderStatus.Bill, Permission.CAN_PRINT_BILL_AGAIN));
+                            IxteMexApiV5::IxteMex.Api.V5.Data.Orders.OrderStatus.Bill, Permission.CAN_PRINT_BILL_AGAIN));
                 }
                 try {
                     Services.Orders.Bill(orderBuilder, user, ServiceBackgroundRunner.Silent, orderLock.LockedObjects);
@@ -124,7 +127,7 @@ namespace IxteMex.Api.V5 {
             // A banquet order can be billed only once its reserve has been served.
             if (orderBuilder.ReserveId != Guid.Empty) {
                 var reserve = Services.FrontEntities.Get<IReserveEntity>(orderBuilder.ReserveId);
-                if (reserve.Status != ReserveStatus.SERVED)
+                if (reserve.Status != ReserveStatus.Eating)
                     throw new ConstraintViolationException("Cannot print bill cheque for banquet in status {0}.",
                         reserve.Status.ToApiReserveStatus());
             }
@@ -133,7 +136,7 @@ namespace IxteMex.Api.V5 {
             if (orderBuilder.Waiter == null)
                 throw new InvalidOperationException("Cannot print bill cheque for order without waiter.");
             EditSessionWriter.CheckOrderTypeFilledIfRequired(orderBuilder,
-                OrderTypeFillRequirements.ForBill);
+                OrderTypeFillRequirements.FillOnPrecheque);
             EditSessionWriter.CheckBillCancelledWithoutConfirmationAndResultSums(orderBuilder, user, null, null);
         }
 
@@ -184,6 +187,36 @@ namespace IxteMex.Api.V5 {
         }
 
         /// <summary>
+        /// As V7's: starts delayed cooking of the course's printed items whose cooking has not started,
+        /// in the same course range as StartProductsCooking (IOperationService.StartCourseCooking calls it).
+        /// </summary>
+        private void StartCourseCooking(IUser user, IBaseOrderEntity order, OrderItemCourse course) {
+            var courseNumber = (int)course;
+            if (courseNumber < 2 || courseNumber > 10)
+                throw new ConstraintViolationException(
+                    "Invalid course {0}. Delayed cooking start is supported for courses [2; 10] only.", courseNumber);
+            using (var orderLock = order.GetNewLockSilent()) {
+                if (!orderLock.IsSuccessLock)
+                    throw new EntityAlreadyInUseException("One or more objects used in edit session are already in use.");
+
+                EditSessionWriter.CheckOrderStatusIsOpen(order.Status);
+                var orderBuilder = order.CreateBuilder();
+                EditSessionWriter.CheckOrderAccessPermissions(orderBuilder, user);
+                var cookingItemBuilders = orderBuilder.Items.OfType<ICookingOrderItemBuilder>()
+                    .Where(x => x.Course == courseNumber && !x.IsDeleted() && x.PrintTime.HasValue && !x.CookingStartTime.HasValue)
+                    .ToList();
+                if (cookingItemBuilders.Count == 0)
+                    throw new ConstraintViolationException(
+                        "Order has no printed products of course {0} whose cooking hasn't started yet.", courseNumber);
+
+                PrintManager.PrintProductsServeCheque(order, cookingItemBuilders,
+                    Services.Orders.CreatePrinterCounter(orderBuilder));
+                Services.Orders.StartProductsCooking(
+                    orderBuilder, cookingItemBuilders, true, orderLock.LockedObjects);
+            }
+        }
+
+        /// <summary>
         /// Prints a preliminary banquet cheque only for a planned banquet that has an order with at
         /// least one included item.
         /// </summary>
@@ -192,7 +225,7 @@ namespace IxteMex.Api.V5 {
                 if (!reserveLock.IsSuccessLock)
                     throw new EntityAlreadyInUseException("One or more objects used in edit session are already in use.");
 
-                if (reserve.Status != ReserveStatus.PLANNED)
+                if (reserve.Status != ReserveStatus.New)
                     throw new ConstraintViolationException(
                         "Cannot print banquet cheque for reserve in “{0}” status.",
                         reserve.Status);
@@ -215,7 +248,7 @@ namespace IxteMex.Api.V5 {
         /// Only a planned reservation can have its table reservation cheque printed.
         /// </summary>
         private static void PrintTableReservedCheque(IUser user, IReserve reserve) {
-            if (reserve.Status != ReserveStatus.PLANNED)
+            if (reserve.Status != ReserveStatus.New)
                 throw new ConstraintViolationException(
                     "Cannot print table reserved cheque for reserve in “{0}” status.",
                     reserve.Status);
@@ -254,7 +287,7 @@ namespace IxteMex.Api.V5 {
                 }
 
                 EditSessionWriter.CheckOrderTypeFilledIfRequired(orderBuilder,
-                    OrderTypeFillRequirements.ForBill);
+                    OrderTypeFillRequirements.FillOnPrecheque);
                 var prices = Services.PriceList.CalculateOrGetFixedPriceInfos(orderBuilder);
                 var discounts = Services.Discounts.ApplyOrGetFixedDiscounts(orderBuilder, prices).ToList();
 
@@ -262,11 +295,11 @@ namespace IxteMex.Api.V5 {
 
                 // The result sum is computed from the same prices and discounts that passed the
                 // cancellation check, and it is sent with the payment request.
-                resultSum = Services.Orders.GetResultSum(order, discounts, prices);
+                resultSum = Services.Orders.GetResultSum(order, prices, discounts);
 
                 var checkResult = Services.MainCashOrderPayment.CheckPaymentPossibility(order, user, paymentType, sum, resultSum, askCashierForMultiCashRegisterPayment);
 
-                if (checkResult != PayOnWaiterServiceState.OK) {
+                if (checkResult != PayOnWaiterServiceState.Ok) {
                     Log.Warn($"Remote payment of order {order.Id} is impossible. Check result: {checkResult}.");
                     throw new PaymentActionFailedException(checkResult.GetErrorMessage());
                 }
@@ -336,14 +369,14 @@ namespace IxteMex.Api.V5 {
                     pair =>
                         new {
                             product = pair.Key,
-                            overdraft = pair.Value - Services.StopList.GetAmount(GetProductSource(pair.Key))
+                            overdraft = pair.Value - Services.StopList.GetAmount(GetProductSource(pair.Key), null)
                         })
                     .Where(p => p.overdraft > 0)
                     .ToDictionary(p => p.product, a => a.overdraft.Value);
 
             // Any overdraft makes selling restricted; users with CAN_EDIT_MENU may sell beyond the
             // stop-list balance.
-            return new Data.Orders.ProductsSellingRestrictions(productOverdrafts.Count > 0
+            return new IxteMexApiV5::IxteMex.Api.V5.Data.Orders.ProductsSellingRestrictions(productOverdrafts.Count > 0
                 ? (user.Allowed(Permission.CAN_EDIT_MENU)
                     ? ProductsSellingPossibility.OverallocationAllowed
                     : ProductsSellingPossibility.OverallocationForbidden)

@@ -37,6 +37,9 @@ using IPreliminaryOrder = Brarovo.CashServer.Services.Data.PreliminaryOrders.IPr
 using IApiPreliminaryOrder = IxteMexApiV5::IxteMex.Api.V5.Data.PreliminaryOrders.IPreliminaryOrder;
 using ReserveStatus = Brarovo.CashServer.Services.Data.ReserveStatus;
 namespace IxteMex.Api.V5 {
+    using ISurveyItem = Brarovo.CashServer.Services.Data.Survey.ISurveyItem;
+    using ICookingPlaceType = Brarovo.CashServer.Services.Data.ICookingPlaceType;
+    using IReserve = Brarovo.CashServer.Services.Data.IReserve;
     internal sealed partial class OperationService : System.MarshalByRefObject, IxteMexApiV5::IxteMex.Api.V5.IOperationService, IDisposable {
 
         #region Вспомогательные свойства
@@ -75,7 +78,7 @@ namespace IxteMex.Api.V5 {
             {
                 var permissionChecker = new PluginPermissionChecker(user, message => new PermissionDeniedException(message));
                 Services.Orders.DeleteOrder(orderBuilder, null, token, user, permissionChecker,
-                    ServiceBackgroundRunner.Silent, null, false, null, true);
+                    ServiceBackgroundRunner.Silent, null, IxteMex.Api.Common.PluginCallerDeterminator.Instance, false, false, null, true);
             }
             catch (DeleteOperationException e)
             {

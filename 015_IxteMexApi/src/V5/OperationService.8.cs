@@ -31,6 +31,7 @@ using ClientFields = IxteMexApiV5::IxteMex.Api.V5.Data.Search.ClientFields;
 
 namespace IxteMex.Api.V5
 {
+    using IOperationService = IxteMexApiV5::IxteMex.Api.V5.IOperationService;
     /// <summary>
     /// This class provides API service methods for plugins: reading data from the server and modifying it.
     /// This class implements infrastructure API interface IOperationService.
@@ -310,7 +311,7 @@ namespace IxteMex.Api.V5
                         EditSessionWriter.CheckDiscountIsActiveAndApplicable(card.Type, order);
 
                         // Добавляем скидку по карте в заказ.
-                        EditSessionWriter.AddDiscountItem(editOrder, card.CreateDiscountItem(DiscountSource.ManuallyAdded, authData, client.Id));
+                        EditSessionWriter.AddDiscountItem(editOrder, card.CreateDiscountItem(DiscountSource.Card, authData, client.Id));
                     }
                     else if (card.PriceCategory != null)
                     {
@@ -455,11 +456,11 @@ namespace IxteMex.Api.V5
             // Top-level product items and nested modifiers, including children, are matched
             // against the same id list separately.
             var apiApplicableItems = from item in order.Items.OfType<IProductOrderItem>()
-                join itemId in selectiveDiscountItem.ApplicableEntryIds on item.Id equals itemId
+                join itemId in selectiveDiscountItem.ApplicableEntryIds.Keys on item.Id equals itemId
                 select projector.CreateFrom(item, order, projector.OrdersPrices[order], projector.OrdersDiscounts[order]);
 
             var apiApplicableModifiers = from modifier in order.Items.WithIncludedChildren().OfType<IChoiceBindingEntry>()
-                join modifierId in selectiveDiscountItem.ApplicableEntryIds on modifier.Id equals modifierId
+                join modifierId in selectiveDiscountItem.ApplicableEntryIds.Keys on modifier.Id equals modifierId
                 select projector.CreateFrom(modifier, order, projector.OrdersPrices[order], projector.OrdersDiscounts[order]);
 
             return new SelectiveDiscountItemSettings(apiApplicableItems, apiApplicableModifiers);
@@ -602,7 +603,7 @@ namespace IxteMex.Api.V5
             if (((int)fields | 31) != 31)
                 throw new ArgumentOutOfRangeException("fields", string.Format("\"{0}\" is not valid value of enum ClientFields", (int)fields));
 
-            var searchMode = searchType == SearchType.Root ? SearchMode.RootOnly : SearchMode.Full;
+            var searchMode = searchType == SearchType.Root ? SearchMode.Prefix : SearchMode.Equals;
 
             return Services.Search.SearchCustomers(
                 query,

@@ -24,16 +24,13 @@ using IxteMexApiV5::IxteMex.Api.V5.Data.Orders;
 using IxteMexApiV5::IxteMex.Api.V5.Exceptions;
 using IxteMex.Api.V5.Extensions;
 using IxteMexApiV5::IxteMex.Api.V5.UI;
-using AccountsTransaction = Brarovo.CashServer.Services.Data.AccountsTransaction;
-using OrderCopyType = Brarovo.CashServer.Services.Data.Orders.OrderCopyType;
-using PersonType = IxteMex.Api.V5.Data.Security.PersonType;
 
 namespace IxteMex.Api.V5
 {
     /// <summary>
     /// Обработчик запросов к бизнес-слою системы RBrarovo.Front.Main
     /// </summary>
-    internal sealed partial class OperationService : MarshalByRefObject, IOperationService, IDisposable
+    internal sealed partial class OperationService : MarshalByRefObject, IxteMexApiV5::IxteMex.Api.V5.IOperationService, IDisposable
     {
         #region Конструктор и функция времени жизни удалённого объекта
 

@@ -13,7 +13,7 @@ using System;
 
 namespace IxteMex.Api.V5
 {
-    internal sealed partial class OperationService : MarshalByRefObject, IOperationService, IDisposable
+    internal sealed partial class OperationService : MarshalByRefObject, IxteMexApiV5::IxteMex.Api.V5.IOperationService, IDisposable
     {
         #region fields
 
@@ -75,7 +75,7 @@ namespace IxteMex.Api.V5
                 // The exception is built from the plugin-facing interface type, not the internal
                 // IUser. This keeps internal type names out of the error a plugin receives. Every
                 // Get variant below follows the same rule.
-                throw new EntityNotFoundException(user.Id, typeof(Api.V5.Data.Security.IUser));
+                throw new EntityNotFoundException(user.Id, typeof(IxteMexApiV5::IxteMex.Api.V5.Data.Security.IUser));
             }
 
             return userSource;
@@ -107,7 +107,7 @@ namespace IxteMex.Api.V5
             var tableSource = ServiceFactory.Instance.ServerEntities.TryGet<ITable>(table.Id);
             if (tableSource == null)
             {
-                throw new EntityNotFoundException(table.Id, typeof(Api.V5.Data.Organization.Sections.ITable));
+                throw new EntityNotFoundException(table.Id, typeof(IxteMexApiV5::IxteMex.Api.V5.Data.Organization.Sections.ITable));
             }
 
             return tableSource;
@@ -139,7 +139,7 @@ namespace IxteMex.Api.V5
             var restaurantSectionSource = ServiceFactory.Instance.ServerEntities.TryGet<IRestaurantSection>(restaurantSection.Id);
             if (restaurantSectionSource == null)
             {
-                throw new EntityNotFoundException(restaurantSection.Id, typeof(Api.V5.Data.Organization.Sections.IRestaurantSection));
+                throw new EntityNotFoundException(restaurantSection.Id, typeof(IxteMexApiV5::IxteMex.Api.V5.Data.Organization.Sections.IRestaurantSection));
             }
 
             return restaurantSectionSource;
@@ -172,7 +172,7 @@ namespace IxteMex.Api.V5
             var sectionSchemaSource = ServiceFactory.Instance.ServerEntities.TryGet<IRestaurantSectionSchema>(sectionSchema.Id);
             if (sectionSchemaSource == null)
             {
-                throw new EntityNotFoundException(sectionSchema.Id, typeof(Api.V5.Data.Organization.Sections.ISectionSchema));
+                throw new EntityNotFoundException(sectionSchema.Id, typeof(IxteMexApiV5::IxteMex.Api.V5.Data.Organization.Sections.ISectionSchema));
             }
 
             return sectionSchemaSource;
@@ -205,7 +205,7 @@ namespace IxteMex.Api.V5
             var terminalsGroupSource = ServiceFactory.Instance.ServerEntities.TryGet<IGroup>(terminalsGroup.Id);
             if (terminalsGroupSource == null)
             {
-                throw new EntityNotFoundException(terminalsGroup.Id, typeof(Api.V5.Data.Organization.ITerminalsGroup));
+                throw new EntityNotFoundException(terminalsGroup.Id, typeof(IxteMexApiV5::IxteMex.Api.V5.Data.Organization.ITerminalsGroup));
             }
 
             return terminalsGroupSource;
@@ -239,7 +239,7 @@ namespace IxteMex.Api.V5
             var restaurantSource = ServiceFactory.Instance.FrontEntities.TryGet<IFrontCorporatedProperties>(restaurant.Id);
             if (restaurantSource == null)
             {
-                throw new EntityNotFoundException(restaurant.Id, typeof(Api.V5.Data.Organization.IRestaurant));
+                throw new EntityNotFoundException(restaurant.Id, typeof(IxteMexApiV5::IxteMex.Api.V5.Data.Organization.IRestaurant));
             }
 
             return restaurantSource;
@@ -271,7 +271,7 @@ namespace IxteMex.Api.V5
             var conceptionSource = ServiceFactory.Instance.ServerEntities.TryGet<IConception>(conception.Id);
             if (conceptionSource == null)
             {
-                throw new EntityNotFoundException(conception.Id, typeof(Api.V5.Data.Organization.IConception));
+                throw new EntityNotFoundException(conception.Id, typeof(IxteMexApiV5::IxteMex.Api.V5.Data.Organization.IConception));
             }
 
             return conceptionSource;
@@ -303,7 +303,7 @@ namespace IxteMex.Api.V5
             var pointOfSaleSource = ServiceFactory.Instance.ServerEntities.TryGet<IPointOfSale>(pointOfSale.Id);
             if (pointOfSaleSource == null)
             {
-                throw new EntityNotFoundException(pointOfSale.Id, typeof(Api.V5.Data.Organization.IPointOfSale));
+                throw new EntityNotFoundException(pointOfSale.Id, typeof(IxteMexApiV5::IxteMex.Api.V5.Data.Organization.IPointOfSale));
             }
 
             return pointOfSaleSource;
@@ -335,7 +335,7 @@ namespace IxteMex.Api.V5
             var orderTypeSource = ServiceFactory.Instance.ServerEntities.TryGet<IOrderType>(orderType.Id);
             if (orderTypeSource == null)
             {
-                throw new EntityNotFoundException(orderType.Id, typeof(Api.V5.Data.Organization.IOrderType));
+                throw new EntityNotFoundException(orderType.Id, typeof(IxteMexApiV5::IxteMex.Api.V5.Data.Organization.IOrderType));
             }
 
             return orderTypeSource;
@@ -367,7 +367,7 @@ namespace IxteMex.Api.V5
             var productSource = ServiceFactory.Instance.ServerEntities.TryGet<IProduct>(product.Id);
             if (productSource == null)
             {
-                throw new EntityNotFoundException(product.Id, typeof(Api.V5.Data.Assortment.IProduct));
+                throw new EntityNotFoundException(product.Id, typeof(IxteMexApiV5::IxteMex.Api.V5.Data.Assortment.IProduct));
             }
 
             return productSource;
@@ -399,7 +399,7 @@ namespace IxteMex.Api.V5
             var productGroupSource = ServiceFactory.Instance.ServerEntities.TryGet<IProductGroup>(productGroup.Id);
             if (productGroupSource == null)
             {
-                throw new EntityNotFoundException(productGroup.Id, typeof(Api.V5.Data.Assortment.IProductGroup));
+                throw new EntityNotFoundException(productGroup.Id, typeof(IxteMexApiV5::IxteMex.Api.V5.Data.Assortment.IProductGroup));
             }
 
             return productGroupSource;
@@ -431,7 +431,7 @@ namespace IxteMex.Api.V5
             var productCategorySource = ServiceFactory.Instance.ServerEntities.TryGet<IProductCategory>(productCategory.Id);
             if (productCategorySource == null)
             {
-                throw new EntityNotFoundException(productCategory.Id, typeof(Api.V5.Data.Assortment.IProductCategory));
+                throw new EntityNotFoundException(productCategory.Id, typeof(IxteMexApiV5::IxteMex.Api.V5.Data.Assortment.IProductCategory));
             }
 
             return productCategorySource;
@@ -463,7 +463,7 @@ namespace IxteMex.Api.V5
             var productScaleSource = ServiceFactory.Instance.ServerEntities.TryGet<IProductScale>(productScale.Id);
             if (productScaleSource == null)
             {
-                throw new EntityNotFoundException(productScale.Id, typeof(Api.V5.Data.Assortment.IProductScale));
+                throw new EntityNotFoundException(productScale.Id, typeof(IxteMexApiV5::IxteMex.Api.V5.Data.Assortment.IProductScale));
             }
 
             return productScaleSource;
@@ -495,7 +495,7 @@ namespace IxteMex.Api.V5
             var productSizeSource = ServiceFactory.Instance.ServerEntities.TryGet<IProductSize>(productSize.Id);
             if (productSizeSource == null)
             {
-                throw new EntityNotFoundException(productSize.Id, typeof(Api.V5.Data.Assortment.IProductSize));
+                throw new EntityNotFoundException(productSize.Id, typeof(IxteMexApiV5::IxteMex.Api.V5.Data.Assortment.IProductSize));
             }
 
             return productSizeSource;
@@ -529,7 +529,7 @@ namespace IxteMex.Api.V5
             var modifierSchemaSource = ServiceFactory.Instance.ServerEntities.TryGet<IModifierSchema>(compoundItemTemplate.Id);
             if (modifierSchemaSource == null)
             {
-                throw new EntityNotFoundException(compoundItemTemplate.Id, typeof(Api.V5.Data.Assortment.ICompoundItemTemplate));
+                throw new EntityNotFoundException(compoundItemTemplate.Id, typeof(IxteMexApiV5::IxteMex.Api.V5.Data.Assortment.ICompoundItemTemplate));
             }
 
             return modifierSchemaSource;
@@ -561,7 +561,7 @@ namespace IxteMex.Api.V5
             var removalTypeSource = ServiceFactory.Instance.ServerEntities.TryGet<IRemovalType>(removalType.Id);
             if (removalTypeSource == null)
             {
-                throw new EntityNotFoundException(removalType.Id, typeof(Api.V5.Data.Orders.IRemovalType));
+                throw new EntityNotFoundException(removalType.Id, typeof(IxteMexApiV5::IxteMex.Api.V5.Data.Orders.IRemovalType));
             }
 
             return removalTypeSource;
@@ -595,7 +595,7 @@ namespace IxteMex.Api.V5
             var orderSource = ServiceFactory.Instance.FrontEntities.TryGet<IBaseOrderEntity>(order.Id);
             if (orderSource == null)
             {
-                throw new EntityNotFoundException(order.Id, typeof(Api.V5.Data.Orders.IOrder));
+                throw new EntityNotFoundException(order.Id, typeof(IxteMexApiV5::IxteMex.Api.V5.Data.Orders.IOrder));
             }
 
             return orderSource;
@@ -628,7 +628,7 @@ namespace IxteMex.Api.V5
             var deliveryOrderSource = ServiceFactory.Instance.FrontEntities.TryGet<IDeliveryOrderEntity>(deliveryOrder.Id);
             if (deliveryOrderSource == null)
             {
-                throw new EntityNotFoundException(deliveryOrder.Id, typeof(Api.V5.Data.Orders.IDeliveryOrder));
+                throw new EntityNotFoundException(deliveryOrder.Id, typeof(IxteMexApiV5::IxteMex.Api.V5.Data.Orders.IDeliveryOrder));
             }
             return deliveryOrderSource;
         }
@@ -659,7 +659,7 @@ namespace IxteMex.Api.V5
             var priceCategorySource = ServiceFactory.Instance.ServerEntities.TryGet<IClientPriceCategory>(priceCategory.Id);
             if (priceCategorySource == null)
             {
-                throw new EntityNotFoundException(priceCategory.Id, typeof(Api.V5.Data.Orders.IPriceCategory));
+                throw new EntityNotFoundException(priceCategory.Id, typeof(IxteMexApiV5::IxteMex.Api.V5.Data.Orders.IPriceCategory));
             }
 
             return priceCategorySource;
@@ -692,7 +692,7 @@ namespace IxteMex.Api.V5
             var discountTypeSource = ServiceFactory.Instance.ServerEntities.TryGet<IBaseDiscountType>(discountType.Id);
             if (discountTypeSource == null)
             {
-                throw new EntityNotFoundException(discountType.Id, typeof(Api.V5.Data.Orders.IDiscountType));
+                throw new EntityNotFoundException(discountType.Id, typeof(IxteMexApiV5::IxteMex.Api.V5.Data.Orders.IDiscountType));
             }
 
             return discountTypeSource;
@@ -724,7 +724,7 @@ namespace IxteMex.Api.V5
             var discountCardSource = ServiceFactory.Instance.ServerEntities.TryGet<IDiscountCard>(discountCard.Id);
             if (discountCardSource == null)
             {
-                throw new EntityNotFoundException(discountCard.Id, typeof(Api.V5.Data.Orders.IDiscountCard));
+                throw new EntityNotFoundException(discountCard.Id, typeof(IxteMexApiV5::IxteMex.Api.V5.Data.Orders.IDiscountCard));
             }
 
             return discountCardSource;
@@ -757,7 +757,7 @@ namespace IxteMex.Api.V5
             var kitchenOrderSource = ServiceFactory.Instance.FrontEntities.TryGet<IKitchenOrder>(kitchenOrder.Id);
             if (kitchenOrderSource == null)
             {
-                throw new EntityNotFoundException(kitchenOrder.Id, typeof(Api.V5.Data.Kitchen.IKitchenOrder));
+                throw new EntityNotFoundException(kitchenOrder.Id, typeof(IxteMexApiV5::IxteMex.Api.V5.Data.Kitchen.IKitchenOrder));
             }
 
             return kitchenOrderSource;
@@ -790,7 +790,7 @@ namespace IxteMex.Api.V5
             var productStocksListSource = ServiceFactory.Instance.FrontEntities.TryGet<IProductStocksContainer>(productStocksList.Id);
             if (productStocksListSource == null)
             {
-                throw new EntityNotFoundException(productStocksList.Id, typeof(Api.V5.Data.ProductStocks.IProductStocksList));
+                throw new EntityNotFoundException(productStocksList.Id, typeof(IxteMexApiV5::IxteMex.Api.V5.Data.ProductStocks.IProductStocksList));
             }
 
             return productStocksListSource;

@@ -88,10 +88,12 @@ namespace IxteMex.Api.V5
                     {
                         // A fresh printer and view manager are created for each click and disposed
                         // once the action returns.
-                        using (var printer = new PluginPrinter())
+                        using (var printer = new PluginPrinter(null))
                         using (var uiService = new PluginViewManager(changeMessage))
                         {
                             button.PerformAction(uiService, printer, uiService);
+                            // No screen to navigate to afterwards, as V6's button gives.
+                            return null;
                         }
                     }));
         }
@@ -169,7 +171,7 @@ namespace IxteMex.Api.V5
             if (pluginSettings == null)
                 return null;
             var settings = PluginSettingsService.Deserialize(pluginSettings.RawValue).Select(s => s.CreateFrom()).ToList();
-            return new Data.Settings.PluginSettings(pluginSettings.PluginKey, pluginSettings.BoundEntityId, pluginSettings.Version, settings);
+            return new IxteMexApiV5::IxteMex.Api.V5.Data.Settings.PluginSettings(pluginSettings.PluginKey, pluginSettings.BoundEntityId, pluginSettings.Version, settings);
         }
 
         /// <summary>

@@ -518,7 +518,7 @@ namespace IxteMex.Api.V5.Data
             return new GroupModifier
                        {
                            ProductGroup = CreateFrom(source.ProductGroup),
-                           Items = Services.Products.GetChildBindings(source).Select(CreateFrom).Cast<IChildModifier>().ToList(),
+                           Items = Services.Products.GetChildBindings(source, null, null, null, false).Select(CreateFrom).Cast<IChildModifier>().ToList(),
                            MinimumAmount = source.MinimumAmount,
                            MaximumAmount = source.MaximumAmount,
                            FreeOfChargeAmount = source.FreeOfChargeAmount
@@ -626,7 +626,7 @@ namespace IxteMex.Api.V5.Data
             projectedEntity.Amount = source.Amount;
             projectedEntity.Price = source.Price;
             projectedEntity.GuestId = source.GuestId;
-            projectedEntity.OrderRootItemsByGroups = source.OrderRootItemsByGroups;
+            projectedEntity.OrderRootItemsByGroups = source.OrderRootItemsByGroups.ToDictionary(k => k.Key.GroupId, v => v.Value);
 
             return projectedEntity;
         }
@@ -640,7 +640,7 @@ namespace IxteMex.Api.V5.Data
             // share storage with the source collection.
             return new BraratroCard51OrderInfo
                    {
-                       Coupon = source.Coupon,
+                       Coupon = source.Coupons.FirstOrDefault()?.Number,
                        AppliedManualConditions = source.AppliedManualConditions.Select(item => item).ToList()
                    };
         }

@@ -69,7 +69,7 @@ namespace IxteMex.Api.V5.Editors {
             if(!Services.Payment.IsEnabled(paymentType, allowHidden)) {
                 throw new EntityUsingException(paymentType.Id, "Using payment type {0} ({1}) is disabled.", paymentType.Name, paymentType.Id);
             }
-            if(!Brarovo.CashServer.Services.ServiceFactory.Instance.Documents.IsPaymentTypeValidForOrders(paymentType)) {
+            if(!Brarovo.CashServer.Services.ServiceFactory.Instance.Payment.IsPaymentTypeValidForOrders(paymentType)) {
                 throw new EntityUsingException(paymentType.Id, "Using payment type {0} ({1}) is disabled for orders.", paymentType.Name, paymentType.Id);
             }
             // Compatibility depends only on whether the order is a delivery order. Any other
@@ -263,10 +263,10 @@ namespace IxteMex.Api.V5.Editors {
             switch(writeoffOptions.WriteoffType) {
                 // With no explicit option, a removal type whose write-off type is exactly Guest
                 // still needs a user with an open personal session.
-                case WriteoffOptions.Type.None:
-                    if(removalType.WriteoffType == Brarovo.CashServer.Services.Data.WriteoffType.Guest) {
+                case WriteoffOptions.Type.DoNotSet:
+                    if(removalType.WriteoffType == Brarovo.CashServer.Services.Data.WriteoffType.User) {
                         if(user == null) {
-                            throw new ConstraintViolationException("Removal type “{0}” has only available write-off type “{1}”, which has no required user.", removalType.Name, Brarovo.CashServer.Services.Data.WriteoffType.Guest);
+                            throw new ConstraintViolationException("Removal type “{0}” has only available write-off type “{1}”, which has no required user.", removalType.Name, Brarovo.CashServer.Services.Data.WriteoffType.User);
                         }
                         if(!Brarovo.CashServer.Services.ServiceFactory.Instance.Users.HasPersonalSession(user)) {
                             throw new ConstraintViolationException("Selected user “{0}” doesn't have open personal session.", user.Name);
@@ -275,26 +275,26 @@ namespace IxteMex.Api.V5.Editors {
                     break;
                 // The Personal option is accepted only when the removal type offers no write-off
                 // types at all.
-                case WriteoffOptions.Type.Personal:
+                case WriteoffOptions.Type.NoWriteoff:
                     if(removalType.WriteoffType != Brarovo.CashServer.Services.Data.WriteoffType.None) {
                         throw new ConstraintViolationException("Removal type “{0}” doesn't allow such write-off type “{1}”.", removalType.Name, writeoffOptions.WriteoffType);
                     }
                     break;
                 // Removal write-off types are flags, so each option checks that its own flag is
                 // set.
-                case WriteoffOptions.Type.Brd:
-                    if(!removalType.WriteoffType.HasFlag(Brarovo.CashServer.Services.Data.WriteoffType.Brd)) {
+                case WriteoffOptions.Type.BusinessAccount:
+                    if(!removalType.WriteoffType.HasFlag(Brarovo.CashServer.Services.Data.WriteoffType.Cafe)) {
                         throw new ConstraintViolationException("Removal type “{0}” doesn't allow such write-off type “{1}”.", removalType.Name, writeoffOptions.WriteoffType);
                     }
                     break;
-                case WriteoffOptions.Type.Writeoff:
-                    if(!removalType.WriteoffType.HasFlag(Brarovo.CashServer.Services.Data.WriteoffType.Internal)) {
+                case WriteoffOptions.Type.UserAccountDefault:
+                    if(!removalType.WriteoffType.HasFlag(Brarovo.CashServer.Services.Data.WriteoffType.Waiter)) {
                         throw new ConstraintViolationException("Removal type “{0}” doesn't allow such write-off type “{1}”.", removalType.Name, writeoffOptions.WriteoffType);
                     }
                     break;
                 // The Guest option also needs the selected user to have an open personal session.
-                case WriteoffOptions.Type.Guest:
-                    if(!removalType.WriteoffType.HasFlag(Brarovo.CashServer.Services.Data.WriteoffType.Guest)) {
+                case WriteoffOptions.Type.UserAccountSelected:
+                    if(!removalType.WriteoffType.HasFlag(Brarovo.CashServer.Services.Data.WriteoffType.User)) {
                         throw new ConstraintViolationException("Removal type “{0}” doesn't allow such write-off type “{1}”.", removalType.Name, writeoffOptions.WriteoffType);
                     }
                     if(!Brarovo.CashServer.Services.ServiceFactory.Instance.Users.HasPersonalSession(user)) {
@@ -373,7 +373,7 @@ namespace IxteMex.Api.V5.Editors {
         /// order, including nested children, requires CAN_CANCEL_BILL.
         /// </summary>
         public static void CheckBillCancelledWithoutConfirmation(
-            IBaseOrder order, IUser user, Either<IRootOrderItem, IChoiceBindingEntry> item) {
+            IBaseOrder order, IUser user, Either<IRootOrderItem, IChoiceBindingEntry> item = null) {
             if(order.BillCancelledWithoutConfirmation) {
                 var editsItem = item != null
                     ? item.Case(

@@ -330,11 +330,11 @@ namespace IxteMex.Api.V5.Editors
             if (address == null)
                 throw new ArgumentNullException(nameof(address));
 
-            // An empty RegionId means no region, so the address gets a null region and nothing is
-            // looked up.
-            IRegion region = address.RegionId == Guid.Empty ? null : Services.ServerEntities.Get<IRegion>(address.RegionId);
+            // No RegionId or an empty one means no region, so the address gets a null region and nothing is
+            // looked up; the address is not the client's main one, as V10's conversion gives it.
+            IRegion region = address.RegionId.GetValueOrDefault() == Guid.Empty ? null : Services.ServerEntities.Get<IRegion>(address.RegionId.Value);
 
-            return new Address(address.House, address.Building, address.Flat, address.Entrance, address.Floor, address.Doorphone, address.Index, address.ExternalCartographyId, address.AdditionalInfo, address.StreetId, region);
+            return new Address(address.House, address.Building, address.Flat, address.Entrance, address.Floor, address.Doorphone, address.Index, address.ExternalCartographyId, address.AdditionalInfo, address.StreetId, region, false);
         }
 
         internal static ILockedObjectsToken GetLockedObjectsToken(SessionContext context)

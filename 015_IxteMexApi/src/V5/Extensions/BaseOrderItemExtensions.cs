@@ -62,6 +62,15 @@ namespace IxteMex.Api.V5.Extensions
 		}
 
 		/// <summary>
+		/// The item's VAT percent: that of the tax category the price list gives its dish for the order's
+		/// type (null without one), as V7's Projector reads a product's; the prices hold no tax category.
+		/// </summary>
+		public static decimal? CalculateOrderItemTaxPercent(this IDishOrderEntry orderEntry, Brarovo.CashServer.Services.Data.IOrderType orderType, IOrderPrices orderPrices)
+		{
+			return ServiceFactory.Instance.PriceList.GetTaxCategory(orderEntry.Dish, null, orderType, null)?.VatPercent;
+		}
+
+		/// <summary>
 		/// Рассчитывает сумму по позиции вместе с суммами записей тарифного расписания почасовой услуги
 		/// </summary>
 		/// <param name="orderItem">Позиция</param>

@@ -1,8 +1,7 @@
 extern alias IxteMexApiV5;
 using IxteMexApiV5::IxteMex.Api.V5;
-using Operator = Brarovo.CashServer.Services.Search.SearchCustomerField.SearchOperator;
 using ApiFields = IxteMexApiV5::IxteMex.Api.V5.Data.Search.ClientFields;
-using CashServerFields = Brarovo.CashServer.Services.Search.SearchCustomerFields;
+using CashServerFields = Brarovo.CashServer.Services.SearchCustomerFields;
 
 namespace IxteMex.Api.V5.Extensions
 {
@@ -23,15 +22,15 @@ namespace IxteMex.Api.V5.Extensions
             // If no flag is set, the result is 0 and no fields are searched.
             CashServerFields result = 0;
             if (fields.HasFlag(ApiFields.Name))
-                result |= CashServerFields.Name | CashServerFields.SurName | CashServerFields.MiddleName | CashServerFields.Nick | CashServerFields.ShortName;
+                result |= CashServerFields.Name | CashServerFields.Surname | CashServerFields.MiddleName | CashServerFields.Nick | CashServerFields.ShortName;
             if (fields.HasFlag(ApiFields.Phone))
                 result |= CashServerFields.Phone;
             if (fields.HasFlag(ApiFields.Email))
                 result |= CashServerFields.Email | CashServerFields.SecondaryEmail | CashServerFields.NotificationEmail;
             if (fields.HasFlag(ApiFields.Comments))
-                result |= CashServerFields.Comments;
+                result |= CashServerFields.Comment;
             if (fields.HasFlag(ApiFields.CardInfo))
-                result |= CashServerFields.Cards;
+                result |= CashServerFields.CardNumber;
             return result;
         }
     }

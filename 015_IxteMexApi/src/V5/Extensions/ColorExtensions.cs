@@ -19,5 +19,17 @@ namespace IxteMex.Api.V5.Extensions
             // the API constructor changes.
             return new Color(color.A, color.R, color.G, color.B);
         }
+
+        /// <summary>
+        /// The server's colour, as V10's converter gives it: a null colour becomes transparent, a set
+        /// one is fully opaque.
+        /// </summary>
+        public static Color ToApiColor(this Brarovo.CashServer.Services.Data.RgbColor? source)
+        {
+            if (source.HasValue)
+                return new Color(255, source.Value.R, source.Value.G, source.Value.B);
+
+            return new Color(0, 255, 255, 255);
+        }
     }
 }

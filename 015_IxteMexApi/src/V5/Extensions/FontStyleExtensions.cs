@@ -13,18 +13,18 @@ namespace IxteMex.Api.V5.Extensions
         /// <summary>
         /// Конвертирует стиль шрифта из xml шаблонов в стиль API
         /// </summary>
-        public static ApiFontStyle ToApiFontStyle(this FontStyle style)
+        public static ApiFontStyle ToApiFontStyle(this Brarovo.Common.XmlFontStyle style)
         {
             // Starts empty; Regular (0) maps to None. Each of the four styles is copied flag by
             // flag, so combinations such as Bold|Italic are kept.
             var apiFontStyle = ApiFontStyle.None;
-            if (style.HasFlag(FontStyle.Bold))
+            if (style.HasFlag(Brarovo.Common.XmlFontStyle.Bold))
                 apiFontStyle |= ApiFontStyle.Bold;
-            if (style.HasFlag(FontStyle.Italic))
+            if (style.HasFlag(Brarovo.Common.XmlFontStyle.Italic))
                 apiFontStyle |= ApiFontStyle.Italic;
-            if (style.HasFlag(FontStyle.Underline))
+            if (style.HasFlag(Brarovo.Common.XmlFontStyle.Underlined))
                 apiFontStyle |= ApiFontStyle.Underline;
-            if (style.HasFlag(FontStyle.Strikeout))
+            if (style.HasFlag(Brarovo.Common.XmlFontStyle.Strikeout))
                 apiFontStyle |= ApiFontStyle.Strikeout;
 
             return apiFontStyle;

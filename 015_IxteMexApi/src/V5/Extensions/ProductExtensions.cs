@@ -26,6 +26,12 @@ namespace IxteMex.Api.V5.Extensions
 			{ProductType.PETROL, Data.Assortment.ProductType.Event}
 		};
 
+		/// <summary>
+		/// The product's VAT percent by its tax category (null without one), as V7's Projector reads it.
+		/// </summary>
+		public static decimal? GetTaxPercent(this Brarovo.CashServer.Services.Data.IProduct product) =>
+			Brarovo.CashServer.Services.ServiceFactory.Instance.PriceList.GetTaxCategory(product, null, null, null)?.VatPercent;
+
 		public static IxteMexApiV5::IxteMex.Api.V5.Data.Assortment.ProductType ToApiProductType(this ProductType productType) => ServerProductTypeToApiProductType[productType];
 	}
 }

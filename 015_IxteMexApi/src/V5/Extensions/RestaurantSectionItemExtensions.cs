@@ -60,7 +60,7 @@ namespace IxteMex.Api.V5.Extensions
 		public static ReadOnlyCollection<RestaurantSectionRectangle> ItemElementsToApiRectangleElements(this IEnumerable<IRestaurantSectionObject> items)
 		{
 			return items.OfType<IRestaurantSectionItem>()
-				.Where(item => item.Type == Brarovo.Data.ItemType.Square)
+				.Where(item => item.Type == Brarovo.Data.ItemType.RECATNGLE)
 				.Select(item => new RestaurantSectionRectangle(
 					item.Color.ToApiColor(),
 					item.X, item.Y, item.Z, item.Angle, item.Width, item.Height)).ToList().AsReadOnly();
@@ -69,7 +69,7 @@ namespace IxteMex.Api.V5.Extensions
 		public static ReadOnlyCollection<RestaurantSectionEllipse> ItemElementsToApiEllipseElements(this IEnumerable<IRestaurantSectionObject> items)
 		{
 			return items.OfType<IRestaurantSectionItem>()
-				.Where(item => item.Type == Brarovo.Data.ItemType.Ellipse)
+				.Where(item => item.Type == Brarovo.Data.ItemType.OVAL)
 				.Select(item => new RestaurantSectionEllipse(
 					item.Color.ToApiColor(),
 					item.X, item.Y, item.Z, item.Angle, item.Width, item.Height)).ToList().AsReadOnly();

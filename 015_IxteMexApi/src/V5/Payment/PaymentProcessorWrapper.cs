@@ -3,6 +3,7 @@ using IxteMexApiV5::IxteMex.Api.V5;
 using Brarovo.CashServer.Services.Data;
 using Brarovo.CashServer.Services.Data.LockInfo;
 using Brarovo.CashServer.Services.Data.Orders;
+using Brarovo.CashServer.Services.Data.Payment;
 using IxteMex.Api.Common;
 using IxteMex.Api.V5.Payment;
 using IxteMexApiV5::IxteMex.Api.V5.Payment;
@@ -16,7 +17,7 @@ namespace IxteMex.Api.V5.Payment
 	/// Осуществляет вызовы обработки платежей из CasherService в соответствующем плагине. 
 	/// </para>
 	/// </summary>
-	sealed class PaymentProcessorWrapper : IPaymentProcessorWrapper
+	sealed class PaymentProcessorWrapper : IxteMex.Api.Payment.IPaymentProcessorWrapper
 	{
 		/// <summary>
 		/// Every plugin call goes through this processor; the constructor rejects null, so members
@@ -250,7 +251,7 @@ namespace IxteMex.Api.V5.Payment
 		/// first.
 		/// </summary>
 		public void ReturnPaymentWithoutOrder(decimal sum, System.Nullable<System.Guid> orderId, System.Guid paymentTypeId, IPointOfSale pointOfSale, IUser cashier,
-			ICashRegister cashRegister, System.Action<string> changeProgressBarMessage)
+			ICashRegister cashRegister, System.Action<string> changeProgressBarMessage, out IBankTransactionDetails bankTransactionDetails)
 		{
 			throw new System.NotSupportedException();
 
@@ -280,7 +281,7 @@ namespace IxteMex.Api.V5.Payment
 		}
 
 		public void OnPaymentDeleting(IBaseOrderEntity order, IExternalPaymentItem paymentItem, IUser cashier, ICashRegister cashRegister,
-			System.Action<string> changeProgressBarMessage)
+			System.Action<string> changeProgressBarMessage, ExtensionPoints extensionPoint, ILockedObjectsToken token)
 		{
 			// Deletion notifications are not supported for these plugins, and calling this always
 			// throws.
@@ -291,6 +292,19 @@ namespace IxteMex.Api.V5.Payment
 		{
 			get { return false; }
 		}
+
+		/// <summary>
+		/// Not silent: it forwards to ReturnPayment, as V7's wrapper does.
+		/// </summary>
+		public void ReturnPaymentSilently(decimal sum, System.Nullable<System.Guid> orderId, System.Guid transactionId, IPointOfSale pointOfSale, IUser cashier, ICashRegister cashRegister, IExternalPaymentItem paymentItem, System.Action<string> changeProgressBarMessage)
+		{
+			ReturnPayment(sum, orderId, transactionId, pointOfSale, cashier, cashRegister, changeProgressBarMessage, paymentItem);
+		}
+
+		/// <summary>
+		/// Payments made through plugins are always reported as non-fiscal.
+		/// </summary>
+		public ExternalFiscalPaymentTypeGroup ExternalFiscalPaymentTypeGroup => ExternalFiscalPaymentTypeGroup.NotFiscal;
 
 		#endregion
 	}

@@ -5,6 +5,9 @@ namespace IxteMex.Api.V5.Data.Brd
     /// </summary>
     public enum SurveyType
     {
-
+        Common,
+        Courier,
+        Delivery,
+        Operator
     }
 }

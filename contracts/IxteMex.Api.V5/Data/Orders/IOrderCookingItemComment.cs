@@ -5,6 +5,7 @@ namespace IxteMex.Api.V5.Data.Orders
     /// </summary>
     public interface IOrderCookingItemComment
     {
-
+        string Comment { get; }
+        bool Deleted { get; }
     }
 }

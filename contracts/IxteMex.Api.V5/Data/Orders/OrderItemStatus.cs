@@ -10,9 +10,14 @@ namespace IxteMex.Api.V5.Data.Orders
         CookingPlaceTimerStarts,
         CookingFinished,
         Delivered,
+        // The not-yet-printed state under the names V5's edit checks give it (V7's NEW): modifiers and
+        // components are added, items deleted and sizes changed only in it.
         /// <summary>Modifiers can be added to the item.</summary>
-        Open,
+        Open = PrintWaiting,
         /// <summary>A secondary component can be added to the compound item.</summary>
-        Ordered
+        Ordered = PrintWaiting,
+        New = PrintWaiting,
+        NotPrepared = PrintWaiting,
+        None = PrintWaiting
     }
 }

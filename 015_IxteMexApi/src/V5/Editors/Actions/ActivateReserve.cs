@@ -18,6 +18,8 @@ using IxteMexApiV5::IxteMex.Api.V5.Editors.Stubs;
 
 namespace IxteMex.Api.V5.Editors.Actions
 {
+    using ReserveCancelCause = Brarovo.CashServer.Services.Data.ReserveCancelCause;
+    using ReserveStatus = Brarovo.CashServer.Services.Data.ReserveStatus;
     /// <summary>
     /// Активирует бронь, т.е. создаёт по ней заказ.
     /// Полностью аналогично действию CreateOrder для брони.
@@ -93,7 +95,7 @@ namespace IxteMex.Api.V5.Editors.Actions
         private static ActionResult<IBaseOrderBuilder> Apply(IReserveBuilder reserve, SessionContext context)
         {
             DateTime when = DateTime.Now;
-            reserve.Status = ReserveStatus.WasActive;
+            reserve.Status = ReserveStatus.Eating;
             reserve.CancelCause = ReserveCancelCause.None;
             reserve.GuestComing = when;
             EditSessionWriter.UpdateReserveModificationInfo(reserve, context.User, when);

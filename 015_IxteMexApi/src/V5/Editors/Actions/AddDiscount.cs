@@ -101,7 +101,7 @@ namespace IxteMex.Api.V5.Editors.Actions
 
         private static void Apply(IBaseDiscountType discountType, IBaseOrderBuilder order, SessionContext context)
         {
-            EditSessionWriter.AddDiscountItem(order, discountType.CreateDiscountItem(DiscountSource.CashierAdded, context.AuthData));
+            EditSessionWriter.AddDiscountItem(order, discountType.CreateDiscountItem(DiscountSource.User, context.AuthData));
             if (order.BillCancelledWithoutConfirmation)
             {
                 ServiceFactory.Instance.Orders.RecalculateConfirmedResultSums(order);

@@ -140,7 +140,7 @@ namespace IxteMex.Api.V5.Editors.Actions
                 ServiceFactory.Instance.CustomerToOrderBinding.AddCustomerToOrder(order, customer, false).Wait();
             }
             Guid? customerId = customer == null ? (Guid?)null : customer.Id;
-            EditSessionWriter.AddDiscountItem(order, discountCard.CreateDiscountItem(DiscountSource.CashierAdded, context.AuthData, customerId));
+            EditSessionWriter.AddDiscountItem(order, discountCard.CreateDiscountItem(DiscountSource.Card, context.AuthData, customerId));
             if (order.BillCancelledWithoutConfirmation)
             {
                 ServiceFactory.Instance.Orders.RecalculateConfirmedResultSums(order);

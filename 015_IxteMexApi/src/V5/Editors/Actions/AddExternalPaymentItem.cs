@@ -20,6 +20,7 @@ using IxteMexApiV5::IxteMex.Api.V5.Exceptions;
 
 namespace IxteMex.Api.V5.Editors.Actions
 {
+	using IEntity = IxteMexApiV5::IxteMex.Api.V5.Data.Common.IEntity;
 	[Serializable]
 	internal sealed class AddExternalPaymentItem : IEditActionBase
 	{
@@ -81,10 +82,10 @@ namespace IxteMex.Api.V5.Editors.Actions
 					"Payment item of type {0} {1} cannot be added as external processed. PaymentType should be CanBeExternalProcessed.",
 					paymentType.Name, paymentType.Id);
 
-			if (!paymentType.IsMultipleItemsSupported() && order.GetPaymentItems().Any(paymentItem => paymentItem.IsSameTypeAndCurrency(paymentType)))
+			if (!paymentType.IsMultipleItemsSupported() && order.GetPaymentItems().Any(paymentItem => paymentItem.IsSameTypeAndCurrency(paymentType, null)))
 				throw new ConstraintViolationException(
 					"Order {0} ({1}) already has payment item of type {2} ({3}). Only single payment item of each payment type is allowed.",
-					order.Number, order.Id, paymentType.GetNameWithCurrency(), paymentType.Id);
+					order.Number, order.Id, paymentType.GetNameWithCurrency(null), paymentType.Id);
 		}
 
 		private static ActionResult<IPaymentItem> Apply(decimal paymentSum,

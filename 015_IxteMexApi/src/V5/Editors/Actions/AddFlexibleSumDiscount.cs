@@ -17,6 +17,7 @@ using IxteMexApiV5::IxteMex.Api.V5.Exceptions;
 
 namespace IxteMex.Api.V5.Editors.Actions
 {
+	using IEntity = IxteMexApiV5::IxteMex.Api.V5.Data.Common.IEntity;
 	[Serializable]
 	internal sealed class AddFlexibleSumDiscount : IEditActionBase
 	{
@@ -66,7 +67,7 @@ namespace IxteMex.Api.V5.Editors.Actions
 			IBaseOrderBuilder order,
 			SessionContext context)
 		{
-			IDiscountItem discountItem = discountType.CreateDiscountItem(DiscountSource.Normal, context.AuthData);
+			IDiscountItem discountItem = discountType.CreateDiscountItem(DiscountSource.Auto, context.AuthData);
 			if (!(discountItem is ISimpleDiscountItem simpleDiscountItem))
 				throw new EntityUsingException(discountType.Id, "discountType (Id = {0}, Name = {1}) cannot be created.",
 				                               discountType.Id, discountType.Name);

@@ -18,6 +18,7 @@ using IxteMexApiV5::IxteMex.Api.V5.Exceptions;
 
 namespace IxteMex.Api.V5.Editors.Actions
 {
+	using IEntity = IxteMexApiV5::IxteMex.Api.V5.Data.Common.IEntity;
 	[Serializable]
 	internal sealed class AddFlexibleSumDiscountByCardNumber : IEditActionBase
 	{
@@ -90,7 +91,7 @@ namespace IxteMex.Api.V5.Editors.Actions
 					                               " assigned to deleted customer or customer from black list");
 			}
 			ICustomerEntity customer = allCustomers.FirstOrDefault(c => !c.IsDeleted && !c.InBlackList);
-			IDiscountItem discountItem = discountCard.CreateDiscountItem(DiscountSource.Normal, context.AuthData, customer?.Id);
+			IDiscountItem discountItem = discountCard.CreateDiscountItem(DiscountSource.Card, context.AuthData, customer?.Id);
 			if (!(discountItem is ISimpleDiscountItem simpleDiscountItem))
 				throw new EntityUsingException(discountCard.Id, "discountCard.Type (Id = {0}, Name = {1}) cannot be created.",
 				                               discountCard.Type.Id, discountCard.Type.Name);

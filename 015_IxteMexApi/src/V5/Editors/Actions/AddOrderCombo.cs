@@ -106,8 +106,8 @@ namespace IxteMex.Api.V5.Editors.Actions
             if (comboItems.ContainsKey(Guid.Empty))
                 throw new ArgumentOutOfRangeException(nameof(comboItems), "Id of combo item group cannot be Guid.Empty.");
 
-            EditSessionWriter.PrecheckStringPropertyConstraints(name, "name", nonEmpty: true,
-                maxLength: CommonConstants.MaxComboNameLength);
+            EditSessionWriter.PrecheckStringPropertyConstraints(name, "name", true,
+                CommonConstants.MaxComboNameLength);
             EditSessionWriter.CheckComboAmount(amount);
             EditSessionWriter.CheckComboPrice(price);
         }
@@ -208,7 +208,7 @@ namespace IxteMex.Api.V5.Editors.Actions
                 .Join(order.Items.OfType<ICookingOrderItemBuilder>(),
                     pair => pair.Value.Id,
                     item => item.Id,
-                    (pair, item) => new KeyValuePair<Guid, Guid>(pair.Key, item.Id))
+                    (pair, item) => new KeyValuePair<Brarovo.CashServer.Services.Data.Orders.ComboGroupIdAndName, Guid>(new Brarovo.CashServer.Services.Data.Orders.ComboGroupIdAndName(pair.Key, string.Empty), item.Id))
                 .ToList();
             DictionaryHelper.Set(combo.OrderRootItemsByGroups, comboItemPairs);
             ServiceFactory.Instance.Combo.AddCombo(order, combo);

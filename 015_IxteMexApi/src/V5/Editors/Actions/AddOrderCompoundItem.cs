@@ -44,9 +44,9 @@ namespace IxteMex.Api.V5.Editors.Actions
 
         IEnumerable<Guid> IEditActionBase.GetLockableEntitiesIds()
         {
-            Data.Common.IEntity order;
+            IxteMexApiV5::IxteMex.Api.V5.Data.Common.IEntity order;
 
-            if ((order = Order as Data.Common.IEntity) != null)
+            if ((order = Order as IxteMexApiV5::IxteMex.Api.V5.Data.Common.IEntity) != null)
             {
                 yield return order.Id;
             }
@@ -104,7 +104,7 @@ namespace IxteMex.Api.V5.Editors.Actions
             if (Order is INewEntityStub)
                 EditSessionWriter.CheckNewEntityStub((NewEntityStub)Order, sessionNumber, actionIndex);
             else
-                EditSessionWriter.CheckExistingEntityStub<Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity>((Data.Common.IEntity)Order);
+                EditSessionWriter.CheckExistingEntityStub<Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity>((IxteMexApiV5::IxteMex.Api.V5.Data.Common.IEntity)Order);
 
             if (Guest is INewEntityStub)
                 EditSessionWriter.CheckNewEntityStub((NewEntityStub)Guest, sessionNumber, actionIndex);

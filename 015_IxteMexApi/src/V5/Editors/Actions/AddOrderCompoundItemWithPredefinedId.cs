@@ -24,6 +24,7 @@ using IxteMexApiV5::IxteMex.Api.V5.Exceptions;
 
 namespace IxteMex.Api.V5.Editors.Actions
 {
+    using ProductType = Brarovo.Data.ProductType;
     /// <summary>
     /// Adds compound order item to given order.
     /// </summary>

@@ -22,7 +22,7 @@ namespace IxteMex.Api.V5.Editors.Actions
 		private static void Apply(string key, string value, IBaseOrderBuilder order, SessionContext context)
 		{
 			// ReSharper disable once RedundantArgumentDefaultValue
-			ServiceFactory.Instance.Orders.AddOrUpdateExternalData(order, key, value, checkLocked: false);
+			ServiceFactory.Instance.Orders.AddOrUpdateExternalData(order, key, value, false);
 		}
 
 		public string Key { get; set; }

@@ -95,7 +95,7 @@ namespace IxteMex.Api.V5.Editors.Actions
 			var table = order.Tables.First;
 			var restaurantSection = order.RestaurantSection;
 			var priceCategory = order.GetPriceCategory();
-			if (!ServiceFactory.Instance.PriceList.GetIncludedInMenu(product, size, restaurantSection, priceCategory, pricingTime: order.PricingTime))
+			if (!ServiceFactory.Instance.PriceList.GetIncludedInMenu(product, size, restaurantSection, priceCategory, null, order.PricingTime))
 			{
 				if (size != null)
 					throw new ConstraintViolationException("Product “{0}” ({1}) with size “{2}” ({3}) is excluded from menu for order's table {4} ({5}).", product.Name, product.Id, size.Name, size.Id, table.Num, table.Id);

@@ -26,6 +26,7 @@ using IxteMexApiV5::IxteMex.Api.V5.Exceptions;
 
 namespace IxteMex.Api.V5.Editors.Actions
 {
+    using ProductType = Brarovo.Data.ProductType;
     /// <summary>
     /// Adds time pay order service to given order.
     /// </summary>
@@ -102,7 +103,7 @@ namespace IxteMex.Api.V5.Editors.Actions
                 throw new ConstraintViolationException("Product “{0}” ({1}) isn't time pay service. Use {2} method to add regular products.", service.Name, service.Id, nameof(AddOrderProductItem));
             if (service.Id == PredefinedGuids.PRODUCT_ROUNDING_DOWN_GUID.Id || service.Id == PredefinedGuids.PRODUCT_ROUNDING_PRICE_PER_UNIT_GUID.Id)
                 throw new ConstraintViolationException("Cannot add product “{0}” ({1}): it's used only internally.", service.Name, service.Id);
-            if (ServiceFactory.Instance.Config.Routine == CashServerRoutine.Sitting || order.IsFastFoodOrder())
+            if (ServiceFactory.Instance.Config.Routine == CashServerRoutine.TableService || order.IsFastFoodOrder())
                 throw new ConstraintViolationException("Time pay services can be used only in “{0}” configuration.", CashServerRoutine.FastFood);
             if (order is IDeliveryOrderBuilder)
                 throw new ConstraintViolationException("Time pay services cannot be used within delivery orders.");

@@ -87,10 +87,10 @@ namespace IxteMex.Api.V5.Editors.Actions
             EditSessionWriter.CheckOrderStatusIsOpen(order.Status);
             EditSessionWriter.CheckPaymentTypeIsValidForOrder(paymentType, order, false);
             if(!paymentType.IsMultipleItemsSupported() 
-               && order.GetPaymentItems().Any(paymentItem => paymentItem.IsSameTypeAndCurrency(paymentType)))
+               && order.GetPaymentItems().Any(paymentItem => paymentItem.IsSameTypeAndCurrency(paymentType, null)))
             {
                 throw new ConstraintViolationException("Order {0} ({1}) already has payment item of type {2} ({3}). Only single payment item of each payment type is allowed.",
-                    order.Number, order.Id, paymentType.GetNameWithCurrency(), paymentType.Id);
+                    order.Number, order.Id, paymentType.GetNameWithCurrency(null), paymentType.Id);
             }
         }
 

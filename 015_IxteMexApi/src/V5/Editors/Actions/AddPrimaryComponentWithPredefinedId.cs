@@ -24,6 +24,8 @@ using Brarovo.Framework.Data;
 
 namespace IxteMex.Api.V5.Editors.Actions
 {
+	using IEntity = IxteMexApiV5::IxteMex.Api.V5.Data.Common.IEntity;
+	using OrderItemStatus = IxteMexApiV5::IxteMex.Api.V5.Data.Orders.OrderItemStatus;
 	[Serializable]
 	internal sealed class AddPrimaryComponentWithPredefinedId : IEditActionBase
 	{

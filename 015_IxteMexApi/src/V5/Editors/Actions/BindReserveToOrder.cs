@@ -16,6 +16,7 @@ using IxteMexApiV5::IxteMex.Api.V5.Editors.Stubs;
 
 namespace IxteMex.Api.V5.Editors.Actions
 {
+	using IBaseOrderEntity = Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity;
 	[Serializable]
 	internal sealed class BindReserveToOrder : IEditActionBase
 	{

@@ -25,17 +25,17 @@ namespace IxteMex.Api.V5.Editors.Actions
         {
             switch (gender)
             {
-                case Data.Brd.Gender.None:
-                    client.Gender = Brarovo.CashServer.Services.Data.Gender.NotSpecified;
+                case IxteMexApiV5::IxteMex.Api.V5.Data.Brd.Gender.None:
+                    client.Gender = Brarovo.CashServer.Services.Data.Gender.NotSelected;
                     break;
-                case Data.Brd.Gender.Male:
+                case IxteMexApiV5::IxteMex.Api.V5.Data.Brd.Gender.Male:
                     client.Gender = Brarovo.CashServer.Services.Data.Gender.Male;
                     break;
-                case Data.Brd.Gender.Female:
+                case IxteMexApiV5::IxteMex.Api.V5.Data.Brd.Gender.Female:
                     client.Gender = Brarovo.CashServer.Services.Data.Gender.Female;
                     break;
                 default:
-                    throw new InvalidEnumArgumentException("gender", (int)gender, typeof(Data.Brd.Gender));
+                    throw new InvalidEnumArgumentException("gender", (int)gender, typeof(IxteMexApiV5::IxteMex.Api.V5.Data.Brd.Gender));
             }
         }
 

@@ -40,7 +40,7 @@ namespace IxteMex.Api.V5.Editors.Actions
 
 		IEnumerable<Guid> IEditActionBase.GetLockableEntitiesIds()
 		{
-			var orderEntity = Order as Data.Common.IEntity;
+			var orderEntity = Order as IxteMexApiV5::IxteMex.Api.V5.Data.Common.IEntity;
 			if (orderEntity != null) yield return orderEntity.Id;
 		}
 
@@ -99,7 +99,7 @@ namespace IxteMex.Api.V5.Editors.Actions
 		void IEditActionBase.CheckEntityStubs(int sessionNumber, int actionIndex)
 		{
 			if (Order is INewEntityStub) EditSessionWriter.CheckNewEntityStub((NewEntityStub) Order, sessionNumber, actionIndex);
-			else EditSessionWriter.CheckExistingEntityStub<Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity>((Data.Common.IEntity) Order);
+			else EditSessionWriter.CheckExistingEntityStub<Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity>((IxteMexApiV5::IxteMex.Api.V5.Data.Common.IEntity) Order);
 			if (CompoundComponent is INewEntityStub) EditSessionWriter.CheckNewEntityStub((NewEntityStub) CompoundComponent, sessionNumber, actionIndex);
 			if (Modifier is INewEntityStub) EditSessionWriter.CheckNewEntityStub((NewEntityStub) Modifier, sessionNumber, actionIndex);
 		}

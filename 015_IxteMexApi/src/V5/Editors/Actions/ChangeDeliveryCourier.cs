@@ -59,6 +59,13 @@ namespace IxteMex.Api.V5.Editors.Actions
             }
         }
 
+        // Written as V7's ChangeDeliveryCourier.Apply (WriteChanges calls it; no V5 piece held it).
+        private static void Apply(bool isCourierSelectedManually, IDeliveryOrderBuilder order, Brarovo.CashServer.Services.Data.IUser courier, SessionContext context)
+        {
+            order.Delivery.Courier = courier;
+            order.Delivery.IsCourierSelectedManually = isCourierSelectedManually;
+        }
+
         void IEditActionBase.WriteChanges(
             SessionContext context, 
             IDictionary<int, object> createdEntities, 

@@ -87,7 +87,7 @@ namespace IxteMex.Api.V5.Editors.Actions
             SessionContext context)
         {
             EditSessionWriter.CheckOrderStatusIsOpen(order.Status);
-            if (paymentItem.Status != PaymentItemStatus.Normal)
+            if (paymentItem.Status != PaymentItemStatus.New)
             {
                 throw new ConstraintViolationException("Cannot edit payment item in status {0}.", paymentItem.Status);
             }

@@ -17,7 +17,7 @@ namespace IxteMex.Api.V5.Editors.Actions
 	{
 		private static void Apply(string braratroCard5Coupon, IBaseOrderBuilder order, SessionContext context)
 		{
-			order.BraratroCard51Info.Coupon = braratroCard5Coupon;
+			order.BraratroCard51Info.SetCouponNumber(braratroCard5Coupon);
 		}
 
 		public string BraratroCard5Coupon { get; set; }

@@ -19,6 +19,7 @@ using IxteMex.Api.Extensions;
 
 namespace IxteMex.Api.V5.Editors.Actions
 {
+	using OrderItemStatus = IxteMexApiV5::IxteMex.Api.V5.Data.Orders.OrderItemStatus;
 	[Serializable]
 	internal sealed class ChangeOrderCookingItemAmount : IEditActionBase
 	{
@@ -41,7 +42,7 @@ namespace IxteMex.Api.V5.Editors.Actions
 
 		IEnumerable<Guid> IEditActionBase.GetLockableEntitiesIds()
 		{
-			var orderEntity = Order as Data.Common.IEntity;
+			var orderEntity = Order as IxteMexApiV5::IxteMex.Api.V5.Data.Common.IEntity;
 			if (orderEntity != null) yield return orderEntity.Id;
 		}
 
@@ -90,7 +91,7 @@ namespace IxteMex.Api.V5.Editors.Actions
             else
             {
 	            var compoundItem = (ICompoundOrderItemBuilder) cookingItem;	
-				EditSessionWriter.CheckPrimaryComponent(compoundItem, checkStoreSaleType: false);
+				EditSessionWriter.CheckPrimaryComponent(compoundItem, false);
 				if (compoundItem.SecondaryComponent != null)
 				{
 					EditSessionWriter.CheckSplittedCompoundItemAmount(amount);
@@ -120,7 +121,7 @@ namespace IxteMex.Api.V5.Editors.Actions
 		{
 			if (CookingItem is INewEntityStub) EditSessionWriter.CheckNewEntityStub((NewEntityStub) CookingItem, sessionNumber, actionIndex);
 			if (Order is INewEntityStub) EditSessionWriter.CheckNewEntityStub((NewEntityStub) Order, sessionNumber, actionIndex);
-			else EditSessionWriter.CheckExistingEntityStub<Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity>((Data.Common.IEntity) Order);
+			else EditSessionWriter.CheckExistingEntityStub<Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity>((IxteMexApiV5::IxteMex.Api.V5.Data.Common.IEntity) Order);
 		}
 	}
 }

@@ -24,6 +24,7 @@ using IxteMex.Api.V5.Extensions;
 
 namespace IxteMex.Api.V5.Editors.Actions
 {
+    using OrderItemStatus = IxteMexApiV5::IxteMex.Api.V5.Data.Orders.OrderItemStatus;
     [Serializable]
     internal sealed class ChangeOrderCookingItemSize : IEditActionBase
     {

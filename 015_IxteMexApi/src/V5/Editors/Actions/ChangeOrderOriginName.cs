@@ -32,7 +32,7 @@ namespace IxteMex.Api.V5.Editors.Actions
 
 		IEnumerable<Guid> IEditActionBase.GetLockableEntitiesIds()
 		{
-			var orderEntity = Order as Data.Common.IEntity;
+			var orderEntity = Order as IxteMexApiV5::IxteMex.Api.V5.Data.Common.IEntity;
 			if (orderEntity != null) yield return orderEntity.Id;
 		}
 
@@ -80,7 +80,7 @@ namespace IxteMex.Api.V5.Editors.Actions
 		void IEditActionBase.CheckEntityStubs(int sessionNumber, int actionIndex)
 		{
 			if (Order is INewEntityStub) EditSessionWriter.CheckNewEntityStub((NewEntityStub) Order, sessionNumber, actionIndex);
-			else EditSessionWriter.CheckExistingEntityStub<Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity>((Data.Common.IEntity) Order);
+			else EditSessionWriter.CheckExistingEntityStub<Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity>((IxteMexApiV5::IxteMex.Api.V5.Data.Common.IEntity) Order);
 		}
 	}
 }

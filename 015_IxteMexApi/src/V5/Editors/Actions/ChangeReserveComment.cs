@@ -33,7 +33,7 @@ namespace IxteMex.Api.V5.Editors.Actions
 
 		IEnumerable<Guid> IEditActionBase.GetLockableEntitiesIds()
 		{
-			var reserveEntity = Reserve as Data.Common.IEntity;
+			var reserveEntity = Reserve as IxteMexApiV5::IxteMex.Api.V5.Data.Common.IEntity;
 			if (reserveEntity != null) yield return reserveEntity.Id;
 		}
 

@@ -8,12 +8,14 @@ using JetBrains.Annotations;
 using Brarovo.CashServer.Services.Data;
 using Brarovo.CashServer.Services.EntityBuilders.Reserves;
 using Brarovo.Data;
+using Brarovo.Framework.Common;
 using IxteMex.Api.Extensions;
 using IxteMexApiV5::IxteMex.Api.V5.Data.Common;
 using IxteMexApiV5::IxteMex.Api.V5.Editors.Stubs;
 
 namespace IxteMex.Api.V5.Editors.Actions
 {
+	using ReserveStatus = Brarovo.CashServer.Services.Data.ReserveStatus;
 	/// <summary>
 	/// This edit action changes <see cref="IReserve.GuestsCount">count of guests</see>
 	/// that are going to use reserved table.

@@ -21,6 +21,7 @@ using ITable = IxteMexApiV5::IxteMex.Api.V5.Data.Organization.Sections.ITable;
 
 namespace IxteMex.Api.V5.Editors.Actions
 {
+	using IEntity = IxteMexApiV5::IxteMex.Api.V5.Data.Common.IEntity;
 	/// <summary>
 	/// This edit action changes reserve's tables list.
 	/// Changing list of tables of credited reserve isn't permitted.

@@ -184,7 +184,7 @@ namespace IxteMex.Api.V5.Editors.Actions
                     .Select(orderItem => orderItem.Id)
                     .Concat((modifiers ?? Enumerable.Empty<IChoiceBindingEntryBuilder>())
                         .Select(modifier => modifier.Id));
-                ServiceFactory.Instance.Discounts.UpdateApplicableEntries(order, cardDiscount, ids);
+                ServiceFactory.Instance.Discounts.UpdateApplicableEntriesWithUserSum(order, cardDiscount, ids);
             }
         }
 

@@ -58,7 +58,7 @@ namespace IxteMex.Api.V5.Editors.Actions
             reserveBuilder.CreatedBy = context.User;
             EditSessionWriter.UpdateReserveModificationInfo(reserveBuilder, context.User, now);
 
-            return ActionResult.FromLockedEntity(lockHolder.WrapWith(reserveBuilder), (p, e) => p.CreateFrom(e));
+            return ActionResult.FromLockedEntity<Brarovo.CashServer.Services.EntityBuilders.Reserves.IReserveBuilder, Brarovo.CashServer.Services.Data.IReserveEntity>(lockHolder.WrapWith(reserveBuilder), (p, e) => p.CreateFrom(e));
         }
 
         IEnumerable<Guid> IEditActionBase.GetLockableEntitiesIds()

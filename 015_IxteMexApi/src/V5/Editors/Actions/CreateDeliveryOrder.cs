@@ -54,7 +54,7 @@ namespace IxteMex.Api.V5.Editors.Actions
             TimeSpan? duration, DateTime expectedDeliverTime, IxteMexApiV5::IxteMex.Api.V5.Data.Organization.IOrderType type,
             IClientStub client, IxteMexApiV5::IxteMex.Api.V5.Data.Security.IUser deliveryOperator)
         {
-            if (type.OrderServiceType == Data.Organization.OrderServiceType.Common)
+            if (type.OrderServiceType == IxteMexApiV5::IxteMex.Api.V5.Data.Organization.OrderServiceType.Common)
                 throw new ConstraintViolationException("Order service type of order type cannot be 'Common'.");
 
             EditSessionWriter.CheckDateTimeIsSqlCompatible(creationTime, "creationTime");
@@ -78,9 +78,9 @@ namespace IxteMex.Api.V5.Editors.Actions
             DateTime expectedDeliverTime, Brarovo.CashServer.Services.Data.IOrderType type, ICustomerBuilder client,
             IUser deliveryOperator, SessionContext context)
         {
-            if (address == null && type.OrderServiceType == OrderServiceTypes.COURIER)
+            if (address == null && type.OrderServiceType == OrderServiceTypes.DeliveryByCourier)
                 throw new ConstraintViolationException("Cannot create courier-service delivery without address.");
-            if (address != null && type.OrderServiceType == OrderServiceTypes.SELF_SERVICE)
+            if (address != null && type.OrderServiceType == OrderServiceTypes.DeliveryPickup)
                 throw new ConstraintViolationException("Cannot create self-service delivery with address.");
         }
 

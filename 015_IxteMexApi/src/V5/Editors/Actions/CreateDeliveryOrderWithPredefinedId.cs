@@ -43,7 +43,7 @@ namespace IxteMex.Api.V5.Editors.Actions
             var deliveryLock = ServiceFactory.Instance.Deliveries.CreateDelivery(creationTime, expectedDeliverTime,
                 deliveryOperator, type, number, id, deliveryId);
             if (!deliveryLock.IsSuccessLock) throw new CannotCreateEntityException();
-            var isCorporative = type.OrderServiceType == CashServerData.OrderServiceTypes.CORPORATIVE;
+            var isCorporative = type.OrderServiceType == CashServerData.OrderServiceTypes.DeliveryByCourier;
             var entityBuilder = deliveryLock.Target.CreateBuilder();
             entityBuilder.Delivery.CustomerId = client.Id;
             entityBuilder.Delivery.Phone = phone;
@@ -52,7 +52,7 @@ namespace IxteMex.Api.V5.Editors.Actions
                 (long)(duration ?? EditSessionWriter.GetDefaultDeliveryDuration(isCorporative)).TotalMinutes;
 
             ServiceFactory.Instance.CustomerToOrderBinding.AddCustomerToOrder(entityBuilder, client, false).Wait();
-            return ActionResult.FromLockedEntity(deliveryLock.WrapWith(entityBuilder), (p, e) => p.CreateFrom(e));
+            return ActionResult.FromLockedEntity<IDeliveryOrderBuilder, Brarovo.CashServer.Services.Data.Deliveries.IDeliveryOrderEntity>(deliveryLock.WrapWith(entityBuilder), (p, e) => p.CreateFrom(e));
         }
 
         /// <param name="id">An identifier of a delivery order to be created.</param>

@@ -41,7 +41,7 @@ namespace IxteMex.Api.V5.Editors.Actions
 
             if (!serviceResult.IsSuccessLock) throw new CannotCreateEntityException();
 
-            return ActionResult.FromLockedEntity(serviceResult, (p, e) => p.CreateFrom(e));
+            return ActionResult.FromLockedEntity<IBaseOrderBuilder, Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity>(serviceResult, (p, e) => p.CreateFrom(e));
         }
 
         /// <exception cref="CannotCreateEntityException">A serious error occurs and does not allow to create an order.</exception>
@@ -52,7 +52,7 @@ namespace IxteMex.Api.V5.Editors.Actions
 
             if (!serviceResult.IsSuccessLock) throw new CannotCreateEntityException();
 
-            return ActionResult.FromLockedEntity(serviceResult, (p, e) => p.CreateFrom(e));
+            return ActionResult.FromLockedEntity<IBaseOrderBuilder, Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity>(serviceResult, (p, e) => p.CreateFrom(e));
         }
 
         /// <param name="tables">

@@ -38,7 +38,7 @@ namespace IxteMex.Api.V5.Editors.Actions
             reserve.CreatedBy = context.User;
             EditSessionWriter.UpdateReserveModificationInfo(reserve, context.User, now);
 
-            return ActionResult.FromLockedEntity(createdReserve.WrapWith(reserve), (p, e) => p.CreateFrom(e));
+            return ActionResult.FromLockedEntity<Brarovo.CashServer.Services.EntityBuilders.Reserves.IReserveBuilder, Brarovo.CashServer.Services.Data.IReserveEntity>(createdReserve.WrapWith(reserve), (p, e) => p.CreateFrom(e));
         }
 
         /// <param name="estimatedStartTime">

@@ -58,7 +58,7 @@ internal sealed partial class DeleteDiscount : global::IxteMex.Api.V5.Editors.IE
                                 SessionContext context) {
         EditSessionWriter.CheckOrderStatusIsNew(order.Status);
         EditSessionWriter.CheckOrderAccessPermissions(order, context.User);
-        EditSessionWriter.CheckBillCancelledWithoutConfirmation(order, context.User, call: null);
+        EditSessionWriter.CheckBillCancelledWithoutConfirmation(order, context.User, item: null);
     }
 
     void IEditActionBase.WriteChanges(SessionContext context,

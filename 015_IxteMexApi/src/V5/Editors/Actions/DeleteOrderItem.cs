@@ -21,6 +21,8 @@ using Brarovo.Framework.Data;
 
 namespace IxteMex.Api.V5.Editors.Actions
 {
+    using OrderItemStatus = IxteMexApiV5::IxteMex.Api.V5.Data.Orders.OrderItemStatus;
+    using IEntity = IxteMexApiV5::IxteMex.Api.V5.Data.Common.IEntity;
     [Serializable]
     internal sealed class DeleteOrderItem : IEditActionBase
     {

@@ -17,6 +17,7 @@ using IxteMexApiV5::IxteMex.Api.V5.Editors.Stubs;
 
 namespace IxteMex.Api.V5.Editors.Actions
 {
+    using IEntity = IxteMexApiV5::IxteMex.Api.V5.Data.Common.IEntity;
     [Serializable]
     internal sealed class DeleteOrderModifierItemFromCompoundItemComponent : IEditActionBase
     {

@@ -71,7 +71,7 @@ namespace IxteMex.Api.V5.Editors.Actions
         static void Apply(IPaymentItem paymentItem, IBaseOrderBuilder order, SessionContext context)
         {
             order.Payments.Remove(paymentItem);
-            if (order.Status == OrderStatus.New && paymentItem.Type.ProcessAsDiscount)
+            if (order.Status == OrderStatus.NEW && paymentItem.Type.ProcessAsDiscount)
             {
                 order.Discounts.RefixRoundDiscounts(order);
             }

@@ -19,6 +19,7 @@ using IApiPaymentItem = IxteMexApiV5::IxteMex.Api.V5.Data.Payments.IPaymentItem;
 
 namespace IxteMex.Api.V5.Editors.Actions
 {
+    using IBaseOrderEntity = Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity;
     /// <summary>
     /// Удаляет предварительный платёж. Нельзя удалить внешний платёж.
     /// </summary>

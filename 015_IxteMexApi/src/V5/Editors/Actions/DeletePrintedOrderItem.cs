@@ -25,6 +25,10 @@ using IxteMex.Localization.Resources;
 
 namespace IxteMex.Api.V5.Editors.Actions
 {
+	using EntityUsingException = IxteMexApiV5::IxteMex.Api.V5.Exceptions.EntityUsingException;
+	using IRemovalType = Brarovo.CashServer.Services.Data.IRemovalType;
+	using ConstraintViolationException = IxteMexApiV5::IxteMex.Api.V5.Exceptions.ConstraintViolationException;
+	using IEntity = IxteMexApiV5::IxteMex.Api.V5.Data.Common.IEntity;
 	[Serializable]
 	internal sealed class DeletePrintedOrderItem : IEditActionBase
 	{
@@ -120,7 +124,7 @@ namespace IxteMex.Api.V5.Editors.Actions
 			if (cookingOrderItem != null)
 			{
 				var printText = string.Format(Localization.Resources.OrderScreenLocalResources.KitchenChequeDeletionReasonFormat, removalType.Name, deletionMethod.Comment);
-				EditSessionWriter.PrintManager.PrintProductsDeletedServiceCheque(order, new[] { cookingOrderItem }, printText, counter: ServiceFactory.Instance.Orders.CreatePrinterCounter(order));
+				EditSessionWriter.PrintManager.PrintProductsDeletedServiceCheque(order, new[] { cookingOrderItem }, printText, ServiceFactory.Instance.Orders.CreatePrinterCounter(order));
 			}
 
 			ServiceFactory.Instance.Orders.DeletePrintedRootItems(

@@ -25,6 +25,10 @@ using IxteMex.Localization.Resources;
 
 namespace IxteMex.Api.V5.Editors.Actions
 {
+	using EntityUsingException = IxteMexApiV5::IxteMex.Api.V5.Exceptions.EntityUsingException;
+	using IRemovalType = Brarovo.CashServer.Services.Data.IRemovalType;
+	using ConstraintViolationException = IxteMexApiV5::IxteMex.Api.V5.Exceptions.ConstraintViolationException;
+	using IEntity = IxteMexApiV5::IxteMex.Api.V5.Data.Common.IEntity;
 	[Serializable]
 	internal sealed class DeletePrintedOrderModifierItem : IEditActionBase
 	{

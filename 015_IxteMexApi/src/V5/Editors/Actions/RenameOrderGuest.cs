@@ -96,7 +96,7 @@ namespace IxteMex.Api.V5.Editors.Actions
                 throw new ArgumentOutOfRangeException("id", id, "Id of guest cannot be Guid.Empty.");
             }
 
-            EditSessionWriter.PrecheckStringPropertyConstraints(newName, "newName", required: false, maxLength: CommonConstants.MaxGuestNameLength);
+            EditSessionWriter.PrecheckStringPropertyConstraints(newName, "newName", false, CommonConstants.MaxGuestNameLength);
         }
         
         private void CheckArguments(

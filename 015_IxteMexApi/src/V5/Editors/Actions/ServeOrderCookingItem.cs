@@ -44,7 +44,7 @@ namespace IxteMex.Api.V5.Editors.Actions
         #region static Apply() methods
         private static void Apply(ICookingOrderItemBuilder cookingItem, IBaseOrderBuilder order, SessionContext context)
         {
-            ServiceFactory.Instance.Orders.SetDeliverTime(cookingItem, DateTime.Now, true);
+            ServiceFactory.Instance.Orders.SetServeTime(cookingItem, DateTime.Now, true);
         }
         #endregion
 
@@ -104,7 +104,7 @@ namespace IxteMex.Api.V5.Editors.Actions
 			    }
 
                 // Блюдо не должно быть подано - свойство "Время выдачи" не заполнено
-                if (productOrderItem.DeliverTime.HasValue)
+                if (productOrderItem.ServeTime.HasValue)
                 {
                     throw new ConstraintViolationException(
                         "Order item product “{0}” ({1}) has already been served, cannot serve it twice.",

@@ -16,6 +16,7 @@ using IxteMexApiV5::IxteMex.Api.V5.Exceptions;
 
 namespace IxteMex.Api.V5.Editors.Actions
 {
+    using DeliveryStatus = Brarovo.CashServer.Services.Data.DeliveryStatus;
     /// <summary>
     /// Represents <see cref="Editors.IEditSession.SetDeliveryUnconfirmed"/> method in serialized form.
     /// </summary>
@@ -35,7 +36,7 @@ namespace IxteMex.Api.V5.Editors.Actions
 
         private static void Apply(IDeliveryOrderBuilder order, SessionContext context)
         {
-            if (order.Delivery.Status != DeliveryStatus.New || order.Status != OrderStatus.New)
+            if (order.Delivery.Status != DeliveryStatus.New || order.Status != OrderStatus.NEW)
             {
                 throw new EntityUsingException(order.Id, "Can unconfirm only if delivery is New.");
             }

@@ -17,6 +17,7 @@ using IxteMexApiV5::IxteMex.Api.V5.Exceptions;
 
 namespace IxteMex.Api.V5.Editors.Actions
 {
+    using DeliveryStatus = Brarovo.CashServer.Services.Data.DeliveryStatus;
     /// <summary>
     /// Represents <see cref="Editors.IEditSession.SetDeliveryUndelivered"/> method in serialized form.
     /// </summary>

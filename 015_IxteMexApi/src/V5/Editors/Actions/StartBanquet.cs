@@ -97,7 +97,7 @@ namespace IxteMex.Api.V5.Editors.Actions
             order.Waiter = waiter;
             order.Items.ForEach(item => item.Waiter = waiter);
 
-            reserve.Status = Brarovo.CashServer.Services.Data.ReserveStatus.Guest;
+            reserve.Status = Brarovo.CashServer.Services.Data.ReserveStatus.Eating;
             reserve.GuestComing = now;
 
             EditSessionWriter.UpdateReserveModificationInfo(reserve, context.User, now);

@@ -87,7 +87,7 @@ namespace IxteMex.Api.V5.Editors.Actions
             var group =
                 order.Items
                      .Where(orderItem => orderItem.GuestId == guestId)
-                     .GetMixGroups()
+                     .GetMixGroups<IRootOrderItemBuilder, ICookingOrderItemBuilder>()
                      .SingleOrDefault(g => g.Contains(groupMember));
 
             if (group == null)

@@ -68,7 +68,7 @@ namespace IxteMex.Api.V5.Editors.Actions
                         cookingItem.GetName(), cookingItem.Id);
                 }
 
-                if (productOrderItem.DeliverTime == null)
+                if (productOrderItem.ServeTime == null)
                 {
                     throw new ConstraintViolationException("Order item product “{0}” ({1}) isn't served.",
                         cookingItem.GetName(), cookingItem.Id);
@@ -82,7 +82,7 @@ namespace IxteMex.Api.V5.Editors.Actions
         private static void Apply(ICookingOrderItemBuilder cookingItem,
                                   IBaseOrderBuilder order, SessionContext context)
         {
-            ServiceFactory.Instance.Orders.SetDeliverTime(cookingItem, null, true);
+            ServiceFactory.Instance.Orders.SetServeTime(cookingItem, null, true);
         }
 
         void IEditActionBase.WriteChanges(SessionContext context, IDictionary<int, object> createdEntities,

@@ -126,7 +126,7 @@ namespace IxteMex.Api.V5.Editors.Actions
             var combo = order.Combos.Single(c => c.Id == id);
             // Inner join drops nothing here only because CheckArguments already proved every item
             // exists; Apply must not be called without it.
-            var comboItems = comboItemsDictionary.Join(order.Items.OfType<IOrderCookingItemBuilder>(), item => item.Value.Id, item => item.Id, (pair, item) => new KeyValuePair<Guid, Guid>(pair.Key, item.Id)).ToList();
+            var comboItems = comboItemsDictionary.Join(order.Items.OfType<IOrderCookingItemBuilder>(), item => item.Value.Id, item => item.Id, (pair, item) => new KeyValuePair<Brarovo.CashServer.Services.Data.Orders.ComboGroupIdAndName, Guid>(new Brarovo.CashServer.Services.Data.Orders.ComboGroupIdAndName(pair.Key, string.Empty), item.Id)).ToList();
             // The group-to-item pairs replace the combo's assignment before UpdateCombo runs, so
             // the service sees the new layout.
             combo.OrderRootItemsByGroups.Set(comboItems);
