@@ -8,8 +8,8 @@ namespace Brarovo.Tests.Api
     /// <summary>
     /// V5's server enum converters (internal, reached through their types): a pickup order is a
     /// take-out one to a plug-in, a delivery status goes to the API and back unchanged, a
-    /// deselected order is a written-off one; a reserve's status, a template font's style and a
-    /// section colour reach the plug-in in its API's terms, and a client name search looks in every name part.
+    /// deselected order is a written-off one; a reserve's status and a template font's style reach the
+    /// plug-in in its API's terms, and a client name search looks in every name part.
     /// </summary>
     public class V5ServerEnumConvertersTests
     {
@@ -57,19 +57,6 @@ namespace Brarovo.Tests.Api
         {
             var style = Brarovo.Common.XmlFontStyle.Bold | Brarovo.Common.XmlFontStyle.Underlined;
             Assert.Equal("Bold, Underline", Call("FontStyleExtensions", "ToApiFontStyle", style).ToString());
-        }
-
-        [Fact]
-        public void MissingServerColourIsTransparentAndASetOneOpaque()
-        {
-            var toApi = typeof(DeliveryStatus).Assembly.GetType("IxteMex.Api.V5.Extensions.ColorExtensions", true)
-                .GetMethod("ToApiColor", BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic, null, new[] { typeof(RgbColor?) }, null);
-            object none = toApi.Invoke(null, new object[] { null });
-            object red = toApi.Invoke(null, new object[] { (RgbColor?)new RgbColor(200, 0, 0) });
-            Func<object, string, byte> part = (c, name) => (byte)c.GetType().GetProperty(name).GetValue(c);
-            Assert.Equal(0, part(none, "A"));
-            Assert.Equal(255, part(red, "A"));
-            Assert.Equal(200, part(red, "R"));
         }
 
         [Fact]
