@@ -65,6 +65,8 @@ namespace Brarovo.CashServer.Services
         Printing = 52,
         // The states that API V8's kitchen status list names and no member above stands for.
         AmountCooking = 53,
-        AmountCooked = 54
+        AmountCooked = 54,
+        // The state API V10Preview2's kitchen status list names (OperationServiceInternal.13) and no member above stands for.
+        WaitingForWaiter = 55
     }
 }

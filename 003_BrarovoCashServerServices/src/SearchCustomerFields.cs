@@ -41,6 +41,9 @@ namespace Brarovo.CashServer.Services
     {
         Prefix,
         Equals,
-        PrefixAllAndPhoneContains
+        PrefixAllAndPhoneContains,
+        // The modes API V10Preview2's search type converter names (015 V10Preview2 Extensions/SearchTypeExtensions) that no member above means.
+        Online = 3,
+        Offline = 4
     }
 }

@@ -214,8 +214,8 @@ namespace IxteMex.Api.V10Preview2 {
 			// Each status is reported only if the scenario marks it active under the combined
 			// regular and recall filters. The order of the checks fixes the order of the returned
 			// list.
-			if (scenario.IsStatusActive(visibleStatuses, (KitchenProductStatusFilter.Default, KitchenProductCookingStatus.Default))) {
-				yield return KitchenProductCookingStatus.Default;
+			if (scenario.IsStatusActive(visibleStatuses, (KitchenProductStatusFilter.Queued, KitchenProductCookingStatus.Queued))) {
+				yield return KitchenProductCookingStatus.Queued;
 			}
 
 			if (scenario.IsStatusActive(visibleStatuses, (KitchenProductStatusFilter.Cooking, KitchenProductCookingStatus.Cooking))) {
@@ -226,7 +226,7 @@ namespace IxteMex.Api.V10Preview2 {
 				yield return KitchenProductCookingStatus.WaitingForWaiter;
 			}
 
-			if (scenario.IsStatusActive(visibleStatuses, (KitchenProductStatusFilter.CookingCompleted, KitchenProductCookingStatus.CookingCompleted))) {
+			if (scenario.IsStatusActive(visibleStatuses, (KitchenProductStatusFilter.ReadyForServing, KitchenProductCookingStatus.CookingCompleted))) {
 				yield return KitchenProductCookingStatus.CookingCompleted;
 			}
 
@@ -234,12 +234,12 @@ namespace IxteMex.Api.V10Preview2 {
 				yield return KitchenProductCookingStatus.Served;
 			}
 
-			if (scenario.IsStatusActive(visibleStatuses, (KitchenProductStatusFilter.Canceled, KitchenProductCookingStatus.Canceled))) {
-				yield return KitchenProductCookingStatus.Canceled;
+			if (scenario.IsStatusActive(visibleStatuses, (KitchenProductStatusFilter.Cancelled, KitchenProductCookingStatus.Cancelled))) {
+				yield return KitchenProductCookingStatus.Cancelled;
 			}
 
-			if (scenario.IsStatusActive(visibleStatuses, (KitchenProductStatusFilter.DeliveredToClient, KitchenProductCookingStatus.DeliveredToClient))) {
-				yield return KitchenProductCookingStatus.DeliveredToClient;
+			if (scenario.IsStatusActive(visibleStatuses, (KitchenProductStatusFilter.Delivered, KitchenProductCookingStatus.Delivered))) {
+				yield return KitchenProductCookingStatus.Delivered;
 			}
 		}
 

@@ -75,7 +75,7 @@ namespace IxteMex.Api.V10Preview2
 		/// address tuples. It follows the same validate, register, add resource and wrap steps as
 		/// the courier provider.
 		/// </summary>
-		IDisposable IOperationServiceInternal.RegisterExternalAddressSearchProvider(IRemotableFunc<String, ValueTuple<String, String, String, String, Decimal, Decimal, String, ValueTuple<String, String, String, String, String, String, Int32?>>[]> getAddressesCallback)
+		IDisposable IOperationServiceInternal.RegisterExternalAddressSearchProvider(IRemotableFunc<String, (String, String, String, String, Decimal, Decimal, String, (String, String, String, String, String, String, Int32?))[]> getAddressesCallback)
 		{
 			Boolean isTraceEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
 			String operationId = isTraceEnabled ? Guid.NewGuid().ToString() : String.Empty;

@@ -76,6 +76,7 @@ namespace IxteMex.Api.V10Preview2
             // A null lease means the remoting object never expires while the AppDomain lives.
             return null;
         }
+#if OTHER_API_MEMBERS // another version of the preview's getters (IEnumerable results, revision-based, by organization): in no IOperationServiceInternal of V10's shape (GetRestaurantSections/GetRoles/GetPaymentTypes/GetProductSizes/GetQuickMenu/GetTables are built as the contract names them in other pieces), called by nothing; their data sources (PointsOfSale, Deliveries, Products, ModernServices, GetOnlyChanged, UserSettingsModern, IMenuGroupService, OperationService.GetProducts, ...) no folder holds
 
         public IEnumerable<IPointOfSale> GetPointsOfSale()
         {
@@ -826,6 +827,7 @@ namespace IxteMex.Api.V10Preview2
 
             return this.PrepareKitchenProductCookingStatus(builder, sectionList);
         }
+#endif
 #endif
     }
 }

@@ -65,7 +65,7 @@ namespace IxteMex.Api.V10Preview2
 
 			if (!Services.CashRegister.IsStornoSupported)
 			{
-				throw CreateStornoException(order, RemotePaymentState.StornoNotSupportedByCashRegister);
+				throw CreateStornoException(order, RemotePaymentState.StornoNotSupported);
 			}
 
 			Services.MainCash.CheckMainCashConnected();
@@ -81,32 +81,32 @@ namespace IxteMex.Api.V10Preview2
 
 				if (!((IBaseOrder)order).Status.IsClosedStatus())
 				{
-					throw CreateStornoException(order, RemotePaymentState.StornoForActiveOrder);
+					throw CreateStornoException(order, RemotePaymentState.OrderStatusIsNotClosed);
 				}
 
 				var deliveryOrder = order as IDeliveryOrderEntity;
 
 				if (deliveryOrder != null && deliveryOrder.Delivery.Status == Brarovo.CashServer.Services.Data.DeliveryStatus.Cancelled)
 				{
-					throw CreateStornoException(order, RemotePaymentState.StornoCanceledDelivery);
+					throw CreateStornoException(order, RemotePaymentState.DeliveryOrderStatusIsCanceled);
 				}
 
 				var cafeSession = Services.FrontEntities.TryGet<Brarovo.CashServer.Services.Data.ICafeSession>(((IBaseOrder)order).SessionId);
 				if (cafeSession == null)
 				{
-					throw CreateStornoException(order, RemotePaymentState.NoCafeSession);
+					throw CreateStornoException(order, RemotePaymentState.CafeSessionNotFound);
 				}
 
 				// CheckOrderClosedOnCurrentTerminal returning false is reported as already storned
 				// on this terminal.
 				if (!Services.Orders.CheckOrderClosedOnCurrentTerminal(order))
 				{
-					throw CreateStornoException(order, RemotePaymentState.OrderAlreadyStornedOnCurrentTerminal);
+					throw CreateStornoException(order, RemotePaymentState.SubsidiaryOrderOnDistributedHall);
 				}
 
 				if (!Services.Orders.CheckCanCloseDeliveryOrderOnCurrentTerminal(order))
 				{
-					throw CreateStornoException(order, RemotePaymentState.CloseDeliveryOrderCurrentBranchError);
+					throw CreateStornoException(order, RemotePaymentState.SubsidiaryDeliveryOnDistributedHall);
 				}
 
 				var orderItems = ((IBaseOrder)order).Items.OfType<IDishOrderEntry>();
@@ -119,7 +119,7 @@ namespace IxteMex.Api.V10Preview2
 					if (itemSaleEvents != null && itemSaleEvents.Any())
 					{
 						Log.Warn($"Item already returned - id: '{dishOrderEntry.Id}', itemSaleEventId: '{dishOrderEntry.ItemSaleEventId}', dishName: '{dishOrderEntry.Dish.Name}', countReturnEvents: '{itemSaleEvents.Length}'");
-						throw CreateStornoException(order, RemotePaymentState.DishReturnedAlready);
+						throw CreateStornoException(order, RemotePaymentState.SomeOrderItemsAlreadyReturned);
 					}
 				}
 
@@ -133,12 +133,12 @@ namespace IxteMex.Api.V10Preview2
 				}
 				catch (BrarovoException ex)
 				{
-					throw CreateStornoException(order, RemotePaymentState.PaymentTypeSecurityCheckError, null, ex);
+					throw CreateStornoException(order, RemotePaymentState.PaymentTypeNotFound, null, ex);
 				}
 
 				if (conditionedPayment != null)
 				{
-					throw CreateStornoException(order, RemotePaymentState.CannotUnprocessConditionedPaymentItem,
+					throw CreateStornoException(order, RemotePaymentState.UnsupportedPaymentProcessor,
 					                            $"Storno of order {order.ToLogString()} failed. Cannot unprocess not “silent” payment item {conditionedPayment.Id} of payment type {conditionedPayment.Type.Id}.");
 				}
 
@@ -149,7 +149,7 @@ namespace IxteMex.Api.V10Preview2
 					// otherwise the order belongs to an older session.
 					if (cafeSessionHolder == null || cafeSession != Services.CafeSessions[cafeSession.CashRegister])
 					{
-						throw CreateStornoException(order, RemotePaymentState.NoCafeSession);
+						throw CreateStornoException(order, RemotePaymentState.CafeSessionNotFound);
 					}
 
 					if (cafeSession == null)
@@ -159,7 +159,7 @@ namespace IxteMex.Api.V10Preview2
 
 					if (!Services.CafeSessions.IsAllCafeSessionsOpen)
 					{
-						throw CreateStornoException(order, RemotePaymentState.NonSalesCafeSessionsClosed);
+						throw CreateStornoException(order, RemotePaymentState.SomeOfCafeSessionsIsClosed);
 					}
 
 					var chequeAdditionalInfo = apiChequeAdditionalInfo.ConvertFromApi();
@@ -168,19 +168,19 @@ namespace IxteMex.Api.V10Preview2
 						if (!chequeAdditionalInfo.Phone.IsNullOrEmpty() &&
 						    !cafeSession.CashRegister.IsSmsSendingSupported())
 						{
-							throw CreateStornoException(order, RemotePaymentState.CreatingOrderWithSmsSendingFunctionalityNotSupportedByCashRegister);
+							throw CreateStornoException(order, RemotePaymentState.ChequeSmsSendingNotSupported);
 						}
 
 						if (!chequeAdditionalInfo.Email.IsNullOrEmpty() &&
 						    !cafeSession.CashRegister.IsEmailSendingSupported())
 						{
-							throw CreateStornoException(order, RemotePaymentState.CreatingOrderWithEmailSendingFunctionalityNotSupportedByCashRegister);
+							throw CreateStornoException(order, RemotePaymentState.ChequeEmailSendingNotSupported);
 						}
 
 						if (!chequeAdditionalInfo.SettlementPlace.IsNullOrEmpty() &&
 						    !cafeSession.CashRegister.IsSettlementPlaceSupported())
 						{
-							throw CreateStornoException(order, RemotePaymentState.CreatingOrderWithSettlementPlaceFunctionalityNotSupportedByCashRegister);
+							throw CreateStornoException(order, RemotePaymentState.ChequeSettlementPlaceNotSupported);
 						}
 					}
 
@@ -194,7 +194,7 @@ namespace IxteMex.Api.V10Preview2
 						var cashDrawerHolder = Services.CashDrawers.GetFirstCashDrawer(cafeSession.CashRegister, user);
 						if (cashDrawerHolder == null)
 						{
-							throw CreateStornoException(order, RemotePaymentState.CashDrawerNotFound);
+							throw CreateStornoException(order, RemotePaymentState.UserCashDrawerNotFound);
 						}
 
 						frontCashDrawer = cashDrawerHolder.CashDrawer;
@@ -221,7 +221,7 @@ namespace IxteMex.Api.V10Preview2
 						if (failReason != null)
 						{
 							Log.Warn(failReason);
-							throw CreateStornoException(order, RemotePaymentState.AvailableRepaymentBalanceNotEnough);
+							throw CreateStornoException(order, RemotePaymentState.CashNotEnough);
 						}
 					}
 
@@ -236,7 +236,7 @@ namespace IxteMex.Api.V10Preview2
 					catch (Brarovo.CashServer.Services.Exceptions.FrontConnectionException)
 					{
 						Log.Warn($"Cannot get number for clone storned order {order.ToLogString()}.");
-						throw CreateStornoException(order, RemotePaymentState.NoConnectionToFrontServer);
+						throw CreateStornoException(order, RemotePaymentState.NextOrderNumberNotReceived);
 					}
 
 					var stornoOrderBuilder = order.CreateBuilder();
@@ -252,8 +252,6 @@ namespace IxteMex.Api.V10Preview2
 
 						try
 						{
-							// shouldDoCheque is false and storornedOrderChecked is true because
-							// the checks above have already validated the order for this call.
 							ServiceFactory.Instance.Orders.Storno(
 								stornoOrderBuilder,
 								cafeSession,
@@ -261,14 +259,17 @@ namespace IxteMex.Api.V10Preview2
 								newOrderBuilder,
 								frontCashDrawer,
 								lockedObjectsToken,
-								userLogger: null,
-								registerPaymentMisplaced: false,
-								shouldDoOrderClosed: true,
-								shouldDoCheque: false,
-								user: user,
-								callerInfo: PluginCallerDeterminator.Instance,
+								changeProgressBarMessage: null,
+								isPaymentTypeFastReplacement: false,
+								needCancelBill: true,
+								needHideOnCashRegister: false,
+								currentUser: user,
+								determinator: PluginCallerDeterminator.Instance,
 								chequeAdditionalInfo: chequeAdditionalInfo,
-								storornedOrderChecked: true);
+								fiscalTags: null,
+								isCancellation: false,
+								fastCancel: false,
+								suggestRepeatOnError: true);
 						}
 						catch (BrarovoException ex)
 						{
@@ -278,16 +279,16 @@ namespace IxteMex.Api.V10Preview2
 							throw ex switch
 							{
 								Brarovo.CashServer.Services.Exceptions.PaymentProcessorActionCanceledException cancelEx
-									=> CreateStornoException(order, RemotePaymentState.PaymentProcessorActionCanceled, null, cancelEx),
+									=> CreateStornoException(order, RemotePaymentState.PaymentsProcessingCanceled, null, cancelEx),
 								Brarovo.CashServer.Services.Exceptions.PaymentProcessorActionFailedException actionEx
-									=> CreateStornoException(order, RemotePaymentState.PaymentProcessorActionFailed, null, actionEx),
+									=> CreateStornoException(order, RemotePaymentState.PaymentsProcessingFailed, null, actionEx),
 								Brarovo.CashServer.Services.Exceptions.BeforeDoChequeOperationException beforeEx
-									=> CreateStornoException(order, RemotePaymentState.BeforeDoChequeActionFailed, null, beforeEx),
+									=> CreateStornoException(order, RemotePaymentState.BeforeDoChequeOperationFailed, null, beforeEx),
 								Brarovo.CashServer.Services.Exceptions.ChequeTaskProcessorException chequeProcessorEx
-									=> CreateStornoException(order, RemotePaymentState.ChequeTaskProcessorActionFailed, null, chequeProcessorEx),
+									=> CreateStornoException(order, RemotePaymentState.ChequeTaskProcessorFailed, null, chequeProcessorEx),
 								Brarovo.CashServer.Services.Exceptions.CashRegisterOperationException fptrEx
-									=> CreateStornoException(order, RemotePaymentState.CashRegisterActionFailed, null, fptrEx),
-								_ => CreateStornoException(order, RemotePaymentState.UnknownError, null, ex),
+									=> CreateStornoException(order, RemotePaymentState.CashRegisterOperationFailed, null, fptrEx),
+								_ => CreateStornoException(order, RemotePaymentState.StornoOrderFailed, null, ex),
 							};
 						}
 					}
@@ -368,7 +369,7 @@ namespace IxteMex.Api.V10Preview2
 
 			// An existing payment system with the same key is reused only when it is external;
 			// otherwise registration is refused instead of taking over a built-in system.
-			var existedPaymentSystem = Services.ServerEntities.GetAllNotDeleted<IPaymentSystem>().FirstOrDefault(p => p.Key == paymentSystemKey);
+			var existedPaymentSystem = Services.ServerEntities.GetAllNotDeleted<IPaymentSystem>().FirstOrDefault(p => p.Name == paymentSystemKey);
 			if (existedPaymentSystem != null)
 			{
 				if (!existedPaymentSystem.IsExternal)
@@ -404,7 +405,7 @@ namespace IxteMex.Api.V10Preview2
 			var deactivationCallback = ServiceProviderFactory.Integrations.RegisterPaymentProcessor(
 				paymentProcessor.PaymentSystemKey,
 				new PaymentProcessorWrapper(paymentProcessor, plugin, canProcessPaymentReturnWithoutOrder, externalFiscalPaymentTypeGroup.ToBrarovoType()),
-				() => new PluginAlreadyRegisterException(paymentProcessor.PaymentSystemKey, plugin.Name));
+				() => new PaymentSystemRegistrationException("The payment processor '{0}' has already been registered for the payment system '{1}'.", paymentProcessor.PaymentSystemName, paymentProcessor.PaymentSystemKey));
 
 			return deactivationCallback;
 		}
@@ -415,7 +416,7 @@ namespace IxteMex.Api.V10Preview2
 				providerId,
 				() => getServicesCallback().Select(x => (x.Id, x.Name, false, (byte[]) null, (string) null)).ToArray(),
 				(a, b, c) => new Brarovo.CashServer.Services.Data.Deliveries.DeliveryOfferChooserDialogResult(default(Brarovo.CashServer.Services.Data.Deliveries.ChooserDialogResult), (string) null),
-				() => new PluginAlreadyRegisterException(providerId, plugin.Name));
+				() => new PluginRegistrationException("The courier service provider '{0}' has already been registered.", providerId));
 			return deactivationCallback;
 		}
 
@@ -425,9 +426,9 @@ namespace IxteMex.Api.V10Preview2
 			var deactivationCallback = ServiceProviderFactory.Integrations.RegisterExternalCourierServicesProvider(
 				providerId,
 				() => getServicesCallback().Select(x => (x.Id, x.Name, x.isRegistrationByCouriersSupported, x.imageData, x.imageMimeType)).ToArray(),
-				(a, b, c) => getOfferCallback((a.Convert(), b, new LegacyUICallbacksCompatibility(Log, c ?? (_ => {}), plugin)))
-					.ConvertToCashServer(),
-				() => new PluginAlreadyRegisterException(providerId, plugin.Name));
+				(a, b, c) => getOfferCallback((a.ConvertToApi(), b, new PluginViewManager(c ?? (_ => {}))))
+					.ConvertToCahServer(),
+				() => new PluginRegistrationException("The courier service provider '{0}' has already been registered.", providerId));
 			return deactivationCallback;
 		}
 
@@ -484,6 +485,19 @@ namespace IxteMex.Api.V10Preview2
 		private IDisposable RegisterScaleFactory(IRemotableScaleFactory scaleFactory)
 		{
 			return RegisterDeviceFactory(scaleFactory, new ScaleFactoryWrapper(scaleFactory));
+		}
+
+		private static IDisposable RegisterDeviceFactory<T>(T deviceFactory, IxteMex.Api.Devices.IDeviceFactoryWrapper deviceFactoryWrapper) where T : IRemotableDeviceFactory
+		{
+			return ServiceProviderFactory.DevicesIntegrations.RegisterDeviceFactory(deviceFactory.FactoryCode, deviceFactory.Description, deviceFactoryWrapper, ExceptionFactory);
+		}
+
+		/// <summary>
+		/// The exception a plug-in gets when the factory code it registers is taken already.
+		/// </summary>
+		private static Exception ExceptionFactory(string factoryCode)
+		{
+			return new DeviceException(string.Format("Device factory {0} already registered", factoryCode));
 		}
 
 		private IDisposable RegisterChequeTaskProcessor(IRemotableChequeTaskProcessor chequeTaskProcessor)

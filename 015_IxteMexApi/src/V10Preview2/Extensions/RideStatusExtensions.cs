@@ -10,6 +10,9 @@ namespace IxteMex.Api.V10Preview2.Extensions
     using IxteMexApiV10::IxteMex.Api;
     static partial class RideStatusExtensions
     {
+        private static readonly Dictionary<CashServerData.Deliveries.RideStatus, ApiData.RideStatus> CashServerRideStatusToApiRideStatus;
+        private static readonly Dictionary<ApiData.RideStatus, CashServerData.Deliveries.RideStatus> ApiRideStatusToCashServerRideStatus;
+
         /// <summary>
         /// The reverse map is built from this one, so every API value must appear here exactly
         /// once; a repeated API value makes ToDictionary throw and the type initializer fails,
@@ -20,36 +23,36 @@ namespace IxteMex.Api.V10Preview2.Extensions
             // Prepare mapper
             CashServerRideStatusToApiRideStatus = new Dictionary<CashServerData.Deliveries.RideStatus, ApiData.RideStatus>
                 {
-                    { CashServerData.Deliveries.RideStatus.None, ApiData.RideStatus.Ready },
-                    { CashServerData.Deliveries.RideStatus.PendingOrdersDistribution, ApiData.RideStatus.Preparing },
-                    { CashServerData.Deliveries.RideStatus.PendingCourierSelection, ApiData.RideStatus.NotSpecified },
-                    { CashServerData.Deliveries.RideStatus.PendingOrdersConfirmation, ApiData.RideStatus.Successful },
-                    { CashServerData.Deliveries.RideStatus.RetrieveOrders, ApiData.RideStatus.DeliveryApprovement },
-                    { CashServerData.Deliveries.RideStatus.OnTheWay, ApiData.RideStatus.Approved },
-                    { CashServerData.Deliveries.RideStatus.Finished, ApiData.RideStatus.ReceiptPrinted },
-                    { CashServerData.Deliveries.RideStatus.Canceled, ApiData.RideStatus.Cooking },
-                    { CashServerData.Deliveries.RideStatus.Closed, ApiData.RideStatus.Error },
-                    { CashServerData.Deliveries.RideStatus.Exported, ApiData.RideStatus.None },
-                    { CashServerData.Deliveries.RideStatus.Error, ApiData.RideStatus.Picking },
-                    { CashServerData.Deliveries.RideStatus.OnTheWayToTakeAway, ApiData.RideStatus.Assembly },
-                    { CashServerData.Deliveries.RideStatus.TransportWaiting, ApiData.RideStatus.AssemblyStart },
-                    { CashServerData.Deliveries.RideStatus.TransportLoadConfirmation, ApiData.RideStatus.AssemblyEnd },
-                    { CashServerData.Deliveries.RideStatus.TransportDeliveryCompleted, ApiData.RideStatus.AssemblyCancelled },
-                    { CashServerData.Deliveries.RideStatus.TransportArrivedToRestaurant, ApiData.RideStatus.WaitCooking },
-                    { CashServerData.Deliveries.RideStatus.TransportStarted, ApiData.RideStatus.CookingStarted },
-                    { CashServerData.Deliveries.RideStatus.TransportFinished, ApiData.RideStatus.CookingCompleted },
-                    { CashServerData.Deliveries.RideStatus.TransportCanceled, ApiData.RideStatus.OnWay },
-                    { CashServerData.Deliveries.RideStatus.TransportTerminalNeedCommands, ApiData.RideStatus.Delivered },
-                    { CashServerData.Deliveries.RideStatus.TransportCashPayment, ApiData.RideStatus.Closed },
-                    { CashServerData.Deliveries.RideStatus.TransportCardPayment, ApiData.RideStatus.CookingCancelled },
-                    { CashServerData.Deliveries.RideStatus.TransportTerminalPayment, ApiData.RideStatus.OutsideDeliveryCreated },
-                    { CashServerData.Deliveries.RideStatus.TransportCourierCallDeliveryPoint, ApiData.RideStatus.OutsideDeliveryPreparing },
-                    { CashServerData.Deliveries.RideStatus.TransportOrdersRetrieved, ApiData.RideStatus.OutsideDeliveryReady },
-                    { CashServerData.Deliveries.RideStatus.TransportArrivedDeliveryPoint, ApiData.RideStatus.OutsideDeliveryClosed },
-                    { CashServerData.Deliveries.RideStatus.TransportToRestaurant, ApiData.RideStatus.OutsideDeliveryCancelled },
-                    { CashServerData.Deliveries.RideStatus.TransportToDeliveryPoint, ApiData.RideStatus.OutsideDeliveryOnWay },
-                    { CashServerData.Deliveries.RideStatus.TransportPaymentCompleted, ApiData.RideStatus.OutsideDeliveryDelivered },
-                    { CashServerData.Deliveries.RideStatus.TransportPaused, ApiData.RideStatus.Cancelled },
+                    { CashServerData.Deliveries.RideStatus.Ready, ApiData.RideStatus.Ready },
+                    { CashServerData.Deliveries.RideStatus.Preparing, ApiData.RideStatus.Preparing },
+                    { CashServerData.Deliveries.RideStatus.NotSpecified, ApiData.RideStatus.NotSpecified },
+                    { CashServerData.Deliveries.RideStatus.Successful, ApiData.RideStatus.Successful },
+                    { CashServerData.Deliveries.RideStatus.DeliveryApprovement, ApiData.RideStatus.DeliveryApprovement },
+                    { CashServerData.Deliveries.RideStatus.Approved, ApiData.RideStatus.Approved },
+                    { CashServerData.Deliveries.RideStatus.ReceiptPrinted, ApiData.RideStatus.ReceiptPrinted },
+                    { CashServerData.Deliveries.RideStatus.Cooking, ApiData.RideStatus.Cooking },
+                    { CashServerData.Deliveries.RideStatus.Error, ApiData.RideStatus.Error },
+                    { CashServerData.Deliveries.RideStatus.None, ApiData.RideStatus.None },
+                    { CashServerData.Deliveries.RideStatus.Picking, ApiData.RideStatus.Picking },
+                    { CashServerData.Deliveries.RideStatus.Assembly, ApiData.RideStatus.Assembly },
+                    { CashServerData.Deliveries.RideStatus.AssemblyStart, ApiData.RideStatus.AssemblyStart },
+                    { CashServerData.Deliveries.RideStatus.AssemblyEnd, ApiData.RideStatus.AssemblyEnd },
+                    { CashServerData.Deliveries.RideStatus.AssemblyCancelled, ApiData.RideStatus.AssemblyCancelled },
+                    { CashServerData.Deliveries.RideStatus.WaitCooking, ApiData.RideStatus.WaitCooking },
+                    { CashServerData.Deliveries.RideStatus.CookingStarted, ApiData.RideStatus.CookingStarted },
+                    { CashServerData.Deliveries.RideStatus.CookingCompleted, ApiData.RideStatus.CookingCompleted },
+                    { CashServerData.Deliveries.RideStatus.OnWay, ApiData.RideStatus.OnWay },
+                    { CashServerData.Deliveries.RideStatus.Delivered, ApiData.RideStatus.Delivered },
+                    { CashServerData.Deliveries.RideStatus.Closed, ApiData.RideStatus.Closed },
+                    { CashServerData.Deliveries.RideStatus.CookingCancelled, ApiData.RideStatus.CookingCancelled },
+                    { CashServerData.Deliveries.RideStatus.OutsideDeliveryCreated, ApiData.RideStatus.OutsideDeliveryCreated },
+                    { CashServerData.Deliveries.RideStatus.OutsideDeliveryPreparing, ApiData.RideStatus.OutsideDeliveryPreparing },
+                    { CashServerData.Deliveries.RideStatus.OutsideDeliveryReady, ApiData.RideStatus.OutsideDeliveryReady },
+                    { CashServerData.Deliveries.RideStatus.OutsideDeliveryClosed, ApiData.RideStatus.OutsideDeliveryClosed },
+                    { CashServerData.Deliveries.RideStatus.OutsideDeliveryCancelled, ApiData.RideStatus.OutsideDeliveryCancelled },
+                    { CashServerData.Deliveries.RideStatus.OutsideDeliveryOnWay, ApiData.RideStatus.OutsideDeliveryOnWay },
+                    { CashServerData.Deliveries.RideStatus.OutsideDeliveryDelivered, ApiData.RideStatus.OutsideDeliveryDelivered },
+                    { CashServerData.Deliveries.RideStatus.Cancelled, ApiData.RideStatus.Cancelled },
                 };
             // Keys become values and values keys, so both directions stay consistent with a single
             // list to maintain.

@@ -1,6 +1,7 @@
 extern alias IxteMexApiV10;
 using Brarovo.CashServer.Services.Search;
 using IxteMexApiV10::IxteMex.Api.Data.Search;
+using SearchMode = Brarovo.CashServer.Services.SearchMode;
 
 namespace IxteMex.Api.V10Preview2.Extensions
 {

@@ -18,8 +18,9 @@ using IPaymentProcessorWrapper = IxteMex.Api.Payment.IPaymentProcessorWrapper;
 namespace IxteMex.Api.V10Preview2.Payment
 {
     using IxteMexApiV10::IxteMex.Api;
-    sealed partial class PaymentProcessorWrapper : IPaymentProcessorWrapper
+    sealed partial class PaymentProcessorWrapper : IxteMex.Api.Payment.IPaymentProcessorWrapper
     {
+        private readonly IRemotablePaymentProcessor paymentProcessor;
         private readonly IPluginHost plugin;
 
         /// <summary>
@@ -129,7 +130,7 @@ namespace IxteMex.Api.V10Preview2.Payment
             {
                 var projector = new Data.Projector();
                 WrapExpectedExceptions(() =>
-                        paymentProcessor.OnPaymentAdded(projector.CreateFrom(order), projector.CreateFrom(paymentItem), projector.CreateFrom(cashier), printer, viewManager, paymentContext));
+                        paymentProcessor.OnPaymentAddedSilently(projector.CreateFrom(order), projector.CreateFrom(paymentItem, order), projector.CreateFrom(cashier), printer, paymentContext));
             }
         }
 
@@ -151,7 +152,7 @@ namespace IxteMex.Api.V10Preview2.Payment
                 // The plugin's answer is returned as is; cancel or failure exceptions are
                 // converted, not mapped to false.
                 return WrapExpectedExceptions(() =>
-                        paymentProcessor.OnPreliminaryPaymentEditing(projector.CreateFrom(order), projector.CreateFrom(paymentItem), projector.CreateFrom(cashier), printer, viewManager, paymentContext));
+                        paymentProcessor.OnPreliminaryPaymentEditing(projector.CreateFrom(order), projector.CreateFrom(paymentItem, order), projector.CreateFrom(cashier), printer, paymentContext));
             }
         }
 
@@ -290,11 +291,10 @@ namespace IxteMex.Api.V10Preview2.Payment
                 var projector = new Data.Projector();
 
                 WrapExpectedExceptions(() =>
-                    paymentProcessor.OnPaymentDeleting(projector.CreateFrom(order),
-                        projector.CreateFrom(paymentItem),
+                    paymentProcessor.OnPaymentDeletingSilently(projector.CreateFrom(order),
+                        projector.CreateFrom(paymentItem, order),
                         projector.CreateFrom(cashier),
                         printer,
-                        viewManager,
                         paymentContext));
             }
         }

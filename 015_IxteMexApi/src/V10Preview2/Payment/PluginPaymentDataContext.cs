@@ -9,7 +9,7 @@ namespace IxteMex.Api.V10Preview2.Payment
     using Extensions;
     using IxteMexApiV10::IxteMex.Api.Data.Payments;
 
-    internal sealed partial class PluginPaymentDataContext : MarshalByRefObject, IPaymentDataContext
+    internal sealed partial class PluginPaymentDataContext : MarshalByRefObject, IPaymentDataContext, IDisposable
     {
         private readonly IExternalPaymentItem item;
         private bool disposed;
