@@ -177,5 +177,17 @@ namespace Brarovo.Data
                 Location = location
             };
         }
+
+        public string ToShortLogString()
+        {
+            return $"Allow={Allow}, Error={Error}, Attention={Attention}, DeliveryDurationInMinutes={DeliveryDurationInMinutes}, Zone={(Zone ?? AllowedItem?.Zone)?.Replace('\n', ' ')}";
+        }
+
+        public string ToFullLogString()
+        {
+            return $"{ToShortLogString()}, Location=({Location?.Latitude}, {Location?.Longitude}), DeliveryTerminalId={DeliveryTerminalId}, " +
+                   $"DefaultTerminalDeliveryDurationInMinutes={DefaultTerminalDeliveryDurationInMinutes}, AddressExternalId={AddressExternalId}, " +
+                   $"DeliveryCost={DeliveryCost}, DeliveryServiceProductId={DeliveryServiceProductId}, Hash={DeliveryRestrictionsRequestHash}";
+        }
 	}
 }

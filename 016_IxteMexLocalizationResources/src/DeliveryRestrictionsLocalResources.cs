@@ -17,5 +17,26 @@ namespace IxteMex.Localization.Resources
                 return Localizer.GetStringFromResources("WebDeliveryRestrictionsMissing");
             }
         }
+        public static string AddressOutOfDeliveryZones
+        {
+            get
+            {
+                return Localizer.GetStringFromResources("AddressOutOfDeliveryZones");
+            }
+        }
+        public static string DeliveryTimeOutOfWorkTime
+        {
+            get
+            {
+                return Localizer.GetStringFromResources("DeliveryTimeOutOfWorkTime");
+            }
+        }
+        public static string OrderSumLessThanMinSumFormat
+        {
+            get
+            {
+                return Localizer.GetStringFromResources("OrderSumLessThanMinSumFormat");
+            }
+        }
     }
 }

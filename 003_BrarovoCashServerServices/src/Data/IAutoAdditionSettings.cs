@@ -6,7 +6,7 @@ namespace Brarovo.CashServer.Services.Data
     /// <summary>
     /// Settings of the products that are added to an order automatically.
     /// </summary>
-    public interface IAutoAdditionSettings : IServerEntity
+    public interface IAutoAdditionSettings : IServerEntity, Brarovo.Common.Interfaces.IAutoAdditionSettings
     {
         /// <summary>
         /// Products that the settings add automatically.

@@ -6,7 +6,7 @@ namespace Brarovo.CashServer.Services.Data
     /// <summary>
     /// Cooking place type with its cooking time standard.
     /// </summary>
-    public interface ICookingPlaceType : IServerEntity
+    public interface ICookingPlaceType : IServerEntity, Brarovo.CashServer.Data.IRmsCompatible<Brarovo.Data.CookingPlaceType>
     {
         CookingTimeStandard CookingTime { get; }
         string Name { get; }

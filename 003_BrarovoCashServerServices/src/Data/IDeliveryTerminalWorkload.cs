@@ -5,7 +5,7 @@ namespace Brarovo.CashServer.Services.Data
     /// <summary>
     /// Данные о доставках в терминале в кассе.
     /// </summary>
-    public interface IDeliveryTerminalWorkload : IRestaurantWorkload
+    public interface IDeliveryTerminalWorkload : IRestaurantWorkload, Brarovo.CashServer.Data.IRmsCompatible<Brarovo.Data.DeliveryTerminalWorkload>
     {
         /// <summary>
         /// Данные по количеству доставок по курьерам.

@@ -34,6 +34,9 @@ using TimeStamp = Brarovo.Framework.Src.TimeStamp;
 using IDelivery = Brarovo.CashServer.Services.Data.IDelivery;
 using IAutoAdditionSettings = Brarovo.CashServer.Services.Data.IAutoAdditionSettings;
 using IDeliveryRestrictions = Brarovo.Common.Services.DeliveryServices.Restrictions.IDeliveryRestrictions;
+using DeliveryStatus = Brarovo.CashServer.Services.Data.DeliveryStatus;
+using Address = Brarovo.CashServer.Services.Data.Address;
+using CourierWorkload = Brarovo.CashServer.Data.Entities.CashServerEntities.CourierWorkload;
 using Brarovo.CashServer.Services.Helpers;
 using Brarovo.CashServer.Services.Data.PriceList;
 using Brarovo.CashServer.Services.EntityBuilders.Deliveries;
@@ -100,7 +103,7 @@ namespace Brarovo.CashServer.Services
                 Delivery = CreateDeliveryInstance(predefinedDeliveryId ?? Guid.NewGuid(), createTime, deliverDateTime, deliveryOperator)
             };
 
-            return builder.ToBaseOrder().GetNewLockSilent<IDeliveryOrderEntity>();
+            return ((IDeliveryOrderBuilder)builder).ToBaseOrder().GetNewLockSilent<IDeliveryOrderEntity>();
         }
 
         /// <summary>
@@ -113,7 +116,7 @@ namespace Brarovo.CashServer.Services
             var confirmation = Services.ServerEntities.TryGetSingleton<IDeliveryConfirmationSettings>();
             var isConfirmationEnabled = confirmation != null && confirmation.IsConfirmationEnabled;
 
-            var builder = new Delivery(id)
+            var builder = new global::Brarovo.CashServer.Data.Entities.CashServerEntities.Delivery(id)
             {
                 CreateTime = createTime,
                 DeliverTime = deliverTime,
@@ -179,7 +182,7 @@ namespace Brarovo.CashServer.Services
 
             var permissionChecker = new ServicePermissionChecker();
             var printResult = Services.Orders.CheckAndPrint(orderBuilder, items, permissionChecker, token, true, user);
-            if (printResult.ResultType == ServicePrintResultType.PrintError)
+            if (printResult.ResultType == ServicePrintResultType.Error)
             {
                 var newProblemComment = (orderBuilder.Delivery.ProblemComment + " " + printResult.ErrorMessage).Trim();
                 orderBuilder.Delivery.ProblemComment = newProblemComment.TrimWithEllipsis(1000);
@@ -363,7 +366,7 @@ namespace Brarovo.CashServer.Services
                 return false;
             }
 
-            if (Services.PayInOut.IsDebtServiceConfigured(false) != RemotePaymentState.Normal)
+            if (Services.PayInOut.IsDebtServiceConfigured(false) != RemotePaymentState.Ok)
             {
                 return false;
             }
@@ -398,7 +401,7 @@ namespace Brarovo.CashServer.Services
                                                               string.Format(WaiterDebtLocalResources.PayOutOnCourierFormat, deliveryOrder.Number),
                                                               cafeSession, deliveryOrder.Id, determinator: determinator,
                                                               changeProgressBarMessage: changeProgressBarMessage,
-                                                              isAutoPayOut: true) &&
+                                                              externalCashDrawer: null) &&
                            Services.PayInOut.ChangeWaitersDebt(courier, cafeSession.CashRegister, sum);
                 }
 
@@ -420,7 +423,7 @@ namespace Brarovo.CashServer.Services
                         string.Format(WaiterDebtLocalResources.NotChangedCourierDebtWarningFormat, courier.Name,
                             CurrencyHelper.MoneyToString(sum)),
                         WaiterDebtLocalResources.DebtTitle,
-                        removeIn: CommonConstants.RemoveWarningMessagesInterval);
+                        expireTimeOut: CommonConstants.RemoveWarningMessagesInterval);
                 }
                 Log.Warn($"Error on changing courier debt for order {deliveryOrder.Id} on cash register {cafeSession.CashRegister}. CourierId = {courier.Id}, DebtSum = {sum}.");
                 return false;
@@ -450,7 +453,7 @@ namespace Brarovo.CashServer.Services
                 return false;
             }
 
-            if (Services.PayInOut.IsDebtServiceConfigured(false) != RemotePaymentState.Normal)
+            if (Services.PayInOut.IsDebtServiceConfigured(false) != RemotePaymentState.Ok)
             {
                 return false;
             }
@@ -481,7 +484,7 @@ namespace Brarovo.CashServer.Services
                                string.Format(WaiterDebtLocalResources.AutoPayInOnCourierFormat, deliveryOrder.Number),
                                cafeSession, deliveryOrder.Id, determinator: determinator,
                                changeProgressBarMessage: changeProgressBarMessage,
-                               isAutoPayOut: true) &&
+                               externalCashDrawer: null) &&
                            Services.PayInOut.ChangeWaitersDebt(courier, cafeSession.CashRegister, -sum);
                 }
 
@@ -500,7 +503,7 @@ namespace Brarovo.CashServer.Services
                         string.Format(WaiterDebtLocalResources.PayInOnCourierWarningFormat, courier.Name,
                             CurrencyHelper.MoneyToString(sum)),
                         WaiterDebtLocalResources.DebtTitle,
-                        removeIn: CommonConstants.RemoveWarningMessagesInterval);
+                        expireTimeOut: CommonConstants.RemoveWarningMessagesInterval);
                 }
                 Log.Warn($"Error on changing courier debt for order {deliveryOrder.Id} on cash register {cafeSession.CashRegister}. CourierId = {courier.Id}, DebtSum = {-sum}.");
                 return false;
@@ -544,7 +547,7 @@ namespace Brarovo.CashServer.Services
 
             // With the debt service unavailable or the courier debt check switched off, assignment
             // is always allowed without a message.
-            if (Services.PayInOut.IsDebtServiceConfigured(false) != RemotePaymentState.Normal)
+            if (Services.PayInOut.IsDebtServiceConfigured(false) != RemotePaymentState.Ok)
             {
                 return new Pair<bool, string>(true, null);
             }
@@ -557,7 +560,7 @@ namespace Brarovo.CashServer.Services
             {
                 return new Pair<bool, string>(true, null);
             }
-            var currentDebt = Services.PayInOut.GetWaitersDebtItems().Where(d => d.waiter == courier).Sum(d => d.debtSum);
+            var currentDebt = Services.PayInOut.GetWaitersDebtItems().Where(d => d.Waiter == courier).Sum(d => d.Delta);
             // Below the warning threshold the courier is allowed silently; reaching the blocking
             // threshold is checked first, so it wins when both are reached.
             if (currentDebt < debtSettings.WarningThresholdOfDebtSumForCourier && currentDebt <= debtSettings.BlockingThresholdOfDebtSumForCourier)
@@ -1187,9 +1190,9 @@ namespace Brarovo.CashServer.Services
             var customer = order.Delivery.GetCustomer();
             var changedAnything = false;
 
-            // The bill is always printed as a reprint; the flags below change only when no current
+            // The bill is always printed, silently; the flags below change only when no current
             // bill had been printed.
-            printManager.PrintDeliveryBill(order, customer, isReprint: true);
+            printManager.PrintDeliveryBill(order, customer, printA4Silent: true);
 
             if (!order.Delivery.BillPrinted || !order.Delivery.IsPrintedBillActual)
             {
@@ -1236,7 +1239,7 @@ namespace Brarovo.CashServer.Services
                 throw new ArgumentNullException(nameof(token));
             }
             var order = orderBuilder.Delivery;
-            if (orderBuilder.OrderType.OrderServiceType == OrderServiceTypes.CloseDelivery)
+            if (orderBuilder.OrderType.OrderServiceType == OrderServiceTypes.DeliveryPickup)
             {
                 throw new InvalidOperationException("Can cancel close only non self-service delivery");
             }
@@ -1481,6 +1484,21 @@ namespace Brarovo.CashServer.Services
         #endregion
 
         #region IDeliveryService properties
+
+        /// <summary>
+        /// As the kitchen's stages: with the packed status set on cooking, Processing4 is the
+        /// cooked stage and Processed the packed one; without it, Processed is the cooked stage
+        /// and no stage is packed. The stages before the cooked one are for cooking.
+        /// </summary>
+        private void InitProcessingStatusStages(bool packedStatusOnCookingEnabled)
+        {
+            var cooked = packedStatusOnCookingEnabled ? OrderProcessingStatus.Processing4 : OrderProcessingStatus.Processed;
+            var stages = new[] { OrderProcessingStatus.Idle, OrderProcessingStatus.Processing1, OrderProcessingStatus.Processing2,
+                OrderProcessingStatus.Processing3, OrderProcessingStatus.Processing4, OrderProcessingStatus.Processed };
+            ProcessingStatusesForCooking = stages.Where(stage => stage < cooked).ToArray();
+            ProcessingStatusesForCooked = stages.Where(stage => stage >= cooked).ToArray();
+            ProcessingStatusesForPacked = packedStatusOnCookingEnabled ? new[] { OrderProcessingStatus.Processed } : new OrderProcessingStatus[0];
+        }
 
         public OrderProcessingStatus[] ProcessingStatusesForCooking { get; private set; }
         public OrderProcessingStatus[] ProcessingStatusesForCooked { get; private set; }
