@@ -11,11 +11,12 @@ using Brarovo.CashServer.Services.EntityBuilders.Deliveries;
 using Brarovo.CashServer.Services.Extensions;
 using Brarovo.Data;
 using IxteMexApiV6::IxteMex.Api.Data.Brd;
+using AddressDto = IxteMexApiV6::IxteMex.Api.Data.Brd.AddressDto;
+using DeliverySettingsServiceType = Brarovo.Data.DeliverySettingsServiceType;
 using IxteMexApiV6::IxteMex.Api.Data.Common;
 using IxteMexApiV6::IxteMex.Api.Data.Organization;
 using IxteMexApiV6::IxteMex.Api.Data.Security;
 using IxteMexApiV6::IxteMex.Api.Editors.Stubs;
-using IxteMex.Api.Exceptions;
 using IxteMexApiV6::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
 using IxteMex.Api.V6.Data;
@@ -39,7 +40,7 @@ namespace IxteMex.Api.V6.Editors.Actions
 			IOrderType type, IClientStub client, IUser deliveryOperator)
 		{
 			// A common order type cannot back a delivery order, whether courier or pickup.
-			if (type.OrderServiceType == OrderServiceTypes.COMMON)
+			if (type.OrderServiceType == Brarovo.CashServer.Services.Data.OrderServiceTypes.Common)
 				throw new ConstraintViolationException("Order service type of order type cannot be 'Common'.");
 			// Both times must fit the SQL date range, so an unset DateTime is rejected here rather
 			// than when the order is saved.
@@ -70,9 +71,9 @@ namespace IxteMex.Api.V6.Editors.Actions
 			int? number, DateTime creationTime, string phone, AddressDto address, TimeSpan? duration, DateTime expectedDeliverTime,
 			Brarovo.CashServer.Services.Data.IOrderType type, ICustomerBuilder client, Brarovo.CashServer.Services.Data.IUser deliveryOperator, SessionContext context)
 		{
-			if (address == null && type.OrderServiceType == Brarovo.CashServer.Services.Data.OrderServiceTypes.DELIVERY)
+			if (address == null && type.OrderServiceType == Brarovo.CashServer.Services.Data.OrderServiceTypes.DeliveryByCourier)
 				throw new ConstraintViolationException("Cannot create courier-service delivery without address.");
-			if (address != null && type.OrderServiceType == Brarovo.CashServer.Services.Data.OrderServiceTypes.SELFSERVICE)
+			if (address != null && type.OrderServiceType == Brarovo.CashServer.Services.Data.OrderServiceTypes.DeliveryPickup)
 				throw new ConstraintViolationException("Cannot create self-service delivery with address.");
 		}
 

@@ -11,11 +11,11 @@ using Brarovo.CashServer.Services.EntityBuilders.Deliveries;
 using Brarovo.CashServer.Services.Extensions;
 using Brarovo.Data;
 using IxteMexApiV6::IxteMex.Api.Data.Brd;
+using AddressDto = IxteMexApiV6::IxteMex.Api.Data.Brd.AddressDto;
 using IxteMexApiV6::IxteMex.Api.Data.Common;
 using IxteMexApiV6::IxteMex.Api.Data.Organization;
 using IxteMexApiV6::IxteMex.Api.Data.Security;
 using IxteMexApiV6::IxteMex.Api.Editors.Stubs;
-using IxteMex.Api.Exceptions;
 using IxteMexApiV6::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
 using IxteMex.Api.V6.Data;
@@ -39,7 +39,7 @@ namespace IxteMex.Api.V6.Editors.Actions
 			var deliveryResult = ServiceFactory.Instance.Deliveries.CreateDelivery(creationTime, expectedDeliverTime, deliveryOperator, type, number, id, deliveryId);
 			if (!deliveryResult.IsSuccessLock)
 				throw new CannotCreateEntityException();
-			var isCourier = type.OrderServiceType == Brarovo.CashServer.Services.Data.OrderServiceTypes.DELIVERY;
+			var isCourier = type.OrderServiceType == Brarovo.CashServer.Services.Data.OrderServiceTypes.DeliveryByCourier;
 			var delivery = deliveryResult.Target.CreateBuilder();
 			// client is dereferenced here, so the null test on the next line does not guard this
 			// line.

@@ -8,11 +8,11 @@ using Brarovo.CashServer.Services.Extensions;
 using Brarovo.Data;
 using IxteMexApiV6::IxteMex.Api.Data.Common;
 using IxteMexApiV6::IxteMex.Api.Data.Orders;
-using IxteMex.Api.Exceptions;
 using IxteMexApiV6::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
 using IxteMexApiV6::IxteMex.Api.Editors.Stubs;
 using Brarovo.Framework.Data;
+using IEntity = IxteMexApiV6::IxteMex.Api.Data.Common.IEntity;
 using System;
 using System.Collections.Generic;
 
@@ -34,7 +34,7 @@ namespace IxteMex.Api.V6.Editors.Actions
             // Round-off discounts are fixed for a closed order, so removing a discount payment
             // there needs them refixed. For an open order, or a payment that is not a discount,
             // the list is left as it is.
-            if (order.Status == OrderStatus.Closed && paymentItem.Type.IsDiscount())
+            if (order.Status == Brarovo.CashServer.Services.Data.OrderStatus.CLOSED && paymentItem.Type.IsDiscount())
                 order.Discounts.RefixRoundDiscounts(order);
         }
 
@@ -77,7 +77,7 @@ namespace IxteMex.Api.V6.Editors.Actions
         {
             // Only a payment in Normal status may be removed. External payments and prepayments
             // are refused as well.
-            if (paymentItem.Status != PaymentItemStatus.Normal)
+            if (paymentItem.Status != PaymentItemStatus.New)
                 throw new ConstraintViolationException("Cannot delete payment item in status {0}", paymentItem.Status);
 
             if (paymentItem.IsExternal)

@@ -9,11 +9,11 @@ using Brarovo.CashServer.Services.Extensions;
 using Brarovo.Data;
 using IxteMexApiV6::IxteMex.Api.Data.Common;
 using IxteMexApiV6::IxteMex.Api.Data.Orders;
-using IxteMex.Api.Exceptions;
 using IxteMexApiV6::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
 using IxteMexApiV6::IxteMex.Api.Editors.Stubs;
 using Brarovo.Framework.Data;
+using IEntity = IxteMexApiV6::IxteMex.Api.Data.Common.IEntity;
 using System;
 using System.Collections.Generic;
 
@@ -72,7 +72,7 @@ namespace IxteMex.Api.V6.Editors.Actions
         {
             // Unlike DeletePaymentItem, prepayments are not refused here. Only status and the
             // external flag are checked.
-            if (paymentItem.Status != PaymentItemStatus.Normal)
+            if (paymentItem.Status != PaymentItemStatus.New)
                 throw new ConstraintViolationException("Cannot delete payment item in status {0}", paymentItem.Status);
 
             if (paymentItem.IsExternal)

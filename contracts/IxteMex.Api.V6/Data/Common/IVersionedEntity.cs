@@ -1,0 +1,7 @@
+namespace IxteMex.Api.Data.Common
+{
+    public interface IVersionedEntity : IEntity
+    {
+        int Revision { get; }
+    }
+}
