@@ -34,7 +34,14 @@ namespace Brarovo.CashServer.Services
         AllNames = Name | Surname | LinkedCounteragent | CounteragentName | CounteragentCode,
         AllAddresses = Address | CounteragentAddress,
         // The counteragent's full address (country, region, city, street, house, post code), as the cash server's SearchService indexes it
-        CounteragentFullAddress = 0x400
+        CounteragentFullAddress = 0x400,
+        // The client's middle name, nick, short name and e-mails, which the V5 plug-in API's client search names
+        MiddleName = 0x800,
+        Nick = 0x1000,
+        ShortName = 0x2000,
+        Email = 0x4000,
+        SecondaryEmail = 0x8000,
+        NotificationEmail = 0x10000
     }
 
     public enum SearchMode

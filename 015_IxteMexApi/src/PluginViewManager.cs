@@ -16,8 +16,19 @@ using V6UI = IxteMexApiV6::IxteMex.Api.UI;
 
 namespace IxteMex.Api
 {
-	internal sealed partial class PluginViewManager : MarshalByRefObject, IDisposable, IxteMexApiV4::IxteMex.Api.V4.UI.IViewManager, IxteMexApiV5::IxteMex.Api.V5.UI.IViewManager, IxteMexApiV6::IxteMex.Api.UI.IViewManager
+	internal sealed partial class PluginViewManager : MarshalByRefObject, IDisposable, IxteMexApiV4::IxteMex.Api.V4.UI.IViewManager, IxteMexApiV5::IxteMex.Api.V5.UI.IViewManager, IxteMexApiV5::IxteMex.Api.V5.UI.IProgressBar, IxteMexApiV6::IxteMex.Api.UI.IViewManager
 	{
+		private readonly Action<string> changeProgressBarMessage;
+
+		/// <summary>
+		/// The callback changes the host's progress message; without one (a background call)
+		/// messages are checked and dropped.
+		/// </summary>
+		public PluginViewManager(Action<string> changeProgressBarMessage = null)
+		{
+			this.changeProgressBarMessage = changeProgressBarMessage;
+		}
+
 		#region Lifetime Control
 
 		/// <summary>
@@ -243,6 +254,24 @@ namespace IxteMex.Api
 				default:
 					return null;
 			}
+		}
+
+		/// <summary>
+		/// V5's progress bar: a null message throws before the disposed check, as the host's
+		/// PluginProgressBar does.
+		/// </summary>
+		public void ChangeMessage(string message)
+		{
+			if (message == null)
+			{
+				throw new ArgumentNullException("message");
+			}
+			if (_disposed)
+			{
+				throw new ObjectDisposedException("PluginViewManager");
+			}
+
+			changeProgressBarMessage?.Invoke(message);
 		}
 
 		#endregion

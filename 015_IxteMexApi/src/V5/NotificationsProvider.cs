@@ -71,7 +71,7 @@ namespace IxteMex.Api.V5
 
 			CallListeners(
 				cafeSessionOpeningSubscriptions,
-				nameof(ILegacyNotifications.CafeSessionOpening),
+				"CafeSessionOpening",
 				s => s.Listener.Invoke(receiptPrinter, progressBar));
 		}
 
@@ -100,7 +100,7 @@ namespace IxteMex.Api.V5
 
 			CallListeners(
 				cafeSessionClosingSubscriptions,
-				nameof(ILegacyNotifications.CafeSessionClosing),
+				"CafeSessionClosing",
 				s => s.Listener.Invoke(receiptPrinter, progressBar));
 		}
 
@@ -119,7 +119,7 @@ namespace IxteMex.Api.V5
 		{
 			CallListeners(
 				navigatingToPaymentScreenSubscriptions,
-				nameof(INotifications.NavigatingToPaymentScreen),
+				"NavigatingToPaymentScreen",
 				ExtensionPoints.NavigatingToPaymentScreen,
 				baseOrder.Id,
 				token,
@@ -140,7 +140,7 @@ namespace IxteMex.Api.V5
 		{
 			return CallListeners(
 				beforeServiceChequeSubscriptions,
-				nameof(INotifications.BeforeServiceCheque),
+				"BeforeServiceCheque",
 				baseOrder,
 				(subscription, order) => subscription.Listener.Invoke(order, progressBar));
 		}
@@ -170,7 +170,7 @@ namespace IxteMex.Api.V5
 		{
 			CallListeners(
 				serviceChequePrintedSubscriptions,
-				nameof(INotifications.ServiceChequePrinted),
+				"ServiceChequePrinted",
 				ExtensionPoints.ServiceChequePrinted,
 				baseOrder.Id,
 				token,
@@ -188,7 +188,7 @@ namespace IxteMex.Api.V5
 
 			return CallListeners(
 				beforeOrderBillSubscriptions,
-				nameof(INotifications.BeforeOrderBill),
+				"BeforeOrderBill",
 				baseOrder,
 				(subscription, order) => subscription.Listener.Invoke(order, progressBar));
 		}
@@ -219,7 +219,7 @@ namespace IxteMex.Api.V5
 		{
 			return CallListeners(
 				billChequePrintingSubscriptions,
-				nameof(INotifications.BillChequePrinting),
+				"BillChequePrinting",
 				s => s.Listener.Invoke(orderId),
 				cheque => cheque != null);
 		}
@@ -239,7 +239,7 @@ namespace IxteMex.Api.V5
 		{
 			return CallListeners(
 				cashChequePrintingSubscriptions,
-				nameof(INotifications.CashChequePrinting),
+				"CashChequePrinting",
 				s => s.Listener.Invoke(orderId),
 				cheque => cheque != null);
 		}
@@ -267,7 +267,7 @@ namespace IxteMex.Api.V5
 			var order = new Projector().CreateFrom(baseOrder);
 			CallListeners(
 				orderStorningSubscriptions,
-				nameof(INotifications.OrderStorning),
+				"OrderStorning",
 				s => s.Listener.Invoke(order));
 		}
 
@@ -285,7 +285,7 @@ namespace IxteMex.Api.V5
 
 			CallListeners(
 				orderSplitByCashRegistersSubscriptions,
-				nameof(INotifications.OrderSplitByCashRegisters),
+				"OrderSplitByCashRegisters",
 				s => s.Listener.Invoke(sourceOrderId, newOrderIds));
 		}
 
@@ -297,7 +297,7 @@ namespace IxteMex.Api.V5
 		{
 			return CallListeners(
 				beforeDeletePrintedItemSubscriptions,
-				nameof(INotifications.BeforeDeletePrintedItem),
+				"BeforeDeletePrintedItem",
 				baseOrder,
 				(subscription, order) => subscription.Listener.Invoke(order, progressBar));
 		}

@@ -388,9 +388,9 @@ namespace IxteMex.Api.V5
 				CheckDeliveryCanBeCanceled(order, user);
 				IDeliveryOrderBuilder orderBuilder = order.CreateBuilder();
 				CheckOrderCanBeDeleted(order, user);
-				// Every payment not already marked deleted is removed from the builder before the
-				// order is deleted.
-				orderBuilder.Payments.RemoveAll(p => !p.IsDeleted);
+				// Only prepayments stay on the builder; every other payment is removed before the
+				// order is deleted (as V6-V10 do).
+				orderBuilder.Payments.RemoveAll(p => !p.Prepay);
 				var cancellationParams = new DeliveryCancellationParams(
 					cancelCause,
 					null,

@@ -262,17 +262,10 @@ namespace IxteMex.Api.V5 {
         private void PayOrderAndPayOutOnUser(IUser user, IBaseOrderEntity order, IPaymentType paymentType,
             decimal sum) {
             if (order is IDeliveryOrder)
-                throw new PaymentActionFailedException(PayOnWaiterServiceState.DeliveryOrderCannotBePaid
-                    .GetErrorMessage());
+                throw new PaymentActionFailedException("Delivery order cannot be paid.");
 
-            // The revision is read while the order is still locked and passed to the main cash
-            // register so it can refuse payment if the order changed after this check.
-            int syncRevision;
-            // The setting is read once so that the possibility check and the payment itself use
-            // the same value.
             Boolean askCashierForMultiCashRegisterPayment = Services.Config.Group.Current.AskCashierForMultiCashRegisterPayment;
 
-            decimal resultSum;
             using (var orderLock = order.GetNewLockSilent()) {
                 if (!orderLock.IsSuccessLock)
                     throw new EntityAlreadyInUseException("One or more objects used in edit session are already in use.");
@@ -292,26 +285,19 @@ namespace IxteMex.Api.V5 {
                 var discounts = Services.Discounts.ApplyOrGetFixedDiscounts(orderBuilder, prices).ToList();
 
                 EditSessionWriter.CheckBillCancelledWithoutConfirmationAndResultSums(order, user, prices, discounts);
-
-                // The result sum is computed from the same prices and discounts that passed the
-                // cancellation check, and it is sent with the payment request.
-                resultSum = Services.Orders.GetResultSum(order, prices, discounts);
-
-                var checkResult = Services.MainCashOrderPayment.CheckPaymentPossibility(order, user, paymentType, sum, resultSum, askCashierForMultiCashRegisterPayment);
-
-                if (checkResult != PayOnWaiterServiceState.Ok) {
-                    Log.Warn($"Remote payment of order {order.Id} is impossible. Check result: {checkResult}.");
-                    throw new PaymentActionFailedException(checkResult.GetErrorMessage());
-                }
+                // The main cash register checks whether the payment is possible itself and refuses
+                // it with a RemotePaymentFailure fault (as V6 pays).
                 Log.Info($"Remote payment of order {order.Id} is possible.");
-
-                syncRevision = order.SyncRevision;
             }
 
             // The remote call runs after the lock is released; holding the order lock here would
             // keep it busy for the whole round trip to the main cash register.
             try {
-                Services.MainCashOrderPayment.PayOrderAndPayOutOnUser(order.Id, user.Id, paymentType?.Id ?? Guid.Empty, sum, resultSum, syncRevision, askCashierForMultiCashRegisterPayment);
+                Services.MainCashOrderPayment.PayOrderAndPayOutOnUser(order.Id, user.Id, paymentType?.Id ?? Guid.Empty, sum, askCashierForMultiCashRegisterPayment, null, PluginCallerDeterminator.Instance, true);
+            }
+            catch (System.ServiceModel.FaultException<Brarovo.CashServer.Services.MainCash.RemotePaymentFailure> e) {
+                Log.Error($"Remote payment of order {order.Id} failed. {e.Message} Reason: {e.Detail.RemotePaymentState}.");
+                throw new PaymentActionFailedException($"{e.Message} Reason: {e.Detail.RemotePaymentState}.");
             }
             catch (FrontConnectionException e) {
                 Log.Error($"Remote payment of order {order.Id} failed. {e.Message}");

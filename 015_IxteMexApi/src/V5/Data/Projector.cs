@@ -1150,7 +1150,7 @@ namespace IxteMex.Api.V5.Data
                 projectedEntity.Latitude = deliveryOrder.Delivery.Latitude;
                 projectedEntity.Longitude = deliveryOrder.Delivery.Longitude;
                 projectedEntity.IndexInCourierRoute = deliveryOrder.Delivery.IndexInCourierRoute;
-                projectedEntity.IsCustomerAuthorizedInBraratroNet = deliveryOrder.Delivery.IsCustomerAuthorizedInBraratroNet();
+                projectedEntity.IsCustomerAuthorizedInBraratroNet = deliveryOrder.Delivery.IsCustomerAuthorizedInBraratroBiz;
                 projectedEntity.IsCustomerAuthorizedInBraratroBiz = deliveryOrder.Delivery.IsCustomerAuthorizedInBraratroBiz;
                 projectedEntity.LastVerifiedDeliveryRestrictionsHash = deliveryOrder.Delivery.LastVerifiedDeliveryRestrictionsHash;
                 // FullSum is the cost of every item including its nested children, taken from the
@@ -1270,7 +1270,7 @@ namespace IxteMex.Api.V5.Data
             projectedEntity.Latitude = source.Delivery.Latitude;
             projectedEntity.Longitude = source.Delivery.Longitude;
             projectedEntity.IndexInCourierRoute = source.Delivery.IndexInCourierRoute;
-            projectedEntity.IsCustomerAuthorizedInBraratroNet = source.Delivery.IsCustomerAuthorizedInBraratroNet();
+            projectedEntity.IsCustomerAuthorizedInBraratroNet = source.Delivery.IsCustomerAuthorizedInBraratroBiz;
             projectedEntity.IsCustomerAuthorizedInBraratroBiz = source.Delivery.IsCustomerAuthorizedInBraratroBiz;
             projectedEntity.LastVerifiedDeliveryRestrictionsHash = source.Delivery.LastVerifiedDeliveryRestrictionsHash;
             projectedEntity.FullSum = source.Items.WithIncludedChildren().Sum(entry => orderPrices[entry].Cost);
@@ -1926,7 +1926,7 @@ namespace IxteMex.Api.V5.Data
             projectedEntity.Phones = source.Phones.Select(item => CreateFrom(item)).ToList();
             projectedEntity.Emails = source.Emails.Select(item => CreateFrom(item)).ToList();
             projectedEntity.MarketingSource = CreateFrom(source.MarketingSource);
-            projectedEntity.BraratroNetId = source.BraratroNetId();
+            projectedEntity.BraratroNetId = source.BraratroBizId;
             projectedEntity.BraratroBizId = source.BraratroBizId;
             projectedEntity.DateCreated = source.DateCreated;
             // The linked counteragent goes through the user projection and shares its cache.
@@ -2009,9 +2009,9 @@ namespace IxteMex.Api.V5.Data
             projectedEntity.MinSum = source.MinSum;
             projectedEntity.MaxSum = source.MaxSum;
             projectedEntity.Status = source.Status.ToApiPaymentStatus();
-            // Additional data is produced by the payment type for this specific payment.
-            projectedEntity.AdditionalData = source.Type.GetAdditionalDataV5(source);
-            projectedEntity.CustomData = source.GetCustomData();
+            // Additional data is what the external payment system of the base type keeps for this payment (as V6 and V7 read it).
+            projectedEntity.AdditionalData = (source.Type.BaseType as Brarovo.CashServer.Services.Data.INonCashPaymentType)?.TryGetExternalPaymentType()?.GetAdditionalData(source);
+            projectedEntity.CustomData = (source as Brarovo.CashServer.Services.Data.IExternalPaymentItem)?.CustomData;
             projectedEntity.Type = CreateFrom(source.Type);
             projectedEntity.IsPreliminary = source.IsPreliminary;
             projectedEntity.IsExternal = source.IsExternal;

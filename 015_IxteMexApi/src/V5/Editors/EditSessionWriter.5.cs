@@ -370,6 +370,24 @@ namespace IxteMex.Api.V5.Editors
         }
 
         /// <summary>
+        /// Updates the session's changed orders in braratroCard (coupons and manual conditions are set on the
+        /// orders; V5 queues no clients to bind, which V7's form also does here). Nothing happens when the
+        /// service is off; an order braratroCard gives no result for is logged and skipped.
+        /// </summary>
+        private void ApplyBraratroCardDiscounts()
+        {
+            if (!Services.BraratroCard51.IsEnabled)
+                return;
+
+            var logger = LogFactory.Instance.GetLogger<EditSessionWriter>();
+            foreach (var order in context.CachedEntities.ChangedDeliveryOrders.Concat<IBaseOrderBuilder>(context.CachedEntities.ChangedOrders))
+            {
+                if (Services.BraratroCard51DiscountsCaching.UpdateOrderSilent(order).Result == null)
+                    logger.Warn($"Couldn't update order {order.ToLogString()} in braratroCard.");
+            }
+        }
+
+        /// <summary>
         /// Each of these conversions looks the stub's id up in the order being built. It returns
         /// null if no match is found and throws if the id matches more than one entry.
         /// </summary>

@@ -18,6 +18,11 @@ namespace IxteMex.Api.V5.Data.Orders
         Ordered = PrintWaiting,
         New = PrintWaiting,
         NotPrepared = PrintWaiting,
-        None = PrintWaiting
+        None = PrintWaiting,
+        // The states under the names V5's amount check gives them (the server's CookingStarted, CookingCompleted, Served).
+        NotCooked = PrintWaiting,
+        CookingStarted = CookingPlaceTimerStarts,
+        CookingCompleted = CookingFinished,
+        Served = Delivered
     }
 }

@@ -49,7 +49,7 @@ namespace IxteMex.Api.V5.Editors.Actions
             IPaymentItem paymentItem;
             try
             {
-                paymentItem = ServiceFactory.Instance.Orders.CreatePaymentItemV5(paymentType, order, additionalData);
+                paymentItem = ServiceFactory.Instance.Orders.CreatePaymentItem(paymentType, null);
             }
             catch (ExternalPaymentTypeConfigurationException e)
             {

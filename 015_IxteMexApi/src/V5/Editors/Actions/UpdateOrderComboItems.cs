@@ -74,7 +74,7 @@ namespace IxteMex.Api.V5.Editors.Actions
 
             // Group keys are checked against the combo before any item is examined, so a
             // mismatched group set fails even when every item is valid.
-            if (!ServiceFactory.Instance.Combo.IsValidGroupsForCombo(combo, comboItems.Keys.ToList()))
+            if (!ComboSpecificationValidator.HasExactGroupSet(combo, comboItems.Keys))
             {
                 throw new ConstraintViolationException("Existing combo contains different specification.");
             }
