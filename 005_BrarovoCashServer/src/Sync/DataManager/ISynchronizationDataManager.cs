@@ -25,5 +25,9 @@ namespace Brarovo.CashServer.Sync.DataManager
         void DeleteTerminalLocks(ICollection<Guid> terminalLocks);
 
         void EnqueueUpdatingEntities(IEnumerable<Guid> entityIds);
+
+        ICollection<Guid> PeekUpdatingEntities();
+
+        void DequeueUpdatingEntity(Guid entityId);
     }
 }
