@@ -80,14 +80,14 @@ namespace IxteMex.Model.Payment
 		}
 
 		/// <summary>
-		/// A share is processed once the sums of all Guest-kind payment items for this guest reach
+		/// A share is processed once the sums of the prepays tied to this guest (a guest's share is deposited as one) reach
 		/// Sum, so overpayment also counts. With Sum 0 and no payments, 0 &gt;= 0 makes it
 		/// processed.
 		/// </summary>
 		private static bool CalcIsProcessed(SplitInfoBase model)
 		{
 			return model.paymentScreenModel.PaymentItems
-				.Where(i => i.Kind == PaymentKind.SplitItem && i.Item.GuestId == model.Guest.Id)
+				.Where(i => i.Kind == PaymentKind.Prepay && i.Item.GuestId == model.Guest.Id)
 				.Sum(i => i.Sum) >= model.Sum;
 		}
 

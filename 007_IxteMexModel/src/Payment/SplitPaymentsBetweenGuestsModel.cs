@@ -51,7 +51,7 @@ namespace IxteMex.Model.Payment
 
 					var data = guests.LeftOuterJoin(
 							PaymentScreenModel.PaymentItems
-								.Where(i => i.Kind == PaymentKind.SplitItem && i.Item.GuestId.HasValue)
+								.Where(i => i.Kind == PaymentKind.Prepay && i.Item.GuestId.HasValue)
 								.GroupBy(i => i.Item.GuestId!.Value),
 							guest => guest.Id,
 							models => models.Key)
