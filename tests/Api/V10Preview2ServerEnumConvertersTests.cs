@@ -8,7 +8,8 @@ namespace Brarovo.Tests.Api
 {
     /// <summary>
     /// V10Preview2's server enum converters (internal, reached through their types): ride statuses map to
-    /// the same-named API status and back, the online search type is the server's online search.
+    /// the same-named API status and back, the online search type is the server's online search, a user's cancel is reported as the preview's
+    /// UserCanceled.
     /// </summary>
     public class V10Preview2ServerEnumConvertersTests
     {
@@ -31,6 +32,14 @@ namespace Brarovo.Tests.Api
             var searchType = fromApi.GetParameters()[0].ParameterType;
             Assert.Equal(SearchMode.Online, fromApi.Invoke(null, new[] { Enum.Parse(searchType, "Online") }));
             Assert.Equal(SearchMode.Offline, fromApi.Invoke(null, new[] { Enum.Parse(searchType, "ByExactWords") }));
+        }
+
+        [Fact]
+        public void UserCancelIsReportedAsUserCanceled()
+        {
+            var reason = Method("RemotePaymentStateExtensions", "ToPaymentActionFailedExceptionReason")
+                .Invoke(null, new object[] { RemotePaymentState.CanceledByUser });
+            Assert.Equal("UserCanceled", reason.ToString());
         }
     }
 }
