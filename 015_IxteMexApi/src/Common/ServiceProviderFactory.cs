@@ -1,3 +1,9 @@
+extern alias IxteMexApiV7;
+extern alias IxteMexApiV8;
+extern alias IxteMexApiV9;
+extern alias IxteMexApiV10;
+extern alias IxteMexApiV10Preview1;
+extern alias IxteMexApiV10Preview2;
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -311,17 +317,17 @@ namespace IxteMex.Api.Common
 			// Registered with apiPluginsOnly false, so the notification service is also given to
 			// inner add-ons. It captures this version's provider, the same instance added to
 			// notificationsProviders.
-			RegisterServiceFactory<V10Preview1.NotificationService, INotificationService>((ApiServiceFactoryParams p) => new V10Preview1.NotificationService(p.Plugin, notificationsProvider), false, false);
+			RegisterServiceFactory<V10Preview1.NotificationService, IxteMexApiV10Preview1::IxteMex.Api.INotificationService>((ApiServiceFactoryParams p) => new V10Preview1.NotificationService(p.Plugin, notificationsProvider), false, false);
 
 			RegisterServiceFactory((p, serviceProvider) => {}, false, false);
 
-			RegisterServiceFactory<V10Preview1.PluginIntegrationService, IPluginIntegrationService>((ApiServiceFactoryParams p) => new V10Preview1.PluginIntegrationService(p.ConfigsPath, p.StoragePath), true, false);
+			RegisterServiceFactory<V10Preview1.PluginIntegrationService, IxteMexApiV10Preview1::IxteMex.Api.IPluginIntegrationService>((ApiServiceFactoryParams p) => new V10Preview1.PluginIntegrationService(p.ConfigsPath, p.StoragePath), true, false);
 
 			RegisterServiceFactory<V10Preview1.LicensingService, ILicensingService>((ApiServiceFactoryParams p) => new V10Preview1.LicensingService(p.Plugin), true, false);
 
 			// This is the only internal registration in this version: management is reachable only
 			// by special API add-ons.
-			RegisterServiceFactory<V10Preview1.Management.ManagementService, Management.IManagementService>((ApiServiceFactoryParams p) => new V10Preview1.Management.ManagementService(p.Plugin), true, true);
+			RegisterServiceFactory<V10Preview1.Management.ManagementService, IxteMexApiV10Preview1::IxteMex.Api.Management.IManagementService>((ApiServiceFactoryParams p) => new V10Preview1.Management.ManagementService(p.Plugin), true, true);
 
 			// Every version's registration assigns this same delegate, so the result does not
 			// depend on which one runs last.
@@ -339,15 +345,15 @@ namespace IxteMex.Api.Common
 			var notificationsProvider = new V10Preview2.NotificationsProvider();
 			RegisterNotificationsProvider(notificationsProvider);
 
-			RegisterServiceFactory<V10Preview2.NotificationService, INotificationService>((ApiServiceFactoryParams p) => new V10Preview2.NotificationService(p.Plugin, notificationsProvider), false, false);
+			RegisterServiceFactory<V10Preview2.NotificationService, IxteMexApiV10Preview2::IxteMex.Api.V10Preview2.INotificationService>((ApiServiceFactoryParams p) => new V10Preview2.NotificationService(p.Plugin, notificationsProvider), false, false);
 
 			RegisterServiceFactory((p, serviceProvider) => {}, false, false);
 
-			RegisterServiceFactory<V10Preview2.PluginIntegrationService, IPluginIntegrationService>((ApiServiceFactoryParams p) => new V10Preview2.PluginIntegrationService(p.ConfigsPath, p.StoragePath), true, false);
+			RegisterServiceFactory<V10Preview2.PluginIntegrationService, IxteMexApiV10::IxteMex.Api.IPluginIntegrationService>((ApiServiceFactoryParams p) => new V10Preview2.PluginIntegrationService(p.ConfigsPath, p.StoragePath), true, false);
 
-			RegisterServiceFactory<V10Preview2.LicensingService, ILicensingService>((ApiServiceFactoryParams p) => new V10Preview2.LicensingService(p.Plugin), true, false);
+			RegisterServiceFactory<V10Preview2.LicensingService, IxteMexApiV10::IxteMex.Api.ILicensingService>((ApiServiceFactoryParams p) => new V10Preview2.LicensingService(p.Plugin), true, false);
 
-			RegisterServiceFactory<V10Preview2.Management.ManagementService, Management.IManagementService>((ApiServiceFactoryParams p) => new V10Preview2.Management.ManagementService(p.Plugin), true, true);
+			RegisterServiceFactory<V10Preview2.Management.ManagementService, IxteMexApiV10::IxteMex.Api.Management.IManagementService>((ApiServiceFactoryParams p) => new V10Preview2.Management.ManagementService(p.Plugin), true, true);
 
 			DisconnectableMarshalByRefObject.Disconnect = RemotingServices.Disconnect;
 
@@ -388,15 +394,15 @@ namespace IxteMex.Api.Common
 			var notificationsProvider = new V7.NotificationsProvider();
 			RegisterNotificationsProvider(notificationsProvider);
 
-			RegisterServiceFactory<V7.NotificationService, INotificationService>((ApiServiceFactoryParams p) => new V7.NotificationService(p.Plugin, notificationsProvider), false, false);
+			RegisterServiceFactory<V7.NotificationService, IxteMexApiV7::IxteMex.Api.INotificationService>((ApiServiceFactoryParams p) => new V7.NotificationService(p.Plugin, notificationsProvider), false, false);
 
 			RegisterServiceFactory((p, serviceProvider) => {}, false, false);
 
-			RegisterServiceFactory<V7.PluginIntegrationService, IPluginIntegrationService>((ApiServiceFactoryParams p) => new V7.PluginIntegrationService(p.ConfigsPath, p.StoragePath), true, false);
+			RegisterServiceFactory<V7.PluginIntegrationService, IxteMexApiV7::IxteMex.Api.IPluginIntegrationService>((ApiServiceFactoryParams p) => new V7.PluginIntegrationService(p.ConfigsPath, p.StoragePath), true, false);
 
 			RegisterServiceFactory<V7.LicensingService, ILicensingService>((ApiServiceFactoryParams p) => new V7.LicensingService(p.Plugin), true, false);
 
-			RegisterServiceFactory<V7.Management.ManagementService, Management.IManagementService>((ApiServiceFactoryParams p) => new V7.Management.ManagementService(p.Plugin), true, true);
+			RegisterServiceFactory<V7.Management.ManagementService, IxteMexApiV7::IxteMex.Api.Management.IManagementService>((ApiServiceFactoryParams p) => new V7.Management.ManagementService(p.Plugin), true, true);
 
 			DisconnectableMarshalByRefObject.Disconnect = RemotingServices.Disconnect;
 
@@ -412,15 +418,15 @@ namespace IxteMex.Api.Common
 			var notificationsProvider = new V8.NotificationsProvider();
 			RegisterNotificationsProvider(notificationsProvider);
 
-			RegisterServiceFactory<V8.NotificationService, INotificationService>((ApiServiceFactoryParams p) => new V8.NotificationService(p.Plugin, notificationsProvider), false, false);
+			RegisterServiceFactory<V8.NotificationService, IxteMexApiV8::IxteMex.Api.INotificationService>((ApiServiceFactoryParams p) => new V8.NotificationService(p.Plugin, notificationsProvider), false, false);
 
 			RegisterServiceFactory((p, serviceProvider) => {}, false, false);
 
-			RegisterServiceFactory<V8.PluginIntegrationService, IPluginIntegrationService>((ApiServiceFactoryParams p) => new V8.PluginIntegrationService(p.ConfigsPath, p.StoragePath), true, false);
+			RegisterServiceFactory<V8.PluginIntegrationService, IxteMexApiV8::IxteMex.Api.IPluginIntegrationService>((ApiServiceFactoryParams p) => new V8.PluginIntegrationService(p.ConfigsPath, p.StoragePath), true, false);
 
 			RegisterServiceFactory<V8.LicensingService, ILicensingService>((ApiServiceFactoryParams p) => new V8.LicensingService(p.Plugin), true, false);
 
-			RegisterServiceFactory<V8.Management.ManagementService, Management.IManagementService>((ApiServiceFactoryParams p) => new V8.Management.ManagementService(p.Plugin), true, true);
+			RegisterServiceFactory<V8.Management.ManagementService, IxteMexApiV8::IxteMex.Api.Management.IManagementService>((ApiServiceFactoryParams p) => new V8.Management.ManagementService(p.Plugin), true, true);
 
 			DisconnectableMarshalByRefObject.Disconnect = RemotingServices.Disconnect;
 
@@ -436,15 +442,15 @@ namespace IxteMex.Api.Common
 			var notificationsProvider = new V9.NotificationsProvider();
 			RegisterNotificationsProvider(notificationsProvider);
 
-			RegisterServiceFactory<V9.NotificationService, INotificationService>((ApiServiceFactoryParams p) => new V9.NotificationService(p.Plugin, notificationsProvider), false, false);
+			RegisterServiceFactory<V9.NotificationService, IxteMexApiV9::IxteMex.Api.INotificationService>((ApiServiceFactoryParams p) => new V9.NotificationService(p.Plugin, notificationsProvider), false, false);
 
 			RegisterServiceFactory((p, serviceProvider) => {}, false, false);
 
-			RegisterServiceFactory<V9.PluginIntegrationService, IPluginIntegrationService>((ApiServiceFactoryParams p) => new V9.PluginIntegrationService(p.ConfigsPath, p.StoragePath), true, false);
+			RegisterServiceFactory<V9.PluginIntegrationService, IxteMexApiV9::IxteMex.Api.IPluginIntegrationService>((ApiServiceFactoryParams p) => new V9.PluginIntegrationService(p.ConfigsPath, p.StoragePath), true, false);
 
-			RegisterServiceFactory<V9.LicensingService, ILicensingService>((ApiServiceFactoryParams p) => new V9.LicensingService(p.Plugin), true, false);
+			RegisterServiceFactory<V9.LicensingService, IxteMexApiV9::IxteMex.Api.ILicensingService>((ApiServiceFactoryParams p) => new V9.LicensingService(p.Plugin), true, false);
 
-			RegisterServiceFactory<V9.Management.ManagementService, Management.IManagementService>((ApiServiceFactoryParams p) => new V9.Management.ManagementService(p.Plugin), true, true);
+			RegisterServiceFactory<V9.Management.ManagementService, IxteMexApiV9::IxteMex.Api.Management.IManagementService>((ApiServiceFactoryParams p) => new V9.Management.ManagementService(p.Plugin), true, true);
 
 			DisconnectableMarshalByRefObject.Disconnect = RemotingServices.Disconnect;
 

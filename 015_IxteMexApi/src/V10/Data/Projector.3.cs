@@ -15,7 +15,6 @@ using Brarovo.CashServer.Services.Data.Reserves;
 using Brarovo.CashServer.Services.EntityBuilders.Orders;
 using Brarovo.CashServer.Services.Extensions;
 using IxteMex.Api.V10.Data.Orders;
-using IxteMex.Api.V6.Extensions;
 using ICard51CouponInfo = Brarovo.CashServer.Services.Data.Orders.ICard51CouponInfo;
 using ICard51OrderInfo = Brarovo.CashServer.Services.Data.Orders.ICard51OrderInfo;
 using IOrderCombo = Brarovo.CashServer.Services.Data.Orders.IOrderCombo;
