@@ -159,8 +159,8 @@ namespace IxteMex.Api.V10Preview2
     }
 
     /// <summary>
-    /// Gives the plugin callback an order prepared with a per-plugin order token and cancellation
-    /// token. The cancellation token is disposed in finally, even when the callback throws.
+    /// Gives the plugin callback the projected order and an operation service working under the
+    /// order's lock token; the returned screen, if any, is where the UI navigates next.
     /// </summary>
     private IDisposable AddButtonToOrderEditScreen(
       string caption,
@@ -173,24 +173,12 @@ namespace IxteMex.Api.V10Preview2
         {
           using (PluginViewManager pluginViewManager = new PluginViewManager(changeMessage, false))
           {
-            CancellationTokenOfPluginRootObject pluginRootObject = (CancellationTokenOfPluginRootObject) null;
-            try
-            {
-              OrderTokenOfPluginRootObject tokenOfPluginRootObject = new OrderTokenOfPluginRootObject(this.plugin.Name);
-              pluginRootObject = new CancellationTokenOfPluginRootObject(this.plugin.Name);
-              // The cancellation token must be attached before PrepareOrder is called, so the
-              // order handed to the plugin carries it.
-              tokenOfPluginRootObject.PrepareCancellationToken(pluginRootObject.Token);
-              callback((tokenOfPluginRootObject.PrepareOrder(x.Item1), (IOperationService) operationServiceFacade, (IViewManager) pluginViewManager));
-              if (pluginViewManager.ScreenToNavigateAfterOperation != null)
-                Log.Debug((object) ("Trying to navigate to " + pluginViewManager.ScreenToNavigateAfterOperation.ToLogString()));
-              return pluginViewManager.ScreenToNavigateAfterOperation;
-            }
-            finally
-            {
-              if (pluginRootObject != null)
-                ((IDisposable) pluginRootObject).Dispose();
-            }
+            // The order is projected as V10's button does (the preview's per-plugin order and
+            // cancellation tokens stand in no folder).
+            callback((new V10Preview2.Data.Projector().CreateFrom(x.Item1), (IOperationService) operationServiceFacade, (IViewManager) pluginViewManager));
+            if (pluginViewManager.ScreenToNavigateAfterOperation != null)
+              Log.Debug((object) ("Trying to navigate to " + pluginViewManager.ScreenToNavigateAfterOperation.ToLogString()));
+            return pluginViewManager.ScreenToNavigateAfterOperation;
           }
         }
       }), iconGeometry);
@@ -227,29 +215,12 @@ namespace IxteMex.Api.V10Preview2
     {
       return ServiceProviderFactory.Integrations.PaymentScreenButtons.Add(this.plugin.Name, caption, isChecked, isEnabled, (Func<(IBaseOrderEntity, ILockedObjectsToken), (Guid, string, bool, string), Action<string>, Unit>) ((x, state, changeMessage) =>
       {
-        OrderTokenOfPluginRootObject tokenOfPluginRootObject = new OrderTokenOfPluginRootObject(this.plugin.Name);
-        // For the duration of the callback, the plugin's order token replaces the default token of
-        // the locked objects. It is restored when the using block ends.
-        using (x.Item2.ReplaceDefault(tokenOfPluginRootObject.Token))
+        // The order is projected as V10's button does (the preview's per-plugin order and
+        // cancellation tokens stand in no folder).
+        using (OperationService operationServiceFacade = new OperationService(new OperationServiceInternal(this.plugin, this.extensionPoint, x.Item2)))
         {
-          using (OperationService operationServiceFacade = new OperationService(new OperationServiceInternal(this.plugin, this.extensionPoint, x.Item2)))
-          {
-            using (PluginViewManager pluginViewManager = new PluginViewManager(changeMessage, false))
-            {
-              CancellationTokenOfPluginRootObject pluginRootObject = (CancellationTokenOfPluginRootObject) null;
-              try
-              {
-                pluginRootObject = new CancellationTokenOfPluginRootObject(this.plugin.Name);
-                tokenOfPluginRootObject.PrepareCancellationToken(pluginRootObject.Token);
-                callback((tokenOfPluginRootObject.PrepareOrder(x.Item1), (IOperationService) operationServiceFacade, (IViewManager) pluginViewManager, state));
-              }
-              finally
-              {
-                if (pluginRootObject != null)
-                  ((IDisposable) pluginRootObject).Dispose();
-              }
-            }
-          }
+          using (PluginViewManager pluginViewManager = new PluginViewManager(changeMessage, false))
+            callback((new V10Preview2.Data.Projector().CreateFrom(x.Item1), (IOperationService) operationServiceFacade, (IViewManager) pluginViewManager, state));
         }
         return Unit.Default;
       }), iconGeometry);
@@ -300,8 +271,7 @@ namespace IxteMex.Api.V10Preview2
     }
 
     /// <summary>
-    /// Follows the same token and disposal order as the payment screen button, but for delivery
-    /// orders.
+    /// Follows the same disposal order as the payment screen button, but for delivery orders.
     /// </summary>
     private (Guid buttonId, IDisposable resource) AddButtonToDeliveryOrderEditScreen(
       string caption,
@@ -312,27 +282,10 @@ namespace IxteMex.Api.V10Preview2
     {
       return ServiceProviderFactory.Integrations.DeliveryOrderEditScreenButtons.Add(this.plugin.Name, caption, isChecked, isEnabled, (Func<(IDeliveryOrderEntity, ILockedObjectsToken), (Guid, string, bool, string), Action<string>, Unit>) ((x, state, changeMessage) =>
       {
-        OrderTokenOfPluginRootObject tokenOfPluginRootObject = new OrderTokenOfPluginRootObject(this.plugin.Name);
-        using (x.Item2.ReplaceDefault(tokenOfPluginRootObject.Token))
+        using (OperationService operationServiceFacade = new OperationService(new OperationServiceInternal(this.plugin, this.extensionPoint, x.Item2)))
         {
-          using (OperationService operationServiceFacade = new OperationService(new OperationServiceInternal(this.plugin, this.extensionPoint, x.Item2)))
-          {
-            using (PluginViewManager pluginViewManager = new PluginViewManager(changeMessage, false))
-            {
-              CancellationTokenOfPluginRootObject pluginRootObject = (CancellationTokenOfPluginRootObject) null;
-              try
-              {
-                pluginRootObject = new CancellationTokenOfPluginRootObject(this.plugin.Name);
-                tokenOfPluginRootObject.PrepareCancellationToken(pluginRootObject.Token);
-                callback((tokenOfPluginRootObject.PrepareOrder(x.Item1), (IOperationService) operationServiceFacade, (IViewManager) pluginViewManager, state));
-              }
-              finally
-              {
-                if (pluginRootObject != null)
-                  ((IDisposable) pluginRootObject).Dispose();
-              }
-            }
-          }
+          using (PluginViewManager pluginViewManager = new PluginViewManager(changeMessage, false))
+            callback((new V10Preview2.Data.Projector().CreateFrom(x.Item1), (IOperationService) operationServiceFacade, (IViewManager) pluginViewManager, state));
         }
         return Unit.Default;
       }), iconGeometry);
@@ -404,56 +357,47 @@ namespace IxteMex.Api.V10Preview2
     }
 
     /// <summary>
-    /// The incoming XML is converted through the V8 and then the V9 document model. If either
-    /// conversion fails, null is returned and the plugin handler is never called.
+    /// The incoming markup is handed to the plugin as a Document (V10's implicit conversion).
     /// </summary>
     private IDisposable RegisterBeforeFormatDocumentHandler(
       Func<(Guid, Document), Document> handler)
     {
       return ServiceProviderFactory.DevicesIntegrations.RegisterBeforeFormatDocumentHandler((Func<Guid, XElement, XElement>) ((id, xDocument) =>
       {
-        Document document1;
-        Document document2;
-        if (!V8Extensions.TryConvertFromDocument(xDocument, out document1) || !V9Extensions.TryConvertFromDocument(document1, out document2))
-          return (XElement) null;
         Document document3 = (Document) null;
         try
         {
-          document3 = handler((id, document2));
+          document3 = handler((id, xDocument));
         }
         catch (Exception ex)
         {
           Log.Warn((object) string.Format("BeforeFormatDocument handler provided by plugin “{0}” thrown an exception for required format document with TeminalConfigurationType.{1}: {2}", (object) this.plugin.Name, (object) id, (object) ex));
         }
-        // A null result, or an exception from the handler, yields null. Otherwise the document is
-        // tagged with this plugin's name and a new operation id on every call.
-        return document3 == null ? (XElement) null : V10Preview2Extensions.AddOperationId(V10Preview2Extensions.AddPluginId(V9Extensions.ConvertToDocType(V9Extensions.ConvertToDocument(document3)), this.plugin.Name), Guid.NewGuid());
+        // A null result, or an exception from the handler, yields null (the document stays as it
+        // was formatted); otherwise its markup, as V10's.
+        return document3?.Markup;
       }));
     }
 
     /// <summary>
     /// Behaves like the before-format handler but is registered for the after-format stage.
-    /// Conversion failures and handler exceptions both yield null.
+    /// Handler exceptions yield null.
     /// </summary>
     private IDisposable RegisterAfterFormatDocumentHandler(
       Func<(Guid, Document), Document> handler)
     {
       return ServiceProviderFactory.DevicesIntegrations.RegisterAfterFormatDocumentHandler((Func<Guid, XElement, XElement>) ((id, xDocument) =>
       {
-        Document document1;
-        Document document2;
-        if (!V8Extensions.TryConvertFromDocument(xDocument, out document1) || !V9Extensions.TryConvertFromDocument(document1, out document2))
-          return (XElement) null;
         Document document3 = (Document) null;
         try
         {
-          document3 = handler((id, document2));
+          document3 = handler((id, xDocument));
         }
         catch (Exception ex)
         {
           Log.Warn((object) string.Format("AfterFormatDocument handler provided by plugin “{0}” thrown an exception for required format document with id={1}: {2}", (object) this.plugin.Name, (object) id, (object) ex));
         }
-        return document3 == null ? (XElement) null : V10Preview2Extensions.AddOperationId(V10Preview2Extensions.AddPluginId(V9Extensions.ConvertToDocType(V9Extensions.ConvertToDocument(document3)), this.plugin.Name), Guid.NewGuid());
+        return document3?.Markup;
       }));
     }
 
