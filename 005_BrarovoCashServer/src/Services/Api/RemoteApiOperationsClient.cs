@@ -5,6 +5,7 @@ using System.ComponentModel.Design;
 using System.Linq;
 using System.Reactive;
 using System.Reactive.Concurrency;
+using System.Reactive.Disposables;
 using System.Reactive.Joins;
 using System.Reactive.Linq;
 using System.Reactive.Subjects;
@@ -14,6 +15,7 @@ using System.Threading.Tasks;
 using log4net;
 using Brarovo.CashServer.Services.Core;
 using Brarovo.CashServer.Services.Data;
+using Brarovo.CashServer.Services.RemoteServiceContracts;
 using Brarovo.Common;
 using Brarovo.Framework.Common;
 using IxteMex.Api.Common;
@@ -82,6 +84,48 @@ namespace Brarovo.CashServer.Services.Api
             this.mainCashService = mainCashService;
         }
 
+
+        /// <summary>
+        /// Keeps the current group's agents (and refreshes them when the main cash reconnects), and
+        /// starts the pipeline that sends queued notifications to the subscribed agents: one
+        /// ordered stream per agent, which ends after an idle period (onlyLatestNotifications).
+        /// </summary>
+        public void Init()
+        {
+            UpdateAgents(GetCurrentGroupAgentsSnapshot());
+            getCurrentGroupAgentsChangesSubscription = GetCurrentGroupAgentsChanges.Subscribe(UpdateAgents);
+            mainCashService.OnMainCashConnectionStatusChanged += networkingService_RmsConnectionStatusChanged;
+            rmsConnectionSubscription = Disposable.Create(() => mainCashService.OnMainCashConnectionStatusChanged -= networkingService_RmsConnectionStatusChanged);
+
+            notifications
+                .SelectMany(addSubscribersTo)
+                .GroupByUntil(n => n.Item1.Id, onlyLatestNotifications)
+                .SelectMany(sendNotificationsToAgent)
+                .Subscribe(_ => { }, e =>
+                {
+                    Log.Error("Notifications pipeline failed", e);
+                    onStreamTermination();
+                }, onStreamTermination);
+        }
+
+        /// <summary>
+        /// Runs the external operation on the given terminal through its agent's remote API server;
+        /// a terminal whose agent has no known address is reported through exceptionFactory.
+        /// </summary>
+        public byte[] CallExternalOperation(int pluginModuleId, string serviceName, string operationName, ITerminal terminal, byte[] request,
+            string callerPluginName, int callerPluginModuleId, Guid callerTerminalId, Func<int, string, Exception> exceptionFactory)
+        {
+            var agent = entitiesManager.ServerEntities.TryGet<IAgent>(terminal.AgentId);
+            var endpoint = agent == null ? null : networkingService.GetAgentAddress(agent);
+            if (endpoint == null)
+                throw exceptionFactory(1, $"Terminal “{terminal.FriendlyName}” ({terminal.Id}) can not be reached.");
+
+            Log.Debug($"Calling “{pluginModuleId}.{serviceName}.{operationName}” external operation on terminal “{terminal.FriendlyName}” ({terminal.Id}), address: {endpoint}");
+            ProtoArray<byte> result = serviceCaller.CallRemoteService<IRemoteApiOperationsServer, ProtoArray<byte>>(endpoint,
+                    service => service.CallExternalOperation(pluginModuleId, serviceName, operationName, request, callerPluginName, callerPluginModuleId, callerTerminalId))
+                .GetAwaiter().GetResult();
+            return result;
+        }
 
         public IObservable<IReadOnlyCollection<IAgent>> GetCurrentGroupAgentsChanges
         {
