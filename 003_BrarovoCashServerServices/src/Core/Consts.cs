@@ -62,7 +62,10 @@ namespace Brarovo.CashServer.Services.Core
         // The cafe setup routine 005's CashRegisterService names (no bill before the cheque); the bit is the next free one.
         CAFE_SETUP = 0x4000,
         // The takeaway service mode API V9 names; the bit is the next free one.
-        Takeaway = 0x8000
+        Takeaway = 0x8000,
+        // The service modes API V4 names (time-paid services; grouping order items); the bits are the next free ones.
+        PrestoCombine = 0x10000,
+        IxteMex = 0x20000
     }
 
     public enum CashServerSetupStatus

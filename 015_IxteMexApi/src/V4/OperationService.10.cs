@@ -78,13 +78,13 @@ namespace IxteMex.Api.V4 {
                 // This condition must stay in step with the one in NeedToSplitOrderBeforePayment,
                 // so the check and the split agree on when splitting applies.
                 var shouldSplit = !Services.LocalDevices.IsWaiterStation &&
-                    Services.LocalDevices.IsMultiCashRegisterConfiguration && Services.Orders.GetIncludedItems(order).IsNotEmpty();
+                    Services.Config.NeedSplitOrderBetweenCashRegisters && Services.Orders.GetIncludedItems(order).IsNotEmpty();
 
                 if(!shouldSplit) {
                     return order.AsSequence();
                 }
 
-                var orderList = Services.Orders.GetOrdersList(orderBuilder, null, true, lockHolder.LockedObjects);
+                var orderList = Services.Orders.GetOrdersList(orderBuilder, user, null, true, lockHolder.LockedObjects);
                 // Select is deferred, so ToBaseOrder runs only when the caller enumerates the
                 // result, after the builders are disposed and the lock is released.
                 orderList.ForEach(o => o.Dispose());
@@ -100,7 +100,7 @@ namespace IxteMex.Api.V4 {
             EditSessionWriter.CheckOrderStatusIsOpen(order.Status);
 
             var shouldSplit = !Services.LocalDevices.IsWaiterStation &&
-                Services.LocalDevices.IsMultiCashRegisterConfiguration && Services.Orders.GetIncludedItems(order).IsNotEmpty();
+                Services.Config.NeedSplitOrderBetweenCashRegisters && Services.Orders.GetIncludedItems(order).IsNotEmpty();
 
             if(!shouldSplit) {
                 return CheckSplitRequiredResult.NotNeeded;
@@ -112,7 +112,7 @@ namespace IxteMex.Api.V4 {
             var orderItemsCashRegisterPairs = Services.Orders.GetIncludedItems(order)
                 .SelectMany(item => item.GetCashRegistersWithOrderEntry(cookingPlaceTypeToCashRegister));
 
-            var result = ModelFactory.Instance.GetMultiCashRegistersPaymentModeSelection(group, orderItemsCashRegisterPairs, order);
+            var result = ModelFactoryBase.Instance.GetMultiCashRegistersPaymentModeSelection(group, orderItemsCashRegisterPairs, order);
 
             // A split is only worth offering when the items map to at least two cash registers.
             // With zero or one payment info the order is paid as is.

@@ -144,14 +144,14 @@ namespace IxteMex.Api.V4
             // Applicable ids that match no current order item or modifier are skipped without
             // error; each id is looked up both among products and among modifiers.
             var orderedProducts =
-                from orderItemId in existingSelectiveDiscountItem.ApplicableEntryIds
+                from orderItemId in existingSelectiveDiscountItem.ApplicableEntryIds.Keys
                 let existingProduct = existingProducts.GetOrDefault(orderItemId)
                 where existingProduct != null
                 select V4.Data.Projector.CreateFrom(existingProduct, cache, convertedOrder, order);
 
             var orderedModifiers =
-                from orderEntryId in existingSelectiveDiscountItem.ApplicableEntryIds
-                let existingModifier = existingModifiers.GetOrDefault(orderEntryId)
+                from orderEntryId in existingSelectiveDiscountItem.ApplicableEntryIds.Keys
+                let existingModifier = existingModifiers.GetOrDefault(orderEntryId, null)
                 where existingModifier.HasValue
                 let x = existingModifier.Value
                 select V4.Data.Projector.CreateFrom(x.First, cache, V4.Data.Projector.CreateFrom(x.Second, cache, convertedOrder, order), order);

@@ -170,8 +170,7 @@ namespace IxteMex.Api.V4
             // ties. For example, positions 2 "Tea", 1 "Soup" and 1 "Bread" come out as Bread,
             // Soup, Tea.
             return
-                GetProductGroupSource(productGroup)
-                .ChildProducts
+                Services.Products.GetChildProducts(GetProductGroupSource(productGroup))
                 .Where(product => !product.Deleted)
                 .OrderBy(product => product.Position)
                 .ThenBy(product => product.Name)
@@ -192,8 +191,7 @@ namespace IxteMex.Api.V4
             return
                 entity == null
                     ? null
-                    : entity
-                            .ChildProducts
+                    : Services.Products.GetChildProducts(entity)
                             .Where(product => !product.Deleted)
                             .OrderBy(product => product.Position)
                             .ThenBy(product => product.Name)

@@ -499,7 +499,7 @@ namespace IxteMex.Api.V4 {
 		/// </summary>
 		private static IEnumerable<IPointOfSale> GetCurrentTerminalPointsOfSale()
 		{
-			return Services.LocalDevices.GetLocalTerminalAssignedPointsOfSale();
+			return Services.LocalDevices.PointsOfSale;
 		}
 
 		private static IGroup GetCurrentGroup()

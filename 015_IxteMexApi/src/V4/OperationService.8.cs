@@ -20,6 +20,7 @@ using Brarovo.Framework.Common;
 using Brarovo.Framework.Localization;
 using IxteMex.Api.Extensions;
 using IxteMexApiV4::IxteMex.Api.V4.Data.Assortment;
+using IxteMex.Api.V4.Data.Assortment;
 using IxteMex.Api.V4.Editors;
 using IxteMexApiV4::IxteMex.Api.V4.Editors;
 using IxteMexApiV4::IxteMex.Api.V4.Exceptions;
@@ -74,9 +75,9 @@ namespace IxteMex.Api.V4
 
         private static Dictionary<IxteMexApiV4::IxteMex.Api.V4.Data.Assortment.IProduct, decimal> GetProductsRemainingAmounts()
         {
-            // Keys are fresh projections of stop-list products, so lookups depend on how the
+            // Keys are fresh projections of stop-list products (entries without a size), so lookups depend on how the
             // projected product type compares for equality.
-            return Services.StopList.GetStopList().ToDictionary(x => Projector.CreateFrom(x.Key), x => x.Value.Amount);
+            return Services.StopList.GetStopList().Where(x => x.Key.ProductSize == null).ToDictionary(x => Projector.CreateFrom(x.Key.Product), x => x.Value.Amount);
         }
 
         private static bool IsProductSellingRestricted(IProduct product)
@@ -103,7 +104,7 @@ namespace IxteMex.Api.V4
                 return false;
 
             // check if discount is applicable to the order in delivery service types
-            return discountType.CanApplyFor(OrderServiceTypes.DeliveryFromRestaurant) || discountType.CanApplyFor(OrderServiceTypes.DeliveryByClient);
+            return discountType.CanApplyFor(OrderServiceTypes.DeliveryByCourier) || discountType.CanApplyFor(OrderServiceTypes.DeliveryPickup);
         }
 
         private static IDeliveryTerminalWorkload CalculateDeliveryTerminalWorkload()
@@ -127,7 +128,7 @@ namespace IxteMex.Api.V4
 
         private static bool IsDeliveryActive()
         {
-            return Services.Config.IsDeliveryEnabled;
+            return Services.License.IsDeliveryEnabled;
         }
 
         private static bool IsDeliveryConfirmationActive()
@@ -141,7 +142,7 @@ namespace IxteMex.Api.V4
         {
             // Only deliveries still in NEW or UNCONFIRMED may be cancelled; the status is read
             // under the order lock taken by the caller.
-            if (delivery.Status.NotIn(DeliveryStatus.NEW, DeliveryStatus.UNCONFIRMED))
+            if (delivery.Status.NotIn(DeliveryStatus.New, DeliveryStatus.Unconfirmed))
                 throw new CannotCancelNotNewDeliveryException(delivery.Id);
 
             EditSessionWriter.CheckPermission(user, "Access denied. User must have {0} permission to cancel delivery.", Permission.DELIVERY_CANCEL_DELIVERY_ORDER);
@@ -177,7 +178,10 @@ namespace IxteMex.Api.V4
 
                 var cancellationParams = new DeliveryCancellationParams(cancelCause, null, DateTime.Now);
 
-                Services.Orders.DeleteOrder(deliveryOrderBuilder, cancellationParams, orderLockHolder.LockedObjects, user);
+                // The server's full form, as V5 deletes orders: the plug-in's permission checker, silently, no repeat on error.
+                Services.Orders.DeleteOrder(deliveryOrderBuilder, cancellationParams, orderLockHolder.LockedObjects, user,
+                    new PluginPermissionChecker(user, s => new PermissionDeniedException(s)), ServiceBackgroundRunner.Silent, null,
+                    IxteMex.Api.Common.PluginCallerDeterminator.Instance, false);
             }
         }
         #endregion
@@ -191,7 +195,7 @@ namespace IxteMex.Api.V4
 
         private static bool IsMultiCashRegisterConfiguration()
         {
-            return Services.LocalDevices.IsMultiCashRegisterConfiguration;
+            return Services.Config.NeedSplitOrderBetweenCashRegisters;
         }
         #endregion
 
@@ -260,7 +264,7 @@ namespace IxteMex.Api.V4
 
                 EditSessionWriter.CheckOrderStatusIsNew(order.Status);
                 EditSessionWriter.CheckOrderAccessPermissions(orderBuilder, user);
-                EditSessionWriter.CheckOrderTypeFilledIfRequired(orderBuilder, OrderTypeFillRequirements.ItemPrinting);
+                EditSessionWriter.CheckOrderTypeFilledIfRequired(orderBuilder, OrderTypeFillRequirements.FillOnServicePrint);
 
                 // Printing runs on the UI dispatcher scheduler, and Result blocks this thread
                 // until it finishes while the lock stays held. An exception inside the print
@@ -279,8 +283,9 @@ namespace IxteMex.Api.V4
         private static bool PrintOrderItemProducts(IBaseOrderBuilder orderBuilder, IReadOnlyCollection<IRootOrderItemBuilder> productsToPrint,
             IPermissionChecker permissionChecker, ILockedObjectsToken token)
         {
-            return Controllers.GetOrderOperations().Print(orderBuilder, productsToPrint, permissionChecker, token).ResultType
-                == IxteMex.Common.MVCFramework.ModelInterfaces.ServicePrintResultType.SUCCESSFUL;
+            // The server's check-and-print, as V5 prints order items.
+            return Services.Orders.CheckAndPrint(orderBuilder, productsToPrint.ToList(), permissionChecker, token).ResultType
+                == Brarovo.CashServer.Services.Data.ServicePrintResultType.Success;
         }
 
         private void PrintBillCheque(IUser user, IBaseOrderEntity order)
@@ -299,7 +304,7 @@ namespace IxteMex.Api.V4
                 {
                     try
                     {
-                        Services.Orders.Bill(orderBuilder, ServiceBackgroundRunner.Silent, lockHolder.LockedObjects, null);
+                        Services.Orders.Bill(orderBuilder, user, ServiceBackgroundRunner.Silent, lockHolder.LockedObjects, null);
                     }
                     catch (BillOperationException e)
                     {
@@ -329,7 +334,7 @@ namespace IxteMex.Api.V4
 
                 try
                 {
-                    Services.Orders.Bill(orderBuilder, ServiceBackgroundRunner.Silent, lockHolder.LockedObjects, null);
+                    Services.Orders.Bill(orderBuilder, user, ServiceBackgroundRunner.Silent, lockHolder.LockedObjects, null);
                 }
                 catch (BillOperationException e)
                 {
@@ -375,9 +380,9 @@ namespace IxteMex.Api.V4
             if (orderBuilder.ReserveId != Guid.Empty)
             {
                 // A non-empty ReserveId marks a banquet order; Get is expected to find the
-                // reserve, and the banquet must be PROCESSING.
+                // reserve, and the banquet must be Eating.
                 var reserve = Services.FrontEntities.Get<IReserveEntity>(orderBuilder.ReserveId);
-                if (reserve.Status != ReserveStatus.PROCESSING)
+                if (reserve.Status != ReserveStatus.Eating)
                     throw new ConstraintViolationException("Cannot print bill cheque for banquet in status {0}.", reserve.Status.ToApiReserveStatus());
             }
 
@@ -385,7 +390,35 @@ namespace IxteMex.Api.V4
             if (orderBuilder.Waiter == null)
                 throw new InvalidOperationException("Cannot print bill cheque for order without waiter.");
 
-            EditSessionWriter.CheckOrderTypeFilledIfRequired(orderBuilder, OrderTypeFillRequirements.BillPrinting);
+            EditSessionWriter.CheckOrderTypeFilledIfRequired(orderBuilder, OrderTypeFillRequirements.FillOnPrecheque);
+        }
+
+        /// <summary>
+        /// As V5's: starts delayed cooking of the course's printed items whose cooking has not started,
+        /// in the same course range as StartProductsCooking (IOperationService.StartCourseCooking calls it).
+        /// </summary>
+        private void StartCourseCooking(IUser user, IBaseOrderEntity order, IxteMexApiV4::IxteMex.Api.V4.Data.Orders.OrderItemCourse course)
+        {
+            var courseNumber = (int)course;
+            if (courseNumber < 2 || courseNumber > 10)
+                throw new ConstraintViolationException("Invalid course {0}. Delayed cooking start is supported for courses [2; 10] only.", courseNumber);
+            using (var lockHolder = order.GetNewLockSilent())
+            {
+                if (!lockHolder.IsSuccessLock)
+                    throw new EntityAlreadyInUseException("One or more objects used in edit session are already in use.");
+
+                EditSessionWriter.CheckOrderStatusIsOpen(order.Status);
+                var orderBuilder = order.CreateBuilder();
+                EditSessionWriter.CheckOrderAccessPermissions(orderBuilder, user);
+                var cookingItems = Services.Orders.GetIncludedItems(orderBuilder).OfType<ICookingOrderItemBuilder>()
+                    .Where(x => x.Course == courseNumber && !x.IsDeleted() && x.PrintTime.HasValue && !x.CookingStartTime.HasValue)
+                    .ToList();
+                if (cookingItems.Count == 0)
+                    throw new ConstraintViolationException("Order has no printed products of course {0} whose cooking hasn't started yet.", courseNumber);
+
+                PrintManager.PrintProductsServeCheque(order, cookingItems, Services.Orders.CreatePrinterCounter(orderBuilder));
+                Services.Orders.StartProductsCooking(orderBuilder, cookingItems, true, lockHolder.LockedObjects);
+            }
         }
 
         private void StartProductsCooking(IUser user, IBaseOrderEntity order, IEnumerable<IRootOrderItem> products)

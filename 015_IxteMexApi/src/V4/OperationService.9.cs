@@ -126,7 +126,7 @@ namespace IxteMex.Api.V4
         // The payment type check is skipped when no payment type is given, as in PayOrder.
         if (paymentType != null)
           EditSessionWriter.CheckPaymentTypeIsValidForOrder(paymentType, orderBuilder, false);
-        EditSessionWriter.CheckOrderTypeFilledIfRequired(orderBuilder, OrderTypeFillRequirements.DeliveryOrderOnly);
+        EditSessionWriter.CheckOrderTypeFilledIfRequired(orderBuilder, OrderTypeFillRequirements.FillOnPrecheque);
 
         // The sum is taken while the order is locked and passed on together with SyncRevision.
         // This lets the remote payment be checked against the same state of the order that was
@@ -134,7 +134,7 @@ namespace IxteMex.Api.V4
         orderSum = Services.Orders.GetResultSum(order);
 
         var checkState = Services.MainCashOrderPayment.CheckPaymentPossibility(order, user, paymentType, sum, orderSum, askForRegistration);
-        if (checkState != PayOnWaiterServiceState.Success)
+        if (checkState != PayOnWaiterServiceState.Ok)
           throw new PaymentActionFailedException(checkState.GetErrorMessage());
 
         // The lock is released before the remote call, so the payment service receives the
@@ -218,7 +218,7 @@ namespace IxteMex.Api.V4
       // asking for 3 when 1.5 remain gives an overdraft of 1.5. Only positive overdrafts are kept,
       // so a product with enough stock is absent from the result.
       var outOfStock = productsAndAmount
-        .Select(pair => { var product = pair.Key; var amount = pair.Value; return new { product, overdraft = amount - Services.StopList.GetAmount(GetProductSource(pair.Key)) }; })
+        .Select(pair => { var product = pair.Key; var amount = pair.Value; return new { product, overdraft = amount - Services.StopList.GetAmount(GetProductSource(pair.Key), null) }; })
         .Where(p => p.overdraft > 0)
         .ToDictionary(p => p.product, a => a.overdraft.Value);
 

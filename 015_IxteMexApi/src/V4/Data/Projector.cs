@@ -81,6 +81,18 @@ namespace IxteMex.Api.V4.Data
 			return user;
 		}
 
+		/// <summary>
+		/// The schema's tables, but those of deleted tables, as V5's converter does it.
+		/// </summary>
+		internal static System.Collections.ObjectModel.ReadOnlyCollection<IxteMexApiV4::IxteMex.Api.V4.Data.View.RestaurantSectionTable> TableElementsToApiTableElements(this IEnumerable<IRestaurantSectionObject> items)
+		{
+			return items.OfType<IRestaurantSectionTable>()
+				.Where(rsTable => !rsTable.Table.Deleted)
+				.Select(item => new IxteMexApiV4::IxteMex.Api.V4.Data.View.RestaurantSectionTable(
+					item.Table.CreateFrom(),
+					item.X, item.Y, item.Z, item.Angle, item.Width, item.Height)).ToList().AsReadOnly();
+		}
+
 		internal static IxteMexApiV4::IxteMex.Api.V4.Data.Organization.Sections.ITable CreateFrom(this Brarovo.CashServer.Services.Data.ITable source)
 		{
 			if (source == null)
@@ -380,7 +392,7 @@ namespace IxteMex.Api.V4.Data
 			var pos = new Organization.PointOfSale(source.Id);
 			cache.Add(pos.Id, pos);
 
-			pos.IsMain = source.IsMainCash;
+			pos.IsMain = source.IsPointOfSaleRelatesToMainTerminal();
 			pos.Conception = CreateFrom(source.Conception, cache);
 
 			return pos;
@@ -460,7 +472,7 @@ namespace IxteMex.Api.V4.Data
 			product.FoodValueProtein = source.DefaultFoodValue.GetProtein();
 			product.FoodValueCarbohydrate = source.DefaultFoodValue.GetCarbohydrate();
 			product.FoodValueCaloricity = source.DefaultFoodValue.Caloricity;
-			product.Price = Services.PriceList.GetPrice(source);
+			product.Price = Services.PriceList.GetPrice(source, null, null, null, null);
 			product.Type = source.Type.ToApiProductType();
 			product.Category = CreateFrom(source.Category, cache);
 			product.IsActive = !source.Deleted;
@@ -579,7 +591,7 @@ namespace IxteMex.Api.V4.Data
 
 			var result = new Assortment.GroupModifier();
 			result.ProductGroup = CreateFrom(source.ProductGroup, cache);
-			foreach (var item in Services.Products.GetChildBindings(source, null, null, false))
+			foreach (var item in Services.Products.GetChildBindings(source, null, null, null, false))
 			{
 				result.Items.Add(CreateFrom(item, cache));
 			}
@@ -1671,7 +1683,7 @@ namespace IxteMex.Api.V4.Data
 			delivery.Latitude = source.Latitude;
 			delivery.Longitude = source.Longitude;
 			delivery.IndexInCourierRoute = source.IndexInCourierRoute;
-			delivery.IsCustomerAuthorizedInBraratroNet = source.IsCustomerAuthorizedInBraratroNet;
+			delivery.IsCustomerAuthorizedInBraratroNet = source.IsCustomerAuthorizedInBraratroBiz;
 			delivery.IsCustomerAuthorizedInBraratroBiz = source.IsCustomerAuthorizedInBraratroBiz;
 			// The revision is always 0 here and is not taken from the source.
 			delivery.Revision = 0;
@@ -1967,7 +1979,7 @@ namespace IxteMex.Api.V4.Data
 				client.Emails.Add(CreateFrom(email, cache));
 			}
 			client.MarketingSource = CreateFrom(source.MarketingSource, cache);
-			client.BraratroNetId = source.BraratroNetId;
+			client.BraratroNetId = source.BraratroBizId;
 			client.BraratroBizId = source.BraratroBizId;
 			client.DateCreated = source.DateCreated;
 			client.LinkedCounteragent = CreateFrom(source.LinkedCounteragent, cache);

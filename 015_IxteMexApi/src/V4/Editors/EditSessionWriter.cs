@@ -55,6 +55,7 @@ using IMarketingSource = Brarovo.CashServer.Services.Data.IMarketingSource;
 using OrderStatus = Brarovo.CashServer.Services.Data.OrderStatus;
 using DeliveryStatus = Brarovo.CashServer.Services.Data.DeliveryStatus;
 using ReserveStatus = Brarovo.CashServer.Services.Data.ReserveStatus;
+using WriteoffType = Brarovo.CashServer.Services.Data.WriteoffType;
 using Address = Brarovo.CashServer.Services.Data.Address;
 using Phone = Brarovo.CashServer.Services.Data.Phone;
 using IDiscountItem = Brarovo.CashServer.Services.Data.Discounts.IDiscountItem;
@@ -69,6 +70,9 @@ using IRegion = Brarovo.CashServer.Services.Data.IRegion;
 
 namespace IxteMex.Api.V4.Editors
 {
+    // Inside the namespace, as V7's: IxteMex.Api's own PermissionsCheckMode would hide a file-level alias.
+    using PermissionsCheckMode = Brarovo.CashServer.Services.PermissionsCheckMode;
+
     sealed class EditSessionWriter : IDisposable
     {
         readonly SessionContext context;
@@ -1642,9 +1646,9 @@ namespace IxteMex.Api.V4.Editors
             switch (reason)
             {
                 case ReserveCancelReason.DidNotCome:
-                    return ReserveCancelCause.DidNotCome;
+                    return ReserveCancelCause.NotArrived;
                 case ReserveCancelReason.NoTable:
-                    return ReserveCancelCause.NoTable;
+                    return ReserveCancelCause.NoSeatingAvailable;
                 case ReserveCancelReason.Other:
                     return ReserveCancelCause.Other;
                 default:
@@ -1668,7 +1672,7 @@ namespace IxteMex.Api.V4.Editors
                     {
                         return Services.Orders.CreateCafeDeletionMethod(removalType, comment);
                     }
-                    if (removalType.WriteoffType.HasFlag(WriteoffType.DefaultUser))
+                    if (removalType.WriteoffType.HasFlag(WriteoffType.User))
                     {
                         return Services.Orders.CreateUserDeletionMethod(removalType, comment, Services.Config.Group.Current, defaultUser);
                     }
@@ -1694,7 +1698,7 @@ namespace IxteMex.Api.V4.Editors
         private void CheckOrdersTypes()
         {
             if (Services.Config.CafeSetup.Instance.OrderTypeFillRequirements != OrderTypeFillRequirements.NotRequired ||
-                Services.ServerEntities.GetAllNotDeleted<IOrderType>().All(orderType => orderType.OrderServiceType != OrderServiceTypes.Delivery))
+                Services.ServerEntities.GetAllNotDeleted<IOrderType>().All(orderType => orderType.OrderServiceType != OrderServiceTypes.DeliveryByCourier))
             {
                 // Returns early when order types have their own fill rules, or when no
                 // delivery-service order type exists. The null-type check below applies only when
@@ -1735,7 +1739,7 @@ namespace IxteMex.Api.V4.Editors
             // using the enum's numeric order. It is also skipped when there is no delivery-service
             // order type.
             if (Services.Config.CafeSetup.Instance.OrderTypeFillRequirements <= requirements ||
-                Services.ServerEntities.GetAllNotDeleted<IOrderType>().All(orderType => orderType.OrderServiceType != OrderServiceTypes.Delivery))
+                Services.ServerEntities.GetAllNotDeleted<IOrderType>().All(orderType => orderType.OrderServiceType != OrderServiceTypes.DeliveryByCourier))
             {
                 return;
             }
@@ -2082,7 +2086,7 @@ namespace IxteMex.Api.V4.Editors
             {
                 throw new EntityUsingException(paymentType.Id, "Using payment type {0} ({1}) is disabled.", paymentType.Name, paymentType.Id);
             }
-            if (!Services.Documents.IsPaymentTypeValidForOrders(paymentType))
+            if (!Services.Payment.IsPaymentTypeValidForOrders(paymentType))
             {
                 throw new EntityUsingException(paymentType.Id, "Using payment type {0} ({1}) is disabled for orders.", paymentType.Name, paymentType.Id);
             }
@@ -2096,7 +2100,7 @@ namespace IxteMex.Api.V4.Editors
         {
             if (delivery.Status.NotIn(DeliveryStatus.Unconfirmed, DeliveryStatus.New))
             {
-                throw new EntityUsingException(delivery.Id, "Can change property {0} only if delivery is in Unconfirmed or New status", propertyName.GetPropertyName());
+                throw new EntityUsingException(delivery.Id, "Can change property {0} only if delivery is in Unconfirmed or New status", ExpressionHelper.GetPropertyName(propertyName));
             }
         }
 
@@ -2115,7 +2119,7 @@ namespace IxteMex.Api.V4.Editors
             if (delivery.Status.NotIn(statuses))
             {
                 throw new EntityUsingException(delivery.Id,
-                    "Can change property " + propertyName.GetPropertyName() + " only if delivery is in " + string.Join(",", statuses));
+                    "Can change property " + ExpressionHelper.GetPropertyName(propertyName) + " only if delivery is in " + string.Join(",", statuses));
             }
         }
 
@@ -2278,9 +2282,9 @@ namespace IxteMex.Api.V4.Editors
                 throw new ArgumentNullException("address");
             }
 
-            // An empty region id maps to no region.
-            var region = address.RegionId == Guid.Empty ? null : Services.ServerEntities.Get<IRegion>(address.RegionId);
-            return new Address(address.House, address.Building, address.Flat, address.Entrance, address.Floor, address.Doorphone, null, address.ExternalCartographyId, address.AdditionalInfo, address.StreetId, region);
+            // No region id or an empty one maps to no region; the address is not the client's main one, as V5's conversion gives it.
+            var region = address.RegionId.GetValueOrDefault() == Guid.Empty ? null : Services.ServerEntities.Get<IRegion>(address.RegionId.Value);
+            return new Address(address.House, address.Building, address.Flat, address.Entrance, address.Floor, address.Doorphone, null, address.ExternalCartographyId, address.AdditionalInfo, address.StreetId, region, false);
         }
 
         /// <summary>
@@ -2363,12 +2367,12 @@ namespace IxteMex.Api.V4.Editors
 
             // The account and the write-off type must agree: no account only with Nowriteoff, and
             // an account only with some other type.
-            if (removalType.Account == null && removalType.WriteoffType != WriteoffType.Nowriteoff)
+            if (removalType.Account == null && removalType.WriteoffType != WriteoffType.None)
             {
                 throw new EntityUsingException(removalType.Id, "Removal type “" + removalType.Name + "” fields are inconsistent: account is null, but some write-off types are available.");
             }
 
-            if (removalType.Account != null && removalType.WriteoffType == WriteoffType.Nowriteoff)
+            if (removalType.Account != null && removalType.WriteoffType == WriteoffType.None)
             {
                 throw new EntityUsingException(removalType.Id, "Removal type “" + removalType.Name + "” fields are inconsistent: account is not null, but there is no available write-off type.");
             }
@@ -2378,11 +2382,11 @@ namespace IxteMex.Api.V4.Editors
                 case WriteoffOptions.Type.DefaultOptions:
                     // With default options, a removal type that allows only SelectedUser needs a
                     // user with an open personal session.
-                    if (removalType.WriteoffType == WriteoffType.SelectedUser)
+                    if (removalType.WriteoffType == WriteoffType.Waiter)
                     {
                         if (user == null)
                         {
-                            throw new ConstraintViolationException("Removal type “{0}” has only available write-off type “{1}”, which has no required user.", removalType.Name, WriteoffType.SelectedUser);
+                            throw new ConstraintViolationException("Removal type “{0}” has only available write-off type “{1}”, which has no required user.", removalType.Name, WriteoffType.Waiter);
                         }
 
                         if (!ServiceFactory.Instance.Users.HasPersonalSession(user))
@@ -2393,7 +2397,7 @@ namespace IxteMex.Api.V4.Editors
 
                     break;
                 case WriteoffOptions.Type.Nowriteoff:
-                    if (removalType.WriteoffType != WriteoffType.Nowriteoff)
+                    if (removalType.WriteoffType != WriteoffType.None)
                     {
                         throw new ConstraintViolationException("Removal type “{0}” doesn't allow such write-off type “{1}”.",
                             removalType.Name, writeoffOptions.WriteoffType);
@@ -2409,7 +2413,7 @@ namespace IxteMex.Api.V4.Editors
 
                     break;
                 case WriteoffOptions.Type.DefaultUser:
-                    if (!removalType.WriteoffType.HasFlag(WriteoffType.DefaultUser))
+                    if (!removalType.WriteoffType.HasFlag(WriteoffType.User))
                     {
                         throw new ConstraintViolationException("Removal type “{0}” doesn't allow such write-off type “{1}”.",
                             removalType.Name, writeoffOptions.WriteoffType);
@@ -2417,7 +2421,7 @@ namespace IxteMex.Api.V4.Editors
 
                     break;
                 case WriteoffOptions.Type.SelectedUser:
-                    if (!removalType.WriteoffType.HasFlag(WriteoffType.SelectedUser))
+                    if (!removalType.WriteoffType.HasFlag(WriteoffType.Waiter))
                     {
                         throw new ConstraintViolationException("Removal type “{0}” doesn't allow such write-off type “{1}”.",
                             removalType.Name, writeoffOptions.WriteoffType);
@@ -2446,7 +2450,7 @@ namespace IxteMex.Api.V4.Editors
 
         public static void CheckReserveStatusIsNew(ReserveStatus reserveStatus)
         {
-            CheckReserveStatusIs(reserveStatus, ReserveStatus.Created);
+            CheckReserveStatusIs(reserveStatus, ReserveStatus.New);
         }
 
         public static void CheckReserveStatusIs(ReserveStatus reserveStatus, params ReserveStatus[] validStatuses)
@@ -2526,7 +2530,7 @@ namespace IxteMex.Api.V4.Editors
             }
 
             // Otherwise, either one of the two permissions is enough.
-            CheckPermission(user, PermissionsCheckMode.AllowedAtLeastOne,
+            CheckPermission(user, PermissionsCheckMode.Any,
                 "Access denied. User must have {0} or {1} permission to edit orders.", Permission.CAN_HAVE_ORDERS, Permission.CAN_ACCESS_OTHERS_TABLES);
         }
 
@@ -2537,7 +2541,7 @@ namespace IxteMex.Api.V4.Editors
 
         internal static void CheckPermission(IUser user, string messageFormat, Permission permission)
         {
-            CheckPermission(user, PermissionsCheckMode.Allowed, messageFormat, permission);
+            CheckPermission(user, PermissionsCheckMode.All, messageFormat, permission);
         }
 
         /// <summary>
@@ -2657,7 +2661,7 @@ namespace IxteMex.Api.V4.Editors
 
         internal static void CheckAssignPriceCategoryByCardPermission(IUser user)
         {
-            CheckPermission(user, PermissionsCheckMode.Allowed,
+            CheckPermission(user, PermissionsCheckMode.All,
                 "Access denied. User must have {0} or {1} permission to assign price category by card number.",
                 Permission.CAN_INCREASE_AND_DISCOUNT_BY_GUEST_CARD, Permission.CAN_INCREASE_AND_DISCOUNT_BY_CARD_NUMBER);
         }

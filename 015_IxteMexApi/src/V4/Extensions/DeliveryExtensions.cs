@@ -22,6 +22,15 @@ namespace IxteMex.Api.V4.Extensions
         }
 
         /// <summary>
+        /// The delivery's order: the single front delivery order that holds it, found as GetOrderId finds it.
+        /// </summary>
+        public static IDeliveryOrderEntity GetOrder(this IDelivery delivery)
+        {
+            return ServiceFactory.Instance.FrontEntities.GetAll<IDeliveryOrderEntity>(
+                order => order.Delivery.Id == delivery.Id).Single();
+        }
+
+        /// <summary>
         /// Returns the cached builder when one exists; otherwise it loads the single matching
         /// order, caches its builder and returns it.
         /// </summary>

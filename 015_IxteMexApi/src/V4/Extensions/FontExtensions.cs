@@ -13,7 +13,7 @@ namespace IxteMex.Api.V4.Extensions
 		/// </summary>
 		public static ApiFont ToApiFont(this XmlFont font) 
 		{
-			var style = FontStyleExtensions.ToApiFontStyle(font.Style);
+			var style = FontStyleExtensions.ToApiFontStyle((FontStyle)font.Style);
 
 			return new ApiFont(font.FontFamily, font.Size, style);
 		}

@@ -7,6 +7,13 @@ namespace IxteMex.Api.V4.Data.Assortment
     {
         Dish,
         Modifier,
-        Unspecified
+        Unspecified,
+        // The types V4's product type converter names (V5's table).
+        Goods,
+        Nonmarkable,
+        Discount,
+        Service,
+        Rate,
+        Event
     }
 }

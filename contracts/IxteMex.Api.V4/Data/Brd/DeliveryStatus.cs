@@ -10,6 +10,10 @@ namespace IxteMex.Api.V4.Data.Brd
         WaitingForCooking,
         ReadyForDelivery,
         OnWay,
-        Delivered
+        Delivered,
+        // The states V4's delivery status converter names (V5's table).
+        Waiting,
+        Closed,
+        Cancelled
     }
 }

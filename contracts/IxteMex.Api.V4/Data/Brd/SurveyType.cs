@@ -5,6 +5,10 @@ namespace IxteMex.Api.V4.Data.Brd
     /// </summary>
     public enum SurveyType
     {
-
+        // The types V4's survey converter names (V5's table).
+        Common,
+        Courier,
+        Delivery,
+        Operator
     }
 }

@@ -5,6 +5,9 @@ namespace IxteMex.Api.V4.Data.Organization
     /// </summary>
     public enum OrderServiceType
     {
-        Common
+        Common,
+        // The types V4's order type converter names (V5's table).
+        Delivery,
+        TakeOut
     }
 }

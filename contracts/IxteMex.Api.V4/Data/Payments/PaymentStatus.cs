@@ -5,6 +5,10 @@ namespace IxteMex.Api.V4.Data.Payments
     /// </summary>
     public enum PaymentStatus
     {
-
+        // The states V4's payment status converter names (V5's table).
+        Active,
+        Removed,
+        Deleting,
+        Disabling
     }
 }

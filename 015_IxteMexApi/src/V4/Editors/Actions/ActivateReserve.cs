@@ -25,10 +25,10 @@ namespace IxteMex.Api.V4.Editors.Actions {
             // One timestamp is shared by GuestComing and the modification info so both record the
             // same moment.
             var now = DateTime.Now;
-            reserve.Status = ReserveStatus.Active;
+            reserve.Status = ReserveStatus.Eating;
             // Cancel cause is set even though the status is Active, to record that the reserve
             // ended because an order was created.
-            reserve.CancelCause = ReserveCancelCause.OrderCreated;
+            reserve.CancelCause = ReserveCancelCause.None;
             reserve.GuestComing = now;
             EditSessionWriter.UpdateReserveModificationInfo(reserve, context.User, now);
             // The lock holder returned for the new order is kept by WriteChanges so the order

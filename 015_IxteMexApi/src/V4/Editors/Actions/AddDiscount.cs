@@ -23,7 +23,7 @@ namespace IxteMex.Api.V4.Editors.Actions {
         static void Apply(IBaseDiscountType discount, IBaseOrderBuilder order, SessionContext context) {
             // The discount item is tagged as coming from the POS client and carries the caller's
             // auth data.
-            EditSessionWriter.AddDiscountItem(order, discount.CreateDiscountItem(DiscountSource.PosClient, context.AuthData));
+            EditSessionWriter.AddDiscountItem(order, discount.CreateDiscountItem(DiscountSource.User, context.AuthData));
         }
 
         public IDiscountType Discount { get; set; }

@@ -36,7 +36,7 @@ namespace IxteMex.Api.V4.Editors.Actions {
             // With several valid customers only the first is used; null means the discount is
             // added without a customer.
             var customer = customers.FirstOrDefault(c => !c.IsDeleted && !c.InBlackList);
-            EditSessionWriter.AddDiscountItem(order, discountCard.CreateDiscountItem(DiscountSource.PosClient, context.AuthData, customer?.Id));
+            EditSessionWriter.AddDiscountItem(order, discountCard.CreateDiscountItem(DiscountSource.User, context.AuthData, customer?.Id));
 
             if(customer == null) return;
             // Customers already on the order with discounts may be removed before the card's

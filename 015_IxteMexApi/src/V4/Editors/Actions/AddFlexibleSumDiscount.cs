@@ -73,7 +73,7 @@ namespace IxteMex.Api.V4.Editors.Actions
 		/// </summary>
 		private static void Apply(decimal sum, IBaseDiscountType discountType, IBaseOrderBuilder order, SessionContext context)
 		{
-			var discountItem = discountType.CreateDiscountItem(DiscountSource.ApiExt, context.AuthData);
+			var discountItem = discountType.CreateDiscountItem(DiscountSource.Auto, context.AuthData);
 			var simpleDiscountItem = discountItem as ISimpleDiscountItem;
 			if (simpleDiscountItem == null)
 			{

@@ -20,6 +20,7 @@ using IxteMexApiV4::IxteMex.Api.V4.Editors;
 using IxteMexApiV4::IxteMex.Api.V4.Editors.Stubs;
 using IxteMexApiV4::IxteMex.Api.V4.Exceptions;
 using IxteMex.Api.V4.Extensions;
+using OrderItemStatus = IxteMexApiV4::IxteMex.Api.V4.Data.Orders.OrderItemStatus;
 
 namespace IxteMex.Api.V4.Editors.Actions
 {
@@ -43,9 +44,9 @@ namespace IxteMex.Api.V4.Editors.Actions
             EditSessionWriter.CheckOrderStatusIsNew(order.Status);
             EditSessionWriter.CheckOrderAccessPermissions(order, context.User);
             OrderItemStatus productOrderItemStatus = orderItemProduct.CalculateOrderItemProductStatus();
-            if (productOrderItemStatus != OrderItemStatus.NOT_PRINTED) {
+            if (productOrderItemStatus != OrderItemStatus.Waiting) {
                 throw new ConstraintViolationException("Order item product “{0}” ({1}) is in “{2}” status. Modifier can be added only to product in “{3}” status.",
-                                                       orderItemProduct.Dish.Name, orderItemProduct.Id, productOrderItemStatus, OrderItemStatus.NOT_PRINTED);
+                                                       orderItemProduct.Dish.Name, orderItemProduct.Id, productOrderItemStatus, OrderItemStatus.Waiting);
             }
         }
 

@@ -31,7 +31,7 @@ namespace IxteMex.Api.V4.Editors.Actions
         {
             // The id is assigned as given; Guid.Empty is not rejected, and ChangeClientPhones
             // treats a non-empty id as a sign that phones are restricted.
-            client.BraratroNetId = braratroNetId;
+            client.BraratroBizId = braratroNetId;
         }
 
         /// <summary>

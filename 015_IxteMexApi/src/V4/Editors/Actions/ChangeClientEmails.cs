@@ -34,7 +34,7 @@ namespace IxteMex.Api.V4.Editors.Actions
         {
             // The whole e-mail list is replaced; an empty list removes all e-mails from the
             // client.
-            client.SetEmails(emails.Select(e => new Email(e.EmailValue, e.IsMain)));
+            client.SetEmails(emails.Select(e => new Email(e.EmailValue, e.IsMain, null)));
         }
 
         /// <summary>

@@ -66,6 +66,15 @@ namespace IxteMex.Api.V4.Editors.Actions
 			context.CachedEntities.AddChangedOrder(order);
 		}
 
+		/// <summary>
+		/// As V7's: the courier and the manual flag are written together (WriteChanges calls it; no V4 piece held it).
+		/// </summary>
+		static void Apply(bool isCourierSelectedManually, [NotNull] IDelivery delivery, [CanBeNull] Brarovo.CashServer.Services.Data.IUser courier, [NotNull] IDeliveryOrderBuilder order, [NotNull] SessionContext context)
+		{
+			delivery.Courier = courier;
+			delivery.IsCourierSelectedManually = isCourierSelectedManually;
+		}
+
 		void IEditActionBase.CheckEntityStubs(int sessionNumber, int actionIndex)
 		{
 			var delivery = Delivery as NewEntityStub;

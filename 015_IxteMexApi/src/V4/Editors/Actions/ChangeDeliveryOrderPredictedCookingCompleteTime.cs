@@ -20,11 +20,11 @@ namespace IxteMex.Api.V4.Editors.Actions {
     internal sealed class ChangeDeliveryOrderPredictedCookingCompleteTime : IEditActionBase {
         private static void Apply(DateTime? predictedCookingCompleteTime, IDelivery delivery,
             IDeliveryOrderBuilder order, SessionContext context) {
-            // The change is allowed only while the delivery is Unconfirmed, WaitingForCooking or
-            // ReadyForDelivery. The status check runs before the assignment, so any other status
+            // The change is allowed only while the delivery is Unconfirmed, New or
+            // Waiting. The status check runs before the assignment, so any other status
             // leaves the value untouched.
             EditSessionWriter.CheckDeliveryInSelectedStatuses(delivery,
-                d => d.PredictedCookingCompleteTime, DeliveryStatus.Unconfirmed, DeliveryStatus.WaitingForCooking, DeliveryStatus.ReadyForDelivery);
+                d => d.PredictedCookingCompleteTime, DeliveryStatus.Unconfirmed, DeliveryStatus.New, DeliveryStatus.Waiting);
             delivery.PredictedCookingCompleteTime = predictedCookingCompleteTime;
         }
 

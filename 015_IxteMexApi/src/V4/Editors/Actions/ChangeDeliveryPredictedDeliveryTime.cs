@@ -20,10 +20,10 @@ namespace IxteMex.Api.V4.Editors.Actions {
     internal sealed class ChangeDeliveryPredictedDeliveryTime : IEditActionBase {
         private static void Apply(DateTime? predictedDeliveryTime, IDelivery delivery,
             IDeliveryOrderBuilder order, SessionContext context) {
-            // Allowed only in the Unconfirmed, WaitingForCooking or ReadyForDelivery statuses. The
+            // Allowed only in the Unconfirmed, New or Waiting statuses. The
             // check runs before the value is written.
             EditSessionWriter.CheckDeliveryInSelectedStatuses(delivery,
-                d => d.PredictedDeliveryTime, DeliveryStatus.Unconfirmed, DeliveryStatus.WaitingForCooking, DeliveryStatus.ReadyForDelivery);
+                d => d.PredictedDeliveryTime, DeliveryStatus.Unconfirmed, DeliveryStatus.New, DeliveryStatus.Waiting);
             delivery.PredictedDeliveryTime = predictedDeliveryTime;
         }
 

@@ -63,7 +63,7 @@ namespace IxteMex.Api.V4.Editors.Actions
 		{
 			// The order of checks decides which error is reported first: status, then preliminary
 			// flag, then external, then order status.
-			if (paymentItem.Status != PaymentItemStatus.Valid)
+			if (paymentItem.Status != PaymentItemStatus.New)
 				throw new ConstraintViolationException("Cannot edit payment item in status {0}", paymentItem.Status);
 			if (!paymentItem.IsPreliminary)
 				throw new ConstraintViolationException("Cannot edit sum of non preliminary payment item");

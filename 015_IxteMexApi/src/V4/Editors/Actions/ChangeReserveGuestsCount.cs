@@ -61,7 +61,7 @@ namespace IxteMex.Api.V4.Editors.Actions
 			// The guest count may still change after confirmation, while the other reserve fields
 			// shown require a new reserve.
 			EditSessionWriter.CheckReserveStatusIs(reserve.Status,
-				ReserveStatus.NEW, ReserveStatus.CONFIRMED);
+				ReserveStatus.New, ReserveStatus.Confirmed);
 		}
 
 		void IEditActionBase.WriteChanges(SessionContext context, IDictionary<int, object> createdEntities,

@@ -20,6 +20,7 @@ using IxteMexApiV4::IxteMex.Api.V4.Exceptions;
 using IxteMex.Api.V4.Extensions;
 using ITable = Brarovo.CashServer.Services.Data.ITable;
 using IClientStub = IxteMexApiV4::IxteMex.Api.V4.Editors.Stubs.IClientStub;
+using NewEntityStub = IxteMexApiV4::IxteMex.Api.V4.Editors.Stubs.NewEntityStub;
 
 namespace IxteMex.Api.V4.Editors.Actions
 {

@@ -120,9 +120,9 @@ namespace IxteMex.Api.V4.Editors.Actions
         {
             // Service type is checked again against the order's own order type, which is known
             // only after the order is resolved.
-            if (address == null && deliveryOrder.OrderType.OrderServiceType == OrderServiceTypes.COURIER)
+            if (address == null && deliveryOrder.OrderType.OrderServiceType == OrderServiceTypes.DeliveryByCourier)
                 throw new ConstraintViolationException("Cannot create courier-service delivery without address.");
-            if (address != null && deliveryOrder.OrderType.OrderServiceType == OrderServiceTypes.SELF_SERVICE)
+            if (address != null && deliveryOrder.OrderType.OrderServiceType == OrderServiceTypes.DeliveryPickup)
                 throw new ConstraintViolationException("Cannot create self-service delivery with address.");
         }
 

@@ -15,6 +15,7 @@ using IxteMexApiV4::IxteMex.Api.V4.Data.Orders;
 using IxteMexApiV4::IxteMex.Api.V4.Editors.Stubs;
 using IxteMexApiV4::IxteMex.Api.V4.Exceptions;
 using IxteMex.Api.V4.Extensions;
+using OrderItemStatus = IxteMexApiV4::IxteMex.Api.V4.Data.Orders.OrderItemStatus;
 using IBaseOrderEntity = Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity;
 
 namespace IxteMex.Api.V4.Editors.Actions
@@ -79,10 +80,10 @@ namespace IxteMex.Api.V4.Editors.Actions
 			// The status is computed from the product item, not the modifier, so a modifier on a
 			// printed or otherwise non-default item is refused.
 			var calculatedStatus = orderItemProduct.CalculateOrderItemProductStatus();
-			if(calculatedStatus != OrderItemStatus.Default) {
+			if(calculatedStatus != OrderItemStatus.Waiting) {
 				// The message points callers to DeletePrintedOrderItemModifier, which handles
 				// items that are no longer in the default status.
-				throw new ConstraintViolationException("Order item modifier “{0}” ({1}) is in “{2}” status. Items with only “{3}” status can be deleted. Printed items should be deleted with “{4}” operation.", orderItemModifier.Dish.Name, orderItemModifier.Id, calculatedStatus, OrderItemStatus.Default, typeof(DeletePrintedOrderItemModifier).Name);
+				throw new ConstraintViolationException("Order item modifier “{0}” ({1}) is in “{2}” status. Items with only “{3}” status can be deleted. Printed items should be deleted with “{4}” operation.", orderItemModifier.Dish.Name, orderItemModifier.Id, calculatedStatus, OrderItemStatus.Waiting, typeof(DeletePrintedOrderItemModifier).Name);
 			}
 			// Deleting a modifier requires the same permission as deleting unprinted items, plus
 			// access to the order itself.

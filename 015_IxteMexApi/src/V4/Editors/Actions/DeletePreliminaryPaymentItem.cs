@@ -46,7 +46,7 @@ namespace IxteMex.Api.V4.Editors.Actions {
             }
             // Only expected items may be removed; one that is already processed or cancelled is
             // left alone.
-            if(paymentItem.Status != PaymentItemStatus.Expected) {
+            if(paymentItem.Status != PaymentItemStatus.New) {
                 throw new ConstraintViolationException("Cannot delete payment item in status {0}", paymentItem.Status);
             }
             // External payment items are managed outside this API and are never removed here.

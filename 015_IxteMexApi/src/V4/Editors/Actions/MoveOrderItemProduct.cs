@@ -33,8 +33,8 @@ namespace IxteMex.Api.V4.Editors.Actions
         /// </summary>
         IEnumerable<Guid> IEditActionBase.GetLockableEntitiesIds()
         {
-            if (this.Product is Stubs.ExistingEntityStub)
-                yield return ((Stubs.ExistingEntityStub)((ExistingOrderItemProductStub)this.Product).Order).Id;
+            if (this.Product is ExistingEntityStub)
+                yield return ((ExistingEntityStub)((ExistingOrderItemProductStub)this.Product).Order).Id;
         }
 
         void IEditActionBase.PreCheckArguments(SessionContext context)

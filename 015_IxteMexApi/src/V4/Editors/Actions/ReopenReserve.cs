@@ -48,7 +48,7 @@ namespace IxteMex.Api.V4.Editors.Actions
 
 		private static void Apply(IReserveBuilder reserve, SessionContext context)
 		{
-			reserve.Status = ReserveStatus.Reserved;
+			reserve.Status = ReserveStatus.New;
 			// The modification info is updated after the status change, so it records the user who
 			// reopened the reserve.
 			EditSessionWriter.UpdateReserveModificationInfo(reserve, context.User);

@@ -40,7 +40,7 @@ namespace IxteMex.Api.V4.Editors.Actions
 		{
 			// The flag may change only while the delivery is New or Unconfirmed; otherwise this
 			// call throws before the flag is touched.
-			EditSessionWriter.CheckDeliveryIsNewOrUnconfirmedForChangingProperty(delivery, (Delivery d) => d.IsPrintedBillActual);
+			EditSessionWriter.CheckDeliveryIsNewOrUnconfirmedForChangingProperty(delivery, (Data.Brd.Delivery d) => d.IsPrintedBillActual);
 
 			delivery.IsPrintedBillActual = false;
 		}

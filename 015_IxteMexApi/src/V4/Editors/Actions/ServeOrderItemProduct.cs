@@ -55,7 +55,7 @@ namespace IxteMex.Api.V4.Editors.Actions
                 // cannot be served twice.
                 if (!cookingItemProduct.CookingStartTime.HasValue)
                     throw new ConstraintViolationException("Cooking of order item product “{0}” ({1}) isn't started, so it cannot be served.", ((IDishOrderEntryBuilder)orderItemProduct).Dish.Name, orderItemProduct.Id);
-                if (cookingItemProduct.DeliverTime.HasValue)
+                if (cookingItemProduct.ServeTime.HasValue)
                     throw new ConstraintViolationException("Order item product “{0}” ({1}) has already been served, cannot serve it twice.", ((IDishOrderEntryBuilder)orderItemProduct).Dish.Name, orderItemProduct.Id);
             }
 
@@ -69,7 +69,7 @@ namespace IxteMex.Api.V4.Editors.Actions
         {
             var cookingItem = orderItem as ICookingOrderItemBuilder;
             if(cookingItem != null)
-                 ServiceFactory.Instance.Orders.SetDeliverTime(cookingItem, DateTime.Now, true);
+                 ServiceFactory.Instance.Orders.SetServeTime(cookingItem, DateTime.Now, true);
         }
 
         void IEditActionBase.WriteChanges(SessionContext context, IDictionary<int, object> createdEntities, IDictionary<int, ICreatedCashServerEntityToApiEntityConverter> actionNumbersToCreatedApiEntities, int i)

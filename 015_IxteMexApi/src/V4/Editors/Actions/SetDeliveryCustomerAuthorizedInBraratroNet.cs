@@ -25,7 +25,7 @@ namespace IxteMex.Api.V4.Editors.Actions
         {
             // Runs before the assignment so a confirmed delivery is rejected with nothing changed.
             EditSessionWriter.CheckDeliveryIsNewOrUnconfirmedForChangingProperty(delivery, d => d.IsCustomerAuthorizedInBraratroNet);
-            delivery.IsCustomerAuthorizedInBraratroNet = true;
+            delivery.IsCustomerAuthorizedInBraratroBiz = true;
         }
 
         public IDeliveryStub Delivery { get; set; }

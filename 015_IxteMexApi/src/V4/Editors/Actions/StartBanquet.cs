@@ -76,7 +76,7 @@ namespace IxteMex.Api.V4.Editors.Actions
             // Every existing item gets the waiter, which replaces any waiter set per item.
             order.Items.ForEach(item => item.Waiter = waiter);
 
-            reserve.Status = ReserveStatus.Coming;
+            reserve.Status = ReserveStatus.Eating;
             reserve.GuestComing = time;
             EditSessionWriter.UpdateReserveModificationInfo(reserve, context.User, time);
 

@@ -72,7 +72,7 @@ namespace IxteMex.Api.V4.Editors.Actions
         private static void Apply(IRootOrderItemBuilder orderItem, IBaseOrderBuilder order, SessionContext context)
         {
             if (orderItem is ICookingOrderItemBuilder cookingOrderItem)
-                ServiceFactory.Instance.Orders.SetDeliverTime(cookingOrderItem, null, false);
+                ServiceFactory.Instance.Orders.SetServeTime(cookingOrderItem, null, false);
         }
 
         private static void CheckArguments(IRootOrderItemBuilder orderItemProduct, IBaseOrderBuilder order, SessionContext context)
@@ -94,7 +94,7 @@ namespace IxteMex.Api.V4.Editors.Actions
                         orderItemProduct.Id);
                 // An item that was never served is rejected, so unserving is not a silent no-op
                 // for cooking items.
-                if (op.DeliverTime == null)
+                if (op.ServeTime == null)
                     throw new ConstraintViolationException(
                         "Order item product “{0}” ({1}) isn't served.",
                         orderItemProduct.Dish.Name,
