@@ -1052,14 +1052,15 @@ namespace Brarovo.CashServer.Services
 
         /// <summary>
         /// Results come from the external address search and are bound to the predefined empty
-        /// street. Entries without a distance sort last.
+        /// street: the found street is the address line and the hint's title, its city the hint's
+        /// subtitle. Entries without a distance sort last.
         /// </summary>
         IReadOnlyCollection<IAddress> ISearchService.SearchAddress(string query)
         {
             query = query ?? string.Empty;
             var emptyStreet = new Street(PredefinedGuids.EMPTY_STREET_ID.Id, "----------");
             return ServiceProviderFactory.Extensions.GetExternalAddressSearch(query)
-                .Select(x => new Brarovo.Data.Address(false, x.title, "", x.line1 ?? "-", x.street, "", "", "", "", "", emptyStreet, null, "", x.cityId, x.distance, x.scorePercentage, x.qualityCode))
+                .Select(x => new Brarovo.Data.Address(false, x.street, "", x.Item8.house ?? "-", x.Item8.housing ?? "", "", x.Item8.gateNumber ?? "", x.floor ?? "", "", x.Item8.extraPart ?? "", emptyStreet, null, "", "", x.street, x.city, null))
                 .OrderBy(x => x.Distance ?? Int32.MaxValue)
                 .ToList();
         }
