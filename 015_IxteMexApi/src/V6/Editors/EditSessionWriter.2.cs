@@ -1,6 +1,7 @@
 extern alias IxteMexApiV6;
 using System;
 using System.Collections.Generic;
+using System.ComponentModel;
 using System.Data.SqlTypes;
 using System.Linq;
 using Brarovo.CashServer.Services;
@@ -11,6 +12,7 @@ using Brarovo.CashServer.Services.EntityBuilders.Common;
 using Brarovo.CashServer.Services.EntityBuilders.Deliveries;
 using Brarovo.CashServer.Services.EntityBuilders.Orders;
 using Brarovo.CashServer.Services.Extensions;
+using Brarovo.Data;
 using Brarovo.Framework.Common;
 using IxteMexApiV6::IxteMex.Api.Data.Brd;
 using IxteMexApiV6::IxteMex.Api.Data.Common;
@@ -23,6 +25,10 @@ using IRegion = Brarovo.CashServer.Services.Data.IRegion;
 using OrderStatus = Brarovo.CashServer.Services.Data.OrderStatus;
 using IDeliveryOrder = Brarovo.CashServer.Services.Data.Deliveries.IDeliveryOrder;
 using DeliveryStatus = Brarovo.CashServer.Services.Data.DeliveryStatus;
+using IRemovalType = Brarovo.CashServer.Services.Data.IRemovalType;
+using WriteoffType = Brarovo.CashServer.Services.Data.WriteoffType;
+using WriteoffOptions = IxteMexApiV6::IxteMex.Api.Data.Orders.WriteoffOptions;
+using AddressDto = IxteMexApiV6::IxteMex.Api.Data.Brd.AddressDto;
 
 namespace IxteMex.Api.V6.Editors
 {
@@ -311,5 +317,208 @@ namespace IxteMex.Api.V6.Editors
 		{
 			return ServiceFactory.Instance.ServerEntities.Get<IOrderType>(entity.Id);
 		}
+
+		/// <summary>Resolved on each read from the host's print manager.</summary>
+		internal static IPrintManagerCore PrintManager => IxteMex.Api.PrintManager.Instance;
+
+		internal static void PreCheckDeletionComment(string comment)
+		{
+			if (comment != null && comment.Length > 255)
+			{
+				throw new ConstraintViolationException("Length of order item deletion comment („{0}“) is greater than max comment length ({1}).", comment, 255);
+			}
+		}
+
+		/// <summary>
+		/// The removal type must be usable and consistent (an account goes with a write-off type),
+		/// and the requested write-off kind must be one the removal type's flags allow.
+		/// </summary>
+		internal static void CheckWriteoffOptions(string comment, WriteoffOptions writeoffOptions, IRemovalType removalType, IUser user)
+		{
+			if (!removalType.IsAvailableForManualInFront)
+			{
+				throw new ConstraintViolationException("Removal type “{0}” ({1}) isn't allowed for usage.", removalType.Name, removalType.Id);
+			}
+			if (removalType.ReasonRequired && comment.IsNullOrWhiteSpace())
+			{
+				throw new ConstraintViolationException("Removal type “{0}” ({1}) hasn't a required comment.", removalType.Name, removalType.Id);
+			}
+			if (removalType.Account == null && removalType.WriteoffType != WriteoffType.None)
+			{
+				throw new EntityUsingException(removalType.Id, "Removal type “" + removalType.Name + "” fields are inconsistent: account is null, but some write-off types are available.");
+			}
+			if (removalType.Account != null && removalType.WriteoffType == WriteoffType.None)
+			{
+				throw new EntityUsingException(removalType.Id, "Removal type “" + removalType.Name + "” fields are inconsistent: account is not null, but there is no available write-off type.");
+			}
+			switch (writeoffOptions.WriteoffType)
+			{
+				case WriteoffOptions.Type.DoNotSet:
+					// A removal type written off only on a user needs a user with an open personal session.
+					if (removalType.WriteoffType == WriteoffType.User)
+					{
+						if (user == null)
+						{
+							throw new ConstraintViolationException("Removal type “{0}” has only available write-off type “{1}”, which has no required user.", removalType.Name, WriteoffType.User);
+						}
+						if (!ServiceFactory.Instance.Users.HasPersonalSession(user))
+						{
+							throw new ConstraintViolationException("Selected user “{0}” doesn't have open personal session.", user.Name);
+						}
+					}
+					break;
+				case WriteoffOptions.Type.NoWriteoff:
+					if (removalType.WriteoffType != WriteoffType.None)
+					{
+						throw new ConstraintViolationException("Removal type “{0}” doesn't allow such write-off type “{1}”.", removalType.Name, writeoffOptions.WriteoffType);
+					}
+					break;
+				case WriteoffOptions.Type.BusinessAccount:
+					if (!removalType.WriteoffType.HasFlag(WriteoffType.Cafe))
+					{
+						throw new ConstraintViolationException("Removal type “{0}” doesn't allow such write-off type “{1}”.", removalType.Name, writeoffOptions.WriteoffType);
+					}
+					break;
+				case WriteoffOptions.Type.UserAccountDefault:
+					if (!removalType.WriteoffType.HasFlag(WriteoffType.Waiter))
+					{
+						throw new ConstraintViolationException("Removal type “{0}” doesn't allow such write-off type “{1}”.", removalType.Name, writeoffOptions.WriteoffType);
+					}
+					break;
+				case WriteoffOptions.Type.UserAccountSelected:
+					if (!removalType.WriteoffType.HasFlag(WriteoffType.User))
+					{
+						throw new ConstraintViolationException("Removal type “{0}” doesn't allow such write-off type “{1}”.", removalType.Name, writeoffOptions.WriteoffType);
+					}
+					if (!ServiceFactory.Instance.Users.HasPersonalSession(user))
+					{
+						throw new ConstraintViolationException("Selected user “{0}” doesn't have open personal session.", user.Name);
+					}
+					break;
+				default:
+					throw new InvalidEnumArgumentException(nameof(writeoffOptions), (int)writeoffOptions.WriteoffType, typeof(WriteoffOptions.Type));
+			}
+		}
+
+		/// <summary>
+		/// DoNotSet lets the removal type decide: no account means no write-off, the Cafe flag wins
+		/// over User, User writes off on the default user, any other case on the selected user.
+		/// </summary>
+		internal static IOrderDeletionMethod CreateDeletionMethod(string comment, WriteoffOptions writeoffOptions, IRemovalType removalType, IUser selectedUser, IUser defaultUser)
+		{
+			switch (writeoffOptions.WriteoffType)
+			{
+				case WriteoffOptions.Type.DoNotSet:
+					if (removalType.Account == null)
+						return ServiceFactory.Instance.Orders.CreateNowriteoffDeletionMethod(removalType, comment);
+					if (removalType.WriteoffType.HasFlag(WriteoffType.Cafe))
+						return ServiceFactory.Instance.Orders.CreateCafeDeletionMethod(removalType, comment);
+					if (removalType.WriteoffType.HasFlag(WriteoffType.User))
+						return ServiceFactory.Instance.Orders.CreateUserDeletionMethod(removalType, comment, ServiceFactory.Instance.Config.Group.Current, defaultUser);
+					return ServiceFactory.Instance.Orders.CreateUserDeletionMethod(removalType, comment, ServiceFactory.Instance.Config.Group.Current, selectedUser);
+				case WriteoffOptions.Type.NoWriteoff:
+					return ServiceFactory.Instance.Orders.CreateNowriteoffDeletionMethod(removalType, comment);
+				case WriteoffOptions.Type.BusinessAccount:
+					return ServiceFactory.Instance.Orders.CreateCafeDeletionMethod(removalType, comment);
+				case WriteoffOptions.Type.UserAccountDefault:
+					return ServiceFactory.Instance.Orders.CreateUserDeletionMethod(removalType, comment, ServiceFactory.Instance.Config.Group.Current, defaultUser);
+				case WriteoffOptions.Type.UserAccountSelected:
+					return ServiceFactory.Instance.Orders.CreateUserDeletionMethod(removalType, comment, ServiceFactory.Instance.Config.Group.Current, selectedUser);
+				default:
+					throw new InvalidEnumArgumentException(nameof(writeoffOptions), (int)writeoffOptions.WriteoffType, typeof(WriteoffOptions.Type));
+			}
+		}
+
+		public static void CheckOrderStatusIsNew(OrderStatus orderStatus)
+		{
+			if (orderStatus != OrderStatus.NEW)
+			{
+				throw new ConstraintViolationException(
+					"Cannot apply changes to order with “{0}” status. Operation supported only for order in status “{1}”.",
+					orderStatus.ToApiOrderStatus(), OrderStatus.NEW.ToApiOrderStatus());
+			}
+		}
+
+		/// <summary>
+		/// The first matching branch wins: delivery orders, banquet orders (a reserve and no
+		/// waiter), other users' orders in sections where waiters can't open them, then the rest.
+		/// </summary>
+		public static void CheckOrderAccessPermissions(IBaseOrder order, IUser user)
+		{
+			if (order is IDeliveryOrderBuilder)
+			{
+				CheckPermission(user, "Access denied. User must have {0} permission to edit delivery orders.", Permission.CAN_EDIT_DELIVERY);
+			}
+			else if (order.ReserveId != Guid.Empty && order.Waiter == null)
+			{
+				CheckPermission(user, "Access denied. User must have {0} permission to edit banquet orders.", Permission.CAN_EDIT_RESERVES);
+			}
+			else if (order.Waiter != user && !order.RestaurantSection.WaiterCanOpenOthersOrders)
+			{
+				CheckPermission(user, "Access denied. User must have {0} permission to edit orders of other users.", Permission.CAN_ACCESS_OTHERS_TABLES);
+			}
+			else
+			{
+				CheckPermission(user, Brarovo.CashServer.Services.PermissionsCheckMode.Any, "Access denied. User must have {0} or {1} permission to edit orders.",
+					Permission.CAN_HAVE_ORDERS, Permission.CAN_ACCESS_OTHERS_TABLES);
+			}
+		}
+
+		/// <summary>
+		/// Applies only when the bill was cancelled without confirmation: with an item, that item
+		/// decides; with none, any affected entry of the order (children included) needs CAN_CANCEL_BILL.
+		/// </summary>
+		public static void CheckBillCancelledWithoutConfirmation(IBaseOrder order, IUser user, Either<IRootOrderItem, IChoiceBindingEntry> item = null)
+		{
+			if (order.BillCancelledWithoutConfirmation)
+			{
+				var editsItem = item != null
+					? item.Case(
+						rootOrderItem => rootOrderItem.BillCancelledWithoutConfirmation(),
+						choiceBindingEntry => choiceBindingEntry.BillCancelledWithoutConfirmation())
+					: ServiceFactory.Instance.Orders.GetIncludedItems(order)
+						.SelectMany(i => i.WithIncludedChildren())
+						.Any(e => e.BillCancelledWithoutConfirmation());
+				if (editsItem)
+				{
+					CheckPermission(user, "Access denied. User must have {0} permission to edit orders which bill cancelled without confirmation.", Permission.CAN_CANCEL_BILL);
+				}
+			}
+		}
+
+		private static void CheckPermission(IUser user, string messageFormat, Permission permission)
+		{
+			CheckPermission(user, Brarovo.CashServer.Services.PermissionsCheckMode.All, messageFormat, permission);
+		}
+
+		/// <summary>The permissions' local names fill the message's placeholders in order.</summary>
+		private static void CheckPermission(IUser user, Brarovo.CashServer.Services.PermissionsCheckMode checkMode, string messageFormat, params Permission[] permissions)
+		{
+			if (!user.Allowed(checkMode, permissions))
+			{
+				throw new PermissionDeniedException(string.Format(messageFormat, permissions.Select(p => p.LocalName).ToArray()));
+			}
+		}
+
+		/// <summary>
+		/// An item created in this session is taken from the created entities; a stored one is
+		/// looked up by convert, and only a null result is turned into "not found".
+		/// </summary>
+		internal static IRootOrderItemBuilder GetOrderRootItem(IDictionary<int, object> entityStubs, IOrderRootItemStub entityStub, Func<IRootOrderItemBuilder> convert)
+		{
+			if (entityStub is INewEntityStub)
+			{
+				return (IRootOrderItemBuilder)entityStubs[((NewEntityStub)entityStub).ActionNumber];
+			}
+			IRootOrderItemBuilder entity = convert();
+			if (entity == null)
+			{
+				throw new EntityNotFoundException(((IEntity)entityStub).Id, typeof(IxteMexApiV6::IxteMex.Api.Data.Orders.IOrderRootItem));
+			}
+			return entity;
+		}
+
+		internal static IRootOrderItemBuilder ConvertOrderRootItem(IOrderRootItemStub entityStub, IBaseOrderBuilder order)
+			=> order.Items.SingleOrDefault(i => i.Id == ((IxteMexApiV6::IxteMex.Api.Data.Orders.IOrderRootItem)entityStub).Id);
 	}
 }

@@ -8,19 +8,41 @@ namespace IxteMex.Api.V6.Editors {
 
   using Brarovo.CashServer.Services;
   using Brarovo.CashServer.Services.Data;
+  using Brarovo.CashServer.Services.Data.LockInfo;
   using Brarovo.CashServer.Services.EntityBuilders.Deliveries;
   using Brarovo.CashServer.Services.EntityBuilders.Orders;
   using Brarovo.CashServer.Services.Extensions;
   using Brarovo.Framework.Common;
   using Brarovo.Framework.Data;
-  using IxteMex.Api.Exceptions;
+  using IxteMex.Api.Licensing;
   using IxteMexApiV6::IxteMex.Api.Exceptions;
 
   internal sealed partial class EditSessionWriter : IDisposable {
 
     private readonly SessionContext context;
+    private readonly EditSession session;
+    private readonly ILockedObjectsToken lockedObjectsToken;
 
-    private static IServiceFactory Services => Services<IServiceFactory>.Instance;
+    public EditSessionWriter(IUser user, EditSession editSession, LicensableOperations allowedOperations, ILockedObjectsToken lockedObjectsToken) {
+      if (user == null)
+        throw new ArgumentNullException(nameof(user));
+      if (editSession == null)
+        throw new ArgumentNullException(nameof(editSession));
+      if (lockedObjectsToken == null)
+        throw new ArgumentNullException(nameof(lockedObjectsToken));
+
+      context = new SessionContext(user, allowedOperations);
+      session = editSession;
+      this.lockedObjectsToken = lockedObjectsToken;
+    }
+
+    public void Dispose() {
+      // The session is disposed before the locks taken on its entities are released.
+      session.Dispose();
+      context.LocksOnEntities.DisposeItems();
+    }
+
+    private static IServiceFactory Services => Brarovo.CashServer.Services.ServiceFactory.Instance;
 
     /// <summary>Ensures the correct combination of Delivery.Address and OrderType</summary>
     private void CheckDeliveryPropertyAndOrderType(IDeliveryOrderBuilder deliveryOrder) {
@@ -39,7 +61,7 @@ namespace IxteMex.Api.V6.Editors {
       }
       // Self-service must have neither an address nor a courier. Other service types are not
       // constrained here.
-      if (orderType.OrderServiceType == OrderServiceTypes.SelfService) {
+      if (orderType.OrderServiceType == OrderServiceTypes.DeliveryPickup) {
         if (deliveryOrder.Delivery.Address != null) {
           throw new ConstraintViolationException("Self service delivery ({0}) should not have address.", deliveryOrder.Id);
         }
@@ -47,6 +69,18 @@ namespace IxteMex.Api.V6.Editors {
           throw new ConstraintViolationException("Self service delivery ({0}) should not have courier.", deliveryOrder.Id);
         }
       }
+    }
+
+    internal static void CheckPrimaryComponent(ICompoundOrderItemBuilder compoundItem, bool isPostCheck = false) {
+      if (compoundItem.PrimaryComponent != null) {
+        return;
+      }
+      // The post-check message is used when the session is validated at its end rather than
+      // before adding a component.
+      var reasonMessage = isPostCheck
+        ? "Primary component should have been added within the same session."
+        : "Add a primary component first.";
+      throw new ConstraintViolationException($"Compound item “{compoundItem.ModifierSchema.Name}” ({compoundItem.Id}) doesn't have primary component. {reasonMessage}");
     }
 
     private void CheckCompoundItemsHavePrimaryComponents() {

@@ -7,6 +7,8 @@ namespace IxteMex.Api.Data.Common
     {
         DeliveryOrder,
         TableOrder,
-        BarOrder
+        BarOrder,
+        /// <summary>Not a delivery: a delivery order cannot take an order type of this kind (Editors/Actions/CreateDeliveryOrder.cs).</summary>
+        Common
     }
 }

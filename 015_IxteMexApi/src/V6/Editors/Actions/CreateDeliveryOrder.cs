@@ -40,7 +40,7 @@ namespace IxteMex.Api.V6.Editors.Actions
 			IOrderType type, IClientStub client, IUser deliveryOperator)
 		{
 			// A common order type cannot back a delivery order, whether courier or pickup.
-			if (type.OrderServiceType == Brarovo.CashServer.Services.Data.OrderServiceTypes.Common)
+			if (type.OrderServiceType == IxteMexApiV6::IxteMex.Api.Data.Common.OrderServiceType.Common)
 				throw new ConstraintViolationException("Order service type of order type cannot be 'Common'.");
 			// Both times must fit the SQL date range, so an unset DateTime is rejected here rather
 			// than when the order is saved.

@@ -15,11 +15,12 @@ using Brarovo.Framework.Common;
 using Brarovo.Framework.Data;
 using IxteMexApiV6::IxteMex.Api.Data.Common;
 using IxteMexApiV6::IxteMex.Api.Data.Orders;
-using IxteMex.Api.Exceptions;
 using IxteMexApiV6::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
 using IxteMexApiV6::IxteMex.Api.Editors.Stubs;
 using IxteMex.Localization.Resources;
+using IEntity = IxteMexApiV6::IxteMex.Api.Data.Common.IEntity;
+using IRemovalType = Brarovo.CashServer.Services.Data.IRemovalType;
 
 namespace IxteMex.Api.V6.Editors.Actions
 {
@@ -67,18 +68,18 @@ namespace IxteMex.Api.V6.Editors.Actions
                 EditSessionWriter.PrintManager.PrintProductsDeletedServiceCheque(order, new[] { cookingOrderItem }, reason, ServiceFactory.Instance.Orders.CreatePrinterCounter(order));
             }
 
-            // Tip is zero and no lock tokens are released. Removal type name and comment come from
+            // Penalty is zero and no lock tokens are released. Removal type name and comment come from
             // the built deletion method, not from the raw arguments.
-            ServiceFactory.Instance.Orders.DeletePrintedRootItems(order: order,
-                                                                  items: deletingItem.AsSequence(),
+            ServiceFactory.Instance.Orders.DeletePrintedRootItems(orderBuilder: order,
+                                                                  orderItems: deletingItem.AsSequence(),
                                                                   deletionMethod: orderDeletionMethod,
-                                                                  user: context.User,
+                                                                  cashier: context.User,
                                                                   authData: context.AuthData,
-                                                                  removalType: orderDeletionMethod.RemovalType.Name,
-                                                                  tip: 0,
-                                                                  dialogResultOnConfirm: null,
+                                                                  cause: orderDeletionMethod.RemovalType.Name,
+                                                                  penalty: 0,
+                                                                  operationFailedCallback: null,
                                                                   comment: orderDeletionMethod.Comment,
-                                                                  tokensToUnlock: LockedObjectsTokenExtensions.Empty);
+                                                                  token: LockedObjectsTokenExtensions.Empty);
 
             // Если этот удаляем товар установил флаг IsBillCancelledWithoutConfirmation, то необходимо пересчитать ConfirmedResult*
             if (order.BillCancelledWithoutConfirmation)
