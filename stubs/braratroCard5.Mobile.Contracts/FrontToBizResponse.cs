@@ -8,6 +8,12 @@ namespace braratroCard5.Mobile.Contracts
         public bool IsError { get; set; }
         public BraratroCard5MobileExceptionCode? ErrorCode { get; set; }
         public string ErrorMessage { get; set; }
+        public string Result { get; set; }
+
+        public static FrontToBizResponse CreateResult(string result)
+        {
+            return new FrontToBizResponse { Result = result };
+        }
 
         public static FrontToBizResponse CreateErrorResult(BraratroCard5MobileExceptionCode errorCode, string errorMessage)
         {

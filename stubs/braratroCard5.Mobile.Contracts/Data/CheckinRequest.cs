@@ -4,5 +4,7 @@ namespace braratroCard5.Mobile.Contracts.Data
     public class CheckinRequest
     {
         public AuthInfo AuthInfo { get; set; }
+        public System.Guid? OrderId { get; set; }
+        public string ShortCode { get; set; }
     }
 }

@@ -2,28 +2,29 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using iikoCard5.Mobile.Contracts;
-using iikoCard5.Mobile.Contracts.Data;
+using braratroCard5.Mobile.Contracts;
+using braratroCard5.Mobile.Contracts.Data;
 using Brarovo.CashServer.Services.Data;
 using Brarovo.CashServer.Services.Data.Orders;
 using Brarovo.CashServer.Services.Extensions;
-using Brarovo.CashServer.Services.IikoCard51;
+using Brarovo.CashServer.Services.BraratroCard51;
 using Brarovo.Data;
 using ArgumentOutOfRangeException = System.ArgumentOutOfRangeException;
+using OrderItem = braratroCard5.Mobile.Contracts.Data.OrderItem;
 
-namespace Brarovo.CashServer.Services.IikoCard51Mobile {
+namespace Brarovo.CashServer.Services.BraratroCard51Mobile {
     /// <summary>
     /// Maps loyalty check-in results and orders into the mobile contract objects. The mapping from
     /// source enums is one to one; unknown values throw.
     /// </summary>
-    internal static class IikoCard51MobileResponseConverter {
+    internal static class BraratroCard51MobileResponseConverter {
         /// <summary>
         /// Builds the check-in answer for an order: per-program hints, wallet payments, future
         /// refills and the order's fixed discounts. Empty source collections give empty arrays.
         /// </summary>
-        public static CheckinResult ToBizDto(Services.Data.IikoCard51.Contracts.CheckinResult checkinResult,
+        public static CheckinResult ToBizDto(Services.Data.BraratroCard51.Contracts.CheckinResult checkinResult,
             IBaseOrder order) {
-            var programResults = new List<iikoCard5.Mobile.Contracts.Data.ProgramResult>();
+            var programResults = new List<braratroCard5.Mobile.Contracts.Data.ProgramResult>();
             foreach (var program in checkinResult.LoyaltyResult.Programs) {
                 Upsale[] upsales;
                 FreeProduct[] freeProducts;
@@ -51,7 +52,7 @@ namespace Brarovo.CashServer.Services.IikoCard51Mobile {
                 }
 
                 var programResult =
-                    new iikoCard5.Mobile.Contracts.Data.ProgramResult(program.ProgramId, program.Name, upsales,
+                    new braratroCard5.Mobile.Contracts.Data.ProgramResult(program.ProgramId, program.Name, upsales,
                         freeProducts, manualConditions);
                 programResults.Add(programResult);
             }
@@ -92,7 +93,7 @@ namespace Brarovo.CashServer.Services.IikoCard51Mobile {
         /// not closed or has no waiter.
         /// </summary>
         public static GetOrderResult ToBizDto(Services.Data.Orders.IBaseOrder order) {
-            var converter = new IikoCard51CommonOrderConverter(order);
+            var converter = new BraratroCard51CommonOrderConverter(order);
 
             return new GetOrderResult {
                 Number = order.Number,
@@ -109,48 +110,48 @@ namespace Brarovo.CashServer.Services.IikoCard51Mobile {
         /// A new exception code that is not added here throws ArgumentOutOfRangeException instead
         /// of reaching the app.
         /// </summary>
-        public static IikoCard5MobileExceptionCode ToBizDto(this IikoCard51MobileExceptionCode code) {
+        public static BraratroCard5MobileExceptionCode ToBizDto(this BraratroCard51MobileExceptionCode code) {
             switch (code) {
-                case IikoCard51MobileExceptionCode.ShortCodeIsRequired:
-                    return IikoCard5MobileExceptionCode.ShortCodeIsRequired;
-                case IikoCard51MobileExceptionCode.InvalidShortCodeFormat:
-                    return IikoCard5MobileExceptionCode.InvalidShortCodeFormat;
-                case IikoCard51MobileExceptionCode.CannotFindOrderById:
-                    return IikoCard5MobileExceptionCode.CannotFindOrderById;
-                case IikoCard51MobileExceptionCode.CannotFindOrderByCode:
-                    return IikoCard5MobileExceptionCode.CannotFindOrderByCode;
-                case IikoCard51MobileExceptionCode.AmbiguousOrderByCode:
-                    return IikoCard5MobileExceptionCode.AmbiguousOrderByCode;
-                case IikoCard51MobileExceptionCode.ExceptionWhileCallingToPos:
-                    return IikoCard5MobileExceptionCode.ExceptionWhileCallingToPos;
-                case IikoCard51MobileExceptionCode.CannotGetLockForOrder:
-                    return IikoCard5MobileExceptionCode.CannotGetLockForOrder;
-                case IikoCard51MobileExceptionCode.CannotDeterminePaymentType:
-                    return IikoCard5MobileExceptionCode.CannotDeterminePaymentType;
-                case IikoCard51MobileExceptionCode.PaymentTypeUnavailable:
-                    return IikoCard5MobileExceptionCode.PaymentTypeUnavailable;
-                case IikoCard51MobileExceptionCode.InvalidOrderStatusForUpdate:
-                    return IikoCard5MobileExceptionCode.InvalidOrderStatusForUpdate;
-                case IikoCard51MobileExceptionCode.PaymentAlreadyExist:
-                    return IikoCard5MobileExceptionCode.PaymentAlreadyExist;
-                case IikoCard51MobileExceptionCode.InvalidOrderStatusForCheckin:
-                    return IikoCard5MobileExceptionCode.InvalidOrderStatusForCheckin;
+                case BraratroCard51MobileExceptionCode.ShortCodeIsRequired:
+                    return BraratroCard5MobileExceptionCode.ShortCodeIsRequired;
+                case BraratroCard51MobileExceptionCode.InvalidShortCodeFormat:
+                    return BraratroCard5MobileExceptionCode.InvalidShortCodeFormat;
+                case BraratroCard51MobileExceptionCode.CannotFindOrderById:
+                    return BraratroCard5MobileExceptionCode.CannotFindOrderById;
+                case BraratroCard51MobileExceptionCode.CannotFindOrderByCode:
+                    return BraratroCard5MobileExceptionCode.CannotFindOrderByCode;
+                case BraratroCard51MobileExceptionCode.AmbiguousOrderByCode:
+                    return BraratroCard5MobileExceptionCode.AmbiguousOrderByCode;
+                case BraratroCard51MobileExceptionCode.ExceptionWhileCallingToPos:
+                    return BraratroCard5MobileExceptionCode.ExceptionWhileCallingToPos;
+                case BraratroCard51MobileExceptionCode.CannotGetLockForOrder:
+                    return BraratroCard5MobileExceptionCode.CannotGetLockForOrder;
+                case BraratroCard51MobileExceptionCode.CannotDeterminePaymentType:
+                    return BraratroCard5MobileExceptionCode.CannotDeterminePaymentType;
+                case BraratroCard51MobileExceptionCode.PaymentTypeUnavailable:
+                    return BraratroCard5MobileExceptionCode.PaymentTypeUnavailable;
+                case BraratroCard51MobileExceptionCode.InvalidOrderStatusForUpdate:
+                    return BraratroCard5MobileExceptionCode.InvalidOrderStatusForUpdate;
+                case BraratroCard51MobileExceptionCode.PaymentAlreadyExist:
+                    return BraratroCard5MobileExceptionCode.PaymentAlreadyExist;
+                case BraratroCard51MobileExceptionCode.InvalidOrderStatusForCheckin:
+                    return BraratroCard5MobileExceptionCode.InvalidOrderStatusForCheckin;
                 default:
                     throw new ArgumentOutOfRangeException(nameof(code), code, null);
             }
         }
 
-        private static iikoCard5.Mobile.Contracts.Data.ProgramType ToBizDto(
-            this Services.Data.IikoCard51.Contracts.ProgramType programType) {
+        private static braratroCard5.Mobile.Contracts.Data.ProgramType ToBizDto(
+            this Services.Data.BraratroCard51.Contracts.ProgramType programType) {
             switch (programType) {
-                case Services.Data.IikoCard51.Contracts.ProgramType.Money:
-                    return iikoCard5.Mobile.Contracts.Data.ProgramType.Money;
-                case Services.Data.IikoCard51.Contracts.ProgramType.Bonus:
-                    return iikoCard5.Mobile.Contracts.Data.ProgramType.Bonus;
-                case Services.Data.IikoCard51.Contracts.ProgramType.Product:
-                    return iikoCard5.Mobile.Contracts.Data.ProgramType.Product;
-                case Services.Data.IikoCard51.Contracts.ProgramType.Discount:
-                    return iikoCard5.Mobile.Contracts.Data.ProgramType.Discount;
+                case Services.Data.BraratroCard51.Contracts.ProgramType.Money:
+                    return braratroCard5.Mobile.Contracts.Data.ProgramType.Money;
+                case Services.Data.BraratroCard51.Contracts.ProgramType.Bonus:
+                    return braratroCard5.Mobile.Contracts.Data.ProgramType.Bonus;
+                case Services.Data.BraratroCard51.Contracts.ProgramType.Product:
+                    return braratroCard5.Mobile.Contracts.Data.ProgramType.Product;
+                case Services.Data.BraratroCard51.Contracts.ProgramType.Discount:
+                    return braratroCard5.Mobile.Contracts.Data.ProgramType.Discount;
                 default:
                     throw new ArgumentOutOfRangeException(nameof(programType), programType, null);
             }
@@ -159,7 +160,7 @@ namespace Brarovo.CashServer.Services.IikoCard51Mobile {
         /// <summary>
         /// Returns a flat list where modifiers and components follow their parent row.
         /// </summary>
-        private static OrderItem[] ToBizDto(IBaseOrder order, IikoCard51CommonOrderConverter orderConverter) {
+        private static OrderItem[] ToBizDto(IBaseOrder order, BraratroCard51CommonOrderConverter orderConverter) {
             if (order == null) {
                 throw new ArgumentNullException(nameof(order));
             }
@@ -173,8 +174,8 @@ namespace Brarovo.CashServer.Services.IikoCard51Mobile {
             return result.ToArray();
         }
 
-        private static IEnumerable<iikoCard5.Mobile.Contracts.Data.OrderItem> ToBizDto(Services.Data.Orders.ICookingOrderItem orderItem,
-            IikoCard51CommonOrderConverter orderConverter, IOrderCombo combo) {
+        private static IEnumerable<braratroCard5.Mobile.Contracts.Data.OrderItem> ToBizDto(Services.Data.Orders.ICookingOrderItem orderItem,
+            BraratroCard51CommonOrderConverter orderConverter, IOrderCombo combo) {
             // Modifier rows always get null combo info; only product and component rows carry it.
             ComboItemInformation comboInfo = null;
             if (combo != null) {
@@ -235,29 +236,29 @@ namespace Brarovo.CashServer.Services.IikoCard51Mobile {
         /// same prices, taxes and applied discounts. productSize is null for modifiers, giving a
         /// null size name.
         /// </summary>
-        private static iikoCard5.Mobile.Contracts.Data.OrderItem ToBizDto(Services.Data.Orders.IDishOrderEntry orderEntry,
+        private static braratroCard5.Mobile.Contracts.Data.OrderItem ToBizDto(Services.Data.Orders.IDishOrderEntry orderEntry,
             Guid? parentId,
-            IikoCard51CommonOrderConverter orderConverter, OrderItemType type,
+            BraratroCard51CommonOrderConverter orderConverter, OrderItemType type,
             ComboItemInformation comboItemInformation, Services.Data.IProductSize productSize = null) {
             if (orderEntry == null) {
                 throw new ArgumentNullException(nameof(orderEntry));
             }
 
-            var itemSum = IikoCard51OrderItemConverter.GetItemSum(
+            var itemSum = BraratroCard51OrderItemConverter.GetItemSum(
                 orderEntry,
                 orderConverter.OrderPrices,
                 orderConverter.OrderTaxes,
                 orderConverter.AppliedDiscounts,
                 orderConverter.Order);
 
-            var itemSumAfterDiscount = IikoCard51OrderItemConverter.GetItemSumAfterDiscount(
+            var itemSumAfterDiscount = BraratroCard51OrderItemConverter.GetItemSumAfterDiscount(
                 orderEntry,
                 orderConverter.OrderPrices,
                 orderConverter.OrderTaxes,
                 orderConverter.AppliedDiscounts,
                 orderConverter.Order);
 
-            return new iikoCard5.Mobile.Contracts.Data.OrderItem(orderEntry.Id, parentId, orderEntry.Dish.Num,
+            return new braratroCard5.Mobile.Contracts.Data.OrderItem(orderEntry.Id, parentId, orderEntry.Dish.Num,
                 orderEntry.Dish.Name, orderEntry.Amount, itemSum, itemSumAfterDiscount, productSize?.Name, type,
                 comboItemInformation);
         }

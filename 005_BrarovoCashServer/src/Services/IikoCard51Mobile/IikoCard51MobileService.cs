@@ -6,8 +6,8 @@ using System.Xml.Linq;
 
 using Brarovo.CashServer.Services.Core;
 using Brarovo.CashServer.Services.Data;
-using Brarovo.CashServer.Services.Data.IikoCard51;
-using Brarovo.CashServer.Services.Data.IikoCard51.Contracts;
+using Brarovo.CashServer.Services.Data.BraratroCard51;
+using Brarovo.CashServer.Services.Data.BraratroCard51.Contracts;
 using Brarovo.CashServer.Services.Data.LockInfo;
 using Brarovo.CashServer.Services.Data.Orders;
 using Brarovo.CashServer.Services.EntityBuilders.Orders;
@@ -15,25 +15,25 @@ using Brarovo.CashServer.Services.Extensions;
 using Brarovo.Data;
 using IxteMex.Localization.Resources;
 
-using iikoCard5.Mobile.Contracts;
-using iikoCard5.Mobile.Contracts.Data;
-using iikoCard5.Mobile.Contracts.Version;
+using braratroCard5.Mobile.Contracts;
+using braratroCard5.Mobile.Contracts.Data;
+using braratroCard5.Mobile.Contracts.Version;
 
 using RabbitMqClient;
 
-namespace Brarovo.CashServer.Services.IikoCard51Mobile
+namespace Brarovo.CashServer.Services.BraratroCard51Mobile
 {
-	internal sealed class IikoCard51MobileService : ServiceBase, IIikoCard5MobileService, IInitable, IDisposable
+	internal sealed class BraratroCard51MobileService : ServiceBase, IBraratroCard5MobileService, IInitable, IDisposable
 	{
 		#region Fields
 
 		internal static readonly ProtocolVersion Version;
 
-		private IIikoCard51MobileListener iikoCard51MobileListener;
+		private IBraratroCard51MobileListener braratroCard51MobileListener;
 
 		#endregion
 
-		public IikoCard51MobileService(IServiceProvider serviceProvider)
+		public BraratroCard51MobileService(IServiceProvider serviceProvider)
 			: base(serviceProvider)
 		{
 		}
@@ -44,7 +44,7 @@ namespace Brarovo.CashServer.Services.IikoCard51Mobile
             {
                 // The service works only when loyalty is enabled and the license module is
                 // present; Init checks this before creating the listener.
-                return Services.IikoCard51.IsEnabled && Services.License.IsModulePresent(21026301);
+                return Services.BraratroCard51.IsEnabled && Services.License.IsModulePresent(21026301);
             }
 		}
 
@@ -54,7 +54,7 @@ namespace Brarovo.CashServer.Services.IikoCard51Mobile
 		{
 			if (!IsEnabled)
 			{
-				Log.Info("iikoCard (old) or iikoCard (old) Mobile is not enabled. iikoCard (old) MobileListener won't be initialized");
+				Log.Info("braratroCard (old) or braratroCard (old) Mobile is not enabled. braratroCard (old) MobileListener won't be initialized");
 				return;
 			}
 
@@ -62,11 +62,11 @@ namespace Brarovo.CashServer.Services.IikoCard51Mobile
 			// mobile requests.
 			if (!ServiceFactory.Instance.MainCash.IsMainCash)
 			{
-				Log.Info("Not a main cash. iikoCard (old) MobileListener won't be initialized.");
+				Log.Info("Not a main cash. braratroCard (old) MobileListener won't be initialized.");
 				return;
 			}
 
-			iikoCard51MobileListener = new IikoCard51MobileListener();
+			braratroCard51MobileListener = new BraratroCard51MobileListener();
 		}
 
 		#endregion
@@ -83,7 +83,7 @@ namespace Brarovo.CashServer.Services.IikoCard51Mobile
 			return new ChequeExtensions(null, null, null, footer);
 		}
 
-		/// <exception cref="IikoCard51MobileException">Произошла ошибка при вызове метода.</exception>
+		/// <exception cref="BraratroCard51MobileException">Произошла ошибка при вызове метода.</exception>
 		public string Process(string requestMessage)
 		{
 			BizToFrontRequest request = requestMessage.FromJson<BizToFrontRequest>();
@@ -119,37 +119,37 @@ namespace Brarovo.CashServer.Services.IikoCard51Mobile
 			return new GetVersionResponse { Version = Version };
 		}
 
-		/// <exception cref="IikoCard51MobileException">Произошла ошибка при вызове метода.</exception>
-		private iikoCard5.Mobile.Contracts.Data.CheckinResult Checkin(CheckinRequest checkinRequest)
+		/// <exception cref="BraratroCard51MobileException">Произошла ошибка при вызове метода.</exception>
+		private braratroCard5.Mobile.Contracts.Data.CheckinResult Checkin(CheckinRequest checkinRequest)
 		{
 			var order = FindOrder(checkinRequest);
 			switch (order.Status)
 			{
 				case OrderStatus.NotPrinted:
 				case OrderStatus.Opened:{
-					var authorizationData = IikoCard51MobileRequestConverter.ToPosDto(checkinRequest);
+					var authorizationData = BraratroCard51MobileRequestConverter.ToPosDto(checkinRequest);
 
 					var orderBuilder = order.CreateBuilder();
 					// The asynchronous check-in is waited on synchronously; Call turns any failure
-					// into an IikoCard51MobileException, and in that case the order is not saved.
+					// into an BraratroCard51MobileException, and in that case the order is not saved.
 					var result = Call(CheckinGuest(authorizationData, orderBuilder));
 					// The builder is saved under an order lock. If the lock cannot be taken the
 					// request fails, and the guest binding and payments gathered in the builder
 					// are not stored.
 					SaveOrder(order, orderBuilder);
-					return IikoCard51MobileResponseConverter.ToBizDto(result, order);}
+					return BraratroCard51MobileResponseConverter.ToBizDto(result, order);}
 				default:
 					string message = string.Format("Can not checkin to order with id={0} in status={1}. Short code {2}.", order.Id, order.Status, checkinRequest.ShortCode);
 					Log.Info(message);
-					throw new IikoCard51MobileException(message, IikoCard51MobileExceptionCode.InvalidOrderStatusForCheckin);
+					throw new BraratroCard51MobileException(message, BraratroCard51MobileExceptionCode.InvalidOrderStatusForCheckin);
 			}
 		}
 
 
-		/// <exception cref="IikoCard51MobileException">Произошла ошибка при вызове метода.</exception>
-		private async System.Threading.Tasks.Task<Brarovo.CashServer.Services.Data.IikoCard51.Contracts.CheckinResult> CheckinGuest(AuthorizationData authorizationData, IBaseOrderBuilder order)
+		/// <exception cref="BraratroCard51MobileException">Произошла ошибка при вызове метода.</exception>
+		private async System.Threading.Tasks.Task<Brarovo.CashServer.Services.Data.BraratroCard51.Contracts.CheckinResult> CheckinGuest(AuthorizationData authorizationData, IBaseOrderBuilder order)
 		{
-			var settings = Services.IikoCard51.Settings;
+			var settings = Services.BraratroCard51.Settings;
 
 			// An existing customer found by phone is bound directly. Otherwise the guest is looked
 			// up or created from loyalty data, and only as a last resort registered using the
@@ -162,21 +162,21 @@ namespace Brarovo.CashServer.Services.IikoCard51Mobile
 			}
 			else
 			{
-				var foundInIikoCard51Customer = await Services.CustomerToOrderBinding.TryFindOrCreateNewCustomerInRmsByIikoCard51Customer(authorizationData);
-				if (foundInIikoCard51Customer != null)
+				var foundInBraratroCard51Customer = await Services.CustomerToOrderBinding.TryFindOrCreateNewCustomerInRmsByBraratroCard51Customer(authorizationData);
+				if (foundInBraratroCard51Customer != null)
 				{
 					// The customer is saved only when binding reports success.
-					if (await Services.CustomerToOrderBinding.AddCustomerToOrder(order, foundInIikoCard51Customer))
-						foundInIikoCard51Customer.Save();
+					if (await Services.CustomerToOrderBinding.AddCustomerToOrder(order, foundInBraratroCard51Customer))
+						foundInBraratroCard51Customer.Save();
 				}
 				else
 				{
 					// Register guest. Identified by phone number
-					await Services.IikoCard51.RegisterGuest(authorizationData.Credential, null, authorizationData.Credential);
+					await Services.BraratroCard51.RegisterGuest(authorizationData.Credential, null, authorizationData.Credential);
 
 					// Try find registered user
-					foundInIikoCard51Customer = await Services.CustomerToOrderBinding.TryFindOrCreateNewCustomerInRmsByIikoCard51Customer(authorizationData);
-					if (foundInIikoCard51Customer == null)
+					foundInBraratroCard51Customer = await Services.CustomerToOrderBinding.TryFindOrCreateNewCustomerInRmsByBraratroCard51Customer(authorizationData);
+					if (foundInBraratroCard51Customer == null)
 					{
 						// A guest who still cannot be found after registration is only logged; the
 						// check-in goes on and payments are still requested.
@@ -184,31 +184,31 @@ namespace Brarovo.CashServer.Services.IikoCard51Mobile
 					}
 					else
 					{
-						foundInIikoCard51Customer.Save();
-						await Services.CustomerToOrderBinding.AddCustomerToOrder(order, foundInIikoCard51Customer);
+						foundInBraratroCard51Customer.Save();
+						await Services.CustomerToOrderBinding.AddCustomerToOrder(order, foundInBraratroCard51Customer);
 					}
 				}
 			}
 
 			// Get payments
 			var campaigns = settings == null ?
-				Array.Empty<IIikoCard51MarketingCampaign>()
-				: ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<IIikoCard51PaymentType>()
-					.SelectMany(pt => settings.MarketingCampaigns.GetOrDefault(pt.Id, new List<IIikoCard51MarketingCampaign>())).ToArray();
+				Array.Empty<IBraratroCard51MarketingCampaign>()
+				: ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<IBraratroCard51PaymentType>()
+					.SelectMany(pt => settings.MarketingCampaigns.GetOrDefault(pt.Id, new List<IBraratroCard51MarketingCampaign>())).ToArray();
 
-            var orderAuthorizationData = order.IikoCard51Info.AuthorizationData;
+            var orderAuthorizationData = order.BraratroCard51Info.AuthorizationData;
             if (orderAuthorizationData != null)
 			{
                 // The stored authorization data is replaced with a copy whose two trailing flags
                 // are false, keeping only the credential and search scope, before payments are
                 // requested for the order.
-                order.IikoCard51Info.AuthorizationData = new AuthorizationData(orderAuthorizationData.Credential, orderAuthorizationData.SearchScope, false, false);
+                order.BraratroCard51Info.AuthorizationData = new AuthorizationData(orderAuthorizationData.Credential, orderAuthorizationData.SearchScope, false, false);
 			}
 
-			return await Services.IikoCard51.GetPayments(order, campaigns.Select(i => i.Id).ToArray());
+			return await Services.BraratroCard51.GetPayments(order, campaigns.Select(i => i.Id).ToArray());
 		}
 
-		/// <exception cref="IikoCard51MobileException">Произошла ошибка при вызове метода.</exception>
+		/// <exception cref="BraratroCard51MobileException">Произошла ошибка при вызове метода.</exception>
 		private UpdateOrderResult Update(UpdateOrderRequest updateOrderRequest)
 		{
 			var order = FindOrderById(updateOrderRequest.OrderId);
@@ -218,7 +218,7 @@ namespace Brarovo.CashServer.Services.IikoCard51Mobile
 			{
 				var message = string.Format("Can not update order with id={0} in status={1}", order.Id, order.Status);
 				Log.Info(message);
-				throw new IikoCard51MobileException(message, IikoCard51MobileExceptionCode.InvalidOrderStatusForUpdate);
+				throw new BraratroCard51MobileException(message, BraratroCard51MobileExceptionCode.InvalidOrderStatusForUpdate);
 			}
 
 			var orderBuilder = order.CreateBuilder();
@@ -229,10 +229,10 @@ namespace Brarovo.CashServer.Services.IikoCard51Mobile
 			return UpdateOrderResult.CreateSuccess();
 		}
 
-		/// <exception cref="IikoCard51MobileException">Произошла ошибка при вызове метода.</exception>
+		/// <exception cref="BraratroCard51MobileException">Произошла ошибка при вызове метода.</exception>
 		private void AddOrReplacePayments(IBaseOrderBuilder orderBuilder, List<PaymentRequest> newPayments)
 		{
-			var settings = ServiceFactory.Instance.IikoCard51.Settings;
+			var settings = ServiceFactory.Instance.BraratroCard51.Settings;
 
 			var newPaymentsByPaymentType = new MultiDictionary<IPaymentType, PaymentRequest>(false);
 
@@ -242,17 +242,17 @@ namespace Brarovo.CashServer.Services.IikoCard51Mobile
 				// Exactly one payment type must list the campaign id; zero or several matches are
 				// rejected, so a campaign shared by two payment types can never be paid through
 				// this path.
-				var linkedPaymentTypes = settings.MarketingCampaigns.Where(p => p.Value.Select(i => i.Id).Contains(paymentRequest.MarketingCampaignId)).Select(p => ServiceFactory.Instance.EntitiesManager.ServerEntities.Get<IIikoCard51PaymentType>(p.Key)).ToList();
+				var linkedPaymentTypes = settings.MarketingCampaigns.Where(p => p.Value.Select(i => i.Id).Contains(paymentRequest.MarketingCampaignId)).Select(p => ServiceFactory.Instance.EntitiesManager.ServerEntities.Get<IBraratroCard51PaymentType>(p.Key)).ToList();
 				if (linkedPaymentTypes.IsEmpty())
-					throw new IikoCard51MobileException(string.Format("There is no payment type linked to marketingCampaignId {0}", paymentRequest.MarketingCampaignId), IikoCard51MobileExceptionCode.CannotDeterminePaymentType);
+					throw new BraratroCard51MobileException(string.Format("There is no payment type linked to marketingCampaignId {0}", paymentRequest.MarketingCampaignId), BraratroCard51MobileExceptionCode.CannotDeterminePaymentType);
 				if (linkedPaymentTypes.Count > 1)
-					throw new IikoCard51MobileException(string.Format("There are several payment types linked to marketingCampaignId {0}: {1}", paymentRequest.MarketingCampaignId, string.Join(",", linkedPaymentTypes.Select(p => p.Id))), IikoCard51MobileExceptionCode.CannotDeterminePaymentType);
+					throw new BraratroCard51MobileException(string.Format("There are several payment types linked to marketingCampaignId {0}: {1}", paymentRequest.MarketingCampaignId, string.Join(",", linkedPaymentTypes.Select(p => p.Id))), BraratroCard51MobileExceptionCode.CannotDeterminePaymentType);
 				var linkedPaymentType = linkedPaymentTypes.Single();
 				if (!CheckPaymentTypeIsValidForOrder(linkedPaymentType, orderBuilder, true))
 				{
 					string message = string.Format("Can not add payment. Payment type={0}[{1}] not available.", linkedPaymentType.Name, linkedPaymentType.Id);
 					Log.Warn(message);
-					throw new IikoCard51MobileException(message, IikoCard51MobileExceptionCode.PaymentTypeUnavailable);
+					throw new BraratroCard51MobileException(message, BraratroCard51MobileExceptionCode.PaymentTypeUnavailable);
 				}
 
 				// A payment type that already exists as a prepayment is rejected instead of being
@@ -261,7 +261,7 @@ namespace Brarovo.CashServer.Services.IikoCard51Mobile
 				{
 					string message = string.Format("Can not add payment. Payment type={0}[{1}] already exist in order as prepayment.", linkedPaymentType.Name, linkedPaymentType.Id);
 					Log.Warn(message);
-					throw new IikoCard51MobileException(message, IikoCard51MobileExceptionCode.PaymentAlreadyExist);
+					throw new BraratroCard51MobileException(message, BraratroCard51MobileExceptionCode.PaymentAlreadyExist);
 				}
 
 				var existingPayment = orderBuilder.GetPaymentItems().SingleOrDefault(p => p.BaseType.Equals(linkedPaymentType));
@@ -276,7 +276,7 @@ namespace Brarovo.CashServer.Services.IikoCard51Mobile
 					{
 						string message = string.Format("Can not add payment. Payment type={0}[{1}] already exist in order with status {2}.", linkedPaymentType.Name, linkedPaymentType.Id, existingPayment.Status);
 						Log.Warn(message);
-						throw new IikoCard51MobileException(message, IikoCard51MobileExceptionCode.PaymentAlreadyExist);
+						throw new BraratroCard51MobileException(message, BraratroCard51MobileExceptionCode.PaymentAlreadyExist);
 					}
 				}
 
@@ -292,7 +292,7 @@ namespace Brarovo.CashServer.Services.IikoCard51Mobile
 			{
 				var order = orderBuilder.ToBaseOrder();
 
-				var payment = (IIikoCard51PaymentItem)paymentGroup.Key.GetPaymentItem();
+				var payment = (IBraratroCard51PaymentItem)paymentGroup.Key.GetPaymentItem();
 				// All requests that resolve to one payment type collapse into a single payment
 				// item whose sum is their total, for example requests of 100 and 50 become one
 				// item of 150.
@@ -334,20 +334,20 @@ namespace Brarovo.CashServer.Services.IikoCard51Mobile
 				{
 					string message = string.Format("Can not get lock for order with id={0}", orderBuilder.Id);
 					Log.Info(message);
-					throw new IikoCard51MobileException(message, IikoCard51MobileExceptionCode.CannotGetLockForOrder);
+					throw new BraratroCard51MobileException(message, BraratroCard51MobileExceptionCode.CannotGetLockForOrder);
 				}
 
 				orderBuilder.ToBaseOrder().Save(lockedObjects: lockHolder.LockedObjects);
 			}
 		}
 
-		/// <exception cref="IikoCard51MobileException">Произошла ошибка при вызове метода.</exception>
+		/// <exception cref="BraratroCard51MobileException">Произошла ошибка при вызове метода.</exception>
 		private static GetOrderResult GetOrder(GetOrderRequest getOrderRequest)
 		{
-			return IikoCard51MobileResponseConverter.ToBizDto(FindOrderById(getOrderRequest.OrderId));
+			return BraratroCard51MobileResponseConverter.ToBizDto(FindOrderById(getOrderRequest.OrderId));
 		}
 
-		/// <exception cref="IikoCard51MobileException">Произошла ошибка при вызове метода.</exception>
+		/// <exception cref="BraratroCard51MobileException">Произошла ошибка при вызове метода.</exception>
 		private IBaseOrderEntity FindOrder(CheckinRequest checkinRequest)
 		{
 			if (checkinRequest.OrderId != null)
@@ -363,27 +363,27 @@ namespace Brarovo.CashServer.Services.IikoCard51Mobile
 				// найдем заказ по заданному хэшу
 				var match = Consts.ShortCodeRegex.Match(checkinRequest.ShortCode);
 				if (!match.Success)
-					throw new IikoCard51MobileException("Code " + checkinRequest.ShortCode + " has invalid format. Valid format is 'XYZW-0X23'.", IikoCard51MobileExceptionCode.InvalidShortCodeFormat);
+					throw new BraratroCard51MobileException("Code " + checkinRequest.ShortCode + " has invalid format. Valid format is 'XYZW-0X23'.", BraratroCard51MobileExceptionCode.InvalidShortCodeFormat);
 
 				// Only the second capture group of the short code, the order part, is used. The
 				// organization part before the dash is not checked against the current group.
 				return FindOrderByHash(match.Groups[2].Value);
 			}
-			throw new IikoCard51MobileException("ShortCode is required", IikoCard51MobileExceptionCode.ShortCodeIsRequired);
+			throw new BraratroCard51MobileException("ShortCode is required", BraratroCard51MobileExceptionCode.ShortCodeIsRequired);
 		}
 
-		/// <exception cref="IikoCard51MobileException">Произошла ошибка при вызове метода.</exception>
+		/// <exception cref="BraratroCard51MobileException">Произошла ошибка при вызове метода.</exception>
 		private static IBaseOrderEntity FindOrderById(Guid orderId)
 		{
 			// SingleOrDefault throws if two not-deleted orders share the id; a missing order is
 			// reported as CannotFindOrderById.
 			var order = ServiceFactory.Instance.Orders.GetAllNotDeletedOrders().SingleOrDefault(o => o.Id == orderId);
 			if (order == null)
-				throw new IikoCard51MobileException(string.Format("Can't find order by order ID {0}", orderId), IikoCard51MobileExceptionCode.CannotFindOrderById);
+				throw new BraratroCard51MobileException(string.Format("Can't find order by order ID {0}", orderId), BraratroCard51MobileExceptionCode.CannotFindOrderById);
 			return order;
 		}
 
-		/// <exception cref="IikoCard51MobileException">Произошла ошибка при вызове метода.</exception>
+		/// <exception cref="BraratroCard51MobileException">Произошла ошибка при вызове метода.</exception>
 		private static IBaseOrderEntity FindOrderByHash(string orderHash)
 		{
 			// Every not-deleted order is encoded and compared without regard to case. Because the
@@ -393,8 +393,8 @@ namespace Brarovo.CashServer.Services.IikoCard51Mobile
 			if (orders.Count == 1)
 				return orders.Single();
 			if (orders.Count > 1)
-				throw new IikoCard51MobileException("Ambiguous order by order hash " + orderHash, IikoCard51MobileExceptionCode.AmbiguousOrderByCode);
-			throw new IikoCard51MobileException("Can't find order by order hash " + orderHash, IikoCard51MobileExceptionCode.CannotFindOrderByCode);
+				throw new BraratroCard51MobileException("Ambiguous order by order hash " + orderHash, BraratroCard51MobileExceptionCode.AmbiguousOrderByCode);
+			throw new BraratroCard51MobileException("Can't find order by order hash " + orderHash, BraratroCard51MobileExceptionCode.CannotFindOrderByCode);
 		}
 
 		/// <summary>
@@ -448,7 +448,7 @@ namespace Brarovo.CashServer.Services.IikoCard51Mobile
 			return orgHash + "-" + orderHash;
 		}
 
-		/// <exception cref="IikoCard51MobileException">Произошла ошибка при вызове метода.</exception>
+		/// <exception cref="BraratroCard51MobileException">Произошла ошибка при вызове метода.</exception>
 		private T Call<T>(System.Threading.Tasks.Task<T> task)
 		{
 			try
@@ -459,9 +459,9 @@ namespace Brarovo.CashServer.Services.IikoCard51Mobile
 			}
 			catch (AggregateException e)
 			{
-				var message = "iikoCard (old) POS: " + (e.InnerException != null ? e.InnerException.Message : e.Message);
+				var message = "braratroCard (old) POS: " + (e.InnerException != null ? e.InnerException.Message : e.Message);
 				Log.Error(message);
-				throw new IikoCard51MobileException(message, IikoCard51MobileExceptionCode.ExceptionWhileCallingToPos);
+				throw new BraratroCard51MobileException(message, BraratroCard51MobileExceptionCode.ExceptionWhileCallingToPos);
 			}
 		}
 		
@@ -473,11 +473,11 @@ namespace Brarovo.CashServer.Services.IikoCard51Mobile
 		{
 			// Exceptions raised while disposing the listener are swallowed, so Dispose never
 			// throws.
-			if (iikoCard51MobileListener != null)
+			if (braratroCard51MobileListener != null)
 			{
 				try
 				{
-					iikoCard51MobileListener.Dispose();
+					braratroCard51MobileListener.Dispose();
 				}
 				catch (Exception)
 				{
