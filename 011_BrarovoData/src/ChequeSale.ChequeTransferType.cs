@@ -76,6 +76,14 @@ namespace Brarovo.Data
             Cashier = 36,
             PaymentAgent = 37,
             Other = 38,
+            // The agent kinds of a line that API V6 plug-ins name (its ChequeTransferType) and no member above stands for.
+            AgentOfPaymentOperations = 39,
+            ProviderOfPaymentOperations = 40,
+            OperatorOfEbankService = 41,
+            MoneyTransferOperator = 42,
+            CashSubAgent = 43,
+            SalePoint = 44,
+            ProviderOfPaymentOperationsPayment = 45,
         }
     }
 }

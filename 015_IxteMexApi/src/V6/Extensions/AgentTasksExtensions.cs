@@ -237,9 +237,9 @@ namespace IxteMex.Api.V6.Extensions
     /// </summary>
     public static CashRegisterStatusField ConvertToApi(this Data.CashRegisterStatusField type)
     {
-      // A null field or an unrecognised string silently maps to ErrorCode, so a caller cannot tell
+      // An unrecognised string silently maps to ErrorCode, so a caller cannot tell
       // an unknown field from a real ErrorCode request.
-      switch (type?._Value)
+      switch (type.ToString())
       {
         case "ErrorCode":
           return CashRegisterStatusField.ErrorCode;
@@ -421,7 +421,7 @@ namespace IxteMex.Api.V6.Extensions
           Value = numberSetting.Value,
           MaxValue = numberSetting.MaxValue,
           MinValue = numberSetting.MinValue,
-          SettingKind = numberSetting.SettingKind.ConvertToApi(),
+          SettingKind = DeviceNumberSettingKindExtensions.ConvertToApi(numberSetting.SettingKind),
         };
       }
 
@@ -446,24 +446,24 @@ namespace IxteMex.Api.V6.Extensions
     /// <summary>
     /// Only SELL and BUY are supported; any other document type throws.
     /// </summary>
-    private static CorrectionDocumentType ConvertToApi(this Brarovo.CashServer.Services.Data.AgentTasks.CorrectionTask.CorrectionDocumentType type)
+    private static CorrectionDocumentType ConvertToApi(this Brarovo.CashServer.Services.Data.AgentTasks.FfdDocumentType type)
     {
-      if (type == Brarovo.CashServer.Services.Data.AgentTasks.CorrectionTask.CorrectionDocumentType.Sale)
+      if (type == Brarovo.CashServer.Services.Data.AgentTasks.FfdDocumentType.Sale)
         return CorrectionDocumentType.SELL;
-      if (type == Brarovo.CashServer.Services.Data.AgentTasks.CorrectionTask.CorrectionDocumentType.Buy)
+      if (type == Brarovo.CashServer.Services.Data.AgentTasks.FfdDocumentType.Buy)
         return CorrectionDocumentType.BUY;
 
       throw new ArgumentOutOfRangeException(nameof(type), type, null);
     }
 
     /// <summary>
-    /// Only SELF and PRESCRIPTION are supported; any other correction reason throws.
+    /// Only OwnInitiative (SELF) and Warrant (PRESCRIPTION) are supported; any other correction reason throws.
     /// </summary>
     private static CorrectionReasonEnum ConvertToApi(this CorrectionReason type)
     {
-      if (type == CorrectionReason.SELF)
+      if (type == CorrectionReason.OwnInitiative)
         return CorrectionReasonEnum.SELF;
-      if (type == CorrectionReason.PRESCRIPTION)
+      if (type == CorrectionReason.Warrant)
         return CorrectionReasonEnum.PRESCRIPTION;
 
       throw new ArgumentOutOfRangeException(nameof(type), type, null);
@@ -553,8 +553,8 @@ namespace IxteMex.Api.V6.Extensions
         }
       }
 
-      // A missing OrderId is passed as 0. The third constructor argument is always null.
-      var chequeTask = new Data.ChequeTask(task.Id, deviceId, null, task.IsRefund, task.IsCancellation, task.CashPayment, task.OrderId ?? 0)
+      // A task with no id gets a new one. The third constructor argument is always null.
+      var chequeTask = new Data.ChequeTask(task.Id ?? Guid.NewGuid(), deviceId, null, task.IsRefund, task.IsCancellation, task.CashPayment, task.OrderId)
       {
         CashPayment = task.CashPayment,
         SettlementAddress = task.SettlementAddress,
@@ -572,7 +572,7 @@ namespace IxteMex.Api.V6.Extensions
       chequeTask.DiscountSum = task.DiscountSum;
       chequeTask.IncreaseSum = task.IncreaseSum;
       chequeTask.OrderNum = task.OrderNumber;
-      chequeTask.TableNum = task.TableNumber;
+      chequeTask.TableNum = task.TableNum;
       chequeTask.PrintNds = task.PrintVat;
       chequeTask.PrintArticle = task.PrintArticle;
       chequeTask.TextAfterChequeString = task.TextAfterCheque;

@@ -12,6 +12,7 @@ using IxteMexApiV6::IxteMex.Api.Devices.ChequeTaskProcessor;
 using IxteMex.Api.V6.Extensions;
 using AgentPostResult = Brarovo.Data.AgentPostResult;
 using ChequeTask = Brarovo.Data.ChequeTask;
+using CashRegisterChequeExtensions = Brarovo.CashServer.Services.Data.CashRegisterChequeExtensions;
 using CashRegister = Brarovo.CashServer.Services.Data.ICashRegister;
 using CashRegisterV6 = IxteMex.Api.V6.Data.Projector;
 using UserV6 = IxteMex.Api.V6.Data.Projector;
@@ -107,7 +108,7 @@ namespace IxteMex.Api.V6.Device.ChequeTaskProcessor
 			//Пусто
 		}
 
-		public void BeforeDoFfd11CorrectionOnPaymentOrderAction(Ffd11CorrectionTask correctionTask, CashRegister device, Action<String> changeProgressBarMessage)
+		public void BeforeDoFfd11CorrectionAction(Ffd11CorrectionTask correctionTask, CashRegister device, CashRegisterChequeExtensions chequeExtensions, Action<String> changeProgressBarMessage)
 		{
 			//В интерфейсы плагинов этот метод преднамеренно не включен
 		}
@@ -164,7 +165,7 @@ namespace IxteMex.Api.V6.Device.ChequeTaskProcessor
 			//Пусто
 		}
 
-		public void AfterDoFfd11CorrectionOnPaymentOrderAction(Ffd11CorrectionTask correctionTask, AgentPostResult result, CashRegister device, ILockedObjectsToken token, Action<String> changeProgressBarMessage)
+		public void AfterDoFfd11CorrectionAction(Ffd11CorrectionTask correctionTask, AgentPostResult result, CashRegister device, ILockedObjectsToken token, Action<String> changeProgressBarMessage)
 		{
 			//В интерфейсы плагинов этот метод преднамеренно не включен
 		}

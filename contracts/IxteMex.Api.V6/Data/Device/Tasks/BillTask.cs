@@ -9,7 +9,7 @@ namespace IxteMex.Api.Data.Device.Tasks
     [Serializable]
     public class BillTask
     {
-        public BillTask(bool storno, bool isCancellation, List<ChequeSale> sales, int cancellingSaleNumber, decimal? discountPercent, decimal? increasePercent, decimal resultSum, decimal? discountSum, decimal? increaseSum, string tableNumber, int orderNumber, int tableNum, bool printVat, bool printArticle, string textAfterCheque, string textBeforeCheque, Guid id, string cashierName, Guid? cashierId, string cashierTaxpayerId)
+        public BillTask(bool storno, bool isCancellation, List<ChequeSale> sales, int cancellingSaleNumber, decimal? discountPercent, decimal? increasePercent, decimal resultSum, decimal? discountSum, decimal? increaseSum, string tableNumber, int orderNumber, int tableNum, bool printVat, bool printArticle, string textAfterCheque, string textBeforeCheque, Guid? id, string cashierName, Guid cashierId, string cashierTaxpayerId)
         {
             Storno = storno;
             IsCancellation = isCancellation;
@@ -65,11 +65,11 @@ namespace IxteMex.Api.Data.Device.Tasks
 
         public string TextBeforeCheque { get; private set; }
 
-        public Guid Id { get; private set; }
+        public Guid? Id { get; private set; }
 
         public string CashierName { get; set; }
 
-        public Guid? CashierId { get; private set; }
+        public Guid CashierId { get; private set; }
 
         public string CashierTaxpayerId { get; private set; }
     }

@@ -9,7 +9,7 @@ namespace IxteMex.Api.Data.Device.Tasks
     [Serializable]
     public class ChequeTask : BillTask
     {
-        public ChequeTask(decimal cashPayment, Guid? orderId, string settlementAddress, string settlementPlace, string customerName, string customerTaxpayerId, bool storno, bool isCancellation, List<ChequeSale> sales, int cancellingSaleNumber, decimal? discountPercent, decimal? increasePercent, decimal resultSum, decimal? discountSum, decimal? increaseSum, string tableNumber, int orderNumber, int tableNum, bool printVat, bool printArticle, string textAfterCheque, string textBeforeCheque, Guid id, string cashierName, Guid? cashierId, string cashierTaxpayerId)
+        public ChequeTask(decimal cashPayment, Guid? orderId, string settlementAddress, string settlementPlace, string customerName, string customerTaxpayerId, bool storno, bool isCancellation, List<ChequeSale> sales, int cancellingSaleNumber, decimal? discountPercent, decimal? increasePercent, decimal resultSum, decimal? discountSum, decimal? increaseSum, string tableNumber, int orderNumber, int tableNum, bool printVat, bool printArticle, string textAfterCheque, string textBeforeCheque, Guid? id, string cashierName, Guid cashierId, string cashierTaxpayerId)
             : base(storno, isCancellation, sales, cancellingSaleNumber, discountPercent, increasePercent, resultSum, discountSum, increaseSum, tableNumber, orderNumber, tableNum, printVat, printArticle, textAfterCheque, textBeforeCheque, id, cashierName, cashierId, cashierTaxpayerId)
         {
             CashPayment = cashPayment;

@@ -9,7 +9,7 @@ namespace IxteMex.Api.Data.Device.Tasks
     [Serializable]
     public sealed class CorrectionTask
     {
-        public CorrectionTask(Guid id, string cashierName, Guid? cashierId, string cashierTaxpayerId)
+        public CorrectionTask(Guid? id, string cashierName, Guid cashierId, string cashierTaxpayerId)
         {
             Id = id;
             CashierName = cashierName;
@@ -17,11 +17,11 @@ namespace IxteMex.Api.Data.Device.Tasks
             CashierTaxpayerId = cashierTaxpayerId;
         }
 
-        public Guid Id { get; private set; }
+        public Guid? Id { get; private set; }
 
         public string CashierName { get; private set; }
 
-        public Guid? CashierId { get; private set; }
+        public Guid CashierId { get; private set; }
 
         public string CashierTaxpayerId { get; private set; }
 
