@@ -11,6 +11,9 @@ using IxteMexApiV6::IxteMex.Api.Data.Common;
 using IxteMex.Api.V6.Data.Security;
 using IxteMex.Api.Exceptions;
 using IxteMexApiV6::IxteMex.Api.Exceptions;
+using Brarovo.Framework.Attributes.JetBrains;
+using EntityEventType = Brarovo.CashServer.Services.EntityEventType;
+using IUser = Brarovo.CashServer.Services.Data.IUser;
 
 namespace IxteMex.Api.V6
 {
@@ -99,7 +102,7 @@ namespace IxteMex.Api.V6
 				// the first map always has a session here.
 				var session = credentialIdsToSessions[creds.Id];
 				// Any PIN change ends the session, even when the user is otherwise unchanged.
-				var isSessionInvalid = eventType == EntityEventType.Deleted || user.Deleted || user.Pin != session.Pin;
+				var isSessionInvalid = eventType == EntityEventType.Removed || user.Deleted || user.Pin != session.Pin;
 
 				if (isSessionInvalid)
 				{

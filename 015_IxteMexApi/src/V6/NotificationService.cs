@@ -28,7 +28,7 @@ using IxteMexApiV6::IxteMex.Api.RemotingHelpers;
 using IxteMex.Api.UI;
 using IxteMexApiV6::IxteMex.Api.UI;
 using IxteMex.Api.V6.Extensions;
-using IxteMex.Common.Ui.Core.CustomerDisplayHelper;
+using IxteMex.Common.Helpers;
 using IxteMex.Common.Ui.MvcFramework;
 
 using IPaymentType = IxteMexApiV6::IxteMex.Api.Data.Payments.IPaymentType;
@@ -36,11 +36,19 @@ using IDonationType = IxteMexApiV6::IxteMex.Api.Data.Payments.IDonationType;
 using ITaxCategory = IxteMexApiV6::IxteMex.Api.Data.Taxes.ITaxCategory;
 
 using ILogger = log4net.ILog;
+using IViewManager = IxteMexApiV6::IxteMex.Api.UI.IViewManager;
+using UnexpectedInternalException = IxteMexApiV6::IxteMex.Api.Exceptions.UnexpectedInternalException;
 using Projector = IxteMex.Api.V6.Data.Projector;
 
 namespace IxteMex.Api.V6
 {
-    internal sealed partial class NotificationService : MarshalByRefObject, INotificationService
+    // V6's contract types whose names V10's global contract also declares in the enclosing IxteMex.Api.
+    using IOperationService = IxteMexApiV6::IxteMex.Api.V6.IOperationService;
+    using IReceiptPrinter = IxteMexApiV6::IxteMex.Api.V6.IReceiptPrinter;
+    using VoidValue = IxteMexApiV6::IxteMex.Api.RemotingHelpers.VoidValue;
+    using ExternalOperationChangedEventArgs = IxteMexApiV6::IxteMex.Api.Data.Common.ExternalOperationChangedEventArgs;
+
+    internal sealed partial class NotificationService : MarshalByRefObject, IxteMexApiV6::IxteMex.Api.V6.INotificationService
     {
         /// <summary>
         /// There is one logger for all instances. Stream failures are written here together with

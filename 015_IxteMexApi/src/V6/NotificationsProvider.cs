@@ -36,6 +36,8 @@ using IPointOfSale = Brarovo.CashServer.Services.Data.IPointOfSale;
 using IApiPointOfSale = IxteMexApiV6::IxteMex.Api.Data.Organization.IPointOfSale;
 using OrderStatus = Brarovo.CashServer.Services.Data.OrderStatus;
 using Projector = IxteMex.Api.V6.Data.Projector;
+using IViewManager = IxteMexApiV6::IxteMex.Api.UI.IViewManager;
+using BillCheque = IxteMexApiV6::IxteMex.Api.Data.Cheques.BillCheque;
 
 namespace IxteMex.Api.V6
 {
@@ -479,7 +481,7 @@ namespace IxteMex.Api.V6
             return Array.Empty<string>();
         }
 
-        public void OnCurrentCultureChanged((CultureInfo oldValue, CultureInfo newValue) culture)
+        public void OnCurrentCultureChanged((CultureInfo currentCulture, CultureInfo currentUICulture) culture)
         {
         }
 

@@ -21,13 +21,16 @@ using IxteMex.Api.Ipc;
 using IxteMex.Api.UI;
 using IxteMexApiV6::IxteMex.Api.UI;
 using Brarovo.Framework.Common;
+using PluginSettings = Brarovo.Data.PluginSettings;
+using PluginSettingsException = IxteMexApiV6::IxteMex.Api.Exceptions.PluginSettingsException;
+using PaymentSystemRegistrationException = IxteMexApiV6::IxteMex.Api.Exceptions.PaymentSystemRegistrationException;
 
 namespace IxteMex.Api.V6 {
 	/// <summary>
 	/// Integration service for plugins to access platform specific resources.
 	/// For internal use only.
 	/// </summary>
-	sealed partial class PluginIntegrationService : MarshalByRefObject, IPluginIntegrationService {
+	sealed partial class PluginIntegrationService : MarshalByRefObject, IxteMexApiV6::IxteMex.Api.V6.IPluginIntegrationService {
 
 		/// <summary>
 		/// Returning null gives the remoting proxy an infinite lease, so plugin-held references to

@@ -26,12 +26,13 @@ namespace IxteMex.Api.V6
     /// Gives one add-on its folders, buttons and stored settings; the folder paths are fixed at
     /// construction and never null.
     /// </summary>
-    internal sealed class PluginIntegrationService : MarshalByRefObject, IPluginIntegrationService
+    internal sealed partial class PluginIntegrationService
     {
         private readonly IPluginHost plugin;
         private readonly string configsDirectory;
         private readonly string storageDirectory;
 
+#if REPEAT_OF_PLUGININTEGRATIONSERVICE_2 // a repeat of PluginIntegrationService.2.cs's members (built there); this piece adds the fields and GetPluginSettings
         /// <summary>
         /// Returning null gives this remoted object an unlimited lease, so it stays reachable
         /// across the app-domain boundary while the add-on holds it.
@@ -55,7 +56,9 @@ namespace IxteMex.Api.V6
             this.configsDirectory = configsDirectory;
         }
 
+#endif
         #region IPluginIntegrationService implementation
+#if REPEAT_OF_PLUGININTEGRATIONSERVICE_2 // a repeat of PluginIntegrationService.2.cs's members (built there)
 
         public string GetDataStorageDirectoryPath()
         {
@@ -135,8 +138,9 @@ namespace IxteMex.Api.V6
                 throw new PaymentSystemRegistrationException(ex.Message);
             }
         }
+#endif
 
-        public Data.Settings.IPluginSettings GetPluginSettings(Guid pluginKey, Guid? boundEntityId)
+        public IxteMexApiV6::IxteMex.Api.Data.Settings.IPluginSettings GetPluginSettings(Guid pluginKey, Guid? boundEntityId)
         {
             var existing = ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<Brarovo.CashServer.Services.Data.IPluginSettings>()
                 .FirstOrDefault(ps => ps.PluginKey == pluginKey && ps.BoundEntityId == boundEntityId);
@@ -145,9 +149,10 @@ namespace IxteMex.Api.V6
 
             var rsSettings = PluginSettingsService.Deserialize(existing.RawValue)
                 .Select(s => s.CreateFrom()).ToList();
-            return new Data.Settings.PluginSettings(existing.PluginKey, existing.BoundEntityId, existing.Version, rsSettings);
+            return new IxteMexApiV6::IxteMex.Api.Data.Settings.PluginSettings(existing.PluginKey, existing.BoundEntityId, existing.Version, rsSettings);
         }
 
+#if REPEAT_OF_PLUGININTEGRATIONSERVICE_2 // a repeat of PluginIntegrationService.2.cs's GetPaymentProcessorSettingsKey (built there)
         public Guid GetPaymentProcessorSettingsKey(IExternalPaymentProcessor processor)
         {
             if (processor == null)
@@ -160,6 +165,7 @@ namespace IxteMex.Api.V6
 
             return paymentSystem.Id;
         }
+#endif
 
         #endregion
     }

@@ -10,13 +10,15 @@ namespace IxteMex.Api.V6.Device
 {
     internal sealed partial class CashRegisterFactoryWrapper : DeviceFactoryWrapper, ICashRegisterFactoryWrapper
     {
+        private readonly IxteMexApiV6::IxteMex.Api.Devices.ICashRegisterFactory cashRegisterFactory;
+
         #region public functions
 
         /// <summary>
         /// Keeps the cash-register-specific factory alongside the base device factory so Create can
         /// call the typed Create without casting the base field.
         /// </summary>
-        public CashRegisterFactoryWrapper(Api.Devices.ICashRegisterFactory cashRegisterFactory)
+        public CashRegisterFactoryWrapper(IxteMexApiV6::IxteMex.Api.Devices.ICashRegisterFactory cashRegisterFactory)
             : base(cashRegisterFactory)
         {
             this.cashRegisterFactory = cashRegisterFactory;

@@ -22,11 +22,19 @@ using CashRegisterApiV6 = IxteMex.Api.V6.Extensions.AgentResultsExtensions;
 using CashRegisterTasksApiV6 = IxteMex.Api.V6.Extensions.AgentTasksExtensions;
 using BillTaskApiV6 = IxteMex.Api.V6.Extensions.BillTaskExtensions;
 using ChequeTaskApiV6 = IxteMex.Api.V6.Extensions.ChequeTaskExtensions;
+using ZReportTask = Brarovo.CashServer.Services.Data.AgentTasks.ZReportTask;
+using XReportTask = Brarovo.CashServer.Services.Data.AgentTasks.XReportTask;
+using PrintTextTask = Brarovo.CashServer.Services.Data.AgentTasks.PrintTextTask;
+using PayInTask = Brarovo.CashServer.Services.Data.AgentTasks.PayInTask;
+using PayOutTask = Brarovo.CashServer.Services.Data.AgentTasks.PayOutTask;
+using ICafeSession = Brarovo.CashServer.Services.Data.ICafeSession;
 
 namespace IxteMex.Api.V6.Device
 {
 	internal sealed partial class CashRegisterWrapper : DeviceWrapper, IxteMex.Api.Devices.ICashRegisterWrapper
 	{
+		private readonly IxteMexApiV6::IxteMex.Api.Devices.ICashRegister cashRegister;
+
 		/// <summary>
 		/// Adapts one plugin cash register to the host interface. Every plugin call runs through
 		/// SafeExecute, and each result is converted back with DeviceId attached.
@@ -42,7 +50,7 @@ namespace IxteMex.Api.V6.Device
 			this.cashRegister = cashRegister;
 		}
 
-		public CashRegisterResult DoCheque(ChequeTask chequeTask, ILongRunningOperation operation, ILockedObjectsToken token, Action<string> changeProgressBarMessage)
+		public CashRegisterResult DoCheque(ChequeTask chequeTask, ILockedObjectsToken token, Action<string> changeProgressBarMessage)
 		{
 			if (chequeTask == null)
 			{
@@ -194,7 +202,7 @@ namespace IxteMex.Api.V6.Device
 			}
 		}
 
-		public void DoFfd11Correction(Ffd11CorrectionTask task, IUser cashier, Action<string> changeProgressBarMessage)
+		public CashRegisterResult DoFfd11Correction(Ffd11CorrectionTask task, IUser cashier, Action<string> changeProgressBarMessage)
 		{
 			throw new NotSupportedException();
 		}

@@ -13,13 +13,15 @@ using IxteMex.Api.Common;
 using IxteMex.Api.Ipc;
 using IxteMex.Api.UI;
 using IxteMexApiV6::IxteMex.Api.UI;
+using PaymentActionCancelledException = IxteMexApiV6::IxteMex.Api.Exceptions.PaymentActionCancelledException;
+using PaymentActionFailedException = IxteMexApiV6::IxteMex.Api.Exceptions.PaymentActionFailedException;
 
 namespace IxteMex.Api.V6.Payment
 {
 	/// <summary>
 	/// Обертка для внешней платежной системы
 	/// </summary>
-	internal sealed class PaymentProcessorWrapper : IPaymentProcessorWrapper
+	internal sealed class PaymentProcessorWrapper : IxteMex.Api.Payment.IPaymentProcessorWrapper
 	{
 		private readonly IExternalPaymentProcessor paymentProcessor;
 		private readonly IPluginHost plugin;
@@ -159,8 +161,10 @@ namespace IxteMex.Api.V6.Payment
 		/// Has no payment item, so no payment context is created and the plugin receives the
 		/// payment type id directly.
 		/// </summary>
-		public void ReturnPaymentWithoutOrder(decimal sum, Guid? orderId, Guid paymentTypeId, IPointOfSale pointOfSale, IUser cashier, ICashRegister cashRegister, Action<string> changeProgressBarMessage)
+		public void ReturnPaymentWithoutOrder(decimal sum, Guid? orderId, Guid paymentTypeId, IPointOfSale pointOfSale, IUser cashier, ICashRegister cashRegister, Action<string> changeProgressBarMessage, out IBankTransactionDetails bankTransactionDetails)
 		{
+			// A V6 plug-in reports no bank transaction details.
+			bankTransactionDetails = null;
 			using (var printer = new PluginPrinter(cashRegister))
 			using (var viewManager = new PluginViewManager(changeProgressBarMessage))
 			{
@@ -241,7 +245,7 @@ namespace IxteMex.Api.V6.Payment
 		/// <summary>
 		/// Always reports the Other group; this wrapper gives no finer fiscal grouping.
 		/// </summary>
-		public ExternalFiscalPaymentTypeGroup ExternalFiscalPaymentTypeGroup => ExternalFiscalPaymentTypeGroup.Other;
+		public ExternalFiscalPaymentTypeGroup ExternalFiscalPaymentTypeGroup => ExternalFiscalPaymentTypeGroup.OTHER;
 
 		/// <summary>
 		/// Ловит все ожидаемые исключения и предоставляет их в виде, добавленном в v5.
