@@ -64,6 +64,10 @@ namespace IxteMex.Api.V6
             get { return Brarovo.CashServer.Services.ServiceFactory.Instance; }
         }
 
+        private readonly IPluginHost plugin;
+
+        private readonly NotificationsProvider provider;
+
         public NotificationService(IPluginHost plugin, NotificationsProvider provider)
         {
             // Both dependencies are required. Every subscribe call and every stream uses the
@@ -527,7 +531,7 @@ namespace IxteMex.Api.V6
                 // CustomerDisplayHelper.ChangeSumChanged event for each subscription. It detaches
                 // that handler when the subscription is disposed, so a plugin that never disposes
                 // keeps the handler attached.
-                return Observable.FromEventPattern<ModelEventArgs<decimal>>(
+                return Observable.FromEventPattern<IxteMex.Common.MvcFramework.ModelEventArgsBase<decimal>>(
                     h => CustomerDisplayHelper.ChangeSumChanged += h, h => CustomerDisplayHelper.ChangeSumChanged -= h)
                     .Select(e => e.EventArgs.Model)
                     .ObserveOn(Scheduler.Default)

@@ -41,13 +41,30 @@ using BillCheque = IxteMexApiV6::IxteMex.Api.Data.Cheques.BillCheque;
 
 namespace IxteMex.Api.V6
 {
+    // V6's contract types whose names V10's global contract also declares in the enclosing IxteMex.Api.
+    using IOperationService = IxteMexApiV6::IxteMex.Api.V6.IOperationService;
+    using IReceiptPrinter = IxteMexApiV6::IxteMex.Api.V6.IReceiptPrinter;
+
     internal sealed partial class NotificationsProvider : INotificationsProvider
     {
         /// <summary>
         /// Every event has its own subscription collection. A handler is removed from the
         /// collection of that event only, after it faults there.
         /// </summary>
+        private readonly Subject<IScreen> screenChanged;
+        private readonly Subject<IOrder> orderBillCancelled;
+        private readonly ReadOptimizedConcurrentCollection<Subscription<RemotableAction<IReceiptPrinter, IViewManager>>> cafeSessionOpeningSubscriptions;
+        private readonly ReadOptimizedConcurrentCollection<Subscription<RemotableAction<IReceiptPrinter, IViewManager>>> cafeSessionClosingSubscriptions;
+        private readonly ReadOptimizedConcurrentCollection<Subscription<RemotableAction<IOrder, IApiPointOfSale, IOperationService, IViewManager>>> navigatingToPaymentScreenSubscriptions;
+        private readonly ReadOptimizedConcurrentCollection<Subscription<RemotableAction<IOrder, IReadOnlyCollection<IOrderCookingItem>, IViewManager>>> beforeServiceChequeSubscriptions;
+        private readonly ReadOptimizedConcurrentCollection<Subscription<RemotableAction<IOrder, IOperationService, IViewManager>>> serviceChequePrintedSubscriptions;
+        private readonly ReadOptimizedConcurrentCollection<Subscription<RemotableAction<IOrder, IViewManager>>> beforeOrderBillSubscriptions;
+        private readonly ReadOptimizedConcurrentCollection<Subscription<RemotableFunc<Guid, BillCheque>>> billChequePrintingSubscriptions;
+        private readonly ReadOptimizedConcurrentCollection<Subscription<RemotableFunc<Guid, CashCheque>>> cashChequePrintingSubscriptions;
+        private readonly ReadOptimizedConcurrentCollection<Subscription<RemotableAction<IOrder>>> orderStorningSubscriptions;
         private readonly ReadOptimizedConcurrentCollection<Subscription<RemotableAction<Guid, Guid[]>>> orderSplitByCashRegistersSubscriptions;
+        private readonly ReadOptimizedConcurrentCollection<Subscription<RemotableAction<IOrder, IReadOnlyCollection<IOrderRootItem>, IReadOnlyCollection<IOrderModifierItem>, IDeletionMethod, IViewManager>>> beforeDeletePrintedItemSubscriptions;
+        private readonly ReadOptimizedConcurrentCollection<Subscription<RemotableAction<IOrder, IViewManager>>> beforeDeleteOrderSubscriptions;
 
         public NotificationsProvider()
         {
@@ -77,7 +94,7 @@ namespace IxteMex.Api.V6
             // for nothing.
             if (screenChanged.HasObservers)
             {
-                screenChanged.OnNext(new IxteMex.Api.V6.Data.Screens.UnknownScreen());
+                screenChanged.OnNext(new IxteMexApiV6::IxteMex.Api.Data.Screens.UnknownScreen());
             }
         }
 
@@ -87,7 +104,7 @@ namespace IxteMex.Api.V6
             {
                 // The cast to IBaseOrderEntity throws InvalidCastException if the order is some
                 // other ICommonOrderEntity.
-                screenChanged.OnNext(new IxteMex.Api.V6.Data.Screens.OrderEditScreen { Order = new Projector().CreateFrom((IBaseOrderEntity)order) });
+                screenChanged.OnNext(new IxteMexApiV6::IxteMex.Api.Data.Screens.OrderEditScreen { Order = new Projector().CreateFrom((IBaseOrderEntity)order) });
             }
         }
 
@@ -95,7 +112,7 @@ namespace IxteMex.Api.V6
         {
             if (screenChanged.HasObservers)
             {
-                screenChanged.OnNext(new IxteMex.Api.V6.Data.Screens.OrderPayScreen { Order = new Projector().CreateFrom(order) });
+                screenChanged.OnNext(new IxteMexApiV6::IxteMex.Api.Data.Screens.OrderPayScreen { Order = new Projector().CreateFrom(order) });
             }
         }
 
@@ -114,6 +131,11 @@ namespace IxteMex.Api.V6
         }
 
         public void NotifyOnDeliveryOrderEditScreenChanged(IDeliveryOrderEntity order, ICustomerEntity customer)
+        {
+            NotifyOnUnknownScreenChanged();
+        }
+
+        public void NotifyOnDeliveryClientEditScreenChanged(IDeliveryOrderEntity order, ICustomerEntity customer)
         {
             NotifyOnUnknownScreenChanged();
         }
@@ -216,7 +238,7 @@ namespace IxteMex.Api.V6
             using (var printer = new PluginPrinter(cashRegister))
             using (PluginViewManager viewManager = GetViewManagerOrNull(changeProgressBarMessage))
             {
-                CallListeners(cafeSessionOpeningSubscriptions, "CafeSessionOpening", s => s.Listener(printer, viewManager));
+                CallListeners(cafeSessionOpeningSubscriptions, "CafeSessionOpening", s => s.Listener.Invoke(printer, viewManager));
             }
         }
 
@@ -235,7 +257,7 @@ namespace IxteMex.Api.V6
             using (var printer = new PluginPrinter(cashRegister))
             using (PluginViewManager viewManager = GetViewManagerOrNull(changeProgressBarMessage))
             {
-                CallListeners(cafeSessionClosingSubscriptions, "CafeSessionClosing", s => s.Listener(printer, viewManager));
+                CallListeners(cafeSessionClosingSubscriptions, "CafeSessionClosing", s => s.Listener.Invoke(printer, viewManager));
             }
         }
 
@@ -253,7 +275,7 @@ namespace IxteMex.Api.V6
         {
             using (var viewManager = new PluginViewManager(changeProgressBarMessage))
             {
-                CallListeners(navigatingToPaymentScreenSubscriptions, "NavigatingToPaymentScreen", ExtensionPoints.NavigatingToPaymentScreen, baseOrder.Id, pointOfSale, token, (s, order, apiPointOfSale, operationService) => s.Listener(order, apiPointOfSale, operationService, viewManager));
+                CallListeners(navigatingToPaymentScreenSubscriptions, "NavigatingToPaymentScreen", ExtensionPoints.NavigatingToPaymentScreen, baseOrder.Id, pointOfSale, token, (s, order, apiPointOfSale, operationService) => s.Listener.Invoke(order, apiPointOfSale, operationService, viewManager));
             }
 
             return true;
@@ -275,7 +297,7 @@ namespace IxteMex.Api.V6
             IOrderCookingItem[] rootItems = baseOrder.Items.Where(i => orderItemsId.Contains(i.Id)).Select(i => projector.CreateFrom(i, baseOrder, projector.OrdersPrices[baseOrder], projector.OrdersDiscounts[baseOrder])).OfType<IOrderCookingItem>().ToArray();
             using (PluginViewManager viewManager = GetViewManagerOrNull(changeProgressBarMessage))
             {
-                return CallListeners(beforeServiceChequeSubscriptions, "BeforeServiceCheque", baseOrder, (subscription, order) => subscription.Listener(order, rootItems, viewManager), projector);
+                return CallListeners(beforeServiceChequeSubscriptions, "BeforeServiceCheque", baseOrder, (subscription, order) => subscription.Listener.Invoke(order, rootItems, viewManager), projector);
             }
         }
 
@@ -293,7 +315,7 @@ namespace IxteMex.Api.V6
         {
             using (PluginViewManager viewManager = GetViewManagerOrNull(changeProgressBarMessage))
             {
-                CallListeners(serviceChequePrintedSubscriptions, "ServiceChequePrinted", ExtensionPoints.ServiceChequePrinted, baseOrder.Id, token, (s, order, operationService) => s.Listener(order, operationService, viewManager));
+                CallListeners(serviceChequePrintedSubscriptions, "ServiceChequePrinted", ExtensionPoints.ServiceChequePrinted, baseOrder.Id, token, (s, order, operationService) => s.Listener.Invoke(order, operationService, viewManager));
             }
         }
 
@@ -305,14 +327,14 @@ namespace IxteMex.Api.V6
         /// </summary>
         public IReadOnlyCollection<string> OnBeforeOrderBill(IBaseOrderEntity baseOrder, IUser user, ILockedObjectsToken token, Action<string> changeProgressBarMessage)
         {
-            if (baseOrder.Status != OrderStatus.OPENED)
+            if (baseOrder.Status != OrderStatus.NEW)
             {
                 return Array.Empty<string>();
             }
 
             using (PluginViewManager viewManager = GetViewManagerOrNull(changeProgressBarMessage))
             {
-                return CallListeners(beforeOrderBillSubscriptions, "BeforeOrderBill", baseOrder, (subscription, order) => subscription.Listener(order, viewManager));
+                return CallListeners(beforeOrderBillSubscriptions, "BeforeOrderBill", baseOrder, (subscription, order) => subscription.Listener.Invoke(order, viewManager));
             }
         }
 
@@ -334,7 +356,7 @@ namespace IxteMex.Api.V6
         /// </summary>
         public IReadOnlyCollection<ChequeExtensions> OnBillChequePrinting(Guid orderId)
         {
-            return CallListeners(billChequePrintingSubscriptions, "BillChequePrinting", s => s.Listener(orderId),
+            return CallListeners(billChequePrintingSubscriptions, "BillChequePrinting", s => s.Listener.Invoke(orderId),
                 cheque => cheque != null).Select(x => new ChequeExtensions(x.BeforeHeader, x.AfterHeader, x.BeforeFooter, x.AfterFooter)).ToList();
         }
 
@@ -350,7 +372,7 @@ namespace IxteMex.Api.V6
         public CashRegisterChequeExtensions OnCashChequePrinting(Guid orderId)
         {
             var before = CallListeners(cashChequePrintingSubscriptions, "CashChequePrinting",
-                s => s.Listener(orderId), cheque => cheque != null);
+                s => s.Listener.Invoke(orderId), cheque => cheque != null);
 
             // The Select calls are lazy, so the two sequences are read only when the caller
             // enumerates them.
@@ -379,7 +401,7 @@ namespace IxteMex.Api.V6
             }
 
             var order = new Projector().CreateFrom(baseOrder);
-            CallListeners(orderStorningSubscriptions, "OrderStorning", s => s.Listener(order));
+            CallListeners(orderStorningSubscriptions, "OrderStorning", s => s.Listener.Invoke(order));
         }
 
         public IDisposable SubscribeOnOrderSplitByCashRegisters(RemotableAction<Guid, Guid[]> callback, IPluginHost plugin)
@@ -395,7 +417,7 @@ namespace IxteMex.Api.V6
             }
 
             // baseOrder is not null-checked, so a null value throws NullReferenceException here.
-            CallListeners(orderSplitByCashRegistersSubscriptions, "OrderSplitByCashRegisters", s => s.Listener(baseOrder.Id, newOrderIds));
+            CallListeners(orderSplitByCashRegistersSubscriptions, "OrderSplitByCashRegisters", s => s.Listener.Invoke(baseOrder.Id, newOrderIds));
         }
 
         public bool HasBeforeDeletePrintedItemsHandlers => beforeDeletePrintedItemSubscriptions.Count > 0;
@@ -422,7 +444,7 @@ namespace IxteMex.Api.V6
             using (PluginViewManager viewManager = GetViewManagerOrNull(changeProgressBarMessage))
             {
                 return CallListeners(beforeDeletePrintedItemSubscriptions, "BeforeDeletePrintedItem", baseOrder,
-                    (subscription, order) => subscription.Listener(order, deletingRootItems, deletingModifierItems, apiDeletionMethod, viewManager), projector);
+                    (subscription, order) => subscription.Listener.Invoke(order, deletingRootItems, deletingModifierItems, apiDeletionMethod, viewManager), projector);
             }
         }
 
@@ -435,7 +457,7 @@ namespace IxteMex.Api.V6
         {
             using (PluginViewManager viewManager = GetViewManagerOrNull(changeProgressBarMessage))
             {
-                return CallListeners(beforeDeleteOrderSubscriptions, "BeforeDeleteOrder", baseOrder, (subscription, order) => subscription.Listener(order, viewManager));
+                return CallListeners(beforeDeleteOrderSubscriptions, "BeforeDeleteOrder", baseOrder, (subscription, order) => subscription.Listener.Invoke(order, viewManager));
             }
         }
 
@@ -529,7 +551,7 @@ namespace IxteMex.Api.V6
 
         public bool HasChildOrderCreatedHandlers => false;
 
-        public void OnBeforeCustomDataClear(DateTime threshold)
+        public void OnBeforeCustomDataClear(DateTime threshold, IReadOnlyCollection<int> moduleIds)
         {
         }
 
@@ -544,6 +566,75 @@ namespace IxteMex.Api.V6
         public IReadOnlyCollection<ChequeExtensions> OnDocumentInvoicePrinting(IDocument document)
         {
             return Array.Empty<ChequeExtensions>();
+        }
+
+        public void OnReserveRestored(IReserveEntity reserve, Guid previousOrderId)
+        {
+        }
+
+        public bool HasGetEInvoiceNumberHandlers => false;
+
+        public bool HasExactlyOneGetEInvoiceNumberHandler => false;
+
+        public IReadOnlyCollection<GetEInvoiceNumberResult> OnGetEInvoiceNumber(Guid orderId, Action<string> changeProgressBarMessage)
+        {
+            return Array.Empty<GetEInvoiceNumberResult>();
+        }
+
+        public bool HasConfirmEInvoiceNumberProcessedHandlers => false;
+
+        public bool HasExactlyOneConfirmEInvoiceNumberProcessedHandler => false;
+
+        public bool OnConfirmEInvoiceNumberProcessed(Guid orderId, bool isEInvoiceNumberSuccessfullyProcessed)
+        {
+            return false;
+        }
+
+        public bool HasPartialOrderItemsRemovalTypeSelectedHandlers => false;
+
+        public IReadOnlyCollection<string> OnPartialOrderItemsRemovalTypeSelected(Guid orderId, IReadOnlyCollection<(Guid, decimal)> returnOrderItemIdsWithAmounts, Guid removalTypeId)
+        {
+            return Array.Empty<string>();
+        }
+
+        public bool HasRemovalTypeSelectedHandlers => false;
+
+        public IReadOnlyCollection<string> OnRemovalTypeSelected(Guid orderId, Guid removalTypeId)
+        {
+            return Array.Empty<string>();
+        }
+
+        public bool HasCardScanningHandlers => false;
+
+        public void OnCardScanning()
+        {
+        }
+
+        public bool HasCardScanningFailedHandlers => false;
+
+        public void OnCardScanningFailed()
+        {
+        }
+
+        public bool HasCardScannedHandlers => false;
+
+        public bool OnCardScanned(string data, Brarovo.Framework.Common.CardProcessor.ReaderDeviceType deviceType)
+        {
+            return false;
+        }
+
+        public bool HasBeforeOrderBillWithOrderIdHandlers => false;
+
+        public IReadOnlyCollection<string> OnBeforeOrderBillWithOrderId(Guid orderId, IUser user, ILockedObjectsToken token, Action<string> changeProgressBarMessage)
+        {
+            return Array.Empty<string>();
+        }
+
+        public bool HasBeforeDeliverySendHandlers => false;
+
+        public IReadOnlyCollection<string> OnBeforeDeliverySend(IDeliveryOrderEntity order, Action<string> changeProgressBarMessage)
+        {
+            return Array.Empty<string>();
         }
 
         /// <summary>

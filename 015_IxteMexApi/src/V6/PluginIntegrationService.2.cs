@@ -65,7 +65,7 @@ namespace IxteMex.Api.V6 {
 		}
 
         public IDisposable AddButton(Button button) {
-            var disposable = ServiceProviderFactory.Integrations.RegisterPluginWithActionButton(button.Caption, changeProgressBarMessage =>
+            var disposable = ServiceProviderFactory.Integrations.PluginsMenuButtons.AddLegacy(plugin.Name, button.Caption, (_, changeProgressBarMessage) =>
             {
                 // Printer and view manager are created per click and disposed when the action
                 // returns, even if it throws.
@@ -73,6 +73,7 @@ namespace IxteMex.Api.V6 {
                 using (var syncViewManager = new PluginViewManager(changeProgressBarMessage))
                 {
                     button.PerformAction(syncViewManager, printer);
+                    return null;
                 }
             });
             // The registration is also handed to the plugin host so it is released with the
@@ -84,13 +85,14 @@ namespace IxteMex.Api.V6 {
         }
 
         public IDisposable AddButtonOnClosedOrderView(ButtonOnClosedOrderView button) {
-            var disposable = ServiceProviderFactory.Integrations.RegisterActionForClosedOrder(button.Caption, (baseOrder, cashRegister, changeProgressBarMessage) =>
+            var disposable = ServiceProviderFactory.Integrations.ClosedOrderScreenButtons.AddLegacy(plugin.Name, button.Caption, (x, changeProgressBarMessage) =>
             {
                 using (var syncViewManager = new PluginViewManager(changeProgressBarMessage))
                 {
-                    var order = new Projector().CreateFrom(baseOrder);
-                    var cashRegisterInfo = new Projector().CreateFrom(cashRegister);
+                    var order = new Projector().CreateFrom(x.order);
+                    var cashRegisterInfo = new Projector().CreateFrom(x.cashRegister);
                     button.PerformAction(order, cashRegisterInfo, syncViewManager);
+                    return null;
                 }
             });
             this.plugin.AddResource(disposable);
@@ -98,12 +100,14 @@ namespace IxteMex.Api.V6 {
         }
 
         public IDisposable AddButtonOnPastOrderView(ButtonOnPastOrderView button) {
-            var disposable = ServiceProviderFactory.Integrations.RegisterActionForPastOrder(button.Caption, (pastOrderId, cashRegister, changeProgressBarMessage) =>
+            var disposable = ServiceProviderFactory.Integrations.PastOrderScreenButtons.AddLegacy(plugin.Name, button.Caption, (x, changeProgressBarMessage) =>
             {
                 using (var syncViewManager = new PluginViewManager(changeProgressBarMessage))
                 {
-                    var cashRegisterInfo = new Projector().CreateFrom(cashRegister);
-                    button.PerformAction(pastOrderId, cashRegisterInfo, syncViewManager);
+                    // The past order names its cash register by id only; the projector takes the server's entity.
+                    var cashRegisterInfo = new Projector().CreateFrom(ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.ICashRegister>(x.closedOrder.CashRegister.Id));
+                    button.PerformAction(x.closedOrder.OrderId, cashRegisterInfo, syncViewManager);
+                    return null;
                 }
             });
             this.plugin.AddResource(disposable);

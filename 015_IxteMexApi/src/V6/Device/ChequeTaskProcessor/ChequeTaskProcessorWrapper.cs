@@ -63,7 +63,7 @@ namespace IxteMex.Api.V6.Device.ChequeTaskProcessor
 		/// </summary>
 		public void BeforeDoCheckAction(ChequeTask chequeTask, CashRegister device, CashRegisterChequeExtensions chequeExtensions, Action<String> changeProgressBarMessage)
 		{
-			using (var viewManager = new IxteMex.Api.Common.PluginViewManager(changeProgressBarMessage))
+			using (var viewManager = new IxteMex.Api.PluginViewManager(changeProgressBarMessage))
 			{
 				var result = chequeTaskProcessor.BeforeDoCheckAction(chequeTask.ConvertToApi(), new CashRegisterV6().CreateFrom(device),
 					chequeExtensions.ConvertToApi(), viewManager);
@@ -89,7 +89,7 @@ namespace IxteMex.Api.V6.Device.ChequeTaskProcessor
 
 		public void BeforeZReport(CashRegister device, Decimal cashRest, IUser authUser, Action<String> changeProgressBarMessage)
 		{
-			using (var viewManager = new IxteMex.Api.Common.PluginViewManager(changeProgressBarMessage))
+			using (var viewManager = new IxteMex.Api.PluginViewManager(changeProgressBarMessage))
 			{
 				chequeTaskProcessor.BeforeZReport(new CashRegisterV6().CreateFrom(device), cashRest, new UserV6().CreateFrom(authUser), viewManager);
 			}
@@ -97,7 +97,7 @@ namespace IxteMex.Api.V6.Device.ChequeTaskProcessor
 
 		public void BeforeXReport(CashRegister device, IUser authUser, Action<String> changeProgressBarMessage)
 		{
-			using (var viewManager = new IxteMex.Api.Common.PluginViewManager(changeProgressBarMessage))
+			using (var viewManager = new IxteMex.Api.PluginViewManager(changeProgressBarMessage))
 			{
 				chequeTaskProcessor.BeforeXReport(new CashRegisterV6().CreateFrom(device), new UserV6().CreateFrom(authUser), viewManager);
 			}
@@ -119,7 +119,7 @@ namespace IxteMex.Api.V6.Device.ChequeTaskProcessor
 		/// </summary>
 		public void AfterDoCheckAction(ChequeTask chequeTask, AgentPostResult result, CashRegister device, ILockedObjectsToken token, Action<String> changeProgressBarMessage)
 		{
-			using (var viewManager = new IxteMex.Api.Common.PluginViewManager(changeProgressBarMessage))
+			using (var viewManager = new IxteMex.Api.PluginViewManager(changeProgressBarMessage))
 			{
 				chequeTaskProcessor.AfterDoCheckAction(chequeTask.ConvertToApi(), result.ConvertToApi(), new CashRegisterV6().CreateFrom(device), viewManager);
 			}
@@ -127,7 +127,7 @@ namespace IxteMex.Api.V6.Device.ChequeTaskProcessor
 
 		public void AfterZReport(CashRegister device, AgentPostResult result, IUser authUser, Action<String> changeProgressBarMessage)
 		{
-			using (var viewManager = new IxteMex.Api.Common.PluginViewManager(changeProgressBarMessage))
+			using (var viewManager = new IxteMex.Api.PluginViewManager(changeProgressBarMessage))
 			{
 				chequeTaskProcessor.AfterZReport(new CashRegisterV6().CreateFrom(device), result.ConvertToApi(), new UserV6().CreateFrom(authUser), viewManager);
 			}
@@ -138,7 +138,7 @@ namespace IxteMex.Api.V6.Device.ChequeTaskProcessor
 		/// </summary>
 		public void AfterXReport(CashRegister device, AgentPostResult result, Action<String> changeProgressBarMessage)
 		{
-			using (var viewManager = new IxteMex.Api.Common.PluginViewManager(changeProgressBarMessage))
+			using (var viewManager = new IxteMex.Api.PluginViewManager(changeProgressBarMessage))
 			{
 				chequeTaskProcessor.AfterXReport(new CashRegisterV6().CreateFrom(device), result.ConvertToApi(), viewManager);
 			}
@@ -146,7 +146,7 @@ namespace IxteMex.Api.V6.Device.ChequeTaskProcessor
 
 		public void AfterPayIn(CashRegister device, Decimal sum, AgentPostResult result, Action<String> changeProgressBarMessage)
 		{
-			using (var viewManager = new IxteMex.Api.Common.PluginViewManager(changeProgressBarMessage))
+			using (var viewManager = new IxteMex.Api.PluginViewManager(changeProgressBarMessage))
 			{
 				chequeTaskProcessor.AfterPayIn(new CashRegisterV6().CreateFrom(device), sum, result.ConvertToApi(), viewManager);
 			}
@@ -154,7 +154,7 @@ namespace IxteMex.Api.V6.Device.ChequeTaskProcessor
 
 		public void AfterPayOut(CashRegister device, Decimal sum, AgentPostResult result, Action<String> changeProgressBarMessage)
 		{
-			using (var viewManager = new IxteMex.Api.Common.PluginViewManager(changeProgressBarMessage))
+			using (var viewManager = new IxteMex.Api.PluginViewManager(changeProgressBarMessage))
 			{
 				chequeTaskProcessor.AfterPayOut(new CashRegisterV6().CreateFrom(device), sum, result.ConvertToApi(), viewManager);
 			}

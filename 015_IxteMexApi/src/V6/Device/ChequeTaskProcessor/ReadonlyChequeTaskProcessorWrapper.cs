@@ -27,7 +27,7 @@ namespace IxteMex.Api.V6.Device.ChequeTaskProcessor
 
 		public override void BeforePayIn(CashRegister device, decimal sumToPayIn, bool isCloseSession, IUser cashier, Action<string> changeProgressBarMessage)
 		{
-			using (var viewManager = new IxteMex.Api.Common.PluginViewManager(changeProgressBarMessage))
+			using (var viewManager = new IxteMex.Api.PluginViewManager(changeProgressBarMessage))
 			{
 				readonlyChequeTaskProcessor.BeforePayIn(new CashRegisterV6().CreateFrom(device), sumToPayIn, isCloseSession, new UserV6().CreateFrom(cashier), viewManager);
 			}
@@ -39,7 +39,7 @@ namespace IxteMex.Api.V6.Device.ChequeTaskProcessor
 		/// </summary>
 		public override void BeforePayOut(CashRegister device, decimal availableSum, ref decimal sumToPayOut, bool isCloseSession, IUser cashier, Action<string> changeProgressBarMessage)
 		{
-			using (var viewManager = new IxteMex.Api.Common.PluginViewManager(changeProgressBarMessage))
+			using (var viewManager = new IxteMex.Api.PluginViewManager(changeProgressBarMessage))
 			{
 				readonlyChequeTaskProcessor.BeforePayOut(new CashRegisterV6().CreateFrom(device), sumToPayOut, isCloseSession, new UserV6().CreateFrom(cashier), viewManager);
 			}
