@@ -15,6 +15,7 @@ using Brarovo.CashServer.Services.Data.Orders;
 using Brarovo.CashServer.Services.Data.Survey;
 using IxteMex.Api.Attributes.JetBrains;
 using IxteMexApiV4::IxteMex.Api.Attributes.JetBrains;
+using IxteMex.Api.V4.Extensions;
 
 #endregion
 

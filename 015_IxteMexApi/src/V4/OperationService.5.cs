@@ -25,6 +25,7 @@ using IxteMexApiV4::IxteMex.Api.V4.Data.Organization;
 using IxteMex.Api.V4.Data.Organization.Sections;
 using IxteMexApiV4::IxteMex.Api.V4.Data.Organization.Sections;
 using System.Globalization;
+using IxteMex.Api.V4.Extensions;
 using IDelivery = IxteMexApiV4::IxteMex.Api.V4.Data.Brd.IDelivery;
 using IDeliverySettings = IxteMexApiV4::IxteMex.Api.V4.Data.Organization.IDeliverySettings;
 

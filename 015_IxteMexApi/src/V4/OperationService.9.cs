@@ -133,9 +133,8 @@ namespace IxteMex.Api.V4
         // validated here.
         orderSum = Services.Orders.GetResultSum(order);
 
-        var checkState = Services.MainCashOrderPayment.CheckPaymentPossibility(order, user, paymentType, sum, orderSum, askForRegistration);
-        if (checkState != PayOnWaiterServiceState.Ok)
-          throw new PaymentActionFailedException(checkState.GetErrorMessage());
+        // The main cash register checks whether the payment is possible itself and refuses it
+        // with a RemotePaymentFailure fault (as V5 pays).
 
         // The lock is released before the remote call, so the payment service receives the
         // captured revision rather than the lock token.
@@ -147,7 +146,11 @@ namespace IxteMex.Api.V4
       try
       {
         Services.MainCashOrderPayment.PayOrderAndPayOutOnUser(
-          order.Id, user.Id, paymentType == null ? Guid.Empty : paymentType.Id, sum, orderSum, orderSyncRevision, askForRegistration);
+          order.Id, user.Id, paymentType == null ? Guid.Empty : paymentType.Id, sum, askForRegistration, null, IxteMex.Api.Common.PluginCallerDeterminator.Instance, true);
+      }
+      catch (System.ServiceModel.FaultException<Brarovo.CashServer.Services.MainCash.RemotePaymentFailure> ex)
+      {
+        throw new PaymentActionFailedException(ex.Message + " Reason: " + ex.Detail.RemotePaymentState + ".");
       }
       catch (FrontConnectionException ex)
       {
@@ -339,7 +342,8 @@ namespace IxteMex.Api.V4
       // payments stay, but CheckOrderCanBeDeleted has already refused any order whose prepay sum
       // is above zero.
       orderBuilder.Payments.RemoveAll(i => !i.Prepay);
-      ServiceFactory.Instance.Orders.DeleteOrder(orderBuilder, null, token, user, false, true);
+      ServiceFactory.Instance.Orders.DeleteOrder(orderBuilder, null, token, user, new PluginPermissionChecker(user, s => new PermissionDeniedException(s)),
+        Brarovo.CashServer.Services.Helpers.ServiceBackgroundRunner.Silent, null, IxteMex.Api.Common.PluginCallerDeterminator.Instance, false, false, null, true);
     }
 
     /// <summary>
@@ -482,7 +486,7 @@ namespace IxteMex.Api.V4
         // Разделяем блюда по гостям
         .GroupBy(orderItem => orderItem.GuestId)
         // Разделяем блюда по смесям
-        .SelectMany(itemsOfGuest => itemsOfGuest.GetMixGroups())
+        .SelectMany(itemsOfGuest => itemsOfGuest.GetMixGroups<IRootOrderItem, ICookingOrderItem>())
         // Преобразуем к группам блюд поставщикам
         .Select(mixGroup => mixGroup.Select(orderItem => Data.Projector.CreateFrom(orderItem, cache, convertedOrder, order)).ToList())
         .ToList();

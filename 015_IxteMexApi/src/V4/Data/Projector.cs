@@ -768,8 +768,8 @@ namespace IxteMex.Api.V4.Data
 			var item = new Orders.OrderItemProduct(source.Id, parent);
 			cache.Add(item.Id, item);
 
-			item.Product = CreateFrom(source.Dish, cache);
-			item.Amount = source.Amount;
+			item.Product = CreateFrom(((IDishOrderEntry)source).Dish, cache);
+			item.Amount = source.GetAmount();
 
 			// Price, cost and result sum are worked out against the whole source order, because
 			// discounts and price categories are order-wide.
@@ -778,7 +778,7 @@ namespace IxteMex.Api.V4.Data
 			// The discounts are applied and their infos recalculated separately for each item. The
 			// service decides whether to reuse fixed values.
 			item.ResultSum = source.CalculateOrderItemResultSum(
-				sourceOrder.OrderType,
+				sourceOrder,
 				Services.Discounts.ApplyOrGetFixedDiscounts(sourceOrder).ToArray(),
 				Services.PriceList.CalculateOrGetFixedPriceInfos(sourceOrder));
 			// Single throws if the item's GuestId matches no guest or more than one guest in the
@@ -787,7 +787,7 @@ namespace IxteMex.Api.V4.Data
 			item.PrintTime = source.PrintTime;
 			item.CookingStartTime = source.GetCookingStartTime();
 			item.CookingFinishTime = source.GetCookingFinishTime();
-			item.CookingTime = source.GetCookingRequiredTime();
+			item.CookingTime = (source as ICookingOrderItem)?.CookingRequiredTime;
 			item.ServeTime = source.GetServeTime();
 			item.Status = source.CalculateOrderItemProductStatus();
 			item.Deleted = source.IsDeleted();
@@ -928,7 +928,7 @@ namespace IxteMex.Api.V4.Data
 			// The indexer on the price infos throws if this entry has no price info.
 			item.Cost = Services.PriceList.CalculateOrGetFixedPriceInfos(sourceOrder)[source].Cost;
 
-			item.ResultSum = source.CalculateOrderItemResultSum(sourceOrder.OrderType, Services.Discounts.ApplyOrGetFixedDiscounts(sourceOrder).ToArray(), Services.PriceList.CalculateOrGetFixedPriceInfos(sourceOrder));
+			item.ResultSum = source.CalculateOrderItemResultSum(sourceOrder, Services.Discounts.ApplyOrGetFixedDiscounts(sourceOrder).ToArray(), Services.PriceList.CalculateOrGetFixedPriceInfos(sourceOrder));
 			item.Deleted = source.IsDeleted();
 			item.DeletionMethod = CreateFrom(source.DeletionMethod, cache);
 			item.AmountIndependentOfParentAmount = source.IsAmountIndependentOfParentAmount();
@@ -2117,7 +2117,7 @@ namespace IxteMex.Api.V4.Data
 			paymentItem.MaxSum = source.MaxSum;
 			paymentItem.Status = source.Status.ToApiPaymentStatus();
 			// The additional data is computed by the payment type from this item.
-			paymentItem.AdditionalData = source.Type.GetAdditionalDataV4(source);
+			paymentItem.AdditionalData = (source.Type.BaseType as Brarovo.CashServer.Services.Data.INonCashPaymentType)?.TryGetExternalPaymentType()?.GetAdditionalData(source);
 			paymentItem.Type = CreateFrom(source.Type, cache);
 			paymentItem.IsPreliminary = source.IsPreliminary;
 			paymentItem.IsExternal = source.IsExternal;

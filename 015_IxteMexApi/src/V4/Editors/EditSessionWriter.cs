@@ -2173,7 +2173,7 @@ namespace IxteMex.Api.V4.Editors
         internal static void PrecheckDiscountCard(string cardNumber, IxteMexApiV4::IxteMex.Api.V4.Data.Orders.IPriceCategory priceCategory, IxteMexApiV4::IxteMex.Api.V4.Data.Orders.IDiscountType discountType)
         {
             PrecheckStringPropertyConstraints(cardNumber, "cardNumber", false, 60);
-            if(!DiscountCardSearcher.CardRegex.IsMatch(cardNumber))
+            if(!Brarovo.Framework.Common.CardUtils.AnySymbolsRegex.IsMatch(cardNumber))
             {
                 throw new InvalidOperationException("The card's number has invalid format.");
             }

@@ -24,7 +24,7 @@ namespace IxteMex.Api.V4.Editors {
         /// </summary>
         public static RootEntityEditInfo<TEntity> CreateForExisting([NotNull] TEntity source) {
             if (source == null) throw new ArgumentNullException("source");
-            var clone = ServiceFactory.Instance.Serialization.DeepClone<TEntity>(source);
+            var clone = Brarovo.Framework.Common.XmlSerialization.Serializer.DeepClone(source);
             return new RootEntityEditInfo<TEntity>(source, clone);
         }
 

@@ -9,6 +9,7 @@ using Brarovo.CashServer.Services.Data.Discounts;
 using Brarovo.CashServer.Services.Data.Kitchen;
 using Brarovo.CashServer.Services.Data.Orders;
 using Brarovo.CashServer.Services.Data.PriceList;
+using Brarovo.CashServer.Services.EntityBuilders.Orders;
 using Brarovo.CashServer.Services.Extensions;
 using IxteMex.Api.Extensions;
 
@@ -71,17 +72,17 @@ namespace IxteMex.Api.V4.Extensions
                 : orderPrices[(IProductOrderItem) item].Cost;
         }
 
-        public static decimal CalculateOrderItemResultSum(this IRootOrderItem orderItem, IOrderType orderType, IReadOnlyCollection<IAppliedDiscountItem> appliedDiscounts, IOrderPrices orderPrices)
+        public static decimal CalculateOrderItemResultSum(this IRootOrderItem orderItem, IBaseOrder order, IReadOnlyCollection<IAppliedDiscountItem> appliedDiscounts, IOrderPrices orderPrices)
         {
             if (orderItem == null) throw new ArgumentNullException("orderItem");
 
             // The base entry is summed first; a time-paid service then adds the result sum of each
             // rate schedule entry.
-            var sum = CalculateOrderItemResultSum((IDishOrderEntry) orderItem, orderType, appliedDiscounts, orderPrices);
+            var sum = CalculateOrderItemResultSum((IDishOrderEntry) orderItem, order, appliedDiscounts, orderPrices);
             var service = orderItem as ITimePayServiceOrderItem;
             if (service != null)
             {
-                sum += service.RateScheduleEntries.Sum(ch => CalculateOrderItemResultSum(ch, orderType, appliedDiscounts, orderPrices));
+                sum += service.RateScheduleEntries.Sum(ch => CalculateOrderItemResultSum(ch, order, appliedDiscounts, orderPrices));
             }
 
             return sum;
@@ -89,16 +90,37 @@ namespace IxteMex.Api.V4.Extensions
 
 
         /// <summary>
-        /// Uses the same discounts, order type and prices for every entry, so totals stay
+        /// Uses the same discounts, order and prices for every entry, so totals stay
         /// consistent across the children of a service.
         /// </summary>
-        public static decimal CalculateOrderItemResultSum(this IDishOrderEntry orderEntry, IOrderType orderType, IReadOnlyCollection<IAppliedDiscountItem> appliedDiscounts, IOrderPrices orderPrices)
+        public static decimal CalculateOrderItemResultSum(this IDishOrderEntry orderEntry, IBaseOrder order, IReadOnlyCollection<IAppliedDiscountItem> appliedDiscounts, IOrderPrices orderPrices)
         {
             if (orderEntry == null) throw new ArgumentNullException("orderEntry");
 
             
-            var resultSum = ServiceFactory.Instance.Orders.GetOrderEntryResultSum(orderEntry, appliedDiscounts, orderType, orderPrices);          
+            var resultSum = ServiceFactory.Instance.Orders.GetOrderEntryResultSum(orderEntry, order, orderPrices, appliedDiscounts, ServiceFactory.Instance.PriceList.CalculateOrGetFixedTaxInfos(order, orderPrices, appliedDiscounts));          
             return resultSum;
+        }
+
+        // V4 takes every root item as a product item; the server keeps modifiers on product items only (as V6's projector, other item kinds have none).
+        public static IEnumerable<IChoiceBindingEntry> GetChoiceBindingEntries(this IRootOrderItem orderItem)
+        {
+            return (orderItem as IProductOrderItem)?.ChoiceBindingEntries ?? Enumerable.Empty<IChoiceBindingEntry>();
+        }
+
+        public static IEnumerable<IChoiceBindingEntryBuilder> GetChoiceBindingEntries(this IRootOrderItemBuilder orderItem)
+        {
+            return (orderItem as IProductOrderItemBuilder)?.ChoiceBindingEntries ?? Enumerable.Empty<IChoiceBindingEntryBuilder>();
+        }
+
+        public static IEnumerable<IFixedSimpleChoiceBinding> GetFixedSimpleModifiers(this IRootOrderItem orderItem)
+        {
+            return (orderItem as IProductOrderItem)?.FixedSimpleModifiers ?? Enumerable.Empty<IFixedSimpleChoiceBinding>();
+        }
+
+        public static IEnumerable<IFixedGroupChoiceBinding> GetFixedGroupModifiers(this IRootOrderItem orderItem)
+        {
+            return (orderItem as IProductOrderItem)?.FixedGroupModifiers ?? Enumerable.Empty<IFixedGroupChoiceBinding>();
         }
     }
 }

@@ -9,6 +9,11 @@ namespace IxteMex.Api.V4.Data.Orders
         Printed,
         CookingStarted,
         CookingFinished,
-        Served
+        Served,
+        // The states under the names V4's amount check gives them (as V5's contract names them for its check).
+        New = Waiting,
+        PartiallyCooked = CookingStarted,
+        FullyCooked = CookingFinished,
+        Cooked = CookingFinished
     }
 }

@@ -128,7 +128,7 @@ namespace IxteMex.Api.V4.Editors.Actions
 				// Configuration errors from the service layer are turned into the API's own
 				// exception type, keeping the payment type id so the caller can tell which type is
 				// misconfigured.
-				paymentItem = ServiceFactory.Instance.Orders.CreatePaymentItemV4(paymentType, order, additionalData);
+				paymentItem = ServiceFactory.Instance.Orders.CreatePaymentItem(paymentType, null);
 			}
 			catch (ExternalPaymentTypeConfigurationException ex)
 			{
@@ -139,7 +139,8 @@ namespace IxteMex.Api.V4.Editors.Actions
 			paymentItem.IsExternal = true;
 			paymentItem.IsProcessedExternally = isProcessed;
 			paymentItem.Sum = paymentSum;
-			return ServiceFactory.Instance.Orders.AddExternalPaymentItem(order, paymentItem);
+			ServiceFactory.Instance.Orders.AddExternalPaymentItem(order, paymentItem);
+			return paymentItem;
 		}
 		/// <summary>
 		/// Only an order that already exists can be locked; an order created earlier in the same

@@ -46,7 +46,7 @@ namespace IxteMex.Api.V4.Editors.Actions
             OrderItemStatus productOrderItemStatus = orderItemProduct.CalculateOrderItemProductStatus();
             if (productOrderItemStatus != OrderItemStatus.Waiting) {
                 throw new ConstraintViolationException("Order item product “{0}” ({1}) is in “{2}” status. Modifier can be added only to product in “{3}” status.",
-                                                       orderItemProduct.Dish.Name, orderItemProduct.Id, productOrderItemStatus, OrderItemStatus.Waiting);
+                                                       ((IDishOrderEntry)orderItemProduct).Dish.Name, orderItemProduct.Id, productOrderItemStatus, OrderItemStatus.Waiting);
             }
         }
 
@@ -78,13 +78,13 @@ namespace IxteMex.Api.V4.Editors.Actions
                 // item.
                 if (parentFixedGroupChoiceBinding == null) {
                     throw new EntityNotFoundException(parentGroup.Id, "Cannot find fixed group modifiers '{0}' in order item '{1}' (Id = {2})", parentGroup.Name,
-                                                      orderItemProduct.Dish.Name, orderItemProduct.Id);
+                                                      ((IDishOrderEntry)orderItemProduct).Dish.Name, orderItemProduct.Id);
                 }
 
                 Brarovo.CashServer.Services.Data.IFixedChildChoiceBinding fixedChildChoiceBinding = parentFixedGroupChoiceBinding.ChildBindings.SingleOrDefault(m => m.Product == modifierProduct);
                 if (fixedChildChoiceBinding == null) {
                     throw new EntityNotFoundException(modifierProduct.Id, "Cannot find fixed group modifiers item '{0}' in order item '{1}' (Id = {2})", modifierProduct.Name,
-                                                      orderItemProduct.Dish.Name, orderItemProduct.Id);
+                                                      ((IDishOrderEntry)orderItemProduct).Dish.Name, orderItemProduct.Id);
                 }
 
                 // The new entry takes the group binding's rank so it sorts with its group.
@@ -95,7 +95,7 @@ namespace IxteMex.Api.V4.Editors.Actions
                 Brarovo.CashServer.Services.Data.IFixedSimpleChoiceBinding simpleModifier = menuItem.FixedSimpleModifiers.SingleOrDefault(m => m.Product == modifierProduct);
                 if (simpleModifier == null) {
                     throw new EntityNotFoundException(modifierProduct.Id, "Cannot find fixed simple modifiers item '{0}' in order item '{1}' (Id = {2})", modifierProduct.Name,
-                                                      orderItemProduct.Dish.Name, orderItemProduct.Id);
+                                                      ((IDishOrderEntry)orderItemProduct).Dish.Name, orderItemProduct.Id);
                 }
 
                 addedModifier = ServiceFactory.Instance.Orders.GetNewChoiceBindingEntry(id, simpleModifier, false);

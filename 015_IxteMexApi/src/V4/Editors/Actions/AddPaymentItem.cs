@@ -32,7 +32,7 @@ namespace IxteMex.Api.V4.Editors.Actions
 			{
 				// A configuration fault in an external payment type is rethrown under the API's
 				// own exception, carrying the payment type id.
-				paymentItem = ServiceFactory.Instance.Orders.CreatePaymentItemV4(paymentType, order, additionalData);
+				paymentItem = ServiceFactory.Instance.Orders.CreatePaymentItem(paymentType, null);
 			}
 			catch (ExternalPaymentTypeConfigurationException e)
 			{

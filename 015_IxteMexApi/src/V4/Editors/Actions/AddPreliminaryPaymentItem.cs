@@ -40,7 +40,7 @@ namespace IxteMex.Api.V4.Editors.Actions
 			Brarovo.CashServer.Services.Data.IPaymentItem paymentItem;
 			try
 			{
-				paymentItem = ServiceFactory.Instance.Orders.CreatePaymentItemV4(paymentType, order, additionalData);
+				paymentItem = ServiceFactory.Instance.Orders.CreatePaymentItem(paymentType, null);
 			}
 			catch (ExternalPaymentTypeConfigurationException e)
 			{
@@ -50,7 +50,8 @@ namespace IxteMex.Api.V4.Editors.Actions
 			paymentItem.Sum = paymentSum;
 			// The double cast goes through object so the compiler accepts it. The cast only
 			// succeeds because CheckArguments rejects non-delivery orders first.
-			return ServiceFactory.Instance.Orders.AddPreliminaryPaymentItem((IDeliveryOrderBuilder)(object)order, paymentItem);
+			ServiceFactory.Instance.Orders.AddPreliminaryPaymentItem((IDeliveryOrderBuilder)(object)order, paymentItem);
+			return paymentItem;
 		}
 
 		public decimal PaymentSum { get; set; }

@@ -106,9 +106,9 @@ namespace IxteMex.Api.V4.Editors.Actions
             // for other optional text fields.
             EditSessionWriter.PrecheckStringPropertyConstraints(cardNumber, "cardNumber", false, 60);
 
-            // The format rule comes from DiscountCardSearcher.CardRegex, so the accepted formats
-            // here match what that searcher uses.
-            if (!DiscountCardSearcher.CardRegex.IsMatch(cardNumber)) //card number check
+            // The format rule is CardUtils.AnySymbolsRegex (as V5's card check), so the accepted formats
+            // match the other API versions.
+            if (!Brarovo.Framework.Common.CardUtils.AnySymbolsRegex.IsMatch(cardNumber)) //card number check
                 throw new InvalidOperationException("The card's number has invalid format.");
         }
 

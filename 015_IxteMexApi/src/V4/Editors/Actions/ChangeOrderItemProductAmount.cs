@@ -15,6 +15,7 @@ using IxteMexApiV4::IxteMex.Api.V4.Data.Orders;
 using IxteMexApiV4::IxteMex.Api.V4.Editors.Stubs;
 using IxteMexApiV4::IxteMex.Api.V4.Exceptions;
 using IxteMex.Api.V4.Extensions;
+using OrderItemStatus = IxteMexApiV4::IxteMex.Api.V4.Data.Orders.OrderItemStatus;
 
 namespace IxteMex.Api.V4.Editors.Actions {
     /// <summary>

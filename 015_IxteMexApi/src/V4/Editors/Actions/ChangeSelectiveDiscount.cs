@@ -47,7 +47,7 @@ namespace IxteMex.Api.V4.Editors.Actions {
                 // Dish ids and modifier ids are sent as one flat list, so the service must tell
                 // them apart by id alone.
                 var entitiesIds = orderItemIds.Concat(modifierIds);
-                ServiceFactory.Instance.Discounts.UpdateApplicableEntries(order, simpleDiscountItem, entitiesIds);
+                ServiceFactory.Instance.Discounts.UpdateApplicableEntriesWithUserSum(order, simpleDiscountItem, entitiesIds);
             }
         }
 

@@ -88,18 +88,18 @@ namespace IxteMex.Api.V4.Editors.Actions {
       if(!orderItemProduct.PrintTime.HasValue) {
         throw new ConstraintViolationException(
           "Order item product {0} ({1}) wasn't printed and cannot be deleted with “DeletePrintedOrderItemProduct” method. Use “DeleteOrderItemProduct” instead.",
-          orderItemProduct.Dish.Name, orderItemProduct.Id);
+          ((IDishOrderEntry)orderItemProduct).Dish.Name, orderItemProduct.Id);
       }
       // An item already deleted is refused so that it is not written off or reported to the
       // kitchen twice.
       if(orderItemProduct.IsDeleted()) {
-        throw new ConstraintViolationException("Order item product {0} ({1}) has already been deleted and cannot be deleted again.", orderItemProduct.Dish.Name, orderItemProduct.Id);
+        throw new ConstraintViolationException("Order item product {0} ({1}) has already been deleted and cannot be deleted again.", ((IDishOrderEntry)orderItemProduct).Dish.Name, orderItemProduct.Id);
       }
       // A time-paid service item that has started must be stopped first; items of other types skip
       // this check.
       var timePayServiceEntryBuilder = orderItemProduct as ITimePayServiceOrderItemBuilder;
       if(timePayServiceEntryBuilder != null && timePayServiceEntryBuilder.IsStarted()) {
-        throw new ConstraintViolationException("Order item product {0} ({1}) is running service. Stop service before deleting.", orderItemProduct.Dish.Name, orderItemProduct.Id);
+        throw new ConstraintViolationException("Order item product {0} ({1}) is running service. Stop service before deleting.", ((IDishOrderEntry)orderItemProduct).Dish.Name, orderItemProduct.Id);
       }
       // Status and access checks run after the item checks, so item errors take precedence.
       EditSessionWriter.CheckOrderStatusIsNew(order.Status);

@@ -75,7 +75,7 @@ namespace IxteMex.Api.V4.Editors.Actions {
       OrderItemStatus status = orderItemProduct.CalculateOrderItemProductStatus();
       if (status != OrderItemStatus.Waiting) {
         throw new ConstraintViolationException("Order item product “{0}” ({1}) is in “{2}” status. Items with only “{3}” status can be deleted. Printed items should be deleted with “{4}” operation.",
-          orderItemProduct.Dish.Name, orderItemProduct.Id, status, OrderItemStatus.Waiting, typeof(DeletePrintedOrderItemProduct).Name);
+          ((IDishOrderEntry)orderItemProduct).Dish.Name, orderItemProduct.Id, status, OrderItemStatus.Waiting, typeof(DeletePrintedOrderItemProduct).Name);
       }
       // Permission checks run after the status check, so a printed item reports the
       // wrong-operation error even to a user without this permission.

@@ -82,7 +82,7 @@ namespace IxteMex.Api.V4.Editors.Actions
             if (orderItemProduct.PrintTime == null)
                 throw new ConstraintViolationException(
                     "Order item product “{0}” ({1}) isn't printed, so it cannot be served.",
-                    orderItemProduct.Dish.Name,
+                    ((IDishOrderEntry)orderItemProduct).Dish.Name,
                     orderItemProduct.Id);
 
             if (orderItemProduct is ICookingOrderItemBuilder op)
@@ -90,14 +90,14 @@ namespace IxteMex.Api.V4.Editors.Actions
                 if (op.CookingStartTime == null)
                     throw new ConstraintViolationException(
                         "Cooking of order item product “{0}” ({1}) isn't started, so it cannot be served.",
-                        orderItemProduct.Dish.Name,
+                        ((IDishOrderEntry)orderItemProduct).Dish.Name,
                         orderItemProduct.Id);
                 // An item that was never served is rejected, so unserving is not a silent no-op
                 // for cooking items.
                 if (op.ServeTime == null)
                     throw new ConstraintViolationException(
                         "Order item product “{0}” ({1}) isn't served.",
-                        orderItemProduct.Dish.Name,
+                        ((IDishOrderEntry)orderItemProduct).Dish.Name,
                         orderItemProduct.Id);
             }
 
