@@ -205,7 +205,7 @@ namespace IxteMex.Api
             var sp = new SerializableServiceProvider();
 
             // V4
-            var pluginIntegrationServiceV4 = new V4.PluginIntegrationService(configsPath, storagePath);
+            var pluginIntegrationServiceV4 = new V4.PluginIntegrationService(plugin.Name, configsPath, storagePath);
             sp.AddService<V4.IPluginIntegrationService>(pluginIntegrationServiceV4);
             sp.AddService<V4.IOperationService>(new V4.OperationService(plugin.Name, plugin.AllowedOperations,
                 ExtensionPoints.None, Brarovo.CashServer.Services.Extensions.LockedObjectsTokenExtensions.Empty));
@@ -223,7 +223,7 @@ namespace IxteMex.Api
             }
 
             // V5
-            var pluginIntegrationServiceV5 = new V5.PluginIntegrationService(configsPath, storagePath);
+            var pluginIntegrationServiceV5 = new V5.PluginIntegrationService(plugin.Name, configsPath, storagePath);
             sp.AddService<V5.IPluginIntegrationService>(pluginIntegrationServiceV5);
             sp.AddService<V5.IOperationService>(new V5.OperationService(plugin.Name, plugin.AllowedOperations,
                 ExtensionPoints.None, Brarovo.CashServer.Services.Extensions.LockedObjectsTokenExtensions.Empty));

@@ -16,7 +16,7 @@ using V6UI = IxteMexApiV6::IxteMex.Api.UI;
 
 namespace IxteMex.Api
 {
-	internal sealed partial class PluginViewManager : MarshalByRefObject, IDisposable, IxteMexApiV4::IxteMex.Api.V4.UI.IViewManager, IxteMexApiV5::IxteMex.Api.V5.UI.IViewManager, IxteMexApiV5::IxteMex.Api.V5.UI.IProgressBar, IxteMexApiV6::IxteMex.Api.UI.IViewManager
+	internal sealed partial class PluginViewManager : MarshalByRefObject, IDisposable, IxteMexApiV4::IxteMex.Api.V4.UI.IViewManager, IxteMexApiV5::IxteMex.Api.V5.UI.IViewManager, IxteMexApiV5::IxteMex.Api.V5.UI.IProgressBar, IxteMexApiV4::IxteMex.Api.V4.UI.IProgressBar, IxteMexApiV6::IxteMex.Api.UI.IViewManager
 	{
 		private readonly Action<string> changeProgressBarMessage;
 

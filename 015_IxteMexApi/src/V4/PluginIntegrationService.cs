@@ -26,6 +26,7 @@ namespace IxteMex.Api.V4
     /// </summary>
     public sealed class PluginIntegrationService : MarshalByRefObject, IxteMexApiV4::IxteMex.Api.V4.IPluginIntegrationService
     {
+        private readonly string pluginName;
         private readonly string currentPluginConfigsDirectory;
         private readonly string currentPluginStorageDirectory;
 
@@ -38,9 +39,13 @@ namespace IxteMex.Api.V4
             return null;
         }
 
-        public PluginIntegrationService(
+        public PluginIntegrationService(string pluginName,
             string currentPluginConfigsDirectory, string currentPluginStorageDirectory)
         {
+            if (pluginName == null)
+            {
+                throw new ArgumentNullException("pluginName");
+            }
             if (currentPluginConfigsDirectory == null)
             {
                 throw new ArgumentNullException("currentPluginConfigsDirectory");
@@ -50,6 +55,7 @@ namespace IxteMex.Api.V4
                 throw new ArgumentNullException("currentPluginStorageDirectory");
             }
 
+            this.pluginName = pluginName;
             this.currentPluginStorageDirectory = currentPluginStorageDirectory;
             this.currentPluginConfigsDirectory = currentPluginConfigsDirectory;
         }
@@ -66,11 +72,20 @@ namespace IxteMex.Api.V4
 
         public IDisposable AddButton(Button button)
         {
-            var disposable = ApiServiceProviderFactory.Integrations.RegisterPluginWithActionButton(button.Caption,
-                                                                                                   button.
-                                                                                                       PerformAction);
             // The wrapper lets the caller dispose the registration across the remoting boundary.
-            return new RemotableDisposable(disposable);
+            // The button goes on the plug-ins menu as V5's does.
+            return new RemotableDisposable(
+                IxteMex.Api.Common.ServiceProviderFactory.Integrations.PluginsMenuButtons.AddLegacy(pluginName,
+                    button.Caption,
+                    (_, changeMessage) =>
+                    {
+                        using (var printer = new PluginPrinter(null))
+                        using (var uiService = new PluginViewManager(changeMessage))
+                        {
+                            button.PerformAction(uiService, printer, uiService);
+                            return null;
+                        }
+                    }));
         }
 
         public void UpdatePluginSettings(List<IPluginSettings> updatedSettings)
