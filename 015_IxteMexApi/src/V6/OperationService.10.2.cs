@@ -21,9 +21,13 @@ using IxteMexApiV6::IxteMex.Api.Exceptions;
 using IxteMex.Common.MVCFramework.ModelInterfaces;
 using IxteMex.Model;
 using Brarovo.Framework.Common;
-using ProductType = IxteMex.Api.V6.Data.Assortment.ProductType;
+using ProductType = IxteMexApiV6::IxteMex.Api.Data.Assortment.ProductType;
 
 namespace IxteMex.Api.V6 {
+    using IOperationService = IxteMexApiV6::IxteMex.Api.V6.IOperationService; // not V10's IxteMex.Api.IOperationService
+    using PreliminaryOrderEditTemporaryUnavailableException = IxteMexApiV6::IxteMex.Api.Exceptions.PreliminaryOrderEditTemporaryUnavailableException;
+    using EntityNotFoundException = IxteMexApiV6::IxteMex.Api.Exceptions.EntityNotFoundException;
+    using ConstraintViolationException = IxteMexApiV6::IxteMex.Api.Exceptions.ConstraintViolationException;
     /// <summary>
     /// Является входной точкой взаимодействия с API. Предоставляет функционал для манипулирования заказами, доставками, печати и т.д.
     /// </summary>
@@ -175,7 +179,7 @@ namespace IxteMex.Api.V6 {
         private static IPreliminaryOrder GetPreliminaryOrderById(Guid id) {
             IPreliminaryOrder order = TryGetPreliminaryOrderById(id);
             if (order == null) {
-                throw new EntityNotFoundException(id, typeof(Data.PreliminaryOrders.IPreliminaryOrder));
+                throw new EntityNotFoundException(id, typeof(IxteMexApiV6::IxteMex.Api.Data.PreliminaryOrders.IPreliminaryOrder));
             }
             return order;
         }
@@ -242,7 +246,7 @@ namespace IxteMex.Api.V6 {
                                             IReadOnlyList<PreliminaryOrderItemProduct> newProducts) {
             IPreliminaryOrder order = Services.FrontEntities.TryGet<IPreliminaryOrder>(orderId);
             if (order == null || order.Deleted) {
-                throw new EntityNotFoundException(orderId, typeof(Data.PreliminaryOrders.IPreliminaryOrder));
+                throw new EntityNotFoundException(orderId, typeof(IxteMexApiV6::IxteMex.Api.Data.PreliminaryOrders.IPreliminaryOrder));
             }
 
             // Null number and origin name pass validation here, because null means keep the
@@ -257,7 +261,7 @@ namespace IxteMex.Api.V6 {
             try {
                 Services.PreliminaryOrders.ChangeOrder(order, newNumber, newOriginName, productItems);
             } catch (OrderWasDeletedException) {
-                throw new EntityNotFoundException(order.Id, typeof(Data.PreliminaryOrders.IPreliminaryOrder));
+                throw new EntityNotFoundException(order.Id, typeof(IxteMexApiV6::IxteMex.Api.Data.PreliminaryOrders.IPreliminaryOrder));
             } catch (ProductNotFoundException ex) {
                 throw new PreliminaryOrderEditTemporaryUnavailableException(ex.Message);
             } catch (RemoteCallException ex) {
@@ -270,7 +274,7 @@ namespace IxteMex.Api.V6 {
         /// </summary>
         /// <param name="order">Предварительный заказ, для которого нужно получить ключ источника.</param>
         /// <returns>Ключ источника предварительного заказа.</returns>
-        private static Guid GetPreliminaryOrderSource(Data.PreliminaryOrders.IPreliminaryOrder order) {
+        private static Guid GetPreliminaryOrderSource(IxteMexApiV6::IxteMex.Api.Data.PreliminaryOrders.IPreliminaryOrder order) {
             return order.Id;
         }
 

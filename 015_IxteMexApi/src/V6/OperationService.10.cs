@@ -6,17 +6,12 @@ using log4net;
 
 using Brarovo.CashServer.Services;
 using Brarovo.CashServer.Services.Data;
-using Brarovo.CashServer.Services.Data.DataMappers;
 using Brarovo.CashServer.Services.Data.LockInfo;
-using Brarovo.CashServer.Services.Data.Misc;
 using Brarovo.CashServer.Services.Data.Orders;
-using Brarovo.CashServer.Services.Data.PluginContext;
 using Brarovo.CashServer.Services.Data.PriceList;
-using Brarovo.CashServer.Services.Data.Projectors;
 using Brarovo.CashServer.Services.EntityBuilders.Orders;
 using Brarovo.CashServer.Services.Extensions;
 using Brarovo.CashServer.Services.Helpers;
-using Brarovo.CashServer.Services.QueryBuilders.Orders;
 using Brarovo.Data;
 using Brarovo.Framework.Common;
 using Brarovo.Framework.Data;
@@ -35,21 +30,15 @@ using IxteMexApiV6::IxteMex.Api.RemotingHelpers;
 using IxteMex.Api.V6.Data;
 using IxteMex.Api.V6.Editors;
 using IxteMex.Api.V6.Extensions;
-using Brarovo.Kitchen.DataMappers;
-using Brarovo.Kitchen.Projectors;
 using IxteMex.Common.Ui.MvcFramework.ModelInterfaces.CafeSession;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Xml.Linq;
-using Brarovo.CashServer.Services.Data.Marks.ExpirationDate;
 using Brarovo.Data.Marks.ExpirationDate;
 using Brarovo.Framework.Services.Server.ApiExtensions;
-using IxteMex.Manipulation;
 using IxteMex.Model;
-using IxteMex.Services;
 using IxteMex.Api.Attributes;
-using IxteMex.Common.Serialization;
 using IxteMexApiV6::IxteMex.Api.Data.Kitchen;
 using OrderStatus = Brarovo.CashServer.Services.Data.OrderStatus;
 
@@ -57,6 +46,12 @@ using OrderStatus = Brarovo.CashServer.Services.Data.OrderStatus;
 
 namespace IxteMex.Api.V6
 {
+    using IOperationService = IxteMexApiV6::IxteMex.Api.V6.IOperationService; // not V10's IxteMex.Api.IOperationService
+    using EntityUsingException = IxteMexApiV6::IxteMex.Api.Exceptions.EntityUsingException;
+    using ConstraintViolationException = IxteMexApiV6::IxteMex.Api.Exceptions.ConstraintViolationException;
+    using CafeSessionException = IxteMexApiV6::IxteMex.Api.Exceptions.CafeSessionException;
+    using ChequeTask = IxteMexApiV6::IxteMex.Api.Data.Device.Tasks.ChequeTask;
+    using PrinterInfo = IxteMex.Api.Print.PrinterInfo;
     internal sealed partial class OperationService : MarshalByRefObject, IOperationService, IDisposable
     {
         #region Operation

@@ -22,9 +22,10 @@ using IxteMex.Api.V6.Extensions;
 using IxteMexApiV6::IxteMex.Api.RemotingHelpers;
 using Projector = IxteMex.Api.V6.Data.Projector;
 using ReadLock = Brarovo.Framework.Common.ReaderWriterLockSlimExtensions.ReadLock;
-using ConstraintViolationException = IxteMex.Api.V6.Exceptions.ConstraintViolationException;
+using ConstraintViolationException = IxteMexApiV6::IxteMex.Api.Exceptions.ConstraintViolationException;
 
 namespace IxteMex.Api.V6 {
+    using IOperationService = IxteMexApiV6::IxteMex.Api.V6.IOperationService; // not V10's IxteMex.Api.IOperationService
 	/// <summary>
 	/// Имплементация <see cref="IOperationService"/>.
 	/// </summary>
@@ -150,8 +151,8 @@ namespace IxteMex.Api.V6 {
 		///<summary>
 		/// Получить параметры точечных скидок
 		///</summary>
-		private static Data.Orders.ISelectiveDiscountItemSettings GetSelectiveDiscountItemSettings(
-			IBaseOrderEntity order, Data.Orders.IDiscountItem apiDiscountItem) {
+		private static IxteMexApiV6::IxteMex.Api.Data.Orders.ISelectiveDiscountItemSettings GetSelectiveDiscountItemSettings(
+			IBaseOrderEntity order, IxteMexApiV6::IxteMex.Api.Data.Orders.IDiscountItem apiDiscountItem) {
 			if (order == null) {
 				throw new ArgumentNullException(nameof(order));
 			}

@@ -20,6 +20,8 @@ using Brarovo.Common.Extensions;
 // ReSharper disable CheckNamespace
 namespace IxteMex.Api.V6
 {
+    using IOperationService = IxteMexApiV6::IxteMex.Api.V6.IOperationService; // not V10's IxteMex.Api.IOperationService
+    using ExternalOperationFailedException = IxteMexApiV6::IxteMex.Api.Exceptions.ExternalOperationFailedException;
 	internal sealed partial class OperationService : MarshalByRefObject, IOperationService, IDisposable
 	{
 		private static readonly ILog Log = LogFactory.Instance.GetLogger<OperationService>();

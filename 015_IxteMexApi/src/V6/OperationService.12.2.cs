@@ -23,10 +23,17 @@ using IxteMex.Common.MvcFramework.ModelInterfaces.CafeSession;
 using IxteMex.Model;
 
 namespace IxteMex.Api.V6 {
+    using IOperationService = IxteMexApiV6::IxteMex.Api.V6.IOperationService; // not V10's IxteMex.Api.IOperationService
+    using EntityUsingException = IxteMexApiV6::IxteMex.Api.Exceptions.EntityUsingException;
+    using ConstraintViolationException = IxteMexApiV6::IxteMex.Api.Exceptions.ConstraintViolationException;
+    using CafeSessionException = IxteMexApiV6::IxteMex.Api.Exceptions.CafeSessionException;
 	sealed partial class OperationService : MarshalByRefObject, IOperationService, IDisposable {
+		// a repeat: the built copy stands in OperationService.11.cs
+#if REPEAT_OF_OperationService_11
 		static readonly ILog Log = LogFactory.Instance.GetLogger<OperationService>();
+#endif
 
-		private void ProcessExternalPrepay(IUser user, IBaseOrderEntity order, Data.Payments.IPaymentItem apiPaymentItem) {
+		private void ProcessExternalPrepay(IUser user, IBaseOrderEntity order, IxteMexApiV6::IxteMex.Api.Data.Payments.IPaymentItem apiPaymentItem) {
 			if (user == null)
 				throw new ArgumentNullException("user");
 			if (order == null)
@@ -175,6 +182,8 @@ namespace IxteMex.Api.V6 {
 			}
 		}
 
+		// a repeat: the built copy stands in OperationService.10.cs
+#if REPEAT_OF_OperationService_10
 		private void OpenCafeSession(IUser user) {
 			EditSessionWriter.CheckPermission(user, "Access denied. User must have {0} permission to open cafe session.", Permission.CAN_OPEN_CAFE_SESSION);
 
@@ -232,7 +241,10 @@ namespace IxteMex.Api.V6 {
 				Services.CafeSessions.OpenCafeSession(cashRegister, user, user, LockedObjectsTokenExtensions.Empty);
 			}
 		}
+#endif
 
+		// a repeat: the built copy stands in OperationService.10.cs
+#if REPEAT_OF_OperationService_10
 		/// <summary>
 		/// Закрывает кафе сессию на смене.
 		/// </summary>
@@ -376,14 +388,21 @@ namespace IxteMex.Api.V6 {
 				}
 			}
 		}
+#endif
 
+		// a repeat: the built copy stands in OperationService.10.cs
+#if REPEAT_OF_OperationService_10
 		static PrinterInfo GetPrinterRefSource(IPrinterRef printer) {
 			return new PrinterInfo(printer.Id, printer.CheckIsConfigured);
 		}
+#endif
 
+		// a repeat: the built copy stands in OperationService.10.cs
+#if REPEAT_OF_OperationService_10
 		static IxteMex.Api.Print.PrinterService PrinterService
 		{
 			get { return ApiServiceProviderFactory.PrinterService.Value; }
 		}
+#endif
 	}
 }

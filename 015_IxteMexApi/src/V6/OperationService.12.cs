@@ -47,6 +47,14 @@ using IProduct = IxteMexApiV6::IxteMex.Api.Data.Assortment.IProduct;
 using OrderServiceType = IxteMexApiV6::IxteMex.Api.Data.Common.OrderServiceType;
 
 namespace IxteMex.Api.V6 {
+    using IOperationService = IxteMexApiV6::IxteMex.Api.V6.IOperationService; // not V10's IxteMex.Api.IOperationService
+    using PermissionDeniedException = IxteMexApiV6::IxteMex.Api.Exceptions.PermissionDeniedException;
+    using EntityUsingException = IxteMexApiV6::IxteMex.Api.Exceptions.EntityUsingException;
+    using EntityAlreadyInUseException = IxteMexApiV6::IxteMex.Api.Exceptions.EntityAlreadyInUseException;
+    using ConstraintViolationException = IxteMexApiV6::IxteMex.Api.Exceptions.ConstraintViolationException;
+    using CannotUseInactiveEntityException = IxteMexApiV6::IxteMex.Api.Exceptions.CannotUseInactiveEntityException;
+    using CannotCancelNotNewDeliveryException = IxteMexApiV6::IxteMex.Api.Exceptions.CannotCancelNotNewDeliveryException;
+    using IDeliveryTerminalWorkload = Brarovo.CashServer.Services.Data.IDeliveryTerminalWorkload;
 	/// <summary>
 	/// Operation service. For backend plugins use singletone. For terminal plugins use terminal local instance.
 	/// </summary>

@@ -4,6 +4,7 @@ using IxteMexApiV6::IxteMex.Api.Devices.ChequeTaskProcessor;
 using IxteMexApiV6::IxteMex.Api.V6;
 namespace IxteMex.Api.V6
 {
+    using IOperationService = IxteMexApiV6::IxteMex.Api.V6.IOperationService; // not V10's IxteMex.Api.IOperationService
 	using System.Collections.Generic;
 	using System.Linq;
 	using System;
@@ -14,7 +15,6 @@ namespace IxteMex.Api.V6
 	using Brarovo.CashServer.Services.Data;
 	using Brarovo.CashServer.Services.Data.Orders;
 	using Brarovo.CashServer.Services.Data.LockInfo;
-	using Brarovo.CashServer.Services.Data.Locking;
 	using Brarovo.CashServer.Services.EntityBuilders.Orders;
 	using Common;
 	using Controllers.Core.Interfaces;
@@ -30,19 +30,12 @@ namespace IxteMex.Api.V6
 	using Devices.ChequeTaskProcessor;
 	using Exceptions;
 	using Extensions;
-	using Front.Common;
-	using Front.Common.LockEngine;
-	using Front.Controllers.Interfaces;
-	using Logging;
 	using V6.Device;
 	using V6.Device.ChequeTaskProcessor;
 	using V6.Editors;
-	using V6.Globalization;
 	using V6.Payment;
-	using Framework.Common;
 	using Assortment = Api.Data.Assortment;
 	using Printing;
-	using braratroLicence;
 	using Brarovo.Data;
 	using Brarovo.CashServer.Services.EntityBuilders.Reserves;
 	using Brarovo.CashServer.Services.Data.Reservations;
@@ -51,7 +44,6 @@ namespace IxteMex.Api.V6
 	using Brarovo.Framework.Data.DTO.Cashes;
 	using Brarovo.Framework.Data.Settings.Localservers;
 	using Payment;
-	using Security;
 
 	using OrderItemProductGroups = System.Collections.Generic.List<System.Collections.Generic.List<Api.Data.Orders.IOrderCookingItem>>;
 

@@ -8,10 +8,8 @@ using Brarovo.CashServer.Services.Data;
 using Brarovo.CashServer.Services.Data.Deliveries;
 using Brarovo.CashServer.Services.Data.Discounts;
 using Brarovo.CashServer.Services.Data.Employees;
-using Brarovo.CashServer.Services.Data.Exchange;
 using Brarovo.CashServer.Services.Data.LockInfo;
 using Brarovo.CashServer.Services.Data.Orders;
-using Brarovo.CashServer.Services.Data.Visits;
 using Brarovo.CashServer.Services.EntityBuilders.Deliveries;
 using Brarovo.CashServer.Services.EntityBuilders.Orders;
 using Brarovo.CashServer.Services.Extensions;
@@ -37,6 +35,8 @@ using PaymentItemStatus = Brarovo.Data.PaymentItemStatus;
 
 namespace IxteMex.Api.V6
 {
+    using IOperationService = IxteMexApiV6::IxteMex.Api.V6.IOperationService; // not V10's IxteMex.Api.IOperationService
+    using ConstraintViolationException = IxteMexApiV6::IxteMex.Api.Exceptions.ConstraintViolationException;
 	internal sealed partial class OperationService : MarshalByRefObject, IOperationService, IDisposable
 	{
 		private void ProcessPrepay(IUser user, IBaseOrderEntity order, IPaymentItem apiPaymentItem,
@@ -244,6 +244,8 @@ namespace IxteMex.Api.V6
 			}
 		}
 
+		// a repeat: the built copy stands in OperationService.10.cs
+#if REPEAT_OF_OperationService_10
 		private void DeleteDonation(IUser user, IBaseOrderEntity orderFront, IPaymentItem apiPaymentItem)
 		{
 			if (ReferenceEquals(orderFront, null))
@@ -325,7 +327,10 @@ namespace IxteMex.Api.V6
 				}
 			}
 		}
+#endif
 
+		// a repeat: the built copy stands in OperationService.10.cs
+#if REPEAT_OF_OperationService_10
 		private static void OpenCafeSession(IUser user)
 		{
 			EditSessionWriter.CheckPermission(user, "Access denied. User must have {0} permission to open cafe session.", Permission.CAN_OPEN_CAFE_SESSION);
@@ -393,5 +398,6 @@ namespace IxteMex.Api.V6
 				Services.CafeSessions.OpenCafeSession(cashRegister, user, user, LockedObjectsTokenExtensions.Empty);
 			}
 		}
+#endif
 	}
 }

@@ -5,6 +5,8 @@ using IxteMexApiV6::IxteMex.Api.Data.Security;
 using IxteMexApiV6::IxteMex.Api.V6;
 namespace IxteMex.Api.V6
 {
+    using IOperationService = IxteMexApiV6::IxteMex.Api.V6.IOperationService; // not V10's IxteMex.Api.IOperationService
+    using EntityNotFoundException = IxteMexApiV6::IxteMex.Api.Exceptions.EntityNotFoundException;
 	using System;
 
 	using Brarovo.CashServer.Services.Data.LockInfo;
@@ -12,13 +14,10 @@ namespace IxteMex.Api.V6
 
 	using IxteMexApiV6::IxteMex.Api.Data.Assortment;
 	using IxteMexApiV6::IxteMex.Api.Data.Kitchen;
-	using IxteMex.Api.Data.Orders;
 	using IxteMexApiV6::IxteMex.Api.Data.Orders;
-	using IxteMex.Api.Data.Organization;
 	using IxteMexApiV6::IxteMex.Api.Data.Organization;
 	using IxteMexApiV6::IxteMex.Api.Data.Organization.Sections;
 	using IxteMexApiV6::IxteMex.Api.Data.ProductStocks;
-	using IxteMex.Api.Data.Security;
 	using IxteMexApiV6::IxteMex.Api.Data.Security;
 	using IxteMex.Api.Exceptions;
 	using IxteMexApiV6::IxteMex.Api.Exceptions;

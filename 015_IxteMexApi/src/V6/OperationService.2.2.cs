@@ -21,6 +21,8 @@ using ServerData = Brarovo.CashServer.Services.Data;
 
 namespace IxteMex.Api.V6
 {
+    using IOperationService = IxteMexApiV6::IxteMex.Api.V6.IOperationService; // not V10's IxteMex.Api.IOperationService
+    using EntityNotFoundException = IxteMexApiV6::IxteMex.Api.Exceptions.EntityNotFoundException;
     #region Service
 
     /// <summary>

@@ -15,6 +15,7 @@ using IxteMex.Api.V6.Data;
 using IModifierSchemaAddition = Brarovo.CashServer.Services.Data.IModifierSchemaAddition;
 
 namespace IxteMex.Api.V6 {
+    using IOperationService = IxteMexApiV6::IxteMex.Api.V6.IOperationService; // not V10's IxteMex.Api.IOperationService
     internal sealed partial class OperationService : MarshalByRefObject, IOperationService, IDisposable {
         /// <summary>
         /// Each list method builds its own Projector and materialises the result with ToList. The

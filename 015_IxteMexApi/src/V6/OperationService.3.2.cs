@@ -26,6 +26,8 @@ using IxteMex.Api.V6.Data.Security;
 
 namespace IxteMex.Api.V6
 {
+    using IOperationService = IxteMexApiV6::IxteMex.Api.V6.IOperationService; // not V10's IxteMex.Api.IOperationService
+    using EntityNotFoundException = IxteMexApiV6::IxteMex.Api.Exceptions.EntityNotFoundException;
     sealed internal partial class OperationService : MarshalByRefObject, IOperationService, IDisposable
     {
         /// <summary>
@@ -130,7 +132,7 @@ namespace IxteMex.Api.V6
                 .Select(e => projector.CreateFrom(e)).ToList();
         }
 
-        public IReadOnlyList<IxteMex.Api.V6.Data.Organization.Sections.ITable> GetTables()
+        public IReadOnlyList<IxteMexApiV6::IxteMex.Api.Data.Organization.Sections.ITable> GetTables()
         {
             var projector = new Data.Projector();
             return Services.ServerEntities.GetAllNotDeleted<Brarovo.CashServer.Services.Data.ITable>()
@@ -290,13 +292,18 @@ namespace IxteMex.Api.V6
                 .Select(e => projector.CreateFrom(e)).ToList();
         }
 
+        // a repeat: the built copy stands in OperationService.2.cs
+#if REPEAT_OF_OperationService_2
         public IReadOnlyList<ISurveyItem> GetSurveyItems()
         {
             var projector = new Data.Projector();
             return Services.ServerEntities.GetAllNotDeleted<Brarovo.CashServer.Services.Data.Survey.ISurveyItem>()
                 .Select(e => projector.CreateFrom(e)).ToList();
         }
+#endif
 
+        // a repeat: the built copy stands in OperationService.2.cs
+#if REPEAT_OF_OperationService_2
         public IReadOnlyList<IPaymentType> GetPaymentTypes()
         {
             var projector = new Data.Projector();
@@ -305,9 +312,12 @@ namespace IxteMex.Api.V6
             return Services.ServerEntities.GetAllNotDeleted<Brarovo.CashServer.Services.Data.IPaymentType>()
                 .Select(e => projector.CreateFrom(e)).ToList();
         }
+#endif
 
         #region Implementation of IOperationService
 
+        // a repeat: the built copy stands in OperationService.2.cs
+#if REPEAT_OF_OperationService_2
         /// <summary>
         /// Получение схемы по секции
         /// </summary>
@@ -322,7 +332,10 @@ namespace IxteMex.Api.V6
             var source = GetRestaurantSectionSource(restaurantSection);
             return new Data.Projector().CreateFrom(source.SectionSchema);
         }
+#endif
 
+        // a repeat: the built copy stands in OperationService.2.cs
+#if REPEAT_OF_OperationService_2
         /// <summary>
         /// Получение схемы по секции
         /// </summary>
@@ -341,9 +354,12 @@ namespace IxteMex.Api.V6
                 return null;
             return new Data.Projector().CreateFrom(source.SectionSchema);
         }
+#endif
 
         #endregion
 
+        // a repeat: the built copy stands in OperationService.2.cs
+#if REPEAT_OF_OperationService_2
         public IProductGroup GetParentByProduct(IProduct product)
         {
             if (product == null)
@@ -353,7 +369,10 @@ namespace IxteMex.Api.V6
             var source = GetProductSource(product);
             return new Data.Projector().CreateFrom(source.Parent);
         }
+#endif
 
+        // a repeat: the built copy stands in OperationService.2.cs
+#if REPEAT_OF_OperationService_2
         public IProductGroup TryGetParentByProduct(IProduct product)
         {
             // As with sections, a null product throws here too; null is returned only when the
@@ -365,6 +384,7 @@ namespace IxteMex.Api.V6
                 return null;
             return new Data.Projector().CreateFrom(source.Parent);
         }
+#endif
 
     }
 }

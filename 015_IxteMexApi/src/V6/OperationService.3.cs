@@ -9,6 +9,7 @@ using IxteMex.Api.V6.Data;
 
 namespace IxteMex.Api.V6
 {
+    using IOperationService = IxteMexApiV6::IxteMex.Api.V6.IOperationService; // not V10's IxteMex.Api.IOperationService
     using Assortment = IxteMexApiV6::IxteMex.Api.Data.Assortment;
     using Brd = IxteMexApiV6::IxteMex.Api.Data.Brd;
     using DataTransferObjects = IxteMexApiV6::IxteMex.Api.Data.DataTransferObjects;

@@ -8,6 +8,7 @@ using IxteMex.Api.Extensions;
 
 namespace IxteMex.Api.V6
 {
+    using IOperationService = IxteMexApiV6::IxteMex.Api.V6.IOperationService; // not V10's IxteMex.Api.IOperationService
     internal sealed partial class OperationService : MarshalByRefObject, IOperationService, IDisposable
     {
         /// <summary>
@@ -15,7 +16,7 @@ namespace IxteMex.Api.V6
         /// result is a fresh list built at call time, so later menu changes are not reflected in
         /// it.
         /// </summary>
-        public IReadOnlyList<Data.Assortment.ISimpleModifier> GetSimpleModifiersByProduct(Data.Assortment.IProduct product)
+        public IReadOnlyList<IxteMexApiV6::IxteMex.Api.Data.Assortment.ISimpleModifier> GetSimpleModifiersByProduct(IxteMexApiV6::IxteMex.Api.Data.Assortment.IProduct product)
         {
             if (product == null)
                 throw new ArgumentNullException(nameof(product));
@@ -30,7 +31,7 @@ namespace IxteMex.Api.V6
         /// resolved yields null rather than an empty list, so callers can tell "unknown product"
         /// apart from "no modifiers".
         /// </summary>
-        public IReadOnlyList<Data.Assortment.ISimpleModifier> TryGetSimpleModifiersByProduct(Data.Assortment.IProduct product)
+        public IReadOnlyList<IxteMexApiV6::IxteMex.Api.Data.Assortment.ISimpleModifier> TryGetSimpleModifiersByProduct(IxteMexApiV6::IxteMex.Api.Data.Assortment.IProduct product)
         {
             if (product == null)
                 throw new ArgumentNullException(nameof(product));
@@ -42,7 +43,7 @@ namespace IxteMex.Api.V6
             return productSource.SimpleModifiers.Select(e => projector.CreateFrom(e)).ToList();
         }
         
-        public IReadOnlyList<Data.Assortment.IGroupModifier> GetGroupModifiersByProduct(Data.Assortment.IProduct product)
+        public IReadOnlyList<IxteMexApiV6::IxteMex.Api.Data.Assortment.IGroupModifier> GetGroupModifiersByProduct(IxteMexApiV6::IxteMex.Api.Data.Assortment.IProduct product)
         {
             if (product == null)
                 throw new ArgumentNullException(nameof(product));
@@ -51,7 +52,7 @@ namespace IxteMex.Api.V6
             return productSource.GroupModifiers.Select(e => projector.CreateFrom(e)).ToList();
         }
         
-        public IReadOnlyList<Data.Assortment.IGroupModifier> TryGetGroupModifiersByProduct(Data.Assortment.IProduct product)
+        public IReadOnlyList<IxteMexApiV6::IxteMex.Api.Data.Assortment.IGroupModifier> TryGetGroupModifiersByProduct(IxteMexApiV6::IxteMex.Api.Data.Assortment.IProduct product)
         {
             if (product == null)
                 throw new ArgumentNullException(nameof(product));
@@ -63,7 +64,7 @@ namespace IxteMex.Api.V6
             return productSource.GroupModifiers.Select(e => projector.CreateFrom(e)).ToList();
         }
         
-        public IReadOnlyList<Data.Organization.Sections.IRestaurantSection> GetIncludedInMenuSectionsByProduct(Data.Assortment.IProduct product)
+        public IReadOnlyList<IxteMexApiV6::IxteMex.Api.Data.Organization.Sections.IRestaurantSection> GetIncludedInMenuSectionsByProduct(IxteMexApiV6::IxteMex.Api.Data.Assortment.IProduct product)
         {
             if (product == null)
                 throw new ArgumentNullException(nameof(product));
@@ -74,7 +75,7 @@ namespace IxteMex.Api.V6
             return productSource.GetIncludedInMenuSections().Select(e => projector.CreateFrom(e)).ToList();
         }
         
-        public IReadOnlyList<Data.Organization.Sections.IRestaurantSection> TryGetIncludedInMenuSectionsByProduct(Data.Assortment.IProduct product)
+        public IReadOnlyList<IxteMexApiV6::IxteMex.Api.Data.Organization.Sections.IRestaurantSection> TryGetIncludedInMenuSectionsByProduct(IxteMexApiV6::IxteMex.Api.Data.Assortment.IProduct product)
         {
             if (product == null)
                 throw new ArgumentNullException(nameof(product));
@@ -86,7 +87,7 @@ namespace IxteMex.Api.V6
             return productSource.GetIncludedInMenuSections().Select(e => projector.CreateFrom(e)).ToList();
         }
         
-        public IReadOnlyList<Data.Assortment.IProductSize> GetDisabledSizesByProduct(Data.Assortment.IProduct product)
+        public IReadOnlyList<IxteMexApiV6::IxteMex.Api.Data.Assortment.IProductSize> GetDisabledSizesByProduct(IxteMexApiV6::IxteMex.Api.Data.Assortment.IProduct product)
         {
             if (product == null)
                 throw new ArgumentNullException(nameof(product));
@@ -97,7 +98,7 @@ namespace IxteMex.Api.V6
             return productSource.GetDisabledSizes().Select(e => projector.CreateFrom(e)).ToList();
         }
         
-        public IReadOnlyList<Data.Assortment.IProductSize> TryGetDisabledSizesByProduct(Data.Assortment.IProduct product)
+        public IReadOnlyList<IxteMexApiV6::IxteMex.Api.Data.Assortment.IProductSize> TryGetDisabledSizesByProduct(IxteMexApiV6::IxteMex.Api.Data.Assortment.IProduct product)
         {
             if (product == null)
                 throw new ArgumentNullException(nameof(product));
@@ -109,7 +110,7 @@ namespace IxteMex.Api.V6
             return productSource.GetDisabledSizes().Select(e => projector.CreateFrom(e)).ToList();
         }
         
-        public IReadOnlyList<Data.Assortment.ITemplatedModifierParams> GetTemplatedModifiersParamsByProduct(Data.Assortment.IProduct product)
+        public IReadOnlyList<IxteMexApiV6::IxteMex.Api.Data.Assortment.ITemplatedModifierParams> GetTemplatedModifiersParamsByProduct(IxteMexApiV6::IxteMex.Api.Data.Assortment.IProduct product)
         {
             if (product == null)
                 throw new ArgumentNullException(nameof(product));
@@ -120,7 +121,7 @@ namespace IxteMex.Api.V6
             return productSource.ModifierSchemaAdditions.Select(e => projector.CreateFrom(e)).ToList();
         }
         
-        public IReadOnlyList<Data.Assortment.ITemplatedModifierParams> TryGetTemplatedModifiersParamsByProduct(Data.Assortment.IProduct product)
+        public IReadOnlyList<IxteMexApiV6::IxteMex.Api.Data.Assortment.ITemplatedModifierParams> TryGetTemplatedModifiersParamsByProduct(IxteMexApiV6::IxteMex.Api.Data.Assortment.IProduct product)
         {
             if (product == null)
                 throw new ArgumentNullException(nameof(product));
@@ -132,7 +133,7 @@ namespace IxteMex.Api.V6
             return productSource.ModifierSchemaAdditions.Select(e => projector.CreateFrom(e)).ToList();
         }
         
-        public Data.Assortment.IProductGroup GetParentByProductGroup(Data.Assortment.IProductGroup productGroup)
+        public IxteMexApiV6::IxteMex.Api.Data.Assortment.IProductGroup GetParentByProductGroup(IxteMexApiV6::IxteMex.Api.Data.Assortment.IProductGroup productGroup)
         {
             if (productGroup == null)
                 throw new ArgumentNullException(nameof(productGroup));
@@ -146,7 +147,7 @@ namespace IxteMex.Api.V6
         /// <summary>
         /// This returns null only when the group cannot be resolved; a null argument still throws.
         /// </summary>
-        public Data.Assortment.IProductGroup TryGetParentByProductGroup(Data.Assortment.IProductGroup productGroup)
+        public IxteMexApiV6::IxteMex.Api.Data.Assortment.IProductGroup TryGetParentByProductGroup(IxteMexApiV6::IxteMex.Api.Data.Assortment.IProductGroup productGroup)
         {
             if (productGroup == null)
                 throw new ArgumentNullException(nameof(productGroup));
@@ -158,7 +159,7 @@ namespace IxteMex.Api.V6
             return projector.CreateFrom(productGroupSource.Parent);
         }
         
-        public IReadOnlyList<Data.Assortment.IProduct> GetChildProductsByProductGroup(Data.Assortment.IProductGroup productGroup)
+        public IReadOnlyList<IxteMexApiV6::IxteMex.Api.Data.Assortment.IProduct> GetChildProductsByProductGroup(IxteMexApiV6::IxteMex.Api.Data.Assortment.IProductGroup productGroup)
         {
             if (productGroup == null)
                 throw new ArgumentNullException(nameof(productGroup));
@@ -169,7 +170,7 @@ namespace IxteMex.Api.V6
             return productGroupSource.ChildProducts.Where(product => !product.Deleted).OrderBy(product => product.Position).ThenBy(product => product.Name).Select(e => projector.CreateFrom(e)).ToList();
         }
         
-        public IReadOnlyList<Data.Assortment.IProduct> TryGetChildProductsByProductGroup(Data.Assortment.IProductGroup productGroup)
+        public IReadOnlyList<IxteMexApiV6::IxteMex.Api.Data.Assortment.IProduct> TryGetChildProductsByProductGroup(IxteMexApiV6::IxteMex.Api.Data.Assortment.IProductGroup productGroup)
         {
             if (productGroup == null)
                 throw new ArgumentNullException(nameof(productGroup));
@@ -183,7 +184,7 @@ namespace IxteMex.Api.V6
             return productGroupSource.ChildProducts.Where(product => !product.Deleted).OrderBy(product => product.Position).ThenBy(product => product.Name).Select(e => projector.CreateFrom(e)).ToList();
         }
         
-        public IReadOnlyList<Data.Assortment.IProductGroup> GetChildGroupsByProductGroup(Data.Assortment.IProductGroup productGroup)
+        public IReadOnlyList<IxteMexApiV6::IxteMex.Api.Data.Assortment.IProductGroup> GetChildGroupsByProductGroup(IxteMexApiV6::IxteMex.Api.Data.Assortment.IProductGroup productGroup)
         {
             if (productGroup == null)
                 throw new ArgumentNullException(nameof(productGroup));
@@ -196,7 +197,7 @@ namespace IxteMex.Api.V6
             return Services.ServerEntities.GetAllNotDeleted<IProductGroup>().Where(subGroup => subGroup.Parent == productGroupSource).OrderBy(subGroup => subGroup.Position).ThenBy(subGroup => subGroup.Name).Select(e => projector.CreateFrom(e)).ToList();
         }
         
-        public IReadOnlyList<Data.Assortment.IProductGroup> TryGetChildGroupsByProductGroup(Data.Assortment.IProductGroup productGroup)
+        public IReadOnlyList<IxteMexApiV6::IxteMex.Api.Data.Assortment.IProductGroup> TryGetChildGroupsByProductGroup(IxteMexApiV6::IxteMex.Api.Data.Assortment.IProductGroup productGroup)
         {
             if (productGroup == null)
                 throw new ArgumentNullException(nameof(productGroup));
@@ -210,7 +211,7 @@ namespace IxteMex.Api.V6
             return Services.ServerEntities.GetAllNotDeleted<IProductGroup>().Where(subGroup => subGroup.Parent == productGroupSource).OrderBy(subGroup => subGroup.Position).ThenBy(subGroup => subGroup.Name).Select(e => projector.CreateFrom(e)).ToList();
         }
         
-        public IReadOnlyList<Data.Assortment.ISimpleModifier> GetCommonSimpleModifiersByCompoundItemTemplate(Data.Assortment.ICompoundItemTemplate compoundItemTemplate)
+        public IReadOnlyList<IxteMexApiV6::IxteMex.Api.Data.Assortment.ISimpleModifier> GetCommonSimpleModifiersByCompoundItemTemplate(IxteMexApiV6::IxteMex.Api.Data.Assortment.ICompoundItemTemplate compoundItemTemplate)
         {
             if (compoundItemTemplate == null)
                 throw new ArgumentNullException(nameof(compoundItemTemplate));
@@ -226,7 +227,7 @@ namespace IxteMex.Api.V6
         /// This returns null when the template cannot be resolved; otherwise it behaves like the
         /// non-Try common-modifier query.
         /// </summary>
-        public IReadOnlyList<Data.Assortment.ISimpleModifier> TryGetCommonSimpleModifiersByCompoundItemTemplate(Data.Assortment.ICompoundItemTemplate compoundItemTemplate)
+        public IReadOnlyList<IxteMexApiV6::IxteMex.Api.Data.Assortment.ISimpleModifier> TryGetCommonSimpleModifiersByCompoundItemTemplate(IxteMexApiV6::IxteMex.Api.Data.Assortment.ICompoundItemTemplate compoundItemTemplate)
         {
             if (compoundItemTemplate == null)
                 throw new ArgumentNullException(nameof(compoundItemTemplate));
@@ -238,7 +239,7 @@ namespace IxteMex.Api.V6
             return compoundItemTemplateSource.SimpleModifiers.Where(x => !x.IsSplittable).Select(e => projector.CreateFrom(e)).ToList();
         }
         
-        public IReadOnlyList<Data.Assortment.IGroupModifier> GetCommonGroupModifiersByCompoundItemTemplate(Data.Assortment.ICompoundItemTemplate compoundItemTemplate)
+        public IReadOnlyList<IxteMexApiV6::IxteMex.Api.Data.Assortment.IGroupModifier> GetCommonGroupModifiersByCompoundItemTemplate(IxteMexApiV6::IxteMex.Api.Data.Assortment.ICompoundItemTemplate compoundItemTemplate)
         {
             if (compoundItemTemplate == null)
                 throw new ArgumentNullException(nameof(compoundItemTemplate));
@@ -248,7 +249,7 @@ namespace IxteMex.Api.V6
             return compoundItemTemplateSource.GroupModifiers.Where(x => !x.IsSplittable).Select(e => projector.CreateFrom(e)).ToList();
         }
         
-        public IReadOnlyList<Data.Assortment.IGroupModifier> TryGetCommonGroupModifiersByCompoundItemTemplate(Data.Assortment.ICompoundItemTemplate compoundItemTemplate)
+        public IReadOnlyList<IxteMexApiV6::IxteMex.Api.Data.Assortment.IGroupModifier> TryGetCommonGroupModifiersByCompoundItemTemplate(IxteMexApiV6::IxteMex.Api.Data.Assortment.ICompoundItemTemplate compoundItemTemplate)
         {
             if (compoundItemTemplate == null)
                 throw new ArgumentNullException(nameof(compoundItemTemplate));
@@ -260,7 +261,7 @@ namespace IxteMex.Api.V6
             return compoundItemTemplateSource.GroupModifiers.Where(x => !x.IsSplittable).Select(e => projector.CreateFrom(e)).ToList();
         }
         
-        public IReadOnlyList<Data.Assortment.ISimpleModifier> GetSplittableSimpleModifiersByCompoundItemTemplate(Data.Assortment.ICompoundItemTemplate compoundItemTemplate)
+        public IReadOnlyList<IxteMexApiV6::IxteMex.Api.Data.Assortment.ISimpleModifier> GetSplittableSimpleModifiersByCompoundItemTemplate(IxteMexApiV6::IxteMex.Api.Data.Assortment.ICompoundItemTemplate compoundItemTemplate)
         {
             if (compoundItemTemplate == null)
                 throw new ArgumentNullException(nameof(compoundItemTemplate));

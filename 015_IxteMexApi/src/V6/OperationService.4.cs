@@ -27,6 +27,8 @@ using IxteMexApiV6::IxteMex.Api.Devices.ChequeTaskProcessor;
 
 namespace IxteMex.Api.V6
 {
+    using IOperationService = IxteMexApiV6::IxteMex.Api.V6.IOperationService; // not V10's IxteMex.Api.IOperationService
+    using LicenseRestrictionException = IxteMexApiV6::IxteMex.Api.Exceptions.LicenseRestrictionException;
 	internal sealed partial class OperationService : MarshalByRefObject, IOperationService, IDisposable
 	{
 		IReadOnlyList<IStreet> IOperationService.GetActiveStreets()

@@ -30,6 +30,7 @@ using IBaseDiscountType = Brarovo.CashServer.Services.Data.IBaseDiscountType;
 using IDeliveryOrderEntity = Brarovo.CashServer.Services.Data.Deliveries.IDeliveryOrderEntity;
 
 namespace IxteMex.Api.V6 {
+    using IOperationService = IxteMexApiV6::IxteMex.Api.V6.IOperationService; // not V10's IxteMex.Api.IOperationService
     /// <summary>Класс, предоставляющий плагину операции.</summary>
     internal sealed partial class OperationService : MarshalByRefObject, IOperationService, IDisposable {
         /// <inheritdoc />

@@ -5,6 +5,7 @@ using System.Linq;
 
 namespace IxteMex.Api.V6
 {
+    using IOperationService = IxteMexApiV6::IxteMex.Api.V6.IOperationService; // not V10's IxteMex.Api.IOperationService
     internal sealed partial class OperationService : MarshalByRefObject, IOperationService, IDisposable
     {
         /// <summary>

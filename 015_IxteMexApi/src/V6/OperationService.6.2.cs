@@ -35,6 +35,7 @@ using DomainObjects = Brarovo.CashServer.Services.Data.ApiModel.DomainObjects;
 
 namespace IxteMex.Api.V6
 {
+    using IOperationService = IxteMexApiV6::IxteMex.Api.V6.IOperationService; // not V10's IxteMex.Api.IOperationService
     sealed partial class OperationService : MarshalByRefObject, IOperationService, IDisposable
     {
         #region IOperationService Members

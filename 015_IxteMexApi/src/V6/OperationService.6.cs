@@ -5,11 +5,8 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Reactive.Disposables;
 using System.Threading;
-using Brarovo.Back.Api;
-using Brarovo.Calculations.Data;
 using Brarovo.CashServer.Services;
 using Brarovo.CashServer.Services.Data;
-using Brarovo.CashServer.Services.Data.Cashing;
 using Brarovo.CashServer.Services.Data.LockInfo;
 using Brarovo.CashServer.Services.Data.Orders;
 using Brarovo.Framework.Data;
@@ -48,6 +45,11 @@ using IPointOfSale = IxteMexApiV6::IxteMex.Api.Data.Organization.IPointOfSale;
 
 namespace IxteMex.Api.V6
 {
+    using IOperationService = IxteMexApiV6::IxteMex.Api.V6.IOperationService; // not V10's IxteMex.Api.IOperationService
+    using EntityNotFoundException = IxteMexApiV6::IxteMex.Api.Exceptions.EntityNotFoundException;
+    using ITransportSettings = IxteMexApiV6::IxteMex.Api.Data.Organization.ITransportSettings;
+    using ICafeSession = IxteMexApiV6::IxteMex.Api.Data.Device.ICafeSession;
+    using CashRegisterChequeExtensions = IxteMexApiV6::IxteMex.Api.Data.Device.CashRegisterChequeExtensions;
 		internal sealed partial class OperationService : MarshalByRefObject, IOperationService, IDisposable
 		{
 				#region IOperationService

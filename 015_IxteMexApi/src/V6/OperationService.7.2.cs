@@ -38,6 +38,8 @@ using CashData = Brarovo.CashServer.Services.Data;
 
 namespace IxteMex.Api.V6
 {
+    using IOperationService = IxteMexApiV6::IxteMex.Api.V6.IOperationService; // not V10's IxteMex.Api.IOperationService
+    using LicenseRestrictionException = IxteMexApiV6::IxteMex.Api.Exceptions.LicenseRestrictionException;
     internal sealed partial class OperationService : MarshalByRefObject, IOperationService, IDisposable
     {
         // NOTE: Don't forget to update documentation for new methods in the class
@@ -45,8 +47,11 @@ namespace IxteMex.Api.V6
 
         #region supplementary
 
+        // a repeat: the built copy stands in OperationService.6.cs
+#if REPEAT_OF_OperationService_6
         private static IServiceFactory Services
         { get { return ServiceFactory.Instance; } }
+#endif
 
         #endregion
         
@@ -82,6 +87,8 @@ namespace IxteMex.Api.V6
 
         #region IOperationOperations methods
 
+        // a repeat: the built copy stands in OperationService.5.cs
+#if REPEAT_OF_OperationService_5
         bool IOperationService.AddClientToOrder(ICredentials credentials, IOrder order, IClient client)
         {
             if (credentials == null)
@@ -107,7 +114,10 @@ namespace IxteMex.Api.V6
                 return AddClientToOrder(user, orderSource, clientSource);
             }
         }
+#endif
 
+        // a repeat: the built copy stands in OperationService.5.cs
+#if REPEAT_OF_OperationService_5
         bool IOperationService.RemoveOrderClient(ICredentials credentials, IOrder order, IClient client)
         {
             if (credentials == null)
@@ -131,7 +141,10 @@ namespace IxteMex.Api.V6
                 return RemoveOrderClient(user, orderSource, clientSource);
             }
         }
+#endif
 
+        // a repeat: the built copy stands in OperationService.5.cs
+#if REPEAT_OF_OperationService_5
         /// <summary>
         /// No extension-point check, so a notification handler's service may also list payment
         /// types.
@@ -149,7 +162,10 @@ namespace IxteMex.Api.V6
                 return GetActivePaymentTypes(processor).Select(e => projector.CreateFrom(e)).ToList();
             }
         }
+#endif
 
+        // a repeat: the built copy stands in OperationService.5.cs
+#if REPEAT_OF_OperationService_5
         /// <summary>
         /// Only the order is unwrapped to a cash entity. The discount item is passed on unchanged.
         /// </summary>
@@ -169,7 +185,10 @@ namespace IxteMex.Api.V6
                 return GetSelectiveDiscountItemSettings(orderSource, DiscountItem);
             }
         }
+#endif
 
+        // a repeat: the built copy stands in OperationService.5.cs
+#if REPEAT_OF_OperationService_5
         IReadOnlyList<IAppliedDiscountItem> IOperationService.GetOrderAppliedDiscounts(IOrder Order)
         {
             if (Order == null)
@@ -185,7 +204,10 @@ namespace IxteMex.Api.V6
                 return GetOrderAppliedDiscounts(orderSource).Select(e => projector.CreateFrom(e)).ToList();
             }
         }
+#endif
         
+        // a repeat: the built copy stands in OperationService.5.cs
+#if REPEAT_OF_OperationService_5
         IClient IOperationService.TryGetClientByPhone(string phone)
         {
             if (phone == null)
@@ -197,6 +219,7 @@ namespace IxteMex.Api.V6
                 return new Projector().CreateFrom(TryGetClientByPhone(phone));
             }
         }
+#endif
 
         void IOperationService.ProcessExternalPrepay(ICredentials credentials, IOrder order, IPaymentItem paymentItem)
         {
@@ -228,6 +251,8 @@ namespace IxteMex.Api.V6
             }
         }
 
+        // a repeat: the built copy stands in OperationService.5.cs
+#if REPEAT_OF_OperationService_5
         void IOperationService.DeleteOrderAndHideItemsFromOlap(ICredentials credentials, IOrder order)
         {
             if (credentials == null)
@@ -248,7 +273,10 @@ namespace IxteMex.Api.V6
                 DeleteOrderAndHideItemsFromOlap(user, orderSource);
             }
         }
+#endif
 
+        // a repeat: the built copy stands in OperationService.5.cs
+#if REPEAT_OF_OperationService_5
         void IOperationService.CancelNewDeliveryAndHideItemsFromOlap(ICredentials credentials, IDeliveryOrder delivery, IDeliveryCancelCause cancelCause)
         {
             if (credentials == null)
@@ -274,7 +302,10 @@ namespace IxteMex.Api.V6
                 CancelNewDeliveryAndHideItemsFromOlap(user, deliverySource, deliveryCancelCauseSource);
             }
         }
+#endif
 
+        // a repeat: the built copy stands in OperationService.5.cs
+#if REPEAT_OF_OperationService_5
         void IOperationService.OpenCafeSession(ICredentials credentials)
         {
             if (credentials == null)
@@ -297,7 +328,10 @@ namespace IxteMex.Api.V6
                 OpenCafeSession(user);
             }
         }
+#endif
 
+        // a repeat: the built copy stands in OperationService.5.cs
+#if REPEAT_OF_OperationService_5
         void IOperationService.CloseCafeSession(ICredentials credentials)
         {
             if (credentials == null)
@@ -318,11 +352,14 @@ namespace IxteMex.Api.V6
                 CloseCafeSession(user);
             }
         }
+#endif
 
         #endregion
 
         #region IPrinterOperations methods
 
+        // a repeat: the built copy stands in OperationService.5.cs
+#if REPEAT_OF_OperationService_5
         IPrinterRef IOperationService.TryGetBillPrinter(IRestaurantSection section, bool checkIsConfigured)
         {
             if (extensionPoint != ExtensionPoints.None)
@@ -346,7 +383,10 @@ namespace IxteMex.Api.V6
                 return new Projector().CreateFrom(PrinterService.TryGetBillPrinter(sectionSource, checkIsConfigured));
             }
         }
+#endif
 
+        // a repeat: the built copy stands in OperationService.5.cs
+#if REPEAT_OF_OperationService_5
         IPrinterRef IOperationService.TryGetDocumentPrinter(IRestaurantSection section, bool checkIsConfigured)
         {
             if (extensionPoint != ExtensionPoints.None)
@@ -368,7 +408,10 @@ namespace IxteMex.Api.V6
                 return new Projector().CreateFrom(PrinterService.TryGetDocumentPrinter(sectionSource, checkIsConfigured));
             }
         }
+#endif
 
+        // a repeat: the built copy stands in OperationService.5.cs
+#if REPEAT_OF_OperationService_5
         IPrinterRef IOperationService.TryGetStickerPrinter(IRestaurantSection section, bool checkIsConfigured)
         {
             if (extensionPoint != ExtensionPoints.None)
@@ -390,7 +433,10 @@ namespace IxteMex.Api.V6
                 return new Projector().CreateFrom(PrinterService.TryGetStickerPrinter(sectionSource, checkIsConfigured));
             }
         }
+#endif
 
+        // a repeat: the built copy stands in OperationService.5.cs
+#if REPEAT_OF_OperationService_5
         IPrinterRef IOperationService.TryGetReceiptChequePrinter(bool checkIsConfigured)
         {
             if (extensionPoint != ExtensionPoints.None)
@@ -402,7 +448,10 @@ namespace IxteMex.Api.V6
                 return new Projector().CreateFrom(PrinterService.TryGetReceiptChequePrinter(checkIsConfigured));
             }
         }
+#endif
 
+        // a repeat: the built copy stands in OperationService.5.cs
+#if REPEAT_OF_OperationService_5
         IPrinterRef IOperationService.GetReportPrinter()
         {
             if (extensionPoint != ExtensionPoints.None)
@@ -414,7 +463,10 @@ namespace IxteMex.Api.V6
                 return new Projector().CreateFrom(PrinterService.GetReportPrinter());
             }
         }
+#endif
 
+        // a repeat: the built copy stands in OperationService.5.cs
+#if REPEAT_OF_OperationService_5
         bool IOperationService.Print(IPrinterRef printer, Document document)
         {
             if (printer == null)
@@ -435,11 +487,14 @@ namespace IxteMex.Api.V6
                 return PrinterService.Print(printerSource, (XElement)document);
             }
         }
+#endif
 
         #endregion
 
         #region IExternalCallsOperations methods
 
+        // a repeat: the built copy stands in OperationService.6.cs
+#if REPEAT_OF_OperationService_6
         IDisposable IOperationService.RegisterExternalOperation(string serviceName, string operationName, RemotableFunc<byte[], byte[]> callback)
         {
             if (serviceName == null)
@@ -463,7 +518,10 @@ namespace IxteMex.Api.V6
                 return new RemotableDisposable(disposable);
             }
         }
+#endif
 
+        // a repeat: the built copy stands in OperationService.6.cs
+#if REPEAT_OF_OperationService_6
         byte[] IOperationService.CallExternalOperation(string serviceName, string operationName, byte[] request)
         {
             if (serviceName == null)
@@ -482,7 +540,10 @@ namespace IxteMex.Api.V6
                 return CallExternalOperation(serviceName, operationName, request);
             }
         }
+#endif
 
+        // a repeat: the built copy stands in OperationService.6.cs
+#if REPEAT_OF_OperationService_6
         IReadOnlyDictionary<string, IReadOnlyList<string>> IOperationService.GetExternalOperations()
         {
             if (extensionPoint != ExtensionPoints.None)
@@ -493,11 +554,14 @@ namespace IxteMex.Api.V6
                 return GetExternalOperations();
             }
         }
+#endif
 
         #endregion
 
         #region Settings
 
+        // a repeat: the built copy stands in OperationService.6.cs
+#if REPEAT_OF_OperationService_6
         /// <summary>
         /// This settings read has no extension-point check, so any operation service may call it.
         /// </summary>
@@ -508,6 +572,7 @@ namespace IxteMex.Api.V6
                 return new Projector().CreateFrom(Services.Config.GetTransportSettings());
             }
         }
+#endif
 
         #endregion
 
@@ -546,6 +611,8 @@ namespace IxteMex.Api.V6
             this.lockedObjectsToken = lockedObjectsToken;
         }
 
+        // a repeat: the built copy stands in OperationService.11.cs
+#if REPEAT_OF_OperationService_11
         /// <summary>
         /// Takes the write lock, so setting the flag waits until no thread holds this lock in read
         /// or write mode. Once it is set, later operations can see that the service is disposed.
@@ -557,44 +624,63 @@ namespace IxteMex.Api.V6
                 disposed = true;
             }
         }
+#endif
 
         #endregion
 
         #region Cash entities access
 
+        // a repeat: the built copy stands in OperationService.6.cs
+#if REPEAT_OF_OperationService_6
         private static IEnumerable<CashData.IPointOfSale> GetCurrentTerminalPointsOfSale()
         {
             // Returns the points of sale assigned to this local terminal, not all points of sale
             // in the group.
             return Services.LocalDevices.GetLocalTerminalAssignedPointsOfSale();
         }
+#endif
 
+        // a repeat: the built copy stands in OperationService.6.cs
+#if REPEAT_OF_OperationService_6
         private static Guid GetAgentId()
         {
             return Services.Config.CashServerConfig.AgentId;
         }
+#endif
 
+        // a repeat: the built copy stands in OperationService.6.cs
+#if REPEAT_OF_OperationService_6
         private static CashData.IGroup GetCurrentGroup()
         {
             return Services.Config.Group.Current;
         }
+#endif
 
+        // a repeat: the built copy stands in OperationService.6.cs
+#if REPEAT_OF_OperationService_6
         private static IHostTerminal GetHostTerminal()
         {
             // Single-instance plugins are reported as compatible only when this terminal is the
             // main cash.
             return new HostTerminal { SingleInstancePluginsCompatible = Services.MainCash.IsMainCash };
         }
+#endif
 
+        // a repeat: the built copy stands in OperationService.6.cs
+#if REPEAT_OF_OperationService_6
         private static CashData.IFrontCorporatedProperties GetCurrentRestaurant()
         {
             return Services.Config.CorporatedProps;
         }
+#endif
 
+        // a repeat: the built copy stands in OperationService.6.cs
+#if REPEAT_OF_OperationService_6
         private static CashData.IDeliverySettings GetDeliverySettings()
         {
             return Services.Config.DeliverySettings;
         }
+#endif
 
         private static IEnumerable<CashData.IRestaurantSection> GetSections()
         {
@@ -603,6 +689,8 @@ namespace IxteMex.Api.V6
             return Services.Config.Group.Current.RestaurantSections;
         }
 
+        // a repeat: the built copy stands in OperationService.6.cs
+#if REPEAT_OF_OperationService_6
         private static IEnumerable<CashData.Orders.IBaseOrderEntity> GetOrders()
         {
             // Document entities and deleted orders are left out. TryGetOrderById applies the same
@@ -611,7 +699,10 @@ namespace IxteMex.Api.V6
                 .Where(order => !(order is CashData.Documents.IDocument))
                 .Where(order => order.Status != CashData.OrderStatus.Deleted);
         }
+#endif
 
+        // a repeat: the built copy stands in OperationService.6.cs
+#if REPEAT_OF_OperationService_6
         private static CashData.Orders.IBaseOrderEntity TryGetOrderById(Guid id)
         {
             var order = Services.FrontEntities.TryGet<CashData.Orders.IBaseOrderEntity>(id);
@@ -621,7 +712,10 @@ namespace IxteMex.Api.V6
                 return order;
             return null;
         }
+#endif
 
+        // a repeat: the built copy stands in OperationService.6.cs
+#if REPEAT_OF_OperationService_6
         private CashData.Orders.IBaseOrderEntity GetOrderById(Guid id)
         {
             var order = TryGetOrderById(id);
@@ -631,7 +725,10 @@ namespace IxteMex.Api.V6
                 throw new EntityNotFoundException(id, typeof(CashData.Orders.IBaseOrderEntity));
             return order;
         }
+#endif
 
+        // a repeat: the built copy stands in OperationService.6.cs
+#if REPEAT_OF_OperationService_6
         private static string TryGetOrderExternalDataByKey(Guid orderId, string key)
         {
             if (key == null)
@@ -649,24 +746,36 @@ namespace IxteMex.Api.V6
             order.ExternalData.TryGetValue(key, out value);
             return value;
         }
+#endif
 
+        // a repeat: the built copy stands in OperationService.6.cs
+#if REPEAT_OF_OperationService_6
         private static IEnumerable<CashData.IProduct> GetActiveProducts()
         {
             return Services.ServerEntities.GetAllNotDeleted<CashData.IProduct>();
         }
+#endif
 
+        // a repeat: the built copy stands in OperationService.6.cs
+#if REPEAT_OF_OperationService_6
         private static IEnumerable<CashData.IProduct> GetInactiveProducts()
         {
             // "Inactive" here means only products with the Deleted flag set, taken from the full
             // set.
             return GetAllProducts().Where(product => product.Deleted);
         }
+#endif
 
+        // a repeat: the built copy stands in OperationService.6.cs
+#if REPEAT_OF_OperationService_6
         private static IEnumerable<CashData.IProduct> GetAllProducts()
         {
             return Services.ServerEntities.GetAll<CashData.IProduct>();
         }
+#endif
 
+        // a repeat: the built copy stands in OperationService.6.cs
+#if REPEAT_OF_OperationService_6
         private static HierarchicalMenu GetHierarchicalMenu()
         {
             var projector = new Projector();
@@ -689,6 +798,7 @@ namespace IxteMex.Api.V6
                     .ToList()
             };
         }
+#endif
 
         #endregion
     }

@@ -2,6 +2,8 @@ extern alias IxteMexApiV6;
 using IxteMexApiV6::IxteMex.Api.V6;
 namespace IxteMex.Api.V6
 {
+    using IOperationService = IxteMexApiV6::IxteMex.Api.V6.IOperationService; // not V10's IxteMex.Api.IOperationService
+    using ConstraintViolationException = IxteMexApiV6::IxteMex.Api.Exceptions.ConstraintViolationException;
     using System;
     using System.Collections.Generic;
     using System.Linq;
@@ -73,6 +75,8 @@ namespace IxteMex.Api.V6
             PrintManager.PrintTablesReserveInfo(reserve);
         }
 
+        // a repeat: the built copy stands in OperationService.13.cs
+#if REPEAT_OF_OperationService_13
         private void PayOrderAndPayOutOnUser(IUser user, IBaseOrderEntity order, IPaymentType paymentType, decimal sum)
         {
             var askForMultiCashRegister = Services.Config.Group.Current.AskCashierForMultiCashRegisterPayment;
@@ -158,12 +162,18 @@ namespace IxteMex.Api.V6
                 Log.Info($"Remote payment of order {order.Id} completed.");
             }
         }
+#endif
 
+        // a repeat: the built copy stands in OperationService.13.cs
+#if REPEAT_OF_OperationService_13
         private void PayOrder(IUser user, IBaseOrderEntity order)
         {
             PayOrderAndPayOutOnUser(user, order, null, decimal.Zero);
         }
+#endif
 
+        // a repeat: the built copy stands in OperationService.13.cs
+#if REPEAT_OF_OperationService_13
         private static bool CheckCanEditOrder(IUser user, IBaseOrder order)
         {
             // A permission denial is turned into false, while any other exception from the check
@@ -178,8 +188,9 @@ namespace IxteMex.Api.V6
                 return false;
             }
         }
+#endif
 
-        private Data.Orders.ProductsSellingRestrictions CheckProductsSellingRestrictions(IUser user, Dictionary<Data.Assortment.IProduct, decimal> productsAndAmount)
+        private IxteMexApiV6::IxteMex.Api.Data.Orders.ProductsSellingRestrictions CheckProductsSellingRestrictions(IUser user, Dictionary<IxteMexApiV6::IxteMex.Api.Data.Assortment.IProduct, decimal> productsAndAmount)
         {
             // Amounts outside 0.001..999.999 are rejected before any stock lookup; only the first
             // offending product is named in the message, even when several are out of range.
@@ -212,13 +223,15 @@ namespace IxteMex.Api.V6
             // refused.
             var allowed = overdrawingProducts.Count > 0
                 ? user.Allowed(Brarovo.Data.Permission.CAN_EDIT_MENU)
-                    ? Data.Orders.ProductsSellingPossibility.AllowedWithConfirmation
-                    : Data.Orders.ProductsSellingPossibility.Denied
-                : Data.Orders.ProductsSellingPossibility.Allowed;
+                    ? IxteMexApiV6::IxteMex.Api.Data.Orders.ProductsSellingPossibility.AllowedWithConfirmation
+                    : IxteMexApiV6::IxteMex.Api.Data.Orders.ProductsSellingPossibility.Denied
+                : IxteMexApiV6::IxteMex.Api.Data.Orders.ProductsSellingPossibility.Allowed;
 
-            return new Data.Orders.ProductsSellingRestrictions(allowed, overdrawingProducts);
+            return new IxteMexApiV6::IxteMex.Api.Data.Orders.ProductsSellingRestrictions(allowed, overdrawingProducts);
         }
 
+        // a repeat: the built copy stands in OperationService.13.cs
+#if REPEAT_OF_OperationService_13
         private IDisposable RegisterPaymentSystem(IExternalPaymentProcessor paymentProcessor, bool canProcessPaymentReturnWithoutOrder)
         {
             var key = paymentProcessor.PaymentSystemKey;
@@ -262,18 +275,27 @@ namespace IxteMex.Api.V6
                     "Payment processor '{0}' ({1}) already registered with key '{2}'.",
                     paymentProcessor.PaymentSystemName, paymentProcessor.PaymentSystemKey, paymentProcessor.PaymentSystemKey));
         }
+#endif
 
-        private IDisposable RegisterCashRegisterFactory(Api.Devices.ICashRegisterFactory cashRegisterFactory)
+        // a repeat: the built copy stands in OperationService.13.cs
+#if REPEAT_OF_OperationService_13
+        private IDisposable RegisterCashRegisterFactory(IxteMexApiV6::IxteMex.Api.Devices.ICashRegisterFactory cashRegisterFactory)
         {
             return RegisterDeviceFactory(cashRegisterFactory, new Device.CashRegisterFactoryWrapper(cashRegisterFactory));
         }
+#endif
 
-        private IDisposable RegisterScaleFactory(Api.Devices.IScaleFactory scaleFactory)
+        // a repeat: the built copy stands in OperationService.13.cs
+#if REPEAT_OF_OperationService_13
+        private IDisposable RegisterScaleFactory(IxteMexApiV6::IxteMex.Api.Devices.IScaleFactory scaleFactory)
         {
             return RegisterDeviceFactory(scaleFactory, new Device.ScaleFactoryWrapper(scaleFactory));
         }
+#endif
 
-        private IDisposable RegisterChequeTaskProcessor(Api.Devices.ChequeTaskProcessor.IChequeTaskProcessor chequeTaskProcessor)
+        // a repeat: the built copy stands in OperationService.13.cs
+#if REPEAT_OF_OperationService_13
+        private IDisposable RegisterChequeTaskProcessor(IxteMexApiV6::IxteMex.Api.Devices.ChequeTaskProcessor.IChequeTaskProcessor chequeTaskProcessor)
         {
             if (chequeTaskProcessor == null)
                 throw new ArgumentNullException(nameof(chequeTaskProcessor));
@@ -281,16 +303,19 @@ namespace IxteMex.Api.V6
             // The readonly processor check runs first, so an object that implements both readonly
             // and editable interfaces gets the readonly wrapper. Anything else gets the plain
             // wrapper.
-            if (chequeTaskProcessor is Api.Devices.ChequeTaskProcessor.IReadonlyChequeTaskProcessor readonlyProcessor)
+            if (chequeTaskProcessor is IxteMexApiV6::IxteMex.Api.Devices.ChequeTaskProcessor.IReadonlyChequeTaskProcessor readonlyProcessor)
                 return Common.ServiceProviderFactory.DevicesIntegrations.RegisterChequeTaskProcessor(
                     new Device.ChequeTaskProcessor.ReadonlyChequeTaskProcessorWrapper(plugin.Name, readonlyProcessor));
-            if (chequeTaskProcessor is Api.Devices.ChequeTaskProcessor.IEditableChequeTaskProcessor editableProcessor)
+            if (chequeTaskProcessor is IxteMexApiV6::IxteMex.Api.Devices.ChequeTaskProcessor.IEditableChequeTaskProcessor editableProcessor)
                 return Common.ServiceProviderFactory.DevicesIntegrations.RegisterChequeTaskProcessor(
                     new Device.ChequeTaskProcessor.EditableChequeTaskProcessorWrapper(plugin.Name, editableProcessor));
             return Common.ServiceProviderFactory.DevicesIntegrations.RegisterChequeTaskProcessor(
                 new Device.ChequeTaskProcessor.ChequeTaskProcessorWrapper(plugin.Name, chequeTaskProcessor));
         }
+#endif
 
+        // a repeat: the built copy stands in OperationService.13.cs
+#if REPEAT_OF_OperationService_13
         private static bool CanProductBePaidWithPaymentType(IProduct product, IPaymentType paymentType)
         {
             if (product == null)
@@ -300,7 +325,10 @@ namespace IxteMex.Api.V6
 
             return !paymentType.IsIncompatibleWithProduct(product);
         }
+#endif
 
+        // a repeat: the built copy stands in OperationService.13.cs
+#if REPEAT_OF_OperationService_13
         private void DeleteOrder(IUser user, IBaseOrderEntity order)
         {
             if (order is IDeliveryOrder)
@@ -319,7 +347,10 @@ namespace IxteMex.Api.V6
                 DeleteOrderImpl(user, order.CreateBuilder(), lockHolder.LockedObjects);
             }
         }
+#endif
 
+        // a repeat: the built copy stands in OperationService.13.cs
+#if REPEAT_OF_OperationService_13
         private static void DeleteOrderImpl(IUser user, Brarovo.CashServer.Services.EntityBuilders.Orders.IBaseOrderBuilder orderBuilder, ILockedObjectsToken token, DeliveryCancellationParams cancellationParams = null)
         {
             // Only prepayments stay on the builder; every other payment is removed before
@@ -337,8 +368,11 @@ namespace IxteMex.Api.V6
                 throw new EntityUsingException(orderBuilder.Id, $"Can't delete order. {ex.Message}");
             }
         }
+#endif
 
-        private void CancelReserve(IUser user, IReserveEntity reserve, Data.Brd.ReserveCancelReason reason)
+        // a repeat: the built copy stands in OperationService.13.cs
+#if REPEAT_OF_OperationService_13
+        private void CancelReserve(IUser user, IReserveEntity reserve, IxteMexApiV6::IxteMex.Api.Data.Brd.ReserveCancelReason reason)
         {
             using (var lockHolder = GetLockSilent(reserve))
             {
@@ -370,7 +404,10 @@ namespace IxteMex.Api.V6
                 }
             }
         }
+#endif
 
+        // a repeat: the built copy stands in OperationService.13.cs
+#if REPEAT_OF_OperationService_13
         private static void CheckOrderCanBeDeleted(IBaseOrder order, IUser user, bool checkSession = true)
         {
             EditSessionWriter.CheckOrderAccessPermissions(order, user);
@@ -409,7 +446,10 @@ namespace IxteMex.Api.V6
                 throw new ConstraintViolationException("Cannot delete order with prepay.");
             }
         }
+#endif
 
+        // a repeat: the built copy stands in OperationService.13.cs
+#if REPEAT_OF_OperationService_13
         private static bool NeedToCheckSession(IBaseOrder order, bool checkSession)
         {
             // Callers can skip the session check by passing false; a prepaid order otherwise
@@ -422,25 +462,38 @@ namespace IxteMex.Api.V6
             return (order.Items.Count > 0 || order.RemovedOrderItems.Count > 0)
                 && !Services.Orders.CanDeleteOutOfSession(order);
         }
+#endif
 
+        // a repeat: the built copy stands in OperationService.13.cs
+#if REPEAT_OF_OperationService_13
         private static IEnumerable<IPaymentType> GetPaymentTypesToPayOutOnUser()
         {
             return Services.ServerEntities.GetAllNotDeleted<IPaymentType>().Where(p => p.IsPayOnWaiterAllowed());
         }
+#endif
 
+        // a repeat: the built copy stands in OperationService.13.cs
+#if REPEAT_OF_OperationService_13
         /// <summary>
         /// The print manager is resolved from the container on every access, not cached.
         /// </summary>
         private static Front.Controllers.Core.Interfaces.IPrintManager PrintManager => DiHelper.Container.Resolve<Controllers.Core.Interfaces.IPrintManager>();
+#endif
 
+        // a repeat: the built copy stands in OperationService.13.cs
+#if REPEAT_OF_OperationService_13
         private static decimal GetPrice(IProduct product, IProductSize productSize, IClientPriceCategory priceCategory, DateTime pricingTime)
         {
             return Services.PriceList.GetPrice(product, productSize, priceCategory, null, pricingTime);
         }
+#endif
 
+        // a repeat: the built copy stands in OperationService.13.cs
+#if REPEAT_OF_OperationService_13
         private static IEnumerable<IProductSize> GetProductScaleSizes(IProductScale scale)
         {
             return Services.ServerEntities.GetAllNotDeleted<IProductSize>(size => size.Scale == scale);
         }
+#endif
     }
 }

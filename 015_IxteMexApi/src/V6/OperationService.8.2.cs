@@ -56,6 +56,7 @@ using Table = Brarovo.CashServer.Services.Data.Table;
 
 namespace IxteMex.Api.V6
 {
+    using IOperationService = IxteMexApiV6::IxteMex.Api.V6.IOperationService; // not V10's IxteMex.Api.IOperationService
 	/// <summary>
 	/// Поставщик методов для работы с операциями.
 	/// </summary>
@@ -123,7 +124,7 @@ namespace IxteMex.Api.V6
 			};
 		}
 
-		private static Dictionary<Data.Assortment.IProduct, decimal> GetProductsRemainingAmounts()
+		private static Dictionary<IxteMexApiV6::IxteMex.Api.Data.Assortment.IProduct, decimal> GetProductsRemainingAmounts()
 		{
 			var projector = new Projector();
 			// The projected product is the key. If two projections compare equal, ToDictionary

@@ -12,12 +12,8 @@ using Brarovo.CashServer.Services.Data.Discounts;
 using Brarovo.CashServer.Services.Data.LockInfo;
 using Brarovo.CashServer.Services.Data.Orders;
 using Brarovo.CashServer.Services.Data.PreliminaryOrders;
-using Brarovo.CashServer.Services.DoNotDuplicateServiceClasses.Data;
 using Brarovo.CashServer.Services.EntityBuilders.Orders;
 using Brarovo.CashServer.Services.Extensions;
-using Brarovo.CashServer.Services.Locks.EntityKeys;
-using Brarovo.CashServer.Services.QueueManagers;
-using Brarovo.CashServer.Services.VouchersWsUnion.Exceptions;
 using Brarovo.Data;
 using Brarovo.Framework;
 using Brarovo.Framework.Common;
@@ -32,18 +28,20 @@ using IxteMex.Api.V6.Data;
 using IxteMex.Api.V6.Data.Orders;
 using IxteMex.Api.Exceptions;
 using IxteMexApiV6::IxteMex.Api.Exceptions;
-using ExtBuses = IxteMex.Api.V6.ExtensionBuses;
 using ProductType = IxteMexApiV6::IxteMex.Api.Data.Assortment.ProductType;
 using V6 = IxteMexApiV6::IxteMex.Api.V6;
 
 namespace IxteMex.Api.V6
 {
+    using IOperationService = IxteMexApiV6::IxteMex.Api.V6.IOperationService; // not V10's IxteMex.Api.IOperationService
 	internal sealed partial class OperationService : MarshalByRefObject, IOperationService, IDisposable
 	{
 		#region API V6
 
 		#region IPreliminaryOrderService members
 
+		// a repeat: the built copy stands in OperationService.10.2.cs
+#if REPEAT_OF_OperationService_10_2
 		private PreliminaryOrderModifierItem ConvertPreliminaryOrderModifierItem(IxteMexApiV6::IxteMex.Api.Data.DataTransferObjects.PreliminaryOrderItemModifier modifierItem)
 		{
 			if (modifierItem == null)
@@ -68,11 +66,15 @@ namespace IxteMex.Api.V6
 
 			return new PreliminaryOrderModifierItem(GetProductSource(modifierItem.Dish), modifierItem.Amount, modifierItem.IsChildModifier);
 		}
+#endif
 
+		// a repeat: the built copy stands in OperationService.10.2.cs
+#if REPEAT_OF_OperationService_10_2
 		private static void EnablePreliminaryOrdersScreen()
 		{
 			Services.PreliminaryOrders.EnablePreliminaryOrdersScreen();
 		}
+#endif
 
 		#endregion
 
@@ -149,6 +151,8 @@ namespace IxteMex.Api.V6
 			Services.CashServer.UpdateTasksQueueManager.AddEntityToUpdateQueue(new ByValueSaveOrUpdateEntity(Guid.NewGuid(), ObjectType.DiscountCard, discountCard.Id, new ByValue<PersistedEntity>(discountCard.ConvertTo())));
 		}
 
+		// a repeat: the built copy stands in OperationService.10.2.cs
+#if REPEAT_OF_OperationService_10_2
 		private static void AssignPriceCategory(IBaseOrderBuilder orderBuilder, IClientPriceCategory priceCategory, IDiscountCardInfo discountCard,
 											  AuthCard authCard, Guid clientId)
 		{
@@ -160,6 +164,7 @@ namespace IxteMex.Api.V6
 				Services.DataFactory.GetAppliedPriceCategory(priceCategory, discountCard, authCard, clientId) : null;
 			Services.Orders.AssignPriceCategory(orderBuilder, appliedPriceCategory);
 		}
+#endif
 
 		private bool AddClientToOrder(IUser user, IBaseOrderEntity order, ICustomer client)
 		{

@@ -28,31 +28,21 @@ using IxteMex.Api.V6.Data.Security;
 using IxteMex.Api.V6.Device;
 using IxteMex.Api.V6.Editors;
 using Brarovo.Pci;
-using Brarovo.Pci.Printing;
-using Brarovo.Pci.Printing.PrintNodes;
-using IAssortmentService = Brarovo.CashServer.Services.Assortment.IAssortmentService;
 using ICookingOrderItem = Brarovo.CashServer.Services.Data.Orders.ICookingOrderItem;
-using ICreditCardPaymentItem = Brarovo.CashServer.Services.Data.Payments.ICreditCardPaymentItem;
-using IDeliveryCancelCause = Brarovo.CashServer.Services.Data.Deliveries.IDeliveryCancelCause;
-using IDeliveryExtensions = Brarovo.CashServer.Services.Data.Deliveries.IDeliveryExtensions;
 using IDeliveryOrder = Brarovo.CashServer.Services.Data.Deliveries.IDeliveryOrder;
-using IDiscountProcessingResult = Brarovo.CashServer.Services.Data.Discounts.IDiscountProcessingResult;
-using IOrder = Brarovo.CashServer.Services.Data.Orders.IOrder;
 using IProduct = IxteMexApiV6::IxteMex.Api.Data.Assortment.IProduct;
-using IProductScanResult = Brarovo.CashServer.Services.Data.IProductScanResult;
-using IRecipient = Brarovo.CashServer.Services.Data.Deliveries.IRecipient;
 using IReserve = Brarovo.CashServer.Services.Data.IReserve;
 using IRootOrderItem = Brarovo.CashServer.Services.Data.Orders.IRootOrderItem;
-using IStoredCardPaymentItem = Brarovo.CashServer.Services.Data.Payments.IStoredCardPaymentItem;
 using IUser = Brarovo.CashServer.Services.Data.IUser;
-using PaymentProcessResult = Brarovo.CashServer.Services.PaymentProcessResult;
 using ReserveStatus = Brarovo.CashServer.Services.Data.ReserveStatus;
-using ResultStatus = Brarovo.CashServer.Services.Payment.ResultStatus;
 
 namespace IxteMex.Api.V6
 {
+    using IOperationService = IxteMexApiV6::IxteMex.Api.V6.IOperationService; // not V10's IxteMex.Api.IOperationService
     internal sealed partial class OperationService : MarshalByRefObject, IOperationService, IDisposable
     {
+        // a repeat: the built copy stands in OperationService.7.cs
+#if REPEAT_OF_OperationService_7
         ///<summary>Печатает чек по банкетной брони.</summary>
         private static void PrintBanquet(IUser user, IReserveEntity reserve)
         {
@@ -77,7 +67,10 @@ namespace IxteMex.Api.V6
                 PrintManager.PrintBanquetPreliminaryCheque(reserve);
             }
         }
+#endif
 
+        // a repeat: the built copy stands in OperationService.7.cs
+#if REPEAT_OF_OperationService_7
         ///<summary>Печатает чек по столикам брони.</summary>
         private static void PrintTableReservedCheque(IUser user, IReserve reserve)
         {
@@ -87,7 +80,10 @@ namespace IxteMex.Api.V6
 
             PrintManager.PrintTablesReserveInfo(reserve);
         }
+#endif
 
+        // a repeat: the built copy stands in OperationService.13.cs
+#if REPEAT_OF_OperationService_13
         /// <summary>
         /// Validates the order under its lock, then pays it remotely. Throws
         /// PaymentActionFailedException when the possibility check reports anything other than
@@ -144,14 +140,20 @@ namespace IxteMex.Api.V6
                 throw new PaymentActionFailedException(ex.Message);
             }
         }
+#endif
 
+        // a repeat: the built copy stands in OperationService.13.cs
+#if REPEAT_OF_OperationService_13
         private void PayOrder(IUser user, Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity order)
         {
             // A null payment type is sent as Guid.Empty and a zero sum is passed, so the order is
             // paid without a payout to the user.
             PayOrderAndPayOutOnUser(user, order, null, 0);
         }
+#endif
 
+        // a repeat: the built copy stands in OperationService.13.cs
+#if REPEAT_OF_OperationService_13
         private static bool CheckCanEditOrder(IUser user, Brarovo.CashServer.Services.Data.Orders.IBaseOrder order)
         {
             try
@@ -164,7 +166,10 @@ namespace IxteMex.Api.V6
                 return false;
             }
         }
+#endif
 
+        // a repeat: the built copy stands in OperationService.13.cs
+#if REPEAT_OF_OperationService_13
         private ProductsSellingRestrictions CheckProductsSellingRestrictions(IUser user, Dictionary<IProduct, decimal> productsAndAmount)
         {
             // Every requested amount must lie within 0.001 to 999.999 inclusive; zero or negative
@@ -201,7 +206,10 @@ namespace IxteMex.Api.V6
                     : ProductsSellingPossibility.CanKeepSellingWithoutPermission
                 : ProductsSellingPossibility.NoRestriction, overdraftProducts);
         }
+#endif
 
+        // a repeat: the built copy stands in OperationService.13.cs
+#if REPEAT_OF_OperationService_13
         private IDisposable RegisterPaymentSystem(IExternalPaymentProcessor paymentProcessor, bool canProcessPaymentReturnWithoutOrder)
         {
             var paymentSystemKey = paymentProcessor.PaymentSystemKey;
@@ -242,18 +250,25 @@ namespace IxteMex.Api.V6
                 new Payment.PaymentProcessorWrapper(paymentProcessor, plugin, canProcessPaymentReturnWithoutOrder),
                 () => new PaymentSystemRegistrationException("Another payment processor with key '{0}' was already registered.", paymentSystemKey));
         }
+#endif
 
+        // a repeat: the built copy stands in OperationService.13.cs
+#if REPEAT_OF_OperationService_13
         private IDisposable RegisterCashRegisterFactory(Devices.ICashRegisterFactory cashRegisterFactory)
         {
             return RegisterDeviceFactory(cashRegisterFactory, new CashRegisterFactoryWrapper(cashRegisterFactory, plugin.AllowedOperations));
         }
+#endif
 
+        // a repeat: the built copy stands in OperationService.13.cs
+#if REPEAT_OF_OperationService_13
         private IDisposable RegisterScaleFactory(Devices.IScaleFactory scaleFactory)
         {
             return RegisterDeviceFactory(scaleFactory, new ScaleFactoryWrapper(scaleFactory, plugin.AllowedOperations));
         }
+#endif
 
-        private static IDisposable RegisterDeviceFactory<T>(T deviceFactory, IDeviceFactoryWrapper deviceFactoryWrapper) where T : Devices.IDeviceFactory
+        private static IDisposable RegisterDeviceFactory<T>(T deviceFactory, IDeviceFactoryWrapper deviceFactoryWrapper) where T : IxteMexApiV6::IxteMex.Api.Devices.IDeviceFactory
         {
             // Device factories are keyed by CodeName; a duplicate key fails with
             // DeviceRegistrationException.
@@ -261,6 +276,8 @@ namespace IxteMex.Api.V6
                 () => new DeviceRegistrationException("Another device factory with key '{0}' was already registered.", deviceFactory.CodeName));
         }
 
+        // a repeat: the built copy stands in OperationService.13.cs
+#if REPEAT_OF_OperationService_13
         private static bool CanProductBePaidWithPaymentType(Brarovo.CashServer.Services.Data.IProduct product, Brarovo.CashServer.Services.Data.IPaymentType paymentType)
         {
             if (product == null)
@@ -270,7 +287,10 @@ namespace IxteMex.Api.V6
 
             return !paymentType.IsIncompatibleWithProduct(product);
         }
+#endif
 
+        // a repeat: the built copy stands in OperationService.13.cs
+#if REPEAT_OF_OperationService_13
         private void DeleteOrder(IUser user, Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity order)
         {
             // Delivery orders are rejected before any lock is taken; they go through
@@ -292,6 +312,7 @@ namespace IxteMex.Api.V6
                 DeleteOrderImpl(user, order.CreateBuilder(), lockHolder.LockedObjects);
             }
         }
+#endif
 
         private static void DeleteOrderImpl(IUser user, Brarovo.CashServer.Services.EntityBuilders.Orders.IBaseOrderBuilder orderBuilder,
             Brarovo.CashServer.Services.Data.LockInfo.ILockedObjectsToken token, Brarovo.CashServer.Services.Data.Deliveries.DeliveryCancellationParams cancellationParams = null,
@@ -304,6 +325,8 @@ namespace IxteMex.Api.V6
             Services.Orders.DeleteOrder(orderBuilder, cancellationParams, token, user, exactDelete);
         }
 
+        // a repeat: the built copy stands in OperationService.13.cs
+#if REPEAT_OF_OperationService_13
         private void CancelReserve(IUser user, IReserveEntity reserve, ReserveCancelReason reason)
         {
             // The reserve is saved as Canceled first and its order is deleted afterwards, both
@@ -332,7 +355,10 @@ namespace IxteMex.Api.V6
                     DeleteOrderImpl(user, order.CreateBuilder(), lockHolder.LockedObjects);
             }
         }
+#endif
 
+        // a repeat: the built copy stands in OperationService.13.cs
+#if REPEAT_OF_OperationService_13
         /// <summary>
         /// The checks run in order: access permissions, printed items, processed payments, session
         /// and station, then not-printed items permission, then prepay. The first failure throws.
@@ -366,7 +392,10 @@ namespace IxteMex.Api.V6
             if (order.GetPrepaySum() > 0)
                 throw new ConstraintViolationException("Cannot delete order with prepay.");
         }
+#endif
 
+        // a repeat: the built copy stands in OperationService.13.cs
+#if REPEAT_OF_OperationService_13
         /// <summary>
         /// A prepaid order always needs the session check. Otherwise the check applies only when
         /// the order has current or removed items and cannot be deleted out of session.
@@ -381,14 +410,20 @@ namespace IxteMex.Api.V6
 
             return (order.Items.Count > 0 || order.RemovedOrderItems.Count > 0) && !Services.Orders.CanDeleteOutOfSession(order);
         }
+#endif
 
+        // a repeat: the built copy stands in OperationService.13.cs
+#if REPEAT_OF_OperationService_13
         /// <summary>Возвращает способы оплаты, по которым можно выплатить сумму на пользователя.</summary>
         private static IEnumerable<Brarovo.CashServer.Services.Data.IPaymentType> GetPaymentTypesToPayOutOnUser()
         {
             return Services.ServerEntities.GetAllNotDeleted<Brarovo.CashServer.Services.Data.IPaymentType>()
                 .Where(p => p.IsPayOnWaiterAllowed());
         }
+#endif
 
+        // a repeat: the built copy stands in OperationService.13.cs
+#if REPEAT_OF_OperationService_13
         /// <summary>
         /// Resolved from the Unity container on every access rather than cached.
         /// </summary>
@@ -396,22 +431,34 @@ namespace IxteMex.Api.V6
         {
             get { return Brarovo.Framework.Common.UnityHelper.GetFactoryContainer().Resolve<IxteMex.Controllers.Interfaces.IControllerFactory>();}
         }
+#endif
 
+        // a repeat: the built copy stands in OperationService.13.cs
+#if REPEAT_OF_OperationService_13
         private static IxteMex.Controllers.Core.Interfaces.IPrintManager PrintManager
         {
             get { return Brarovo.Framework.Common.UnityHelper.GetFactoryContainer().Resolve<IxteMex.Controllers.Core.Interfaces.IPrintManager>(); }
         }
+#endif
 
+        // a repeat: the built copy stands in OperationService.13.cs
+#if REPEAT_OF_OperationService_13
         private static decimal GetPrice(Brarovo.CashServer.Services.Data.IProduct product, Brarovo.CashServer.Services.Data.IProductSize productSize, Brarovo.CashServer.Services.Data.IClientPriceCategory priceCategory, DateTime pricingTime)
         {
             return Services.PriceList.GetPrice(product, productSize, priceCategory: priceCategory, orderTime: pricingTime);
         }
+#endif
 
+        // a repeat: the built copy stands in OperationService.13.cs
+#if REPEAT_OF_OperationService_13
         private static IEnumerable<Brarovo.CashServer.Services.Data.IProductSize> GetProductScaleSizes(Brarovo.CashServer.Services.Data.IProductScale scale)
         {
             return Services.ServerEntities.GetAllNotDeleted<Brarovo.CashServer.Services.Data.IProductSize>(size => size.Scale == scale);
         }
+#endif
 
+        // a repeat: the built copy stands in OperationService.13.cs
+#if REPEAT_OF_OperationService_13
         private static List<List<IOrderCookingItem>> GetOrderItemProductGroups(Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity order)
         {
             var projector = new Data.Projector();
@@ -429,5 +476,6 @@ namespace IxteMex.Api.V6
                                                        .ToList()).ToList();
             return orderItemsProductGroups;
         }
+#endif
     }
 }

@@ -24,6 +24,10 @@ using IxteMex.Api.V6.Extensions;
 
 namespace IxteMex.Api.V6
 {
+    using IOperationService = IxteMexApiV6::IxteMex.Api.V6.IOperationService; // not V10's IxteMex.Api.IOperationService
+    using EntityUsingException = IxteMexApiV6::IxteMex.Api.Exceptions.EntityUsingException;
+    using ConstraintViolationException = IxteMexApiV6::IxteMex.Api.Exceptions.ConstraintViolationException;
+    using CannotUseInactiveEntityException = IxteMexApiV6::IxteMex.Api.Exceptions.CannotUseInactiveEntityException;
     #pragma warning disable 612, 618
     internal sealed partial class OperationService : MarshalByRefObject, IOperationService, IDisposable
     {
@@ -220,6 +224,8 @@ namespace IxteMex.Api.V6
             }
         }
         
+        // a repeat: the built copy stands in OperationService.14.cs
+#if REPEAT_OF_OperationService_14
         private void ProcessPrepay(IUser user, IBaseOrderEntity order, IxteMexApiV6::IxteMex.Api.Data.Payments.IPaymentItem apiPaymentItem, IxteMexApiV6::IxteMex.Api.Data.Payments.ChequeAdditionalInfo apiChequeAdditionalInfo)
         {
             if (order == null)
@@ -389,6 +395,7 @@ namespace IxteMex.Api.V6
                 }
             }
         }
+#endif
 
         #endregion Order action helpers
 

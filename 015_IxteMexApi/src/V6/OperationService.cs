@@ -28,14 +28,18 @@ using Brarovo.CashServer.Services.Data.ProductStocks;
 
 namespace IxteMex.Api.V6
 {
+    using IOperationService = IxteMexApiV6::IxteMex.Api.V6.IOperationService; // not V10's IxteMex.Api.IOperationService
+    using EntityNotFoundException = IxteMexApiV6::IxteMex.Api.Exceptions.EntityNotFoundException;
     /// <summary>
     /// Сервис для работы с бэк-офисом.
     /// </summary>
     [UsedImplicitly(ImplicitUseTargetFlags.WithMembers)]
-    internal sealed class OperationService : MarshalByRefObject, IOperationService
+    internal sealed partial class OperationService : MarshalByRefObject, IOperationService
     {
         #region IOperationService Members
 
+        // a repeat: the built copy stands in OperationService.2.2.cs
+#if REPEAT_OF_OperationService_2_2
         /// <summary>
         /// Looks up a reservation in the front-side store and projects it into the plugin-facing
         /// type. The lookup result goes to the projector without a null check, so an unknown id is
@@ -47,7 +51,10 @@ namespace IxteMex.Api.V6
             var entity = ServiceFactory.Instance.FrontEntities.TryGet<IReserveEntity>(id);
             return new Data.Projector().CreateFrom(entity);
         }
+#endif
 
+        // a repeat: the built copy stands in OperationService.2.2.cs
+#if REPEAT_OF_OperationService_2_2
         /// <inheritdoc />
         public IxteMexApiV6::IxteMex.Api.Data.Brd.IReserve GetReserveById(Guid id)
         {
@@ -59,7 +66,10 @@ namespace IxteMex.Api.V6
                 throw new EntityNotFoundException(id, typeof(IxteMexApiV6::IxteMex.Api.Data.Brd.IReserve));
             return entity;
         }
+#endif
 
+        // a repeat: the built copy stands in OperationService.2.2.cs
+#if REPEAT_OF_OperationService_2_2
         public IxteMexApiV6::IxteMex.Api.Data.Brd.IRegion TryGetRegionById(Guid id)
         {
             // Regions come from the server-side store, not the front-side one used for
@@ -68,7 +78,10 @@ namespace IxteMex.Api.V6
             var entity = ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IRegion>(id);
             return new Data.Projector().CreateFrom(entity);
         }
+#endif
 
+        // a repeat: the built copy stands in OperationService.2.2.cs
+#if REPEAT_OF_OperationService_2_2
         /// <inheritdoc />
         public IxteMexApiV6::IxteMex.Api.Data.Brd.IRegion GetRegionById(Guid id)
         {
@@ -77,13 +90,19 @@ namespace IxteMex.Api.V6
                 throw new EntityNotFoundException(id, typeof(IxteMexApiV6::IxteMex.Api.Data.Brd.IRegion));
             return entity;
         }
+#endif
 
+        // a repeat: the built copy stands in OperationService.2.2.cs
+#if REPEAT_OF_OperationService_2_2
         public IxteMexApiV6::IxteMex.Api.Data.Brd.ICity TryGetCityById(Guid id)
         {
             var entity = ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.ICity>(id);
             return new Data.Projector().CreateFrom(entity);
         }
+#endif
 
+        // a repeat: the built copy stands in OperationService.2.2.cs
+#if REPEAT_OF_OperationService_2_2
         /// <inheritdoc />
         public IxteMexApiV6::IxteMex.Api.Data.Brd.ICity GetCityById(Guid id)
         {
@@ -92,7 +111,10 @@ namespace IxteMex.Api.V6
                 throw new EntityNotFoundException(id, typeof(IxteMexApiV6::IxteMex.Api.Data.Brd.ICity));
             return entity;
         }
+#endif
 
+        // a repeat: the built copy stands in OperationService.2.2.cs
+#if REPEAT_OF_OperationService_2_2
         public IxteMexApiV6::IxteMex.Api.Data.Brd.IStreet TryGetStreetById(Guid id)
         {
             // Streets and customers are read from CommonEntities, the third store used in this
@@ -100,7 +122,10 @@ namespace IxteMex.Api.V6
             var entity = ServiceFactory.Instance.CommonEntities.TryGet<IStreetEntity>(id);
             return new Data.Projector().CreateFrom(entity);
         }
+#endif
 
+        // a repeat: the built copy stands in OperationService.2.2.cs
+#if REPEAT_OF_OperationService_2_2
         /// <inheritdoc />
         public IxteMexApiV6::IxteMex.Api.Data.Brd.IStreet GetStreetById(Guid id)
         {
@@ -109,7 +134,10 @@ namespace IxteMex.Api.V6
                 throw new EntityNotFoundException(id, typeof(IxteMexApiV6::IxteMex.Api.Data.Brd.IStreet));
             return entity;
         }
+#endif
 
+        // a repeat: the built copy stands in OperationService.3.2.cs
+#if REPEAT_OF_OperationService_3_2
         public IxteMexApiV6::IxteMex.Api.Data.Brd.IClient TryGetClientById(Guid id)
         {
             // The entity type is ICustomerEntity, but the API returns IClient. The projector maps
@@ -117,7 +145,10 @@ namespace IxteMex.Api.V6
             var entity = ServiceFactory.Instance.CommonEntities.TryGet<ICustomerEntity>(id);
             return new Data.Projector().CreateFrom(entity);
         }
+#endif
 
+        // a repeat: the built copy stands in OperationService.3.2.cs
+#if REPEAT_OF_OperationService_3_2
         /// <inheritdoc />
         public IxteMexApiV6::IxteMex.Api.Data.Brd.IClient GetClientById(Guid id)
         {
@@ -126,13 +157,19 @@ namespace IxteMex.Api.V6
                 throw new EntityNotFoundException(id, typeof(IxteMexApiV6::IxteMex.Api.Data.Brd.IClient));
             return entity;
         }
+#endif
 
+        // a repeat: the built copy stands in OperationService.3.2.cs
+#if REPEAT_OF_OperationService_3_2
         public IxteMexApiV6::IxteMex.Api.Data.Brd.IMarketingSource TryGetMarketingSourceById(Guid id)
         {
             var entity = ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IMarketingSource>(id);
             return new Data.Projector().CreateFrom(entity);
         }
+#endif
 
+        // a repeat: the built copy stands in OperationService.3.2.cs
+#if REPEAT_OF_OperationService_3_2
         /// <inheritdoc />
         public IxteMexApiV6::IxteMex.Api.Data.Brd.IMarketingSource GetMarketingSourceById(Guid id)
         {
@@ -141,14 +178,20 @@ namespace IxteMex.Api.V6
                 throw new EntityNotFoundException(id, typeof(IxteMexApiV6::IxteMex.Api.Data.Brd.IMarketingSource));
             return entity;
         }
+#endif
 
+        // a repeat: the built copy stands in OperationService.3.2.cs
+#if REPEAT_OF_OperationService_3_2
         /// <inheritdoc />
         public IxteMexApiV6::IxteMex.Api.Data.Brd.ISurveyItem TryGetSurveyItemById(Guid id)
         {
             var entity = ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.Survey.ISurveyItem>(id);
             return new Data.Projector().CreateFrom(entity);
         }
+#endif
 
+        // a repeat: the built copy stands in OperationService.3.2.cs
+#if REPEAT_OF_OperationService_3_2
         /// <inheritdoc />
         public IxteMexApiV6::IxteMex.Api.Data.Brd.ISurveyItem GetSurveyItemById(Guid id)
         {
@@ -157,13 +200,19 @@ namespace IxteMex.Api.V6
                 throw new EntityNotFoundException(id, typeof(IxteMexApiV6::IxteMex.Api.Data.Brd.ISurveyItem));
             return entity;
         }
+#endif
 
+        // a repeat: the built copy stands in OperationService.3.2.cs
+#if REPEAT_OF_OperationService_3_2
         public IxteMexApiV6::IxteMex.Api.Data.Payments.IPaymentType TryGetPaymentTypeById(Guid id)
         {
             var entity = ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IPaymentType>(id);
             return new Data.Projector().CreateFrom(entity);
         }
+#endif
 
+        // a repeat: the built copy stands in OperationService.3.2.cs
+#if REPEAT_OF_OperationService_3_2
         /// <inheritdoc />
         public IxteMexApiV6::IxteMex.Api.Data.Payments.IPaymentType GetPaymentTypeById(Guid id)
         {
@@ -172,6 +221,7 @@ namespace IxteMex.Api.V6
                 throw new EntityNotFoundException(id, typeof(IxteMexApiV6::IxteMex.Api.Data.Payments.IPaymentType));
             return entity;
         }
+#endif
 
         public IxteMexApiV6::IxteMex.Api.Data.Taxes.ITaxCategory TryGetTaxCategoryById(Guid id)
         {
@@ -220,6 +270,8 @@ namespace IxteMex.Api.V6
             return entity;
         }
 
+        // a repeat: the built copy stands in OperationService.3.2.cs
+#if REPEAT_OF_OperationService_3_2
         /// <inheritdoc />
         public IReadOnlyList<IxteMexApiV6::IxteMex.Api.Data.Security.IUser> GetUsers()
         {
@@ -233,7 +285,10 @@ namespace IxteMex.Api.V6
             return ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<Brarovo.CashServer.Services.Data.IUser>()
                 .Select(e => (IxteMexApiV6::IxteMex.Api.Data.Security.IUser)projector.CreateFrom(e)).ToList();
         }
+#endif
 
+        // a repeat: the built copy stands in OperationService.3.2.cs
+#if REPEAT_OF_OperationService_3_2
         /// <inheritdoc />
         public IReadOnlyList<IxteMexApiV6::IxteMex.Api.Data.Organization.Sections.ITable> GetTables()
         {
@@ -241,28 +296,40 @@ namespace IxteMex.Api.V6
             return ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<Brarovo.CashServer.Services.Data.ITable>()
                 .Select(e => (IxteMexApiV6::IxteMex.Api.Data.Organization.Sections.ITable)projector.CreateFrom(e)).ToList();
         }
+#endif
 
+        // a repeat: the built copy stands in OperationService.3.2.cs
+#if REPEAT_OF_OperationService_3_2
         /// <inheritdoc />
         public IReadOnlyList<ISectionSchema> GetSectionSchemas()
         {
             var projector = new Data.Projector();
             return ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<IRestaurantSectionSchema>().Select(e => (ISectionSchema)projector.CreateFrom(e)).ToList();
         }
+#endif
 
+        // a repeat: the built copy stands in OperationService.3.2.cs
+#if REPEAT_OF_OperationService_3_2
         /// <inheritdoc />
         public IReadOnlyList<IxteMexApiV6::IxteMex.Api.Data.Organization.IConception> GetConceptions()
         {
             var projector = new Data.Projector();
             return ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<Brarovo.CashServer.Services.Data.IConception>().Select(e => (IxteMexApiV6::IxteMex.Api.Data.Organization.IConception)projector.CreateFrom(e)).ToList();
         }
+#endif
 
+        // a repeat: the built copy stands in OperationService.3.2.cs
+#if REPEAT_OF_OperationService_3_2
         /// <inheritdoc />
         public IReadOnlyList<IxteMexApiV6::IxteMex.Api.Data.Organization.IOrderType> GetOrderTypes()
         {
             var projector = new Data.Projector();
             return ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<Brarovo.CashServer.Services.Data.IOrderType>().Select(e => (IxteMexApiV6::IxteMex.Api.Data.Organization.IOrderType)projector.CreateFrom(e)).ToList();
         }
+#endif
 
+        // a repeat: the built copy stands in OperationService.3.2.cs
+#if REPEAT_OF_OperationService_3_2
         /// <inheritdoc />
         public IReadOnlyList<IxteMexApiV6::IxteMex.Api.Data.Organization.IOrderType> GetDeletedOrderTypes()
         {
@@ -272,42 +339,60 @@ namespace IxteMex.Api.V6
             // cover every order type in the store.
             return ServiceFactory.Instance.ServerEntities.GetAll<Brarovo.CashServer.Services.Data.IOrderType>().Where(e => e.Deleted).Select(e => (IxteMexApiV6::IxteMex.Api.Data.Organization.IOrderType) projector.CreateFrom(e)).ToList();
         }
+#endif
 
+        // a repeat: the built copy stands in OperationService.3.2.cs
+#if REPEAT_OF_OperationService_3_2
         /// <inheritdoc />
         public IReadOnlyList<IxteMexApiV6::IxteMex.Api.Data.Assortment.IProductGroup> GetProductGroups()
         {
             var projector = new Data.Projector();
             return ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<Brarovo.CashServer.Services.Data.IProductGroup>().Select(e => (IxteMexApiV6::IxteMex.Api.Data.Assortment.IProductGroup)projector.CreateFrom(e)).ToList();
         }
+#endif
 
+        // a repeat: the built copy stands in OperationService.3.2.cs
+#if REPEAT_OF_OperationService_3_2
         /// <inheritdoc />
         public IReadOnlyList<IxteMexApiV6::IxteMex.Api.Data.Assortment.IProductCategory> GetProductCategories()
         {
             var projector = new Data.Projector();
             return ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<Brarovo.CashServer.Services.Data.IProductCategory>().Select(e => (IxteMexApiV6::IxteMex.Api.Data.Assortment.IProductCategory)projector.CreateFrom(e)).ToList();
         }
+#endif
 
+        // a repeat: the built copy stands in OperationService.3.2.cs
+#if REPEAT_OF_OperationService_3_2
         /// <inheritdoc />
         public IReadOnlyList<IxteMexApiV6::IxteMex.Api.Data.Assortment.IProductScale> GetProductScales()
         {
             var projector = new Data.Projector();
             return ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<Brarovo.CashServer.Services.Data.IProductScale>().Select(e => (IxteMexApiV6::IxteMex.Api.Data.Assortment.IProductScale)projector.CreateFrom(e)).ToList();
         }
+#endif
 
+        // a repeat: the built copy stands in OperationService.3.2.cs
+#if REPEAT_OF_OperationService_3_2
         /// <inheritdoc />
         public IReadOnlyList<IxteMexApiV6::IxteMex.Api.Data.Assortment.IProductSize> GetProductSizes()
         {
             var projector = new Data.Projector();
             return ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<Brarovo.CashServer.Services.Data.IProductSize>().Select(e => (IxteMexApiV6::IxteMex.Api.Data.Assortment.IProductSize)projector.CreateFrom(e)).ToList();
         }
+#endif
 
+        // a repeat: the built copy stands in OperationService.3.2.cs
+#if REPEAT_OF_OperationService_3_2
         /// <inheritdoc />
         public IReadOnlyList<ICompoundItemTemplate> GetCompoundItemTemplates()
         {
             var projector = new Data.Projector();
             return ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<IModifierSchema>().Select(e => (ICompoundItemTemplate)projector.CreateFrom(e)).ToList();
         }
+#endif
 
+        // a repeat: the built copy stands in OperationService.3.2.cs
+#if REPEAT_OF_OperationService_3_2
         /// <inheritdoc />
         public IReadOnlyList<IDeliveryOrder> GetDeliveryOrders()
         {
@@ -316,7 +401,10 @@ namespace IxteMex.Api.V6
             // lists. Every delivery order in the store is returned, whatever its state.
             return ServiceFactory.Instance.FrontEntities.GetAll<IDeliveryOrderEntity>().Select(e => (IDeliveryOrder)projector.CreateFrom((e))).ToList();
         }
+#endif
 
+        // a repeat: the built copy stands in OperationService.3.2.cs
+#if REPEAT_OF_OperationService_3_2
         /// <inheritdoc />
         public IReadOnlyList<IPriceCategory> GetPriceCategories()
         {
@@ -325,7 +413,10 @@ namespace IxteMex.Api.V6
             return ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<IClientPriceCategory>()
                 .Select(e => (IPriceCategory)projector.CreateFrom((e))).ToList();
         }
+#endif
 
+        // a repeat: the built copy stands in OperationService.3.2.cs
+#if REPEAT_OF_OperationService_3_2
         /// <inheritdoc />
         public IReadOnlyList<IDiscountType> GetDiscountTypes()
         {
@@ -335,7 +426,10 @@ namespace IxteMex.Api.V6
             return ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<IBaseDiscountType>()
                 .Select(e => (IDiscountType)projector.CreateFrom((e))).ToList();
         }
+#endif
 
+        // a repeat: the built copy stands in OperationService.3.2.cs
+#if REPEAT_OF_OperationService_3_2
         /// <inheritdoc />
         public IReadOnlyList<IxteMexApiV6::IxteMex.Api.Data.Orders.IDiscountCard> GetDiscountCards()
         {
@@ -346,7 +440,10 @@ namespace IxteMex.Api.V6
                 .Select(e => (IxteMexApiV6::IxteMex.Api.Data.Orders.IDiscountCard)projector.CreateFrom((e))).ToList();
             return res;
         }
+#endif
 
+        // a repeat: the built copy stands in OperationService.3.2.cs
+#if REPEAT_OF_OperationService_3_2
         /// <inheritdoc />
         public IReadOnlyList<IxteMexApiV6::IxteMex.Api.Data.Kitchen.IKitchenOrder> GetKitchenOrders()
         {
@@ -356,7 +453,10 @@ namespace IxteMex.Api.V6
             return ServiceFactory.Instance.FrontEntities.GetAll<Brarovo.CashServer.Services.Data.Kitchen.IKitchenOrder>()
                 .Select(e => (IxteMexApiV6::IxteMex.Api.Data.Kitchen.IKitchenOrder)projector.CreateFrom((e))).ToList();
         }
+#endif
 
+        // a repeat: the built copy stands in OperationService.3.2.cs
+#if REPEAT_OF_OperationService_3_2
         /// <inheritdoc />
         public IReadOnlyList<IxteMexApiV6::IxteMex.Api.Data.ProductStocks.IProductStocksList> GetProductStocksLists()
         {
@@ -365,7 +465,10 @@ namespace IxteMex.Api.V6
             return ServiceFactory.Instance.FrontEntities.GetAll<IProductStocksContainer>()
                 .Select(e => (IxteMexApiV6::IxteMex.Api.Data.ProductStocks.IProductStocksList)projector.CreateFrom((e))).ToList();
         }
+#endif
 
+        // a repeat: the built copy stands in OperationService.3.2.cs
+#if REPEAT_OF_OperationService_3_2
         public IReadOnlyList<IxteMexApiV6::IxteMex.Api.Data.Brd.IDeliveryCancelCause> GetDeliveryCancelCauses()
         {
             var projector = new Data.Projector();
@@ -373,7 +476,10 @@ namespace IxteMex.Api.V6
             // out.
             return ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<IDeliveryCancelCause>().Select(e => (IxteMexApiV6::IxteMex.Api.Data.Brd.IDeliveryCancelCause) projector.CreateFrom(e)).ToList();
         }
+#endif
 
+        // a repeat: the built copy stands in OperationService.3.2.cs
+#if REPEAT_OF_OperationService_3_2
         public IReadOnlyList<IxteMexApiV6::IxteMex.Api.Data.Brd.IReserve> GetReserves()
         {
             var projector = new Data.Projector();
@@ -381,7 +487,10 @@ namespace IxteMex.Api.V6
             // differs from the single-record lookup only in that every record is projected.
             return ServiceFactory.Instance.FrontEntities.GetAll<IReserveEntity>().Select(e => (IxteMexApiV6::IxteMex.Api.Data.Brd.IReserve)projector.CreateFrom(e)).ToList();
         }
+#endif
 
+        // a repeat: the built copy stands in OperationService.3.2.cs
+#if REPEAT_OF_OperationService_3_2
         public IReadOnlyList<IxteMexApiV6::IxteMex.Api.Data.Brd.IRegion> GetRegions()
         {
             var projector = new Data.Projector();
@@ -390,18 +499,25 @@ namespace IxteMex.Api.V6
             // TryGet returns it.
             return ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<Brarovo.CashServer.Services.Data.IRegion>().Select(e => (IxteMexApiV6::IxteMex.Api.Data.Brd.IRegion)projector.CreateFrom(e)).ToList();
         }
+#endif
 
+        // a repeat: the built copy stands in OperationService.3.2.cs
+#if REPEAT_OF_OperationService_3_2
         public IReadOnlyList<IxteMexApiV6::IxteMex.Api.Data.Brd.ICity> GetCities()
         {
             var projector = new Data.Projector();
             return ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<Brarovo.CashServer.Services.Data.ICity>().Select(e => (IxteMexApiV6::IxteMex.Api.Data.Brd.ICity)projector.CreateFrom(e)).ToList();
         }
+#endif
 
+        // a repeat: the built copy stands in OperationService.3.2.cs
+#if REPEAT_OF_OperationService_3_2
         public IReadOnlyList<IxteMexApiV6::IxteMex.Api.Data.Brd.IMarketingSource> GetMarketingSources()
         {
             var projector = new Data.Projector();
             return ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<Brarovo.CashServer.Services.Data.IMarketingSource>().Select(e => (IxteMexApiV6::IxteMex.Api.Data.Brd.IMarketingSource)projector.CreateFrom(e)).ToList();
         }
+#endif
 
         #endregion
     }
