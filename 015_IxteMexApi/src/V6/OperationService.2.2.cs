@@ -22,6 +22,7 @@ using ServerData = Brarovo.CashServer.Services.Data;
 namespace IxteMex.Api.V6
 {
     using IOperationService = IxteMexApiV6::IxteMex.Api.V6.IOperationService; // not V10's IxteMex.Api.IOperationService
+    using Projector = IxteMex.Api.V6.Data.Projector;
     using EntityNotFoundException = IxteMexApiV6::IxteMex.Api.Exceptions.EntityNotFoundException;
     #region Service
 

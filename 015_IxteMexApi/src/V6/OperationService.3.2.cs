@@ -37,7 +37,7 @@ namespace IxteMex.Api.V6
         /// <returns>Объект клиента</returns>
         public IClient TryGetClientById(Guid id)
         {
-            V6.Data.Brd.IClient result;
+            IxteMexApiV6::IxteMex.Api.Data.Brd.IClient result;
             // Clients are looked up in CommonEntities, while the other lookups by id here use
             // ServerEntities.
             var item = Services.CommonEntities.TryGet<Brarovo.CashServer.Services.Data.ICustomerEntity>(id);
@@ -49,7 +49,7 @@ namespace IxteMex.Api.V6
 
         public IClient GetClientById(Guid id)
         {
-            V6.Data.Brd.IClient result = TryGetClientById(id);
+            IxteMexApiV6::IxteMex.Api.Data.Brd.IClient result = TryGetClientById(id);
             // Turns the nullable Try result into an EntityNotFoundException that names both the id
             // and the IClient type, so callers that require the client never see null.
             if (result == null)
@@ -64,7 +64,7 @@ namespace IxteMex.Api.V6
         /// <returns>Объект источника маркетинга</returns>
         public IMarketingSource TryGetMarketingSourceById(Guid id)
         {
-            V6.Data.Brd.IMarketingSource result;
+            IxteMexApiV6::IxteMex.Api.Data.Brd.IMarketingSource result;
             var item = Services.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IMarketingSource>(id);
             result = new Data.Projector().CreateFrom(item);
             return result;
@@ -72,7 +72,7 @@ namespace IxteMex.Api.V6
 
         public IMarketingSource GetMarketingSourceById(Guid id)
         {
-            V6.Data.Brd.IMarketingSource result = TryGetMarketingSourceById(id);
+            IxteMexApiV6::IxteMex.Api.Data.Brd.IMarketingSource result = TryGetMarketingSourceById(id);
             // Same contract as GetClientById: a null from the Try variant becomes
             // EntityNotFoundException for IMarketingSource.
             if (result == null)
@@ -87,7 +87,7 @@ namespace IxteMex.Api.V6
         /// <returns>Объект записи в анкете</returns>
         public ISurveyItem TryGetSurveyItemById(Guid id)
         {
-            V6.Data.Brd.ISurveyItem result;
+            IxteMexApiV6::IxteMex.Api.Data.Brd.ISurveyItem result;
             var item = Services.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.Survey.ISurveyItem>(id);
             result = new Data.Projector().CreateFrom(item);
             return result;
@@ -95,7 +95,7 @@ namespace IxteMex.Api.V6
 
         public ISurveyItem GetSurveyItemById(Guid id)
         {
-            V6.Data.Brd.ISurveyItem result = TryGetSurveyItemById(id);
+            IxteMexApiV6::IxteMex.Api.Data.Brd.ISurveyItem result = TryGetSurveyItemById(id);
             if (result == null)
                 throw new EntityNotFoundException(id, typeof(ISurveyItem));
             return result;
@@ -108,7 +108,7 @@ namespace IxteMex.Api.V6
         /// <returns>Объект типа оплаты</returns>
         public IPaymentType TryGetPaymentTypeById(Guid id)
         {
-            V6.Data.Payments.IPaymentType result;
+            IxteMexApiV6::IxteMex.Api.Data.Payments.IPaymentType result;
             var item = Services.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IPaymentType>(id);
             result = new Data.Projector().CreateFrom(item);
             return result;
@@ -116,7 +116,7 @@ namespace IxteMex.Api.V6
 
         public IPaymentType GetPaymentTypeById(Guid id)
         {
-            V6.Data.Payments.IPaymentType result = TryGetPaymentTypeById(id);
+            IxteMexApiV6::IxteMex.Api.Data.Payments.IPaymentType result = TryGetPaymentTypeById(id);
             if (result == null)
                 throw new EntityNotFoundException(id, typeof(IPaymentType));
             return result;

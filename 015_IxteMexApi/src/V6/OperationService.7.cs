@@ -223,9 +223,9 @@ namespace IxteMex.Api.V6
             // refused.
             var allowed = overdrawingProducts.Count > 0
                 ? user.Allowed(Brarovo.Data.Permission.CAN_EDIT_MENU)
-                    ? IxteMexApiV6::IxteMex.Api.Data.Orders.ProductsSellingPossibility.AllowedWithConfirmation
-                    : IxteMexApiV6::IxteMex.Api.Data.Orders.ProductsSellingPossibility.Denied
-                : IxteMexApiV6::IxteMex.Api.Data.Orders.ProductsSellingPossibility.Allowed;
+                    ? IxteMexApiV6::IxteMex.Api.Data.Orders.ProductsSellingPossibility.RequestingPermissionIsGranted
+                    : IxteMexApiV6::IxteMex.Api.Data.Orders.ProductsSellingPossibility.RequestingPermissionIsDenied
+                : IxteMexApiV6::IxteMex.Api.Data.Orders.ProductsSellingPossibility.Possible;
 
             return new IxteMexApiV6::IxteMex.Api.Data.Orders.ProductsSellingRestrictions(allowed, overdrawingProducts);
         }
