@@ -26,6 +26,8 @@ using IxteMex.Api.V6.Data.Security;
 
 namespace IxteMex.Api.V6
 {
+    using IOperationService = IxteMexApiV6::IxteMex.Api.V6.IOperationService; // not V10's IxteMex.Api.IOperationService
+    using EntityNotFoundException = IxteMexApiV6::IxteMex.Api.Exceptions.EntityNotFoundException;
     sealed internal partial class OperationService : MarshalByRefObject, IOperationService, IDisposable
     {
         /// <summary>
@@ -35,7 +37,7 @@ namespace IxteMex.Api.V6
         /// <returns>Объект клиента</returns>
         public IClient TryGetClientById(Guid id)
         {
-            V6.Data.Brd.IClient result;
+            IxteMexApiV6::IxteMex.Api.Data.Brd.IClient result;
             // Clients are looked up in CommonEntities, while the other lookups by id here use
             // ServerEntities.
             var item = Services.CommonEntities.TryGet<Brarovo.CashServer.Services.Data.ICustomerEntity>(id);
@@ -47,7 +49,7 @@ namespace IxteMex.Api.V6
 
         public IClient GetClientById(Guid id)
         {
-            V6.Data.Brd.IClient result = TryGetClientById(id);
+            IxteMexApiV6::IxteMex.Api.Data.Brd.IClient result = TryGetClientById(id);
             // Turns the nullable Try result into an EntityNotFoundException that names both the id
             // and the IClient type, so callers that require the client never see null.
             if (result == null)
@@ -62,7 +64,7 @@ namespace IxteMex.Api.V6
         /// <returns>Объект источника маркетинга</returns>
         public IMarketingSource TryGetMarketingSourceById(Guid id)
         {
-            V6.Data.Brd.IMarketingSource result;
+            IxteMexApiV6::IxteMex.Api.Data.Brd.IMarketingSource result;
             var item = Services.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IMarketingSource>(id);
             result = new Data.Projector().CreateFrom(item);
             return result;
@@ -70,7 +72,7 @@ namespace IxteMex.Api.V6
 
         public IMarketingSource GetMarketingSourceById(Guid id)
         {
-            V6.Data.Brd.IMarketingSource result = TryGetMarketingSourceById(id);
+            IxteMexApiV6::IxteMex.Api.Data.Brd.IMarketingSource result = TryGetMarketingSourceById(id);
             // Same contract as GetClientById: a null from the Try variant becomes
             // EntityNotFoundException for IMarketingSource.
             if (result == null)
@@ -85,7 +87,7 @@ namespace IxteMex.Api.V6
         /// <returns>Объект записи в анкете</returns>
         public ISurveyItem TryGetSurveyItemById(Guid id)
         {
-            V6.Data.Brd.ISurveyItem result;
+            IxteMexApiV6::IxteMex.Api.Data.Brd.ISurveyItem result;
             var item = Services.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.Survey.ISurveyItem>(id);
             result = new Data.Projector().CreateFrom(item);
             return result;
@@ -93,7 +95,7 @@ namespace IxteMex.Api.V6
 
         public ISurveyItem GetSurveyItemById(Guid id)
         {
-            V6.Data.Brd.ISurveyItem result = TryGetSurveyItemById(id);
+            IxteMexApiV6::IxteMex.Api.Data.Brd.ISurveyItem result = TryGetSurveyItemById(id);
             if (result == null)
                 throw new EntityNotFoundException(id, typeof(ISurveyItem));
             return result;
@@ -106,7 +108,7 @@ namespace IxteMex.Api.V6
         /// <returns>Объект типа оплаты</returns>
         public IPaymentType TryGetPaymentTypeById(Guid id)
         {
-            V6.Data.Payments.IPaymentType result;
+            IxteMexApiV6::IxteMex.Api.Data.Payments.IPaymentType result;
             var item = Services.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IPaymentType>(id);
             result = new Data.Projector().CreateFrom(item);
             return result;
@@ -114,7 +116,7 @@ namespace IxteMex.Api.V6
 
         public IPaymentType GetPaymentTypeById(Guid id)
         {
-            V6.Data.Payments.IPaymentType result = TryGetPaymentTypeById(id);
+            IxteMexApiV6::IxteMex.Api.Data.Payments.IPaymentType result = TryGetPaymentTypeById(id);
             if (result == null)
                 throw new EntityNotFoundException(id, typeof(IPaymentType));
             return result;
@@ -130,7 +132,7 @@ namespace IxteMex.Api.V6
                 .Select(e => projector.CreateFrom(e)).ToList();
         }
 
-        public IReadOnlyList<IxteMex.Api.V6.Data.Organization.Sections.ITable> GetTables()
+        public IReadOnlyList<IxteMexApiV6::IxteMex.Api.Data.Organization.Sections.ITable> GetTables()
         {
             var projector = new Data.Projector();
             return Services.ServerEntities.GetAllNotDeleted<Brarovo.CashServer.Services.Data.ITable>()
@@ -290,13 +292,18 @@ namespace IxteMex.Api.V6
                 .Select(e => projector.CreateFrom(e)).ToList();
         }
 
+        // a repeat: the built copy stands in OperationService.2.cs
+#if REPEAT_OF_OperationService_2
         public IReadOnlyList<ISurveyItem> GetSurveyItems()
         {
             var projector = new Data.Projector();
             return Services.ServerEntities.GetAllNotDeleted<Brarovo.CashServer.Services.Data.Survey.ISurveyItem>()
                 .Select(e => projector.CreateFrom(e)).ToList();
         }
+#endif
 
+        // a repeat: the built copy stands in OperationService.2.cs
+#if REPEAT_OF_OperationService_2
         public IReadOnlyList<IPaymentType> GetPaymentTypes()
         {
             var projector = new Data.Projector();
@@ -305,9 +312,12 @@ namespace IxteMex.Api.V6
             return Services.ServerEntities.GetAllNotDeleted<Brarovo.CashServer.Services.Data.IPaymentType>()
                 .Select(e => projector.CreateFrom(e)).ToList();
         }
+#endif
 
         #region Implementation of IOperationService
 
+        // a repeat: the built copy stands in OperationService.2.cs
+#if REPEAT_OF_OperationService_2
         /// <summary>
         /// Получение схемы по секции
         /// </summary>
@@ -322,7 +332,10 @@ namespace IxteMex.Api.V6
             var source = GetRestaurantSectionSource(restaurantSection);
             return new Data.Projector().CreateFrom(source.SectionSchema);
         }
+#endif
 
+        // a repeat: the built copy stands in OperationService.2.cs
+#if REPEAT_OF_OperationService_2
         /// <summary>
         /// Получение схемы по секции
         /// </summary>
@@ -341,9 +354,12 @@ namespace IxteMex.Api.V6
                 return null;
             return new Data.Projector().CreateFrom(source.SectionSchema);
         }
+#endif
 
         #endregion
 
+        // a repeat: the built copy stands in OperationService.2.cs
+#if REPEAT_OF_OperationService_2
         public IProductGroup GetParentByProduct(IProduct product)
         {
             if (product == null)
@@ -353,7 +369,10 @@ namespace IxteMex.Api.V6
             var source = GetProductSource(product);
             return new Data.Projector().CreateFrom(source.Parent);
         }
+#endif
 
+        // a repeat: the built copy stands in OperationService.2.cs
+#if REPEAT_OF_OperationService_2
         public IProductGroup TryGetParentByProduct(IProduct product)
         {
             // As with sections, a null product throws here too; null is returned only when the
@@ -365,6 +384,7 @@ namespace IxteMex.Api.V6
                 return null;
             return new Data.Projector().CreateFrom(source.Parent);
         }
+#endif
 
     }
 }
