@@ -239,14 +239,14 @@ namespace IxteMex.Api.V4
         #region Deliveries
 
         /// <summary>
-        /// The argument is an order sync revision; GetUpdatedDeliveries below takes a delivery sync
-        /// revision instead, and the two are not interchangeable.
+        /// The argument is an order sync revision; a delivery is part of its delivery order, so
+        /// GetUpdatedDeliveries below reads by the same revision.
         /// </summary>
         List<IDelivery> IOperationService.GetUpdatedDeliveriesByOrder(int orderSyncRevisionFrom)
         {
             using (PreventDisposing())
             {
-                return DeliveryService.GetUpdatedDeliveriesByOrder(orderSyncRevisionFrom).Select(e => e.CreateFrom()).ToList();
+                return DeliveryService.GetUpdatedDeliveryOrders(orderSyncRevisionFrom).Select(e => e.Delivery.CreateFrom()).ToList();
             }
         }
 
@@ -254,7 +254,7 @@ namespace IxteMex.Api.V4
         {
             using (PreventDisposing())
             {
-                return DeliveryService.GetUpdatedDeliveries(deliverySyncRevisionFrom).Select(e => e.CreateFrom()).ToList();
+                return DeliveryService.GetUpdatedDeliveryOrders(deliverySyncRevisionFrom).Select(e => e.Delivery.CreateFrom()).ToList();
             }
         }
 

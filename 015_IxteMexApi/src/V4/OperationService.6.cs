@@ -271,7 +271,7 @@ namespace IxteMex.Api.V4 {
         /// <inheritdoc/>
         List<IClient> IOperationService.GetClients() {
             using(PreventDisposing()) {
-                return Services.CommonEntities.GetAllCustomers().Select(e => Projector.CreateFrom(e)).ToList();
+                return Services.CommonEntities.GetEntitiesByLocalRevisionRange(0, Services.CommonEntities.CurrentRevision).Customers.Select(e => Projector.CreateFrom(e)).ToList();
             }
         }
 

@@ -121,7 +121,8 @@ namespace IxteMex.Api.V4
 
         private static IList<IDelivery> GetSplitDeliveries(IDelivery delivery)
         {
-            return Services.Deliveries.GetSplitDeliveries(delivery).ToList();
+            return Services.Deliveries.GetSplitDeliveryOrders(Services.FrontEntities.GetAll<IDeliveryOrderEntity>(order => order.Delivery.Id.Equals(delivery.Id)).Single())
+                .Select(order => order.Delivery).ToList();
         }
 
         #region For internal use

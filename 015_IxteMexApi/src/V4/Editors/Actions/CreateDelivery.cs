@@ -34,7 +34,15 @@ namespace IxteMex.Api.V4.Editors.Actions
         {
             // The id comes from the caller, so it must not be Guid.Empty, as the pre-check
             // enforces.
-            var delivery = ServiceFactory.Instance.Deliveries.CreateDeliveryInstance(id, creationTime, expectedDeliverTime, deliveryOperator);
+            // The server makes a delivery only with a delivery order of its own (a new locked
+            // entity, not stored); its delivery, under the caller's id, goes to this order. The
+            // order's number is passed so that no number is asked of the main cash.
+            IDelivery delivery;
+            using (var deliveryLock = ServiceFactory.Instance.Deliveries.CreateDelivery(creationTime, expectedDeliverTime, deliveryOperator, null, deliveryOrder.Number, null, id))
+            {
+                if (!deliveryLock.IsSuccessLock) throw new CannotCreateEntityException();
+                delivery = deliveryLock.Target.Delivery;
+            }
             if (delivery == null) throw new CannotCreateEntityException();
 
             delivery.CustomerId = client.Id;
