@@ -101,7 +101,7 @@ namespace IxteMex.Api.V6
                         $"Order №{orderFront.Number} ({orderFront.Id}) doesn't contain donation ({apiPaymentItem.Id}).");
                 }
 
-                if (paymentItem.Status != Brarovo.Data.PaymentItemStatus.PROCESSED)
+                if (paymentItem.Status != Brarovo.Data.PaymentItemStatus.Processed)
                 {
                     throw new ConstraintViolationException(
                         "Cannot unprocess donation in status “{0}”.",

@@ -210,7 +210,7 @@ namespace IxteMex.Api.V6 {
 				// A closed order is not billed again and only its bill is reprinted. The Closed
 				// flag is also passed to PrintBill so the printout can tell a repeat bill from a
 				// first one.
-				bool orderIsClosed = order.Status == Brarovo.CashServer.Services.Data.OrderStatus.Closed;
+				bool orderIsClosed = order.Status == Brarovo.CashServer.Services.Data.OrderStatus.CLOSED;
 				if(!orderIsClosed) {
 					try
 					{
@@ -237,7 +237,7 @@ namespace IxteMex.Api.V6 {
 				// Unlike PrintBillCheque, this path always calls Bill, even for a closed order.
 				// For that case the user needs the print-again permission, which is checked before
 				// billing starts.
-				if(orderBuilder.Status == Brarovo.CashServer.Services.Data.OrderStatus.Closed && !user.Allowed(Permission.CAN_PRINT_BILL_AGAIN)) {
+				if(orderBuilder.Status == Brarovo.CashServer.Services.Data.OrderStatus.CLOSED && !user.Allowed(Permission.CAN_PRINT_BILL_AGAIN)) {
 					throw new PermissionDeniedException($"Printing bill cheque for order in status {OrderStatus.Closed} requires permission {Permission.CAN_PRINT_BILL_AGAIN}");
 				}
 				try
@@ -354,7 +354,7 @@ namespace IxteMex.Api.V6 {
 
 			// The delivery type is rejected before the status is checked. A delivery order
 			// therefore always gets the delivery message, whatever its status.
-			if(orderBuilder.Status != Brarovo.CashServer.Services.Data.OrderStatus.Closed) {
+			if(orderBuilder.Status != Brarovo.CashServer.Services.Data.OrderStatus.CLOSED) {
 				throw new ConstraintViolationException($"Cannot cancel bill for order in status {orderBuilder.Status}.");
 			}
 

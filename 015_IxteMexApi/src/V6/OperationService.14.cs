@@ -150,7 +150,7 @@ namespace IxteMex.Api.V6
 				var operationSumAfterProcessing =
 					order.GetPaymentItems()
 						.Where(p =>
-							p.IsPreliminary || p.IsExternalNonProcessedInternally() || p.Status == PaymentItemStatus.PROCESSED)
+							p.IsPreliminary || p.IsExternalNonProcessedInternally() || p.Status == PaymentItemStatus.Processed)
 						.Concat(
 							order.GetPrepayItems().Where(p => p.IsVisibleInPrepayments()))
 						.Sum(p => p.Sum);
@@ -258,7 +258,7 @@ namespace IxteMex.Api.V6
 				CheckLock(lockHolder);
 
 				// A donation can be removed from a closed order as well as from a New or Bill one.
-				var availableStatuses = new[] { OrderStatus.New, OrderStatus.Bill, OrderStatus.Closed };
+				var availableStatuses = new[] { OrderStatus.NEW, OrderStatus.BILL, OrderStatus.CLOSED };
 				if (orderFront.Status.NotIn(availableStatuses))
 				{
 					throw new ConstraintViolationException("Cannot delete donation from order with “{0}” status. Available order statuses: {1}.",
@@ -274,7 +274,7 @@ namespace IxteMex.Api.V6
 
 				// Only a processed donation can be unprocessed. An external one also needs
 				// external processing or silent payment support.
-				if (donation.Status != PaymentItemStatus.PROCESSED)
+				if (donation.Status != PaymentItemStatus.Processed)
 				{
 					throw new ConstraintViolationException("Cannot unprocess donation in status “{0}”.", donation.Status);
 				}

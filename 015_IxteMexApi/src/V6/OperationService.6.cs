@@ -72,7 +72,7 @@ namespace IxteMex.Api.V6
 						// Services handed to notification event handlers carry an extension point
 						// other than NONE and are refused here. The format argument has no
 						// placeholder in the message, so it never appears in the text.
-						if (extensionPoint != ExtensionPoints.NONE)
+						if (extensionPoint != ExtensionPoints.None)
 								throw new InvalidOperationException(String.Format("Method “GetReceiptMarkup” cannot be called using operation service of notification event handler, use default operation service.", extensionPoint));
 
 						// PreventDisposing keeps Dispose from running while the operation is
@@ -94,7 +94,7 @@ namespace IxteMex.Api.V6
 						if (document == null)
 								throw new ArgumentNullException("document");
 
-						if (extensionPoint != ExtensionPoints.NONE)
+						if (extensionPoint != ExtensionPoints.None)
 								throw new InvalidOperationException(String.Format("Method “PrintReceiptCheque” cannot be called using operation service of notification event handler, use default operation service.", extensionPoint));
 
 						using (PreventDisposing())
@@ -121,7 +121,7 @@ namespace IxteMex.Api.V6
 						if (callback == null)
 								throw new ArgumentNullException("callback");
 
-						if (extensionPoint != ExtensionPoints.NONE)
+						if (extensionPoint != ExtensionPoints.None)
 								throw new InvalidOperationException(String.Format("Method “RegisterExternalOperation” cannot be called using operation service of notification event handler, use default operation service.", extensionPoint));
 
 						using (PreventDisposing())
@@ -153,7 +153,7 @@ namespace IxteMex.Api.V6
 						if (request == null)
 								throw new ArgumentNullException("request");
 
-						if (extensionPoint != ExtensionPoints.NONE)
+						if (extensionPoint != ExtensionPoints.None)
 								throw new InvalidOperationException(String.Format("Method “CallExternalOperation” cannot be called using operation service of notification event handler, use default operation service.", extensionPoint));
 
 						using (PreventDisposing())
@@ -168,7 +168,7 @@ namespace IxteMex.Api.V6
 				/// </summary>
 				IReadOnlyDictionary<string, IReadOnlyList<string>> IOperationService.GetExternalOperations()
 				{
-						if (extensionPoint != ExtensionPoints.NONE)
+						if (extensionPoint != ExtensionPoints.None)
 								throw new InvalidOperationException(String.Format("Method “GetExternalOperations” cannot be called using operation service of notification event handler, use default operation service.", extensionPoint));
 
 						using (PreventDisposing())
@@ -202,7 +202,7 @@ namespace IxteMex.Api.V6
 						if (continuousOperation == null)
 								throw new ArgumentNullException("continuousOperation");
 
-						if (extensionPoint != ExtensionPoints.NONE)
+						if (extensionPoint != ExtensionPoints.None)
 								throw new InvalidOperationException(String.Format("Method “ExecuteContinuousOperation” cannot be called using operation service of notification event handler, use default operation service.", extensionPoint));
 
 						using (PreventDisposing())
@@ -241,7 +241,7 @@ namespace IxteMex.Api.V6
 						if (cashRegister == null)
 								throw new ArgumentNullException("cashRegister");
 
-						if (extensionPoint != ExtensionPoints.NONE)
+						if (extensionPoint != ExtensionPoints.None)
 								throw new InvalidOperationException(String.Format("Method “GetCafeSessionByCashRegister” cannot be called using operation service of notification event handler, use default operation service.", extensionPoint));
 
 						// The plugin-side register is mapped back to the internal object before
@@ -263,7 +263,7 @@ namespace IxteMex.Api.V6
 						if (paymentType == null)
 								throw new ArgumentNullException("paymentType");
 
-						if (extensionPoint != ExtensionPoints.NONE)
+						if (extensionPoint != ExtensionPoints.None)
 								throw new InvalidOperationException(String.Format("Method “GetPaymentSystemName” cannot be called using operation service of notification event handler, use default operation service.", extensionPoint));
 
 						var paymentTypeSource = GetPaymentTypeSource(paymentType);
@@ -289,7 +289,7 @@ namespace IxteMex.Api.V6
 						if (roomNumber == null)
 								throw new ArgumentNullException("roomNumber");
 
-						if (extensionPoint != ExtensionPoints.NONE)
+						if (extensionPoint != ExtensionPoints.None)
 								throw new InvalidOperationException(String.Format("Method “SendHrsCardTransactionToServer” cannot be called using operation service of notification event handler, use default operation service.", extensionPoint));
 
 						using (PreventDisposing())
@@ -307,7 +307,7 @@ namespace IxteMex.Api.V6
 				/// </summary>
 				IPastOrder IOperationService.GetPastOrder(Guid orderId, int orderNumber)
 				{
-						if (extensionPoint != ExtensionPoints.NONE)
+						if (extensionPoint != ExtensionPoints.None)
 								throw new InvalidOperationException(String.Format("Method “GetPastOrder” cannot be called using operation service of notification event handler, use default operation service.", extensionPoint));
 
 						using (PreventDisposing())
@@ -326,7 +326,7 @@ namespace IxteMex.Api.V6
 						if (billChequeTaskResolver == null)
 								throw new ArgumentNullException("billChequeTaskResolver");
 
-						if (extensionPoint != ExtensionPoints.NONE)
+						if (extensionPoint != ExtensionPoints.None)
 								throw new InvalidOperationException(String.Format("Method “RegisterBillChequeTaskResolver” cannot be called using operation service of notification event handler, use default operation service.", extensionPoint));
 
 						using (PreventDisposing())
@@ -343,7 +343,7 @@ namespace IxteMex.Api.V6
 						if (order == null)
 								throw new ArgumentNullException("order");
 
-						if (extensionPoint != ExtensionPoints.NONE)
+						if (extensionPoint != ExtensionPoints.None)
 								throw new InvalidOperationException(String.Format("Method “GetLastChangedOrderTerminal” cannot be called using operation service of notification event handler, use default operation service.", extensionPoint));
 
 						var orderSource = GetOrderSource(order);
@@ -369,7 +369,7 @@ namespace IxteMex.Api.V6
 						if (service == null)
 								throw new ArgumentNullException("service");
 
-						if (extensionPoint != ExtensionPoints.NONE)
+						if (extensionPoint != ExtensionPoints.None)
 								throw new InvalidOperationException(String.Format("Method “StartService” cannot be called using operation service of notification event handler, use default operation service.", extensionPoint));
 
 						var orderSource = GetOrderSource(order);
@@ -395,7 +395,7 @@ namespace IxteMex.Api.V6
 						if (service == null)
 								throw new ArgumentNullException("service");
 
-						if (extensionPoint != ExtensionPoints.NONE)
+						if (extensionPoint != ExtensionPoints.None)
 								throw new InvalidOperationException(String.Format("Method “StopService” cannot be called using operation service of notification event handler, use default operation service.", extensionPoint));
 
 						var orderSource = GetOrderSource(order);
@@ -411,7 +411,7 @@ namespace IxteMex.Api.V6
 
 				byte[] IOperationService.GetOrganizationFingerprint()
 				{
-						if (extensionPoint != ExtensionPoints.NONE)
+						if (extensionPoint != ExtensionPoints.None)
 								throw new InvalidOperationException(String.Format("Method “GetOrganizationFingerprint” cannot be called using operation service of notification event handler, use default operation service.", extensionPoint));
 
 						using (PreventDisposing())
@@ -543,7 +543,7 @@ namespace IxteMex.Api.V6
 
 				private static IEnumerable<IBaseOrderEntity> GetOrders()
 				{
-						return Services.FrontEntities.GetAll<IBaseOrderEntity>(order => order.Status != OrderStatus.Deleted);
+						return Services.FrontEntities.GetAll<IBaseOrderEntity>(order => order.Status != OrderStatus.DELETED);
 				}
 
 				// Работа с сущностями.
@@ -553,7 +553,7 @@ namespace IxteMex.Api.V6
 						var order = Services.FrontEntities.TryGet<IBaseOrderEntity>(id);
 						// Deleted orders are treated as missing. Unlike
 						// TryGetOrderExternalDataByKey, this lookup hides them.
-						return order != null && order.Status != OrderStatus.Deleted ? order : null;
+						return order != null && order.Status != OrderStatus.DELETED ? order : null;
 				}
 
 				private IBaseOrderEntity GetOrderById(Guid id)
