@@ -34,6 +34,8 @@ namespace IxteMex.Api.V6
 
 			private bool disposed;
 
+			private volatile System.Reactive.Disposables.CompositeDisposable continuousLocks;
+
 			/// <summary>
 			/// Returning null here gives this remoted object an unlimited lease. The proxy held by
 			/// a plugin in another application domain then stays valid until that domain unloads.
