@@ -58,11 +58,11 @@ namespace IxteMex.Api.V6 {
                 // On a waiter station, on a single-register setup, or when the order has no
                 // included items, the order is returned unchanged as a one-element sequence
                 // instead of being split.
-                if (Services.LocalDevices.IsWaiterStation || !Services.LocalDevices.IsMultiCashRegisterConfiguration
+                if (Services.LocalDevices.IsWaiterStation || !Services.Config.NeedSplitOrderBetweenCashRegisters
                     || Services.Orders.GetIncludedItems(order).IsEmpty())
                     return order.AsSequence();
 
-                var orderPaymentInfos = Services.Orders.GetOrdersList(orderBuilder, null, true, newLockHolder.LockedObjects);
+                var orderPaymentInfos = Services.Orders.GetOrdersList(orderBuilder, user, null, true, newLockHolder.LockedObjects);
                 // The payment infos are disposed right after being built, and only their order
                 // builders are used afterwards; the Select is lazy, so ToBaseOrder runs when the
                 // caller enumerates the result, after these infos are disposed and after the lock
@@ -88,7 +88,7 @@ namespace IxteMex.Api.V6 {
             // This is the same short-circuit condition as in SplitOrderBetweenCashRegisters; keep
             // the two in step, or this check could report no need to split while the split itself
             // still divides the order.
-            if (Services.LocalDevices.IsWaiterStation || !Services.LocalDevices.IsMultiCashRegisterConfiguration
+            if (Services.LocalDevices.IsWaiterStation || !Services.Config.NeedSplitOrderBetweenCashRegisters
                 || Services.Orders.GetIncludedItems(order).IsEmpty()) {
                 ICashRegister defaultCashRegister = Services.LocalDevices.DefaultCashRegister;
                 // With no default register, or with no point of sale bound to it, the result

@@ -519,12 +519,14 @@ namespace IxteMex.Api.V6
             }
 
             IOrderPrices orderPrices = null;
+            IOrderTaxes orderTaxes = null;
             // A null OrderId is looked up as Guid.Empty, so TryGet is never given a null.
             var order = Services.FrontEntities.TryGet<IBaseOrderEntity>(chequeTask.OrderId ?? Guid.Empty);
 
             if (order?.CloseInfo != null)
             {
                 orderPrices = ServiceFactory.Instance.PriceList.CalculateOrGetFixedPriceInfos(order);
+                orderTaxes = ServiceFactory.Instance.PriceList.CalculateOrGetFixedTaxInfos(order, orderPrices, Services.Discounts.ApplyOrGetFixedDiscounts(order, orderPrices).ToList());
             }
 
             var chequeExtensions = apiChequeExtensions != null
@@ -538,7 +540,8 @@ namespace IxteMex.Api.V6
                 chequeExtensions,
                 cashRegister.FullCheque,
                 cashRegister,
-                orderPrices);
+                orderPrices,
+                orderTaxes);
             return document;
         }
 
