@@ -11,7 +11,7 @@ namespace IxteMex.Api.Devices
     /// <summary>
     /// A cash register a plug-in drives for the front.
     /// </summary>
-    public interface ICashRegister
+    public interface ICashRegister : IDevice
     {
         CashRegisterResult DoCheque(ChequeTask task, IViewManager viewManager);
 

@@ -1,3 +1,5 @@
+using IxteMex.Api.Data.Device.Settings;
+
 namespace IxteMex.Api.Devices
 {
     /// <summary>
@@ -6,5 +8,7 @@ namespace IxteMex.Api.Devices
     public interface IDeviceFactory
     {
         string CodeName { get; }
+
+        DeviceSettings DefaultDeviceSettings { get; }
     }
 }

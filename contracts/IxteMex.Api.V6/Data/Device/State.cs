@@ -1,0 +1,15 @@
+namespace IxteMex.Api.Data.Device
+{
+    public enum State
+    {
+        NoDevice,
+        Added,
+        Stopped,
+        Starting,
+        Running,
+        Paused,
+        Stopping,
+        Shutdown,
+        Setup,
+    }
+}
