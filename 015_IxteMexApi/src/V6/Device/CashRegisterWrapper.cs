@@ -228,8 +228,8 @@ namespace IxteMex.Api.V6.Device
 			// host default printer settings.
 			var printerPageSettings = PrinterPageSettings.Default;
 			var driverParameters = SafeExecute(() => cashRegister.GetCashRegisterDriverParameters());
-			// Session printing, drawer checks, full cheques, OFD and FFD 1.1 are always reported
-			// as unsupported for these plugins, whatever the plugin says.
+			// Image printing, bill number checks, prepay cheque printing and custom duplicate checks are reported
+			// as unsupported: V6 plug-ins report none of them.
 			return ServiceFactory.Instance.DataFactory.CreateCashRegisterDriverParameters(
 				DeviceId,
 				driverParameters.Font0Width,
@@ -246,16 +246,16 @@ namespace IxteMex.Api.V6.Device
 				driverParameters.CanPrintBarcode,
 				driverParameters.CanPrintLogo,
 				driverParameters.CanPrintQRCode,
-				canPrintCafeSession: false,
+				canPrintImage: false,
 				driverParameters.CanUseFontSizes,
 				driverParameters.ZeroCashOnClose,
 				driverParameters.IsCancellationSupported,
 				driverParameters.IsBillTaskSupported,
-				canCheckCashDrawer: false,
+				needToCheckBillNumber: false,
 				driverParameters.IsRegisterStatusSupported,
-				canDoFullCheque: false,
-				isOfdSupported: false,
-				isFfd11Supported: false,
+				printNonFiscalPrepayCheque: false,
+				printDetailedChequeWithPrepay: false,
+				isCustomDuplicateCheckSupported: false,
 				existingDriverParametersId);
 		}
 	}

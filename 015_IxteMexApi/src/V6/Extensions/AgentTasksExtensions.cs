@@ -286,7 +286,7 @@ namespace IxteMex.Api.V6.Extensions
     /// <summary>
     /// Конвертирует набор полей статуса ККМ в DTO
     /// </summary>
-    public static IReadOnlyCollection<CashRegisterStatusField> ConvertToApi(
+    public static IReadOnlyList<CashRegisterStatusField> ConvertToApi(
       this IReadOnlyCollection<Data.CashRegisterStatusField> statusFields)
     {
       if (statusFields == null)

@@ -8,5 +8,8 @@ namespace IxteMex.Api.Data.Device.Results
     [Serializable]
     public class DirectIoResult
     {
+        public string Message { get; set; }
+
+        public Document Document { get; set; }
     }
 }

@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using IxteMex.Api.Data.Device.Tasks;
 
 namespace IxteMex.Api.Data.Device.Results
 {
@@ -8,5 +10,8 @@ namespace IxteMex.Api.Data.Device.Results
     [Serializable]
     public class QueryInfoResult
     {
+        public bool CapQueryElectronicJournalByLastSession { get; set; }
+
+        public List<SupportedCommand> SupportedCommands { get; set; }
     }
 }
