@@ -202,7 +202,7 @@ namespace IxteMex.Api.V6
 						if (!discountCard.Type.IsCard || !discountCard.Type.CanApplyByCardNumber)
 							throw new Api.Exceptions.EntityUsingException(discountCard.Id, "discountCard.Type (Id = {0}, Name = {1}) cannot be applied by card number", discountCard.Type.Id, discountCard.Type.Name);
 						V6.Editors.EditSessionWriter.CheckDiscountIsActiveAndApplicable(discountCard.Type, order);
-						V6.Editors.EditSessionWriter.AddDiscountItem(orderBuilder, discountCard.CreateDiscountItem(DiscountSource.CARD, authData, client.Id));
+						V6.Editors.EditSessionWriter.AddDiscountItem(orderBuilder, discountCard.CreateDiscountItem(DiscountSource.Card, authData, client.Id));
 					}
 					else if (discountCard.PriceCategory != null)
 					{
@@ -383,18 +383,18 @@ namespace IxteMex.Api.V6
 			// The registration is tagged with the calling plugin's name; disposing the returned
 			// handle ends it.
 			return ServiceProviderFactory.ExternalOperations.Register(
-				OperationKind.Api,
+				plugin.ModuleId,
 				serviceName,
 				operationName,
-				x => operation.Invoke(x.request),
+				x => operation.Invoke(x.Item1),
 				plugin.Name);
 		}
 
 		private byte[] CallExternalOperation(string serviceName, string operationName, byte[] request)
 		{
 			var operationIds = ServiceProviderFactory.ExternalOperations.GetOperationNames()
-				.Where(i => i.serviceName == serviceName && i.operationName == operationName)
-				.OrderBy(i => i.kind)
+				.Where(i => i.Item2 == serviceName && i.Item3 == operationName)
+				.OrderBy(i => i.Item1)
 				.ToList();
 
 			// With no match the call is logged and rejected with ArgumentException rather than
@@ -402,14 +402,14 @@ namespace IxteMex.Api.V6
 			if (operationIds.Count > 0)
 			{
 				return ServiceProviderFactory.ExternalOperations.Call(
-					operationIds[0].kind,
+					operationIds[0].Item1,
 					serviceName,
 					operationName,
-					correlationId: null,
+					terminal: null,
 					request,
 					callerPluginName: plugin.Name,
-					callerModuleId: plugin.ModuleId,
-					senderTerminalId: Services.LocalDevices.LocalTerminal.Id,
+					callerPluginModuleId: plugin.ModuleId,
+					callerTerminalId: Services.LocalDevices.LocalTerminal.Id,
 					MakeOperationException);
 			}
 
@@ -422,15 +422,21 @@ namespace IxteMex.Api.V6
 			// Operation names are grouped per service; names registered under several kinds appear
 			// once per registration.
 			return ServiceProviderFactory.ExternalOperations.GetOperationNames()
-				.GroupBy(i => i.serviceName)
-				.ToDictionary(g => g.Key, g => (IReadOnlyList<string>)g.Select(i => i.operationName).ToList());
+				.GroupBy(i => i.Item2)
+				.ToDictionary(g => g.Key, g => (IReadOnlyList<string>)g.Select(i => i.Item3).ToList());
+		}
+
+		/// <summary>V6's contract exception carries the message only, not the error code.</summary>
+		private static Exception MakeOperationException(int errorCode, string message)
+		{
+			return new IxteMexApiV6::IxteMex.Api.Exceptions.ExternalOperationFailedException(message);
 		}
 
 		#endregion
 
 		#endregion
 
-		public Api.Editors.IEditSession CreateEditSession()
+		public IxteMexApiV6::IxteMex.Api.Editors.IEditSession CreateEditSession()
 		{
 			// Each edit session gets the next counter value; Interlocked keeps numbers unique
 			// across concurrent calls.

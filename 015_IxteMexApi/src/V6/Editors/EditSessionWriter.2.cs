@@ -486,13 +486,13 @@ namespace IxteMex.Api.V6.Editors
 			}
 		}
 
-		private static void CheckPermission(IUser user, string messageFormat, Permission permission)
+		internal static void CheckPermission(IUser user, string messageFormat, Permission permission)
 		{
 			CheckPermission(user, Brarovo.CashServer.Services.PermissionsCheckMode.All, messageFormat, permission);
 		}
 
 		/// <summary>The permissions' local names fill the message's placeholders in order.</summary>
-		private static void CheckPermission(IUser user, Brarovo.CashServer.Services.PermissionsCheckMode checkMode, string messageFormat, params Permission[] permissions)
+		internal static void CheckPermission(IUser user, Brarovo.CashServer.Services.PermissionsCheckMode checkMode, string messageFormat, params Permission[] permissions)
 		{
 			if (!user.Allowed(checkMode, permissions))
 			{
