@@ -419,7 +419,7 @@ namespace IxteMex.Api.V6
 
 		private IReadOnlyDictionary<string, IReadOnlyList<string>> GetExternalOperations()
 		{
-			// Operation names are grouped per service; names registered under several kinds appear
+			// Operation names are grouped per service; names registered by several plug-in modules appear
 			// once per registration.
 			return ServiceProviderFactory.ExternalOperations.GetOperationNames()
 				.GroupBy(i => i.Item2)
