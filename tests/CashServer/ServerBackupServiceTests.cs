@@ -1,14 +1,22 @@
 using System;
 using System.Reflection;
+using System.Threading;
+using System.Threading.Tasks;
 using Brarovo.CashServer.Services;
 using Brarovo.CashServer.Services.Data;
+using FrontEntitiesBackup = Brarovo.Data.FrontEntitiesBackup;
+using FrontEntitiesBackupRequest = Brarovo.Data.FrontEntitiesBackupRequest;
+using IServiceClientFactory = Brarovo.Data.IServiceClientFactory;
+using Microsoft.Extensions.Logging.Abstractions;
+using NSubstitute;
 using Xunit;
 using CommonCustomer = Brarovo.CashServer.Data.Entities.Common.Customer;
 
 namespace Brarovo.Tests.CashServer
 {
     /// <summary>
-    /// ServerBackupService.ConvertToRms (internal, reached through its type): a common customer in the rms server's form.
+    /// ServerBackupService (internal, reached through its type): the restore at the initial synchronization,
+    /// and ConvertToRms, a common customer in the rms server's form.
     /// </summary>
     public class ServerBackupServiceTests
     {
@@ -46,6 +54,28 @@ namespace Brarovo.Tests.CashServer
             Assert.Equal(bizId, result.BraratroBizInfo.BraratroNetId);
             Assert.True(result.BlackListInfo.InBlackList);
             Assert.Equal("debt", result.BlackListInfo.BlackListReason);
+        }
+
+        [Fact]
+        public void InitialSynchronizationAsksTheBackupFromTheKnownLocalRevisions()
+        {
+            var assembly = typeof(IServerBackupService).Assembly;
+            Type type = assembly.GetType("Brarovo.CashServer.Services.ServerBackupService", true);
+            object synchronization = assembly.GetType("Brarovo.CashServer.Services.CommonEntities.CommonEntitiesRmsSynchronization", true)
+                .GetConstructors()[0].Invoke(new object[5]);
+            var entitiesManager = Substitute.For<IEntitiesManager>();
+            entitiesManager.CommonEntities.GetRmsServerLocalRevision().Returns(new RmsLocalRevisions(7, -1));
+            var clients = Substitute.For<IServiceClientFactory>();
+            FrontEntitiesBackupRequest request = null;
+            clients.FrontUpdateService.GetBackup(Arg.Do<FrontEntitiesBackupRequest>(r => request = r), Arg.Any<object>(), Arg.Any<TimeSpan?>())
+                .Returns(Task.FromResult((FrontEntitiesBackup)Activator.CreateInstance(typeof(FrontEntitiesBackup), true)));
+            var service = (IServerBackupService)Activator.CreateInstance(type, Activator.CreateInstance(typeof(NullLogger<>).MakeGenericType(type)),
+                entitiesManager, Substitute.For<IConfigService>(), clients, synchronization);
+
+            service.RestoreIfNeeded(true, () => { }, CancellationToken.None);
+
+            Assert.Equal(7, request.CustomersKnownLocalRevision);
+            Assert.Null(request.StreetsKnownLocalRevision);
         }
     }
 }

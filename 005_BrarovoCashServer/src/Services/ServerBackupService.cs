@@ -2,22 +2,151 @@ namespace Brarovo.CashServer.Services
 {
     using System;
     using System.Linq;
+    using System.Threading;
+    using System.Threading.Tasks;
+
+    using Microsoft.Extensions.Logging;
 
     using Brarovo.CashServer.Data;
+    using Brarovo.CashServer.Services.CommonEntities;
     using Brarovo.CashServer.Services.Data;
     using Brarovo.CashServer.Services.Extensions;
+    using Brarovo.Data;
 
     using BrarovoCustomer = Brarovo.Data.Customer;
     using BrarovoStreet = Brarovo.Data.Street;
     using CommonCustomer = Brarovo.CashServer.Data.Entities.Common.Customer;
     using CommonStreet = Brarovo.CashServer.Data.Entities.Common.Street;
+    using Counteragent = Brarovo.CashServer.Services.Data.Counteragent;
 
     /// <summary>
-    /// The server backup of the terminal's entities. Holds the conversion of the common customers and
-    /// streets to the rms server's form, the reverse of CommonEntitiesRmsSynchronization.ConvertFromRms.
+    /// The server backup of the terminal's entities: at its initial synchronization the terminal takes
+    /// the backup of its group from the office server (frontUpdate's getBackup, from the local
+    /// revisions of the customers and streets it holds) and saves its customers and streets as the
+    /// common entities' synchronization with the office server does. Holds the conversion of the common
+    /// customers and streets to the rms server's form, the reverse of
+    /// CommonEntitiesRmsSynchronization.ConvertFromRms.
     /// </summary>
-    internal sealed class ServerBackupService
+    internal sealed class ServerBackupService : IServerBackupService
     {
+        /// <summary>
+        /// After this wait for the backup the caller is told that the restore runs long. The value
+        /// is our choice: no file gives it.
+        /// </summary>
+        private static readonly TimeSpan LongLoadDelay = TimeSpan.FromSeconds(5);
+
+        private readonly ILogger<ServerBackupService> logger;
+        private readonly IEntitiesManager entitiesManager;
+        private readonly IConfigService configService;
+        private readonly IServiceClientFactory serviceClientFactory;
+        private readonly ICommonEntitiesRmsSynchronization commonEntitiesRmsSynchronization;
+        private readonly CancellationTokenSource disposing = new CancellationTokenSource();
+
+        public ServerBackupService(
+            ILogger<ServerBackupService> logger,
+            IEntitiesManager entitiesManager,
+            IConfigService configService,
+            IServiceClientFactory serviceClientFactory,
+            ICommonEntitiesRmsSynchronization commonEntitiesRmsSynchronization)
+        {
+            this.logger = logger;
+            this.entitiesManager = entitiesManager;
+            this.configService = configService;
+            this.serviceClientFactory = serviceClientFactory;
+            this.commonEntitiesRmsSynchronization = commonEntitiesRmsSynchronization;
+        }
+
+        public void Init()
+        {
+            // Nothing to prepare: the restore runs within RestoreIfNeeded, which the start-up calls
+            // once the server entities are loaded.
+        }
+
+        /// <summary>
+        /// Ends a restore still waiting for the office server.
+        /// </summary>
+        public void Dispose()
+        {
+            disposing.Cancel();
+        }
+
+        /// <summary>
+        /// Needed at the initial synchronization (<paramref name="forceSync"/>: the terminal had no
+        /// server entities before this start). The backup's reserves and deliveries are not taken in:
+        /// no code converts the office server's Reserve or Delivery into the cash server's entities.
+        /// </summary>
+        public void RestoreIfNeeded(bool forceSync, Action changeStateIfLongLoad, CancellationToken token)
+        {
+            if (!forceSync)
+            {
+                return;
+            }
+
+            using (CancellationTokenSource cancel = CancellationTokenSource.CreateLinkedTokenSource(token, disposing.Token))
+            {
+                // -1 is the revision of entities never received; the request tells it by null.
+                RmsLocalRevisions knownRevisions = entitiesManager.CommonEntities.GetRmsServerLocalRevision();
+                var request = new FrontEntitiesBackupRequest((configService.Group.Current as IRmsCompatible<Brarovo.Data.Group>).NullSafeConvertTo())
+                {
+                    CustomersKnownLocalRevision = knownRevisions.CustomersRevision == CommonEntitiesRmsSynchronization.InitialRmsRevision
+                        ? (long?)null
+                        : knownRevisions.CustomersRevision,
+                    StreetsKnownLocalRevision = knownRevisions.StreetsRevision == CommonEntitiesRmsSynchronization.InitialRmsRevision
+                        ? (long?)null
+                        : knownRevisions.StreetsRevision
+                };
+
+                FrontEntitiesBackup backup = TryDownloadBackup(request, changeStateIfLongLoad, cancel.Token);
+                if (backup == null)
+                {
+                    return;
+                }
+
+                logger.LogInformation("[RMS] Server backup received: {0} customers, {1} streets, {2} reserves, {3} deliveries",
+                    backup.Customers.Count, backup.Streets.Count, backup.Reserves.Count, backup.Deliveries.Count);
+
+                var nextRevisions = new RmsLocalRevisions(
+                    backup.CustomersLocalRevision ?? knownRevisions.CustomersRevision,
+                    backup.StreetsLocalRevision ?? knownRevisions.StreetsRevision);
+                commonEntitiesRmsSynchronization.ApplyChanges(backup.Customers, backup.Streets, knownRevisions, nextRevisions)
+                    .Wait(cancel.Token);
+            }
+        }
+
+        /// <summary>
+        /// Connection, server-side and call errors are logged and give null: the terminal starts
+        /// without the restore.
+        /// </summary>
+        private FrontEntitiesBackup TryDownloadBackup(FrontEntitiesBackupRequest request, Action changeStateIfLongLoad, CancellationToken token)
+        {
+            Task<FrontEntitiesBackup> downloading = serviceClientFactory.FrontUpdateService.GetBackup(request, request);
+            if (Task.WaitAny(new Task[] { downloading }, (int)LongLoadDelay.TotalMilliseconds, token) < 0)
+            {
+                changeStateIfLongLoad();
+                Task.WaitAny(new Task[] { downloading }, token);
+            }
+
+            try
+            {
+                return downloading.GetAwaiter().GetResult();
+            }
+            catch (BrarovoServiceConnectionException e)
+            {
+                logger.LogWarning("[RMS] Server backup getting failed because of lost connection to server (connectionResult: {0}).", e.Result);
+                return null;
+            }
+            catch (BrarovoServiceInternalException e)
+            {
+                logger.LogError("[RMS] Exception on server ({0}): {1}", e.GetType().Name, e.Message);
+                return null;
+            }
+            catch (BrarovoServiceException e)
+            {
+                logger.LogError("[RMS] Service method call error ({0}): {1}", e.GetType().Name, e.Message);
+                return null;
+            }
+        }
+
         public static BrarovoCustomer ConvertToRms(CommonCustomer source)
         {
             // Brarovo.Data.Customer has only its protected constructor: built as the deserializer builds it.

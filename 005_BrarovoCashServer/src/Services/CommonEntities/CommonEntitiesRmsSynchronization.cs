@@ -155,18 +155,15 @@ namespace Brarovo.CashServer.Services.CommonEntities
                     // Revisions advance only after ApplyChanges completes, so an exception or
                     // cancellation here leaves the loop on the old revisions; the saved revisions
                     // go into the same SaveInternal call as the entities.
-                    await ApplyChanges(response, currentRevisions, nextRevisions);
+                    await ApplyChanges(response.Customers, response.Streets, currentRevisions, nextRevisions);
 
                     currentRevisions = nextRevisions;
                 }
             }
         }
 
-        private async Task ApplyChanges(BrdDataLoadingResponse response, RmsLocalRevisions currentRevisions, RmsLocalRevisions nextRevisions)
+        public async Task ApplyChanges(ICollection<BrarovoCustomer> rmsCustomers, ICollection<BrarovoStreet> rmsStreets, RmsLocalRevisions currentRevisions, RmsLocalRevisions nextRevisions)
         {
-            ICollection<BrarovoCustomer> rmsCustomers = response.Customers;
-            ICollection<BrarovoStreet> rmsStreets = response.Streets;
-
             if (rmsCustomers.Count == 0 && rmsStreets.Count == 0)
             {
                 return;
