@@ -535,8 +535,8 @@ namespace IxteMex.Api
 			using (var progressBar = new PluginProgressBar(changeProgressBarMessage))
 			{
 				if (isOpening)
-					ApiServiceProviderFactory.ExtensionsService.RaiseReportOnCafeSessionOpening(printer, progressBar);
-				else ApiServiceProviderFactory.ExtensionsService.RaiseReportOnCafeSessionClosing(printer, progressBar);
+					ApiServiceProviderFactory.ExtensionsService.RaiseReportOnCafeSessionOpening(printer, progressBar, cashRegister);
+				else ApiServiceProviderFactory.ExtensionsService.RaiseReportOnCafeSessionClosing(printer, progressBar, cashRegister);
 			}
 		}
 

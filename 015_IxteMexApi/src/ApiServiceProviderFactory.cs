@@ -85,10 +85,10 @@ namespace IxteMex.Api
         /// <summary>
         /// Создает сервис IStartingService, реализующий внутренние (для volare.core)  интерфейсы.
         /// </summary>
-        public static IStartingService CreateStartingService()
+        public static IStartingService CreateStartingService(bool useIpc)
         {
             // Returns a new instance on every call, unlike the lazily cached services above.
-            return new PluginStartingService();
+            return new PluginStartingService(useIpc);
         }
 
         /// <summary>
@@ -102,28 +102,28 @@ namespace IxteMex.Api
         internal static ExternalOperationsService ExternalOperations { get { return externalOperations.Value; } }
 
         private static readonly LazyObject<IxteMexApiV4::IxteMex.Api.V4.IInternalOperationService> InternalOperationServiceV4 =
-            new LazyObject<V4.IInternalOperationService>(() => new V4.InternalOperationService());
+            new LazyObject<IxteMexApiV4::IxteMex.Api.V4.IInternalOperationService>(() => new V4.InternalOperationService());
 
         private static readonly LazyObject<IxteMexApiV4::IxteMex.Api.V4.ILicensingService> LicensingServiceV4 =
-            new LazyObject<V4.ILicensingService>(() => new V4.LicensingService());
+            new LazyObject<IxteMexApiV4::IxteMex.Api.V4.ILicensingService>(() => new V4.LicensingService());
 
         private static readonly LazyObject<V5.NotificationsProvider> NotificationsProviderV5 =
             new LazyObject<V5.NotificationsProvider>(() => new V5.NotificationsProvider());
 
         private static readonly LazyObject<IxteMexApiV5::IxteMex.Api.V5.IInternalOperationService> InternalOperationServiceV5 =
-            new LazyObject<V5.IInternalOperationService>(() => new V5.InternalOperationService());
+            new LazyObject<IxteMexApiV5::IxteMex.Api.V5.IInternalOperationService>(() => new V5.InternalOperationService());
 
         private static readonly LazyObject<IxteMexApiV5::IxteMex.Api.V5.ILicensingService> LicensingServiceV5 =
-            new LazyObject<V5.ILicensingService>(() => new V5.LicensingService());
+            new LazyObject<IxteMexApiV5::IxteMex.Api.V5.ILicensingService>(() => new V5.LicensingService());
 
         private static readonly LazyObject<V6.NotificationsProvider> NotificationsProviderV6 =
             new LazyObject<V6.NotificationsProvider>(() => new V6.NotificationsProvider());
 
         private static readonly LazyObject<IxteMexApiV6::IxteMex.Api.V6.IInternalOperationService> InternalOperationServiceV6 =
-            new LazyObject<V6.IInternalOperationService>(() => new V6.InternalOperationService());
+            new LazyObject<IxteMexApiV6::IxteMex.Api.V6.IInternalOperationService>(() => new V6.InternalOperationService());
         
         private static readonly LazyObject<IxteMexApiV6::IxteMex.Api.V6.ILicensingService> LicensingServiceV6 =
-            new LazyObject<V6.ILicensingService>(() => new V6.LicensingService());
+            new LazyObject<IxteMexApiV6::IxteMex.Api.V6.ILicensingService>(() => new V6.LicensingService());
 
         /// <summary>
         /// Internal so other host code can reach the single printer service; it is created on first
@@ -135,10 +135,10 @@ namespace IxteMex.Api
         /// <summary>
         /// Создает сервис Extensions.IHostingService, реализующий внутренние (для volare.core) интерфейсы.
         /// </summary>
-        public static IHostingService CreateHostingService(IStartingService startingService)
+        public static IHostingService CreateHostingService(IStartingService startingService, Brarovo.CashServer.Services.Licensing.ILicensingService licensingService, IxteMex.Common.IRemotingHelper remotingHelper)
         {
             // Also a new instance per call; the starting service passed in is not cached here.
-            return new PluginHostingService(startingService);
+            return new PluginHostingService(startingService, licensingService, remotingHelper);
         }
 
         /// <summary>
@@ -160,25 +160,25 @@ namespace IxteMex.Api
             //       при создании сессии работы с плагинами.
 
             // V4
-            sp.AddService<V4.IOperationService>(new V4.OperationService(pluginName, LicensableOperations.All,
+            sp.AddService<IxteMexApiV4::IxteMex.Api.V4.IOperationService>(new V4.OperationService(pluginName, LicensableOperations.All,
                 ExtensionPoints.None, Brarovo.CashServer.Services.Extensions.LockedObjectsTokenExtensions.Empty));
             // V4 services here receive LicensableOperations.All, while V5 and V6 receive None;
             // changing either changes what inner plugin classes may do.
-            sp.AddService<V4.INotificationService>(new V4.NotificationService(pluginName,
+            sp.AddService<IxteMexApiV4::IxteMex.Api.V4.INotificationService>(new V4.NotificationService(pluginName,
                 LicensableOperations.All, NotificationsProviderV4.Value));
 
             // V5
-            sp.AddService<V5.IOperationService>(new V5.OperationService(pluginName, LicensableOperations.None,
+            sp.AddService<IxteMexApiV5::IxteMex.Api.V5.IOperationService>(new V5.OperationService(pluginName, LicensableOperations.None,
                 ExtensionPoints.None, Brarovo.CashServer.Services.Extensions.LockedObjectsTokenExtensions.Empty));
-            sp.AddService<V5.INotificationService>(new V5.NotificationService(pluginName,
+            sp.AddService<IxteMexApiV5::IxteMex.Api.V5.INotificationService>(new V5.NotificationService(pluginName,
                 LicensableOperations.None, NotificationsProviderV5.Value));
 
             // V6
-            sp.AddService<V6.IOperationService>(new V6.OperationService(host,
+            sp.AddService<IxteMexApiV6::IxteMex.Api.V6.IOperationService>(new V6.OperationService(host,
                 ExtensionPoints.None, Brarovo.CashServer.Services.Extensions.LockedObjectsTokenExtensions.Empty));
             // V6 takes the host object instead of a name and operation set, so the name and None
             // come from InnerPluginHost.
-            sp.AddService<V6.INotificationService>(new V6.NotificationService(host, NotificationsProviderV6.Value));
+            sp.AddService<IxteMexApiV6::IxteMex.Api.V6.INotificationService>(new V6.NotificationService(host, NotificationsProviderV6.Value));
 
             // Only operation and notification services are registered here; lookups for any other
             // type return the dictionary default, which for a reference type is null.
@@ -206,49 +206,49 @@ namespace IxteMex.Api
 
             // V4
             var pluginIntegrationServiceV4 = new V4.PluginIntegrationService(plugin.Name, configsPath, storagePath);
-            sp.AddService<V4.IPluginIntegrationService>(pluginIntegrationServiceV4);
-            sp.AddService<V4.IOperationService>(new V4.OperationService(plugin.Name, plugin.AllowedOperations,
+            sp.AddService<IxteMexApiV4::IxteMex.Api.V4.IPluginIntegrationService>(pluginIntegrationServiceV4);
+            sp.AddService<IxteMexApiV4::IxteMex.Api.V4.IOperationService>(new V4.OperationService(plugin.Name, plugin.AllowedOperations,
                 ExtensionPoints.None, Brarovo.CashServer.Services.Extensions.LockedObjectsTokenExtensions.Empty));
-            sp.AddService<V4.INotificationService>(new V4.NotificationService(plugin.Name,
+            sp.AddService<IxteMexApiV4::IxteMex.Api.V4.INotificationService>(new V4.NotificationService(plugin.Name,
                 plugin.AllowedOperations, NotificationsProviderV4.Value));
             // Licensing services are the same shared instance for all plugins of a version, while
             // operation and notification services are created per plugin.
-            sp.AddService<V4.ILicensingService>(LicensingServiceV4.Value);
+            sp.AddService<IxteMexApiV4::IxteMex.Api.V4.ILicensingService>(LicensingServiceV4.Value);
 
             if (isSpecialPlugin)
             {
                 // Ordinary plugins get no IInternalOperationService; asking for it returns null
                 // rather than throwing.
-                sp.AddService<V4.IInternalOperationService>(InternalOperationServiceV4.Value);
+                sp.AddService<IxteMexApiV4::IxteMex.Api.V4.IInternalOperationService>(InternalOperationServiceV4.Value);
             }
 
             // V5
             var pluginIntegrationServiceV5 = new V5.PluginIntegrationService(plugin.Name, configsPath, storagePath);
-            sp.AddService<V5.IPluginIntegrationService>(pluginIntegrationServiceV5);
-            sp.AddService<V5.IOperationService>(new V5.OperationService(plugin.Name, plugin.AllowedOperations,
+            sp.AddService<IxteMexApiV5::IxteMex.Api.V5.IPluginIntegrationService>(pluginIntegrationServiceV5);
+            sp.AddService<IxteMexApiV5::IxteMex.Api.V5.IOperationService>(new V5.OperationService(plugin.Name, plugin.AllowedOperations,
                 ExtensionPoints.None, Brarovo.CashServer.Services.Extensions.LockedObjectsTokenExtensions.Empty));
-            sp.AddService<V5.INotificationService>(new V5.NotificationService(plugin.Name,
+            sp.AddService<IxteMexApiV5::IxteMex.Api.V5.INotificationService>(new V5.NotificationService(plugin.Name,
                 plugin.AllowedOperations, NotificationsProviderV5.Value));
-            sp.AddService<V5.ILicensingService>(LicensingServiceV5.Value);
+            sp.AddService<IxteMexApiV5::IxteMex.Api.V5.ILicensingService>(LicensingServiceV5.Value);
 
             if (isSpecialPlugin)
             {
-                sp.AddService<V5.IInternalOperationService>(InternalOperationServiceV5.Value);
+                sp.AddService<IxteMexApiV5::IxteMex.Api.V5.IInternalOperationService>(InternalOperationServiceV5.Value);
             }
 
             // V6
             var pluginIntegrationServiceV6 = new V6.PluginIntegrationService(plugin, configsPath, storagePath);
-            sp.AddService<V6.IPluginIntegrationService>(pluginIntegrationServiceV6);
+            sp.AddService<IxteMexApiV6::IxteMex.Api.V6.IPluginIntegrationService>(pluginIntegrationServiceV6);
             // V6 services take the plugin host itself, so they read its name and allowed
             // operations from it.
-            sp.AddService<V6.IOperationService>(new V6.OperationService(plugin,
+            sp.AddService<IxteMexApiV6::IxteMex.Api.V6.IOperationService>(new V6.OperationService(plugin,
                 ExtensionPoints.None, Brarovo.CashServer.Services.Extensions.LockedObjectsTokenExtensions.Empty));
-            sp.AddService<V6.INotificationService>(new V6.NotificationService(plugin, NotificationsProviderV6.Value));
-            sp.AddService<V6.ILicensingService>(LicensingServiceV6.Value);
+            sp.AddService<IxteMexApiV6::IxteMex.Api.V6.INotificationService>(new V6.NotificationService(plugin, NotificationsProviderV6.Value));
+            sp.AddService<IxteMexApiV6::IxteMex.Api.V6.ILicensingService>(LicensingServiceV6.Value);
 
             if (isSpecialPlugin)
             {
-                sp.AddService<V6.IInternalOperationService>(InternalOperationServiceV6.Value);
+                sp.AddService<IxteMexApiV6::IxteMex.Api.V6.IInternalOperationService>(InternalOperationServiceV6.Value);
             }
 
             return sp;

@@ -1,16 +1,21 @@
+extern alias IxteMexApiV4;
 extern alias IxteMexApiV5;
 extern alias IxteMexApiV6;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using Brarovo.CashServer.Services;
+using Brarovo.CashServer.Services.Api;
 using Brarovo.CashServer.Services.Data;
 using Brarovo.CashServer.Services.Data.LockInfo;
 using Brarovo.CashServer.Services.Data.Orders;
+using Brarovo.CashServer.Services.Extensions;
 using IxteMex.Api.V4;
 using CashRegisterChequeExtensions = Brarovo.CashServer.Services.Data.CashRegisterChequeExtensions;
+using V4Cheques = IxteMexApiV4::IxteMex.Api.V4.Data.Cheques;
 using V5Cheques = IxteMexApiV5::IxteMex.Api.V5.Data.Cheques;
 using V6Cheques = IxteMexApiV6::IxteMex.Api.Data.Cheques;
+using V6ProgressBar = IxteMexApiV6::IxteMex.Api.UI.IProgressBar;
 
 namespace IxteMex.Api
 {
@@ -48,25 +53,25 @@ namespace IxteMex.Api
             serviceV6.NotifyOnUnknownScreenChanged();
         }
 
-        public void NotifyOnOrderEditScreenChanged(IBaseOrderEntity baseOrder)
+        public void NotifyOnOrderEditScreenChanged(ICommonOrderEntity baseOrder)
         {
             serviceV4.NotifyOnOrderEditScreenChanged(baseOrder);
             serviceV5.NotifyOnOrderEditScreenChanged(baseOrder);
             serviceV6.NotifyOnOrderEditScreenChanged(baseOrder);
         }
 
-        public void NotifyOnOrderPayScreenChanged(IBaseOrderEntity baseOrder)
+        public void NotifyOnOrderPayScreenChanged(IBaseOrderEntity baseOrder, PaymentSplitMode paymentSplitMode)
         {
             serviceV4.NotifyOnOrderPayScreenChanged(baseOrder);
             serviceV5.NotifyOnOrderPayScreenChanged(baseOrder);
-            serviceV6.NotifyOnOrderPayScreenChanged(baseOrder);
+            serviceV6.NotifyOnOrderPayScreenChanged(baseOrder, paymentSplitMode);
         }
 
         public IReadOnlyCollection<BillCheque> RaiseBillChequePrinted(Guid orderId)
         {
-            IReadOnlyCollection<Front.Api.V4.Data.Cheques.BillCheque> v4Cheques = serviceV4.OnBillChequePrinting(orderId);
-            IReadOnlyCollection<Front.Api.V5.Data.Cheques.BillCheque> v5Cheques = serviceV5.OnBillChequePrinting(orderId);
-            IReadOnlyCollection<Front.Api.V6.Data.Cheques.BillCheque> v6Cheques = serviceV6.OnBillChequePrinting(orderId);
+            IReadOnlyCollection<V4Cheques.BillCheque> v4Cheques = serviceV4.OnBillChequePrinting(orderId);
+            IReadOnlyCollection<V5Cheques.BillCheque> v5Cheques = serviceV5.OnBillChequePrinting(orderId);
+            IReadOnlyCollection<ChequeExtensions> v6Cheques = serviceV6.OnBillChequePrinting(orderId);
 
             // Result order is all V4 additions, then V5, then V6; for example 1, 0 and 2 additions
             // give a list of 3 with the V4 one first.
@@ -78,25 +83,25 @@ namespace IxteMex.Api
                 ToList();
         }
 
-        public void RaiseReportOnCafeSessionClosing(IPluginPrinter printer, IPluginProgressBar progressBar)
+        public void RaiseReportOnCafeSessionClosing(IPluginPrinter printer, IPluginProgressBar progressBar, ICashRegister cashRegister)
         {
             serviceV4.OnCafeSessionClosing(printer, progressBar);
             serviceV5.OnCafeSessionClosing(printer, progressBar);
-            serviceV6.OnCafeSessionClosing(printer, progressBar);
+            serviceV6.OnCafeSessionClosing(cashRegister, ((V6ProgressBar)progressBar).ChangeMessage);
         }
 
-        public void RaiseReportOnCafeSessionOpening(IPluginPrinter printer, IPluginProgressBar progressBar)
+        public void RaiseReportOnCafeSessionOpening(IPluginPrinter printer, IPluginProgressBar progressBar, ICashRegister cashRegister)
         {
             serviceV4.OnCafeSessionOpening(printer, progressBar);
             serviceV5.OnCafeSessionOpening(printer, progressBar);
-            serviceV6.OnCafeSessionOpening(printer, progressBar);
+            serviceV6.OnCafeSessionOpening(cashRegister, ((V6ProgressBar)progressBar).ChangeMessage);
         }
 
         public CashRegisterChequeExtensions RaiseCashRegisterChequePrinted(Guid orderId)
         {
-            IReadOnlyCollection<Front.Api.V4.Data.Cheques.CashCheque> v4Cheques = serviceV4.OnCashChequePrinting(orderId);
+            IReadOnlyCollection<V4Cheques.CashCheque> v4Cheques = serviceV4.OnCashChequePrinting(orderId);
             IReadOnlyCollection<V5Cheques.CashCheque> v5Cheques = serviceV5.OnCashChequePrinting(orderId);
-            IReadOnlyCollection<V6Cheques.CashCheque> v6Cheques = serviceV6.OnCashChequePrinting(orderId);
+            CashRegisterChequeExtensions v6Cheques = serviceV6.OnCashChequePrinting(orderId);
 
             // Before and after parts are collected separately but in the same version order, so
             // index i of each sequence comes from the same cheque.
@@ -104,19 +109,19 @@ namespace IxteMex.Api
                 Concat(
                     v5Cheques.Select(x => x.BeforeCheque)).
                 Concat(
-                    v6Cheques.Select(x => x.BeforeCheque)),
+                    v6Cheques.BeforeCheque),
                 v4Cheques.Select(x => x.AfterCheque).
                 Concat(
                     v5Cheques.Select(x => x.AfterCheque)).
                 Concat(
-                    v6Cheques.Select(x => x.AfterCheque)));
+                    v6Cheques.AfterCheque));
         }
 
         public bool HasNavigatingToPaymentScreenListeners
         {
             // True if any version has a subscriber, letting the caller skip the navigation step
             // when none do.
-            get { return serviceV4.HasNavigatingToPaymentScreenListeners || serviceV5.HasNavigatingToPaymentScreenListeners || serviceV6.HasNavigatingToPaymentScreenListeners; }
+            get { return serviceV4.HasNavigatingToPaymentScreenListeners || serviceV5.HasNavigatingToPaymentScreenListeners || serviceV6.HasNavigatingToPaymentScreenHandlers; }
         }
 
         public void OnNavigatingToPaymentScreen(IBaseOrderEntity order, IPointOfSale pointOfSale, ILockedObjectsToken token, IPluginProgressBar progressBar)
@@ -125,51 +130,52 @@ namespace IxteMex.Api
             // alone.
             serviceV4.OnNavigatingToPaymentScreen(order, token, progressBar);
             serviceV5.OnNavigatingToPaymentScreen(order, token, progressBar);
-            serviceV6.OnNavigatingToPaymentScreen(order, pointOfSale, token, progressBar);
+            serviceV6.OnNavigatingToPaymentScreen(order, pointOfSale, token, ((V6ProgressBar)progressBar).ChangeMessage, new PaymentScreenContext(pointOfSale.CashRegister));
         }
 
         public IReadOnlyCollection<string> OnBeforeServiceCheque(IBaseOrderEntity order, IPluginProgressBar progressBar)
         {
             // V4 has no such event, so only V5 and V6 text lines are gathered, V5 first.
-            return serviceV5.OnBeforeServiceCheque(order, progressBar).Concat(serviceV6.OnBeforeServiceCheque(order, progressBar)).ToList();
+            // This form carries no item ids, user or lock, so V6 is given none (its handlers get the order).
+            return serviceV5.OnBeforeServiceCheque(order, progressBar).Concat(serviceV6.OnBeforeServiceCheque(order, Array.Empty<Guid>(), LockedObjectsTokenExtensions.Empty, ((V6ProgressBar)progressBar).ChangeMessage)).ToList();
         }
 
         public void OnServiceChequePrinted(IBaseOrderEntity order, ILockedObjectsToken token, IPluginProgressBar progressBar)
         {
             // Like the other service-cheque and bill hooks, only V5 and V6 are notified.
             serviceV5.OnServiceChequePrinted(order, token, progressBar);
-            serviceV6.OnServiceChequePrinted(order, token, progressBar);
+            serviceV6.OnServiceChequePrinted(order, token, ((V6ProgressBar)progressBar).ChangeMessage);
         }
 
         public IReadOnlyCollection<string> OnBeforeOrderBill(IBaseOrderEntity order, IPluginProgressBar progressBar)
         {
-            return serviceV5.OnBeforeOrderBill(order, progressBar).Concat(serviceV6.OnBeforeOrderBill(order, progressBar)).ToList();
+            return serviceV5.OnBeforeOrderBill(order, progressBar).Concat(serviceV6.OnBeforeOrderBill(order, null, LockedObjectsTokenExtensions.Empty, ((V6ProgressBar)progressBar).ChangeMessage)).ToList();
         }
 
-        public void RaiseOrderDividedByCashRegisters(Guid sourceOrderId, Guid[] splittedOrdersIds)
+        public void RaiseOrderDividedByCashRegisters(IBaseOrderEntity sourceOrder, Guid[] splittedOrdersIds, IUser user)
         {
-            serviceV4.OnOrderSplitByCashRegisters(sourceOrderId, splittedOrdersIds);
-            serviceV5.OnOrderSplitByCashRegisters(sourceOrderId, splittedOrdersIds);
-            serviceV6.OnOrderSplitByCashRegisters(sourceOrderId, splittedOrdersIds);
+            serviceV4.OnOrderSplitByCashRegisters(sourceOrder.Id, splittedOrdersIds);
+            serviceV5.OnOrderSplitByCashRegisters(sourceOrder.Id, splittedOrdersIds);
+            serviceV6.OnOrderSplittedByCashRegisters(sourceOrder, splittedOrdersIds, user);
         }
 
-        public void RaiseOrderStorned(IBaseOrderEntity order)
+        public void RaiseOrderStorned(IBaseOrderEntity order, Guid newOrderId, IUser user)
         {
             serviceV4.OnOrderStorning(order);
             serviceV5.OnOrderStorning(order);
-            serviceV6.OnOrderStorning(order);
+            serviceV6.OnOrderStorned(order, newOrderId, user);
         }
 
-        public void NotifyOrderBillCancelled(IBaseOrderEntity order)
+        public void NotifyOrderBillCancelled(IBaseOrderEntity order, IUser user)
         {
             serviceV4.NotifyOrderBillCancelled(order);
             serviceV5.NotifyOrderBillCancelled(order);
-            serviceV6.NotifyOrderBillCancelled(order);
+            serviceV6.NotifyOrderBillCancelled(order, user);
         }
 
         public IReadOnlyCollection<string> OnBeforeDeletePrintedItem(IBaseOrderEntity order, IPluginProgressBar progressBar)
         {
-            return serviceV5.OnBeforeDeletePrintedItem(order, progressBar).Concat(serviceV6.OnBeforeDeletePrintedItem(order, progressBar)).ToList();
+            return serviceV5.OnBeforeDeletePrintedItem(order, progressBar).Concat(serviceV6.OnBeforeDeletePrintedItems(order, Array.Empty<Guid>(), null, null, ((V6ProgressBar)progressBar).ChangeMessage)).ToList();
         }
     }
 }

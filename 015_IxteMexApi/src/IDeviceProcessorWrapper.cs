@@ -1,9 +1,13 @@
+extern alias IxteMexApiV6;
 using System;
 using System.Collections.Generic;
-using IxteMex.Api.V6.Data.Device;
-using IxteMex.Api.V6.Data.Device.Results;
-using IxteMex.Api.V6.Data.Device.Settings;
-using IxteMex.Api.V6.Data.Device.Tasks;
+using IxteMexApiV6::IxteMex.Api.Data.Device;
+using IxteMexApiV6::IxteMex.Api.Data.Device.Results;
+using IxteMexApiV6::IxteMex.Api.Data.Device.Settings;
+using IxteMexApiV6::IxteMex.Api.Data.Device.Tasks;
+using AgentDeviceInfo = IxteMexApiV6::IxteMex.Api.Data.Device.Results.DeviceInfo;
+using AgentDocument = IxteMexApiV6::IxteMex.Api.Data.Device.Results.DirectIoResult;
+using ExternalDeviceSettings = IxteMexApiV6::IxteMex.Api.Data.Device.Settings.DeviceSettings;
 
 namespace IxteMex.Api {
     /// <summary>

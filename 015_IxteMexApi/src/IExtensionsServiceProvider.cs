@@ -18,16 +18,16 @@ namespace IxteMex.Api
 
     void NotifyOnUnknownScreenChanged();
 
-    void NotifyOnOrderEditScreenChanged(IBaseOrderEntity baseOrder);
+    void NotifyOnOrderEditScreenChanged(ICommonOrderEntity baseOrder);
 
-    void NotifyOnOrderPayScreenChanged(IBaseOrderEntity baseOrder);
+    void NotifyOnOrderPayScreenChanged(IBaseOrderEntity baseOrder, PaymentSplitMode paymentSplitMode);
     #endregion
 
     #region Payment
 
-    void RaiseReportOnCafeSessionOpening(IPluginPrinter printer, IPluginProgressBar progressBar);
+    void RaiseReportOnCafeSessionOpening(IPluginPrinter printer, IPluginProgressBar progressBar, ICashRegister cashRegister);
 
-    void RaiseReportOnCafeSessionClosing(IPluginPrinter printer, IPluginProgressBar progressBar);
+    void RaiseReportOnCafeSessionClosing(IPluginPrinter printer, IPluginProgressBar progressBar, ICashRegister cashRegister);
 
     IReadOnlyCollection<BillCheque> RaiseBillChequePrinted(Guid orderId);
 
@@ -57,16 +57,16 @@ namespace IxteMex.Api
     /// The source order id plus the ids of the orders it was divided into, one array for all of
     /// them.
     /// </summary>
-    void RaiseOrderDividedByCashRegisters(Guid sourceOrderId, Guid[] splittedOrdersIds);
+    void RaiseOrderDividedByCashRegisters(IBaseOrderEntity sourceOrder, Guid[] splittedOrdersIds, IUser user);
 
-    void RaiseOrderStorned(IBaseOrderEntity order);
+    void RaiseOrderStorned(IBaseOrderEntity order, Guid newOrderId, IUser user);
 
     IReadOnlyCollection<string> OnBeforeDeletePrintedItem(IBaseOrderEntity order, IPluginProgressBar progressBar);
     #endregion
 
     #region OrderBill
 
-    void NotifyOrderBillCancelled(IBaseOrderEntity order);
+    void NotifyOrderBillCancelled(IBaseOrderEntity order, IUser user);
 
     #endregion
   }

@@ -1,4 +1,5 @@
 using System;
+using System.Xml.Linq;
 
 namespace IxteMex.Api.V4.Data.Cheques
 {
@@ -8,5 +9,8 @@ namespace IxteMex.Api.V4.Data.Cheques
     [Serializable]
     public sealed class CashCheque
     {
+        public XElement BeforeCheque { get; set; }
+
+        public XElement AfterCheque { get; set; }
     }
 }

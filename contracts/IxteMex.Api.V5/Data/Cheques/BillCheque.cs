@@ -1,4 +1,5 @@
 using System;
+using System.Xml.Linq;
 
 namespace IxteMex.Api.V5.Data.Cheques
 {
@@ -8,5 +9,12 @@ namespace IxteMex.Api.V5.Data.Cheques
     [Serializable]
     public sealed class BillCheque
     {
+        public XElement BeforeHeader { get; set; }
+
+        public XElement AfterHeader { get; set; }
+
+        public XElement BeforeFooter { get; set; }
+
+        public XElement AfterFooter { get; set; }
     }
 }
