@@ -136,7 +136,7 @@ namespace IxteMex.Api
         public IReadOnlyCollection<string> OnBeforeServiceCheque(IBaseOrderEntity order, IPluginProgressBar progressBar)
         {
             // V4 has no such event, so only V5 and V6 text lines are gathered, V5 first.
-            // This form carries no item ids, user or lock, so V6 is given none (its handlers get the order).
+            // This form carries no item ids nor lock, so V6 is given none (its handlers get the order).
             return serviceV5.OnBeforeServiceCheque(order, progressBar).Concat(serviceV6.OnBeforeServiceCheque(order, Array.Empty<Guid>(), LockedObjectsTokenExtensions.Empty, ((V6ProgressBar)progressBar).ChangeMessage)).ToList();
         }
 
@@ -149,6 +149,7 @@ namespace IxteMex.Api
 
         public IReadOnlyCollection<string> OnBeforeOrderBill(IBaseOrderEntity order, IPluginProgressBar progressBar)
         {
+            // No cashier nor lock comes with this form; V6's handlers get the order alone.
             return serviceV5.OnBeforeOrderBill(order, progressBar).Concat(serviceV6.OnBeforeOrderBill(order, null, LockedObjectsTokenExtensions.Empty, ((V6ProgressBar)progressBar).ChangeMessage)).ToList();
         }
 
@@ -175,6 +176,7 @@ namespace IxteMex.Api
 
         public IReadOnlyCollection<string> OnBeforeDeletePrintedItem(IBaseOrderEntity order, IPluginProgressBar progressBar)
         {
+            // This form names no items, deletion method nor user, so V6 is given none of them.
             return serviceV5.OnBeforeDeletePrintedItem(order, progressBar).Concat(serviceV6.OnBeforeDeletePrintedItems(order, Array.Empty<Guid>(), null, null, ((V6ProgressBar)progressBar).ChangeMessage)).ToList();
         }
     }
