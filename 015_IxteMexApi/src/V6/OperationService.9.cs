@@ -28,6 +28,7 @@ namespace IxteMex.Api.V6
     using EntityUsingException = IxteMexApiV6::IxteMex.Api.Exceptions.EntityUsingException;
     using ConstraintViolationException = IxteMexApiV6::IxteMex.Api.Exceptions.ConstraintViolationException;
     using CannotUseInactiveEntityException = IxteMexApiV6::IxteMex.Api.Exceptions.CannotUseInactiveEntityException;
+    using UnexpectedInternalException = IxteMexApiV6::IxteMex.Api.Exceptions.UnexpectedInternalException;
     #pragma warning disable 612, 618
     internal sealed partial class OperationService : MarshalByRefObject, IOperationService, IDisposable
     {
@@ -41,7 +42,7 @@ namespace IxteMex.Api.V6
         /// <param name="user">The user who has originated the edit session.</param>
         /// <param name="editSession">The edit session to submit.</param>
         /// <returns>The submitted entities collection.</returns>
-        internal Api.Editors.ISubmittedEntities SubmitChanges(IUser user, Api.Editors.IEditSession editSession)
+        internal IxteMexApiV6::IxteMex.Api.Editors.ISubmittedEntities SubmitChanges(IUser user, IxteMexApiV6::IxteMex.Api.Editors.IEditSession editSession)
         {
             if (user == null)
                 throw new ArgumentNullException("user");
@@ -52,7 +53,7 @@ namespace IxteMex.Api.V6
 
             Log.DebugFormat("Submitting edit session #{0} for plugin “{1}” with {2} actions: {3}", session.Number, plugin.Name, session.Actions.Count, session.Actions.Select(a => a.GetType().Name).Join(", "));
 
-            using (var writer = new Editors.EditSessionWriter(user, session, plugin.AllowedOperations))
+            using (var writer = new Editors.EditSessionWriter(user, session, plugin.AllowedOperations, lockedObjectsToken))
             {
                 try
                 {
@@ -61,7 +62,7 @@ namespace IxteMex.Api.V6
                     // derived changes. Any failure before Submit leaves nothing committed, and the
                     // using block disposes the writer.
                     writer.PreCheckEditSession();
-                    writer.LockEntities(lockedObjectsToken);
+                    writer.LockEntities();
                     writer.CheckEditSession();
                     writer.WriteChanges();
                     writer.PostCheckEditSession();
@@ -168,7 +169,7 @@ namespace IxteMex.Api.V6
         {
             // An item blocks removal only when it was printed and its deletion method is a real
             // write-off; unprinted items or ones with no cancel reason do not.
-            if (order.Items.Any(i => i.PrintTime != null && i.DeletionMethod != null && i.DeletionMethod.DeletionMethodType != CancelReasonType.NO_CANCEL))
+            if (order.Items.Any(i => i.PrintTime != null && i.DeletionMethod != null && i.DeletionMethod.DeletionMethodType != DeletionMethodType.NonWriteoff))
             {
                 throw new ConstraintViolationException("Cannot remove order with writeoff printed items.");
             }
@@ -186,7 +187,7 @@ namespace IxteMex.Api.V6
                 // The lock is checked before any validation so the checks read a state no one else
                 // can change.
                 CheckLock(orderLock);
-                CheckOrderCanBeDeleted(order, user, canDeletePaidOrder: false);
+                CheckOrderCanBeDeleted(order, user, checkSession: false);
                 CheckOrderCanBePermanentRemove(order);
                 try
                 {
@@ -210,7 +211,7 @@ namespace IxteMex.Api.V6
             {
                 CheckLock(orderLock);
                 CheckDeliveryCanBeCanceled(order, user);
-                CheckOrderCanBeDeleted(order, user, canDeletePaidOrder: false);
+                CheckOrderCanBeDeleted(order, user, checkSession: false);
                 CheckOrderCanBePermanentRemove(order);
                 var cancellationParams = new DeliveryCancellationParams(cancelCause, null, DateTime.Now);
                 try
