@@ -153,7 +153,8 @@ namespace IxteMex.Api.V6.Editors
 					"Changed orders don't match orders that need to be updated in braratroCard.");
 			}
 
-			// Only orders already stored are updated in braratroCard before their clients are bound.
+			// Ids are looked up with TryGetByIds, which yields only orders already stored, so the
+			// result tells stored orders apart from ones created in this session.
 			var existingOrderIds = Services.FrontEntities.TryGetByIds<IBaseOrderEntity>(context.CachedEntities.OrderWithClientsToUpdateInBraratroCard.Keys.ToList())
 				.Select(o => o.Id).ToHashSetImplicit();
 
@@ -163,9 +164,11 @@ namespace IxteMex.Api.V6.Editors
 			             orders.Select(o => o.ToLogString()).Join(", ") +
 			             " in braratroCard.");
 
-			foreach (var order in orders)
+			// Orders whose update in braratroCard returns null are logged and skipped, so none of
+			// their clients are bound and no success message is logged for them.
+			foreach (var (order, ordeExists) in orders.Select(o => (o, !existingOrderIds.Contains(o.Id))))
 			{
-				if (existingOrderIds.Contains(order.Id))
+				if (ordeExists)
 				{
 					if (ServiceFactory.Instance.BraratroCard51DiscountsCaching.UpdateOrderSilent(order).Result == null)
 					{
