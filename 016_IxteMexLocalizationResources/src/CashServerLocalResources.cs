@@ -255,6 +255,20 @@ namespace IxteMex.Localization.Resources
                 return Localizer.GetStringFromResources("CreditPaymentTypeNotExistsError");
             }
         }
+        public static string CustomerDisplayPayIn
+        {
+            get
+            {
+                return Localizer.GetStringFromResources("CustomerDisplayPayIn");
+            }
+        }
+        public static string CustomerDisplayStorno
+        {
+            get
+            {
+                return Localizer.GetStringFromResources("CustomerDisplayStorno");
+            }
+        }
         public static string DiscountWord
         {
             get
