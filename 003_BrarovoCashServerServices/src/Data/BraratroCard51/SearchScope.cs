@@ -44,6 +44,8 @@ namespace Brarovo.CashServer.Services.Data.BraratroCard51
 		BonusCard = 1 << 24,
 		PrepayCard = 1 << 25,
 		CorporateCard = 1 << 26,
-		Coupon = 1 << 27
+		Coupon = 1 << 27,
+		// A mobile payment's credential: the order's code printed on its bill (005 BraratroCard51MobileService); bit a choice.
+		PreviousReturn = 1 << 28
 	};
 }

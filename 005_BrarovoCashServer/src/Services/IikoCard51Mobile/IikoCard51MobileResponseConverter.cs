@@ -11,6 +11,8 @@ using Brarovo.CashServer.Services.BraratroCard51;
 using Brarovo.Data;
 using ArgumentOutOfRangeException = System.ArgumentOutOfRangeException;
 using OrderItem = braratroCard5.Mobile.Contracts.Data.OrderItem;
+using Product = braratroCard5.Mobile.Contracts.Data.Product;
+using Discount = braratroCard5.Mobile.Contracts.Data.Discount;
 
 namespace Brarovo.CashServer.Services.BraratroCard51Mobile {
     /// <summary>
@@ -32,7 +34,7 @@ namespace Brarovo.CashServer.Services.BraratroCard51Mobile {
 
                 // A fiscal order is closed for changes, so upsell hints, free products and manual
                 // conditions are sent empty; each program is still listed with its id and name.
-                if (order.Status == OrderStatus.Fiscal) {
+                if (order.Status == OrderStatus.CLOSED) {
                     upsales = Array.Empty<Upsale>();
                     freeProducts = Array.Empty<FreeProduct>();
                     manualConditions = Array.Empty<ManualCondition>();

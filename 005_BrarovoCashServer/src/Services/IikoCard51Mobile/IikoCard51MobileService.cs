@@ -10,9 +10,11 @@ using Brarovo.CashServer.Services.Data.BraratroCard51;
 using Brarovo.CashServer.Services.Data.BraratroCard51.Contracts;
 using Brarovo.CashServer.Services.Data.LockInfo;
 using Brarovo.CashServer.Services.Data.Orders;
+using Brarovo.CashServer.Services.EntityBuilders.Deliveries;
 using Brarovo.CashServer.Services.EntityBuilders.Orders;
 using Brarovo.CashServer.Services.Extensions;
 using Brarovo.Data;
+using Brarovo.Framework.Common;
 using IxteMex.Localization.Resources;
 
 using braratroCard5.Mobile.Contracts;
@@ -20,6 +22,7 @@ using braratroCard5.Mobile.Contracts.Data;
 using braratroCard5.Mobile.Contracts.Version;
 
 using RabbitMqClient;
+using Wintellect.PowerCollections;
 
 namespace Brarovo.CashServer.Services.BraratroCard51Mobile
 {
@@ -27,7 +30,8 @@ namespace Brarovo.CashServer.Services.BraratroCard51Mobile
 	{
 		#region Fields
 
-		internal static readonly ProtocolVersion Version;
+		// The protocol version this server answers (1.0: our choice; no file gives the number).
+		internal static readonly ProtocolVersion Version = new ProtocolVersion(1, 0);
 
 		private IBraratroCard51MobileListener braratroCard51MobileListener;
 
@@ -125,8 +129,8 @@ namespace Brarovo.CashServer.Services.BraratroCard51Mobile
 			var order = FindOrder(checkinRequest);
 			switch (order.Status)
 			{
-				case OrderStatus.NotPrinted:
-				case OrderStatus.Opened:{
+				case OrderStatus.NEW:
+				case OrderStatus.BILL:{
 					var authorizationData = BraratroCard51MobileRequestConverter.ToPosDto(checkinRequest);
 
 					var orderBuilder = order.CreateBuilder();
@@ -172,7 +176,7 @@ namespace Brarovo.CashServer.Services.BraratroCard51Mobile
 				else
 				{
 					// Register guest. Identified by phone number
-					await Services.BraratroCard51.RegisterGuest(authorizationData.Credential, null, authorizationData.Credential);
+					await Services.BraratroCard51.RegisterGuest(authorizationData.Credential, null, authorizationData.Credential, null, null, null, null, null);
 
 					// Try find registered user
 					foundInBraratroCard51Customer = await Services.CustomerToOrderBinding.TryFindOrCreateNewCustomerInRmsByBraratroCard51Customer(authorizationData);
@@ -212,9 +216,9 @@ namespace Brarovo.CashServer.Services.BraratroCard51Mobile
 		private UpdateOrderResult Update(UpdateOrderRequest updateOrderRequest)
 		{
 			var order = FindOrderById(updateOrderRequest.OrderId);
-			// Check-in also accepts NotPrinted orders, but payments can be updated only while the
-			// order is Opened.
-			if (order.Status != OrderStatus.Opened)
+			// Check-in also accepts NEW orders, but payments can be updated only while the
+			// order is BILL.
+			if (order.Status != OrderStatus.BILL)
 			{
 				var message = string.Format("Can not update order with id={0} in status={1}", order.Id, order.Status);
 				Log.Info(message);
@@ -337,7 +341,7 @@ namespace Brarovo.CashServer.Services.BraratroCard51Mobile
 					throw new BraratroCard51MobileException(message, BraratroCard51MobileExceptionCode.CannotGetLockForOrder);
 				}
 
-				orderBuilder.ToBaseOrder().Save(lockedObjects: lockHolder.LockedObjects);
+				orderBuilder.ToBaseOrder().Save(token: lockHolder.LockedObjects);
 			}
 		}
 
