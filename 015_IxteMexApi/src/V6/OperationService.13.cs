@@ -40,12 +40,14 @@ namespace IxteMex.Api.V6
 	using Brarovo.CashServer.Services.EntityBuilders.Reserves;
 	using Brarovo.CashServer.Services.Data.Reservations;
 	using Brarovo.CashServer.Services.Extensions;
+	using Brarovo.Framework.Common;
 	using Brarovo.Framework.Data;
 	using Brarovo.Framework.Data.DTO.Cashes;
 	using Brarovo.Framework.Data.Settings.Localservers;
 	using Payment;
 
-	using OrderItemProductGroups = System.Collections.Generic.List<System.Collections.Generic.List<Api.Data.Orders.IOrderCookingItem>>;
+	using OrderItemProductGroups = System.Collections.Generic.List<System.Collections.Generic.List<IxteMexApiV6::IxteMex.Api.Data.Orders.IOrderCookingItem>>;
+	using IControllerFactory = IxteMex.Controllers.Interfaces.IControllerFactory;
 
 	internal sealed partial class OperationService : MarshalByRefObject, IOperationService, IDisposable
 	{
@@ -58,13 +60,10 @@ namespace IxteMex.Api.V6
 		{
 			// Delivery orders are rejected before any lock is taken.
 			if (order is IDeliveryOrder)
-				throw new PaymentActionFailedException(Brarovo.CashServer.Services.LocalizedErrors.PaymentNotAllowedForDeliveryOrder());
-			// Read once and passed to both the possibility check and the payment, so both use the
-			// same setting even if it changes in between.
+				throw new PaymentActionFailedException("Delivery order cannot be paid.");
+			// Read once, before the lock, and passed to the payment.
 			var processOrderPrepayAsNormalPayment = Services.Config.Group.Current.AskCashierForMultiCashRegisterPayment;
 			Guid headerOrderId;
-			int orderSyncRevision;
-			decimal resultSum;
 
 			using (var lockHolder = GetLockSilent(order))
 			{
@@ -79,42 +78,34 @@ namespace IxteMex.Api.V6
 						throw new EntityUsingException(paymentType.Id, $"Using payment type {paymentType.Name} ({paymentType.Id}) is disabled for remote payment.");
 				}
 
-				// OrderTypeFillRequirements.AllSelect is passed; the order type requirement is
-				// checked before prices and discounts are calculated.
-				EditSessionWriter.CheckOrderTypeFilledIfRequired(orderBuilder, OrderTypeFillRequirements.AllSelect);
+				// The order type requirement of the precheque (as V5's) is checked before prices and
+				// discounts are calculated.
+				EditSessionWriter.CheckOrderTypeFilledIfRequired(orderBuilder, Brarovo.CashServer.Services.Data.OrderTypeFillRequirements.FillOnPrecheque);
 
 				// Prices must be calculated before discounts, because the discounts are applied
 				// using this price data.
 				var data = Services.PriceList.CalculateOrGetFixedPriceInfos(orderBuilder);
 				var changedDiscounts = Services.Discounts.ApplyOrGetFixedDiscounts(orderBuilder, data).ToList();
 				EditSessionWriter.CheckBillCancelledWithoutConfirmationAndResultSums(order, user, data, changedDiscounts);
-				// The result sum is taken after discounts, so the possibility check and the
-				// payment both use the discounted total.
-				resultSum = Services.Orders.GetResultSum(order, changedDiscounts, data);
-
-				var state = Services.MainCashOrderPayment.CheckPaymentPossibility(order, user, paymentType, sum, resultSum, processOrderPrepayAsNormalPayment);
-
-				if (state != PayOnWaiterServiceState.Valid)
-				{
-					Log.Warn($"Remote payment of order {order.Id} is impossible. Check result: {state}.");
-					throw new PaymentActionFailedException(state.GetErrorMessage());
-				}
-
+				// The main cash register checks whether the payment is possible itself and refuses
+				// it with a RemotePaymentFailure fault (as V5's and V7's pay).
 				Log.Info($"Remote payment of order {order.Id} is possible.");
 
 				headerOrderId = order.Id;
-				// The sync revision captured here lets the payment service detect that the order
-				// changed between the check and the payment.
-				orderSyncRevision = order.SyncRevision;
 			}
 
-			// Both connection and remote payment failures are rethrown as
+			// Connection, refusal and remote payment failures are rethrown as
 			// PaymentActionFailedException, so plugins see one failure type for remote payment.
 			try
 			{
 				// A null payment type is sent as Guid.Empty.
 				Services.MainCashOrderPayment.PayOrderAndPayOutOnUser(
-					headerOrderId, user.Id, paymentType?.Id ?? Guid.Empty, sum, resultSum, orderSyncRevision, processOrderPrepayAsNormalPayment);
+					headerOrderId, user.Id, paymentType?.Id ?? Guid.Empty, sum, processOrderPrepayAsNormalPayment, null, PluginCallerDeterminator.Instance, true);
+			}
+			catch (System.ServiceModel.FaultException<RemotePaymentFailure> e)
+			{
+				Log.Error($"Remote payment of order {order.Id} failed. {e.Message} Reason: {e.Detail.RemotePaymentState}.");
+				throw new PaymentActionFailedException($"{e.Message} Reason: {e.Detail.RemotePaymentState}.");
 			}
 			catch (FrontConnectionException e)
 			{
@@ -138,6 +129,35 @@ namespace IxteMex.Api.V6
 		}
 
 		/// <summary>
+		/// As V7's: starts delayed cooking of the course's printed items whose cooking has not started,
+		/// in the same course range as StartProductsCooking (IOperationService.StartCourseCooking calls it).
+		/// </summary>
+		private void StartCourseCooking(IUser user, IBaseOrderEntity order, IxteMexApiV6::IxteMex.Api.Data.Orders.OrderItemCourse course)
+		{
+			var courseNumber = (int)course;
+			if (courseNumber < 2 || courseNumber > 10)
+				throw new ConstraintViolationException("Invalid course {0}. Delayed cooking start is supported for courses [2; {1}] only.", courseNumber, 10);
+
+			using (var lockHolder = GetLockSilent(order))
+			{
+				CheckLock(lockHolder);
+				EditSessionWriter.CheckOrderStatusIsOpen(order.Status);
+
+				var orderBuilder = order.CreateBuilder();
+				EditSessionWriter.CheckOrderAccessPermissions(orderBuilder, user);
+
+				var cookingItems = orderBuilder.Items.OfType<ICookingOrderItemBuilder>()
+					.Where(x => x.Course == courseNumber && !x.IsDeleted() && x.PrintTime.HasValue && x.CookingStartTime == null)
+					.ToList();
+				if (cookingItems.Count == 0)
+					throw new ConstraintViolationException("Order has no printed products of course {0} whose cooking hasn't started yet.", courseNumber);
+
+				PrintManager.PrintProductsServeCheque(order, cookingItems, Services.Orders.CreatePrinterCounter(orderBuilder));
+				Services.Orders.StartProductsCooking(orderBuilder, cookingItems, true, lockHolder.LockedObjects);
+			}
+		}
+
+		/// <summary>
 		/// Returns false instead of throwing when access is denied; other exceptions still
 		/// propagate.
 		/// </summary>
@@ -155,6 +175,8 @@ namespace IxteMex.Api.V6
 			return true;
 		}
 
+		// a repeat: the built copy stands in OperationService.7.cs (V6's IProduct; this one named V10's)
+#if REPEAT_OF_OperationService_7
 		private IxteMexApiV6::IxteMex.Api.Data.Orders.ProductsSellingRestrictions CheckProductsSellingRestrictions(IUser user, Dictionary<Assortment.IProduct, decimal> productsAndAmount)
 		{
 			// Amounts must lie between 0.001 and 999.999 inclusive; only the first offending
@@ -189,6 +211,7 @@ namespace IxteMex.Api.V6
 						IxteMexApiV6::IxteMex.Api.Data.Orders.ProductsSellingPossibility.RequestingPermissionIsDenied :
 					IxteMexApiV6::IxteMex.Api.Data.Orders.ProductsSellingPossibility.Possible, productsWithOverdrawnStopListAmount);
 		}
+#endif
 
 		/// <summary>
 		/// Reuses an existing payment system with the same stub code only if it is external;
@@ -202,7 +225,7 @@ namespace IxteMex.Api.V6
 
 			var systemExternalStub = Services.ServerEntities
 				.GetAllNotDeleted<IPaymentSystem>()
-				.FirstOrDefault(system => system.ExternalStubCode == key);
+				.FirstOrDefault(system => key.Equals(system.Name));
 
 			if (systemExternalStub != null)
 			{
@@ -298,7 +321,7 @@ namespace IxteMex.Api.V6
 
 			try
 			{
-				Services.Orders.DeleteOrder(orderBuilder, cancellationParams, token, user, checker);
+				Services.Orders.DeleteOrder(orderBuilder, cancellationParams, token, user, checker, ServiceBackgroundRunner.Silent, null, PluginCallerDeterminator.Instance, true);
 			}
 			catch (DeleteOperationException e)
 			{
@@ -323,7 +346,7 @@ namespace IxteMex.Api.V6
 					CheckOrderCanBeDeleted(order, user);
 
 				var reserveBuilder = reserve.CreateBuilder();
-				reserveBuilder.Status = ReserveStatus.Cancelled;
+				reserveBuilder.Status = Brarovo.CashServer.Services.Data.ReserveStatus.Cancelled;
 				reserveBuilder.CancelCause = reason.ConvertCancelCause();
 				EditSessionWriter.UpdateReserveModificationInfo(reserveBuilder, user);
 				// The reserve is saved as cancelled before the order is deleted, both under the
@@ -416,7 +439,7 @@ namespace IxteMex.Api.V6
 			var projector = new Data.Projector();
 			return order.Items
 			            .GroupBy(orderItem => orderItem.GuestId)
-			            .SelectMany(itemsOfGuest => itemsOfGuest.GetMixGroups())
+			            .SelectMany(itemsOfGuest => itemsOfGuest.GetMixGroups<IRootOrderItem, ICookingOrderItem>())
 			            .Select(mixGroup => mixGroup.Select(orderItem => projector.CreateFrom(orderItem, order, projector.OrdersPrices[order],
 				            projector.OrdersDiscounts[order])).ToList())
 			            .ToList();

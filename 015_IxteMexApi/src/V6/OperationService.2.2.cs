@@ -310,6 +310,34 @@ namespace IxteMex.Api.V6
 
         #endregion
 
+        #region IDonationType, ICashRegisterInfo
+
+        /// <summary>
+        /// As V7's: donation types and cash registers are read from ServerEntities by the API
+        /// entity's id; a missing id throws.
+        /// </summary>
+        internal ServerData.IDonationType GetDonationTypeSource(IDonationType donationType)
+        {
+            if (donationType == null)
+                throw new ArgumentNullException(nameof(donationType));
+            var result = Services.ServerEntities.TryGet<ServerData.IDonationType>(donationType.Id);
+            if (result == null)
+                throw new EntityNotFoundException(donationType.Id, typeof(IDonationType));
+            return result;
+        }
+
+        internal ServerData.ICashRegister GetCashRegisterInfoSource(IxteMexApiV6::IxteMex.Api.Data.Device.ICashRegisterInfo cashRegisterInfo)
+        {
+            if (cashRegisterInfo == null)
+                throw new ArgumentNullException(nameof(cashRegisterInfo));
+            var result = Services.ServerEntities.TryGet<ServerData.ICashRegister>(cashRegisterInfo.Id);
+            if (result == null)
+                throw new EntityNotFoundException(cashRegisterInfo.Id, typeof(IxteMexApiV6::IxteMex.Api.Data.Device.ICashRegisterInfo));
+            return result;
+        }
+
+        #endregion
+
         #region Interface implementation
 
         #region Security

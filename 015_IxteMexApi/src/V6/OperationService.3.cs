@@ -199,7 +199,7 @@ namespace IxteMex.Api.V6
             // Only the default operation service may cancel a delivery. Instances created for a
             // notification event handler carry a non-None extension point and are refused here
             // before any lookup or user resolution takes place.
-            if (extensionPoint != ExportedExtensionPoint.None)
+            if (extensionPoint != ExtensionPoints.None)
                 throw new InvalidOperationException(
                     string.Format("Method “CancelNewDelivery” cannot be called using operation service of notification event handler, use default operation service.", extensionPoint));
             // The delivery and cancel cause are resolved to internal records before the disposal

@@ -834,7 +834,7 @@ namespace IxteMex.Api.V6
             using( PreventDisposing() )
             {
                 Log.DebugFormat( "Plugin “{0}” is calling Print operation", plugin.Name );
-                return PrinterService.Print( printerSource, document, false );
+                return PrinterService.Print( printerSource, document.Markup, false );
             }
         }
     }

@@ -189,7 +189,7 @@ namespace IxteMex.Api.V6
 				{
 						using (PreventDisposing())
 						{
-								return new Projector().CreateFrom(Services.Config.GetTransportSettings());
+								return new Projector().CreateFrom(Services.RmsConfig.GetTransportSettings());
 						}
 				}
 
@@ -478,12 +478,15 @@ namespace IxteMex.Api.V6
 
 				private ICredentials AuthenticateByPin(String pin)
 				{
-						return plugin.Authentication.AuthenticateByPin(pin, Back.Api.PluginsErrorLocalization.CannotAuthenticate);
+						// A failed PIN check is turned into a SecurityException that carries the message from
+						// the authentication layer (as V7's).
+						return (ICredentials)plugin.Authentication.AuthenticateByPin(pin,
+								message => new System.Security.SecurityException("Failed authentication. Message: " + message));
 				}
 
 				private IUser GetUser(ICredentials credentials)
 				{
-					return plugin.Authentication.GetUser(credentials.Id, Back.Api.PluginsErrorLocalization.UserNotFound);
+					return plugin.Authentication.GetUser(credentials.Id, () => new System.Security.SecurityException("User not found"));
 				}
 
 				// Работа с заведением.

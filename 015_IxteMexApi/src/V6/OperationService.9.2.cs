@@ -272,8 +272,8 @@ namespace IxteMex.Api.V6
         {
             // Device factories are keyed by CodeName; a duplicate key fails with
             // DeviceRegistrationException.
-            return ApiServiceProviderFactory.DevicesIntegrations.RegisterDeviceFactory(deviceFactory.CodeName, deviceFactoryWrapper,
-                () => new DeviceRegistrationException("Another device factory with key '{0}' was already registered.", deviceFactory.CodeName));
+            return ApiServiceProviderFactory.DevicesIntegrations.RegisterDeviceFactory(null, deviceFactory.CodeName, deviceFactoryWrapper,
+                _ => new DeviceRegistrationException("Another device factory with key '{0}' was already registered.", deviceFactory.CodeName));
         }
 
         // a repeat: the built copy stands in OperationService.13.cs
@@ -314,6 +314,8 @@ namespace IxteMex.Api.V6
         }
 #endif
 
+        // a repeat: the built copy stands in OperationService.13.cs (no caller passes exactDelete)
+#if REPEAT_OF_OperationService_13
         private static void DeleteOrderImpl(IUser user, Brarovo.CashServer.Services.EntityBuilders.Orders.IBaseOrderBuilder orderBuilder,
             Brarovo.CashServer.Services.Data.LockInfo.ILockedObjectsToken token, Brarovo.CashServer.Services.Data.Deliveries.DeliveryCancellationParams cancellationParams = null,
             bool exactDelete = false)
@@ -324,6 +326,7 @@ namespace IxteMex.Api.V6
 
             Services.Orders.DeleteOrder(orderBuilder, cancellationParams, token, user, exactDelete);
         }
+#endif
 
         // a repeat: the built copy stands in OperationService.13.cs
 #if REPEAT_OF_OperationService_13
