@@ -214,7 +214,7 @@ namespace IxteMex.Api.V6
 #endif
 
 		/// <summary>
-		/// Reuses an existing payment system with the same stub code only if it is external;
+		/// Reuses an existing payment system named by the key (as V7's) only if it is external;
 		/// otherwise registers it on the RMS server first. Disposing the result unregisters the
 		/// processor.
 		/// </summary>
