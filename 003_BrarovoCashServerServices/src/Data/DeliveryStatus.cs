@@ -35,6 +35,8 @@ namespace Brarovo.CashServer.Services.Data
 		Accepted,
 		Picking,
 		Delivering,
-		NotDelivered
+		NotDelivered,
+		// The state that API V6's delivery cancel check names and no member above stands for.
+		Error
 	}
 }

@@ -215,7 +215,9 @@ namespace Brarovo.CashServer.Services.Data
 		WRITTENOFF,
 		PROCESSING,
 		DESELECTED,
-		CLOSED_NO_ITEMS
+		CLOSED_NO_ITEMS,
+		// The state that API V6's donation deletion names and no member above stands for.
+		UNPAID_CLOSED
 	}
 
 	#endregion

@@ -52,6 +52,7 @@ namespace IxteMex.Api.V6
     using CafeSessionException = IxteMexApiV6::IxteMex.Api.Exceptions.CafeSessionException;
     using ChequeTask = IxteMexApiV6::IxteMex.Api.Data.Device.Tasks.ChequeTask;
     using PrinterInfo = IxteMex.Api.Print.PrinterInfo;
+    using OrderDeliveryCloseInfoStatus = IxteMex.Common.MvcFramework.ModelInterfaces.CafeSession.OrderDeliveryCloseInfoStatus;
     internal sealed partial class OperationService : MarshalByRefObject, IOperationService, IDisposable
     {
         #region Operation
@@ -225,11 +226,11 @@ namespace IxteMex.Api.V6
             }
 
             Log.Debug("Trying to open cafe session.");
-            // forceClose false: opening must not override other cash operations. A null token
-            // means the register is busy.
+            // closeCafeSession false: the token is taken for opening. A null token means the
+            // register is busy.
             using (var sessionManageToken = Services.CafeSessions.TryManageCafeSession(
                 cashRegister,
-                forceClose: false))
+                closeCafeSession: false))
             {
                 if (sessionManageToken == null)
                 {
@@ -265,7 +266,7 @@ namespace IxteMex.Api.V6
                 // before the front session is recorded as open.
                 Services.FrontEvents.FireXReportPrinted();
 
-                Services.ApiExtensions.Notifications.OnCafeSessionOpening(cashRegister);
+                Services.ApiExtensions.Notifications.OnCafeSessionOpening(cashRegister, null);
 
                 Services.CafeSessions.OpenCafeSession(cashRegister, user, user, LockedObjectsTokenExtensions.Empty);
             }
@@ -307,10 +308,10 @@ namespace IxteMex.Api.V6
             }
 
             Log.DebugFormat("Trying to close cafe session.");
-            // forceClose true is used on closing, unlike opening.
+            // closeCafeSession true is used on closing, unlike opening.
             using (var sessionManageToken = Services.CafeSessions.TryManageCafeSession(
                 cashRegister,
-                forceClose: true))
+                closeCafeSession: true))
             {
                 if (sessionManageToken == null)
                 {
@@ -395,7 +396,7 @@ namespace IxteMex.Api.V6
                         {
                             EditSessionWriter.CheckPermission(
                                 user,
-                                PermissionsCheckMode.WithAlternatives,
+                                Brarovo.CashServer.Services.PermissionsCheckMode.Any,
                                 "transfer unclosed orders",
                                 Permission.CAN_CLOSE_SESSION_WITH_UNCLOSED_ORDERS,
                                 Permission.CAN_CLOSE_SESSION_WITH_UNCLOSED_UNBILLED_ORDERS);
@@ -409,7 +410,7 @@ namespace IxteMex.Api.V6
                                 d.Status.In(
                                     OrderDeliveryCloseInfoStatus.Paid,
                                     OrderDeliveryCloseInfoStatus.Prepaid,
-                                    OrderDeliveryCloseInfoStatus.Overdue))))
+                                    OrderDeliveryCloseInfoStatus.Outdated))))
                     {
                         throw new CafeSessionException(
                             "Cannot close cafe session because there are paid or prepaid, or outdated deliveries.");
@@ -417,7 +418,7 @@ namespace IxteMex.Api.V6
 
                     // Plugins are told about the closing only after every check has passed and
                     // before any cash is moved.
-                    Services.ApiExtensions.Notifications.OnCafeSessionClosing(cashRegister);
+                    Services.ApiExtensions.Notifications.OnCafeSessionClosing(cashRegister, null);
                     
                     Log.Debug("Calculating session cash");
                     // originalSessionCash is the drawer total before the pay-out. The difference
@@ -443,14 +444,14 @@ namespace IxteMex.Api.V6
                         Log.Debug("Executing pay out.");
 
                         sessionCash = originalSessionCash;
-                        // DoPayOutOnClose may change sessionCash and zeroCashOnClose through ref,
-                        // using the register's zero-cash-on-close setting as its input.
+                        // DoPayOutOnClose may change sessionCash through ref and sets zeroCashOnClose
+                        // through out, using the register's zero-cash-on-close setting as its input.
                         var payOutResult = cafeSession.DoPayOutOnClose(
                             serverUser,
                             user,
                             ref sessionCash,
                             cashRegister.GetZeroCashOnClose(),
-                            ref zeroCashOnClose,
+                            out zeroCashOnClose,
                             PluginCallerDeterminator.Instance);
                         if (!payOutResult.Success)
                         {
@@ -465,7 +466,8 @@ namespace IxteMex.Api.V6
                         originalSessionCash - sessionCash,
                         originalSessionCash,
                         serverUser,
-                        user);
+                        user,
+                        false);
 
                     Log.Debug("Closing cafe session.");
                     string errorMessage;

@@ -14,6 +14,7 @@ using Brarovo.CashServer.Services.Extensions;
 using Brarovo.CashServer.Services.Helpers;
 using Brarovo.Data;
 using Brarovo.Framework.Common;
+using IxteMex.Api.Common;
 using IxteMex.Api.Print;
 using IxteMex.Api.V6.Data.Print;
 using IxteMex.Api.V6.Editors;
@@ -118,42 +119,25 @@ namespace IxteMex.Api.V6 {
 					paymentItem.IsExternal = false;
 					paymentItem.SetIsPrepay(true);
 
-					var printPaymentCheque = paymentItem.Type.PrintCheque;
-
 					var authData = Services.DataFactory.CreateAuthData(user);
 
 					var session = Services.CafeSessions[cashRegister];
 					try {
-						if (printPaymentCheque) {
-							Services.Orders.AddFiscalPrepay(
-								orderBuilder,
-								session,
-								paymentItem,
-								authData,
-								ServiceFactory.Instance.PriceList.CalculateOrGetFixedPriceInfos(orderBuilder),
-								orderLock.LockedObjects,
-								null,
-								ServiceBackgroundRunner.SilentAction);
-						} else {
-							Services.Orders.AddNonFiscalPrepay(
-								orderBuilder,
-								session,
-								paymentItem,
-								authData,
-								orderLock.LockedObjects,
-								null,
-								ServiceBackgroundRunner.SilentAction);
-						}
+						// The server's AddPrepays takes the fiscal path when the payment type prints a
+						// cheque, as V7 processes a prepay.
+						var prices = ServiceFactory.Instance.PriceList.CalculateOrGetFixedPriceInfos(orderBuilder);
+						var discounts = Services.Discounts.ApplyOrGetFixedDiscountsIncludingZeros(orderBuilder, prices).ToList();
 						// Печатать чек оплаты (внутренней!) на каждой интерфейсной станции не нужно. Достаточно сделать один раз.
 						// Автономная станция с базой серверной должна печатать чек на фиковской. Это считается работой в сети.
 						// Автономная станция с локальной базой должна печатать чек на фиковской. Это считается работой в сети.					
-						if (!printPaymentCheque || AgentDriverHelper.IsVirtual(cashRegister.Driver)) {					
-							// The receipt is printed here when the payment type prints no fiscal
-							// cheque, or when the default cash register's driver is virtual. A
-							// fiscal prepay on a non-virtual driver gets no cheque from this
-							// method.
-							PrintManager.PrintPrepayCheque(authData.User, orderBuilder, paymentItem.Sum, paymentItem.Type, paymentItem.CurrencyInfo, cashRegister);
-						}						
+						// AddPrepays prints the receipt itself when the payment type prints no fiscal
+						// cheque, when the cash register's driver is virtual, or when the register is
+						// set to print non-fiscal prepay cheques.
+						Services.Orders.AddPrepays(orderBuilder, session, new[] { paymentItem }, authData,
+							orderLock.LockedObjects, null, ServiceBackgroundRunner.SilentAction, null,
+							paymentItem.TaxationSystem, null, null, false, discounts, prices,
+							Services.PriceList.CalculateOrGetFixedTaxInfos(orderBuilder, prices, discounts),
+							PluginCallerDeterminator.Instance, true);
 					} catch (BrarovoException ex) {
 						Log.Warn(ex);
 						throw new EntityUsingException(

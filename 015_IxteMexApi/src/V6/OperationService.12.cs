@@ -55,6 +55,10 @@ namespace IxteMex.Api.V6 {
     using CannotUseInactiveEntityException = IxteMexApiV6::IxteMex.Api.Exceptions.CannotUseInactiveEntityException;
     using CannotCancelNotNewDeliveryException = IxteMexApiV6::IxteMex.Api.Exceptions.CannotCancelNotNewDeliveryException;
     using IDeliveryTerminalWorkload = Brarovo.CashServer.Services.Data.IDeliveryTerminalWorkload;
+    using DeliveryStatus = Brarovo.CashServer.Services.Data.DeliveryStatus;
+    using ReserveStatus = Brarovo.CashServer.Services.Data.ReserveStatus;
+    using OrderTypeFillRequirements = Brarovo.CashServer.Services.Data.OrderTypeFillRequirements;
+    using ServicePrintResultType = Brarovo.CashServer.Services.Data.ServicePrintResultType;
 	/// <summary>
 	/// Operation service. For backend plugins use singletone. For terminal plugins use terminal local instance.
 	/// </summary>
@@ -79,8 +83,8 @@ namespace IxteMex.Api.V6 {
 			}
 			var deliverySection = GetDeliverySectionImpl();
 			// The discount must be active, apply to the delivery section, and apply to at least
-			// one delivery service type, either direct delivery or delivery.
-			return discountType.IsActive() && discountType.CanApplyFor(deliverySection) && (discountType.CanApplyFor(OrderServiceTypes.DirectDelivery) || discountType.CanApplyFor(OrderServiceTypes.Delivery));
+			// one delivery service type, either delivery by courier or pickup.
+			return discountType.IsActive() && discountType.CanApplyFor(deliverySection) && (discountType.CanApplyFor(OrderServiceTypes.DeliveryByCourier) || discountType.CanApplyFor(OrderServiceTypes.DeliveryPickup));
 		}
 
 		static IDeliveryTerminalWorkload CalculateDeliveryTerminalWorkload() {
@@ -96,7 +100,7 @@ namespace IxteMex.Api.V6 {
 		}
 
 		static bool IsDeliveryActive() {
-			return Services.Config.IsDeliveryEnabled;
+			return Services.License.IsDeliveryEnabled;
 		}
 
 		static bool IsDeliveryConfirmationActive() {
@@ -179,17 +183,17 @@ namespace IxteMex.Api.V6 {
 				if(productsToPrint.IsEmpty()) {
 					throw new ArgumentException("Products list is empty.", nameof(orderItems));
 				}
-				if(productsToPrint.Any(i => i.IsDeleted)) {
+				if(productsToPrint.Any(i => i.IsDeleted())) {
 					throw new ConstraintViolationException("Cannot print deleted items.");
 				}
 				// Items can be printed in the kitchen only while the order is still New.
 				EditSessionWriter.CheckOrderStatusIsNew(order.Status);
 				EditSessionWriter.CheckOrderAccessPermissions(orderBuilder, user);
-				EditSessionWriter.CheckOrderTypeFilledIfRequired(orderBuilder, OrderTypeFillRequirements.Products);
+				EditSessionWriter.CheckOrderTypeFilledIfRequired(orderBuilder, OrderTypeFillRequirements.FillOnServicePrint);
 				// Runs the kitchen print on the UI dispatcher's scheduler and blocks on Result
 				// until it finishes, holding the order lock for the whole time. A false result,
 				// meaning anything other than Success, becomes an EntityUsingException below.
-				var printSucceeded = Task.Factory.StartNew(() => PrintOrderItems(orderBuilder, productsToPrint, user, lockHolder.LockedObjects), System.Threading.CancellationToken.None, TaskCreationOptions.None, UiDispatcher.TaskScheduler).Result;
+				var printSucceeded = Task.Factory.StartNew(() => PrintOrderItems(orderBuilder, productsToPrint, new PluginPermissionChecker(user, message => new PermissionDeniedException(message)), lockHolder.LockedObjects), System.Threading.CancellationToken.None, TaskCreationOptions.None, UiDispatcher.TaskScheduler).Result;
 				if(!printSucceeded) {
 					throw new EntityUsingException(order.Id, "Order item products print operation failed.");
 				}
@@ -197,7 +201,7 @@ namespace IxteMex.Api.V6 {
 		}
 
 		static bool PrintOrderItems(IBaseOrderBuilder orderBuilder, IReadOnlyCollection<IRootOrderItemBuilder> productsToPrint, IPermissionChecker permissionChecker, ILockedObjectsToken token) {
-			var status = Controllers.GetOrderOperations().Print(orderBuilder, productsToPrint, permissionChecker, token, serveRequired: false);
+			var status = Services.Orders.CheckAndPrint(orderBuilder, productsToPrint.ToList(), permissionChecker, token);
 			return status.ResultType == ServicePrintResultType.Success;
 		}
 
@@ -266,7 +270,7 @@ namespace IxteMex.Api.V6 {
 
 				// The cash register call starts before the bill is cancelled, and its task is not
 				// awaited here. Its result and any exception it raises are never observed.
-				Services.CashRegister.PrintBillOnCashRegisterAsync(orderBuilder, user);
+				Services.CashRegister.PrintBillOnCashRegisterAsync(orderBuilder, user, false, true);
 				Services.Orders.CancelBill(orderBuilder, user, unconfirmedBillCancellation, lockHolder.LockedObjects);
 			}
 		}
@@ -318,10 +322,10 @@ namespace IxteMex.Api.V6 {
 			}
 
 			// An empty ReserveId means the order is not a banquet. A banquet can be billed only
-			// after its reserve reaches Arrived status.
+			// after its reserve reaches Eating (arrived) status.
 			if(orderBuilder.ReserveId != Guid.Empty) {
 				var reserve = Services.FrontEntities.Get<IReserveEntity>(orderBuilder.ReserveId);
-				if(reserve.Status != ReserveStatus.Arrived) {
+				if(reserve.Status != ReserveStatus.Eating) {
 					throw new ConstraintViolationException("Cannot print bill cheque for banquet in status {0}.", reserve.Status.ToApiReserveStatus());
 				}
 			}
@@ -332,7 +336,7 @@ namespace IxteMex.Api.V6 {
 				throw new InvalidOperationException("Cannot print bill cheque for order without waiter.");
 			}
 
-			EditSessionWriter.CheckOrderTypeFilledIfRequired(orderBuilder, OrderTypeFillRequirements.Bill);
+			EditSessionWriter.CheckOrderTypeFilledIfRequired(orderBuilder, OrderTypeFillRequirements.FillOnPrecheque);
 
 			// This is the last check, run only after all structural and permission checks above
 			// have passed.
@@ -366,7 +370,7 @@ namespace IxteMex.Api.V6 {
 
 			if (orderBuilder.ReserveId != Guid.Empty) {
 				var reserve = Services.FrontEntities.Get<IReserveEntity>(orderBuilder.ReserveId);
-				if(reserve.Status != ReserveStatus.Arrived) {
+				if(reserve.Status != ReserveStatus.Eating) {
 					throw new ConstraintViolationException($"Cannot cancel bill cheque for banquet in status {reserve.Status.ToApiReserveStatus()}.");
 				}
 			}
@@ -388,21 +392,20 @@ namespace IxteMex.Api.V6 {
 					throw new ArgumentException("Products list is empty", nameof(products));
 				}
 				EditSessionWriter.CheckOrderAccessPermissions(orderBuilder, user);
-				if(cookingItems.Any(i => i.IsDeleted)) {
+				if(cookingItems.Any(i => i.IsDeleted())) {
 					throw new ConstraintViolationException("One or more products are deleted.");
 				}
 				// Delayed cooking can start only for items that are already printed and not yet
-				// started. This depends on OrderItemStage values being ordered, so that Printed is
-				// lower than CookingStarted.
-				if(cookingItems.Any(i => i.ItemStage < OrderItemStage.Printed)) {
+				// started.
+				if(cookingItems.Any(i => i.PrintTime == null)) {
 					throw new ConstraintViolationException("One or more products haven't been printed yet. Use PrintOrderItemProducts method first.");
 				}
-				if(cookingItems.Any(i => i.ItemStage >= OrderItemStage.CookingStarted)) {
+				if(cookingItems.Any(i => i.CookingStartTime != null)) {
 					throw new ConstraintViolationException("Cooking of one or more products already started. Cannot start cooking twice.");
 				}
-				// Only courses Second through Tenth can start delayed cooking. The 10 in the
-				// message must match Course.Tenth if that range changes.
-				if(cookingItems.Any(i => i.Course < Course.Second || i.Course > Course.Tenth)) {
+				// Only courses 2 through 10 can start delayed cooking. The 10 in the message must
+				// match the upper bound here if that range changes.
+				if(cookingItems.Any(i => i.Course < 2 || i.Course > 10)) {
 					throw new ConstraintViolationException("One or more products have invalid course. Delayed cooking start is supported for courses [2; {0}] only.",
 						10);
 				}

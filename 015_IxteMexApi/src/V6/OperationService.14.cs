@@ -21,6 +21,7 @@ using Brarovo.Framework.Data;
 using IxteMexApiV6::IxteMex.Api.Data.Common;
 using IxteMexApiV6::IxteMex.Api.Data.Orders;
 using IxteMexApiV6::IxteMex.Api.Data.Payments;
+using IxteMex.Api.Common;
 using IxteMex.Api.Exceptions;
 using IxteMexApiV6::IxteMex.Api.Exceptions;
 using IxteMex.Api.V6.Editors;
@@ -62,9 +63,9 @@ namespace IxteMex.Api.V6
 					throw new ArgumentException(string.Format("Order №{0} ({1}) doesn't contain payment item ({2}).", order.Number,
 						order.Id, apiPaymentItem.Id));
 				}
-				// Only a NOT_PROCESSED item that is not already a prepay can be turned into one.
+				// Only a New (not processed) item that is not already a prepay can be turned into one.
 				// Any other status, or a second call for the same item, throws here.
-				if (paymentItem.Status != PaymentItemStatus.NOT_PROCESSED)
+				if (paymentItem.Status != PaymentItemStatus.New)
 				{
 					throw new ConstraintViolationException("Cannot process payment item in status {0}.", paymentItem.Status);
 				}
@@ -142,7 +143,7 @@ namespace IxteMex.Api.V6
 				// Prices are calculated once from the builder. The same prices are used for the
 				// closing check and passed to the fiscal prepay.
 				var orderPrices = ServiceFactory.Instance.PriceList.CalculateOrGetFixedPriceInfos(orderBuilder);
-				var orderResultSum = Services.Orders.GetResultSum(order, null, orderPrices);
+				var orderResultSum = Services.Orders.GetResultSum(order, orderPrices);
 				// This sum is taken before the item is converted, and it already counts the item,
 				// as a preliminary or non-internally processed external one. Example: result sum
 				// 1000, a processed prepay of 400 and this item of 600 give 1000, so the order
@@ -193,29 +194,21 @@ namespace IxteMex.Api.V6
 						throw new InvalidOperationException("Cafe session can't be null while payment operation");
 					try
 					{
-						if (paymentTypePrintCheque)
-						{
-							var additionalInfo = apiChequeAdditionalInfo != null ? EditSessionWriter.ConvertChequeAdditionalInfo(apiChequeAdditionalInfo) : null;
-							// No cash drawer is passed, and any background work runs through the
-							// silent action, because plugins drive this with no UI.
-							Services.Orders.AddFiscalPrepay(orderBuilder, cafeSession, paymentItem, authData,
-								orderPrices, lockHolder.LockedObjects, (ICashDrawer)null,
-								ServiceBackgroundRunner.SilentAction, additionalInfo);
-						}
-						else
-						{
-							Services.Orders.AddNonFiscalPrepay(orderBuilder, cafeSession, paymentItem, authData,
-								lockHolder.LockedObjects, (ICashDrawer)null, ServiceBackgroundRunner.SilentAction);
-						}
-
-						// A separate prepay cheque is printed in three cases: when the payment
-						// type prints no fiscal cheque, when the driver is virtual, or when the
-						// register is set to print non-fiscal prepay cheques.
-						if (!paymentTypePrintCheque || cashRegister.Driver.IsVirtual() || cashRegister.GetPrintNonFiscalPrepayCheque())
-						{
-							PrintManager.PrintPrepayCheque(authData.User, orderBuilder, paymentItem.Sum, paymentItem.Type,
-								paymentItem.CurrencyInfo, cashRegister, paymentItem.Comment);
-						}
+						// The server's AddPrepays takes the fiscal path when the payment type prints
+						// a cheque, as V7 processes a prepay; the cheque additional info goes with a
+						// fiscal one only.
+						var additionalInfo = paymentTypePrintCheque && apiChequeAdditionalInfo != null ? EditSessionWriter.ConvertChequeAdditionalInfo(apiChequeAdditionalInfo) : null;
+						var discounts = Services.Discounts.ApplyOrGetFixedDiscountsIncludingZeros(orderBuilder, orderPrices).ToList();
+						// No cash drawer is passed, and any background work runs through the
+						// silent action, because plugins drive this with no UI. AddPrepays prints
+						// the separate prepay cheque itself in three cases: when the payment type
+						// prints no fiscal cheque, when the driver is virtual, or when the register
+						// is set to print non-fiscal prepay cheques.
+						Services.Orders.AddPrepays(orderBuilder, cafeSession, new[] { paymentItem }, authData,
+							lockHolder.LockedObjects, (ICashDrawer)null, ServiceBackgroundRunner.SilentAction,
+							additionalInfo, paymentItem.TaxationSystem, null, null, false, discounts, orderPrices,
+							Services.PriceList.CalculateOrGetFixedTaxInfos(orderBuilder, orderPrices, discounts),
+							PluginCallerDeterminator.Instance, true);
 						// The cash memo is printed only when this prepay brings the paid sum
 						// exactly to the order's result sum, and only if the payment type asks for
 						// copies.

@@ -30,7 +30,7 @@ namespace IxteMex.Api.V6
 
 			private readonly ExtensionPoints extensionPoint;
 
-			private readonly ILockedObjectsToken lockedObjectsToken;
+			private ILockedObjectsToken lockedObjectsToken;
 
 			private bool disposed;
 
