@@ -182,6 +182,82 @@ namespace IxteMex.Api.V6
         }
 
         /// <summary>
+        /// As V7's: the same order, session and register rules as DeleteDonation; the donation is
+        /// booked on the account the donation type keeps for the payment type.
+        /// </summary>
+        private Brarovo.CashServer.Services.Data.IPaymentItem AddDonation(IUser user, IBaseOrderEntity orderFront, Brarovo.CashServer.Services.Data.IDonationType donationType, Brarovo.CashServer.Services.Data.IPaymentType paymentType,
+            IxteMexApiV6::IxteMex.Api.Data.Payments.IPaymentItemAdditionalData additionalData, bool isProcessed, decimal donationSum)
+        {
+            if (orderFront == null)
+            {
+                throw new ArgumentNullException(nameof(orderFront));
+            }
+
+            using (var lockInfo = GetLockSilent(orderFront))
+            {
+                CheckLock(lockInfo);
+
+                var availableOrderStatuses = new[] { OrderStatus.NEW, OrderStatus.BILL };
+                if (orderFront.Status.NotIn(availableOrderStatuses))
+                {
+                    throw new ConstraintViolationException(
+                        "Cannot add donation to order with “{0}” status. Available order statuses: {1}.",
+                        orderFront.Status.ToApiOrderStatus(),
+                        availableOrderStatuses.Join(", ", status => status.ToString()));
+                }
+
+                if (donationSum < 0)
+                {
+                    throw new ConstraintViolationException("Payment sum {0} must be nonnegative.", donationSum);
+                }
+
+                var account = donationType.TryGetAccountFor(paymentType, true);
+                if (account == null)
+                {
+                    throw new ConstraintViolationException(
+                        "Donation type “{0}” has no account for payment type “{1}”.", donationType.Name, paymentType.Name);
+                }
+
+                var cashRegister = Services.LocalDevices.DefaultCashRegister;
+                if (cashRegister == null)
+                {
+                    throw new ConstraintViolationException("Default cash register is not configured.");
+                }
+
+                if (!Services.CafeSessions.IsCafeSessionOpen(cashRegister))
+                {
+                    throw new ConstraintViolationException("Cafe session is closed on cash register {0}.", cashRegister.Id);
+                }
+
+                var paymentItem = paymentType.CreatePaymentItem(Guid.NewGuid(), additionalData, Services.DataFactory.CreateAuthData(user));
+                paymentItem.Sum = donationSum;
+                // A donation the plug-in has already processed is kept as processed externally.
+                paymentItem.IsExternal = isProcessed;
+                paymentItem.IsProcessedExternally = isProcessed;
+                paymentItem.DonationInfo = Services.Orders.CreateDonationInfo(donationType, account);
+
+                var orderBuilder = orderFront.CreateBuilder();
+                using (var sessionManageToken = Services.CafeSessions.TryUseCafeSession(cashRegister))
+                {
+                    if (sessionManageToken == null)
+                    {
+                        throw new CafeSessionException(
+                            "Cannot add donation payment item because some cash operations are blocking the cash register “{0}”.",
+                            cashRegister.FriendlyName);
+                    }
+
+                    var cafeSession = Services.CafeSessions[cashRegister];
+                    Log.DebugFormat("Donation payment item {0} (sum = {1}) addition for order №{2} [{3}] started.",
+                        paymentItem, paymentItem.Sum, orderFront.Number, orderFront.Id);
+                    Services.Orders.AddDonation(orderBuilder, cafeSession, paymentItem, user, lockInfo.LockedObjects, ServiceBackgroundRunner.SilentAction);
+                    Log.DebugFormat("Donation payment item {0} (sum = {1}) addition for order №{2} [{3}] completed.",
+                        paymentItem, paymentItem.Sum, orderFront.Number, orderFront.Id);
+                }
+                return paymentItem;
+            }
+        }
+
+        /// <summary>
         /// Opening follows a fixed order: permission and configuration checks, then the register
         /// token, the fiscal shift open, the X-report print, events, and finally the front cafe
         /// session. Whatever fails throws before the front session is marked open.

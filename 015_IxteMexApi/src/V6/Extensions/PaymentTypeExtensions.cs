@@ -93,6 +93,52 @@ namespace IxteMex.Api.V6.Extensions
             return ConvertToApi(externalPaymentType?.GetAdditionalData(paymentItem));
         }
 
+        /// <summary>
+        /// Creates an item of the concrete type, as V7's copy; V6's contract carries additional data only
+        /// for an external payment system (Weldelix), so the types whose items need data of their own
+        /// (credit, voucher, writeoff, braratroCard) can't be created through V6.
+        /// </summary>
+        public static Data.IPaymentItem CreatePaymentItem(this Data.IPaymentType paymentType, Guid id, ApiData.Payments.IPaymentItemAdditionalData additionalData, Data.IAuthData authData)
+        {
+            if (authData == null)
+                throw new ArgumentNullException(nameof(authData));
+
+            var dataFactory = Brarovo.CashServer.Services.ServiceFactory.Instance.DataFactory;
+            switch (paymentType)
+            {
+                case Data.ICashPaymentType cashPaymentType:
+                    return dataFactory.CreateCashPaymentItem(id, cashPaymentType, null);
+                case Data.IConfigurablePaymentType configurablePaymentType:
+                    var paymentItem = configurablePaymentType.BasePaymentType.CreatePaymentItem(id, additionalData, authData);
+                    paymentItem.SetRealType(configurablePaymentType);
+                    return paymentItem;
+                case Data.ICreditPaymentType _:
+                case Data.IBraratroCard51PaymentType _:
+                case Data.IVoucherPaymentType _:
+                case Data.IWriteoffPaymentType _:
+                    break;
+                case Data.IExternalPaymentType externalPaymentType:
+                    return dataFactory.CreateExternalPaymentItem(id, externalPaymentType, null, null);
+                case Data.INonCashPaymentType nonCashPaymentType:
+                    if (nonCashPaymentType.PaymentSystem != null)
+                        return dataFactory.CreateExternalNonCashPaymentItem(id, nonCashPaymentType, ConvertFromApi(additionalData));
+                    return dataFactory.CreateCardPaymentItem(id, nonCashPaymentType, null, null, null);
+            }
+            throw new NotSupportedException($"Creating payment items of type {paymentType.GetType()} is not supported by V6's API.");
+        }
+
+        private static IExternalPaymentItemAdditionalData ConvertFromApi(ApiData.Payments.IPaymentItemAdditionalData additionalData)
+        {
+            if (additionalData == null)
+                return null;
+
+            var weldelixData = additionalData as ApiData.Payments.WeldelixPaymentItemAdditionalData;
+            if (weldelixData != null)
+                return new CashServerWeldelixPaymentItemAdditionalData { CardNumber = weldelixData.WeldelixCardNumber };
+
+            throw new NotSupportedException($"Converting additional data of type {additionalData.GetType()} is not supported.");
+        }
+
         private static ApiData.Payments.IPaymentItemAdditionalData ConvertToApi(IExternalPaymentItemAdditionalData additionalData)
         {
             if (additionalData == null)
