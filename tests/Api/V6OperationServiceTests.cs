@@ -77,14 +77,14 @@ namespace Brarovo.Tests.Api
         }
 
         [Theory]
-        [InlineData("Locked", "EntityAlreadyInUseException")]
-        [InlineData("Closed", "ConstraintViolationException")]
-        [InlineData("NegativeSum", "ConstraintViolationException")]
-        [InlineData("NoAccount", "ConstraintViolationException")]
-        [InlineData("NoCashRegister", "ConstraintViolationException")]
-        [InlineData("CafeSessionClosed", "ConstraintViolationException")]
-        [InlineData("CashRegisterBusy", "CafeSessionException")]
-        public void ADonationIsRefusedUnlessTheOrderIsOpenAndTheCashRegisterReady(string fault, string refusal)
+        [InlineData("Locked", "EntityAlreadyInUseException", "already in use")]
+        [InlineData("Closed", "ConstraintViolationException", "status")]
+        [InlineData("NegativeSum", "ConstraintViolationException", "nonnegative")]
+        [InlineData("NoAccount", "ConstraintViolationException", "has no account")]
+        [InlineData("NoCashRegister", "ConstraintViolationException", "not configured")]
+        [InlineData("CafeSessionClosed", "ConstraintViolationException", "is closed")]
+        [InlineData("CashRegisterBusy", "CafeSessionException", "blocking")]
+        public void ADonationIsRefusedUnlessTheOrderIsOpenAndTheCashRegisterReady(string fault, string refusal, string reason)
         {
             lockHolder.IsSuccessLock.Returns(fault != "Locked");
             order.Status.Returns(fault == "Closed" ? OrderStatus.CLOSED : OrderStatus.NEW);
@@ -98,6 +98,7 @@ namespace Brarovo.Tests.Api
             var e = Record.Exception(() => AddDonation(fault == "NegativeSum" ? -1m : 1m));
 
             Assert.Equal(refusal, e?.GetType().Name);
+            Assert.Contains(reason, e.Message);
         }
     }
 }
