@@ -1,3 +1,4 @@
+extern alias IxteMexApiV7;
 using System;
 using System.Linq;
 using System.Reflection;
@@ -12,13 +13,14 @@ using NSubstitute;
 using Unity;
 using Xunit;
 using DeliveryStatus = Brarovo.CashServer.Services.Data.DeliveryStatus;
+using NewEntityStub = IxteMexApiV7::IxteMex.Api.Editors.Stubs.NewEntityStub;
 
 namespace Brarovo.Tests.Api
 {
     /// <summary>
     /// V7's edit session checks (EditSessionWriter and the actions, internal, reached through their
     /// types) that every plug-in edit goes through: who may edit which order, delivery status against
-    /// its times, product amounts, the licence a payment needs.
+    /// its times, product amounts, entity stubs, the licence a payment needs.
     /// </summary>
     public class V7EditSessionTests
     {
@@ -98,6 +100,15 @@ namespace Brarovo.Tests.Api
             Assert.Equal("ConstraintViolationException", Check("CheckProductAmount", decimal.Parse(amount, System.Globalization.CultureInfo.InvariantCulture))?.GetType().Name);
             Assert.Null(Check("CheckProductAmount", 999.999m));
             Assert.Null(Check("CheckProductAmount", 0.001m));
+        }
+
+        [Theory]
+        [InlineData(2, 1)]
+        [InlineData(1, 5)]
+        public void EntityStubIsUsedOnlyByALaterActionOfItsOwnSession(int stubSession, int stubAction)
+        {
+            Assert.Equal("EntityStubUsingException", Check("CheckNewEntityStub", new NewEntityStub(stubSession, stubAction), 1, 5)?.GetType().Name);
+            Assert.Null(Check("CheckNewEntityStub", new NewEntityStub(1, 4), 1, 5));
         }
 
         [Theory]
