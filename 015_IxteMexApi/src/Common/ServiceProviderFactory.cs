@@ -323,7 +323,7 @@ namespace IxteMex.Api.Common
 
 			RegisterServiceFactory<V10Preview1.PluginIntegrationService, IxteMexApiV10Preview1::IxteMex.Api.IPluginIntegrationService>((ApiServiceFactoryParams p) => new V10Preview1.PluginIntegrationService(p.ConfigsPath, p.StoragePath), true, false);
 
-			RegisterServiceFactory<V10Preview1.LicensingService, ILicensingService>((ApiServiceFactoryParams p) => new V10Preview1.LicensingService(p.Plugin), true, false);
+			RegisterServiceFactory<V10Preview1.LicensingService, IxteMexApiV10Preview1::IxteMex.Api.ILicensingService>((ApiServiceFactoryParams p) => new V10Preview1.LicensingService(p.Plugin), true, false);
 
 			// This is the only internal registration in this version: management is reachable only
 			// by special API add-ons.
@@ -400,7 +400,7 @@ namespace IxteMex.Api.Common
 
 			RegisterServiceFactory<V7.PluginIntegrationService, IxteMexApiV7::IxteMex.Api.IPluginIntegrationService>((ApiServiceFactoryParams p) => new V7.PluginIntegrationService(p.ConfigsPath, p.StoragePath), true, false);
 
-			RegisterServiceFactory<V7.LicensingService, ILicensingService>((ApiServiceFactoryParams p) => new V7.LicensingService(p.Plugin), true, false);
+			RegisterServiceFactory<V7.LicensingService, IxteMexApiV7::IxteMex.Api.ILicensingService>((ApiServiceFactoryParams p) => new V7.LicensingService(p.Plugin), true, false);
 
 			RegisterServiceFactory<V7.Management.ManagementService, IxteMexApiV7::IxteMex.Api.Management.IManagementService>((ApiServiceFactoryParams p) => new V7.Management.ManagementService(p.Plugin), true, true);
 
@@ -424,7 +424,7 @@ namespace IxteMex.Api.Common
 
 			RegisterServiceFactory<V8.PluginIntegrationService, IxteMexApiV8::IxteMex.Api.IPluginIntegrationService>((ApiServiceFactoryParams p) => new V8.PluginIntegrationService(p.ConfigsPath, p.StoragePath), true, false);
 
-			RegisterServiceFactory<V8.LicensingService, ILicensingService>((ApiServiceFactoryParams p) => new V8.LicensingService(p.Plugin), true, false);
+			RegisterServiceFactory<V8.LicensingService, IxteMexApiV8::IxteMex.Api.ILicensingService>((ApiServiceFactoryParams p) => new V8.LicensingService(p.Plugin), true, false);
 
 			RegisterServiceFactory<V8.Management.ManagementService, IxteMexApiV8::IxteMex.Api.Management.IManagementService>((ApiServiceFactoryParams p) => new V8.Management.ManagementService(p.Plugin), true, true);
 

@@ -11,7 +11,7 @@ namespace IxteMex.Api.V7
     /// The service is passed to the plug-in by reference over Remoting, so calls run in the host
     /// process.
     /// </summary>
-    sealed class LicensingService : MarshalByRefObject, ILicensingService
+    sealed class LicensingService : MarshalByRefObject, IxteMexApiV7::IxteMex.Api.ILicensingService
     {
         static readonly log4net.ILog Log = Brarovo.Framework.Common.ILoggingFactoryExtensions.GetLogger<OperationServiceInternal>(Brarovo.Framework.Common.LogFactory.Instance);
 
