@@ -21,12 +21,16 @@ namespace IxteMex.Api
 
         public void AddService<T>(T serviceInstance) where T : class
         {
-            AddService(typeof(T), serviceInstance);
+            sp.Add(typeof(T), serviceInstance);
         }
 
+        /// <summary>
+        /// A later service under the same interface replaces the earlier: ServiceProviderFactory adds
+        /// V10Preview1's, V10's, V7's and V8's LicensingService all under V10's ILicensingService.
+        /// </summary>
         public void AddService(Type serviceType, object serviceInstance)
         {
-            sp.Add(serviceType, serviceInstance);
+            sp[serviceType] = serviceInstance;
         }
     }
 }

@@ -1,0 +1,44 @@
+using System;
+using System.Linq;
+using System.Reflection;
+using Brarovo.CashServer.Services.Data;
+using Brarovo.CashServer.Services.Extensions;
+using IxteMex.Api.Common;
+using NSubstitute;
+using Xunit;
+
+namespace Brarovo.Tests.Api
+{
+    /// <summary>
+    /// The gates of V9's and V10's operation service (internal, reached through its type and called
+    /// through its contract interface, as the plug-in's OperationService does): a method is refused to a
+    /// plug-in whose licence lacks its operation, and payment methods to the service of a notification
+    /// handler, before any order or server is touched.
+    /// </summary>
+    public class V9V10OperationServiceTests
+    {
+        [Theory]
+        [InlineData("V9", "RegisterPaymentSystem", "PaymentExecuting", "None", "LicenseRestrictionException")]
+        [InlineData("V9", "PayOrderAndPayOutOnUser", "All", "AddedPaymentItem", "InvalidOperationException")]
+        [InlineData("V10", "StornoOrder", "PaymentProcessing", "None", "LicenseRestrictionException")]
+        [InlineData("V10", "PayOrderAndPayOutOnUser", "All", "AddedPaymentItem", "InvalidOperationException")]
+        public void OperationIsRefused(string version, string methodName, string allowedOperations, string extensionPoint, string exception)
+        {
+            var library = typeof(IUser).Assembly;
+            var serviceType = library.GetType("IxteMex.Api." + version + ".OperationServiceInternal", true);
+            var hostType = typeof(ServiceProviderFactory).GetNestedType("InnerPluginHost", BindingFlags.NonPublic);
+            var operations = Enum.Parse(library.GetType("IxteMex.Api.Licensing.LicensableOperations", true), allowedOperations);
+            var plugin = Activator.CreateInstance(hostType, "TestPlugin", "1.0", operations);
+            var point = Enum.Parse(library.GetType("IxteMex.Api.ExtensionPoints", true), extensionPoint);
+            var service = Activator.CreateInstance(serviceType, plugin, point, LockedObjectsTokenExtensions.Empty, false);
+            var method = serviceType.GetInterfaces().Where(i => i.Name == "IOperationServiceInternal")
+                .SelectMany(i => i.GetMethods()).Single(m => m.Name == methodName);
+            var arguments = method.GetParameters().Select(p => p.ParameterType)
+                .Select(t => t.IsInterface ? Substitute.For(new[] { t }, new object[0]) : t.IsValueType ? Activator.CreateInstance(t) : null).ToArray();
+
+            var e = Assert.Throws<TargetInvocationException>(() => method.Invoke(service, arguments));
+
+            Assert.Equal(exception, e.InnerException.GetType().Name);
+        }
+    }
+}
