@@ -1,10 +1,13 @@
 using System;
 using System.Linq;
 using System.Reflection;
+using Brarovo.CashServer.Services;
 using Brarovo.CashServer.Services.Data;
 using Brarovo.CashServer.Services.Extensions;
 using IxteMex.Api.Common;
+using Brarovo.Framework.Common;
 using NSubstitute;
+using Unity;
 using Xunit;
 
 namespace Brarovo.Tests.Api
@@ -17,6 +20,14 @@ namespace Brarovo.Tests.Api
     /// </summary>
     public class V9V10OperationServiceTests
     {
+        static V9V10OperationServiceTests()
+        {
+            // A call past a broken gate reaches the server through the process-wide ServiceFactory.
+            var container = UnityHelper.GetFactoryContainer();
+            if (!container.IsRegistered(typeof(IServiceFactory)))
+                container.RegisterInstance(Substitute.For<IServiceFactory>());
+        }
+
         [Theory]
         [InlineData("V9", "RegisterPaymentSystem", "PaymentExecuting", "None", "LicenseRestrictionException")]
         [InlineData("V9", "PayOrderAndPayOutOnUser", "All", "AddedPaymentItem", "InvalidOperationException")]
