@@ -79,6 +79,10 @@ namespace Brarovo.Tests.Api
             return system;
         }
 
+        /// <summary>
+        /// V10's ILicensingService is also the one V10Preview1, V7 and V8 register under (their contracts declare
+        /// none); the provider keeps the last, V8's.
+        /// </summary>
         [Theory]
         [InlineData("IxteMex.Api.V9")]
         [InlineData("IxteMex.Api.V10")]
