@@ -6,7 +6,7 @@ using Brarovo.CashServer.Services.Data.Device;
 using Brarovo.CashServer.Services.Data.FrontAgentMessages;
 using Brarovo.CashServer.Services.Data.LongRunningOperations;
 using Brarovo.Data;
-using ChequeTask = Brarovo.Data.ChequeTask;
+using ChequeTask = Brarovo.CashServer.Services.Data.FrontAgentMessages.ChequeTask;
 using PayOutTask = Brarovo.CashServer.Services.Data.FrontAgentMessages.PayOutTask;
 using ZReportTask = Brarovo.CashServer.Services.Data.FrontAgentMessages.ZReportTask;
 
