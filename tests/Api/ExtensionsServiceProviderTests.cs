@@ -27,22 +27,13 @@ namespace Brarovo.Tests.Api
             foreach (var version in new[] { "V4", "V5", "V6" })
             {
                 var v = version;
-                subscriptions.Add(ScreenChanged(v).Subscribe(new Observer(() => seen.Add(v))));
+                subscriptions.Add(ScreenChanged(v).Subscribe(_ => seen.Add(v)));
             }
 
             ApiServiceProviderFactory.ExtensionsService.NotifyOnUnknownScreenChanged();
             subscriptions.ForEach(s => s.Dispose());
 
             Assert.Equal(new[] { "V4", "V5", "V6" }, seen);
-        }
-
-        private sealed class Observer : IObserver<object>
-        {
-            private readonly Action onNext;
-            public Observer(Action onNext) { this.onNext = onNext; }
-            public void OnNext(object value) { onNext(); }
-            public void OnError(Exception error) { }
-            public void OnCompleted() { }
         }
     }
 }
