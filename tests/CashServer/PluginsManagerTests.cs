@@ -1,0 +1,116 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.IO;
+using Brarovo.CashServer.Plugins;
+using Brarovo.CashServer.Services.Licensing;
+using IxteMex.Api.Common;
+using NSubstitute;
+using Xunit;
+
+namespace Brarovo.Tests.CashServer
+{
+    /// <summary>
+    /// In-process plug-ins (Plugins/PluginsManager, internal): a plug-in whose assembly stands in its
+    /// own folder under the plug-ins folder is created and started with the server's environment,
+    /// unless its file is missing or the signature checker refuses it; plug-ins of the plug-in API are
+    /// left to their own hosts.
+    /// </summary>
+    public class PluginsManagerTests : IDisposable
+    {
+        private const string Started = "PluginsManagerTests.Started";
+        private readonly ILicensingService licensing = Substitute.For<ILicensingService>();
+        private readonly string name = "test-plugin-" + Guid.NewGuid().ToString("N");
+        private readonly object manager;
+
+        public PluginsManagerTests()
+        {
+            AppDomain.CurrentDomain.SetData(Started, null);
+            manager = ServiceFakes.Create("Brarovo.CashServer.Plugins.PluginsManager", licensing);
+        }
+
+        public void Dispose()
+        {
+            var dir = Path.Combine(ServiceProviderFactory.PluginsPath, name);
+            if (Directory.Exists(dir))
+                Directory.Delete(dir, true);
+        }
+
+        [Fact]
+        public void APlugInInItsFolderIsCreatedAndStartedWithTheEnvironment()
+        {
+            licensing.IsModulePresent(21009108).Returns(true);
+            PutInPlugInsFolder();
+
+            var loaded = Load(Plugin("No"), PluginEnvironment.CashServerExists | PluginEnvironment.MainControllerExists);
+
+            Assert.Equal(new[] { typeof(StartedPlugin).FullName }, loaded);
+            Assert.Equal(PluginEnvironment.CashServerExists | PluginEnvironment.MainControllerExists, AppDomain.CurrentDomain.GetData(Started));
+        }
+
+        /// <summary>A refused or missing plug-in is named among the tried ones but never started.</summary>
+        [Theory]
+        [InlineData(true, false)]
+        [InlineData(false, true)]
+        public void AnUnsignedOrMissingPlugInIsNotStarted(bool inFolder, bool developerLicensed)
+        {
+            licensing.IsModulePresent(21009108).Returns(developerLicensed);
+            if (inFolder)
+                PutInPlugInsFolder();
+
+            var loaded = Load(Plugin("No"), PluginEnvironment.CashServerExists);
+
+            Assert.Equal(new[] { typeof(StartedPlugin).FullName }, loaded);
+            Assert.Null(AppDomain.CurrentDomain.GetData(Started));
+        }
+
+        [Fact]
+        public void APlugInOfThePlugInApiIsNotLoadedInProcess()
+        {
+            licensing.IsModulePresent(21009108).Returns(true);
+            PutInPlugInsFolder();
+
+            Assert.Empty(Load(Plugin("V10"), PluginEnvironment.CashServerExists));
+            Assert.Null(AppDomain.CurrentDomain.GetData(Started));
+        }
+
+        private void PutInPlugInsFolder()
+        {
+            var dir = Directory.CreateDirectory(Path.Combine(ServiceProviderFactory.PluginsPath, name));
+            File.Copy(typeof(PluginsManagerTests).Assembly.Location, Path.Combine(dir.FullName, "plugin.dll"));
+        }
+
+        private object Plugin(string apiVersion)
+        {
+            var plugin = Activator.CreateInstance(ServiceFakes.Library.GetType("Brarovo.CashServer.Plugins.PluginMetadata", true), true);
+            foreach (var (property, value) in new (string, object)[] { ("Name", name), ("FileName", "plugin.dll"), ("TypeName", typeof(StartedPlugin).FullName), ("ApiVersion", apiVersion) })
+                plugin.GetType().GetProperty(property).SetValue(plugin, value);
+            return plugin;
+        }
+
+        private List<string> Load(object plugin, PluginEnvironment environment)
+        {
+            var list = (IList)Activator.CreateInstance(typeof(List<>).MakeGenericType(plugin.GetType()));
+            list.Add(plugin);
+            return (List<string>)ServiceFakes.Call(manager, "TryLoadNoApiPlugins", list, environment);
+        }
+
+        /// <summary>The plug-in the tests put in the plug-ins folder: it tells the test domain it was started.</summary>
+        public sealed class StartedPlugin : ICashServerPluginContext
+        {
+            public void InitContext(PluginEnvironment pluginEnvironment) => AppDomain.CurrentDomain.SetData(Started, pluginEnvironment);
+
+            public void AfterServerStarted()
+            {
+            }
+
+            public void AfterModelsCreated(IServiceProvider serviceProvider)
+            {
+            }
+
+            public void Dispose()
+            {
+            }
+        }
+    }
+}
