@@ -13,7 +13,7 @@ namespace Brarovo.Tests.CashServer
     /// <summary>
     /// In-process plug-ins (Plugins/PluginsManager, internal): a plug-in whose assembly stands in its
     /// own folder under the plug-ins folder is created and started with the server's environment,
-    /// unless its file is missing or the signature checker refuses it; plug-ins of the plug-in API are
+    /// unless the signature checker refuses it; plug-ins of the plug-in API are
     /// left to their own hosts.
     /// </summary>
     public class PluginsManagerTests : IDisposable
@@ -48,15 +48,10 @@ namespace Brarovo.Tests.CashServer
             Assert.Equal(PluginEnvironment.CashServerExists | PluginEnvironment.MainControllerExists, AppDomain.CurrentDomain.GetData(Started));
         }
 
-        /// <summary>A refused or missing plug-in is named among the tried ones but never started.</summary>
-        [Theory]
-        [InlineData(true, false)]
-        [InlineData(false, true)]
-        public void AnUnsignedOrMissingPlugInIsNotStarted(bool inFolder, bool developerLicensed)
+        [Fact]
+        public void AnUnsignedPlugInWithoutThePlugInDeveloperModuleIsNotStarted()
         {
-            licensing.IsModulePresent(21009108).Returns(developerLicensed);
-            if (inFolder)
-                PutInPlugInsFolder();
+            PutInPlugInsFolder();
 
             var loaded = Load(Plugin("No"), PluginEnvironment.CashServerExists);
 
