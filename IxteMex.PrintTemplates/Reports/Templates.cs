@@ -21,7 +21,9 @@ namespace IxteMex.PrintTemplates.Reports
         public static string SalesByPaymentTypeServerReport => Read(nameof(SalesByPaymentTypeServerReport));
         public static string SalesByPaymentTypeSessionReport => Read(nameof(SalesByPaymentTypeSessionReport));
         public static string SalesByTypeWithTaxSessionReport => Read(nameof(SalesByTypeWithTaxSessionReport));
+        public static string SalesByTypeWithTaxServerReport => Read(nameof(SalesByTypeWithTaxServerReport));
         public static string SalesByWaiterServerReport => Read(nameof(SalesByWaiterServerReport));
+        public static string ServerExpenseReport => Read(nameof(ServerExpenseReport));
         public static string ServerHourlyReport => Read(nameof(ServerHourlyReport));
         public static string ServerSalesReport => Read(nameof(ServerSalesReport));
         public static string SessionDeliveriesReport => Read(nameof(SessionDeliveriesReport));

@@ -17,7 +17,7 @@ namespace Brarovo.Tests.CashServer
         public void FailureOfARequestStartedBeforeReconnectKeepsTheTerminalOnline()
         {
             var type = typeof(IEntitiesManager).Assembly.GetType("Brarovo.CashServer.Services.MainCashService", true);
-            var service = (IMainCashService)Activator.CreateInstance(type, new object[7]);
+            var service = (IMainCashService)Activator.CreateInstance(type, new object[6]);
             var statuses = new List<bool>();
             service.OnMainCashConnectionStatusChanged += (sender, e) => statuses.Add(e.IsConnected);
             var staleRequest = TimeStamp.Now();

@@ -122,5 +122,31 @@ namespace Brarovo.Tests.CashServer
         {
             Assert.Throws<InvalidOperationException>(() => new PayInOutTemplateReport().GetMarkup());
         }
+
+        private static IItemSaleEvent Sale(decimal vat, decimal sum, bool removed = false)
+        {
+            var sale = Substitute.For<IItemSaleEvent>();
+            sale.Vat.Returns(vat);
+            sale.SumAfterDiscount.Returns(sum);
+            sale.RemovalType.Returns(removed ? Substitute.For<IxteMex.PrintTemplates.RmsEntityWrappers.IRemovalType>() : null);
+            return sale;
+        }
+
+        [Fact]
+        public void TheServerTaxReportTotalsTheSalesOfItsPeriodLeavingOutRemovedItems()
+        {
+            var report = (ReportWithTemplate)Activator.CreateInstance(typeof(ServerWriteoffReport).Assembly.GetType("Brarovo.CashServer.Reports.SalesByTypeWithTaxServerReport", true));
+            var model = Substitute.For<ITemplateModel>();
+            model.ReportSettings.Returns(((CustomReportSettings)report.Settings).ConvertToReportTemplateSettings(new WrapContext()));
+            var sales = new[] { Sale(10m, 100m), Sale(20m, 50m), Sale(10m, 999m, removed: true) };
+            var begin = DateTime.MinValue;
+            model.Events.GetItemSaleEventsByPeriod(Arg.Do<DateTime>(b => begin = b), Arg.Any<DateTime>()).Returns(sales);
+
+            report.Calculate(model);
+
+            Assert.Equal(DateTime.Today, begin);
+            var total = report.GetMarkup().Elements("pair").Last();
+            Assert.Equal(PrintUtils.FormatPrice(150m), (string)total.Attribute("right"));
+        }
     }
 }

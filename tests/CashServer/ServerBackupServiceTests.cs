@@ -69,8 +69,10 @@ namespace Brarovo.Tests.CashServer
             FrontEntitiesBackupRequest request = null;
             clients.FrontUpdateService.GetBackup(Arg.Do<FrontEntitiesBackupRequest>(r => request = r), Arg.Any<object>(), Arg.Any<TimeSpan?>())
                 .Returns(Task.FromResult((FrontEntitiesBackup)Activator.CreateInstance(typeof(FrontEntitiesBackup), true)));
+            var provider = Substitute.For<IServiceProvider>();
+            provider.GetService(assembly.GetType("Brarovo.CashServer.Services.CommonEntities.ICommonEntitiesRmsSynchronization", true)).Returns(synchronization);
             var service = (IServerBackupService)Activator.CreateInstance(type, Activator.CreateInstance(typeof(NullLogger<>).MakeGenericType(type)),
-                entitiesManager, Substitute.For<IConfigService>(), clients, synchronization);
+                entitiesManager, Substitute.For<IConfigService>(), clients, provider);
 
             service.RestoreIfNeeded(true, () => { }, CancellationToken.None);
 

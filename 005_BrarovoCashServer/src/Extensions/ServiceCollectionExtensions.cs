@@ -108,6 +108,9 @@ namespace Brarovo.CashServer.Extensions
             MsServiceCollectionExtensions.AddSingleton<IPluginsService, PluginsManager>(services);
             // Every registration here is a singleton except the two stop list strategies, which
             // are transient and get a new instance on each resolution.
+            // The SqlCe-to-SQLite migrator is not used on the back end: its callers skip the migration
+            // when it is null.
+            MsServiceCollectionExtensions.AddSingleton<ISqlCeToSQLiteMigrator>(services, _ => null);
             MsServiceCollectionExtensions.AddSingleton<ICashServer, Core.CashServer>(services);
         }
 
@@ -169,6 +172,7 @@ namespace Brarovo.CashServer.Extensions
             MsServiceCollectionExtensions.AddSingleton<IKeyLockProcessorService, KeyLockProcessorService>(services);
             MsServiceCollectionExtensions.AddSingleton<IRmsEntitiesExchangeService, RmsEntitiesExchangeClient>(services);
             MsServiceCollectionExtensions.AddSingleton<INetworkingService, NetworkingService>(services);
+            MsServiceCollectionExtensions.AddSingleton<IServiceCaller, Sync.ServiceCallerLegacy>(services);
             MsServiceCollectionExtensions.AddSingleton<ICheckMainCashService, CheckMainCashService>(services);
             MsServiceCollectionExtensions.AddSingleton<IProblemOperationsEventsService, ProblemOperationsEventsService>(services);
             MsServiceCollectionExtensions.AddSingleton<IAutoAdditionSettingsService, AutoAdditionSettingsService>(services);
@@ -234,6 +238,7 @@ namespace Brarovo.CashServer.Extensions
             serviceLocator.RegisterRemoteService<IDeliveryTerminalsService, Services.Delivery.DeliveryTerminalsService>(services);
             serviceLocator.RegisterRemoteService<Services.Licensing.ILicensingService, Services.Licensing.LicensingService>(services);
             serviceLocator.RegisterRemoteService<IRemoteApiOperationsServer, RemoteApiOperationsServer>(services);
+            serviceLocator.RegisterRemoteService<ISubscriptionRegistryService, IRemoteSubscriptionRegistryService, SubscriptionRegistryService>(services);
 
             serviceLocator.RegisterServiceStopLoggers(services);
         }

@@ -1,3 +1,4 @@
+using Microsoft.Extensions.DependencyInjection;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -31,7 +32,7 @@ namespace Brarovo.CashServer.Services
         private readonly IEntitiesManager entitiesManager;
         private readonly INetworkingService networkingService;
         private readonly IServiceCaller serviceCaller;
-        private readonly IRmsUploadService rmsUploadService;
+        private readonly IServiceProvider serviceProvider;
         private readonly IFrontEventsService frontEventsService;
         private readonly Subject<Unit> mainCashAffectingSettingsChanged = new Subject<Unit>();
         private readonly object syncObj = new object();
@@ -40,14 +41,16 @@ namespace Brarovo.CashServer.Services
         private TimeStamp onlineSince = TimeStamp.GetOldestTime();
 
         public MainCashService(IConfigService configService, IEntitiesManager entitiesManager, INetworkingService networkingService,
-            IServiceCaller serviceCaller, IRmsUploadService rmsUploadService, IFrontEventsService frontEventsService,
+            IServiceCaller serviceCaller, IFrontEventsService frontEventsService,
             IServiceProvider serviceProvider) : base(serviceProvider)
         {
             this.configService = configService;
             this.entitiesManager = entitiesManager;
             this.networkingService = networkingService;
             this.serviceCaller = serviceCaller;
-            this.rmsUploadService = rmsUploadService;
+            // The upload queue is taken when a group is sent: it loads with the cash server's config,
+            // which the cash server reads after the services are built.
+            this.serviceProvider = serviceProvider;
             this.frontEventsService = frontEventsService;
             CashRegisters = Array.Empty<ICashRegister>();
         }
@@ -181,7 +184,7 @@ namespace Brarovo.CashServer.Services
             if (oldMainTerminal != null)
                 group.StandbyTerminals.Add(oldMainTerminal.ConvertTo());
             group.MainTerminal = newTerminal;
-            rmsUploadService.SendEntitiesSync(new[] { group });
+            serviceProvider.GetRequiredService<IRmsUploadService>().SendEntitiesSync(new[] { group });
             frontEventsService.FireGroupMainTerminalChanged(group.Id, oldMainTerminal, newMainTerminal, user);
         }
 

@@ -5,6 +5,7 @@ namespace Brarovo.CashServer.Services
     using System.Threading;
     using System.Threading.Tasks;
 
+    using Microsoft.Extensions.DependencyInjection;
     using Microsoft.Extensions.Logging;
 
     using Brarovo.CashServer.Data;
@@ -39,7 +40,7 @@ namespace Brarovo.CashServer.Services
         private readonly IEntitiesManager entitiesManager;
         private readonly IConfigService configService;
         private readonly IServiceClientFactory serviceClientFactory;
-        private readonly ICommonEntitiesRmsSynchronization commonEntitiesRmsSynchronization;
+        private readonly IServiceProvider serviceProvider;
         private readonly CancellationTokenSource disposing = new CancellationTokenSource();
 
         public ServerBackupService(
@@ -47,13 +48,15 @@ namespace Brarovo.CashServer.Services
             IEntitiesManager entitiesManager,
             IConfigService configService,
             IServiceClientFactory serviceClientFactory,
-            ICommonEntitiesRmsSynchronization commonEntitiesRmsSynchronization)
+            IServiceProvider serviceProvider)
         {
             this.logger = logger;
             this.entitiesManager = entitiesManager;
             this.configService = configService;
             this.serviceClientFactory = serviceClientFactory;
-            this.commonEntitiesRmsSynchronization = commonEntitiesRmsSynchronization;
+            // The common entities' synchronization is taken when a restore runs: it needs the cash
+            // server, which needs this service.
+            this.serviceProvider = serviceProvider;
         }
 
         public void Init()
@@ -108,7 +111,7 @@ namespace Brarovo.CashServer.Services
                 var nextRevisions = new RmsLocalRevisions(
                     backup.CustomersLocalRevision ?? knownRevisions.CustomersRevision,
                     backup.StreetsLocalRevision ?? knownRevisions.StreetsRevision);
-                commonEntitiesRmsSynchronization.ApplyChanges(backup.Customers, backup.Streets, knownRevisions, nextRevisions)
+                serviceProvider.GetRequiredService<ICommonEntitiesRmsSynchronization>().ApplyChanges(backup.Customers, backup.Streets, knownRevisions, nextRevisions)
                     .Wait(cancel.Token);
             }
         }

@@ -48,6 +48,12 @@ namespace Brarovo.CashServer.Reports.EventRazorWrappers
 			return itemSaleEvents.Select(evt => new Reports.EventRazorWrappers.ItemSaleEvent(context, evt));
 		}
 
+		public IEnumerable<IItemSaleEvent> GetItemSaleEventsByPeriod(DateTime begin, DateTime end)
+		{
+			var itemSaleEvents = EventsManager.SelectServerEvents<Data.ItemSaleEvent>(evt => evt.Date >= begin && evt.Date <= end);
+			return itemSaleEvents.Select(evt => new Reports.EventRazorWrappers.ItemSaleEvent(context, evt));
+		}
+
 		public IEnumerable<IPayInOutEvent> GetPayInOutEventsBySession(ICafeSession session)
 		{
 			if (session == null)
