@@ -300,6 +300,8 @@ namespace Brarovo.CashServer.Console
             shutdownEvent.WaitOne();
             ShutdownConsole();
             ((Dispatcher)dispatcher).InvokeShutdown();
+            // The no-op wakes the loop, which only sees the shutdown on its next message under Mono.
+            ((Dispatcher)dispatcher).BeginInvoke(DispatcherPriority.Send, new Action(() => { }));
             stoppedEvent.Set();
         }
 

@@ -101,6 +101,7 @@ namespace Brarovo.CashServer.Extensions
             MsServiceCollectionExtensions.AddSingleton<IPrintManagerCore, PrintManagerCore>(services);
             MsServiceCollectionExtensions.AddSingleton<IxteMex.Controllers.Core.Interfaces.IPrintManager, IxteMex.Controllers.Core.PrintManager>(services);
             MsServiceCollectionExtensions.AddSingleton<ICashChequeService, CashChequeService>(services);
+            MsServiceCollectionExtensions.AddSingleton<IReportCashChequeService, ReportCashChequeService>(services);
             MsServiceCollectionExtensions.AddSingleton<ILongRunningOperationsHelper, LongRunningOperationsHelper>(services);
             // The keyboard service is a process-wide Instance, so the container hands out that
             // object rather than building its own.
@@ -230,7 +231,7 @@ namespace Brarovo.CashServer.Extensions
             serviceLocator.RegisterRedirectedService<ICustomDataService, IRemoteCustomDataService, CustomDataService>(services, true);
 
             serviceLocator.RegisterRemoteService<RmsEntitiesExchangeServer, RmsEntitiesExchangeServer>(services);
-            serviceLocator.RegisterRemoteService<CommonEntitiesSynchronizationServer, CommonEntitiesSynchronizationServer>(services);
+            serviceLocator.RegisterRemoteService<IRemoteCommonEntitiesSynchronizationService, CommonEntitiesSynchronizationServer>(services);
             // Terminals call the stocks service by its remote contract; IProductStocksService, no IIpcService, is the same instance.
             serviceLocator.RegisterRemoteService<Services.ProductStocks.IRemoteProductStocksService, Services.ProductStocks.ProductStocksService>(services);
             MsServiceCollectionExtensions.AddSingleton<Services.ProductStocks.IProductStocksService>(services, provider => (Services.ProductStocks.IProductStocksService)provider.GetService<Services.ProductStocks.IRemoteProductStocksService>());

@@ -100,6 +100,11 @@ namespace Brarovo.CashServer.LinqToDB
 				}
 			}
 
+			// Guids go to the database as upper-case text, as the ADO.NET helpers write and look them up
+			// (DbCommandExtensions.AddParameter).
+			SetConvertExpression<Guid, DataParameter>(id => new DataParameter(null, id.ToString().ToUpper(), global::LinqToDB.DataType.NVarChar));
+			SetConvertExpression<Guid?, DataParameter>(id => new DataParameter(null, id == null ? null : id.Value.ToString().ToUpper(), global::LinqToDB.DataType.NVarChar));
+
 			AddLinqToDBTwoWayConversions<IAccount>();
 			AddLinqToDBTwoWayConversions<IAccountingCategory>();
 			AddLinqToDBTwoWayConversions<ICardDiscountType>();

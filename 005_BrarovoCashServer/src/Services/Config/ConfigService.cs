@@ -217,9 +217,10 @@ namespace Brarovo.CashServer.Services.Config
         public OverridableProperty<bool> UseForeignNameForMenuAndBillsOverride { get; }
 
         /// <summary>
-        /// The service mode of the current group; throws until the group is determined.
+        /// The service mode of the current group; fast food while no group is known (before the
+        /// first entities from the office server, whose requests already name a mode).
         /// </summary>
-        public CashServerRoutine Routine => Group.Current.ServiceMode;
+        public CashServerRoutine Routine => Group.IsValid ? Group.Current.ServiceMode : CashServerRoutine.FastFood;
 
         /// <summary>
         /// Null while the current group is undetermined or no longer matches the terminal.

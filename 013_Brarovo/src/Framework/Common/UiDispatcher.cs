@@ -371,7 +371,13 @@ namespace Brarovo.Framework.Common
 			VerifyAccess();
 
 			var frame = new DispatcherFrame();
-			task.ContinueWith(_ => frame.Continue = false);
+			// The no-op wakes the loop, which only sees the ended frame on its next message under Mono.
+			var dispatcher = Dispatcher.CurrentDispatcher;
+			task.ContinueWith(_ =>
+			{
+				frame.Continue = false;
+				dispatcher.BeginInvoke(DispatcherPriority.Send, DoNothing);
+			});
 			Dispatcher.PushFrame(frame);
 
 			try
