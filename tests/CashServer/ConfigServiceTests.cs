@@ -8,7 +8,8 @@ namespace Brarovo.Tests.CashServer
 {
     /// <summary>
     /// The cash server's config service (internal, reached through its type): switching the hardware
-    /// keyboard saves the config and tells subscribers, setting the same value again does neither.
+    /// keyboard saves the config and tells subscribers, setting the same value again does neither;
+    /// before any group is known the routine is readable (the first office request names it).
     /// </summary>
     public class ConfigServiceTests
     {
@@ -29,6 +30,19 @@ namespace Brarovo.Tests.CashServer
             Assert.True(config.UseHardwareKeyboard);
             Assert.Equal(1, raised);
             config.Received(1).Save();
+        }
+
+        [Fact]
+        public void BeforeAnyGroupIsKnownTheRoutineIsFastFood()
+        {
+            var serializableConfig = Substitute.For<ISerializableConfigService>();
+            var type = typeof(IConfigService).Assembly.GetType("Brarovo.CashServer.Services.Config.ConfigService", true);
+            var service = (IConfigService)Activator.CreateInstance(type, serializableConfig);
+            type.GetField("group", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+                .SetValue(service, Activator.CreateInstance(type.Assembly.GetType("Brarovo.CashServer.Services.Config.GroupSettingsService", true)));
+
+            Assert.Equal(Brarovo.CashServer.Services.Core.CashServerRoutine.FastFood, service.Routine);
+            Assert.Null(service.ActualRoutine);
         }
     }
 }
