@@ -2,7 +2,8 @@ using System;
 
 namespace Brarovo.Framework.Common
 {
-    /// <summary>Event data of one value.</summary>
+    /// <summary>Event data of one value (serializable: remote events, such as the agent's responses, carry it between processes).</summary>
+    [Serializable]
     public class EventArgs<T> : EventArgs
     {
         public EventArgs(T value)

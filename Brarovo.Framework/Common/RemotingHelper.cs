@@ -11,9 +11,10 @@ using System.Runtime.Serialization.Formatters;
 namespace Brarovo.Framework.Common
 {
     /// <summary>
-    /// .NET remoting between processes of one machine over IPC channels (named pipes). An object
-    /// published for a contract T listens on the port named after T (or after T and an index, see
-    /// <see cref="GetChannelName"/>) under the URI T's name.
+    /// .NET remoting between processes of one machine over IPC channels (named pipes; under Mono,
+    /// Unix sockets named after the port in the temp folder). An object published for a contract T
+    /// listens on the port named after T (or after T and an index, see <see cref="GetChannelName"/>)
+    /// under the URI T's name.
     /// </summary>
     public static class RemotingHelper
     {
@@ -28,12 +29,13 @@ namespace Brarovo.Framework.Common
 
         /// <summary>
         /// Publishes <paramref name="instance"/> as the one object of contract <typeparamref name="T"/>
-        /// for other processes, on a server channel of its own named after the contract.
+        /// for other processes, on a server channel of its own named after the contract (or
+        /// <paramref name="channelName"/>, see <see cref="GetChannelName"/>).
         /// </summary>
-        public static void RegisterSingletonObjectForUsingThroughIpc<T>(MarshalByRefObject instance)
+        public static void RegisterSingletonObjectForUsingThroughIpc<T>(MarshalByRefObject instance, string channelName = null)
         {
             var name = typeof(T).Name;
-            IDictionary properties = new Hashtable { ["name"] = name, ["portName"] = name };
+            IDictionary properties = new Hashtable { ["name"] = channelName ?? name, ["portName"] = channelName ?? name };
             // Full deserialization lets clients pass their own remote objects (callbacks) in.
             var channel = new IpcServerChannel(properties, new BinaryServerFormatterSinkProvider { TypeFilterLevel = TypeFilterLevel.Full });
             ChannelServices.RegisterChannel(channel, false);
@@ -74,12 +76,13 @@ namespace Brarovo.Framework.Common
 
         /// <summary>
         /// The indexes of the objects of contract <typeparamref name="T"/> that processes of this
-        /// machine publish now (the pipes named by <see cref="GetChannelName"/>).
+        /// machine publish now (the pipes named by <see cref="GetChannelName"/>; under Mono, the
+        /// sockets its IPC channel makes in the temp folder, which outlive a killed process).
         /// </summary>
         public static IEnumerable<int> GetAllRegisteredObjectsIdentifiers<T>()
         {
             var prefix = typeof(T).Name + IndexSeparator;
-            return Directory.GetFiles(PipeFolder)
+            return Directory.GetFiles(Environment.OSVersion.Platform == PlatformID.Win32NT ? PipeFolder : Path.GetTempPath())
                 .Select(Path.GetFileName)
                 .Where(name => name.StartsWith(prefix, StringComparison.Ordinal))
                 .Select(name => int.TryParse(name.Substring(prefix.Length), out var index) ? index : -1)

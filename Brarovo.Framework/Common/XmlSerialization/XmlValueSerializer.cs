@@ -10,6 +10,7 @@ using System.Runtime.CompilerServices;
 using System.Runtime.Serialization;
 using System.Text;
 using System.Xml;
+using System.Xml.Linq;
 using Brarovo.Framework.Common.XmlSerialization.DeserializationContexts;
 using Brarovo.Framework.Common.XmlSerialization.SerializationContexts;
 using Brarovo.Framework.Common.XmlSerialization.Serializers;
@@ -19,7 +20,7 @@ namespace Brarovo.Framework.Common.XmlSerialization
 {
     /// <summary>
     /// The XML format of the data classes. A value is the content of one element: a simple value is
-    /// its text; an entity carries its id in the "eid" attribute and each field in a child element
+    /// its text (an XElement its markup as text); an entity carries its id in the "eid" attribute and each field in a child element
     /// named after the field; a collection holds one "i" element per item and a dictionary a "k"
     /// and a "v" element per entry; null is the attribute null="1". The "cls" attribute names the
     /// class (see <see cref="EntitiesRegistryBase"/>) when it is not the declared one. A root
@@ -458,7 +459,7 @@ namespace Brarovo.Framework.Common.XmlSerialization
         {
             return type.IsPrimitive || type.IsEnum || type == typeof(string) || type == typeof(decimal) ||
                 type == typeof(Guid) || type == typeof(DateTime) || type == typeof(TimeSpan) ||
-                type == typeof(byte[]) || type.IsDefined(typeof(EnumClassAttribute), false);
+                type == typeof(byte[]) || type == typeof(XElement) || type.IsDefined(typeof(EnumClassAttribute), false);
         }
 
         private static string FormatSimple(object value)
@@ -475,6 +476,8 @@ namespace Brarovo.Framework.Common.XmlSerialization
                     return time.ToString("c", CultureInfo.InvariantCulture);
                 case byte[] bytes:
                     return Convert.ToBase64String(bytes);
+                case XElement element:
+                    return element.ToString(SaveOptions.DisableFormatting);
                 case double number:
                     return number.ToString("R", CultureInfo.InvariantCulture);
                 case float number:
@@ -503,6 +506,8 @@ namespace Brarovo.Framework.Common.XmlSerialization
                 return TimeSpan.Parse(text, CultureInfo.InvariantCulture);
             if (type == typeof(byte[]))
                 return Convert.FromBase64String(text);
+            if (type == typeof(XElement))
+                return XElement.Parse(text);
             if (type == typeof(char))
                 return text[0];
             if (type.IsEnum)
