@@ -372,7 +372,15 @@ namespace IxteMex.Api.Common
 
 			RegisterServiceFactory<V10.NotificationService, INotificationService>((ApiServiceFactoryParams p) => new V10.NotificationService(p.Plugin, notificationsProvider), false, false);
 
-			RegisterServiceFactory((p, serviceProvider) => {}, false, false);
+			// The plug-in's operation service over its internal one, which only the product's own
+			// plug-ins get under its contract (as ApiServiceProviderFactory gives V4-V6's).
+			RegisterServiceFactory((p, serviceProvider) => {
+				var operations = new V10.OperationServiceInternal(p.Plugin, ExtensionPoints.None, Brarovo.CashServer.Services.Extensions.LockedObjectsTokenExtensions.Empty);
+				serviceProvider.AddService(typeof(IOperationService), new V10.OperationService(operations));
+				if (LicensingHelper.IsSpecialPlugin(p.Plugin.Name)) {
+					serviceProvider.AddService(typeof(V10.IOperationServiceInternal), operations);
+				}
+			}, false, false);
 
 			RegisterServiceFactory<V10.PluginIntegrationService, IPluginIntegrationService>((ApiServiceFactoryParams p) => new V10.PluginIntegrationService(p.ConfigsPath, p.StoragePath), true, false);
 
