@@ -1,3 +1,4 @@
+using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
@@ -17,7 +18,8 @@ namespace IxteMex.Common
             // Full deserialization lets clients pass their own remote objects (callbacks) in.
             var channel = new IpcChannel(properties, new BinaryClientFormatterSinkProvider(),
                 new BinaryServerFormatterSinkProvider { TypeFilterLevel = TypeFilterLevel.Full });
-            ChannelServices.RegisterChannel(channel, ensureSecurity);
+            // Mono's IPC channel (a Unix socket) is not securable: security is asked on Windows only.
+            ChannelServices.RegisterChannel(channel, ensureSecurity && Environment.OSVersion.Platform == PlatformID.Win32NT);
             return channel;
         }
 
