@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.Linq;
 using System.Reflection;
+using System.Runtime.Remoting.Channels;
 using System.Threading;
 using AdvancedRpcLib.Extra;
 using Brarovo.Framework.Common;
@@ -30,6 +31,10 @@ namespace IxteMex.Api.Host
 
         private static readonly ILog Log = LogManager.GetLogger(typeof(Program));
 
+        /// <summary>The channels Connect opens (the RPC shutdown channel, the remoting callback channel), closed on exit.</summary>
+        private static IDisposable shutdownChannel;
+        private static IChannel callbackChannel;
+
         private readonly ManualResetEvent shutdown = new ManualResetEvent(false);
 
         private static int Main(string[] args)
@@ -44,6 +49,12 @@ namespace IxteMex.Api.Host
                 // for a known crash (PluginStartingService).
                 Log.Error("Plugin host failed", ex);
                 return 2;
+            }
+            finally
+            {
+                shutdownChannel?.Dispose();
+                if (callbackChannel != null)
+                    ChannelServices.UnregisterChannel(callbackChannel);
             }
         }
 
@@ -98,16 +109,17 @@ namespace IxteMex.Api.Host
             IPluginHostingService service;
             if (arguments.ContainsKey("i"))
             {
-                var shutdownChannel = RpcChannelFactory.CreateServerChannel("ShutdownSignal-" + arguments["p"], JsonSerializationRules.ShouldForceDefaultConstructor);
-                shutdownChannel.ObjectRepository.RegisterSingleton(shutdownSignal);
-                shutdownChannel.ListenAsync();
+                var server = RpcChannelFactory.CreateServerChannel("ShutdownSignal-" + arguments["p"], JsonSerializationRules.ShouldForceDefaultConstructor);
+                shutdownChannel = server;
+                server.ObjectRepository.RegisterSingleton(shutdownSignal);
+                server.ListenAsync();
                 var client = RpcChannelFactory.CreateClientChannel(ServiceChannelName, JsonSerializationRules.ShouldForceDefaultConstructor);
                 client.ConnectAsync(TimeSpan.Zero).GetAwaiter().GetResult();
                 service = client.GetServerObjectAsync<IPluginHostingService>().GetAwaiter().GetResult();
             }
             else
             {
-                new IpcRemotingHelper().CreateAndRegisterIpcChannel(ServiceChannelName + "." + Process.GetCurrentProcess().Id, false);
+                callbackChannel = new IpcRemotingHelper().CreateAndRegisterIpcChannel(ServiceChannelName + "." + Process.GetCurrentProcess().Id, false);
                 // The service is published under its program's version; the programs and this host are built as one.
                 service = (IPluginHostingService)Activator.GetObject(typeof(IPluginHostingService),
                     $"ipc://{ServiceChannelName}/v{AssemblyHelper.GetAssemblyVersion(Assembly.GetEntryAssembly())}/PluginHostingService");
