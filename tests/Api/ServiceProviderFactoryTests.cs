@@ -11,7 +11,8 @@ namespace Brarovo.Tests.Api
     /// <summary>
     /// The host builds a plug-in's services from every registered version's factories (V7-V10 and
     /// the V10 previews): an API plug-in gets each version's services under that version's contract,
-    /// the management service only if it is one of the product's own; an inner plug-in gets no
+    /// its operation service too, the management and internal operation services only if it is one
+    /// of the product's own; an inner plug-in gets no
     /// API-only service. Internal members and the host's plug-in type are reached by reflection.
     /// </summary>
     public class ServiceProviderFactoryTests
@@ -37,7 +38,7 @@ namespace Brarovo.Tests.Api
         [Theory]
         [InlineData("IxteMex.Api.Delivery", true)]
         [InlineData("Vendor.Plugin", false)]
-        public void ManagementGoesOnlyToTheProductsOwnPlugins(string pluginName, bool special)
+        public void ManagementAndInternalOperationsGoOnlyToTheProductsOwnPlugins(string pluginName, bool special)
         {
             var services = CreateApiProvider(typeof(ServiceProviderFactory), pluginName);
 
@@ -45,6 +46,10 @@ namespace Brarovo.Tests.Api
             {
                 Assert.NotNull(Find(services, version + ".LicensingService"));
                 Assert.Equal(special, Find(services, version + ".Management.ManagementService") != null);
+                var internals = typeof(ServiceProviderFactory).Assembly.GetType("IxteMex.Api." + version + ".OperationServiceInternal", true)
+                    .GetInterfaces().Single(i => i.Name == "IOperationServiceInternal");
+                Assert.NotNull(services.GetService(internals.Assembly.GetType("IxteMex.Api.IOperationService", true)));
+                Assert.Equal(special, services.GetService(internals) != null);
             }
         }
 

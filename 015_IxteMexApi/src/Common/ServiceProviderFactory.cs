@@ -319,7 +319,13 @@ namespace IxteMex.Api.Common
 			// notificationsProviders.
 			RegisterServiceFactory<V10Preview1.NotificationService, IxteMexApiV10Preview1::IxteMex.Api.INotificationService>((ApiServiceFactoryParams p) => new V10Preview1.NotificationService(p.Plugin, notificationsProvider), false, false);
 
-			RegisterServiceFactory((p, serviceProvider) => {}, false, false);
+			RegisterServiceFactory((p, serviceProvider) => {
+				var operations = new V10Preview1.OperationServiceInternal(p.Plugin, ExtensionPoints.None, Brarovo.CashServer.Services.Extensions.LockedObjectsTokenExtensions.Empty);
+				serviceProvider.AddService(typeof(IxteMexApiV10Preview1::IxteMex.Api.IOperationService), new V10Preview1.OperationService(operations));
+				if (LicensingHelper.IsSpecialPlugin(p.Plugin.Name)) {
+					serviceProvider.AddService(typeof(IxteMexApiV10Preview1::IxteMex.Api.V10Preview1.IOperationServiceInternal), operations);
+				}
+			}, false, false);
 
 			RegisterServiceFactory<V10Preview1.PluginIntegrationService, IxteMexApiV10Preview1::IxteMex.Api.IPluginIntegrationService>((ApiServiceFactoryParams p) => new V10Preview1.PluginIntegrationService(p.ConfigsPath, p.StoragePath), true, false);
 
@@ -347,7 +353,13 @@ namespace IxteMex.Api.Common
 
 			RegisterServiceFactory<V10Preview2.NotificationService, IxteMexApiV10Preview2::IxteMex.Api.V10Preview2.INotificationService>((ApiServiceFactoryParams p) => new V10Preview2.NotificationService(p.Plugin, notificationsProvider), false, false);
 
-			RegisterServiceFactory((p, serviceProvider) => {}, false, false);
+			RegisterServiceFactory((p, serviceProvider) => {
+				var operations = new V10Preview2.OperationServiceInternal(p.Plugin, ExtensionPoints.None, Brarovo.CashServer.Services.Extensions.LockedObjectsTokenExtensions.Empty);
+				serviceProvider.AddService(typeof(IxteMexApiV10::IxteMex.Api.IOperationService), new V10Preview2.OperationService(operations));
+				if (LicensingHelper.IsSpecialPlugin(p.Plugin.Name)) {
+					serviceProvider.AddService(typeof(IxteMexApiV10Preview2::IxteMex.Api.V10Preview2.IOperationServiceInternal), operations);
+				}
+			}, false, false);
 
 			RegisterServiceFactory<V10Preview2.PluginIntegrationService, IxteMexApiV10::IxteMex.Api.IPluginIntegrationService>((ApiServiceFactoryParams p) => new V10Preview2.PluginIntegrationService(p.ConfigsPath, p.StoragePath), true, false);
 
@@ -404,7 +416,13 @@ namespace IxteMex.Api.Common
 
 			RegisterServiceFactory<V7.NotificationService, IxteMexApiV7::IxteMex.Api.INotificationService>((ApiServiceFactoryParams p) => new V7.NotificationService(p.Plugin, notificationsProvider), false, false);
 
-			RegisterServiceFactory((p, serviceProvider) => {}, false, false);
+			RegisterServiceFactory((p, serviceProvider) => {
+				// V7's operation service builds its own internal one.
+				serviceProvider.AddService(typeof(IxteMexApiV7::IxteMex.Api.IOperationService), new V7.OperationService(p.Plugin, ExtensionPoints.None, Brarovo.CashServer.Services.Extensions.LockedObjectsTokenExtensions.Empty));
+				if (LicensingHelper.IsSpecialPlugin(p.Plugin.Name)) {
+					serviceProvider.AddService(typeof(IxteMexApiV7::IxteMex.Api.IOperationServiceInternal), new V7.OperationServiceInternal(p.Plugin, ExtensionPoints.None, Brarovo.CashServer.Services.Extensions.LockedObjectsTokenExtensions.Empty));
+				}
+			}, false, false);
 
 			RegisterServiceFactory<V7.PluginIntegrationService, IxteMexApiV7::IxteMex.Api.IPluginIntegrationService>((ApiServiceFactoryParams p) => new V7.PluginIntegrationService(p.ConfigsPath, p.StoragePath), true, false);
 
@@ -428,7 +446,14 @@ namespace IxteMex.Api.Common
 
 			RegisterServiceFactory<V8.NotificationService, IxteMexApiV8::IxteMex.Api.INotificationService>((ApiServiceFactoryParams p) => new V8.NotificationService(p.Plugin, notificationsProvider), false, false);
 
-			RegisterServiceFactory((p, serviceProvider) => {}, false, false);
+			RegisterServiceFactory((p, serviceProvider) => {
+				var operations = new V8.OperationServiceInternal(p.Plugin, ExtensionPoints.None, Brarovo.CashServer.Services.Extensions.LockedObjectsTokenExtensions.Empty);
+				// V8's internal operation service is also the plug-in's.
+				serviceProvider.AddService(typeof(IxteMexApiV8::IxteMex.Api.IOperationService), operations);
+				if (LicensingHelper.IsSpecialPlugin(p.Plugin.Name)) {
+					serviceProvider.AddService(typeof(IxteMexApiV8::IxteMex.Api.IOperationServiceInternal), operations);
+				}
+			}, false, false);
 
 			RegisterServiceFactory<V8.PluginIntegrationService, IxteMexApiV8::IxteMex.Api.IPluginIntegrationService>((ApiServiceFactoryParams p) => new V8.PluginIntegrationService(p.ConfigsPath, p.StoragePath), true, false);
 
@@ -452,7 +477,13 @@ namespace IxteMex.Api.Common
 
 			RegisterServiceFactory<V9.NotificationService, IxteMexApiV9::IxteMex.Api.INotificationService>((ApiServiceFactoryParams p) => new V9.NotificationService(p.Plugin, notificationsProvider), false, false);
 
-			RegisterServiceFactory((p, serviceProvider) => {}, false, false);
+			RegisterServiceFactory((p, serviceProvider) => {
+				var operations = new V9.OperationServiceInternal(p.Plugin, ExtensionPoints.None, Brarovo.CashServer.Services.Extensions.LockedObjectsTokenExtensions.Empty);
+				serviceProvider.AddService(typeof(IxteMexApiV9::IxteMex.Api.IOperationService), new V9.OperationService(operations));
+				if (LicensingHelper.IsSpecialPlugin(p.Plugin.Name)) {
+					serviceProvider.AddService(typeof(IxteMexApiV9::IxteMex.Api.V9.IOperationServiceInternal), operations);
+				}
+			}, false, false);
 
 			RegisterServiceFactory<V9.PluginIntegrationService, IxteMexApiV9::IxteMex.Api.IPluginIntegrationService>((ApiServiceFactoryParams p) => new V9.PluginIntegrationService(p.ConfigsPath, p.StoragePath), true, false);
 
