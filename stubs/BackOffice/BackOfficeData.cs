@@ -1,10 +1,10 @@
-// Stand-in for the back-office server's store: the data set of data.xml as the server's entities
-// (a restaurant, its hall, a terminal, users, a menu group and its products) and the tokens of the
-// registered terminals.
+// Stand-in for the back-office server's store: the data set of data.xml as the server's fingerprints
+// and entities (a restaurant and its store, a group with its hall, tables and terminal, users, a menu
+// group and its products), and the registered terminals, kept in a registrations file.
 using System;
-using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Globalization;
+using System.IO;
 using System.Linq;
 using System.Xml.Linq;
 using Brarovo.Data;
@@ -16,36 +16,83 @@ namespace BackOffice
 {
     public sealed class BackOfficeData
     {
+        private readonly int baseRevision;
         private readonly List<PersistedEntity> entities;
-        private readonly ConcurrentDictionary<Guid, string> tokens;
+        private readonly string registrationsPath;
+        private readonly XElement registrations;
+        private readonly Dictionary<Guid, string> tokens = new Dictionary<Guid, string>();
 
-        private BackOfficeData(int revision, List<PersistedEntity> entities, IDictionary<Guid, string> tokens)
+        private BackOfficeData(int baseRevision, ServerFingerPrintsInfo fingerPrints, List<PersistedEntity> entities, string registrationsPath)
         {
-            Revision = revision;
+            this.baseRevision = baseRevision;
+            FingerPrints = fingerPrints;
             this.entities = entities;
-            this.tokens = new ConcurrentDictionary<Guid, string>(tokens);
+            this.registrationsPath = registrationsPath;
+            registrations = File.Exists(registrationsPath) ? XElement.Load(registrationsPath) : new XElement("registrations");
+            foreach (var e in registrations.Elements("registration"))
+            {
+                Bind(e);
+            }
         }
 
-        /// <summary>The entities revision the data set brings a cash server to.</summary>
-        public int Revision { get; }
+        /// <summary>The entities revision the data set brings a cash server to: one more for each registration.</summary>
+        public int Revision
+        {
+            get { lock (entities) return baseRevision + tokens.Count; }
+        }
 
-        public static BackOfficeData Load(string path)
+        /// <summary>The server's fingerprints: its CRM id, host id, database id and installation path.</summary>
+        public ServerFingerPrintsInfo FingerPrints { get; }
+
+        /// <summary>The data set and the registrations kept in <paramref name="registrationsPath"/>.</summary>
+        public static BackOfficeData Load(string path, string registrationsPath)
         {
             var root = XElement.Load(path);
             var entities = new List<PersistedEntity>();
-            var tokens = new Dictionary<Guid, string>();
+            var byId = new Dictionary<Guid, PersistedEntity>();
+            T Add<T>(T entity) where T : PersistedEntity
+            {
+                entities.Add(entity);
+                byId.Add(entity.Id, entity);
+                return entity;
+            }
+            T Ref<T>(XElement e, string name) where T : PersistedEntity => (T)byId[Guid.Parse((string)e.Attribute(name))];
             foreach (var e in root.Elements("restaurant"))
             {
-                entities.Add(new Department { Id = Id(e), Name = (string)e.Attribute("name") });
+                var restaurant = Add(new Department { Id = Id(e), Name = (string)e.Attribute("name") });
+                foreach (var store in e.Elements("store"))
+                {
+                    Add(new Store(Id(store), Name(store), AccountType.INVENTORY_ASSETS, restaurant));
+                }
             }
-            foreach (var e in root.Elements("section"))
+            foreach (var e in root.Elements("group"))
             {
-                entities.Add(new RestaurantSection { Id = Id(e), Name = Name(e) });
-            }
-            foreach (var e in root.Elements("terminal"))
-            {
-                entities.Add(new Terminal(Id(e), Name(e)) { LauncherId = Id(e).ToString(), AllowAccess = true });
-                tokens.Add(Id(e), (string)e.Attribute("token"));
+                var group = Add(new Group(Id(e), Name(e), FiscalGroupOverrideType.Parse((string)e.Attribute("allowOverrideFiscalGroup")),
+                    new TaxationSystemsSettings()));
+                group.ServiceMode = (GroupServiceMode)Enum.Parse(typeof(GroupServiceMode), (string)e.Attribute("serviceMode"));
+                foreach (var s in e.Elements("section"))
+                {
+                    var section = Add(new RestaurantSection
+                    {
+                        Id = Id(s), Name = Name(s), Group = group, DefaultStore = Ref<Store>(s, "store"),
+                        PrintKitchenBarcodeType = PrintKitchenBarcodeType.Parse((string)s.Attribute("printKitchenBarcode")),
+                        AutoServicePrintOnPay = AutoServicePrintTimeOption.Parse((string)s.Attribute("autoServicePrintOnPay")),
+                        OrderItemsGrouping = OrderItemsGroupingType.Parse((string)s.Attribute("orderItemsGrouping")),
+                        ChequeReceiveType = ChequeReceiveType.Parse((string)s.Attribute("chequeReceive")),
+                    });
+                    section.SectionSchema = Add(new RestaurantSectionSchema(Guid.Parse((string)s.Attribute("schema")), Name(s)));
+                    group.RestaurantSections.Add(section);
+                    foreach (var t in s.Elements("table"))
+                    {
+                        section.Tables.Add(Add(new Table(Id(t), new LocalizableValue((string)t.Attribute("num")),
+                            (int)t.Attribute("num"), (int)t.Attribute("places"))));
+                    }
+                    foreach (var t in s.Elements("terminal"))
+                    {
+                        section.Terminals.Add(Add(new Terminal(Id(t), Name(t)) { Driver = new TerminalDriver(), AllowAccess = true }));
+                    }
+                }
+                group.DefaultTable = Ref<Table>(e, "defaultTable");
             }
             foreach (var e in root.Elements("user"))
             {
@@ -71,26 +118,66 @@ namespace BackOffice
                     });
                 }
             }
-            return new BackOfficeData((int)root.Attribute("revision"), entities, tokens);
+            var server = root.Element("server");
+            var fingerPrints = new ServerFingerPrintsInfo((string)server.Attribute("crmId"), (string)server.Attribute("hwId"),
+                Id(server), (string)server.Attribute("installationPath"));
+            return new BackOfficeData((int)root.Attribute("revision"), fingerPrints, entities, registrationsPath);
         }
 
-        /// <summary>The token the terminal was registered with; null for a terminal never registered.</summary>
-        public string TokenOf(Guid terminalId)
+        /// <summary>The token the terminal (by its launcher id) was registered with; null for a terminal never registered.</summary>
+        public string TokenOf(Guid launcherId)
         {
-            return tokens.TryGetValue(terminalId, out var token) ? token : null;
+            lock (entities)
+            {
+                return tokens.TryGetValue(launcherId, out var token) ? token : null;
+            }
         }
 
-        /// <summary>Registers the terminal (a terminal registered before keeps its token) and returns its token.</summary>
-        public string Register(Guid terminalId)
+        /// <summary>
+        /// Registers the launcher (one registered before keeps its token) and returns its token: it takes the
+        /// data set's first terminal that no launcher holds, or, when all are held, a new terminal of its own
+        /// in no section. The registration is kept in the registrations file.
+        /// </summary>
+        public string Register(Guid launcherId, Guid? agentId, string name)
         {
-            return tokens.GetOrAdd(terminalId, id => Guid.NewGuid().ToString("N"));
+            lock (entities)
+            {
+                if (tokens.TryGetValue(launcherId, out var token))
+                {
+                    return token;
+                }
+                var registration = new XElement("registration", new XAttribute("launcher", launcherId),
+                    new XAttribute("agent", agentId?.ToString() ?? ""), new XAttribute("name", name ?? ""),
+                    new XAttribute("token", Guid.NewGuid().ToString("N")));
+                Bind(registration);
+                registrations.Add(registration);
+                registrations.Save(registrationsPath);
+                return tokens[launcherId];
+            }
+        }
+
+        private void Bind(XElement registration)
+        {
+            var launcherId = (Guid)registration.Attribute("launcher");
+            var terminal = entities.OfType<Terminal>().FirstOrDefault(t => t.LauncherId == null);
+            if (terminal == null)
+            {
+                terminal = new Terminal(launcherId, new LocalizableValue((string)registration.Attribute("name"))) { Driver = new TerminalDriver(), AllowAccess = true };
+                entities.Add(terminal);
+            }
+            terminal.LauncherId = launcherId.ToString();
+            terminal.AgentId = Guid.TryParse((string)registration.Attribute("agent"), out var agentId) ? agentId : (Guid?)null;
+            tokens.Add(launcherId, (string)registration.Attribute("token"));
         }
 
         /// <summary>The user with this login whose password has this hash (hex SHA-1, any case); null if none.</summary>
         public User FindUser(string login, string passwordHash)
         {
-            return entities.OfType<User>().FirstOrDefault(u => u.LoginName == login &&
-                string.Equals(u.PasswordHash, passwordHash, StringComparison.OrdinalIgnoreCase));
+            lock (entities)
+            {
+                return entities.OfType<User>().FirstOrDefault(u => u.LoginName == login &&
+                    string.Equals(u.PasswordHash, passwordHash, StringComparison.OrdinalIgnoreCase));
+            }
         }
 
         /// <summary>
@@ -99,14 +186,17 @@ namespace BackOffice
         /// </summary>
         public EntitiesUpdate GetUpdate(int fromRevision)
         {
-            if (fromRevision >= Revision)
+            lock (entities)
             {
-                return new EntitiesUpdate(null, Revision, false);
+                if (fromRevision >= Revision)
+                {
+                    return new EntitiesUpdate(null, Revision, false);
+                }
+                var items = entities
+                    .Select(e => new EntitiesUpdateItem(e.Id, e.GetType().Name, Serializer.GetXmlText(e), e.Deleted))
+                    .ToList();
+                return new EntitiesUpdate(items, Revision, fromRevision < 0);
             }
-            var items = entities
-                .Select(e => new EntitiesUpdateItem(e.Id, e.GetType().Name, Serializer.GetXmlText(e), e.Deleted))
-                .ToList();
-            return new EntitiesUpdate(items, Revision, fromRevision < 0);
         }
 
         private static Guid Id(XElement e)

@@ -26,6 +26,9 @@ namespace BackOffice
         private static readonly MethodInfo serializeToDocumentMethod =
             typeof(Serializer).GetMethod(nameof(Serializer.SerializeToDocument));
 
+        /// <summary>How long an agent's task request is held (our choice: well within the client's 100 s default timeout).</summary>
+        private static readonly TimeSpan AgentTaskWait = TimeSpan.FromSeconds(30);
+
         private readonly HttpListener listener = new HttpListener();
         private readonly BackOfficeData data;
         private readonly Dictionary<string, RemoteMethod> methods;
@@ -39,6 +42,11 @@ namespace BackOffice
             {
                 // The id of the authorization command.
                 ["authorization/authorize"] = new RemoteMethod(typeof(Guid?), args => Guid.NewGuid()),
+                // The server's fingerprints: its database id (which the entities revisions belong to) and the rest.
+                ["authorization/getCurrentFingerPrints"] = new RemoteMethod(typeof(ServerFingerPrintsInfo), args => data.FingerPrints),
+                // An agent asks for its next task or posts a task's result.
+                ["agent/processRequest"] = new RemoteMethod(typeof(ServerResponse), args => ProcessAgentRequest((AgentRequest)args[0]),
+                    typeof(AgentRequest)),
                 // The back-office entities after a revision (fromRevision, timeoutMillis, useRawEntities).
                 ["update/getEntitiesUpdate"] = new RemoteMethod(typeof(EntitiesUpdate), args => data.GetUpdate((int)args[0]),
                     typeof(int), typeof(int), typeof(bool?)),
@@ -140,7 +148,9 @@ namespace BackOffice
             }
             else if (login != null && data.FindUser(login, (string)body.Element("passwordHash")) != null)
             {
-                context.Response.AddHeader(RPCHeaders.TERMINAL_TOKEN.Name, data.Register(terminalId));
+                Guid.TryParse((string)body.Element("agentId"), out var agentId);
+                context.Response.AddHeader(RPCHeaders.TERMINAL_TOKEN.Name,
+                    data.Register(terminalId, agentId == Guid.Empty ? (Guid?)null : agentId, (string)body.Element("launcherName")));
                 Answer(context.Response, HttpStatusCode.OK, "application/xml", new XElement("result", "ok").ToString());
                 return;
             }
@@ -248,6 +258,21 @@ namespace BackOffice
                 Thread.Sleep(Math.Max(0, timeoutMillis));
             }
             return null;
+        }
+
+        /// <summary>
+        /// The data set holds no agent tasks: a task request is held for <see cref="AgentTaskWait"/>
+        /// and answered with a timeout; a posted result is taken.
+        /// </summary>
+        private static ServerResponse ProcessAgentRequest(AgentRequest request)
+        {
+            if (request is AgentPostResult result)
+            {
+                Console.WriteLine("  agent {0}: result of task {1} taken", request.AgentId, result.TaskId);
+                return new ServerResponse(true);
+            }
+            Thread.Sleep(AgentTaskWait);
+            return new TimeoutResponse(true);
         }
 
         private static object Taken(int count, object result)
