@@ -22,10 +22,12 @@ namespace BackOffice
         private readonly XElement registrations;
         private readonly Dictionary<Guid, string> tokens = new Dictionary<Guid, string>();
 
-        private BackOfficeData(int baseRevision, ServerFingerPrintsInfo fingerPrints, List<PersistedEntity> entities, string registrationsPath)
+        private BackOfficeData(int baseRevision, ServerFingerPrintsInfo fingerPrints, FrontCorporatedProperties corporatedProperties,
+            List<PersistedEntity> entities, string registrationsPath)
         {
             this.baseRevision = baseRevision;
             FingerPrints = fingerPrints;
+            CorporatedProperties = corporatedProperties;
             this.entities = entities;
             this.registrationsPath = registrationsPath;
             registrations = File.Exists(registrationsPath) ? XElement.Load(registrationsPath) : new XElement("registrations");
@@ -43,6 +45,9 @@ namespace BackOffice
 
         /// <summary>The server's fingerprints: its CRM id, host id, database id and installation path.</summary>
         public ServerFingerPrintsInfo FingerPrints { get; }
+
+        /// <summary>The corporation's and the (first) restaurant's properties for the front.</summary>
+        public FrontCorporatedProperties CorporatedProperties { get; }
 
         /// <summary>The data set and the registrations kept in <paramref name="registrationsPath"/>.</summary>
         public static BackOfficeData Load(string path, string registrationsPath)
@@ -106,7 +111,7 @@ namespace BackOffice
             }
             foreach (var menu in root.Elements("menu"))
             {
-                var group = new ProductGroup(Id(menu), Name(menu), null, ProductGroupType.GENERIC);
+                var group = new ProductGroup(Id(menu), Name(menu), null, ProductGroupType.GENERIC) { Code = (string)menu.Attribute("code") };
                 entities.Add(group);
                 foreach (var e in menu.Elements("product"))
                 {
@@ -121,7 +126,22 @@ namespace BackOffice
             var server = root.Element("server");
             var fingerPrints = new ServerFingerPrintsInfo((string)server.Attribute("crmId"), (string)server.Attribute("hwId"),
                 Id(server), (string)server.Attribute("installationPath"));
-            return new BackOfficeData((int)root.Attribute("revision"), fingerPrints, entities, registrationsPath);
+            var corporation = root.Element("corporation");
+            var currency = corporation.Element("currency");
+            var department = entities.OfType<Department>().First();
+            var corporatedProperties = new FrontCorporatedProperties
+            {
+                CorporationId = Id(corporation),
+                CorporationName = (string)corporation.Attribute("name"),
+                Currency = new Currency((string)currency.Attribute("iso"), (string)currency.Attribute("shortNameForGui"),
+                    (string)currency.Attribute("shortName"), (string)currency.Attribute("centName")),
+                MoneyPrecision = (int)corporation.Attribute("moneyPrecision"),
+                PersonalDataProcessingSettings = new PersonalDataProcessingSettings(false, false,
+                    CustomerDataTransferType.Parse((string)corporation.Attribute("customerDataTransfer"))),
+                DepartmentId = department.Id,
+                DepartmentName = department.Name,
+            };
+            return new BackOfficeData((int)root.Attribute("revision"), fingerPrints, corporatedProperties, entities, registrationsPath);
         }
 
         /// <summary>The token the terminal (by its launcher id) was registered with; null for a terminal never registered.</summary>
@@ -197,6 +217,17 @@ namespace BackOffice
                     .ToList();
                 return new EntitiesUpdate(items, Revision, fromRevision < 0);
             }
+        }
+
+        /// <summary>
+        /// The front's repositories after <paramref name="fromRevision"/> (their own revision: the data set's, which
+        /// registrations do not move): all that the data set holds, the corporated properties, or, once there, none.
+        /// </summary>
+        public FrontCompositeUpdate GetCompositeUpdate(int fromRevision)
+        {
+            return fromRevision >= baseRevision
+                ? new FrontCompositeUpdate(fromRevision, baseRevision, false, null, null, null, null, null, null, null)
+                : new FrontCompositeUpdate(fromRevision, baseRevision, true, CorporatedProperties, null, null, null, null, null, null);
         }
 
         private static Guid Id(XElement e)

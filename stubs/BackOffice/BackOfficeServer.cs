@@ -53,6 +53,9 @@ namespace BackOffice
                 // Returns once there are entities after the revision, or when the timeout has passed.
                 ["update/waitEntitiesUpdate"] = new RemoteMethod(typeof(object), args => WaitUpdate((int)args[0], (int)args[1]),
                     typeof(int), typeof(int), typeof(bool?)),
+                // The front's repositories (corporated properties, ...) after a revision.
+                ["compositeUpdate/getFrontCompositeUpdateCached"] = new RemoteMethod(typeof(FrontCompositeUpdate),
+                    args => data.GetCompositeUpdate((int)args[0]), typeof(int)),
                 // The front's entities sent up (update, pendingItemsCount): taken, not kept.
                 ["frontUpdate/importFrontData"] = new RemoteMethod(typeof(object), args => Taken(((EntitiesUpdate)args[0]).Items.Count, null),
                     typeof(EntitiesUpdate), typeof(int)),

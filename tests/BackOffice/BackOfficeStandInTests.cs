@@ -29,7 +29,8 @@ namespace Brarovo.Tests.BackOffice
             EntitiesRegistry.RegisterClasses();
             var port = FreePort();
             serverUrl = "http://127.0.0.1:" + port + BackOfficeServer.BasePath;
-            server = new BackOfficeServer(BackOfficeData.Load(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "data.xml")), port);
+            server = new BackOfficeServer(BackOfficeData.Load(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "data.xml"),
+                Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".xml")), port);
             server.Start();
         }
 
