@@ -24,8 +24,10 @@ namespace Brarovo.Framework.Common.DependencyInjection
         {
             if (!unityContainer.IsRegistered(type))
             {
-                var service = RuntimeProxyContainer.Services?.GetService(type);
-                if (service != null)
+                // A host service registered as null (the SqlCe-to-SQLite migrator) resolves to null.
+                var services = RuntimeProxyContainer.Services;
+                var service = services?.GetService(type);
+                if (service != null || (services?.GetService(typeof(IServiceProviderIsService)) as IServiceProviderIsService)?.IsService(type) == true)
                     return service;
             }
             return unityContainer.Resolve(type);

@@ -141,7 +141,12 @@ namespace Brarovo.CashServer.Services.Config
         public ICashServerDebugConfig CashServerDebugConfig => cashServerDebugConfig;
         public IGroupSettingsService Group => group;
         public ICafeSetupService CafeSetup => cafeSetup;
-        public IFrontCorporatedProperties CorporatedProps => Brarovo.CashServer.Data.FrontCorporatedProperties.Instance;
+        // CashServer asks the composite update, which brings the corporated properties, once the first entities
+        // update is in, and converting its users reads them: until then they are an empty set (no department).
+        private static readonly Lazy<IFrontCorporatedProperties> NoCorporatedProps = new Lazy<IFrontCorporatedProperties>(
+            () => (IFrontCorporatedProperties)Activator.CreateInstance(typeof(Brarovo.CashServer.Data.FrontCorporatedProperties), true));
+        public IFrontCorporatedProperties CorporatedProps =>
+            ServiceFactory.Instance.FrontEntities.TryGetSingleton<Brarovo.CashServer.Data.FrontCorporatedProperties>() ?? NoCorporatedProps.Value;
         public IDeliverySettings DeliverySettings => ServerEntities.TryGetSingleton<IDeliverySettings>();
         public IDeliveryRestrictions DeliveryRestrictions => ServerEntities.TryGetSingleton<IDeliveryRestrictions>();
         public ILogisticsSettings LogisticsSettings => ServerEntities.TryGetSingleton<ILogisticsSettings>();
