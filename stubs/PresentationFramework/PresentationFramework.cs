@@ -1,6 +1,8 @@
 // Stand-in for WPF's PresentationFramework (not rebuilt: WPF does not run under Mono). It holds, as
 // empty shells with their base types, the PresentationFramework types that the library and its
 // stand-ins name, so that their types load under Mono; no WPF application, window or control runs here.
+// FrameworkPropertyMetadata is a PropertyMetadata of Mono's WindowsBase (the models' dependency
+// properties register with it), with the constructors the models' registrations call.
 #pragma warning disable 1591
 namespace System.ComponentModel
 {
@@ -65,6 +67,13 @@ namespace System.Windows
     public class FrameworkPropertyMetadata : global::System.Windows.UIPropertyMetadata
     {
         public FrameworkPropertyMetadata() { }
+
+        public FrameworkPropertyMetadata(object defaultValue) : base(defaultValue) { }
+
+        public FrameworkPropertyMetadata(object defaultValue, PropertyChangedCallback propertyChangedCallback) : base(defaultValue, propertyChangedCallback) { }
+
+        public FrameworkPropertyMetadata(object defaultValue, PropertyChangedCallback propertyChangedCallback, CoerceValueCallback coerceValueCallback)
+            : base(defaultValue, propertyChangedCallback, coerceValueCallback) { }
     }
 
     public enum FrameworkPropertyMetadataOptions
