@@ -107,6 +107,8 @@ namespace BackOffice
                     PasswordHash = MathUtil.HexSHA1((string)e.Attribute("password")),
                     Pin = (string)e.Attribute("pin"),
                     Employee = true,
+                    // A server's user always carries its permissions map (none set here).
+                    Permissions = new Dictionary<Permission, PermissionState>(),
                 });
             }
             foreach (var menu in root.Elements("menu"))
@@ -187,6 +189,11 @@ namespace BackOffice
             }
             terminal.LauncherId = launcherId.ToString();
             terminal.AgentId = Guid.TryParse((string)registration.Attribute("agent"), out var agentId) ? agentId : (Guid?)null;
+            if (terminal.AgentId != null && !entities.Any(e => e.Id == agentId))
+            {
+                // The terminal's agent, as the server knows it once registered (its addresses are not known here).
+                entities.Add(new Agent(agentId, new LocalizableValue((string)registration.Attribute("name"))));
+            }
             tokens.Add(launcherId, (string)registration.Attribute("token"));
         }
 
