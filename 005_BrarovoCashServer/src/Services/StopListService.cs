@@ -29,6 +29,15 @@ namespace Brarovo.CashServer.Services
         private IEntitiesManager? entitiesManager;
         private Brarovo.CashServer.Services.MainCash.IMainCashService? mainCashService;
         private IStopListServiceInstance? serviceInstance;
+
+        public StopListService(IServiceProvider serviceProvider, IEntitiesManager entitiesManager,
+            Brarovo.CashServer.Services.MainCash.IMainCashService mainCashService) : base(serviceProvider)
+        {
+            this.serviceProvider = serviceProvider;
+            this.entitiesManager = entitiesManager;
+            this.mainCashService = mainCashService;
+        }
+
         /// <summary>
         /// Событие об изменении состояния стоп-листа.
         /// </summary>
