@@ -98,6 +98,7 @@ namespace BackOffice
                     }
                 }
                 group.DefaultTable = Ref<Table>(e, "defaultTable");
+                group.MainTerminal = Ref<Terminal>(e, "mainTerminal");
             }
             foreach (var e in root.Elements("user"))
             {
