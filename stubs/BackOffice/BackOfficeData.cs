@@ -126,6 +126,35 @@ namespace BackOffice
                     });
                 }
             }
+            foreach (var e in root.Elements("account"))
+            {
+                Add(new Account(Id(e), Name(e), AccountType.Parse((string)e.Attribute("type"))));
+            }
+            foreach (var e in root.Elements("productItemCategory"))
+            {
+                Add(new ProductItemCategory(Id(e), (string)e.Attribute("code"), (string)e.Attribute("name"), (string)e.Attribute("name"), true));
+            }
+            foreach (var e in root.Elements("cafeSetup"))
+            {
+                // The restaurant's setup: its own settings at their defaults, but for the reserves' times and its accounts.
+                var reserves = e.Element("reserves");
+                entities.Add(new CafeSetup(Id(e), new CleanEventsSettings(), new ChequePrintSettings("", "", ""),
+                    new ReservesSettings((int)reserves.Attribute("allowedLateMinutes"), (int)reserves.Attribute("preparedTimeMinutes"),
+                        new DayTime((int)TimeSpan.Parse((string)reserves.Attribute("defaultStart")).TotalMinutes)),
+                    new ReportOfQualitySettings(), new DocumentSettings(), new PbxSettings(), new TapiSettings(), new OrdermanSettings(),
+                    new WaiterDebtSettings(null, null, null), Ref<Account>(e, "prepayReturnAccount"),
+                    Ref<Account>(e, "defaultInvoiceRevenueAccount"), Ref<Account>(e, "defaultInvoiceAccountTo"))
+                {
+#pragma warning disable 618 // the chart's accounts are all optional; none is set here
+                    ChartOfAccounts = new ChartOfAccounts(),
+#pragma warning restore 618
+                    CafeSessionSetup = new CafeSessionSettings(),
+                    PrepayItemCategory = Ref<ProductItemCategory>(e, "prepayItemCategory"),
+                    PaymentItemCategory = Ref<ProductItemCategory>(e, "paymentItemCategory"),
+                    DishesSelectionMode = DishesSelectionMode.Parse((string)e.Attribute("dishesSelection")),
+                    OrderTypeFillRequirements = OrderTypeFillRequirements.Parse((string)e.Attribute("orderTypeFill")),
+                });
+            }
             var server = root.Element("server");
             var fingerPrints = new ServerFingerPrintsInfo((string)server.Attribute("crmId"), (string)server.Attribute("hwId"),
                 Id(server), (string)server.Attribute("installationPath"));
