@@ -155,6 +155,14 @@ namespace BackOffice
                     OrderTypeFillRequirements = OrderTypeFillRequirements.Parse((string)e.Attribute("orderTypeFill")),
                 });
             }
+            foreach (var e in root.Elements("salarySettings"))
+            {
+                entities.Add(new SalarySettings(Id(e))
+                {
+                    StrictDepartmentCheck = (bool)e.Attribute("strictDepartmentCheck"),
+                    StrictScheduleCheck = (bool)e.Attribute("strictScheduleCheck"),
+                });
+            }
             var server = root.Element("server");
             var fingerPrints = new ServerFingerPrintsInfo((string)server.Attribute("crmId"), (string)server.Attribute("hwId"),
                 Id(server), (string)server.Attribute("installationPath"));
