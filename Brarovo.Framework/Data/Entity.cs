@@ -7,8 +7,10 @@ namespace Brarovo.Framework.Data
     /// </summary>
     public abstract class Entity : IEntity
     {
+        /// <summary>A new entity made without an id gets one of its own (the front's singletons are saved so).</summary>
         protected Entity()
         {
+            Id = Guid.NewGuid();
         }
 
         protected Entity(Guid id)

@@ -21,6 +21,7 @@ namespace BackOffice
         private readonly string registrationsPath;
         private readonly XElement registrations;
         private readonly Dictionary<Guid, string> tokens = new Dictionary<Guid, string>();
+        private Dictionary<string, string> serverProperties;
 
         private BackOfficeData(int baseRevision, ServerFingerPrintsInfo fingerPrints, FrontCorporatedProperties corporatedProperties,
             List<PersistedEntity> entities, string registrationsPath)
@@ -181,7 +182,29 @@ namespace BackOffice
                 DepartmentId = department.Id,
                 DepartmentName = department.Name,
             };
-            return new BackOfficeData((int)root.Attribute("revision"), fingerPrints, corporatedProperties, entities, registrationsPath);
+            return new BackOfficeData((int)root.Attribute("revision"), fingerPrints, corporatedProperties, entities, registrationsPath)
+            {
+                serverProperties = root.Elements("serverProperty").ToDictionary(e => (string)e.Attribute("name"), e => (string)e.Attribute("value")),
+            };
+        }
+
+        /// <summary>The server's property of this name; null for one the data set does not set.</summary>
+        public string ServerProperty(string name)
+        {
+            return serverProperties.TryGetValue(name, out var value) ? value : null;
+        }
+
+        /// <summary>
+        /// The customers and streets after the caller's local revisions: the data set holds none, so none
+        /// come and the revisions stay.
+        /// </summary>
+        public BrdDataLoadingResponse GetBrdData(BrdDataLoadingRequest request)
+        {
+            return new BrdDataLoadingResponse(request.CustomersLocalRevision, request.StreetsLocalRevision)
+            {
+                Customers = new List<Customer>(),
+                Streets = new List<Street>(),
+            };
         }
 
         /// <summary>The token the terminal (by its launcher id) was registered with; null for a terminal never registered.</summary>

@@ -56,6 +56,11 @@ namespace BackOffice
                 // The front's repositories (corporated properties, ...) after a revision.
                 ["compositeUpdate/getFrontCompositeUpdateCached"] = new RemoteMethod(typeof(FrontCompositeUpdate),
                     args => data.GetCompositeUpdate((int)args[0]), typeof(int)),
+                // A server property by its name (null when the data set does not set it).
+                ["brarovoSetup/getServerProperty"] = new RemoteMethod(typeof(string), args => data.ServerProperty((string)args[0]), typeof(string)),
+                // The customers and streets after the caller's local revisions.
+                ["brdDataLoading/getAllBrdData"] = new RemoteMethod(typeof(BrdDataLoadingResponse),
+                    args => data.GetBrdData((BrdDataLoadingRequest)args[0]), typeof(BrdDataLoadingRequest)),
                 // The front's entities sent up (update, pendingItemsCount): taken, not kept.
                 ["frontUpdate/importFrontData"] = new RemoteMethod(typeof(object), args => Taken(((EntitiesUpdate)args[0]).Items.Count, null),
                     typeof(EntitiesUpdate), typeof(int)),
