@@ -21,6 +21,7 @@ namespace BackOffice
         private readonly string registrationsPath;
         private readonly XElement registrations;
         private readonly Dictionary<Guid, string> tokens = new Dictionary<Guid, string>();
+        private Dictionary<string, string> serverProperties;
 
         private BackOfficeData(int baseRevision, ServerFingerPrintsInfo fingerPrints, FrontCorporatedProperties corporatedProperties,
             List<PersistedEntity> entities, string registrationsPath)
@@ -98,6 +99,7 @@ namespace BackOffice
                     }
                 }
                 group.DefaultTable = Ref<Table>(e, "defaultTable");
+                group.MainTerminal = Ref<Terminal>(e, "mainTerminal");
             }
             foreach (var e in root.Elements("user"))
             {
@@ -107,6 +109,8 @@ namespace BackOffice
                     PasswordHash = MathUtil.HexSHA1((string)e.Attribute("password")),
                     Pin = (string)e.Attribute("pin"),
                     Employee = true,
+                    // A server's user always carries its permissions map (none set here).
+                    Permissions = new Dictionary<Permission, PermissionState>(),
                 });
             }
             foreach (var menu in root.Elements("menu"))
@@ -122,6 +126,43 @@ namespace BackOffice
                         DefaultSalePrice = decimal.Parse((string)e.Attribute("price"), CultureInfo.InvariantCulture),
                     });
                 }
+            }
+            foreach (var e in root.Elements("account"))
+            {
+                Add(new Account(Id(e), Name(e), AccountType.Parse((string)e.Attribute("type"))));
+            }
+            foreach (var e in root.Elements("productItemCategory"))
+            {
+                Add(new ProductItemCategory(Id(e), (string)e.Attribute("code"), (string)e.Attribute("name"), (string)e.Attribute("name"), true));
+            }
+            foreach (var e in root.Elements("cafeSetup"))
+            {
+                // The restaurant's setup: its own settings at their defaults, but for the reserves' times and its accounts.
+                var reserves = e.Element("reserves");
+                entities.Add(new CafeSetup(Id(e), new CleanEventsSettings(), new ChequePrintSettings("", "", ""),
+                    new ReservesSettings((int)reserves.Attribute("allowedLateMinutes"), (int)reserves.Attribute("preparedTimeMinutes"),
+                        new DayTime((int)TimeSpan.Parse((string)reserves.Attribute("defaultStart")).TotalMinutes)),
+                    new ReportOfQualitySettings(), new DocumentSettings(), new PbxSettings(), new TapiSettings(), new OrdermanSettings(),
+                    new WaiterDebtSettings(null, null, null), Ref<Account>(e, "prepayReturnAccount"),
+                    Ref<Account>(e, "defaultInvoiceRevenueAccount"), Ref<Account>(e, "defaultInvoiceAccountTo"))
+                {
+#pragma warning disable 618 // the chart's accounts are all optional; none is set here
+                    ChartOfAccounts = new ChartOfAccounts(),
+#pragma warning restore 618
+                    CafeSessionSetup = new CafeSessionSettings(),
+                    PrepayItemCategory = Ref<ProductItemCategory>(e, "prepayItemCategory"),
+                    PaymentItemCategory = Ref<ProductItemCategory>(e, "paymentItemCategory"),
+                    DishesSelectionMode = DishesSelectionMode.Parse((string)e.Attribute("dishesSelection")),
+                    OrderTypeFillRequirements = OrderTypeFillRequirements.Parse((string)e.Attribute("orderTypeFill")),
+                });
+            }
+            foreach (var e in root.Elements("salarySettings"))
+            {
+                entities.Add(new SalarySettings(Id(e))
+                {
+                    StrictDepartmentCheck = (bool)e.Attribute("strictDepartmentCheck"),
+                    StrictScheduleCheck = (bool)e.Attribute("strictScheduleCheck"),
+                });
             }
             var server = root.Element("server");
             var fingerPrints = new ServerFingerPrintsInfo((string)server.Attribute("crmId"), (string)server.Attribute("hwId"),
@@ -141,7 +182,29 @@ namespace BackOffice
                 DepartmentId = department.Id,
                 DepartmentName = department.Name,
             };
-            return new BackOfficeData((int)root.Attribute("revision"), fingerPrints, corporatedProperties, entities, registrationsPath);
+            return new BackOfficeData((int)root.Attribute("revision"), fingerPrints, corporatedProperties, entities, registrationsPath)
+            {
+                serverProperties = root.Elements("serverProperty").ToDictionary(e => (string)e.Attribute("name"), e => (string)e.Attribute("value")),
+            };
+        }
+
+        /// <summary>The server's property of this name; null for one the data set does not set.</summary>
+        public string ServerProperty(string name)
+        {
+            return serverProperties.TryGetValue(name, out var value) ? value : null;
+        }
+
+        /// <summary>
+        /// The customers and streets after the caller's local revisions: the data set holds none, so none
+        /// come and the revisions stay.
+        /// </summary>
+        public BrdDataLoadingResponse GetBrdData(BrdDataLoadingRequest request)
+        {
+            return new BrdDataLoadingResponse(request.CustomersLocalRevision, request.StreetsLocalRevision)
+            {
+                Customers = new List<Customer>(),
+                Streets = new List<Street>(),
+            };
         }
 
         /// <summary>The token the terminal (by its launcher id) was registered with; null for a terminal never registered.</summary>
@@ -187,6 +250,11 @@ namespace BackOffice
             }
             terminal.LauncherId = launcherId.ToString();
             terminal.AgentId = Guid.TryParse((string)registration.Attribute("agent"), out var agentId) ? agentId : (Guid?)null;
+            if (terminal.AgentId != null && !entities.Any(e => e.Id == agentId))
+            {
+                // The terminal's agent, as the server knows it once registered (its addresses are not known here).
+                entities.Add(new Agent(agentId, new LocalizableValue((string)registration.Attribute("name"))));
+            }
             tokens.Add(launcherId, (string)registration.Attribute("token"));
         }
 
