@@ -190,7 +190,8 @@ namespace Brarovo.Framework.Common
 			{
 				// The exception is caught on the UI thread and handed back as a value, then
 				// rethrown on the calling thread. Capture keeps the original stack trace.
-				var ex = AppDispatcher.Invoke(() =>
+				// Through the Delegate overload of Invoke: Mono's WindowsBase has no Invoke<TResult>.
+				var ex = (ExceptionDispatchInfo)AppDispatcher.Invoke((Func<ExceptionDispatchInfo>)(() =>
 				{
 					try
 					{
@@ -205,7 +206,7 @@ namespace Brarovo.Framework.Common
 					{
 						return ExceptionDispatchInfo.Capture(ex);
 					}
-				}, priority);
+				}), priority);
 
 
 				ex?.Throw();
@@ -264,7 +265,7 @@ namespace Brarovo.Framework.Common
 			else
 			{
 				return
-					AppDispatcher.Invoke(() =>
+					((Either<TResult, ExceptionDispatchInfo>)AppDispatcher.Invoke((Func<Either<TResult, ExceptionDispatchInfo>>)(() =>
 					{
 						try
 						{
@@ -278,7 +279,7 @@ namespace Brarovo.Framework.Common
 						{
 							return Either<TResult, ExceptionDispatchInfo>.CreateRight(ExceptionDispatchInfo.Capture(ex));
 						}
-					}, priority)
+					}), priority))
 					.Case(
 						result => result,
 						exception =>
