@@ -310,12 +310,29 @@ namespace System.Windows.Interop
     public class HwndSource : global::System.Windows.PresentationSource
     {
         public HwndSource() { }
+
+        // No window can be made off Windows: the caller's catch takes this.
+        public HwndSource(HwndSourceParameters parameters) { throw new global::System.PlatformNotSupportedException("HwndSource: no windows under Mono"); }
+
+        // Without a window there is no handle and no message reaches a hook.
+        public global::System.IntPtr Handle => global::System.IntPtr.Zero;
+
+        public void AddHook(HwndSourceHook hook) { }
+
+        public void Dispose() { }
     }
 
     public delegate global::System.IntPtr HwndSourceHook(global::System.IntPtr hwnd, global::System.Int32 msg, global::System.IntPtr wParam, global::System.IntPtr lParam,ref global::System.Boolean handled);
 
     public struct HwndSourceParameters
     {
+        public HwndSourceParameters(string name) : this() { WindowName = name; }
+
+        public string WindowName { get; set; }
+
+        public global::System.IntPtr ParentWindow { get; set; }
+
+        public int WindowStyle { get; set; }
     }
 
     public abstract class Imaging

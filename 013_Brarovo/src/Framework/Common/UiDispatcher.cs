@@ -190,8 +190,8 @@ namespace Brarovo.Framework.Common
 			{
 				// The exception is caught on the UI thread and handed back as a value, then
 				// rethrown on the calling thread. Capture keeps the original stack trace.
-				// Through the Delegate overload of Invoke: Mono's WindowsBase has no Invoke<TResult>.
-				var ex = (ExceptionDispatchInfo)AppDispatcher.Invoke((Func<ExceptionDispatchInfo>)(() =>
+				// Through Invoke(priority, Delegate): Mono's WindowsBase has no Invoke<TResult>.
+				var ex = (ExceptionDispatchInfo)AppDispatcher.Invoke(priority, (Func<ExceptionDispatchInfo>)(() =>
 				{
 					try
 					{
@@ -206,7 +206,7 @@ namespace Brarovo.Framework.Common
 					{
 						return ExceptionDispatchInfo.Capture(ex);
 					}
-				}), priority);
+				}));
 
 
 				ex?.Throw();
@@ -265,7 +265,7 @@ namespace Brarovo.Framework.Common
 			else
 			{
 				return
-					((Either<TResult, ExceptionDispatchInfo>)AppDispatcher.Invoke((Func<Either<TResult, ExceptionDispatchInfo>>)(() =>
+					((Either<TResult, ExceptionDispatchInfo>)AppDispatcher.Invoke(priority, (Func<Either<TResult, ExceptionDispatchInfo>>)(() =>
 					{
 						try
 						{
@@ -279,7 +279,7 @@ namespace Brarovo.Framework.Common
 						{
 							return Either<TResult, ExceptionDispatchInfo>.CreateRight(ExceptionDispatchInfo.Capture(ex));
 						}
-					}), priority))
+					})))
 					.Case(
 						result => result,
 						exception =>
