@@ -1,6 +1,7 @@
 // Stand-in for the back-office server's store: the data set of data.xml as the server's fingerprints
 // and entities (a restaurant and its store, a group with its hall, tables and terminal, users, a menu
-// group and its products), and the registered terminals, kept in a registrations file.
+// group and its products, a terminal's printer with the head office's task queue for it), and the
+// registered terminals, kept in a registrations file.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -21,11 +22,21 @@ namespace BackOffice
         private readonly string registrationsPath;
         private readonly XElement registrations;
         private readonly Dictionary<Guid, string> tokens = new Dictionary<Guid, string>();
+        /// <summary>Each device and the terminal whose agent drives it.</summary>
+        private readonly Dictionary<AgentDevice, Guid> deviceTerminals = new Dictionary<AgentDevice, Guid>();
+        /// <summary>The agent tasks not yet handed out, in the data set's order.</summary>
+        private readonly List<AgentMessage> agentTasks = new List<AgentMessage>();
 
         private BackOfficeData(int baseRevision, ServerFingerPrintsInfo fingerPrints, FrontCorporatedProperties corporatedProperties,
-            List<PersistedEntity> entities, string registrationsPath)
+            List<PersistedEntity> entities, string registrationsPath, IEnumerable<KeyValuePair<AgentDevice, Guid>> devices,
+            IEnumerable<AgentMessage> tasks)
         {
             this.baseRevision = baseRevision;
+            foreach (var device in devices)
+            {
+                deviceTerminals.Add(device.Key, device.Value);
+            }
+            agentTasks.AddRange(tasks);
             FingerPrints = fingerPrints;
             CorporatedProperties = corporatedProperties;
             this.entities = entities;
@@ -155,6 +166,26 @@ namespace BackOffice
                     OrderTypeFillRequirements = OrderTypeFillRequirements.Parse((string)e.Attribute("orderTypeFill")),
                 });
             }
+            var devices = new List<KeyValuePair<AgentDevice, Guid>>();
+            var tasks = new List<AgentMessage>();
+            foreach (var e in root.Elements("printer"))
+            {
+                // An OPOS printer, run by the agent (its id is the agent's of the terminal named, once registered).
+                var printer = Add(new PrinterDevice(Id(e), Name(e), null, new OPOSPrinterDriver())
+                {
+                    Settings = new OPOSPrinterDriverSettings(DeviceType.PRINTER_DEVICE.DeviceTypeName, (string)e.Attribute("name"), 48, 24, 19)
+                        { FriendlyName = (string)e.Attribute("name") },
+                });
+                devices.Add(new KeyValuePair<AgentDevice, Guid>(printer, Guid.Parse((string)e.Attribute("terminal"))));
+                foreach (var t in e.Elements())
+                {
+                    CashRegisterTask task = t.Name == "printText"
+                        ? new PrintTextTask(true, Id(t), printer.Id, t.Value)
+                        : (CashRegisterTask)new XReportTask(true, Id(t), printer.Id);
+                    task.CashierName = entities.OfType<User>().First(u => u.Id == Guid.Parse((string)t.Attribute("cashier"))).Name.Value;
+                    tasks.Add(task);
+                }
+            }
             var server = root.Element("server");
             var fingerPrints = new ServerFingerPrintsInfo((string)server.Attribute("crmId"), (string)server.Attribute("hwId"),
                 Id(server), (string)server.Attribute("installationPath"));
@@ -173,7 +204,8 @@ namespace BackOffice
                 DepartmentId = department.Id,
                 DepartmentName = department.Name,
             };
-            return new BackOfficeData((int)root.Attribute("revision"), fingerPrints, corporatedProperties, entities, registrationsPath);
+            return new BackOfficeData((int)root.Attribute("revision"), fingerPrints, corporatedProperties, entities, registrationsPath,
+                devices, tasks);
         }
 
         /// <summary>The token the terminal (by its launcher id) was registered with; null for a terminal never registered.</summary>
@@ -225,6 +257,23 @@ namespace BackOffice
                 entities.Add(new Agent(agentId, new LocalizableValue((string)registration.Attribute("name"))));
             }
             tokens.Add(launcherId, (string)registration.Attribute("token"));
+            foreach (var device in deviceTerminals.Where(d => d.Value == terminal.Id))
+            {
+                device.Key.AgentId = terminal.AgentId;
+            }
+        }
+
+        /// <summary>
+        /// The next agent task (in the data set's order) for a device of this agent, handed out once; null when none is left.
+        /// </summary>
+        public AgentMessage TakeAgentTask(Guid? agentId)
+        {
+            lock (entities)
+            {
+                var task = agentTasks.FirstOrDefault(t => deviceTerminals.Keys.Any(d => d.Id == t.DeviceId && d.AgentId != null && d.AgentId == agentId));
+                agentTasks.Remove(task);
+                return task;
+            }
         }
 
         /// <summary>The user with this login whose password has this hash (hex SHA-1, any case); null if none.</summary>

@@ -264,15 +264,22 @@ namespace BackOffice
         }
 
         /// <summary>
-        /// The data set holds no agent tasks: a task request is held for <see cref="AgentTaskWait"/>
-        /// and answered with a timeout; a posted result is taken.
+        /// An agent's task request gets the data set's next task for one of its devices, or, when none is
+        /// left, is held for <see cref="AgentTaskWait"/> and answered with a timeout; a posted result is logged.
         /// </summary>
-        private static ServerResponse ProcessAgentRequest(AgentRequest request)
+        private ServerResponse ProcessAgentRequest(AgentRequest request)
         {
             if (request is AgentPostResult result)
             {
-                Console.WriteLine("  agent {0}: result of task {1} taken", request.AgentId, result.TaskId);
+                Console.WriteLine("  agent {0}: result of task {1}: {2} success={3} {4}", request.AgentId, result.TaskId,
+                    result.GetType().Name, result.Success, result.Message);
                 return new ServerResponse(true);
+            }
+            var task = data.TakeAgentTask(request.AgentId);
+            if (task != null)
+            {
+                Console.WriteLine("  agent {0}: task {1} ({2}) for device {3}", request.AgentId, task.Id, task.GetType().Name, task.DeviceId);
+                return task;
             }
             Thread.Sleep(AgentTaskWait);
             return new TimeoutResponse(true);
