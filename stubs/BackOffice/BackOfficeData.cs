@@ -123,6 +123,26 @@ namespace BackOffice
                     Permissions = new Dictionary<Permission, PermissionState>(),
                 });
             }
+            var devices = new List<KeyValuePair<AgentDevice, Guid>>();
+            var tasks = new List<AgentMessage>();
+            foreach (var e in root.Elements("printer"))
+            {
+                // An OPOS printer, run by the agent (its id is the agent's of the terminal named, once registered).
+                var printer = Add(new PrinterDevice(Id(e), Name(e), null, new OPOSPrinterDriver())
+                {
+                    Settings = new OPOSPrinterDriverSettings(DeviceType.PRINTER_DEVICE.DeviceTypeName, (string)e.Attribute("name"), 48, 24, 19)
+                        { FriendlyName = (string)e.Attribute("name") },
+                });
+                devices.Add(new KeyValuePair<AgentDevice, Guid>(printer, Guid.Parse((string)e.Attribute("terminal"))));
+                foreach (var t in e.Elements())
+                {
+                    CashRegisterTask task = t.Name == "printText"
+                        ? new PrintTextTask(true, Id(t), printer.Id, t.Value)
+                        : (CashRegisterTask)new XReportTask(true, Id(t), printer.Id);
+                    task.CashierName = entities.OfType<User>().First(u => u.Id == Guid.Parse((string)t.Attribute("cashier"))).Name.Value;
+                    tasks.Add(task);
+                }
+            }
             foreach (var menu in root.Elements("menu"))
             {
                 var group = new ProductGroup(Id(menu), Name(menu), null, ProductGroupType.GENERIC) { Code = (string)menu.Attribute("code") };
@@ -166,25 +186,13 @@ namespace BackOffice
                     OrderTypeFillRequirements = OrderTypeFillRequirements.Parse((string)e.Attribute("orderTypeFill")),
                 });
             }
-            var devices = new List<KeyValuePair<AgentDevice, Guid>>();
-            var tasks = new List<AgentMessage>();
-            foreach (var e in root.Elements("printer"))
+            foreach (var e in root.Elements("salarySettings"))
             {
-                // An OPOS printer, run by the agent (its id is the agent's of the terminal named, once registered).
-                var printer = Add(new PrinterDevice(Id(e), Name(e), null, new OPOSPrinterDriver())
+                entities.Add(new SalarySettings(Id(e))
                 {
-                    Settings = new OPOSPrinterDriverSettings(DeviceType.PRINTER_DEVICE.DeviceTypeName, (string)e.Attribute("name"), 48, 24, 19)
-                        { FriendlyName = (string)e.Attribute("name") },
+                    StrictDepartmentCheck = (bool)e.Attribute("strictDepartmentCheck"),
+                    StrictScheduleCheck = (bool)e.Attribute("strictScheduleCheck"),
                 });
-                devices.Add(new KeyValuePair<AgentDevice, Guid>(printer, Guid.Parse((string)e.Attribute("terminal"))));
-                foreach (var t in e.Elements())
-                {
-                    CashRegisterTask task = t.Name == "printText"
-                        ? new PrintTextTask(true, Id(t), printer.Id, t.Value)
-                        : (CashRegisterTask)new XReportTask(true, Id(t), printer.Id);
-                    task.CashierName = entities.OfType<User>().First(u => u.Id == Guid.Parse((string)t.Attribute("cashier"))).Name.Value;
-                    tasks.Add(task);
-                }
             }
             var server = root.Element("server");
             var fingerPrints = new ServerFingerPrintsInfo((string)server.Attribute("crmId"), (string)server.Attribute("hwId"),
