@@ -307,15 +307,39 @@ namespace System.Windows.Input
 
 namespace System.Windows.Interop
 {
-    public class HwndSource : global::System.Windows.PresentationSource
+    public class HwndSource : global::System.Windows.PresentationSource, global::System.IDisposable
     {
         public HwndSource() { }
+
+        // A Win32 window (here KeyboardInputService's message-only one) exists on Windows only.
+        public HwndSource(HwndSourceParameters parameters)
+        {
+            throw new global::System.PlatformNotSupportedException("No Win32 window for " + parameters.WindowName + " off Windows");
+        }
+
+        public global::System.IntPtr Handle { get; }
+
+        public void AddHook(HwndSourceHook hook) { }
+
+        public void Dispose() { }
     }
 
     public delegate global::System.IntPtr HwndSourceHook(global::System.IntPtr hwnd, global::System.Int32 msg, global::System.IntPtr wParam, global::System.IntPtr lParam,ref global::System.Boolean handled);
 
     public struct HwndSourceParameters
     {
+        public HwndSourceParameters(string name)
+        {
+            WindowName = name;
+            ParentWindow = global::System.IntPtr.Zero;
+            WindowStyle = 0;
+        }
+
+        public string WindowName { get; set; }
+
+        public global::System.IntPtr ParentWindow { get; set; }
+
+        public int WindowStyle { get; set; }
     }
 
     public abstract class Imaging
