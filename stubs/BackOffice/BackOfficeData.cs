@@ -26,6 +26,7 @@ namespace BackOffice
         private readonly Dictionary<AgentDevice, Guid> deviceTerminals = new Dictionary<AgentDevice, Guid>();
         /// <summary>The agent tasks not yet handed out, in the data set's order.</summary>
         private readonly List<AgentMessage> agentTasks = new List<AgentMessage>();
+        private Dictionary<string, string> serverProperties;
 
         private BackOfficeData(int baseRevision, ServerFingerPrintsInfo fingerPrints, FrontCorporatedProperties corporatedProperties,
             List<PersistedEntity> entities, string registrationsPath, IEnumerable<KeyValuePair<AgentDevice, Guid>> devices,
@@ -213,7 +214,29 @@ namespace BackOffice
                 DepartmentName = department.Name,
             };
             return new BackOfficeData((int)root.Attribute("revision"), fingerPrints, corporatedProperties, entities, registrationsPath,
-                devices, tasks);
+                devices, tasks)
+            {
+                serverProperties = root.Elements("serverProperty").ToDictionary(e => (string)e.Attribute("name"), e => (string)e.Attribute("value")),
+            };
+        }
+
+        /// <summary>The server's property of this name; null for one the data set does not set.</summary>
+        public string ServerProperty(string name)
+        {
+            return serverProperties.TryGetValue(name, out var value) ? value : null;
+        }
+
+        /// <summary>
+        /// The customers and streets after the caller's local revisions: the data set holds none, so none
+        /// come and the revisions stay.
+        /// </summary>
+        public BrdDataLoadingResponse GetBrdData(BrdDataLoadingRequest request)
+        {
+            return new BrdDataLoadingResponse(request.CustomersLocalRevision, request.StreetsLocalRevision)
+            {
+                Customers = new List<Customer>(),
+                Streets = new List<Street>(),
+            };
         }
 
         /// <summary>The token the terminal (by its launcher id) was registered with; null for a terminal never registered.</summary>
