@@ -173,6 +173,19 @@ namespace Brarovo.Framework.Common
 			Execute(action, DispatcherPriority.Send);
 		}
 
+		// Mono's WindowsBase has no Invoke<TResult>, and its Invoke from another thread pumps the
+		// caller's own frame and never returns: the call is posted and waited for.
+		private static object InvokeAndWait(DispatcherPriority priority, Delegate method)
+		{
+			using (var done = new ManualResetEventSlim())
+			{
+				object result = null;
+				AppDispatcher.BeginInvoke(priority, (Action)(() => { try { result = method.DynamicInvoke(); } finally { done.Set(); } }));
+				done.Wait();
+				return result;
+			}
+		}
+
 		/// <summary>
 		/// Синхронно выполняет операцию в основном потоке
 		/// </summary>
@@ -190,8 +203,7 @@ namespace Brarovo.Framework.Common
 			{
 				// The exception is caught on the UI thread and handed back as a value, then
 				// rethrown on the calling thread. Capture keeps the original stack trace.
-				// Through Invoke(priority, Delegate): Mono's WindowsBase has no Invoke<TResult>.
-				var ex = (ExceptionDispatchInfo)AppDispatcher.Invoke(priority, (Func<ExceptionDispatchInfo>)(() =>
+				var ex = (ExceptionDispatchInfo)InvokeAndWait(priority, (Func<ExceptionDispatchInfo>)(() =>
 				{
 					try
 					{
@@ -265,7 +277,7 @@ namespace Brarovo.Framework.Common
 			else
 			{
 				return
-					((Either<TResult, ExceptionDispatchInfo>)AppDispatcher.Invoke(priority, (Func<Either<TResult, ExceptionDispatchInfo>>)(() =>
+					((Either<TResult, ExceptionDispatchInfo>)InvokeAndWait(priority, (Func<Either<TResult, ExceptionDispatchInfo>>)(() =>
 					{
 						try
 						{
