@@ -65,7 +65,8 @@ namespace BackOffice
             T Ref<T>(XElement e, string name) where T : PersistedEntity => (T)byId[Guid.Parse((string)e.Attribute(name))];
             foreach (var e in root.Elements("restaurant"))
             {
-                var restaurant = Add(new Department { Id = Id(e), Name = (string)e.Attribute("name") });
+                var restaurant = Add(new Department { Id = Id(e), Name = (string)e.Attribute("name"),
+                    OperationalDaySettings = new OperationalDaySettings(new DayTime((int)e.Attribute("dayCloseTime")), false) });
                 foreach (var store in e.Elements("store"))
                 {
                     Add(new Store(Id(store), Name(store), AccountType.INVENTORY_ASSETS, restaurant));
