@@ -181,19 +181,17 @@ namespace Brarovo.CashServer.Services
         }
 
         /// <summary>
-        /// Each pooled connection loads the FTS5 extension, because MATCH queries on the search
-        /// tables need it. On non-Windows the native library is taken from the linux-x64 runtime
-        /// folder.
+        /// On Windows each pooled connection loads the FTS5 extension, as MATCH queries on the search
+        /// tables need it. Elsewhere the system's SQLite that System.Data.SQLite.dll.config maps to
+        /// has FTS5 built in.
         /// </summary>
         private SQLiteConnection CreateConnection()
         {
             var connection = new SQLiteConnection(string.Format(ConnectionStringFormat, storagePath));
             connection.Open();
             connection.EnableExtensions(true);
-            var path = RuntimeInformation.IsOSPlatform(OSPlatform.Windows)
-                ? "SQLite.Interop.dll"
-                : Path.Combine(AppContext.BaseDirectory, "runtimes", "linux-x64", "native", "SQLite.Interop.dll");
-            connection.LoadExtension(path, "sqlite3_fts5_init");
+            if (RuntimeInformation.IsOSPlatform(OSPlatform.Windows))
+                connection.LoadExtension("SQLite.Interop.dll", "sqlite3_fts5_init");
             return connection;
         }
 
