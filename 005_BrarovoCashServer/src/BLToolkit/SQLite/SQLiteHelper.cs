@@ -188,7 +188,7 @@ namespace Brarovo.CashServer.BLToolkit.SQLite
             // null; SQLiteMatchExtension resolves names the same way, so the two must stay in
             // step.
             var tableAttr = typeof(T).GetCustomAttribute<TableAttribute>(true);
-            return tableAttr?.Name ?? typeof(T).Name;
+            return tableAttr?.Name ?? typeof(T).GetCustomAttribute<global::LinqToDB.Mapping.TableAttribute>(true)?.Name ?? typeof(T).Name;
         }
 
         /// <summary>
@@ -200,7 +200,7 @@ namespace Brarovo.CashServer.BLToolkit.SQLite
             // reflection order.
             return typeof(T).GetProperties(BindingFlags.Instance | BindingFlags.Public | BindingFlags.SetProperty)
                             .Where(p => p.Name != RowIdColumnName) // Избегаем сопоставление свойства RowId, так как это задумано для целей имперсонации SqlCe (для совместимости с кодом, который работает с AutoNumber)
-                            .Where(p => p.CanWrite && p.GetCustomAttribute<ColumnAttribute>(true) != null)
+                            .Where(p => p.CanWrite && (p.GetCustomAttribute<ColumnAttribute>(true) != null || Column.LinqToDBColumn(p) != null))
                             .Select(p => new Column(p))
                             .ToList();
         }
@@ -262,6 +262,17 @@ namespace Brarovo.CashServer.BLToolkit.SQLite
             public Column(PropertyInfo prop)
             {
                 ColumnAttribute ca = prop.GetCustomAttribute<ColumnAttribute>(true);
+                // The LinqToDB entities (SQLiteDbManager's) carry LinqToDB's markers instead.
+                var la = ca == null ? LinqToDBColumn(prop) : null;
+                if (la != null)
+                {
+                    ca = new ColumnAttribute
+                    {
+                        Name = la.Name, DbType = la.DbType,
+                        IsPrimaryKey = la.IsPrimaryKey || prop.GetCustomAttribute<global::LinqToDB.Mapping.PrimaryKeyAttribute>(true) != null,
+                        CanBeNull = la.CanBeNull && prop.GetCustomAttribute<global::LinqToDB.Mapping.NotNullAttribute>(true) == null,
+                    };
+                }
 
                 Name = string.IsNullOrEmpty(ca.Name) ? prop.Name : ca.Name;
                 // Nullable<T> is unwrapped so that int? maps like int; nullability comes from
@@ -275,9 +286,18 @@ namespace Brarovo.CashServer.BLToolkit.SQLite
                 // A primary key is always declared not null, whatever CanBeNull says.
                 IsNullable = !IsPrimaryKey && ca.CanBeNull;
                 MaxStringLength = GetMaxStringLength(prop);
-                IsUnindexed = prop.GetCustomAttribute<UnindexedAttribute>(true) != null;
+                IsUnindexed = prop.GetCustomAttribute<UnindexedAttribute>(true) != null
+                    || prop.GetCustomAttribute<global::Brarovo.CashServer.LinqToDB.SQLite.UnindexedAttribute>(true) != null;
                 // Empty or null DbType means SqlType derives the type from ColumnType.
                 DataType = ca.DbType;
+            }
+
+            /// <summary>LinqToDB's column marker of the property: SQLite's own where it has one per provider.</summary>
+            public static global::LinqToDB.Mapping.ColumnAttribute LinqToDBColumn(PropertyInfo prop)
+            {
+                var attributes = prop.GetCustomAttributes<global::LinqToDB.Mapping.ColumnAttribute>(true).ToList();
+                return attributes.FirstOrDefault(a => a.Configuration == global::LinqToDB.ProviderName.SQLite)
+                    ?? attributes.FirstOrDefault(a => a.Configuration == null);
             }
 
             private static string GetCollation(MemberInfo p)
