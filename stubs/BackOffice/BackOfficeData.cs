@@ -77,6 +77,7 @@ namespace BackOffice
             foreach (var e in root.Elements("restaurant"))
             {
                 var restaurant = Add(new Department { Id = Id(e), Name = (string)e.Attribute("name"),
+                    BusinessDateSettings = new BusinessDateSettings(new DayTime((int)e.Attribute("dayStartTime"))),
                     OperationalDaySettings = new OperationalDaySettings(new DayTime((int)e.Attribute("dayCloseTime")), false) });
                 foreach (var store in e.Elements("store"))
                 {
