@@ -64,6 +64,13 @@ namespace Brarovo.CashServer.Services.BraratroCard51
         private const string Localhost = "127.0.0.1";
         private const int BraratroCard5LoyaltySupportModuleId = 21011218;
 
+        public BraratroCard51Service(IServiceProvider serviceProvider) : base(serviceProvider)
+        {
+            this.serviceProvider = serviceProvider;
+            lockOnDispose = new object();
+            subscriptions = new CompositeDisposable();
+        }
+
         public Task BindCardToPhone(string cardNumber, string phoneNumber)
         {
             if (cardNumber == null) throw new ArgumentNullException(nameof(cardNumber));
