@@ -1,7 +1,7 @@
 // Stand-in for the back-office server's store: the data set of data.xml as the server's fingerprints
 // and entities (a restaurant and its store, a group with its hall, tables and terminal, users, a menu
-// group and its products, a terminal's printer with the head office's task queue for it), and the
-// registered terminals, kept in a registrations file.
+// group and its products, a terminal's printer with the head office's task queue for it; no EGAIS
+// entities, price list, stop list nor customers), and the registered terminals, kept in a registrations file.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -239,6 +239,56 @@ namespace BackOffice
                 Customers = new List<Customer>(),
                 Streets = new List<Street>(),
             };
+        }
+
+        /// <summary>
+        /// The EGAIS organizations, products and their alcohol codes after <paramref name="revisionFrom"/>, up to the
+        /// data set's revision (which registrations do not move): the data set holds none.
+        /// </summary>
+        public EgaisEntitiesUpdate GetEgaisUpdate(int revisionFrom)
+        {
+            return new EgaisEntitiesUpdate(revisionFrom, baseRevision, null)
+            {
+                Organizations = new List<EgaisOrganizationEntity>(),
+                Products = new List<EgaisProductEntity>(),
+                ReplyFormAs = new List<EgaisReplyFormA>(),
+                AlcCodeByProduct = new Dictionary<Guid, HashSet<string>>(),
+                ProductByAlcCode = new Dictionary<string, Guid>(),
+            };
+        }
+
+        /// <summary>
+        /// The price list after <paramref name="knownRevision"/>, at the data set's revision: the data set holds no
+        /// price list documents, so a receiver below that revision gets the full (empty) price list, one at it no change.
+        /// </summary>
+        public PriceListUpdateDto GetPriceListUpdate(int knownRevision)
+        {
+            return new PriceListUpdateDto(baseRevision, null, knownRevision < baseRevision ? PriceListUpdateType.ALL : PriceListUpdateType.PARTIAL)
+            {
+                CurrentPrices = new Dictionary<PriceListItemKey, PriceListItemDto>(),
+                ExpiredPrices = new Dictionary<PriceListItemKey, PriceListItemDto>(),
+                NextPrices = new Dictionary<PriceListItemKey, PriceListItemDto>(),
+                DeletedItemIds = new HashSet<Guid>(),
+                Documents = new Dictionary<Guid, TreeMenuChangeDocumentHeaderDto>(),
+            };
+        }
+
+        /// <summary>
+        /// The stop list after <paramref name="knownRevision"/>, at the data set's revision: the data set holds no
+        /// stop list items, so a receiver below that revision gets the full (empty) stop list, one at it no change.
+        /// </summary>
+        public StopListUpdateDto GetStopListUpdate(int knownRevision)
+        {
+            return new StopListUpdateDto(baseRevision, knownRevision < baseRevision);
+        }
+
+        /// <summary>
+        /// The backup of the request's group: the data set holds no customers, streets, reserves or deliveries,
+        /// so none come and the known revisions stay.
+        /// </summary>
+        public FrontEntitiesBackup GetBackup(FrontEntitiesBackupRequest request)
+        {
+            return new FrontEntitiesBackup(request.StreetsKnownLocalRevision, request.CustomersKnownLocalRevision);
         }
 
         /// <summary>The token the terminal (by its launcher id) was registered with; null for a terminal never registered.</summary>

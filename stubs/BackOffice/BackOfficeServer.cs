@@ -61,6 +61,18 @@ namespace BackOffice
                 // The customers and streets after the caller's local revisions.
                 ["brdDataLoading/getAllBrdData"] = new RemoteMethod(typeof(BrdDataLoadingResponse),
                     args => data.GetBrdData((BrdDataLoadingRequest)args[0]), typeof(BrdDataLoadingRequest)),
+                // The EGAIS entities after a revision (revisionFrom, dateFrom).
+                ["egaisEntities/getEgaisEntitiesUpdate"] = new RemoteMethod(typeof(EgaisEntitiesUpdate),
+                    args => data.GetEgaisUpdate((int)args[0]), typeof(int), typeof(DateTime?)),
+                // The price list after a revision (knownRevision, knownDay, targetDay, includeNextPrices, departments, products, schedules).
+                ["priceLists/getPriceListUpdate"] = new RemoteMethod(typeof(PriceListUpdateDto), args => data.GetPriceListUpdate((int)args[0]),
+                    typeof(int), typeof(DateTime?), typeof(DateTime?), typeof(bool), typeof(HashSet<DepartmentEntity>),
+                    typeof(HashSet<Product>), typeof(HashSet<Guid>)),
+                // The stop list after a revision.
+                ["stopList/getStopListUpdate"] = new RemoteMethod(typeof(StopListUpdateDto), args => data.GetStopListUpdate((int)args[0]), typeof(int)),
+                // The backup of a group's front entities (customers, streets, reserves, deliveries).
+                ["frontUpdate/getBackup"] = new RemoteMethod(typeof(FrontEntitiesBackup),
+                    args => data.GetBackup((FrontEntitiesBackupRequest)args[0]), typeof(FrontEntitiesBackupRequest)),
                 // The front's entities sent up (update, pendingItemsCount): taken, not kept.
                 ["frontUpdate/importFrontData"] = new RemoteMethod(typeof(object), args => Taken(((EntitiesUpdate)args[0]).Items.Count, null),
                     typeof(EntitiesUpdate), typeof(int)),
