@@ -1,7 +1,7 @@
 // Stand-in for WPF's PresentationCore (not rebuilt: WPF does not run under Mono). It holds, as empty
 // shells with their base types, the PresentationCore types that the library and its stand-ins name,
 // so that their types load under Mono; no element is laid out, drawn or given input here.
-// UIPropertyMetadata passes its values to the PropertyMetadata of Mono's WindowsBase.
+// UIPropertyMetadata passes its values to the PropertyMetadata of stubs/WindowsBase.
 #pragma warning disable 1591
 namespace System.Windows
 {
@@ -140,6 +140,8 @@ namespace System.Windows
         public UIPropertyMetadata() { }
 
         public UIPropertyMetadata(object defaultValue) : base(defaultValue) { }
+
+        public UIPropertyMetadata(PropertyChangedCallback propertyChangedCallback) : base(propertyChangedCallback) { }
 
         public UIPropertyMetadata(object defaultValue, PropertyChangedCallback propertyChangedCallback) : base(defaultValue, propertyChangedCallback) { }
 

@@ -1,7 +1,7 @@
 // Stand-in for WPF's PresentationFramework (not rebuilt: WPF does not run under Mono). It holds, as
 // empty shells with their base types, the PresentationFramework types that the library and its
 // stand-ins name, so that their types load under Mono; no WPF application, window or control runs here.
-// FrameworkPropertyMetadata is a PropertyMetadata of Mono's WindowsBase (the models' dependency
+// FrameworkPropertyMetadata is a PropertyMetadata of stubs/WindowsBase (the models' dependency
 // properties register with it), with the constructors the models' registrations call.
 #pragma warning disable 1591
 namespace System.ComponentModel
@@ -73,6 +73,28 @@ namespace System.Windows
         public FrameworkPropertyMetadata(object defaultValue, PropertyChangedCallback propertyChangedCallback) : base(defaultValue, propertyChangedCallback) { }
 
         public FrameworkPropertyMetadata(object defaultValue, PropertyChangedCallback propertyChangedCallback, CoerceValueCallback coerceValueCallback)
+            : base(defaultValue, propertyChangedCallback, coerceValueCallback) { }
+
+        public FrameworkPropertyMetadata(PropertyChangedCallback propertyChangedCallback) : base(propertyChangedCallback) { }
+
+        public FrameworkPropertyMetadata(PropertyChangedCallback propertyChangedCallback, CoerceValueCallback coerceValueCallback) : base(propertyChangedCallback)
+        {
+            CoerceValueCallback = coerceValueCallback;
+        }
+
+        // The options, animation and update-trigger arguments steer layout, binding and animation, none of which runs here.
+        public FrameworkPropertyMetadata(object defaultValue, FrameworkPropertyMetadataOptions flags) : base(defaultValue) { }
+
+        public FrameworkPropertyMetadata(object defaultValue, FrameworkPropertyMetadataOptions flags, PropertyChangedCallback propertyChangedCallback)
+            : base(defaultValue, propertyChangedCallback) { }
+
+        public FrameworkPropertyMetadata(object defaultValue, FrameworkPropertyMetadataOptions flags, PropertyChangedCallback propertyChangedCallback, CoerceValueCallback coerceValueCallback)
+            : base(defaultValue, propertyChangedCallback, coerceValueCallback) { }
+
+        public FrameworkPropertyMetadata(object defaultValue, FrameworkPropertyMetadataOptions flags, PropertyChangedCallback propertyChangedCallback, CoerceValueCallback coerceValueCallback, bool isAnimationProhibited)
+            : base(defaultValue, propertyChangedCallback, coerceValueCallback) { }
+
+        public FrameworkPropertyMetadata(object defaultValue, FrameworkPropertyMetadataOptions flags, PropertyChangedCallback propertyChangedCallback, CoerceValueCallback coerceValueCallback, bool isAnimationProhibited, global::System.Windows.Data.UpdateSourceTrigger defaultUpdateSourceTrigger)
             : base(defaultValue, propertyChangedCallback, coerceValueCallback) { }
     }
 
