@@ -300,7 +300,7 @@ namespace Brarovo.CashServer.Console
             shutdownEvent.WaitOne();
             ShutdownConsole();
             ((Dispatcher)dispatcher).InvokeShutdown();
-            // The no-op wakes the loop, which only sees the shutdown on its next message under Mono.
+            // A no-op after the shutdown; InvokeShutdown ends the loop without it too.
             ((Dispatcher)dispatcher).BeginInvoke(DispatcherPriority.Send, new Action(() => { }));
             stoppedEvent.Set();
         }

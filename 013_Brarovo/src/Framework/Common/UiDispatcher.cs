@@ -173,8 +173,8 @@ namespace Brarovo.Framework.Common
 			Execute(action, DispatcherPriority.Send);
 		}
 
-		// Mono's WindowsBase has no Invoke<TResult>, and its Invoke from another thread pumps the
-		// caller's own frame and never returns: the call is posted and waited for.
+		// The call is posted and waited for (Mono's own WindowsBase, no longer loaded, had no
+		// Invoke<TResult> and its Invoke from another thread never returned).
 		private static object InvokeAndWait(DispatcherPriority priority, Delegate method)
 		{
 			using (var done = new ManualResetEventSlim())
@@ -384,7 +384,7 @@ namespace Brarovo.Framework.Common
 			VerifyAccess();
 
 			var frame = new DispatcherFrame();
-			// The no-op wakes the loop, which only sees the ended frame on its next message under Mono.
+			// The no-op wakes the loop; ending the frame wakes it too, on WPF and on the WindowsBase stand-in.
 			var dispatcher = Dispatcher.CurrentDispatcher;
 			task.ContinueWith(_ =>
 			{

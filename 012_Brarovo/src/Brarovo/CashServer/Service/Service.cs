@@ -484,7 +484,7 @@ namespace Brarovo.CashServer.Service
 
             // Shutdown dispatcher thread of the service
             ((Dispatcher)dispatcher).InvokeShutdown();
-            // The no-op wakes the loop, which only sees the shutdown on its next message under Mono.
+            // A no-op after the shutdown; InvokeShutdown ends the loop without it too.
             ((Dispatcher)dispatcher).BeginInvoke(DispatcherPriority.Send, new Action(() => { }));
 
             // Set last, so OnStop and the update continuation proceed only after every step above.
