@@ -8,8 +8,6 @@ namespace System.Windows.Interop
     public struct MSG
     {
         public int message { get; set; }
-
-        public IntPtr wParam { get; set; }
     }
 
     public delegate void ThreadMessageEventHandler(ref MSG msg, ref bool handled);

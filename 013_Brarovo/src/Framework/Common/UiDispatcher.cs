@@ -384,7 +384,7 @@ namespace Brarovo.Framework.Common
 			VerifyAccess();
 
 			var frame = new DispatcherFrame();
-			// The no-op wakes the loop; ending the frame wakes it too, on WPF and on the WindowsBase stand-in.
+			// The no-op wakes the loop; ending the frame wakes it too.
 			var dispatcher = Dispatcher.CurrentDispatcher;
 			task.ContinueWith(_ =>
 			{
