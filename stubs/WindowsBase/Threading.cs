@@ -107,8 +107,10 @@ namespace System.Windows.Threading
         }
 
         internal DispatcherOperation BeginInvokeImpl(DispatcherPriority priority, Delegate method, object[] args)
+            => Post(priority, new DispatcherOperation(method, args));
+
+        private DispatcherOperation Post(DispatcherPriority priority, DispatcherOperation operation)
         {
-            var operation = new DispatcherOperation(method, args);
             lock (Sync)
             {
                 if (hasShutdownFinished)
@@ -132,7 +134,7 @@ namespace System.Windows.Threading
             if (priority == DispatcherPriority.Send && CheckAccess())
                 return Call(method, args);
 
-            var operation = BeginInvokeImpl(priority, method, args);
+            var operation = Post(priority, new DispatcherOperation(method, args) { CatchError = !CheckAccess() });
             if (CheckAccess())
             {
                 if (operation.Status == DispatcherOperationStatus.Pending)
@@ -143,7 +145,6 @@ namespace System.Windows.Threading
             }
             else
             {
-                operation.CatchError = true;
                 operation.Wait();
                 operation.Error?.Throw();
             }
