@@ -152,6 +152,7 @@ namespace Brarovo.CashServer
                 MapEntityInterfaceTypeToEntityType<IAutoAdditionSettings, Brarovo.CashServer.Data.Entities.CashServerEntities.AutoAdditionSettings>();
                 MapEntityInterfaceTypeToEntityType<IDeliveryConfirmationSettings, Brarovo.CashServer.Data.Entities.CashServerEntities.DeliveryConfirmationSettings>();
                 MapEntityInterfaceTypeToEntityType<IStore, Brarovo.CashServer.Data.Entities.CashServerEntities.Store>();
+                MapEntityInterfaceTypeToEntityType<ICorporation, Brarovo.CashServer.Data.Entities.CashServerEntities.Corporation>();
                 MapEntityInterfaceTypeToEntityType<IDeliveryCancelCause, Brarovo.CashServer.Data.Entities.CashServerEntities.DeliveryCancelCause>();
                 // Region lives in Brarovo.CashServer.Data.Entities, not in the CashServerEntities
                 // sub-namespace that its neighbours use.

@@ -202,6 +202,11 @@ namespace BackOffice
                 Id(server), (string)server.Attribute("installationPath"));
             var corporation = root.Element("corporation");
             var currency = corporation.Element("currency");
+            // The corporation itself, an entity too (the front reads its local taxes: none set).
+            entities.Add(new Corporation(Id(corporation), null, (string)corporation.Attribute("name"), null, null, null,
+                new Currency((string)currency.Attribute("iso"), (string)currency.Attribute("shortNameForGui"),
+                    (string)currency.Attribute("shortName"), (string)currency.Attribute("centName")),
+                null, null, null, null, new LocalTaxSettings(), null, null, null, null, null));
             var department = entities.OfType<Department>().First();
             var corporatedProperties = new FrontCorporatedProperties
             {

@@ -72,6 +72,14 @@ namespace Brarovo.Tests.CashServer
         }
 
         [Fact]
+        public void AStoredFrontEntityTypeNameResolvesToItsClass()
+        {
+            var type = StorageType.GetMethod("GetType", BindingFlags.Static | BindingFlags.NonPublic, null, new[] { typeof(string) }, null);
+
+            Assert.Equal(typeof(Brarovo.CashServer.Data.CafeSessions), type.Invoke(null, new object[] { typeof(Brarovo.CashServer.Data.CafeSessions).FullName }));
+        }
+
+        [Fact]
         public void ACustomerIsReadBackByIdWithItsAddressStreetAndPhone()
         {
             var street = new Street(Guid.NewGuid(), false, false, 1, Guid.NewGuid(), "Main street", city, null);

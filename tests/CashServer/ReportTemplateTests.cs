@@ -75,6 +75,18 @@ namespace Brarovo.Tests.CashServer
         }
 
         [Fact]
+        public void ASessionReportWithoutASessionAsksNoTransactionsAndTotalsNothing()
+        {
+            var model = Substitute.For<ITemplateModel>();
+            model.Transactions.GetPayInOutFiscalTransactionsBySession(null).Returns(_ => throw new ArgumentNullException("session"));
+            var report = new PayInOutTemplateReport();
+
+            report.Calculate(model);
+
+            Assert.Equal(PrintUtils.FormatPrice(0m), (string)report.GetMarkup().Elements("pair").Last().Attribute("right"));
+        }
+
+        [Fact]
         public void AServerReportPrintsOnlyThePaymentsOfItsDefaultPeriod()
         {
             var pages = DefaultReports.GetReportFor(Brarovo.Data.ReportSource.SALES_BY_PAYMENT_TYPE_SERVER_REPORT).GetPagesNullSafe()

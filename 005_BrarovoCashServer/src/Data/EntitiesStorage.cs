@@ -2443,9 +2443,9 @@ namespace Brarovo.CashServer.Data {
         }
 
         private static Type GetType(string xmlItemType) {
-            // Stored type names are full names without an assembly. The assembly name is appended,
-            // and resolution throws if the type is not found.
-            return Type.GetType(xmlItemType + ", Brarovo.CashServer.Data", throwOnError: true);
+            // Stored type names are full names without an assembly: they are looked up in the assembly
+            // that holds the front entities, and resolution throws if the type is not found.
+            return typeof(FrontEntity).Assembly.GetType(xmlItemType, throwOnError: true);
         }
 
         #endregion
