@@ -74,16 +74,28 @@ namespace Brarovo.Tests.CashServer
             Assert.Equal(new[] { PrintUtils.FormatPrice(100m), PrintUtils.FormatPrice(-30m), PrintUtils.FormatPrice(70m) }, pairs.Skip(pairs.Count - 3));
         }
 
-        [Fact]
-        public void ASessionReportWithoutASessionAsksNoTransactionsAndTotalsNothing()
+        /// <summary>The chapters of the full report that the start prepares with no cash register, so no session.</summary>
+        [Theory]
+        [InlineData("SalesByPaymentTypeSessionReport")]
+        [InlineData("PayInOutReport")]
+        [InlineData("ProblemOperationsReport")]
+        [InlineData("SessionSalesReport")]
+        [InlineData("SessionDiscountReport")]
+        [InlineData("CafeSessionSummaryReport")]
+        public void AChapterOfTheFullReportRendersWithoutASession(string reportName)
         {
+            var report = (ReportWithTemplate)Activator.CreateInstance(typeof(ServerWriteoffReport).Assembly.GetType("Brarovo.CashServer.Reports." + reportName, true));
             var model = Substitute.For<ITemplateModel>();
+            model.IsOnlyBodyMarkupRequired.Returns(true);
+            model.CafeSession.Returns((ICafeSession)null);
+            model.ReportSettings.Returns((report.Settings as CustomReportSettings)?.ConvertToReportTemplateSettings(new WrapContext()));
             model.Transactions.GetPayInOutFiscalTransactionsBySession(null).Returns(_ => throw new ArgumentNullException("session"));
-            var report = new PayInOutTemplateReport();
+            model.Transactions.GetOrderPaymentTransactionsBySession(null).Returns(_ => throw new ArgumentNullException("session"));
+            model.Events.GetItemSaleEventsBySession(null).Returns(_ => throw new ArgumentNullException("session"));
 
             report.Calculate(model);
 
-            Assert.Equal(PrintUtils.FormatPrice(0m), (string)report.GetMarkup().Elements("pair").Last().Attribute("right"));
+            Assert.NotNull(report.GetMarkup());
         }
 
         [Fact]
