@@ -3,7 +3,8 @@
 // server's AgentProxy into its out-of-process host, it takes the agent tasks as the library's XML
 // (the task classes of Brarovo.Data and Services.Data.AgentTasks) one after another and answers each
 // through OnAgentResponse as an emulated device would: the devices are those the cash server sets
-// (SetDeviceListTask), started and stopped by its messages; printed text, cheques and reports go to
+// (SetDeviceListTask), kept in Agent/devices.xml under the home path as an agent keeps its setup between
+// starts, started and stopped by its messages; printed text, cheques and reports go to
 // Agent/<device id>.txt under the home path; a register counts its documents, sales and cash from
 // the tasks it was sent (an X report prints the counts, a Z report also closes the session). A task
 // for a device it does not have, or of a kind it does not emulate, gets an AgentErrorResult.
@@ -61,8 +62,12 @@ namespace Brarovo.CashServer.Agent
 
         public void SetHomePath(string homePath) => this.homePath = homePath;
 
+        private string DevicesFile => Path.Combine(homePath, "Agent", "devices.xml");
+
         public void Start()
         {
+            if (File.Exists(DevicesFile))
+                Execute(Read(File.ReadAllText(DevicesFile)));
             new Thread(() =>
             {
                 foreach (var request in requests.GetConsumingEnumerable())
@@ -79,9 +84,7 @@ namespace Brarovo.CashServer.Agent
         {
             try
             {
-                AgentMessage task;
-                using (var reader = XmlReader.Create(new StringReader(request), new XmlReaderSettings { CheckCharacters = false }))
-                    task = (AgentMessage)Serializer.Deserialize(typeof(AgentMessage), reader, new DeserializationContext(), true);
+                var task = Read(request);
                 AgentPostResult result;
                 try
                 {
@@ -93,6 +96,11 @@ namespace Brarovo.CashServer.Agent
                     result = Error(task, ex.Message, 0);
                 }
                 result.TaskId = task.Id;
+                if (task is AgentTasks.SetDeviceListTask && result.Success)
+                {
+                    Directory.CreateDirectory(Path.GetDirectoryName(DevicesFile));
+                    File.WriteAllText(DevicesFile, request);
+                }
                 var response = new StringBuilder();
                 using (var writer = XmlWriter.Create(response, new XmlWriterSettings { CheckCharacters = false, OmitXmlDeclaration = true }))
                     Serializer.SerializeToDocument<object>(result, writer, result.GetType().Name);
@@ -103,6 +111,12 @@ namespace Brarovo.CashServer.Agent
             {
                 Log.Error("Can not answer the agent request " + request, ex);
             }
+        }
+
+        private static AgentMessage Read(string request)
+        {
+            using (var reader = XmlReader.Create(new StringReader(request), new XmlReaderSettings { CheckCharacters = false }))
+                return (AgentMessage)Serializer.Deserialize(typeof(AgentMessage), reader, new DeserializationContext(), true);
         }
 
         private AgentPostResult Execute(AgentMessage task)
