@@ -197,6 +197,13 @@ namespace BackOffice
                     StrictScheduleCheck = (bool)e.Attribute("strictScheduleCheck"),
                 });
             }
+            foreach (var e in root.Elements("deliverySettings"))
+            {
+                // The delivery settings, restrictions and logistics (one each a server): at their defaults but the service type.
+                entities.Add(new DeliverySettings(Id(e), DeliverySettingsServiceType.Parse((string)e.Attribute("serviceType")), Guid.Empty));
+                entities.Add(new DeliveryRestrictions(Guid.Parse((string)e.Attribute("restrictions"))));
+                entities.Add(new LogisticsSettings(Guid.Parse((string)e.Attribute("logistics"))));
+            }
             var server = root.Element("server");
             var fingerPrints = new ServerFingerPrintsInfo((string)server.Attribute("crmId"), (string)server.Attribute("hwId"),
                 Id(server), (string)server.Attribute("installationPath"));
