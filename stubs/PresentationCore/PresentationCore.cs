@@ -1,6 +1,7 @@
 // Stand-in for WPF's PresentationCore (not rebuilt: WPF does not run under Mono). It holds, as empty
 // shells with their base types, the PresentationCore types that the library and its stand-ins name,
-// so that their types load under Mono; no element is laid out, drawn or given input here.
+// so that their types load under Mono; no element is laid out, drawn or given input here. The members
+// that the cash server's models call (colours, brushes) do their work.
 // UIPropertyMetadata passes its values to the PropertyMetadata of stubs/WindowsBase.
 #pragma warning disable 1591
 namespace System.Windows
@@ -368,8 +369,18 @@ namespace System.Windows.Media
         public Brushes() { }
     }
 
+    // An sRGB colour of four bytes (no scRGB, no colour profiles).
     public struct Color
     {
+        public byte A { get; set; }
+
+        public byte R { get; set; }
+
+        public byte G { get; set; }
+
+        public byte B { get; set; }
+
+        public static Color FromArgb(byte a, byte r, byte g, byte b) => new Color { A = a, R = r, G = g, B = b };
     }
 
     public class ColorConverter : global::System.ComponentModel.TypeConverter
@@ -498,9 +509,21 @@ namespace System.Windows.Media
         protected override global::System.Windows.Freezable CreateInstanceCore() => new RotateTransform();
     }
 
+    // Holds its colour as a dependency property (so Freeze seals it); nothing is painted.
     public class SolidColorBrush : global::System.Windows.Media.Brush
     {
+        public static readonly global::System.Windows.DependencyProperty ColorProperty =
+            global::System.Windows.DependencyProperty.Register("Color", typeof(Color), typeof(SolidColorBrush), new global::System.Windows.PropertyMetadata(default(Color)));
+
         public SolidColorBrush() { }
+
+        public SolidColorBrush(Color color) { Color = color; }
+
+        public Color Color
+        {
+            get => (Color)GetValue(ColorProperty);
+            set => SetValue(ColorProperty, value);
+        }
 
         protected override global::System.Windows.Freezable CreateInstanceCore() => new SolidColorBrush();
     }
