@@ -10,7 +10,7 @@ namespace Brarovo.Framework.Windows
     /// <summary>
     /// Windows API calls (user32, kernel32) with the constants and structures they take.
     /// </summary>
-    public static class WinApi
+    public static partial class WinApi
     {
         public enum MapType : uint
         {
@@ -130,14 +130,14 @@ namespace Brarovo.Framework.Windows
         [DllImport("user32.dll", CharSet = CharSet.Unicode)]
         public static extern IntPtr LoadKeyboardLayout(string layoutId, uint flags);
 
-        [DllImport("user32.dll")]
-        public static extern uint MapVirtualKey(uint code, MapType mapType);
+        [DllImport("user32.dll", EntryPoint = "MapVirtualKey")]
+        private static extern uint NativeMapVirtualKey(uint code, MapType mapType);
 
-        [DllImport("user32.dll")]
-        public static extern uint MapVirtualKeyEx(uint code, MapType mapType, IntPtr keyboardLayout);
+        [DllImport("user32.dll", EntryPoint = "MapVirtualKeyEx")]
+        private static extern uint NativeMapVirtualKeyEx(uint code, MapType mapType, IntPtr keyboardLayout);
 
-        [DllImport("user32.dll", CharSet = CharSet.Unicode)]
-        public static extern int ToUnicodeEx(uint virtualKey, uint scanCode, byte[] keyState,
+        [DllImport("user32.dll", CharSet = CharSet.Unicode, EntryPoint = "ToUnicodeEx")]
+        private static extern int NativeToUnicodeEx(uint virtualKey, uint scanCode, byte[] keyState,
             [Out, MarshalAs(UnmanagedType.LPWStr)] StringBuilder buffer, int bufferSize, uint flags, IntPtr keyboardLayout);
 
         [DllImport("user32.dll", CharSet = CharSet.Unicode)]

@@ -201,8 +201,10 @@ namespace BackOffice
             {
                 // The delivery settings, restrictions and logistics (one each a server): at their defaults but the service type.
                 entities.Add(new DeliverySettings(Id(e), DeliverySettingsServiceType.Parse((string)e.Attribute("serviceType")), Guid.Empty));
-                entities.Add(new DeliveryRestrictions(Guid.Parse((string)e.Attribute("restrictions"))));
-                entities.Add(new LogisticsSettings(Guid.Parse((string)e.Attribute("logistics"))));
+                entities.Add(new DeliveryRestrictions(Guid.Parse((string)e.Attribute("restrictions")))
+                    { Restrictions = new List<DeliveryRestrictionItem>(), DeliveryZones = new List<DeliveryZone>() });
+                entities.Add(new LogisticsSettings(Guid.Parse((string)e.Attribute("logistics")))
+                    { LogisticsSettingsItems = new List<LogisticsSettingsItem>() });
             }
             var server = root.Element("server");
             var fingerPrints = new ServerFingerPrintsInfo((string)server.Attribute("crmId"), (string)server.Attribute("hwId"),
