@@ -118,8 +118,8 @@ namespace BackOffice
             {
                 entities.Add(new User(Id(e), Name(e), null)
                 {
-                    LoginName = (string)e.Attribute("login"),
-                    PasswordHash = MathUtil.HexSHA1((string)e.Attribute("password")),
+                    LoginName = (string)e.Attribute("login") ?? "",
+                    PasswordHash = e.Attribute("password") == null ? "" : MathUtil.HexSHA1((string)e.Attribute("password")),
                     Pin = (string)e.Attribute("pin"),
                     Employee = true,
                     // A server's user always carries its permissions map (none set here).
