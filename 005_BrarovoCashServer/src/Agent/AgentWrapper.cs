@@ -563,7 +563,16 @@ namespace Brarovo.CashServer.Agent
                 {
                     if (agentResponse.Result.Success)
                     {
-                        PutTask(agentTask, tcs.SetResult, agentId);
+                        // A task PutTask refuses (a device not among the entities) fails for its caller, as
+                        // it does when no configuration is awaited.
+                        try
+                        {
+                            PutTask(agentTask, tcs.SetResult, agentId);
+                        }
+                        catch (Exception e)
+                        {
+                            tcs.SetException(e);
+                        }
                     }
                     else
                     {

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Concurrent;
 using Microsoft.Extensions.DependencyInjection;
 using Unity;
 
@@ -13,6 +14,12 @@ namespace Brarovo.Framework.Common.DependencyInjection
     {
         private readonly IUnityContainer unityContainer;
 
+        /// <summary>
+        /// What the host's services gave, by type: once the host disposes them, its singletons (the models
+        /// among them) still resolve what they used while they are disposed.
+        /// </summary>
+        private readonly ConcurrentDictionary<Type, object> fromHost = new ConcurrentDictionary<Type, object>();
+
         public DependencyContainer(IUnityContainer unityContainer)
         {
             this.unityContainer = unityContainer ?? throw new ArgumentNullException(nameof(unityContainer));
@@ -26,7 +33,17 @@ namespace Brarovo.Framework.Common.DependencyInjection
             {
                 // A host service registered as null (the SqlCe-to-SQLite migrator) resolves to null.
                 var services = RuntimeProxyContainer.Services;
-                var service = services?.GetService(type);
+                object service;
+                try
+                {
+                    service = services?.GetService(type);
+                }
+                catch (ObjectDisposedException) when (fromHost.TryGetValue(type, out service))
+                {
+                    return service;
+                }
+                if (service != null)
+                    fromHost[type] = service;
                 if (service != null || (services?.GetService(typeof(IServiceProviderIsService)) as IServiceProviderIsService)?.IsService(type) == true)
                     return service;
             }
