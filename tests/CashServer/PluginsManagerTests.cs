@@ -2,6 +2,8 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.IO;
+using System.Reflection;
+using System.Runtime.CompilerServices;
 using Brarovo.CashServer.Plugins;
 using Brarovo.CashServer.Services.Licensing;
 using IxteMex.Api.Common;
@@ -67,6 +69,17 @@ namespace Brarovo.Tests.CashServer
 
             Assert.Empty(Load(Plugin("V10"), PluginEnvironment.CashServerExists));
             Assert.Null(AppDomain.CurrentDomain.GetData(Started));
+        }
+
+        [Fact]
+        public void APlugInOfTheV10ApiPassesTheApiVersionFilter()
+        {
+            var plugin = Plugin("V10");
+            var list = (IList)Activator.CreateInstance(typeof(List<>).MakeGenericType(plugin.GetType()));
+            list.Add(plugin);
+            var filtered = (ITuple)manager.GetType().GetMethod("FilterUnsupportedPlugins", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, new object[] { list, false });
+
+            Assert.Equal(new[] { plugin }, (IEnumerable<object>)filtered[0]);
         }
 
         private void PutInPlugInsFolder()

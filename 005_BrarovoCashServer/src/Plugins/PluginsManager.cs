@@ -881,7 +881,7 @@ namespace Brarovo.CashServer.Plugins
 
             // Forces ApiVersion's static constructor to run before IsSupportedApiVersion is
             // queried.
-            RuntimeHelpers.RunClassConstructor(typeof(ApiVersion).TypeHandle);
+            RuntimeHelpers.RunClassConstructor(typeof(IxteMex.Api.Common.ApiVersion).TypeHandle);
 
             var (supportedPlugins, unsupportedPlugins) = plugins.Split(m => ApiVersionBase.IsSupportedApiVersion(m.ApiVersion) || allowNoApiPlugins && m.ApiVersion == "No");
 
