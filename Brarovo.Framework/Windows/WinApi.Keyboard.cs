@@ -1,3 +1,4 @@
+// WinApi's keyboard-layout calls; off Windows (no user32) the US layout stands in for the system's layouts.
 using System;
 using System.Runtime.InteropServices;
 using System.Text;
