@@ -814,7 +814,7 @@ namespace Brarovo.CashServer.Core
         {
             // A failed start that returned false leaves the state at Initializing. Calling StartUp
             // again after that also throws.
-            if (ServerState == ServerState.Initializing || ServerState == ServerState.Initialized)
+            if (ServerState == ServerState.Initializing || ServerState == ServerState.Started)
                 throw new BrarovoException("Cash server already started.");
 
             // The linked token lets both the caller and Shutdown (through startupCts) abort
@@ -1174,9 +1174,9 @@ namespace Brarovo.CashServer.Core
                 cancel.ThrowIfCancellationRequested();
                 UpdateAppVersion();
 
-                // Initialized is set only here. Every earlier return leaves the state at
+                // Started is set only here. Every earlier return leaves the state at
                 // Initializing.
-                ServerState = ServerState.Initialized;
+                ServerState = ServerState.Started;
                 FireStateChanged(CommonLocalResources.CashServerStartup_velvoBexStartUp, 500);
                 cancel.ThrowIfCancellationRequested();
                 return true;

@@ -17,6 +17,9 @@ namespace Brarovo.Data
         /// <summary>
         /// The markup document of the text; null when only the text was given.
         /// </summary>
-        public XElement Document { get; private init; }
+        public XElement Document { get { return document; } private init { document = value; } }
+
+        // Named as the server's own PrintTextTask, read under this task's exchange name, names it.
+        private XElement document;
     }
 }

@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Threading;
 
 namespace IxteMex.Common
@@ -9,10 +10,13 @@ namespace IxteMex.Common
     public sealed class CrossPlatformSingleInstance : IDisposable
     {
         private Mutex mutex;
+        private FileStream lockFile;
 
         public bool TryAcquire(string uniqueInstanceName)
         {
             if (uniqueInstanceName == null) throw new ArgumentNullException(nameof(uniqueInstanceName));
+            if (Environment.OSVersion.Platform != PlatformID.Win32NT)
+                return (lockFile = TryLockFile(uniqueInstanceName)) != null;
 
             // The Global prefix makes the name visible across sessions on Windows, not just the
             // current one.
@@ -34,6 +38,14 @@ namespace IxteMex.Common
         public static void WaitForPreviousInstance(string uniqueInstanceName)
         {
             if (uniqueInstanceName == null) throw new ArgumentNullException(nameof(uniqueInstanceName));
+            if (Environment.OSVersion.Platform != PlatformID.Win32NT)
+            {
+                FileStream previous;
+                while ((previous = TryLockFile(uniqueInstanceName)) == null)
+                    Thread.Sleep(100);
+                previous.Dispose();
+                return;
+            }
 
             var name = $@"Global\{uniqueInstanceName}";
 
@@ -55,10 +67,32 @@ namespace IxteMex.Common
             }
         }
 
+        /// <summary>
+        /// Off Windows (Mono keeps a named mutex inside its process) the hold is a lock on a file named
+        /// after it in the temp folder, which the system drops when the process ends however it ends.
+        /// </summary>
+        private static FileStream TryLockFile(string uniqueInstanceName)
+        {
+            var file = new FileStream(Path.Combine(Path.GetTempPath(), uniqueInstanceName + ".lock"),
+                FileMode.OpenOrCreate, FileAccess.ReadWrite, FileShare.ReadWrite);
+            try
+            {
+                file.Lock(0, 1);
+                return file;
+            }
+            catch (IOException)
+            {
+                file.Dispose();
+                return null;
+            }
+        }
+
         #region IDisposable members
 
         public void Dispose()
         {
+            lockFile?.Dispose();
+            lockFile = null;
             if (mutex != null)
             {
                 mutex.ReleaseMutex();

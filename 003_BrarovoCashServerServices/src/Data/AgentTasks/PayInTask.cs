@@ -35,6 +35,10 @@ namespace Brarovo.CashServer.Services.Data.AgentTasks
         /// <summary>
         /// Сумма внесения наличных
         /// </summary>
-        public decimal Sum { get; set; }
+        public decimal Sum { get { return sum; } set { sum = value; } }
+
+        // Named as the shared data library's task of the same exchange name names it, so that one
+        // reads into this one.
+        private decimal sum;
     }
 }

@@ -38,7 +38,11 @@ namespace Brarovo.CashServer.Services.Data.AgentTasks
         /// <summary>
         /// Сумма изъятия наличных
         /// </summary>
-        public decimal Sum { get; set; }
+        public decimal Sum { get { return sum; } set { sum = value; } }
+
+        // Named as the shared data library's task of the same exchange name names it, so that one
+        // reads into this one.
+        private decimal sum;
 
         /// <summary>
         /// Тип банковской карты для безналичного возвращения.

@@ -28,6 +28,9 @@ namespace Brarovo.CashServer.Services.Data.AgentTasks
         {
         }
 
-        public bool PrintCashRegisterTape { get; private set; }
+        public bool PrintCashRegisterTape { get { return printEklzReport; } private set { printEklzReport = value; } }
+
+        // Named as the shared data library's ZReportTask names its flag, so that one reads into this one.
+        private bool printEklzReport;
     }
 }
