@@ -4,9 +4,11 @@ using System.Linq;
 using System.Reactive;
 using System.Reactive.Subjects;
 using Brarovo.CashServer.Services;
+using Brarovo.CashServer.Services.Core;
 using Brarovo.CashServer.Services.Data;
 using Brarovo.Data;
 using Brarovo.Framework.Common;
+using IxteMex.Common.Core;
 using NSubstitute;
 using Unity;
 using Xunit;
@@ -23,6 +25,7 @@ namespace Brarovo.Tests.CashServer
         private readonly Guid agentId = Guid.NewGuid();
         private readonly IGroup group = Substitute.For<IGroup>();
         private readonly ILocalDevicesService service;
+        private readonly IEntitiesManager entities = Substitute.For<IEntitiesManager>();
         private readonly Subject<Unit> groupChanges = new Subject<Unit>();
 
         static LocalDevicesServiceTests()
@@ -42,7 +45,6 @@ namespace Brarovo.Tests.CashServer
             var config = Substitute.For<IConfigService>();
             config.Group.IsValid.Returns(true);
             config.Group.ChangesObservable.Returns(groupChanges);
-            var entities = Substitute.For<IEntitiesManager>();
             entities.ServerEntities.GetAllNotDeleted(Arg.Any<Func<ITerminal, bool>>()).Returns(new[] { Substitute.For<ITerminal>() });
             var provider = Substitute.For<IServiceProvider>();
             provider.GetService(typeof(IServiceFactory)).Returns(factory);
@@ -99,6 +101,20 @@ namespace Brarovo.Tests.CashServer
             var register = service.GetCashRegisterFfd12ForLocalTerminal();
 
             Assert.Same(expected == "Hall" ? hall.CashRegister : expected == "Bar" ? bar.CashRegister : null, register);
+        }
+
+        /// <summary>A registered terminal with its entities whose local terminal no group has given yet has no group.</summary>
+        [Fact]
+        public void BeforeAGroupGivesTheLocalTerminalTheSetupStatusIsGroupNotDefine()
+        {
+            var config = Substitute.For<ISerializableConfigService>();
+            config.CashServerConfig.TerminalRegistered.Returns(true);
+            HomePathHelper.InitHomePath(false);
+            var diagnostics = (Brarovo.CashServer.Services.IDiagnosticsService)Activator.CreateInstance(
+                typeof(IServiceFactory).Assembly.GetType("Brarovo.CashServer.Services.Diagnostics.DiagnosticsService", true),
+                config, Substitute.For<IRmsConnectionService>(), entities, service);
+
+            Assert.Equal(CashServerSetupStatus.GroupNotDefine, diagnostics.GetSetupStatus());
         }
 
         private IPointOfSale PointOfSale(string name, bool local, bool isDefault)

@@ -114,7 +114,8 @@ namespace Brarovo.CashServer.Services.Diagnostics
             if (entitiesManager.ServerEntities.EntitiesUpdateRevision < 0)
                 return CashServerSetupStatus.LocalDataProcessing;
 
-            var group = localDevicesService.GetSectionForLocalTerminal()?.Group;
+            // The local terminal is known once the local devices have taken it from a valid group.
+            var group = localDevicesService.LocalTerminal == null ? null : localDevicesService.GetSectionForLocalTerminal()?.Group;
             if (group == null)
                 return CashServerSetupStatus.GroupNotDefine;
             if (!group.RestaurantSections.Any(section => section.Tables.Any()))
