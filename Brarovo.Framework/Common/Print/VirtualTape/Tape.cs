@@ -13,8 +13,9 @@ namespace Brarovo.Framework.Common.Print.VirtualTape
     /// np, br and every block tag end. Blocks: f0/f1/f2 (font), left/center/right/justify
     /// (alignment), split (word wrap), line/hr (a rule of the "symbols"), fill (alignment padding
     /// with the "symbols"), pair (text at both edges), table. A "formatter" attribute (split or
-    /// cut) sets how too long text is treated below it; cut is the default. Barcodes, logos,
-    /// images and cuts print nothing on a text tape.
+    /// cut) sets how too long text is treated below it; cut is the default. Barcodes, QR codes and
+    /// logos (where the font pack prints them), images, cuts and pulses end the paragraph and are
+    /// laid out as they are, in their place, for the device.
     /// </summary>
     public sealed class Tape : ITape
     {
@@ -22,7 +23,7 @@ namespace Brarovo.Framework.Common.Print.VirtualTape
 
         private readonly ICharWidthProvider charWidths;
         private readonly bool tapeHasDoubleHeightRows;
-        private readonly List<KeyValuePair<Font, string>> lines = new List<KeyValuePair<Font, string>>();
+        private readonly List<XElement> lines = new List<XElement>();
 
         /// <param name="tapeHasDoubleHeightRows">
         /// False when the output cannot show taller rows (plain text): every line is then marked
@@ -51,8 +52,7 @@ namespace Brarovo.Framework.Common.Print.VirtualTape
 
         public XElement Format()
         {
-            var result = new XElement(TagDoc.Instance.Name,
-                lines.Select(line => new XElement(tapeHasDoubleHeightRows ? line.Key.Id : Fonts.Font0.Id, line.Value)));
+            var result = new XElement(TagDoc.Instance.Name, lines);
             lines.Clear();
             return result;
         }
@@ -174,8 +174,18 @@ namespace Brarovo.Framework.Common.Print.VirtualTape
                     case "tr":
                         Children(element.Nodes(), style);
                         break;
+                    case "barcode":
+                    case "qrcode":
+                    case "logo":
+                    case "image":
+                    case "pagecut":
+                    case "pulse":
+                        EndParagraph();
+                        if ((name != "barcode" || tape.Fonts.BarCode != null) && (name != "qrcode" || tape.Fonts.QRCode != null)
+                            && (name != "logo" || tape.Fonts.Logo != null))
+                            tape.lines.Add(new XElement(element));
+                        break;
                     default:
-                        // Barcodes, logos, images, cuts: nothing to print as text.
                         EndParagraph();
                         break;
                 }
@@ -205,7 +215,7 @@ namespace Brarovo.Framework.Common.Print.VirtualTape
             }
 
             /// <summary>Records a line, without its trailing spaces.</summary>
-            private void Add(Font font, string text) => tape.lines.Add(new KeyValuePair<Font, string>(font, text.TrimEnd(' ')));
+            private void Add(Font font, string text) => tape.lines.Add(new XElement(tape.tapeHasDoubleHeightRows ? font.Id : tape.Fonts.Font0.Id, text.TrimEnd(' ')));
 
             /// <summary>The left text and the right one on one line; when both do not fit, the right one on a line of its own.</summary>
             private void Pair(XElement element, Style style)

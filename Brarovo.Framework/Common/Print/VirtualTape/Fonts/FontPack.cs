@@ -27,14 +27,15 @@ namespace Brarovo.Framework.Common.Print.VirtualTape.Fonts
 
         public QRCodeFont QRCode { get; set; }
 
-        /// <summary>A pack with one width for all three fonts, barcodes and logos.</summary>
+        /// <summary>A pack with one width for all three fonts, barcodes, QR codes and logos.</summary>
         public static FontPack CreateFullFontPack(int width) => CreateFullFontPack(width, width, width);
 
-        /// <summary>A pack with the given widths of f0, f1 and f2, barcodes and logos.</summary>
+        /// <summary>A pack with the given widths of f0, f1 and f2, barcodes, QR codes and logos.</summary>
         public static FontPack CreateFullFontPack(int width0, int width1, int width2) =>
             new FontPack(new Font { Width = width0 }, new Font { Width = width1 }, new Font { Width = width2 })
             {
                 BarCode = new BarCodeFont(),
+                QRCode = new QRCodeFont(),
                 Logo = new LogoFont()
             };
 
