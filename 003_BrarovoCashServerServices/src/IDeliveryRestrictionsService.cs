@@ -3,7 +3,7 @@ using JetBrains.Annotations;
 using Brarovo.CashServer.Services.Core;
 using Brarovo.CashServer.Services.Data;
 using Brarovo.CashServer.Services.Data.Deliveries;
-using DeliveryZoneAddressBinding = Brarovo.Data.DeliveryZoneAddressBinding;
+using DeliveryZoneAddressBinding = Brarovo.CashServer.Data.Entities.CashServerEntities.DeliveryZoneAddressBinding;
 
 namespace Brarovo.CashServer.Services
 {

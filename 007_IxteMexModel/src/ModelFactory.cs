@@ -123,6 +123,7 @@ using IEmailModel = IxteMex.Common.Ui.MvcFramework.ModelInterfaces.IEmailModel;
 using IPhoneModel = IxteMex.Common.Ui.MvcFramework.ModelInterfaces.IPhoneModel;
 using ICafeSession = Brarovo.CashServer.Services.Data.ICafeSession;
 using KitchenProductCookingStatus = Brarovo.CashServer.Services.KitchenProductCookingStatus;
+using DeliveryZoneAddressBinding = Brarovo.CashServer.Data.Entities.CashServerEntities.DeliveryZoneAddressBinding;
 
 namespace IxteMex.Model
 {

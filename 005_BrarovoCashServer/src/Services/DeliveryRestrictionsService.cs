@@ -11,6 +11,7 @@ using Brarovo.Common.Services.DeliveryServices.Restrictions;
 using Brarovo.Framework.Common;
 using Brarovo.Data;
 using IDeliveryRestrictions = Brarovo.CashServer.Services.Data.IDeliveryRestrictions;
+using DeliveryZoneAddressBinding = Brarovo.CashServer.Data.Entities.CashServerEntities.DeliveryZoneAddressBinding;
 
 namespace Brarovo.CashServer.Services
 {

@@ -82,7 +82,7 @@ namespace Brarovo.Framework.Common.Phone
 
         public static bool Validate(string phone, string cultureName, string cityPhoneCode = null, string countryPhoneCode = null)
         {
-            return TryNormalize(phone, cultureName, cityPhoneCode, countryPhoneCode) != null;
+            return phone == GetFakePhoneNumber(countryPhoneCode) || TryNormalize(phone, cultureName, cityPhoneCode, countryPhoneCode) != null;
         }
 
         /// <summary>True when the phone is a valid number written with its country code.</summary>
@@ -98,7 +98,7 @@ namespace Brarovo.Framework.Common.Phone
             return number == null ? phone : Util.Format(number, PhoneNumberFormat.INTERNATIONAL);
         }
 
-        /// <summary>The placeholder number of a country: its code and zeros. It is never a valid number.</summary>
+        /// <summary>The placeholder number of a country: its code and zeros; only <see cref="Validate"/> takes it.</summary>
         public static string GetFakePhoneNumber(string countryPhoneCode)
         {
             return "+" + countryPhoneCode + new string('0', FakeNumberLength);

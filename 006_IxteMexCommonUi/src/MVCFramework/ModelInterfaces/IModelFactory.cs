@@ -50,6 +50,7 @@ using Brarovo.Common.Ui;
 using ICafeSession = Brarovo.CashServer.Services.Data.ICafeSession;
 using KitchenProductCookingStatus = Brarovo.CashServer.Services.KitchenProductCookingStatus;
 using Data = Brarovo.Data;
+using DeliveryZoneAddressBinding = Brarovo.CashServer.Data.Entities.CashServerEntities.DeliveryZoneAddressBinding;
 
 namespace IxteMex.Common.Ui.MvcFramework.ModelInterfaces
 {

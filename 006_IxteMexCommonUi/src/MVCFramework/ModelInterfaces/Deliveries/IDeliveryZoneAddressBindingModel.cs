@@ -1,7 +1,7 @@
 using System;
 using Brarovo.CashServer.Services.Data;
 using Brarovo.CashServer.Services.Data.Deliveries;
-using DeliveryZoneAddressBinding = Brarovo.Data.DeliveryZoneAddressBinding;
+using DeliveryZoneAddressBinding = Brarovo.CashServer.Data.Entities.CashServerEntities.DeliveryZoneAddressBinding;
 
 namespace IxteMex.Common.Ui.MvcFramework.ModelInterfaces.Deliveries
 {

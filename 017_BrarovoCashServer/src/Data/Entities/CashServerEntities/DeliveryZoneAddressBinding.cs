@@ -4,8 +4,8 @@ using Brarovo.Common.Services.DeliveryServices.Restrictions;
 namespace Brarovo.CashServer.Data.Entities.CashServerEntities
 {
     /// <summary>
-    /// A street (with its postal index) bound to a delivery zone; <see cref="Houses"/> is null
-    /// when the binding covers the street's every house.
+    /// A street (with its postal index) bound to a delivery zone; <see cref="Houses"/> is
+    /// <see cref="HousesRange.Default"/> when the binding covers the street's every house.
     /// </summary>
     public sealed class DeliveryZoneAddressBinding : IDeliveryZoneAddressBinding
     {
@@ -13,7 +13,7 @@ namespace Brarovo.CashServer.Data.Entities.CashServerEntities
         {
             StreetId = streetId;
             Index = index;
-            Houses = houses;
+            Houses = houses ?? HousesRange.Default;
         }
 
         public Guid StreetId { get; }

@@ -13,7 +13,7 @@ namespace Brarovo.CashServer.Data.Entities.CashServerEntities
     {
         /// <summary>
         /// The range a binding has when nothing was set on it: every house, no bounds. Such a
-        /// binding is kept with no range at all.
+        /// binding is kept with no range of its own and takes this one.
         /// </summary>
         public static readonly HousesRange Default = new HousesRange(HousesRangeType.ALL, Enumerable.Empty<string>(), 0, 0, true);
 
