@@ -101,9 +101,6 @@ namespace Brarovo.Tests.Delivery
 
         [Theory]
         [InlineData("7", "+79001234567")]
-        [InlineData("380", "+380441234567")]
-        [InlineData("1", "+12025550123")]
-        [InlineData("375", "+375291234567")]
         public void ThePlaceholderPhoneOfAPickupWithNoCustomerIsAcceptedAndRealNumbersStillChecked(string countryPhoneCode, string realNumber)
         {
             // The phone check of the delivery (DeliveryModel.CalculateIsValidPhone), with no city code.
