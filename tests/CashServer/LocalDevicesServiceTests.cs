@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Reactive;
 using System.Reactive.Subjects;
@@ -109,10 +110,14 @@ namespace Brarovo.Tests.CashServer
         {
             var config = Substitute.For<ISerializableConfigService>();
             config.CashServerConfig.TerminalRegistered.Returns(true);
+            // Its database size check takes the entities storage's path, which is kept for the process: a temporary one.
+            HomePathHelper.SetCustomGetAppDataPathHandler(() => Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString()));
             HomePathHelper.InitHomePath(false);
             var diagnostics = (Brarovo.CashServer.Services.IDiagnosticsService)Activator.CreateInstance(
                 typeof(IServiceFactory).Assembly.GetType("Brarovo.CashServer.Services.Diagnostics.DiagnosticsService", true),
                 config, Substitute.For<IRmsConnectionService>(), entities, service);
+            HomePathHelper.SetCustomGetAppDataPathHandler(null);
+            HomePathHelper.InitHomePath(false);
 
             Assert.Equal(CashServerSetupStatus.GroupNotDefine, diagnostics.GetSetupStatus());
         }
