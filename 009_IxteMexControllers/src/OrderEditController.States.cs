@@ -325,7 +325,7 @@ namespace IxteMex.Controllers
                     // The order already holds some of this product and size, so the limit applies
                     // to the total. With 3 in the order, 2 being added and a stop-list amount of
                     // 4, the check fails because 5 > 4.
-                    if (orderAmounts.GetOrDefault(i.Key) + i.Value <= amount.Value)
+                    if (orderAmounts.GetOrDefault(i.Key, 0m) + i.Value <= amount.Value)
                     {
                         continue;
                     }
@@ -354,7 +354,7 @@ namespace IxteMex.Controllers
                     {
                         continue;
                     }
-                    if (orderProductFullAmounts.GetOrDefault(product) + productAdditionalAmount <= productAmount.Value)
+                    if (orderProductFullAmounts.GetOrDefault(product, 0m) + productAdditionalAmount <= productAmount.Value)
                     {
                         continue;
                     }

@@ -26,6 +26,10 @@ namespace Brarovo.Framework.Common
         public static TValue? GetOrDefault<TKey, TValue>(this Dictionary<TKey, TValue> dictionary, TKey key, TValue? defaultValue) where TValue : struct =>
             dictionary.TryGetValue(key, out var value) ? value : defaultValue;
 
+        /// <summary>The value of the key as a nullable, or null when the dictionary has no such key.</summary>
+        public static TValue? GetOrDefault<TKey, TValue>(this Dictionary<TKey, TValue> dictionary, TKey key) where TValue : struct =>
+            dictionary.GetOrDefault(key, (TValue?) null);
+
         /// <summary>
         /// A row's field (a report row of field name to value) as <typeparamref name="T"/>: the default
         /// when the row has no such field or holds null there; enums and Guids also from their text,
@@ -63,6 +67,10 @@ namespace Brarovo.Framework.Common
         /// <inheritdoc cref="GetOrDefault{TKey,TValue}(Dictionary{TKey,TValue},TKey,TValue?)"/>
         public static TValue? GetOrDefault<TKey, TValue>(this IDictionary<TKey, TValue> dictionary, TKey key, TValue? defaultValue) where TValue : struct =>
             dictionary.TryGetValue(key, out var value) ? value : defaultValue;
+
+        /// <inheritdoc cref="GetOrDefault{TKey,TValue}(Dictionary{TKey,TValue},TKey)"/>
+        public static TValue? GetOrDefault<TKey, TValue>(this IDictionary<TKey, TValue> dictionary, TKey key) where TValue : struct =>
+            dictionary.GetOrDefault(key, (TValue?) null);
 
         /// <inheritdoc cref="GetOrDefault{TKey,TValue}(Dictionary{TKey,TValue},TKey,TValue)"/>
         public static TValue GetOrDefault<TKey, TValue>(this IReadOnlyDictionary<TKey, TValue> dictionary, TKey key, TValue defaultValue = default(TValue)) =>

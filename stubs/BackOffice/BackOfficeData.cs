@@ -1,7 +1,7 @@
 // Stand-in for the back-office server's store: the data set of data.xml as the server's fingerprints
 // and entities (a restaurant and its store, a group with its hall, tables and terminal, users, a menu
-// group and its products, a terminal's printer with the head office's task queue for it; no EGAIS
-// entities, price list, stop list nor customers), and the registered terminals, kept in a registrations file.
+// group and its products, a terminal's printer with the head office's task queue for it, two customers; no
+// EGAIS entities, price list nor stop list), and the registered terminals, kept in a registrations file.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -27,6 +27,7 @@ namespace BackOffice
         /// <summary>The agent tasks not yet handed out, in the data set's order.</summary>
         private readonly List<AgentMessage> agentTasks = new List<AgentMessage>();
         private Dictionary<string, string> serverProperties;
+        private List<Customer> customers;
 
         private BackOfficeData(int baseRevision, ServerFingerPrintsInfo fingerPrints, FrontCorporatedProperties corporatedProperties,
             List<PersistedEntity> entities, string registrationsPath, IEnumerable<KeyValuePair<AgentDevice, Guid>> devices,
@@ -206,6 +207,19 @@ namespace BackOffice
                 entities.Add(new LogisticsSettings(Guid.Parse((string)e.Attribute("logistics")))
                     { LogisticsSettingsItems = new List<LogisticsSettingsItem>() });
             }
+            var customers = new List<Customer>();
+            foreach (var e in root.Elements("customer"))
+            {
+                // A guest with a name, one (main) phone and a card; the gender and personal data status the cash server reads, as a new one's.
+                var customer = (Customer)Activator.CreateInstance(typeof(Customer), true);
+                customer.Id = Id(e);
+                customer.Name = (string)e.Attribute("name");
+                customer.CardNumber = (string)e.Attribute("card");
+                customer.Gender = Gender.NOT_SPECIFIED;
+                customer.PersonalDataStatus = PersonalDataStatus.PROVIDED;
+                customer.Phones.Add(new CustomerPhone((string)e.Attribute("phone"), null, true));
+                customers.Add(customer);
+            }
             var server = root.Element("server");
             var fingerPrints = new ServerFingerPrintsInfo((string)server.Attribute("crmId"), (string)server.Attribute("hwId"),
                 Id(server), (string)server.Attribute("installationPath"));
@@ -233,6 +247,7 @@ namespace BackOffice
                 devices, tasks)
             {
                 serverProperties = root.Elements("serverProperty").ToDictionary(e => (string)e.Attribute("name"), e => (string)e.Attribute("value")),
+                customers = customers,
             };
         }
 
@@ -243,8 +258,8 @@ namespace BackOffice
         }
 
         /// <summary>
-        /// The customers and streets after the caller's local revisions: the data set holds none, so none
-        /// come and the revisions stay.
+        /// The customers and streets after the caller's local revisions: none come (the data set's customers
+        /// come with the backup) and the revisions stay.
         /// </summary>
         public BrdDataLoadingResponse GetBrdData(BrdDataLoadingRequest request)
         {
@@ -297,12 +312,14 @@ namespace BackOffice
         }
 
         /// <summary>
-        /// The backup of the request's group: the data set holds no customers, streets, reserves or deliveries,
-        /// so none come and the known revisions stay.
+        /// The backup of the request's group: the data set's customers (it holds no streets, reserves or
+        /// deliveries), at the known revisions.
         /// </summary>
         public FrontEntitiesBackup GetBackup(FrontEntitiesBackupRequest request)
         {
-            return new FrontEntitiesBackup(request.StreetsKnownLocalRevision, request.CustomersKnownLocalRevision);
+            var backup = new FrontEntitiesBackup(request.StreetsKnownLocalRevision, request.CustomersKnownLocalRevision);
+            customers.ForEach(backup.Customers.Add);
+            return backup;
         }
 
         /// <summary>The token the terminal (by its launcher id) was registered with; null for a terminal never registered.</summary>

@@ -79,7 +79,7 @@ namespace Brarovo.CashServer.KeyProcessors
             if (!e.IsKeyDown)
                 return '\0';
             // A missing pair returns default(char), '\0', which callers treat as "no character".
-            return mapScanCodes.GetOrDefault(Tuples.Pair(e.MakeCode, lShift || rShift));
+            return mapScanCodes.GetOrDefault(Tuples.Pair(e.MakeCode, lShift || rShift), '\0');
         }
 
         public string CharBuffer

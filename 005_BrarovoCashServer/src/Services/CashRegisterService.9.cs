@@ -258,7 +258,7 @@ namespace Brarovo.CashServer.Services
                             // rate 20. Items whose tax data is null add no VAT here.
                             if (itemTask.Nds != 0)
                             {
-                                nds[itemTask.Nds] = nds.GetOrDefault(itemTask.Nds) + itemTask.VatSum;
+                                nds[itemTask.Nds] = nds.GetOrDefault(itemTask.Nds, 0m) + itemTask.VatSum;
                             }
                         }
                         else
@@ -272,7 +272,7 @@ namespace Brarovo.CashServer.Services
 
                             if (itemTask.Nds != 0)
                             {
-                                nds[itemTask.Nds] = nds.GetOrDefault(itemTask.Nds) + itemTask.VatSum;
+                                nds[itemTask.Nds] = nds.GetOrDefault(itemTask.Nds, 0m) + itemTask.VatSum;
                             }
                         }
                     }

@@ -331,7 +331,7 @@ namespace Brarovo.CashServer.Services
                 // A cooking place with no entry yet starts from the default 0, so its first
                 // increment returns 1; the incremented value is written back to the order so
                 // numbering continues across later prints.
-                Int32 newValue = orderBuilder.PrinterCounters.GetOrDefault(cookingPlace.Id);
+                Int32 newValue = orderBuilder.PrinterCounters.GetOrDefault(cookingPlace.Id, 0);
                 newValue++;
                 orderBuilder.PrinterCounters[cookingPlace.Id] = newValue;
                 return newValue;

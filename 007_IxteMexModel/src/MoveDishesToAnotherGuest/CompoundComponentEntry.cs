@@ -52,13 +52,13 @@ namespace IxteMex.Model.MoveDishesToAnotherGuest
 
             // The flag depends on the key being present, so a discount of zero still counts.
             this.hasDiscounts = discounts.ContainsKey(item);
-            this.discount = discounts.GetOrDefault(item);
+            this.discount = discounts.GetOrDefault(item, 0m);
             // Modifiers whose cost is zero are dropped. The rest are ordered by Rank, so equality
             // depends on that order.
             this.modifiers =
                 item.Modifiers.Where(p => prices[p].Cost != 0)
                     .OrderBy(p => p.Rank)
-                    .Select(p => new ModifierEntry(p, item.Amount, prices[p], discounts.GetOrDefault(p)))
+                    .Select(p => new ModifierEntry(p, item.Amount, prices[p], discounts.GetOrDefault(p, 0m)))
                     .ToList();
         }
 

@@ -29,7 +29,7 @@ namespace IxteMex.Model.MoveDishesToAnotherGuest
 		/// compares two-part dishes only through their components.
 		/// </summary>
 		public CompoundDishEntry(ICompoundOrderItem item, IOrderPrices prices, IDictionary<IDishOrderEntry, decimal> discounts)
-			: base(item.ModifierSchema.Id, item.SecondaryComponent != null ? 0 : prices[item.PrimaryComponent].Price, item.SecondaryComponent != null ? 0 : discounts.GetOrDefault(item.PrimaryComponent), item.GuestId)
+			: base(item.ModifierSchema.Id, item.SecondaryComponent != null ? 0 : prices[item.PrimaryComponent].Price, item.SecondaryComponent != null ? 0 : discounts.GetOrDefault(item.PrimaryComponent, 0m), item.GuestId)
 		{
             if (item == null)
                 throw new ArgumentNullException(nameof(item));
@@ -49,7 +49,7 @@ namespace IxteMex.Model.MoveDishesToAnotherGuest
 		    Modifiers = item.CommonModifiers
                 .Where(p => prices[p].Cost != 0)
                 .OrderBy(p => p.Rank)
-                .Select(p => new ModifierEntry(p, amount, prices[p], discounts.GetOrDefault(p)))
+                .Select(p => new ModifierEntry(p, amount, prices[p], discounts.GetOrDefault(p, 0m)))
                 .ToList();
 
 			// Discounts are reported at entry level only for a single-component dish; a two-part

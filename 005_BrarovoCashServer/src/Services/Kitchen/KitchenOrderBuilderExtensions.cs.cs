@@ -231,7 +231,7 @@ namespace Brarovo.CashServer.Services.Kitchen
                         productItem.Amount, guestsById[sourceItem.GuestId],
                         itemWithRank.Index, getNewItemProcessingData,
                         !ignoreStatusChangeItemIds.Contains(cookingItem.BaseOrderItemId), now,
-                        itemIdToCombo.GetOrDefault(productItem.Id).combo);
+                        itemIdToCombo.GetOrDefault(productItem.Id)?.combo);
                 }
                 if (sourceItem is ICompoundOrderItem compoundItem)
                 {
@@ -240,7 +240,7 @@ namespace Brarovo.CashServer.Services.Kitchen
                         compoundItem.GetAmount(), guestsById[sourceItem.GuestId],
                         itemWithRank.Index, getNewItemProcessingData,
                         !ignoreStatusChangeItemIds.Contains(cookingItem.BaseOrderItemId), now,
-                        itemIdToCombo.GetOrDefault(compoundItem.Id).combo);
+                        itemIdToCombo.GetOrDefault(compoundItem.Id)?.combo);
                 }
             }
 
@@ -265,7 +265,7 @@ namespace Brarovo.CashServer.Services.Kitchen
                 {
                     kitchenOrder.Items.Add(CreateProduct(kitchenService, configService, product,
                         guestsById[kvp.Value.Item.GuestId], kvp.Value.Index, getNewItemProcessingData, now,
-                        itemIdToCombo.GetOrDefault(product.Id).combo, updatedReminder)
+                        itemIdToCombo.GetOrDefault(product.Id)?.combo, updatedReminder)
                     );
                 }
                 
@@ -273,7 +273,7 @@ namespace Brarovo.CashServer.Services.Kitchen
                 {
                     kitchenOrder.Items.Add(CreateCompoundProduct(kitchenService, configService, compoundItem,
                         guestsById[kvp.Value.Item.GuestId], kvp.Value.Index, getNewItemProcessingData, now,
-                        itemIdToCombo.GetOrDefault(compoundItem.Id).combo, updatedReminder)
+                        itemIdToCombo.GetOrDefault(compoundItem.Id)?.combo, updatedReminder)
                     );
                 }
             }

@@ -942,7 +942,7 @@ namespace Brarovo.CashServer.Services.ProductStocks
 					{
 						if (clientRevision.TerminalId != Guid.Empty)
 						{
-							var currentClientRevision = container.ClientRevisions.GetOrDefault(clientRevision.TerminalId);
+							var currentClientRevision = container.ClientRevisions.GetOrDefault(clientRevision.TerminalId, Guid.Empty);
 							if (clientRevision.RequestId == currentClientRevision)
 							{
 								Log.DebugFormat("Ignored duplicated request {0} from {1}.", clientRevision.RequestId, clientRevision.TerminalId);

@@ -630,7 +630,7 @@ namespace IxteMex.Api.Delivery
 					ServiceFactory.Instance.FrontUpdatesService.GetFrontDeliveryUpdate(maxKnownRevisions.MaxServerKnownOrdersSyncRevision);
 
 					// Unwind bug where already deleted delivery order will get back again
-					frontDeliveryUpdate.Deliveries.RemoveAll(d => d.Revision <= lastConvertedRevisions.GetOrDefault(d.Id));
+					frontDeliveryUpdate.Deliveries.RemoveAll(d => d.Revision <= lastConvertedRevisions.GetOrDefault(d.Id, 0));
 
 					PluginContext.Log.Info(string.Format("Changed front entities count: deliveries: {0}", frontDeliveryUpdate.Deliveries.Count));
 
@@ -641,7 +641,7 @@ namespace IxteMex.Api.Delivery
 							d =>
 								PluginContext.Log.InfoFormat(
 									"Id = {0}, Number = {1}, SyncRevision = {2}, lastConvertedRevision = {3}",
-									d.Id, d.Number, d.Revision, lastConvertedRevisions.GetOrDefault(d.Id)));
+									d.Id, d.Number, d.Revision, lastConvertedRevisions.GetOrDefault(d.Id, 0)));
 					}
 
 					var incompatibilityDeliveryChecker = new IncompatibilityDeliveryChecker();

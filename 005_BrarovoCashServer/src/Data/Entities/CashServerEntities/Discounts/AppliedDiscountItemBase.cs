@@ -55,12 +55,12 @@ namespace Brarovo.CashServer.Data.Entities.CashServerEntities.Discounts
 		{
 			// The Guid overload skips this null check because its argument cannot be null.
 			if (orderEntry == null) throw new ArgumentNullException("orderEntry");
-			return DiscountSums.GetOrDefault(orderEntry.Id);
+			return DiscountSums.GetOrDefault(orderEntry.Id, 0m);
 		}
 
 		public decimal GetDiscountSumFor(Guid orderEntryId)
 		{
-			return DiscountSums.GetOrDefault(orderEntryId);
+			return DiscountSums.GetOrDefault(orderEntryId, 0m);
 		}
 
 		protected AppliedDiscountItemBase()
