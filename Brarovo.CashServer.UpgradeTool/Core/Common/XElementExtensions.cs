@@ -68,17 +68,19 @@ namespace Brarovo.CashServer.UpgradeTool.Core.Common
                     continue;
                 }
                 yield return scope.DescendantsAndSelf()
-                                  .FirstOrDefault(element => element.HasElements && element.GetAttributeById() == id)
+                                  .FirstOrDefault(element => element.HasElements && ReadId(element) == id)
                              ?? item;
             }
         }
 
         /// <summary>Id of the entity this element holds or refers to.</summary>
         public static Guid GetEntityId(this XElement entity) =>
-            entity.GetAttributeById() ?? throw new InvalidOperationException($"Element '{entity.Name}' has no {IdAttribute} attribute.");
+            ReadId(entity) ?? throw new InvalidOperationException($"Element '{entity.Name}' has no {IdAttribute} attribute.");
 
-        /// <summary>The "eid" of the element, or null when it has none.</summary>
-        public static Guid? GetAttributeById(this XElement element)
+        /// <summary>The "eid" of an element that only refers to an entity (it has no child elements), else null.</summary>
+        public static Guid? GetAttributeById(this XElement element) => element.HasElements ? null : ReadId(element);
+
+        private static Guid? ReadId(XElement element)
         {
             var attribute = element.Attribute(IdAttribute);
             return attribute != null && Guid.TryParse(attribute.Value, out var id) ? id : (Guid?)null;

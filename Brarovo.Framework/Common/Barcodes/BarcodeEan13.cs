@@ -36,8 +36,8 @@ namespace Brarovo.Framework.Common.Barcodes
         /// <summary>The second digit: the prefix of an internal barcode.</summary>
         public int SecondNum => BarcodeString[1] - '0';
 
-        /// <summary>The product article of an internal barcode, as the product's number is written.</summary>
-        public string ProductArticle => BarcodeString.Substring(2, ArticleLength);
+        /// <summary>The product article of an internal barcode, without the zeros that pad it to 5 digits.</summary>
+        public string ProductArticle => BarcodeString.Substring(2, ArticleLength).TrimStart('0');
 
         private int AmountDigits => int.Parse(BarcodeString.Substring(2 + ArticleLength, AmountLength), CultureInfo.InvariantCulture);
 

@@ -33,12 +33,6 @@ namespace Brarovo.Framework.Common.XmlSerialization.DeserializationContexts
         }
 
         /// <param name="checkNestedEntitiesUniqueness">When true, reading the data of one entity twice throws.</param>
-        public DeserializationContext(IEntitiesProvider entitiesProvider, bool checkNestedEntitiesUniqueness)
-            : this(entitiesProvider, false, false)
-        {
-            this.checkNestedEntitiesUniqueness = checkNestedEntitiesUniqueness;
-        }
-
         /// <param name="doNotCreateEntities">When true, a reference to an unknown entity is not made as an uninitialized instance.</param>
         /// <param name="allowNullEntities">With <paramref name="doNotCreateEntities"/>, a reference to an unknown entity gives null instead of throwing.</param>
         /// <param name="readOnly">When true, the context only looks entities up: reading an entity's own data in it throws.</param>
@@ -46,10 +40,11 @@ namespace Brarovo.Framework.Common.XmlSerialization.DeserializationContexts
         /// When true, an entity found in the entities provider is kept in the context, so later
         /// references give it without asking the provider again (nor seeing the provider's later changes).
         /// </param>
-        public DeserializationContext(IEntitiesProvider entitiesProvider, bool doNotCreateEntities = false, bool allowNullEntities = false,
-            bool readOnly = false, bool cache = false)
+        public DeserializationContext(IEntitiesProvider entitiesProvider, bool checkNestedEntitiesUniqueness = false, bool doNotCreateEntities = false,
+            bool allowNullEntities = false, bool readOnly = false, bool cache = false)
         {
             this.entitiesProvider = entitiesProvider ?? throw new ArgumentNullException(nameof(entitiesProvider));
+            this.checkNestedEntitiesUniqueness = checkNestedEntitiesUniqueness;
             this.doNotCreateEntities = doNotCreateEntities;
             this.allowNullEntities = allowNullEntities;
             this.readOnly = readOnly;
