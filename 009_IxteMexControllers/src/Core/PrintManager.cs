@@ -129,12 +129,19 @@ namespace IxteMex.Controllers.Core
         }
 
         /// <summary>
-        /// The ticket carries the product's own weight or piece barcode when its article allows one.
+        /// The ticket carries the product's own weight or piece barcode when its article allows one:
+        /// a Code 128 one when the restaurant uses them or the article is not an EAN-13 one, else EAN-13.
         /// </summary>
         public void PrintPriceTicket(IProduct product, decimal amount)
         {
             IBarcode barcode = null;
-            if (product.IsValidForBarcode)
+            if (product.IsValidForBarcode && (ServiceFactory.Instance.Config.CafeSetup.Instance.UseEan128 || !BarcodeEan13.IsValidProductArticle(product.Num)))
+            {
+                barcode = product.UseBalanceForSell
+                    ? product.Num.CreateWeightProductBarcodeEan128(amount)
+                    : product.Num.CreatePieceProductBarcodeEan128((int)amount);
+            }
+            else if (product.IsValidForBarcode)
             {
                 barcode = product.UseBalanceForSell
                     ? product.Num.CreateWeightProductBarcodeEan13(amount)

@@ -36,8 +36,8 @@ namespace Brarovo.Framework.Common.Barcodes
         /// <summary>The second digit: the prefix of an internal barcode.</summary>
         public int SecondNum => BarcodeString[1] - '0';
 
-        /// <summary>The product article of an internal barcode, without the zeros that pad it to 5 digits.</summary>
-        public string ProductArticle => BarcodeString.Substring(2, ArticleLength).TrimStart('0');
+        /// <summary>The product article of an internal barcode, as the product's number is written.</summary>
+        public string ProductArticle => BarcodeString.Substring(2, ArticleLength);
 
         private int AmountDigits => int.Parse(BarcodeString.Substring(2 + ArticleLength, AmountLength), CultureInfo.InvariantCulture);
 
@@ -53,9 +53,9 @@ namespace Brarovo.Framework.Common.Barcodes
         /// <summary>True for 13 digits with the right check digit.</summary>
         public static bool IsValid(string barcode) => barcode != null && barcode.Length == Length && Gs1.HasValidCheckDigit(barcode);
 
-        /// <summary>True when the article fits an internal barcode: 1 to 5 digits.</summary>
+        /// <summary>True when the article is carried as it is by an internal barcode: exactly 5 digits.</summary>
         public static bool IsValidProductArticle(string article) =>
-            Gs1.IsDigits(article) && article.Length <= ArticleLength;
+            Gs1.IsDigits(article) && article.Length == ArticleLength;
 
         /// <summary>An internal barcode for a number (such as a service cheque's); only the last 10 digits of the number are kept.</summary>
         public static BarcodeEan13 CreateInternalBarcode(int prefix, int number)
@@ -85,8 +85,8 @@ namespace Brarovo.Framework.Common.Barcodes
         private static BarcodeEan13 CreateForProduct(int prefix, string productArticle, int amountDigits)
         {
             if (!IsValidProductArticle(productArticle))
-                throw new ArgumentException("The article must be 1 to " + ArticleLength + " digits.", nameof(productArticle));
-            return Create(prefix, productArticle.PadLeft(ArticleLength, '0') + amountDigits.ToString("D" + AmountLength, CultureInfo.InvariantCulture));
+                throw new ArgumentException("The article must be " + ArticleLength + " digits.", nameof(productArticle));
+            return Create(prefix, productArticle + amountDigits.ToString("D" + AmountLength, CultureInfo.InvariantCulture));
         }
 
         private static BarcodeEan13 Create(int prefix, string tenDigits)
