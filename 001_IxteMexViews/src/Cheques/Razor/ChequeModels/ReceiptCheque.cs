@@ -40,6 +40,7 @@ namespace IxteMex.Views.Cheques.Razor.ChequeModels {
                 // ChequeInfo is already set by the base constructor, so the task-based Order can
                 // use it here.
                 Order = new DataModels.Order(chequeTask, ChequeInfo, context);
+                DiscountItemsForPaymentsAsDiscount = Array.Empty<IDiscountItem>();
             }
 
             ChequeTask = new DataModels.ChequeTask(chequeTask);

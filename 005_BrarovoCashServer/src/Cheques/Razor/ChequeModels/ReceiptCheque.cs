@@ -63,6 +63,7 @@ sealed class ReceiptCheque: CashChequeBase, IReceiptCheque, ITemplateRootModel
         else
         {
             this.Order = new Order(chequeTask, this.ChequeInfo, context);
+            this.DiscountItemsForPaymentsAsDiscount = Array.Empty<IDiscountItem>();
         }
 
         this.ChequeTask = new DataModels.ChequeTask(chequeTask);
