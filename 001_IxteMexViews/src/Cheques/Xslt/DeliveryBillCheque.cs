@@ -126,12 +126,12 @@ namespace IxteMex.Views.Cheques.Xslt
                     discountData.AddRange(paymentDiscounts);
                     var resultSumWithoutExcludedVatWithoutDiscounts = resultSumWithoutExcludedVat - paymentDiscountsSum;
 
-                    // The result sum drops by the payment discounts, yet the change below still
-                    // counts every payment and prepayment, including those processed as discounts.
+                    // The result sum drops by the payment discounts, and the change below counts
+                    // only the payments and prepayments not processed as discounts.
                     // Example: result 1000, a discount-type payment of 200 and cash of 800 give
-                    // result 800 and change 800 + 200 - 800 = 200.
+                    // result 800 and change 800 - 800 = 0.
                     resultSum -= paymentDiscountsSum;
-                    var allPaymentsSum = order.GetPaymentItems().Sum(x => x.Sum) + order.GetPrepaySum();
+                    var allPaymentsSum = payments.Sum(x => x.Sum) + order.GetPrepayItems().Where(p => p.IsVisibleInPrepayments() && !p.IsProcessedAsDiscount()).Sum(x => x.Sum);
                     var changeSum = allPaymentsSum - resultSum;
 
                     totalSumsInfo = new TotalSumsInfoImpl(
