@@ -77,9 +77,9 @@ namespace IxteMex.Views.Cheques.Xslt
                     // guest name.
                     if (!string.IsNullOrWhiteSpace(customer?.Surname))
                     {
-                        // Reads Name[0] without checking Name, so a customer with a surname and a
-                        // null or empty name throws here; "Ivanova" and "Anna" give "Ivanova A.".
-                        guestName = $"{customer.Surname} {customer.Name[0]}.";
+                        // A customer with a surname and a null or empty name gets the surname
+                        // alone; "Ivanova" and "Anna" give "Ivanova A.".
+                        guestName = string.IsNullOrEmpty(customer.Name) ? customer.Surname : $"{customer.Surname} {customer.Name[0]}.";
                     }
                     else if (!string.IsNullOrWhiteSpace(customer?.Name))
                     {
