@@ -41,10 +41,9 @@ namespace IxteMex.Views.Cheques.Xslt {
             this.guestsCount = reserve.GuestsCount;
             this.activityType = reserve.ActivityType;
             this.comment = reserve.Comment;
-            // All reserved tables go into one section, the section of the first table. Tables from
-            // other sections are still listed under that section's name. ToList fixes the result
-            // so that templates reading it twice get the same items.
-            this.sections = Brarovo.Framework.Common.EnumerableExtensions.AsSequence<ReservedSection>(new ReservedSection(reserve.ReservedTables.First.GetSection(), reserve.ReservedTables)).ToList<ReservedSection>();
+            // Reserved tables are grouped by their own sections, in the order the sections first
+            // appear. ToList fixes the result so that templates reading it twice get the same items.
+            this.sections = reserve.ReservedTables.GroupBy(table => table.GetSection()).Select(group => new ReservedSection(group.Key, group)).ToList<ReservedSection>();
             this.customer = new ReserveCustomer(customerEntity);
         }
 
