@@ -95,7 +95,7 @@ public sealed partial class TooltipView
 		}
 		double num2 = layoutSlot.Left + layoutSlot.Width;
 		// A branch that never reaches this view's parent ends in null and the tooltip isn't shown.
-		while ((frameworkElement = (FrameworkElement)VisualTreeHelper.GetParent(frameworkElement)) != parent)
+		while (frameworkElement != parent)
 		{
 			if (frameworkElement == null)
 			{
@@ -104,6 +104,7 @@ public sealed partial class TooltipView
 			layoutSlot = LayoutInformation.GetLayoutSlot(frameworkElement);
 			num += layoutSlot.Top;
 			num2 += layoutSlot.Left;
+			frameworkElement = (FrameworkElement)VisualTreeHelper.GetParent(frameworkElement);
 		}
 		// With a connected element the popup is pinned 13 units from the right edge; otherwise it
 		// starts at the sender's right edge.
