@@ -18,9 +18,13 @@ namespace IxteMex.Api.Extensions
 
             if (currency.ShowCurrency)
             {
-                // Reached only when the symbol is shown, so the empty branch never runs and
-                // otherwise the culture's own symbol stays.
+                // Reached only when the symbol is shown, so the empty branch never runs; the
+                // else below clears the symbol.
                 numberFormatInfo.CurrencySymbol = currency.ShowCurrency ? currency.ShortNameForGui : string.Empty;
+            }
+            else
+            {
+                numberFormatInfo.CurrencySymbol = string.Empty;
             }
 
             //Фикс плагинов RK, все равно нельзя хранить новые форматы в CultureInfo.CurrentUICulture.NumberFormat, потом все вернуть обратно - (CurrencyNegativePattern при значения -1 выбрасывает exception во время отображения в UI)

@@ -21,6 +21,8 @@ namespace IxteMex.Api.Extensions
             // устанавливаем знак валюты
             if (currency.ShowCurrency)
                 nfi.CurrencySymbol = currency.ShowCurrency ? currency.ShortNameForGui : string.Empty;
+            else
+                nfi.CurrencySymbol = string.Empty;
 
             // "схема" денег: за деньгами или перед. Значения и варианты схем взяты из CurrencyConverterMarkupExtension.
             if (currency.ShowCurrencyAfterSum)
