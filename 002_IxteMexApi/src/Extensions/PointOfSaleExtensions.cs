@@ -46,7 +46,7 @@ namespace IxteMex.Api.Extensions
 
             var targetPos = Services.LocalDevices.PointsOfSale
                 .Where(i => i.CashRegister != null && i.CashRegister.AgentId == mainTerminal.AgentId)
-                .OrderBy(i => i.IsDefault)
+                .OrderByDescending(i => i.IsDefault)
                 .ThenBy(i => i.Name)
                 .ThenBy(i => i.Id)
                 .FirstOrDefault();
