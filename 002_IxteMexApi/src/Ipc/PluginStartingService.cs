@@ -57,6 +57,8 @@ namespace IxteMex.Api.Ipc
         /// <inheritdoc />
         public void Dispose()
         {
+            if (disposing)
+                return;
             // Set before cancelling so callbacks stop enqueuing and the loop exits at its next
             // check.
             disposing = true;
@@ -71,7 +73,7 @@ namespace IxteMex.Api.Ipc
             // half-cleared list.
             lock (syncObj)
             {
-                // Repeated Dispose calls return here without touching the list again.
+                // Returns here if the list has already been released.
                 if (disposed)
                     return;
                 plugins.ForEach(p => p.StopTracking());
@@ -105,9 +107,9 @@ namespace IxteMex.Api.Ipc
                 }
             }
 
-            // On .NET Framework, .NET and .NET Standard plugins use the host in the install
+            // On .NET Framework, .NET Framework and .NET Standard plugins use the host in the install
             // folder; anything else goes to the ModernPluginHost subfolder.
-            var useHostAssembly = RunningOnNetFramework && targetFramework is AssemblyTargetFramework.Net or AssemblyTargetFramework.NetStandard;
+            var useHostAssembly = RunningOnNetFramework && targetFramework is AssemblyTargetFramework.NetFramework or AssemblyTargetFramework.NetStandard;
             var path = RunningOnNetFramework && !useHostAssembly
               ? Path.Combine(frontInstallationPath, "ModernPluginHost")
               : frontInstallationPath;
@@ -171,8 +173,11 @@ namespace IxteMex.Api.Ipc
 
         private bool PluginIstracking(string pluginName)
         {
-            var plugin = plugins.FirstOrDefault(options => options.PluginName == pluginName);
-            return plugin?.LatestProcess != null;
+            lock (syncObj)
+            {
+                var plugin = plugins.FirstOrDefault(options => options.PluginName == pluginName);
+                return plugin?.LatestProcess != null;
+            }
         }
 
         public void WaitStartingPlugins(IReadOnlyCollection<string> pluginNames)

@@ -93,6 +93,8 @@ namespace IxteMex.Api.Ipc
         /// </summary>
         public void Dispose()
         {
+            if (disposing)
+                return;
             // Set first so the process event handlers stop enqueuing before the handler task is
             // cancelled.
             disposing = true;
@@ -114,8 +116,7 @@ namespace IxteMex.Api.Ipc
             // in progress.
             lock (syncObj)
             {
-                // A second Dispose returns here, but the cancel, release and dispose calls above
-                // it still run again.
+                // Returns here if the list has already been released.
                 if (disposed)
                 {
                     return;
@@ -224,8 +225,11 @@ namespace IxteMex.Api.Ipc
         {
             // Only the first entry with this name is checked; a null process counts as not
             // tracked.
-            var plugin = plugins.FirstOrDefault(options => options.PluginName == pluginName);
-            return plugin?.LatestProcess != null;
+            lock (syncObj)
+            {
+                var plugin = plugins.FirstOrDefault(options => options.PluginName == pluginName);
+                return plugin?.LatestProcess != null;
+            }
         }
 
         private const int TryDelay = 300;
