@@ -369,7 +369,7 @@ namespace Brarovo.CashServer.Services
             if (priceList == null) throw new ArgumentNullException(nameof(priceList));
 
             // For non-RMS combos or combos without sizes, return as-is
-            if (!isRmsCombo || specification.Sizes == null)
+            if (!isRmsCombo || specification.Sizes == null || specification.Sizes.Count == 0)
                 return specification;
 
             var filteredSizes = GetAvailableComboSizes(specification, priceCategory, pricingTime, priceList, isRmsCombo, getMatchedProductForGroup);
