@@ -31,12 +31,11 @@ namespace Brarovo.CashServer.Services.Data
             Caloricity = caloricity;
             DepartmentIds = departmentIds;
 
-            // SequenceEqual on HashSet depends on enumeration order. Sets with the same IDs added
-            // in a different order may fail to match. A null components argument leaves Components
-            // null.
+            // Department sets are compared with SetEquals, so the order in which IDs were added does
+            // not matter. A null components argument leaves Components null.
             Components = DepartmentIds == null
                 ? components?.Where(x => x.Size == Size && x.DepartmentIds == null).ToList()
-                : components?.Where(x => x.Size == Size && x.DepartmentIds != null && x.DepartmentIds.SequenceEqual(DepartmentIds)).ToList();
+                : components?.Where(x => x.Size == Size && x.DepartmentIds != null && DepartmentIds.SetEquals(x.DepartmentIds)).ToList();
         }
 
         private FoodValue()
