@@ -90,7 +90,9 @@ namespace Brarovo.CashServer.Services.Data
             // over and the next day's is used. Example: interval [09:00, 18:00) at 19:00 gives
             // 09:00 to 18:00 tomorrow. At 03:00 it gives 09:00 to 18:00 today, which is the next
             // interval rather than a current one.
-            DateTime startDay = currentTime.TimeOfDay < end ? currentTime.Date : currentTime.Date + TimeSpan.FromDays(1);
+            DateTime startDay = currentTime.TimeOfDay + TimeSpan.FromDays(1) < end
+                ? currentTime.Date - TimeSpan.FromDays(1)
+                : currentTime.TimeOfDay < end ? currentTime.Date : currentTime.Date + TimeSpan.FromDays(1);
             return new DateInterval(startDay + begin, startDay + end);
         }
 
