@@ -46,14 +46,22 @@ namespace Brarovo.CashServer.Services.Extensions
         }
 
         /// <summary>
-        /// Only a piece return turns into a piece sale; every other input, fractional statuses
-        /// included, becomes a piece return.
+        /// A return turns into the matching sale and a sale into the matching return, piece or
+        /// fractional; any other input becomes a piece return.
         /// </summary>
         public static int InvertMarkingFfd12Status(int status)
         {
-            return status == MarkingStatusPieceReturn
-                ? MarkingStatusPieceSold
-                : MarkingStatusPieceReturn;
+            switch (status)
+            {
+                case MarkingStatusPieceReturn:
+                    return MarkingStatusPieceSold;
+                case MarkingStatusFractionalSold:
+                    return MarkingStatusFractionalReturn;
+                case MarkingStatusFractionalReturn:
+                    return MarkingStatusFractionalSold;
+                default:
+                    return MarkingStatusPieceReturn;
+            }
         }
 
         public static int GetFfd12Unit(this ICommodityMarkInfo mark, IMeasuringUnit measuringUnit)
