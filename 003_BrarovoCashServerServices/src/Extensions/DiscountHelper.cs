@@ -122,7 +122,7 @@ namespace Brarovo.CashServer.Services.Extensions
                 discountsToReturn.AddRange(GetDiscountsForPaymentsAsDiscount(
                     order,
                     itemsByGuest.SelectMany(i => i.Value).ToList(),
-                    prepaysByGuest.SelectMany(p => p.Value).Where(discountPaymentsFilter).Concat(paymentItems.Where(p => discountPaymentsFilter(p) && p.Sum > 0)).ToList(),
+                    prepaysByGuest.SelectMany(p => p.Value).Concat(order.GetPrepayItems().Where(p => p.GuestId == null)).Where(discountPaymentsFilter).Concat(paymentItems.Where(p => discountPaymentsFilter(p) && p.Sum > 0)).ToList(),
                     discounts, orderPrices, orderTaxes, applySilently));
 
                 // In this branch, a guest with items but no prepay, or with a prepay but no items,
