@@ -271,7 +271,7 @@ namespace IxteMex.Controllers
 				return false;
 			}
 			List<IPointOfSale[]> list = (from c in @group.FiscalGroupOverrideByCookingPlaceType
-			select (from pos in c.Value
+			select (from pos in c.Value ?? Enumerable.Empty<IPointOfSale>()
 			where !pos.Deleted && pos.CashRegister != null && (remotePrepaysAgentsIds.Contains(pos.CashRegister.AgentId) || pos.CashRegister.IsLocal())
 			select pos).ToArray<IPointOfSale>()).Where((IPointOfSale[] row) => row.Length != 0).ToList<IPointOfSale[]>();
 			if (list.Any((IPointOfSale[] row) => row.Length != remotePrepaysAgentsIds.Count + 1))

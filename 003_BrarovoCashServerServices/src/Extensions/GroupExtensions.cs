@@ -86,7 +86,7 @@ namespace Brarovo.CashServer.Services.Extensions
             // When only cooking place type drives the choice, any configured entry makes it
             // multi-system. When only order type drives it, or neither does, the result is always
             // false.
-            if (!group.TaxationSystemsSettings.IsTaxationSystemByOrderType)
+            if (group.TaxationSystemsSettings.IsTaxationSystemByCookingPlaceType)
             {
                 return group.TaxationSystemsSettings.TaxSystemsByCookingPlaceType.Any(kvp => kvp.Value != null);
             }
@@ -349,8 +349,8 @@ namespace Brarovo.CashServer.Services.Extensions
             else
             {
                 overriddenPointsOfSale = fiscalGroupOverride == FiscalGroupOverrideType.COOKING_PLACE_TYPE
-                    ? group.FiscalGroupOverrideByCookingPlaceType.Values.SelectMany(pos => pos)
-                    : group.FiscalGroupOverrideByOrderType.Values.SelectMany(pos => pos);
+                    ? group.FiscalGroupOverrideByCookingPlaceType.Values.SelectMany(pos => pos ?? Enumerable.Empty<IPointOfSale>())
+                    : group.FiscalGroupOverrideByOrderType.Values.SelectMany(pos => pos ?? Enumerable.Empty<IPointOfSale>());
             }
 
             // Default points of sale come first, the rest are ordered by name and id.

@@ -271,11 +271,11 @@ namespace Brarovo.CashServer.Agent
 			// ignored even if it has entries.
 			if (defaultGroup.AllowFiscalGroupOverride == FiscalGroupOverrideType.ORDER_TYPE && defaultGroup.FiscalGroupOverrideByOrderType.Any<KeyValuePair<IOrderType, List<IPointOfSale>>>())
 			{
-				lastCashRegisters.AddRange(CashRegisterFilter(defaultGroup.FiscalGroupOverrideByOrderType.Values.SelectMany((List<IPointOfSale> pos) => pos)));
+				lastCashRegisters.AddRange(CashRegisterFilter(defaultGroup.FiscalGroupOverrideByOrderType.Values.SelectMany((List<IPointOfSale> pos) => pos ?? Enumerable.Empty<IPointOfSale>())));
 			}
 			else if (defaultGroup.AllowFiscalGroupOverride == FiscalGroupOverrideType.COOKING_PLACE_TYPE && defaultGroup.FiscalGroupOverrideByCookingPlaceType.Any<KeyValuePair<ICookingPlaceType, List<IPointOfSale>>>())
 			{
-				lastCashRegisters.AddRange(CashRegisterFilter(defaultGroup.FiscalGroupOverrideByCookingPlaceType.Values.SelectMany((List<IPointOfSale> pos) => pos)));
+				lastCashRegisters.AddRange(CashRegisterFilter(defaultGroup.FiscalGroupOverrideByCookingPlaceType.Values.SelectMany((List<IPointOfSale> pos) => pos ?? Enumerable.Empty<IPointOfSale>())));
 			}
 
 			IEnumerable<ICashRegister> CashRegisterFilter(IEnumerable<IPointOfSale> pointsOfSale)
