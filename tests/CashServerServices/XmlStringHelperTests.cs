@@ -19,5 +19,15 @@ namespace Brarovo.Tests.CashServerServices
             Assert.Equal("x\\u0001y", inner.Value);
             Assert.Equal("&#1;", inner.Attribute("a").Value);
         }
+
+        [Fact]
+        public void AnEmojiIsKept()
+        {
+            var element = new XElement("root", "Tea \U0001F375");
+
+            element.EscapeInvalidXmlCharacters();
+
+            Assert.Equal("Tea \U0001F375", element.Value);
+        }
     }
 }

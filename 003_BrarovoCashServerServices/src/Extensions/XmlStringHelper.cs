@@ -24,7 +24,7 @@ namespace Brarovo.CashServer.Services.Extensions
 	        // Условия сработают на числовые ссылки вида '&#{NNNN};' и '&#x{XXXX};' -
             // где {NNNN} и {XXXX} - последовательности цифр и букв A-F соответственно,
 	        // которые будут заменены рассчитанными байтами.
-	        var matches = Regex.Matches(source, "&#(x?)([A-Fa-f0-9]+);");
+	        var matches = Regex.Matches(source, "&#(x?)((?<=x)[A-Fa-f0-9]+|[0-9]+);");
 
 	        // Match indexes come from the unmodified string. Each replacement shrinks the string
 	        // by match.Length - 1, and delta accumulates that shrinkage to shift later indexes
@@ -62,10 +62,16 @@ namespace Brarovo.CashServer.Services.Extensions
 
             var sb = new StringBuilder();
 
-            foreach (var c in source)
+            for (var i = 0; i < source.Length; i++)
             {
+                var c = source[i];
                 if (XmlConvert.IsXmlChar(c))
                     sb.Append(c);
+                else if (i + 1 < source.Length && XmlConvert.IsXmlSurrogatePair(source[i + 1], c))
+                {
+                    sb.Append(c).Append(source[i + 1]);
+                    i++;
+                }
                 else
                     sb.Append($"\\u{(int)c:x4}"); // Try to escape invalid symbol
             }
