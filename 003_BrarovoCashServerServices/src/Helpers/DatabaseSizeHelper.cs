@@ -7,9 +7,10 @@ namespace Brarovo.CashServer.Services.Helpers
 		public static (bool isExceeded, long size) IsDatabaseSizeExceeded(string databaseFilePath, long maxSizeInBytes)
 		{
 			var databaseSize = GetDatabaseSize(databaseFilePath);
-			// The limit is compared against a megabyte value, so maxSizeInBytes is in effect
-			// compared as megabytes.
-			return (databaseSize > maxSizeInBytes, databaseSize);
+			var databaseSizeInBytes = File.Exists(databaseFilePath) ? new FileInfo(databaseFilePath).Length : 0;
+			// The limit is compared against the file length in bytes; the returned size
+			// stays in megabytes.
+			return (databaseSizeInBytes > maxSizeInBytes, databaseSize);
 		}
 
 		/// <summary>
