@@ -41,7 +41,7 @@ namespace Brarovo.CashServer.UpgradeTool.Core.UpgradeRules {
 					.Select(d => new { ElapsedTimeElement = d.elapsedTimeElement, CeiledElapsedTime = TimeSpan.FromMinutes(Math.Ceiling(d.elapsedTime.TotalMinutes)) });
 				// Every other entry is rounded up. For example, 00:01:30 becomes 00:02:00, and
 				// 00:03:00 stays 00:03:00.
-				foreach (var orderedEntryData in orderedEntriesData.Skip(1)) {
+				foreach (var orderedEntryData in orderedEntriesData.Skip(1).Where(d => d.ElapsedTimeElement != null)) {
 					orderedEntryData.ElapsedTimeElement.Value = orderedEntryData.CeiledElapsedTime.ToString();
 				}
 			}
