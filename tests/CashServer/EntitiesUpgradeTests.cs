@@ -38,5 +38,26 @@ namespace Brarovo.Tests.CashServer
             Assert.Equal("Brarovo.CashServer.Data.Orders.ProductOrderItem", (string)item.Attribute("cls"));
             Assert.Equal("1", (string)item.Element("amount"));
         }
+
+        /// <summary>
+        /// Rule 40 writes the fixed VAT percent of an order item (fixedNds, with the ndsFixed flag
+        /// of rule 35) into fixedVat.
+        /// </summary>
+        [Fact]
+        public void TheFixedVatPercentOfAnOrderItemIsKeptByRule40()
+        {
+            var order = XElement.Parse(
+                $"<r><status>NEW</status><paymentItems/><prePaymentItems/><items><i eid='{Guid.NewGuid()}'>" +
+                "<fixedNds>10.5</fixedNds><ndsFixed>true</ndsFixed></i></items><externalData/></r>");
+            var home = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
+
+            var result = Upgrader.Upgrade(
+                new[] { new Entity(Guid.NewGuid(), "Brarovo.CashServer.Data.Orders.FastFoodOrder", order) },
+                new UpgradeStartPoint(39), home, Path.Combine(home, "Plugins"), Substitute.For<ILog>());
+
+            Assert.True(result.IsSuccessful);
+            var item = XElement.Parse(result.UpdatedEntities.Single().XmlText).Element("items").Element("i");
+            Assert.Equal("10.5", (string)item.Element("fixedVat").Element("vatPercent"));
+        }
     }
 }

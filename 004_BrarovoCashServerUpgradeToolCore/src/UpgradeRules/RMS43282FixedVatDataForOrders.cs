@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Globalization;
 using Brarovo.CashServer.UpgradeTool.Core.Common;
 using Brarovo.CashServer.UpgradeTool.Core.UpgradeEngine;
 using System.Xml.Linq;
@@ -57,10 +58,10 @@ namespace Brarovo.CashServer.UpgradeTool.Core.UpgradeRules
 						fixedVatSettingElement.Add(new XElement(IsTaxableNewFieldName, true.ToString().ToLower()));
 
 						decimal parsedVatPercent;
-						// An unparsable or zero ndsFixed value gives no vatPercent element, so "0"
-						// and "abc" both leave only isTaxable. TryParse uses the current culture,
-						// so "10.5" may fail where the decimal separator is a comma.
-						if (decimal.TryParse(item.vatPercentOld.Value, out parsedVatPercent) && parsedVatPercent != 0)
+						// An unparsable or zero fixedNds value gives no vatPercent element, so "0"
+						// and "abc" both leave only isTaxable. TryParse uses the invariant culture,
+						// matching the stored format.
+						if (decimal.TryParse(item.vatFixedOld.Value, NumberStyles.Number, CultureInfo.InvariantCulture, out parsedVatPercent) && parsedVatPercent != 0)
 						{
 							fixedVatSettingElement.Add(new XElement(VatPercentNewFieldName, parsedVatPercent));
 						}
