@@ -40,9 +40,17 @@ namespace Brarovo.CashServer.UpgradeTool.Core.VersionInfo
             {
                 // Advances to the first trunk node not older than the branch root. The branch node
                 // is inserted before it, so the trunk stays ordered by version.
-                while (current.Version < branch.Version)
+                while (current.Version < branch.Version && current.Next != null)
                     current = current.Next;
                 var branchNode = VersionTreeNode.CreateBranchNode(branch);
+                // A branch newer than every node is appended after the last one.
+                if (current.Version < branch.Version)
+                {
+                    current.Next = branchNode;
+                    branchNode.Previous = current;
+                    current = branchNode;
+                    continue;
+                }
                 branchNode.Next = current;
                 branchNode.Previous = current.Previous;
                 current.Previous = branchNode;
