@@ -4,7 +4,9 @@ using System.Xml.Linq;
 using Brarovo.CashServer.Agent.Print;
 using Brarovo.CashServer.Services;
 using Brarovo.CashServer.Services.Data;
+using Brarovo.CashServer.Services.Data.LockInfo;
 using Brarovo.CashServer.Services.Data.Orders;
+using Brarovo.CashServer.Services.EntityBuilders.Orders;
 using Brarovo.Data;
 using Brarovo.Framework.Common;
 using NSubstitute;
@@ -122,6 +124,33 @@ namespace Brarovo.Tests.CashServer
             order.DetailedVatInvoiceInfo.Returns(perPayment);
 
             Assert.ThrowsAny<Exception>(() => ChequePrinterDriverHelper.TryGetEInvoiceNumber(order, out _, out _));
+        }
+
+        [Fact]
+        public void ASplitOrdersNumberFromTheBulgarianModuleGoesIntoItsPaymentsInvoiceParameters()
+        {
+            Order(true, PaymentSplitMode.SplitByDish);
+            ServiceFactory.Instance.Config.CashServerConfig.EnableSplitOrderForSplitByDishPayment.Returns(true);
+            var order = Substitute.For<IBaseOrderEntity>();
+            order.Id.Returns(Guid.NewGuid());
+            order.Number.Returns(7);
+            order.PaymentSplitMode.Returns(PaymentSplitMode.SplitByDish);
+            order.DetailedVatInvoiceInfo.Returns((IDictionary<Guid, OrderVatInvoiceInfo>)null);
+            var parameters = new VatInvoiceParameters(order, Guid.NewGuid(), "1", false, "FR", true, false, null);
+            var perPayment = new Dictionary<Guid, VatInvoiceParameters> { { Guid.NewGuid(), parameters } };
+            order.DetailedVatInvoiceParameters.Returns(perPayment);
+            var builder = Substitute.For<IBaseOrderBuilder>();
+            builder.PaymentSplitMode.Returns(PaymentSplitMode.SplitByDish);
+            builder.DetailedVatInvoiceParameters.Returns(new Dictionary<Guid, VatInvoiceParameters>(perPayment));
+            order.CreateBuilder().Returns(builder);
+            ServiceFactory.Instance.FrontEntities.Get<IBaseOrderEntity>(order.Id).Returns(order);
+            ServiceFactory.Instance.VatInvoice.GetDocumentNumberAndTimeWithInvoiceNumberTemplate(7, Arg.Any<Brarovo.CashServer.Services.Data.ICafeSession>(), Arg.Any<DateTime>()).Returns("B-{invoiceNumber}");
+            ServiceFactory.Instance.ApiExtensions.Notifications.OnGetEInvoiceNumber(order.Id, null).Returns(new[] { new GetEInvoiceNumberResult("42", true, null) });
+            IBaseOrderEntity saved = order;
+
+            var number = ChequePrinterDriverHelper.GetOrCreateEInvoiceNumberAndUpdateOrder(register, Substitute.For<ILockedObjectsToken>(), ref saved, out _, Substitute.For<log4net.ILog>());
+
+            Assert.Equal(("B-42", "B-42"), (number, parameters.Number));
         }
 
         private static OrderVatInvoiceInfo Info(string number) => new OrderVatInvoiceInfo(Guid.NewGuid(), Guid.NewGuid(), number, DateTime.Now, true);

@@ -562,9 +562,9 @@ namespace Brarovo.CashServer.Agent.Print
                 if (getEInvoiceNumberResult != null)
                 {
                     retrievedEInvoiceNumber = getEInvoiceNumberResult.EInvoiceNumber;
-                    // This writes through the builder's order-level VatInvoiceParameters, which
-                    // the code here assigns only for unsplit orders.
-                    orderBuilder.VatInvoiceParameters.InitializeNumberAndDocumentTime(invoiceNumberTemplate.Replace("{invoiceNumber}", retrievedEInvoiceNumber), documentTime);
+                    // This writes through the parameters object that was attached to the builder
+                    // above, at order level or per payment depending on the split mode.
+                    parameters.InitializeNumberAndDocumentTime(invoiceNumberTemplate.Replace("{invoiceNumber}", retrievedEInvoiceNumber), documentTime);
                     log.Info($"Successfully retrieved EInvoice number via OnGetEInvoiceNumber. The number: {retrievedEInvoiceNumber}");
                 }
                 else
