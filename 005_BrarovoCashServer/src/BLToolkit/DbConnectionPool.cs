@@ -106,7 +106,10 @@ namespace Brarovo.CashServer.BLToolkit
             // Only open connections may be pooled, since AcquireConnectionFromPool hands them out
             // without reopening.
             if (connection.State != ConnectionState.Open)
-                throw new ArgumentOutOfRangeException(nameof(connection), connection.State, "Connection must be released in open state");
+            {
+                connection.Dispose();
+                return;
+            }
 
             lock (underlyingConnections)
             {

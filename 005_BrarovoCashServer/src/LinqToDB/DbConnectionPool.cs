@@ -120,10 +120,11 @@ namespace Brarovo.CashServer.LinqToDB
 				throw new ArgumentNullException("connection");
 			}
 
-			// Closed connections are rejected so the pool only ever hands out open ones.
+			// Closed connections are disposed, not pooled, so the pool only ever hands out open ones.
 			if (connection.State != ConnectionState.Open)
 			{
-				throw new ArgumentOutOfRangeException("connection", connection.State, "Connection must be released in open state");
+				connection.Dispose();
+				return;
 			}
 
 			lock (this.underlyingConnections)
