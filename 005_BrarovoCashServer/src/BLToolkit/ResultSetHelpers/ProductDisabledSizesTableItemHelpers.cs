@@ -165,8 +165,8 @@ namespace Brarovo.CashServer.BLToolkit.ResultSetHelpers
 		}
 
 		/// <remarks>
-		/// The rows of <paramref name="productId"/> are overwritten in order with <paramref name="productDisabledSizesTableItems"/>:
-		/// existing rows are updated, surplus rows are deleted and missing ones are inserted.
+		/// The rows of <paramref name="productId"/> are matched by SizeId with <paramref name="productDisabledSizesTableItems"/>:
+		/// listed rows are kept, other rows are deleted and missing ones are inserted.
 		/// </remarks>
 		public static void UpdateOrInsert(IReadOnlyList<Brarovo.CashServer.BLToolkit.DataAccessors.ServerEntities.ProductDisabledSizesTableItem> productDisabledSizesTableItems, Guid productId, SqlCeResultSet resultSet)
 		{
@@ -179,8 +179,8 @@ namespace Brarovo.CashServer.BLToolkit.ResultSetHelpers
 				throw new ArgumentNullException("resultSet");
 			}
 
-			// Counts how many items have already been written over existing rows of this product.
-			int i = 0;
+			// Items whose size has no stored row of this product yet.
+			var remainingItems = new List<Brarovo.CashServer.BLToolkit.DataAccessors.ServerEntities.ProductDisabledSizesTableItem>(productDisabledSizesTableItems);
 			// The result set must come from an updatable command on an index whose first column is
 			// ProductId. The seek positions it before the first row of the product, and each Read
 			// moves onto the next row.
@@ -194,25 +194,24 @@ namespace Brarovo.CashServer.BLToolkit.ResultSetHelpers
 					{
 						break;
 					}
-					// Once every item has been written, the rest of the product's rows are
-					// surplus. Example: 2 items over 3 existing rows updates two rows and deletes
-					// one; 3 items over 1 existing row updates one row and inserts two.
-					if (i == productDisabledSizesTableItems.Count)
+					// A row whose size is not listed is surplus and is deleted.
+					var storedSizeId = resultSet.GetGuid(ColumnIndices.SizeId);
+					var itemIndex = remainingItems.FindIndex(item => item.SizeId == storedSizeId);
+					if (itemIndex < 0)
 					{
 						resultSet.Delete();
 					}
 					else
 					{
-						Update(productDisabledSizesTableItems[i], resultSet);
-						++i;
+						remainingItems.RemoveAt(itemIndex);
 					}
 				}
 			}
 
-			// `i` is by now the amount of items written over existing rows, so only the remaining items get inserted
-			for (int iToInsert = i; iToInsert != productDisabledSizesTableItems.Count; ++iToInsert)
+			// Only the items without a stored row get inserted
+			for (int iToInsert = 0; iToInsert != remainingItems.Count; ++iToInsert)
 			{
-				Insert(productDisabledSizesTableItems[iToInsert], productId, resultSet);
+				Insert(remainingItems[iToInsert], productId, resultSet);
 			}
 		}
 	}

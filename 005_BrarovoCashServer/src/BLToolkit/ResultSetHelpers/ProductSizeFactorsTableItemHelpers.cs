@@ -123,8 +123,8 @@ namespace Brarovo.CashServer.BLToolkit.ResultSetHelpers {
         }
 
         /// <summary>
-        /// SizeId is overwritten along with the values because rows are matched by position, not by
-        /// size.
+        /// SizeId is written along with the values; rows are matched by size, so it keeps its stored
+        /// value.
         /// </summary>
         public static void Update(ProductSizeFactorsTableItem productSizeFactorsTableItem, SqlCeResultSet record) {
             if(productSizeFactorsTableItem == null) {
@@ -143,8 +143,8 @@ namespace Brarovo.CashServer.BLToolkit.ResultSetHelpers {
         }
 
         /// <summary>
-        /// Position-based replace: stored row i takes item i, extra stored rows are deleted, extra
-        /// items are inserted. An index opened on PkIndexName is needed for Seek, and the result
+        /// Size-based replace: a stored row takes the item with its SizeId, stored rows without such
+        /// an item are deleted, remaining items are inserted. An index opened on PkIndexName is needed for Seek, and the result
         /// set must allow updates.
         /// </summary>
         public static void UpdateOrInsert(IReadOnlyList<ProductSizeFactorsTableItem> productSizeFactorsTableItems, Guid productId, SqlCeResultSet resultSet) {
@@ -156,7 +156,7 @@ namespace Brarovo.CashServer.BLToolkit.ResultSetHelpers {
                 throw new ArgumentNullException("resultSet");
             }
 
-            var recordIndex = 0;
+            var remainingItems = new List<ProductSizeFactorsTableItem>(productSizeFactorsTableItems);
             // A miss on Seek means the product has no rows yet, so nothing is updated or deleted.
             if(resultSet.Seek(DbSeekOptions.FirstEqual, productId)) {
                 while(resultSet.Read()) {
@@ -165,18 +165,20 @@ namespace Brarovo.CashServer.BLToolkit.ResultSetHelpers {
                     break;
                 }
 
-                    // The list is used up; the remaining rows of this product are deleted.
-                    if (recordIndex == productSizeFactorsTableItems.Count) {
+                    // No remaining item has this row's size; the row is deleted.
+                    var storedSizeId = resultSet.GetGuid(ColumnIndices.SizeId);
+                    var itemIndex = remainingItems.FindIndex(item => item.SizeId == storedSizeId);
+                    if (itemIndex < 0) {
                         resultSet.Delete();
                     } else {
-                        Update(productSizeFactorsTableItems[recordIndex], resultSet);
-                        recordIndex++;
+                        Update(remainingItems[itemIndex], resultSet);
+                        remainingItems.RemoveAt(itemIndex);
                     }
             }
         }
 
-            for(var index = recordIndex; index < productSizeFactorsTableItems.Count; index++) {
-                Insert(productSizeFactorsTableItems[index], productId, resultSet);
+            for(var index = 0; index < remainingItems.Count; index++) {
+                Insert(remainingItems[index], productId, resultSet);
             }
         }
     }
