@@ -118,15 +118,14 @@ namespace Brarovo.CashServer.BLToolkit.ResultSetHelpers {
             }
 
 
-            // Rewrites the tag on an existing row of the product; matching is by position, so the
-            // row may have held a different tag.
+            // Rewrites the tag on an existing row of the product.
             record.SetGuid(ColumnIndices.ProductTagId, productTagsTableItem.ProductTagId);
             record.UpdateChecked();
         }
 
         /// <summary>
-        /// Stored rows of the product are overwritten in order, extras are deleted and missing ones
-        /// inserted; an empty list clears the product's tags. The result set must be opened on
+        /// Stored rows of the product whose tag is in the list are kept, the others are deleted and
+        /// missing ones inserted; an empty list clears the product's tags. The result set must be opened on
         /// PkIndexName, updatable and scrollable.
         /// </summary>
         public static void UpdateOrInsert(IReadOnlyList<ProductTagsTableItem> productTagsTableItems, Guid productId, SqlCeResultSet resultSet) {
@@ -138,7 +137,10 @@ namespace Brarovo.CashServer.BLToolkit.ResultSetHelpers {
                 throw new ArgumentNullException("resultSet");
             }
 
-            var recordIndex = 0;
+            var pendingTagIds = new HashSet<Guid>();
+            foreach(var item in productTagsTableItems) {
+                pendingTagIds.Add(item.ProductTagId);
+            }
             // Without a match, all items are inserted by the loop below.
             if(resultSet.Seek(DbSeekOptions.FirstEqual, productId)) {
                 while(resultSet.Read()) {
@@ -148,18 +150,17 @@ namespace Brarovo.CashServer.BLToolkit.ResultSetHelpers {
                     break;
                 }
 
-                    // Rows past the list length are deleted.
-                    if (recordIndex == productTagsTableItems.Count) {
+                    // Rows whose tag is not in the list are deleted; the others are kept.
+                    if (!pendingTagIds.Remove(resultSet.GetGuid(ColumnIndices.ProductTagId))) {
                         resultSet.Delete();
-                    } else {
-                        Update(productTagsTableItems[recordIndex], resultSet);
-                        recordIndex++;
                     }
             }
         }
 
-            for(var index = recordIndex; index < productTagsTableItems.Count; index++) {
-                Insert(productTagsTableItems[index], productId, resultSet);
+            for(var index = 0; index < productTagsTableItems.Count; index++) {
+                if(pendingTagIds.Remove(productTagsTableItems[index].ProductTagId)) {
+                    Insert(productTagsTableItems[index], productId, resultSet);
+                }
             }
         }
     }
