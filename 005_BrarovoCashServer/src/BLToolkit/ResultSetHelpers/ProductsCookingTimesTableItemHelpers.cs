@@ -211,8 +211,6 @@ namespace Brarovo.CashServer.BLToolkit.ResultSetHelpers
                 throw new ArgumentNullException(nameof(record));
             }
 
-            record.Read();
-
             record.SetValue(ColumnIndices.Normal, CashServerMappingSchema.Instance.ConvertParameterValue(productsCookingTimesTableItem.Normal, typeof(TimeSpan)));
             record.SetValue(ColumnIndices.Peak, CashServerMappingSchema.Instance.ConvertParameterValue(productsCookingTimesTableItem.Peak, typeof(TimeSpan)));
             record.UpdateChecked();
