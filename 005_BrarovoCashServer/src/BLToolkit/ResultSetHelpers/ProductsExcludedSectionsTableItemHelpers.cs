@@ -135,9 +135,9 @@ namespace Brarovo.CashServer.BLToolkit.ResultSetHelpers {
         }
 
         /// <summary>
-        /// Pairs the product's existing rows with the list by position: e.g. 3 stored rows and 2
-        /// items give 2 updates and 1 delete, while 1 stored row and 3 items give 1 update and 2
-        /// inserts. An empty list deletes every row of the product. The result set must be opened
+        /// Matches the product's existing rows with the list by RestaurantSectionId: stored rows
+        /// whose section is listed are kept, other stored rows are deleted, and listed sections
+        /// not yet stored are inserted. An empty list deletes every row of the product. The result set must be opened
         /// on PkIndexName, updatable and scrollable, so that Seek and Delete work.
         /// </summary>
         public static void UpdateOrInsert(IReadOnlyList<ProductsExcludedSectionsTableItem> productsExcludedSectionsTableItems, Guid productId, SqlCeResultSet resultSet) {
@@ -149,7 +149,7 @@ namespace Brarovo.CashServer.BLToolkit.ResultSetHelpers {
                 throw new ArgumentNullException("resultSet");
             }
 
-            var recordIndex = 0;
+            var pendingItems = new List<ProductsExcludedSectionsTableItem>(productsExcludedSectionsTableItems);
             // Seek only positions the cursor; Read then steps onto that first matching row. If no
             // row matches, the loop is skipped and every item is inserted.
             if(resultSet.Seek(DbSeekOptions.FirstEqual, productId)) {
@@ -160,19 +160,20 @@ namespace Brarovo.CashServer.BLToolkit.ResultSetHelpers {
                     break;
                 }
 
-                    // Once every item has been used, each remaining stored row is surplus and is
-                    // removed.
-                    if (recordIndex == productsExcludedSectionsTableItems.Count) {
+                    // A stored row whose section is still listed is kept as it is; any other
+                    // stored row is surplus and is removed.
+                    var storedSectionId = resultSet.GetGuid(ColumnIndices.RestaurantSectionId);
+                    var matchIndex = pendingItems.FindIndex(item => item.RestaurantSectionId == storedSectionId);
+                    if (matchIndex < 0) {
                         resultSet.Delete();
                     } else {
-                        Update(productsExcludedSectionsTableItems[recordIndex], resultSet);
-                        recordIndex++;
+                        pendingItems.RemoveAt(matchIndex);
                     }
             }
         }
 
-            for(var index = recordIndex; index < productsExcludedSectionsTableItems.Count; index++) {
-                Insert(productsExcludedSectionsTableItems[index], productId, resultSet);
+            for(var index = 0; index < pendingItems.Count; index++) {
+                Insert(pendingItems[index], productId, resultSet);
             }
         }
     }
