@@ -483,6 +483,11 @@ namespace Brarovo.CashServer
 				catch (RemotingException e)
 				{
 					Log.Error("Exception on call remote subscriber.", e);
+					ClientNotification -= (ClientNotificationEventHandler) toCall; // remove remote subscriber, in case his process crashed
+				}
+				catch (Exception e)
+				{
+					Log.Error("Exception on call subscriber.", e);
 				}
 			}
 		}
