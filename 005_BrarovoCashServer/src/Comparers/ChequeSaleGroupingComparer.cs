@@ -64,14 +64,14 @@ namespace Brarovo.CashServer.Comparers
 				hash = hash * 23 + (obj.Code?.GetHashCode() ?? 0);
 				hash = hash * 23 + (obj.GuestName?.GetHashCode() ?? 0);
 				hash = hash * 23 + (obj.Comment?.GetHashCode() ?? 0);
-				hash = hash * 23 + (obj.Codes?.GetHashCode() ?? 0);
+				hash = hash * 23 + (obj.Codes?.Any() == true ? 1 : 0);
 				hash = hash * 23 + (obj.CommodityMark?.GetHashCode() ?? 0);
 				hash = hash * 23 + obj.Discount.GetValueOrDefault().GetHashCode();
 				hash = hash * 23 + obj.Increase.GetValueOrDefault().GetHashCode();
 				hash = hash * 23 + (obj.NameInfo?.GetHashCode() ?? 0);
-				hash = hash * 23 + (obj.Name?.GetHashCode() ?? 0);
-				hash = hash * 23 + obj.Price.GetValueOrDefault().GetHashCode();
-				hash = hash * 23 + obj.Amount.GetValueOrDefault().Round(RoundMode.MATH).GetHashCode();
+				hash = hash * 23 + (obj.NameInfo is null ? (obj.Name?.GetHashCode() ?? 0) : 0);
+				hash = hash * 23 + (obj.NameInfo is null ? obj.Price.GetValueOrDefault().GetHashCode() : 0);
+				hash = hash * 23 + (obj.Amount % 1 == 0 ? 1 : 0);
 				if (obj.NameInfo is not null)
 				{
 					hash = hash * 23 + obj.NameInfo.RealAmount.Round(RoundMode.MATH).GetHashCode();
