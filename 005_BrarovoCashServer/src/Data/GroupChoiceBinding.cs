@@ -116,8 +116,8 @@ namespace Brarovo.CashServer.Data
 			unchecked
 			{
 				var hashCode = productGroup != null ? productGroup.GetHashCode() : 0;
-				// Hashes the list by reference while Equals compares contents.
-				hashCode = (hashCode*397) ^ (childBindings != null ? childBindings.GetHashCode() : 0);
+				// Hashes only the child count, since Equals compares the children by count and membership.
+				hashCode = (hashCode*397) ^ (childBindings != null ? childBindings.Count : 0);
 				hashCode = (hashCode*397) ^ minAmount;
 				hashCode = (hashCode*397) ^ maxAmount;
 				hashCode = (hashCode*397) ^ freeOfChargeAmount;
