@@ -320,18 +320,16 @@ namespace Brarovo.CashServer.Data
                     if (paymentTransaction.Sum > leftChange)
                     {
                         paymentTransaction.Sum -= leftChange;
-                        // Assumes each type has one transaction. The total for the type is lowered
-                        // by the same amount as the transaction.
+                        // The total for the type is lowered by the same amount as the transaction.
                         PaymentByType.SetAmount(paymentTransaction.Type, PaymentByType.GetAmount(paymentTransaction.Type) - leftChange);
                         leftChange = 0;
                     }
                     else
                     {
                         leftChange -= paymentTransaction.Sum;
+                        // Lowers the type total by the amount of this one transaction only.
+                        PaymentByType.SetAmount(paymentTransaction.Type, PaymentByType.GetAmount(paymentTransaction.Type) - paymentTransaction.Sum);
                         paymentTransaction.Sum = 0;
-                        // Sets the whole type total to zero, not just the amount of this one
-                        // transaction.
-                        PaymentByType.SetAmount(paymentTransaction.Type, 0);
                     }
 
                     // The amount in the foreign currency is worked out again from the new base sum
