@@ -165,8 +165,8 @@ namespace Brarovo.CashServer.DiscountSystem
 			if (discountItem is ISimpleDiscountItem simpleDiscountItem && simpleDiscountItem.Type.DiscountBySum())
 			{
 				// When only some items are selected, a card discount with a fixed sum gives each
-				// selected item the full fixed sum. A dish is capped at its own cost, e.g. 500 off
-				// a dish costing 300 gives 300. Non-dish items get the full sum uncapped.
+				// selected item the full fixed sum. Each item is capped at its own cost, e.g. 500 off
+				// a dish costing 300 gives 300.
 				if (!isAppliedToEntireOrder && simpleDiscountItem.Type is ICardDiscountType card && card.DiscountKind is IDiscountByFixedSum fixedSum)
 				{
 					return orderItems
@@ -174,7 +174,7 @@ namespace Brarovo.CashServer.DiscountSystem
 						{
 							var sum = orderItem is IDishOrderEntry entry
 								? Math.Min(fixedSum.Sum, orderPrices[entry].Cost)
-								: fixedSum.Sum;
+								: Math.Min(fixedSum.Sum, orderItem.WithIncludedChildren().Sum(x => orderPrices[x].Cost));
 							return Tuples.Pair(orderItem.Id, sum);
 						});
 				}
