@@ -45,6 +45,7 @@ namespace Brarovo.CashServer {
 						// Every saved entity takes the next local revision, created or updated.
 						// With currentLocalRevision at 10 and three entities, they get 11, 12 and
 						// 13, and the counter ends at 13.
+						var oldLocalRevision = oldEntity?.LocalRevision;
 						entity.LocalRevision = ++currentLocalRevision;
 						if (isUpdate) {
 							if (TypeToConstancyCache[entity.GetType()]) {
@@ -52,7 +53,7 @@ namespace Brarovo.CashServer {
 								// that is already stored this check fails only when the stored
 								// copy holds an equal or higher revision. A constant type passes
 								// only when the new copy equals the old one.
-								if (!entity.Equals(oldEntity) || entity.LocalRevision <= oldEntity.LocalRevision) {
+								if (!entity.Equals(oldEntity) || entity.LocalRevision <= oldLocalRevision) {
 									throw new InvalidOperationException(String.Format("Cannot update constant entity of type '{0}' with id '{1}'.",
 										entity.GetType(), entity.Id));
 								}
