@@ -771,6 +771,7 @@ namespace Brarovo.CashServer.EntityBuilders.Orders
             this.fixedCurrencyRates = new Dictionary<IAdditionalCurrency, decimal>();
             this.externalData = new Dictionary<string, ExternalDataItem>();
             this.braratroCard51Info = new Card51OrderInfoBuilder();
+            this.braratroCard51Info.Parent = this;
             this.items = new NotifyChangesList<IRootOrderItemBuilder>(this);
             this.bonusItems = new NotifyChangesList<BaseBonusItem>(this);
             this.fiscalChequeNumbers = new NotifyChangesList<int>(this);

@@ -1219,9 +1219,8 @@ namespace Brarovo.CashServer.EntityBuilders.Orders
 			printerCounters = new Dictionary<Guid, int>();
 			fixedCurrencyRates = new Dictionary<IAdditionalCurrency, decimal>();
 			externalData = new Dictionary<string, ExternalDataItem>();
-			// This field is assigned directly, so unlike the BraratroCard51Info setter its Parent
-			// is not set here.
 			braratroCard51Info = new Card51OrderInfoBuilder();
+			braratroCard51Info.Parent = this;
 			// The same owner reference is passed to every list. It is null if a subclass does not
 			// implement IEntityBuilder.
 			var _this = this as IEntityBuilder;
