@@ -91,7 +91,7 @@ namespace Brarovo.CashServer.EntityBuilders.Orders
         }
 
         /// <summary>
-        /// Fields are written directly, so neither the cache nor the parent is invalidated here.
+        /// Fields are written directly, so the parent is not invalidated here; the cached record is dropped.
         /// </summary>
         public void Update(ICard51CouponInfo card51CouponInfo)
         {
@@ -103,6 +103,7 @@ namespace Brarovo.CashServer.EntityBuilders.Orders
             series = card51CouponInfo.Series;
             number = card51CouponInfo.Number;
             applied = card51CouponInfo.Applied;
+            this.card51CouponInfo = null;
         }
 
         #region Implementation of IDescendantEntityBuilder

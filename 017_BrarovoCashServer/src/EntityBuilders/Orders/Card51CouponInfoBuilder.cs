@@ -95,8 +95,8 @@ namespace Brarovo.CashServer.EntityBuilders.Orders {
 		#endregion
 
 		/// <summary>
-		/// This writes the fields directly, so neither the cached result nor the parent is
-		/// invalidated; callers must call Invalidate if a fresh result is needed.
+		/// This writes the fields directly and drops the cached result; the parent is not
+		/// invalidated.
 		/// </summary>
 		public void Update(ICard51CouponInfo card51CouponInfo) {
 			if (card51CouponInfo == null) {
@@ -105,6 +105,7 @@ namespace Brarovo.CashServer.EntityBuilders.Orders {
 			series = card51CouponInfo.Series;
 			number = card51CouponInfo.Number;
 			applied = card51CouponInfo.Applied;
+			this.card51CouponInfo = null;
 		}
 
 		public IEntityBuilder Parent { get; set; }
