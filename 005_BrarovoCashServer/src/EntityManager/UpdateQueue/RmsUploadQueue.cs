@@ -105,12 +105,13 @@ namespace Brarovo.CashServer.EntityManager.UpdateQueue
             List<int> notCachedIndexes = null;
             EntitiesUpdateItem[] items;
             int entitiesLeftInQueueCount;
+            int firstIndex;
             lock (cacheSync)
             {
-                // A custom batch size is not capped by Count, so asking for more than the queue
-                // holds reads indexes at or beyond tail and leaves a negative count of remaining
-                // entities.
-                var batchSize = customBatchSize ?? Math.Min(MaxBatchSize, Count);
+                // A custom batch size is capped by Count like the default one, so the batch never
+                // reads indexes at or beyond tail.
+                var batchSize = Math.Min(customBatchSize ?? MaxBatchSize, Count);
+                firstIndex = head;
                 items = new EntitiesUpdateItem[batchSize];
                 entitiesLeftInQueueCount = Count - batchSize;
 
@@ -151,20 +152,30 @@ namespace Brarovo.CashServer.EntityManager.UpdateQueue
                     var item = new EntitiesUpdateItem(queueItem.Id, queueItem.Type, queueItem.Xml, queueItem.IsDeleted);
                     // Places each loaded row at its offset from head. With head 100, index 103
                     // fills items[3].
-                    items[queueItem.Index - head] = item;
-                    // Rows read back from the database are cached again, so the next Peek of the
-                    // same range does not hit the database.
-                    cache[queueItem.Index] = item;
+                    items[queueItem.Index - firstIndex] = item;
                 }
 
                 Log.Debug($"Loaded {notCachedIndexes.Count} objects from db in {sw.ElapsedMilliseconds} ms");
-
-                return (items, entitiesLeftInQueueCount);
             }
             finally
             {
                 Monitor.Exit(storageSync);
             }
+
+            // Rows read back from the database are cached again, so the next Peek of the
+            // same range does not hit the database; rows deleted meanwhile are not.
+            lock (cacheSync)
+            {
+                foreach (var index in notCachedIndexes)
+                {
+                    if (index >= head && items[index - firstIndex] != null)
+                    {
+                        cache[index] = items[index - firstIndex];
+                    }
+                }
+            }
+
+            return (items, entitiesLeftInQueueCount);
         }
 
         public void Delete(int count)
