@@ -82,6 +82,7 @@ namespace Brarovo.CashServer.EntityManager.UpdateQueue
                 if (disposed)
                     return;
 
+                disposed = true;
                 Log.LogInformation("Disposing RmsUploadService...");
                 stopTokenSource.Cancel();
 				// Cancelling first makes a running upload loop stop at its next batch check.
@@ -89,15 +90,18 @@ namespace Brarovo.CashServer.EntityManager.UpdateQueue
 				// means no further ResumeSending signals arrive once the loop thread is shutting
 				// down.
 				timerAndOnConnectedSubscription.Dispose(); // таймер нужен для того, чтоб отслать данные, в случае потери сообщения о новом соединении
-                lock (entitiesToAddCompleted)
-                {
-                    entitiesToAddChanges.OnCompleted();
-                    // Blocks until OnCompleted runs on the UQ_Processing thread, so any signal
-                    // already queued there, and the disk enqueue it performs, finishes before the
-                    // queue is flushed below. The Pulse is taken under the same lock, so it cannot
-                    // fire before this Wait releases the monitor.
-                    Monitor.Wait(entitiesToAddCompleted);
-                }
+            }
+            lock (entitiesToAddCompleted)
+            {
+                entitiesToAddChanges.OnCompleted();
+                // Blocks until OnCompleted runs on the UQ_Processing thread, so any signal
+                // already queued there, and the disk enqueue it performs, finishes before the
+                // queue is flushed below. The Pulse is taken under the same lock, so it cannot
+                // fire before this Wait releases the monitor.
+                Monitor.Wait(entitiesToAddCompleted);
+            }
+            lock (lockObject)
+            {
 				entitiesToAddSubscription.Dispose();
                 entitiesToAddChanges.Dispose();
                 queue.FlushDelayedDeletions();
@@ -105,7 +109,6 @@ namespace Brarovo.CashServer.EntityManager.UpdateQueue
                 changes.Dispose();
                 SendToBrarovoServerNewState.OnCompleted();
                 SendToBrarovoServerNewState.Dispose();
-                disposed = true;
 
                 Log.LogInformation("RmsUploadService disposed.");
             }
