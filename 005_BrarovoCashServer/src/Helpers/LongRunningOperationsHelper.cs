@@ -167,7 +167,8 @@ namespace Brarovo.CashServer.Helpers
         /// </summary>
         public ILongRunningOperationBuilder GetOrCreateBuilder(OperationType operationType, Guid? sessionId, Guid? orderId, Guid? cashRegisterId, Guid agentId, CashRegisterTask task)
         {
-            var operationSet = TryGet(op => op.CashRegisterId == cashRegisterId &&
+            Guid deviceId = cashRegisterId ?? task?.DeviceId ?? Guid.Empty;
+            var operationSet = TryGet(op => op.CashRegisterId == deviceId &&
                 op.OperationType == operationType &&
                 (!sessionId.HasValue || op.SessionId == sessionId) &&
                 (!orderId.HasValue || op.OrderId == orderId));
