@@ -80,7 +80,8 @@ namespace Brarovo.CashServer.KeyProcessors
             if (x.HasError != y.HasError)
                 return false;
             if (!x.HasError)
-                return x.KeyNumber.SequenceEqual(y.KeyNumber);
+                return x.KeyNumber == y.KeyNumber
+                    || (x.KeyNumber != null && y.KeyNumber != null && x.KeyNumber.SequenceEqual(y.KeyNumber));
             return x.Error == y.Error;
         }
 
