@@ -35,7 +35,7 @@ namespace Brarovo.CashServer.KeyProcessors
                 .Zip(waiterLockPollEventsObservable, (prev, current) =>
                 {
                     // Если сменился ключ, то генерим событие извлечения ключа.
-                    if (prev != null && prev.KeyInserted && current.KeyInserted)
+                    if (prev != null && prev.KeyInserted && current.KeyInserted && !Equals(prev, current))
                     {
                         // When one key follows another with no pull-out in between, a synthetic
                         // extraction is emitted first. Subscribers then always see an extraction
