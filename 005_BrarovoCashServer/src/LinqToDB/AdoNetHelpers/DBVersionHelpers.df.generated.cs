@@ -102,7 +102,6 @@ namespace Brarovo.CashServer.LinqToDB.AdoNetHelpers
 			// Clears parameters the caller's command may still hold from an earlier call.
 			command.Parameters.Clear();
 			command.AddParameter("Id", id);
-			command.Transaction = null;
 			using (var reader = command.ExecuteReader())
 			{
 				EnsureColumnIndices(reader);
