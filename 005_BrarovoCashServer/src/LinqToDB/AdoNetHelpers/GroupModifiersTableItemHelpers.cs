@@ -149,9 +149,10 @@ namespace Brarovo.CashServer.LinqToDB.AdoNetHelpers
 				throw new ArgumentNullException("command");
 			}
 
-			command.CommandText = @"UPDATE [GroupModifiers] SET [ProductGroupId]=@ProductGroupId, [MinimumAmount]=@MinimumAmount, [MaximumAmount]=@MaximumAmount, [FreeOfChargeAmount]=@FreeOfChargeAmount, [Rank]=@Rank, [IsSplittable]=@IsSplittable WHERE ";
+			command.CommandText = @"UPDATE [GroupModifiers] SET [ProductGroupId]=@ProductGroupId, [MinimumAmount]=@MinimumAmount, [MaximumAmount]=@MaximumAmount, [FreeOfChargeAmount]=@FreeOfChargeAmount, [Rank]=@Rank, [IsSplittable]=@IsSplittable WHERE [ProductId]=@ProductId AND [ProductGroupId]=@ProductGroupId";
 			// Clears parameters left by an earlier statement on the same command.
 			command.Parameters.Clear();
+			DbCommandExtensions.AddParameter(command, "ProductId", groupModifiersTableItem.ProductId);
 			DbCommandExtensions.AddParameter(command, "ProductGroupId", groupModifiersTableItem.ProductGroupId);
 			DbCommandExtensions.AddParameter(command, "MinimumAmount", groupModifiersTableItem.MinimumAmount);
 			DbCommandExtensions.AddParameter(command, "MaximumAmount", groupModifiersTableItem.MaximumAmount);

@@ -183,11 +183,12 @@ namespace Brarovo.CashServer.LinqToDB.AdoNetHelpers
             }
 
             command.CommandText =
-                @"UPDATE [ChildModifiers] SET [ProductGroupId]=@ProductGroupId, [ModifierProductId]=@ModifierProductId, [MinimumAmount]=@MinimumAmount, [MaximumAmount]=@MaximumAmount, [FreeOfChargeAmount]=@FreeOfChargeAmount, [DefaultAmount]=@DefaultAmount, [HideIfDefaultAmount]=@HideIfDefaultAmount WHERE ";
+                @"UPDATE [ChildModifiers] SET [ProductGroupId]=@ProductGroupId, [ModifierProductId]=@ModifierProductId, [MinimumAmount]=@MinimumAmount, [MaximumAmount]=@MaximumAmount, [FreeOfChargeAmount]=@FreeOfChargeAmount, [DefaultAmount]=@DefaultAmount, [HideIfDefaultAmount]=@HideIfDefaultAmount WHERE [ProductId]=@ProductId AND [ProductGroupId]=@ProductGroupId AND [ModifierProductId]=@ModifierProductId";
 
             // Same reuse rule as in Insert: old parameters are dropped before this statement's are
             // added.
             command.Parameters.Clear();
+            command.AddParameter("ProductId", childModifiersTableItem.ProductId);
             command.AddParameter("ProductGroupId", childModifiersTableItem.ProductGroupId);
             command.AddParameter("ModifierProductId", childModifiersTableItem.ModifierProductId);
             command.AddParameter("MinimumAmount", childModifiersTableItem.MinimumAmount);

@@ -109,8 +109,9 @@ namespace Brarovo.CashServer.LinqToDB.AdoNetHelpers {
 			if(command == null) {
 				throw new ArgumentNullException(nameof(command));
 			}
-			command.CommandText = @"UPDATE [GroupModifiers] SET [ProductGroupId]=@ProductGroupId, [MinimumAmount]=@MinimumAmount, [MaximumAmount]=@MaximumAmount, [FreeOfChargeAmount]=@FreeOfChargeAmount, [Rank]=@Rank, [IsSplittable]=@IsSplittable WHERE ";
+			command.CommandText = @"UPDATE [GroupModifiers] SET [ProductGroupId]=@ProductGroupId, [MinimumAmount]=@MinimumAmount, [MaximumAmount]=@MaximumAmount, [FreeOfChargeAmount]=@FreeOfChargeAmount, [Rank]=@Rank, [IsSplittable]=@IsSplittable WHERE [ProductId]=@ProductId AND [ProductGroupId]=@ProductGroupId";
 			command.Parameters.Clear();
+			command.AddParameter(@"ProductId", groupModifiersTableItem.ProductId);
 			command.AddParameter(@"ProductGroupId", groupModifiersTableItem.ProductGroupId);
 			command.AddParameter(@"MinimumAmount", groupModifiersTableItem.MinimumAmount);
 			command.AddParameter(@"MaximumAmount", groupModifiersTableItem.MaximumAmount);
