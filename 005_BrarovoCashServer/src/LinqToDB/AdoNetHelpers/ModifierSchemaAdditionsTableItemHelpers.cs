@@ -221,11 +221,12 @@ namespace Brarovo.CashServer.LinqToDB.AdoNetHelpers
       if(command == null)
         throw new ArgumentNullException(nameof(command));
 
-      command.CommandText = @"UPDATE [ModifierSchemaAdditions] SET [ModifierProductGroupId]=@ModifierProductGroupId, [ModifierProductId]=@ModifierProductId, [FreeOfChargeAmount]=@FreeOfChargeAmount, [DefaultAmount]=@DefaultAmount, [MinimumAmount]=@MinimumAmount, [MaximumAmount]=@MaximumAmount WHERE ";
+      command.CommandText = @"UPDATE [ModifierSchemaAdditions] SET [ModifierProductGroupId]=@ModifierProductGroupId, [ModifierProductId]=@ModifierProductId, [FreeOfChargeAmount]=@FreeOfChargeAmount, [DefaultAmount]=@DefaultAmount, [MinimumAmount]=@MinimumAmount, [MaximumAmount]=@MaximumAmount WHERE [ProductId]=@ProductId AND [ModifierProductGroupId]=@ModifierProductGroupId AND [ModifierProductId]=@ModifierProductId";
       // Parameters are cleared before rebinding, in the same way as Insert, for a command that may
       // be reused.
       command.Parameters.Clear();
 
+      DbCommandExtensions.AddParameter(command, "ProductId", modifierSchemaAdditionsTableItem.ProductId, null);
       DbCommandExtensions.AddParameter(command, "ModifierProductGroupId", modifierSchemaAdditionsTableItem.ModifierProductGroupId, null);
       DbCommandExtensions.AddParameter(command, "ModifierProductId", modifierSchemaAdditionsTableItem.ModifierProductId, null);
       DbCommandExtensions.AddParameter(command, "FreeOfChargeAmount", modifierSchemaAdditionsTableItem.FreeOfChargeAmount, null);
