@@ -150,10 +150,11 @@ namespace Brarovo.CashServer.LinqToDB.AdoNetHelpers
                 throw new ArgumentNullException(nameof(command));
             }
 
-            command.CommandText = "UPDATE [Permissions] SET [Permission]=@Permission, [PermissionState]=@PermissionState WHERE ";
+            command.CommandText = "UPDATE [Permissions] SET [Permission]=@Permission, [PermissionState]=@PermissionState WHERE [PermissionOwnerId]=@PermissionOwnerId AND [Permission]=@Permission";
             command.Parameters.Clear();
             command.AddParameter("Permission", permissionsTableItem.Permission);
             command.AddParameter("PermissionState", (int) permissionsTableItem.PermissionState);
+            command.AddParameter("PermissionOwnerId", permissionsTableItem.PermissionOwnerId);
 
             return command.ExecuteNonQueryChecked();
         }

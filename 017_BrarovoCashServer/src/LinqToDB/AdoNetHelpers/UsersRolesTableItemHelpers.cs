@@ -141,9 +141,10 @@ namespace Brarovo.CashServer.LinqToDB.AdoNetHelpers
             if (command == null)
                 throw new ArgumentNullException(nameof(command));
 
-            command.CommandText = "UPDATE [UsersRoles] SET [RoleId]=@RoleId WHERE ";
+            command.CommandText = "UPDATE [UsersRoles] SET [RoleId]=@RoleId WHERE [UserId]=@UserId AND [RoleId]=@RoleId";
 
             command.Parameters.Clear();
+            command.AddParameter("UserId", usersRolesTableItem.UserId);
             command.AddParameter("RoleId", usersRolesTableItem.RoleId);
             return command.ExecuteNonQueryChecked();
         }
