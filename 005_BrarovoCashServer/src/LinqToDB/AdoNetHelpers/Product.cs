@@ -137,12 +137,12 @@ namespace Brarovo.CashServer.LinqToDB.AdoNetHelpers
             if (command==null)
                 throw new ArgumentNullException("command");
 
-            // The statement text ends at WHERE with no condition appended here, and only the SET
-            // value is bound, so ProductId never reaches the command.
-            command.CommandText = @"UPDATE [ProductsExcludedSections] SET [RestaurantSectionId]=@RestaurantSectionId WHERE ";
+            // The row is matched by the item's ProductId and RestaurantSectionId.
+            command.CommandText = @"UPDATE [ProductsExcludedSections] SET [RestaurantSectionId]=@RestaurantSectionId WHERE [ProductId]=@ProductId AND [RestaurantSectionId]=@RestaurantSectionId";
             command.Parameters.Clear();
 
             command.AddParameter("RestaurantSectionId", productsExcludedSectionsTableItem.RestaurantSectionId);
+            command.AddParameter("ProductId", productsExcludedSectionsTableItem.ProductId);
 
             return command.ExecuteNonQueryChecked();
         }
@@ -582,9 +582,10 @@ namespace Brarovo.CashServer.LinqToDB.AdoNetHelpers
             if (command==null)
                 throw new ArgumentNullException("command");
 
-            // The statement text ends at WHERE with no condition, and ProductId is not bound.
-            command.CommandText = @"UPDATE [ProductsSizeFactors] SET [SizeId]=@SizeId, [Amount]=@Amount, [Factor]=@Factor WHERE ";
+            // The row is matched by the item's ProductId, SizeId and Amount.
+            command.CommandText = @"UPDATE [ProductsSizeFactors] SET [SizeId]=@SizeId, [Amount]=@Amount, [Factor]=@Factor WHERE [ProductId]=@ProductId AND [SizeId]=@SizeId AND [Amount]=@Amount";
             command.Parameters.Clear();
+            command.AddParameter("ProductId", productSizeFactorsTableItem.ProductId);
 
             command.AddParameter("SizeId", productSizeFactorsTableItem.SizeId);
             command.AddParameter("Amount", productSizeFactorsTableItem.Amount);
@@ -714,9 +715,10 @@ namespace Brarovo.CashServer.LinqToDB.AdoNetHelpers
             if (command==null)
                 throw new ArgumentNullException("command");
 
-            // The statement text ends at WHERE with no condition, and ProductId is not bound.
-            command.CommandText = @"UPDATE [ProductsTags] SET [ProductTagId]=@ProductTagId WHERE ";
+            // The row is matched by the item's ProductId and ProductTagId.
+            command.CommandText = @"UPDATE [ProductsTags] SET [ProductTagId]=@ProductTagId WHERE [ProductId]=@ProductId AND [ProductTagId]=@ProductTagId";
             command.Parameters.Clear();
+            command.AddParameter("ProductId", productTagsTableItem.ProductId);
 
             command.AddParameter("ProductTagId", productTagsTableItem.ProductTagId);
 

@@ -106,8 +106,9 @@ namespace Brarovo.CashServer.LinqToDB.AdoNetHelpers
             if (productDisabledSizesTableItem == null) { throw new ArgumentNullException(nameof(productDisabledSizesTableItem)); }
             if (command == null) { throw new ArgumentNullException(nameof(command)); }
             
-            command.CommandText = "UPDATE [ProductsDisabledSizes] SET [SizeId]=@SizeId WHERE ";
+            command.CommandText = "UPDATE [ProductsDisabledSizes] SET [SizeId]=@SizeId WHERE [ProductId]=@ProductId AND [SizeId]=@SizeId";
             command.Parameters.Clear();
+            command.AddParameter("ProductId", productDisabledSizesTableItem.ProductId);
             command.AddParameter("SizeId", productDisabledSizesTableItem.SizeId);
 
             var res = command.ExecuteNonQueryChecked();

@@ -141,10 +141,11 @@ VALUES (@ProductId, @SizeId)";
                 throw new ArgumentNullException(nameof(command));
             }
 
-            // Only SizeId is bound, and the statement has no key condition after WHERE.
+            // The row is matched by the item's ProductId and SizeId.
             command.CommandText =
-@"UPDATE [ProductsDisabledSizes] SET [SizeId]=@SizeId WHERE ";
+@"UPDATE [ProductsDisabledSizes] SET [SizeId]=@SizeId WHERE [ProductId]=@ProductId AND [SizeId]=@SizeId";
             command.Parameters.Clear();
+            command.AddParameter("ProductId", productDisabledSizesTableItem.ProductId);
             command.AddParameter("SizeId", productDisabledSizesTableItem.SizeId);
 
             return command.ExecuteNonQueryChecked();

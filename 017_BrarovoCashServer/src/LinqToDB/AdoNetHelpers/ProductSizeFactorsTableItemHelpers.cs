@@ -180,9 +180,10 @@ namespace Brarovo.CashServer.LinqToDB.AdoNetHelpers
                 throw new ArgumentNullException(nameof(command));
             }
 
-            command.CommandText = "UPDATE [ProductsSizeFactors] SET [SizeId]=@SizeId, [Amount]=@Amount, [Factor]=@Factor WHERE ";
+            command.CommandText = "UPDATE [ProductsSizeFactors] SET [SizeId]=@SizeId, [Amount]=@Amount, [Factor]=@Factor WHERE [ProductId]=@ProductId AND [SizeId]=@SizeId AND [Amount]=@Amount";
 
             command.Parameters.Clear();
+            command.AddParameter("ProductId", productSizeFactorsTableItem.ProductId);
             command.AddParameter("SizeId", productSizeFactorsTableItem.SizeId);
             command.AddParameter("Amount", productSizeFactorsTableItem.Amount);
             command.AddParameter("Factor", productSizeFactorsTableItem.Factor);

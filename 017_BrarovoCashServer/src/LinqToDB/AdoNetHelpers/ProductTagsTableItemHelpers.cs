@@ -170,9 +170,10 @@ namespace Brarovo.CashServer.LinqToDB.AdoNetHelpers
                 throw new ArgumentNullException(nameof(command));
             }
 
-            command.CommandText = "UPDATE [ProductsTags] SET [ProductTagId]=@ProductTagId WHERE ";
+            command.CommandText = "UPDATE [ProductsTags] SET [ProductTagId]=@ProductTagId WHERE [ProductId]=@ProductId AND [ProductTagId]=@ProductTagId";
 
             command.Parameters.Clear();
+            command.AddParameter("ProductId", productTagsTableItem.ProductId);
             command.AddParameter("ProductTagId", productTagsTableItem.ProductTagId);
 
             return command.ExecuteNonQueryChecked();

@@ -179,9 +179,10 @@ namespace Brarovo.CashServer.LinqToDB.AdoNetHelpers
                 throw new ArgumentNullException(nameof(command));
             }
 
-            command.CommandText = "UPDATE [ProductsExcludedSections] SET [RestaurantSectionId]=@RestaurantSectionId WHERE ";
+            command.CommandText = "UPDATE [ProductsExcludedSections] SET [RestaurantSectionId]=@RestaurantSectionId WHERE [ProductId]=@ProductId AND [RestaurantSectionId]=@RestaurantSectionId";
 
             command.Parameters.Clear();
+            command.AddParameter("ProductId", productsExcludedSectionsTableItem.ProductId);
             command.AddParameter("RestaurantSectionId", productsExcludedSectionsTableItem.RestaurantSectionId);
 
             return command.ExecuteNonQueryChecked();
