@@ -196,10 +196,11 @@ internal static class ProductsBarcodesTableItemHelpers
         command.CommandText = @"UPDATE [ProductsBarcodes] SET
             [ContainerNumber]=@ContainerNumber,
             [Barcode]=@Barcode
-            WHERE 
+            WHERE [ProductId]=@ProductId AND [ContainerNumber]=@ContainerNumber AND [Barcode]=@Barcode
         ";
 
         command.Parameters.Clear();
+        command.AddParameter(nameof(productsBarcodesTableItem.ProductId), productsBarcodesTableItem.ProductId);
         command.AddParameter(nameof(productsBarcodesTableItem.ContainerNumber), productsBarcodesTableItem.ContainerNumber);
         command.AddParameter(nameof(productsBarcodesTableItem.Barcode), productsBarcodesTableItem.Barcode);
 

@@ -100,10 +100,11 @@ namespace Brarovo.CashServer.LinqToDB.AdoNetHelpers
             if (command == null)
                 throw new System.ArgumentNullException(nameof(command));
 
-            command.CommandText = "UPDATE [ProductsBarcodes] SET [ContainerNumber]=@ContainerNumber, [Barcode]=@Barcode, [Kind]=@Kind WHERE ";
+            command.CommandText = "UPDATE [ProductsBarcodes] SET [ContainerNumber]=@ContainerNumber, [Barcode]=@Barcode, [Kind]=@Kind WHERE [ProductId]=@ProductId AND [ContainerNumber]=@ContainerNumber AND [Barcode]=@Barcode";
 
             command.Parameters.Clear();
 
+            command.AddParameter(@"ProductId", productsBarcodesTableItem.ProductId);
             command.AddParameter(@"ContainerNumber", productsBarcodesTableItem.ContainerNumber);
             command.AddParameter(@"Barcode", productsBarcodesTableItem.Barcode);
             command.AddParameter(@"Kind", productsBarcodesTableItem.Kind);
