@@ -203,10 +203,11 @@ internal static class ProductsContainersTableItemHelpers
             [Amount]=@Amount,
             [Gross]=@Gross,
             [IsDefault]=@IsDefault
-            WHERE 
+            WHERE [ProductId]=@ProductId AND [ContainerNumber]=@ContainerNumber
         ";
 
         command.Parameters.Clear();
+        command.AddParameter(nameof(productsContainersTableItem.ProductId), productsContainersTableItem.ProductId);
         command.AddParameter(nameof(productsContainersTableItem.ContainerNumber), productsContainersTableItem.ContainerNumber);
         command.AddParameter(nameof(productsContainersTableItem.Name), productsContainersTableItem.Name);
         command.AddParameter(nameof(productsContainersTableItem.Weight), productsContainersTableItem.Weight);

@@ -106,10 +106,11 @@ namespace Brarovo.CashServer.LinqToDB.AdoNetHelpers
             if (command == null)
                 throw new System.ArgumentNullException(nameof(command));
 
-            command.CommandText = "UPDATE [ProductsContainers] SET [ContainerNumber]=@ContainerNumber, [Name]=@Name, [Weight]=@Weight, [Amount]=@Amount, [Gross]=@Gross, [IsDefault]=@IsDefault WHERE ";
+            command.CommandText = "UPDATE [ProductsContainers] SET [ContainerNumber]=@ContainerNumber, [Name]=@Name, [Weight]=@Weight, [Amount]=@Amount, [Gross]=@Gross, [IsDefault]=@IsDefault WHERE [ProductId]=@ProductId AND [ContainerNumber]=@ContainerNumber";
 
             command.Parameters.Clear();
 
+            command.AddParameter(@"ProductId", productsContainersTableItem.ProductId);
             command.AddParameter(@"ContainerNumber", productsContainersTableItem.ContainerNumber);
             command.AddParameter(@"Name", productsContainersTableItem.Name);
             command.AddParameter(@"Weight", productsContainersTableItem.Weight);
