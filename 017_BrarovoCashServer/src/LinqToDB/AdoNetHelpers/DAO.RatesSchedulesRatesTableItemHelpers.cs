@@ -144,8 +144,9 @@ namespace Brarovo.CashServer.LinqToDB.AdoNetHelpers
 				throw new ArgumentNullException(nameof(command));
 			}
 
-			command.CommandText = @"UPDATE [RatesSchedulesRates] SET [RateServiceProductId]=@RateServiceProductId, [IntervalDay]=@IntervalDay, [IntervalBegin]=@IntervalBegin, [IntervalEnd]=@IntervalEnd WHERE ";
+			command.CommandText = @"UPDATE [RatesSchedulesRates] SET [RateServiceProductId]=@RateServiceProductId, [IntervalDay]=@IntervalDay, [IntervalBegin]=@IntervalBegin, [IntervalEnd]=@IntervalEnd WHERE [ProductId]=@ProductId AND [RateServiceProductId]=@RateServiceProductId AND [IntervalDay]=@IntervalDay AND [IntervalBegin]=@IntervalBegin";
 			command.Parameters.Clear();
+			command.AddParameter("ProductId", ratesSchedulesRatesTableItem.ProductId);
 			command.AddParameter("RateServiceProductId", ratesSchedulesRatesTableItem.RateServiceProductId);
 			command.AddParameter("IntervalDay", (int) ratesSchedulesRatesTableItem.IntervalDay);
 			command.AddParameter("IntervalBegin", CashServerMappingSchema.Instance.ConvertParameterValue(ratesSchedulesRatesTableItem.IntervalBegin, typeof(TimeSpan)));
