@@ -137,8 +137,9 @@ namespace Brarovo.CashServer.LinqToDB.AdoNetHelpers
 				throw new ArgumentNullException(nameof(command));
 			}
 
-			command.CommandText = @"UPDATE [RatesSchedulesSettings] SET [IsRelative]=@IsRelative, [MinimumDuration]=@MinimumDuration, [DurationStep]=@DurationStep WHERE ";
+			command.CommandText = @"UPDATE [RatesSchedulesSettings] SET [IsRelative]=@IsRelative, [MinimumDuration]=@MinimumDuration, [DurationStep]=@DurationStep WHERE [ProductId]=@ProductId";
 			command.Parameters.Clear();
+			command.AddParameter("ProductId", ratesSchedulesSettingsTableItem.ProductId);
 			command.AddParameter("IsRelative", ratesSchedulesSettingsTableItem.IsRelative);
 			command.AddParameter("MinimumDuration", CashServerMappingSchema.Instance.ConvertParameterValue(ratesSchedulesSettingsTableItem.MinimumDuration, typeof(TimeSpan?)));
 			command.AddParameter("DurationStep", CashServerMappingSchema.Instance.ConvertParameterValue(ratesSchedulesSettingsTableItem.DurationStep, typeof(TimeSpan)));
