@@ -161,9 +161,10 @@ namespace Brarovo.CashServer.LinqToDB.AdoNetHelpers
             if (reservesTablesTableItem == null) throw new ArgumentNullException(nameof(reservesTablesTableItem));
             if (command == null) throw new ArgumentNullException(nameof(command));
 	
-            command.CommandText = $"UPDATE [{TableName}] SET [TableId]=@TableId WHERE ";
+            command.CommandText = $"UPDATE [{TableName}] SET [TableId]=@TableId WHERE [ReserveId]=@ReserveId AND [TableId]=@TableId";
 	        command.Parameters.Clear();
             command.AddParameter("TableId", reservesTablesTableItem.TableId);
+            command.AddParameter("ReserveId", reservesTablesTableItem.ReserveId);
 
             return command.ExecuteNonQueryChecked();
         }
