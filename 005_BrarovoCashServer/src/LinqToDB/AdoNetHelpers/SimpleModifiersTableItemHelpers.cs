@@ -221,9 +221,10 @@ namespace Brarovo.CashServer.LinqToDB.AdoNetHelpers {
 				throw new ArgumentNullException("command");
 			}
 
-			command.CommandText = "UPDATE [SimpleModifiers] SET [ModifierProductId]=@ModifierProductId, [MinimumAmount]=@MinimumAmount, [MaximumAmount]=@MaximumAmount, [FreeOfChargeAmount]=@FreeOfChargeAmount, [DefaultAmount]=@DefaultAmount, [Rank]=@Rank, [IsSplittable]=@IsSplittable WHERE ";
+			command.CommandText = "UPDATE [SimpleModifiers] SET [ModifierProductId]=@ModifierProductId, [MinimumAmount]=@MinimumAmount, [MaximumAmount]=@MaximumAmount, [FreeOfChargeAmount]=@FreeOfChargeAmount, [DefaultAmount]=@DefaultAmount, [Rank]=@Rank, [IsSplittable]=@IsSplittable WHERE [ProductId]=@ProductId AND [ModifierProductId]=@ModifierProductId";
 			// Clears any parameters left from an earlier statement on this command.
 			command.Parameters.Clear();
+			command.AddParameter("ProductId", simpleModifiersTableItem.ProductId);
 			command.AddParameter("ModifierProductId", simpleModifiersTableItem.ModifierProductId);
 			command.AddParameter("MinimumAmount", simpleModifiersTableItem.MinimumAmount);
 			command.AddParameter("MaximumAmount", simpleModifiersTableItem.MaximumAmount);

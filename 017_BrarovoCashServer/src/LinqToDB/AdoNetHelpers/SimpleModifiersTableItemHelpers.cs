@@ -159,8 +159,9 @@ namespace Brarovo.CashServer.LinqToDB.AdoNetHelpers
                 throw new ArgumentNullException(nameof(command));
             }
 
-            command.CommandText = @"UPDATE [SimpleModifiers] SET [ModifierProductId]=@ModifierProductId, [MinimumAmount]=@MinimumAmount, [MaximumAmount]=@MaximumAmount, [FreeOfChargeAmount]=@FreeOfChargeAmount, [DefaultAmount]=@DefaultAmount, [Rank]=@Rank, [IsSplittable]=@IsSplittable WHERE ";
+            command.CommandText = @"UPDATE [SimpleModifiers] SET [ModifierProductId]=@ModifierProductId, [MinimumAmount]=@MinimumAmount, [MaximumAmount]=@MaximumAmount, [FreeOfChargeAmount]=@FreeOfChargeAmount, [DefaultAmount]=@DefaultAmount, [Rank]=@Rank, [IsSplittable]=@IsSplittable WHERE [ProductId]=@ProductId AND [ModifierProductId]=@ModifierProductId";
             command.Parameters.Clear();
+            command.AddParameter("ProductId", simpleModifiersTableItem.ProductId);
             command.AddParameter("ModifierProductId", simpleModifiersTableItem.ModifierProductId);
             command.AddParameter("MinimumAmount", simpleModifiersTableItem.MinimumAmount);
             command.AddParameter("MaximumAmount", simpleModifiersTableItem.MaximumAmount);
