@@ -954,18 +954,15 @@ namespace Brarovo.CashServer.LinqToDB.DataAccessors.ServerEntities
 				}
 
 				/// <summary>
-				/// This is an inner join by product id, so a food-value row whose product has no
-				/// component rows is dropped. Every food value of a product receives a copy of all
-				/// that product's components, not only those with the same size or departments.
+				/// Every food value of a product receives that product's components, of which FoodValue
+				/// keeps those with its size and departments; a food value whose product has no
+				/// component rows is kept with no components.
 				/// </summary>
 				internal static Dictionary<Guid, List<FoodValue>> Load(Dictionary<Guid, List<FoodValueComponent>> components, IDbCommand command, IDeserializationContext deserializationContext) => ProductsFoodValuesTableItemHelpers
 					.ReadAll(command)
-					.Join(components,
-					      fv => fv.ProductId,
-					      c => c.Key,
-					      (fv, c) => new {
+					.Select(fv => new {
 						                     fv.ProductId,
-						                     Components = c.Value.ToList(),
+						                     Components = components.GetOrDefault(fv.ProductId, new List<FoodValueComponent>()),
 						                     fv.Caloricity,
 						                     fv.DepartmentIds,
 						                     fv.SizeId
