@@ -160,9 +160,9 @@ namespace Brarovo.CashServer.LinqToDB
 			}
 			else
 			{
-				// The sum of sqlite_stat1 "stat" cast to INT takes its leading number, the row
-				// count; it is an estimate from ANALYZE.
-				return context.Execute<long>(@"ANALYZE; SELECT SUM(cast(stat as INT)) totalRows FROM sqlite_stat1;");
+				// The sum over tables of sqlite_stat1 "stat" cast to INT takes its leading number, the row
+				// count, once per table; it is an estimate from ANALYZE.
+				return context.Execute<long>(@"ANALYZE; SELECT SUM(tblRows) totalRows FROM (SELECT MAX(cast(stat as INT)) tblRows FROM sqlite_stat1 GROUP BY tbl);");
 			}
 		}
 
