@@ -168,7 +168,7 @@ namespace Brarovo.CashServer.LinqToDB
         [Column, Column(Configuration = ProviderName.SQLite, DbType = "TEXT")]
         public Guid ComboId { get; set; }
 
-        [Column, Column(CanBeNull = true), Column(Configuration = ProviderName.SQLite, DbType = "TEXT")]
+        [Column(CanBeNull = true), Column(Configuration = ProviderName.SQLite, DbType = "TEXT")]
         public Guid? SourceEventId { get; set; }
 
         [Column, Column(Configuration = ProviderName.SQLite, DbType = "TEXT")]
