@@ -296,8 +296,8 @@ namespace Brarovo.CashServer.Reports
 					}
 
 					// Within one employee, entries from all orders, child entries included, are
-					// merged per dish. Amounts are summed and prices averaged without weighting: 1
-					// portion at 100 and 3 at 60 give an amount of 4 at 80.
+					// merged per dish. Amounts are summed and prices averaged weighted by amount: 1
+					// portion at 100 and 3 at 60 give an amount of 4 at 70.
 					var newItems =
 						from order in orders
 						let orderPrices = ServiceFactory.Instance.PriceList.CalculateOrGetFixedPriceInfos(order)
@@ -305,7 +305,9 @@ namespace Brarovo.CashServer.Reports
 						from x in order.Items.WithIncludedChildren().Select(e => new { OrderEntry = e, Prices = orderPrices[e] })
 						group x by x.OrderEntry.Dish into orderEntriesByDish
 						let totalAmount = orderEntriesByDish.Sum(x => x.OrderEntry.Amount)
-						let averagePrice = orderEntriesByDish.Average(x => x.Prices.Price)
+						let averagePrice = totalAmount != 0
+							? orderEntriesByDish.Sum(x => x.OrderEntry.Amount * x.Prices.Price) / totalAmount
+							: orderEntriesByDish.Average(x => x.Prices.Price)
 						select new EmployeesNutritionReportItem(orderEntriesByDish.Key, totalAmount, averagePrice);
 					// AddRange on an existing key appends rather than merging, so a key seen twice
 					// keeps a separate line per group.
@@ -318,8 +320,8 @@ namespace Brarovo.CashServer.Reports
 				var result = Items.TryGetValue(user);
 				if (!result.IsEmpty)
 				{
-					// Sums use amount times the averaged price, so with the figures above 4 × 80 =
-					// 320, not the 280 charged.
+					// Sums use amount times the averaged price, so with the figures above 4 × 70 =
+					// 280, the amount charged.
 					return result.Value.Sum(item => item.Amount * item.FixedPrice);
 				}
 
