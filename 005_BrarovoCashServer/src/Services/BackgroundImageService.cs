@@ -122,7 +122,17 @@ namespace Brarovo.CashServer.Services
 				// unchanged and nothing is written.
 				if (text.Length > 0)
 				{
-					File.WriteAllBytes(imageCashName, Convert.FromBase64String(text));
+					try
+					{
+						byte[] bytes = Convert.FromBase64String(text);
+						File.WriteAllBytes(imageCashName, bytes);
+						image = bytes;
+					}
+					catch (Exception arg)
+					{
+						Log.Error($"Cannot write '{imageCashName}': {arg}");
+						return;
+					}
 					// The id is recorded only after the file is written, so a failed write leaves
 					// the old id and a later change retries.
 					serverInfo.BackgroundImageId = imageId;
