@@ -296,6 +296,8 @@ namespace Brarovo.CashServer.Services.BraratroCard51
                 }
                 // A null status means no HTTP response at all (connection failure); WebException
                 // responses with a status code are still handled by code below.
+                using (response)
+                {
                 switch (response?.StatusCode)
                 {
                     case HttpStatusCode.OK:
@@ -336,6 +338,7 @@ namespace Brarovo.CashServer.Services.BraratroCard51
                 var frontMessage = serviceFault.FrontMessage;
                 Log.Error(serviceFault.ErrorMessage);
                 throw new BraratroCard51CallerException(frontMessage, serviceFault.FaultReason);
+                }
             }
             finally
             {
