@@ -223,6 +223,8 @@ namespace Brarovo.CashServer.Services.BraratroCard51
             try
             {
                 var loyaltyResult = await UpdateOrder(orderBuilder.ToBaseOrder());
+                if (loyaltyResult == null)
+                    return invalidCouponsResult;
                 // Coupons still on the builder but missing from the result are reported as
                 // invalid. For example, 3 coupons sent and 2 returned gives one extra
                 // OtherInvalidReason entry.
