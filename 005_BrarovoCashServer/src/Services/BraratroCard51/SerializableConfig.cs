@@ -73,12 +73,13 @@ namespace Brarovo.CashServer.Services.BraratroCard51
 		public string PosServerAddress { get; set; }
 
 		/// <summary>
-		/// SendGuestVerificationCodeTimeoutInSeconds is not set here and stays 0 unless the file
+		/// SendGuestVerificationCodeTimeoutInSeconds is set here to its default unless the file
 		/// provides it.
 		/// </summary>
 		private SerializableConfig()
 		{
 			OperationTimeoutInSeconds = DefaultOperationTimeoutInSeconds;
+			SendGuestVerificationCodeTimeoutInSeconds = DefaultSendGuestVerificationCodeTimeoutInSeconds;
 			InstantOperationTimeout = DefaultInstantOperationTimeout.ToString();
 			ErrorMessageShowTimeInSeconds = DefaultErrorMessageShowTimeInSeconds;
 			PingTimerIntervalInSeconds = DefaultPingTimerIntervalInSeconds;
