@@ -730,7 +730,10 @@ namespace Brarovo.CashServer.Services
 
                 return System.Reactive.Disposables.Disposable.Create(() =>
                 {
-                    cashRegisterOperations.Remove(cashRegister);
+                    lock (syncCashRegisterOperations)
+                    {
+                        cashRegisterOperations.Remove(cashRegister);
+                    }
                     Log.InfoFormat("Unlocked cash register “{0}” for cafe session {1}.", cashRegister.FriendlyName, closeCafeSession ? "closing" : "opening");
                 });
             }
@@ -764,7 +767,7 @@ namespace Brarovo.CashServer.Services
                     }
                 }
 
-                using (var refCountDisposable = new System.Reactive.Disposables.RefCountDisposable(System.Reactive.Disposables.Disposable.Create(() => cashRegisterOperations.Remove(cashRegister))))
+                using (var refCountDisposable = new System.Reactive.Disposables.RefCountDisposable(System.Reactive.Disposables.Disposable.Create(() => { lock (syncCashRegisterOperations) { cashRegisterOperations.Remove(cashRegister); } })))
                 {
                     cashRegisterOperations.Add(cashRegister, refCountDisposable);
                     return refCountDisposable.GetDisposable();
