@@ -213,8 +213,8 @@ namespace Brarovo.CashServer.Services
 
 		/// <summary>
 		/// Returns false when the cashier, manager or register is not found, or when no matching
-		/// holder exists. An unknown cashDrawerId makes cashDrawer null, which then selects the
-		/// holder that has no drawer.
+		/// holder exists. An unknown cashDrawerId also returns false, while a null cashDrawerId
+		/// selects the holder that has no drawer.
 		/// </summary>
 		public bool Add(Guid cashRegisterId, Guid? cashDrawerId, Guid cashierId, Guid managerId)
 		{
@@ -222,7 +222,7 @@ namespace Brarovo.CashServer.Services
 			IUser manager = this.GetUser(managerId);
 			ICashDrawer cashDrawer = (cashDrawerId != null) ? this.GetCashDrawer(cashDrawerId.Value) : null;
 			ICashRegister cashRegister = this.GetCashRegister(cashRegisterId);
-			if (user == null || manager == null || cashRegister == null)
+			if (user == null || manager == null || cashRegister == null || (cashDrawerId != null && cashDrawer == null))
 			{
 				return false;
 			}
@@ -273,7 +273,7 @@ namespace Brarovo.CashServer.Services
 
 		/// <summary>
 		/// Unlike Add, a missing manager does not stop the removal, and the manager is passed to
-		/// the unbound event as null.
+		/// the unbound event as null. As in Add, an unknown cashDrawerId returns false.
 		/// </summary>
 		public bool Remove(Guid cashRegisterId, Guid? cashDrawerId, Guid cashierId, Guid managerId)
 		{
@@ -281,7 +281,7 @@ namespace Brarovo.CashServer.Services
 			IUser manager = this.GetUser(managerId);
 			ICashDrawer cashDrawer = (cashDrawerId != null) ? this.GetCashDrawer(cashDrawerId.Value) : null;
 			ICashRegister cashRegister = this.GetCashRegister(cashRegisterId);
-			if (user == null || cashRegister == null)
+			if (user == null || cashRegister == null || (cashDrawerId != null && cashDrawer == null))
 			{
 				return false;
 			}
