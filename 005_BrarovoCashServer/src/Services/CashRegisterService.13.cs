@@ -383,11 +383,11 @@ namespace Brarovo.CashServer.Services
                 .Select(pos => pos.CashRegister);
             foreach (var cashRegister in billDevices)
             {
-                // This returns from the whole method, so any remaining bill devices after a null,
-                // virtual or unsupported register get no bill.
+                // A null, virtual or unsupported register is skipped; the remaining bill devices
+                // still get their bill.
                 if (cashRegister == null || cashRegister.IsVirtual() || !cashRegister.GetBillTaskSupported())
                 {
-                    return;
+                    continue;
                 }
                 var task = this.GetBillChequeTask(cashRegister, order, currentUser, storno);
                 var billTask = Task.Factory.StartNew(
