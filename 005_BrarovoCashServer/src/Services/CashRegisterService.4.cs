@@ -274,9 +274,9 @@ namespace Brarovo.CashServer.Services
                 sale.IncreaseSum = -discountIncreaseSum;
             }
 
-            // The percent is worked out against the full item cost, not the share of one marked
-            // unit, so all split units get the same percent.
-            decimal discountIncrease = DiscountHelper.CalculateDiscountPercent(orderPrices[item].Cost, discountIncreaseSum, true);
+            // The percent is worked out against this sale's price, which is the share of one marked
+            // unit when the item is split, matching the per-unit discount or increase sum.
+            decimal discountIncrease = DiscountHelper.CalculateDiscountPercent(salePrice, discountIncreaseSum, true);
             if (discountIncrease > 0)
             {
                 sale.Discount = discountIncrease;
