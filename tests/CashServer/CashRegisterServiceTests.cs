@@ -33,6 +33,7 @@ namespace Brarovo.Tests.CashServer
 
         static CashRegisterServiceTests()
         {
+            Brarovo.Data.EntitiesRegistry.RegisterClasses();
             var container = UnityHelper.GetFactoryContainer();
             if (!container.IsRegistered(typeof(IServiceFactory)))
                 container.RegisterInstance(Substitute.For<IServiceFactory>());
@@ -127,6 +128,19 @@ namespace Brarovo.Tests.CashServer
 
             Assert.Equal((false, "Drawer is locked", 100m), (result.Success, result.Message, actualSum));
             bridge.DidNotReceiveWithAnyArgs().DoPayOut(null, null, null, null);
+        }
+
+        /// <summary>On a register with OFD support a card payment whose type has no payment method counts as non-cash.</summary>
+        [Fact]
+        public void ACardPaymentWithoutAPaymentMethodCountsInTheCardSumOnAnOfdRegister()
+        {
+            var payment = Substitute.For<IOrderPaymentCloseParameters>();
+            payment.PaymentType.PrintCheque.Returns(true);
+            payment.TransactionType.Returns(TransactionType.CARD);
+            payment.PaymentMethod.Returns((IPaymentMethod)null);
+            payment.Sum.Returns(100m);
+
+            Assert.Equal(100m, service.GetCardPaymentSum(new[] { payment }, true));
         }
     }
 }

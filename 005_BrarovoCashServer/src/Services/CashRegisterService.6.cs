@@ -92,7 +92,7 @@ namespace Brarovo.CashServer.Services
                     p.PaymentType.PrintCheque
                     && !p.IsDiscount
                     && p.TransactionType.In(TransactionType.CARD, TransactionType.CREDIT)
-                    && (!isOfdSupported || (p.PaymentMethod.IsNonCash))).ToArray();
+                    && (!isOfdSupported || (p.PaymentMethod == null || p.PaymentMethod.IsNonCash))).ToArray();
         }
 
         public decimal GetPrepaymentSum(IBaseOrder order)
