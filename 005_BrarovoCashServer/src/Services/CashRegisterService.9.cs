@@ -201,10 +201,10 @@ namespace Brarovo.CashServer.Services
                                        FiscalTags = kzFiscalTags
                                    };
 
-                    if (ukraineChequeSales != null)
+                    if (ukraineChequeSales != null && itemTask.Id != null)
                     {
-                        // The Id is dereferenced directly here. When Ukrainian sale data is
-                        // supplied, every printed product is expected to carry an Id.
+                        // Ukrainian sale data is looked up only for printed products that carry
+                        // an Id; products without one are printed without it.
                         if (ukraineChequeSales.TryGetValue(itemTask.Id.Value, out UkraineChequeSaleData ukraineSale))
                         {
                             sale.UkraineChequeSaleData = ukraineSale;
