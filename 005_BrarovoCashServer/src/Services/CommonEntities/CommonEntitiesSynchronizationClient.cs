@@ -125,6 +125,7 @@ namespace Brarovo.CashServer.Services.CommonEntities {
         /// and then completes the queue so the consuming loop ends.
         /// </summary>
         public void Dispose() {
+            bool joinThread;
             lock (this.syncObj) {
                 if (this.disposed) {
                     return;
@@ -137,16 +138,18 @@ namespace Brarovo.CashServer.Services.CommonEntities {
 
                 // A subscription exists only if the thread got past its startup check, so the join
                 // happens only when the thread went on to consume the queue.
-                if (this.subscription != null) {
-                    this.entitiesDownloadThread.Join();
-                }
-
-                // The collection is disposed only after the join, so the consumer is no longer
-                // reading from it.
-                this.activeConnections.Dispose();
-
-                Log.DebugFormat("[CLIENT] Synchronization client for CommonEntity disposed");
+                joinThread = this.subscription != null;
             }
+
+            if (joinThread) {
+                this.entitiesDownloadThread.Join();
+            }
+
+            // The collection is disposed only after the join, so the consumer is no longer
+            // reading from it.
+            this.activeConnections.Dispose();
+
+            Log.DebugFormat("[CLIENT] Synchronization client for CommonEntity disposed");
         }
 
         private void UpdateServerConnections(IEnumerable<IAgent> availableServersSource) {
