@@ -391,7 +391,7 @@ namespace Brarovo.CashServer.Services.CommonEntities
                 var newRevision = entitiesManager.CommonEntities.CurrentRevision;
                 // Change notifications can arrive without a revision bump, or after LoadMetadata
                 // already advanced currentRevision; nothing to send then.
-                if (newRevision == currentRevision) return;
+                if (newRevision <= currentRevision) return;
 
                 var prevRevision = currentRevision;
                 UpdateCurrentRevision(newRevision);
