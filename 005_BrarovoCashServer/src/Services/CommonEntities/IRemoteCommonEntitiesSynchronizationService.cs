@@ -27,6 +27,7 @@ namespace Brarovo.CashServer.Services.CommonEntities
         /// <exception cref="ServiceUnavailable"/>
         /// <exception cref="ServerIdMismatch"/>
         /// <exception cref="DatabaseIdMismatch" />
+        [OperationContract(AsyncPattern = true)]
         [FaultContract(typeof(ServiceUnavailable))]
         [FaultContract(typeof(ServerIdMismatch))]
         [FaultContract(typeof(DatabaseIdMismatch))]
