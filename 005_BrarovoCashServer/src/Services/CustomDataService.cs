@@ -864,15 +864,12 @@ namespace Brarovo.CashServer.Services
 				return false;
 			}
 
-			var delayTask = Task.Delay(remaining, cancellationToken);
-			var signalTask = subscriptionSignal.WaitAsync(cancellationToken);
+			var signaled = await subscriptionSignal.WaitAsync(remaining, cancellationToken).ConfigureAwait(false);
 
-			var completed = await Task.WhenAny(delayTask, signalTask).ConfigureAwait(false);
-
-			// Task.WhenAny does not throw when its winner was cancelled, so cancellation has to be
-			// checked explicitly. Otherwise a cancelled delay would look like the deadline.
+			// Cancellation is checked explicitly, so a cancelled wait is never taken for the
+			// deadline.
 			cancellationToken.ThrowIfCancellationRequested();
-			if (completed == delayTask)
+			if (!signaled)
 			{
 				return false;
 			}
