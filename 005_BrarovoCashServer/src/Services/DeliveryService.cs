@@ -262,14 +262,14 @@ namespace Brarovo.CashServer.Services
             IDeliveryOrderBuilder[] SetExternalCourierProperties()
             {
                 // Only live deliveries that are still before dispatch are taken. A delivery is
-                // skipped unless both its service id and its courier name differ from the new
+                // skipped only when both its service id and its courier name match the new
                 // ones.
                 return deliveryOrders
                     .Where(o =>
                         o.Status != OrderStatus.DELETED &&
                         o.Delivery.Status.In(DeliveryStatus.Unconfirmed, DeliveryStatus.New, DeliveryStatus.Waiting) &&
-                        o.Delivery.ExternalCourierServiceData?.Service.Id != commonCourier.ExternalCourier?.Service.Id &&
-                        o.Delivery.ExternalCourierServiceData?.Courier?.Name != commonCourier.ExternalCourier?.Courier?.Name)
+                        (o.Delivery.ExternalCourierServiceData?.Service.Id != commonCourier.ExternalCourier?.Service.Id ||
+                        o.Delivery.ExternalCourierServiceData?.Courier?.Name != commonCourier.ExternalCourier?.Courier?.Name))
                     .Select(o => o.Id == order.Id ? order : o.CreateBuilder())
                     .ToArray();
             }
