@@ -187,6 +187,11 @@ namespace Brarovo.CashServer.Services
                 {
                     currentKeyRemovedSubscription.Dispose();
                 }
+                IDisposable currentSuspendEvents = this.suspendEvents;
+                if (currentSuspendEvents != null)
+                {
+                    currentSuspendEvents.Dispose();
+                }
                 this.SubscribeToKeyRemovedIfNeed(this.currentUserService.ActiveSession);
             }));
         }
