@@ -209,6 +209,11 @@ namespace Brarovo.CashServer.Services.Kitchen
                             catch(Exception ex)
                             {
                                 log.Error("Error when getting kitchen orders", ex);
+                                lock (syncObj)
+                                {
+                                    if(!disposed && !cancellationToken.IsCancellationRequested && !serverConnection.CancellationToken.IsCancellationRequested)
+                                        ScheduleGetUpdatesAttempt(serverConnection);
+                                }
                             }
                         },
                         serverConnection.CancellationToken,
