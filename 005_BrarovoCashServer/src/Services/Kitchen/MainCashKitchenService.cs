@@ -437,10 +437,10 @@ namespace Brarovo.CashServer.Services.Kitchen
                             foreach (var existingItemState in existingItemStates)
                             {
                                 sourceOrderItemStates.Remove(existingItemState);
-                                // All persisted entries for the item are removed on the first of
-                                // its states. Each state is then added back with the target order
+                                // Persisted entries for the item outside the target order are
+                                // removed. Each state is then added back with the target order
                                 // id.
-                                data.Items.RemoveAll(i => i.OrderItemId == existingItemState.OrderItemId);
+                                data.Items.RemoveAll(i => i.OrderItemId == existingItemState.OrderItemId && i.OrderId != targetOrderId);
 
                                 var modifiedItemState = new KitchenItemsDelayedStateToSet(existingItemState.OrderItemId, targetOrderId, existingItemState.State);
 
