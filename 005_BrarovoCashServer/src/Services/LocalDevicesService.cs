@@ -111,7 +111,14 @@ namespace Brarovo.CashServer.Services
         /// </summary>
         private void Update()
         {
-            TypicalLocalDevicesInitialization();
+            try
+            {
+                TypicalLocalDevicesInitialization();
+            }
+            catch (Exception ex)
+            {
+                Log.Error("Exception in local devices initialization", ex);
+            }
 
             // This does not wait for the handlers, so they may run while CheckGroup or even a
             // later Update is running.
@@ -149,8 +156,8 @@ namespace Brarovo.CashServer.Services
             // points of sale both defaults stay null, and IsWaiterStation depends on that.
             DefaultPointOfSale = PointsOfSale.FirstOrDefault(x => x.IsDefault) ?? PointsOfSale.FirstOrDefault();
 
-            // This has one entry per point of sale, in the same order. An entry is null if its
-            // point of sale has no cash register.
+            // This has one entry per point of sale, in the same order. None is null, as only
+            // points of sale whose cash register is local were kept.
             CashRegisters = PointsOfSale.Select(pos => pos.CashRegister).ToList();
             DefaultCashRegister = DefaultPointOfSale?.CashRegister;
 
