@@ -95,7 +95,7 @@ namespace Brarovo.CashServer.Services.OperationVerifier
 
             // Returning a non-status success value makes DoCashRegisterAction go ahead with the
             // action.
-            return statusInfo;
+            return BuildSuccessResult(cachedCashRegisterResult);
         }
 
         public override AgentPostResult GetOperationResult(IUser cashier, ILongRunningOperationBuilder builder)
