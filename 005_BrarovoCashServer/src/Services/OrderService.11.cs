@@ -113,7 +113,7 @@ namespace Brarovo.CashServer.Services
                 // The correction date comes from the register's own clock when the full-payment
                 // result carries a value parsable in one of the known formats. Otherwise the
                 // order's close time is used.
-                var dateTime = ffd11fullPaymentOperationResult.HaveRtcDateTime && !StringExtensions.IsNullOrWhiteSpace(ffd11fullPaymentOperationResult.RtcDateTime)
+                var dateTime = ffd11fullPaymentOperationResult != null && ffd11fullPaymentOperationResult.HaveRtcDateTime && !StringExtensions.IsNullOrWhiteSpace(ffd11fullPaymentOperationResult.RtcDateTime)
                     && DateTime.TryParseExact(ffd11fullPaymentOperationResult.RtcDateTime, CommonConstants.CashRegisterRtcDateTimeFormats, System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.None,
                         out rtcDateTime)
                     ? rtcDateTime
