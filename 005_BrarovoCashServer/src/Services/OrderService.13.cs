@@ -264,12 +264,13 @@ namespace Brarovo.CashServer.Services {
                 // Если скидки могли быть изменены методом onBeforeOrderBill нужно получить эти изменения из базы.
                 // В противном случае сохранение заказа может сбросить эти изменения.
                 Data.Orders.IBaseOrderEntity saveOrder = Services.FrontEntities.Get<Data.Orders.IBaseOrderEntity>(orderBuilder.Id);
-                // If a handler changed the order, prices and discounts are recalculated from the
-                // updated order. Taxes passed in are kept as they were.
+                // If a handler changed the order, prices, discounts and taxes are recalculated from
+                // the updated order.
                 if (!ReferenceEquals(saveOrder, orderEntity)) {
                     orderBuilder.Update(saveOrder);
                     orderPrices = Services.PriceList.CalculateOrGetFixedPriceInfos(orderBuilder);
                     appliedDiscounts = Services.Discounts.ApplyOrGetFixedDiscounts(orderBuilder, orderPrices);
+                    orderTaxes = Services.PriceList.CalculateOrGetFixedTaxInfos(orderBuilder, orderPrices, appliedDiscounts.ToList());
                 }
                 // The check for blocking results comes after the reload, so handler changes are
                 // already in the builder even when billing is refused.
