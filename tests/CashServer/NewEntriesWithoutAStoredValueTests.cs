@@ -95,6 +95,7 @@ namespace Brarovo.Tests.CashServer
             ((IProductOrderItem)copy).ChoiceBindingEntries.Returns(new IChoiceBindingEntry[] { modifier });
             ((ICookingOrderItem)copy).CopiedFromItemId.Returns(dishSourceId);
             ((IDishOrderEntryBuilder)copy).Amount.Returns(1m);
+            ((IDishOrderEntry)copy).Amount.Returns(1m);
             Dictionary<Guid, decimal> applied = null;
             ServiceFactory.Instance.Discounts.When(x => x.UpdateApplicableEntries(order, discount, Arg.Any<IEnumerable<KeyValuePair<Guid, decimal>>>()))
                 .Do(c => applied = ((IEnumerable<KeyValuePair<Guid, decimal>>)c[2]).ToDictionary(x => x.Key, x => x.Value));

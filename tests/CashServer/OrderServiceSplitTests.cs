@@ -1,6 +1,10 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 using Brarovo.CashServer.Services;
 using Brarovo.CashServer.Services.Data;
+using Brarovo.CashServer.Services.Data.Discounts;
 using Brarovo.CashServer.Services.Data.Orders;
 using Brarovo.CashServer.Services.Data.PriceList;
 using Brarovo.CashServer.Services.EntityBuilders.Orders;
@@ -11,7 +15,8 @@ namespace Brarovo.Tests.CashServer
 {
     /// <summary>
     /// Splitting an order for a guest: the child order takes what the guest pays, the source keeps
-    /// the rest of the order's full sum, in which deleted items do not count.
+    /// the rest of the order's full sum, in which deleted items do not count. Splitting a line
+    /// shares a selective discount between the two lines by the lines' amounts.
     /// </summary>
     public class OrderServiceSplitTests
     {
@@ -45,6 +50,36 @@ namespace Brarovo.Tests.CashServer
 
             Assert.Equal(750m, sourceDelta);
             Assert.Equal(250m, childDelta);
+        }
+
+        /// <summary>A line of 3 whose modifier (2 a unit) has a selective discount of 0.90: the copy of 1 takes a third of it.</summary>
+        [Fact]
+        public void SplittingALineSharesItsModifiersDiscountByTheLinesAmounts()
+        {
+            var service = (IOrderService)ServiceFakes.Create("Brarovo.CashServer.Services.OrderService");
+            var modifierSourceId = Guid.NewGuid();
+            var discount = Substitute.For<ISimpleDiscountItem>();
+            discount.ApplicableEntryIds.Returns(new Dictionary<Guid, decimal> { { modifierSourceId, 0.90m } });
+            var order = Substitute.For<IBaseOrderBuilder>();
+            order.Discounts.Items.Returns(new List<IDiscountItem> { discount });
+            var modifier = Substitute.For<IChoiceBindingEntryBuilder>();
+            modifier.Id.Returns(Guid.NewGuid());
+            ((IChoiceBindingEntry)modifier).DeletionMethod.Returns((IOrderDeletionMethod)null);
+            ((IChoiceBindingEntry)modifier).CopiedFromItemId.Returns(modifierSourceId);
+            ((IDishOrderEntryBuilder)modifier).Amount.Returns(2m);
+            ((IDishOrderEntry)modifier).Amount.Returns(2m);
+            var copy = Substitute.For<IProductOrderItemBuilder>();
+            ((IRootOrderItem)copy).DeletionMethod.Returns((IOrderDeletionMethod)null);
+            ((IProductOrderItem)copy).ChoiceBindingEntries.Returns(new IChoiceBindingEntry[] { modifier });
+            ((IDishOrderEntryBuilder)copy).Amount.Returns(1m);
+            ((IDishOrderEntry)copy).Amount.Returns(1m);
+            Dictionary<Guid, decimal> applied = null;
+            ServiceFactory.Instance.Discounts.When(x => x.UpdateApplicableEntries(order, discount, Arg.Any<IEnumerable<KeyValuePair<Guid, decimal>>>()))
+                .Do(c => applied = ((IEnumerable<KeyValuePair<Guid, decimal>>)c[2]).ToDictionary(x => x.Key, x => x.Value));
+
+            service.CopySelectivelyAppliedDiscounts(order, copy, 3m);
+
+            Assert.Equal(new Dictionary<Guid, decimal> { { modifierSourceId, 0.60m }, { modifier.Id, 0.30m } }, applied);
         }
     }
 }

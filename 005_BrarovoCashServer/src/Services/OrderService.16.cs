@@ -252,7 +252,7 @@ namespace Brarovo.CashServer.Services
                         // 1 and a discount of 0.90, the weights are 2 and 1, so 0.60 stays on the
                         // old entry and 0.30 goes to the copy.
                         var distributedSum = MoneyUtils.DistributeUniformly(
-                            new[] { amount - x.Entry.Amount, x.Entry.Amount },
+                            new[] { amount - destinationItem.GetAmount(), destinationItem.GetAmount() },
                             allDiscountSum,
                             3);
 
