@@ -2,13 +2,17 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
+using System.Runtime.Serialization;
+using Brarovo.CashServer.Data;
 using Brarovo.CashServer.Services;
 using Brarovo.CashServer.Services.Data;
 using Brarovo.CashServer.Services.Data.Discounts;
 using Brarovo.CashServer.Services.Data.Orders;
 using Brarovo.CashServer.Services.Data.PriceList;
 using Brarovo.CashServer.Services.EntityBuilders.Orders;
+using Brarovo.Framework.Common;
 using NSubstitute;
+using Unity;
 using Xunit;
 
 namespace Brarovo.Tests.CashServer
@@ -16,7 +20,8 @@ namespace Brarovo.Tests.CashServer
     /// <summary>
     /// Splitting an order for a guest: the child order takes what the guest pays, the source keeps
     /// the rest of the order's full sum, in which deleted items do not count. Splitting a line
-    /// shares a selective discount between the two lines by the lines' amounts.
+    /// shares a selective discount between the two lines by the lines' amounts. A returned line's
+    /// event (OrderService.27.cs) takes the line's VAT charged on top off its unit price per unit.
     /// </summary>
     public class OrderServiceSplitTests
     {
@@ -80,6 +85,30 @@ namespace Brarovo.Tests.CashServer
             service.CopySelectivelyAppliedDiscounts(order, copy, 3m);
 
             Assert.Equal(new Dictionary<Guid, decimal> { { modifierSourceId, 0.60m }, { modifier.Id, 0.30m } }, applied);
+        }
+
+        [Fact]
+        public void AReturnedLineOfTwoTakesItsVatOffTheUnitPriceOncePerUnit()
+        {
+            var container = UnityHelper.GetFactoryContainer();
+            if (!container.IsRegistered(typeof(IServiceFactory)))
+                container.RegisterInstance(Substitute.For<IServiceFactory>());
+            ServiceFactory.Instance.FrontEntities.GetSingleton<FrontCorporatedProperties>()
+                .Returns((FrontCorporatedProperties)FormatterServices.GetUninitializedObject(typeof(FrontCorporatedProperties)));
+            var dish = Substitute.For<IProduct>();
+            dish.CookingPlaceType.Returns((ICookingPlaceType)null);
+            // Two units at 11 with VAT on top: the line's VAT of 2 is 1 a unit, so the unit price is 10.
+            var product = new ReturnProductData(dish, null, 11m, 2m, 2m, 22m, null, 2m, false, 0m, null, null);
+            var build = typeof(IOrderService).Assembly.GetType("Brarovo.CashServer.Services.OrderService", true)
+                .GetMethod("BuildReturnItemSaleEvent", BindingFlags.Static | BindingFlags.NonPublic);
+            var args = build.GetParameters().Select(p => p.ParameterType == typeof(ReturnProductData) ? (object)product
+                : p.ParameterType == typeof(bool) ? false
+                : p.ParameterType == typeof(DateTime) ? DateTime.Now
+                : p.ParameterType.IsInterface ? Substitute.For(new[] { p.ParameterType }, null) : null).ToArray();
+
+            var saleEvent = (ItemSaleEvent)build.Invoke(null, args);
+
+            Assert.Equal(10m, saleEvent.DishPrice);
         }
     }
 }

@@ -465,11 +465,10 @@ namespace Brarovo.CashServer.Services
 			// VAT is subtracted from the price only when it was charged on top of the price.
 			// Included VAT is already part of Price and stays in it.
 			var vat = product.IsVatIncluded ? 0M : product.VatSum;
-			// For a fractional amount the line VAT is spread per unit before it is taken out of
-			// the unit price. For a whole amount the full VatSum is subtracted from the unit price
-			// as it stands. Example: amount 0.5 and VatSum 2 take 4 off the price, while amount 2
-			// and VatSum 2 take 2 off.
-			if (!product.Amount.IsIntegral())
+			// The line VAT is spread per unit before it is taken out of the unit price.
+			// Example: amount 0.5 and VatSum 2 take 4 off the price, while amount 2
+			// and VatSum 2 take 1 off.
+			if (product.Amount != 0M)
 			{
 				vat /= product.Amount;
 			}
@@ -544,9 +543,9 @@ namespace Brarovo.CashServer.Services
 				return orderTaxes.ClosedOrderTaxes;
 			if (orderTaxes.PastOrderTaxes != null)
 			{
-				// When VAT is charged on top of the price, the base for the local tax is the price
-				// with VAT taken out.
-				var totalLocalTaxSum = isVatIncluded ? itemPrice : MoneyUtils.GetSumWithoutVat(itemPrice, vat);
+				// The price goes in as it stands: VAT charged on top is already out of it, and
+				// OrderEntryLocalTax takes included VAT out itself.
+				var totalLocalTaxSum = itemPrice;
 				var localTaxInfos = new Dictionary<int, Data.ILocalTaxInfo>();
 				for (var index = 1; index <= 5; index++)
 				{
