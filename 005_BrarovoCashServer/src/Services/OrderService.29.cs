@@ -232,7 +232,7 @@ namespace Brarovo.CashServer.Services
                                 {
                                     // Combo slot ids are matched to the items passed in to find
                                     // the entry for this slot.
-                                    var rootItem = items.First(i => i.Id == kvp.Value);
+                                    var rootItem = items.FirstOrDefault(i => i.Id == kvp.Value);
                                     var dish = (rootItem as IDishOrderEntry)?.Dish;
                                     if (dish != null)
                                     {
