@@ -65,8 +65,8 @@ namespace Brarovo.CashServer.Services
 				.ToDictionary(a => a.Key, a => a.Value);
 
 			// Every local cash register that holds a prepay gets its own split entry, even when it
-			// has no items, so that its prepays and transactions have an order to move onto. Add
-			// throws if such a split info is already a key.
+			// has no items, so that its prepays and transactions have an order to move onto. An
+			// entry that already exists for such a split info is kept as it is.
 			foreach (var ti in sourceOrderBuilder
 							.GetPrepayDictionary()
 							.Keys
@@ -74,8 +74,15 @@ namespace Brarovo.CashServer.Services
 							.Where(ti => ti.IsLocal()))
 			{
 				var info = new OrderSplitInfo(ti);
-				orderSplitInfoToBaseOrderItems.Add(info, new List<IRootOrderItemBuilder>(0));
-				orderSumAfterSplitByOrderSplitInfo.Add(info, decimal.Zero);
+				if (!orderSplitInfoToBaseOrderItems.ContainsKey(info))
+				{
+					orderSplitInfoToBaseOrderItems.Add(info, new List<IRootOrderItemBuilder>(0));
+				}
+
+				if (!orderSumAfterSplitByOrderSplitInfo.ContainsKey(info))
+				{
+					orderSumAfterSplitByOrderSplitInfo.Add(info, decimal.Zero);
+				}
 			}
 
 			var filledSplitInfoOrderItems = orderSplitInfoToBaseOrderItems.Where(kvp => kvp.Value.Any()).ToList();
