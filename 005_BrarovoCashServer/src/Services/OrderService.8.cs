@@ -307,8 +307,8 @@ namespace Brarovo.CashServer.Services
 			{
 				// With splitting allowed, the order is split when no register is given and the
 				// config requires splitting, when several taxation systems are configured, or when
-				// the register supports buy cheques. A null defaultCashRegister that reaches the
-				// last check throws.
+				// the register supports buy cheques. A null defaultCashRegister does not support
+				// buy cheques.
 				if (defaultCashRegister == null && ServiceBase.Services.Config.NeedSplitOrderBetweenCashRegisters ||
 				    ServiceBase.Services.Config.Group.Current.IsMultiTaxationSystemsConfiguration() ||
 				    defaultCashRegister.IsBuyChequeSupported())
