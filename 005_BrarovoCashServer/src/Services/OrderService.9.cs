@@ -262,8 +262,9 @@ namespace Brarovo.CashServer.Services
                 resultSum -= totalSplitForGuestsVatSum;
             }
 
-            // The rounding amount that is not applied as a discount is allowed as shortfall.
-            // Example: result 1000, rounding 0.4 and payment 999.6 passes, while 999.5 throws.
+            // The non-discount rounding is added to the result sum, so rounding down allows that
+            // shortfall. Example: result 1000, rounding -0.4 and payment 999.6 passes, while
+            // 999.5 throws.
             if (paymentSum - resultSum - closeParameters.NondiscountRoundingSum < 0)
             {
                 Log.WarnFormat("Not Enough Payment for order '{0}'. ResultSum '{1}', paymentSum '{2}' prepaySum '{3}', changeSum '{4}'.", orderBuilder.Id, resultSum, notDeletedPaymenItemsSum, prepaySum, closeParameters.ChangeSum);
@@ -325,7 +326,7 @@ namespace Brarovo.CashServer.Services
                     var single = orderBuilder.Items[0] as IServiceOrderItemBuilder;
                     if (single == null)
                     {
-                        return;
+                        throw;
                     }
 
                     if (!orderBuilder.WasPrepaid && !orderBuilder.IsFiscalizedBeforePayment())
