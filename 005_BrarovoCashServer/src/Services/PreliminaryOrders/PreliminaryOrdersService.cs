@@ -1121,16 +1121,16 @@ namespace Brarovo.CashServer.Services.PreliminaryOrders
 
             public void DeleteRemoteOrders(List<IPreliminaryOrder> orders)
             {
-                Dictionary<ServerConnection, List<IPreliminaryOrder>> ordersByConnection;
+                List<KeyValuePair<ServerConnection, List<IPreliminaryOrder>>> ordersByConnection;
 
                 lock (gate)
                 {
-                    // Orders whose owner has no active connection are dropped here, so the null
-                    // branch below is never reached.
+                    // Orders whose owner has no active connection are grouped under a null key and
+                    // handled by the null branch below.
                     ordersByConnection = orders
                         .GroupBy(o => serverConnections.GetOrDefault(o.RemoteOwnerId))
-                        .Where(x => x.Key != null)
-                        .ToDictionary(g => g.Key, g => g.ToList());
+                        .Select(g => new KeyValuePair<ServerConnection, List<IPreliminaryOrder>>(g.Key, g.ToList()))
+                        .ToList();
                 }
 
                 foreach (var connectionWithOrders in ordersByConnection)
