@@ -49,10 +49,9 @@ namespace Brarovo.CashServer.Services
                                 modifier.CalculateRelativeAmount(item.Amount) - modifier.GetDefaultAmount(item)) // ascending amount gives most people most discounts
                         .ThenBy(modifier => modifier.Dish.Id)) // ordering by dish id to stabilize payable amounts between sessions
                 {
-                    // Modifiers without a fixed price, or with a fixed price of zero, are billed
-                    // as zero payable here and do not draw from the free allowance through
-                    // GetPayableAmount.
-                    var discountAmount = (modifierItem.FixedPrice != null && modifierItem.FixedPrice.Value != Decimal.Zero)
+                    // Modifiers with a fixed price of zero are billed as zero payable here and do
+                    // not draw from the free allowance through GetPayableAmount.
+                    var discountAmount = (modifierItem.FixedPrice == null || modifierItem.FixedPrice.Value != Decimal.Zero)
                         ? GetPayableAmount(modifierItem, item.Amount, freeOfChargeAmountForGroup)
                         : Decimal.Zero;
 
