@@ -102,8 +102,8 @@ namespace Brarovo.CashServer.Services {
                     
                     TaxationSystem modifierTaxationSystem = getTaxationSystem(modifier.GetCookingPlaceType());
 
-                    // This tests the parent item's fixed figures, not the modifier's own.
-                    if (item.FixedAllTaxesSum != null && item.FixedVat != null) {
+                    // This tests the modifier's own fixed figures, not the parent item's.
+                    if (modifier.FixedPrice != null && modifier.FixedVat != null) {
                         yield return GetFixedOrderEntryTaxes(modifier, relativeDishAmount, false, modifierTaxationSystem, order,
                             discounts);
                     } else {
