@@ -63,10 +63,9 @@ namespace Brarovo.CashServer.Services {
             /// </summary>
             [CanBeNull]
             PriceListDocument GetActivePriceListDocument(DateTime pricingTime, PriceListItemKey priceListItemKey, Guid? priceListDocumentId) {
-                // This local is used only on the Guid.Empty branch; every other lookup filters by
-                // pricingTime, so that branch is checked against the current clock rather than the
-                // caller's time.
-                var now = DateTime.Now;
+                // This local is used only on the Guid.Empty branch; like every other lookup, that
+                // branch is checked against the caller's pricingTime.
+                var now = pricingTime;
 
                 // Guid.Empty is a separate request for the base document and skips the per-key
                 // document list, unlike null, which means no explicit choice.
