@@ -261,8 +261,8 @@ namespace Brarovo.CashServer.Services
             {
                 var currentOperationalDay = Services.CafeSessions.GetCurrentBusinessDate(now);
                 var currentTimeOfDay = now.TimeOfDay;
-                // In the date range, has an interval on today's weekday, yet none covers the
-                // current time. Documents without intervals never count here.
+                // In the date range, and either without intervals or with an interval on today's
+                // weekday while none covers the current time.
                 return currentOperationalDay >= document.DateFrom && currentOperationalDay < document.DateTo &&
                        (document.Intervals == null ||
                         document.Intervals.All(period =>
