@@ -158,14 +158,14 @@ namespace Brarovo.CashServer.Services
 
             var liveOrderIds = entitiesManager.FrontEntities.GetAll<IBaseOrderEntity>().ToHashSet(o => o.Id);
 
-            // An order or dish event is stale once its order no longer exists, whatever its
-            // session. A session-bound event is stale once that session is closed or gone. Any
-            // other event is stale only if it predates the earliest open session.
+            // An order or dish event with an order id is stale once its order no longer exists,
+            // whatever its session. A session-bound event is stale once that session is closed or
+            // gone. Any other event is stale only if it predates the earliest open session.
             Func<ICommonGroup, bool> predicate = commonEvent =>
                 {
-                    if (commonEvent is OrderEvent orderEvent)
+                    if (commonEvent is OrderEvent orderEvent && orderEvent.OrderId != null)
                         return !liveOrderIds.Contains(orderEvent.OrderId.Value);
-                    if (commonEvent is DishesEvent dishesEvent)
+                    if (commonEvent is DishesEvent dishesEvent && dishesEvent.OrderId != null)
                         return !liveOrderIds.Contains(dishesEvent.OrderId.Value);
 
                     if (commonEvent.Session != null)
