@@ -81,10 +81,7 @@ namespace Brarovo.CashServer.Services
                     if (group != oldGroup)
                     {
                         TryRemoveFromParent(product, oldGroup);
-                        if (!product.Deleted)
-                        {
-                            TryAddToParent(product, group);
-                        }
+                        TryAddToParent(product, group);
                     }
                     break;
                 case EntityEventType.Removed:
@@ -109,7 +106,10 @@ namespace Brarovo.CashServer.Services
             }
             // The list is created on first use. A product inserted twice under the same group is
             // added twice; Remove on an unpublished list drops only one of them.
-            childProducts.GetOrAdd(parent, _ => new ConcurrentListWrapper<IProduct>()).Add(product);
+            lock (childProducts)
+            {
+                childProducts.GetOrAdd(parent, _ => new ConcurrentListWrapper<IProduct>()).Add(product);
+            }
         }
 
         private void TryRemoveFromParent(IProduct product, IProductGroup parent)
@@ -118,9 +118,12 @@ namespace Brarovo.CashServer.Services
             {
                 return;
             }
-            if (childProducts.TryGetValue(parent, out var list))
+            lock (childProducts)
             {
-                list.Remove(product);
+                if (childProducts.TryGetValue(parent, out var list))
+                {
+                    list.Remove(product);
+                }
             }
         }
 
@@ -130,11 +133,14 @@ namespace Brarovo.CashServer.Services
             {
                 throw new ArgumentNullException(nameof(parent));
             }
-            if (childProducts.TryGetValue(parent, out var list))
+            lock (childProducts)
             {
-                // Returns a snapshot that later product changes will not mutate; an unknown group
-                // gives an empty collection rather than null.
-                return list.Publish();
+                if (childProducts.TryGetValue(parent, out var list))
+                {
+                    // Returns a snapshot that later product changes will not mutate; an unknown group
+                    // gives an empty collection rather than null.
+                    return list.Publish();
+                }
             }
             return Array.Empty<IProduct>();
         }
