@@ -112,9 +112,9 @@ namespace Brarovo.CashServer.Services.ProductStocks {
 				throw new ArgumentNullException("filter");
 			}
 
-			// Unlike returns, deleted entries are not checked for an empty ReleasedProductId, so
-			// an empty id can appear in the result.
-			return deletedEntries.Where(orderEntry => filter(orderEntry.Dish))
+			// As with returns, entries with an empty ReleasedProductId were never released, so
+			// nothing is deleted for them.
+			return deletedEntries.Where(orderEntry => orderEntry.ReleasedProductId != Guid.Empty && filter(orderEntry.Dish))
 				.Select(orderEntry => orderEntry.ReleasedProductId)
 				.ToList();
 		}
