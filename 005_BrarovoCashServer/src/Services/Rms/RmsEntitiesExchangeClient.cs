@@ -147,12 +147,27 @@ namespace Brarovo.CashServer.Services.Rms {
                 service => service.GetRmsEntities(currentRequest.ServerId, configService.CafeSetup.Instance.Id, continuationPosition));
 
             rmsEntitiesTask
-                .ContinueWith(CompleteRequest, CancellationToken.None, TaskContinuationOptions.OnlyOnRanToCompletion, TaskScheduler.Default)
+                .ContinueWith(CompleteRequestOrReset, CancellationToken.None, TaskContinuationOptions.OnlyOnRanToCompletion, TaskScheduler.Default)
                 .RethrowExceptionToMainThread(mainThreadDispatcher);
 
             rmsEntitiesTask
                 .ContinueWith(x => CancelRequest(x.Exception), CancellationToken.None, TaskContinuationOptions.NotOnRanToCompletion, TaskScheduler.Default)
                 .RethrowExceptionToMainThread(mainThreadDispatcher); // The second "RethrowExceptionToMainThread" needed only for case of errors within "CancelRequest" method, it is fake usage to prevent potential silent exception (for the case if exception was raised after rethrowing handler task has been created).
+        }
+
+        /// <summary>
+        /// Runs CompleteRequest and clears the request if it throws, so a later request can start.
+        /// </summary>
+        private void CompleteRequestOrReset(Task<RmsEntitiesCollection> task) {
+            try {
+                CompleteRequest(task);
+            }
+            catch {
+                lock (syncObj) {
+                    currentRequest = null;
+                }
+                throw;
+            }
         }
 
         /// <summary>
