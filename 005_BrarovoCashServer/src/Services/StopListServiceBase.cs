@@ -116,7 +116,7 @@ namespace Brarovo.CashServer.Services
             var isPatch = revisionFrom > 0;
 
             var changedFrontBalances = ServiceFactory.FrontEntities.GetAll<IFrontBalance>(f => f.LocalRevision > revisionFrom);
-            var revisionTo = changedFrontBalances.Max(f => f.LocalRevision);
+            var revisionTo = changedFrontBalances.Select(f => f.LocalRevision).DefaultIfEmpty(revisionFrom).Max();
 
             // Current items are ones that differ from current state
             var changedCurrentItems = new Dictionary<FrontBalancesKey, ChangedStopListItem>();
