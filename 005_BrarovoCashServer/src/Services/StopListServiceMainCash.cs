@@ -558,7 +558,17 @@ namespace Brarovo.CashServer.Services
                 // Cancellation wakes the cleanup loop from its delay. Wait lets the loop finish
                 // before its token source is disposed.
                 cleanupCts.Cancel();
-                cleanupTask.Wait();
+            }
+
+            cleanupTask.Wait();
+
+            lock (Sync)
+            {
+                if (Disposed)
+                {
+                    return;
+                }
+
                 cleanupCts.Dispose();
                 cleanupTask.Dispose();
 
