@@ -38,6 +38,7 @@ namespace Brarovo.CashServer.Services {
 
         private readonly IDisposable frontBalancesChangedSubscription;
         private readonly Subject<Action> sendQueue = new Subject<Action>();
+        private readonly ManualResetEvent sendQueueDrained = new ManualResetEvent(false);
         private readonly TimeSpan throttleFrontBalancesTimeSpan = TimeSpan.FromMilliseconds(250);
         private readonly State state;
 
@@ -48,7 +49,7 @@ namespace Brarovo.CashServer.Services {
             // Each queued action runs on a thread from NewThreadScheduler. ObserveOn delivers one
             // item at a time, so a send blocked waiting for the link holds back every later send
             // and keeps their order.
-            sendQueue.ObserveOn(NewThreadScheduler.Default).Subscribe(action => action());
+            sendQueue.ObserveOn(NewThreadScheduler.Default).Subscribe(action => action(), () => sendQueueDrained.Set());
 
             // Throttle(250 ms) drops a balance change when another follows within 250 ms, so a
             // burst of changes leads to one recalculation after the burst ends.
@@ -375,7 +376,8 @@ namespace Brarovo.CashServer.Services {
                 sendQueue.OnCompleted();
                 // Blocks until every queued send has run. When the link is down these sends give
                 // up rather than retry.
-                sendQueue.LastOrDefaultAsync().Wait();
+                sendQueueDrained.WaitOne();
+                sendQueueDrained.Close();
                 sendQueue.Dispose();
                 state.Dispose();
 
