@@ -370,9 +370,8 @@ namespace Brarovo.CashServer.Services.Upgrade
 					{
 						return;
 					}
-					// Computed from the first window's end, so on later daily runs this value is
-					// negative and the window token is cancelled right away.
-					var timeLeftInterval = timeToRun.End - DateTime.Now;
+					// Computed from the end of the window this run belongs to.
+					var timeLeftInterval = schedule.GetCurrentOrNextDateInterval(DateTime.Now).End - DateTime.Now;
 					using (var ctsDownloadWindow = new CancellationTokenSource())
 					using (ctsDownloadWindow.Token.Register
 					(autocancelAction ?? (autocancelAction = () =>
@@ -390,16 +389,22 @@ namespace Brarovo.CashServer.Services.Upgrade
 					{
 						if (!continuousDownloading)
 							ctsDownloadWindow.CancelAfter(timeLeftInterval);
-						// Throws out of an async void handler when settings were replaced before
-						// this run began.
-						token.ThrowIfCancellationRequested();
-						await this.updater.EnsureUpdateOnStorage(context, releaseInfo).ConfigureAwait(false);
-						Interlocked.Exchange(ref this.downloadProgress, null);
-						// After a successful store the updater is expected to return to checking
-						// state; only then is the version cached as ready.
-						if (this.updater.Status == UpdaterStatusType.CheckingForUpdates)
+						try
 						{
-							this.offlineUpdateVersion = releaseInfo.Version;
+							// Stops this run when settings were replaced before it began.
+							token.ThrowIfCancellationRequested();
+							await this.updater.EnsureUpdateOnStorage(context, releaseInfo).ConfigureAwait(false);
+							Interlocked.Exchange(ref this.downloadProgress, null);
+							// After a successful store the updater is expected to return to checking
+							// state; only then is the version cached as ready.
+							if (this.updater.Status == UpdaterStatusType.CheckingForUpdates)
+							{
+								this.offlineUpdateVersion = releaseInfo.Version;
+							}
+						}
+						catch (OperationCanceledException)
+						{
+							Log.Info("Update download run was canceled.");
 						}
 					}
 				});
