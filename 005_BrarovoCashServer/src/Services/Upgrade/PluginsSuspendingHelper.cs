@@ -83,10 +83,21 @@ namespace Brarovo.CashServer.Services.Upgrade
 				this.currentTask = this.currentTask.ContinueWith(_ =>
 				{
 					Log.Info(actionName + " started.");
-					// An exception only faults this continuation; the next one still runs because
+					// An exception is logged here; the next one still runs because
 					// ContinueWith does not check the antecedent state.
-					action(token);
-					Log.Info(actionName + " completed.");
+					try
+					{
+						action(token);
+						Log.Info(actionName + " completed.");
+					}
+					catch (OperationCanceledException) when (token.IsCancellationRequested)
+					{
+						Log.Info(actionName + " cancelled.");
+					}
+					catch (Exception ex)
+					{
+						Log.Error(actionName + " failed.", ex);
+					}
 				});
 			}
 		}
