@@ -105,7 +105,7 @@ internal static class UpgradeConditionsCheckToolRunner
     {
         var version = EnvironmentHelper.GetMainVersion();
         var homePath = HomePathHelper.HomePath;
-        var installerPath = AppDomain.CurrentDomain.BaseDirectory;
+        var installerPath = AppDomain.CurrentDomain.BaseDirectory.TrimEnd('\\', '/');
         // The tool gets the main version, the home path and the installer base directory as quoted
         // /v, /c and /i arguments. A value containing a double quote would break this quoting.
         var processStartInfo = new ProcessStartInfo(checkToolPath)
