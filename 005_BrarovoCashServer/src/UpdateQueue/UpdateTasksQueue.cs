@@ -98,11 +98,13 @@ namespace Brarovo.CashServer.UpdateQueue
                 {
                     mergedChain.Add(entity);
                 }
-                // Each old open chain file is removed before the merged chain is saved under its
-                // own id. If saving fails, those entities survive only in memory.
+            }
+            // The merged chain is saved under its own id before each old open chain file is removed.
+            context.SaveObjectState(mergedChain, "OpenChain");
+            foreach (var chain in openChains)
+            {
                 context.DeleteObjectFile(chain.Id, "OpenChain");
             }
-            context.SaveObjectState(mergedChain, "OpenChain");
             return mergedChain;
         }
 
@@ -308,9 +310,8 @@ namespace Brarovo.CashServer.UpdateQueue
             catch (Exception exception)
             {
                 Log.Error("Exception on close chain", exception);
-                // The exception is rethrown on the event loop thread, where Subscribe supplies no
-                // error handler.
-                throw;
+                // The chain stays open and closing is tried again on a later notification.
+                return;
             }
             // The chain is queued only after Close has written its batch file, so every queued
             // chain has a file to load.
