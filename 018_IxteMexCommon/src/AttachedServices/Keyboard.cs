@@ -36,13 +36,13 @@ namespace IxteMex.Common.AttachedServices
             return (ToggleButton)element.GetValue(KeyboardExpandProperty);
         }
 
-        public static void SetExpandOnClick(UIElement element, ToggleButton value)
+        public static void SetExpandOnClick(UIElement element, bool value)
         {
             if (element == null)
             {
                 throw new ArgumentNullException("element");
             }
-            element.SetValue(ExpandOnClickProperty, value);
+            element.SetValue(ExpandOnClickProperty, value.ToBoxedBool());
         }
 
         public static bool GetExpandOnClick(UIElement element)
@@ -54,16 +54,16 @@ namespace IxteMex.Common.AttachedServices
             return (bool)element.GetValue(ExpandOnClickProperty);
         }
 
-        public static void SetKeyboardExpand(UIElement element, bool value)
+        public static void SetKeyboardExpand(UIElement element, ToggleButton value)
         {
             if (element == null)
             {
                 throw new ArgumentNullException("element");
             }
-            element.SetValue(KeyboardExpandProperty, value.ToBoxedBool());
+            element.SetValue(KeyboardExpandProperty, value);
         }
 
-        public static void SetCollapseWhenIsVisible(TextBox textBox, bool value)
+        public static void SetCollapseWhenIsVisible(ToggleButton textBox, bool value)
         {
             if (textBox == null)
             {
