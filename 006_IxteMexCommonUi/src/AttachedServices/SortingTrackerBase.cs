@@ -189,14 +189,14 @@ namespace IxteMex.Common.Ui.AttachedServices
             var newValue = (INotifyCollectionChanged)args.NewValue;
 
             if (oldValue != null)
-                context.Path.StopTrackingChanges(context);
+                context.Path?.StopTrackingChanges(context);
 
             // Stop must run while the old collection is still stored and start only after the new
             // one is stored, because every path is rooted at this field.
             context.trackingCollection = newValue;
 
             if (newValue != null)
-                context.Path.StartTrackingChanges(context);
+                context.Path?.StartTrackingChanges(context);
         }
 
         private static void PathDataChanged(ObjectPath.Path path, DependencyObject dependencyObject)
