@@ -281,6 +281,7 @@ namespace IxteMex.Common.Ui.AttachedServices {
             }
 
             public void Dispose() {
+                itemsSourcePropertyWrapper.RemoveValueChanged(button, ItemsSourcePropertyChanged);
                 tracker.UnRegister(this);
             }
 

@@ -12,8 +12,8 @@ namespace IxteMex.Common.Ui.AttachedServices
 {
     /// <summary>
     /// Attached properties that keep an ItemsControl's items sorted. Setting any one of them on a
-    /// control creates that control's single tracker, which lives until the control's first
-    /// Unloaded.
+    /// control creates that control's single tracker, which lives until the control is unloaded
+    /// and is created again when it is loaded.
     /// </summary>
     public sealed class StaticSortings : DependencyObject
     {
@@ -81,6 +81,7 @@ namespace IxteMex.Common.Ui.AttachedServices
 
             public void Dispose()
             {
+                itemsSourcePropertyWrapper.RemoveValueChanged(itemsControl, ItemsSourcePropertyChanged);
                 tracker.UnRegister(this);
             }
 
@@ -279,8 +280,9 @@ namespace IxteMex.Common.Ui.AttachedServices
         {
             var itemsControl = (ItemsControl) sender;
             // Unsubscribed first so a repeated Unloaded cannot index a key that has already been
-            // removed. A later property change on the same control registers it again.
+            // removed. Loading the control again, or a later property change, registers it again.
             itemsControl.Unloaded -= OnItemsControlUnloaded;
+            itemsControl.Loaded += OnItemsControlLoaded;
             lock (RegisteredItemsControls)
             {
                 // The indexer throws KeyNotFoundException if the key is absent. The key is present
@@ -289,6 +291,13 @@ namespace IxteMex.Common.Ui.AttachedServices
                 RegisteredItemsControls.Remove(itemsControl);
                 sortingTracker.Dispose();
             }
+        }
+
+        private static void OnItemsControlLoaded(object sender, RoutedEventArgs routedEventArgs)
+        {
+            var itemsControl = (ItemsControl) sender;
+            itemsControl.Loaded -= OnItemsControlLoaded;
+            PropertyChangedCallback(itemsControl, new DependencyPropertyChangedEventArgs());
         }
     }
 }
