@@ -154,8 +154,8 @@ namespace IxteMex.Common.Ui.Core.Collections
 				else
 				{
 					// Counts differ when duplicates were added or removed during the reset; e.g.
-					// tracked 3, now 1 gives delta 2.
-					var delta = (collectionItems.CountOf(existingItem.Value) - newItems.Value.Count());
+					// tracked 3, now 1 gives delta -2.
+					var delta = (newItems.Value.Count() - collectionItems.CountOf(existingItem.Value));
 					if (delta != 0)
 					{
 						if (delta > 0)
