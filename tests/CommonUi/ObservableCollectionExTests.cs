@@ -41,6 +41,19 @@ namespace Brarovo.Tests.CommonUi
             Assert.Same(first, set.GetById(7));
         }
 
+        [Fact]
+        public void IdSetItemReplacedByIndexIsFoundByItsNewId()
+        {
+            var set = new IdObservableSet<int, Item>();
+            set.Add(new Item(7));
+            var replacement = new Item(8);
+
+            ((System.Collections.Generic.IList<Item>)set)[0] = replacement;
+
+            Assert.Same(replacement, set.GetById(8));
+            Assert.False(set.ContainsId(7));
+        }
+
         private sealed class Item : IWithId<int>
         {
             public Item(int id) { Id = id; }

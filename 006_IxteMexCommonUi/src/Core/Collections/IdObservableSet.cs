@@ -87,5 +87,18 @@ namespace IxteMex.Common.Ui.Core.Collections
 			base.RemoveItem(index);
 			indexer.Remove(key);
 		}
+
+		protected override void SetItem(int index, TValue item)
+		{
+			var oldKey = base[index].Id;
+			if (!EqualityComparer<TKey>.Default.Equals(oldKey, item.Id) && indexer.ContainsKey(item.Id))
+			{
+				throw new ArgumentException(
+					String.Format("An Entity with the same Id ({0}) already exists in the {1}", item.Id, GetType().Name));
+			}
+			base.SetItem(index, item);
+			indexer.Remove(oldKey);
+			indexer[item.Id] = item;
+		}
 	}
 }
