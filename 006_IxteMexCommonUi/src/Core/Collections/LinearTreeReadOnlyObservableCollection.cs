@@ -64,7 +64,7 @@ namespace IxteMex.Common.Ui.Core.Collections
 
         protected override void CopyTo(Array array, int index)
         {
-            ((ICollection)items).CopyTo(array, index);
+            items.Select(i => (T)i.Item).ToArray().CopyTo(array, index);
         }
 
         protected override object GetSyncRoot()
@@ -105,7 +105,7 @@ namespace IxteMex.Common.Ui.Core.Collections
                     // remove keeps each node once in the list and in childToParent.
                     if (delayedAddings.ContainsKey(childToRemove.Item))
                     {
-                        ProcessAdd(delayedAddings[childToRemove.Item], childToRemove);
+                        ProcessAdd(delayedAddings[childToRemove.Item], new TreeItemWithDepth(childToRemove.Item, DepthOf(delayedAddings[childToRemove.Item]) + 1));
                         delayedAddings.Remove(childToRemove.Item);
                     }
                     break;
@@ -241,6 +241,16 @@ namespace IxteMex.Common.Ui.Core.Collections
                 return items.IndexOf(i => i.Item.Equals(item));
             }
             return Linearize(root).TakeWhile(subItem => (subItem != item)).Count(subItem => subItem.IncludeInLinearList) - 1;
+        }
+
+        private int DepthOf(ITreeItem<T> item)
+        {
+            var depth = 0;
+            for (var p = childToParent[item]; p != null; p = childToParent[p])
+            {
+                depth++;
+            }
+            return depth;
         }
 
         private bool Exists(ITreeItem<T> item)
