@@ -54,6 +54,18 @@ namespace Brarovo.Tests.CommonUi
             Assert.False(set.ContainsId(7));
         }
 
+        [Fact]
+        public void ReadOnlyViewCopiesItsItemsIntoAnObjectArray()
+        {
+            var collection = new ObservableCollectionEx<int>();
+            collection.AddRange(new[] { 1, 2 });
+            var array = new object[2];
+
+            ((System.Collections.ICollection)collection.ReadOnlyView).CopyTo(array, 0);
+
+            Assert.Equal(new object[] { 1, 2 }, array);
+        }
+
         private sealed class Item : IWithId<int>
         {
             public Item(int id) { Id = id; }

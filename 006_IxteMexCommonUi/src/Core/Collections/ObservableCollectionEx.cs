@@ -352,9 +352,8 @@ namespace IxteMex.Common.Ui.Core.Collections
 
             public void CopyTo(Array array, int index)
             {
-                // Only elements of type T are copied from the target array, into a new temporary
-                // array, so the passed array does not receive the items.
-                source.CopyTo(array.OfType<T>().ToArray(), index);
+                // The items are copied into the passed array through the non-generic collection.
+                ((ICollection)source).CopyTo(array, index);
             }
             #endregion
 
