@@ -119,11 +119,16 @@ namespace IxteMex.Common.Ui.Core.Collections
         }
 
         /// <summary>
-        /// Copies from the source even when collapsed, unlike the other members, which report an
-        /// empty collection.
+        /// Copies from the source only while expanded, like the other members, which report an
+        /// empty collection when collapsed.
         /// </summary>
         protected override void CopyTo(Array array, int index)
         {
+            if (!IsExpanded)
+            {
+                return;
+            }
+
             ((IList)source).CopyTo(array, index);
         }
 
