@@ -26,6 +26,19 @@ namespace Brarovo.Tests.CommonUi
         }
 
         [Fact]
+        public void ItemMovedLaterPastOnlyFilteredOutItemsKeepsItsViewOrder()
+        {
+            Box one = new Box(1), three = new Box(3), two = new Box(2), five = new Box(5);
+            var source = new ObservableCollection<Box> { one, three, two, five };
+            var view = ReadOnlyFilterCollection<Box>.Create(source, b => b.Value % 2 == 1);
+            view.CollectionChanged += (s, e) => { };
+
+            source.Move(1, 2);
+
+            Assert.Equal(new[] { one, three, five }, view);
+        }
+
+        [Fact]
         public void SourceHoldingAnItemTwiceIsRejected()
         {
             var box = new Box(1);

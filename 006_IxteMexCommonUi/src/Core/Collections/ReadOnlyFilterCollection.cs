@@ -332,10 +332,9 @@ namespace IxteMex.Common.Ui.Core.Collections
             }
 
             var oldIndex = items.IndexOf(item);
-            // The last argument is true when the item moved towards the front. For example, with
-            // items [a, b, c] moving c to follow a, it shifts the insert point one past the
-            // preceding visible item.
-            var newIndex = GetNewItemIndexOnMove(args.NewStartingIndex, args.OldStartingIndex > args.NewStartingIndex);
+            // For example, with items [a, b, c] moving c to follow a, the insert point is one past
+            // the preceding visible item, because that item lies before c in the view.
+            var newIndex = GetNewItemIndexOnMove(args.NewStartingIndex);
             // Filtered-out neighbours can make a source move leave the item's position in the view
             // unchanged; no event is raised then.
             if (oldIndex == newIndex)
@@ -526,7 +525,7 @@ namespace IxteMex.Common.Ui.Core.Collections
             return 0;
         }
 
-        private int GetNewItemIndexOnMove(int indexInSource, bool needIncrease)
+        private int GetNewItemIndexOnMove(int indexInSource)
         {
             if (indexInSource == sourceItems.Count - 1)
             {
@@ -539,7 +538,8 @@ namespace IxteMex.Common.Ui.Core.Collections
             {
                 if (items.Contains(sourceItems[i]))
                 {
-                    return items.IndexOf(sourceItems[i]) + (needIncrease ? 1 : 0);
+                    var neighbourIndex = items.IndexOf(sourceItems[i]);
+                    return neighbourIndex + (neighbourIndex < items.IndexOf(sourceItems[indexInSource]) ? 1 : 0);
                 }
             }
             return 0;
