@@ -222,6 +222,8 @@ namespace IxteMex.Common.Ui.CustomControls
 			// These are all visible buttons from the first dropped one onward, and ShowPopup lists
 			// them.
 			remainingButtons = availableButtons.Skip(buttonsShowed).ToList();
+			foreach (var remainingButton in remainingButtons)
+				remainingButton.Measure(new Size(0, 0));
 
 			return resultSize;
 		}
