@@ -107,6 +107,17 @@ namespace IxteMex.Common.Ui.CustomControls {
         }
 
         /// <summary>
+        /// Cached frames were rendered in the old foreground colour, so they are dropped too.
+        /// </summary>
+        protected override void OnPropertyChanged(DependencyPropertyChangedEventArgs e) {
+            base.OnPropertyChanged(e);
+            if (e.Property == ForegroundProperty && items != null && items.Count == ItemsCount) {
+                ResetCache();
+                UpdateColors();
+            }
+        }
+
+        /// <summary>
         /// Resets to step 0, then adds or removes items at the end until the count matches.
         /// </summary>
         private void UpdateItems() {
