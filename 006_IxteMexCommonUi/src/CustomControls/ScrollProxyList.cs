@@ -67,6 +67,7 @@ namespace IxteMex.Common.Ui.CustomControls
                 }
 
                 itemOffset = value;
+                sourceCollectionReset = false;
                 if (offsetData != null)
                 {
                     offsetData.Offset = value;
