@@ -241,6 +241,7 @@ namespace IxteMex.Common.Ui.CustomControls {
             // Disposal is tied to Unloaded, which WPF can raise for a control that is later loaded
             // again.
             Unloaded += (_, _) => Dispose();
+            Loaded += (_, _) => RestoreTimersAfterDispose();
         }
 
         ~ScrollableListBox()
@@ -270,6 +271,11 @@ namespace IxteMex.Common.Ui.CustomControls {
         /// </summary>
         private void OnSizeChanged(object sender, SizeChangedEventArgs e)
         {
+            if (ScrollViewer == null)
+            {
+                return;
+            }
+
             // re-evaluate scroll availability
             UpdateCanVerticalScroll(ScrollViewer.VerticalOffset, ScrollViewer.ExtentHeight, ScrollViewer.ViewportHeight);
             UpdateCanHorizontalScroll(ScrollViewer.HorizontalOffset, ScrollViewer.ExtentWidth, ScrollViewer.ViewportWidth);
@@ -280,6 +286,10 @@ namespace IxteMex.Common.Ui.CustomControls {
             // The handler is added on this list through AddHandler, so the sender is always the
             // list box. The offsets come from the event that bubbled up from the viewer.
             var listbox = (ScrollableListBox) sender;
+            if (!ReferenceEquals(e.OriginalSource, listbox.ScrollViewer))
+            {
+                return;
+            }
 
             // re-evaluate scroll availability
             listbox.UpdateCanVerticalScroll(e.VerticalOffset, e.ExtentHeight, e.ViewportHeight);
@@ -438,7 +448,7 @@ namespace IxteMex.Common.Ui.CustomControls {
                     return null;
                 }
 
-                return VisualTreeHelper.GetChild(templatedBorder, 1) as ScrollBar;
+                return ScrollViewer.Template?.FindName("PART_HorizontalScrollBar", ScrollViewer) as ScrollBar;
             }
         }
 
@@ -1006,9 +1016,8 @@ namespace IxteMex.Common.Ui.CustomControls {
         public void Dispose()
         {
             // The disposed flag makes this idempotent, which matters because Unloaded calls it.
-            // Nothing recreates the timers, so after disposal ShowButtonsTemporarily returns
-            // early. The show flags are then no longer cleared by a timer, even if the control is
-            // loaded again.
+            // After disposal ShowButtonsTemporarily returns early until Loaded recreates the
+            // timers.
             if (disposed)
             {
                 return;
@@ -1025,6 +1034,32 @@ namespace IxteMex.Common.Ui.CustomControls {
             autoHideButtonToBottomTimer = null;
 
             disposed = true;
+        }
+
+        private void RestoreTimersAfterDispose()
+        {
+            if (!disposed)
+            {
+                return;
+            }
+
+            autoHideButtonToTopTimer = new DispatcherTimer() { Interval = TimeSpan.FromSeconds(AutoHideSecInterval) };
+            autoHideButtonToTopTimer.Tick += OnAutoHideButtonToTopTimerTick;
+
+            autoHideButtonToBottomTimer = new DispatcherTimer() { Interval = TimeSpan.FromSeconds(AutoHideSecInterval) };
+            autoHideButtonToBottomTimer.Tick += OnAutoHideButtonToBottomTimerTick;
+
+            disposed = false;
+
+            if (ShowOnTopButton)
+            {
+                autoHideButtonToTopTimer.Start();
+            }
+
+            if (ShowOnBottomButton)
+            {
+                autoHideButtonToBottomTimer.Start();
+            }
         }
 
         #endregion Dispose pattern implementation
