@@ -540,7 +540,6 @@ namespace IxteMex.Common.Ui.CustomControls
                 public bool CanBeMerged(EdgeItem edgeItem)
                 {
                     return Level - edgeItem.Level > 0
-                           && (Level - edgeItem.Level < 0)
                            && (edgeItem.EdgeLimit1 >= EdgeLimit1 && edgeItem.EdgeLimit1 <= EdgeLimit2)
                            && (edgeItem.EdgeLimit2 >= EdgeLimit1 && edgeItem.EdgeLimit2 <= EdgeLimit2)
                            && (EdgePosition1 < edgeItem.EdgePosition2);
