@@ -69,12 +69,22 @@ namespace IxteMex.Common.Ui.CustomControls
 			var itemSize = GetItemSize(availableSize);
 			var children = InternalChildren;
 			// Every child is measured at slot size, including children that will not be arranged.
+			var maxDesiredSize = new Size();
 			foreach (UIElement child in children)
+			{
 				child.Measure(itemSize);
+				maxDesiredSize.Width = Math.Max(maxDesiredSize.Width, child.DesiredSize.Width);
+				maxDesiredSize.Height = Math.Max(maxDesiredSize.Height, child.DesiredSize.Height);
+			}
+			// Unbounded slot lengths fall back to the largest desired child length.
+			if (double.IsInfinity(itemSize.Width))
+				itemSize.Width = maxDesiredSize.Width;
+			if (double.IsInfinity(itemSize.Height))
+				itemSize.Height = maxDesiredSize.Height;
 			var crammedItemsCount = GetCrammedItemsCount(availableSize);
 			var ownSize = Orientation == Orientation.Vertical
-				? new Size(availableSize.Width, itemSize.Height * crammedItemsCount)
-				: new Size(itemSize.Width * crammedItemsCount, availableSize.Height);
+				? new Size(itemSize.Width, itemSize.Height * crammedItemsCount)
+				: new Size(itemSize.Width * crammedItemsCount, itemSize.Height);
 			return ownSize;
 		}
 
