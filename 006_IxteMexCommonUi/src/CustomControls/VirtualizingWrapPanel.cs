@@ -436,8 +436,8 @@ namespace IxteMex.Common.Ui.CustomControls
         /// <summary>
         /// Returns the item indices to realize. The first index is always a multiple of
         /// childrenPerRow, so whole rows are realized. Example: offset 450, ItemVSize 200, viewport
-        /// 600, 4 per row gives first = round(2.25) * 4 = 8 and last = min(count, round(5.25) * 4)
-        /// - 1 = 19. With no items, last is -1 and the realize loop does not run.
+        /// 600, 4 per row gives first = floor(2.25) * 4 = 8 and last = min(count, ceil(5.25) * 4)
+        /// - 1 = 23. With no items, last is -1 and the realize loop does not run.
         /// </summary>
         private void GetVisibleRange(Size size, out int firstVisibleItemIndex, out int lastVisibleItemIndex)
         {
@@ -454,10 +454,10 @@ namespace IxteMex.Common.Ui.CustomControls
                 lastVisibleItemIndex = itemCount - 1;
                 return;
             }
-            // Rounding rather than flooring means a row scrolled more than halfway off is no
-            // longer realized.
-            firstVisibleItemIndex = Math.Max(0, DoubleUtil.Round(firstVisibleItem / ItemVSize) * childrenPerRow);
-            lastVisibleItemIndex = Math.Min(itemCount, DoubleUtil.Round((firstVisibleItem + visibleItemsV) / ItemVSize) * childrenPerRow) - 1;
+            // Flooring the first row and rounding the last row up means any partly visible row is
+            // realized.
+            firstVisibleItemIndex = Math.Max(0, DoubleUtil.Floor(firstVisibleItem / ItemVSize) * childrenPerRow);
+            lastVisibleItemIndex = Math.Min(itemCount, DoubleUtil.Ceiling((firstVisibleItem + visibleItemsV) / ItemVSize) * childrenPerRow) - 1;
         }
 
         /// <summary>
@@ -879,20 +879,26 @@ namespace IxteMex.Common.Ui.CustomControls
         }
 
         /// <summary>
-        /// This applies the count even when UseCountInsteadOfSize is false, overwriting an explicit
-        /// ItemWidth until the next size change.
+        /// The count is applied only when UseCountInsteadOfSize is true, so an explicit ItemWidth
+        /// is kept otherwise.
         /// </summary>
         private static void OnHorizontalCountChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
             var panel = (VirtualizingWrapPanel)d;
-            SetItemWidthFromCount(panel, (int)e.NewValue);
+            if (panel.UseCountInsteadOfSize)
+            {
+                SetItemWidthFromCount(panel, (int)e.NewValue);
+            }
             panel.InvalidateMeasure();
         }
 
         private static void OnVerticalCountChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
             var panel = (VirtualizingWrapPanel)d;
-            SetItemHeightFromCount(panel, (int)e.NewValue);
+            if (panel.UseCountInsteadOfSize)
+            {
+                SetItemHeightFromCount(panel, (int)e.NewValue);
+            }
             panel.InvalidateMeasure();
         }
 
