@@ -54,7 +54,7 @@ namespace IxteMex.Common.Ui.CustomControls
         {
           UIElement element = InternalChildren[i];
           
-          Size newSize = new Size(preferredSizes[i].Width / scaling, preferredSizes[i].Height / scaling);
+          Size newSize = preferredSizes[i].IsEmpty ? new Size() : new Size(preferredSizes[i].Width / scaling, preferredSizes[i].Height / scaling);
 
           // Arrange reads DesiredSize, so this re-measure is what shrinks the cells.
           element.Measure(newSize);
