@@ -117,10 +117,18 @@ namespace IxteMex.Common.Ui.CustomControls
         new FrameworkPropertyMetadata(GetDefaultItemsPanelTemplate()));
     }
 
+    private readonly EventHandler actualHeightChangedHandler;
+    private readonly EventHandler actualWidthChangedHandler;
+    private bool sizeHandlersAttached;
+
     public WrapPanelListBox()
     {
+      actualHeightChangedHandler = (_, __) => UpdateVertical(this, ApproxItemHeight);
+      actualWidthChangedHandler = (_, __) => UpdateHorizontal(this, ApproxItemWidth);
+
       // ActualWidth and ActualHeight have no change callback here, so value-changed handlers
-      // recompute the counts whenever the control is resized.
+      // recompute the counts whenever the control is resized. They are removed while the
+      // control is unloaded and added again when it is loaded.
       DependencyPropertyDescriptor descriptor =
         DependencyPropertyDescriptor.FromProperty(
           FrameworkElement.ActualHeightProperty,
@@ -130,7 +138,7 @@ namespace IxteMex.Common.Ui.CustomControls
       {
         descriptor.AddValueChanged(
           this,
-          (_, __) => UpdateVertical(this, ApproxItemHeight));
+          actualHeightChangedHandler);
       }
 
       descriptor =
@@ -142,7 +150,46 @@ namespace IxteMex.Common.Ui.CustomControls
       {
         descriptor.AddValueChanged(
           this,
-          (_, __) => UpdateHorizontal(this, ApproxItemWidth));
+          actualWidthChangedHandler);
+      }
+
+      sizeHandlersAttached = true;
+      Loaded += (_, __) => SetSizeHandlersAttached(true);
+      Unloaded += (_, __) => SetSizeHandlersAttached(false);
+    }
+
+    private void SetSizeHandlersAttached(bool attach)
+    {
+      if (sizeHandlersAttached == attach)
+        return;
+
+      sizeHandlersAttached = attach;
+
+      DependencyPropertyDescriptor heightDescriptor =
+        DependencyPropertyDescriptor.FromProperty(
+          FrameworkElement.ActualHeightProperty,
+          FrameworkElement.ActualHeightProperty.OwnerType);
+      DependencyPropertyDescriptor widthDescriptor =
+        DependencyPropertyDescriptor.FromProperty(
+          FrameworkElement.ActualWidthProperty,
+          FrameworkElement.ActualWidthProperty.OwnerType);
+
+      if (attach)
+      {
+        if (heightDescriptor != null)
+          heightDescriptor.AddValueChanged(this, actualHeightChangedHandler);
+        if (widthDescriptor != null)
+          widthDescriptor.AddValueChanged(this, actualWidthChangedHandler);
+
+        UpdateVertical(this, ApproxItemHeight);
+        UpdateHorizontal(this, ApproxItemWidth);
+      }
+      else
+      {
+        if (heightDescriptor != null)
+          heightDescriptor.RemoveValueChanged(this, actualHeightChangedHandler);
+        if (widthDescriptor != null)
+          widthDescriptor.RemoveValueChanged(this, actualWidthChangedHandler);
       }
     }
 
