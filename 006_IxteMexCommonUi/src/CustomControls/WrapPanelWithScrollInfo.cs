@@ -276,8 +276,8 @@ namespace IxteMex.Common.Ui.CustomControls
             {
                 // Row width comes from the viewport here, while GetVisibleRange uses the extent.
                 int childrenPerRow = CalculateChildrenPerRow(ViewportWidth, ViewportHeight);
-                int coordU = visualItemIndex % childrenPerRow;
-                int coordV = visualItemIndex / childrenPerRow;
+                int coordU = (visualItemIndex + SkipFirstSlots) % childrenPerRow;
+                int coordV = (visualItemIndex + SkipFirstSlots) / childrenPerRow;
 
                 // When scrolling forward, bring the target into the last visible row instead of
                 // the first by backing up one viewport's worth of rows. For example, with 4 per
@@ -384,7 +384,7 @@ namespace IxteMex.Common.Ui.CustomControls
             double computedItemWidth = IsOrientationHorizontal ? ComputedItemWidth : ComputedItemHeight;
 
             return Double.IsPositiveInfinity(itemWidth) || Double.IsNaN(itemWidth)
-                ? Children.Count
+                ? Math.Max(1, Children.Count)
                 : Math.Max(1, DoubleUtil.Floor(itemWidth / computedItemWidth));
         }
 
@@ -597,7 +597,7 @@ namespace IxteMex.Common.Ui.CustomControls
                             // This can be any arbitrarily large number. But for our purposes
                             // we need this to be as small as possible, so we reset its value
                             // back to desiredV so the overlap is not bigger than an item.
-                            ArrangeLine(0, v, desiredV, i, i++, useItemU, itemU);
+                            ArrangeLine(0, v, desiredV, i, ++i, useItemU, itemU);
                             // Add lineV below to prepare v to ArrangeLine,
                             // it would otherwise not have been increased.
                             v += desiredV;
@@ -611,9 +611,9 @@ namespace IxteMex.Common.Ui.CustomControls
                         }
 
 
-                        // After the oversized branch, i was post-incremented, so the next line
-                        // starts after the oversized item. That item is also skipped by the loop's
-                        // own increment.
+                        // After the oversized branch, i was incremented, so the next line
+                        // starts after the oversized item, which has been arranged on its own
+                        // line.
                         firstInLine = i;
                     }
                     else
