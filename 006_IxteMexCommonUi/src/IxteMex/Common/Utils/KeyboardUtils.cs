@@ -13,8 +13,8 @@ namespace IxteMex.Common.Utils
         /// </summary>
         public static T GetValueByKeyIndex<T>(this IReadOnlyList<T> values, Key key)
         {
-            // A list of ten or more entries never maps to a key; every key then yields default.
-            if (values.Count >= 10)
+            // An empty list never maps to a key; every key then yields default.
+            if (values.Count == 0)
                 return default;
 
             // Keys 1 to 9 map to indexes 0 to 8, and 0 maps to index 9. For example, D3 or NumPad3
