@@ -46,9 +46,9 @@ namespace IxteMex.Common.Ui.MvcFramework
         /// </summary>
         public static void OnDeliveryClose(object sender)
         {
-            // This overload passes the shared RoutedEventArgsEmpty instance instead of a model, so
-            // it is for callers that have no delivery at hand.
-            RaiseEvent(DeliveryCloseKey, "DeliveryClose", sender, RoutedEventArgsEmpty);
+            // This overload passes model arguments with no model, so it is for callers that have
+            // no delivery at hand.
+            RaiseEvent(DeliveryCloseKey, "DeliveryClose", sender, new ModelEventArgs<IDeliveryModel>(null));
         }
 
         /// <summary>
@@ -100,9 +100,9 @@ namespace IxteMex.Common.Ui.MvcFramework
         /// </summary>
         public static void OnDeliveryCancelClose(object sender)
         {
-            // This passes the shared empty routed arguments, the same as the sender-only
+            // This passes model arguments with no model, the same as the sender-only
             // OnDeliveryClose.
-            RaiseEvent(DeliveryCancelCloseKey, "DeliveryCancelClose", sender, RoutedEventArgsEmpty);
+            RaiseEvent(DeliveryCancelCloseKey, "DeliveryCancelClose", sender, new ModelEventArgs<IDeliveryModel>(null));
         }
 
         /// <summary>
