@@ -35,13 +35,14 @@ namespace IxteMex.Common.Ui.MvcFramework.ModelInterfaces.Extensions
         public static IEnumerable<TDescendantItem> Descendants<TDescendantItem>(this IBaseMenuTreeNodeModel root)
         {
             {
-                if (root is TDescendantItem descendant)
+                if (root is TDescendantItem descendant
+                    && !(root is IProductGroupModel) && !(root is ILoyaltyActionGroupModel))
                 {
                     yield return descendant;
                 }
             }
 
-            // A product group goes to the product-group walk, which yields the root again if it
+            // A product group goes to the product-group walk, which yields the root if it
             // matches; the early break keeps a node that is both kinds of group from being walked
             // twice.
             var productsTree = root as IProductGroupModel;
