@@ -18,5 +18,16 @@ namespace IxteMex.Common.Ui.MvcFramework.ModelInterfaces.Payment
 			}
 			this.Name = guest.Name;
 		}
+
+		public override bool Equals(object obj)
+		{
+			OrderGuestInfo other = obj as OrderGuestInfo;
+			return other != null && string.Equals(this.Name, other.Name);
+		}
+
+		public override int GetHashCode()
+		{
+			return this.Name == null ? 0 : this.Name.GetHashCode();
+		}
 	}
 }
