@@ -60,14 +60,13 @@ namespace IxteMex.Common.Ui.MvcFramework.ModelInterfaces
 		}
 
 		/// <summary>
-		/// Readable only for SwitchToAdvancedDialog results. A switch to the simple dialog still
-		/// stores its query, but this getter throws for it.
+		/// Readable only for SwitchToSimpleDialog and SwitchToAdvancedDialog results.
 		/// </summary>
 		public string Query
 		{
 			get
 			{
-				if (this.DialogResult != ProductSearchDialogResult.SwitchToAdvancedDialog)
+				if (this.DialogResult != ProductSearchDialogResult.SwitchToAdvancedDialog && this.DialogResult != ProductSearchDialogResult.SwitchToSimpleDialog)
 				{
 					throw new InvalidOperationException();
 				}
