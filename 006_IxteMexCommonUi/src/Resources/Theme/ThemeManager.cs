@@ -751,8 +751,8 @@ namespace IxteMex.Common.Ui.Resources.Theme
                 }
             };
 
-            // The light theme lists only overrides. When it is applied directly, every key it does
-            // not list keeps whatever value is currently in Resources.
+            // The light theme lists only overrides. ApplyTheme applies the dark theme under it, so
+            // every key it does not list takes the dark value.
             DefaultLightTheme = new Theme
             {
                 Name = "DefaultTheme.Light",
@@ -850,6 +850,7 @@ namespace IxteMex.Common.Ui.Resources.Theme
 
             if (name == DefaultLightTheme.Name)
             {
+                Apply(DefaultDarkTheme);
                 Apply(DefaultLightTheme);
 
                 return;
@@ -868,9 +869,9 @@ namespace IxteMex.Common.Ui.Resources.Theme
             //Применяем темы по очереди. Каждая тема - "наследник" от предыдущей.
             var ancestorThemes = new List<Theme>();
             // Ancestors are collected from the nearest outward. The walk stops at the first name
-            // that is not in the file, which includes the built-in theme names, so those are never
-            // re-applied here. The loop ends because LoadThemes rejects the whole file when any
-            // theme has a cyclic BasedOn.
+            // that is not in the file, which includes the built-in theme names, so those are
+            // applied separately below. The loop ends because LoadThemes rejects the whole file
+            // when any theme has a cyclic BasedOn.
             var basedOn = theme.BasedOn;
             while (basedOn != null)
             {
@@ -883,9 +884,15 @@ namespace IxteMex.Common.Ui.Resources.Theme
                 basedOn = ancestorTheme?.BasedOn;
             }
 
-            // The most distant ancestor is applied first and the requested theme last, so the
-            // nearest definition of a key wins. Keys that no theme in the chain defines keep their
-            // current values.
+            // The built-in base is applied first, then the most distant ancestor and the requested
+            // theme last, so the nearest definition of a key wins. Keys that no theme in the chain
+            // defines take the values of the built-in base.
+            Apply(DefaultDarkTheme);
+            if ((ancestorThemes.LastOrDefault() ?? theme).BasedOn == DefaultLightTheme.Name)
+            {
+                Apply(DefaultLightTheme);
+            }
+
             ancestorThemes.Reverse();
             foreach (var ancestorTheme in ancestorThemes)
             {
