@@ -33,8 +33,9 @@ namespace IxteMex.Common.Ui.ValueConverters
 
             if (systemColor != null)
             {
-                // The colour's hash code is passed as the integer for the new RgbColor.
-                return new RgbColor(systemColor.Color.GetHashCode());
+                // The colour's channels are packed as an ARGB integer for the new RgbColor.
+                Color color = systemColor.Color;
+                return new RgbColor((color.A << 24) | (color.R << 16) | (color.G << 8) | color.B);
             }
 
             return null;
