@@ -24,6 +24,7 @@ namespace IxteMex.Common.Ui.ValueConverters {
 					return ThemeManager.TableStatus_New;
 				case DeliveryOrderStatus.CookingStarted:
 				case DeliveryOrderStatus.CookingCompleted:
+				case DeliveryOrderStatus.Packed:
 					return ThemeManager.Block_Normal_Foreground;
 				case DeliveryOrderStatus.Waiting:
 					return ThemeManager.PageItem_Normal_Foreground;

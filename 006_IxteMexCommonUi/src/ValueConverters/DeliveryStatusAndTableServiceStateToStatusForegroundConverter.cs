@@ -7,8 +7,8 @@ using IxteMex.Common.Ui.MvcFramework.ModelInterfaces.Deliveries;
 
 namespace IxteMex.Common.Ui.ValueConverters {
 	/// <summary>
-	/// Status-text foreground. It differs from the plain foreground converter in two places:
-	/// CookingCompleted uses the pre-cheque brush and Waiting uses the block brush.
+	/// Status-text foreground. It differs from the plain foreground converter in three places:
+	/// CookingCompleted and Packed use the pre-cheque brush and Waiting uses the block brush.
 	/// </summary>
 	internal sealed class DeliveryStatusAndTableServiceStateToStatusForegroundConverter : IValueConverter {
 		#region Convert methods
@@ -25,6 +25,7 @@ namespace IxteMex.Common.Ui.ValueConverters {
 				case DeliveryOrderStatus.CookingStarted:
 					return ThemeManager.Block_Normal_Foreground;
 				case DeliveryOrderStatus.CookingCompleted:
+				case DeliveryOrderStatus.Packed:
 					return ThemeManager.TableStatus_OrderPrecheque;
 				case DeliveryOrderStatus.Waiting:
 					return ThemeManager.Block_Normal_Foreground;
