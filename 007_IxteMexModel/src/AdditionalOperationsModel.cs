@@ -368,7 +368,7 @@ namespace IxteMex.Model
                     CanViewAttendancesProperty, CanSubstituteCardProperty, CanViewWaiterDebtProperty)
                 .AddDependency(IsServiceBlockVisiblePropertyKey, m =>
                         (m.CanViewReports || m.CanEditMenu || m.CanViewBarcodeEditor || m.CanViewKitchenDisplay ||
-                         m.CanViewProductStocks || m.CanViewEgaisUnsealTare) &&
+                         m.CanViewProductStocks || m.CanViewEgaisUnsealTare || m.CanViewEgaisInvoices) &&
                         m.PersonalInformation.IsPersonalSessionOpened,
                     CanViewReportsProperty, CanEditMenuProperty, CanViewBarcodeEditorProperty, CanViewKitchenDisplayProperty,
                     CanViewProductStocksProperty, CanViewEgaisUnsealTareProperty, CanViewEgaisInvoicesProperty,
@@ -542,6 +542,7 @@ namespace IxteMex.Model
                    m.ShowSingleCashRegisterInfo || m.ShowMultipleCashRegistersInfo ||
                    m.CanOpenCafeSession || m.CanCloseCafeSession || m.CanPayIn || m.CanPayOut ||
                    m.CanViewOpenOrders || m.CanViewPreliminaryOrders || m.CanViewClosedOrders || m.CanPrintXReport ||
+                   m.CanPrintCafeSessionSummaryReport ||
                    m.CanOpenCashDrawer || m.CanPrintCashRegisterTape || m.CanExecuteEmergencyOperations);
         }
 
