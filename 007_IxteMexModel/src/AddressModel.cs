@@ -292,12 +292,16 @@ namespace IxteMex.Model
 
         /// <summary>
         /// Copies another model into this one. It returns early when FieldsEqualsTo finds no
-        /// difference, and then nothing is raised. A null source throws from FieldsEqualsTo. Line2
+        /// difference and IsMain, ExternalCartographyId and CityName also match, and then nothing
+        /// is raised. A null source throws from FieldsEqualsTo. Line2
         /// is recalculated from the source's Address rather than copied as it stands.
         /// </summary>
         public IAddressModel Assign(IAddressModel source)
         {
-            if (FieldsEqualsTo(source))
+            if (FieldsEqualsTo(source)
+                && IsMain == source.IsMain
+                && Equals(ExternalCartographyId, source.ExternalCartographyId)
+                && Equals(CityName, source.CityName))
                 return this;
 
             using (Tracker.WithoutTrackingOf(this))
