@@ -158,9 +158,8 @@ namespace IxteMex.Model
 
 		public bool IsAllReturned
 		{
-			// Only saleable rows can count as returned, so any guest or comment row makes this
-			// false.
-			get { return this.Items.All(model => model is IClosedOrderItemSaleableModel saleableModel && saleableModel.AmountReturned == saleableModel.Amount); }
+			// Only saleable rows can count as returned; guest and comment rows are skipped.
+			get { return this.Items.OfType<IClosedOrderItemSaleableModel>().All(saleableModel => saleableModel.AmountReturned == saleableModel.Amount); }
 		}
 
 		public bool IsPartReturned
@@ -534,7 +533,7 @@ namespace IxteMex.Model
 			// Обычно этого условия достаточно, но демо-версия,
 			// формируется на лету путем модифицирования существующего заказа,
 			// поэтому дополнительно сравниваются ссылки на объекты.
-			return this.Id == otherOrder.Id;
+			return this.Id == otherOrder.Id && ReferenceEquals(this.BaseOrder, otherOrder.BaseOrder);
 		}
 
 		public override bool Equals(object otherOrder)
@@ -557,11 +556,9 @@ namespace IxteMex.Model
 		{
 			unchecked
 			{
-				// The hash includes the BaseOrder's hash, while Equals uses only the id. Equal
-				// models holding different order objects can therefore hash differently, and
-				// SaveOrder replacing BaseOrder can change the hash of a model that is already
-				// stored in a set.
-				return (this.BaseOrder.GetHashCode() * 397) ^ this.Id.GetHashCode();
+				// The hash uses only the id, so equal models always hash the same, and SaveOrder
+				// replacing BaseOrder does not change the hash of a model stored in a set.
+				return this.Id.GetHashCode();
 			}
 		}
 
