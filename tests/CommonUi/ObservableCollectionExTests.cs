@@ -41,6 +41,31 @@ namespace Brarovo.Tests.CommonUi
             Assert.Same(first, set.GetById(7));
         }
 
+        [Fact]
+        public void IdSetItemReplacedByIndexIsFoundByItsNewId()
+        {
+            var set = new IdObservableSet<int, Item>();
+            set.Add(new Item(7));
+            var replacement = new Item(8);
+
+            ((System.Collections.Generic.IList<Item>)set)[0] = replacement;
+
+            Assert.Same(replacement, set.GetById(8));
+            Assert.False(set.ContainsId(7));
+        }
+
+        [Fact]
+        public void ReadOnlyViewCopiesItsItemsIntoAnObjectArray()
+        {
+            var collection = new ObservableCollectionEx<int>();
+            collection.AddRange(new[] { 1, 2 });
+            var array = new object[2];
+
+            ((System.Collections.ICollection)collection.ReadOnlyView).CopyTo(array, 0);
+
+            Assert.Equal(new object[] { 1, 2 }, array);
+        }
+
         private sealed class Item : IWithId<int>
         {
             public Item(int id) { Id = id; }
