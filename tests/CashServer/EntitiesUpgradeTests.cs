@@ -2,10 +2,13 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Xml.Linq;
+using Brarovo.CashServer.Services;
 using Brarovo.CashServer.UpgradeTool.Core.Entities;
 using Brarovo.CashServer.UpgradeTool.Core.UpgradeEngine;
+using Brarovo.Framework.Common;
 using log4net;
 using NSubstitute;
+using Unity;
 using Xunit;
 
 namespace Brarovo.Tests.CashServer
@@ -15,6 +18,14 @@ namespace Brarovo.Tests.CashServer
     /// </summary>
     public class EntitiesUpgradeTests
     {
+        // The action rules read ServiceFactory.Instance, which is resolved once for the whole run.
+        static EntitiesUpgradeTests()
+        {
+            var container = UnityHelper.GetFactoryContainer();
+            if (!container.IsRegistered(typeof(IServiceFactory)))
+                container.RegisterInstance(Substitute.For<IServiceFactory>());
+        }
+
         /// <summary>
         /// Rule 22 makes an old fast-food item a product item: the item written in full (here in a
         /// discount) loses its class and the reference to it (in the items) gets the product item's.
