@@ -76,7 +76,7 @@ namespace IxteMex.Model
 			price = 0;
 			sum = 0;
 			Deleted = parent.IsDeleted();
-			MeasuringUnitName = choiceBinding.Product.MeasuringUnit.Name;
+			MeasuringUnitName = choiceBinding.Product.MeasuringUnit == null ? string.Empty : choiceBinding.Product.MeasuringUnit.Name;
 			// Uses Amount and Price after they were set above, so the string is built for zero
 			// amount and a non-paid modifier.
 			AmountString = ModifiersHelper.CalculateModifierAmountString(Amount, defaultAmount, choiceBinding.HideIfDefaultAmount, Price > 0, isAbsoluteAmount);
