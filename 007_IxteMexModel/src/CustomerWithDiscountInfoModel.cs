@@ -51,7 +51,7 @@ namespace IxteMex.Model
 				.AddDependency(IsValidCardNumberPropertyKey, CalculateIsValidCardNumber, customerPath.Combine(CustomerModel.CardNumberProperty),
 					customerPath.Combine(CustomerModel.PhoneEditValueProperty), PhoneProperty, IsValidPhoneProperty)
 				.AddDependency(IsValidPhonePropertyKey, CalculateIsValidPhone, PhoneProperty,
-					customerPath.Combine(CustomerModel.CardNumberProperty), IsValidCardNumberProperty)
+					customerPath.Combine(CustomerModel.CardNumberProperty), customerPath.Combine(CustomerModel.PhoneEditValueProperty), IsValidCardNumberProperty)
 				.AddDependency(IsValidDiscountOrPriceCategoryPropertyKey, CalculateIsValidDiscountOrPriceCategory, customerPath.Combine(CustomerModel.CardNumberProperty),
 					TypeProperty, PriceCategoryProperty)
 				.AddDependency(IsEnabledDiscountPropertyKey, CalculateIsEnabledDiscount,
