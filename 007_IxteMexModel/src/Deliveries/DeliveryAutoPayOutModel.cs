@@ -31,21 +31,21 @@ namespace IxteMex.Model.Deliveries
             AddDisposable(ModelFactory.CurrentTime.MinuteNotifications.Subscribe(_ => minuteObserver.OnNext(Unit.Default)));
             // A delivery is re-checked when any listed property changes or a minute passes; while
             // InBatchUpdate is set it is kept out so half-applied changes never show it.
-            deliveriesToMakePayOut = ReadOnlyFilterCollection<IDeliveryInfoModel>.Create(allDeliveries,
+            deliveriesToMakePayOut = AddDisposable(ReadOnlyFilterCollection<IDeliveryInfoModel>.Create(allDeliveries,
                 d => !d.InBatchUpdate && CalculateNeedToPayOut(d), minuteObserver,
                 DeliveryInfoModel.DeliveryOrderStatusProperty,
                 DeliveryInfoModel.InBatchUpdateProperty,
                 DeliveryInfoModel.CourierDebtSumProperty,
-                DeliveryInfoModel.CourierProperty);
+                DeliveryInfoModel.CourierProperty));
 
             // Same triggers as the pay-out list; the two predicates differ only in delivery status
             // and whether the debt is zero, so a delivery is never in both.
-            deliveriesToMakePayIn = ReadOnlyFilterCollection<IDeliveryInfoModel>.Create(allDeliveries,
+            deliveriesToMakePayIn = AddDisposable(ReadOnlyFilterCollection<IDeliveryInfoModel>.Create(allDeliveries,
                 d => !d.InBatchUpdate && CalculateNeedToPayIn(d), minuteObserver,
                 DeliveryInfoModel.DeliveryOrderStatusProperty,
                 DeliveryInfoModel.InBatchUpdateProperty,
                 DeliveryInfoModel.CourierDebtSumProperty,
-                DeliveryInfoModel.CourierProperty);
+                DeliveryInfoModel.CourierProperty));
         }
 
         public IReadOnlyObservableCollection<IDeliveryInfoModel> DeliveriesToMakePayOut => deliveriesToMakePayOut;
