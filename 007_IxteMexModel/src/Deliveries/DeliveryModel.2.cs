@@ -761,7 +761,7 @@ namespace IxteMex.Model.Deliveries {
                 .AddDependency(IsValidAddressAdditionalPropertyKey, d => d.CalculateIsValidAddressAdditional(), IsSelfServiceProperty,
                     pathToAddress.Combine(AddressModel.AdditionalInfoProperty))
                 .AddDependency(IsValidDeliveryCommentPropertyKey, d => d.CalculateIsValidDeliveryComment(), IsSelfServiceProperty,
-                    pathToAddress.Combine(CommentProperty))
+                    CommentProperty)
                 .AddDependency(ProductListStringViewPropertyKey, d => d.CalculateProductListStringView(),
                     ObjectPath.CreatePath(OrderProperty).Combine(OrderModel.ProductListStringViewProperty),
                     LockedOrderInfoProperty)
