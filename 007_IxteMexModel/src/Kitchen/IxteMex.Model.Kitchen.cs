@@ -375,7 +375,7 @@ namespace IxteMex.Model.Kitchen
                 KitchenOrderItemsChangeReason.FilterChanged,
                 isRecallModeSettingsChanged,
                 newFilter.HasOrderDataFilterChanges,
-                productsFilter.HasProductSortModeChanges));
+                newFilter.HasProductSortModeChanges));
         }
 
         private IKitchenOrderItemsChangesContainer ProcessTimerTicks(DateTime now, bool isTimePeak)
