@@ -100,23 +100,12 @@ namespace IxteMex.Model.Kitchen
                 }
 
                 // Items from an adjacent section go after everything else. When both x and y are
-                // from adjacent sections the result is 1 either way, so their relative order is
-                // not defined.
-                if (x.IsFromAdjacentSection && x is IKitchenOrderItemCookingModel)
+                // from adjacent sections they are ordered by the rules below.
+                bool xAdjacent = x.IsFromAdjacentSection && (x is IKitchenOrderItemCookingModel || x is IKitchenOrderItemModifierModel);
+                bool yAdjacent = y.IsFromAdjacentSection && (y is IKitchenOrderItemCookingModel || y is IKitchenOrderItemModifierModel);
+                if (xAdjacent != yAdjacent)
                 {
-                    return 1;
-                }
-                if (x is IKitchenOrderItemModifierModel && x.IsFromAdjacentSection)
-                {
-                    return 1;
-                }
-                if (y.IsFromAdjacentSection && y is IKitchenOrderItemCookingModel)
-                {
-                    return -1;
-                }
-                if (y is IKitchenOrderItemModifierModel && y.IsFromAdjacentSection)
-                {
-                    return -1;
+                    return xAdjacent ? 1 : -1;
                 }
 
                 int result = CompareItemCourses(x, y);
