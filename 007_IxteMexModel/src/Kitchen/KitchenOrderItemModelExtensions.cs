@@ -360,7 +360,7 @@ namespace IxteMex.Model.Kitchen
                         i,
                         hasNonDefaultCourses ? -1 : 1,
                         null,
-                        hasAdjacentItems)
+                        hasAdjacentItems && i > 0 && orderItems[i - 1].IsFromAdjacentSection)
                     .GetBlockItemsFor(maxHeight, columnCapacity, showCombo)
                     .ToList();
 
