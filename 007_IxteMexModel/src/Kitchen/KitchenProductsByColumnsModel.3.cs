@@ -15,8 +15,8 @@ namespace IxteMex.Model.Kitchen
         private void OnKitchenProductsUpdated(KitchenOrderItemsChangesInfo e)
         {
             // Orders touched by this change; only live comments count, so a comment deletion alone
-            // marks no order. Replaced by every grouped order when nothing independent was added
-            // or removed.
+            // marks no order. Replaced by every grouped order when nothing was added, removed,
+            // commented or moved between courses.
             var changedOrders = e.RemovedIndependentItems
                 .Concat(e.AddedIndependentItems)
                 .Concat(e.AddedDependentItems)
@@ -31,10 +31,12 @@ namespace IxteMex.Model.Kitchen
             // when the block ends, after empty groups are dropped and before columns are redrawn.
             using (var filteredOrderTransactons = new CompositeDisposable())
             {
-                // No independent item came or went, so grouping stays as it is; only
+                // No item came or went and no live comment or course changed, so grouping stays as it is; only
                 // adjacent-section links are rebuilt, for every group, and every order's columns
                 // are redrawn.
-                if (e.AddedIndependentItems.IsEmpty() && e.RemovedIndependentItems.IsEmpty())
+                if (e.AddedIndependentItems.IsEmpty() && e.RemovedIndependentItems.IsEmpty()
+                    && !e.AddedDependentItems.Any() && !e.ItemsWithChangedCourses.Any()
+                    && e.UpdatedComments.All(c => c.Second.Deleted))
                 {
                     changedOrders = groupModels.Values.Select(g => g.Order).ToHashSet();
                     foreach (var kvp in groupModels)
