@@ -141,8 +141,8 @@ namespace IxteMex.Model.Kitchen
                                       Services.Config.CashServerConfig.CountedKitchenProductsIds[i].Value);
                 this.kitchenProductCounters.Add(new KitchenProductCounterModel(
                                                     i,
-                                                    i / (KitchenProductCountersColumns + 1),
-                                                    i % (KitchenProductCountersColumns + 1),
+                                                    i / KitchenProductCountersColumns,
+                                                    i % KitchenProductCountersColumns,
                                                     product,
                                                     product != null ? product.GetKitchenNameOrDefault() : null,
                                                     GetAmount(product)));
