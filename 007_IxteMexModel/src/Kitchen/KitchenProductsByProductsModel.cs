@@ -94,6 +94,7 @@ namespace IxteMex.Model.Kitchen
                         .Select(pair => pair.Owner)
                 )
                 .Distinct()
+                .Where(i => uiItems.ContainsKey(i))
                 .ForEach(i => GetExistingOrNewFor(i).UpdateAdditionalInfo());
 
             List<IKitchenOrderItemModel> updated_Ui_OrderItemIndependent_Models =
