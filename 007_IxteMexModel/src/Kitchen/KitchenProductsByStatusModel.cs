@@ -159,13 +159,13 @@ namespace IxteMex.Model.Kitchen
                 // edited.
                 this.updatingSelection = true; 
 
-                foreach (var group in this.itemsInternal)
+                foreach (var orderItem in orderItems)
                 {                    
-                    foreach (var orderItem in orderItems)
+                    foreach (var group in this.itemsInternal)
                     {
                         // An item is removed from at most one group, so the inner loop stops for
-                        // this group once the item is found.
-                        if (group.RemoveKitchenOrderItemModel(orderItem)) // если элемнет удален из группы, то переходим к следующей группе
+                        // this item once a group holding it is found.
+                        if (group.RemoveKitchenOrderItemModel(orderItem)) // если элемнет удален из группы, то переходим к следующему элементу
                             break;
                     }
                 }
