@@ -15,7 +15,11 @@ namespace IxteMex.Model
   /// </summary>
   internal class KzRefundChequeInfoModel : DisposableModelBase<KzRefundChequeInfoModel>, IKzRefundChequeInfoModel
   {
-    private static readonly DependenciesTracker<KzRefundChequeInfoModel> Tracker = new DependenciesTracker<KzRefundChequeInfoModel>()
+    private static readonly DependenciesTracker<KzRefundChequeInfoModel> Tracker;
+
+    static KzRefundChequeInfoModel()
+    {
+      Tracker = new DependenciesTracker<KzRefundChequeInfoModel>()
       .AddDependency(IsValidOfflinePropertyKey, c => c.Offline.HasValue, OfflineProperty)
       .AddDependency(IsValidFiscalSignPropertyKey, c => IsNumber(c.FiscalSign) && Int64.TryParse(c.FiscalSign, out _), FiscalSignProperty)
       .AddDependency(IsValidRegistrationNumberPropertyKey, c => IsNumber(c.RegistrationNumber), RegistrationNumberProperty)
@@ -24,6 +28,7 @@ namespace IxteMex.Model
       .AddDependency(IsValidSumPropertyKey, c => c.Sum.HasValue, SumProperty)
       .AddDependency(IsValidInputPropertyKey, c => c.IsValidOffline && c.IsValidFiscalSign && c.IsValidRegistrationNumber && c.IsValidDate && c.IsValidTimeOfDay && c.IsValidSum, IsValidOfflineProperty,
         IsValidFiscalSignProperty, IsValidRegistrationNumberProperty, IsValidDateProperty, IsValidTimeOfDayProperty, IsValidSumProperty);
+    }
 
     public KzRefundChequeInfoModel()
     {

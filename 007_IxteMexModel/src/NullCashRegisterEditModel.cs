@@ -17,10 +17,15 @@ namespace IxteMex.Model
   {
     #region Tracker
 
-    private static readonly DependenciesTracker<NullCashRegisterEditModel> Tracker = new DependenciesTracker<NullCashRegisterEditModel>()
+    private static readonly DependenciesTracker<NullCashRegisterEditModel> Tracker;
+
+    static NullCashRegisterEditModel()
+    {
+      Tracker = new DependenciesTracker<NullCashRegisterEditModel>()
       .AddDependency(IsValidNamePropertyKey, c => c.CalculateIsValidName(), NameProperty)
       .AddDependency(IsValidCashNumberPropertyKey, c => c.CalculateIsValidCashNumber(), CashNumberProperty)
       .AddDependency(IsValidInputPropertyKey, c => c.CalculateIsValidInput(), IsValidInputProperty, IsValidNameProperty, CashNumberProperty);
+    }
 
     #endregion
 
