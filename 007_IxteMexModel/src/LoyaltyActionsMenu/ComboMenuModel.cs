@@ -173,7 +173,9 @@ namespace IxteMex.Model.LoyaltyActionsMenu
                 }
                 if (elem.First.HasValue)
                 {
-                    comboActionsRoot.RemoveChild(elem.First.Value);
+                    var owner = comboActionsRoot.Children.OfType<IComboCategoryGroupModel>()
+                        .FirstOrDefault(g => g.Children.Contains(elem.First.Value));
+                    ((ILoyaltyActionGroupModel)owner ?? comboActionsRoot).RemoveChild(elem.First.Value);
                 }
                 if (elem.Second.HasValue)
                 {
