@@ -325,7 +325,7 @@ namespace IxteMex.Model.LoyaltyActionsMenu
             // it is the same base product. In any other case the action and its label are removed,
             // so the folder logic below can take over.
             if (freeProductInMenu != null && !(availableFreeProducts.Count == 1
-                && freeProductInMenu.Product.BaseProduct.Equals(availableFreeProducts[0].Second)))
+                && freeProductInMenu.Product.BaseProduct.Equals(availableFreeProducts[0].Second.Product)))
             {
                 loyaltyActionsRoot.RemoveChild(freeProductInMenu);
                 freeProductInMenu = null;
