@@ -1087,7 +1087,7 @@ namespace IxteMex.Model
         {
             // Asks for one mark per unit. For example, a default amount of 3 gives up to three
             // rows of 1.
-            foreach (var _ in Enumerable.Range(0, availableGroupModifier.DefaultAmount))
+            foreach (var unitIndex in Enumerable.Range(0, availableGroupModifier.DefaultAmount))
             {
                 var choiceBindingEntry = Services.Orders.GetNewChoiceBindingEntry(
                     Guid.NewGuid(),
@@ -1105,8 +1105,8 @@ namespace IxteMex.Model
                 if (markState == CommodityMarkState.CannotSetMark)
                     return false;
 
-                // Cancel stops the loop and adds one row with the full default amount, even if
-                // some units were already added before it.
+                // Cancel stops the loop and adds one row with the units that were not yet added
+                // before it.
                 if (markState == CommodityMarkState.Canceled)
                 {
                     groupModifiers.Add(
@@ -1117,7 +1117,7 @@ namespace IxteMex.Model
                             this,
                             availableGroupModifier,
                             choiceBindingEntry,
-                            availableGroupModifier.DefaultAmount));
+                            availableGroupModifier.DefaultAmount - unitIndex));
                     break;
                 }
 
