@@ -165,7 +165,8 @@ namespace IxteMex.Model
                         modifiersPath.Combine(AmountProperty))
                 .OverrideDependency(CanCopyOnePropertyKey,
                     (m, baseEvaluator) => baseEvaluator() && m.Combo == null,
-                    ObjectPath.CreatePath(StateProperty), ObjectPath.CreatePath(OrderItemModel.SelectedProperty))
+                    ObjectPath.CreatePath(StateProperty), ObjectPath.CreatePath(OrderItemModel.SelectedProperty),
+                    ObjectPath.CreatePath(OrderItemProductModel.ComboProperty))
                 .OverrideDependency(CanRemoveOnePropertyKey,
                     (m, baseEvaluator) =>
                         baseEvaluator() &&
