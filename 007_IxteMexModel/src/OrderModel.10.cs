@@ -503,12 +503,13 @@ namespace IxteMex.Model
             Tracker.AddDependency(HaveNotDeletedProductsPropertyKey,
                 o => o.NotDeletedProductsWithCompounds.Count > 0,
                 notDeletedProductsWithCompoundsNotifier);
-            // Both parts must hold: at least one not-deleted product with cooking completed and at
+            // Either part suffices: at least one not-deleted product with cooking completed or at
             // least one not-deleted compound with cooking completed. An order with no compounds
-            // therefore gives false.
+            // therefore depends on its products alone.
             Tracker.AddDependency(HaveCookingCompletedProductsPropertyKey,
-                o => o.NotDeletedProducts.Any(p => p.State == OrderProductState.CookingCompleted) && o.NotDeletedProductsWithCompounds.Where(i => i is IOrderItemCompoundModel).Any(p => ((IOrderItemCompoundModel)p).State == OrderProductState.CookingCompleted),
-                notDeletedProductsStateChangedPath);
+                o => o.NotDeletedProducts.Any(p => p.State == OrderProductState.CookingCompleted) || o.NotDeletedProductsWithCompounds.Where(i => i is IOrderItemCompoundModel).Any(p => ((IOrderItemCompoundModel)p).State == OrderProductState.CookingCompleted),
+                notDeletedProductsStateChangedPath,
+                notDeletedProductsWithCompoundsNotifier.Combine(OrderItemCompoundModel.StateProperty));
             Tracker.AddDependency(CanChangeAmountPropertyKey,
                 o => o.CalculateCanChangeAmount(),
                 SelectedItemProperty,
@@ -560,6 +561,7 @@ namespace IxteMex.Model
                     return false;
                 },
                 notDeletedProductsWithCompoundsNotifier.Combine(OrderItemWithChildrenModelBase.StateProperty),
+                notDeletedProductsWithCompoundsNotifier.Combine(OrderItemCompoundModel.StateProperty),
                 HasPrepayProperty,
                 IsDonatedProperty);
             // Billing needs at least one item, deleted ones included, and no item with an open
