@@ -238,8 +238,8 @@ namespace IxteMex.Model {
             // Combos selected as a whole are handled as units; their members are dropped from the
             // per-item check below.
             var combos = new HashSet<IOrderItemComboModel>(ItemsInMultipleSelection.OfType<IOrderItemComboModel>());
-            // If any combo is selected, at least one of them must be deletable.
-            if (combos.Count > 0 && !combos.Any(i => i.CanDelete))
+            // If any combo is selected, each of them must be deletable.
+            if (combos.Count > 0 && !combos.All(i => i.CanDelete))
                 return false;
             var items =
                 ItemsInMultipleSelection.Select(i => new {item = i, combo = i.GetCombo()})
