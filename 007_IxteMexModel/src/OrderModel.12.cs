@@ -146,9 +146,10 @@ namespace IxteMex.Model
 			}
 			if (!isPrintedProduct && !isPrintedCompound)
 			{
-				// With nothing printed, only the current single selection is asked, not every
-				// selected line.
-				return SelectedItem.CanCopyOne;
+				// With nothing printed, the current selection and every selected product and
+				// compound line are asked.
+				return SelectedItem != null && SelectedItem.CanCopyOne &&
+					productItem.All(oi => oi.CanCopyOne) && compoundItems.All(oi => oi.CanCopyOne);
 			}
 
 			return productItem.All(oi => oi.CanCopyOne) && compoundItems.All(oi => oi.CanCopyOne);
