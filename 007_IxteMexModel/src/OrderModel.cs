@@ -154,16 +154,17 @@ namespace IxteMex.Model {
 			// Changes collected during the batch are applied once, here, when the outermost
 			// EndBatchUpdate brings the depth back to zero, using the objects locked by the lock
 			// taken in BeginBatchUpdate.
-			PerformBatchChanges(BatchUpdateLockHolder.LockedObjects);
-
-			if (BatchUpdateLockHolder == null) {
-				return;
+			try {
+				PerformBatchChanges(BatchUpdateLockHolder?.LockedObjects);
 			}
-
-			// The lock is released only after the pending save and discount cleanup have run, so
-			// they still execute while the order is locked.
-			BatchUpdateLockHolder.Dispose();
-			BatchUpdateLockHolder = null;
+			finally {
+				if (BatchUpdateLockHolder != null) {
+					// The lock is released only after the pending save and discount cleanup have run, so
+					// they still execute while the order is locked.
+					BatchUpdateLockHolder.Dispose();
+					BatchUpdateLockHolder = null;
+				}
+			}
 		}
 
 		/// <summary>
