@@ -488,7 +488,7 @@ namespace IxteMex.Model.Orders
                 }
             }
 
-            if (Section.RestaurantSection.OrderAlertLargeTotalSumValue != null)
+            if (Section.RestaurantSection.OrderAlertLargeTotalSumValue != null && InitialGuestCount > 0)
             {
                 // Uses the initial guest count, not the current guest list, so guests added later
                 // do not lower the amount per guest. For example, a total of 300 with 2 initial
