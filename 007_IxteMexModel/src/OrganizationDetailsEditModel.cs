@@ -38,7 +38,7 @@ namespace IxteMex.Model
         private bool CalculateIsValidInput()
         {
             // Valid only when both customer checks pass. A null Customer throws here.
-            return Customer.IsValidInput && Customer.IsValidName;
+            return Customer.IsValidInput && Customer.IsValidCounteragentName;
         }
 
         public static readonly System.Windows.DependencyProperty IsValidInputProperty;
