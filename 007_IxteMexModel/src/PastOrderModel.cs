@@ -324,14 +324,13 @@ namespace IxteMex.Model
 		}
 
 		/// <summary>
-		/// The hash also mixes in the server order object, so two models equal by Id but built from
-		/// different PastOrder instances may hash differently.
+		/// The hash rests on the order Id alone, so models equal by Id hash the same.
 		/// </summary>
 		public override int GetHashCode()
 		{
 			unchecked
 			{
-				return (PastOrder.GetHashCode() * 397) ^ Id.GetHashCode();
+				return Id.GetHashCode();
 			}
 		}
 
