@@ -32,7 +32,7 @@ namespace IxteMex.Model.Payment {
         /// <summary>
         /// Коллекция отбитых платежей заказов.
         /// </summary>
-        private readonly ObservableCollectionEx<IPaymentItemModel> paymentItems;
+        private readonly ObservableCollectionEx<IPaymentItemModel> paymentItems = new ObservableCollectionEx<IPaymentItemModel>();
 
         /// <summary>
         /// Коллекция отбитых платежей и связанных с платежами бонусов (бонусы связаны с платежами, с которых они фискализированы).
@@ -57,7 +57,7 @@ namespace IxteMex.Model.Payment {
         /// <summary>
         /// Коллекция использованных бонусов.
         /// </summary>
-        private readonly ObservableCollectionEx<IBonusItemModel> bonusItems;
+        private readonly ObservableCollectionEx<IBonusItemModel> bonusItems = new ObservableCollectionEx<IBonusItemModel>();
 
         /// <summary>
         /// This holds the discounts and increases fixed for the order, filled lazily by
