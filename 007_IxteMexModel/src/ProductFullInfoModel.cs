@@ -192,9 +192,9 @@ internal sealed class ProductFullInfoModel : DisposableModelBase<ProductFullInfo
 		// The order item's own allergen groups take precedence. The product lookup runs only when
 		// the item does not provide them.
 		var allergenGroups = (orderItemModel as IHasAllergenGroups)?.GetAllergenGroups().ToArray() ??
-			Services.AllergenGroup.GetAllergenGroupsForProduct(currentProduct.Id);
+			(currentProduct == null ? null : Services.AllergenGroup.GetAllergenGroupsForProduct(currentProduct.Id));
 
-		Allergens = allergenGroups.Select(group => group.Name).ToArray();
+		Allergens = allergenGroups?.Select(group => group.Name).ToArray() ?? Array.Empty<string>();
 	}
 
 	private void CalculateCurrentAssemblyChartModelPerSize()
