@@ -11,8 +11,8 @@ namespace IxteMex.Model.Products
 	{
 		public FoodValueComponentModel(decimal amount, Guid componentId, string name)
 		{
-			if (Amount < 0)
-				throw new ArgumentOutOfRangeException(nameof(Amount));
+			if (amount < 0)
+				throw new ArgumentOutOfRangeException(nameof(amount));
 			Amount = amount;
 			NutritionComponentId = componentId;
 			Name = name;
