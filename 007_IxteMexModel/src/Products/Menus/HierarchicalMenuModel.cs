@@ -210,7 +210,7 @@ namespace IxteMex.Model.Products.Menus
 
         private static bool CalcIsEmpty(HierarchicalMenuModel arg)
         {
-            return arg.children.Any();
+            return !arg.children.Any();
         }
 
         private void CurrentGroupChanged(DpChangedEventArgs<IProductGroupModel> args)
