@@ -131,8 +131,8 @@ namespace IxteMex.Model
 		private void CommentPropertyChanged() => UpdateState();
 
 		/// <summary>
-		/// Choosing a type that has an Account while not all cafe sessions are open leaves State
-		/// and Comment untouched. The selection itself still holds.
+		/// Choosing a type that has an Account while not all cafe sessions are open resets State
+		/// to NeedToSelectType and leaves Comment untouched. The selection itself still holds.
 		/// </summary>
 		private void SelectedOptionPropertyChanged(DpChangedEventArgs<IRemovalTypeModel> e)
 		{
@@ -140,7 +140,10 @@ namespace IxteMex.Model
 			var oldValue = e.OldValue;
 
 			if(newValue?.Account != null && !Services.CafeSessions.IsAllCafeSessionsOpen)
+			{
+				State = RemovalTypeChooseModelState.NeedToSelectType;
 				return;
+			}
 			// State is updated before the comment is prefilled. Setting Comment below calls
 			// UpdateState again, so the final state reflects the new comment.
 			UpdateState();
