@@ -748,7 +748,7 @@ namespace IxteMex.Model
                                         var (discountSum, extraDiscountSum) = Services.Orders.GetDiscountSums(closedOrderModel.BaseOrder, serviceOrderItem,
                                             discounts);
 
-                                        var localTaxes = new ClosedOrderItemLocalTaxes(serviceOrderItem.FixedLocalTaxes?.SetAmount(decimal.One), null);
+                                        var localTaxes = new ClosedOrderItemLocalTaxes(serviceOrderItem.FixedLocalTaxes?.SetAmount(serviceOrderItem.Amount), null);
                                         var itemVatAndDiscountExtra = serviceOrderItem.Amount != 0
                                            ? (discountSum + extraDiscountSum) / serviceOrderItem.Amount
                                            : 0;
@@ -1003,7 +1003,7 @@ namespace IxteMex.Model
                                                 }
 
                                                 FillProductItemParams(item, m.Amount * half, orderPrices[m].PayableAmount * half,
-                                                    orderPrices[m].Cost / m.Amount, canReturn,
+                                                    m.Amount != 0 ? orderPrices[m].Cost / m.Amount : 0, canReturn,
                                                     false,
                                                     itemVatSum, salePriceWithVatSubtract,
                                                     isVatIncluded, itemVatAndDiscountExtra, modLocalTaxes, taxCorrection, lastParent);
