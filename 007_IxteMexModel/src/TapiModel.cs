@@ -209,14 +209,15 @@ namespace IxteMex.Model
 
 		/// <summary>
 		/// The panel is shown only when TAPI is enabled, the menu is expanded and TAPI is available
-		/// on the current screen; only TapiEnabled and MenuExpanded are listed as triggers, so a
-		/// change to TapiAvailableOnCurrentScreen alone does not recompute it.
+		/// on the current screen; all three properties are listed as triggers, so a
+		/// change to any of them recomputes it.
 		/// </summary>
 		private static readonly DependenciesTracker<TapiModel> Tracker 
 			= new DependenciesTracker<TapiModel>()
 				.AddDependency(TapiPanelWithCallsVisibleOnCurrentScreenPropertyKey,
 							   model => model.TapiEnabled && model.MenuExpanded && model.TapiAvailableOnCurrentScreen,
 							   TapiEnabledProperty, 
-							   MenuExpandedProperty);
+							   MenuExpandedProperty,
+							   TapiAvailableOnCurrentScreenProperty);
 	}
 }
