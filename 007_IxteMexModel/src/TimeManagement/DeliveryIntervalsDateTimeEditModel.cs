@@ -765,9 +765,9 @@ namespace IxteMex.Model.TimeManagement
 
             if (items.Any(item => item.EstimatedCookingBeginTime.HasValue))
             {
-                // Uses the item with the longest cooking time; its estimated begin time must be
-                // set, or Value throws.
-                var item = items.MaxBy(i => i.GetCookingTime(isTimePeak)).First();
+                // Uses the item with the longest cooking time among those whose estimated begin
+                // time is set.
+                var item = items.Where(i => i.EstimatedCookingBeginTime.HasValue).MaxBy(i => i.GetCookingTime(isTimePeak)).First();
                 return item.EstimatedCookingBeginTime.Value + item.GetCookingTime(isTimePeak);
             }
 
