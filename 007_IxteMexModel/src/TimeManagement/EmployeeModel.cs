@@ -42,7 +42,7 @@ namespace IxteMex.Model.TimeManagement
                 // Setting the position switches the calculator's mode, which recalculates every
                 // attendance's accounted time at once. Until a position is set, the calculator
                 // counts actual time.
-                accountedTimeCalculator.BySchedule = emplPosition.AttendancesAccountedBySchedule;
+                accountedTimeCalculator.BySchedule = emplPosition != null && emplPosition.AttendancesAccountedBySchedule;
             }
         }
 
@@ -110,6 +110,7 @@ namespace IxteMex.Model.TimeManagement
 
             attendances.AddRange(employee.attendances.Select(a => new AttendanceModel(this, a, frontSessionsProps, TimeInterval)));
             attendances.CollectionChanged += AttendancesCollectionChanged;
+            AddDisposable(SubscribeForAttendancesChanges(attendances, AttendanceIsOpenPropertyChanged, AttendanceModel.IsOpenProperty));
             AddDisposable(SubscribeForAttendancesChanges(attendances, AttendanceAccountedTimePropertyChanged, AttendanceModel.AccountedTimeProperty));
             AddDisposable(SubscribeForAttendancesChanges(attendances, AttendanceAccountedIntervalChanged, ObjectPath.CreatePath(AttendanceModel.ConfirmedProperty).Combine(TimeIntervalModel.BeginProperty), ObjectPath.CreatePath(AttendanceModel.ConfirmedProperty).Combine(TimeIntervalModel.EndProperty)));
 
@@ -165,6 +166,7 @@ namespace IxteMex.Model.TimeManagement
                 attendances.Set(attendanceEntries.Select(a => new AttendanceModel(this, a, timeInterval)));
                 schedule.Set(scheduleItems.Select(s => new ShiftModel(s, attendances)));
             }
+            UpdateMaxAttendanceLengthRestriction(frontSessionsProps);
 
             UpdateCalculatingProps();
         }
