@@ -293,9 +293,8 @@ namespace IxteMex.Model.TimeManagement
                 TotalAttendancesLengthExceedMaxSessionLength = false;
                 return;
             }
-            // This reads EmployeePosition.Role, so a position has to be set before session
-            // properties are supplied.
-            if (!frontSessionsProps.MaximumSessionDurationForRole.TryGetValue(EmployeePosition.Role, out var maximumSessionDuration))
+            // An employee whose user has no main role has no position, and so no role limit.
+            if (EmployeePosition == null || !frontSessionsProps.MaximumSessionDurationForRole.TryGetValue(EmployeePosition.Role, out var maximumSessionDuration))
             {
                 TotalAttendancesLengthExceedMaxSessionLength = false;
                 return;

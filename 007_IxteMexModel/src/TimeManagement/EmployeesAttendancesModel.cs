@@ -238,6 +238,7 @@ internal class EmployeesAttendancesModel : DisposableModelBase<EmployeesAttendan
         // comparing as equal under Distinct. Positions are added sorted by name.
         employeePositions.AddRange(users
             .Select(u => u.MainRole)
+            .Where(r => r != null)
             .Distinct()
             .Select(r => new EmployeePositionModel(r, employeesByPositionsFilter))
             .OrderBy(p => p.Name));
