@@ -162,6 +162,14 @@ namespace IxteMex.Model.ValueInput
         public override event EventHandler ValueChanged;
         public override event EventHandler PreviewValueChanged;
 
+        private void Raise(EventHandler handler)
+        {
+            if (handler != null)
+            {
+                handler(this, EventArgs.Empty);
+            }
+        }
+
         public DateValueInputModel(DateTime currentValue)
         {
             DecimalSeparatorSupported = true;
@@ -218,7 +226,8 @@ namespace IxteMex.Model.ValueInput
             }
             StringValue = ToString();
             EditedSymbol = inputBuffers.Take(currentBuffer).Sum(b => b.Length + 1) + inputBuffers[currentBuffer].CurrPos;
-
+            Raise(PreviewValueChanged);
+            Raise(ValueChanged);
         }
 
         public override void ProcessLetterPressing(string letter)
@@ -229,6 +238,8 @@ namespace IxteMex.Model.ValueInput
         public override void ProcessDecimalSeparatorPressing()
         {
             CurrentBuffer++;
+            Raise(PreviewValueChanged);
+            Raise(ValueChanged);
         }
 
         public override bool IsDecimalSeparatorPressed { get; protected set; }
@@ -242,11 +253,15 @@ namespace IxteMex.Model.ValueInput
         {
             // Backspace erases no digits; it only moves to the previous field.
             CurrentBuffer--;
+            Raise(PreviewValueChanged);
+            Raise(ValueChanged);
         }
 
         public override void Reset()
         {
             DateValue = DefaultValue;
+            Raise(PreviewValueChanged);
+            Raise(ValueChanged);
         }
 
         public DateTime DefaultValue { get; set; }
