@@ -41,7 +41,7 @@ namespace IxteMex.Model.ValueInput
                 .Register(o => o.MaskChar, '•');
 
             MaskedStringValuePropertyKey = DependencyPropertyHelper<DigitStringValueInputModel>
-                .RegisterReadOnly(o => o.MaskedStringValue, string.Empty, MaskedStringValueChanged_UpdateCache);
+                .RegisterReadOnly(o => o.MaskedStringValue, string.Empty);
             MaskedStringValueProperty = MaskedStringValuePropertyKey.DependencyProperty;
 
             IsNotEmptyInputPropertyKey = DependencyPropertyHelper<DigitStringValueInputModel>
@@ -211,10 +211,18 @@ namespace IxteMex.Model.ValueInput
         /// </summary>
         void MaxLengthPropertyChanged() => StringValue = string.Empty;
 
+        /// <inheritDoc />
+        protected override void OnPropertyChanged(DependencyPropertyChangedEventArgs e)
+        {
+            base.OnPropertyChanged(e);
+
+            if (e.Property == StringValueProperty)
+                MaskedStringPropertyChanged();
+        }
+
         /// <summary>
-        /// Value events are raised from the masked-value change, so they fire only when the
-        /// displayed text actually changes; with masking on, replacing a digit by another of equal
-        /// length raises nothing.
+        /// Value events are raised whenever StringValue changes, so they also fire when masking
+        /// hides the change, such as replacing a digit by another of equal length.
         /// </summary>
         void MaskedStringPropertyChanged()
         {
