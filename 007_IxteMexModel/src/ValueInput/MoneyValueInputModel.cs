@@ -177,8 +177,12 @@ namespace IxteMex.Model.ValueInput
                 // 2) Устанавливаем в буфер для дробной новое значение без сдвига
 
                 int firstElement = FractionalBuffer.PullFirstElement();
-                ProcessDigitPressForIntegerPart(firstElement);
-                ProcessDigitPressForFractionalPartWithThroughInput(digit);
+                if (integerPartBuffer.ToDecimalWithDigit(firstElement) +
+                    fractionalPartBuffer.ToDecimalWithDigitWithShift(digit) <= this.MaxValue)
+                {
+                    ProcessDigitPressForIntegerPart(firstElement);
+                    ProcessDigitPressForFractionalPartWithThroughInput(digit);
+                }
             }
             else if (IsDecimalSeparatorPressed)
             {
@@ -201,8 +205,7 @@ namespace IxteMex.Model.ValueInput
 
         /// <summary>
         /// The shifted fraction is applied only if the resulting amount stays within MaxValue;
-        /// otherwise the digit is dropped, although the leading digit was already moved into the
-        /// integer part.
+        /// otherwise the digit is dropped.
         /// </summary>
         private void ProcessDigitPressForFractionalPartWithThroughInput(int digit)
         {
