@@ -284,7 +284,7 @@ namespace IxteMex.Model.ValueInput
 
             fractionalPartBuffer.SetPrecision(Precision);
 
-            Reset();
+            base.Reset();
 
             // A Precision set directly to a value its Mode does not imply moves Mode back to
             // Custom.
