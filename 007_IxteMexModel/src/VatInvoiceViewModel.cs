@@ -95,6 +95,7 @@ namespace IxteMex.Model
                     IsValidCustomerDataPropertyKey,
                     model => model.CalculateIsValidCustomerData(),
                     PhoneProperty,
+                    IsValidPhoneProperty,
                     customerPath.Combine(CustomerModel.IsValidInputProperty))
                 .AddDependency<bool>(
                     IsValidOrganizationDataPropertyKey,
