@@ -273,8 +273,10 @@ namespace IxteMex.Model
         /// </summary>
         public void UpdateSelectedWriteoffType()
         {
-            // Evaluated before the branches, so the button is disabled even in the prompt state.
-            IsOkEnable = SelectedWriteoffType != null;
+            // Evaluated before the branches, so the button is disabled even in the prompt state,
+            // and while the user method has no user chosen yet.
+            IsOkEnable = SelectedWriteoffType != null
+                         && (SelectedWriteoffType.WriteoffType != WriteoffType.User || SelectedUser != null);
 
             if (SelectedWriteoffType == null)
             {
@@ -296,9 +298,9 @@ namespace IxteMex.Model
             else if (SelectedWriteoffType.WriteoffType == WriteoffType.User)
             {
                 FirstRow = OrderScreenLocalResources.UserDeletionMethodWindowText;
-                // Reads SelectedUser when the user method is selected, so a user must already be
-                // chosen at that point.
-                SecondRow = SelectedUser.Name;
+                // Reads SelectedUser when the user method is selected. The row stays empty until a
+                // user is chosen.
+                SecondRow = SelectedUser?.Name ?? string.Empty;
             }
             else
             {
