@@ -305,7 +305,7 @@ namespace Brarovo.Data
 
         private void PrintImage(IList<byte> buffer, MonoImage image)
         {
-            var page1 = new byte[image.Width + 4];
+            var page1 = new byte[image.Width + 5];
             var dotsPerLine = new byte[] {0x1b, 0x4a, 8};
 
             // Each pass prints a band eight dots high. The loop runs Height / 8 + 1 times, so a
@@ -319,12 +319,13 @@ namespace Brarovo.Data
 
                 page1[0] = 0x1B;
                 page1[1] = 0x2A;
-                page1[2] = width;
-                page1[3] = widthHigh;
+                page1[2] = 0x00;
+                page1[3] = width;
+                page1[4] = widthHigh;
 
                 for (int j = 0; j < image.Width; j++)
                 {
-                    page1[j + 4] = 0x55;
+                    page1[j + 5] = 0x55;
                     int value = 0;
                     for (int b = 0; b < 8; b++)
                     {
@@ -333,7 +334,7 @@ namespace Brarovo.Data
                         if (offset + b < image.Height && image.IsBlackAt(j, offset + b))
                             value += 1 << (7-b);
                     }
-                    page1[j + 4] = (byte)value;
+                    page1[j + 5] = (byte)value;
                 }
 
                 buffer.AddRange(page1);
