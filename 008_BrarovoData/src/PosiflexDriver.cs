@@ -38,7 +38,7 @@ namespace Brarovo.Data
         private readonly Dictionary<string, ElementMetrics> fontsSizes = new Dictionary<string, ElementMetrics>
         {
             {"f0", new ElementMetrics(12, 24)},
-            {"f1", new ElementMetrics(16, 32)},
+            {"f1", new ElementMetrics(18, 32)},
             {"f2", new ElementMetrics(24, 48)},
         };
 
