@@ -204,7 +204,7 @@ namespace Brarovo.Data
 			// size is.
 			var logoMetrics = new ElementMetrics(PageSettings.ContentWidth, 100);
 			if(!calculateOnly)
-				context.Buffer.AddRange(new byte[] { 0x0a, 0x1b, 0x1c, Convert.ToByte(logoElement.LogoId), 0x00}); 
+				context.Buffer.AddRange(new byte[] { 0x0a, 0x1b, 0x1c, 0x70, Convert.ToByte(logoElement.LogoId), 0x00}); 
 
 			return logoMetrics;
 		}
