@@ -202,6 +202,7 @@ namespace Brarovo.Data
                 var text = textElement.Text.TrimEnd(' ', '\t');
                 text = text.Replace("\\", "\\\\");
                 text = text.Replace("\"", "\\\"");
+                text = text.Replace("'", "\\'");
                 //инициализация и вывод текста
 
                 var fontId = fontsEsc[textElement.FontId];
