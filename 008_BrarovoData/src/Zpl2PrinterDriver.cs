@@ -226,7 +226,7 @@ public class Zpl2PrinterDriver : PortWriterDriver
                     // The box is 2 dots wider and taller than the text and starts one dot up-left,
                     // so the reversed text sits inside it with a one-dot border; thickness equal
                     // to height fills it solid.
-                    context.Buffer.AddRange(context.Encoding.GetBytes($"^GB{(textWidthW * length) + 2},{textHeightW + 2},{textHeightW + 2},B,0" + lineBreak));
+                    context.Buffer.AddRange(context.Encoding.GetBytes($"^GB{(textWidthW * length) + 2},{textHeightW + 2},{textHeightW + 2},B,0^FS" + lineBreak));
                 }
 
                 context.Buffer.AddRange(context.Encoding.GetBytes($"^FO{posX},{context.PosY + metrics.MarginTop}" + lineBreak));
@@ -238,7 +238,7 @@ public class Zpl2PrinterDriver : PortWriterDriver
                     context.Buffer.AddRange(context.Encoding.GetBytes("^FR"));
                 }
 
-                context.Buffer.AddRange(context.Encoding.GetBytes($"^FD{EscapeForZpl(trimmedMessage)}{lineBreak}"));
+                context.Buffer.AddRange(context.Encoding.GetBytes($"^FH^FD{EscapeForZpl(trimmedMessage)}{lineBreak}"));
                 context.Buffer.AddRange(context.Encoding.GetBytes($"^FS{lineBreak}"));
 
                 if (textElement.IsUnderline)
@@ -299,7 +299,7 @@ public class Zpl2PrinterDriver : PortWriterDriver
             // width agrees with what the printer draws.
             context.Buffer.AddRange(context.Encoding.GetBytes($"^BY2,2,{barcodeSize.Height}" + lineBreak));
             context.Buffer.AddRange(context.Encoding.GetBytes($"^BEN,{barcodeHeight},{hri},N" + lineBreak));
-            context.Buffer.AddRange(context.Encoding.GetBytes($"^FD{EscapeForZpl(barcodeElement.Barcode)}" + lineBreak));
+            context.Buffer.AddRange(context.Encoding.GetBytes($"^FH^FD{EscapeForZpl(barcodeElement.Barcode)}" + lineBreak));
             context.Buffer.AddRange(context.Encoding.GetBytes($"^FS{lineBreak}"));
         }
 
@@ -424,8 +424,8 @@ public class Zpl2PrinterDriver : PortWriterDriver
     }
 
     /// <summary>
-    /// Backslash, caret and tilde are prefixed so field data is not read as ZPL command or control
-    /// prefixes.
+    /// Caret, tilde and underscore are written as ^FH hex escapes so field data is not read as ZPL
+    /// command or control prefixes.
     /// </summary>
     private static string EscapeForZpl(string input)
     {
@@ -437,10 +437,10 @@ public class Zpl2PrinterDriver : PortWriterDriver
         var result = new StringBuilder();
         foreach (var ch in input)
         {
-            // add '\' before backslash, caret and tilde
-            if (ch == '\\' || ch == '^' || ch == '~')
+            // write caret, tilde and underscore as hex escapes
+            if (ch == '^' || ch == '~' || ch == '_')
             {
-                result.Append('\\').Append(ch);
+                result.Append('_').Append(((int)ch).ToString("X2"));
             }
             else
             {
@@ -518,7 +518,7 @@ public class Zpl2PrinterDriver : PortWriterDriver
     {
         context.Buffer.AddRange(context.Encoding.GetBytes($"^AAN,{fontHeight},{fontWidth}" + lineBreak));
         context.Buffer.AddRange(context.Encoding.GetBytes($"^FO{posX},{posY}" + lineBreak));
-        context.Buffer.AddRange(context.Encoding.GetBytes($"^FD{EscapeForZpl(text)}{lineBreak}"));
+        context.Buffer.AddRange(context.Encoding.GetBytes($"^FH^FD{EscapeForZpl(text)}{lineBreak}"));
         context.Buffer.AddRange(context.Encoding.GetBytes($"^FS{lineBreak}"));
     }
 
