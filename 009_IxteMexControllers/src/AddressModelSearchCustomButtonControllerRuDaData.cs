@@ -91,6 +91,7 @@ namespace IxteMex.Controllers {
 
       if (restrictions.ZonesMode == DeliveryRestrictionsMode.MANUALLY_DEFINED) {
         ExitWithManualSelectedAnswer(ModelFactory.GetAddress());
+        return;
       }
 
       var newAddressData = ViewManager.ShowAddressEditPopup(null, BrdLocalResources.AddNewAddressManually);
