@@ -76,6 +76,7 @@ namespace IxteMex.Controllers {
           hintSubtitle: string.Empty,
           null);
         ExitWithManualSelectedAnswer(addressManuallySearch);
+        return;
       }
 
       var newAddressData = ViewManager.ShowAddressEditPopup(null, BrdLocalResources.AddNewAddressManually);
