@@ -83,6 +83,7 @@ namespace IxteMex.Controllers
             if (newAttendance == null)
                 return;
 
+            changed = true;
             var addedAttendance = employeeCopy.AddAttendance(newAttendance, newAttendance.Comment);
             ShowWarningsForAttendanceIfNecessary(addedAttendance);
         }
