@@ -47,10 +47,15 @@ namespace IxteMex.Controllers
 
 		private void Events_ProductBarcodeScanned(ModelEventArgs<IProductModel, BarcodeContainer> e)
 		{
-			SelectProduct(e.Model);
-			// The scanned container overrides the default container that SelectProduct just chose,
-			// so this assignment must come after that call.
+			barcodeModel.SelectedProduct = e.Model.BaseProduct;
+			barcodeModel.UpdateContainers();
+			// The scanned container is used instead of the default container, and it is set
+			// before weighed goods go to amount entry and printing.
 			barcodeModel.SelectedContainer = e.Value;
+			if (e.Model.BaseProduct.UseBalanceForSell)
+			{
+				SetAmountAndPrintPriceTicket();
+			}
 		}
 
 		private void Events_ProductSelected(object sender, ModelEventArgs<IProductModel> e)
