@@ -19,8 +19,8 @@ namespace IxteMex.Controllers {
             }
             this.cancelCauseChooseModel = cancelCauseChooseModel;
             
-            // The handler is attached to a global event and never detached. Each instance keeps
-            // reacting after its popup has closed.
+            // The handler is attached to a global event. Disposing the controller when its popup
+            // closes detaches it.
             Events.CommentedChooseOk += Events_CancelCauseSelected;
         }
 
