@@ -215,14 +215,22 @@ namespace IxteMex.Controllers
 
             // Synchronous parsers always run first; if any success handler marks the swipe
             // handled, the asynchronous parsers are skipped entirely.
-            var isProcessedInSync = ProcessCardRolledWithSyncParsers(applicableParsers.Where(parser => !(parser is AsyncCardParser)).ToList(), trackData, curHandlers, cardTypeWithCountOfNotProcessedParsers);
-            if (isProcessedInSync)
+            try
+            {
+                var isProcessedInSync = ProcessCardRolledWithSyncParsers(applicableParsers.Where(parser => !(parser is AsyncCardParser)).ToList(), trackData, curHandlers, cardTypeWithCountOfNotProcessedParsers);
+                if (isProcessedInSync)
+                {
+                    remainingParsers = 0;
+                    return;
+                }
+
+                ProcessCardRolledWithAsyncParsers(applicableParsers.OfType<AsyncCardParser>().ToList(), trackData, curHandlers, cardTypeWithCountOfNotProcessedParsers);
+            }
+            catch
             {
                 remainingParsers = 0;
-                return;
+                throw;
             }
-
-            ProcessCardRolledWithAsyncParsers(applicableParsers.OfType<AsyncCardParser>().ToList(), trackData, curHandlers, cardTypeWithCountOfNotProcessedParsers);
         }
 
         private bool ProcessCardRolledWithSyncParsers(IReadOnlyList<BaseCardParser> syncParsers, MagnetTrackData trackData, IReadOnlyList<CardHandler> curHandlers, IDictionary<string, int> cardTypeWithCountOfNotProcessedParsers)
@@ -286,9 +294,13 @@ namespace IxteMex.Controllers
                 }
                 if (cardInfo != null)
                 {
-                    // Unlike the synchronous path, a handled success does not stop the remaining
+                    // As in the synchronous path, a handled success stops the remaining
                     // asynchronous parsers.
-                    CallCardRolledSuccessHandlers(cardTypeHandlers.Select(handler => handler.SuccessHandler), cardType, cardInfo);
+                    if (CallCardRolledSuccessHandlers(cardTypeHandlers.Select(handler => handler.SuccessHandler), cardType, cardInfo))
+                    {
+                        remainingParsers = 0;
+                        return;
+                    }
                 }
                 else
                 {
