@@ -159,6 +159,12 @@ namespace IxteMex.Controllers
         /// </summary>
         private void timer_Elapsed(object sender, ElapsedEventArgs e)
         {
+            if (!UiDispatcher.CheckAccess())
+            {
+                UiDispatcher.Execute(() => timer_Elapsed(sender, e));
+                return;
+            }
+
             cardSliding = false;
             // Если произошел timeout, а конец карты не был встречен или ничего не считалось.
             if (!cardHandled || model.Symbols.Count < 3)
