@@ -609,7 +609,7 @@ namespace IxteMex.Controllers
                         }
                     }
 
-                    if (performedPayOut)
+                    if (performedPayOut && !retryPayOut)
                     {
                         Log.Debug("Firing whole pay out event and printing cheque.");
                         CafeSessionInfoModel.CafeSession.CompletePayOutOnClose(authPayInOut, CurrentUser, sum);
@@ -833,7 +833,7 @@ namespace IxteMex.Controllers
                 using (var lockHolder = Controller.Services.Locks.GetLockSilent(cafeSessionInfoModel.LockedObjectsToken, ordersToClose))
                 {
                     if (!lockHolder.IsSuccessLock)
-                        return true;
+                        return false;
 
                     var orderBuildersToClose = ordersToClose.Select(o => o.CreateBuilder()).ToArray();
                     if(!TryFillCommonOrdersTypeIfRequired(orderBuildersToClose, lockHolder.LockedObjects))
@@ -1760,7 +1760,7 @@ namespace IxteMex.Controllers
                     firstStepCandidate = steps.OfType<StepReports>().Single();
                     break;
                 case ForceCloseCafeSessionMode.StepZReport:
-                    firstStepCandidate = steps.OfType<StepCloseSession>().Single();
+                    firstStepCandidate = steps.OfType<StepCloseSessionBase>().Single();
                     break;
                 case ForceCloseCafeSessionMode.StepCloseEmployeeAttendances:
                     firstStepCandidate = steps.OfType<StepCloseEmployeeAttendances>().Single();
