@@ -84,8 +84,8 @@ namespace IxteMex.Controllers
 
 		private void UpdateState()
 		{
-			// Calling this while paused is a usage error.
-			if (observing == false) throw new InvalidOperationException("Cannot UpdateState while not observing");
+			// A handler may still run after a pause from the same event; it does nothing then.
+			if (observing == false) return;
 			if (disposed) return;
 
 			// Заказ, за которым наблюдает контроллер, отсутствует в списке закрытых заказов
