@@ -161,7 +161,7 @@ namespace IxteMex.Controllers
             }
             // The failure payload is cast to string and lowered with the invariant culture; a
             // non-string payload throws here.
-            var message = ((string) args.Value).ToLower(System.Globalization.CultureInfo.InvariantCulture);
+            var message = ((string) args.Value)?.ToLower(System.Globalization.CultureInfo.InvariantCulture);
             string messageText = message.IsNullOrEmpty() ? null : string.Format(CommodityMarkLocalResources.ErrorReadBarcodeFormat, message);
             ShowMessage(messageText, MessageType.Error);
             if (!message.IsNullOrEmpty())
@@ -281,6 +281,7 @@ namespace IxteMex.Controllers
             this.model.CommodityMarkInfo = new CommodityMarkInfo(barcode, model.SelectedContainer, model.PackagingAmount);
             this.model.Codes.Add(code);
             this.model.CanScanAgain = true;
+            this.model.IsMarkProcessing = false;
             this.model.CanSave = true;
             return result;
         }
