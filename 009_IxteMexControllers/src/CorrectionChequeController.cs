@@ -270,10 +270,10 @@ namespace IxteMex.Controllers
 
         private CorrectionTask GetAgentCorrectionTask(Common.MVCFramework.ModelInterfaces.ICorrectionChequeModel correctionChequeModel)
         {
-            // The electronic sum goes straight into the task whatever the mode. Simple mode then
+            // The electronic sum goes into the task only in advanced mode. Simple mode then
             // sets cash or non-cash from the payment type. The date is sent as text in a fixed
             // 24-hour format, not in the current culture.
-            var result = new CorrectionTask(correctionChequeModel.CashRegister.Id, correctionChequeModel.CorrectionReason, correctionChequeModel.ElectronicSum, correctionChequeModel.DocumentNumber, correctionChequeModel.DocumentDate.ToString("yyyy-MM-dd HH:mm:ss"));
+            var result = new CorrectionTask(correctionChequeModel.CashRegister.Id, correctionChequeModel.CorrectionReason, correctionChequeModel.AdvancedMode ? correctionChequeModel.ElectronicSum : 0m, correctionChequeModel.DocumentNumber, correctionChequeModel.DocumentDate.ToString("yyyy-MM-dd HH:mm:ss"));
             // One row per tax rate. The entered field holds the VAT amount itself for the VAT
             // rates, and the sum itself for NoVat and zero VAT. Taxable sums for the rated rows
             // are rebuilt from that amount. NoVat carries a null percent, which later marks the
