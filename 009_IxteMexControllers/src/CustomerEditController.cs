@@ -364,7 +364,10 @@ namespace IxteMex.Controllers
                             cardNumber: model.Customer.CardNumber, email: model.Email,
                             comment: model.Customer.Comment,
                             model.Customer.BirthDate, model.Customer.Gender).ContinueWith(t =>
-                            Services.BraratroCard51.CheckGuestHasFindFaceId(guestAuthorizationData).Result),
+                            {
+                                t.GetAwaiter().GetResult();
+                                return Services.BraratroCard51.CheckGuestHasFindFaceId(guestAuthorizationData).Result;
+                            }),
                         BrdLocalResources.CheckingGuestHasPhoto) &&
                     !ViewManager.MessageBox.ShowYesNo(BrdLocalResources.ConfirmGuestPhotoReplacement, CommonUILocalResources.Confirm))
                 {
