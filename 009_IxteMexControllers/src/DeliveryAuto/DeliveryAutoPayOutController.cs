@@ -190,22 +190,34 @@ namespace IxteMex.Controllers.DeliveryAuto
                         // first so the next check lets it through. If it fails again, it is added
                         // back below.
                         if(wasUnlock && !waitingForLockDeliveryIds.Remove(deliveryOrderId)) // если заказа не было в ожидании, то прерываем выполнение.
-                            return;
+                            continue;
                         // A collection notification for an order that is already waiting is
                         // ignored. The minute retry handles that order instead.
                         if(waitingForLockDeliveryIds.Contains(deliveryOrderId)) // если заказ уже в ожидании, то прерываем выполнение.
-                            return;   
+                            continue;   
                         // This stops an id that another run is already processing from being
                         // processed twice.
                         if(!processingDeliveryIds.Add(deliveryOrderId)) // если заказ в обработке, то прерываем выполнение.
-                            return;
+                            continue;
                         var orderEntity = Services.FrontEntities.TryGet<IDeliveryOrderEntity>(deliveryOrderId);
                         if(orderEntity == null) // если заказа не было.
-                            return;
+                        {
+                            processingDeliveryIds.Remove(deliveryOrderId);
+                            continue;
+                        }
                         // The result is false only when the order lock could not be taken or the
-                        // service reported failure. Every "not needed" case returns true, so those
+                        // service reported failure or threw. Every "not needed" case returns true, so those
                         // orders are not retried.
-                        var hasSuccessPayment = isPayIn ? MakePayInAutomatically(orderEntity) : MakePayOutAutomatically(orderEntity);
+                        bool hasSuccessPayment;
+                        try
+                        {
+                            hasSuccessPayment = isPayIn ? MakePayInAutomatically(orderEntity) : MakePayOutAutomatically(orderEntity);
+                        }
+                        catch(Exception e)
+                        {
+                            Log.Error($"Auto payment for delivery order ({deliveryOrderId}) failed: {e}");
+                            hasSuccessPayment = false;
+                        }
                         processingDeliveryIds.Remove(deliveryOrderId);
                         if(!hasSuccessPayment)  // если платеж создать\удалить не удалось, то добавляем в ожидающие.
                             waitingForLockDeliveryIds.Add(deliveryOrderId);
@@ -232,8 +244,15 @@ namespace IxteMex.Controllers.DeliveryAuto
             {
                 // wasUnlock is true, so only ids still in the waiting set at processing time are
                 // handled.
-                MakeCourierPayOutOrInAutomaticallyIfNeed(waitingForLockDeliveryPayOutIds.ToList(), true, false);
-                MakeCourierPayOutOrInAutomaticallyIfNeed(waitingForLockDeliveryPayInIds.ToList(), true, true);
+                List<Guid> payOutIds;
+                List<Guid> payInIds;
+                lock(indexSyncObject)
+                {
+                    payOutIds = waitingForLockDeliveryPayOutIds.ToList();
+                    payInIds = waitingForLockDeliveryPayInIds.ToList();
+                }
+                MakeCourierPayOutOrInAutomaticallyIfNeed(payOutIds, true, false);
+                MakeCourierPayOutOrInAutomaticallyIfNeed(payInIds, true, true);
 
             }).RethrowExceptionToUiThread();
         }
