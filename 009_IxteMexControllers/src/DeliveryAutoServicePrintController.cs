@@ -129,8 +129,15 @@ namespace IxteMex.Controllers
 
                         // This runs while indexSyncObject is held, so all deliveries print one at
                         // a time.
-                        var isPrinted = ServicePrintAutomatically(delivery);
-                        processingDeliveryIds.Remove(deliveryId); // обязательно для переэнкуивинга в waitingForLockDeliveryIds
+                        bool isPrinted;
+                        try
+                        {
+                            isPrinted = ServicePrintAutomatically(delivery);
+                        }
+                        finally
+                        {
+                            processingDeliveryIds.Remove(deliveryId); // обязательно для переэнкуивинга в waitingForLockDeliveryIds
+                        }
                         if (!isPrinted)
                         {
                             // Not printed, so the delivery is queued until OnLockReleased reports

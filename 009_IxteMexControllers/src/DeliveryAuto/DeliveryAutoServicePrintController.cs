@@ -92,16 +92,23 @@ namespace IxteMex.Controllers.DeliveryAuto
 						if (wasUnlock && !waitingForLockDeliveryIds.Remove(deliveryId))
 							return;
 						if (waitingForLockDeliveryIds.Contains(deliveryId))
-							return; //если заказ ожидает разлока - не будем его печатать внеочередным потоком (дабы избежать многопоточости)
+							continue; //если заказ ожидает разлока - не будем его печатать внеочередным потоком (дабы избежать многопоточости)
 						if (!processingDeliveryIds.Add(deliveryId))
-							return;
+							continue;
 
 						var deliveryOrderEntity = Services.FrontEntities.TryGet<IDeliveryOrderEntity>(deliveryId);
 						if (deliveryOrderEntity == null)
 							return;
 
-						bool printedSuccessfully = ServicePrintAutomatically(deliveryOrderEntity);
-						processingDeliveryIds.Remove(deliveryId);
+						bool printedSuccessfully;
+						try
+						{
+							printedSuccessfully = ServicePrintAutomatically(deliveryOrderEntity);
+						}
+						finally
+						{
+							processingDeliveryIds.Remove(deliveryId);
+						}
 
 						// A failed lock marks the id as waiting, so only a later lock release
 						// retries it. Change events skip it meanwhile.
