@@ -27,6 +27,7 @@ namespace IxteMex.Controllers.DeliveryAuto
 	{
 		#region locks
 		private readonly ReaderWriterLockSlim controllerLifetimeSync = new ReaderWriterLockSlim();
+		private readonly object deliveryIdsSync = new object();
 		#endregion
 
 		// этот набор используется для хранения идентификаторов доставок, 
@@ -106,6 +107,7 @@ namespace IxteMex.Controllers.DeliveryAuto
 
 				// The ids are copied first because the loop removes entries from the waiting set,
 				// which may be the collection being enumerated.
+				lock (deliveryIdsSync)
 				foreach (var deliveryOrderId in deliveryIds.ToList())
 				{
 					var delivery = Services.FrontEntities.TryGet<IDeliveryOrderEntity>(deliveryOrderId);
