@@ -75,8 +75,8 @@ namespace IxteMex.Controllers.DeliveryAuto
         }
         
         /// <summary>
-        /// When wasUnlock is true, the map is the waiting dictionary itself, and only ids still
-        /// present in it when the dispatched work runs are retried.
+        /// When wasUnlock is true, the map is a copy of the waiting dictionary, and only ids still
+        /// present in the waiting dictionary when the dispatched work runs are retried.
         /// </summary>
         void ChangeDeliveryDurationAutomaticallyIfNeed(IDictionary<Guid, long?> deliveryIdsWihtDuration, bool wasUnlock)
         {
@@ -92,10 +92,10 @@ namespace IxteMex.Controllers.DeliveryAuto
                     // Check whether this delivery present in terminal or not. Do it outside of background execution
                     // to fix CASHSERVER-4977
                     var delivery = Services.FrontEntities.TryGet<IDeliveryOrderEntity>(deliveryId);
-                    // This returns rather than continuing, so the first id missing from the
-                    // terminal skips every id after it in the map.
+                    // An id missing from the terminal is skipped; later ids in the map are still
+                    // processed.
                     if (delivery == null)
-                        return;
+                        continue;
                     
                     UiDispatcher.ExecuteAsync(() =>
                     {
@@ -107,8 +107,12 @@ namespace IxteMex.Controllers.DeliveryAuto
                         {
                             // A retry for an id that has already been removed, for example by an
                             // earlier retry, is dropped.
-                            if (wasUnlock && !waitingForLockDeliveryChangeDurationIds.Remove(deliveryId))
-                                return;
+                            if (wasUnlock)
+                            {
+                                if (!waitingForLockDeliveryChangeDurationIds.TryGetValue(deliveryId, out durationInMinutes))
+                                    return;
+                                waitingForLockDeliveryChangeDurationIds.Remove(deliveryId);
+                            }
 
                             // Чтобы обеспечить не более 1 попытки блокировки одного и того же объекта
                             if (waitingForLockDeliveryChangeDurationIds.ContainsKey(deliveryId))
@@ -209,7 +213,10 @@ namespace IxteMex.Controllers.DeliveryAuto
             if (waitingForLockDeliveryChangeDurationIds.Count == 0)
                 return;
             // Runs off the UI thread; exceptions are rethrown on the UI thread.
-            Task.Run(() => ChangeDeliveryDurationAutomaticallyIfNeed(waitingForLockDeliveryChangeDurationIds, true)).RethrowExceptionToUiThread();
+            Dictionary<Guid, long?> waitingSnapshot;
+            lock (indexSyncObject)
+                waitingSnapshot = new Dictionary<Guid, long?>(waitingForLockDeliveryChangeDurationIds);
+            Task.Run(() => ChangeDeliveryDurationAutomaticallyIfNeed(waitingSnapshot, true)).RethrowExceptionToUiThread();
         }
     }
 }
