@@ -113,19 +113,22 @@ namespace IxteMex.Controllers
                         if (wasUnlock)
                         {
                             if (!waitingForLockDeliveryIds.Remove(deliveryId))
-                                return;
+                                continue;
                         }
                         else if (waitingForLockDeliveryIds.Contains(deliveryId))
                         {
-                            return;
+                            continue;
                         }
 
                         if (!processingDeliveryIds.Add(deliveryId))
-                            return;
+                            continue;
 
                         var delivery = Services.FrontEntities.TryGet<IDeliveryOrderEntity>(deliveryId);
                         if (delivery == null)
-                            return;
+                        {
+                            processingDeliveryIds.Remove(deliveryId);
+                            continue;
+                        }
 
                         // This runs while indexSyncObject is held, so all deliveries print one at
                         // a time.

@@ -98,7 +98,10 @@ namespace IxteMex.Controllers.DeliveryAuto
 
 						var deliveryOrderEntity = Services.FrontEntities.TryGet<IDeliveryOrderEntity>(deliveryId);
 						if (deliveryOrderEntity == null)
-							return;
+						{
+							processingDeliveryIds.Remove(deliveryId);
+							continue;
+						}
 
 						bool printedSuccessfully;
 						try
