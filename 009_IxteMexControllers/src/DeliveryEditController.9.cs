@@ -62,7 +62,7 @@ namespace IxteMex.Controllers
 				street = addressModel.Street;
 				// The model's values are trimmed so that stray spaces typed on screen do not stop
 				// a match.
-				house = addressModel.House.Trim();
+				house = addressModel.House.TrimSafe();
 				building = (addressModel.Building.TrimSafe() ?? string.Empty);
 				flat = (addressModel.Flat.TrimSafe() ?? string.Empty);
 			}
