@@ -426,9 +426,9 @@ namespace IxteMex.Controllers
             // The popup offers "do not assign" as its custom button, whatever state came back from the previous checks.
             var state = ChooseCourier(delivery, SearchCourierViewMode.ShowOnlyDoNotAssignButton);
 
-            // This check always runs with needCheckDebt true, and it receives the initial courier.
-            // When there was no initial courier it passes at once.
-            if (!CheckCourierDebtAndChangeIfNeed(delivery, previousCourier, true, token))
+            // This check always runs with needCheckDebt true, and it receives the courier now held
+            // by the model. When there is no courier it passes at once.
+            if (!CheckCourierDebtAndChangeIfNeed(delivery, delivery.Courier?.User, true, token))
             {
                 return SearchCourierState.NotSelected;
             }
