@@ -235,7 +235,7 @@ namespace IxteMex.Controllers
 				var priceCategoryModel = ModelFactory.AllPriceCategories.PriceCategories[authCard.User.PriceCategory.Id];
 				var assignWay = byCardRolling ? PriceCategoryAssignWay.ByCardRoll : PriceCategoryAssignWay.ByCardNumberInput;
 				var customerId = customer?.Id;
-				if (!AssignPriceCategory(orderModel, priceCategoryModel, assignWay, null, authCard, customerId))
+				if (orderModel.PriceCategory != priceCategoryModel && !AssignPriceCategory(orderModel, priceCategoryModel, assignWay, null, authCard, customerId))
 					return false;
 			}
 

@@ -415,7 +415,7 @@ namespace IxteMex.Controllers
                 var priceCategoryAssignWay = byCardRolling ? PriceCategoryAssignWay.ByCardRoll : PriceCategoryAssignWay.ByCardNumberInput;
                 var customerId = customer?.Id;
 
-                if (!AssignPriceCategory(orderModel, priceCategoryModel, priceCategoryAssignWay, discountCard: null, authCard: authCard, customerId: customerId))
+                if (orderModel.PriceCategory != priceCategoryModel && !AssignPriceCategory(orderModel, priceCategoryModel, priceCategoryAssignWay, discountCard: null, authCard: authCard, customerId: customerId))
                 {
                     return false;
                 }
