@@ -113,6 +113,8 @@ namespace IxteMex.Controllers.Hardware.CashRegisters
                 // instead of onto the unmarked one.
                 if (item.CommodityMark == null)
                 {
+                    if (multiQtyBarcodes is not { Count: > 0 })
+                        return;
                     item = CreateItemWithoutMark(item.Product, multiQtyBarcodes.Count);
                     model.Items.Add(item);
                     model.SelectedItem = item;
@@ -143,7 +145,8 @@ namespace IxteMex.Controllers.Hardware.CashRegisters
         {
             if (!SelectedItem.ProductCanHaveMark)
             {
-                SelectedItem.Amount--;
+                if (SelectedItem.Amount - 1m >= 0.001m)
+                    SelectedItem.Amount--;
                 return;
             }
 
