@@ -548,7 +548,7 @@ namespace IxteMex.Controllers.Kitchen
 			private void ScrollToRightColumn()
 			{
 				// Scrolls right only when the selected column sits past the visible range.
-				if (model.FirstVisibleColumnIndex + model.ScreenSettings.ScreenWidth <= model.SelectedColumnIndex && model.SelectedBlocks.Count >= model.SelectedColumnIndex)
+				if (model.FirstVisibleColumnIndex + model.ScreenSettings.ScreenWidth <= model.SelectedColumnIndex && model.Columns.Count > model.SelectedColumnIndex)
 				{
 					model.FirstVisibleColumnIndex++;
 				}
