@@ -260,6 +260,8 @@ namespace IxteMex.Controllers.Kitchen
 
       private volatile bool mediaPlaying;
 
+      private volatile bool mediaFailed;
+
       private bool disposed;
 
       public SoundPlayer(string fileName, SystemSound fallbackSound)
@@ -286,6 +288,7 @@ namespace IxteMex.Controllers.Kitchen
 
         mediaPlayer = new MediaPlayer();
         mediaPlayer.MediaEnded += MediaPlayerMediaEnded;
+        mediaPlayer.MediaFailed += MediaPlayerMediaFailed;
         mediaPlayer.Open(res);
       }
 
@@ -300,6 +303,7 @@ namespace IxteMex.Controllers.Kitchen
         if (mediaPlayer != null)
         {
           mediaPlayer.MediaEnded -= MediaPlayerMediaEnded;
+          mediaPlayer.MediaFailed -= MediaPlayerMediaFailed;
           mediaPlayer.Close();
         }
 
@@ -311,7 +315,7 @@ namespace IxteMex.Controllers.Kitchen
         if (disposed)
           throw new ObjectDisposedException(nameof(SoundPlayer));
 
-        if (mediaPlayer == null)
+        if (mediaPlayer == null || mediaFailed)
         {
           fallbackSound.Play();
           return;
@@ -351,6 +355,17 @@ namespace IxteMex.Controllers.Kitchen
         // Cleared before PlayEvent fires, so the queued sound started from the handler finds this
         // player idle and does not requeue itself behind it.
         mediaPlaying = false;
+        PlayEvent?.Invoke();
+      }
+
+      private void MediaPlayerMediaFailed(object sender, ExceptionEventArgs e)
+      {
+        mediaFailed = true;
+        if (!mediaPlaying)
+          return;
+
+        mediaPlaying = false;
+        fallbackSound.Play();
         PlayEvent?.Invoke();
       }
     }
