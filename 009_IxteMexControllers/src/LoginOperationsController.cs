@@ -18,7 +18,7 @@ namespace IxteMex.Controllers
 		public bool TryLoginByPin(String pin, Action<String, Boolean> setErrorText, Action<String, Boolean> setSuccessText)
 		{
 			String error = Services.Users.AuthByPin(pin);
-			return LoginResultHandler(error, setErrorText, setSuccessText);
+			return LoginResultHandler(error, setErrorText, setSuccessText, false);
 		}
 
 		public Boolean LoginByCard(IUser user, Action<String, Boolean> setErrorText, Action<String, Boolean> setSuccessText)
@@ -38,7 +38,7 @@ namespace IxteMex.Controllers
 			Services.Users.Logout();
 		}
 
-		private static Boolean LoginResultHandler(String error, Action<String, Boolean> setErrorText, Action<String, Boolean> setSuccessText)
+		private static Boolean LoginResultHandler(String error, Action<String, Boolean> setErrorText, Action<String, Boolean> setSuccessText, Boolean showAuthError = true)
 		{
 			// The group check runs before the auth error, so a terminal with no default table
 			// always shows this message, even for a wrong PIN.
@@ -50,9 +50,9 @@ namespace IxteMex.Controllers
 
 			if (error != null)
 			{
-				// On an auth failure the error text is cleared, not filled: the returned error
-				// string is never shown.
-				ActionNullSafeSetText(setErrorText, String.Empty, false);
+				// On a card or key auth failure the returned error string is shown. A PIN is checked
+				// on every typed digit, so its error text is cleared and the digits stay.
+				ActionNullSafeSetText(setErrorText, showAuthError ? error : String.Empty, showAuthError);
 				return false;
 			}
 
