@@ -95,7 +95,16 @@ namespace IxteMex.Controllers
 				var firstItem = actionGroup.Children[0] as ILoyaltyActionWithProductModel;
 				if (firstItem != null)
 				{
-					Events.OnProductSelected(this, firstItem.Product);
+					if (firstItem.Type == LoyaltyActionType.FreeProduct)
+					{
+						Events.OnFreeProductSelected(this, firstItem);
+						LoyaltyResult loyaltyResult = ViewManager.ExecuteWithProgressBar(
+							Services.BraratroCard51DiscountsCaching.UpdateOrderSilent(order.Builder),
+							CommonUILocalResources.PleaseWait);
+						loyaltyActionsMenu.Update(loyaltyResult);
+					}
+					else
+						Events.OnProductSelected(this, firstItem.Product);
 					return;
 				}
 			}
