@@ -184,12 +184,11 @@ namespace IxteMex.Controllers
 
             /// <summary>
             /// Returns false only when the user declines to stop a running service. Only the first
-            /// started service in the sequence is handled, and SingleOrDefault throws if more than
-            /// one is started.
+            /// started service in the sequence is handled.
             /// </summary>
             private static bool DeleteTimePayProducts(IEnumerable<IOrderItemTimePayServiceModel> services)
             {
-                var startedService = services.SingleOrDefault(p => p.IsStarted);
+                var startedService = services.FirstOrDefault(p => p.IsStarted);
                 if (startedService == null)
                 {
                     return true;
