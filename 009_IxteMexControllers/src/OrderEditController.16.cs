@@ -204,7 +204,7 @@ namespace IxteMex.Controllers
                     }
                     else
                     {
-                        amounts[key] = modifier.BaseOrderEntry.Amount + value;
+                        amounts[key] += value;
                     }
                 }
 
@@ -220,7 +220,7 @@ namespace IxteMex.Controllers
                     }
                     else
                     {
-                        amounts[key] = modifier.BaseOrderEntry.Amount + value;
+                        amounts[key] += value;
                     }
                 }
 
