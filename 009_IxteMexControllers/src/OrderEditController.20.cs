@@ -461,10 +461,10 @@ namespace IxteMex.Controllers
 				var orderItem = (IOrderItemComboModel) Order.SelectedItem;
 				if (!Controller.CheckClientPaymentsLimit(orderItem.Price / orderItem.Amount))
 					return;
-				// If any child of the combo was already printed, the combo amount is raised in
-				// place rather than copied as a new combo.
-				if (orderItem.Children.OfType<IOrderItemProductModel>().Any(m => m.IsPrinted) ||
-					orderItem.Children.OfType<IOrderItemCompoundModel>().Any(m => m.IsPrinted))
+				// If no child of the combo was printed yet, the combo amount is raised in
+				// place; otherwise it is copied as a new combo.
+				if (!orderItem.Children.OfType<IOrderItemProductModel>().Any(m => m.IsPrinted) &&
+					!orderItem.Children.OfType<IOrderItemCompoundModel>().Any(m => m.IsPrinted))
 				{
 					ChangeOrderItemComboAmount(orderItem, decimal.One);
 					ShowOrderItemOnCustomerDisplay(orderItem);
