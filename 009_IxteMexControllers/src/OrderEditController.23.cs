@@ -126,7 +126,7 @@ namespace IxteMex.Controllers {
                         if (orderItemProduct.BaseOrderEntry.CommodityMark != null
                             && ServiceFactory.Instance.License.IsRegionalFeatureAllowed(RegionalFeatureId.ENFORCE_UKRAINE_FISCALIZATION))
                         {
-                            if (newAmount > orderItemProduct.Amount && !orderItemProduct.Dish.UseBalanceForSell) {
+                            if (newAmount > orderItemProduct.Amount) {
                                 decimal modifierAmount = 1;
                                 decimal currentAmount = newAmount - orderItemProduct.Amount;
 
