@@ -159,10 +159,13 @@ namespace IxteMex.Controllers
                         m.ChoiceBinding.Product == availableModifier.ChoiceBinding.Product &&
                         m.IsCommodityMarkRequired == false);
 
-                    if (notMarkedOrder != null)
+                    if (notMarkedOrder != null && notMarkedOrder != singleModifier)
                     {
+                        if (!requireMarkingForEverySimpleModifier)
+                        {
+                            singleModifier.Dispose();
+                        }
                         requireMarkingForEverySimpleModifier = true;
-                        singleModifier.Dispose();
                         singleModifier = notMarkedOrder;
                     }
                 }
