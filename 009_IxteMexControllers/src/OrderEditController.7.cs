@@ -97,10 +97,20 @@ namespace IxteMex.Controllers
 
                             // Each callback receives a freshly fetched order entity, so it sees
                             // changes made by the callbacks that ran before it.
-                            screenToNavigate = callback(
-                                Services.FrontEntities.Get<IBaseOrderEntity>(order.Builder.Id),
-                                LockedObjectsToken,
-                                changeMessage);
+                            try
+                            {
+                                screenToNavigate = callback(
+                                    Services.FrontEntities.Get<IBaseOrderEntity>(order.Builder.Id),
+                                    LockedObjectsToken,
+                                    changeMessage);
+                            }
+                            catch (Exception exception)
+                            {
+                                source.TrySetException(exception);
+                                foreach (var call in delayedCallsCopy)
+                                    call.Item2.TrySetCanceled();
+                                throw;
+                            }
 
                             // The completion source is resolved only after the callback returns,
                             // so an awaiting caller resumes after its edit has been applied.
