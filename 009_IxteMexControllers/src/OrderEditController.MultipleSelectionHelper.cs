@@ -148,11 +148,10 @@ namespace IxteMex.Controllers {
 
                 // After toggling, a printed item that ended up unselected should not stay the
                 // current item. Focus moves to the first selected line that is neither a guest nor
-                // a course row. The Any check guarantees First finds a match only when some
-                // non-header line is selected; if only guest or course rows are selected, First
-                // throws.
+                // a course row. The Any check uses the same condition, so First always finds a
+                // match; if only guest or course rows are selected, the current item is kept.
                 if (orderItem is IPrintedOrderItem po && po.IsPrinted && !orderItem.InMultipleSelection) {
-                    if (Order.Linear.Any(oi => oi.InMultipleSelection)) {
+                    if (Order.Linear.Any(oi => oi.InMultipleSelection && !(oi is IOrderItemGuestModel) && !(oi is IOrderItemCourseModel))) {
                         Order.SelectedItem = Order.Linear.First(model => model.InMultipleSelection && !(model is IOrderItemGuestModel) && !(model is IOrderItemCourseModel));
                     }
                 }
