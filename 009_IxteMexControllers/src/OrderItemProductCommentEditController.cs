@@ -31,20 +31,30 @@ namespace IxteMex.Controllers
             IxteMex.Common.Ui.MvcFramework.Events.ProductCommentEditDelete += Events_OnProductCommentEditDelete;
         }
 
+        private void DetachEvents()
+        {
+            IxteMex.Common.Ui.MvcFramework.Events.ProductCommentEditCancel -= Events_OnProductCommentEditCancel;
+            IxteMex.Common.Ui.MvcFramework.Events.ProductCommentEditOk -= Events_OnProductCommentEditOk;
+            IxteMex.Common.Ui.MvcFramework.Events.ProductCommentEditDelete -= Events_OnProductCommentEditDelete;
+        }
+
         private void Events_OnProductCommentEditCancel(object sender, RoutedEventArgs routedEventArgs)
         {
             // Null means cancel: the comment is left unchanged.
+            DetachEvents();
             ClosePopup(null);
         }
 
         private void Events_OnProductCommentEditOk(object sender, RoutedEventArgs routedEventArgs)
         {
+            DetachEvents();
             ClosePopup(this.model.Comment);
         }
 
         private void Events_OnProductCommentEditDelete(object sender, RoutedEventArgs routedEventArgs)
         {
             // An empty string, unlike null, means the comment is deleted.
+            DetachEvents();
             ClosePopup(string.Empty);
         }
     }
