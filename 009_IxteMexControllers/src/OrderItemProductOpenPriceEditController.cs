@@ -38,8 +38,8 @@ namespace IxteMex.Controllers
 
             model = productOpenPriceEditModel;
 
-            // Handlers are attached to shared events for the life of this controller; the popup
-            // reacts only through them.
+            // Handlers are attached to shared events until this controller closes the popup; the
+            // popup reacts only through them.
             Events.ProductOpenPriceEditCancel += Events_ProductOpenPriceEditCancel;
             Events.ProductOpenPriceEditOk += Events_ProductOpenPriceEditOk;
             Events.ProductCommentEditDelete += Events_OnProductCommentEditDelete;
@@ -49,8 +49,16 @@ namespace IxteMex.Controllers
 
         #region Event handlers
 
+        private void DetachEvents()
+        {
+            Events.ProductOpenPriceEditCancel -= Events_ProductOpenPriceEditCancel;
+            Events.ProductOpenPriceEditOk -= Events_ProductOpenPriceEditOk;
+            Events.ProductCommentEditDelete -= Events_OnProductCommentEditDelete;
+        }
+
         private void Events_ProductOpenPriceEditCancel(object sender, System.Windows.RoutedEventArgs routedEventArgs)
         {
+            DetachEvents();
             ClosePopup();
         }
 
@@ -82,6 +90,7 @@ namespace IxteMex.Controllers
             }
 
             // The comment is trimmed, so a comment of only spaces closes as an empty string.
+            DetachEvents();
             ClosePopup(new Pair<decimal, string>(result, model.Comment.Trim()));
         }
 
