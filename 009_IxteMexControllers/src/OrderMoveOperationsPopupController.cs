@@ -958,10 +958,14 @@ namespace IxteMex.Controllers
             for (var i = 0; i < ordersCount; i++)
             {
                 var newOrder = ModelFactory.AllOrders.CreateOrder(order.Waiter, new TablesList(sourceOrder.Tables), -1, 1, orderType.Value);
-                // If a lock fails partway, the orders created so far stay on the stack and the
-                // split is abandoned.
+                // If a lock fails partway, the locks of the orders created so far are released
+                // and the split is abandoned.
                 if (!newOrder.IsSuccessLock)
                 {
+                    while (newOrders.Count > 0)
+                    {
+                        newOrders.Pop().Dispose();
+                    }
                     return;
                 }
                 newOrders.Push(newOrder);
@@ -1050,7 +1054,7 @@ namespace IxteMex.Controllers
             Guid? firstOrderId = null;
             // Prices are calculated once, or the precalculated ones are reused, and shared by
             // every guest in the loop.
-            var prices = sourceOrderPrices ??= Services.PriceList.CalculateOrGetFixedPriceInfos(sourceOrder);
+            var prices = sourceOrderPrices ?? Services.PriceList.CalculateOrGetFixedPriceInfos(sourceOrder);
             var billErrors = new List<string>();
             
             foreach (var newOrderGuest in guests.Select(p => sourceOrder.Guests.Single(g => p == g.Id)))
