@@ -223,7 +223,7 @@ namespace IxteMex.Controllers
 					  HasPaymentsToStornoOnCashRegister(order.BaseOrder, false) && ViewManager.ShowIsCancellationChooser(cafeSession);
 
 				// The courier debt is settled before the reversal runs, so the amount returned
-				// here is kept to undo it if the reversal throws.
+				// here is kept to undo it if the reversal throws or yields no result.
 				decimal changeCourierSum = this.ChangeCourierDebtIfNeedAndGetSumOfPayIn(order, cafeSession, token, updateChildrenOrderAfterStorno);
 				try
 				{
@@ -260,6 +260,10 @@ namespace IxteMex.Controllers
 						// locks set up at the start are then returned.
 						if (r == null || r.StornedOrder == null || r.NewOrder == null)
 						{
+							if (changeCourierSum != 0)
+							{
+								this.ChangeCourierDebtIfNeedAndGetSumOfPayIn(order, cafeSession, token, updateChildrenOrderAfterStorno, changeCourierSum);
+							}
 							return failedStornoResult;
 						}
 
