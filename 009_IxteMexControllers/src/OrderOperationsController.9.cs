@@ -261,6 +261,11 @@ namespace IxteMex.Controllers
                 }
             }
 
+            if (scannedMarks == null && intermediateMarkBarcodes != null && intermediateMarkBarcodes.Contains(scannedMark.MarkBarcode))
+            {
+                return new Pair<bool, string>(first: true, second: scannedMark.MarkBarcode);
+            }
+
             // No scanned code matched, so the deletion is refused.
             return new Pair<bool, string>(first: false, second: null);
         }
