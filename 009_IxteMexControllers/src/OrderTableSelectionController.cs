@@ -74,6 +74,8 @@ namespace IxteMex.Controllers
 			else
 			{
 				// Closes the popup with the chosen tables as its result.
+				Common.Ui.MvcFramework.Events.TableNumberSelected -= Events_OnTableNumberSelected;
+				Common.Ui.MvcFramework.Events.ShowTableSchemaClick -= Events_OnShowTableSchemaClick;
 				ClosePopup(tables);
 			}
 		}
