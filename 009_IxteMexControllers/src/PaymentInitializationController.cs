@@ -39,11 +39,12 @@ namespace IxteMex.Controllers
             if (result.HasValue)
             {
                 voucherPaymentItem.Count = result.Value;
+                if (NotifyBeforePaymentAddedHasErrors(voucherPaymentItem, order))
+                    return false;
                 return true;
             }
             else
             {
-                NotifyBeforePaymentAddedHasErrors(voucherPaymentItem, order);
                 return false;
             }
         }
@@ -309,7 +310,7 @@ namespace IxteMex.Controllers
                 // Recomputes the limit with the authorization stored on the item, so an edit
                 // reflects the current balance. This is a blocking call on the calling thread,
                 // without a progress bar.
-                Services.BraratroCard51.SetLimitInPaymentItem(braratroCard51PaymentItem, braratroCard51PaymentItem.AuthorizationData, order).Wait();
+                Services.BraratroCard51.SetLimitInPaymentItem(braratroCard51PaymentItem, braratroCard51PaymentItem.AuthorizationData, order).GetAwaiter().GetResult();
             }
             catch (BrarovoException e)
             {
