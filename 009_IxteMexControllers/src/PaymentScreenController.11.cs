@@ -103,7 +103,7 @@ namespace IxteMex.Controllers
                         // A null result means the plugin leaves the split guest sums as they are.
                         UpdatePaymentSplitGuestSums(guestSums);
                     }
-                    return null;
+                    return Task.CompletedTask;
                 }
                 finally
                 {
@@ -324,7 +324,7 @@ namespace IxteMex.Controllers
                 {
                     // Removal is offered only when every prepay is zero. Only the first one is
                     // removed and the check then passes.
-                    if (prepays.All(p => p.Sum == 0))
+                    if (prepays.Count > 0 && prepays.All(p => p.Sum == 0))
                     {
                         string message = string.Format(
                             PaymentPageLocalResources.PrepayIsNotCombinableDeleteZeroPaymentFormat,
