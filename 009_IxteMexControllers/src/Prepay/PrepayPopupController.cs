@@ -208,6 +208,7 @@ namespace IxteMex.Controllers.Prepay
             var currentItemChangeSum = GetCurrentItemChangeSum();
 
             var isPreliminary = paymentItem.IsPreliminary;
+            var sumBeforeChange = paymentItem.Sum;
             if (currentItemChangeSum > decimal.Zero)
             {
                 if (!CheckPaymentsWithChange(changeSum)) return;
@@ -218,19 +219,24 @@ namespace IxteMex.Controllers.Prepay
             }
 
             var cashRegister = GetCashRegisterToProcess();
-            if (cashRegister == null)
+            if (cashRegister == null) {
+                paymentItem.Sum = sumBeforeChange;
                 return;
+            }
 
             using (var cafeSessionGuard = Services.CafeSessions.TryUseCafeSession(cashRegister)) {
                 if (cafeSessionGuard == null) {
+                    paymentItem.Sum = sumBeforeChange;
                     MessageBox.ShowError(PrepayLocalResources.CafeSessionIsClosed);
                     return;
                 }
 
                 var authData = MessageBox.ShowCheckPermission(Permission.CAN_PROCESS_PREPAY,
                     Services.Config.RequirePrepayConfirmation);
-                if (authData == null)
+                if (authData == null) {
+                    paymentItem.Sum = sumBeforeChange;
                     return;
+                }
 
                 var cafeSession = Services.CafeSessions[cashRegister];
                 //будем пробивать только если попросили
@@ -240,8 +246,10 @@ namespace IxteMex.Controllers.Prepay
 
                 if (paymentItem.TaxationSystem == null)
                 {
-                    if (!SetTaxationSystemForPrepay(paymentItem))
+                    if (!SetTaxationSystemForPrepay(paymentItem)) {
+                        paymentItem.Sum = sumBeforeChange;
                         return;
+                    }
                 }
 
                 Services.PaymentActions.UnSubscribeToCardSlide();
