@@ -267,15 +267,15 @@ namespace IxteMex.Controllers.Prepay
                 paymentItem.Sum = sum;
             }
 
-            // Returning null on any failed step tells the caller the prepayment was cancelled or
-            // refused.
-            if (!TryToInitPaymentItem(paymentTypeAndCurrency.PaymentType, paymentItem, sum, paymentCreationPath, card, deliveryAdditionalPaymentData))
+            // The category check runs before the payment is processed, against the entered item sum.
+            if (!CheckIsPaymentCompatibleWithProductCategories(paymentItem))
             {
                 return null;
             }
 
-            // The category check runs last, against the final item sum after any capping.
-            if (!CheckIsPaymentCompatibleWithProductCategories(paymentItem))
+            // Returning null on any failed step tells the caller the prepayment was cancelled or
+            // refused.
+            if (!TryToInitPaymentItem(paymentTypeAndCurrency.PaymentType, paymentItem, sum, paymentCreationPath, card, deliveryAdditionalPaymentData))
             {
                 return null;
             }
@@ -306,10 +306,12 @@ namespace IxteMex.Controllers.Prepay
 
             IOrderPrices pricesForOrderSplitted = Services.PriceList.CalculateOrGetFixedPriceInfos(Model.Order);
             var maxPrepaySum = paymentType.GetMaxPrepaySum(Model.Order, paymentItem, pricesForOrderSplitted);
-            // Both sides compare the entered sum, which is in the additional currency when one is
-            // set, against the maximum returned by the payment type, so the comparison is only
-            // like for like when no additional currency is used.
-            if (maxPrepaySum < sum)
+            // The entered sum, which is in the additional currency when one is set, is converted
+            // to the base currency before comparing it with the maximum returned by the payment type.
+            var sumInCurrentCurrency = paymentItem.CurrencyInfo != null
+                ? CurrencyHelper.GetSumInCurrentCurrency(Model.CurrencyRates[paymentItem.CurrencyInfo.Currency], sum)
+                : sum;
+            if (maxPrepaySum < sumInCurrentCurrency)
             {
                 string warning = string.Format(PrepayLocalResources.PrepaySumIsGreaterThanMax, paymentType.Name,
                     maxPrepaySum.MoneyToString(true, true));
