@@ -69,9 +69,8 @@ namespace IxteMex.Controllers {
 			destination.Floor     = address2.Floor;
 			destination.Index     = address2.Index;
 
-			// Line2 is computed from source, which at this point still holds the old values,
-			// because Assign only runs on the next line.
-			destination.Line2 = source.ToAddress().CalculateLine2();
+			// Line2 is computed from destination, which already holds the edited values.
+			destination.Line2 = destination.ToAddress().CalculateLine2();
 
 			source.Assign(destination);
 
