@@ -391,7 +391,8 @@ namespace IxteMex.Controllers
 
 		public void Reset()
 		{
-			// Any step subscriptions that are open are not disposed here.
+			// Any step subscriptions that are open are disposed here.
+			WizardStepChanged(prevStep: currentSubstitutionStep, curStep: StepChooseUser);
 			currentSubstitutionStep = StepChooseUser;
 			model.ResetModel();
 		}
