@@ -15,8 +15,10 @@ namespace IxteMex.Controllers
         {
             var timer = new System.Windows.Threading.DispatcherTimer { Interval = duration };
             var task = new TaskCompletionSource<bool>();
-            MouseButtonEventHandler mouseUpHandler = (sender, e) =>
+            MouseButtonEventHandler mouseUpHandler = null;
+            mouseUpHandler = (sender, e) =>
             {
+                element.PreviewMouseUp -= mouseUpHandler;
                 timer.Stop();
                 // SetResult throws if the task is already completed. This check makes any later
                 // release a no-op.
@@ -45,8 +47,10 @@ namespace IxteMex.Controllers
         {
             var timer = new System.Windows.Threading.DispatcherTimer { Interval = duration };
             var task = new TaskCompletionSource<bool>();
-            EventHandler<TouchEventArgs> touchUpHandler = (sender, e) =>
+            EventHandler<TouchEventArgs> touchUpHandler = null;
+            touchUpHandler = (sender, e) =>
             {
+                element.PreviewTouchUp -= touchUpHandler;
                 timer.Stop();
                 if (!task.Task.IsCompleted)
                 {
