@@ -150,7 +150,7 @@ namespace IxteMex.Controllers
                 yield return prev;
                 // Stepping back one day from a month's start lands in the previous month, and
                 // MonthBegin then moves it to that month's first day.
-                prev = (prev - TimeSpan.FromDays(1)).MonthBegin();
+                prev = (prev.MonthBegin() - TimeSpan.FromDays(1)).MonthBegin();
             }
         }
     }
