@@ -231,7 +231,14 @@ namespace IxteMex.Controllers.VoIP
                 case CallState.Destroyed:
                     // Any final state ends the call; CallEnd must run on the UI thread because it
                     // checks access and touches the model.
-                    UiDispatcher.Execute(CallEnd);
+                    var endedCall = call;
+                    UiDispatcher.Execute(() =>
+                    {
+                        if (call != null && call == endedCall)
+                        {
+                            CallEnd();
+                        }
+                    });
                     break;
             }
         }
@@ -247,7 +254,14 @@ namespace IxteMex.Controllers.VoIP
                 case CallState.Failed:
                 case CallState.Disconnected:
                 case CallState.Cancelled:
-                    UiDispatcher.Execute(CallEnd);
+                    var endedCall = call;
+                    UiDispatcher.Execute(() =>
+                    {
+                        if (call != null && call == endedCall)
+                        {
+                            CallEnd();
+                        }
+                    });
                     break;
             }
         }
