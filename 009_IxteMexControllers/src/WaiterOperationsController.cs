@@ -100,7 +100,7 @@ namespace IxteMex.Controllers
 					deliveriesCouriered.Count.SelectWordFormAccordingToCount(
 						UserPersonalPageLocalResources.ConfirmIgnoreDeliveriesAnotherUser_1,
 						UserPersonalPageLocalResources.ConfirmIgnoreDeliveriesAnotherUser_2to4,
-						UserPersonalPageLocalResources.ConfirmIgnoreDeliveries_5to0), deliveriesCouriered, user.Name);
+						UserPersonalPageLocalResources.ConfirmIgnoreDeliveriesAnotherUser_5to0), deliveriesCouriered, user.Name);
 
 			// When closing with open orders is forbidden, the message is informational only and
 			// cannot be overridden here.

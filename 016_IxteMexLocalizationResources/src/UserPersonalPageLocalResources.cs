@@ -108,6 +108,13 @@ namespace IxteMex.Localization.Resources
                 return Localizer.GetStringFromResources("ConfirmIgnoreDeliveriesAnotherUser_2to4");
             }
         }
+        public static string ConfirmIgnoreDeliveriesAnotherUser_5to0
+        {
+            get
+            {
+                return Localizer.GetStringFromResources("ConfirmIgnoreDeliveriesAnotherUser_5to0");
+            }
+        }
         public static string ConfirmIgnoreDeliveries_1
         {
             get
