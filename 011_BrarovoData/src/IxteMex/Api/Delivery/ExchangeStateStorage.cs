@@ -274,6 +274,10 @@ namespace IxteMex.Api.Delivery
                     // A new file gets all mapped tables and then the single revisions row set to
                     // 0.
                     dc.CreateDatabase();
+                    // Whether CreateDatabase leaves the shared connection open depends on the LINQ to
+                    // SQL runtime; the transaction below needs it open.
+                    if (connection.State != ConnectionState.Open)
+                        connection.Open();
                     InitMaxKnownRevisions(dc, currentFrontDatabaseId, maxServerKnownOrdersSyncRevision: 0, maxKnownServerRevision: 0);
                 }
             }
