@@ -90,15 +90,16 @@ namespace IxteMex.Api.Delivery
 			removedPrintedItems.ForEach(pi => editSession.DeletePrintedOrderItems(pi.Key.Comment, WriteoffOptions.Auto(PluginContext.Operations.GetRemovalTypeById(pi.Key.RemovalType.Id), null), order, pi.Value));
 
 			var addedOrderItems = new Dictionary<Guid, IOrderCookingItemStub>();
+			IOrderGuestItemStub createdGuest = null;
 			foreach (var protoItem in itemsDiff.NewItemsToAdd)
 			{
 				IOrderGuestItemStub convertedGuest;
 				// Without a split between persons, every new item goes to the first known guest;
-				// if there are none, one unnamed guest is created and reused only through this
-				// call's result, so a second new item creates another guest.
+				// if there are none, one unnamed guest is created and reused for the remaining
+				// new items.
 				if (!sourceDto.SplitBetweenPersons)
 				{
-					var anyGuest = guestsAfterUpdate.Values.FirstOrDefault() ?? editSession.AddOrderGuest(null, order);
+					var anyGuest = guestsAfterUpdate.Values.FirstOrDefault() ?? createdGuest ?? (createdGuest = editSession.AddOrderGuest(null, order));
 					convertedGuest = anyGuest;
 				}
 				else if (!guestsAfterUpdate.TryGetValue(protoItem.GuestId, out convertedGuest))
@@ -122,9 +123,9 @@ namespace IxteMex.Api.Delivery
 			var dtoGuests = sourceDto.DeliveryGuestItems;
 			
 			// Guests are matched by id; a matched guest only counts as modified when its name
-			// differs. Equals throws if an existing guest name is null.
+			// differs; a null name is compared like any other value.
 			var guestPairs = oldGuests.Join(dtoGuests, orderGuest => orderGuest.Id, dtoOrderGuest => dtoOrderGuest.Id, (csi, dtoi) => new Pair<IOrderGuestItem, DeliveryOrderGuestDto>(csi, dtoi)).ToList().AsReadOnly();
-			var modifiedDtoGuests = guestPairs.Where(item => !item.First.Name.Equals(item.Second.Name)).ToList().AsReadOnly();
+			var modifiedDtoGuests = guestPairs.Where(item => !string.Equals(item.First.Name, item.Second.Name)).ToList().AsReadOnly();
 			var newDtoGuests = dtoGuests.Except(guestPairs.Select(i => i.Second)).ToList().AsReadOnly();
 			var removedOrderGuests = oldGuests.Except(guestPairs.Select(i => i.First)).ToList().AsReadOnly();
 
