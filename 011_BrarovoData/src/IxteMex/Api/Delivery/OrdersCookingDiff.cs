@@ -104,6 +104,8 @@ namespace IxteMex.Api.Delivery
         /// </summary>
         public bool IsEmpty =>
             ItemsToChangeComment.Count == 0
+            && ItemsToChangeWaiter.Count == 0
+            && ItemsToChangeSize.Count == 0
             && ItemsDiff.IsEmpty
             && ModifiersDiff.All(md => md.Second.IsEmpty);
     }
