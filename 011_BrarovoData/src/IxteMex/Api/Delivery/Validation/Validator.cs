@@ -50,9 +50,9 @@ namespace IxteMex.Api.Delivery.Validation
         /// </summary>
         private void ValidateImpl<T>(DeliveryOrderDtoValidationContext context, T objectToValidate, StringBuilder errorsBuilder, HashSet<object> visitedObjects)
         {
-            // A null object is added once like any other value, so only the first null reached in
-            // a run goes to the validators; later nulls of any type are skipped.
-            if(!visitedObjects.Add(objectToValidate))
+            // A null object is never recorded as visited, so every null reached in a run goes to
+            // the validators of its static type.
+            if(objectToValidate != null && !visitedObjects.Add(objectToValidate))
                 return;
             // Each validator result is appended as is; a null result appends nothing, and messages
             // are not separated.
