@@ -181,7 +181,7 @@ namespace Brarovo.Common.Ui.Helpers
 				{ 1,  new Dictionary<char, int>{ { 'L', 152 }, { 'M', 128 }, { 'Q', 104 }, { 'H', 72 } } },
 				{ 2,  new Dictionary<char, int>{ { 'L', 272 }, { 'M', 224 }, { 'Q', 176 }, { 'H', 128 } } },
 				{ 3,  new Dictionary<char, int>{ { 'L', 440 }, { 'M', 352 }, { 'Q', 272 }, { 'H', 208 } } },
-				{ 4,  new Dictionary<char, int>{ { 'L', 640 }, { 'M', 512 }, { 'Q', 384 }, { 'H', 388 } } },
+				{ 4,  new Dictionary<char, int>{ { 'L', 640 }, { 'M', 512 }, { 'Q', 384 }, { 'H', 288 } } },
 				{ 5,  new Dictionary<char, int>{ { 'L', 864 }, { 'M', 688 }, { 'Q', 496 }, { 'H', 368 } } },
 				{ 6,  new Dictionary<char, int>{ { 'L', 1088 }, { 'M', 864 }, { 'Q', 608 }, { 'H', 480 } } },
 				{ 7,  new Dictionary<char, int>{ { 'L', 1248 }, { 'M', 992 }, { 'Q', 704 }, { 'H', 528 } } },
@@ -685,13 +685,15 @@ namespace Brarovo.Common.Ui.Helpers
 			//Indexed formats are converted because Graphics cannot be created from them.
 			if (source.PixelFormat == PixelFormat.Format1bppIndexed || source.PixelFormat == PixelFormat.Format4bppIndexed || source.PixelFormat == PixelFormat.Format8bppIndexed)
 			{
-				var tempFormat = clipWithTransparentBackground && source.PixelFormat.HasFlag(PixelFormat.Alpha)
+				var tempFormat = clipWithTransparentBackground && (source.PixelFormat.HasFlag(PixelFormat.Alpha) || source.Palette.Entries.Any(c => c.A < 255))
 					? PixelFormat.Format32bppArgb
 					: PixelFormat.Format24bppRgb;
 				Log.Info($"Debug: Converting indexed format {source.PixelFormat} to {tempFormat}");
 				var tempSource = new Bitmap(source.Width, source.Height, tempFormat);
 				using (var gInd = Graphics.FromImage(tempSource))
 				{
+					if (tempFormat != PixelFormat.Format32bppArgb)
+						gInd.Clear(Color.White);
 					gInd.DrawImage(source, 0, 0, source.Width, source.Height);
 				}
 				source = tempSource;
