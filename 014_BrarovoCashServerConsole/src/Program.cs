@@ -220,6 +220,10 @@ namespace Brarovo.CashServer.Console
                 if (startupCancelled)
                 {
                     Log.Info("CashServer startup was cancelled, exiting.");
+                    shutdownEvent.Set();
+                    // WaitForStop ends by shutting down this thread's dispatcher, so the wait for it
+                    // pumps that dispatcher.
+                    Task.Run(() => stoppedEvent.WaitOne()).ExecuteWithMessagePumping(MainThreadDispatcher);
                     ServiceFactory.Instance.Plugins.Dispose();
                     subscriptions.Dispose();
                     return;
