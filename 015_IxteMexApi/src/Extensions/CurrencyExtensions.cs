@@ -19,10 +19,7 @@ namespace IxteMex.Api.Extensions
             var nfi = (NumberFormatInfo)CultureInfo.CurrentUICulture.NumberFormat.Clone();
 
             // устанавливаем знак валюты
-            if (currency.ShowCurrency)
-                nfi.CurrencySymbol = currency.ShowCurrency ? currency.ShortNameForGui : string.Empty;
-            else
-                nfi.CurrencySymbol = string.Empty;
+            nfi.CurrencySymbol = currency.ShowCurrency ? currency.ShortNameForGui : string.Empty;
 
             // "схема" денег: за деньгами или перед. Значения и варианты схем взяты из CurrencyConverterMarkupExtension.
             if (currency.ShowCurrencyAfterSum)
