@@ -91,7 +91,7 @@ namespace IxteMex.Api.V10.Editors.Actions
 			// resulting type yields its own discount item.
 			var groupedDiscountsByTypes =
 				from discount in discountsByMarketingCampaign
-				let discountType = braratroCard51Settings?.DiscountsMapping.GetOrDefault(discount.MarketingCampaignId, defaultDiscountType)
+				let discountType = braratroCard51Settings?.DiscountsMapping.GetOrDefault(discount.MarketingCampaignId, defaultDiscountType) ?? defaultDiscountType
 				group discount by discountType;
 			foreach (var discountsByType in groupedDiscountsByTypes)
 			{

@@ -102,12 +102,12 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions
             var braratroCard51Settings = ServiceFactory.Instance.BraratroCard51.Settings;
 
 
-            // Campaigns missing from the mapping fall back to the default type. When the settings
-            // are null, the key is null and all campaigns form a single group.
+            // Campaigns missing from the mapping, or all campaigns when the settings are null,
+            // fall back to the default type.
             foreach (var group in discountsByMarketingCampaign.GroupBy(discountByMarketingCampaign =>
                 braratroCard51Settings?.DiscountsMapping.GetOrDefault(
                     discountByMarketingCampaign.MarketingCampaignId,
-                    defaultDiscountType)))
+                    defaultDiscountType) ?? defaultDiscountType))
             {
                 // Discounts for items not present in the order, counting child items, are dropped
                 // by the join. Several discounts for one item are summed, and only the money sum

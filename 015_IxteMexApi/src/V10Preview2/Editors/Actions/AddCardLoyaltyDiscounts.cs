@@ -102,11 +102,10 @@ namespace IxteMex.Api.V10Preview2.Editors.Actions
             var braratroCard51Settings = ServiceFactory.Instance.BraratroCard51.Settings;
 
             // Campaigns are grouped by the discount type their campaign id maps to, falling back
-            // to the default type when unmapped. With no settings the key is null, so all
-            // campaigns fall into a single null-keyed group.
+            // to the default type when unmapped or when there are no settings.
             var discounts = discountsByMarketingCampaign.GroupBy(discountByMarketingCampaign =>
                 braratroCard51Settings?.DiscountsMapping.GetOrDefault(discountByMarketingCampaign.MarketingCampaignId,
-                    defaultDiscountType));
+                    defaultDiscountType) ?? defaultDiscountType);
 
             foreach (var d in discounts)
             {

@@ -116,7 +116,7 @@ namespace IxteMex.Api.V7.Editors.Actions
 
 			var braratroCard51Settings = ServiceFactory.Instance.BraratroCard51.Settings;
 			foreach (var discountByMarketingCampaign in discountsByMarketingCampaign
-				.GroupBy(discount => braratroCard51Settings?.DiscountsMapping.GetOrDefault(discount.MarketingCampaignId, defaultDiscountType)))
+				.GroupBy(discount => braratroCard51Settings?.DiscountsMapping.GetOrDefault(discount.MarketingCampaignId, defaultDiscountType) ?? defaultDiscountType))
 			{
 				var discounts = discountByMarketingCampaign
 					.SelectMany(p => p.Discounts)

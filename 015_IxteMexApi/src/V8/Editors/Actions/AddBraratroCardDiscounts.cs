@@ -104,10 +104,10 @@ namespace IxteMex.Api.V8.Editors.Actions
             var defaultDiscountType = ServiceFactory.Instance.ServerEntities.GetAll<ICardDiscountType>(t => t.IsDefaultBraratroCard51()).Single();
             var mapping = ServiceFactory.Instance.BraratroCard51.Settings;
 
-            // Campaigns missing from the mapping fall back to the default type. If the settings
-            // are null, every discount shares a single null key, not the default type.
+            // Campaigns missing from the mapping fall back to the default type, and so do all
+            // discounts if the settings are null.
             var discountsByType = discountsByMarketingCampaign.GroupBy(discount =>
-                mapping?.DiscountsMapping.GetOrDefault(discount.MarketingCampaignId, defaultDiscountType));
+                mapping?.DiscountsMapping.GetOrDefault(discount.MarketingCampaignId, defaultDiscountType) ?? defaultDiscountType);
 
             foreach (var g in discountsByType)
             {

@@ -71,13 +71,13 @@ namespace IxteMex.Api.V9.Editors.Actions
             // holds even when every campaign has its own mapping.
             var defaultDiscountType = ServiceFactory.Instance.ServerEntities.GetAll<ICardDiscountType>(p => p.IsDefaultBraratroCard51()).Single();
 
-            // When Settings is null, every campaign groups under a null key, not the default type.
+            // When Settings is null, every campaign groups under the default type.
             var braratroCard51Settings = ServiceFactory.Instance.BraratroCard51.Settings;
 
             // Тут есть скидки как по закрытию заказа, так и по строчкам.
             // Поэтому создаём несколько API-скидок, которые группируем по CardDiscountType
             foreach (var discountGroup in discountsByMarketingCampaign.GroupBy(discountByMarketingCampaign
-                                                                                   => braratroCard51Settings?.DiscountsMapping.GetOrDefault(discountByMarketingCampaign.MarketingCampaignId, defaultDiscountType)))
+                                                                                   => braratroCard51Settings?.DiscountsMapping.GetOrDefault(discountByMarketingCampaign.MarketingCampaignId, defaultDiscountType) ?? defaultDiscountType))
             {
                 // Joins the per-item discounts with the order's items, child items included.
                 // Discounts that point at an item not in the order are dropped. Sums are rounded
