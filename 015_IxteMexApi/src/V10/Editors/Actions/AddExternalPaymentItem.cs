@@ -167,9 +167,9 @@ namespace IxteMex.Api.V10.Editors.Actions
             }
 
             // Runs only when an additional currency is given and the payment type allows a single
-            // item: rejects the order if it already holds an item of this type whose own currency
-            // matches under IsSameTypeAndCurrency, so one item per type and currency pair.
-            if (!paymentType.IsMultipleItemsSupported() && currency != null && order.GetPaymentItems().Any(paymentItem => paymentItem.IsSameTypeAndCurrency(paymentType, paymentItem.CurrencyInfo?.Currency)))
+            // item: rejects the order if it already holds an item of this type in the given
+            // currency, so one item per type and currency pair.
+            if (!paymentType.IsMultipleItemsSupported() && currency != null && order.GetPaymentItems().Any(paymentItem => paymentItem.IsSameTypeAndCurrency(paymentType, Brarovo.CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<ServerAdditionalCurrency>(currency.Id))))
                 throw new ConstraintViolationException(string.Format(
                     "Order #{0} ({1}) already has payment item of type {2} with additional currency ({3}). Only single payment item of each payment type is allowed.",
                     order.Number, order.Id, paymentType, currency.IsoName));

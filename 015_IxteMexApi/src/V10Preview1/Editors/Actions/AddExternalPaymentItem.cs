@@ -43,7 +43,7 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions
                 }
             }
 
-            if (!paymentType.IsMultipleItemsSupported() && currency != null && order.GetPaymentItems().Any(paymentItem => paymentItem.IsSameTypeAndCurrency(paymentType, paymentItem.CurrencyInfo?.Currency)))
+            if (!paymentType.IsMultipleItemsSupported() && currency != null && order.GetPaymentItems().Any(paymentItem => paymentItem.IsSameTypeAndCurrency(paymentType, Brarovo.CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IAdditionalCurrency>(currency.Id))))
             {
                 throw new ConstraintViolationException($"Order #{order.Number} ({order.Id}) already has payment item of type {paymentType} with additional currency ({currency.IsoName}). Only single payment item of each payment type is allowed.");
             }

@@ -143,9 +143,9 @@ namespace IxteMex.Api.V9.Editors.Actions
             }
 
             // Checked only when an additional currency is given: for a type that allows one item
-            // per order, any existing item of the same type and the item's own currency blocks the
+            // per order, any existing item of the same type and the requested currency blocks the
             // add, so the message can name the requested currency.
-            if (!paymentType.IsMultipleItemsSupported() && currency != null && order.GetPaymentItems().Any(paymentItem => paymentItem.IsSameTypeAndCurrency(paymentType, paymentItem.CurrencyInfo?.Currency)))
+            if (!paymentType.IsMultipleItemsSupported() && currency != null && order.GetPaymentItems().Any(paymentItem => paymentItem.IsSameTypeAndCurrency(paymentType, Brarovo.CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IAdditionalCurrency>(currency.Id))))
             {
                 throw new ConstraintViolationException(
                     $"Order #{order.Number} ({order.Id}) already has payment item of type {paymentType} with additional currency ({currency.IsoName}). Only single payment item of each payment type is allowed.");
