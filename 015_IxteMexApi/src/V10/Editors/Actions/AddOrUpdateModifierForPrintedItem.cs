@@ -65,7 +65,7 @@ namespace IxteMex.Api.V10.Editors.Actions
                 productItem.ChoiceBindingEntries.SingleOrDefault(
                     e => e.Dish.Id == modifier.Id && !e.IsDeleted() && e.CommodityMark == null);
 
-            var oldAmount = 0;
+            var oldAmount = 0m;
             // Entry amounts are stored per whole item, so the requested per-unit amount is scaled
             // by the item amount: 2 per unit on an item of 3 gives 6.
             var amountDelta = (decimal)amount * productItem.Amount;
@@ -96,7 +96,7 @@ namespace IxteMex.Api.V10.Editors.Actions
 
                 // Keeps the previous total so the stop-list change below can be worked out; the
                 // old entry is then replaced rather than edited in place.
-                oldAmount = (int) choiceBindingEntry.Amount;
+                oldAmount = (decimal) choiceBindingEntry.Amount;
                 productItem.ChoiceBindingEntries.Remove(choiceBindingEntry);
             }
 

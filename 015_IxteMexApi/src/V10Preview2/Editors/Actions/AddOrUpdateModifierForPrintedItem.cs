@@ -131,7 +131,7 @@ namespace IxteMex.Api.V10Preview2.Editors.Actions
 
         internal static ActionResult<IChoiceBindingEntryBuilder> Apply(int amount, int? payableAmount, decimal? predefinedPrice, IBaseOrderBuilder order, IProductOrderItemBuilder productItem, Brarovo.CashServer.Services.Data.IProduct modifier, Brarovo.CashServer.Services.Data.IProductGroup parentGroup, SessionContext context)
         {
-            var oldAmount = 0;
+            var oldAmount = 0m;
             // The requested amount is per unit of the parent item, so the entry stores amount ×
             // item amount (2 per portion on an item of 3 gives 6). This scaled value is what gets
             // compared and diffed below.
@@ -153,9 +153,9 @@ namespace IxteMex.Api.V10Preview2.Editors.Actions
                     return EditSessionWriter.CreateModifier(existingEntry.Id, amount, payableAmount, productItem.Amount, predefinedPrice, modifier, parentGroup, order, productItem.FixedSimpleModifiers,
                         productItem.FixedGroupModifiers, productItem, false, context, false);
                 }
-                // The cast drops any fractional part of the stored amount before the stop-list
-                // difference is computed.
-                oldAmount = (int) existingEntry.Amount;
+                // The stored amount is kept whole, fraction included, for the stop-list
+                // difference.
+                oldAmount = existingEntry.Amount;
                 // The old entry is removed and a new one with a fresh id is added, rather than
                 // being edited in place.
                 productItem.ChoiceBindingEntries.Remove(existingEntry);

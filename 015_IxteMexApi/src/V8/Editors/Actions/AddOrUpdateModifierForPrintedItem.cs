@@ -159,7 +159,7 @@ namespace IxteMex.Api.V8.Editors.Actions
             IBaseOrderBuilder order, IProductOrderItemBuilder productItem, Brarovo.CashServer.Services.Data.IProduct modifier,
             Brarovo.CashServer.Services.Data.IProductGroup parentGroup, SessionContext context)
         {
-            var oldAmount = 0;
+            var oldAmount = 0m;
 
             // The stored modifier amount is per order item line, so the per-item amount is scaled
             // by the item amount; for example, 2 per item on an item amount of 3 gives 6.
@@ -181,9 +181,8 @@ namespace IxteMex.Api.V8.Editors.Actions
                         parentGroup, order, productItem.FixedSimpleModifiers, productItem.FixedGroupModifiers, productItem,
                         false, context);
                 }
-                // The old count is cast to int, so a fractional stored amount loses its fraction
-                // in the stock delta below.
-                oldAmount = (int)oldModifier.Amount;
+                // The old count keeps any fraction of the stored amount for the stock delta below.
+                oldAmount = oldModifier.Amount;
                 // The old entry is removed and a new one with a fresh id is added, rather than
                 // being edited in place.
                 productItem.ChoiceBindingEntries.Remove(oldModifier);

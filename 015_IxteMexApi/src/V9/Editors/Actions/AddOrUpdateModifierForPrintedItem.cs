@@ -152,7 +152,7 @@ namespace IxteMex.Api.V9.Editors.Actions
         /// </summary>
         internal static ActionResult<IChoiceBindingEntryBuilder> Apply(int amount, int? payableAmount, decimal? predefinedPrice, IBaseOrderBuilder order, IProductOrderItemBuilder productItem, IProduct modifier, IProductGroup parentGroup, SessionContext context)
         {
-            var removedAmount = 0;
+            var removedAmount = 0m;
 
             var length = productItem.Amount * amount;
 
@@ -173,7 +173,7 @@ namespace IxteMex.Api.V9.Editors.Actions
 
                 // The old total is kept so the stop list is only moved by the difference. For
                 // example, going from 6 to 4 gives 6 - 4 = 2, which is returned to stock.
-                removedAmount = (int)existingToRemoveItem.Amount;
+                removedAmount = existingToRemoveItem.Amount;
                 productItem.ChoiceBindingEntries.Remove(existingToRemoveItem);
             }
 
