@@ -133,7 +133,7 @@ namespace IxteMex.Api.V10.Editors.Actions
         public override string ToString()
         {
             // Logs only the item count, not the sums.
-            return $"{GetType().Name}: ItemsIdWithSum within {(ItemsIdWithSum == null ? "null" : ItemsIdWithSum.Count())} items, Order=\"{(Order as IEntity)?.Id.ToString() ?? Order?.ToString() ?? "null"}\", DiscountType=\"{(DiscountType as IEntity)?.Id.ToString() ?? DiscountType?.ToString() ?? "null"}\"";
+            return $"{GetType().Name}: ItemsIdWithSum within {(ItemsIdWithSum == null ? "null" : ItemsIdWithSum.Count().ToString())} items, Order=\"{(Order as IEntity)?.Id.ToString() ?? Order?.ToString() ?? "null"}\", DiscountType=\"{(DiscountType as IEntity)?.Id.ToString() ?? DiscountType?.ToString() ?? "null"}\"";
         }
     }
 }
