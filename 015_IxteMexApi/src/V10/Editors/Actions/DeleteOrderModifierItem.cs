@@ -39,6 +39,9 @@ namespace IxteMex.Api.V10.Editors.Actions
 				throw new EntityUsingException(order.Id, $"Cannot delete “{modifier.GetEntryName()}”. {e.Message}");
 			}
 			ServiceFactory.Instance.Orders.RemoveModifier(order, orderItem, modifier);
+			// The modifier id is released from the session's set of used predefined ids, and only
+			// once the deletion goes ahead.
+			context.UsedPredefinedId.Remove(modifier.Id);
 		}
 
 		internal static void CheckArgumentsCore(
@@ -58,9 +61,6 @@ namespace IxteMex.Api.V10.Editors.Actions
 			}
 			EditSessionWriter.CheckPermission(context.User, "delete modifiers", Permission.CAN_DELETE_NOT_PRINTED_ITEMS);
 			EditSessionWriter.CheckOrderAccessPermissions(order, context.User);
-			// This runs only after all three checks have passed. The item id is released from the
-			// session's set of used predefined ids, and only once the deletion goes ahead.
-			context.UsedPredefinedId.Remove(orderItem.Id);
 		}
 
 		/// <summary>Operable order.</summary>

@@ -103,9 +103,6 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions
             
             EditSessionWriter.CheckPermission(context.User, "delete modifiers", Permission.CAN_DELETE_NOT_PRINTED_ITEMS);
             EditSessionWriter.CheckOrderAccessPermissions(order, context.User);
-            // Releases the item's predefined id in this session so a later action may reuse it
-            // after the change.
-            context.UsedPredefinedId.Remove(orderItem.Id);
         }
 
         private static void Apply(
@@ -127,6 +124,9 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions
             }
             
             ServiceFactory.Instance.Orders.RemoveModifier(order, orderItem, modifier);
+            // Releases the modifier's predefined id in this session, once the deletion goes
+            // ahead, so a later action may reuse it.
+            context.UsedPredefinedId.Remove(modifier.Id);
         }
 
         void IEditActionBase.WriteChanges(

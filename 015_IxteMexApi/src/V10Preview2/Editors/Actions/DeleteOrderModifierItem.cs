@@ -82,10 +82,6 @@ namespace IxteMex.Api.V10Preview2.Editors.Actions
       EditSessionWriter.CheckPermission( context.User, "delete modifiers", Permission.CAN_DELETE_NOT_PRINTED_ITEMS );
 
       EditSessionWriter.CheckOrderAccessPermissions( order, context.User );
-
-      // Runs only after every check above passed, so a refused deletion leaves the line id in
-      // UsedPredefinedId.
-      context.UsedPredefinedId.Remove( orderItem.Id );
     }
     
     void IEditActionBase.WriteChanges( SessionContext context, IDictionary< int, Object > createdEntities, IDictionary< Int32, IActionResult > actionNumbersToCreatedApiEntities, Int32 i )
@@ -136,6 +132,9 @@ namespace IxteMex.Api.V10Preview2.Editors.Actions
       }
 
       ServiceFactory.Instance.Orders.RemoveModifier( order, orderItem, modifier );
+      // Runs only once the deletion goes ahead, so a refused deletion leaves the modifier id in
+      // UsedPredefinedId.
+      context.UsedPredefinedId.Remove( modifier.Id );
     }
   }
 }

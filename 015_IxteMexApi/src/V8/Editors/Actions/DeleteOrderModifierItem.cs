@@ -80,10 +80,6 @@ namespace IxteMex.Api.V8.Editors.Actions
 
 			EditSessionWriter.CheckPermission(context.User, "delete modifiers", Permission.CAN_DELETE_NOT_PRINTED_ITEMS);
 			EditSessionWriter.CheckOrderAccessPermissions(order, context.User);
-
-			// The item's id is released from the set of used predefined ids. This happens only
-			// after every check has passed, so a rejected deletion leaves the set unchanged.
-			context.UsedPredefinedId.Remove(orderItem.Id);
 		}
 
 		void IEditActionBase.WriteChanges(SessionContext context, IDictionary<int, object> createdEntities, IDictionary<int, IActionResult> actionNumbersToCreatedApiEntities, int i)
@@ -129,6 +125,9 @@ namespace IxteMex.Api.V8.Editors.Actions
 
 			// Reached only when no extension rejected the deletion.
 			ServiceFactory.Instance.Orders.RemoveModifier(order, orderItem, modifier);
+			// The modifier's id is released from the set of used predefined ids, only after the
+			// deletion goes ahead, so a rejected deletion leaves the set unchanged.
+			context.UsedPredefinedId.Remove(modifier.Id);
 		}
 	}
 }

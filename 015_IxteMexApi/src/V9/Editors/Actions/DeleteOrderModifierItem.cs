@@ -98,9 +98,6 @@ namespace IxteMex.Api.V9.Editors.Actions
             // even for a user without delete rights.
             EditSessionWriter.CheckPermission(context.User, "delete modifiers", Permission.CAN_DELETE_NOT_PRINTED_ITEMS);
             EditSessionWriter.CheckOrderAccessPermissions(order, context.User);
-            // Releases the line's predefined id in this session's used set, so later actions do
-            // not treat it as taken.
-            context.UsedPredefinedId.Remove(orderItem.Id);
         }
 
 		/// <summary>
@@ -142,6 +139,9 @@ namespace IxteMex.Api.V9.Editors.Actions
             }
             // Runs only after the hook has allowed the deletion.
             ServiceFactory.Instance.Orders.RemoveModifier(order, orderItem, modifier);
+            // Releases the modifier's predefined id in this session's used set, so later actions
+            // do not treat it as taken.
+            context.UsedPredefinedId.Remove(modifier.Id);
         }
 
         /// <summary>
