@@ -238,8 +238,8 @@ internal sealed partial class OperationServiceInternal : DisconnectableMarshalBy
 		if (flag4)
 		{
 			IReserveEntity reserveEntity = Services.FrontEntities.Get<IReserveEntity>(orderBuilder.ReserveId);
-			// Bill cancellation requires Pay status for any linked reserve, not only for banquets.
-			bool flag5 = reserveEntity.Status != ReserveStatus.Pay;
+			// Bill cancellation requires Pay status for a linked banquet only.
+			bool flag5 = reserveEntity.IsBanquet && reserveEntity.Status != ReserveStatus.Pay;
 			if (flag5)
 			{
 				throw new ConstraintViolationException(string.Format("Cannot cancel bill cheque for banquet in status {0}.", reserveEntity.Status.ToApiReserveStatus()));

@@ -376,9 +376,9 @@ namespace IxteMex.Api.V10 {
 			EditSessionWriter.CheckOrderHasNoFiscalizationError(orderBuilder);
 			if (orderBuilder.ReserveId != Guid.Empty) {
 				var reserve = Services.FrontEntities.Get<IReserveEntity>(orderBuilder.ReserveId);
-				// Cancelling a bill requires the reserve to be PAID whether or not it is a
-				// banquet.
-				if (reserve.Status != ReserveStatus.PAID) {
+				// Cancelling a bill requires a banquet reserve to be PAID. A reserve that is not a
+				// banquet does not.
+				if (reserve.IsBanquet && reserve.Status != ReserveStatus.PAID) {
 					throw new ConstraintViolationException(
 						$"Cannot cancel bill cheque for banquet in status {reserve.Status.ToApiReserveStatus()}.");
 				}

@@ -309,12 +309,11 @@ namespace IxteMex.Api.V10Preview1
 
             EditSessionWriter.CheckOrderHasNoFiscalizationError(orderBuilder);
 
-            // Unlike billing, cancelling is blocked for any linked reserve that is not active,
-            // whether or not it is a banquet.
+            // As with billing, cancelling is blocked only for a linked banquet that is not active.
             if (orderBuilder.ReserveId != Guid.Empty)
             {
                 var reserve = Services.FrontEntities.Get<IReserveEntity>(orderBuilder.ReserveId);
-                if (reserve.Status != ReserveStatus.Pay)
+                if (reserve.IsBanquet && reserve.Status != ReserveStatus.Pay)
                     throw new ConstraintViolationException($"Cannot cancel bill cheque for banquet in status {reserve.Status.ToApiReserveStatus()}.");
             }
 

@@ -380,12 +380,11 @@ namespace IxteMex.Api.V10Preview2
 
             Editors.EditSessionWriter.CheckOrderHasNoFiscalizationError(orderBuilder);
 
-            // Here every reserve must be processed, banquet or not, unlike the bill precheck,
-            // which checks banquets only.
+            // As in the bill precheck, only a banquet reserve must be processed.
             if (orderBuilder.ReserveId != Guid.Empty)
             {
                 IReserveEntity banquet = Services.FrontEntities.Get<IReserveEntity>(orderBuilder.ReserveId);
-                if (banquet.Status != Brarovo.CashServer.Services.Data.ReserveStatus.Pay)
+                if (banquet.IsBanquet && banquet.Status != Brarovo.CashServer.Services.Data.ReserveStatus.Pay)
                 {
                     throw new ConstraintViolationException($"Cannot cancel bill cheque for banquet in status {banquet.Status.ToApiReserveStatus()}.");
                 }

@@ -302,9 +302,8 @@ namespace IxteMex.Api.V9
             if (orderBuilder.ReserveId != Guid.Empty)
             {
                 var reserve = Services.FrontEntities.Get<IReserveEntity>(orderBuilder.ReserveId);
-                // Unlike the billing check, any linked reserve must be in Pay, whether or not it is
-                // a banquet.
-                if (reserve.Status != ReserveStatus.Pay)
+                // As in the billing check, a linked banquet must be in Pay; other reserves need not.
+                if (reserve.IsBanquet && reserve.Status != ReserveStatus.Pay)
                 {
                     throw new ConstraintViolationException(string.Format("Cannot cancel bill cheque for banquet in status {0}.", reserve.Status.ToApiReserveStatus()));
                 }
