@@ -147,13 +147,14 @@ namespace IxteMex.Api.V10Preview1.Data {
                     orderTaxes
                 );
                 // Discounts lists the discounts held on the order, while AppliedDiscounts and
-                // PaymentDiscounts are built from the passed collections; those two are enumerated
-                // directly, so they must be non-null here even though the parameters allow null.
+                // PaymentDiscounts are built from the passed collections; a null collection is
+                // treated as empty.
                 deliveryOrderApi.Discounts = deliveryOrder.Discounts.Items
                     .Select(item => CreateFrom(item, source))
                     .ToList();
-                deliveryOrderApi.AppliedDiscounts = orderDiscounts.Select(item => CreateFrom(item, source)).ToList();
-                deliveryOrderApi.PaymentDiscounts = orderPaymentDiscounts
+                deliveryOrderApi.AppliedDiscounts = (orderDiscounts ?? Enumerable.Empty<IAppliedDiscountItem>())
+                    .Select(item => CreateFrom(item, source)).ToList();
+                deliveryOrderApi.PaymentDiscounts = (orderPaymentDiscounts ?? Enumerable.Empty<IAppliedDiscountItem>())
                     .Select(item => CreateFrom(item, source))
                     .ToList();
                 deliveryOrderApi.CustomerIds = deliveryOrder.CustomerIds;
@@ -244,10 +245,12 @@ namespace IxteMex.Api.V10Preview1.Data {
                 order.FullSum = Services.Orders.GetFullSum(source, orderPrices);
                 order.ResultSum = Services.Orders.GetResultSum(source, orderPrices, orderDiscounts, orderTaxes);
                 order.Discounts = source.Discounts.Items.Select(item => CreateFrom(item, source)).ToList();
-                // orderDiscounts and orderPaymentDiscounts are enumerated without a null check, so
-                // callers must pass non-null collections for this path too.
-                order.AppliedDiscounts = orderDiscounts.Select(item => CreateFrom(item, source)).ToList();
-                order.PaymentDiscounts = orderPaymentDiscounts.Select(item => CreateFrom(item, source)).ToList();
+                // orderDiscounts and orderPaymentDiscounts are treated as empty when null on this
+                // path too.
+                order.AppliedDiscounts = (orderDiscounts ?? Enumerable.Empty<IAppliedDiscountItem>())
+                    .Select(item => CreateFrom(item, source)).ToList();
+                order.PaymentDiscounts = (orderPaymentDiscounts ?? Enumerable.Empty<IAppliedDiscountItem>())
+                    .Select(item => CreateFrom(item, source)).ToList();
                 order.CustomerIds = source.CustomerIds;
                 order.Guests = source.Guests.Select(CreateFrom).ToList();
                 order.Items = source.Items.Select(item => CreateFrom(
