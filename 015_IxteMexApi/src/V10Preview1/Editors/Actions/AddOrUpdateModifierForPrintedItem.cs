@@ -32,7 +32,7 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions
         {
             // Stays zero when no entry exists, so the stock delta is then the full negative new
             // amount.
-            int removedAmount = 0;
+            decimal removedAmount = 0;
             // The stored entry amount is per-unit amount times item amount, e.g. amount 2 on an
             // item of 3 gives 6; comparisons and stock deltas use this total, not the per-unit
             // value.
@@ -54,7 +54,7 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions
                 }
                 
                 // Количество меняется - старый модификатор нужно удалить
-                removedAmount = (int)existingEntry.Amount;
+                removedAmount = existingEntry.Amount;
                 // The old entry is removed before the new one is added so the single-match lookup
                 // above keeps finding at most one live, unmarked entry for this modifier.
                 productItem.ChoiceBindingEntries.Remove(existingEntry);
