@@ -42,13 +42,14 @@ namespace IxteMex.Api.V10.Editors.Actions
             EditSessionWriter.CheckOrderHasNoFiscalizationError(order);
             EditSessionWriter.CheckPaymentTypeIsValidForOrder(paymentType, order, false);
 
-            // When a type allows only one item, any existing item of that type blocks a second
-            // one; the comparison passes a null currency.
-            if (!paymentType.IsMultipleItemsSupported() && order.GetPaymentItems().Any(paymentItem => paymentItem.IsSameTypeAndCurrency(paymentType, null)))
+            // When a type allows only one item, any existing item of that type in the same
+            // currency blocks a second one.
+            var serverCurrency = currency == null ? null : ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IAdditionalCurrency>(currency.Id);
+            if (!paymentType.IsMultipleItemsSupported() && order.GetPaymentItems().Any(paymentItem => paymentItem.IsSameTypeAndCurrency(paymentType, serverCurrency)))
             {
                 throw new ConstraintViolationException(
                     "Order {0} ({1}) already has payment item of type {2} ({3}). Only single payment item of each payment type is allowed.",
-                    order.Number, order.Id, paymentType.GetNameWithCurrency(null), paymentType.Id);
+                    order.Number, order.Id, paymentType.GetNameWithCurrency(serverCurrency), paymentType.Id);
             }
 
             // A null guest is allowed and leaves the payment unassigned to any guest.

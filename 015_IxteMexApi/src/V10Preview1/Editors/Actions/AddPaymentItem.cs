@@ -32,12 +32,13 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions {
             EditSessionWriter.CheckOrderHasNoFiscalizationError(order);
             EditSessionWriter.CheckPaymentTypeIsValidForOrder(paymentType, order, false);
 
-            // For types that allow only one item, any existing item of the same type with a null
+            // For types that allow only one item, any existing item of the same type with the same
             // currency blocks the add, whatever the sum.
+            var serverCurrency = currency == null ? null : ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IAdditionalCurrency>(currency.Id);
             if (!paymentType.IsMultipleItemsSupported()
-                && order.GetPaymentItems().Any(paymentItem => paymentItem.IsSameTypeAndCurrency(paymentType, null)))
+                && order.GetPaymentItems().Any(paymentItem => paymentItem.IsSameTypeAndCurrency(paymentType, serverCurrency)))
             {
-                throw new ConstraintViolationException("Order {0} ({1}) already has payment item of type {2} ({3}). Only single payment item of each payment type is allowed.", order.Number, order.Id, paymentType.GetNameWithCurrency(null), paymentType.Id);
+                throw new ConstraintViolationException("Order {0} ({1}) already has payment item of type {2} ({3}). Only single payment item of each payment type is allowed.", order.Number, order.Id, paymentType.GetNameWithCurrency(serverCurrency), paymentType.Id);
             }
 
             // A guest must belong to this order. A null guest means the payment is for the whole

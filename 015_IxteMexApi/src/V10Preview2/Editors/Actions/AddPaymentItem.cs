@@ -69,10 +69,11 @@ namespace IxteMex.Api.V10Preview2.Editors.Actions
             EditSessionWriter.CheckOrderHasNoFiscalizationError(order);
             EditSessionWriter.CheckPaymentTypeIsValidForOrder(paymentType, order, false);
 
-            // Without multi-item support, a second entry of the same type is rejected; passing
-            // null as the currency compares the plain type only.
-            if (!paymentType.IsMultipleItemsSupported() && order.GetPaymentItems().Any(paymentItem => paymentItem.IsSameTypeAndCurrency(paymentType, null)))
-                throw new ConstraintViolationException($"Order {order.Number} ({order.Id}) already has payment item of type {paymentType.GetNameWithCurrency(null)} ({paymentType.Id}). Only single payment item of each payment type is allowed.");
+            // Without multi-item support, a second entry of the same type in the same currency is
+            // rejected.
+            var serverCurrency = currency == null ? null : ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IAdditionalCurrency>(currency.Id);
+            if (!paymentType.IsMultipleItemsSupported() && order.GetPaymentItems().Any(paymentItem => paymentItem.IsSameTypeAndCurrency(paymentType, serverCurrency)))
+                throw new ConstraintViolationException($"Order {order.Number} ({order.Id}) already has payment item of type {paymentType.GetNameWithCurrency(serverCurrency)} ({paymentType.Id}). Only single payment item of each payment type is allowed.");
 
             // A guest must already belong to this order; a null guest passes and leaves the
             // payment without a guest.

@@ -114,9 +114,10 @@ namespace IxteMex.Api.V9.Editors.Actions
             EditSessionWriter.CheckPaymentTypeIsValidForOrder(paymentType, order, false);
             // Payment types that don't support multiple items allow only one payment per type and
             // currency in the order.
-            if (!paymentType.IsMultipleItemsSupported() && order.GetPaymentItems().Any(paymentItem => paymentItem.IsSameTypeAndCurrency(paymentType, null)))
+            var serverCurrency = currency == null ? null : ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IAdditionalCurrency>(currency.Id);
+            if (!paymentType.IsMultipleItemsSupported() && order.GetPaymentItems().Any(paymentItem => paymentItem.IsSameTypeAndCurrency(paymentType, serverCurrency)))
             {
-                throw new ConstraintViolationException("Order {0} ({1}) already has payment item of type {2} ({3}). Only single payment item of each payment type is allowed.", order.Number, order.Id, paymentType.GetNameWithCurrency(null), paymentType.Id);
+                throw new ConstraintViolationException("Order {0} ({1}) already has payment item of type {2} ({3}). Only single payment item of each payment type is allowed.", order.Number, order.Id, paymentType.GetNameWithCurrency(serverCurrency), paymentType.Id);
             }
             // A guest is optional; when one is given, it must belong to this order.
             if (guest != null && !order.Guests.Contains(guest))
