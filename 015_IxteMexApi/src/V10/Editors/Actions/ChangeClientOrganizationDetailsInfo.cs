@@ -167,18 +167,12 @@ namespace IxteMex.Api.V10.Editors.Actions
         }
 
         /// <summary>
-        /// Runs before any change is written. The null checks come first, so the detailed check
-        /// below can assume that the name and the client are present.
+        /// Runs before any change is written. The null check comes first, so the detailed check
+        /// below can assume that the client is present. A null name clears the organization
+        /// details in Apply.
         /// </summary>
         void IEditActionBase.PreCheckArguments(SessionContext context)
         {
-            // A null name is rejected here. Callers therefore cannot reach the clearing branch of
-            // Apply through this action.
-            if (Name == null)
-            {
-                throw new ArgumentNullException(nameof(ChangeClientOrganizationDetailsInfo) + "." + nameof(Name));
-            }
-
             if (Client == null)
             {
                 throw new ArgumentNullException(nameof(ChangeClientOrganizationDetailsInfo) + "." + nameof(Client));
