@@ -52,16 +52,16 @@ namespace IxteMex.Api.V10.Editors.Actions
                                      ? ServiceFactory.Instance.Products.GetDefaultCourseFor( dish, order )
                                      : ( int ) course;
 
-            // Compares against the requested value, not the resolved one, so a -1 request on an
-            // item already at its default course still records an event with course -1.
-            if( oldCourse != ( int ) course )
+            // Compares against the resolved value just stored, so a -1 request records an event
+            // with the resolved default course, and none when that equals the old course.
+            if( oldCourse != cookingItem.Course )
             {
                 // Dish entries go on the right side of the Either; every other cooking item goes
                 // on the left as a root order item.
                 var changedItem = cookingItem is IDishOrderEntry dishOrderEntry
                                       ? Either<IRootOrderItem, IDishOrderEntry>.CreateRight( dishOrderEntry )
                                       : Either<IRootOrderItem, IDishOrderEntry>.CreateLeft( cookingItem );
-                context.UserEvents.Add( ServiceFactory.Instance.FrontEvents.CreateChangedItemCourse( order, changedItem, ( int ) course, context.User, oldCourse ) );
+                context.UserEvents.Add( ServiceFactory.Instance.FrontEvents.CreateChangedItemCourse( order, changedItem, cookingItem.Course, context.User, oldCourse ) );
             }
         }
 

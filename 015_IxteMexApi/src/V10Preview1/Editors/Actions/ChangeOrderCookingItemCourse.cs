@@ -45,9 +45,9 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions
                     ? ServiceFactory.Instance.Products.GetDefaultCourseFor(product, order)
                     : (int)course;
 
-            // The event is compared against the requested course, not the value just stored. With
-            // NotSet, the event therefore carries the NotSet value as the new course.
-            if (previousCourse != (int)course)
+            // The event is compared against the value just stored. With NotSet, the event
+            // therefore carries the resolved default course as the new course.
+            if (previousCourse != cookingItem.Course)
             {
                 // The event needs the item as a dish entry when it is one, and otherwise as a root
                 // order item.
@@ -56,7 +56,7 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions
                     : Either<IRootOrderItem, IDishOrderEntry>.CreateLeft(cookingItem);
 
                 context.UserEvents.Add(ServiceFactory.Instance.FrontEvents.CreateChangedItemCourse(
-                    order, cookingItemEither, (int)course, context.User, previousCourse));
+                    order, cookingItemEither, cookingItem.Course, context.User, previousCourse));
             }
         }
 

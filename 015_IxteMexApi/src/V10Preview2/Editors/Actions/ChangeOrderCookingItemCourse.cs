@@ -88,16 +88,16 @@ namespace IxteMex.Api.V10Preview2.Editors.Actions
             cookingItem.Course = course == OrderItemCourse.Default
                 ? ServiceFactory.Instance.Products.GetDefaultCourseFor(product, order)
                 : (int)course;
-            // The comparison is against the requested value, not the resolved one, so asking for
-            // Default can record an event even when the resolved course equals the old one.
-            if (oldCourse != (int)course)
+            // The comparison is against the resolved value, so asking for Default records no event
+            // when the resolved course equals the old one.
+            if (oldCourse != cookingItem.Course)
             {
                 // The event accepts either a root item or a dish entry, so an item that is also a
                 // dish entry is reported as the entry.
                 var orderItem = cookingItem as IDishOrderEntry is { } dishOrderEntry
                     ? Either<IRootOrderItem, IDishOrderEntry>.CreateRight(dishOrderEntry)
                     : Either<IRootOrderItem, IDishOrderEntry>.CreateLeft(cookingItem);
-                context.UserEvents.Add(ServiceFactory.Instance.FrontEvents.CreateChangedItemCourse(order, orderItem, (int)course, context.User, oldCourse));
+                context.UserEvents.Add(ServiceFactory.Instance.FrontEvents.CreateChangedItemCourse(order, orderItem, cookingItem.Course, context.User, oldCourse));
             }
         }
 

@@ -38,17 +38,17 @@ namespace IxteMex.Api.V7.Editors.Actions {
             cookingItem.Course = course == OrderItemCourse.Unspecified
                                      ? ServiceFactory.Instance.Products.GetDefaultCourseFor(product, order)
                                      : (int)course;
-            // Compares the old value with the requested enum, not with the value just stored, so
-            // picking Unspecified logs an event even when the default equals the old course, and
-            // the event carries the Unspecified value rather than the resolved one.
-            if (oldCourse != ((int)course)) {
+            // Compares the old value with the value just stored, so picking Unspecified logs an
+            // event only when the default differs from the old course, and the event carries the
+            // resolved course.
+            if (oldCourse != cookingItem.Course) {
                 // Dish order entries are reported on the right side of the Either, any other root
                 // item on the left.
                 var entity = cookingItem is IDishOrderEntry dishEntry
                                  ? Either<IRootOrderItem, IDishOrderEntry>.CreateRight(dishEntry)
                                  : Either<IRootOrderItem, IDishOrderEntry>.CreateLeft(cookingItem);
                 context.UserEvents.Add(ServiceFactory.Instance.FrontEvents.CreateChangedItemCourse(order, entity,
-                    (int)course, context.User, oldCourse));
+                    cookingItem.Course, context.User, oldCourse));
             }
         }
 

@@ -106,9 +106,9 @@ namespace IxteMex.Api.V8.Editors.Actions
 			// literal course number.
 			cookingItem.Course = (int) course != -1 ? (int) course : ServiceFactory.Instance.Products.GetDefaultCourseFor(product, order);
 			
-			// This compares with the requested value, not the resolved one, so asking for -1
-			// always records an event, and that event carries -1 as the new course.
-			if (oldCourse != (int) course)
+			// This compares with the resolved value, so asking for -1 records an event only when
+			// the default differs from the old course, and that event carries the resolved course.
+			if (oldCourse != cookingItem.Course)
 			{
 				// The event takes the item as a dish entry when it is one, otherwise as a root
 				// order item.
@@ -121,7 +121,7 @@ namespace IxteMex.Api.V8.Editors.Actions
 					ServiceFactory.Instance.FrontEvents.CreateChangedItemCourse(
 						order,
 						item,
-						(int)course,
+						cookingItem.Course,
 						context.User,
 						oldCourse));
 			}

@@ -123,10 +123,9 @@ namespace IxteMex.Api.V9.Editors.Actions
                     ? ServiceFactory.Instance.Products.GetDefaultCourseFor(cashProduct, order)
                     : (int) course;
             
-            // This compares against the requested value, not the resolved one, so picking Default
-            // raises an event whenever the old course differs from Default's numeric value, even
-            // if the resolved course is unchanged.
-            if (oldCourse != (int) course)
+            // This compares against the resolved value, so picking Default raises an event only
+            // when the resolved course differs from the old one.
+            if (oldCourse != cookingItem.Course)
             {
                 // The event takes either a root item or a dish entry, and dish entries go on the
                 // right side.
@@ -136,7 +135,7 @@ namespace IxteMex.Api.V9.Editors.Actions
                 
                 // The event records the requested course, which may be Default, rather than the
                 // course actually stored.
-                context.UserEvents.Add(ServiceFactory.Instance.FrontEvents.CreateChangedItemCourse(order, orderItemOrCompound, (int) course, context.User, oldCourse));
+                context.UserEvents.Add(ServiceFactory.Instance.FrontEvents.CreateChangedItemCourse(order, orderItemOrCompound, cookingItem.Course, context.User, oldCourse));
             }
         }
 
