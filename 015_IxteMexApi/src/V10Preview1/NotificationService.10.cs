@@ -505,7 +505,8 @@ namespace IxteMex.Api.V10Preview1
             // ride.
             return Services.FrontEntities.GetObserverableFor<Services.Data.Deliveries.IDeliveryOrderEntity>()
                 .Select( x => x.Entity )
-                .Pairwise()
+                .GroupBy( x => x.Id )
+                .SelectMany( g => PairWithPrevious( g ) )
                 .Select( x => ( x.Item2.Id, x.Item2.Ride, x.Item1?.Ride, x.Item2.Version ) )
                 .Where( x => x.Item3?.Id != x.Item2?.Id ||
                              x.Item3?.ExternalCourierServiceId != x.Item2?.ExternalCourierServiceId ||
@@ -538,6 +539,11 @@ namespace IxteMex.Api.V10Preview1
                 } )
                 .RefCount();
         }
+    }
+
+    private static IObservable<Tuple<T, T>> PairWithPrevious<T>( IObservable<T> source ) where T : class
+    {
+        return source.Scan( Tuple.Create( (T) null, (T) null ), ( acc, cur ) => Tuple.Create( acc.Item2, cur ) );
     }
 
     /// <inheritdoc/>
