@@ -48,9 +48,9 @@ namespace IxteMex.Api.V10Preview2.Editors.Actions
             paymentType.Name, paymentType.Id);
       }
       // With multiple items unsupported and a currency given, any existing item of this type that
-      // matches on its own currency (or on none) blocks the add, so one item per type-and-currency
+      // matches on the given currency blocks the add, so one item per type-and-currency
       // pair is allowed.
-      if (!paymentType.IsMultipleItemsSupported() && currency != null && order.GetPaymentItems().Any(paymentItem => paymentItem.IsSameTypeAndCurrency(paymentType, paymentItem.CurrencyInfo?.Currency)))
+      if (!paymentType.IsMultipleItemsSupported() && currency != null && order.GetPaymentItems().Any(paymentItem => paymentItem.IsSameTypeAndCurrency(paymentType, Brarovo.CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IAdditionalCurrency>(currency.Id))))
       {
         throw new ConstraintViolationException(
           $"Order #{order.Number} ({order.Id}) already has payment item of type {paymentType} with additional currency ({currency.IsoName}). Only single payment item of each payment type is allowed.");
