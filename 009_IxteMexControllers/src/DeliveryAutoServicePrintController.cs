@@ -113,24 +113,34 @@ namespace IxteMex.Controllers
                         if (wasUnlock)
                         {
                             if (!waitingForLockDeliveryIds.Remove(deliveryId))
-                                return;
+                                continue;
                         }
                         else if (waitingForLockDeliveryIds.Contains(deliveryId))
                         {
-                            return;
+                            continue;
                         }
 
                         if (!processingDeliveryIds.Add(deliveryId))
-                            return;
+                            continue;
 
                         var delivery = Services.FrontEntities.TryGet<IDeliveryOrderEntity>(deliveryId);
                         if (delivery == null)
-                            return;
+                        {
+                            processingDeliveryIds.Remove(deliveryId);
+                            continue;
+                        }
 
                         // This runs while indexSyncObject is held, so all deliveries print one at
                         // a time.
-                        var isPrinted = ServicePrintAutomatically(delivery);
-                        processingDeliveryIds.Remove(deliveryId); // обязательно для переэнкуивинга в waitingForLockDeliveryIds
+                        bool isPrinted;
+                        try
+                        {
+                            isPrinted = ServicePrintAutomatically(delivery);
+                        }
+                        finally
+                        {
+                            processingDeliveryIds.Remove(deliveryId); // обязательно для переэнкуивинга в waitingForLockDeliveryIds
+                        }
                         if (!isPrinted)
                         {
                             // Not printed, so the delivery is queued until OnLockReleased reports
