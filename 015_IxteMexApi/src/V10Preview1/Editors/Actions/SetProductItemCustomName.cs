@@ -54,6 +54,9 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions
       IProductOrderItemBuilder orderItem,
       SessionContext context)
     {
+      // An unchanged name writes nothing, since its checks were skipped.
+      if (((IDishOrderEntryBuilder) orderItem).DishCustomName == customName)
+        return;
       ((IDishOrderEntryBuilder) orderItem).DishCustomName = customName;
       ((IRootOrderItemBuilder) orderItem).Waiter = context.User;
     }

@@ -50,8 +50,11 @@ namespace IxteMex.Api.V10Preview2.Editors.Actions
             IProductOrderItemBuilder orderItem,
             SessionContext context)
         {
-            // Both the name and the waiter change, so the current user becomes the item's waiter
-            // even when only the name changed.
+            // An unchanged name writes nothing, since its checks were skipped. Otherwise both the
+            // name and the waiter change, so the current user becomes the item's waiter.
+            if (orderItem.DishCustomName == customName)
+                return;
+
             orderItem.DishCustomName = customName;
             orderItem.Waiter = context.User;
         }

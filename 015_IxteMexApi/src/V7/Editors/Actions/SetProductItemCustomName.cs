@@ -60,6 +60,10 @@ namespace IxteMex.Api.V7.Editors.Actions
         /// <param name="context">Контекст сессии</param>
         private static void Apply(string customName, IBaseOrderBuilder order, IProductOrderItemBuilder orderItem, SessionContext context)
         {
+            // An unchanged name writes nothing, since its checks were skipped.
+            if (orderItem.DishCustomName == customName)
+                return;
+
             // A null name is allowed and clears the item's custom name.
             orderItem.DishCustomName = customName;
             // Whoever sets the name becomes the item's waiter.

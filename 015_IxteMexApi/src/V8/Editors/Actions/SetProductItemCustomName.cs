@@ -46,7 +46,11 @@ namespace IxteMex.Api.V8.Editors.Actions
 
         private static void Apply(string customName, IBaseOrderBuilder order, IProductOrderItemBuilder orderItem, SessionContext context)
         {
-            // The user who renames the item is recorded as its waiter.
+            // The user who renames the item is recorded as its waiter. An unchanged name writes
+            // nothing, since its checks were skipped.
+            if (orderItem.DishCustomName == customName)
+                return;
+
             orderItem.DishCustomName = customName;
             orderItem.Waiter = context.User;
         }

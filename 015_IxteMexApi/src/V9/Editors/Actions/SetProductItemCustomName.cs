@@ -106,7 +106,11 @@ namespace IxteMex.Api.V9.Editors.Actions
                                   SessionContext context)
         {
             // Setting the name also reassigns the item's waiter to the current user, so the last
-            // user who renamed the item becomes its waiter.
+            // user who renamed the item becomes its waiter. An unchanged name writes nothing,
+            // since its checks were skipped.
+            if (orderItem.DishCustomName == customName)
+                return;
+
             orderItem.DishCustomName = customName;
             orderItem.Waiter = context.User;
         }
