@@ -325,8 +325,8 @@ namespace IxteMex.Api.V10Preview2.Editors
             }
 
             // Items sold from balance are not limited by the unit count. Items with a null code
-            // list are skipped here as well.
-            if (dish.UseBalanceForSell || orderItem.Codes == null)
+            // list count as having no codes yet.
+            if (dish.UseBalanceForSell)
             {
                 return;
             }

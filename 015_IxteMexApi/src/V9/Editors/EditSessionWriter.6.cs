@@ -277,10 +277,10 @@ namespace IxteMex.Api.V9.Editors
 
 		internal static void CheckExcessIdentifierCodes( IDishOrderEntry orderItem, int newCodesCount )
 		{
-			// The limit applies only to dishes that are not sold by balance and that already have
-			// a codes list. For example, with Amount 3 and 2 existing code groups, adding 2 more
-			// codes gives 4 > 3 and is rejected.
-			if( orderItem?.Dish is { UseBalanceForSell: false } && orderItem.Codes != null &&
+			// The limit applies only to dishes that are not sold by balance; a null codes list
+			// counts as no codes yet. For example, with Amount 3 and 2 existing code groups, adding
+			// 2 more codes gives 4 > 3 and is rejected.
+			if( orderItem?.Dish is { UseBalanceForSell: false } &&
 				( orderItem.Codes?.Count ?? 0 ) + newCodesCount > orderItem.Amount )
 				throw new ConstraintViolationException( "Number of identifier codes must not exceed number of product units" );
 		}
