@@ -284,7 +284,7 @@ namespace IxteMex.Api.V10Preview2.Extensions
 				TaxPercent = result.TaxPercent,
 				TaxName = result.TaxName,
 				TaxAmount = result.TaxAmount,
-				TaxableSum = result.TaxAmount,
+				TaxableSum = result.TaxableSum,
 				HaveTaxAmount = result.HaveTaxAmount,
 				HaveTaxableSum = result.HaveTaxableSum
 			};
