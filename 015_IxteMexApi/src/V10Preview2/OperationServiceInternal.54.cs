@@ -815,17 +815,22 @@ namespace IxteMex.Api.V10Preview2
 #if LATER_API_MEMBERS
         public IEnumerable<KitchenProductCookingStatus> PrepareKitchenProductCookingStatuses(IFrontOperationBuilder builder, IList<IRestaurantSection> sectionList)
         {
-            // The request context is set and then reset at once, before the status preparation
-            // runs. The preparation below therefore sees the reset state, not this context, so
-            // keep this order in mind before moving either call.
+            // The request context is set before the status preparation runs and is reset once it
+            // has finished, so the preparation below sees this context. Keep this order in mind
+            // before moving either call.
             DataRequestContext requestContext = new DataRequestContext(
                 ExecutionContext.RestaurantBrarovo,
                 ApiContext.Current.DataSequenceFactory);
 
             DataRequestContext.SetContext(requestContext);
-            DataRequestContext.ResetContext();
-
-            return this.PrepareKitchenProductCookingStatus(builder, sectionList);
+            try
+            {
+                return this.PrepareKitchenProductCookingStatus(builder, sectionList).ToList();
+            }
+            finally
+            {
+                DataRequestContext.ResetContext();
+            }
         }
 #endif
 #endif
