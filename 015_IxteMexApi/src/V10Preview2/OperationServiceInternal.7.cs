@@ -302,11 +302,11 @@ namespace IxteMex.Api.V10Preview2
                     throw new DeviceException($"Fiscalized order {order.Id} cannot be splited. {e.Message}");
                 }
 
-                // Each OrderPaymentInfo is disposed before its builder is turned into an order;
-                // ToBaseOrder is called lazily when the result is enumerated, after the lock is
-                // released.
+                // Each builder is turned into an order while the lock is held, and only then is
+                // each OrderPaymentInfo disposed.
+                var result = orders.Select(o => o.OrderBuilder.ToBaseOrder()).ToList();
                 orders.ForEach(o => o.Dispose());
-                return orders.Select(o => o.OrderBuilder.ToBaseOrder());
+                return result;
             }
         }
 
