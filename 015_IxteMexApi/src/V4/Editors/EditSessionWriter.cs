@@ -1147,6 +1147,11 @@ namespace IxteMex.Api.V4.Editors
         /// </summary>
         private static IDelivery GetDeliveryCustom(CachedEntities cache, Guid entityId)
         {
+            if (cache.Deliveries.ContainsKey(entityId))
+            {
+                return cache.Deliveries[entityId];
+            }
+
             var delivery = cache.DeliveryOrders.Values.Select(o => o.Delivery).SingleOrDefault(d => d.Id == entityId)
                 ?? Services.FrontEntities.GetAll<IDeliveryOrderEntity>(o => o.Delivery.Id == entityId).Select(o => o.Delivery).SingleOrDefault();
             if (delivery == null)
