@@ -348,13 +348,12 @@ namespace IxteMex.Api.V10
                     throw new DeviceException($"Fiscalized order {order.Id} cannot be splited. {ex.Message}");
                 }
 
-                // Each payment info is disposed before its builder is read below, so only
-                // OrderBuilder is used after disposal.
+                // Each builder is turned into an order while the lock is held, and only then is
+                // each payment info disposed.
+                var result = ordersPaymentsInfo.Select(o => o.OrderBuilder.ToBaseOrder()).ToList();
                 ordersPaymentsInfo.ForEach(o => o.Dispose());
 
-                // The Select is deferred and runs after the lock is released, when the caller
-                // enumerates the result.
-                return ordersPaymentsInfo.Select(o => o.OrderBuilder.ToBaseOrder());
+                return result;
             }
         }
 

@@ -85,10 +85,10 @@ namespace IxteMex.Api.V4 {
                 }
 
                 var orderList = Services.Orders.GetOrdersList(orderBuilder, user, null, true, lockHolder.LockedObjects);
-                // Select is deferred, so ToBaseOrder runs only when the caller enumerates the
-                // result, after the builders are disposed and the lock is released.
+                // The orders are built before the builders are disposed and the lock is released.
+                var result = orderList.Select(o => o.OrderBuilder.ToBaseOrder()).ToList();
                 orderList.ForEach(o => o.Dispose());
-                return orderList.Select(o => o.OrderBuilder.ToBaseOrder());
+                return result;
             }
         }
         

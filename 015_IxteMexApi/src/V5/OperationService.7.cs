@@ -256,11 +256,11 @@ namespace IxteMex.Api.V5 {
 
                 var splitted =
                     Services.Orders.GetOrdersList(orderBuilder, user, null, true, lockHolder.LockedObjects);
-                // Each split result is disposed before its builder is turned into an order. The
-                // returned sequence is lazy, so ToBaseOrder runs only when the caller enumerates
-                // it, which happens after the lock has been released.
+                // Each builder is turned into an order while the lock is held, and only then is
+                // each split result disposed.
+                var result = splitted.Select(o => o.OrderBuilder.ToBaseOrder()).ToList();
                 splitted.ForEach(o => o.Dispose());
-                return splitted.Select(o => o.OrderBuilder.ToBaseOrder());
+                return result;
             }
         }
 
