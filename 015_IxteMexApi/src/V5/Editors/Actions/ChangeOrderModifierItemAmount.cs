@@ -84,7 +84,7 @@ namespace IxteMex.Api.V5.Editors.Actions
 
 		internal static void CheckArgumentsCore(int amount, decimal parentAmount, IBaseOrderBuilder order, ICookingOrderItemBuilder cookingItem, IChoiceBindingEntryBuilder modifier, SessionContext context)
         {
-            if (cookingItem.PrintTime == null && modifier.Amount > amount)
+            if (cookingItem.PrintTime == null && modifier.Amount > (modifier.IsAmountIndependentOfParentAmount() ? amount : parentAmount * amount))
             {
                 EditSessionWriter.CheckPermission(context.User, "Access denied. User must have {0} permission to decrease modifiers.", Permission.CAN_DELETE_NOT_PRINTED_ITEMS);
             }
