@@ -53,12 +53,12 @@ namespace IxteMex.Api.V5
                         phone,
                         orderNumber,
                         orderNumber,
-                        deliveryOrder.DeliveryId,
-                        deliveryOrder.DeliveryStatus.ToCashServerDeliveryStatus().ToServerStatus(),
-                        deliveryOrder.FullSum,
-                        deliveryOrder.Comment,
-                        deliveryOrder.Type.Name,
-                        deliveryOrder.OriginName,
+                        GetOrDefault(deliveryOrder, o => (Guid?)o.DeliveryId),
+                        GetOrDefault(deliveryOrder, o => o.DeliveryStatus.ToCashServerDeliveryStatus().ToServerStatus()),
+                        GetOrDefault(deliveryOrder, o => (decimal?)o.FullSum),
+                        GetOrDefault(deliveryOrder, o => o.Comment),
+                        GetOrDefault(deliveryOrder, o => o.Type.Name),
+                        GetOrDefault(deliveryOrder, o => o.OriginName),
                         false)).CallSync();
                 return new SmsSendingResultDto
                 {
@@ -76,6 +76,11 @@ namespace IxteMex.Api.V5
             {
                 return new SmsSendingResultDto { IsError = true, ErrorText = ex.Message };
             }
+        }
+
+        private static T GetOrDefault<T>(IDeliveryOrder deliveryOrder, Func<IDeliveryOrder, T> selector)
+        {
+            return deliveryOrder != null ? selector(deliveryOrder) : default(T);
         }
 
         public string GetServerUrl()
