@@ -63,13 +63,12 @@ namespace IxteMex.Api.V6 {
                     return order.AsSequence();
 
                 var orderPaymentInfos = Services.Orders.GetOrdersList(orderBuilder, user, null, true, newLockHolder.LockedObjects);
-                // The payment infos are disposed right after being built, and only their order
-                // builders are used afterwards; the Select is lazy, so ToBaseOrder runs when the
-                // caller enumerates the result, after these infos are disposed and after the lock
-                // is released.
+                // The sub-orders are built from the payment infos' order builders while the lock
+                // is held, and the payment infos are disposed only after that.
+                var splitOrders = orderPaymentInfos.Select(o => o.OrderBuilder.ToBaseOrder()).ToList();
                 orderPaymentInfos.ForEach(o => o.Dispose());
 
-                return orderPaymentInfos.Select(o => o.OrderBuilder.ToBaseOrder());
+                return splitOrders;
             }
         }
 
