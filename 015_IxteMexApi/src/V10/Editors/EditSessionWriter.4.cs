@@ -464,6 +464,11 @@ namespace IxteMex.Api.V10.Editors
 							removalType.Name, writeoffOptions.WriteoffType);
 
 					}
+					if (user == null)
+					{
+						throw new ConstraintViolationException("Removal type “{0}” write-off type “{1}” requires a user.",
+							removalType.Name, writeoffOptions.WriteoffType);
+					}
 					if (!ServiceFactory.Instance.Users.HasPersonalSession(user))
 					{
 						throw new ConstraintViolationException("Selected user “{0}” doesn't have open personal session.",

@@ -627,6 +627,13 @@ namespace IxteMex.Api.V10Preview1.Editors
                                 removalType.Name,
                                 writeoffOptions.WriteoffType);
                         }
+                        if (user == null)
+                        {
+                            throw new ConstraintViolationException(
+                                "Removal type “{0}” write-off type “{1}” requires a user.",
+                                removalType.Name,
+                                writeoffOptions.WriteoffType);
+                        }
                         if (!ServiceFactory.Instance.Users.HasPersonalSession(user))
                         {
                             throw new ConstraintViolationException(

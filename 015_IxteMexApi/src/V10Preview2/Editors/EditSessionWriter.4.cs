@@ -407,6 +407,8 @@ namespace IxteMex.Api.V10Preview2.Editors
 				case WriteoffOptions.Type.SelectedEmployee:
 					if (!removalType.WriteoffType.HasFlag(WriteoffType.Waiter))
 						throw new ConstraintViolationException("Removal type “{0}” doesn't allow such write-off type “{1}”.", removalType.Name, writeoffOptions.WriteoffType);
+					if (user == null)
+						throw new ConstraintViolationException("Removal type “{0}” write-off type “{1}” requires a user.", removalType.Name, writeoffOptions.WriteoffType);
 					if (!Services.Users.HasPersonalSession(user))
 						throw new ConstraintViolationException("Selected user “{0}” doesn't have open personal session.", user.Name);
 					break;

@@ -2432,7 +2432,13 @@ namespace IxteMex.Api.V4.Editors
                             removalType.Name, writeoffOptions.WriteoffType);
                     }
 
-                    // SelectedUser always needs the user to have an open personal session.
+                    // SelectedUser always needs a user, and the user to have an open personal session.
+                    if (user == null)
+                    {
+                        throw new ConstraintViolationException("Removal type “{0}” write-off type “{1}” requires a user.",
+                            removalType.Name, writeoffOptions.WriteoffType);
+                    }
+
                     if (!ServiceFactory.Instance.Users.HasPersonalSession(user))
                     {
                         throw new ConstraintViolationException("Selected user “{0}” doesn't have open personal session.", user.Name);

@@ -297,6 +297,9 @@ namespace IxteMex.Api.V5.Editors {
                     if(!removalType.WriteoffType.HasFlag(Brarovo.CashServer.Services.Data.WriteoffType.User)) {
                         throw new ConstraintViolationException("Removal type “{0}” doesn't allow such write-off type “{1}”.", removalType.Name, writeoffOptions.WriteoffType);
                     }
+                    if(user == null) {
+                        throw new ConstraintViolationException("Removal type “{0}” write-off type “{1}” requires a user.", removalType.Name, writeoffOptions.WriteoffType);
+                    }
                     if(!Brarovo.CashServer.Services.ServiceFactory.Instance.Users.HasPersonalSession(user)) {
                         throw new ConstraintViolationException("Selected user “{0}” doesn't have open personal session.", user.Name);
                     }

@@ -390,6 +390,10 @@ namespace IxteMex.Api.V6.Editors
 					{
 						throw new ConstraintViolationException("Removal type “{0}” doesn't allow such write-off type “{1}”.", removalType.Name, writeoffOptions.WriteoffType);
 					}
+					if (user == null)
+					{
+						throw new ConstraintViolationException("Removal type “{0}” write-off type “{1}” requires a user.", removalType.Name, writeoffOptions.WriteoffType);
+					}
 					if (!ServiceFactory.Instance.Users.HasPersonalSession(user))
 					{
 						throw new ConstraintViolationException("Selected user “{0}” doesn't have open personal session.", user.Name);

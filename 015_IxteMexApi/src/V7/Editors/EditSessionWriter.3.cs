@@ -106,7 +106,8 @@ namespace IxteMex.Api.V7.Editors {
 			if (order == null) {
 				throw new ArgumentNullException("order");
 			}
-			// Compares the table collections by reference with !=, not element by element.
+			// TablesList's != compares the two lists' tables one by one in Num order, not the
+			// collection references.
 			if (reserve.ReservedTables != order.Tables) {
 				throw new ConstraintViolationException("Reserve {0} ({1}) is placed on tables {2} ({3}), but corresponding order {4} ({5}) is placed on tables {6} ({7}).", reserve.Number, reserve.Id, string.Join(",", reserve.ReservedTables.Select(t => t.Num)), string.Join(",", reserve.ReservedTables.Select(t => t.Id)), order.Number, order.Id, string.Join(",", order.Tables.Select(t => t.Num)), string.Join(",", order.Tables.Select(t => t.Id)));
 			}
@@ -341,6 +342,9 @@ namespace IxteMex.Api.V7.Editors {
 						throw new ConstraintViolationException("Removal type “{0}” doesn't allow such write-off type “{1}”.", removalType.Name, writeoffOptions.WriteoffType);
 					}
 					// The flag check above does not ensure a user was passed.
+					if (user == null) {
+						throw new ConstraintViolationException("Removal type “{0}” write-off type “{1}” requires a user.", removalType.Name, writeoffOptions.WriteoffType);
+					}
 					if (!ServiceFactory.Instance.Users.HasPersonalSession(user)) {
 						throw new ConstraintViolationException("Selected user “{0}” doesn't have open personal session.", user.Name);
 					}

@@ -236,7 +236,9 @@ namespace IxteMex.Api.V8.Editors
                     if (!removalType.WriteoffType.HasFlag(WriteoffType.Waiter))
                         throw new ConstraintViolationException("Removal type “{0}” doesn't allow such write-off type “{1}”.", removalType.Name, writeoffOptions.WriteoffType);
 
-                    // The user here is not checked for null, unlike in the None branch.
+                    if (user == null)
+                        throw new ConstraintViolationException("Removal type “{0}” write-off type “{1}” requires a user.", removalType.Name, writeoffOptions.WriteoffType);
+
                     if (!ServiceFactory.Instance.Users.HasPersonalSession(user))
                         throw new ConstraintViolationException("Selected user “{0}” doesn't have open personal session.", user.Name);
 
