@@ -283,7 +283,7 @@ namespace IxteMex.Api.V7.Extensions {
 				TaxPercent = result.TaxPercent,
 				TaxName = result.TaxName,
 				TaxAmount = result.TaxAmount,
-				TaxableSum = result.TaxAmount,
+				TaxableSum = result.TaxableSum,
 				HaveTaxAmount = result.HaveTaxAmount,
 				HaveTaxableSum = result.HaveTaxableSum
 			};
