@@ -548,7 +548,10 @@ namespace IxteMex.Api.V6.Extensions
             Contractor = sale.Contractor?.ConvertToBrarovo(),
             TransferType = sale.TransferType.ConvertToBrarovo(),
             ItemCategory = sale.ItemCategory,
-            ProductId = sale.ProductId
+            ProductId = sale.ProductId,
+            Comment = sale.Comment,
+            CommodityCode = sale.CommodityCode,
+            GtinCode = sale.GtinCode
           });
         }
       }

@@ -332,8 +332,8 @@ namespace IxteMex.Api.V7.Extensions
             {
                 foreach (var chequeItem in task.Sales)
                 {
-                    // Only some sale fields are copied here; comment, commodity codes, GTIN, TARIC
-                    // and marking data are not, unlike the single-sale conversion further down.
+                    // The same sale fields are copied here as in the single-sale conversion further
+                    // down, including comment, commodity codes, GTIN, TARIC and marking data.
                     cheque.Add(new Brarovo.Data.ChequeSale(chequeItem.Name, chequeItem.Price, chequeItem.Amount, chequeItem.Section, chequeItem.Vat, chequeItem.DiscountSum, chequeItem.IncreaseSum, chequeItem.Sum)
                     {
                         TaxId = chequeItem.TaxId,
@@ -345,7 +345,14 @@ namespace IxteMex.Api.V7.Extensions
                         TransferType = chequeItem.TransferType.ConvertToBrarovo(),
                         ItemCategory = chequeItem.ItemCategory,
                         Contractor = chequeItem.Contractor?.ConvertToBrarovo(),
-                        ProductId = chequeItem.ProductId
+                        ProductId = chequeItem.ProductId,
+                        Comment = chequeItem.Comment,
+                        CommodityCode = chequeItem.CommodityCode,
+                        CommodityMark = chequeItem.CommodityMark,
+                        GtinCode = chequeItem.GtinCode,
+                        TaricCode = chequeItem.TaricCode,
+                        Ffd12 = chequeItem.Ffd12 == null ? null : chequeItem.Ffd12.ConvertToBrarovo(),
+                        UkraineChequeSaleData = chequeItem.UkraineChequeSaleData == null ? null : chequeItem.UkraineChequeSaleData.ConvertToBrarovo()
                     });
                 }
             }

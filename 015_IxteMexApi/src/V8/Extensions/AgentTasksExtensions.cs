@@ -305,10 +305,9 @@ namespace IxteMex.Api.V8.Extensions
 			{
 				foreach (ChequeSale sale in task.Sales)
 				{
-					// Only the fields listed here are copied into the receipt lines. Comment,
-					// commodity codes, GTIN, TARIC, IsSplitVat and the FFD 1.2 and
-					// country-specific data are not carried on this path. The standalone
-					// ChequeSale conversion does copy them.
+					// The same fields are copied into the receipt lines as in the standalone
+					// ChequeSale conversion, including comment, commodity codes, GTIN, TARIC,
+					// IsSplitVat and the FFD 1.2 and country-specific data.
 					sales.Add(
 						new global::Brarovo.Data.ChequeSale(
 							sale.Name, sale.Price, sale.Amount, sale.Section, sale.Vat, sale.DiscountSum,
@@ -324,7 +323,17 @@ namespace IxteMex.Api.V8.Extensions
 							ItemCategory = sale.ItemCategory,
 							Contractor = sale.Contractor?.ConvertToBrarovo(),
 							ProductId = sale.ProductId,
-							IsCalculated = sale.IsCalculated
+							IsCalculated = sale.IsCalculated,
+							Comment = sale.Comment,
+							CommodityCode = sale.CommodityCode,
+							CommodityMark = sale.CommodityMark,
+							GtinCode = sale.GtinCode,
+							TaricCode = sale.TaricCode,
+							Ffd12 = sale.Ffd12 != null ? sale.Ffd12.ConvertToBrarovo() : null,
+							KzChequeSaleData = sale.KzChequeSaleData != null ? sale.KzChequeSaleData.ConvertToBrarovo() : null,
+							UkraineChequeSaleData = sale.UkraineChequeSaleData != null ? sale.UkraineChequeSaleData.ConvertToBrarovo() : null,
+							UzChequeSaleData = sale.UzChequeSaleData != null ? sale.UzChequeSaleData.ConvertToBrarovo() : null,
+							IsSplitVat = sale.IsSplitVat
 						});
 				}
 			}
