@@ -140,7 +140,7 @@ namespace IxteMex.Api.V7
 
 			internal bool IsCourseOutOfRange(ICookingOrderItemBuilder x)
 			{
-				return x.Course < 2 && x.Course > 20;
+				return x.Course < 2 || x.Course > 20;
 			}
 
 			internal bool IsAmountOutOfRange(KeyValuePair<IxteMexApiV7::IxteMex.Api.Data.Assortment.IProduct, decimal> p)
