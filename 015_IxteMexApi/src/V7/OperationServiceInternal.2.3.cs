@@ -49,9 +49,9 @@ namespace IxteMex.Api.V7
             if (orderBuilder is IDeliveryOrderBuilder)
                 throw new ConstraintViolationException("Cannot cancel bill for delivery order.");
 
-            // A bill can only be cancelled while the order is in NotPrinted status. Delivery
+            // A bill can only be cancelled while the order is in Bill status. Delivery
             // orders are rejected before this point.
-            if (orderBuilder.Status != OrderStatus.NEW)
+            if (orderBuilder.Status != OrderStatus.BILL)
                 throw new ConstraintViolationException("Cannot cancel bill for order in status {0}.", orderBuilder.Status);
 
             // The CAN_CANCEL_BILL permission is not required when the cancellation is unconfirmed.

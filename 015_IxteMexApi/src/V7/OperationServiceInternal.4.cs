@@ -104,8 +104,8 @@ namespace IxteMex.Api.V7 {
 				throw new ConstraintViolationException("Cannot cancel bill for delivery order.");
 			}
 
-			// Only an order in New status can have its bill cancelled.
-			if (orderBuilder.Status != OrderStatus.New) {
+			// Only an order in Bill status can have its bill cancelled.
+			if (orderBuilder.Status != OrderStatus.Bill) {
 				throw new ConstraintViolationException($"Cannot cancel bill for order in status {orderBuilder.Status}.");
 			}
 

@@ -56,7 +56,7 @@ namespace IxteMex.Api.V8
 			{
 				throw new ConstraintViolationException("Cannot cancel bill for delivery order.");
 			}
-			if (orderBuilder.Status != OrderStatus.NEW)
+			if (orderBuilder.Status != OrderStatus.BILL)
 			{
 				throw new ConstraintViolationException(string.Format("Cannot cancel bill for order in status {0}.", orderBuilder.Status));
 			}
