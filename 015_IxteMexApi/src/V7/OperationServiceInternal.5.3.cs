@@ -313,16 +313,15 @@ namespace IxteMex.Api.V7
                 var prices = Services.PriceList.CalculateOrGetFixedPriceInfos(orderBuilder);
                 var orderSum = Services.Orders.GetResultSum(order, prices);
 
-                var currentChequePaymentsSum = order.GetPaymentItems().Where(i => i != paymentItem)
-                    .Concat(order.GetPrepayItems().Where(i => i != paymentItem))
+                var currentChequePaymentsSum = order.GetPaymentItems().Where(i => i.Id != paymentItem.Id)
+                    .Concat(order.GetPrepayItems().Where(i => i.Id != paymentItem.Id))
                     .Sum(i => i.Sum);
 
                 // currentChequePaymentsSum leaves this item out of both payment and prepay items,
-                // so equality means this prepay completes the order. For example, with an order
-                // sum of 100, other payments of 60 and this item at 40, the sums are 100 and 60,
-                // so the flag is false; it is true only when the other items alone already cover
-                // the sum.
-                var isOrderPaidAfterThisPrepay = orderSum == currentChequePaymentsSum;
+                // and this item's sum is added back, so equality means this prepay completes the
+                // order. For example, with an order sum of 100, other payments of 60 and this item
+                // at 40, the sums are 100 and 100, so the flag is true.
+                var isOrderPaidAfterThisPrepay = orderSum == currentChequePaymentsSum + paymentItem.Sum;
 
                 // A null token means another cash operation holds the register, so processing
                 // stops before any change to the order.
