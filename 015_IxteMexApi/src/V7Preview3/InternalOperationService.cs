@@ -72,8 +72,9 @@ namespace IxteMex.Api.V7Preview3 {
     #region IInternalOperationService
 
     /// <summary>
-    /// Sends a delivery SMS through the cash server and waits for the reply. phone and message are
-    /// required. A server-side failure is reported in the result rather than thrown.
+    /// Sends a delivery SMS through the cash server and waits for the reply. phone, message and
+    /// deliveryOrder are required. A server-side failure is reported in the result rather than
+    /// thrown.
     /// </summary>
     public SmsSendingResultDto SendDeliverySms(string phone, string message, int orderNumber, IDeliveryOrder deliveryOrder) {
       if (phone == null) {
@@ -81,6 +82,9 @@ namespace IxteMex.Api.V7Preview3 {
       }
       if (message == null) {
         throw new ArgumentNullException("message");
+      }
+      if (deliveryOrder == null) {
+        throw new ArgumentNullException("deliveryOrder");
       }
 
       try {
