@@ -38,8 +38,10 @@ namespace IxteMex.Api
         public void Dispose()
         {
             // After Dispose every member throws ObjectDisposedException, so plugins cannot change
-            // the payment item once the host has finished with it.
+            // the payment item once the host has finished with it; the remoting registration is
+            // released.
             disposed = true;
+            System.Runtime.Remoting.RemotingServices.Disconnect(this);
         }
 
         public void SetInfoForReports(string cardNumber, string cardType)

@@ -24,12 +24,13 @@ namespace IxteMex.Api.V10.Payment
 		}
 
 		/// <summary>
-		/// Only marks the instance as disposed. Later calls to the bank details accessors throw
-		/// ObjectDisposedException.
+		/// Marks the instance as disposed and releases its remoting registration. Later calls to
+		/// the bank details accessors throw ObjectDisposedException.
 		/// </summary>
 		public void Dispose()
 		{
 			disposed = true;
+			System.Runtime.Remoting.RemotingServices.Disconnect(this);
 		}
 
 		public void SetInfoForReports(string cardNumber, string cardType)
@@ -99,6 +100,7 @@ namespace IxteMex.Api.V10.Payment
 		public void Dispose()
 		{
 			disposed = true;
+			System.Runtime.Remoting.RemotingServices.Disconnect(this);
 		}
 
 		public void SetInfoForReports(string cardNumber, string cardType)

@@ -27,12 +27,13 @@ namespace IxteMex.Api.V10Preview1.Payment
 		}
 
 		/// <summary>
-		/// Only marks the context as finished; the payment item stays as it is and any later call
-		/// throws ObjectDisposedException.
+		/// Marks the context as finished and releases its remoting registration; the payment item
+		/// stays as it is and any later call throws ObjectDisposedException.
 		/// </summary>
 		public void Dispose()
 		{
 			disposed = true;
+			System.Runtime.Remoting.RemotingServices.Disconnect(this);
 		}
 
 		/// <summary>

@@ -44,12 +44,13 @@ namespace IxteMex.Api.V10Preview2.Payment
         #region IPaymentDataContext Members
 
         /// <summary>
-        /// Marks the context as disposed without touching the item; every later member call throws
-        /// ObjectDisposedException.
+        /// Marks the context as disposed without touching the item and releases its remoting
+        /// registration; every later member call throws ObjectDisposedException.
         /// </summary>
         public void Dispose()
         {
             disposed = true;
+            System.Runtime.Remoting.RemotingServices.Disconnect(this);
         }
 
         public void SetInfoForReports(string cardNumber, string cardType)

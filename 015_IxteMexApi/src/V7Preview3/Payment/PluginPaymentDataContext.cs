@@ -1,4 +1,5 @@
 using System;
+using System.Runtime.Remoting;
 using Brarovo.CashServer.Services.Data;
 using IxteMex.Api.Payment;
 
@@ -46,9 +47,10 @@ namespace IxteMex.Api.V7Preview3.Payment
         /// </summary>
         public void Dispose()
         {
-            // Dispose only sets a flag; the payment item stays untouched, but every later call on
-            // this context throws ObjectDisposedException.
+            // Dispose sets a flag and releases the remoting registration; the payment item stays
+            // untouched, but every later call on this context throws ObjectDisposedException.
             disposed = true;
+            RemotingServices.Disconnect(this);
         }
 
         /// <summary>

@@ -19,9 +19,10 @@ namespace IxteMex.Api.V8.Payment {
 		}
 
 		public void Dispose() {
-			// Only marks the context; the wrapped payment item stays untouched, and every later
-			// call throws ObjectDisposedException.
+			// Marks the context and releases its remoting registration; the wrapped payment item
+			// stays untouched, and every later call throws ObjectDisposedException.
 			disposed = true;
+			System.Runtime.Remoting.RemotingServices.Disconnect(this);
 		}
 
 		public void SetInfoForReports(string cardNumber, string cardType) {

@@ -40,9 +40,10 @@ namespace IxteMex.Api.V9.Payment
         /// </summary>
         public void Dispose()
         {
-            // Only sets the flag; the wrapped item is left as is, and every later member call
-            // throws ObjectDisposedException.
+            // Sets the flag and releases the remoting registration; the wrapped item is left as
+            // is, and every later member call throws ObjectDisposedException.
             disposed = true;
+            System.Runtime.Remoting.RemotingServices.Disconnect(this);
         }
 
         /// <summary>
