@@ -26,14 +26,22 @@ namespace IxteMex.Api.V7Preview5 {
             // later dictionary index relies on these maps, so an id that is read below but not
             // collected here throws KeyNotFoundException.
             var cookingPlaces = productItems.SelectMany(pi => pi.CookingPlaceId.Yield())
+                .Concat(productItems.SelectMany(pi => pi.Modifiers.Select(mi => mi.CookingPlaceId)))
                 .Concat(compoundItems.SelectMany(ci => ci.CookingPlaceId.Yield()))
+                .Concat(compoundItems.SelectMany(ci => ci.CommonModifiers.Select(mi => mi.CookingPlaceId)))
+                .Concat(compoundItems.SelectMany(ci => ci.PrimaryComponent.Modifiers.Select(mi => mi.CookingPlaceId)))
+                .Concat(compoundItems.Where(ci => ci.SecondaryComponent != null).SelectMany(ci => ci.SecondaryComponent.Modifiers.Select(mi => mi.CookingPlaceId)))
                 .Distinct(GuidComparer.Default)
                 .ToDictionary(
                     id => id,
                     id => ServiceFactory.Instance.ServerEntities.GetDeletedOrExisting<IRestaurantSection>(id),
                     GuidComparer.Default);
             var cookingPlaceTypes = productItems.SelectMany(pi => pi.CookingPlaceTypeId.Yield())
+                .Concat(productItems.SelectMany(pi => pi.Modifiers.Select(mi => mi.CookingPlaceTypeId)))
                 .Concat(compoundItems.SelectMany(ci => ci.CookingPlaceTypeId.Yield()))
+                .Concat(compoundItems.SelectMany(ci => ci.CommonModifiers.Select(mi => mi.CookingPlaceTypeId)))
+                .Concat(compoundItems.SelectMany(ci => ci.PrimaryComponent.Modifiers.Select(mi => mi.CookingPlaceTypeId)))
+                .Concat(compoundItems.Where(ci => ci.SecondaryComponent != null).SelectMany(ci => ci.SecondaryComponent.Modifiers.Select(mi => mi.CookingPlaceTypeId)))
                 .Distinct(GuidComparer.Default)
                 .ToDictionary(
                     id => id,
@@ -48,11 +56,16 @@ namespace IxteMex.Api.V7Preview5 {
                     .ToDictionary(
                         id => id,
                         id => ServiceFactory.Instance.ServerEntities.GetDeletedOrExisting<IProductSize>(id));
-            // Only ids from top-level items are collected, yet the filters and projections also
-            // index this map by modifier and component product ids. Those ids must therefore
-            // appear among the item ids, or the lookup throws.
+            // Ids from items, their modifiers and compound components are collected, since the
+            // filters and projections index this map by all of them.
             var products = productItems.SelectMany(pi => pi.ProductId.Yield())
+                .Concat(productItems.SelectMany(pi => pi.Modifiers.Select(mi => mi.ProductId)))
                 .Concat(compoundItems.SelectMany(ci => ci.ProductId.Yield()))
+                .Concat(compoundItems.SelectMany(ci => ci.CommonModifiers.Select(mi => mi.ProductId)))
+                .Concat(compoundItems.SelectMany(ci => ci.PrimaryComponent.ProductId.Yield()
+                    .Concat(ci.PrimaryComponent.Modifiers.Select(mi => mi.ProductId))))
+                .Concat(compoundItems.Where(ci => ci.SecondaryComponent != null).SelectMany(ci => ci.SecondaryComponent.ProductId.Yield()
+                    .Concat(ci.SecondaryComponent.Modifiers.Select(mi => mi.ProductId))))
                 .Distinct(GuidComparer.Default)
                 .ToDictionary(
                     id => id,
