@@ -9,7 +9,7 @@ using IxteMexApiV8::IxteMex.Api.Exceptions;
 namespace IxteMex.Api.V8.Data.Orders
 {
 	[Serializable]
-	internal sealed class RemovalType : Entity, IRemovalType
+	internal sealed class RemovalType : Entity, IRemovalType, ISerializable
 	{
 		public RemovalType(Guid id) : base(id){}
 
