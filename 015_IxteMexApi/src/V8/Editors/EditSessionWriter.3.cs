@@ -182,8 +182,8 @@ namespace IxteMex.Api.V8.Editors
 			{
 				throw new ArgumentNullException("order");
 			}
-			// This comparison uses the != operator on the two table collections, not a comparison
-			// of their elements.
+			// TablesList's != compares the two lists' tables one by one in Num order, not the
+			// collection references.
 			if (reserve.ReservedTables != order.Tables)
 			{
 				throw new ConstraintViolationException("Reserve {0} ({1}) is placed on tables {2} ({3}), but corresponding order {4} ({5}) is placed on tables {6} ({7}).",
