@@ -400,7 +400,7 @@ namespace IxteMex.Api.V8.Extensions
                 TaxPercent = result.TaxPercent,
                 TaxName = result.TaxName,
                 TaxAmount = result.TaxAmount,
-                TaxableSum = result.TaxAmount, 
+                TaxableSum = result.TaxableSum,
                 HaveTaxAmount = result.HaveTaxAmount,
                 HaveTaxableSum = result.HaveTaxableSum,
             };
