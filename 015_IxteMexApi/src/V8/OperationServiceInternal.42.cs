@@ -148,10 +148,10 @@ namespace IxteMex.Api.V8
 					}
 
 					ICashDrawer cashDrawer = null;
-					// A drawer is looked up only when mapping is on and some payment item is not
+					// A drawer is looked up only when mapping is on and some payment item is
 					// paid by money. Otherwise cashDrawer stays null and is passed to the
 					// repayment check and to Storno as null.
-					if (order.GetPaymentItems().Any(p => !(p.payByMoney())) == true
+					if (order.GetPaymentItems().Any(p => p.payByMoney()) == true
 						&& Services.CashDrawers.UseCashDrawersMapping == true)
 					{
 						var cashDrawerHolder = Services.CashDrawers.GetFirstCashDrawer(cafeSession.CashRegister, user);
