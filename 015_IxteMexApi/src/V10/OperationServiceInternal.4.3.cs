@@ -227,9 +227,11 @@ namespace IxteMex.Api.V10 {
 					throw new DeviceException(string.Format("Fiscalized order {0} cannot be splited. {1}", order.Id, e.Message));
 				}
 				// The split orders arrive with their own lock tokens; they are released here,
-				// while the lock on the source order is released when the using block ends.
+				// after their orders are built, while the lock on the source order is released
+				// when the using block ends.
+				var splitOrders = paymentInfos.Select(o => o.OrderBuilder.ToBaseOrder()).ToList();
 				paymentInfos.ForEach(i => i.Dispose());
-				return paymentInfos.Select(o => o.OrderBuilder.ToBaseOrder());
+				return splitOrders;
 			}
 		}
 		

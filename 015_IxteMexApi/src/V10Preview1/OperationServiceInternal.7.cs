@@ -485,13 +485,12 @@ namespace IxteMex.Api.V10Preview1
                     throw new DeviceException($"Fiscalized order {order.Id} cannot be splited. {exception.Message}");
                 }
 
-                // Each payment info is disposed while the lock is still held; only their builders
-                // are used after that.
+                // The orders are built while the lock is still held, and each payment info is
+                // disposed only after that.
+                var splitOrders = ordersPaymentInfo.Select(o => o.OrderBuilder.ToBaseOrder()).ToList();
                 ordersPaymentInfo.ForEach(o => o.Dispose());
 
-                // The result is a lazy Select over the disposed infos, so ToBaseOrder runs when
-                // the caller enumerates, after the lock is released.
-                return ordersPaymentInfo.Select(o => o.OrderBuilder.ToBaseOrder());
+                return splitOrders;
             }
         }
 

@@ -229,12 +229,11 @@ namespace IxteMex.Api.V7 {
                     throw new DeviceException($"Fiscalized order {order.Id} cannot be splited. {err.Message}");
                 }
 
-                // The payment locks of the resulting orders are released; the lock taken at the
-                // start of this method is still held.
+                // The orders are built while the lock taken at the start of this method is still
+                // held; the payment locks of the resulting orders are released after that.
+                var splitOrders = ordersPaymentInfo.Select(pi => pi.OrderBuilder.ToBaseOrder()).ToList();
                 ordersPaymentInfo.ForEach(pi => pi.Dispose());
-                // The sequence is lazy but only reads the already materialised payment info, so
-                // enumerating it after the lock is released does not run the split again.
-                return ordersPaymentInfo.Select(pi => pi.OrderBuilder.ToBaseOrder());
+                return splitOrders;
             }
         }
 

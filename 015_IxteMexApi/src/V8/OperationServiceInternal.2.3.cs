@@ -394,12 +394,12 @@ namespace IxteMex.Api.V8
                     throw new IxteMexApiV8::IxteMex.Api.Exceptions.DeviceException($"Fiscalized order {order.Id} cannot be splited. {e.Message}");
                 }
 
-                // As V10's: each payment info is disposed before its builder is read below.
+                // The order builders are read into orders while the lock is held, and the
+                // payment infos are disposed only after that.
+                var splitOrders = payedOrders.Select(p => p.OrderBuilder.ToBaseOrder()).ToList();
                 payedOrders.ForEach(payedOrder => payedOrder.Dispose());
 
-                // The returned sequence is a lazy Select over the already-saved list, so
-                // enumerating it after the lock is released does not touch storage.
-                return payedOrders.Select(p => p.OrderBuilder.ToBaseOrder());
+                return splitOrders;
             }
         }
     }

@@ -171,12 +171,12 @@ namespace IxteMex.Api.V8
 					throw new IxteMexApiV8::IxteMex.Api.Exceptions.DeviceException(string.Format("Fiscalized order {0} cannot be splited. {1}", order.Id, e.Message));
 				}
 
-				// The per-register payment infos are disposed right away; only their order
-				// builders are read afterwards, so nothing past this point may depend on them
-				// staying live.
+				// The order builders are read into orders while the lock is held, and the
+				// per-register payment infos are disposed only after that.
+				var splitOrders = paymentInfos.Select(o => o.OrderBuilder.ToBaseOrder()).ToList();
 				paymentInfos.ForEach(o => o.Dispose());
 
-				return paymentInfos.Select(o => o.OrderBuilder.ToBaseOrder());
+				return splitOrders;
 			}
 		}
 #endif
