@@ -423,7 +423,7 @@ namespace IxteMex.Api.V8
 					// A refund for a prepay from a closed session is fiscal only if cross-session
 					// refunds are allowed; otherwise the caller must accept an unfiscal refund or
 					// the call throws.
-					case PrepayStatus.CURRENT_CAFE_SESSION:
+					case PrepayStatus.CLOSED_CAFE_SESSION:
 						if (sendPrepaymentsToSeparateCafeSessions)
 							throw new CafeSessionException("Prepay was made in closed cafe session. Unable to return prepay.");
 						if (canReturnPrepayInAnotherCafeSession)
@@ -439,7 +439,8 @@ namespace IxteMex.Api.V8
 						else if (!isReturnUnfiscalWhenCannotReturnFiscal)
 							throw new CafeSessionException($"Prepay was made in active cafe session on another terminal. Unable to return fiscal prepay as unfiscal when {nameof(isReturnUnfiscalWhenCannotReturnFiscal)} is {false}. Use cash register: #{paymentItem.CashRegister?.Number} “{paymentItem.CashRegister?.FriendlyName}”.");
 						break;
-					// With no active cafe session the refund is always fiscal.
+					// In the current cafe session or with no active cafe session the refund is always fiscal.
+					case PrepayStatus.CURRENT_CAFE_SESSION:
 					case PrepayStatus.NO_ACTIVE_CAFE_SESSION:
 						isReturnFiscal = true;
 						break;
