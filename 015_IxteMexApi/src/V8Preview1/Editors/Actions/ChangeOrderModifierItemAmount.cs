@@ -25,8 +25,9 @@ namespace IxteMex.Api.V8Preview1.Editors.Actions
             ICookingOrderItemBuilder cookingItem, IChoiceBindingEntryBuilder modifier, SessionContext context)
         {
             // A missing PrintTime means the line is not printed yet. The permission is demanded
-            // only when that line's stored modifier amount is larger than the requested amount.
-            if (!cookingItem.PrintTime.HasValue && modifier.Amount > amount)
+            // only when that line's stored modifier amount is larger than the requested amount scaled as stored.
+            if (!cookingItem.PrintTime.HasValue
+                && modifier.Amount > amount * (modifier.IsAmountIndependentOfParentAmount() ? 1 : parentAmount))
             {
                 EditSessionWriter.CheckPermission(context.User,
                     "Access denied. User must have {0} permission to decrease modifiers.", Permission.CAN_DELETE_NOT_PRINTED_ITEMS);
