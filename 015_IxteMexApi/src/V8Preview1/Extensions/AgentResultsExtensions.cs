@@ -297,7 +297,7 @@ namespace IxteMex.Api.V8Preview1.Extensions
                 TaxPercent = result.TaxPercent,
                 TaxName = result.TaxName,
                 TaxAmount = result.TaxAmount,
-                TaxableSum = result.TaxAmount,
+                TaxableSum = result.TaxableSum,
                 HaveTaxAmount = result.HaveTaxAmount,
                 HaveTaxableSum = result.HaveTaxableSum
             };
