@@ -34,13 +34,23 @@ namespace IxteMex.Api.V8Preview5
             // modifiers and its components. Modifiers are looked up by their own CookingPlaceId,
             // so they must be in this set too, or the later indexing throws.
             var cookingPlaces =
-                kitchenOrderProductItems.SelectMany(pi => new[] { pi.CookingPlaceId })
-                    .Concat(kitchenOrderCompoundItems.SelectMany(ci => new[] { ci.CookingPlaceId }))
+                kitchenOrderProductItems.SelectMany(pi => new[] { pi.CookingPlaceId }
+                    .Concat(pi.Modifiers.Select(mi => mi.CookingPlaceId)))
+                    .Concat(kitchenOrderCompoundItems.SelectMany(ci => new[] { ci.CookingPlaceId }
+                        .Concat(ci.CommonModifiers.Select(mi => mi.CookingPlaceId))
+                        .Concat(ci.PrimaryComponent.Modifiers.Select(mi => mi.CookingPlaceId))
+                        .Concat(ci.SecondaryComponent?.Modifiers.Select(mi => mi.CookingPlaceId)
+                                ?? new Guid[0])))
                     .Distinct(GuidComparer.Default)
                     .ToDictionary(id => id, id => GetServerObjectById<IRestaurantSection>(id), GuidComparer.Default);
             var cookingPlaceTypes =
-                kitchenOrderProductItems.SelectMany(pi => new[] { pi.CookingPlaceTypeId })
-                    .Concat(kitchenOrderCompoundItems.SelectMany(ci => new[] { ci.CookingPlaceTypeId }))
+                kitchenOrderProductItems.SelectMany(pi => new[] { pi.CookingPlaceTypeId }
+                    .Concat(pi.Modifiers.Select(mi => mi.CookingPlaceTypeId)))
+                    .Concat(kitchenOrderCompoundItems.SelectMany(ci => new[] { ci.CookingPlaceTypeId }
+                        .Concat(ci.CommonModifiers.Select(mi => mi.CookingPlaceTypeId))
+                        .Concat(ci.PrimaryComponent.Modifiers.Select(mi => mi.CookingPlaceTypeId))
+                        .Concat(ci.SecondaryComponent?.Modifiers.Select(mi => mi.CookingPlaceTypeId)
+                                ?? new Guid[0])))
                     .Distinct(GuidComparer.Default)
                     .ToDictionary(id => id, id => GetServerObjectById<ICookingPlaceType>(id), GuidComparer.Default);
             // Only items with a size take part here; items without one get null in their output
