@@ -28,22 +28,30 @@ namespace IxteMex.Api.V8Preview6
             // compound item is silently left out of the result.
             var productItems = apiItems.OfType<ApiKitchen.KitchenOrderProductItemDto>().ToList();
             var compoundItems = apiItems.OfType<ApiKitchen.KitchenOrderCompoundItemDto>().ToList();
+            var modifierItems =
+                        productItems.SelectMany(pi => pi.Modifiers)
+                        .Concat(compoundItems.SelectMany(ci => ci.CommonModifiers))
+                        .Concat(compoundItems.SelectMany(ci => ci.PrimaryComponent.Modifiers))
+                        .Concat(compoundItems.Where(ci => ci.SecondaryComponent != null).SelectMany(ci => ci.SecondaryComponent.Modifiers))
+                        .ToList();
             // Each distinct cooking place is resolved once, so a place shared by many lines costs
-            // only one service lookup. Only ids from top-level items are collected. Modifier ids
-            // are not.
+            // only one service lookup. Ids from top-level items and from their modifiers are
+            // collected.
             var cookingPlaces =
                         productItems.SelectMany(pi => pi.CookingPlaceId.ToEnumerable())
                         .Concat(compoundItems.SelectMany(ci => ci.CookingPlaceId.ToEnumerable()))
+                        .Concat(modifierItems.Select(mi => mi.CookingPlaceId))
                         .Distinct(GuidComparer.Default)
                         .ToDictionary(
                             cookingPlaceId => cookingPlaceId,
                             cookingPlaceId => Services.ServerEntities.GetSingleton<IRestaurantSectionsService>().ById(cookingPlaceId),
                             GuidComparer.Default);
-            // Cooking place types are also resolved once per distinct id. Modifier ids are not
-            // gathered, so modifier lookups rely on the parent items sharing the same ids.
+            // Cooking place types are also resolved once per distinct id, including the ids of
+            // modifiers.
             var cookingPlaceTypes =
                         productItems.SelectMany(pi => pi.CookingPlaceTypeId.ToEnumerable())
                         .Concat(compoundItems.SelectMany(ci => ci.CookingPlaceTypeId.ToEnumerable()))
+                        .Concat(modifierItems.Select(mi => mi.CookingPlaceTypeId))
                         .Distinct(GuidComparer.Default)
                         .ToDictionary(
                             cookingPlaceTypeId => cookingPlaceTypeId,
@@ -58,12 +66,13 @@ namespace IxteMex.Api.V8Preview6
                         .ToDictionary(
                             productSizeId => productSizeId,
                             productSizeId => Services.ServerEntities.GetSingleton<IProductSizesService>().ByIdOrDefault(productSizeId));
-            // Modifier product ids are not collected here, yet the filters below look up
-            // products[mi.ProductId]. A modifier whose product is absent from this map makes the
-            // indexer throw KeyNotFoundException.
+            // Product ids of product lines, both compound components and all modifiers are
+            // collected here, so the lookups below find every product they need.
             var products =
                         productItems.SelectMany(pi => pi.ProductId.ToEnumerable())
                         .Concat(compoundItems.SelectMany(ci => ci.PrimaryComponent.ProductId.ToEnumerable()))
+                        .Concat(compoundItems.Where(ci => ci.SecondaryComponent != null).Select(ci => ci.SecondaryComponent.ProductId))
+                        .Concat(modifierItems.Select(mi => mi.ProductId))
                         .Distinct(GuidComparer.Default)
                         .ToDictionary(
                             productId => productId,
