@@ -337,9 +337,9 @@ namespace IxteMex.Api.V8Preview6
 			}
 
 			var product = GetProductSource(item.Product);
-			// Only dish, modifier and goods products can be refunded, and every other type is
-			// rejected.
-			if (product.Type.NotIn(ProductType.DISH, ProductType.MODIFIER, ProductType.GOODS))
+			// Only dish, modifier, goods and service products can be refunded, and every other
+			// type is rejected.
+			if (product.Type.NotIn(ProductType.DISH, ProductType.MODIFIER, ProductType.GOODS, ProductType.SERVICE))
 			{
 				throw new ConstraintViolationException("Unsupported product type \"{0}\" of past order item \"{1}\" ({2}). Only \"{3}\", \"{4}\", \"{5}\" and \"{6}\" product types allowed.", item.Product.Type, product.Name, product.Id, ApiProductType.Modifier, ApiProductType.Dish, ApiProductType.Good, ApiProductType.Service);
 			}
