@@ -84,13 +84,13 @@ namespace IxteMex.Api.V10.Editors
     }
 
     /// <summary>
-    /// WithAllChildren is used because components sit below the top-level items. Single throws
-    /// InvalidOperationException, not EntityNotFoundException, when the id is absent or duplicated.
+    /// WithAllChildren is used because components sit below the top-level items. An absent id
+    /// gives null, leaving the not-found error to the caller; a duplicated one throws.
     /// </summary>
     internal static ICompoundItemComponentBuilder ConvertOrderCompoundItemComponent(IOrderCompoundItemComponentStub entityStub, IBaseOrderBuilder order)
     {
       var componentId = entityStub.Id;
-      return order.Items.WithAllChildren().OfType<ICompoundItemComponentBuilder>().Single(i => i.Id == componentId);
+      return order.Items.WithAllChildren().OfType<ICompoundItemComponentBuilder>().SingleOrDefault(i => i.Id == componentId);
     }
 
     /// <summary>

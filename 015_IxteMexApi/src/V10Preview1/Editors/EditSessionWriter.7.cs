@@ -118,12 +118,12 @@ namespace IxteMex.Api.V10Preview1.Editors
             var componentId = entityStub.Id;
 
             // WithAllChildren is used so components nested under top-level items are reached;
-            // Single throws InvalidOperationException, not EntityNotFoundException, when the
-            // component is absent.
+            // SingleOrDefault returns null when the component is absent, leaving the not-found
+            // error to the caller.
             return order.Items
                 .WithAllChildren()
                 .OfType<ICompoundItemComponentBuilder>()
-                .Single(i => i.Id == componentId);
+                .SingleOrDefault(i => i.Id == componentId);
         }
 
         internal static ICompoundOrderItemBuilder GetOrderCompoundItemByComponent(

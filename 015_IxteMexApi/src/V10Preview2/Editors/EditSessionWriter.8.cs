@@ -103,10 +103,10 @@ namespace IxteMex.Api.V10Preview2.Editors
         {
             var componentId = ((IOrderCompoundItemComponent)entityStub).Id;
             // WithAllChildren widens the search to nested items, since a component can sit below
-            // top-level items. Single throws when no component matches, rather than returning
-            // null.
+            // top-level items. SingleOrDefault returns null when no component matches, leaving
+            // the not-found error to the caller.
             var item = order.Items.WithAllChildren().OfType<ICompoundItemComponentBuilder>()
-                .Single(i => i.Id == componentId);
+                .SingleOrDefault(i => i.Id == componentId);
             return item;
         }
 

@@ -90,9 +90,9 @@ namespace IxteMex.Api.V5.Editors {
         
 		internal static ICompoundItemComponentBuilder ConvertOrderCompoundItemComponent(IOrderCompoundItemComponentStub entityStub, IBaseOrderBuilder order) {
 			var componentId = entityStub.Id;
-			// Unlike the other converters, this uses Single over all nested children, so a missing
-			// component throws instead of returning null.
-			return order.Items.WithAllChildren().OfType<ICompoundItemComponentBuilder>().Single(i => i.Id == componentId);
+			// Like the other converters, this returns null for a missing component (searching all
+			// nested children), leaving the not-found error to the caller.
+			return order.Items.WithAllChildren().OfType<ICompoundItemComponentBuilder>().SingleOrDefault(i => i.Id == componentId);
 		}
 
 		internal static ICompoundOrderItemBuilder GetOrderCompoundItemByComponent(ICompoundItemComponentBuilder component, IBaseOrderBuilder order) {

@@ -271,10 +271,10 @@ namespace IxteMex.Api.V7.Editors
 			IOrderCompoundItemComponentStub entityStub,
 			IBaseOrderBuilder order)
 		{
-			// Components are nested under compound items, so all children are searched. Single
-			// throws when the id is missing or appears more than once.
+			// Components are nested under compound items, so all children are searched. A missing
+			// id gives null, leaving the not-found error to the caller; a repeated one throws.
 			var componentId = entityStub.Id;
-			return order.Items.WithAllChildren().OfType<ICompoundItemComponentBuilder>().Single(i => i.Id == componentId);
+			return order.Items.WithAllChildren().OfType<ICompoundItemComponentBuilder>().SingleOrDefault(i => i.Id == componentId);
 		}
 
 		internal static ICompoundOrderItemBuilder GetOrderCompoundItemByComponent(

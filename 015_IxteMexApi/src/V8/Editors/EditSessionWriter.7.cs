@@ -162,10 +162,9 @@ namespace IxteMex.Api.V8.Editors
         internal static ICompoundItemComponentBuilder ConvertOrderCompoundItemComponent([NotNull] IOrderCompoundItemComponentStub entityStub, [NotNull] IBaseOrderBuilder order)
         {
             var componentId = entityStub.Id;
-            // Single, not SingleOrDefault: an id with no component anywhere in the item tree
-            // throws InvalidOperationException rather than returning null, so callers never see
-            // the null the annotation allows.
-            return order.Items.WithAllChildren().OfType<ICompoundItemComponentBuilder>().Single(i => i.Id == componentId);
+            // An id with no component anywhere in the item tree gives null, as the annotation
+            // allows, leaving the not-found error to the caller.
+            return order.Items.WithAllChildren().OfType<ICompoundItemComponentBuilder>().SingleOrDefault(i => i.Id == componentId);
         }
 
         [CanBeNull]

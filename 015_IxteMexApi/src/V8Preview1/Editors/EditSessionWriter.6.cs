@@ -286,9 +286,9 @@ namespace IxteMex.Api.V8Preview1.Editors
 		internal static ICompoundItemComponentBuilder ConvertOrderCompoundItemComponent(IOrderCompoundItemComponentStub entityStub, IBaseOrderBuilder order)
 		{
 			var componentId = ((IOrderCompoundItemComponent)entityStub).Id;
-			// Searches nested children as well as top-level items. Single throws when the
-			// component is missing.
-			var orderCompoundItemComponent = order.Items.WithAllChildren().OfType<ICompoundItemComponentBuilder>().Single(i => i.Id == componentId);
+			// Searches nested children as well as top-level items. A missing component gives
+			// null, leaving the not-found error to the caller.
+			var orderCompoundItemComponent = order.Items.WithAllChildren().OfType<ICompoundItemComponentBuilder>().SingleOrDefault(i => i.Id == componentId);
 			return orderCompoundItemComponent;
 		}
 		

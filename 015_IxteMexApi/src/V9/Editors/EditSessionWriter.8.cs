@@ -96,13 +96,13 @@ namespace IxteMex.Api.V9.Editors
 			IBaseOrderBuilder order
 		)
 		{
-			// Components sit below their compound items, so all descendants are searched. Single
-			// throws InvalidOperationException when the id is absent, not EntityNotFoundException.
+			// Components sit below their compound items, so all descendants are searched. SingleOrDefault
+			// returns null when the id is absent, leaving the not-found error to the caller.
 			var componentId = ((ApiData.Orders.IOrderCompoundItemComponent)entityStub).Id;
 			return order.Items
 				.WithAllChildren()
 				.OfType<ICompoundItemComponentBuilder>()
-				.Single(i => i.Id == componentId);
+				.SingleOrDefault(i => i.Id == componentId);
 		}
 
 		/// <summary>
