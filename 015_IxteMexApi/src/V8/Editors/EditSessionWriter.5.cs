@@ -356,7 +356,7 @@ namespace IxteMex.Api.V8.Editors {
 				var fixedChildBinding = fixedGroupBinding.ChildBindings.SingleOrDefault(b => Equals(b.Product, product));
 				if (fixedChildBinding == null) {
 					switch (cookingItem) {
-						case IProductOrderItemBuilder _ when Services.ServerEntities.GetAllNotDeleted<IProduct>(p => p.ModifierSchema.Equals(product)).Any():
+						case IProductOrderItemBuilder _ when Services.ServerEntities.GetAllNotDeleted<IProduct>(p => Equals(p.ModifierSchema, product)).Any():
 						case ICompoundOrderItemBuilder compoundItem when compoundItem.ModifierSchema.GroupModifiers.Any(group => group.ProductGroup.Id == parentGroup.Id):
 							throw new ConstraintViolationException(@"Modifier item '{0}' cannot be applied to the order item '{1}' (Id = {2})", product.Name, cookingItem.GetName(), cookingItem.Id);
 						default:

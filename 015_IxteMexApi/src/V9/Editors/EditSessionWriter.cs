@@ -198,7 +198,7 @@ namespace IxteMex.Api.V9.Editors
                     // server and runs only for product items.
                     switch (cookingItem)
                     {
-                        case IProductOrderItemBuilder _ when Services.ServerEntities.GetAllNotDeleted<IProduct>(p => p.ModifierSchema.Equals(product)).Any():
+                        case IProductOrderItemBuilder _ when Services.ServerEntities.GetAllNotDeleted<IProduct>(p => Equals(p.ModifierSchema, product)).Any():
                             throw new ConstraintViolationException(ConstraintViolationExceptionReason.EntityAlreadyInUse,
                             @"Modifier item '{0}' cannot be applied to the order item '{1}' (Id = {2})", product.Name, cookingItem.GetName(), cookingItem.Id);
 
