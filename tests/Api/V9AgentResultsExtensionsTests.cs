@@ -7,7 +7,8 @@ using Xunit;
 namespace Brarovo.Tests.Api
 {
     /// <summary>
-    /// V9's device info converter (internal, reached through its type): a device with no settings is refused.
+    /// V9's result converters (internal, reached through their type): a device with no settings is refused;
+    /// a VAT totalizer keeps its taxable sum.
     /// </summary>
     public class V9AgentResultsExtensionsTests
     {
@@ -22,6 +23,21 @@ namespace Brarovo.Tests.Api
             var error = Assert.Throws<TargetInvocationException>(() => method.Invoke(null, new[] { info }));
 
             Assert.IsType<ArgumentException>(error.InnerException);
+        }
+
+        [Fact]
+        public void VatTotalizerKeepsItsTaxableSum()
+        {
+            var method = typeof(PaymentItemStatus).Assembly.GetType("IxteMex.Api.V9.Extensions.AgentResultsExtensions", true)
+                .GetMethods(BindingFlags.Static | BindingFlags.NonPublic)
+                .Single(m => m.Name == "ConvertToBrarovo" && m.GetParameters().Length == 1 && m.GetParameters()[0].ParameterType.Name == "CashRegisterVatData");
+            var vat = Activator.CreateInstance(method.GetParameters()[0].ParameterType);
+            vat.GetType().GetProperty("TaxAmount").SetValue(vat, 18m);
+            vat.GetType().GetProperty("TaxableSum").SetValue(vat, 100m);
+
+            var converted = (CashRegisterVatData)method.Invoke(null, new[] { vat });
+
+            Assert.Equal(100m, converted.TaxableSum);
         }
     }
 }

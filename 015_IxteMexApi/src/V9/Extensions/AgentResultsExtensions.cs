@@ -308,7 +308,7 @@ namespace IxteMex.Api.V9.Extensions
                 TaxPercent = result.TaxPercent,
                 TaxName = result.TaxName,
                 TaxAmount = result.TaxAmount,
-                TaxableSum = result.TaxAmount,
+                TaxableSum = result.TaxableSum,
                 HaveTaxAmount = result.HaveTaxAmount,
                 HaveTaxableSum = result.HaveTaxableSum
             };
