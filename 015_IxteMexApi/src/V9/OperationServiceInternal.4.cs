@@ -280,11 +280,10 @@ namespace IxteMex.Api.V9 {
             }
             EditSessionWriter.CheckOrderAccessPermissions(orderBuilder, user);
             EditSessionWriter.CheckOrderHasNoFiscalizationError(orderBuilder);
-            // Any linked reserve, banquet or not, must be Confirmed before its bill can be
-            // cancelled.
+            // A linked banquet must be Confirmed before its bill can be cancelled.
             if (orderBuilder.ReserveId != Guid.Empty) {
                 IReserveEntity reserveEntity = Services.FrontEntities.Get<IReserveEntity>(orderBuilder.ReserveId);
-                if (reserveEntity.Status != ReserveStatus.Confirmed) {
+                if (reserveEntity.IsBanquet && reserveEntity.Status != ReserveStatus.Confirmed) {
                     throw new ConstraintViolationException($"Cannot cancel bill cheque for banquet in status {reserveEntity.Status.ToApiReserveStatus()}.");
                 }
             }
