@@ -352,9 +352,10 @@ namespace IxteMex.Api.V9
 
 		void IOperationServiceInternal.RegisterOnCurrentOrderChangedHandler(Guid pluginId, MethodToHandleOrderEventFromPlugin method)
 		{
-			// Here method is not checked for null, so passing null installs a wrapper that throws
-			// when an order changes.
-			setOnCurrentOrderChangedHandler(pluginId, (orderId, clientOrder) => method(orderId, clientOrder == null ? null : orderManager.projector.CreateFrom(clientOrder, clientOrder.OrigPrices, clientOrder.OrigTaxes, clientOrder.AppliedDiscounts, clientOrder.AppliedPrepayments)));
+			// A null method clears the handler by passing the delegate's default, which is null.
+			setOnCurrentOrderChangedHandler(pluginId, method == null
+				? default
+				: (orderId, clientOrder) => method(orderId, clientOrder == null ? null : orderManager.projector.CreateFrom(clientOrder, clientOrder.OrigPrices, clientOrder.OrigTaxes, clientOrder.AppliedDiscounts, clientOrder.AppliedPrepayments)));
 		}
 
 		void IOperationServiceInternal.RegisterExternalServiceAlert(string alert)
