@@ -364,10 +364,12 @@ namespace IxteMex.Api.V9
                     throw new DeviceException($"Fiscalized order {order.Id} cannot be splited. {ex.Message}");
                 }
 
-                // The split orders arrive with their own lock tokens; they are released here,
-                // while the lock on the source order is released when the using block ends.
+                // The split orders arrive with their own lock tokens; they are read first and
+                // released here, while the lock on the source order is released when the using
+                // block ends.
+                var splitOrders = newOrdersOrPaymentInfos.Select(op => op.OrderBuilder.ToBaseOrder()).ToList();
                 newOrdersOrPaymentInfos.ForEach(op => op.Dispose());
-                return newOrdersOrPaymentInfos.Select(op => op.OrderBuilder.ToBaseOrder());
+                return splitOrders;
             }
         }
 

@@ -441,7 +441,7 @@ namespace IxteMex.Api.V9 {
 				var opsList = new List<Brarovo.CashServer.Services.OrderPaymentInfo>();
 				try {
 					// releaseOrders is true, so the returned payment infos hold the split order
-					// builders that are read after they are disposed.
+					// builders, which are read before the infos are disposed.
 					opsList.AddRange(Services.Orders.GetOrdersList(
 						builder,
 						user,
@@ -457,11 +457,12 @@ namespace IxteMex.Api.V9 {
 						$"Fiscalized order {order.Id} cannot be splited. {e.Message}"
 					);
 				}
-				// The payment infos are released before their builders are read, so only the split
+				// The builders are read before the payment infos are released, so only the split
 				// orders outlive this call; with the lock still held nothing else can change them
 				// in between.
+				var splitOrders = opsList.Select(o => o.OrderBuilder.ToBaseOrder()).ToList();
 				opsList.ForEach(o => o.Dispose());
-				return opsList.Select(o => o.OrderBuilder.ToBaseOrder());
+				return splitOrders;
 			}
 		}
 #endif
