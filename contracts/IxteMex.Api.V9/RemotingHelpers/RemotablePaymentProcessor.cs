@@ -4,6 +4,7 @@ using IxteMex.Api.Data.Organization;
 using IxteMex.Api.Data.Payments;
 using IxteMex.Api.Data.Security;
 using IxteMex.Api.UI;
+using IxteMex.Api.V9;
 
 namespace IxteMex.Api.RemotingHelpers
 {
@@ -21,6 +22,8 @@ namespace IxteMex.Api.RemotingHelpers
         public abstract void ReturnPayment(decimal sum, Guid? orderId, Guid paymentTypeId, Guid transactionId, IPointOfSale pointOfSale, IUser cashier, IReceiptPrinter printer, IViewManager viewManager, IPaymentDataContext context);
 
         public abstract void EmergencyCancelPayment(decimal sum, Guid? orderId, Guid paymentTypeId, Guid transactionId, IPointOfSale pointOfSale, IUser cashier, IReceiptPrinter printer, IViewManager viewManager, IPaymentDataContext context);
+
+        public abstract void Pay(decimal sum, IOrder order, IPaymentItem paymentItem, Guid transactionId, IPointOfSale pointOfSale, IUser cashier, IOperationServiceInternal operations, IReceiptPrinter printer, IViewManager viewManager, IPaymentDataContext context);
 
         public abstract void PaySilently(decimal sum, IOrder order, IPaymentItem paymentItem, Guid transactionId, IPointOfSale pointOfSale, IUser cashier, IReceiptPrinter printer, IPaymentDataContext context);
 

@@ -168,25 +168,27 @@ namespace IxteMex.Api.V9.Payment
             ExtensionPoints extensionPoint,
             ILockedObjectsToken token)
         {
-            // The operation service is created for its scope only and is never passed to the
-            // plugin. It is disposed after the call together with the other wrappers.
+            // The operation service is created for this call and passed to the plugin. It is
+            // disposed after the call together with the other wrappers.
             using (var printer = new V10.PluginPrinter(cashRegister))
             using (var viewManager = new PluginViewManager(changeProgressBarMessage, false))
             using (var operationService = new OperationServiceInternal(this.plugin, extensionPoint, token))
             using (var paymentContext = new PluginPaymentDataContext(paymentItem))
             {
                 var projector = new Projector();
-                // Pay forwards to the plugin's PaySilently, so the view manager created above is
-                // never handed to the plugin here.
+                // Pay forwards to the plugin's interactive Pay, handing it the view manager and
+                // operation service created above.
                 WrapExpectedExceptions(
-                    () => this.paymentProcessor.PaySilently(
+                    () => this.paymentProcessor.Pay(
                         sum,
                         projector.CreateFrom(order),
                         projector.CreateFrom(paymentItem, order),
                         transactionId,
                         projector.CreateFrom(pointOfSale),
                         projector.CreateFrom(cashier),
+                        operationService,
                         printer,
+                        viewManager,
                         paymentContext));
             }
         }
