@@ -277,10 +277,10 @@ namespace IxteMex.Api.V9Preview4
 				IPaymentItem unprocessedPaymentItem;
 				try
 				{
-					// Storno can only unprocess return-and-bonus payments. Any silent payment, or
-					// any payment of another system, blocks it; resolving a payment system may
+					// Storno can only unprocess return-and-bonus payments. Any payment that is
+					// neither silent nor of that system blocks it; resolving a payment system may
 					// throw, which is reported as UnexpectedError.
-					unprocessedPaymentItem = order.Payments.FirstOrDefault(payment => PaymentExtensions.IsSilentPayment(payment.Type.PaymentSystem) || !payment.Type.PaymentSystem.IsReturnAndBonusPaymentSystem());
+					unprocessedPaymentItem = order.Payments.FirstOrDefault(payment => !PaymentExtensions.IsSilentPayment(payment.Type.PaymentSystem) && !payment.Type.PaymentSystem.IsReturnAndBonusPaymentSystem());
 				}
 				catch (BrarovoException ex)
 				{
