@@ -82,8 +82,8 @@ internal sealed partial class EditSessionWriter : IDisposable
         foreach (IFixedGroupChoiceBinding fixedGroupModifier in groupBindings)
         {
             // Child amounts are normalised per parent unit in the same way as simple modifiers.
-            // Deleted entries are kept here so that a deleted mandatory child still counts as
-            // present in the check at 78.
+            // Deleted entries are kept here, but the mandatory-child check below does not count
+            // them as present.
             var childModifiers = modifiers.Where<IChoiceBindingEntry>((Func<IChoiceBindingEntry, bool>)(modifier => modifier.ParentGroupModifer == fixedGroupModifier.ProductGroup)).Select(modifier => new { Modifier = modifier, Amount = modifier.IsAmountIndependentOfParentAmount() ? modifier.Amount : modifier.Amount / parentAmount }).ToList();
             // Deleted children are left out of the group total. With no children, the total is 0,
             // which fails any group with a positive minimum.
@@ -96,7 +96,7 @@ internal sealed partial class EditSessionWriter : IDisposable
                 if (!fiscalGroupOverrideTypeCookingPlaceType || !fixedGroupModifier.ChildBindings.Any<IFixedChildChoiceBinding>((Func<IFixedChildChoiceBinding, bool>)(x => x.CookingPlaceType != dish.CookingPlaceType)))
                     throw new ConstraintViolationException(ConstraintViolationExceptionReason.ORDER_LOGIC, "Order item modifier “{0}” ({1}) has invalid group amount: min = {2}, max = {3}, actual = {4}. Ensure that interconnected product and modifier changes are in the same edit session.", (object)fixedGroupModifier.ProductGroup.Name, (object)fixedGroupModifier.ProductGroup.Id, (object)fixedGroupModifier.MinimumAmount, (object)fixedGroupModifier.MaximumAmount, (object)amount);
             }
-            IFixedChildChoiceBinding childBinding = fixedGroupModifier.ChildBindings.Where<IFixedChildChoiceBinding>((Func<IFixedChildChoiceBinding, bool>)(childBinding => childBinding.MinimumAmount > 0 && (!fiscalGroupOverrideTypeCookingPlaceType || dish.CookingPlaceType == childBinding.CookingPlaceType))).Where<IFixedChildChoiceBinding>((Func<IFixedChildChoiceBinding, bool>)(childBinding => !childModifiers.Select(x => x.Modifier.Dish).Contains<IProduct>(childBinding.Product))).FirstOrDefault<IFixedChildChoiceBinding>();
+            IFixedChildChoiceBinding childBinding = fixedGroupModifier.ChildBindings.Where<IFixedChildChoiceBinding>((Func<IFixedChildChoiceBinding, bool>)(childBinding => childBinding.MinimumAmount > 0 && (!fiscalGroupOverrideTypeCookingPlaceType || dish.CookingPlaceType == childBinding.CookingPlaceType))).Where<IFixedChildChoiceBinding>((Func<IFixedChildChoiceBinding, bool>)(childBinding => !childModifiers.Where(x => !x.Modifier.IsDeleted()).Select(x => x.Modifier.Dish).Contains<IProduct>(childBinding.Product))).FirstOrDefault<IFixedChildChoiceBinding>();
             if (childBinding != null)
                 throw new ConstraintViolationException(ConstraintViolationExceptionReason.ORDER_LOGIC, "Mandatory child modifier “{0}” ({1}) with minimum amount {2} is missing in {3} product ({4}). Mandatory modifier should have been added within the same edit session.", (object)childBinding.Product.Name, (object)childBinding.Product.Id, (object)childBinding.MinimumAmount, (object)dish.Name, (object)dish.Id);
             // Only the first out-of-range child is reported. Deleted children are included, with
