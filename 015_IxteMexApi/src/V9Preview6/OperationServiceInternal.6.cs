@@ -130,11 +130,11 @@ namespace IxteMex.Api.V9Preview6 {
                 // Sums the prepays already on the order, counting both payment items and prepay
                 // items. The item being processed is not a prepay yet at this point.
                 var prepays = order.GetPaymentItems().Where(p => p.IsPrepay_AppDomainOnly()).Concat(order.GetPrepayItems().Where(p => p.Prepay_AppDomainOnly()));
-                var itemsSum = prepays.Sum(x => x.Sum);
+                var itemsSum = prepays.Sum(x => x.Sum) + item.Sum;
 
-                // A cash memo is printed only when the existing prepays already equal the order's
-                // result sum. For example, with a result sum of 100 and prepays of 60 and 40, it
-                // is printed; with only 60, it is not.
+                // A cash memo is printed only when the existing prepays plus this item equal the
+                // order's result sum. For example, with a result sum of 100, an existing prepay of
+                // 60 and this item of 40, it is printed; with this item of 30, it is not.
                 var isSilentPrintCheckout = summa == itemsSum; // полная оплата
                 
                 // TryUseCafeSession returns null while other cash operations hold the register.
