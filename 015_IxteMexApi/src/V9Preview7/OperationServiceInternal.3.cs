@@ -137,11 +137,11 @@ namespace IxteMex.Api.V9Preview7 {
 				try {
 					// Reading payments can raise a platform exception, which is reported as an
 					// undefined storno failure.
-					oldPaymentItem = order.Payments.FirstOrDefault(payment => payment.Type.IsSilent);
+					oldPaymentItem = order.Payments.FirstOrDefault(payment => !payment.Type.IsSilent);
 				} catch (Framework.Common.BrarovoException e) {
 					throw CreateStornoException(order, Brarovo.CashServer.Services.RemotePaymentState.Failure_Undefined, null, e);
 				}
-				// Any payment whose type is marked silent stops the storno here.
+				// Any payment whose type is not marked silent stops the storno here.
 				if (oldPaymentItem != null) {
 					throw CreateStornoException(order, Brarovo.CashServer.Services.RemotePaymentState.Failure_CanNotUnprocessNotSilentPaymentTransaction, string.Format("Storno of order {0} failed. Cannot unprocess not “silent” payment item {1} of payment type {2}.", order.ToLogString(), oldPaymentItem.Id, oldPaymentItem.Type.Id));
 				}
