@@ -203,7 +203,7 @@ namespace Brarovo.CashServer.Data
         // With no chief account the type is treated as fiscal; otherwise it is fiscal when either
         // account is the cash registers account.
         return ChiefAccount == null || this.ChiefAccount.Equals(CurrentAccount) ||
-               this.Account.Equals(CurrentAccount);
+               (this.Account != null && this.Account.Equals(CurrentAccount));
       }
     }
 
@@ -216,7 +216,7 @@ namespace Brarovo.CashServer.Data
       {
         return Type == Brarovo.Data.TransactionType.PAYIN &&
           (ChiefAccount == null || this.ChiefAccount.Equals(CurrentAccount)) ||
-           this.Account.Equals(CurrentAccount);
+           (this.Account != null && this.Account.Equals(CurrentAccount));
       }
     }
 
@@ -240,7 +240,7 @@ namespace Brarovo.CashServer.Data
         // A type whose account is the cash registers account is hidden even when hideInFront is
         // false.
         return hideInFront ||
-               this.Account.Equals(CurrentAccount);
+               (this.Account != null && this.Account.Equals(CurrentAccount));
       }
     }
 

@@ -656,12 +656,11 @@ namespace Brarovo.CashServer.Data
             get
             {
                 // A type with no chief account is always treated as fiscal. Otherwise it is fiscal
-                // when either account equals the current register account. Account is dereferenced
-                // without a null check, so it must be set whenever ChiefAccount is set and differs
-                // from the register account.
+                // when either account equals the current register account. A missing Account does
+                // not equal the register account.
                 return ChiefAccount == null
                        || ChiefAccount.Equals(CurrentAccount)
-                       || Account.Equals(CurrentAccount);
+                       || (Account != null && Account.Equals(CurrentAccount));
             }
         }
 
@@ -679,7 +678,7 @@ namespace Brarovo.CashServer.Data
                 return Type == TransactionType.PAYIN
                        && (ChiefAccount == null
                        || ChiefAccount.Equals(CurrentAccount))
-                       || Account.Equals(CurrentAccount);
+                       || (Account != null && Account.Equals(CurrentAccount));
             }
         }
 
@@ -701,9 +700,8 @@ namespace Brarovo.CashServer.Data
         public bool IsHidden
         {
             // Types posted to the register account are hidden in the front even when hideInFront
-            // is false. Account is dereferenced here, so a type without an Account cannot be
-            // evaluated when hideInFront is false.
-            get { return hideInFront || Account.Equals(CurrentAccount); }
+            // is false. A type without an Account is hidden only when hideInFront is true.
+            get { return hideInFront || (Account != null && Account.Equals(CurrentAccount)); }
         }
 
         /// <summary>
