@@ -314,10 +314,8 @@ namespace Brarovo.CashServer.Data
         {
             unchecked
             {
-                // The hash mixes the base hash and price category, which equality does not
-                // compare, so two equal cards can hash differently.
-                int result = base.GetHashCode();
-                result = (result * 397) ^ (priceCategory != null ? priceCategory.GetHashCode() : 0);
+                // The hash uses only the type and number, the same fields compared by equality.
+                int result = 0;
                 result = (result * 397) ^ (type != null ? type.GetHashCode() : 0);
                 result = (result * 397) ^ (card != null ? card.GetHashCode() : 0);
                 return result;
