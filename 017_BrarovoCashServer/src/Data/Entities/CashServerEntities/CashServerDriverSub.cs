@@ -210,7 +210,7 @@ namespace Brarovo.CashServer.Data.Entities.CashServerEntities
 
         public override int? EffectiveDpi
         {
-            get { return null; }
+            get { return effectiveDpi; }
         }
 
         public override bool ZeroCashOnClose
