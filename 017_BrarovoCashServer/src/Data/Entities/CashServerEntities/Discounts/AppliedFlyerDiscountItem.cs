@@ -61,12 +61,12 @@ namespace Brarovo.CashServer.Data.Entities.CashServerEntities.Discounts
 		}
 
 		/// <summary>
-		/// Every given entry must already have a sum here; the indexer throws KeyNotFoundException
-		/// for an entry id that is missing, unlike the payment variant which filters.
+		/// Given entries without a stored sum here are dropped, as the payment variant
+		/// filters them too.
 		/// </summary>
 		public override IAppliedDiscountItem ClearFixedDiscountsExceptOfEntries(IReadOnlyCollection<IDishOrderEntry> orderEntries)
 		{
-			return new AppliedFlyerDiscountItem(this.discount, orderEntries.Select(orderEntry => Tuples.Pair(orderEntry.Id, this.discountSums[orderEntry.Id])));
+			return new AppliedFlyerDiscountItem(this.discount, orderEntries.Where(orderEntry => this.discountSums.ContainsKey(orderEntry.Id)).Select(orderEntry => Tuples.Pair(orderEntry.Id, this.discountSums[orderEntry.Id])));
 		}
 
 		public override OrderSumCorrection ConvertToServerType(decimal orderSum)
