@@ -55,7 +55,7 @@ namespace Brarovo.CashServer.Data.Entities.CashServerEntities.Discounts
 		public IReadOnlyCollection<IAppliedBraratroCard5Campaign> AppliedBraratroCard5Campaigns => appliedBraratroCard5Campaigns;
 
 		[DefaultCollectionItemType(typeof(AppliedBraratroCard5Campaign))]
-		private readonly ReadOnlyCollection<IAppliedBraratroCard5Campaign> appliedBraratroCard5Campaigns;
+		private ReadOnlyCollection<IAppliedBraratroCard5Campaign> appliedBraratroCard5Campaigns;
 
 		public IReadOnlyDictionary<Guid, decimal> SelectiveAmounts => selectiveAmounts;
 
@@ -64,7 +64,7 @@ namespace Brarovo.CashServer.Data.Entities.CashServerEntities.Discounts
 		/// </summary>
 		private readonly Dictionary<Guid, decimal> discountsByItems;
 
-		private readonly Dictionary<Guid, decimal> selectiveAmounts = null;
+		private Dictionary<Guid, decimal> selectiveAmounts = null;
 
 		public override decimal Calculate(IDishOrderEntry orderEntry,
 										   IRootOrderItem parent,
@@ -192,6 +192,8 @@ namespace Brarovo.CashServer.Data.Entities.CashServerEntities.Discounts
 			base.SetFields(clone);
 
 			((BraratroCardDiscountItem)clone).discountsByItems.Set(discountsByItems);
+			((BraratroCardDiscountItem)clone).appliedBraratroCard5Campaigns = appliedBraratroCard5Campaigns;
+			((BraratroCardDiscountItem)clone).selectiveAmounts = selectiveAmounts == null ? null : new Dictionary<Guid, decimal>(selectiveAmounts);
 		}
 
 		#endregion
