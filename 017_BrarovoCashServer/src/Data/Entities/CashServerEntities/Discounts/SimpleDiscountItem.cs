@@ -251,7 +251,7 @@ namespace Brarovo.CashServer.Data.Entities.CashServerEntities.Discounts
 
 			var coefficient = summarySum == 0 ? 0 : totalDiscountSum / summarySum;
 			// Only when every entry costs zero is the sum split evenly by count instead.
-			var defaultDiscount = summarySum == 0 ? totalDiscountSum / orderEntriesWithSum.Count : 0;
+			var defaultDiscount = summarySum == 0 && orderEntriesWithSum.Count > 0 ? totalDiscountSum / orderEntriesWithSum.Count : 0;
 
 			var leftDiscount = totalDiscountSum;
 			var discountSums = new Dictionary<Guid, decimal>();
