@@ -188,12 +188,12 @@ namespace Brarovo.CashServer.Data.Entities.CashServerEntities {
 
         /// <summary>
         /// Discounts are scaled in proportion to the new amount: 30 on amount 3 set to 1 gives 10.
-        /// A zero amount clears them. Taxes are then recomputed.
+        /// A zero amount, or a zero current amount, clears them. Taxes are then recomputed.
         /// </summary>
         public IOrderEntryLocalTax SetAmount(decimal amount) {
             var newDiscountSumBeforeExcludedVat = discountSumBeforeExcludedVat;
             var newDiscountSumAfterExcludedVat = discountSumAfterExcludedVat;
-            if (amount != decimal.Zero) {
+            if (amount != decimal.Zero && baseAmount != decimal.Zero) {
                 var amountFactor = baseAmount / amount;
                 newDiscountSumBeforeExcludedVat = discountSumBeforeExcludedVat / amountFactor;
                 newDiscountSumAfterExcludedVat = discountSumAfterExcludedVat / amountFactor;
