@@ -41,9 +41,9 @@ namespace Brarovo.CashServer.Data.Entities.CashServerEntities.ProductStocks
 
     public int RowsCount
     {
-      // Integer division drops a part row: 10 products in 3 columns give 3 rows. A columnsCount of
+      // Rounds up so a part row counts: 10 products in 3 columns give 4 rows. A columnsCount of
       // zero throws DivideByZeroException.
-      get { return products.Count / columnsCount; }
+      get { return (products.Count + columnsCount - 1) / columnsCount; }
     }
 
     public int ColumnsCount
