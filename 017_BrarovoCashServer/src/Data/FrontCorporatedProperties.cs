@@ -216,8 +216,10 @@ namespace Brarovo.CashServer.Data
 				   DepartmentId.Equals(other.DepartmentId) && Phone == other.Phone && CorporationId.Equals(other.CorporationId) &&
 				   RoundCostForGuests == other.RoundCostForGuests && RoundPricePerUnitForGuests == other.RoundPricePerUnitForGuests &&
 				   PersonalDataProcessingSettingsEqualityComparer.Instance.Equals(PersonalDataProcessingSettings, other.PersonalDataProcessingSettings) &&
-				   CourseCustomNames.All(item => other.CourseCustomNames.Contains(item)) &&
-				   other.CourseCustomNames.All(item => CourseCustomNames.Contains(item)) &&
+				   (ReferenceEquals(CourseCustomNames, other.CourseCustomNames) ||
+				    CourseCustomNames != null && other.CourseCustomNames != null &&
+				    CourseCustomNames.All(item => other.CourseCustomNames.Contains(item)) &&
+				    other.CourseCustomNames.All(item => CourseCustomNames.Contains(item))) &&
 				   AddressShowTypeSettingsEqualityComparer.Instance.Equals(AddressShowTypeSettings, other.AddressShowTypeSettings);
 		}
 
