@@ -180,7 +180,7 @@ namespace Brarovo.CashServer.Data.FrontEvents
                 ISessionCloseParameters closeParameters = closeInfo.CloseParameters;
                 userEventBuilder
                 .SetAttribute("cashRemain", closeInfo.BookCash)
-                .SetAttribute("cashDiff", closeInfo.BookCash - closeParameters.CashTaking + closeParameters.CashRest);
+                .SetAttribute("cashDiff", closeInfo.BookCash - closeParameters.CashTaking - closeParameters.CashRest);
             }
 
             userEventBuilder.SaveEvent();

@@ -194,7 +194,7 @@ namespace Brarovo.CashServer.Data.FrontEvents
 				userEventBuilder
 					.SetAttribute("cashRemain", sessionCloseInfo.BookCash)
 					.SetAttribute("cashDiff",
-						sessionCloseInfo.BookCash - closeParams.CashTaking + closeParams.CashRest);
+						sessionCloseInfo.BookCash - closeParams.CashTaking - closeParams.CashRest);
 			}
 
 			userEventBuilder.SaveEvent();
