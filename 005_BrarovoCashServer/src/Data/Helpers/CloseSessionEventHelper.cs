@@ -170,8 +170,8 @@ namespace Brarovo.CashServer.Data.Helpers
             closeSessionEvent.CashRemain = closeInfo.CloseParameters.CashRest;
 
             Log.Debug("Calculating close session event");
-            // Разница = Касса - (ИтогДенег - Остаток)
-            closeSessionEvent.CashDiff = closeInfo.BookCash - (closeParameters.CashTaking - closeParameters.CashRest);
+            // Разница = Касса - (Изъятие + Остаток)
+            closeSessionEvent.CashDiff = closeInfo.BookCash - (closeParameters.CashTaking + closeParameters.CashRest);
         }
 
         /// <summary>

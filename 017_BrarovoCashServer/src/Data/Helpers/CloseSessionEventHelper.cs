@@ -203,8 +203,8 @@ namespace Brarovo.CashServer.Data.Helpers
             Log.Debug("Calculating close session event");
 
             // Difference between book cash and cash actually taken out of the drawer. Example:
-            // book 5000, taking 4000, rest 1200 gives 5000 - 2800 = 2200.
-            closeSessionEvent.CashDiff = closeInfo.BookCash - (parameters.CashTaking - parameters.CashRest);
+            // book 5000, taking 4000, rest 1200 gives 5000 - 5200 = -200.
+            closeSessionEvent.CashDiff = closeInfo.BookCash - (parameters.CashTaking + parameters.CashRest);
         }
 
         #endregion
