@@ -383,8 +383,8 @@ namespace Brarovo.CashServer.Data
             RestaurantSection = order.RestaurantSection;
 
             // Fixed discounts are split in two: the first part (rounding discounts and service-fee
-            // increases, by the predicate) becomes DiscountData, and the other part is subtracted
-            // from the full sum. So OrderSum is already net of ordinary discounts, while
+            // increases, by the predicate) is subtracted from the full sum, and the other part
+            // becomes DiscountData. So OrderSum is already net of rounding and service fees, while
             // ReceiptsSum keeps the full sum.
             var (discountData, increaseData) = order.Discounts.FixedAppliedDiscounts.Split(discount => discount.IsRoundDiscountOrServiceFeeIncrease());
             decimal discountSum = discountData.GetDiscountSum();
@@ -394,9 +394,8 @@ namespace Brarovo.CashServer.Data
             ReceiptsSum = sum;
             OrderSumAfterDiscount = ServiceFactory.Instance.Orders.GetResultSum(order, orderPrices, order.Discounts.FixedAppliedDiscounts, orderTaxes);
             DiscountData = increaseData;
-            // The percent is taken from the increase part against the sum after ordinary
-            // discounts. For example, with a full sum of 1000, ordinary discounts of 100 and an
-            // increase of 90, the base is 900 and the increase is 90.
+            // The percent is taken from the DiscountData part against OrderSum, the sum after
+            // rounding and service fees, so those items do not shift it.
             DiscountPercent = DiscountHelper.CalculateDiscountPercent(sum - discountSum, DiscountData.GetDiscountSum(), true);
 
             // The first table's number becomes the stored table number.
@@ -481,7 +480,7 @@ namespace Brarovo.CashServer.Data
             {
                 appliedDiscounts.Add(AddAppliedDiscount(pastOrder.Discount, pastOrder.Items));
             }
-            DiscountData = appliedDiscounts;
+            DiscountData = appliedDiscounts.Where(d => d != null).ToList();
             DiscountPercent = DiscountHelper.CalculateDiscountPercent(sum, DiscountData.GetDiscountSum(), true);
             SumCard = pastOrder.SumCard;
             SumCash = pastOrder.SumCash;
