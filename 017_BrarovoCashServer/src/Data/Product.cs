@@ -530,7 +530,7 @@ namespace Brarovo.CashServer.Data {
 					// Null departments stay null, meaning "any department", which is the case the
 					// lookups fall back to.
 					HashSet<Guid> departmentIds = item.Departments?.Select(d => d.Id).ToHashSetImplicit(GuidComparer.Default);
-					IReadOnlyCollection<FoodValueComponent> components = item.NutritionComponents
+					IReadOnlyCollection<FoodValueComponent> components = (item.NutritionComponents ?? Enumerable.Empty<KeyValuePair<Brarovo.Data.NutritionComponent, decimal>>())
                         .Select(x => CreateFoodValueComponent(x, item, cache))
                         .ToHashSetImplicit();
 					return new FoodValue(size, energy, departmentIds, components);
