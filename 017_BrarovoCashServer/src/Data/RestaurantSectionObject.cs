@@ -130,8 +130,8 @@ namespace Brarovo.CashServer.Data
 		}
 		void WriteCommonFileds(global::Brarovo.Data.RestaurantSectionObject source)
 		{
-			this.X = source.Y;
-			this.Y = source.X;
+			this.X = source.X;
+			this.Y = source.Y;
 			this.Z = source.Z;
 			this.Angle = source.Angle;
 			this.Width = source.Width;
