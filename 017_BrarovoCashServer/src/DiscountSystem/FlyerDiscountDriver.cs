@@ -154,7 +154,7 @@ namespace Brarovo.CashServer.DiscountSystem
             }
 
             // The new item takes the rank right after its source; the loop below then shifts every
-            // item of the same guest at or above that rank, including the inserted one, keeping
+            // other item of the same guest at or above that rank, keeping
             // ranks unique per guest.
             item.OrderRank = afterItem.OrderRank + 1;
 
@@ -162,7 +162,7 @@ namespace Brarovo.CashServer.DiscountSystem
 
             for (var i = 0; i < orderBuilder.Items.Count; i++)
             {
-                if (orderBuilder.Items[i].GuestId == item.GuestId && orderBuilder.Items[i].OrderRank >= item.OrderRank)
+                if (!ReferenceEquals(orderBuilder.Items[i], item) && orderBuilder.Items[i].GuestId == item.GuestId && orderBuilder.Items[i].OrderRank >= item.OrderRank)
                 {
                     orderBuilder.Items[i].OrderRank++;
                 }
