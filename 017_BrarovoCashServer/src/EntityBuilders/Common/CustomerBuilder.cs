@@ -223,10 +223,10 @@ namespace Brarovo.CashServer.EntityBuilders.Common
 
             addresses.Set(newAddresses.Normalize());
 
-            // The main flag is only reassigned when the index is strictly greater than 0 and below
+            // The main flag is only reassigned when the index is 0 or greater and below
             // the count after normalization. With 3 addresses, index 2 marks the third as main and
-            // clears the other two; index 0, null or 3 leaves the flags as they came in.
-            if (mainAddressIndex != null && mainAddressIndex.Value > 0 && mainAddressIndex.Value < addresses.Count)
+            // clears the other two; null or 3 leaves the flags as they came in.
+            if (mainAddressIndex != null && mainAddressIndex.Value >= 0 && mainAddressIndex.Value < addresses.Count)
             {
                 for (int i = 0; i < addresses.Count; ++i)
                 {
@@ -236,7 +236,7 @@ namespace Brarovo.CashServer.EntityBuilders.Common
         }
 
         /// <summary>
-        /// Same rules as SetAddresses: null throws, and only an index from 1 to Count - 1 reassigns
+        /// Same rules as SetAddresses: null throws, and only an index from 0 to Count - 1 reassigns
         /// the main flag.
         /// </summary>
         public void SetEmails(IEnumerable<Email> newEmails, int? mainEmailIndex = null)
@@ -248,7 +248,7 @@ namespace Brarovo.CashServer.EntityBuilders.Common
 
             emails.Set(newEmails.Normalize());
 
-            if (mainEmailIndex != null && mainEmailIndex > 0 && mainEmailIndex < emails.Count)
+            if (mainEmailIndex != null && mainEmailIndex >= 0 && mainEmailIndex < emails.Count)
             {
                 for (int i = 0; i < emails.Count; ++i)
                 {
@@ -258,7 +258,7 @@ namespace Brarovo.CashServer.EntityBuilders.Common
         }
 
         /// <summary>
-        /// Same rules as SetAddresses: null throws, and only an index from 1 to Count - 1 reassigns
+        /// Same rules as SetAddresses: null throws, and only an index from 0 to Count - 1 reassigns
         /// the main flag.
         /// </summary>
         public void SetPhones(IEnumerable<Phone> newPhones, int? mainPhoneIndex = null)
@@ -270,7 +270,7 @@ namespace Brarovo.CashServer.EntityBuilders.Common
 
             phones.Set(newPhones.Normalize());
 
-            if (mainPhoneIndex != null && mainPhoneIndex > 0 && mainPhoneIndex < phones.Count)
+            if (mainPhoneIndex != null && mainPhoneIndex >= 0 && mainPhoneIndex < phones.Count)
             {
                 for (int i = 0; i < phones.Count; ++i)
                 {
