@@ -464,10 +464,10 @@ namespace Brarovo.CashServer.EntityBuilders.Kitchen {
       // marks the order dirty.
       StatusTransitions = UpdateStatusTransition(statusTransitions, updateTime.Value, now);
 
-      // Only the Served status queues a cooking event. The event is built while manualStatus still
-      // holds the previous value, because the setter stores the new value after this method
-      // returns.
+      // Only the Served status queues a cooking event. The new status is stored first so the
+      // event snapshot carries it; the setter then sees an equal value and returns.
       if (value.Value == OrderProcessingStatus.Served) {
+        manualStatus = value;
         SendOrderCookingEventIfRequired();
       }
     }
