@@ -58,7 +58,7 @@ namespace Brarovo.CashServer.LinqToDB.DataAccessors.CommonEntities
         /// <summary>
         /// Индекс адреса
         /// </summary>
-        [Column(DbType = "nvarchar(5)", CanBeNull = true)]
+        [Column(DbType = "nvarchar(6)", CanBeNull = true)]
         public string FullAddressPostCode { get; set; }
         /// <summary>
         /// Страна адреса
