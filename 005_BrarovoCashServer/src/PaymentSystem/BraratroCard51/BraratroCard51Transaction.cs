@@ -60,8 +60,8 @@ namespace Brarovo.CashServer.PaymentSystem.BraratroCard51
         public override string ToString()
         {
             // Doubled braces yield literal braces, e.g. "{BraratroCard51Transaction: Date=...,
-            // Type=..., Sum=..., Credential=...}". The credential is printed unmasked.
-            return $"{{{GetType().Name}: Date={Date}, Type={Type}, Sum={Sum}, Credential={credential}}}";
+            // Type=..., Sum=..., Credential=...}". The credential is masked.
+            return $"{{{GetType().Name}: Date={Date}, Type={Type}, Sum={Sum}, Credential={(credential == null ? null : "***")}}}";
         }
     }
 }

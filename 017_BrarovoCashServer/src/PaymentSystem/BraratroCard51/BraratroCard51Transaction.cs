@@ -55,9 +55,9 @@ namespace Brarovo.CashServer.PaymentSystem.BraratroCard51
         public override string ToString()
         {
             // Doubled braces print literal braces, e.g. "{BraratroCard51Transaction: Date=...,
-            // Type=..., Sum=..., Credential=...}"; the credential appears in full.
+            // Type=..., Sum=..., Credential=...}"; the credential is masked.
             return string.Format("{{{0}: Date={1}, Type={2}, Sum={3}, Credential={4}}}",
-                GetType().Name, Date, Type, Sum, credential);
+                GetType().Name, Date, Type, Sum, credential == null ? null : "***");
         }
     }
 }
