@@ -27,7 +27,7 @@ namespace Brarovo.CashServer.PaymentSystem.Jetton
 		#region Properties
 
 		/// <summary>
-		/// Null when built by the parameterless constructor; WriteFields then dereferences it.
+		/// Null when built by the parameterless constructor; WriteFields then leaves the back-office card unset.
 		/// </summary>
 		private readonly JettonCard card;
 		private DateTime? operationTime;
@@ -83,7 +83,7 @@ namespace Brarovo.CashServer.PaymentSystem.Jetton
 			var rmsEvent = (Brarovo.Data.JettonCardTransaction) destination;
 
 			// Only the external id is carried to the back-office card.
-			rmsEvent.JettonCard = new Brarovo.Data.JettonCard(card.ExternalId);
+			rmsEvent.JettonCard = card != null ? new Brarovo.Data.JettonCard(card.ExternalId) : null;
 			rmsEvent.JettonOperationTime = operationTime;
 			rmsEvent.JettonTransactionId = transactionId;
 		}
