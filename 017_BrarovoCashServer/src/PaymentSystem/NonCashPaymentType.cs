@@ -541,12 +541,12 @@ namespace Brarovo.CashServer.PaymentSystem
             base.ProcessReturnWithoutOrder(sum, orderId, cashRegister, cashier, changeProgressBarMessage, out bankTransactionDetails);
 
             // Manual card refunds need no external processing.
-            if (this.IsCard() && paymentSystem == null)
+            if (paymentSystem == null)
                 return;
 
             // With no payment system or no registered external type, only the base processing
-            // applies. The null check on paymentSystem above only covers card types, so a non-card
-            // type with no payment system reaches TryGetExternalPaymentType here.
+            // applies. The null check on paymentSystem above covers every type, so only types with
+            // a payment system reach TryGetExternalPaymentType here.
             var externalPaymentType = TryGetExternalPaymentType();
             if (externalPaymentType == null)
                 return;
