@@ -409,6 +409,7 @@ namespace IxteMex.Common.AttachedServices
 
             public void Dispose()
             {
+                itemsSourcePropertyWrapper.RemoveValueChanged(button, ItemsSourcePropertyChanged);
                 tracker.UnRegister(this);
             }
 
