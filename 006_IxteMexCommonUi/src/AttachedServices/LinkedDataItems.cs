@@ -141,9 +141,8 @@ namespace IxteMex.Common.Ui.AttachedServices
         }
 
         /// <summary>
-        /// The checks are not exclusive: a CollectionView is also IEnumerable, and an IList is also
-        /// IEnumerable, so the value may be set more than once, with the last matching branch
-        /// winning.
+        /// A CollectionView is also IEnumerable, and an IList is also IEnumerable, so only the first
+        /// matching branch runs.
         /// </summary>
         private static void AddNew(object source, DependencyObject currentItem)
         {
@@ -151,13 +150,11 @@ namespace IxteMex.Common.Ui.AttachedServices
             {
                 AddNew(view, currentItem);
             }
-
-            if (source is IList list)
+            else if (source is IList list)
             {
                 AddNew(list, currentItem);
             }
-
-            if (source is IEnumerable enumerable)
+            else if (source is IEnumerable enumerable)
             {
                 AddNew(enumerable, currentItem);
             }

@@ -147,11 +147,11 @@ namespace IxteMex.Common.AttachedServices
             {
                 AddNew((CollectionView)source, currentItem);
             }
-            if (source is IList)
+            else if (source is IList)
             {
                 AddNew((IList)source, currentItem);
             }
-            if (source is IEnumerable)
+            else if (source is IEnumerable)
             {
                 AddNew((IEnumerable)source, currentItem);
             }
