@@ -55,7 +55,14 @@ namespace IxteMex.Common
                 // without keeping ownership.
                 using (var mutex = new Mutex(false, name))
                 {
-                    mutex.WaitOne();
+                    try
+                    {
+                        mutex.WaitOne();
+                    }
+                    catch (AbandonedMutexException)
+                    {
+                        // Ownership is still granted when the previous holder abandoned the mutex.
+                    }
                     mutex.ReleaseMutex();
                 }
             }
