@@ -497,18 +497,13 @@ namespace IxteMex.Common.Ui.CustomControls {
             // but to be safe we're going to check before accessing.
             if (ScrollViewer == null || VerticalScrollBar == null || !VerticalScrollBar.IsMouseOver)
             {
-                if (HandleEvents)
+                // Horizontal
+                if (ScrollViewer == null || HorizontalScrollBar == null || !HorizontalScrollBar.IsMouseOver)
                 {
-                    e.Handled = true;
-                }
-            }
-
-            // Horizontal
-            if (ScrollViewer == null || HorizontalScrollBar == null || !HorizontalScrollBar.IsMouseOver)
-            {
-                if (HandleEvents)
-                {
-                    e.Handled = true;
+                    if (HandleEvents)
+                    {
+                        e.Handled = true;
+                    }
                 }
             }
         }

@@ -170,6 +170,11 @@ namespace IxteMex.Common.CustomControls
         /// </summary>
         private void OnSizeChanged(object sender, SizeChangedEventArgs e)
         {
+            if (SurfaceScrollViewer == null)
+            {
+                return;
+            }
+
             UpdateCanVerticalScroll(SurfaceScrollViewer.VerticalOffset, SurfaceScrollViewer.ExtentHeight,
                 SurfaceScrollViewer.ViewportHeight);
             UpdateCanHorizontalScroll(SurfaceScrollViewer.HorizontalOffset, SurfaceScrollViewer.ExtentWidth,
@@ -300,9 +305,16 @@ namespace IxteMex.Common.CustomControls
                     return null;
                 }
 
-                var verticalScrollBar = VisualTreeHelper.GetChild(grid, 1) as SurfaceScrollBar;
+                for (int i = 0; i < VisualTreeHelper.GetChildrenCount(grid); i++)
+                {
+                    var horizontalScrollBar = VisualTreeHelper.GetChild(grid, i) as SurfaceScrollBar;
+                    if (horizontalScrollBar != null && horizontalScrollBar.Orientation == Orientation.Horizontal)
+                    {
+                        return horizontalScrollBar;
+                    }
+                }
 
-                return verticalScrollBar;
+                return null;
             }
         }
 
@@ -347,17 +359,12 @@ namespace IxteMex.Common.CustomControls
         {
             if (SurfaceScrollViewer == null || VerticalScrollBar == null || !VerticalScrollBar.IsMouseOver)
             {
-                if (HandleEvents)
+                if (SurfaceScrollViewer == null || HorizontalScrollBar == null || !HorizontalScrollBar.IsMouseOver)
                 {
-                    e.Handled = true;
-                }
-            }
-
-            if (SurfaceScrollViewer == null || HorizontalScrollBar == null || !HorizontalScrollBar.IsMouseOver)
-            {
-                if (HandleEvents)
-                {
-                    e.Handled = true;
+                    if (HandleEvents)
+                    {
+                        e.Handled = true;
+                    }
                 }
             }
         }
