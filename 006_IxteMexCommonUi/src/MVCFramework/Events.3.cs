@@ -450,7 +450,7 @@ namespace IxteMex.Common.Ui.MvcFramework
         /// </summary>
         public static void OnKeyboardOpened(object sender)
         {
-            RaiseEvent(KeyboardOpenedKey, "KeyboardOpened", sender, RoutedEventArgsEmpty);
+            RaiseEvent(KeyboardOpenedKey, "KeyboardOpened", sender, (EventArgs)RoutedEventArgsEmpty);
         }
 
         /// <summary>
@@ -484,7 +484,7 @@ namespace IxteMex.Common.Ui.MvcFramework
         /// </summary>
         public static void OnKeyboardClosed(object sender)
         {
-            RaiseEvent(KeyboardClosedKey, "KeyboardClosed", sender, RoutedEventArgsEmpty);
+            RaiseEvent(KeyboardClosedKey, "KeyboardClosed", sender, (EventArgs)RoutedEventArgsEmpty);
         }
 
         /// <summary>
@@ -770,7 +770,7 @@ namespace IxteMex.Common.Ui.MvcFramework
         /// </summary>
         public static void OnEdelweissGuestSelected(object sender)
         {
-            RaiseEvent(EdelweissGuestSelectedKey, "EdelweissGuestSelected", sender, RoutedEventArgsEmpty);
+            RaiseEvent(EdelweissGuestSelectedKey, "EdelweissGuestSelected", sender, new ModelEventArgs<KeyValuePair<string, object>>(default(KeyValuePair<string, object>)));
         }
 
         public static event EventHandler<ModelEventArgs<KeyValuePair<string, object>>> EdelweissGuestSelected

@@ -385,7 +385,7 @@ namespace IxteMex.Common.MVCFramework {
 		}
 
 		public static void OnKeyboardOpened(object sender) {
-			RaiseEvent(KeyboardOpenedKey, "KeyboardOpened", sender, RoutedEventArgsEmpty);
+			RaiseEvent(KeyboardOpenedKey, "KeyboardOpened", sender, (EventArgs)RoutedEventArgsEmpty);
 		}
 
 		public static event EventHandler<EventArgs> KeyboardOpened {
@@ -411,7 +411,7 @@ namespace IxteMex.Common.MVCFramework {
 		}
 
 		public static void OnKeyboardClosed(object sender) {
-			RaiseEvent(KeyboardClosedKey, "KeyboardClosed", sender, RoutedEventArgsEmpty);
+			RaiseEvent(KeyboardClosedKey, "KeyboardClosed", sender, (EventArgs)RoutedEventArgsEmpty);
 		}
 
 		public static event EventHandler<EventArgs> KeyboardClosed {
@@ -630,7 +630,7 @@ namespace IxteMex.Common.MVCFramework {
 		}
 
 		public static void OnEdelweissGuestSelected(object sender) {
-			RaiseEvent(EdelweissGuestSelectedKey, "EdelweissGuestSelected", sender, RoutedEventArgsEmpty);
+			RaiseEvent(EdelweissGuestSelectedKey, "EdelweissGuestSelected", sender, new ModelEventArgs<KeyValuePair<string, object>>(default(KeyValuePair<string, object>)));
 		}
 
 		public static event EventHandler<ModelEventArgs<KeyValuePair<string, object>>> EdelweissGuestSelected {
