@@ -82,8 +82,9 @@ namespace IxteMex.Model
                     decimal prepayments = 0;
                     var itemsCount = 0;
                     // At least one side of the join is present, so the register comes from
-                    // whichever side exists.
-                    var cashRegister = e.First.HasValue ? e.First.Value.Key : e.Second.Value.Key;
+                    // whichever side exists; a prepayment's register is mapped to the local one,
+                    // as in the join key.
+                    var cashRegister = e.First.HasValue ? e.First.Value.Key : currentGroup.GetLocalCashRegisterForRemoteCashRegister(e.Second.Value.Key);
 
                     var pointOfSale = cashRegisterToPointOfSale.GetOrDefault(cashRegister);
                     if (e.First.HasValue)

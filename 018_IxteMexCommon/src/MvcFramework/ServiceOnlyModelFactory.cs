@@ -108,7 +108,7 @@ namespace IxteMex.Common.MvcFramework
 
                             // A full outer join row has at least one side, so when the entries
                             // side is empty the prepayment side supplies the register.
-                            var cashRegister = e.First.HasValue ? e.First.Value.Key : e.Second.Value.Key;
+                            var cashRegister = e.First.HasValue ? e.First.Value.Key : currentGroup.GetLocalCashRegisterForRemoteCashRegister(e.Second.Value.Key);
                             IPointOfSale pointOfSale = cashRegisterToPointOfSale.GetOrDefault(cashRegister);
                             if (e.First.HasValue)
                             {
@@ -214,8 +214,8 @@ namespace IxteMex.Common.MvcFramework
 
             if (cafeSessionSettings.PromisedDeliveryTimeSetup != CafeSessionClosePromisedDeliveryTimeSetup.DONT_CHECK)
             {
-                // Only the Minutes component of the day close time is used, so the hours part of
-                // the setting has no effect here.
+                // DayCloseTime.Minutes counts the minutes from midnight (90 is 01:30), so the hours
+                // and minutes of the day close time are used.
                 TimeSpan dayEnd = TimeSpan.FromMinutes(operationalDaySettings.DayCloseTime.Minutes);
                 bool onlyCurrentDay = cafeSessionSettings.PromisedDeliveryTimeSetup ==
                                             CafeSessionClosePromisedDeliveryTimeSetup.CHECK_CURRENT_OPER_DAY;
