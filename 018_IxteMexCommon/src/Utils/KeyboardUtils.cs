@@ -11,8 +11,8 @@ namespace IxteMex.Common.Utils
     {
         public static T GetValueByKeyIndex<T>(IReadOnlyList<T> values, Key key)
         {
-            // Lists of 10 or more never match, so all keys give default.
-            if (values.Count >= 10)
+            // Lists of more than 10 never match, so all keys give default.
+            if (values.Count > 10)
                 return default(T);
 
             var keyIndex = -1;
