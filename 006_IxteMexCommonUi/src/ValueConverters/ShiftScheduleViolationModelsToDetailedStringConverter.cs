@@ -55,7 +55,7 @@ namespace IxteMex.Common.Ui.ValueConverters
             var violationLengt = violation.Length.RoundToMinutes();
             // Whole hours come from TotalHours, so lengths over a day stay in hours, e.g. 26 h 5
             // min shows 26 and 5.
-            return violationLengt.Hours != 0 ? 
+            return (int) violationLengt.TotalHours != 0 ? 
                 string.Format(
                     AttendanceLocalResources.ViolationDisplayFormatHoursMinutes,
                     violation.ViolationType.GetDisplayName(), (int) violationLengt.TotalHours, violationLengt.Minutes) : 

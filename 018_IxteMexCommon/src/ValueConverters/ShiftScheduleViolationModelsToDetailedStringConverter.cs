@@ -44,9 +44,9 @@ namespace IxteMex.Common.ValueConverters
         private static string GetViolationDisplayString(IShiftScheduleViolationModel violation)
         {
             var roundedLength = violation.Length.RoundToMinutes();
-            // Hours are used rather than TotalHours here; a length of 25h10m has Hours equal to 1,
-            // not 25, yet still goes through this branch.
-            if (roundedLength.Hours!=0)
+            // TotalHours is used rather than Hours here, so a length of 24h10m, whose Hours is 0,
+            // still goes through this branch.
+            if ((int)roundedLength.TotalHours!=0)
             {
                 // TotalHours is truncated, so 25h10m is shown as 25 h 10 min.
                 return string.Format(AttendanceLocalResources.ViolationDisplayFormatHoursMinutes, violation.ViolationType.GetDisplayName(), (int)roundedLength.TotalHours, roundedLength.Minutes);
