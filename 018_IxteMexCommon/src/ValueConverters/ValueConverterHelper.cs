@@ -9,7 +9,7 @@ namespace IxteMex.Common.ValueConverters
             var checkTrue = false;
             // A bool or a parseable "True"/"False" string decides; anything else, null included,
             // counts as true.
-            if (parameter != null && (parameter is bool && (checkTrue = (bool)parameter) || parameter is string && Boolean.TryParse((string)parameter, out checkTrue)))
+            if (parameter != null && (parameter is bool && ((checkTrue = (bool)parameter) || true) || parameter is string && Boolean.TryParse((string)parameter, out checkTrue)))
                 return checkTrue;
             return true;
         }
