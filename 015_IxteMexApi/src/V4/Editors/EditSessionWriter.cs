@@ -1147,6 +1147,11 @@ namespace IxteMex.Api.V4.Editors
         /// </summary>
         private static IDelivery GetDeliveryCustom(CachedEntities cache, Guid entityId)
         {
+            if (cache.Deliveries.ContainsKey(entityId))
+            {
+                return cache.Deliveries[entityId];
+            }
+
             var delivery = cache.DeliveryOrders.Values.Select(o => o.Delivery).SingleOrDefault(d => d.Id == entityId)
                 ?? Services.FrontEntities.GetAll<IDeliveryOrderEntity>(o => o.Delivery.Id == entityId).Select(o => o.Delivery).SingleOrDefault();
             if (delivery == null)
@@ -2427,7 +2432,13 @@ namespace IxteMex.Api.V4.Editors
                             removalType.Name, writeoffOptions.WriteoffType);
                     }
 
-                    // SelectedUser always needs the user to have an open personal session.
+                    // SelectedUser always needs a user, and the user to have an open personal session.
+                    if (user == null)
+                    {
+                        throw new ConstraintViolationException("Removal type “{0}” write-off type “{1}” requires a user.",
+                            removalType.Name, writeoffOptions.WriteoffType);
+                    }
+
                     if (!ServiceFactory.Instance.Users.HasPersonalSession(user))
                     {
                         throw new ConstraintViolationException("Selected user “{0}” doesn't have open personal session.", user.Name);
