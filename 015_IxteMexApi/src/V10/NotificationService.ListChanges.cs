@@ -60,7 +60,7 @@ namespace IxteMex.Api.V10
         #endregion
         #region PreliminaryOrders
 
-        // A repeat of PreliminaryOrderChanged: the copy in NotificationService.4.cs is built.
+        // A repeat of PreliminaryOrderChanged: the copy in NotificationService.ClientAndAddressChanges.cs is built.
 #if REPEAT_OF_NOTIFICATIONSERVICE_4
         [UsedImplicitly]
         public IObservable<Api.Data.Common.EntityChangedEventArgs<Api.Data.PreliminaryOrders.IPreliminaryOrder>> PreliminaryOrderChanged => ServiceFactory.Instance.FrontEntities.GetObserverableFor<IPreliminaryOrder>().Select(e => new Api.Data.Common.EntityChangedEventArgs<Api.Data.PreliminaryOrders.IPreliminaryOrder>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi()));
@@ -145,7 +145,7 @@ namespace IxteMex.Api.V10
         /// </summary>
         [UsedImplicitly]
         public IObservable<VoidValue> FrontBalancesUpToDateChanged => ServiceFactory.Instance.StopList.StopListChanged.Select(_ => VoidValue.Default);
-        // A repeat of AutoAdditionSettingsChanged, DeliverySettingsChanged: the copy in NotificationService.5.cs is built.
+        // A repeat of AutoAdditionSettingsChanged, DeliverySettingsChanged: the copy in NotificationService.PaymentAndSettingsChanges.cs is built.
 #if REPEAT_OF_NOTIFICATIONSERVICE_5
         [UsedImplicitly]
         public IObservable<Api.Data.Organization.IDeliverySettings> DeliverySettingsChanged => ServiceFactory.Instance.ServerEntities.GetObserverableFor<IDeliverySettings>().Select(e => new Projector().CreateFrom(e));
@@ -163,7 +163,7 @@ namespace IxteMex.Api.V10
         /// </summary>
         [UsedImplicitly]
         public IObservable<Api.Data.Organization.ITerminalsGroup> TerminalGroupsListChanged => ServiceFactory.Instance.ServerEntities.GetObserverableFor<IGroup>().Select(e => new Projector().CreateFrom(e.Entity));
-        // A repeat of RestaurantChanged: the copy in NotificationService.6.cs is built.
+        // A repeat of RestaurantChanged: the copy in NotificationService.UserAndOrderChanges.cs is built.
 #if REPEAT_OF_NOTIFICATIONSERVICE_6
         /// <summary>
         /// As with terminal groups, the change kind is dropped and only the current restaurant
