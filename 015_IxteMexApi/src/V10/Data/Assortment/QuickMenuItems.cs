@@ -6,7 +6,7 @@ using IxteMex.Api.Data.Assortment;
 namespace IxteMex.Api.V10.Data.Assortment
 {
     // V10 has no quick menu item classes of its own; these are V10Preview1's (Data/Assortment/QuickMenuItem.cs),
-    // which OperationServiceInternal.4 builds for the quick menu pages.
+    // which OperationServiceInternal.MenusAndDeliveries builds for the quick menu pages.
     /// <summary>
     /// Holds one product reference. The Product key is the whole serialized form.
     /// </summary>

@@ -199,7 +199,7 @@ namespace IxteMex.Api.V10
 			return result;
 		}
 
-		// A repeat of GetChangedStopListItems: the copy in OperationServiceInternal.54.cs is built.
+		// A repeat of GetChangedStopListItems: the copy in OperationServiceInternal.TerminalOrderTypeAndProductSources.cs is built.
 #if REPEAT_OF_OPERATIONSERVICEINTERNAL_54
 		/// <summary>
 		/// Converts the stop list changes since revisionFrom into API objects and passes through

@@ -30,7 +30,7 @@ namespace IxteMex.Api.V10
 
     internal sealed partial class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal
     {
-        // A repeat of CancelNewDelivery, CancelSend, CheckDeliveryCanBeCanceled and 5 more: the copy in OperationServiceInternal.4.cs is built.
+        // A repeat of CancelNewDelivery, CancelSend, CheckDeliveryCanBeCanceled and 5 more: the copy in OperationServiceInternal.MenusAndDeliveries.cs is built.
 #if REPEAT_OF_OPERATIONSERVICEINTERNAL_4
         private static bool IsOrderHasVatInvoice(Guid orderId)
         {

@@ -208,7 +208,7 @@ namespace IxteMex.Api.V10
             }
         }
 
-        // A repeat of GetCommonGroupModifiers, GetCommonSimpleModifiers, GetGroupModifiers and 4 more: the copy in OperationServiceInternal.34.cs is built.
+        // A repeat of GetCommonGroupModifiers, GetCommonSimpleModifiers, GetGroupModifiers and 4 more: the copy in OperationServiceInternal.ModifiersAndMenus.cs is built.
 #if REPEAT_OF_OPERATIONSERVICEINTERNAL_34
         /// <summary>
         /// Gives a product's simple modifiers. Product is required. Price category is optional, and

@@ -42,7 +42,7 @@ namespace IxteMex.Api.V10
     {       
         #region Private operation helpers
 
-        // A repeat of CancelReserve, CheckOrderCanBeDeleted, GetPaymentTypesToPayOutOnUser and 2 more: the copy in OperationServiceInternal.4.3.cs is built.
+        // A repeat of CancelReserve, CheckOrderCanBeDeleted, GetPaymentTypesToPayOutOnUser and 2 more: the copy in OperationServiceInternal.DeviceRegistrationAndOrderDeletion.cs is built.
 #if REPEAT_OF_OPERATIONSERVICEINTERNAL_4_3
         private void CancelReserve(IUser user, IReserveEntity reserve, ReserveCancelReason reason)
         {
@@ -205,7 +205,7 @@ namespace IxteMex.Api.V10
 
         #region Price list
 
-        // A repeat of GetPrice: the copy in OperationServiceInternal.4.3.cs is built.
+        // A repeat of GetPrice: the copy in OperationServiceInternal.DeviceRegistrationAndOrderDeletion.cs is built.
 #if REPEAT_OF_OPERATIONSERVICEINTERNAL_4_3
         /// <summary>
         /// The null argument is passed through to the price list in the same position for both
@@ -248,7 +248,7 @@ namespace IxteMex.Api.V10
                 pricingTime);
         }
 
-        // A repeat of GetIncludedInMenu: the copy in OperationServiceInternal.4.3.cs is built.
+        // A repeat of GetIncludedInMenu: the copy in OperationServiceInternal.DeviceRegistrationAndOrderDeletion.cs is built.
 #if REPEAT_OF_OPERATIONSERVICEINTERNAL_4_3
         private static bool GetIncludedInMenu(IProduct product, IProductSize productSize, IRestaurantSection restaurantSection, IClientPriceCategory priceCategory, DateTime pricingTime)
         {
@@ -258,7 +258,7 @@ namespace IxteMex.Api.V10
 
         #endregion
 
-        // A repeat of ChangeDeliveryOpinion, GetOrderItemProductGroups, GetProductScaleSizes and 3 more: the copy in OperationServiceInternal.4.3.cs is built.
+        // A repeat of ChangeDeliveryOpinion, GetOrderItemProductGroups, GetProductScaleSizes and 3 more: the copy in OperationServiceInternal.DeviceRegistrationAndOrderDeletion.cs is built.
 #if REPEAT_OF_OPERATIONSERVICEINTERNAL_4_3
         private static IEnumerable<IProductSize> GetProductScaleSizes(IProductScale scale)
         {

@@ -28,7 +28,7 @@ namespace IxteMex.Api.V10
     {
         #region IOperationServiceInternal members
 
-        // A repeat of CheckCanEditOrder, CheckStopListProductsSellingRestrictions, GetPaymentTypesToPayOutOnUser and 7 more: the copy in OperationServiceInternal.38.cs is built.
+        // A repeat of CheckCanEditOrder, CheckStopListProductsSellingRestrictions, GetPaymentTypesToPayOutOnUser and 7 more: the copy in OperationServiceInternal.StornoSplitAndRegistration.cs is built.
 #if REPEAT_OF_OPERATIONSERVICEINTERNAL_38
         CheckSplitResultDto IOperationServiceInternal.NeedToSplitOrderBeforePayment(IOrder order)
         {

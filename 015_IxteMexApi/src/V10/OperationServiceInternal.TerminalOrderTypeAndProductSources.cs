@@ -38,7 +38,7 @@ namespace IxteMex.Api.V10 {
                 revisionTo: changedStopListItems.RevisionTo);
         }
 
-        // A repeat of GetRestaurantSectionSource, GetRoleSource, GetTableSource and 6 more: the copy in OperationServiceInternal.20.cs is built.
+        // A repeat of GetRestaurantSectionSource, GetRoleSource, GetTableSource and 6 more: the copy in OperationServiceInternal.StopListAndOrganizationSources.cs is built.
 #if REPEAT_OF_OPERATIONSERVICEINTERNAL_20
         /// <summary>
         /// Resolves a plugin-side user to its server record by Id. A missing record raises

@@ -17,7 +17,7 @@ namespace IxteMex.Api.V10
     {
         #region Common
 
-        // A repeat of GetDisabledSizesByProduct: the copy in OperationServiceInternal.29.cs is built.
+        // A repeat of GetDisabledSizesByProduct: the copy in OperationServiceInternal.BrdDeviceListsAndProductRelations.cs is built.
 #if REPEAT_OF_OPERATIONSERVICEINTERNAL_29
         /// <summary>
         /// Returns the sizes disabled for the product, each projected into the plugin-facing size

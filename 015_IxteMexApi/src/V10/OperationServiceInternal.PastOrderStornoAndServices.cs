@@ -284,7 +284,7 @@ namespace IxteMex.Api.V10 {
             }
         }
         
-        // A repeat of SetKitchenOrderProcessingStatus: the copy in OperationServiceInternal.45.cs is built.
+        // A repeat of SetKitchenOrderProcessingStatus: the copy in OperationServiceInternal.KitchenStatusesAndPersonalSessions.cs is built.
 #if REPEAT_OF_OPERATIONSERVICEINTERNAL_45
         /// <summary>
         /// This overload checks credentials before the order. A call with both null reports the

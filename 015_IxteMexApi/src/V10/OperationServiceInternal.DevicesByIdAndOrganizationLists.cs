@@ -253,7 +253,7 @@ namespace IxteMex.Api.V10
 
 	    #region Operations: Order Types
 
-	    // A repeat of GetDeletedOrderTypes, GetOrderTypes: the copy in OperationServiceInternal.28.cs is built.
+	    // A repeat of GetDeletedOrderTypes, GetOrderTypes: the copy in OperationServiceInternal.AssortmentAndOrderLists.cs is built.
 #if REPEAT_OF_OPERATIONSERVICEINTERNAL_28
 	    /// <summary>
 	    /// Lists only order types that are not deleted; see GetDeletedOrderTypes for the rest.
@@ -284,7 +284,7 @@ namespace IxteMex.Api.V10
 
 	    #region Operations: Product Groups
 
-	    // A repeat of GetProductGroups: the copy in OperationServiceInternal.28.cs is built.
+	    // A repeat of GetProductGroups: the copy in OperationServiceInternal.AssortmentAndOrderLists.cs is built.
 #if REPEAT_OF_OPERATIONSERVICEINTERNAL_28
 	    IReadOnlyList<IProductGroup> IOperationServiceInternal.GetProductGroups()
 	    {
@@ -300,7 +300,7 @@ namespace IxteMex.Api.V10
 
 	    #region Operations: Product Categories
 
-	    // A repeat of GetProductCategories: the copy in OperationServiceInternal.28.cs is built.
+	    // A repeat of GetProductCategories: the copy in OperationServiceInternal.AssortmentAndOrderLists.cs is built.
 #if REPEAT_OF_OPERATIONSERVICEINTERNAL_28
 	    IReadOnlyList<IProductCategory> IOperationServiceInternal.GetProductCategories()
 	    {
@@ -316,7 +316,7 @@ namespace IxteMex.Api.V10
 
 	    #region Operations: Product Item Categories
 
-	    // A repeat of GetProductItemCategories: the copy in OperationServiceInternal.28.cs is built.
+	    // A repeat of GetProductItemCategories: the copy in OperationServiceInternal.AssortmentAndOrderLists.cs is built.
 #if REPEAT_OF_OPERATIONSERVICEINTERNAL_28
 	    IReadOnlyList<IProductItemCategory> IOperationServiceInternal.GetProductItemCategories()
 	    {
@@ -332,7 +332,7 @@ namespace IxteMex.Api.V10
 
 		#region Operations: Product Values
 
-	    // A repeat of GetMeasuringUnits, GetProductScales, GetProductSizes: the copy in OperationServiceInternal.28.cs is built.
+	    // A repeat of GetMeasuringUnits, GetProductScales, GetProductSizes: the copy in OperationServiceInternal.AssortmentAndOrderLists.cs is built.
 #if REPEAT_OF_OPERATIONSERVICEINTERNAL_28
 	    /// <summary>
 	    /// Product scales, measuring units and sizes below all follow the same rule: deleted
@@ -370,7 +370,7 @@ namespace IxteMex.Api.V10
 
 		#region Operations: Product Tags
 
-	    // A repeat of GetProductTagGroups, GetProductTags: the copy in OperationServiceInternal.28.cs is built.
+	    // A repeat of GetProductTagGroups, GetProductTags: the copy in OperationServiceInternal.AssortmentAndOrderLists.cs is built.
 #if REPEAT_OF_OPERATIONSERVICEINTERNAL_28
 	    IReadOnlyList<IProductTag> IOperationServiceInternal.GetProductTags()
 	    {
@@ -395,7 +395,7 @@ namespace IxteMex.Api.V10
 
 	    #region Operations: Compound Products
 
-	    // A repeat of GetCompoundItemTemplates: the copy in OperationServiceInternal.28.cs is built.
+	    // A repeat of GetCompoundItemTemplates: the copy in OperationServiceInternal.AssortmentAndOrderLists.cs is built.
 #if REPEAT_OF_OPERATIONSERVICEINTERNAL_28
 	    IReadOnlyList<ICompoundItemTemplate> IOperationServiceInternal.GetCompoundItemTemplates()
 	    {
@@ -413,7 +413,7 @@ namespace IxteMex.Api.V10
 
 		#region Operations: Cooking Places
 
-	    // A repeat of GetCookingPlaceTypes: the copy in OperationServiceInternal.28.cs is built.
+	    // A repeat of GetCookingPlaceTypes: the copy in OperationServiceInternal.AssortmentAndOrderLists.cs is built.
 #if REPEAT_OF_OPERATIONSERVICEINTERNAL_28
 	    IReadOnlyList<ICookingPlaceType> IOperationServiceInternal.GetCookingPlaceTypes()
 	    {
