@@ -5,7 +5,7 @@ using Entity = IxteMex.Api.Data.Entity;
 namespace IxteMex.Api.V10Preview1.Data
 {
     /// <summary>
-    /// The steps Projector.9 chains when it builds an API object: the new object goes into the
+    /// The steps Projector.ClientsPaymentsAndDevices chains when it builds an API object: the new object goes into the
     /// projector's id cache first (AddTo), then its members are filled in (Members), so a nested
     /// CreateFrom that reaches the same id finds this instance instead of building a second one.
     /// </summary>
