@@ -78,7 +78,7 @@ namespace IxteMex.Api.V10Preview1
 		                                                                                                                                                                                                                                                                                                                                                                  Log.Debug($"Plugin “{plugin.Name}” subscribed to notification “{nameof(PaymentTypeChanged)}”");
 		                                                                                                                                                                                                                                                                                                                                                              })).RemotableForever();
 
-	    // DonationTypeChanged, TaxCategoryChanged, CafeSessionChanged, WaiterTeamChanged and ChangeSumChanged are built from NotificationService.10.cs (the shapes INotificationService declares): this copy stays out of the build.
+	    // DonationTypeChanged, TaxCategoryChanged, CafeSessionChanged, WaiterTeamChanged and ChangeSumChanged are built from NotificationService.DeclaredChangeEvents.cs (the shapes INotificationService declares): this copy stays out of the build.
 #if REPEAT_OF_NOTIFICATION_SERVICE_10
 	    /// <summary>
 	    /// Donation types also come from the server entity store. Projection runs after the hop to
@@ -237,7 +237,7 @@ namespace IxteMex.Api.V10Preview1
 		                                                                                                          Log.Debug($"Plugin “{plugin.Name}” subscribed to notification “{nameof(StopListProductsRemainingAmountsChanged)}”");
 	                                                                                                          }).RemotableForever();
 
-	    // DeliverySettingsChanged and AutoAdditionSettingsChanged are built from NotificationService.10.cs (the shapes INotificationService declares): this copy stays out of the build.
+	    // DeliverySettingsChanged and AutoAdditionSettingsChanged are built from NotificationService.DeclaredChangeEvents.cs (the shapes INotificationService declares): this copy stays out of the build.
 #if REPEAT_OF_NOTIFICATION_SERVICE_10
 	    /// <summary>
 	    /// The projection runs before ObserveOn, so each delivery-settings value is converted on

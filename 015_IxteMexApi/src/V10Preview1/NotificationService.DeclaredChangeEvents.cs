@@ -157,7 +157,7 @@ namespace IxteMex.Api.V10Preview1
   		}
   	}
 
-    // OrderBillCancelled, ConnectionToMainTerminalChanged and StopListProductsRemainingAmountsChanged are built from NotificationService.5.cs (the provider's streams, the shapes of every other version's interface): this copy stays out of the build.
+    // OrderBillCancelled, ConnectionToMainTerminalChanged and StopListProductsRemainingAmountsChanged are built from NotificationService.PaymentAndSettingsChanges.cs (the provider's streams, the shapes of every other version's interface): this copy stays out of the build.
 #if REPEAT_OF_NOTIFICATION_SERVICE_5
     /// <inheritdoc/>
 		public IObservable<EntityChangedEventArgs<IOrderBill>> OrderBillCancelled
@@ -333,7 +333,7 @@ namespace IxteMex.Api.V10Preview1
 	  	}
   	}
 
-    // UserSessionChanged is built from NotificationService.6.cs (UserSessionChangedInternal, V10's shape): this copy stays out of the build.
+    // UserSessionChanged is built from NotificationService.UserAndOrderChanges.cs (UserSessionChangedInternal, V10's shape): this copy stays out of the build.
 #if REPEAT_OF_NOTIFICATION_SERVICE_6
     /// <inheritdoc/>
     public IObservable<EntityChangedEventArgs<IxteMexApiV10Preview1::IxteMex.Api.Data.Security.IUser>> UserSessionChanged
@@ -365,7 +365,7 @@ namespace IxteMex.Api.V10Preview1
         .SelectMany( args => args.OpenedSessions.Keys.Concat( args.RoleChangedSessions.Keys ).Concat( args.ClosedSessions ) )
         .Select( user => new EntityChangedEventArgs<IxteMexApiV10Preview1::IxteMex.Api.Data.Security.IUser>( new Projector().CreateFrom( user ), EntityEventType.Updated ) );
 
-    // CurrentUserChanged is built from NotificationService.6.cs (CurrentUserChangedInternal, V10's shape): this copy stays out of the build.
+    // CurrentUserChanged is built from NotificationService.UserAndOrderChanges.cs (CurrentUserChangedInternal, V10's shape): this copy stays out of the build.
 #if REPEAT_OF_NOTIFICATION_SERVICE_6
 		/// <inheritdoc/>
 		public IObservable<EntityChangedEventArgs<IxteMexApiV10Preview1::IxteMex.Api.Data.Security.IUser>> CurrentUserChanged
@@ -493,7 +493,7 @@ namespace IxteMex.Api.V10Preview1
   		}
   	}
 
-    // DeliveryRideChanged and PastOrderStorned are built from NotificationService.6.cs (DeliveryRideChangedInternal, the provider's PastOrderStorned; V10's shapes): this copy stays out of the build.
+    // DeliveryRideChanged and PastOrderStorned are built from NotificationService.UserAndOrderChanges.cs (DeliveryRideChangedInternal, the provider's PastOrderStorned; V10's shapes): this copy stays out of the build.
 #if REPEAT_OF_NOTIFICATION_SERVICE_6
     /// <inheritdoc/>
     public IObservable<EntityChangedEventArgs<IxteMexApiV10Preview1::IxteMex.Api.Data.Brd.Ride>> DeliveryRideChanged

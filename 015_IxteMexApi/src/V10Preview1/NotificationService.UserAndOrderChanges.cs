@@ -21,7 +21,7 @@ namespace IxteMex.Api.V10Preview1
     [NotificationProvider]
     internal sealed partial class NotificationService : MarshalByRefObject, INotificationService
     {
-        // FrontDeliverySettingsChanged, QuickMenuUpdated, ProductChanged, UserChanged, ExternalOperationChanged and RestaurantSectionChanged are built from NotificationService.10.cs (the shapes INotificationService declares): this copy stays out of the build.
+        // FrontDeliverySettingsChanged, QuickMenuUpdated, ProductChanged, UserChanged, ExternalOperationChanged and RestaurantSectionChanged are built from NotificationService.DeclaredChangeEvents.cs (the shapes INotificationService declares): this copy stays out of the build.
 #if REPEAT_OF_NOTIFICATION_SERVICE_10
         /// <summary>
         /// Each notification property builds the same pipeline: events are moved to the default
@@ -219,7 +219,7 @@ namespace IxteMex.Api.V10Preview1
                 })
             .RemotableForever();
 
-        // RestaurantChanged, CustomDataChanged and OrderChanged are built from NotificationService.10.cs (the shapes INotificationService declares): this copy stays out of the build.
+        // RestaurantChanged, CustomDataChanged and OrderChanged are built from NotificationService.DeclaredChangeEvents.cs (the shapes INotificationService declares): this copy stays out of the build.
 #if REPEAT_OF_NOTIFICATION_SERVICE_10
         /// <summary>
         /// Restaurant changes come from the front entity store rather than the server one, and each
