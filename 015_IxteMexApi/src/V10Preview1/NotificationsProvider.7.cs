@@ -53,7 +53,7 @@ namespace IxteMex.Api.V10Preview1
             ForEachOrderSplittedSubscription(s => s.Handler.Invoke((order, newOrderId, apiUser)));
         }
 
-        // An older OnReserveChanged; the built copy is OnReserveRestored (NotificationsProvider.2.cs), the member INotificationsProvider declares.
+        // An older OnReserveChanged; the built copy is OnReserveRestored (NotificationsProvider.ChequeEvents.cs), the member INotificationsProvider declares.
 #if REPEAT_OF_NOTIFICATIONS_PROVIDER_2
         public void OnReserveChanged(BaseOrder brdOrder, Brarovo.CashServer.Services.Data.Brd.IReserve reserve, Guid previousOrderId)
         {
