@@ -59,14 +59,14 @@ namespace Brarovo.CashServer.Services
         Confirmed = 47,
         InProgress = 48,
         Returned = 49,
-        // The states that API V10Preview1 names (its cooking status converter, OperationServiceInternal.13) and no member above stands for.
+        // The states that API V10Preview1 names (its cooking status converter, OperationServiceInternal.KitchenOrders) and no member above stands for.
         ReadyAndCalled = 50,
         NoDelivered = 51,
         Printing = 52,
         // The states that API V8's kitchen status list names and no member above stands for.
         AmountCooking = 53,
         AmountCooked = 54,
-        // The state API V10Preview2's kitchen status list names (OperationServiceInternal.13) and no member above stands for.
+        // The state API V10Preview2's kitchen status list names (OperationServiceInternal.KitchenOrders) and no member above stands for.
         WaitingForWaiter = 55
     }
 }

@@ -31,7 +31,7 @@ namespace IxteMex.Api.V10Preview1
 	using IxteMexApiV10Preview1::IxteMex.Api.V10Preview1;
 	sealed partial class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal
 	{
-		// These members are built from OperationServiceInternal.21.2.cs (TryGetWaiterTeamForUser from .22.2.cs), whose tuple names are the interface's: this copy stays out of the build.
+		// These members are built from OperationServiceInternal.DeliveryButtonsAndRides.cs (TryGetWaiterTeamForUser from .KitchenExternalDataAndTabs.cs), whose tuple names are the interface's: this copy stays out of the build.
 #if REPEAT_OF_OPERATION_SERVICE_INTERNAL_21_2
 		void IOperationServiceInternal.UpdatePaymentScreenButtonState(Guid buttonId, string caption, bool? isChecked, bool? isEnabled, string iconGeometry)
 		{

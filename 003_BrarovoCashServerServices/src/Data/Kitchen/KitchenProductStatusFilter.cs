@@ -40,14 +40,14 @@ namespace Brarovo.CashServer.Services.Data.Kitchen
 		Confirmed = 1 << 20,
 		InProgress = 1 << 21,
 		Returned = 1 << 22,
-		// The stages API V10Preview1 names (OperationServiceInternal.13) and no member above stands for (Printed as V7's).
+		// The stages API V10Preview1 names (OperationServiceInternal.KitchenOrders) and no member above stands for (Printed as V7's).
 		Printing = 1 << 23,
 		// Stages API V8's kitchen status list names and no member above stands for.
 		Waiting = 1 << 24,
 		Started = 1 << 25,
 		AmountCooking = 1 << 26,
 		AmountCooked = 1 << 27,
-		// Stages API V10Preview2's kitchen status list names (OperationServiceInternal.13) and no member above stands for.
+		// Stages API V10Preview2's kitchen status list names (OperationServiceInternal.KitchenOrders) and no member above stands for.
 		WaitingForWaiter = 1 << 28,
 		Delivered = 1 << 29,
 		/// <summary>Every stage the filter editor lists (the editor's "all selected"); a combination of our choosing.</summary>

@@ -400,7 +400,7 @@ namespace IxteMex.Api.V10Preview1 {
 			}
 		}
 		
-		// GetExternalOperations and GetTransportSettings are built from OperationServiceInternal.41.cs: this copy stays out of the build.
+		// GetExternalOperations and GetTransportSettings are built from OperationServiceInternal.PastOrdersAndExternalOperations.cs: this copy stays out of the build.
 #if REPEAT_OF_OPERATION_SERVICE_INTERNAL_41
 		/// <summary>
 		/// Each item has the same shape as the first three arguments of CallExternalOperation: an

@@ -363,7 +363,7 @@ namespace IxteMex.Api.V10Preview1 {
             }
         }
 
-        // AddButtonToPaymentScreen, AddButtonToWindowsServiceMenu, AddButtonToDeliveriesScreen and UpdateDeliveriesScreenButtonState are built from OperationServiceInternal.21.2.cs: this copy stays out of the build.
+        // AddButtonToPaymentScreen, AddButtonToWindowsServiceMenu, AddButtonToDeliveriesScreen and UpdateDeliveriesScreenButtonState are built from OperationServiceInternal.DeliveryButtonsAndRides.cs: this copy stays out of the build.
 #if REPEAT_OF_OPERATION_SERVICE_INTERNAL_21_2
         (Guid, IDisposable) IOperationServiceInternal.AddButtonToPaymentScreen(String caption, Boolean isChecked, Boolean isEnabled, IRemotableAction<(IOrder, IOperationService, IViewManager, (Guid, String, Boolean, String))> callback, String iconGeometry) {
             // The result is an (id, handle) pair. Only the handle is registered with the plugin

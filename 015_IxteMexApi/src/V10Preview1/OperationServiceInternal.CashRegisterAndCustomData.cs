@@ -339,7 +339,7 @@ namespace IxteMex.Api.V10Preview1
 			}
 		}
 
-		// GetCashRegisterStatus and GetQueryInfo are built from OperationServiceInternal.47.cs: this copy stays out of the build.
+		// GetCashRegisterStatus and GetQueryInfo are built from OperationServiceInternal.CashRegisterOperations.cs: this copy stays out of the build.
 #if REPEAT_OF_OPERATION_SERVICE_INTERNAL_47
 		CashRegisterStatus IOperationServiceInternal.GetCashRegisterStatus(ICashRegisterInfo cashRegister, IReadOnlyList<CashRegisterStatusField> statusFields, ICredentials credentials)
 		{
