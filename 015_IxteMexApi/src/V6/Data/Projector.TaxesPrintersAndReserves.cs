@@ -15,7 +15,7 @@ namespace IxteMex.Api.V6.Data
 	/// <summary>
 	/// The projections of tax categories, printers, cafe sessions, reserves, survey items and
 	/// donation types that OperationService and NotificationService call; written as V7's copy
-	/// (Data/Projector.9.cs) and V5's (reserves) build them, in V6's member set.
+	/// (Data/Projector.BrdPaymentsAndDevices.cs) and V5's (reserves) build them, in V6's member set.
 	/// </summary>
 	internal sealed partial class Projector
 	{

@@ -19,7 +19,7 @@ namespace IxteMex.Api.V6.Data
 {
 	/// <summary>
 	/// The projections of guests, their addresses, payments and cash registers that
-	/// the other pieces call; written as V7's copy (Data/Projector.9.cs) builds them, in V6's
+	/// the other pieces call; written as V7's copy (Data/Projector.BrdPaymentsAndDevices.cs) builds them, in V6's
 	/// member set.
 	/// </summary>
 	internal sealed partial class Projector
