@@ -45,7 +45,7 @@ namespace Brarovo.Localization.Wpf
 {
 }
 
-// Imported by 015 V7 Data/Projector.7 (still out); any type it takes from it shows when it comes in.
+// Imported by 015 V7 Data/Projector.DeliveryOrderAndWorkloads (still out); any type it takes from it shows when it comes in.
 
 namespace Brarovo.Localization.Dictionaries.BaseCurrency
 {
