@@ -37,7 +37,7 @@ namespace IxteMex.Api.V7.Editors
 	{
 		#region Services
 #if REPEAT_OF_EditSessionWriter
-		// a repeat: the built copy stands in Editors/EditSessionWriter.5.cs
+		// a repeat: the built copy stands in Editors/EditSessionWriter.Submission.cs
 		private static IServiceFactory Services { get { return ServiceFactory.Instance; } }
 #endif
 		#endregion
