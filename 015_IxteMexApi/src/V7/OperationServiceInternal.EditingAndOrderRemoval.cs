@@ -49,7 +49,7 @@ namespace IxteMex.Api.V7
         #region IOperationServiceInternal Members
 
 #if REPEAT_OF_OperationServiceInternal
-        // a repeat: the built copy stands in OperationServiceInternal.7.cs
+        // a repeat: the built copy stands in OperationServiceInternal.ExternalOperationsAndEditing.cs
         internal ISubmittedEntities SubmitChanges(IUser user, IEditSession editSession)
         {
             if (user == null)
@@ -120,7 +120,7 @@ namespace IxteMex.Api.V7
         #endregion
 
 #if REPEAT_OF_OperationServiceInternal
-        // a repeat: the built copy stands in OperationServiceInternal.7.cs
+        // a repeat: the built copy stands in OperationServiceInternal.ExternalOperationsAndEditing.cs
         /// <summary>
         /// A read lock is held while the caller works, so disposal, which needs the write lock,
         /// waits for it. When already disposed, the lock is released before throwing so it does not
@@ -170,7 +170,7 @@ namespace IxteMex.Api.V7
         /// permanently, since removal would drop the write-off from reports.
         /// </summary>
 #if REPEAT_OF_OperationServiceInternal
-        // a repeat: the built copy stands in OperationServiceInternal.7.cs
+        // a repeat: the built copy stands in OperationServiceInternal.ExternalOperationsAndEditing.cs
         private static void CheckOrderCanBePermanentRemove(IBaseOrder order)
         {
             if (order.Items.Any(i => i.PrintTime.HasValue && i.DeletionMethod != null && i.DeletionMethod.DeletionMethodType != DeletionMethodType.NotDeleted))

@@ -257,7 +257,7 @@ namespace IxteMex.Api.V7
         /// and is passed on as null rather than rejected.
         /// </summary>
 #if REPEAT_OF_OperationServiceInternal
-        // a repeat: the built copy stands in OperationServiceInternal.12.2.cs
+        // a repeat: the built copy stands in OperationServiceInternal.CafeSessionsPrintersAndReceipts.cs
         IPrinterRef IOperationServiceInternal.TryGetBillPrinter(RestaurantSection section, bool checkIsConfigured)
         {
             if (extensionPoint != ExtensionPoints.None)
@@ -276,7 +276,7 @@ namespace IxteMex.Api.V7
 #endif
 
 #if REPEAT_OF_OperationServiceInternal
-        // a repeat: the built copy stands in OperationServiceInternal.12.2.cs
+        // a repeat: the built copy stands in OperationServiceInternal.CafeSessionsPrintersAndReceipts.cs
         IPrinterRef IOperationServiceInternal.TryGetDocumentPrinter(RestaurantSection section, bool checkIsConfigured)
         {
             if (extensionPoint != ExtensionPoints.None)
@@ -293,7 +293,7 @@ namespace IxteMex.Api.V7
 #endif
 
 #if REPEAT_OF_OperationServiceInternal
-        // a repeat: the built copy stands in OperationServiceInternal.12.2.cs
+        // a repeat: the built copy stands in OperationServiceInternal.CafeSessionsPrintersAndReceipts.cs
         IPrinterRef IOperationServiceInternal.TryGetStickerPrinter(RestaurantSection section, bool checkIsConfigured)
         {
             if (extensionPoint != ExtensionPoints.None)

@@ -35,7 +35,7 @@ namespace IxteMex.Api.V7 {
 		/// <param name="callback">Обработчик, вызываемый при нажатии на кнопку.</param>
 		/// <returns>Объект, освобождение которого удаляет кнопку из меню.</returns>
 #if REPEAT_OF_OperationServiceInternal
-		// a repeat: the built copy stands in OperationServiceInternal.10.2.cs
+		// a repeat: the built copy stands in OperationServiceInternal.ConstructorPermissionsAndButtons.cs
 		System.IDisposable IOperationServiceInternal.AddButtonToPluginsMenu(string caption, IRemotableAction<(IViewManager viewManager, IReceiptPrinter receiptPrinter)> callback) {
 			// The trace level is read once per call so the start and end records always agree,
 			// even if the log configuration changes mid-call.
@@ -90,7 +90,7 @@ namespace IxteMex.Api.V7 {
 		/// be null.
 		/// </summary>
 #if REPEAT_OF_OperationServiceInternal
-		// a repeat: the built copy stands in OperationServiceInternal.10.2.cs
+		// a repeat: the built copy stands in OperationServiceInternal.ConstructorPermissionsAndButtons.cs
 		System.IDisposable IOperationServiceInternal.AddButtonToClosedOrderScreen(string caption, IRemotableAction<(IViewManager viewManager, IOrder order, ICashRegisterInfo cashRegister)> callback, string iconGeometry) {
 			var isLogTrace = Log.Logger.IsEnabledFor( log4net.Core.Level.Trace );
 			var logId = isLogTrace ? Guid.NewGuid().ToString() : string.Empty;
@@ -126,7 +126,7 @@ namespace IxteMex.Api.V7 {
 		/// an order object.
 		/// </summary>
 #if REPEAT_OF_OperationServiceInternal
-		// a repeat: the built copy stands in OperationServiceInternal.10.2.cs
+		// a repeat: the built copy stands in OperationServiceInternal.ConstructorPermissionsAndButtons.cs
 		System.IDisposable IOperationServiceInternal.AddButtonToProductsReturnScreen(string caption, IRemotableAction<(IViewManager viewManager, Guid orderId, ICashRegisterInfo cashRegister)> callback) {
 			var isLogTrace = Log.Logger.IsEnabledFor( log4net.Core.Level.Trace );
 			var logId = isLogTrace ? Guid.NewGuid().ToString() : string.Empty;
@@ -162,7 +162,7 @@ namespace IxteMex.Api.V7 {
 		/// be null.
 		/// </summary>
 #if REPEAT_OF_OperationServiceInternal
-		// a repeat: the built copy stands in OperationServiceInternal.10.2.cs
+		// a repeat: the built copy stands in OperationServiceInternal.ConstructorPermissionsAndButtons.cs
 		System.IDisposable IOperationServiceInternal.AddButtonToOrderEditScreen(string caption, IRemotableAction<(IOrder order, IOperationService operationService, IViewManager viewManager)> callback, string iconGeometry) {
 			var isLogTrace = Log.Logger.IsEnabledFor( log4net.Core.Level.Trace );
 			var logId = isLogTrace ? Guid.NewGuid().ToString() : string.Empty;
@@ -230,7 +230,7 @@ namespace IxteMex.Api.V7 {
 		/// check, so any buttonId reaches the inner method.
 		/// </summary>
 #if REPEAT_OF_OperationServiceInternal
-		// a repeat: the built copy stands in OperationServiceInternal.10.2.cs
+		// a repeat: the built copy stands in OperationServiceInternal.ConstructorPermissionsAndButtons.cs
 		void IOperationServiceInternal.UpdatePaymentScreenButtonState(Guid buttonId, string caption, bool? isChecked, bool? isEnabled, string iconGeometry) {
 			var isLogTrace = Log.Logger.IsEnabledFor( log4net.Core.Level.Trace );
 			var logId = isLogTrace ? Guid.NewGuid().ToString() : string.Empty;
@@ -259,7 +259,7 @@ namespace IxteMex.Api.V7 {
 		/// Only text is checked; rank and widthRate are passed on without range checks.
 		/// </summary>
 #if REPEAT_OF_OperationServiceInternal
-		// a repeat: the built copy stands in OperationServiceInternal.10.2.cs
+		// a repeat: the built copy stands in OperationServiceInternal.ConstructorPermissionsAndButtons.cs
 		System.IDisposable IOperationServiceInternal.AddStatusBarInfo(string text, bool isError, byte rank, double widthRate) {
 			var isLogTrace = Log.Logger.IsEnabledFor( log4net.Core.Level.Trace );
 			var logId = isLogTrace ? Guid.NewGuid().ToString() : string.Empty;
@@ -293,7 +293,7 @@ namespace IxteMex.Api.V7 {
 		/// it when disposed, and the plugin keeps the registration as a resource.
 		/// </summary>
 #if REPEAT_OF_OperationServiceInternal
-		// a repeat: the built copy stands in OperationServiceInternal.10.2.cs
+		// a repeat: the built copy stands in OperationServiceInternal.ConstructorPermissionsAndButtons.cs
 		System.IDisposable IOperationServiceInternal.RegisterCustomRoundingHandler(IRemotableFunc<IOrder, decimal> callback) {
 			var isLogTrace = Log.Logger.IsEnabledFor( log4net.Core.Level.Trace );
 			var logId = isLogTrace ? Guid.NewGuid().ToString() : string.Empty;
@@ -329,7 +329,7 @@ namespace IxteMex.Api.V7 {
 		/// extensions for it.
 		/// </summary>
 #if REPEAT_OF_OperationServiceInternal
-		// a repeat: the built copy stands in OperationServiceInternal.10.2.cs
+		// a repeat: the built copy stands in OperationServiceInternal.ConstructorPermissionsAndButtons.cs
 		System.IDisposable IOperationServiceInternal.RegisterBeforePrintDocumentHandler(IRemotableFunc<(Guid OrderId, Document PrintingDocument), IxteMexApiV7::IxteMex.Api.Data.Cheques.TextDocumentExtensions> callback) {
 			var isLogTrace = Log.Logger.IsEnabledFor( log4net.Core.Level.Trace );
 			var logId = isLogTrace ? Guid.NewGuid().ToString() : string.Empty;
@@ -363,7 +363,7 @@ namespace IxteMex.Api.V7 {
 		/// handle is created.
 		/// </summary>
 #if REPEAT_OF_OperationServiceInternal
-		// a repeat: the built copy stands in OperationServiceInternal.10.2.cs
+		// a repeat: the built copy stands in OperationServiceInternal.ConstructorPermissionsAndButtons.cs
 		IxteMexApiV7::IxteMex.Api.Data.Assortment.IProduct IOperationServiceInternal.GetProductByBarcode(string barcode, bool includeDeleted) {
 			var isLogTrace = Log.Logger.IsEnabledFor( log4net.Core.Level.Trace );
 			var logId = isLogTrace ? Guid.NewGuid().ToString() : string.Empty;
@@ -396,7 +396,7 @@ namespace IxteMex.Api.V7 {
 		/// wrapper does nothing and leaves the underlying lock in place.
 		/// </summary>
 #if REPEAT_OF_OperationServiceInternal
-		// a repeat: the built copy stands in OperationServiceInternal.10.2.cs
+		// a repeat: the built copy stands in OperationServiceInternal.ConstructorPermissionsAndButtons.cs
 		private sealed class UnreleasableLockHolder : ILockHolder, System.IDisposable {
 			public UnreleasableLockHolder(ILockHolder underlyingLockHolder) {
 				if (underlyingLockHolder == null) {

@@ -35,7 +35,7 @@ namespace IxteMex.Api.V7 {
         /// reaches metrics or the payment itself.
         /// </summary>
 #if REPEAT_OF_OperationServiceInternal
-        // a repeat: the built copy stands in OperationServiceInternal.7.2.cs
+        // a repeat: the built copy stands in OperationServiceInternal.BillsPaymentAndOrderDeletion.cs
         void IOperationServiceInternal.PayOrder([NotNull] ICredentials credentials, [NotNull] IOrder order, ChequeAdditionalInfo chequeAdditionalInfo) {
             // Read the trace level once, so the start and end traces of this call agree even if
             // the level changes while it runs.
@@ -102,7 +102,7 @@ namespace IxteMex.Api.V7 {
         /// point.
         /// </summary>
 #if REPEAT_OF_OperationServiceInternal
-        // a repeat: the built copy stands in OperationServiceInternal.7.2.cs
+        // a repeat: the built copy stands in OperationServiceInternal.BillsPaymentAndOrderDeletion.cs
         IReadOnlyList<IOrder> IOperationServiceInternal.SplitOrderBetweenCashRegisters([NotNull] ICredentials credentials, [NotNull] IOrder order) {
             bool shouldTrace = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             var guid = shouldTrace ? Guid.NewGuid().ToString() : string.Empty;
@@ -151,7 +151,7 @@ namespace IxteMex.Api.V7 {
         /// and needs no user, but it is still refused from a notification event handler's service.
         /// </summary>
 #if REPEAT_OF_OperationServiceInternal
-        // a repeat: the built copy stands in OperationServiceInternal.7.2.cs
+        // a repeat: the built copy stands in OperationServiceInternal.BillsPaymentAndOrderDeletion.cs
         CheckSplitResultDto IOperationServiceInternal.NeedToSplitOrderBeforePayment([NotNull] IOrder order) {
             bool shouldTrace = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             var guid = shouldTrace ? Guid.NewGuid().ToString() : string.Empty;
@@ -186,7 +186,7 @@ namespace IxteMex.Api.V7 {
         // IPaymentsManipulationOperations
 
 #if REPEAT_OF_OperationServiceInternal
-        // a repeat: the built copy stands in OperationServiceInternal.7.2.cs
+        // a repeat: the built copy stands in OperationServiceInternal.BillsPaymentAndOrderDeletion.cs
         IReadOnlyList<IPaymentType> IOperationServiceInternal.GetPaymentTypesToPayOutOnUser() {
             // Takes no arguments, so only the trace and metric steps surround the call. There is
             // no licence or extension point check.
@@ -217,7 +217,7 @@ namespace IxteMex.Api.V7 {
         // IOrderAccessOperations
 
 #if REPEAT_OF_OperationServiceInternal
-        // a repeat: the built copy stands in OperationServiceInternal.7.2.cs
+        // a repeat: the built copy stands in OperationServiceInternal.BillsPaymentAndOrderDeletion.cs
         bool IOperationServiceInternal.CheckCanEditOrder([NotNull] ICredentials credentials, [NotNull] IOrder order) {
             // Reports whether the user in the credentials may edit the order. There is no
             // extension point check here, so a notification event handler's service may call it
@@ -289,7 +289,7 @@ namespace IxteMex.Api.V7 {
         // Operations on plugin resources
 
 #if REPEAT_OF_OperationServiceInternal
-        // a repeat: the built copy stands in OperationServiceInternal.7.2.cs
+        // a repeat: the built copy stands in OperationServiceInternal.BillsPaymentAndOrderDeletion.cs
         IDisposable IOperationServiceInternal.RegisterPaymentSystem(IPaymentProcessor paymentProcessor, bool canProcessPaymentReturnWithoutOrder) {
             // Registers a payment processor for this plugin. Both a null check and the
             // RegisterPaymentSystem licence flag must pass before anything is recorded.
@@ -338,7 +338,7 @@ namespace IxteMex.Api.V7 {
         /// resources, then return a remotable handle.
         /// </summary>
 #if REPEAT_OF_OperationServiceInternal
-        // a repeat: the built copy stands in OperationServiceInternal.7.2.cs
+        // a repeat: the built copy stands in OperationServiceInternal.BillsPaymentAndOrderDeletion.cs
         IDisposable IOperationServiceInternal.RegisterCashRegisterFactory(ICashRegisterFactory cashRegisterFactory) {
             bool shouldTrace = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             var guid = shouldTrace ? Guid.NewGuid().ToString() : string.Empty;
@@ -376,7 +376,7 @@ namespace IxteMex.Api.V7 {
         /// Registers a scale factory, following the same register, add resource, wrap sequence.
         /// </summary>
 #if REPEAT_OF_OperationServiceInternal
-        // a repeat: the built copy stands in OperationServiceInternal.7.2.cs
+        // a repeat: the built copy stands in OperationServiceInternal.BillsPaymentAndOrderDeletion.cs
         IDisposable IOperationServiceInternal.RegisterScaleFactory(IScaleFactory scaleFactory) {
             bool shouldTrace = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             var guid = shouldTrace ? Guid.NewGuid().ToString() : string.Empty;
@@ -413,7 +413,7 @@ namespace IxteMex.Api.V7 {
         /// sequence.
         /// </summary>
 #if REPEAT_OF_OperationServiceInternal
-        // a repeat: the built copy stands in OperationServiceInternal.7.2.cs
+        // a repeat: the built copy stands in OperationServiceInternal.BillsPaymentAndOrderDeletion.cs
         IDisposable IOperationServiceInternal.RegisterChequeTaskProcessor(IChequeTaskProcessor chequeTaskProcessor) {
             bool shouldTrace = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             var guid = shouldTrace ? Guid.NewGuid().ToString() : string.Empty;
@@ -446,7 +446,7 @@ namespace IxteMex.Api.V7 {
 #endif
 
 #if REPEAT_OF_OperationServiceInternal
-        // a repeat: the built copy stands in OperationServiceInternal.7.2.cs
+        // a repeat: the built copy stands in OperationServiceInternal.BillsPaymentAndOrderDeletion.cs
         /// <summary>
         /// Registers a courier services provider under providerId. Its services are supplied by a
         /// callback that lives in the plugin.
@@ -492,7 +492,7 @@ namespace IxteMex.Api.V7 {
         // ICheckingProductOperations
 
 #if REPEAT_OF_OperationServiceInternal
-        // a repeat: the built copy stands in OperationServiceInternal.11.2.cs
+        // a repeat: the built copy stands in OperationServiceInternal.RegistrationReservesAndPreliminaryOrders.cs
         bool IOperationServiceInternal.CanProductBePaidWithPaymentType([NotNull] IProduct product, [NotNull] IPaymentType paymentType) {
             // Checks whether the product may be paid with the payment type. No credentials,
             // licence or extension point checks apply.
@@ -530,7 +530,7 @@ namespace IxteMex.Api.V7 {
         // IOrdersDeletingOperation
 
 #if REPEAT_OF_OperationServiceInternal
-        // a repeat: the built copy stands in OperationServiceInternal.7.2.cs
+        // a repeat: the built copy stands in OperationServiceInternal.BillsPaymentAndOrderDeletion.cs
         void IOperationServiceInternal.DeleteOrder([NotNull] ICredentials credentials, [NotNull] IOrder order) {
             // Deletes the order on behalf of the user. It is refused from a notification event
             // handler's service, and unlike PayOrder there is no licence flag check.

@@ -27,7 +27,7 @@ namespace IxteMex.Api.V7
     internal sealed partial class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal
     {
 #if OLDER_KITCHEN_DTO_API
-        // an older form of the kitchen item conversion built in OperationServiceInternal.11.cs: it hands
+        // an older form of the kitchen item conversion built in OperationServiceInternal.KitchenOrdersAndPersonalSessions.cs: it hands
         // entities where the DTOs take ids; nothing calls it
         /// <summary>
         /// Builds a converter from plugin-API kitchen items to service DTOs. Every id in an item
@@ -217,7 +217,7 @@ namespace IxteMex.Api.V7
         }
 
 #if OLDER_ROUNDING_API
-        // an older form of RegisterCustomRoundingHandler's handler (OperationServiceInternal.12.cs): its order
+        // an older form of RegisterCustomRoundingHandler's handler (OperationServiceInternal.PluginUiAndUserSources.cs): its order
         // tuple lacks the taxes the projection takes; nothing calls it
         private static Maybe<decimal> ExecuteCustomRoundingHandler(
             string pluginName,
@@ -282,7 +282,7 @@ namespace IxteMex.Api.V7
         }
 
 #if REPEAT_OF_OperationServiceInternal
-        // a repeat: the built copy stands in OperationServiceInternal.11.cs (GetAvailableKitchenStatusesCore)
+        // a repeat: the built copy stands in OperationServiceInternal.KitchenOrdersAndPersonalSessions.cs (GetAvailableKitchenStatusesCore)
         private static IEnumerable<KitchenProductCookingStatus> GetActiveCookingStatuses(CookingScenario scenario)
         {
             // Regular and recall filters are combined with bitwise OR, so a status counts as

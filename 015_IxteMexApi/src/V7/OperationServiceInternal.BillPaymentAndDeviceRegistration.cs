@@ -98,7 +98,7 @@ namespace IxteMex.Api.V7 {
 		}
 
 #if REPEAT_OF_OperationServiceInternal
-		// a repeat: the built copy stands in OperationServiceInternal.2.3.cs
+		// a repeat: the built copy stands in OperationServiceInternal.PaymentAndRegistration.cs
 		private void PrecheckCancelBillOperation(IUser user, IBaseOrder orderBuilder, bool unconfirmedBillCancellation) {
 			if (orderBuilder is IDeliveryOrderBuilder) {
 				throw new ConstraintViolationException("Cannot cancel bill for delivery order.");
@@ -135,7 +135,7 @@ namespace IxteMex.Api.V7 {
 #endif
 
 #if REPEAT_OF_OperationServiceInternal
-		// a repeat: the built copy stands in OperationServiceInternal.2.3.cs
+		// a repeat: the built copy stands in OperationServiceInternal.PaymentAndRegistration.cs
 		private void StartProductsCooking(IUser user, IBaseOrderEntity order, IEnumerable<IOrderCookingItem> products) {
 			// All checks and the print run under the order lock so the cooking state cannot change
 			// between validation and start.
@@ -185,7 +185,7 @@ namespace IxteMex.Api.V7 {
 #endif
 
 #if REPEAT_OF_OperationServiceInternal
-		// a repeat: the built copy stands in OperationServiceInternal.2.3.cs
+		// a repeat: the built copy stands in OperationServiceInternal.PaymentAndRegistration.cs
 		private void PrintBanquet(IUser user, IReserveEntity reserve) {
 			using (ILockHolder lockHolder = GetLockSilent(reserve)) {
 				CheckLock(lockHolder);
@@ -227,7 +227,7 @@ namespace IxteMex.Api.V7 {
 		#region Payment: (part of V6) methods to pay and refund an order
 
 #if REPEAT_OF_OperationServiceInternal
-		// a repeat: the built copy stands in OperationServiceInternal.2.3.cs
+		// a repeat: the built copy stands in OperationServiceInternal.PaymentAndRegistration.cs
 		private void PayOrderAndPayOutOnUser(IUser user, IBaseOrderEntity order, IPaymentType paymentType, decimal sum, ChequeAdditionalInfo apiChequeAdditionalInfo) {
 			bool askCashier = Services.Config.Group.Current.AskCashierForMultiCashRegisterPayment;
 			bool isMainCash = ServiceFactory.Instance.MainCash.IsMainCash;
@@ -317,7 +317,7 @@ namespace IxteMex.Api.V7 {
 		#region Orders (part of V6): functions to calculate order and products restrictions
 
 #if REPEAT_OF_OperationServiceInternal
-		// a repeat: the built copy stands in OperationServiceInternal.2.3.cs
+		// a repeat: the built copy stands in OperationServiceInternal.PaymentAndRegistration.cs
 		/// <summary>
 		/// Turns a permission failure into false; any other exception still propagates.
 		/// </summary>
@@ -368,7 +368,7 @@ namespace IxteMex.Api.V7 {
 		#region Integration: (part of V6) shared helper methods for V6 and V7 implementations
 
 #if REPEAT_OF_OperationServiceInternal
-		// a repeat: the built copy stands in OperationServiceInternal.2.3.cs
+		// a repeat: the built copy stands in OperationServiceInternal.PaymentAndRegistration.cs
 		private IDisposable RegisterPaymentSystem(IPaymentProcessor paymentProcessor, bool canProcessPaymentReturnWithoutOrder) {
 			string key = paymentProcessor.PaymentSystemKey;
 			string name = paymentProcessor.PaymentSystemName;
@@ -401,7 +401,7 @@ namespace IxteMex.Api.V7 {
 #endif
 
 #if REPEAT_OF_OperationServiceInternal
-		// a repeat: the built copy stands in OperationServiceInternal.2.3.cs
+		// a repeat: the built copy stands in OperationServiceInternal.PaymentAndRegistration.cs
 		private IDisposable RegisterExternalCourierServicesProvider(string providerId, Func<(Guid, string)[]> getServicesCallback) {
 			// Every service is reported with the flag false and null for the byte array and
 			// string; the offer chooser always returns Success with no data.
@@ -418,7 +418,7 @@ namespace IxteMex.Api.V7 {
 		#region Devices: (part of V6) register device factories
 
 #if REPEAT_OF_OperationServiceInternal
-		// a repeat: the built copy stands in OperationServiceInternal.2.3.cs
+		// a repeat: the built copy stands in OperationServiceInternal.PaymentAndRegistration.cs
 		private IDisposable RegisterCashRegisterFactory(IxteMexApiV7::IxteMex.Api.Devices.ICashRegisterFactory cashRegisterFactory) {
 			return RegisterDeviceFactory(cashRegisterFactory, new CashRegisterFactoryWrapper(cashRegisterFactory));
 		}

@@ -35,7 +35,7 @@ namespace IxteMex.Api.V7
         #region Предварительные заказы
 
 #if REPEAT_OF_OperationServiceInternal
-        // a repeat: the built copy stands in OperationServiceInternal.3.3.cs
+        // a repeat: the built copy stands in OperationServiceInternal.ReservesAndPreliminaryOrders.cs
         /// <summary>
         /// Серверная часть метода редактирования предварительного заказа.
         /// </summary>
@@ -96,7 +96,7 @@ namespace IxteMex.Api.V7
         /// <param name="order">Предварительный заказ.</param>
         /// <returns>Источник заказа.</returns>
 #if REPEAT_OF_OperationServiceInternal
-        // a repeat: the built copy stands in OperationServiceInternal.3.3.cs
+        // a repeat: the built copy stands in OperationServiceInternal.ReservesAndPreliminaryOrders.cs
         private static Guid GetPreliminaryOrderSource(IxteMexApiV7::IxteMex.Api.Data.PreliminaryOrders.IPreliminaryOrder order)
         {
             // The order's own Id serves as its source.
@@ -110,7 +110,7 @@ namespace IxteMex.Api.V7
         /// <param name="number">Номер.</param>
         /// <exception cref="ConstraintViolationException">Номер невалиден.</exception>
 #if REPEAT_OF_OperationServiceInternal
-        // a repeat: the built copy stands in OperationServiceInternal.3.3.cs
+        // a repeat: the built copy stands in OperationServiceInternal.ReservesAndPreliminaryOrders.cs
         private static void CheckPreliminaryOrderNumber(string number)
         {
             // A null number passes: the null-conditional comparison is false. The limit is 50
@@ -132,7 +132,7 @@ namespace IxteMex.Api.V7
         /// <param name="originName">Источник ресторана.</param>
         /// <exception cref="ConstraintViolationException">Выбрасывается, если имя источника невалидно.</exception>
 #if REPEAT_OF_OperationServiceInternal
-        // a repeat: the built copy stands in OperationServiceInternal.3.3.cs
+        // a repeat: the built copy stands in OperationServiceInternal.ReservesAndPreliminaryOrders.cs
         private static void CheckPreliminaryOrderOriginName(string originName)
         {
             // null НЕ является ошибкой
@@ -162,7 +162,7 @@ namespace IxteMex.Api.V7
 #endif
 
 #if REPEAT_OF_OperationServiceInternal
-        // a repeat: the built copy stands in OperationServiceInternal.3.3.cs
+        // a repeat: the built copy stands in OperationServiceInternal.ReservesAndPreliminaryOrders.cs
         /// <summary>
         /// Преобразование коллекции позиций для редактирования в позиции бэка.
         /// </summary>

@@ -28,7 +28,7 @@ namespace IxteMex.Api.V7
     internal sealed partial class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal
     {
 #if REPEAT_OF_OperationServiceInternal
-        // a repeat: the built copy stands in OperationServiceInternal.33.cs
+        // a repeat: the built copy stands in OperationServiceInternal.PrepayPrintingAndServices.cs
         IxteMexApiV7::IxteMex.Api.Data.Print.IPrinterRef IOperationServiceInternal.TryGetReceiptChequePrinter(bool checkIsConfigured)
         {
             // Only the default operation service may do this. Any extension point other than None,
@@ -132,7 +132,7 @@ namespace IxteMex.Api.V7
         /// printingDeviceId is a Guid value and is not checked. Only the markup must be non-null.
         /// </summary>
 #if REPEAT_OF_OperationServiceInternal
-        // a repeat: the built copy stands in OperationServiceInternal.33.cs
+        // a repeat: the built copy stands in OperationServiceInternal.PrepayPrintingAndServices.cs
         IxteMexApiV7::IxteMex.Api.Data.Print.Document IOperationServiceInternal.FormatDocumentOnPrintingDevice(Guid printingDeviceId,
             IxteMexApiV7::IxteMex.Api.Data.Print.Document documentMarkup)
         {
@@ -181,7 +181,7 @@ namespace IxteMex.Api.V7
         /// cashRegisterId is not validated here. The document must be non-null.
         /// </summary>
 #if REPEAT_OF_OperationServiceInternal
-        // a repeat: the built copy stands in OperationServiceInternal.33.cs
+        // a repeat: the built copy stands in OperationServiceInternal.PrepayPrintingAndServices.cs
         void IOperationServiceInternal.PrintReceiptCheque(Guid cashRegisterId, IxteMexApiV7::IxteMex.Api.Data.Print.Document document)
         {
             if (document == null)
@@ -235,7 +235,7 @@ namespace IxteMex.Api.V7
         }
 
 #if REPEAT_OF_OperationServiceInternal
-        // a repeat: the built copy stands in OperationServiceInternal.33.cs
+        // a repeat: the built copy stands in OperationServiceInternal.PrepayPrintingAndServices.cs
         [MustUseReturnValue]
         byte[] IOperationServiceInternal.CallExternalOperation(int pluginModuleId, string serviceName, string operationName, byte[] request, ITerminal terminal)
         {
@@ -332,7 +332,7 @@ namespace IxteMex.Api.V7
         }
 
 #if REPEAT_OF_OperationServiceInternal
-        // a repeat: the built copy stands in OperationServiceInternal.33.cs
+        // a repeat: the built copy stands in OperationServiceInternal.PrepayPrintingAndServices.cs
         ICafeSession IOperationServiceInternal.TryGetCafeSessionByCashRegister(ICashRegisterInfo cashRegister)
         {
             if (cashRegister == null)
@@ -360,7 +360,7 @@ namespace IxteMex.Api.V7
         /// The payment type is resolved to its host source before the metric is recorded.
         /// </summary>
 #if REPEAT_OF_OperationServiceInternal
-        // a repeat: the built copy stands in OperationServiceInternal.33.cs
+        // a repeat: the built copy stands in OperationServiceInternal.PrepayPrintingAndServices.cs
         string IOperationServiceInternal.GetPaymentSystemKey(IPaymentType paymentType)
         {
             if (paymentType == null)
@@ -406,7 +406,7 @@ namespace IxteMex.Api.V7
         /// returns the IPastOrder directly.
         /// </summary>
 #if REPEAT_OF_OperationServiceInternal
-        // a repeat: the built copy stands in OperationServiceInternal.33.cs
+        // a repeat: the built copy stands in OperationServiceInternal.PrepayPrintingAndServices.cs
         IPastOrder IOperationServiceInternal.GetPastOrder(Guid orderId, int orderNumber)
         {
             using (PreventDisposing())
@@ -524,7 +524,7 @@ namespace IxteMex.Api.V7
 #endif
 
 #if REPEAT_OF_OperationServiceInternal
-        // a repeat: the built copy stands in OperationServiceInternal.33.cs
+        // a repeat: the built copy stands in OperationServiceInternal.PrepayPrintingAndServices.cs
         IReadOnlyList<IxteMexApiV7::IxteMex.Api.Data.Kitchen.KitchenStatusInfo> IOperationServiceInternal.GetAvailableKitchenStatuses(IRestaurantSection restaurantSection)
         {
             if (restaurantSection == null) throw new ArgumentNullException(nameof(restaurantSection));
@@ -547,7 +547,7 @@ namespace IxteMex.Api.V7
 #endif
 
 #if REPEAT_OF_OperationServiceInternal
-        // a repeat: the built copy stands in OperationServiceInternal.33.cs
+        // a repeat: the built copy stands in OperationServiceInternal.PrepayPrintingAndServices.cs
         bool IOperationServiceInternal.OpenPersonalSession(ICredentials credentials, IRole role, IUser user)
         {
             // Only the credentials are required. The role and the user may be null, and a null one
@@ -641,7 +641,7 @@ namespace IxteMex.Api.V7
         }
 
 #if REPEAT_OF_OperationServiceInternal
-        // a repeat: the built copy stands in OperationServiceInternal.14.2.cs
+        // a repeat: the built copy stands in OperationServiceInternal.AllergensKitchenAndButtons.cs
         IReadOnlyList<IAllergenGroup> IOperationServiceInternal.GetAllergenGroupsByProductIds(Guid[] productIds)
         {
             // A null array is rejected, but an empty one is allowed.
@@ -690,7 +690,7 @@ namespace IxteMex.Api.V7
         }
 
 #if REPEAT_OF_OperationServiceInternal
-        // a repeat: the built copy stands in OperationServiceInternal.14.2.cs
+        // a repeat: the built copy stands in OperationServiceInternal.AllergensKitchenAndButtons.cs
         string IOperationServiceInternal.GetServerUrl()
         {
             // The server address is given only to the default operation service.

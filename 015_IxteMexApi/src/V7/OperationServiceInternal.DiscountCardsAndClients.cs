@@ -27,7 +27,7 @@ namespace IxteMex.Api.V7
         #region Utility methods
 
 #if REPEAT_OF_OperationServiceInternal
-        // a repeat: the built copy stands in OperationServiceInternal.6.cs
+        // a repeat: the built copy stands in OperationServiceInternal.PreliminaryOrdersAndDiscountCards.cs
         private Brarovo.CashServer.Services.Data.PreliminaryOrders.PreliminaryOrderProductItem ConvertPreliminaryOrderProductItem(PreliminaryOrderItemProduct productItem)
         {
             if (productItem == null)
@@ -148,7 +148,7 @@ namespace IxteMex.Api.V7
         #endregion
 
 #if REPEAT_OF_OperationServiceInternal
-        // a repeat: the built copy stands in OperationServiceInternal.6.cs
+        // a repeat: the built copy stands in OperationServiceInternal.PreliminaryOrdersAndDiscountCards.cs
         private static void EnablePreliminaryOrdersScreen()
         {
             Services.PreliminaryOrders.EnablePreliminaryOrdersScreen();
@@ -233,7 +233,7 @@ namespace IxteMex.Api.V7
         /// locked objects.
         /// </summary>
 #if REPEAT_OF_OperationServiceInternal
-        // a repeat: the built copy stands in OperationServiceInternal.6.cs
+        // a repeat: the built copy stands in OperationServiceInternal.PreliminaryOrdersAndDiscountCards.cs
         private bool AddClientToOrder(Brarovo.CashServer.Services.Data.IUser user, Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity order, Brarovo.CashServer.Services.Data.ICustomer client)
         {
             using (
@@ -437,7 +437,7 @@ namespace IxteMex.Api.V7
         }
 
 #if REPEAT_OF_OperationServiceInternal
-        // a repeat: the built copy stands in OperationServiceInternal.7.cs
+        // a repeat: the built copy stands in OperationServiceInternal.ExternalOperationsAndEditing.cs
         private IDisposable RegisterExternalOperation(string serviceName, string operationName,
             Func<(byte[] request, string pluginUniqueName, int pluginModuleId, Guid terminalDeviceId), byte[]> operation)
         {

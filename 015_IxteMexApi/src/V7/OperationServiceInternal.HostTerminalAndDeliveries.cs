@@ -297,7 +297,7 @@ namespace IxteMex.Api.V7 {
 		/// <param name="delivery">A delivery to prepare for sending</param>
 		/// <param name="throwOnChanges">A flag that allows to throw an exception on prices recalculation</param>
 #if REPEAT_OF_OperationServiceInternal
-		// a repeat: the built copy stands in OperationServiceInternal.8.3.cs
+		// a repeat: the built copy stands in OperationServiceInternal.DeliverySendingAndHostTerminal.cs
 		void IOperationServiceInternal.PrepareDeliveryForSending(SecurityData.ICredentials credentials, IDeliveryOrder delivery, bool throwOnChanges) {
 			// The credentials and the delivery are required. throwOnChanges is passed through
 			// unchanged to decide whether a price recalculation throws.
@@ -336,7 +336,7 @@ namespace IxteMex.Api.V7 {
 		/// <param name="credentials">Credentials of a user who does this action</param>
 		/// <param name="delivery">A delivery to send</param>
 #if REPEAT_OF_OperationServiceInternal
-		// a repeat: the built copy stands in OperationServiceInternal.8.3.cs
+		// a repeat: the built copy stands in OperationServiceInternal.DeliverySendingAndHostTerminal.cs
 		void IOperationServiceInternal.SendDelivery(SecurityData.ICredentials credentials, IDeliveryOrder delivery) {
 			// Sending has the same order of steps as the other delivery operations: null checks,
 			// then the extension point rule, then resolving the source, then the guarded call.
@@ -371,7 +371,7 @@ namespace IxteMex.Api.V7 {
 		/// Prints a two-copied waiter bill of a delivery
 		/// </summary>
 #if REPEAT_OF_OperationServiceInternal
-		// a repeat: the built copy stands in OperationServiceInternal.8.3.cs
+		// a repeat: the built copy stands in OperationServiceInternal.DeliverySendingAndHostTerminal.cs
 		void IOperationServiceInternal.PrintDeliveryBill(SecurityData.ICredentials credentials, IDeliveryOrder delivery) {
 			// Printing the bill goes through the same checks as the other delivery operations,
 			// including the rule about the default operation service.
@@ -403,7 +403,7 @@ namespace IxteMex.Api.V7 {
 #endif
 		
 #if REPEAT_OF_OperationServiceInternal
-		// a repeat: the built copy stands in OperationServiceInternal.8.3.cs
+		// a repeat: the built copy stands in OperationServiceInternal.DeliverySendingAndHostTerminal.cs
 		/// <summary>
 		/// Gives a customer feedback for a delivery
 		/// </summary>
@@ -434,7 +434,7 @@ namespace IxteMex.Api.V7 {
 		/// This returns the host agent id as is, with no projection.
 		/// </summary>
 #if REPEAT_OF_OperationServiceInternal
-		// a repeat: the built copy stands in OperationServiceInternal.8.3.cs
+		// a repeat: the built copy stands in OperationServiceInternal.DeliverySendingAndHostTerminal.cs
 		Guid IOperationServiceInternal.GetHostAgentId() {
 			using (PreventDisposing()) {
 				BrarovoMetrics.RecordWithTags(
@@ -635,7 +635,7 @@ namespace IxteMex.Api.V7 {
 		/// Gets host terminal delivery settings
 		/// </summary>
 #if REPEAT_OF_OperationServiceInternal
-		// a repeat: the built copy stands in OperationServiceInternal.8.3.cs
+		// a repeat: the built copy stands in OperationServiceInternal.DeliverySendingAndHostTerminal.cs
 		IDeliverySettings IOperationServiceInternal.GetHostDeliverySettings() {
 			using (PreventDisposing()) {
 				BrarovoMetrics.RecordWithTags(
@@ -656,7 +656,7 @@ namespace IxteMex.Api.V7 {
 		/// Gets front terminal delivery settings
 		/// </summary>
 #if REPEAT_OF_OperationServiceInternal
-		// a repeat: the built copy stands in OperationServiceInternal.8.3.cs
+		// a repeat: the built copy stands in OperationServiceInternal.DeliverySendingAndHostTerminal.cs
 		IFrontDeliverySettings IOperationServiceInternal.GetFrontDeliverySettings() {
 			using (PreventDisposing()) {
 				BrarovoMetrics.RecordWithTags(
@@ -700,7 +700,7 @@ namespace IxteMex.Api.V7 {
 		/// Получает значение допданных для заказа по его ключу. Возвращает null, если данные с переданным ключом отсутствуют.
 		/// </summary>
 #if REPEAT_OF_OperationServiceInternal
-		// a repeat: the built copy stands in OperationServiceInternal.8.3.cs
+		// a repeat: the built copy stands in OperationServiceInternal.DeliverySendingAndHostTerminal.cs
 		string IOperationServiceInternal.TryGetOrderExternalDataByKey(IOrder order, string key) {
 			// A null key is rejected. A missing value for an existing key returns null instead of
 			// throwing, as the summary states.

@@ -24,7 +24,7 @@ namespace IxteMex.Api.V7
     {
         #region PreliminaryOrders
 #if REPEAT_OF_OperationServiceInternal
-        // a repeat: the built copy stands in OperationServiceInternal.11.2.cs
+        // a repeat: the built copy stands in OperationServiceInternal.RegistrationReservesAndPreliminaryOrders.cs
         IReadOnlyList<IPreliminaryOrder> IOperationServiceInternal.GetPreliminaryOrders()
         {
             // Read operations record metrics but write no debug log. Only state-changing
@@ -103,7 +103,7 @@ namespace IxteMex.Api.V7
         }
 
 #if REPEAT_OF_OperationServiceInternal
-        // a repeat: the built copy stands in OperationServiceInternal.11.2.cs
+        // a repeat: the built copy stands in OperationServiceInternal.RegistrationReservesAndPreliminaryOrders.cs
         void IOperationServiceInternal.DeletePreliminaryOrder(IxteMexApiV7::IxteMex.Api.Data.PreliminaryOrders.IPreliminaryOrder order)
         {
             if (order == null)
@@ -408,7 +408,7 @@ namespace IxteMex.Api.V7
 
         #region Payments
 #if REPEAT_OF_OperationServiceInternal
-        // a repeat: the built copy stands in OperationServiceInternal.33.cs
+        // a repeat: the built copy stands in OperationServiceInternal.PrepayPrintingAndServices.cs
         /// <summary>
         /// chequeAdditionalInfo and organizationDetailsInfo are optional and are passed through
         /// without a null check.
@@ -533,7 +533,7 @@ namespace IxteMex.Api.V7
 
         #region HideFromOlap
 #if REPEAT_OF_OperationServiceInternal
-        // a repeat: the built copy stands in OperationServiceInternal.33.cs
+        // a repeat: the built copy stands in OperationServiceInternal.PrepayPrintingAndServices.cs
         void IOperationServiceInternal.DeleteOrderAndHideItemsFromOlap(ICredentials credentials, IOrder order)
         {
             if(credentials == null)
@@ -596,7 +596,7 @@ namespace IxteMex.Api.V7
         
         #region CafeSessionManagement
 #if REPEAT_OF_OperationServiceInternal
-        // a repeat: the built copy stands in OperationServiceInternal.33.cs
+        // a repeat: the built copy stands in OperationServiceInternal.PrepayPrintingAndServices.cs
         void IOperationServiceInternal.OpenCafeSession(ICredentials credentials)
         {
             if(credentials == null)
@@ -652,7 +652,7 @@ namespace IxteMex.Api.V7
         
         #region Printing
 #if REPEAT_OF_OperationServiceInternal
-        // a repeat: the built copy stands in OperationServiceInternal.12.2.cs
+        // a repeat: the built copy stands in OperationServiceInternal.CafeSessionsPrintersAndReceipts.cs
         IPrinterRef IOperationServiceInternal.TryGetBillPrinter(IRestaurantSection section, bool checkIsConfigured)
         {
             // Printer lookups are refused from event-handler services. This check runs before the

@@ -33,7 +33,7 @@ namespace IxteMex.Api.V7
         /// extension point and is rejected before anything is resolved or recorded.
         /// </summary>
 #if REPEAT_OF_OperationServiceInternal
-        // a repeat: the built copy stands in OperationServiceInternal.33.cs
+        // a repeat: the built copy stands in OperationServiceInternal.PrepayPrintingAndServices.cs
         void IOperationServiceInternal.DeleteOrderAndHideItemsFromOlap(ICredentials credentials, IOrder order)
         {
             // A fresh id per call ties the start and end trace lines together when calls from
@@ -86,7 +86,7 @@ namespace IxteMex.Api.V7
         /// required, and, as with order deletion, notification event handlers may not call it.
         /// </summary>
 #if REPEAT_OF_OperationServiceInternal
-        // a repeat: the built copy stands in OperationServiceInternal.33.cs
+        // a repeat: the built copy stands in OperationServiceInternal.PrepayPrintingAndServices.cs
         void IOperationServiceInternal.CancelNewDeliveryAndHideItemsFromOlap(ICredentials credentials, IDeliveryOrder delivery, IDeliveryCancelCause cancelCause)
         {
             var guid = Guid.NewGuid();
@@ -127,7 +127,7 @@ namespace IxteMex.Api.V7
         /// It is tested with a bitwise AND, so other licensed bits do not matter.
         /// </summary>
 #if REPEAT_OF_OperationServiceInternal
-        // a repeat: the built copy stands in OperationServiceInternal.33.cs
+        // a repeat: the built copy stands in OperationServiceInternal.PrepayPrintingAndServices.cs
         void IOperationServiceInternal.OpenCafeSession(ICredentials credentials)
         {
             var guid = Guid.NewGuid();
@@ -160,7 +160,7 @@ namespace IxteMex.Api.V7
         /// operations or neither.
         /// </summary>
 #if REPEAT_OF_OperationServiceInternal
-        // a repeat: the built copy stands in OperationServiceInternal.33.cs
+        // a repeat: the built copy stands in OperationServiceInternal.PrepayPrintingAndServices.cs
         void IOperationServiceInternal.CloseCafeSession(ICredentials credentials)
         {
             var guid = Guid.NewGuid();
@@ -274,7 +274,7 @@ namespace IxteMex.Api.V7
             }
         }
 #if REPEAT_OF_OperationServiceInternal
-        // a repeat: the built copy stands in OperationServiceInternal.33.cs
+        // a repeat: the built copy stands in OperationServiceInternal.PrepayPrintingAndServices.cs
         IPrinterRef IOperationServiceInternal.TryGetReceiptChequePrinter(bool checkIsConfigured)
         {
             var guid = Guid.NewGuid();
@@ -298,7 +298,7 @@ namespace IxteMex.Api.V7
         /// unlike the other printer lookups.
         /// </summary>
 #if REPEAT_OF_OperationServiceInternal
-        // a repeat: the built copy stands in OperationServiceInternal.33.cs
+        // a repeat: the built copy stands in OperationServiceInternal.PrepayPrintingAndServices.cs
         IPrinterRef IOperationServiceInternal.GetReportPrinter()
         {
             var guid = Guid.NewGuid();
@@ -325,7 +325,7 @@ namespace IxteMex.Api.V7
         /// printer reference is resolved.
         /// </summary>
 #if REPEAT_OF_OperationServiceInternal
-        // a repeat: the built copy stands in OperationServiceInternal.33.cs
+        // a repeat: the built copy stands in OperationServiceInternal.PrepayPrintingAndServices.cs
         bool IOperationServiceInternal.Print(IPrinterRef printer, Document document, bool checkIsCompleted)
         {
             var guid = Guid.NewGuid();
@@ -361,7 +361,7 @@ namespace IxteMex.Api.V7
         /// source object, unlike GetReportMarkupById, which converts its register argument.
         /// </summary>
 #if REPEAT_OF_OperationServiceInternal
-        // a repeat: the built copy stands in OperationServiceInternal.33.cs
+        // a repeat: the built copy stands in OperationServiceInternal.PrepayPrintingAndServices.cs
         Document IOperationServiceInternal.GetReceiptMarkup(ChequeTask chequeTask, CashRegisterChequeExtensions chequeExtensions, ICashRegisterInfo cashRegister)
         {
             var guid = Guid.NewGuid();
@@ -388,7 +388,7 @@ namespace IxteMex.Api.V7
         /// service as is.
         /// </summary>
 #if REPEAT_OF_OperationServiceInternal
-        // a repeat: the built copy stands in OperationServiceInternal.33.cs
+        // a repeat: the built copy stands in OperationServiceInternal.PrepayPrintingAndServices.cs
         Document IOperationServiceInternal.FormatDocumentOnPrintingDevice(Guid printingDeviceId, Document documentMarkup)
         {
             var guid = Guid.NewGuid();
@@ -413,7 +413,7 @@ namespace IxteMex.Api.V7
         /// which is null, and is still forwarded.
         /// </summary>
 #if REPEAT_OF_OperationServiceInternal
-        // a repeat: the built copy stands in OperationServiceInternal.33.cs
+        // a repeat: the built copy stands in OperationServiceInternal.PrepayPrintingAndServices.cs
         Document IOperationServiceInternal.GetReportMarkupById(string reportId, ICashRegisterInfo cashRegister)
         {
             var guid = Guid.NewGuid();
@@ -443,7 +443,7 @@ namespace IxteMex.Api.V7
         /// is returned to the caller.
         /// </summary>
 #if REPEAT_OF_OperationServiceInternal
-        // a repeat: the built copy stands in OperationServiceInternal.33.cs
+        // a repeat: the built copy stands in OperationServiceInternal.PrepayPrintingAndServices.cs
         void IOperationServiceInternal.PrintReceiptCheque(Guid cashRegisterId, Document document)
         {
             var guid = Guid.NewGuid();
@@ -463,7 +463,7 @@ namespace IxteMex.Api.V7
         }
 #endif
 #if REPEAT_OF_OperationServiceInternal
-        // a repeat: the built copy stands in OperationServiceInternal.33.cs
+        // a repeat: the built copy stands in OperationServiceInternal.PrepayPrintingAndServices.cs
         /// <summary>
         /// The callback from the plugin is wrapped in a local Func, so the core calls it through
         /// the remoting proxy. The registration is also added to the plugin's resources, so it is
@@ -503,7 +503,7 @@ namespace IxteMex.Api.V7
         /// but the terminal may be, and is then forwarded as null.
         /// </summary>
 #if REPEAT_OF_OperationServiceInternal
-        // a repeat: the built copy stands in OperationServiceInternal.33.cs
+        // a repeat: the built copy stands in OperationServiceInternal.PrepayPrintingAndServices.cs
         Byte[] IOperationServiceInternal.CallExternalOperation(Int32 pluginModuleId, String serviceName, String operationName, Byte[] request, ITerminal terminal)
         {
             var guid = Guid.NewGuid();

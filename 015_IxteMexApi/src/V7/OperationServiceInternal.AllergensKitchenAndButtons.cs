@@ -200,7 +200,7 @@ namespace IxteMex.Api.V7
         /// unchanged.
         /// </summary>
 #if REPEAT_OF_OperationServiceInternal
-        // a repeat: the built copy stands in OperationServiceInternal.10.2.cs
+        // a repeat: the built copy stands in OperationServiceInternal.ConstructorPermissionsAndButtons.cs
         void IOperationServiceInternal.DeleteKitchenOrderItems(Guid baseOrderId)
         {
             var operationCid = Guid.NewGuid();
@@ -228,7 +228,7 @@ namespace IxteMex.Api.V7
         /// Notification-handler instances may call it.
         /// </summary>
 #if REPEAT_OF_OperationServiceInternal
-        // a repeat: the built copy stands in OperationServiceInternal.10.2.cs
+        // a repeat: the built copy stands in OperationServiceInternal.ConstructorPermissionsAndButtons.cs
         IUser IOperationServiceInternal.GetCurrentUser()
         {
             var operationCid = Guid.NewGuid();
@@ -256,7 +256,7 @@ namespace IxteMex.Api.V7
         /// Returns the user's role under strict schedule accordance, projected for the plugin.
         /// </summary>
 #if REPEAT_OF_OperationServiceInternal
-        // a repeat: the built copy stands in OperationServiceInternal.10.2.cs
+        // a repeat: the built copy stands in OperationServiceInternal.ConstructorPermissionsAndButtons.cs
         IRole IOperationServiceInternal.GetStrictAccordanceToScheduleUserRole(IUser user)
         {
             var operationCid = Guid.NewGuid();
@@ -287,7 +287,7 @@ namespace IxteMex.Api.V7
         /// Checks a single permission code for the user. The role is optional.
         /// </summary>
 #if REPEAT_OF_OperationServiceInternal
-        // a repeat: the built copy stands in OperationServiceInternal.10.2.cs
+        // a repeat: the built copy stands in OperationServiceInternal.ConstructorPermissionsAndButtons.cs
         bool IOperationServiceInternal.CheckPermission(IUser user, string permissionCode, IRole role)
         {
             var operationCid = Guid.NewGuid();
@@ -321,7 +321,7 @@ namespace IxteMex.Api.V7
         /// combining happens inside the inner call.
         /// </summary>
 #if REPEAT_OF_OperationServiceInternal
-        // a repeat: the built copy stands in OperationServiceInternal.10.2.cs
+        // a repeat: the built copy stands in OperationServiceInternal.ConstructorPermissionsAndButtons.cs
         bool IOperationServiceInternal.CheckPermissions(IUser user, string[] permissionCodes, PermissionsCheckMode checkMode, IRole role)
         {
             var operationCid = Guid.NewGuid();
@@ -506,7 +506,7 @@ namespace IxteMex.Api.V7
         /// forwarded unchecked, so what null means is decided by the inner call.
         /// </summary>
 #if REPEAT_OF_OperationServiceInternal
-        // a repeat: the built copy stands in OperationServiceInternal.28.cs
+        // a repeat: the built copy stands in OperationServiceInternal.PluginButtonsAndHandlers.cs
         void IOperationServiceInternal.UpdatePaymentScreenButtonState(Guid buttonId, string caption, bool? isChecked, bool? isEnabled, string iconGeometry)
         {
             var operationCid = Guid.NewGuid();
@@ -534,7 +534,7 @@ namespace IxteMex.Api.V7
         /// forwarded without a range check.
         /// </summary>
 #if REPEAT_OF_OperationServiceInternal
-        // a repeat: the built copy stands in OperationServiceInternal.28.cs
+        // a repeat: the built copy stands in OperationServiceInternal.PluginButtonsAndHandlers.cs
         IDisposable IOperationServiceInternal.AddStatusBarInfo(string text, bool isError, byte rank, double widthRate)
         {
             var operationCid = Guid.NewGuid();

@@ -382,7 +382,7 @@ namespace IxteMex.Api.V7
 		}
 
 #if REPEAT_OF_OperationServiceInternal
-		// a repeat: the built copy stands in OperationServiceInternal.23.cs
+		// a repeat: the built copy stands in OperationServiceInternal.MessagesPrintingAndCooking.cs
 		IEditSession IOperationServiceInternal.CreateEditSession()
 		{
 			// Edit sessions may only be opened from the constructor call or from a context whose

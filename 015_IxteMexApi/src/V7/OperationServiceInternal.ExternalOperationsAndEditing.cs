@@ -43,7 +43,7 @@ namespace IxteMex.Api.V7
         DisconnectableMarshalByRefObject, IOperationServiceInternal
     {
 #if REPEAT_OF_OperationServiceInternal
-        // a repeat: the built copy stands in OperationServiceInternal.4.3.cs
+        // a repeat: the built copy stands in OperationServiceInternal.DiscountCardsAndClients.cs
         private static ISelectiveDiscountItemSettings GetSelectiveDiscountItemSettings(IBaseOrderEntity order, [NotNull] IDiscountItem apiDiscountItem)
         {
             if (order == null) throw new ArgumentNullException(nameof(order));
@@ -110,7 +110,7 @@ namespace IxteMex.Api.V7
         }
 
 #if REPEAT_OF_OperationServiceInternal
-        // a repeat: the built copy stands in OperationServiceInternal.4.3.cs
+        // a repeat: the built copy stands in OperationServiceInternal.DiscountCardsAndClients.cs
         private byte[] CallExternalOperation(int pluginModuleId, string serviceName, string operationName, byte[] request, ITerminal terminal)
         {
             return ServiceProviderFactory.ExternalOperations.Call(
@@ -129,7 +129,7 @@ namespace IxteMex.Api.V7
         /// </summary>
         /// <returns>The created edit session.</returns>
 #if REPEAT_OF_OperationServiceInternal
-        // a repeat: the built copy stands in OperationServiceInternal.4.3.cs
+        // a repeat: the built copy stands in OperationServiceInternal.DiscountCardsAndClients.cs
         public IEditSession CreateEditSession()
         {
             // Interlocked gives each session a distinct number even when sessions are created from

@@ -21,7 +21,7 @@ namespace IxteMex.Api.V7
     internal sealed partial class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal
     {
 #if REPEAT_OF_OperationServiceInternal
-        // a repeat: the built copy stands in OperationServiceInternal.12.cs
+        // a repeat: the built copy stands in OperationServiceInternal.PluginUiAndUserSources.cs
         private (Guid id, IDisposable disposer) AddButtonToPaymentScreen(string caption, bool isChecked,
             bool isEnabled, Action<(IOrder order, IOperationService operationService, IViewManager viewManager, InternalButtonInfo buttonInfo)> callback, string iconGeometry)
         {
@@ -69,7 +69,7 @@ namespace IxteMex.Api.V7
         /// without resending the others.
         /// </summary>
 #if REPEAT_OF_OperationServiceInternal
-        // a repeat: the built copy stands in OperationServiceInternal.12.cs
+        // a repeat: the built copy stands in OperationServiceInternal.PluginUiAndUserSources.cs
         private static void UpdatePaymentScreenButtonState(
             ButtonId buttonId,
             string caption = null,
@@ -92,7 +92,7 @@ namespace IxteMex.Api.V7
         /// NullReferenceException on the length check.
         /// </summary>
 #if REPEAT_OF_OperationServiceInternal
-        // a repeat: the built copy stands in OperationServiceInternal.12.cs
+        // a repeat: the built copy stands in OperationServiceInternal.PluginUiAndUserSources.cs
         private IDisposable AddStatusBarInfo(string text, bool isError, byte rank, double widthRate)
         {
             if (text.Length > 255)
@@ -212,7 +212,7 @@ namespace IxteMex.Api.V7
         /// <param name="user">Пользователь</param>
         /// <returns>Пользователь со слоя обработки данных</returns>
 #if REPEAT_OF_OperationServiceInternal
-        // a repeat: the built copy stands in OperationServiceInternal.12.cs
+        // a repeat: the built copy stands in OperationServiceInternal.PluginUiAndUserSources.cs
         internal Brarovo.CashServer.Services.Data.IUser GetUserSource(IxteMexApiV7::IxteMex.Api.Data.Security.IUser user)
         {
             // The Get*Source methods below all follow the same rule: a null argument throws
@@ -240,7 +240,7 @@ namespace IxteMex.Api.V7
         /// <param name="user">Пользователь</param>
         /// <returns>Пользователь со слоя обработки данных или null, если не найден</returns>
 #if REPEAT_OF_OperationServiceInternal
-        // a repeat: the built copy stands in OperationServiceInternal.12.cs
+        // a repeat: the built copy stands in OperationServiceInternal.PluginUiAndUserSources.cs
         internal Brarovo.CashServer.Services.Data.IUser TryGetUserSource(IxteMexApiV7::IxteMex.Api.Data.Security.IUser user)
         {
             // The TryGet*Source methods below also reject a null argument, but they return null
@@ -260,7 +260,7 @@ namespace IxteMex.Api.V7
         /// <param name="role">Роль</param>
         /// <returns>Роль со слоя обработки данных</returns>
 #if REPEAT_OF_OperationServiceInternal
-        // a repeat: the built copy stands in OperationServiceInternal.12.cs
+        // a repeat: the built copy stands in OperationServiceInternal.PluginUiAndUserSources.cs
         internal Brarovo.CashServer.Services.Data.IRole GetRoleSource(IRole role)
         {
             if (role == null)
@@ -283,7 +283,7 @@ namespace IxteMex.Api.V7
         /// <param name="role">Роль</param>
         /// <returns>Роль со слоя обработки данных или null, если не найден</returns>
 #if REPEAT_OF_OperationServiceInternal
-        // a repeat: the built copy stands in OperationServiceInternal.12.cs
+        // a repeat: the built copy stands in OperationServiceInternal.PluginUiAndUserSources.cs
         internal Brarovo.CashServer.Services.Data.IRole TryGetRoleSource(IxteMexApiV7::IxteMex.Api.Data.Security.IRole role)
         {
             if (role == null)
@@ -301,7 +301,7 @@ namespace IxteMex.Api.V7
         /// <param name="table">Стол</param>
         /// <returns>Стол со слоя обработки данных</returns>
 #if REPEAT_OF_OperationServiceInternal
-        // a repeat: the built copy stands in OperationServiceInternal.12.cs
+        // a repeat: the built copy stands in OperationServiceInternal.PluginUiAndUserSources.cs
         internal Brarovo.CashServer.Services.Data.ITable GetTableSource(IxteMexApiV7::IxteMex.Api.Data.Organization.Sections.ITable table)
         {
             if (table == null)
@@ -324,7 +324,7 @@ namespace IxteMex.Api.V7
         /// <param name="table">Стол</param>
         /// <returns>Стол со слоя обработки данных или null, если не найден</returns>
 #if REPEAT_OF_OperationServiceInternal
-        // a repeat: the built copy stands in OperationServiceInternal.12.cs
+        // a repeat: the built copy stands in OperationServiceInternal.PluginUiAndUserSources.cs
         internal Brarovo.CashServer.Services.Data.ITable TryGetTableSource(IxteMexApiV7::IxteMex.Api.Data.Organization.Sections.ITable table)
         {
             if (table == null)
@@ -342,7 +342,7 @@ namespace IxteMex.Api.V7
         /// <param name="restaurantSection">Секция столов</param>
         /// <returns>Секция столов со слоя обработки данных</returns>
 #if REPEAT_OF_OperationServiceInternal
-        // a repeat: the built copy stands in OperationServiceInternal.12.cs
+        // a repeat: the built copy stands in OperationServiceInternal.PluginUiAndUserSources.cs
         internal Brarovo.CashServer.Services.Data.IRestaurantSection GetRestaurantSectionSource(IxteMexApiV7::IxteMex.Api.Data.Organization.Sections.IRestaurantSection restaurantSection)
         {
             if (restaurantSection == null)
@@ -365,7 +365,7 @@ namespace IxteMex.Api.V7
         /// <param name="restaurantSection">Секция столов</param>
         /// <returns>Секция столов со слоя обработки данных или null, если не найден</returns>
 #if REPEAT_OF_OperationServiceInternal
-        // a repeat: the built copy stands in OperationServiceInternal.12.cs
+        // a repeat: the built copy stands in OperationServiceInternal.PluginUiAndUserSources.cs
         internal Brarovo.CashServer.Services.Data.IRestaurantSection TryGetRestaurantSectionSource(IxteMexApiV7::IxteMex.Api.Data.Organization.Sections.IRestaurantSection restaurantSection)
         {
             if (restaurantSection == null)
@@ -383,7 +383,7 @@ namespace IxteMex.Api.V7
         /// <param name="terminalsGroup">Группа терминалов</param>
         /// <returns>Группа терминалов со слоя обработки данных</returns>
 #if REPEAT_OF_OperationServiceInternal
-        // a repeat: the built copy stands in OperationServiceInternal.12.cs
+        // a repeat: the built copy stands in OperationServiceInternal.PluginUiAndUserSources.cs
         internal Brarovo.CashServer.Services.Data.IGroup GetTerminalsGroupSource(ITerminalsGroup terminalsGroup)
         {
             if (terminalsGroup == null)
@@ -407,7 +407,7 @@ namespace IxteMex.Api.V7
         /// <param name="terminalsGroup">Группа терминалов</param>
         /// <returns>Группа терминалов со слоя обработки данных или null, если не найден</returns>
 #if REPEAT_OF_OperationServiceInternal
-        // a repeat: the built copy stands in OperationServiceInternal.12.cs
+        // a repeat: the built copy stands in OperationServiceInternal.PluginUiAndUserSources.cs
         internal Brarovo.CashServer.Services.Data.IGroup TryGetTerminalsGroupSource(ITerminalsGroup terminalsGroup)
         {
             if (terminalsGroup == null)

@@ -148,7 +148,7 @@ namespace IxteMex.Api.V7
         }
         
 #if REPEAT_OF_OperationServiceInternal
-        // a repeat: the built copy stands in OperationServiceInternal.6.2.cs
+        // a repeat: the built copy stands in OperationServiceInternal.MenuSearchAndMessages.cs
         void IOperationServiceInternal.PrintOrderItems(IxteMexApiV7::IxteMex.Api.Data.Security.ICredentials credentials, IxteMexApiV7::IxteMex.Api.Data.Orders.IOrder order, IReadOnlyList<IxteMexApiV7::IxteMex.Api.Data.Orders.IOrderCookingItem> orderItems)
         {
             bool verboseLoggingEnabled = Log.Logger.IsEnabledFor(Level.Trace);
@@ -193,7 +193,7 @@ namespace IxteMex.Api.V7
 #endif
         
 #if REPEAT_OF_OperationServiceInternal
-        // a repeat: the built copy stands in OperationServiceInternal.7.2.cs
+        // a repeat: the built copy stands in OperationServiceInternal.BillsPaymentAndOrderDeletion.cs
         void IOperationServiceInternal.PrintBillCheque(IxteMexApiV7::IxteMex.Api.Data.Security.ICredentials credentials, IxteMexApiV7::IxteMex.Api.Data.Orders.IOrder order, IxteMexApiV7::IxteMex.Api.Data.Print.PrinterSelectionMode printerSelectionMode)
         {
             bool verboseLoggingEnabled = Log.Logger.IsEnabledFor(Level.Trace);
@@ -339,7 +339,7 @@ namespace IxteMex.Api.V7
 #endif
         
 #if REPEAT_OF_OperationServiceInternal
-        // a repeat: the built copy stands in OperationServiceInternal.7.2.cs
+        // a repeat: the built copy stands in OperationServiceInternal.BillsPaymentAndOrderDeletion.cs
         void IOperationServiceInternal.StartProductsCooking(IxteMexApiV7::IxteMex.Api.Data.Security.ICredentials credentials, IxteMexApiV7::IxteMex.Api.Data.Orders.IOrder order, IReadOnlyList<IxteMexApiV7::IxteMex.Api.Data.Orders.IOrderCookingItem> products)
         {
             bool verboseLoggingEnabled = Log.Logger.IsEnabledFor(Level.Trace);
@@ -378,7 +378,7 @@ namespace IxteMex.Api.V7
 #endif
         
 #if REPEAT_OF_OperationServiceInternal
-        // a repeat: the built copy stands in OperationServiceInternal.7.2.cs
+        // a repeat: the built copy stands in OperationServiceInternal.BillsPaymentAndOrderDeletion.cs
         void IOperationServiceInternal.PrintBanquet(IxteMexApiV7::IxteMex.Api.Data.Security.ICredentials credentials, IxteMexApiV7::IxteMex.Api.Data.Brd.IReserve banquet)
         {
             bool verboseLoggingEnabled = Log.Logger.IsEnabledFor(Level.Trace);

@@ -28,7 +28,7 @@ namespace IxteMex.Api.V7
     internal sealed partial class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal
     {
 #if REPEAT_OF_OperationServiceInternal
-        // a repeat: the built copy stands in OperationServiceInternal.7.2.cs
+        // a repeat: the built copy stands in OperationServiceInternal.BillsPaymentAndOrderDeletion.cs
         IDisposable IOperationServiceInternal.RegisterPaymentSystem(IPaymentProcessor paymentProcessor, bool canProcessPaymentReturnWithoutOrder)
 	        
         {
@@ -200,7 +200,7 @@ namespace IxteMex.Api.V7
         }
 
 #if REPEAT_OF_OperationServiceInternal
-        // a repeat: the built copy stands in OperationServiceInternal.7.2.cs
+        // a repeat: the built copy stands in OperationServiceInternal.BillsPaymentAndOrderDeletion.cs
         void IOperationServiceInternal.DeleteOrder(ICredentials credentials, IOrder order)
 	        
         {
@@ -434,7 +434,7 @@ namespace IxteMex.Api.V7
         }
 
 #if REPEAT_OF_OperationServiceInternal
-        // a repeat: the built copy stands in OperationServiceInternal.8.2.cs
+        // a repeat: the built copy stands in OperationServiceInternal.PrepayCafeSessionsAndPrinters.cs
         IPreliminaryOrder IOperationServiceInternal.CreatePreliminaryOrder(string number, string originName, IReadOnlyList<PreliminaryOrderItemProduct> products)
 	        
         {
@@ -488,7 +488,7 @@ namespace IxteMex.Api.V7
         }
 
 #if REPEAT_OF_OperationServiceInternal
-        // a repeat: the built copy stands in OperationServiceInternal.8.2.cs
+        // a repeat: the built copy stands in OperationServiceInternal.PrepayCafeSessionsAndPrinters.cs
         void IOperationServiceInternal.ChangePreliminaryOrder(IPreliminaryOrder order, string newNumber, string newOriginName, IReadOnlyList<PreliminaryOrderItemProduct> newProducts)
 	        
         {

@@ -36,7 +36,7 @@ namespace IxteMex.Api.V7
 		/// </summary>
 		/// <param name="user">Пользователь, закрывающий кафе сессию</param>
 #if REPEAT_OF_OperationServiceInternal
-		// a repeat: the built copy stands in OperationServiceInternal.6.3.cs
+		// a repeat: the built copy stands in OperationServiceInternal.DonationsCafeSessionsAndReceipts.cs
 		private void CloseCafeSession(IUser user)
 		{
 			EditSessionWriter.CheckPermission(user, "close cafe session", Permission.CAN_CLOSE_SESSION);

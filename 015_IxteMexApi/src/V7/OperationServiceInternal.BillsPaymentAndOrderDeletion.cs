@@ -564,7 +564,7 @@ namespace IxteMex.Api.V7
 
         /// <exception cref="System.ArgumentNullException"><paramref name="credentials"/> is null.</exception>
 #if REPEAT_OF_OperationServiceInternal
-        // a repeat: the built copy stands in OperationServiceInternal.24.cs
+        // a repeat: the built copy stands in OperationServiceInternal.PaymentSplitAndRegistration.cs
         ProductsSellingRestrictions IOperationServiceInternal.CheckProductsSellingRestrictions(ICredentials credentials, Dictionary<IBaseProduct, decimal> productsAndAmount)
         {
             if (credentials == null)
@@ -766,7 +766,7 @@ namespace IxteMex.Api.V7
         /// <exception cref="System.ArgumentNullException"><paramref name="product"/> is null.</exception>
         /// <exception cref="System.ArgumentNullException"><paramref name="paymentType"/> is null.</exception>
 #if REPEAT_OF_OperationServiceInternal
-        // a repeat: the built copy stands in OperationServiceInternal.11.2.cs
+        // a repeat: the built copy stands in OperationServiceInternal.RegistrationReservesAndPreliminaryOrders.cs
         bool IOperationServiceInternal.CanProductBePaidWithPaymentType(IBaseProduct product, IPaymentType paymentType)
         {
             if (product == null)

@@ -15,7 +15,7 @@ namespace IxteMex.Api.V7 {
         /// optional, but if an id is given it must resolve. The table is always required.
         /// </summary>
 #if REPEAT_OF_OperationServiceInternal
-        // a repeat: the built copy stands in OperationServiceInternal.11.cs
+        // a repeat: the built copy stands in OperationServiceInternal.KitchenOrdersAndPersonalSessions.cs
         private Guid CreateKitchenOrder(IxteMexApiV7::IxteMex.Api.Data.Kitchen.KitchenOrderDto apiKitchenOrder) {
             if (!Services.MainCash.IsMainCash)
                 throw new IxteMexApiV7::IxteMex.Api.Exceptions.ConstraintViolationException("Kitchen order creating is supported for main cash only.");
@@ -58,7 +58,7 @@ namespace IxteMex.Api.V7 {
         /// an empty list.
         /// </summary>
 #if REPEAT_OF_OperationServiceInternal
-        // a repeat: the built copy stands in OperationServiceInternal.11.cs
+        // a repeat: the built copy stands in OperationServiceInternal.KitchenOrdersAndPersonalSessions.cs
         private static IReadOnlyCollection<Brarovo.CashServer.Services.Kitchen.IKitchenOrderCookingItemDto> GetKitchenOrderItems(
             IReadOnlyCollection<IxteMexApiV7::IxteMex.Api.Data.Kitchen.IKitchenOrderCookingItemDto> apiItems) {
             // Items are split by concrete type. An item of any other type matches neither OfType
@@ -262,7 +262,7 @@ namespace IxteMex.Api.V7 {
         /// is opened. Either check throws on failure, so no session is opened.
         /// </summary>
 #if REPEAT_OF_OperationServiceInternal
-        // a repeat: the built copy stands in OperationServiceInternal.11.cs
+        // a repeat: the built copy stands in OperationServiceInternal.KitchenOrdersAndPersonalSessions.cs
         private static bool OpenPersonalSession(Brarovo.CashServer.Services.Data.IUser authorizedUser, Brarovo.CashServer.Services.Data.IRole role,
                                                 Brarovo.CashServer.Services.Data.IUser user) {
             user = user ?? authorizedUser;
@@ -280,7 +280,7 @@ namespace IxteMex.Api.V7 {
         /// role is required and must be one of the user's roles available at the given time.
         /// </summary>
 #if REPEAT_OF_OperationServiceInternal
-        // a repeat: the built copy stands in OperationServiceInternal.11.cs
+        // a repeat: the built copy stands in OperationServiceInternal.KitchenOrdersAndPersonalSessions.cs
         private static void CheckSessionRole(
             Brarovo.CashServer.Services.Data.IUser user, DateTime now, Brarovo.CashServer.Services.Data.IRole role)
         {
@@ -305,7 +305,7 @@ namespace IxteMex.Api.V7 {
         /// kick from a session. Closing your own session requires neither permission here.
         /// </summary>
 #if REPEAT_OF_OperationServiceInternal
-        // a repeat: the built copy stands in OperationServiceInternal.11.cs
+        // a repeat: the built copy stands in OperationServiceInternal.KitchenOrdersAndPersonalSessions.cs
         private static void CheckPersonalSessionManagementPermission(Brarovo.CashServer.Services.Data.IUser user, bool isOpeningSession, Brarovo.CashServer.Services.Data.IUser authorizedUser) {
             if (user == authorizedUser && isOpeningSession)
                 Editors.EditSessionWriter.CheckPermission(authorizedUser, "open his personal session by pin", Brarovo.Data.Permission.CAN_OPEN_PESONAL_SESSION_BY_PIN);
