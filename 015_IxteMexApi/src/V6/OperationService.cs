@@ -38,7 +38,7 @@ namespace IxteMex.Api.V6
     {
         #region IOperationService Members
 
-        // a repeat: the built copy stands in OperationService.2.2.cs
+        // a repeat: the built copy stands in OperationService.EntitiesById.cs
 #if REPEAT_OF_OperationService_2_2
         /// <summary>
         /// Looks up a reservation in the front-side store and projects it into the plugin-facing
@@ -53,7 +53,7 @@ namespace IxteMex.Api.V6
         }
 #endif
 
-        // a repeat: the built copy stands in OperationService.2.2.cs
+        // a repeat: the built copy stands in OperationService.EntitiesById.cs
 #if REPEAT_OF_OperationService_2_2
         /// <inheritdoc />
         public IxteMexApiV6::IxteMex.Api.Data.Brd.IReserve GetReserveById(Guid id)
@@ -68,7 +68,7 @@ namespace IxteMex.Api.V6
         }
 #endif
 
-        // a repeat: the built copy stands in OperationService.2.2.cs
+        // a repeat: the built copy stands in OperationService.EntitiesById.cs
 #if REPEAT_OF_OperationService_2_2
         public IxteMexApiV6::IxteMex.Api.Data.Brd.IRegion TryGetRegionById(Guid id)
         {
@@ -80,7 +80,7 @@ namespace IxteMex.Api.V6
         }
 #endif
 
-        // a repeat: the built copy stands in OperationService.2.2.cs
+        // a repeat: the built copy stands in OperationService.EntitiesById.cs
 #if REPEAT_OF_OperationService_2_2
         /// <inheritdoc />
         public IxteMexApiV6::IxteMex.Api.Data.Brd.IRegion GetRegionById(Guid id)
@@ -92,7 +92,7 @@ namespace IxteMex.Api.V6
         }
 #endif
 
-        // a repeat: the built copy stands in OperationService.2.2.cs
+        // a repeat: the built copy stands in OperationService.EntitiesById.cs
 #if REPEAT_OF_OperationService_2_2
         public IxteMexApiV6::IxteMex.Api.Data.Brd.ICity TryGetCityById(Guid id)
         {
@@ -101,7 +101,7 @@ namespace IxteMex.Api.V6
         }
 #endif
 
-        // a repeat: the built copy stands in OperationService.2.2.cs
+        // a repeat: the built copy stands in OperationService.EntitiesById.cs
 #if REPEAT_OF_OperationService_2_2
         /// <inheritdoc />
         public IxteMexApiV6::IxteMex.Api.Data.Brd.ICity GetCityById(Guid id)
@@ -113,7 +113,7 @@ namespace IxteMex.Api.V6
         }
 #endif
 
-        // a repeat: the built copy stands in OperationService.2.2.cs
+        // a repeat: the built copy stands in OperationService.EntitiesById.cs
 #if REPEAT_OF_OperationService_2_2
         public IxteMexApiV6::IxteMex.Api.Data.Brd.IStreet TryGetStreetById(Guid id)
         {
@@ -124,7 +124,7 @@ namespace IxteMex.Api.V6
         }
 #endif
 
-        // a repeat: the built copy stands in OperationService.2.2.cs
+        // a repeat: the built copy stands in OperationService.EntitiesById.cs
 #if REPEAT_OF_OperationService_2_2
         /// <inheritdoc />
         public IxteMexApiV6::IxteMex.Api.Data.Brd.IStreet GetStreetById(Guid id)
@@ -136,7 +136,7 @@ namespace IxteMex.Api.V6
         }
 #endif
 
-        // a repeat: the built copy stands in OperationService.3.2.cs
+        // a repeat: the built copy stands in OperationService.EntityLists.cs
 #if REPEAT_OF_OperationService_3_2
         public IxteMexApiV6::IxteMex.Api.Data.Brd.IClient TryGetClientById(Guid id)
         {
@@ -147,7 +147,7 @@ namespace IxteMex.Api.V6
         }
 #endif
 
-        // a repeat: the built copy stands in OperationService.3.2.cs
+        // a repeat: the built copy stands in OperationService.EntityLists.cs
 #if REPEAT_OF_OperationService_3_2
         /// <inheritdoc />
         public IxteMexApiV6::IxteMex.Api.Data.Brd.IClient GetClientById(Guid id)
@@ -159,7 +159,7 @@ namespace IxteMex.Api.V6
         }
 #endif
 
-        // a repeat: the built copy stands in OperationService.3.2.cs
+        // a repeat: the built copy stands in OperationService.EntityLists.cs
 #if REPEAT_OF_OperationService_3_2
         public IxteMexApiV6::IxteMex.Api.Data.Brd.IMarketingSource TryGetMarketingSourceById(Guid id)
         {
@@ -168,7 +168,7 @@ namespace IxteMex.Api.V6
         }
 #endif
 
-        // a repeat: the built copy stands in OperationService.3.2.cs
+        // a repeat: the built copy stands in OperationService.EntityLists.cs
 #if REPEAT_OF_OperationService_3_2
         /// <inheritdoc />
         public IxteMexApiV6::IxteMex.Api.Data.Brd.IMarketingSource GetMarketingSourceById(Guid id)
@@ -180,7 +180,7 @@ namespace IxteMex.Api.V6
         }
 #endif
 
-        // a repeat: the built copy stands in OperationService.3.2.cs
+        // a repeat: the built copy stands in OperationService.EntityLists.cs
 #if REPEAT_OF_OperationService_3_2
         /// <inheritdoc />
         public IxteMexApiV6::IxteMex.Api.Data.Brd.ISurveyItem TryGetSurveyItemById(Guid id)
@@ -190,7 +190,7 @@ namespace IxteMex.Api.V6
         }
 #endif
 
-        // a repeat: the built copy stands in OperationService.3.2.cs
+        // a repeat: the built copy stands in OperationService.EntityLists.cs
 #if REPEAT_OF_OperationService_3_2
         /// <inheritdoc />
         public IxteMexApiV6::IxteMex.Api.Data.Brd.ISurveyItem GetSurveyItemById(Guid id)
@@ -202,7 +202,7 @@ namespace IxteMex.Api.V6
         }
 #endif
 
-        // a repeat: the built copy stands in OperationService.3.2.cs
+        // a repeat: the built copy stands in OperationService.EntityLists.cs
 #if REPEAT_OF_OperationService_3_2
         public IxteMexApiV6::IxteMex.Api.Data.Payments.IPaymentType TryGetPaymentTypeById(Guid id)
         {
@@ -211,7 +211,7 @@ namespace IxteMex.Api.V6
         }
 #endif
 
-        // a repeat: the built copy stands in OperationService.3.2.cs
+        // a repeat: the built copy stands in OperationService.EntityLists.cs
 #if REPEAT_OF_OperationService_3_2
         /// <inheritdoc />
         public IxteMexApiV6::IxteMex.Api.Data.Payments.IPaymentType GetPaymentTypeById(Guid id)
@@ -270,7 +270,7 @@ namespace IxteMex.Api.V6
             return entity;
         }
 
-        // a repeat: the built copy stands in OperationService.3.2.cs
+        // a repeat: the built copy stands in OperationService.EntityLists.cs
 #if REPEAT_OF_OperationService_3_2
         /// <inheritdoc />
         public IReadOnlyList<IxteMexApiV6::IxteMex.Api.Data.Security.IUser> GetUsers()
@@ -287,7 +287,7 @@ namespace IxteMex.Api.V6
         }
 #endif
 
-        // a repeat: the built copy stands in OperationService.3.2.cs
+        // a repeat: the built copy stands in OperationService.EntityLists.cs
 #if REPEAT_OF_OperationService_3_2
         /// <inheritdoc />
         public IReadOnlyList<IxteMexApiV6::IxteMex.Api.Data.Organization.Sections.ITable> GetTables()
@@ -298,7 +298,7 @@ namespace IxteMex.Api.V6
         }
 #endif
 
-        // a repeat: the built copy stands in OperationService.3.2.cs
+        // a repeat: the built copy stands in OperationService.EntityLists.cs
 #if REPEAT_OF_OperationService_3_2
         /// <inheritdoc />
         public IReadOnlyList<ISectionSchema> GetSectionSchemas()
@@ -308,7 +308,7 @@ namespace IxteMex.Api.V6
         }
 #endif
 
-        // a repeat: the built copy stands in OperationService.3.2.cs
+        // a repeat: the built copy stands in OperationService.EntityLists.cs
 #if REPEAT_OF_OperationService_3_2
         /// <inheritdoc />
         public IReadOnlyList<IxteMexApiV6::IxteMex.Api.Data.Organization.IConception> GetConceptions()
@@ -318,7 +318,7 @@ namespace IxteMex.Api.V6
         }
 #endif
 
-        // a repeat: the built copy stands in OperationService.3.2.cs
+        // a repeat: the built copy stands in OperationService.EntityLists.cs
 #if REPEAT_OF_OperationService_3_2
         /// <inheritdoc />
         public IReadOnlyList<IxteMexApiV6::IxteMex.Api.Data.Organization.IOrderType> GetOrderTypes()
@@ -328,7 +328,7 @@ namespace IxteMex.Api.V6
         }
 #endif
 
-        // a repeat: the built copy stands in OperationService.3.2.cs
+        // a repeat: the built copy stands in OperationService.EntityLists.cs
 #if REPEAT_OF_OperationService_3_2
         /// <inheritdoc />
         public IReadOnlyList<IxteMexApiV6::IxteMex.Api.Data.Organization.IOrderType> GetDeletedOrderTypes()
@@ -341,7 +341,7 @@ namespace IxteMex.Api.V6
         }
 #endif
 
-        // a repeat: the built copy stands in OperationService.3.2.cs
+        // a repeat: the built copy stands in OperationService.EntityLists.cs
 #if REPEAT_OF_OperationService_3_2
         /// <inheritdoc />
         public IReadOnlyList<IxteMexApiV6::IxteMex.Api.Data.Assortment.IProductGroup> GetProductGroups()
@@ -351,7 +351,7 @@ namespace IxteMex.Api.V6
         }
 #endif
 
-        // a repeat: the built copy stands in OperationService.3.2.cs
+        // a repeat: the built copy stands in OperationService.EntityLists.cs
 #if REPEAT_OF_OperationService_3_2
         /// <inheritdoc />
         public IReadOnlyList<IxteMexApiV6::IxteMex.Api.Data.Assortment.IProductCategory> GetProductCategories()
@@ -361,7 +361,7 @@ namespace IxteMex.Api.V6
         }
 #endif
 
-        // a repeat: the built copy stands in OperationService.3.2.cs
+        // a repeat: the built copy stands in OperationService.EntityLists.cs
 #if REPEAT_OF_OperationService_3_2
         /// <inheritdoc />
         public IReadOnlyList<IxteMexApiV6::IxteMex.Api.Data.Assortment.IProductScale> GetProductScales()
@@ -371,7 +371,7 @@ namespace IxteMex.Api.V6
         }
 #endif
 
-        // a repeat: the built copy stands in OperationService.3.2.cs
+        // a repeat: the built copy stands in OperationService.EntityLists.cs
 #if REPEAT_OF_OperationService_3_2
         /// <inheritdoc />
         public IReadOnlyList<IxteMexApiV6::IxteMex.Api.Data.Assortment.IProductSize> GetProductSizes()
@@ -381,7 +381,7 @@ namespace IxteMex.Api.V6
         }
 #endif
 
-        // a repeat: the built copy stands in OperationService.3.2.cs
+        // a repeat: the built copy stands in OperationService.EntityLists.cs
 #if REPEAT_OF_OperationService_3_2
         /// <inheritdoc />
         public IReadOnlyList<ICompoundItemTemplate> GetCompoundItemTemplates()
@@ -391,7 +391,7 @@ namespace IxteMex.Api.V6
         }
 #endif
 
-        // a repeat: the built copy stands in OperationService.3.2.cs
+        // a repeat: the built copy stands in OperationService.EntityLists.cs
 #if REPEAT_OF_OperationService_3_2
         /// <inheritdoc />
         public IReadOnlyList<IDeliveryOrder> GetDeliveryOrders()
@@ -403,7 +403,7 @@ namespace IxteMex.Api.V6
         }
 #endif
 
-        // a repeat: the built copy stands in OperationService.3.2.cs
+        // a repeat: the built copy stands in OperationService.EntityLists.cs
 #if REPEAT_OF_OperationService_3_2
         /// <inheritdoc />
         public IReadOnlyList<IPriceCategory> GetPriceCategories()
@@ -415,7 +415,7 @@ namespace IxteMex.Api.V6
         }
 #endif
 
-        // a repeat: the built copy stands in OperationService.3.2.cs
+        // a repeat: the built copy stands in OperationService.EntityLists.cs
 #if REPEAT_OF_OperationService_3_2
         /// <inheritdoc />
         public IReadOnlyList<IDiscountType> GetDiscountTypes()
@@ -428,7 +428,7 @@ namespace IxteMex.Api.V6
         }
 #endif
 
-        // a repeat: the built copy stands in OperationService.3.2.cs
+        // a repeat: the built copy stands in OperationService.EntityLists.cs
 #if REPEAT_OF_OperationService_3_2
         /// <inheritdoc />
         public IReadOnlyList<IxteMexApiV6::IxteMex.Api.Data.Orders.IDiscountCard> GetDiscountCards()
@@ -442,7 +442,7 @@ namespace IxteMex.Api.V6
         }
 #endif
 
-        // a repeat: the built copy stands in OperationService.3.2.cs
+        // a repeat: the built copy stands in OperationService.EntityLists.cs
 #if REPEAT_OF_OperationService_3_2
         /// <inheritdoc />
         public IReadOnlyList<IxteMexApiV6::IxteMex.Api.Data.Kitchen.IKitchenOrder> GetKitchenOrders()
@@ -455,7 +455,7 @@ namespace IxteMex.Api.V6
         }
 #endif
 
-        // a repeat: the built copy stands in OperationService.3.2.cs
+        // a repeat: the built copy stands in OperationService.EntityLists.cs
 #if REPEAT_OF_OperationService_3_2
         /// <inheritdoc />
         public IReadOnlyList<IxteMexApiV6::IxteMex.Api.Data.ProductStocks.IProductStocksList> GetProductStocksLists()
@@ -467,7 +467,7 @@ namespace IxteMex.Api.V6
         }
 #endif
 
-        // a repeat: the built copy stands in OperationService.3.2.cs
+        // a repeat: the built copy stands in OperationService.EntityLists.cs
 #if REPEAT_OF_OperationService_3_2
         public IReadOnlyList<IxteMexApiV6::IxteMex.Api.Data.Brd.IDeliveryCancelCause> GetDeliveryCancelCauses()
         {
@@ -478,7 +478,7 @@ namespace IxteMex.Api.V6
         }
 #endif
 
-        // a repeat: the built copy stands in OperationService.3.2.cs
+        // a repeat: the built copy stands in OperationService.EntityLists.cs
 #if REPEAT_OF_OperationService_3_2
         public IReadOnlyList<IxteMexApiV6::IxteMex.Api.Data.Brd.IReserve> GetReserves()
         {
@@ -489,7 +489,7 @@ namespace IxteMex.Api.V6
         }
 #endif
 
-        // a repeat: the built copy stands in OperationService.3.2.cs
+        // a repeat: the built copy stands in OperationService.EntityLists.cs
 #if REPEAT_OF_OperationService_3_2
         public IReadOnlyList<IxteMexApiV6::IxteMex.Api.Data.Brd.IRegion> GetRegions()
         {
@@ -501,7 +501,7 @@ namespace IxteMex.Api.V6
         }
 #endif
 
-        // a repeat: the built copy stands in OperationService.3.2.cs
+        // a repeat: the built copy stands in OperationService.EntityLists.cs
 #if REPEAT_OF_OperationService_3_2
         public IReadOnlyList<IxteMexApiV6::IxteMex.Api.Data.Brd.ICity> GetCities()
         {
@@ -510,7 +510,7 @@ namespace IxteMex.Api.V6
         }
 #endif
 
-        // a repeat: the built copy stands in OperationService.3.2.cs
+        // a repeat: the built copy stands in OperationService.EntityLists.cs
 #if REPEAT_OF_OperationService_3_2
         public IReadOnlyList<IxteMexApiV6::IxteMex.Api.Data.Brd.IMarketingSource> GetMarketingSources()
         {

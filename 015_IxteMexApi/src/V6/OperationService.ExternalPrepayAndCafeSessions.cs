@@ -29,7 +29,7 @@ namespace IxteMex.Api.V6 {
     using ConstraintViolationException = IxteMexApiV6::IxteMex.Api.Exceptions.ConstraintViolationException;
     using CafeSessionException = IxteMexApiV6::IxteMex.Api.Exceptions.CafeSessionException;
 	sealed partial class OperationService : MarshalByRefObject, IOperationService, IDisposable {
-		// a repeat: the built copy stands in OperationService.11.cs
+		// a repeat: the built copy stands in OperationService.ServicesAndPastOrders.cs
 #if REPEAT_OF_OperationService_11
 		static readonly ILog Log = LogFactory.Instance.GetLogger<OperationService>();
 #endif
@@ -166,7 +166,7 @@ namespace IxteMex.Api.V6 {
 			}
 		}
 
-		// a repeat: the built copy stands in OperationService.10.cs
+		// a repeat: the built copy stands in OperationService.DonationsCafeSessionsAndReceipts.cs
 #if REPEAT_OF_OperationService_10
 		private void OpenCafeSession(IUser user) {
 			EditSessionWriter.CheckPermission(user, "Access denied. User must have {0} permission to open cafe session.", Permission.CAN_OPEN_CAFE_SESSION);
@@ -227,7 +227,7 @@ namespace IxteMex.Api.V6 {
 		}
 #endif
 
-		// a repeat: the built copy stands in OperationService.10.cs
+		// a repeat: the built copy stands in OperationService.DonationsCafeSessionsAndReceipts.cs
 #if REPEAT_OF_OperationService_10
 		/// <summary>
 		/// Закрывает кафе сессию на смене.
@@ -374,14 +374,14 @@ namespace IxteMex.Api.V6 {
 		}
 #endif
 
-		// a repeat: the built copy stands in OperationService.10.cs
+		// a repeat: the built copy stands in OperationService.DonationsCafeSessionsAndReceipts.cs
 #if REPEAT_OF_OperationService_10
 		static PrinterInfo GetPrinterRefSource(IPrinterRef printer) {
 			return new PrinterInfo(printer.Id, printer.CheckIsConfigured);
 		}
 #endif
 
-		// a repeat: the built copy stands in OperationService.10.cs
+		// a repeat: the built copy stands in OperationService.DonationsCafeSessionsAndReceipts.cs
 #if REPEAT_OF_OperationService_10
 		static IxteMex.Api.Print.PrinterService PrinterService
 		{

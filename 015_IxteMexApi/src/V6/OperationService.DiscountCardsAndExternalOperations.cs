@@ -40,7 +40,7 @@ namespace IxteMex.Api.V6
 
 		#region IPreliminaryOrderService members
 
-		// a repeat: the built copy stands in OperationService.10.2.cs
+		// a repeat: the built copy stands in OperationService.PreliminaryOrders.cs
 #if REPEAT_OF_OperationService_10_2
 		private PreliminaryOrderModifierItem ConvertPreliminaryOrderModifierItem(IxteMexApiV6::IxteMex.Api.Data.DataTransferObjects.PreliminaryOrderItemModifier modifierItem)
 		{
@@ -68,7 +68,7 @@ namespace IxteMex.Api.V6
 		}
 #endif
 
-		// a repeat: the built copy stands in OperationService.10.2.cs
+		// a repeat: the built copy stands in OperationService.PreliminaryOrders.cs
 #if REPEAT_OF_OperationService_10_2
 		private static void EnablePreliminaryOrdersScreen()
 		{
@@ -151,7 +151,7 @@ namespace IxteMex.Api.V6
 			Services.CashServer.UpdateTasksQueueManager.AddEntityToUpdateQueue(new ByValueSaveOrUpdateEntity(Guid.NewGuid(), ObjectType.DiscountCard, discountCard.Id, new ByValue<PersistedEntity>(discountCard.ConvertTo())));
 		}
 
-		// a repeat: the built copy stands in OperationService.10.2.cs
+		// a repeat: the built copy stands in OperationService.PreliminaryOrders.cs
 #if REPEAT_OF_OperationService_10_2
 		private static void AssignPriceCategory(IBaseOrderBuilder orderBuilder, IClientPriceCategory priceCategory, IDiscountCardInfo discountCard,
 											  AuthCard authCard, Guid clientId)

@@ -175,7 +175,7 @@ namespace IxteMex.Api.V6
 			return true;
 		}
 
-		// a repeat: the built copy stands in OperationService.7.cs (V6's IProduct; this one named V10's)
+		// a repeat: the built copy stands in OperationService.PaymentAndDeletionHelpers.cs (V6's IProduct; this one named V10's)
 #if REPEAT_OF_OperationService_7
 		private IxteMexApiV6::IxteMex.Api.Data.Orders.ProductsSellingRestrictions CheckProductsSellingRestrictions(IUser user, Dictionary<Assortment.IProduct, decimal> productsAndAmount)
 		{

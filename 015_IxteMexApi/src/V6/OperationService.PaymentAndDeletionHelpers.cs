@@ -75,7 +75,7 @@ namespace IxteMex.Api.V6
             PrintManager.PrintTablesReserveInfo(reserve);
         }
 
-        // a repeat: the built copy stands in OperationService.13.cs
+        // a repeat: the built copy stands in OperationService.PaymentAndOrderDeletion.cs
 #if REPEAT_OF_OperationService_13
         private void PayOrderAndPayOutOnUser(IUser user, IBaseOrderEntity order, IPaymentType paymentType, decimal sum)
         {
@@ -164,7 +164,7 @@ namespace IxteMex.Api.V6
         }
 #endif
 
-        // a repeat: the built copy stands in OperationService.13.cs
+        // a repeat: the built copy stands in OperationService.PaymentAndOrderDeletion.cs
 #if REPEAT_OF_OperationService_13
         private void PayOrder(IUser user, IBaseOrderEntity order)
         {
@@ -172,7 +172,7 @@ namespace IxteMex.Api.V6
         }
 #endif
 
-        // a repeat: the built copy stands in OperationService.13.cs
+        // a repeat: the built copy stands in OperationService.PaymentAndOrderDeletion.cs
 #if REPEAT_OF_OperationService_13
         private static bool CheckCanEditOrder(IUser user, IBaseOrder order)
         {
@@ -230,7 +230,7 @@ namespace IxteMex.Api.V6
             return new IxteMexApiV6::IxteMex.Api.Data.Orders.ProductsSellingRestrictions(allowed, overdrawingProducts);
         }
 
-        // a repeat: the built copy stands in OperationService.13.cs
+        // a repeat: the built copy stands in OperationService.PaymentAndOrderDeletion.cs
 #if REPEAT_OF_OperationService_13
         private IDisposable RegisterPaymentSystem(IExternalPaymentProcessor paymentProcessor, bool canProcessPaymentReturnWithoutOrder)
         {
@@ -277,7 +277,7 @@ namespace IxteMex.Api.V6
         }
 #endif
 
-        // a repeat: the built copy stands in OperationService.13.cs
+        // a repeat: the built copy stands in OperationService.PaymentAndOrderDeletion.cs
 #if REPEAT_OF_OperationService_13
         private IDisposable RegisterCashRegisterFactory(IxteMexApiV6::IxteMex.Api.Devices.ICashRegisterFactory cashRegisterFactory)
         {
@@ -285,7 +285,7 @@ namespace IxteMex.Api.V6
         }
 #endif
 
-        // a repeat: the built copy stands in OperationService.13.cs
+        // a repeat: the built copy stands in OperationService.PaymentAndOrderDeletion.cs
 #if REPEAT_OF_OperationService_13
         private IDisposable RegisterScaleFactory(IxteMexApiV6::IxteMex.Api.Devices.IScaleFactory scaleFactory)
         {
@@ -293,7 +293,7 @@ namespace IxteMex.Api.V6
         }
 #endif
 
-        // a repeat: the built copy stands in OperationService.13.cs
+        // a repeat: the built copy stands in OperationService.PaymentAndOrderDeletion.cs
 #if REPEAT_OF_OperationService_13
         private IDisposable RegisterChequeTaskProcessor(IxteMexApiV6::IxteMex.Api.Devices.ChequeTaskProcessor.IChequeTaskProcessor chequeTaskProcessor)
         {
@@ -314,7 +314,7 @@ namespace IxteMex.Api.V6
         }
 #endif
 
-        // a repeat: the built copy stands in OperationService.13.cs
+        // a repeat: the built copy stands in OperationService.PaymentAndOrderDeletion.cs
 #if REPEAT_OF_OperationService_13
         private static bool CanProductBePaidWithPaymentType(IProduct product, IPaymentType paymentType)
         {
@@ -327,7 +327,7 @@ namespace IxteMex.Api.V6
         }
 #endif
 
-        // a repeat: the built copy stands in OperationService.13.cs
+        // a repeat: the built copy stands in OperationService.PaymentAndOrderDeletion.cs
 #if REPEAT_OF_OperationService_13
         private void DeleteOrder(IUser user, IBaseOrderEntity order)
         {
@@ -349,7 +349,7 @@ namespace IxteMex.Api.V6
         }
 #endif
 
-        // a repeat: the built copy stands in OperationService.13.cs
+        // a repeat: the built copy stands in OperationService.PaymentAndOrderDeletion.cs
 #if REPEAT_OF_OperationService_13
         private static void DeleteOrderImpl(IUser user, Brarovo.CashServer.Services.EntityBuilders.Orders.IBaseOrderBuilder orderBuilder, ILockedObjectsToken token, DeliveryCancellationParams cancellationParams = null)
         {
@@ -370,7 +370,7 @@ namespace IxteMex.Api.V6
         }
 #endif
 
-        // a repeat: the built copy stands in OperationService.13.cs
+        // a repeat: the built copy stands in OperationService.PaymentAndOrderDeletion.cs
 #if REPEAT_OF_OperationService_13
         private void CancelReserve(IUser user, IReserveEntity reserve, IxteMexApiV6::IxteMex.Api.Data.Brd.ReserveCancelReason reason)
         {
@@ -406,7 +406,7 @@ namespace IxteMex.Api.V6
         }
 #endif
 
-        // a repeat: the built copy stands in OperationService.13.cs
+        // a repeat: the built copy stands in OperationService.PaymentAndOrderDeletion.cs
 #if REPEAT_OF_OperationService_13
         private static void CheckOrderCanBeDeleted(IBaseOrder order, IUser user, bool checkSession = true)
         {
@@ -448,7 +448,7 @@ namespace IxteMex.Api.V6
         }
 #endif
 
-        // a repeat: the built copy stands in OperationService.13.cs
+        // a repeat: the built copy stands in OperationService.PaymentAndOrderDeletion.cs
 #if REPEAT_OF_OperationService_13
         private static bool NeedToCheckSession(IBaseOrder order, bool checkSession)
         {
@@ -464,7 +464,7 @@ namespace IxteMex.Api.V6
         }
 #endif
 
-        // a repeat: the built copy stands in OperationService.13.cs
+        // a repeat: the built copy stands in OperationService.PaymentAndOrderDeletion.cs
 #if REPEAT_OF_OperationService_13
         private static IEnumerable<IPaymentType> GetPaymentTypesToPayOutOnUser()
         {
@@ -472,7 +472,7 @@ namespace IxteMex.Api.V6
         }
 #endif
 
-        // a repeat: the built copy stands in OperationService.13.cs
+        // a repeat: the built copy stands in OperationService.PaymentAndOrderDeletion.cs
 #if REPEAT_OF_OperationService_13
         /// <summary>
         /// The print manager is resolved from the container on every access, not cached.
@@ -480,7 +480,7 @@ namespace IxteMex.Api.V6
         private static Front.Controllers.Core.Interfaces.IPrintManager PrintManager => DiHelper.Container.Resolve<Controllers.Core.Interfaces.IPrintManager>();
 #endif
 
-        // a repeat: the built copy stands in OperationService.13.cs
+        // a repeat: the built copy stands in OperationService.PaymentAndOrderDeletion.cs
 #if REPEAT_OF_OperationService_13
         private static decimal GetPrice(IProduct product, IProductSize productSize, IClientPriceCategory priceCategory, DateTime pricingTime)
         {
@@ -488,7 +488,7 @@ namespace IxteMex.Api.V6
         }
 #endif
 
-        // a repeat: the built copy stands in OperationService.13.cs
+        // a repeat: the built copy stands in OperationService.PaymentAndOrderDeletion.cs
 #if REPEAT_OF_OperationService_13
         private static IEnumerable<IProductSize> GetProductScaleSizes(IProductScale scale)
         {

@@ -225,7 +225,7 @@ namespace IxteMex.Api.V6
             }
         }
         
-        // a repeat: the built copy stands in OperationService.14.cs
+        // a repeat: the built copy stands in OperationService.PrepayAndDonations.cs
 #if REPEAT_OF_OperationService_14
         private void ProcessPrepay(IUser user, IBaseOrderEntity order, IxteMexApiV6::IxteMex.Api.Data.Payments.IPaymentItem apiPaymentItem, IxteMexApiV6::IxteMex.Api.Data.Payments.ChequeAdditionalInfo apiChequeAdditionalInfo)
         {

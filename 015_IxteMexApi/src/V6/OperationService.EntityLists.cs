@@ -292,7 +292,7 @@ namespace IxteMex.Api.V6
                 .Select(e => projector.CreateFrom(e)).ToList();
         }
 
-        // a repeat: the built copy stands in OperationService.2.cs
+        // a repeat: the built copy stands in OperationService.EntityRelations.cs
 #if REPEAT_OF_OperationService_2
         public IReadOnlyList<ISurveyItem> GetSurveyItems()
         {
@@ -302,7 +302,7 @@ namespace IxteMex.Api.V6
         }
 #endif
 
-        // a repeat: the built copy stands in OperationService.2.cs
+        // a repeat: the built copy stands in OperationService.EntityRelations.cs
 #if REPEAT_OF_OperationService_2
         public IReadOnlyList<IPaymentType> GetPaymentTypes()
         {
@@ -316,7 +316,7 @@ namespace IxteMex.Api.V6
 
         #region Implementation of IOperationService
 
-        // a repeat: the built copy stands in OperationService.2.cs
+        // a repeat: the built copy stands in OperationService.EntityRelations.cs
 #if REPEAT_OF_OperationService_2
         /// <summary>
         /// Получение схемы по секции
@@ -334,7 +334,7 @@ namespace IxteMex.Api.V6
         }
 #endif
 
-        // a repeat: the built copy stands in OperationService.2.cs
+        // a repeat: the built copy stands in OperationService.EntityRelations.cs
 #if REPEAT_OF_OperationService_2
         /// <summary>
         /// Получение схемы по секции
@@ -358,7 +358,7 @@ namespace IxteMex.Api.V6
 
         #endregion
 
-        // a repeat: the built copy stands in OperationService.2.cs
+        // a repeat: the built copy stands in OperationService.EntityRelations.cs
 #if REPEAT_OF_OperationService_2
         public IProductGroup GetParentByProduct(IProduct product)
         {
@@ -371,7 +371,7 @@ namespace IxteMex.Api.V6
         }
 #endif
 
-        // a repeat: the built copy stands in OperationService.2.cs
+        // a repeat: the built copy stands in OperationService.EntityRelations.cs
 #if REPEAT_OF_OperationService_2
         public IProductGroup TryGetParentByProduct(IProduct product)
         {

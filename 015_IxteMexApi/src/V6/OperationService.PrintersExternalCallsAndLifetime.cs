@@ -47,7 +47,7 @@ namespace IxteMex.Api.V6
 
         #region supplementary
 
-        // a repeat: the built copy stands in OperationService.6.cs
+        // a repeat: the built copy stands in OperationService.LifetimeAndHostHelpers.cs
 #if REPEAT_OF_OperationService_6
         private static IServiceFactory Services
         { get { return ServiceFactory.Instance; } }
@@ -87,7 +87,7 @@ namespace IxteMex.Api.V6
 
         #region IOperationOperations methods
 
-        // a repeat: the built copy stands in OperationService.5.cs
+        // a repeat: the built copy stands in OperationService.OrdersCafeSessionsAndPrinters.cs
 #if REPEAT_OF_OperationService_5
         bool IOperationService.AddClientToOrder(ICredentials credentials, IOrder order, IClient client)
         {
@@ -116,7 +116,7 @@ namespace IxteMex.Api.V6
         }
 #endif
 
-        // a repeat: the built copy stands in OperationService.5.cs
+        // a repeat: the built copy stands in OperationService.OrdersCafeSessionsAndPrinters.cs
 #if REPEAT_OF_OperationService_5
         bool IOperationService.RemoveOrderClient(ICredentials credentials, IOrder order, IClient client)
         {
@@ -143,7 +143,7 @@ namespace IxteMex.Api.V6
         }
 #endif
 
-        // a repeat: the built copy stands in OperationService.5.cs
+        // a repeat: the built copy stands in OperationService.OrdersCafeSessionsAndPrinters.cs
 #if REPEAT_OF_OperationService_5
         /// <summary>
         /// No extension-point check, so a notification handler's service may also list payment
@@ -164,7 +164,7 @@ namespace IxteMex.Api.V6
         }
 #endif
 
-        // a repeat: the built copy stands in OperationService.5.cs
+        // a repeat: the built copy stands in OperationService.OrdersCafeSessionsAndPrinters.cs
 #if REPEAT_OF_OperationService_5
         /// <summary>
         /// Only the order is unwrapped to a cash entity. The discount item is passed on unchanged.
@@ -187,7 +187,7 @@ namespace IxteMex.Api.V6
         }
 #endif
 
-        // a repeat: the built copy stands in OperationService.5.cs
+        // a repeat: the built copy stands in OperationService.OrdersCafeSessionsAndPrinters.cs
 #if REPEAT_OF_OperationService_5
         IReadOnlyList<IAppliedDiscountItem> IOperationService.GetOrderAppliedDiscounts(IOrder Order)
         {
@@ -206,7 +206,7 @@ namespace IxteMex.Api.V6
         }
 #endif
         
-        // a repeat: the built copy stands in OperationService.5.cs
+        // a repeat: the built copy stands in OperationService.OrdersCafeSessionsAndPrinters.cs
 #if REPEAT_OF_OperationService_5
         IClient IOperationService.TryGetClientByPhone(string phone)
         {
@@ -251,7 +251,7 @@ namespace IxteMex.Api.V6
             }
         }
 
-        // a repeat: the built copy stands in OperationService.5.cs
+        // a repeat: the built copy stands in OperationService.OrdersCafeSessionsAndPrinters.cs
 #if REPEAT_OF_OperationService_5
         void IOperationService.DeleteOrderAndHideItemsFromOlap(ICredentials credentials, IOrder order)
         {
@@ -275,7 +275,7 @@ namespace IxteMex.Api.V6
         }
 #endif
 
-        // a repeat: the built copy stands in OperationService.5.cs
+        // a repeat: the built copy stands in OperationService.OrdersCafeSessionsAndPrinters.cs
 #if REPEAT_OF_OperationService_5
         void IOperationService.CancelNewDeliveryAndHideItemsFromOlap(ICredentials credentials, IDeliveryOrder delivery, IDeliveryCancelCause cancelCause)
         {
@@ -304,7 +304,7 @@ namespace IxteMex.Api.V6
         }
 #endif
 
-        // a repeat: the built copy stands in OperationService.5.cs
+        // a repeat: the built copy stands in OperationService.OrdersCafeSessionsAndPrinters.cs
 #if REPEAT_OF_OperationService_5
         void IOperationService.OpenCafeSession(ICredentials credentials)
         {
@@ -330,7 +330,7 @@ namespace IxteMex.Api.V6
         }
 #endif
 
-        // a repeat: the built copy stands in OperationService.5.cs
+        // a repeat: the built copy stands in OperationService.OrdersCafeSessionsAndPrinters.cs
 #if REPEAT_OF_OperationService_5
         void IOperationService.CloseCafeSession(ICredentials credentials)
         {
@@ -358,7 +358,7 @@ namespace IxteMex.Api.V6
 
         #region IPrinterOperations methods
 
-        // a repeat: the built copy stands in OperationService.5.cs
+        // a repeat: the built copy stands in OperationService.OrdersCafeSessionsAndPrinters.cs
 #if REPEAT_OF_OperationService_5
         IPrinterRef IOperationService.TryGetBillPrinter(IRestaurantSection section, bool checkIsConfigured)
         {
@@ -385,7 +385,7 @@ namespace IxteMex.Api.V6
         }
 #endif
 
-        // a repeat: the built copy stands in OperationService.5.cs
+        // a repeat: the built copy stands in OperationService.OrdersCafeSessionsAndPrinters.cs
 #if REPEAT_OF_OperationService_5
         IPrinterRef IOperationService.TryGetDocumentPrinter(IRestaurantSection section, bool checkIsConfigured)
         {
@@ -410,7 +410,7 @@ namespace IxteMex.Api.V6
         }
 #endif
 
-        // a repeat: the built copy stands in OperationService.5.cs
+        // a repeat: the built copy stands in OperationService.OrdersCafeSessionsAndPrinters.cs
 #if REPEAT_OF_OperationService_5
         IPrinterRef IOperationService.TryGetStickerPrinter(IRestaurantSection section, bool checkIsConfigured)
         {
@@ -435,7 +435,7 @@ namespace IxteMex.Api.V6
         }
 #endif
 
-        // a repeat: the built copy stands in OperationService.5.cs
+        // a repeat: the built copy stands in OperationService.OrdersCafeSessionsAndPrinters.cs
 #if REPEAT_OF_OperationService_5
         IPrinterRef IOperationService.TryGetReceiptChequePrinter(bool checkIsConfigured)
         {
@@ -450,7 +450,7 @@ namespace IxteMex.Api.V6
         }
 #endif
 
-        // a repeat: the built copy stands in OperationService.5.cs
+        // a repeat: the built copy stands in OperationService.OrdersCafeSessionsAndPrinters.cs
 #if REPEAT_OF_OperationService_5
         IPrinterRef IOperationService.GetReportPrinter()
         {
@@ -465,7 +465,7 @@ namespace IxteMex.Api.V6
         }
 #endif
 
-        // a repeat: the built copy stands in OperationService.5.cs
+        // a repeat: the built copy stands in OperationService.OrdersCafeSessionsAndPrinters.cs
 #if REPEAT_OF_OperationService_5
         bool IOperationService.Print(IPrinterRef printer, Document document)
         {
@@ -493,7 +493,7 @@ namespace IxteMex.Api.V6
 
         #region IExternalCallsOperations methods
 
-        // a repeat: the built copy stands in OperationService.6.cs
+        // a repeat: the built copy stands in OperationService.LifetimeAndHostHelpers.cs
 #if REPEAT_OF_OperationService_6
         IDisposable IOperationService.RegisterExternalOperation(string serviceName, string operationName, RemotableFunc<byte[], byte[]> callback)
         {
@@ -520,7 +520,7 @@ namespace IxteMex.Api.V6
         }
 #endif
 
-        // a repeat: the built copy stands in OperationService.6.cs
+        // a repeat: the built copy stands in OperationService.LifetimeAndHostHelpers.cs
 #if REPEAT_OF_OperationService_6
         byte[] IOperationService.CallExternalOperation(string serviceName, string operationName, byte[] request)
         {
@@ -542,7 +542,7 @@ namespace IxteMex.Api.V6
         }
 #endif
 
-        // a repeat: the built copy stands in OperationService.6.cs
+        // a repeat: the built copy stands in OperationService.LifetimeAndHostHelpers.cs
 #if REPEAT_OF_OperationService_6
         IReadOnlyDictionary<string, IReadOnlyList<string>> IOperationService.GetExternalOperations()
         {
@@ -560,7 +560,7 @@ namespace IxteMex.Api.V6
 
         #region Settings
 
-        // a repeat: the built copy stands in OperationService.6.cs
+        // a repeat: the built copy stands in OperationService.LifetimeAndHostHelpers.cs
 #if REPEAT_OF_OperationService_6
         /// <summary>
         /// This settings read has no extension-point check, so any operation service may call it.
@@ -611,7 +611,7 @@ namespace IxteMex.Api.V6
             this.lockedObjectsToken = lockedObjectsToken;
         }
 
-        // a repeat: the built copy stands in OperationService.11.cs
+        // a repeat: the built copy stands in OperationService.ServicesAndPastOrders.cs
 #if REPEAT_OF_OperationService_11
         /// <summary>
         /// Takes the write lock, so setting the flag waits until no thread holds this lock in read
@@ -630,7 +630,7 @@ namespace IxteMex.Api.V6
 
         #region Cash entities access
 
-        // a repeat: the built copy stands in OperationService.6.cs
+        // a repeat: the built copy stands in OperationService.LifetimeAndHostHelpers.cs
 #if REPEAT_OF_OperationService_6
         private static IEnumerable<CashData.IPointOfSale> GetCurrentTerminalPointsOfSale()
         {
@@ -640,7 +640,7 @@ namespace IxteMex.Api.V6
         }
 #endif
 
-        // a repeat: the built copy stands in OperationService.6.cs
+        // a repeat: the built copy stands in OperationService.LifetimeAndHostHelpers.cs
 #if REPEAT_OF_OperationService_6
         private static Guid GetAgentId()
         {
@@ -648,7 +648,7 @@ namespace IxteMex.Api.V6
         }
 #endif
 
-        // a repeat: the built copy stands in OperationService.6.cs
+        // a repeat: the built copy stands in OperationService.LifetimeAndHostHelpers.cs
 #if REPEAT_OF_OperationService_6
         private static CashData.IGroup GetCurrentGroup()
         {
@@ -656,7 +656,7 @@ namespace IxteMex.Api.V6
         }
 #endif
 
-        // a repeat: the built copy stands in OperationService.6.cs
+        // a repeat: the built copy stands in OperationService.LifetimeAndHostHelpers.cs
 #if REPEAT_OF_OperationService_6
         private static IHostTerminal GetHostTerminal()
         {
@@ -666,7 +666,7 @@ namespace IxteMex.Api.V6
         }
 #endif
 
-        // a repeat: the built copy stands in OperationService.6.cs
+        // a repeat: the built copy stands in OperationService.LifetimeAndHostHelpers.cs
 #if REPEAT_OF_OperationService_6
         private static CashData.IFrontCorporatedProperties GetCurrentRestaurant()
         {
@@ -674,7 +674,7 @@ namespace IxteMex.Api.V6
         }
 #endif
 
-        // a repeat: the built copy stands in OperationService.6.cs
+        // a repeat: the built copy stands in OperationService.LifetimeAndHostHelpers.cs
 #if REPEAT_OF_OperationService_6
         private static CashData.IDeliverySettings GetDeliverySettings()
         {
@@ -689,7 +689,7 @@ namespace IxteMex.Api.V6
             return Services.Config.Group.Current.RestaurantSections;
         }
 
-        // a repeat: the built copy stands in OperationService.6.cs
+        // a repeat: the built copy stands in OperationService.LifetimeAndHostHelpers.cs
 #if REPEAT_OF_OperationService_6
         private static IEnumerable<CashData.Orders.IBaseOrderEntity> GetOrders()
         {
@@ -701,7 +701,7 @@ namespace IxteMex.Api.V6
         }
 #endif
 
-        // a repeat: the built copy stands in OperationService.6.cs
+        // a repeat: the built copy stands in OperationService.LifetimeAndHostHelpers.cs
 #if REPEAT_OF_OperationService_6
         private static CashData.Orders.IBaseOrderEntity TryGetOrderById(Guid id)
         {
@@ -714,7 +714,7 @@ namespace IxteMex.Api.V6
         }
 #endif
 
-        // a repeat: the built copy stands in OperationService.6.cs
+        // a repeat: the built copy stands in OperationService.LifetimeAndHostHelpers.cs
 #if REPEAT_OF_OperationService_6
         private CashData.Orders.IBaseOrderEntity GetOrderById(Guid id)
         {
@@ -727,7 +727,7 @@ namespace IxteMex.Api.V6
         }
 #endif
 
-        // a repeat: the built copy stands in OperationService.6.cs
+        // a repeat: the built copy stands in OperationService.LifetimeAndHostHelpers.cs
 #if REPEAT_OF_OperationService_6
         private static string TryGetOrderExternalDataByKey(Guid orderId, string key)
         {
@@ -748,7 +748,7 @@ namespace IxteMex.Api.V6
         }
 #endif
 
-        // a repeat: the built copy stands in OperationService.6.cs
+        // a repeat: the built copy stands in OperationService.LifetimeAndHostHelpers.cs
 #if REPEAT_OF_OperationService_6
         private static IEnumerable<CashData.IProduct> GetActiveProducts()
         {
@@ -756,7 +756,7 @@ namespace IxteMex.Api.V6
         }
 #endif
 
-        // a repeat: the built copy stands in OperationService.6.cs
+        // a repeat: the built copy stands in OperationService.LifetimeAndHostHelpers.cs
 #if REPEAT_OF_OperationService_6
         private static IEnumerable<CashData.IProduct> GetInactiveProducts()
         {
@@ -766,7 +766,7 @@ namespace IxteMex.Api.V6
         }
 #endif
 
-        // a repeat: the built copy stands in OperationService.6.cs
+        // a repeat: the built copy stands in OperationService.LifetimeAndHostHelpers.cs
 #if REPEAT_OF_OperationService_6
         private static IEnumerable<CashData.IProduct> GetAllProducts()
         {
@@ -774,7 +774,7 @@ namespace IxteMex.Api.V6
         }
 #endif
 
-        // a repeat: the built copy stands in OperationService.6.cs
+        // a repeat: the built copy stands in OperationService.LifetimeAndHostHelpers.cs
 #if REPEAT_OF_OperationService_6
         private static HierarchicalMenu GetHierarchicalMenu()
         {

@@ -237,7 +237,7 @@ namespace IxteMex.Api.V6
 			}
 		}
 
-		// a repeat: the built copy stands in OperationService.10.cs
+		// a repeat: the built copy stands in OperationService.DonationsCafeSessionsAndReceipts.cs
 #if REPEAT_OF_OperationService_10
 		private void DeleteDonation(IUser user, IBaseOrderEntity orderFront, IPaymentItem apiPaymentItem)
 		{
@@ -322,7 +322,7 @@ namespace IxteMex.Api.V6
 		}
 #endif
 
-		// a repeat: the built copy stands in OperationService.10.cs
+		// a repeat: the built copy stands in OperationService.DonationsCafeSessionsAndReceipts.cs
 #if REPEAT_OF_OperationService_10
 		private static void OpenCafeSession(IUser user)
 		{

@@ -41,7 +41,7 @@ namespace IxteMex.Api.V6
     using IOperationService = IxteMexApiV6::IxteMex.Api.V6.IOperationService; // not V10's IxteMex.Api.IOperationService
     internal sealed partial class OperationService : MarshalByRefObject, IOperationService, IDisposable
     {
-        // a repeat: the built copy stands in OperationService.7.cs
+        // a repeat: the built copy stands in OperationService.PaymentAndDeletionHelpers.cs
 #if REPEAT_OF_OperationService_7
         ///<summary>Печатает чек по банкетной брони.</summary>
         private static void PrintBanquet(IUser user, IReserveEntity reserve)
@@ -69,7 +69,7 @@ namespace IxteMex.Api.V6
         }
 #endif
 
-        // a repeat: the built copy stands in OperationService.7.cs
+        // a repeat: the built copy stands in OperationService.PaymentAndDeletionHelpers.cs
 #if REPEAT_OF_OperationService_7
         ///<summary>Печатает чек по столикам брони.</summary>
         private static void PrintTableReservedCheque(IUser user, IReserve reserve)
@@ -82,7 +82,7 @@ namespace IxteMex.Api.V6
         }
 #endif
 
-        // a repeat: the built copy stands in OperationService.13.cs
+        // a repeat: the built copy stands in OperationService.PaymentAndOrderDeletion.cs
 #if REPEAT_OF_OperationService_13
         /// <summary>
         /// Validates the order under its lock, then pays it remotely. Throws
@@ -142,7 +142,7 @@ namespace IxteMex.Api.V6
         }
 #endif
 
-        // a repeat: the built copy stands in OperationService.13.cs
+        // a repeat: the built copy stands in OperationService.PaymentAndOrderDeletion.cs
 #if REPEAT_OF_OperationService_13
         private void PayOrder(IUser user, Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity order)
         {
@@ -152,7 +152,7 @@ namespace IxteMex.Api.V6
         }
 #endif
 
-        // a repeat: the built copy stands in OperationService.13.cs
+        // a repeat: the built copy stands in OperationService.PaymentAndOrderDeletion.cs
 #if REPEAT_OF_OperationService_13
         private static bool CheckCanEditOrder(IUser user, Brarovo.CashServer.Services.Data.Orders.IBaseOrder order)
         {
@@ -168,7 +168,7 @@ namespace IxteMex.Api.V6
         }
 #endif
 
-        // a repeat: the built copy stands in OperationService.13.cs
+        // a repeat: the built copy stands in OperationService.PaymentAndOrderDeletion.cs
 #if REPEAT_OF_OperationService_13
         private ProductsSellingRestrictions CheckProductsSellingRestrictions(IUser user, Dictionary<IProduct, decimal> productsAndAmount)
         {
@@ -208,7 +208,7 @@ namespace IxteMex.Api.V6
         }
 #endif
 
-        // a repeat: the built copy stands in OperationService.13.cs
+        // a repeat: the built copy stands in OperationService.PaymentAndOrderDeletion.cs
 #if REPEAT_OF_OperationService_13
         private IDisposable RegisterPaymentSystem(IExternalPaymentProcessor paymentProcessor, bool canProcessPaymentReturnWithoutOrder)
         {
@@ -252,7 +252,7 @@ namespace IxteMex.Api.V6
         }
 #endif
 
-        // a repeat: the built copy stands in OperationService.13.cs
+        // a repeat: the built copy stands in OperationService.PaymentAndOrderDeletion.cs
 #if REPEAT_OF_OperationService_13
         private IDisposable RegisterCashRegisterFactory(Devices.ICashRegisterFactory cashRegisterFactory)
         {
@@ -260,7 +260,7 @@ namespace IxteMex.Api.V6
         }
 #endif
 
-        // a repeat: the built copy stands in OperationService.13.cs
+        // a repeat: the built copy stands in OperationService.PaymentAndOrderDeletion.cs
 #if REPEAT_OF_OperationService_13
         private IDisposable RegisterScaleFactory(Devices.IScaleFactory scaleFactory)
         {
@@ -276,7 +276,7 @@ namespace IxteMex.Api.V6
                 _ => new DeviceRegistrationException("Another device factory with key '{0}' was already registered.", deviceFactory.CodeName));
         }
 
-        // a repeat: the built copy stands in OperationService.13.cs
+        // a repeat: the built copy stands in OperationService.PaymentAndOrderDeletion.cs
 #if REPEAT_OF_OperationService_13
         private static bool CanProductBePaidWithPaymentType(Brarovo.CashServer.Services.Data.IProduct product, Brarovo.CashServer.Services.Data.IPaymentType paymentType)
         {
@@ -289,7 +289,7 @@ namespace IxteMex.Api.V6
         }
 #endif
 
-        // a repeat: the built copy stands in OperationService.13.cs
+        // a repeat: the built copy stands in OperationService.PaymentAndOrderDeletion.cs
 #if REPEAT_OF_OperationService_13
         private void DeleteOrder(IUser user, Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity order)
         {
@@ -314,7 +314,7 @@ namespace IxteMex.Api.V6
         }
 #endif
 
-        // a repeat: the built copy stands in OperationService.13.cs (no caller passes exactDelete)
+        // a repeat: the built copy stands in OperationService.PaymentAndOrderDeletion.cs (no caller passes exactDelete)
 #if REPEAT_OF_OperationService_13
         private static void DeleteOrderImpl(IUser user, Brarovo.CashServer.Services.EntityBuilders.Orders.IBaseOrderBuilder orderBuilder,
             Brarovo.CashServer.Services.Data.LockInfo.ILockedObjectsToken token, Brarovo.CashServer.Services.Data.Deliveries.DeliveryCancellationParams cancellationParams = null,
@@ -328,7 +328,7 @@ namespace IxteMex.Api.V6
         }
 #endif
 
-        // a repeat: the built copy stands in OperationService.13.cs
+        // a repeat: the built copy stands in OperationService.PaymentAndOrderDeletion.cs
 #if REPEAT_OF_OperationService_13
         private void CancelReserve(IUser user, IReserveEntity reserve, ReserveCancelReason reason)
         {
@@ -360,7 +360,7 @@ namespace IxteMex.Api.V6
         }
 #endif
 
-        // a repeat: the built copy stands in OperationService.13.cs
+        // a repeat: the built copy stands in OperationService.PaymentAndOrderDeletion.cs
 #if REPEAT_OF_OperationService_13
         /// <summary>
         /// The checks run in order: access permissions, printed items, processed payments, session
@@ -397,7 +397,7 @@ namespace IxteMex.Api.V6
         }
 #endif
 
-        // a repeat: the built copy stands in OperationService.13.cs
+        // a repeat: the built copy stands in OperationService.PaymentAndOrderDeletion.cs
 #if REPEAT_OF_OperationService_13
         /// <summary>
         /// A prepaid order always needs the session check. Otherwise the check applies only when
@@ -415,7 +415,7 @@ namespace IxteMex.Api.V6
         }
 #endif
 
-        // a repeat: the built copy stands in OperationService.13.cs
+        // a repeat: the built copy stands in OperationService.PaymentAndOrderDeletion.cs
 #if REPEAT_OF_OperationService_13
         /// <summary>Возвращает способы оплаты, по которым можно выплатить сумму на пользователя.</summary>
         private static IEnumerable<Brarovo.CashServer.Services.Data.IPaymentType> GetPaymentTypesToPayOutOnUser()
@@ -425,7 +425,7 @@ namespace IxteMex.Api.V6
         }
 #endif
 
-        // a repeat: the built copy stands in OperationService.13.cs
+        // a repeat: the built copy stands in OperationService.PaymentAndOrderDeletion.cs
 #if REPEAT_OF_OperationService_13
         /// <summary>
         /// Resolved from the Unity container on every access rather than cached.
@@ -436,7 +436,7 @@ namespace IxteMex.Api.V6
         }
 #endif
 
-        // a repeat: the built copy stands in OperationService.13.cs
+        // a repeat: the built copy stands in OperationService.PaymentAndOrderDeletion.cs
 #if REPEAT_OF_OperationService_13
         private static IxteMex.Controllers.Core.Interfaces.IPrintManager PrintManager
         {
@@ -444,7 +444,7 @@ namespace IxteMex.Api.V6
         }
 #endif
 
-        // a repeat: the built copy stands in OperationService.13.cs
+        // a repeat: the built copy stands in OperationService.PaymentAndOrderDeletion.cs
 #if REPEAT_OF_OperationService_13
         private static decimal GetPrice(Brarovo.CashServer.Services.Data.IProduct product, Brarovo.CashServer.Services.Data.IProductSize productSize, Brarovo.CashServer.Services.Data.IClientPriceCategory priceCategory, DateTime pricingTime)
         {
@@ -452,7 +452,7 @@ namespace IxteMex.Api.V6
         }
 #endif
 
-        // a repeat: the built copy stands in OperationService.13.cs
+        // a repeat: the built copy stands in OperationService.PaymentAndOrderDeletion.cs
 #if REPEAT_OF_OperationService_13
         private static IEnumerable<Brarovo.CashServer.Services.Data.IProductSize> GetProductScaleSizes(Brarovo.CashServer.Services.Data.IProductScale scale)
         {
@@ -460,7 +460,7 @@ namespace IxteMex.Api.V6
         }
 #endif
 
-        // a repeat: the built copy stands in OperationService.13.cs
+        // a repeat: the built copy stands in OperationService.PaymentAndOrderDeletion.cs
 #if REPEAT_OF_OperationService_13
         private static List<List<IOrderCookingItem>> GetOrderItemProductGroups(Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity order)
         {
