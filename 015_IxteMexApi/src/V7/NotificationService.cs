@@ -29,7 +29,7 @@ namespace IxteMex.Api.V7
 		#region Services
 
 #if REPEAT_OF_NotificationService
-		// a repeat: the built copy stands in NotificationService.8.cs
+		// a repeat: the built copy stands in NotificationService.OperationEventSubscriptions.cs
 		private static Brarovo.CashServer.Services.IServiceFactory Services
 		{
 			get { return Brarovo.CashServer.Services.ServiceFactory.Instance; }
@@ -41,7 +41,7 @@ namespace IxteMex.Api.V7
 		#region Construction
 
 #if REPEAT_OF_NotificationService
-		// a repeat: the built copy stands in NotificationService.8.cs
+		// a repeat: the built copy stands in NotificationService.OperationEventSubscriptions.cs
 		/// <summary>
 		/// Both arguments are required; each public stream reads the plugin's name and registers
 		/// its subscriptions with the plugin.
@@ -64,7 +64,7 @@ namespace IxteMex.Api.V7
 		/// disconnected after the default lease time.
 		/// </summary>
 #if REPEAT_OF_NotificationService
-		// a repeat: the built copy stands in NotificationService.8.cs
+		// a repeat: the built copy stands in NotificationService.OperationEventSubscriptions.cs
 		public override object InitializeLifetimeService()
 		{
 			return null;
@@ -76,7 +76,7 @@ namespace IxteMex.Api.V7
 		#region DeliverySettingsChanged
 
 #if REPEAT_OF_NotificationService
-		// a repeat: the built copy stands in NotificationService.8.cs
+		// a repeat: the built copy stands in NotificationService.OperationEventSubscriptions.cs
 		private static IObservable<IDeliverySettings> DeliverySettingsChangedInternal
 		{
 			get
@@ -100,7 +100,7 @@ namespace IxteMex.Api.V7
 		#region ProductChanged
 
 #if REPEAT_OF_NotificationService
-		// a repeat: the built copy stands in NotificationService.8.cs
+		// a repeat: the built copy stands in NotificationService.OperationEventSubscriptions.cs
 		private static IObservable<IxteMexApiV7::IxteMex.Api.Data.Assortment.IProduct> ProductChangedInternal
 		{
 			get
@@ -121,7 +121,7 @@ namespace IxteMex.Api.V7
 		#region UserChanged
 
 #if REPEAT_OF_NotificationService
-		// a repeat: the built copy stands in NotificationService.8.cs
+		// a repeat: the built copy stands in NotificationService.OperationEventSubscriptions.cs
 		private static IObservable<EntityChangedEventArgs<IxteMexApiV7::IxteMex.Api.Data.Security.IUser>> UserChangedInternal
 		{
 			get
@@ -145,7 +145,7 @@ namespace IxteMex.Api.V7
 		#region UserSessionChanged
 
 #if REPEAT_OF_NotificationService
-		// a repeat: the built copy stands in NotificationService.8.cs
+		// a repeat: the built copy stands in NotificationService.OperationEventSubscriptions.cs
 		private static IObservable<IReadOnlyList<IxteMexApiV7::IxteMex.Api.Data.Security.IUser>> UserSessionChangedInternal
 		{
 			get
@@ -177,7 +177,7 @@ namespace IxteMex.Api.V7
 		#region CurrentUserChanged
 
 #if REPEAT_OF_NotificationService
-		// a repeat: the built copy stands in NotificationService.8.cs
+		// a repeat: the built copy stands in NotificationService.OperationEventSubscriptions.cs
 		private static IObservable<IxteMexApiV7::IxteMex.Api.Data.Security.IUser> CurrentUserChangedInternal
 		{
 			// StartWith replays the current user on subscription, so a subscriber sees the active
@@ -191,7 +191,7 @@ namespace IxteMex.Api.V7
 		#region ExternalOperations
 
 #if REPEAT_OF_NotificationService
-		// a repeat: the built copy stands in NotificationService.8.cs
+		// a repeat: the built copy stands in NotificationService.OperationEventSubscriptions.cs
 		private static IObservable<IxteMexApiV7::IxteMex.Api.Data.Common.ExternalOperationChangedEventArgs> ExternalOperationChangedInternal
 		{
 			get
@@ -207,7 +207,7 @@ namespace IxteMex.Api.V7
 		#region RestaurantSectionChanged
 
 #if REPEAT_OF_NotificationService
-		// a repeat: the built copy stands in NotificationService.8.cs
+		// a repeat: the built copy stands in NotificationService.OperationEventSubscriptions.cs
 		private static IObservable<EntityChangedEventArgs<IxteMexApiV7::IxteMex.Api.Data.Organization.Sections.IRestaurantSection>> RestaurantSectionChangedInternal
 		{
 			get
@@ -232,7 +232,7 @@ namespace IxteMex.Api.V7
 		#region Utilities
 
 #if REPEAT_OF_NotificationService
-		// a repeat: the built copy stands in NotificationService.8.cs
+		// a repeat: the built copy stands in NotificationService.OperationEventSubscriptions.cs
 		private static UnexpectedInternalException CreateUnexpectedException( string message )
 		{
 			return new UnexpectedInternalException( message );
@@ -260,7 +260,7 @@ namespace IxteMex.Api.V7
 		#region RoleChanged
 
 #if REPEAT_OF_NotificationService
-		// a repeat: the built copy stands in NotificationService.8.cs
+		// a repeat: the built copy stands in NotificationService.OperationEventSubscriptions.cs
 		public IObservable<EntityChangedEventArgs<IxteMexApiV7::IxteMex.Api.Data.Security.IRole>> RoleChanged
 		{
 			get
@@ -301,7 +301,7 @@ namespace IxteMex.Api.V7
 		#region Table Changed notification
 
 #if REPEAT_OF_NotificationService
-		// a repeat: the built copy stands in NotificationService.8.cs
+		// a repeat: the built copy stands in NotificationService.OperationEventSubscriptions.cs
 		public IObservable<EntityChangedEventArgs<IxteMexApiV7::IxteMex.Api.Data.Organization.Sections.ITable>> TableChanged
 		{
 			get
@@ -340,7 +340,7 @@ namespace IxteMex.Api.V7
 		#region Terminal Changed notification
 
 #if REPEAT_OF_NotificationService
-		// a repeat: the built copy stands in NotificationService.8.cs
+		// a repeat: the built copy stands in NotificationService.OperationEventSubscriptions.cs
 		public IObservable<EntityChangedEventArgs<IxteMexApiV7::IxteMex.Api.Data.Organization.ITerminal>> TerminalChanged
 		{
 			get
@@ -379,7 +379,7 @@ namespace IxteMex.Api.V7
 		#region OrderType Changed notification
 
 #if REPEAT_OF_NotificationService
-		// a repeat: the built copy stands in NotificationService.8.cs
+		// a repeat: the built copy stands in NotificationService.OperationEventSubscriptions.cs
 		public IObservable<EntityChangedEventArgs<IxteMexApiV7::IxteMex.Api.Data.Organization.IOrderType>> OrderTypeChanged
 		{
 			get

@@ -31,7 +31,7 @@ namespace IxteMex.Api.V7
         /// independent sequences, each with its own logging and its own resource registration.
         /// </summary>
 #if REPEAT_OF_NotificationService
-        // a repeat: the built copy stands in NotificationService.8.cs
+        // a repeat: the built copy stands in NotificationService.OperationEventSubscriptions.cs
         public IObservable<EntityChangedEventArgs<IUser>> UserChanged
         {
             get
@@ -129,7 +129,7 @@ namespace IxteMex.Api.V7
         /// kind of change happened.
         /// </summary>
 #if REPEAT_OF_NotificationService
-        // a repeat: the built copy stands in NotificationService.8.cs
+        // a repeat: the built copy stands in NotificationService.OperationEventSubscriptions.cs
         public IObservable<ITerminalsGroup> TerminalsGroupChanged
         {
             get
@@ -200,7 +200,7 @@ namespace IxteMex.Api.V7
         /// time at the same moment may each build one.
         /// </summary>
 #if REPEAT_OF_NotificationService
-        // a repeat: the built copy stands in NotificationService.8.cs
+        // a repeat: the built copy stands in NotificationService.OperationEventSubscriptions.cs
         INotification<ValueTuple<IReceiptPrinter, IViewManager>> INotificationService.CafeSessionOpening => cafeSessionOpening
             ?? (cafeSessionOpening = new SerializableNotification<ValueTuple<IReceiptPrinter, IViewManager>>(new RemotableFunc<IRemotableAction<ValueTuple<IReceiptPrinter, IViewManager>>, IDisposable>(SubscribeOnCafeSessionOpening)));
 #endif
@@ -215,7 +215,7 @@ namespace IxteMex.Api.V7
             return provider.SubscribeOnCafeSessionOpening(handler, plugin);
         }
 #if REPEAT_OF_NotificationService
-        // a repeat: the built copy stands in NotificationService.8.cs
+        // a repeat: the built copy stands in NotificationService.OperationEventSubscriptions.cs
         INotification<ValueTuple<IReceiptPrinter, IViewManager>> INotificationService.CafeSessionClosing => cafeSessionClosing
             ?? (cafeSessionClosing = new SerializableNotification<ValueTuple<IReceiptPrinter, IViewManager>>(new RemotableFunc<IRemotableAction<ValueTuple<IReceiptPrinter, IViewManager>>, IDisposable>(SubscribeOnCafeSessionClosing)));
 #endif
@@ -229,7 +229,7 @@ namespace IxteMex.Api.V7
         /// with navigation to the payment screen, beyond just reading the order.
         /// </summary>
 #if REPEAT_OF_NotificationService
-        // a repeat: the built copy stands in NotificationService.8.cs
+        // a repeat: the built copy stands in NotificationService.OperationEventSubscriptions.cs
         INotification<ValueTuple<IOrder, IPointOfSale, IOperationService, IViewManager, INavigatingToPaymentScreenOperationContext>> INotificationService.NavigatingToPaymentScreen => navigatingToPaymentScreen
             ?? (navigatingToPaymentScreen = new SerializableNotification<ValueTuple<IOrder, IPointOfSale, IOperationService, IViewManager, INavigatingToPaymentScreenOperationContext>>(new RemotableFunc<IRemotableAction<ValueTuple<IOrder, IPointOfSale, IOperationService, IViewManager, INavigatingToPaymentScreenOperationContext>>, IDisposable>(SubscribeOnNavigatingToPaymentScreen)));
 #endif
@@ -239,7 +239,7 @@ namespace IxteMex.Api.V7
             return provider.SubscribeOnNavigatingToPaymentScreen(handler, plugin);
         }
 #if REPEAT_OF_NotificationService
-        // a repeat: the built copy stands in NotificationService.8.cs
+        // a repeat: the built copy stands in NotificationService.OperationEventSubscriptions.cs
         INotification<ValueTuple<PaymentScreenUpdatedContext, IViewManager>> INotificationService.PaymentScreenUpdated => paymentScreenUpdated
             ?? (paymentScreenUpdated = new SerializableNotification<ValueTuple<PaymentScreenUpdatedContext, IViewManager>>(new RemotableFunc<IRemotableAction<ValueTuple<PaymentScreenUpdatedContext, IViewManager>>, IDisposable>(SubscribeOnPaymentScreenUpdated)));
 #endif
@@ -253,7 +253,7 @@ namespace IxteMex.Api.V7
         /// at the items before the service cheque is produced.
         /// </summary>
 #if REPEAT_OF_NotificationService
-        // a repeat: the built copy stands in NotificationService.8.cs
+        // a repeat: the built copy stands in NotificationService.OperationEventSubscriptions.cs
         INotification<ValueTuple<IOrder, IReadOnlyCollection<IOrderCookingItem>, IViewManager>> INotificationService.BeforeServiceCheque => beforeServiceCheque
             ?? (beforeServiceCheque = new SerializableNotification<ValueTuple<IOrder, IReadOnlyCollection<IOrderCookingItem>, IViewManager>>(new RemotableFunc<IRemotableAction<ValueTuple<IOrder, IReadOnlyCollection<IOrderCookingItem>, IViewManager>>, IDisposable>(SubscribeOnBeforeServiceCheque)));
 #endif
@@ -263,7 +263,7 @@ namespace IxteMex.Api.V7
             return provider.SubscribeOnBeforeServiceCheque(handler, plugin);
         }
 #if REPEAT_OF_NotificationService
-        // a repeat: the built copy stands in NotificationService.8.cs
+        // a repeat: the built copy stands in NotificationService.OperationEventSubscriptions.cs
         INotification<ValueTuple<IOrder, IOperationService, IViewManager>> INotificationService.ServiceChequePrinted => serviceChequePrinted
             ?? (serviceChequePrinted = new SerializableNotification<ValueTuple<IOrder, IOperationService, IViewManager>>(new RemotableFunc<IRemotableAction<ValueTuple<IOrder, IOperationService, IViewManager>>, IDisposable>(SubscribeOnServiceChequePrinted)));
 #endif
@@ -273,7 +273,7 @@ namespace IxteMex.Api.V7
             return provider.SubscribeOnServiceChequePrinted(handler, plugin);
         }
 #if REPEAT_OF_NotificationService
-        // a repeat: the built copy stands in NotificationService.8.cs
+        // a repeat: the built copy stands in NotificationService.OperationEventSubscriptions.cs
         INotification<ValueTuple<IOrder, IUser, IOperationService, IViewManager>> INotificationService.BeforeOrderBill => beforeOrderBill
             ?? (beforeOrderBill = new SerializableNotification<ValueTuple<IOrder, IUser, IOperationService, IViewManager>>(new RemotableFunc<IRemotableAction<ValueTuple<IOrder, IUser, IOperationService, IViewManager>>, IDisposable>(SubscribeOnBeforeOrderBill)));
 #endif
@@ -288,7 +288,7 @@ namespace IxteMex.Api.V7
         /// observing it.
         /// </summary>
 #if REPEAT_OF_NotificationService
-        // a repeat: the built copy stands in NotificationService.8.cs
+        // a repeat: the built copy stands in NotificationService.OperationEventSubscriptions.cs
         INotification<Guid, BillCheque> INotificationService.BillChequePrinting => billChequePrinting
             ?? (billChequePrinting = new SerializableNotification<Guid, BillCheque>(new RemotableFunc<IRemotableFunc<Guid, BillCheque>, IDisposable>(SubscribeOnBillChequePrinting)));
 #endif
@@ -302,7 +302,7 @@ namespace IxteMex.Api.V7
         /// that the provider uses.
         /// </summary>
 #if REPEAT_OF_NotificationService
-        // a repeat: the built copy stands in NotificationService.8.cs
+        // a repeat: the built copy stands in NotificationService.OperationEventSubscriptions.cs
         INotification<Guid, CashCheque> INotificationService.CashChequePrinting => cashChequePrinting
             ?? (cashChequePrinting = new SerializableNotification<Guid, CashCheque>(new RemotableFunc<IRemotableFunc<Guid, CashCheque>, IDisposable>(SubscribeOnCashChequePrinting)));
 #endif
@@ -316,7 +316,7 @@ namespace IxteMex.Api.V7
         /// order.
         /// </summary>
 #if REPEAT_OF_NotificationService
-        // a repeat: the built copy stands in NotificationService.8.cs
+        // a repeat: the built copy stands in NotificationService.OperationEventSubscriptions.cs
         INotification<ValueTuple<IOrder, Guid, IUser>> INotificationService.OrderStorned => orderStorned
             ?? (orderStorned = new SerializableNotification<ValueTuple<IOrder, Guid, IUser>>(new RemotableFunc<IRemotableAction<ValueTuple<IOrder, Guid, IUser>>, IDisposable>(SubscribeOnOrderStorned)));
 #endif

@@ -55,7 +55,7 @@ namespace IxteMex.Api.V7
         /// pass it to CatchToLog.
         /// </summary>
 #if REPEAT_OF_NotificationService
-        // a repeat: the built copy stands in NotificationService.6.cs
+        // a repeat: the built copy stands in NotificationService.OrderEditEventsAndEntityChanges.cs
         static NotificationService()
         {
             Log = LogFactory.Instance.GetLogger(typeof(NotificationService));
@@ -1063,7 +1063,7 @@ namespace IxteMex.Api.V7
         }
 
 #if REPEAT_OF_NotificationService
-        // a repeat: the built copy stands in NotificationService.6.cs
+        // a repeat: the built copy stands in NotificationService.OrderEditEventsAndEntityChanges.cs
         INotification<(V7Api.Data.Orders.IOrder order, Guid[] cashRegistersBusinessIds, IxteMexApiV7::IxteMex.Api.Data.Security.IUser user)> INotificationService.OrderSplittedByCashRegisters
         {
             get { return orderSplittedByCashRegisters ?? (orderSplittedByCashRegisters = new SerializableNotification<(V7Api.Data.Orders.IOrder order, Guid[] cashRegistersBusinessIds, IxteMexApiV7::IxteMex.Api.Data.Security.IUser user)>(SubscribeOnOrderSplittedByCashRegisters)); }
@@ -1082,7 +1082,7 @@ namespace IxteMex.Api.V7
         /// Unlike the non-printed variant, this tuple also carries the IDeletionMethod.
         /// </summary>
 #if REPEAT_OF_NotificationService
-        // a repeat: the built copy stands in NotificationService.6.cs
+        // a repeat: the built copy stands in NotificationService.OrderEditEventsAndEntityChanges.cs
         INotification<(V7Api.Data.Orders.IOrder order, IReadOnlyCollection<IOrderRootItem> deletedRootItems, IReadOnlyCollection<IOrderModifierItem> deletedModifierItems, IDeletionMethod deletionMethod, IxteMexApiV7::IxteMex.Api.Data.Security.IUser user, IViewManager viewManager)> INotificationService.BeforeDeletePrintedItems
         {
             get { return beforeDeletePrintedItems ?? (beforeDeletePrintedItems = new SerializableNotification<(V7Api.Data.Orders.IOrder order, IReadOnlyCollection<IOrderRootItem> deletedRootItems, IReadOnlyCollection<IOrderModifierItem> deletedModifierItems, IDeletionMethod deletionMethod, IxteMexApiV7::IxteMex.Api.Data.Security.IUser user, IViewManager viewManager)>(SubscribeOnBeforeDeletePrintedItems)); }
@@ -1101,7 +1101,7 @@ namespace IxteMex.Api.V7
         /// Unlike the printed variant, this tuple carries no IDeletionMethod.
         /// </summary>
 #if REPEAT_OF_NotificationService
-        // a repeat: the built copy stands in NotificationService.6.cs
+        // a repeat: the built copy stands in NotificationService.OrderEditEventsAndEntityChanges.cs
         INotification<(V7Api.Data.Orders.IOrder order, IReadOnlyCollection<IOrderRootItem> deletedRootItems, IReadOnlyCollection<IOrderModifierItem> deletedModifierItems, IxteMexApiV7::IxteMex.Api.Data.Security.IUser user, IViewManager viewManager)>
             INotificationService.BeforeDeleteNonPrintedItems
         {
@@ -1119,7 +1119,7 @@ namespace IxteMex.Api.V7
         }
 
 #if REPEAT_OF_NotificationService
-        // a repeat: the built copy stands in NotificationService.6.cs
+        // a repeat: the built copy stands in NotificationService.OrderEditEventsAndEntityChanges.cs
         INotification<(V7Api.Data.Orders.IOrder order, IxteMexApiV7::IxteMex.Api.Data.Security.IUser user, IViewManager viewManager)> INotificationService.BeforeDeleteOrder
         {
             get { return beforeDeleteOrder ?? (beforeDeleteOrder = new SerializableNotification<(V7Api.Data.Orders.IOrder order, IxteMexApiV7::IxteMex.Api.Data.Security.IUser user, IViewManager viewManager)>(SubscribeOnBeforeDeleteOrder)); }
@@ -1141,7 +1141,7 @@ namespace IxteMex.Api.V7
         /// scanned barcode.
         /// </summary>
 #if REPEAT_OF_NotificationService
-        // a repeat: the built copy stands in NotificationService.6.cs
+        // a repeat: the built copy stands in NotificationService.OrderEditEventsAndEntityChanges.cs
         INotification<(string barcode, V7Api.Data.Orders.IOrder order, IOperationService operations, IViewManager viewManager), bool> INotificationService.OrderEditBarcodeScanned
         {
             get { return orderEditBarcodeScanned ?? (orderEditBarcodeScanned = new SerializableNotification<(string barcode, V7Api.Data.Orders.IOrder order, IOperationService operations, IViewManager viewManager), bool>(SubscribeOnOrderEditBarcodeScanned)); }
@@ -1161,7 +1161,7 @@ namespace IxteMex.Api.V7
         /// bool.
         /// </summary>
 #if REPEAT_OF_NotificationService
-        // a repeat: the built copy stands in NotificationService.6.cs
+        // a repeat: the built copy stands in NotificationService.OrderEditEventsAndEntityChanges.cs
         INotification<(CardInputDialogResult barcode, V7Api.Data.Orders.IOrder order, IOperationService operations, IViewManager viewManager), bool> INotificationService.OrderEditCardSlided
         {
             get { return orderEditCardSlided ?? (orderEditCardSlided = new SerializableNotification<(CardInputDialogResult barcode, V7Api.Data.Orders.IOrder order, IOperationService operations, IViewManager viewManager), bool>(SubscribeOnOrderEditCardSlided)); }
@@ -1181,7 +1181,7 @@ namespace IxteMex.Api.V7
         /// flag and returns an IPointOfSale to the provider.
         /// </summary>
 #if REPEAT_OF_NotificationService
-        // a repeat: the built copy stands in NotificationService.6.cs
+        // a repeat: the built copy stands in NotificationService.OrderEditEventsAndEntityChanges.cs
         INotification<(V7Api.Data.Orders.IOrder order, bool isPreliminary), IPointOfSale> INotificationService.BillChequePosResolving
         {
             get { return billChequePosResolving ?? (billChequePosResolving = new SerializableNotification<(V7Api.Data.Orders.IOrder order, bool isPreliminary), IPointOfSale>(SubscribeOnBillChequePosResolving)); }
@@ -1200,7 +1200,7 @@ namespace IxteMex.Api.V7
         /// This notification is action-based, so the handler returns nothing to the provider.
         /// </summary>
 #if REPEAT_OF_NotificationService
-        // a repeat: the built copy stands in NotificationService.6.cs
+        // a repeat: the built copy stands in NotificationService.OrderEditEventsAndEntityChanges.cs
         INotification<(V7Api.Data.Orders.IOrder order, IOperationService operations, IViewManager viewManager)> INotificationService.BeforeDoCheque
         {
             get { return beforeDoCheque ?? (beforeDoCheque = new SerializableNotification<(V7Api.Data.Orders.IOrder order, IOperationService operations, IViewManager viewManager)>(SubscribeOnBeforeDoCheque)); }
@@ -1226,7 +1226,7 @@ namespace IxteMex.Api.V7
         }
 
 #if REPEAT_OF_NotificationService
-        // a repeat: the built copy stands in NotificationService.6.cs
+        // a repeat: the built copy stands in NotificationService.OrderEditEventsAndEntityChanges.cs
         INotification<(CultureInfo oldCulture, CultureInfo newCulture)> INotificationService.CurrentCultureChanged
         {
             // This is created once on first access and wraps SubscribeOnCurrentCultureChanged.
