@@ -31,7 +31,7 @@ namespace IxteMex.Api.V7.Device
     internal sealed partial class CashRegisterWrapper : DeviceWrapper, ICashRegisterWrapper
     {
 #if REPEAT_OF_CashRegisterWrapper
-        // a repeat: the built copy stands in Device/CashRegisterWrapper.3.cs
+        // a repeat: the built copy stands in Device/CashRegisterWrapper.ArgumentOverloads.cs
         private readonly ICashRegister cashRegister;
 #endif
 
@@ -40,7 +40,7 @@ namespace IxteMex.Api.V7.Device
         /// register calls.
         /// </summary>
 #if REPEAT_OF_CashRegisterWrapper
-        // a repeat: the built copy stands in Device/CashRegisterWrapper.3.cs
+        // a repeat: the built copy stands in Device/CashRegisterWrapper.ArgumentOverloads.cs
         public CashRegisterWrapper(ICashRegister cashRegister, Guid deviceId) : base(cashRegister, deviceId)
         {
             // Checked here so a missing driver fails at construction rather than at the first
@@ -70,7 +70,7 @@ namespace IxteMex.Api.V7.Device
         }
 
 #if REPEAT_OF_CashRegisterWrapper
-        // a repeat: the built copy stands in Device/CashRegisterWrapper.3.cs
+        // a repeat: the built copy stands in Device/CashRegisterWrapper.ArgumentOverloads.cs
         public CashRegisterResult GetCashRegisterData()
         {
             return SafeExecute(() => cashRegister.GetCashRegisterData().ConvertToBrarovo(DeviceId));
@@ -181,7 +181,7 @@ namespace IxteMex.Api.V7.Device
         }
 
 #if REPEAT_OF_CashRegisterWrapper
-        // a repeat: the built copy stands in Device/CashRegisterWrapper.3.cs
+        // a repeat: the built copy stands in Device/CashRegisterWrapper.ArgumentOverloads.cs
         public CashDrawerResult IsDrawerOpened()
         {
             var result = SafeExecute(() => cashRegister.IsDrawerOpened());
@@ -236,7 +236,7 @@ namespace IxteMex.Api.V7.Device
         }
 
 #if REPEAT_OF_CashRegisterWrapper
-        // a repeat: the built copy stands in Device/CashRegisterWrapper.3.cs
+        // a repeat: the built copy stands in Device/CashRegisterWrapper.ArgumentOverloads.cs
         public QueryInfoResult GetQueryInfo()
         {
             return SafeExecute(() => cashRegister.GetQueryInfo().ConvertToBrarovo(DeviceId));
@@ -292,7 +292,7 @@ namespace IxteMex.Api.V7.Device
         }
 
 #if REPEAT_OF_CashRegisterWrapper
-        // a repeat: the built copy stands in Device/CashRegisterWrapper.3.cs
+        // a repeat: the built copy stands in Device/CashRegisterWrapper.ArgumentOverloads.cs
         public ICashRegisterDriverParameters GetCashRegisterDriverParameters(Guid? existingDriverParametersId)
         {
             // Page geometry always comes from the default page settings, not from the driver; only

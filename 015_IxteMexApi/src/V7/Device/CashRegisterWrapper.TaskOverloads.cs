@@ -36,7 +36,7 @@ namespace IxteMex.Api.V7.Device
 		/// Declared for transactional operations but not taken by any method in this class.
 		/// </summary>
 #if REPEAT_OF_CashRegisterWrapper
-		// a repeat: the built copy stands in Device/CashRegisterWrapper.3.cs
+		// a repeat: the built copy stands in Device/CashRegisterWrapper.ArgumentOverloads.cs
 		private readonly object transactionOperationLock = new object();
 		private readonly ICashRegister cashRegister;
 
@@ -69,7 +69,7 @@ namespace IxteMex.Api.V7.Device
 		}
 
 #if REPEAT_OF_CashRegisterWrapper
-		// a repeat: the built copy stands in Device/CashRegisterWrapper.3.cs
+		// a repeat: the built copy stands in Device/CashRegisterWrapper.ArgumentOverloads.cs
 		public CashRegisterResult GetCashRegisterData()
 		{
 			return SafeExecute(() => cashRegister.GetCashRegisterData().ConvertToBrarovo(DeviceId));
@@ -145,7 +145,7 @@ namespace IxteMex.Api.V7.Device
 		}
 
 #if REPEAT_OF_CashRegisterWrapper
-		// a repeat: the built copy stands in Device/CashRegisterWrapper.3.cs
+		// a repeat: the built copy stands in Device/CashRegisterWrapper.ArgumentOverloads.cs
 		public void OpenDrawer(IUser cashier)
 		{
 			using (var viewManager = PluginViewManager.CreateInObsoleteWay())
@@ -160,7 +160,7 @@ namespace IxteMex.Api.V7.Device
 		/// arguments of the result.
 		/// </summary>
 #if REPEAT_OF_CashRegisterWrapper
-		// a repeat: the built copy stands in Device/CashRegisterWrapper.3.cs
+		// a repeat: the built copy stands in Device/CashRegisterWrapper.ArgumentOverloads.cs
 		public CashDrawerResult IsDrawerOpened()
 		{
 			bool drawerStatus = SafeExecute(() => cashRegister.IsDrawerOpened());
@@ -242,7 +242,7 @@ namespace IxteMex.Api.V7.Device
 
 
 #if REPEAT_OF_CashRegisterWrapper
-		// a repeat: the built copy stands in Device/CashRegisterWrapper.3.cs
+		// a repeat: the built copy stands in Device/CashRegisterWrapper.ArgumentOverloads.cs
 		/// <summary>
 		/// Copies the plugin's capabilities into host driver parameters; the argument after
 		/// PrintDatailedChequeWithPrepay is always false because the plugin does not supply it.
