@@ -22,7 +22,7 @@ namespace IxteMex.Api.V7
 	internal sealed partial class PluginIntegrationService : MarshalByRefObject, IPluginIntegrationService
 	{
 #if REPEAT_OF_PluginIntegrationService
-		// a repeat: the built copy stands in PluginIntegrationService.2.cs
+		// a repeat: the built copy stands in PluginIntegrationService.IntegrationServiceMembers.cs
 		public override object InitializeLifetimeService()
 		{
 			// Returning null gives this remoting object an unlimited lease, so add-ons in another
@@ -43,7 +43,7 @@ namespace IxteMex.Api.V7
 		}
 
 #if REPEAT_OF_PluginIntegrationService
-		// a repeat: the built copy stands in PluginIntegrationService.2.cs
+		// a repeat: the built copy stands in PluginIntegrationService.IntegrationServiceMembers.cs
 		public string GetDataStorageDirectoryPath()
 		{
 			return storageDirectory;
@@ -56,7 +56,7 @@ namespace IxteMex.Api.V7
 #endif
 
 #if REPEAT_OF_PluginIntegrationService
-		// a repeat: the built copy stands in PluginIntegrationService.2.cs
+		// a repeat: the built copy stands in PluginIntegrationService.IntegrationServiceMembers.cs
 		public void UpdatePluginSettings(List<IxteMexApiV7::IxteMex.Api.Data.Settings.IPluginSettings> updatedSettings)
 		{
 			if (updatedSettings == null) throw new ArgumentNullException("updatedSettings");
@@ -127,7 +127,7 @@ namespace IxteMex.Api.V7
 		}
 
 #if REPEAT_OF_PluginIntegrationService
-		// a repeat: the built copy stands in PluginIntegrationService.2.cs
+		// a repeat: the built copy stands in PluginIntegrationService.IntegrationServiceMembers.cs
 		public IReadOnlyList<string> GetSupportedApiVersions(bool includePrerelease) => ApiVersionBase.GetSupportedApiVersions(includePrerelease).ToList();
 
 		public string GetApplicationVersion() => EnvironmentHelper.GetMainVersion();
