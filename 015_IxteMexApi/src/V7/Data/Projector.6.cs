@@ -28,155 +28,155 @@ namespace IxteMex.Api.V7.Data {
 			if (cache.TryGetValue(source.Id, out cached)) return (IOrder) cached;
 
 			if (source is IDeliveryOrderEntity) {
-				var item = (IDeliveryOrderEntity)source;
-				var obj = new DeliveryOrder(item.Id);
+				var deliveryOrderEntity = (IDeliveryOrderEntity)source;
+				var deliveryOrder = new DeliveryOrder(deliveryOrderEntity.Id);
 				// The order goes into the cache before any child object is built, so a child
 				// projection that leads back to this order id gets this same instance from the
 				// cache instead of recursing without end. Moving this add below the child calls
 				// would break that.
-				cache.Add(obj.Id, obj);
-				obj.SourceId = item.Delivery.SourceId;
-				obj.DeliveryId = item.Delivery.Id;
-				obj.Client = CreateFrom(customer);
-				obj.Courier = CreateFrom(item.Delivery.Courier); 
-				obj.ExternalCourierServiceData = CreateFrom(item.Delivery.ExternalCourierServiceData);
-				obj.DeliveryOperator = CreateFrom(item.Delivery.DeliveryOperator);
-				obj.IsCourierSelectedManually = item.Delivery.IsCourierSelectedManually;
-				obj.DeliveryStatus = item.Delivery.Status.ToApiDeliveryStatus();
-				obj.CancelCause = CreateFrom(item.Delivery.CancelCause);
-				obj.CancelComment = item.Delivery.CancelComment;
-				obj.CancelTime = item.Delivery.CancelTime;
-				obj.Phone = item.Delivery.Phone;
-				obj.Email = item.Delivery.Email;
-				obj.ClientName = item.Delivery.CustomerName;
-				obj.Comment = item.Delivery.Comment;
-				obj.Address = CreateFrom(item.Delivery.Address);
-				obj.CreateTime = item.Delivery.CreateTime;
-				obj.ExpectedDeliverTime = item.Delivery.DeliverTime;
-				obj.ConfirmTime = item.Delivery.ConfirmTime;
-				obj.CookingFinishTime = item.Delivery.CookingFinishTime;
-				obj.PrintTime = item.Delivery.PrintTime;
-				obj.SendTime = item.Delivery.SendTime();
-				obj.ActualDeliverTime = item.Delivery.ActualTime;
-				obj.DeliveryCloseTime = item.Delivery.CloseTime;
-				obj.PredictedCookingCompleteTime = item.Delivery.PredictedCookingCompleteTime;
-				obj.PredictedDeliveryTime = item.Delivery.PredictedDeliveryTime;
-				obj.IsPrintedBillActual = item.Delivery.IsPrintedBillActual;
+				cache.Add(deliveryOrder.Id, deliveryOrder);
+				deliveryOrder.SourceId = deliveryOrderEntity.Delivery.SourceId;
+				deliveryOrder.DeliveryId = deliveryOrderEntity.Delivery.Id;
+				deliveryOrder.Client = CreateFrom(customer);
+				deliveryOrder.Courier = CreateFrom(deliveryOrderEntity.Delivery.Courier); 
+				deliveryOrder.ExternalCourierServiceData = CreateFrom(deliveryOrderEntity.Delivery.ExternalCourierServiceData);
+				deliveryOrder.DeliveryOperator = CreateFrom(deliveryOrderEntity.Delivery.DeliveryOperator);
+				deliveryOrder.IsCourierSelectedManually = deliveryOrderEntity.Delivery.IsCourierSelectedManually;
+				deliveryOrder.DeliveryStatus = deliveryOrderEntity.Delivery.Status.ToApiDeliveryStatus();
+				deliveryOrder.CancelCause = CreateFrom(deliveryOrderEntity.Delivery.CancelCause);
+				deliveryOrder.CancelComment = deliveryOrderEntity.Delivery.CancelComment;
+				deliveryOrder.CancelTime = deliveryOrderEntity.Delivery.CancelTime;
+				deliveryOrder.Phone = deliveryOrderEntity.Delivery.Phone;
+				deliveryOrder.Email = deliveryOrderEntity.Delivery.Email;
+				deliveryOrder.ClientName = deliveryOrderEntity.Delivery.CustomerName;
+				deliveryOrder.Comment = deliveryOrderEntity.Delivery.Comment;
+				deliveryOrder.Address = CreateFrom(deliveryOrderEntity.Delivery.Address);
+				deliveryOrder.CreateTime = deliveryOrderEntity.Delivery.CreateTime;
+				deliveryOrder.ExpectedDeliverTime = deliveryOrderEntity.Delivery.DeliverTime;
+				deliveryOrder.ConfirmTime = deliveryOrderEntity.Delivery.ConfirmTime;
+				deliveryOrder.CookingFinishTime = deliveryOrderEntity.Delivery.CookingFinishTime;
+				deliveryOrder.PrintTime = deliveryOrderEntity.Delivery.PrintTime;
+				deliveryOrder.SendTime = deliveryOrderEntity.Delivery.SendTime();
+				deliveryOrder.ActualDeliverTime = deliveryOrderEntity.Delivery.ActualTime;
+				deliveryOrder.DeliveryCloseTime = deliveryOrderEntity.Delivery.CloseTime;
+				deliveryOrder.PredictedCookingCompleteTime = deliveryOrderEntity.Delivery.PredictedCookingCompleteTime;
+				deliveryOrder.PredictedDeliveryTime = deliveryOrderEntity.Delivery.PredictedDeliveryTime;
+				deliveryOrder.IsPrintedBillActual = deliveryOrderEntity.Delivery.IsPrintedBillActual;
 				// Stored as whole or fractional minutes, so 45 becomes a 45-minute span; no stored
 				// value gives a null duration instead of zero.
-				obj.Duration = item.Delivery.DeliveryDurationInMinutes == null
+				deliveryOrder.Duration = deliveryOrderEntity.Delivery.DeliveryDurationInMinutes == null
 					? default(TimeSpan?)
-					: TimeSpan.FromMinutes((double) item.Delivery.DeliveryDurationInMinutes.Value);
+					: TimeSpan.FromMinutes((double) deliveryOrderEntity.Delivery.DeliveryDurationInMinutes.Value);
 				// Taken from the configuration, so every delivery order gets the same cafe
 				// address.
-				obj.CafeAddress = Services.Config.CorporatedProps.Address;
-				obj.HasProblem = item.Delivery.HasProblem;
-				obj.ProblemComment = item.Delivery.ProblemComment;
-				obj.SplitBetweenPersons = item.Delivery.SplitBetweenPersons;
-				obj.MarketingSource = CreateFrom(item.Delivery.MarketingSource);
-				obj.Latitude = item.Delivery.Latitude;
-				obj.Longitude = item.Delivery.Longitude;
-				obj.IndexInCourierRoute = item.Delivery.IndexInCourierRoute;
-				obj.IsCustomerAuthorizedInBraratroBiz = item.Delivery.IsCustomerAuthorizedInBraratroBiz;
-				obj.LastVerifiedDeliveryRestrictionsHash = item.Delivery.LastVerifiedDeliveryRestrictionsHash;
-				obj.CustomApiData = item.Delivery.CustomApiData;
+				deliveryOrder.CafeAddress = Services.Config.CorporatedProps.Address;
+				deliveryOrder.HasProblem = deliveryOrderEntity.Delivery.HasProblem;
+				deliveryOrder.ProblemComment = deliveryOrderEntity.Delivery.ProblemComment;
+				deliveryOrder.SplitBetweenPersons = deliveryOrderEntity.Delivery.SplitBetweenPersons;
+				deliveryOrder.MarketingSource = CreateFrom(deliveryOrderEntity.Delivery.MarketingSource);
+				deliveryOrder.Latitude = deliveryOrderEntity.Delivery.Latitude;
+				deliveryOrder.Longitude = deliveryOrderEntity.Delivery.Longitude;
+				deliveryOrder.IndexInCourierRoute = deliveryOrderEntity.Delivery.IndexInCourierRoute;
+				deliveryOrder.IsCustomerAuthorizedInBraratroBiz = deliveryOrderEntity.Delivery.IsCustomerAuthorizedInBraratroBiz;
+				deliveryOrder.LastVerifiedDeliveryRestrictionsHash = deliveryOrderEntity.Delivery.LastVerifiedDeliveryRestrictionsHash;
+				deliveryOrder.CustomApiData = deliveryOrderEntity.Delivery.CustomApiData;
 				// The same minutes-to-span conversion as for Duration, applied to the last default
 				// terminal delivery duration.
-				obj.ExpectedDuration = item.Delivery.LastDefaultTerminalDeliveryDurationInMinutes == null
+				deliveryOrder.ExpectedDuration = deliveryOrderEntity.Delivery.LastDefaultTerminalDeliveryDurationInMinutes == null
 					? default(TimeSpan?)
-					: TimeSpan.FromMinutes((double) item.Delivery.LastDefaultTerminalDeliveryDurationInMinutes.Value);
-				obj.MovedDeliveryId = item.Delivery.MovedToDeliveryId;
+					: TimeSpan.FromMinutes((double) deliveryOrderEntity.Delivery.LastDefaultTerminalDeliveryDurationInMinutes.Value);
+				deliveryOrder.MovedDeliveryId = deliveryOrderEntity.Delivery.MovedToDeliveryId;
 
 				// The two sums differ in what they take in: the full sum uses only the prices,
 				// while the result sum also takes in the applied discounts and taxes.
-				obj.FullSum = Services.Orders.GetFullSum(item, orderPrices);
-				obj.ResultSum = Services.Orders.GetResultSum(item, orderPrices, orderDiscounts, orderTaxes);
+				deliveryOrder.FullSum = Services.Orders.GetFullSum(deliveryOrderEntity, orderPrices);
+				deliveryOrder.ResultSum = Services.Orders.GetResultSum(deliveryOrderEntity, orderPrices, orderDiscounts, orderTaxes);
 				// Discounts come from the order itself, while AppliedDiscounts come from the list
 				// passed in by the caller.
-				obj.Discounts = item.Discounts.Items.Select(item1 => CreateFrom(item1)).ToList();
-				obj.AppliedDiscounts = orderDiscounts.Select(item1 => CreateFrom(item1)).ToList();
-				obj.CustomerIds = item.CustomerIds;
-				obj.Guests = item.Guests.Select(item1 => CreateFrom(item1)).ToList();
-				// Each item receives the whole order together with its prices, discounts and
+				deliveryOrder.Discounts = deliveryOrderEntity.Discounts.Items.Select(discount => CreateFrom(discount)).ToList();
+				deliveryOrder.AppliedDiscounts = orderDiscounts.Select(appliedDiscount => CreateFrom(appliedDiscount)).ToList();
+				deliveryOrder.CustomerIds = deliveryOrderEntity.CustomerIds;
+				deliveryOrder.Guests = deliveryOrderEntity.Guests.Select(guest => CreateFrom(guest)).ToList();
+				// Each deliveryOrderEntity receives the whole order together with its prices, discounts and
 				// taxes, so that it can work out its own amounts.
-				obj.Items = item.Items.Select(item1 => CreateFrom(item1, source, orderPrices, orderDiscounts, orderTaxes)).ToList();
-				obj.Payments = item.Payments.Select(item1 => CreateFrom(item1, source)).ToList();
-				obj.Donations = item.Donations.Select(item1 => CreateFrom(item1, source)).ToList();
-				obj.Status = item.Status.ToApiOrderStatus();
-				obj.OpenTime = item.OpenTime;
-				obj.BillTime = item.PrechequeTime;
+				deliveryOrder.Items = deliveryOrderEntity.Items.Select(orderItem => CreateFrom(orderItem, source, orderPrices, orderDiscounts, orderTaxes)).ToList();
+				deliveryOrder.Payments = deliveryOrderEntity.Payments.Select(payment => CreateFrom(payment, source)).ToList();
+				deliveryOrder.Donations = deliveryOrderEntity.Donations.Select(donation => CreateFrom(donation, source)).ToList();
+				deliveryOrder.Status = deliveryOrderEntity.Status.ToApiOrderStatus();
+				deliveryOrder.OpenTime = deliveryOrderEntity.OpenTime;
+				deliveryOrder.BillTime = deliveryOrderEntity.PrechequeTime;
 				// An order without close info has no close time, and further down no cashier
 				// either.
-				obj.CloseTime = item.CloseInfo != null ? item.CloseInfo.CloseTime : default(DateTime?);
-				obj.RepeatBillNumber = item.RepeatBillNumber;
+				deliveryOrder.CloseTime = deliveryOrderEntity.CloseInfo != null ? deliveryOrderEntity.CloseInfo.CloseTime : default(DateTime?);
+				deliveryOrder.RepeatBillNumber = deliveryOrderEntity.RepeatBillNumber;
 				// The cast to int? makes an order with no fiscal cheque numbers give null rather
 				// than 0; with several numbers only the last one is kept.
-				obj.FiscalChequeNumber = item.FiscalChequeNumbersInt.Cast<int?>().LastOrDefault();
-				obj.Number = item.Number;
-				obj.Tables = item.Tables.Select(item1 => CreateFrom(item1)).ToList();
-				obj.Waiter = CreateFrom(item.Waiter);
-				obj.Cashier = CreateFrom(item.CloseInfo?.Cashier);
-				obj.IsBanquetOrder = item.IsBanquetOrder();
-				obj.ProcessedPaymentsSum = item.ProcessedPaymentsSum();
-				obj.EstimatedGuestsCount = item.InitialGuestsAmount;
-				obj.OrderType = CreateFrom(item.OrderType);
-				obj.OriginName = item.OriginName;
-				obj.PricingTime = item.PricingTime;
-				obj.Combos = item.Combos.Select(item1 => CreateFrom(item1)).ToList();
-				obj.BraratroCard51Info = CreateFrom(item.BraratroCard51Info);
-				obj.WasPrepaid = item.WasPrepaid;
-				obj.IsTopCookingPriority = item.IsTopCookingPriority;
-				obj.CookingPriority = item.CookingPriority;
-				obj.PriceCategory = CreateFrom(item.GetPriceCategory());
-				obj.TabName = item.TabName;
-				obj.StornedOrderId = item.SourceOrderInfo?.OrderId;
-				obj.LastChangedTerminalId = item.LastChangedTerminalId;
-				obj.Revision = item.SyncRevision;
-				return obj;
+				deliveryOrder.FiscalChequeNumber = deliveryOrderEntity.FiscalChequeNumbersInt.Cast<int?>().LastOrDefault();
+				deliveryOrder.Number = deliveryOrderEntity.Number;
+				deliveryOrder.Tables = deliveryOrderEntity.Tables.Select(table => CreateFrom(table)).ToList();
+				deliveryOrder.Waiter = CreateFrom(deliveryOrderEntity.Waiter);
+				deliveryOrder.Cashier = CreateFrom(deliveryOrderEntity.CloseInfo?.Cashier);
+				deliveryOrder.IsBanquetOrder = deliveryOrderEntity.IsBanquetOrder();
+				deliveryOrder.ProcessedPaymentsSum = deliveryOrderEntity.ProcessedPaymentsSum();
+				deliveryOrder.EstimatedGuestsCount = deliveryOrderEntity.InitialGuestsAmount;
+				deliveryOrder.OrderType = CreateFrom(deliveryOrderEntity.OrderType);
+				deliveryOrder.OriginName = deliveryOrderEntity.OriginName;
+				deliveryOrder.PricingTime = deliveryOrderEntity.PricingTime;
+				deliveryOrder.Combos = deliveryOrderEntity.Combos.Select(combo => CreateFrom(combo)).ToList();
+				deliveryOrder.BraratroCard51Info = CreateFrom(deliveryOrderEntity.BraratroCard51Info);
+				deliveryOrder.WasPrepaid = deliveryOrderEntity.WasPrepaid;
+				deliveryOrder.IsTopCookingPriority = deliveryOrderEntity.IsTopCookingPriority;
+				deliveryOrder.CookingPriority = deliveryOrderEntity.CookingPriority;
+				deliveryOrder.PriceCategory = CreateFrom(deliveryOrderEntity.GetPriceCategory());
+				deliveryOrder.TabName = deliveryOrderEntity.TabName;
+				deliveryOrder.StornedOrderId = deliveryOrderEntity.SourceOrderInfo?.OrderId;
+				deliveryOrder.LastChangedTerminalId = deliveryOrderEntity.LastChangedTerminalId;
+				deliveryOrder.Revision = deliveryOrderEntity.SyncRevision;
+				return deliveryOrder;
 			}
 			// Dine-in orders and other non-delivery orders set Comment from the order itself; in
 			// the delivery branch Comment comes from the delivery instead.
-			var obj2 = new Order(source.Id);
+			var order = new Order(source.Id);
 			// Cached before its children for the same reason as the delivery branch: a nested
 			// lookup by this id must find the object under construction.
-			cache.Add(obj2.Id, obj2);
-			obj2.FullSum = Services.Orders.GetFullSum(source, orderPrices);
-			obj2.ResultSum = Services.Orders.GetResultSum(source, orderPrices, orderDiscounts, orderTaxes);
-			obj2.Discounts = source.Discounts.Items.Select(item2 => CreateFrom(item2)).ToList();
-			obj2.AppliedDiscounts = orderDiscounts.Select(item2 => CreateFrom(item2)).ToList();
-			obj2.CustomerIds = source.CustomerIds;
-			obj2.Guests = source.Guests.Select(item2 => CreateFrom(item2)).ToList();
-			obj2.Items = source.Items.Select(item2 => CreateFrom(item2, source, orderPrices, orderDiscounts, orderTaxes)).ToList();
-			obj2.Payments = source.Payments.Select(item2 => CreateFrom(item2, source)).ToList();
-			obj2.Donations = source.Donations.Select(item2 => CreateFrom(item2, source)).ToList();
-			obj2.Status = source.Status.ToApiOrderStatus();
-			obj2.OpenTime = source.OpenTime;
-			obj2.BillTime = source.PrechequeTime;
-			obj2.CloseTime = source.CloseInfo != null ? source.CloseInfo.CloseTime : default(DateTime?);
-			obj2.RepeatBillNumber = source.RepeatBillNumber;
-			obj2.FiscalChequeNumber = source.FiscalChequeNumbersInt.Cast<int?>().LastOrDefault();
-			obj2.Number = source.Number;
-			obj2.Tables = source.Tables.Select(item2 => CreateFrom(item2)).ToList();
-			obj2.Waiter = CreateFrom(source.Waiter);
-			obj2.Cashier = CreateFrom(source.CloseInfo == null ? null : source.CloseInfo.Cashier);
-			obj2.IsBanquetOrder = source.IsBanquetOrder();
-			obj2.ProcessedPaymentsSum = source.ProcessedPaymentsSum();
-			obj2.EstimatedGuestsCount = source.InitialGuestsAmount;
-			obj2.OrderType = CreateFrom(source.OrderType);
-			obj2.OriginName = source.OriginName;
-			obj2.Comment = source.Comment;
-			obj2.PricingTime = source.PricingTime;
-			obj2.Combos = source.Combos.Select(item2 => CreateFrom(item2)).ToList();
-			obj2.BraratroCard51Info = CreateFrom(source.BraratroCard51Info);
-			obj2.WasPrepaid = source.WasPrepaid;
-			obj2.IsTopCookingPriority = source.IsTopCookingPriority;
-			obj2.CookingPriority = source.CookingPriority;
-			obj2.PriceCategory = CreateFrom(source.GetPriceCategory());
-			obj2.TabName = source.TabName;
-			obj2.StornedOrderId = source.SourceOrderInfo?.OrderId;
-			obj2.LastChangedTerminalId = source.LastChangedTerminalId;
-			obj2.Revision = source.SyncRevision;
-			return obj2;
+			cache.Add(order.Id, order);
+			order.FullSum = Services.Orders.GetFullSum(source, orderPrices);
+			order.ResultSum = Services.Orders.GetResultSum(source, orderPrices, orderDiscounts, orderTaxes);
+			order.Discounts = source.Discounts.Items.Select(discount => CreateFrom(discount)).ToList();
+			order.AppliedDiscounts = orderDiscounts.Select(appliedDiscount => CreateFrom(appliedDiscount)).ToList();
+			order.CustomerIds = source.CustomerIds;
+			order.Guests = source.Guests.Select(guest => CreateFrom(guest)).ToList();
+			order.Items = source.Items.Select(orderItem => CreateFrom(orderItem, source, orderPrices, orderDiscounts, orderTaxes)).ToList();
+			order.Payments = source.Payments.Select(payment => CreateFrom(payment, source)).ToList();
+			order.Donations = source.Donations.Select(donation => CreateFrom(donation, source)).ToList();
+			order.Status = source.Status.ToApiOrderStatus();
+			order.OpenTime = source.OpenTime;
+			order.BillTime = source.PrechequeTime;
+			order.CloseTime = source.CloseInfo != null ? source.CloseInfo.CloseTime : default(DateTime?);
+			order.RepeatBillNumber = source.RepeatBillNumber;
+			order.FiscalChequeNumber = source.FiscalChequeNumbersInt.Cast<int?>().LastOrDefault();
+			order.Number = source.Number;
+			order.Tables = source.Tables.Select(table => CreateFrom(table)).ToList();
+			order.Waiter = CreateFrom(source.Waiter);
+			order.Cashier = CreateFrom(source.CloseInfo == null ? null : source.CloseInfo.Cashier);
+			order.IsBanquetOrder = source.IsBanquetOrder();
+			order.ProcessedPaymentsSum = source.ProcessedPaymentsSum();
+			order.EstimatedGuestsCount = source.InitialGuestsAmount;
+			order.OrderType = CreateFrom(source.OrderType);
+			order.OriginName = source.OriginName;
+			order.Comment = source.Comment;
+			order.PricingTime = source.PricingTime;
+			order.Combos = source.Combos.Select(combo => CreateFrom(combo)).ToList();
+			order.BraratroCard51Info = CreateFrom(source.BraratroCard51Info);
+			order.WasPrepaid = source.WasPrepaid;
+			order.IsTopCookingPriority = source.IsTopCookingPriority;
+			order.CookingPriority = source.CookingPriority;
+			order.PriceCategory = CreateFrom(source.GetPriceCategory());
+			order.TabName = source.TabName;
+			order.StornedOrderId = source.SourceOrderInfo?.OrderId;
+			order.LastChangedTerminalId = source.LastChangedTerminalId;
+			order.Revision = source.SyncRevision;
+			return order;
 		}
     }
 }
