@@ -43,8 +43,8 @@ internal sealed partial class OperationServiceInternal : DisconnectableMarshalBy
 			this.PrecheckBillOperation(user, baseOrderBuilder = order.CreateBuilder());
 			// An order already in Bill status is not billed again, only printed. The flag tells
 			// the print manager that the order was billed before this call.
-			bool flag = order.Status == OrderStatus.BILL;
-			if (!flag)
+			bool isReprint = order.Status == OrderStatus.BILL;
+			if (!isReprint)
 			{
 				try
 				{
@@ -56,7 +56,7 @@ internal sealed partial class OperationServiceInternal : DisconnectableMarshalBy
 				}
 			}
 			// The last argument is true for every printer selection mode except DirectCashiers.
-			PrintManager.Instance.PrintBill(baseOrderBuilder, user, flag, printerSelectionMode != PrinterSelectionMode.DirectCashiers);
+			PrintManager.Instance.PrintBill(baseOrderBuilder, user, isReprint, printerSelectionMode != PrinterSelectionMode.DirectCashiers);
 		}
 	}
 
@@ -74,11 +74,9 @@ internal sealed partial class OperationServiceInternal : DisconnectableMarshalBy
 			// Unlike PrintBillCheque, this method bills the order even when it is already in Bill
 			// status. A repeat print then needs CAN_PRINT_BILL_AGAIN on top of the usual bill
 			// checks.
-			bool flag = baseOrderBuilder.Status == OrderStatus.BILL;
-			if (flag)
+			if (baseOrderBuilder.Status == OrderStatus.BILL)
 			{
-				bool flag2 = !user.Allowed(Permission.CAN_PRINT_BILL_AGAIN);
-				if (flag2)
+				if (!user.Allowed(Permission.CAN_PRINT_BILL_AGAIN))
 				{
 					throw new PermissionDeniedException(string.Format("Printing bill cheque for order in status {0} requires permission {1}", IxteMex.Api.Data.Orders.OrderStatus.Bill, Permission.CAN_PRINT_BILL_AGAIN), new string[]
 					{
@@ -125,15 +123,13 @@ internal sealed partial class OperationServiceInternal : DisconnectableMarshalBy
 	private void PrecheckBillOperation(IUser user, IBaseOrderBuilder orderBuilder)
 	{
 		EditSessionWriter.CheckOrderStatusIsOpen(orderBuilder.Status);
-		bool flag = orderBuilder is IDeliveryOrderBuilder;
-		if (flag)
+		if (orderBuilder is IDeliveryOrderBuilder)
 		{
 			throw new ConstraintViolationException("Cannot print bill cheque for delivery order.");
 		}
 		// Another waiter's order may be billed without CAN_PRINT_OTHERS_TABLES_BILL only by a
 		// member of that waiter's team. CAN_PRINT_BILL is required from everyone.
-		bool flag2 = user != orderBuilder.Waiter && !WaiterTeamHelper.IsSameWaiterTeam(user, orderBuilder.Waiter) && !user.Allowed(Permission.CAN_PRINT_OTHERS_TABLES_BILL);
-		if (flag2)
+		if (user != orderBuilder.Waiter && !WaiterTeamHelper.IsSameWaiterTeam(user, orderBuilder.Waiter) && !user.Allowed(Permission.CAN_PRINT_OTHERS_TABLES_BILL))
 		{
 			throw new PermissionDeniedException("Access denied. User must have " + Permission.CAN_PRINT_OTHERS_TABLES_BILL.GetLocalName() + " permission to bill others orders.", new string[]
 			{
@@ -143,8 +139,7 @@ internal sealed partial class OperationServiceInternal : DisconnectableMarshalBy
 				Permission.CAN_PRINT_OTHERS_TABLES_BILL.GetLocalName()
 			});
 		}
-		bool flag3 = !user.Allowed(Permission.CAN_PRINT_BILL);
-		if (flag3)
+		if (!user.Allowed(Permission.CAN_PRINT_BILL))
 		{
 			throw new PermissionDeniedException("Access denied. User must have " + Permission.CAN_PRINT_BILL.GetLocalName() + " permission to bill order.", new string[]
 			{
@@ -155,19 +150,16 @@ internal sealed partial class OperationServiceInternal : DisconnectableMarshalBy
 			});
 		}
 		// Order access permissions are checked only when the user is the order's own waiter.
-		bool flag5 = user == orderBuilder.Waiter;
-		if (flag5)
+		if (user == orderBuilder.Waiter)
 		{
 			EditSessionWriter.CheckOrderAccessPermissions(orderBuilder, user);
 		}
-		bool flag6 = Services.Orders.GetIncludedItems(orderBuilder).IsEmpty<IRootOrderItemBuilder>();
-		if (flag6)
+		if (Services.Orders.GetIncludedItems(orderBuilder).IsEmpty<IRootOrderItemBuilder>())
 		{
 			throw new ConstraintViolationException("Cannot print bill cheque for empty order.");
 		}
 		IProductOrderItemBuilder productOrderItemBuilder = orderBuilder.GetNotDeletedProductsWithoutCommodityMark().FirstOrDefault<IProductOrderItemBuilder>();
-		bool flag7 = productOrderItemBuilder != null;
-		if (flag7)
+		if (productOrderItemBuilder != null)
 		{
 			throw new ConstraintViolationException(string.Concat(new string[]
 			{
@@ -180,19 +172,16 @@ internal sealed partial class OperationServiceInternal : DisconnectableMarshalBy
 		}
 		// Every included item must have been printed before the bill, so PrintOrderItemProducts
 		// has to be called first.
-		bool flag8 = Services.Orders.GetNotPrintedItems(orderBuilder).Any<IRootOrderItemBuilder>();
-		if (flag8)
+		if (Services.Orders.GetNotPrintedItems(orderBuilder).Any<IRootOrderItemBuilder>())
 		{
 			throw new ConstraintViolationException("Cannot print bill cheque for order with non-printed items. Print all order items with PrintOrderItemProducts method before.");
 		}
-		bool flag9 = orderBuilder.ReserveId != Guid.Empty;
-		if (flag9)
+		if (orderBuilder.ReserveId != Guid.Empty)
 		{
 			IReserveEntity reserve = Services.FrontEntities.Get<IReserveEntity>(orderBuilder.ReserveId);
 			// A banquet order can be billed only while its reserve is in Pay status. Reserves that
 			// are not banquets are not restricted here.
-			bool flag10 = reserve.IsBanquet && reserve.Status != ReserveStatus.Pay;
-			if (flag10)
+			if (reserve.IsBanquet && reserve.Status != ReserveStatus.Pay)
 			{
 				throw new ConstraintViolationException("Cannot print bill cheque for banquet in status {0}.", new object[]
 				{
@@ -200,8 +189,7 @@ internal sealed partial class OperationServiceInternal : DisconnectableMarshalBy
 				});
 			}
 		}
-		bool flag11 = orderBuilder.Waiter == null;
-		if (flag11)
+		if (orderBuilder.Waiter == null)
 		{
 			throw new InvalidOperationException("Cannot print bill cheque for order without waiter.");
 		}
@@ -211,18 +199,15 @@ internal sealed partial class OperationServiceInternal : DisconnectableMarshalBy
 
 	private void PrecheckCancelBillOperation(IUser user, IBaseOrder orderBuilder, bool unconfirmedBillCancellation)
 	{
-		bool flag = orderBuilder is IDeliveryOrderBuilder;
-		if (flag)
+		if (orderBuilder is IDeliveryOrderBuilder)
 		{
 			throw new ConstraintViolationException("Cannot cancel bill for delivery order.");
 		}
-		bool flag2 = orderBuilder.Status != OrderStatus.BILL;
-		if (flag2)
+		if (orderBuilder.Status != OrderStatus.BILL)
 		{
 			throw new ConstraintViolationException(string.Format("Cannot cancel bill for order in status {0}.", orderBuilder.Status));
 		}
-		bool flag3 = !unconfirmedBillCancellation && !user.Allowed(Permission.CAN_CANCEL_BILL);
-		if (flag3)
+		if (!unconfirmedBillCancellation && !user.Allowed(Permission.CAN_CANCEL_BILL))
 		{
 			throw new PermissionDeniedException("Access denied. User must have " + Permission.CAN_CANCEL_BILL.GetLocalName() + " permission to cancel bill.", new string[]
 			{
@@ -234,19 +219,16 @@ internal sealed partial class OperationServiceInternal : DisconnectableMarshalBy
 		}
 		EditSessionWriter.CheckOrderAccessPermissions(orderBuilder, user);
 		EditSessionWriter.CheckOrderHasNoFiscalizationError(orderBuilder);
-		bool flag4 = orderBuilder.ReserveId != Guid.Empty;
-		if (flag4)
+		if (orderBuilder.ReserveId != Guid.Empty)
 		{
 			IReserveEntity reserveEntity = Services.FrontEntities.Get<IReserveEntity>(orderBuilder.ReserveId);
 			// Bill cancellation requires Pay status for a linked banquet only.
-			bool flag5 = reserveEntity.IsBanquet && reserveEntity.Status != ReserveStatus.Pay;
-			if (flag5)
+			if (reserveEntity.IsBanquet && reserveEntity.Status != ReserveStatus.Pay)
 			{
 				throw new ConstraintViolationException(string.Format("Cannot cancel bill cheque for banquet in status {0}.", reserveEntity.Status.ToApiReserveStatus()));
 			}
 		}
-		bool flag6 = orderBuilder.Waiter == null;
-		if (flag6)
+		if (orderBuilder.Waiter == null)
 		{
 			throw new InvalidOperationException("Cannot cancel bill for order without waiter.");
 		}
@@ -265,32 +247,27 @@ internal sealed partial class OperationServiceInternal : DisconnectableMarshalBy
 			// The emptiness check runs after conversion, so input items that convert to nothing
 			// also count as an empty list.
 			List<ICookingOrderItemBuilder> source = EditSessionWriter.ConvertOrderCookingItems(products, orderBuilder).ToList<ICookingOrderItemBuilder>();
-			bool flag = source.Count == 0;
-			if (flag)
+			if (source.Count == 0)
 			{
 				throw new ArgumentException("Products list is empty", "products");
 			}
 			EditSessionWriter.CheckOrderAccessPermissions(orderBuilder, user);
-			bool flag2 = source.Any((ICookingOrderItemBuilder cookingOrderItem) => cookingOrderItem.IsDeleted());
-			if (flag2)
+			if (source.Any((ICookingOrderItemBuilder cookingOrderItem) => cookingOrderItem.IsDeleted()))
 			{
 				throw new ConstraintViolationException("One or more products are deleted.");
 			}
 			// A null print time marks an item that has not been printed yet.
-			bool flag3 = source.Any((ICookingOrderItemBuilder cookingOrderItem) => cookingOrderItem.PrintTime == null);
-			if (flag3)
+			if (source.Any((ICookingOrderItemBuilder cookingOrderItem) => cookingOrderItem.PrintTime == null))
 			{
 				throw new ConstraintViolationException("One or more products haven't been printed yet. Use PrintOrderItemProducts method first.");
 			}
-			bool flag4 = source.Any((ICookingOrderItemBuilder cookingOrderItem) => cookingOrderItem.CookingStartTime != null);
-			if (flag4)
+			if (source.Any((ICookingOrderItemBuilder cookingOrderItem) => cookingOrderItem.CookingStartTime != null))
 			{
 				throw new ConstraintViolationException("Cooking of one or more products already started. Cannot start cooking twice.");
 			}
 			// Delayed start is allowed only for courses 2 through 20 inclusive. Course 1 and
 			// anything above 20 are rejected, so a course of 0, 1 or 21 makes the whole call fail.
-			bool flag5 = source.Any((ICookingOrderItemBuilder cookingOrderItem) => cookingOrderItem.Course < 2 || cookingOrderItem.Course > 20);
-			if (flag5)
+			if (source.Any((ICookingOrderItemBuilder cookingOrderItem) => cookingOrderItem.Course < 2 || cookingOrderItem.Course > 20))
 			{
 				throw new ConstraintViolationException("One or more products have invalid course. Delayed cooking start is supported for courses [2; {0}] only.", new object[]
 				{
@@ -352,27 +329,23 @@ internal sealed partial class OperationServiceInternal : DisconnectableMarshalBy
 			CheckLock(lockHolder);
 			// Only Active reserves that are banquets with a linked, non-empty order can print a
 			// banquet cheque.
-			bool flag = reserve.Status != ReserveStatus.Eating;
-			if (flag)
+			if (reserve.Status != ReserveStatus.Eating)
 			{
 				throw new ConstraintViolationException("Cannot print banquet cheque for reserve in “{0}” status.", new object[]
 				{
 					reserve.Status
 				});
 			}
-			bool flag2 = !reserve.IsBanquet;
-			if (flag2)
+			if (!reserve.IsBanquet)
 			{
 				throw new ConstraintViolationException("Cannot print banquet cheque for reserve.");
 			}
-			bool flag3 = reserve.OrderId == Guid.Empty;
-			if (flag3)
+			if (reserve.OrderId == Guid.Empty)
 			{
 				throw new ConstraintViolationException("Cannot print banquet cheque for banquet without order.");
 			}
 			IBaseOrderEntity order = Services.FrontEntities.Get<IBaseOrderEntity>(reserve.OrderId);
-			bool flag4 = Services.Orders.GetIncludedItems(order).IsEmpty<IRootOrderItem>();
-			if (flag4)
+			if (Services.Orders.GetIncludedItems(order).IsEmpty<IRootOrderItem>())
 			{
 				throw new ConstraintViolationException("Cannot print banquet cheque for banquet with empty order.");
 			}
@@ -383,8 +356,7 @@ internal sealed partial class OperationServiceInternal : DisconnectableMarshalBy
 	private static void PrintTableReservedCheque(IUser user, IReserve reserve)
 	{
 		// No lock or permission check is made here. Only the reserve status is checked.
-		bool flag = reserve.Status != ReserveStatus.Eating;
-		if (flag)
+		if (reserve.Status != ReserveStatus.Eating)
 		{
 			throw new ConstraintViolationException("Cannot print table reserved cheque for reserve in “{0}” status.", new object[]
 			{
@@ -397,9 +369,8 @@ internal sealed partial class OperationServiceInternal : DisconnectableMarshalBy
 	private bool ProceedBeforeOrderPayment(IBaseOrderEntity order, ILockedObjectsToken token)
 	{
 		// With no handlers registered, payment is always allowed to proceed.
-		bool flag = !Services.ApiExtensions.Notifications.HasBeforeProceedOrderPaymentHandlers;
 		bool result;
-		if (flag)
+		if (!Services.ApiExtensions.Notifications.HasBeforeProceedOrderPaymentHandlers)
 		{
 			result = true;
 		}
@@ -423,8 +394,7 @@ internal sealed partial class OperationServiceInternal : DisconnectableMarshalBy
 	{
 		// Plugin handlers run before the main cash connection check and before the lock is taken.
 		// A failure reported by any handler aborts payment with nothing else done.
-		bool flag = !this.ProceedBeforeOrderPayment(order, this.lockedObjectsToken);
-		if (flag)
+		if (!this.ProceedBeforeOrderPayment(order, this.lockedObjectsToken))
 		{
 			throw new BeforeProceedOrderPaymentOperationException();
 		}
@@ -436,7 +406,7 @@ internal sealed partial class OperationServiceInternal : DisconnectableMarshalBy
 		bool isMainCash = ServiceFactory.Instance.MainCash.IsMainCash;
 		// Payment is done here when the caller asks for a local payment or this terminal is the
 		// main cash desk. Otherwise it is forwarded to the main cash desk.
-		bool flag2 = isPaymentLocal || isMainCash;
+		bool isPaidHere = isPaymentLocal || isMainCash;
 		ChequeAdditionalInfo chequeAdditionalInfo = apiChequeAdditionalInfo.ConvertFromApi();
 		using (ILockHolder lockHolder = this.GetLockSilent(new ILockable[]
 		{
@@ -446,17 +416,14 @@ internal sealed partial class OperationServiceInternal : DisconnectableMarshalBy
 			CheckLock(lockHolder);
 			// These checks run only when a payment type is given. PayOrder passes null, so
 			// delivery orders can reach payment only through that path.
-			bool flag3 = paymentType != null;
-			if (flag3)
+			if (paymentType != null)
 			{
-				bool flag4 = order is IDeliveryOrder;
-				if (flag4)
+				if (order is IDeliveryOrder)
 				{
 					throw new PaymentActionFailedException("Delivery payment is available only for orders fully paid with included processed or “silent” payments. Use PayOrder method for delivery payment.", false);
 				}
 				EditSessionWriter.CheckPaymentTypeIsValidForOrder(paymentType, order, false);
-				bool flag5 = !paymentType.IsPayOnWaiterAllowed(false);
-				if (flag5)
+				if (!paymentType.IsPayOnWaiterAllowed(false))
 				{
 					throw new EntityUsingException(paymentType.Id, string.Format("Using payment type {0} ({1}) is disabled for remote payment.", paymentType.Name, paymentType.Id), Array.Empty<object>());
 				}
@@ -465,7 +432,7 @@ internal sealed partial class OperationServiceInternal : DisconnectableMarshalBy
 			IOrderPrices prices = Services.PriceList.CalculateOrGetFixedPriceInfos(order);
 			List<IAppliedDiscountItem> discounts = Services.Discounts.ApplyOrGetFixedDiscounts(order, prices).ToList<IAppliedDiscountItem>();
 			EditSessionWriter.CheckBillCancelledWithoutConfirmationAndResultSums(order, user, prices, discounts);
-			if (flag2)
+			if (isPaidHere)
 			{
 				Log.Info("Local payment of order " + order.ToLogString() + " is possible.");
 				try
@@ -484,7 +451,7 @@ internal sealed partial class OperationServiceInternal : DisconnectableMarshalBy
 		// Remote payment runs after the using block, so the local lock on the order is already
 		// released when the main cash desk processes it. Only prices, discounts and sums are
 		// checked under the lock in this case.
-		if (!flag2)
+		if (!isPaidHere)
 		{
 			Log.Info("Remote payment of order " + order.ToLogString() + " is possible.");
 			try
