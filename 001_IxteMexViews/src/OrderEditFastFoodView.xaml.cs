@@ -29,8 +29,7 @@ namespace IxteMex.Views
 		{
 			// Presses on the price and set-count buttons are left to their own handlers; any other
 			// press hides dish prices.
-			bool flag = !this.btnShowPrices.IsMouseOver && !this.btnSetCount.IsMouseOver;
-			if (flag)
+			if (!this.btnShowPrices.IsMouseOver && !this.btnSetCount.IsMouseOver)
 			{
 				Events.OnHideDishPricesAndStopListButton(this);
 			}
