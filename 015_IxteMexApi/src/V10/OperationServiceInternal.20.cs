@@ -26,8 +26,7 @@ namespace IxteMex.Api.V10
 		{
 			// Emptiness is checked before permissions, so an empty list raises ArgumentException
 			// even for a user without the menu edit right.
-			bool flag = stopListItems.IsEmpty<ValueTuple<IxteMex.Api.Data.Assortment.IProduct, IxteMex.Api.Data.Assortment.IProductSize>>();
-			if (flag)
+			if (stopListItems.IsEmpty<ValueTuple<IxteMex.Api.Data.Assortment.IProduct, IxteMex.Api.Data.Assortment.IProductSize>>())
 			{
 				throw new ArgumentException("stopListItems cannot be empty.");
 			}
@@ -40,8 +39,7 @@ namespace IxteMex.Api.V10
 			// aborts the whole batch and nothing is stored.
 			foreach (ValueTuple<Brarovo.CashServer.Services.Data.IProduct, Brarovo.CashServer.Services.Data.IProductSize, decimal> productTuple in list)
 			{
-				bool flag2 = !OperationServiceInternal.IsProductSizeInStopListApplicable(productTuple.Item1, productTuple.Item2);
-				if (flag2)
+				if (!OperationServiceInternal.IsProductSizeInStopListApplicable(productTuple.Item1, productTuple.Item2))
 				{
 					throw new ArgumentException(string.Concat(new string[]
 					{
@@ -62,8 +60,7 @@ namespace IxteMex.Api.V10
 		/// </summary>
 		private static bool IsProductSizeInStopListApplicable(Brarovo.CashServer.Services.Data.IProduct product, Brarovo.CashServer.Services.Data.IProductSize productSize)
 		{
-			bool flag = product == null;
-			if (flag)
+			if (product == null)
 			{
 				throw new ArgumentNullException("product");
 			}
@@ -85,12 +82,10 @@ namespace IxteMex.Api.V10
 			List<KeyValuePair<ProductAndSize, decimal>> list = (from p in productsAndAmount
 			where p.Value < OperationServiceInternal.MinStopListOverdraft || p.Value > OperationServiceInternal.MaxStopListOverdraft
 			select p).ToList<KeyValuePair<ProductAndSize, decimal>>();
-			bool flag = list.Count > 0;
-			if (flag)
+			if (list.Count > 0)
 			{
 				Brarovo.CashServer.Services.Data.IProduct product = GetProductSource(list[0].Key.Product);
-				bool flag2 = list[0].Key.ProductSize != null;
-				if (flag2)
+				if (list[0].Key.ProductSize != null)
 				{
 					Brarovo.CashServer.Services.Data.IProductSize productSize = GetProductSizeSource(list[0].Key.ProductSize);
 					throw new ConstraintViolationException("Invalid product '{0}' ({1}) amount '{2}' with size '{3}' ({4}). Amount must be between {5} and {6}.", new object[]
@@ -155,8 +150,7 @@ namespace IxteMex.Api.V10
 						// here write to the same key, so the last one processed wins.
 						overdraftSized = subtracted.overdraftCommon;
 						num = new decimal(0);
-						bool flag3 = overdraftSized.GetValueOrDefault() > num & overdraftSized != null;
-						if (flag3)
+						if (overdraftSized.GetValueOrDefault() > num & overdraftSized != null)
 						{
 							Dictionary<ProductAndSize, decimal> dictionary2 = overdrafts;
 							overdraftSized = subtracted.overdraftCommon;
@@ -176,9 +170,8 @@ namespace IxteMex.Api.V10
 		/// </summary>
 		private static ProductsSellingPossibility GetSellingPossibility(Dictionary<ProductAndSize, decimal> overdrafts, Brarovo.CashServer.Services.Data.IUser user)
 		{
-			bool flag = overdrafts.Count <= 0;
 			ProductsSellingPossibility result;
-			if (flag)
+			if (overdrafts.Count <= 0)
 			{
 				result = ProductsSellingPossibility.Allowed;
 			}
@@ -186,8 +179,7 @@ namespace IxteMex.Api.V10
 			{
 				// Users without the permission get AllowedForPrivileged, and users with it get
 				// Promotability.
-				bool flag2 = !user.Allowed(Permission.CAN_EDIT_MENU);
-				if (flag2)
+				if (!user.Allowed(Permission.CAN_EDIT_MENU))
 				{
 					result = ProductsSellingPossibility.AllowedForPrivileged;
 				}
@@ -231,14 +223,12 @@ namespace IxteMex.Api.V10
 				// traced, with an empty id.
 				Log.Trace(string.Format("Start method GetUserSource from plugin “{0}” with user=\"{1}\" ({2})", plugin.Name, (user != null) ? new Guid?(user.Id) : null, traceOperationId));
 			}
-			bool flag = user == null;
-			if (flag)
+			if (user == null)
 			{
 				throw new ArgumentNullException("user");
 			}
 			Brarovo.CashServer.Services.Data.IUser userSource = ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IUser>(user.Id);
-			bool flag2 = userSource == null;
-			if (flag2)
+			if (userSource == null)
 			{
 				throw new EntityNotFoundException(user.Id, typeof(IxteMex.Api.Data.Security.IUser));
 			}
@@ -261,8 +251,7 @@ namespace IxteMex.Api.V10
 			{
 				Log.Trace(string.Format("Start method TryGetUserSource from plugin “{0}” with user=\"{1}\" ({2})", plugin.Name, (user != null) ? new Guid?(user.Id) : null, traceOperationId));
 			}
-			bool flag = user == null;
-			if (flag)
+			if (user == null)
 			{
 				throw new ArgumentNullException("user");
 			}
@@ -285,14 +274,12 @@ namespace IxteMex.Api.V10
 			{
 				Log.Trace(string.Format("Start method GetRoleSource from plugin “{0}” with role=\"{1}\" ({2})", plugin.Name, (role != null) ? new Guid?(role.Id) : null, traceOperationId));
 			}
-			bool flag = role == null;
-			if (flag)
+			if (role == null)
 			{
 				throw new ArgumentNullException("role");
 			}
 			Brarovo.CashServer.Services.Data.IRole roleSource = ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IRole>(role.Id);
-			bool flag2 = roleSource == null;
-			if (flag2)
+			if (roleSource == null)
 			{
 				throw new EntityNotFoundException(role.Id, typeof(IxteMex.Api.Data.Security.IRole));
 			}
@@ -314,8 +301,7 @@ namespace IxteMex.Api.V10
 			{
 				Log.Trace(string.Format("Start method TryGetRoleSource from plugin “{0}” with role=\"{1}\" ({2})", plugin.Name, (role != null) ? new Guid?(role.Id) : null, traceOperationId));
 			}
-			bool flag = role == null;
-			if (flag)
+			if (role == null)
 			{
 				throw new ArgumentNullException("role");
 			}
@@ -338,14 +324,12 @@ namespace IxteMex.Api.V10
 			{
 				Log.Trace(string.Format("Start method GetTableSource from plugin “{0}” with table=\"{1}\" ({2})", plugin.Name, (table != null) ? new Guid?(table.Id) : null, traceOperationId));
 			}
-			bool flag = table == null;
-			if (flag)
+			if (table == null)
 			{
 				throw new ArgumentNullException("table");
 			}
 			Brarovo.CashServer.Services.Data.ITable tableSource = ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.ITable>(table.Id);
-			bool flag2 = tableSource == null;
-			if (flag2)
+			if (tableSource == null)
 			{
 				throw new EntityNotFoundException(table.Id, typeof(IxteMex.Api.Data.Organization.Sections.ITable));
 			}
@@ -367,8 +351,7 @@ namespace IxteMex.Api.V10
 			{
 				Log.Trace(string.Format("Start method TryGetTableSource from plugin “{0}” with table=\"{1}\" ({2})", plugin.Name, (table != null) ? new Guid?(table.Id) : null, traceOperationId));
 			}
-			bool flag = table == null;
-			if (flag)
+			if (table == null)
 			{
 				throw new ArgumentNullException("table");
 			}
@@ -392,14 +375,12 @@ namespace IxteMex.Api.V10
 			{
 				Log.Trace(string.Format("Start method GetRestaurantSectionSource from plugin “{0}” with restaurantSection=\"{1}\" ({2})", plugin.Name, (restaurantSection != null) ? new Guid?(restaurantSection.Id) : null, traceOperationId));
 			}
-			bool flag = restaurantSection == null;
-			if (flag)
+			if (restaurantSection == null)
 			{
 				throw new ArgumentNullException("restaurantSection");
 			}
 			Brarovo.CashServer.Services.Data.IRestaurantSection restaurantSectionSource = ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IRestaurantSection>(restaurantSection.Id);
-			bool flag2 = restaurantSectionSource == null;
-			if (flag2)
+			if (restaurantSectionSource == null)
 			{
 				throw new EntityNotFoundException(restaurantSection.Id, typeof(IxteMex.Api.Data.Organization.Sections.IRestaurantSection));
 			}
@@ -421,8 +402,7 @@ namespace IxteMex.Api.V10
 			{
 				Log.Trace(string.Format("Start method TryGetRestaurantSectionSource from plugin “{0}” with restaurantSection=\"{1}\" ({2})", plugin.Name, (restaurantSection != null) ? new Guid?(restaurantSection.Id) : null, traceOperationId));
 			}
-			bool flag = restaurantSection == null;
-			if (flag)
+			if (restaurantSection == null)
 			{
 				throw new ArgumentNullException("restaurantSection");
 			}
@@ -446,14 +426,12 @@ namespace IxteMex.Api.V10
 			{
 				Log.Trace(string.Format("Start method GetTerminalsGroupSource from plugin “{0}” with terminalsGroup=\"{1}\" ({2})", plugin.Name, (terminalsGroup != null) ? new Guid?(terminalsGroup.Id) : null, traceOperationId));
 			}
-			bool flag = terminalsGroup == null;
-			if (flag)
+			if (terminalsGroup == null)
 			{
 				throw new ArgumentNullException("terminalsGroup");
 			}
 			Brarovo.CashServer.Services.Data.IGroup terminalsGroupSource = ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IGroup>(terminalsGroup.Id);
-			bool flag2 = terminalsGroupSource == null;
-			if (flag2)
+			if (terminalsGroupSource == null)
 			{
 				throw new EntityNotFoundException(terminalsGroup.Id, typeof(IxteMex.Api.Data.Organization.ITerminalsGroup));
 			}
