@@ -35,8 +35,7 @@ namespace IxteMex.Api.V9.Editors.Actions
         {
             IOrderStub order = Order;
             IEntity entity = order as IEntity;
-            bool flag = entity != null;
-            if (flag)
+            if (entity != null)
             {
                 yield return entity.Id;
             }
@@ -117,8 +116,7 @@ namespace IxteMex.Api.V9.Editors.Actions
         /// </summary>
         void IEditActionBase.CheckEntityStubs(int sessionNumber, int actionIndex)
         {
-            bool flag = this.Order is INewEntityStub;
-            if (flag)
+            if (this.Order is INewEntityStub)
             {
                 EditSessionWriter.CheckNewEntityStub((NewEntityStub)this.Order, sessionNumber, actionIndex);
             }
@@ -127,13 +125,11 @@ namespace IxteMex.Api.V9.Editors.Actions
                 // A non-new order must be an IEntity; the cast throws otherwise.
                 EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>((IEntity)this.Order);
             }
-            bool flag2 = this.OrderItem is INewEntityStub;
-            if (flag2)
+            if (this.OrderItem is INewEntityStub)
             {
                 EditSessionWriter.CheckNewEntityStub((NewEntityStub)this.OrderItem, sessionNumber, actionIndex);
             }
-            bool flag3 = this.Modifier is INewEntityStub;
-            if (flag3)
+            if (this.Modifier is INewEntityStub)
             {
                 EditSessionWriter.CheckNewEntityStub((NewEntityStub)this.Modifier, sessionNumber, actionIndex);
             }
