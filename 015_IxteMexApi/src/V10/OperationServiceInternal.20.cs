@@ -33,11 +33,11 @@ namespace IxteMex.Api.V10
 			EditSessionWriter.CheckPermission(user, "add products to stop list", Permission.CAN_EDIT_MENU);
 			// A null size is passed through as null, meaning the product as a whole rather than
 			// one size of it.
-			List<ValueTuple<Brarovo.CashServer.Services.Data.IProduct, Brarovo.CashServer.Services.Data.IProductSize, decimal>> list = (from v in stopListItems
+			List<ValueTuple<Brarovo.CashServer.Services.Data.IProduct, Brarovo.CashServer.Services.Data.IProductSize, decimal>> stopListEntries = (from v in stopListItems
 			select new ValueTuple<Brarovo.CashServer.Services.Data.IProduct, Brarovo.CashServer.Services.Data.IProductSize, decimal>(GetProductSource(v.Item1), (v.Item2 != null) ? GetProductSizeSource(v.Item2) : null, decimal.Zero)).ToList<ValueTuple<Brarovo.CashServer.Services.Data.IProduct, Brarovo.CashServer.Services.Data.IProductSize, decimal>>();
 			// All entries are validated before the single write below, so one mismatched size
 			// aborts the whole batch and nothing is stored.
-			foreach (ValueTuple<Brarovo.CashServer.Services.Data.IProduct, Brarovo.CashServer.Services.Data.IProductSize, decimal> productTuple in list)
+			foreach (ValueTuple<Brarovo.CashServer.Services.Data.IProduct, Brarovo.CashServer.Services.Data.IProductSize, decimal> productTuple in stopListEntries)
 			{
 				if (!OperationServiceInternal.IsProductSizeInStopListApplicable(productTuple.Item1, productTuple.Item2))
 				{
@@ -51,7 +51,7 @@ namespace IxteMex.Api.V10
 					}));
 				}
 			}
-			Services.StopList.SetProductsAmounts(list, user);
+			Services.StopList.SetProductsAmounts(stopListEntries, user);
 		}
 
 		/// <summary>
@@ -79,20 +79,20 @@ namespace IxteMex.Api.V10
 		{
 			// Every out-of-range entry is collected, but only the first one is reported in the
 			// exception.
-			List<KeyValuePair<ProductAndSize, decimal>> list = (from p in productsAndAmount
+			List<KeyValuePair<ProductAndSize, decimal>> outOfRangeAmounts = (from p in productsAndAmount
 			where p.Value < OperationServiceInternal.MinStopListOverdraft || p.Value > OperationServiceInternal.MaxStopListOverdraft
 			select p).ToList<KeyValuePair<ProductAndSize, decimal>>();
-			if (list.Count > 0)
+			if (outOfRangeAmounts.Count > 0)
 			{
-				Brarovo.CashServer.Services.Data.IProduct product = GetProductSource(list[0].Key.Product);
-				if (list[0].Key.ProductSize != null)
+				Brarovo.CashServer.Services.Data.IProduct product = GetProductSource(outOfRangeAmounts[0].Key.Product);
+				if (outOfRangeAmounts[0].Key.ProductSize != null)
 				{
-					Brarovo.CashServer.Services.Data.IProductSize productSize = GetProductSizeSource(list[0].Key.ProductSize);
+					Brarovo.CashServer.Services.Data.IProductSize productSize = GetProductSizeSource(outOfRangeAmounts[0].Key.ProductSize);
 					throw new ConstraintViolationException("Invalid product '{0}' ({1}) amount '{2}' with size '{3}' ({4}). Amount must be between {5} and {6}.", new object[]
 					{
 						product.Name,
 						product.Id,
-						list[0].Value,
+						outOfRangeAmounts[0].Value,
 						productSize.Name,
 						productSize.Id,
 						OperationServiceInternal.MinStopListOverdraft,
@@ -103,7 +103,7 @@ namespace IxteMex.Api.V10
 				{
 					product.Name,
 					product.Id,
-					list[0].Value,
+					outOfRangeAmounts[0].Value,
 					OperationServiceInternal.MinStopListOverdraft,
 					OperationServiceInternal.MaxStopListOverdraft
 				});
@@ -130,17 +130,13 @@ namespace IxteMex.Api.V10
 				{
 					var subtracted = enumerator.Current;
 					decimal? overdraftSized = subtracted.overdraftSized;
-					decimal num = new decimal(0);
 					// A positive sized overdraft wins and is stored under the product-and-size
 					// key. The common balance is consulted only when there is no size or the sized
 					// balance covers the amount. For example, amount 5 against a sized balance of
 					// 2 records 3 for that size.
-					if (overdraftSized.GetValueOrDefault() > num & overdraftSized != null)
+					if (overdraftSized.GetValueOrDefault() > 0m & overdraftSized != null)
 					{
-						Dictionary<ProductAndSize, decimal> dictionary = overdrafts;
-						ProductAndSize productAndSize2 = subtracted.productAndSize;
-						overdraftSized = subtracted.overdraftSized;
-						dictionary[productAndSize2] = overdraftSized.Value;
+						overdrafts[subtracted.productAndSize] = subtracted.overdraftSized.Value;
 					}
 					else
 					{
@@ -149,12 +145,9 @@ namespace IxteMex.Api.V10
 						// nothing is recorded. Several sizes of one product that all fall through
 						// here write to the same key, so the last one processed wins.
 						overdraftSized = subtracted.overdraftCommon;
-						num = new decimal(0);
-						if (overdraftSized.GetValueOrDefault() > num & overdraftSized != null)
+						if (overdraftSized.GetValueOrDefault() > 0m & overdraftSized != null)
 						{
-							Dictionary<ProductAndSize, decimal> dictionary2 = overdrafts;
-							overdraftSized = subtracted.overdraftCommon;
-							dictionary2[new ProductAndSize(subtracted.productAndSize.Product, null)] = overdraftSized.Value;
+							overdrafts[new ProductAndSize(subtracted.productAndSize.Product, null)] = subtracted.overdraftCommon.Value;
 						}
 					}
 				}
