@@ -166,21 +166,18 @@ namespace IxteMex.Api.V10Preview2.Editors.Actions
 
 		public override string ToString()
 		{
-			string text = "{0}: IdentifierCodeIds within {1} items, Order=\"{2}\", ModifierItem=\"{3}\"";
-			object[] array = new object[4];
-			array[0] = GetType().Name;
-			int num = 1;
+			string format = "{0}: IdentifierCodeIds within {1} items, Order=\"{2}\", ModifierItem=\"{3}\"";
+			object[] formatArgs = new object[4];
+			formatArgs[0] = GetType().Name;
 			List<Guid> identifierCodeIds = IdentifierCodeIds;
 			// Shows the number of ids, not the ids themselves. For example, three ids log as
 			// "within 3 items".
-			array[num] = (identifierCodeIds != null) ? (object)identifierCodeIds.Count<Guid>() : "null";
-			int num2 = 2;
+			formatArgs[1] = (identifierCodeIds != null) ? (object)identifierCodeIds.Count<Guid>() : "null";
 			IEntity order = Order as IEntity;
-			array[num2] = ((order != null) ? order.Id.ToString() : null) ?? ((Order)?.ToString() ?? "null");
-			int num3 = 3;
+			formatArgs[2] = ((order != null) ? order.Id.ToString() : null) ?? ((Order)?.ToString() ?? "null");
 			IEntity modifierItem = ModifierItem as IEntity;
-			array[num3] = ((modifierItem != null) ? modifierItem.Id.ToString() : null) ?? ((ModifierItem)?.ToString() ?? "null");
-			return string.Format(text, array);
+			formatArgs[3] = ((modifierItem != null) ? modifierItem.Id.ToString() : null) ?? ((ModifierItem)?.ToString() ?? "null");
+			return string.Format(format, formatArgs);
 		}
 	}
 }
