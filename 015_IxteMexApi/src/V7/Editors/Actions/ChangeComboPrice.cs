@@ -148,37 +148,34 @@ namespace IxteMex.Api.V7.Editors.Actions
         public override string ToString()
         {
             string format = "{0}: Price=\"{1}\", Combo=\"{2}\", Order=\"{3}\"";
-            object[] array = new object[4];
-            array[0] = base.GetType().Name;
-            array[1] = this.Price;
-            int num = 2;
+            object[] formatArgs = new object[4];
+            formatArgs[0] = base.GetType().Name;
+            formatArgs[1] = this.Price;
             IEntity entity = this.Combo as IEntity;
-            object obj;
+            object comboText;
             if (entity == null)
             {
                 IOrderComboStub combo = this.Combo;
-                obj = ((combo != null) ? combo.ToString() : null) ?? "null";
+                comboText = ((combo != null) ? combo.ToString() : null) ?? "null";
             }
             else
             {
-                obj = entity.Id.ToString();
+                comboText = entity.Id.ToString();
             }
-            array[num] = obj;
-            object[] array2 = array;
-            int num2 = 3;
+            formatArgs[2] = comboText;
             IEntity entity2 = this.Order as IEntity;
-            object obj2;
+            object orderText;
             if (entity2 == null)
             {
                 IOrderStub order = this.Order;
-                obj2 = ((order != null) ? order.ToString() : null) ?? "null";
+                orderText = ((order != null) ? order.ToString() : null) ?? "null";
             }
             else
             {
-                obj2 = entity2.Id.ToString();
+                orderText = entity2.Id.ToString();
             }
-            array2[num2] = obj2;
-            return string.Format(format, array);
+            formatArgs[3] = orderText;
+            return string.Format(format, formatArgs);
         }
     }
 }
