@@ -114,24 +114,23 @@ namespace IxteMex.Api.V7.Editors.Actions
         public override string ToString()
         {
             string format = "{0}: CustomPriority=\"{1}\", IsTopPriority=\"{2}\", Order=\"{3}\"";
-            object[] array = new object[4];
-            array[0] = base.GetType().Name;
-            array[1] = this.CustomPriority;
-            array[2] = this.IsTopPriority;
-            int num = 3;
+            object[] formatArgs = new object[4];
+            formatArgs[0] = base.GetType().Name;
+            formatArgs[1] = this.CustomPriority;
+            formatArgs[2] = this.IsTopPriority;
             IEntity entity = this.Order as IEntity;
-            object obj;
+            object orderText;
             if (entity == null)
             {
                 IOrderStub order = this.Order;
-                obj = ((order != null) ? order.ToString() : null) ?? "null";
+                orderText = ((order != null) ? order.ToString() : null) ?? "null";
             }
             else
             {
-                obj = entity.Id.ToString();
+                orderText = entity.Id.ToString();
             }
-            array[num] = obj;
-            return string.Format(format, array);
+            formatArgs[3] = orderText;
+            return string.Format(format, formatArgs);
         }
     }
 }
