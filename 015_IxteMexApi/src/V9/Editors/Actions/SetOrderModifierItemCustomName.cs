@@ -139,24 +139,21 @@ namespace IxteMex.Api.V9.Editors.Actions
         {
             // Ten slots hold alternating labels and values. Stubs with an entity show their Id,
             // others show ToString, and a missing stub shows "null".
-            string[] array = new string[10];
-            array[0] = base.GetType().Name;
-            array[1] = ": CustomName=\"";
-            array[2] = this.CustomName;
-            array[3] = "\", Order=\"";
-            int num = 4;
+            string[] parts = new string[10];
+            parts[0] = base.GetType().Name;
+            parts[1] = ": CustomName=\"";
+            parts[2] = this.CustomName;
+            parts[3] = "\", Order=\"";
             IEntity entity = this.Order as IEntity;
-            array[num] = ((entity != null) ? entity.Id.ToString() : (this.Order?.ToString() ?? "null"));
-            array[5] = "\", OrderItem=\"";
-            int num2 = 6;
+            parts[4] = ((entity != null) ? entity.Id.ToString() : (this.Order?.ToString() ?? "null"));
+            parts[5] = "\", OrderItem=\"";
             IEntity entity2 = this.OrderItem as IEntity;
-            array[num2] = ((entity2 != null) ? entity2.Id.ToString() : (this.OrderItem?.ToString() ?? "null"));
-            array[7] = "\", Modifier=\"";
-            int num3 = 8;
+            parts[6] = ((entity2 != null) ? entity2.Id.ToString() : (this.OrderItem?.ToString() ?? "null"));
+            parts[7] = "\", Modifier=\"";
             IEntity entity3 = this.Modifier as IEntity;
-            array[num3] = ((entity3 != null) ? entity3.Id.ToString() : (this.Modifier?.ToString() ?? "null"));
-            array[9] = "\"";
-            return string.Concat(array);
+            parts[8] = ((entity3 != null) ? entity3.Id.ToString() : (this.Modifier?.ToString() ?? "null"));
+            parts[9] = "\"";
+            return string.Concat(parts);
         }
     }
 }
