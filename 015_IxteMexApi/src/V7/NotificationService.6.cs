@@ -29,16 +29,16 @@ namespace IxteMex.Api.V7
 				// The field is read into a local of type object and the null check runs on that
 				// local. The cast back to the concrete notification type happens only when the
 				// value is stored and returned.
-				object obj = orderSplittedByCashRegisters;
-				if (obj == null)
+				object notification = orderSplittedByCashRegisters;
+				if (notification == null)
 				{
 					// The handler type is IRemotableAction because this notification yields no
 					// result. The Guid array in the payload is passed through exactly as the host
 					// supplies it.
-					obj = new global::IxteMex.Api.V7.Extensions.SerializableNotification<(IxteMexApiV7::IxteMex.Api.Data.Orders.IOrder, global::System.Guid[], IxteMexApiV7::IxteMex.Api.Data.Security.IUser)>(new IxteMexApiV7::IxteMex.Api.RemotingHelpers.RemotableFunc<IxteMexApiV7::IxteMex.Api.RemotingHelpers.IRemotableAction<(IxteMexApiV7::IxteMex.Api.Data.Orders.IOrder, global::System.Guid[], IxteMexApiV7::IxteMex.Api.Data.Security.IUser)>, IDisposable>(SubscribeOnOrderSplittedByCashRegisters));
-					orderSplittedByCashRegisters = (global::IxteMex.Api.V7.Extensions.SerializableNotification<(IxteMexApiV7::IxteMex.Api.Data.Orders.IOrder, global::System.Guid[], IxteMexApiV7::IxteMex.Api.Data.Security.IUser)>)obj;
+					notification = new global::IxteMex.Api.V7.Extensions.SerializableNotification<(IxteMexApiV7::IxteMex.Api.Data.Orders.IOrder, global::System.Guid[], IxteMexApiV7::IxteMex.Api.Data.Security.IUser)>(new IxteMexApiV7::IxteMex.Api.RemotingHelpers.RemotableFunc<IxteMexApiV7::IxteMex.Api.RemotingHelpers.IRemotableAction<(IxteMexApiV7::IxteMex.Api.Data.Orders.IOrder, global::System.Guid[], IxteMexApiV7::IxteMex.Api.Data.Security.IUser)>, IDisposable>(SubscribeOnOrderSplittedByCashRegisters));
+					orderSplittedByCashRegisters = (global::IxteMex.Api.V7.Extensions.SerializableNotification<(IxteMexApiV7::IxteMex.Api.Data.Orders.IOrder, global::System.Guid[], IxteMexApiV7::IxteMex.Api.Data.Security.IUser)>)notification;
 				}
-				return (global::IxteMex.Api.V7.Extensions.SerializableNotification<(IxteMexApiV7::IxteMex.Api.Data.Orders.IOrder, global::System.Guid[], IxteMexApiV7::IxteMex.Api.Data.Security.IUser)>)obj;
+				return (global::IxteMex.Api.V7.Extensions.SerializableNotification<(IxteMexApiV7::IxteMex.Api.Data.Orders.IOrder, global::System.Guid[], IxteMexApiV7::IxteMex.Api.Data.Security.IUser)>)notification;
 			}
 		}
 
@@ -61,13 +61,13 @@ namespace IxteMex.Api.V7
 		{
 			get
 			{
-				object obj = beforeDeletePrintedItems;
-				if (obj == null)
+				object notification = beforeDeletePrintedItems;
+				if (notification == null)
 				{
-					obj = new global::IxteMex.Api.V7.Extensions.SerializableNotification<(IxteMexApiV7::IxteMex.Api.Data.Orders.IOrder, global::System.Collections.Generic.IReadOnlyCollection<IxteMexApiV7::IxteMex.Api.Data.Orders.IOrderRootItem>, global::System.Collections.Generic.IReadOnlyCollection<IxteMexApiV7::IxteMex.Api.Data.Orders.IOrderModifierItem>, IxteMexApiV7::IxteMex.Api.Data.Orders.IDeletionMethod, IxteMexApiV7::IxteMex.Api.Data.Security.IUser, IxteMexApiV7::IxteMex.Api.UI.IViewManager)>(new IxteMexApiV7::IxteMex.Api.RemotingHelpers.RemotableFunc<IxteMexApiV7::IxteMex.Api.RemotingHelpers.IRemotableAction<(IxteMexApiV7::IxteMex.Api.Data.Orders.IOrder, global::System.Collections.Generic.IReadOnlyCollection<IxteMexApiV7::IxteMex.Api.Data.Orders.IOrderRootItem>, global::System.Collections.Generic.IReadOnlyCollection<IxteMexApiV7::IxteMex.Api.Data.Orders.IOrderModifierItem>, IxteMexApiV7::IxteMex.Api.Data.Orders.IDeletionMethod, IxteMexApiV7::IxteMex.Api.Data.Security.IUser, IxteMexApiV7::IxteMex.Api.UI.IViewManager)>, IDisposable>(SubscribeOnBeforeDeletePrintedItems));
-					beforeDeletePrintedItems = (global::IxteMex.Api.V7.Extensions.SerializableNotification<(IxteMexApiV7::IxteMex.Api.Data.Orders.IOrder, global::System.Collections.Generic.IReadOnlyCollection<IxteMexApiV7::IxteMex.Api.Data.Orders.IOrderRootItem>, global::System.Collections.Generic.IReadOnlyCollection<IxteMexApiV7::IxteMex.Api.Data.Orders.IOrderModifierItem>, IxteMexApiV7::IxteMex.Api.Data.Orders.IDeletionMethod, IxteMexApiV7::IxteMex.Api.Data.Security.IUser, IxteMexApiV7::IxteMex.Api.UI.IViewManager)>)obj;
+					notification = new global::IxteMex.Api.V7.Extensions.SerializableNotification<(IxteMexApiV7::IxteMex.Api.Data.Orders.IOrder, global::System.Collections.Generic.IReadOnlyCollection<IxteMexApiV7::IxteMex.Api.Data.Orders.IOrderRootItem>, global::System.Collections.Generic.IReadOnlyCollection<IxteMexApiV7::IxteMex.Api.Data.Orders.IOrderModifierItem>, IxteMexApiV7::IxteMex.Api.Data.Orders.IDeletionMethod, IxteMexApiV7::IxteMex.Api.Data.Security.IUser, IxteMexApiV7::IxteMex.Api.UI.IViewManager)>(new IxteMexApiV7::IxteMex.Api.RemotingHelpers.RemotableFunc<IxteMexApiV7::IxteMex.Api.RemotingHelpers.IRemotableAction<(IxteMexApiV7::IxteMex.Api.Data.Orders.IOrder, global::System.Collections.Generic.IReadOnlyCollection<IxteMexApiV7::IxteMex.Api.Data.Orders.IOrderRootItem>, global::System.Collections.Generic.IReadOnlyCollection<IxteMexApiV7::IxteMex.Api.Data.Orders.IOrderModifierItem>, IxteMexApiV7::IxteMex.Api.Data.Orders.IDeletionMethod, IxteMexApiV7::IxteMex.Api.Data.Security.IUser, IxteMexApiV7::IxteMex.Api.UI.IViewManager)>, IDisposable>(SubscribeOnBeforeDeletePrintedItems));
+					beforeDeletePrintedItems = (global::IxteMex.Api.V7.Extensions.SerializableNotification<(IxteMexApiV7::IxteMex.Api.Data.Orders.IOrder, global::System.Collections.Generic.IReadOnlyCollection<IxteMexApiV7::IxteMex.Api.Data.Orders.IOrderRootItem>, global::System.Collections.Generic.IReadOnlyCollection<IxteMexApiV7::IxteMex.Api.Data.Orders.IOrderModifierItem>, IxteMexApiV7::IxteMex.Api.Data.Orders.IDeletionMethod, IxteMexApiV7::IxteMex.Api.Data.Security.IUser, IxteMexApiV7::IxteMex.Api.UI.IViewManager)>)notification;
 				}
-				return (global::IxteMex.Api.V7.Extensions.SerializableNotification<(IxteMexApiV7::IxteMex.Api.Data.Orders.IOrder, global::System.Collections.Generic.IReadOnlyCollection<IxteMexApiV7::IxteMex.Api.Data.Orders.IOrderRootItem>, global::System.Collections.Generic.IReadOnlyCollection<IxteMexApiV7::IxteMex.Api.Data.Orders.IOrderModifierItem>, IxteMexApiV7::IxteMex.Api.Data.Orders.IDeletionMethod, IxteMexApiV7::IxteMex.Api.Data.Security.IUser, IxteMexApiV7::IxteMex.Api.UI.IViewManager)>)obj;
+				return (global::IxteMex.Api.V7.Extensions.SerializableNotification<(IxteMexApiV7::IxteMex.Api.Data.Orders.IOrder, global::System.Collections.Generic.IReadOnlyCollection<IxteMexApiV7::IxteMex.Api.Data.Orders.IOrderRootItem>, global::System.Collections.Generic.IReadOnlyCollection<IxteMexApiV7::IxteMex.Api.Data.Orders.IOrderModifierItem>, IxteMexApiV7::IxteMex.Api.Data.Orders.IDeletionMethod, IxteMexApiV7::IxteMex.Api.Data.Security.IUser, IxteMexApiV7::IxteMex.Api.UI.IViewManager)>)notification;
 			}
 		}
 
@@ -88,13 +88,13 @@ namespace IxteMex.Api.V7
 		{
 			get
 			{
-				object obj = beforeDeleteNonPrintedItems;
-				if (obj == null)
+				object notification = beforeDeleteNonPrintedItems;
+				if (notification == null)
 				{
-					obj = new global::IxteMex.Api.V7.Extensions.SerializableNotification<(IxteMexApiV7::IxteMex.Api.Data.Orders.IOrder, global::System.Collections.Generic.IReadOnlyCollection<IxteMexApiV7::IxteMex.Api.Data.Orders.IOrderRootItem>, global::System.Collections.Generic.IReadOnlyCollection<IxteMexApiV7::IxteMex.Api.Data.Orders.IOrderModifierItem>, IxteMexApiV7::IxteMex.Api.Data.Security.IUser, IxteMexApiV7::IxteMex.Api.UI.IViewManager)>(new IxteMexApiV7::IxteMex.Api.RemotingHelpers.RemotableFunc<IxteMexApiV7::IxteMex.Api.RemotingHelpers.IRemotableAction<(IxteMexApiV7::IxteMex.Api.Data.Orders.IOrder, global::System.Collections.Generic.IReadOnlyCollection<IxteMexApiV7::IxteMex.Api.Data.Orders.IOrderRootItem>, global::System.Collections.Generic.IReadOnlyCollection<IxteMexApiV7::IxteMex.Api.Data.Orders.IOrderModifierItem>, IxteMexApiV7::IxteMex.Api.Data.Security.IUser, IxteMexApiV7::IxteMex.Api.UI.IViewManager)>, IDisposable>(SubscribeOnBeforeDeleteNonPrintedItems));
-					beforeDeleteNonPrintedItems = (global::IxteMex.Api.V7.Extensions.SerializableNotification<(IxteMexApiV7::IxteMex.Api.Data.Orders.IOrder, global::System.Collections.Generic.IReadOnlyCollection<IxteMexApiV7::IxteMex.Api.Data.Orders.IOrderRootItem>, global::System.Collections.Generic.IReadOnlyCollection<IxteMexApiV7::IxteMex.Api.Data.Orders.IOrderModifierItem>, IxteMexApiV7::IxteMex.Api.Data.Security.IUser, IxteMexApiV7::IxteMex.Api.UI.IViewManager)>)obj;
+					notification = new global::IxteMex.Api.V7.Extensions.SerializableNotification<(IxteMexApiV7::IxteMex.Api.Data.Orders.IOrder, global::System.Collections.Generic.IReadOnlyCollection<IxteMexApiV7::IxteMex.Api.Data.Orders.IOrderRootItem>, global::System.Collections.Generic.IReadOnlyCollection<IxteMexApiV7::IxteMex.Api.Data.Orders.IOrderModifierItem>, IxteMexApiV7::IxteMex.Api.Data.Security.IUser, IxteMexApiV7::IxteMex.Api.UI.IViewManager)>(new IxteMexApiV7::IxteMex.Api.RemotingHelpers.RemotableFunc<IxteMexApiV7::IxteMex.Api.RemotingHelpers.IRemotableAction<(IxteMexApiV7::IxteMex.Api.Data.Orders.IOrder, global::System.Collections.Generic.IReadOnlyCollection<IxteMexApiV7::IxteMex.Api.Data.Orders.IOrderRootItem>, global::System.Collections.Generic.IReadOnlyCollection<IxteMexApiV7::IxteMex.Api.Data.Orders.IOrderModifierItem>, IxteMexApiV7::IxteMex.Api.Data.Security.IUser, IxteMexApiV7::IxteMex.Api.UI.IViewManager)>, IDisposable>(SubscribeOnBeforeDeleteNonPrintedItems));
+					beforeDeleteNonPrintedItems = (global::IxteMex.Api.V7.Extensions.SerializableNotification<(IxteMexApiV7::IxteMex.Api.Data.Orders.IOrder, global::System.Collections.Generic.IReadOnlyCollection<IxteMexApiV7::IxteMex.Api.Data.Orders.IOrderRootItem>, global::System.Collections.Generic.IReadOnlyCollection<IxteMexApiV7::IxteMex.Api.Data.Orders.IOrderModifierItem>, IxteMexApiV7::IxteMex.Api.Data.Security.IUser, IxteMexApiV7::IxteMex.Api.UI.IViewManager)>)notification;
 				}
-				return (global::IxteMex.Api.V7.Extensions.SerializableNotification<(IxteMexApiV7::IxteMex.Api.Data.Orders.IOrder, global::System.Collections.Generic.IReadOnlyCollection<IxteMexApiV7::IxteMex.Api.Data.Orders.IOrderRootItem>, global::System.Collections.Generic.IReadOnlyCollection<IxteMexApiV7::IxteMex.Api.Data.Orders.IOrderModifierItem>, IxteMexApiV7::IxteMex.Api.Data.Security.IUser, IxteMexApiV7::IxteMex.Api.UI.IViewManager)>)obj;
+				return (global::IxteMex.Api.V7.Extensions.SerializableNotification<(IxteMexApiV7::IxteMex.Api.Data.Orders.IOrder, global::System.Collections.Generic.IReadOnlyCollection<IxteMexApiV7::IxteMex.Api.Data.Orders.IOrderRootItem>, global::System.Collections.Generic.IReadOnlyCollection<IxteMexApiV7::IxteMex.Api.Data.Orders.IOrderModifierItem>, IxteMexApiV7::IxteMex.Api.Data.Security.IUser, IxteMexApiV7::IxteMex.Api.UI.IViewManager)>)notification;
 			}
 		}
 
@@ -114,13 +114,13 @@ namespace IxteMex.Api.V7
 		{
 			get
 			{
-				object obj = beforeDeleteOrder;
-				if (obj == null)
+				object notification = beforeDeleteOrder;
+				if (notification == null)
 				{
-					obj = new global::IxteMex.Api.V7.Extensions.SerializableNotification<(IxteMexApiV7::IxteMex.Api.Data.Orders.IOrder, IxteMexApiV7::IxteMex.Api.Data.Security.IUser, IxteMexApiV7::IxteMex.Api.UI.IViewManager)>(new IxteMexApiV7::IxteMex.Api.RemotingHelpers.RemotableFunc<IxteMexApiV7::IxteMex.Api.RemotingHelpers.IRemotableAction<(IxteMexApiV7::IxteMex.Api.Data.Orders.IOrder, IxteMexApiV7::IxteMex.Api.Data.Security.IUser, IxteMexApiV7::IxteMex.Api.UI.IViewManager)>, IDisposable>(SubscribeOnBeforeDeleteOrder));
-					beforeDeleteOrder = (global::IxteMex.Api.V7.Extensions.SerializableNotification<(IxteMexApiV7::IxteMex.Api.Data.Orders.IOrder, IxteMexApiV7::IxteMex.Api.Data.Security.IUser, IxteMexApiV7::IxteMex.Api.UI.IViewManager)>)obj;
+					notification = new global::IxteMex.Api.V7.Extensions.SerializableNotification<(IxteMexApiV7::IxteMex.Api.Data.Orders.IOrder, IxteMexApiV7::IxteMex.Api.Data.Security.IUser, IxteMexApiV7::IxteMex.Api.UI.IViewManager)>(new IxteMexApiV7::IxteMex.Api.RemotingHelpers.RemotableFunc<IxteMexApiV7::IxteMex.Api.RemotingHelpers.IRemotableAction<(IxteMexApiV7::IxteMex.Api.Data.Orders.IOrder, IxteMexApiV7::IxteMex.Api.Data.Security.IUser, IxteMexApiV7::IxteMex.Api.UI.IViewManager)>, IDisposable>(SubscribeOnBeforeDeleteOrder));
+					beforeDeleteOrder = (global::IxteMex.Api.V7.Extensions.SerializableNotification<(IxteMexApiV7::IxteMex.Api.Data.Orders.IOrder, IxteMexApiV7::IxteMex.Api.Data.Security.IUser, IxteMexApiV7::IxteMex.Api.UI.IViewManager)>)notification;
 				}
-				return (global::IxteMex.Api.V7.Extensions.SerializableNotification<(IxteMexApiV7::IxteMex.Api.Data.Orders.IOrder, IxteMexApiV7::IxteMex.Api.Data.Security.IUser, IxteMexApiV7::IxteMex.Api.UI.IViewManager)>)obj;
+				return (global::IxteMex.Api.V7.Extensions.SerializableNotification<(IxteMexApiV7::IxteMex.Api.Data.Orders.IOrder, IxteMexApiV7::IxteMex.Api.Data.Security.IUser, IxteMexApiV7::IxteMex.Api.UI.IViewManager)>)notification;
 			}
 		}
 
@@ -142,15 +142,15 @@ namespace IxteMex.Api.V7
 		{
 			get
 			{
-				object obj = orderEditBarcodeScanned;
-				if (obj == null)
+				object notification = orderEditBarcodeScanned;
+				if (notification == null)
 				{
 					// The generic arguments here must match SubscribeOnOrderEditBarcodeScanned
 					// exactly, or the method group will not bind to the RemotableFunc.
-					obj = new global::IxteMex.Api.V7.Extensions.SerializableNotification<(string, IxteMexApiV7::IxteMex.Api.Data.Orders.IOrder, IOperationService, IxteMexApiV7::IxteMex.Api.UI.IViewManager), bool>(new IxteMexApiV7::IxteMex.Api.RemotingHelpers.RemotableFunc<IxteMexApiV7::IxteMex.Api.RemotingHelpers.IRemotableFunc<(string, IxteMexApiV7::IxteMex.Api.Data.Orders.IOrder, IOperationService, IxteMexApiV7::IxteMex.Api.UI.IViewManager), bool>, IDisposable>(SubscribeOnOrderEditBarcodeScanned));
-					orderEditBarcodeScanned = (global::IxteMex.Api.V7.Extensions.SerializableNotification<(string, IxteMexApiV7::IxteMex.Api.Data.Orders.IOrder, IOperationService, IxteMexApiV7::IxteMex.Api.UI.IViewManager), bool>)obj;
+					notification = new global::IxteMex.Api.V7.Extensions.SerializableNotification<(string, IxteMexApiV7::IxteMex.Api.Data.Orders.IOrder, IOperationService, IxteMexApiV7::IxteMex.Api.UI.IViewManager), bool>(new IxteMexApiV7::IxteMex.Api.RemotingHelpers.RemotableFunc<IxteMexApiV7::IxteMex.Api.RemotingHelpers.IRemotableFunc<(string, IxteMexApiV7::IxteMex.Api.Data.Orders.IOrder, IOperationService, IxteMexApiV7::IxteMex.Api.UI.IViewManager), bool>, IDisposable>(SubscribeOnOrderEditBarcodeScanned));
+					orderEditBarcodeScanned = (global::IxteMex.Api.V7.Extensions.SerializableNotification<(string, IxteMexApiV7::IxteMex.Api.Data.Orders.IOrder, IOperationService, IxteMexApiV7::IxteMex.Api.UI.IViewManager), bool>)notification;
 				}
-				return (global::IxteMex.Api.V7.Extensions.SerializableNotification<(string, IxteMexApiV7::IxteMex.Api.Data.Orders.IOrder, IOperationService, IxteMexApiV7::IxteMex.Api.UI.IViewManager), bool>)obj;
+				return (global::IxteMex.Api.V7.Extensions.SerializableNotification<(string, IxteMexApiV7::IxteMex.Api.Data.Orders.IOrder, IOperationService, IxteMexApiV7::IxteMex.Api.UI.IViewManager), bool>)notification;
 			}
 		}
 
@@ -171,13 +171,13 @@ namespace IxteMex.Api.V7
 		{
 			get
 			{
-				object obj = orderEditCardSlided;
-				if (obj == null)
+				object notification = orderEditCardSlided;
+				if (notification == null)
 				{
-					obj = new global::IxteMex.Api.V7.Extensions.SerializableNotification<(IxteMexApiV7::IxteMex.Api.Data.View.CardInputDialogResult, IxteMexApiV7::IxteMex.Api.Data.Orders.IOrder, IOperationService, IxteMexApiV7::IxteMex.Api.UI.IViewManager), bool>(new IxteMexApiV7::IxteMex.Api.RemotingHelpers.RemotableFunc<IxteMexApiV7::IxteMex.Api.RemotingHelpers.IRemotableFunc<(IxteMexApiV7::IxteMex.Api.Data.View.CardInputDialogResult, IxteMexApiV7::IxteMex.Api.Data.Orders.IOrder, IOperationService, IxteMexApiV7::IxteMex.Api.UI.IViewManager), bool>, IDisposable>(SubscribeOnOrderEditCardSlided));
-					orderEditCardSlided = (global::IxteMex.Api.V7.Extensions.SerializableNotification<(IxteMexApiV7::IxteMex.Api.Data.View.CardInputDialogResult, IxteMexApiV7::IxteMex.Api.Data.Orders.IOrder, IOperationService, IxteMexApiV7::IxteMex.Api.UI.IViewManager), bool>)obj;
+					notification = new global::IxteMex.Api.V7.Extensions.SerializableNotification<(IxteMexApiV7::IxteMex.Api.Data.View.CardInputDialogResult, IxteMexApiV7::IxteMex.Api.Data.Orders.IOrder, IOperationService, IxteMexApiV7::IxteMex.Api.UI.IViewManager), bool>(new IxteMexApiV7::IxteMex.Api.RemotingHelpers.RemotableFunc<IxteMexApiV7::IxteMex.Api.RemotingHelpers.IRemotableFunc<(IxteMexApiV7::IxteMex.Api.Data.View.CardInputDialogResult, IxteMexApiV7::IxteMex.Api.Data.Orders.IOrder, IOperationService, IxteMexApiV7::IxteMex.Api.UI.IViewManager), bool>, IDisposable>(SubscribeOnOrderEditCardSlided));
+					orderEditCardSlided = (global::IxteMex.Api.V7.Extensions.SerializableNotification<(IxteMexApiV7::IxteMex.Api.Data.View.CardInputDialogResult, IxteMexApiV7::IxteMex.Api.Data.Orders.IOrder, IOperationService, IxteMexApiV7::IxteMex.Api.UI.IViewManager), bool>)notification;
 				}
-				return (global::IxteMex.Api.V7.Extensions.SerializableNotification<(IxteMexApiV7::IxteMex.Api.Data.View.CardInputDialogResult, IxteMexApiV7::IxteMex.Api.Data.Orders.IOrder, IOperationService, IxteMexApiV7::IxteMex.Api.UI.IViewManager), bool>)obj;
+				return (global::IxteMex.Api.V7.Extensions.SerializableNotification<(IxteMexApiV7::IxteMex.Api.Data.View.CardInputDialogResult, IxteMexApiV7::IxteMex.Api.Data.Orders.IOrder, IOperationService, IxteMexApiV7::IxteMex.Api.UI.IViewManager), bool>)notification;
 			}
 		}
 
@@ -198,13 +198,13 @@ namespace IxteMex.Api.V7
 		{
 			get
 			{
-				object obj = billChequePosResolving;
-				if (obj == null)
+				object notification = billChequePosResolving;
+				if (notification == null)
 				{
-					obj = new global::IxteMex.Api.V7.Extensions.SerializableNotification<(IxteMexApiV7::IxteMex.Api.Data.Orders.IOrder, bool), IxteMexApiV7::IxteMex.Api.Data.Organization.IPointOfSale>(new IxteMexApiV7::IxteMex.Api.RemotingHelpers.RemotableFunc<IxteMexApiV7::IxteMex.Api.RemotingHelpers.IRemotableFunc<(IxteMexApiV7::IxteMex.Api.Data.Orders.IOrder, bool), IxteMexApiV7::IxteMex.Api.Data.Organization.IPointOfSale>, IDisposable>(SubscribeOnBillChequePosResolving));
-					billChequePosResolving = (global::IxteMex.Api.V7.Extensions.SerializableNotification<(IxteMexApiV7::IxteMex.Api.Data.Orders.IOrder, bool), IxteMexApiV7::IxteMex.Api.Data.Organization.IPointOfSale>)obj;
+					notification = new global::IxteMex.Api.V7.Extensions.SerializableNotification<(IxteMexApiV7::IxteMex.Api.Data.Orders.IOrder, bool), IxteMexApiV7::IxteMex.Api.Data.Organization.IPointOfSale>(new IxteMexApiV7::IxteMex.Api.RemotingHelpers.RemotableFunc<IxteMexApiV7::IxteMex.Api.RemotingHelpers.IRemotableFunc<(IxteMexApiV7::IxteMex.Api.Data.Orders.IOrder, bool), IxteMexApiV7::IxteMex.Api.Data.Organization.IPointOfSale>, IDisposable>(SubscribeOnBillChequePosResolving));
+					billChequePosResolving = (global::IxteMex.Api.V7.Extensions.SerializableNotification<(IxteMexApiV7::IxteMex.Api.Data.Orders.IOrder, bool), IxteMexApiV7::IxteMex.Api.Data.Organization.IPointOfSale>)notification;
 				}
-				return (global::IxteMex.Api.V7.Extensions.SerializableNotification<(IxteMexApiV7::IxteMex.Api.Data.Orders.IOrder, bool), IxteMexApiV7::IxteMex.Api.Data.Organization.IPointOfSale>)obj;
+				return (global::IxteMex.Api.V7.Extensions.SerializableNotification<(IxteMexApiV7::IxteMex.Api.Data.Orders.IOrder, bool), IxteMexApiV7::IxteMex.Api.Data.Organization.IPointOfSale>)notification;
 			}
 		}
 
@@ -225,13 +225,13 @@ namespace IxteMex.Api.V7
 		{
 			get
 			{
-				object obj = beforeDoCheque;
-				if (obj == null)
+				object notification = beforeDoCheque;
+				if (notification == null)
 				{
-					obj = new global::IxteMex.Api.V7.Extensions.SerializableNotification<(IxteMexApiV7::IxteMex.Api.Data.Orders.IOrder, IOperationService, IxteMexApiV7::IxteMex.Api.UI.IViewManager)>(new IxteMexApiV7::IxteMex.Api.RemotingHelpers.RemotableFunc<IxteMexApiV7::IxteMex.Api.RemotingHelpers.IRemotableAction<(IxteMexApiV7::IxteMex.Api.Data.Orders.IOrder, IOperationService, IxteMexApiV7::IxteMex.Api.UI.IViewManager)>, IDisposable>(SubscribeOnBeforeDoCheque));
-					beforeDoCheque = (global::IxteMex.Api.V7.Extensions.SerializableNotification<(IxteMexApiV7::IxteMex.Api.Data.Orders.IOrder, IOperationService, IxteMexApiV7::IxteMex.Api.UI.IViewManager)>)obj;
+					notification = new global::IxteMex.Api.V7.Extensions.SerializableNotification<(IxteMexApiV7::IxteMex.Api.Data.Orders.IOrder, IOperationService, IxteMexApiV7::IxteMex.Api.UI.IViewManager)>(new IxteMexApiV7::IxteMex.Api.RemotingHelpers.RemotableFunc<IxteMexApiV7::IxteMex.Api.RemotingHelpers.IRemotableAction<(IxteMexApiV7::IxteMex.Api.Data.Orders.IOrder, IOperationService, IxteMexApiV7::IxteMex.Api.UI.IViewManager)>, IDisposable>(SubscribeOnBeforeDoCheque));
+					beforeDoCheque = (global::IxteMex.Api.V7.Extensions.SerializableNotification<(IxteMexApiV7::IxteMex.Api.Data.Orders.IOrder, IOperationService, IxteMexApiV7::IxteMex.Api.UI.IViewManager)>)notification;
 				}
-				return (global::IxteMex.Api.V7.Extensions.SerializableNotification<(IxteMexApiV7::IxteMex.Api.Data.Orders.IOrder, IOperationService, IxteMexApiV7::IxteMex.Api.UI.IViewManager)>)obj;
+				return (global::IxteMex.Api.V7.Extensions.SerializableNotification<(IxteMexApiV7::IxteMex.Api.Data.Orders.IOrder, IOperationService, IxteMexApiV7::IxteMex.Api.UI.IViewManager)>)notification;
 			}
 		}
 
@@ -250,16 +250,16 @@ namespace IxteMex.Api.V7
 		{
 			get
 			{
-				object obj = currentCultureChanged;
-				if (obj == null)
+				object notification = currentCultureChanged;
+				if (notification == null)
 				{
 					// Same caching pattern as the other notifications. After the first read, the
 					// field holds the only wrapper this instance hands out for
 					// CurrentCultureChanged.
-					obj = new global::IxteMex.Api.V7.Extensions.SerializableNotification<(global::System.Globalization.CultureInfo, global::System.Globalization.CultureInfo)>(new IxteMexApiV7::IxteMex.Api.RemotingHelpers.RemotableFunc<IxteMexApiV7::IxteMex.Api.RemotingHelpers.IRemotableAction<(global::System.Globalization.CultureInfo, global::System.Globalization.CultureInfo)>, IDisposable>(SubscribeOnCurrentCultureChanged));
-					currentCultureChanged = (global::IxteMex.Api.V7.Extensions.SerializableNotification<(global::System.Globalization.CultureInfo, global::System.Globalization.CultureInfo)>)obj;
+					notification = new global::IxteMex.Api.V7.Extensions.SerializableNotification<(global::System.Globalization.CultureInfo, global::System.Globalization.CultureInfo)>(new IxteMexApiV7::IxteMex.Api.RemotingHelpers.RemotableFunc<IxteMexApiV7::IxteMex.Api.RemotingHelpers.IRemotableAction<(global::System.Globalization.CultureInfo, global::System.Globalization.CultureInfo)>, IDisposable>(SubscribeOnCurrentCultureChanged));
+					currentCultureChanged = (global::IxteMex.Api.V7.Extensions.SerializableNotification<(global::System.Globalization.CultureInfo, global::System.Globalization.CultureInfo)>)notification;
 				}
-				return (global::IxteMex.Api.V7.Extensions.SerializableNotification<(global::System.Globalization.CultureInfo, global::System.Globalization.CultureInfo)>)obj;
+				return (global::IxteMex.Api.V7.Extensions.SerializableNotification<(global::System.Globalization.CultureInfo, global::System.Globalization.CultureInfo)>)notification;
 			}
 		}
 
