@@ -30,11 +30,11 @@ namespace IxteMex.Api.V10Preview2
 		{
 			// Read the trace level once, so the start and end messages of one call are either both
 			// written or both skipped, even if the log level changes during the call.
-			bool flag = IxteMex.Api.V10Preview2.OperationServiceInternal.Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
+			bool isTraceEnabled = IxteMex.Api.V10Preview2.OperationServiceInternal.Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
 			// The GUID is a correlation id that pairs the start and end trace lines of one call.
 			// It is generated only when tracing is on, which keeps the cost off the normal path.
 			// Otherwise it stays an empty string and is never written.
-			string text = flag ? System.Guid.NewGuid().ToString() : string.Empty;
+			string callId = isTraceEnabled ? System.Guid.NewGuid().ToString() : string.Empty;
 			// The metric is recorded before any argument check in every method of this class.
 			// Calls that later throw, for example with ArgumentNullException, are still counted as
 			// usage for the plugin name and version.
@@ -52,9 +52,9 @@ namespace IxteMex.Api.V10Preview2
 				this.plugin.Version
 			}
 		});
-			if (flag)
+			if (isTraceEnabled)
 			{
-				Brarovo.Framework.Common.Log.ILogExtensions.Trace(IxteMex.Api.V10Preview2.OperationServiceInternal.Log, "Start method GetStopListProductsRemainingAmounts from plugin “" + this.plugin.Name + "” (" + text + ")");
+				Brarovo.Framework.Common.Log.ILogExtensions.Trace(IxteMex.Api.V10Preview2.OperationServiceInternal.Log, "Start method GetStopListProductsRemainingAmounts from plugin “" + this.plugin.Name + "” (" + callId + ")");
 			}
 			// The read lock is held for the whole delegated call and is released in the finally
 			// block. Normal returns and exceptions both release it.
@@ -63,14 +63,14 @@ namespace IxteMex.Api.V10Preview2
 			{
 				// Each value pairs a remaining amount with an optional DateTime. The delegated
 				// member decides what a null time means.
-				System.Collections.Generic.Dictionary<IxteMexApiV10::IxteMex.Api.Data.Assortment.ProductAndSize, (decimal, System.DateTime?)> dictionary = GetStopListProductsRemainingAmounts();
-				if (flag)
+				System.Collections.Generic.Dictionary<IxteMexApiV10::IxteMex.Api.Data.Assortment.ProductAndSize, (decimal, System.DateTime?)> remainingAmounts = GetStopListProductsRemainingAmounts();
+				if (isTraceEnabled)
 				{
 					// The end trace is written only after the call succeeds. When the call throws,
 					// the start line has no matching end line with the same correlation id.
-					Brarovo.Framework.Common.Log.ILogExtensions.Trace(IxteMex.Api.V10Preview2.OperationServiceInternal.Log, $"End method GetStopListProductsRemainingAmounts from plugin “{this.plugin.Name}” with {dictionary} ({text})");
+					Brarovo.Framework.Common.Log.ILogExtensions.Trace(IxteMex.Api.V10Preview2.OperationServiceInternal.Log, $"End method GetStopListProductsRemainingAmounts from plugin “{this.plugin.Name}” with {remainingAmounts} ({callId})");
 				}
-				return dictionary;
+				return remainingAmounts;
 			}
 			finally
 			{
@@ -84,8 +84,8 @@ namespace IxteMex.Api.V10Preview2
 		/// </summary>
 		void IxteMexApiV10Preview2::IxteMex.Api.V10Preview2.IOperationServiceInternal.ClearStopList(IxteMexApiV10::IxteMex.Api.Data.Security.ICredentials credentials)
 		{
-			bool flag = IxteMex.Api.V10Preview2.OperationServiceInternal.Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
-			string text = flag ? System.Guid.NewGuid().ToString() : string.Empty;
+			bool isTraceEnabled = IxteMex.Api.V10Preview2.OperationServiceInternal.Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
+			string callId = isTraceEnabled ? System.Guid.NewGuid().ToString() : string.Empty;
 			Brarovo.Telemetry.BrarovoMetrics.RecordWithTags("brarovo.api.clear_stop_list", new System.Collections.Generic.Dictionary<string, object>{
 			{
 				"brarovo.api_version",
@@ -100,9 +100,9 @@ namespace IxteMex.Api.V10Preview2
 				this.plugin.Version
 			}
 		});
-			if (flag)
+			if (isTraceEnabled)
 			{
-				Brarovo.Framework.Common.Log.ILogExtensions.Trace(IxteMex.Api.V10Preview2.OperationServiceInternal.Log, "Start method ClearStopList from plugin “" + this.plugin.Name + "” (" + text + ")");
+				Brarovo.Framework.Common.Log.ILogExtensions.Trace(IxteMex.Api.V10Preview2.OperationServiceInternal.Log, "Start method ClearStopList from plugin “" + this.plugin.Name + "” (" + callId + ")");
 			}
 			// The argument check runs before the lock is taken. A null credentials value therefore
 			// fails without touching the lock.
@@ -118,9 +118,9 @@ namespace IxteMex.Api.V10Preview2
 				Brarovo.CashServer.Services.Data.IUser user = GetUser(credentials);
 				IxteMex.Api.V10Preview2.OperationServiceInternal.Log.DebugFormat("Plugin “{0}” is calling ClearStopList operation", this.plugin.Name);
 				ClearStopList(user);
-				if (flag)
+				if (isTraceEnabled)
 				{
-					Brarovo.Framework.Common.Log.ILogExtensions.Trace(IxteMex.Api.V10Preview2.OperationServiceInternal.Log, "End method ClearStopList from plugin “" + this.plugin.Name + "” (" + text + ")");
+					Brarovo.Framework.Common.Log.ILogExtensions.Trace(IxteMex.Api.V10Preview2.OperationServiceInternal.Log, "End method ClearStopList from plugin “" + this.plugin.Name + "” (" + callId + ")");
 				}
 			}
 			finally
@@ -135,8 +135,8 @@ namespace IxteMex.Api.V10Preview2
 		/// </summary>
 		void IxteMexApiV10Preview2::IxteMex.Api.V10Preview2.IOperationServiceInternal.RemoveProductFromStopList(IxteMexApiV10::IxteMex.Api.Data.Assortment.IProduct product, IxteMexApiV10::IxteMex.Api.Data.Assortment.IProductSize productSize, IxteMexApiV10::IxteMex.Api.Data.Security.ICredentials credentials)
 		{
-			bool flag = IxteMex.Api.V10Preview2.OperationServiceInternal.Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
-			string text = flag ? System.Guid.NewGuid().ToString() : string.Empty;
+			bool isTraceEnabled = IxteMex.Api.V10Preview2.OperationServiceInternal.Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
+			string callId = isTraceEnabled ? System.Guid.NewGuid().ToString() : string.Empty;
 			Brarovo.Telemetry.BrarovoMetrics.RecordWithTags("brarovo.api.remove_product_from_stop_list", new System.Collections.Generic.Dictionary<string, object>{
 			{
 				"brarovo.api_version",
@@ -151,11 +151,11 @@ namespace IxteMex.Api.V10Preview2
 				this.plugin.Version
 			}
 		});
-			if (flag)
+			if (isTraceEnabled)
 			{
 				// Null-conditional access lets the start trace be written before validation. A
 				// null product or size is logged as an empty id rather than throwing here.
-				Brarovo.Framework.Common.Log.ILogExtensions.Trace(IxteMex.Api.V10Preview2.OperationServiceInternal.Log, $"Start method RemoveProductFromStopList from plugin “{this.plugin.Name}” with argument(s) product=\"{product?.Id}\" productSize=\"{productSize?.Id}\" ({text})");
+				Brarovo.Framework.Common.Log.ILogExtensions.Trace(IxteMex.Api.V10Preview2.OperationServiceInternal.Log, $"Start method RemoveProductFromStopList from plugin “{this.plugin.Name}” with argument(s) product=\"{product?.Id}\" productSize=\"{productSize?.Id}\" ({callId})");
 			}
 			if (credentials == null)
 			{
@@ -177,9 +177,9 @@ namespace IxteMex.Api.V10Preview2
 				Brarovo.CashServer.Services.Data.IUser user = GetUser(credentials);
 				IxteMex.Api.V10Preview2.OperationServiceInternal.Log.DebugFormat("Plugin “{0}” is calling RemoveProductFromStopList operation", this.plugin.Name);
 				RemoveProductFromStopList(user, productSource, productSizeSource);
-				if (flag)
+				if (isTraceEnabled)
 				{
-					Brarovo.Framework.Common.Log.ILogExtensions.Trace(IxteMex.Api.V10Preview2.OperationServiceInternal.Log, "End method RemoveProductFromStopList from plugin “" + this.plugin.Name + "” (" + text + ")");
+					Brarovo.Framework.Common.Log.ILogExtensions.Trace(IxteMex.Api.V10Preview2.OperationServiceInternal.Log, "End method RemoveProductFromStopList from plugin “" + this.plugin.Name + "” (" + callId + ")");
 				}
 			}
 			finally
@@ -194,8 +194,8 @@ namespace IxteMex.Api.V10Preview2
 		/// </summary>
 		void IxteMexApiV10Preview2::IxteMex.Api.V10Preview2.IOperationServiceInternal.RemoveProductsFromStopList(System.Collections.Generic.IReadOnlyList<(IxteMexApiV10::IxteMex.Api.Data.Assortment.IProduct, IxteMexApiV10::IxteMex.Api.Data.Assortment.IProductSize)> productsWithSizes, IxteMexApiV10::IxteMex.Api.Data.Security.ICredentials credentials)
 		{
-			bool flag = IxteMex.Api.V10Preview2.OperationServiceInternal.Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
-			string text = flag ? System.Guid.NewGuid().ToString() : string.Empty;
+			bool isTraceEnabled = IxteMex.Api.V10Preview2.OperationServiceInternal.Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
+			string callId = isTraceEnabled ? System.Guid.NewGuid().ToString() : string.Empty;
 			Brarovo.Telemetry.BrarovoMetrics.RecordWithTags("brarovo.api.remove_products_from_stop_list", new System.Collections.Generic.Dictionary<string, object>{
 			{
 				"brarovo.api_version",
@@ -210,11 +210,11 @@ namespace IxteMex.Api.V10Preview2
 				this.plugin.Version
 			}
 		});
-			if (flag)
+			if (isTraceEnabled)
 			{
 				// LINQ Count() is used on the read-only list only for the trace text. A null list
 				// is logged as "null" before the null check throws below.
-				Brarovo.Framework.Common.Log.ILogExtensions.Trace(IxteMex.Api.V10Preview2.OperationServiceInternal.Log, $"Start method RemoveProductsFromStopList from plugin “{this.plugin.Name}” with argument(s) productsWithSizes within {productsWithSizes?.Count().ToString() ?? "null"} items ({text})");
+				Brarovo.Framework.Common.Log.ILogExtensions.Trace(IxteMex.Api.V10Preview2.OperationServiceInternal.Log, $"Start method RemoveProductsFromStopList from plugin “{this.plugin.Name}” with argument(s) productsWithSizes within {productsWithSizes?.Count().ToString() ?? "null"} items ({callId})");
 			}
 			if (credentials == null)
 			{
@@ -231,9 +231,9 @@ namespace IxteMex.Api.V10Preview2
 			{
 				Brarovo.CashServer.Services.Data.IUser user = GetUser(credentials);
 				RemoveProductsFromStopList(user, productsWithSizes);
-				if (flag)
+				if (isTraceEnabled)
 				{
-					Brarovo.Framework.Common.Log.ILogExtensions.Trace(IxteMex.Api.V10Preview2.OperationServiceInternal.Log, "End method RemoveProductsFromStopList from plugin “" + this.plugin.Name + "” (" + text + ")");
+					Brarovo.Framework.Common.Log.ILogExtensions.Trace(IxteMex.Api.V10Preview2.OperationServiceInternal.Log, "End method RemoveProductsFromStopList from plugin “" + this.plugin.Name + "” (" + callId + ")");
 				}
 			}
 			finally
@@ -249,8 +249,8 @@ namespace IxteMex.Api.V10Preview2
 		/// </summary>
 		void IxteMexApiV10Preview2::IxteMex.Api.V10Preview2.IOperationServiceInternal.SetStopListProductRemainingAmount(IxteMexApiV10::IxteMex.Api.Data.Assortment.IProduct product, IxteMexApiV10::IxteMex.Api.Data.Assortment.IProductSize productSize, decimal amount, IxteMexApiV10::IxteMex.Api.Data.Security.ICredentials credentials)
 		{
-			bool flag = IxteMex.Api.V10Preview2.OperationServiceInternal.Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
-			string text = flag ? System.Guid.NewGuid().ToString() : string.Empty;
+			bool isTraceEnabled = IxteMex.Api.V10Preview2.OperationServiceInternal.Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
+			string callId = isTraceEnabled ? System.Guid.NewGuid().ToString() : string.Empty;
 			Brarovo.Telemetry.BrarovoMetrics.RecordWithTags("brarovo.api.set_stop_list_product_remaining_amount", new System.Collections.Generic.Dictionary<string, object>{
 			{
 				"brarovo.api_version",
@@ -265,9 +265,9 @@ namespace IxteMex.Api.V10Preview2
 				this.plugin.Version
 			}
 		});
-			if (flag)
+			if (isTraceEnabled)
 			{
-				Brarovo.Framework.Common.Log.ILogExtensions.Trace(IxteMex.Api.V10Preview2.OperationServiceInternal.Log, $"Start method SetStopListProductRemainingAmount from plugin “{this.plugin.Name}” with argument(s) product=\"{product?.Id}\" productSize=\"{productSize?.Id}\" amount=\"{amount}\" ({text})");
+				Brarovo.Framework.Common.Log.ILogExtensions.Trace(IxteMex.Api.V10Preview2.OperationServiceInternal.Log, $"Start method SetStopListProductRemainingAmount from plugin “{this.plugin.Name}” with argument(s) product=\"{product?.Id}\" productSize=\"{productSize?.Id}\" amount=\"{amount}\" ({callId})");
 			}
 			if (credentials == null)
 			{
@@ -287,9 +287,9 @@ namespace IxteMex.Api.V10Preview2
 				Brarovo.CashServer.Services.Data.IUser user = GetUser(credentials);
 				IxteMex.Api.V10Preview2.OperationServiceInternal.Log.DebugFormat("Plugin “{0}” is calling SetStopListProductRemainingAmount operation", this.plugin.Name);
 				SetStopListProductRemainingAmount(user, productSource, productSizeSource, amount);
-				if (flag)
+				if (isTraceEnabled)
 				{
-					Brarovo.Framework.Common.Log.ILogExtensions.Trace(IxteMex.Api.V10Preview2.OperationServiceInternal.Log, "End method SetStopListProductRemainingAmount from plugin “" + this.plugin.Name + "” (" + text + ")");
+					Brarovo.Framework.Common.Log.ILogExtensions.Trace(IxteMex.Api.V10Preview2.OperationServiceInternal.Log, "End method SetStopListProductRemainingAmount from plugin “" + this.plugin.Name + "” (" + callId + ")");
 				}
 			}
 			finally
@@ -304,8 +304,8 @@ namespace IxteMex.Api.V10Preview2
 		/// </summary>
 		void IxteMexApiV10Preview2::IxteMex.Api.V10Preview2.IOperationServiceInternal.SetStopListProductsRemainingAmounts(System.Collections.Generic.IReadOnlyList<(IxteMexApiV10::IxteMex.Api.Data.Assortment.IProduct, IxteMexApiV10::IxteMex.Api.Data.Assortment.IProductSize, decimal)> stopListItems, IxteMexApiV10::IxteMex.Api.Data.Security.ICredentials credentials)
 		{
-			bool flag = IxteMex.Api.V10Preview2.OperationServiceInternal.Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
-			string text = flag ? System.Guid.NewGuid().ToString() : string.Empty;
+			bool isTraceEnabled = IxteMex.Api.V10Preview2.OperationServiceInternal.Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
+			string callId = isTraceEnabled ? System.Guid.NewGuid().ToString() : string.Empty;
 			Brarovo.Telemetry.BrarovoMetrics.RecordWithTags("brarovo.api.set_stop_list_products_remaining_amounts", new System.Collections.Generic.Dictionary<string, object>{
 			{
 				"brarovo.api_version",
@@ -320,9 +320,9 @@ namespace IxteMex.Api.V10Preview2
 				this.plugin.Version
 			}
 		});
-			if (flag)
+			if (isTraceEnabled)
 			{
-				Brarovo.Framework.Common.Log.ILogExtensions.Trace(IxteMex.Api.V10Preview2.OperationServiceInternal.Log, $"Start method SetStopListProductsRemainingAmounts from plugin “{this.plugin.Name}” with argument(s) stopListItems within {stopListItems?.Count().ToString() ?? "null"} items ({text})");
+				Brarovo.Framework.Common.Log.ILogExtensions.Trace(IxteMex.Api.V10Preview2.OperationServiceInternal.Log, $"Start method SetStopListProductsRemainingAmounts from plugin “{this.plugin.Name}” with argument(s) stopListItems within {stopListItems?.Count().ToString() ?? "null"} items ({callId})");
 			}
 			if (credentials == null)
 			{
@@ -337,9 +337,9 @@ namespace IxteMex.Api.V10Preview2
 			{
 				Brarovo.CashServer.Services.Data.IUser user = GetUser(credentials);
 				SetStopListProductsRemainingAmounts(user, stopListItems);
-				if (flag)
+				if (isTraceEnabled)
 				{
-					Brarovo.Framework.Common.Log.ILogExtensions.Trace(IxteMex.Api.V10Preview2.OperationServiceInternal.Log, "End method SetStopListProductsRemainingAmounts from plugin “" + this.plugin.Name + "” (" + text + ")");
+					Brarovo.Framework.Common.Log.ILogExtensions.Trace(IxteMex.Api.V10Preview2.OperationServiceInternal.Log, "End method SetStopListProductsRemainingAmounts from plugin “" + this.plugin.Name + "” (" + callId + ")");
 				}
 			}
 			finally
@@ -354,8 +354,8 @@ namespace IxteMex.Api.V10Preview2
 		/// </summary>
 		void IxteMexApiV10Preview2::IxteMex.Api.V10Preview2.IOperationServiceInternal.AddProductToStopList(IxteMexApiV10::IxteMex.Api.Data.Assortment.IProduct product, IxteMexApiV10::IxteMex.Api.Data.Assortment.IProductSize productSize, IxteMexApiV10::IxteMex.Api.Data.Security.ICredentials credentials)
 		{
-			bool flag = IxteMex.Api.V10Preview2.OperationServiceInternal.Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
-			string text = flag ? System.Guid.NewGuid().ToString() : string.Empty;
+			bool isTraceEnabled = IxteMex.Api.V10Preview2.OperationServiceInternal.Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
+			string callId = isTraceEnabled ? System.Guid.NewGuid().ToString() : string.Empty;
 			Brarovo.Telemetry.BrarovoMetrics.RecordWithTags("brarovo.api.add_product_to_stop_list", new System.Collections.Generic.Dictionary<string, object>{
 			{
 				"brarovo.api_version",
@@ -370,9 +370,9 @@ namespace IxteMex.Api.V10Preview2
 				this.plugin.Version
 			}
 		});
-			if (flag)
+			if (isTraceEnabled)
 			{
-				Brarovo.Framework.Common.Log.ILogExtensions.Trace(IxteMex.Api.V10Preview2.OperationServiceInternal.Log, $"Start method AddProductToStopList from plugin “{this.plugin.Name}” with argument(s) product=\"{product?.Id}\" productSize=\"{productSize?.Id}\" ({text})");
+				Brarovo.Framework.Common.Log.ILogExtensions.Trace(IxteMex.Api.V10Preview2.OperationServiceInternal.Log, $"Start method AddProductToStopList from plugin “{this.plugin.Name}” with argument(s) product=\"{product?.Id}\" productSize=\"{productSize?.Id}\" ({callId})");
 			}
 			if (credentials == null)
 			{
@@ -390,9 +390,9 @@ namespace IxteMex.Api.V10Preview2
 				Brarovo.CashServer.Services.Data.IUser user = GetUser(credentials);
 				IxteMex.Api.V10Preview2.OperationServiceInternal.Log.DebugFormat("Plugin “{0}” is calling AddProductToStopList operation", this.plugin.Name);
 				AddProductToStopList(user, productSource, productSizeSource);
-				if (flag)
+				if (isTraceEnabled)
 				{
-					Brarovo.Framework.Common.Log.ILogExtensions.Trace(IxteMex.Api.V10Preview2.OperationServiceInternal.Log, "End method AddProductToStopList from plugin “" + this.plugin.Name + "” (" + text + ")");
+					Brarovo.Framework.Common.Log.ILogExtensions.Trace(IxteMex.Api.V10Preview2.OperationServiceInternal.Log, "End method AddProductToStopList from plugin “" + this.plugin.Name + "” (" + callId + ")");
 				}
 			}
 			finally
@@ -407,8 +407,8 @@ namespace IxteMex.Api.V10Preview2
 		/// </summary>
 		void IxteMexApiV10Preview2::IxteMex.Api.V10Preview2.IOperationServiceInternal.AddProductsToStopList(System.Collections.Generic.IReadOnlyList<(IxteMexApiV10::IxteMex.Api.Data.Assortment.IProduct, IxteMexApiV10::IxteMex.Api.Data.Assortment.IProductSize)> stopListItems, IxteMexApiV10::IxteMex.Api.Data.Security.ICredentials credentials)
 		{
-			bool flag = IxteMex.Api.V10Preview2.OperationServiceInternal.Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
-			string text = flag ? System.Guid.NewGuid().ToString() : string.Empty;
+			bool isTraceEnabled = IxteMex.Api.V10Preview2.OperationServiceInternal.Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
+			string callId = isTraceEnabled ? System.Guid.NewGuid().ToString() : string.Empty;
 			Brarovo.Telemetry.BrarovoMetrics.RecordWithTags("brarovo.api.add_products_to_stop_list", new System.Collections.Generic.Dictionary<string, object>{
 			{
 				"brarovo.api_version",
@@ -423,9 +423,9 @@ namespace IxteMex.Api.V10Preview2
 				this.plugin.Version
 			}
 		});
-			if (flag)
+			if (isTraceEnabled)
 			{
-				Brarovo.Framework.Common.Log.ILogExtensions.Trace(IxteMex.Api.V10Preview2.OperationServiceInternal.Log, $"Start method AddProductsToStopList from plugin “{this.plugin.Name}” with argument(s) stopListItems within {stopListItems?.Count().ToString() ?? "null"} items ({text})");
+				Brarovo.Framework.Common.Log.ILogExtensions.Trace(IxteMex.Api.V10Preview2.OperationServiceInternal.Log, $"Start method AddProductsToStopList from plugin “{this.plugin.Name}” with argument(s) stopListItems within {stopListItems?.Count().ToString() ?? "null"} items ({callId})");
 			}
 			if (credentials == null)
 			{
@@ -440,9 +440,9 @@ namespace IxteMex.Api.V10Preview2
 			{
 				Brarovo.CashServer.Services.Data.IUser user = GetUser(credentials);
 				AddProductsToStopList(user, stopListItems);
-				if (flag)
+				if (isTraceEnabled)
 				{
-					Brarovo.Framework.Common.Log.ILogExtensions.Trace(IxteMex.Api.V10Preview2.OperationServiceInternal.Log, "End method AddProductsToStopList from plugin “" + this.plugin.Name + "” (" + text + ")");
+					Brarovo.Framework.Common.Log.ILogExtensions.Trace(IxteMex.Api.V10Preview2.OperationServiceInternal.Log, "End method AddProductsToStopList from plugin “" + this.plugin.Name + "” (" + callId + ")");
 				}
 			}
 			finally
@@ -457,8 +457,8 @@ namespace IxteMex.Api.V10Preview2
 		/// </summary>
 		bool IxteMexApiV10Preview2::IxteMex.Api.V10Preview2.IOperationServiceInternal.IsStopListProductSellingRestricted(IxteMexApiV10::IxteMex.Api.Data.Assortment.IProduct product, IxteMexApiV10::IxteMex.Api.Data.Assortment.IProductSize productSize)
 		{
-			bool flag = IxteMex.Api.V10Preview2.OperationServiceInternal.Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
-			string text = flag ? System.Guid.NewGuid().ToString() : string.Empty;
+			bool isTraceEnabled = IxteMex.Api.V10Preview2.OperationServiceInternal.Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
+			string callId = isTraceEnabled ? System.Guid.NewGuid().ToString() : string.Empty;
 			Brarovo.Telemetry.BrarovoMetrics.RecordWithTags("brarovo.api.is_stop_list_product_selling_restricted", new System.Collections.Generic.Dictionary<string, object>{
 			{
 				"brarovo.api_version",
@@ -473,9 +473,9 @@ namespace IxteMex.Api.V10Preview2
 				this.plugin.Version
 			}
 		});
-			if (flag)
+			if (isTraceEnabled)
 			{
-				Brarovo.Framework.Common.Log.ILogExtensions.Trace(IxteMex.Api.V10Preview2.OperationServiceInternal.Log, $"Start method IsStopListProductSellingRestricted from plugin “{this.plugin.Name}” with argument(s) product=\"{product?.Id}\" productSize=\"{productSize?.Id}\" ({text})");
+				Brarovo.Framework.Common.Log.ILogExtensions.Trace(IxteMex.Api.V10Preview2.OperationServiceInternal.Log, $"Start method IsStopListProductSellingRestricted from plugin “{this.plugin.Name}” with argument(s) product=\"{product?.Id}\" productSize=\"{productSize?.Id}\" ({callId})");
 			}
 			if (product == null)
 			{
@@ -489,12 +489,12 @@ namespace IxteMex.Api.V10Preview2
 				IxteMex.Api.V10Preview2.OperationServiceInternal.Log.DebugFormat("Plugin “{0}” is calling IsStopListProductSellingRestricted operation", this.plugin.Name);
 				// The boolean result is captured before the end trace so it can be logged and then
 				// returned.
-				bool flag2 = IsStopListProductSellingRestricted(productSource, productSizeSource);
-				if (flag)
+				bool result = IsStopListProductSellingRestricted(productSource, productSizeSource);
+				if (isTraceEnabled)
 				{
-					Brarovo.Framework.Common.Log.ILogExtensions.Trace(IxteMex.Api.V10Preview2.OperationServiceInternal.Log, $"End method IsStopListProductSellingRestricted from plugin “{this.plugin.Name}” with {flag2} ({text})");
+					Brarovo.Framework.Common.Log.ILogExtensions.Trace(IxteMex.Api.V10Preview2.OperationServiceInternal.Log, $"End method IsStopListProductSellingRestricted from plugin “{this.plugin.Name}” with {result} ({callId})");
 				}
-				return flag2;
+				return result;
 			}
 			finally
 			{
@@ -508,8 +508,8 @@ namespace IxteMex.Api.V10Preview2
 		/// </summary>
 		decimal IxteMexApiV10Preview2::IxteMex.Api.V10Preview2.IOperationServiceInternal.GetPrice(IxteMexApiV10::IxteMex.Api.Data.Assortment.IProduct product, IxteMexApiV10::IxteMex.Api.Data.Assortment.IProductSize productSize, IxteMexApiV10::IxteMex.Api.Data.Orders.IPriceCategory priceCategory, System.DateTime pricingTime)
 		{
-			bool flag = IxteMex.Api.V10Preview2.OperationServiceInternal.Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
-			string text = flag ? System.Guid.NewGuid().ToString() : string.Empty;
+			bool isTraceEnabled = IxteMex.Api.V10Preview2.OperationServiceInternal.Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
+			string callId = isTraceEnabled ? System.Guid.NewGuid().ToString() : string.Empty;
 			Brarovo.Telemetry.BrarovoMetrics.RecordWithTags("brarovo.api.get_price", new System.Collections.Generic.Dictionary<string, object>{
 			{
 				"brarovo.api_version",
@@ -524,9 +524,9 @@ namespace IxteMex.Api.V10Preview2
 				this.plugin.Version
 			}
 		});
-			if (flag)
+			if (isTraceEnabled)
 			{
-				Brarovo.Framework.Common.Log.ILogExtensions.Trace(IxteMex.Api.V10Preview2.OperationServiceInternal.Log, $"Start method GetPrice from plugin “{this.plugin.Name}” with argument(s) product=\"{product?.Id}\" productSize=\"{productSize?.Id}\" priceCategory=\"{priceCategory?.Id}\" pricingTime=\"{pricingTime}\" ({text})");
+				Brarovo.Framework.Common.Log.ILogExtensions.Trace(IxteMex.Api.V10Preview2.OperationServiceInternal.Log, $"Start method GetPrice from plugin “{this.plugin.Name}” with argument(s) product=\"{product?.Id}\" productSize=\"{productSize?.Id}\" priceCategory=\"{priceCategory?.Id}\" pricingTime=\"{pricingTime}\" ({callId})");
 			}
 			// Product is mapped to its source before the lock, as in the other methods, so a
 			// mapping failure never holds the lock.
@@ -537,9 +537,9 @@ namespace IxteMex.Api.V10Preview2
 			try
 			{
 				decimal price = GetPrice(productSource, productSizeSource, priceCategorySource, pricingTime);
-				if (flag)
+				if (isTraceEnabled)
 				{
-					Brarovo.Framework.Common.Log.ILogExtensions.Trace(IxteMex.Api.V10Preview2.OperationServiceInternal.Log, $"End method GetPrice from plugin “{this.plugin.Name}” with {price} ({text})");
+					Brarovo.Framework.Common.Log.ILogExtensions.Trace(IxteMex.Api.V10Preview2.OperationServiceInternal.Log, $"End method GetPrice from plugin “{this.plugin.Name}” with {price} ({callId})");
 				}
 				return price;
 			}
@@ -555,8 +555,8 @@ namespace IxteMex.Api.V10Preview2
 		/// </summary>
 		bool IxteMexApiV10Preview2::IxteMex.Api.V10Preview2.IOperationServiceInternal.GetIncludedInMenu(IxteMexApiV10::IxteMex.Api.Data.Assortment.IProduct product, IxteMexApiV10::IxteMex.Api.Data.Assortment.IProductSize productSize, IxteMexApiV10::IxteMex.Api.Data.Organization.Sections.IRestaurantSection restaurantSection, IxteMexApiV10::IxteMex.Api.Data.Orders.IPriceCategory priceCategory, System.DateTime pricingTime)
 		{
-			bool flag = IxteMex.Api.V10Preview2.OperationServiceInternal.Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
-			string text = flag ? System.Guid.NewGuid().ToString() : string.Empty;
+			bool isTraceEnabled = IxteMex.Api.V10Preview2.OperationServiceInternal.Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
+			string callId = isTraceEnabled ? System.Guid.NewGuid().ToString() : string.Empty;
 			Brarovo.Telemetry.BrarovoMetrics.RecordWithTags("brarovo.api.get_included_in_menu", new System.Collections.Generic.Dictionary<string, object>{
 			{
 				"brarovo.api_version",
@@ -571,9 +571,9 @@ namespace IxteMex.Api.V10Preview2
 				this.plugin.Version
 			}
 		});
-			if (flag)
+			if (isTraceEnabled)
 			{
-				Brarovo.Framework.Common.Log.ILogExtensions.Trace(IxteMex.Api.V10Preview2.OperationServiceInternal.Log, $"Start method GetIncludedInMenu from plugin “{this.plugin.Name}” with argument(s) product=\"{product?.Id}\" productSize=\"{productSize?.Id}\" restaurantSection=\"{restaurantSection?.Id}\" priceCategory=\"{priceCategory?.Id}\" pricingTime=\"{pricingTime}\" ({text})");
+				Brarovo.Framework.Common.Log.ILogExtensions.Trace(IxteMex.Api.V10Preview2.OperationServiceInternal.Log, $"Start method GetIncludedInMenu from plugin “{this.plugin.Name}” with argument(s) product=\"{product?.Id}\" productSize=\"{productSize?.Id}\" restaurantSection=\"{restaurantSection?.Id}\" priceCategory=\"{priceCategory?.Id}\" pricingTime=\"{pricingTime}\" ({callId})");
 			}
 			// Only restaurantSection is checked explicitly, and the check comes before any source
 			// resolution.
@@ -590,12 +590,12 @@ namespace IxteMex.Api.V10Preview2
 			Brarovo.Framework.Common.ReaderWriterLockSlimExtensions.ReadLock readLock = PreventDisposing();
 			try
 			{
-				bool flag2 = GetIncludedInMenu(productSource, productSizeSource, restaurantSectionSource, priceCategorySource, pricingTime);
-				if (flag)
+				bool result = GetIncludedInMenu(productSource, productSizeSource, restaurantSectionSource, priceCategorySource, pricingTime);
+				if (isTraceEnabled)
 				{
-					Brarovo.Framework.Common.Log.ILogExtensions.Trace(IxteMex.Api.V10Preview2.OperationServiceInternal.Log, $"End method GetIncludedInMenu from plugin “{this.plugin.Name}” with {flag2} ({text})");
+					Brarovo.Framework.Common.Log.ILogExtensions.Trace(IxteMex.Api.V10Preview2.OperationServiceInternal.Log, $"End method GetIncludedInMenu from plugin “{this.plugin.Name}” with {result} ({callId})");
 				}
-				return flag2;
+				return result;
 			}
 			finally
 			{
