@@ -197,18 +197,18 @@ namespace Brarovo.CashServer.Services
 
 		public string CheckIsValidCompoundItemForComboGroup(ICompoundOrderItem orderItem)
 		{
-			string text = orderItem.CheckCompoundOrderItem(orderItem.FixedCommonGroupModifiers, orderItem.FixedSplittableGroupModifiers);
-			if (text != null)
+			string error = orderItem.CheckCompoundOrderItem(orderItem.FixedCommonGroupModifiers, orderItem.FixedSplittableGroupModifiers);
+			if (error != null)
 			{
-				return text;
+				return error;
 			}
 			// Shared options are checked against each half together with that half's own options,
 			// so an option forbidden for either dish is rejected.
 			List<IChoiceBindingEntry> modifiers = orderItem.CommonModifiers.Concat(orderItem.PrimaryComponent.Modifiers).ToList<IChoiceBindingEntry>();
-			text = this.CheckIsValidItemModifiersForComboGroup(orderItem.PrimaryComponent.Dish, orderItem.ProductSize, modifiers);
-			if (text != null)
+			error = this.CheckIsValidItemModifiersForComboGroup(orderItem.PrimaryComponent.Dish, orderItem.ProductSize, modifiers);
+			if (error != null)
 			{
-				return text;
+				return error;
 			}
 			if (orderItem.SecondaryComponent == null)
 			{
@@ -247,18 +247,18 @@ namespace Brarovo.CashServer.Services
 			}
 			// The comparison is by reference, not Equals, unlike the size match in the surcharge
 			// lookup.
-			List<ComboProduct> list = grouping.Where((ComboProduct p) => p.ProductSize == size).ToList<ComboProduct>();
+			List<ComboProduct> sizeEntries = grouping.Where((ComboProduct p) => p.ProductSize == size).ToList<ComboProduct>();
 			// A size with no entry of its own falls back to the no-size entries; a null size with
 			// no no-size entries yields an empty list.
-			if (!list.Any<ComboProduct>() && size != null)
+			if (!sizeEntries.Any<ComboProduct>() && size != null)
 			{
 				return (from g in grouping
 				where g.ProductSize == null
 				select g).SelectMany((ComboProduct g) => g.ForbiddenModifiers).ToList<IProduct>();
 			}
-			if (list.Any<ComboProduct>())
+			if (sizeEntries.Any<ComboProduct>())
 			{
-				return list.SelectMany((ComboProduct p) => p.ForbiddenModifiers).Distinct<IProduct>().ToList<IProduct>();
+				return sizeEntries.SelectMany((ComboProduct p) => p.ForbiddenModifiers).Distinct<IProduct>().ToList<IProduct>();
 			}
 			return new List<IProduct>();
 		}
