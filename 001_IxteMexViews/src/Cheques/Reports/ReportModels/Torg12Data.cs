@@ -58,7 +58,7 @@ namespace IxteMex.Views.Cheques.Reports.ReportModels
 			                     .Select((orderItem, index) => 
 				                     {
 					                     var name = orderItem.GetEntryName();
-					                     var num = orderItem.Dish.Num;
+					                     var code = orderItem.Dish.Num;
 					                     var unitName = orderItem.Dish.MeasuringUnit.Name;
 					                     var okei = orderItem.Dish.MeasuringUnit.Code;
 					                     var unitNameOne = orderItem.Dish.MeasuringUnit.Name;
@@ -87,7 +87,7 @@ namespace IxteMex.Views.Cheques.Reports.ReportModels
 					                     // gives a sum of 100. With tax included, 120 is what the
 					                     // customer pays; with tax excluded, 120 is the control
 					                     // sum.
-					                     return new Torg12TemplateItem(index + 1, name, num, unitName, okei, unitNameOne, amountInUnit, amount, containerVolume,
+					                     return new Torg12TemplateItem(index + 1, name, code, unitName, okei, unitNameOne, amountInUnit, amount, containerVolume,
 					                                                   containersCount, priceByOne, sum, (decimal)vatRate, vatAmount, endSum);
 				                     })
 			                     .ToList();
