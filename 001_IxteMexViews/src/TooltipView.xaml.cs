@@ -87,13 +87,13 @@ public sealed partial class TooltipView
 		// Offsets are summed up every ancestor up to this view's parent, giving the sender's
 		// bottom edge in that parent's space; e.g. slot Top 10, Height 30 inside a panel at Top
 		// 100 gives 140.
-		double num = layoutSlot.Top + layoutSlot.Height;
+		double bottom = layoutSlot.Top + layoutSlot.Height;
 		FrameworkElement frameworkElement = (FrameworkElement)VisualTreeHelper.GetParent(sender);
 		if (frameworkElement == null)
 		{
 			return;
 		}
-		double num2 = layoutSlot.Left + layoutSlot.Width;
+		double right = layoutSlot.Left + layoutSlot.Width;
 		// A branch that never reaches this view's parent ends in null and the tooltip isn't shown.
 		while (frameworkElement != parent)
 		{
@@ -102,8 +102,8 @@ public sealed partial class TooltipView
 				return;
 			}
 			layoutSlot = LayoutInformation.GetLayoutSlot(frameworkElement);
-			num += layoutSlot.Top;
-			num2 += layoutSlot.Left;
+			bottom += layoutSlot.Top;
+			right += layoutSlot.Left;
 			frameworkElement = (FrameworkElement)VisualTreeHelper.GetParent(frameworkElement);
 		}
 		// With a connected element the popup is pinned 13 units from the right edge; otherwise it
@@ -111,12 +111,12 @@ public sealed partial class TooltipView
 		if (ConnectedFrameworkElement != null)
 		{
 			popup.HorizontalAlignment = HorizontalAlignment.Right;
-			popup.Margin = new Thickness(0.0, DoubleUtil.Round(num), 13.0, 0.0);
+			popup.Margin = new Thickness(0.0, DoubleUtil.Round(bottom), 13.0, 0.0);
 		}
 		else
 		{
 			popup.HorizontalAlignment = HorizontalAlignment.Left;
-			popup.Margin = new Thickness(num2, DoubleUtil.Round(num), 0.0, 0.0);
+			popup.Margin = new Thickness(right, DoubleUtil.Round(bottom), 0.0, 0.0);
 		}
 		MakeVisible();
 	}
