@@ -20,8 +20,7 @@ namespace Brarovo.CashServer.UpgradeTool.Core.UpgradeRules
 			{
 				value = timeElement.Value;
 			}
-			string text = value ?? DateTime.Now.ToString("F", RMS53049AddVatInvoiceDocumentTimeToOrder.WriteFormatInfo);
-			string content = text;
+			string content = value ?? DateTime.Now.ToString("F", RMS53049AddVatInvoiceDocumentTimeToOrder.WriteFormatInfo);
 			XElement vatInvoiceParameters = xml.Element("vatInvoiceParameters");
 			if (vatInvoiceParameters != null)
 			{
