@@ -1547,11 +1547,11 @@ namespace Brarovo.CashServer.Data {
                 throw new ArgumentNullException(nameof(cache));
             }
             var items = GetXmlSavedFrontEntityItems();
-            var list = new List<FrontEntity>(items.Count);
+            var entities = new List<FrontEntity>(items.Count);
             foreach (var item in items) {
                 try {
                     var type = GetType(item.Type);
-                    list.Add((FrontEntity)ServiceFactory.Instance.Serialization.FromXml(item.Xml, type, cache));
+                    entities.Add((FrontEntity)ServiceFactory.Instance.Serialization.FromXml(item.Xml, type, cache));
                 }
                 catch (Exception) {
                     Log.Error($@"Cannot deserialize entity of type {
@@ -1568,8 +1568,8 @@ namespace Brarovo.CashServer.Data {
             }
             // Reserves come from their own table and are appended after the XML-stored front
             // entities.
-            list.AddRange(GetAllReserves(cache));
-            return list;
+            entities.AddRange(GetAllReserves(cache));
+            return entities;
         }
 
         #endregion
@@ -1902,13 +1902,13 @@ namespace Brarovo.CashServer.Data {
                     command.Transaction = transaction;
                     command.CommandText = $"SELECT c.[Id], c.[Timestamp], c.[TimestampId] FROM [{tableName}] c WHERE {condition}";
                     addParameters(command);
-                    var list = new List<Pair<Guid, (long Timestamp, Guid TimestampId)>>();
+                    var timestamps = new List<Pair<Guid, (long Timestamp, Guid TimestampId)>>();
                     using (var reader = command.ExecuteReader()) {
                         while (reader.Read()) {
-                            list.Add(Tuples.Pair(reader.GetGuid(0), (reader.GetInt64(1), reader.GetGuid(2))));
+                            timestamps.Add(Tuples.Pair(reader.GetGuid(0), (reader.GetInt64(1), reader.GetGuid(2))));
                         }
                     }
-                    return list;
+                    return timestamps;
                 }
             });
             return rows.ToDictionary(x => x.First, x => x.Second, GuidComparer.Default);
