@@ -145,15 +145,15 @@ namespace Brarovo.CashServer.EntityManager.UpdateQueue
         {
             if (rmsEntities == null)
                 throw new ArgumentNullException(nameof(rmsEntities));
-            var list = rmsEntities.ToList();
-            if (list.Count == 0)
+            var entities = rmsEntities.ToList();
+            if (entities.Count == 0)
                 throw new ArgumentException("rmsEntities is empty", nameof(rmsEntities));
-            if (list.Any(entity => entity == null))
+            if (entities.Any(entity => entity == null))
                 throw new ArgumentException("rmsEntities contains null item", nameof(rmsEntities));
 
             lock (lockObject)
             {
-                Log.LogInformation($"Adding {list.Count} objects: {list.GroupBy(e => e.GetType()).Select(g => g.Key.Name + " " + g.Select(e => e.Id.ToString()).Join(", ")).Join("; ")}");
+                Log.LogInformation($"Adding {entities.Count} objects: {entities.GroupBy(e => e.GetType()).Select(g => g.Key.Name + " " + g.Select(e => e.Id.ToString()).Join(", ")).Join("; ")}");
 
                 if (disposed)
                 {
@@ -161,7 +161,7 @@ namespace Brarovo.CashServer.EntityManager.UpdateQueue
                     return;
                 }
 
-                entitiesToAdd.Enqueue(list);
+                entitiesToAdd.Enqueue(entities);
 
                 entitiesToAddChanges.OnNext(Unit.Default);
             }
