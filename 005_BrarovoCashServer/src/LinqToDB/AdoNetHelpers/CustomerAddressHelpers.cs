@@ -147,7 +147,7 @@ namespace Brarovo.CashServer.LinqToDB.AdoNetHelpers
 			// changes the cached ordinals only if this is the first query to fill the cache.
 			command.CommandText = "SELECT * FROM [Addresses]";
 			
-			var list = new List<Address>();
+			var addresses = new List<Address>();
 			using (var reader = command.ExecuteReader())
 			{
 				// This must run before the first Read call, because ColumnIndices throws until the
@@ -156,10 +156,10 @@ namespace Brarovo.CashServer.LinqToDB.AdoNetHelpers
 				EnsureColumnIndices(reader);
 				while (reader.Read())
 				{
-					list.Add(Read(reader, deserializationContext));
+					addresses.Add(Read(reader, deserializationContext));
 				}
 			}
-			return list;
+			return addresses;
 		}
 		
 		/// <summary>
