@@ -104,10 +104,10 @@ namespace Brarovo.CashServer.Services
 			}
 			else
 			{
-				string text = string.Empty;
+				string base64Image = string.Empty;
 				try
 				{
-					text = serviceClientFactory.BrarovoSetupService.GetBrarovoImage(imageId).CallSync();
+					base64Image = serviceClientFactory.BrarovoSetupService.GetBrarovoImage(imageId).CallSync();
 				}
 				catch (BrarovoException)
 				{
@@ -120,11 +120,11 @@ namespace Brarovo.CashServer.Services
 				}
 				// Empty text means the fetch failed or returned nothing; the recorded id stays
 				// unchanged and nothing is written.
-				if (text.Length > 0)
+				if (base64Image.Length > 0)
 				{
 					try
 					{
-						byte[] bytes = Convert.FromBase64String(text);
+						byte[] bytes = Convert.FromBase64String(base64Image);
 						File.WriteAllBytes(imageCashName, bytes);
 						image = bytes;
 					}
