@@ -471,9 +471,9 @@ namespace Brarovo.CashServer.Services
         /// </summary>
         public string GetCafeSessionInfo(IEnumerable<string> cashRegistersNamesWithOpenCafeSession)
         {
-            var list = cashRegistersNamesWithOpenCafeSession.ToList();
-            return list.Count == 0 ? AttendanceLocalResources.AttendancesAreAlreadyVerified :
-                string.Format(AttendanceLocalResources.ExistOpenCafeSession, list.Join(Environment.NewLine));
+            var cashRegisterNames = cashRegistersNamesWithOpenCafeSession.ToList();
+            return cashRegisterNames.Count == 0 ? AttendanceLocalResources.AttendancesAreAlreadyVerified :
+                string.Format(AttendanceLocalResources.ExistOpenCafeSession, cashRegisterNames.Join(Environment.NewLine));
         }
 
         /// <summary>
