@@ -429,17 +429,17 @@ namespace Brarovo.CashServer.Services
             foreach (var sale in sales)
             {
                 var sum = sale.Sum.GetValueOrDefault();
-                var list = GetList(chequeTaskCardPayments, sum);
-                if (list.Count > 0)
+                var salePayments = GetList(chequeTaskCardPayments, sum);
+                if (salePayments.Count > 0)
                 {
-                    var last = list.Last();
-                    chequeTaskCardPayments.RemoveRange(0, list.Count);
+                    var last = salePayments.Last();
+                    chequeTaskCardPayments.RemoveRange(0, salePayments.Count);
 
                     // An overshoot splits the last taken payment. The excess goes back to the
                     // front of the list for the next sale, and the taken payment is reduced to
                     // fit. Example: sale 70, payments 50 and 40: the 40 becomes 20 here, and a new
                     // payment of 20 waits for the next sale.
-                    var diff = list.Sum(i => i.Sum) - sum;
+                    var diff = salePayments.Sum(i => i.Sum) - sum;
                     if (diff > decimal.Zero)
                     {
                         // при разделении последний cardPayment нужно уменьшить
@@ -457,7 +457,7 @@ namespace Brarovo.CashServer.Services
                         last.Sum -= diff;
                     }
                 }
-                yield return new KeyValuePair<ChequeSale, IReadOnlyCollection<ChequeCardPayment>>(sale, list);
+                yield return new KeyValuePair<ChequeSale, IReadOnlyCollection<ChequeCardPayment>>(sale, salePayments);
             }
         }
 
