@@ -428,8 +428,8 @@ namespace Brarovo.CashServer.Services
             // 10.00 over 3 codes is three 3.333… values, rounded so the three parts total exactly
             // 10.00. The codeIndex-th share is returned, so the same call made for every index
             // covers the whole sum with nothing lost or counted twice.
-            var array = Enumerable.Repeat(expectedSum / codesCount, codesCount).ToList();
-            return CurrencyHelper.CurrencySpecificDistributeUniformly(array, expectedSum)[codeIndex];
+            var shares = Enumerable.Repeat(expectedSum / codesCount, codesCount).ToList();
+            return CurrencyHelper.CurrencySpecificDistributeUniformly(shares, expectedSum)[codeIndex];
         }
 
         private static IEnumerable<ChequeTaskDiscountIncreaseItem> ConvertDiscountItem(
