@@ -107,17 +107,15 @@ namespace Brarovo.CashServer.Services {
         }
 
         public int GetNextReserveBanquetNumber() {
-            int num;
+            int reserveNumber;
             lock (cashServerInfoGate) {
                 ICashServerInfo serverInfo = cashServer.ServerInfo;
-                num = serverInfo.CurrentReserveNumber + 1;
-                serverInfo.CurrentReserveNumber = num;
-                int value = num;
+                reserveNumber = serverInfo.CurrentReserveNumber + 1;
+                serverInfo.CurrentReserveNumber = reserveNumber;
                 cashServer.SaveServerInfo();
-                num = value;
             }
 
-            return num;
+            return reserveNumber;
         }
 
         /// <summary>
@@ -126,14 +124,12 @@ namespace Brarovo.CashServer.Services {
         /// </summary>
         private int GetNextFreeNumber<T>(int currentNumber, Func<BaseOrder, T> propertySelector,
             Func<T, int, bool> numberComparer) {
-            T[] ts;
-            int num = currentNumber;
-            currentNumber = num + 1;
-            ts = entitiesManager.FrontEntities.GetAll<BaseOrder>().Select(propertySelector).ToArray();
-            if (ts.Any()) {
-                while (ts.Any((T number) => numberComparer(number, currentNumber))) {
-                    num = currentNumber;
-                    currentNumber = num + 1;
+            T[] usedNumbers;
+            currentNumber++;
+            usedNumbers = entitiesManager.FrontEntities.GetAll<BaseOrder>().Select(propertySelector).ToArray();
+            if (usedNumbers.Any()) {
+                while (usedNumbers.Any((T number) => numberComparer(number, currentNumber))) {
+                    currentNumber++;
                 }
             }
 
