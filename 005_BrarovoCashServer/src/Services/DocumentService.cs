@@ -1190,7 +1190,7 @@ namespace Brarovo.CashServer.Services
             decimal vatCoefficient = decimal.One + ndsPercent / 100.ToDecimal();
             decimal priceWithoutVAT = (priceWithVAT / vatCoefficient).CurrencySpecificMoneyRound();
 
-            var num1 = ((IProductTreeEntity)product).Num;
+            var code = ((IProductTreeEntity)product).Num;
 
             var item = new OutgoingInvoiceItem(
                 id: Guid.NewGuid(),
@@ -1200,7 +1200,7 @@ namespace Brarovo.CashServer.Services
                 amountUnit: measureUnit,
                 invoice: parent,
                 store: store,
-                code: num1,
+                code: code,
                 price: product.SalePrice,
                 priceWithoutNds: priceWithoutVAT,
                 priceUnit: null,
