@@ -157,9 +157,9 @@ namespace Brarovo.CashServer.Services
             }
             // When the count reaches zero, the subscription is rebuilt and the processor
             // restarted. A nonzero result, including a negative one, leaves events paused.
-            int num = this.suspendCounter - 1;
-            this.suspendCounter = num;
-            if (num != 0)
+            int remainingSuspensions = this.suspendCounter - 1;
+            this.suspendCounter = remainingSuspensions;
+            if (remainingSuspensions != 0)
             {
                 return;
             }
