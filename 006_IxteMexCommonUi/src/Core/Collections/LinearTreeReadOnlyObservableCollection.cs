@@ -157,12 +157,12 @@ namespace IxteMex.Common.Ui.Core.Collections
             // stands, with no further events.
             subscriptions.RemoveChild(parent, childToRemove.Item);
 
-            var temp = new Dictionary<ITreeItem<T>, ITreeItem<T>>();
+            var removedChildToParent = new Dictionary<ITreeItem<T>, ITreeItem<T>>();
             // The temporary map only collects the keys of the subtree, which are then removed from
             // childToParent.
-            var tree = TreeToList(childToRemove.Item, temp, parent, childToRemove.Depth);
+            var tree = TreeToList(childToRemove.Item, removedChildToParent, parent, childToRemove.Depth);
 
-            childToParent.RemoveRange(temp.Keys);
+            childToParent.RemoveRange(removedChildToParent.Keys);
 
             if (tree.Count > 0)
             {
@@ -193,16 +193,16 @@ namespace IxteMex.Common.Ui.Core.Collections
             childToParent.RemoveRange(itemsToRemove);
             subscriptions.Remove(parent.Item);
 
-            var temp = new Dictionary<ITreeItem<T>, ITreeItem<T>>();
-            var list = TreeToList(parent.Item, temp, depth: parent.Depth);
-            var range = list.AsEnumerable();
+            var subtreeChildToParent = new Dictionary<ITreeItem<T>, ITreeItem<T>>();
+            var subtreeItems = TreeToList(parent.Item, subtreeChildToParent, depth: parent.Depth);
+            var range = subtreeItems.AsEnumerable();
             if (parent.Item.IncludeInLinearList)
             {
                 range = range.Skip(1);
             }
             // Skip(1) leaves out the parent's own entry, which childToParent still has; adding it
             // again would throw on the duplicate key.
-            childToParent.AddRange(temp.Skip(1));
+            childToParent.AddRange(subtreeChildToParent.Skip(1));
             foreach (var treeItem in range.Reverse())
             {
                 items.Insert(indexFrom, treeItem);
