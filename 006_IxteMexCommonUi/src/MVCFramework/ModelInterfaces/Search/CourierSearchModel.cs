@@ -57,12 +57,12 @@ namespace IxteMex.Common.Ui.MvcFramework.ModelInterfaces.Search
 			{
 				return courier.Name;
 			}
-			int num = getCourierDeliveriesCount(courier.User);
-			if (num == 0)
+			int deliveriesCount = getCourierDeliveriesCount(courier.User);
+			if (deliveriesCount == 0)
 			{
 				return courier.Name;
 			}
-			return string.Format(BrdLocalResources.CustomerWithDeliveriesCountSearchDisplayNameFormat, courier.Name, num);
+			return string.Format(BrdLocalResources.CustomerWithDeliveriesCountSearchDisplayNameFormat, courier.Name, deliveriesCount);
 		}
 	}
 }
