@@ -851,18 +851,18 @@ namespace IxteMex.Common.Ui.Resources
 
 		private static void ApplyResources(KitchenResources resources)
 		{
-			var dictionary = AppResources;
+			var appResources = AppResources;
 
 			// BeginInit and EndInit bracket the writes, and finally keeps the pair balanced if a
 			// write throws.
-			dictionary.BeginInit();
+			appResources.BeginInit();
 			try
 			{
-				resources.ApplyTo(dictionary);
+				resources.ApplyTo(appResources);
 			}
 			finally
 			{
-				dictionary.EndInit();
+				appResources.EndInit();
 			}
 		}
 
