@@ -66,13 +66,13 @@ namespace IxteMex.Common.Ui.ValueConverters
 
             // Measuring uses trimmed text, so surrounding whitespace never counts toward the
             // width.
-            string s = text.Trim();
-            if (s.Length == 0)
+            string trimmedText = text.Trim();
+            if (trimmedText.Length == 0)
             {
                 return string.Empty;
             }
             Typeface typeface = Typefaces[fontStyle];
-            return this.convert[new TextInfo(s, width, fontSize, typeface, culture)];
+            return this.convert[new TextInfo(trimmedText, width, fontSize, typeface, culture)];
         }
 
         public object[] ConvertBack(object value, Type[] targetTypes, object parameter, CultureInfo culture)
