@@ -65,11 +65,11 @@ internal sealed class EgaisIncomingInvoiceItemEditModel : DisposableModelBase<Eg
 		MarkConfirmItem = markConfirm.Items.Cast<EgaisMarkConfirmItem>().Single(i => i.Num == item.Num);
 		// Numbering starts at 1 and runs across all boxes in order, e.g. two boxes of 3 marks give
 		// 1..6.
-		var num = 0;
+		var markNumber = 0;
 		// Every mark model shares MarkConfirmItem, so confirming or clearing a mark edits that
 		// item's Marks list directly.
 		Marks = new ObservableCollectionEx<IEgaisIncomingInvoiceItemMarkEditModel>(item.SourceItem.MarksByBox.SelectMany(markBox => markBox.Marks,
-			(markBox, mark) => new EgaisIncomingInvoiceItemMarkEditModel(markBox, mark, ++num, MarkConfirmItem)));
+			(markBox, mark) => new EgaisIncomingInvoiceItemMarkEditModel(markBox, mark, ++markNumber, MarkConfirmItem)));
 		// Tracking starts only after Marks is assigned, because the tracked path reads Marks.
 		StartTracking(Tracker);
 	}
