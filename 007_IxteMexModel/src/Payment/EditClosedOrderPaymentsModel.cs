@@ -353,12 +353,12 @@ namespace IxteMex.Model.Payment
 			this.SumNumpadState.SetAdditionalCurrency((e.NewValue.Item.CurrencyInfo != null) ? e.NewValue.Item.CurrencyInfo.Currency : null);
 			// A stored sum outside the item's allowed range is coerced and logged rather than
 			// rejected.
-			decimal num = e.NewValue.Item.CoerceSum(decimalValue);
-			if (num != decimalValue)
+			decimal coercedSum = e.NewValue.Item.CoerceSum(decimalValue);
+			if (coercedSum != decimalValue)
 			{
-				base.Log.Warn(string.Format("PaymentSum ({0}) was corrected to {1} for payment {2}", decimalValue, num, e.NewValue.Type));
+				base.Log.Warn(string.Format("PaymentSum ({0}) was corrected to {1} for payment {2}", decimalValue, coercedSum, e.NewValue.Type));
 			}
-			this.SumNumpadState.SetValue(num);
+			this.SumNumpadState.SetValue(coercedSum);
 		}
 
 		public void SetCurrentSum(decimal value)
@@ -376,16 +376,16 @@ namespace IxteMex.Model.Payment
 			// The current item takes the remainder plus what it already holds. With total 100,
 			// payments 70 of which the current item holds 30: 100 - 70 + 30 = 60, and the payments
 			// then add up to 100.
-			decimal num = this.TotalSum - this.TotalPayIn + this.CurrentPaymentItem.Sum;
+			decimal numpadSum = this.TotalSum - this.TotalPayIn + this.CurrentPaymentItem.Sum;
 			IAdditionalCurrency additionalCurrency = (this.CurrentPaymentItem.Item.CurrencyInfo != null) ? this.CurrentPaymentItem.Item.CurrencyInfo.Currency : null;
-			decimal value = num;
+			decimal exactSum = numpadSum;
 			// For a currency item the amount is converted for the numpad, while the unconverted
 			// value is passed on so the default-currency sum is exact rather than converted back.
 			if (additionalCurrency != null)
 			{
-				num = CurrencyHelper.GetSumInAdditionalCurrency(additionalCurrency.ConvertTo(), this.CurrencyRates[additionalCurrency], num);
+				numpadSum = CurrencyHelper.GetSumInAdditionalCurrency(additionalCurrency.ConvertTo(), this.CurrencyRates[additionalCurrency], numpadSum);
 			}
-			this.SetCurrentItemSum(num, new decimal?(value));
+			this.SetCurrentItemSum(numpadSum, new decimal?(exactSum));
 		}
 
 		/// <summary>
@@ -413,12 +413,12 @@ namespace IxteMex.Model.Payment
 				this.CurrentPaymentItem.Item.Sum = (exactSumInDefaultCurrency.HasValue ? exactSumInDefaultCurrency.Value : CurrencyHelper.GetSumInCurrentCurrency(this.CurrencyRates[this.CurrentPaymentItem.Item.CurrencyInfo.Currency], value));
 			}
 			this.CurrentPaymentItem.UpdateSums();
-			decimal num = (this.CurrentPaymentItem.Item.CurrencyInfo != null) ? this.CurrentPaymentItem.Item.CurrencyInfo.Sum : this.CurrentPaymentItem.Item.Sum;
+			decimal itemSum = (this.CurrentPaymentItem.Item.CurrencyInfo != null) ? this.CurrentPaymentItem.Item.CurrencyInfo.Sum : this.CurrentPaymentItem.Item.Sum;
 			// The numpad is only reset when its value differs, so typing on the numpad does not
 			// set the same value back onto it.
-			if (this.SumNumpadState.DecimalValue != num)
+			if (this.SumNumpadState.DecimalValue != itemSum)
 			{
-				this.SumNumpadState.SetValue(num);
+				this.SumNumpadState.SetValue(itemSum);
 			}
 			this.UpdateModel();
 		}
@@ -488,19 +488,19 @@ namespace IxteMex.Model.Payment
 		/// </summary>
 		private string CalcPayInSum()
 		{
-			decimal num = this.TotalSum - this.TotalPayIn;
+			decimal remainingSum = this.TotalSum - this.TotalPayIn;
 			// An overpayment shows as zero remaining, never as a negative amount.
-			if (num < 0m)
+			if (remainingSum < 0m)
 			{
-				num = 0m;
+				remainingSum = 0m;
 			}
 			if (this.CurrentPaymentItem == null || this.CurrentPaymentItem.Item.CurrencyInfo == null || this.CurrentPaymentItem.Item.CurrencyInfo.Currency == null)
 			{
-				return CurrencyHelper.MoneyToString(num);
+				return CurrencyHelper.MoneyToString(remainingSum);
 			}
 			IAdditionalCurrency currency = this.CurrentPaymentItem.Item.CurrencyInfo.Currency;
 			CurrencyEntity currencyEntity = currency.ConvertTo();
-			return CurrencyHelper.MoneyToString(CurrencyHelper.GetSumInAdditionalCurrency(currencyEntity, this.CurrencyRates[currency], num), currencyEntity);
+			return CurrencyHelper.MoneyToString(CurrencyHelper.GetSumInAdditionalCurrency(currencyEntity, this.CurrencyRates[currency], remainingSum), currencyEntity);
 		}
 
 		private IPaymentItemModel GetPaymentItemFiltered(IPaymentType paymentType, IAdditionalCurrency currency)
