@@ -31,12 +31,12 @@ namespace Brarovo.Data
 		{
 			get
 			{
-				string text = Slip;
-				if( text == null )
+				string slip = Slip;
+				if( slip == null )
 					return String.Empty;
-				if( text.Length <= 3 )
-					return text;
-				return text.Substring( text.Length - 3 );
+				if( slip.Length <= 3 )
+					return slip;
+				return slip.Substring( slip.Length - 3 );
 			}
 		}
 
