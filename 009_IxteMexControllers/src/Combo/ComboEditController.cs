@@ -1006,11 +1006,11 @@ namespace IxteMex.Controllers.Combo
             if (item == null)
                 throw new ArgumentNullException(nameof(item));
 
-            var list = new List<Either<IFixedChildChoiceBinding, IFixedSimpleChoiceBinding>>();
-            item.FixedSimpleModifiers.ForEach(s => list.Add(Either<IFixedChildChoiceBinding, IFixedSimpleChoiceBinding>.CreateRight(s)));
-            item.FixedGroupModifiers.SelectMany(g => g.ChildBindings).ForEach(c => list.Add(Either<IFixedChildChoiceBinding, IFixedSimpleChoiceBinding>.CreateLeft(c)));
+            var fixedModifiers = new List<Either<IFixedChildChoiceBinding, IFixedSimpleChoiceBinding>>();
+            item.FixedSimpleModifiers.ForEach(s => fixedModifiers.Add(Either<IFixedChildChoiceBinding, IFixedSimpleChoiceBinding>.CreateRight(s)));
+            item.FixedGroupModifiers.SelectMany(g => g.ChildBindings).ForEach(c => fixedModifiers.Add(Either<IFixedChildChoiceBinding, IFixedSimpleChoiceBinding>.CreateLeft(c)));
 
-            list.Select(x => new { Either = x, DefaultAmount = x.Case(child => child.DefaultAmount, simple => simple.DefaultAmount) })
+            fixedModifiers.Select(x => new { Either = x, DefaultAmount = x.Case(child => child.DefaultAmount, simple => simple.DefaultAmount) })
                 .Where(x => x.DefaultAmount > 0)
                 .Select(x => Controller.Services.Combo.CreateModifierEntryForComboItem(x.Either, item, x.DefaultAmount))
                 .ForEach(m =>
