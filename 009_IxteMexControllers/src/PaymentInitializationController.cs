@@ -628,23 +628,23 @@ namespace IxteMex.Controllers
         {
             // The text is built from the UserType flags in a fixed order: employee, supplier,
             // client, joined by the localized "or". With no matching flag it is empty.
-            var list = new List<string>(3);
+            var userTypeNames = new List<string>(3);
             if ((type & UserType.EMPLOYEE) == UserType.EMPLOYEE)
             {
-                list.Add(PaymentPageLocalResources.Employee_s);
+                userTypeNames.Add(PaymentPageLocalResources.Employee_s);
             }
 
             if ((type & UserType.SUPPLIER) == UserType.SUPPLIER)
             {
-                list.Add(PaymentPageLocalResources.Supplier_s);
+                userTypeNames.Add(PaymentPageLocalResources.Supplier_s);
             }
 
             if ((type & UserType.CLIENT) == UserType.CLIENT)
             {
-                list.Add(PaymentPageLocalResources.Client_s);
+                userTypeNames.Add(PaymentPageLocalResources.Client_s);
             }
 
-            return list.Join(PaymentPageLocalResources._OR_);
+            return userTypeNames.Join(PaymentPageLocalResources._OR_);
         }
     }
 }
