@@ -30,49 +30,49 @@ namespace IxteMex.Controllers
 		/// </summary>
 		private bool TryFastCancelOpenedOrder(IBaseOrderBuilder orderBuilder, OrderCancelInfo orderCancelInfo, ILockedObjectsToken token)
 		{
-			List<IPaymentItem> list = orderBuilder.GetPaymentItems().ToList<IPaymentItem>();
-			if (list.Count > 0)
+			List<IPaymentItem> paymentItems = orderBuilder.GetPaymentItems().ToList<IPaymentItem>();
+			if (paymentItems.Count > 0)
 			{
 				// Zero-sum ordinary payments are collected first and non-zero ones appended after,
 				// so both go to a single Remove call in that order. Preliminary, external and
 				// items needing processed removal are left for the loop below.
-				List<IPaymentItem> source = (from kvp in list
-				where !kvp.NeedProcessToRemove() && !kvp.IsPreliminary && !kvp.IsExternal && kvp.Sum == 0m
-				select kvp).ToList<IPaymentItem>();
-				source.AddRange(from kvp in list
-				where !kvp.IsPreliminary && !kvp.IsExternal && !kvp.NeedProcessToRemove() && kvp.Sum != 0m
-				select kvp);
-				orderBuilder.Payments.Remove(source);
+				List<IPaymentItem> paymentsToRemove = (from payment in paymentItems
+				where !payment.NeedProcessToRemove() && !payment.IsPreliminary && !payment.IsExternal && payment.Sum == 0m
+				select payment).ToList<IPaymentItem>();
+				paymentsToRemove.AddRange(from payment in paymentItems
+				where !payment.IsPreliminary && !payment.IsExternal && !payment.NeedProcessToRemove() && payment.Sum != 0m
+				select payment);
+				orderBuilder.Payments.Remove(paymentsToRemove);
 				// Re-read after the bulk removal so the loop sees only the payments that survived
 				// it.
-				list = orderBuilder.GetPaymentItems().ToList<IPaymentItem>();
-				foreach (IPaymentItem kvp2 in list.ToList<IPaymentItem>())
+				paymentItems = orderBuilder.GetPaymentItems().ToList<IPaymentItem>();
+				foreach (IPaymentItem paymentItem in paymentItems.ToList<IPaymentItem>())
 				{
-					if (kvp2.Status == PaymentItemStatus.Processed)
+					if (paymentItem.Status == PaymentItemStatus.Processed)
 					{
 						// A successful payment left here must be exactly one of preliminary or
 						// external; both or neither means the filter above let through something
 						// it cannot undo.
-						if (kvp2.IsPreliminary == kvp2.IsExternal)
+						if (paymentItem.IsPreliminary == paymentItem.IsExternal)
 						{
 							throw new InvalidOperationException("Payment item should be preliminary or external.");
 						}
-						if (kvp2.IsPreliminary)
+						if (paymentItem.IsPreliminary)
 						{
 							// Preliminary payments are only expected on delivery orders, so this
 							// cast throws for any other builder type.
-							OperationsController.Services.Orders.RemovePreliminaryPaymentItem((IDeliveryOrderBuilder)orderBuilder, kvp2);
+							OperationsController.Services.Orders.RemovePreliminaryPaymentItem((IDeliveryOrderBuilder)orderBuilder, paymentItem);
 						}
-						else if (kvp2.IsExternal)
+						else if (paymentItem.IsExternal)
 						{
-							OperationsController.Services.Orders.RemoveExternalPaymentItem(orderBuilder, kvp2, OperationsController.ViewManager.PermissionChecker);
+							OperationsController.Services.Orders.RemoveExternalPaymentItem(orderBuilder, paymentItem, OperationsController.ViewManager.PermissionChecker);
 						}
 					}
 					else
 					{
 						// Payments that did not succeed have nothing to return and are simply
 						// dropped.
-						orderBuilder.Payments.Remove(kvp2);
+						orderBuilder.Payments.Remove(paymentItem);
 					}
 				}
 				// Saved only when there were payments to touch; an order without payments skips
@@ -89,12 +89,12 @@ namespace IxteMex.Controllers
 					Log.Warn("Failed delete prepayment: prePaymentItemsWithReturnInfo must be not null");
 					return false;
 				}
-				IEnumerable<ReturnPaymentInfo> source2 = from returnPaymentInfo in orderCancelInfo.ReturnPaymentInfos
+				IEnumerable<ReturnPaymentInfo> returnInfosWithItems = from returnPaymentInfo in orderCancelInfo.ReturnPaymentInfos
 				where returnPaymentInfo.PrePaymentItemsWithReturnInfo != null
 				select returnPaymentInfo;
 				// Any returns a failure on the first refund that fails, so later return infos are
 				// not attempted.
-				if (source2.Any((ReturnPaymentInfo returnPaymentInfo) => !TryFastDeleteAllPrepays(orderBuilder, token, returnPaymentInfo, orderCancelInfo.AuthData)))
+				if (returnInfosWithItems.Any((ReturnPaymentInfo returnPaymentInfo) => !TryFastDeleteAllPrepays(orderBuilder, token, returnPaymentInfo, orderCancelInfo.AuthData)))
 				{
 					return false;
 				}
@@ -142,18 +142,18 @@ namespace IxteMex.Controllers
 			{
 				if (OperationsController.Services.Config.Group.Current.AllowFiscalGroupOverride.MultiCashRegisterConfiguration)
 				{
-					string text = isFromDeletePrintedItems ? OrderScreenLocalResources.CannotDeleteOrderWithWriteoffMultipleCashRegistersCafeSessionClosed : OrderScreenLocalResources.CafeSessionClosedWarning;
-					if (OperationsController.MessageBox.ShowYesNo(text, OrderScreenLocalResources.CafeSessionClosedTitle, null, null))
+					string message = isFromDeletePrintedItems ? OrderScreenLocalResources.CannotDeleteOrderWithWriteoffMultipleCashRegistersCafeSessionClosed : OrderScreenLocalResources.CafeSessionClosedWarning;
+					if (OperationsController.MessageBox.ShowYesNo(message, OrderScreenLocalResources.CafeSessionClosedTitle, null, null))
 					{
 						Events.OnSwitchToAdditionalOperations(this);
 					}
 				}
 				else
 				{
-					string text2 = isFromDeletePrintedItems ? CommonUILocalResources.CannotDeleteOrderWithWriteoffSingleCashRegisterCafeSessionClosed : OrderScreenLocalResources.CafeSessionClosedNeedOpenSessionQuestion;
+					string message = isFromDeletePrintedItems ? CommonUILocalResources.CannotDeleteOrderWithWriteoffSingleCashRegisterCafeSessionClosed : OrderScreenLocalResources.CafeSessionClosedNeedOpenSessionQuestion;
 					// Navigation to session opening needs both the user's consent and the
 					// open-session permission.
-					if (OperationsController.MessageBox.ShowYesNo(text2, OrderScreenLocalResources.CafeSessionClosedTitle, null, null) && OperationsController.MessageBox.ShowCheckPermission(Permission.CAN_OPEN_CAFE_SESSION, false, false, null) != null)
+					if (OperationsController.MessageBox.ShowYesNo(message, OrderScreenLocalResources.CafeSessionClosedTitle, null, null) && OperationsController.MessageBox.ShowCheckPermission(Permission.CAN_OPEN_CAFE_SESSION, false, false, null) != null)
 					{
 						OperationsController.ViewManager.TryToNavigateToCafeSessionOpen(OperationsController.Services.LocalDevices.DefaultCashRegister, true);
 					}
@@ -184,12 +184,12 @@ namespace IxteMex.Controllers
 			List<ICashRegister> prepaymentCashRegisters = (from p in order.Payments
 			where p.Prepay
 			select p.CashRegister).Distinct<ICashRegister>().ToList<ICashRegister>();
-			bool? flag = OrderOperationsController.ShouldRemotePrepaysBePaidOnMainCashRegister(prepaymentCashRegisters, group);
+			bool? payPrepaysOnMainCashRegister = OrderOperationsController.ShouldRemotePrepaysBePaidOnMainCashRegister(prepaymentCashRegisters, group);
 			// A non-null answer means the prepayment routing conflicts with the group's overrides
 			// and the cashier has already been asked; cancel maps to null.
-			if (flag != null)
+			if (payPrepaysOnMainCashRegister != null)
 			{
-				if (!flag.GetValueOrDefault())
+				if (!payPrepaysOnMainCashRegister.GetValueOrDefault())
 				{
 					return null;
 				}
@@ -222,16 +222,15 @@ namespace IxteMex.Controllers
 					}
 					else
 					{
-						bool? flag2 = OperationsController.ViewManager.ShowMultiCashRegistersPaymentModeSelectionPopup(multiCashRegistersPaymentModeSelection);
+						bool? splitPayment = OperationsController.ViewManager.ShowMultiCashRegistersPaymentModeSelectionPopup(multiCashRegistersPaymentModeSelection);
 						// The popup's answer is inverted: true from the popup means split, which
 						// is false here; null passes through unchanged.
-						bool? flag3 = (flag2 != null) ? new bool?(!flag2.GetValueOrDefault()) : null;
-						bool? flag4 = flag3;
-						if (flag4 != null && !flag4.GetValueOrDefault())
+						bool? payOnMainCashRegister = (splitPayment != null) ? new bool?(!splitPayment.GetValueOrDefault()) : null;
+						if (payOnMainCashRegister != null && !payOnMainCashRegister.GetValueOrDefault())
 						{
 							BrarovoActivity.SetFailureReason("ShowMultiCashRegistersPaymentModeSelectionPopup - returned false");
 						}
-						result = flag4;
+						result = payOnMainCashRegister;
 					}
 				}
 				return result;
@@ -270,18 +269,18 @@ namespace IxteMex.Controllers
 			{
 				return false;
 			}
-			List<IPointOfSale[]> list = (from c in @group.FiscalGroupOverrideByCookingPlaceType
+			List<IPointOfSale[]> overrideRows = (from c in @group.FiscalGroupOverrideByCookingPlaceType
 			select (from pos in c.Value ?? Enumerable.Empty<IPointOfSale>()
 			where !pos.Deleted && pos.CashRegister != null && (remotePrepaysAgentsIds.Contains(pos.CashRegister.AgentId) || pos.CashRegister.IsLocal())
 			select pos).ToArray<IPointOfSale>()).Where((IPointOfSale[] row) => row.Length != 0).ToList<IPointOfSale[]>();
-			if (list.Any((IPointOfSale[] row) => row.Length != remotePrepaysAgentsIds.Count + 1))
+			if (overrideRows.Any((IPointOfSale[] row) => row.Length != remotePrepaysAgentsIds.Count + 1))
 			{
 				return true;
 			}
 			HashSet<IPointOfSale> duplicateChecker = new HashSet<IPointOfSale>();
 			// After distinct rows are merged, a point of sale seen in two different rows means the
 			// overrides overlap.
-			return list.Distinct(OrderOperationsController.RowEqualityComparer).SelectMany((IPointOfSale[] row) => row).Any((IPointOfSale pos) => !duplicateChecker.Add(pos));
+			return overrideRows.Distinct(OrderOperationsController.RowEqualityComparer).SelectMany((IPointOfSale[] row) => row).Any((IPointOfSale pos) => !duplicateChecker.Add(pos));
 		}
 
 		public void ServicePrintOvaldeNexit(IBaseOrderBuilder orderBuilder, bool exitToReserve, ILockedObjectsToken lockedObjectsToken)
