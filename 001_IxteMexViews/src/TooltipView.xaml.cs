@@ -58,7 +58,7 @@ public sealed partial class TooltipView
 	public void OnExternalMouseDown(MouseButtonEventArgs e)
 	{
 		FrameworkElement frameworkElement = e.OriginalSource as FrameworkElement;
-		if (frameworkElement != null && ((object)frameworkElement == (object)sender))
+		if (frameworkElement != null && frameworkElement == sender)
 		{
 			return;
 		}
