@@ -88,7 +88,7 @@ namespace IxteMex.Views.Cheques.Reports.ReportModels
 					                     // customer pays; with tax excluded, 120 is the control
 					                     // sum.
 					                     return new Torg12TemplateItem(index + 1, name, code, unitName, okei, unitNameOne, amountInUnit, amount, containerVolume,
-					                                                   containersCount, priceByOne, sum, (decimal)vatRate, vatAmount, endSum);
+					                                                   containersCount, priceByOne, sum, vatRate, vatAmount, endSum);
 				                     })
 			                     .ToList();
 		}
