@@ -180,21 +180,21 @@ namespace Brarovo.CashServer.LinqToDB.AdoNetHelpers
 			command.AddParameter("CustomerId", customerId);
 			// A null string becomes DBNull.Value, because ADO.NET treats a parameter whose value
 			// is null as unset rather than as SQL NULL.
-			command.AddParameter("Line1", customerAddress.Line1 == null ? (object)DBNull.Value : customerAddress.Line1);
-			command.AddParameter("Line2", customerAddress.Line2 == null ? (object)DBNull.Value : customerAddress.Line2);
-			command.AddParameter("House", customerAddress.House == null ? (object)DBNull.Value : customerAddress.House);
-			command.AddParameter("Building", customerAddress.Building == null ? (object)DBNull.Value : customerAddress.Building);
-			command.AddParameter("Flat", customerAddress.Flat == null ? (object)DBNull.Value : customerAddress.Flat);
-			command.AddParameter("Entrance", customerAddress.Entrance == null ? (object)DBNull.Value : customerAddress.Entrance);
-			command.AddParameter("Floor", customerAddress.Floor == null ? (object)DBNull.Value : customerAddress.Floor);
-			command.AddParameter("Doorphone", customerAddress.Doorphone == null ? (object)DBNull.Value : customerAddress.Doorphone);
-			command.AddParameter("Index", customerAddress.Index == null ? (object)DBNull.Value : customerAddress.Index);
-			command.AddParameter("ExternalCartographyId", customerAddress.ExternalCartographyId == null ? (object)DBNull.Value : customerAddress.ExternalCartographyId);
-			command.AddParameter("AdditionalInfo", customerAddress.AdditionalInfo == null ? (object)DBNull.Value : customerAddress.AdditionalInfo);
+			command.AddParameter("Line1", customerAddress.Line1 == null ? DBNull.Value : customerAddress.Line1);
+			command.AddParameter("Line2", customerAddress.Line2 == null ? DBNull.Value : customerAddress.Line2);
+			command.AddParameter("House", customerAddress.House == null ? DBNull.Value : customerAddress.House);
+			command.AddParameter("Building", customerAddress.Building == null ? DBNull.Value : customerAddress.Building);
+			command.AddParameter("Flat", customerAddress.Flat == null ? DBNull.Value : customerAddress.Flat);
+			command.AddParameter("Entrance", customerAddress.Entrance == null ? DBNull.Value : customerAddress.Entrance);
+			command.AddParameter("Floor", customerAddress.Floor == null ? DBNull.Value : customerAddress.Floor);
+			command.AddParameter("Doorphone", customerAddress.Doorphone == null ? DBNull.Value : customerAddress.Doorphone);
+			command.AddParameter("Index", customerAddress.Index == null ? DBNull.Value : customerAddress.Index);
+			command.AddParameter("ExternalCartographyId", customerAddress.ExternalCartographyId == null ? DBNull.Value : customerAddress.ExternalCartographyId);
+			command.AddParameter("AdditionalInfo", customerAddress.AdditionalInfo == null ? DBNull.Value : customerAddress.AdditionalInfo);
 			command.AddParameter("StreetId", customerAddress.StreetId);
 			// A region is stored by its Guid key. The region object must implement IWithId<Guid>,
 			// or this cast throws InvalidCastException.
-			command.AddParameter("RegionId", customerAddress.Region == null ? (object)DBNull.Value : ((IWithId<Guid>)customerAddress.Region).Id);
+			command.AddParameter("RegionId", customerAddress.Region == null ? DBNull.Value : customerAddress.Region.Id);
 			command.AddParameter("IsMain", customerAddress.IsMain);
 			
 			return command.ExecuteNonQueryChecked();
@@ -212,19 +212,19 @@ namespace Brarovo.CashServer.LinqToDB.AdoNetHelpers
 			
 			command.CommandText = "UPDATE [Addresses] SET [Line1]=@Line1, [Line2]=@Line2, [House]=@House, [Building]=@Building, [Flat]=@Flat, [Entrance]=@Entrance, [Floor]=@Floor, [Doorphone]=@Doorphone, [Index]=@Index, [ExternalCartographyId]=@ExternalCartographyId, [AdditionalInfo]=@AdditionalInfo, [StreetId]=@StreetId, [RegionId]=@RegionId, [IsMain]=@IsMain WHERE ";
 			command.Parameters.Clear();
-			command.AddParameter("Line1", customerAddress.Line1 == null ? (object)DBNull.Value : customerAddress.Line1);
-			command.AddParameter("Line2", customerAddress.Line2 == null ? (object)DBNull.Value : customerAddress.Line2);
-			command.AddParameter("House", customerAddress.House == null ? (object)DBNull.Value : customerAddress.House);
-			command.AddParameter("Building", customerAddress.Building == null ? (object)DBNull.Value : customerAddress.Building);
-			command.AddParameter("Flat", customerAddress.Flat == null ? (object)DBNull.Value : customerAddress.Flat);
-			command.AddParameter("Entrance", customerAddress.Entrance == null ? (object)DBNull.Value : customerAddress.Entrance);
-			command.AddParameter("Floor", customerAddress.Floor == null ? (object)DBNull.Value : customerAddress.Floor);
-			command.AddParameter("Doorphone", customerAddress.Doorphone == null ? (object)DBNull.Value : customerAddress.Doorphone);
-			command.AddParameter("Index", customerAddress.Index == null ? (object)DBNull.Value : customerAddress.Index);
-			command.AddParameter("ExternalCartographyId", customerAddress.ExternalCartographyId == null ? (object)DBNull.Value : customerAddress.ExternalCartographyId);
-			command.AddParameter("AdditionalInfo", customerAddress.AdditionalInfo == null ? (object)DBNull.Value : customerAddress.AdditionalInfo);
+			command.AddParameter("Line1", customerAddress.Line1 == null ? DBNull.Value : customerAddress.Line1);
+			command.AddParameter("Line2", customerAddress.Line2 == null ? DBNull.Value : customerAddress.Line2);
+			command.AddParameter("House", customerAddress.House == null ? DBNull.Value : customerAddress.House);
+			command.AddParameter("Building", customerAddress.Building == null ? DBNull.Value : customerAddress.Building);
+			command.AddParameter("Flat", customerAddress.Flat == null ? DBNull.Value : customerAddress.Flat);
+			command.AddParameter("Entrance", customerAddress.Entrance == null ? DBNull.Value : customerAddress.Entrance);
+			command.AddParameter("Floor", customerAddress.Floor == null ? DBNull.Value : customerAddress.Floor);
+			command.AddParameter("Doorphone", customerAddress.Doorphone == null ? DBNull.Value : customerAddress.Doorphone);
+			command.AddParameter("Index", customerAddress.Index == null ? DBNull.Value : customerAddress.Index);
+			command.AddParameter("ExternalCartographyId", customerAddress.ExternalCartographyId == null ? DBNull.Value : customerAddress.ExternalCartographyId);
+			command.AddParameter("AdditionalInfo", customerAddress.AdditionalInfo == null ? DBNull.Value : customerAddress.AdditionalInfo);
 			command.AddParameter("StreetId", customerAddress.StreetId);
-			command.AddParameter("RegionId", customerAddress.Region == null ? (object)DBNull.Value : ((IWithId<Guid>)customerAddress.Region).Id);
+			command.AddParameter("RegionId", customerAddress.Region == null ? DBNull.Value : customerAddress.Region.Id);
 			command.AddParameter("IsMain", customerAddress.IsMain);
 			
 			return command.ExecuteNonQueryChecked();
