@@ -580,7 +580,7 @@ namespace Brarovo.CashServer.Services
                 .Concat(fiscalDocumentRequestsToDelete)
                 .Concat(nonFiscalOperationResultsToDelete)
                 .Concat(dax.FrontEntities.GetAll<IFiscalDocumentCustomData>(d => operationsToDelete.Select(o => o.Id).Contains(d.OperationId)))
-                .ContinueWith((IFrontEntity)cafeSession)
+                .ContinueWith(cafeSession)
                 .ToList(),
                 token);
 

@@ -480,7 +480,7 @@ namespace Brarovo.CashServer.Services
             }
 
             string strCard = string.Empty;
-            var cardDiscountType = (ICardDiscountType)((IDiscountItem)cardDiscountItem).Type;
+            var cardDiscountType = (ICardDiscountType)cardDiscountItem.Type;
 
             if (!string.IsNullOrEmpty(cardDiscountItem.Card.Card) && cardDiscountType.NumOfPrintedDigits > 0)
             {
@@ -501,7 +501,7 @@ namespace Brarovo.CashServer.Services
             // The percent and the sum are negated, so a card discount goes onto the receipt as a
             // negative adjustment.
             return new ChequeTaskDiscountIncreaseItem(
-                ((IDiscountItem)cardDiscountItem).Type.PrintableName,
+                cardDiscountItem.Type.PrintableName,
                 -DiscountHelper.CalculateDiscountPercent(orderSum, appliedDiscountItem.GetDiscountSum(), true),
                 -appliedDiscountItem.GetDiscountSum(),
                 strCard);

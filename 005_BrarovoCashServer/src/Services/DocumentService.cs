@@ -637,7 +637,7 @@ namespace Brarovo.CashServer.Services
             // each print task gets the standard continuation.
             Enumerable.Repeat(new Invoice(document).GetPrintItems(chequeExtensions).ToArray(), copiesCount)
                 .SelectMany(printItems => printItems)
-                .Select(printItem => PrintManager.PrintDocument(printItem.RestaurantSection, (XElement)printItem.Document))
+                .Select(printItem => PrintManager.PrintDocument(printItem.RestaurantSection, printItem.Document))
                 .ForEach(t => t.ContinueWithStandardPrintContinuation());
         }
 
@@ -1190,7 +1190,7 @@ namespace Brarovo.CashServer.Services
             decimal vatCoefficient = decimal.One + ndsPercent / 100.ToDecimal();
             decimal priceWithoutVAT = (priceWithVAT / vatCoefficient).CurrencySpecificMoneyRound();
 
-            var code = ((IProductTreeEntity)product).Num;
+            var code = product.Num;
 
             var item = new OutgoingInvoiceItem(
                 id: Guid.NewGuid(),

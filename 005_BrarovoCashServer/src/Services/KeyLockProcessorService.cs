@@ -63,25 +63,25 @@ namespace Brarovo.CashServer.Services
             }
             catch (ArgumentException)
             {
-                this.waiterLockDevice = (IWaiterLockDevice)null;
+                this.waiterLockDevice = null;
                 this.messageService.AddErrorMessage(CommonLocalResources.ConfigFileWaiterLockError, MessagesResources.WaiterLock, new TimeSpan?(), false);
             }
             if (this.waiterLockDevice == null)
             {
-                Log.Info((object)"WaiterLock device instance not created");
+                Log.Info("WaiterLock device instance not created");
             }
             else
             {
-                Log.InfoFormat("{0} instance created: {1}", (object)this.waiterLockDevice.GetType(), (object)this.waiterLockDevice);
+                Log.InfoFormat("{0} instance created: {1}", this.waiterLockDevice.GetType(), this.waiterLockDevice);
                 this.IsActive = true;
                 // These streams are filters over the same BehaviorSubject. KeyFailed also receives
                 // FreeKey and Blocked results, and a new subscriber first gets the latest value,
                 // initially Empty.
-                this.KeyInserted = (IObservable<KeyStatusUpdatedEventArgs>)Observable.Where<KeyStatusUpdatedEventArgs>((IObservable<KeyStatusUpdatedEventArgs>)this.keyStatusUpdated, (Func<KeyStatusUpdatedEventArgs, bool>)(s => s.User != null));
-                this.FreeKeyInserted = (IObservable<KeyStatusUpdatedEventArgs>)Observable.Where<KeyStatusUpdatedEventArgs>((IObservable<KeyStatusUpdatedEventArgs>)this.keyStatusUpdated, (Func<KeyStatusUpdatedEventArgs, bool>)(s => s.User == null && s.UserAuthorizationFailReason == UserAuthorizationFailReason.KeyNotFound));
+                this.KeyInserted = Observable.Where<KeyStatusUpdatedEventArgs>(this.keyStatusUpdated, s => s.User != null);
+                this.FreeKeyInserted = Observable.Where<KeyStatusUpdatedEventArgs>(this.keyStatusUpdated, s => s.User == null && s.UserAuthorizationFailReason == UserAuthorizationFailReason.KeyNotFound);
                 // Empty status carries no fail reason (None), so it counts as a removal.
-                this.KeyRemoved = (IObservable<KeyStatusUpdatedEventArgs>)Observable.Where<KeyStatusUpdatedEventArgs>((IObservable<KeyStatusUpdatedEventArgs>)this.keyStatusUpdated, (Func<KeyStatusUpdatedEventArgs, bool>)(s => s.User == null && s.UserAuthorizationFailReason == UserAuthorizationFailReason.None));
-                this.KeyFailed = (IObservable<KeyStatusUpdatedEventArgs>)Observable.Where<KeyStatusUpdatedEventArgs>((IObservable<KeyStatusUpdatedEventArgs>)this.keyStatusUpdated, (Func<KeyStatusUpdatedEventArgs, bool>)(s => s.User == null && s.UserAuthorizationFailReason != UserAuthorizationFailReason.None));
+                this.KeyRemoved = Observable.Where<KeyStatusUpdatedEventArgs>(this.keyStatusUpdated, s => s.User == null && s.UserAuthorizationFailReason == UserAuthorizationFailReason.None);
+                this.KeyFailed = Observable.Where<KeyStatusUpdatedEventArgs>(this.keyStatusUpdated, s => s.User == null && s.UserAuthorizationFailReason != UserAuthorizationFailReason.None);
             }
         }
 
@@ -105,7 +105,7 @@ namespace Brarovo.CashServer.Services
                 keyRemovedSubscription.Dispose();
             }
             this.waiterLockProcessor.Dispose();
-            this.waiterLockProcessor = (WaiterLockProcessor)null;
+            this.waiterLockProcessor = null;
         }
 
         public bool IsActive { get; private set; }
@@ -141,7 +141,7 @@ namespace Brarovo.CashServer.Services
             if (this.waiterLockSubscription != null)
             {
                 this.waiterLockSubscription.Dispose();
-                this.waiterLockSubscription = (IDisposable)null;
+                this.waiterLockSubscription = null;
             }
             waiterLockProcessor.Pause();
             ++this.suspendCounter;
@@ -180,7 +180,7 @@ namespace Brarovo.CashServer.Services
             }
             // The returned handle re-subscribes according to the session active at disposal time,
             // not the one active when suspension began.
-            return Disposable.Create((Action)(() =>
+            return Disposable.Create(() =>
             {
                 IDisposable currentKeyRemovedSubscription = this.keyRemovedSubscription;
                 if (currentKeyRemovedSubscription != null)
@@ -193,7 +193,7 @@ namespace Brarovo.CashServer.Services
                     currentSuspendEvents.Dispose();
                 }
                 this.SubscribeToKeyRemovedIfNeed(this.currentUserService.ActiveSession);
-            }));
+            });
         }
 
         private void SubscribeToKeyRemovedIfNeed([CanBeNull] IUserSession activeSession)
@@ -207,17 +207,17 @@ namespace Brarovo.CashServer.Services
             // changes.
             if (activeSession.AuthType == AuthType.Key)
             {
-                this.keyRemovedSubscription = Observable.Merge<KeyStatusUpdatedEventArgs>(this.KeyRemoved, this.KeyFailed).Subscribe<KeyStatusUpdatedEventArgs>((Action<KeyStatusUpdatedEventArgs>)(_ => this.mainThreadDispatcher.Execute((Action)(() =>
+                this.keyRemovedSubscription = Observable.Merge<KeyStatusUpdatedEventArgs>(this.KeyRemoved, this.KeyFailed).Subscribe<KeyStatusUpdatedEventArgs>(_ => this.mainThreadDispatcher.Execute(() =>
                 {
                     IUserSession currentSession = this.currentUserService.ActiveSession;
                     // The session is re-checked on the main thread because it may have changed
                     // between the event and the dispatch.
                     if ((currentSession != null ? (currentSession.AuthType == AuthType.Key ? 1 : 0) : 0) != 0)
                     {
-                        IxteMex.Common.Ui.MvcFramework.Events.OnBeforeLockUIByKey((object)null);
-                        IxteMex.Common.Ui.MvcFramework.Events.OnLockUI((object)null);
+                        IxteMex.Common.Ui.MvcFramework.Events.OnBeforeLockUIByKey(null);
+                        IxteMex.Common.Ui.MvcFramework.Events.OnLockUI(null);
                     }
-                }))));
+                }));
             }
             else
             {
@@ -229,16 +229,16 @@ namespace Brarovo.CashServer.Services
         {
             // Starts with the current cards singleton, so CombineLatest can emit on the first
             // device event without waiting for a cards change.
-            IObservable<SubstitutionCards> observable = Observable.StartWith<SubstitutionCards>(Observable.Select<EntityChangedEventArgs<SubstitutionCards>, SubstitutionCards>(this.entitiesManager.FrontEntities.GetObserverableFor<SubstitutionCards>(), (Func<EntityChangedEventArgs<SubstitutionCards>, SubstitutionCards>)(e => e.Entity)), (SubstitutionCards)this.entitiesManager.FrontEntities.GetSingleton<SubstitutionCards>());
+            IObservable<SubstitutionCards> observable = Observable.StartWith<SubstitutionCards>(Observable.Select<EntityChangedEventArgs<SubstitutionCards>, SubstitutionCards>(this.entitiesManager.FrontEntities.GetObserverableFor<SubstitutionCards>(), e => e.Entity), this.entitiesManager.FrontEntities.GetSingleton<SubstitutionCards>());
             // Emits a raw device event only when the event itself changes or when the substitution
             // cards change whether the inserted key maps to a card user. A card list change that
             // does not affect the current key is dropped.
-            this.waiterLockSubscription = Observable.Select<Pair<IWaiterLockEvent, bool>, IWaiterLockEvent>(Observable.DistinctUntilChanged<Pair<IWaiterLockEvent, bool>>(Observable.CombineLatest<IWaiterLockEvent, SubstitutionCards, Pair<IWaiterLockEvent, bool>>(Observable.DistinctUntilChanged<IWaiterLockEvent>(this.waiterLockProcessor.WaiterLockEvents), observable, (Func<IWaiterLockEvent, SubstitutionCards, Pair<IWaiterLockEvent, bool>>)((e, cards) => Tuples.Pair<IWaiterLockEvent, bool>(e, e.KeyInserted && cards.GetUserBySubstitutionCard(e.KeyNumber) != null)))), (Func<Pair<IWaiterLockEvent, bool>, IWaiterLockEvent>)(p => p.First)).Subscribe<IWaiterLockEvent>(new Action<IWaiterLockEvent>(this.StatusUpdateEventHandler));
+            this.waiterLockSubscription = Observable.Select<Pair<IWaiterLockEvent, bool>, IWaiterLockEvent>(Observable.DistinctUntilChanged<Pair<IWaiterLockEvent, bool>>(Observable.CombineLatest<IWaiterLockEvent, SubstitutionCards, Pair<IWaiterLockEvent, bool>>(Observable.DistinctUntilChanged<IWaiterLockEvent>(this.waiterLockProcessor.WaiterLockEvents), observable, (e, cards) => Tuples.Pair<IWaiterLockEvent, bool>(e, e.KeyInserted && cards.GetUserBySubstitutionCard(e.KeyNumber) != null))), p => p.First).Subscribe<IWaiterLockEvent>(new Action<IWaiterLockEvent>(this.StatusUpdateEventHandler));
         }
 
         private void StatusUpdateEventHandler(IWaiterLockEvent args)
         {
-            this.mainThreadDispatcher.Execute((Action)(() =>
+            this.mainThreadDispatcher.Execute(() =>
             {
                 if (args.ErrorEvent)
                 {
@@ -249,7 +249,7 @@ namespace Brarovo.CashServer.Services
                     {
                         return;
                     }
-                    Log.Debug((object)"Error event.");
+                    Log.Debug("Error event.");
                     IWaiterLockEvent lastProcessorState = this.lastProcessorState;
                     // When an error follows a plain removal, an Empty status is pushed first. The
                     // BehaviorSubject holds the last value, so without it a late subscriber could
@@ -262,7 +262,7 @@ namespace Brarovo.CashServer.Services
                 }
                 else if (args.KeyInserted)
                 {
-                    Log.Debug((object)("Key was inserted. Key number: " + args.KeyNumber + "."));
+                    Log.Debug("Key was inserted. Key number: " + args.KeyNumber + ".");
                     IWaiterLockEvent lastProcessorState = this.lastProcessorState;
                     // Switching directly from one key to a different key emits Empty first, so
                     // listeners see a removal between the two users. Re-inserting the same number
@@ -286,14 +286,14 @@ namespace Brarovo.CashServer.Services
                     IUserSession activeSession = this.currentUserService.ActiveSession;
                     if ((activeSession != null ? (activeSession.AuthType == AuthType.Key ? 1 : 0) : 0) != 0)
                     {
-                        Log.Debug((object)"Key was removed.");
+                        Log.Debug("Key was removed.");
                         this.keyStatusUpdated.OnNext(KeyStatusUpdatedEventArgs.Empty);
                     }
                 }
                 // Recorded after publishing, so the checks above compare against the event before
                 // this one.
                 this.lastProcessorState = args;
-            }));
+            });
         }
 
         private KeyStatusUpdatedEventArgs GetStatusKeyUpdatedEventArgs(string keySerialNumber)
@@ -304,7 +304,7 @@ namespace Brarovo.CashServer.Services
             {
                 throw new ArgumentException("Cannot parse empty key serial number", nameof(keySerialNumber));
             }
-            IReadOnlyCollection<IUser> users = this.userService.SearchUserToAuthorize((Func<IUser, bool>)(user => user.Card == keySerialNumber));
+            IReadOnlyCollection<IUser> users = this.userService.SearchUserToAuthorize(user => user.Card == keySerialNumber);
             // No matching user means the key is free (FreeKeyInserted). More than one match means
             // the key is shared, reported as Blocked through KeyFailed.
             switch (users.Count)

@@ -131,7 +131,7 @@ namespace Brarovo.CashServer.Services
 					// -paymentItem2.Sum above covers only the base sum.
 					transaction.CurrencyInfo.Sum = -transaction.CurrencyInfo.Sum;
 				}
-				paymentItem2.CompleteOrderTransaction((IOrderPaymentTransaction)transaction);
+				paymentItem2.CompleteOrderTransaction(transaction);
 				// Only the last fiscal item that is not fiscalized externally is kept for the
 				// return receipt; in the loop at most one item, the cancelled one, is non-discount
 				// and can be fiscal.
@@ -192,7 +192,7 @@ namespace Brarovo.CashServer.Services
 				}
 				List<IAppliedDiscountItem> list2 = this._serviceProvider.GetService<IDiscountService>().ApplyOrGetFixedDiscounts(orderBuilder, orderPrices).ToList<IAppliedDiscountItem>();
 				IOrderTaxes orderTaxesInfo = ServiceBase.Services.PriceList.CalculateOrGetFixedTaxInfos(orderBuilder, orderPrices, list2);
-				AgentPostResult cashRegisterResult = cashRegisterService.PrintPrepayReturn(cashRegister, orderBuilder, prepayTransaction, paymentItem.Id, Enumerable.ToList<IPaymentItem>(Enumerable.Where<IPaymentItem>((IEnumerable<IPaymentItem>) list, (Func<IPaymentItem, bool>) (i => i.IsDiscount()))), currentAdmin, changeProgressBarMessage, chequeAdditionalInfo, fiscalTags, paymentItem.TaxationSystem, paymentItem.GuestId, orderBuilder.PaymentSplitMode == PaymentSplitMode.ByGuests, (IReadOnlyCollection<IAppliedDiscountItem>) list2, orderPrices, orderTaxesInfo, previousPrepaymentChequeNumber, token, determinator, suggestRepeatOnError);
+				AgentPostResult cashRegisterResult = cashRegisterService.PrintPrepayReturn(cashRegister, orderBuilder, prepayTransaction, paymentItem.Id, Enumerable.ToList<IPaymentItem>(Enumerable.Where<IPaymentItem>(list, i => i.IsDiscount())), currentAdmin, changeProgressBarMessage, chequeAdditionalInfo, fiscalTags, paymentItem.TaxationSystem, paymentItem.GuestId, orderBuilder.PaymentSplitMode == PaymentSplitMode.ByGuests, list2, orderPrices, orderTaxesInfo, previousPrepaymentChequeNumber, token, determinator, suggestRepeatOnError);
 				// On a failed receipt the items remain in the order with
 				// FailedToRemovePrepayOnStorno set, so a repeated call skips the storno.
 				if (!cashRegisterResult.Success)
@@ -214,7 +214,7 @@ namespace Brarovo.CashServer.Services
 			// virtual, or when the register is set to print non-fiscal prepay cheques.
 			if (Enumerable.Any(prepayTransactions, (IOrderPrepayTransaction tr) => !tr.NullableIsFiscal.Value) || cashRegister.Driver.IsVirtual() || cashRegister.GetPrintNonFiscalPrepayCheque())
 			{
-				((IPrintManagerCore)PrintManager).PrintPrepayReturnCheque(currentAdmin, cashRegister, orderBuilder, Enumerable.ToList<ValueTuple<decimal, IPaymentType, CurrencyInfo, string>>(Enumerable.Select<IPaymentItem, ValueTuple<decimal, IPaymentType, CurrencyInfo, string>>(list, (IPaymentItem item) => new ValueTuple<decimal, IPaymentType, CurrencyInfo, string>(item.Sum, item.Type, item.CurrencyInfo, item.Comment))));
+				PrintManager.PrintPrepayReturnCheque(currentAdmin, cashRegister, orderBuilder, Enumerable.ToList<ValueTuple<decimal, IPaymentType, CurrencyInfo, string>>(Enumerable.Select<IPaymentItem, ValueTuple<decimal, IPaymentType, CurrencyInfo, string>>(list, (IPaymentItem item) => new ValueTuple<decimal, IPaymentType, CurrencyInfo, string>(item.Sum, item.Type, item.CurrencyInfo, item.Comment))));
 			}
 		}
 
