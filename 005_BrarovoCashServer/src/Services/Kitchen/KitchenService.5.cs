@@ -34,7 +34,7 @@ namespace Brarovo.CashServer.Services.Kitchen
                         // Single throws if no item, or more than one item, in the tree carries
                         // this base item id, so an unknown item id under a known order surfaces as
                         // an exception rather than a no-op.
-                        KitchenOrderItemBuilder singleItem = orderByBaseOrderId.Items.WithAllChildren().Single<KitchenOrderItemBuilder>((Func<KitchenOrderItemBuilder, bool>) (i => i.BaseOrderItemId == baseOrderItemId));
+                        KitchenOrderItemBuilder singleItem = orderByBaseOrderId.Items.WithAllChildren().Single<KitchenOrderItemBuilder>(i => i.BaseOrderItemId == baseOrderItemId);
                         // Nothing is invalidated, saved or announced unless the key was actually
                         // present.
                         if (!singleItem.ExternalData.Remove(key)) return;
@@ -87,16 +87,16 @@ namespace Brarovo.CashServer.Services.Kitchen
                                 // items. An id that is missing or belongs to a child item makes
                                 // Single throw, after earlier changes in this call may already
                                 // have been made in memory.
-                                KitchenOrderCookingItemBuilder singleItem = orderByBaseOrderId.Items.Single<KitchenOrderCookingItemBuilder>((Func<KitchenOrderCookingItemBuilder, bool>) (i => ((KitchenOrderItemBuilder) i).BaseOrderItemId == itemExternalData.Key));
+                                KitchenOrderCookingItemBuilder singleItem = orderByBaseOrderId.Items.Single<KitchenOrderCookingItemBuilder>(i => i.BaseOrderItemId == itemExternalData.Key);
                                 bool changeItem = false;
                                 foreach (KeyValuePair<string, ExternalDataItem> extItem in itemExternalData.Value)
                                 {
-                                    if (TryAddOrUpdateExternalData(((KitchenOrderItemBuilder) singleItem).ExternalData, extItem.Key, extItem.Value.Data, extItem.Value.IsPublic))
+                                    if (TryAddOrUpdateExternalData(singleItem.ExternalData, extItem.Key, extItem.Value.Data, extItem.Value.IsPublic))
                                         changeItem = true;
                                 }
                                 if (changeItem)
                                 {
-                                    ((KitchenOrderItemBuilder) singleItem).Invalidate();
+                                    singleItem.Invalidate();
                                     save = true;
                                     // When the order itself changed, events are generated for all
                                     // separate items in ComplexOrderExternalDataSave, so per-item
@@ -108,7 +108,7 @@ namespace Brarovo.CashServer.Services.Kitchen
                         // Nothing is persisted or raised when every entry matched what was already
                         // stored.
                         if (!save) return;
-                        this.ComplexOrderExternalDataSave(orderByBaseOrderId, changeOrder, (IEnumerable<KitchenOrderCookingItemBuilder>) generateEventsForItems);
+                        this.ComplexOrderExternalDataSave(orderByBaseOrderId, changeOrder, generateEventsForItems);
                     }
                 }
 
@@ -145,23 +145,23 @@ namespace Brarovo.CashServer.Services.Kitchen
                         {
                             foreach (KeyValuePair<Guid, HashSet<string>> itemsExternalDataKey in (IEnumerable<KeyValuePair<Guid, HashSet<string>>>) itemsExternalDataKeys)
                             {
-                                KitchenOrderCookingItemBuilder singleItem = orderByBaseOrderId.Items.Single<KitchenOrderCookingItemBuilder>((Func<KitchenOrderCookingItemBuilder, bool>) (i => ((KitchenOrderItemBuilder) i).BaseOrderItemId == itemsExternalDataKey.Key));
+                                KitchenOrderCookingItemBuilder singleItem = orderByBaseOrderId.Items.Single<KitchenOrderCookingItemBuilder>(i => i.BaseOrderItemId == itemsExternalDataKey.Key);
                                 bool changeItem = false;
                                 foreach (string key in itemsExternalDataKey.Value)
                                 {
-                                    if (((KitchenOrderItemBuilder) singleItem).ExternalData.Remove(key))
+                                    if (singleItem.ExternalData.Remove(key))
                                         changeItem = true;
                                 }
                                 if (changeItem)
                                 {
-                                    ((KitchenOrderItemBuilder) singleItem).Invalidate();
+                                    singleItem.Invalidate();
                                     flag = true;
                                     if (!changeOrder) generateEventsForItems.Add(singleItem);
                                 }
                             }
                         }
                         if (!flag) return;
-                        this.ComplexOrderExternalDataSave(orderByBaseOrderId, changeOrder, (IEnumerable<KitchenOrderCookingItemBuilder>) generateEventsForItems);
+                        this.ComplexOrderExternalDataSave(orderByBaseOrderId, changeOrder, generateEventsForItems);
                     }
                 }
 
@@ -176,7 +176,7 @@ namespace Brarovo.CashServer.Services.Kitchen
                   IEnumerable<KitchenOrderCookingItemBuilder> itemsForGenerateItemCookingEvents)
                 {
                     Save(kitchenOrder);
-                    this.GenerateItemCookingEventsIfRequired(kitchenOrder.ToKitchenOrder(), orderChanged ? GetSeparateItemsFrom(kitchenOrder).Select<KitchenOrderItemBuilder, IKitchenOrderItem>((Func<KitchenOrderItemBuilder, IKitchenOrderItem>) (i => i.ToKitchenOrderItem())) : itemsForGenerateItemCookingEvents.Select<KitchenOrderCookingItemBuilder, IKitchenOrderItem>((Func<KitchenOrderCookingItemBuilder, IKitchenOrderItem>) (i => ((KitchenOrderItemBuilder) i).ToKitchenOrderItem())));
+                    this.GenerateItemCookingEventsIfRequired(kitchenOrder.ToKitchenOrder(), orderChanged ? GetSeparateItemsFrom(kitchenOrder).Select<KitchenOrderItemBuilder, IKitchenOrderItem>(i => i.ToKitchenOrderItem()) : itemsForGenerateItemCookingEvents.Select<KitchenOrderCookingItemBuilder, IKitchenOrderItem>(i => i.ToKitchenOrderItem()));
                 }
 
                 /// <summary>
@@ -243,7 +243,7 @@ namespace Brarovo.CashServer.Services.Kitchen
                                                 // Items are matched among root order items. A
                                                 // kitchen item whose base item is not a root item
                                                 // gives null and is skipped.
-                                                IProductOrderItemBuilder itemBuilder = (IProductOrderItemBuilder) builder.Items.SingleOrDefault<IRootOrderItemBuilder>((Func<IRootOrderItemBuilder, bool>) (item => item.Id == kitchenOrderItem.BaseOrderItemId));
+                                                IProductOrderItemBuilder itemBuilder = (IProductOrderItemBuilder) builder.Items.SingleOrDefault<IRootOrderItemBuilder>(item => item.Id == kitchenOrderItem.BaseOrderItemId);
                                                 if (itemBuilder != null)
                                                 {
                                                     this.ChangeOrderItemAmount(baseOrderById, itemBuilder, num, user);
@@ -267,8 +267,8 @@ namespace Brarovo.CashServer.Services.Kitchen
                                                 // order so the returned revisions are the ones after
                                                 // the update, not the stale builders gathered
                                                 // earlier.
-                                                foreach (KitchenOrderCookingItemBuilder cookingItemBuilder in guidList.Select<Guid, KitchenOrderCookingItemBuilder>((Func<Guid, KitchenOrderCookingItemBuilder>) (updatedBaseOrderItemId => updatedKitchenOrder.Items.Single<KitchenOrderCookingItemBuilder>((Func<KitchenOrderCookingItemBuilder, bool>) (item => ((KitchenOrderItemBuilder) item).BaseOrderItemId == updatedBaseOrderItemId)))))
-                                                    andRevisionList.AddRange(cookingItemBuilder.WithAllChildren().Select<KitchenOrderItemBuilder, ItemIdAndRevision>((Func<KitchenOrderItemBuilder, ItemIdAndRevision>) (item => new ItemIdAndRevision(item.BaseOrderItemId, item.Revision, new ValueTuple<Decimal, ProductProcessingStatus>?()))));
+                                                foreach (KitchenOrderCookingItemBuilder cookingItemBuilder in guidList.Select<Guid, KitchenOrderCookingItemBuilder>(updatedBaseOrderItemId => updatedKitchenOrder.Items.Single<KitchenOrderCookingItemBuilder>(item => item.BaseOrderItemId == updatedBaseOrderItemId)))
+                                                    andRevisionList.AddRange(cookingItemBuilder.WithAllChildren().Select<KitchenOrderItemBuilder, ItemIdAndRevision>(item => new ItemIdAndRevision(item.BaseOrderItemId, item.Revision, new ValueTuple<Decimal, ProductProcessingStatus>?())));
                                                 continue;
                                             }
                                             continue;
@@ -297,7 +297,7 @@ namespace Brarovo.CashServer.Services.Kitchen
                     if (orderItemProduct == null) throw new ArgumentNullException(nameof (orderItemProduct));
                     if (user == null) throw new ArgumentNullException(nameof (user));
                     if (!orderItemProduct.CanChangeCookedDishAmount)
-                        throw new InvalidOperationException(string.Format("Product “{0}” ({1}) cannot change amount after cooking.", (object) orderItemProduct.GetName(), (object) orderItemProduct.Dish.Id));
+                        throw new InvalidOperationException(string.Format("Product “{0}” ({1}) cannot change amount after cooking.", orderItemProduct.GetName(), orderItemProduct.Dish.Id));
                     if (order.Status != OrderStatus.NEW)
                         throw new ArgumentException("Order status is " + order.Status.ToString());
                     Decimal num1 = orderItemProduct.Amount;
@@ -310,9 +310,9 @@ namespace Brarovo.CashServer.Services.Kitchen
                     // Equal amounts fall into the else branch and raise an added event with zero
                     // amount and zero cost.
                     if (num1 > amount)
-                        this.frontEventsService.FireDeletedNewItems(order, Either<IRootOrderItem, IDishOrderEntry>.CreateLeft((IRootOrderItem)orderItemProduct), num1 - amount, costSum1 - costSum2, user);
+                        this.frontEventsService.FireDeletedNewItems(order, Either<IRootOrderItem, IDishOrderEntry>.CreateLeft(orderItemProduct), num1 - amount, costSum1 - costSum2, user);
                     else
-                        this.frontEventsService.FireNewItemAddedToOrder(order, Either<IRootOrderItem, IDishOrderEntry>.CreateLeft((IRootOrderItem)orderItemProduct), amount - num1, costSum2 - costSum1);
+                        this.frontEventsService.FireNewItemAddedToOrder(order, Either<IRootOrderItem, IDishOrderEntry>.CreateLeft(orderItemProduct), amount - num1, costSum2 - costSum1);
                 }
 
                 /// <summary>
@@ -362,11 +362,11 @@ namespace Brarovo.CashServer.Services.Kitchen
                         for (Int32 index = 0; index < itemsInfo.Length; ++index)
                         {
                             KitchenOrderItemBuilder orderItemById = this.data.GetOrderItemById(itemsInfo[index].ItemId);
-                            if (orderItemById == null) return (ItemIdAndRevision[]) null;
+                            if (orderItemById == null) return null;
                             // A revision mismatch is tolerated when the item already has the
                             // target status, so repeating the same request stays valid.
                             if (orderItemById.Revision != itemsInfo[index].Revision && orderItemById.ProcessingStatus != newStatus)
-                                return (ItemIdAndRevision[]) null;
+                                return null;
                             KitchenOrderBuilder orderByItemId = this.data.GetKitchenOrderByItemId(orderItemById.BaseOrderItemId);
                             IBaseOrderEntity baseOrderById = this.data.TryGetBaseOrderById(orderByItemId.BaseOrderId);
                             items[index] = new KitchenOrderItemWithOrders(orderItemById, orderByItemId, baseOrderById, itemsInfo[index].ProcessingStatus, itemsInfo[index].Amount);
@@ -377,7 +377,7 @@ namespace Brarovo.CashServer.Services.Kitchen
                         }
                         // The final false argument is passed to the collection overload. Its
                         // meaning is defined there.
-                        ItemIdAndRevision[] processingStatus = this.SetOrderItemsProcessingStatus((ICollection<KitchenService.MainCashKitchenService.KitchenData.KitchenOrderItemWithOrders>) items, newStatus, needDelayToPrint, false);
+                        ItemIdAndRevision[] processingStatus = this.SetOrderItemsProcessingStatus(items, newStatus, needDelayToPrint, false);
                         if (kitchenOrderBuilderSet.Count > 0)
                         {
                             // A single timestamp is shared by every affected order, so orders
@@ -409,7 +409,7 @@ namespace Brarovo.CashServer.Services.Kitchen
                         // or delayed processing.
                         if ((manualStatus.GetValueOrDefault() == nullable1.GetValueOrDefault() ? (manualStatus.HasValue == nullable1.HasValue ? 1 : 0) : 0) != 0) return;
                         orderByBaseOrderId.ManualStatus = newStatus;
-                        this.log.Debug((Object) string.Format("Processing manual status for {0}. New manual status: {1}.", (Object) orderByBaseOrderId.ToLogString(), (Object) newStatus));
+                        this.log.Debug(string.Format("Processing manual status for {0}. New manual status: {1}.", orderByBaseOrderId.ToLogString(), newStatus));
                         Save(orderByBaseOrderId);
                         // The kitchen order is saved even when the front base order is no longer
                         // available. Only the delayed processing is skipped in that case.
