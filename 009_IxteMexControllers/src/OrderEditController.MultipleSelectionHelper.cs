@@ -165,8 +165,6 @@ namespace IxteMex.Controllers {
 
             private void ItemChildWithDishMultipleSelectionAreaClick<TChild>(IOrderItemChildWithDishModelBase child,
                 Func<TChild, IOrderItemModel> getParent) {
-                var childWithDish = (IOrderItemChildWithDishModelBase)child;
-                var getParentFunc = getParent;
                 var text = child is IOrderItemSimpleModifierModel
                     ? string.Format(CommonLocalResources.TheModifierIsRequiredAndCannotBeUnchecked, child.Name)
                     : string.Format(CommonLocalResources.ThePartOfDishOrServiceIsRequiredAndCannotBeUnchecked,
@@ -175,7 +173,7 @@ namespace IxteMex.Controllers {
                 // Only modifiers that report CanUncheck == false trigger the warning. Other dish
                 // parts are never blocked by this handler.
                 var warningCondition = childModifierModel != null && !childModifierModel.CanUncheck;
-                CommonPartOfTheDishMultiSelectionaAreaClick(childWithDish, getParentFunc, text, warningCondition);
+                CommonPartOfTheDishMultiSelectionaAreaClick(child, getParent, text, warningCondition);
             }
 
             private void ComponentModifiertMultipleSelectionAreaClick<TChild>(IOrderItemComponentModifierModel child,
