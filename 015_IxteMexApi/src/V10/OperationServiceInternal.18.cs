@@ -25,7 +25,7 @@ namespace IxteMex.Api.V10 {
             // entity.
             if (!includeExternalData)
             {
-                return Services.FrontEntities.GetAll<Brarovo.CashServer.Services.Data.Kitchen.IKitchenOrder>().Select((Brarovo.CashServer.Services.Data.Kitchen.IKitchenOrder k) => (IxteMex.Api.Data.Kitchen.IKitchenOrder)projector.CreateFrom(k)).ToList();
+                return Services.FrontEntities.GetAll<Brarovo.CashServer.Services.Data.Kitchen.IKitchenOrder>().Select((Brarovo.CashServer.Services.Data.Kitchen.IKitchenOrder k) => projector.CreateFrom(k)).ToList();
             }
 
             return Services.FrontEntities.GetAll<Brarovo.CashServer.Services.Data.Kitchen.IKitchenOrder>().Select(delegate (Brarovo.CashServer.Services.Data.Kitchen.IKitchenOrder k)
@@ -256,7 +256,7 @@ namespace IxteMex.Api.V10 {
                     SaleItemId = item.SaleProduct.Id,
                     SaleItemSizeId = item.SaleProductSize?.Id,
                     LitresInPortion = item.LitersInPortion,
-                    ExpirationDate = rowProduct.ExpirationTime == TimeSpan.Zero ? (long?) null : Convert.ToInt64(rowProduct.ExpirationTime.TotalMilliseconds),
+                    ExpirationDate = rowProduct.ExpirationTime == TimeSpan.Zero ? null : Convert.ToInt64(rowProduct.ExpirationTime.TotalMilliseconds),
                     Comment = item.RawProduct.Id == item.SaleProduct.Id ? "Sold as a product" : "Dish: " + productForSale.Name,
                 });
             }
