@@ -178,7 +178,7 @@ namespace IxteMex.Api.V10Preview2.Editors
 			// Modifiers whose amount is independent of the parent scale against 1, not the parent
 			// amount; for example amount 2 on a parent of 3 gives 6, or 2 when independent.
 			decimal dishAmount = ((!choiceBindingEntryBuilder.IsAmountIndependentOfParentAmount()) ? parentAmount : 1m);
-			decimal num = (decimal)amount * dishAmount;
+			decimal num = amount * dishAmount;
 			// The stop-list check uses the scaled amount, so a modifier on a multi-portion parent
 			// is checked against the full quantity. It runs only when the cafe's stop list is
 			// strict.
@@ -189,9 +189,9 @@ namespace IxteMex.Api.V10Preview2.Editors
 				CheckPermission(context.User, Permission.CAN_SELL_STOP_LIST, $"Add product from stop list.{Environment.NewLine}Product “{product.Name}” ({product.Id})");
 			}
 
-			((IDishOrderEntryBuilder)choiceBindingEntryBuilder).Amount = num;
+			choiceBindingEntryBuilder.Amount = num;
 			choiceBindingEntryBuilder.PredefinedPayableAmount = payableAmount;
-			((IDishOrderEntryBuilder)choiceBindingEntryBuilder).PredefinedPrice = predefinedPrice;
+			choiceBindingEntryBuilder.PredefinedPrice = predefinedPrice;
 			return ActionResult.FromOrderElement(order, choiceBindingEntryBuilder, cookingItem.ProductSize, (Projector p) => p.CreateFrom, context, newlyAdded);
 		}
 
