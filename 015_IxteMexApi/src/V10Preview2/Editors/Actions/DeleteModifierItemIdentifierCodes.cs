@@ -155,7 +155,7 @@ namespace IxteMex.Api.V10Preview2.Editors.Actions
 			}
 			else
 			{
-				EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>((IEntity)Order);
+				EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>(Order);
 			}
 			if (ModifierItem is INewEntityStub)
 			{
@@ -172,10 +172,10 @@ namespace IxteMex.Api.V10Preview2.Editors.Actions
 			List<Guid> identifierCodeIds = IdentifierCodeIds;
 			// Shows the number of ids, not the ids themselves. For example, three ids log as
 			// "within 3 items".
-			formatArgs[1] = (identifierCodeIds != null) ? (object)identifierCodeIds.Count<Guid>() : "null";
-			IEntity order = Order as IEntity;
+			formatArgs[1] = (identifierCodeIds != null) ? identifierCodeIds.Count<Guid>() : "null";
+			IEntity order = Order;
 			formatArgs[2] = ((order != null) ? order.Id.ToString() : null) ?? ((Order)?.ToString() ?? "null");
-			IEntity modifierItem = ModifierItem as IEntity;
+			IEntity modifierItem = ModifierItem;
 			formatArgs[3] = ((modifierItem != null) ? modifierItem.Id.ToString() : null) ?? ((ModifierItem)?.ToString() ?? "null");
 			return string.Format(format, formatArgs);
 		}
