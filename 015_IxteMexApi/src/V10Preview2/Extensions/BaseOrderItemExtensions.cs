@@ -61,7 +61,7 @@ namespace IxteMex.Api.V10Preview2.Extensions
         throw new ArgumentNullException(nameof (orderItem));
       decimal num = CalculateOrderItemResultSum((IDishOrderEntry) orderItem, order, orderPrices, appliedDiscounts, orderTaxes);
       if (orderItem is ITimePayServiceOrderItem payServiceOrderItem)
-        num += payServiceOrderItem.RateScheduleEntries.Sum<IRateScheduleEntry>((Func<IRateScheduleEntry, Decimal>) (ch => CalculateOrderItemResultSum(ch, order, orderPrices, appliedDiscounts, orderTaxes)));
+        num += payServiceOrderItem.RateScheduleEntries.Sum<IRateScheduleEntry>(ch => CalculateOrderItemResultSum(ch, order, orderPrices, appliedDiscounts, orderTaxes));
       return num;
     }
 
