@@ -288,7 +288,7 @@ namespace IxteMex.Api.V7
 		/// </summary>
 		private void UnsubscribeFrom_RoleChanged()
 		{
-			Log.Debug((object)("Plugin “" + plugin.Name + "” unsubscribed from notification “RoleChanged”"));
+			Log.Debug("Plugin “" + plugin.Name + "” unsubscribed from notification “RoleChanged”");
 		}
 
 		/// <summary>
@@ -298,7 +298,7 @@ namespace IxteMex.Api.V7
 		private void SubscribeTo_RoleChanged(IDisposable subscription)
 		{
 			plugin.AddResource(subscription);
-			Log.Debug((object)("Plugin “" + plugin.Name + "” subscribed to notification “RoleChanged”"));
+			Log.Debug("Plugin “" + plugin.Name + "” subscribed to notification “RoleChanged”");
 		}
 
 		/// <summary>
@@ -306,7 +306,7 @@ namespace IxteMex.Api.V7
 		/// </summary>
 		private void UnsubscribeFrom_TableChanged()
 		{
-			Log.Debug((object)("Plugin “" + plugin.Name + "” unsubscribed from notification “TableChanged”"));
+			Log.Debug("Plugin “" + plugin.Name + "” unsubscribed from notification “TableChanged”");
 		}
 
 		/// <summary>
@@ -316,7 +316,7 @@ namespace IxteMex.Api.V7
 		private void SubscribeTo_TableChanged(IDisposable subscription)
 		{
 			plugin.AddResource(subscription);
-			Log.Debug((object)("Plugin “" + plugin.Name + "” subscribed to notification “TableChanged”"));
+			Log.Debug("Plugin “" + plugin.Name + "” subscribed to notification “TableChanged”");
 		}
 
 		/// <summary>
@@ -324,7 +324,7 @@ namespace IxteMex.Api.V7
 		/// </summary>
 		private void UnsubscribeFrom_TerminalChanged()
 		{
-			Log.Debug((object)("Plugin “" + plugin.Name + "” unsubscribed from notification “TerminalChanged”"));
+			Log.Debug("Plugin “" + plugin.Name + "” unsubscribed from notification “TerminalChanged”");
 		}
 
 		/// <summary>
@@ -333,7 +333,7 @@ namespace IxteMex.Api.V7
 		private void SubscribeTo_TerminalChanged(IDisposable subscription)
 		{
 			plugin.AddResource(subscription);
-			Log.Debug((object)("Plugin “" + plugin.Name + "” subscribed to notification “TerminalChanged”"));
+			Log.Debug("Plugin “" + plugin.Name + "” subscribed to notification “TerminalChanged”");
 		}
 
 		/// <summary>
@@ -341,7 +341,7 @@ namespace IxteMex.Api.V7
 		/// </summary>
 		private void UnsubscribeFrom_OrderTypeChanged()
 		{
-			Log.Debug((object)("Plugin “" + plugin.Name + "” unsubscribed from notification “OrderTypeChanged”"));
+			Log.Debug("Plugin “" + plugin.Name + "” unsubscribed from notification “OrderTypeChanged”");
 		}
 
 		/// <summary>
@@ -350,7 +350,7 @@ namespace IxteMex.Api.V7
 		private void SubscribeTo_OrderTypeChanged(IDisposable subscription)
 		{
 			plugin.AddResource(subscription);
-			Log.Debug((object)("Plugin “" + plugin.Name + "” subscribed to notification “OrderTypeChanged”"));
+			Log.Debug("Plugin “" + plugin.Name + "” subscribed to notification “OrderTypeChanged”");
 		}
 
 		/// <summary>
@@ -358,7 +358,7 @@ namespace IxteMex.Api.V7
 		/// </summary>
 		private void UnsubscribeFrom_ProductGroupChanged()
 		{
-			Log.Debug((object)("Plugin “" + plugin.Name + "” unsubscribed from notification “ProductGroupChanged”"));
+			Log.Debug("Plugin “" + plugin.Name + "” unsubscribed from notification “ProductGroupChanged”");
 		}
 
 		/// <summary>
@@ -367,7 +367,7 @@ namespace IxteMex.Api.V7
 		private void SubscribeTo_ProductGroupChanged(IDisposable subscription)
 		{
 			plugin.AddResource(subscription);
-			Log.Debug((object)("Plugin “" + plugin.Name + "” subscribed to notification “ProductGroupChanged”"));
+			Log.Debug("Plugin “" + plugin.Name + "” subscribed to notification “ProductGroupChanged”");
 		}
 
 		/// <summary>
@@ -375,7 +375,7 @@ namespace IxteMex.Api.V7
 		/// </summary>
 		private void UnsubscribeFrom_ProductCategoryChanged()
 		{
-			Log.Debug((object)("Plugin “" + plugin.Name + "” unsubscribed from notification “ProductCategoryChanged”"));
+			Log.Debug("Plugin “" + plugin.Name + "” unsubscribed from notification “ProductCategoryChanged”");
 		}
 
 		/// <summary>
@@ -384,7 +384,7 @@ namespace IxteMex.Api.V7
 		private void SubscribeTo_ProductCategoryChanged(IDisposable subscription)
 		{
 			plugin.AddResource(subscription);
-			Log.Debug((object)("Plugin “" + plugin.Name + "” subscribed to notification “ProductCategoryChanged”"));
+			Log.Debug("Plugin “" + plugin.Name + "” subscribed to notification “ProductCategoryChanged”");
 		}
 
 		/// <summary>
@@ -392,7 +392,7 @@ namespace IxteMex.Api.V7
 		/// </summary>
 		private void UnsubscribeFrom_ProductScaleChanged()
 		{
-			Log.Debug((object)("Plugin “" + plugin.Name + "” unsubscribed from notification “ProductScaleChanged”"));
+			Log.Debug("Plugin “" + plugin.Name + "” unsubscribed from notification “ProductScaleChanged”");
 		}
 
 		/// <summary>
@@ -401,7 +401,7 @@ namespace IxteMex.Api.V7
 		private void SubscribeTo_ProductScaleChanged(IDisposable subscription)
 		{
 			plugin.AddResource(subscription);
-			Log.Debug((object)("Plugin “" + plugin.Name + "” subscribed to notification “ProductScaleChanged”"));
+			Log.Debug("Plugin “" + plugin.Name + "” subscribed to notification “ProductScaleChanged”");
 		}
 
 		/// <summary>
@@ -409,7 +409,7 @@ namespace IxteMex.Api.V7
 		/// </summary>
 		private void UnsubscribeFrom_ProductSizeChanged()
 		{
-			Log.Debug((object)("Plugin “" + plugin.Name + "” unsubscribed from notification “ProductSizeChanged”"));
+			Log.Debug("Plugin “" + plugin.Name + "” unsubscribed from notification “ProductSizeChanged”");
 		}
 
 		/// <summary>
@@ -418,7 +418,7 @@ namespace IxteMex.Api.V7
 		private void SubscribeTo_ProductSizeChanged(IDisposable subscription)
 		{
 			plugin.AddResource(subscription);
-			Log.Debug((object)("Plugin “" + plugin.Name + "” subscribed to notification “ProductSizeChanged”"));
+			Log.Debug("Plugin “" + plugin.Name + "” subscribed to notification “ProductSizeChanged”");
 		}
 
 		/// <summary>
@@ -426,7 +426,7 @@ namespace IxteMex.Api.V7
 		/// </summary>
 		private void UnsubscribeFrom_CompoundItemTemplateChanged()
 		{
-			Log.Debug((object)("Plugin “" + plugin.Name + "” unsubscribed from notification “CompoundItemTemplateChanged”"));
+			Log.Debug("Plugin “" + plugin.Name + "” unsubscribed from notification “CompoundItemTemplateChanged”");
 		}
 
 		/// <summary>
@@ -435,7 +435,7 @@ namespace IxteMex.Api.V7
 		private void SubscribeTo_CompoundItemTemplateChanged(IDisposable subscription)
 		{
 			plugin.AddResource(subscription);
-			Log.Debug((object)("Plugin “" + plugin.Name + "” subscribed to notification “CompoundItemTemplateChanged”"));
+			Log.Debug("Plugin “" + plugin.Name + "” subscribed to notification “CompoundItemTemplateChanged”");
 		}
 
 		/// <summary>
@@ -443,7 +443,7 @@ namespace IxteMex.Api.V7
 		/// </summary>
 		private void UnsubscribeFrom_RemovalTypeChanged()
 		{
-			Log.Debug((object)("Plugin “" + plugin.Name + "” unsubscribed from notification “RemovalTypeChanged”"));
+			Log.Debug("Plugin “" + plugin.Name + "” unsubscribed from notification “RemovalTypeChanged”");
 		}
 
 		/// <summary>
@@ -452,7 +452,7 @@ namespace IxteMex.Api.V7
 		private void SubscribeTo_RemovalTypeChanged(IDisposable subscription)
 		{
 			plugin.AddResource(subscription);
-			Log.Debug((object)("Plugin “" + plugin.Name + "” subscribed to notification “RemovalTypeChanged”"));
+			Log.Debug("Plugin “" + plugin.Name + "” subscribed to notification “RemovalTypeChanged”");
 		}
 
 		/// <summary>
@@ -460,7 +460,7 @@ namespace IxteMex.Api.V7
 		/// </summary>
 		private void UnsubscribeFrom_OrderChanged()
 		{
-			Log.Debug((object)("Plugin “" + plugin.Name + "” unsubscribed from notification “OrderChanged”"));
+			Log.Debug("Plugin “" + plugin.Name + "” unsubscribed from notification “OrderChanged”");
 		}
 
 		/// <summary>
@@ -469,7 +469,7 @@ namespace IxteMex.Api.V7
 		private void SubscribeTo_OrderChanged(IDisposable subscription)
 		{
 			plugin.AddResource(subscription);
-			Log.Debug((object)("Plugin “" + plugin.Name + "” subscribed to notification “OrderChanged”"));
+			Log.Debug("Plugin “" + plugin.Name + "” subscribed to notification “OrderChanged”");
 		}
 
 		/// <summary>
@@ -477,7 +477,7 @@ namespace IxteMex.Api.V7
 		/// </summary>
 		private void UnsubscribeFrom_DeliveryOrderChanged()
 		{
-			Log.Debug((object)("Plugin “" + plugin.Name + "” unsubscribed from notification “DeliveryOrderChanged”"));
+			Log.Debug("Plugin “" + plugin.Name + "” unsubscribed from notification “DeliveryOrderChanged”");
 		}
 
 		/// <summary>
@@ -486,7 +486,7 @@ namespace IxteMex.Api.V7
 		private void SubscribeTo_DeliveryOrderChanged(IDisposable subscription)
 		{
 			plugin.AddResource(subscription);
-			Log.Debug((object)("Plugin “" + plugin.Name + "” subscribed to notification “DeliveryOrderChanged”"));
+			Log.Debug("Plugin “" + plugin.Name + "” subscribed to notification “DeliveryOrderChanged”");
 		}
 
 		/// <summary>
@@ -494,7 +494,7 @@ namespace IxteMex.Api.V7
 		/// </summary>
 		private void UnsubscribeFrom_PriceCategoryChanged()
 		{
-			Log.Debug((object)("Plugin “" + plugin.Name + "” unsubscribed from notification “PriceCategoryChanged”"));
+			Log.Debug("Plugin “" + plugin.Name + "” unsubscribed from notification “PriceCategoryChanged”");
 		}
 
 		/// <summary>
@@ -503,7 +503,7 @@ namespace IxteMex.Api.V7
 		private void SubscribeTo_PriceCategoryChanged(IDisposable subscription)
 		{
 			plugin.AddResource(subscription);
-			Log.Debug((object)("Plugin “" + plugin.Name + "” subscribed to notification “PriceCategoryChanged”"));
+			Log.Debug("Plugin “" + plugin.Name + "” subscribed to notification “PriceCategoryChanged”");
 		}
 
 		/// <summary>
@@ -511,7 +511,7 @@ namespace IxteMex.Api.V7
 		/// </summary>
 		private void UnsubscribeFrom_DiscountTypeChanged()
 		{
-			Log.Debug((object)("Plugin “" + plugin.Name + "” unsubscribed from notification “DiscountTypeChanged”"));
+			Log.Debug("Plugin “" + plugin.Name + "” unsubscribed from notification “DiscountTypeChanged”");
 		}
 
 		/// <summary>
@@ -520,7 +520,7 @@ namespace IxteMex.Api.V7
 		private void SubscribeTo_DiscountTypeChanged(IDisposable subscription)
 		{
 			plugin.AddResource(subscription);
-			Log.Debug((object)("Plugin “" + plugin.Name + "” subscribed to notification “DiscountTypeChanged”"));
+			Log.Debug("Plugin “" + plugin.Name + "” subscribed to notification “DiscountTypeChanged”");
 		}
 
 		/// <summary>
@@ -530,7 +530,7 @@ namespace IxteMex.Api.V7
 		/// </summary>
 		private void UnsubscribeFrom_DiscountCardChanged()
 		{
-			Log.Debug((object)("Plugin “" + plugin.Name + "” unsubscribed from notification “DiscountCardChanged”"));
+			Log.Debug("Plugin “" + plugin.Name + "” unsubscribed from notification “DiscountCardChanged”");
 		}
 	}
 }
