@@ -66,7 +66,7 @@ namespace IxteMex.Api.V7.Data {
 				// value gives a null duration instead of zero.
 				deliveryOrder.Duration = deliveryOrderEntity.Delivery.DeliveryDurationInMinutes == null
 					? default(TimeSpan?)
-					: TimeSpan.FromMinutes((double) deliveryOrderEntity.Delivery.DeliveryDurationInMinutes.Value);
+					: TimeSpan.FromMinutes(deliveryOrderEntity.Delivery.DeliveryDurationInMinutes.Value);
 				// Taken from the configuration, so every delivery order gets the same cafe
 				// address.
 				deliveryOrder.CafeAddress = Services.Config.CorporatedProps.Address;
@@ -84,7 +84,7 @@ namespace IxteMex.Api.V7.Data {
 				// terminal delivery duration.
 				deliveryOrder.ExpectedDuration = deliveryOrderEntity.Delivery.LastDefaultTerminalDeliveryDurationInMinutes == null
 					? default(TimeSpan?)
-					: TimeSpan.FromMinutes((double) deliveryOrderEntity.Delivery.LastDefaultTerminalDeliveryDurationInMinutes.Value);
+					: TimeSpan.FromMinutes(deliveryOrderEntity.Delivery.LastDefaultTerminalDeliveryDurationInMinutes.Value);
 				deliveryOrder.MovedDeliveryId = deliveryOrderEntity.Delivery.MovedToDeliveryId;
 
 				// The two sums differ in what they take in: the full sum uses only the prices,
