@@ -57,7 +57,7 @@ namespace IxteMex.Api.V7.Editors.Actions
         {
             if (this.Order is IEntity)
             {
-                yield return ((IEntity)this.Order).Id;
+                yield return this.Order.Id;
             }
             yield break;
         }
@@ -151,7 +151,7 @@ namespace IxteMex.Api.V7.Editors.Actions
             object[] formatArgs = new object[4];
             formatArgs[0] = base.GetType().Name;
             formatArgs[1] = this.Price;
-            IEntity entity = this.Combo as IEntity;
+            IEntity entity = this.Combo;
             object comboText;
             if (entity == null)
             {
@@ -163,7 +163,7 @@ namespace IxteMex.Api.V7.Editors.Actions
                 comboText = entity.Id.ToString();
             }
             formatArgs[2] = comboText;
-            IEntity entity2 = this.Order as IEntity;
+            IEntity entity2 = this.Order;
             object orderText;
             if (entity2 == null)
             {

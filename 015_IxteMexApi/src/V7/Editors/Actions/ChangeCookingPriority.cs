@@ -53,7 +53,7 @@ namespace IxteMex.Api.V7.Editors.Actions
         {
             if (this.Order is IEntity)
             {
-                yield return ((IEntity)this.Order).Id;
+                yield return this.Order.Id;
             }
             yield break;
         }
@@ -118,7 +118,7 @@ namespace IxteMex.Api.V7.Editors.Actions
             formatArgs[0] = base.GetType().Name;
             formatArgs[1] = this.CustomPriority;
             formatArgs[2] = this.IsTopPriority;
-            IEntity entity = this.Order as IEntity;
+            IEntity entity = this.Order;
             object orderText;
             if (entity == null)
             {
