@@ -34,7 +34,7 @@ namespace IxteMex.Api.V9.Editors.Actions
         IEnumerable<Guid> IEditActionBase.GetLockableEntitiesIds()
         {
             IOrderStub order = Order;
-            IEntity entity = order as IEntity;
+            IEntity entity = order;
             if (entity != null)
             {
                 yield return entity.Id;
@@ -123,7 +123,7 @@ namespace IxteMex.Api.V9.Editors.Actions
             else
             {
                 // A non-new order must be an IEntity; the cast throws otherwise.
-                EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>((IEntity)this.Order);
+                EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>(this.Order);
             }
             if (this.OrderItem is INewEntityStub)
             {
@@ -144,13 +144,13 @@ namespace IxteMex.Api.V9.Editors.Actions
             parts[1] = ": CustomName=\"";
             parts[2] = this.CustomName;
             parts[3] = "\", Order=\"";
-            IEntity entity = this.Order as IEntity;
+            IEntity entity = this.Order;
             parts[4] = ((entity != null) ? entity.Id.ToString() : (this.Order?.ToString() ?? "null"));
             parts[5] = "\", OrderItem=\"";
-            IEntity entity2 = this.OrderItem as IEntity;
+            IEntity entity2 = this.OrderItem;
             parts[6] = ((entity2 != null) ? entity2.Id.ToString() : (this.OrderItem?.ToString() ?? "null"));
             parts[7] = "\", Modifier=\"";
-            IEntity entity3 = this.Modifier as IEntity;
+            IEntity entity3 = this.Modifier;
             parts[8] = ((entity3 != null) ? entity3.Id.ToString() : (this.Modifier?.ToString() ?? "null"));
             parts[9] = "\"";
             return string.Concat(parts);
