@@ -83,7 +83,7 @@ namespace Brarovo.CashServer.UpgradeTool.Core.Common
         private static Guid? ReadId(XElement element)
         {
             var attribute = element.Attribute(IdAttribute);
-            return attribute != null && Guid.TryParse(attribute.Value, out var id) ? id : (Guid?)null;
+            return attribute != null && Guid.TryParse(attribute.Value, out var id) ? id : null;
         }
 
         /// <summary>The "cls" attribute, or null.</summary>
