@@ -44,13 +44,13 @@ namespace Brarovo.Framework.Common.Barcodes
         public decimal? ProductWeight =>
             elements.TryGetValue("3103", out var weight) && Gs1.IsDigits(weight)
                 ? decimal.Parse(weight, CultureInfo.InvariantCulture) / 1000m
-                : (decimal?)null;
+                : null;
 
         /// <summary>The count of pieces, or null when the barcode has none.</summary>
         public int? ProductAmount =>
             elements.TryGetValue("30", out var count) && Gs1.IsDigits(count) && count.Length <= 8
                 ? int.Parse(count, CultureInfo.InvariantCulture)
-                : (int?)null;
+                : null;
 
         /// <summary>True for the code of a Ukrainian excise stamp (series and number, "ABCD123456").</summary>
         public bool IsUkraineMark() => UkraineMark.IsMatch(BarcodeString);
