@@ -263,7 +263,7 @@ namespace Brarovo.Input.Processors.Services.Keyboard
                 return new RawInputItem(isKeyDown, readerDevice, key, null, capsLock);
             var text = new StringBuilder(4);
             var length = WinApi.ToUnicodeEx(keyboard.VKey, keyboard.MakeCode, state, text, text.Capacity, ToUnicodeKeepKeyboardState, usLayout);
-            char? character = length == 1 && !char.IsControl(text[0]) ? text[0] : (char?)null;
+            char? character = length == 1 && !char.IsControl(text[0]) ? text[0] : null;
             return new RawInputItem(true, readerDevice, key, character, capsLock);
         }
 
