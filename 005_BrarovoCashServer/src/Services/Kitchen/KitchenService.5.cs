@@ -125,7 +125,7 @@ namespace Brarovo.CashServer.Services.Kitchen
                     {
                         KitchenOrderBuilder orderByBaseOrderId = this.data.TryGetKitchenOrderByBaseOrderId(baseOrderId);
                         if (orderByBaseOrderId == null) return;
-                        bool flag = false;
+                        bool anyChanged = false;
                         bool changeOrder = false;
                         List<KitchenOrderCookingItemBuilder> generateEventsForItems = new List<KitchenOrderCookingItemBuilder>();
                         if (orderExternalDataKeys != null)
@@ -137,7 +137,7 @@ namespace Brarovo.CashServer.Services.Kitchen
                             }
                             if (changeOrder)
                             {
-                                flag = true;
+                                anyChanged = true;
                                 orderByBaseOrderId.Invalidate();
                             }
                         }
@@ -155,12 +155,12 @@ namespace Brarovo.CashServer.Services.Kitchen
                                 if (changeItem)
                                 {
                                     singleItem.Invalidate();
-                                    flag = true;
+                                    anyChanged = true;
                                     if (!changeOrder) generateEventsForItems.Add(singleItem);
                                 }
                             }
                         }
-                        if (!flag) return;
+                        if (!anyChanged) return;
                         this.ComplexOrderExternalDataSave(orderByBaseOrderId, changeOrder, generateEventsForItems);
                     }
                 }
@@ -196,7 +196,7 @@ namespace Brarovo.CashServer.Services.Kitchen
                         // Groups requests by base order so each order is locked, rebuilt and saved
                         // once. For example, three items spread over two orders give two builder
                         // and save cycles.
-                        Dictionary<Guid, List<Pair<KitchenOrderItemBuilder, Decimal>>> dictionary = new Dictionary<Guid, List<Pair<KitchenOrderItemBuilder, Decimal>>>();
+                        Dictionary<Guid, List<Pair<KitchenOrderItemBuilder, Decimal>>> itemsByBaseOrderId = new Dictionary<Guid, List<Pair<KitchenOrderItemBuilder, Decimal>>>();
                         foreach (KeyValuePair<Guid, Decimal> keyValuePair in itemsIdWithAmount)
                         {
                             Decimal amount = keyValuePair.Value;
@@ -206,19 +206,19 @@ namespace Brarovo.CashServer.Services.Kitchen
                                 // Grouping is by BaseOrderId, which is the base order's id and not
                                 // the kitchen order's own id.
                                 Guid baseOrderId = this.data.GetKitchenOrderByItemId(orderItemById.BaseOrderItemId).BaseOrderId;
-                                if (!dictionary.ContainsKey(baseOrderId))
-                                    dictionary.Add(baseOrderId, new List<Pair<KitchenOrderItemBuilder, Decimal>>(1)
+                                if (!itemsByBaseOrderId.ContainsKey(baseOrderId))
+                                    itemsByBaseOrderId.Add(baseOrderId, new List<Pair<KitchenOrderItemBuilder, Decimal>>(1)
                                     {
                                         Tuples.Pair<KitchenOrderItemBuilder, Decimal>(orderItemById, amount)
                                     });
                                 else
-                                    dictionary[baseOrderId].Add(Tuples.Pair<KitchenOrderItemBuilder, Decimal>(orderItemById, amount));
+                                    itemsByBaseOrderId[baseOrderId].Add(Tuples.Pair<KitchenOrderItemBuilder, Decimal>(orderItemById, amount));
                             }
                         }
                         List<ItemIdAndRevision> andRevisionList = new List<ItemIdAndRevision>();
-                        foreach (KeyValuePair<Guid, List<Pair<KitchenOrderItemBuilder, Decimal>>> keyValuePair in dictionary)
+                        foreach (KeyValuePair<Guid, List<Pair<KitchenOrderItemBuilder, Decimal>>> keyValuePair in itemsByBaseOrderId)
                         {
-                            bool flag = false;
+                            bool anyAmountChanged = false;
                             IBaseOrderEntity baseOrderById = this.data.TryGetBaseOrderById(keyValuePair.Key);
                             if (baseOrderById != null)
                             {
@@ -239,22 +239,22 @@ namespace Brarovo.CashServer.Services.Kitchen
                                             foreach (Pair<KitchenOrderItemBuilder, Decimal> pair in keyValuePair.Value)
                                             {
                                                 KitchenOrderItemBuilder kitchenOrderItem = pair.First;
-                                                Decimal num = pair.Second;
+                                                Decimal newAmount = pair.Second;
                                                 // Items are matched among root order items. A
                                                 // kitchen item whose base item is not a root item
                                                 // gives null and is skipped.
                                                 IProductOrderItemBuilder itemBuilder = (IProductOrderItemBuilder) builder.Items.SingleOrDefault<IRootOrderItemBuilder>(item => item.Id == kitchenOrderItem.BaseOrderItemId);
                                                 if (itemBuilder != null)
                                                 {
-                                                    this.ChangeOrderItemAmount(baseOrderById, itemBuilder, num, user);
-                                                    flag = true;
+                                                    this.ChangeOrderItemAmount(baseOrderById, itemBuilder, newAmount, user);
+                                                    anyAmountChanged = true;
                                                     guidList.Add(kitchenOrderItem.BaseOrderItemId);
                                                     // Marks the kitchen item so later processing can
                                                     // tell that its amount was changed from the kitchen.
                                                     if (kitchenOrderItem is KitchenOrderProductItemBuilder orderProductItemBuilder) orderProductItemBuilder.CookedDishAmountChanged = true;
                                                 }
                                             }
-                                            if (flag)
+                                            if (anyAmountChanged)
                                             {
                                                 IBaseOrderEntity baseOrder = builder.ToBaseOrder();
                                                 // ProcessUpdate runs before Save, so the kitchen
@@ -300,19 +300,19 @@ namespace Brarovo.CashServer.Services.Kitchen
                         throw new InvalidOperationException(string.Format("Product “{0}” ({1}) cannot change amount after cooking.", orderItemProduct.GetName(), orderItemProduct.Dish.Id));
                     if (order.Status != OrderStatus.NEW)
                         throw new ArgumentException("Order status is " + order.Status.ToString());
-                    Decimal num1 = orderItemProduct.Amount;
+                    Decimal oldAmount = orderItemProduct.Amount;
                     // The order's cost sum is taken before and after the change, so the event
                     // carries the real price effect. For example, 1200 before and 800 after gives
                     // a deleted-items event with cost 400.
-                    Decimal costSum1 = this.priceListService.CalculateOrGetFixedPriceInfos(order).GetCostSum();
+                    Decimal oldCostSum = this.priceListService.CalculateOrGetFixedPriceInfos(order).GetCostSum();
                     this.orderService.ChangeCookingItemAmount(orderItemProduct, amount);
-                    Decimal costSum2 = this.priceListService.CalculateOrGetFixedPriceInfos(order).GetCostSum();
+                    Decimal newCostSum = this.priceListService.CalculateOrGetFixedPriceInfos(order).GetCostSum();
                     // Equal amounts fall into the else branch and raise an added event with zero
                     // amount and zero cost.
-                    if (num1 > amount)
-                        this.frontEventsService.FireDeletedNewItems(order, Either<IRootOrderItem, IDishOrderEntry>.CreateLeft(orderItemProduct), num1 - amount, costSum1 - costSum2, user);
+                    if (oldAmount > amount)
+                        this.frontEventsService.FireDeletedNewItems(order, Either<IRootOrderItem, IDishOrderEntry>.CreateLeft(orderItemProduct), oldAmount - amount, oldCostSum - newCostSum, user);
                     else
-                        this.frontEventsService.FireNewItemAddedToOrder(order, Either<IRootOrderItem, IDishOrderEntry>.CreateLeft(orderItemProduct), amount - num1, costSum2 - costSum1);
+                        this.frontEventsService.FireNewItemAddedToOrder(order, Either<IRootOrderItem, IDishOrderEntry>.CreateLeft(orderItemProduct), amount - oldAmount, newCostSum - oldCostSum);
                 }
 
                 /// <summary>
