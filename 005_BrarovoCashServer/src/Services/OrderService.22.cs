@@ -46,7 +46,7 @@ namespace Brarovo.CashServer.Services
 		{
 			IUser currentAdmin = authData.User;
 			ICashRegister cashRegister = cafeSession.CashRegister;
-			List<IPaymentItem> list = new List<IPaymentItem>
+			List<IPaymentItem> returnedItems = new List<IPaymentItem>
 			{
 				prepayItem
 			};
@@ -61,31 +61,31 @@ namespace Brarovo.CashServer.Services
 				select p);
 				if (items.All((IPaymentItem p) => p.IsDiscount()))
 				{
-					list.InsertRange(0, items);
+					returnedItems.InsertRange(0, items);
 				}
 			}
 			IPaymentItem paymentItem = null;
 			IOrderPrepayTransaction prepayTransaction = null;
 			List<IOrderPrepayTransaction> prepayTransactions = new List<IOrderPrepayTransaction>();
-			foreach (IPaymentItem paymentItem2 in list)
+			foreach (IPaymentItem returnedItem in returnedItems)
 			{
 				// Only non-discount items get a fiscal return; the item being cancelled follows
 				// isPrepayReturnFiscal, while its companion items follow their payment type's
 				// PrintCheque setting.
-				bool flag = !paymentItem2.IsDiscount() && ((paymentItem2.Id == prepayItem.Id) ? isPrepayReturnFiscal : paymentItem2.Type.PrintCheque);
-				UnprocessPrepay(orderBuilder, paymentItem2, cafeSession, currentAdmin, token, changeProgressBarMessage);
-				if (!paymentItem2.FailedToRemovePrepayOnStorno)
+				bool isFiscal = !returnedItem.IsDiscount() && ((returnedItem.Id == prepayItem.Id) ? isPrepayReturnFiscal : returnedItem.Type.PrintCheque);
+				UnprocessPrepay(orderBuilder, returnedItem, cafeSession, currentAdmin, token, changeProgressBarMessage);
+				if (!returnedItem.FailedToRemovePrepayOnStorno)
 				{
 					// Before the transaction is built, the item is marked as
 					// storned-but-not-removed and saved, so a failure later in this method lets
 					// UnprocessPrepay skip the storno on a retry; SavePrepaysReturn clears the
 					// flag once the items leave the order.
-					paymentItem2.FailedToRemovePrepayOnStorno = true;
+					returnedItem.FailedToRemovePrepayOnStorno = true;
 					orderBuilder.ToBaseOrder().Save(token);
 				}
 				// A non-fiscal return of a prepay taken in another session is booked against that
 				// session when it is still open; otherwise the current session is used.
-				bool getFromOrderSource = !flag && paymentItem2.SessionId != Guid.Empty && paymentItem2.SessionId != cafeSession.Id;
+				bool getFromOrderSource = !isFiscal && returnedItem.SessionId != Guid.Empty && returnedItem.SessionId != cafeSession.Id;
 				Guid cafeSessionId;
 				int cafeSessionNumber;
 				Guid? originalOrderBaseOrderId = null;
@@ -96,11 +96,11 @@ namespace Brarovo.CashServer.Services
 				}
 				else
 				{
-					ICafeSession cafeSession2 = this._serviceProvider.GetService<IEntitiesManager>().FrontEntities.TryGet<ICafeSession>(paymentItem2.SessionId);
-					if (cafeSession2 != null && !cafeSession2.IsClosed)
+					ICafeSession paymentSession = this._serviceProvider.GetService<IEntitiesManager>().FrontEntities.TryGet<ICafeSession>(returnedItem.SessionId);
+					if (paymentSession != null && !paymentSession.IsClosed)
 					{
-						cafeSessionId = paymentItem2.SessionId;
-						cafeSessionNumber = cafeSession2.Number;
+						cafeSessionId = returnedItem.SessionId;
+						cafeSessionNumber = paymentSession.Number;
 					}
 					else
 					{
@@ -111,8 +111,8 @@ namespace Brarovo.CashServer.Services
 							Log.Warn(string.Format("{0}: couldn't determine the session number for prepayment (id={1}, sessionId={2}): the session was not found in memory. Using the current session number ({3}).", new object[]
 							{
 								"DeletePrepay",
-								paymentItem2.Id,
-								paymentItem2.SessionId,
+								returnedItem.Id,
+								returnedItem.SessionId,
 								cafeSession.Number
 							}));
 						}
@@ -123,21 +123,21 @@ namespace Brarovo.CashServer.Services
 				}
 				// The sum is negated so the transaction reverses the original prepay; for example,
 				// a 500 prepay yields a -500 transaction.
-				OrderPrepayInfo orderPrepayInfo2 = new OrderPrepayInfo(DateTime.Now, orderBuilder, paymentItem2.Type, -paymentItem2.Sum, cafeSessionId, cafeSessionNumber, flag, !flag & isPrepaidInClosedCafeSession, authData, currentAdmin, externalCashDrawer, paymentItem2.CurrencyInfo, originalOrderBaseOrderId);
-				IOrderPrepayTransaction transaction = orderPrepayInfo2.PaymentType.CreatePrepayTransaction(orderPrepayInfo2, paymentItem2, cashRegister);
+				OrderPrepayInfo orderPrepayInfo = new OrderPrepayInfo(DateTime.Now, orderBuilder, returnedItem.Type, -returnedItem.Sum, cafeSessionId, cafeSessionNumber, isFiscal, !isFiscal & isPrepaidInClosedCafeSession, authData, currentAdmin, externalCashDrawer, returnedItem.CurrencyInfo, originalOrderBaseOrderId);
+				IOrderPrepayTransaction transaction = orderPrepayInfo.PaymentType.CreatePrepayTransaction(orderPrepayInfo, returnedItem, cashRegister);
 				if (transaction.CurrencyInfo != null)
 				{
 					// The currency sum from CreatePrepayTransaction is negated separately, since
 					// -paymentItem2.Sum above covers only the base sum.
 					transaction.CurrencyInfo.Sum = -transaction.CurrencyInfo.Sum;
 				}
-				paymentItem2.CompleteOrderTransaction(transaction);
+				returnedItem.CompleteOrderTransaction(transaction);
 				// Only the last fiscal item that is not fiscalized externally is kept for the
 				// return receipt; in the loop at most one item, the cancelled one, is non-discount
 				// and can be fiscal.
-				if (orderPrepayInfo2.IsFiscal && !paymentItem2.IsFiscalizedExternally)
+				if (orderPrepayInfo.IsFiscal && !returnedItem.IsFiscalizedExternally)
 				{
-					paymentItem = paymentItem2;
+					paymentItem = returnedItem;
 					prepayTransaction = transaction;
 				}
 				prepayTransactions.Add(transaction);
@@ -156,7 +156,7 @@ namespace Brarovo.CashServer.Services
 					orderBuilder.Number,
 					orderBuilder.Id
 				}));
-				IReadOnlyCollection<string> errorList = ServiceBase.Services.ApiExtensions.Notifications.OnBeforeDoCheque(orderBuilder.Id, list, token, changeProgressBarMessage);
+				IReadOnlyCollection<string> errorList = ServiceBase.Services.ApiExtensions.Notifications.OnBeforeDoCheque(orderBuilder.Id, returnedItems, token, changeProgressBarMessage);
 				// A plugin handler may have replaced the order entity; the builder is then
 				// refreshed and prices recalculated so the receipt uses the current order.
 				IBaseOrderEntity orderEntity = frontEntities.Get<IBaseOrderEntity>(orderBuilder.Id);
@@ -169,15 +169,15 @@ namespace Brarovo.CashServer.Services
 				// storned, but they stay in the order and no transactions are saved.
 				if (errorList.Count > 0)
 				{
-					string text = errorList.Join(Environment.NewLine);
+					string errorText = errorList.Join(Environment.NewLine);
 					Log.Warn(string.Format("Block {0} operation for order #{1} ({2}): “{3}”.", new object[]
 					{
 						"DeletePrepay",
 						orderBuilder.Number,
 						orderBuilder.Id,
-						text
+						errorText
 					}));
-					throw new BeforeDoChequeOperationException(text);
+					throw new BeforeDoChequeOperationException(errorText);
 				}
 			}
 			ICashRegisterService cashRegisterService = this._serviceProvider.GetService<ICashRegisterService>();
@@ -190,9 +190,9 @@ namespace Brarovo.CashServer.Services
 				{
 					previousPrepaymentChequeNumber = cashRegisterService.TryGetCashRegisterResultData(cafeSession.Id, new Guid[] { paymentItem.Id });
 				}
-				List<IAppliedDiscountItem> list2 = this._serviceProvider.GetService<IDiscountService>().ApplyOrGetFixedDiscounts(orderBuilder, orderPrices).ToList<IAppliedDiscountItem>();
-				IOrderTaxes orderTaxesInfo = ServiceBase.Services.PriceList.CalculateOrGetFixedTaxInfos(orderBuilder, orderPrices, list2);
-				AgentPostResult cashRegisterResult = cashRegisterService.PrintPrepayReturn(cashRegister, orderBuilder, prepayTransaction, paymentItem.Id, Enumerable.ToList<IPaymentItem>(Enumerable.Where<IPaymentItem>(list, i => i.IsDiscount())), currentAdmin, changeProgressBarMessage, chequeAdditionalInfo, fiscalTags, paymentItem.TaxationSystem, paymentItem.GuestId, orderBuilder.PaymentSplitMode == PaymentSplitMode.ByGuests, list2, orderPrices, orderTaxesInfo, previousPrepaymentChequeNumber, token, determinator, suggestRepeatOnError);
+				List<IAppliedDiscountItem> appliedDiscounts = this._serviceProvider.GetService<IDiscountService>().ApplyOrGetFixedDiscounts(orderBuilder, orderPrices).ToList<IAppliedDiscountItem>();
+				IOrderTaxes orderTaxesInfo = ServiceBase.Services.PriceList.CalculateOrGetFixedTaxInfos(orderBuilder, orderPrices, appliedDiscounts);
+				AgentPostResult cashRegisterResult = cashRegisterService.PrintPrepayReturn(cashRegister, orderBuilder, prepayTransaction, paymentItem.Id, Enumerable.ToList<IPaymentItem>(Enumerable.Where<IPaymentItem>(returnedItems, i => i.IsDiscount())), currentAdmin, changeProgressBarMessage, chequeAdditionalInfo, fiscalTags, paymentItem.TaxationSystem, paymentItem.GuestId, orderBuilder.PaymentSplitMode == PaymentSplitMode.ByGuests, appliedDiscounts, orderPrices, orderTaxesInfo, previousPrepaymentChequeNumber, token, determinator, suggestRepeatOnError);
 				// On a failed receipt the items remain in the order with
 				// FailedToRemovePrepayOnStorno set, so a repeated call skips the storno.
 				if (!cashRegisterResult.Success)
@@ -208,13 +208,13 @@ namespace Brarovo.CashServer.Services
 				}
 				cashRegisterService.ProcessChequeAdditionalInfo(prepayTransaction.Sum, chequeAdditionalInfo, cashRegister, authData.User, cashRegisterResult as CashRegisterResult);
 			}
-			OrderService.SavePrepaysReturn(orderBuilder, cafeSession, list, currentAdmin, token);
+			OrderService.SavePrepaysReturn(orderBuilder, cafeSession, returnedItems, currentAdmin, token);
 			OrderService.SavePrepayTransactions(prepayTransactions, cafeSession, this._serviceProvider);
 			// A non-fiscal slip is printed when any transaction is non-fiscal, when the driver is
 			// virtual, or when the register is set to print non-fiscal prepay cheques.
 			if (Enumerable.Any(prepayTransactions, (IOrderPrepayTransaction tr) => !tr.NullableIsFiscal.Value) || cashRegister.Driver.IsVirtual() || cashRegister.GetPrintNonFiscalPrepayCheque())
 			{
-				PrintManager.PrintPrepayReturnCheque(currentAdmin, cashRegister, orderBuilder, Enumerable.ToList<ValueTuple<decimal, IPaymentType, CurrencyInfo, string>>(Enumerable.Select<IPaymentItem, ValueTuple<decimal, IPaymentType, CurrencyInfo, string>>(list, (IPaymentItem item) => new ValueTuple<decimal, IPaymentType, CurrencyInfo, string>(item.Sum, item.Type, item.CurrencyInfo, item.Comment))));
+				PrintManager.PrintPrepayReturnCheque(currentAdmin, cashRegister, orderBuilder, Enumerable.ToList<ValueTuple<decimal, IPaymentType, CurrencyInfo, string>>(Enumerable.Select<IPaymentItem, ValueTuple<decimal, IPaymentType, CurrencyInfo, string>>(returnedItems, (IPaymentItem item) => new ValueTuple<decimal, IPaymentType, CurrencyInfo, string>(item.Sum, item.Type, item.CurrencyInfo, item.Comment))));
 			}
 		}
 
@@ -238,8 +238,8 @@ namespace Brarovo.CashServer.Services
 			}
 			// External payments that were already processed count together with prepays against
 			// the total.
-			decimal num = order.GetPrepayAndProcessedExternallyPaymentsSum();
-			return num > 0m && num > GetResultSum(order, orderPrices, appliedDiscounts, orderTaxes);
+			decimal prepaidSum = order.GetPrepayAndProcessedExternallyPaymentsSum();
+			return prepaidSum > 0m && prepaidSum > GetResultSum(order, orderPrices, appliedDiscounts, orderTaxes);
 		}
 
 		public void CheckAndProcessPrepay(IBaseOrderBuilder orderBuilder, IPaymentItem item, ICafeSession cafeSession, IUser cashier, ILockedObjectsToken token, Action<string> changeProgressBarMessage)
@@ -292,24 +292,24 @@ namespace Brarovo.CashServer.Services
 			// Every transaction is stored locally, but those processed as discounts are not queued
 			// for update or added to a session.
 			OrderService.LocalTransactionManager.SaveTransactions(transactions);
-			List<IOrderPrepayTransaction> list = (from t in transactions
+			List<IOrderPrepayTransaction> savedTransactions = (from t in transactions
 			where !t.IsProcessedAsDiscount()
 			select t).ToList<IOrderPrepayTransaction>();
-			if (list.Count == 0)
+			if (savedTransactions.Count == 0)
 			{
 				return;
 			}
-			serviceProvider.GetService<ICashServer>().UpdateTasksQueueManager.AddEntitiesToUpdateQueue<Brarovo.Data.OrderPaymentTransaction>(from transaction in list
+			serviceProvider.GetService<ICashServer>().UpdateTasksQueueManager.AddEntitiesToUpdateQueue<Brarovo.Data.OrderPaymentTransaction>(from transaction in savedTransactions
 			select ((Brarovo.CashServer.Data.OrderPaymentTransaction)transaction).ConvertTo());
 			IFrontEntitiesManager frontEntities = serviceProvider.GetService<IEntitiesManager>().FrontEntities;
-			foreach (IGrouping<Guid?, IOrderPrepayTransaction> source in from t in list
+			foreach (IGrouping<Guid?, IOrderPrepayTransaction> sessionTransactions in from t in savedTransactions
 			group t by ((CafeSessionTransaction)t).SessionId)
 			{
-				Guid? key = source.Key;
+				Guid? key = sessionTransactions.Key;
 				// Transactions go to their own session when it is known and still open; otherwise,
 				// including a null SessionId, they go to the given session.
 				ICafeSession cafeSession = (key != null) ? frontEntities.TryGet<ICafeSession>(key.Value) : null;
-				((cafeSession != null && !cafeSession.IsClosed) ? cafeSession : session).AddPrepayTransactions(source.ToList<IOrderPrepayTransaction>());
+				((cafeSession != null && !cafeSession.IsClosed) ? cafeSession : session).AddPrepayTransactions(sessionTransactions.ToList<IOrderPrepayTransaction>());
 			}
 		}
 
@@ -327,10 +327,10 @@ namespace Brarovo.CashServer.Services
 				Log.Debug(string.Format("Prepay item {0} is already storned.", item));
 				return;
 			}
-			string text;
+			string error;
 			try
 			{
-				text = item.Storno(orderBuilder, token, cafeSession, cashier, changeProgressBarMessage, true);
+				error = item.Storno(orderBuilder, token, cafeSession, cashier, changeProgressBarMessage, true);
 			}
 			catch (BrarovoException inner)
 			{
@@ -338,15 +338,15 @@ namespace Brarovo.CashServer.Services
 			}
 			// Storno reports failure through a non-empty message instead of an exception; null or
 			// empty means success.
-			if (text.IsNullOrEmpty())
+			if (error.IsNullOrEmpty())
 			{
 				return;
 			}
 			Log.DebugFormat("Storning prepay failed: {0}.", new object[]
 			{
-				text
+				error
 			});
-			throw new BrarovoException(text);
+			throw new BrarovoException(error);
 		}
 
 		public void AddDonation(IBaseOrderBuilder orderBuilder, ICafeSession cafeSession, IPaymentItem item, IUser cashier, ILockedObjectsToken token, Action<string> changeProgressBarMessage)
