@@ -32,9 +32,9 @@ namespace Brarovo.CashServer.Services
          // the server leaves out, end up with an empty list.
          var intervals = periods.Where(p => p.Key.AddMonths(2) > DateTime.Now).Select(p => new DateInterval(p.Key, p.Value)).ToList();
 
-         var obj = serviceClientFactory.IncentiveService.GetProgramDescriptions(user.ConvertTo(), intervals);
+         var descriptionsRequest = serviceClientFactory.IncentiveService.GetProgramDescriptions(user.ConvertTo(), intervals);
          // The result is keyed by each interval's start so it lines up with the keys of periods.
-         var res = obj.CallSync(GetEntitiesCache()).ToDictionary(p => p.Key.From.GetValueOrFakeDefault(), p => p.Value.ToList());
+         var res = descriptionsRequest.CallSync(GetEntitiesCache()).ToDictionary(p => p.Key.From.GetValueOrFakeDefault(), p => p.Value.ToList());
 
          foreach (var per in periods.Where(per => !res.ContainsKey(per.Key)))
          {
