@@ -129,12 +129,12 @@ namespace IxteMex.Controllers
             IOrderType orderType = model.OrderType;
             IRemovalTypeModel removalType = model.RemovalType;
             bool withWriteOff = model.WithWriteOff;
-            IPastOrderModel obj = model.Order as IPastOrderModel;
-            string originName = obj?.PastOrder.OriginName;
+            IPastOrderModel pastOrder = model.Order as IPastOrderModel;
+            string originName = pastOrder?.PastOrder.OriginName;
             // True when the register can send the receipt electronically and the payment type
             // prints a cheque. It gates the Webkassa refund form and the receipt-delivery popup
             // below.
-            bool flag = (cashRegister.IsOfdSupported || cashRegister.IsChequeSendingSupported()) && paymentType.PrintCheque;
+            bool canSendCheque = (cashRegister.IsOfdSupported || cashRegister.IsChequeSendingSupported()) && paymentType.PrintCheque;
             // A buy cheque needs no removal type or write-off payment type. Only a return checks
             // them.
             if (!model.IsBuyChequeMode)
@@ -210,10 +210,10 @@ namespace IxteMex.Controllers
             if (flag2)
             {
                 List<ReturnProductData> markedProducts = products.SelectMany((ReturnProductData p) => EnumerableEx.StartWith(p.Children, p)).Where((ReturnProductData x) => x.Dish.CanSetMark()).ToList();
-                IClosedOrderInfoModel order2;
+                IClosedOrderInfoModel closedOrder;
                 // For a past order the codes are scanned interactively. A cancelled scan aborts
                 // the whole return, and other non-OK states simply skip that item.
-                if (obj != null)
+                if (pastOrder != null)
                 {
                     IOrderOperationsController orderOperations = Controllers.GetOrderOperations();
                     foreach (ReturnProductData item2 in markedProducts)
@@ -232,23 +232,23 @@ namespace IxteMex.Controllers
                         }
                     }
                 }
-                else if ((order2 = model.Order as IClosedOrderInfoModel) != null)
+                else if ((closedOrder = model.Order as IClosedOrderInfoModel) != null)
                 {
-                    List<IProductOrderItem> list2 = order2.BaseOrder.Items.OfType<IProductOrderItem>().ToList();
-                    List<IChoiceBindingEntry> list3 = list2.SelectMany((IProductOrderItem x) => x.ChoiceBindingEntries).ToList();
-                    foreach (ReturnProductData item4 in markedProducts)
+                    List<IProductOrderItem> orderProducts = order2.BaseOrder.Items.OfType<IProductOrderItem>().ToList();
+                    List<IChoiceBindingEntry> orderModifiers = orderProducts.SelectMany((IProductOrderItem x) => x.ChoiceBindingEntries).ToList();
+                    foreach (ReturnProductData markedProduct in markedProducts)
                     {
-                        string item = list2.FirstOrDefault((IProductOrderItem x) => item4.Id.HasValue && x.Id == item4.Id.Value)?.CommodityMark?.MarkBarcode ?? list3.FirstOrDefault((IChoiceBindingEntry x) => item4.Id.HasValue && x.Id == item4.Id.Value)?.CommodityMark?.MarkBarcode;
+                        string markBarcode = orderProducts.FirstOrDefault((IProductOrderItem x) => markedProduct.Id.HasValue && x.Id == markedProduct.Id.Value)?.CommodityMark?.MarkBarcode ?? orderModifiers.FirstOrDefault((IChoiceBindingEntry x) => markedProduct.Id.HasValue && x.Id == markedProduct.Id.Value)?.CommodityMark?.MarkBarcode;
                         // The id is read with .Value, so a marked product without an id throws
                         // here.
-                        GetUkraineMarkInfo(item4.Id.Value, new List<string> { item }, item4.Dish);
+                        GetUkraineMarkInfo(markedProduct.Id.Value, new List<string> { markBarcode }, markedProduct.Dish);
                     }
                 }
             }
             List<FiscalTag> fiscalTags = null;
             // A Webkassa register that sends receipts needs refund details, and closing the form
             // cancels the return.
-            if (model.CashRegister.IsOfdVersionWebkassa && flag)
+            if (model.CashRegister.IsOfdVersionWebkassa && canSendCheque)
             {
                 Maybe<IKzRefundChequeInfoModel> maybe = ViewManager.ShowKzRefundForm();
                 if (!maybe.HasValue)
@@ -294,8 +294,8 @@ namespace IxteMex.Controllers
                 // skip this check.
                 if (paymentType is ICashPaymentType && model.FullSum > 0m && !model.IsBuyChequeMode)
                 {
-                    decimal num = (useCashDrawersMapping ? cafeSession.GetCashTransactionSum(cashDrawer?.Id) : cafeSession.GetCalculatedBookCash());
-                    if (model.FullSum > num)
+                    decimal cashInDrawer = (useCashDrawersMapping ? cafeSession.GetCashTransactionSum(cashDrawer?.Id) : cafeSession.GetCalculatedBookCash());
+                    if (model.FullSum > cashInDrawer)
                     {
                         MessageBox.ShowOk(useCashDrawersMapping ? PastOrdersLocalResources.UnableReturnProductsNotEnoughCashDrawersMoney : PastOrdersLocalResources.UnableReturnProductsNotEnoughCashRegistersMoney, PastOrdersLocalResources.ReturnProductComment);
                         return;
@@ -304,7 +304,7 @@ namespace IxteMex.Controllers
                 ChequeAdditionalInfo chequeAdditionalInfo = null;
                 // A delivery popup is shown only for electronic receipts that do not just print
                 // and that have a positive total, and cancelling it aborts.
-                if (flag && section.ChequeReceiveType != ChequeReceiveType.PRINT && model.FullSum > 0)
+                if (canSendCheque && section.ChequeReceiveType != ChequeReceiveType.PRINT && model.FullSum > 0)
                 {
                     chequeAdditionalInfo = ViewManager.ShowChequeAdditionalInfoPopup(section.ChequeReceiveType, section.ChequeReceiveDefaultEmail);
                     if (chequeAdditionalInfo == null)
@@ -393,13 +393,13 @@ namespace IxteMex.Controllers
                 {
                     throw new InvalidOperationException("Unsupported order type - expected IPastOrderModel or IClosedOrderInfoModel");
                 }
-                List<(Guid PaymentTypeId, Guid? CounteragentId)> list2 = (from p in closedOrderInfoModel.BaseOrder.Payments
+                List<(Guid PaymentTypeId, Guid? CounteragentId)> creditPayments = (from p in closedOrderInfoModel.BaseOrder.Payments
                     where p.Type.TransactionType == TransactionType.CREDIT
                     select (PaymentTypeId: p.Type.Id, CounteragentId: (Guid?)p.CreditCounteragentId)).ToList();
-                guid = TryGetCounteragentFromOrderCreditPayments(list2, paymentType);
+                guid = TryGetCounteragentFromOrderCreditPayments(creditPayments, paymentType);
                 if (!guid.HasValue)
                 {
-                    LogCannotGetCounteragent(closedOrderInfoModel.Id, paymentType, list2);
+                    LogCannotGetCounteragent(closedOrderInfoModel.Id, paymentType, creditPayments);
                 }
             }
             else
@@ -490,38 +490,38 @@ namespace IxteMex.Controllers
             decimal minOpenPriceLimit = Services.Config.CafeSetup.Instance.MinOpenPriceLimit;
             decimal? maxOpenPriceLimit = Services.Config.CafeSetup.Instance.MaxOpenPriceLimit;
             // With no configured maximum, a large built-in cap is used instead.
-            decimal num = maxOpenPriceLimit ?? 9999999999.999999999m;
-            Log.Info($"On return products '{"Events_EditProductOpenPrice"}', open price min free price limit: {minOpenPriceLimit}, max free price limit: {num}" + (!maxOpenPriceLimit.HasValue ? " - is set by default: MaxProductPrice" : string.Empty));
+            decimal maxPriceLimit = maxOpenPriceLimit ?? 9999999999.999999999m;
+            Log.Info($"On return products '{"Events_EditProductOpenPrice"}', open price min free price limit: {minOpenPriceLimit}, max free price limit: {maxPriceLimit}" + (!maxOpenPriceLimit.HasValue ? " - is set by default: MaxProductPrice" : string.Empty));
             // For a return of an existing order the popup starts at the current price; without an
             // order it starts at 0.
-            decimal? num3 = ViewManager.ShowMoneyPopup(PastOrdersLocalResources.PriceHeader, minOpenPriceLimit, num, ((model.Order != null) ? model.SelectedProduct.Price : 0m));
+            decimal? newPrice = ViewManager.ShowMoneyPopup(PastOrdersLocalResources.PriceHeader, minOpenPriceLimit, maxPriceLimit, ((model.Order != null) ? model.SelectedProduct.Price : 0m));
             // An unchanged price leaves the change flag and the amounts untouched.
-            if (!num3.HasValue || model.SelectedProduct.OpenPrice == num3.Value)
+            if (!newPrice.HasValue || model.SelectedProduct.OpenPrice == newPrice.Value)
             {
                 return;
             }
-            if (num3.Value > 0m)
+            if (newPrice.Value > 0m)
             {
                 if (model.SelectedProduct.Price == 0m)
                 {
                     model.SelectedProduct.PayableAmount += model.SelectedProduct.Amount;
                 }
             }
-            else if (num3.Value == 0m && model.SelectedProduct.Price > 0m)
+            else if (newPrice.Value == 0m && model.SelectedProduct.Price > 0m)
             {
                 model.SelectedProduct.PayableAmount -= model.SelectedProduct.Amount;
             }
-            model.SelectedProduct.OpenPrice = num3.Value;
+            model.SelectedProduct.OpenPrice = newPrice.Value;
             model.CanCancelChanges = true;
         }
 
         private void Events_AmountEdit(object sender, RoutedEventArgs e)
         {
             // The amount is kept within 0.001 to 999.999, the same ceiling AddProduct uses.
-            decimal? num = ViewManager.ShowAmountEditPopup(model.SelectedProduct.Product.BaseProduct, model.SelectedProduct.Amount, 0.001m, 999.999m);
-            if (num.HasValue)
+            decimal? newAmount = ViewManager.ShowAmountEditPopup(model.SelectedProduct.Product.BaseProduct, model.SelectedProduct.Amount, 0.001m, 999.999m);
+            if (newAmount.HasValue)
             {
-                model.SelectedProduct.Amount = num.Value;
+                model.SelectedProduct.Amount = newAmount.Value;
             }
         }
 
@@ -691,8 +691,8 @@ namespace IxteMex.Controllers
         {
             if (Services.Config.CafeSetup.Instance.InputRequisitesType == InputRequisitesType.FILL_ON_ORGANIZATION_DETAILS)
             {
-                ICustomerEntity obj = ((model.OrganizationDetailsInfo != null) ? ServiceFactory.Instance.CommonEntities.TryGet<ICustomerEntity>(model.OrganizationDetailsInfo.CustomerId) : null);
-                OrganizationDetailsInfo organizationDetailsInfo = ViewManager.ShowOrganizationDetailsEditPopup(obj, true);
+                ICustomerEntity customer = ((model.OrganizationDetailsInfo != null) ? ServiceFactory.Instance.CommonEntities.TryGet<ICustomerEntity>(model.OrganizationDetailsInfo.CustomerId) : null);
+                OrganizationDetailsInfo organizationDetailsInfo = ViewManager.ShowOrganizationDetailsEditPopup(customer, true);
                 if (organizationDetailsInfo != null)
                 {
                     model.OrganizationDetailsInfo = organizationDetailsInfo;
