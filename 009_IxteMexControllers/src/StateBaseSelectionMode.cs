@@ -41,11 +41,11 @@ namespace IxteMex.Controllers
 					return;
 				}
 				Guid reserveId = base.Order.ReserveId;
-				// flag records whether anything was printed; if nothing was, the last-change time,
+				// printed records whether anything was printed; if nothing was, the last-change time,
 				// the delivery bill and navigation are all skipped.
-				bool flag = false;
-				bool flag2 = !base.Order.Builder.IsBanquetOrder();
-				if (!flag2)
+				bool printed = false;
+				bool printToKitchen = !base.Order.Builder.IsBanquetOrder();
+				if (!printToKitchen)
 				{
 					IReserveEntity reserveEntity = Core.Controller.Services.FrontEntities.TryGet<IReserveEntity>(reserveId);
 					if (reserveEntity == null)
@@ -58,18 +58,18 @@ namespace IxteMex.Controllers
 					}
 					// A banquet reserve in any status other than New, such as a started banquet,
 					// falls through to the kitchen print below.
-					flag2 = (reserveEntity.Status != ReserveStatus.New);
-					if (!flag2)
+					printToKitchen = (reserveEntity.Status != ReserveStatus.New);
+					if (!printToKitchen)
 					{
 						Core.Controller.PrintManager.PrintBanquetPreliminaryCheque(reserveEntity);
-						flag = true;
+						printed = true;
 					}
 				}
-				if (flag2)
+				if (printToKitchen)
 				{
-					flag = this.OrderPrintToKitchen(token);
+					printed = this.OrderPrintToKitchen(token);
 				}
-				if (!flag)
+				if (!printed)
 				{
 					return;
 				}
@@ -150,15 +150,15 @@ namespace IxteMex.Controllers
 						this.PrintProductsServeCheque(new ICookingOrderItemBuilder[]{ cookingItem }, token);
 						return;
 					}
-					bool? flag = Core.Controller.MessageBox.ShowVariant1Variant2Cancel(OrderScreenLocalResources.PrintAllCourseOrSingleItemQuestion, CommonUILocalResources.Print, OrderScreenLocalResources.PrintCurrentProduct, OrderScreenLocalResources.PrintAllCourse);
-					if (flag == null)
+					bool? printCurrentProduct = Core.Controller.MessageBox.ShowVariant1Variant2Cancel(OrderScreenLocalResources.PrintAllCourseOrSingleItemQuestion, CommonUILocalResources.Print, OrderScreenLocalResources.PrintCurrentProduct, OrderScreenLocalResources.PrintAllCourse);
+					if (printCurrentProduct == null)
 					{
 						return;
 					}
 					// A true answer means the first variant (current product) was chosen, and
 					// false means the whole course; null means the dialog was cancelled and
 					// nothing is printed.
-					if (flag.GetValueOrDefault())
+					if (printCurrentProduct.GetValueOrDefault())
 					{
 						this.PrintProductsServeCheque(new ICookingOrderItemBuilder[]{ cookingItem }, token);
 						return;
@@ -345,14 +345,13 @@ namespace IxteMex.Controllers
 							if (base.Order.Builder.PaymentSplitMode.In(new PaymentSplitMode[]{ PaymentSplitMode.Invoice, PaymentSplitMode.Voucher }))
 							{
 								IDictionary<Guid, VatInvoiceParameters> detailedVatInvoiceParameters = base.Order.Builder.DetailedVatInvoiceParameters;
-								Dictionary<Guid, OrganizationDetailsInfo> dictionary;
 								if (detailedVatInvoiceParameters == null)
 								{
-									dictionary = null;
+									organizationDetailsForDetailedVatInvoiceOverride = null;
 								}
 								else
 								{
-									dictionary = (from x in detailedVatInvoiceParameters.Select(delegate(KeyValuePair<Guid, VatInvoiceParameters> x)
+									organizationDetailsForDetailedVatInvoiceOverride = (from x in detailedVatInvoiceParameters.Select(delegate(KeyValuePair<Guid, VatInvoiceParameters> x)
 									{
 										Guid key = x.Key;
 										VatInvoiceParameters value = x.Value;
@@ -365,7 +364,6 @@ namespace IxteMex.Controllers
                                                   where x.Value != null
                                                   select x).ToDictionary(x => x.Key, x => x.Value);
 								}
-								organizationDetailsForDetailedVatInvoiceOverride = dictionary;
 								// An empty map is turned into null so the cash page falls back to
 								// its own default details.
 								if (organizationDetailsForDetailedVatInvoiceOverride != null && organizationDetailsForDetailedVatInvoiceOverride.Count == 0)
