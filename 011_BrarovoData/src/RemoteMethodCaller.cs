@@ -184,8 +184,8 @@ namespace Brarovo.Data
 
         private byte[] WriteArgs(object[] values)
         {
-            var text = new StringBuilder();
-            using (var writer = XmlWriter.Create(text, new XmlWriterSettings { OmitXmlDeclaration = true }))
+            var xml = new StringBuilder();
+            using (var writer = XmlWriter.Create(xml, new XmlWriterSettings { OmitXmlDeclaration = true }))
             {
                 writer.WriteStartElement("args");
                 for (var i = 0; i < values.Length; i++)
@@ -196,7 +196,7 @@ namespace Brarovo.Data
                 }
                 writer.WriteEndElement();
             }
-            return Encoding.UTF8.GetBytes(text.ToString());
+            return Encoding.UTF8.GetBytes(xml.ToString());
         }
 
         private object ReadResult(Stream stream, Type resultType, IDeserializationContext context, string requestUri)
