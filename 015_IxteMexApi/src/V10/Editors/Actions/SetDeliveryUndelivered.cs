@@ -95,15 +95,14 @@ namespace IxteMex.Api.V10.Editors.Actions {
 
         /// <inheritdoc />
         public override string ToString() {
-            string text = GetType().Name;
-            string str = ": Order=\"";
-            string str2;
-            if (!(Order is IEntity order2)) {
-                str2 = Order?.ToString() ?? "null";
+            string typeName = GetType().Name;
+            string orderText;
+            if (!(Order is IEntity order)) {
+                orderText = Order?.ToString() ?? "null";
             } else {
-                str2 = order2.Id.ToString();
+                orderText = order.Id.ToString();
             }
-            return text + str + str2 + "\"";
+            return typeName + ": Order=\"" + orderText + "\"";
         }
     }
 }
