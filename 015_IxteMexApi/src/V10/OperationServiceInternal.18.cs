@@ -272,8 +272,7 @@ namespace IxteMex.Api.V10 {
                 return Brarovo.CashServer.Services.ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<Brarovo.CashServer.Services.Data.ITable>();
             }
 
-            var list = Services.Config.Group.Current.RestaurantSections.SelectMany((Brarovo.CashServer.Services.Data.IRestaurantSection s) => s.Tables.Where((Brarovo.CashServer.Services.Data.ITable t) => !t.Deleted)).ToList();
-            return list;
+            return Services.Config.Group.Current.RestaurantSections.SelectMany((Brarovo.CashServer.Services.Data.IRestaurantSection s) => s.Tables.Where((Brarovo.CashServer.Services.Data.ITable t) => !t.Deleted)).ToList();
         }
     }
 }
