@@ -41,10 +41,10 @@ namespace IxteMex.Api.V10Preview2.Editors.Actions
     {
       // Delete = true marks the street deleted, false restores it; setting the value it already
       // has still records the street as changed.
-      bool flag = Delete;
+      bool markDeleted = Delete;
       var street = EditSessionWriter.GetStreet(createdEntities, context.CachedEntities, Street);
 
-      Apply(flag, street, context);
+      Apply(markDeleted, street, context);
 
       // Without this the flag change is not persisted.
       context.CachedEntities.AddChangedStreet(street);
