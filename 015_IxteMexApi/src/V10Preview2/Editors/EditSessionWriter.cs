@@ -178,18 +178,18 @@ namespace IxteMex.Api.V10Preview2.Editors
 			// Modifiers whose amount is independent of the parent scale against 1, not the parent
 			// amount; for example amount 2 on a parent of 3 gives 6, or 2 when independent.
 			decimal dishAmount = ((!choiceBindingEntryBuilder.IsAmountIndependentOfParentAmount()) ? parentAmount : 1m);
-			decimal num = amount * dishAmount;
+			decimal scaledAmount = amount * dishAmount;
 			// The stop-list check uses the scaled amount, so a modifier on a multi-portion parent
 			// is checked against the full quantity. It runs only when the cafe's stop list is
 			// strict.
-			if (ServiceFactory.Instance.Config.CafeSetup.Instance.StopListIsStrict && ServiceFactory.Instance.StopList.IsInStopList(product, null, num))
+			if (ServiceFactory.Instance.Config.CafeSetup.Instance.StopListIsStrict && ServiceFactory.Instance.StopList.IsInStopList(product, null, scaledAmount))
 			{
 				// Adding a stopped product is not refused outright; it needs the stop-list sale
 				// permission, and CheckPermission decides the outcome.
 				CheckPermission(context.User, Permission.CAN_SELL_STOP_LIST, $"Add product from stop list.{Environment.NewLine}Product “{product.Name}” ({product.Id})");
 			}
 
-			choiceBindingEntryBuilder.Amount = num;
+			choiceBindingEntryBuilder.Amount = scaledAmount;
 			choiceBindingEntryBuilder.PredefinedPayableAmount = payableAmount;
 			choiceBindingEntryBuilder.PredefinedPrice = predefinedPrice;
 			return ActionResult.FromOrderElement(order, choiceBindingEntryBuilder, cookingItem.ProductSize, (Projector p) => p.CreateFrom, context, newlyAdded);
@@ -246,16 +246,16 @@ namespace IxteMex.Api.V10Preview2.Editors
 		internal static void PrecheckClientPhones(IReadOnlyCollection<PhoneDto> phones)
 		{
 			// An empty collection or more than 100 phones is rejected.
-			int num = 100;
+			int maxPhonesCount = 100;
 			CheckCollectionDoesNotContainNullItems(phones, "phones");
 			if (phones.Count == 0)
 			{
 				throw new ArgumentOutOfRangeException("phones", "phones collection should contain at least one item.");
 			}
 
-			if (phones.Count > num)
+			if (phones.Count > maxPhonesCount)
 			{
-				throw new ConstraintViolationException(ConstraintViolationExceptionReason.LimitExceeded, "phones collection should contain at most {0} items.", num);
+				throw new ConstraintViolationException(ConstraintViolationExceptionReason.LimitExceeded, "phones collection should contain at most {0} items.", maxPhonesCount);
 			}
 
 			// Null values are rejected here, before cleaning, because cleaning dereferences them.
@@ -292,9 +292,9 @@ namespace IxteMex.Api.V10Preview2.Editors
 			phone = phone.RemoveExtraCharsFromPhoneString();
 			// A single leading '+' is dropped before the checks, so the 15-character limit and the
 			// digit rule apply to the digits only; "+12345" counts as 5.
-			char[] array = phone.Skip(phone.StartsWith("+") ? 1 : 0).ToArray();
-			PrecheckStringPropertyConstraints(new string(array), "phone.PhoneValue", true, 15);
-			if (!array.All((char s) => char.IsDigit(s)))
+			char[] phoneChars = phone.Skip(phone.StartsWith("+") ? 1 : 0).ToArray();
+			PrecheckStringPropertyConstraints(new string(phoneChars), "phone.PhoneValue", true, 15);
+			if (!phoneChars.All((char s) => char.IsDigit(s)))
 			{
 				throw new ArgumentException("Paramter phone has value '" + phone + "', can start with '+' and only contain digits.");
 			}
@@ -328,10 +328,10 @@ namespace IxteMex.Api.V10Preview2.Editors
 
 			// The address is logged as received, before trimming and defaulting change it.
 			LogAddress(address);
-			bool flag = DeliveryAddressHelper.IsEmptyOrDefaultStreetId(address.StreetId);
+			bool isStreetEmpty = DeliveryAddressHelper.IsEmptyOrDefaultStreetId(address.StreetId);
 			// With no real street id, Line1 must carry the address text, unless the caller turns
 			// this rule off.
-			if (requireLine1WhenStreetEmpty && flag && address.Line1.IsNullOrWhiteSpace())
+			if (requireLine1WhenStreetEmpty && isStreetEmpty && address.Line1.IsNullOrWhiteSpace())
 			{
 				throw new ArgumentOutOfRangeException("address", $"Both {"Line1"} = '{address.Line1}' is not filled and {"StreetId"} = {address.StreetId} is {((address.StreetId == Guid.Empty) ? "empty" : "default street Id")}. " + "Fill Line1 with a proper value or pass a valid street Id in StreetId field.");
 			}
@@ -344,7 +344,7 @@ namespace IxteMex.Api.V10Preview2.Editors
 				address.House = "-";
 			}
 
-			if (flag)
+			if (isStreetEmpty)
 			{
 				// Both an empty id and the default street id are normalized to one predefined
 				// empty-street id.
@@ -409,8 +409,8 @@ namespace IxteMex.Api.V10Preview2.Editors
 			{
 				// The message differs when the check runs after the session's edits instead of
 				// before adding components.
-				string text = (isPostCheck ? "Primary component should have been added within the same session." : "Add a primary component first.");
-				throw new ConstraintViolationException($"Compound item “{compoundItem.ModifierSchema.Name}” ({compoundItem.Id}) doesn't have primary component. {text}");
+				string hint = (isPostCheck ? "Primary component should have been added within the same session." : "Add a primary component first.");
+				throw new ConstraintViolationException($"Compound item “{compoundItem.ModifierSchema.Name}” ({compoundItem.Id}) doesn't have primary component. {hint}");
 			}
 		}
 	}
