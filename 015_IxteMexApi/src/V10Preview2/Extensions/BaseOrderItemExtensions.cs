@@ -59,10 +59,10 @@ namespace IxteMex.Api.V10Preview2.Extensions
     {
       if (orderItem == null)
         throw new ArgumentNullException(nameof (orderItem));
-      decimal num = CalculateOrderItemResultSum((IDishOrderEntry) orderItem, order, orderPrices, appliedDiscounts, orderTaxes);
+      decimal resultSum = CalculateOrderItemResultSum((IDishOrderEntry) orderItem, order, orderPrices, appliedDiscounts, orderTaxes);
       if (orderItem is ITimePayServiceOrderItem payServiceOrderItem)
-        num += payServiceOrderItem.RateScheduleEntries.Sum<IRateScheduleEntry>(ch => CalculateOrderItemResultSum(ch, order, orderPrices, appliedDiscounts, orderTaxes));
-      return num;
+        resultSum += payServiceOrderItem.RateScheduleEntries.Sum<IRateScheduleEntry>(ch => CalculateOrderItemResultSum(ch, order, orderPrices, appliedDiscounts, orderTaxes));
+      return resultSum;
     }
 
     public static decimal CalculateOrderItemResultSum(
