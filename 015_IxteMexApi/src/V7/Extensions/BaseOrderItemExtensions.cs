@@ -65,14 +65,14 @@ namespace IxteMex.Api.V7.Extensions
 			}
 			// The cast picks the dish-entry overload so the root is priced as a single entry and
 			// its schedule entries are added separately below.
-			decimal num = ((IDishOrderEntry)orderItem).CalculateOrderItemResultSum(order, orderPrices, appliedDiscounts, orderTaxes);
+			decimal resultSum = ((IDishOrderEntry)orderItem).CalculateOrderItemResultSum(order, orderPrices, appliedDiscounts, orderTaxes);
 			ITimePayServiceOrderItem timePayServiceOrderItem = orderItem as ITimePayServiceOrderItem;
 			if (timePayServiceOrderItem != null)
 			{
 				// An empty schedule adds zero.
-				num += timePayServiceOrderItem.RateScheduleEntries.Sum((IRateScheduleEntry ch) => ch.CalculateOrderItemResultSum(order, orderPrices, appliedDiscounts, orderTaxes));
+				resultSum += timePayServiceOrderItem.RateScheduleEntries.Sum((IRateScheduleEntry ch) => ch.CalculateOrderItemResultSum(order, orderPrices, appliedDiscounts, orderTaxes));
 			}
-			return num;
+			return resultSum;
 		}
 
 		public static decimal CalculateOrderItemResultSum(this IDishOrderEntry orderEntry, IBaseOrder order, IOrderPrices orderPrices, IReadOnlyCollection<IAppliedDiscountItem> appliedDiscounts, IOrderTaxes orderTaxes)
