@@ -103,36 +103,33 @@ namespace IxteMex.Api.V9.Editors.Actions
 		/// </summary>
 		private static void Apply(TimeSpan? expectedDeliveryDuration, IDeliveryOrderBuilder order, SessionContext context)
 		{
-			var obj = order.Delivery;
-			double? d;
-			double? num;
+			var delivery = order.Delivery;
+			double? minutes;
 
 			// A null duration stays null all the way through and clears the stored minutes.
 			if (expectedDeliveryDuration == null)
 			{
-				num = null;
+				minutes = null;
 			}
 			else
 			{
-				d = expectedDeliveryDuration.GetValueOrDefault().TotalMinutes;
-				num = d;
+				minutes = expectedDeliveryDuration.GetValueOrDefault().TotalMinutes;
 			}
 
-			double? a = num;
-			long? v;
+			long? wholeMinutes;
 
-			if (a == null)
+			if (minutes == null)
 			{
-				v = null;
+				wholeMinutes = null;
 			}
 			else
 			{
-				v = (long) a.GetValueOrDefault();
+				wholeMinutes = (long) minutes.GetValueOrDefault();
 			}
 
 			// Unlike the other delivery actions, this one writes without checking the delivery
 			// status.
-			obj.LastDefaultTerminalDeliveryDurationInMinutes = v;
+			delivery.LastDefaultTerminalDeliveryDurationInMinutes = wholeMinutes;
 		}
 
 		public override string ToString()
