@@ -182,10 +182,10 @@ namespace IxteMex.Api.V4
                 return null;
             }
 
-            var list = PluginSettingsService.Deserialize(settings.RawValue).Select(s => s.CreateFrom()).ToList();
+            var settingValues = PluginSettingsService.Deserialize(settings.RawValue).Select(s => s.CreateFrom()).ToList();
 
             return new IxteMexApiV4::IxteMex.Api.V4.Data.Settings.PluginSettings(settings.PluginKey, settings.BoundEntityId,
-                                           settings.Version, list);
+                                           settings.Version, settingValues);
         }
 
         public Guid GetPaymentProcessorSettingsKey(IExternalPaymentProcessor processor)
