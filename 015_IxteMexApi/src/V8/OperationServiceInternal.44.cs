@@ -113,11 +113,11 @@ namespace IxteMex.Api.V8
                     throw new InvalidOperationException("Cash register has been blocked for cafe session closing, but cafe session doesn't exist.");
                 }
                 
-                var list = Services.CafeSessions.ListOfOrdersWithWrongPaymentStatusBeforeSessionClose(cafeSession);
-                if (!list.IsNullOrEmpty())
+                var wrongPaymentStatusOrders = Services.CafeSessions.ListOfOrdersWithWrongPaymentStatusBeforeSessionClose(cafeSession);
+                if (!wrongPaymentStatusOrders.IsNullOrEmpty())
                 {
                     throw new CafeSessionException("Cannot close cafe session. Closed orders with wrong payment status are found: " +
-                                                    list + ". Orders should be returned properly then the cafe session will be able to be closed.");
+                                                    wrongPaymentStatusOrders + ". Orders should be returned properly then the cafe session will be able to be closed.");
                 }
 
                 // Locking
