@@ -61,7 +61,7 @@ namespace IxteMex.Api.V9.Management
 
             // Each tuple's first item is used as the folder name under the configs, storage and
             // backups roots; backups sit one level deeper, in a "Plugins" subfolder.
-            var list = Services.FrontEntities.GetPluginInfos()
+            var pluginInfos = Services.FrontEntities.GetPluginInfos()
                 .Select(x => new IxteMexApiV9::IxteMex.Api.Management.PluginInfo(
                     x.Item1, x.Item2, x.Item3, x.Item4,
                     Path.Combine(configsHomePath, x.Item1),
@@ -71,7 +71,7 @@ namespace IxteMex.Api.V9.Management
 
             // A materialized list is returned so that callers across the remoting boundary receive
             // a finished snapshot rather than a deferred query.
-            return list;
+            return pluginInfos;
         }
 
         /// <summary>
