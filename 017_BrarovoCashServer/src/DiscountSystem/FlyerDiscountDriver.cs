@@ -88,7 +88,7 @@ namespace Brarovo.CashServer.DiscountSystem
             
             public static ICollection<FlyerOrderItem> SelectItems(IBaseOrderBuilder orderBuilder, IFlyerDiscountItem discountItem)
 	        {
-	            var list = new List<FlyerOrderItem>();
+	            var flyerItems = new List<FlyerOrderItem>();
 	            var orderPrices = ServiceFactory.Instance.PriceList.CalculateOrGetFixedPriceInfos(orderBuilder);
                 foreach (IProductOrderItemBuilder item in orderBuilder.Items.OfType<IProductOrderItemBuilder>())
 	            {
@@ -103,7 +103,7 @@ namespace Brarovo.CashServer.DiscountSystem
 	                    // amount 3.7 yields three entries and the fractional 0.7 never qualifies.
 	                    for (var i = decimal.One; i <= mealOfferCount; i++)
 	                    {
-	                        list.Add(new FlyerOrderItem(item, 1));
+	                        flyerItems.Add(new FlyerOrderItem(item, 1));
 	                    }
 	                }
 	            }
@@ -111,12 +111,12 @@ namespace Brarovo.CashServer.DiscountSystem
 	            // Ordering is by rounded unit price, then by item amount, then items already
 	            // carrying a flyer discount first, so re-running the selection tends to keep
 	            // existing marks stable.
-	            list.Sort((x, y) => CompareFlyerOrderItems(x, y, orderPrices));
+	            flyerItems.Sort((x, y) => CompareFlyerOrderItems(x, y, orderPrices));
 	            // Only the cheapest half of the eligible units is discounted, capped by
 	            // FlyersCount: with 5 qualifying units and FlyersCount 3, count is Min(5/2, 3) =
 	            // 2.
-	            var count = Math.Min(list.Count/2, ((FlyerDiscountItem)discountItem).FlyersCount);
-                return list.GetRange(0, count);
+	            var count = Math.Min(flyerItems.Count/2, ((FlyerDiscountItem)discountItem).FlyersCount);
+                return flyerItems.GetRange(0, count);
 	        }
 	    }
 
