@@ -36,13 +36,13 @@ namespace IxteMex.Common.ValueConverters
                 // An explicit index also moves the cursor, and the cursor does not advance past
                 // it. For example, Value=2 followed by an auto entry reads values[2] again. An
                 // out-of-range index throws.
-                var obj = format.Value == AutoValueIndex ? values[index++] : values[index = format.Value];
-                if (IsEmpty(obj))
+                var value = format.Value == AutoValueIndex ? values[index++] : values[index = format.Value];
+                if (IsEmpty(value))
                 {
                     continue;
                 }
                 // The format receives a single argument, so it should reference only {0}.
-                retval.AppendFormat(culture, format.Format, ApplyConverter(obj, format, culture));
+                retval.AppendFormat(culture, format.Format, ApplyConverter(value, format, culture));
             }
             return retval.ToString();
         }
