@@ -36,12 +36,12 @@ namespace Brarovo.CashServer.UpgradeTool.Core.Common
         /// </summary>
         public static Dictionary<XElement, XElement> GetDictionary(this XElement xml, string name)
         {
-            var dictionary = xml.Element(name);
-            if (dictionary == null)
+            var dictionaryElement = xml.Element(name);
+            if (dictionaryElement == null)
                 return null;
             var result = new Dictionary<XElement, XElement>();
             XElement key = null;
-            foreach (var element in dictionary.Elements())
+            foreach (var element in dictionaryElement.Elements())
             {
                 if (element.Name == KeyElement)
                     key = element;
