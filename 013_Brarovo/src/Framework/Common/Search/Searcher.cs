@@ -79,12 +79,12 @@ namespace Brarovo.Framework.Common.Search
 
         private bool IsMatch(string value, PropertySearchMode mode)
         {
-            var text = searchString;
+            var pattern = searchString;
             if (mode.Contains(PropertySearchMode.OnlyDigits))
             {
                 value = Digits(value);
-                text = Digits(text);
-                if (text.Length == 0)
+                pattern = Digits(pattern);
+                if (pattern.Length == 0)
                     return false;
             }
 
@@ -92,13 +92,13 @@ namespace Brarovo.Framework.Common.Search
                 mode |= PropertySearchMode.StringInclude;
 
             var compare = CultureInfo.CurrentCulture.CompareInfo;
-            return mode.Contains(PropertySearchMode.StringInclude) && compare.IndexOf(value, text, CompareOptions.IgnoreCase) >= 0
-                || mode.Contains(PropertySearchMode.StringDigitsInclude | PropertySearchMode.Phones) && Digits(text).Length > 0
-                    && Digits(value).Contains(Digits(text))
-                || mode.Contains(PropertySearchMode.DecimalEquals) && IsSameNumber(value, text)
-                || mode.Contains(PropertySearchMode.DecimalStartsWith | PropertySearchMode.Prefix) && compare.IsPrefix(value, text, CompareOptions.IgnoreCase)
-                || mode.Contains(PropertySearchMode.StringStartsWith) && Words(value).Any(word => compare.IsPrefix(word, text, CompareOptions.IgnoreCase))
-                || mode.Contains(PropertySearchMode.Full) && compare.Compare(value, text, CompareOptions.IgnoreCase) == 0;
+            return mode.Contains(PropertySearchMode.StringInclude) && compare.IndexOf(value, pattern, CompareOptions.IgnoreCase) >= 0
+                || mode.Contains(PropertySearchMode.StringDigitsInclude | PropertySearchMode.Phones) && Digits(pattern).Length > 0
+                    && Digits(value).Contains(Digits(pattern))
+                || mode.Contains(PropertySearchMode.DecimalEquals) && IsSameNumber(value, pattern)
+                || mode.Contains(PropertySearchMode.DecimalStartsWith | PropertySearchMode.Prefix) && compare.IsPrefix(value, pattern, CompareOptions.IgnoreCase)
+                || mode.Contains(PropertySearchMode.StringStartsWith) && Words(value).Any(word => compare.IsPrefix(word, pattern, CompareOptions.IgnoreCase))
+                || mode.Contains(PropertySearchMode.Full) && compare.Compare(value, pattern, CompareOptions.IgnoreCase) == 0;
         }
 
         /// <summary>Both are numbers, equal to two places after the point.</summary>
