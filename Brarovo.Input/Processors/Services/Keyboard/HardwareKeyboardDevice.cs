@@ -40,19 +40,19 @@ namespace Brarovo.Input.Processors.Services.Keyboard
             var count = 0U;
             if (WinApi.GetRawInputDeviceList(null, ref count, size) != 0 || count == 0)
                 return result;
-            var list = new WinApi.RawInputDeviceList[count];
-            var listed = WinApi.GetRawInputDeviceList(list, ref count, size);
+            var deviceList = new WinApi.RawInputDeviceList[count];
+            var listed = WinApi.GetRawInputDeviceList(deviceList, ref count, size);
             if (listed == uint.MaxValue)
                 return result;
             for (var i = 0; i < listed; i++)
             {
-                if (list[i].Type != WinApi.RawInputDeviceType.RIM_TYPEKEYBOARD)
+                if (deviceList[i].Type != WinApi.RawInputDeviceType.RIM_TYPEKEYBOARD)
                     continue;
-                var name = GetDeviceName(list[i].Device);
+                var name = GetDeviceName(deviceList[i].Device);
                 if (string.IsNullOrEmpty(name))
                     continue;
                 var hardwareId = ToInstanceId(name);
-                result.Add(new HardwareKeyboardDevice(list[i].Device, hardwareId, GetDescription(hardwareId)));
+                result.Add(new HardwareKeyboardDevice(deviceList[i].Device, hardwareId, GetDescription(hardwareId)));
             }
             return result;
         }
