@@ -557,10 +557,10 @@ namespace Brarovo.Framework.Common.XmlSerialization
 
         private static (Type keyType, Type valueType) DictionaryTypes(Type type)
         {
-            var dictionary = new[] { type }.Concat(type.GetInterfaces()).FirstOrDefault(i => i.IsGenericType &&
+            var dictionaryInterface = new[] { type }.Concat(type.GetInterfaces()).FirstOrDefault(i => i.IsGenericType &&
                 (i.GetGenericTypeDefinition() == typeof(IDictionary<,>) ||
                  i.GetGenericTypeDefinition() == typeof(IReadOnlyDictionary<,>)));
-            var arguments = dictionary?.GetGenericArguments() ?? new[] { typeof(object), typeof(object) };
+            var arguments = dictionaryInterface?.GetGenericArguments() ?? new[] { typeof(object), typeof(object) };
             return (arguments[0], arguments[1]);
         }
 
