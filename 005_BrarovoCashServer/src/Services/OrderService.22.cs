@@ -106,7 +106,7 @@ namespace Brarovo.CashServer.Services
 					{
 						// A session that exists but is closed also falls back to the current
 						// session, without a warning.
-						if (cafeSession2 == null)
+						if (paymentSession == null)
 						{
 							Log.Warn(string.Format("{0}: couldn't determine the session number for prepayment (id={1}, sessionId={2}): the session was not found in memory. Using the current session number ({3}).", new object[]
 							{
