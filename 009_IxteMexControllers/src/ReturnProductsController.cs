@@ -216,25 +216,25 @@ namespace IxteMex.Controllers
                 if (pastOrder != null)
                 {
                     IOrderOperationsController orderOperations = Controllers.GetOrderOperations();
-                    foreach (ReturnProductData item2 in markedProducts)
+                    foreach (ReturnProductData markedProduct in markedProducts)
                     {
                         // The middle element of the returned tuple is not used here.
-                        var (arg, _, list) = orderOperations.GetCommodityMarkForDishReturn(model.Order, item2.Dish);
-                        string arg2 = ((arg == CommodityMarkState.Scanned) ? (" Codes: " + string.Join(", ", list)) : string.Empty);
-                        Log.Info(string.Format("Commodity mark scanning for product ({0}) finished with state {1}.{2}", item2.Id.Value, arg, arg2));
-                        if (arg == CommodityMarkState.Canceled)
+                        var (markState, _, codes) = orderOperations.GetCommodityMarkForDishReturn(model.Order, markedProduct.Dish);
+                        string codesText = ((markState == CommodityMarkState.Scanned) ? (" Codes: " + string.Join(", ", codes)) : string.Empty);
+                        Log.Info(string.Format("Commodity mark scanning for product ({0}) finished with state {1}.{2}", markedProduct.Id.Value, markState, codesText));
+                        if (markState == CommodityMarkState.Canceled)
                         {
                             return;
                         }
-                        if (arg == CommodityMarkState.Scanned)
+                        if (markState == CommodityMarkState.Scanned)
                         {
-                            GetUkraineMarkInfo(item2.Id.Value, list, item2.Dish);
+                            GetUkraineMarkInfo(markedProduct.Id.Value, codes, markedProduct.Dish);
                         }
                     }
                 }
                 else if ((closedOrder = model.Order as IClosedOrderInfoModel) != null)
                 {
-                    List<IProductOrderItem> orderProducts = order2.BaseOrder.Items.OfType<IProductOrderItem>().ToList();
+                    List<IProductOrderItem> orderProducts = closedOrder.BaseOrder.Items.OfType<IProductOrderItem>().ToList();
                     List<IChoiceBindingEntry> orderModifiers = orderProducts.SelectMany((IProductOrderItem x) => x.ChoiceBindingEntries).ToList();
                     foreach (ReturnProductData markedProduct in markedProducts)
                     {
@@ -259,10 +259,10 @@ namespace IxteMex.Controllers
             }
             // Everything that touches cash runs while the cafe session is held. A null token or a
             // missing session means the session is closed.
-            using (IDisposable obj2 = Services.CafeSessions.TryUseCafeSession(cashRegister))
+            using (IDisposable sessionUse = Services.CafeSessions.TryUseCafeSession(cashRegister))
             {
                 var cafeSession = Services.CafeSessions[model.CashRegister];
-                if (obj2 == null || cafeSession == null)
+                if (sessionUse == null || cafeSession == null)
                 {
                     MessageBox.ShowWarning(AdditionalOperationsLocalResources.CafeSessionIsClosed);
                     return;
@@ -386,7 +386,7 @@ namespace IxteMex.Controllers
         {
             IClosedOrderBaseModel order = model.Order;
             IPaymentType paymentType = model.PaymentType;
-            Guid? guid;
+            Guid? counteragentId;
             if (!(order is IPastOrderModel pastOrderModel))
             {
                 if (!(order is IClosedOrderInfoModel closedOrderInfoModel))
@@ -396,24 +396,24 @@ namespace IxteMex.Controllers
                 List<(Guid PaymentTypeId, Guid? CounteragentId)> creditPayments = (from p in closedOrderInfoModel.BaseOrder.Payments
                     where p.Type.TransactionType == TransactionType.CREDIT
                     select (PaymentTypeId: p.Type.Id, CounteragentId: (Guid?)p.CreditCounteragentId)).ToList();
-                guid = TryGetCounteragentFromOrderCreditPayments(creditPayments, paymentType);
-                if (!guid.HasValue)
+                counteragentId = TryGetCounteragentFromOrderCreditPayments(creditPayments, paymentType);
+                if (!counteragentId.HasValue)
                 {
                     LogCannotGetCounteragent(closedOrderInfoModel.Id, paymentType, creditPayments);
                 }
             }
             else
             {
-                List<(Guid PaymentTypeId, Guid? CounteragentId)> list = (from p in pastOrderModel.PastOrder.Payments
+                List<(Guid PaymentTypeId, Guid? CounteragentId)> creditPayments = (from p in pastOrderModel.PastOrder.Payments
                     where p.TransactionType == TransactionType.CREDIT
                     select (PaymentTypeId: p.PaymentType.Id, CounteragentId: p.CounteragentTo?.Id)).ToList();
-                guid = TryGetCounteragentFromOrderCreditPayments(list, paymentType);
-                if (!guid.HasValue)
+                counteragentId = TryGetCounteragentFromOrderCreditPayments(creditPayments, paymentType);
+                if (!counteragentId.HasValue)
                 {
-                    LogCannotGetCounteragent(pastOrderModel.Id, paymentType, list);
+                    LogCannotGetCounteragent(pastOrderModel.Id, paymentType, creditPayments);
                 }
             }
-            return guid.HasValue ? Services.ServerEntities.TryGet<IUser>(guid.Value) : null;
+            return counteragentId.HasValue ? Services.ServerEntities.TryGet<IUser>(counteragentId.Value) : null;
         }
 
         /// <summary>
@@ -680,9 +680,9 @@ namespace IxteMex.Controllers
             catch (SilentBrarovoException)
             {
             }
-            catch (BrarovoException ex2)
+            catch (BrarovoException ex)
             {
-                MessageBox.ShowError(ex2.Message);
+                MessageBox.ShowError(ex.Message);
             }
             ViewManager.TryNavigateTo(screenToNavigate);
         }
