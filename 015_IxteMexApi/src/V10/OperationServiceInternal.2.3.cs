@@ -246,28 +246,28 @@ internal sealed partial class OperationServiceInternal : DisconnectableMarshalBy
 			IBaseOrderBuilder orderBuilder = order.CreateBuilder();
 			// The emptiness check runs after conversion, so input items that convert to nothing
 			// also count as an empty list.
-			List<ICookingOrderItemBuilder> source = EditSessionWriter.ConvertOrderCookingItems(products, orderBuilder).ToList<ICookingOrderItemBuilder>();
-			if (source.Count == 0)
+			List<ICookingOrderItemBuilder> cookingItems = EditSessionWriter.ConvertOrderCookingItems(products, orderBuilder).ToList<ICookingOrderItemBuilder>();
+			if (cookingItems.Count == 0)
 			{
 				throw new ArgumentException("Products list is empty", "products");
 			}
 			EditSessionWriter.CheckOrderAccessPermissions(orderBuilder, user);
-			if (source.Any((ICookingOrderItemBuilder cookingOrderItem) => cookingOrderItem.IsDeleted()))
+			if (cookingItems.Any((ICookingOrderItemBuilder cookingOrderItem) => cookingOrderItem.IsDeleted()))
 			{
 				throw new ConstraintViolationException("One or more products are deleted.");
 			}
 			// A null print time marks an item that has not been printed yet.
-			if (source.Any((ICookingOrderItemBuilder cookingOrderItem) => cookingOrderItem.PrintTime == null))
+			if (cookingItems.Any((ICookingOrderItemBuilder cookingOrderItem) => cookingOrderItem.PrintTime == null))
 			{
 				throw new ConstraintViolationException("One or more products haven't been printed yet. Use PrintOrderItemProducts method first.");
 			}
-			if (source.Any((ICookingOrderItemBuilder cookingOrderItem) => cookingOrderItem.CookingStartTime != null))
+			if (cookingItems.Any((ICookingOrderItemBuilder cookingOrderItem) => cookingOrderItem.CookingStartTime != null))
 			{
 				throw new ConstraintViolationException("Cooking of one or more products already started. Cannot start cooking twice.");
 			}
 			// Delayed start is allowed only for courses 2 through 20 inclusive. Course 1 and
 			// anything above 20 are rejected, so a course of 0, 1 or 21 makes the whole call fail.
-			if (source.Any((ICookingOrderItemBuilder cookingOrderItem) => cookingOrderItem.Course < 2 || cookingOrderItem.Course > 20))
+			if (cookingItems.Any((ICookingOrderItemBuilder cookingOrderItem) => cookingOrderItem.Course < 2 || cookingOrderItem.Course > 20))
 			{
 				throw new ConstraintViolationException("One or more products have invalid course. Delayed cooking start is supported for courses [2; {0}] only.", new object[]
 				{
@@ -276,8 +276,8 @@ internal sealed partial class OperationServiceInternal : DisconnectableMarshalBy
 			}
 			// The serve cheque is printed before cooking is recorded. If printing throws, no item
 			// gets a cooking start time.
-			PrintManager.Instance.PrintProductsServeCheque(order, source, Services.Orders.CreatePrinterCounter(orderBuilder));
-			Services.Orders.StartProductsCooking(orderBuilder, source, true, lockHolder.LockedObjects);
+			PrintManager.Instance.PrintProductsServeCheque(order, cookingItems, Services.Orders.CreatePrinterCounter(orderBuilder));
+			Services.Orders.StartProductsCooking(orderBuilder, cookingItems, true, lockHolder.LockedObjects);
 		}
 	}
 
@@ -303,19 +303,19 @@ internal sealed partial class OperationServiceInternal : DisconnectableMarshalBy
 			IBaseOrderBuilder orderBuilder = order.CreateBuilder();
 			EditSessionWriter.CheckOrderAccessPermissions(orderBuilder, user);
 			// The course's items already printed to the kitchen whose cooking has not started.
-			List<ICookingOrderItemBuilder> source = orderBuilder.Items.OfType<ICookingOrderItemBuilder>()
+			List<ICookingOrderItemBuilder> cookingItems = orderBuilder.Items.OfType<ICookingOrderItemBuilder>()
 				.Where((ICookingOrderItemBuilder cookingOrderItem) => cookingOrderItem.Course == courseNumber && !cookingOrderItem.IsDeleted()
 					&& cookingOrderItem.PrintTime.HasValue && cookingOrderItem.CookingStartTime == null)
 				.ToList();
-			if (source.Count == 0)
+			if (cookingItems.Count == 0)
 			{
 				throw new ConstraintViolationException("Order has no printed products of course {0} whose cooking hasn't started yet.", new object[]
 				{
 					courseNumber
 				});
 			}
-			PrintManager.Instance.PrintProductsServeCheque(order, source, Services.Orders.CreatePrinterCounter(orderBuilder));
-			Services.Orders.StartProductsCooking(orderBuilder, source, true, lockHolder.LockedObjects);
+			PrintManager.Instance.PrintProductsServeCheque(order, cookingItems, Services.Orders.CreatePrinterCounter(orderBuilder));
+			Services.Orders.StartProductsCooking(orderBuilder, cookingItems, true, lockHolder.LockedObjects);
 		}
 	}
 
@@ -459,16 +459,16 @@ internal sealed partial class OperationServiceInternal : DisconnectableMarshalBy
 				// With no payment type, Guid.Empty is sent in its place.
 				Services.MainCashOrderPayment.PayOrderAndPayOutOnUser(order.Id, user.Id, (paymentType != null) ? paymentType.Id : Guid.Empty, sum, askCashierForMultiCashRegisterPayment, chequeAdditionalInfo, PluginCallerDeterminator.Instance, true);
 			}
-			catch (FrontConnectionException ex3)
+			catch (FrontConnectionException ex)
 			{
-				Log.Error("Remote payment of order " + order.ToLogString() + " failed. " + ex3.Message);
+				Log.Error("Remote payment of order " + order.ToLogString() + " failed. " + ex.Message);
 				// Connection failures to the main cash desk are logged and reported as a failed
 				// payment action.
-				throw new PaymentActionFailedException(ex3.Message, false);
+				throw new PaymentActionFailedException(ex.Message, false);
 			}
-			catch (OperationFaultException<RemotePaymentFailure> ex4)
+			catch (OperationFaultException<RemotePaymentFailure> ex)
 			{
-				throw this.CreatePaymentExceptionWithDetails(ex4);
+				throw this.CreatePaymentExceptionWithDetails(ex);
 			}
 			Log.Info("Remote payment of order " + order.ToLogString() + " completed.");
 		}
