@@ -149,7 +149,7 @@ public sealed partial class TooltipView
 		popup.BeginAnimation(UIElement.VisibilityProperty, objectAnimationUsingKeyFrames);
 	}
 
-	private void Events_OnShowTooltip(object a, ModelEventArgs<ITooltipModel> e)
+	private void Events_OnShowTooltip(object sender, ModelEventArgs<ITooltipModel> e)
 	{
 		Model = e.Model;
 		Show(e.Model.Sender);
