@@ -41,7 +41,7 @@ internal sealed partial class OperationServiceInternal : DisconnectableMarshalBy
 			CheckLock(lockHolder);
 			IBaseOrderBuilder baseOrderBuilder;
 			this.PrecheckBillOperation(user, baseOrderBuilder = order.CreateBuilder());
-			// An order already in Bill status is not billed again, only printed. The flag tells
+			// An order already in Bill status is not billed again, only printed. isReprint tells
 			// the print manager that the order was billed before this call.
 			bool isReprint = order.Status == OrderStatus.BILL;
 			if (!isReprint)
