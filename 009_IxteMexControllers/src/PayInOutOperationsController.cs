@@ -77,13 +77,13 @@ namespace IxteMex.Controllers
 			                                  !userSelectionResult.SelectedByCardRolling;
 			bool waiterDebtType = payInOutType.In(Services.Config
 				.CafeSetup.Instance.WaiterDebtSettings.PayOutForCourierChange);
-			decimal? num = ViewManager.ShowPayInOutPopup(payInOutType, cafeSession, user,
+			decimal? enteredSum = ViewManager.ShowPayInOutPopup(payInOutType, cafeSession, user,
 				wasSearchedWithoutCardOnly, waiterDebtType, decimal.Zero, null, null);
 			// The waiter debt is changed only when the courier-change popup returned a sum and a
 			// counteragent was chosen. A failure shows an error, but the popup's own result is not
 			// rolled back here.
-			if (waiterDebtType && num != null && userSelectionResult != null &&
-			    !Services.PayInOut.ChangeWaitersDebt(userSelectionResult.User, cafeSession.CashRegister, num.Value))
+			if (waiterDebtType && enteredSum != null && userSelectionResult != null &&
+			    !Services.PayInOut.ChangeWaitersDebt(userSelectionResult.User, cafeSession.CashRegister, enteredSum.Value))
 			{
 				MessageBox.ShowError(CashServerLocalResources.PayOutForCourierChangeError, null);
 			}
@@ -158,30 +158,28 @@ namespace IxteMex.Controllers
 					CommonUILocalResources.Attention, false, null, null);
 				return false;
 			}
-			decimal? num = payInOutModel.PayInOutType.Limit;
+			decimal? typeLimit = payInOutModel.PayInOutType.Limit;
 			// A type limit of zero or below counts as no limit. The effective cap is the smaller
 			// of the type limit and limitSum when both exist, otherwise whichever one is present.
 			// Example: type limit 1000 and limitSum 400 give a cap of 400; type limit 0 and
 			// limitSum null give no cap.
-			decimal? num2 = (num != null && num.GetValueOrDefault() > decimal.Zero)
+			decimal? positiveTypeLimit = (typeLimit != null && typeLimit.GetValueOrDefault() > decimal.Zero)
 				? new decimal?(payInOutModel.PayInOutType.Limit.Value)
 				: null;
-			decimal? num3;
-			if (num2 == null || limitSum == null)
+			decimal? cap;
+			if (positiveTypeLimit == null || limitSum == null)
 			{
-				num = num2;
-				num3 = ((num != null) ? num : limitSum);
+				cap = positiveTypeLimit ?? limitSum;
 			}
 			else
 			{
-				num3 = new decimal?(Math.Min(num2.Value, limitSum.Value));
+				cap = new decimal?(Math.Min(positiveTypeLimit.Value, limitSum.Value));
 			}
-			decimal? num4 = num3;
-			if (num4 != null && decimalValue > num4.GetValueOrDefault())
+			if (cap != null && decimalValue > cap.GetValueOrDefault())
 			{
 				MessageBox.ShowOk(
 					string.Format(PayInOutLocalResources.PleaseInputSumThatSatisfiesToLimit,
-						CurrencyHelper.MoneyToString(num4.Value)), PayInOutLocalResources.PayInOrOut, false, null,
+						CurrencyHelper.MoneyToString(cap.Value)), PayInOutLocalResources.PayInOrOut, false, null,
 					null);
 				return false;
 			}
@@ -235,15 +233,15 @@ namespace IxteMex.Controllers
 			{
 				if (Services.CashDrawers.UseCashDrawersMapping)
 				{
-					decimal? num = sum;
+					decimal? payoutSum = sum;
 					decimal? cashTransactionSum = session.GetCashTransactionSum(externalCashDrawer == null
 						? null
 						: new Guid?(externalCashDrawer.Id));
 					// Only throws when both values are present; a drawer with no recorded cash
 					// transactions (null sum) lets the payout through. Example: sum 500 against a
 					// drawer total of 300 throws; against null it posts.
-					if ((num.GetValueOrDefault() > cashTransactionSum.GetValueOrDefault()) &&
-					    (num != null && cashTransactionSum != null))
+					if ((payoutSum.GetValueOrDefault() > cashTransactionSum.GetValueOrDefault()) &&
+					    (payoutSum != null && cashTransactionSum != null))
 					{
 						throw new BrarovoException(PayInOutLocalResources.CashDrawerHasNotEnoughCash);
 					}
