@@ -25,16 +25,16 @@ namespace IxteMex.Api.V10Preview2.Extensions
     {
       if (task == null)
         throw new ArgumentNullException(nameof (task));
-      List<ChequePayment> list1;
+      List<ChequePayment> cashPayments;
       if (task.CashPayments == null)
-        list1 = new List<ChequePayment>();
+        cashPayments = new List<ChequePayment>();
       else
-        list1 = task.CashPayments.Select((Func<ChequeCardPayment, ChequePayment>) (p => new ChequePayment(p.Name, p.Sum, p.PaymentRegisterId, p.IsDefaultNonCash, p.Comment))).ToList();
-      List<ChequePayment> list2;
+        cashPayments = task.CashPayments.Select((Func<ChequeCardPayment, ChequePayment>) (p => new ChequePayment(p.Name, p.Sum, p.PaymentRegisterId, p.IsDefaultNonCash, p.Comment))).ToList();
+      List<ChequePayment> cardPayments;
       if (task.CardPayments == null)
-        list2 = new List<ChequePayment>();
+        cardPayments = new List<ChequePayment>();
       else
-        list2 = task.CardPayments.Select<ChequeCardPayment, ChequePayment>((Func<ChequeCardPayment, ChequePayment>) (p => new ChequePayment(p.Name, p.Sum, p.PaymentRegisterId, p.IsDefaultNonCash, p.Comment)
+        cardPayments = task.CardPayments.Select<ChequeCardPayment, ChequePayment>((Func<ChequeCardPayment, ChequePayment>) (p => new ChequePayment(p.Name, p.Sum, p.PaymentRegisterId, p.IsDefaultNonCash, p.Comment)
         {
           FiscalTags = AgentTasksExtensions.ConvertToApi(p.FiscalTags)
         })).ToList();
@@ -51,8 +51,8 @@ namespace IxteMex.Api.V10Preview2.Extensions
         OfdEmail = task.OfdEmail,
         IsInternetPayment = task.IsInternetPayment,
         TaxationSystem = AgentTasksExtensions.ConvertToApi(task.TaxationSystem),
-        CashPayments = list1,
-        CardPayments = list2,
+        CashPayments = cashPayments,
+        CardPayments = cardPayments,
         PrepaymentIds = task.PrepaymentIds,
         IsProductRefund = task.IsProductRefund,
         AdditionalChequeAttribute = task.AdditionalChequeAttribute,
