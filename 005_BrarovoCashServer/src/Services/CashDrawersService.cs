@@ -233,30 +233,30 @@ namespace Brarovo.CashServer.Services
 			{
 				throw new InvalidOperationException("User already has binding to the cash drawer of the cash register");
 			}
-			ICashDrawerHolder cashDrawerHolder2 = CashDrawersService.GetCashDrawerHolder(cashRegister, cashDrawer);
-			if (cashDrawerHolder2 == null)
+			ICashDrawerHolder drawerHolder = CashDrawersService.GetCashDrawerHolder(cashRegister, cashDrawer);
+			if (drawerHolder == null)
 			{
 				return false;
 			}
 			bool result;
 			lock (this.syncObj)
 			{
-				List<ICashDrawerHolder> list2;
-				if (this.cashDrawersMapping.UsersWithCashDrawers.TryGetValue(user, out list2))
+				List<ICashDrawerHolder> userDrawerHolders;
+				if (this.cashDrawersMapping.UsersWithCashDrawers.TryGetValue(user, out userDrawerHolders))
 				{
-					if (list2.Contains(cashDrawerHolder2))
+					if (userDrawerHolders.Contains(drawerHolder))
 					{
 						// Adding a binding that already exists returns true without saving or
 						// firing an event.
 						return true;
 					}
-					list2.Add(cashDrawerHolder2);
+					userDrawerHolders.Add(drawerHolder);
 				}
 				else
 				{
 					this.cashDrawersMapping.UsersWithCashDrawers.Add(user, new List<ICashDrawerHolder>(1)
 					{
-						cashDrawerHolder2
+						drawerHolder
 					});
 				}
 				this.Log.DebugFormat("Add link cash drawer {0} to user {1}.", new object[]
@@ -265,7 +265,7 @@ namespace Brarovo.CashServer.Services
 					cashierId
 				});
 				this.cashDrawersMapping.Save();
-				FrontEventsHelper.FireCashDrawerBound(cashDrawerHolder2, user, manager);
+				FrontEventsHelper.FireCashDrawerBound(drawerHolder, user, manager);
 				result = true;
 			}
 			return result;
