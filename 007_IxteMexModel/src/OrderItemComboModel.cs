@@ -143,28 +143,28 @@ namespace IxteMex.Model
 
 		private OrderProductState CalculateState()
 		{
-			OrderItemProductModel[] array = Children.OfType<OrderItemProductModel>().ToArray();
+			OrderItemProductModel[] productChildren = Children.OfType<OrderItemProductModel>().ToArray();
 			// Min is called only on a non-empty array, because Min on an empty sequence throws.
-			OrderProductState? orderProductState = ((!array.Any()) ? ((OrderProductState?)null) : new OrderProductState?(array.Min((OrderItemProductModel p) => p.State)));
-			OrderItemCompoundModel[] array2 = Children.OfType<OrderItemCompoundModel>().ToArray();
-			OrderProductState? orderProductState2 = ((!array2.Any()) ? ((OrderProductState?)null) : new OrderProductState?(array2.Min((OrderItemCompoundModel p) => p.State)));
+			OrderProductState? productsState = ((!productChildren.Any()) ? ((OrderProductState?)null) : new OrderProductState?(productChildren.Min((OrderItemProductModel p) => p.State)));
+			OrderItemCompoundModel[] compoundChildren = Children.OfType<OrderItemCompoundModel>().ToArray();
+			OrderProductState? compoundsState = ((!compoundChildren.Any()) ? ((OrderProductState?)null) : new OrderProductState?(compoundChildren.Min((OrderItemCompoundModel p) => p.State)));
 			// A combo with no product or compound children counts as New.
-			if (!orderProductState.HasValue && !orderProductState2.HasValue)
+			if (!productsState.HasValue && !compoundsState.HasValue)
 			{
 				return OrderProductState.Added;
 			}
-			if (!orderProductState2.HasValue)
+			if (!compoundsState.HasValue)
 			{
-				return orderProductState.Value;
+				return productsState.Value;
 			}
-			if (!orderProductState.HasValue)
+			if (!productsState.HasValue)
 			{
-				return orderProductState2.Value;
+				return compoundsState.Value;
 			}
 			// Returns the smaller of the two minimums, so the combo shows the least advanced state
 			// among all products and compounds. With products at Ready and a compound at New, the
 			// result is New.
-			return (orderProductState.Value >= orderProductState2.Value) ? orderProductState2.Value : orderProductState.Value;
+			return (productsState.Value >= compoundsState.Value) ? compoundsState.Value : productsState.Value;
 		}
 
 		private string CalculateSelectiveAppliedDisounts()
