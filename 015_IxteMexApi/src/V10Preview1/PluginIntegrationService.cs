@@ -122,11 +122,11 @@ namespace IxteMex.Api.V10Preview1
 			}
 			// All items are sent in one server call, after every item has passed validation, so a
 			// failed check leaves nothing written.
-			List<ByValue<PluginSettings>> list2 = (from s in settings
+			List<ByValue<PluginSettings>> settingsToSend = (from s in settings
 			select new ByValue<PluginSettings>(s)).ToList<ByValue<PluginSettings>>();
 			try
 			{
-				((IServiceMethodCall<object>)ServiceClientFactory.FrontUpdateService.UpdatePluginSettings(list2)).CallSync();
+				((IServiceMethodCall<object>)ServiceClientFactory.FrontUpdateService.UpdatePluginSettings(settingsToSend)).CallSync();
 			}
 			catch (BrarovoServiceException ex)
 			{
