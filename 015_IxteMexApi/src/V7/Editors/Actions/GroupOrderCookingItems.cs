@@ -99,11 +99,11 @@ namespace IxteMex.Api.V7.Editors.Actions
 			IBaseOrderBuilder order = EditSessionWriter.GetOrder(createdEntities, context.CachedEntities, Order);
 			// Stubs are resolved against entities created earlier in the session, and the fallback
 			// conversion ties each stub to this order.
-			List<ICookingOrderItemBuilder> list = CookingItems.Select((IOrderCookingItemStub s) => EditSessionWriter.GetOrderCookingItem(createdEntities, s, () => EditSessionWriter.ConvertOrderCookingItem(s, order))).ToList();
+			List<ICookingOrderItemBuilder> cookingItems = CookingItems.Select((IOrderCookingItemStub s) => EditSessionWriter.GetOrderCookingItem(createdEntities, s, () => EditSessionWriter.ConvertOrderCookingItem(s, order))).ToList();
 			// Checks run on the resolved builders, so properties such as PrintTime and the section
 			// are read from current state and not from the stubs.
-			CheckArguments(list, order, context);
-			Apply(list, order, context);
+			CheckArguments(cookingItems, order, context);
+			Apply(cookingItems, order, context);
 			// The order is registered as changed only after Apply succeeds; an exception leaves it
 			// unregistered.
 			context.CachedEntities.AddChangedOrder(order);
@@ -148,30 +148,30 @@ namespace IxteMex.Api.V7.Editors.Actions
 			}
 			// Other items of the same guest, excluding the selected ones, are the candidates that
 			// could break the run or belong to a group just before it.
-			List<IRootOrderItemBuilder> list = (from orderItem in order.Items
+			List<IRootOrderItemBuilder> otherGuestItems = (from orderItem in order.Items
 				where orderItem.GuestId == guestId
 				select orderItem).Except(cookingItems).ToList();
-			List<ICookingOrderItemBuilder> list2 = cookingItems.OrderBy((ICookingOrderItemBuilder orderItem) => orderItem.OrderRank).ToList();
-			int firstItemRank = list2.First().OrderRank;
-			int lastItemRank = list2.Last().OrderRank;
+			List<ICookingOrderItemBuilder> sortedCookingItems = cookingItems.OrderBy((ICookingOrderItemBuilder orderItem) => orderItem.OrderRank).ToList();
+			int firstItemRank = sortedCookingItems.First().OrderRank;
+			int lastItemRank = sortedCookingItems.Last().OrderRank;
 			// Any other guest item ranked strictly between the lowest and highest selected rank
 			// means the selection is not consecutive. With selected ranks 2 and 5, an item at rank
 			// 3 is rejected.
-			IRootOrderItemBuilder rootOrderItemBuilder = list.FirstOrDefault((IRootOrderItemBuilder orderItem) => orderItem.OrderRank > firstItemRank && orderItem.OrderRank < lastItemRank);
+			IRootOrderItemBuilder rootOrderItemBuilder = otherGuestItems.FirstOrDefault((IRootOrderItemBuilder orderItem) => orderItem.OrderRank > firstItemRank && orderItem.OrderRank < lastItemRank);
 			if (rootOrderItemBuilder != null)
 			{
 				throw new ConstraintViolationException("Only consecutive order items can be combined into group. There is “{0}” ({1}) breaking item between specified products.", rootOrderItemBuilder.GetName(), rootOrderItemBuilder.Id);
 			}
 			// The nearest earlier item of the guest is checked as well, because its mix flag would
 			// join it to the first selected item.
-			IProductOrderItemBuilder cookingOrderItemBuilder = list.LastOrDefault((IRootOrderItemBuilder orderItem) => orderItem.OrderRank < firstItemRank) as IProductOrderItemBuilder;
+			IProductOrderItemBuilder cookingOrderItemBuilder = otherGuestItems.LastOrDefault((IRootOrderItemBuilder orderItem) => orderItem.OrderRank < firstItemRank) as IProductOrderItemBuilder;
 			if (cookingItems.Any((ICookingOrderItemBuilder orderItem) => orderItem.HasNotDeletedMix()) || (cookingOrderItemBuilder != null && cookingOrderItemBuilder.HasNotDeletedMix()))
 			{
 				throw new ConstraintViolationException("Some of the specified order items are already part of another group.");
 			}
 			// The flag is set on every item except the highest-ranked one, so it links each item
 			// to the next. With ranks 2, 3 and 4, only 2 and 3 get HasMix.
-			list2.SkipLast(1).ForEach(delegate(ICookingOrderItemBuilder orderItem)
+			sortedCookingItems.SkipLast(1).ForEach(delegate(ICookingOrderItemBuilder orderItem)
 			{
 				orderItem.HasMix = true;
 			});
