@@ -128,26 +128,26 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions
 
     public override string ToString()
     {
-      string str1 = this.CustomName;
-      string str2;
+      string customName = this.CustomName;
+      string orderText;
       if (!(this.Order is IxteMexApiV10Preview1::IxteMex.Api.Data.Common.IEntity entity))
       {
         IOrderStub order = this.Order;
-        str2 = (order != null ? order.ToString() : (string) null) ?? "null";
+        orderText = (order != null ? order.ToString() : null) ?? "null";
       }
       else
-        str2 = entity.Id.ToString();
+        orderText = entity.Id.ToString();
       // The Order value's closing quote comes from the following literal in the return.
-      string str3 = "Order=\"" + str2;
-      string str4;
+      string orderPart = "Order=\"" + orderText;
+      string componentText;
       if (!(this.CompoundComponent is IxteMexApiV10Preview1::IxteMex.Api.Data.Common.IEntity entity1))
       {
         IOrderCompoundItemComponentStub compoundComponent = this.CompoundComponent;
-        str4 = (compoundComponent != null ? compoundComponent.ToString() : (string) null) ?? "null";
+        componentText = (compoundComponent != null ? compoundComponent.ToString() : null) ?? "null";
       }
       else
-        str4 = entity1.Id.ToString();
-      return ((object) this).GetType().Name + ": CustomName=\"" + str1 + "\", " + str3 + "\", CompoundComponent=\"" + str4 + "\"";
+        componentText = entity1.Id.ToString();
+      return this.GetType().Name + ": CustomName=\"" + customName + "\", " + orderPart + "\", CompoundComponent=\"" + componentText + "\"";
     }
   }
 }
