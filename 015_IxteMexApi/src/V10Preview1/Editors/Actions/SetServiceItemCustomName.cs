@@ -127,25 +127,25 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions
 
     public override string ToString()
     {
-      string str1 = this.CustomName;
-      string str2;
+      string customName = this.CustomName;
+      string orderText;
       if (!(this.Order is IxteMexApiV10Preview1::IxteMex.Api.Data.Common.IEntity entity))
       {
         IOrderStub order = this.Order;
-        str2 = (order != null ? order.ToString() : (string) null) ?? "null";
+        orderText = (order != null ? order.ToString() : null) ?? "null";
       }
       else
-        str2 = entity.Id.ToString();
-      string str3 = "Order=\"" + str2;
-      string str4;
+        orderText = entity.Id.ToString();
+      string orderPart = "Order=\"" + orderText;
+      string itemText;
       if (!(this.OrderItem is IxteMexApiV10Preview1::IxteMex.Api.Data.Common.IEntity entity1))
       {
         IOrderServiceItemStub orderItem = this.OrderItem;
-        str4 = (orderItem != null ? orderItem.ToString() : (string) null) ?? "null";
+        itemText = (orderItem != null ? orderItem.ToString() : null) ?? "null";
       }
       else
-        str4 = entity1.Id.ToString();
-      return ((object) this).GetType().Name + ": CustomName=\"" + str1 + "\", " + str3 + "\", OrderItem=\"" + str4 + "\"";
+        itemText = entity1.Id.ToString();
+      return this.GetType().Name + ": CustomName=\"" + customName + "\", " + orderPart + "\", OrderItem=\"" + itemText + "\"";
     }
   }
 }
