@@ -205,15 +205,15 @@ namespace IxteMex.Api.V6
             // The delivery and cancel cause are resolved to internal records before the disposal
             // guard is taken, so a contract object that cannot be resolved fails without entering
             // the guarded section.
-            var source1 = GetDeliveryOrderSource(delivery);
-            var source2 = GetDeliveryCancelCauseSource(cancelCause);
+            var deliverySource = GetDeliveryOrderSource(delivery);
+            var cancelCauseSource = GetDeliveryCancelCauseSource(cancelCause);
             using (PreventDisposing())
             {
                 // Credentials are resolved inside the guard, unlike the other arguments, so the
                 // user lookup and the cancellation run under the same protection from disposal.
-                var source3 = GetUser(credentials);
+                var user = GetUser(credentials);
                 Log.DebugFormat("Plugin “{0}” is calling CancelNewDelivery operation", plugin.Name);
-                CancelNewDelivery(source3, source1, source2);
+                CancelNewDelivery(user, deliverySource, cancelCauseSource);
             }
         }
 
@@ -461,12 +461,12 @@ namespace IxteMex.Api.V6
         /// </summary>
         decimal IOperationService.GetPrice(Assortment.IProduct product, Assortment.IProductSize productSize, Orders.IPriceCategory priceCategory, DateTime pricingTime)
         {
-            var source1 = GetProductSource(product);
-            var source2 = productSize != null ? GetProductSizeSource(productSize) : null;
-            var source3 = priceCategory != null ? GetPriceCategorySource(priceCategory) : null;
+            var productSource = GetProductSource(product);
+            var productSizeSource = productSize != null ? GetProductSizeSource(productSize) : null;
+            var priceCategorySource = priceCategory != null ? GetPriceCategorySource(priceCategory) : null;
             using (PreventDisposing())
             {
-                return GetPrice(source1, source2, source3, pricingTime);
+                return GetPrice(productSource, productSizeSource, priceCategorySource, pricingTime);
             }
         }
 
