@@ -207,13 +207,13 @@ namespace IxteMex.Model {
 				CollectionHelper.AddRange(Builder.RemovedOrderItems, sourceOrder.Builder.RemovedOrderItems);
 				// Emptied so the removed items are listed only on this order.
 				sourceOrder.Builder.RemovedOrderItems.Clear();
-				var baseOrderEntity = sourceOrder.Builder.ToBaseOrder();
-				var order1 = Builder.ToBaseOrder();
+				var sourceOrderEntity = sourceOrder.Builder.ToBaseOrder();
+				var targetOrderEntity = Builder.ToBaseOrder();
 				// Both orders are saved in one call, so the server sees the items leave one order
 				// and join the other together.
-				Services.FrontEntities.Save(true, token, new IFrontEntity[] { baseOrderEntity, order1 });
-				sourceOrder.Update(baseOrderEntity);
-				Update(order1);
+				Services.FrontEntities.Save(true, token, new IFrontEntity[] { sourceOrderEntity, targetOrderEntity });
+				sourceOrder.Update(sourceOrderEntity);
+				Update(targetOrderEntity);
 			}
 		}
 
