@@ -560,8 +560,8 @@ namespace IxteMex.Controllers
                     // The banquet is carried over to the target before the emptied source order is
                     // deleted. The order is fetched again as an entity for deletion.
                     order.MoveBanquetTo(o, lockHolder.LockedObjects);
-                    var order2 = Services.FrontEntities.Get<IBaseOrderEntity>(order.Id);
-                    Controllers.GetOrderOperations().DeleteOrder(order2, false, null, lockHolder.LockedObjects, receiptCashRegister: cashRegister);
+                    var sourceOrderEntity = Services.FrontEntities.Get<IBaseOrderEntity>(order.Id);
+                    Controllers.GetOrderOperations().DeleteOrder(sourceOrderEntity, false, null, lockHolder.LockedObjects, receiptCashRegister: cashRegister);
                 }
 
                 ClosePopup();
