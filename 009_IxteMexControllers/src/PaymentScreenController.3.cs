@@ -161,9 +161,9 @@ namespace IxteMex.Controllers
                 if (model.Order.IsBanquetOrder() && Services.License.IsModulePresent(21057109))
                 {
                     model.OrderBuilder.EInvoiceOrganizationId = eInvoicePopupResult.IsEmpty ? Guid.Empty : eInvoicePopupResult.OrganizationDetailsInfo.CustomerId;
-                    var order1 = model.OrderBuilder.ToBaseOrder();
-                    model.OrderBuilder.Update(order1);
-                    order1.Save(LockedObjectsToken);
+                    var baseOrder = model.OrderBuilder.ToBaseOrder();
+                    model.OrderBuilder.Update(baseOrder);
+                    baseOrder.Save(LockedObjectsToken);
                 }
                 return;
             }
