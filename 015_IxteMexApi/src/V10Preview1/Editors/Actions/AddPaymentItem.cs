@@ -106,9 +106,9 @@ string IEditActionBase.Description {
 
 IEnumerable<Guid> IEditActionBase.GetLockableEntitiesIds() {
     // Only an order stub that is an existing entity has an id to lock.
-    var entity0 = this.Order as IEntity;
-    if (entity0 != null)
-        yield return entity0.Id;
+    var orderEntity = this.Order as IEntity;
+    if (orderEntity != null)
+        yield return orderEntity.Id;
 }
 
 IEnumerable<Permission> IEditActionBase.GetRequiredPermissions() {
