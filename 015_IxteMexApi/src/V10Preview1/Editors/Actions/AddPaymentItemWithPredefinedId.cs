@@ -148,9 +148,9 @@ string IEditActionBase.Description {
 /// nothing.
 /// </summary>
 IEnumerable<Guid> IEditActionBase.GetLockableEntitiesIds() {
-    var entity0 = this.Order as IEntity;
-    if (entity0 != null)
-        yield return entity0.Id;
+    var orderEntity = this.Order as IEntity;
+    if (orderEntity != null)
+        yield return orderEntity.Id;
 }
 
 IEnumerable<Permission> IEditActionBase.GetRequiredPermissions() {
