@@ -326,12 +326,12 @@ namespace IxteMex.Api.V10Preview1 {
             var userSource = user != null ? GetUserSource(user) : null;
 
             using (PreventDisposing()) {
-                // user2 is the caller taken from the credentials. The user argument is a separate,
+                // caller is the user taken from the credentials. The user argument is a separate,
                 // optional target that is resolved above.
-                var user2 = GetUser(credentials);
+                var caller = GetUser(credentials);
                 Log.DebugFormat("Plugin “{0}” is calling OpenPersonalSession operation", plugin.Name);
                 // The boolean comes from the inner call and is returned unchanged.
-                var result = OpenPersonalSession(user2, roleSource, userSource);
+                var result = OpenPersonalSession(caller, roleSource, userSource);
                 if (isTraceEnabled) {
                     Log.Trace(string.Format("End method OpenPersonalSession from plugin “{0}” with {1} ({2})", plugin.Name, result, start));
                 }
