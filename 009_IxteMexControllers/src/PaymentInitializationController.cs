@@ -144,11 +144,9 @@ namespace IxteMex.Controllers
                     var mainGuestPhone = Services.CommonEntities.Get<ICustomerEntity>(customerId).GetMainPhone();
                     if (mainGuestPhone != null)
                     {
-                        bool result2 = Controllers.GetCustomerToOrderBindingController().TryVerifyGuestPhoneNumber(order, mainGuestPhone.Number);
-
                         // Cancelling or failing verification drops the whole payment, even though
                         // the operator has already confirmed the sum in the popup.
-                        if (!result2)
+                        if (!Controllers.GetCustomerToOrderBindingController().TryVerifyGuestPhoneNumber(order, mainGuestPhone.Number))
                             return false;
 
                         var verifiedAuthorizationData = order.BraratroCard51Info.AuthorizationData;
