@@ -151,28 +151,28 @@ namespace IxteMex.Api.V7.Editors.Actions
             object[] formatArgs = new object[4];
             formatArgs[0] = base.GetType().Name;
             formatArgs[1] = this.Price;
-            IEntity entity = this.Combo;
+            IEntity comboEntity = this.Combo;
             object comboText;
-            if (entity == null)
+            if (comboEntity == null)
             {
                 IOrderComboStub combo = this.Combo;
                 comboText = ((combo != null) ? combo.ToString() : null) ?? "null";
             }
             else
             {
-                comboText = entity.Id.ToString();
+                comboText = comboEntity.Id.ToString();
             }
             formatArgs[2] = comboText;
-            IEntity entity2 = this.Order;
+            IEntity orderEntity = this.Order;
             object orderText;
-            if (entity2 == null)
+            if (orderEntity == null)
             {
                 IOrderStub order = this.Order;
                 orderText = ((order != null) ? order.ToString() : null) ?? "null";
             }
             else
             {
-                orderText = entity2.Id.ToString();
+                orderText = orderEntity.Id.ToString();
             }
             formatArgs[3] = orderText;
             return string.Format(format, formatArgs);
