@@ -118,16 +118,16 @@ namespace IxteMex.Api.V7.Editors.Actions
             formatArgs[0] = base.GetType().Name;
             formatArgs[1] = this.CustomPriority;
             formatArgs[2] = this.IsTopPriority;
-            IEntity entity = this.Order;
+            IEntity orderEntity = this.Order;
             object orderText;
-            if (entity == null)
+            if (orderEntity == null)
             {
                 IOrderStub order = this.Order;
                 orderText = ((order != null) ? order.ToString() : null) ?? "null";
             }
             else
             {
-                orderText = entity.Id.ToString();
+                orderText = orderEntity.Id.ToString();
             }
             formatArgs[3] = orderText;
             return string.Format(format, formatArgs);
