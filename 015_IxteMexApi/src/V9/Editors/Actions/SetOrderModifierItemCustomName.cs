@@ -144,14 +144,14 @@ namespace IxteMex.Api.V9.Editors.Actions
             parts[1] = ": CustomName=\"";
             parts[2] = this.CustomName;
             parts[3] = "\", Order=\"";
-            IEntity entity = this.Order;
-            parts[4] = ((entity != null) ? entity.Id.ToString() : (this.Order?.ToString() ?? "null"));
+            IEntity orderEntity = this.Order;
+            parts[4] = ((orderEntity != null) ? orderEntity.Id.ToString() : (this.Order?.ToString() ?? "null"));
             parts[5] = "\", OrderItem=\"";
-            IEntity entity2 = this.OrderItem;
-            parts[6] = ((entity2 != null) ? entity2.Id.ToString() : (this.OrderItem?.ToString() ?? "null"));
+            IEntity orderItemEntity = this.OrderItem;
+            parts[6] = ((orderItemEntity != null) ? orderItemEntity.Id.ToString() : (this.OrderItem?.ToString() ?? "null"));
             parts[7] = "\", Modifier=\"";
-            IEntity entity3 = this.Modifier;
-            parts[8] = ((entity3 != null) ? entity3.Id.ToString() : (this.Modifier?.ToString() ?? "null"));
+            IEntity modifierEntity = this.Modifier;
+            parts[8] = ((modifierEntity != null) ? modifierEntity.Id.ToString() : (this.Modifier?.ToString() ?? "null"));
             parts[9] = "\"";
             return string.Concat(parts);
         }
