@@ -144,11 +144,9 @@ namespace IxteMex.Controllers
                     var mainGuestPhone = Services.CommonEntities.Get<ICustomerEntity>(customerId).GetMainPhone();
                     if (mainGuestPhone != null)
                     {
-                        bool result2 = Controllers.GetCustomerToOrderBindingController().TryVerifyGuestPhoneNumber(order, mainGuestPhone.Number);
-
                         // Cancelling or failing verification drops the whole payment, even though
                         // the operator has already confirmed the sum in the popup.
-                        if (!result2)
+                        if (!Controllers.GetCustomerToOrderBindingController().TryVerifyGuestPhoneNumber(order, mainGuestPhone.Number))
                             return false;
 
                         var verifiedAuthorizationData = order.BraratroCard51Info.AuthorizationData;
@@ -628,23 +626,23 @@ namespace IxteMex.Controllers
         {
             // The text is built from the UserType flags in a fixed order: employee, supplier,
             // client, joined by the localized "or". With no matching flag it is empty.
-            var list = new List<string>(3);
+            var userTypeNames = new List<string>(3);
             if ((type & UserType.EMPLOYEE) == UserType.EMPLOYEE)
             {
-                list.Add(PaymentPageLocalResources.Employee_s);
+                userTypeNames.Add(PaymentPageLocalResources.Employee_s);
             }
 
             if ((type & UserType.SUPPLIER) == UserType.SUPPLIER)
             {
-                list.Add(PaymentPageLocalResources.Supplier_s);
+                userTypeNames.Add(PaymentPageLocalResources.Supplier_s);
             }
 
             if ((type & UserType.CLIENT) == UserType.CLIENT)
             {
-                list.Add(PaymentPageLocalResources.Client_s);
+                userTypeNames.Add(PaymentPageLocalResources.Client_s);
             }
 
-            return list.Join(PaymentPageLocalResources._OR_);
+            return userTypeNames.Join(PaymentPageLocalResources._OR_);
         }
     }
 }

@@ -471,9 +471,9 @@ namespace Brarovo.CashServer.Services
         /// </summary>
         public string GetCafeSessionInfo(IEnumerable<string> cashRegistersNamesWithOpenCafeSession)
         {
-            var list = cashRegistersNamesWithOpenCafeSession.ToList();
-            return list.Count == 0 ? AttendanceLocalResources.AttendancesAreAlreadyVerified :
-                string.Format(AttendanceLocalResources.ExistOpenCafeSession, list.Join(Environment.NewLine));
+            var cashRegisterNames = cashRegistersNamesWithOpenCafeSession.ToList();
+            return cashRegisterNames.Count == 0 ? AttendanceLocalResources.AttendancesAreAlreadyVerified :
+                string.Format(AttendanceLocalResources.ExistOpenCafeSession, cashRegisterNames.Join(Environment.NewLine));
         }
 
         /// <summary>
@@ -580,7 +580,7 @@ namespace Brarovo.CashServer.Services
                 .Concat(fiscalDocumentRequestsToDelete)
                 .Concat(nonFiscalOperationResultsToDelete)
                 .Concat(dax.FrontEntities.GetAll<IFiscalDocumentCustomData>(d => operationsToDelete.Select(o => o.Id).Contains(d.OperationId)))
-                .ContinueWith((IFrontEntity)cafeSession)
+                .ContinueWith(cafeSession)
                 .ToList(),
                 token);
 

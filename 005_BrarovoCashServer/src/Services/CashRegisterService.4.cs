@@ -428,8 +428,8 @@ namespace Brarovo.CashServer.Services
             // 10.00 over 3 codes is three 3.333… values, rounded so the three parts total exactly
             // 10.00. The codeIndex-th share is returned, so the same call made for every index
             // covers the whole sum with nothing lost or counted twice.
-            var array = Enumerable.Repeat(expectedSum / codesCount, codesCount).ToList();
-            return CurrencyHelper.CurrencySpecificDistributeUniformly(array, expectedSum)[codeIndex];
+            var shares = Enumerable.Repeat(expectedSum / codesCount, codesCount).ToList();
+            return CurrencyHelper.CurrencySpecificDistributeUniformly(shares, expectedSum)[codeIndex];
         }
 
         private static IEnumerable<ChequeTaskDiscountIncreaseItem> ConvertDiscountItem(
@@ -480,7 +480,7 @@ namespace Brarovo.CashServer.Services
             }
 
             string strCard = string.Empty;
-            var cardDiscountType = (ICardDiscountType)((IDiscountItem)cardDiscountItem).Type;
+            var cardDiscountType = (ICardDiscountType)cardDiscountItem.Type;
 
             if (!string.IsNullOrEmpty(cardDiscountItem.Card.Card) && cardDiscountType.NumOfPrintedDigits > 0)
             {
@@ -501,7 +501,7 @@ namespace Brarovo.CashServer.Services
             // The percent and the sum are negated, so a card discount goes onto the receipt as a
             // negative adjustment.
             return new ChequeTaskDiscountIncreaseItem(
-                ((IDiscountItem)cardDiscountItem).Type.PrintableName,
+                cardDiscountItem.Type.PrintableName,
                 -DiscountHelper.CalculateDiscountPercent(orderSum, appliedDiscountItem.GetDiscountSum(), true),
                 -appliedDiscountItem.GetDiscountSum(),
                 strCard);

@@ -29,16 +29,16 @@ namespace IxteMex.Api.V7
 				// The field is read into a local of type object and the null check runs on that
 				// local. The cast back to the concrete notification type happens only when the
 				// value is stored and returned.
-				object obj = orderSplittedByCashRegisters;
-				if (obj == null)
+				object notification = orderSplittedByCashRegisters;
+				if (notification == null)
 				{
 					// The handler type is IRemotableAction because this notification yields no
 					// result. The Guid array in the payload is passed through exactly as the host
 					// supplies it.
-					obj = new global::IxteMex.Api.V7.Extensions.SerializableNotification<(IxteMexApiV7::IxteMex.Api.Data.Orders.IOrder, global::System.Guid[], IxteMexApiV7::IxteMex.Api.Data.Security.IUser)>(new IxteMexApiV7::IxteMex.Api.RemotingHelpers.RemotableFunc<IxteMexApiV7::IxteMex.Api.RemotingHelpers.IRemotableAction<(IxteMexApiV7::IxteMex.Api.Data.Orders.IOrder, global::System.Guid[], IxteMexApiV7::IxteMex.Api.Data.Security.IUser)>, IDisposable>(SubscribeOnOrderSplittedByCashRegisters));
-					orderSplittedByCashRegisters = (global::IxteMex.Api.V7.Extensions.SerializableNotification<(IxteMexApiV7::IxteMex.Api.Data.Orders.IOrder, global::System.Guid[], IxteMexApiV7::IxteMex.Api.Data.Security.IUser)>)obj;
+					notification = new global::IxteMex.Api.V7.Extensions.SerializableNotification<(IxteMexApiV7::IxteMex.Api.Data.Orders.IOrder, global::System.Guid[], IxteMexApiV7::IxteMex.Api.Data.Security.IUser)>(new IxteMexApiV7::IxteMex.Api.RemotingHelpers.RemotableFunc<IxteMexApiV7::IxteMex.Api.RemotingHelpers.IRemotableAction<(IxteMexApiV7::IxteMex.Api.Data.Orders.IOrder, global::System.Guid[], IxteMexApiV7::IxteMex.Api.Data.Security.IUser)>, IDisposable>(SubscribeOnOrderSplittedByCashRegisters));
+					orderSplittedByCashRegisters = (global::IxteMex.Api.V7.Extensions.SerializableNotification<(IxteMexApiV7::IxteMex.Api.Data.Orders.IOrder, global::System.Guid[], IxteMexApiV7::IxteMex.Api.Data.Security.IUser)>)notification;
 				}
-				return (global::IxteMex.Api.V7.Extensions.SerializableNotification<(IxteMexApiV7::IxteMex.Api.Data.Orders.IOrder, global::System.Guid[], IxteMexApiV7::IxteMex.Api.Data.Security.IUser)>)obj;
+				return (global::IxteMex.Api.V7.Extensions.SerializableNotification<(IxteMexApiV7::IxteMex.Api.Data.Orders.IOrder, global::System.Guid[], IxteMexApiV7::IxteMex.Api.Data.Security.IUser)>)notification;
 			}
 		}
 
@@ -61,13 +61,13 @@ namespace IxteMex.Api.V7
 		{
 			get
 			{
-				object obj = beforeDeletePrintedItems;
-				if (obj == null)
+				object notification = beforeDeletePrintedItems;
+				if (notification == null)
 				{
-					obj = new global::IxteMex.Api.V7.Extensions.SerializableNotification<(IxteMexApiV7::IxteMex.Api.Data.Orders.IOrder, global::System.Collections.Generic.IReadOnlyCollection<IxteMexApiV7::IxteMex.Api.Data.Orders.IOrderRootItem>, global::System.Collections.Generic.IReadOnlyCollection<IxteMexApiV7::IxteMex.Api.Data.Orders.IOrderModifierItem>, IxteMexApiV7::IxteMex.Api.Data.Orders.IDeletionMethod, IxteMexApiV7::IxteMex.Api.Data.Security.IUser, IxteMexApiV7::IxteMex.Api.UI.IViewManager)>(new IxteMexApiV7::IxteMex.Api.RemotingHelpers.RemotableFunc<IxteMexApiV7::IxteMex.Api.RemotingHelpers.IRemotableAction<(IxteMexApiV7::IxteMex.Api.Data.Orders.IOrder, global::System.Collections.Generic.IReadOnlyCollection<IxteMexApiV7::IxteMex.Api.Data.Orders.IOrderRootItem>, global::System.Collections.Generic.IReadOnlyCollection<IxteMexApiV7::IxteMex.Api.Data.Orders.IOrderModifierItem>, IxteMexApiV7::IxteMex.Api.Data.Orders.IDeletionMethod, IxteMexApiV7::IxteMex.Api.Data.Security.IUser, IxteMexApiV7::IxteMex.Api.UI.IViewManager)>, IDisposable>(SubscribeOnBeforeDeletePrintedItems));
-					beforeDeletePrintedItems = (global::IxteMex.Api.V7.Extensions.SerializableNotification<(IxteMexApiV7::IxteMex.Api.Data.Orders.IOrder, global::System.Collections.Generic.IReadOnlyCollection<IxteMexApiV7::IxteMex.Api.Data.Orders.IOrderRootItem>, global::System.Collections.Generic.IReadOnlyCollection<IxteMexApiV7::IxteMex.Api.Data.Orders.IOrderModifierItem>, IxteMexApiV7::IxteMex.Api.Data.Orders.IDeletionMethod, IxteMexApiV7::IxteMex.Api.Data.Security.IUser, IxteMexApiV7::IxteMex.Api.UI.IViewManager)>)obj;
+					notification = new global::IxteMex.Api.V7.Extensions.SerializableNotification<(IxteMexApiV7::IxteMex.Api.Data.Orders.IOrder, global::System.Collections.Generic.IReadOnlyCollection<IxteMexApiV7::IxteMex.Api.Data.Orders.IOrderRootItem>, global::System.Collections.Generic.IReadOnlyCollection<IxteMexApiV7::IxteMex.Api.Data.Orders.IOrderModifierItem>, IxteMexApiV7::IxteMex.Api.Data.Orders.IDeletionMethod, IxteMexApiV7::IxteMex.Api.Data.Security.IUser, IxteMexApiV7::IxteMex.Api.UI.IViewManager)>(new IxteMexApiV7::IxteMex.Api.RemotingHelpers.RemotableFunc<IxteMexApiV7::IxteMex.Api.RemotingHelpers.IRemotableAction<(IxteMexApiV7::IxteMex.Api.Data.Orders.IOrder, global::System.Collections.Generic.IReadOnlyCollection<IxteMexApiV7::IxteMex.Api.Data.Orders.IOrderRootItem>, global::System.Collections.Generic.IReadOnlyCollection<IxteMexApiV7::IxteMex.Api.Data.Orders.IOrderModifierItem>, IxteMexApiV7::IxteMex.Api.Data.Orders.IDeletionMethod, IxteMexApiV7::IxteMex.Api.Data.Security.IUser, IxteMexApiV7::IxteMex.Api.UI.IViewManager)>, IDisposable>(SubscribeOnBeforeDeletePrintedItems));
+					beforeDeletePrintedItems = (global::IxteMex.Api.V7.Extensions.SerializableNotification<(IxteMexApiV7::IxteMex.Api.Data.Orders.IOrder, global::System.Collections.Generic.IReadOnlyCollection<IxteMexApiV7::IxteMex.Api.Data.Orders.IOrderRootItem>, global::System.Collections.Generic.IReadOnlyCollection<IxteMexApiV7::IxteMex.Api.Data.Orders.IOrderModifierItem>, IxteMexApiV7::IxteMex.Api.Data.Orders.IDeletionMethod, IxteMexApiV7::IxteMex.Api.Data.Security.IUser, IxteMexApiV7::IxteMex.Api.UI.IViewManager)>)notification;
 				}
-				return (global::IxteMex.Api.V7.Extensions.SerializableNotification<(IxteMexApiV7::IxteMex.Api.Data.Orders.IOrder, global::System.Collections.Generic.IReadOnlyCollection<IxteMexApiV7::IxteMex.Api.Data.Orders.IOrderRootItem>, global::System.Collections.Generic.IReadOnlyCollection<IxteMexApiV7::IxteMex.Api.Data.Orders.IOrderModifierItem>, IxteMexApiV7::IxteMex.Api.Data.Orders.IDeletionMethod, IxteMexApiV7::IxteMex.Api.Data.Security.IUser, IxteMexApiV7::IxteMex.Api.UI.IViewManager)>)obj;
+				return (global::IxteMex.Api.V7.Extensions.SerializableNotification<(IxteMexApiV7::IxteMex.Api.Data.Orders.IOrder, global::System.Collections.Generic.IReadOnlyCollection<IxteMexApiV7::IxteMex.Api.Data.Orders.IOrderRootItem>, global::System.Collections.Generic.IReadOnlyCollection<IxteMexApiV7::IxteMex.Api.Data.Orders.IOrderModifierItem>, IxteMexApiV7::IxteMex.Api.Data.Orders.IDeletionMethod, IxteMexApiV7::IxteMex.Api.Data.Security.IUser, IxteMexApiV7::IxteMex.Api.UI.IViewManager)>)notification;
 			}
 		}
 
@@ -88,13 +88,13 @@ namespace IxteMex.Api.V7
 		{
 			get
 			{
-				object obj = beforeDeleteNonPrintedItems;
-				if (obj == null)
+				object notification = beforeDeleteNonPrintedItems;
+				if (notification == null)
 				{
-					obj = new global::IxteMex.Api.V7.Extensions.SerializableNotification<(IxteMexApiV7::IxteMex.Api.Data.Orders.IOrder, global::System.Collections.Generic.IReadOnlyCollection<IxteMexApiV7::IxteMex.Api.Data.Orders.IOrderRootItem>, global::System.Collections.Generic.IReadOnlyCollection<IxteMexApiV7::IxteMex.Api.Data.Orders.IOrderModifierItem>, IxteMexApiV7::IxteMex.Api.Data.Security.IUser, IxteMexApiV7::IxteMex.Api.UI.IViewManager)>(new IxteMexApiV7::IxteMex.Api.RemotingHelpers.RemotableFunc<IxteMexApiV7::IxteMex.Api.RemotingHelpers.IRemotableAction<(IxteMexApiV7::IxteMex.Api.Data.Orders.IOrder, global::System.Collections.Generic.IReadOnlyCollection<IxteMexApiV7::IxteMex.Api.Data.Orders.IOrderRootItem>, global::System.Collections.Generic.IReadOnlyCollection<IxteMexApiV7::IxteMex.Api.Data.Orders.IOrderModifierItem>, IxteMexApiV7::IxteMex.Api.Data.Security.IUser, IxteMexApiV7::IxteMex.Api.UI.IViewManager)>, IDisposable>(SubscribeOnBeforeDeleteNonPrintedItems));
-					beforeDeleteNonPrintedItems = (global::IxteMex.Api.V7.Extensions.SerializableNotification<(IxteMexApiV7::IxteMex.Api.Data.Orders.IOrder, global::System.Collections.Generic.IReadOnlyCollection<IxteMexApiV7::IxteMex.Api.Data.Orders.IOrderRootItem>, global::System.Collections.Generic.IReadOnlyCollection<IxteMexApiV7::IxteMex.Api.Data.Orders.IOrderModifierItem>, IxteMexApiV7::IxteMex.Api.Data.Security.IUser, IxteMexApiV7::IxteMex.Api.UI.IViewManager)>)obj;
+					notification = new global::IxteMex.Api.V7.Extensions.SerializableNotification<(IxteMexApiV7::IxteMex.Api.Data.Orders.IOrder, global::System.Collections.Generic.IReadOnlyCollection<IxteMexApiV7::IxteMex.Api.Data.Orders.IOrderRootItem>, global::System.Collections.Generic.IReadOnlyCollection<IxteMexApiV7::IxteMex.Api.Data.Orders.IOrderModifierItem>, IxteMexApiV7::IxteMex.Api.Data.Security.IUser, IxteMexApiV7::IxteMex.Api.UI.IViewManager)>(new IxteMexApiV7::IxteMex.Api.RemotingHelpers.RemotableFunc<IxteMexApiV7::IxteMex.Api.RemotingHelpers.IRemotableAction<(IxteMexApiV7::IxteMex.Api.Data.Orders.IOrder, global::System.Collections.Generic.IReadOnlyCollection<IxteMexApiV7::IxteMex.Api.Data.Orders.IOrderRootItem>, global::System.Collections.Generic.IReadOnlyCollection<IxteMexApiV7::IxteMex.Api.Data.Orders.IOrderModifierItem>, IxteMexApiV7::IxteMex.Api.Data.Security.IUser, IxteMexApiV7::IxteMex.Api.UI.IViewManager)>, IDisposable>(SubscribeOnBeforeDeleteNonPrintedItems));
+					beforeDeleteNonPrintedItems = (global::IxteMex.Api.V7.Extensions.SerializableNotification<(IxteMexApiV7::IxteMex.Api.Data.Orders.IOrder, global::System.Collections.Generic.IReadOnlyCollection<IxteMexApiV7::IxteMex.Api.Data.Orders.IOrderRootItem>, global::System.Collections.Generic.IReadOnlyCollection<IxteMexApiV7::IxteMex.Api.Data.Orders.IOrderModifierItem>, IxteMexApiV7::IxteMex.Api.Data.Security.IUser, IxteMexApiV7::IxteMex.Api.UI.IViewManager)>)notification;
 				}
-				return (global::IxteMex.Api.V7.Extensions.SerializableNotification<(IxteMexApiV7::IxteMex.Api.Data.Orders.IOrder, global::System.Collections.Generic.IReadOnlyCollection<IxteMexApiV7::IxteMex.Api.Data.Orders.IOrderRootItem>, global::System.Collections.Generic.IReadOnlyCollection<IxteMexApiV7::IxteMex.Api.Data.Orders.IOrderModifierItem>, IxteMexApiV7::IxteMex.Api.Data.Security.IUser, IxteMexApiV7::IxteMex.Api.UI.IViewManager)>)obj;
+				return (global::IxteMex.Api.V7.Extensions.SerializableNotification<(IxteMexApiV7::IxteMex.Api.Data.Orders.IOrder, global::System.Collections.Generic.IReadOnlyCollection<IxteMexApiV7::IxteMex.Api.Data.Orders.IOrderRootItem>, global::System.Collections.Generic.IReadOnlyCollection<IxteMexApiV7::IxteMex.Api.Data.Orders.IOrderModifierItem>, IxteMexApiV7::IxteMex.Api.Data.Security.IUser, IxteMexApiV7::IxteMex.Api.UI.IViewManager)>)notification;
 			}
 		}
 
@@ -114,13 +114,13 @@ namespace IxteMex.Api.V7
 		{
 			get
 			{
-				object obj = beforeDeleteOrder;
-				if (obj == null)
+				object notification = beforeDeleteOrder;
+				if (notification == null)
 				{
-					obj = new global::IxteMex.Api.V7.Extensions.SerializableNotification<(IxteMexApiV7::IxteMex.Api.Data.Orders.IOrder, IxteMexApiV7::IxteMex.Api.Data.Security.IUser, IxteMexApiV7::IxteMex.Api.UI.IViewManager)>(new IxteMexApiV7::IxteMex.Api.RemotingHelpers.RemotableFunc<IxteMexApiV7::IxteMex.Api.RemotingHelpers.IRemotableAction<(IxteMexApiV7::IxteMex.Api.Data.Orders.IOrder, IxteMexApiV7::IxteMex.Api.Data.Security.IUser, IxteMexApiV7::IxteMex.Api.UI.IViewManager)>, IDisposable>(SubscribeOnBeforeDeleteOrder));
-					beforeDeleteOrder = (global::IxteMex.Api.V7.Extensions.SerializableNotification<(IxteMexApiV7::IxteMex.Api.Data.Orders.IOrder, IxteMexApiV7::IxteMex.Api.Data.Security.IUser, IxteMexApiV7::IxteMex.Api.UI.IViewManager)>)obj;
+					notification = new global::IxteMex.Api.V7.Extensions.SerializableNotification<(IxteMexApiV7::IxteMex.Api.Data.Orders.IOrder, IxteMexApiV7::IxteMex.Api.Data.Security.IUser, IxteMexApiV7::IxteMex.Api.UI.IViewManager)>(new IxteMexApiV7::IxteMex.Api.RemotingHelpers.RemotableFunc<IxteMexApiV7::IxteMex.Api.RemotingHelpers.IRemotableAction<(IxteMexApiV7::IxteMex.Api.Data.Orders.IOrder, IxteMexApiV7::IxteMex.Api.Data.Security.IUser, IxteMexApiV7::IxteMex.Api.UI.IViewManager)>, IDisposable>(SubscribeOnBeforeDeleteOrder));
+					beforeDeleteOrder = (global::IxteMex.Api.V7.Extensions.SerializableNotification<(IxteMexApiV7::IxteMex.Api.Data.Orders.IOrder, IxteMexApiV7::IxteMex.Api.Data.Security.IUser, IxteMexApiV7::IxteMex.Api.UI.IViewManager)>)notification;
 				}
-				return (global::IxteMex.Api.V7.Extensions.SerializableNotification<(IxteMexApiV7::IxteMex.Api.Data.Orders.IOrder, IxteMexApiV7::IxteMex.Api.Data.Security.IUser, IxteMexApiV7::IxteMex.Api.UI.IViewManager)>)obj;
+				return (global::IxteMex.Api.V7.Extensions.SerializableNotification<(IxteMexApiV7::IxteMex.Api.Data.Orders.IOrder, IxteMexApiV7::IxteMex.Api.Data.Security.IUser, IxteMexApiV7::IxteMex.Api.UI.IViewManager)>)notification;
 			}
 		}
 
@@ -142,15 +142,15 @@ namespace IxteMex.Api.V7
 		{
 			get
 			{
-				object obj = orderEditBarcodeScanned;
-				if (obj == null)
+				object notification = orderEditBarcodeScanned;
+				if (notification == null)
 				{
 					// The generic arguments here must match SubscribeOnOrderEditBarcodeScanned
 					// exactly, or the method group will not bind to the RemotableFunc.
-					obj = new global::IxteMex.Api.V7.Extensions.SerializableNotification<(string, IxteMexApiV7::IxteMex.Api.Data.Orders.IOrder, IOperationService, IxteMexApiV7::IxteMex.Api.UI.IViewManager), bool>(new IxteMexApiV7::IxteMex.Api.RemotingHelpers.RemotableFunc<IxteMexApiV7::IxteMex.Api.RemotingHelpers.IRemotableFunc<(string, IxteMexApiV7::IxteMex.Api.Data.Orders.IOrder, IOperationService, IxteMexApiV7::IxteMex.Api.UI.IViewManager), bool>, IDisposable>(SubscribeOnOrderEditBarcodeScanned));
-					orderEditBarcodeScanned = (global::IxteMex.Api.V7.Extensions.SerializableNotification<(string, IxteMexApiV7::IxteMex.Api.Data.Orders.IOrder, IOperationService, IxteMexApiV7::IxteMex.Api.UI.IViewManager), bool>)obj;
+					notification = new global::IxteMex.Api.V7.Extensions.SerializableNotification<(string, IxteMexApiV7::IxteMex.Api.Data.Orders.IOrder, IOperationService, IxteMexApiV7::IxteMex.Api.UI.IViewManager), bool>(new IxteMexApiV7::IxteMex.Api.RemotingHelpers.RemotableFunc<IxteMexApiV7::IxteMex.Api.RemotingHelpers.IRemotableFunc<(string, IxteMexApiV7::IxteMex.Api.Data.Orders.IOrder, IOperationService, IxteMexApiV7::IxteMex.Api.UI.IViewManager), bool>, IDisposable>(SubscribeOnOrderEditBarcodeScanned));
+					orderEditBarcodeScanned = (global::IxteMex.Api.V7.Extensions.SerializableNotification<(string, IxteMexApiV7::IxteMex.Api.Data.Orders.IOrder, IOperationService, IxteMexApiV7::IxteMex.Api.UI.IViewManager), bool>)notification;
 				}
-				return (global::IxteMex.Api.V7.Extensions.SerializableNotification<(string, IxteMexApiV7::IxteMex.Api.Data.Orders.IOrder, IOperationService, IxteMexApiV7::IxteMex.Api.UI.IViewManager), bool>)obj;
+				return (global::IxteMex.Api.V7.Extensions.SerializableNotification<(string, IxteMexApiV7::IxteMex.Api.Data.Orders.IOrder, IOperationService, IxteMexApiV7::IxteMex.Api.UI.IViewManager), bool>)notification;
 			}
 		}
 
@@ -171,13 +171,13 @@ namespace IxteMex.Api.V7
 		{
 			get
 			{
-				object obj = orderEditCardSlided;
-				if (obj == null)
+				object notification = orderEditCardSlided;
+				if (notification == null)
 				{
-					obj = new global::IxteMex.Api.V7.Extensions.SerializableNotification<(IxteMexApiV7::IxteMex.Api.Data.View.CardInputDialogResult, IxteMexApiV7::IxteMex.Api.Data.Orders.IOrder, IOperationService, IxteMexApiV7::IxteMex.Api.UI.IViewManager), bool>(new IxteMexApiV7::IxteMex.Api.RemotingHelpers.RemotableFunc<IxteMexApiV7::IxteMex.Api.RemotingHelpers.IRemotableFunc<(IxteMexApiV7::IxteMex.Api.Data.View.CardInputDialogResult, IxteMexApiV7::IxteMex.Api.Data.Orders.IOrder, IOperationService, IxteMexApiV7::IxteMex.Api.UI.IViewManager), bool>, IDisposable>(SubscribeOnOrderEditCardSlided));
-					orderEditCardSlided = (global::IxteMex.Api.V7.Extensions.SerializableNotification<(IxteMexApiV7::IxteMex.Api.Data.View.CardInputDialogResult, IxteMexApiV7::IxteMex.Api.Data.Orders.IOrder, IOperationService, IxteMexApiV7::IxteMex.Api.UI.IViewManager), bool>)obj;
+					notification = new global::IxteMex.Api.V7.Extensions.SerializableNotification<(IxteMexApiV7::IxteMex.Api.Data.View.CardInputDialogResult, IxteMexApiV7::IxteMex.Api.Data.Orders.IOrder, IOperationService, IxteMexApiV7::IxteMex.Api.UI.IViewManager), bool>(new IxteMexApiV7::IxteMex.Api.RemotingHelpers.RemotableFunc<IxteMexApiV7::IxteMex.Api.RemotingHelpers.IRemotableFunc<(IxteMexApiV7::IxteMex.Api.Data.View.CardInputDialogResult, IxteMexApiV7::IxteMex.Api.Data.Orders.IOrder, IOperationService, IxteMexApiV7::IxteMex.Api.UI.IViewManager), bool>, IDisposable>(SubscribeOnOrderEditCardSlided));
+					orderEditCardSlided = (global::IxteMex.Api.V7.Extensions.SerializableNotification<(IxteMexApiV7::IxteMex.Api.Data.View.CardInputDialogResult, IxteMexApiV7::IxteMex.Api.Data.Orders.IOrder, IOperationService, IxteMexApiV7::IxteMex.Api.UI.IViewManager), bool>)notification;
 				}
-				return (global::IxteMex.Api.V7.Extensions.SerializableNotification<(IxteMexApiV7::IxteMex.Api.Data.View.CardInputDialogResult, IxteMexApiV7::IxteMex.Api.Data.Orders.IOrder, IOperationService, IxteMexApiV7::IxteMex.Api.UI.IViewManager), bool>)obj;
+				return (global::IxteMex.Api.V7.Extensions.SerializableNotification<(IxteMexApiV7::IxteMex.Api.Data.View.CardInputDialogResult, IxteMexApiV7::IxteMex.Api.Data.Orders.IOrder, IOperationService, IxteMexApiV7::IxteMex.Api.UI.IViewManager), bool>)notification;
 			}
 		}
 
@@ -198,13 +198,13 @@ namespace IxteMex.Api.V7
 		{
 			get
 			{
-				object obj = billChequePosResolving;
-				if (obj == null)
+				object notification = billChequePosResolving;
+				if (notification == null)
 				{
-					obj = new global::IxteMex.Api.V7.Extensions.SerializableNotification<(IxteMexApiV7::IxteMex.Api.Data.Orders.IOrder, bool), IxteMexApiV7::IxteMex.Api.Data.Organization.IPointOfSale>(new IxteMexApiV7::IxteMex.Api.RemotingHelpers.RemotableFunc<IxteMexApiV7::IxteMex.Api.RemotingHelpers.IRemotableFunc<(IxteMexApiV7::IxteMex.Api.Data.Orders.IOrder, bool), IxteMexApiV7::IxteMex.Api.Data.Organization.IPointOfSale>, IDisposable>(SubscribeOnBillChequePosResolving));
-					billChequePosResolving = (global::IxteMex.Api.V7.Extensions.SerializableNotification<(IxteMexApiV7::IxteMex.Api.Data.Orders.IOrder, bool), IxteMexApiV7::IxteMex.Api.Data.Organization.IPointOfSale>)obj;
+					notification = new global::IxteMex.Api.V7.Extensions.SerializableNotification<(IxteMexApiV7::IxteMex.Api.Data.Orders.IOrder, bool), IxteMexApiV7::IxteMex.Api.Data.Organization.IPointOfSale>(new IxteMexApiV7::IxteMex.Api.RemotingHelpers.RemotableFunc<IxteMexApiV7::IxteMex.Api.RemotingHelpers.IRemotableFunc<(IxteMexApiV7::IxteMex.Api.Data.Orders.IOrder, bool), IxteMexApiV7::IxteMex.Api.Data.Organization.IPointOfSale>, IDisposable>(SubscribeOnBillChequePosResolving));
+					billChequePosResolving = (global::IxteMex.Api.V7.Extensions.SerializableNotification<(IxteMexApiV7::IxteMex.Api.Data.Orders.IOrder, bool), IxteMexApiV7::IxteMex.Api.Data.Organization.IPointOfSale>)notification;
 				}
-				return (global::IxteMex.Api.V7.Extensions.SerializableNotification<(IxteMexApiV7::IxteMex.Api.Data.Orders.IOrder, bool), IxteMexApiV7::IxteMex.Api.Data.Organization.IPointOfSale>)obj;
+				return (global::IxteMex.Api.V7.Extensions.SerializableNotification<(IxteMexApiV7::IxteMex.Api.Data.Orders.IOrder, bool), IxteMexApiV7::IxteMex.Api.Data.Organization.IPointOfSale>)notification;
 			}
 		}
 
@@ -225,13 +225,13 @@ namespace IxteMex.Api.V7
 		{
 			get
 			{
-				object obj = beforeDoCheque;
-				if (obj == null)
+				object notification = beforeDoCheque;
+				if (notification == null)
 				{
-					obj = new global::IxteMex.Api.V7.Extensions.SerializableNotification<(IxteMexApiV7::IxteMex.Api.Data.Orders.IOrder, IOperationService, IxteMexApiV7::IxteMex.Api.UI.IViewManager)>(new IxteMexApiV7::IxteMex.Api.RemotingHelpers.RemotableFunc<IxteMexApiV7::IxteMex.Api.RemotingHelpers.IRemotableAction<(IxteMexApiV7::IxteMex.Api.Data.Orders.IOrder, IOperationService, IxteMexApiV7::IxteMex.Api.UI.IViewManager)>, IDisposable>(SubscribeOnBeforeDoCheque));
-					beforeDoCheque = (global::IxteMex.Api.V7.Extensions.SerializableNotification<(IxteMexApiV7::IxteMex.Api.Data.Orders.IOrder, IOperationService, IxteMexApiV7::IxteMex.Api.UI.IViewManager)>)obj;
+					notification = new global::IxteMex.Api.V7.Extensions.SerializableNotification<(IxteMexApiV7::IxteMex.Api.Data.Orders.IOrder, IOperationService, IxteMexApiV7::IxteMex.Api.UI.IViewManager)>(new IxteMexApiV7::IxteMex.Api.RemotingHelpers.RemotableFunc<IxteMexApiV7::IxteMex.Api.RemotingHelpers.IRemotableAction<(IxteMexApiV7::IxteMex.Api.Data.Orders.IOrder, IOperationService, IxteMexApiV7::IxteMex.Api.UI.IViewManager)>, IDisposable>(SubscribeOnBeforeDoCheque));
+					beforeDoCheque = (global::IxteMex.Api.V7.Extensions.SerializableNotification<(IxteMexApiV7::IxteMex.Api.Data.Orders.IOrder, IOperationService, IxteMexApiV7::IxteMex.Api.UI.IViewManager)>)notification;
 				}
-				return (global::IxteMex.Api.V7.Extensions.SerializableNotification<(IxteMexApiV7::IxteMex.Api.Data.Orders.IOrder, IOperationService, IxteMexApiV7::IxteMex.Api.UI.IViewManager)>)obj;
+				return (global::IxteMex.Api.V7.Extensions.SerializableNotification<(IxteMexApiV7::IxteMex.Api.Data.Orders.IOrder, IOperationService, IxteMexApiV7::IxteMex.Api.UI.IViewManager)>)notification;
 			}
 		}
 
@@ -250,16 +250,16 @@ namespace IxteMex.Api.V7
 		{
 			get
 			{
-				object obj = currentCultureChanged;
-				if (obj == null)
+				object notification = currentCultureChanged;
+				if (notification == null)
 				{
 					// Same caching pattern as the other notifications. After the first read, the
 					// field holds the only wrapper this instance hands out for
 					// CurrentCultureChanged.
-					obj = new global::IxteMex.Api.V7.Extensions.SerializableNotification<(global::System.Globalization.CultureInfo, global::System.Globalization.CultureInfo)>(new IxteMexApiV7::IxteMex.Api.RemotingHelpers.RemotableFunc<IxteMexApiV7::IxteMex.Api.RemotingHelpers.IRemotableAction<(global::System.Globalization.CultureInfo, global::System.Globalization.CultureInfo)>, IDisposable>(SubscribeOnCurrentCultureChanged));
-					currentCultureChanged = (global::IxteMex.Api.V7.Extensions.SerializableNotification<(global::System.Globalization.CultureInfo, global::System.Globalization.CultureInfo)>)obj;
+					notification = new global::IxteMex.Api.V7.Extensions.SerializableNotification<(global::System.Globalization.CultureInfo, global::System.Globalization.CultureInfo)>(new IxteMexApiV7::IxteMex.Api.RemotingHelpers.RemotableFunc<IxteMexApiV7::IxteMex.Api.RemotingHelpers.IRemotableAction<(global::System.Globalization.CultureInfo, global::System.Globalization.CultureInfo)>, IDisposable>(SubscribeOnCurrentCultureChanged));
+					currentCultureChanged = (global::IxteMex.Api.V7.Extensions.SerializableNotification<(global::System.Globalization.CultureInfo, global::System.Globalization.CultureInfo)>)notification;
 				}
-				return (global::IxteMex.Api.V7.Extensions.SerializableNotification<(global::System.Globalization.CultureInfo, global::System.Globalization.CultureInfo)>)obj;
+				return (global::IxteMex.Api.V7.Extensions.SerializableNotification<(global::System.Globalization.CultureInfo, global::System.Globalization.CultureInfo)>)notification;
 			}
 		}
 
@@ -288,7 +288,7 @@ namespace IxteMex.Api.V7
 		/// </summary>
 		private void UnsubscribeFrom_RoleChanged()
 		{
-			Log.Debug((object)("Plugin “" + plugin.Name + "” unsubscribed from notification “RoleChanged”"));
+			Log.Debug("Plugin “" + plugin.Name + "” unsubscribed from notification “RoleChanged”");
 		}
 
 		/// <summary>
@@ -298,7 +298,7 @@ namespace IxteMex.Api.V7
 		private void SubscribeTo_RoleChanged(IDisposable subscription)
 		{
 			plugin.AddResource(subscription);
-			Log.Debug((object)("Plugin “" + plugin.Name + "” subscribed to notification “RoleChanged”"));
+			Log.Debug("Plugin “" + plugin.Name + "” subscribed to notification “RoleChanged”");
 		}
 
 		/// <summary>
@@ -306,7 +306,7 @@ namespace IxteMex.Api.V7
 		/// </summary>
 		private void UnsubscribeFrom_TableChanged()
 		{
-			Log.Debug((object)("Plugin “" + plugin.Name + "” unsubscribed from notification “TableChanged”"));
+			Log.Debug("Plugin “" + plugin.Name + "” unsubscribed from notification “TableChanged”");
 		}
 
 		/// <summary>
@@ -316,7 +316,7 @@ namespace IxteMex.Api.V7
 		private void SubscribeTo_TableChanged(IDisposable subscription)
 		{
 			plugin.AddResource(subscription);
-			Log.Debug((object)("Plugin “" + plugin.Name + "” subscribed to notification “TableChanged”"));
+			Log.Debug("Plugin “" + plugin.Name + "” subscribed to notification “TableChanged”");
 		}
 
 		/// <summary>
@@ -324,7 +324,7 @@ namespace IxteMex.Api.V7
 		/// </summary>
 		private void UnsubscribeFrom_TerminalChanged()
 		{
-			Log.Debug((object)("Plugin “" + plugin.Name + "” unsubscribed from notification “TerminalChanged”"));
+			Log.Debug("Plugin “" + plugin.Name + "” unsubscribed from notification “TerminalChanged”");
 		}
 
 		/// <summary>
@@ -333,7 +333,7 @@ namespace IxteMex.Api.V7
 		private void SubscribeTo_TerminalChanged(IDisposable subscription)
 		{
 			plugin.AddResource(subscription);
-			Log.Debug((object)("Plugin “" + plugin.Name + "” subscribed to notification “TerminalChanged”"));
+			Log.Debug("Plugin “" + plugin.Name + "” subscribed to notification “TerminalChanged”");
 		}
 
 		/// <summary>
@@ -341,7 +341,7 @@ namespace IxteMex.Api.V7
 		/// </summary>
 		private void UnsubscribeFrom_OrderTypeChanged()
 		{
-			Log.Debug((object)("Plugin “" + plugin.Name + "” unsubscribed from notification “OrderTypeChanged”"));
+			Log.Debug("Plugin “" + plugin.Name + "” unsubscribed from notification “OrderTypeChanged”");
 		}
 
 		/// <summary>
@@ -350,7 +350,7 @@ namespace IxteMex.Api.V7
 		private void SubscribeTo_OrderTypeChanged(IDisposable subscription)
 		{
 			plugin.AddResource(subscription);
-			Log.Debug((object)("Plugin “" + plugin.Name + "” subscribed to notification “OrderTypeChanged”"));
+			Log.Debug("Plugin “" + plugin.Name + "” subscribed to notification “OrderTypeChanged”");
 		}
 
 		/// <summary>
@@ -358,7 +358,7 @@ namespace IxteMex.Api.V7
 		/// </summary>
 		private void UnsubscribeFrom_ProductGroupChanged()
 		{
-			Log.Debug((object)("Plugin “" + plugin.Name + "” unsubscribed from notification “ProductGroupChanged”"));
+			Log.Debug("Plugin “" + plugin.Name + "” unsubscribed from notification “ProductGroupChanged”");
 		}
 
 		/// <summary>
@@ -367,7 +367,7 @@ namespace IxteMex.Api.V7
 		private void SubscribeTo_ProductGroupChanged(IDisposable subscription)
 		{
 			plugin.AddResource(subscription);
-			Log.Debug((object)("Plugin “" + plugin.Name + "” subscribed to notification “ProductGroupChanged”"));
+			Log.Debug("Plugin “" + plugin.Name + "” subscribed to notification “ProductGroupChanged”");
 		}
 
 		/// <summary>
@@ -375,7 +375,7 @@ namespace IxteMex.Api.V7
 		/// </summary>
 		private void UnsubscribeFrom_ProductCategoryChanged()
 		{
-			Log.Debug((object)("Plugin “" + plugin.Name + "” unsubscribed from notification “ProductCategoryChanged”"));
+			Log.Debug("Plugin “" + plugin.Name + "” unsubscribed from notification “ProductCategoryChanged”");
 		}
 
 		/// <summary>
@@ -384,7 +384,7 @@ namespace IxteMex.Api.V7
 		private void SubscribeTo_ProductCategoryChanged(IDisposable subscription)
 		{
 			plugin.AddResource(subscription);
-			Log.Debug((object)("Plugin “" + plugin.Name + "” subscribed to notification “ProductCategoryChanged”"));
+			Log.Debug("Plugin “" + plugin.Name + "” subscribed to notification “ProductCategoryChanged”");
 		}
 
 		/// <summary>
@@ -392,7 +392,7 @@ namespace IxteMex.Api.V7
 		/// </summary>
 		private void UnsubscribeFrom_ProductScaleChanged()
 		{
-			Log.Debug((object)("Plugin “" + plugin.Name + "” unsubscribed from notification “ProductScaleChanged”"));
+			Log.Debug("Plugin “" + plugin.Name + "” unsubscribed from notification “ProductScaleChanged”");
 		}
 
 		/// <summary>
@@ -401,7 +401,7 @@ namespace IxteMex.Api.V7
 		private void SubscribeTo_ProductScaleChanged(IDisposable subscription)
 		{
 			plugin.AddResource(subscription);
-			Log.Debug((object)("Plugin “" + plugin.Name + "” subscribed to notification “ProductScaleChanged”"));
+			Log.Debug("Plugin “" + plugin.Name + "” subscribed to notification “ProductScaleChanged”");
 		}
 
 		/// <summary>
@@ -409,7 +409,7 @@ namespace IxteMex.Api.V7
 		/// </summary>
 		private void UnsubscribeFrom_ProductSizeChanged()
 		{
-			Log.Debug((object)("Plugin “" + plugin.Name + "” unsubscribed from notification “ProductSizeChanged”"));
+			Log.Debug("Plugin “" + plugin.Name + "” unsubscribed from notification “ProductSizeChanged”");
 		}
 
 		/// <summary>
@@ -418,7 +418,7 @@ namespace IxteMex.Api.V7
 		private void SubscribeTo_ProductSizeChanged(IDisposable subscription)
 		{
 			plugin.AddResource(subscription);
-			Log.Debug((object)("Plugin “" + plugin.Name + "” subscribed to notification “ProductSizeChanged”"));
+			Log.Debug("Plugin “" + plugin.Name + "” subscribed to notification “ProductSizeChanged”");
 		}
 
 		/// <summary>
@@ -426,7 +426,7 @@ namespace IxteMex.Api.V7
 		/// </summary>
 		private void UnsubscribeFrom_CompoundItemTemplateChanged()
 		{
-			Log.Debug((object)("Plugin “" + plugin.Name + "” unsubscribed from notification “CompoundItemTemplateChanged”"));
+			Log.Debug("Plugin “" + plugin.Name + "” unsubscribed from notification “CompoundItemTemplateChanged”");
 		}
 
 		/// <summary>
@@ -435,7 +435,7 @@ namespace IxteMex.Api.V7
 		private void SubscribeTo_CompoundItemTemplateChanged(IDisposable subscription)
 		{
 			plugin.AddResource(subscription);
-			Log.Debug((object)("Plugin “" + plugin.Name + "” subscribed to notification “CompoundItemTemplateChanged”"));
+			Log.Debug("Plugin “" + plugin.Name + "” subscribed to notification “CompoundItemTemplateChanged”");
 		}
 
 		/// <summary>
@@ -443,7 +443,7 @@ namespace IxteMex.Api.V7
 		/// </summary>
 		private void UnsubscribeFrom_RemovalTypeChanged()
 		{
-			Log.Debug((object)("Plugin “" + plugin.Name + "” unsubscribed from notification “RemovalTypeChanged”"));
+			Log.Debug("Plugin “" + plugin.Name + "” unsubscribed from notification “RemovalTypeChanged”");
 		}
 
 		/// <summary>
@@ -452,7 +452,7 @@ namespace IxteMex.Api.V7
 		private void SubscribeTo_RemovalTypeChanged(IDisposable subscription)
 		{
 			plugin.AddResource(subscription);
-			Log.Debug((object)("Plugin “" + plugin.Name + "” subscribed to notification “RemovalTypeChanged”"));
+			Log.Debug("Plugin “" + plugin.Name + "” subscribed to notification “RemovalTypeChanged”");
 		}
 
 		/// <summary>
@@ -460,7 +460,7 @@ namespace IxteMex.Api.V7
 		/// </summary>
 		private void UnsubscribeFrom_OrderChanged()
 		{
-			Log.Debug((object)("Plugin “" + plugin.Name + "” unsubscribed from notification “OrderChanged”"));
+			Log.Debug("Plugin “" + plugin.Name + "” unsubscribed from notification “OrderChanged”");
 		}
 
 		/// <summary>
@@ -469,7 +469,7 @@ namespace IxteMex.Api.V7
 		private void SubscribeTo_OrderChanged(IDisposable subscription)
 		{
 			plugin.AddResource(subscription);
-			Log.Debug((object)("Plugin “" + plugin.Name + "” subscribed to notification “OrderChanged”"));
+			Log.Debug("Plugin “" + plugin.Name + "” subscribed to notification “OrderChanged”");
 		}
 
 		/// <summary>
@@ -477,7 +477,7 @@ namespace IxteMex.Api.V7
 		/// </summary>
 		private void UnsubscribeFrom_DeliveryOrderChanged()
 		{
-			Log.Debug((object)("Plugin “" + plugin.Name + "” unsubscribed from notification “DeliveryOrderChanged”"));
+			Log.Debug("Plugin “" + plugin.Name + "” unsubscribed from notification “DeliveryOrderChanged”");
 		}
 
 		/// <summary>
@@ -486,7 +486,7 @@ namespace IxteMex.Api.V7
 		private void SubscribeTo_DeliveryOrderChanged(IDisposable subscription)
 		{
 			plugin.AddResource(subscription);
-			Log.Debug((object)("Plugin “" + plugin.Name + "” subscribed to notification “DeliveryOrderChanged”"));
+			Log.Debug("Plugin “" + plugin.Name + "” subscribed to notification “DeliveryOrderChanged”");
 		}
 
 		/// <summary>
@@ -494,7 +494,7 @@ namespace IxteMex.Api.V7
 		/// </summary>
 		private void UnsubscribeFrom_PriceCategoryChanged()
 		{
-			Log.Debug((object)("Plugin “" + plugin.Name + "” unsubscribed from notification “PriceCategoryChanged”"));
+			Log.Debug("Plugin “" + plugin.Name + "” unsubscribed from notification “PriceCategoryChanged”");
 		}
 
 		/// <summary>
@@ -503,7 +503,7 @@ namespace IxteMex.Api.V7
 		private void SubscribeTo_PriceCategoryChanged(IDisposable subscription)
 		{
 			plugin.AddResource(subscription);
-			Log.Debug((object)("Plugin “" + plugin.Name + "” subscribed to notification “PriceCategoryChanged”"));
+			Log.Debug("Plugin “" + plugin.Name + "” subscribed to notification “PriceCategoryChanged”");
 		}
 
 		/// <summary>
@@ -511,7 +511,7 @@ namespace IxteMex.Api.V7
 		/// </summary>
 		private void UnsubscribeFrom_DiscountTypeChanged()
 		{
-			Log.Debug((object)("Plugin “" + plugin.Name + "” unsubscribed from notification “DiscountTypeChanged”"));
+			Log.Debug("Plugin “" + plugin.Name + "” unsubscribed from notification “DiscountTypeChanged”");
 		}
 
 		/// <summary>
@@ -520,7 +520,7 @@ namespace IxteMex.Api.V7
 		private void SubscribeTo_DiscountTypeChanged(IDisposable subscription)
 		{
 			plugin.AddResource(subscription);
-			Log.Debug((object)("Plugin “" + plugin.Name + "” subscribed to notification “DiscountTypeChanged”"));
+			Log.Debug("Plugin “" + plugin.Name + "” subscribed to notification “DiscountTypeChanged”");
 		}
 
 		/// <summary>
@@ -530,7 +530,7 @@ namespace IxteMex.Api.V7
 		/// </summary>
 		private void UnsubscribeFrom_DiscountCardChanged()
 		{
-			Log.Debug((object)("Plugin “" + plugin.Name + "” unsubscribed from notification “DiscountCardChanged”"));
+			Log.Debug("Plugin “" + plugin.Name + "” unsubscribed from notification “DiscountCardChanged”");
 		}
 	}
 }

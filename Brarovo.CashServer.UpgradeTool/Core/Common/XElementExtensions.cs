@@ -36,12 +36,12 @@ namespace Brarovo.CashServer.UpgradeTool.Core.Common
         /// </summary>
         public static Dictionary<XElement, XElement> GetDictionary(this XElement xml, string name)
         {
-            var dictionary = xml.Element(name);
-            if (dictionary == null)
+            var dictionaryElement = xml.Element(name);
+            if (dictionaryElement == null)
                 return null;
             var result = new Dictionary<XElement, XElement>();
             XElement key = null;
-            foreach (var element in dictionary.Elements())
+            foreach (var element in dictionaryElement.Elements())
             {
                 if (element.Name == KeyElement)
                     key = element;
@@ -83,7 +83,7 @@ namespace Brarovo.CashServer.UpgradeTool.Core.Common
         private static Guid? ReadId(XElement element)
         {
             var attribute = element.Attribute(IdAttribute);
-            return attribute != null && Guid.TryParse(attribute.Value, out var id) ? id : (Guid?)null;
+            return attribute != null && Guid.TryParse(attribute.Value, out var id) ? id : null;
         }
 
         /// <summary>The "cls" attribute, or null.</summary>

@@ -57,7 +57,7 @@ namespace IxteMex.Api.V7.Editors.Actions
         {
             if (this.Order is IEntity)
             {
-                yield return ((IEntity)this.Order).Id;
+                yield return this.Order.Id;
             }
             yield break;
         }
@@ -148,37 +148,34 @@ namespace IxteMex.Api.V7.Editors.Actions
         public override string ToString()
         {
             string format = "{0}: Price=\"{1}\", Combo=\"{2}\", Order=\"{3}\"";
-            object[] array = new object[4];
-            array[0] = base.GetType().Name;
-            array[1] = this.Price;
-            int num = 2;
-            IEntity entity = this.Combo as IEntity;
-            object obj;
-            if (entity == null)
+            object[] formatArgs = new object[4];
+            formatArgs[0] = base.GetType().Name;
+            formatArgs[1] = this.Price;
+            IEntity comboEntity = this.Combo;
+            object comboText;
+            if (comboEntity == null)
             {
                 IOrderComboStub combo = this.Combo;
-                obj = ((combo != null) ? combo.ToString() : null) ?? "null";
+                comboText = ((combo != null) ? combo.ToString() : null) ?? "null";
             }
             else
             {
-                obj = entity.Id.ToString();
+                comboText = comboEntity.Id.ToString();
             }
-            array[num] = obj;
-            object[] array2 = array;
-            int num2 = 3;
-            IEntity entity2 = this.Order as IEntity;
-            object obj2;
-            if (entity2 == null)
+            formatArgs[2] = comboText;
+            IEntity orderEntity = this.Order;
+            object orderText;
+            if (orderEntity == null)
             {
                 IOrderStub order = this.Order;
-                obj2 = ((order != null) ? order.ToString() : null) ?? "null";
+                orderText = ((order != null) ? order.ToString() : null) ?? "null";
             }
             else
             {
-                obj2 = entity2.Id.ToString();
+                orderText = orderEntity.Id.ToString();
             }
-            array2[num2] = obj2;
-            return string.Format(format, array);
+            formatArgs[3] = orderText;
+            return string.Format(format, formatArgs);
         }
     }
 }

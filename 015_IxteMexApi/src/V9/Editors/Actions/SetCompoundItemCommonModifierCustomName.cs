@@ -34,9 +34,8 @@ namespace IxteMex.Api.V9.Editors.Actions
         IEnumerable<Guid> IEditActionBase.GetLockableEntitiesIds()
         {
             IOrderStub order = Order;
-            IEntity entity = order as IEntity;
-            bool flag = entity != null;
-            if (flag)
+            IEntity entity = order;
+            if (entity != null)
             {
                 yield return entity.Id;
             }
@@ -120,23 +119,20 @@ namespace IxteMex.Api.V9.Editors.Actions
         /// </summary>
         void IEditActionBase.CheckEntityStubs(int sessionNumber, int actionIndex)
         {
-            bool flag = this.Order is INewEntityStub;
-            if (flag)
+            if (this.Order is INewEntityStub)
             {
                 EditSessionWriter.CheckNewEntityStub((NewEntityStub)this.Order, sessionNumber, actionIndex);
             }
             else
             {
                 // An existing order must be an IEntity; the cast throws otherwise.
-                EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>((IEntity)this.Order);
+                EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>(this.Order);
             }
-            bool flag2 = this.OrderItem is INewEntityStub;
-            if (flag2)
+            if (this.OrderItem is INewEntityStub)
             {
                 EditSessionWriter.CheckNewEntityStub((NewEntityStub)this.OrderItem, sessionNumber, actionIndex);
             }
-            bool flag3 = this.Modifier is INewEntityStub;
-            if (flag3)
+            if (this.Modifier is INewEntityStub)
             {
                 EditSessionWriter.CheckNewEntityStub((NewEntityStub)this.Modifier, sessionNumber, actionIndex);
             }
@@ -146,24 +142,21 @@ namespace IxteMex.Api.V9.Editors.Actions
         {
             // Output takes the form Type: CustomName="...", Order="...", OrderItem="...",
             // Modifier="...". Entities print their Id, and a null stub prints "null".
-            string[] array = new string[10];
-            array[0] = base.GetType().Name;
-            array[1] = ": CustomName=\"";
-            array[2] = this.CustomName;
-            array[3] = "\", Order=\"";
-            int num = 4;
-            IEntity entity = this.Order as IEntity;
-            array[num] = ((entity != null) ? entity.Id.ToString() : (this.Order?.ToString() ?? "null"));
-            array[5] = "\", OrderItem=\"";
-            int num2 = 6;
-            IEntity entity2 = this.OrderItem as IEntity;
-            array[num2] = ((entity2 != null) ? entity2.Id.ToString() : (this.OrderItem?.ToString() ?? "null"));
-            array[7] = "\", Modifier=\"";
-            int num3 = 8;
-            IEntity entity3 = this.Modifier as IEntity;
-            array[num3] = ((entity3 != null) ? entity3.Id.ToString() : (this.Modifier?.ToString() ?? "null"));
-            array[9] = "\"";
-            return string.Concat(array);
+            string[] parts = new string[10];
+            parts[0] = base.GetType().Name;
+            parts[1] = ": CustomName=\"";
+            parts[2] = this.CustomName;
+            parts[3] = "\", Order=\"";
+            IEntity orderEntity = this.Order;
+            parts[4] = ((orderEntity != null) ? orderEntity.Id.ToString() : (this.Order?.ToString() ?? "null"));
+            parts[5] = "\", OrderItem=\"";
+            IEntity orderItemEntity = this.OrderItem;
+            parts[6] = ((orderItemEntity != null) ? orderItemEntity.Id.ToString() : (this.OrderItem?.ToString() ?? "null"));
+            parts[7] = "\", Modifier=\"";
+            IEntity modifierEntity = this.Modifier;
+            parts[8] = ((modifierEntity != null) ? modifierEntity.Id.ToString() : (this.Modifier?.ToString() ?? "null"));
+            parts[9] = "\"";
+            return string.Concat(parts);
         }
     }
 
