@@ -59,7 +59,7 @@ namespace IxteMex.Api.V9.Data
 			IBaseOrderEntity,
 			IReadOnlyCollection<IAppliedDiscountItem>> ordersPaymentDiscountsCache;
 
-#if REPEAT_OF_Projector_cache // a repeat: Projector.cache is built in Projector.10.cs
+#if REPEAT_OF_Projector_cache // a repeat: Projector.cache is built in Projector.ClientsPaymentsAndDevices.cs
 		/// <summary>
 		/// Shared identity map for every projected entity that carries an Id, so one Projector
 		/// returns the same API object for the same source id; it is never cleared, so a
