@@ -26,7 +26,7 @@ namespace IxteMex.Api.V9.Device
     /// </summary>
     internal sealed partial class CashRegisterWrapper : DeviceWrapper, ICashRegisterWrapper
     {
-#if REPEAT_OF_CashRegisterWrapper_ctor // a repeat: the CashRegisterWrapper constructor is built in CashRegisterWrapper.2.cs
+#if REPEAT_OF_CashRegisterWrapper_ctor // a repeat: the CashRegisterWrapper constructor is built in CashRegisterWrapper.RemotableCashRegister.cs
         public CashRegisterWrapper(IRemotableCashRegister cashRegister, Guid deviceId, string factoryCode, IPluginHost plugin)
             : base(cashRegister, deviceId, factoryCode)
         {
@@ -87,7 +87,7 @@ namespace IxteMex.Api.V9.Device
             }
         }
 
-#if REPEAT_OF_CashRegisterWrapper_GetCashRegisterData // a repeat: CashRegisterWrapper.GetCashRegisterData is built in CashRegisterWrapper.2.cs
+#if REPEAT_OF_CashRegisterWrapper_GetCashRegisterData // a repeat: CashRegisterWrapper.GetCashRegisterData is built in CashRegisterWrapper.RemotableCashRegister.cs
         /// <inheritdoc/>
         public CashRegisterResult GetCashRegisterData()
         {
@@ -107,7 +107,7 @@ namespace IxteMex.Api.V9.Device
             }
         }
 
-#if REPEAT_OF_CashRegisterWrapper_GetCashRegisterStatus // a repeat: CashRegisterWrapper.GetCashRegisterStatus is built in CashRegisterWrapper.2.cs
+#if REPEAT_OF_CashRegisterWrapper_GetCashRegisterStatus // a repeat: CashRegisterWrapper.GetCashRegisterStatus is built in CashRegisterWrapper.RemotableCashRegister.cs
         /// <inheritdoc/>
         public CashRegisterStatus GetCashRegisterStatus(GetCashRegisterStatusTask task)
         {
@@ -175,7 +175,7 @@ namespace IxteMex.Api.V9.Device
             }
         }
 
-#if REPEAT_OF_CashRegisterWrapper_IsDrawerOpened // a repeat: CashRegisterWrapper.IsDrawerOpened is built in CashRegisterWrapper.2.cs
+#if REPEAT_OF_CashRegisterWrapper_IsDrawerOpened // a repeat: CashRegisterWrapper.IsDrawerOpened is built in CashRegisterWrapper.RemotableCashRegister.cs
         /// <inheritdoc/>
         public CashDrawerResult IsDrawerOpened()
         {
@@ -192,7 +192,7 @@ namespace IxteMex.Api.V9.Device
         }
 #endif
 
-#if REPEAT_OF_CashRegisterWrapper_CustomerDisplayIdle // a repeat: CashRegisterWrapper.CustomerDisplayIdle is built in CashRegisterWrapper.2.cs
+#if REPEAT_OF_CashRegisterWrapper_CustomerDisplayIdle // a repeat: CashRegisterWrapper.CustomerDisplayIdle is built in CashRegisterWrapper.RemotableCashRegister.cs
         /// <inheritdoc/>
         public void CustomerDisplayIdle(TimeSpan timeToIdle)
         {
@@ -200,7 +200,7 @@ namespace IxteMex.Api.V9.Device
         }
 #endif
 
-#if REPEAT_OF_CashRegisterWrapper_CustomerDisplayText // a repeat: CashRegisterWrapper.CustomerDisplayText is built in CashRegisterWrapper.2.cs
+#if REPEAT_OF_CashRegisterWrapper_CustomerDisplayText // a repeat: CashRegisterWrapper.CustomerDisplayText is built in CashRegisterWrapper.RemotableCashRegister.cs
         /// <inheritdoc/>
         public void CustomerDisplayText(Brarovo.CashServer.Services.Data.AgentTasks.CustomerDisplayTextTask task)
         {
@@ -236,7 +236,7 @@ namespace IxteMex.Api.V9.Device
             }
         }
 
-#if REPEAT_OF_CashRegisterWrapper_GetQueryInfo // a repeat: CashRegisterWrapper.GetQueryInfo is built in CashRegisterWrapper.2.cs
+#if REPEAT_OF_CashRegisterWrapper_GetQueryInfo // a repeat: CashRegisterWrapper.GetQueryInfo is built in CashRegisterWrapper.RemotableCashRegister.cs
         /// <inheritdoc/>
         public QueryInfoResult GetQueryInfo()
         {
@@ -353,7 +353,7 @@ namespace IxteMex.Api.V9.Device
             return devAutosearchData.ConvertToBrarovo(task.DeviceId.GetValueOrDefault());
         }
 
-#if REPEAT_OF_CashRegisterWrapper_CheckFfd12Marking // a repeat: CashRegisterWrapper.CheckFfd12Marking is built in CashRegisterWrapper.2.cs
+#if REPEAT_OF_CashRegisterWrapper_CheckFfd12Marking // a repeat: CashRegisterWrapper.CheckFfd12Marking is built in CashRegisterWrapper.RemotableCashRegister.cs
         /// <inheritdoc/>
         public CheckFfd12MarkingResult CheckFfd12Marking(CheckFfd12MarkingTask task, IUser cashier)
         {
