@@ -11,7 +11,7 @@ namespace IxteMex.Api.V9.OperationContexts
     {
         private readonly PaymentScreenContext context;
 
-#if REPEAT_OF_NavigatingToPaymentScreenOperationContext_NavigatingToPaymentScreenOperationContext // a repeat: NavigatingToPaymentScreenOperationContext.NavigatingToPaymentScreenOperationContext is built in NavigatingToPaymentScreenOperationContext.2.cs
+#if REPEAT_OF_NavigatingToPaymentScreenOperationContext_NavigatingToPaymentScreenOperationContext // a repeat: NavigatingToPaymentScreenOperationContext.NavigatingToPaymentScreenOperationContext is built in NavigatingToPaymentScreenOperationContext.ConstructorAndChequeAdditionalInfo.cs
         public NavigatingToPaymentScreenOperationContext(PaymentScreenContext context)
         {
             if (context == null)
@@ -20,7 +20,7 @@ namespace IxteMex.Api.V9.OperationContexts
         }
 #endif
 
-#if REPEAT_OF_NavigatingToPaymentScreenOperationContext_ChequeAdditionalInfo // a repeat: NavigatingToPaymentScreenOperationContext.ChequeAdditionalInfo is built in NavigatingToPaymentScreenOperationContext.2.cs
+#if REPEAT_OF_NavigatingToPaymentScreenOperationContext_ChequeAdditionalInfo // a repeat: NavigatingToPaymentScreenOperationContext.ChequeAdditionalInfo is built in NavigatingToPaymentScreenOperationContext.ConstructorAndChequeAdditionalInfo.cs
         IxteMexApiV9::IxteMex.Api.Data.Payments.ChequeAdditionalInfo IxteMexApiV9::IxteMex.Api.OperationContexts.INavigatingToPaymentScreenOperationContext.ChequeAdditionalInfo
         {
             // Each read converts afresh, so changes made to the returned object do not reach the
