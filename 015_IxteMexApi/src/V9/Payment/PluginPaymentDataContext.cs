@@ -18,7 +18,7 @@ namespace IxteMex.Api.V9.Payment
 		private readonly IExternalPaymentItem item;
 		private bool disposed;
 
-#if REPEAT_OF_PluginPaymentDataContext_InitializeLifetimeService // a repeat: PluginPaymentDataContext.InitializeLifetimeService is built in PluginPaymentDataContext.2.cs
+#if REPEAT_OF_PluginPaymentDataContext_InitializeLifetimeService // a repeat: PluginPaymentDataContext.InitializeLifetimeService is built in PluginPaymentDataContext.PaymentDataContextMembers.cs
 		/// <summary>
 		/// Время жизни объекта не ограничивается
 		/// </summary>
@@ -30,7 +30,7 @@ namespace IxteMex.Api.V9.Payment
 		}
 #endif
 
-#if REPEAT_OF_PluginPaymentDataContext_PluginPaymentDataContext // a repeat: PluginPaymentDataContext.PluginPaymentDataContext is built in PluginPaymentDataContext.2.cs
+#if REPEAT_OF_PluginPaymentDataContext_PluginPaymentDataContext // a repeat: PluginPaymentDataContext.PluginPaymentDataContext is built in PluginPaymentDataContext.PaymentDataContextMembers.cs
 		public PluginPaymentDataContext(IExternalPaymentItem item)
 		{
 			if (item == null)
@@ -42,7 +42,7 @@ namespace IxteMex.Api.V9.Payment
 		}
 #endif
 
-#if REPEAT_OF_PluginPaymentDataContext_Dispose // a repeat: PluginPaymentDataContext.Dispose is built in PluginPaymentDataContext.2.cs
+#if REPEAT_OF_PluginPaymentDataContext_Dispose // a repeat: PluginPaymentDataContext.Dispose is built in PluginPaymentDataContext.PaymentDataContextMembers.cs
 		/// <summary>
 		/// After disposal each accessor throws ObjectDisposedException, so a plugin that keeps the
 		/// proxy can no longer reach the payment item. Calling Dispose again has no further effect.
@@ -53,7 +53,7 @@ namespace IxteMex.Api.V9.Payment
 		}
 #endif
 
-#if REPEAT_OF_PluginPaymentDataContext_SetInfoForReports // a repeat: PluginPaymentDataContext.SetInfoForReports is built in PluginPaymentDataContext.2.cs
+#if REPEAT_OF_PluginPaymentDataContext_SetInfoForReports // a repeat: PluginPaymentDataContext.SetInfoForReports is built in PluginPaymentDataContext.PaymentDataContextMembers.cs
 		public void SetInfoForReports(string cardNumber, string cardType)
 		{
 			if (disposed)
@@ -66,7 +66,7 @@ namespace IxteMex.Api.V9.Payment
 		}
 #endif
 
-#if REPEAT_OF_PluginPaymentDataContext_SetRollbackData // a repeat: PluginPaymentDataContext.SetRollbackData is built in PluginPaymentDataContext.2.cs
+#if REPEAT_OF_PluginPaymentDataContext_SetRollbackData // a repeat: PluginPaymentDataContext.SetRollbackData is built in PluginPaymentDataContext.PaymentDataContextMembers.cs
 		public void SetRollbackData(string data)
 		{
 			if (disposed)
@@ -81,7 +81,7 @@ namespace IxteMex.Api.V9.Payment
 		}
 #endif
 
-#if REPEAT_OF_PluginPaymentDataContext_GetRollbackData // a repeat: PluginPaymentDataContext.GetRollbackData is built in PluginPaymentDataContext.2.cs
+#if REPEAT_OF_PluginPaymentDataContext_GetRollbackData // a repeat: PluginPaymentDataContext.GetRollbackData is built in PluginPaymentDataContext.PaymentDataContextMembers.cs
 		public string GetRollbackData()
 		{
 			if (disposed)
@@ -93,7 +93,7 @@ namespace IxteMex.Api.V9.Payment
 		}
 #endif
 
-#if REPEAT_OF_PluginPaymentDataContext_SetCustomData // a repeat: PluginPaymentDataContext.SetCustomData is built in PluginPaymentDataContext.2.cs
+#if REPEAT_OF_PluginPaymentDataContext_SetCustomData // a repeat: PluginPaymentDataContext.SetCustomData is built in PluginPaymentDataContext.PaymentDataContextMembers.cs
 		public void SetCustomData(string data)
 		{
 			if (disposed)
@@ -106,7 +106,7 @@ namespace IxteMex.Api.V9.Payment
 		}
 #endif
 
-#if REPEAT_OF_PluginPaymentDataContext_GetCustomData // a repeat: PluginPaymentDataContext.GetCustomData is built in PluginPaymentDataContext.2.cs
+#if REPEAT_OF_PluginPaymentDataContext_GetCustomData // a repeat: PluginPaymentDataContext.GetCustomData is built in PluginPaymentDataContext.PaymentDataContextMembers.cs
 		public string GetCustomData()
 		{
 			if (disposed)
