@@ -17,7 +17,7 @@ namespace IxteMex.Api.V9.Management
 	/// </summary>
 	internal sealed class ManagementService : MarshalByRefObject, IManagementService
 	{
-#if REPEAT_OF_ManagementService_ManagementService // a repeat: ManagementService.ManagementService is built in ManagementService.2.cs
+#if REPEAT_OF_ManagementService_ManagementService // a repeat: ManagementService.ManagementService is built in ManagementService.Plugins.cs
 		/// <summary>
 		/// The plugin host only has to be non-null. It is not stored, and every member works
 		/// through the shared service factory instead.
@@ -33,7 +33,7 @@ namespace IxteMex.Api.V9.Management
 
 		#region IManagementService
 
-#if REPEAT_OF_ManagementService_InitializeLifetimeService // a repeat: ManagementService.InitializeLifetimeService is built in ManagementService.2.cs
+#if REPEAT_OF_ManagementService_InitializeLifetimeService // a repeat: ManagementService.InitializeLifetimeService is built in ManagementService.Plugins.cs
 		/// <summary>
 		/// Время жизни объекта не ограничивается
 		/// </summary>
@@ -45,7 +45,7 @@ namespace IxteMex.Api.V9.Management
 		}
 #endif
 
-#if REPEAT_OF_ManagementService_GetPluginsPath // a repeat: ManagementService.GetPluginsPath is built in ManagementService.2.cs
+#if REPEAT_OF_ManagementService_GetPluginsPath // a repeat: ManagementService.GetPluginsPath is built in ManagementService.Plugins.cs
 		/// <summary>
 		/// Полуить путь к папке с плагинами
 		/// </summary>
@@ -55,7 +55,7 @@ namespace IxteMex.Api.V9.Management
 		}
 #endif
 
-#if REPEAT_OF_ManagementService_GetPlugins // a repeat: ManagementService.GetPlugins is built in ManagementService.2.cs
+#if REPEAT_OF_ManagementService_GetPlugins // a repeat: ManagementService.GetPlugins is built in ManagementService.Plugins.cs
 		/// <summary>
 		/// Получить информацию о плагинах
 		/// </summary>
@@ -84,7 +84,7 @@ namespace IxteMex.Api.V9.Management
 		}
 #endif
 
-#if REPEAT_OF_ManagementService_StartPlugins // a repeat: ManagementService.StartPlugins is built in ManagementService.2.cs
+#if REPEAT_OF_ManagementService_StartPlugins // a repeat: ManagementService.StartPlugins is built in ManagementService.Plugins.cs
 		/// <summary>
 		/// Запустить плагины
 		/// </summary>
@@ -95,7 +95,7 @@ namespace IxteMex.Api.V9.Management
 		}
 #endif
 
-#if REPEAT_OF_ManagementService_StopPlugins // a repeat: ManagementService.StopPlugins is built in ManagementService.2.cs
+#if REPEAT_OF_ManagementService_StopPlugins // a repeat: ManagementService.StopPlugins is built in ManagementService.Plugins.cs
 		/// <summary>
 		/// Остановить плагины
 		/// </summary>
@@ -106,7 +106,7 @@ namespace IxteMex.Api.V9.Management
 		}
 #endif
 
-#if REPEAT_OF_ManagementService_RescanPlugins // a repeat: ManagementService.RescanPlugins is built in ManagementService.2.cs
+#if REPEAT_OF_ManagementService_RescanPlugins // a repeat: ManagementService.RescanPlugins is built in ManagementService.Plugins.cs
 		/// <summary>
 		/// Перезагрузить доступные плагины
 		/// </summary>
