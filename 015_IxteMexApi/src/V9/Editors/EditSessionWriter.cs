@@ -33,7 +33,7 @@ namespace IxteMex.Api.V9.Editors
     /// </summary>
     internal sealed partial class EditSessionWriter : IDisposable
     {
-#if REPEAT_OF_EditSessionWriter_Services // a repeat: EditSessionWriter.Services is built in EditSessionWriter.7.cs
+#if REPEAT_OF_EditSessionWriter_Services // a repeat: EditSessionWriter.Services is built in EditSessionWriter.SubmitAndWriteChanges.cs
         private static IServiceFactory Services => ServiceFactory.Instance;
 #endif
 

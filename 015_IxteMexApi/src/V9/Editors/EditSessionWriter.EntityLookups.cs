@@ -110,7 +110,7 @@ namespace IxteMex.Api.V9.Editors
         #endregion
 
         #region Permissions
-#if REPEAT_OF_EditSessionWriter_PreCheckActionsPermissions // a repeat: the same check over the session's actions is built as PreCheckActionsPermissions in EditSessionWriter.7.cs
+#if REPEAT_OF_EditSessionWriter_PreCheckActionsPermissions // a repeat: the same check over the session's actions is built as PreCheckActionsPermissions in EditSessionWriter.SubmitAndWriteChanges.cs
 
         /// <summary>
         /// Only items that implement IEditActionBase are checked; any other entry in the collection
