@@ -26,7 +26,7 @@ namespace IxteMex.Api.V9
     {
         #region Payments
 
-#if REPEAT_OF_NotificationService_PaymentTypeChanged // a repeat: NotificationService.PaymentTypeChanged is built in NotificationService.2.3.cs
+#if REPEAT_OF_NotificationService_PaymentTypeChanged // a repeat: NotificationService.PaymentTypeChanged is built in NotificationService.ClientPaymentAndScreenChanges.cs
         /// <summary>
         /// Every notification property builds a fresh pipeline on each get, so each read gives the
         /// plugin its own independent subscription chain. The order is the same in all of them:
@@ -51,7 +51,7 @@ namespace IxteMex.Api.V9
 
         #endregion
 
-#if REPEAT_OF_NotificationService_DonationTypeChanged // a repeat: NotificationService.DonationTypeChanged is built in NotificationService.2.3.cs
+#if REPEAT_OF_NotificationService_DonationTypeChanged // a repeat: NotificationService.DonationTypeChanged is built in NotificationService.ClientPaymentAndScreenChanges.cs
         /// <summary>
         /// Donation types come from ServerEntities, like payment types. Each entity is projected
         /// into the API type before it reaches the plugin.
@@ -70,7 +70,7 @@ namespace IxteMex.Api.V9
             .RemotableForever();
 #endif
 
-#if REPEAT_OF_NotificationService_TaxCategoryChanged // a repeat: NotificationService.TaxCategoryChanged is built in NotificationService.2.3.cs
+#if REPEAT_OF_NotificationService_TaxCategoryChanged // a repeat: NotificationService.TaxCategoryChanged is built in NotificationService.ClientPaymentAndScreenChanges.cs
         /// <summary>
         /// The EventType is converted with ToApi so plugins never see the server-side event enum.
         /// </summary>
@@ -88,7 +88,7 @@ namespace IxteMex.Api.V9
             .RemotableForever();
 #endif
 
-#if REPEAT_OF_NotificationService_CafeSessionChanged // a repeat: NotificationService.CafeSessionChanged is built in NotificationService.2.3.cs
+#if REPEAT_OF_NotificationService_CafeSessionChanged // a repeat: NotificationService.CafeSessionChanged is built in NotificationService.ClientPaymentAndScreenChanges.cs
         /// <summary>
         /// Cafe sessions are the exception among the entity streams: they come from FrontEntities,
         /// not ServerEntities.
@@ -109,7 +109,7 @@ namespace IxteMex.Api.V9
             .RemotableForever();
 #endif
 
-#if REPEAT_OF_NotificationService_WaiterTeamChanged // a repeat: NotificationService.WaiterTeamChanged is built in NotificationService.2.3.cs
+#if REPEAT_OF_NotificationService_WaiterTeamChanged // a repeat: NotificationService.WaiterTeamChanged is built in NotificationService.ClientPaymentAndScreenChanges.cs
         /// <summary>
         /// The Select runs before CatchToLog. Because of that, a failing projection is also caught
         /// and logged under this notification's name.
@@ -130,7 +130,7 @@ namespace IxteMex.Api.V9
             .RemotableForever();
 #endif
 
-#if REPEAT_OF_NotificationService_ChangeSumChanged // a repeat: NotificationService.ChangeSumChanged is built in NotificationService.2.3.cs
+#if REPEAT_OF_NotificationService_ChangeSumChanged // a repeat: NotificationService.ChangeSumChanged is built in NotificationService.ClientPaymentAndScreenChanges.cs
         /// <summary>
         /// Values are passed through unchanged. Only scheduling, error logging and lifetime
         /// tracking are added here.
@@ -150,7 +150,7 @@ namespace IxteMex.Api.V9
             .RemotableForever();
 #endif
 
-#if REPEAT_OF_NotificationService_ScreenChanged // a repeat: NotificationService.ScreenChanged is built in NotificationService.2.3.cs
+#if REPEAT_OF_NotificationService_ScreenChanged // a repeat: NotificationService.ScreenChanged is built in NotificationService.ClientPaymentAndScreenChanges.cs
         /// <summary>
         /// Screen changes are already API objects, so no projection is needed.
         /// </summary>
@@ -169,7 +169,7 @@ namespace IxteMex.Api.V9
             .RemotableForever();
 #endif
 
-#if REPEAT_OF_NotificationService_OrderBillCancelled // a repeat: NotificationService.OrderBillCancelled is built in NotificationService.2.3.cs
+#if REPEAT_OF_NotificationService_OrderBillCancelled // a repeat: NotificationService.OrderBillCancelled is built in NotificationService.ClientPaymentAndScreenChanges.cs
         /// <summary>
         /// Each event carries the order together with the user it is paired with.
         /// </summary>
@@ -188,7 +188,7 @@ namespace IxteMex.Api.V9
             .RemotableForever();
 #endif
 
-#if REPEAT_OF_NotificationService_ConnectionToMainTerminalChanged // a repeat: NotificationService.ConnectionToMainTerminalChanged is built in NotificationService.2.3.cs
+#if REPEAT_OF_NotificationService_ConnectionToMainTerminalChanged // a repeat: NotificationService.ConnectionToMainTerminalChanged is built in NotificationService.ClientPaymentAndScreenChanges.cs
     /// <summary>
     /// Факт подключения / отключения клиента к / от главного терминала
     /// bool = true - подключение состоялось, false - подключение потеряно/не инициировано
@@ -208,7 +208,7 @@ namespace IxteMex.Api.V9
             .RemotableForever();
 #endif
 
-#if REPEAT_OF_NotificationService_StopListProductsRemainingAmountsChanged // a repeat: NotificationService.StopListProductsRemainingAmountsChanged is built in NotificationService.2.3.cs
+#if REPEAT_OF_NotificationService_StopListProductsRemainingAmountsChanged // a repeat: NotificationService.StopListProductsRemainingAmountsChanged is built in NotificationService.ClientPaymentAndScreenChanges.cs
         /// <summary>
         /// Stop-list changes are reduced to VoidValue. Plugins are told only that remaining amounts
         /// changed and must query them again.
@@ -229,7 +229,7 @@ namespace IxteMex.Api.V9
             .RemotableForever();
 #endif
 
-#if REPEAT_OF_NotificationService_DeliverySettingsChanged // a repeat: NotificationService.DeliverySettingsChanged is built in NotificationService.2.3.cs
+#if REPEAT_OF_NotificationService_DeliverySettingsChanged // a repeat: NotificationService.DeliverySettingsChanged is built in NotificationService.ClientPaymentAndScreenChanges.cs
         /// <summary>
         /// Here the projection comes before ObserveOn, so Projector runs on the source's thread. In
         /// the entity streams above it runs on the default scheduler.
@@ -284,7 +284,7 @@ namespace IxteMex.Api.V9
             })
             .RemotableForever();
 
-#if REPEAT_OF_NotificationService_QuickMenuUpdated // a repeat: NotificationService.QuickMenuUpdated is built in NotificationService.2.3.cs
+#if REPEAT_OF_NotificationService_QuickMenuUpdated // a repeat: NotificationService.QuickMenuUpdated is built in NotificationService.ClientPaymentAndScreenChanges.cs
         /// <summary>
         /// Any change to quick labels counts as a quick-menu update. The payload is dropped and
         /// only a VoidValue signal is sent.

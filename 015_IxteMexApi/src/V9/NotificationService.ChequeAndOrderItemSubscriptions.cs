@@ -63,7 +63,7 @@ namespace IxteMex.Api.V9
 			return provider.SubscribeOnServiceChequePrinted(handler, plugin);
 		}
 
-#if REPEAT_OF_NotificationService_BeforeOrderBill // a repeat: NotificationService.BeforeOrderBill is built in NotificationService.12.cs
+#if REPEAT_OF_NotificationService_BeforeOrderBill // a repeat: NotificationService.BeforeOrderBill is built in NotificationService.OrderBillAndChequePrintingNotifications.cs
 		INotification<(IOrder, IUser, IOperationService, IViewManager)> INotificationService.BeforeOrderBill
 		{
 			get
@@ -79,7 +79,7 @@ namespace IxteMex.Api.V9
 			return provider.SubscribeOnBeforeOrderBill(handler, plugin);
 		}
 
-#if REPEAT_OF_NotificationService_BillChequePrinting // a repeat: NotificationService.BillChequePrinting is built in NotificationService.12.cs
+#if REPEAT_OF_NotificationService_BillChequePrinting // a repeat: NotificationService.BillChequePrinting is built in NotificationService.OrderBillAndChequePrintingNotifications.cs
 		/// <summary>
 		/// Unlike the action-based events, the handler here is a function from the order id to
 		/// ChequeExtensions. Each subscriber returns content for the bill cheque instead of only
@@ -100,7 +100,7 @@ namespace IxteMex.Api.V9
 			return provider.SubscribeOnBillChequePrinting(handler, plugin);
 		}
 
-#if REPEAT_OF_NotificationService_CashChequePrinting // a repeat: NotificationService.CashChequePrinting is built in NotificationService.12.cs
+#if REPEAT_OF_NotificationService_CashChequePrinting // a repeat: NotificationService.CashChequePrinting is built in NotificationService.OrderBillAndChequePrintingNotifications.cs
 		/// <summary>
 		/// The cash cheque handler returns the shortened extension type, so it can contribute less
 		/// than the bill cheque.
@@ -120,7 +120,7 @@ namespace IxteMex.Api.V9
 			return provider.SubscribeOnCashChequePrinting(handler, plugin);
 		}
 
-#if REPEAT_OF_NotificationService_DocumentInvoicePrinting // a repeat: NotificationService.DocumentInvoicePrinting is built in NotificationService.12.cs
+#if REPEAT_OF_NotificationService_DocumentInvoicePrinting // a repeat: NotificationService.DocumentInvoicePrinting is built in NotificationService.OrderBillAndChequePrintingNotifications.cs
 		/// <summary>
 		/// Keyed by the document itself rather than by a Guid, since an invoice here is printed for
 		/// an IDocument.
@@ -140,7 +140,7 @@ namespace IxteMex.Api.V9
 			return provider.SubscribeOnDocumentInvoicePrinting(handler, plugin);
 		}
 
-#if REPEAT_OF_NotificationService_OrderStorned // a repeat: NotificationService.OrderStorned is built in NotificationService.12.cs
+#if REPEAT_OF_NotificationService_OrderStorned // a repeat: NotificationService.OrderStorned is built in NotificationService.OrderBillAndChequePrintingNotifications.cs
 		/// <summary>
 		/// The payload carries the reversed order, a Guid and the user who reversed it.
 		/// </summary>
@@ -159,7 +159,7 @@ namespace IxteMex.Api.V9
 			return provider.SubscribeOnOrderStorned(handler, plugin);
 		}
 
-#if REPEAT_OF_NotificationService_ReserveRestored // a repeat: NotificationService.ReserveRestored is built in NotificationService.12.cs
+#if REPEAT_OF_NotificationService_ReserveRestored // a repeat: NotificationService.ReserveRestored is built in NotificationService.OrderBillAndChequePrintingNotifications.cs
 		INotification<(IReserve, Guid)> INotificationService.ReserveRestored
 		{
 			get
@@ -175,7 +175,7 @@ namespace IxteMex.Api.V9
 			return provider.SubscribeOnReserveRestored(handler, plugin);
 		}
 
-#if REPEAT_OF_NotificationService_OrderSplittedByCashRegisters // a repeat: NotificationService.OrderSplittedByCashRegisters is built in NotificationService.12.cs
+#if REPEAT_OF_NotificationService_OrderSplittedByCashRegisters // a repeat: NotificationService.OrderSplittedByCashRegisters is built in NotificationService.OrderBillAndChequePrintingNotifications.cs
 		/// <summary>
 		/// The Guid array carries several ids for the split across registers, so a handler should
 		/// not assume it has exactly one entry.
@@ -195,7 +195,7 @@ namespace IxteMex.Api.V9
 			return provider.SubscribeOnOrderSplittedByCashRegisters(handler, plugin);
 		}
 
-#if REPEAT_OF_NotificationService_BeforeAddOrderItems // a repeat: NotificationService.BeforeAddOrderItems is built in NotificationService.12.cs
+#if REPEAT_OF_NotificationService_BeforeAddOrderItems // a repeat: NotificationService.BeforeAddOrderItems is built in NotificationService.OrderBillAndChequePrintingNotifications.cs
 		/// <summary>
 		/// Raised before the items are added. The root items, compound components and modifiers
 		/// arrive as separate read-only collections, and any of them may be empty.
@@ -215,7 +215,7 @@ namespace IxteMex.Api.V9
 			return provider.SubscribeOnBeforeAddOrderItems(handler, plugin);
 		}
 
-#if REPEAT_OF_NotificationService_BeforeDeletePrintedItems // a repeat: NotificationService.BeforeDeletePrintedItems is built in NotificationService.12.cs
+#if REPEAT_OF_NotificationService_BeforeDeletePrintedItems // a repeat: NotificationService.BeforeDeletePrintedItems is built in NotificationService.OrderBillAndChequePrintingNotifications.cs
 		/// <summary>
 		/// Only for items already printed. The IDeletionMethod travels with the payload so a
 		/// handler can tell how the deletion is being made.

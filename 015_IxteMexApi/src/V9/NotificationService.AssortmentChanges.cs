@@ -188,7 +188,7 @@ namespace IxteMex.Api.V9
             }
         }
 
-#if REPEAT_OF_NotificationService_DeliveryOrderChanged // a repeat: NotificationService.DeliveryOrderChanged is built in NotificationService.14.cs
+#if REPEAT_OF_NotificationService_DeliveryOrderChanged // a repeat: NotificationService.DeliveryOrderChanged is built in NotificationService.OrderAndDeliveryChanges.cs
         /// <summary>
         /// Delivery orders are read from FrontEntities, while every other stream here uses
         /// ServerEntities. Do not switch the source when copying this pattern.
@@ -215,7 +215,7 @@ namespace IxteMex.Api.V9
         }
 #endif
 
-#if REPEAT_OF_NotificationService_PriceCategoryChanged // a repeat: NotificationService.PriceCategoryChanged is built in NotificationService.14.cs
+#if REPEAT_OF_NotificationService_PriceCategoryChanged // a repeat: NotificationService.PriceCategoryChanged is built in NotificationService.OrderAndDeliveryChanges.cs
         /// <summary>
         /// The public price category is projected from the server's client price category entity.
         /// </summary>
@@ -239,7 +239,7 @@ namespace IxteMex.Api.V9
         }
 #endif
 
-#if REPEAT_OF_NotificationService_DiscountTypeChanged // a repeat: NotificationService.DiscountTypeChanged is built in NotificationService.14.cs
+#if REPEAT_OF_NotificationService_DiscountTypeChanged // a repeat: NotificationService.DiscountTypeChanged is built in NotificationService.OrderAndDeliveryChanges.cs
         /// <summary>
         /// Discount types are observed through the base discount type entity, so changes to every
         /// kind of discount type come through this one stream.

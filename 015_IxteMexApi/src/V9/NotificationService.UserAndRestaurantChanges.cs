@@ -34,7 +34,7 @@ namespace IxteMex.Api.V9 {
     private IxteMexApiV9::IxteMex.Api.RemotingHelpers.INotification<(IxteMexApiV9::IxteMex.Api.UI.IReceiptPrinter, IxteMexApiV9::IxteMex.Api.UI.IViewManager)> cafeSessionOpening;
     private IxteMexApiV9::IxteMex.Api.RemotingHelpers.INotification<(IxteMexApiV9::IxteMex.Api.Data.Orders.IOrder order, IxteMexApiV9::IxteMex.Api.Data.Organization.IPointOfSale pointOfSale, IxteMexApiV9::IxteMex.Api.IOperationService operationService, IxteMexApiV9::IxteMex.Api.UI.IViewManager viewManager, IxteMexApiV9::IxteMex.Api.OperationContexts.INavigatingToPaymentScreenOperationContext context)> navigatingToPaymentScreen;
     private IxteMexApiV9::IxteMex.Api.RemotingHelpers.INotification<(IxteMexApiV9::IxteMex.Api.OperationContexts.IPaymentScreenUpdatedContext, IxteMexApiV9::IxteMex.Api.UI.IViewManager)> paymentScreenUpdated;
-#if REPEAT_OF_NotificationService_ProductChanged // a repeat: NotificationService.ProductChanged is built in NotificationService.2.3.cs
+#if REPEAT_OF_NotificationService_ProductChanged // a repeat: NotificationService.ProductChanged is built in NotificationService.ClientPaymentAndScreenChanges.cs
     /// <inheritdoc cref="INotificationService.ProductChanged"/>
     [PublicAPI]
     public IObservable<IProduct> ProductChanged {
@@ -234,7 +234,7 @@ namespace IxteMex.Api.V9 {
           .RemotableForever();
       }
     }
-#if REPEAT_OF_NotificationService_OrderChanged // a repeat: NotificationService.OrderChanged is built in NotificationService.14.cs
+#if REPEAT_OF_NotificationService_OrderChanged // a repeat: NotificationService.OrderChanged is built in NotificationService.OrderAndDeliveryChanges.cs
     /// <inheritdoc cref="INotificationService.OrderChanged"/>
     [PublicAPI]
     public IObservable<EntityChangedEventArgs<IOrder>> OrderChanged {

@@ -20,7 +20,7 @@ namespace IxteMex.Api.V9
     [SuppressMessage("ReSharper", "InconsistentNaming")]
     internal sealed partial class NotificationService : MarshalByRefObject, INotificationService
     {
-#if REPEAT_OF_NotificationService_BeforeDeleteNonPrintedItems // a repeat: NotificationService.BeforeDeleteNonPrintedItems is built in NotificationService.12.cs
+#if REPEAT_OF_NotificationService_BeforeDeleteNonPrintedItems // a repeat: NotificationService.BeforeDeleteNonPrintedItems is built in NotificationService.OrderBillAndChequePrintingNotifications.cs
         /// <summary>
         /// Occurs before deleting non-printed items from current order.
         /// </summary>
@@ -45,7 +45,7 @@ namespace IxteMex.Api.V9
             return provider.SubscribeOnBeforeDeleteNonPrintedItems(handler, plugin);
         }
 
-#if REPEAT_OF_NotificationService_BeforeDeleteOrder // a repeat: NotificationService.BeforeDeleteOrder is built in NotificationService.12.cs
+#if REPEAT_OF_NotificationService_BeforeDeleteOrder // a repeat: NotificationService.BeforeDeleteOrder is built in NotificationService.OrderBillAndChequePrintingNotifications.cs
         /// <summary>
         /// Uses the same lazy caching pattern as the other notifications. The handler is an action,
         /// so subscribers are informed but return nothing to the caller.
@@ -65,7 +65,7 @@ namespace IxteMex.Api.V9
             return provider.SubscribeOnBeforeDeleteOrder(handler, plugin);
         }
 
-#if REPEAT_OF_NotificationService_OrderEditBarcodeScanned // a repeat: NotificationService.OrderEditBarcodeScanned is built in NotificationService.12.cs
+#if REPEAT_OF_NotificationService_OrderEditBarcodeScanned // a repeat: NotificationService.OrderEditBarcodeScanned is built in NotificationService.OrderBillAndChequePrintingNotifications.cs
         /// <summary>
         /// Unlike the action-based notifications, this handler is a function returning bool. The
         /// provider receives every subscriber's result, and how it combines those results is
@@ -88,7 +88,7 @@ namespace IxteMex.Api.V9
             return provider.SubscribeOnOrderEditBarcodeScanned(handler, plugin);
         }
 
-#if REPEAT_OF_NotificationService_OrderEditCardSlided // a repeat: NotificationService.OrderEditCardSlided is built in NotificationService.12.cs
+#if REPEAT_OF_NotificationService_OrderEditCardSlided // a repeat: NotificationService.OrderEditCardSlided is built in NotificationService.OrderBillAndChequePrintingNotifications.cs
         /// <summary>
         /// Follows the same bool-returning shape as the barcode notification, carrying the card
         /// input dialog result instead of a barcode string.
@@ -107,7 +107,7 @@ namespace IxteMex.Api.V9
             return provider.SubscribeOnOrderEditCardSlided(handler, plugin);
         }
 
-#if REPEAT_OF_NotificationService_BillChequePosResolving // a repeat: NotificationService.BillChequePosResolving is built in NotificationService.12.cs
+#if REPEAT_OF_NotificationService_BillChequePosResolving // a repeat: NotificationService.BillChequePosResolving is built in NotificationService.OrderBillAndChequePrintingNotifications.cs
         /// <summary>
         /// The handler returns an IPointOfSale for the order. The isChequeOperation flag in the
         /// payload distinguishes a cheque operation from a bill.
@@ -127,7 +127,7 @@ namespace IxteMex.Api.V9
             return provider.SubscribeOnBillChequePosResolving(handler, plugin);
         }
 
-#if REPEAT_OF_NotificationService_BeforeDoCheque // a repeat: NotificationService.BeforeDoCheque is built in NotificationService.2.2.cs
+#if REPEAT_OF_NotificationService_BeforeDoCheque // a repeat: NotificationService.BeforeDoCheque is built in NotificationService.PaymentAndCustomDataNotifications.cs
         /// <summary>
         /// Payment items are handed over as a read-only collection, so handlers cannot add or
         /// remove entries through this payload.
@@ -146,7 +146,7 @@ namespace IxteMex.Api.V9
             return provider.SubscribeOnBeforeDoCheque(handler, plugin);
         }
 
-#if REPEAT_OF_NotificationService_BeforeOrganizationDetailsEdited // a repeat: NotificationService.BeforeOrganizationDetailsEdited is built in NotificationService.2.2.cs
+#if REPEAT_OF_NotificationService_BeforeOrganizationDetailsEdited // a repeat: NotificationService.BeforeOrganizationDetailsEdited is built in NotificationService.PaymentAndCustomDataNotifications.cs
         /// <summary>
         /// The payload carries only the order and the view manager, with no operation service.
         /// </summary>
@@ -164,7 +164,7 @@ namespace IxteMex.Api.V9
             return provider.SubscribeOnBeforeOrganizationDetailsEdited(handler, plugin);
         }
 
-#if REPEAT_OF_NotificationService_CurrentCultureChanged // a repeat: NotificationService.CurrentCultureChanged is built in NotificationService.2.2.cs
+#if REPEAT_OF_NotificationService_CurrentCultureChanged // a repeat: NotificationService.CurrentCultureChanged is built in NotificationService.PaymentAndCustomDataNotifications.cs
         /// <summary>
         /// Occurs after front-office culture has been changed.
         /// </summary>
@@ -185,7 +185,7 @@ namespace IxteMex.Api.V9
             return provider.SubscribeOnCurrentCultureChanged(handler, plugin);
         }
 
-#if REPEAT_OF_NotificationService_BeforePaymentAdded // a repeat: NotificationService.BeforePaymentAdded is built in NotificationService.2.2.cs
+#if REPEAT_OF_NotificationService_BeforePaymentAdded // a repeat: NotificationService.BeforePaymentAdded is built in NotificationService.PaymentAndCustomDataNotifications.cs
         /// <summary>
         /// Action-based, so the handler receives the payment item, its order and the view manager
         /// and returns nothing.
@@ -204,7 +204,7 @@ namespace IxteMex.Api.V9
             return provider.SubscribeOnBeforePaymentAdded(handler, plugin);
         }
 
-#if REPEAT_OF_NotificationService_ChildOrderCreated // a repeat: NotificationService.ChildOrderCreated is built in NotificationService.2.2.cs
+#if REPEAT_OF_NotificationService_ChildOrderCreated // a repeat: NotificationService.ChildOrderCreated is built in NotificationService.PaymentAndCustomDataNotifications.cs
         /// <summary>
         /// Payload carries both the parent and the child order, so a handler sees both ends of the
         /// relation.
@@ -224,7 +224,7 @@ namespace IxteMex.Api.V9
             return provider.SubscribeOnChildOrderCreated(handler, plugin);
         }
 
-#if REPEAT_OF_NotificationService_BeforeCustomDataClear // a repeat: NotificationService.BeforeCustomDataClear is built in NotificationService.2.2.cs
+#if REPEAT_OF_NotificationService_BeforeCustomDataClear // a repeat: NotificationService.BeforeCustomDataClear is built in NotificationService.PaymentAndCustomDataNotifications.cs
         /// <summary>
         /// This payload is a bare dictionary rather than a tuple. The handler returns a read-only
         /// collection of strings for the provider to act on.
@@ -243,7 +243,7 @@ namespace IxteMex.Api.V9
             return provider.SubscribeOnBeforeCustomDataClear(handler, plugin);
         }
 
-#if REPEAT_OF_NotificationService_BeforeProceedOrderPayment // a repeat: NotificationService.BeforeProceedOrderPayment is built in NotificationService.2.2.cs
+#if REPEAT_OF_NotificationService_BeforeProceedOrderPayment // a repeat: NotificationService.BeforeProceedOrderPayment is built in NotificationService.PaymentAndCustomDataNotifications.cs
         /// <summary>
         /// In this tuple the view manager comes before the operation service, which is the reverse
         /// of the other notifications, so positional use must follow this order.
@@ -262,7 +262,7 @@ namespace IxteMex.Api.V9
             return provider.SubscribeOnBeforeProceedOrderPayment(handler, plugin);
         }
 
-#if REPEAT_OF_NotificationService_GetEInvoiceNumber // a repeat: NotificationService.GetEInvoiceNumber is built in NotificationService.2.2.cs
+#if REPEAT_OF_NotificationService_GetEInvoiceNumber // a repeat: NotificationService.GetEInvoiceNumber is built in NotificationService.PaymentAndCustomDataNotifications.cs
         /// <summary>
         /// The order is passed only by its Guid, not as an IOrder. The handler returns a
         /// GetEInvoiceNumberResult.

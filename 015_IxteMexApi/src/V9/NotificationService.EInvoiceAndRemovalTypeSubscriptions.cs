@@ -12,7 +12,7 @@ namespace IxteMex.Api.V9
     /// </summary>
     internal sealed partial class NotificationService : MarshalByRefObject, INotificationService
     {
-#if REPEAT_OF_NotificationService_ConfirmEInvoiceNumberProcessed // a repeat: NotificationService.ConfirmEInvoiceNumberProcessed is built in NotificationService.2.2.cs
+#if REPEAT_OF_NotificationService_ConfirmEInvoiceNumberProcessed // a repeat: NotificationService.ConfirmEInvoiceNumberProcessed is built in NotificationService.PaymentAndCustomDataNotifications.cs
         /// <summary>
         /// The notification object is created on first access and cached in a field, so later reads
         /// return the same instance and the same remoting wrapper.
@@ -47,7 +47,7 @@ namespace IxteMex.Api.V9
             return provider. SubscribeOnConfirmEInvoiceNumberProcessed(handler, plugin);
         }
 
-#if REPEAT_OF_NotificationService_PartialOrderItemsRemovalTypeSelected // a repeat: NotificationService.PartialOrderItemsRemovalTypeSelected is built in NotificationService.2.2.cs
+#if REPEAT_OF_NotificationService_PartialOrderItemsRemovalTypeSelected // a repeat: NotificationService.PartialOrderItemsRemovalTypeSelected is built in NotificationService.PaymentAndCustomDataNotifications.cs
         /// <summary>
         /// Lazily built like the e-invoice notification; the payload carries per-item amounts, so a
         /// partial removal of 2.5 out of 4 units is sent as that item's Amount of 2.5.
@@ -79,7 +79,7 @@ namespace IxteMex.Api.V9
             return provider. SubscribeOnPartialOrderItemsRemovalTypeSelected(handler, plugin);
         }
 
-#if REPEAT_OF_NotificationService_RemovalTypeSelected // a repeat: NotificationService.RemovalTypeSelected is built in NotificationService.2.2.cs
+#if REPEAT_OF_NotificationService_RemovalTypeSelected // a repeat: NotificationService.RemovalTypeSelected is built in NotificationService.PaymentAndCustomDataNotifications.cs
         /// <summary>
         /// Cached on first access; repeated reads never create a second notification once the field
         /// is set.
