@@ -332,7 +332,7 @@ namespace Brarovo.Logging.Audit
 {
 }
 
-// Imported by 015 V9 OperationServiceInternal.6 and .17 (still out); declared so their directives
+// Imported by 015 V9 OperationServiceInternal.PaymentSystemAndDeviceFactories and .EgaisEvents (still out); declared so their directives
 // resolve. Any type those files take from them shows when they come in.
 
 namespace Brarovo.CrossPlatform.Utils

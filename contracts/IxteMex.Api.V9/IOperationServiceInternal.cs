@@ -206,7 +206,7 @@ namespace IxteMex.Api.V9
         IDisposable AddButtonToWindowsServiceMenu(string caption, IRemotableAction<IViewManager> callback);
         (Guid ButtonId, IDisposable Disposable) AddButtonToDeliveriesScreen(string caption, bool isChecked, bool isEnabled, IRemotableAction<(IViewManager ViewManager, (Guid ButtonId, string Caption, bool IsChecked, string IconGeometry) Parameters)> callback, string iconGeometry);
         (Guid ButtonId, IDisposable Disposable) AddButtonToDeliveryOrderEditScreen(string caption, bool isChecked, bool isEnabled, IRemotableAction<(IDeliveryOrder Order, IOperationService OperationService, IViewManager ViewManager, (Guid ButtonId, string Caption, bool IsChecked, string IconGeometry) Parameters)> callback, string iconGeometry);
-        // Two forms, as V8 has them (OperationServiceInternal.20.2 and .4.4 implement them).
+        // Two forms, as V8 has them (OperationServiceInternal.PermissionsAndButtons and .AddButtonToPaymentScreen implement them).
         (Guid, IDisposable) AddButtonToPaymentScreen(string caption, bool isChecked, bool isEnabled, RemotingHelpers.IRemotableAction<(IOrder, IOperationService, UI.IViewManager, (Guid, string, bool, string))> callback, string iconGeometry);
         (Guid, IDisposable) AddButtonToPaymentScreen(string caption, bool isChecked, bool isEnabled, RemotingHelpers.RemotableAction<(IOrder, IOperationService, UI.IViewManager, (Guid, string, bool, string))> callback, string iconGeometry);
         IReadOnlyList<IProductSize> GetDisabledSizesByProduct(IProduct product);

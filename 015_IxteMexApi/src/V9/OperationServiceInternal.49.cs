@@ -219,7 +219,7 @@ namespace IxteMex.Api.V9 {
 			return order.DetailedVatInvoiceParameters?.ContainsKey(guest.Id) ?? false;
 		}
 
-#if REPEAT_OF_OperationServiceInternal_ConvertPastOrderItems // another version that nothing calls: the past order's items are converted by ConvertPastOrderItems (TaxationSystem) in OperationServiceInternal.11.cs
+#if REPEAT_OF_OperationServiceInternal_ConvertPastOrderItems // another version that nothing calls: the past order's items are converted by ConvertPastOrderItems (TaxationSystem) in OperationServiceInternal.StornoPastOrderItemsAndKitchenStatus.cs
 		/// <summary>Конвертирует прошлый заказ в возвратный продукт заказа.</summary>
 		/// <exception cref="ConstraintViolationException"></exception>
 		private IEnumerable<ReturnProductData> ConvertReturnProductData(IEnumerable<Brarovo.Data.PastOrderItem> items, Brarovo.Data.PastOrder pastOrder, Brarovo.CashServer.Services.Data.IRestaurantSection section, Brarovo.CashServer.Services.Data.ICashRegister cashRegister, Brarovo.CashServer.Services.Data.IPaymentType paymentType, bool withWriteoff, Brarovo.CashServer.Services.Data.IOrderType orderType, ITaxationSystem taxationSystem) {

@@ -59,28 +59,28 @@ namespace IxteMex.Api.V9 {
             get { return DiHelper.Container.Resolve<IMainThreadDispatcher>(); }
         }
 
-#if REPEAT_OF_OperationServiceInternal_IsAllCafeSessionsOpen // a repeat: OperationServiceInternal.IsAllCafeSessionsOpen is built in OperationServiceInternal.57.cs
+#if REPEAT_OF_OperationServiceInternal_IsAllCafeSessionsOpen // a repeat: OperationServiceInternal.IsAllCafeSessionsOpen is built in OperationServiceInternal.ExternalNotificationNamesAndCafeSessions.cs
         private static bool IsAllCafeSessionsOpen()
         {
             return Services.CafeSessions.IsAllCafeSessionsOpen;
         }
 #endif
 
-#if REPEAT_OF_OperationServiceInternal_IsAllCafeSessionsClosed // a repeat: OperationServiceInternal.IsAllCafeSessionsClosed is built in OperationServiceInternal.57.cs
+#if REPEAT_OF_OperationServiceInternal_IsAllCafeSessionsClosed // a repeat: OperationServiceInternal.IsAllCafeSessionsClosed is built in OperationServiceInternal.ExternalNotificationNamesAndCafeSessions.cs
         private static bool IsAllCafeSessionsClosed()
         {
             return Services.CafeSessions.IsAllCafeSessionsClosed;
         }
 #endif
 
-#if REPEAT_OF_OperationServiceInternal_IsMultiCashRegisterConfiguration // a repeat: OperationServiceInternal.IsMultiCashRegisterConfiguration is built in OperationServiceInternal.57.cs
+#if REPEAT_OF_OperationServiceInternal_IsMultiCashRegisterConfiguration // a repeat: OperationServiceInternal.IsMultiCashRegisterConfiguration is built in OperationServiceInternal.ExternalNotificationNamesAndCafeSessions.cs
 	    private static bool IsMultiCashRegisterConfiguration()
 	    {
 		    return Services.Config.NeedSplitOrderBetweenCashRegisters;
 	    }
 #endif
 
-#if REPEAT_OF_OperationServiceInternal_OpenCafeSession // a repeat: OperationServiceInternal.OpenCafeSession is built in OperationServiceInternal.17.2.cs
+#if REPEAT_OF_OperationServiceInternal_OpenCafeSession // a repeat: OperationServiceInternal.OpenCafeSession is built in OperationServiceInternal.PrintersAndCafeSessions.cs
 		private static void OpenCafeSession(IUser user)
 		{
 			EditSessionWriter.CheckPermission(user, "open cafe session", Permission.CAN_OPEN_CAFE_SESSION);
@@ -147,7 +147,7 @@ namespace IxteMex.Api.V9 {
 		}
 #endif
 
-#if REPEAT_OF_OperationServiceInternal_CloseCafeSession // a repeat: OperationServiceInternal.CloseCafeSession is built in OperationServiceInternal.17.2.cs
+#if REPEAT_OF_OperationServiceInternal_CloseCafeSession // a repeat: OperationServiceInternal.CloseCafeSession is built in OperationServiceInternal.PrintersAndCafeSessions.cs
 	    private void CloseCafeSession(IUser user)
 	    {
 		    EditSessionWriter.CheckPermission(user, "close cafe session", Permission.CAN_CLOSE_SESSION);
@@ -323,7 +323,7 @@ namespace IxteMex.Api.V9 {
 	    }
 #endif
 
-#if REPEAT_OF_OperationServiceInternal_GetCafeSessionByCashRegister // a repeat: OperationServiceInternal.GetCafeSessionByCashRegister is built in OperationServiceInternal.57.cs
+#if REPEAT_OF_OperationServiceInternal_GetCafeSessionByCashRegister // a repeat: OperationServiceInternal.GetCafeSessionByCashRegister is built in OperationServiceInternal.ExternalNotificationNamesAndCafeSessions.cs
 		private static ICafeSession GetCafeSessionByCashRegister(ICashRegister cashRegister)
 		{
 			// SingleOrDefault throws if more than one session refers to the same register, and it
@@ -332,7 +332,7 @@ namespace IxteMex.Api.V9 {
 		}
 #endif
 
-#if REPEAT_OF_OperationServiceInternal_GetHostTerminalCafeSessionCashSum // a repeat: OperationServiceInternal.GetHostTerminalCafeSessionCashSum is built in OperationServiceInternal.17.2.cs
+#if REPEAT_OF_OperationServiceInternal_GetHostTerminalCafeSessionCashSum // a repeat: OperationServiceInternal.GetHostTerminalCafeSessionCashSum is built in OperationServiceInternal.PrintersAndCafeSessions.cs
 		private static decimal GetHostTerminalCafeSessionCashSum(ICafeSession cafeSession)
 		{
 			// Only sessions on a local cash register are accepted, and a remote register is
@@ -344,7 +344,7 @@ namespace IxteMex.Api.V9 {
 		}
 #endif
 
-#if REPEAT_OF_OperationServiceInternal_OpenCashRegisterSession // a repeat: OperationServiceInternal.OpenCashRegisterSession is built in OperationServiceInternal.22.2.cs
+#if REPEAT_OF_OperationServiceInternal_OpenCashRegisterSession // a repeat: OperationServiceInternal.OpenCashRegisterSession is built in OperationServiceInternal.CustomDataAndCurrencyRates.cs
 		private static PostResult OpenCashRegisterSession(IUser user, ICashRegister cashRegister)
 		{
             // Opening a register session is available only with the licence module, the reverse of
@@ -364,7 +364,7 @@ namespace IxteMex.Api.V9 {
 		}
 #endif
 
-#if REPEAT_OF_OperationServiceInternal_DoZReport // a repeat: OperationServiceInternal.DoZReport is built in OperationServiceInternal.22.2.cs
+#if REPEAT_OF_OperationServiceInternal_DoZReport // a repeat: OperationServiceInternal.DoZReport is built in OperationServiceInternal.CustomDataAndCurrencyRates.cs
 		private static PostResult DoZReport(IUser user, ICashRegister cashRegister, bool printCashRegisterTape)
 		{
             if (!Services.License.IsModulePresent(21052601))	//временная заглушка в связи с отсутствием реальной RMS-версии этого функционала
@@ -395,7 +395,7 @@ namespace IxteMex.Api.V9 {
 		}
 #endif
 
-#if REPEAT_OF_OperationServiceInternal_CashRegisterOpenDrawer // a repeat: OperationServiceInternal.CashRegisterOpenDrawer is built in OperationServiceInternal.2.5.cs
+#if REPEAT_OF_OperationServiceInternal_CashRegisterOpenDrawer // a repeat: OperationServiceInternal.CashRegisterOpenDrawer is built in OperationServiceInternal.CashRegisterAndCashMemo.cs
 		private static void CashRegisterOpenDrawer(IUser user, ICashRegister cashRegister, bool ignoreSuspending)
 		{
 			CheckCashregisterOperationPermission(user);
@@ -418,7 +418,7 @@ namespace IxteMex.Api.V9 {
 		}
 #endif
 
-#if REPEAT_OF_OperationServiceInternal_CashRegisterDrawerIsOpened // a repeat: OperationServiceInternal.CashRegisterDrawerIsOpened is built in OperationServiceInternal.2.5.cs
+#if REPEAT_OF_OperationServiceInternal_CashRegisterDrawerIsOpened // a repeat: OperationServiceInternal.CashRegisterDrawerIsOpened is built in OperationServiceInternal.CashRegisterAndCashMemo.cs
 		private static bool CashRegisterDrawerIsOpened(IUser user, ICashRegister cashRegister)
 		{
 			CheckCashregisterOperationPermission(user);
@@ -444,7 +444,7 @@ namespace IxteMex.Api.V9 {
 		}
 #endif
 
-#if REPEAT_OF_OperationServiceInternal_GetCashRegisterData // a repeat: OperationServiceInternal.GetCashRegisterData is built in OperationServiceInternal.2.5.cs
+#if REPEAT_OF_OperationServiceInternal_GetCashRegisterData // a repeat: OperationServiceInternal.GetCashRegisterData is built in OperationServiceInternal.CashRegisterAndCashMemo.cs
 		private static PostResult GetCashRegisterData(IUser user, ICashRegister cashRegister)
 		{
 			CheckCashregisterOperationPermission(user);
@@ -455,7 +455,7 @@ namespace IxteMex.Api.V9 {
 		}
 #endif
 
-#if REPEAT_OF_OperationServiceInternal_GetCashRegisterStatus // a repeat: OperationServiceInternal.GetCashRegisterStatus is built in OperationServiceInternal.2.5.cs
+#if REPEAT_OF_OperationServiceInternal_GetCashRegisterStatus // a repeat: OperationServiceInternal.GetCashRegisterStatus is built in OperationServiceInternal.CashRegisterAndCashMemo.cs
 		private static CashRegisterStatus GetCashRegisterStatus(IUser user, ICashRegister cashRegister, IReadOnlyList<CashRegisterStatusField> statusFields)
 		{
 			CheckCashregisterOperationPermission(user);
@@ -471,7 +471,7 @@ namespace IxteMex.Api.V9 {
 		}
 #endif
 
-#if REPEAT_OF_OperationServiceInternal_GetQueryInfo // a repeat: OperationServiceInternal.GetQueryInfo is built in OperationServiceInternal.2.5.cs
+#if REPEAT_OF_OperationServiceInternal_GetQueryInfo // a repeat: OperationServiceInternal.GetQueryInfo is built in OperationServiceInternal.CashRegisterAndCashMemo.cs
 		private static QueryInfoResult GetQueryInfo(IUser user, ICashRegister cashRegister)
 		{
 			CheckCashregisterOperationPermission(user);

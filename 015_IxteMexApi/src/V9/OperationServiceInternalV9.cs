@@ -39,7 +39,7 @@ namespace IxteMex.Api.V9
     {
         #region OperationServiceInternal.SetKitchenOrderProcessingStatus(IxteMexApiV9::IxteMex.Api.Data.Kitchen.IKitchenOrder, KitchenOrderProcessingStatus?)
 
-#if REPEAT_OF_OperationServiceInternal_SetKitchenOrderProcessingStatus // a repeat: OperationServiceInternal.SetKitchenOrderProcessingStatus is built in OperationServiceInternal.19.2.cs
+#if REPEAT_OF_OperationServiceInternal_SetKitchenOrderProcessingStatus // a repeat: OperationServiceInternal.SetKitchenOrderProcessingStatus is built in OperationServiceInternal.TaxationAllergensAndServerUrl.cs
         /// <summary>
         /// Set the KitchenOrder processing status.
         ///<param name="order">
@@ -82,7 +82,7 @@ namespace IxteMex.Api.V9
         #endregion
         #region OperationServiceInternal.SetKitchenOrderProcessingStatus(System.Guid, KitchenOrderProcessingStatus?)
 
-#if REPEAT_OF_OperationServiceInternal_SetKitchenOrderProcessingStatus // a repeat: OperationServiceInternal.SetKitchenOrderProcessingStatus is built in OperationServiceInternal.19.2.cs
+#if REPEAT_OF_OperationServiceInternal_SetKitchenOrderProcessingStatus // a repeat: OperationServiceInternal.SetKitchenOrderProcessingStatus is built in OperationServiceInternal.TaxationAllergensAndServerUrl.cs
         /// <summary>
         /// Set the KitchenOrder processing status.
         ///<param name="kitchenOrderId">
@@ -119,7 +119,7 @@ namespace IxteMex.Api.V9
         #endregion
         #region OperationServiceInternal.ChangeKitchenOrderItemsProcessingStatus(IxteMexApiV9::IxteMex.Api.Data.Kitchen.IKitchenOrder, global::System.Collections.Generic.IReadOnlyList<IxteMexApiV9::IxteMex.Api.Data.Kitchen.IKitchenOrderCookingItem>, global::System.Collections.Generic.IReadOnlyList<IxteMexApiV9::IxteMex.Api.Data.Kitchen.IKitchenOrderModifierItem>, IxteMexApiV9::IxteMex.Api.Data.Kitchen.KitchenOrderItemProcessingStatus)
 
-#if REPEAT_OF_OperationServiceInternal_ChangeKitchenOrderItemsProcessingStatus // a repeat: OperationServiceInternal.ChangeKitchenOrderItemsProcessingStatus is built in OperationServiceInternal.19.2.cs
+#if REPEAT_OF_OperationServiceInternal_ChangeKitchenOrderItemsProcessingStatus // a repeat: OperationServiceInternal.ChangeKitchenOrderItemsProcessingStatus is built in OperationServiceInternal.TaxationAllergensAndServerUrl.cs
         /// <summary>
         /// Change the KitchenOrder COOKING items processing status.
         ///<param name="order">
@@ -180,7 +180,7 @@ namespace IxteMex.Api.V9
         #endregion
         #region OperationServiceInternal.ChangeKitchenOrderItemsProcessingStatus(System.Guid, global::System.Collections.Generic.IReadOnlyList<IxteMexApiV9::IxteMex.Api.Data.Kitchen.IKitchenOrderCookingItem>, global::System.Collections.Generic.IReadOnlyList<IxteMexApiV9::IxteMex.Api.Data.Kitchen.IKitchenOrderModifierItem>, IxteMexApiV9::IxteMex.Api.Data.Kitchen.KitchenOrderItemProcessingStatus)
 
-#if REPEAT_OF_OperationServiceInternal_ChangeKitchenOrderItemsProcessingStatus // a repeat: OperationServiceInternal.ChangeKitchenOrderItemsProcessingStatus is built in OperationServiceInternal.19.2.cs
+#if REPEAT_OF_OperationServiceInternal_ChangeKitchenOrderItemsProcessingStatus // a repeat: OperationServiceInternal.ChangeKitchenOrderItemsProcessingStatus is built in OperationServiceInternal.TaxationAllergensAndServerUrl.cs
         /// <summary>
         /// Change the KitchenOrder COOKING items processing status.
         ///<param name="kitchenOrderId">
@@ -235,7 +235,7 @@ namespace IxteMex.Api.V9
         #endregion
         #region OperationServiceInternal.GetAvailableKitchenStatuses(IxteMexApiV9::IxteMex.Api.Data.Organization.Sections.IRestaurantSection)
 
-#if REPEAT_OF_OperationServiceInternal_GetAvailableKitchenStatuses // a repeat: OperationServiceInternal.GetAvailableKitchenStatuses is built in OperationServiceInternal.19.2.cs
+#if REPEAT_OF_OperationServiceInternal_GetAvailableKitchenStatuses // a repeat: OperationServiceInternal.GetAvailableKitchenStatuses is built in OperationServiceInternal.TaxationAllergensAndServerUrl.cs
         /// <summary>
         /// Gets available (known) kitchen statuses for restaurant section.
         ///<param name="restaurantSection">
@@ -279,7 +279,7 @@ namespace IxteMex.Api.V9
         #endregion
         #region OperationServiceInternal.OpenPersonalSession(IxteMexApiV9::IxteMex.Api.Data.Security.ICredentials, IxteMexApiV9::IxteMex.Api.Data.Security.IRole, IxteMexApiV9::IxteMex.Api.Data.Security.IUser)
 
-#if REPEAT_OF_OperationServiceInternal_OpenPersonalSession // a repeat: OperationServiceInternal.OpenPersonalSession is built in OperationServiceInternal.19.2.cs
+#if REPEAT_OF_OperationServiceInternal_OpenPersonalSession // a repeat: OperationServiceInternal.OpenPersonalSession is built in OperationServiceInternal.TaxationAllergensAndServerUrl.cs
         /// <summary>
         /// Open the employee (the user with role) personal session for the user.
         ///<param name="credentials">
@@ -332,7 +332,7 @@ namespace IxteMex.Api.V9
         #endregion
         #region OperationServiceInternal.ClosePersonalSession(IxteMexApiV9::IxteMex.Api.Data.Security.ICredentials, IxteMexApiV9::IxteMex.Api.Data.Security.IUser)
 
-#if REPEAT_OF_OperationServiceInternal_ClosePersonalSession // a repeat: OperationServiceInternal.ClosePersonalSession is built in OperationServiceInternal.19.2.cs
+#if REPEAT_OF_OperationServiceInternal_ClosePersonalSession // a repeat: OperationServiceInternal.ClosePersonalSession is built in OperationServiceInternal.TaxationAllergensAndServerUrl.cs
         /// <summary>
         /// Close the employee (the user with role) personal session for the user.
         ///<param name="credentials">
@@ -380,7 +380,7 @@ namespace IxteMex.Api.V9
         #endregion
         #region OperationServiceInternal.GetUserRoles(IxteMexApiV9::IxteMex.Api.Data.Security.IUser)
 
-#if REPEAT_OF_OperationServiceInternal_GetUserRoles // a repeat: OperationServiceInternal.GetUserRoles is built in OperationServiceInternal.19.2.cs
+#if REPEAT_OF_OperationServiceInternal_GetUserRoles // a repeat: OperationServiceInternal.GetUserRoles is built in OperationServiceInternal.TaxationAllergensAndServerUrl.cs
         /// <summary>
         /// Gets user roles list.
         ///<param name="user">
@@ -428,7 +428,7 @@ namespace IxteMex.Api.V9
         #endregion
         #region OperationServiceInternal.GetAllergenGroupsByOrderRootItem(IxteMexApiV9::IxteMex.Api.Data.Orders.IOrderRootItem)
 
-#if REPEAT_OF_OperationServiceInternal_GetAllergenGroupsByOrderRootItem // a repeat: OperationServiceInternal.GetAllergenGroupsByOrderRootItem is built in OperationServiceInternal.19.2.cs
+#if REPEAT_OF_OperationServiceInternal_GetAllergenGroupsByOrderRootItem // a repeat: OperationServiceInternal.GetAllergenGroupsByOrderRootItem is built in OperationServiceInternal.TaxationAllergensAndServerUrl.cs
         /// <summary>
         /// Gets allergen groups by specified order root item.
         ///<param name="orderRootItem">
@@ -473,7 +473,7 @@ namespace IxteMex.Api.V9
         #endregion
         #region OperationServiceInternal.GetAllergenGroupsByProductIds(global::System.Guid[])
 
-#if REPEAT_OF_OperationServiceInternal_GetAllergenGroupsByProductIds // a repeat: OperationServiceInternal.GetAllergenGroupsByProductIds is built in OperationServiceInternal.19.2.cs
+#if REPEAT_OF_OperationServiceInternal_GetAllergenGroupsByProductIds // a repeat: OperationServiceInternal.GetAllergenGroupsByProductIds is built in OperationServiceInternal.TaxationAllergensAndServerUrl.cs
         /// <summary>
         /// Gets allergen groups by specified products including nested modifiers.
         ///<param name="productIds">

@@ -21,7 +21,7 @@ namespace IxteMex.Api.V9
 	{
 		#region IOperationServiceInternal members
 
-#if REPEAT_OF_OperationServiceInternal_AddButtonToDeliveryOrderEditScreen // a repeat: OperationServiceInternal.AddButtonToDeliveryOrderEditScreen is built in OperationServiceInternal.42.cs
+#if REPEAT_OF_OperationServiceInternal_AddButtonToDeliveryOrderEditScreen // a repeat: OperationServiceInternal.AddButtonToDeliveryOrderEditScreen is built in OperationServiceInternal.RecordApiCallAndDeliveryOrderEditButton.cs
 		(Guid deliveryOrderButtonId, IDisposable removeButtonAction) IOperationServiceInternal.AddButtonToDeliveryOrderEditScreen(string caption, bool isChecked, bool isEnabled, IRemotableAction<(IDeliveryOrder, IOperationService, UI.IViewManager, (Guid, string, bool, string))> callback, string iconGeometry)
         {
             // Metrics are recorded before any argument check, so the counts include calls that are
@@ -136,7 +136,7 @@ namespace IxteMex.Api.V9
 			}
 		}
 
-#if REPEAT_OF_OperationServiceInternal_RegisterBeforeFormatDocumentHandler // a repeat: OperationServiceInternal.RegisterBeforeFormatDocumentHandler is built in OperationServiceInternal.5.4.cs
+#if REPEAT_OF_OperationServiceInternal_RegisterBeforeFormatDocumentHandler // a repeat: OperationServiceInternal.RegisterBeforeFormatDocumentHandler is built in OperationServiceInternal.FormatDocumentHandlersAndKitchenExternalData.cs
 		IDisposable IOperationServiceInternal.RegisterBeforeFormatDocumentHandler(IRemotableFunc<(Guid restaurantSectionId, IxteMexApiV9::IxteMex.Api.Data.Print.Document document), IxteMexApiV9::IxteMex.Api.Data.Print.Document> callback)
         {
             BrarovoMetrics.RecordWithTags(nameof(RegisterBeforeFormatDocumentHandler), new Dictionary<string, object>
@@ -161,7 +161,7 @@ namespace IxteMex.Api.V9
 		}
 #endif
 
-#if REPEAT_OF_OperationServiceInternal_RegisterAfterFormatDocumentHandler // a repeat: OperationServiceInternal.RegisterAfterFormatDocumentHandler is built in OperationServiceInternal.5.4.cs
+#if REPEAT_OF_OperationServiceInternal_RegisterAfterFormatDocumentHandler // a repeat: OperationServiceInternal.RegisterAfterFormatDocumentHandler is built in OperationServiceInternal.FormatDocumentHandlersAndKitchenExternalData.cs
 		IDisposable IOperationServiceInternal.RegisterAfterFormatDocumentHandler(IRemotableFunc<(Guid restaurantSectionId, IxteMexApiV9::IxteMex.Api.Data.Print.Document document), IxteMexApiV9::IxteMex.Api.Data.Print.Document> callback)
         {
             BrarovoMetrics.RecordWithTags(nameof(RegisterAfterFormatDocumentHandler), new Dictionary<string, object>
@@ -367,7 +367,7 @@ namespace IxteMex.Api.V9
             }
         }
 
-#if REPEAT_OF_OperationServiceInternal_AddOrUpdateKitchevaldeNexternalData // a repeat: OperationServiceInternal.AddOrUpdateKitchevaldeNexternalData is built in OperationServiceInternal.5.4.cs
+#if REPEAT_OF_OperationServiceInternal_AddOrUpdateKitchevaldeNexternalData // a repeat: OperationServiceInternal.AddOrUpdateKitchevaldeNexternalData is built in OperationServiceInternal.FormatDocumentHandlersAndKitchenExternalData.cs
         void IOperationServiceInternal.AddOrUpdateKitchevaldeNexternalData(IxteMexApiV9::IxteMex.Api.Data.Kitchen.IKitchenOrder order, string key, Data.Common.ExternalDataItem externalDataItem)
         {
             BrarovoMetrics.RecordWithTags(nameof(AddOrUpdateKitchevaldeNexternalData), new Dictionary<string, object>
@@ -395,7 +395,7 @@ namespace IxteMex.Api.V9
         }
 #endif
 
-#if REPEAT_OF_OperationServiceInternal_AddOrUpdateKitchevaldeNexternalData // a repeat: OperationServiceInternal.AddOrUpdateKitchevaldeNexternalData is built in OperationServiceInternal.5.4.cs
+#if REPEAT_OF_OperationServiceInternal_AddOrUpdateKitchevaldeNexternalData // a repeat: OperationServiceInternal.AddOrUpdateKitchevaldeNexternalData is built in OperationServiceInternal.FormatDocumentHandlersAndKitchenExternalData.cs
         /// <summary>
         /// This overload takes an id, so no order mapping is done. The id is forwarded as given.
         /// </summary>
@@ -498,7 +498,7 @@ namespace IxteMex.Api.V9
             }
         }
 
-#if REPEAT_OF_OperationServiceInternal_AddOrUpdateKitchenOrderItemExternalData // a repeat: OperationServiceInternal.AddOrUpdateKitchenOrderItemExternalData is built in OperationServiceInternal.5.4.cs
+#if REPEAT_OF_OperationServiceInternal_AddOrUpdateKitchenOrderItemExternalData // a repeat: OperationServiceInternal.AddOrUpdateKitchenOrderItemExternalData is built in OperationServiceInternal.FormatDocumentHandlersAndKitchenExternalData.cs
         /// <summary>
         /// baseOrderItemId is a Guid and is not validated here. Only the order, the key and the
         /// item are checked for null.

@@ -125,7 +125,7 @@ namespace IxteMex.Api.V9 {
                 document);
         }
 
-#if REPEAT_OF_OperationServiceInternal_PrintBillCheque // a repeat: OperationServiceInternal.PrintBillCheque is built in OperationServiceInternal.14.2.cs
+#if REPEAT_OF_OperationServiceInternal_PrintBillCheque // a repeat: OperationServiceInternal.PrintBillCheque is built in OperationServiceInternal.OrderPrintingAndPayment.cs
         private void PrintBillCheque(Brarovo.CashServer.Services.Data.IUser user, IBaseOrderEntity order, PrinterSelectionMode printerSelectionMode) {
             using (ILockHolder holder = GetLockSilent(order)) {
                 CheckLock(holder);
@@ -150,7 +150,7 @@ namespace IxteMex.Api.V9 {
         }
 #endif
 
-#if REPEAT_OF_OperationServiceInternal_BillOrder // a repeat: OperationServiceInternal.BillOrder is built in OperationServiceInternal.14.2.cs
+#if REPEAT_OF_OperationServiceInternal_BillOrder // a repeat: OperationServiceInternal.BillOrder is built in OperationServiceInternal.OrderPrintingAndPayment.cs
         private string BillOrder(Brarovo.CashServer.Services.Data.IUser user, IBaseOrderEntity order, int tapeWidth) {
             using (ILockHolder holder = GetLockSilent(order)) {
                 CheckLock(holder);
@@ -174,7 +174,7 @@ namespace IxteMex.Api.V9 {
         }
 #endif
 
-#if REPEAT_OF_OperationServiceInternal_CancelBill // a repeat: OperationServiceInternal.CancelBill is built in OperationServiceInternal.14.2.cs
+#if REPEAT_OF_OperationServiceInternal_CancelBill // a repeat: OperationServiceInternal.CancelBill is built in OperationServiceInternal.OrderPrintingAndPayment.cs
         private void CancelBill(Brarovo.CashServer.Services.Data.IUser user, IBaseOrderEntity order) {
             using (ILockHolder holder = GetLockSilent(order)) {
                 CheckLock(holder);
@@ -192,7 +192,7 @@ namespace IxteMex.Api.V9 {
         }
 #endif
 
-#if REPEAT_OF_OperationServiceInternal_PrecheckBillOperation // a repeat: OperationServiceInternal.PrecheckBillOperation is built in OperationServiceInternal.2.3.cs
+#if REPEAT_OF_OperationServiceInternal_PrecheckBillOperation // a repeat: OperationServiceInternal.PrecheckBillOperation is built in OperationServiceInternal.BillAndPayOrder.cs
         /// <summary>
         /// Order of checks: status, order kind, waiter and billing permissions, content, marks,
         /// kitchen printing, banquet state, waiter, order type, then earlier unconfirmed
@@ -261,7 +261,7 @@ namespace IxteMex.Api.V9 {
         }
 #endif
 
-#if REPEAT_OF_OperationServiceInternal_PrecheckCancelBillOperation // a repeat: OperationServiceInternal.PrecheckCancelBillOperation is built in OperationServiceInternal.2.3.cs
+#if REPEAT_OF_OperationServiceInternal_PrecheckCancelBillOperation // a repeat: OperationServiceInternal.PrecheckCancelBillOperation is built in OperationServiceInternal.BillAndPayOrder.cs
         /// <summary>
         /// Cancelling a bill is allowed only for a non-delivery order in Bill status without a
         /// fiscalization error.
@@ -293,7 +293,7 @@ namespace IxteMex.Api.V9 {
         }
 #endif
 
-#if REPEAT_OF_OperationServiceInternal_StartProductsCooking // a repeat: OperationServiceInternal.StartProductsCooking is built in OperationServiceInternal.14.2.cs
+#if REPEAT_OF_OperationServiceInternal_StartProductsCooking // a repeat: OperationServiceInternal.StartProductsCooking is built in OperationServiceInternal.OrderPrintingAndPayment.cs
         private void StartProductsCooking(Brarovo.CashServer.Services.Data.IUser user, IBaseOrderEntity order, IEnumerable<IOrderCookingItem> products) {
             using (ILockHolder holder = GetLockSilent(order)) {
                 CheckLock(holder);
@@ -332,7 +332,7 @@ namespace IxteMex.Api.V9 {
         }
 #endif
 
-#if REPEAT_OF_OperationServiceInternal_PrintBanquet // a repeat: OperationServiceInternal.PrintBanquet is built in OperationServiceInternal.14.2.cs
+#if REPEAT_OF_OperationServiceInternal_PrintBanquet // a repeat: OperationServiceInternal.PrintBanquet is built in OperationServiceInternal.OrderPrintingAndPayment.cs
         /// <summary>
         /// A banquet cheque needs an Open banquet reserve that has an order with at least one
         /// included item.
@@ -360,7 +360,7 @@ namespace IxteMex.Api.V9 {
         }
 #endif
 
-#if REPEAT_OF_OperationServiceInternal_PrintTableReservedCheque // a repeat: OperationServiceInternal.PrintTableReservedCheque is built in OperationServiceInternal.14.2.cs
+#if REPEAT_OF_OperationServiceInternal_PrintTableReservedCheque // a repeat: OperationServiceInternal.PrintTableReservedCheque is built in OperationServiceInternal.OrderPrintingAndPayment.cs
         /// <summary>
         /// This method takes no lock and checks only that the reserve is Open; the user argument is
         /// not used.
@@ -373,7 +373,7 @@ namespace IxteMex.Api.V9 {
         }
 #endif
 
-#if REPEAT_OF_OperationServiceInternal_ProceedBeforeOrderPayment // a repeat: OperationServiceInternal.ProceedBeforeOrderPayment is built in OperationServiceInternal.2.3.cs
+#if REPEAT_OF_OperationServiceInternal_ProceedBeforeOrderPayment // a repeat: OperationServiceInternal.ProceedBeforeOrderPayment is built in OperationServiceInternal.BillAndPayOrder.cs
         /// <summary>
         /// With no handlers registered the payment always proceeds; otherwise it proceeds only when
         /// no handler reports errors.

@@ -28,7 +28,7 @@ namespace IxteMex.Api.V9
 
 	internal sealed partial class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal
 	{
-#if REPEAT_OF_OperationServiceInternal_GetCashRegisterStatus // a repeat: OperationServiceInternal.GetCashRegisterStatus is built in OperationServiceInternal.2.5.cs
+#if REPEAT_OF_OperationServiceInternal_GetCashRegisterStatus // a repeat: OperationServiceInternal.GetCashRegisterStatus is built in OperationServiceInternal.CashRegisterAndCashMemo.cs
 		/// <summary>
 		/// Explicit implementation of the V9 cash register status query. Each entry point here
 		/// follows the same order: record the metric, trace the arguments, validate, check the
@@ -80,7 +80,7 @@ namespace IxteMex.Api.V9
 		}
 #endif
 
-#if REPEAT_OF_OperationServiceInternal_GetQueryInfo // a repeat: OperationServiceInternal.GetQueryInfo is built in OperationServiceInternal.2.5.cs
+#if REPEAT_OF_OperationServiceInternal_GetQueryInfo // a repeat: OperationServiceInternal.GetQueryInfo is built in OperationServiceInternal.CashRegisterAndCashMemo.cs
 		/// <summary>
 		/// Same sequence as the status query, but without the debug line naming the calling plugin.
 		/// </summary>
@@ -108,7 +108,7 @@ namespace IxteMex.Api.V9
 		}
 #endif
 
-#if REPEAT_OF_OperationServiceInternal_CashRegisterDirectIO // a repeat: OperationServiceInternal.CashRegisterDirectIO is built in OperationServiceInternal.2.5.cs
+#if REPEAT_OF_OperationServiceInternal_CashRegisterDirectIO // a repeat: OperationServiceInternal.CashRegisterDirectIO is built in OperationServiceInternal.CashRegisterAndCashMemo.cs
 		/// <summary>
 		/// Passes a raw DirectIoTask to the register. Credentials and task are both required, and
 		/// credentials are checked first.
@@ -144,7 +144,7 @@ namespace IxteMex.Api.V9
 		}
 #endif
 
-#if REPEAT_OF_OperationServiceInternal_AutosearchSettings // a repeat: OperationServiceInternal.AutosearchSettings is built in OperationServiceInternal.2.5.cs
+#if REPEAT_OF_OperationServiceInternal_AutosearchSettings // a repeat: OperationServiceInternal.AutosearchSettings is built in OperationServiceInternal.CashRegisterAndCashMemo.cs
 		/// <summary>
 		/// Requests automatic device settings search for the register. It takes no arguments beyond
 		/// the register and credentials.
@@ -174,7 +174,7 @@ namespace IxteMex.Api.V9
 		}
 #endif
 
-#if REPEAT_OF_OperationServiceInternal_GetDocumentFiscalTags // a repeat: OperationServiceInternal.GetDocumentFiscalTags is built in OperationServiceInternal.2.5.cs
+#if REPEAT_OF_OperationServiceInternal_GetDocumentFiscalTags // a repeat: OperationServiceInternal.GetDocumentFiscalTags is built in OperationServiceInternal.CashRegisterAndCashMemo.cs
 		/// <summary>
 		/// Reads fiscal tags for a document. The task is required and is checked after credentials.
 		/// </summary>
@@ -207,7 +207,7 @@ namespace IxteMex.Api.V9
 		}
 #endif
 
-#if REPEAT_OF_OperationServiceInternal_ConfigureSettings // a repeat: OperationServiceInternal.ConfigureSettings is built in OperationServiceInternal.2.5.cs
+#if REPEAT_OF_OperationServiceInternal_ConfigureSettings // a repeat: OperationServiceInternal.ConfigureSettings is built in OperationServiceInternal.CashRegisterAndCashMemo.cs
 		/// <summary>
 		/// Applies device settings to the register. The list is required but may be empty.
 		/// </summary>
@@ -242,7 +242,7 @@ namespace IxteMex.Api.V9
 		}
 #endif
 
-#if REPEAT_OF_OperationServiceInternal_CashRegisterStart // a repeat: OperationServiceInternal.CashRegisterStart is built in OperationServiceInternal.2.5.cs
+#if REPEAT_OF_OperationServiceInternal_CashRegisterStart // a repeat: OperationServiceInternal.CashRegisterStart is built in OperationServiceInternal.CashRegisterAndCashMemo.cs
 		/// <summary>
 		/// Starts the cash register. It returns nothing, so the end trace carries no result.
 		/// </summary>
@@ -270,7 +270,7 @@ namespace IxteMex.Api.V9
 		}
 #endif
 
-#if REPEAT_OF_OperationServiceInternal_CashRegisterStop // a repeat: OperationServiceInternal.CashRegisterStop is built in OperationServiceInternal.2.5.cs
+#if REPEAT_OF_OperationServiceInternal_CashRegisterStop // a repeat: OperationServiceInternal.CashRegisterStop is built in OperationServiceInternal.CashRegisterAndCashMemo.cs
 		/// <summary>
 		/// Stops the cash register. It uses the same checks and ordering as CashRegisterStart.
 		/// </summary>
@@ -298,7 +298,7 @@ namespace IxteMex.Api.V9
 		}
 #endif
 
-#if REPEAT_OF_OperationServiceInternal_CheckFfd12Marking // a repeat: OperationServiceInternal.CheckFfd12Marking is built in OperationServiceInternal.2.5.cs
+#if REPEAT_OF_OperationServiceInternal_CheckFfd12Marking // a repeat: OperationServiceInternal.CheckFfd12Marking is built in OperationServiceInternal.CashRegisterAndCashMemo.cs
 		/// <summary>
 		/// Checks marking data for a sale against the register. The sale object is required.
 		/// </summary>
@@ -331,7 +331,7 @@ namespace IxteMex.Api.V9
 		}
 #endif
 
-#if REPEAT_OF_OperationServiceInternal_TryGetPointOfSaleByCookingPlaceType // a repeat: OperationServiceInternal.TryGetPointOfSaleByCookingPlaceType is built in OperationServiceInternal.2.5.cs
+#if REPEAT_OF_OperationServiceInternal_TryGetPointOfSaleByCookingPlaceType // a repeat: OperationServiceInternal.TryGetPointOfSaleByCookingPlaceType is built in OperationServiceInternal.CashRegisterAndCashMemo.cs
 		/// <summary>
 		/// Needs no credentials. A null cooking place type is rejected before the context check.
 		/// </summary>
@@ -360,7 +360,7 @@ namespace IxteMex.Api.V9
 		}
 #endif
 
-#if REPEAT_OF_OperationServiceInternal_GetPrinterDriverParameters // a repeat: OperationServiceInternal.GetPrinterDriverParameters is built in OperationServiceInternal.2.5.cs
+#if REPEAT_OF_OperationServiceInternal_GetPrinterDriverParameters // a repeat: OperationServiceInternal.GetPrinterDriverParameters is built in OperationServiceInternal.CashRegisterAndCashMemo.cs
 		/// <summary>
 		/// Takes no credentials and no null check. A null printer is allowed and passed on as null.
 		/// </summary>
@@ -385,7 +385,7 @@ namespace IxteMex.Api.V9
 		}
 #endif
 
-#if REPEAT_OF_OperationServiceInternal_IsConnectedToMainTerminal // a repeat: OperationServiceInternal.IsConnectedToMainTerminal is built in OperationServiceInternal.2.5.cs
+#if REPEAT_OF_OperationServiceInternal_IsConnectedToMainTerminal // a repeat: OperationServiceInternal.IsConnectedToMainTerminal is built in OperationServiceInternal.CashRegisterAndCashMemo.cs
 		/// <summary>
 		/// Takes no arguments. Only the calling context restricts it.
 		/// </summary>
@@ -408,7 +408,7 @@ namespace IxteMex.Api.V9
 		}
 #endif
 
-#if REPEAT_OF_OperationServiceInternal_ComplexAddOrUpdateKitchenOrderAndItemsExternalData // a repeat: OperationServiceInternal.ComplexAddOrUpdateKitchenOrderAndItemsExternalData is built in OperationServiceInternal.2.5.cs
+#if REPEAT_OF_OperationServiceInternal_ComplexAddOrUpdateKitchenOrderAndItemsExternalData // a repeat: OperationServiceInternal.ComplexAddOrUpdateKitchenOrderAndItemsExternalData is built in OperationServiceInternal.CashRegisterAndCashMemo.cs
 		/// <summary>
 		/// Unlike the cash register methods, this takes no credentials and has no extension point
 		/// check, so it can also be called from a notification event handler's operation service.
@@ -435,7 +435,7 @@ namespace IxteMex.Api.V9
 		}
 #endif
 
-#if REPEAT_OF_OperationServiceInternal_ComplexDeleteKitchenOrderAndItemsExternalData // a repeat: OperationServiceInternal.ComplexDeleteKitchenOrderAndItemsExternalData is built in OperationServiceInternal.2.5.cs
+#if REPEAT_OF_OperationServiceInternal_ComplexDeleteKitchenOrderAndItemsExternalData // a repeat: OperationServiceInternal.ComplexDeleteKitchenOrderAndItemsExternalData is built in OperationServiceInternal.CashRegisterAndCashMemo.cs
 		/// <summary>
 		/// Mirrors the add-or-update method: no credentials, no context check, and only the order
 		/// is validated. The key sets may be null.
@@ -458,7 +458,7 @@ namespace IxteMex.Api.V9
 		}
 #endif
 
-#if REPEAT_OF_OperationServiceInternal_PrintCashMemoCheque // a repeat: OperationServiceInternal.PrintCashMemoCheque is built in OperationServiceInternal.2.5.cs
+#if REPEAT_OF_OperationServiceInternal_PrintCashMemoCheque // a repeat: OperationServiceInternal.PrintCashMemoCheque is built in OperationServiceInternal.CashRegisterAndCashMemo.cs
 		/// <summary>
 		/// Prints a cash memo for a past order. Credentials and the order are required, while the
 		/// printer is optional.
@@ -492,7 +492,7 @@ namespace IxteMex.Api.V9
 		}
 #endif
 
-#if REPEAT_OF_OperationServiceInternal_GetCashMemoMarkup // a repeat: OperationServiceInternal.GetCashMemoMarkup is built in OperationServiceInternal.2.5.cs
+#if REPEAT_OF_OperationServiceInternal_GetCashMemoMarkup // a repeat: OperationServiceInternal.GetCashMemoMarkup is built in OperationServiceInternal.CashRegisterAndCashMemo.cs
 		/// <summary>
 		/// Builds the cash memo markup without printing. It requires no credentials and has no
 		/// context check. Only the past order must be non-null.
@@ -517,7 +517,7 @@ namespace IxteMex.Api.V9
 		}
 #endif
 
-#if REPEAT_OF_OperationServiceInternal_ResetOrderCounter // a repeat: OperationServiceInternal.ResetOrderCounter is built in OperationServiceInternal.2.5.cs
+#if REPEAT_OF_OperationServiceInternal_ResetOrderCounter // a repeat: OperationServiceInternal.ResetOrderCounter is built in OperationServiceInternal.CashRegisterAndCashMemo.cs
 		/// <summary>
 		/// Resets the order counter. It takes no credentials, but it is limited to the default
 		/// operation service.

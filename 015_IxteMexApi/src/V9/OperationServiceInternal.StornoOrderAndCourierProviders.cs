@@ -428,7 +428,7 @@ namespace IxteMex.Api.V9
 		/// registered on the server, then the processor is registered locally. Disposing the result
 		/// removes the local registration only.
 		/// </summary>
-#if REPEAT_OF_OperationServiceInternal_RegisterPaymentSystem // a repeat: RegisterPaymentSystem(IRemotablePaymentProcessor, ...), the form the explicit member calls, is built in OperationServiceInternal.6.cs
+#if REPEAT_OF_OperationServiceInternal_RegisterPaymentSystem // a repeat: RegisterPaymentSystem(IRemotablePaymentProcessor, ...), the form the explicit member calls, is built in OperationServiceInternal.PaymentSystemAndDeviceFactories.cs
 		private IDisposable RegisterPaymentSystem(RemotablePaymentProcessor paymentProcessor, bool canProcessPaymentReturnWithoutOrder, FiscalPaymentTypeGroup externalFiscalPaymentTypeGroup)
 		{
 			var key = paymentProcessor.PaymentSystemKey;
@@ -494,7 +494,7 @@ namespace IxteMex.Api.V9
                 providerId));
     }
 
-#if REPEAT_OF_OperationServiceInternal_RegisterExternalAddressSearchProvider // a repeat: OperationServiceInternal.RegisterExternalAddressSearchProvider, the form the explicit member calls, is built in OperationServiceInternal.6.cs
+#if REPEAT_OF_OperationServiceInternal_RegisterExternalAddressSearchProvider // a repeat: OperationServiceInternal.RegisterExternalAddressSearchProvider, the form the explicit member calls, is built in OperationServiceInternal.PaymentSystemAndDeviceFactories.cs
     private IDisposable RegisterExternalAddressSearchProvider(Func<string, (
         string exCityName,
         string exCitySubLocality,
@@ -565,14 +565,14 @@ namespace IxteMex.Api.V9
 
     #endregion
 
-#if REPEAT_OF_OperationServiceInternal_RegisterCashRegisterFactory // a repeat: RegisterCashRegisterFactory(IRemotableCashRegisterFactory), the form the explicit member calls, is built in OperationServiceInternal.6.cs
+#if REPEAT_OF_OperationServiceInternal_RegisterCashRegisterFactory // a repeat: RegisterCashRegisterFactory(IRemotableCashRegisterFactory), the form the explicit member calls, is built in OperationServiceInternal.PaymentSystemAndDeviceFactories.cs
 	private IDisposable RegisterCashRegisterFactory(RemotableCashRegisterFactory cashRegisterFactory)
 	{
 		return RegisterDeviceFactory(cashRegisterFactory, new CashRegisterFactoryWrapper(cashRegisterFactory, plugin));
 	}
 #endif
 
-#if REPEAT_OF_OperationServiceInternal_RegisterScaleFactory // a repeat: RegisterScaleFactory(IRemotableScaleFactory), the form the explicit member calls, is built in OperationServiceInternal.6.cs
+#if REPEAT_OF_OperationServiceInternal_RegisterScaleFactory // a repeat: RegisterScaleFactory(IRemotableScaleFactory), the form the explicit member calls, is built in OperationServiceInternal.PaymentSystemAndDeviceFactories.cs
 	private IDisposable RegisterScaleFactory(RemotableScaleFactory scaleFactory)
 	{
 		return RegisterDeviceFactory(scaleFactory, new ScaleFactoryWrapper(scaleFactory));

@@ -45,7 +45,7 @@ namespace IxteMex.Api.V9
             IxteMex.Api.Common.ServiceProviderFactory.ExternalNotifications.GetAllNotificationsNames();
 
 
-#if REPEAT_OF_OperationServiceInternal_AddEgaisMarkEventForCocktailsVolume // another version: IOperationServiceInternal.AddEgaisMarkEventForCocktailsVolume (the contract's form, the alc codes with their fortress) is built in OperationServiceInternal.24.2.cs
+#if REPEAT_OF_OperationServiceInternal_AddEgaisMarkEventForCocktailsVolume // another version: IOperationServiceInternal.AddEgaisMarkEventForCocktailsVolume (the contract's form, the alc codes with their fortress) is built in OperationServiceInternal.EgaisAndExternalNotifications.cs
 		void IOperationServiceInternal.AddEgaisMarkEventForCocktailsVolume((string ean ,string cookTechMapTheoreticalProductId, DateTime dateProcessed) egaisUnsealProductData, int? volume, IUser user, IRestaurantSection section)
 		{
             if (user == null)
@@ -70,7 +70,7 @@ namespace IxteMex.Api.V9
         }
 #endif
 
-#if REPEAT_OF_OperationServiceInternal_GetAlcoholMarkingPluginNomenclature // a repeat: OperationServiceInternal.GetAlcoholMarkingPluginNomenclature is built in OperationServiceInternal.24.2.cs
+#if REPEAT_OF_OperationServiceInternal_GetAlcoholMarkingPluginNomenclature // a repeat: OperationServiceInternal.GetAlcoholMarkingPluginNomenclature is built in OperationServiceInternal.EgaisAndExternalNotifications.cs
 		IReadOnlyCollection<AlcoholMarkingProduct> IOperationServiceInternal.GetAlcoholMarkingPluginNomenclature()
 		{
             if (extensionPoint != 0)
@@ -86,7 +86,7 @@ namespace IxteMex.Api.V9
         }
 #endif
 
-#if REPEAT_OF_OperationServiceInternal_AddEventToProcessProductDatasIntoClosed // a repeat: OperationServiceInternal.AddEventToProcessProductDatasIntoClosed is built in OperationServiceInternal.24.2.cs
+#if REPEAT_OF_OperationServiceInternal_AddEventToProcessProductDatasIntoClosed // a repeat: OperationServiceInternal.AddEventToProcessProductDatasIntoClosed is built in OperationServiceInternal.EgaisAndExternalNotifications.cs
         void IOperationServiceInternal.AddEventToProcessProductDatasIntoClosed(IReadOnlyList<(Guid productGlobalId, int? productAmount, string productMark, string productGTIN, decimal productPrice)> productDatas, string fsRarId, DateTime date, IUser user, string cashRegisterNumber, string shift, string chequeNumber)
         {
             if (productDatas == null)
@@ -124,7 +124,7 @@ namespace IxteMex.Api.V9
         }
 #endif
 
-#if REPEAT_OF_OperationServiceInternal_GetTables // a repeat: OperationServiceInternal.GetTables is built in OperationServiceInternal.24.2.cs
+#if REPEAT_OF_OperationServiceInternal_GetTables // a repeat: OperationServiceInternal.GetTables is built in OperationServiceInternal.EgaisAndExternalNotifications.cs
         IReadOnlyList<ITable> IOperationServiceInternal.GetTables(bool currentGroupMode)
         {
             using (PreventDisposing())

@@ -22,7 +22,7 @@ namespace IxteMex.Api.V9
 	using IxteMexApiV9::IxteMex.Api;
   internal sealed partial class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal
   {
-#if REPEAT_OF_OperationServiceInternal_GetPaymentTypesToStornoPastOrderItems // a repeat: OperationServiceInternal.GetPaymentTypesToStornoPastOrderItems is built in OperationServiceInternal.18.2.cs
+#if REPEAT_OF_OperationServiceInternal_GetPaymentTypesToStornoPastOrderItems // a repeat: OperationServiceInternal.GetPaymentTypesToStornoPastOrderItems is built in OperationServiceInternal.PastOrdersAndExternalOperations.cs
     /// <summary>
     /// Lists payment types usable to storno items of past orders, projected into API views. Holds
     /// no checks on extension point or credentials, so any handler's operation service may call it.
@@ -44,7 +44,7 @@ namespace IxteMex.Api.V9
     }
 #endif
 
-#if REPEAT_OF_OperationServiceInternal_GetTaxationSystemsToStornoPastOrderItems // a repeat: OperationServiceInternal.GetTaxationSystemsToStornoPastOrderItems is built in OperationServiceInternal.19.2.cs
+#if REPEAT_OF_OperationServiceInternal_GetTaxationSystemsToStornoPastOrderItems // a repeat: OperationServiceInternal.GetTaxationSystemsToStornoPastOrderItems is built in OperationServiceInternal.TaxationAllergensAndServerUrl.cs
     /// <summary>
     /// Returns the list as produced, without projection, unlike the payment-type variant.
     /// </summary>
@@ -118,7 +118,7 @@ namespace IxteMex.Api.V9
       }
     }
 
-#if REPEAT_OF_OperationServiceInternal_GetOrganizationFingerprint // a repeat: OperationServiceInternal.GetOrganizationFingerprint is built in OperationServiceInternal.19.2.cs
+#if REPEAT_OF_OperationServiceInternal_GetOrganizationFingerprint // a repeat: OperationServiceInternal.GetOrganizationFingerprint is built in OperationServiceInternal.TaxationAllergensAndServerUrl.cs
     byte[] IOperationServiceInternal.GetOrganizationFingerprint()
     {
       Log.Trace("Start method GetOrganizationFingerprint");
@@ -312,7 +312,7 @@ namespace IxteMex.Api.V9
       }
     }
 
-#if REPEAT_OF_OperationServiceInternal_GetAllergenGroupsByProductIds // a repeat: OperationServiceInternal.GetAllergenGroupsByProductIds is built in OperationServiceInternal.19.2.cs
+#if REPEAT_OF_OperationServiceInternal_GetAllergenGroupsByProductIds // a repeat: OperationServiceInternal.GetAllergenGroupsByProductIds is built in OperationServiceInternal.TaxationAllergensAndServerUrl.cs
     /// <summary>
     /// An empty id array is accepted and gives whatever the inner lookup returns for no ids.
     /// </summary>
@@ -375,7 +375,7 @@ namespace IxteMex.Api.V9
     }
 #endif
 
-#if REPEAT_OF_OperationServiceInternal_TryExecuteUiOperation // a repeat: OperationServiceInternal.TryExecuteUiOperation is built in OperationServiceInternal.41.cs
+#if REPEAT_OF_OperationServiceInternal_TryExecuteUiOperation // a repeat: OperationServiceInternal.TryExecuteUiOperation is built in OperationServiceInternal.TryExecuteUiOperation.cs
     /// <summary>
     /// Gives the callback a view manager only. The rule is the same: the default operation service
     /// only.
@@ -395,7 +395,7 @@ namespace IxteMex.Api.V9
     }
 #endif
 
-#if REPEAT_OF_OperationServiceInternal_GetServerUrl // a repeat: OperationServiceInternal.GetServerUrl is built in OperationServiceInternal.19.2.cs
+#if REPEAT_OF_OperationServiceInternal_GetServerUrl // a repeat: OperationServiceInternal.GetServerUrl is built in OperationServiceInternal.TaxationAllergensAndServerUrl.cs
     /// <summary>
     /// Reads the address straight from the cash server configuration and returns it as text.
     /// </summary>
@@ -438,7 +438,7 @@ namespace IxteMex.Api.V9
       }
     }
 
-#if REPEAT_OF_OperationServiceInternal_CreateKitchenOrder // a repeat: OperationServiceInternal.CreateKitchenOrder is built in OperationServiceInternal.20.2.cs
+#if REPEAT_OF_OperationServiceInternal_CreateKitchenOrder // a repeat: OperationServiceInternal.CreateKitchenOrder is built in OperationServiceInternal.PermissionsAndButtons.cs
     /// <summary>
     /// Returns the id produced by the inner creation call. The user from credentials is resolved
     /// inside the scope before creation.
@@ -464,7 +464,7 @@ namespace IxteMex.Api.V9
     }
 #endif
     
-#if REPEAT_OF_OperationServiceInternal_DeleteKitchenOrderItems // a repeat: OperationServiceInternal.DeleteKitchenOrderItems is built in OperationServiceInternal.20.2.cs
+#if REPEAT_OF_OperationServiceInternal_DeleteKitchenOrderItems // a repeat: OperationServiceInternal.DeleteKitchenOrderItems is built in OperationServiceInternal.PermissionsAndButtons.cs
     /// <summary>
     /// Works on the whole kitchen order as resolved to its source. No item subset is taken.
     /// </summary>

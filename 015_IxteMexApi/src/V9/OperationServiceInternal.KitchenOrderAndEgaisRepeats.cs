@@ -25,7 +25,7 @@ namespace IxteMex.Api.V9
 {
     internal sealed partial class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal
     {
-#if REPEAT_OF_OperationServiceInternal_GetCardLoyaltyDiscounts // a repeat: OperationServiceInternal.GetCardLoyaltyDiscounts is built in OperationServiceInternal.23.2.cs
+#if REPEAT_OF_OperationServiceInternal_GetCardLoyaltyDiscounts // a repeat: OperationServiceInternal.GetCardLoyaltyDiscounts is built in OperationServiceInternal.GetCardLoyaltyDiscounts.cs
         IReadOnlyList<CardLoyaltyDiscount> IOperationServiceInternal.GetCardLoyaltyDiscounts(Guid orderId)
         {
             var traceEnable = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
@@ -43,7 +43,7 @@ namespace IxteMex.Api.V9
         }
 #endif
 
-#if REPEAT_OF_OperationServiceInternal_GetKitchenOrders // a repeat: OperationServiceInternal.GetKitchenOrders is built in OperationServiceInternal.24.2.cs
+#if REPEAT_OF_OperationServiceInternal_GetKitchenOrders // a repeat: OperationServiceInternal.GetKitchenOrders is built in OperationServiceInternal.EgaisAndExternalNotifications.cs
         IReadOnlyCollection<IKitchenOrder> IOperationServiceInternal.GetKitchenOrders(bool includeExternalData)
         {
             var traceEnable = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
@@ -61,7 +61,7 @@ namespace IxteMex.Api.V9
         }
 #endif
 
-#if REPEAT_OF_OperationServiceInternal_TryGetKitchenOrderByOrder // a repeat: OperationServiceInternal.TryGetKitchenOrderByOrder is built in OperationServiceInternal.24.2.cs
+#if REPEAT_OF_OperationServiceInternal_TryGetKitchenOrderByOrder // a repeat: OperationServiceInternal.TryGetKitchenOrderByOrder is built in OperationServiceInternal.EgaisAndExternalNotifications.cs
         IKitchenOrder IOperationServiceInternal.TryGetKitchenOrderByOrder(IOrder baseOrder)
         {
             var traceEnable = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
@@ -79,7 +79,7 @@ namespace IxteMex.Api.V9
         }
 #endif
 
-#if REPEAT_OF_OperationServiceInternal_GetExternalNotificationSubscription // a repeat: OperationServiceInternal.GetExternalNotificationSubscription is built in OperationServiceInternal.24.2.cs
+#if REPEAT_OF_OperationServiceInternal_GetExternalNotificationSubscription // a repeat: OperationServiceInternal.GetExternalNotificationSubscription is built in OperationServiceInternal.EgaisAndExternalNotifications.cs
         IObservable<string> IOperationServiceInternal.GetExternalNotificationSubscription(string subscriptionName)
         {
             var traceEnable = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
@@ -98,7 +98,7 @@ namespace IxteMex.Api.V9
         }
 #endif
 
-#if REPEAT_OF_OperationServiceInternal_InvokeExternalNotification // a repeat: OperationServiceInternal.InvokeExternalNotification is built in OperationServiceInternal.24.2.cs
+#if REPEAT_OF_OperationServiceInternal_InvokeExternalNotification // a repeat: OperationServiceInternal.InvokeExternalNotification is built in OperationServiceInternal.EgaisAndExternalNotifications.cs
         void IOperationServiceInternal.InvokeExternalNotification(string subscriptionName, string notificationData)
         {
             var traceEnable = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
@@ -116,7 +116,7 @@ namespace IxteMex.Api.V9
         }
 #endif
 
-#if REPEAT_OF_OperationServiceInternal_AddEgaisMarkEventForCocktailsVolume // a repeat: OperationServiceInternal.AddEgaisMarkEventForCocktailsVolume is built in OperationServiceInternal.24.2.cs
+#if REPEAT_OF_OperationServiceInternal_AddEgaisMarkEventForCocktailsVolume // a repeat: OperationServiceInternal.AddEgaisMarkEventForCocktailsVolume is built in OperationServiceInternal.EgaisAndExternalNotifications.cs
         void IOperationServiceInternal.AddEgaisMarkEventForCocktailsVolume(IReadOnlyCollection<(string code, int? volume)> egaisUnsealProductData, string fsRarId, DateTime chequeDate, IUser user, IRestaurantSection section)
         {
             var traceEnable = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
@@ -142,7 +142,7 @@ namespace IxteMex.Api.V9
         }
 #endif
 
-#if REPEAT_OF_OperationServiceInternal_AddEgaisMarkEventForBeer // a repeat: OperationServiceInternal.AddEgaisMarkEventForBeer is built in OperationServiceInternal.24.2.cs
+#if REPEAT_OF_OperationServiceInternal_AddEgaisMarkEventForBeer // a repeat: OperationServiceInternal.AddEgaisMarkEventForBeer is built in OperationServiceInternal.EgaisAndExternalNotifications.cs
         void IOperationServiceInternal.AddEgaisMarkEventForBeer(IReadOnlyCollection<(Guid productId, decimal? volume)> egaisUnsealProductData, string fsRarId, DateTime openTime, IUser user, IRestaurantSection section)
         {
             var traceEnable = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
@@ -168,7 +168,7 @@ namespace IxteMex.Api.V9
         }
 #endif
 
-#if REPEAT_OF_OperationServiceInternal_GetAlcoholMarkingPluginNomenclature // a repeat: OperationServiceInternal.GetAlcoholMarkingPluginNomenclature is built in OperationServiceInternal.24.2.cs
+#if REPEAT_OF_OperationServiceInternal_GetAlcoholMarkingPluginNomenclature // a repeat: OperationServiceInternal.GetAlcoholMarkingPluginNomenclature is built in OperationServiceInternal.EgaisAndExternalNotifications.cs
         IReadOnlyCollection<AlcoholMarkingProduct> IOperationServiceInternal.GetAlcoholMarkingPluginNomenclature()
         {
             var traceEnable = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
@@ -189,7 +189,7 @@ namespace IxteMex.Api.V9
         }
 #endif
 
-#if REPEAT_OF_OperationServiceInternal_AddEventToProcessProductDatasIntoClosed // a repeat: OperationServiceInternal.AddEventToProcessProductDatasIntoClosed is built in OperationServiceInternal.24.2.cs
+#if REPEAT_OF_OperationServiceInternal_AddEventToProcessProductDatasIntoClosed // a repeat: OperationServiceInternal.AddEventToProcessProductDatasIntoClosed is built in OperationServiceInternal.EgaisAndExternalNotifications.cs
         void IOperationServiceInternal.AddEventToProcessProductDatasIntoClosed(IReadOnlyList<(Guid productId, int? barcode, string excise, string productGroupMarking, decimal volume)> productDatas, string fsRarId, DateTime date, IUser user, string cashRegisterNumber, string shift, string chequeNumber)
         {
             var traceEnable = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
@@ -222,7 +222,7 @@ namespace IxteMex.Api.V9
         }
 #endif
 
-#if REPEAT_OF_OperationServiceInternal_GetTables // a repeat: OperationServiceInternal.GetTables is built in OperationServiceInternal.24.2.cs
+#if REPEAT_OF_OperationServiceInternal_GetTables // a repeat: OperationServiceInternal.GetTables is built in OperationServiceInternal.EgaisAndExternalNotifications.cs
         IReadOnlyList<FrontTable> IOperationServiceInternal.GetTables(bool currentGroupMode)
         {
             var traceEnable = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
@@ -241,7 +241,7 @@ namespace IxteMex.Api.V9
         }
 #endif
 
-#if REPEAT_OF_OperationServiceInternal_ExistsEgaisMarkInfo // a repeat: OperationServiceInternal.ExistsEgaisMarkInfo is built in OperationServiceInternal.24.2.cs
+#if REPEAT_OF_OperationServiceInternal_ExistsEgaisMarkInfo // a repeat: OperationServiceInternal.ExistsEgaisMarkInfo is built in OperationServiceInternal.EgaisAndExternalNotifications.cs
         void IOperationServiceInternal.ExistsEgaisMarkInfo(IReadOnlyCollection<string> exciseStamps, string fsRarId)
         {
             var traceEnable = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
@@ -261,7 +261,7 @@ namespace IxteMex.Api.V9
         }
 #endif
 
-#if REPEAT_OF_OperationServiceInternal_IsMainCashConnected // a repeat: OperationServiceInternal.IsMainCashConnected is built in OperationServiceInternal.24.2.cs
+#if REPEAT_OF_OperationServiceInternal_IsMainCashConnected // a repeat: OperationServiceInternal.IsMainCashConnected is built in OperationServiceInternal.EgaisAndExternalNotifications.cs
         bool IOperationServiceInternal.IsMainCashConnected()
         {
             var traceEnable = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
@@ -282,7 +282,7 @@ namespace IxteMex.Api.V9
         }
 #endif
 
-#if REPEAT_OF_OperationServiceInternal_IsMainCashPresent // a repeat: OperationServiceInternal.IsMainCashPresent is built in OperationServiceInternal.24.2.cs
+#if REPEAT_OF_OperationServiceInternal_IsMainCashPresent // a repeat: OperationServiceInternal.IsMainCashPresent is built in OperationServiceInternal.EgaisAndExternalNotifications.cs
         bool IOperationServiceInternal.IsMainCashPresent()
         {
             var traceEnable = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
@@ -303,7 +303,7 @@ namespace IxteMex.Api.V9
         }
 #endif
 
-#if REPEAT_OF_OperationServiceInternal_GetEgaisProductPackageVolumes // a repeat: OperationServiceInternal.GetEgaisProductPackageVolumes is built in OperationServiceInternal.24.2.cs
+#if REPEAT_OF_OperationServiceInternal_GetEgaisProductPackageVolumes // a repeat: OperationServiceInternal.GetEgaisProductPackageVolumes is built in OperationServiceInternal.EgaisAndExternalNotifications.cs
         IReadOnlyCollection<(Guid productId, int volume)> IOperationServiceInternal.GetEgaisProductPackageVolumes(string exciseStamp, string fsRarId)
         {
             var traceEnable = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
@@ -324,7 +324,7 @@ namespace IxteMex.Api.V9
         }
 #endif
 
-#if REPEAT_OF_OperationServiceInternal_GetEgaisProductPackageVolumes // a repeat: OperationServiceInternal.GetEgaisProductPackageVolumes is built in OperationServiceInternal.24.2.cs
+#if REPEAT_OF_OperationServiceInternal_GetEgaisProductPackageVolumes // a repeat: OperationServiceInternal.GetEgaisProductPackageVolumes is built in OperationServiceInternal.EgaisAndExternalNotifications.cs
         IReadOnlyCollection<int> IOperationServiceInternal.GetEgaisProductPackageVolumes(Guid productId)
         {
             var traceEnable = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);

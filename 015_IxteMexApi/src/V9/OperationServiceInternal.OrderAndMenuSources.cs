@@ -12,7 +12,7 @@ using IxteMexApiV9::IxteMex.Api.V9;
 namespace IxteMex.Api.V9 {
     internal sealed partial class OperationServiceInternal : IxteMex.Api.Extensions.DisconnectableMarshalByRefObject,
         IOperationServiceInternal {
-#if REPEAT_OF_OperationServiceInternal_GetMeasuringUnitSource // a repeat: OperationServiceInternal.GetMeasuringUnitSource is built in OperationServiceInternal.20.cs
+#if REPEAT_OF_OperationServiceInternal_GetMeasuringUnitSource // a repeat: OperationServiceInternal.GetMeasuringUnitSource is built in OperationServiceInternal.MeasuringUnitAndProductSizeSources.cs
         /// <summary>
         /// Strict lookup: maps the plugin-side unit to the cash server entity with the same Id and
         /// throws EntityNotFoundException when none is registered, so callers never get null back.
@@ -38,7 +38,7 @@ namespace IxteMex.Api.V9 {
         }
 #endif
 
-#if REPEAT_OF_OperationServiceInternal_TryGetMeasuringUnitSource // a repeat: OperationServiceInternal.TryGetMeasuringUnitSource is built in OperationServiceInternal.20.cs
+#if REPEAT_OF_OperationServiceInternal_TryGetMeasuringUnitSource // a repeat: OperationServiceInternal.TryGetMeasuringUnitSource is built in OperationServiceInternal.MeasuringUnitAndProductSizeSources.cs
         /// <summary>
         /// Lenient lookup: same Id-based resolution as the strict variant, but a missing entity
         /// comes back as null and is logged as an empty value in the end trace.
@@ -60,7 +60,7 @@ namespace IxteMex.Api.V9 {
         }
 #endif
 
-#if REPEAT_OF_OperationServiceInternal_GetProductSizeSource // a repeat: OperationServiceInternal.GetProductSizeSource is built in OperationServiceInternal.11.cs
+#if REPEAT_OF_OperationServiceInternal_GetProductSizeSource // a repeat: OperationServiceInternal.GetProductSizeSource is built in OperationServiceInternal.StornoPastOrderItemsAndKitchenStatus.cs
         /// <summary>
         /// Resolves a product size by Id from the server entity store; throws when the Id is
         /// unknown.
@@ -80,7 +80,7 @@ namespace IxteMex.Api.V9 {
         }
 #endif
 
-#if REPEAT_OF_OperationServiceInternal_TryGetProductSizeSource // a repeat: OperationServiceInternal.TryGetProductSizeSource is built in OperationServiceInternal.20.cs
+#if REPEAT_OF_OperationServiceInternal_TryGetProductSizeSource // a repeat: OperationServiceInternal.TryGetProductSizeSource is built in OperationServiceInternal.MeasuringUnitAndProductSizeSources.cs
         /// <summary>
         /// Returns null instead of throwing when the size Id is not in the server entity store.
         /// </summary>
@@ -99,7 +99,7 @@ namespace IxteMex.Api.V9 {
         }
 #endif
 
-#if REPEAT_OF_OperationServiceInternal_GetProductTagSource // a repeat: OperationServiceInternal.GetProductTagSource is built in OperationServiceInternal.20.cs
+#if REPEAT_OF_OperationServiceInternal_GetProductTagSource // a repeat: OperationServiceInternal.GetProductTagSource is built in OperationServiceInternal.MeasuringUnitAndProductSizeSources.cs
         /// <summary>
         /// Resolves a product tag by Id; the strict variant fails with the plugin-side IProductTag
         /// type in the exception.
@@ -406,7 +406,7 @@ namespace IxteMex.Api.V9 {
             return result;
         }
 
-#if REPEAT_OF_OperationServiceInternal_GetDiscountCardSource // a repeat: OperationServiceInternal.GetDiscountCardSource is built in OperationServiceInternal.21.cs
+#if REPEAT_OF_OperationServiceInternal_GetDiscountCardSource // a repeat: OperationServiceInternal.GetDiscountCardSource is built in OperationServiceInternal.DeliveryAndClientSources.cs
         /// <summary>
         /// IDiscountCard here is the alias for the Orders namespace interface declared in the
         /// usings; the returned type is the cash server's own IDiscountCard. This strict lookup has

@@ -23,7 +23,7 @@ namespace IxteMex.Api.V9
     [UsedImplicitly]
     internal sealed partial class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal
     {
-#if REPEAT_OF_OperationServiceInternal_RegisterExternalAddressSearchProvider // a repeat: OperationServiceInternal.RegisterExternalAddressSearchProvider is built in OperationServiceInternal.15.2.cs
+#if REPEAT_OF_OperationServiceInternal_RegisterExternalAddressSearchProvider // a repeat: OperationServiceInternal.RegisterExternalAddressSearchProvider is built in OperationServiceInternal.ProviderRegistrations.cs
         IDisposable IOperationServiceInternal.RegisterExternalAddressSearchProvider(
             RemotableFunc<string, (string, string, string?, string?, decimal, decimal, string, (string, string?, string?, string?, string?, string?, int?))[]> getAddressesCallback)
         {
@@ -52,7 +52,7 @@ namespace IxteMex.Api.V9
         }
 #endif
 
-#if REPEAT_OF_OperationServiceInternal_RegisterExternalCompanyInfoSearchProvider // a repeat: OperationServiceInternal.RegisterExternalCompanyInfoSearchProvider is built in OperationServiceInternal.15.2.cs
+#if REPEAT_OF_OperationServiceInternal_RegisterExternalCompanyInfoSearchProvider // a repeat: OperationServiceInternal.RegisterExternalCompanyInfoSearchProvider is built in OperationServiceInternal.ProviderRegistrations.cs
         System.IDisposable IOperationServiceInternal.RegisterExternalCompanyInfoSearchProvider(RemotableFunc<string, ExternalCompanyInfo> getCompanyInfoCallback)
         {
             Log.Trace($"Start method RegisterExternalCompanyInfoSearchProvider with argument(s) getCompanyInfoCallback={getCompanyInfoCallback} ");
@@ -71,7 +71,7 @@ namespace IxteMex.Api.V9
         }
 #endif
 
-#if REPEAT_OF_OperationServiceInternal_RegisterIdentifierCodeHandler // a repeat: OperationServiceInternal.RegisterIdentifierCodeHandler is built in OperationServiceInternal.15.2.cs
+#if REPEAT_OF_OperationServiceInternal_RegisterIdentifierCodeHandler // a repeat: OperationServiceInternal.RegisterIdentifierCodeHandler is built in OperationServiceInternal.ProviderRegistrations.cs
         IDisposable IOperationServiceInternal.RegisterIdentifierCodeHandler(RemotableIdentifierCodeHandler handler)
         {
             Log.Trace($"Start method RegisterIdentifierCodeHandler with argument(s) handler={handler} ");
@@ -90,7 +90,7 @@ namespace IxteMex.Api.V9
         }
 #endif
 
-#if REPEAT_OF_OperationServiceInternal_CanProductBePaidWithPaymentType // a repeat: OperationServiceInternal.CanProductBePaidWithPaymentType is built in OperationServiceInternal.15.2.cs
+#if REPEAT_OF_OperationServiceInternal_CanProductBePaidWithPaymentType // a repeat: OperationServiceInternal.CanProductBePaidWithPaymentType is built in OperationServiceInternal.ProviderRegistrations.cs
         bool IOperationServiceInternal.CanProductBePaidWithPaymentType(IProduct product, IPaymentType paymentType)
         {
             Log.Trace($"Start method CanProductBePaidWithPaymentType with argument(s) product={product} paymentType={paymentType} ");
@@ -115,7 +115,7 @@ namespace IxteMex.Api.V9
         }
 #endif
 
-#if REPEAT_OF_OperationServiceInternal_DeleteOrder // a repeat: OperationServiceInternal.DeleteOrder is built in OperationServiceInternal.15.2.cs
+#if REPEAT_OF_OperationServiceInternal_DeleteOrder // a repeat: OperationServiceInternal.DeleteOrder is built in OperationServiceInternal.ProviderRegistrations.cs
         void IOperationServiceInternal.DeleteOrder(IOrder order, ICredentials credentials)
         {
             // Only the order is written to the trace. The credentials argument is never logged,
@@ -146,7 +146,7 @@ namespace IxteMex.Api.V9
         }
 #endif
 
-#if REPEAT_OF_OperationServiceInternal_CancelReserve // a repeat: OperationServiceInternal.CancelReserve is built in OperationServiceInternal.15.2.cs
+#if REPEAT_OF_OperationServiceInternal_CancelReserve // a repeat: OperationServiceInternal.CancelReserve is built in OperationServiceInternal.ProviderRegistrations.cs
         void IOperationServiceInternal.CancelReserve(IReserve reserve, ReserveCancelReason reason, ICredentials credentials)
         {
             Log.Trace($"Start method CancelReserve with argument(s) reserve={reserve} reason={reason} ");
@@ -171,7 +171,7 @@ namespace IxteMex.Api.V9
         }
 #endif
 
-#if REPEAT_OF_OperationServiceInternal_TryGetReserveByExternalId // a repeat: OperationServiceInternal.TryGetReserveByExternalId is built in OperationServiceInternal.15.2.cs
+#if REPEAT_OF_OperationServiceInternal_TryGetReserveByExternalId // a repeat: OperationServiceInternal.TryGetReserveByExternalId is built in OperationServiceInternal.ProviderRegistrations.cs
         IReserve IOperationServiceInternal.TryGetReserveByExternalId(Guid externalId)
         {
             Log.Trace($"Start method TryGetReserveByExternalId with argument(s) externalId={externalId} ");
@@ -192,7 +192,7 @@ namespace IxteMex.Api.V9
         }
 #endif
 
-#if REPEAT_OF_OperationServiceInternal_IsAllCafeSessionsOpen // a repeat: OperationServiceInternal.IsAllCafeSessionsOpen is built in OperationServiceInternal.15.2.cs
+#if REPEAT_OF_OperationServiceInternal_IsAllCafeSessionsOpen // a repeat: OperationServiceInternal.IsAllCafeSessionsOpen is built in OperationServiceInternal.ProviderRegistrations.cs
         bool IOperationServiceInternal.IsAllCafeSessionsOpen()
         {
             Log.Trace($"Start method IsAllCafeSessionsOpen");
@@ -209,7 +209,7 @@ namespace IxteMex.Api.V9
         }
 #endif
 
-#if REPEAT_OF_OperationServiceInternal_IsAllCafeSessionsClosed // a repeat: OperationServiceInternal.IsAllCafeSessionsClosed is built in OperationServiceInternal.15.2.cs
+#if REPEAT_OF_OperationServiceInternal_IsAllCafeSessionsClosed // a repeat: OperationServiceInternal.IsAllCafeSessionsClosed is built in OperationServiceInternal.ProviderRegistrations.cs
         bool IOperationServiceInternal.IsAllCafeSessionsClosed()
         {
             Log.Trace($"Start method IsAllCafeSessionsClosed");
@@ -224,7 +224,7 @@ namespace IxteMex.Api.V9
         }
 #endif
 
-#if REPEAT_OF_OperationServiceInternal_IsMultiCashRegisterConfiguration // a repeat: OperationServiceInternal.IsMultiCashRegisterConfiguration is built in OperationServiceInternal.15.2.cs
+#if REPEAT_OF_OperationServiceInternal_IsMultiCashRegisterConfiguration // a repeat: OperationServiceInternal.IsMultiCashRegisterConfiguration is built in OperationServiceInternal.ProviderRegistrations.cs
         bool IOperationServiceInternal.IsMultiCashRegisterConfiguration()
         {
             Log.Trace($"Start method IsMultiCashRegisterConfiguration");
@@ -239,7 +239,7 @@ namespace IxteMex.Api.V9
         }
 #endif
 
-#if REPEAT_OF_OperationServiceInternal_GetOrderItemProductGroups // a repeat: OperationServiceInternal.GetOrderItemProductGroups is built in OperationServiceInternal.15.2.cs
+#if REPEAT_OF_OperationServiceInternal_GetOrderItemProductGroups // a repeat: OperationServiceInternal.GetOrderItemProductGroups is built in OperationServiceInternal.ProviderRegistrations.cs
         IReadOnlyList<IReadOnlyList<IOrderCookingItem>> IOperationServiceInternal.GetOrderItemProductGroups(IOrder order)
         {
             Log.Trace($"Start method GetOrderItemProductGroups with argument(s) order={order} ");
@@ -260,7 +260,7 @@ namespace IxteMex.Api.V9
         }
 #endif
 
-#if REPEAT_OF_OperationServiceInternal_GetPreliminaryOrders // a repeat: OperationServiceInternal.GetPreliminaryOrders is built in OperationServiceInternal.16.2.cs
+#if REPEAT_OF_OperationServiceInternal_GetPreliminaryOrders // a repeat: OperationServiceInternal.GetPreliminaryOrders is built in OperationServiceInternal.DiscountCardsAndClients.cs
         IReadOnlyList<IPreliminaryOrder> IOperationServiceInternal.GetPreliminaryOrders()
         {
             Log.Trace("Start method GetPreliminaryOrders");
@@ -283,7 +283,7 @@ namespace IxteMex.Api.V9
         }
 #endif
 
-#if REPEAT_OF_OperationServiceInternal_GetPreliminaryOrderById // a repeat: OperationServiceInternal.GetPreliminaryOrderById is built in OperationServiceInternal.16.2.cs
+#if REPEAT_OF_OperationServiceInternal_GetPreliminaryOrderById // a repeat: OperationServiceInternal.GetPreliminaryOrderById is built in OperationServiceInternal.DiscountCardsAndClients.cs
         IPreliminaryOrder IOperationServiceInternal.GetPreliminaryOrderById(Guid id)
         {
             Log.Trace($"Start method GetPreliminaryOrderById with argument(s) id={id} ");
@@ -300,7 +300,7 @@ namespace IxteMex.Api.V9
         }
 #endif
 
-#if REPEAT_OF_OperationServiceInternal_TryGetPreliminaryOrderById // a repeat: OperationServiceInternal.TryGetPreliminaryOrderById is built in OperationServiceInternal.16.2.cs
+#if REPEAT_OF_OperationServiceInternal_TryGetPreliminaryOrderById // a repeat: OperationServiceInternal.TryGetPreliminaryOrderById is built in OperationServiceInternal.DiscountCardsAndClients.cs
         IPreliminaryOrder IOperationServiceInternal.TryGetPreliminaryOrderById(Guid id)
         {
             Log.Trace($"Start method TryGetPreliminaryOrderById with argument(s) id={id} ");
@@ -314,7 +314,7 @@ namespace IxteMex.Api.V9
         }
 #endif
 
-#if REPEAT_OF_OperationServiceInternal_CreatePreliminaryOrder // a repeat: OperationServiceInternal.CreatePreliminaryOrder is built in OperationServiceInternal.16.2.cs
+#if REPEAT_OF_OperationServiceInternal_CreatePreliminaryOrder // a repeat: OperationServiceInternal.CreatePreliminaryOrder is built in OperationServiceInternal.DiscountCardsAndClients.cs
         IPreliminaryOrder IOperationServiceInternal.CreatePreliminaryOrder(
             string number,
             string? originName,
@@ -336,7 +336,7 @@ namespace IxteMex.Api.V9
         }
 #endif
 
-#if REPEAT_OF_OperationServiceInternal_DeletePreliminaryOrder // a repeat: OperationServiceInternal.DeletePreliminaryOrder is built in OperationServiceInternal.16.2.cs
+#if REPEAT_OF_OperationServiceInternal_DeletePreliminaryOrder // a repeat: OperationServiceInternal.DeletePreliminaryOrder is built in OperationServiceInternal.DiscountCardsAndClients.cs
         void IOperationServiceInternal.DeletePreliminaryOrder(IPreliminaryOrder order)
         {
             Log.Trace($"Start method DeletePreliminaryOrder with argument(s) order={order} ");
@@ -356,7 +356,7 @@ namespace IxteMex.Api.V9
         }
 #endif
 
-#if REPEAT_OF_OperationServiceInternal_ChangePreliminaryOrder // a repeat: OperationServiceInternal.ChangePreliminaryOrder is built in OperationServiceInternal.16.2.cs
+#if REPEAT_OF_OperationServiceInternal_ChangePreliminaryOrder // a repeat: OperationServiceInternal.ChangePreliminaryOrder is built in OperationServiceInternal.DiscountCardsAndClients.cs
         void IOperationServiceInternal.ChangePreliminaryOrder(
             IPreliminaryOrder order,
             string newNumber,
@@ -382,7 +382,7 @@ namespace IxteMex.Api.V9
         }
 #endif
 
-#if REPEAT_OF_OperationServiceInternal_EnablePreliminaryOrdersScreen // a repeat: OperationServiceInternal.EnablePreliminaryOrdersScreen is built in OperationServiceInternal.16.2.cs
+#if REPEAT_OF_OperationServiceInternal_EnablePreliminaryOrdersScreen // a repeat: OperationServiceInternal.EnablePreliminaryOrdersScreen is built in OperationServiceInternal.DiscountCardsAndClients.cs
         /// <summary>
         /// This method has no arguments, no checks and no extension point guard. It only logs and
         /// forwards the call inside the scope.
@@ -399,7 +399,7 @@ namespace IxteMex.Api.V9
         }
 #endif
 
-#if REPEAT_OF_OperationServiceInternal_SearchDiscountCardByNumber // a repeat: OperationServiceInternal.SearchDiscountCardByNumber is built in OperationServiceInternal.16.2.cs
+#if REPEAT_OF_OperationServiceInternal_SearchDiscountCardByNumber // a repeat: OperationServiceInternal.SearchDiscountCardByNumber is built in OperationServiceInternal.DiscountCardsAndClients.cs
         IDiscountCard IOperationServiceInternal.SearchDiscountCardByNumber(string cardNumber)
         {
             Log.Trace($"Start method SearchDiscountCardByNumber with argument(s) cardNumber={cardNumber} ");
@@ -417,7 +417,7 @@ namespace IxteMex.Api.V9
         }
 #endif
 
-#if REPEAT_OF_OperationServiceInternal_CreateDiscountCard // a repeat: OperationServiceInternal.CreateDiscountCard is built in OperationServiceInternal.16.2.cs
+#if REPEAT_OF_OperationServiceInternal_CreateDiscountCard // a repeat: OperationServiceInternal.CreateDiscountCard is built in OperationServiceInternal.DiscountCardsAndClients.cs
         IDiscountCard IOperationServiceInternal.CreateDiscountCard(
             string cardNumber,
             string ownerName,
@@ -449,7 +449,7 @@ namespace IxteMex.Api.V9
         }
 #endif
 
-#if REPEAT_OF_OperationServiceInternal_UpdateDiscountCard // a repeat: OperationServiceInternal.UpdateDiscountCard is built in OperationServiceInternal.16.2.cs
+#if REPEAT_OF_OperationServiceInternal_UpdateDiscountCard // a repeat: OperationServiceInternal.UpdateDiscountCard is built in OperationServiceInternal.DiscountCardsAndClients.cs
         IDiscountCard IOperationServiceInternal.UpdateDiscountCard(
             Guid id,
             string ownerName,
@@ -532,7 +532,7 @@ namespace IxteMex.Api.V9
             }
         }
 
-#if REPEAT_OF_OperationServiceInternal_AddBraratroCardReferrerToOrder // a repeat: OperationServiceInternal.AddBraratroCardReferrerToOrder is built in OperationServiceInternal.16.2.cs
+#if REPEAT_OF_OperationServiceInternal_AddBraratroCardReferrerToOrder // a repeat: OperationServiceInternal.AddBraratroCardReferrerToOrder is built in OperationServiceInternal.DiscountCardsAndClients.cs
         void IOperationServiceInternal.AddBraratroCardReferrerToOrder(IOrder order, Guid referrerId)
         {
             Log.Trace($"Start method AddBraratroCardReferrerToOrder with argument(s) order={order} referrerId={referrerId} ");

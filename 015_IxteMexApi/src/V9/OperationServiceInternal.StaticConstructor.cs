@@ -20,7 +20,7 @@ namespace IxteMex.Api.V9 {
 
         #region Utility Types
 
-#if REPEAT_OF_OperationServiceInternal_UnreleasableLockHolder // a repeat: OperationServiceInternal.UnreleasableLockHolder is built in OperationServiceInternal.10.cs
+#if REPEAT_OF_OperationServiceInternal_UnreleasableLockHolder // a repeat: OperationServiceInternal.UnreleasableLockHolder is built in OperationServiceInternal.DonationsAndPastOrders.cs
         private sealed class UnreleasableLockHolder : ILockHolder, IDisposable {
 
             #region Constructors

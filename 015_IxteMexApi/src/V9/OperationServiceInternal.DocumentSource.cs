@@ -28,7 +28,7 @@ namespace IxteMex.Api.V9 {
 
     internal sealed partial class OperationServiceInternal : Api.Extensions.DisconnectableMarshalByRefObject, IOperationServiceInternal
     {
-#if REPEAT_OF_OperationServiceInternal_22_23 // a repeat: the built copy is in OperationServiceInternal.22/.23
+#if REPEAT_OF_OperationServiceInternal_22_23 // a repeat: the built copy is in OperationServiceInternal.PaymentAndDeviceSources/.DeviceSourcesAndOrganizationById
         /// <summary>
         /// Returns null when no record has the id; only a null argument throws. Callers must handle
         /// the null result.
@@ -49,7 +49,7 @@ namespace IxteMex.Api.V9 {
         }
 #endif
 
-#if REPEAT_OF_OperationServiceInternal_22_23 // a repeat: the built copy is in OperationServiceInternal.22/.23
+#if REPEAT_OF_OperationServiceInternal_22_23 // a repeat: the built copy is in OperationServiceInternal.PaymentAndDeviceSources/.DeviceSourcesAndOrganizationById
         /// <summary>
         /// Throwing counterpart of TryGetAdditionalCurrencySource: a missing record raises
         /// EntityNotFoundException instead of returning null, so the result is never null.
@@ -72,7 +72,7 @@ namespace IxteMex.Api.V9 {
         }
 #endif
 
-#if REPEAT_OF_OperationServiceInternal_22_23 // a repeat: the built copy is in OperationServiceInternal.22/.23
+#if REPEAT_OF_OperationServiceInternal_22_23 // a repeat: the built copy is in OperationServiceInternal.PaymentAndDeviceSources/.DeviceSourcesAndOrganizationById
         /// <summary>
         /// Same lookup as GetAdditionalCurrencySource, but a missing record yields null.
         /// </summary>
@@ -91,7 +91,7 @@ namespace IxteMex.Api.V9 {
         }
 #endif
 
-#if REPEAT_OF_OperationServiceInternal_22_23 // a repeat: the built copy is in OperationServiceInternal.22/.23
+#if REPEAT_OF_OperationServiceInternal_22_23 // a repeat: the built copy is in OperationServiceInternal.PaymentAndDeviceSources/.DeviceSourcesAndOrganizationById
         /// <summary>
         /// Throws EntityNotFoundException when the category is absent; the result is never null.
         /// </summary>
@@ -111,7 +111,7 @@ namespace IxteMex.Api.V9 {
         }
 #endif
 
-#if REPEAT_OF_OperationServiceInternal_22_23 // a repeat: the built copy is in OperationServiceInternal.22/.23
+#if REPEAT_OF_OperationServiceInternal_22_23 // a repeat: the built copy is in OperationServiceInternal.PaymentAndDeviceSources/.DeviceSourcesAndOrganizationById
         /// <summary>
         /// Null-returning variant; the argument itself must still be non-null.
         /// </summary>
@@ -131,7 +131,7 @@ namespace IxteMex.Api.V9 {
 
         /// <summary>
         /// Maps the plugin-facing cash register info to the internal cash register record by Id;
-#if REPEAT_OF_OperationServiceInternal_GetCashRegisterInfoSource // a repeat: OperationServiceInternal.GetCashRegisterInfoSource is built in OperationServiceInternal.18.2.cs
+#if REPEAT_OF_OperationServiceInternal_GetCashRegisterInfoSource // a repeat: OperationServiceInternal.GetCashRegisterInfoSource is built in OperationServiceInternal.PastOrdersAndExternalOperations.cs
         /// throws when no record matches.
         /// </summary>
         internal ICashRegister GetCashRegisterInfoSource(ICashRegisterInfo cashRegisterInfo)
@@ -150,7 +150,7 @@ namespace IxteMex.Api.V9 {
         }
 #endif
 
-#if REPEAT_OF_OperationServiceInternal_TryGetCashRegisterInfoSource // a repeat: OperationServiceInternal.TryGetCashRegisterInfoSource is built in OperationServiceInternal.22.cs
+#if REPEAT_OF_OperationServiceInternal_TryGetCashRegisterInfoSource // a repeat: OperationServiceInternal.TryGetCashRegisterInfoSource is built in OperationServiceInternal.PaymentAndDeviceSources.cs
         /// <summary>
         /// Null-returning variant of GetCashRegisterInfoSource.
         /// </summary>
@@ -167,7 +167,7 @@ namespace IxteMex.Api.V9 {
         }
 #endif
 
-#if REPEAT_OF_OperationServiceInternal_GetPrintingDeviceInfoSource // a repeat: OperationServiceInternal.GetPrintingDeviceInfoSource is built in OperationServiceInternal.17.2.cs
+#if REPEAT_OF_OperationServiceInternal_GetPrintingDeviceInfoSource // a repeat: OperationServiceInternal.GetPrintingDeviceInfoSource is built in OperationServiceInternal.PrintersAndCafeSessions.cs
         /// <summary>
         /// Throws EntityNotFoundException naming IPrintingDeviceInfo when no printing device has
         /// the Id.
@@ -188,7 +188,7 @@ namespace IxteMex.Api.V9 {
         }
 #endif
 
-#if REPEAT_OF_OperationServiceInternal_TryGetPrintingDeviceInfoSource // a repeat: OperationServiceInternal.TryGetPrintingDeviceInfoSource is built in OperationServiceInternal.22.cs
+#if REPEAT_OF_OperationServiceInternal_TryGetPrintingDeviceInfoSource // a repeat: OperationServiceInternal.TryGetPrintingDeviceInfoSource is built in OperationServiceInternal.PaymentAndDeviceSources.cs
         /// <summary>
         /// Null-returning variant of GetPrintingDeviceInfoSource.
         /// </summary>
@@ -207,7 +207,7 @@ namespace IxteMex.Api.V9 {
         }
 #endif
 
-#if REPEAT_OF_OperationServiceInternal_22_23 // a repeat: the built copy is in OperationServiceInternal.22/.23
+#if REPEAT_OF_OperationServiceInternal_22_23 // a repeat: the built copy is in OperationServiceInternal.PaymentAndDeviceSources/.DeviceSourcesAndOrganizationById
         /// <summary>
         /// Sessions are read from FrontEntities, not ServerEntities as most other lookups here;
         /// switching the store would look the Id up among different records.
@@ -228,7 +228,7 @@ namespace IxteMex.Api.V9 {
         }
 #endif
 
-#if REPEAT_OF_OperationServiceInternal_22_23 // a repeat: the built copy is in OperationServiceInternal.22/.23
+#if REPEAT_OF_OperationServiceInternal_22_23 // a repeat: the built copy is in OperationServiceInternal.PaymentAndDeviceSources/.DeviceSourcesAndOrganizationById
         /// <summary>
         /// Null-returning variant, also reading FrontEntities.
         /// </summary>
@@ -245,7 +245,7 @@ namespace IxteMex.Api.V9 {
         }
 #endif
 
-#if REPEAT_OF_OperationServiceInternal_22_23 // a repeat: the built copy is in OperationServiceInternal.22/.23
+#if REPEAT_OF_OperationServiceInternal_22_23 // a repeat: the built copy is in OperationServiceInternal.PaymentAndDeviceSources/.DeviceSourcesAndOrganizationById
         /// <summary>
         /// Resolves the nomenclature code from ServerEntities; a missing record throws
         /// EntityNotFoundException.
@@ -265,7 +265,7 @@ namespace IxteMex.Api.V9 {
         }
 #endif
 
-#if REPEAT_OF_OperationServiceInternal_22_23 // a repeat: the built copy is in OperationServiceInternal.22/.23
+#if REPEAT_OF_OperationServiceInternal_22_23 // a repeat: the built copy is in OperationServiceInternal.PaymentAndDeviceSources/.DeviceSourcesAndOrganizationById
         /// <summary>
         /// Null-returning variant of GetOuterEconomicActivityNomenclatureCodeSource.
         /// </summary>
@@ -283,7 +283,7 @@ namespace IxteMex.Api.V9 {
         }
 #endif
 
-#if REPEAT_OF_OperationServiceInternal_22_23 // a repeat: the built copy is in OperationServiceInternal.22/.23
+#if REPEAT_OF_OperationServiceInternal_22_23 // a repeat: the built copy is in OperationServiceInternal.PaymentAndDeviceSources/.DeviceSourcesAndOrganizationById
         /// <summary>
         /// Throws EntityNotFoundException when no waiter team has the Id.
         /// </summary>
@@ -302,7 +302,7 @@ namespace IxteMex.Api.V9 {
         }
 #endif
 
-#if REPEAT_OF_OperationServiceInternal_22_23 // a repeat: the built copy is in OperationServiceInternal.22/.23
+#if REPEAT_OF_OperationServiceInternal_22_23 // a repeat: the built copy is in OperationServiceInternal.PaymentAndDeviceSources/.DeviceSourcesAndOrganizationById
         /// <summary>
         /// Null-returning variant of GetWaiterTeamSource.
         /// </summary>
@@ -354,7 +354,7 @@ namespace IxteMex.Api.V9 {
         }
 
         #region Security
-#if REPEAT_OF_OperationServiceInternal_TryGetUserById // a repeat: OperationServiceInternal.TryGetUserById is built in OperationServiceInternal.23.cs
+#if REPEAT_OF_OperationServiceInternal_TryGetUserById // a repeat: OperationServiceInternal.TryGetUserById is built in OperationServiceInternal.DeviceSourcesAndOrganizationById.cs
         /// <summary>
         /// Id-based lookups take a Guid, so there is no null argument check. The Projector result
         /// is what gets logged and returned; a missing record reaches here only as what CreateFrom
@@ -373,7 +373,7 @@ namespace IxteMex.Api.V9 {
         }
 #endif
 
-#if REPEAT_OF_OperationServiceInternal_GetUserById // a repeat: OperationServiceInternal.GetUserById is built in OperationServiceInternal.23.cs
+#if REPEAT_OF_OperationServiceInternal_GetUserById // a repeat: OperationServiceInternal.GetUserById is built in OperationServiceInternal.DeviceSourcesAndOrganizationById.cs
         /// <summary>
         /// Relies on TryGetUserById returning null for a missing user; the trace lines are written
         /// by the inner call before this throws.
@@ -384,7 +384,7 @@ namespace IxteMex.Api.V9 {
         }
 #endif
 
-#if REPEAT_OF_OperationServiceInternal_TryGetRoleById // a repeat: OperationServiceInternal.TryGetRoleById is built in OperationServiceInternal.23.cs
+#if REPEAT_OF_OperationServiceInternal_TryGetRoleById // a repeat: OperationServiceInternal.TryGetRoleById is built in OperationServiceInternal.DeviceSourcesAndOrganizationById.cs
         /// <summary>
         /// Same pattern as TryGetUserById, for roles.
         /// </summary>
@@ -400,7 +400,7 @@ namespace IxteMex.Api.V9 {
         }
 #endif
 
-#if REPEAT_OF_OperationServiceInternal_GetRoleById // a repeat: OperationServiceInternal.GetRoleById is built in OperationServiceInternal.23.cs
+#if REPEAT_OF_OperationServiceInternal_GetRoleById // a repeat: OperationServiceInternal.GetRoleById is built in OperationServiceInternal.DeviceSourcesAndOrganizationById.cs
         /// <summary>
         /// Throws EntityNotFoundException when TryGetRoleById yields null.
         /// </summary>
@@ -412,7 +412,7 @@ namespace IxteMex.Api.V9 {
         #endregion
 
         #region Organization
-#if REPEAT_OF_OperationServiceInternal_TryGetTableById // a repeat: OperationServiceInternal.TryGetTableById is built in OperationServiceInternal.23.cs
+#if REPEAT_OF_OperationServiceInternal_TryGetTableById // a repeat: OperationServiceInternal.TryGetTableById is built in OperationServiceInternal.DeviceSourcesAndOrganizationById.cs
         /// <summary>
         /// The internal Brarovo.CashServer.Services.Data.ITable is projected to the plugin-facing
         /// ITable aliased above; the two share a name, so the full name is needed here.
@@ -429,7 +429,7 @@ namespace IxteMex.Api.V9 {
         }
 #endif
 
-#if REPEAT_OF_OperationServiceInternal_GetTableById // a repeat: OperationServiceInternal.GetTableById is built in OperationServiceInternal.23.cs
+#if REPEAT_OF_OperationServiceInternal_GetTableById // a repeat: OperationServiceInternal.GetTableById is built in OperationServiceInternal.DeviceSourcesAndOrganizationById.cs
         /// <summary>
         /// Throws EntityNotFoundException when TryGetTableById yields null.
         /// </summary>
@@ -439,7 +439,7 @@ namespace IxteMex.Api.V9 {
         }
 #endif
 
-#if REPEAT_OF_OperationServiceInternal_TryGetRestaurantSectionById // a repeat: OperationServiceInternal.TryGetRestaurantSectionById is built in OperationServiceInternal.23.cs
+#if REPEAT_OF_OperationServiceInternal_TryGetRestaurantSectionById // a repeat: OperationServiceInternal.TryGetRestaurantSectionById is built in OperationServiceInternal.DeviceSourcesAndOrganizationById.cs
         /// <summary>
         /// Looks up the hall section in ServerEntities and projects it to the plugin-facing type.
         /// </summary>
@@ -455,7 +455,7 @@ namespace IxteMex.Api.V9 {
         }
 #endif
 
-#if REPEAT_OF_OperationServiceInternal_GetRestaurantSectionById // a repeat: OperationServiceInternal.GetRestaurantSectionById is built in OperationServiceInternal.23.cs
+#if REPEAT_OF_OperationServiceInternal_GetRestaurantSectionById // a repeat: OperationServiceInternal.GetRestaurantSectionById is built in OperationServiceInternal.DeviceSourcesAndOrganizationById.cs
         /// <summary>
         /// Throws EntityNotFoundException when TryGetRestaurantSectionById yields null.
         /// </summary>
@@ -465,7 +465,7 @@ namespace IxteMex.Api.V9 {
         }
 #endif
 
-#if REPEAT_OF_OperationServiceInternal_TryGetTerminalsGroupById // a repeat: OperationServiceInternal.TryGetTerminalsGroupById is built in OperationServiceInternal.23.cs
+#if REPEAT_OF_OperationServiceInternal_TryGetTerminalsGroupById // a repeat: OperationServiceInternal.TryGetTerminalsGroupById is built in OperationServiceInternal.DeviceSourcesAndOrganizationById.cs
         /// <summary>
         /// Terminal groups are stored internally as IGroup and projected to ITerminalsGroup.
         /// </summary>
@@ -481,7 +481,7 @@ namespace IxteMex.Api.V9 {
         }
 #endif
 
-#if REPEAT_OF_OperationServiceInternal_GetTerminalsGroupById // a repeat: OperationServiceInternal.GetTerminalsGroupById is built in OperationServiceInternal.23.cs
+#if REPEAT_OF_OperationServiceInternal_GetTerminalsGroupById // a repeat: OperationServiceInternal.GetTerminalsGroupById is built in OperationServiceInternal.DeviceSourcesAndOrganizationById.cs
         /// <summary>
         /// Throws EntityNotFoundException when TryGetTerminalsGroupById yields null.
         /// </summary>
@@ -491,7 +491,7 @@ namespace IxteMex.Api.V9 {
         }
 #endif
 
-#if REPEAT_OF_OperationServiceInternal_TryGetTerminalById // a repeat: OperationServiceInternal.TryGetTerminalById is built in OperationServiceInternal.23.cs
+#if REPEAT_OF_OperationServiceInternal_TryGetTerminalById // a repeat: OperationServiceInternal.TryGetTerminalById is built in OperationServiceInternal.DeviceSourcesAndOrganizationById.cs
         /// <summary>
         /// Looks up the terminal in ServerEntities and projects it to the plugin-facing ITerminal.
         /// </summary>
@@ -507,7 +507,7 @@ namespace IxteMex.Api.V9 {
         }
 #endif
 
-#if REPEAT_OF_OperationServiceInternal_GetTerminalById // a repeat: OperationServiceInternal.GetTerminalById is built in OperationServiceInternal.23.cs
+#if REPEAT_OF_OperationServiceInternal_GetTerminalById // a repeat: OperationServiceInternal.GetTerminalById is built in OperationServiceInternal.DeviceSourcesAndOrganizationById.cs
         /// <summary>
         /// Throws EntityNotFoundException when TryGetTerminalById yields null.
         /// </summary>

@@ -38,7 +38,7 @@ namespace IxteMex.Api.V9
 	        });
 	    }
 
-#if REPEAT_OF_OperationServiceInternal_AddButtonToOrderEditScreen // a repeat: OperationServiceInternal.AddButtonToOrderEditScreen is built in OperationServiceInternal.20.2.cs
+#if REPEAT_OF_OperationServiceInternal_AddButtonToOrderEditScreen // a repeat: OperationServiceInternal.AddButtonToOrderEditScreen is built in OperationServiceInternal.PermissionsAndButtons.cs
 	    /// <summary>
 	    /// Adds a button to the order edit screen for the calling module. The pattern shared by
 	    /// every Add/Register method below runs in this order: record telemetry, trace the start,
@@ -86,7 +86,7 @@ namespace IxteMex.Api.V9
     	}
 #endif
 
-#if REPEAT_OF_OperationServiceInternal_AddButtonToDocumentsScreen // a repeat: OperationServiceInternal.AddButtonToDocumentsScreen is built in OperationServiceInternal.20.2.cs
+#if REPEAT_OF_OperationServiceInternal_AddButtonToDocumentsScreen // a repeat: OperationServiceInternal.AddButtonToDocumentsScreen is built in OperationServiceInternal.PermissionsAndButtons.cs
 	    /// <summary>
 	    /// Same steps as the order edit screen button. The callback receives the document and the
 	    /// view manager, not the operation service.
@@ -116,7 +116,7 @@ namespace IxteMex.Api.V9
     	}
 #endif
 
-#if REPEAT_OF_OperationServiceInternal_AddButtonToPaymentScreen // a repeat: OperationServiceInternal.AddButtonToPaymentScreen is built in OperationServiceInternal.20.2.cs
+#if REPEAT_OF_OperationServiceInternal_AddButtonToPaymentScreen // a repeat: OperationServiceInternal.AddButtonToPaymentScreen is built in OperationServiceInternal.PermissionsAndButtons.cs
 	    /// <summary>
 	    /// Returns a button id together with the removal handle. The id is the key that
 	    /// UpdatePaymentScreenButtonState takes later. isChecked and isEnabled are the initial
@@ -149,7 +149,7 @@ namespace IxteMex.Api.V9
     	}
 #endif
 
-#if REPEAT_OF_OperationServiceInternal_AddButtonToWindowsServiceMenu // a repeat: OperationServiceInternal.AddButtonToWindowsServiceMenu is built in OperationServiceInternal.20.2.cs
+#if REPEAT_OF_OperationServiceInternal_AddButtonToWindowsServiceMenu // a repeat: OperationServiceInternal.AddButtonToWindowsServiceMenu is built in OperationServiceInternal.PermissionsAndButtons.cs
 	    /// <summary>
 	    /// Takes no iconGeometry, so caption and callback are the only inputs and both are
 	    /// required.
@@ -179,7 +179,7 @@ namespace IxteMex.Api.V9
     	}
 #endif
 
-#if REPEAT_OF_OperationServiceInternal_AddButtonToDeliveriesScreen // a repeat: OperationServiceInternal.AddButtonToDeliveriesScreen is built in OperationServiceInternal.20.2.cs
+#if REPEAT_OF_OperationServiceInternal_AddButtonToDeliveriesScreen // a repeat: OperationServiceInternal.AddButtonToDeliveriesScreen is built in OperationServiceInternal.PermissionsAndButtons.cs
 	    /// <summary>
 	    /// Same shape as the payment screen button: an id for later
 	    /// UpdateDeliveriesScreenButtonState calls plus a removal handle. The callback receives no
@@ -210,7 +210,7 @@ namespace IxteMex.Api.V9
     	}
 #endif
 
-#if REPEAT_OF_OperationServiceInternal_UpdateDeliveriesScreenButtonState // a repeat: OperationServiceInternal.UpdateDeliveriesScreenButtonState is built in OperationServiceInternal.20.2.cs
+#if REPEAT_OF_OperationServiceInternal_UpdateDeliveriesScreenButtonState // a repeat: OperationServiceInternal.UpdateDeliveriesScreenButtonState is built in OperationServiceInternal.PermissionsAndButtons.cs
 	    /// <summary>
 	    /// Unlike the Add methods, this runs no null checks and creates no resource, so nothing is
 	    /// registered with the module and nothing is returned. Every argument, including a null
@@ -235,7 +235,7 @@ namespace IxteMex.Api.V9
     	}
 #endif
 
-#if REPEAT_OF_OperationServiceInternal_UpdatePaymentScreenButtonState // a repeat: OperationServiceInternal.UpdatePaymentScreenButtonState is built in OperationServiceInternal.20.2.cs
+#if REPEAT_OF_OperationServiceInternal_UpdatePaymentScreenButtonState // a repeat: OperationServiceInternal.UpdatePaymentScreenButtonState is built in OperationServiceInternal.PermissionsAndButtons.cs
 	    /// <summary>
 	    /// Same contract as UpdateDeliveriesScreenButtonState, for ids returned by
 	    /// AddButtonToPaymentScreen.
@@ -286,7 +286,7 @@ namespace IxteMex.Api.V9
             }
     	}
 
-#if REPEAT_OF_OperationServiceInternal_UpdateDeliveryOrderEditScreenButtonState // a repeat: OperationServiceInternal.UpdateDeliveryOrderEditScreenButtonState is built in OperationServiceInternal.21.2.cs
+#if REPEAT_OF_OperationServiceInternal_UpdateDeliveryOrderEditScreenButtonState // a repeat: OperationServiceInternal.UpdateDeliveryOrderEditScreenButtonState is built in OperationServiceInternal.RidesAndKitchenOrderExternalData.cs
 	    /// <summary>
 	    /// No argument checks here. Values are forwarded unchanged, as with the other Update
 	    /// methods.
@@ -309,7 +309,7 @@ namespace IxteMex.Api.V9
     	}
 #endif
 
-#if REPEAT_OF_OperationServiceInternal_AddStatusBarInfo // a repeat: OperationServiceInternal.AddStatusBarInfo is built in OperationServiceInternal.21.2.cs
+#if REPEAT_OF_OperationServiceInternal_AddStatusBarInfo // a repeat: OperationServiceInternal.AddStatusBarInfo is built in OperationServiceInternal.RidesAndKitchenOrderExternalData.cs
 	    /// <summary>
 	    /// Only text is checked. rank takes any byte value from 0 to 255, and widthRate is
 	    /// forwarded with no range check here, so any bounds on either are enforced only by the
@@ -338,7 +338,7 @@ namespace IxteMex.Api.V9
     	}
 #endif
 
-#if REPEAT_OF_OperationServiceInternal_RegisterCustomRoundingHandler // a repeat: OperationServiceInternal.RegisterCustomRoundingHandler is built in OperationServiceInternal.21.2.cs
+#if REPEAT_OF_OperationServiceInternal_RegisterCustomRoundingHandler // a repeat: OperationServiceInternal.RegisterCustomRoundingHandler is built in OperationServiceInternal.RidesAndKitchenOrderExternalData.cs
 	    /// <summary>
 	    /// The callback maps an order to a decimal. The handle it returns is tracked per module
 	    /// like a button, so disposing it ends the registration.
@@ -368,7 +368,7 @@ namespace IxteMex.Api.V9
     	}
 #endif
 
-#if REPEAT_OF_OperationServiceInternal_RegisterBeforeFormatDocumentHandler // a repeat: OperationServiceInternal.RegisterBeforeFormatDocumentHandler is built in OperationServiceInternal.21.2.cs
+#if REPEAT_OF_OperationServiceInternal_RegisterBeforeFormatDocumentHandler // a repeat: OperationServiceInternal.RegisterBeforeFormatDocumentHandler is built in OperationServiceInternal.RidesAndKitchenOrderExternalData.cs
 	    /// <summary>
 	    /// The handler receives a Guid paired with a print Document and returns a Document. The
 	    /// returned Document is the handler's output.
@@ -396,7 +396,7 @@ namespace IxteMex.Api.V9
     	}
 #endif
 
-#if REPEAT_OF_OperationServiceInternal_RegisterAfterFormatDocumentHandler // a repeat: OperationServiceInternal.RegisterAfterFormatDocumentHandler is built in OperationServiceInternal.21.2.cs
+#if REPEAT_OF_OperationServiceInternal_RegisterAfterFormatDocumentHandler // a repeat: OperationServiceInternal.RegisterAfterFormatDocumentHandler is built in OperationServiceInternal.RidesAndKitchenOrderExternalData.cs
 	    /// <summary>
 	    /// Same contract and tracking as the before-format handler, registered through the separate
 	    /// after-format entry point.

@@ -40,7 +40,7 @@ namespace IxteMex.Api.V9 {
 	/// См. <see cref="IOperationServiceInternal"/>.
 	/// </summary>
 	internal sealed partial class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal {
-#if REPEAT_OF_OperationServiceInternal_AddClientToOrder // a repeat: OperationServiceInternal.AddClientToOrder is built in OperationServiceInternal.16.2.cs
+#if REPEAT_OF_OperationServiceInternal_AddClientToOrder // a repeat: OperationServiceInternal.AddClientToOrder is built in OperationServiceInternal.DiscountCardsAndClients.cs
 		/// <summary>
 		/// Добавляет к заказу клиента.
 		/// </summary>
@@ -101,7 +101,7 @@ namespace IxteMex.Api.V9 {
 		}
 #endif
 
-#if REPEAT_OF_OperationServiceInternal_RemoveOrderClient // a repeat: OperationServiceInternal.RemoveOrderClient is built in OperationServiceInternal.16.2.cs
+#if REPEAT_OF_OperationServiceInternal_RemoveOrderClient // a repeat: OperationServiceInternal.RemoveOrderClient is built in OperationServiceInternal.DiscountCardsAndClients.cs
 		/// <summary>
 		/// Удаляет клиента из заказа.
 		/// </summary>
@@ -138,7 +138,7 @@ namespace IxteMex.Api.V9 {
 		}
 #endif
 
-#if REPEAT_OF_OperationServiceInternal_AddBraratroCardReferrerToOrder // a repeat: OperationServiceInternal.AddBraratroCardReferrerToOrder is built in OperationServiceInternal.16.2.cs
+#if REPEAT_OF_OperationServiceInternal_AddBraratroCardReferrerToOrder // a repeat: OperationServiceInternal.AddBraratroCardReferrerToOrder is built in OperationServiceInternal.DiscountCardsAndClients.cs
 		/// <summary>
 		/// Добавляет в заказ пригласившего braratroCard-клиента.
 		/// </summary>
@@ -155,7 +155,7 @@ namespace IxteMex.Api.V9 {
 		}
 #endif
 
-#if REPEAT_OF_OperationServiceInternal_GetActivePaymentTypes // a repeat: OperationServiceInternal.GetActivePaymentTypes is built in OperationServiceInternal.16.2.cs
+#if REPEAT_OF_OperationServiceInternal_GetActivePaymentTypes // a repeat: OperationServiceInternal.GetActivePaymentTypes is built in OperationServiceInternal.DiscountCardsAndClients.cs
 		/// <summary>
 		/// Возвращает все внешние типы оплаты, которые активны.
 		/// </summary>

@@ -109,7 +109,7 @@ namespace IxteMex.Api.V9 {
 				() => new InvalidOperationException("Payment processor has already been registered."));
 		}
 
-#if REPEAT_OF_OperationServiceInternal_RegisterExternalCourierServicesProvider // a repeat: OperationServiceInternal.RegisterExternalCourierServicesProvider is built in OperationServiceInternal.3.3.cs
+#if REPEAT_OF_OperationServiceInternal_RegisterExternalCourierServicesProvider // a repeat: OperationServiceInternal.RegisterExternalCourierServicesProvider is built in OperationServiceInternal.StornoOrderAndCourierProviders.cs
 		private IDisposable RegisterExternalCourierServicesProvider(
 			string providerId,
 			Func<(Guid, string)[]> getServicesCallback)
@@ -120,7 +120,7 @@ namespace IxteMex.Api.V9 {
 				() => new InvalidOperationException("External courier service has already been registered."));
 #endif
 		
-#if REPEAT_OF_OperationServiceInternal_RegisterExternalCourierServicesProvider // a repeat: OperationServiceInternal.RegisterExternalCourierServicesProvider is built in OperationServiceInternal.3.3.cs
+#if REPEAT_OF_OperationServiceInternal_RegisterExternalCourierServicesProvider // a repeat: OperationServiceInternal.RegisterExternalCourierServicesProvider is built in OperationServiceInternal.StornoOrderAndCourierProviders.cs
 		private IDisposable RegisterExternalCourierServicesProvider(
 			string providerId,
 			Func<(Guid, string, bool, byte[], string)[]> getServicesCallback,
@@ -140,7 +140,7 @@ namespace IxteMex.Api.V9 {
 				getAddressesCallback as Func<string, IReadOnlyList<(string, string, string, string, decimal, decimal, string, (string, string, string, string, string, string, int?))>>, // Apply cast for units' names and location data list cpmpatibility
 				plugin.Name);
 
-#if REPEAT_OF_OperationServiceInternal_RegisterExternalCompanyInfoSearchProvider // a repeat: OperationServiceInternal.RegisterExternalCompanyInfoSearchProvider is built in OperationServiceInternal.2.4.cs
+#if REPEAT_OF_OperationServiceInternal_RegisterExternalCompanyInfoSearchProvider // a repeat: OperationServiceInternal.RegisterExternalCompanyInfoSearchProvider is built in OperationServiceInternal.AddAndRemoveOrderClient.cs
 		private IDisposable RegisterExternalCompanyInfoSearchProvider(
 			Func<string, RF_API.Data.Brd.ExternalCompanyInfo> getCompanyInfoCallback)
 			=> ServiceProviderFactory.Integrations.RegisterExternalCompanyInfoSearchProvider(
@@ -148,7 +148,7 @@ namespace IxteMex.Api.V9 {
 				plugin.Name);
 #endif
 
-#if REPEAT_OF_OperationServiceInternal_RegisterWebDeliveryRestrictionsProvider // a repeat: OperationServiceInternal.RegisterWebDeliveryRestrictionsProvider is built in OperationServiceInternal.3.3.cs
+#if REPEAT_OF_OperationServiceInternal_RegisterWebDeliveryRestrictionsProvider // a repeat: OperationServiceInternal.RegisterWebDeliveryRestrictionsProvider is built in OperationServiceInternal.StornoOrderAndCourierProviders.cs
 		private IDisposable RegisterWebDeliveryRestrictionsProvider(Func<RF_API.Data.Orders.IDeliveryOrder, RF_API.Data.Brd.WebDeliveryRestrictions.CheckConditionResult> handler)
 		{
 			var result = ServiceProviderFactory.Integrations.RegisterWebDeliveryRestrictionsProvider(
@@ -183,7 +183,7 @@ namespace IxteMex.Api.V9 {
 				new ChequeTaskProcessorWrapper(plugin.Name, chequeTaskProcessor, Log, plugin));
 		}
 
-#if REPEAT_OF_OperationServiceInternal_CanProductBePaidWithPaymentType // a repeat: OperationServiceInternal.CanProductBePaidWithPaymentType is built in OperationServiceInternal.4.3.cs
+#if REPEAT_OF_OperationServiceInternal_CanProductBePaidWithPaymentType // a repeat: OperationServiceInternal.CanProductBePaidWithPaymentType is built in OperationServiceInternal.OrderDeletionAndSplitting.cs
 		private static bool CanProductBePaidWithPaymentType(IProduct product, IPaymentType paymentType)
 		{
 			if(product == null) throw new ArgumentNullException(nameof(product));
@@ -192,7 +192,7 @@ namespace IxteMex.Api.V9 {
 		}
 #endif
 
-#if REPEAT_OF_OperationServiceInternal_DeleteOrder // a repeat: OperationServiceInternal.DeleteOrder is built in OperationServiceInternal.4.3.cs
+#if REPEAT_OF_OperationServiceInternal_DeleteOrder // a repeat: OperationServiceInternal.DeleteOrder is built in OperationServiceInternal.OrderDeletionAndSplitting.cs
 		private void DeleteOrder(IUser user, IBaseOrderEntity order)
 		{
 			// Delivery orders are cancelled through CancelNewDelivery and are never deleted here.
@@ -256,7 +256,7 @@ namespace IxteMex.Api.V9 {
 		}
 #endif
 
-#if REPEAT_OF_OperationServiceInternal_CancelReserve // a repeat: OperationServiceInternal.CancelReserve is built in OperationServiceInternal.4.3.cs
+#if REPEAT_OF_OperationServiceInternal_CancelReserve // a repeat: OperationServiceInternal.CancelReserve is built in OperationServiceInternal.OrderDeletionAndSplitting.cs
 		private void CancelReserve(IUser user, IReserveEntity reserve, ReserveCancelReason reason)
 		{
 			using(var lockHolder = GetLockSilent(new ILockable[] { reserve })) {
@@ -287,7 +287,7 @@ namespace IxteMex.Api.V9 {
 		}
 #endif
 
-#if REPEAT_OF_OperationServiceInternal_TryGetReserveByExternalId // a repeat: OperationServiceInternal.TryGetReserveByExternalId is built in OperationServiceInternal.4.3.cs
+#if REPEAT_OF_OperationServiceInternal_TryGetReserveByExternalId // a repeat: OperationServiceInternal.TryGetReserveByExternalId is built in OperationServiceInternal.OrderDeletionAndSplitting.cs
 		private IReserveEntity TryGetReserveByExternalId(Guid externalId)
 		{
 			// Guid.Empty is refused because an empty external id would match every reserve that
@@ -315,7 +315,7 @@ namespace IxteMex.Api.V9 {
 		}
 #endif
 
-#if REPEAT_OF_OperationServiceInternal_CheckOrderCanBeDeleted // a repeat: OperationServiceInternal.CheckOrderCanBeDeleted is built in OperationServiceInternal.4.3.cs
+#if REPEAT_OF_OperationServiceInternal_CheckOrderCanBeDeleted // a repeat: OperationServiceInternal.CheckOrderCanBeDeleted is built in OperationServiceInternal.OrderDeletionAndSplitting.cs
 		private static void CheckOrderCanBeDeleted(IBaseOrder order, IUser user, bool checkSession = true)
 		{
 			if(order.Status == Brarovo.CashServer.Services.Data.OrderStatus.Deleted) {
@@ -350,7 +350,7 @@ namespace IxteMex.Api.V9 {
 		}
 #endif
 
-#if REPEAT_OF_OperationServiceInternal_NeedToCheckSession // a repeat: OperationServiceInternal.NeedToCheckSession is built in OperationServiceInternal.4.3.cs
+#if REPEAT_OF_OperationServiceInternal_NeedToCheckSession // a repeat: OperationServiceInternal.NeedToCheckSession is built in OperationServiceInternal.OrderDeletionAndSplitting.cs
 		private static bool NeedToCheckSession(IBaseOrder order, bool checkSession)
 		{
 			if (!checkSession)
@@ -364,33 +364,33 @@ namespace IxteMex.Api.V9 {
 		}
 #endif
 
-#if REPEAT_OF_OperationServiceInternal_GetPaymentTypesToPayOutOnUser // a repeat: OperationServiceInternal.GetPaymentTypesToPayOutOnUser is built in OperationServiceInternal.14.2.cs
+#if REPEAT_OF_OperationServiceInternal_GetPaymentTypesToPayOutOnUser // a repeat: OperationServiceInternal.GetPaymentTypesToPayOutOnUser is built in OperationServiceInternal.OrderPrintingAndPayment.cs
 		private static IEnumerable<IPaymentType> GetPaymentTypesToPayOutOnUser()
 		{
 			return Services.ServerEntities.GetAllNotDeleted<IPaymentType>().Where(p => p.IsPayOnWaiterAllowed(isExternalCardActivation: false));
 		}
 #endif
 
-#if REPEAT_OF_OperationServiceInternal_GetPrice // a repeat: OperationServiceInternal.GetPrice is built in OperationServiceInternal.13.2.cs
+#if REPEAT_OF_OperationServiceInternal_GetPrice // a repeat: OperationServiceInternal.GetPrice is built in OperationServiceInternal.StopListStreetsAndClients.cs
 		private static decimal GetPrice(IProduct product, IProductSize productSize, IClientPriceCategory priceCategory, DateTime pricingTime)
 		{
 			return Services.PriceList.GetPrice(product, productSize, priceCategory, pricingTime: pricingTime);
 		}
 #endif
 
-#if REPEAT_OF_OperationServiceInternal_GetIncludedInMenu // a repeat: OperationServiceInternal.GetIncludedInMenu is built in OperationServiceInternal.13.2.cs
+#if REPEAT_OF_OperationServiceInternal_GetIncludedInMenu // a repeat: OperationServiceInternal.GetIncludedInMenu is built in OperationServiceInternal.StopListStreetsAndClients.cs
 		private static bool GetIncludedInMenu(IProduct product, IProductSize productSize, IRestaurantSection restaurantSection, IClientPriceCategory priceCategory, DateTime pricingTime) {
 			return Services.PriceList.GetIncludedInMenu(product, productSize, restaurantSection, priceCategory, pricingTime: pricingTime);
 		}
 #endif
 
-#if REPEAT_OF_OperationServiceInternal_GetProductScaleSizes // a repeat: OperationServiceInternal.GetProductScaleSizes is built in OperationServiceInternal.13.2.cs
+#if REPEAT_OF_OperationServiceInternal_GetProductScaleSizes // a repeat: OperationServiceInternal.GetProductScaleSizes is built in OperationServiceInternal.StopListStreetsAndClients.cs
 		private static IEnumerable<IProductSize> GetProductScaleSizes(IProductScale scale) {
 			return Services.ServerEntities.GetAllNotDeleted<IProductSize>(size => size.Scale == scale);
 		}
 #endif
 
-#if REPEAT_OF_OperationServiceInternal_GetOrderItemProductGroups // a repeat: OperationServiceInternal.GetOrderItemProductGroups is built in OperationServiceInternal.4.3.cs
+#if REPEAT_OF_OperationServiceInternal_GetOrderItemProductGroups // a repeat: OperationServiceInternal.GetOrderItemProductGroups is built in OperationServiceInternal.OrderDeletionAndSplitting.cs
 		private static List<List<IOrderCookingItem>> GetOrderItemProductGroups(IBaseOrderEntity order) {
 			var projector = new RF_API.V9.Data.Projector();
 			// Items are grouped by guest first, so a mix group never spans two guests.
@@ -404,7 +404,7 @@ namespace IxteMex.Api.V9 {
 		}
 #endif
 
-#if REPEAT_OF_OperationServiceInternal_SplitOrderBetweenCashRegisters // a repeat: OperationServiceInternal.SplitOrderBetweenCashRegisters is built in OperationServiceInternal.4.3.cs
+#if REPEAT_OF_OperationServiceInternal_SplitOrderBetweenCashRegisters // a repeat: OperationServiceInternal.SplitOrderBetweenCashRegisters is built in OperationServiceInternal.OrderDeletionAndSplitting.cs
 		private IEnumerable<IBaseOrderEntity> SplitOrderBetweenCashRegisters(IUser user, IBaseOrderEntity order)
 		{
 			using(var lockHolder = GetLockSilent(new ILockable[] { order })) {

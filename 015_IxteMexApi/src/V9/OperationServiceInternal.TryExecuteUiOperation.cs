@@ -77,7 +77,7 @@ namespace IxteMex.Api.V9
             }
         }
 
-#if REPEAT_OF_OperationServiceInternal_GetServerUrl // a repeat: OperationServiceInternal.GetServerUrl is built in OperationServiceInternal.19.2.cs
+#if REPEAT_OF_OperationServiceInternal_GetServerUrl // a repeat: OperationServiceInternal.GetServerUrl is built in OperationServiceInternal.TaxationAllergensAndServerUrl.cs
         string IOperationServiceInternal.GetServerUrl()
         {
             var tracingEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
@@ -118,7 +118,7 @@ namespace IxteMex.Api.V9
         }
 #endif
 
-#if REPEAT_OF_OperationServiceInternal_SendDeliverySms // a repeat: OperationServiceInternal.SendDeliverySms is built in OperationServiceInternal.19.2.cs
+#if REPEAT_OF_OperationServiceInternal_SendDeliverySms // a repeat: OperationServiceInternal.SendDeliverySms is built in OperationServiceInternal.TaxationAllergensAndServerUrl.cs
         DataTransferObjects.SmsSendingResultDto IOperationServiceInternal.SendDeliverySms(string phone, string message, int orderNumber, IDeliveryOrder deliveryOrder)
         {
             var tracingEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
@@ -169,7 +169,7 @@ namespace IxteMex.Api.V9
         }
 #endif
 
-#if REPEAT_OF_OperationServiceInternal_CreateKitchenOrder // a repeat: OperationServiceInternal.CreateKitchenOrder is built in OperationServiceInternal.20.2.cs
+#if REPEAT_OF_OperationServiceInternal_CreateKitchenOrder // a repeat: OperationServiceInternal.CreateKitchenOrder is built in OperationServiceInternal.PermissionsAndButtons.cs
         Guid IOperationServiceInternal.CreateKitchenOrder(KitchenOrderDto kitchenOrder, ICredentials credentials)
         {
             var tracingEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
@@ -219,7 +219,7 @@ namespace IxteMex.Api.V9
         }
 #endif
 
-#if REPEAT_OF_OperationServiceInternal_DeleteKitchenOrderItems // a repeat: OperationServiceInternal.DeleteKitchenOrderItems is built in OperationServiceInternal.20.2.cs
+#if REPEAT_OF_OperationServiceInternal_DeleteKitchenOrderItems // a repeat: OperationServiceInternal.DeleteKitchenOrderItems is built in OperationServiceInternal.PermissionsAndButtons.cs
         void IOperationServiceInternal.DeleteKitchenOrderItems(IKitchenOrder kitchenOrder)
         {
             var tracingEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
@@ -264,7 +264,7 @@ namespace IxteMex.Api.V9
         }
 #endif
 
-#if REPEAT_OF_OperationServiceInternal_GetCurrentUser // a repeat: OperationServiceInternal.GetCurrentUser is built in OperationServiceInternal.20.2.cs
+#if REPEAT_OF_OperationServiceInternal_GetCurrentUser // a repeat: OperationServiceInternal.GetCurrentUser is built in OperationServiceInternal.PermissionsAndButtons.cs
         /// <summary>
         /// Unlike the operations above, this one has no extension-point check, so it can be called
         /// from notification handlers too.
@@ -302,7 +302,7 @@ namespace IxteMex.Api.V9
         }
 #endif
 
-#if REPEAT_OF_OperationServiceInternal_GetStrictAccordanceToScheduleUserRole // a repeat: OperationServiceInternal.GetStrictAccordanceToScheduleUserRole is built in OperationServiceInternal.20.2.cs
+#if REPEAT_OF_OperationServiceInternal_GetStrictAccordanceToScheduleUserRole // a repeat: OperationServiceInternal.GetStrictAccordanceToScheduleUserRole is built in OperationServiceInternal.PermissionsAndButtons.cs
         /// <summary>
         /// No extension-point check, so notification-handler services may also query roles.
         /// </summary>
@@ -342,7 +342,7 @@ namespace IxteMex.Api.V9
         }
 #endif
 
-#if REPEAT_OF_OperationServiceInternal_CheckPermission // a repeat: OperationServiceInternal.CheckPermission is built in OperationServiceInternal.20.2.cs
+#if REPEAT_OF_OperationServiceInternal_CheckPermission // a repeat: OperationServiceInternal.CheckPermission is built in OperationServiceInternal.PermissionsAndButtons.cs
         /// <summary>
         /// role is optional. A null role is passed through as a null source instead of being
         /// rejected.
@@ -385,7 +385,7 @@ namespace IxteMex.Api.V9
         }
 #endif
 
-#if REPEAT_OF_OperationServiceInternal_CheckPermissions // a repeat: OperationServiceInternal.CheckPermissions is built in OperationServiceInternal.20.2.cs
+#if REPEAT_OF_OperationServiceInternal_CheckPermissions // a repeat: OperationServiceInternal.CheckPermissions is built in OperationServiceInternal.PermissionsAndButtons.cs
         /// <summary>
         /// Same contract as CheckPermission, but with several codes combined according to
         /// checkMode.
@@ -431,7 +431,7 @@ namespace IxteMex.Api.V9
         }
 #endif
 
-#if REPEAT_OF_OperationServiceInternal_AddButtonToPluginsMenu // a repeat: OperationServiceInternal.AddButtonToPluginsMenu is built in OperationServiceInternal.20.2.cs
+#if REPEAT_OF_OperationServiceInternal_AddButtonToPluginsMenu // a repeat: OperationServiceInternal.AddButtonToPluginsMenu is built in OperationServiceInternal.PermissionsAndButtons.cs
         /// <summary>
         /// Button registrations have no extension-point check, so they are allowed from any
         /// operation service.
@@ -476,7 +476,7 @@ namespace IxteMex.Api.V9
         }
 #endif
 
-#if REPEAT_OF_OperationServiceInternal_AddButtonToClosedOrderScreen // a repeat: OperationServiceInternal.AddButtonToClosedOrderScreen is built in OperationServiceInternal.20.2.cs
+#if REPEAT_OF_OperationServiceInternal_AddButtonToClosedOrderScreen // a repeat: OperationServiceInternal.AddButtonToClosedOrderScreen is built in OperationServiceInternal.PermissionsAndButtons.cs
         IDisposable IOperationServiceInternal.AddButtonToClosedOrderScreen(string caption, IRemotableAction<(IViewManager viewManager, IOrder order, ICashRegisterInfo deviceInfo)> callback, string iconGeometry)
         {
             var tracingEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
@@ -515,7 +515,7 @@ namespace IxteMex.Api.V9
         }
 #endif
 
-#if REPEAT_OF_OperationServiceInternal_AddButtonToPastOrderScreen // a repeat: OperationServiceInternal.AddButtonToPastOrderScreen is built in OperationServiceInternal.20.2.cs
+#if REPEAT_OF_OperationServiceInternal_AddButtonToPastOrderScreen // a repeat: OperationServiceInternal.AddButtonToPastOrderScreen is built in OperationServiceInternal.PermissionsAndButtons.cs
         IDisposable IOperationServiceInternal.AddButtonToPastOrderScreen(string caption, IRemotableAction<(IViewManager viewManager, PastOrder order, OrganizationDetailsInfo organizationInfo)> callback, string iconGeometry)
         {
             var tracingEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
@@ -554,7 +554,7 @@ namespace IxteMex.Api.V9
         }
 #endif
 
-#if REPEAT_OF_OperationServiceInternal_AddButtonToProductsReturnScreen // a repeat: OperationServiceInternal.AddButtonToProductsReturnScreen is built in OperationServiceInternal.20.2.cs
+#if REPEAT_OF_OperationServiceInternal_AddButtonToProductsReturnScreen // a repeat: OperationServiceInternal.AddButtonToProductsReturnScreen is built in OperationServiceInternal.PermissionsAndButtons.cs
         IDisposable IOperationServiceInternal.AddButtonToProductsReturnScreen(string caption, IRemotableAction<(IViewManager viewManager, Guid departmentId, ICashRegisterInfo deviceInfo)> callback)
         {
             var tracingEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);

@@ -69,7 +69,7 @@ namespace IxteMex.Api.V9 {
                 return remotable;
             }
         }
-#if REPEAT_OF_OperationServiceInternal_GetProductByBarcode // a repeat: OperationServiceInternal.GetProductByBarcode is built in OperationServiceInternal.21.2.cs
+#if REPEAT_OF_OperationServiceInternal_GetProductByBarcode // a repeat: OperationServiceInternal.GetProductByBarcode is built in OperationServiceInternal.RidesAndKitchenOrderExternalData.cs
         /// <summary>
         /// Looks up a product by barcode. When includeDeleted is true, deleted products are also
         /// matched. Only a null barcode is rejected. Any other string, including an empty one, is
@@ -92,7 +92,7 @@ namespace IxteMex.Api.V9 {
             }
         }
 #endif
-#if REPEAT_OF_OperationServiceInternal_ChangeRideExternalCourier // a repeat: OperationServiceInternal.ChangeRideExternalCourier is built in OperationServiceInternal.21.2.cs
+#if REPEAT_OF_OperationServiceInternal_ChangeRideExternalCourier // a repeat: OperationServiceInternal.ChangeRideExternalCourier is built in OperationServiceInternal.RidesAndKitchenOrderExternalData.cs
         /// <summary>
         /// Changes the external courier on a ride. Credentials are required and are resolved to a
         /// user inside the lock. The courier fields are forwarded exactly as given.
@@ -114,7 +114,7 @@ namespace IxteMex.Api.V9 {
             }
         }
 #endif
-#if REPEAT_OF_OperationServiceInternal_ChangeRideStatus // a repeat: OperationServiceInternal.ChangeRideStatus is built in OperationServiceInternal.21.2.cs
+#if REPEAT_OF_OperationServiceInternal_ChangeRideStatus // a repeat: OperationServiceInternal.ChangeRideStatus is built in OperationServiceInternal.RidesAndKitchenOrderExternalData.cs
         /// <summary>
         /// Sets a new status on a ride. Only credentials are checked for null here. The status and
         /// its details are passed through as given.
@@ -132,7 +132,7 @@ namespace IxteMex.Api.V9 {
             }
         }
 #endif
-#if REPEAT_OF_OperationServiceInternal_ChangeRideExternalId // a repeat: OperationServiceInternal.ChangeRideExternalId is built in OperationServiceInternal.21.2.cs
+#if REPEAT_OF_OperationServiceInternal_ChangeRideExternalId // a repeat: OperationServiceInternal.ChangeRideExternalId is built in OperationServiceInternal.RidesAndKitchenOrderExternalData.cs
         /// <summary>
         /// Stores an external identifier on a ride. No arguments are checked at this layer.
         /// </summary>
@@ -145,7 +145,7 @@ namespace IxteMex.Api.V9 {
             }
         }
 #endif
-#if REPEAT_OF_OperationServiceInternal_ChangeRideRoutePointVisitInfo // a repeat: OperationServiceInternal.ChangeRideRoutePointVisitInfo is built in OperationServiceInternal.21.2.cs
+#if REPEAT_OF_OperationServiceInternal_ChangeRideRoutePointVisitInfo // a repeat: OperationServiceInternal.ChangeRideRoutePointVisitInfo is built in OperationServiceInternal.RidesAndKitchenOrderExternalData.cs
         /// <summary>
         /// Updates visit info for a ride's source and destination points. Both info objects are
         /// required, and source is checked before destination.
@@ -165,7 +165,7 @@ namespace IxteMex.Api.V9 {
             }
         }
 #endif
-#if REPEAT_OF_OperationServiceInternal_TryGetRideByDeliveryOrderId // a repeat: OperationServiceInternal.TryGetRideByDeliveryOrderId is built in OperationServiceInternal.21.2.cs
+#if REPEAT_OF_OperationServiceInternal_TryGetRideByDeliveryOrderId // a repeat: OperationServiceInternal.TryGetRideByDeliveryOrderId is built in OperationServiceInternal.RidesAndKitchenOrderExternalData.cs
         /// <summary>
         /// Returns the ride linked to a delivery order. The "Try" form implies there may be no
         /// match. The result is returned without projection.
@@ -180,7 +180,7 @@ namespace IxteMex.Api.V9 {
             }
         }
 #endif
-#if REPEAT_OF_OperationServiceInternal_TryGetWaiterTeamForUser // a repeat: OperationServiceInternal.TryGetWaiterTeamForUser is built in OperationServiceInternal.21.2.cs
+#if REPEAT_OF_OperationServiceInternal_TryGetWaiterTeamForUser // a repeat: OperationServiceInternal.TryGetWaiterTeamForUser is built in OperationServiceInternal.RidesAndKitchenOrderExternalData.cs
         /// <summary>
         /// Returns the waiter team for a user. The plugin-side IUser is mapped to its source object
         /// before the lock is taken.
@@ -201,7 +201,7 @@ namespace IxteMex.Api.V9 {
             }
         }
 #endif
-#if REPEAT_OF_OperationServiceInternal_RegisterBuildEInvoiceOrderItemsHandler // a repeat: OperationServiceInternal.RegisterBuildEInvoiceOrderItemsHandler is built in OperationServiceInternal.21.2.cs
+#if REPEAT_OF_OperationServiceInternal_RegisterBuildEInvoiceOrderItemsHandler // a repeat: OperationServiceInternal.RegisterBuildEInvoiceOrderItemsHandler is built in OperationServiceInternal.RidesAndKitchenOrderExternalData.cs
         /// <summary>
         /// Registers a callback that builds the e-invoice order items. It receives the order, an
         /// optional Guid, the payment split mode, a collection of (Guid?, decimal, bool) entries
@@ -265,7 +265,7 @@ namespace IxteMex.Api.V9 {
                 Log.Trace("End method AddOrUpdateKitchevaldeNexternalData");
             }
         }
-#if REPEAT_OF_OperationServiceInternal_DeleteKitchevaldeNexternalData // a repeat: OperationServiceInternal.DeleteKitchevaldeNexternalData is built in OperationServiceInternal.21.2.cs
+#if REPEAT_OF_OperationServiceInternal_DeleteKitchevaldeNexternalData // a repeat: OperationServiceInternal.DeleteKitchevaldeNexternalData is built in OperationServiceInternal.RidesAndKitchenOrderExternalData.cs
         /// <summary>
         /// Removes the entry stored under key on the kitchen order. Only null arguments are
         /// rejected here.
@@ -286,7 +286,7 @@ namespace IxteMex.Api.V9 {
             }
         }
 #endif
-#if REPEAT_OF_OperationServiceInternal_TryGetKitchevaldeNexternalDataByKey // a repeat: OperationServiceInternal.TryGetKitchevaldeNexternalDataByKey is built in OperationServiceInternal.21.2.cs
+#if REPEAT_OF_OperationServiceInternal_TryGetKitchevaldeNexternalDataByKey // a repeat: OperationServiceInternal.TryGetKitchevaldeNexternalDataByKey is built in OperationServiceInternal.RidesAndKitchenOrderExternalData.cs
         /// <summary>
         /// Returns the value stored under key. The "Try" form implies the result may be absent when
         /// no entry exists.
@@ -308,7 +308,7 @@ namespace IxteMex.Api.V9 {
             }
         }
 #endif
-#if REPEAT_OF_OperationServiceInternal_TryGetKitchevaldeNexternalDataByKey // a repeat: OperationServiceInternal.TryGetKitchevaldeNexternalDataByKey is built in OperationServiceInternal.21.2.cs
+#if REPEAT_OF_OperationServiceInternal_TryGetKitchevaldeNexternalDataByKey // a repeat: OperationServiceInternal.TryGetKitchevaldeNexternalDataByKey is built in OperationServiceInternal.RidesAndKitchenOrderExternalData.cs
         /// <summary>
         /// Same as the overload above, but the order is identified by Guid instead of by an
         /// IKitchenOrder object.
@@ -348,7 +348,7 @@ namespace IxteMex.Api.V9 {
                 Log.Trace("End method AddOrUpdateKitchenOrderItemExternalData");
             }
         }
-#if REPEAT_OF_OperationServiceInternal_DeleteKitchenOrderItemExternalData // a repeat: OperationServiceInternal.DeleteKitchenOrderItemExternalData is built in OperationServiceInternal.22.2.cs
+#if REPEAT_OF_OperationServiceInternal_DeleteKitchenOrderItemExternalData // a repeat: OperationServiceInternal.DeleteKitchenOrderItemExternalData is built in OperationServiceInternal.CustomDataAndCurrencyRates.cs
         void IOperationServiceInternal.DeleteKitchenOrderItemExternalData(IxteMexApiV9::IxteMex.Api.Data.Kitchen.IKitchenOrder order, System.Guid baseOrderItemId, string key) {
             Log.Trace(string.Format("Start method DeleteKitchenOrderItemExternalData with argument(s) order={0} baseOrderItemId={1} key={2} ", order, baseOrderItemId, key));
             if (order == null) {
@@ -365,7 +365,7 @@ namespace IxteMex.Api.V9 {
             }
         }
 #endif
-#if REPEAT_OF_OperationServiceInternal_TryGetKitchenOrderItemExternalDataByKey // a repeat: OperationServiceInternal.TryGetKitchenOrderItemExternalDataByKey is built in OperationServiceInternal.22.2.cs
+#if REPEAT_OF_OperationServiceInternal_TryGetKitchenOrderItemExternalDataByKey // a repeat: OperationServiceInternal.TryGetKitchenOrderItemExternalDataByKey is built in OperationServiceInternal.CustomDataAndCurrencyRates.cs
         string IOperationServiceInternal.TryGetKitchenOrderItemExternalDataByKey(IxteMexApiV9::IxteMex.Api.Data.Kitchen.IKitchenOrder order, System.Guid baseOrderItemId, string key) {
             Log.Trace(string.Format("Start method TryGetKitchenOrderItemExternalDataByKey with argument(s) order={0} baseOrderItemId={1} key={2} ", order, baseOrderItemId, key));
             if (order == null) {
@@ -383,7 +383,7 @@ namespace IxteMex.Api.V9 {
             }
         }
 #endif
-#if REPEAT_OF_OperationServiceInternal_GetKitchenOrderItemAllExternalData // a repeat: OperationServiceInternal.GetKitchenOrderItemAllExternalData is built in OperationServiceInternal.22.2.cs
+#if REPEAT_OF_OperationServiceInternal_GetKitchenOrderItemAllExternalData // a repeat: OperationServiceInternal.GetKitchenOrderItemAllExternalData is built in OperationServiceInternal.CustomDataAndCurrencyRates.cs
         /// <summary>
         /// Returns all item-level entries as a key-to-value map. When publicDataOnly is true, the
         /// inner operation is asked for public entries only.
@@ -404,7 +404,7 @@ namespace IxteMex.Api.V9 {
             }
         }
 #endif
-#if REPEAT_OF_OperationServiceInternal_GetKitchenOrderAllExternalData // a repeat: OperationServiceInternal.GetKitchenOrderAllExternalData is built in OperationServiceInternal.22.2.cs
+#if REPEAT_OF_OperationServiceInternal_GetKitchenOrderAllExternalData // a repeat: OperationServiceInternal.GetKitchenOrderAllExternalData is built in OperationServiceInternal.CustomDataAndCurrencyRates.cs
         /// <summary>
         /// Order-level counterpart of GetKitchenOrderItemAllExternalData. The same publicDataOnly
         /// rule applies.
@@ -423,7 +423,7 @@ namespace IxteMex.Api.V9 {
             }
         }
 #endif
-#if REPEAT_OF_OperationServiceInternal_AddOrUpdateExternalKitchenOrderTab // a repeat: OperationServiceInternal.AddOrUpdateExternalKitchenOrderTab is built in OperationServiceInternal.22.2.cs
+#if REPEAT_OF_OperationServiceInternal_AddOrUpdateExternalKitchenOrderTab // a repeat: OperationServiceInternal.AddOrUpdateExternalKitchenOrderTab is built in OperationServiceInternal.CustomDataAndCurrencyRates.cs
         /// <summary>
         /// The plugin-facing name says "External", but the call goes to AddOrUpdateKitchenOrderTab.
         /// Each order gets one tab name, given by tabName.
@@ -444,7 +444,7 @@ namespace IxteMex.Api.V9 {
             }
         }
 #endif
-#if REPEAT_OF_OperationServiceInternal_DeleteExternalKitchenOrderTab // a repeat: OperationServiceInternal.DeleteExternalKitchenOrderTab is built in OperationServiceInternal.22.2.cs
+#if REPEAT_OF_OperationServiceInternal_DeleteExternalKitchenOrderTab // a repeat: OperationServiceInternal.DeleteExternalKitchenOrderTab is built in OperationServiceInternal.CustomDataAndCurrencyRates.cs
         /// <summary>
         /// Removes the tab set by AddOrUpdateExternalKitchenOrderTab. No tab name is needed because
         /// the order alone identifies it.
@@ -462,7 +462,7 @@ namespace IxteMex.Api.V9 {
             }
         }
 #endif
-#if REPEAT_OF_OperationServiceInternal_ChangeGroupMainTerminal // a repeat: OperationServiceInternal.ChangeGroupMainTerminal is built in OperationServiceInternal.22.2.cs
+#if REPEAT_OF_OperationServiceInternal_ChangeGroupMainTerminal // a repeat: OperationServiceInternal.ChangeGroupMainTerminal is built in OperationServiceInternal.CustomDataAndCurrencyRates.cs
         /// <summary>
         /// Moves the group's main terminal to newTerminal. Credentials are checked before the
         /// terminal.
@@ -492,7 +492,7 @@ namespace IxteMex.Api.V9 {
             }
         }
 #endif
-#if REPEAT_OF_OperationServiceInternal_AddOrUpdateCustomData // a repeat: OperationServiceInternal.AddOrUpdateCustomData is built in OperationServiceInternal.22.2.cs
+#if REPEAT_OF_OperationServiceInternal_AddOrUpdateCustomData // a repeat: OperationServiceInternal.AddOrUpdateCustomData is built in OperationServiceInternal.CustomDataAndCurrencyRates.cs
         /// <summary>
         /// Stores a custom value under key, replacing any existing value. Both key and value must
         /// be non-null.
@@ -518,7 +518,7 @@ namespace IxteMex.Api.V9 {
             }
         }
 #endif
-#if REPEAT_OF_OperationServiceInternal_TryRemoveCustomData // a repeat: OperationServiceInternal.TryRemoveCustomData is built in OperationServiceInternal.22.2.cs
+#if REPEAT_OF_OperationServiceInternal_TryRemoveCustomData // a repeat: OperationServiceInternal.TryRemoveCustomData is built in OperationServiceInternal.CustomDataAndCurrencyRates.cs
         /// <summary>
         /// Removes the custom value under key. It returns the inner operation's result, which the
         /// "Try" form implies is false when nothing was removed.

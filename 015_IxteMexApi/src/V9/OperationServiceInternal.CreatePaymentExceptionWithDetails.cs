@@ -28,7 +28,7 @@ namespace IxteMex.Api.V9
 {
 	internal sealed partial class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal
 	{
-#if REPEAT_OF_OperationServiceInternal_PayOrderAndPayOutOnUser // a repeat: OperationServiceInternal.PayOrderAndPayOutOnUser is built in OperationServiceInternal.14.2.cs
+#if REPEAT_OF_OperationServiceInternal_PayOrderAndPayOutOnUser // a repeat: OperationServiceInternal.PayOrderAndPayOutOnUser is built in OperationServiceInternal.OrderPrintingAndPayment.cs
 		/// <summary>
 		/// Pays the order and, when paymentType is non-null, also pays out sum to user with that
 		/// type. Checks and pricing run under the order lock; remote payment on the main cash runs
@@ -144,7 +144,7 @@ namespace IxteMex.Api.V9
 		}
 #endif
 
-#if REPEAT_OF_OperationServiceInternal_PayOrder // a repeat: OperationServiceInternal.PayOrder is built in OperationServiceInternal.14.2.cs
+#if REPEAT_OF_OperationServiceInternal_PayOrder // a repeat: OperationServiceInternal.PayOrder is built in OperationServiceInternal.OrderPrintingAndPayment.cs
 		/// <summary>
 		/// Plain payment: a null payment type and a zero sum mean no pay-out on user.
 		/// </summary>
@@ -157,7 +157,7 @@ namespace IxteMex.Api.V9
 		}
 #endif
 
-#if REPEAT_OF_OperationServiceInternal_PrintFiscalChequeBeforePaymentOrder // a repeat: OperationServiceInternal.PrintFiscalChequeBeforePaymentOrder is built in OperationServiceInternal.14.2.cs
+#if REPEAT_OF_OperationServiceInternal_PrintFiscalChequeBeforePaymentOrder // a repeat: OperationServiceInternal.PrintFiscalChequeBeforePaymentOrder is built in OperationServiceInternal.OrderPrintingAndPayment.cs
 		/// <summary>
 		/// Same flow as PayOrderAndPayOutOnUser, but prints the fiscal cheque before payment
 		/// instead of paying; no payment type check is done.
@@ -242,7 +242,7 @@ namespace IxteMex.Api.V9
 		}
 #endif
 
-#if REPEAT_OF_OperationServiceInternal_StornoOrder // a repeat: OperationServiceInternal.StornoOrder is built in OperationServiceInternal.3.3.cs
+#if REPEAT_OF_OperationServiceInternal_StornoOrder // a repeat: OperationServiceInternal.StornoOrder is built in OperationServiceInternal.StornoOrderAndCourierProviders.cs
 		/// <summary>
 		/// Reverses a closed order and returns the new order built from it. Checks run in order
 		/// from cheapest to those that touch the cash register; the first one that fails throws
@@ -462,7 +462,7 @@ namespace IxteMex.Api.V9
 		}
 #endif
 
-#if REPEAT_OF_OperationServiceInternal_CreateStornoException // a repeat: OperationServiceInternal.CreateStornoException is built in OperationServiceInternal.3.3.cs
+#if REPEAT_OF_OperationServiceInternal_CreateStornoException // a repeat: OperationServiceInternal.CreateStornoException is built in OperationServiceInternal.StornoOrderAndCourierProviders.cs
 		/// <summary>
 		/// Создает исключение PaymentActionFailedException.
 		/// </summary>
@@ -511,7 +511,7 @@ namespace IxteMex.Api.V9
 			return new PaymentActionFailedException(e.Message, state.ToPaymentActionFailedExceptionReason(), errorMessage);
 		}
 
-#if REPEAT_OF_OperationServiceInternal_CheckCanEditOrder // a repeat: OperationServiceInternal.CheckCanEditOrder is built in OperationServiceInternal.14.2.cs
+#if REPEAT_OF_OperationServiceInternal_CheckCanEditOrder // a repeat: OperationServiceInternal.CheckCanEditOrder is built in OperationServiceInternal.OrderPrintingAndPayment.cs
 		/// <summary>
 		/// Turns the permission check into a bool; any other exception still propagates.
 		/// </summary>
@@ -529,7 +529,7 @@ namespace IxteMex.Api.V9
 		}
 #endif
 
-#if REPEAT_OF_OperationServiceInternal_RegisterPaymentSystem // a repeat: OperationServiceInternal.RegisterPaymentSystem is built in OperationServiceInternal.3.3.cs
+#if REPEAT_OF_OperationServiceInternal_RegisterPaymentSystem // a repeat: OperationServiceInternal.RegisterPaymentSystem is built in OperationServiceInternal.StornoOrderAndCourierProviders.cs
 		/// <summary>
 		/// Makes sure an external payment system with this key exists on the server, then registers
 		/// the processor locally. Disposing the result unregisters it.

@@ -22,7 +22,7 @@ namespace IxteMex.Api.V9
 	using IxteMexApiV9::IxteMex.Api;
     internal sealed partial class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal
     {
-#if REPEAT_OF_OperationServiceInternal_GetCurrentUser // a repeat: OperationServiceInternal.GetCurrentUser is built in OperationServiceInternal.20.2.cs
+#if REPEAT_OF_OperationServiceInternal_GetCurrentUser // a repeat: OperationServiceInternal.GetCurrentUser is built in OperationServiceInternal.PermissionsAndButtons.cs
         IUser IOperationServiceInternal.GetCurrentUser()
         {
             Log.Trace("Start method GetCurrentUser");
@@ -44,7 +44,7 @@ namespace IxteMex.Api.V9
         }
 #endif
 
-#if REPEAT_OF_OperationServiceInternal_GetStrictAccordanceToScheduleUserRole // a repeat: OperationServiceInternal.GetStrictAccordanceToScheduleUserRole is built in OperationServiceInternal.20.2.cs
+#if REPEAT_OF_OperationServiceInternal_GetStrictAccordanceToScheduleUserRole // a repeat: OperationServiceInternal.GetStrictAccordanceToScheduleUserRole is built in OperationServiceInternal.PermissionsAndButtons.cs
         IRole IOperationServiceInternal.GetStrictAccordanceToScheduleUserRole(IUser user)
         {
             Log.Trace(string.Format("Start method GetStrictAccordanceToScheduleUserRole with argument(s) user={0} ", user));
@@ -69,7 +69,7 @@ namespace IxteMex.Api.V9
         }
 #endif
 
-#if REPEAT_OF_OperationServiceInternal_CheckPermission // a repeat: OperationServiceInternal.CheckPermission is built in OperationServiceInternal.20.2.cs
+#if REPEAT_OF_OperationServiceInternal_CheckPermission // a repeat: OperationServiceInternal.CheckPermission is built in OperationServiceInternal.PermissionsAndButtons.cs
         /// <summary>
         /// permissionCode must not be null. The role only narrows the check when one is given.
         /// </summary>
@@ -96,7 +96,7 @@ namespace IxteMex.Api.V9
         }
 #endif
 
-#if REPEAT_OF_OperationServiceInternal_CheckPermissions // a repeat: OperationServiceInternal.CheckPermissions is built in OperationServiceInternal.20.2.cs
+#if REPEAT_OF_OperationServiceInternal_CheckPermissions // a repeat: OperationServiceInternal.CheckPermissions is built in OperationServiceInternal.PermissionsAndButtons.cs
         bool IOperationServiceInternal.CheckPermissions(IUser user, string[] permissionCodes, PermissionsCheckMode checkMode, IRole role)
         {
             Log.Trace(string.Format("Start method CheckPermissions with argument(s) user={0} permissionCodes within {1} items checkMode={2} role={3} ", user, permissionCodes.Count(), checkMode, role));
@@ -121,7 +121,7 @@ namespace IxteMex.Api.V9
         }
 #endif
 
-#if REPEAT_OF_OperationServiceInternal_AddButtonToPluginsMenu // a repeat: OperationServiceInternal.AddButtonToPluginsMenu is built in OperationServiceInternal.20.2.cs
+#if REPEAT_OF_OperationServiceInternal_AddButtonToPluginsMenu // a repeat: OperationServiceInternal.AddButtonToPluginsMenu is built in OperationServiceInternal.PermissionsAndButtons.cs
         /// <summary>
         /// caption and callback are required. The menu callback gets the view manager and the
         /// receipt printer as one tuple.
@@ -154,7 +154,7 @@ namespace IxteMex.Api.V9
         }
 #endif
 
-#if REPEAT_OF_OperationServiceInternal_AddButtonToClosedOrderScreen // a repeat: OperationServiceInternal.AddButtonToClosedOrderScreen is built in OperationServiceInternal.20.2.cs
+#if REPEAT_OF_OperationServiceInternal_AddButtonToClosedOrderScreen // a repeat: OperationServiceInternal.AddButtonToClosedOrderScreen is built in OperationServiceInternal.PermissionsAndButtons.cs
         IDisposable IOperationServiceInternal.AddButtonToClosedOrderScreen(string caption, RemotableAction<ValueTuple<IViewManager, IOrder, ICashRegisterInfo>> callback, string iconGeometry)
         {
             Log.Trace(string.Format("Start method AddButtonToClosedOrderScreen with argument(s) caption={0} callback={1} iconGeometry={2} ", caption, callback, iconGeometry));
@@ -180,7 +180,7 @@ namespace IxteMex.Api.V9
         }
 #endif
 
-#if REPEAT_OF_OperationServiceInternal_AddButtonToPastOrderScreen // a repeat: OperationServiceInternal.AddButtonToPastOrderScreen is built in OperationServiceInternal.20.2.cs
+#if REPEAT_OF_OperationServiceInternal_AddButtonToPastOrderScreen // a repeat: OperationServiceInternal.AddButtonToPastOrderScreen is built in OperationServiceInternal.PermissionsAndButtons.cs
         IDisposable IOperationServiceInternal.AddButtonToPastOrderScreen(string caption, RemotableAction<ValueTuple<IViewManager, PastOrder, OrganizationDetailsInfo>> callback, string iconGeometry)
         {
             Log.Trace(string.Format("Start method AddButtonToPastOrderScreen with argument(s) caption={0} callback={1} iconGeometry={2} ", caption, callback, iconGeometry));
@@ -204,7 +204,7 @@ namespace IxteMex.Api.V9
         }
 #endif
 
-#if REPEAT_OF_OperationServiceInternal_AddButtonToProductsReturnScreen // a repeat: OperationServiceInternal.AddButtonToProductsReturnScreen is built in OperationServiceInternal.20.2.cs
+#if REPEAT_OF_OperationServiceInternal_AddButtonToProductsReturnScreen // a repeat: OperationServiceInternal.AddButtonToProductsReturnScreen is built in OperationServiceInternal.PermissionsAndButtons.cs
         /// <summary>
         /// The callback here receives a Guid rather than an order object, alongside the view
         /// manager and cash register info.
@@ -232,7 +232,7 @@ namespace IxteMex.Api.V9
         }
 #endif
 
-#if REPEAT_OF_OperationServiceInternal_AddButtonToOrderEditScreen // a repeat: OperationServiceInternal.AddButtonToOrderEditScreen is built in OperationServiceInternal.20.2.cs
+#if REPEAT_OF_OperationServiceInternal_AddButtonToOrderEditScreen // a repeat: OperationServiceInternal.AddButtonToOrderEditScreen is built in OperationServiceInternal.PermissionsAndButtons.cs
         IDisposable IOperationServiceInternal.AddButtonToOrderEditScreen(string caption, RemotableAction<ValueTuple<IOrder, IOperationService, IViewManager>> callback, string iconGeometry)
         {
             Log.Trace(string.Format("Start method AddButtonToOrderEditScreen with argument(s) caption={0} callback={1} iconGeometry={2} ", caption, callback, iconGeometry));
@@ -256,7 +256,7 @@ namespace IxteMex.Api.V9
         }
 #endif
 
-#if REPEAT_OF_OperationServiceInternal_AddButtonToDocumentsScreen // a repeat: OperationServiceInternal.AddButtonToDocumentsScreen is built in OperationServiceInternal.20.2.cs
+#if REPEAT_OF_OperationServiceInternal_AddButtonToDocumentsScreen // a repeat: OperationServiceInternal.AddButtonToDocumentsScreen is built in OperationServiceInternal.PermissionsAndButtons.cs
         IDisposable IOperationServiceInternal.AddButtonToDocumentsScreen(string caption, RemotableAction<ValueTuple<IDocument, IViewManager>> callback, string iconGeometry)
         {
             Log.Trace(string.Format("Start method AddButtonToDocumentsScreen with argument(s) caption={0} callback={1} iconGeometry={2} ", caption, callback, iconGeometry));
@@ -310,7 +310,7 @@ namespace IxteMex.Api.V9
             }
         }
 
-#if REPEAT_OF_OperationServiceInternal_AddButtonToWindowsServiceMenu // a repeat: OperationServiceInternal.AddButtonToWindowsServiceMenu is built in OperationServiceInternal.20.2.cs
+#if REPEAT_OF_OperationServiceInternal_AddButtonToWindowsServiceMenu // a repeat: OperationServiceInternal.AddButtonToWindowsServiceMenu is built in OperationServiceInternal.PermissionsAndButtons.cs
         /// <summary>
         /// Takes no icon. The callback receives only the view manager.
         /// </summary>
@@ -337,7 +337,7 @@ namespace IxteMex.Api.V9
         }
 #endif
 
-#if REPEAT_OF_OperationServiceInternal_AddButtonToDeliveriesScreen // a repeat: OperationServiceInternal.AddButtonToDeliveriesScreen is built in OperationServiceInternal.20.2.cs
+#if REPEAT_OF_OperationServiceInternal_AddButtonToDeliveriesScreen // a repeat: OperationServiceInternal.AddButtonToDeliveriesScreen is built in OperationServiceInternal.PermissionsAndButtons.cs
         ValueTuple<Guid, IDisposable> IOperationServiceInternal.AddButtonToDeliveriesScreen(string caption, bool isChecked, bool isEnabled, RemotableAction<ValueTuple<IViewManager, ValueTuple<Guid, string, bool, string>>> callback, string iconGeometry)
         {
             Log.Trace(string.Format("Start method AddButtonToDeliveriesScreen with argument(s) caption={0} isChecked={1} isEnabled={2} callback={3} iconGeometry={4} ", caption, isChecked, isEnabled, callback, iconGeometry));
@@ -362,7 +362,7 @@ namespace IxteMex.Api.V9
         }
 #endif
 
-#if REPEAT_OF_OperationServiceInternal_UpdateDeliveriesScreenButtonState // a repeat: OperationServiceInternal.UpdateDeliveriesScreenButtonState is built in OperationServiceInternal.20.2.cs
+#if REPEAT_OF_OperationServiceInternal_UpdateDeliveriesScreenButtonState // a repeat: OperationServiceInternal.UpdateDeliveriesScreenButtonState is built in OperationServiceInternal.PermissionsAndButtons.cs
         /// <summary>
         /// None of the arguments are checked here. The nullable flags and the caption and icon
         /// strings are forwarded as given, and how a null is treated is up to the native update.
@@ -381,7 +381,7 @@ namespace IxteMex.Api.V9
         }
 #endif
 
-#if REPEAT_OF_OperationServiceInternal_UpdatePaymentScreenButtonState // a repeat: OperationServiceInternal.UpdatePaymentScreenButtonState is built in OperationServiceInternal.20.2.cs
+#if REPEAT_OF_OperationServiceInternal_UpdatePaymentScreenButtonState // a repeat: OperationServiceInternal.UpdatePaymentScreenButtonState is built in OperationServiceInternal.PermissionsAndButtons.cs
         /// <summary>
         /// Same shape as the deliveries update: buttonId comes from AddButtonToPaymentScreen, and
         /// the other arguments are forwarded without checks.
@@ -400,7 +400,7 @@ namespace IxteMex.Api.V9
         }
 #endif
 
-#if REPEAT_OF_OperationServiceInternal_AddButtonToDeliveryOrderEditScreen // a repeat: OperationServiceInternal.AddButtonToDeliveryOrderEditScreen is built in OperationServiceInternal.42.cs
+#if REPEAT_OF_OperationServiceInternal_AddButtonToDeliveryOrderEditScreen // a repeat: OperationServiceInternal.AddButtonToDeliveryOrderEditScreen is built in OperationServiceInternal.RecordApiCallAndDeliveryOrderEditButton.cs
         ValueTuple<Guid, IDisposable> IOperationServiceInternal.AddButtonToDeliveryOrderEditScreen(string caption, bool isChecked, bool isEnabled, RemotableAction<ValueTuple<IDeliveryOrder, IOperationService, IViewManager, ValueTuple<Guid, string, bool, string>>> callback, string iconGeometry)
         {
             Log.Trace(string.Format("Start method AddButtonToDeliveryOrderEditScreen with argument(s) caption={0} isChecked={1} isEnabled={2} callback={3} iconGeometry={4} ", caption, isChecked, isEnabled, callback, iconGeometry));
@@ -426,7 +426,7 @@ namespace IxteMex.Api.V9
         }
 #endif
 
-#if REPEAT_OF_OperationServiceInternal_UpdateDeliveryOrderEditScreenButtonState // a repeat: OperationServiceInternal.UpdateDeliveryOrderEditScreenButtonState is built in OperationServiceInternal.21.2.cs
+#if REPEAT_OF_OperationServiceInternal_UpdateDeliveryOrderEditScreenButtonState // a repeat: OperationServiceInternal.UpdateDeliveryOrderEditScreenButtonState is built in OperationServiceInternal.RidesAndKitchenOrderExternalData.cs
         /// <summary>
         /// Arguments are forwarded unchecked. buttonId is expected to come from
         /// AddButtonToDeliveryOrderEditScreen.
@@ -445,7 +445,7 @@ namespace IxteMex.Api.V9
         }
 #endif
 
-#if REPEAT_OF_OperationServiceInternal_AddStatusBarInfo // a repeat: OperationServiceInternal.AddStatusBarInfo is built in OperationServiceInternal.21.2.cs
+#if REPEAT_OF_OperationServiceInternal_AddStatusBarInfo // a repeat: OperationServiceInternal.AddStatusBarInfo is built in OperationServiceInternal.RidesAndKitchenOrderExternalData.cs
         /// <summary>
         /// Only text is required. rank and widthRate are forwarded as given with no range check in
         /// this wrapper.
@@ -474,7 +474,7 @@ namespace IxteMex.Api.V9
         }
 #endif
 
-#if REPEAT_OF_OperationServiceInternal_RegisterCustomRoundingHandler // a repeat: OperationServiceInternal.RegisterCustomRoundingHandler is built in OperationServiceInternal.21.2.cs
+#if REPEAT_OF_OperationServiceInternal_RegisterCustomRoundingHandler // a repeat: OperationServiceInternal.RegisterCustomRoundingHandler is built in OperationServiceInternal.RidesAndKitchenOrderExternalData.cs
         /// <summary>
         /// The callback receives an order and returns a decimal. Disposing the returned handle, or
         /// unloading the plugin, releases the registration.

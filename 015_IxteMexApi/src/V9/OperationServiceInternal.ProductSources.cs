@@ -23,7 +23,7 @@ namespace IxteMex.Api.V9
 {
     internal sealed partial class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal
     {
-#if REPEAT_OF_OperationServiceInternal_GetTableSource // a repeat: OperationServiceInternal.GetTableSource is built in OperationServiceInternal.19.cs
+#if REPEAT_OF_OperationServiceInternal_GetTableSource // a repeat: OperationServiceInternal.GetTableSource is built in OperationServiceInternal.UserAndOrganizationSources.cs
         /// <summary>
         /// Maps a public table to its server-side table record by Id. Throws
         /// EntityNotFoundException when no server entity has that Id. The exception names the
@@ -48,7 +48,7 @@ namespace IxteMex.Api.V9
         }
 #endif
 
-#if REPEAT_OF_OperationServiceInternal_TryGetTableSource // a repeat: OperationServiceInternal.TryGetTableSource is built in OperationServiceInternal.19.cs
+#if REPEAT_OF_OperationServiceInternal_TryGetTableSource // a repeat: OperationServiceInternal.TryGetTableSource is built in OperationServiceInternal.UserAndOrganizationSources.cs
         /// <summary>
         /// Same lookup as GetTableSource, but a missing entity gives null instead of an exception.
         /// Callers must null-check the result. Only a null argument throws.
@@ -66,7 +66,7 @@ namespace IxteMex.Api.V9
         }
 #endif
 
-#if REPEAT_OF_OperationServiceInternal_GetRestaurantSectionSource // a repeat: OperationServiceInternal.GetRestaurantSectionSource is built in OperationServiceInternal.12.2.cs
+#if REPEAT_OF_OperationServiceInternal_GetRestaurantSectionSource // a repeat: OperationServiceInternal.GetRestaurantSectionSource is built in OperationServiceInternal.MenuAndModifiers.cs
         /// <summary>
         /// Resolves a public restaurant section to the server record with the same Id. Throws
         /// EntityNotFoundException, naming the public section type, when nothing matches.
@@ -82,7 +82,7 @@ namespace IxteMex.Api.V9
         }
 #endif
 
-#if REPEAT_OF_OperationServiceInternal_TryGetRestaurantSectionSource // a repeat: OperationServiceInternal.TryGetRestaurantSectionSource is built in OperationServiceInternal.19.cs
+#if REPEAT_OF_OperationServiceInternal_TryGetRestaurantSectionSource // a repeat: OperationServiceInternal.TryGetRestaurantSectionSource is built in OperationServiceInternal.UserAndOrganizationSources.cs
         /// <summary>
         /// Non-throwing form of GetRestaurantSectionSource. It returns null when the Id is unknown,
         /// but still throws on a null argument.
@@ -98,7 +98,7 @@ namespace IxteMex.Api.V9
         }
 #endif
 
-#if REPEAT_OF_OperationServiceInternal_GetTerminalsGroupSource // a repeat: OperationServiceInternal.GetTerminalsGroupSource is built in OperationServiceInternal.11.2.cs
+#if REPEAT_OF_OperationServiceInternal_GetTerminalsGroupSource // a repeat: OperationServiceInternal.GetTerminalsGroupSource is built in OperationServiceInternal.DeliverySendingAndHostTerminal.cs
         /// <summary>
         /// The public terminals group resolves to the server IGroup type, not to a type with a
         /// matching name. The lookup key is still the shared Id.
@@ -116,7 +116,7 @@ namespace IxteMex.Api.V9
         }
 #endif
 
-#if REPEAT_OF_OperationServiceInternal_TryGetTerminalsGroupSource // a repeat: OperationServiceInternal.TryGetTerminalsGroupSource is built in OperationServiceInternal.19.cs
+#if REPEAT_OF_OperationServiceInternal_TryGetTerminalsGroupSource // a repeat: OperationServiceInternal.TryGetTerminalsGroupSource is built in OperationServiceInternal.UserAndOrganizationSources.cs
         /// <summary>
         /// Non-throwing form of GetTerminalsGroupSource. It returns null for an unknown Id.
         /// </summary>
@@ -131,7 +131,7 @@ namespace IxteMex.Api.V9
         }
 #endif
 
-#if REPEAT_OF_OperationServiceInternal_GetTerminalSource // a repeat: OperationServiceInternal.GetTerminalSource is built in OperationServiceInternal.11.2.cs
+#if REPEAT_OF_OperationServiceInternal_GetTerminalSource // a repeat: OperationServiceInternal.GetTerminalSource is built in OperationServiceInternal.DeliverySendingAndHostTerminal.cs
         /// <summary>
         /// Maps a public terminal to the server terminal with the same Id. Throws
         /// EntityNotFoundException when none exists.
@@ -147,7 +147,7 @@ namespace IxteMex.Api.V9
         }
 #endif
 
-#if REPEAT_OF_OperationServiceInternal_TryGetTerminalSource // a repeat: OperationServiceInternal.TryGetTerminalSource is built in OperationServiceInternal.19.cs
+#if REPEAT_OF_OperationServiceInternal_TryGetTerminalSource // a repeat: OperationServiceInternal.TryGetTerminalSource is built in OperationServiceInternal.UserAndOrganizationSources.cs
         /// <summary>
         /// Returns null instead of throwing when the terminal Id is unknown. A null argument still
         /// throws.
@@ -163,7 +163,7 @@ namespace IxteMex.Api.V9
         }
 #endif
 
-#if REPEAT_OF_OperationServiceInternal_GetConceptionSource // a repeat: OperationServiceInternal.GetConceptionSource is built in OperationServiceInternal.19.cs
+#if REPEAT_OF_OperationServiceInternal_GetConceptionSource // a repeat: OperationServiceInternal.GetConceptionSource is built in OperationServiceInternal.UserAndOrganizationSources.cs
         /// <summary>
         /// Resolves a public conception to its server record by Id. Throws EntityNotFoundException
         /// on a miss.
@@ -179,7 +179,7 @@ namespace IxteMex.Api.V9
         }
 #endif
 
-#if REPEAT_OF_OperationServiceInternal_TryGetConceptionSource // a repeat: OperationServiceInternal.TryGetConceptionSource is built in OperationServiceInternal.19.cs
+#if REPEAT_OF_OperationServiceInternal_TryGetConceptionSource // a repeat: OperationServiceInternal.TryGetConceptionSource is built in OperationServiceInternal.UserAndOrganizationSources.cs
         /// <summary>
         /// Non-throwing form of GetConceptionSource. Callers must handle a null result.
         /// </summary>
@@ -194,7 +194,7 @@ namespace IxteMex.Api.V9
         }
 #endif
 
-#if REPEAT_OF_OperationServiceInternal_GetPointOfSaleSource // a repeat: OperationServiceInternal.GetPointOfSaleSource is built in OperationServiceInternal.19.cs
+#if REPEAT_OF_OperationServiceInternal_GetPointOfSaleSource // a repeat: OperationServiceInternal.GetPointOfSaleSource is built in OperationServiceInternal.UserAndOrganizationSources.cs
         /// <summary>
         /// Resolves a public point of sale to its server record by Id. Throws
         /// EntityNotFoundException on a miss.

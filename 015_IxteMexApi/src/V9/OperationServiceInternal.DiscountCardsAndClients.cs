@@ -282,7 +282,7 @@ namespace IxteMex.Api.V9
 			}
 		}
 
-#if REPEAT_OF_OperationServiceInternal_AddClientToOrder // a repeat: OperationServiceInternal.AddClientToOrder is built in OperationServiceInternal.2.4.cs
+#if REPEAT_OF_OperationServiceInternal_AddClientToOrder // a repeat: OperationServiceInternal.AddClientToOrder is built in OperationServiceInternal.AddAndRemoveOrderClient.cs
 		Boolean IOperationServiceInternal.AddClientToOrder(IOrder order, IClient client, IxteMexApiV9::IxteMex.Api.Data.Security.ICredentials credentials)
 		{
 			Brarovo.Telemetry.BrarovoMetrics.RecordWithTags("AddClientToOrder", new Dictionary<string, Object>
@@ -318,7 +318,7 @@ namespace IxteMex.Api.V9
 		}
 #endif
 
-#if REPEAT_OF_OperationServiceInternal_RemoveOrderClient // a repeat: OperationServiceInternal.RemoveOrderClient is built in OperationServiceInternal.2.4.cs
+#if REPEAT_OF_OperationServiceInternal_RemoveOrderClient // a repeat: OperationServiceInternal.RemoveOrderClient is built in OperationServiceInternal.AddAndRemoveOrderClient.cs
 		Boolean IOperationServiceInternal.RemoveOrderClient(IOrder order, IClient client, IxteMexApiV9::IxteMex.Api.Data.Security.ICredentials credentials)
 		{
 			Brarovo.Telemetry.BrarovoMetrics.RecordWithTags("RemoveOrderClient", new Dictionary<string, Object>

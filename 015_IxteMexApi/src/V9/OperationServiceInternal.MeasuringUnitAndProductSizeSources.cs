@@ -12,7 +12,7 @@ namespace IxteMex.Api.V9 {
 	{
         #region Internal methods
 
-#if REPEAT_OF_OperationServiceInternal_TryGetPointOfSaleSource // a repeat: OperationServiceInternal.TryGetPointOfSaleSource is built in OperationServiceInternal.2.2.cs
+#if REPEAT_OF_OperationServiceInternal_TryGetPointOfSaleSource // a repeat: OperationServiceInternal.TryGetPointOfSaleSource is built in OperationServiceInternal.ProductSources.cs
         /// <summary>
         /// Maps a plugin point of sale to the server record with the same Id, or returns null when
         /// the server has none. A null argument always throws, even in this Try form. The return
@@ -56,7 +56,7 @@ namespace IxteMex.Api.V9 {
         }
 #endif
 
-#if REPEAT_OF_OperationServiceInternal_GetOrderTypeSource // a repeat: OperationServiceInternal.GetOrderTypeSource is built in OperationServiceInternal.18.2.cs
+#if REPEAT_OF_OperationServiceInternal_GetOrderTypeSource // a repeat: OperationServiceInternal.GetOrderTypeSource is built in OperationServiceInternal.PastOrdersAndExternalOperations.cs
         /// <summary>
         /// Maps a plugin order type to the server record with the same Id. It never returns null: a
         /// null argument throws ArgumentNullException and an unknown Id throws
@@ -93,7 +93,7 @@ namespace IxteMex.Api.V9 {
         }
 #endif
 
-#if REPEAT_OF_OperationServiceInternal_TryGetOrderTypeSource // a repeat: OperationServiceInternal.TryGetOrderTypeSource is built in OperationServiceInternal.2.2.cs
+#if REPEAT_OF_OperationServiceInternal_TryGetOrderTypeSource // a repeat: OperationServiceInternal.TryGetOrderTypeSource is built in OperationServiceInternal.ProductSources.cs
         /// <summary>
         /// Same lookup as GetOrderTypeSource, but an unknown Id returns null instead of throwing. A
         /// null argument still throws. The End line then shows the null result.
@@ -122,7 +122,7 @@ namespace IxteMex.Api.V9 {
         }
 #endif
 
-#if REPEAT_OF_OperationServiceInternal_GetProductSource // a repeat: OperationServiceInternal.GetProductSource is built in OperationServiceInternal.11.cs
+#if REPEAT_OF_OperationServiceInternal_GetProductSource // a repeat: OperationServiceInternal.GetProductSource is built in OperationServiceInternal.StornoPastOrderItemsAndKitchenStatus.cs
         /// <summary>
         /// Maps a plugin product to the server product with the same Id. A null argument or an
         /// unknown Id throws, so callers can use the result without a null check.
@@ -154,7 +154,7 @@ namespace IxteMex.Api.V9 {
         }
 #endif
 
-#if REPEAT_OF_OperationServiceInternal_TryGetProductSource // a repeat: OperationServiceInternal.TryGetProductSource is built in OperationServiceInternal.2.2.cs
+#if REPEAT_OF_OperationServiceInternal_TryGetProductSource // a repeat: OperationServiceInternal.TryGetProductSource is built in OperationServiceInternal.ProductSources.cs
         /// <summary>
         /// Returns the server product for the plugin product's Id, or null when there is none. Only
         /// a null argument throws.
@@ -183,7 +183,7 @@ namespace IxteMex.Api.V9 {
         }
 #endif
 
-#if REPEAT_OF_OperationServiceInternal_GetProductGroupSource // a repeat: OperationServiceInternal.GetProductGroupSource is built in OperationServiceInternal.12.2.cs
+#if REPEAT_OF_OperationServiceInternal_GetProductGroupSource // a repeat: OperationServiceInternal.GetProductGroupSource is built in OperationServiceInternal.MenuAndModifiers.cs
         /// <summary>
         /// Maps a plugin product group to the server group with the same Id. It throws for a null
         /// argument or an unknown Id and never returns null.
@@ -213,7 +213,7 @@ namespace IxteMex.Api.V9 {
         }
 #endif
 
-#if REPEAT_OF_OperationServiceInternal_TryGetProductGroupSource // a repeat: OperationServiceInternal.TryGetProductGroupSource is built in OperationServiceInternal.10.2.cs
+#if REPEAT_OF_OperationServiceInternal_TryGetProductGroupSource // a repeat: OperationServiceInternal.TryGetProductGroupSource is built in OperationServiceInternal.CredentialsUsersAndOrders.cs
         /// <summary>
         /// Returns the server group for this Id, or null when the server has none. Only a null
         /// argument throws.
@@ -242,7 +242,7 @@ namespace IxteMex.Api.V9 {
         }
 #endif
 
-#if REPEAT_OF_OperationServiceInternal_GetProductCategorySource // a repeat: OperationServiceInternal.GetProductCategorySource is built in OperationServiceInternal.2.2.cs
+#if REPEAT_OF_OperationServiceInternal_GetProductCategorySource // a repeat: OperationServiceInternal.GetProductCategorySource is built in OperationServiceInternal.ProductSources.cs
         /// <summary>
         /// Maps a plugin product category to the server category with the same Id. It throws for a
         /// null argument or an unknown Id.
@@ -272,7 +272,7 @@ namespace IxteMex.Api.V9 {
         }
 #endif
 
-#if REPEAT_OF_OperationServiceInternal_TryGetProductCategorySource // a repeat: OperationServiceInternal.TryGetProductCategorySource is built in OperationServiceInternal.2.2.cs
+#if REPEAT_OF_OperationServiceInternal_TryGetProductCategorySource // a repeat: OperationServiceInternal.TryGetProductCategorySource is built in OperationServiceInternal.ProductSources.cs
         /// <summary>
         /// Returns the server category for this Id, or null. Only a null argument throws.
         /// </summary>
@@ -300,7 +300,7 @@ namespace IxteMex.Api.V9 {
         }
 #endif
 
-#if REPEAT_OF_OperationServiceInternal_GetProductItemCategorySource // a repeat: OperationServiceInternal.GetProductItemCategorySource is built in OperationServiceInternal.2.2.cs
+#if REPEAT_OF_OperationServiceInternal_GetProductItemCategorySource // a repeat: OperationServiceInternal.GetProductItemCategorySource is built in OperationServiceInternal.ProductSources.cs
         /// <summary>
         /// Maps a plugin product item category to the server record with the same Id. It throws for
         /// a null argument or an unknown Id. This is a separate server type from IProductCategory,
@@ -331,7 +331,7 @@ namespace IxteMex.Api.V9 {
         }
 #endif
 
-#if REPEAT_OF_OperationServiceInternal_TryGetProductItemCategorySource // a repeat: OperationServiceInternal.TryGetProductItemCategorySource is built in OperationServiceInternal.2.2.cs
+#if REPEAT_OF_OperationServiceInternal_TryGetProductItemCategorySource // a repeat: OperationServiceInternal.TryGetProductItemCategorySource is built in OperationServiceInternal.ProductSources.cs
         /// <summary>
         /// Returns the server item category for this Id, or null. Only a null argument throws.
         /// </summary>
@@ -359,7 +359,7 @@ namespace IxteMex.Api.V9 {
         }
 #endif
 
-#if REPEAT_OF_OperationServiceInternal_GetProductScaleSource // a repeat: OperationServiceInternal.GetProductScaleSource is built in OperationServiceInternal.13.2.cs
+#if REPEAT_OF_OperationServiceInternal_GetProductScaleSource // a repeat: OperationServiceInternal.GetProductScaleSource is built in OperationServiceInternal.StopListStreetsAndClients.cs
         /// <summary>
         /// Maps a plugin product scale to the server scale with the same Id. It throws for a null
         /// argument or an unknown Id.
@@ -389,7 +389,7 @@ namespace IxteMex.Api.V9 {
         }
 #endif
 
-#if REPEAT_OF_OperationServiceInternal_TryGetProductScaleSource // a repeat: OperationServiceInternal.TryGetProductScaleSource is built in OperationServiceInternal.2.2.cs
+#if REPEAT_OF_OperationServiceInternal_TryGetProductScaleSource // a repeat: OperationServiceInternal.TryGetProductScaleSource is built in OperationServiceInternal.ProductSources.cs
         /// <summary>
         /// Returns the server scale for this Id, or null. Only a null argument throws.
         /// </summary>

@@ -45,7 +45,7 @@ namespace IxteMex.Api.V9
 {
     internal sealed partial class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal
     {
-#if REPEAT_OF_OperationServiceInternal_GetCardLoyaltyDiscounts // a repeat: OperationServiceInternal.GetCardLoyaltyDiscounts is built in OperationServiceInternal.23.2.cs
+#if REPEAT_OF_OperationServiceInternal_GetCardLoyaltyDiscounts // a repeat: OperationServiceInternal.GetCardLoyaltyDiscounts is built in OperationServiceInternal.GetCardLoyaltyDiscounts.cs
         IReadOnlyList<CardLoyaltyDiscount> IOperationServiceInternal.GetCardLoyaltyDiscounts(Guid orderId)
         {
             // PreventDisposing keeps the service from being disposed while the call runs.
@@ -56,7 +56,7 @@ namespace IxteMex.Api.V9
         }
 #endif
 
-#if REPEAT_OF_OperationServiceInternal_GetKitchenOrders // a repeat: OperationServiceInternal.GetKitchenOrders is built in OperationServiceInternal.24.2.cs
+#if REPEAT_OF_OperationServiceInternal_GetKitchenOrders // a repeat: OperationServiceInternal.GetKitchenOrders is built in OperationServiceInternal.EgaisAndExternalNotifications.cs
         IReadOnlyCollection<IKitchenOrder> IOperationServiceInternal.GetKitchenOrders(bool includeExternalData)
         {
             using (PreventDisposing())
@@ -77,7 +77,7 @@ namespace IxteMex.Api.V9
             }
         }
 
-#if REPEAT_OF_OperationServiceInternal_AddEgaisMarkEventForCocktailsVolume // a repeat: OperationServiceInternal.AddEgaisMarkEventForCocktailsVolume is built in OperationServiceInternal.24.2.cs
+#if REPEAT_OF_OperationServiceInternal_AddEgaisMarkEventForCocktailsVolume // a repeat: OperationServiceInternal.AddEgaisMarkEventForCocktailsVolume is built in OperationServiceInternal.EgaisAndExternalNotifications.cs
         void IOperationServiceInternal.AddEgaisMarkEventForCocktailsVolume(
             (string AlcCode, string Barcode, DateTime UnsealTimeUtc) egaisUnsealProductData,
             int? volume,
@@ -108,7 +108,7 @@ namespace IxteMex.Api.V9
         }
 #endif
 
-#if REPEAT_OF_OperationServiceInternal_GetAlcoholMarkingPluginNomenclature // a repeat: OperationServiceInternal.GetAlcoholMarkingPluginNomenclature is built in OperationServiceInternal.24.2.cs
+#if REPEAT_OF_OperationServiceInternal_GetAlcoholMarkingPluginNomenclature // a repeat: OperationServiceInternal.GetAlcoholMarkingPluginNomenclature is built in OperationServiceInternal.EgaisAndExternalNotifications.cs
         IReadOnlyCollection<AlcoholMarkingProduct> IOperationServiceInternal.GetAlcoholMarkingPluginNomenclature()
         {
             if (extensionPoint != ExtensionPoint.Default)
@@ -121,7 +121,7 @@ namespace IxteMex.Api.V9
         }
 #endif
 
-#if REPEAT_OF_OperationServiceInternal_AddEventToProcessProductDatasIntoClosed // a repeat: OperationServiceInternal.AddEventToProcessProductDatasIntoClosed is built in OperationServiceInternal.24.2.cs
+#if REPEAT_OF_OperationServiceInternal_AddEventToProcessProductDatasIntoClosed // a repeat: OperationServiceInternal.AddEventToProcessProductDatasIntoClosed is built in OperationServiceInternal.EgaisAndExternalNotifications.cs
         void IOperationServiceInternal.AddEventToProcessProductDatasIntoClosed(IReadOnlyList<(Guid MarkingOperationId, int? ProductIndex, string FsRarId, string ExciseAlcoholMark, decimal ExceedSum)> productDatas, string fsRarId, DateTime date, IxteMexApiV9::IxteMex.Api.Data.Security.IUser user, string cashRegisterNumber, string shift, string chequeNumber)
         {
             if (productDatas == null)
@@ -158,28 +158,28 @@ namespace IxteMex.Api.V9
 
         #region CashHandling related
 
-#if REPEAT_OF_OperationServiceInternal_IsAllCafeSessionsOpen // a repeat: OperationServiceInternal.IsAllCafeSessionsOpen is built in OperationServiceInternal.57.cs
+#if REPEAT_OF_OperationServiceInternal_IsAllCafeSessionsOpen // a repeat: OperationServiceInternal.IsAllCafeSessionsOpen is built in OperationServiceInternal.ExternalNotificationNamesAndCafeSessions.cs
         private static bool IsAllCafeSessionsOpen()
         {
             return Services.CafeSessions.IsAllCafeSessionsOpen;
         }
 #endif
 
-#if REPEAT_OF_OperationServiceInternal_IsAllCafeSessionsClosed // a repeat: OperationServiceInternal.IsAllCafeSessionsClosed is built in OperationServiceInternal.57.cs
+#if REPEAT_OF_OperationServiceInternal_IsAllCafeSessionsClosed // a repeat: OperationServiceInternal.IsAllCafeSessionsClosed is built in OperationServiceInternal.ExternalNotificationNamesAndCafeSessions.cs
         private static bool IsAllCafeSessionsClosed()
         {
             return Services.CafeSessions.IsAllCafeSessionsClosed;
         }
 #endif
 
-#if REPEAT_OF_OperationServiceInternal_IsMultiCashRegisterConfiguration // a repeat: OperationServiceInternal.IsMultiCashRegisterConfiguration is built in OperationServiceInternal.57.cs
+#if REPEAT_OF_OperationServiceInternal_IsMultiCashRegisterConfiguration // a repeat: OperationServiceInternal.IsMultiCashRegisterConfiguration is built in OperationServiceInternal.ExternalNotificationNamesAndCafeSessions.cs
         private static bool IsMultiCashRegisterConfiguration()
         {
             return Services.Config.NeedSplitOrderBetweenCashRegisters;
         }
 #endif
 
-#if REPEAT_OF_OperationServiceInternal_OpenCafeSession // a repeat: OperationServiceInternal.OpenCafeSession is built in OperationServiceInternal.17.2.cs
+#if REPEAT_OF_OperationServiceInternal_OpenCafeSession // a repeat: OperationServiceInternal.OpenCafeSession is built in OperationServiceInternal.PrintersAndCafeSessions.cs
         /// <summary>
         /// Opens a cafe session on the default cash register. The steps run in a fixed order:
         /// register session, then X report, then notifications, and the session itself is recorded
@@ -257,7 +257,7 @@ namespace IxteMex.Api.V9
         }
 #endif
 
-#if REPEAT_OF_OperationServiceInternal_CloseCafeSession // a repeat: OperationServiceInternal.CloseCafeSession is built in OperationServiceInternal.17.2.cs
+#if REPEAT_OF_OperationServiceInternal_CloseCafeSession // a repeat: OperationServiceInternal.CloseCafeSession is built in OperationServiceInternal.PrintersAndCafeSessions.cs
         /// <summary>
         /// Closes the cafe session on the default cash register: checks permission and
         /// configuration, takes the cash register lock, refuses to close while orders, personal
@@ -482,7 +482,7 @@ namespace IxteMex.Api.V9
         }
 #endif
 
-#if REPEAT_OF_OperationServiceInternal_GetCafeSessionByCashRegister // a repeat: OperationServiceInternal.GetCafeSessionByCashRegister is built in OperationServiceInternal.57.cs
+#if REPEAT_OF_OperationServiceInternal_GetCafeSessionByCashRegister // a repeat: OperationServiceInternal.GetCafeSessionByCashRegister is built in OperationServiceInternal.ExternalNotificationNamesAndCafeSessions.cs
         /// <summary>
         /// SingleOrDefault returns null when the register has no session and throws if it has more
         /// than one.
@@ -495,7 +495,7 @@ namespace IxteMex.Api.V9
         }
 #endif
 
-#if REPEAT_OF_OperationServiceInternal_GetHostTerminalCafeSessionCashSum // a repeat: OperationServiceInternal.GetHostTerminalCafeSessionCashSum is built in OperationServiceInternal.17.2.cs
+#if REPEAT_OF_OperationServiceInternal_GetHostTerminalCafeSessionCashSum // a repeat: OperationServiceInternal.GetHostTerminalCafeSessionCashSum is built in OperationServiceInternal.PrintersAndCafeSessions.cs
         /// <summary>
         /// Only a session on a local cash register is accepted. For any other register it throws
         /// instead of reading cash.
@@ -510,7 +510,7 @@ namespace IxteMex.Api.V9
         }
 #endif
 
-#if REPEAT_OF_OperationServiceInternal_OpenCashRegisterSession // a repeat: OperationServiceInternal.OpenCashRegisterSession is built in OperationServiceInternal.22.2.cs
+#if REPEAT_OF_OperationServiceInternal_OpenCashRegisterSession // a repeat: OperationServiceInternal.OpenCashRegisterSession is built in OperationServiceInternal.CustomDataAndCurrencyRates.cs
         // Implementation based of agent server tasks executing
         private static PostResult OpenCashRegisterSession(IUser user, ICashRegister cashRegister)
         {
@@ -538,7 +538,7 @@ namespace IxteMex.Api.V9
         }
 #endif
 
-#if REPEAT_OF_OperationServiceInternal_DoZReport // a repeat: OperationServiceInternal.DoZReport is built in OperationServiceInternal.22.2.cs
+#if REPEAT_OF_OperationServiceInternal_DoZReport // a repeat: OperationServiceInternal.DoZReport is built in OperationServiceInternal.CustomDataAndCurrencyRates.cs
         private static PostResult DoZReport(IUser user, ICashRegister cashRegister, bool printCashRegisterTape)
         {
             if (!Services.License.IsModulePresent(21052601))
@@ -566,7 +566,7 @@ namespace IxteMex.Api.V9
         }
 #endif
 
-#if REPEAT_OF_OperationServiceInternal_CashRegisterOpenDrawer // a repeat: OperationServiceInternal.CashRegisterOpenDrawer is built in OperationServiceInternal.2.5.cs
+#if REPEAT_OF_OperationServiceInternal_CashRegisterOpenDrawer // a repeat: OperationServiceInternal.CashRegisterOpenDrawer is built in OperationServiceInternal.CashRegisterAndCashMemo.cs
         /// <summary>
         /// The drawer is opened only while the register use is held. A null use means other cash
         /// operations are blocking the register.
@@ -587,7 +587,7 @@ namespace IxteMex.Api.V9
         }
 #endif
 
-#if REPEAT_OF_OperationServiceInternal_CashRegisterDrawerIsOpened // a repeat: OperationServiceInternal.CashRegisterDrawerIsOpened is built in OperationServiceInternal.2.5.cs
+#if REPEAT_OF_OperationServiceInternal_CashRegisterDrawerIsOpened // a repeat: OperationServiceInternal.CashRegisterDrawerIsOpened is built in OperationServiceInternal.CashRegisterAndCashMemo.cs
         /// <summary>
         /// Reads the drawer state without taking the register, unlike the other cash register
         /// operations here.
@@ -600,7 +600,7 @@ namespace IxteMex.Api.V9
         }
 #endif
 
-#if REPEAT_OF_OperationServiceInternal_GetCashRegisterStatus // a repeat: OperationServiceInternal.GetCashRegisterStatus is built in OperationServiceInternal.2.5.cs
+#if REPEAT_OF_OperationServiceInternal_GetCashRegisterStatus // a repeat: OperationServiceInternal.GetCashRegisterStatus is built in OperationServiceInternal.CashRegisterAndCashMemo.cs
         // Implementation based of agent server tasks executing
         private static CashRegisterStatus GetCashRegisterStatus(IUser user, ICashRegister cashRegister, IReadOnlyList<CashRegisterStatusField> statusFields)
         {
@@ -636,7 +636,7 @@ namespace IxteMex.Api.V9
         }
 #endif
 
-#if REPEAT_OF_OperationServiceInternal_GetQueryInfo // a repeat: OperationServiceInternal.GetQueryInfo is built in OperationServiceInternal.2.5.cs
+#if REPEAT_OF_OperationServiceInternal_GetQueryInfo // a repeat: OperationServiceInternal.GetQueryInfo is built in OperationServiceInternal.CashRegisterAndCashMemo.cs
         private static QueryInfoResult GetQueryInfo(IUser user, ICashRegister cashRegister)
         {
             CheckCashregisterOperationPermission(user);

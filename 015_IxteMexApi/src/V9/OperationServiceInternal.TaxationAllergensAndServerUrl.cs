@@ -59,7 +59,7 @@ namespace IxteMex.Api.V9
                 return result;
             }
         }
-#if REPEAT_OF_OperationServiceInternal_StartService // a repeat: OperationServiceInternal.StartService is built in OperationServiceInternal.3.4.cs
+#if REPEAT_OF_OperationServiceInternal_StartService // a repeat: OperationServiceInternal.StartService is built in OperationServiceInternal.KitchenStatusesAndPersonalSessions.cs
         void IOperationServiceInternal.StartService(IOrder order, IOrderServiceItem service, ICredentials credentials)
         {
             // The count is taken before argument checks, so rejected calls also appear in the
@@ -126,7 +126,7 @@ namespace IxteMex.Api.V9
             }
         }
 #endif
-#if REPEAT_OF_OperationServiceInternal_StopService // a repeat: OperationServiceInternal.StopService is built in OperationServiceInternal.3.4.cs
+#if REPEAT_OF_OperationServiceInternal_StopService // a repeat: OperationServiceInternal.StopService is built in OperationServiceInternal.KitchenStatusesAndPersonalSessions.cs
         void IOperationServiceInternal.StopService(IOrder order, IOrderServiceItem service, ICredentials credentials)
         {
             BrarovoMetrics.RecordWithTags(
@@ -210,7 +210,7 @@ namespace IxteMex.Api.V9
                 return result;
             }
         }
-#if REPEAT_OF_OperationServiceInternal_SetKitchenOrderProcessingStatus // a repeat: OperationServiceInternal.SetKitchenOrderProcessingStatus is built in OperationServiceInternal.3.4.cs
+#if REPEAT_OF_OperationServiceInternal_SetKitchenOrderProcessingStatus // a repeat: OperationServiceInternal.SetKitchenOrderProcessingStatus is built in OperationServiceInternal.KitchenStatusesAndPersonalSessions.cs
         /// <summary>
         /// newStatus is nullable and is not checked. A null value goes on to the inner call as it
         /// is.
@@ -248,7 +248,7 @@ namespace IxteMex.Api.V9
             }
         }
 #endif
-#if REPEAT_OF_OperationServiceInternal_SetKitchenOrderProcessingStatus // a repeat: OperationServiceInternal.SetKitchenOrderProcessingStatus is built in OperationServiceInternal.3.4.cs
+#if REPEAT_OF_OperationServiceInternal_SetKitchenOrderProcessingStatus // a repeat: OperationServiceInternal.SetKitchenOrderProcessingStatus is built in OperationServiceInternal.KitchenStatusesAndPersonalSessions.cs
         /// <summary>
         /// This overload takes a raw id, so nothing is resolved on the plugin side before the id is
         /// handed to the inner call. A null newStatus is passed through unchanged, as in the other
@@ -274,7 +274,7 @@ namespace IxteMex.Api.V9
             }
         }
 #endif
-#if REPEAT_OF_OperationServiceInternal_ChangeKitchenOrderItemsProcessingStatus // a repeat: OperationServiceInternal.ChangeKitchenOrderItemsProcessingStatus is built in OperationServiceInternal.3.4.cs
+#if REPEAT_OF_OperationServiceInternal_ChangeKitchenOrderItemsProcessingStatus // a repeat: OperationServiceInternal.ChangeKitchenOrderItemsProcessingStatus is built in OperationServiceInternal.KitchenStatusesAndPersonalSessions.cs
         /// <summary>
         /// cookingItems and separateModifiers must be non-null, but either list may be empty. The
         /// returned flag is whatever the inner call reports.
@@ -330,7 +330,7 @@ namespace IxteMex.Api.V9
             }
         }
 #endif
-#if REPEAT_OF_OperationServiceInternal_ChangeKitchenOrderItemsProcessingStatus // a repeat: OperationServiceInternal.ChangeKitchenOrderItemsProcessingStatus is built in OperationServiceInternal.3.4.cs
+#if REPEAT_OF_OperationServiceInternal_ChangeKitchenOrderItemsProcessingStatus // a repeat: OperationServiceInternal.ChangeKitchenOrderItemsProcessingStatus is built in OperationServiceInternal.KitchenStatusesAndPersonalSessions.cs
         /// <summary>
         /// This overload takes the kitchen order by id, so there is no order argument to check and
         /// no source lookup. Only the two lists are required.
@@ -374,7 +374,7 @@ namespace IxteMex.Api.V9
             }
         }
 #endif
-#if REPEAT_OF_OperationServiceInternal_GetAvailableKitchenStatuses // a repeat: OperationServiceInternal.GetAvailableKitchenStatuses is built in OperationServiceInternal.3.4.cs
+#if REPEAT_OF_OperationServiceInternal_GetAvailableKitchenStatuses // a repeat: OperationServiceInternal.GetAvailableKitchenStatuses is built in OperationServiceInternal.KitchenStatusesAndPersonalSessions.cs
         IReadOnlyList<KitchenStatusInfo> IOperationServiceInternal.GetAvailableKitchenStatuses(IRestaurantSection restaurantSection)
         {
             BrarovoMetrics.RecordWithTags(
@@ -409,7 +409,7 @@ namespace IxteMex.Api.V9
             }
         }
 #endif
-#if REPEAT_OF_OperationServiceInternal_OpenPersonalSession // a repeat: OperationServiceInternal.OpenPersonalSession is built in OperationServiceInternal.3.4.cs
+#if REPEAT_OF_OperationServiceInternal_OpenPersonalSession // a repeat: OperationServiceInternal.OpenPersonalSession is built in OperationServiceInternal.KitchenStatusesAndPersonalSessions.cs
         /// <summary>
         /// credentials is required and identifies the user performing the operation. role and user
         /// are optional, and a null for either is passed on as null rather than rejected.
@@ -463,7 +463,7 @@ namespace IxteMex.Api.V9
             }
         }
 #endif
-#if REPEAT_OF_OperationServiceInternal_ClosePersonalSession // a repeat: OperationServiceInternal.ClosePersonalSession is built in OperationServiceInternal.3.4.cs
+#if REPEAT_OF_OperationServiceInternal_ClosePersonalSession // a repeat: OperationServiceInternal.ClosePersonalSession is built in OperationServiceInternal.KitchenStatusesAndPersonalSessions.cs
         /// <summary>
         /// credentials is required. user may be null and is then passed on as null.
         /// </summary>
@@ -505,7 +505,7 @@ namespace IxteMex.Api.V9
             }
         }
 #endif
-#if REPEAT_OF_OperationServiceInternal_GetUserRoles // a repeat: OperationServiceInternal.GetUserRoles is built in OperationServiceInternal.3.4.cs
+#if REPEAT_OF_OperationServiceInternal_GetUserRoles // a repeat: OperationServiceInternal.GetUserRoles is built in OperationServiceInternal.KitchenStatusesAndPersonalSessions.cs
         IReadOnlyList<IRole> IOperationServiceInternal.GetUserRoles(IUser user)
         {
             BrarovoMetrics.RecordWithTags(
@@ -544,7 +544,7 @@ namespace IxteMex.Api.V9
             }
         }
 #endif
-#if REPEAT_OF_OperationServiceInternal_GetAllergenGroupsByOrderRootItem // a repeat: OperationServiceInternal.GetAllergenGroupsByOrderRootItem is built in OperationServiceInternal.3.4.cs
+#if REPEAT_OF_OperationServiceInternal_GetAllergenGroupsByOrderRootItem // a repeat: OperationServiceInternal.GetAllergenGroupsByOrderRootItem is built in OperationServiceInternal.KitchenStatusesAndPersonalSessions.cs
         IReadOnlyList<IAllergenGroup> IOperationServiceInternal.GetAllergenGroupsByOrderRootItem(IOrderRootItem orderRootItem)
         {
             BrarovoMetrics.RecordWithTags(
@@ -687,7 +687,7 @@ namespace IxteMex.Api.V9
             }
         }
 #endif
-#if REPEAT_OF_OperationServiceInternal_TryExecuteUiOperation // a repeat: OperationServiceInternal.TryExecuteUiOperation is built in OperationServiceInternal.41.cs
+#if REPEAT_OF_OperationServiceInternal_TryExecuteUiOperation // a repeat: OperationServiceInternal.TryExecuteUiOperation is built in OperationServiceInternal.TryExecuteUiOperation.cs
         void IOperationServiceInternal.TryExecuteUiOperation(IRemotableAction<IViewManager> callback)
         {
             BrarovoMetrics.RecordWithTags(
@@ -754,7 +754,7 @@ namespace IxteMex.Api.V9
                 return url;
             }
         }
-#if REPEAT_OF_OperationServiceInternal_SendDeliverySms // a repeat: OperationServiceInternal.SendDeliverySms is built in OperationServiceInternal.3.4.cs
+#if REPEAT_OF_OperationServiceInternal_SendDeliverySms // a repeat: OperationServiceInternal.SendDeliverySms is built in OperationServiceInternal.KitchenStatusesAndPersonalSessions.cs
         /// <summary>
         /// phone and message must be non-null, but either may be empty. orderNumber is not
         /// range-checked here.

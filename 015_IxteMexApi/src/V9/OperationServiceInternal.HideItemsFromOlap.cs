@@ -86,7 +86,7 @@ namespace IxteMex.Api.V9 {
 
 		#region Payment items handling
 
-#if REPEAT_OF_OperationServiceInternal_ProcessPrepay // a repeat: OperationServiceInternal.ProcessPrepay is built in OperationServiceInternal.16.2.cs
+#if REPEAT_OF_OperationServiceInternal_ProcessPrepay // a repeat: OperationServiceInternal.ProcessPrepay is built in OperationServiceInternal.DiscountCardsAndClients.cs
         /// <summary>
         /// Turns one preliminary or external payment item into a fiscal prepay. The order must be
         /// open, free of fiscalization errors, and on a register whose cafe session is open.
@@ -239,7 +239,7 @@ namespace IxteMex.Api.V9 {
         }
 #endif
 
-#if REPEAT_OF_OperationServiceInternal_IsPrepayReturnFiscal // a repeat: OperationServiceInternal.IsPrepayReturnFiscal is built in OperationServiceInternal.6.3.cs
+#if REPEAT_OF_OperationServiceInternal_IsPrepayReturnFiscal // a repeat: OperationServiceInternal.IsPrepayReturnFiscal is built in OperationServiceInternal.Prepay.cs
         /// <summary>
         /// Decides whether a prepay return should be fiscal. Payment types that print no cheque
         /// always give false. For closed-session and other-terminal prepays, the caller's
@@ -286,7 +286,7 @@ namespace IxteMex.Api.V9 {
         }
 #endif
 
-#if REPEAT_OF_OperationServiceInternal_DeletePrepayInternal // a repeat: OperationServiceInternal.DeletePrepayInternal is built in OperationServiceInternal.6.3.cs
+#if REPEAT_OF_OperationServiceInternal_DeletePrepayInternal // a repeat: OperationServiceInternal.DeletePrepayInternal is built in OperationServiceInternal.Prepay.cs
         private void DeletePrepayInternal(IUser user, IBaseOrderEntity order, Brarovo.CashServer.Services.Data.IPaymentItem item, (Brarovo.CashServer.Services.Data.PrepayStatus, Brarovo.CashServer.Services.Data.ICafeSession) statusAndSession, Brarovo.CashServer.Services.Data.LockInfo.ILockedObjectsToken token, bool isPrepayReturnFiscal, ChequeAdditionalInfo chequeAdditionalInfo) {
             var (status, cafeSession) = statusAndSession;
             // A fiscal return needs all four conditions: the register supports cancellation, the
@@ -316,7 +316,7 @@ namespace IxteMex.Api.V9 {
         }
 #endif
 
-#if REPEAT_OF_OperationServiceInternal_UnprocessPaymentInternal // a repeat: OperationServiceInternal.UnprocessPaymentInternal is built in OperationServiceInternal.6.3.cs
+#if REPEAT_OF_OperationServiceInternal_UnprocessPaymentInternal // a repeat: OperationServiceInternal.UnprocessPaymentInternal is built in OperationServiceInternal.Prepay.cs
         private void UnprocessPaymentInternal(IUser user, IBaseOrderEntity order, ChequeAdditionalInfo chequeAdditionalInfo, bool isReturnUnfiscalWhenCannotReturnFiscal, Brarovo.CashServer.Services.Data.IPaymentItem paymentItem, Brarovo.CashServer.Services.Data.LockInfo.ILockHolder lh, (Brarovo.CashServer.Services.Data.PrepayStatus, Brarovo.CashServer.Services.Data.ICafeSession) statusAndSession) {
             var (status, cafeSession) = statusAndSession;
             // Prepays need CAN_REMOVE_PREPAY and take the fiscal-return path. Other payments are
@@ -346,7 +346,7 @@ namespace IxteMex.Api.V9 {
         }
 #endif
 
-#if REPEAT_OF_OperationServiceInternal_UnprocessPayment // a repeat: OperationServiceInternal.UnprocessPayment is built in OperationServiceInternal.16.2.cs
+#if REPEAT_OF_OperationServiceInternal_UnprocessPayment // a repeat: OperationServiceInternal.UnprocessPayment is built in OperationServiceInternal.DiscountCardsAndClients.cs
         private void UnprocessPayment(IUser user, IBaseOrderEntity order, IPaymentItem apiPaymentItem, ChequeAdditionalInfo chequeAdditionalInfo, bool isReturnUnfiscalWhenCannotReturnFiscal) {
             try {
                 using (var lh = GetLockSilent(order)) {

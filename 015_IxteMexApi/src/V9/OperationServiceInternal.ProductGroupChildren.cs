@@ -123,7 +123,7 @@ namespace IxteMex.Api.V9
             return returnValue;
         }
 
-#if REPEAT_OF_OperationServiceInternal_TryGetChildGroupsByProductGroup // a repeat: OperationServiceInternal.TryGetChildGroupsByProductGroup is built in OperationServiceInternal.10.2.cs
+#if REPEAT_OF_OperationServiceInternal_TryGetChildGroupsByProductGroup // a repeat: OperationServiceInternal.TryGetChildGroupsByProductGroup is built in OperationServiceInternal.CredentialsUsersAndOrders.cs
         /// <summary>
         /// Same as GetChildGroupsByProductGroup, but returns null when the group cannot be
         /// resolved.
@@ -156,7 +156,7 @@ namespace IxteMex.Api.V9
         }
 #endif
 
-#if REPEAT_OF_OperationServiceInternal_GetDefaultCredentials // a repeat: OperationServiceInternal.GetDefaultCredentials is built in OperationServiceInternal.10.2.cs
+#if REPEAT_OF_OperationServiceInternal_GetDefaultCredentials // a repeat: OperationServiceInternal.GetDefaultCredentials is built in OperationServiceInternal.CredentialsUsersAndOrders.cs
         /// <summary>
         /// Plugin entry for the default credentials. It counts the call, traces it and delegates
         /// inside a PreventDisposing scope.
@@ -190,7 +190,7 @@ namespace IxteMex.Api.V9
         }
 #endif
 
-#if REPEAT_OF_OperationServiceInternal_AuthenticateByPin // a repeat: OperationServiceInternal.AuthenticateByPin is built in OperationServiceInternal.10.2.cs
+#if REPEAT_OF_OperationServiceInternal_AuthenticateByPin // a repeat: OperationServiceInternal.AuthenticateByPin is built in OperationServiceInternal.CredentialsUsersAndOrders.cs
         /// <summary>
         /// Signs staff in by PIN. A null PIN throws ArgumentNullException after the call has
         /// already been counted in metrics.
@@ -224,7 +224,7 @@ namespace IxteMex.Api.V9
         }
 #endif
 
-#if REPEAT_OF_OperationServiceInternal_AuthenticateByUser // a repeat: OperationServiceInternal.AuthenticateByUser is built in OperationServiceInternal.10.2.cs
+#if REPEAT_OF_OperationServiceInternal_AuthenticateByUser // a repeat: OperationServiceInternal.AuthenticateByUser is built in OperationServiceInternal.CredentialsUsersAndOrders.cs
         /// <summary>
         /// Signs in the given user for the given client id. The user must be non-null and
         /// resolvable to a server-side user.
@@ -260,7 +260,7 @@ namespace IxteMex.Api.V9
         }
 #endif
 
-#if REPEAT_OF_OperationServiceInternal_GetUser // a repeat: OperationServiceInternal.GetUser is built in OperationServiceInternal.10.2.cs
+#if REPEAT_OF_OperationServiceInternal_GetUser // a repeat: OperationServiceInternal.GetUser is built in OperationServiceInternal.CredentialsUsersAndOrders.cs
         /// <summary>
         /// Returns the user that the given credentials belong to. Null credentials throw
         /// ArgumentNullException.
@@ -298,7 +298,7 @@ namespace IxteMex.Api.V9
         }
 #endif
 
-#if REPEAT_OF_OperationServiceInternal_GetUsers // a repeat: OperationServiceInternal.GetUsers is built in OperationServiceInternal.10.2.cs
+#if REPEAT_OF_OperationServiceInternal_GetUsers // a repeat: OperationServiceInternal.GetUsers is built in OperationServiceInternal.CredentialsUsersAndOrders.cs
         /// <summary>
         /// Lists users, from all departments when fromAllDepartments is true, each projected for
         /// plugins.
@@ -329,7 +329,7 @@ namespace IxteMex.Api.V9
         }
 #endif
 
-#if REPEAT_OF_OperationServiceInternal_GetUserFullName // a repeat: OperationServiceInternal.GetUserFullName is built in OperationServiceInternal.10.2.cs
+#if REPEAT_OF_OperationServiceInternal_GetUserFullName // a repeat: OperationServiceInternal.GetUserFullName is built in OperationServiceInternal.CredentialsUsersAndOrders.cs
         /// <summary>
         /// Resolves the user to its server-side counterpart and returns that user's full name.
         /// </summary>
@@ -359,7 +359,7 @@ namespace IxteMex.Api.V9
         }
 #endif
 
-#if REPEAT_OF_OperationServiceInternal_GetOrders // a repeat: OperationServiceInternal.GetOrders is built in OperationServiceInternal.10.2.cs
+#if REPEAT_OF_OperationServiceInternal_GetOrders // a repeat: OperationServiceInternal.GetOrders is built in OperationServiceInternal.CredentialsUsersAndOrders.cs
         /// <summary>
         /// Lists orders, optionally including deleted ones and optionally leaving out delivery
         /// orders.
@@ -391,7 +391,7 @@ namespace IxteMex.Api.V9
         }
 #endif
 
-#if REPEAT_OF_OperationServiceInternal_GetDeliveryOrders // a repeat: OperationServiceInternal.GetDeliveryOrders is built in OperationServiceInternal.10.2.cs
+#if REPEAT_OF_OperationServiceInternal_GetDeliveryOrders // a repeat: OperationServiceInternal.GetDeliveryOrders is built in OperationServiceInternal.CredentialsUsersAndOrders.cs
         /// <summary>
         /// Lists delivery orders, optionally including deleted ones, as plugin-facing
         /// IDeliveryOrder values.

@@ -51,7 +51,7 @@ namespace IxteMex.Api.V9
             );
         }
 
-#if REPEAT_OF_OperationServiceInternal_RegisterChequeTaskProcessor // a repeat: RegisterChequeTaskProcessor(IRemotableChequeTaskProcessor), the form the explicit member calls, is built in OperationServiceInternal.6.cs
+#if REPEAT_OF_OperationServiceInternal_RegisterChequeTaskProcessor // a repeat: RegisterChequeTaskProcessor(IRemotableChequeTaskProcessor), the form the explicit member calls, is built in OperationServiceInternal.PaymentSystemAndDeviceFactories.cs
         private IDisposable RegisterChequeTaskProcessor(RemotableChequeTaskProcessor chequeTaskProcessor)
         {
             if (chequeTaskProcessor == null)

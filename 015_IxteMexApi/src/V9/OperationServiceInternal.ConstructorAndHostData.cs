@@ -68,7 +68,7 @@ namespace IxteMex.Api.V9 {
             throw GetExternalOperationFailedException(agentResult, $"Cannot get FiscalTagsResult for cash register with id {cashRegister.Id}");
         }
 
-#if REPEAT_OF_OperationServiceInternal_AutosearchSettings // a repeat: OperationServiceInternal.AutosearchSettings is built in OperationServiceInternal.2.5.cs
+#if REPEAT_OF_OperationServiceInternal_AutosearchSettings // a repeat: OperationServiceInternal.AutosearchSettings is built in OperationServiceInternal.CashRegisterAndCashMemo.cs
         private static AutosearchDeviceSettingsResult AutosearchSettings(IUser user, ICashRegister cashRegister) {
             CheckCashregisterOperationPermission(user);
             var task = new Brarovo.CashServer.Services.Data.FrontAgentMessages.AutosearchDeviceSettingsTask(cashRegister.Id, user);
@@ -84,7 +84,7 @@ namespace IxteMex.Api.V9 {
         }
 #endif
 
-#if REPEAT_OF_OperationServiceInternal_ConfigureSettings // a repeat: OperationServiceInternal.ConfigureSettings is built in OperationServiceInternal.2.5.cs
+#if REPEAT_OF_OperationServiceInternal_ConfigureSettings // a repeat: OperationServiceInternal.ConfigureSettings is built in OperationServiceInternal.CashRegisterAndCashMemo.cs
         private static ConfigureDeviceSettingsResult ConfigureSettings(IUser user, ICashRegister cashRegister, List<DeviceSetting> settings) {
             CheckCashregisterOperationPermission(user);
 
@@ -103,7 +103,7 @@ namespace IxteMex.Api.V9 {
         }
 #endif
 
-#if REPEAT_OF_OperationServiceInternal_CashRegisterStart // a repeat: OperationServiceInternal.CashRegisterStart is built in OperationServiceInternal.2.5.cs
+#if REPEAT_OF_OperationServiceInternal_CashRegisterStart // a repeat: OperationServiceInternal.CashRegisterStart is built in OperationServiceInternal.CashRegisterAndCashMemo.cs
         private static void CashRegisterStart(IUser user,  ICashRegister cashRegister)
         {
             CheckCashregisterOperationPermission(user);
@@ -119,7 +119,7 @@ namespace IxteMex.Api.V9 {
         }
 #endif
 
-#if REPEAT_OF_OperationServiceInternal_CashRegisterStop // a repeat: OperationServiceInternal.CashRegisterStop is built in OperationServiceInternal.2.5.cs
+#if REPEAT_OF_OperationServiceInternal_CashRegisterStop // a repeat: OperationServiceInternal.CashRegisterStop is built in OperationServiceInternal.CashRegisterAndCashMemo.cs
         private static void CashRegisterStop(IUser user, ICashRegister cashRegister) {
             CheckCashregisterOperationPermission(user);
 
@@ -157,7 +157,7 @@ namespace IxteMex.Api.V9 {
             }
         }
 
-#if REPEAT_OF_OperationServiceInternal_GetPrinterDriverParameters // a repeat: OperationServiceInternal.GetPrinterDriverParameters is built in OperationServiceInternal.2.5.cs
+#if REPEAT_OF_OperationServiceInternal_GetPrinterDriverParameters // a repeat: OperationServiceInternal.GetPrinterDriverParameters is built in OperationServiceInternal.CashRegisterAndCashMemo.cs
         private static PrinterDriverParameters GetPrinterDriverParameters(
             Brarovo.CashServer.Services.Data.IPrintingDevice? printer) {
             // A null printer is sent as Guid.Empty. A null from the hardware service is turned
@@ -172,7 +172,7 @@ namespace IxteMex.Api.V9 {
 
         #endregion методы реализации
 
-#if REPEAT_OF_OperationServiceInternal_CheckCashregisterOperationPermission // a repeat: OperationServiceInternal.CheckCashregisterOperationPermission is built in OperationServiceInternal.2.6.cs
+#if REPEAT_OF_OperationServiceInternal_CheckCashregisterOperationPermission // a repeat: OperationServiceInternal.CheckCashregisterOperationPermission is built in OperationServiceInternal.CashRegisterDriverOperations.cs
         private static void CheckCashregisterOperationPermission(IUser user) {
             // Every cash register operation here calls this first, so a user lacking fiscal
             // register command rights is refused before any device work starts.

@@ -32,7 +32,7 @@ namespace IxteMex.Api.V9 {
 	internal sealed partial class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal {
 		#region Utils
 
-#if REPEAT_OF_OperationServiceInternal_NeedToSplitOrderBeforePayment // a repeat: OperationServiceInternal.NeedToSplitOrderBeforePayment is built in OperationServiceInternal.14.2.cs
+#if REPEAT_OF_OperationServiceInternal_NeedToSplitOrderBeforePayment // a repeat: OperationServiceInternal.NeedToSplitOrderBeforePayment is built in OperationServiceInternal.OrderPrintingAndPayment.cs
 		/// <summary>
 		/// Both checks run first, so a closed order or one with a fiscalization error throws before
 		/// any split decision is made.
@@ -90,7 +90,7 @@ namespace IxteMex.Api.V9 {
 		}
 #endif
 
-#if REPEAT_OF_OperationServiceInternal_ChangeDeliveryOpinion // a repeat: OperationServiceInternal.ChangeDeliveryOpinion is built in OperationServiceInternal.11.2.cs
+#if REPEAT_OF_OperationServiceInternal_ChangeDeliveryOpinion // a repeat: OperationServiceInternal.ChangeDeliveryOpinion is built in OperationServiceInternal.DeliverySendingAndHostTerminal.cs
 		/// <summary>
 		/// Изменяет оценку и комментарий доставки.
 		/// </summary>
@@ -122,7 +122,7 @@ namespace IxteMex.Api.V9 {
 		}
 #endif
 
-#if REPEAT_OF_OperationServiceInternal_TryGetPointOfSaleByCookingPlaceType // a repeat: OperationServiceInternal.TryGetPointOfSaleByCookingPlaceType is built in OperationServiceInternal.2.5.cs
+#if REPEAT_OF_OperationServiceInternal_TryGetPointOfSaleByCookingPlaceType // a repeat: OperationServiceInternal.TryGetPointOfSaleByCookingPlaceType is built in OperationServiceInternal.CashRegisterAndCashMemo.cs
 		/// <summary>
 		/// Returns null when the current group has no point of sale mapped for this cooking place
 		/// type. A null type throws instead.
@@ -137,13 +137,13 @@ namespace IxteMex.Api.V9 {
 		}
 #endif
 
-#if REPEAT_OF_OperationServiceInternal_GetPreliminaryOrders // a repeat: OperationServiceInternal.GetPreliminaryOrders is built in OperationServiceInternal.16.2.cs
+#if REPEAT_OF_OperationServiceInternal_GetPreliminaryOrders // a repeat: OperationServiceInternal.GetPreliminaryOrders is built in OperationServiceInternal.DiscountCardsAndClients.cs
 		private static IEnumerable<global::Brarovo.CashServer.Services.Data.PreliminaryOrders.IPreliminaryOrder> GetPreliminaryOrders() {
 			return Services.FrontEntities.GetAll<global::Brarovo.CashServer.Services.Data.PreliminaryOrders.IPreliminaryOrder>(o => !o.Deleted);
 		}
 #endif
 
-#if REPEAT_OF_OperationServiceInternal_GetPreliminaryOrderById // a repeat: OperationServiceInternal.GetPreliminaryOrderById is built in OperationServiceInternal.5.3.cs
+#if REPEAT_OF_OperationServiceInternal_GetPreliminaryOrderById // a repeat: OperationServiceInternal.GetPreliminaryOrderById is built in OperationServiceInternal.PreliminaryOrdersAndClients.cs
 		/// <summary>
 		/// Throws EntityNotFoundException for a missing or deleted order.
 		/// TryGetPreliminaryOrderById returns null in both cases.
@@ -155,7 +155,7 @@ namespace IxteMex.Api.V9 {
 		}
 #endif
 
-#if REPEAT_OF_OperationServiceInternal_TryGetPreliminaryOrderById // a repeat: OperationServiceInternal.TryGetPreliminaryOrderById is built in OperationServiceInternal.5.3.cs
+#if REPEAT_OF_OperationServiceInternal_TryGetPreliminaryOrderById // a repeat: OperationServiceInternal.TryGetPreliminaryOrderById is built in OperationServiceInternal.PreliminaryOrdersAndClients.cs
 		private static global::Brarovo.CashServer.Services.Data.PreliminaryOrders.IPreliminaryOrder TryGetPreliminaryOrderById(Guid id) {
 			var preliminaryOrder = Services.FrontEntities.TryGet<global::Brarovo.CashServer.Services.Data.PreliminaryOrders.IPreliminaryOrder>(id);
 			// A deleted preliminary order is treated the same as a missing one.
@@ -164,7 +164,7 @@ namespace IxteMex.Api.V9 {
 		}
 #endif
 
-#if REPEAT_OF_OperationServiceInternal_CreatePreliminaryOrder // a repeat: OperationServiceInternal.CreatePreliminaryOrder is built in OperationServiceInternal.5.3.cs
+#if REPEAT_OF_OperationServiceInternal_CreatePreliminaryOrder // a repeat: OperationServiceInternal.CreatePreliminaryOrder is built in OperationServiceInternal.PreliminaryOrdersAndClients.cs
 		/// <summary>
 		/// The number and origin name are validated before the items are converted. Any invalid
 		/// input throws before anything is created.
@@ -177,7 +177,7 @@ namespace IxteMex.Api.V9 {
 		}
 #endif
 
-#if REPEAT_OF_OperationServiceInternal_DeletePreliminaryOrder // a repeat: OperationServiceInternal.DeletePreliminaryOrder is built in OperationServiceInternal.16.2.cs
+#if REPEAT_OF_OperationServiceInternal_DeletePreliminaryOrder // a repeat: OperationServiceInternal.DeletePreliminaryOrder is built in OperationServiceInternal.DiscountCardsAndClients.cs
 		private static void DeletePreliminaryOrder(Guid orderId) {
 			var preliminaryOrder = Services.FrontEntities.TryGet<global::Brarovo.CashServer.Services.Data.PreliminaryOrders.IPreliminaryOrder>(orderId);
 			// Deleting a missing or already deleted order does nothing, so repeated calls are
@@ -187,7 +187,7 @@ namespace IxteMex.Api.V9 {
 		}
 #endif
 
-#if REPEAT_OF_OperationServiceInternal_ChangePreliminaryOrder // a repeat: OperationServiceInternal.ChangePreliminaryOrder is built in OperationServiceInternal.5.3.cs
+#if REPEAT_OF_OperationServiceInternal_ChangePreliminaryOrder // a repeat: OperationServiceInternal.ChangePreliminaryOrder is built in OperationServiceInternal.PreliminaryOrdersAndClients.cs
 		private void ChangePreliminaryOrder(Guid orderId, string newNumber, string newOriginName, IReadOnlyList<PreliminaryOrderItemProduct> newProducts) {
 			var preliminaryOrder = Services.FrontEntities.TryGet<global::Brarovo.CashServer.Services.Data.PreliminaryOrders.IPreliminaryOrder>(orderId);
 			// Unlike deletion, changing a missing or deleted order throws.
@@ -210,13 +210,13 @@ namespace IxteMex.Api.V9 {
 		}
 #endif
 
-#if REPEAT_OF_OperationServiceInternal_GetPreliminaryOrderSource // a repeat: OperationServiceInternal.GetPreliminaryOrderSource is built in OperationServiceInternal.16.2.cs
+#if REPEAT_OF_OperationServiceInternal_GetPreliminaryOrderSource // a repeat: OperationServiceInternal.GetPreliminaryOrderSource is built in OperationServiceInternal.DiscountCardsAndClients.cs
 		private static Guid GetPreliminaryOrderSource(IxteMexApiV9::IxteMex.Api.Data.PreliminaryOrders.IPreliminaryOrder order) {
 			return order.Id;
 		}
 #endif
 
-#if REPEAT_OF_OperationServiceInternal_CheckPreliminaryOrderNumber // a repeat: OperationServiceInternal.CheckPreliminaryOrderNumber is built in OperationServiceInternal.5.3.cs
+#if REPEAT_OF_OperationServiceInternal_CheckPreliminaryOrderNumber // a repeat: OperationServiceInternal.CheckPreliminaryOrderNumber is built in OperationServiceInternal.PreliminaryOrdersAndClients.cs
 		private static void CheckPreliminaryOrderNumber(string number) {
 			// A null number passes, because the null-conditional length is null and the comparison
 			// is false. Only numbers longer than 50 characters are rejected.
@@ -227,7 +227,7 @@ namespace IxteMex.Api.V9 {
 		}
 #endif
 
-#if REPEAT_OF_OperationServiceInternal_CheckPreliminaryOrderOriginName // a repeat: OperationServiceInternal.CheckPreliminaryOrderOriginName is built in OperationServiceInternal.5.3.cs
+#if REPEAT_OF_OperationServiceInternal_CheckPreliminaryOrderOriginName // a repeat: OperationServiceInternal.CheckPreliminaryOrderOriginName is built in OperationServiceInternal.PreliminaryOrdersAndClients.cs
 		private static void CheckPreliminaryOrderOriginName(string originName) {
 			// A null origin name is allowed. A non-null value must contain a non-whitespace
 			// character and be at most 20 characters long.
@@ -240,7 +240,7 @@ namespace IxteMex.Api.V9 {
 		}
 #endif
 
-#if REPEAT_OF_OperationServiceInternal_ConvertPreliminaryOrderItems // a repeat: OperationServiceInternal.ConvertPreliminaryOrderItems (with ConvertPreliminaryOrderProductItem and ConvertPreliminaryOrderModifierItem) is built in OperationServiceInternal.5.3.cs
+#if REPEAT_OF_OperationServiceInternal_ConvertPreliminaryOrderItems // a repeat: OperationServiceInternal.ConvertPreliminaryOrderItems (with ConvertPreliminaryOrderProductItem and ConvertPreliminaryOrderModifierItem) is built in OperationServiceInternal.PreliminaryOrdersAndClients.cs
 		/// <summary>
 		/// The output keeps the input order and length. The first invalid item throws, and no
 		/// partial result is returned.
@@ -313,13 +313,13 @@ namespace IxteMex.Api.V9 {
 		}
 #endif
 
-#if REPEAT_OF_OperationServiceInternal_EnablePreliminaryOrdersScreen // a repeat: OperationServiceInternal.EnablePreliminaryOrdersScreen is built in OperationServiceInternal.16.2.cs
+#if REPEAT_OF_OperationServiceInternal_EnablePreliminaryOrdersScreen // a repeat: OperationServiceInternal.EnablePreliminaryOrdersScreen is built in OperationServiceInternal.DiscountCardsAndClients.cs
 		private static void EnablePreliminaryOrdersScreen() {
 			Services.PreliminaryOrders.EnablePreliminaryOrdersScreen();
 		}
 #endif
 
-#if REPEAT_OF_OperationServiceInternal_SearchDiscountCardByNumber // a repeat: OperationServiceInternal.SearchDiscountCardByNumber is built in OperationServiceInternal.5.3.cs
+#if REPEAT_OF_OperationServiceInternal_SearchDiscountCardByNumber // a repeat: OperationServiceInternal.SearchDiscountCardByNumber is built in OperationServiceInternal.PreliminaryOrdersAndClients.cs
 		/// <summary>
 		/// Ищет виртуальную карту по ее номеру.
 		/// </summary>
@@ -331,7 +331,7 @@ namespace IxteMex.Api.V9 {
 		}
 #endif
 
-#if REPEAT_OF_OperationServiceInternal_CreateDiscountCard // a repeat: OperationServiceInternal.CreateDiscountCard is built in OperationServiceInternal.5.3.cs
+#if REPEAT_OF_OperationServiceInternal_CreateDiscountCard // a repeat: OperationServiceInternal.CreateDiscountCard is built in OperationServiceInternal.PreliminaryOrdersAndClients.cs
 		private static global::Brarovo.CashServer.Services.Data.IDiscountCard CreateDiscountCard(string cardNumber, string ownerName, global::Brarovo.CashServer.Services.Data.IClientPriceCategory priceCategory, global::Brarovo.CashServer.Services.Data.IBaseDiscountType cardDiscountType) {
 			if (cardNumber == null) {
 				throw new ArgumentNullException("cardNumber");
@@ -373,7 +373,7 @@ namespace IxteMex.Api.V9 {
 		}
 #endif
 
-#if REPEAT_OF_OperationServiceInternal_UpdateDiscountCard // a repeat: OperationServiceInternal.UpdateDiscountCard is built in OperationServiceInternal.5.3.cs
+#if REPEAT_OF_OperationServiceInternal_UpdateDiscountCard // a repeat: OperationServiceInternal.UpdateDiscountCard is built in OperationServiceInternal.PreliminaryOrdersAndClients.cs
 		private static global::Brarovo.CashServer.Services.Data.IDiscountCard UpdateDiscountCard(Guid id, string ownerName, global::Brarovo.CashServer.Services.Data.IClientPriceCategory priceCategory, global::Brarovo.CashServer.Services.Data.IBaseDiscountType cardDiscountType) {
 			if (ownerName == null) {
 				throw new ArgumentNullException("ownerName");
@@ -402,7 +402,7 @@ namespace IxteMex.Api.V9 {
 		}
 #endif
 
-#if REPEAT_OF_OperationServiceInternal_SendDiscountCardToServer // a repeat: OperationServiceInternal.SendDiscountCardToServer is built in OperationServiceInternal.5.3.cs
+#if REPEAT_OF_OperationServiceInternal_SendDiscountCardToServer // a repeat: OperationServiceInternal.SendDiscountCardToServer is built in OperationServiceInternal.PreliminaryOrdersAndClients.cs
 		private static void SendDiscountCardToServer(global::Brarovo.CashServer.Services.Data.IDiscountCard discountCard) {
 			// Each send is queued under a new Guid, carrying the card's converted persisted state
 			// by value.
@@ -415,7 +415,7 @@ namespace IxteMex.Api.V9 {
 		}
 #endif
 
-#if REPEAT_OF_OperationServiceInternal_AssignPriceCategory // a repeat: OperationServiceInternal.AssignPriceCategory is built in OperationServiceInternal.5.3.cs
+#if REPEAT_OF_OperationServiceInternal_AssignPriceCategory // a repeat: OperationServiceInternal.AssignPriceCategory is built in OperationServiceInternal.PreliminaryOrdersAndClients.cs
 		private static void AssignPriceCategory(IBaseOrderBuilder orderBuilder, global::Brarovo.CashServer.Services.Data.IClientPriceCategory priceCategory, global::Brarovo.CashServer.Services.Data.IDiscountCardInfo discountCard, global::Brarovo.CashServer.Services.Data.CardParsers.AuthCard authCard, Guid clientId) {
 			if (orderBuilder == null) throw new ArgumentNullException("orderBuilder");
 			// With no price category, null is assigned. The discount card, auth card and client id

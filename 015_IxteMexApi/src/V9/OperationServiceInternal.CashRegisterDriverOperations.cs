@@ -204,7 +204,7 @@ namespace IxteMex.Api.V9
                 Permission.CAN_EXECUTE_FISCAL_REGISTER_COMMANDS);
         }
 
-#if REPEAT_OF_OperationServiceInternal_GetStopListProductsRemainingAmounts // a repeat: OperationServiceInternal.GetStopListProductsRemainingAmounts is built in OperationServiceInternal.12.2.cs
+#if REPEAT_OF_OperationServiceInternal_GetStopListProductsRemainingAmounts // a repeat: OperationServiceInternal.GetStopListProductsRemainingAmounts is built in OperationServiceInternal.MenuAndModifiers.cs
         private static Dictionary<ProductAndSize, (decimal amount, DateTime? operationDate)>
             GetStopListProductsRemainingAmounts()
         {
@@ -219,7 +219,7 @@ namespace IxteMex.Api.V9
         }
 #endif
 
-#if REPEAT_OF_OperationServiceInternal_IsStopListProductSellingRestricted // a repeat: OperationServiceInternal.IsStopListProductSellingRestricted is built in OperationServiceInternal.13.2.cs
+#if REPEAT_OF_OperationServiceInternal_IsStopListProductSellingRestricted // a repeat: OperationServiceInternal.IsStopListProductSellingRestricted is built in OperationServiceInternal.StopListStreetsAndClients.cs
         private static bool IsStopListProductSellingRestricted(IProduct product, IProductSize? productSize)
         {
             Debug.Assert(product != null);
@@ -229,7 +229,7 @@ namespace IxteMex.Api.V9
         }
 #endif
 
-#if REPEAT_OF_OperationServiceInternal_ClearStopList // a repeat: OperationServiceInternal.ClearStopList is built in OperationServiceInternal.13.2.cs
+#if REPEAT_OF_OperationServiceInternal_ClearStopList // a repeat: OperationServiceInternal.ClearStopList is built in OperationServiceInternal.StopListStreetsAndClients.cs
         private static void ClearStopList(IUser user)
         {
             // Clearing removes every entry at once, so it needs the same menu edit permission as
@@ -239,7 +239,7 @@ namespace IxteMex.Api.V9
         }
 #endif
 
-#if REPEAT_OF_OperationServiceInternal_RemoveProductFromStopList // a repeat: OperationServiceInternal.RemoveProductFromStopList is built in OperationServiceInternal.13.2.cs
+#if REPEAT_OF_OperationServiceInternal_RemoveProductFromStopList // a repeat: OperationServiceInternal.RemoveProductFromStopList is built in OperationServiceInternal.StopListStreetsAndClients.cs
         private static void RemoveProductFromStopList(IUser user, IProduct product, IProductSize? productSize)
         {
             EditSessionWriter.CheckPermission(user, "remove product from stop list", Permission.CAN_EDIT_MENU);
@@ -247,7 +247,7 @@ namespace IxteMex.Api.V9
         }
 #endif
 
-#if REPEAT_OF_OperationServiceInternal_RemoveProductsFromStopList // a repeat: OperationServiceInternal.RemoveProductsFromStopList is built in OperationServiceInternal.13.2.cs
+#if REPEAT_OF_OperationServiceInternal_RemoveProductsFromStopList // a repeat: OperationServiceInternal.RemoveProductsFromStopList is built in OperationServiceInternal.StopListStreetsAndClients.cs
         private void RemoveProductsFromStopList(IUser user,
             IReadOnlyList<(IxteMexApiV9::IxteMex.Api.Data.Assortment.IProduct, IxteMexApiV9::IxteMex.Api.Data.Assortment.IProductSize?)> productsWithSizes)
         {
@@ -266,7 +266,7 @@ namespace IxteMex.Api.V9
         }
 #endif
 
-#if REPEAT_OF_OperationServiceInternal_SetStopListProductRemainingAmount // a repeat: OperationServiceInternal.SetStopListProductRemainingAmount is built in OperationServiceInternal.13.2.cs
+#if REPEAT_OF_OperationServiceInternal_SetStopListProductRemainingAmount // a repeat: OperationServiceInternal.SetStopListProductRemainingAmount is built in OperationServiceInternal.StopListStreetsAndClients.cs
         private static void SetStopListProductRemainingAmount(IUser user, IProduct product, IProductSize? productSize,
             decimal amount)
         {
@@ -285,7 +285,7 @@ namespace IxteMex.Api.V9
         }
 #endif
 
-#if REPEAT_OF_OperationServiceInternal_SetStopListProductsRemainingAmounts // a repeat: OperationServiceInternal.SetStopListProductsRemainingAmounts is built in OperationServiceInternal.13.2.cs
+#if REPEAT_OF_OperationServiceInternal_SetStopListProductsRemainingAmounts // a repeat: OperationServiceInternal.SetStopListProductsRemainingAmounts is built in OperationServiceInternal.StopListStreetsAndClients.cs
         private void SetStopListProductsRemainingAmounts(IUser user,
             IReadOnlyList<(IxteMexApiV9::IxteMex.Api.Data.Assortment.IProduct, IxteMexApiV9::IxteMex.Api.Data.Assortment.IProductSize?, decimal)> stopListItems)
         {
@@ -315,7 +315,7 @@ namespace IxteMex.Api.V9
         }
 #endif
 
-#if REPEAT_OF_OperationServiceInternal_AddProductToStopList // a repeat: OperationServiceInternal.AddProductToStopList is built in OperationServiceInternal.13.2.cs
+#if REPEAT_OF_OperationServiceInternal_AddProductToStopList // a repeat: OperationServiceInternal.AddProductToStopList is built in OperationServiceInternal.StopListStreetsAndClients.cs
         private static void AddProductToStopList(IUser user, IProduct product, IProductSize? productSize)
         {
             EditSessionWriter.CheckPermission(user, "add product to stop list", Permission.CAN_EDIT_MENU);
@@ -328,7 +328,7 @@ namespace IxteMex.Api.V9
         }
 #endif
 
-#if REPEAT_OF_OperationServiceInternal_AddProductsToStopList // a repeat: OperationServiceInternal.AddProductsToStopList is built in OperationServiceInternal.13.2.cs
+#if REPEAT_OF_OperationServiceInternal_AddProductsToStopList // a repeat: OperationServiceInternal.AddProductsToStopList is built in OperationServiceInternal.StopListStreetsAndClients.cs
         private void AddProductsToStopList(IUser user,
             IReadOnlyList<(IxteMexApiV9::IxteMex.Api.Data.Assortment.IProduct, IxteMexApiV9::IxteMex.Api.Data.Assortment.IProductSize?)> stopListItems)
         {
@@ -355,7 +355,7 @@ namespace IxteMex.Api.V9
         }
 #endif
 
-#if REPEAT_OF_OperationServiceInternal_IsProductSizeInStopListApplicable // a repeat: OperationServiceInternal.IsProductSizeInStopListApplicable is built in OperationServiceInternal.18.cs
+#if REPEAT_OF_OperationServiceInternal_IsProductSizeInStopListApplicable // a repeat: OperationServiceInternal.IsProductSizeInStopListApplicable is built in OperationServiceInternal.EgaisProductsAndStopList.cs
         /// <summary>
         /// Returns whether the product/size pair may be written to the stop list. A null product
         /// throws rather than returning false.
