@@ -21,7 +21,7 @@ namespace Brarovo.Tests.CashServer
     /// Splitting an order for a guest: the child order takes what the guest pays, the source keeps
     /// the rest of the order's full sum, in which deleted items do not count. Splitting a line
     /// shares a selective discount between the two lines by the lines' amounts. A returned line's
-    /// event (OrderService.27.cs) takes the line's VAT charged on top off its unit price per unit.
+    /// event (OrderService.ItemSaleEvents.cs) takes the line's VAT charged on top off its unit price per unit.
     /// </summary>
     public class OrderServiceSplitTests
     {
