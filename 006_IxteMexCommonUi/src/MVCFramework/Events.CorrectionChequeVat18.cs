@@ -5,7 +5,7 @@ namespace IxteMex.Common.Ui.MvcFramework
 {
     /// <summary>
     /// The correction cheque's sums at the 18% and 18/118 VAT rates, which the correction cheque
-    /// view still offers beside the newer rates of Events.36.cs.
+    /// view still offers beside the newer rates of Events.ReturnProducts.cs.
     /// </summary>
     public static partial class Events
     {
