@@ -24,7 +24,7 @@ namespace Brarovo.CashServer.Services.Kitchen
 		{
 			private sealed partial class KitchenData
 			{
-				// Built from KitchenService.3.cs, whose constructor sets them.
+				// Built from KitchenService.MainCashKitchenService.CrossGroupSynchronization.cs, whose constructor sets them.
 #if REPEAT_OF_KITCHENDATA_FIELDS
 				private readonly IConfigService configService;
 				private readonly ICookingTimeService cookingTimeService;
