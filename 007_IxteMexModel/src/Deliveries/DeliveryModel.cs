@@ -201,7 +201,7 @@ namespace IxteMex.Model.Deliveries
             deliveryConfirmationSettings;
 
 #if REPEAT_OF_DELIVERYMODEL_2
-        // Another version of the four paths; DeliveryModel.2.cs's static constructor sets the built ones.
+        // Another version of the four paths; DeliveryModel.DependencyProperties.cs's static constructor sets the built ones.
         /// <summary>
         /// This path points at the active transaction of the card controller. Dependent properties
         /// keyed on it are recalculated when that transaction changes.
@@ -239,8 +239,8 @@ namespace IxteMex.Model.Deliveries
 #endif
 
 #if REPEAT_OF_DELIVERYMODEL_2
-        // The property block below repeats DeliveryModel.2.cs's, which is the one built (its typed
-        // properties and *Changed_UpdateCache callbacks are those of .3-.7).
+        // The property block below repeats DeliveryModel.DependencyProperties.cs's, which is the one built (its typed
+        // properties and *Changed_UpdateCache callbacks are those of .ConstructorAndChangeHandlers/.StatusCalculations/.DeliveryActions/.FireEventsAndProperties/.BatchUpdateHolder).
         #region Source
         /// <summary>
         /// The registered name is SourceId but the stored type is IRestaurantDeliverySource.
