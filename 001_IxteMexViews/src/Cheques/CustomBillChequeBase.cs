@@ -926,9 +926,9 @@ namespace IxteMex.Views.Cheques
                 IEnumerable<IAppliedDiscountItem> categorisedDiscountInfoProviders,
                 IOrderPrices orderPrices)
                 : base(
-                    ((IDishOrderEntry) modifier).Amount.WeightRound(),
+                    modifier.Amount.WeightRound(),
                     orderPrices[modifier].Cost,
-                    ((IDishOrderEntry) modifier).Dish.Name,
+                    modifier.Dish.Name,
                     GetCategorisedDiscountsAndIncreasesFor(modifier, categorisedDiscountInfoProviders, orderPrices))
             {
             }

@@ -77,7 +77,7 @@ namespace IxteMex.Views.Cheques
                      where !isServiceCheque || cookingPlaceGroup.Key.IsPrintBeforeCooking()
                      select new { CookingPlace = cookingPlaceGroup.Key, MixGroups = cookingPlaceGroup.AsEnumerable() })
                         .Concat(from section in separateSummaryServiceChequeCookingPlaces
-                                select new { CookingPlace = section, MixGroups = (IEnumerable<IKitchenChequeMixGroup>) summaryChequeMixGroups })
+                                select new { CookingPlace = section, MixGroups = summaryChequeMixGroups })
                         .Do(cookingPlaceWithMixGroups =>
                             cookingPlaceWithMixGroups.MixGroups.ForEach(mixGroup =>
                                 mixGroup.Update(cookingPlaceWithMixGroups.CookingPlace, printBarCode)))

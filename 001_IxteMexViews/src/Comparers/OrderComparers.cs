@@ -40,7 +40,7 @@ namespace IxteMex.Views.Comparers
             if (orderModel1 == null) return -1;
 
             // Expects FirstTable and its Section to be set; a null here throws during the sort.
-            return CompareTables(orderModel1.FirstTable.Section.Name, orderModel1.FirstTable.Number, ((IOrderInfoModel)orderModel1).ClientCardBinding, orderModel2.FirstTable.Section.Name, orderModel2.FirstTable.Number, ((IOrderInfoModel)orderModel2).ClientCardBinding);
+            return CompareTables(orderModel1.FirstTable.Section.Name, orderModel1.FirstTable.Number, orderModel1.ClientCardBinding, orderModel2.FirstTable.Section.Name, orderModel2.FirstTable.Number, orderModel2.ClientCardBinding);
         }
 
         /// <summary>

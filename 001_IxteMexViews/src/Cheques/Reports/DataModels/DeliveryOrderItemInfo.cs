@@ -31,8 +31,8 @@ namespace IxteMex.Views.Cheques.Reports.DataModels
             Modifiers = orderItem.ChoiceBindingEntries.Where(m => !m.IsDeleted())
                         .Select(cb => new DeliveryOrderItemModifierInfo(cb, orderItem.Id, categorizedDiscounts, guestId, orderPrices, isPartOfCombo, false
                             , cb.IsModifierThatMustBeHidden(orderItem.Amount, DefaultAmountHelper.GetDefaultAmount(cb, orderItem))
-                            , cb.GetCookingPlace(), cb.GetCookingPlaceType(), ServiceFactory.Instance.AllergenGroup.GetAllergenGroupsForProduct(((IDishOrderEntry)cb).Dish.Id).Select(ag => ag.Name).Distinct().JoinWithComma()
-                            , ServiceFactory.Instance.AllergenGroup.GetAllergenGroupsForProduct(((IDishOrderEntry)cb).Dish.Id).Select(ag => ag.Code).Distinct().JoinWithComma(), cb.GetBinding().Case<IProduct>(
+                            , cb.GetCookingPlace(), cb.GetCookingPlaceType(), ServiceFactory.Instance.AllergenGroup.GetAllergenGroupsForProduct(cb.Dish.Id).Select(ag => ag.Name).Distinct().JoinWithComma()
+                            , ServiceFactory.Instance.AllergenGroup.GetAllergenGroupsForProduct(cb.Dish.Id).Select(ag => ag.Code).Distinct().JoinWithComma(), cb.GetBinding().Case<IProduct>(
                                 x => x.Product,
                                 x => x.Product
                                 )
@@ -63,14 +63,14 @@ namespace IxteMex.Views.Cheques.Reports.DataModels
             // Common add-ons take the combined dish's id and amount as parent, while the
             // component's add-ons take the component's id and amount. Both use the combined dish's
             // product size for nutrition values.
-            Modifiers = item.CommonModifiers.Select(cb => new DeliveryOrderItemModifierInfo(cb, item.Id, categorizedDiscounts, guestId, orderPrices, isPartOfCombo, false, cb.IsModifierThatMustBeHidden(item.GetAmount(), DefaultAmountHelper.GetDefaultAmount(cb, item)), cb.GetCookingPlace(), cb.GetCookingPlaceType(), ServiceFactory.Instance.AllergenGroup.GetAllergenGroupsForProduct(((IDishOrderEntry)cb).Dish.Id).Select(ag => ag.Name).Distinct().JoinWithComma()
-                            , ServiceFactory.Instance.AllergenGroup.GetAllergenGroupsForProduct(((IDishOrderEntry)cb).Dish.Id).Select(ag => ag.Code).Distinct().JoinWithComma(), cb.GetBinding().Case<IProduct>(
+            Modifiers = item.CommonModifiers.Select(cb => new DeliveryOrderItemModifierInfo(cb, item.Id, categorizedDiscounts, guestId, orderPrices, isPartOfCombo, false, cb.IsModifierThatMustBeHidden(item.GetAmount(), DefaultAmountHelper.GetDefaultAmount(cb, item)), cb.GetCookingPlace(), cb.GetCookingPlaceType(), ServiceFactory.Instance.AllergenGroup.GetAllergenGroupsForProduct(cb.Dish.Id).Select(ag => ag.Name).Distinct().JoinWithComma()
+                            , ServiceFactory.Instance.AllergenGroup.GetAllergenGroupsForProduct(cb.Dish.Id).Select(ag => ag.Code).Distinct().JoinWithComma(), cb.GetBinding().Case<IProduct>(
                                 x => x.Product,
                                 x => x.Product
                               ).GetFoodValue(item.ProductSize))
                             )
-                      .Concat(compoundItemComponent.Modifiers.Select(cb => new DeliveryOrderItemModifierInfo(cb, compoundItemComponent.Id, categorizedDiscounts, guestId, orderPrices, isPartOfCombo, false, cb.IsModifierThatMustBeHidden(compoundItemComponent.Amount, DefaultAmountHelper.GetDefaultAmount(cb, compoundItemComponent)), cb.GetCookingPlace(), cb.GetCookingPlaceType(), ServiceFactory.Instance.AllergenGroup.GetAllergenGroupsForProduct(((IDishOrderEntry)cb).Dish.Id).Select(ag => ag.Name).Distinct().JoinWithComma()
-                            , ServiceFactory.Instance.AllergenGroup.GetAllergenGroupsForProduct(((IDishOrderEntry)cb).Dish.Id).Select(ag => ag.Code).Distinct().JoinWithComma(), cb.GetBinding().Case<IProduct>(
+                      .Concat(compoundItemComponent.Modifiers.Select(cb => new DeliveryOrderItemModifierInfo(cb, compoundItemComponent.Id, categorizedDiscounts, guestId, orderPrices, isPartOfCombo, false, cb.IsModifierThatMustBeHidden(compoundItemComponent.Amount, DefaultAmountHelper.GetDefaultAmount(cb, compoundItemComponent)), cb.GetCookingPlace(), cb.GetCookingPlaceType(), ServiceFactory.Instance.AllergenGroup.GetAllergenGroupsForProduct(cb.Dish.Id).Select(ag => ag.Name).Distinct().JoinWithComma()
+                            , ServiceFactory.Instance.AllergenGroup.GetAllergenGroupsForProduct(cb.Dish.Id).Select(ag => ag.Code).Distinct().JoinWithComma(), cb.GetBinding().Case<IProduct>(
                                 x => x.Product,
                                 x => x.Product
                               ).GetFoodValue(item.ProductSize))
@@ -94,10 +94,10 @@ namespace IxteMex.Views.Cheques.Reports.DataModels
             string allergenCodes
         ) : base(item.Id, Guid.Empty, guestId,
             item.GetName(), comment, 0, 0, 0, null, true, item.CookingPlace.Id, item.CookingPlace.Name,
-            item.CookingPlaceType.Id, item.CookingPlaceType.Name, item.PrimaryComponent.Category?.Name, ((IDishOrderEntry)item.PrimaryComponent).Dish.Parent?.Name, 0, 0, 0, 0, null, isPartOfCombo, false, false, allergens, allergenCodes, String.Empty)
+            item.CookingPlaceType.Id, item.CookingPlaceType.Name, item.PrimaryComponent.Category?.Name, item.PrimaryComponent.Dish.Parent?.Name, 0, 0, 0, 0, null, isPartOfCombo, false, false, allergens, allergenCodes, String.Empty)
         {
-            Modifiers = item.CommonModifiers.Select(cb => new DeliveryOrderItemModifierInfo(cb, item.Id, categorizedDiscounts, guestId, orderPrices, isPartOfCombo, true, cb.IsModifierThatMustBeHidden(item.GetAmount(), DefaultAmountHelper.GetDefaultAmount(cb, item)), cb.GetCookingPlace(), cb.GetCookingPlaceType(), ServiceFactory.Instance.AllergenGroup.GetAllergenGroupsForProduct(((IDishOrderEntry)cb).Dish.Id).Select(ag => ag.Name).Distinct().JoinWithComma()
-                            , ServiceFactory.Instance.AllergenGroup.GetAllergenGroupsForProduct(((IDishOrderEntry)cb).Dish.Id).Select(ag => ag.Code).Distinct().JoinWithComma(), cb.GetBinding().Case<IProduct>(
+            Modifiers = item.CommonModifiers.Select(cb => new DeliveryOrderItemModifierInfo(cb, item.Id, categorizedDiscounts, guestId, orderPrices, isPartOfCombo, true, cb.IsModifierThatMustBeHidden(item.GetAmount(), DefaultAmountHelper.GetDefaultAmount(cb, item)), cb.GetCookingPlace(), cb.GetCookingPlaceType(), ServiceFactory.Instance.AllergenGroup.GetAllergenGroupsForProduct(cb.Dish.Id).Select(ag => ag.Name).Distinct().JoinWithComma()
+                            , ServiceFactory.Instance.AllergenGroup.GetAllergenGroupsForProduct(cb.Dish.Id).Select(ag => ag.Code).Distinct().JoinWithComma(), cb.GetBinding().Case<IProduct>(
                                 x => x.Product,
                                 x => x.Product
                               ).GetFoodValue(item.ProductSize))
@@ -124,8 +124,8 @@ namespace IxteMex.Views.Cheques.Reports.DataModels
         {
             // The amount is read through the dish entry interface. The default-amount check
             // therefore uses the component's dish quantity.
-            Modifiers = compoundItemComponent.Modifiers.Select(cb => new DeliveryOrderItemModifierInfo(cb, compoundItemComponent.Id, categorizedDiscounts, guestId, orderPrices, isPartOfCombo, true, cb.IsModifierThatMustBeHidden(((IDishOrderEntry)compoundItemComponent).Amount, DefaultAmountHelper.GetDefaultAmount(cb, compoundItemComponent)), cb.GetCookingPlace(), cb.GetCookingPlaceType(), ServiceFactory.Instance.AllergenGroup.GetAllergenGroupsForProduct(((IDishOrderEntry)cb).Dish.Id).Select(ag => ag.Name).Distinct().JoinWithComma()
-                            , ServiceFactory.Instance.AllergenGroup.GetAllergenGroupsForProduct(((IDishOrderEntry)cb).Dish.Id).Select(ag => ag.Code).Distinct().JoinWithComma(), cb.GetBinding().Case<IProduct>(
+            Modifiers = compoundItemComponent.Modifiers.Select(cb => new DeliveryOrderItemModifierInfo(cb, compoundItemComponent.Id, categorizedDiscounts, guestId, orderPrices, isPartOfCombo, true, cb.IsModifierThatMustBeHidden(compoundItemComponent.Amount, DefaultAmountHelper.GetDefaultAmount(cb, compoundItemComponent)), cb.GetCookingPlace(), cb.GetCookingPlaceType(), ServiceFactory.Instance.AllergenGroup.GetAllergenGroupsForProduct(cb.Dish.Id).Select(ag => ag.Name).Distinct().JoinWithComma()
+                            , ServiceFactory.Instance.AllergenGroup.GetAllergenGroupsForProduct(cb.Dish.Id).Select(ag => ag.Code).Distinct().JoinWithComma(), cb.GetBinding().Case<IProduct>(
                                 x => x.Product,
                                 x => x.Product
                               ).GetFoodValue(item.ProductSize))
