@@ -1432,7 +1432,7 @@ namespace IxteMex.Api.Devices
         public bool? GetIsAgentDevice(Guid deviceId)
         {
             return cachedDevices.TryGetValue(deviceId, out var value)
-                ? (bool?)value
+                ? value
                 : null;
         }
 
@@ -1615,11 +1615,11 @@ namespace IxteMex.Api.Devices
                     : null;
                 var savedFiscalModuleActivationDate = savedDevice.RuntimeInfo?.FiscalModuleActivationDate;
                 var newFiscalModuleActivationDate = status.HaveFiscalModuleActivationDate
-                    ? (DateTime?)status.FiscalModuleActivationDate
+                    ? status.FiscalModuleActivationDate
                     : null;
                 var savedFiscalModuleExpirationDate = savedDevice.RuntimeInfo?.FiscalModuleExpirationDate;
                 var newFiscalModuleExpirationDate = status.HaveFiscalModuleExpirationDate
-                    ? (DateTime?)status.FiscalModuleExpirationDate
+                    ? status.FiscalModuleExpirationDate
                     : null;
 
                 // Pushing happens only if at least one of the five values differs from the saved
