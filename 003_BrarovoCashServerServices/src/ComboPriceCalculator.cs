@@ -88,11 +88,11 @@ namespace Brarovo.CashServer.Services
                         // For a sizeless product the cheapest enabled option size stands for the
                         // product, so option sizes 2.50 and 3.00 give 2.50 here and do not by
                         // themselves count as variation.
-                        price = optionPrices.Count > 0 ? optionPrices.Min() : (decimal?)null;
+                        price = optionPrices.Count > 0 ? optionPrices.Min() : null;
                     }
                     else
                     {
-                        var key = new PriceListItemKey(cp.Product, (IProductSize)null, group.Id, targetSize?.Id);
+                        var key = new PriceListItemKey(cp.Product, null, group.Id, targetSize?.Id);
                         price = priceList.GetComboItemPrice(key, priceCategory, null);
                     }
 

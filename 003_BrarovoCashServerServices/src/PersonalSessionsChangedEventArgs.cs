@@ -150,7 +150,7 @@ namespace Brarovo.CashServer.Services
             // Returns a time only for sessions opened in this event; a user whose role changed or
             // who was already logged in gets null.
             return OpenedSessions.TryGetValue(user, out var sessionInfo)
-                ? (DateTime?)sessionInfo.OpenTime
+                ? sessionInfo.OpenTime
                 : null;
         }
     }

@@ -345,7 +345,7 @@ namespace Brarovo.CashServer.Services.Data
 						^ (obj.Index != null ? obj.Index.GetHashCode() : 0)) * 397
 						^ (obj.AdditionalInfo != null ? obj.AdditionalInfo.GetHashCode() : 0)) * 397
 						^ GuidComparer.Default.GetHashCode(obj.StreetId)) * 397
-						^ (obj.Region != null ? (obj.Region as object).GetHashCode() : 0)) * 397
+						^ (obj.Region != null ? obj.Region.GetHashCode() : 0)) * 397
 						^ (obj.Line1 != null ? obj.Line1.GetHashCode() : 0)) * 397
 						^ (obj.Line2 != null ? obj.Line2.GetHashCode() : 0);
 			}

@@ -88,7 +88,7 @@ namespace Brarovo.CashServer.Services.Data
                 rates: rateScheduleFromServer?.Rates?.Select(rate => new Rate(rate, productConverter)) ?? Enumerable.Empty<Rate>(),
                 isRelative: timePayServiceProduct.RelativeRateSchedule,
                 minimumDuration: timePayServiceProduct.MinimumTimePayProductDurationMinutes == null
-                    ? (TimeSpan?)null
+                    ? null
                     : ConvertDuration(timePayServiceProduct.MinimumTimePayProductDurationMinutes.Value),
                 durationStep: ConvertDuration(timePayServiceProduct.TimePayProductDurationStepMinutes));
         }

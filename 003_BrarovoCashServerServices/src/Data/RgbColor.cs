@@ -44,7 +44,7 @@ namespace Brarovo.CashServer.Services.Data
         public int ToArgb()
         {
             // Example: (255, 0, 0) gives 0xFFFF0000, which is negative as an int.
-            return unchecked(((int) alpha << 24) | (red << 16) | (green << 8) | blue);
+            return unchecked((alpha << 24) | (red << 16) | (green << 8) | blue);
         }
 
         public bool Equals(RgbColor other)

@@ -1220,8 +1220,8 @@ namespace Brarovo.CashServer.Services.Extensions
 				&& o.Items.Count > 0
 			).ToList();
 			return orders.Any()
-				? (IEnumerable<IBaseOrder>)orders
-				: new List<IBaseOrder> { order };
+				? orders
+                : new List<IBaseOrder> { order };
 		}
 
 		/// <summary>

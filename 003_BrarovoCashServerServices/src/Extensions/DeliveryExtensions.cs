@@ -14,7 +14,7 @@ namespace Brarovo.CashServer.Services.Extensions
 
 			// Unconfirmed, New and Waiting deliveries have no send time yet, whatever LastSendTime
 			// holds.
-			return delivery.Status.NotIn(DeliveryStatus.Unconfirmed, DeliveryStatus.New, DeliveryStatus.Waiting) ? delivery.LastSendTime : (DateTime?) null;
+			return delivery.Status.NotIn(DeliveryStatus.Unconfirmed, DeliveryStatus.New, DeliveryStatus.Waiting) ? delivery.LastSendTime : null;
 		}
 
 		public static ICustomerEntity GetCustomer(this IDelivery delivery)

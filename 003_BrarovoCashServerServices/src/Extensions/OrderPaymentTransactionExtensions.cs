@@ -15,7 +15,7 @@ namespace Brarovo.CashServer.Services.Extensions
 		public static bool IsPrepayReturning(this IOrderPrepayTransaction prepayTransaction)
 		{
 			// A negative sum means a returning prepayment; a zero sum is not returning.
-			return ((IAccountingTransaction)prepayTransaction).Sum < 0;
+			return prepayTransaction.Sum < 0;
 		}
 
 		/// <summary>

@@ -53,7 +53,7 @@ namespace Brarovo.CashServer.Services.Extensions
 				return string.Empty;
 
 			// An unknown counteragent id gives an empty string instead of an error.
-			var counteragent = ServiceFactory.Instance.ServerEntities.TryGet<IUser>(((IPaymentItem)creditPaymentItem).CreditCounteragentId);
+			var counteragent = ServiceFactory.Instance.ServerEntities.TryGet<IUser>(creditPaymentItem.CreditCounteragentId);
 			return counteragent != null ? propertyAccessor(counteragent) : string.Empty;
 		}
 

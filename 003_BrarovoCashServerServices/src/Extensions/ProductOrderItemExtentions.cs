@@ -128,7 +128,7 @@ namespace Brarovo.CashServer.Services.Extensions
 
 			// In multi-quantity mode each unit needs its own code. For example, an amount of 3
 			// with 2 codes still needs marking. A null Codes list counts as zero codes.
-			return ((decimal)(product.Codes?.Count ?? 0)) < product.Amount;
+			return (product.Codes?.Count ?? 0) < product.Amount;
 		}
 
 		/// <summary>
@@ -152,7 +152,7 @@ namespace Brarovo.CashServer.Services.Extensions
 			// Unlike CanSetMarkButIsNotMarked, this ignores the skipped-scanning flag, the licence
 			// and containers, and only compares the number of codes with the amount.
 			if (!product.Dish.CanSetMark()) return false;
-			return ((decimal)(product.Codes?.Count ?? 0)) < product.Amount;
+			return (product.Codes?.Count ?? 0) < product.Amount;
 		}
 	}
 }

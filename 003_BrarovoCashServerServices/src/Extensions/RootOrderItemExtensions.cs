@@ -493,7 +493,7 @@ namespace Brarovo.CashServer.Services.Extensions
 			{
 				var hideIfDefaultAmount = choiceBindingEntry.ChildChoiceBinding?.HideIfDefaultAmount ?? false;
 				if (!choiceBindingEntry.IsDeleted())
-					builder.AddModifier(choiceBindingEntry.DishCustomName ?? choiceBindingEntry.GetEntryLocalizedName(), (decimal)choiceBindingEntry.CalculateRelativeAmount(parentAmount),
+					builder.AddModifier(choiceBindingEntry.DishCustomName ?? choiceBindingEntry.GetEntryLocalizedName(), choiceBindingEntry.CalculateRelativeAmount(parentAmount),
 						choiceBindingEntry.IsAmountIndependentOfParentAmount(), defaultAmount, hideIfDefaultAmount, isPaid);
 			};
 			

@@ -67,7 +67,7 @@ namespace Brarovo.CashServer.Services.RmsEntityRazorWrappers
         /// </summary>
         public decimal? UnitWeight => product.Type.In(Brarovo.Data.ProductType.GOODS, Brarovo.Data.ProductType.DISH, Brarovo.Data.ProductType.MODIFIER, Brarovo.Data.ProductType.PREPARED)
                 ? product.UnitWeight
-                : (decimal?)null;
+                : null;
         public string Description => product.Description;
         public string DescriptionForeignLanguage => product.DescriptionEnglish;
         public TimeSpan ExpirationPeriod => product.ExpirationTime;

@@ -134,7 +134,7 @@ namespace Brarovo.CashServer.Services.Data.AgentTasks
             {
                 // Casting to object compares references, so the null check works even if
                 // TaxationSystem overloads ==.
-                if ((object) value == null)
+                if (value == null)
                     throw new ArgumentNullException("value", "Unable to assign null to property marked as NotNull");
 
                 taxationSystem = value;

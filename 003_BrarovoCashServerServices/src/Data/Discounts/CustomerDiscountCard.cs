@@ -65,7 +65,7 @@ namespace Brarovo.CashServer.Services.Data.Discounts
         /// Конструктор
         /// </summary>
         /// <param name="discountCard">Дисконтная карта</param>
-        public CustomerDiscountCard(IDiscountCardInfo discountCard) : this((ICustomerEntity)null, discountCard)
+        public CustomerDiscountCard(IDiscountCardInfo discountCard) : this(null, discountCard)
         {
             // This check runs after the chained constructor, so a null card has already made that
             // constructor throw InvalidOperationException first.

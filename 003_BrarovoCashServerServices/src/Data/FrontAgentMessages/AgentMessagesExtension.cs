@@ -100,11 +100,11 @@ namespace Brarovo.CashServer.Services.Data.FrontAgentMessages
                     throw new InvalidOperationException($"Field or property {member.Name} was not found when converting {fromType.FullName} to {toType.FullName}");
 
                 Expression valueFrom = memberInfoFrom is PropertyInfo toProp ?
-                    (Expression)Expression.Property(typedSrc, toProp) :
+                    Expression.Property(typedSrc, toProp) :
                     Expression.Field(typedSrc, (FieldInfo)memberInfoFrom);
 
                 Expression valueTo = memberInfoTo is PropertyInfo fromProp ?
-                    (Expression)Expression.Property(dest, fromProp) :
+                    Expression.Property(dest, fromProp) :
                     Expression.Field(dest, (FieldInfo)memberInfoTo);
 
                 // A readonly field cannot be assigned through an expression tree, so it is set by

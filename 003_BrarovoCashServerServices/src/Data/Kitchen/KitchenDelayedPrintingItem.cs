@@ -34,7 +34,7 @@ namespace Brarovo.CashServer.Services.Data.Kitchen
         /// <summary>
         /// When a modifier is set it is the active item. Otherwise the cooking item is.
         /// </summary>
-        public IKitchenOrderItem ActiveItem => Modifier == null ? (IKitchenOrderItem)OrderItem : (IKitchenOrderItem)Modifier;
+        public IKitchenOrderItem ActiveItem => Modifier == null ? OrderItem : Modifier;
 
         #endregion
     }
