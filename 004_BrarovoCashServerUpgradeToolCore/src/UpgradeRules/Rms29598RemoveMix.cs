@@ -34,7 +34,7 @@ namespace Brarovo.CashServer.UpgradeTool.Core.UpgradeRules
         {
             // Null on an empty or unparseable value, so malformed ids are treated as "not the mix"
             // and left in place instead of throwing.
-            return string.IsNullOrEmpty(str) ? (Guid?) null : (Guid.TryParse(str, out var guid) ? (Guid?) guid : null);
+            return string.IsNullOrEmpty(str) ? null : (Guid.TryParse(str, out var guid) ? guid : null);
         }
 
         public string Apply(XElement xml, string sourceType)
