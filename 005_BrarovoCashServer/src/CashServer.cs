@@ -1741,7 +1741,7 @@ namespace Brarovo.CashServer.Core
 
                 // Error-level entries from the upgrade logger are also forwarded to the main cash
                 // server appenders, so failures show up in the main log too.
-                var cashServerLogImpl = ((log4net.Repository.Hierarchy.Logger)((log4net.Core.ILoggerWrapper)Log).Logger);
+                var cashServerLogImpl = ((log4net.Repository.Hierarchy.Logger)Log.Logger);
                 foreach (log4net.Appender.IAppender appender_ in cashServerLogImpl.Parent.Appenders)
                 {
                     forwardingCashServerAppender.AddAppender(appender_);

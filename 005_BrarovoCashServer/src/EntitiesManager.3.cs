@@ -265,7 +265,7 @@ namespace Brarovo.CashServer {
 						// dictionary's enumeration order.
 						updatedEntity.LocalRevision = ++currentLocalRevision;
 						updatedFrontEntities.Add(updatedEntity);
-						(var oldEntity, var newEntity) = ((ISynchronizedFrontEntity) e.Key, (ISynchronizedFrontEntity) e.Value);
+						(var oldEntity, var newEntity) = (e.Key, e.Value);
 						// The new instance replaces the one stored under the same id. The old key
 						// instance is not used.
 						Entities.ReplaceEntity((FrontEntity) newEntity);

@@ -81,29 +81,29 @@ namespace Brarovo.CashServer.Agent
       var stopwatch = Stopwatch.StartNew();
 
       var path = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, AgentAssemblyName);
-      log.DebugFormat("Load agent '{0}' from assembly '{1}'", (object)AgentHostName, (object)path);
+      log.DebugFormat("Load agent '{0}' from assembly '{1}'", AgentHostName, path);
 
       // The response handler is attached right after loading and before Start, so responses sent
       // during startup are not lost.
       host.LoadObject(path, AgentHostName);
       AgentHost.OnAgentResponse += OnProxyResponse;
 
-      log.Debug((object)"Init agent");
+      log.Debug("Init agent");
       // Init, home path, agent id and then Start run in this order; the agent must be configured
       // before it starts.
       AgentHost.Init();
 
-      log.Debug((object)("Set agent home path: " + HomePathHelper.HomePath));
+      log.Debug("Set agent home path: " + HomePathHelper.HomePath);
       AgentHost.SetHomePath(HomePathHelper.HomePath);
 
-      log.Debug((object)("Set agent id: " + configService.CashServerConfig.AgentId.ToString()));
+      log.Debug("Set agent id: " + configService.CashServerConfig.AgentId.ToString());
       AgentHost.SetAgentId(configService.CashServerConfig.AgentId);
 
-      log.Debug((object)"Start agent");
+      log.Debug("Start agent");
       AgentHost.Start();
 
       stopwatch.Stop();
-      log.DebugFormat("Agent started at {0}ms", (object)stopwatch.ElapsedMilliseconds);
+      log.DebugFormat("Agent started at {0}ms", stopwatch.ElapsedMilliseconds);
 
       FireAgentStarted();
     }

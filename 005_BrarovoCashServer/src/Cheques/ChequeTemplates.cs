@@ -607,7 +607,7 @@ namespace Brarovo.CashServer.Cheques
 
 		    // A repeat print selects already printed products; a first print selects only those
 		    // not yet printed.
-		    Func<IProductAdapter, bool> predicate = isRepeatPrint ? p => p.IsPrinted : (Func<IProductAdapter, bool>)(p => !p.IsPrinted);
+		    Func<IProductAdapter, bool> predicate = isRepeatPrint ? p => p.IsPrinted : (p => !p.IsPrinted);
             var guests = order.Guests.ToDictionary(guest => guest.Id);
             var groups = KitchenChequeMixGroups.ToServiceChequeMixGroups(
                 items.SelectMany(item => Product.GenerateForCookingPlaces(item, guests[item.GuestId])),
@@ -670,7 +670,7 @@ namespace Brarovo.CashServer.Cheques
             if (printerCounter == null)
                 throw new ArgumentNullException(nameof(printerCounter));
 
-            Func<IProductAdapter, bool> predicate = isRepeatPrint ? p => p.IsPrinted : (Func<IProductAdapter, bool>)(p => !p.IsPrinted);
+            Func<IProductAdapter, bool> predicate = isRepeatPrint ? p => p.IsPrinted : (p => !p.IsPrinted);
             var guests = order.Guests.ToDictionary(guest => guest.Id);
             var groups = KitchenChequeMixGroups.ToServiceChequeMixGroups(
                 items.SelectMany(item => Product.GenerateForCookingPlaces(item, guests[item.GuestId])),

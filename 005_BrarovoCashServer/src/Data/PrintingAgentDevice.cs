@@ -66,7 +66,7 @@ namespace Brarovo.CashServer.Data
       // CashRegister and throws InvalidCastException if it is neither.
       var agent = (Brarovo.Data.AgentDevice)device;
       return agent is Brarovo.Data.PrinterDevice ?
-        (IPrintingDevice)cache.GetServerEntityForIfNotNull<Printer, Brarovo.Data.PrinterDevice>((Brarovo.Data.PrinterDevice)agent) :
+        cache.GetServerEntityForIfNotNull<Printer, Brarovo.Data.PrinterDevice>((Brarovo.Data.PrinterDevice)agent) :
         cache.GetServerEntityForIfNotNull<CashRegister, Brarovo.Data.CashRegister>((Brarovo.Data.CashRegister)agent);
     }
   }

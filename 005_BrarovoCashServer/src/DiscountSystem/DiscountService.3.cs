@@ -51,7 +51,7 @@ namespace Brarovo.CashServer.DiscountSystem {
 				try {
 					GetDiscountDriver(fixedAppliedDiscount).CancelDiscount(orderBuilder, fixedAppliedDiscount);
 				} catch(Exception exception) {
-					base.Log.Error((object)("Can't cancel discount or increase: " + fixedAppliedDiscount), exception);
+					base.Log.Error("Can't cancel discount or increase: " + fixedAppliedDiscount, exception);
 				}
 			}
 		}

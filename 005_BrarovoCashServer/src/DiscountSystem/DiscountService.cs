@@ -225,7 +225,7 @@ namespace Brarovo.CashServer.DiscountSystem
             }
             // Both created and updated cards are queued under a fresh task id, carrying a value
             // snapshot of the card as it stands after the change.
-            _cashServer.UpdateTasksQueueManager.AddEntityToUpdateQueue(new ByValueSaveOrUpdateEntity(Guid.NewGuid(), ObjectType.DiscountCard, discountCard.Id, new ByValue<PersistedEntity>((PersistedEntity)discountCard.ConvertTo())));
+            _cashServer.UpdateTasksQueueManager.AddEntityToUpdateQueue(new ByValueSaveOrUpdateEntity(Guid.NewGuid(), ObjectType.DiscountCard, discountCard.Id, new ByValue<PersistedEntity>(discountCard.ConvertTo())));
 
             return discountCard;
         }

@@ -357,7 +357,7 @@ namespace Brarovo.CashServer.KeyProcessors
                     return;
                 }
             }
-            DeviceStatusSubject.OnNext(new Pair<DeviceStatus, Exception>(new DeviceStatus(DeviceError.ResponseTimeout), (Exception) null));
+            DeviceStatusSubject.OnNext(new Pair<DeviceStatus, Exception>(new DeviceStatus(DeviceError.ResponseTimeout), null));
             // A timeout immediately sends a new request without waiting for a further delay.
             Poll(responseTimeoutPollCancellation.Token);
         }

@@ -262,7 +262,7 @@ namespace Brarovo.CashServer.Reports
 							return 0;
 						}));
 
-			var totalTimeString = new System.Text.StringBuilder((string) spanConverter.Convert(totalTime, null, null, (CultureInfo) null));
+			var totalTimeString = new System.Text.StringBuilder((string) spanConverter.Convert(totalTime, null, null, null));
 			if (isOpenShift)
 			{
 				totalTimeString.Append("*");

@@ -241,7 +241,7 @@ namespace Brarovo.CashServer.Services
         {
             // Null means unknown, true means a match, and false means a mismatch. The comparison
             // uses the enum name of the local routine and is case-sensitive.
-            return string.IsNullOrEmpty(remoteRoutine) ? (bool?)null : remoteRoutine == localRoutine.ToString();
+            return string.IsNullOrEmpty(remoteRoutine) ? null : remoteRoutine == localRoutine.ToString();
         }
     }
 }

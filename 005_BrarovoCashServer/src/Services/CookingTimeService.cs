@@ -69,7 +69,7 @@ namespace Brarovo.CashServer.Services
             var scheduleSwitchNotificationIntervalObservable = kitchenSettingsObservable.Select(kitchenSettings => TimeSpanUtils.Max(kitchenSettings.BeforeTimePeakModeChangeInterval, TimeSpan.Zero)).DistinctUntilChanged();
 
             var isManualTimePeakSubject = new Subject<bool?>();
-            var isManualTimePeakObservable = frontEntitiesManager.GetObserverableFor<IFrontCommonSettings>().Select(e => (bool?)e.Entity.IsManualTimePeak).Merge(isManualTimePeakSubject).DistinctUntilChanged()
+            var isManualTimePeakObservable = frontEntitiesManager.GetObserverableFor<IFrontCommonSettings>().Select(e => e.Entity.IsManualTimePeak).Merge(isManualTimePeakSubject).DistinctUntilChanged()
                 .CombineLatest(anyKitchenExistsObservable, (isManualTimePeak, anyKitchenExists) =>
                 {
                     // Without any kitchen section the manual setting is ignored, and the schedule

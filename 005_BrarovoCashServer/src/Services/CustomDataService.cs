@@ -689,8 +689,8 @@ namespace Brarovo.CashServer.Services
 
 				// Создаем экземпляр нужного класса 
 				serviceInstance = mainCashService.IsMainCash
-					? (ICustomDataServiceInstance)new MainCashCustomDataService(entitiesManager.FrontEntities)
-					: new TerminalCustomDataService(entitiesManager.FrontEntities);
+					? new MainCashCustomDataService(entitiesManager.FrontEntities)
+                    : new TerminalCustomDataService(entitiesManager.FrontEntities);
 
 				cts = new CancellationTokenSource();
 				customDataObsolescenceDuration = serializableConfigService.CashServerConfig.CustomDataObsolescenceDuration;

@@ -157,7 +157,7 @@ namespace Brarovo.CashServer.Services
                 return new PriceCategories.ManuallyAppliedPriceCategory(clientPriceCategory);
 
             return discountCard == null
-                ? (IAppliedPriceCategory) new PriceCategories.PriceCategoryByAuthCard(clientPriceCategory, authCard)
+                ? new PriceCategories.PriceCategoryByAuthCard(clientPriceCategory, authCard)
                 : new PriceCategories.PriceCategoryByDiscountCard(clientPriceCategory, discountCard, customerId);
         }
 

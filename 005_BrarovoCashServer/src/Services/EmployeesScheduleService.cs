@@ -107,20 +107,20 @@ namespace Brarovo.CashServer.Services
 				return true;
 			}
 			Dictionary<Guid, IGrouping<Guid, EmployeeScheduleItem>> newScheduleItemsGroupedByUserId = (from si in newScheduleItems
-				group si by ((EmployeeIntervalEntry)si).Employee.Id).ToDictionary((IGrouping<Guid, EmployeeScheduleItem> group) => group.Key);
+				group si by si.Employee.Id).ToDictionary((IGrouping<Guid, EmployeeScheduleItem> group) => group.Key);
 			if (newScheduleItemsGroupedByUserId.Count != sortedScheduleItemsByUser.Count)
 			{
 				return true;
 			}
 			// With equal counts, the user ids must also match as sets, so the indexer below always
 			// finds each stored user.
-			if (!newScheduleItemsGroupedByUserId.Keys.SetEqual(sortedScheduleItemsByUser.Keys.Select((IUser user) => ((IWithId<Guid>)user).Id)))
+			if (!newScheduleItemsGroupedByUserId.Keys.SetEqual(sortedScheduleItemsByUser.Keys.Select((IUser user) => user.Id)))
 			{
 				return true;
 			}
 			foreach (KeyValuePair<IUser, List<ScheduleItem>> kvp2 in sortedScheduleItemsByUser)
 			{
-				Guid guid = ((IWithId<Guid>)kvp2.Key).Id;
+				Guid guid = kvp2.Key.Id;
 				List<ScheduleItem> value = kvp2.Value;
 				IGrouping<Guid, EmployeeScheduleItem> grouping = newScheduleItemsGroupedByUserId[guid];
 				if (grouping.Count() != value.Count)
@@ -130,16 +130,16 @@ namespace Brarovo.CashServer.Services
 				// The new items are sorted with the same keys as the stored lists, so Zip compares
 				// items pairwise in matching positions.
 				IOrderedEnumerable<EmployeeScheduleItem> orderedEnumerable = from si in grouping
-					orderby ((EmployeeIntervalEntry)si).DateFrom.GetValueOrFakeDefault() , ((EmployeeIntervalEntry)si).DateTo.GetValueOrFakeDefault() , ((EmployeeIntervalEntry)si).Role?.Id ?? Guid.Empty
+					orderby si.DateFrom.GetValueOrFakeDefault() , si.DateTo.GetValueOrFakeDefault() , si.Role?.Id ?? Guid.Empty
 					select si;
 				Func<EmployeeScheduleItem, ScheduleItem, bool> predicate = delegate(EmployeeScheduleItem newItem, ScheduleItem oldItem)
 				{
-					if (((EmployeeIntervalEntry)newItem).DateFrom.GetValueOrFakeDefault() != oldItem.From || ((EmployeeIntervalEntry)newItem).DateTo.GetValueOrFakeDefault() != oldItem.To)
+					if (newItem.DateFrom.GetValueOrFakeDefault() != oldItem.From || newItem.DateTo.GetValueOrFakeDefault() != oldItem.To)
 					{
 						return false;
 					}
 					// Roles are equal when both are null or both have the same id.
-					return (((object)((EmployeeIntervalEntry)newItem).Role != null) ? (oldItem.Role != null && ((EmployeeIntervalEntry)newItem).Role.Id == oldItem.Role.Id) : (oldItem.Role == null)) ? true : false;
+					return ((newItem.Role != null) ? (oldItem.Role != null && newItem.Role.Id == oldItem.Role.Id) : (oldItem.Role == null)) ? true : false;
 				};
 				if (orderedEnumerable.Zip(value, predicate).Any((bool isEqual) => !isEqual))
 				{

@@ -111,7 +111,7 @@ namespace Brarovo.CashServer.Services
             if (cashServerDriverSub != null)
             {
                 device.Driver = cashServerDriverSub.IsCashServer
-                                    ? (AgentDriver)cashServerDriverSub.ToCashServerDriver()
+                                    ? cashServerDriverSub.ToCashServerDriver()
                                     : cashServerDriverSub.ToChequePrinterStub();
             }
 

@@ -227,13 +227,13 @@ namespace Brarovo.CashServer.Services
 
                 var operationKind = isPayIn ? OperationType.PayInCorrectionFfd11 : OperationType.PayOutCorrectionFfd11;
                 CashRegisterTask cashRegisterTask = isPayIn
-                    ? (CashRegisterTask) new PayInTask(cashRegister.Id, Math.Abs(payInOutSum), cashier)
+                    ? new PayInTask(cashRegister.Id, Math.Abs(payInOutSum), cashier)
                     {
-                        OperationKind = (int) operationKind
+                        OperationKind = (int)operationKind
                     }
-                    : (CashRegisterTask) new PayOutTask(cashRegister.Id, Math.Abs(payInOutSum), cashier)
+                    : new PayOutTask(cashRegister.Id, Math.Abs(payInOutSum), cashier)
                     {
-                        OperationKind = (int) operationKind
+                        OperationKind = (int)operationKind
                     };
                 // The builder is fetched or created per operation kind, session, order and
                 // register, so a repeated call finds the same pay-in or pay-out operation.
@@ -255,13 +255,13 @@ namespace Brarovo.CashServer.Services
 
                 var operationKind = isPayIn ? OperationType.PayInCorrectionFfd11 : OperationType.PayOutCorrectionFfd11;
                 CashRegisterTask cashRegisterTask = isPayIn
-                    ? (CashRegisterTask) new PayInTask(cashRegister.Id, Math.Abs(payInOutSum), cashier)
+                    ? new PayInTask(cashRegister.Id, Math.Abs(payInOutSum), cashier)
                     {
-                        OperationKind = (int) operationKind
+                        OperationKind = (int)operationKind
                     }
-                    : (CashRegisterTask) new PayOutTask(cashRegister.Id, Math.Abs(payInOutSum), cashier)
+                    : new PayOutTask(cashRegister.Id, Math.Abs(payInOutSum), cashier)
                     {
-                        OperationKind = (int) operationKind
+                        OperationKind = (int)operationKind
                     };
                 var builder = _blockingOperationHelper.GetOrCreateBuilder(isPayIn ? OperationType.PayInCorrectionFfd11 : OperationType.PayOutCorrectionFfd11, sessionId, orderId, cashRegister.Id, cashRegister.AgentId, cashRegisterTask);
                 CorrectionPayInOutFfd11(cashRegister, cashier, builder, payInOutSum, isPayIn, changeProgressBarMessage);

@@ -352,7 +352,7 @@ namespace Brarovo.CashServer.Services {
 				foreach (var sourceTransaction in oldTransactions) {
 					// Each clone gets a new id, so it never collides with a transaction already
 					// stored.
-					var transaction = (OrderPaymentTransaction)((OrderPaymentTransaction)sourceTransaction).DeepClone(Guid.NewGuid());
+					var transaction = ((OrderPaymentTransaction)sourceTransaction).DeepClone(Guid.NewGuid());
 					transaction.ModifiedInfo = OperationDateWrapper.GetOpInfo();
 					// Sums are negated; for example, a payment of 500 becomes a reversal of -500,
 					// and its currency sum is negated the same way.

@@ -175,7 +175,7 @@ namespace Brarovo.CashServer.Services
 						var noWriteoffRemovalType = Services.ServerEntities.GetAllNotDeleted<IRemovalType>().FirstOrDefault(
 							removalType => removalType.IsValidForReturnProducts(false));
 						var removalMethod = noWriteoffRemovalType != null ?
-							ServiceFactory.Instance.Orders.CreateNowriteoffDeletionMethod(noWriteoffRemovalType, comment) : (IOrderDeletionMethod) deletionMethod;
+							ServiceFactory.Instance.Orders.CreateNowriteoffDeletionMethod(noWriteoffRemovalType, comment) : deletionMethod;
 
 
 						// Services and other entries are handled by separate deletions, each with

@@ -157,7 +157,7 @@ namespace Brarovo.CashServer.Services
 			// change-capable or card-donation payment, unless it is a prepayment or automatic, so
 			// that payment counts only the amount actually kept. Example: 1000 cash against 850 of
 			// change-bearing payment with change 150 counts as 850.
-			var payments = orderPayments.Where(paymentItem => paymentItem.Sum > (decimal)0)
+			var payments = orderPayments.Where(paymentItem => paymentItem.Sum > 0)
 				.Select(
 					paymentItem => new
 					{

@@ -277,7 +277,7 @@ namespace Brarovo.CashServer.Services
                 // price of 50 comes back as -50; a missing item or a null price gives null for
                 // both kinds.
                 return priceListItemSource?.Price == null
-                    ? (decimal?)null
+                    ? null
                     : priceListItemKey.Product.IsForPurchase
                         ? -priceListItemSource.Price
                         : priceListItemSource.Price;

@@ -83,7 +83,7 @@ namespace Brarovo.CashServer.Services
               IClientPriceCategory priceCategory, Guid? priceListDocumentId = null)
             {
                 var priceListItem = GetPriceListItem(now, priceListItemKey, priceListDocumentId);
-                return priceListItem == null ? null : (bool?)GetIncludedInMenuByPriceList(priceListItem, priceCategory);
+                return priceListItem == null ? null : GetIncludedInMenuByPriceList(priceListItem, priceCategory);
             }
             
             private static bool GetIncludedInMenuByPriceList(PriceListItem priceListItem, IClientPriceCategory priceCategory)

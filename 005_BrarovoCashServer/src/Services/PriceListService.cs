@@ -328,7 +328,7 @@ namespace Brarovo.CashServer.Services
             {
                 // Guid.Empty marks "use base price list but none found", which callers can tell
                 // apart from null, meaning no selection at all.
-                return useBasePriceListDocument ? Guid.Empty : (Guid?)null;
+                return useBasePriceListDocument ? Guid.Empty : null;
             }
             return priceListDocument.Id;
         }

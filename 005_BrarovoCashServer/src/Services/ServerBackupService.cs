@@ -92,10 +92,10 @@ namespace Brarovo.CashServer.Services
                 var request = new FrontEntitiesBackupRequest((configService.Group.Current as IRmsCompatible<Brarovo.Data.Group>).NullSafeConvertTo())
                 {
                     CustomersKnownLocalRevision = knownRevisions.CustomersRevision == CommonEntitiesRmsSynchronization.InitialRmsRevision
-                        ? (long?)null
+                        ? null
                         : knownRevisions.CustomersRevision,
                     StreetsKnownLocalRevision = knownRevisions.StreetsRevision == CommonEntitiesRmsSynchronization.InitialRmsRevision
-                        ? (long?)null
+                        ? null
                         : knownRevisions.StreetsRevision
                 };
 
@@ -157,7 +157,7 @@ namespace Brarovo.CashServer.Services
             result.Id = source.Id;
             result.Deleted = source.IsDeleted;
             result.Timestamp = source.Timestamp;
-            result.TimestampId = source.TimestampId == Guid.Empty ? (Guid?)null : source.TimestampId;
+            result.TimestampId = source.TimestampId == Guid.Empty ? null : source.TimestampId;
             result.Name = source.Name;
             result.Surname = source.Surname;
             result.Nick = source.Nick;

@@ -215,7 +215,7 @@ namespace Brarovo.CashServer.Services
             {
                 return CalculatedStopListItems.TryGetValue(new FrontBalancesKey(product, productSize), out var productInfo)
                     ? productInfo.Amount
-                    : (decimal?)null;
+                    : null;
             }
         }
 

@@ -47,7 +47,7 @@ namespace Brarovo.CashServer.Services {
                 // other register gets the terminal variant, which forwards requests to the main
                 // register.
                 this.serviceInstance = this.mainCashService.IsMainCash
-                    ? (ISubscriptionRegistryServiceInstance)new SubscriptionRegistryServiceMainCash(
+                    ? new SubscriptionRegistryServiceMainCash(
                         this.configService,
                         this.entitiesManager.FrontEntities,
                         this.mainThreadDispatcher,

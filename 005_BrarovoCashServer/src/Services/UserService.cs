@@ -58,8 +58,8 @@ namespace Brarovo.CashServer.Services
 			// The main register keeps and changes the shared session data. Other terminals forward
 			// requests to it and keep a throttled local copy.
 			serviceInstance = mainCashService.IsMainCash
-				? (UserServiceInstanceBase) new MainCashUserService(entitiesManager.ServerEntities, configService, rmsUploadService, substitutionCardService, localDevicesService, personalSessions, personalSettings, Log)
-				: new TerminalUserService(entitiesManager.FrontEntities, entitiesManager.ServerEntities, personalSessions, personalSettings, Log);
+				? new MainCashUserService(entitiesManager.ServerEntities, configService, rmsUploadService, substitutionCardService, localDevicesService, personalSessions, personalSettings, Log)
+                : new TerminalUserService(entitiesManager.FrontEntities, entitiesManager.ServerEntities, personalSessions, personalSettings, Log);
 		}
 
 		#region IUserService Members

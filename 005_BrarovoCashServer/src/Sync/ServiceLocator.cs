@@ -107,7 +107,7 @@ namespace Brarovo.CashServer.Sync
 			}
 			// The keyed entry resolves the same TService singleton, so remote and local callers
 			// share one instance.
-			container.AddKeyedSingleton<IIpcService>(remoteServiceKey, (provider, _) => (IIpcService)provider.GetService<TService>());
+			container.AddKeyedSingleton<IIpcService>(remoteServiceKey, (provider, _) => provider.GetService<TService>());
 
 			container.AddSingleton<TRemoteService>(provider =>
 				RemoteServiceProxy<TRemoteService>.Decorate(
@@ -178,7 +178,7 @@ namespace Brarovo.CashServer.Sync
 			// TRemoteService and the keyed entry both resolve through the single TService
 			// instance.
 			services.AddSingleton(provider => provider.GetService<TService>() as TRemoteService);
-			services.AddKeyedSingleton<IIpcService>(remoteServiceKey, (provider, _) => (IIpcService)provider.GetService<TRemoteService>());
+			services.AddKeyedSingleton<IIpcService>(remoteServiceKey, (provider, _) => provider.GetService<TRemoteService>());
 
 			serviceNames.Add(serviceName);
 			RemoteContracts.Add(remoteServiceKey);

@@ -257,7 +257,7 @@ namespace Brarovo.CashServer.Sync
 				return new RequestProperties {
 					ClientId = clientId,
 					ServerId = Agent.Id,
-					RmsServerRevision = clientBehaviour is IRmsRevisionDependent ? serverEntitiesManager.EntitiesUpdateRevision : null as int?,
+					RmsServerRevision = clientBehaviour is IRmsRevisionDependent ? serverEntitiesManager.EntitiesUpdateRevision : null,
 				};
 			}
 		}

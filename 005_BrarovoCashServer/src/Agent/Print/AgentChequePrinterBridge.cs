@@ -322,7 +322,7 @@ namespace Brarovo.CashServer.Agent.Print
         {
             // The cast selects the register overload of PutTask, so the result updates register
             // status.
-            return AgentTaskExecuteHelper.ExecuteWithStartIfRequired(device, () => PutTask(device, (AgentMessage)billTask));
+            return AgentTaskExecuteHelper.ExecuteWithStartIfRequired(device, () => PutTask(device, billTask));
         }
     }
 }

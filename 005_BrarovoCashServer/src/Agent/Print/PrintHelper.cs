@@ -304,7 +304,7 @@ namespace Brarovo.CashServer.Agent.Print
 		public static ICharWidthProvider GetCharWidthProvider(PrinterDriver printerDriver) =>
 			printerDriver is PortWriterDriver
 				? CharWidthProviderFactory.Monospace
-				: (ICharWidthProvider)CharWidthProviderFactory.DefaultCharWidthProvider;
+				: CharWidthProviderFactory.DefaultCharWidthProvider;
 
 		public static IFontWidthProvider GetFontWidthProvider(PrinterDriver printerDriver, Guid deviceId, bool isFiscal = true) =>
 			FontWidthProviderFactory.GetProvider(printerDriver, deviceId, isFiscal);

@@ -236,7 +236,7 @@ namespace Brarovo.CashServer.Agent.Print
         {
             return PrintingDevices.TryGetValue(printingDeviceId, out var device)
                 ? device
-                : (IAgentDevice)ServiceFactory.Instance.ServerEntities.TryGet<IPrintingDevice>(printingDeviceId);
+                : ServiceFactory.Instance.ServerEntities.TryGet<IPrintingDevice>(printingDeviceId);
         }
 
         private static void CheckSection(IRestaurantSection section)

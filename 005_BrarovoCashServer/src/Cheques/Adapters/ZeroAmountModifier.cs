@@ -40,7 +40,7 @@ namespace Brarovo.CashServer.Cheques.Adapters
 		/// </summary>
 		public IEnumerable<IDishOrderEntry> BaseOrderEntries => throw new NotSupportedException();
 
-		public string Name => ((IProductTreeEntity)choiceBinding.Product).Name;
+		public string Name => choiceBinding.Product.Name;
 
 		public string KitchenName => choiceBinding.Product.GetKitchenNameOrDefault();
 

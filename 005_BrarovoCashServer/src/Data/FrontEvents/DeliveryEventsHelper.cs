@@ -265,7 +265,7 @@ namespace Brarovo.CashServer.Data.FrontEvents
             builder.SetAttribute("deliveryCancelComment", delivery.CancelComment);
 
             // Stored as a decimal, not an int.
-            builder.SetAttribute("deliveryPersonsCount", (decimal)personsCount);
+            builder.SetAttribute("deliveryPersonsCount", personsCount);
         }
 
         private static string ConvertCustomer(ICustomer customer)

@@ -350,7 +350,7 @@ namespace Brarovo.CashServer.Data.FrontEvents {
             // The event type records which limit choice the user made, "lessThanLimit" or
             // "exceedLimit".
             CreateOrderEvent(isLessThanLimit ? "lessThanLimit" : "exceedLimit", order, authUser)
-                .SetAttribute("dishes", CreateDishesList(order, (IEnumerable<IRootOrderItem>)order.Items)).SaveEvent();
+                .SetAttribute("dishes", CreateDishesList(order, order.Items)).SaveEvent();
         }
 
         /// <summary>

@@ -139,7 +139,7 @@ namespace Brarovo.CashServer.Data.FrontEvents
 		/// </summary>
 		private static IUserEventBuilder AddProductStockAttributed(this IUserEventBuilder builder, IProduct product, decimal amount)
 		{
-			return builder.SetAttribute("product", (IRootEntity)product).SetAttribute("amount", amount);
+			return builder.SetAttribute("product", product).SetAttribute("amount", amount);
 		}
 	}
 }

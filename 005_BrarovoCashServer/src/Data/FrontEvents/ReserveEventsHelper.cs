@@ -53,8 +53,8 @@ namespace Brarovo.CashServer.Data.FrontEvents
 		{
 			return new UserEventBuilder(eventType)
 				.SetAttribute("reserveId", reserve.Id)
-				.SetAttribute("numGuests", (decimal)reserve.GuestsCount)
-				.SetAttribute("auth", (IRootEntity)authUser);
+				.SetAttribute("numGuests", reserve.GuestsCount)
+				.SetAttribute("auth", authUser);
 		}
 	}
 }

@@ -45,14 +45,14 @@ namespace Brarovo.CashServer.Data.FrontEvents
                 var currentUserSession = Services.ServiceFactory.Instance.CurrentUser.ActiveSession;
                 if (currentUserSession != null)
                 {
-                    SetAttribute("user", (Framework.Data.IRootEntity)currentUserSession.User);
+                    SetAttribute("user", currentUserSession.User);
                 }
             }
             if (!usedAttributeNames.Contains("terminal"))
             {
                 // A null local terminal sets nothing, but the name "terminal" is still counted as
                 // used.
-                SetAttribute("terminal", (Framework.Data.IRootEntity)Services.ServiceFactory.Instance.LocalDevices.LocalTerminal);
+                SetAttribute("terminal", Services.ServiceFactory.Instance.LocalDevices.LocalTerminal);
             }
             if (!usedAttributeNames.Contains("session"))
             {

@@ -58,7 +58,7 @@ namespace Brarovo.CashServer.Data.PriceList
             // compares references.
             items = itemDtos.ToDictionary(
                 kvp => new PriceListItemKeyStorage(
-                    (IProduct)ServiceFactory.Instance.EntitiesManager.ServerEntities.Get<Product>(kvp.Key.Product.Id),
+                    ServiceFactory.Instance.EntitiesManager.ServerEntities.Get<Product>(kvp.Key.Product.Id),
                     kvp.Key.ProductSize != null ? ServiceFactory.Instance.EntitiesManager.ServerEntities.Get<ProductSize>(kvp.Key.ProductSize.Id) : null),
                 kvp => (IPriceListItem)new PriceListItem(kvp.Value));
         }

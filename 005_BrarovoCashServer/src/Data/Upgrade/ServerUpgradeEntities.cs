@@ -49,7 +49,7 @@ namespace Brarovo.CashServer.Data.Upgrade
       // TimeSpan. For example, 0 seconds gives null and 90 seconds gives 1.5 minutes.
       ExpectedRmsUpgradeDuration = source.ExpectedServerUpgradeDurationSeconds > 0
         ? TimeSpan.FromSeconds(source.ExpectedServerUpgradeDurationSeconds)
-        : (TimeSpan?) null;
+        : null;
       Revision = source.Revision;
     }
   }

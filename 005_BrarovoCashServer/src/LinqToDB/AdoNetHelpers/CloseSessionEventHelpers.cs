@@ -118,11 +118,11 @@ namespace Brarovo.CashServer.LinqToDB.AdoNetHelpers
                 User = record.IsDBNull(ColumnIndices.User) ? null : CashServerMappingSchema.Instance.ConvertChangeType<IUser>(record.GetGuid(ColumnIndices.User), deserializationContext),
                 SessionId = record.GetGuid(ColumnIndices.SessionId),
                 SessionNumber = record.GetInt32(ColumnIndices.SessionNumber),
-                FiscalNumber = record.IsDBNull(ColumnIndices.FiscalNumber) ? (int?) null : record.GetInt32(ColumnIndices.FiscalNumber),
+                FiscalNumber = record.IsDBNull(ColumnIndices.FiscalNumber) ? null : record.GetInt32(ColumnIndices.FiscalNumber),
                 CashRegNumber = record.GetInt32(ColumnIndices.CashRegNumber),
                 CashRegSerial = record.IsDBNull(ColumnIndices.CashRegSerial) ? null : record.GetString(ColumnIndices.CashRegSerial),
                 OpenDate = record.GetDateTime(ColumnIndices.OpenDate),
-                CloseDate = record.IsDBNull(ColumnIndices.CloseDate) ? (DateTime?) null : record.GetDateTime(ColumnIndices.CloseDate),
+                CloseDate = record.IsDBNull(ColumnIndices.CloseDate) ? null : record.GetDateTime(ColumnIndices.CloseDate),
                 Manager = record.IsDBNull(ColumnIndices.Manager) ? null : CashServerMappingSchema.Instance.ConvertChangeType<IUser>(record.GetGuid(ColumnIndices.Manager), deserializationContext),
                 ResponsibleUser = record.IsDBNull(ColumnIndices.ResponsibleUser) ? null : CashServerMappingSchema.Instance.ConvertChangeType<IUser>(record.GetGuid(ColumnIndices.ResponsibleUser), deserializationContext),
                 SessionStartCash = record.GetDecimal(ColumnIndices.SessionStartCash),
@@ -134,7 +134,7 @@ namespace Brarovo.CashServer.LinqToDB.AdoNetHelpers
                 PayIn = record.GetDecimal(ColumnIndices.PayIn),
                 PayOut = record.GetDecimal(ColumnIndices.PayOut),
                 PayIncome = record.GetDecimal(ColumnIndices.PayIncome),
-                CashRemain = record.IsDBNull(ColumnIndices.CashRemain) ? (decimal?) null : record.GetDecimal(ColumnIndices.CashRemain),
+                CashRemain = record.IsDBNull(ColumnIndices.CashRemain) ? null : record.GetDecimal(ColumnIndices.CashRemain),
                 CashDiff = record.GetDecimal(ColumnIndices.CashDiff),
                 TaxpayerIdNumber = record.IsDBNull(ColumnIndices.TaxpayerIdNumber) ? null : record.GetString(ColumnIndices.TaxpayerIdNumber)
             };

@@ -175,7 +175,7 @@ namespace Brarovo.CashServer.LinqToDB.AdoNetHelpers
             builder.BraratroBizId = record.GetGuid(ColumnIndices.BraratroBizId);
             builder.InBlackList = record.GetBoolean(ColumnIndices.InBlackList);
             builder.BlackListReason = record.IsDBNull(ColumnIndices.BlackListReason) ? null : record.GetString(ColumnIndices.BlackListReason);
-            builder.DateCreated = record.IsDBNull(ColumnIndices.DateCreated) ? (DateTime?)null : record.GetDateTime(ColumnIndices.DateCreated);
+            builder.DateCreated = record.IsDBNull(ColumnIndices.DateCreated) ? null : record.GetDateTime(ColumnIndices.DateCreated);
             // Same Guid-to-reference conversion as the linked counteragent, for the
             // MarketingSourceId column.
             builder.MarketingSource = record.IsDBNull(ColumnIndices.MarketingSource)
@@ -183,8 +183,8 @@ namespace Brarovo.CashServer.LinqToDB.AdoNetHelpers
                 : CashServerMappingSchema.Instance.ConvertChangeType<IMarketingSource>(
                     record.GetGuid(ColumnIndices.MarketingSource),
                     deserializationContext);
-            builder.LastOrderDate = record.IsDBNull(ColumnIndices.LastOrderDate) ? (DateTime?)null : record.GetDateTime(ColumnIndices.LastOrderDate);
-            builder.BirthDate = record.IsDBNull(ColumnIndices.BirthDate) ? (DateTime?)null : record.GetDateTime(ColumnIndices.BirthDate);
+            builder.LastOrderDate = record.IsDBNull(ColumnIndices.LastOrderDate) ? null : record.GetDateTime(ColumnIndices.LastOrderDate);
+            builder.BirthDate = record.IsDBNull(ColumnIndices.BirthDate) ? null : record.GetDateTime(ColumnIndices.BirthDate);
             // The integer is cast to the enum without a range check, so a value outside the
             // defined members is carried through as it is. The same applies to PersonalDataStatus
             // below.
@@ -193,11 +193,11 @@ namespace Brarovo.CashServer.LinqToDB.AdoNetHelpers
             builder.ReceivesLoyaltySystemNotifications = record.GetBoolean(ColumnIndices.ReceivesLoyaltySystemNotifications);
             builder.ReceivesPromotionalNotifications = record.GetBoolean(ColumnIndices.ReceivesPromotionalNotifications);
             // Consent is three-valued: NULL stays null, distinct from an explicit false.
-            builder.PersonalDataConsent = record.IsDBNull(ColumnIndices.PersonalDataConsent) ? (bool?)null : record.GetBoolean(ColumnIndices.PersonalDataConsent);
-            builder.ConsentDateFrom = record.IsDBNull(ColumnIndices.ConsentDateFrom) ? (DateTime?)null : record.GetDateTime(ColumnIndices.ConsentDateFrom);
-            builder.ConsentDateTo = record.IsDBNull(ColumnIndices.ConsentDateTo) ? (DateTime?)null : record.GetDateTime(ColumnIndices.ConsentDateTo);
-            builder.ProcessingDateFrom = record.IsDBNull(ColumnIndices.ProcessingDateFrom) ? (DateTime?)null : record.GetDateTime(ColumnIndices.ProcessingDateFrom);
-            builder.ProcessingDateTo = record.IsDBNull(ColumnIndices.ProcessingDateTo) ? (DateTime?)null : record.GetDateTime(ColumnIndices.ProcessingDateTo);
+            builder.PersonalDataConsent = record.IsDBNull(ColumnIndices.PersonalDataConsent) ? null : record.GetBoolean(ColumnIndices.PersonalDataConsent);
+            builder.ConsentDateFrom = record.IsDBNull(ColumnIndices.ConsentDateFrom) ? null : record.GetDateTime(ColumnIndices.ConsentDateFrom);
+            builder.ConsentDateTo = record.IsDBNull(ColumnIndices.ConsentDateTo) ? null : record.GetDateTime(ColumnIndices.ConsentDateTo);
+            builder.ProcessingDateFrom = record.IsDBNull(ColumnIndices.ProcessingDateFrom) ? null : record.GetDateTime(ColumnIndices.ProcessingDateFrom);
+            builder.ProcessingDateTo = record.IsDBNull(ColumnIndices.ProcessingDateTo) ? null : record.GetDateTime(ColumnIndices.ProcessingDateTo);
             builder.PersonalDataStatus = (PersonalDataStatus)record.GetInt32(ColumnIndices.PersonalDataStatus);
             return builder;
         }

@@ -62,8 +62,8 @@ namespace Brarovo.CashServer.LinqToDB.AdoNetHelpers
             {
                 AlcCode = record.GetString(ColumnIndices.AlcCode),
                 FullName = record.GetString(ColumnIndices.FullName),
-                Capacity = record.IsDBNull(ColumnIndices.Capacity) ? null : (decimal?)record.GetDecimal(ColumnIndices.Capacity),
-                Packed = record.IsDBNull(ColumnIndices.Packed) ? null : (bool?)record.GetBoolean(ColumnIndices.Packed),
+                Capacity = record.IsDBNull(ColumnIndices.Capacity) ? null : record.GetDecimal(ColumnIndices.Capacity),
+                Packed = record.IsDBNull(ColumnIndices.Packed) ? null : record.GetBoolean(ColumnIndices.Packed),
             };
         }
 

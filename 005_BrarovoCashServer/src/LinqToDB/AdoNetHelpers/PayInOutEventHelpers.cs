@@ -199,26 +199,26 @@ namespace Brarovo.CashServer.LinqToDB.AdoNetHelpers
             // Only the Guid Id of the referenced cashier is stored. Read turns it back into an
             // IUser through the deserialization context.
             if (payInOutEvent.Cashier != null)
-                command.AddParameter("Cashier", (object)((IWithId<Guid>)payInOutEvent.Cashier).Id);
+                command.AddParameter("Cashier", payInOutEvent.Cashier.Id);
             else
                 command.AddParameter("Cashier", DBNull.Value);
             if (payInOutEvent.Account != null)
-                command.AddParameter("Account", (object)((IWithId<Guid>)payInOutEvent.Account).Id);
+                command.AddParameter("Account", payInOutEvent.Account.Id);
             else
                 command.AddParameter("Account", DBNull.Value);
             if (payInOutEvent.AccountTo != null)
-                command.AddParameter("AccountTo", (object)((IWithId<Guid>)payInOutEvent.AccountTo).Id);
+                command.AddParameter("AccountTo", payInOutEvent.AccountTo.Id);
             else
                 command.AddParameter("AccountTo", DBNull.Value);
             if (payInOutEvent.Counteragent != null)
-                command.AddParameter("Counteragent", (object)((IWithId<Guid>)payInOutEvent.Counteragent).Id);
+                command.AddParameter("Counteragent", payInOutEvent.Counteragent.Id);
             else
                 command.AddParameter("Counteragent", DBNull.Value);
             // Type is converted the same way as EventType, so the stored form matches what Read
             // expects.
             command.AddParameter("Type", CashServerMappingSchema.Instance.ConvertParameterValue(payInOutEvent.Type, typeof (TransactionType)));
             if (payInOutEvent.PayInOutType != null)
-                command.AddParameter("PayInOutType", (object)((IWithId<Guid>)payInOutEvent.PayInOutType).Id);
+                command.AddParameter("PayInOutType", payInOutEvent.PayInOutType.Id);
             else
                 command.AddParameter("PayInOutType", DBNull.Value);
             if (payInOutEvent.PaymentOwner != null)
@@ -227,15 +227,15 @@ namespace Brarovo.CashServer.LinqToDB.AdoNetHelpers
                 command.AddParameter("PaymentOwner", DBNull.Value);
             command.AddParameter("PaymentSum", payInOutEvent.PaymentSum);
             if (payInOutEvent.CashRegister != null)
-                command.AddParameter("CashRegister", (object)((IWithId<Guid>)payInOutEvent.CashRegister).Id);
+                command.AddParameter("CashRegister", payInOutEvent.CashRegister.Id);
             else
                 command.AddParameter("CashRegister", DBNull.Value);
             if (payInOutEvent.ExternalCashDrawer != null)
-                command.AddParameter("ExternalCashDrawer", (object)((IWithId<Guid>)payInOutEvent.ExternalCashDrawer).Id);
+                command.AddParameter("ExternalCashDrawer", payInOutEvent.ExternalCashDrawer.Id);
             else
                 command.AddParameter("ExternalCashDrawer", DBNull.Value);
             if (payInOutEvent.CashFlowCategory != null)
-                command.AddParameter("CashFlowCategory", (object)((IWithId<Guid>)payInOutEvent.CashFlowCategory).Id);
+                command.AddParameter("CashFlowCategory", payInOutEvent.CashFlowCategory.Id);
             else
                 command.AddParameter("CashFlowCategory", DBNull.Value);
             command.AddParameter("IsWaiterDebt", payInOutEvent.IsWaiterDebt);
@@ -278,24 +278,24 @@ namespace Brarovo.CashServer.LinqToDB.AdoNetHelpers
             else
                 command.AddParameter("Comment", DBNull.Value);
             if (payInOutEvent.Cashier != null)
-                command.AddParameter("Cashier", (object)((IWithId<Guid>)payInOutEvent.Cashier).Id);
+                command.AddParameter("Cashier", payInOutEvent.Cashier.Id);
             else
                 command.AddParameter("Cashier", DBNull.Value);
             if (payInOutEvent.Account != null)
-                command.AddParameter("Account", (object)((IWithId<Guid>)payInOutEvent.Account).Id);
+                command.AddParameter("Account", payInOutEvent.Account.Id);
             else
                 command.AddParameter("Account", DBNull.Value);
             if (payInOutEvent.AccountTo != null)
-                command.AddParameter("AccountTo", (object)((IWithId<Guid>)payInOutEvent.AccountTo).Id);
+                command.AddParameter("AccountTo", payInOutEvent.AccountTo.Id);
             else
                 command.AddParameter("AccountTo", DBNull.Value);
             if (payInOutEvent.Counteragent != null)
-                command.AddParameter("Counteragent", (object)((IWithId<Guid>)payInOutEvent.Counteragent).Id);
+                command.AddParameter("Counteragent", payInOutEvent.Counteragent.Id);
             else
                 command.AddParameter("Counteragent", DBNull.Value);
             command.AddParameter("Type", CashServerMappingSchema.Instance.ConvertParameterValue(payInOutEvent.Type, typeof (TransactionType)));
             if (payInOutEvent.PayInOutType != null)
-                command.AddParameter("PayInOutType", (object)((IWithId<Guid>)payInOutEvent.PayInOutType).Id);
+                command.AddParameter("PayInOutType", payInOutEvent.PayInOutType.Id);
             else
                 command.AddParameter("PayInOutType", DBNull.Value);
             if (payInOutEvent.PaymentOwner != null)
@@ -304,15 +304,15 @@ namespace Brarovo.CashServer.LinqToDB.AdoNetHelpers
                 command.AddParameter("PaymentOwner", DBNull.Value);
             command.AddParameter("PaymentSum", payInOutEvent.PaymentSum);
             if (payInOutEvent.CashRegister != null)
-                command.AddParameter("CashRegister", (object)((IWithId<Guid>)payInOutEvent.CashRegister).Id);
+                command.AddParameter("CashRegister", payInOutEvent.CashRegister.Id);
             else
                 command.AddParameter("CashRegister", DBNull.Value);
             if (payInOutEvent.ExternalCashDrawer != null)
-                command.AddParameter("ExternalCashDrawer", (object)((IWithId<Guid>)payInOutEvent.ExternalCashDrawer).Id);
+                command.AddParameter("ExternalCashDrawer", payInOutEvent.ExternalCashDrawer.Id);
             else
                 command.AddParameter("ExternalCashDrawer", DBNull.Value);
             if (payInOutEvent.CashFlowCategory != null)
-                command.AddParameter("CashFlowCategory", (object)((IWithId<Guid>)payInOutEvent.CashFlowCategory).Id);
+                command.AddParameter("CashFlowCategory", payInOutEvent.CashFlowCategory.Id);
             else
                 command.AddParameter("CashFlowCategory", DBNull.Value);
             command.AddParameter("IsWaiterDebt", payInOutEvent.IsWaiterDebt);
@@ -331,7 +331,7 @@ namespace Brarovo.CashServer.LinqToDB.AdoNetHelpers
                 throw new ArgumentNullException(nameof (payInOutEvent));
             // A single event is wrapped into a one-element array so it follows the same upsert
             // path as a batch.
-            PayInOutEventHelpers.UpdateOrInsert((IReadOnlyCollection<PayInOutEvent>)new PayInOutEvent[1]
+            PayInOutEventHelpers.UpdateOrInsert(new PayInOutEvent[1]
             {
                 payInOutEvent
             }, transaction);

@@ -71,9 +71,9 @@ namespace Brarovo.CashServer.LinqToDB.AdoNetHelpers
 				FileName = record.GetString(ColumnIndices.FileName),
 				TypeName = record.GetString(ColumnIndices.TypeName),
 				ApiVersion = record.GetString(ColumnIndices.ApiVersion),
-				ModuleId = (record.IsDBNull(ColumnIndices.ModuleId)) ? (int?)null : record.GetInt32(ColumnIndices.ModuleId),
+				ModuleId = (record.IsDBNull(ColumnIndices.ModuleId)) ? null : record.GetInt32(ColumnIndices.ModuleId),
 				IsSingleInstance = record.GetBoolean(ColumnIndices.IsSingleInstance),
-				RestartOnCrash = (record.IsDBNull(ColumnIndices.RestartOnCrash)) ? (bool?)null : record.GetBoolean(ColumnIndices.RestartOnCrash),
+				RestartOnCrash = (record.IsDBNull(ColumnIndices.RestartOnCrash)) ? null : record.GetBoolean(ColumnIndices.RestartOnCrash),
 				LastWrite = record.GetInt64(ColumnIndices.LastWrite)
 			};
 		}

@@ -201,7 +201,7 @@ namespace Brarovo.CashServer.LinqToDB.AdoNetHelpers
             return new ProductsFoodComponentsTableItem
                    {
                         ProductId = record.GetGuid(ColumnIndices.ProductId),
-                        SizeId = record.IsDBNull(ColumnIndices.SizeId) ? null : (Guid?)record.GetGuid(ColumnIndices.SizeId),
+                        SizeId = record.IsDBNull(ColumnIndices.SizeId) ? null : record.GetGuid(ColumnIndices.SizeId),
                         ComponentId = record.GetGuid(ColumnIndices.ComponentId),
                         Amount = record.GetDecimal(ColumnIndices.Amount),
                         Priority = record.GetInt32(ColumnIndices.Priority),
@@ -366,7 +366,7 @@ namespace Brarovo.CashServer.LinqToDB.AdoNetHelpers
             return new ProductsFoodValuesTableItem
                    {
                         ProductId = record.GetGuid(ColumnIndices.ProductId),
-                        SizeId = record.IsDBNull(ColumnIndices.SizeId) ? null : (Guid?)record.GetGuid(ColumnIndices.SizeId),
+                        SizeId = record.IsDBNull(ColumnIndices.SizeId) ? null : record.GetGuid(ColumnIndices.SizeId),
                         Caloricity = record.GetDecimal(ColumnIndices.Caloricity),
                         DepartmentIds = record.IsDBNull(ColumnIndices.DepartmentIds) ? null : record.GetString(ColumnIndices.DepartmentIds),
                    };

@@ -205,19 +205,19 @@ namespace Brarovo.CashServer.LinqToDB.AdoNetHelpers
 			// Colors are stored in a database form and converted back to RgbColor through the
 			// mapping schema. This is the inverse of the ConvertParameterValue call used when
 			// writing.
-			entity.Color = record.IsDBNull(ColumnIndices.Color) ? (Brarovo.CashServer.Services.Data.RgbColor?)null : (Brarovo.CashServer.Services.Data.RgbColor?)CashServerMappingSchema.Instance.ConvertChangeType(record.GetValue(ColumnIndices.Color), typeof(Brarovo.CashServer.Services.Data.RgbColor?));
-			entity.FontColor = record.IsDBNull(ColumnIndices.FontColor) ? (Brarovo.CashServer.Services.Data.RgbColor?)null : (Brarovo.CashServer.Services.Data.RgbColor?)CashServerMappingSchema.Instance.ConvertChangeType(record.GetValue(ColumnIndices.FontColor), typeof(Brarovo.CashServer.Services.Data.RgbColor?));
+			entity.Color = record.IsDBNull(ColumnIndices.Color) ? null : (Brarovo.CashServer.Services.Data.RgbColor?)CashServerMappingSchema.Instance.ConvertChangeType(record.GetValue(ColumnIndices.Color), typeof(Brarovo.CashServer.Services.Data.RgbColor?));
+			entity.FontColor = record.IsDBNull(ColumnIndices.FontColor) ? null : (Brarovo.CashServer.Services.Data.RgbColor?)CashServerMappingSchema.Instance.ConvertChangeType(record.GetValue(ColumnIndices.FontColor), typeof(Brarovo.CashServer.Services.Data.RgbColor?));
 			entity.Position = record.GetInt32(ColumnIndices.Position);
 			entity.Num = record.GetString(ColumnIndices.Num);
-			entity.ImageId = record.IsDBNull(ColumnIndices.ImageId) ? (Guid?)null : (Guid?)record.GetGuid(ColumnIndices.ImageId);
+			entity.ImageId = record.IsDBNull(ColumnIndices.ImageId) ? null : record.GetGuid(ColumnIndices.ImageId);
 			entity.FastCode = record.GetString(ColumnIndices.FastCode);
 			entity.PrechequePrintable = record.GetBoolean(ColumnIndices.PrechequePrintable);
 			entity.ChequePrintable = record.GetBoolean(ColumnIndices.ChequePrintable);
 			// Type and TransferType are converted by the mapping schema from the raw column value
 			// and become null when the column is NULL.
-			entity.Type = record.IsDBNull(ColumnIndices.Type) ? (Brarovo.Data.ProductType)null : (Brarovo.Data.ProductType)CashServerMappingSchema.Instance.ConvertChangeType(record.GetValue(ColumnIndices.Type), typeof(Brarovo.Data.ProductType));
+			entity.Type = record.IsDBNull(ColumnIndices.Type) ? null : (Brarovo.Data.ProductType)CashServerMappingSchema.Instance.ConvertChangeType(record.GetValue(ColumnIndices.Type), typeof(Brarovo.Data.ProductType));
 			entity.ItemCategory = record.IsDBNull(ColumnIndices.ItemCategory) ? null : CashServerMappingSchema.Instance.ConvertChangeType<Brarovo.CashServer.Services.Data.IProductItemCategory>(record.GetGuid(ColumnIndices.ItemCategory), deserializationContext);
-			entity.TransferType = record.IsDBNull(ColumnIndices.TransferType) ? (Brarovo.Data.ProductTransferType)null : (Brarovo.Data.ProductTransferType)CashServerMappingSchema.Instance.ConvertChangeType(record.GetValue(ColumnIndices.TransferType), typeof(Brarovo.Data.ProductTransferType));
+			entity.TransferType = record.IsDBNull(ColumnIndices.TransferType) ? null : (Brarovo.Data.ProductTransferType)CashServerMappingSchema.Instance.ConvertChangeType(record.GetValue(ColumnIndices.TransferType), typeof(Brarovo.Data.ProductTransferType));
 			entity.TaxCategory = record.IsDBNull(ColumnIndices.TaxCategory) ? null : CashServerMappingSchema.Instance.ConvertChangeType<Brarovo.CashServer.Services.Data.ITaxCategory>(record.GetGuid(ColumnIndices.TaxCategory), deserializationContext);
 			entity.CookingPlaceType = record.IsDBNull(ColumnIndices.CookingPlaceType) ? null : CashServerMappingSchema.Instance.ConvertChangeType<Brarovo.CashServer.Services.Data.ICookingPlaceType>(record.GetGuid(ColumnIndices.CookingPlaceType), deserializationContext);
 			entity.CookWithMainDish = record.GetBoolean(ColumnIndices.CookWithMainDish);
@@ -240,7 +240,7 @@ namespace Brarovo.CashServer.LinqToDB.AdoNetHelpers
 			entity.SalePrice = record.GetDecimal(ColumnIndices.SalePrice);
 			entity.CanSetOpenPrice = record.GetBoolean(ColumnIndices.CanSetOpenPrice);
 			// DefaultCourse is the only nullable integer column; NULL maps to a null Int32?.
-			entity.DefaultCourse = record.IsDBNull(ColumnIndices.DefaultCourse) ? (Int32?)null : (Int32?)record.GetInt32(ColumnIndices.DefaultCourse);
+			entity.DefaultCourse = record.IsDBNull(ColumnIndices.DefaultCourse) ? null : record.GetInt32(ColumnIndices.DefaultCourse);
 			entity.OuterEconomicActivityNomenclatureCode = record.IsDBNull(ColumnIndices.OuterEconomicActivityNomenclatureCode) ? null : CashServerMappingSchema.Instance.ConvertChangeType<Brarovo.CashServer.Services.Data.IOuterEconomicActivityNomenclatureCode>(record.GetGuid(ColumnIndices.OuterEconomicActivityNomenclatureCode), deserializationContext);
 			entity.UzFiscalCode = record.IsDBNull(ColumnIndices.UzFiscalCode) ? null : record.GetString(ColumnIndices.UzFiscalCode);
 			entity.CanChangeCookedDishAmount = record.GetBoolean(ColumnIndices.CanChangeCookedDishAmount);

@@ -151,12 +151,12 @@ namespace Brarovo.CashServer.LinqToDB.AdoNetHelpers {
 			result.IsAdmin = record.GetBoolean(ColumnIndices.IsAdmin);
 			// NULL in the name columns becomes a null string. Insert and Update write a null
 			// string back as DBNull, so null round-trips.
-			result.NameValue = record.IsDBNull(ColumnIndices.NameValue) ? (string)null : record.GetString(ColumnIndices.NameValue);
-			result.NameResourceId = record.IsDBNull(ColumnIndices.NameResourceId) ? (string)null : record.GetString(ColumnIndices.NameResourceId);
+			result.NameValue = record.IsDBNull(ColumnIndices.NameValue) ? null : record.GetString(ColumnIndices.NameValue);
+			result.NameResourceId = record.IsDBNull(ColumnIndices.NameResourceId) ? null : record.GetString(ColumnIndices.NameResourceId);
 			// ScheduleType is nullable: NULL gives null, and any other value goes through the
 			// mapping schema to RoleScheduleType. That matches the ConvertParameterValue call used
 			// on write.
-			result.ScheduleType = record.IsDBNull(ColumnIndices.ScheduleType) ? (RoleScheduleType?)null : (RoleScheduleType?)CashServerMappingSchema.Instance.ConvertChangeType(record.GetValue(ColumnIndices.ScheduleType), typeof(RoleScheduleType));
+			result.ScheduleType = record.IsDBNull(ColumnIndices.ScheduleType) ? null : (RoleScheduleType?)CashServerMappingSchema.Instance.ConvertChangeType(record.GetValue(ColumnIndices.ScheduleType), typeof(RoleScheduleType));
 			result.CanWorkBySubstitutedCard = record.GetBoolean(ColumnIndices.CanWorkBySubstitutedCard);
 			result.RequiresConfirmationForWorkOutOfSchedule = record.GetBoolean(ColumnIndices.RequiresConfirmationForWorkOutOfSchedule);
 			// AttendanceOvertime has no NULL check, so the stored value is always converted to

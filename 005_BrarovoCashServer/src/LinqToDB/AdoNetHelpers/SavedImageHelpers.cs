@@ -87,7 +87,7 @@ namespace Brarovo.CashServer.LinqToDB.AdoNetHelpers {
 			// byte[], so the column has to hold binary data.
 			return new SavedImage {
 				Id = record.GetGuid(ColumnIndices.Id),
-				Image = record.IsDBNull(ColumnIndices.Image) ? (byte[]) null : (byte[])record.GetValue(ColumnIndices.Image)
+				Image = record.IsDBNull(ColumnIndices.Image) ? null : (byte[])record.GetValue(ColumnIndices.Image)
 			};
 		}
 

@@ -106,7 +106,7 @@ namespace Brarovo.CashServer.LinqToDB.AdoNetHelpers
             using (var command = connection.CreateCommand())
             {
                 command.CommandText = "SELECT * FROM [SyncStates] WHERE [AgentId]=@AgentId";
-                command.AddParameter("AgentId", agentId, (DbType?)null);
+                command.AddParameter("AgentId", agentId, null);
                 command.Transaction = null;
 
                 using (var reader = command.ExecuteReader())
@@ -129,7 +129,7 @@ namespace Brarovo.CashServer.LinqToDB.AdoNetHelpers
             command.CommandText = "SELECT * FROM [SyncStates] WHERE [AgentId]=@AgentId";
             // The command may carry earlier parameters, which are removed before AgentId is bound.
             command.Parameters.Clear();
-            command.AddParameter("AgentId", agentId, (DbType?)null);
+            command.AddParameter("AgentId", agentId, null);
             // Any transaction on the passed command is dropped, so this read does not see
             // uncommitted changes made by that transaction.
             command.Transaction = null;
@@ -229,7 +229,7 @@ namespace Brarovo.CashServer.LinqToDB.AdoNetHelpers
                 {
                     command.CommandText = "DELETE FROM [SyncStates] WHERE [AgentId]=@AgentId";
                     command.Parameters.Clear();
-                    command.AddParameter("AgentId", id, (DbType?)null);
+                    command.AddParameter("AgentId", id, null);
 
                     // A missing id only affects zero rows, subject to ExecuteNonQueryChecked.
                     command.ExecuteNonQueryChecked();

@@ -100,7 +100,7 @@ namespace Brarovo.CashServer.LinqToDB.AdoNetHelpers
             using (var command = connection.CreateCommand())
             {
                 command.CommandText = "SELECT * FROM [TerminalLocks] WHERE [EntityId]=@EntityId";
-                command.AddParameter("EntityId", entityId, (DbType?)null);
+                command.AddParameter("EntityId", entityId, null);
                 command.Transaction = null;
 
                 using (var reader = command.ExecuteReader())
@@ -122,7 +122,7 @@ namespace Brarovo.CashServer.LinqToDB.AdoNetHelpers
 
             command.CommandText = "SELECT * FROM [TerminalLocks] WHERE [EntityId]=@EntityId";
             command.Parameters.Clear();
-            command.AddParameter("EntityId", entityId, (DbType?)null);
+            command.AddParameter("EntityId", entityId, null);
             // The caller's transaction is dropped, so locks added in that uncommitted transaction
             // are not seen.
             command.Transaction = null;
@@ -215,7 +215,7 @@ namespace Brarovo.CashServer.LinqToDB.AdoNetHelpers
                 {
                     command.CommandText = "DELETE FROM [TerminalLocks] WHERE [EntityId]=@EntityId";
                     command.Parameters.Clear();
-                    command.AddParameter("EntityId", id, (DbType?)null);
+                    command.AddParameter("EntityId", id, null);
 
                     command.ExecuteNonQueryChecked();
                 }

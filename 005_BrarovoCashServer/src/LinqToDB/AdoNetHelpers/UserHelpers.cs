@@ -171,8 +171,8 @@ namespace Brarovo.CashServer.LinqToDB.AdoNetHelpers
 			deserialized.Code = record.IsDBNull(ColumnIndices.Code) ? null : record.GetString(ColumnIndices.Code);
 			deserialized.CellPhone = record.IsDBNull(ColumnIndices.CellPhone) ? null : record.GetString(ColumnIndices.CellPhone);
 			deserialized.Email = record.IsDBNull(ColumnIndices.Email) ? null : record.GetString(ColumnIndices.Email);
-			deserialized.DeactivationDate = record.IsDBNull(ColumnIndices.DeactivationDate) ? (DateTime?) null : record.GetDateTime(ColumnIndices.DeactivationDate);
-			deserialized.ActivationDate = record.IsDBNull(ColumnIndices.ActivationDate) ? (DateTime?) null : record.GetDateTime(ColumnIndices.ActivationDate);
+			deserialized.DeactivationDate = record.IsDBNull(ColumnIndices.DeactivationDate) ? null : record.GetDateTime(ColumnIndices.DeactivationDate);
+			deserialized.ActivationDate = record.IsDBNull(ColumnIndices.ActivationDate) ? null : record.GetDateTime(ColumnIndices.ActivationDate);
 			deserialized.Type = (Brarovo.Data.UserType) record.GetInt32(ColumnIndices.Type);
 			deserialized.IsSystem = record.GetBoolean(ColumnIndices.IsSystem);
 			// Reference columns hold only a Guid. The mapping schema turns that Guid into the

@@ -255,7 +255,7 @@ namespace Brarovo.CashServer.Services.Api
             // after which disposal goes ahead with only a warning.
             this.notifications.OnCompleted();
             if (!externalNotificationsTask?.Task.Wait(timeoutOnDispose) ?? false)
-                Log.Warn("Timeout waiting for notifications pipeline to complete" as object);
+                Log.Warn("Timeout waiting for notifications pipeline to complete");
             // Limiter and token source are disposed only after the wait, since pending sends still
             // use them.
             this.notifications.Dispose();

@@ -23,7 +23,7 @@ namespace Brarovo.CashServer.Services.BraratroCard51
             AppliedDiscounts = ServiceFactory.Instance.Config.CalculateInternalAndBraratroCard51DiscountsIndependent
                                    ? new IAppliedDiscountItem[0]
                                    : ServiceFactory.Instance
-                                                   .Discounts.ApplyOrGetFixedDiscounts(order, (IOrderPrices)null)
+                                                   .Discounts.ApplyOrGetFixedDiscounts(order, null)
                                                    // Округление не работает в braratro.Chain
                                                    .Where(x => !x.IsRoundDiscount())
                                                    .ToArray();

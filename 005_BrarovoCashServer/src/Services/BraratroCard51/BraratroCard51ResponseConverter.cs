@@ -578,8 +578,8 @@ namespace Brarovo.CashServer.Services.BraratroCard51
 			// becomes OtherInvalidReason.
 			return
 				faultReason == null
-					? (CouponValidationFaultResult?)null
-					: (faultReason == QuarimexFaultReason.CouponIsNotValid
+					? null
+                    : (faultReason == QuarimexFaultReason.CouponIsNotValid
 						? CouponValidationFaultResult.Expired
 						: (faultReason == QuarimexFaultReason.CouponExpired
 							? CouponValidationFaultResult.Overdue

@@ -230,7 +230,7 @@ namespace Brarovo.CashServer.Services.Config
         /// <summary>
         /// Null while the current group is undetermined or no longer matches the terminal.
         /// </summary>
-        public CashServerRoutine? ActualRoutine => Group.IsValid ? Group.Current.ServiceMode : (CashServerRoutine?)null;
+        public CashServerRoutine? ActualRoutine => Group.IsValid ? Group.Current.ServiceMode : null;
 
         public bool DebugMode => CashServerDebugConfig.DebugMode;
 

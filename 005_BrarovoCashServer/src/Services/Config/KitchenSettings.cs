@@ -62,7 +62,7 @@ namespace Brarovo.CashServer.Services.Config
 
         private static TimeSpan? ToDuration(int seconds)
         {
-            return seconds > 0 ? TimeSpan.FromSeconds(seconds) : (TimeSpan?)null;
+            return seconds > 0 ? TimeSpan.FromSeconds(seconds) : null;
         }
 
         /// <summary>

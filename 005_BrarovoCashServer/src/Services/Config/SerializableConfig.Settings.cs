@@ -41,7 +41,7 @@ namespace Brarovo.CashServer.Configs
         public string UnitWeightMemoryCacheTimeoutString
         {
             get { return UnitWeightMemoryCacheTimeout?.ToString(); }
-            set { UnitWeightMemoryCacheTimeout = TimeSpan.TryParse(value, out var timeSpan) ? timeSpan : (TimeSpan?)null; }
+            set { UnitWeightMemoryCacheTimeout = TimeSpan.TryParse(value, out var timeSpan) ? timeSpan : null; }
         }
 
         /// <summary>Changes sent to the server in one batch (the upload queue sends at least one).</summary>

@@ -62,7 +62,7 @@ namespace Brarovo.CashServer.Services.Egais
             // Which variant is used is decided once, at Init. Calls made before Init have no
             // instance to run on.
             serviceInstance = mainCashService.IsMainCash
-                ? (EgaisMarkUnsealServiceInstanceBase)new MainCashEgaisMarkUnsealService(cashServer, entitiesManager.ServerEntities, configService, unsealedProducts, Log)
+                ? new MainCashEgaisMarkUnsealService(cashServer, entitiesManager.ServerEntities, configService, unsealedProducts, Log)
                 : new TerminalEgaisMarkUnsealService(entitiesManager.FrontEntities, unsealedProducts, Log);
         }
 
@@ -473,7 +473,7 @@ namespace Brarovo.CashServer.Services.Egais
                         p.ProductBarCode,
                         p.EgaisAlcCode,
                         p.EgaisMarkCode,
-                        p.UnpackedAmount / 10 is var x2 && x2 != null ? DecimalUtils.WeightRound((decimal)x2) : (decimal?)null,
+                        p.UnpackedAmount / 10 is var x2 && x2 != null ? DecimalUtils.WeightRound((decimal)x2) : null,
                         p.Volume,
                         user.ConvertTo(),
                         configService.Group.Current.ConvertTo(),

@@ -248,7 +248,7 @@ namespace Brarovo.CashServer.Services.Kitchen
 						// Only items that moved from cooking to the cooked status get a ready-item
 						// record for the waiter.
 						ProcessBaseOrderItemsIfExists(waiterReadyItems, (baseOrder, baseOrderItems) =>
-							baseOrderItems.ForEach(oi => readyOrderItemsService.CreateIfNecessary((IBaseOrder)baseOrder, oi)));
+							baseOrderItems.ForEach(oi => readyOrderItemsService.CreateIfNecessary(baseOrder, oi)));
 					}
 		
 					return updatedItems.ToArray();

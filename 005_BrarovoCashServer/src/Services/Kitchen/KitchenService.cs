@@ -383,7 +383,7 @@ namespace Brarovo.CashServer.Services.Kitchen
                 // Only the main cash desk gets the full implementation with all dependencies; any
                 // other terminal gets a TerminalKitchenService built with just the log.
                 ServiceInstance = _mainCashService.IsMainCash
-                    ? (IKitchenServiceInstance)new MainCashKitchenService(this, _cashServer, _entitiesManager, _entitiesManager.FrontEntities,
+                    ? new MainCashKitchenService(this, _cashServer, _entitiesManager, _entitiesManager.FrontEntities,
                         _entitiesManager.ServerEntities, _frontEventsService, _priceListService, _lockService, _configService, _cookingTimeService,
                         _readyOrderItemsService, _orderService, _mainCashService, _networkingService, _localDevicesService,
                         _rmsEntitiesExchangeService, _serializationService, _mainThreadDispatcher, _serviceCaller, _hostApplicationLifetime,

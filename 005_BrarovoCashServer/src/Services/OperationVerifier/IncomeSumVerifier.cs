@@ -29,8 +29,8 @@ namespace Brarovo.CashServer.Services.OperationVerifier
         {
             var state = new IncomeSumVerifierState
             {
-                CashSumBefore = cachedCashRegisterResult.HaveCashSum ? cachedCashRegisterResult.CashSum : (decimal?)null,
-                TotalIncomeSum = cachedCashRegisterResult.HaveTotalIncomeSum ? cachedCashRegisterResult.TotalIncomeSum : (decimal?)null
+                CashSumBefore = cachedCashRegisterResult.HaveCashSum ? cachedCashRegisterResult.CashSum : null,
+                TotalIncomeSum = cachedCashRegisterResult.HaveTotalIncomeSum ? cachedCashRegisterResult.TotalIncomeSum : null
             };
 
             // Clears any earlier response, so the result read afterwards belongs to this

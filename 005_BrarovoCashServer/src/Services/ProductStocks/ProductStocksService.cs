@@ -166,9 +166,9 @@ namespace Brarovo.CashServer.Services.ProductStocks
 				}
 
 				instance = configuration.IsCurrentAgentMaster
-					? (IProductStocksServiceRole) new MasterGroupService(entitiesManager.ServerEntities, entitiesManager.FrontEntities, frontEventsService,
-						cashServer, localDevicesService, serializationService, configService, configuration.MasterAgent, configuration.MasterGroup, configuration.Settings, hostApplicationLifetime)
-					: new SlaveGroupService(entitiesManager, entitiesManager.ServerEntities, entitiesManager.FrontEntities, serviceCaller, networkingService, localDevicesService,
+					? new MasterGroupService(entitiesManager.ServerEntities, entitiesManager.FrontEntities, frontEventsService,
+                        cashServer, localDevicesService, serializationService, configService, configuration.MasterAgent, configuration.MasterGroup, configuration.Settings, hostApplicationLifetime)
+                    : new SlaveGroupService(entitiesManager, entitiesManager.ServerEntities, entitiesManager.FrontEntities, serviceCaller, networkingService, localDevicesService,
 						rmsEntitiesExchangeService, serializationService, mainThreadDispatcher, configuration.MasterAgent, configuration.MasterGroup, hostApplicationLifetime);
 				Log.DebugFormat("Initialized service as {0}", instance.GetType().Name);
 			}

@@ -375,7 +375,7 @@ namespace Brarovo.CashServer.Services.Tapi
                 // instance.
                 ServiceInstance = mainCashService.IsMainCash
                     ? new MainCashTapiMonitorService(Log, entitiesManager.ServerEntities, configService, hostApplicationLifetime)
-                    : (ITapiMonitorServiceInstance)new TerminalTapiMonitorService(
+                    : new TerminalTapiMonitorService(
                         Log, networkingService, serviceCaller, localDevicesService, rmsEntitiesExchangeService, entitiesManager.ServerEntities, mainCashService, hostApplicationLifetime);
                 
                 ServiceInstance.CallInfoChanged += ServiceInstanceOnCallInfoChanged;

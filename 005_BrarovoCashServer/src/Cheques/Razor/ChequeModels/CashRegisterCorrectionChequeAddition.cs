@@ -27,10 +27,10 @@ namespace Brarovo.CashServer.Cheques.Razor.ChequeModels
             Order = order == null ? null : context.ConvertOrGetConverted(order);
             // An empty order id is exposed as null, so templates can test HasValue instead of
             // comparing against Guid.Empty.
-            OrderId = chequeTask.OrderId == Guid.Empty ? null as Guid? : chequeTask.OrderId;
+            OrderId = chequeTask.OrderId == Guid.Empty ? null : chequeTask.OrderId;
             // Order number 0 is treated as "no order" and exposed as null; a genuine order
             // numbered 0 would therefore print as absent.
-            OrderNumber = chequeTask.OrderNum == 0 ? null as int? : chequeTask.OrderNum;
+            OrderNumber = chequeTask.OrderNum == 0 ? null : chequeTask.OrderNum;
             OrganizationDetails = organizationDetails == null ? null : new DataModels.OrganizationDetailsInfo(organizationDetails);
         }
 

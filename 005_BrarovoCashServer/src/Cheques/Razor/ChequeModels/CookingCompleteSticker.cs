@@ -29,7 +29,7 @@ namespace Brarovo.CashServer.Cheques.Razor.ChequeModels
             Order = new KitchenOrder(order, order.Items.ToDictionary(i => i.BaseOrderItemId, i => i.GetAmount()), context);
             // A modifier is optional; it is looked up by its kitchen item id and cast to the
             // template modifier type.
-            Modifier = modifier != null ? (IKitchenOrderModifierItem) context.GetConverted(((Services.Data.Kitchen.IKitchenOrderItem) modifier).Id) : null;
+            Modifier = modifier != null ? (IKitchenOrderModifierItem) context.GetConverted(modifier.Id) : null;
             var compoundItem = item as IKitchenOrderCompoundItem;
             if (compoundItem != null)
             {

@@ -140,7 +140,7 @@ namespace Brarovo.CashServer.Cheques.Razor.DataModels
             PriceCategory = context.WrapContext.NullSafeWrapOrGetWrapped(order.GetCustomPriceCategory());
             DefaultPriceCategory = context.WrapContext.NullSafeWrapOrGetWrapped(order.DefaultPriceCategory);
             CloseInfo = order.CloseInfo == null ? null : new OrderCloseInfo(order, context, orderTaxes);
-            Reserve = context.NullSafeConvertOrGetConverted((ServicesData.IReserve)Services.FrontEntities.TryGet<IReserveEntity>(order.ReserveId));
+            Reserve = context.NullSafeConvertOrGetConverted(Services.FrontEntities.TryGet<IReserveEntity>(order.ReserveId));
             Delivery = order is IDeliveryOrder deliveryOrder ? context.NullSafeConvertOrGetConverted(deliveryOrder) : null;
             // A client binding exists only for table service common orders. ClientBindingImpl
             // throws for any other kind of order.

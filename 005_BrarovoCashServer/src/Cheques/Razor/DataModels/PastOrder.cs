@@ -55,7 +55,7 @@ namespace Brarovo.CashServer.Cheques.Razor.DataModels
             // 15}; null or empty input gives an empty list.
             fiscalChequeNumbers = order.FiscalChequeNumbers?.Any() == true
                 ? order.FiscalChequeNumbers.Select(s => (isNumeric: int.TryParse(s, NumberStyles.Integer, CultureInfo.InvariantCulture, out var num), num)).Where(x => x.isNumeric).Select(x => x.num).ToList()
-                : (IReadOnlyCollection<int>)new int[] { };
+                : (new int[] { });
         }
 
         #endregion init
@@ -184,7 +184,7 @@ namespace Brarovo.CashServer.Cheques.Razor.DataModels
         public int TableNumber => order.TableNumber;
 
         /// <see cref="IPastOrder.FiscalChequeNumber"/>
-        public int? FiscalChequeNumber => fiscalChequeNumbers.Count > 0 ? fiscalChequeNumbers.Last() : null as int?;
+        public int? FiscalChequeNumber => fiscalChequeNumbers.Count > 0 ? fiscalChequeNumbers.Last() : null;
 
         /// <see cref="IPastOrder.PublicExternalData"/>
         public IDictionary<string, string> PublicExternalData => (Dictionary<string, string>)order.PublicExternalData;

@@ -32,7 +32,7 @@ namespace Brarovo.CashServer.Data.Entities.Events
 			var payEvt = EventsManager.GetEvent(order.Id);
 			// The department is passed as an explicit typed null so the intended constructor
 			// overload is chosen.
-			return new Brarovo.Data.OrderBonusEvent(orderBonusEvent.id, null as Brarovo.Data.DepartmentEntity, orderBonusEvent.date,
+			return new Brarovo.Data.OrderBonusEvent(orderBonusEvent.id, null, orderBonusEvent.date,
 				payEvt.ConvertTo(), orderBonusEvent.bonus, orderBonusEvent.cancelled, orderBonusEvent.card)
 				{
 					Type = orderBonusEvent.type

@@ -101,7 +101,7 @@ namespace Brarovo.CashServer.LinqToDB.DataAccessors.FrontEntities {
                 reserve => reserve.ReservedTables,
                 (reserve, table) => new ReservesTablesTableItem {
                     ReserveId = reserve.Id,
-                    TableId = ((IWithId<Guid>)table).Id
+                    TableId = table.Id
                 });
         }
 

@@ -24,7 +24,7 @@ namespace Brarovo.CashServer.Services.BraratroCard51.Helpers
                 foreach (var property in JObject.Load(reader).Properties())
                 {
                     result[Guid.Parse(property.Name)] = property.Value.Type == JTokenType.Null
-                        ? (Guid?)null
+                        ? null
                         : Guid.Parse(property.Value.Value<string>());
                 }
 

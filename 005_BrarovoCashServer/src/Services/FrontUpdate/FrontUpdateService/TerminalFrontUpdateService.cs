@@ -243,7 +243,7 @@ namespace Brarovo.CashServer.Services.FrontUpdate.FrontUpdateService
                 return entity.SyncRevision;
             return entitiesManager.FrontEntities.GetDeletedSynchronizedFrontEntities().TryGetValue(entityId, out var revision)
                 ? revision
-                : (int?)null;
+                : null;
         }
 
         private EntityCheckInfo[] GetEntityCheckInfos(ICollection<Guid> queuedIds)

@@ -24,7 +24,7 @@ namespace Brarovo.CashServer.Data.Entities.CashServerEntities.EventsJournal
         public static bool? GetAttributeBoolean(this UserEvent userEvent, string name)
         {
             var value = Find(userEvent, name)?.ValueNumber;
-            return value == null ? (bool?)null : value.Value != decimal.Zero;
+            return value == null ? null : value.Value != decimal.Zero;
         }
 
         private static UserEventAttribute Find(UserEvent userEvent, string name)
