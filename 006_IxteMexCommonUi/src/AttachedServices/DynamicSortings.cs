@@ -314,7 +314,7 @@ namespace IxteMex.Common.Ui.AttachedServices {
                 if (propertyPath != null) {
                     return sortDirection == ListSortDirection.Ascending
                                ? new AscendingPropertyComparer(propertyPath)
-                               : (IComparer)new DescendingPropertyComparer(propertyPath);
+                               : new DescendingPropertyComparer(propertyPath);
                 }
                 var comparer = GetComparer(button);
                 if (comparer == null) {
@@ -322,7 +322,7 @@ namespace IxteMex.Common.Ui.AttachedServices {
                 }
                 return sortDirection == ListSortDirection.Ascending
                            ? new AscendingComparer(comparer)
-                           : (IComparer)new DescendingComparer(comparer);
+                           : new DescendingComparer(comparer);
             }
 
             private INotifyCollectionChanged GetCollection() {

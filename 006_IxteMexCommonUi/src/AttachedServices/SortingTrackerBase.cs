@@ -21,7 +21,7 @@ namespace IxteMex.Common.Ui.AttachedServices
     internal abstract class SortingTrackerBase<T> : DependencyObject where T : SortingTrackerBase<T>
     {
         protected static readonly DependencyPropertyKey PathPropertyKey =
-            DependencyPropertyHelper<T>.RegisterReadOnly(st => st.Path, (ObjectPath.Path)null, PathPropertyChanged);
+            DependencyPropertyHelper<T>.RegisterReadOnly(st => st.Path, null, PathPropertyChanged);
         protected static readonly DependencyProperty PathProperty = PathPropertyKey.DependencyProperty;
 
         private static readonly DependencyPropertyKey ViewPropertyKey =

@@ -111,12 +111,12 @@ namespace IxteMex.Common.Ui.AttachedServices
                 if (propertyName != null)
                 {
                     return sortDirection == ListSortDirection.Ascending ? new AscendingPropertyComparer(propertyName)
-                        : (IComparer)new DescendingPropertyComparer(propertyName);
+                        : new DescendingPropertyComparer(propertyName);
                 }
                 var comparer = StaticSortings.GetComparer(this.itemsControl);
                 return comparer == null ? null 
                     : sortDirection == ListSortDirection.Ascending ? new AscendingComparer(comparer) 
-                    : (IComparer)new DescendingComparer(comparer);
+                    : new DescendingComparer(comparer);
             }
 
             private INotifyCollectionChanged GetCollection()

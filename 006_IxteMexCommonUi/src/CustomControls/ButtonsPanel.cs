@@ -27,13 +27,13 @@ namespace IxteMex.Common.Ui.CustomControls
 	public sealed class ButtonsPanel : Panel
 	{
 		public static readonly DependencyProperty PluginButtonsProperty = DependencyPropertyHelper<ButtonsPanel>
-			.Register(o => o.PluginButtons, (IReadOnlyObservableCollectionSlim<IPluginButton>)null, OnPluginButtonsChanged);
+			.Register(o => o.PluginButtons, null, OnPluginButtonsChanged);
 
 		public static readonly DependencyProperty PluginToggleButtonStyleProperty = DependencyPropertyHelper<ButtonsPanel>
-			.Register(o => o.PluginToggleButtonStyle, (Style) null, OnPluginToggleButtonStyleChanged);
+			.Register(o => o.PluginToggleButtonStyle, null, OnPluginToggleButtonStyleChanged);
 
 		public static readonly DependencyProperty GroupButtonStyleProperty = DependencyPropertyHelper<ButtonsPanel>
-			.Register(o => o.GroupButtonStyle, (Style)null, OnGroupButtonStyleChanged);
+			.Register(o => o.GroupButtonStyle, null, OnGroupButtonStyleChanged);
 
 		public static readonly DependencyProperty PopupTitleProperty = DependencyPropertyHelper<ButtonsPanel>
 			.Register(o => o.PopupTitle, (string)null);

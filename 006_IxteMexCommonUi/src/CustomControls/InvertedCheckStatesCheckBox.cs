@@ -12,7 +12,7 @@ namespace IxteMex.Common.Ui.CustomControls
         {
             if (IsChecked == false)
             {
-                IsChecked = IsThreeState ? (bool?) null : true;
+                IsChecked = IsThreeState ? null : true;
             }
             else
             {

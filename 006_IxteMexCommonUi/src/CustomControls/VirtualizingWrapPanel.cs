@@ -60,11 +60,11 @@ namespace IxteMex.Common.Ui.CustomControls
             ComputedItemHeightPropertyKey = DependencyProperty.RegisterReadOnly("ComputedItemHeight", typeof(double), typeof(VirtualizingWrapPanel), new FrameworkPropertyMetadata(200.0));
             ComputedItemHeightProperty = ComputedItemHeightPropertyKey.DependencyProperty;
 
-            ItemWidthProperty = DependencyProperty.RegisterAttached("ItemWidth", typeof(double), typeof(VirtualizingWrapPanel), new FrameworkPropertyMetadata((double)200.0,
+            ItemWidthProperty = DependencyProperty.RegisterAttached("ItemWidth", typeof(double), typeof(VirtualizingWrapPanel), new FrameworkPropertyMetadata(200.0,
                 FrameworkPropertyMetadataOptions.AffectsMeasure | FrameworkPropertyMetadataOptions.AffectsArrange,
                 new PropertyChangedCallback(OnWidthChanged)));
 
-            ItemHeightProperty = DependencyProperty.RegisterAttached("ItemHeight", typeof(double), typeof(VirtualizingWrapPanel), new FrameworkPropertyMetadata((double)200.0,
+            ItemHeightProperty = DependencyProperty.RegisterAttached("ItemHeight", typeof(double), typeof(VirtualizingWrapPanel), new FrameworkPropertyMetadata(200.0,
                 FrameworkPropertyMetadataOptions.AffectsMeasure | FrameworkPropertyMetadataOptions.AffectsArrange,
                 new PropertyChangedCallback(OnHeightChanged)));
 

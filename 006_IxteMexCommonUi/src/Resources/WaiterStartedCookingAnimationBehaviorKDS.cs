@@ -26,7 +26,7 @@ namespace IxteMex.Common.Ui.Resources {
 		}
 
 		public object TrackingProperty {
-			get { return (object)GetValue(TrackingPropertyProperty); }
+			get { return GetValue(TrackingPropertyProperty); }
 			set { SetValue(TrackingPropertyProperty, value); }
 		}
 

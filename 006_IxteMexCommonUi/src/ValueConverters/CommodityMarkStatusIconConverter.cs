@@ -22,7 +22,7 @@ namespace IxteMex.Common.Ui.ValueConverters
                 ? (decimal) values[1]
                 : values[1] is int
                     ? (int) values[1]
-                    : (decimal) 0;
+                    : 0;
 
             // The amount is truncated before comparing, so 2.7 needs only 2 marks.
             return GetResourceData((entityCommodityMarkCount >= (int) commodityMarkInfoAmount) ? "CommodityMarkIcon" : "CommodityNoMarkIcon");

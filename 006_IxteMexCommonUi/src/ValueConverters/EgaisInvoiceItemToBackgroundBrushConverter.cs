@@ -32,7 +32,7 @@ namespace IxteMex.Common.Ui.ValueConverters {
 
 			// For beer with no box marks and nothing received, there is no background either.
 			// SourceItem must be an EgaisAbstractInvoiceItem or the cast throws.
-			if (item.IsBeer && !((EgaisAbstractInvoiceItem)item.SourceItem).MarksByBox.Any() && item.ActualAmount == decimal.Zero) {
+			if (item.IsBeer && !item.SourceItem.MarksByBox.Any() && item.ActualAmount == decimal.Zero) {
 				return null;
 			}
 

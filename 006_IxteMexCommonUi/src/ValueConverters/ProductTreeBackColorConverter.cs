@@ -47,7 +47,7 @@ namespace IxteMex.Common.Ui.ValueConverters
 			// cast gives both branches of the conditional one type.
 			return model is IProductModel
 				? ThemeManager.Block_Normal_Background
-				: (Brush)ThemeManager.ThemeBrush_Background;
+				: ThemeManager.ThemeBrush_Background;
 		}
 
 		/// <summary>

@@ -44,7 +44,7 @@ namespace IxteMex.Common.Ui.ValueConverters
             // matching the background converter's split.
             return model is IProductModel
                 ? ThemeManager.Block_Normal_Foreground
-                : (Brush) ThemeManager.PageItem_Normal_Foreground;
+                : ThemeManager.PageItem_Normal_Foreground;
         }
 
         /// <summary>

@@ -146,7 +146,7 @@ namespace IxteMex.Common.Ui.MvcFramework.ModelInterfaces
 		/// </summary>
 		public bool Equals(IReadOnlyList<ITableModel> other)
 		{
-			return other != null && (this == other || (this.tables.Length == other.Count && (this.tables.Length == 1 ? ((IWithId<Guid>)this.tables[0]).Id == ((IWithId<Guid>)other[0]).Id : this.tables.SequenceEqual(other, EntityEqualityComparer<ITableModel>.Default))));
+			return other != null && (this == other || (this.tables.Length == other.Count && (this.tables.Length == 1 ? this.tables[0].Id == other[0].Id : this.tables.SequenceEqual(other, EntityEqualityComparer<ITableModel>.Default))));
 		}
 
 		public override bool Equals(object obj)

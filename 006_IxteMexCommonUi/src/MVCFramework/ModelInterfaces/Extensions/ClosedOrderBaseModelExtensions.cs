@@ -52,7 +52,7 @@ namespace IxteMex.Common.Ui.MvcFramework.ModelInterfaces.Extensions
 
             // Formats with the current UI culture; returns null if the converter gives back a
             // non-string.
-            return decimalToMoneyConverter.Convert((object)amount, typeof(string), null, CultureInfo.CurrentUICulture) as string;
+            return decimalToMoneyConverter.Convert(amount, typeof(string), null, CultureInfo.CurrentUICulture) as string;
         }
     }
 }

@@ -21,7 +21,7 @@ namespace IxteMex.Common.Ui.MvcFramework.ModelInterfaces.Search
 			get
 			{
 				// ReSharper disable once SuspiciousBaseMemberAccess
-				return ((IProductTreeNodeModel) this.Matches.Object).LocalizedName;
+				return Matches.Object.LocalizedName;
 			}
 		}
 
