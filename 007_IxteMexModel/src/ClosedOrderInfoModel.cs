@@ -139,8 +139,8 @@ namespace IxteMex.Model
 			// An order with no session id is shown with the current cafe session number. Otherwise
 			// the session is looked up and the number stays null if that session is not found.
 			this.CafeSessionNumber = this.BaseOrder.SessionId == Guid.Empty
-				? (int?) ServiceFactory.Instance.CashServer.ServerInfo.CurrentCafeSessionNumber
-				: ServiceFactory.Instance.FrontEntities.TryGet<ICafeSession>(baseOrder.SessionId)?.Number;
+				? ServiceFactory.Instance.CashServer.ServerInfo.CurrentCafeSessionNumber
+                : ServiceFactory.Instance.FrontEntities.TryGet<ICafeSession>(baseOrder.SessionId)?.Number;
 			this.RestaurantSection = this.BaseOrder.RestaurantSection;
 		}
 

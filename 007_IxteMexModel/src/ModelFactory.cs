@@ -988,7 +988,7 @@ internal sealed class ModelFactory : IModelFactory, IModelFactoryForApi, IDispos
         if (!cafeSessionService.IsOperationalDayExplicit()) throw new InvalidOperationException();
 
         return cafeSessionService.IsOperationalDayOpen()
-            ? (IAttendancesTimeIntervalModel)new OpenOperationalDayAttendancesTimeIntervalModel(Services.CashServer.ServerInfo.CurrentCafeSessionOpenDate)
+            ? new OpenOperationalDayAttendancesTimeIntervalModel(Services.CashServer.ServerInfo.CurrentCafeSessionOpenDate)
             : new CloseOperationalDayAttendancesTimeIntervalModel(DateTime.Now);
     }
 

@@ -30,7 +30,7 @@ namespace IxteMex.Model
             Device = device;
             // The name is read through the LocalizableNamePersistedEntity cast, the same way Save
             // writes it back.
-            Name = ((LocalizableNamePersistedEntity)Device).NameLocal;
+            Name = Device.NameLocal;
             // Remove and change-model controls apply only to a device that already exists, so both
             // are hidden for a new one.
             RemoveButtonVisible = !isNewDevice;
@@ -117,7 +117,7 @@ namespace IxteMex.Model
         /// </summary>
         public void Save()
         {
-            ((LocalizableNamePersistedEntity)Device).NameLocal = Name;
+            Device.NameLocal = Name;
         }
 
         /// <summary>

@@ -26,7 +26,7 @@ namespace IxteMex.Model
         {
             // Name and Terminal are read from device right away, so device must not be null here.
             Device = device;
-            Name = ((LocalizableNamePersistedEntity)Device).NameLocal;
+            Name = Device.NameLocal;
             Terminal = Device.Terminal;
             RemoveButtonVisible = !isNewDevice;
             ChangeModelVisible = !isNewDevice;
@@ -113,7 +113,7 @@ namespace IxteMex.Model
         /// </summary>
         public void Save()
         {
-            ((LocalizableNamePersistedEntity)Device).NameLocal = Name;
+            Device.NameLocal = Name;
             Device.Terminal = Terminal;
         }
 

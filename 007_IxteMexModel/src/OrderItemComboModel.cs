@@ -145,9 +145,9 @@ namespace IxteMex.Model
 		{
 			OrderItemProductModel[] productChildren = Children.OfType<OrderItemProductModel>().ToArray();
 			// Min is called only on a non-empty array, because Min on an empty sequence throws.
-			OrderProductState? productsState = ((!productChildren.Any()) ? ((OrderProductState?)null) : new OrderProductState?(productChildren.Min((OrderItemProductModel p) => p.State)));
+			OrderProductState? productsState = ((!productChildren.Any()) ? null : new OrderProductState?(productChildren.Min((OrderItemProductModel p) => p.State)));
 			OrderItemCompoundModel[] compoundChildren = Children.OfType<OrderItemCompoundModel>().ToArray();
-			OrderProductState? compoundsState = ((!compoundChildren.Any()) ? ((OrderProductState?)null) : new OrderProductState?(compoundChildren.Min((OrderItemCompoundModel p) => p.State)));
+			OrderProductState? compoundsState = ((!compoundChildren.Any()) ? null : new OrderProductState?(compoundChildren.Min((OrderItemCompoundModel p) => p.State)));
 			// A combo with no product or compound children counts as New.
 			if (!productsState.HasValue && !compoundsState.HasValue)
 			{

@@ -77,14 +77,14 @@ namespace IxteMex.Model
             base.Update(cbe, orderPrices);
             // The amount is scaled from the parent component's amount, so it is recalculated on
             // every update rather than kept from the entry.
-            Amount = (decimal)ChoiceBindingEntry.CalculateRelativeAmount(Parent.Amount);
+            Amount = ChoiceBindingEntry.CalculateRelativeAmount(Parent.Amount);
         }
 
         public IReadOnlyCollection<IAllergenGroup> GetAllergenGroups()
         {
             // Throws if the dish is not an IProduct, because the cast yields null before Id is
             // read.
-            return ServiceFactory.Instance.AllergenGroup.GetAllergenGroupsForProduct((ChoiceBindingEntry.Dish as IProduct).Id).ToList();
+            return ServiceFactory.Instance.AllergenGroup.GetAllergenGroupsForProduct(ChoiceBindingEntry.Dish.Id).ToList();
         }
 
         protected override int GetDefaultAmount()
@@ -113,6 +113,6 @@ namespace IxteMex.Model
             return stringBuilder.ToString();
         }
 
-        public IProduct Product => ChoiceBindingEntry.Dish as IProduct;
+        public IProduct Product => ChoiceBindingEntry.Dish;
     }
 }

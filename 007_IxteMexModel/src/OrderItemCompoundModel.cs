@@ -465,7 +465,7 @@ namespace IxteMex.Model
             var realBindings = entries.Select(e => e.ChildChoiceBinding).Where(b => b != null).ToHashSet();
             var expectedZero = CompoundOrderItem.FixedCommonGroupModifiers
                 .SelectMany(g => g.ChildBindings
-                    .Where(cb => cb.GetDefaultAmount((IRootOrderItem)CompoundOrderItem, g.ProductGroup) > 0 && cb.HideIfDefaultAmount && !realBindings.Contains(cb))
+                    .Where(cb => cb.GetDefaultAmount(CompoundOrderItem, g.ProductGroup) > 0 && cb.HideIfDefaultAmount && !realBindings.Contains(cb))
                     .Select(cb => Tuples.Pair(cb, g.ProductGroup)))
                 .ToDictionary(p => p.First, p => p.Second);
             foreach (var stale in zeroAmountModifiers.Where(z => !expectedZero.ContainsKey(z.ChoiceBinding)).ToList())

@@ -62,7 +62,7 @@ namespace IxteMex.Model
 
         protected override int GetDefaultAmount()
         {
-            return ChoiceBindingEntry.GetDefaultAmount((IRootOrderItem)Parent.CompoundOrderItem);
+            return ChoiceBindingEntry.GetDefaultAmount(Parent.CompoundOrderItem);
         }
     }
 }

@@ -76,7 +76,7 @@ namespace IxteMex.Model
 
         public IChoiceBindingEntry ChoiceBindingEntry { get; private set; }
 
-        public IProduct Product => ChoiceBindingEntry.Dish as IProduct;
+        public IProduct Product => ChoiceBindingEntry.Dish;
 
         public IFixedChildChoiceBinding ChildBinding => ChoiceBindingEntry.ChildChoiceBinding;
 

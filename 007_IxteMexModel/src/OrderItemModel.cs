@@ -266,7 +266,7 @@ namespace IxteMex.Model
         public string LocalizedName
         {
             get { return (string)GetValue(LocalizedNameProperty); }
-            protected set { ((DependencyObject)this).SetValue(LocalizedNamePropertyKey, (object)value); }
+            protected set { this.SetValue(LocalizedNamePropertyKey, value); }
         }
 
         #endregion

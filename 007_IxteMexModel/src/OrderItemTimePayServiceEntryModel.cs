@@ -94,7 +94,7 @@ namespace IxteMex.Model
 			PriceListDocumentNameProperty = PriceListDocumentNamePropertyKey.DependencyProperty;
 
 			StartTimePropertyKey = DependencyPropertyHelper<OrderItemTimePayServiceEntryModel>
-				.RegisterReadOnly(o => o.StartTime, (DateTime?)null, StartTimeChanged_UpdateCache);
+				.RegisterReadOnly(o => o.StartTime, null, StartTimeChanged_UpdateCache);
 			StartTimeProperty = StartTimePropertyKey.DependencyProperty;
 
 			ElapsedTimePropertyKey = DependencyPropertyHelper<OrderItemTimePayServiceEntryModel>
@@ -110,7 +110,7 @@ namespace IxteMex.Model
 			SelectivelyAppliedDiscountsProperty = SelectivelyAppliedDiscountsPropertyKey.DependencyProperty;
 
 			ObjectPath.LinearPath path = ObjectPath.Create<OrderItemTimePayServiceEntryModel>(
-				o => o.ParentTimePayServiceItem) as ObjectPath.LinearPath;
+				o => o.ParentTimePayServiceItem);
 
 			// Entries are driven by their parent service. Deleting, changing quantity and adding
 			// or removing one are always disabled, whatever the base class would allow. Kitchen

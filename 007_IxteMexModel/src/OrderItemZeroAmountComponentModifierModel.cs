@@ -38,7 +38,7 @@ namespace IxteMex.Model
                     parentPath.Combine(OrderItemComponentModel.StateProperty))
                 .AddDependency(
                     DeletedPropertyKey,
-                    m => ((IOrderItemModel) m.Parent).Deleted,
+                    m => m.Parent.Deleted,
                     parentPath.Combine(DeletedProperty))
                 .OverrideDependency(CanChangeAmountPropertyKey, (m, baseEvaluator) => false)
                 .OverrideDependency(CanDeletePropertyKey, (m, baseEvaluator) => false)
@@ -65,7 +65,7 @@ namespace IxteMex.Model
             State = state;
             // Seeds Deleted from the parent so the value is right before tracking starts
             // delivering changes.
-            Deleted = ((IOrderItemModel) parent).Deleted;
+            Deleted = parent.Deleted;
 
             StartTracking(Tracker);
         }

@@ -41,7 +41,7 @@ namespace IxteMex.Model
                     parentPath.Combine(OrderItemCompoundModel.StateProperty))
                 .AddDependency(
                     DeletedPropertyKey,
-                    m => ((IOrderItemModel) m.Parent).Deleted,
+                    m => m.Parent.Deleted,
                     parentPath.Combine(DeletedProperty))
                 .OverrideDependency(CanChangeAmountPropertyKey, (m, baseEvaluator) => false)
                 .OverrideDependency(CanDeletePropertyKey, (m, baseEvaluator) => false)
@@ -67,7 +67,7 @@ namespace IxteMex.Model
             State = state;
             // Initial Deleted is copied from the parent; later changes arrive through the tracked
             // DeletedProperty path.
-            Deleted = ((IOrderItemModel) parent).Deleted;
+            Deleted = parent.Deleted;
 
             StartTracking(Tracker);
         }

@@ -36,7 +36,7 @@ namespace IxteMex.Model
                     parentPath.Combine(OrderItemWithChildrenModelBase.StateProperty))
                 .AddDependency(
                     DeletedPropertyKey,
-                    m => ((IOrderItemModel) m.Parent).Deleted,
+                    m => m.Parent.Deleted,
                     parentPath.Combine(DeletedProperty))
                 .OverrideDependency(
                     CanChangeAmountPropertyKey,

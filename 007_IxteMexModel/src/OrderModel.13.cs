@@ -195,7 +195,7 @@ namespace IxteMex.Model
                         }
                         else if (model is IOrderItemChildWithDishModelBase)
                         {
-                            selectedEntities.Add((IOrderItemModel)((IOrderItemChildWithDishModelBase)model).Parent);
+                            selectedEntities.Add(((IOrderItemChildWithDishModelBase)model).Parent);
                         }
                         else if (model is IOrderItemCompoundModel)
                         {
@@ -203,17 +203,17 @@ namespace IxteMex.Model
                         }
                         else if (model is IOrderItemCompoundModifierModel)
                         {
-                            selectedEntities.Add((IOrderItemModel)((IOrderItemCompoundModifierModel)model).Parent);
+                            selectedEntities.Add(((IOrderItemCompoundModifierModel)model).Parent);
                         }
                         else if (model is IOrderItemComponentModel)
                         {
-                            selectedEntities.Add((IOrderItemModel)((IOrderItemComponentModel)model).Parent);
+                            selectedEntities.Add(((IOrderItemComponentModel)model).Parent);
                         }
                         else if (model is IOrderItemComponentModifierModel)
                         {
                             // A component modifier hangs under a component, so the dish is two
                             // levels up.
-                            selectedEntities.Add((IOrderItemModel)((IOrderItemComponentModifierModel)model).Parent.Parent);
+                            selectedEntities.Add(((IOrderItemComponentModifierModel)model).Parent.Parent);
                         }
                     }
 

@@ -315,7 +315,7 @@ namespace IxteMex.Model
                     // The cast makes both branches of the conditional one type, so either
                     // collection can be returned.
                     return Services.Config.HidePrintedDeletedProducts
-                               ? (IReadOnlyObservableCollection<IOrderItemModel>) notDeletedLinearProducts
+                               ? notDeletedLinearProducts
                                : linearProducts;
                 case CashServerRoutine.TableService:
                     // Guest and course groupings are both returned, but exactly one is expanded,

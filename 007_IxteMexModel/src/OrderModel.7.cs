@@ -52,11 +52,11 @@ namespace IxteMex.Model
 
             token.VerifyLock(this, targetOrder);
 
-            var productsToMove = ((IOrderModel)this).ProductsWithCompoundsInMultipleSelection().ToArray();
+            var productsToMove = this.ProductsWithCompoundsInMultipleSelection().ToArray();
 
             // The event payload is captured before the move, while the selected items still belong
             // to this order.
-            IList<BaseOrderEntryForEvent> selectedItemsForEvent = ((IOrderModel)this).GetSelectedItemsForEvent();
+            IList<BaseOrderEntryForEvent> selectedItemsForEvent = this.GetSelectedItemsForEvent();
 
             var cashRegister = Services.LocalDevices.DefaultCashRegister;
             if (cashRegister != null && cashRegister.IsOfdVersion12OrHigher)
@@ -89,7 +89,7 @@ namespace IxteMex.Model
                 while (targetGuests.Count < guestsToProducts.Count)
                     targetGuests.Add(targetOrder.CreateGuest(token));
 
-                var newRootItems = productsToMove.OfType<IOrderItemWithChildrenModelBase>().Select(p => ((IOrderItemRootModel)p).BaseOrderItem)
+                var newRootItems = productsToMove.OfType<IOrderItemWithChildrenModelBase>().Select(p => p.BaseOrderItem)
                     .Concat(productsToMove.OfType<IOrderItemCompoundModel>().Select(p => p.CompoundOrderItem))
                     .ToList();
 

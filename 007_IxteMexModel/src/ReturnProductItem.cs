@@ -81,7 +81,7 @@ namespace IxteMex.Model
             // An open price, even zero, takes precedence over the sale price; only a null
             // OpenPrice falls back to SalePrice.
             dependencyTracker
-                .AddDependency(PricePropertyKey, m => ((decimal?)m.OpenPrice) ?? m.SalePrice, OpenPriceProperty, SalePriceProperty)
+                .AddDependency(PricePropertyKey, m => m.OpenPrice ?? m.SalePrice, OpenPriceProperty, SalePriceProperty)
                 .AddDependency(SumPropertyKey, m => CurrencyHelper.CurrencySpecificMoneyRound(m.Amount * m.Price), AmountProperty, PriceProperty)
                 .AddDependency(TotalSumPropertyKey, m => CurrencyHelper.CurrencySpecificMoneyRound(m.Amount * m.Price + m.ExcludedLocalTaxesSum + m.SumRoundingValue),
                     AmountProperty, PriceProperty, ExcludedLocalTaxesSumProperty, SumRoundingValueProperty)

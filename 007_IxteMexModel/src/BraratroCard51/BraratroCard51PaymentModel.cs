@@ -66,7 +66,7 @@ namespace IxteMex.Model.BraratroCard51
         public BraratroCard51PaymentModel(decimal maxPaymentSum, decimal initialSum, decimal? bonusesSum, bool setExactSum)
         {
             MaxPaymentSum = CurrencyHelper.CurrencySpecificMoneyFloor(maxPaymentSum, CurrencyHelper.CurrencyProvider.Currency);
-            BonusesSum = bonusesSum.HasValue ? (decimal?)CurrencyHelper.CurrencySpecificMoneyFloor(bonusesSum.Value, CurrencyHelper.CurrencyProvider.Currency) : null;
+            BonusesSum = bonusesSum.HasValue ? bonusesSum.Value.CurrencySpecificMoneyFloor(CurrencyHelper.CurrencyProvider.Currency) : null;
             // Depends on whether a bonus value was supplied, not on its amount, so a zero bonus is
             // still shown.
             ShowBonusesSum = bonusesSum.HasValue;

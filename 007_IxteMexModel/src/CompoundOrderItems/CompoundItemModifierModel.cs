@@ -69,7 +69,7 @@ namespace IxteMex.Model.CompoundOrderItems
         }
 
         // NextAdditionCost is null for a modifier that adds nothing to the price.
-        private static decimal? NullIfZero(decimal cost) => cost == 0 ? (decimal?)null : cost;
+        private static decimal? NullIfZero(decimal cost) => cost == 0 ? null : cost;
 
         private CompoundItemModifierModel(
             IProduct product,

@@ -769,7 +769,7 @@ namespace IxteMex.Model.Deliveries {
                 throw new InvalidOperationException($"Unexpected {nameof(CurrentFilterType)} for showing courier and self service deliveries: {this.CurrentFilterType}");
             }
             this.SelectedSingleOrderTypeMode = SingleCourierAndSelfServiceFilterMode.ByCourierAndSelfService;
-            this.selectedInFilterOrderTypes.Set((IEnumerable<IOrderType>)this.availableOrderTypes);
+            this.selectedInFilterOrderTypes.Set(availableOrderTypes);
             SaveOrderTypeFilterAndRefilterCollection();
         }
 

@@ -574,7 +574,7 @@ namespace IxteMex.Model.Deliveries
 
             var now = ModelFactory.CurrentTime.CurrentTime;
             var maxTime = cookingCompletedTimes.Max();
-            return maxTime != null ? now - maxTime.Value : (TimeSpan?)null;
+            return maxTime != null ? now - maxTime.Value : null;
         }
 
         private TimeSpan CalculateDeliveryTimerCountDown()
@@ -1083,7 +1083,7 @@ namespace IxteMex.Model.Deliveries
             switch (status)
             {
                 case DeliveryStatus.Unconfirmed:
-                    UpdateOrder(order, (ILockedOrderInfoModel)null);
+                    UpdateOrder(order, null);
                     break;
                 case DeliveryStatus.New:
                     UpdateOrder(order, null);
@@ -1101,7 +1101,7 @@ namespace IxteMex.Model.Deliveries
                 case DeliveryStatus.Cancelled:
                     if (order.Status == OrderStatus.DELETED)
                     {
-                        UpdateOrder(null, (ILockedOrderInfoModel)null);
+                        UpdateOrder(null, null);
                         break;
                     }
                     UpdateOrder(null, new LockedOrderInfoModel(order, AllOrdersModel.NeedDisplayGuests(order)));

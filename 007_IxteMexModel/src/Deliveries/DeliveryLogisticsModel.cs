@@ -202,7 +202,7 @@ namespace IxteMex.Model.Deliveries
             // Every delivery's BaseOrder must be an IDeliveryOrder with a non-null Delivery;
             // otherwise the cast or member access throws while the sequence is enumerated. The
             // query is lazy and reads allDeliveries at enumeration time.
-            return allDeliveries.Where(d => ((IDeliveryOrder)d.BaseOrder).Delivery.SourceId == sourceId);
+            return allDeliveries.Where(d => d.BaseOrder.Delivery.SourceId == sourceId);
         }
 
         /// <summary>

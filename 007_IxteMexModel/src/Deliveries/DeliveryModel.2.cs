@@ -28,7 +28,7 @@ namespace IxteMex.Model.Deliveries {
     // ReSharper disable once RedundantExtendsListEntry
     internal sealed partial class DeliveryModel : DisposableModelBase<DeliveryModel>, IDeliveryModel {
         public static readonly ReadOnlyPropertyKey<Guid?> SourceIdPropertyKey =
-            RegisterReadOnly(o => o.SourceId, null as Guid?, SourceIdChanged_UpdateCache);
+            RegisterReadOnly(o => o.SourceId, null, SourceIdChanged_UpdateCache);
 
         public static readonly DependencyProperty SourceIdProperty =
             SourceIdPropertyKey.DependencyProperty;
@@ -49,7 +49,7 @@ namespace IxteMex.Model.Deliveries {
             Register(o => o.CreateTime, DateTime.MinValue, CreateTimeChanged_UpdateCache);
 
         public static readonly ReadOnlyPropertyKey<DateTime?> ConfirmTimePropertyKey =
-            RegisterReadOnly(o => o.ConfirmTime, null as DateTime?, ConfirmTimeChanged_UpdateCache);
+            RegisterReadOnly(o => o.ConfirmTime, null, ConfirmTimeChanged_UpdateCache);
 
         public static readonly DependencyProperty ConfirmTimeProperty =
             ConfirmTimePropertyKey.DependencyProperty;
@@ -67,13 +67,13 @@ namespace IxteMex.Model.Deliveries {
             ConfirmAllowedByTimePropertyKey.DependencyProperty;
 
         public static readonly ReadOnlyPropertyKey<DateTime?> LastServicePrintTimePropertyKey =
-            RegisterReadOnly(o => o.LastServicePrintTime, null as DateTime?, LastServicePrintTimeChanged_UpdateCache);
+            RegisterReadOnly(o => o.LastServicePrintTime, null, LastServicePrintTimeChanged_UpdateCache);
 
         public static readonly DependencyProperty LastServicePrintTimeProperty =
             LastServicePrintTimePropertyKey.DependencyProperty;
 
         public static readonly ReadOnlyPropertyKey<DateTime?> PrintTimePropertyKey =
-            RegisterReadOnly(o => o.PrintTime, null as DateTime?, PrintTimeChanged_UpdateCache);
+            RegisterReadOnly(o => o.PrintTime, null, PrintTimeChanged_UpdateCache);
 
         public static readonly DependencyProperty PrintTimeProperty =
             PrintTimePropertyKey.DependencyProperty;
@@ -97,34 +97,34 @@ namespace IxteMex.Model.Deliveries {
             Register(o => o.OriginName);
 
         public static readonly ReadOnlyPropertyKey<DateTime?> ActualTimePropertyKey =
-            RegisterReadOnly(o => o.ActualTime, null as DateTime?, ActualTimeChanged_UpdateCache);
+            RegisterReadOnly(o => o.ActualTime, null, ActualTimeChanged_UpdateCache);
 
         public static readonly DependencyProperty ActualTimeProperty =
             ActualTimePropertyKey.DependencyProperty;
 
         public static readonly ReadOnlyPropertyKey<DateTime?> CloseTimePropertyKey =
-            RegisterReadOnly(o => o.CloseTime, null as DateTime?, CloseTimeChanged_UpdateCache);
+            RegisterReadOnly(o => o.CloseTime, null, CloseTimeChanged_UpdateCache);
 
         public static readonly DependencyProperty CloseTimeProperty =
             CloseTimePropertyKey.DependencyProperty;
 
         public static readonly ReadOnlyPropertyKey<DateTime?> CancelTimePropertyKey =
-            RegisterReadOnly(o => o.CancelTime, null as DateTime?, CancelTimeChanged_UpdateCache);
+            RegisterReadOnly(o => o.CancelTime, null, CancelTimeChanged_UpdateCache);
 
         public static readonly DependencyProperty CancelTimeProperty =
             CancelTimePropertyKey.DependencyProperty;
 
         public static readonly ReadOnlyPropertyKey<DateTime?> BillTimePropertyKey =
-            RegisterReadOnly(o => o.BillTime, null as DateTime?, BillTimeChanged_UpdateCache);
+            RegisterReadOnly(o => o.BillTime, null, BillTimeChanged_UpdateCache);
 
         public static readonly DependencyProperty BillTimeProperty =
             BillTimePropertyKey.DependencyProperty;
 
         public static readonly ModelProperty<DateTime?> PredictedCookingCompleteTimeProperty =
-            Register(o => o.PredictedCookingCompleteTime, null as DateTime?, PredictedCookingCompleteTimeChanged_UpdateCache);
+            Register(o => o.PredictedCookingCompleteTime, null, PredictedCookingCompleteTimeChanged_UpdateCache);
 
         public static readonly ModelProperty<DateTime?> PredictedDeliveryTimeProperty =
-            Register(o => o.PredictedDeliveryTime, null as DateTime?, PredictedDeliveryTimeChanged_UpdateCache);
+            Register(o => o.PredictedDeliveryTime, null, PredictedDeliveryTimeChanged_UpdateCache);
         public static readonly ReadOnlyPropertyKey<bool> BillPrintedPropertyKey =
             RegisterReadOnly(o => o.BillPrinted, false, BillPrintedChanged_UpdateCache);
 
@@ -138,7 +138,7 @@ namespace IxteMex.Model.Deliveries {
             IsPrintedBillActualPropertyKey.DependencyProperty;
 
         public static readonly ModelProperty<long?> DeliveryDurationInMinutesProperty =
-            Register(o => o.DeliveryDurationInMinutes, null as long?, DeliveryDurationInMinutesChanged_UpdateCache);
+            Register(o => o.DeliveryDurationInMinutes, null, DeliveryDurationInMinutesChanged_UpdateCache);
 
         public static readonly ReadOnlyPropertyKey<ICustomerModel> CustomerPropertyKey =
             RegisterReadOnly(o => o.Customer);
@@ -216,7 +216,7 @@ namespace IxteMex.Model.Deliveries {
             StatusPropertyKey.DependencyProperty;
 
         public static readonly ModelProperty<ICourier> CourierProperty =
-            Register(o => o.Courier, null as ICourier, CourierChanged_UpdateCache);
+            Register(o => o.Courier, null, CourierChanged_UpdateCache);
 
         public static readonly ModelProperty<RideStatus?> RideStatusProperty =
             Register(o => o.RideStatus, null as RideStatus?);

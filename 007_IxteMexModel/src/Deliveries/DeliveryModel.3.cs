@@ -477,7 +477,7 @@ namespace IxteMex.Model.Deliveries {
         private bool CalculateIsValidDeliveryOrderInput() => Order == null || Order.ProductsWithCompounds.Count > 0;
 
         private TimeSpan? CalculateOnWayStatusesTimeline() {
-            return Status == DeliveryStatus.OnWay ? (ModelFactory.CurrentTime.CurrentTime - DateTime).RoundToMinutes() : (TimeSpan?)null;
+            return Status == DeliveryStatus.OnWay ? (ModelFactory.CurrentTime.CurrentTime - DateTime).RoundToMinutes() : null;
         }
 
         private TimeSpan? CalculateDeliveredStatusesTimeline() {
@@ -485,7 +485,7 @@ namespace IxteMex.Model.Deliveries {
             // LastSendTime), so it is time since the courier should be back. Example: sent 12:00,
             // delivered 12:30, now 13:10 gives 13:10 minus 13:00, so 10 minutes. Throws if either
             // time is missing while the status is DELIVERED.
-            return Status != DeliveryStatus.Delivered ? (TimeSpan?)null : (ModelFactory.CurrentTime.CurrentTime - (ActualTime!.Value + (ActualTime!.Value - LastSendTime!.Value))).RoundToMinutes();
+            return Status != DeliveryStatus.Delivered ? null : (ModelFactory.CurrentTime.CurrentTime - (ActualTime!.Value + (ActualTime!.Value - LastSendTime!.Value))).RoundToMinutes();
         }
 
         private decimal CalculateTotalSum() {

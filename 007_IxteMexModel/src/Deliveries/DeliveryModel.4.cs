@@ -440,7 +440,7 @@ namespace IxteMex.Model.Deliveries
             {
                 Customer.Addresses.DisposeItemsAndClear();
                 Customer.Addresses.AddRange(
-                    ((ICustomer) Customer.BaseCustomer).Addresses.Select(
+                    Customer.BaseCustomer.Addresses.Select(
                         cashServerAddress => ModelFactory.GetAddress().Update(cashServerAddress)));
                         
                 CustomerOriginalAddress = null;
@@ -450,7 +450,7 @@ namespace IxteMex.Model.Deliveries
                 Address.Assign(Customer.MainAddress);
                 Customer.Addresses.DisposeItemsAndClear();
                 Customer.Addresses.AddRange(
-                    ((ICustomer) Customer.BaseCustomer).Addresses.Select(
+                    Customer.BaseCustomer.Addresses.Select(
                         cashServerAddress => ModelFactory.GetAddress().Update(cashServerAddress)));
                 // Points at the reloaded address whose fields equal the main address, or null if
                 // none matches.

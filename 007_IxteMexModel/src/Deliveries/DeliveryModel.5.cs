@@ -332,7 +332,7 @@ namespace IxteMex.Model.Deliveries
 
 		protected override void DisposeCore()
 		{
-			(Address as INotifyPropertyChanged).PropertyChanged -= Address_PropertyChanged;
+			Address.PropertyChanged -= Address_PropertyChanged;
 			Address.Dispose();
 			OriginalAddressLocationInfo?.Dispose();
 

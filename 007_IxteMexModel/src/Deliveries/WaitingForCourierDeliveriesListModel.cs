@@ -534,7 +534,7 @@ namespace IxteMex.Model.Deliveries
                 return;
             var openTime = sessionOpenTime ?? (Services.Users.GetAllPersonalSessions().TryGetValue(user, out var sessionPair)
                 ? sessionPair.OpenTime
-                : (DateTime?) null);
+                : null);
             
             if (!openTime.HasValue) 
                 return;

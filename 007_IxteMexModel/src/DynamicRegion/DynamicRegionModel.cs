@@ -49,7 +49,7 @@ internal sealed class DynamicRegionModel : DisposableModelBase<DynamicRegionMode
 	{
 		// CanDrillUp is recomputed when the current view changes or when CanDrillUp changes on any
 		// of the three menus, so it always mirrors the menu that is on screen.
-		Tracker.AddDependency<bool>(CanDrillUpPropertyKey, CalculateCanDrillUp, CurrentViewProperty, ObjectPath.Create<DynamicRegionModel>(m => (object) m.HierarchicalMenu).Combine(BaseDynamicRegionMenuModel.CanDrillUpProperty), ObjectPath.CreatePath(LoyaltyProperty).Combine(IxteMex.Model.LoyaltyActionsMenu.LoyaltyModel.LoyaltyActionsMenuProperty).Combine(BaseDynamicRegionMenuModel.CanDrillUpProperty), ObjectPath.CreatePath(LoyaltyProperty).Combine(IxteMex.Model.LoyaltyActionsMenu.LoyaltyModel.ComboMenuProperty).Combine(BaseDynamicRegionMenuModel.CanDrillUpProperty));
+		Tracker.AddDependency<bool>(CanDrillUpPropertyKey, CalculateCanDrillUp, CurrentViewProperty, ObjectPath.Create<DynamicRegionModel>(m => m.HierarchicalMenu).Combine(BaseDynamicRegionMenuModel.CanDrillUpProperty), ObjectPath.CreatePath(LoyaltyProperty).Combine(IxteMex.Model.LoyaltyActionsMenu.LoyaltyModel.LoyaltyActionsMenuProperty).Combine(BaseDynamicRegionMenuModel.CanDrillUpProperty), ObjectPath.CreatePath(LoyaltyProperty).Combine(IxteMex.Model.LoyaltyActionsMenu.LoyaltyModel.ComboMenuProperty).Combine(BaseDynamicRegionMenuModel.CanDrillUpProperty));
 	}
 
 	public DynamicRegionModel(IHierarchicalMenuModel hierarchicalMenu, IProductTreeFilter filter, ILoyaltyModel loyalty = null)

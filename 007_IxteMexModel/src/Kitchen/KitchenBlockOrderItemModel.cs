@@ -59,7 +59,7 @@ namespace IxteMex.Model.Kitchen
 		/// <summary>
 		/// The cast throws if the order item does not implement IActionLogDisplayable.
 		/// </summary>
-		public string ToActionLogString() => ( (IActionLogDisplayable)OrderItem ).ToActionLogString();
+		public string ToActionLogString() => OrderItem.ToActionLogString();
 
 		public abstract decimal Amount { get; }
 

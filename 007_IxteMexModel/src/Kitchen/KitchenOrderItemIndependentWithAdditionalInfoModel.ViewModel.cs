@@ -104,7 +104,7 @@ namespace IxteMex.Model.Kitchen
                         var ownerRun =
                             KitchenOrderItemModelExtensions.CreateRunWithStatus(
                                 KitchenOrderItemModelExtensions.CalculateItemText(owner),
-                                ((IKitchenOrderItemModel)owner).Status);
+                                owner.Status);
                         AdditionalInfo = new[] { ownerRun };
                         break;
                     }
@@ -124,11 +124,11 @@ namespace IxteMex.Model.Kitchen
                         // component's own modifiers into its list, coloured by the compound item's
                         // status.
                         AdditionalInfo = KitchenOrderItemModelExtensions.CalculateCompoundItemCommonModifiersText(CompoundModel);
-                        AdditionalInfoForPrimary = KitchenOrderItemModelExtensions.CalculateCompoundComponentModifiersText(CompoundModel.PrimaryComponent, ((IKitchenOrderItemModel)CompoundModel).Status);
+                        AdditionalInfoForPrimary = KitchenOrderItemModelExtensions.CalculateCompoundComponentModifiersText(CompoundModel.PrimaryComponent, CompoundModel.Status);
 
                         if (CompoundModel.SecondaryComponent != null)
                         {
-                            AdditionalInfoForSecondary = KitchenOrderItemModelExtensions.CalculateCompoundComponentModifiersText(CompoundModel.SecondaryComponent, ((IKitchenOrderItemModel)CompoundModel).Status);
+                            AdditionalInfoForSecondary = KitchenOrderItemModelExtensions.CalculateCompoundComponentModifiersText(CompoundModel.SecondaryComponent, CompoundModel.Status);
                         }
                     }
 

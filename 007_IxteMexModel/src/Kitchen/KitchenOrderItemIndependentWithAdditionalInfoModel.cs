@@ -50,6 +50,6 @@ namespace IxteMex.Model.Kitchen
         /// <summary>
         /// The cast throws if the wrapped item does not implement IActionLogDisplayable.
         /// </summary>
-        public string ToActionLogString() => ((IActionLogDisplayable)OrderItem).ToActionLogString();
+        public string ToActionLogString() => OrderItem.ToActionLogString();
     }
 }

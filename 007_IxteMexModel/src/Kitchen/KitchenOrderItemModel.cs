@@ -177,7 +177,7 @@ namespace IxteMex.Model.Kitchen
             // gives HardOverdue; -3 min gives SoftOverdue.
             var urgencyStatus =
                 cookingStatus == KitchenProductCookingStatus.CookingCompleted
-                ? (KitchenProductUrgencyStatus?)null
+                ? null
                 : TimeLeft <= -ServiceFactory.Instance.Config.DishesOverdueInterval
                     ? KitchenProductUrgencyStatus.HardOverdue
                     : TimeLeft <= TimeSpan.Zero

@@ -69,10 +69,10 @@ namespace IxteMex.Model.Kitchen
             if (cooking == null) throw new ArgumentNullException(nameof(cooking));
 
             if (cooking is IKitchenOrderItemProductModel product) return isStub
-                ? (IKitchenBlockProductCopyModel)new KitchenBlockProductCopyModel(product)
+                ? new KitchenBlockProductCopyModel(product)
                 : new KitchenBlockProductModel(product);
             if (cooking is IKitchenOrderItemCompoundModel compound) return isStub
-                ? (IKitchenBlockCompoundCopyModel)new KitchenBlockCompoundCopyModel(compound)
+                ? new KitchenBlockCompoundCopyModel(compound)
                 : new KitchenBlockCompoundModel(compound);
 
             // Any other item kind is shown as a temporary single-status product block.
@@ -90,7 +90,7 @@ namespace IxteMex.Model.Kitchen
 
             // The stub copy takes only the name, amount and main flag, not the component model
             // itself.
-            return isStub ? (IKitchenBlockCompoundComponentCopyModel)
+            return isStub ?
                    new KitchenBlockCompoundComponentCopyModel(compound, component.Product.KitchenName,
                        component.Amount, isMain)
                 : new KitchenBlockCompoundComponentModel(component, compound, isMain);
@@ -111,7 +111,7 @@ namespace IxteMex.Model.Kitchen
             // Separate modifiers get their own block, and the rest are shown inside their owner's
             // block.
             return modifier.IsSeparate
-                ? (IKitchenBlockOrderItemModel)new KitchenBlockIndependentModifierModel(modifier)
+                ? new KitchenBlockIndependentModifierModel(modifier)
                 : new KitchenBlockDependentModifierModel(modifier);
         }
 
@@ -583,7 +583,7 @@ namespace IxteMex.Model.Kitchen
                     primaryComponentIndex: primaryComponentIndex,
                     secondaryComponentIndex:
                     compoundModel.SecondaryComponent == null
-                        ? (int?)null
+                        ? null
                         : GetSecondaryComponentIndex(modifiers, compoundModel.PrimaryComponent),
                     isAdjacent: compoundModel.IsFromAdjacentSection && !isPreviousAdjacent
                 );
@@ -647,7 +647,7 @@ namespace IxteMex.Model.Kitchen
                 primaryComponentIndex: GetPrimaryComponentIndex(compoundModifiers, compoundOwnerModel.PrimaryComponent),
                 secondaryComponentIndex:
                 compoundOwnerModel.SecondaryComponent == null
-                    ? (int?)null
+                    ? null
                     : GetSecondaryComponentIndex(compoundModifiers, compoundOwnerModel.PrimaryComponent),
                 isAdjacent: compoundOwnerModel.IsFromAdjacentSection &&
                             compoundModifiers.All(compoundModifier => compoundModifier.IsFromAdjacentSection) &&
@@ -688,7 +688,7 @@ namespace IxteMex.Model.Kitchen
             if (modifiers.Any(m => m.OwnerComponent.Id == primaryComponentModel.Id))
                 return 0;
 
-            return !modifiers.Any(m => m.OwnerComponent.Id == primaryComponentModel.Id) ? 0 : (int?)null;
+            return !modifiers.Any(m => m.OwnerComponent.Id == primaryComponentModel.Id) ? 0 : null;
         }
 
         /// <summary>

@@ -27,7 +27,7 @@ namespace IxteMex.Model.Kitchen
                 // the collection is final.
                 updatingSelection = true;
                 var comparer = AllKitchenProducts.IsRecallMode
-                    ? (IComparer<KitchenItemsGroupModel>) RecallModeKitchenItemsGroupComparer.Instance
+                    ? RecallModeKitchenItemsGroupComparer.Instance
                     : isServeModel
                         ? RegularModeKitchenItemsGroupComparer.ByServeInstance
                         : RegularModeKitchenItemsGroupComparer.ByOrderInstance;

@@ -87,7 +87,7 @@ namespace IxteMex.Model.Kitchen
             // Comment changes and cancelled modifiers only refresh the extra info of the owning
             // cooking; Distinct refreshes each owner once.
             e.UpdatedComments
-                .Select(comment => (IKitchenOrderItemCookingModel)comment.Second.Owner)
+                .Select(comment => comment.Second.Owner)
                 .Concat(
                     e.CancelledItems.Select(pair => pair.Second)
                         .OfType<IKitchenOrderItemModifierModel>()

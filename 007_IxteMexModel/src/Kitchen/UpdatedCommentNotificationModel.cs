@@ -32,7 +32,7 @@ namespace IxteMex.Model.Kitchen
             {
                 // Owner is cast to IKitchenOrderItemModel, so an owner of any other type throws
                 // here and in the constructor.
-                var itemText = KitchenOrderItemModelExtensions.CalculateItemText((IKitchenOrderItemModel) comment.Owner);
+                var itemText = KitchenOrderItemModelExtensions.CalculateItemText(comment.Owner);
 
                 return string.Format(KitchenDisplayLocalResources.ProductDetailsProductAndModifiersFormat,
                     comment.Comment, itemText);
@@ -49,7 +49,7 @@ namespace IxteMex.Model.Kitchen
             this.comment = comment;
             // The status name is resolved once with the owner's kitchen cooking scenario, so later
             // scenario changes are not reflected.
-            oldStatusName = ((IKitchenOrderItemModel) comment.Owner).Kitchen.RestaurantSection.CookingScenario
+            oldStatusName = comment.Owner.Kitchen.RestaurantSection.CookingScenario
                 .GetStatusName(oldStatus);
         }
     }

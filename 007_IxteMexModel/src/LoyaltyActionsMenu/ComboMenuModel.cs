@@ -33,7 +33,7 @@ namespace IxteMex.Model.LoyaltyActionsMenu
         private readonly IClientPriceCategory priceCategory;
 
         private static readonly DependencyProperty CurrentGroupProperty =
-            DependencyPropertyHelper<ComboMenuModel>.Register(o => o.CurrentGroup, (ILoyaltyActionGroupModel)null,
+            DependencyPropertyHelper<ComboMenuModel>.Register(o => o.CurrentGroup, null,
                 CurrentGroupChanged_UpdateCache);
         private static readonly DependencyPropertyKey IsEmptyPropertyKey =
             DependencyPropertyHelper<ComboMenuModel>.RegisterReadOnly(o => o.IsEmpty, true);

@@ -454,7 +454,7 @@ namespace IxteMex.Model.LoyaltyActionsMenu
                 if (comboActionInMenu.Any())
                 {
                     RemoveSimpleLabelIfNeeded(loyaltyActionsRoot, comboType);
-                    comboActionInMenu.ForEach(i => loyaltyActionsRoot.RemoveChild((ILoyaltyActionTreeNodeModel)i));
+                    comboActionInMenu.ForEach(i => loyaltyActionsRoot.RemoveChild(i));
                 }
                 return;
             }
@@ -476,7 +476,7 @@ namespace IxteMex.Model.LoyaltyActionsMenu
 
                 if (pair.First.HasValue)
                 {
-                    loyaltyActionsRoot.RemoveChild((ILoyaltyActionTreeNodeModel)pair.First.Value);
+                    loyaltyActionsRoot.RemoveChild(pair.First.Value);
                 }
 
                 if (pair.Second.HasValue)
@@ -487,8 +487,8 @@ namespace IxteMex.Model.LoyaltyActionsMenu
                         pair.Second.Value.Value.programId,
                         loyaltyActionsRoot);
                     // The price is computed only for newly created combo nodes.
-                    SetComboPrice((IBaseAddComboActionModel)comboItemModel, pair.Second.Value.Value.spec);
-                    loyaltyActionsRoot.AddChild((ILoyaltyActionTreeNodeModel)comboItemModel);
+                    SetComboPrice(comboItemModel, pair.Second.Value.Value.spec);
+                    loyaltyActionsRoot.AddChild(comboItemModel);
                 }
             }
         }

@@ -61,7 +61,7 @@ namespace IxteMex.Model.MoveDishesToAnotherGuest
             // component otherwise. Their amount follows the parent's current amount.
             SetComponents(
                 entry.Modifiers.Select(
-                    p => new ModifierItem(p, entry.RelativeAmount*this.parent.Amount, 1, parent.IsFullCompoundItem ? (IDishListItem)parent : this)));
+                    p => new ModifierItem(p, entry.RelativeAmount*this.parent.Amount, 1, parent.IsFullCompoundItem ? parent : this)));
         }
     }
 }

@@ -16,13 +16,13 @@ namespace IxteMex.Model.MultiProps
 		/// The properties are writable and have no callbacks or validation. Nothing here keeps only
 		/// one entry marked as main, so list-wide rules are enforced elsewhere.
 		/// </summary>
-		public static readonly DependencyProperty ValueProperty = Register((Expression<Func<CustomerMultiPropertyValueEditModel, string>>)(o => o.Value));
-		public static readonly DependencyProperty IsMainProperty = Register((Expression<Func<CustomerMultiPropertyValueEditModel, bool>>)(o => o.IsMain));
-		public static readonly DependencyProperty IsSelectedProperty = Register((Expression<Func<CustomerMultiPropertyValueEditModel, bool>>)(o => o.IsSelected));
+		public static readonly DependencyProperty ValueProperty = Register(o => o.Value);
+		public static readonly DependencyProperty IsMainProperty = Register(o => o.IsMain);
+		public static readonly DependencyProperty IsSelectedProperty = Register(o => o.IsSelected);
 		/// <summary>
 		/// Only stores the flag. Read-only behaviour comes from whatever binds to it.
 		/// </summary>
-		public static readonly DependencyProperty CanEditRecordsProperty = Register((Expression<Func<CustomerMultiPropertyValueEditModel, bool>>)(o => o.CanEditRecords));
+		public static readonly DependencyProperty CanEditRecordsProperty = Register(o => o.CanEditRecords);
 
 		public string Value
 		{

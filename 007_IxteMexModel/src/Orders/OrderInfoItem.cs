@@ -20,13 +20,13 @@ namespace IxteMex.Model.Orders
 		/// The change callback both refreshes the cached state and reports the change, so every
 		/// state write must go through StatePropertyKey.
 		/// </summary>
-		private static readonly DependencyPropertyKey StatePropertyKey = RegisterReadOnly((Expression<Func<OrderInfoItem, OrderProductState>>)(o => o.State), OrderProductState.Added, StateChanged_UpdateCache);
+		private static readonly DependencyPropertyKey StatePropertyKey = RegisterReadOnly(o => o.State, OrderProductState.Added, StateChanged_UpdateCache);
 		public static readonly DependencyProperty StateProperty = StatePropertyKey.DependencyProperty;
-		private static readonly DependencyPropertyKey CookingStartTimePropertyKey = RegisterReadOnly((Expression<Func<OrderInfoItem, DateTime?>>)(o => o.CookingStartTime));
+		private static readonly DependencyPropertyKey CookingStartTimePropertyKey = RegisterReadOnly(o => o.CookingStartTime);
 		public static readonly DependencyProperty CookingStartTimeProperty = CookingStartTimePropertyKey.DependencyProperty;
-		private static readonly DependencyPropertyKey CookingFinishTimePropertyKey = RegisterReadOnly((Expression<Func<OrderInfoItem, DateTime?>>)(o => o.CookingFinishTime));
+		private static readonly DependencyPropertyKey CookingFinishTimePropertyKey = RegisterReadOnly(o => o.CookingFinishTime);
 		public static readonly DependencyProperty CookingFinishTimeProperty = CookingFinishTimePropertyKey.DependencyProperty;
-		private static readonly DependencyPropertyKey OrderPropertyKey = RegisterReadOnly((Expression<Func<OrderInfoItem, IOpenedOrderInfoModel>>)(o => o.Order));
+		private static readonly DependencyPropertyKey OrderPropertyKey = RegisterReadOnly(o => o.Order);
 		public static readonly DependencyProperty OrderProperty = OrderPropertyKey.DependencyProperty;
 
 		/// <summary>

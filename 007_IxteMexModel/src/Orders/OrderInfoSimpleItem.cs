@@ -13,11 +13,11 @@ namespace IxteMex.Model.Orders
     /// </summary>
     internal class OrderInfoSimpleItem : ModelBase<OrderInfoSimpleItem>, IOrderInfoSimpleItem
 	{
-		private static readonly DependencyPropertyKey StatePropertyKey = RegisterReadOnly((Expression<Func<OrderInfoSimpleItem, OrderProductState>>)(o => o.State), OrderProductState.Added);
+		private static readonly DependencyPropertyKey StatePropertyKey = RegisterReadOnly(o => o.State, OrderProductState.Added);
 		public static readonly DependencyProperty StateProperty = StatePropertyKey.DependencyProperty;
-		private static readonly DependencyPropertyKey NamePropertyKey = RegisterReadOnly((Expression<Func<OrderInfoSimpleItem, string>>)(o => o.Name));
+		private static readonly DependencyPropertyKey NamePropertyKey = RegisterReadOnly(o => o.Name);
 		public static readonly DependencyProperty NameProperty = NamePropertyKey.DependencyProperty;
-		private static readonly DependencyPropertyKey AmountPropertyKey = RegisterReadOnly((Expression<Func<OrderInfoSimpleItem, decimal>>)(o => o.Amount));
+		private static readonly DependencyPropertyKey AmountPropertyKey = RegisterReadOnly(o => o.Amount);
 		public static readonly DependencyProperty AmountProperty = AmountPropertyKey.DependencyProperty;
 
 		/// <summary>

@@ -336,7 +336,7 @@ namespace IxteMex.Model.Payment
 			// Outside change mode, the amount due is shown in the current item's currency when it
 			// has one. CurrencyRates must hold that currency, or the indexer fails.
 			var currencyEntityType = currency.ConvertTo();
-			return CurrencyHelper.GetSumInAdditionalCurrency(currencyEntityType, model.CurrencyRates[currency], sum).MoneyToString((ICurrency)currencyEntityType);
+			return CurrencyHelper.GetSumInAdditionalCurrency(currencyEntityType, model.CurrencyRates[currency], sum).MoneyToString(currencyEntityType);
 		}
 
 		private static string CalcPayInAdditionalCurrenciesSums([NotNull] PaymentScreenModel model)
@@ -354,7 +354,7 @@ namespace IxteMex.Model.Payment
 					{
 						var currencyEntityType = p.Item.CurrencyInfo.Currency.ConvertTo();
 						return CurrencyHelper.GetSumInAdditionalCurrency(currencyEntityType, model.CurrencyRates[p.Item.CurrencyInfo.Currency], model.TotalChangeSum)
-							.MoneyToString((ICurrency)currencyEntityType);
+							.MoneyToString(currencyEntityType);
 					})
 				.ToList();
 

@@ -153,7 +153,7 @@ namespace IxteMex.Model.Payment {
 		private static string CalculatePercentsText(string formatString, decimal percent) {
 			return string.Format(formatString, 
 				percent < DiscountHelper.RoundingPrecision ? 
-				("<" + (DiscountHelper.RoundingPrecision * 2).Normalize()) : (object)Math.Round(percent, 2, MidpointRounding.AwayFromZero));
+				("<" + (DiscountHelper.RoundingPrecision * 2).Normalize()) : Math.Round(percent, 2, MidpointRounding.AwayFromZero));
 		}
 
 		private static PaymentSplitMode CalcPaymentSplitMode(PaymentScreenModel model) {

@@ -101,7 +101,7 @@ namespace IxteMex.Model.Prepay {
 			// The selected item's own sum is excluded because it is being replaced. Example: total
 			// 100, DecimalSum 70, selected 30 gives 60. Returns null when the other payments
 			// already cover the total.
-			return debt > (DecimalSum - SelectedItem.Sum) ? debt - (DecimalSum - SelectedItem.Sum) : (decimal?)null;
+			return debt > (DecimalSum - SelectedItem.Sum) ? debt - (DecimalSum - SelectedItem.Sum) : null;
 		}
 
 		public PreliminaryPaymentModel(IDeliveryOrderBuilder order, DeliveryAdditionalPaymentData deliveryAdditionalPaymentData, OrganizationDetailsInfo organizationDetailsInfo, bool showGuestPrepays) : base(order, showGuestPrepays) {
@@ -116,8 +116,8 @@ namespace IxteMex.Model.Prepay {
 			base.Update(resetCurrentSum);
 			// Preliminary, externally handled and deposit payments come first, followed by visible
 			// prepay items; guest prepays appear only when ShowGuestPrepays is set.
-			var prepays = Order.GetPaymentItems().Where(p => p.IsPreliminary || p.IsExternalNonProcessedInternally() || p.Status == PaymentItemStatus.DEPOSIT).Select(item => (IPrepayItemModel)PrepayItemModel.Create(item, (ICashRegister)null));
-			var prepayments = Order.GetPrepayItems().Where(item => item.IsVisibleInPrepayments() && (ShowGuestPrepays || !item.GuestId.HasValue)).Select(item => (IPrepayItemModel)PrepayItemModel.Create(item, item.CashRegister));
+			var prepays = Order.GetPaymentItems().Where(p => p.IsPreliminary || p.IsExternalNonProcessedInternally() || p.Status == PaymentItemStatus.DEPOSIT).Select(item => PrepayItemModel.Create(item, null));
+			var prepayments = Order.GetPrepayItems().Where(item => item.IsVisibleInPrepayments() && (ShowGuestPrepays || !item.GuestId.HasValue)).Select(item => PrepayItemModel.Create(item, item.CashRegister));
 			// Leaving edit mode and clearing the numpad before the list is set makes
 			// recalculations start from a non-editing state.
 			EditMode = false;

@@ -344,7 +344,7 @@ namespace IxteMex.Model.ProductStocks
     private static TimeSpan? GetExpirationTime([NotNull] IProductModel product)
     {
       // A zero shelf life means none is set, so such products never expire.
-      return product.BaseProduct.ExpirationTime == TimeSpan.Zero ? (TimeSpan?)null : product.BaseProduct.ExpirationTime;
+      return product.BaseProduct.ExpirationTime == TimeSpan.Zero ? null : product.BaseProduct.ExpirationTime;
     }
 
     private static string AmountToString(decimal amount)

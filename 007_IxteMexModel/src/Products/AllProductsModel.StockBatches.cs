@@ -188,7 +188,7 @@ namespace IxteMex.Model.Products
             private static TimeSpan? GetExpirationTime(IProduct product)
             {
                 var expirationTime = product.ExpirationTime;
-                return expirationTime != TimeSpan.Zero ? expirationTime : (TimeSpan?)null;
+                return expirationTime != TimeSpan.Zero ? expirationTime : null;
             }
 
             private static IReadOnlyCollection<ProductStock> GetStocks(IProductStocksContainer stocksContainer)

@@ -422,11 +422,11 @@ namespace IxteMex.Model.Reserves {
         public bool RemindTimeComes => TimeStatus.In(ReserveTimeStatus.Overtime, ReserveTimeStatus.TimeToPrepareTable);
 
         public ISynchronizedFrontEntity AsSynchronizedLockable() {
-            return ((ILockable)BaseReserve).AsSynchronizedLockable();
+            return BaseReserve.AsSynchronizedLockable();
         }
 
         public IFriendlyLockable AsFriendlyLockable() {
-            return ((ILockable)BaseReserve).AsFriendlyLockable();
+            return BaseReserve.AsFriendlyLockable();
         }
 
         public IEnumerable<ILockable> GetDependents() {

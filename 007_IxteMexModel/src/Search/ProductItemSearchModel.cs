@@ -46,6 +46,6 @@ namespace IxteMex.Model.Search
         /// The cast assumes every product also implements IProductTreeNodeModel, which throws
         /// InvalidCastException otherwise.
         /// </summary>
-        public string ToActionLogString() => "“" + ((IProductTreeNodeModel)Product).Name + "”, amount=" + AmountString;
+        public string ToActionLogString() => "“" + Product.Name + "”, amount=" + AmountString;
     }
 }

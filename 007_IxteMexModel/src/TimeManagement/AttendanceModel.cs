@@ -85,7 +85,7 @@ namespace IxteMex.Model.TimeManagement
                 ? new TimeIntervalModel(begin, entry.DateTo)
                 : new TimeIntervalModel(entry.PersonalSessionStart.Value, entry.PersonalSessionEnd ?? entry.DateTo);
             IsConfirmed = entry.ConfirmedManually;
-            IsAccepted = IsConfirmed ? Confirmed.Length != TimeSpan.Zero : (bool?)null;
+            IsAccepted = IsConfirmed ? Confirmed.Length != TimeSpan.Zero : null;
             StartTracking(Tracker);
         }
 

@@ -39,7 +39,7 @@ namespace IxteMex.Model.TimeManagement
             // The cast assumes the cooking item is always a root order item when the modifier
             // cooks with the main dish.
             return modifier.GetCookWithMainDish()
-                ? ((IRootOrderItem)cookingOrderItem).CookingPlace
+                ? cookingOrderItem.CookingPlace
                 : modifier.GetCookingPlace();
         }
     }

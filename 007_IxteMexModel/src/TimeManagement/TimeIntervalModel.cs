@@ -76,7 +76,7 @@ namespace IxteMex.Model.TimeManagement
         {
             End = Length != null
                       ? Begin.Add(Length.Value)
-                      : (DateTime?) null;
+                      : null;
         }
 
         /// <summary>

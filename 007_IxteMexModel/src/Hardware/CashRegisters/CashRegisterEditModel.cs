@@ -1472,7 +1472,7 @@ namespace IxteMex.Model.Hardware.CashRegisters
 
             // Device is already declared as CashRegister, so this cast only yields null when
             // Device is null. Later switch branches dereference cashRegister without checking.
-            var cashRegister = Device as CashRegister;
+            var cashRegister = Device;
             if (cashRegister != null)
             {
                 cashRegister.FullCheque = PrintFullCheque;

@@ -39,7 +39,7 @@ namespace IxteMex.Model.Products.Menus
         public static readonly DependencyProperty CurrentPageProperty =
             DependencyPropertyHelper<FastMenuModel>.Register(
                 o => o.CurrentPage,
-                (IFastMenuPageModel)null,
+                null,
                 CurrentPageChanged_UpdateCache);
 
         #endregion // Dependency Properties

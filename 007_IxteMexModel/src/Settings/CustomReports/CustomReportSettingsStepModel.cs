@@ -80,7 +80,7 @@ namespace IxteMex.Model.Settings.CustomReports
         // Date-time period parameters get a date-only editor unless the parameter asks for a time
         // editor.
         return !dateTimePeriodProperty.Parameter.ShowTimeEditor
-          ? (IReportSettingsPropertyModel)new DatePeriodReportSettingsPropertyModel(dateTimePeriodProperty)
+          ? new DatePeriodReportSettingsPropertyModel(dateTimePeriodProperty)
           : new TimePeriodReportSettingsPropertyModel(dateTimePeriodProperty);
       }
       

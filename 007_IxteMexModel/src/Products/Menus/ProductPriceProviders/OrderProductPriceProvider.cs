@@ -82,7 +82,7 @@ namespace IxteMex.Model.Products.Menus.ProductPriceProviders {
             // Subscriptions go first so no late notification reaches the inner provider after it
             // is disposed.
             subscriptions.Dispose();
-            ((IDisposable)productPriceProvider).Dispose();
+            productPriceProvider.Dispose();
         }
     }
 
